@@ -42,6 +42,7 @@ using EntityTruss;
 using PropertiesRoofSolid;
 using PropertiesTruss.Preferences;
 using Daldaren.Shared.DisplayProperties;
+using DisplayPropertiesBase = LormeNix.DisplayProperties.DisplayPropertiesBase; // the file imports no LormeNix.DisplayProperties
 
 namespace Daldaren.EntityManager
 {
@@ -49,7 +50,7 @@ namespace Daldaren.EntityManager
     /// FramedRoof entity manager class
     /// </summary>
     // ReSharper disable InconsistentNaming
-    public partial class AutoFrameManager : EntityManagerBase, IManageSimpleModify, ICanOverrideCommandState, IManageLabels, IManageDependOnOthers, IManageSmartMove, IManageModify, IManageAdjustRoofMember, IManagePropertyActions, IManageCustomSelectionFilters, IManageSelectionFilters, IManageRecognizeRoofscapes, IManageEntitiesWithReportSorting, IAutoFrameManager, IManageSchemedInputCommands, IManagePropertiesChanged, IManagePropertiesUpdate, IOverrideLibraryFavorites
+    public partial class AutoFrameManager : EntityManagerBase, IManageSimpleModify, ICanOverrideCommandState, IManageLabels, IManageDependOnOthers, IManageSmartMove, IManageModify, IManageAdjustRoofMember, IManagePropertyActions, IManageCustomSelectionFilters, IManageSelectionFilters, IManageRecognizeRoofscapes, Shared.IManageEntitiesWithReportSorting, IAutoFrameManager, IManageSchemedInputCommands, IManagePropertiesChanged, IManagePropertiesUpdate, IOverrideLibraryFavorites
     {
         #region Methods
 

@@ -454,12 +454,12 @@ namespace Daldaren.EntityManager
             return 0f;
         }
 
-        private DisplayProperties.FasciaJustification GetFasciaJustification(object value)
+        private FasciaJustification GetFasciaJustification(object value)
         {
             // Only the exact text "Outside" selects outside justification; every other value gives
             // Inside.
-            if (value.ToString().Equals("Outside")) return DisplayProperties.FasciaJustification.Outside;
-            return DisplayProperties.FasciaJustification.Inside;
+            if (value.ToString().Equals("Outside")) return FasciaJustification.Outside;
+            return FasciaJustification.Inside;
         }
 
         private IEntity FabricateFascia(FramingTemplateEntity entity, IAutoFrame autoFrameEntity, bool addToJob)
@@ -481,7 +481,7 @@ namespace Daldaren.EntityManager
                 DisplayProperties.FasciaCutType endCutType = entity.Properties.FasciaEndLocationType == RepeaterEndingType.point ? GetFasciaCutType(entity.Properties.FasciaEndCutType.Value) : DisplayProperties.FasciaCutType.None;
                 DisplayProperties.FasciaCutType startCutType = entity.Properties.FasciaStartLocationType == RepeaterEndingType.point ? GetFasciaCutType(entity.Properties.FasciaStartCutType.Value) : DisplayProperties.FasciaCutType.None;
                 float horOffset = GetFloat(entity.Properties.FasciaHorizontalOffset.Value);
-                DisplayProperties.FasciaJustification fascJust = GetFasciaJustification(entity.Properties.FasciaJustification.Value);
+                FasciaJustification fascJust = GetFasciaJustification(entity.Properties.FasciaJustification.Value);
 
                 IEntity fascia = this.CreateFascia(autoFrameEntity, plane, seg, horOffset, fascJust, startSeg, startCutType, endSeg, endCutType, addToJob);
 

@@ -26,7 +26,7 @@ namespace Daldaren.EntityManager
         IManageLabels, ServiceInterfaces.DependencyTracking.IManageDependOnOthers, IManageSmartMove, IManageModify, IManageAdjustRoofMember,
         IManagePropertyActions, IManageCustomSelectionFilters, IManageSelectionFilters, IManageRecognizeRoofscapes,
         Shared.IManageEntitiesWithReportSorting, IAutoFrameManager, ServiceInterfaces.AddIn_Interfaces.SchemedCommands.IManageSchemedInputCommands,
-        ServiceInterfaces.SettingsUpdate.IManagePropertiesChanged, IManagePropertiesUpdate, IOverrideLibraryFavorites
+        ServiceInterfaces.SettingsUpdate.IManagePropertiesChanged, ServiceInterfaces.SettingsUpdate.IManagePropertiesUpdate, IOverrideLibraryFavorites
     {
         #region properties
 

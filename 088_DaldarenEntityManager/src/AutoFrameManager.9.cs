@@ -58,7 +58,7 @@ namespace Daldaren.EntityManager
                                     IManageSmartMove, IManageModify, IManageAdjustRoofMember, IManagePropertyActions, IManageCustomSelectionFilters,
                                     IManageSelectionFilters, IManageRecognizeRoofscapes, IManageEntitiesWithReportSorting, IAutoFrameManager,
                                     Daldaren.ServiceInterfaces.AddIn_Interfaces.SchemedCommands.IManageSchemedInputCommands,
-                                    Daldaren.ServiceInterfaces.SettingsUpdate.IManagePropertiesChanged, IManagePropertiesUpdate, IOverrideLibraryFavorites
+                                    Daldaren.ServiceInterfaces.SettingsUpdate.IManagePropertiesChanged, Daldaren.ServiceInterfaces.SettingsUpdate.IManagePropertiesUpdate, IOverrideLibraryFavorites
     {
         private static bool GetPermutationResult(RoofscapeRecognizer rr, TrussSetGeometricLineCollection lines, bool uniquePermutations, bool includeSelectableLines, out PermutationResult result)
         {

@@ -37,7 +37,7 @@ namespace Daldaren.EntityManager
     public partial class AutoFrameManager : EntityManagerBase, IManageSimpleModify, ICanOverrideCommandState, IManageLabels, Daldaren.ServiceInterfaces.DependencyTracking.IManageDependOnOthers,
         IManageSmartMove, IManageModify, IManageAdjustRoofMember, IManagePropertyActions
                                           , IManageCustomSelectionFilters, IManageSelectionFilters, IManageRecognizeRoofscapes, IManageEntitiesWithReportSorting, IAutoFrameManager
-                                          , Daldaren.ServiceInterfaces.AddIn_Interfaces.SchemedCommands.IManageSchemedInputCommands, Daldaren.ServiceInterfaces.SettingsUpdate.IManagePropertiesChanged, IManagePropertiesUpdate, IOverrideLibraryFavorites
+                                          , Daldaren.ServiceInterfaces.AddIn_Interfaces.SchemedCommands.IManageSchemedInputCommands, Daldaren.ServiceInterfaces.SettingsUpdate.IManagePropertiesChanged, Daldaren.ServiceInterfaces.SettingsUpdate.IManagePropertiesUpdate, IOverrideLibraryFavorites
     {
         #region Manual Input Methods
 

@@ -4,6 +4,7 @@ using Daldaren.EntityManager.Assistant.InteractiveSelection;
 using Daldaren.Entity;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.LocalizedStrings;

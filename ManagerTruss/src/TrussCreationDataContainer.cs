@@ -28,7 +28,7 @@ namespace Daldaren.EntityManager
             BottomChordsPlanes = CopyPlanes(source.BottomChordsPlanes);
             AltTopChordsPlanes = CopyPlanes(source.AltTopChordsPlanes);
             AltBottomChordsPlanes = CopyPlanes(source.AltBottomChordsPlanes);
-            TrussEnds = CopyEnds(source.TrussEnds);
+            TrussEnds = source.TrussEnds == null ? new TrussEndGroup() : new TrussEndGroup(source.TrussEnds);
             AllPlanes = source.AllPlanes;
             EntitiesAlreadyCreated = source.EntitiesAlreadyCreated;
             SetdownMasterTruss = source.SetdownMasterTruss;
@@ -82,7 +82,7 @@ namespace Daldaren.EntityManager
 
         public TrussPlaneCollection AltBottomChordsPlanes { get; set; } = new TrussPlaneCollection();
 
-        public TrussEnds TrussEnds { get; set; } = new TrussEnds();
+        public TrussEndGroup TrussEnds { get; set; } = new TrussEndGroup();
 
         /// <summary>
         /// The job's planes, for the caller's profile and reverse checks.
@@ -186,19 +186,6 @@ namespace Daldaren.EntityManager
                 {
                     copy.Add(new TrussPlane(plane));
                 }
-            }
-            return copy;
-        }
-
-        private static TrussEnds CopyEnds(TrussEnds ends)
-        {
-            TrussEnds copy = new TrussEnds();
-            if (ends != null)
-            {
-                copy.TopChordLeft = new ChordEnd(ends.TopChordLeft);
-                copy.TopChordRight = new ChordEnd(ends.TopChordRight);
-                copy.BottomChordLeft = new ChordEnd(ends.BottomChordLeft);
-                copy.BottomChordRight = new ChordEnd(ends.BottomChordRight);
             }
             return copy;
         }

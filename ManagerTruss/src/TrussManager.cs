@@ -108,7 +108,7 @@ namespace Daldaren.EntityManager
                 // A level bottom chord at the given height.
                 truss.BCPlanes.Add(new TrussPlane(new Plane3D(0f, 0f, 1f, -container.BottomHeight)));
             }
-            TrussEnds ends = new TrussCreationDataContainer(container).TrussEnds;
+            TrussEndGroup ends = new TrussEndGroup(container.TrussEnds);
             ends.TopChordLeft.EndType = container.TCLeftEndCut;
             ends.TopChordRight.EndType = container.TCRightEndCut;
             ends.BottomChordLeft.EndType = container.BCLeftEndCut;

@@ -117,7 +117,7 @@ namespace Daldaren.Entity
         /// <summary>
         /// What cuts the chords at their ends.
         /// </summary>
-        public TrussEnds Ends { get; set; } = new TrussEnds();
+        public TrussEndGroup Ends { get; set; } = new TrussEndGroup();
 
         public override string EntityName
         {

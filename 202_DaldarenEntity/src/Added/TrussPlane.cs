@@ -325,10 +325,23 @@ namespace Daldaren.Entity
 
     /// <summary>
     /// The ends of a truss's chords: top and bottom, left and right; each chord end's first and
-    /// second (alternate chord's) ends are its TC/BC and SecTC/SecBC ends.
+    /// second (alternate chord's) ends are its TC/BC and SecTC/SecBC ends (part 088 names the group so). A copy
+    /// has its own chord ends.
     /// </summary>
-    public class TrussEnds
+    public class TrussEndGroup
     {
+        public TrussEndGroup()
+        {
+        }
+
+        public TrussEndGroup(TrussEndGroup source)
+        {
+            TopChordLeft = new ChordEnd(source.TopChordLeft);
+            TopChordRight = new ChordEnd(source.TopChordRight);
+            BottomChordLeft = new ChordEnd(source.BottomChordLeft);
+            BottomChordRight = new ChordEnd(source.BottomChordRight);
+        }
+
         public ChordEnd TopChordLeft { get; set; } = new ChordEnd();
         public ChordEnd TopChordRight { get; set; } = new ChordEnd();
         public ChordEnd BottomChordLeft { get; set; } = new ChordEnd();

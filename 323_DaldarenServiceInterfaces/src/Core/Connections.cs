@@ -32,7 +32,14 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// Keeps a job's connections between structurals.
     /// </summary>
-    public partial interface IConnectionManager
+    public partial interface IConnectionManager : IConnMngrEntity
+    {
+    }
+
+    /// <summary>
+    /// The job's connection manager, as part 088's fill-gap names it.
+    /// </summary>
+    public interface IConnMngrEntity
     {
         /// <summary>
         /// The connection between two structurals, made or brought up to date from their

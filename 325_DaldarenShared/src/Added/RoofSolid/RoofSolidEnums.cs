@@ -77,6 +77,9 @@ namespace Daldaren.Shared
 		// Part 313: a plane's fascia with no justification given (its vertical offset applies).
 		None,
 		// Part 004: an outlooker set's eave fascia on the inner rake fascia line.
-		INNER
+		INNER,
+		// Part 088: a framing template's fascia inside or outside its reference line.
+		Inside,
+		Outside
 	}
 }
