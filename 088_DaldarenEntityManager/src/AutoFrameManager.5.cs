@@ -18,7 +18,6 @@ using System.Linq;
 using static Daldaren.Entity.TrussEnd;
 using static Daldaren.Shared.DisplayProperties.TrussProperties;
 using static Daldaren.Shared.DisplayProperties.TrussSetupProperties;
-using Trusses = Daldaren.Shared.DisplayProperties.TrussSetupProperties.Trusses;
 
 namespace Daldaren.EntityManager
 {

@@ -133,3 +133,6 @@ namespace PropertiesRoofSolid { internal static class NamespaceMarker { } }
 namespace PropertiesTruss { internal static class NamespaceMarker { } }
 namespace PropertiesTruss.Preferences { internal static class NamespaceMarker { } }
 namespace ServiceManager { internal static class NamespaceMarker { } }
+namespace Daldaren.EntityAutoFrame { internal static class NamespaceMarker { } }
+namespace Daldaren.Entity.AutoFrame { internal static class NamespaceMarker { } }
+namespace EntityAutoFrame.FramedTrussStateManagement { internal static class NamespaceMarker { } }

@@ -114,9 +114,10 @@ namespace Daldaren.ServiceInterfaces
     public partial interface IManageSmartMove
     {
         /// <summary>
-        /// Applies a smart move's edit to one of the manager's entities.
+        /// Applies a smart move's edit to one of the manager's entities; true when the entity took it (part
+        /// 088's manager answers so; the smart move manager does not read it).
         /// </summary>
-        void SmartMoveEdit(ISmartMove entity, SmartMoveEditInfo editInfo);
+        bool SmartMoveEdit(ISmartMove entity, SmartMoveEditInfo editInfo);
     }
 
     public partial interface IWorklineManager

@@ -90,6 +90,22 @@ namespace Daldaren.Shared.DrawingPrimitives
         }
 
         /// <summary>
+        /// The windows cursor a view shows (part 020's view maps these; Busy is part 088's name for Wait,
+        /// CUSTOM its name for the cursor the command draws).
+        /// </summary>
+        public enum HardwareCursorType
+        {
+            Default,
+            Arrow,
+            Hand,
+            SizeAll,
+            Wait,
+            No,
+            CUSTOM,
+            Busy = Wait
+        }
+
+        /// <summary>
         /// How the cursor's movement is held.
         /// </summary>
         public enum ConstraintType

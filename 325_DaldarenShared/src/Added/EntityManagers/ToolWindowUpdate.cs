@@ -1,0 +1,48 @@
+using Daldaren.Shared.DrawingPrimitives;
+
+// What a command hands the program's tool windows (part 088's auto-frame draws its roofscape image into
+// the plan window; part 020's main window reads the profile and selection windows' updates).
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// The program's tool windows.
+    /// </summary>
+    public enum ToolWindowTypes
+    {
+        Plan,
+        Profile,
+        ElementSelectionInformation,
+        PropertyGrid
+    }
+
+    /// <summary>
+    /// How a tool window shows an update.
+    /// </summary>
+    public enum ToolWindowFlags
+    {
+        None,
+        DisplayOnly
+    }
+
+    /// <summary>
+    /// What one tool window is to show: the primitives drawn for it and the entity it centres on.
+    /// </summary>
+    public class ToolWindowUpdate
+    {
+        public ToolWindowUpdate(ToolWindowTypes windowType, ToolWindowFlags flags, PrimitiveBuffer primitives, object entityContext)
+        {
+            WindowType = windowType;
+            Flags = flags;
+            Primitives = primitives;
+            EntityContext = entityContext;
+        }
+
+        public ToolWindowTypes WindowType { get; }
+
+        public ToolWindowFlags Flags { get; }
+
+        public PrimitiveBuffer Primitives { get; }
+
+        public object EntityContext { get; }
+    }
+}
