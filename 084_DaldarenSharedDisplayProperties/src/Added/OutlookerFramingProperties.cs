@@ -33,7 +33,13 @@ namespace Daldaren.Shared.DisplayProperties
             EaveFasciaJustification = source.EaveFasciaJustification;
             RakeFasciaMaterial = source.RakeFasciaMaterial;
             FasciaMemberExtension = source.FasciaMemberExtension;
+            InfillBlockingRunDirection = source.InfillBlockingRunDirection;
         }
+
+        /// <summary>
+        /// Which way the set's infill blocking runs (part 088's outlooker fabricator).
+        /// </summary>
+        public OutlookerInfillBlockingRunDirection InfillBlockingRunDirection { get; set; }
 
         public OutlookerSetType Type { get; set; }
 
@@ -67,5 +73,14 @@ namespace Daldaren.Shared.DisplayProperties
         /// How far a purlin set's eave fascia runs on past its infill support.
         /// </summary>
         public float FasciaMemberExtension { get; set; }
+    }
+
+    /// <summary>
+    /// Which way an outlooker set's infill blocking runs: along the members, or across them.
+    /// </summary>
+    public enum OutlookerInfillBlockingRunDirection
+    {
+        ParallelToMembers,
+        PerpendicularToMembers
     }
 }

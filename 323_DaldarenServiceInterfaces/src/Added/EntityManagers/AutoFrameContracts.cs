@@ -73,6 +73,26 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
+    /// A pair of valley lines the roofscape recognition found sharing a plane (one plane, or two that
+    /// coincide), and those planes.
+    /// </summary>
+    public class SharedValleysRoofscapeInfo
+    {
+        public SharedValleysRoofscapeInfo(Daldaren.Entity.TrussSetGeometricLine valleyLine1, Daldaren.Entity.TrussSetGeometricLine valleyLine2, System.Collections.Generic.List<IPlane> sharedPlanes)
+        {
+            ValleyLine1 = valleyLine1;
+            ValleyLine2 = valleyLine2;
+            SharedPlanes = sharedPlanes;
+        }
+
+        public Daldaren.Entity.TrussSetGeometricLine ValleyLine1 { get; }
+
+        public Daldaren.Entity.TrussSetGeometricLine ValleyLine2 { get; }
+
+        public System.Collections.Generic.List<IPlane> SharedPlanes { get; }
+    }
+
+    /// <summary>
     /// A manager that gives its own library favourites.
     /// </summary>
     public interface IOverrideLibraryFavorites
