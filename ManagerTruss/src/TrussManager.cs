@@ -99,6 +99,7 @@ namespace Daldaren.EntityManager
             truss.Properties = properties;
             truss.Type = ToTrussType(container.Type);
             truss.SetPlanLines(lineA, lineB);
+            truss.SetDesignDataCache(new TrussDesignDataCache());
             truss.TCPlanes = Copy(container.TopChordsPlanes);
             truss.AltTCPlanes = Copy(container.AltTopChordsPlanes);
             truss.AltBCPlanes = Copy(container.AltBottomChordsPlanes);

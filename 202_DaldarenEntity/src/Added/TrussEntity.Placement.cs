@@ -1,4 +1,5 @@
 using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.Entity
 {
@@ -14,6 +15,14 @@ namespace Daldaren.Entity
             tLineA = lineA;
             tLineB = lineB;
             tLineC = new LineSeg(new LineSeg(lineA.StartPoint, lineB.StartPoint).MidPoint, new LineSeg(lineA.EndPoint, lineB.EndPoint).MidPoint);
+        }
+
+        /// <summary>
+        /// Gives the new truss the cache its design changes are collected in (told when a rebuild changes its profile).
+        /// </summary>
+        public void SetDesignDataCache(ITrussDesignDataCache cache)
+        {
+            DesignDataCache = cache;
         }
     }
 }
