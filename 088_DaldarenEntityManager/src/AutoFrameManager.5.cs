@@ -18,7 +18,6 @@ using System.Linq;
 using static Daldaren.Entity.TrussEnd;
 using static Daldaren.Shared.DisplayProperties.TrussProperties;
 using static Daldaren.Shared.DisplayProperties.TrussSetupProperties;
-using Trusses = Daldaren.Shared.DisplayProperties.TrussSetupProperties.Trusses;
 
 namespace Daldaren.EntityManager
 {
@@ -26,7 +25,7 @@ namespace Daldaren.EntityManager
         IManageLabels, ServiceInterfaces.DependencyTracking.IManageDependOnOthers, IManageSmartMove, IManageModify, IManageAdjustRoofMember,
         IManagePropertyActions, IManageCustomSelectionFilters, IManageSelectionFilters, IManageRecognizeRoofscapes,
         Shared.IManageEntitiesWithReportSorting, IAutoFrameManager, ServiceInterfaces.AddIn_Interfaces.SchemedCommands.IManageSchemedInputCommands,
-        ServiceInterfaces.SettingsUpdate.IManagePropertiesChanged, IManagePropertiesUpdate, IOverrideLibraryFavorites
+        ServiceInterfaces.SettingsUpdate.IManagePropertiesChanged, ServiceInterfaces.SettingsUpdate.IManagePropertiesUpdate, IOverrideLibraryFavorites
     {
         #region properties
 
