@@ -253,7 +253,7 @@ using LormeNix.ProjectManagement.BusinessManagers.Migration;
 using LormeNix.MaterialManagement.BusinessModel.Managers;
 using LormeNix.Projects.UI.PackWindow;
 using LormeNix.MaterialManagement.BusinessModel.Helpers;
-using LormeNix.Projects.UI.Services.ImportExportService;
+using static LormeNix.Projects.UI.Services.ImportExportService;
 
 namespace LormeNix.Projects.UI
 {

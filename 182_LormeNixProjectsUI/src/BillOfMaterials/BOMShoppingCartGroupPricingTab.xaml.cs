@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Unity;
-using Unity.Attributes;
+using Unity;
 using Prism.Commands;
 using LormeNix.Common.UI;
 using LormeNix.Common.Resources;

@@ -1,4 +1,4 @@
-using Unity.Attributes;
+using Unity;
 using LormeNix.MaterialManagement.BusinessModel;
 using System;
 using System.Windows;

@@ -1,5 +1,5 @@
 using LormeNix.Common.UI.Utility;
-using Unity.Attributes;
+using Unity;
 
 // ReSharper disable once CheckNamespace
 namespace LormeNix.Projects.UI.Dialogs

@@ -1,6 +1,6 @@
 using LormeNix.Administration.BusinessEntities;
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Dialogs
 {

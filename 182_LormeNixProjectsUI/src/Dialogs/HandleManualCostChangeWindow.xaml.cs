@@ -1,6 +1,6 @@
 using LormeNix.ManagementApp.Interfaces;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
-using Unity.Attributes;
+using Unity;
 using System.Windows;
 using Microsoft.Win32;
 using LormeNix.Common.BusinessEntities;

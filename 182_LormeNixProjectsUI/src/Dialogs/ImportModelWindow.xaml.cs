@@ -3,7 +3,7 @@ using LormeNix.ManagementApp.Interfaces;
 using Microsoft.Win32;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Materials.Repositories.ViewModel.ModelWindow;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.Materials.Repositories.ViewModel.ModelWIndow;

@@ -10,7 +10,7 @@ using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Management.Common.UI.DisplayModels;
 using LormeNix.Management.Settings;
 using LormeNix.Materials.API;
-using LormeNix.Materials.API.CostsAPI;
+using static LormeNix.Materials.API.CostsAPI;
 using LormeNix.Materials.Model;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.MaterialManagement.BusinessModel;

@@ -1,7 +1,7 @@
 using System.Windows;
 using LormeNix.Common.SavableOptions;
 using LormeNix.ProjectManagement.BusinessEntities;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Dialogs
 {

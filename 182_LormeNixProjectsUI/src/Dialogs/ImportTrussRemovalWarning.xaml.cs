@@ -1,5 +1,5 @@
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Foundation.Units;
 using LormeNix.Common.SavableOptions.ModelEntry;
 

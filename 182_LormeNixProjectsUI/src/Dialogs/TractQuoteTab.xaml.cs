@@ -10,7 +10,7 @@ using DevExpress.Xpf.Grid.TreeList;
 using LormeNix.Common.UI.Helpers;
 using LormeNix.Foundation.Units;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
-using Unity.Attributes;
+using Unity;
 using Structure = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Structure;
 
 public partial class TractQuoteTab : Window

@@ -7,7 +7,7 @@ using LormeNix.Management.Common.UI;
 using LormeNix.Management.Settings;
 using LormeNix.ManagementApp.Interfaces;
 using LormeNix.Projects.UI.Dialogs.TractReleaseBuilder;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Dialogs;
 

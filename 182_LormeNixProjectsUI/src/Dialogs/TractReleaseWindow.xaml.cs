@@ -15,7 +15,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Unity.Attributes;
+using Unity;
 using DevExpress.Xpf.Grid;
 using System.Windows.Controls.Primitives;
 using DevExpress.Xpf.Editors;

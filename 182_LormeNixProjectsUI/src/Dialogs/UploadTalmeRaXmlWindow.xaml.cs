@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using LormeNix.Common.TalmeRaAPIAccess;
-using LormeNix.Projects.UI.Services.StructureService;
+using static LormeNix.Projects.UI.Services.StructureService;
 
 namespace LormeNix.Projects.UI.Dialogs
 {

@@ -3,7 +3,7 @@ using LormeNix.Infrastructure.Entity;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Infrastructure.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
-using Unity.Attributes;
+using Unity;
 using System.Windows;
 using System.Windows.Controls;
 

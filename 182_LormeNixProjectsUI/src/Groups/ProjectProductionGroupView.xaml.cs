@@ -7,7 +7,7 @@ using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguratio
 using LormeNix.Common.UI.UserControls.StandardNotes;
 using LormeNix.Foundation.UI;
 using LormeNix.Foundation.UI.Behaviors;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Groups
 {

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Foundation.UI.Behaviors;
 using DevExpress.Xpf.Grid;
 

@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Groups
 {

@@ -3,7 +3,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using Unity.Attributes;
+using Unity;
 
 #endregion //End Using
 

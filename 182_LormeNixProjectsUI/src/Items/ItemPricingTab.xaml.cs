@@ -1,6 +1,6 @@
 using LormeNix.Common.UI.Resources;
 using LormeNix.Projects.UI.Items;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Items
 {

@@ -2,7 +2,7 @@ using System.Runtime.ConstrainedExecution;
 
 using LormeNix.Projects.UI.ViewModels;
 
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Items
 {

@@ -1,6 +1,6 @@
 #region Using Directives
 
-using Unity.Attributes;
+using Unity;
 
 using System.Windows.Controls;
 

@@ -2,7 +2,7 @@
 
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Foundation.UI.Controls;
-using Unity.Attributes;
+using Unity;
 
 using System;
 using System.Windows.Controls;

@@ -1,7 +1,7 @@
 using LormeNix.Common.UI.Views;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Projects
 {

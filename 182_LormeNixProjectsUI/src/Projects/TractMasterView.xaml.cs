@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Projects
 {

@@ -6,7 +6,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Projects
 {

@@ -19,7 +19,7 @@ using LormeNix.Foundation.Core.Logging;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.Common;
 using LormeNix.Infrastructure.Entity;
-using LormeNix.Infrastructure.Entity.SysInfo;
+using static LormeNix.Infrastructure.Entity.SysInfo;
 using LormeNix.Infrastructure.LogonComponent.BusinessLogic;
 using LormeNix.Infrastructure.LogonComponent.BusinessManagers;
 using LormeNix.Infrastructure.ManagerBC;

@@ -4,7 +4,7 @@ using LormeNix.Management.Projects.EntityFramework.Models.Tract;
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using System.Collections.Generic;
 using LormeNix.Projects.UI.Shared;
-using LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using LormeNix.Defaults;
 using LormeNix.Infrastructure.AuditTracking;
 using LormeNix.Infrastructure.Entity;

@@ -5,7 +5,7 @@ using LormeNix.Administration.BusinessManagers.Integration;
 using LormeNix.Common.TalmeRaAPIAccess;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.Material.BusinessObjects.AccessModels;
-using LormeNix.Common.BusinessEntities.Metadata;
+using static LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Common.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessManagers;

@@ -11,7 +11,7 @@ using LormeNix.Administration.BusinessManagers.SystemConfiguration;
 using LormeNix.Administration.BusinessManagers.UserManagement;
 using LormeNix.Common.BusinessManagers;
 using LormeNix.Common.UI.Services;
-using LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.AuditTracking;
 using LormeNix.Infrastructure.Entity;

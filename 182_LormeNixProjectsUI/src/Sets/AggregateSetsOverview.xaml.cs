@@ -1,5 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
-using Unity.Attributes;
+using Unity;
 using System.Windows.Controls;
 
 namespace LormeNix.Projects.UI.Sets

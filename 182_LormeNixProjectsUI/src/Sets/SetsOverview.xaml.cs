@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using DevExpress.Data;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.Projects.UI.Common.Projects;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Sets
 {

@@ -1,5 +1,5 @@
 using DevExpress.Xpf.Bars;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Shared
 {

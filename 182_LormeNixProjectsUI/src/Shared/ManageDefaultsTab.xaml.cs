@@ -3,7 +3,7 @@ using LormeNix.Management.Common.WindowsManager;
 using LormeNix.Projects.UI.Settings;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Shared
 {

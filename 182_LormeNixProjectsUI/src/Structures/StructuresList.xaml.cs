@@ -1,6 +1,6 @@
 using DevExpress.Data;
 using DevExpress.Xpf.Grid;
-using Unity.Attributes;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.Windows;

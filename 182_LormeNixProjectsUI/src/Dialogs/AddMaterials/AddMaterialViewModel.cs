@@ -26,7 +26,7 @@ using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.Management.Common.UI.DisplayModels;
 using LormeNix.Management.Settings;
-using LormeNix.Materials.API.CostsAPI;
+using static LormeNix.Materials.API.CostsAPI;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Displays;
 using LormeNix.Materials.Displays.Extensions;

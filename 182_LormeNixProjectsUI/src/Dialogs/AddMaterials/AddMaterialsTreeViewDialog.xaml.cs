@@ -1,6 +1,6 @@
 using System.Windows;
 using LormeNix.Foundation.UI.Interfaces;
-using Unity.Attributes;
+using Unity;
 using Application = System.Windows.Application;
 
 namespace LormeNix.Projects.UI.Dialogs.AddMaterials

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Dialogs.JobCreator
 {

@@ -1,7 +1,7 @@
 using LormeNix.Admin.UI.Shared.DedicatedSearch;
 using LormeNix.Common.UI.Controls;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Dialogs.JobCreator
 {

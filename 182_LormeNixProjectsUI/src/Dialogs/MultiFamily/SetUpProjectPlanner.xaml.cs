@@ -1,6 +1,6 @@
 using System.Windows;
 
-using Unity.Attributes;
+using Unity;
 
 using LormeNix.Projects.UI.Dialogs.MultiFamily.SetUpTemplateEntities;
 

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Dialogs.ProductionManualTracking
 {

@@ -1,6 +1,6 @@
 using System.Windows.Navigation;
 using LormeNix.Foundation.Utilities;
-using Unity.Attributes;
+using Unity;
 using System.Windows;
 using LormeNix.Foundation.UI.Wizards;
 

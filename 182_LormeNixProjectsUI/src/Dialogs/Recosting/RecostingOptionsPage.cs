@@ -12,7 +12,7 @@ using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.Financials;
 using LormeNix.ProjectManagement.BusinessManagers.Financials.Shared;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Dialogs.Recosting
 {

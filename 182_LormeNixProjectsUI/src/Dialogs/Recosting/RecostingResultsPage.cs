@@ -13,7 +13,7 @@ using LormeNix.Projects.UI.Converters;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.JobBoxes;
 using LormeNix.ProjectManagement.BusinessManagers.Financials;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Dialogs.Recosting
 {

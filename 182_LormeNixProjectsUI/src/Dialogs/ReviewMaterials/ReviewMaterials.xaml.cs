@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Dialogs.ReviewMaterials
 {

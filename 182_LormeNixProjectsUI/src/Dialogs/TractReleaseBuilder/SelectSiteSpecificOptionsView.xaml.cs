@@ -6,7 +6,7 @@ using LormeNix.Common.Resources.CommonProjectMessages;
 using LormeNix.Infrastructure.Resources;
 using LormeNix.Infrastructure.UI.CustomControls;
 using LormeNix.Projects.UI.ViewModels;
-using Unity.Attributes;
+using Unity;
 
 #endregion
 

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using LormeNix.Administration.BusinessEntities.ProductServices;
-using Unity.Attributes;
+using Unity;
 using Unity.Resolution;
 
 namespace LormeNix.Projects.UI.Items.Service

@@ -22,7 +22,7 @@ using LormeNix.ProjectManagement.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.ManageProductItemStructures;
 using Unity;
-using LormeNix.Materials.API.MaterialApi;
+using static LormeNix.Materials.API.MaterialApi;
 using LormeNix.Materials.Common;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Materials.BusinessModel.ViewModel;

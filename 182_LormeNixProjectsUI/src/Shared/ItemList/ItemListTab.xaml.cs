@@ -3,7 +3,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Unity.Attributes;
+using Unity;
 
 using DevExpress.Xpf.Grid;
 

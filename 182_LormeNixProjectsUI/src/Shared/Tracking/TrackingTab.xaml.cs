@@ -16,7 +16,7 @@ using LormeNix.Foundation.UI.Controls.GridView;
 using LormeNix.Foundation.Utilities;
 using LormeNix.ProjectManagement.BusinessEntities.TrackingPoints;
 using LormeNix.ProjectManagement.Resources;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Shared.Tracking
 {

@@ -1,4 +1,4 @@
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Shell.Ribbons
 {

@@ -3,7 +3,7 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using LormeNix.Common.UI.FeatureSuppression;
 using LormeNix.Common.UI.Ribbons.Search;
 using LormeNix.Configuration;
-using Unity.Attributes;
+using Unity;
 using Prism.Regions;
 
 namespace LormeNix.Projects.UI.Shell.Ribbons

@@ -1,5 +1,5 @@
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Shell.Ribbons
 {

@@ -1,6 +1,6 @@
 using System.Windows.Controls.Primitives;
 using LormeNix.Projects.UI.Services;
-using Unity.Attributes;
+using Unity;
 
 
 namespace LormeNix.Projects.UI.Shell.Ribbons

@@ -1,6 +1,6 @@
 using System.Windows.Controls.Primitives;
 using LormeNix.Foundation.UI.Interfaces;
-using Unity.Attributes;
+using Unity;
 using IComponentConnector = System.Windows.Markup.IComponentConnector;
 
 namespace LormeNix.Projects.UI.Shell.Ribbons

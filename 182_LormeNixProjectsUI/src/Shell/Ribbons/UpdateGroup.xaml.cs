@@ -1,6 +1,6 @@
 using System.Windows;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Shell.Ribbons
 {

@@ -6,7 +6,7 @@ using LormeNix.Common.UI.Helpers;
 using LormeNix.Common.UI.Interfaces;
 using System.Data;
 using LormeNix.Common.UI.Services;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Projects.UI.Shell.WorkingLists
 {

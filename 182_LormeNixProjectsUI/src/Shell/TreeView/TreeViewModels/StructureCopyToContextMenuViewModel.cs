@@ -1,7 +1,7 @@
 using System;
 using LormeNix.Common.UI.ViewModel;
 using LormeNix.Fusion.Resources;
-using Unity.Attributes;
+using Unity;
 using Prism.Commands;
 using LormeNix.Projects.UI.Services;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
