@@ -1,7 +1,7 @@
 namespace LormeNix.Projects.UI.BillOfMaterials
 {
     using System.Windows.Controls;
-    using Unity.Attributes;
+    using Unity;
 
     /// <summary>
     /// A Pricing tab in BOM Edit Page

@@ -3,7 +3,7 @@ namespace LormeNix.Projects.UI.Dialogs
     using System.Windows;
     using System.Windows.Controls;
 
-    using Unity.Attributes;
+    using Unity;
 
     /// <summary>
     /// Interaction logic for AddALaborCostCalculationWindow.xaml

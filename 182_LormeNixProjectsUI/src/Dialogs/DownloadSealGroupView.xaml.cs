@@ -3,7 +3,7 @@ namespace LormeNix.Projects.UI.Dialogs
     using System.Collections.Generic;
     using System.Windows;
     using DevExpress.Xpf.Editors;
-    using Unity.Attributes;
+    using Unity;
 
     public partial class DownloadSealGroupView : Window
     {

@@ -16,7 +16,7 @@ namespace LormeNix.Projects.UI.Dialogs
         /// Unity sets this by property injection. The setter leaves DataContext alone when the same
         /// instance is assigned again, so bindings are not reset.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public ImportStructuresSelectSubstituteMaterialViewModel ViewModel
         {
             get { return (ImportStructuresSelectSubstituteMaterialViewModel)DataContext; }

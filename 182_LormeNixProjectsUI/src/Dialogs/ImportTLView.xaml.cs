@@ -16,7 +16,7 @@ namespace LormeNix.Projects.UI.Dialogs
         /// Unity sets this by property injection. The getter returns null when DataContext is not
         /// an ImportTLViewModel.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public ImportTLViewModel ViewModel
         {
             get { return DataContext as ImportTLViewModel; }

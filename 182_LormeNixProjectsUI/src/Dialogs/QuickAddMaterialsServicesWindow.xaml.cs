@@ -24,7 +24,7 @@ namespace LormeNix.Projects.UI.Dialogs
         /// Unity sets this after the constructor has run, so the XAML is already loaded when
         /// bindings receive the view model through DataContext.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public QuickAddMaterialsServicesViewModel ViewModel
         {
             // Returns null before injection.

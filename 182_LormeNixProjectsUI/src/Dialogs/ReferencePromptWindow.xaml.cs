@@ -22,7 +22,7 @@ namespace LormeNix.Projects.UI.Dialogs
         /// Injected by Unity after construction; the window's bindings resolve only once this
         /// assigns DataContext.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public ReferencePromptViewModel ViewModel
         {
             get => (ReferencePromptViewModel)DataContext;

@@ -16,7 +16,7 @@ namespace LormeNix.Projects.UI.Dialogs
         /// <summary>
         /// Property injection by Unity, not constructor injection.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public RequestedProductsWindowViewModel ViewModel
         {
             // Throws InvalidCastException if DataContext holds anything other than this view model

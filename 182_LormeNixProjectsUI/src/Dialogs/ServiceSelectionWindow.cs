@@ -15,7 +15,7 @@ namespace LormeNix.Projects.UI.Dialogs
         /// Unity sets this after the constructor runs, so DataContext and every binding stay empty
         /// until injection.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public ServiceSelectionViewModel ViewModel
         {
             get { return (ServiceSelectionViewModel)this.DataContext; }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using DevExpress.Mvvm.Native;
 using LormeNix.Infrastructure.AuditTracking;
 using LormeNix.Infrastructure.AuditTracking.Formatters;

@@ -17,7 +17,7 @@ namespace LormeNix.Projects.UI.Dialogs
         /// <summary>
         /// Unity injects the view model after construction; it becomes the binding source.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public StructureWinLossSelectorViewModel ViewModel
         {
             get

@@ -17,7 +17,7 @@ namespace LormeNix.Projects.UI.Dialogs
         /// <summary>
         /// Unity sets this after construction, making the view model the binding source.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public TractModelSelectionViewModel ViewModel
         {
             get

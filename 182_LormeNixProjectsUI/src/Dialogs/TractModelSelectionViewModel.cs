@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace LormeNix.Projects.UI.Dialogs;
 
 /// <summary>

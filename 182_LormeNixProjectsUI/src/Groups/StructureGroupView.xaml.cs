@@ -44,7 +44,7 @@ namespace LormeNix.Projects.UI.Groups
 
          this.InitializeComponent();
       }
-      [Unity.Attributes.Dependency]
+      [Unity.Dependency]
       public StructureGroupViewModel ViewModel
       {
          get { return (StructureGroupViewModel)this.DataContext; }

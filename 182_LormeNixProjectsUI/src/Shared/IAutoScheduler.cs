@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.WorkStations;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;

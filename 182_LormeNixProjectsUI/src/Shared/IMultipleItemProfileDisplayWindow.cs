@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
 namespace LormeNix.Projects.UI.Shared

@@ -134,7 +134,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
         /// <value>
         /// The view model.
         /// </value>
-        [Unity.Attributes.DependencyAttribute]
+        [Unity.DependencyAttribute]
         public AddMaterialViewModel ViewModel
         {
             get

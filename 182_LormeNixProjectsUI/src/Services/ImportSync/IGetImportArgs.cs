@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Foundation.Validation;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;

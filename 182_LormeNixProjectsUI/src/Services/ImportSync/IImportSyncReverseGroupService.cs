@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using LormeNix.Foundation.Validation;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 

@@ -1,3 +1,4 @@
+using System;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.AuditTracking;

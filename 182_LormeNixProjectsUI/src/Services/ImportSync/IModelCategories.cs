@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.Integration;
 using LormeNix.Integration.FramingModel;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.StructureLocations;
 using LormeNix.Common.BusinessEntities.Messengers.Requests;
 using LormeNix.Foundation.Validation;

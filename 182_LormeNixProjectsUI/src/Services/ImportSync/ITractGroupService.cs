@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.StructureLocations;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.Financials;

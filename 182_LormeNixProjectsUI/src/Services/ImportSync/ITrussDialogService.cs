@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
 namespace LormeNix.Projects.UI.Services.ImportSync

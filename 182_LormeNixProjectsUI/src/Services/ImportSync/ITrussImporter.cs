@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using LormeNix.Foundation.Validation;
 using LormeNix.Foundation.Validation.Validators.Engines;
 using LormeNix.Integration.FramingModel;

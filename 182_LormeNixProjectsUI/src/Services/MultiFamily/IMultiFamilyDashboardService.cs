@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows;
 using LormeNix.Foundation.Validation;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;

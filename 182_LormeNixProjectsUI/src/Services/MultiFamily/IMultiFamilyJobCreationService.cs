@@ -1,3 +1,4 @@
+using System;
 using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Administration.BusinessEntities.UserManagement;

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using LormeNix.Foundation.Validation;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 

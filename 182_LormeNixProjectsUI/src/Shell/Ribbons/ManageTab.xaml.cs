@@ -21,7 +21,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
         /// Unity injects the view model through this property, and it becomes the DataContext that
         /// the XAML bindings use.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public ManageTabViewModel ViewModel
         {
             get { return (ManageTabViewModel)DataContext; }

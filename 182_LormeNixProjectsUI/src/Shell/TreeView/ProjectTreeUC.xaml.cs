@@ -6,7 +6,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
-    using Unity.Attributes;
+    using Unity;
     using LormeNix.Projects.UI.Shell.TreeView.TreeViewModels;
 
     /// <summary>
