@@ -36,7 +36,7 @@ namespace LormeNix.Dashboard.UI.Dialogs
         /// Setting DataContext only when it differs avoids re-raising DataContext change events for
         /// the same instance.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         internal NotificationsViewModel ViewModel
         {
             get

@@ -11,7 +11,7 @@ using LormeNix.Common.BusinessManagers.WorkAssignments;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI.Events;
 using LormeNix.Fusion.Model;
-using LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Infrastructure.AuditTracking.Configuration;

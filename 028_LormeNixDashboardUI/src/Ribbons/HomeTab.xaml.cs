@@ -2,7 +2,7 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Input;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Dashboard.UI.Ribbons
 {
