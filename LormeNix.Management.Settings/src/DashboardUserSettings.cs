@@ -1,16 +1,8 @@
 using System;
+using LormeNix.Common.UI.Docking;
 
 namespace LormeNix.Management.Settings
 {
-    /// <summary>
-    /// How the dashboard shows its gadgets: as standard (floating) windows or as tabs.
-    /// </summary>
-    public enum MdiType
-    {
-        Standard,
-        Tabbed,
-    }
-
     /// <summary>
     /// A user's dashboard: the dock site's layout, how gadgets are shown, which gadgets use
     /// alternate row backgrounds or show grouped columns (their ids as text) and the last active one.

@@ -14,7 +14,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// The manager controller of query models (filters and gadgets): a user's models by their use,
     /// saving a model and taking one of its uses away.
     /// </summary>
-    public class QueryModelManagerBC : RootEntityManagerBC<QueryModel, QueryModelManagerBC>
+    public class QueryModelManagerBC : RootEntityManagerBC<QueryModel, QueryModelManagerBC>, IQueryModelManagerBC
     {
         protected override bool Realize(QueryModel entity)
         {
