@@ -28,6 +28,7 @@ using LormeNix.Common.UI.Shared;
 
 namespace LormeNix.Dashboard.UI
 {
+    using Resources = LormeNix.Dashboard.UI.Properties.Resources;
     /// <summary>
     ///     Dashboard shell controller implementation
     /// </summary>

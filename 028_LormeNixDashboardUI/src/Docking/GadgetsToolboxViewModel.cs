@@ -23,6 +23,7 @@ using Prism.Common;
 
 namespace LormeNix.Dashboard.UI.Docking
 {
+    using Resources = LormeNix.Dashboard.UI.Properties.Resources;
 
 	/// <summary>
 	/// Toolbox of the saved queries available to the user; each query may expand to several display

@@ -7,6 +7,7 @@ using ActiproSoftware.Windows.Controls;
 
 namespace LormeNix.Dashboard.UI.Docking
 {
+    using Resources = LormeNix.Dashboard.UI.Properties.Resources;
 	/// <summary>
 	/// Docked panel that shows the interactive filter conditions of the selected gadget, initially
 	/// auto-hidden at the bottom.

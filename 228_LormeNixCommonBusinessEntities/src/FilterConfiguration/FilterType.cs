@@ -33,6 +33,16 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         // The filter kinds that part 135's conditions builder gives its packets; appended.
         MaterialFilter = 65536,
         ListResultFilter = 131072,
+        // The filter kinds that part 028's dashboard names; appended.
+        Private = 262144,
+        Public = 524288,
+        System = 1048576,
+        RuleBookQuery = 2097152,
+        PickList = 4194304,
+        MemberGroups = 8388608,
+        FourDView = 16777216,
+        Data = 33554432,
+        AnalysisBuilder = 67108864,
         None = 0
     }
 }
