@@ -304,7 +304,7 @@ namespace LormeNix.Dashboard.UI
                 // to Grid when the first query property is neither numeric nor a sum or count. The
                 // user is told, and the change is made only on the in-memory model.
                 if (item.QueryModel.GadgetModel.GadgetDisplayType != GadgetType.Grid &&
-                   item.QueryModel.GadgetModel.GadgetDisplayType != GadgetType.Barchart &&
+                   item.QueryModel.GadgetModel.GadgetDisplayType != GadgetType.BarChart &&
                    item.QueryModel.GadgetModel.GadgetDisplayType != GadgetType.PieChart)
                 {
                     var packet = MetadataParser.GetPacketFromXML(item.QueryModel.Content);

@@ -23,6 +23,8 @@ namespace LormeNix.Administration.BusinessEntities
         Automatic = 0,
         // The job number type that the structure DAC (part 117) stores when none is chosen; appended.
         PurchaseOrder = 4,
-        SalesOrderNumber = 5
+        SalesOrderNumber = 5,
+        // No job number type: the dashboard's notifications (part 028) open no job for it; appended.
+        None = 6
     }
 }

@@ -127,7 +127,11 @@ namespace LormeNix.Foundation.UI.Controls
 			// No answer (yet): the start value of a dialog's result before any button is chosen.
 			None = 5,
 			Default = None,
-			Unknown = None
+			Unknown = None,
+			// The names the dashboard (part 028) reads; appended.
+			Undefined = None,
+			YesOK = Yes,
+			DialogCancel = Cancel
 		}
 
 		#endregion Enums

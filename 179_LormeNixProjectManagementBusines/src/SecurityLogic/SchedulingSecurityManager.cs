@@ -67,7 +67,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.SecurityLogic
         EditTrackingPointUser = 52,
         ArchiveAndPurgeJobs = 53,
         PurgeJobs = 54,
-        RestoreJobs = 55
+        RestoreJobs = 55,
+        // The permission the dashboard's home tab (part 028) asks for its new project button; appended.
+        ProjectCreate = 56
     }
     
     /// <summary>

@@ -11,6 +11,11 @@ namespace LormeNix.Common.BusinessEntities.WorkAssignments
         Structure,
         ShopOrder,
         Design,
-        Job
+        Job,
+        // The kinds the dashboard's notifications and home tab (part 028) name; appended.
+        OrderByTruss,
+        OrderByCalendar,
+        Company,
+        Undefined = None
     }
 }
