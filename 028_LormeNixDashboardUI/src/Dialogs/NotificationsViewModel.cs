@@ -12,6 +12,7 @@ using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI.Events;
 using LormeNix.Fusion.Model;
 using static LormeNix.Foundation.UI.Controls.MessageBoxEx;
+using LormeNix.Foundation.UI.Controls;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Infrastructure.AuditTracking.Configuration;
