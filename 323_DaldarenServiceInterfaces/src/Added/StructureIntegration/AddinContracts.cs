@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using Daldaren.Geometry;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
 
 // The add-in entities (posts, beams, ledgers, floors and their joists, decking and accessories, and
 // the bundles of a load) as the structure integration (part 185) reads them when it turns the model
@@ -122,6 +124,8 @@ namespace Daldaren.Entity
     /// </summary>
     public interface IFloorTrussAccessory : IEntity
     {
+        FloorTrussAccessoryProperties AccessoryProperties { get; }
+
         PolygonN PlanPolygon { get; }
 
         /// <summary>
@@ -185,5 +189,29 @@ namespace Daldaren.Entity
         bool IsOnFrontLine { get; }
 
         bool IsOnBackLine { get; }
+    }
+}
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>
+    /// The settings of a floor truss accessory: the strongback's material (null: the floor's), and
+    /// how far the trusses' strongback details may shift left and right to meet it.
+    /// </summary>
+    [Serializable]
+    public class FloorTrussAccessoryProperties
+    {
+        public FloorTrussAccessoryProperties(NonDesignMaterialSelection strongbackSelection, float allowedLeftShift, float allowedRightShift)
+        {
+            StrongbackSelection = strongbackSelection;
+            AllowedLeftShift = allowedLeftShift;
+            AllowedRightShift = allowedRightShift;
+        }
+
+        public NonDesignMaterialSelection StrongbackSelection { get; }
+
+        public float AllowedLeftShift { get; }
+
+        public float AllowedRightShift { get; }
     }
 }

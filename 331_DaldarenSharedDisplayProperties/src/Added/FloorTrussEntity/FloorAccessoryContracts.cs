@@ -5,9 +5,9 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
 
 // The floor entities that part 006's floor trusses make details against and that parts 021 and 185
-// read, which no part declares: a step floor (its settings, StepFloorProperties, are held here) and
-// a floor truss accessory (a strongback run through the trusses), with its settings. Written from
-// their callers, with only the members called.
+// read, which no part declares: a step floor (its settings, StepFloorProperties, are held here); the
+// floor truss accessory and its settings are in part 323 (AddinContracts.cs). Written from their
+// callers, with only the members called.
 namespace Daldaren.Entity
 {
     /// <summary>
@@ -31,42 +31,5 @@ namespace Daldaren.Entity
         /// The step's outline in plan.
         /// </summary>
         PolygonN GetPolygon();
-    }
-
-    /// <summary>
-    /// An accessory of floor trusses (a strongback run through them): its settings, plan outline and
-    /// the height of its members' bottoms.
-    /// </summary>
-    public interface IFloorTrussAccessory : IEntity
-    {
-        FloorTrussAccessoryProperties AccessoryProperties { get; }
-
-        PolygonN PlanPolygon { get; }
-
-        float MemberBottomHeight { get; }
-    }
-}
-
-namespace Daldaren.Shared.DisplayProperties
-{
-    /// <summary>
-    /// The settings of a floor truss accessory: the strongback's material (null: the floor's), and
-    /// how far the trusses' strongback details may shift left and right to meet it.
-    /// </summary>
-    [Serializable]
-    public class FloorTrussAccessoryProperties
-    {
-        public FloorTrussAccessoryProperties(NonDesignMaterialSelection strongbackSelection, float allowedLeftShift, float allowedRightShift)
-        {
-            StrongbackSelection = strongbackSelection;
-            AllowedLeftShift = allowedLeftShift;
-            AllowedRightShift = allowedRightShift;
-        }
-
-        public NonDesignMaterialSelection StrongbackSelection { get; }
-
-        public float AllowedLeftShift { get; }
-
-        public float AllowedRightShift { get; }
     }
 }
