@@ -15,7 +15,21 @@ namespace Daldaren.Entity
         /// <summary>
         /// The truss's settings (depth, width, chords, webbing, plies).
         /// </summary>
-        public FloorTrussProperties Properties { get; set; }
+        public FloorTrussProperties Properties
+        {
+            get { return properties; }
+            set { properties = value; }
+        }
+
+        private FloorTrussProperties properties;
+
+        /// <summary>
+        /// The side of its reference line the truss lies on, as its member info lays it.
+        /// </summary>
+        public Daldaren.Member.MemberFixedSide HzJustification
+        {
+            get { return MemberInfo.FixedSide; }
+        }
 
         /// <summary>
         /// The floor that holds the truss, or null.

@@ -17,7 +17,7 @@ namespace Daldaren.Entity
     /// kind, place along the truss, width and height, and its settings.
     /// </summary>
     [Serializable]
-    public class FloorTrussDetail : EntityBase, IFloorTrussDetail, ITrussDetail
+    public partial class FloorTrussDetail : EntityBase, IFloorTrussDetail, ITrussDetail
     {
         /// <summary>
         /// The kinds of floor truss detail.

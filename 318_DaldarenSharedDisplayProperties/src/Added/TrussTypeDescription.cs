@@ -30,6 +30,7 @@ namespace Daldaren.Shared.DisplayProperties
             EntityTypeID = src.EntityTypeID;
             SavedEntityTypeName = src.SavedEntityTypeName;
             BuildTypeModifier = src.BuildTypeModifier;
+            BuildType = src.BuildType;
         }
 
         public Guid EntityTypeID { get; set; }
@@ -37,6 +38,11 @@ namespace Daldaren.Shared.DisplayProperties
         public string SavedEntityTypeName { get; private set; }
 
         public TrussBuildTypeModifier BuildTypeModifier { get; set; }
+
+        /// <summary>
+        /// How the program built the truss (part 006 reads a floor deep beam's from old files).
+        /// </summary>
+        public Daldaren.Shared.DisplayProperties.Truss.TrussBuildType BuildType { get; set; }
 
         public bool IsGirder()
         {

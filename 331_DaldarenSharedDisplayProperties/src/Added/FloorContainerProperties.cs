@@ -152,7 +152,24 @@ namespace Daldaren.Shared.DisplayProperties
             InitialLabel = source.InitialLabel;
             EntityTypeID = source.EntityTypeID;
             SnapFullLengthTCtoLowestStep = source.SnapFullLengthTCtoLowestStep;
+            TypeDescription = new TrussTypeDescription(source.TypeDescription);
+            HzJustification = source.HzJustification;
         }
+
+        /// <summary>
+        /// The truss's entity type and how it was built (a girder, a deep beam).
+        /// </summary>
+        public TrussTypeDescription TypeDescription { get; set; } = new TrussTypeDescription();
+
+        public bool Girder
+        {
+            get { return TypeDescription.IsGirder(); }
+        }
+
+        /// <summary>
+        /// The side of its reference line the truss lies on in plan.
+        /// </summary>
+        public Daldaren.Member.MemberFixedSide HzJustification { get; set; }
 
         public float TopChordDepth { get; set; }
 

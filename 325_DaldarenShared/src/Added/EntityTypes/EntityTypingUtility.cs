@@ -189,5 +189,17 @@ namespace Daldaren.Shared
             }
             return string.Empty;
         }
+
+        /// <summary>
+        /// The floor entity type a legacy type name stands for, as the catalogue translates it; a
+        /// girder keeps the girder type of that name where the catalogue has one.
+        /// </summary>
+        public static EntityType MapLegacyTypeToDefinedType(string legacyTypeName, bool girder)
+        {
+            EntityTypeResults results;
+            EntityTypeManager catalogue = Catalogue;
+            EntityType girderType = girder ? catalogue.GetEntityType(EntityTypeUsageCategory.Floor, legacyTypeName + " Girder") : null;
+            return girderType ?? catalogue.GetEntityType(catalogue.FindIdForLegacyTrussName(EntityTypeUsageCategory.Floor, legacyTypeName, out results));
+        }
     }
 }
