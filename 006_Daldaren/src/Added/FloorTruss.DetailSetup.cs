@@ -206,7 +206,7 @@ namespace Daldaren.Entity
         /// The part's rules on the new details: one strongback detail a strongback, flush ends
         /// against other end details, one end detail an end (a wide end bearing split); an end with
         /// no detail is a cantilever end; then the webs between the details, in order along the
-        /// truss. The truss's entities that are neither details nor kept infills are removed.
+        /// truss.
         /// </summary>
         private List<IFloorTrussDetail> ValidateTrussDetails(List<IFloorTrussDetail> trussDetails, List<IConnection> connections,
             out List<IEntity> entitiesToRemove, out List<LormeNix.Geometry.Polygon2D> newInfillPolygons, IEnumerable<IBearing> associatedBearings)
@@ -232,9 +232,13 @@ namespace Daldaren.Entity
             details.AddRange(CreateWebDetails(details, new List<IFloorTrussDetail>(), refSeg, webProps, Properties.TrussDepth, connections, associatedBearings));
             details.Sort(sorter);
 
-            // No rule of the part lays an infill over a floor truss's details.
+            // No rule of the part lays an infill over a floor truss's details: an infill the truss
+            // holds that no new outline matches is removed.
             newInfillPolygons = new List<LormeNix.Geometry.Polygon2D>();
-            entitiesToRemove = new List<IEntity>();
+            var outlines = newInfillPolygons;
+            entitiesToRemove = InternalEntities.OfType<IInfill>()
+                .Where(infill => !outlines.Any(outline => InfillsOverlapSameArea(outline, infill.Boundary)))
+                .OfType<IEntity>().ToList();
             return details;
         }
 
