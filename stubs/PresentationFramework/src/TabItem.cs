@@ -1,0 +1,17 @@
+// Stand-in for System.Windows.Controls.TabItem and System.Windows.Markup.IStyleConnector of WPF's
+// PresentationFramework (Mono has no WPF): the types alone, so that the admin tabs that Management's
+// lite list names by type (part 135's ManagementLiteHelper) load. No tab is shown under Mono.
+namespace System.Windows.Controls
+{
+	public class TabItem
+	{
+	}
+}
+
+namespace System.Windows.Markup
+{
+	public interface IStyleConnector
+	{
+		void Connect(int connectionId, object target);
+	}
+}
