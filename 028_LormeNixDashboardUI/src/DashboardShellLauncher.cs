@@ -71,7 +71,7 @@ namespace LormeNix.Dashboard.UI
 			ribbonRegion.Add(homeTab);
 			// The tab order in the ribbon follows the order of these adds: home, reports, then
 			// actions.
-			ReportingTabViewModel.CreateAndAttachReportingTab(shell, ribbonRegion, container, ShellNames.DashboardShell);
+			ReportingTabViewModel.CreateAndAttachReportingTab((Window)shell, ribbonRegion, container, ShellNames.DashboardShell);
 			LormeNix.Management.Common.UI.Ribbons.Actions.ActionsTab actionsTab = container.Resolve<LormeNix.Management.Common.UI.Ribbons.Actions.ActionsTab>();
 			ribbonRegion.Add(actionsTab);
 			GadgetDockSiteView gadgetDockSite = container.Resolve<GadgetDockSiteView>();

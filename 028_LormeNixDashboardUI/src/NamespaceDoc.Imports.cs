@@ -17,7 +17,6 @@ namespace LormeNix.Foundation.UI.ViewModels { internal static class ImportedName
 namespace LormeNix.Foundation.UI.ViewModels.ItemViewModel { internal static class ImportedNamespace { } }
 namespace LormeNix.Foundation.UI.ViewModels.PropertyPage { internal static class ImportedNamespace { } }
 namespace LormeNix.Foundation.Utilities.Container { internal static class ImportedNamespace { } }
-namespace LormeNix.Infrastructure.AuditTracking.UI { internal static class ImportedNamespace { } }
 namespace LormeNix.Infrastructure.BusinessEntities.Settings { internal static class ImportedNamespace { } }
 namespace LormeNix.Infrastructure.SecurityFramework.Settings { internal static class ImportedNamespace { } }
 namespace LormeNix.Management.Common.UI.Controller { internal static class ImportedNamespace { } }

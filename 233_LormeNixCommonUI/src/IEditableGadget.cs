@@ -11,7 +11,7 @@ namespace LormeNix.Common.UI
         DataTable DataSourceView { get; }
 
         /// <summary>True while edits are waiting to be saved.</summary>
-        bool HasChanges { get; }
+        bool HasChanges { get; set; }
 
         /// <summary>Whether the cell of the column in the row may be edited; with checkArchivedStatus the row's archived owner also refuses it.</summary>
         bool CanEditCell(DataColumn column, DataRow row, bool checkArchivedStatus = false);

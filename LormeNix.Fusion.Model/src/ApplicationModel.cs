@@ -7,6 +7,7 @@ using LormeNix.Administration.BusinessEntities.UserManagement;
 using LormeNix.Common;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.ContactInformation;
+using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Common.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Infrastructure.LogonComponent;
@@ -69,6 +70,11 @@ namespace LormeNix.Fusion.Model
         public static ObservableCollection<Country> Countries { get; } = new ObservableCollection<Country>();
 
         /// <summary>
+        /// The queries (gadgets) loaded for the signed-in user, which the dashboard's toolbox lists.
+        /// </summary>
+        public static ObservableCollection<QueryModel> AvailableQueries { get; } = new ObservableCollection<QueryModel>();
+
+        /// <summary>
         /// The assembly work stations offered to the labour cost conditions (an empty choice first).
         /// </summary>
         public static ObservableCollection<IdValuePair> AssemblyWorkStationsNames { get; } = new ObservableCollection<IdValuePair>();
@@ -92,6 +98,7 @@ namespace LormeNix.Fusion.Model
             { typeof(LaborWorkType).FullName, LaborWorkTypes },
             { typeof(ApplicationSelectionListCategory).FullName, SelectionListCategories },
             { typeof(Country).FullName, Countries },
+            { typeof(QueryModel).FullName, AvailableQueries },
         });
 
         public override T GetModelInterface<T>()

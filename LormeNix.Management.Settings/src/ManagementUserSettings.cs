@@ -74,5 +74,9 @@ namespace LormeNix.Management.Settings
 
         [XmlElement]
         public bool AddMaterialUseAlternateLengthCostingStandardInputSetting { get; set; }
+
+        // The dashboard's quick access toolbar (part 028).
+        [XmlElement]
+        public string DashboardQuickAccessToolbar { get; set; }
     }
 }

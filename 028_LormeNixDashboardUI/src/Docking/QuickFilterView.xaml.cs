@@ -53,9 +53,9 @@ public class QuickFilterTemplateSelector : DataTemplateSelector
         {
             template = LookupValueComboBoxCellTemplate;
         }
-        else if (property.TryGetDynamicMetadata("DataType", ref dataType))
+        else if (property.TryGetDynamicMetadata("DataType", out dataType))
         {
-            if (dataType == DataType.Percent)
+            if (dataType == DataType.Percentage)
             { 
                 template = PercentValueTextBoxCellTemplate; 
             }
@@ -63,7 +63,7 @@ public class QuickFilterTemplateSelector : DataTemplateSelector
             {
                 // Other dynamic types, Date and DateTime included, keep the generic text box
                 // rather than the date editor.
-                if (dataType == DataType.Distance)
+                if (dataType == DataType.Length)
                     template = LengthValueTextBoxCellTemplate;	
                 else if (dataType == DataType.Date || dataType == DataType.DateTime )
                     template = GenericValueTextBoxCellTemplate;               

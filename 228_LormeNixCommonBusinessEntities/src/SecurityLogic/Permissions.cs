@@ -17,7 +17,9 @@ namespace LormeNix.Common.BusinessEntities.SecurityLogic
       CustomQueryPublic,
       CustomQueryPrivate,
       CustomQueryPublicSearch,
-      CustomQueryRefreshRate
+      CustomQueryRefreshRate,
+      // The common permission whose read lets a user list the system gadgets (part 028), appended.
+      CommonPermission_Common
    }
 
    /// <summary>

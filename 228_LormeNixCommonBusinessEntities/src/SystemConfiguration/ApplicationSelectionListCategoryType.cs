@@ -299,6 +299,9 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       AdminScheduledDate = ScheduledDate,
       ShippingArea = SalesDeliveryAreaType,
       ProjectType = ProjectCategory,
-      StandardNoteCategory = NoteCategory
+      StandardNoteCategory = NoteCategory,
+      WorkAssignment_Type = AssignmentType,
+      WorkAssignment_Priority = AssignmentPriority,
+      WorkAssignment_Status = AssignmentStatus
    }
 }

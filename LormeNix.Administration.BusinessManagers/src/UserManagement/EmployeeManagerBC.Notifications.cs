@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LormeNix.Administration.BusinessEntities.TrackingPoints;
 using LormeNix.Administration.BusinessEntities.UserManagement;
 using LormeNix.Administration.DataAccess.UserManagement;
 using LormeNix.Common.BusinessEntities.WorkAssignments;
@@ -39,6 +40,29 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
         public void DeleteSingleAuditNotification(Guid auditHistoryRecordsId, Guid userId)
         {
             ((EmployeeDAC)DAC).DeleteSingleAuditNotification(auditHistoryRecordsId, userId);
+        }
+
+        /// <summary>The audit records sent to an employee.</summary>
+        public IEnumerable<AuditNotification> GetUserAuditHistoryRecordsByEmployeesId(Guid employeesId)
+        {
+            return ((EmployeeDAC)DAC).GetUserAuditHistoryRecordsByEmployeesId(employeesId);
+        }
+
+        public void DeleteManyAuditNotifications(IEnumerable<Guid> auditHistoryRecordIds, Guid userId)
+        {
+            ((EmployeeDAC)DAC).DeleteManyAuditNotifications(auditHistoryRecordIds, userId);
+        }
+
+        /// <summary>Marks the notifications as seen and fills in their history records.</summary>
+        public void RealizeAuditNotifications(IEnumerable<AuditNotification> auditNotifications)
+        {
+            ((EmployeeDAC)DAC).RealizeAuditNotifications(auditNotifications);
+        }
+
+        /// <summary>The id of the object an audited change is about, by its database id and type.</summary>
+        public Guid? GetAuditNotificationAssociatedObjectIdByDatabaseId(long databaseId, BusinessObjectType ownerType)
+        {
+            return ((EmployeeDAC)DAC).GetAuditNotificationAssociatedObjectIdByDatabaseId(databaseId, ownerType);
         }
     }
 }

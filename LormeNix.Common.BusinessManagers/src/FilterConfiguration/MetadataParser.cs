@@ -283,9 +283,9 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// <summary>
         /// Checks a packet's filters: each names a business property, the parentheses match, every
         /// filter but the last is joined to the next by an operand and the last is not. A fault
-        /// is refused with an <see cref="InvalidSyntaxException"/>.
+        /// is refused with an <see cref="InvalidSyntaxException"/>; a packet that passes gives true.
         /// </summary>
-        public static void IsValidPacket(IConditionsPacket packet)
+        public static bool IsValidPacket(IConditionsPacket packet)
         {
             if (packet == null)
             {
@@ -324,6 +324,8 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             {
                 throw new InvalidSyntaxException(Resource.InvalidSyntax_OpenCloseParenthesisNotCorrectInWhere);
             }
+
+            return true;
         }
 
         /// <summary>

@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
+using LormeNix.Common.BusinessLogic.FilterConfiguration;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 
@@ -16,6 +18,25 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         protected override bool Realize(UserSelectedGadget entity)
         {
             return true;
+        }
+
+        /// <summary>The gadgets a user placed on his dashboard.</summary>
+        public IList<UserSelectedGadget> GetAllByUser(Guid userId)
+        {
+            var gadgets = (IEnumerable)TransactionManager.DefaultInstance.ExecuteCustomFunction(
+                UserSelectedGadgetBC.CustomFunction.GetAllGadgetsByUserId, typeof(UserSelectedGadget), userId);
+            return gadgets == null ? new List<UserSelectedGadget>() : gadgets.Cast<UserSelectedGadget>().ToList();
+        }
+
+        /// <summary>
+        /// Whether other users than the given one have the gadget's query on their dashboards (the
+        /// server leaves the given user's own gadgets out, so those he has open do not count).
+        /// </summary>
+        public bool GetGadgetInUse(QueryModel gadget, IEnumerable<UserSelectedGadget> userSelectedGadgets, Guid userId)
+        {
+            var inUse = (Guid[])TransactionManager.DefaultInstance.ExecuteCustomFunction(
+                UserSelectedGadgetBC.CustomFunction.GetInUsePublicGadget, typeof(UserSelectedGadget), userId, new[] { gadget.Id });
+            return inUse != null && inUse.Contains(gadget.Id);
         }
 
         /// <summary>

@@ -56,6 +56,22 @@ namespace LormeNix.Common.BusinessManagers.WorkAssignments
             TransactionManager.DefaultInstance.ExecuteCustomFunction(WorkAssignmentBC.CustomFunction.InsertWorkAssignmentNotifications, typeof(WorkAssignment), workAssignmentDbId, userIds);
         }
 
+        public IEnumerable<WorkAssignmentNotification> GetWorkAssignmentNotificationsByUsersId(Guid userId)
+        {
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<IEnumerable<WorkAssignmentNotification>, WorkAssignment>(WorkAssignmentBC.CustomFunction.GetWorkAssignmentNotificationsByUsersId, userId);
+        }
+
+        public void DeleteManyWorkAssignmentNotifications(IEnumerable<long> workAssignmentDbIds, Guid userId, bool isDiscussion)
+        {
+            TransactionManager.DefaultInstance.ExecuteCustomFunction(WorkAssignmentBC.CustomFunction.DeleteManyWorkAssignmentNotifications, typeof(WorkAssignment), workAssignmentDbIds, userId, isDiscussion);
+        }
+
+        /// <summary>Marks the notifications as seen.</summary>
+        public void RealizeWorkAssignmentNotifications(IEnumerable<WorkAssignmentNotification> notifications)
+        {
+            TransactionManager.DefaultInstance.ExecuteCustomFunction(WorkAssignmentBC.CustomFunction.RealizeWorkAssignmentNotifications, typeof(WorkAssignment), notifications);
+        }
+
         public void DeleteSingleWorkAssignmentNotification(long workAssignmentDbId, Guid userId, bool isDiscussion)
         {
             TransactionManager.DefaultInstance.ExecuteCustomFunction(WorkAssignmentBC.CustomFunction.DeleteSingleWorkAssignmentNotification, typeof(WorkAssignment), workAssignmentDbId, userId, isDiscussion);

@@ -17,7 +17,7 @@ using ActiproSoftware.Windows.Serialization;
 
 namespace ActiproSoftware.Windows.Controls.Docking
 {
-    public class DocumentWindow : DockingWindow
+    public partial class DocumentWindow : DockingWindow
     {
         /// <summary>Where the window stands when documents are shown as standard MDI windows.</summary>
         public Rect StandardMdiBounds { get; set; } = new Rect(0, 0, double.NaN, double.NaN);

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 
 namespace ActiproSoftware.Windows.Controls.Docking
 {
-    public class DockingWindow : ContentControl
+    public partial class DockingWindow : ContentControl
     {
         /// <summary>The text of the window's title bar and tab.</summary>
         public string Title { get; set; }

@@ -8,9 +8,6 @@ namespace ActiproSoftware.Windows.Controls.Docking
 {
     public partial class ToolWindow
     {
-        /// <summary>The dock site whose ToolWindows hold the window.</summary>
-        public DockSite DockSite { get; internal set; }
-
         /// <summary>Whether the window is open (shown in its dock site).</summary>
         public bool IsOpen { get; private set; }
 
@@ -49,6 +46,7 @@ namespace ActiproSoftware.Windows.Controls.Docking
         public DockSite()
         {
             ToolWindows.CollectionChanged += OnToolWindowsChanged;
+            DocumentWindows.CollectionChanged += OnDocumentWindowsChanged;
         }
 
         /// <summary>Raised after docking windows of the site open.</summary>

@@ -66,11 +66,20 @@ namespace ActiproSoftware.Windows.Controls.Docking
                 element = element is Visual ? VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
             }
 
-            if (element is DockingWindow window && window != _activeWindow)
+            if (element is DockingWindow window)
             {
-                _activeWindow = window;
-                OnWindowActivated(new DockingWindowEventArgs(WindowActivatedEvent, window));
+                SetActiveWindow(window);
             }
+        }
+
+        /// <summary>Makes the window the active one: WindowDeactivated for the one before, then WindowActivated.</summary>
+        internal void SetActiveWindow(DockingWindow window)
+        {
+            if (window == _activeWindow) return;
+            var previous = _activeWindow;
+            _activeWindow = window;
+            if (previous != null) RaiseEvent(new DockingWindowEventArgs(WindowDeactivatedEvent, previous));
+            OnWindowActivated(new DockingWindowEventArgs(WindowActivatedEvent, window));
         }
     }
 }

@@ -13,6 +13,8 @@ namespace LormeNix.Management.Common.UI.Ribbons.Actions
 		// The clipboard and delete actions, which the admin shell (part 135) excludes, appended.
 		Copy,
 		Paste,
-		Delete
+		Delete,
+		// Enabling transmitted items, which the dashboard shell (part 028) excludes, appended.
+		EnableTransmitted
 	}
 }
