@@ -4,6 +4,7 @@ using Daldaren.LocalizedStrings;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using LormeNix.ModeledTruss;
 
 namespace Daldaren.EntityManager
 {

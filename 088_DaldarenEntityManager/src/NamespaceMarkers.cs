@@ -136,3 +136,6 @@ namespace ServiceManager { internal static class NamespaceMarker { } }
 namespace Daldaren.EntityAutoFrame { internal static class NamespaceMarker { } }
 namespace Daldaren.Entity.AutoFrame { internal static class NamespaceMarker { } }
 namespace EntityAutoFrame.FramedTrussStateManagement { internal static class NamespaceMarker { } }
+// Static classes that files import with "using static" and whose members they use none of.
+namespace Daldaren.Autoframe { internal static class Helper_AreaIntersections { } }
+namespace LormeNix.GI.Platform.Schemes.Interface { internal static class Common { } }

@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Drawing;
+using Daldaren.Entity;
 using Daldaren.Geometry;
 
 namespace Daldaren.Autoframe
@@ -8,16 +11,199 @@ namespace Daldaren.Autoframe
     /// and hand it on.
     /// </summary>
     [Serializable]
-    public class Roofscape
+    public class Roofscape : IContainRoofscapeImages
     {
+        /// <summary>
+        /// The roofscape's named entities (the recognizer's entities it takes up) and its variables.
+        /// </summary>
+        public RoofscapeEntityCollection Entities { get; } = new RoofscapeEntityCollection();
+
+        public CommonVariableCollection Variables { get; } = new CommonVariableCollection();
+
+        public ArrayList ImageObjects { get; } = new ArrayList();
+
+        public LineEndPoint ImageDepthPoint { get; set; }
+
+        public RoofLine ImagePerspectiveLine { get; set; }
+
+        public RectangleF ImageViewRectangle { get; set; }
+
+        public TrussSetGeometricLineCollection ImageRoofLines { get; } = new TrussSetGeometricLineCollection();
     }
 
     /// <summary>
     /// The recognizer that found a roofscape from the roof lines. The entities only hold and hand it on.
     /// </summary>
     [Serializable]
-    public class RoofscapeRecognizer
+    public class RoofscapeRecognizer : IContainRoofscapeImages
     {
+        /// <summary>
+        /// The lines the recognizer looks for (by name and kind), its variables and the rules the lines
+        /// found must keep.
+        /// </summary>
+        public RoofscapeRecognizerEntityCollection Entities { get; } = new RoofscapeRecognizerEntityCollection();
+
+        public CommonVariableCollection Variables { get; } = new CommonVariableCollection();
+
+        public CommonRuleCollection Rules { get; } = new CommonRuleCollection();
+
+        public ArrayList ImageObjects { get; } = new ArrayList();
+
+        public LineEndPoint ImageDepthPoint { get; set; }
+
+        public RoofLine ImagePerspectiveLine { get; set; }
+
+        public RectangleF ImageViewRectangle { get; set; }
+
+        public TrussSetGeometricLineCollection ImageRoofLines { get; } = new TrussSetGeometricLineCollection();
+    }
+
+    /// <summary>
+    /// What a roofscape or recognizer shows in its preview image: the objects its names resolve to, the
+    /// point and line the image is seen from, the rectangle shown and the roof lines.
+    /// </summary>
+    public interface IContainRoofscapeImages
+    {
+        ArrayList ImageObjects { get; }
+
+        LineEndPoint ImageDepthPoint { get; set; }
+
+        RoofLine ImagePerspectiveLine { get; set; }
+
+        RectangleF ImageViewRectangle { get; set; }
+
+        TrussSetGeometricLineCollection ImageRoofLines { get; }
+    }
+
+    /// <summary>
+    /// The kinds of line a recognizer entity stands for. A roof line's kind is matched to them by number
+    /// (part 088: "(int)line.LineType == (int)entity.EntityType").
+    /// </summary>
+    public enum TrussEntityType
+    {
+        Vertex,
+        Line,
+        ConvexVertical,
+        ExplicitHorizontal,
+        ConcaveSloped,
+        EveEdge,
+        FlatRoof
+    }
+
+    /// <summary>
+    /// A line a recognizer looks for: its name in the rules ("v1"), the name shown, its kind, and whether
+    /// a line it found may be taken again by the auto-frame.
+    /// </summary>
+    [Serializable]
+    public class RoofscapeRecognizerEntity
+    {
+        public RoofscapeRecognizerEntityProperties Properties { get; set; } = new RoofscapeRecognizerEntityProperties();
+    }
+
+    [Serializable]
+    public class RoofscapeRecognizerEntityProperties
+    {
+        public string Name { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public TrussEntityType EntityType { get; set; }
+
+        public bool ReuseInAutoframe { get; set; }
+    }
+
+    /// <summary>
+    /// A recognizer's entities by name (names match whatever their case).
+    /// </summary>
+    [Serializable]
+    public class RoofscapeRecognizerEntityCollection : CollectionBase
+    {
+        public RoofscapeRecognizerEntity this[int index]
+        {
+            get { return (RoofscapeRecognizerEntity)List[index]; }
+        }
+
+        public int Add(RoofscapeRecognizerEntity entity)
+        {
+            return List.Add(entity);
+        }
+
+        /// <summary>
+        /// The entity of the name, or null.
+        /// </summary>
+        public RoofscapeRecognizerEntity Find(string name)
+        {
+            foreach (RoofscapeRecognizerEntity entity in List)
+            {
+                if (string.Equals(entity.Properties.Name, name, StringComparison.OrdinalIgnoreCase))
+                    return entity;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The number of entities of the kind.
+        /// </summary>
+        public int TypeCount(TrussEntityType type)
+        {
+            return EntityNamesByType(type).Length;
+        }
+
+        /// <summary>
+        /// The names of the entities of the kind, in order.
+        /// </summary>
+        public string[] EntityNamesByType(TrussEntityType type)
+        {
+            ArrayList names = new ArrayList();
+            foreach (RoofscapeRecognizerEntity entity in List)
+            {
+                if (entity.Properties.EntityType == type)
+                    names.Add(entity.Properties.Name);
+            }
+            return (string[])names.ToArray(typeof(string));
+        }
+
+        /// <summary>
+        /// The first name of an entity of the kind that is not among those given out already, or null.
+        /// </summary>
+        public string GetUniqueNameByType(ArrayList usedNames, TrussEntityType type)
+        {
+            foreach (string name in EntityNamesByType(type))
+            {
+                if (!usedNames.Contains(name))
+                    return name;
+            }
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// An entity of a roofscape: the name of the recognizer entity it stands for.
+    /// </summary>
+    [Serializable]
+    public class RoofscapeEntity
+    {
+        public RoofscapeEntityProperties Properties { get; set; } = new RoofscapeEntityProperties();
+    }
+
+    [Serializable]
+    public class RoofscapeEntityProperties
+    {
+        public string Name { get; set; }
+    }
+
+    [Serializable]
+    public class RoofscapeEntityCollection : CollectionBase
+    {
+        public RoofscapeEntity this[int index]
+        {
+            get { return (RoofscapeEntity)List[index]; }
+        }
+
+        public int Add(RoofscapeEntity entity)
+        {
+            return List.Add(entity);
+        }
     }
 
     /// <summary>

@@ -13,8 +13,15 @@ namespace Daldaren.Shared.DisplayProperties
     /// the fascia members' extension). Only the settings part 004 reads so far; part 088 adds its own.
     /// </summary>
     [Serializable]
-    public class OutlookerFramingProperties
+    public class OutlookerFramingProperties : LormeNix.DisplayProperties.PropertiesBase
     {
+        /// <summary>
+        /// The settings start as their fields' defaults (the property grid's base asks for this).
+        /// </summary>
+        public override void InitializeDefaultValues()
+        {
+        }
+
         public OutlookerFramingProperties()
         {
         }

@@ -28,5 +28,12 @@ namespace LormeNix.ModeledTruss
 		NoBraceUpper,
 		Slider,
 		TopChord,
+		// The ledgers part 088's gable end bracing fabricator and label generator read: one ledger, one
+		// on either side or both, or one at the bottom.
+		Ledger,
+		LedgerLeft,
+		LedgerRight,
+		LedgerBottom,
+		LedgerLeftAndLedgerRight,
 	}
 }

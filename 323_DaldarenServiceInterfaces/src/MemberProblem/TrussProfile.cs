@@ -159,7 +159,7 @@ namespace Daldaren.ServiceInterfaces.Accessory
     /// </summary>
     public interface IRoofAccessoryContainerEntity
     {
-        IRoofAccessoryContainerProperties Properties { get; }
+        IRoofAccessoryContainerProperties Properties { get; set; }
     }
 
     /// <summary>

@@ -44,6 +44,10 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     public enum ElevationReferenceStyles
     {
+        // Part 088's framing sets: from a plane, from the linked entity, or from the knee wall.
+        Plane,
+        Entity,
+        KneeWall
     }
 
     /// <summary>

@@ -4865,6 +4865,10 @@ namespace Daldaren.LocalizedStrings
 			nam21835_FloorTruss,
 			nam21836_FloorDeapBeam,
 			ghi_FloorTruss_TextDetailName_Norm,
+			// Part 088: the gable end bracing's label and its lower and upper ledgers.
+			STRID_GABLE_BRACING_LBL,
+			STRID_LOWER,
+			STRID_UPPER,
 		}
 	}
 }

@@ -39,7 +39,9 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         OVER,
         // A beam's section (part 307): centered, or placed by the user.
         Center,
-        Custom
+        Custom,
+        // Part 088's framing sets: the justification left as the member has it.
+        NoChange
     }
 
     /// <summary>
@@ -55,7 +57,10 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         Custom,
         // A CAD profile's justification (part 193): centered, or at the far limit.
         Center,
-        LimitPosition2
+        LimitPosition2,
+        // Part 088's framing sets: on the positive (top) or negative (bottom) side of the reference.
+        Positive,
+        Negative
     }
 
     /// <summary>
