@@ -7,6 +7,7 @@ using Daldaren.Members;
 using Daldaren.Settings;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using ObjectJustification = Daldaren.Shared.DisplayProperties.ObjectJustification;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Utilities;
 using Daldaren.Security;
