@@ -20,6 +20,7 @@ using Daldaren.EntityManager.Assistant.InteractiveSelection;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     public class AutoFrameHelper
     {
         /// <summary>

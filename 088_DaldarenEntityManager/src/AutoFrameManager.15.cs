@@ -36,6 +36,7 @@ using LormeNix.GI.Platform.GraphicalInteractions;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
   /// <summary>
   /// Summary description for AutoFrameManager.
   /// </summary>

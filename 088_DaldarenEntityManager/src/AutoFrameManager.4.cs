@@ -38,6 +38,7 @@ using Daldaren.EntityAutoFrame;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
 	public partial class AutoFrameManager :
 			EntityManagerBase,
 			IManageSimpleModify,

@@ -21,6 +21,7 @@ using static Daldaren.Shared.DisplayProperties.TrussSetupProperties;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     public partial class AutoFrameManager : EntityManagerBase, ServiceInterfaces.IManageSimpleModify, ICanOverrideCommandState,
         IManageLabels, ServiceInterfaces.DependencyTracking.IManageDependOnOthers, IManageSmartMove, IManageModify, IManageAdjustRoofMember,
         IManagePropertyActions, IManageCustomSelectionFilters, IManageSelectionFilters, IManageRecognizeRoofscapes,

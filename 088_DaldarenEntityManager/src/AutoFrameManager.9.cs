@@ -49,6 +49,7 @@ using Daldaren.ExpressionParsing;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     #region AutoFrame Manager
 
     /// <summary>

@@ -16,6 +16,7 @@ using Point3DArray = Daldaren.Geometry.Point3DArray;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     /// <summary>
     /// A command that takes the user through the process of inputting Valley Blocks.
     /// </summary>

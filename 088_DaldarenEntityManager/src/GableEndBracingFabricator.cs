@@ -13,6 +13,7 @@ using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
   /// <summary>
   /// Builds the runners and diagonal braces for one gable truss from its ledgers and the gable end
   /// bracing properties. All state is refilled on each FabricateBracing call.

@@ -17,6 +17,7 @@ using System.Collections.Generic;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     /// <summary>
     /// Builds the framing for a cantilevered gable end: an optional ledger plate on the gable
     /// truss, up to two outer support members on the backspan bearings, and intermediate members

@@ -26,6 +26,7 @@ using System.Linq;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     internal class InputFlatRoofTrussesCommand : BaseCommand
     {
         #region Data Members

@@ -10,6 +10,7 @@ using Daldaren.LocalizedStrings;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     /// <summary>
     /// Picks a plane line and then a supporting member, and builds outlooker framing between them.
     /// Cantilevered sets pick the base line of a vertical gable plane. Other set types pick an

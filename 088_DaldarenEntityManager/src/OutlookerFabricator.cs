@@ -15,6 +15,7 @@ using Daldaren.Shared;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     /// <summary>
     /// Performs all the fabrication required for an outlooker set.
     /// </summary>

@@ -68,7 +68,7 @@ namespace Daldaren.Autoframe
     /// makes is shown in the model only.
     /// </summary>
     [Serializable]
-    public class FramingTemplateEntityProperties
+    public partial class FramingTemplateEntityProperties
     {
         public FramingTemplateEntityProperties()
         {
@@ -79,6 +79,7 @@ namespace Daldaren.Autoframe
             Name = source.Name;
             Type = source.Type;
             ModelOnly = source.ModelOnly;
+            CopySettings(source);
         }
 
         public string Name { get; set; }
