@@ -1,6 +1,7 @@
 using System;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Accessory;
 
 namespace Daldaren.Shared.DisplayProperties
 {
@@ -41,12 +42,157 @@ namespace Daldaren.Shared.DisplayProperties
             RakeFasciaMaterial = source.RakeFasciaMaterial;
             FasciaMemberExtension = source.FasciaMemberExtension;
             InfillBlockingRunDirection = source.InfillBlockingRunDirection;
+            AutoCalculateBackSpan = source.AutoCalculateBackSpan;
+            NumberOfBackspanTrusses = source.NumberOfBackspanTrusses;
+            BlockingMaterial = source.BlockingMaterial;
+            OutriggerMaterial = source.OutriggerMaterial;
+            VergeOverhangMaterial = source.VergeOverhangMaterial;
+            EaveFasciaMaterial = source.EaveFasciaMaterial;
+            EaveFasciaAnalysisInfo = source.EaveFasciaAnalysisInfo;
+            RakeFasciaAnalysisInfo = source.RakeFasciaAnalysisInfo;
+            RakeFasciaJustification = source.RakeFasciaJustification;
+            FasciaTrimToMembers = source.FasciaTrimToMembers;
+            LengthOverrideFacsia = source.LengthOverrideFacsia;
+            IncludeMaterials = source.IncludeMaterials;
+            CantileverBattenInfillType = source.CantileverBattenInfillType;
+            OutriggerBattenInfillType = source.OutriggerBattenInfillType;
+            IncludeEaveOverhangInfill = source.IncludeEaveOverhangInfill;
+            EaveOverhangInfillOffset = source.EaveOverhangInfillOffset;
+            IncludeOutriggerBlocking = source.IncludeOutriggerBlocking;
+            IncludeOverhangHeelBlocking = source.IncludeOverhangHeelBlocking;
+            ExtendHeelMemberToBackspanMember = source.ExtendHeelMemberToBackspanMember;
+            HeelMemberJustification = source.HeelMemberJustification;
+            FirstInfillMbrDist = source.FirstInfillMbrDist;
+            FirstInfillPly = source.FirstInfillPly;
+            InfillPly = source.InfillPly;
+            InfillHeelOffset = source.InfillHeelOffset;
+            InfillHighHeelOffset = source.InfillHighHeelOffset;
+            InfillRidgeOffset = source.InfillRidgeOffset;
+            InfillMemberExtension = source.InfillMemberExtension;
+            InfillSpacing = source.InfillSpacing;
+            InfillOrientation = source.InfillOrientation;
+            InfillSpacingOrientation = source.InfillSpacingOrientation;
+            InfillStartLocation = source.InfillStartLocation;
+            StackedTopChord = source.StackedTopChord;
+            ParapetMaterialProperties = source.ParapetMaterialProperties;
+            ParapetLeftEndOffset = source.ParapetLeftEndOffset;
+            ParapetRightEndOffset = source.ParapetRightEndOffset;
+            ParapetVerticalMemberHeight = source.ParapetVerticalMemberHeight;
+            ParapetVerticalMemberDropHeight = source.ParapetVerticalMemberDropHeight;
         }
+
+        /// <summary>
+        /// How the heel member sits against the heel: flush with its bottom, or short of it.
+        /// </summary>
+        public enum HeelMemberAlignment
+        {
+            Flushbottom,
+            Shortbottom
+        }
+
 
         /// <summary>
         /// Which way the set's infill blocking runs (part 088's outlooker fabricator).
         /// </summary>
         public OutlookerInfillBlockingRunDirection InfillBlockingRunDirection { get; set; }
+
+        /// <summary>
+        /// Whether the number of back span trusses is worked out from the overhang.
+        /// </summary>
+        public bool AutoCalculateBackSpan { get; set; }
+
+        /// <summary>
+        /// The trusses behind the overhang the outlookers run back over.
+        /// </summary>
+        public int NumberOfBackspanTrusses { get; set; }
+
+        /// <summary>
+        /// The material of the blocking between outlookers.
+        /// </summary>
+        public DesignMaterialSelection BlockingMaterial { get; set; }
+
+        public DesignMaterialSelection OutriggerMaterial { get; set; }
+
+        public DesignMaterialSelection VergeOverhangMaterial { get; set; }
+
+        public DesignMaterialSelection EaveFasciaMaterial { get; set; }
+
+        public MaterialAnalysisInfo EaveFasciaAnalysisInfo { get; set; }
+
+        public MaterialAnalysisInfo RakeFasciaAnalysisInfo { get; set; }
+
+        public FasciaJustification RakeFasciaJustification { get; set; }
+
+        /// <summary>
+        /// Whether the fascias are trimmed to the members, their length override, and whether materials are supplied.
+        /// </summary>
+        public bool FasciaTrimToMembers { get; set; }
+
+        public float LengthOverrideFacsia { get; set; }
+
+        public bool IncludeMaterials { get; set; }
+
+        public CantileverBattenInfillPlacement CantileverBattenInfillType { get; set; }
+
+        public OutriggerBattenInfillPlacement OutriggerBattenInfillType { get; set; }
+
+        /// <summary>
+        /// The infill members: which are made, their offsets from the heel, high heel and ridge, their extension, spacing, plies, orientation and where the run starts.
+        /// </summary>
+        public bool IncludeEaveOverhangInfill { get; set; }
+
+        public float EaveOverhangInfillOffset { get; set; }
+
+        public bool IncludeOutriggerBlocking { get; set; }
+
+        public bool IncludeOverhangHeelBlocking { get; set; }
+
+        public bool ExtendHeelMemberToBackspanMember { get; set; }
+
+        public HeelMemberAlignment HeelMemberJustification { get; set; }
+
+        /// <summary>
+        /// The distance of the first infill member (null: at the spacing).
+        /// </summary>
+        public float? FirstInfillMbrDist { get; set; }
+
+        public int FirstInfillPly { get; set; }
+
+        public int InfillPly { get; set; }
+
+        public float InfillHeelOffset { get; set; }
+
+        public float InfillHighHeelOffset { get; set; }
+
+        public float InfillRidgeOffset { get; set; }
+
+        public float InfillMemberExtension { get; set; }
+
+        public float InfillSpacing { get; set; }
+
+        public Orientation InfillOrientation { get; set; }
+
+        public RoofMemberSpacingOrientation InfillSpacingOrientation { get; set; }
+
+        public OutlookerInfillStartLocation InfillStartLocation { get; set; }
+
+        /// <summary>
+        /// How the outlooker trusses' top chords are stacked.
+        /// </summary>
+        public TrussStackedChord StackedTopChord { get; set; }
+
+        /// <summary>
+        /// The parapet: its members' materials, end offsets and vertical members' height and drop.
+        /// </summary>
+        public TrussTypeMaterialProperties ParapetMaterialProperties { get; set; }
+
+        public float ParapetLeftEndOffset { get; set; }
+
+        public float ParapetRightEndOffset { get; set; }
+
+        public float ParapetVerticalMemberHeight { get; set; }
+
+        public float ParapetVerticalMemberDropHeight { get; set; }
 
         public OutlookerSetType Type { get; set; }
 
@@ -89,5 +235,29 @@ namespace Daldaren.Shared.DisplayProperties
     {
         ParallelToMembers,
         PerpendicularToMembers
+    }
+
+    /// <summary>
+    /// Where the run of infill members starts: at the run end or at the rise end.
+    /// </summary>
+    public enum OutlookerInfillStartLocation
+    {
+        RunEnd,
+        RiseEnd
+    }
+
+    /// <summary>
+    /// Which way the battens of cantilever and outrigger infill run.
+    /// </summary>
+    public enum CantileverBattenInfillPlacement
+    {
+        BattensRunDirection,
+        BattensRiseDirection
+    }
+
+    public enum OutriggerBattenInfillPlacement
+    {
+        BattensRunDirection,
+        BattensRiseDirection
     }
 }

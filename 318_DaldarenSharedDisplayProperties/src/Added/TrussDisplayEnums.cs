@@ -103,6 +103,9 @@ namespace Daldaren.Shared.DisplayProperties
 		ExteriorTopChord,
 		InteriorTopChord,
 		BottomChord,
+		// Part 088's outlooker framing: outrigger outlookers, and two vertical members.
+		Outrigger,
+		TwoVertical,
 	}
 
 	/// <summary>
