@@ -23,6 +23,14 @@ namespace Daldaren.Utilities
         }
 
         /// <summary>
+        /// The indentation of a trace line at the level (one tab a level; none at 0 or below).
+        /// </summary>
+        public static string Indent(int level)
+        {
+            return level > 0 ? new string('\t', level) : string.Empty;
+        }
+
+        /// <summary>
         /// The folder that files of the kind go to (not created here).
         /// </summary>
         public static string GetPath(ContentType contentType)

@@ -71,7 +71,15 @@ namespace Daldaren.Shared
         Edit,
         // The job portal's navigation and text views (part 062).
         JobPortalNavView = 1 << 8,
-        JobPortalTxtView = 1 << 9
+        JobPortalTxtView = 1 << 9,
+        // Part 088's auto-frame menus: the main and quick command menus, the roofscape menu and its
+        // context menu, the truss menu and the second tab group.
+        Main,
+        QuickCommand,
+        Roofscape,
+        RoofscapeContextMenu,
+        Truss,
+        tabGroup2
     }
 
     /// <summary>
@@ -87,7 +95,13 @@ namespace Daldaren.Shared
         Detail,
         // The home tab's modify group and the copy-paste group (part 047).
         HomeModify,
-        CopyPaste
+        CopyPaste,
+        // Part 088's auto-frame toolbars.
+        AllBars = All,
+        RoofLayingBar = CopyPaste + 1,
+        TabGroup2,
+        TrussAssembly,
+        TrussFraming
     }
 
     public partial class Command

@@ -207,6 +207,22 @@ namespace Daldaren.Shared
         /// </summary>
         public int CommandAboutToStart { get; set; }
 
+        /// <summary>
+        /// The program's licence state as the handlers read it (part 088: whether the system trace is on).
+        /// </summary>
+        public static HandlerLicenseState License { get; } = new HandlerLicenseState();
+
+        public sealed class HandlerLicenseState
+        {
+            /// <summary>
+            /// Whether the system trace is on (the program's settings, as the security checker reads them).
+            /// </summary>
+            public bool IsSystemTrace
+            {
+                get { return Daldaren.Security.SecurityChecker.IsSystemTrace; }
+            }
+        }
+
         public virtual bool IsMyCommand(int commandID)
         {
             return false;

@@ -28,7 +28,17 @@ namespace Daldaren.Shared
             Cancelled,
             EXIT,
             // Part 295: the step did nothing (its work ran when it was asked for).
-            NotProcessed
+            NotProcessed,
+        // Part 088's names: the step finished, or completed the command; the next step; the command
+        // cycles; data was entered; the command stalled; not known.
+        COMPLETED = Complete,
+        Finished = Complete,
+        StepComplete = NotProcessed + 1,
+        NextStep,
+        Cycle,
+        DataEntered,
+        STALLED,
+        Unknown
         }
 
         /// <summary>

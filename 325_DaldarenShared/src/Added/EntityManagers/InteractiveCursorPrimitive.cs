@@ -102,7 +102,13 @@ namespace Daldaren.Shared.DrawingPrimitives
             Wait,
             No,
             CUSTOM,
-            Busy = Wait
+            Busy = Wait,
+        // Part 088's names: the plain cursor, the busy ones, and no hardware cursor (the view draws it).
+        None = Default,
+        STANDARD = Default,
+        BusyWait = Wait,
+        Working = Wait,
+        NoHardwareCursor = CUSTOM + 1
         }
 
         /// <summary>
