@@ -23,9 +23,10 @@ namespace Daldaren.Utilities
         }
 
         /// <summary>
-        /// The indentation of a trace line at the level (one tab a level; none at 0 or below).
+        /// The indentation of a trace line at the level (one tab a level; none at 0 or below; one when
+        /// no level is given).
         /// </summary>
-        public static string Indent(int level)
+        public static string Indent(int level = 1)
         {
             return level > 0 ? new string('\t', level) : string.Empty;
         }

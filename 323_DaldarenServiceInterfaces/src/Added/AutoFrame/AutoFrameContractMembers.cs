@@ -158,12 +158,36 @@ namespace Daldaren.Entity
         HipValley,
         IndividualPlaneInternalRafter,
         // The edge of a plane set on top of another roof, where part 004's eave fascia stops.
-        SETTOPROOF
+        SETTOPROOF,
+        // Part 088's auto-frame: the overhangs (horizontal, raked, vertical, inclined), the fascia,
+        // valley, room and filler lines, the outlooker lines, the lines of non-vertical planes, and
+        // the kind of a line the user deselected.
+        Overhang,
+        OverhangHorizontal,
+        OverhangRaked,
+        OverhangVertical,
+        RakedOverhang,
+        InclinedOverhangLine,
+        Fascia,
+        Valley,
+        RoomLine,
+        FillerRoofLine,
+        OutLookerRoofLine,
+        SrfsNonVerticalPlane,
+        Deselect
     }
 
-    public partial class TrussSetGeometricLine
+    /// <summary>
+    /// A roof line is a named geometric entity of its truss set (the recognizer names it, as "v1").
+    /// </summary>
+    public partial class TrussSetGeometricLine : TrussSetGeometricEntity
     {
         public RoofLineType LineType { get; set; }
+
+        /// <summary>
+        /// Whether the auto-frame may take the line again for another roofscape.
+        /// </summary>
+        public bool ReuseInAutoframe { get; set; }
 
         /// <summary>
         /// The line as an entity segment of no entity (its segment in space).
