@@ -7,6 +7,7 @@ using Daldaren.Members;
 using Daldaren.Settings;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using ObjectJustification = Daldaren.Shared.DisplayProperties.ObjectJustification;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Utilities;
 using Daldaren.Security;
@@ -37,6 +38,7 @@ using Daldaren.EntityAutoFrame;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
 	public partial class AutoFrameManager :
 			EntityManagerBase,
 			IManageSimpleModify,
