@@ -25,7 +25,6 @@ using Daldaren.Woodwall.Utilities;
 
 using Daldaren.Defaults.Shared;
 
-using Daldaren.Entity.Properties;
 using Daldaren.LocalizedStrings;
 
 using Lormenix.Design;

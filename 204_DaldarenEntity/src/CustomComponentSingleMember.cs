@@ -7,6 +7,7 @@ using LormeNix.Member;
 using LormeNix.Settings;
 using Daldaren.Common;
 using Daldaren.Geometry;
+using Daldaren.Interfaces;
 using Daldaren.Member;
 using Daldaren.Serialization;
 using Daldaren.Shared;

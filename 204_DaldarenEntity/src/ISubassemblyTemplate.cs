@@ -4,7 +4,6 @@ using Daldaren.ConstructionXML.WallData;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Interfaces;
-using Daldaren.Units;
 using System.Collections;
 
 namespace Daldaren.Entity

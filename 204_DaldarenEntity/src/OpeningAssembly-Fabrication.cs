@@ -5,7 +5,6 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
 using static Daldaren.Shared.Units;
 using Daldaren.Utilities;
-using Daldaren.WoodWall.EntityWoodWallUtilities;
 using Daldaren.Woodwall.Utilities;
 using System;
 using System.Linq;

@@ -28,7 +28,6 @@ using Daldaren.ServiceInterfaces.Options;
 using Daldaren.ServiceInterfaces.Packaging;
 using Daldaren.Woodwall.Utilities;
 
-using BuildingCode = LormeNix.Engineering.BuildingCode.BuildingCode;
 using IBuildingCode = LormeNix.Engineering.BuildingCode.IBuildingCode;
 using Daldaren.Entity.Factory;
 using Daldaren.Shared.TrenchingOpenings;

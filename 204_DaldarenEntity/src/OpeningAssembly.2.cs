@@ -5,7 +5,6 @@ namespace Daldaren.Entity
     using LormeNix.Persistence.Utilities;
     using LormeNix.Settings;
     using LormeNix.Truss.Helper.Interfaces;
-    using LormenixTruss = LormeNix.ModeledTruss.Entity;
     using Daldaren.BuildingCode;
     using Daldaren.Commonwall.Entity;
     using Daldaren.Commonwall.Utilities;
@@ -23,8 +22,6 @@ namespace Daldaren.Entity
     using Daldaren.ServiceInterfaces.FCExporter;
     using Daldaren.Shared.DisplayProperties;
     using Daldaren.Shared.GeometricModel;
-    using Daldaren.WoodWall.Entity;
-    using Daldaren.WoodWall.EntityUtilities;
     using System;
     using System.Collections;
     using System.Collections.Generic;

@@ -8,8 +8,6 @@ using Daldaren.Commonwall.Utilities;
 using Daldaren.Entity.OpeningFabrication;
 using Daldaren.Entity.Utilities;
 using Daldaren.Entity.Wall.Blocking;
-using Daldaren.Entity.WoodWallUtilities;
-using Daldaren.Entity.WoodWallUtilities.Shear;
 using Daldaren.Geometry;
 using Daldaren.Interfaces;
 using Daldaren.Interfaces.Graphics;
@@ -29,7 +27,6 @@ using Daldaren.Shared.Doors;
 using Daldaren.Shared.Openings;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.Woodwall.OpeningUtilities;
-using RoughOpeningFabricator = Daldaren.Entity.OpeningFabrication.RoughOpeningMemberFabricator;
 
 namespace Daldaren.Entity
 {

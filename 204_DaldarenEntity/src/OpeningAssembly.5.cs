@@ -12,7 +12,6 @@ using Daldaren.Materials.Businessinterfaces;
 using Daldaren.Entity.OpeningFabrication;
 using Daldaren.Entity.FabricationHints;
 using Daldaren.Shared.DisplayProperties;
-using ProductDefaults = Daldaren.Productdefaults.Interfaces;
 using Daldaren.BuildingCode;
 using System.Collections.Generic;
 

@@ -24,7 +24,6 @@ using LormeNix.Settings;
 using Daldaren.Randy.ModelData;
 using Daldaren.ModeledWall.Interface;
 using Daldaren.Shared.DisplayProperties.Wall.Blocking.Rim;
-using static Daldaren.Shared.DisplayProperties.OpeningCornerStudProperties;
 using Daldaren.ServiceInterfaces.StrategyPattern;
 
 namespace Daldaren.Entity

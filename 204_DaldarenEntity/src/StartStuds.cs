@@ -20,7 +20,6 @@ using Daldaren.Utilities.Geometry;
 using Daldaren.Entity;
 
 using WoodWallUtilities = Daldaren.Woodwall.Utilities.WoodWallUtilities;
-using DesignBookHelper = Daldaren.FramingModelHelper.DesignBookHelper;
 namespace Daldaren.Entity
 {
 	/// <summary>

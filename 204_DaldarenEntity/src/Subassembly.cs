@@ -8,7 +8,6 @@ using LormeNix.Settings;
 using Daldaren.Commonwall.Utilities;
 using Daldaren.Darb.Utilities.Lexicon;
 using Daldaren.DebugDisplay;
-using Daldaren.Entity.WoodWall.Behaviors;
 using Daldaren.Geometry;
 using Daldaren.LocalizedStrings;
 using Daldaren.Materials;

@@ -82,7 +82,7 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public partial class ConnectionObject : IConnection
     {
-        private readonly Point3D[] worldIntersection;
+        private Point3D[] worldIntersection;
 
         public ConnectionObject(IStructural supported, IStructural supporter, Point3D[] worldIntersection, ConnectionStatus status,
             bool treatAsBearing, ContactSurface supporterSurface, ContactSurface supportedSurface, ContactGeometry geometry)
@@ -97,19 +97,19 @@ namespace Daldaren.ServiceInterfaces
             Geometry = geometry;
         }
 
-        public IStructural Supported { get; }
+        public IStructural Supported { get; private set; }
 
-        public IStructural Supporter { get; }
+        public IStructural Supporter { get; private set; }
 
-        public ConnectionStatus Status { get; }
+        public ConnectionStatus Status { get; private set; }
 
-        public bool TreatAsBearing { get; }
+        public bool TreatAsBearing { get; private set; }
 
-        public ContactSurface SupporterSurface { get; }
+        public ContactSurface SupporterSurface { get; private set; }
 
-        public ContactSurface SupportedSurface { get; }
+        public ContactSurface SupportedSurface { get; private set; }
 
-        public ContactGeometry Geometry { get; }
+        public ContactGeometry Geometry { get; private set; }
 
         /// <summary>
         /// The points where the two touch, in world coordinates (a copy).

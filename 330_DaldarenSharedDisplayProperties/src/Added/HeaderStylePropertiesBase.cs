@@ -95,6 +95,8 @@ namespace Daldaren.Shared.DisplayProperties
         public HeaderStyleMemberProperties(HeaderStyleMemberProperties source)
             : this(source.HeaderMemberType, source.Count, source.MaterialMethod, source.Material)
         {
+            Type = source.Type;
+            OnEdgeMember = source.OnEdgeMember;
         }
 
         private HeaderStyleMemberProperties(SerializationInfo info, StreamingContext context)
@@ -112,6 +114,12 @@ namespace Daldaren.Shared.DisplayProperties
         public HeaderStyleMemberMaterialMethod MaterialMethod { get; set; }
 
         public NonDesignMaterialSelection Material { get; set; }
+
+        /// <summary>The member's role in the style (which of its opening's materials a dynamic member takes).</summary>
+        public HeaderStyleMemberType Type { get; set; }
+
+        /// <summary>Whether the member stands on its edge (its depth upright) rather than flat.</summary>
+        public bool OnEdgeMember { get; set; }
 
         public override void InitializeDefaultValues()
         {

@@ -5,13 +5,11 @@ using Daldaren.MemberProblem;
 using Daldaren.Serialization;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Units;
 using System;
 using System.Runtime.Serialization;
 using Daldaren.FramingModel.Interfaces;
 using Daldaren.Woodwall.Utilities;
 using CommonStudProperties = Daldaren.Shared.DisplayProperties.CommonStudProperties;
-using BoxesProperties = Daldaren.Shared.DisplayProperties.BoxesProperties;
 using SubassemblyTemplateMemberProperties = Daldaren.Shared.DisplayProperties.SubassemblyTemplateMemberProperties;
 
 namespace Daldaren.Woodwall.Utilities
