@@ -9,8 +9,6 @@ namespace Daldaren.Entity
     using Daldaren.Commonwall.Entity;
     using Daldaren.Commonwall.Utilities;
     using Daldaren.DesignInterface;
-    using Daldaren.Entity.Interface;
-    using Daldaren.Entity.Interfaces;
     using Daldaren.Entity.Utilities;
     using Daldaren.FabricatedItems.Interfaces;
     using Daldaren.Geometry;

@@ -5,8 +5,6 @@
 namespace ServiceInterfaces { internal static class NamespaceMarkerB { } }
 namespace Daldaren.Data.Linq { internal static class NamespaceMarkerB { } }
 namespace Daldaren.Entity.Factory { internal static class NamespaceMarkerB { } }
-namespace Daldaren.Entity.Interface { internal static class NamespaceMarkerB { } }
-namespace Daldaren.Entity.Interfaces { internal static class NamespaceMarkerB { } }
 namespace Daldaren.Global { internal static class NamespaceMarkerB { } }
 namespace Daldaren.Members.Interfaces { internal static class NamespaceMarkerB { } }
 namespace Daldaren.Ply { internal static class NamespaceMarkerB { } }
