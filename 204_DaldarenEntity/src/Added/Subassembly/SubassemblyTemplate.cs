@@ -128,7 +128,8 @@ namespace Daldaren.Entity
             // Outward from the member (away from its other end) extends it; inward trims it.
             FPoint otherEnd = end == 0 ? pickedSegment.EndPoint : pickedSegment.StartPoint;
             float change = nearest.Distance(otherEnd) - pickedSegment.Length();
-            picked.ExtendLinearMember(end, change, null);
+            // The template's own coordinates: no further transform of the member.
+            picked.ExtendLinearMember(end, change, new Transform());
             return true;
         }
 
