@@ -32,7 +32,7 @@ using Daldaren.Woodwall.Utilities;
 namespace Daldaren.Entity;
 
 [Serializable]
-public abstract class WoodWallComponentEntity : EntityBase, IWoodWallComponent, IWallComponent, IBelongInWall, IEntity, ICloneable, ISupportedModes, IEntityID, IEntityContainer, IEntityParent, ISelectable, IDraw, IModify, IGeometricModifyBase, IPersist, ISerializable, IDeserializationCallback, IDistributableOnWoodWallMerge, IShiftInWall, IAttachToLayer, INeedWallBoundaryValidation, IExportSubComponentIFC, IExposesWeight, IExportSubComponentMCAD, IContainCreationTagData, ICarbonStoreMass
+public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallComponent, IWallComponent, IBelongInWall, IEntity, ICloneable, ISupportedModes, IEntityID, IEntityContainer, IEntityParent, ISelectable, IDraw, IModify, IGeometricModifyBase, IPersist, ISerializable, IDeserializationCallback, IDistributableOnWoodWallMerge, IShiftInWall, IAttachToLayer, INeedWallBoundaryValidation, IExportSubComponentIFC, IExposesWeight, IExportSubComponentMCAD, IContainCreationTagData, ICarbonStoreMass
 {
     private enum SerializedVersion : byte
     {

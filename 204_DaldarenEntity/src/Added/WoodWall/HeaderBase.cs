@@ -39,7 +39,7 @@ namespace Daldaren.Entity
     /// gives its member problem, plies, drawing and member connections.
     /// </summary>
     [Serializable]
-    public abstract class HeaderBase : WoodWallSubComponent
+    public abstract partial class HeaderBase : WoodWallSubComponent
     {
         private ILabel headerElevationLabel;
 
