@@ -164,6 +164,43 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// Takes the entity in as a member without becoming its parent; false when it is one already.
+        /// </summary>
+        public bool AddEntityWithoutSettingParentContainer(IEntity entity)
+        {
+            if (entities.Contains(entity))
+                return false;
+            entities.Add(entity);
+            return true;
+        }
+
+        public IEntity FindClosestOfType(ref HitTestDetail detail)
+        {
+            return EntityEnumerableUtilities.FindClosestOfType(entities, ref detail);
+        }
+
+        public bool IsMyLabel(ILabel label)
+        {
+            return ReferenceEquals(label, Label);
+        }
+
+        /// <summary>
+        /// The set's label moves freely (no constraint line).
+        /// </summary>
+        public LineSeg GetLabelPositionConstraintSegment(ILabel label, ViewType vt)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The set's label stays where the program placed it.
+        /// </summary>
+        public LocationLabel GetDefaultLabelLocation(ILabel label)
+        {
+            return new LocationLabel(label.Location);
+        }
+
+        /// <summary>
         /// A change of a member is a change of the set: the set's parent is told.
         /// </summary>
         public virtual void EntityChanged(IEntity entity, EntityChangeType changeType)

@@ -413,6 +413,28 @@ namespace Daldaren.Entity
 
         public ILabel Label { get; set; }
 
+        public bool IsMyLabel(ILabel label)
+        {
+            return ReferenceEquals(label, Label);
+        }
+
+        /// <summary>
+        /// The member's label moves along the member's reference segment.
+        /// </summary>
+        public LineSeg GetLabelPositionConstraintSegment(ILabel label, ViewType vt)
+        {
+            return RefSegment;
+        }
+
+        /// <summary>
+        /// The member's label by default: halfway along the member, between its reference line and
+        /// its other side, turned along it.
+        /// </summary>
+        public LocationLabel GetDefaultLabelLocation(ILabel label)
+        {
+            return LocationLabel.ComputeLocationAndAngle(RefLine, RefLine, new LineEq(LeftSide), StartLine, EndLine, 0.5f, LabelProperties.HJustification.Center);
+        }
+
         /// <summary>
         /// The outlooker set that holds the member (null for a member of no set).
         /// </summary>

@@ -415,6 +415,21 @@ namespace Daldaren.Entity
             return true;
         }
 
+        public bool AddEntityWithoutSettingParentContainer(IEntity entity)
+        {
+            if (internalEntities.Contains(entity))
+            {
+                return false;
+            }
+            internalEntities.Add(entity);
+            return true;
+        }
+
+        public IEntity FindClosestOfType(ref HitTestDetail detail)
+        {
+            return EntityEnumerableUtilities.FindClosestOfType(internalEntities, ref detail);
+        }
+
         /// <summary>
         /// The truss's details.
         /// </summary>
