@@ -5,13 +5,10 @@ namespace Daldaren.Entity
     using LormeNix.Persistence.Utilities;
     using LormeNix.Settings;
     using LormeNix.Truss.Helper.Interfaces;
-    using LormenixTruss = LormeNix.ModeledTruss.Entity;
     using Daldaren.BuildingCode;
     using Daldaren.Commonwall.Entity;
     using Daldaren.Commonwall.Utilities;
     using Daldaren.DesignInterface;
-    using Daldaren.Entity.Interface;
-    using Daldaren.Entity.Interfaces;
     using Daldaren.Entity.Utilities;
     using Daldaren.FabricatedItems.Interfaces;
     using Daldaren.Geometry;
@@ -23,8 +20,6 @@ namespace Daldaren.Entity
     using Daldaren.ServiceInterfaces.FCExporter;
     using Daldaren.Shared.DisplayProperties;
     using Daldaren.Shared.GeometricModel;
-    using Daldaren.WoodWall.Entity;
-    using Daldaren.WoodWall.EntityUtilities;
     using System;
     using System.Collections;
     using System.Collections.Generic;
