@@ -13,6 +13,7 @@ using MateriaLTake;
 
 using LormeNix.Materials.ModelAccess;
 using LormeNix.Production.mmdl.Utils;
+using LormeNix.PlugIn.PanelUtils;
 
 using LormeNix.Production.Output.Panel;
 using LormeNix.Production.Output.OCRData;

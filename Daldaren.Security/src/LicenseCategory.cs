@@ -69,5 +69,7 @@ namespace Daldaren.Security
         WindSpeed,
         // The panel line output (part 058).
         PanelPlantMod_BackupManager,
+        // The ShopNet output (part 283).
+        RenreRio,
     }
 }

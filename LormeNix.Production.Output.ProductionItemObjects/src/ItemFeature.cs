@@ -1,3 +1,6 @@
+using System.Xml.Linq;
+using Daldaren.Shared;
+
 namespace LormeNix.Production.Output.ProductionItemObjects
 {
     /// <summary>
@@ -15,6 +18,15 @@ namespace LormeNix.Production.Output.ProductionItemObjects
         public float YLocation { get; set; }
 
         public float ZLocation { get; set; }
+
+        /// <summary>
+        /// The feature as one element named after its kind, one child per value, as
+        /// <see cref="ItemObjects.ToXml"/> writes the features of an item (part 283's beams).
+        /// </summary>
+        public XElement ToXml(Units units, string precision, int truncate)
+        {
+            return ItemObjects.ValuesToXml(this, GetType().Name, precision, truncate);
+        }
     }
 
     /// <summary>A hole through a member; its marking and angles.</summary>

@@ -1,3 +1,6 @@
+using System.Xml.Linq;
+using Daldaren.Shared;
+
 namespace LormeNix.Production.Output.ProductionItemObjects
 {
     /// <summary>
@@ -6,5 +9,13 @@ namespace LormeNix.Production.Output.ProductionItemObjects
     /// </summary>
     public abstract class ItemObject
     {
+        /// <summary>
+        /// The item as one element of the given name, one child per value and per feature, as
+        /// <see cref="ItemObjects.ToXml"/> writes each item (part 283's beams).
+        /// </summary>
+        public XElement ToXml(Units units, string elementName, string precision, int truncate)
+        {
+            return ItemObjects.ValuesToXml(this, elementName, precision, truncate);
+        }
     }
 }

@@ -33,7 +33,7 @@ namespace LormeNix.Production.Output.ProductionItemObjects
             return root;
         }
 
-        private static XElement ValuesToXml(object value, string name, string precision, int truncate)
+        internal static XElement ValuesToXml(object value, string name, string precision, int truncate)
         {
             var element = new XElement(name);
             foreach (var property in value.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0))

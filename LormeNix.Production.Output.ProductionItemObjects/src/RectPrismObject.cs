@@ -20,6 +20,14 @@ namespace LormeNix.Production.Output.ProductionItemObjects
 
         public float Length { get; set; }
 
+        public float ActualLength { get; set; }
+
+        public float NominalThickness { get; set; }
+
+        public float NominalWidth { get; set; }
+
+        public float NominalLength { get; set; }
+
         public float RoundedLength { get; set; }
 
         /// <summary>"Rectangular" or an I-beam profile name.</summary>
@@ -45,6 +53,12 @@ namespace LormeNix.Production.Output.ProductionItemObjects
         public string MaterialCode { get; set; }
 
         public string MaterialID { get; set; }
+
+        public string MaterialSize { get; set; }
+
+        public string MaterialGrade { get; set; }
+
+        public string MaterialSpecies { get; set; }
 
         public bool GetsComments { get; set; }
 

@@ -4865,6 +4865,8 @@ namespace Daldaren.LocalizedStrings
 			nam21835_FloorTruss,
 			nam21836_FloorDeapBeam,
 			ghi_FloorTruss_TextDetailName_Norm,
+			// Part 283: the ShopNet output's menu entry.
+			ELEVATIONEXPORT_SHOPNET,
 		}
 	}
 }

@@ -16,5 +16,14 @@ namespace Daldaren.Utilities
 		{
 			return Math.Round(value, decimals, MidpointRounding.AwayFromZero).ToString(format, CultureInfo.InvariantCulture);
 		}
+
+		/// <summary>
+		/// The value rounded half away from zero to 2 decimals (the decimals the writers pass with
+		/// their formats), kept as a number: 1.4999 gives 1.5.
+		/// </summary>
+		public static float RoundAndTruncate(float value)
+		{
+			return (float)Math.Round(value, 2, MidpointRounding.AwayFromZero);
+		}
 	}
 }

@@ -13,6 +13,9 @@ namespace LormeNix.PlugIn.PanelExportShared.Forms
     /// </summary>
     public class ErrorForm : Form
     {
+        /// <summary>The Ignore button (part 283 shows it before the dialog opens).</summary>
+        public Button btnIgnore;
+
         public ErrorForm(List<Exception> exceptions, string title, string caption)
         {
             var label = new Label { Text = title, Dock = DockStyle.Top, AutoSize = false, Height = 24 };
@@ -20,7 +23,7 @@ namespace LormeNix.PlugIn.PanelExportShared.Forms
             list.Items.AddRange(exceptions.Select(e => (object)e.Message).ToArray());
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
             var abort = new Button { Text = "Abort", DialogResult = DialogResult.Abort };
-            var ignore = new Button { Text = "Ignore", DialogResult = DialogResult.Ignore };
+            var ignore = btnIgnore = new Button { Text = "Ignore", DialogResult = DialogResult.Ignore };
             buttons.Controls.AddRange(new Control[] { abort, ignore });
             Controls.AddRange(new Control[] { list, label, buttons });
             CancelButton = abort;

@@ -18,6 +18,9 @@ namespace Daldaren.Interfaces
         File_PanelPlant = 4,
         kSHOP_DRAWINGS = 8,
         kNONE = None,
+        // Part 283's ShopNet output, in the truss assembly and plan menus.
+        TrusAssemblyMenu = 16,
+        TrusPlanMenu = 32,
     }
 
     /// <summary>The triggers a mirror answers.</summary>
@@ -29,6 +32,8 @@ namespace Daldaren.Interfaces
         DatabaseSave = 2,
         Manual = 4,
         kFloorPanelExport = 8,
+        // Part 283's ShopNet output.
+        BeforeAutoDesign = 16,
     }
 
     /// <summary>A mirror: the host hands it the job to mirror out.</summary>
