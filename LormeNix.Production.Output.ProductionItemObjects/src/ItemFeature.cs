@@ -30,7 +30,7 @@ namespace LormeNix.Production.Output.ProductionItemObjects
     }
 
     /// <summary>A hole through a member; its marking and angles.</summary>
-    public class HoleFeature : ItemFeature
+    public class HoleFeature : ItemFeature, IHoleFeature
     {
         public float Slope { get; set; }
 
@@ -105,5 +105,24 @@ namespace LormeNix.Production.Output.ProductionItemObjects
         public string Underscore { get; set; }
 
         public string ReferenceEdge { get; set; }
+    }
+
+    /// <summary>
+    /// A hole as part 283's writer places it (circular and rectangular holes alike): its size,
+    /// slope and place on the member.
+    /// </summary>
+    public interface IHoleFeature
+    {
+        float Width { get; set; }
+
+        float Height { get; set; }
+
+        float Slope { get; set; }
+
+        float XLocation { get; set; }
+
+        float YLocation { get; set; }
+
+        float ZLocation { get; set; }
     }
 }

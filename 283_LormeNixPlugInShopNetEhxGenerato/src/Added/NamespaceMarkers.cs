@@ -6,3 +6,4 @@ namespace LormeNix.Production.Output.OCRData { internal static class NamespaceMa
 namespace LormeNix.Production.Output.Phase2 { internal static class NamespaceMarker { } }
 // ShopNetProductionItemObjectHelpers names this class in a using alias and calls nothing of it.
 namespace DataConversionToEhx { internal static class Formatter { } }
+namespace Daldaren.Entity.InternationalResidentialCode { internal static class NamespaceMarker { } }
