@@ -162,6 +162,15 @@ namespace Daldaren.Geometry
             return point;
         }
 
+        /// <summary>
+        /// The crossing point; parallel is set true, with a null point, for parallel lines.
+        /// </summary>
+        public FPoint Intersect(LineEq line, ref bool parallel)
+        {
+            parallel = !Intersect(line, out FPoint point);
+            return point;
+        }
+
         public bool IsParallel(LineEq line)
         {
             return IsParallel(line, Units.ToleranceAngleInRadians);

@@ -1637,7 +1637,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
       else
       {
         int precutRowCode = 0;
-        var isPrecut = Daldaren.SuiteHelpers.Materials.IsPrecutInStock(selectedMaterial, length, matBase.SelectedInventoryConsiderList, facilityAccessor, ref precutRowCode);
+        var isPrecut = Daldaren.SuiteHelpers.Materials.IsPrecutInStock(selectedMaterial, length, matBase.SelectedInventoryConsiderList, facilityAccessor, out precutRowCode);
         board.Material.PreCut = isPrecut == true ? 1 : 0;
         // The out-of-sync warning is added only once per export, but it still makes CreateJobObj
         // return false.

@@ -8,7 +8,7 @@ namespace LormeNix.PlugIn.PanelUtils
     public static class ConvertUtils
     {
         /// <summary>A model (internal) distance in inches.</summary>
-        public static float GetInches(Units units, float distance)
+        public static float GetInches(this Units units, float distance)
         {
             return units.InternalToDistance(distance, Units.LengthUnits.Inches);
         }

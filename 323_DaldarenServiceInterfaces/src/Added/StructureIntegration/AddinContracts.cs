@@ -151,9 +151,10 @@ namespace Daldaren.Entity
     }
 
     /// <summary>
-    /// A bundle of members loaded together for delivery; its entities are its rows.
+    /// A bundle of members loaded together for delivery; its entities are its rows. It is the
+    /// stacking bundle that part 283 hands on to its bundle rows.
     /// </summary>
-    public interface IBundle : IEntity, IEntityParent, IEntityContainer
+    public interface IBundle : IEntity, IEntityParent, IEntityContainer, Daldaren.ServiceInterfaces.Stacking.IBundleEx
     {
         int SequenceNum { get; }
 
