@@ -279,5 +279,22 @@ namespace Daldaren.ServiceInterfaces
             foreach (IEntity entity in entities)
                 jobPortal.Job.EntityDeselected(entity);
         }
+
+        /// <summary>
+        /// The entities of the type that an output of the selection covers (part 283): the selected
+        /// entities of the type and those inside them; with nothing selected, all of the job's.
+        /// </summary>
+        public static EntityCollection GetEntityCollectionForReports(this HitTestDetailCollection selection, IJob job, Type type)
+        {
+            if (selection.Count == 0)
+                return EntityEnumerableUtilities.GetAllEntitiesOfType(job, type, true);
+            var entities = new List<IEntity>();
+            foreach (HitTestDetail detail in selection)
+            {
+                if (detail.Entity is IEntity entity && !entities.Contains(entity))
+                    entities.Add(entity);
+            }
+            return entities.GetAllEntitiesOfType(type, true);
+        }
     }
 }
