@@ -1,3 +1,6 @@
+using System.Xml.Linq;
+using Daldaren.Shared;
+
 namespace LormeNix.Production.Output.ProductionItemObjects
 {
     /// <summary>
@@ -15,10 +18,19 @@ namespace LormeNix.Production.Output.ProductionItemObjects
         public float YLocation { get; set; }
 
         public float ZLocation { get; set; }
+
+        /// <summary>
+        /// The feature as one element named after its kind, one child per value, as
+        /// <see cref="ItemObjects.ToXml"/> writes the features of an item (part 283's beams).
+        /// </summary>
+        public XElement ToXml(Units units, string precision, int truncate)
+        {
+            return ItemObjects.ValuesToXml(this, GetType().Name, precision, truncate);
+        }
     }
 
     /// <summary>A hole through a member; its marking and angles.</summary>
-    public class HoleFeature : ItemFeature
+    public class HoleFeature : ItemFeature, IHoleFeature
     {
         public float Slope { get; set; }
 
@@ -93,5 +105,24 @@ namespace LormeNix.Production.Output.ProductionItemObjects
         public string Underscore { get; set; }
 
         public string ReferenceEdge { get; set; }
+    }
+
+    /// <summary>
+    /// A hole as part 283's writer places it (circular and rectangular holes alike): its size,
+    /// slope and place on the member.
+    /// </summary>
+    public interface IHoleFeature
+    {
+        float Width { get; set; }
+
+        float Height { get; set; }
+
+        float Slope { get; set; }
+
+        float XLocation { get; set; }
+
+        float YLocation { get; set; }
+
+        float ZLocation { get; set; }
     }
 }

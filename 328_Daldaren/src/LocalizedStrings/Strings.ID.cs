@@ -4916,6 +4916,8 @@ namespace Daldaren.LocalizedStrings
 			kOutlookerFramingInput_4,
 			kOutlookerFramingInput_5,
 			kOutlookerFramingInput_6,
+			// Part 283: the ShopNet output's menu entry.
+			ELEVATIONEXPORT_SHOPNET,
 		}
 	}
 }
