@@ -18,7 +18,6 @@ using Daldaren.ServiceManager;
 using Daldaren.ServiceProvider;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.String;
 using Daldaren.UIUpdate;
 using Daldaren.Utilities;
 using Daldaren.Vertical;

@@ -20,11 +20,9 @@ using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Materials;
 using Daldaren.Entity.SheetZones;
-using Daldaren.System;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.ModeledWall.Interface;
 using Daldaren.Common.Utilities;
-using static Daldaren.Utilities.Utilities;
 
 namespace Daldaren.Entity
 {

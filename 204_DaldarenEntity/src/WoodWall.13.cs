@@ -41,7 +41,6 @@ using Daldaren.Entity.Utilities;
 using Daldaren.ExposeWoodWall;
 using Daldaren.FabricatedItems;
 using Daldaren.Geometry;
-using Daldaren.Integration.FramingModel;
 using Daldaren.Interfaces;
 using Daldaren.MaterialManagement.BusinessEntities.ElevationView;
 using Daldaren.MaterialManagement.BusinessEntities.Stacking;

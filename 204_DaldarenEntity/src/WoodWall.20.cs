@@ -6,7 +6,6 @@ using Daldaren.Entity;
 using Daldaren.Entity.Building;
 using Daldaren.Entity.BuildingPanel;
 using Daldaren.Entity.LayerPanel;
-using Daldaren.Entity.Materials;
 using Daldaren.Entity.SheetZones;
 using Daldaren.Entity.WallBarriers;
 using Daldaren.Geometry;
@@ -34,13 +33,11 @@ using Daldaren.Shared.ImportExport.Models;
 using Daldaren.Shared.Masks;
 using Daldaren.Shared.UserInterface.Labeling;
 using Daldaren.Shared.Utilities;
-using Daldaren.WoodWall;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.Woodwall.Utilities.AssemblyServices;
 using g3dWin32;
 using LormeNix.DisplayProperties;
 using LormeNix.EntityTypeInformation;
-using static Daldaren.Shared.BoardTypes;
 
 namespace Daldaren.Entity
 {

@@ -17,7 +17,6 @@ using Daldaren.ServiceInterfaces.UsageTracking;
 using Daldaren.ServiceInterfaces.WallNotching;
 using LormeNix.Settings.DisplayProperties;
 using Daldaren.StateInterfaces;
-using Daldaren.Units.Utilities;
 using Daldaren.Woodwall.Utilities;
 using EntityWoodWall.APOC;
 using EntityWoodWall.Framing;

@@ -313,7 +313,7 @@ namespace Daldaren.Entity
         /// <param name="roughOpening">the opening that this creates</param>
         /// <param name="props">input props for the opening</param>
         /// <returns>the new opening assembly</returns>
-        public override IOpeningAssembly CreateOpeningAssembly(RoughOpening roughOpening, IOpeningAssemblyProperties props)
+        public IOpeningAssembly CreateOpeningAssembly(RoughOpening roughOpening, IOpeningAssemblyProperties props)
         {
             // Any props that are not the concrete OpeningAssemblyProperties type, including null,
             // are treated as "no props given". The opening is then built from the last opening
@@ -340,7 +340,7 @@ namespace Daldaren.Entity
         // Creates a merged opening from the given openings and returns it. The result is null, and
         // nothing is added or raised, when the list or the rough opening is null, or when the
         // properties are not OpeningAssemblyProperties. An empty list is not rejected here.
-        public override IMergedOpeningAssembly CreateMergedOpeningAssembly(List<IOpeningAssembly> openingsToMerge, 
+        public IMergedOpeningAssembly CreateMergedOpeningAssembly(List<IOpeningAssembly> openingsToMerge, 
                                                          RoughOpening mergedRoughOpening, 
                                                          IOpeningAssemblyProperties mergedOpeningProperties)
         {

@@ -31,7 +31,6 @@ using Daldaren.DesignInterface;
 using Daldaren.Materials;
 using Daldaren.Shared.DisplayProperties.Auditing;
 using LormeNix.Utilities.XmlComparison;
-using Daldaren.WoodWallUtilities;
 using Daldaren.Entity.Panels;
 using Daldaren.FramingMaterials.Aggregator;
 using Daldaren.FramingMaterials.Stacking;

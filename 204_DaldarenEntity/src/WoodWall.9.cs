@@ -13,7 +13,6 @@ using Daldaren.Shared.SystemSettings;
 using Daldaren.Shared.Option;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Truss;
-using Daldaren.Shared.WoodWall;
 
 using Daldaren.Commonwall;
 using Daldaren.Interfaces;

@@ -59,7 +59,6 @@ using Daldaren.Shared.DisplayProperties.Wall.Blocking;
 using Daldaren.Woodwall.Utilities;
 
 using DaldarenAutomationTrace;
-using static LormeNix.Geometry.Utilities.GeometricModifyUtility;
 
 namespace Daldaren.Entity
 {

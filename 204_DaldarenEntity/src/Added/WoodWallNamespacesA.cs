@@ -67,3 +67,13 @@ namespace Daldaren.Woodwall.Data { internal static class NamespaceMarker { } }
 namespace Daldaren.Woodwall.Data.ProductionNotes { internal static class NamespaceMarker { } }
 namespace Daldaren.Woodwall.Data.ProductionNotes.Messages { internal static class NamespaceMarker { } }
 namespace EntityWoodWall.Framing { internal static class NamespaceMarker { } }
+// Holders added with the wall's interface members; the marker has its own name so that another
+// holder of the same namespace in this assembly does not clash with it.
+namespace Daldaren.Members { internal static class NamespaceMarkerA { } }
+namespace Daldaren.Members.Core { internal static class NamespaceMarkerA { } }
+namespace Daldaren.Members.Dir { internal static class NamespaceMarkerA { } }
+namespace Daldaren.Entity.Members { internal static class NamespaceMarkerA { } }
+namespace Daldaren.Entity.Members.API { internal static class NamespaceMarkerA { } }
+namespace Daldaren.Entity.Interface { internal static class NamespaceMarkerA { } }
+namespace Daldaren.Entity.Utilities.Help_Messages { internal static class NamespaceMarkerA { } }
+namespace Daldaren.Shared.Plates.V1 { internal static class NamespaceMarkerA { } }

@@ -71,6 +71,8 @@ namespace Daldaren.Engineering
         // Part 004: an outlooker member's problem.
         OutlookerOld,
         MemberProblemTypeHeader = Header,
+        // Part 204: a wall's problem (after the alias, with a value of its own).
+        Wall = OutlookerOld + 1,
     }
 
     /// <summary>
