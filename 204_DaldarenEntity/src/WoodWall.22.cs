@@ -257,7 +257,7 @@ namespace Daldaren.Entity
     /// Builds opening input properties from the last input, filled from wall settings, then the
     /// backer material and a new trenching instance from the wall.
     /// </summary>
-    public override IDisplayOpeningAssemblyProperties GetWallOpeningInputProperties(
+    public IDisplayOpeningAssemblyProperties GetWallOpeningInputProperties(
       LastOpeningProps lastInputProps,
       RoughOpeningProperties props)
     {

@@ -340,5 +340,18 @@ namespace Daldaren.Shared.DrawingPrimitives
     [Serializable]
     public class TableRow
     {
+        /// <summary>A row of the cells' values, in the table's column order.</summary>
+        public TableRow(object[] values)
+        {
+            Values = values ?? new object[0];
+        }
+
+        public object[] Values { get; }
+
+        /// <summary>The entity the row stands for.</summary>
+        public Guid ID { get; set; }
+
+        /// <summary>The entities the row stands for, where it counts several.</summary>
+        public List<Guid> IDList { get; set; } = new List<Guid>();
     }
 }

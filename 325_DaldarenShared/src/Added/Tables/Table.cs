@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+namespace Daldaren.Shared.DrawingPrimitives
+{
+    /// <summary>
+    /// A table of an entity's data that a view shows under the entity's switch (the wood wall's
+    /// cutting list): its name, column headers and rows.
+    /// </summary>
+    public class Table
+    {
+        public Table(Mask mask)
+        {
+            Mask = mask;
+        }
+
+        /// <summary>The switch the table is shown under.</summary>
+        public Mask Mask { get; set; }
+
+        public string Name { get; set; }
+
+        public List<HeaderItem> Headers { get; } = new List<HeaderItem>();
+
+        public List<TableRow> Rows { get; } = new List<TableRow>();
+    }
+}
