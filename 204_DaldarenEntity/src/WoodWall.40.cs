@@ -692,7 +692,7 @@ namespace Daldaren.Entity
 
         #region IEntityOptions
 
-        public override Options.IOptionModifyState GetEntityState()
+        public override Daldaren.ServiceInterfaces.Options.IOptionModifyState GetEntityState()
         {
             var optionState = base.GetEntityState() as CommonWallOptionState;
             var props = this.WallDisplayProperties;
