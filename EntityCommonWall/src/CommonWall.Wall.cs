@@ -159,6 +159,16 @@ namespace Daldaren.Entity
             secLine = primary ? SecondaryLine : PrimaryLine;
         }
 
+        /// <summary>The wall's label stands halfway along it, midway between its faces, turned along it
+        /// (never upside down) and centred.</summary>
+        public virtual LocationLabel GetDefaultLabelLocation(ILabel labelArg)
+        {
+            LineSeg reference = RefSegment;
+            LineEq refLine = new LineEq(reference);
+            return LocationLabel.ComputeLocationAndAngle(refLine, PrimaryLine, SecondaryLine, refLine.Perpendicular(reference.StartPoint),
+                refLine.Perpendicular(reference.EndPoint), 0.5f, LabelProperties.HJustification.Center);
+        }
+
         /// <summary>Gives the label the wall's name again; true when its text changed.</summary>
         public virtual bool UpdateLabelReset()
         {

@@ -56,6 +56,19 @@ namespace Suite.Tests
             public void SetUserEditedColorMask(Enum family, Enum lineID) => throw new NotSupportedException();
             public bool IsPinned => false;
             public void TranslateLocation(Daldaren.Geometry.FPoint oldStart, Daldaren.Geometry.FPoint oldEnd, Daldaren.Geometry.FPoint newStart, Daldaren.Geometry.FPoint newEnd) => throw new NotSupportedException();
+            // What the wood wall (part 204) asks of its labels; the plate's label is not placed.
+            public IEntityLabel AssociatedEntity { get; set; }
+            public SubViewType SubViewCreatedIn { get; set; }
+            public void ForceLabelToView(ViewType viewType) => throw new NotSupportedException();
+            public Daldaren.Shared.DisplayProperties.LabelSettingsBase LabelSettings => null;
+            public string DesignTag { get; set; }
+            public Mask ColorMaskDrawn => ColorMask;
+            public bool EditedByUser { get; set; }
+            public bool LockedFlag { get; set; }
+            public bool TextEditable { get; set; }
+            public bool SuppressLabels { get; set; }
+            public bool ValidLeader => false;
+            public void AdjustLeaderEndPoint() => throw new NotSupportedException();
         }
 
         // A selection of one inventory material, as the post's properties hold it. The material

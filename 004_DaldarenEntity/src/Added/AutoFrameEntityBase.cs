@@ -186,6 +186,14 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The set's label stays where the program placed it (its handle follows the label).
+        /// </summary>
+        public virtual LocationLabel GetDefaultLabelLocation(ILabel label)
+        {
+            return label == null ? null : new LocationLabel(label.Location);
+        }
+
+        /// <summary>
         /// Lets all members go.
         /// </summary>
         public virtual void Clear()

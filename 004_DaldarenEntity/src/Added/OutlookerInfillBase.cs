@@ -462,6 +462,15 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The member's label stands halfway along its reference line, turned along it (never
+        /// upside down) and centred on it.
+        /// </summary>
+        public virtual LocationLabel GetDefaultLabelLocation(ILabel label)
+        {
+            return LocationLabel.ComputeLocationAndAngle(RefLine, RefLine, RefLine, StartLine, EndLine, 0.5f, LabelProperties.HJustification.Center);
+        }
+
+        /// <summary>
         /// Gives the member's label its label line's masks.
         /// </summary>
         public void SetLabelMasks()

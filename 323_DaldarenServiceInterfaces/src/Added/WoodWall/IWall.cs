@@ -62,5 +62,11 @@ namespace Daldaren.Entity
         /// height), following its bottom and top rakes, its ends moved out by the extension.
         /// </summary>
         PolygonN GetWallFabricationPolygon(float extension);
+
+        /// <summary>
+        /// Readies a component's label for the wall's elevation in the sub view (the bottom plate
+        /// view puts it on that view's line) and places it; false for no label.
+        /// </summary>
+        bool InitElevationLabel(Daldaren.Entity.ILabel lbl, Daldaren.Shared.SubViewType subType);
     }
 }
