@@ -144,6 +144,8 @@ namespace Suite.Tests
         class WallMember : Member, IMemberProblemWall
         {
             public bool HasMissingSupport => false;
+            public List<IWallDesignGroupingWithSolution> DesignGroupings => null;
+            public List<IWallDesignGroupingWithSolution> NonDesignGroupings { get; set; }
         }
 
         class Behavior : IAnalysisBehavior

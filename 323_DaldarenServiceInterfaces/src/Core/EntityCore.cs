@@ -355,6 +355,8 @@ namespace Daldaren.ServiceInterfaces
         FloorTrussEntityType,
         // Part 006: a truss container's extension lines (TrussLineExtID).
         ContainerEnum,
+        // Part 204: the wood wall design's lines (its components, material lists and indicators).
+        TruesDesign,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }

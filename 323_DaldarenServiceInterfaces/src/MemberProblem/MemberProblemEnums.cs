@@ -82,6 +82,12 @@ namespace Daldaren.Engineering
     {
         NotSolved,
         Solved,
+        // Part 204: a wall design grouping's result: passed, failed, blocked by an analysis
+        // failure, or passed by design of experience (DOE).
+        Passed,
+        Fail,
+        Blocked,
+        DOE,
         // Part 087: the engineering has not run.
         ENGINEER_NOT_RUN = NotSolved
     }

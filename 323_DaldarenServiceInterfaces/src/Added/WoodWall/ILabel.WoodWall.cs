@@ -56,3 +56,17 @@ namespace Daldaren.ServiceInterfaces
         LocationLabel GetDefaultLabelLocation(Daldaren.Entity.ILabel label);
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IMemberProblemWall
+    {
+        /// <summary>
+        /// The wall's design groupings that the wall design designs, each with its solution (null
+        /// before the wall is grouped), and those that need no design.
+        /// </summary>
+        System.Collections.Generic.List<IWallDesignGroupingWithSolution> DesignGroupings { get; }
+
+        System.Collections.Generic.List<IWallDesignGroupingWithSolution> NonDesignGroupings { get; set; }
+    }
+}
