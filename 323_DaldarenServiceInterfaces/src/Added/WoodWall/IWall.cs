@@ -10,7 +10,7 @@ namespace Daldaren.Entity
     /// (part 134) finds the job's walls by this type; the members come with the common wall entity:
     /// so far its plan geometry, which the wall's components read through it.
     /// </summary>
-    public interface IWall : IEntity
+    public interface IWall : IEntity, IElevationViewCommonWall
     {
         /// <summary>
         /// The wall's top, in its own frame (x along the reference segment, y the height): the
@@ -68,5 +68,10 @@ namespace Daldaren.Entity
         /// view puts it on that view's line) and places it; false for no label.
         /// </summary>
         bool InitElevationLabel(Daldaren.Entity.ILabel lbl, Daldaren.Shared.SubViewType subType);
+
+        /// <summary>The segments of the wall's primary and secondary faces.</summary>
+        LineSeg PrimaryLineSegment { get; }
+
+        LineSeg SecondaryLineSegment { get; }
     }
 }

@@ -6,6 +6,17 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>An entity whose elevation is drawn as a common wall's (parts 186 and 204).</summary>
     public interface IElevationViewCommonWall
     {
+        /// <summary>Whether the wall's elevation is drawn from its right end (its x mirrored).</summary>
+        bool StartsAtRightEnd { get; }
+
+        /// <summary>The elevation x (point, segment, outline) measured from the wall's other end.</summary>
+        float MirrorElevation(float x);
+
+        Daldaren.Geometry.FPoint MirrorElevation(Daldaren.Geometry.FPoint point);
+
+        Daldaren.Geometry.LineSeg MirrorElevation(Daldaren.Geometry.LineSeg segment);
+
+        Daldaren.Geometry.PolygonN MirrorElevation(Daldaren.Geometry.PolygonN polygon);
     }
 
     /// <summary>An entity drawn in an elevation at an offset of its own (parts 006 and 204).</summary>
