@@ -357,6 +357,11 @@ namespace Daldaren.ServiceInterfaces
         ContainerEnum,
         // Part 204: the wood wall design's lines (its components, material lists and indicators).
         TruesDesign,
+        // Part 204: the wood wall's own lines, its wood members' lines, and the design (bottom
+        // plate) view's lines.
+        WoodWall,
+        WALL_WOOD_LINE,
+        DesignView,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }
