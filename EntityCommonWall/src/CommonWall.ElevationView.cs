@@ -22,6 +22,38 @@ namespace Daldaren.Entity
             get { return SecondarySegment; }
         }
 
+        /// <summary>The wall's middle, halfway between its left and right faces, from its start to its end.</summary>
+        public LineSeg CenterSegment
+        {
+            get
+            {
+                LineSeg left = LeftSegment;
+                LineSeg right = RightSegment;
+                return new LineSeg((left.StartPoint + right.StartPoint) / 2f, (left.EndPoint + right.EndPoint) / 2f);
+            }
+        }
+
+        public LineEq CenterLine
+        {
+            get { return new LineEq(CenterSegment); }
+        }
+
+        /// <summary>The wall's length and thickness, and the thickness of its primary face's sheathing.</summary>
+        public float WallLength
+        {
+            get { return Length; }
+        }
+
+        public float WallThickness
+        {
+            get { return Thickness; }
+        }
+
+        public float SheathingThickness
+        {
+            get { return WallProperties.SheathingThickness; }
+        }
+
         /// <summary>Whether the elevation, seen from the primary face, starts at its right end.</summary>
         public virtual bool StartsAtRightEnd
         {
