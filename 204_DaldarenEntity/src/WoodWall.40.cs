@@ -13,7 +13,6 @@ using Daldaren.Shared.DisplayProperties;
 using System.Xml.Serialization;
 using Daldaren.Member;
 using Daldaren.Engineering;
-using static Daldaren.Engineering.WallDesignEntityUtility;
 using Daldaren.Entity.Stickbuilding;
 using Daldaren.Members;
 using Daldaren.Interfaces;
@@ -43,7 +42,6 @@ using Daldaren.WorkSheet;
 using Daldaren.Materials.Modeling;
 using static Daldaren.Woodwall.Utilities.WoodWallUtilities;
 using Daldaren.Entity.Wall.WallBracing;
-using Daldaren.WoodWall.Entity;
 using Daldaren.Members.Core;
 using Daldaren.Engineering.Shared;
 using Daldaren.LocalizedStrings;
@@ -61,7 +59,6 @@ using Daldaren.Placeholder;
 using Daldaren.Entity.Wall.Bracing.BasementFoundationReaction;
 using Daldaren.Entity.Wall.Framing.CuttingAssoc;
 using Daldaren.Woodwall.Cutting;
-using static Daldaren.Convergence.WallComparisonConstants;
 using Daldaren.Entity.Wall.Exceptions;
 using Daldaren.Entity.Wall.Utilities;
 using Daldaren.ServiceInterfaces.MemberCategory;
@@ -695,7 +692,7 @@ namespace Daldaren.Entity
 
         #region IEntityOptions
 
-        public override Options.IOptionModifyState GetEntityState()
+        public override Daldaren.ServiceInterfaces.Options.IOptionModifyState GetEntityState()
         {
             var optionState = base.GetEntityState() as CommonWallOptionState;
             var props = this.WallDisplayProperties;
