@@ -8,7 +8,6 @@ using Daldaren.Materials;
 using Daldaren.ProUtility;
 using Daldaren.Serialization;
 using Daldaren.Shared;
-using Daldaren.Shared.Debug;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.MemberClassifications;

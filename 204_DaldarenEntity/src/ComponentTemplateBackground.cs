@@ -17,9 +17,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
-using Daldaren.Shared.Math;
 using Daldaren.ElevationBaseWall.Interface;
-using Daldaren.WoodWall.Interface;
 
 namespace Daldaren.Entity
 {

@@ -26,7 +26,6 @@ using Daldaren.ServiceInterfaces.Messages;
 
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.DisplayProperties.WoodWall;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Interfaces;
 using Daldaren.Interfaces.Extensions;
@@ -54,7 +53,7 @@ namespace Daldaren.Entity
         IShiftInSimpleWall, INeedWallBoundaryValidation, ServiceInterfaces.IMaterialLabelToken, Interfaces.IPersist, ISerializable, IDeserializationCallback,
         LormeNix.Engineering.BuildingCode.IAllowSMDEDeflections, ServiceInterfaces.Estimation.LinearEntity.ILinearEntityEstimate, ServiceInterfaces.ICustomMemberBracing,
         ServiceInterfaces.IExposePlyToPlyLaminationProperties, ServiceInterfaces.IStructural, IElevationViewDisplayer, ServiceInterfaces.IElevationViewEntity,
-        ServiceInterfaces.IAllowLoadInElevation, ServiceInterfaces.IAllowLoad, ServiceInterfaces.AutoDimension.IAutoDimensionable, ServiceInterfaces.IBearingUpdateEntity
+        ServiceInterfaces.IAllowLoadInElevation, ServiceInterfaces.IAllowLoad, ServiceInterfaces.IAutoDimensionable, ServiceInterfaces.IBearingUpdateEntity
     {
         [NonSerialized]
         private SolidElevationEntityContainer solidElevationEntityContainer;
@@ -961,6 +960,14 @@ namespace Daldaren.Entity
         {
             yield return ModelDataGroup.Materials;
             yield return ModelDataGroup.GeometricProperties; // Length
+        }
+
+        /// <summary>
+        /// The search view fills a header's material and length rows from its material selection and
+        /// extents; the header adds nothing of its own to them.
+        /// </summary>
+        public void UpdateData(ModelDataGroup groupType, IEnumerable<ModelData> data)
+        {
         }
 
         public override int Ply

@@ -19,7 +19,6 @@ using Daldaren.Shared.DesignInterface;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.LocalizedStrings;
 using Daldaren.Woodwall.Utilities;
-using Daldaren.ServiceInterfaces.Plate;
 using Daldaren.ServiceInterfaces.UserLoad;
 using Daldaren.Utilities;
 using LormeNix.Utilities.XmlComparison;

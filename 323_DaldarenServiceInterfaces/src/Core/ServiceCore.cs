@@ -144,7 +144,7 @@ namespace Daldaren.ServiceInterfaces.Truss
     /// <summary>
     /// A truss of a group of trusses.
     /// </summary>
-    public interface IGroupedTruss
+    public partial interface IGroupedTruss
     {
         /// <summary>
         /// The truss's span (part 207's quote file writes it as the truss's length).
@@ -341,19 +341,73 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// The settings of a holdown connector.
+    /// The settings of a holdown connector: whether it hangs from the top plate.
     /// </summary>
     [Serializable]
-    public class HoldownConnectorProperties
+    public class HoldownConnectorProperties : LormeNix.DisplayProperties.PropertiesBase
     {
+        public HoldownConnectorProperties()
+        {
+        }
+
+        public HoldownConnectorProperties(HoldownConnectorProperties source)
+        {
+            Inverted = source.Inverted;
+        }
+
+        public override void InitializeDefaultValues()
+        {
+        }
+
+        public bool Inverted { get; set; }
     }
 
     /// <summary>
-    /// The settings of a holdown connector's component outside the wall.
+    /// The settings of a holdown connector's component outside the wall: the clearance kept free
+    /// beside its connectors, the studs placed next to and opposite them (with their material and
+    /// plies) and the wall's stud material.
     /// </summary>
     [Serializable]
-    public class HoldownConnectorComponentProperties
+    public class HoldownConnectorComponentProperties : LormeNix.DisplayProperties.PropertiesBase
     {
+        public HoldownConnectorComponentProperties()
+        {
+            InitializeDefaultValues();
+        }
+
+        public HoldownConnectorComponentProperties(HoldownConnectorComponentProperties source)
+        {
+            MinimumClearance = source.MinimumClearance;
+            PlaceAdjacentStuds = source.PlaceAdjacentStuds;
+            UseCustomAdjacentStudMaterial = source.UseCustomAdjacentStudMaterial;
+            AdjacentStudMaterial = source.AdjacentStudMaterial;
+            WallStudMaterial = source.WallStudMaterial;
+            PlaceOppositeStuds = source.PlaceOppositeStuds;
+            OppositeStudPly = source.OppositeStudPly;
+        }
+
+        /// <summary>A six inch clearance, with studs placed on both sides (one ply opposite).</summary>
+        public override void InitializeDefaultValues()
+        {
+            MinimumClearance = Daldaren.Shared.Units.TolSixInchToInternal;
+            PlaceAdjacentStuds = true;
+            PlaceOppositeStuds = true;
+            OppositeStudPly = 1;
+        }
+
+        public float MinimumClearance { get; set; }
+
+        public bool PlaceAdjacentStuds { get; set; }
+
+        public bool UseCustomAdjacentStudMaterial { get; set; }
+
+        public Daldaren.Materials.NonDesignMaterialSelection AdjacentStudMaterial { get; set; }
+
+        public Daldaren.Materials.NonDesignMaterialSelection WallStudMaterial { get; set; }
+
+        public bool PlaceOppositeStuds { get; set; }
+
+        public int OppositeStudPly { get; set; }
     }
 }
 

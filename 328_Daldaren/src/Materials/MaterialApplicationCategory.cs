@@ -970,5 +970,7 @@ namespace Daldaren.Materials
         TrussEndDetailHTL = Truss,
         TrussPlate = FramingConnectors_MetalPlate,
         TrussWoodMember = Truss,
+        // Part 197's holdown in a wood wall.
+        WoodWallHoldown = FramingConnectors_Holdown,
     }
 }

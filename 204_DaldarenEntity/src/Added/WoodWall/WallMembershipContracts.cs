@@ -29,8 +29,6 @@ namespace Daldaren.Entity
         void TranslatePositionIntoNewWall(float distance, bool reversed);
 
         IEntity CreateCopy();
-
-        bool Delete();
     }
 
     /// <summary>

@@ -37,17 +37,12 @@ namespace Daldaren.ServiceInterfaces
 
 namespace Daldaren.ServiceInterfaces.Truss
 {
-    public partial interface IBasicTruss : IEntity
+    /// <summary>
+    /// A truss is a grouped truss: the delivery and production groups that hold it are its
+    /// grouping's (part 204's truss header implements them as IGroupedTruss's).
+    /// </summary>
+    public partial interface IBasicTruss : IEntity, IGroupedTruss
     {
-        /// <summary>
-        /// The delivery group that holds the truss, if any.
-        /// </summary>
-        ITrussGroupEntity ParentDeliveryTrussGroup { get; }
-
-        /// <summary>
-        /// The production group that holds the truss, if any.
-        /// </summary>
-        ITrussGroupEntity ParentProductionTrussGroup { get; }
     }
 }
 

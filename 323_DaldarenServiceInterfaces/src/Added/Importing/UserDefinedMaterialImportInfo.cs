@@ -1,0 +1,18 @@
+using System;
+
+namespace Daldaren.ServiceInterfaces.Importing.Wall
+{
+    /// <summary>
+    /// A user-defined rectangular material of an imported member: whether the member has one, and
+    /// its width and depth in internal units.
+    /// </summary>
+    [Serializable]
+    public class UserDefinedMaterialImportInfo
+    {
+        public bool IsUserDefinedMaterial { get; set; }
+
+        public float Width { get; set; }
+
+        public float Depth { get; set; }
+    }
+}
