@@ -966,7 +966,7 @@ namespace Daldaren.Entity
         /// The search view fills a header's material and length rows from its material selection and
         /// extents; the header adds nothing of its own to them.
         /// </summary>
-        public void UpdateData(ModelDataGroup groupType, IEnumerable<ModelData> data)
+        public void UpdateData(ModelDataGroup groupType, IEnumerable<Daldaren.ServiceInterfaces.SearchAndView.ModelData> data)
         {
         }
 

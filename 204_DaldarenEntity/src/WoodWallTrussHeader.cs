@@ -37,6 +37,9 @@ using Daldaren.Shared.DisplayProperties.Grouping;
 using LormeNix.ModeledTruss;
 using LormeNix.ModeledTruss.Details;
 using LormeNix.EntityTypes;
+using TrussBuildType = LormeNix.ModeledTruss.TrussBuildType;
+using GableType = Daldaren.Shared.DisplayProperties.Truss.GableType;
+using TrussTopChordProfileSetting = LormeNix.Truss.StructureGeometry.TrussTopChordProfileSetting;
 
 namespace Daldaren.Entity
 {

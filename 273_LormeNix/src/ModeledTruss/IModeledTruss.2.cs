@@ -1883,6 +1883,8 @@ namespace LormeNix.ModeledTruss
         Blocking,
         VergeSprocket,
         PosiStrutRoof,
+        // Part 204's truss header of a wall opening.
+        ProductionHeader,
     }
 
     [Flags]

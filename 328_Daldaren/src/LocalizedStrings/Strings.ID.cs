@@ -4865,6 +4865,9 @@ namespace Daldaren.LocalizedStrings
 			nam21835_FloorTruss,
 			nam21836_FloorDeapBeam,
 			ghi_FloorTruss_TextDetailName_Norm,
+			// Part 204: the wall material layer template and its background.
+			MaterialLayerTemplateName,
+			MaterialLayerTemplateBackgroundName,
 		}
 	}
 }

@@ -3,8 +3,8 @@ using System;
 namespace Daldaren.ServiceInterfaces.Importing.Wall
 {
     /// <summary>
-    /// A user-defined rectangular material of an imported member: whether the member has one, and
-    /// its width and depth in internal units.
+    /// A user-defined rectangular material of an imported wall member: whether there is one, and
+    /// its width and depth.
     /// </summary>
     [Serializable]
     public class UserDefinedMaterialImportInfo

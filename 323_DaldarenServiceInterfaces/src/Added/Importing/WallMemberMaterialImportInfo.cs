@@ -3,9 +3,9 @@ using System;
 namespace Daldaren.ServiceInterfaces.Importing.Wall
 {
     /// <summary>
-    /// The material an imported wall member names: the legacy list, material name and ID it is
-    /// looked up by, its size, plies and rotation, whether the wall's default material and ply stand
-    /// instead, and the user-defined material it is when no list holds it.
+    /// The material of an imported wall member as the old job named it (consider list, material
+    /// name and id, size), its plies, whether the defaults are kept, whether it lies rotated, and
+    /// a user-defined size.
     /// </summary>
     [Serializable]
     public class WallMemberMaterialImportInfo
@@ -22,11 +22,11 @@ namespace Daldaren.ServiceInterfaces.Importing.Wall
 
         public int Plies { get; set; }
 
-        public bool RotatedMaterial { get; set; }
-
         public bool UseDefaultMaterial { get; set; }
 
         public bool UseDefaultPly { get; set; }
+
+        public bool RotatedMaterial { get; set; }
 
         public UserDefinedMaterialImportInfo UDM { get; set; } = new UserDefinedMaterialImportInfo();
     }
