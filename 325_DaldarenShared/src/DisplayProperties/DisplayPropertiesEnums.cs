@@ -15,7 +15,13 @@ namespace Daldaren.Shared.DisplayProperties
         [LocDisplayName(Strings.ID.UN_TOP_PLATE)]  //"Top Plate"
         TopPlate,
         [LocDisplayName(Strings.ID.HoldownPlateLocationBoth)] //"Both Top & Bottom Plates" 
-        BothTopAndBottom
+        BothTopAndBottom,
+        // Part 204's holdown connector assembly names the plates by its connectors: an inverted
+        // connector hangs from the top plate, the others sit on the (cut) bottom plate, and an
+        // explicit association names neither.
+        InvertedPlate = TopPlate,
+        CutPlate = BottomPlate,
+        Explicit = BothTopAndBottom
     }
 
     /// <summary>
