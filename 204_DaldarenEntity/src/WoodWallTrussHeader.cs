@@ -1288,9 +1288,9 @@ namespace Daldaren.Entity
             return null;
         }
 
-        public bool IsTrussType(Daldaren.ServiceInterfaces.TrussType type)
+        public bool IsTrussType(LormeNix.ModeledTruss.TrussType type)
         {
-            return type == Daldaren.ServiceInterfaces.TrussType.Floor;
+            return type == LormeNix.ModeledTruss.TrussType.FloorTruss;
         }
 
         public bool UseCustomizedTCProfile(out FPointArray customizedTCProfilePoints, out ITrussPlaneCollection customizedTCPlanes)

@@ -43,5 +43,26 @@ namespace Daldaren.Entity
                 return 0f;
             return new LineEq(master.tLineA).Distance(tLineA.StartPoint);
         }
+
+        bool IExposesMemberProblemTruss.IsStackedRafter => IsStackedRafter;
+
+        bool IExposesMemberProblemTruss.IsValley => IsValley();
+
+        /// <summary>
+        /// The roof truss keeps no jack kind of its own: none (0), as the other trusses give.
+        /// </summary>
+        int IExposesMemberProblemTruss.JackType => 0;
+
+        int IExposesMemberProblemTruss.TrussType => (int)Type;
+
+        int IExposesMemberProblemTruss.LeftHeelType => (int)LeftHeelType;
+
+        int IExposesMemberProblemTruss.RightHeelType => (int)RightHeelType;
+
+        float IExposesMemberProblemTruss.LeftHeelHeight => LeftHeelHeight();
+
+        float IExposesMemberProblemTruss.RightHeelHeight => RightHeelHeight();
+
+        float IExposesMemberProblemTruss.TrussWidth => TcMaterialsWidth;
     }
 }

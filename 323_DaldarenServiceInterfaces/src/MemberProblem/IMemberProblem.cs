@@ -183,5 +183,27 @@ namespace Daldaren.ServiceInterfaces
         /// How far its labels move from those of the master truss it is a variant of.
         /// </summary>
         float LabelingVariantOffset(IExposesMemberProblemTruss masterTruss);
+
+        /// <summary>
+        /// The truss's kind and ends as engineering reads them: stacked rafter, valley, jack type,
+        /// truss type, heel types and heights (the heel types are eHeelType values), and its width.
+        /// </summary>
+        bool IsStackedRafter { get; }
+
+        bool IsValley { get; }
+
+        int JackType { get; }
+
+        int TrussType { get; }
+
+        int LeftHeelType { get; }
+
+        int RightHeelType { get; }
+
+        float LeftHeelHeight { get; }
+
+        float RightHeelHeight { get; }
+
+        float TrussWidth { get; }
     }
 }

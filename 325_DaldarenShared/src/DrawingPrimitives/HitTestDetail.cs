@@ -76,6 +76,11 @@ namespace Daldaren.ServiceInterfaces
         /// How it limits hit tests on it.
         /// </summary>
         HitTestConstraintType HitTestConstraint { get; }
+
+        /// <summary>
+        /// The distance from the pick to the entity (float.MaxValue: no hit), filling the detail.
+        /// </summary>
+        float HitTest(ref HitTestDetail detail);
     }
 
     /// <summary>

@@ -55,6 +55,40 @@ namespace Daldaren.ServiceInterfaces
         /// Whether the user may edit the entity.
         /// </summary>
         bool IsEditable { get; }
+
+        /// <summary>
+        /// How deep the entity lies in the model: the number of entities above it.
+        /// </summary>
+        int HierarchicalLevel { get; }
+
+        /// <summary>
+        /// Whether the given entity is above this one in the model (its parent, or its parent's, ...).
+        /// </summary>
+        bool IsDescendantOf(IEntity possibleParent);
+    }
+
+    /// <summary>
+    /// The walk up an entity's parents that the entities' hierarchy members share.
+    /// </summary>
+    internal static class EntityHierarchy
+    {
+        internal static int LevelOf(IEntity entity)
+        {
+            int level = 0;
+            for (IEntity above = entity.Parent as IEntity; above != null; above = above.Parent as IEntity)
+                level++;
+            return level;
+        }
+
+        internal static bool IsBelow(IEntity entity, IEntity possibleParent)
+        {
+            for (IEntity above = entity.Parent as IEntity; above != null; above = above.Parent as IEntity)
+            {
+                if (ReferenceEquals(above, possibleParent))
+                    return true;
+            }
+            return false;
+        }
     }
 
     public partial interface IEntityParent

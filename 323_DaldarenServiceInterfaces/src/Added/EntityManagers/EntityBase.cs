@@ -64,6 +64,16 @@ namespace Daldaren.ServiceInterfaces
             return MemberwiseClone();
         }
 
+        public int HierarchicalLevel
+        {
+            get { return EntityHierarchy.LevelOf(this); }
+        }
+
+        public bool IsDescendantOf(IEntity possibleParent)
+        {
+            return EntityHierarchy.IsBelow(this, possibleParent);
+        }
+
         /// <summary>
         /// Takes the entity out of the container (or level) that holds it; false when none does.
         /// </summary>
@@ -82,6 +92,15 @@ namespace Daldaren.ServiceInterfaces
         public virtual void UpdateEntityInfo(EntityInfo entityInfo)
         {
             entityInfo.Name = EntityName;
+        }
+
+        /// <summary>
+        /// The selectable entities' hit test: by default, against what the entity last drew (an
+        /// entity that tests otherwise declares its own).
+        /// </summary>
+        public virtual float HitTest(ref HitTestDetail detail)
+        {
+            return HitTestLastDrawnPrimitiveBuffer(ref detail);
         }
 
         /// <summary>

@@ -87,6 +87,16 @@ namespace Daldaren.ServiceInterfaces
             get { return ContainingJob != null; }
         }
 
+        public int HierarchicalLevel
+        {
+            get { return EntityHierarchy.LevelOf(this); }
+        }
+
+        public bool IsDescendantOf(IEntity possibleParent)
+        {
+            return EntityHierarchy.IsBelow(this, possibleParent);
+        }
+
         public bool RemoveFromParentContainer()
         {
             if (ContainingJob == null || !ContainingJob.Levels.Contains(this))
