@@ -19,7 +19,6 @@ using Daldaren.Shared.DesignInterface;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.LocalizedStrings;
 using Daldaren.Woodwall.Utilities;
-using Daldaren.ServiceInterfaces.Plate;
 using Daldaren.ServiceInterfaces.UserLoad;
 using Daldaren.Utilities;
 using LormeNix.Utilities.XmlComparison;
@@ -38,6 +37,9 @@ using Daldaren.Shared.DisplayProperties.Grouping;
 using LormeNix.ModeledTruss;
 using LormeNix.ModeledTruss.Details;
 using LormeNix.EntityTypes;
+using TrussBuildType = LormeNix.ModeledTruss.TrussBuildType;
+using GableType = Daldaren.Shared.DisplayProperties.Truss.GableType;
+using TrussTopChordProfileSetting = LormeNix.Truss.StructureGeometry.TrussTopChordProfileSetting;
 
 namespace Daldaren.Entity
 {
@@ -1286,9 +1288,9 @@ namespace Daldaren.Entity
             return null;
         }
 
-        public bool IsTrussType(Daldaren.ServiceInterfaces.TrussType type)
+        public bool IsTrussType(LormeNix.ModeledTruss.TrussType type)
         {
-            return type == Daldaren.ServiceInterfaces.TrussType.Floor;
+            return type == LormeNix.ModeledTruss.TrussType.FloorTruss;
         }
 
         public bool UseCustomizedTCProfile(out FPointArray customizedTCProfilePoints, out ITrussPlaneCollection customizedTCPlanes)

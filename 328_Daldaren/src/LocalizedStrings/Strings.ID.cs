@@ -4918,6 +4918,9 @@ namespace Daldaren.LocalizedStrings
 			kOutlookerFramingInput_6,
 			// Part 283: the ShopNet output's menu entry.
 			ELEVATIONEXPORT_SHOPNET,
+			// Part 204: the wall material layer template and its background.
+			MaterialLayerTemplateName,
+			MaterialLayerTemplateBackgroundName,
 		}
 	}
 }
