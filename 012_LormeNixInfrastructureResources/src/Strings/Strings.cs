@@ -12,7 +12,9 @@ namespace LormeNix.Infrastructure.Resources.Strings
     public enum AliasType
     {
         Screen = 0,
-        Output
+        Output,
+        // The report provider's name (part 329) for the output strings.
+        Mfc = Output
     }
 
     public class Strings

@@ -159,7 +159,6 @@ namespace LormeNix.Structure.EntityManagement.BusinessEntities { internal static
 namespace LormeNix.Structure.Interface { internal static class NamespaceDoc { } }
 namespace LormeNix.Structure.Materials { internal static class NamespaceDoc { } }
 namespace LormeNix.Structure.ModeledBuilding { internal static class NamespaceDoc { } }
-namespace LormeNix.Structure.Reporting.Panel.CRIUtil { internal static class NamespaceDoc { } }
 namespace LormeNix.Structure.Reporting.Panel.CRIUtil.Beam { internal static class NamespaceDoc { } }
 namespace LormeNix.Structure.Reporting.Panel.CRIUtil.CommonWall { internal static class NamespaceDoc { } }
 namespace LormeNix.Structure.Reporting.Panel.CRIUtil.FloorContainer { internal static class NamespaceDoc { } }

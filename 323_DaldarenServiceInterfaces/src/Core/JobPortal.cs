@@ -265,4 +265,13 @@ namespace Daldaren.ServiceInterfaces
     {
         bool ExportViewFile(string fileName, IJobPortal jobPortal);
     }
+
+    /// <summary>
+    /// Writes chosen layout sheets of a job to a file of pages (the PDF exporter; part 329 adds
+    /// them to a report).
+    /// </summary>
+    public interface IPageFileExporter
+    {
+        bool ExportPageFile(string fileName, Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection sheets, IJobPortalEx jobPortal);
+    }
 }

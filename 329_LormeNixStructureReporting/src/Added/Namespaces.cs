@@ -4,10 +4,6 @@ namespace Daldaren.Commonwall.Framing
 {
 	internal static class NamespaceDoc { }
 }
-namespace Daldaren.Entity.AutoDimension
-{
-	internal static class NamespaceDoc { }
-}
 namespace Daldaren.EntityManager.DataUtilities
 {
 	internal static class NamespaceDoc { }

@@ -3,9 +3,25 @@ namespace Daldaren.Entity
     using Daldaren.Geometry;
 
     /// <summary>
+    /// An entity drawn with the CAD tools (lines, prisms, ...): a drawing aid, not a member of the
+    /// model, which reports and member filters leave out.
+    /// </summary>
+    public interface ICADTool : Daldaren.ServiceInterfaces.IEntity
+    {
+    }
+
+    /// <summary>
+    /// A note drawn with the annotation tools (a callout note with its leaders): a drawing aid that
+    /// member filters leave out and elevation reports draw as text.
+    /// </summary>
+    public interface IAnnotationTool : Daldaren.ServiceInterfaces.IEntityParent
+    {
+    }
+
+    /// <summary>
     /// A CAD line entity: one segment in the view it was created in (part 193's CADLinearBase).
     /// </summary>
-    public interface ICADLinear : Daldaren.ServiceInterfaces.IEntityParent
+    public interface ICADLinear : Daldaren.ServiceInterfaces.IEntityParent, ICADTool
     {
         LineSeg Segment { get; set; }
     }

@@ -191,6 +191,12 @@ namespace Daldaren.ServiceInterfaces
         /// The layout sheets as they were last drawn for printing.
         /// </summary>
         Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer();
+
+        /// <summary>
+        /// The primitives an entity of the job draws in a view, as the job's drawing (with its
+        /// buffer modifications) gives them for the arguments' context.
+        /// </summary>
+        Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetEntityDrawingBuffer(IDraw entity, Daldaren.Shared.ViewType viewType, DrawingBufferArgs args);
     }
 }
 

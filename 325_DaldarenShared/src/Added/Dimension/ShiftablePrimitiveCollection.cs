@@ -44,6 +44,15 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// </summary>
     public class TrussReportDrawingBufferArgs : Daldaren.ServiceInterfaces.DrawingBufferArgs
     {
+        public TrussReportDrawingBufferArgs()
+        {
+        }
+
+        public TrussReportDrawingBufferArgs(Daldaren.ServiceInterfaces.DrawingBufferViewStateFlags exclusionFlags, Daldaren.ServiceInterfaces.DrawingBufferContextFlags contexts)
+            : base(contexts, exclusionFlags)
+        {
+        }
+
         public List<ShiftablePrimitiveCollection> ShiftablePrimitiveInfo { get; } = new List<ShiftablePrimitiveCollection>();
     }
 }

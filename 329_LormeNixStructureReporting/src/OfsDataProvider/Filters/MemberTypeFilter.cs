@@ -188,7 +188,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
         /// </summary>
         internal static bool ValidMemberTypeDrawable(IDraw member)
         {
-            if ((member.ViewsNotValidForDrawing & ViewsNotValidForDrawing.Elevation) == ViewsNotValidForDrawing.Elevation)
+            if ((member.ViewsNotValidForDrawing & ViewType.Elevation) == ViewType.Elevation)
                 return false;
             else
             {
