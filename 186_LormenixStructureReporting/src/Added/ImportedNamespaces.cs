@@ -29,7 +29,6 @@ namespace Daldaren.EntityIntf { internal static class NamespaceDoc { } }
 namespace Daldaren.EntityManager.Job { internal static class NamespaceDoc { } }
 namespace Daldaren.EntityUtilities { internal static class NamespaceDoc { } }
 namespace Daldaren.EntityUtilities.NailPattern { internal static class NamespaceDoc { } }
-namespace Daldaren.Estimation.EstimationUtilities { internal static class NamespaceDoc { } }
 namespace Daldaren.Formulas { internal static class NamespaceDoc { } }
 namespace Daldaren.Geometry.Objects.Collision { internal static class NamespaceDoc { } }
 namespace Daldaren.Geometry.Util { internal static class NamespaceDoc { } }
@@ -87,7 +86,6 @@ namespace Daldaren.SettingsContainer { internal static class NamespaceDoc { } }
 namespace Daldaren.ShapeDescriptor { internal static class NamespaceDoc { } }
 namespace Daldaren.Shared.CRICore.Structs { internal static class NamespaceDoc { } }
 namespace Daldaren.Shared.CRICore.Utilities { internal static class NamespaceDoc { } }
-namespace Daldaren.Shared.DisplayProperties.Constants { internal static class NamespaceDoc { } }
 namespace Daldaren.Shared.DisplayProperties.TrusspluginCRI { internal static class NamespaceDoc { } }
 namespace Daldaren.Shared.GeometryTypes { internal static class NamespaceDoc { } }
 namespace Daldaren.Shared.Native { internal static class NamespaceDoc { } }

@@ -18,6 +18,7 @@ using Master_Panel = LormeNix.Structure.Reporting.DataSets.DataSet.AreaMasterTab
 using LormeNix.Structure.Reporting.Utils;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Structure.Reporting.General.Utils;
+using SystemSettings = LormeNix.Administration.BusinessEntities.SystemConfiguration.SystemSettings;
 
 namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 {

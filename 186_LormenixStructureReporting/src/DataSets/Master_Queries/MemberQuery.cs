@@ -15,6 +15,7 @@ using Daldaren.Shared.DisplayProperties;
 using Daldaren.SuiteHelpers;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.Geometry;
+using SystemSettings = LormeNix.Administration.BusinessEntities.SystemConfiguration.SystemSettings;
 
 namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 {

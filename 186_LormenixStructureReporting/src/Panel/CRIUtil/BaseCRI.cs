@@ -136,19 +136,19 @@ namespace LormeNix.Structure.Reporting.Panel.CRIUtil
 
         #region Drawing
 
-        public Drawing CreateWPFDrawing(int width, int height, int resolution)
+        public System.Windows.Media.Drawing CreateWPFDrawing(int width, int height, int resolution)
         {
             DrawingVisual visual = CreateDrawingVisual(width, height, resolution, resolution, false);
             return visual == null ? null : visual.Drawing;
         }
 
-        public Drawing CreateDesignTimeWPFDrawing(double width, double height)
+        public System.Windows.Media.Drawing CreateDesignTimeWPFDrawing(double width, double height)
         {
             DrawingVisual visual = CreateDrawingVisual((int)width, (int)height, 96.0, 96.0, true);
             return visual == null ? null : visual.Drawing;
         }
 
-        public Drawing CreateGalleryImage(double width, double height)
+        public System.Windows.Media.Drawing CreateGalleryImage(double width, double height)
         {
             return CreateDesignTimeWPFDrawing(width, height);
         }

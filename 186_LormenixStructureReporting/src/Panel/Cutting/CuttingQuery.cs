@@ -25,6 +25,7 @@ using LormeNix.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SystemSettings = LormeNix.Administration.BusinessEntities.SystemConfiguration.SystemSettings;
 
 namespace LormeNix.Structure.Reporting.Panel.Cutting
 {
@@ -73,7 +74,7 @@ namespace LormeNix.Structure.Reporting.Panel.Cutting
         /// Loaded once on first use and cached for the life of the query. If the stored entity is
         /// not a SystemSettings, this stays null and is looked up again on the next call.
         /// </summary>
-        private Daldaren.Shared.SystemSettings VolumeSetting
+        private SystemSettings VolumeSetting
         {
             get
             {

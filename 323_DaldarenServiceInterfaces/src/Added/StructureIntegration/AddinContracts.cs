@@ -190,6 +190,30 @@ namespace Daldaren.Entity
 
         bool IsOnBackLine { get; }
     }
+
+    /// <summary>
+    /// A row of a bundle left empty: a spacer of its height (the reports and the framing model
+    /// give it as an empty row).
+    /// </summary>
+    public interface IEmptyRow : IBundleRow
+    {
+        float Height { get; }
+    }
+
+    /// <summary>
+    /// A filler laid in a bundle's row in place of a panel: no framing, only its sizes (its height
+    /// is its stacking thickness).
+    /// </summary>
+    public interface IDummyPanel : IBundleRowMember
+    {
+        IBundle ParentBundle { get; }
+
+        float Height { get; }
+
+        float Depth { get; }
+
+        float Width { get; }
+    }
 }
 
 namespace Daldaren.Shared.DisplayProperties
