@@ -14,7 +14,7 @@ namespace LormeNix.Structure.Reporting.DataSets
     /// its query options, and whether it is offered. Every list member returns a new list on each
     /// read, so a caller that adds to or removes from a returned list changes only its own copy.
     /// </summary>
-    public class CostingDataSet : Utils.IDataSetCreator
+    public class CostingDataSet : Reporting.Utils.IDataSetCreator
     {
         /// <summary>
         /// Returns one column definition per costing value. The column count and order are simply
@@ -214,20 +214,20 @@ namespace LormeNix.Structure.Reporting.DataSets
         /// beams, posts, grouping by bundle, and the output form. Each entry pairs an option name
         /// with a display string ID and a description string ID.
         /// </summary>
-        public List<Utils.QueryParameterField> QueryParameters
+        public List<Reporting.Utils.QueryParameterField> QueryParameters
         {
             get
             {
                 // The order here is the order in which the options are listed.
-                return new List<Utils.QueryParameterField>
+                return new List<Reporting.Utils.QueryParameterField>
                 {
-                    new Utils.QueryParameterField("IncludeLaborWorkTypes", ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDELABOR, ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDELABOR_DESCRIPTION),
-                    new Utils.QueryParameterField("IncludeWasteFactor", ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEWASTE, ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEWASTE_DESCRIPTION),
-                    new Utils.QueryParameterField("WallTypes", ReportStrings.ID.IDS_COSTING_QUERYPARAM_WALLTYPES, ReportStrings.ID.IDS_COSTING_QUERYPARAM_WALLTYPES),
-                    new Utils.QueryParameterField("IncludeBeams", ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEBEAMS, ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEBEAMS_DESCRIPTION),
-                    new Utils.QueryParameterField("IncludePosts", ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEPOSTS, ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEPOSTS_DESCRIPTION),
-                    new Utils.QueryParameterField("GroupByBundle", ReportStrings.ID.IDS_COSTING_QUERYPARAM_GROUPBYBUNDLE, ReportStrings.ID.IDS_COSTING_QUERYPARAM_GROUPBYBUNDLE_DESCRIPTION),
-                    new Utils.QueryParameterField("OutputCostingAs", ReportStrings.ID.IDS_COSTING_QUERYPARAM_OUTPUTENTITYAS, ReportStrings.ID.IDS_COSTING_QUERYPARAM_OUTPUTENTITYAS_DESCRIPTION)
+                    new Reporting.Utils.QueryParameterField("IncludeLaborWorkTypes", ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDELABOR, ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDELABOR_DESCRIPTION),
+                    new Reporting.Utils.QueryParameterField("IncludeWasteFactor", ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEWASTE, ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEWASTE_DESCRIPTION),
+                    new Reporting.Utils.QueryParameterField("WallTypes", ReportStrings.ID.IDS_COSTING_QUERYPARAM_WALLTYPES, ReportStrings.ID.IDS_COSTING_QUERYPARAM_WALLTYPES),
+                    new Reporting.Utils.QueryParameterField("IncludeBeams", ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEBEAMS, ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEBEAMS_DESCRIPTION),
+                    new Reporting.Utils.QueryParameterField("IncludePosts", ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEPOSTS, ReportStrings.ID.IDS_COSTING_QUERYPARAM_INCLUDEPOSTS_DESCRIPTION),
+                    new Reporting.Utils.QueryParameterField("GroupByBundle", ReportStrings.ID.IDS_COSTING_QUERYPARAM_GROUPBYBUNDLE, ReportStrings.ID.IDS_COSTING_QUERYPARAM_GROUPBYBUNDLE_DESCRIPTION),
+                    new Reporting.Utils.QueryParameterField("OutputCostingAs", ReportStrings.ID.IDS_COSTING_QUERYPARAM_OUTPUTENTITYAS, ReportStrings.ID.IDS_COSTING_QUERYPARAM_OUTPUTENTITYAS_DESCRIPTION)
                 };
             }
         }

@@ -35,8 +35,6 @@ using Daldaren.ServiceInterfaces.Persistence.Files;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.ReportingProviders;
-using Color=Daldaren.ServiceInterfaces.Color;
-using ReportMethodProvider=LormeNix.Structure.Reporting.Panel.CRIUtil.ReportMethodProvider;
 
 namespace LormeNix.Structure.Reporting.Truss
 {

@@ -17,8 +17,6 @@ using Daldaren.Entity;
 using Daldaren.Dimensions;
 using OfsFormulas = Daldaren.Formulas;
 using Daldaren.Settings;
-using NewDialogData = Daldaren.NewDialogData;
-using NewDialog = Daldaren.NewDialog;
 
 using Daldaren.EntityManager;
 using ProxyEntity = Daldaren.EntityManager.References.ProxyEntityBase;
@@ -28,12 +26,10 @@ using Daldaren.Shared.DisplayProperties;
 
 using LormeNix.Structure.Reporting.Panel.Utils;
 using CommonWall = Daldaren.Entity.CommonWall;
-using ExternalBracingWall = Daldaren.Entity.ExternalBracingWall;
 using LormeNix.Structure.Reporting.DataSets.DataSet;
 using Daldaren.Formulas;
 
 using Daldaren.Security;
-using ConfigurationSettings = Daldaren.Settings.ConfigurationSettings;
 
 using LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 

@@ -11,6 +11,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Services;
 using Daldaren.Shared;
 using Daldaren.Woodwall.Utilities;
+using LormeNix.Structure.Reporting.DataSets;
 using LormeNix.Structure.Reporting.DataSets.DataSet;
 using LormeNix.Structure.Reporting.General.Utils;
 using LormeNix.Structure.Reporting.OfsDataProvider;

@@ -10,16 +10,12 @@ using Daldaren.Commonwall.Properties;
 using LormeNix.Foundation.Plugins;
 using Daldaren.Entity.WoodWallUtilities;
 using Daldaren.Service.Shared;
-using ColorDefaults = Daldaren.Shared.ColorDefaults;
 using System.Windows.Media;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Commonwall.DisplayProperties;
-using Brushes = Daldaren.Shared.Brushes;
-using Family = Daldaren.Service.Shared.Family;
 using LormeNix.Common.Controls;
 using Daldaren.Commonwall.Enums;
 using Daldaren.Service.Debugging;
-using Pen = Daldaren.Shared.Pen;
 #pragma warning disable 108
 using PointF = Daldaren.Shared.Point;
 
