@@ -40,10 +40,6 @@ namespace Daldaren.Utilities.Timing
 {
 	internal static class NamespaceDoc { }
 }
-namespace EntityIFC
-{
-	internal static class NamespaceDoc { }
-}
 namespace LormeNix.Common.Foundation.Integration
 {
 	internal static class NamespaceDoc { }
