@@ -184,3 +184,4 @@ namespace k8 { internal static class NamespaceDoc { } }
 namespace WallMaterialGrouping.Mirrors.SignatureControl { internal static class NamespaceDoc { } }
 namespace Shared.MaterialsManagement.Interfaces { internal static class NamespaceDoc { } }
 namespace WallMaterialsGrouping { internal static class NamespaceDoc { } }
+namespace UnitConversionProvider { internal static class NamespaceDoc { } }

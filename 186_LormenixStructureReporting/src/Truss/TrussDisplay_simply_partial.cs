@@ -25,7 +25,6 @@ using LormeNix.Geometry;
 using LormeNix.Foundation.Units;
 using WindowsFont = System.Drawing.Font;
 using FontFamily = System.Drawing.FontFamily;
-using ForgeFont = LormeNix.Reporting.ReportEngine.CustomReportItems.CriSettingDefinition.SelectOption;
 
 namespace LormeNix.Structure.Reporting.Truss
 {

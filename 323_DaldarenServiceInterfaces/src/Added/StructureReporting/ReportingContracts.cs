@@ -79,6 +79,15 @@ namespace Daldaren.ServiceInterfaces
     {
     }
 
+    /// <summary>
+    /// A truss whose foldable members (folded member trusses) are drawn either folded up, as
+    /// shipped, or laid out; reports switch it for their drawing and set it back after.
+    /// </summary>
+    public interface IFoldableTrussProfile : ITrussProfile
+    {
+        bool DrawFoldableMembersFoldedUp { get; set; }
+    }
+
     public partial interface IFloorContainer
     {
         /// <summary>
