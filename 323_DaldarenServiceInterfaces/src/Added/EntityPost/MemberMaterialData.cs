@@ -70,4 +70,18 @@ namespace Daldaren.ServiceInterfaces
         Outlooker,
         OutlookerMaterial
     }
+
+    /// <summary>
+    /// The kind of material a material list's cost table holds (the reports include each kind by
+    /// its own flag). EWP and UDM are the reports' short names.
+    /// </summary>
+    public enum MaterialTypeCategory
+    {
+        DimensionLumber,
+        EngineeredWoodProduct,
+        UniversalDesignMember,
+        Steel,
+        EWP = EngineeredWoodProduct,
+        UDM = UniversalDesignMember
+    }
 }
