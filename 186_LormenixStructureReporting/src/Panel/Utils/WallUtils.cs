@@ -30,6 +30,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using WallNotching = Daldaren.ServiceInterfaces.WallNotching;
 
 namespace LormeNix.Structure.Reporting.Panel.Utils;
 
