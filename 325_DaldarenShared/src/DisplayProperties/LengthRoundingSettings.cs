@@ -19,6 +19,16 @@ namespace Daldaren.Shared.DisplayProperties
     }
 
     /// <summary>
+    /// How members are gathered into one material list entry: by material only, or by material and
+    /// length.
+    /// </summary>
+    public enum MaterialAccumulationEnum
+    {
+        SameMaterial,
+        SameMaterialAndLengths
+    }
+
+    /// <summary>
     /// How a job rounds material lengths and costs them: the materials management's cost scheme
     /// and costing (wastage) scheme, when the job uses them.
     /// </summary>
@@ -61,6 +71,17 @@ namespace Daldaren.Shared.DisplayProperties
         public float SillMemberLengthReduction { get; set; }
 
         public float NogMemberLengthReduction { get; set; }
+
+        /// <summary>
+        /// How loose plates are gathered for pricing: by material only (one piece of the shipping
+        /// length), or by material and length.
+        /// </summary>
+        public MaterialAccumulationEnum LoosePlateAccumulation { get; set; }
+
+        /// <summary>
+        /// The length loose plates are shipped and priced at when gathered by material only.
+        /// </summary>
+        public float LoosePlate_ShippingLength { get; set; }
 
         public override void InitializeDefaultValues()
         {
