@@ -183,5 +183,4 @@ namespace ServiceManager.ContainerResolution { internal static class NamespaceDo
 namespace k8 { internal static class NamespaceDoc { } }
 namespace WallMaterialGrouping.Mirrors.SignatureControl { internal static class NamespaceDoc { } }
 namespace Shared.MaterialsManagement.Interfaces { internal static class NamespaceDoc { } }
-namespace WallMaterialsGrouping { internal static class NamespaceDoc { } }
 namespace UnitConversionProvider { internal static class NamespaceDoc { } }
