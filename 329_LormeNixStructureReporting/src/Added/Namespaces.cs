@@ -4,10 +4,6 @@ namespace Daldaren.Commonwall.Framing
 {
 	internal static class NamespaceDoc { }
 }
-namespace Daldaren.Entity.AutoDimension
-{
-	internal static class NamespaceDoc { }
-}
 namespace Daldaren.EntityManager.DataUtilities
 {
 	internal static class NamespaceDoc { }
@@ -41,10 +37,6 @@ namespace Daldaren.Structure.UI.Properties
 	internal static class NamespaceDoc { }
 }
 namespace Daldaren.Utilities.Timing
-{
-	internal static class NamespaceDoc { }
-}
-namespace EntityIFC
 {
 	internal static class NamespaceDoc { }
 }

@@ -74,6 +74,15 @@ namespace Daldaren.ServiceInterfaces
     {
     }
 
+    /// <summary>
+    /// A truss whose foldable members (folded member trusses) are drawn either folded up, as
+    /// shipped, or laid out; reports switch it for their drawing and set it back after.
+    /// </summary>
+    public interface IFoldableTrussProfile : ITrussProfile
+    {
+        bool DrawFoldableMembersFoldedUp { get; set; }
+    }
+
     public partial interface IFloorContainer
     {
         /// <summary>
@@ -186,6 +195,12 @@ namespace Daldaren.ServiceInterfaces
         /// The layout sheets as they were last drawn for printing.
         /// </summary>
         Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer();
+
+        /// <summary>
+        /// The primitives an entity of the job draws in a view, as the job's drawing (with its
+        /// buffer modifications) gives them for the arguments' context.
+        /// </summary>
+        Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetEntityDrawingBuffer(IDraw entity, Daldaren.Shared.ViewType viewType, DrawingBufferArgs args);
     }
 }
 
