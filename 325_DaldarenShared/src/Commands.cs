@@ -155,7 +155,11 @@ namespace Daldaren.Shared
         ExternalGraphics = DrawingDisplay,
         ModeledWallElevationView = Elevation3D,
         ModeledWallElevationLabelView = Elevation3D,
-        AllViewsWithoutFramings = AllViews & ~(FramingPlanView | Model3D)
+        AllViewsWithoutFramings = AllViews & ~(FramingPlanView | Model3D),
+        // Part 332's names; no bit is left, so each is the view it means: no view (a macro with no
+        // view router asks for the commands of none), and the truss view a truss library opens in.
+        Invalid = None,
+        Truss = Truss2D
     }
 
     /// <summary>

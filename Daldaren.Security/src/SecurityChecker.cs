@@ -90,6 +90,14 @@ namespace Daldaren.Security
             get { return ProductID == LicensedProduct.Supply; }
         }
 
+        /// <summary>
+        /// Whether the structure edition is licensed (parts 020 and 332 ask).
+        /// </summary>
+        public static bool IsStructure
+        {
+            get { return IsLicensed(0, nameof(IsStructure)); }
+        }
+
         public static bool IsNorthAmericaSapphireEngineering
         {
             get { return IsLicensed(0, nameof(IsNorthAmericaSapphireEngineering)); }

@@ -59,7 +59,7 @@ namespace Suite.Tests
             square.AddPoint(0, 1, 0);
             var drawing = new PrimitiveBuffer();
             drawing.Add(Solid3D.CreateExtrusion(square, 1));
-            var switches = new SwitchInfoCollection { new SwitchInfo("Trusses", "Trusses", boxSwitchOn) { Mask = BoxMask } };
+            var switches = new SwitchInfoCollection { new SwitchInfo("Trusses", "Trusses", boxSwitchOn ? SwitchInfo.ON : SwitchInfo.OFF) { Mask = BoxMask } };
 
             var folder = Path.Combine(Path.GetTempPath(), "objexport-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);

@@ -29,6 +29,13 @@ namespace LormeNix.DisplayProperties
 		SchemeContents,
 
 		// The plane's grid (part 313): edits being applied to a plane that is there.
-		ApplyingEdits
+		ApplyingEdits,
+
+		// The states part 332's property checks read: properties as their scheme gives them,
+		// changed by the user, overriding their scheme, and in error.
+		Normal,
+		Custom,
+		Overridden,
+		Error
 	}
 }

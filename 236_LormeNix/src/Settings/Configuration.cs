@@ -235,6 +235,9 @@ namespace LormeNix.Settings
     ProgramExpress = None,
     SmartJoistCutter = None,
     TEKU96 = None,
+    // A macro test's configuration (part 332) when it names none: no bit is left, and nothing
+    // checks it, so it is no configuration of the suite.
+    SqlServer = None,
   }
 
     /// <summary>
@@ -268,6 +271,10 @@ namespace LormeNix.Settings
         Structure = TrussOnly,
         Engineering = FramedEngineering,
         // Read by part 318: a job of the modeling program's own model (a new bit; no start sets it).
-        LormeNixModel = 256
+        LormeNixModel = 256,
+        // Part 332's macro steps: a new job of the engineering package, and a truss library opened
+        // as a job.
+        EngineeringPackageJob = 512,
+        TrussLibrary = 1024
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using LormeNix.DisplayProperties;
 
 namespace Daldaren.Shared.DisplayProperties
@@ -18,5 +20,10 @@ namespace Daldaren.Shared.DisplayProperties
             : base(source)
         {
         }
+
+        /// <summary>
+        /// The properties of each entity merged (the container's children).
+        /// </summary>
+        public IEnumerable<IDisplayProperties> MergedProperties => CompositeProperties ?? Enumerable.Empty<IDisplayProperties>();
     }
 }

@@ -24,5 +24,15 @@ namespace Daldaren.ServiceInterfaces.Truss
         /// Adds the unpacked trusses to the job's model.
         /// </summary>
         void LoadTrussesIntoModel(ITrussList trusses);
+
+        /// <summary>
+        /// The truss files (.tre) the manager's import command reads next (part 332's macro step).
+        /// </summary>
+        void SetTreFileNames(string[] fileNames);
+
+        /// <summary>
+        /// Forgets the truss files set, so a later import asks for them.
+        /// </summary>
+        void ClearTreFileNames();
     }
 }

@@ -13,7 +13,12 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The portal of the job the view shows.
         /// </summary>
-        IJobPortalEx JobPortal { get; }
+        new IJobPortalEx JobPortal { get; }
+
+        /// <summary>
+        /// The lines the view shows (the router's and the view's are one).
+        /// </summary>
+        new Mask VisibiltyMask { get; set; }
 
         /// <summary>
         /// The kind of view routed (the router's and the view's are one).

@@ -204,7 +204,7 @@ namespace MacroHelpers.Helpers
             instance = null;
 
             bool ret;
-            if (displayProps != null && (ret = displayProps.FindPropertyDescriptor(propertyName, category, allowReadonly, ref descriptor, ref instance)))
+            if (displayProps != null && (ret = displayProps.FindPropertyDescriptor(propertyName, category, allowReadonly, out descriptor, out instance)))
             {
                 return ret;
             }

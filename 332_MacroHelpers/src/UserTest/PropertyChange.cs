@@ -1,4 +1,7 @@
 using System.Xml.Serialization;
+using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
 using LormeNix.DisplayProperties;
 using MacroHelpers.Helpers;
 
@@ -57,6 +60,46 @@ namespace MacroHelpers.UserTest
             }
             PropertiesHelper.ChangeProperty(displayProperties, PropertyName, Value, out errorMessage);
             return string.IsNullOrEmpty(errorMessage);
+        }
+
+        /// <summary>
+        /// Makes the change on the properties of each selected entity, through the manager that
+        /// gives them (and takes them back); false, with why, when it could not be made on one.
+        /// </summary>
+        public bool ApplyToSelectedEntities(HitTestDetailCollection selectedItems, IViewRouter viewRouter, out string errorMessage)
+        {
+            errorMessage = string.Empty;
+            bool applied = true;
+            var managers = viewRouter.JobPortalEx().Managers;
+            foreach (HitTestDetail detail in selectedItems)
+            {
+                var entity = detail.Entity as IEntity;
+                EntityManagerBase owner = null;
+                DisplayPropertiesBase properties = null;
+                foreach (EntityManagerBase manager in managers.GetManagersForEntity(entity))
+                {
+                    if ((properties = manager.GetDisplayProperties(entity)) != null)
+                    {
+                        owner = manager;
+                        break;
+                    }
+                }
+                if (owner == null)
+                {
+                    errorMessage += "No properties to change on " + (entity?.EntityName ?? "a selected entity") + ".";
+                    applied = false;
+                }
+                else if (!ChangeProperty(properties, out string error))
+                {
+                    errorMessage += error;
+                    applied = false;
+                }
+                else
+                {
+                    owner.SetDisplayProperties(entity, properties);
+                }
+            }
+            return applied;
         }
 
         /// <summary>

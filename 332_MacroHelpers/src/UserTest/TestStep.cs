@@ -197,7 +197,7 @@ namespace MacroHelpers.UserTest
 					break;
 				}
 
-				bool returnVal = this.userSteps[userStepIndex - 1].HandleInput(this.CommandStep, out errorMessage, ref viewRouter, appPortal);
+				bool returnVal = this.userSteps[userStepIndex - 1].HandleInput(this.CommandStep, ref errorMessage, ref viewRouter, appPortal);
 
 				if (returnVal == false)
 				{

@@ -172,7 +172,7 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         public static IEnumerable<IEntity> Filter(this IEnumerable<IEntity> entities, bool recursive, params Type[] types)
         {
-            return entities.Filter(recursive, entity => types.Any(type => type.IsInstanceOfType(entity)));
+            return entities.Filter(recursive, new Func<IEntity, bool>(entity => types.Any(type => type.IsInstanceOfType(entity))));
         }
 
         /// <summary>
@@ -181,6 +181,14 @@ namespace Daldaren.ServiceInterfaces
         public static IEnumerable<IEntity> Filter(this IEnumerable<IEntity> entities, bool recursive, Func<IEntity, bool> filter)
         {
             return Walk(entities, recursive).Where(filter).ToList();
+        }
+
+        /// <summary>
+        /// The entities the predicate keeps (searched into when recursive; part 332's selections).
+        /// </summary>
+        public static IEnumerable<IEntity> Filter(this IEnumerable<IEntity> entities, bool recursive, Predicate<IEntity> filter)
+        {
+            return entities.Filter(recursive, new Func<IEntity, bool>(filter));
         }
     }
 

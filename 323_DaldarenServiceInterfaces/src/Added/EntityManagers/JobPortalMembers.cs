@@ -143,7 +143,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The selection.
         /// </summary>
-        HitTestDetailCollection SelectedItems { get; }
+        HitTestDetailCollection SelectedItems { get; set; }
 
         /// <summary>
         /// The level being worked on, or null.

@@ -63,6 +63,16 @@ namespace Daldaren.Interfaces
         /// Has the subscriber (null for none) shown the view of the type.
         /// </summary>
         void Subscribe(object subscriber, Daldaren.Shared.ViewType viewType);
+
+        /// <summary>
+        /// The lines the view shows (a macro step sets it to show all, or the recorded switches').
+        /// </summary>
+        Daldaren.Shared.Mask VisibiltyMask { get; set; }
+
+        /// <summary>
+        /// The portal of the job the view shows.
+        /// </summary>
+        Daldaren.ServiceInterfaces.IJobPortal JobPortal();
     }
 
     /// <summary>
@@ -110,6 +120,65 @@ namespace Daldaren.Interfaces
 
 namespace Daldaren.ServiceInterfaces
 {
+    public partial interface IJobPortal
+    {
+        /// <summary>
+        /// The command of the id among the commands of the job's managers; null when there is none.
+        /// </summary>
+        Daldaren.Shared.Command GetCommandFromID(Guid commandID);
+    }
+
+    public partial interface IJobPortalEx
+    {
+        /// <summary>
+        /// Makes the view router's view the job's current view.
+        /// </summary>
+        void ActivateView(Daldaren.Interfaces.IViewRouter viewRouter);
+
+        /// <summary>
+        /// Runs what the job does once a command is done (the selection's change told, the views
+        /// redrawn); the command is the one done, or null.
+        /// </summary>
+        void CommandIsCompletedTasks(Daldaren.Shared.Command command = null);
+
+        /// <summary>
+        /// Brings the views open on the job up to date (only the active one, when asked).
+        /// </summary>
+        void UpdateAllViewRouters(bool updateOnlyActive = false);
+
+        /// <summary>
+        /// The entities of the current view that a pick in it can hit.
+        /// </summary>
+        EntityCollection GetCurrentViewHitTestContainer();
+
+        /// <summary>
+        /// Writes the job under the file name, which becomes its file; false when it could not.
+        /// </summary>
+        bool SaveJobAs(string fileName, SaveJobOptions options);
+
+        /// <summary>
+        /// The job as its file would hold it, with the parts of the save type.
+        /// </summary>
+        byte[] CreateJobByteArray(JobSaveType savedTypes);
+    }
+
+    public partial class HitTestPreferences
+    {
+        /// <summary>
+        /// Whether the entities inside those hit are hit tested too.
+        /// </summary>
+        public bool Recursive { get; set; }
+    }
+
+    /// <summary>
+    /// An entity that tells apart selections at one spot by more than its kind (part 332 records
+    /// and replays it).
+    /// </summary>
+    public interface IContainAdditionalSelectionInfo
+    {
+        string GetAdditionalSelectionInfo();
+    }
+
     /// <summary>
     /// The parts of a truss that its automation XML holds.
     /// </summary>

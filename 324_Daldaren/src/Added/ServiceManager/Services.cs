@@ -7,19 +7,29 @@ namespace Daldaren.ServiceManager
 {
     /// <summary>
     /// The service manager's services to a program: its window services, where a job's autosave
-    /// copy lies, and the opening of a job file. Only these members are written so far; the job
-    /// reader and the portals it makes come from the program (openJob).
+    /// copy lies, and the opening, making and closing of jobs. The job reader and writer, and the
+    /// portals they make, come from the program (openJob, newJob, closeJob); a job's portal writes
+    /// it (SaveJobAs, CreateJobByteArray); the facility's templates are the program's
+    /// (setCurrentTemplate).
     /// </summary>
     public class Services : IServices
     {
         private readonly string autoSaveFolder;
         private readonly Func<string, string, OpenJobOptions, IViewRouter> openJob;
+        private readonly Func<NewJobOptions, IViewRouter> newJob;
+        private readonly Action<string, string, CloseJobOptions> closeJob;
+        private readonly Func<Guid, string, bool> setCurrentTemplate;
 
-        public Services(IUIServices uiServices, string autoSaveFolder, Func<string, string, OpenJobOptions, IViewRouter> openJob)
+        public Services(IUIServices uiServices, string autoSaveFolder, Func<string, string, OpenJobOptions, IViewRouter> openJob,
+            Func<NewJobOptions, IViewRouter> newJob = null, Action<string, string, CloseJobOptions> closeJob = null,
+            Func<Guid, string, bool> setCurrentTemplate = null)
         {
             UIServices = uiServices;
             this.autoSaveFolder = autoSaveFolder;
             this.openJob = openJob;
+            this.newJob = newJob;
+            this.closeJob = closeJob;
+            this.setCurrentTemplate = setCurrentTemplate;
             // The services of the process, as the plug-ins take them (ServicesFactory.Services).
             Daldaren.ServicesFactory.Current = this;
         }
@@ -41,6 +51,51 @@ namespace Daldaren.ServiceManager
         public IViewRouter OpenJob(string appID, string fileName, OpenJobOptions options)
         {
             return openJob(appID, fileName, options);
+        }
+
+        /// <summary>
+        /// Opens a job file for the program of appID: its first view, or null when it did not open.
+        /// </summary>
+        public OpenJobResults OpenJobWithResults(string appID, string fileName, OpenJobOptions options)
+        {
+            return new OpenJobResults { ViewRouter = OpenJob(appID, fileName, options) };
+        }
+
+        /// <summary>
+        /// Makes a new job: its first view, or null when the program makes none.
+        /// </summary>
+        public IViewRouter NewJob(NewJobOptions options)
+        {
+            return newJob?.Invoke(options);
+        }
+
+        public void CloseJob(string appID, string fileName, CloseJobOptions options)
+        {
+            closeJob?.Invoke(appID, fileName, options);
+        }
+
+        public void SaveJobAs(IJobPortalEx jobPortal, string fileName, SaveJobOptions options = null)
+        {
+            jobPortal.SaveJobAs(fileName, options ?? new SaveJobOptions());
+        }
+
+        public byte[] CreateJobByteArray(IJobPortalEx jobPortal, JobSaveType savedTypes)
+        {
+            return jobPortal.CreateJobByteArray(savedTypes);
+        }
+
+        /// <summary>
+        /// The facility whose settings and templates new jobs take.
+        /// </summary>
+        public Guid CurrentFacilityID { get; set; }
+
+        /// <summary>
+        /// Makes the facility's template of the name the current one; false when the program has none
+        /// of the name.
+        /// </summary>
+        public bool SetCurrentTemplate(Guid facilityID, string templateName)
+        {
+            return setCurrentTemplate != null && setCurrentTemplate(facilityID, templateName);
         }
     }
 }

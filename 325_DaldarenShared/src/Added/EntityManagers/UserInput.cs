@@ -135,6 +135,13 @@ namespace Daldaren.Shared
 
         public bool RightButtonDown { get; set; }
 
+        // Part 332's macro replay: the right button released, the middle button pressed and released.
+        public bool RightButtonUp { get; set; }
+
+        public bool MiddleButtonDown { get; set; }
+
+        public bool MiddleButtonUp { get; set; }
+
         /// <summary>
         /// The entities selected with the input (a selection made outside the view), or null.
         /// </summary>
@@ -154,6 +161,34 @@ namespace Daldaren.Shared
     /// </summary>
     public class UserKeyInput
     {
+        public UserKeyInput()
+        {
+        }
+
+        /// <summary>
+        /// A key pressed (or released) in a view of the type (parts 020 and 332).
+        /// </summary>
+        public UserKeyInput(System.Windows.Forms.Keys keyCode, System.Windows.Forms.Keys keyData, char keyChar, ViewType viewType, bool isKeyUp = false)
+        {
+            KeyCode = keyCode;
+            KeyData = keyData;
+            KeyChar = keyChar;
+            ViewType = viewType;
+            IsKeyUp = isKeyUp;
+        }
+
+        /// <summary>
+        /// The key with the modifier keys held with it.
+        /// </summary>
+        public System.Windows.Forms.Keys KeyData { get; set; }
+
+        public ViewType ViewType { get; set; }
+
+        /// <summary>
+        /// Whether the key was released (else pressed).
+        /// </summary>
+        public bool IsKeyUp { get; set; }
+
         public System.Windows.Forms.Keys KeyCode { get; set; }
 
         /// <summary>

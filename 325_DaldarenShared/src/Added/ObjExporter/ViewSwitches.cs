@@ -4,13 +4,18 @@ using System.Collections.Generic;
 namespace Daldaren.Shared
 {
     /// <summary>
-    /// One visibility switch of a view: its name, whether it is on, the switches under it and the
-    /// mask of the primitives it shows.
+    /// One visibility switch of a view: its name, its state (off, on, or indeterminate where only
+    /// some of the switches under it are on: a check box's states, as part 020 reads them), the
+    /// switches under it and the mask of the primitives it shows.
     /// </summary>
     [Serializable]
     public class SwitchInfo
     {
-        public SwitchInfo(string invariantName, string displayName, bool state)
+        public const int OFF = 0;
+        public const int ON = 1;
+        public const int INDET = 2;
+
+        public SwitchInfo(string invariantName, string displayName, int state)
         {
             InvariantName = invariantName;
             DisplayName = displayName;
@@ -21,7 +26,7 @@ namespace Daldaren.Shared
 
         public string DisplayName { get; set; }
 
-        public bool State { get; set; }
+        public int State { get; set; }
 
         public Mask Mask { get; set; }
 
@@ -37,7 +42,7 @@ namespace Daldaren.Shared
         public ViewType ViewType { get; set; }
 
         /// <summary>
-        /// The masks of the switches that are on, those under them included.
+        /// The masks of the switches that are on, and of the switches on under those not off.
         /// </summary>
         public Mask OverallMask
         {
@@ -46,9 +51,10 @@ namespace Daldaren.Shared
                 Mask mask = Mask.Zero;
                 foreach (SwitchInfo info in this)
                 {
-                    if (!info.State)
+                    if (info.State == SwitchInfo.OFF)
                         continue;
-                    mask = mask | info.Mask;
+                    if (info.State == SwitchInfo.ON)
+                        mask = mask | info.Mask;
                     if (info.SubSwitches != null)
                         mask = mask | info.SubSwitches.OverallMask;
                 }
