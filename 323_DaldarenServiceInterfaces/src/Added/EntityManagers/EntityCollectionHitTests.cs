@@ -69,6 +69,30 @@ namespace Daldaren.ServiceInterfaces
             return hits;
         }
 
+        /// <summary>
+        /// Every selectable entity that lies wholly in the box of the two corners (part 332's box
+        /// selection), each with its detail.
+        /// </summary>
+        public static HitTestDetailCollection RectangleTestForAll(this EntityCollection entities, IJobPortalEx jobPortal, FPoint corner, FPoint oppositeCorner, Mask filter)
+        {
+            ViewType viewType = jobPortal.CurrentView != null ? jobPortal.CurrentView.ViewType : ViewType.None;
+            var box = new FRect(corner, oppositeCorner);
+            box.NormalizeRect();
+            var hits = new HitTestDetailCollection();
+            foreach (IEntity entity in entities)
+            {
+                if (!(entity is ISelectable selectable))
+                    continue;
+                var detail = new HitTestDetail(viewType, corner, new[] { filter });
+                if (selectable.HitTestRectangle(ref detail, box, true))
+                {
+                    detail.ClosestEntitySegment = new EntitySegment(selectable, filter);
+                    hits.Add(detail);
+                }
+            }
+            return hits;
+        }
+
         internal static System.Collections.Generic.IEnumerable<HitTestDetail> HitTest(System.Collections.Generic.IEnumerable<IEntity> entities, ViewType viewType, FPoint point, Mask filter, float tolerance)
         {
             foreach (IEntity entity in entities)

@@ -154,7 +154,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Writes the job under the file name, which becomes its file; false when it could not.
         /// </summary>
-        bool SaveJobAs(string fileName, SaveJobOptions options);
+        bool SaveJobAs(string fileName, Daldaren.Interfaces.SaveJobOptions options);
 
         /// <summary>
         /// The job as its file would hold it, with the parts of the save type.
@@ -168,6 +168,14 @@ namespace Daldaren.ServiceInterfaces
         /// Whether the entities inside those hit are hit tested too.
         /// </summary>
         public bool Recursive { get; set; }
+    }
+
+    /// <summary>
+    /// A container of a job's trusses, found by their names (part 332 selects a truss by its label).
+    /// </summary>
+    public interface IDescriptiveTrussContainer
+    {
+        EntityCollection Entities { get; }
     }
 
     /// <summary>

@@ -97,5 +97,14 @@ namespace Daldaren.ServiceManager
         {
             return setCurrentTemplate != null && setCurrentTemplate(facilityID, templateName);
         }
+
+        /// <summary>
+        /// Ends the services: they are no longer the process's (ServicesFactory gives none after).
+        /// </summary>
+        public void ShutDown()
+        {
+            if (Daldaren.ServicesFactory.Current == this)
+                Daldaren.ServicesFactory.Current = null;
+        }
     }
 }

@@ -54,5 +54,10 @@ namespace Daldaren.Interfaces
         /// Makes the facility's template of the name the one new jobs take; false when there is none.
         /// </summary>
         bool SetCurrentTemplate(Guid facilityID, string templateName);
+
+        /// <summary>
+        /// Ends the services of the process (part 013 ends an order's run so).
+        /// </summary>
+        void ShutDown();
     }
 }
