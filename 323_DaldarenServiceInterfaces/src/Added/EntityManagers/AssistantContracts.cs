@@ -172,23 +172,15 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         public static IEnumerable<IEntity> Filter(this IEnumerable<IEntity> entities, bool recursive, params Type[] types)
         {
-            return entities.Filter(recursive, new Func<IEntity, bool>(entity => types.Any(type => type.IsInstanceOfType(entity))));
+            return entities.Filter(recursive, entity => types.Any(type => type.IsInstanceOfType(entity)));
         }
 
         /// <summary>
-        /// The entities the filter keeps (searched into when recursive).
-        /// </summary>
-        public static IEnumerable<IEntity> Filter(this IEnumerable<IEntity> entities, bool recursive, Func<IEntity, bool> filter)
-        {
-            return Walk(entities, recursive).Where(filter).ToList();
-        }
-
-        /// <summary>
-        /// The entities the predicate keeps (searched into when recursive; part 332's selections).
+        /// The entities the filter keeps (searched into when recursive; part 332 hands a predicate).
         /// </summary>
         public static IEnumerable<IEntity> Filter(this IEnumerable<IEntity> entities, bool recursive, Predicate<IEntity> filter)
         {
-            return entities.Filter(recursive, new Func<IEntity, bool>(filter));
+            return Walk(entities, recursive).Where(entity => filter(entity)).ToList();
         }
     }
 
