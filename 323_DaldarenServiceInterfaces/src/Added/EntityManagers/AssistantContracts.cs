@@ -176,11 +176,11 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
-        /// The entities the filter keeps (searched into when recursive).
+        /// The entities the filter keeps (searched into when recursive; part 332 hands a predicate).
         /// </summary>
-        public static IEnumerable<IEntity> Filter(this IEnumerable<IEntity> entities, bool recursive, Func<IEntity, bool> filter)
+        public static IEnumerable<IEntity> Filter(this IEnumerable<IEntity> entities, bool recursive, Predicate<IEntity> filter)
         {
-            return Walk(entities, recursive).Where(filter).ToList();
+            return Walk(entities, recursive).Where(entity => filter(entity)).ToList();
         }
     }
 
