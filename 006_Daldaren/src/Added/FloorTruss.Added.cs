@@ -14,6 +14,11 @@ namespace Daldaren.Entity
         /// </summary>
         private readonly EntityCollection entities = new EntityCollection();
 
+        public IEntity FindClosestOfType(ref HitTestDetail detail)
+        {
+            return EntityEnumerableUtilities.FindClosestOfType(entities, ref detail);
+        }
+
         /// <summary>
         /// The truss's details, in the order they were set: a new list each time, so taking a
         /// detail off the truss does not change a list being walked. Setting it replaces the
