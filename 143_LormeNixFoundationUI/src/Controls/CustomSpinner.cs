@@ -29,6 +29,9 @@ namespace LormeNix.Foundation.UI.Controls
         public static readonly DependencyProperty MaxErrorMessageProperty =
             DependencyProperty.Register("MaxErrorMessage", typeof(string), typeof(CustomSpinner), new PropertyMetadata(string.Empty));
 
+        public static readonly RoutedEvent ValueChangedEvent =
+            EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(CustomSpinner));
+
         public static readonly RoutedCommand IncreaseCommand = new RoutedCommand("Increase", typeof(CustomSpinner));
 
         public static readonly RoutedCommand DecreaseCommand = new RoutedCommand("Decrease", typeof(CustomSpinner));
@@ -38,6 +41,13 @@ namespace LormeNix.Foundation.UI.Controls
             CommandBindings.Add(new CommandBinding(IncreaseCommand, (s, e) => Value = Clamp(Value + 1)));
             CommandBindings.Add(new CommandBinding(DecreaseCommand, (s, e) => Value = Clamp(Value - 1)));
             Text = "0";
+        }
+
+        /// <summary>Raised when the value changes.</summary>
+        public event RoutedEventHandler ValueChanged
+        {
+            add { AddHandler(ValueChangedEvent, value); }
+            remove { RemoveHandler(ValueChangedEvent, value); }
         }
 
         public int Value
@@ -104,6 +114,7 @@ namespace LormeNix.Foundation.UI.Controls
             {
                 spinner.Text = text;
             }
+            spinner.RaiseEvent(new RoutedEventArgs(ValueChangedEvent, spinner));
         }
 
         private static void OnHintValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -1,5 +1,6 @@
 // Stand-in for more of ActiproSoftware.Docking.Wpf, as the report windows (part 100) use it: the
-// docking XAML namespace, the split container of a dock site, and the dock site's events as its
+// docking XAML namespace, the split container of a dock site (side by side or stacked, as its
+// orientation says; part 182 sets it), and the dock site's events as its
 // windows are dragged, closed and its menu opens.
 using System.Collections.Generic;
 using System.Windows;
@@ -12,6 +13,24 @@ namespace ActiproSoftware.Windows.Controls.Docking
     /// <summary>The containers of a dock site side by side, the last one filling the space left.</summary>
     public class SplitContainer : DockPanel
     {
+        public static readonly DependencyProperty OrientationProperty =
+            DependencyProperty.Register("Orientation", typeof(Orientation), typeof(SplitContainer), new FrameworkPropertyMetadata(Orientation.Horizontal, FrameworkPropertyMetadataOptions.AffectsArrange));
+
+        /// <summary>Side by side (horizontal) or one above the other (vertical).</summary>
+        public Orientation Orientation
+        {
+            get { return (Orientation)GetValue(OrientationProperty); }
+            set { SetValue(OrientationProperty, value); }
+        }
+
+        protected override Size ArrangeOverride(Size arrangeSize)
+        {
+            foreach (UIElement child in InternalChildren)
+            {
+                SetDock(child, Orientation == Orientation.Horizontal ? Dock.Left : Dock.Top);
+            }
+            return base.ArrangeOverride(arrangeSize);
+        }
     }
 
     /// <summary>Docking windows an action concerns.</summary>

@@ -74,7 +74,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         }
     }
 
-    public class ContextualTabGroup : ItemsControl
+    public partial class ContextualTabGroup : ItemsControl
     {
         public static readonly DependencyProperty IsActiveProperty =
             DependencyProperty.Register("IsActive", typeof(bool), typeof(ContextualTabGroup), new PropertyMetadata(false, OnIsActiveChanged));

@@ -126,7 +126,7 @@ namespace DevExpress.Xpf.Editors
     }
 
     /// <summary>An editor of text.</summary>
-    public class TextEditBase : BaseEdit
+    public partial class TextEditBase : BaseEdit
     {
         public static readonly DependencyProperty MaxLengthProperty =
             DependencyProperty.Register("MaxLength", typeof(int), typeof(TextEditBase), new PropertyMetadata(0));

@@ -176,7 +176,7 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>A total or group summary of a column's values.</summary>
-    public class GridSummaryItem : FrameworkContentElement
+    public partial class GridSummaryItem : FrameworkContentElement
     {
         public string FieldName { get; set; }
 

@@ -14,7 +14,7 @@ using DevExpress.Xpf.Core.Serialization;
 
 namespace DevExpress.Xpf.PivotGrid
 {
-    public class PivotGridField : FrameworkContentElement
+    public partial class PivotGridField : FrameworkContentElement
     {
         public static readonly DependencyProperty CaptionProperty =
             DependencyProperty.Register("Caption", typeof(string), typeof(PivotGridField), new PropertyMetadata(string.Empty));
@@ -37,7 +37,7 @@ namespace DevExpress.Xpf.PivotGrid
         }
     }
 
-    public class PivotGridControl : Control
+    public partial class PivotGridControl : Control
     {
         public static readonly DependencyProperty ShowGrandTotalsForSingleValuesProperty =
             DependencyProperty.Register("ShowGrandTotalsForSingleValues", typeof(bool), typeof(PivotGridControl), new PropertyMetadata(false));

@@ -1,0 +1,76 @@
+// Stand-in for more of DevExpress.Xpf.Editors (DevExpress.Xpf.Core.v22.1), as the projects screens
+// (part 182) use it: an editor's validation event, a text editor's spin event (the up and down
+// keys), and the checked-list style of a combo box.
+using System.Windows;
+using System.Windows.Input;
+
+namespace DevExpress.Xpf.Editors
+{
+    public class ValidationEventArgs : RoutedEventArgs
+    {
+        public ValidationEventArgs(object value)
+        {
+            Value = value;
+        }
+
+        public object Value { get; }
+
+        public bool IsValid { get; set; } = true;
+
+        public object ErrorContent { get; set; }
+    }
+
+    public delegate void ValidationEventHandler(object sender, ValidationEventArgs e);
+
+    public class SpinEventArgs : RoutedEventArgs
+    {
+        public SpinEventArgs(bool isSpinUp)
+        {
+            IsSpinUp = isSpinUp;
+        }
+
+        public bool IsSpinUp { get; }
+    }
+
+    public delegate void SpinEventHandler(object sender, SpinEventArgs e);
+
+    /// <summary>Shows a combo box's items as a list of check boxes.</summary>
+    public class CheckedComboBoxStyleSettings : BaseEditStyleSettings
+    {
+    }
+
+    public partial class BaseEdit
+    {
+        /// <summary>Raised when the editor checks its value; a handler that clears IsValid refuses it.</summary>
+        public event ValidationEventHandler Validate;
+
+        /// <summary>Validates the edit value; true when no handler refuses it.</summary>
+        public bool DoValidate()
+        {
+            var args = new ValidationEventArgs(EditValue);
+            Validate?.Invoke(this, args);
+            return args.IsValid;
+        }
+    }
+
+    public partial class TextEditBase
+    {
+        /// <summary>Raised by the up and down keys; a handler that sets Handled keeps the key from the editor.</summary>
+        public event SpinEventHandler Spin;
+
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            if ((e.Key == Key.Up || e.Key == Key.Down) && Spin != null)
+            {
+                var args = new SpinEventArgs(e.Key == Key.Up);
+                Spin(this, args);
+                e.Handled = args.Handled;
+            }
+
+            if (!e.Handled)
+            {
+                base.OnPreviewKeyDown(e);
+            }
+        }
+    }
+}
