@@ -7,7 +7,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// The manager controller of projects, which the management common UI (part 150) reads a
     /// project through.
     /// </summary>
-    public partial class ProjectManagerBC : RootEntityManagerBC<Project, ProjectManagerBC>
+    public partial class ProjectManagerBC : RootEntityManagerBC<Project, ProjectManagerBC>, IProjectManagerBC
     {
         protected override bool Realize(Project entity)
         {

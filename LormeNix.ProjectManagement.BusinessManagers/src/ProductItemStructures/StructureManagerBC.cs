@@ -10,7 +10,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
     /// <summary>
     /// The manager controller of structures.
     /// </summary>
-    public partial class StructureManagerBC : RootEntityManagerBC<Structure, StructureManagerBC>
+    public partial class StructureManagerBC : RootEntityManagerBC<Structure, StructureManagerBC>, IStructureManagerBC
     {
         protected override bool Realize(Structure entity)
         {

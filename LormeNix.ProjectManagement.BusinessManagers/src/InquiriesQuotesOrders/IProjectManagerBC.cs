@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using LormeNix.Foundation.Validation;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+
+namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
+{
+    /// <summary>
+    /// The projects' manager, as the projects screens (part 182) are handed it.
+    /// </summary>
+    public interface IProjectManagerBC
+    {
+        Project Get(Guid id = default(Guid), long? databaseId = null);
+
+        List<BrokenRule> Update(Project entity);
+
+        Project GetProjectByOrderTransaction(OrderTransaction orderTransaction);
+    }
+}
