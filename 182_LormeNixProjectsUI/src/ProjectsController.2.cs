@@ -254,6 +254,7 @@ using LormeNix.MaterialManagement.BusinessModel.Managers;
 using LormeNix.Projects.UI.PackWindow;
 using LormeNix.MaterialManagement.BusinessModel.Helpers;
 using static LormeNix.Projects.UI.Services.ImportExportService;
+using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI
 {

@@ -35,6 +35,7 @@ namespace LormeNix.Projects.UI.Groups
     using System.Linq;
     using System.Windows;
     using System.Windows.Input;
+using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 
     public sealed class StructureGroupViewModel : SchedulableGroupViewModel, ICleanupable
     {

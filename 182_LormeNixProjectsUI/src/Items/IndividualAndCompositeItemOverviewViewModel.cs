@@ -54,6 +54,7 @@ using LormeNix.Projects.UI.Shared.UserDefinedValues;
 using Prism.Commands;
 
 using Prism.Events;
+using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Items
 {

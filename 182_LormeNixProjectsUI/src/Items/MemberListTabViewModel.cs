@@ -30,6 +30,7 @@ using Item = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.I
 using LormeNix.ProjectManagement.BusinessManagers.Services;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Materials.API;
+using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Items
 {

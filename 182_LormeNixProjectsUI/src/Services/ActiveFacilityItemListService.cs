@@ -5,6 +5,7 @@ using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
 using LormeNix.Administration.BusinessManagers.StandardItemLists;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Projects.UI.Dialogs;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
 
 // ReSharper disable once CheckNamespace
 namespace LormeNix.Projects.UI.Services

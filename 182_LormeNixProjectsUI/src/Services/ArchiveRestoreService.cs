@@ -31,6 +31,7 @@ namespace LormeNix.Projects.UI.Services
     using System.Linq;
     using System.Windows;
     using System.Windows.Input;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
     #endregion using directives
 
     public class ArchiveRestoreService : DialogService, IArchiveRestoreService

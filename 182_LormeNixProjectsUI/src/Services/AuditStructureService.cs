@@ -5,6 +5,7 @@ using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers;
 using LormeNix.Projects.UI.Services.ImportSync;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Services
 {

@@ -38,6 +38,7 @@ using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Projects.UI.Events;
 using Prism.Events;
 using IFilepathService = LormeNix.ProjectManagement.BusinessManagers.IFilepathService;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Services
 {

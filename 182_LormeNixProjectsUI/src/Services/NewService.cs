@@ -78,6 +78,7 @@ using LormeNix.Reporting.UI.Helper;
 using LormeNix.SortEngine.Config.Entities;
 using LormeNix.Reporting.UI;
 using LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Services
 {

@@ -5,6 +5,7 @@ namespace LormeNix.Projects.UI.Services
     using LormeNix.Infrastructure.Entity;
     using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
     using LormeNix.ProjectManagement.BusinessManagers;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
     #endregion Assembly References
 
     /// <summary>

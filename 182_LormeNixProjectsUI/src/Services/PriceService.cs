@@ -39,6 +39,7 @@ using Resource = LormeNix.Fusion.Resources.Resource;
 
 using Unity;
 using Unity.Resolution;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Services
 {

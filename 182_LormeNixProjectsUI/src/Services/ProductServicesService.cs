@@ -16,6 +16,7 @@ using Prism.Events;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Infrastructure.UI.Services;
 using LormeNix.Foundation.Units;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Services
 {

@@ -15,6 +15,7 @@ using LormeNix.ProjectManagement.BusinessManagers;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.ProductServices;
 using LormeNix.Projects.UI.Shell.TreeView.TreeViewModels;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Services
 {

@@ -54,6 +54,7 @@ namespace LormeNix.Projects.UI.Shared
     using Prism.Mvvm;
     using FoundationResources = LormeNix.Foundation.UI.Properties.Resources;
     using Resource = LormeNix.ProjectManagement.Resources.Resource;
+using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 
     public class DeliveryTabViewModel : RestrictableViewModel, ISecurityLogicModel, ICleanupable, IActiveAware
     {

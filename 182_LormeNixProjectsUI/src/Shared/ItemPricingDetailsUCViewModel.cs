@@ -35,6 +35,7 @@ using System.Windows.Input;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Projects.UI.ViewModels;
+using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Shared
 {

@@ -41,6 +41,7 @@ using Prism.Commands;
 using Prism.Events;
 using Prism.Services.Dialogs;
 using PricingWrapper = LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.PricingWrapper;
+using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 using Tuple = System.Tuple<System.Collections.Generic.HashSet<System.Guid>, System.Collections.Generic.HashSet<System.Guid>, bool>;
 
 namespace LormeNix.Projects.UI.Shared;

@@ -20,7 +20,7 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
     /// <summary>
     /// The manager controller of tax rate groups, which belong to the rate types' tax block.
     /// </summary>
-    public class TaxRateGroupManagerBC : RootEntityManagerBC<TaxRateGroup, TaxRateGroupManagerBC>
+    public class TaxRateGroupManagerBC : RootEntityManagerBC<TaxRateGroup, TaxRateGroupManagerBC>, ITaxRateGroupManagerBC
     {
         protected override bool Realize(TaxRateGroup entity)
         {

@@ -14,7 +14,7 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
     /// <summary>
     /// The manager controller of selection list items.
     /// </summary>
-    public class ApplicationSelectionListItemManagerBC : RootEntityManagerBC<ApplicationSelectionListItem, ApplicationSelectionListItemManagerBC>
+    public class ApplicationSelectionListItemManagerBC : RootEntityManagerBC<ApplicationSelectionListItem, ApplicationSelectionListItemManagerBC>, IApplicationSelectionListItemManagerBC
     {
         /// <summary>
         /// The value of a loaded item; null when the item is not loaded (its category's items come

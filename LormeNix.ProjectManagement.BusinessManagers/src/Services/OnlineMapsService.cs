@@ -14,7 +14,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Services
     /// The online maps service (locations and driving routes). Its key is the application setting
     /// "BingMapsKey": without one the mapping licence is not valid and nothing is asked.
     /// </summary>
-    public class OnlineMapsService
+    public class OnlineMapsService : IOnlineMapsService
     {
         private const string LocationsUrl = "https://dev.virtualearth.net/REST/v1/Locations?q={0}&key={1}";
         private const string RoutesUrl = "https://dev.virtualearth.net/REST/v1/Routes/Driving?wp.0={0}&wp.1={1}&distanceUnit={2}&key={3}";

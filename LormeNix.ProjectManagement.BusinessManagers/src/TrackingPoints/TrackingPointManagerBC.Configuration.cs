@@ -14,7 +14,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
     /// relationships between tracking point definitions, and the jobs restricted by restrictor
     /// tracking points, through part 117's DAC; the definitions a facility tracks at a level.
     /// </summary>
-    public partial class TrackingPointManagerBC
+    public partial class TrackingPointManagerBC : ITrackingPointManagerBC
     {
         /// <summary>
         /// The stored definitions of the level's groups whose setting in the facility is switched on.

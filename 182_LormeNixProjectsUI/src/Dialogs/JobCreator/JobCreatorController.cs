@@ -40,6 +40,7 @@ using LormeNix.ProjectManagement.BusinessManagers.TrackingPoints;
 using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;
 using Prism.Common;
 using Unity;
+using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Dialogs.JobCreator
 {

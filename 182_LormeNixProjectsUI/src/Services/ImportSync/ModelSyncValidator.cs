@@ -33,6 +33,7 @@ using Unity.Resolution;
 using LormeNix.Fusion.Model;
 using LormeNix.Projects.UI.Events;
 using LormeNix.ProjectManagement.BusinessEntities.WorkOrdering;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Services.ImportSync
 {

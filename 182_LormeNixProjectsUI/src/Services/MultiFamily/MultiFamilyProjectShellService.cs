@@ -37,6 +37,7 @@ using LormeNix.Projects.UI.Interfaces;
 using Unity;
 using Unity.Injection;
 using Unity.Resolution;
+using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Services.MultiFamily
 {

@@ -45,6 +45,7 @@ using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;
 using LormeNix.ProjectManagement.BusinessEntities.Shared;
 using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
+using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Shell.Ribbons
 {

@@ -1,0 +1,21 @@
+using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.Administration.BusinessLogic.InquiriesQuotesOrders;
+using LormeNix.Foundation.Validation;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.ManagerBC;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Reflection;
+
+namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
+{
+    /// <summary>
+    /// The contract of <see cref="CompanyProfileManagerBC"/>, as the projects screens (part 182) are handed it.
+    /// </summary>
+    public interface ICompanyProfileManagerBC
+    {
+        CompanyProfile Get(Guid id = default(Guid), long? databaseId = null);
+    }
+}

@@ -1,0 +1,18 @@
+using LormeNix.Administration.BusinessEntities.SystemConfiguration;
+using LormeNix.Common;
+using LormeNix.Common.ConfigurationBlockComponent;
+using LormeNix.Foundation.Validation;
+using LormeNix.Infrastructure.ManagerBC;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
+{
+    /// <summary>
+    /// The contract of <see cref="TransactionStatusBlockDetailManagerBC"/>, as the projects screens (part 182) are handed it.
+    /// </summary>
+    public interface ITransactionStatusBlockDetailManagerBC
+    {
+    }
+}

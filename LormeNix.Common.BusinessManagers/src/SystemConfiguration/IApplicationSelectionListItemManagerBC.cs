@@ -1,0 +1,22 @@
+using LormeNix.Common.BusinessEntities;
+using LormeNix.Common.BusinessEntities.SystemConfiguration;
+using LormeNix.Common.BusinessLogic.SystemConfiguration;
+using LormeNix.Foundation.Validation;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.ManagerBC;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace LormeNix.Common.BusinessManagers.SystemConfiguration
+{
+    /// <summary>
+    /// The contract of <see cref="ApplicationSelectionListItemManagerBC"/>, as the projects screens (part 182) are handed it.
+    /// </summary>
+    public interface IApplicationSelectionListItemManagerBC
+    {
+        ApplicationSelectionListItem Get(Guid id = default(Guid), long? databaseId = null);
+        ApplicationSelectionListItem GetApplicationSelectionListItem(ApplicationSelectionListItemType itemType);
+    }
+}

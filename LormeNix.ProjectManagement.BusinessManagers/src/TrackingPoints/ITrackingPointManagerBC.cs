@@ -1,0 +1,20 @@
+using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Administration.BusinessManagers.TrackingPoints;
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessEntities.TrackingPoints;
+using LormeNix.ProjectManagement.DataAccess.TrackingPoints;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
+{
+    /// <summary>
+    /// The contract of <see cref="TrackingPointManagerBC"/>, as the projects screens (part 182) are handed it.
+    /// </summary>
+    public interface ITrackingPointManagerBC
+    {
+        IEnumerable<TrackingPointDefinition> GetActiveTrackingPointDefinitionsForLevel(BusinessObjectType level, Facility facility);
+    }
+}
