@@ -7,7 +7,7 @@ namespace LormeNix.Administration.BusinessManagers.StandardItemLists
     /// <summary>
     /// The manager controller of facility item lists.
     /// </summary>
-    public class FacilityItemListManagerBC : RootEntityManagerBC<FacilityItemList, FacilityItemListManagerBC>
+    public class FacilityItemListManagerBC : RootEntityManagerBC<FacilityItemList, FacilityItemListManagerBC>, IFacilityItemListManagerBC
     {
         /// <summary>
         /// A list loaded from the database gets its items, in their order.

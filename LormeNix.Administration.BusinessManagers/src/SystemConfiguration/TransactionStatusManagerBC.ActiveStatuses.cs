@@ -6,7 +6,7 @@ using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
 {
-    public partial class TransactionStatusManagerBC
+    public partial class TransactionStatusManagerBC : ITransactionStatusManagerBC
     {
         /// <summary>
         /// The id and name of each stored transaction status that a configuration block uses and
