@@ -1,4 +1,3 @@
-using DevExpress.Mvvm;
 using LormeNix.Administration.BusinessEntities.StandardItemLists;
 using LormeNix.Admin.UI.Services;
 using LormeNix.Common.UI.Services;

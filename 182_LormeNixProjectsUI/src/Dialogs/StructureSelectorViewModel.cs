@@ -1,4 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Input;
+using LormeNix.Foundation.UI.ViewModel;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+using Prism.Commands;
 namespace LormeNix.Projects.UI.Dialogs;
 
 /// <summary>

@@ -7,6 +7,10 @@ using LormeNix.Infrastructure.UI.Interfaces;
 using LormeNix.Projects.UI.Services;
 using LormeNix.Projects.UI.Structures;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.Foundation.UI.ViewModel;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
+using Prism.Commands;
 
 namespace LormeNix.Projects.UI.Dialogs;
 

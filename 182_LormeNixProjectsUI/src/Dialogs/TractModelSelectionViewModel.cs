@@ -1,4 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Input;
+using LormeNix.Foundation.UI.ViewModel;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
+using Prism.Commands;
 namespace LormeNix.Projects.UI.Dialogs;
 
 /// <summary>

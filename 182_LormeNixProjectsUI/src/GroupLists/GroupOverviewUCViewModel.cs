@@ -1,4 +1,3 @@
-using DevExpress.Mvvm;
 using LormeNix.ProjectManagement.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
@@ -50,7 +49,7 @@ namespace LormeNix.Projects.UI.GroupLists
         private readonly DelegateCommand<object> _deleteSelectedItemsCommand;
         private readonly DelegateCommand _refreshGroupsCommand;
         private readonly DelegateCommand<object> _sendSelectedItemsCommand;
-        private readonly AsyncCommand<object> _recallFromProductionCommand;
+        private readonly DevExpress.Mvvm.AsyncCommand<object> _recallFromProductionCommand;
         private readonly DelegateCommand<object> _sendAndCreate;
         private List<StructureGroup> _selectedProductionGroups;
         private object _parentDataContext;
@@ -105,7 +104,7 @@ namespace LormeNix.Projects.UI.GroupLists
             this._projectTreeDeleteService.AuditDeleteOperationWrapper = _auditDeleteOperationWrapper;
             this._deleteSelectedItemsCommand = new DelegateCommand<object>(this.OnDeleteSelectedItems);
             this._selectedItemDoubleClickCommand = new DelegateCommand<object>(this.OnSelectedItemDoubleClick);
-            this._recallFromProductionCommand = new AsyncCommand<object>(RecallFromProduction);
+            this._recallFromProductionCommand = new DevExpress.Mvvm.AsyncCommand<object>(RecallFromProduction);
             this._sendSelectedItemsCommand = new DelegateCommand<object>(x => this.SendProductionGroup(x, false));
             this._sendAndCreate = new DelegateCommand<object>(x => this.SendProductionGroup(x, true));
             this._refreshGroupsCommand = new DelegateCommand(this.OnRefreshGroups);
@@ -193,7 +192,7 @@ namespace LormeNix.Projects.UI.GroupLists
                 return this._sendAndCreate;
             }
         }
-        public AsyncCommand<object> RecallFromProductionCommand
+        public DevExpress.Mvvm.AsyncCommand<object> RecallFromProductionCommand
         {
             get
             {
