@@ -1,0 +1,16 @@
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+
+namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
+{
+    /// <summary>
+    /// The manager controller of multi family levels.
+    /// </summary>
+    public class MultiFamilyLevelManagerBC : RootEntityManagerBC<MultiFamilyLevel, MultiFamilyLevelManagerBC>, IMultiFamilyLevelManagerBC
+    {
+        protected override bool Realize(MultiFamilyLevel entity)
+        {
+            return true;
+        }
+    }
+}
