@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace LormeNix.Projects.UI.Shared
+{
+	/// <summary>
+	/// The view of a transaction's balance sheet, which the screens' XAML places. Its markup is not among the part's files: an empty view stands in, so
+	/// that the screens that place it load.
+	/// </summary>
+	public class BalanceSheetUC : UserControl
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace LormeNix.Projects.UI.Shared
+{
+	/// <summary>
+	/// The view of the reference number a new project, order transaction or group is given, which the screens' XAML places. Its markup is not among the part's files: an empty view stands in, so
+	/// that the screens that place it load.
+	/// </summary>
+	public class NewReferenceNumberUC : UserControl
+	{
+	}
+}
