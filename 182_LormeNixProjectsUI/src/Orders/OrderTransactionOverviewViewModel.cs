@@ -74,6 +74,7 @@ using LormeNix.Projects.UI.Shared.UserDefinedValues;
 using LormeNix.Projects.UI.Structures;
 using Prism.Commands;
 using Prism.Events;
+using InquiriesQuotesOrdersService = LormeNix.Projects.UI.Services.InquiriesQuotesOrdersService;
 
 namespace LormeNix.Projects.UI.Orders
 {

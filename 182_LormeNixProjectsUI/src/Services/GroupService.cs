@@ -38,6 +38,7 @@ using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Foundation.Utilities.UI;
 using LormeNix.Foundation.Utilities.UI.Converters;
 using LengthConverter = LormeNix.Foundation.Units.UI.LengthConverter;
+using Group = LormeNix.ProjectManagement.BusinessEntities.Groups.Group;
 
 namespace LormeNix.Projects.UI.Services
 {

@@ -26,7 +26,6 @@ using LormeNix.ProjectManagement.Resources;
 namespace LormeNix.Projects.UI.Services {
 
 	public partial class ImportExportService : StructureServiceBase {
-		private List<ConstantValue> _constantValues;
 
 		#region Methods
 

@@ -79,6 +79,7 @@ using LormeNix.Projects.UI.Shared.PersonnelDetails;
 using LormeNix.Projects.UI.Shared.UserDefinedValues;
 using Prism.Commands;
 using Prism.Events;
+using InquiriesQuotesOrdersService = LormeNix.Projects.UI.Services.InquiriesQuotesOrdersService;
 
 namespace LormeNix.Projects.UI.Structures
 {

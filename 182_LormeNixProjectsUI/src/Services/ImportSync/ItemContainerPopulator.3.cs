@@ -43,17 +43,6 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 {
     public sealed partial class ItemContainerPopulator : IItemContainerPopulator
     {
-        private readonly IModelFileReader _modelFileReader;
-        private readonly IModelCategories _modelCategories;
-        private readonly IComponentItemCreatorUpdater _componentItemCreatorUpdater;
-        private readonly ItemCreatorUpdater _itemCreatorUpdater;
-        private readonly FacilityManagerBC _facilityManagerBC;
-
-        /// <summary>
-        /// All truss file references from the model.
-        /// Used to search for the invalid truss file reference errors.
-        /// </summary>
-        private HashSet<string> _invalidTrussLibraryTrusses;
         private void CreateAncillaryItem(Structure structure, IItemContainer itemContainer, IConsolidationGroup consolidationGroup,
             IDictionary<Guid, Item> idToItem, EntityCollection<Item> containerItems, IPricingEngine pricingEngine, bool importNotes)
         {

@@ -38,6 +38,10 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 		// ReSharper disable once InconsistentNaming
 		private bool _clearHangerHolddownFastenerCandidateItemsList;
 
+		/// <summary>
+		/// All truss file references from the model.
+		/// Used to search for the invalid truss file reference errors.
+		/// </summary>
 		private HashSet<string> _invalidTrussLibraryTrusses = new HashSet<string>();
 		private readonly IComponentItemFieldSetter _componentItemFieldSetter;
 		public ItemContainerPopulator(IModelFileReader modelFileReader, IModelCategories modelCategories,

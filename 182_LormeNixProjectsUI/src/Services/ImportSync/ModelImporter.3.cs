@@ -42,27 +42,6 @@ namespace LormeNix.Projects.UI.Services.ImportSync
     /// </summary>
     public sealed partial class ModelImporter : IModelImporter
     {
-        #region Fields
-
-        /// <summary>
-        /// Instance of an interface providing model file reading capabilities.
-        /// </summary>
-        private readonly IModelFileReader _modelFileReader;
-
-        /// <summary>
-        /// Instance of a class providing the ability to import trusses based on tmdl data
-        /// </summary>
-        private readonly ITrussImporter _trussImporter;
-
-        private readonly IOrderTransactionManagerBC _orderTransactionManagerBC;
-
-        private readonly IStructureManagerBC _structureManagerBC;
-
-        private readonly IMgmtSchemeManagerBC _mgmtSchemeManagerBC;
-
-        //Service required for supporting the ability to publish events.
-        private readonly IEventAggregator _eventAggregator;
-        #endregion
 
         /// <summary>
         /// This method imports TMDL files.
