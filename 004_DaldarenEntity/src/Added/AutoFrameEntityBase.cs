@@ -193,14 +193,6 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
-        /// The set's label stays where the program placed it.
-        /// </summary>
-        public LocationLabel GetDefaultLabelLocation(ILabel label)
-        {
-            return new LocationLabel(label.Location);
-        }
-
-        /// <summary>
         /// A change of a member is a change of the set: the set's parent is told.
         /// </summary>
         public virtual void EntityChanged(IEntity entity, EntityChangeType changeType)

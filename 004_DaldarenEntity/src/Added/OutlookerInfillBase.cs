@@ -430,7 +430,7 @@ namespace Daldaren.Entity
         /// The member's label by default: halfway along the member, between its reference line and
         /// its other side, turned along it.
         /// </summary>
-        public LocationLabel GetDefaultLabelLocation(ILabel label)
+        public virtual LocationLabel GetDefaultLabelLocation(ILabel label)
         {
             return LocationLabel.ComputeLocationAndAngle(RefLine, RefLine, new LineEq(LeftSide), StartLine, EndLine, 0.5f, LabelProperties.HJustification.Center);
         }
@@ -481,15 +481,6 @@ namespace Daldaren.Entity
         public Mask GetDesignTagMask()
         {
             return Types.MaskDetail(FamilyType.OutlookerInfill, OutlookerInfillLineID.OutlookerInfillDesignTag);
-        }
-
-        /// <summary>
-        /// The member's label stands halfway along its reference line, turned along it (never
-        /// upside down) and centred on it.
-        /// </summary>
-        public virtual LocationLabel GetDefaultLabelLocation(ILabel label)
-        {
-            return LocationLabel.ComputeLocationAndAngle(RefLine, RefLine, RefLine, StartLine, EndLine, 0.5f, LabelProperties.HJustification.Center);
         }
 
         /// <summary>

@@ -12,20 +12,4 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared
 
 		void SetCostToArea();
 	}
-
-	/// <summary>
-	/// Makes the delivery cost calculator of an order transaction.
-	/// </summary>
-	public interface IDeliveryCostCalculatorFactory
-	{
-		IDeliveryCostCalculator Create(OrderTransaction orderTransaction);
-	}
-
-	/// <summary>
-	/// Makes the delivery settings of a structure of an order transaction.
-	/// </summary>
-	public interface IDeliveryCostCalculationFactory
-	{
-		IDeliveryCostCalculation Create(Structure structure, OrderTransaction orderTransaction);
-	}
 }
