@@ -6,6 +6,36 @@ namespace System.Windows.Controls
 	public class TabItem
 	{
 	}
+
+	// The controls that the logon window (part 146) holds in its fields: with IStyleConnector here its
+	// type loads, and a reflecting factory (the DAC factories) reads its fields' types.
+	public class RadioButton
+	{
+	}
+
+	public class TextBlock
+	{
+	}
+
+	public class TextBox
+	{
+	}
+
+	public class Image
+	{
+	}
+
+	public class PasswordBox
+	{
+	}
+
+	public class Button
+	{
+	}
+
+	public class StackPanel
+	{
+	}
 }
 
 namespace System.Windows.Markup
