@@ -85,8 +85,10 @@ namespace Suite.Tests
         {
             int exitCode = Run("", out string output);
             Assert.NotEqual(0, exitCode);
-            // WPF does not run under Mono: the start gets as far as the shell window's type.
-            Assert.Contains("LormeNix.DataManager.DataManagerShell", output);
+            // WPF does not run under Mono: the start gets as far as running the application with the shell
+            // window (the PresentationFramework stand-in has the window's controls as types alone, no Run).
+            Assert.Contains("System.Windows.Application.Run(System.Windows.Window)", output);
+            Assert.Contains("LormeNix.DataManager.App.Main", output);
         }
 
         [Fact]
