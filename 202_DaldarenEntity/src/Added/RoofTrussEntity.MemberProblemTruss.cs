@@ -11,6 +11,14 @@ namespace Daldaren.Entity
     public partial class RoofTrussEntity
     {
         /// <summary>
+        /// A roof truss is costed and reported as a roof truss.
+        /// </summary>
+        public override Daldaren.SuiteHelpers.Costing.MaterialProductType ProductType
+        {
+            get { return Daldaren.SuiteHelpers.Costing.MaterialProductType.RoofTruss; }
+        }
+
+        /// <summary>
         /// The truss's lines are coloured and switched by its own line.
         /// </summary>
         bool IExposesMemberProblemTruss.GetColorMask(ViewType viewType, out Mask colorMask)

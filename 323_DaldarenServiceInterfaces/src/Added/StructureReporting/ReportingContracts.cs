@@ -72,6 +72,11 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public partial interface ITrussProfile : IEntity
     {
+        /// <summary>
+        /// The product the truss is costed as (the reports' truss fabrication filter keeps the
+        /// floor or the roof trusses by it); an entity's is an item unless its kind says otherwise.
+        /// </summary>
+        Daldaren.SuiteHelpers.Costing.MaterialProductType ProductType { get; }
     }
 
     /// <summary>
