@@ -16,6 +16,12 @@ namespace Daldaren.EntityManager.References
 
         public string Name { get; }
 
+        /// <summary>
+        /// The referenced job's file: a full path, or one relative to the folder of the job that
+        /// holds the reference (ReferencesManager opens it).
+        /// </summary>
+        public string FilePath { get; set; }
+
         public override string EntityName
         {
             get { return Name; }
