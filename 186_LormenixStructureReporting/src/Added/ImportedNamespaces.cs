@@ -184,3 +184,12 @@ namespace k8 { internal static class NamespaceDoc { } }
 namespace WallMaterialGrouping.Mirrors.SignatureControl { internal static class NamespaceDoc { } }
 namespace Shared.MaterialsManagement.Interfaces { internal static class NamespaceDoc { } }
 namespace UnitConversionProvider { internal static class NamespaceDoc { } }
+namespace Daldaren.MaterialManagement.Interfaces { internal static class NamespaceDoc { } }
+namespace Daldaren.Materials.Common { internal static class NamespaceDoc { } }
+namespace Daldaren.Materials.Model { internal static class NamespaceDoc { } }
+namespace Daldaren.ModeledWall.Interface { internal static class NamespaceDoc { } }
+namespace Daldaren.ServiceInterfaces.Settings { internal static class NamespaceDoc { } }
+namespace Daldaren.Wall { internal static class NamespaceDoc { } }
+namespace LormeNix.Entity.ModeledWall.Interface { internal static class NamespaceDoc { } }
+namespace OfsCommon.Utilities { internal static class NamespaceDoc { } }
+namespace ServiceInterfaces.MaterialList { internal static class NamespaceDoc { } }

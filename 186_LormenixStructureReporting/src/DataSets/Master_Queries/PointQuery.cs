@@ -1,10 +1,8 @@
 using ID = Daldaren.Interfaces.IEntityID;
 using D = Daldaren.ServiceInterfaces.DisplayPropertiesUtilities;
-using Ex = Daldaren.SuiteHelpers.Exceptions;
 using IM = Daldaren.Entity.InstanceModel;
 using Lib = Daldaren.Libraries;
 using M = Daldaren.Materials;
-using MD = Daldaren.Materials.Defaults;
 using MU = Daldaren.ModelUtilities;
 using Mgd = Daldaren.Managed;
 using Daldaren.Entity;

@@ -10,7 +10,6 @@ using LormeNix.Structure.Reporting.Panel.Utils;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Geometry;
 using Daldaren.Shared;
-using Members = Daldaren.Members;
 using LormeNix.Structure.Reporting.OfsDataProvider;
 
 namespace LormeNix.Structure.Reporting.General.Utils

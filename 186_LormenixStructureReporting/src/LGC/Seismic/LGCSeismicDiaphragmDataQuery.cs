@@ -10,7 +10,6 @@ using Daldaren.Shared;
 using System.Collections.Generic;
 using System.Linq;
 using UnitConvert;
-using Units = LormeNix.Foundation.Units.Units;
 using ConvertUtils = LormeNix.Structure.Reporting.Panel.Utils.ConvertUtils;
 
 namespace LormeNix.Structure.Reporting.LGC.Seismic

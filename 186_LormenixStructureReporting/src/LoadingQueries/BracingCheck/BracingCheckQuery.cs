@@ -12,7 +12,6 @@ using Daldaren.Entity.SheetZones;
 using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
-using Point = Daldaren.Shared.Point;
 using LormeNix.Foundation.Utilities;
 using Daldaren.Commonwall.Properties;
 using LormeNix.Reporting.ReportEngine.DataContext;

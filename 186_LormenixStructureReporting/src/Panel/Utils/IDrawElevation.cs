@@ -5,7 +5,6 @@ using Daldaren.Entity;
 using Daldaren.Interfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.Mathematics;
-using Point = Daldaren.Shared.Point;
 using Daldaren.Commonwall.Properties;
 using LormeNix.Foundation.Plugins;
 using Daldaren.Entity.WoodWallUtilities;
@@ -17,7 +16,6 @@ using LormeNix.Common.Controls;
 using Daldaren.Commonwall.Enums;
 using Daldaren.Service.Debugging;
 #pragma warning disable 108
-using PointF = Daldaren.Shared.Point;
 
 namespace LormeNix.Structure.Reporting.Panel.Utils
 {
