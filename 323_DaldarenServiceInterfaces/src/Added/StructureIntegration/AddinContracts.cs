@@ -240,3 +240,17 @@ namespace Daldaren.Shared.DisplayProperties
         public float AllowedRightShift { get; }
     }
 }
+
+namespace Daldaren.ServiceInterfaces.Stacking
+{
+    /// <summary>
+    /// A panel laid in a bundle's row for the stackable entity (a wall) it stands for; one that the
+    /// bundle's layout placed also exposes IStackedPanelEx (its row, position and rotation).
+    /// </summary>
+    public interface IStackedPanel : Daldaren.Entity.IBundleRowMember
+    {
+        Daldaren.Entity.IBundle ParentBundle { get; }
+
+        IStackable Entity { get; }
+    }
+}
