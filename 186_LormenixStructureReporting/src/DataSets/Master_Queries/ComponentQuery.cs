@@ -15,7 +15,6 @@ using LormeNix.Structure.Reporting.OfsDataProvider;
 using LormeNix.Structure.Reporting.DataSets.DataSet;
 using Daldaren.Shared;
 using System.Windows;
-using static Daldaren.Shared.DisplayProperties.Constants;
 
 #endregion
 

@@ -8,7 +8,7 @@ using Lormenix.Design;
 // written from its callers.
 namespace Daldaren.Engineering
 {
-    public static class SolidDesignEngineUtility
+    public static partial class SolidDesignEngineUtility
     {
         /// <summary>
         /// The member's selected design, when it is a spanning member's.
