@@ -37,6 +37,8 @@ namespace Daldaren.Entity
 
         ITrussChordProperties ITruss.Properties => Properties;
 
+        ITrussPlaneCollection ITruss.BCPlanes => BCPlanes;
+
         /// <summary>
         /// How the truss was built (by hand, by the roof framing, from a chord's plane).
         /// </summary>

@@ -47,6 +47,64 @@ namespace Daldaren.Entity
         /// its top chord).
         /// </summary>
         ITrussChordProperties Properties { get; }
+
+        /// <summary>
+        /// The truss's centre line in plan, between its two plan lines (part 088's fill-gap spacing).
+        /// </summary>
+        LineSeg tLineC { get; }
+
+        /// <summary>
+        /// The edge the truss is laid out from.
+        /// </summary>
+        LineSeg3D ReferenceEdge { get; }
+
+        /// <summary>
+        /// The truss's outline in plan.
+        /// </summary>
+        PolygonN PlanPolygon { get; }
+
+        /// <summary>
+        /// The points of the truss's top chord, left to right.
+        /// </summary>
+        Point3DArray TCPoints { get; }
+
+        /// <summary>
+        /// The bottom chord's heel points at the truss's left and right.
+        /// </summary>
+        Point3D BottomLeftHeel { get; }
+
+        Point3D BottomRightHeel { get; }
+
+        /// <summary>
+        /// The top chord's and bottom chord's planes, left to right.
+        /// </summary>
+        ITrussPlaneCollection TopChordPlanes { get; }
+
+        ITrussPlaneCollection BCPlanes { get; }
+
+        /// <summary>
+        /// The piggyback (or the base truss of a piggyback) that goes with the truss.
+        /// </summary>
+        ITruss AssociatedPiggy { get; set; }
+
+        /// <summary>
+        /// The truss's label in the plan, or null (a point truss has none).
+        /// </summary>
+        ILabel Label { get; set; }
+
+        bool IsPiggybackCapTruss { get; }
+
+        bool IsGirder { get; }
+
+        /// <summary>
+        /// Whether the truss has a bottom chord.
+        /// </summary>
+        bool HasBC();
+
+        /// <summary>
+        /// Builds the truss again from its planes and ends; false when it can't be built.
+        /// </summary>
+        bool ReBuildTruss();
     }
 
     /// <summary>

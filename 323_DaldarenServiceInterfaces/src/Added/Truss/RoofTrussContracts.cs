@@ -36,6 +36,51 @@ namespace Daldaren.ServiceInterfaces.Truss
         /// The edge the truss is laid out from.
         /// </summary>
         Daldaren.Geometry.LineSeg3D ReferenceEdge { get; }
+
+        /// <summary>
+        /// The truss's two plan lines (at the near and far faces of its plies) and its centre line.
+        /// </summary>
+        Daldaren.Geometry.LineSeg tLineA { get; }
+
+        Daldaren.Geometry.LineSeg tLineB { get; }
+
+        Daldaren.Geometry.LineSeg tLineC { get; }
+
+        /// <summary>
+        /// The points of the truss's top and bottom chords, left to right.
+        /// </summary>
+        Daldaren.Geometry.Point3DArray TCPoints { get; }
+
+        Daldaren.Geometry.Point3DArray BCPoints { get; }
+
+        /// <summary>
+        /// The depth of the bottom chord.
+        /// </summary>
+        float BCDepth { get; }
+
+        ITrussPlaneCollection TopChordPlanes { get; }
+
+        /// <summary>
+        /// The truss's outline in plan.
+        /// </summary>
+        Daldaren.Geometry.PolygonN PlanPolygon { get; }
+
+        IMemberProblem MemberProblem { get; }
+
+        /// <summary>
+        /// The level that holds the truss.
+        /// </summary>
+        BribeLio ContainingLevel { get; }
+
+        /// <summary>
+        /// Whether the truss is a valley rafter.
+        /// </summary>
+        bool IsValley();
+
+        /// <summary>
+        /// Builds the truss again from its planes and ends; false when it can't be built.
+        /// </summary>
+        bool ReBuildTruss();
     }
 
     /// <summary>
