@@ -23,14 +23,11 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         bool IsTopDefinedByPlane(IPlane plane);
     }
-}
 
-namespace Daldaren.ServiceInterfaces.Truss
-{
     /// <summary>
-    /// A roof truss of the model.
+    /// A roof truss of the model (in this namespace, which every file that names it imports).
     /// </summary>
-    public interface IRoofTruss : IRoofTrussBase, IBackspanSupport, IAllowSelectionInDropBeamTool
+    public interface IRoofTruss : Truss.IRoofTrussBase, IBackspanSupport, Truss.IAllowSelectionInDropBeamTool
     {
         /// <summary>
         /// The edge the truss is laid out from.
@@ -58,7 +55,7 @@ namespace Daldaren.ServiceInterfaces.Truss
         /// </summary>
         float BCDepth { get; }
 
-        ITrussPlaneCollection TopChordPlanes { get; }
+        Truss.ITrussPlaneCollection TopChordPlanes { get; }
 
         /// <summary>
         /// The truss's outline in plan.
@@ -83,6 +80,10 @@ namespace Daldaren.ServiceInterfaces.Truss
         bool ReBuildTruss();
     }
 
+}
+
+namespace Daldaren.ServiceInterfaces.Truss
+{
     /// <summary>
     /// A supporter that roof accessories (blocking, outlookers) may bear on.
     /// </summary>
