@@ -22,6 +22,7 @@ using static Daldaren.Shared.DisplayProperties.TrussSetupProperties;
 namespace Daldaren.EntityManager
 {
     using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
+    using TrussEndCut = Daldaren.Shared.DisplayProperties.TrussProperties.TrussEndCut; // the truss defaults' cuts (325 holds a member end cut of that name)
     public partial class AutoFrameManager : EntityManagerBase, ServiceInterfaces.IManageSimpleModify, ICanOverrideCommandState,
         IManageLabels, ServiceInterfaces.DependencyTracking.IManageDependOnOthers, IManageSmartMove, IManageModify, IManageAdjustRoofMember,
         IManagePropertyActions, IManageCustomSelectionFilters, IManageSelectionFilters, IManageRecognizeRoofscapes,

@@ -791,6 +791,14 @@ namespace Daldaren.EntityManager
         }
 
         /// <summary>
+        /// Finds the cut line of a recognizer entity's kind (the kinds are numbered as the roof line kinds).
+        /// </summary>
+        private bool GetClickedCutLine(PointF clickedPoint, TrussEntityType desiredKind, out TrussSetGeometricLine line)
+        {
+            return GetClickedCutLine(clickedPoint, (RoofLineType)(int)desiredKind, out line);
+        }
+
+        /// <summary>
         ///  Attempts to find a plane matching selection criteria
         /// </summary>
         /// <param name="clickedPoint">Where the view was clicked</param>

@@ -199,7 +199,7 @@ namespace Daldaren.EntityManager
                     bool flag = false;
                     foreach (TrussSetGeometricLine trussSetGeometricLine in (CollectionBase)pointContainer.Lines)
                     {
-                      if (((TrussSetGeometricEntity)trussSetGeometricLine).Name.ToLower() == lower2 && trussSetGeometricLine.LineType == recognizerEntity.Properties.EntityType)
+                      if (((TrussSetGeometricEntity)trussSetGeometricLine).Name.ToLower() == lower2 && (int)trussSetGeometricLine.LineType == (int)recognizerEntity.Properties.EntityType)
                       {
                         flag = true;
                         break;

@@ -18,6 +18,7 @@ using System.Collections.Generic;
 namespace Daldaren.EntityManager
 {
     using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
+    using TrussEndCut = Daldaren.Shared.DisplayProperties.TrussProperties.TrussEndCut; // the truss defaults' cuts (325 holds a member end cut of that name)
     /// <summary>
     /// Builds the framing for a cantilevered gable end: an optional ledger plate on the gable
     /// truss, up to two outer support members on the backspan bearings, and intermediate members

@@ -169,7 +169,9 @@ namespace Daldaren.Shared.DisplayProperties
 			// Read by part 202 under these names.
 			NA = Undefined,
 			Bevel = SingleBevel,
-			Plumb = Vertical
+			Plumb = Vertical,
+			// Part 088's name for no cut given (the gable framing's members).
+			None = Undefined
 		}
 
 		private TrussEndCut leftExtensionEndType;

@@ -159,7 +159,11 @@ namespace Daldaren.Shared
         // Part 332's names; no bit is left, so each is the view it means: no view (a macro with no
         // view router asks for the commands of none), and the truss view a truss library opens in.
         Invalid = None,
-        Truss = Truss2D
+        Truss = Truss2D,
+        // Part 088's names; no bit is left, so each is the view it means: the 2D view its auto-frame
+        // and fill-gap commands work in (the roof lines' 2D view), and the plan view.
+        eView2D = Common2D,
+        PLAN_VIEW = PlanView
     }
 
     /// <summary>

@@ -77,17 +77,18 @@ namespace Daldaren.Autoframe
 
     /// <summary>
     /// The kinds of line a recognizer entity stands for. A roof line's kind is matched to them by number
-    /// (part 088: "(int)line.LineType == (int)entity.EntityType").
+    /// (part 088: "(int)line.LineType == (int)entity.EntityType", and the lines a recognizer looks for
+    /// are made with its entities' kinds), so each has the number of the roof line kind of its name.
     /// </summary>
     public enum TrussEntityType
     {
-        Vertex,
-        Line,
-        ConvexVertical,
-        ExplicitHorizontal,
-        ConcaveSloped,
-        EveEdge,
-        FlatRoof
+        Vertex = RoofLineType.Vertex,
+        Line = RoofLineType.Line,
+        ConvexVertical = RoofLineType.ConvexVertical,
+        ExplicitHorizontal = RoofLineType.ExplicitHorizontal,
+        ConcaveSloped = RoofLineType.ConcaveSloped,
+        EveEdge = RoofLineType.EveEdge,
+        FlatRoof = RoofLineType.FlatRoof
     }
 
     /// <summary>

@@ -10,6 +10,18 @@ namespace Daldaren.Entity
     public partial class TrussSetGeometricLine
     {
         /// <summary>
+        /// A line a roofscape recognizer looks for, with no segment yet: its name in the rules ("v1"),
+        /// the kind of its recognizer entity (taken by number, as part 088 converts the two kinds) and
+        /// whether the auto-frame may take it again.
+        /// </summary>
+        public TrussSetGeometricLine(string name, Enum recognizerKind, bool reuseInAutoframe)
+        {
+            Name = name;
+            LineType = (RoofLineType)Convert.ToInt32(recognizerKind);
+            ReuseInAutoframe = reuseInAutoframe;
+        }
+
+        /// <summary>
         /// A copy of the roof line (its own segment, the same planes and kind).
         /// </summary>
         public TrussSetGeometricLine(TrussSetGeometricLine source)
@@ -174,7 +186,17 @@ namespace Daldaren.Entity
         FillerRoofLine,
         OutLookerRoofLine,
         SrfsNonVerticalPlane,
-        Deselect
+        Deselect,
+        // The kinds of line a roofscape recognizer's entity stands for (Daldaren.Autoframe's
+        // TrussEntityType, numbered as these): part 088 makes the lines a recognizer looks for with
+        // its entities' kinds, and names and matches lines by their kind's number.
+        Vertex,
+        Line,
+        ConvexVertical,
+        ExplicitHorizontal,
+        ConcaveSloped,
+        EveEdge,
+        FlatRoof
     }
 
     /// <summary>

@@ -182,6 +182,15 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// Sets the windows cursor the view shows (busy while a long job runs, the default after).
+        /// </summary>
+        protected void SetHardwareCursor(InteractiveCursorPrimitive.HardwareCursorType hardwareCursor)
+        {
+            JobPortal.Cursor.WindowsCursor = hardwareCursor;
+            JobPortal.SetCursorChanged();
+        }
+
+        /// <summary>
         /// Puts the view's cursor back to the plain snapping cursor.
         /// </summary>
         protected void RestoreInteractiveCursor()

@@ -135,6 +135,11 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         public FPoint WorldPointStart { get; set; }
 
+        /// <summary>
+        /// The windows cursor the view shows with it (part 020's view maps it; part 088's managers set it).
+        /// </summary>
+        public HardwareCursorType WindowsCursor { get; set; }
+
         public FPoint WorldPointEnd { get; set; }
 
         public Vector3DStruct WorldPointStart3D { get; set; }
