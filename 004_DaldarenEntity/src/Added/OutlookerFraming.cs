@@ -122,6 +122,55 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The sides of the outline the members are made in (<see cref="FabricationPoly"/>): its start and
+        /// end lines.
+        /// </summary>
+        public LineEq FabricationStartLine
+        {
+            get { return StartLine; }
+        }
+
+        public LineEq FabricationEndLine
+        {
+            get { return EndLine; }
+        }
+
+        /// <summary>
+        /// The spacing of the infill members (the set's setting).
+        /// </summary>
+        public float InfillSpacing
+        {
+            get { return properties.InfillSpacing; }
+        }
+
+        /// <summary>
+        /// The faces of the backspan support along the overhang: the inner one on the overhang's side
+        /// (where the infill members end), the outer one beyond it; the inner end of the start line
+        /// while the support has no plan outline.
+        /// </summary>
+        public LineEq InnerBackspanLine
+        {
+            get { return BackspanLine(true); }
+        }
+
+        public LineEq OuterBackspanLine
+        {
+            get { return BackspanLine(false); }
+        }
+
+        private LineEq BackspanLine(bool inner)
+        {
+            LineEq overhang = OverhangLine;
+            PolygonN planPoly = (backspanSupport as IStructural)?.PlanPolygon;
+            if (planPoly == null || planPoly.Points.Length == 0)
+                return overhang.ParallelPoint(InnerPoint);
+            FPoint face = inner
+                ? planPoly.Points.OrderBy(p => overhang.Distance(p)).First()
+                : planPoly.Points.OrderByDescending(p => overhang.Distance(p)).First();
+            return overhang.ParallelPoint(face);
+        }
+
+        /// <summary>
         /// Whether the start (or end) line runs along the eave of the plane: the set then turns the
         /// corner of the roof at that end.
         /// </summary>

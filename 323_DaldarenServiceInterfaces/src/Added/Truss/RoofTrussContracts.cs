@@ -22,6 +22,26 @@ namespace Daldaren.ServiceInterfaces
         /// Whether the entity's top is defined by the roof plane.
         /// </summary>
         bool IsTopDefinedByPlane(IPlane plane);
+
+        /// <summary>
+        /// The entity's two sides in plan, as lines (part 088 lays outlookers and blocking against them).
+        /// </summary>
+        LineEqArray Edges { get; }
+
+        /// <summary>
+        /// Whether outlookers may bear on the entity.
+        /// </summary>
+        bool CanSupportOutlooker { get; }
+
+        /// <summary>
+        /// The entity's outline in plan.
+        /// </summary>
+        Daldaren.Geometry.PolygonN PlanPolygon { get; }
+
+        /// <summary>
+        /// The level that holds the entity (the outlooker set goes on it).
+        /// </summary>
+        BribeLio ContainingLevel { get; }
     }
 
     /// <summary>
@@ -57,17 +77,7 @@ namespace Daldaren.ServiceInterfaces
 
         Truss.ITrussPlaneCollection TopChordPlanes { get; }
 
-        /// <summary>
-        /// The truss's outline in plan.
-        /// </summary>
-        Daldaren.Geometry.PolygonN PlanPolygon { get; }
-
         IMemberProblem MemberProblem { get; }
-
-        /// <summary>
-        /// The level that holds the truss.
-        /// </summary>
-        BribeLio ContainingLevel { get; }
 
         /// <summary>
         /// Whether the truss is a valley rafter.
