@@ -32,11 +32,25 @@ namespace Daldaren.Autoframe
 
         public CommonVariableProperties(CommonVariableProperties source)
         {
+            ID = source.ID;
             Name = source.Name;
+            Type = source.Type;
             ValueText = source.ValueText;
         }
 
+        /// <summary>
+        /// The variable's identity: a copy keeps it, so a template's copy of a roofscape variable is
+        /// found again by it when the two share a name.
+        /// </summary>
+        public Guid ID { get; set; } = Guid.NewGuid();
+
         public string Name { get; set; }
+
+        /// <summary>
+        /// What the variable's value is: a line, a point, a number, a length, an angle, text, a
+        /// yes/no, a plane, or a collection of recognizer entities (its text names them).
+        /// </summary>
+        public VariableType Type { get; set; }
 
         public string ValueText { get; set; }
 
@@ -73,5 +87,29 @@ namespace Daldaren.Autoframe
         {
             return base.Find(v => string.Equals(v.Properties.Name, name, StringComparison.OrdinalIgnoreCase));
         }
+
+        /// <summary>
+        /// The variable of the identity, or null.
+        /// </summary>
+        public CommonVariable Find(Guid id)
+        {
+            return base.Find(v => v.Properties.ID == id);
+        }
+    }
+
+    /// <summary>
+    /// The kinds of value a roofscape or template variable holds.
+    /// </summary>
+    public enum VariableType
+    {
+        Numeric,
+        Length,
+        Angle,
+        Text,
+        Boolean,
+        Point,
+        Line,
+        Plane,
+        Collection
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using Daldaren.Entity;
 using Daldaren.Geometry;
@@ -13,12 +14,54 @@ namespace Daldaren.Autoframe
     [Serializable]
     public class Roofscape : IContainRoofscapeImages
     {
+        public Roofscape()
+        {
+        }
+
+        /// <summary>
+        /// A copy with its own properties, variables, rules, recognizers and templates (the entities are shared).
+        /// </summary>
+        public Roofscape(Roofscape source)
+        {
+            Properties = new RoofscapeProperties(source.Properties);
+            foreach (RoofscapeEntity entity in source.Entities)
+                Entities.Add(entity);
+            Variables = new CommonVariableCollection(source.Variables);
+            Rules = new CommonRuleCollection(source.Rules);
+            foreach (RoofscapeRecognizer recognizer in source.Recognizers)
+                Recognizers.Add(new RoofscapeRecognizer(recognizer));
+            foreach (FramingTemplate template in source.Templates)
+                Templates.Add(new FramingTemplate(template));
+        }
+
+        /// <summary>
+        /// The roofscape's name, identity and whether the auto-frame takes it up.
+        /// </summary>
+        public RoofscapeProperties Properties { get; set; } = new RoofscapeProperties();
+
+        public Guid ID
+        {
+            get { return Properties.ID; }
+        }
+
+        /// <summary>
+        /// The rules the lines a recognizer found must keep for the roofscape.
+        /// </summary>
+        public CommonRuleCollection Rules { get; private set; } = new CommonRuleCollection();
+
+        /// <summary>
+        /// The recognizers that find the roofscape, and the templates that frame it.
+        /// </summary>
+        public List<RoofscapeRecognizer> Recognizers { get; } = new List<RoofscapeRecognizer>();
+
+        public List<FramingTemplate> Templates { get; } = new List<FramingTemplate>();
+
         /// <summary>
         /// The roofscape's named entities (the recognizer's entities it takes up) and its variables.
         /// </summary>
         public RoofscapeEntityCollection Entities { get; } = new RoofscapeEntityCollection();
 
-        public CommonVariableCollection Variables { get; } = new CommonVariableCollection();
+        public CommonVariableCollection Variables { get; private set; } = new CommonVariableCollection();
 
         public ArrayList ImageObjects { get; } = new ArrayList();
 
@@ -32,20 +75,66 @@ namespace Daldaren.Autoframe
     }
 
     /// <summary>
+    /// A roofscape's name, identity (a copy keeps it) and whether the auto-frame takes it up.
+    /// </summary>
+    [Serializable]
+    public class RoofscapeProperties
+    {
+        public RoofscapeProperties()
+        {
+        }
+
+        public RoofscapeProperties(RoofscapeProperties source)
+        {
+            ID = source.ID;
+            Name = source.Name;
+            IncludeInAutoframe = source.IncludeInAutoframe;
+        }
+
+        public Guid ID { get; set; } = Guid.NewGuid();
+
+        public string Name { get; set; }
+
+        public bool IncludeInAutoframe { get; set; } = true;
+    }
+
+    /// <summary>
     /// The recognizer that found a roofscape from the roof lines. The entities only hold and hand it on.
     /// </summary>
     [Serializable]
     public class RoofscapeRecognizer : IContainRoofscapeImages
     {
+        public RoofscapeRecognizer()
+        {
+        }
+
+        /// <summary>
+        /// A copy with its own properties, entities, variables and rules.
+        /// </summary>
+        public RoofscapeRecognizer(RoofscapeRecognizer source)
+        {
+            Properties = new RoofscapeRecognizerProperties(source.Properties);
+            foreach (RoofscapeRecognizerEntity entity in source.Entities)
+                Entities.Add(new RoofscapeRecognizerEntity(entity));
+            Variables = new CommonVariableCollection(source.Variables);
+            Rules = new CommonRuleCollection(source.Rules);
+        }
+
+        /// <summary>
+        /// The recognizer's name, whether it is its roofscape's default and whether the auto-frame
+        /// takes it up.
+        /// </summary>
+        public RoofscapeRecognizerProperties Properties { get; set; } = new RoofscapeRecognizerProperties();
+
         /// <summary>
         /// The lines the recognizer looks for (by name and kind), its variables and the rules the lines
         /// found must keep.
         /// </summary>
         public RoofscapeRecognizerEntityCollection Entities { get; } = new RoofscapeRecognizerEntityCollection();
 
-        public CommonVariableCollection Variables { get; } = new CommonVariableCollection();
+        public CommonVariableCollection Variables { get; private set; } = new CommonVariableCollection();
 
-        public CommonRuleCollection Rules { get; } = new CommonRuleCollection();
+        public CommonRuleCollection Rules { get; private set; } = new CommonRuleCollection();
 
         public ArrayList ImageObjects { get; } = new ArrayList();
 
@@ -56,6 +145,27 @@ namespace Daldaren.Autoframe
         public RectangleF ImageViewRectangle { get; set; }
 
         public TrussSetGeometricLineCollection ImageRoofLines { get; } = new TrussSetGeometricLineCollection();
+    }
+
+    [Serializable]
+    public class RoofscapeRecognizerProperties
+    {
+        public RoofscapeRecognizerProperties()
+        {
+        }
+
+        public RoofscapeRecognizerProperties(RoofscapeRecognizerProperties source)
+        {
+            Name = source.Name;
+            DefaultRecognizer = source.DefaultRecognizer;
+            IncludeInAutoframe = source.IncludeInAutoframe;
+        }
+
+        public string Name { get; set; }
+
+        public bool DefaultRecognizer { get; set; }
+
+        public bool IncludeInAutoframe { get; set; } = true;
     }
 
     /// <summary>
@@ -98,6 +208,21 @@ namespace Daldaren.Autoframe
     [Serializable]
     public class RoofscapeRecognizerEntity
     {
+        public RoofscapeRecognizerEntity()
+        {
+        }
+
+        public RoofscapeRecognizerEntity(RoofscapeRecognizerEntity source)
+        {
+            Properties = new RoofscapeRecognizerEntityProperties
+            {
+                Name = source.Properties.Name,
+                DisplayName = source.Properties.DisplayName,
+                EntityType = source.Properties.EntityType,
+                ReuseInAutoframe = source.Properties.ReuseInAutoframe
+            };
+        }
+
         public RoofscapeRecognizerEntityProperties Properties { get; set; } = new RoofscapeRecognizerEntityProperties();
     }
 
