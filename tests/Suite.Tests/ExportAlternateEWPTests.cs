@@ -56,6 +56,7 @@ namespace Suite.Tests
             readonly IMaterialData line;
             public Collector(IMaterialData line) { this.line = line; }
             public bool IsMyEntity(IEntity entity) => false;
+            public Daldaren.Shared.Command NavigationCommand => null;
             public void GetMaterialData(EntityCollection entities, out IMaterialData[] materialData, out IConnectorData[] connectorData, out IOpeningData[] openingData, out IPanelData[] panelData, out IAdditionalMaterialData[] additionalMaterialData)
             {
                 materialData = new[] { line };

@@ -55,6 +55,20 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The lines the support members (sprockets) are cut to: the gable truss's edge at their start
+        /// and the backspan support's edge at their end (the sides of <see cref="FabricationPoly"/>).
+        /// </summary>
+        public EntitySegment SupportMemberStartTrimLine
+        {
+            get { return EntitySegment.CreateAbsoluteEntitySegment(gableTruss.ReferenceEdge); }
+        }
+
+        public EntitySegment SupportMemberEndTrimLine
+        {
+            get { return EntitySegment.CreateAbsoluteEntitySegment(backspanSupport.ReferenceEdge); }
+        }
+
+        /// <summary>
         /// The outline the members are made in, in plan: the gable truss's edge, then the same points
         /// brought square onto the support's edge (points 0 and 3 make the start side).
         /// </summary>

@@ -13,6 +13,13 @@ namespace Daldaren.ServiceInterfaces
     public interface IEntityManager
     {
         bool IsMyEntity(IEntity entity);
+
+        /// <summary>
+        /// The command the manager's commands hang under in the program's menus, or null; other
+        /// managers add their commands to its sub-commands (part 088 adds the auto-frame and outlooker
+        /// inputs to the truss, joist and beam managers').
+        /// </summary>
+        Command NavigationCommand { get; }
     }
 
     /// <summary>
@@ -37,6 +44,11 @@ namespace Daldaren.ServiceInterfaces
         /// The assistant managers this manager's commands use (selection, input, cursor).
         /// </summary>
         public System.Collections.Generic.List<IEntityManager> AssistantManagers { get; } = new System.Collections.Generic.List<IEntityManager>();
+
+        /// <summary>
+        /// The command the manager's commands hang under in the menus (set by the manager that has one).
+        /// </summary>
+        public Command NavigationCommand { get; protected set; }
 
         /// <summary>
         /// Adds the managers that only this manager uses.
