@@ -108,5 +108,10 @@ namespace Daldaren.Interfaces
     /// <summary>A wall that other entities share (part 088 finds gable walls by it).</summary>
     public interface ISharedWall
     {
+        /// <summary>The wall's outline in plan (part 088 trims fill-gap trusses to it).</summary>
+        Daldaren.Geometry.PolygonN PlanPolygon { get; }
+
+        /// <summary>The outer face of the wall's brickwork, or null for a wall without brickwork.</summary>
+        Daldaren.Geometry.LineEq BrickworkOuterLine { get; }
     }
 }

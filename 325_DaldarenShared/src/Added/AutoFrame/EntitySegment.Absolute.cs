@@ -59,6 +59,14 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// The segment in space (<see cref="Seg3D"/>, under part 088's name).
+        /// </summary>
+        public LineSeg3D Segment3D()
+        {
+            return Seg3D;
+        }
+
+        /// <summary>
         /// The plane the segment stands in: the upright plane through its line (null when it has none).
         /// </summary>
         public virtual Plane3D PlaneEquation
