@@ -22,22 +22,78 @@ namespace Daldaren.ServiceInterfaces
         /// Whether the entity's top is defined by the roof plane.
         /// </summary>
         bool IsTopDefinedByPlane(IPlane plane);
-    }
-}
 
-namespace Daldaren.ServiceInterfaces.Truss
-{
+        /// <summary>
+        /// The entity's two sides in plan, as lines (part 088 lays outlookers and blocking against them).
+        /// </summary>
+        LineEqArray Edges { get; }
+
+        /// <summary>
+        /// Whether outlookers may bear on the entity.
+        /// </summary>
+        bool CanSupportOutlooker { get; }
+
+        /// <summary>
+        /// The entity's outline in plan.
+        /// </summary>
+        Daldaren.Geometry.PolygonN PlanPolygon { get; }
+
+        /// <summary>
+        /// The level that holds the entity (the outlooker set goes on it).
+        /// </summary>
+        BribeLio ContainingLevel { get; }
+    }
+
     /// <summary>
-    /// A roof truss of the model.
+    /// A roof truss of the model (in this namespace, which every file that names it imports).
     /// </summary>
-    public interface IRoofTruss : IRoofTrussBase, IBackspanSupport, IAllowSelectionInDropBeamTool
+    public interface IRoofTruss : Truss.IRoofTrussBase, IBackspanSupport, Truss.IAllowSelectionInDropBeamTool
     {
         /// <summary>
         /// The edge the truss is laid out from.
         /// </summary>
         Daldaren.Geometry.LineSeg3D ReferenceEdge { get; }
+
+        /// <summary>
+        /// The truss's two plan lines (at the near and far faces of its plies) and its centre line.
+        /// </summary>
+        Daldaren.Geometry.LineSeg tLineA { get; }
+
+        Daldaren.Geometry.LineSeg tLineB { get; }
+
+        Daldaren.Geometry.LineSeg tLineC { get; }
+
+        /// <summary>
+        /// The points of the truss's top and bottom chords, left to right.
+        /// </summary>
+        Daldaren.Geometry.Point3DArray TCPoints { get; }
+
+        Daldaren.Geometry.Point3DArray BCPoints { get; }
+
+        /// <summary>
+        /// The depth of the bottom chord.
+        /// </summary>
+        float BCDepth { get; }
+
+        Truss.ITrussPlaneCollection TopChordPlanes { get; }
+
+        IMemberProblem MemberProblem { get; }
+
+        /// <summary>
+        /// Whether the truss is a valley rafter.
+        /// </summary>
+        bool IsValley();
+
+        /// <summary>
+        /// Builds the truss again from its planes and ends; false when it can't be built.
+        /// </summary>
+        bool ReBuildTruss();
     }
 
+}
+
+namespace Daldaren.ServiceInterfaces.Truss
+{
     /// <summary>
     /// A supporter that roof accessories (blocking, outlookers) may bear on.
     /// </summary>
