@@ -18,6 +18,7 @@ namespace Daldaren.Entity
 	using Daldaren.Shared;
 	using Daldaren.Shared.DisplayProperties;
 	using Daldaren.Utilities;
+	using LormeNix.Utilities;
 	using Daldaren.Woodwall.Utilities;
 	using LormeNix.BuildingCode;
 	using LormeNix.Defaults;

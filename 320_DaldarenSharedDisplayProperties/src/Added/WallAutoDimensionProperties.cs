@@ -101,14 +101,41 @@ namespace Daldaren.Shared.DisplayProperties
         OPENING_WIDTH_PLUMB
     }
 
+    /// <summary>Which ends a member's length dimension runs between when its two faces end apart:
+    /// the outermost, the innermost, or those of the longer face.</summary>
+    public enum WallMemberLengthMethod
+    {
+        MemberLengthClosest,
+        MemberLengthFurthest,
+        MemberLengthLongest
+    }
+
     /// <summary>
     /// The automatic dimension settings of a wood wall's elevation (its AutoDimensionProps):
     /// which dimensions it draws, where each chain is placed and in which order, and what they
     /// are measured from and to. Written from part 204's and part 186's callers.
     /// </summary>
     [Serializable]
-    public class WallAutoDimensionProperties
+    public class WallAutoDimensionProperties : LormeNix.DisplayProperties.PropertiesBase
     {
+        public override void InitializeDefaultValues()
+        {
+        }
+
+        /// <summary>Whether the marks where a sloped top (bottom) plate is cut are shown.</summary>
+        public bool SlopedTopPlateMarkingVisibility { get; set; }
+
+        public bool SlopedBottomPlateMarkingVisibility { get; set; }
+
+        /// <summary>Which ends a member's length dimension runs between.</summary>
+        public WallMemberLengthMethod MemberLengthMethod { get; set; }
+
+        /// <summary>A copy of the settings, every field alike.</summary>
+        public WallAutoDimensionProperties Copy()
+        {
+            return (WallAutoDimensionProperties)MemberwiseClone();
+        }
+
         public bool AutodimBeamPocketHeight { get; set; }
 
         public bool AutodimBlockingHeight { get; set; }
@@ -239,5 +266,35 @@ namespace Daldaren.Shared.DisplayProperties
         public int SheathingSequence { get; set; }
 
         public int UDMSequence { get; set; }
+    }
+
+    /// <summary>The job's wall auto-dimension settings as the job's settings hold and show them (part 204's
+    /// wall reads them as its AutoDimensionProps, part 186's bottom plate view their base).</summary>
+    [Serializable]
+    public class DisplayWallAutoDimensionProperties : LormeNix.DisplayProperties.DisplayPropertiesBase
+    {
+        public DisplayWallAutoDimensionProperties()
+            : this(new WallAutoDimensionProperties())
+        {
+        }
+
+        public DisplayWallAutoDimensionProperties(WallAutoDimensionProperties properties)
+        {
+            Properties = properties.Copy();
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public WallAutoDimensionProperties Properties { get; }
+
+        public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
+        {
+            return Properties;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyName => DisplayPropertyTypeName;
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().ToString();
     }
 }

@@ -70,6 +70,7 @@ namespace Daldaren.Shared.DisplayProperties
             DynamicEntityTypeName = source.DynamicEntityTypeName;
             ProductionNotes = source.ProductionNotes;
             MemberProductionScheme = source.MemberProductionScheme;
+            FabricationStyle = source.FabricationStyle;
         }
 
         /// <summary>A new wall's settings: its studs laid out singly from the left, its materials
@@ -224,5 +225,17 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>How the wall's members are produced, by member type (null: the wall's own way for all).</summary>
         public WallMemberProductionScheme MemberProductionScheme { get; set; }
+
+        /// <summary>How the wall is built: framed in place, as panels, or as one panel the length of the wall.</summary>
+        public FabricationStyle FabricationStyle { get; set; }
+    }
+
+    /// <summary>How a wood wall is built (part 204 frames, licenses and reports each way).</summary>
+    public enum FabricationStyle
+    {
+        FIELD_FRAMED,
+        PANELIZED,
+        WholeWall,
+        Panelized = PANELIZED
     }
 }
