@@ -197,6 +197,12 @@ namespace Daldaren.Materials
             return GetRepopulateInfo(this, clName, matName, matID, matchConsiderList, SelectedInventoryConsiderList.FacilityId);
         }
 
+        /// <summary>The same, matching the consider list too (as part 204's imported openings ask).</summary>
+        public MaterialSelectionBase Copy_RepopulateFromLegacyData(string clName, string matName, string matID)
+        {
+            return this.Copy_RepopulateFromLegacyData(clName, matName, matID, true);
+        }
+
         public string BuildDisplayName()
         {
             string result = string.Empty;
