@@ -2,6 +2,7 @@ using System;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
 {
@@ -106,6 +107,41 @@ namespace Daldaren.Entity
         public bool Butts(IWall otherWall)
         {
             return Butts(otherWall, WallInputEnd.Start) || Butts(otherWall, WallInputEnd.End);
+        }
+
+        /// <summary>The wall's face on the given side (left or right of its direction).</summary>
+        public LineSeg SideSegment(WallPrimarySide side)
+        {
+            return side == WallPrimarySide.Left ? LeftSegment : RightSegment;
+        }
+
+        /// <summary>Whether an end of the other wall stands against this wall's face on the given side.</summary>
+        public bool IsSideButtedBy(IWall otherWall, WallPrimarySide side)
+        {
+            CommonWall other = otherWall as CommonWall;
+            if (other == null)
+                return false;
+            for (int end = 0; end < 2; end++)
+            {
+                if (!ReferenceEquals(other.GetConnectingWall(end == 0 ? WallInputEnd.Start : WallInputEnd.End), this))
+                    continue;
+                // In the wall's own frame y runs to its left.
+                bool onLeft = PlanViewTransformer.Reverse(other.RefSegment[end]).Y >= 0f;
+                if (onLeft == (side == WallPrimarySide.Left))
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>Whether the other wall meets this one's start (end) corner with an end of its own.</summary>
+        public bool IsStartCornerButtedBy(IWall otherWall)
+        {
+            return ButtsEnd(otherWall, WallInputEnd.Start);
+        }
+
+        public bool IsEndCornerButtedBy(IWall otherWall)
+        {
+            return ButtsEnd(otherWall, WallInputEnd.End);
         }
 
         /// <summary>Whether the other wall carries this one on along its line: the two run parallel
