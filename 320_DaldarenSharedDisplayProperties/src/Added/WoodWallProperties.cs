@@ -71,6 +71,7 @@ namespace Daldaren.Shared.DisplayProperties
             ProductionNotes = source.ProductionNotes;
             MemberProductionScheme = source.MemberProductionScheme;
             FabricationStyle = source.FabricationStyle;
+            RefLine = source.RefLine;
         }
 
         /// <summary>A new wall's settings: its studs laid out singly from the left, its materials
@@ -228,6 +229,19 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>How the wall is built: framed in place, as panels, or as one panel the length of the wall.</summary>
         public FabricationStyle FabricationStyle { get; set; }
+
+        /// <summary>The line the wall is input along: its left face, its middle or its right face.</summary>
+        public WallReferenceLine RefLine { get; set; }
+
+        /// <summary>The wall's framing thickness: the depth of its studs' material (0 before one is chosen).</summary>
+        public float Thickness
+        {
+            get
+            {
+                Daldaren.Materials.IMaterial stud = MaterialProperties?.StudMaterialPicker?.SelectedInstanceMaterial;
+                return stud == null ? 0f : stud.ActualDepth;
+            }
+        }
     }
 
     /// <summary>How a wood wall is built (part 204 frames, licenses and reports each way).</summary>
