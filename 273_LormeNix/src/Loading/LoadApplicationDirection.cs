@@ -32,5 +32,9 @@ namespace LormeNix.Loading
         LoadApplicationDirection_Parallel_To_Chord = Tractor,
         // Part 189's names for values above.
         Downward = Vertical,
+        // Part 204's wall loads: a load along a line bears down (Vertical); one spread over a
+        // face is new, after them (directions after Linear carry no vertical load).
+        Linear = Vertical,
+        Surface = 5,
     }
 }

@@ -161,5 +161,11 @@ namespace LormeNix.Loading
 		Above = 8,
 		Below = 9,
 		Between = 10,
+		// Part 204's wall loads: carried from an opening, the loading standard's, through a strap,
+		// and through a welded transfer.
+		Opening = 11,
+		Standard = 12,
+		Strap = 13,
+		WeldedTransfer = 14,
 	}
 }

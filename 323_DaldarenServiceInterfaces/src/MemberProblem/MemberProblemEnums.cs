@@ -114,7 +114,11 @@ namespace Daldaren.Engineering
         Standard,
         // Part 087: user input and the company's standard loads.
         ExternalInput,
-        Corporate
+        Corporate,
+        // Part 204's wall loads: carried from an opening, through a strap, through a welded transfer.
+        OpeningLoad,
+        Strap,
+        WeldedTransfer
     }
 
     /// <summary>
