@@ -25,6 +25,30 @@ namespace Daldaren.Entity
             get { return IsRaked(BottomRakeSegments); }
         }
 
+        /// <summary>Whether the wall's top (or bottom) steps: one of its rake segments stands upright.</summary>
+        public bool ContainsSteppedRakeSeg(bool top)
+        {
+            foreach (LineSeg segment in (top ? TopRakeSegments : BottomRakeSegments) ?? new ArrayList())
+            {
+                if (Math.Abs(segment.EndPoint.X - segment.StartPoint.X) <= Units.ToleranceDistance
+                    && Math.Abs(segment.EndPoint.Y - segment.StartPoint.Y) > Units.ToleranceDistance)
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>Whether the wall's top (or bottom) slopes: one of its rake segments rises along the wall.</summary>
+        public bool ContainsSlopedRakeSeg(bool top)
+        {
+            foreach (LineSeg segment in (top ? TopRakeSegments : BottomRakeSegments) ?? new ArrayList())
+            {
+                if (Math.Abs(segment.EndPoint.X - segment.StartPoint.X) > Units.ToleranceDistance
+                    && Math.Abs(segment.EndPoint.Y - segment.StartPoint.Y) > Units.ToleranceDistance)
+                    return true;
+            }
+            return false;
+        }
+
         /// <summary>The lowest and highest points of the wall's top, and of its bottom.</summary>
         public float MinimumHeightOfTopRakes
         {
