@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
+using Daldaren.Geometry;
+using Daldaren.Materials;
+using Daldaren.Member;
+using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
 {
@@ -22,6 +27,18 @@ namespace Daldaren.Entity
 		public string endBevelCuts;
 		public string startAngleCuts;
 		public string endAngleCuts;
+		// What part 204's wall sets on its items: the member's kind, cuts and way of lying, how it
+		// is attached, the stock list its material comes from, the segment its label stands on, and
+		// (for an entry of the consolidated list) how many pieces it stands for and their ids.
+		public MemberType type;
+		public MemberReduction reductions;
+		public MemberOrientation orientation;
+		public Attachment attachment;
+		public ConsiderList considerList;
+		public LineSeg labelLineSegment;
+		public int quantity = 1;
+		public List<Guid> IDList = new List<Guid>();
+		private bool isLoose;
 
 		#endregion Fields
 
@@ -47,6 +64,15 @@ namespace Daldaren.Entity
 			this.endBevelCuts = itemToCopy.endBevelCuts;
 			this.startAngleCuts = itemToCopy.startAngleCuts;
 			this.endAngleCuts = itemToCopy.endAngleCuts;
+			this.type = itemToCopy.type;
+			this.reductions = itemToCopy.reductions;
+			this.orientation = itemToCopy.orientation;
+			this.attachment = itemToCopy.attachment;
+			this.considerList = itemToCopy.considerList;
+			this.labelLineSegment = itemToCopy.labelLineSegment == null ? null : new LineSeg(itemToCopy.labelLineSegment);
+			this.quantity = itemToCopy.quantity;
+			this.IDList = new List<Guid>(itemToCopy.IDList);
+			this.isLoose = itemToCopy.isLoose;
 		}
 
 		/// <summary>
@@ -68,6 +94,19 @@ namespace Daldaren.Entity
 		{
 			get { return this.id; }
 		}
+
+		/// <summary>Whether the piece goes with the wall loose (not fastened in place).</summary>
+		public bool IsLoose
+		{
+			get { return this.isLoose; }
+			set { this.isLoose = value; }
+		}
+
+		/// <summary>Where the item's label goes: the middle of its label segment (the origin when it has none).</summary>
+		public FPoint labelLocation
+		{
+			get { return this.labelLineSegment == null ? new FPoint(0f, 0f) : (this.labelLineSegment.StartPoint + this.labelLineSegment.EndPoint) / 2f; }
+		}
 		#endregion
 
 		#region Methods
@@ -75,6 +114,12 @@ namespace Daldaren.Entity
 		/// Two items are equal when they describe the same piece, whatever entity each is for; the
 		/// ply of a header counts only with includePly.
 		/// </summary>
+		/// <summary>Whether the two describe the same piece, header plies included (the wall consolidates its list so).</summary>
+		public bool Equal(MaterialListItem mli)
+		{
+			return Equal(mli, true);
+		}
+
 		public virtual bool Equal(MaterialListItem mli, bool includePly)
 		{
 			return mli != null
