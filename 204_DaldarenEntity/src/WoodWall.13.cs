@@ -74,6 +74,8 @@ using Daldaren.ServiceInterfaces.Walls;
 using Daldaren.ServiceInterfaces.WallSave;
 using Daldaren.ServiceManager;
 using Daldaren.Shared;
+// Units are the suite's (LormeNix.Defaults has a class of the same name).
+using Units = Daldaren.Shared.Units;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Utilities;
 using Daldaren.Utilities;

@@ -29,6 +29,8 @@ using Daldaren.ServiceInterfaces.Stacking;
 using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.ServiceManager.PanelLifting;
 using Daldaren.Shared;
+// Units are the suite's (LormeNix.Defaults has a class of the same name).
+using Units = Daldaren.Shared.Units;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.Graphics3D;

@@ -16,6 +16,8 @@ namespace Daldaren.Entity
 	using Daldaren.ServiceInterfaces.Stacking;
 	using Daldaren.ServiceManager.PanelLifting;
 	using Daldaren.Shared;
+	// Units are the suite's (LormeNix.Defaults has a class of the same name).
+	using Units = Daldaren.Shared.Units;
 	using Daldaren.Shared.DisplayProperties;
 	using Daldaren.Utilities;
 	using LormeNix.Utilities;
