@@ -2,6 +2,7 @@ using System.IO;
 using Daldaren.Entity;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.AutoDimension;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using LormeNix.Persistence.Utilities;

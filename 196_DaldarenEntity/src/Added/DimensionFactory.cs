@@ -1,4 +1,5 @@
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.AutoDimension;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 

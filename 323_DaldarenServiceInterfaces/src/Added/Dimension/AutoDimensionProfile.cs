@@ -36,7 +36,60 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
             TextMask = textMask;
         }
 
+        /// <summary>
+        /// A wall's dimension (part 204): besides the above, whether it measures part of a run, how its
+        /// value is written, whether its text is centred and highlighted, the point its text hangs from
+        /// and the text when the wall gives them, what it measures, its masks (none unless given), and
+        /// whether it takes in the dimensions beside it and drops its line.
+        /// </summary>
+        public AutoDimensionSegment(FPoint start, FPoint end, AutoDimensionOrientation orientation, int nestLevel, bool isPartial,
+            DimensionFormat format, bool autoCenter = false, bool isHighlighted = false, FPoint anchorPoint = null, string dimensionText = null,
+            DimensionPurpose purpose = DimensionPurpose.Unknown, Mask lineMask = default(Mask), Mask textMask = default(Mask),
+            bool consumeLaterals = false, bool dropLine = true)
+            : this(start, end, orientation, nestLevel, false, lineMask, textMask)
+        {
+            IsPartial = isPartial;
+            Format = format;
+            AutoCenter = autoCenter;
+            IsHighlighted = isHighlighted;
+            AnchorPoint = anchorPoint;
+            Text = dimensionText;
+            Purpose = purpose;
+            ConsumeLaterals = consumeLaterals;
+            DropLine = dropLine;
+        }
+
+        public AutoDimensionSegment(FPoint start, FPoint end, AutoDimensionOrientation orientation, int nestLevel, bool isPartial,
+            DimensionFormat format, bool autoCenter, bool isHighlighted, DimensionPurpose purpose, Mask lineMask = default(Mask), Mask textMask = default(Mask))
+            : this(start, end, orientation, nestLevel, isPartial, format, autoCenter, isHighlighted, null, null, purpose, lineMask, textMask)
+        {
+        }
+
+        public AutoDimensionSegment(FPoint start, FPoint end, AutoDimensionOrientation orientation, int nestLevel, bool isPartial,
+            DimensionFormat format, bool autoCenter, bool isHighlighted, Mask lineMask, Mask textMask)
+            : this(start, end, orientation, nestLevel, isPartial, format, autoCenter, isHighlighted, null, null, DimensionPurpose.Unknown, lineMask, textMask)
+        {
+        }
+
         public LineSeg DimensionSegment { get; }
+
+        public bool IsPartial { get; }
+
+        public DimensionFormat Format { get; }
+
+        public bool AutoCenter { get; }
+
+        public bool IsHighlighted { get; }
+
+        public FPoint AnchorPoint { get; }
+
+        public string Text { get; }
+
+        public DimensionPurpose Purpose { get; }
+
+        public bool ConsumeLaterals { get; }
+
+        public bool DropLine { get; } = true;
 
         public AutoDimensionOrientation Orientation { get; }
 

@@ -2,44 +2,10 @@ using System;
 using System.Collections.Generic;
 using Daldaren.Entity;
 using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces.AutoDimension;
 
 namespace Daldaren.ServiceInterfaces
 {
-    /// <summary>
-    /// How a dimension's value is written and marked.
-    /// </summary>
-    public enum DimensionFormat
-    {
-        Decimal,
-        DecimalBarsInside,
-        DecimalBarsOutside,
-        BarsOutside,
-        Hundredths,
-        Arch,
-        ArchCenterline,
-        CitySpecific,
-        EndFractionWithBar,
-        EndFractionWithOutBar,
-        EndFractionWithOutBarWithPrefix,
-        EndFractionInBoxCenterline,
-        OffsetInside,
-        OffsetOutside
-    }
-
-    /// <summary>
-    /// What a dimension was made for.
-    /// </summary>
-    public enum DimensionPurpose
-    {
-        Unknown,
-        AutoManaged,
-        Decking,
-        CityBuildOrder,
-        DimensionChain,
-        DimensionChainSingle,
-        DimensionChainSpaceToSpace
-    }
-
     /// <summary>
     /// How a dimension came to be: picked by the user, shown only while a tool runs, or a deck's.
     /// </summary>
@@ -191,6 +157,98 @@ namespace Daldaren.ServiceInterfaces
 
 namespace Daldaren.ServiceInterfaces.AutoDimension
 {
+    /// <summary>
+    /// How a dimension's value is written and marked.
+    /// </summary>
+    public enum DimensionFormat
+    {
+        Decimal,
+        DecimalBarsInside,
+        DecimalBarsOutside,
+        BarsOutside,
+        Hundredths,
+        Arch,
+        ArchCenterline,
+        CitySpecific,
+        EndFractionWithBar,
+        EndFractionWithOutBar,
+        EndFractionWithOutBarWithPrefix,
+        EndFractionInBoxCenterline,
+        OffsetInside,
+        OffsetOutside,
+        // Part 204's wall auto-dimensions: each on a bit of its own above the values before, as the
+        // wall combines them (BoldFirst | GreaterThanEqual3_8).
+        Normal = 1 << 4,
+        Inches = 1 << 5,
+        Length = 1 << 6,
+        Height = 1 << 7,
+        Width = 1 << 8,
+        Full = 1 << 9,
+        Note = 1 << 10,
+        FeetAndInchesDecimal = 1 << 11,
+        FeetAndInchesFraction = 1 << 12,
+        FractionalInches = 1 << 13,
+        HalfWidth = 1 << 14,
+        Square = 1 << 15,
+        BoldFirst = 1 << 16,
+        Tick = 1 << 17,
+        Custom = 1 << 18,
+        Tiny = 1 << 19,
+        Offset = 1 << 20,
+        GreaterThanEqual3_8 = 1 << 21,
+        BrickworkMemberLeft = 1 << 22,
+        BrickworkMemberRight = 1 << 23,
+        BrickworkMemberRightLeft = 1 << 24,
+        WebStiffenerLeft = 1 << 25,
+        WebStiffenerRight = 1 << 26
+    }
+
+    /// <summary>
+    /// What a dimension was made for.
+    /// </summary>
+    public enum DimensionPurpose
+    {
+        Unknown,
+        AutoManaged,
+        Decking,
+        CityBuildOrder,
+        DimensionChain,
+        DimensionChainSingle,
+        DimensionChainSpaceToSpace,
+        // What part 204's wall auto-dimensions measure.
+        BottomPlatePackerCount,
+        Bracing,
+        ChainStrapping,
+        ChainStud,
+        DropOffHeight,
+        FullBrickWidth,
+        HeaderCrippleHeight,
+        HeaderHeight,
+        InternalRoomLabelAndDim,
+        JunctionPanel,
+        LeftCrippleSpacing,
+        Length,
+        MajorComponent,
+        Member,
+        NonSlopedTopPlate,
+        OpeningChain,
+        OpeningWidth,
+        OverallLengthBrickCount,
+        OverallLengthBrickGap,
+        OverallWallHeight,
+        PanelHoldback,
+        Pocket,
+        RightCrippleSpacing,
+        RightWallHeight,
+        Sheathing,
+        SillCrippleHeight,
+        VerticalCrippleSpacing,
+        WallHeight,
+        WallSquare,
+        WindowHeight,
+        WindowSillHeight
+    }
+
     /// <summary>
     /// An entity that carries an auto-dimension profile.
     /// </summary>
