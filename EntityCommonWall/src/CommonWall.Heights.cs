@@ -28,6 +28,18 @@ namespace Daldaren.Entity
             return WallProperties.TopHeight;
         }
 
+        /// <summary>The height of the wall's top (bottom) at its start, as the wall kinds' callers read
+        /// it without a place (a wall kind's override need not give the place a default).</summary>
+        public float TopHeightLocal()
+        {
+            return TopHeightLocal(0f);
+        }
+
+        public float BottomHeightLocal()
+        {
+            return BottomHeightLocal(0f);
+        }
+
         /// <summary>The height of the wall's bottom at x along it.</summary>
         public virtual float BottomHeightLocal(float x = 0f, bool actualHeight = false)
         {
