@@ -43,6 +43,11 @@ namespace Daldaren.Entity
 		/// </summary>
 		public string MemberName => templateBeingBuilt.ComponentProperties.ComponentName;
 
+		/// <summary>
+		/// The template member the cripple was built from (a shoulder reads where it stands).
+		/// </summary>
+		internal ComponentTemplateCrippleMember TemplateMember => templateBeingBuilt;
+
 		// Utility get method for the Cripple Props.
 		internal CustomComponentCrippleProperties Properties
 		{

@@ -96,6 +96,26 @@ namespace Daldaren.Entity
             get { return Parent as JunctionSimulatorTemplate; }
         }
 
+        /// <summary>
+        /// The wall the junction is framed in (none for a background restored from its settings).
+        /// </summary>
+        internal IWoodWall ButtedWall
+        {
+            get { return buttedWall; }
+        }
+
+        /// <summary>
+        /// Moves the ladder studs to the studs given (a missing stud places its ladder stud at X 0),
+        /// so the lines are built again on the next read.
+        /// </summary>
+        internal void SetLadderStuds(IWoodWallMember startStud, IWoodWallMember endStud)
+        {
+            properties.ButtedWallLeftStudStartingLocation = startStud != null ? startStud.LeftSegment.StartPoint.X : 0;
+            properties.ButtedWallRightStudStartingLocation = endStud != null ? endStud.RightSegment.StartPoint.X : 0;
+            cachedLines = null;
+            backgroundBuffer = null;
+        }
+
         #endregion Helper Properties
 
         #region Configuration
@@ -114,6 +134,7 @@ namespace Daldaren.Entity
         /// <param name="buttingWallEnd"></param>
         public JunctionSimulatorBackground(IWoodWall buttedWall, IWoodWallMember startStud, IWoodWallMember endStud, float buttingWallStart, float buttingWallEnd)
         {
+            this.buttedWall = buttedWall;
             properties = new JunctionSimulatorBackgroundProperties();
             properties.BlockHeight = buttedWall.Properties.BlockLength;
             properties.BottomPlateWidth = buttedWall.GetPlateComponent(false).TotalPlateWidth;

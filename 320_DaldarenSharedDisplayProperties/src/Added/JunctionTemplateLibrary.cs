@@ -37,6 +37,12 @@ namespace Daldaren.Shared.DisplayProperties
 
         public JunctionFabricationLocation Location { get; set; }
 
+        /// <summary>Whether the template frames a standard, floating or ladder junction.</summary>
+        public JunctionFabricationType JunctionType { get; set; }
+
+        /// <summary>How a ladder template's rungs meet the wall's plates.</summary>
+        public LadderTypes LadderType { get; set; }
+
         /// <summary>The kind of junction the auto interference rules take the template's junctions for.</summary>
         public AutoInterferenceComponentType AutoInterferenceCompType { get; set; }
 

@@ -56,8 +56,28 @@ namespace Daldaren.Shared.DisplayProperties
     /// it may be adjusted to fit the nailing width. Written from the fabrication's callers.
     /// </summary>
     [Serializable]
-    public class JunctionSimulatorTemplateMemberProperties
+    public class JunctionSimulatorTemplateMemberProperties : LormeNix.DisplayProperties.PropertiesBase
     {
+        public JunctionSimulatorTemplateMemberProperties()
+        {
+        }
+
+        /// <summary>A copy of the settings (the material selection is shared).</summary>
+        public JunctionSimulatorTemplateMemberProperties(JunctionSimulatorTemplateMemberProperties source)
+        {
+            foreach (System.Reflection.PropertyInfo property in typeof(JunctionSimulatorTemplateMemberProperties).GetProperties())
+            {
+                if (property.DeclaringType == typeof(JunctionSimulatorTemplateMemberProperties) && property.CanRead && property.CanWrite)
+                {
+                    property.SetValue(this, property.GetValue(source, null), null);
+                }
+            }
+        }
+
+        public override void InitializeDefaultValues()
+        {
+        }
+
         public string MemberName { get; set; }
 
         public JunctionTemplateMemberType MemberType { get; set; }
@@ -107,5 +127,110 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>How far a middle block is set from its reference line.</summary>
         public float MiddleBlockOffset { get; set; }
+
+        /// <summary>Which side of a middle block its offset is measured to.</summary>
+        public JunctionTemplateMiddleBlockReference MiddleBlockReference { get; set; }
+
+        /// <summary>Where the member sits across its width, from the line that places it.</summary>
+        public JunctionTemplateMemberHorizontalJustification HorizontalJustification { get; set; }
+
+        /// <summary>The order in which the fabrication adjusts the member to fit the nailing width (lowest first).</summary>
+        public int AdjustmentOrder { get; set; }
+
+        /// <summary>The most plies the fabrication may give the member.</summary>
+        public int MaximumPlies { get; set; } = 1;
+
+        /// <summary>
+        /// The bottom side of a middle block of the length, set the offset above the reference
+        /// segment to its bottom, middle or top as the reference says.
+        /// </summary>
+        public Daldaren.Geometry.LineSeg AdjustMiddleBlockPosition(JunctionTemplateMiddleBlockReference reference, Daldaren.Geometry.LineSeg referenceSeg, float offset, float blockLength)
+        {
+            float distance = offset;
+            if (reference == JunctionTemplateMiddleBlockReference.Center)
+            {
+                distance -= blockLength / 2f;
+            }
+            else if (reference == JunctionTemplateMiddleBlockReference.Top)
+            {
+                distance -= blockLength;
+            }
+            return new Daldaren.Geometry.LineEq(referenceSeg).ParallelDis(distance).Project(referenceSeg);
+        }
+    }
+
+    /// <summary>The side of a middle block its offset from the reference line is measured to.</summary>
+    public enum JunctionTemplateMiddleBlockReference
+    {
+        Bottom,
+        Center,
+        Top
+    }
+
+    /// <summary>
+    /// A junction template member's settings in the grid, edited on a copy.
+    /// </summary>
+    [Serializable]
+    public class DisplayJunctionSimulatorTemplateMemberProperties : LormeNix.DisplayProperties.DisplayPropertiesBase
+    {
+        private readonly JunctionSimulatorTemplateMemberProperties properties;
+
+        public DisplayJunctionSimulatorTemplateMemberProperties(JunctionSimulatorTemplateMemberProperties properties)
+        {
+            this.properties = new JunctionSimulatorTemplateMemberProperties(properties);
+        }
+
+        public string MemberName
+        {
+            get { return properties.MemberName; }
+            set { properties.MemberName = value; }
+        }
+
+        public JunctionTemplateMemberType MemberType
+        {
+            get { return properties.MemberType; }
+            set { properties.MemberType = value; }
+        }
+
+        public JunctionTemplateMemberOrientation MemberOrientation
+        {
+            get { return properties.MemberOrientation; }
+            set { properties.MemberOrientation = value; }
+        }
+
+        public JunctionTemplateMemberWallSide WallSide
+        {
+            get { return properties.WallSide; }
+            set { properties.WallSide = value; }
+        }
+
+        public float OffsetFromWallSide
+        {
+            get { return properties.OffsetFromWallSide; }
+            set { properties.OffsetFromWallSide = value; }
+        }
+
+        public JunctionTemplateMemberHorizontalJustification HorizontalJustification
+        {
+            get { return properties.HorizontalJustification; }
+            set { properties.HorizontalJustification = value; }
+        }
+
+        public JunctionTemplateMemberVerticalJustification VerticalJustification
+        {
+            get { return properties.VerticalJustification; }
+            set { properties.VerticalJustification = value; }
+        }
+
+        public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
+        {
+            return properties;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyName => properties.MemberName ?? DisplayPropertyTypeName;
+
+        [System.ComponentModel.Browsable(false)]
+        public override string DisplayPropertyTypeName => GetType().ToString();
     }
 }

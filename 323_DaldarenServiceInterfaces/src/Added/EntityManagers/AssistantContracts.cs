@@ -280,12 +280,12 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         public bool CanLinkBeResolved
         {
-            get { return LinkedEntity != null && LinkLines.Count > 0; }
+            get { return LinkedEntity != null && ResolvedLines.Count > 0; }
         }
 
         public List<LineSeg> GetLinkLines()
         {
-            return new List<LineSeg>(LinkLines);
+            return ResolvedLines;
         }
 
         /// <summary>
