@@ -159,7 +159,9 @@ namespace Daldaren.Shared
         // Part 332's names; no bit is left, so each is the view it means: no view (a macro with no
         // view router asks for the commands of none), and the truss view a truss library opens in.
         Invalid = None,
-        Truss = Truss2D
+        Truss = Truss2D,
+        // Part 204's junction simulator draws its template in the simulator view.
+        DrawingView = SimulatorView
     }
 
     /// <summary>

@@ -73,7 +73,9 @@ namespace Daldaren.ServiceInterfaces
         Deleted,
         // Part 006: a connection confirmed by the user; one to be removed in the next update.
         Confirmed,
-        ToBeRemoved
+        ToBeRemoved,
+        // Part 204: a junction's connection that was removed from the wall.
+        Removed
     }
 
     /// <summary>

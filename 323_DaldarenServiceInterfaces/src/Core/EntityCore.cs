@@ -283,7 +283,12 @@ namespace Daldaren.Shared
         PositionFitted = 1 << 25,
         BrokenUp = 1 << 26,
         // Part 006: a truss was lengthened to its key detail (moved and resized).
-        LocationChanged = MoveResize
+        LocationChanged = MoveResize,
+        // Part 204: a wood wall piece's geometry was brought up to date; its origin moved; every
+        // kind of change at once.
+        GeometryUpdated = Geometry,
+        OriginChange = MoveResize,
+        All = ~None
     }
 }
 
@@ -362,6 +367,11 @@ namespace Daldaren.ServiceInterfaces
         WoodWall,
         WALL_WOOD_LINE,
         DesignView,
+        // Part 204: the junction simulator's lines, a custom component's lines, and a custom
+        // component's rough opening changed by the user.
+        Simulator,
+        CustomComponent,
+        CustomComponentROModifiedItem,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }

@@ -54,7 +54,10 @@ namespace Daldaren.Shared.DrawingPrimitives
             Mask,
             DoNotCheckVisibility,
             // Part 087: a group shown when one of its children is.
-            CheckChildren
+            CheckChildren,
+            // Part 204: groups shown as their line's switch (layer) says, tested by their mask.
+            LayerVisibility = Mask,
+            ObjectMask = Mask
         }
 
         protected Primitive()

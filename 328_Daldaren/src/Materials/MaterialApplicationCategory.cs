@@ -972,5 +972,8 @@ namespace Daldaren.Materials
         TrussWoodMember = Truss,
         // Part 197's holdown in a wood wall.
         WoodWallHoldown = FramingConnectors_Holdown,
+        // Part 204: an opening's trimmer studs (wall members).
+        Trimmer = WallMembers,
+        WoodTrimmer = WallMembers,
     }
 }
