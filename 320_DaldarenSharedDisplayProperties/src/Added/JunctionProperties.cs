@@ -236,6 +236,20 @@ namespace Daldaren.Shared.DisplayProperties
         public JunctionTemplateSelection TemplateSelector { get; private set; }
 
         /// <summary>
+        /// Chooses the library template of the selection (none: no template). A template the
+        /// junction holds that is not the chosen one, or that the library no longer has, is
+        /// dropped, so the junction is framed from the new choice.
+        /// </summary>
+        public void SetTemplateSelector(JunctionTemplateSelection selection, JunctionSimulatorTemplateCollection library)
+        {
+            TemplateSelector = selection ?? JunctionTemplateSelection.NewInstance();
+            if (Template != null && (Template.Name != TemplateSelector.SelectedTemplate || TemplateSelector.Template(library) == null))
+            {
+                Template = null;
+            }
+        }
+
+        /// <summary>
         /// Drops the junction's template and its choice, so the junction holds no members until a
         /// template is chosen again.
         /// </summary>

@@ -28,6 +28,9 @@ namespace Daldaren.Shared.DisplayProperties
             SideBlockingProperties = new OpeningSideBlockingProperties();
         }
 
+        /// <summary>The header style the opening's header is framed in (the library's, shared).</summary>
+        public HeaderStylePropertiesBase HeaderStyleProps { get; set; }
+
         public OpeningAssemblyProperties(OpeningAssemblyProperties source)
             : this()
         {
@@ -115,6 +118,7 @@ namespace Daldaren.Shared.DisplayProperties
             UpperFillerStudMaterial = source.UpperFillerStudMaterial;
             UpperFillerStudOffset = source.UpperFillerStudOffset;
             WallHeaderProperties = source.WallHeaderProperties;
+            HeaderStyleProps = source.HeaderStyleProps;
             TrenchingProps = OpeningTrenchingProperties.New(source.TrenchingProps);
             HeaderLocation = source.HeaderLocation;
             ExtendHeaderLeftEndMethod = source.ExtendHeaderLeftEndMethod;

@@ -404,6 +404,9 @@ namespace Daldaren.Shared.DisplayProperties
             RippedStudMaterial,
             AngledStudMaterial,
             MiteredEnd,
+            FreeEndSubComponentSelection,
+            AngleEndSubComponentSelection,
+            SquareEndSubComponentSelection,
             EndStudMaterialSelector = EndStudMaterial,
             RippedStudMaterialSelector = RippedStudMaterial
         }
@@ -430,6 +433,86 @@ namespace Daldaren.Shared.DisplayProperties
             AngledOuterStudMaterialSelector = source.AngledOuterStudMaterialSelector;
             MiteredEnd = source.MiteredEnd;
             ExtendPlatesSelector = source.ExtendPlatesSelector;
+            SquareEndFraming = source.SquareEndFraming;
+            AngleEndFraming = source.AngleEndFraming;
+            FreeEndFraming = source.FreeEndFraming;
+            EndPly = source.EndPly;
+            FreeEndPly = source.FreeEndPly;
+            FreeEndSubComponentSelection = source.FreeEndSubComponentSelection;
+            AngleEndSubComponentSelection = source.AngleEndSubComponentSelection;
+            SquareEndSubComponentSelection = source.SquareEndSubComponentSelection;
+            UseOldJunctionProperties = source.UseOldJunctionProperties;
+            OldFreeEnd = source.OldFreeEnd;
+            OldAngleEnd = source.OldAngleEnd;
+            OldSquareEnd = source.OldSquareEnd;
+        }
+
+        /// <summary>How a square wall end is framed: with end studs, or from a junction template (a sub-component).</summary>
+        public enum SquareEndFramingType
+        {
+            EndStud,
+            Subcomponent
+        }
+
+        /// <summary>How an angled wall end is framed: end studs, an angled or a ripped stud, or a junction template.</summary>
+        public enum AngleEndFramingType
+        {
+            EndStud,
+            Angled,
+            Ripped,
+            Subcomponent
+        }
+
+        /// <summary>How a free wall end (one meeting no wall) is framed: end studs, or a junction template.</summary>
+        public enum FreeEndFramingType
+        {
+            EndStud,
+            Subcomponent
+        }
+
+        public SquareEndFramingType SquareEndFraming { get; set; }
+
+        public AngleEndFramingType AngleEndFraming { get; set; }
+
+        public FreeEndFramingType FreeEndFraming { get; set; }
+
+        /// <summary>The plies of the end studs at a square or angled end, and at a free end.</summary>
+        public int EndPly { get; set; } = 1;
+
+        public int FreeEndPly { get; set; } = 1;
+
+        /// <summary>The junction templates a free, angled or square end framed as a sub-component takes.</summary>
+        public JunctionTemplateSelection FreeEndSubComponentSelection { get; set; }
+
+        public JunctionTemplateSelection AngleEndSubComponentSelection { get; set; }
+
+        public JunctionTemplateSelection SquareEndSubComponentSelection { get; set; }
+
+        /// <summary>
+        /// True while the ends still hold the junction kinds of a file from before junction
+        /// templates (the old names below), until they are mapped to templates.
+        /// </summary>
+        public bool UseOldJunctionProperties { get; set; }
+
+        public string OldFreeEnd { get; set; }
+
+        public string OldAngleEnd { get; set; }
+
+        public string OldSquareEnd { get; set; }
+
+        /// <summary>
+        /// Takes the templates the old junction kinds map to (a kind that maps to none keeps its
+        /// selection) and drops the old kinds.
+        /// </summary>
+        public void ApplyJunctionMapping(JunctionTemplateSelection free, JunctionTemplateSelection angle, JunctionTemplateSelection square)
+        {
+            if (free != null)
+                FreeEndSubComponentSelection = free;
+            if (angle != null)
+                AngleEndSubComponentSelection = angle;
+            if (square != null)
+                SquareEndSubComponentSelection = square;
+            UseOldJunctionProperties = false;
         }
 
         public override void InitializeDefaultValues()

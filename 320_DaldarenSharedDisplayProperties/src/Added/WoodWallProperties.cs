@@ -27,9 +27,38 @@ namespace Daldaren.Shared.DisplayProperties
             InitializeDefaultValues();
         }
 
+        /// <summary>The library templates the wall's corner, tee, mid-wall break and side break junctions are framed from.</summary>
+        public JunctionTemplateSelection CornerTemplateSelection { get; set; }
+
+        public JunctionTemplateSelection TeeTemplateSelection { get; set; }
+
+        public JunctionTemplateSelection MidBreakTemplateSelection { get; set; }
+
+        public JunctionTemplateSelection SideBreakTemplateSelection { get; set; }
+
+        /// <summary>
+        /// True while the wall still holds the junction kinds of a file from before junction
+        /// templates (the old names below), until they are mapped to templates.
+        /// </summary>
+        public bool UseOldJunctionProperties { get; set; }
+
+        public string OldCornerTemplate { get; set; }
+
+        public string OldTeeTemplate { get; set; }
+
+        public string OldMidBreakTemplate { get; set; }
+
         public WoodWallProperties(WoodWallProperties source)
             : base(source)
         {
+            CornerTemplateSelection = source.CornerTemplateSelection;
+            TeeTemplateSelection = source.TeeTemplateSelection;
+            MidBreakTemplateSelection = source.MidBreakTemplateSelection;
+            SideBreakTemplateSelection = source.SideBreakTemplateSelection;
+            UseOldJunctionProperties = source.UseOldJunctionProperties;
+            OldCornerTemplate = source.OldCornerTemplate;
+            OldTeeTemplate = source.OldTeeTemplate;
+            OldMidBreakTemplate = source.OldMidBreakTemplate;
             CommonStudProps = source.CommonStudProps;
             MaterialProperties = source.MaterialProperties;
             AutoStudProps = source.AutoStudProps;
