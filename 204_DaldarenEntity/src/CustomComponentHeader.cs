@@ -38,6 +38,11 @@ namespace Daldaren.Entity
 	[Serializable()]
 	public class CustomComponentHeader : WoodWallHeader, IContainHeaderInfo, ICustomComponentElevationBlob
 	{
+		/// <summary>
+		/// The wood wall the header's custom component stands in (none while it stands in none).
+		/// </summary>
+		private IWoodWall ParentWoodWall => FindParent<IWoodWall>();
+
 		ComponentTemplateHeaderMember templateBeingBuilt;
 
 		public string MemberName

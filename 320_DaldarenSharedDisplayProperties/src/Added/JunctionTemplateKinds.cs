@@ -24,4 +24,31 @@ namespace Daldaren.Shared.DisplayProperties
         Standard,
         TopPlateIntersect
     }
+
+    /// <summary>
+    /// What a wall frames where a fixed ladder junction needs a second ladder (part 204's
+    /// junction): nothing, a single stud, a double stud on the fixed or the odd ladder's layout,
+    /// or one ladder for both.
+    /// </summary>
+    public enum DoubleLadderOptions
+    {
+        DoNotCreate,
+        CreateSingleStud,
+        CreateDoubleStud_Fixed,
+        CreateDoubleStud_Odd,
+        OneLadder
+    }
+
+    /// <summary>
+    /// How an opening's sill runs through its jack (trimmer) studs: not at all, through the one
+    /// ply of a single-ply jack, through the inner ply, through all plies, or through both sides'.
+    /// </summary>
+    public enum RunSillThroughJacksEnum
+    {
+        None,
+        OneOfOne,
+        InnerPly,
+        AllPlys,
+        Both
+    }
 }

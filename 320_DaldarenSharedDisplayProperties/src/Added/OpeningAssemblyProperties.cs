@@ -203,7 +203,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         public bool RunSillCrippleNailerUnderJacks { get; set; }
 
-        public bool RunSillThroughJacks { get; set; }
+        public RunSillThroughJacksEnum RunSillThroughJacks { get; set; }
 
         public bool SillProjectionPrimarySide { get; set; }
 

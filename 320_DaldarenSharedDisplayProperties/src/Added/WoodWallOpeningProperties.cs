@@ -23,7 +23,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         public bool OffsetFlushHeaderCripple { get; set; }
 
-        public bool RunSillThroughJacks { get; set; }
+        public RunSillThroughJacksEnum RunSillThroughJacks { get; set; }
 
         public bool RunSillCrippleBottomNailerUnderJacks { get; set; }
 

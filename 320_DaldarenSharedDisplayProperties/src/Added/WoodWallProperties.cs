@@ -48,6 +48,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         public string OldMidBreakTemplate { get; set; }
 
+        /// <summary>What is framed where a fixed ladder junction needs a second ladder.</summary>
+        public DoubleLadderOptions DoubleLadderOption { get; set; }
+
         public WoodWallProperties(WoodWallProperties source)
             : base(source)
         {
@@ -59,6 +62,7 @@ namespace Daldaren.Shared.DisplayProperties
             OldCornerTemplate = source.OldCornerTemplate;
             OldTeeTemplate = source.OldTeeTemplate;
             OldMidBreakTemplate = source.OldMidBreakTemplate;
+            DoubleLadderOption = source.DoubleLadderOption;
             CommonStudProps = source.CommonStudProps;
             MaterialProperties = source.MaterialProperties;
             AutoStudProps = source.AutoStudProps;
