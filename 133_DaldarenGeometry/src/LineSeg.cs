@@ -303,6 +303,13 @@ namespace Daldaren.Geometry
 		}
 
 		/// <summary>
+		/// Construct from coordinates with the default tolerance (part 204's custom component).
+		/// </summary>
+		public LineSeg(float ax, float ay, float bx, float by) : this(ax, ay, bx, by, 0.0001f)
+		{
+		}
+
+		/// <summary>
 		/// Construct from FPoints
 		/// </summary>
 		/// <param name="point1">The first point</param>

@@ -113,10 +113,14 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public static partial class EntityEnumerableUtilities
     {
-        public static EntityCollection GetAllEntitiesOfType(this IEnumerable<IEntity> entities, Type type, bool recursive)
+        /// <summary>
+        /// The entities of the type (searched into when filterForSave, as a save walks them; part
+        /// 204's custom component names the flag).
+        /// </summary>
+        public static EntityCollection GetAllEntitiesOfType(this IEnumerable<IEntity> entities, Type type, bool filterForSave)
         {
             var found = new EntityCollection();
-            foreach (IEntity entity in Walk(entities, recursive))
+            foreach (IEntity entity in Walk(entities, filterForSave))
             {
                 if (type.IsInstanceOfType(entity))
                     found.Add(entity);

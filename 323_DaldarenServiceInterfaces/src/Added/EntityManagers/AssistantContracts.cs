@@ -168,11 +168,12 @@ namespace Daldaren.ServiceInterfaces
     public static partial class EntityEnumerableUtilities
     {
         /// <summary>
-        /// The entities of any of the types (searched into when recursive).
+        /// The entities of any of the types (searched into when filterForSave, as a save walks
+        /// them; part 204's custom component names the flag).
         /// </summary>
-        public static IEnumerable<IEntity> Filter(this IEnumerable<IEntity> entities, bool recursive, params Type[] types)
+        public static IEnumerable<IEntity> Filter(this IEnumerable<IEntity> entities, bool filterForSave, params Type[] types)
         {
-            return entities.Filter(recursive, entity => types.Any(type => type.IsInstanceOfType(entity)));
+            return entities.Filter(filterForSave, entity => types.Any(type => type.IsInstanceOfType(entity)));
         }
 
         /// <summary>
