@@ -74,8 +74,10 @@ namespace Daldaren.ServiceInterfaces
         // Part 006: a connection confirmed by the user; one to be removed in the next update.
         Confirmed,
         ToBeRemoved,
-        // Part 204: a junction's connection that was removed from the wall.
-        Removed
+        // Part 204: a junction's connection that was removed from the wall; one brought up to
+        // date with its walls.
+        Removed,
+        Updated
     }
 
     /// <summary>
@@ -103,7 +105,7 @@ namespace Daldaren.ServiceInterfaces
 
         public IStructural Supporter { get; private set; }
 
-        public ConnectionStatus Status { get; private set; }
+        public ConnectionStatus Status { get; set; }
 
         public bool TreatAsBearing { get; private set; }
 

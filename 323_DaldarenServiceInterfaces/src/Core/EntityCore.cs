@@ -372,6 +372,10 @@ namespace Daldaren.ServiceInterfaces
         Simulator,
         CustomComponent,
         CustomComponentROModifiedItem,
+        // Part 204: a custom component's pieces (its single members, headers and cripples).
+        Custom,
+        CustomComponentHeader,
+        CustomComponent_Cripple,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }

@@ -975,5 +975,10 @@ namespace Daldaren.Materials
         // Part 204: an opening's trimmer studs (wall members).
         Trimmer = WallMembers,
         WoodTrimmer = WallMembers,
+        // Part 204: an opening's king studs, and a member of no other kind (wall members take the
+        // members that fit nowhere else).
+        WoodWallKingStud = WallMembers,
+        HeaderKing = WallMembers,
+        Other = WallMembers,
     }
 }

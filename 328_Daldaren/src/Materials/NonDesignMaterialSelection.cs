@@ -88,6 +88,16 @@ namespace Daldaren.Materials
         /// <summary>
         /// The pooled instance with the same contents.
         /// </summary>
+        /// <summary>
+        /// The selection with the material chosen in its consider list (part 204's openings and
+        /// junctions replace a member's material so); a material that is not an inventory
+        /// material leaves the selection's own.
+        /// </summary>
+        public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection, IMaterial material)
+        {
+            return NewInstance(selection, selection.SelectedInventoryConsiderList, material as IInventoryMaterial ?? selection.SelectedInventoryMaterial);
+        }
+
         public static NonDesignMaterialSelection Intern(NonDesignMaterialSelection src)
         {
             if (src == null) return null;
