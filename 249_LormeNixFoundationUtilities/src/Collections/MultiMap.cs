@@ -34,6 +34,18 @@ namespace LormeNix.Foundation.Utilities.Collections
 
         public int KeyCount => _map.Count;
 
+        /// <summary>The number of values under all the keys.</summary>
+        public int Count
+        {
+            get
+            {
+                int count = 0;
+                foreach (List<TValue> values in _map.Values)
+                    count += values.Count;
+                return count;
+            }
+        }
+
         /// <summary>The key's values; an empty list when the key is absent.</summary>
         public List<TValue> this[TKey key] => _map.TryGetValue(key, out var values) ? values : new List<TValue>();
 

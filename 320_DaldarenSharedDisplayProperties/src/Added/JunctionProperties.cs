@@ -58,6 +58,9 @@ namespace Daldaren.Shared.DisplayProperties
         void UnFabricate();
 
         IJunctionTemplate CreateClone();
+
+        /// <summary>The template's background and members.</summary>
+        IEnumerable<Daldaren.ServiceInterfaces.IEntity> Entities { get; }
     }
 
     /// <summary>

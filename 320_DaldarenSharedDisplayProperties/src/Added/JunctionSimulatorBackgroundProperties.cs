@@ -102,6 +102,10 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         public bool IsLadder { get; }
 
+        /// <summary>The template's settings shown with the background's (the background hands them to its template).</summary>
+        [Browsable(false)]
+        public System.Collections.Generic.List<DisplayPropertiesBase> CompositeProperties { get; } = new System.Collections.Generic.List<DisplayPropertiesBase>();
+
         public float BlockHeight
         {
             get { return properties.BlockHeight; }

@@ -138,6 +138,11 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
         }
 
+        /// <summary>An outline with no points yet (its points are set after).</summary>
+        public PolyLine(Mask mask, bool closed) : this(mask, new PointF[0], closed)
+        {
+        }
+
         public PolyLine(Mask mask, PointF[] points, bool closed)
         {
             Mask = mask;
@@ -171,7 +176,7 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         private Mask fillMask;
 
-        public PointF[] Points { get; private set; }
+        public PointF[] Points { get; set; }
 
         public bool Closed { get; }
 
