@@ -512,7 +512,7 @@ namespace Daldaren.Entity
         /// stopped early.
         /// </summary>
         private static IWoodWallMember[] CreateHorizontalMembers(OpeningAssembly thisAssembly, IEntityContainer cont, MaterialSelectionBase theMaterial, MemberType type, MemberReduction reductions,
-            float left, float right, float top, float offset, bool onEdge, int ply, float maxWidth, float slopeAngle)
+            float left, float right, float top, float offset, bool onEdge, int ply, float maxWidth = float.MaxValue, float slopeAngle = 0f)
         {
 
             float memberWidth, actualWidth;

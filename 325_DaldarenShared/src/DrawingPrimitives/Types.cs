@@ -41,6 +41,15 @@ namespace Daldaren.ServiceInterfaces
         /// The whole mask of an entity family: every line of it. A Mask holds only the lines'
         /// switch bits, so it is every switch.
         /// </summary>
+        /// <summary>
+        /// The mask of a line id on its own (part 204's custom component pieces ask so): the same
+        /// mask as under any family, since a line's mask is its id's bit.
+        /// </summary>
+        public static Mask MaskDetail(this Enum lineID)
+        {
+            return MaskDetail(null, lineID);
+        }
+
         public static Mask Mask(Enum family)
         {
             return global::Daldaren.Shared.Mask.MinusOne;
