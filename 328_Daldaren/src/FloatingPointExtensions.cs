@@ -41,6 +41,30 @@ public static class FloatingPointExtensions
 		return toCheck.IsNotZero(0.0001f);
 	}
 
+	/// <summary>
+	/// The comparisons within the geometry's default tolerance (0.0001), as part 204's openings
+	/// ask them.
+	/// </summary>
+	public static bool IsGreaterThan(this float toCheck, float checkAgainst)
+	{
+		return toCheck.IsGreaterThan(checkAgainst, 0.0001f);
+	}
+
+	public static bool IsGreaterThanOrEqual(this float toCheck, float checkAgainst)
+	{
+		return toCheck.IsGreaterThanOrEqual(checkAgainst, 0.0001f);
+	}
+
+	public static bool IsLessThan(this float toCheck, float checkAgainst)
+	{
+		return toCheck.IsLessThan(checkAgainst, 0.0001f);
+	}
+
+	public static bool IsLessThanOrEqual(this float toCheck, float checkAgainst)
+	{
+		return toCheck.IsLessThanOrEqual(checkAgainst, 0.0001f);
+	}
+
 	#endregion
 
 	#region IsEqual
