@@ -109,6 +109,18 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The hole, with the two pieces of a hole split in two (above and below; null, as this
+        /// opening's settings hold no split) and the hole its angled or combination framing is
+        /// bounded by (the whole hole here).
+        /// </summary>
+        public void CalcAbsoluteOpeningHolePolygon(IWall parentWall, out PolygonN hole, out PolygonN splitAbove, out PolygonN splitBelowOrFloating, bool accountForArch = false)
+        {
+            hole = CalcAbsoluteOpeningHolePolygon(parentWall, accountForArch);
+            splitAbove = null;
+            splitBelowOrFloating = new PolygonN(CalcAbsoluteOpeningHoleExtents(parentWall));
+        }
+
+        /// <summary>
         /// The opening's footprint in plan: its span along the wall's reference line, across the
         /// wall's thickness, placed by the wall's plan view transformer.
         /// </summary>
