@@ -97,6 +97,8 @@ namespace Daldaren.Shared.DisplayProperties
         {
             Type = source.Type;
             OnEdgeMember = source.OnEdgeMember;
+            FixedPoint = source.FixedPoint;
+            VerticalOffset = source.VerticalOffset;
         }
 
         private HeaderStyleMemberProperties(SerializationInfo info, StreamingContext context)
@@ -120,6 +122,12 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>Whether the member stands on its edge (its depth upright) rather than flat.</summary>
         public bool OnEdgeMember { get; set; }
+
+        /// <summary>Whether the member is placed from the bottom of its style or hangs from its top.</summary>
+        public HeaderStyleMemberFixedPoint FixedPoint { get; set; }
+
+        /// <summary>How far the member is moved up from the point it is placed from.</summary>
+        public float VerticalOffset { get; set; }
 
         public override void InitializeDefaultValues()
         {
