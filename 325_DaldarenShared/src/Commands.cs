@@ -161,7 +161,12 @@ namespace Daldaren.Shared
         Invalid = None,
         Truss = Truss2D,
         // Part 204's junction simulator draws its template in the simulator view.
-        DrawingView = SimulatorView
+        DrawingView = SimulatorView,
+        // Part 204's custom components: the elevation they are drawn in, their bottom plate view
+        // and no view (no bit is left).
+        FloorElevation = Elevation,
+        BottomPlate = BottomPlateView,
+        NoView = None
     }
 
     /// <summary>

@@ -154,6 +154,11 @@ namespace Daldaren.ServiceInterfaces
 
         void AddEntity(IEntity entity);
 
+        /// <summary>
+        /// The job's copy of the library's settings the given display type edits (as its settings).
+        /// </summary>
+        object CreateFromLibrary(Type displayType);
+
         IEntity FindChildEntity(Guid id, bool recursive);
 
         /// <summary>
