@@ -32,5 +32,8 @@ namespace Daldaren.Shared.DisplayProperties
     public interface ILabelProperties
     {
         string Text { get; }
+
+        /// <summary>Whether the label is locked where it stands (part 204's components take it over).</summary>
+        bool LockedFlag { get; }
     }
 }
