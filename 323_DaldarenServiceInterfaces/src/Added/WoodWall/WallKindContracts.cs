@@ -17,6 +17,9 @@ namespace Daldaren.ServiceInterfaces
         Daldaren.Geometry.LineSeg MirrorElevation(Daldaren.Geometry.LineSeg segment);
 
         Daldaren.Geometry.PolygonN MirrorElevation(Daldaren.Geometry.PolygonN polygon);
+
+        /// <summary>Places the wall's own coordinates in plan.</summary>
+        Daldaren.Geometry.PlanViewTransformer PlanViewTransformer { get; }
     }
 
     /// <summary>An entity drawn in an elevation at an offset of its own (parts 006 and 204).</summary>
