@@ -38,7 +38,19 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
             {
                 BlockingMaterialSelector = source.BlockingMaterialSelector;
                 Height = source.Height;
+                AccessoryBlockingProperties accessory = source as AccessoryBlockingProperties;
+                if (accessory != null)
+                {
+                    Justification = accessory.Justification;
+                }
             }
+        }
+
+        /// <summary>A copy of the row placed on another side of its line.</summary>
+        public AccessoryBlockingProperties(IBlockingProperties source, BlockingJustification justification)
+            : this(source)
+        {
+            Justification = justification;
         }
 
         /// <summary>A copy of the row with its blocks of another material.</summary>
@@ -51,6 +63,9 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
         public NonDesignMaterialSelection BlockingMaterialSelector { get; private set; }
 
         public float Height { get; private set; }
+
+        /// <summary>Where the row's blocks sit on its line (above, on or below it).</summary>
+        public BlockingJustification Justification { get; private set; }
     }
 
     /// <summary>
