@@ -21,5 +21,8 @@ namespace Daldaren.ServiceInterfaces
 		// Part 004's outlooker members: made in no known way, and cut to length.
 		Unknown,
 		Cut,
+		// Part 204's openings: framed as a fabricated assembly, or made in the factory (the shop).
+		Fabricated,
+		FactoryFabricated = Shop_Fabricated,
 	}
 }
