@@ -163,7 +163,14 @@ namespace Daldaren.Shared
         // Part 088's names; no bit is left, so each is the view it means: the 2D view its auto-frame
         // and fill-gap commands work in (the roof lines' 2D view), and the plan view.
         eView2D = Common2D,
-        PLAN_VIEW = PlanView
+        PLAN_VIEW = PlanView,
+        // Part 204's junction simulator draws its template in the simulator view.
+        DrawingView = SimulatorView,
+        // Part 204's custom components: the elevation they are drawn in, their bottom plate view
+        // and no view (no bit is left).
+        FloorElevation = Elevation,
+        BottomPlate = BottomPlateView,
+        NoView = None
     }
 
     /// <summary>

@@ -73,7 +73,11 @@ namespace Daldaren.ServiceInterfaces
         Deleted,
         // Part 006: a connection confirmed by the user; one to be removed in the next update.
         Confirmed,
-        ToBeRemoved
+        ToBeRemoved,
+        // Part 204: a junction's connection that was removed from the wall; one brought up to
+        // date with its walls.
+        Removed,
+        Updated
     }
 
     /// <summary>
@@ -101,7 +105,7 @@ namespace Daldaren.ServiceInterfaces
 
         public IStructural Supporter { get; private set; }
 
-        public ConnectionStatus Status { get; private set; }
+        public ConnectionStatus Status { get; set; }
 
         public bool TreatAsBearing { get; private set; }
 

@@ -972,5 +972,13 @@ namespace Daldaren.Materials
         TrussWoodMember = Truss,
         // Part 197's holdown in a wood wall.
         WoodWallHoldown = FramingConnectors_Holdown,
+        // Part 204: an opening's trimmer studs (wall members).
+        Trimmer = WallMembers,
+        WoodTrimmer = WallMembers,
+        // Part 204: an opening's king studs, and a member of no other kind (wall members take the
+        // members that fit nowhere else).
+        WoodWallKingStud = WallMembers,
+        HeaderKing = WallMembers,
+        Other = WallMembers,
     }
 }
