@@ -1996,13 +1996,6 @@ namespace LormeNix.Core.Units
     }
 }
 
-namespace LormeNix.Daldaren.BusinessEntities.Validation
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Defaults.Generators
 {
     internal static class NamespaceMarker
@@ -3487,13 +3480,6 @@ namespace LormeNix.Print.Resources
     }
 }
 
-namespace LormeNix.Prism
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.ProgramConfigurationDefaults
 {
     internal static class NamespaceMarker
@@ -4502,20 +4488,6 @@ namespace LormeNix.ProjectManagement.UI.Views.Home
     }
 }
 
-namespace LormeNix.Projects.Administration.Integration
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.BusinessEntities.ProductItemStructures
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Projects.BusinessLogic.SecurityLogic
 {
     internal static class NamespaceMarker
@@ -4523,21 +4495,7 @@ namespace LormeNix.Projects.BusinessLogic.SecurityLogic
     }
 }
 
-namespace LormeNix.Projects.Core
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Projects.Data.Common
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.IO
 {
     internal static class NamespaceMarker
     {
@@ -4552,13 +4510,6 @@ namespace LormeNix.Projects.Manager
 }
 
 namespace LormeNix.Projects.Representation.Logic
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Administration.PurchaseOrderSettings
 {
     internal static class NamespaceMarker
     {
@@ -4587,41 +4538,6 @@ namespace LormeNix.Projects.UI.Commands
 }
 
 namespace LormeNix.Projects.UI.Comments
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Common
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Common.Constants
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Common.Projects
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Common.Settings
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Controls.Structures
 {
     internal static class NamespaceMarker
     {
@@ -4810,13 +4726,6 @@ namespace LormeNix.Projects.UI.Import
     }
 }
 
-namespace LormeNix.Projects.UI.Interfaces
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Projects.UI.Inventory.ConfirmationTab
 {
     internal static class NamespaceMarker
@@ -4866,35 +4775,7 @@ namespace LormeNix.Projects.UI.Labels
     }
 }
 
-namespace LormeNix.Projects.UI.Main
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Projects.UI.Messages
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Model.Add
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Model.Remove
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Model.Splits
 {
     internal static class NamespaceMarker
     {
@@ -4964,35 +4845,7 @@ namespace LormeNix.Projects.UI.ProjectsWorkBench.PricingEngine
     }
 }
 
-namespace LormeNix.Projects.UI.Properties
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Projects.UI.Quotes
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Resources
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Resources.Localization
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Security
 {
     internal static class NamespaceMarker
     {
@@ -5091,13 +4944,6 @@ namespace LormeNix.Projects.UI.Services.Settings
 }
 
 namespace LormeNix.Projects.UI.Services.SyncService
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Settings
 {
     internal static class NamespaceMarker
     {
@@ -5636,13 +5482,6 @@ namespace LormeNix.Projects.UI.Shell.Workspace.Page.TabControls.Transaction
     }
 }
 
-namespace LormeNix.Projects.UI.SortEngine
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Projects.UI.StandardItems
 {
     internal static class NamespaceMarker
@@ -5693,13 +5532,6 @@ namespace LormeNix.Projects.UI.UserDefinedColumns
 }
 
 namespace LormeNix.Projects.UI.UserSettingsChangeHandlers
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Utilities
 {
     internal static class NamespaceMarker
     {
@@ -5812,13 +5644,6 @@ namespace LormeNix.Projects.UI.Workspaces.ProjectsWorkspace
 }
 
 namespace LormeNix.Projects.UI.Workspaces.ProjectsWorkspace.Tab_Selections
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.Utilities
 {
     internal static class NamespaceMarker
     {
