@@ -23,6 +23,7 @@ using LormeNix.Integration.FramingModel;
 using LormeNix.Materials.API;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.ModelAccess;
+using ApplicationCategoryNode = LormeNix.Administration.BusinessEntities.Integration.ApplicationCategoryNode;
 using LormeNix.ProjectManagement.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Design;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;

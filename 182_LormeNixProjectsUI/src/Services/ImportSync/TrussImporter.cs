@@ -27,6 +27,7 @@ using LormeNix.Materials.API;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.Common.ExtensionMethods;
 using LormeNix.Materials.ModelAccess;
+using ApplicationCategoryNode = LormeNix.Administration.BusinessEntities.Integration.ApplicationCategoryNode;
 using LormeNix.Materials.Settings.Model;
 using LormeNix.Materials.View;
 using LormeNix.Materials.ModelAccess.Connection;
