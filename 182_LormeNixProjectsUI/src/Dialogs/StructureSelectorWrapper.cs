@@ -1,3 +1,5 @@
+using LormeNix.Foundation.Utilities;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 
 namespace LormeNix.Projects.UI.Dialogs;

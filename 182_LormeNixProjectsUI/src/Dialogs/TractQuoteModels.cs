@@ -1,3 +1,7 @@
+using LormeNix.Foundation.Utilities;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using System.Collections.ObjectModel;
 using LormeNix.Projects.UI.Properties;
 using LormeNix.Projects.UI.ViewModels;

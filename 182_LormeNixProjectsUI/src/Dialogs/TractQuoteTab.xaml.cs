@@ -1,5 +1,6 @@
 namespace LormeNix.Projects.UI.Dialogs;
 
+using DevExpress.Xpf.Grid;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,3 +1,5 @@
+using LormeNix.Administration.BusinessEntities;
+using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Admin.UI.Services;
 using LormeNix.Admin.UI.Shared.DedicatedSearch;
 using LormeNix.Administration.BusinessEntities;

@@ -1,3 +1,4 @@
+using LormeNix.Projects.UI.Services;
 using LormeNix.Common.UI.Services;
 using LormeNix.Management.Projects.EntityFramework.Models.Tract;
 using System;

@@ -1,3 +1,4 @@
+using LormeNix.Projects.UI.Services;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Common.UI.Events;

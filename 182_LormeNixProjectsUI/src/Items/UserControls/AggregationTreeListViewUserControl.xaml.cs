@@ -1,3 +1,4 @@
+using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,3 +1,4 @@
+using IMemberPiece = LormeNix.FabricatedItems.IMemberPiece;
 using System;
 using System.Collections.Generic;
 using System.Linq;

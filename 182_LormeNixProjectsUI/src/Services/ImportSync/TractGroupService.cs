@@ -1,5 +1,6 @@
 namespace LormeNix.Projects.UI.Services.ImportSync
 {
+	using LormeNix.ProjectManagement.BusinessManagers.Financials;
 	using System;
 	using System.Collections.Generic;
 	using System.ComponentModel;

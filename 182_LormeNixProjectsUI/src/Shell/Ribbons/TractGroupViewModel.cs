@@ -1,5 +1,6 @@
 namespace LormeNix.Projects.UI.Shell.Ribbons
 {
+    using LormeNix.Foundation.UI.Events;
     using System;
     using System.Collections.Generic;
     using DevExpress.Mvvm;
