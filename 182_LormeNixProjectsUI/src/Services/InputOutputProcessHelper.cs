@@ -38,7 +38,7 @@ namespace LormeNix.Projects.UI.Services
         {
             string importWorkingDirectoryPath = string.Empty;
             ImportExportDetails importExportDetails = null;
-            BrokenRule brokenRule;
+            BrokenRule brokenRule = null;
             string messageBoxText;
             string importExportDetailsFilePathName = string.Empty;
             string importExportFilePathname;
@@ -81,7 +81,7 @@ namespace LormeNix.Projects.UI.Services
                     try
                     {
                         //Create a temporary directory to be used for copying the details file and the attachment sub-folder
-                        if (!_filepathService.CreateTemporaryDirectory(ref importWorkingDirectoryPath, out brokenRule))
+                        if (!_filepathService.CreateTemporaryDirectory(ref importWorkingDirectoryPath, ref brokenRule))
                         {
                             ShowErrorMessage(GetFormattedErrorMessage(false, true, string.Empty, brokenRule));
                         }
