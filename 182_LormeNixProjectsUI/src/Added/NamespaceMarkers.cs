@@ -4334,13 +4334,6 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints.NameResolve
     }
 }
 
-namespace LormeNix.ProjectManagement.BusinessManagers.Tract
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.ProjectManagement.BusinessManagers.Tract.Shared
 {
     internal static class NamespaceMarker
