@@ -1,3 +1,4 @@
+using GroupType = LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType;
 using LormeNix.ProjectManagement.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;

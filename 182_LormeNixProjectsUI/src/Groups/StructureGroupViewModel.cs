@@ -1,5 +1,6 @@
 namespace LormeNix.Projects.UI.Groups
 {
+    using GroupType = LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType;
     using Events;
     using Services;
     using Shared;

@@ -1,3 +1,4 @@
+using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,3 +1,4 @@
+using Group = LormeNix.ProjectManagement.BusinessEntities.Groups.Group;
 using System.Collections.Generic;
 using LormeNix.Foundation.Validation;
 using LormeNix.Integration.FramingModel;

@@ -1,3 +1,4 @@
+using Component = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Component;
 using System;
 using System.ComponentModel;
 using LormeNix.Infrastructure.Entity;
