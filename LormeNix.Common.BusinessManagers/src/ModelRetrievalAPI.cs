@@ -6,10 +6,25 @@ using LormeNix.Infrastructure.ManagerBC;
 namespace LormeNix.Common.BusinessManagers
 {
     /// <summary>
+    /// Where a stored model's files are, by its owner's database id or by its id; the projects
+    /// screens (part 182) are handed it by their container.
+    /// </summary>
+    public interface IModelRetrievalAPI
+    {
+        DirectoryPath GetModelPath(long ownerId);
+
+        DirectoryPath GetModelPath(Guid modelId);
+    }
+
+    /// <summary>
     /// Where the stored model files are, read through the model controller's functions.
     /// </summary>
-    public static class ModelRetrievalAPI
+    public class ModelRetrievalAPI : IModelRetrievalAPI
     {
+        public DirectoryPath GetModelPath(long ownerId) => GetModelPathByOwnerId(ownerId);
+
+        public DirectoryPath GetModelPath(Guid modelId) => GetModelPathByModelId(modelId);
+
         /// <summary>
         /// The stored path of the model owned by the structure with this database id.
         /// </summary>
