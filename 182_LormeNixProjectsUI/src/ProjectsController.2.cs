@@ -606,7 +606,6 @@ namespace LormeNix.Projects.UI
         /// <summary>
         /// This will get the cloned selected entity for the currently selected object.
         /// </summary>
-        public BaseEntity ClonedSelectedEntity { get { return _clonedSelectedEntity; } }
 
         /// <summary>
         /// Gets or sets whether the entity is new.

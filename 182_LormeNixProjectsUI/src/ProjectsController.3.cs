@@ -91,34 +91,6 @@ namespace LormeNix.Projects.UI;
 public sealed partial class ProjectsController : IProjectsController, ICleanupable, IFileAttachableContainer, IShellController,
                                                ISelectionContainer, INotifyPropertyChanged, ITrackingPointAssociateNameResolver
 {
-    private readonly IOrderTransactionManagerBC _orderTransactionManagerBC;
-
-    private readonly IFacilityManagerBC _facilityManagerBC;
-
-    private readonly IEntityCacheFactory _entityCacheFactory;
-
-    private readonly IEventAggregator _eventAggregator;
-
-    private IUnityContainer _container;
-
-    private IRegion _mainWorkingRegion;
-
-    /// <summary>
-    ///     This is a version of the current order transaction
-    ///     that contains appropriately cloned children ie Group related entities / Labor Costs / etc
-    /// </summary>
-    private OrderTransaction _clonedCurrentOrderTransaction;
-
-    private object _cachedSelectedObject;
-
-    private readonly bool _hasMultipleFacilities;
-
-    private readonly List<IdValuePair> _availableDesignFacilities;
-
-    private readonly List<IdValuePair> _availableManufacturingFacilities;
-
-    private readonly List<IdValuePair> _availableShippingFacilities;
-
     public BaseEntity ClonedSelectedEntity => GetClonedEntity(_cachedSelectedObject as BaseEntity);
 
     public List<TransactionMultiQuote> ActiveTransactionMultiQuotes => _activeTransactionMultiQuotes;
@@ -201,13 +173,6 @@ public sealed partial class ProjectsController : IProjectsController, ICleanupab
     }
 
     public IFileAttachable SelectedFileAttachableEntity => ClonedSelectedEntity as IFileAttachable;
-
-    /// <summary>
-    /// The active <see cref="MultiQuote"/> set.
-    /// </summary>
-    private List<MultiQuote> _activeMultiQuotes;
-
-    private readonly List<TransactionMultiQuote> _activeTransactionMultiQuotes;
 
     public event EventHandler<SelectedItemChangedEventArgs> SelectedObjectChanged;
 

@@ -46,9 +46,6 @@ namespace LormeNix.Projects.UI
     /// </summary>
     public sealed partial class ProjectsController : IProjectsController, ICleanupable, IFileAttachableContainer, INotifyPropertyChanged, IShellController, ITrackingPointAssociateNameResolver, ISelectionContainer
     {
-        #region fields
-        private          IScheduledEntityManagerBC               _scheduledEntityManagerBC;
-        #endregion fields
 
 
         /// <summary>

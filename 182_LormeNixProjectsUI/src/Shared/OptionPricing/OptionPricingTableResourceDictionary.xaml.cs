@@ -15,8 +15,6 @@ namespace LormeNix.Projects.UI.Shared.OptionPricing
 	/// </summary>
 	public partial class OptionPricingTableResourceDictionary
 	{
-		// ReSharper disable once InconsistentNaming
-		internal OptionPricingTableResourceDictionary _optionPricingResourceDictionary;
 		/// <summary>
 		/// Set on mouse down and run once on mouse up, so a lock change only fires for a press and
 		/// release on the same template.
