@@ -8,13 +8,13 @@ using LormeNix.ProjectManagement.BusinessManagers.Financials;
 namespace LormeNix.Projects.UI.Services.ImportSync
 {
     /// <summary>
-    /// Collects the user's choices before an import starts. Each method returns a canceled flag
-    /// first, and callers should ignore the other values when it is true.
+    /// Collects the user's choices before an import starts. Each method returns first whether the
+    /// user confirmed the dialog, and callers ignore the other values when it is false.
     /// </summary>
     public interface IGetImportArgs
     {
-        (bool canceled, ImportModelArgs args) GetImportModelArgs(Structure structure, OrderTransaction orderTransaction, IPricingEngine pricingEngine, Facility facility, System.Guid shellId);
-        (bool canceled, IEnumerable<string> modelTrusses) GetImportTrussArgs(string folderPath);
-        (bool canceled, string tlFilepath, string? mmdlFilepath) GetImportTLArgs(Structure structure);
+        (bool ok, ImportModelArgs importModelArgs) GetImportModelArgs(Structure structure, OrderTransaction orderTransaction, IPricingEngine pricingEngine, Facility facility, System.Guid shellId);
+        (bool ok, IEnumerable<string> truss) GetImportTrussArgs(string folderPath);
+        (bool ok, string mModFileName, string tlsFileName) GetImportTLArgs(Structure structure);
     }
 }

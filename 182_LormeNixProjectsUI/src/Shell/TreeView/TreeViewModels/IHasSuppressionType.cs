@@ -1,4 +1,4 @@
-using LormeNix.Common.BusinessEntities;
+using LormeNix.Common.BusinessEntities.FeatureSuppression;
 
 namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
 {
@@ -7,6 +7,6 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
         /// <summary>
         /// Suppression type of the feature this tree node shows.
         /// </summary>
-        FeatureSuppression.FeatureSuppressionTypes SuppressionType { get; }
+        FeatureSuppressionTypes SuppressionType { get; }
     }
 }
