@@ -95,7 +95,7 @@ namespace LormeNix.Projects.UI.Projects
         private readonly IEditableQueryResultsManager _resultsManager;
 
         private readonly QueryPropertiesTemplateHelper _helper;
-        private LormeNix.Common.UI.FilterConfiguration.IImageWindow? _imageWindow = null;
+        private LormeNix.Common.UI.Services.IImageWindow? _imageWindow = null;
 
         private bool _isEditingCell;
         private DataTable _dataTable;

@@ -231,18 +231,18 @@ namespace LormeNix.Projects.UI.Services
 
     public class MergeStructureArgs
     {
-        private readonly Common.UI.ContextSelection.IMultiContextSelectionDialogResult _selectedStructureInfo;
+        private readonly Common.UI.Services.IMultiContextSelectionDialogResult _selectedStructureInfo;
         private readonly Structure _currentStructure;
         private readonly Shell.TreeView.StructureReplaceContentsView _view;
 
-        public MergeStructureArgs(Common.UI.ContextSelection.IMultiContextSelectionDialogResult selectedStructureInfo, Structure currentStructure, Shell.TreeView.StructureReplaceContentsView view)
+        public MergeStructureArgs(Common.UI.Services.IMultiContextSelectionDialogResult selectedStructureInfo, Structure currentStructure, Shell.TreeView.StructureReplaceContentsView view)
         {
             _selectedStructureInfo = selectedStructureInfo;
             _currentStructure = currentStructure;
             _view = view;
         }
 
-        public Common.UI.ContextSelection.IMultiContextSelectionDialogResult SelectedStructureInfo =>  _selectedStructureInfo;
+        public Common.UI.Services.IMultiContextSelectionDialogResult SelectedStructureInfo =>  _selectedStructureInfo;
         public Structure CurrentStructure => _currentStructure;
         public Shell.TreeView.StructureReplaceContentsView View => _view;
     }

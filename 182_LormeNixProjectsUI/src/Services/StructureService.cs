@@ -78,7 +78,7 @@ namespace LormeNix.Projects.UI.Services
 
         public StructureService(IUnityContainer container, LormeNix.Common.UI.Services.ICommonDialogService commonDialogService, LormeNix.ProjectManagement.BusinessManagers.IFilepathService filepathService,
                 IEventAggregator eventAggregator, IImportSyncService importSyncService, IProjectsController controller, IExternalProgramsService externalProgramsService, AttachmentPathUpdater updater,
-                LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration.IBusinessOrganizationConfigurationService businessOrganizationConfigurationService, ISecurityAPI securityAPI,
+                LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService businessOrganizationConfigurationService, ISecurityAPI securityAPI,
                 LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures.IStructureManagerBC structureManagerBC, LormeNix.Admin.UI.SystemConfig.ITreeLabelHelper labelHelper,
                 ITractGroupService tractGroupService, IOptionsModelService optionsModelService)
             : base(filepathService, controller, securityAPI, importSyncService, businessOrganizationConfigurationService)

@@ -15,7 +15,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Unity;
 using Unity.Resolution;
-using AdministrationService = LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration.BusinessOrganizationConfigurationService;
+using AdministrationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 using ProjectManagementPermission = LormeNix.ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission;
 
