@@ -1,5 +1,6 @@
 // Stand-in for ActiproSoftware.Ribbon.Wpf's value command parameters and ribbon commands
-// (ActiproSoftware.Windows.Controls.Ribbon.Input), as the report view models (part 081) use them:
+// (ActiproSoftware.Windows.Controls.Ribbon.Input), as the report view models (part 081) and the
+// projects ribbons (parts 182, 156) use them:
 // the value a combo box hands its command when the user previews, cancels or picks it, and the
 // command that opens the quick access toolbar's customization.
 using System.Windows.Input;
@@ -55,6 +56,11 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Input
     }
 
     public class FontFamilyValueCommandParameter : ValueCommandParameter<FontFamily>
+    {
+    }
+
+    /// <summary>The object value a gallery or menu item hands its command (the projects ribbon's shortcuts, part 182).</summary>
+    public class ObjectValueCommandParameter : ValueCommandParameter<object>
     {
     }
 
