@@ -1,3 +1,4 @@
+using Piece = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Piece;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.Integration;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
@@ -23,6 +24,7 @@ using LormeNix.Integration.FramingModel;
 using LormeNix.Materials.API;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.ModelAccess;
+using ApplicationCategoryNode = LormeNix.Administration.BusinessEntities.Integration.ApplicationCategoryNode;
 using LormeNix.ProjectManagement.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Design;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
