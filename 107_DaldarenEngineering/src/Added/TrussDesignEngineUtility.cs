@@ -62,20 +62,6 @@ namespace Daldaren.Engineering
                 : Daldaren.Materials.MaterialApplicationCategory.GenericallyModeledMember;
             return Daldaren.Materials.DataMap.GetConsiderLists(facilityAccessor).GetDefault(category);
         }
-
-        public static ITrussProfile TrussProfile(this IModeledTrussFrame modeledTrussFrame)
-        {
-            return (modeledTrussFrame as IMemberProblem)?.Parent as ITrussProfile;
-        }
-
-        /// <summary>
-        /// The modeled truss of a profile: the profile itself when it is one (a truss designed on
-        /// its own), else the member problem it holds.
-        /// </summary>
-        public static IModeledTrussFrame ModeledTrussFrame(this ITrussProfile trussProfile)
-        {
-            return trussProfile as IModeledTrussFrame ?? (trussProfile as IExposesMemberProblem)?.MemberProblem as IModeledTrussFrame;
-        }
     }
 
     /// <summary>

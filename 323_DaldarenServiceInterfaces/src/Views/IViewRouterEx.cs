@@ -13,7 +13,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The portal of the job the view shows.
         /// </summary>
-        new IJobPortalEx JobPortal { get; }
+        IJobPortalEx JobPortal { get; }
 
         /// <summary>
         /// The lines the view shows (the router's and the view's are one).

@@ -97,5 +97,28 @@ namespace Daldaren.ServiceManager.Reporting
         {
             FloorPerformanceReportViewer?.Invoke(jobPortal);
         }
+
+        /// <summary>
+        /// The reports the program offers at run time, by category; the reporting part hands them
+        /// in (none until it does).
+        /// </summary>
+        public static Func<IEnumerable<RuntimeCategoryResourceData>> RuntimeReportResources { get; set; }
+
+        /// <summary>
+        /// Runs a report of the job without showing it (part 332 reads the data it gathered); the
+        /// reporting part hands in how (none runs until it does). The portal is reporting while it
+        /// runs.
+        /// </summary>
+        public static Action<IJobPortalEx, string> RuntimeReportRunner { get; set; }
+
+        public static IEnumerable<RuntimeCategoryResourceData> GetRuntimeReportResources()
+        {
+            return RuntimeReportResources?.Invoke() ?? Enumerable.Empty<RuntimeCategoryResourceData>();
+        }
+
+        public static void TestRuntimeReport(IJobPortalEx jobPortal, string reportResource)
+        {
+            RuntimeReportRunner?.Invoke(jobPortal, reportResource);
+        }
     }
 }

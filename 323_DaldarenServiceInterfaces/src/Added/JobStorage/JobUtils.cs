@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using LormeNix.Settings;
 using LormeNix.TrussBase;
 
 namespace Daldaren.ServiceInterfaces.JobStorage
@@ -18,6 +20,24 @@ namespace Daldaren.ServiceInterfaces.JobStorage
         public static void LoadTrussDesignResults(ITrussList trusses, ITrussDesignsResults designResults, bool isTrussLibraryJob, out List<(ITruss, Exception)> exceptions)
         {
             exceptions = new List<(ITruss, Exception)>();
+        }
+
+        /// <summary>
+        /// The kind of job a file holds, from its name (parts 020, 185, 332 open a job with it): a
+        /// trusses-only model (.tmdl) is a truss job, a truss library (.lsu) a library job, any
+        /// other job file a framed job with engineering (the two kinds part 296's writer names).
+        /// </summary>
+        public static JobApplicationStyle GetJobStyle(string fileName)
+        {
+            switch (Path.GetExtension(fileName ?? string.Empty).ToLowerInvariant())
+            {
+                case ".tmdl":
+                    return JobApplicationStyle.Structure;
+                case ".lsu":
+                    return JobApplicationStyle.TrussLibrary;
+                default:
+                    return JobApplicationStyle.Engineering;
+            }
         }
     }
 }

@@ -46,35 +46,6 @@ namespace Daldaren.Interfaces
         Action Cursor { get; }
     }
 
-    public partial interface IViewRouter
-    {
-        /// <summary>
-        /// Draws the view's job anew (a macro step does so before it reads what the view shows);
-        /// the primitives drawn.
-        /// </summary>
-        Daldaren.Shared.DrawingPrimitives.DrawingBuffer GetDrawingBuffer();
-
-        /// <summary>
-        /// Makes the view the active one.
-        /// </summary>
-        void Activate();
-
-        /// <summary>
-        /// Has the subscriber (null for none) shown the view of the type.
-        /// </summary>
-        void Subscribe(object subscriber, Daldaren.Shared.ViewType viewType);
-
-        /// <summary>
-        /// The lines the view shows (a macro step sets it to show all, or the recorded switches').
-        /// </summary>
-        Daldaren.Shared.Mask VisibiltyMask { get; set; }
-
-        /// <summary>
-        /// The portal of the job the view shows.
-        /// </summary>
-        Daldaren.ServiceInterfaces.IJobPortal JobPortal();
-    }
-
     /// <summary>
     /// A licence option a macro may record the state of (part 020's licence snapshot window).
     /// </summary>

@@ -227,19 +227,6 @@ namespace Daldaren.ServiceInterfaces
     }
 }
 
-namespace Daldaren.Interfaces
-{
-    using Daldaren.ServiceInterfaces;
-
-    public partial interface IViewRouter
-    {
-        /// <summary>
-        /// The portal of the job the view router shows.
-        /// </summary>
-        IJobPortalEx JobPortalEx();
-    }
-}
-
 namespace Daldaren.ServiceInterfaces
 {
 

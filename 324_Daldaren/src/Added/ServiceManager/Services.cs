@@ -36,6 +36,8 @@ namespace Daldaren.ServiceManager
 
         public IUIServices UIServices { get; }
 
+        public InteropServices InteropServices => Daldaren.ServicesFactory.InteropServices;
+
         /// <summary>
         /// The autosave copy of a job file: the file's name with ".sav" added, in the autosave folder
         /// (part 020 opens a ".sav" file as an autosaved job).

@@ -150,6 +150,16 @@ namespace Daldaren.Shared
 
         public string CommandName => Definition?.CommandName;
 
+        /// <summary>
+        /// The command's identity (its definition's guid; empty for a command without one).
+        /// </summary>
+        public Guid UniqueID => Definition?.CommandGuid ?? Guid.Empty;
+
+        /// <summary>
+        /// The key of the command's text: an add-in's own key, else the suite's.
+        /// </summary>
+        public Enum DisplayNameID => Definition == null ? null : Definition.TextKey ?? (Enum)Definition.TextID;
+
         public ViewType ValidViews { get; set; }
 
         public MenuCategories MenuCategory { get; set; }
@@ -192,6 +202,23 @@ namespace Daldaren.Shared
     public partial class CommandArray
     {
         public Command this[int index] => (Command)List[index];
+
+        /// <summary>
+        /// The commands of the array and, under each, its sub-commands, that have an identity (the
+        /// nodes a command can be looked up by).
+        /// </summary>
+        public IEnumerable<Command> GetValidCommandNodes()
+        {
+            foreach (Command command in List)
+            {
+                if (command == null)
+                    continue;
+                if (command.UniqueID != Guid.Empty)
+                    yield return command;
+                foreach (Command subCommand in command.SubCommands.GetValidCommandNodes())
+                    yield return subCommand;
+            }
+        }
 
         public int Add(Command command)
         {

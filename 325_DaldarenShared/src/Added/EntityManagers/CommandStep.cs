@@ -81,7 +81,7 @@ namespace Daldaren.Shared
         /// <summary>
         /// The view the step opens or changes, or null.
         /// </summary>
-        public object ViewChange { get; set; }
+        public ViewUpdate ViewChange { get; set; }
 
         /// <summary>
         /// Whether the status bar's prompts are cleared when the step is done.

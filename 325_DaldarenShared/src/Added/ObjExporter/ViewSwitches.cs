@@ -37,7 +37,7 @@ namespace Daldaren.Shared
     /// The visibility switches of one kind of view.
     /// </summary>
     [Serializable]
-    public class SwitchInfoCollection : List<SwitchInfo>
+    public partial class SwitchInfoCollection : List<SwitchInfo>
     {
         public ViewType ViewType { get; set; }
 

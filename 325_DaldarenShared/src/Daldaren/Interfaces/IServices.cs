@@ -59,5 +59,10 @@ namespace Daldaren.Interfaces
         /// Ends the services of the process (part 013 ends an order's run so).
         /// </summary>
         void ShutDown();
+
+        /// <summary>
+        /// The file exporters and importers of the program's add-ins.
+        /// </summary>
+        Daldaren.ServiceManager.InteropServices InteropServices { get; }
     }
 }

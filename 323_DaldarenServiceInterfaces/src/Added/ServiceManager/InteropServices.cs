@@ -61,7 +61,8 @@ namespace Daldaren.ServiceManager
     }
 
     /// <summary>
-    /// The service manager's exchange with other programs' files: the IFileExporter and IFileImporter
+    /// The service manager's exchange with other programs' files (here, below IServices, which
+    /// hands it out): the IFileExporter and IFileImporter
     /// classes, internal ones too, of the assemblies in an add-in folder, one instance each.
     /// </summary>
     public class InteropServices

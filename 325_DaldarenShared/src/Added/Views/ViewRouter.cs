@@ -1,0 +1,125 @@
+using System;
+
+// The view router contract and the view change a command step asks for (Shared.dll: part 325's
+// CommandStep.ViewChange and part 020 name Daldaren.Shared.ViewUpdate). Written from their
+// callers; no part declares them. The router's job portal is read through part 323's
+// ViewRouterPortal, where the portal contracts are.
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// What a view opened for a router may do beyond the usual.
+    /// </summary>
+    [Flags]
+    public enum ViewOptions
+    {
+        None = 0,
+        /// <summary>
+        /// The view may be closed whatever the number of open views.
+        /// </summary>
+        UnLimitedClose = 1,
+        /// <summary>
+        /// The view opens docked in the main window (part 047).
+        /// </summary>
+        Dock = 2
+    }
+}
+
+namespace Daldaren.Interfaces
+{
+    using Daldaren.ServiceInterfaces;
+    using Daldaren.Shared;
+
+    /// <summary>
+    /// What routes a job's views (a browser view's parent, part 266's INimbusBrowserView); the
+    /// program's view routers add to it (IViewRouterEx).
+    /// </summary>
+    public partial interface IViewRouter
+    {
+        ViewType ViewType { get; set; }
+
+        object ViewedEntity { get; }
+
+        /// <summary>
+        /// The view routed.
+        /// </summary>
+        object View { get; }
+
+        /// <summary>
+        /// Makes the entity the one the view shows.
+        /// </summary>
+        void UpdateViewedEntity(object entity);
+
+        ViewOptions RequestedViewAttributes { get; set; }
+
+        /// <summary>
+        /// Draws the view's job anew (a macro step does so before it reads what the view shows);
+        /// the primitives drawn.
+        /// </summary>
+        Daldaren.Shared.DrawingPrimitives.DrawingBuffer GetDrawingBuffer();
+
+        /// <summary>
+        /// Makes the view the active one.
+        /// </summary>
+        void Activate();
+
+        /// <summary>
+        /// Has the subscriber (null for none) shown the view of the type.
+        /// </summary>
+        void Subscribe(object subscriber, ViewType viewType);
+
+        /// <summary>
+        /// The lines the view shows (a macro step sets it to show all, or the recorded switches').
+        /// </summary>
+        Mask VisibiltyMask { get; set; }
+    }
+}
+
+namespace Daldaren.Shared
+{
+    using Daldaren.Interfaces;
+
+    /// <summary>
+    /// A change of views that a command step asks of the program: a view for the router, of the
+    /// given type.
+    /// </summary>
+    public class ViewUpdate
+    {
+        public enum ActionType
+        {
+            InsertNewView,
+            CloseView,
+            /// <summary>Opens the router's view (a reloaded job's views).</summary>
+            Open,
+            /// <summary>Closes the router's view (a job that is reloaded).</summary>
+            Close,
+            /// <summary>Shows the router's view anew (part 047: a job reopened from the cloud).</summary>
+            Refresh,
+            // Part 047's names: a new view of the type, the router's view closed.
+            SwitchToView = InsertNewView,
+            DeleteRequestedView = CloseView
+        }
+
+        public ViewUpdate(IViewRouter router, ActionType action, ViewType viewType)
+        {
+            ViewRouter = router;
+            Action = action;
+            Type = viewType;
+        }
+
+        public IViewRouter ViewRouter { get; }
+
+        public ActionType Action { get; }
+
+        public ViewType Type { get; }
+
+        /// <summary>
+        /// Whether the view may open on another monitor.
+        /// </summary>
+        public bool AllowMultiMonitor { get; set; } = true;
+
+        /// <summary>
+        /// The next view change made with this one, or null.
+        /// </summary>
+        public ViewUpdate OtherView { get; set; }
+    }
+}
