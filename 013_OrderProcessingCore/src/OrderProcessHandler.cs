@@ -4,6 +4,7 @@ using Daldaren;
 using Daldaren.ServiceManager;
 using Daldaren.Shared;
 using Daldaren.Shared.Logging;
+using Daldaren.Shared.Remoting;
 using System;
 using System.Collections.Generic;
 using System.IO;
