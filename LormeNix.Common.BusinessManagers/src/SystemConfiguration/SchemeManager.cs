@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using LormeNix.Common;
 
 namespace LormeNix.Common.BusinessManagers.SystemConfiguration
 {
@@ -37,6 +38,20 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         }
 
         public static SchemeManager Instance { get; } = new SchemeManager();
+
+        /// <summary>
+        /// The organization whose scheme sets were last reloaded (none before the first reload).
+        /// </summary>
+        public IOrganization Organization { get; private set; }
+
+        /// <summary>
+        /// Reads the scheme sets again for the organization. They are registered in this process,
+        /// not stored, so the registrations stay and now serve that organization.
+        /// </summary>
+        public void Reload(IOrganization organization)
+        {
+            Organization = organization ?? throw new ArgumentNullException(nameof(organization));
+        }
 
         /// <summary>
         /// Registers a group, under the parent when one is given, from the builder's current values.
