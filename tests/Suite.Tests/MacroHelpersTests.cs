@@ -1,5 +1,9 @@
+using System;
 using System.IO;
+using Daldaren.EntityManager;
 using Daldaren.ServiceManager;
+using Daldaren.Shared.DisplayProperties;
+using Daldaren.SuiteHelpers;
 using LormeNix.Settings;
 using MacroHelpers.UserTest;
 using Xunit;
@@ -23,6 +27,33 @@ namespace Suite.Tests
             Assert.False(saveAs.Result.Success);
             Assert.Contains("The job does not appear to be open", saveAs.Result.ErrorMessage);
             Assert.Equal(TestRunStatus.Error, state.Status);
+        }
+    
+        [Fact]
+        public void AResetLibrarySettingsStepReadsTheLibraryAgainFromItsFiles()
+        {
+            Guid organization = Facilities.RootOrganization.Id;
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Libraries", organization.ToString());
+            try
+            {
+                ILibrarySettingsAccessor accessor = LibraryManager.CreateLibrarySettingsAccessor(organization);
+                var saved = new YesNoProperties("Region", "North", true, 7, default(Daldaren.RegData.Brand));
+                accessor.SaveLibrarySetting(new DisplayYesNoProperties(saved));
+                Assert.Same(saved, accessor.GetLibrarySetting(typeof(DisplayYesNoProperties)));
+
+                var services = new Services(null, Path.GetTempPath(), (appID, fileName, options) => null);
+                var macro = new Test(Configuration.SqlServer, TestStepFactory.CreateStep_TestStep("Reset Library Settings", Guid.Empty));
+                TestRunCompletionState state = TestHandler.RunTest(macro, new TestRunOptions { HeadlessServices = new HeadlessServices(services) });
+
+                Assert.Equal(TestRunStatus.Complete, state.Status);
+                var reread = Assert.IsType<YesNoProperties>(accessor.GetLibrarySetting(typeof(DisplayYesNoProperties)));
+                Assert.NotSame(saved, reread);
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
         }
     }
 }

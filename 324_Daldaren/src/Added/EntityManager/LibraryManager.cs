@@ -15,7 +15,7 @@ using LormeNix.Settings;
 namespace Daldaren.EntityManager
 {
     /// <summary>
-    /// The organizations' libraries of settings: one stored setting of each settings type per
+    /// The organizations' libraries of settings: the setting instance of each display settings type per
     /// organization, kept as a file in the organization's library folder beside the program
     /// (Libraries\&lt;organization id&gt;) and cached once read. Jobs reach their facility's
     /// library through an accessor; the library manager dialog shows the current organization's.
@@ -129,7 +129,7 @@ namespace Daldaren.EntityManager
                 LibraryDataStorage[] items;
                 lock (DataCollection)
                     items = DataCollection.Cast<LibraryDataStorage>().ToArray();
-                return items.Select(item => item.Setting).OfType<IDisplayProperties>();
+                return items.Select(item => item.GetDisplaySetting()).OfType<IDisplayProperties>();
             }
         }
 
@@ -147,7 +147,8 @@ namespace Daldaren.EntityManager
             public bool CanLoadFromLibraries { get; set; } = true;
 
             /// <summary>
-            /// The stored setting of the type, or null when the library holds none.
+            /// The setting instance (the base properties) stored in the library for the display
+            /// settings type, or null when the library holds none.
             /// </summary>
             public PropertiesBase GetLibrarySetting(Type settingType)
             {
@@ -156,7 +157,7 @@ namespace Daldaren.EntityManager
 
             public void SaveLibrarySetting(DisplayPropertiesBase propertiesToSave)
             {
-                library.Find(propertiesToSave.GetType(), true).Save(propertiesToSave);
+                library.Find(propertiesToSave.GetType(), true).Save(propertiesToSave.GetBaseProperties());
             }
         }
     }
@@ -213,6 +214,18 @@ namespace Daldaren.EntityManager
         }
 
         public abstract void Save(object setting);
+
+        /// <summary>
+        /// The display settings over the stored setting, made by the display type's constructor
+        /// that takes it; null when there is none or the type has no such constructor.
+        /// </summary>
+        public object GetDisplaySetting()
+        {
+            object setting = Setting;
+            if (setting == null || SettingType.GetConstructor(new[] { setting.GetType() }) == null)
+                return null;
+            return Activator.CreateInstance(SettingType, setting);
+        }
     }
 
     /// <summary>
