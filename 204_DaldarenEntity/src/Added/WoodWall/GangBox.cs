@@ -131,6 +131,24 @@ namespace Daldaren.Entity
             set { elevationLabel = value; }
         }
 
+        /// <summary>Where the box's label goes by default: where it stands.</summary>
+        public LocationLabel GetDefaultLabelLocation(ILabel labelArg)
+        {
+            return new LocationLabel(labelArg.Location);
+        }
+
+        /// <summary>The line along which the box's label may be moved (none).</summary>
+        public LineSeg GetLabelPositionConstraintSegment(ILabel label, ViewType vt)
+        {
+            return null;
+        }
+
+        /// <summary>Whether the label is the box's own (its plan or its elevation label).</summary>
+        public bool IsMyLabel(ILabel labelArg)
+        {
+            return labelArg != null && (labelArg == label || labelArg == elevationLabel);
+        }
+
         /// <summary>A copy of the box's settings to show; applying it goes through SetDisplayProperties.</summary>
         public DisplayPropertiesBase GetDisplayProperties()
         {

@@ -309,6 +309,12 @@ namespace Daldaren.Entity
         }
 
         /// <summary>The header keeps the label text template it is given.</summary>
+        /// <summary>Whether the label is the header's own (its plan or its elevation label).</summary>
+        public virtual bool IsMyLabel(ILabel labelArg)
+        {
+            return labelArg != null && (labelArg == Label || labelArg == HeaderElevationLabel);
+        }
+
         public virtual string GetLabelTemplateForView(ViewType view, string labelTemplate)
         {
             return labelTemplate;

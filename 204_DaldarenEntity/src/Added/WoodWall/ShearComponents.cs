@@ -65,6 +65,24 @@ namespace Daldaren.Entity
             set { label = value; }
         }
 
+        /// <summary>Where the component's label goes by default: where it stands.</summary>
+        public virtual LocationLabel GetDefaultLabelLocation(ILabel labelArg)
+        {
+            return new LocationLabel(labelArg.Location);
+        }
+
+        /// <summary>The line along which the component's label may be moved (none).</summary>
+        public virtual LineSeg GetLabelPositionConstraintSegment(ILabel label, ViewType vt)
+        {
+            return null;
+        }
+
+        /// <summary>Whether the label is the component's own.</summary>
+        public virtual bool IsMyLabel(ILabel labelArg)
+        {
+            return labelArg != null && labelArg == Label;
+        }
+
         /// <summary>The labels the component owns beside its own (a sheet zone it made); none here.</summary>
         public virtual List<IEntityLabel> ExtraEntityLabels
         {

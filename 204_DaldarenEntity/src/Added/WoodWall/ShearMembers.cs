@@ -142,6 +142,19 @@ namespace Daldaren.Entity
             return true;
         }
 
+        public bool AddEntityWithoutSettingParentContainer(IEntity e)
+        {
+            if (entities.Contains(e))
+                return false;
+            entities.Add(e);
+            return true;
+        }
+
+        public IEntity FindClosestOfType(ref HitTestDetail detail)
+        {
+            return EntityEnumerableUtilities.FindClosestOfType(entities, ref detail);
+        }
+
         public bool RemoveEntity(IEntity e)
         {
             if (!entities.Remove(e))
