@@ -21,5 +21,7 @@ namespace Daldaren.ServiceInterfaces
 		// Part 004's outlooker members: made in no known way, and cut to length.
 		Unknown,
 		Cut,
+		// Part 204's truss header: made in the truss plant.
+		Manufactured,
 	}
 }

@@ -332,6 +332,8 @@ namespace Daldaren.Member
         Web,
         WindowBlocking,
         WindowSillMember,
-        WoodWall
+        WoodWall,
+        // Part 204: a metal tie plate on a row of wall plates.
+        MetalTiePlate
     }
 }
