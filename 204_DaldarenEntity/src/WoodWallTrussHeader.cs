@@ -3457,6 +3457,12 @@ namespace Daldaren.Entity
         /// <summary>
         /// Gets whether or not the truss can be deleted.
         /// </summary>
+        /// <summary>Whether the header stands in a header component's own wall.</summary>
+        private bool IsComponentCase
+        {
+            get { return ParentWall is ComponentOpeningWall; }
+        }
+
         public bool CanDelete
         {
             // Only a header in a component opening wall reports that it can be deleted.

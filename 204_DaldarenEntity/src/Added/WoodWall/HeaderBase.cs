@@ -309,6 +309,12 @@ namespace Daldaren.Entity
         }
 
         /// <summary>The header keeps the label text template it is given.</summary>
+        /// <summary>The wall the header stands in (a header component's own wall in the component case).</summary>
+        public virtual IWall ParentWall
+        {
+            get { return FindParent<IWall>(); }
+        }
+
         /// <summary>Whether the label is the header's own (its plan or its elevation label).</summary>
         public virtual bool IsMyLabel(ILabel labelArg)
         {
