@@ -13,7 +13,7 @@ namespace Daldaren.Entity
     /// its origin, regions and panel kind, nailing lines, and the automatic blocking, sheathing and
     /// cavity filler it keeps up to date.
     /// </summary>
-    public interface IWoodWall : IWall
+    public interface IWoodWall : IWall, IEntityContainer, IStructural
     {
         Point3D Origin { get; }
 
@@ -40,5 +40,85 @@ namespace Daldaren.Entity
         void UpdateSeamBlocking(out bool needRefab);
 
         ISheetZone UpdateAutoSheathing(out bool needRefab, bool formWallEnd);
+
+        // What the wall's components, members and helpers read of the wood wall (its settings, the
+        // components it holds, its ends, heights and lines), as WoodWall and CommonWall give them.
+        WoodWallProperties Properties { get; }
+        CommonWallProperties WallProperties { get; }
+        bool IsFieldFramed { get; }
+        EntityCollection InternalEntities { get; }
+        IEditablePlates GetPlateComponent(bool getTopPlate);
+        IWoodWallComponent GetComponentOfType(WoodWallComponent typeName);
+        CommonStuds CommonStudsComponent { get; }
+        ManuallyAddedPieces ManuallyAddedPiecesComponent { get; }
+        ManuallyAddedPieces CreateManuallyAddedPiecesComponent();
+        IWoodWallComponent GetEndFramingComponent(WallInputEnd end);
+        ISheetZone AutoSheetZone { get; }
+        IBrickwork AutoBrickwork { get; }
+        void UpdateAutoBrickwork(bool updateConnectingWalls);
+        bool UpdateEdgeSheathing();
+        float StartMostX { get; }
+        float EndMostX { get; }
+        float FabricatedStartMostX { get; }
+        float FabricatedEndMostX { get; }
+        LineSeg StartFabricatedSegment { get; }
+        LineSeg EndFabricatedSegment { get; }
+        LineSeg LeftFabricatedSegment { get; }
+        LineSeg RightFabricatedSegment { get; }
+        LineEq PrimaryLine { get; }
+        LineEq SecondaryLine { get; }
+        LineEq SheathingLine { get; }
+        LineEq RefLine { get; }
+        LineEq LeftLine { get; }
+        LineEq RightLine { get; }
+        LineSeg CenterSegment { get; }
+        float WallLength { get; }
+        float TopHeight { get; }
+        float BottomHeight { get; }
+        float TopHeightLocal(float x = 0f, bool actualHeight = false);
+        float BottomHeightLocal(float x = 0f, bool actualHeight = false);
+        float HeightAtLoc(bool atTop, int end, LineSeg locSeg);
+        float HeightAtLoc(bool atTop, float locLeft, float locRight);
+        bool SlopedAtLoc(bool atTop, int end, LineSeg locSeg);
+        System.Collections.ArrayList BottomRakeSegments { get; }
+        float GetSheathingTopHeight(WallInputEnd end);
+        float GetSheathingBottomHeight(WallInputEnd end);
+        Region2DCollection GetWallRegionsMinusPlates();
+        PolygonN CalcSheathingPolygon(float startHoldback, float endHoldback, float btmHoldback, float topHoldback, bool overlapSteppedEdges, IMaterialLayer layer = null);
+        PolygonN CalcFullHeightPolygon(float left, float right);
+        List<PolygonN> RemoveWallOpeningsVerticallyFromPolygon(PolygonN poly);
+        List<IWall> GetWallsAttachedToSheetZone(ISheetZone zone);
+        Daldaren.Shared.Mask OpeningLabelSwitchMask { get; }
+        Daldaren.Shared.Mask OpeningHeaderLabelSwitchMask { get; }
+        float GetNearestStartStudLocation(float xLocation);
+        float GetNearestStartStudLocation(float xLocation, out IWoodWallMember nearestMember);
+        bool GetNearestStartStudLocation(float xLocation, out float studLoc);
+        float GetNearestStartStudLocation(float xLocation, IWoodWallComponent ignoreMe);
+        bool GetNearestStartStudLocation(float xLocation, IWoodWallComponent ignoreMe, out float studLoc);
+        bool GetNearestStartStudLocation(float xLocation, IWoodWallComponent ignoreMe, out float studLoc, out IWoodWallMember nearestMember, PolygonN region = null);
+        float GetNearestEndStudLocation(float xLocation);
+        float GetNearestEndStudLocation(float xLocation, out IWoodWallMember nearestMember);
+        bool GetNearestEndStudLocation(float xLocation, out float studLoc);
+        float GetNearestEndStudLocation(float xLocation, IWoodWallComponent ignoreMe);
+        bool GetNearestEndStudLocation(float xLocation, IWoodWallComponent ignoreMe, out float studLoc);
+        bool GetNearestEndStudLocation(float xLocation, IWoodWallComponent ignoreMe, out float studLoc, out IWoodWallMember nearestMember, PolygonN region = null);
+        bool IsStacked { get; }
+        bool IsStackable { get; }
+        IntersectionJobProperties WallIntersectionProps { get; }
+        void clearTopPlates(Region2DCollection availableRegions, bool standAlone, float xStart, float xEnd, float yStart, float yEnd);
+        float GetAllowedTiePlateHoldback(bool isTop, bool bStart, out float xLocationInWallPoint, out IEditablePlates plate, out Daldaren.Materials.NonDesignMaterialSelection material);
+        EntityTypesWallDirectLoadTransferSettings GetLibraryDirectLoadTransferSettings();
+        bool IsPrimaryButtedBy(IWall wall);
+        LocationLabel SetElevationLabelPosition(ILabel lbl, System.Drawing.PointF placementPoint);
+        bool WallsHaveSameStudHeightAtEnds(IWoodWall otherWall, WallInputEnd thisEnd, WallInputEnd otherEnd);
+        bool WallPlatesContainUserModifiedCutting { get; }
+        void AlignStuds(IStudAlignmentEntity alignmentEntity);
+        float BlockLength { get; }
+        void RemoveUserDesignableEntities(List<Daldaren.Member.MemberType> changedTypes);
+        bool UserModifiedDesignableEntitiesExist();
+        bool RestudAfterWallBreak { get; }
+        CommonStudProperties.StudLayoutDirection StuddingDirection { get; }
+        bool RemoveOuterPlateAttribute(ConnectionObject connObj, ref EntityCollection wallsNeedingRefabrication);
+        bool RemoveComponentByConnectionObject(ConnectionObject connObj);
     }
 }

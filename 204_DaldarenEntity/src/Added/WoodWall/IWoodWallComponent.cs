@@ -14,7 +14,7 @@ namespace Daldaren.Entity
     /// build in, where it lies along the wall and when it is fabricated, and how it meets the other
     /// components.
     /// </summary>
-    public interface IWoodWallComponent : IWallComponent, IBelongInWall, IEntityContainer
+    public interface IWoodWallComponent : IEntity, IWallComponent, IBelongInWall, IEntityContainer
     {
         bool BuildOnPrimary { get; set; }
 

@@ -10,7 +10,7 @@ namespace Daldaren.Entity
     /// A framing member of a wood wall (stud, plate, block, header ply, ...): its outline and
     /// fabrication depth, the wall that holds it, and the trims the wall makes to it.
     /// </summary>
-    public interface IWoodWallMember
+    public interface IWoodWallMember : IEntity, IWallMember
     {
         IInteractiveWoodWall ContainingWall { get; }
 
@@ -21,6 +21,12 @@ namespace Daldaren.Entity
         float FabricationDepth { get; }
 
         PolygonN Poly { get; }
+
+        /// <summary>The line through the member's middle, from its start to its end.</summary>
+        LineSeg CenterSegment { get; }
+
+        /// <summary>Moves the member along the wall.</summary>
+        void ShiftHorizontally(float distance);
 
         bool ExtendToLine(LineEq intersectionLine, HitTestDetail.End end);
 
