@@ -283,7 +283,49 @@ namespace Daldaren.Shared
         PositionFitted = 1 << 25,
         BrokenUp = 1 << 26,
         // Part 006: a truss was lengthened to its key detail (moved and resized).
-        LocationChanged = MoveResize
+        LocationChanged = MoveResize,
+        // Part 204: a component's members were made again; a label's text or settings changed; a
+        // material (and so the material list) changed; an entity that another depends on changed;
+        // engineering must be worked out again (a new solution).
+        EntityFabricated = 1 << 27,
+        LabelMessage = 1 << 28,
+        Material = 1 << 29,
+        DependantEntityChanged = 1 << 30,
+        Calculate = 1 << 31,
+        // Part 204's other names for these kinds.
+        GeometricModify = Geometry,
+        GeometricOccurred = Geometry,
+        ParameterlineModified = Geometry,
+        BeamPocketRegionsChanged = Geometry,
+        AnyGeometric = Geometry | MoveResize,
+        MoveRotate = MoveResize,
+        PositionChanged = MoveResize,
+        Property = Properties,
+        PropertyChange = Properties,
+        ModifiedProperties = Properties,
+        EntityPropertiesChanged = Properties,
+        HeaderProperties = Properties,
+        HeaderStyleChanged = Properties,
+        WallTrussDetailProperties = Properties,
+        NameChanged = Properties,
+        FamilyChange = Properties,
+        EntityModified = UPDATE,
+        Modify = UPDATE,
+        Updated = UPDATE,
+        Refresh = UPDATE,
+        Tools = UPDATE,
+        ChildChange = ChildModified,
+        InnerAssemblyUpdate = ChildModified,
+        ComponentChange = ChildModified,
+        WallComponentChanged = ChildModified,
+        LabelPropertyChanged = LabelMessage,
+        LabelSettingsChanged = LabelMessage,
+        MaterialListChanged = Material,
+        DependantEntityChanged2 = DependantEntityChanged,
+        Solution = Calculate,
+        // A change of the settings or more (any kind from Properties up) makes a header work out
+        // its size again.
+        MinRecalculateHeaderRequiredChangeType = Properties
     }
 }
 
@@ -362,6 +404,26 @@ namespace Daldaren.ServiceInterfaces
         WoodWall,
         WALL_WOOD_LINE,
         DesignView,
+        // Part 204: the wood wall's further families (the bottom plate view's and stacking lines,
+        // the component templates and custom components, the truss header, the wall's detail and
+        // truss detail, its end studs, material layer background, sheet zone snap points, stud
+        // alignment, truncated gables, user-editable pieces and external components).
+        BottomPlateView,
+        COMPONENTTEMPLATE,
+        Custom,
+        DetailElevation,
+        DetailWallTruss,
+        EndWallStud,
+        EntityMaterialLayerBackground,
+        SheetZoneSnapPoints,
+        SingleMember,
+        Stacking,
+        StudAlignmentType,
+        TruncatedWallGable,
+        TrussHeader,
+        UserEditable,
+        WoodWallExternalComponents,
+        Woodwall = WoodWall,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }
@@ -375,7 +437,18 @@ namespace Daldaren.ServiceInterfaces
         StackedPortal = 0x01,
         StackedPortalLabel = 0x02,
         // Part 204: a portal's members and outline.
-        Generic = 0x04
+        Generic = 0x04,
+        // Part 204: unstacked portals and their labels, and portals and labels by bearing and framing kind.
+        UnStackedPortal = 0x8,
+        UnStackedPortalLabel = 0x10,
+        LoadBearingPortals_Panel = 0x20,
+        NonLoadBearingPortals_Panel = 0x40,
+        LoadBearingPortals_Field = 0x80,
+        NonLoadBearingPortals_Field = 0x100,
+        LoadBearingPortalLabels_Panel = 0x200,
+        NonLoadBearingPortalLabels_Panel = 0x400,
+        LoadBearingPortalLabels_Field = 0x800,
+        NonLoadBearingPortalLabels_Field = 0x1000
     }
 
     /// <summary>
@@ -385,7 +458,23 @@ namespace Daldaren.ServiceInterfaces
     public enum WallOpeningLineID
     {
         StackedOpening = 0x01,
-        StackedOpeningLabel = 0x02
+        StackedOpeningLabel = 0x02,
+        // Part 204: unstacked openings and labels, and openings, labels and door swings by bearing
+        // and framing kind.
+        UnStackedOpening = 0x4,
+        UnStackedOpeningLabel = 0x8,
+        LoadBearingOpenings_Panel = 0x10,
+        NonLoadBearingOpenings_Panel = 0x20,
+        LoadBearingOpenings_Field = 0x40,
+        NonLoadBearingOpenings_Field = 0x80,
+        LoadBearingOpeningLabels_Panel = 0x100,
+        NonLoadBearingOpeningLabels_Panel = 0x200,
+        LoadBearingOpeningLabels_Field = 0x400,
+        NonLoadBearingOpeningLabels_Field = 0x800,
+        LoadBearingDoorSwings_Panel = 0x1000,
+        NonLoadBearingDoorSwings_Panel = 0x2000,
+        LoadBearingDoorSwings_Field = 0x4000,
+        NonLoadBearingDoorSwings_Field = 0x8000
     }
 
     /// <summary>
