@@ -22,6 +22,12 @@ namespace Daldaren.Entity
 		public string endBevelCuts;
 		public string startAngleCuts;
 		public string endAngleCuts;
+		// Part 204: the member's kind, its reductions, the consider list its material is picked from,
+		// and the line its label is placed along.
+		public Daldaren.Member.MemberType type;
+		public Daldaren.Member.MemberReduction reductions;
+		public Daldaren.Materials.ConsiderList considerList;
+		public Daldaren.Geometry.LineSeg labelLineSegment;
 
 		#endregion Fields
 
@@ -47,6 +53,10 @@ namespace Daldaren.Entity
 			this.endBevelCuts = itemToCopy.endBevelCuts;
 			this.startAngleCuts = itemToCopy.startAngleCuts;
 			this.endAngleCuts = itemToCopy.endAngleCuts;
+			this.type = itemToCopy.type;
+			this.reductions = itemToCopy.reductions;
+			this.considerList = itemToCopy.considerList;
+			this.labelLineSegment = itemToCopy.labelLineSegment == null ? null : new Daldaren.Geometry.LineSeg(itemToCopy.labelLineSegment);
 		}
 
 		/// <summary>

@@ -222,6 +222,15 @@ namespace Daldaren.Geometry
 		}
 
 		/// <summary>
+		/// The segment's two ends, start then end (the points the modification asserts guard).
+		/// </summary>
+		public FPoint[] Points
+		{
+			[DebuggerStepThrough]
+			get => ptLineSeg;
+		}
+
+		/// <summary>
 		///  Return the start point of the segment
 		/// </summary>
 		public FPoint StartPoint

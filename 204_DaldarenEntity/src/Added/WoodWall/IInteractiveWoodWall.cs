@@ -6,8 +6,23 @@ namespace Daldaren.Interfaces
     /// The wood wall as its members and external components (holdowns, ...) reach it: its actual
     /// length and the wall x of a point of its elevation view.
     /// </summary>
-    public interface IInteractiveWoodWall
+    public interface IInteractiveWoodWall : Daldaren.ServiceInterfaces.IElevationViewCommonWall
     {
+        /// <summary>The lines of the wall's faces and the segment through its middle.</summary>
+        Daldaren.Geometry.LineEq PrimaryLine { get; }
+
+        Daldaren.Geometry.LineEq SecondaryLine { get; }
+
+        Daldaren.Geometry.LineSeg CenterSegment { get; }
+
+        /// <summary>The heights of the wall's top and bottom plates.</summary>
+        float GetTopPlateHeight();
+
+        float GetBottomPlateHeight();
+
+        /// <summary>The material of the wall's studs.</summary>
+        Daldaren.Materials.NonDesignMaterialSelection WallStudMaterial { get; }
+
         float GetActualLength();
 
         float GetLocalWallXElevView(PointF elevPt);

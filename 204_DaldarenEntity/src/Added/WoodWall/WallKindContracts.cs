@@ -4,9 +4,23 @@ namespace Daldaren.Entity
 {
     /// <summary>A wall as its components see it: a wall of one thickness between two faces
     /// (parts 185, 186 and 204).</summary>
-    public interface ISimpleWall
+    public interface ISimpleWall : Daldaren.ServiceInterfaces.IElevationViewCommonWall
     {
         bool IsLoadBearing { get; }
+
+        /// <summary>The wall's thickness between its faces.</summary>
+        float Thickness { get; }
+
+        /// <summary>The lines of its primary and secondary faces, its reference line and its ends.</summary>
+        Daldaren.Geometry.LineEq PrimaryLine { get; }
+
+        Daldaren.Geometry.LineEq SecondaryLine { get; }
+
+        Daldaren.Geometry.LineEq RefLine { get; }
+
+        Daldaren.Geometry.LineEq LeftLine { get; }
+
+        Daldaren.Geometry.LineEq RightLine { get; }
     }
 
     public interface IMergeableWall

@@ -17,6 +17,9 @@ namespace Daldaren.ServiceInterfaces
         Daldaren.Geometry.LineSeg MirrorElevation(Daldaren.Geometry.LineSeg segment);
 
         Daldaren.Geometry.PolygonN MirrorElevation(Daldaren.Geometry.PolygonN polygon);
+
+        /// <summary>Takes the wall's plan (its local frame) to the drawing's and back (part 204's parts).</summary>
+        Daldaren.Geometry.PlanViewTransformer PlanViewTransformer { get; }
     }
 
     /// <summary>An entity drawn in an elevation at an offset of its own (parts 006 and 204).</summary>
