@@ -35,7 +35,23 @@ namespace LormeNix.Integration.FramingModel
         PanelBase = 22,
         PanelBoard = 23,
         PanelMember = 24,
-        Undefined = 25
+        Undefined = 25,
+        // The kinds part 204's wall design groups name: posts, caps and pitch break studs are new;
+        // the others are the kinds above under the names the groups use.
+        Post = 26,
+        Cap = 27,
+        PitchBreakStud = 28,
+        SubAssembly = Subassembly,
+        CommonStud = CommonStuds,
+        CriticalStud = CriticalStuds,
+        EndStud = EndStuds,
+        Opening = OpeningAssembly,
+        PitchBreak = PitchBreaks,
+        TopPlate = TopPlates,
+        BottomPlate = BottomPlates,
+        ShearPanel = SheerPanel,
+        StripBrace = StripBracing,
+        Unknown = Miscellaneous
     }
 
 }

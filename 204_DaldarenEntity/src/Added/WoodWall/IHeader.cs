@@ -23,5 +23,19 @@ namespace Daldaren.Entity
         LineSeg[] LintelStartCutToSegs { get; set; }
 
         LineSeg[] LintelEndCutToSegs { get; set; }
+
+        /// <summary>The header's settings as shown; its depth; its label and held entities.</summary>
+        Daldaren.Shared.DisplayProperties.IDisplayHeaderProperties GetDisplayProperties();
+
+        float Depth { get; }
+
+        ILabel Label { get; set; }
+
+        System.Collections.Generic.IEnumerable<Daldaren.ServiceInterfaces.IEntity> Entities { get; }
+
+        void ResetLabelPositions(Daldaren.Shared.ViewType view);
+
+        /// <summary>The header's member problem (what its design works on).</summary>
+        Daldaren.ServiceInterfaces.IMemberProblem MemberProblem { get; }
     }
 }
