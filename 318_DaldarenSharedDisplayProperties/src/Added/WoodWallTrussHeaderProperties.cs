@@ -175,6 +175,7 @@ namespace Daldaren.Shared.DisplayProperties
         public override void InitializeDefaultValues()
         {
             ply = 1;
+            TrussFabrication = FabricatedType.Manufactured;
             SetForDesignState = DesignableEntityStatus.Design;
         }
 
