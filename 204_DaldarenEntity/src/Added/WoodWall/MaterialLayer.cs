@@ -44,7 +44,7 @@ namespace Daldaren.Entity
         public MaterialLayer(MaterialLayer source)
             : base(source)
         {
-            Update(source);
+            CopyState(source);
         }
 
         public override string EntityName => EntityTypeName;
@@ -78,6 +78,22 @@ namespace Daldaren.Entity
         /// <summary>Takes on another layer's state (the zone rebuilds a layer in place, so its labels stay).</summary>
         public void Update(MaterialLayer source)
         {
+            CopyState(source);
+            if (source != this)
+            {
+                // The layer's own pieces give way to the source's; its labels stay where they are.
+                foreach (IEntity entity in InternalEntities.Cast<IEntity>().Where(e => !(e is ILabel)).ToList())
+                    RemoveEntity(entity);
+                foreach (IEntity entity in source.InternalEntities.Cast<IEntity>().Where(e => !(e is ILabel)).ToList())
+                {
+                    source.InternalEntities.Remove(entity);
+                    AddEntity(entity);
+                }
+            }
+        }
+
+        private void CopyState(MaterialLayer source)
+        {
             layerMaterial = source.layerMaterial;
             layerNumber = source.layerNumber;
             isPrimaryLayer = source.isPrimaryLayer;
@@ -88,14 +104,6 @@ namespace Daldaren.Entity
             isEndShortPlus = source.isEndShortPlus;
             createMaterials = source.createMaterials;
             templateProperties = source.templateProperties;
-            if (source != this && source.InternalEntities != null)
-            {
-                foreach (IEntity entity in source.InternalEntities.Cast<IEntity>().Where(e => !(e is ILabel)).ToList())
-                {
-                    source.InternalEntities.Remove(entity);
-                    AddEntity(entity);
-                }
-            }
         }
 
         public NonDesignMaterialSelection LayerMaterial

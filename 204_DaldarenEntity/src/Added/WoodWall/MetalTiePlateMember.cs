@@ -66,10 +66,10 @@ namespace Daldaren.Entity
 
         public IMetalTiePlateComponent ParentComponent => parentComponent;
 
-        /// <summary>The wall of the plate's parent member, or else of its component.</summary>
+        /// <summary>The wall the plate stands in (through its component), or else its parent member's.</summary>
         public IWall ParentWall
         {
-            get { return (IWall)parentMember?.ContainingWall ?? (IWall)parentComponent?.ContainingWall; }
+            get { return FindParent<IWall>() ?? parentMember?.ContainingWall as IWall; }
         }
 
         public MetalTiePlateProperties Properties => properties;

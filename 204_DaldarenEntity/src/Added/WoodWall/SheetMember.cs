@@ -277,7 +277,7 @@ namespace Daldaren.Entity.SheetZones
                 if (member == this || !IsValidNailingMember(member) || member.Poly == null)
                     continue;
                 bool clipped;
-                PolygonN behind = member.Poly.ClipTo(SheetPolygon, out clipped);
+                PolygonN behind = member.Poly.ClipConvexToConvex(SheetPolygon, out clipped);
                 if (behind != null && behind.NumPoints > 2 && behind.Area() > Units.ToleranceDistance)
                     yield return behind;
             }

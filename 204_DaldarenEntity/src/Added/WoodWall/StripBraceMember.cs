@@ -66,7 +66,7 @@ namespace Daldaren.Entity
 
         public IMaterial StripMaterial => properties.StripMaterial;
 
-        public string StripMaterialName => StripMaterial?.Name ?? string.Empty;
+        public string StripMaterialName => properties.MetalBraceMaterialSelector?.SelectedMaterialName ?? string.Empty;
 
         /// <summary>The strap's thickness (its material's depth).</summary>
         public float Thickness => StripMaterial?.ActualDepth ?? 0f;
@@ -139,7 +139,7 @@ namespace Daldaren.Entity
 
         public PolygonN BottomPlateViewPolygon => BottomPolygon(BottomPlateViewSide.UseConstruction);
 
-        public DisplayPropertiesBase StripMemberDisplayProps => new DisplayStripBracingProperties(properties);
+        public DisplayPropertiesBase StripMemberDisplayProps => new DisplayStripBracingProperties(properties, ContainingJob);
 
         public DisplayPropertiesBase MemberDisplayProperties
         {
