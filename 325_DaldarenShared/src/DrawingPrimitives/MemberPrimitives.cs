@@ -89,6 +89,28 @@ namespace Daldaren.Shared.DrawingPrimitives
             // Part 196's dimensions and chalk lines.
             Displayable,
             ChalkLine,
+            // Part 204's wood wall layers (its members, sheathing, labels, openings and panel
+            // marks), before Last.
+            Decking,
+            FramingModelPrimitivePoint,
+            FramingModelPrimitives,
+            Header,
+            LateMember,
+            LowPriority,
+            Middle,
+            OnWallImmediatelyAfterWall,
+            Plate,
+            Points,
+            SHEATHING,
+            Secondary,
+            Sixth,
+            SpineBaseLevel,
+            Top,
+            TrussElevation,
+            Vertical,
+            WOOD_WALL_SHEET_ZONE,
+            WallPlanPanelSheathing,
+            WoodBlocking,
             Last
         }
 
