@@ -315,6 +315,12 @@ namespace Daldaren.Entity
             get { return FindParent<IWall>(); }
         }
 
+        /// <summary>The wood wall the header stands in, or null outside one.</summary>
+        public IWoodWall ParentWoodWall
+        {
+            get { return FindParent<IWoodWall>(); }
+        }
+
         /// <summary>Whether the label is the header's own (its plan or its elevation label).</summary>
         public virtual bool IsMyLabel(ILabel labelArg)
         {
