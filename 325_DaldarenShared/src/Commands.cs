@@ -159,7 +159,11 @@ namespace Daldaren.Shared
         // Part 332's names; no bit is left, so each is the view it means: no view (a macro with no
         // view router asks for the commands of none), and the truss view a truss library opens in.
         Invalid = None,
-        Truss = Truss2D
+        Truss = Truss2D,
+        // Part 204's spellings of the elevation and plan views.
+        ELEVATION = Elevation,
+        PLAN = Plan,
+        Planview = PlanView
     }
 
     /// <summary>
