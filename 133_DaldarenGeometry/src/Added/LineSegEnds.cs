@@ -20,11 +20,5 @@ namespace Daldaren.Geometry
         {
             get { return EndPoint; }
         }
-
-        /// <summary>The two ends, start first.</summary>
-        public FPoint[] Points
-        {
-            get { return new[] { StartPoint, EndPoint }; }
-        }
     }
 }

@@ -3,6 +3,7 @@ using Daldaren.Interfaces;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.Woodwall.Utilities;
 
 namespace Daldaren.Entity
 {
@@ -24,6 +25,21 @@ namespace Daldaren.Entity
 
         /// <summary>The line through the member's middle, from its start to its end.</summary>
         LineSeg CenterSegment { get; }
+
+        /// <summary>The long sides left and right of the member's direction, from its start end to its end.</summary>
+        LineSeg LeftSegment { get; }
+
+        LineSeg RightSegment { get; }
+
+        LineEq CenterLine { get; }
+
+        /// <summary>The member's outline as elevation regions.</summary>
+        Region2DCollection Regions { get; }
+
+        /// <summary>The component that holds the member, and the wall it stands in.</summary>
+        WoodWallComponentEntity ParentComponent { get; }
+
+        IWall ParentWall { get; }
 
         /// <summary>Moves the member along the wall.</summary>
         void ShiftHorizontally(float distance);

@@ -42,6 +42,8 @@ namespace Daldaren.Entity
     /// <summary>The wood wall as the structural helpers see it.</summary>
     public interface IWoodWallShared
     {
+        /// <summary>The fabricated face on the wall's primary side.</summary>
+        Daldaren.Geometry.LineSeg PrimaryFabricatedLineSegment { get; }
     }
 
     /// <summary>A common wall as the structural helpers see it.</summary>
