@@ -170,7 +170,11 @@ namespace Daldaren.Shared
         // and no view (no bit is left).
         FloorElevation = Elevation,
         BottomPlate = BottomPlateView,
-        NoView = None
+        NoView = None,
+        // Part 204's spellings of the elevation and plan views.
+        ELEVATION = Elevation,
+        PLAN = Plan,
+        Planview = PlanView
     }
 
     /// <summary>

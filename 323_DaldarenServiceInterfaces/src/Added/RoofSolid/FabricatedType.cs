@@ -24,5 +24,7 @@ namespace Daldaren.ServiceInterfaces
 		// Part 204's openings: framed as a fabricated assembly, or made in the factory (the shop).
 		Fabricated,
 		FactoryFabricated = Shop_Fabricated,
+		// Part 204's truss header: made in the truss plant.
+		Manufactured,
 	}
 }

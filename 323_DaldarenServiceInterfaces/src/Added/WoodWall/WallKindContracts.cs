@@ -18,7 +18,7 @@ namespace Daldaren.ServiceInterfaces
 
         Daldaren.Geometry.PolygonN MirrorElevation(Daldaren.Geometry.PolygonN polygon);
 
-        /// <summary>Places the wall's own coordinates in plan.</summary>
+        /// <summary>Takes the wall's plan (its local frame) to the drawing's and back (part 204's parts).</summary>
         Daldaren.Geometry.PlanViewTransformer PlanViewTransformer { get; }
     }
 
