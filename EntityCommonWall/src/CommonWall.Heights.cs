@@ -40,6 +40,13 @@ namespace Daldaren.Entity
             return BottomHeightLocal(0f);
         }
 
+        /// <summary>The height the wall's level stands at (its bottom elevation; 0 outside a level):
+        /// the wall's local heights and elevation points are above it.</summary>
+        public float LevelHeight
+        {
+            get { return EntityBottomElevation; }
+        }
+
         /// <summary>The height of the wall's bottom at x along it.</summary>
         public virtual float BottomHeightLocal(float x = 0f, bool actualHeight = false)
         {

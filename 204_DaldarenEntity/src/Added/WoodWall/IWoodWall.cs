@@ -75,6 +75,18 @@ namespace Daldaren.Entity
         float WallLength { get; }
         float TopHeight { get; }
         float BottomHeight { get; }
+        float LevelHeight { get; }
+        WallInputEnd LeftEnd { get; }
+        WallInputEnd RightEnd { get; }
+        IWall GetConnectingWall(WallInputEnd end);
+        IWall GetConnectingWall(WallInputEnd end, out WallInputEnd otherEnd);
+        bool IsCollinear(IWall otherWall, ref WallInputEnd thisEnd, ref WallInputEnd otherEnd);
+        bool IsCollinear(IWall otherWall, WallInputEnd end, out WallInputEnd otherEnd);
+        bool IsCollinear(IWall otherWall, out WallInputEnd sharedEnd);
+        bool IsCollinear(IWall otherWall);
+        float LocalStartX { get; }
+        float LocalEndX { get; }
+        PolygonN GetWallElevPolygon(float grow = 0f);
         float TopHeightLocal(float x = 0f, bool actualHeight = false);
         float BottomHeightLocal(float x = 0f, bool actualHeight = false);
         float HeightAtLoc(bool atTop, int end, LineSeg locSeg);
