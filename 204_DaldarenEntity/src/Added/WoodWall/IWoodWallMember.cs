@@ -33,6 +33,28 @@ namespace Daldaren.Entity
 
         LineEq CenterLine { get; }
 
+        /// <summary>The lines along the member's long sides, and the heights of its outline's top and bottom.</summary>
+        LineEq LeftLine { get; }
+
+        LineEq RightLine { get; }
+
+        float TopHeight { get; }
+
+        float BottomHeight { get; }
+
+        /// <summary>The member's width in elevation, whether it is left loose, and whether it reaches the
+        /// wall's primary face.</summary>
+        float Width { get; }
+
+        bool IsLooseMember { get; }
+
+        bool TouchesPrimarySide { get; }
+
+        bool TouchesSecondarySide { get; }
+
+        /// <summary>Cuts the member's start (or its end) to the line.</summary>
+        bool TrimToLine(LineEq line, bool trimStart);
+
         /// <summary>The member's outline as elevation regions.</summary>
         Region2DCollection Regions { get; }
 
