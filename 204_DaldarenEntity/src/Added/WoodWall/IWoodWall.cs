@@ -65,8 +65,6 @@ namespace Daldaren.Entity
         LineSeg EndFabricatedSegment { get; }
         LineSeg LeftFabricatedSegment { get; }
         LineSeg RightFabricatedSegment { get; }
-        LineEq PrimaryLine { get; }
-        LineEq SecondaryLine { get; }
         LineEq SheathingLine { get; }
         LineEq RefLine { get; }
         LineEq LeftLine { get; }
@@ -84,11 +82,8 @@ namespace Daldaren.Entity
         bool IsCollinear(IWall otherWall, WallInputEnd end, out WallInputEnd otherEnd);
         bool IsCollinear(IWall otherWall, out WallInputEnd sharedEnd);
         bool IsCollinear(IWall otherWall);
-        float LocalStartX { get; }
-        float LocalEndX { get; }
         PolygonN GetWallElevPolygon(float grow = 0f);
         float TopHeightLocal(float x = 0f, bool actualHeight = false);
-        float BottomHeightLocal(float x = 0f, bool actualHeight = false);
         float HeightAtLoc(bool atTop, int end, LineSeg locSeg);
         float HeightAtLoc(bool atTop, float locLeft, float locRight);
         bool SlopedAtLoc(bool atTop, int end, LineSeg locSeg);
@@ -121,7 +116,6 @@ namespace Daldaren.Entity
         float GetAllowedTiePlateHoldback(bool isTop, bool bStart, out float xLocationInWallPoint, out IEditablePlates plate, out Daldaren.Materials.NonDesignMaterialSelection material);
         EntityTypesWallDirectLoadTransferSettings GetLibraryDirectLoadTransferSettings();
         bool IsPrimaryButtedBy(IWall wall);
-        LocationLabel SetElevationLabelPosition(ILabel lbl, System.Drawing.PointF placementPoint);
         bool WallsHaveSameStudHeightAtEnds(IWoodWall otherWall, WallInputEnd thisEnd, WallInputEnd otherEnd);
         bool WallPlatesContainUserModifiedCutting { get; }
         void AlignStuds(IStudAlignmentEntity alignmentEntity);

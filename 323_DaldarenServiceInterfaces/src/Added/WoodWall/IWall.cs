@@ -73,5 +73,27 @@ namespace Daldaren.Entity
         LineSeg PrimaryLineSegment { get; }
 
         LineSeg SecondaryLineSegment { get; }
+
+        /// <summary>The lines of the wall's primary and secondary faces.</summary>
+        LineEq PrimaryLine { get; }
+
+        LineEq SecondaryLine { get; }
+
+        /// <summary>Where the wall starts and ends along its own x.</summary>
+        float LocalStartX { get; }
+
+        float LocalEndX { get; }
+
+        /// <summary>The height of the wall's bottom at x along it, above its level.</summary>
+        float BottomHeightLocal(float x = 0f, bool actualHeight = false);
+
+        /// <summary>Readies a component's label for the wall's elevation, and places it there at the
+        /// point given.</summary>
+        void PrepareElevationLabels(Daldaren.Entity.ILabel lbl);
+
+        LocationLabel SetElevationLabelPosition(Daldaren.Entity.ILabel lbl, System.Drawing.PointF placementPoint);
+
+        /// <summary>The components the wall holds that are of the type (and theirs, when recursive).</summary>
+        EntityCollection GetAllEntitiesOfType(System.Type type, bool recursive);
     }
 }
