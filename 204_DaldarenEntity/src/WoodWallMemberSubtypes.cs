@@ -458,7 +458,7 @@ namespace Daldaren.Entity
 			if(this.ContainedInJob)
 			{
 				// Out with the old
-				WoodWallMember newMember = new WoodWallMember(this);
+				WoodWallMember newMember = new WoodWallMember((WoodWallMember)this);
 				
 				if(this.Parent is IEntityContainer)
 				{

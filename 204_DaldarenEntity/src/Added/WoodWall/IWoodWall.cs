@@ -73,6 +73,8 @@ namespace Daldaren.Entity
         float WallLength { get; }
         float TopHeight { get; }
         float BottomHeight { get; }
+        // The wall's components of a type: one search, as both the wall and the container give it.
+        new EntityCollection GetAllEntitiesOfType(System.Type type, bool recursive);
         float LevelHeight { get; }
         WallInputEnd LeftEnd { get; }
         WallInputEnd RightEnd { get; }
