@@ -52,6 +52,9 @@ namespace Daldaren.Entity
 
         bool TouchesSecondarySide { get; }
 
+        /// <summary>The member in the wall's plan (y from the primary face to the secondary one).</summary>
+        PolygonN LocalPlanPolygon { get; }
+
         /// <summary>Cuts the member's start (or its end) to the line.</summary>
         bool TrimToLine(LineEq line, bool trimStart);
 

@@ -149,6 +149,24 @@ namespace Daldaren.Entity
             get { return Properties.OffsetFromFabricationSide <= Units.ToleranceDistance; }
         }
 
+        /// <summary>The member in the wall's plan: its span along the wall, and across the wall from its
+        /// offset off its fabrication face as deep as it is fabricated (y runs from the primary face,
+        /// at 0, to the secondary one, at the wall's thickness).</summary>
+        public PolygonN LocalPlanPolygon
+        {
+            get
+            {
+                float near = Properties.OffsetFromFabricationSide;
+                if (!Properties.FabricateFromPrimarySide)
+                {
+                    float thickness = ParentWall != null ? ParentWall.Thickness : near + FabricationDepth;
+                    near = thickness - near - FabricationDepth;
+                }
+                float far = near + FabricationDepth;
+                return new PolygonN(new FPoint(SmallestX, near), new FPoint(GreatestX, near), new FPoint(GreatestX, far), new FPoint(SmallestX, far));
+            }
+        }
+
         private bool TouchesFarSide
         {
             get
