@@ -112,6 +112,12 @@ namespace Daldaren.Entity
             get { return poly.Bottom(); }
         }
 
+        /// <summary>The height of the outline's highest point.</summary>
+        public float TopHeight
+        {
+            get { return poly.Top(); }
+        }
+
         public void XExtents(out float start, out float end)
         {
             start = SmallestX;

@@ -54,6 +54,16 @@ namespace Daldaren.Entity
             set { centerReferenceLocation = value; }
         }
 
+        /// <summary>
+        /// The opening's label in plan (its opening assembly shows and moves it).
+        /// </summary>
+        public ILabel Label { get; set; }
+
+        /// <summary>
+        /// The opening's label in the wall's elevation.
+        /// </summary>
+        public ILabel ElevationLabel { get; set; }
+
         public override string EntityName
         {
             get { return Enum.GetName(typeof(RoughOpeningProperties.OpeningType), Properties.Type); }

@@ -37,5 +37,25 @@ namespace Daldaren.Entity
 
         /// <summary>The header's member problem (what its design works on).</summary>
         Daldaren.ServiceInterfaces.IMemberProblem MemberProblem { get; }
+
+        /// <summary>The header's outline in the wall's elevation.</summary>
+        FPoint[] HeaderPoly { get; }
+
+        /// <summary>The header's length as cut (its width over the opening).</summary>
+        float CutLength { get; }
+
+        bool HasEngineeringResults();
+
+        string EntityName { get; }
+
+        string LabelProductName { get; }
+
+        int LabelPly { get; }
+
+        /// <summary>The members the header holds.</summary>
+        Daldaren.ServiceInterfaces.EntityCollection InternalEntities { get; }
+
+        /// <summary>What holds the header: its opening assembly or portal.</summary>
+        Daldaren.ServiceInterfaces.IEntityParent Parent { get; set; }
     }
 }

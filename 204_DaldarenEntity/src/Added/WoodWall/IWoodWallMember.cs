@@ -23,6 +23,9 @@ namespace Daldaren.Entity
 
         PolygonN Poly { get; }
 
+        /// <summary>The height of the outline's highest point.</summary>
+        float TopHeight { get; }
+
         /// <summary>The line through the member's middle, from its start to its end.</summary>
         LineSeg CenterSegment { get; }
 

@@ -61,5 +61,17 @@ namespace Daldaren.Entity
     /// <summary>The label of a junction at a wall end (parts 186 and 204).</summary>
     public interface IJunctionLabel
     {
+        /// <summary>The label that shows the junction's text.</summary>
+        ILabel Label { get; }
+
+        /// <summary>The plan point of the junction the label names.</summary>
+        System.Drawing.PointF DefiningPoint { get; }
+
+        /// <summary>The walls that meet at the junction (one for a wall end).</summary>
+        System.Collections.Generic.IList<IWall> Walls { get; }
+
+        void UpdateLabelLocation(System.Drawing.PointF location);
+
+        Daldaren.Shared.DrawingPrimitives.DrawingBuffer GetDrawingBuffer(Daldaren.Shared.ViewType viewType, Daldaren.ServiceInterfaces.DrawingBufferArgs args);
     }
 }
