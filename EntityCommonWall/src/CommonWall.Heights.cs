@@ -21,6 +21,13 @@ namespace Daldaren.Entity
         [NonSerialized]
         private ContactSurfaceCollection knownContactSurfaces;
 
+        /// <summary>The height of the wall's level in the building: what lifts the wall's own
+        /// heights, taken above its level, into building terms.</summary>
+        public float LevelHeight
+        {
+            get { return EntityBottomElevation; }
+        }
+
         /// <summary>The height of the wall's top at x along it (in its own frame, above its level);
         /// the common wall is flat, its kinds add rakes.</summary>
         public virtual float TopHeightLocal(float x = 0f, bool actualHeight = false)

@@ -20,6 +20,9 @@ namespace Daldaren.Entity
 
         IHeader Header { get; }
 
+        /// <summary>The wall the opening stands in.</summary>
+        IWall ParentWall { get; }
+
         void CreateHeader();
 
         void GetCompleteKingStudExtents(out float start, out float end);

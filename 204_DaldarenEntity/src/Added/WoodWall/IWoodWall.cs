@@ -120,5 +120,27 @@ namespace Daldaren.Entity
         CommonStudProperties.StudLayoutDirection StuddingDirection { get; }
         bool RemoveOuterPlateAttribute(ConnectionObject connObj, ref EntityCollection wallsNeedingRefabrication);
         bool RemoveComponentByConnectionObject(ConnectionObject connObj);
+
+        /// <summary>The wall's ends on the left and right of its elevation as seen.</summary>
+        WallInputEnd LeftEnd { get; }
+        WallInputEnd RightEnd { get; }
+
+        /// <summary>Where the wall's faces start and end along it, in its own frame.</summary>
+        float LocalStartX { get; }
+        float LocalEndX { get; }
+
+        IWall GetConnectingWall(WallInputEnd end);
+        IWall GetConnectingWall(WallInputEnd end, out WallInputEnd otherEnd);
+        EntityCollection ConnectingWalls { get; }
+
+        bool IsCollinear(IWall otherWall, ref WallInputEnd thisEnd, ref WallInputEnd otherEnd);
+        bool IsCollinear(IWall otherWall, WallInputEnd end, out WallInputEnd otherEnd);
+        bool IsCollinear(IWall otherWall, out WallInputEnd sharedEnd);
+
+        /// <summary>The wall's outline in elevation, grown by the given distance on every side.</summary>
+        PolygonN GetWallElevPolygon(float grow = 0f);
+
+        /// <summary>The height of the wall's level in the building.</summary>
+        float LevelHeight { get; }
     }
 }
