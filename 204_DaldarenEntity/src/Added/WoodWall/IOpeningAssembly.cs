@@ -23,6 +23,12 @@ namespace Daldaren.Entity
         /// <summary>The wall the opening stands in.</summary>
         IWall ParentWall { get; }
 
+        /// <summary>The header assembly's extents in the wall's frame, from the opening's settings.</summary>
+        void GetCompleteHeaderAssemblyExtentsFromProperties(out float start, out float end, out float bottom, out float top);
+
+        /// <summary>The opening's extents along the wall, its header left out.</summary>
+        void GetOpeningExtentsExceptHeader(out float start, out float end);
+
         void CreateHeader();
 
         void GetCompleteKingStudExtents(out float start, out float end);

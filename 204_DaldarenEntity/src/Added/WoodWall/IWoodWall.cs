@@ -136,6 +136,7 @@ namespace Daldaren.Entity
         bool IsCollinear(IWall otherWall, ref WallInputEnd thisEnd, ref WallInputEnd otherEnd);
         bool IsCollinear(IWall otherWall, WallInputEnd end, out WallInputEnd otherEnd);
         bool IsCollinear(IWall otherWall, out WallInputEnd sharedEnd);
+        bool IsCollinear(IWall otherWall);
 
         /// <summary>The wall's outline in elevation, grown by the given distance on every side.</summary>
         PolygonN GetWallElevPolygon(float grow = 0f);

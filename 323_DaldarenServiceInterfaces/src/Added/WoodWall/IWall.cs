@@ -73,5 +73,15 @@ namespace Daldaren.Entity
         LineSeg PrimaryLineSegment { get; }
 
         LineSeg SecondaryLineSegment { get; }
+
+        /// <summary>The height of the wall's bottom at x along it (in its own frame, above its
+        /// level).</summary>
+        float BottomHeightLocal(float x = 0f, bool actualHeight = false);
+
+        /// <summary>Places a component's label in the wall's elevation at the point, and readies
+        /// a label for the elevation.</summary>
+        LocationLabel SetElevationLabelPosition(Daldaren.Entity.ILabel lbl, System.Drawing.PointF placementPoint);
+
+        void PrepareElevationLabels(Daldaren.Entity.ILabel lbl);
     }
 }
