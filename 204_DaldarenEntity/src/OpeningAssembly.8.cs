@@ -475,7 +475,7 @@ namespace Daldaren.Entity
         /// <param name="top">Top cut/build-to-line for the member.</param>
         /// <param name="onEdge">True if member is to be rotated to be built on edge.</param>
         /// <param name="ply">Number of plys to fabricate for the member.</param>
-        private static void UpdateHorizontalMembers(IEntityContainer cont, MaterialSelectionBase theMaterial, MemberType type,
+        private void UpdateHorizontalMembers(IEntityContainer cont, MaterialSelectionBase theMaterial, MemberType type,
             float left, float right, float top, bool onEdge, int ply, float maxWidth)
         {
             OrientationModification orientationMod = onEdge ? OrientationModification.BuildEdgeUp : OrientationModification.None;
@@ -511,7 +511,7 @@ namespace Daldaren.Entity
         /// array of length ply; slots stay null where the factory returned null or where the loop
         /// stopped early.
         /// </summary>
-        private static IWoodWallMember[] CreateHorizontalMembers(OpeningAssembly thisAssembly, IEntityContainer cont, MaterialSelectionBase theMaterial, MemberType type, MemberReduction reductions,
+        private IWoodWallMember[] CreateHorizontalMembers(OpeningAssembly thisAssembly, IEntityContainer cont, MaterialSelectionBase theMaterial, MemberType type, MemberReduction reductions,
             float left, float right, float top, float offset, bool onEdge, int ply, float maxWidth = float.MaxValue, float slopeAngle = 0f)
         {
 

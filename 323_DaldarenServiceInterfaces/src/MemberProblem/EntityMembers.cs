@@ -85,6 +85,15 @@ namespace Daldaren.ServiceInterfaces
         {
             return Enumerable.Contains(Walk(entities, recursive), entity);
         }
+
+        /// <summary>
+        /// Whether an entity of the type is among the entities (or, when recursive, among the
+        /// entities they hold).
+        /// </summary>
+        public static bool Contains(this IEnumerable<IEntity> entities, System.Type type, bool recursive = false)
+        {
+            return Walk(entities, recursive).Any(type.IsInstanceOfType);
+        }
     }
 }
 
