@@ -142,6 +142,15 @@ namespace Daldaren.Geometry
         }
 
         /// <summary>
+        /// Where the line crosses the segment (within the segment's tolerance of its ends); false
+        /// when it misses it.
+        /// </summary>
+        public bool Intersect(LineSeg segment, out FPoint point)
+        {
+            return segment.Intersect(this, out point);
+        }
+
+        /// <summary>
         /// False, with a null point, for parallel lines.
         /// </summary>
         public bool Intersect(LineEq line, out FPoint point)
