@@ -8,7 +8,7 @@ namespace Daldaren.Entity
     /// The header over a wood wall opening (or standing alone): its design material, style, facing,
     /// fastener and the lintel end cuts.
     /// </summary>
-    public interface IHeader
+    public interface IHeader : Daldaren.ServiceInterfaces.IEntityContainer
     {
         bool BuildOnPrimary { get; set; }
 
@@ -37,5 +37,25 @@ namespace Daldaren.Entity
 
         /// <summary>The header's member problem (what its design works on).</summary>
         Daldaren.ServiceInterfaces.IMemberProblem MemberProblem { get; }
+
+        /// <summary>The header's outline in the wall's elevation.</summary>
+        FPoint[] HeaderPoly { get; }
+
+        /// <summary>The header's length as cut (its width over the opening).</summary>
+        float CutLength { get; }
+
+        bool HasEngineeringResults();
+
+        string EntityName { get; }
+
+        string LabelProductName { get; }
+
+        int LabelPly { get; }
+
+        /// <summary>The members the header holds.</summary>
+        Daldaren.ServiceInterfaces.EntityCollection InternalEntities { get; }
+
+        /// <summary>What holds the header: its opening assembly or portal.</summary>
+        Daldaren.ServiceInterfaces.IEntityParent Parent { get; set; }
     }
 }

@@ -128,5 +128,7 @@ namespace Daldaren.Entity
         CommonStudProperties.StudLayoutDirection StuddingDirection { get; }
         bool RemoveOuterPlateAttribute(ConnectionObject connObj, ref EntityCollection wallsNeedingRefabrication);
         bool RemoveComponentByConnectionObject(ConnectionObject connObj);
+
+        EntityCollection ConnectingWalls { get; }
     }
 }
