@@ -52,6 +52,34 @@ namespace Daldaren.Entity
 
         bool Create(LineSeg inputSeg, CommonWallProperties.WallReferenceLine inputReference, LineEq startLine, LineEq endLine, WallMemberProperties props);
 
+        LineEq LeftLine { get; }
+
+        LineEq RightLine { get; }
+
+        /// <summary>The height of the outline's highest point.</summary>
+        float TopHeight { get; }
+
+        float Width { get; }
+
+        bool IsLooseMember { get; }
+
+        bool TouchesPrimarySide { get; }
+
+        bool TouchesSecondarySide { get; }
+
+        /// <summary>The outline seen from above in the wall's local frame.</summary>
+        PolygonN LocalPlanPolygon { get; }
+
+        bool TrimToLine(LineEq line, bool trimStart);
+
+        bool TrimToPlane(Plane3D plane, bool trimStart);
+
+        bool VerticalMemberTouchesPlate(bool top);
+
+        bool VerticalMemberTouchesPlate(bool top, ref IWoodWallMember plate);
+
+        bool HorizontalMemberTouchesPlate(bool top, ref IWoodWallMember plate);
+
         void Thin(bool adjustTouchingMembers, float thinDepth, float thinWidth, ThinDepthFixedSideType thinDepthFixedSide, ThinWidthFixedSideType thinWidthFixedSide, MaterialSelectionBase mat, OrientationModification orientationModification);
     }
 }
