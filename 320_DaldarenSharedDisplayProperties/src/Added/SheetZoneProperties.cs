@@ -314,6 +314,12 @@ namespace Daldaren.Shared.DisplayProperties
 
         public float SecondarySheetThickness { get; private set; }
 
+        /// <summary>How thick the zone's sheets stand on the wall: the primary layer, and the secondary layer when it is laid.</summary>
+        public float SheetZoneThickness
+        {
+            get { return PrimarySheetThickness + (SecondaryLayerActive ? SecondarySheetThickness : 0f); }
+        }
+
         public float MinStrappingLength { get; private set; }
 
         public bool SpecifyFasteners { get; private set; }

@@ -51,6 +51,9 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>What is framed where a fixed ladder junction needs a second ladder.</summary>
         public DoubleLadderOptions DoubleLadderOption { get; set; }
 
+        /// <summary>True while the wall's property grid is hidden (DisplayPropertyGrid); the wall's parts hide theirs with it.</summary>
+        public bool ConcealProperties { get; set; }
+
         public WoodWallProperties(WoodWallProperties source)
             : base(source)
         {
@@ -63,6 +66,7 @@ namespace Daldaren.Shared.DisplayProperties
             OldTeeTemplate = source.OldTeeTemplate;
             OldMidBreakTemplate = source.OldMidBreakTemplate;
             DoubleLadderOption = source.DoubleLadderOption;
+            ConcealProperties = source.ConcealProperties;
             CommonStudProps = source.CommonStudProps;
             MaterialProperties = source.MaterialProperties;
             AutoStudProps = source.AutoStudProps;

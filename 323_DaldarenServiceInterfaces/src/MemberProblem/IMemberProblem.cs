@@ -134,6 +134,14 @@ namespace Daldaren.ServiceInterfaces
         List<string> GetOFSAnalyzerProfile(bool outputToTrace);
 
         /// <summary>
+        /// The top chord's and the bottom chord's points in the truss's elevation, from its start
+        /// to its end (a truss header keeps them as its wall moves it).
+        /// </summary>
+        FPointArray TCPointsCollection { get; }
+
+        FPointArray BCPointsCollection { get; }
+
+        /// <summary>
         /// Draws the truss's supports into its elevation.
         /// </summary>
         void DrawTrussSupports(Daldaren.Shared.DrawingPrimitives.GroupPrimitive gp, DrawingBufferArgs args);

@@ -60,6 +60,13 @@ namespace Daldaren.ServiceInterfaces
         IStructural SupportedEntity { get; }
 
         /// <summary>
+        /// The faces the bearing's supporter and supported member touch each other by.
+        /// </summary>
+        ContactSurface SupporterSurface { get; }
+
+        ContactSurface SupportedSurface { get; }
+
+        /// <summary>
         /// The loads the bearing passes from the supported to the supporter.
         /// </summary>
         IEnumerable<IBearingLoad> GetBearingLoads();
