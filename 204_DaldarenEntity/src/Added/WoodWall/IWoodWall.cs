@@ -17,6 +17,16 @@ namespace Daldaren.Entity
     {
         Point3D Origin { get; }
 
+        /// <summary>The wall's ends on the left and on the right of its elevation as seen.</summary>
+        WallInputEnd LeftEnd { get; }
+
+        WallInputEnd RightEnd { get; }
+
+        /// <summary>The wall connected at the given end (and its end nearest this wall's), or null.</summary>
+        IWall GetConnectingWall(WallInputEnd end);
+
+        IWall GetConnectingWall(WallInputEnd end, out WallInputEnd otherEnd);
+
         WoodWallMaterialProperties Materials { get; }
 
         Region2DCollection WallRegions { get; }

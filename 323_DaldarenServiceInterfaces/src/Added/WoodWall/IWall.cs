@@ -70,6 +70,11 @@ namespace Daldaren.Entity
         bool InitElevationLabel(Daldaren.Entity.ILabel lbl, Daldaren.Shared.SubViewType subType);
 
         /// <summary>The segments of the wall's primary and secondary faces.</summary>
+        /// <summary>The line of the primary face, and of the secondary one.</summary>
+        LineEq PrimaryLine { get; }
+
+        LineEq SecondaryLine { get; }
+
         LineSeg PrimaryLineSegment { get; }
 
         LineSeg SecondaryLineSegment { get; }
