@@ -17,6 +17,9 @@ namespace Daldaren.Entity
     {
         Point3D Origin { get; }
 
+        /// <summary>The wall's components: the wall's entities as a parent and as a wall are the same.</summary>
+        new IEnumerable<IEntity> Entities { get; }
+
         /// <summary>The wall's ends on the left and on the right of its elevation as seen.</summary>
         WallInputEnd LeftEnd { get; }
 

@@ -70,6 +70,9 @@ namespace Daldaren.Entity
         bool InitElevationLabel(Daldaren.Entity.ILabel lbl, Daldaren.Shared.SubViewType subType);
 
         /// <summary>The segments of the wall's primary and secondary faces.</summary>
+        /// <summary>The wall's components (plates, studs, openings, sheet zones, ...).</summary>
+        System.Collections.Generic.IEnumerable<IEntity> Entities { get; }
+
         /// <summary>The line of the primary face, and of the secondary one.</summary>
         LineEq PrimaryLine { get; }
 
