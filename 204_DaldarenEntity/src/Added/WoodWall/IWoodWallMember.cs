@@ -74,6 +74,10 @@ namespace Daldaren.Entity
 
         bool TrimToPlane(Plane3D plane, bool trimStart);
 
+        bool IntersectsPlane(Plane3D plane);
+
+        int AssemblyGroupID { get; set; }
+
         bool VerticalMemberTouchesPlate(bool top);
 
         bool VerticalMemberTouchesPlate(bool top, ref IWoodWallMember plate);

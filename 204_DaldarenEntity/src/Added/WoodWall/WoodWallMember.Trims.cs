@@ -37,18 +37,50 @@ namespace Daldaren.Entity
         /// false when the plane runs parallel to the elevation or the trim fails.</summary>
         public bool TrimToPlane(Plane3D plane, bool trimStart)
         {
+            LineEq line = ElevationCrossing(plane);
+            return line != null && TrimToLine(line, trimStart);
+        }
+
+        // The line where the plane meets the wall's elevation (z = 0), or null when it runs parallel to it.
+        private static LineEq ElevationCrossing(Plane3D plane)
+        {
             if (plane == null)
-                return false;
+                return null;
             LineEq3D crossing;
             if (!plane.Intersect(new Plane3D(0f, 0f, 1f, 0f), out crossing) || crossing == null)
-                return false;
+                return null;
             // The crossing runs through Point0 along the line's direction (A, B, C); C is nil on the elevation.
             Point3D p0 = crossing.Point0();
             FPoint a = new FPoint(p0.X, p0.Y);
             FPoint b = new FPoint(p0.X + crossing.A, p0.Y + crossing.B);
             if (a.Distance(b) <= Units.ToleranceDistance * Units.ToleranceDistance)
+                return null;
+            return new LineEq(a, b);
+        }
+
+        /// <summary>The assembly group the member was put in (0: none); the group sets and clears it.</summary>
+        public int AssemblyGroupID { get; set; }
+
+        /// <summary>Whether the plane crosses the member's outline where it meets the wall's elevation.</summary>
+        public bool IntersectsPlane(Plane3D plane)
+        {
+            LineEq line = ElevationCrossing(plane);
+            if (line == null)
                 return false;
-            return TrimToLine(new LineEq(a, b), trimStart);
+            PolygonN poly = Poly;
+            bool below = false, above = false;
+            for (int i = 0; i < poly.NumPoints; i++)
+            {
+                FPoint p = poly[i];
+                float side = line.A * p.X + line.B * p.Y + line.C;
+                if (side < -Units.ToleranceDistance)
+                    below = true;
+                else if (side > Units.ToleranceDistance)
+                    above = true;
+                else
+                    return true;
+            }
+            return below && above;
         }
 
         public bool VerticalMemberTouchesPlate(bool top)
