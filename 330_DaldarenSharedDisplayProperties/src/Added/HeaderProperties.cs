@@ -49,6 +49,8 @@ namespace Daldaren.Shared.DisplayProperties
             copy.PreferredFastener = source.PreferredFastener;
             copy.PreferredFastenerManufacturer = source.PreferredFastenerManufacturer;
             copy.CustomMemberBracingProperties = source.CustomMemberBracingProperties;
+            if (source.HeaderPlyToPlyLaminationProperties != null)
+                copy.HeaderPlyToPlyLaminationProperties = new PlyToPlyLaminationProperties(source.HeaderPlyToPlyLaminationProperties);
             return copy;
         }
 
@@ -69,6 +71,9 @@ namespace Daldaren.Shared.DisplayProperties
         public NonDesignMaterialSelection LeftSupportMaterial { get; set; }
 
         public NonDesignMaterialSelection RightSupportMaterial { get; set; }
+
+        /// <summary>How the header's plies are fastened to each other (the header design reads it).</summary>
+        public PlyToPlyLaminationProperties HeaderPlyToPlyLaminationProperties { get; set; } = new PlyToPlyLaminationProperties();
 
         /// <summary>True when the header is built from the wall's primary face.</summary>
         public bool FabricateHeaderFromPrimarySide { get; set; }

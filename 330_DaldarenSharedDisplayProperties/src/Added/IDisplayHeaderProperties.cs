@@ -23,6 +23,8 @@ namespace Daldaren.Shared.DisplayProperties
         NonDesignMaterialSelection LeftSupportMaterial { get; }
 
         NonDesignMaterialSelection RightSupportMaterial { get; }
+
+        PlyToPlyLaminationProperties HeaderPlyToPlyLaminationProperties { get; }
     }
 }
 
@@ -87,6 +89,8 @@ namespace Daldaren.Shared.DisplayProperties
 
         [System.ComponentModel.Browsable(false)]
         public DesignMaterialSelection HeaderMaterial => ContainedProperties.HeaderMaterial;
+
+        public PlyToPlyLaminationProperties HeaderPlyToPlyLaminationProperties => ContainedProperties.HeaderPlyToPlyLaminationProperties;
 
         [System.ComponentModel.Browsable(false)]
         public NonDesignMaterialSelection HeaderCapMaterial => ContainedProperties.HeaderCapMaterial;
