@@ -16,6 +16,8 @@ namespace Daldaren.Entity
         GangBoxProperties Properties { get; set; }
 
         Point3D PlacementLocation { get;}
+        /// <summary>The box's label in the wall's elevation.</summary>
+        ILabel ElevationLabel { get; }
         PolygonN RegionPolygon { get; }
         FPoint GetPlanviewGangBoxLocation();
         /// <summary>
