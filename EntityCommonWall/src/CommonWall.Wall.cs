@@ -77,13 +77,6 @@ namespace Daldaren.Entity
             get { return new LineEq(SecondarySegment); }
         }
 
-        /// <summary>The model height the wall stands at: the z its own frame starts from (world z less it
-        /// is the height in the wall's elevation).</summary>
-        public float LevelHeight
-        {
-            get { return EntityBottomElevation; }
-        }
-
         /// <summary>The cladding line under the name the outlooker sets (part 004) read it by.</summary>
         public LineEq GetCladdingLine => CladdingLine;
 

@@ -20,16 +20,6 @@ namespace Daldaren.Entity
         /// <summary>The wall's components: the wall's entities as a parent and as a wall are the same.</summary>
         new IEnumerable<IEntity> Entities { get; }
 
-        /// <summary>The wall's ends on the left and on the right of its elevation as seen.</summary>
-        WallInputEnd LeftEnd { get; }
-
-        WallInputEnd RightEnd { get; }
-
-        /// <summary>The wall connected at the given end (and its end nearest this wall's), or null.</summary>
-        IWall GetConnectingWall(WallInputEnd end);
-
-        IWall GetConnectingWall(WallInputEnd end, out WallInputEnd otherEnd);
-
         WoodWallMaterialProperties Materials { get; }
 
         Region2DCollection WallRegions { get; }

@@ -77,26 +77,6 @@ namespace Daldaren.Entity
 
         bool Create(LineSeg inputSeg, CommonWallProperties.WallReferenceLine inputReference, LineEq startLine, LineEq endLine, WallMemberProperties props);
 
-        LineEq LeftLine { get; }
-
-        LineEq RightLine { get; }
-
-        /// <summary>The height of the outline's highest point.</summary>
-        float TopHeight { get; }
-
-        float Width { get; }
-
-        bool IsLooseMember { get; }
-
-        bool TouchesPrimarySide { get; }
-
-        bool TouchesSecondarySide { get; }
-
-        /// <summary>The outline seen from above in the wall's local frame.</summary>
-        PolygonN LocalPlanPolygon { get; }
-
-        bool TrimToLine(LineEq line, bool trimStart);
-
         bool TrimToPlane(Plane3D plane, bool trimStart);
 
         bool IntersectsPlane(Plane3D plane);

@@ -11,28 +11,6 @@ namespace Daldaren.Entity
     /// </summary>
     public partial class WoodWallMember
     {
-        /// <summary>The member's outline seen from above in the wall's local frame: x along the wall,
-        /// y through the wall from its primary face, set in from the fabrication side by the member's offset.</summary>
-        public PolygonN LocalPlanPolygon
-        {
-            get
-            {
-                float start, end;
-                XExtents(out start, out end);
-                float near = Properties.OffsetFromFabricationSide;
-                float far = near + FabricationDepth;
-                if (!Properties.FabricateFromPrimarySide)
-                {
-                    CommonWall wall = ParentWall as CommonWall;
-                    float thickness = wall != null ? wall.Thickness : far;
-                    float from = thickness - far;
-                    far = thickness - near;
-                    near = from;
-                }
-                return new PolygonN(new FPoint(start, near), new FPoint(end, near), new FPoint(end, far), new FPoint(start, far));
-            }
-        }
-
         /// <summary>Cuts the member's start (or its end) where the plane crosses the wall's elevation;
         /// false when the plane runs parallel to the elevation or the trim fails.</summary>
         public bool TrimToPlane(Plane3D plane, bool trimStart)

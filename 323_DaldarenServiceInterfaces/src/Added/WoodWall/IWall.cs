@@ -69,15 +69,10 @@ namespace Daldaren.Entity
         /// </summary>
         bool InitElevationLabel(Daldaren.Entity.ILabel lbl, Daldaren.Shared.SubViewType subType);
 
-        /// <summary>The segments of the wall's primary and secondary faces.</summary>
         /// <summary>The wall's components (plates, studs, openings, sheet zones, ...).</summary>
         System.Collections.Generic.IEnumerable<IEntity> Entities { get; }
 
-        /// <summary>The line of the primary face, and of the secondary one.</summary>
-        LineEq PrimaryLine { get; }
-
-        LineEq SecondaryLine { get; }
-
+        /// <summary>The segments of the wall's primary and secondary faces.</summary>
         LineSeg PrimaryLineSegment { get; }
 
         LineSeg SecondaryLineSegment { get; }
