@@ -32,5 +32,13 @@ namespace Daldaren.Shared
             ImageArchiveAttribute attribute = field?.GetCustomAttribute<ImageArchiveAttribute>(false);
             return attribute == null ? null : ImageArchiveCustom.GetCommonImage(attribute.ImageName);
         }
+
+        /// <summary>
+        /// A common image by its name (part 033's job information pane).
+        /// </summary>
+        public static Image GetImage(string imageName)
+        {
+            return ImageArchiveCustom.GetCommonImage(imageName);
+        }
     }
 }

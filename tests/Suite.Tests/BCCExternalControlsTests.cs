@@ -1,21 +1,31 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using BCCExternalControls;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
+using Daldaren.UI;
+using LormeNix.Common.WebAPIAccess;
 using LormeNix.ModelApp.Interfaces.TalmeRaInterfaces;
 using LormeNix.TalmeRa.WebIntegration;
 using Xunit;
 
 namespace Suite.Tests
 {
-    // Part 033: the TalmeRa save dialog (BCCFileSave, Windows Forms) that part 020 opens, on the X
-    // display that the run gives, over a made-up integration service.
+    // Part 033: the TalmeRa save and open dialogs (BCCFileSave, BCCFileOpenV5, Windows Forms) that
+    // part 020 opens, on the X display that the run gives, over a made-up integration service, and
+    // the job information pane (BCCJobInformationPropertyGrid) over a made-up job.
     public class BCCExternalControlsTests
     {
         private sealed class Named : ISubFolderData, IFileData
         {
             public Named(string name) { Name = name; }
             public string Name { get; }
+            public string Id => Name;
         }
 
         private sealed class MadeUpService : IBCCIntegrationService
@@ -28,6 +38,54 @@ namespace Suite.Tests
 
             public void PostToUploader(object job, BCCAttachmentType attachmentType, string localFile, string displayName, bool silent)
             {
+            }
+
+            public List<ILocationData> ListLocations() => new List<ILocationData>();
+            public string DefaultOrganization => string.Empty;
+            public IDesignServiceTicketData NewDefaultDesignServiceTicket(int locationId, int builderId, int projectId) => null;
+            public IDesignServiceTicketData PostDesignServiceTicket(IDesignServiceTicketData ticket) => null;
+            public IDesignServiceTicketData GetDesignServiceTicket(int locationId, int designServiceTicketId) => null;
+        }
+
+        // The program's integration service with the server calls answered here: two locations,
+        // and in the default one two projects, one with a plan in a sub-folder and a job file in the
+        // project's own folder, and a download that writes the file where the dialog asks.
+        private sealed class MadeUpIntegration : BCCIntegration
+        {
+            public MadeUpIntegration() : base(new AuthenticationHelper("http://127.0.0.1:1/{0}", "tenant", "client", "resource", new Uri("http://127.0.0.1:1/")), "http://127.0.0.1:1/", null) { }
+
+            public string AskedType;
+
+            public override bool AcquireAuthentication() => true;
+
+            public override List<ILocationData> ListLocations() =>
+                new List<ILocationData> { new LocationData(7, "Yard B", "Builder"), new LocationData(5, "Yard A", "Builder") };
+
+            public override string DefaultOrganization => "Yard B";
+
+            public override IEnumerable<IProjectAttachmentData> ListLocationAttachments(int locationId, string attachmentType)
+            {
+                AskedType = locationId + ":" + attachmentType;
+                return new List<IProjectAttachmentData>
+                {
+                    new ProjectAttachmentData("House", 11, null, 0, "Smith", 3, new List<IAttachmentData>
+                    {
+                        new AttachmentData("House.mmdl", 101, "Project Attachments\\Plans", new DateTime(2024, 5, 6)),
+                        new AttachmentData("Roof.mmdl", 102, "Project Attachments", new DateTime(2024, 5, 7)),
+                        new AttachmentData("Notes.txt", 103, "Project Attachments", new DateTime(2024, 5, 8)),
+                    }),
+                    new ProjectAttachmentData("Barn", 12, null, 0, "Jones", 4, new List<IAttachmentData>
+                    {
+                        new AttachmentData("Barn.mmdl", 201, "Project Attachments", new DateTime(2024, 6, 1)),
+                    }),
+                };
+            }
+
+            public override string FileDownload(int locationId, int projectId, int attachmentId, string attachmentName, string workspaceFolder)
+            {
+                string file = Path.Combine(workspaceFolder, attachmentName);
+                File.WriteAllText(file, locationId + "/" + projectId + "/" + attachmentId);
+                return file;
             }
         }
 
@@ -67,6 +125,125 @@ namespace Suite.Tests
                 save.PerformClick();
                 Assert.Equal("Truss.rpt", dialog.NewFileName);
                 Assert.Equal(string.Empty, dialog.NewFileDir);
+            }
+        }
+    
+        // Runs the form's messages until the condition holds (the dialog fetches in the background
+        // and fills its lists when the fetch is back on the form's thread).
+        private static void PumpUntil(Func<bool> done)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done() && watch.Elapsed < TimeSpan.FromSeconds(20))
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void OpenDialogListsTheDefaultLocationsProjectFilesAndAProjectsFoldersAndOpensOne()
+        {
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                var service = new MadeUpIntegration();
+                var filter = new Dictionary<string, List<string>> { ["Jobs"] = new List<string> { ".mmdl" } };
+                using (var dialog = new BCCFileOpenV5(service, filter, "Jobs", BCCLocationAttachmentType.MmdlAttachment, "Open", "Open"))
+                {
+                    var locations = Find<ComboBox>(dialog, "listBoxLocations");
+                    Assert.Equal(new[] { "Yard A", "Yard B" }, locations.Items.Cast<object>().Select(o => o.ToString()));
+                    Assert.Equal("Yard B", locations.SelectedItem.ToString());
+
+                    dialog.Show();
+                    var grid = Find<DataGridView>(dialog, "dataGridViewSelection");
+                    PumpUntil(() => grid.Rows.Count > 0 && grid.Enabled);
+
+                    Assert.Equal("7:MmdlAttachment", service.AskedType);
+                    Assert.Equal(new[] { "House.mmdl", "Roof.mmdl", "Barn.mmdl" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value.ToString()));
+                    Assert.Equal(new[] { "..\\Plans", "..", ".." }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[5].Value.ToString()));
+                    var projects = Find<ComboBox>(dialog, "listBoxProjects");
+                    Assert.Equal(new[] { "No Filter", "Barn", "House" }, projects.Items.Cast<object>().Select(o => o.ToString()));
+
+                    projects.SelectedIndex = 2;
+                    var folders = Find<ComboBox>(dialog, "listBoxSubFolders");
+                    Assert.Equal(new[] { "All Available Folders", "..\\Plans", ".." }, folders.Items.Cast<object>().Select(o => o.ToString()));
+                    Assert.Equal(new[] { true, true, false }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Visible));
+
+                    folders.SelectedIndex = 1;
+                    Assert.Equal(new[] { true, false, false }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Visible));
+
+                    grid.CurrentCell = grid.Rows[0].Cells[0];
+                    Find<Button>(dialog, "buttonOpen").PerformClick();
+                    Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                    Assert.Equal("..\\Plans", dialog.FileToAccessSubDir);
+                    Assert.EndsWith(Path.Combine("BRAVERIA", "7", "11", "House.mmdl"), dialog.FileToAccess);
+                    Assert.Equal("7/11/101", File.ReadAllText(dialog.FileToAccess));
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        // Over part 029's client the first server call is wininet's availability check, which Mono
+        // has not: listing the locations stops there.
+        [Fact]
+        public void IntegrationOverTheClientStopsAtTheAvailabilityCheck()
+        {
+            var service = new BCCIntegration(new AuthenticationHelper("http://127.0.0.1:1/{0}", "tenant", "client", "resource", new Uri("http://127.0.0.1:1/")), "http://127.0.0.1:1/", null);
+            Assert.Throws<DllNotFoundException>(() => service.ListLocations());
+            Assert.Equal(BCCLocationAttachmentType.ProdMmdlAttachment, BCCIntegration.LocationAttachmentType(BCCAttachmentType.MaterialList));
+            Assert.Equal(BCCLocationAttachmentType.MiscAttachment, BCCIntegration.LocationAttachmentType(BCCAttachmentType.CreativeData));
+        }
+
+        private static IEnumerable<GridItem> Items(GridItem item) =>
+            new[] { item }.Concat(item.GridItems.Cast<GridItem>().SelectMany(Items));
+
+        [Fact]
+        public void JobInformationPaneShowsTheJobsTalmeRaProperties()
+        {
+            var info = new BCCJobInformationProperties
+            {
+                LocationId = 7,
+                LocationName = "Yard B",
+                ProjectId = 11,
+                ProjectName = "House",
+                BuilderName = "Smith",
+                DesignServiceTicket = new DesignServiceTicketData { TicketId = "40", DisplayId = "DST-40", DesignStatus = "Open" },
+            };
+            var job = EngineeringProcessTests.Fake<IJob>.Of(new Dictionary<string, object> { ["BCCJobInfoProperties"] = new DisplayBCCJobInformationProperties(info) });
+            var portal = EngineeringProcessTests.Fake<IJobPortalEx>.Of(new Dictionary<string, object> { ["Job"] = job });
+
+            var pane = new BCCJobInformationPropertyGrid();
+            using (var host = new Form())
+            {
+                host.Controls.Add(pane.ControlToRegister);
+                pane.ControlToRegister.Show();
+                host.Show();
+                Assert.Null(pane.PropertyGrid.grid.SelectedObject);
+
+                pane.UpdateBCCJobInformationPropertyGrid(portal);
+                Application.DoEvents();
+
+                var shown = Assert.IsType<DisplayBCCJobInformationProperties>(pane.PropertyGrid.grid.SelectedObject);
+                Assert.Same(info, shown.ContainedProperties);
+                Assert.True(shown.InJobInformationPane);
+                Assert.Equal("Job Information", pane.PropertyGrid.Text);
+
+                GridItem root = pane.PropertyGrid.grid.SelectedGridItem;
+                while (root.Parent != null) root = root.Parent;
+                var values = Items(root).Where(i => i.GridItemType == GridItemType.Property).ToDictionary(i => i.Label, i => i.Value?.ToString());
+                Assert.Equal("Yard B", values["Location"]);
+                Assert.Equal("House", values["Project"]);
+                Assert.Equal("Smith", values["Builder"]);
+                Assert.Equal("DST-40", values["Design Service Ticket"]);
+                Assert.Equal("Open", values["Design Status"]);
+
+                pane.UpdateBCCJobInformationPropertyGrid(null);
+                Assert.Null(pane.PropertyGrid.grid.SelectedObject);
             }
         }
     }

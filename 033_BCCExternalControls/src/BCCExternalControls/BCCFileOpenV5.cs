@@ -117,7 +117,7 @@ namespace BCCExternalControls
 
             // Controls must exist before the checkbox, captions and lists below are set.
             InitializeComponent();
-            chkbxHideInactiveProjects.Checked = ProgramSettings.TalmeRaProperties.HideInactiveProjects;
+            chkbxHideInactiveProjects.Checked = LormeNix.DisplayProperties.ProgramSettings.TalmeRaProperties.HideInactiveProjects;
             // The hide-inactive option takes its saved value from settings but stays hidden, so
             // users cannot toggle it here.
             chkbxHideInactiveProjects.Hide();

@@ -14,12 +14,18 @@ namespace LormeNix.DisplayProperties
         public object BCCIntegrationService { get; set; }
 
         /// <summary>
+        /// Whether the TalmeRa open dialog leaves out inactive projects (part 033).
+        /// </summary>
+        public bool HideInactiveProjects { get; set; }
+
+        /// <summary>
         /// Off, with every option kept.
         /// </summary>
         public override void InitializeDefaultValues()
         {
             TalmeRaActive = false;
             ExcludeFailed = false;
+            HideInactiveProjects = false;
         }
     }
 

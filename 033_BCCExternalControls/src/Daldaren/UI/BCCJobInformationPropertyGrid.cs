@@ -138,7 +138,7 @@ namespace Daldaren.UI
                 IDesignServiceTicketData dstData = props.ContainedProperties.DesignServiceTicket;
                 dstData.DisplayId = "";//reset the display id to nothing to prevent throwing the action log off. New dsts do not need an id upon posting.
 
-                dstData = ProgramSettings.TalmeRaProperties.BCCIntegrationService.PostDesignServiceTicket(dstData);
+                dstData = ((IBCCIntegrationService)ProgramSettings.TalmeRaProperties.BCCIntegrationService).PostDesignServiceTicket(dstData);
                 if (dstData != null)
                 {
                     //if we posted and got a successfull response back, update our grid/edit picker to reflect changes.
