@@ -2409,7 +2409,11 @@ namespace Daldaren.Geometry
 			// The dimensions' name for the reading direction: from the left, or from below when vertical.
 			Outward = LeftBelowToRightAbove,
 			// The nailing lines' name for the same direction (coordinates increasing).
-			INCREASING = LeftBelowToRightAbove
+			INCREASING = LeftBelowToRightAbove,
+			// Part 204's names: from the left bottom (smaller X, or smaller Y when vertical), and from
+			// right to left (the mirror).
+			LeftBottom = LeftBelowToRightAbove,
+			RightToLeft = RightAboveToLeftBelow
 		}
 		#endregion
 	}

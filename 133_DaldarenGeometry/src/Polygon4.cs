@@ -157,7 +157,7 @@ namespace Daldaren.Geometry
             get { return tolerance; }
             set { tolerance = value; }
         }
-        public enum EndType { START, END }
+        public enum EndType { START, END, Start = START, End = END }
         public enum LengthOption { LONG_SIDE, SHORT_TO_SHORT, LONG_TO_LONG }
         /// <summary>
         /// The values 0..3 are used as array indices in FindClosestSideToPoint.
@@ -168,6 +168,24 @@ namespace Daldaren.Geometry
             End,                // (1,2)
             Right,              // (3,2)
             Start,              // (0,3)
+            // Part 204's names for the sides (no new value: the values index arrays). Going from
+            // the start to the end along the length, the left side is the top, positive Y (or Z)
+            // side and the right side the bottom, negative one; the end is the east side and the
+            // start the west one.
+            Top = Left,
+            TOP = Left,
+            Positive = Left,
+            PosY = Left,
+            PosZ = Left,
+            LEFT = Left,
+            Bottom = Right,
+            BOTTOM = Right,
+            Negative = Right,
+            NegY = Right,
+            NegZ = Right,
+            RIGHT = Right,
+            East = End,
+            West = Start,
         }
         /// <summary>
         /// Returns a copy, so changing its elements does not change the outline. Use the indexer to

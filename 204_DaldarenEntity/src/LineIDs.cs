@@ -120,7 +120,11 @@ namespace Daldaren.Entity
         [LocDisplayName(Strings.ID.IDSABSOLUTEBOTTOM)] AbsoluteBottom,
         [LocDisplayName(Strings.ID.IDSABSOLUTETOP)] AbsoluteTop,
         [LocDisplayName(Strings.ID.IDSHORIZONTALCENTERLINE)] HorizontalCenter,
-        [LocDisplayName(Strings.ID.IDSFIRSTPLACEMENTLINE)] FirstPlacementLine
+        [LocDisplayName(Strings.ID.IDSFIRSTPLACEMENTLINE)] FirstPlacementLine,
+        // A link to no line (a member whose top is not linked), and the inside (top) of the bottom
+        // plate under another name.
+        Off,
+        InsideTopOfBottomPlate = TopOfBottomPlate
     }
 	public enum ComponentTemplateLink
 	{

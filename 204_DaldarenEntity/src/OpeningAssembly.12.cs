@@ -35,6 +35,7 @@ using static Daldaren.SuiteHelpers.Facilities;
 using Daldaren.TruFraming;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.XmlModel;
+using LormeNix.Utilities;
 
 namespace Daldaren.Entity
 {
@@ -344,11 +345,11 @@ namespace Daldaren.Entity
                 {
                     switch (Properties.WallHeaderProperties.PreferredFastenerManufacturer)
                     {
-                        case FastenerManufacturer.PechMan:
+                        case Daldaren.Shared.FastenerManufacturer.PechMan:
                             return PreferredManufacturer.PechMan;
-                        case FastenerManufacturer.Agro:
+                        case Daldaren.Shared.FastenerManufacturer.Agro:
                             return PreferredManufacturer.Agro;
-                        case FastenerManufacturer.Elco:
+                        case Daldaren.Shared.FastenerManufacturer.Elco:
                             return PreferredManufacturer.Elco;
                         default:
                             return PreferredManufacturer.LormeNix; 

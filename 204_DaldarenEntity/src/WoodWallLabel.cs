@@ -23,7 +23,10 @@ namespace Daldaren.Entity
 			PointingRight,
 			PointingLeft,
 			PointingInwards,
-			PointingOutwards
+			PointingOutwards,
+			// Part 204's other names for the arrows to the left and right.
+			PointingToLeft = PointingLeft,
+			PointingToRight = PointingRight
 		}
 
     public override LormeNix.Persistence.Utilities.UndoRedoMemento GetData()

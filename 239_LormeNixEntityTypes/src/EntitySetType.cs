@@ -20,5 +20,7 @@ namespace LormeNix.EntityTypes
         OneSideEntitySet,
         // Part 189's names for values above.
         NotInEntitySet = None,
+        // Part 204's name for no set (a truss header is in none).
+        Unknown = None,
     }
 }

@@ -20,5 +20,7 @@ namespace LormeNix.FabricatedItems
 		FrontScabTruss,
 		// Part 189's names for values above.
 		BIRDSMOUTH = Birdsmouth,
+		// Part 204: a notch of any outline (a wall member's), after the scab notches.
+		Irregular = FrontScabTruss + 1,
 	}
 }

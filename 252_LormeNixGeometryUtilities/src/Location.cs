@@ -103,5 +103,12 @@ namespace LormeNix.Geometry.Utilities
 		NoCluePoint = None,
 		LeftPoint = Left,
 		RightPoint = Right,
+		// Part 204's names for a notch's face.
+		LocationLeft = Left,
+		LocationRight = Right,
+		LocationTop = Top,
+		LocationBottom = Bottom,
+		LocationFront = Front,
+		LocationBack = Back,
 	}
 }

@@ -60,6 +60,32 @@ namespace Daldaren.ServiceInterfaces
         StrongwallTruss,
         StrongbackTroussTruss,
         Chase,
-        ExteriorStructure
+        ExteriorStructure,
+        // Part 204's kinds: a building component, a fake sheathing, a footing, a foundation wall, a
+        // header and a truss header, an open or undefined component, a member, an entity that never
+        // bears load, no kind set, an opening, the supports a wall's connections tell apart (a ridge
+        // board or roof rafters on a bearing wall, wall studs under a supported beam, a top roof
+        // member), sheathing and a slab on grade.
+        BuildingComponent,
+        FakeSheathing,
+        Footing,
+        FoundationWall,
+        Header,
+        TrussHeader,
+        IS_OPEN_OR_UNDEF_COMP,
+        Member,
+        NeverLoadBearing,
+        NotSet,
+        Opening,
+        RidgeBoardToBearingWall,
+        RoofRaftersToBearingWall,
+        WallStudsToSupportedBeam,
+        TopRoofMember,
+        Sheathing,
+        SlabOnGrade,
+        // Part 204's other names: a floor beam, a girder truss, a wall's edge sheathing.
+        FloorBeam = Beam,
+        GirderTruss = Girder,
+        WALL_EDGE_SHEATHING = Sheathing
     }
 }

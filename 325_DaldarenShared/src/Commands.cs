@@ -174,7 +174,83 @@ namespace Daldaren.Shared
         // Part 204's spellings of the elevation and plan views.
         ELEVATION = Elevation,
         PLAN = Plan,
-        Planview = PlanView
+        Planview = PlanView,
+        // More of part 204's (and 197's) view names; no bit is left, so each is the view it means:
+        // every view; the pictorial (perspective) and presentation (architectural 3D) views; the
+        // sheet layout (the printed layout sheet) and the bill of materials, material list, schedule
+        // and user-defined views (text views); the bottom plate plan, bottom view, the elevation's
+        // bottom plate and the top plate (the plate seen from above); the back and rear elevations
+        // (the elevation view seen from behind) and the front views; a detail (a section), the
+        // cut view and member cut layout (the cutting view), the framing views (the framing plan,
+        // the elevation of the frame and the frame print-out); snap-only drawing and no type (no
+        // view); the tutorial's snap view (a non-interactive 3D view), the wireframe and stick
+        // render views (3D views), the contours and corners view (the 2D view); the interior
+        // elevation (the architectural 3D view); the view last drawn, the shop and power-draw
+        // drawings (the drawing and drawing display); the view without its TTC (the SODP view);
+        // the plan views (footprint, plan top, extruded plan, model editor, main, plan elevation,
+        // the wall plan); the building and 3D model views; and the set of views a wall component's
+        // labels are placed in (every view).
+        AllViewTypes = AllViews,
+        PictorialView = Perspective,
+        PresentationView = Arch3D,
+        Illustration = Perspective,
+        SheetLayout = LayoutSheetView,
+        BOM = References,
+        MATERIALLIST = References,
+        Schedule = References,
+        USERDEFINED = Script,
+        BOTTOM_PLATE_PLAN = BottomPlateView,
+        BottomView = BottomPlateView,
+        ElevationBottomPlate = BottomPlateView,
+        ElevationView_BottomPlate = BottomPlateView,
+        FloorSetPlusRoofSet = BottomPlateView,
+        TopPlate = TOP,
+        RearElevation = ElevationView,
+        Back = RearElevation,
+        Front = FrontView,
+        FrontElevation = FrontView,
+        FaceView = FrontView,
+        Detail = Section,
+        CustomDetail = Section,
+        WallSection = Section,
+        CutView = Cutting2D,
+        MemberCutLayout = Cutting2D,
+        Framing = FramingPlanView,
+        FRAMING_SHAPED_BY_BOTTOM = FramingPlanView,
+        FrameElevation = Elevation,
+        FrameElevationNoPlates = ElevationView,
+        WallElevation = ElevationView,
+        FramePrt = LayoutSheetView,
+        SNAP_ONLY = None,
+        NoType = None,
+        Junk = None,
+        TUTORIAL_SNAP = View3DNonInteractive,
+        IsometricOrientationCube = View3DNonInteractive,
+        WireframeView = View3D,
+        StickRenderView = ThreeD,
+        CONTOURS_CORNERS = Common2D,
+        INTERIORELEV = Interior3D,
+        LastDrawn = Drawing,
+        Shop = Drawing,
+        PowerDraw = DrawingDisplay,
+        NoTTC = ViewSODP,
+        Secondary = TwoDimension,
+        FootprintView = Plan,
+        PlanTop = Plan,
+        Main = Plan,
+        PlanElevation = Plan,
+        ExtrudedPlanView = PlanView,
+        ModelEditor = PlanView,
+        WallPlanView = PlanView,
+        PROJECTION = ProjectionView,
+        Projection = ProjectionView,
+        Building = Model3D,
+        ThreeDim = Model3D,
+        RenderModel = Model3DView,
+        Side = Profile,
+        elevation = Elevation,
+        WoodWallElevation = Elevation,
+        WoodWallComponentViewTypeSet = AllViews
     }
 
     /// <summary>
@@ -227,7 +303,20 @@ namespace Daldaren.Shared
         FabricationItem,
         RoofTruss,
         // Part 006: the floor trusses.
-        FloorTruss
+        FloorTruss,
+        // Part 204 (and 197's holdowns): a wall's properties, its design group, a component, an
+        // opening, geometric properties (a length), a connector and a connector assembly.
+        WallProperties,
+        WallDesignGroup,
+        Component,
+        Opening,
+        GeometricProperties,
+        CONNECTOR,
+        CONNECTOR_ASSEMBLY,
+        // Part 204's (and 197's) names for the materials.
+        MATERIAL = Material,
+        Materials = Material,
+        WoodWallMaterials = Material
     }
 
     /// <summary>

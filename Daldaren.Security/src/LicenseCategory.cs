@@ -71,5 +71,9 @@ namespace Daldaren.Security
         PanelPlantMod_BackupManager,
         // The ShopNet output (part 283).
         RenreRio,
+        // The wall options part 204 asks for: the panel wall bill of materials, the veneer
+        // panelization.
+        PanelWallBOM,
+        VeneerPanelization,
     }
 }

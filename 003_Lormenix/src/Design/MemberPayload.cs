@@ -399,7 +399,9 @@ namespace Lormenix.Design
         FloorChannel,
         RoofChannel,
         // Part 004: an outlooker designed as a member of a truss.
-        TrussMember
+        TrussMember,
+        // Part 204's solid header (a wall header).
+        SolidHeader = WallHeader
     }
 
     /// <summary>
@@ -477,7 +479,9 @@ namespace Lormenix.Design
         LowOverEnds,
         LowOverSides,
         // Part 087: an end with no cut.
-        None
+        None,
+        // Part 204's name for an end with no cut.
+        NoEndCut = None
     }
 
     public enum HoleShape
@@ -513,6 +517,12 @@ namespace Lormenix.Design
         NAIL = Nail,
         // Part 004's name for the design's own choice.
         DeterminedByEngine = Default,
+        // Part 204: a header's fastener (whose maker the wall's header settings choose), and a
+        // full round head nail.
+        HeaderFastener = Default + 1,
+        FullRound,
+        // Part 204's name for no fastener known (the design's own choice).
+        Unknown = Default,
     }
 
     public enum PreferredFastenerManufacturer
@@ -567,7 +577,11 @@ namespace Lormenix.Design
         // Part 004: the outlookers, roofing members of no other category.
         MiscellaneousRoofing,
         // Part 204: the category of a wall's headers (over openings and shear components).
-        Wall
+        Wall,
+        // Part 204's names: a header of several members (a wall's header), and no category chosen.
+        MultipleMemberHeader = Wall,
+        Undefined = DefaultCategory,
+        Unknown = DefaultCategory
     }
 
     /// <summary>

@@ -16,6 +16,14 @@ namespace LormeNix.ModeledWall
         Side,
         Face,
         Top,
-        Bottom
+        Bottom,
+        // Part 204's positions of two wall members' contact: the front and back (a trench member's
+        // long sides), an end, and the left.
+        Front,
+        Back,
+        End,
+        Left,
+        // Part 204's name for a position not found (no contact).
+        Unknown = None
     }
 }

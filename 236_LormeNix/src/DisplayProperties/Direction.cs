@@ -47,5 +47,13 @@ namespace LormeNix.DisplayProperties
 		SouthWestAlternative,
 		// Read by the truss defaults (part 276) under these names.
 		Up,
+		// The wind directions part 204's New Zealand load combinations go through (each its own).
+		Down,
+		Right,
+		Left,
+		Front,
+		Back,
+		Both,
+		Whatever,
 	}
 }

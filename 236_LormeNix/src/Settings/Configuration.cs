@@ -238,6 +238,21 @@ namespace LormeNix.Settings
     // A macro test's configuration (part 332) when it names none: no bit is left, and nothing
     // checks it, so it is no configuration of the suite.
     SqlServer = None,
+    // Part 204's names: the Australian edition of the company's software (the Australia region);
+    // the programs, editions and switches it checks besides have no bit left and none is a
+    // configuration of the suite, so each check of one of them answers as outside it.
+    LormeNixAustralia = Australia,
+    Alpha = None,
+    Architect = None,
+    ComprehendTrussBeta = None,
+    NoInterferenceDetection = None,
+    OptiHip = None,
+    TherbystMac = None,
+    VeneerPanelization = None,
+    WALLS_Configuration100 = None,
+    WallPanelDesign = None,
+    WoodTruss = None,
+    c301AutoJunction = None,
   }
 
     /// <summary>

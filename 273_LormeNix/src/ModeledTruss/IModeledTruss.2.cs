@@ -886,6 +886,8 @@ namespace LormeNix.ModeledTruss
         IncludeStrongbacks = 4,
         // Read by the truss display properties (part 318) under these names.
         Omit,
+        // Part 204's name for no strongback.
+        NotUsed = None,
     }
 
     /// <summary>
@@ -1250,6 +1252,9 @@ namespace LormeNix.ModeledTruss
 
         // Part 006: the truss's design setup must be worked out again (its details changed).
         RecalculateRequiredDesignSetup = 0x2000,
+        // Part 204: a wall truss header's materials and its members' bearings changed.
+        Materials = 0x4000,
+        MemberBearings = 0x8000,
     }
 
     /// <summary>
@@ -2051,6 +2056,8 @@ namespace LormeNix.ModeledTruss
         // Read by the truss display properties (part 318) under these names.
         CommonChord,
         USE_DEFAULT,
+        // Part 204's name for webs starting at the truss chord (the common chord).
+        TrussChord = CommonChord,
     }
 
     /// <summary>

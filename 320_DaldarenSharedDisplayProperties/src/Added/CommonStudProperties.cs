@@ -50,7 +50,9 @@ namespace Daldaren.Shared.DisplayProperties
             EvenStudCount,
             TowardsFirstStud,
             AwayFromFirstStud,
-            LongEdgeDown
+            LongEdgeDown,
+            // Part 204's name for the left.
+            left = Left
         }
 
         public enum StudAlignment

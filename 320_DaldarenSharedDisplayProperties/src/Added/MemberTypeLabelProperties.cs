@@ -15,7 +15,9 @@ namespace Daldaren.Shared.DisplayProperties
         NoRepeat,
         RepeatingAlways,
         RepeatingEachLocation,
-        RepeatingEachComponent
+        RepeatingEachComponent,
+        // Part 204's name for no repeats.
+        NoRepeats = NoRepeat
     }
 
     /// <summary>

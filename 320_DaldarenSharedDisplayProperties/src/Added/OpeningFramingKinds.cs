@@ -51,14 +51,16 @@ namespace Daldaren.Shared.DisplayProperties
         Normal = EqualSpaced,
         EqualRightToLeft = EqualSpaced,
         CentralStops = EqualSpaced,
-        CentralCrosses = EqualSpaced,
         SingleInEachBay = EqualSpaced,
         SingleCenteredInFillerAssemblyExtents = EqualCenterOut,
         EvenlyDistributed = EqualCenterOut,
         EquallySpaced = EqualLeftAndRight,
         EvenlySpaced = EqualLeftAndRight,
         Spaced = EqualLeftAndRight,
-        Custom = EqualLeftAndRight
+        Custom = EqualLeftAndRight,
+        // The central crossing layout, a case of its own beside the central stops in the sill
+        // cripples' layout switch (part 204), so it takes a value of its own after the layouts.
+        CentralCrosses = EqualLeftAndRight + 1
     }
 
     /// <summary>

@@ -18,7 +18,16 @@ namespace Daldaren.Shared.DisplayProperties
             Door,
             Window,
             Combination,
-            NoRoughOpening
+            NoRoughOpening,
+            // Part 204's kinds: a regular (plain, not combination) opening, an angled, an arched, a
+            // framed and a PRO opening.
+            Regular,
+            Angled,
+            Arched,
+            Framed,
+            PRO,
+            // Part 204's name for the rough opening that is reported as a window.
+            RoughOpeningType = Window
         }
 
         /// <summary>

@@ -77,7 +77,18 @@ namespace Daldaren.ServiceInterfaces
         // Part 204: a junction's connection that was removed from the wall; one brought up to
         // date with its walls.
         Removed,
-        Updated
+        Updated,
+        // Part 204: a connection that is not valid (its components are cleared), a tentative one,
+        // and one a junction remembers over its remake.
+        Invalid,
+        Tentative,
+        Remember,
+        // Part 204's names: a connection just created (new), one modified (brought up to date), one
+        // defined (confirmed).
+        Created = New,
+        Newly = New,
+        Modified = Updated,
+        Defined = Confirmed
     }
 
     /// <summary>

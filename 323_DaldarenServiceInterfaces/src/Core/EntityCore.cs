@@ -330,7 +330,42 @@ namespace Daldaren.Shared
         Solution = Calculate,
         // A change of the settings or more (any kind from Properties up) makes a header work out
         // its size again.
-        MinRecalculateHeaderRequiredChangeType = Properties
+        MinRecalculateHeaderRequiredChangeType = Properties,
+        // More of part 204's names; no bit is left, so each is the kind it means: the least change
+        // that affects engineering (a wall compares above it, as the header above), the least
+        // change that can move an entity (geometry and up); an entity or its graphic changed; a
+        // component's, a connector's, a constraint's or a property's change; contained items and
+        // components (children); a label's place and text; the framing made again (fabricated);
+        // the members; a change in the area; holes and notches (geometry); the sheathing layout
+        // and panelization (the area); a member problem updated (engineering worked out again);
+        // the position; a label-only change (no engineering redone); an opening added (an item);
+        // junctions and trims brought up to date (the connections).
+        AffectsEngineering = Properties,
+        Entity = Geometry,
+        ChangeEntity = UPDATE,
+        ChangeEntityGraphic = Geometry,
+        Components = ChildModified,
+        ContainedItemsChanged = ChildModified,
+        ConnectorDataChanged = Properties,
+        Constraints = Properties,
+        PropertiesChanged = Properties,
+        PropertyChanged = Properties,
+        DisplayLocation = LabelMoved,
+        DisplayText = LabelMessage,
+        EntityLabelChanged = LabelMessage,
+        ModifyWithoutRedoEngineering = LabelMessage,
+        Framing = EntityFabricated,
+        Members = EntityMemberChange,
+        MemberStateChanged = EntityMemberChange,
+        GeometricChangedInArea = AreaChanged,
+        HolesNotchesAdded = Geometry,
+        Layout = AreaChanged,
+        Panelization = Layout,
+        MemberProblemUpdated = Calculate,
+        Position = MoveResize,
+        OpeningAdded = AddItem,
+        UpdateJunctions = UpdateConnections,
+        UpdateTrims = UpdateConnections
     }
 }
 
@@ -436,7 +471,25 @@ namespace Daldaren.ServiceInterfaces
         TrussHeader,
         UserEditable,
         WoodWallExternalComponents,
+        // More of part 204's families: the wall openings' lines, the marks and labels, the
+        // elevation view's plate dimensions, the other (component) dimensions, the universal
+        // dimension member's lines, a profile's dynamic primitives (load cells), the structural
+        // (engineering) lines, and the subassemblies.
+        Opening,
+        MarkAndLabel,
+        ElevationViewProperties,
+        OtherDimensionPreferences,
+        UniversalDimensionMember,
+        ProfileDynamicPrimitives,
+        Structural,
+        Subassembly,
         Woodwall = WoodWall,
+        // Part 204's other names: the wood wall; a rectangular opening's lines (an opening's); the
+        // wall stacking lines and the wood wall's stacking lines (the stacking family's).
+        WOODWALL = WoodWall,
+        Rectangular = Opening,
+        WallStacking = Stacking,
+        Wood = Stacking,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone
     }
@@ -487,7 +540,13 @@ namespace Daldaren.ServiceInterfaces
         LoadBearingDoorSwings_Panel = 0x1000,
         NonLoadBearingDoorSwings_Panel = 0x2000,
         LoadBearingDoorSwings_Field = 0x4000,
-        NonLoadBearingDoorSwings_Field = 0x8000
+        NonLoadBearingDoorSwings_Field = 0x8000,
+        // Part 204: a rough opening's door and window blobs, a rectangular opening's second line,
+        // and an opening's mark.
+        Door = 0x10000,
+        Window = 0x20000,
+        LineB = 0x40000,
+        Opening = 0x80000
     }
 
     /// <summary>

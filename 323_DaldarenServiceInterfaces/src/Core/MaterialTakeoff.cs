@@ -70,7 +70,9 @@ namespace Daldaren.ServiceInterfaces
         WALL,
         FILLER_WALL,
         // Part 006's floor truss: one linear member, its box.
-        FloorTruss
+        FloorTruss,
+        // Part 204's name for a wall.
+        WoodWall = WALL
     }
 
     /// <summary>

@@ -49,6 +49,15 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public enum HoldownAssemblyStudType
     {
+        // Part 204's holdown assemblies: no stud, the studs adjacent to the holdown, those opposite
+        // it, and the member it holds.
+        None,
+        Adjacent,
+        Opposite,
+        Member,
+        // Part 204's other names for the adjacent and opposite studs.
+        AdjacentStud = Adjacent,
+        OppositeStud = Opposite
     }
 
     /// <summary>

@@ -20,7 +20,13 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Enums
         IFCWall_Simple = LOD2,
         IFCWall_Full = LOD3,
         IFCWall_IncludeJoist = LOD4,
-        Unknown = -1
+        Unknown = -1,
+        // Part 204's wall levels: 200 the simple wall, 300 the full wall, 350 the fullest (with its
+        // material layers); 100, the wall as its type only, is a level of its own no dialog offers.
+        LOD200 = LOD2,
+        LOD300 = LOD3,
+        LOD350 = LOD4,
+        LOD100 = LOD4 + 1
     }
 
     public enum IFCVersion
@@ -46,7 +52,9 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Enums
     {
         Unknown,
         INFORMATION,
-        WARNING
+        WARNING,
+        // Part 204's name for a minor issue of a component (a warning).
+        MinorIssue = WARNING
     }
 
     public enum BeamType
@@ -165,6 +173,8 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Enums
         StraightWall,
         PonyWall,
         MonolithicWall,
-        UserDefined
+        UserDefined,
+        // Part 204: a wall exported as a stud wall only (the lowest level of detail).
+        STUDWALL
     }
 }

@@ -73,6 +73,21 @@ namespace Daldaren.Engineering
         MemberProblemTypeHeader = Header,
         // Part 204: a wall's problem (after the alias, with a value of its own).
         Wall = OutlookerOld + 1,
+        // Part 204: a solid header, a header of several members (plies), a header on a header, a
+        // truss (header), mixed lumber (a solid header whose members the user toggles), and no
+        // kind set.
+        SolidHeader,
+        MultipleMembers,
+        HeaderToHeader,
+        TRUSS,
+        Mixed_Lumber,
+        NotSet,
+        // Part 204's other names: the solid and multi-ply headers, a combined header (of several
+        // members), and a jack (a roof jack).
+        HEADER_SOLID = SolidHeader,
+        HEADER_MULTIPLY = MultipleMembers,
+        CombinedHeader = MultipleMembers,
+        JACK = RoofJack,
     }
 
     /// <summary>
@@ -89,7 +104,14 @@ namespace Daldaren.Engineering
         Blocked,
         DOE,
         // Part 087: the engineering has not run.
-        ENGINEER_NOT_RUN = NotSolved
+        ENGINEER_NOT_RUN = NotSolved,
+        // Part 204: a member problem whose supports are set (after DOE), and a wall whose problem
+        // or design estimate has not run.
+        Supports = DOE + 1,
+        WallProblemEstimateNotRun,
+        WallDesignEstimateNotRun,
+        // Part 204's name for a wall design grouping with no solution yet.
+        NotDesigned = NotSolved
     }
 
     /// <summary>
@@ -99,6 +121,8 @@ namespace Daldaren.Engineering
     {
         Supported,
         Supporting,
+        // Part 204's name for the primary (carrying) member of a connection.
+        Primary = Supporting,
     }
 
     /// <summary>
@@ -132,7 +156,10 @@ namespace Daldaren.Engineering
         None,
         TopChord = top,
         // Part 004: a load on an outlooker truss.
-        Outlooker = None + 1
+        Outlooker = None + 1,
+        // Part 204: a load on a chord parallel to the member (after Outlooker); its name for the top.
+        ParallelChord = Outlooker + 1,
+        Top = top
     }
 
     /// <summary>

@@ -24,6 +24,8 @@ namespace Daldaren.ServiceInterfaces.Options
         Added,
         Modified,
         Replaced,
+        // Part 204's name for no change.
+        None = Unchanged,
     }
 
     /// <summary>
@@ -586,7 +588,11 @@ namespace Daldaren.ServiceInterfaces.Options
         /// 1.
         /// </summary>
         Default = 0,
-        Exclude
+        Exclude,
+        // Part 204's names: highlighted on selection and hover (the default), and not highlighted
+        // (excluded).
+        SelectAndHover = Default,
+        None = Exclude
     }
 
     /// <summary>

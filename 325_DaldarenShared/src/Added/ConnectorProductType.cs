@@ -7,6 +7,8 @@ namespace Daldaren.Shared.DisplayProperties
     public enum ConnectorProductType
     {
         Hanger,
-        Top3FlangeJoistHanger
+        Top3FlangeJoistHanger,
+        // Part 197's holdowns in a wood wall.
+        Holdown
     }
 }

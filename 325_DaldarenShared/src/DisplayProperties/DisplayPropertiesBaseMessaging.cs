@@ -28,7 +28,9 @@ namespace Daldaren.Shared.DisplayProperties
             // Part 047's weight of a yes/no/cancel question.
             Priority2_YesNoCancel_DefaultYes = YesNo,
             // Part 332's weight of a plain message.
-            Message = Warning + 1
+            Message = Warning + 1,
+            // Part 204's weight between medium and high (a question about a collision).
+            MediumHigh = Message + 1
         }
     }
 

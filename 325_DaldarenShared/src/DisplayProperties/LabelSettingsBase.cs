@@ -38,6 +38,11 @@ namespace Daldaren.Shared.DisplayProperties
         Plane,
         // Read by the truss display properties (part 318) under these names.
         OnTruss,
+        // Part 204's: the dimensions' labels, the holdback labels, and the top plate blocking
+        // blocks' dimensions.
+        Dimensions,
+        Holdback,
+        TopPlateBlockingBlockDim,
     }
 
     /// <summary>

@@ -29,7 +29,25 @@ namespace Daldaren.Shared.DisplayProperties
         NOT_ATTACHED = Loose,
         // A wall member's attachment (part 204's member settings): none, or fixed to the wall.
         None = 6,
-        Wall = 7
+        Wall = 7,
+        // Part 204's attachments: a packer below or above (on top of) its plate, a sheet zone's
+        // bottom, top, normal and opening attachment, a strip brace on the stud edge, blocking
+        // notched out, a shear panel's plank, a bottom plate packer on the bottom plates or on the
+        // studs and sheathing, and a material list item built in the shop or in the field.
+        Below,
+        Top,
+        Bottom,
+        Normal,
+        Opening,
+        Edge,
+        NotchedOut,
+        Plank,
+        BottomPlates,
+        StudsAndSheathing,
+        shopBuilt,
+        fieldBuilt,
+        // Part 204's name for a loose item.
+        loose = Loose
     }
 
     /// <summary>

@@ -29,7 +29,16 @@ namespace Daldaren.ServiceInterfaces
             Start = Beginning,
             Center = NearestEnd + 1,
             // Part 193's name for a pick at the middle.
-            MiddleOfEntity = Center
+            MiddleOfEntity = Center,
+            // Part 204: no end (after the ends above).
+            None,
+            // Part 204's names: the start and end points, the middle, and a vertical member's from
+            // (bottom, its start) and to (top, its end) heights.
+            STARTPOINT = Beginning,
+            ENDPOINT = End,
+            Middle = Center,
+            fFromHeight = Beginning,
+            fToHeight = End
         }
 
         /// <summary>
@@ -90,7 +99,19 @@ namespace Daldaren.ServiceInterfaces
     {
         None,
         Min,
-        NoConstraints = None
+        NoConstraints = None,
+        // Part 204's constraints (after Min): a hit that can select, a line select, a point, the
+        // top, the wall's clockwise natural order, and the XY plane.
+        CanSelect = Min + 1,
+        LineSelect,
+        Point,
+        Top,
+        WallClockwiseNaturalOrder,
+        XY,
+        // Part 204's (and 197's) names for no constraint.
+        HitTestNoConstraints = None,
+        NoConstraint = None,
+        HitTestAny = None
     }
 
     /// <summary>

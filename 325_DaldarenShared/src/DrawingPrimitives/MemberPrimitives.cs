@@ -111,7 +111,30 @@ namespace Daldaren.Shared.DrawingPrimitives
             WOOD_WALL_SHEET_ZONE,
             WallPlanPanelSheathing,
             WoodBlocking,
-            Last
+            // More of part 204's layers (labels, openings, panel marks, outlines), before Last.
+            AboveCorridor,
+            CommonWallsInterior,
+            CrippleComponentType,
+            CustomComponent,
+            DetailOutlineAtOpenings,
+            ElavationBlobOutlines,
+            Label,
+            LinearEntityFace,
+            NonStructuralMembersTag,
+            OpeningAxis,
+            OpeningProjection,
+            OrderByMaskValue,
+            PanelBreakMarker,
+            PanelEndIndicator,
+            WallOpening,
+            WallPlanSubassemblyOutline,
+            Last,
+            // Part 204's other names for the layers above.
+            Six = Sixth,
+            Default = Normal,
+            Auto = Normal,
+            HintTop = Top,
+            ElevationLabels = Label
         }
 
         public DrawingOrderHint DrawOrderHint { get; set; }

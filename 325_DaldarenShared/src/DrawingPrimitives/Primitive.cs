@@ -33,7 +33,10 @@ namespace Daldaren.Shared.DrawingPrimitives
             MIDPOINT = MidpointSnap,
             Center = 16,
             QuadrantPoint = 32,
-            All = EndPointSnap | IntersectionPointSnap | PerpendicularSnap | MidpointSnap | Center | QuadrantPoint
+            All = EndPointSnap | IntersectionPointSnap | PerpendicularSnap | MidpointSnap | Center | QuadrantPoint,
+            // Part 204's names: a model vertex (an end point), and no snap.
+            ModelVertex = EndPointSnap,
+            NONE = None
         }
 
         /// <summary>
@@ -57,7 +60,36 @@ namespace Daldaren.Shared.DrawingPrimitives
             CheckChildren,
             // Part 204: groups shown as their line's switch (layer) says, tested by their mask.
             LayerVisibility = Mask,
-            ObjectMask = Mask
+            ObjectMask = Mask,
+            // Part 204's kinds: a group shown only when its entity is in the job, a new entity's
+            // group while it is placed, a group tested by its view and its entity's height, a group
+            // whose selection is limited, a group drawn without translating its coordinates, a
+            // group drawn in pixels, and a group drawn at a low detail level.
+            ShowIfContainedInJob,
+            NewEntityBaby,
+            ViewSpecificAndEntityLocationZ,
+            SelectabilityLimited,
+            DoNotTranslateCoords,
+            Pixel,
+            LowDetail,
+            // Part 204's other names for the kinds above: always shown (no check), shown as its
+            // children are, tested by its mask (all its bits, or as its switch is set), and shown
+            // inside the view (its region, the view's crop).
+            ALL_TRUE = DoNotCheckVisibility,
+            Always = DoNotCheckVisibility,
+            AlwaysVisible = DoNotCheckVisibility,
+            Show = DoNotCheckVisibility,
+            None = DoNotCheckVisibility,
+            NotCheckingVisibility = DoNotCheckVisibility,
+            DrawingOnly = DoNotCheckVisibility,
+            BasedOnItems = CheckChildren,
+            UseChildren = CheckChildren,
+            Member = Mask,
+            Require = Mask,
+            VisibilityCheckAnd = Mask,
+            VisibleIfSet = Mask,
+            CheckRegion = InsideView,
+            ViewCropping = InsideView
         }
 
         protected Primitive()

@@ -14,7 +14,13 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Left,
         Center,
-        Right
+        Right,
+        // Part 204's names: left and right aligned, and the sides of text set on its base line.
+        LeftAlign = Left,
+        RightAlign = Right,
+        BaseLeft = Left,
+        BaseCenter = Center,
+        BaseRight = Right
     }
 
     /// <summary>
@@ -40,7 +46,10 @@ namespace Daldaren.Shared.DisplayProperties
         // Part 196's dimension texts: grown along one axis, or both.
         HorizontalOnly,
         VerticalOnly,
-        Uniform
+        Uniform,
+        // Part 204's names: a text that never scales, and one scaled by its height (uniformly).
+        None = neverScale,
+        Height = Uniform
     }
 }
 

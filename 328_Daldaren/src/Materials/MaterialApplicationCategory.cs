@@ -980,5 +980,21 @@ namespace Daldaren.Materials
         WoodWallKingStud = WallMembers,
         HeaderKing = WallMembers,
         Other = WallMembers,
+        // More of part 204's names: the headers (a partition wall's too) are wall headers; designed
+        // blocking and jack studs, a wall's full and generated member materials and a holdown's
+        // sawn adjacent stud are wall members; a strip brace is a wall strip bracing; a nailing
+        // region's support member takes a fastener.
+        Header = WallMembers_Header,
+        Header_Member = WallMembers_Header,
+        Headers = WallMembers_Header,
+        WoodWallPartitionHeader = WallMembers_Header,
+        DesignedBlocking = WallMembers,
+        DesignedJackStud = WallMembers,
+        WoodWallJackStud = WallMembers,
+        FullWoodWallMaterials = WallMembers,
+        GeneratedMemberSize = WallMembers,
+        Sawn = WallMembers,
+        StripBrace = Bracing_WallStripBracing,
+        NailingRegionSupportMember = Fasteners,
     }
 }

@@ -11,6 +11,11 @@ namespace Daldaren.RegData
 		NonProprietary,
 		NoBrand,
 		Boise,
-		Alpine
+		Alpine,
+		// Part 204's material sources: the company's own (proprietary) brand, a partner's and an
+		// affiliate's.
+		Proprietary,
+		Partner,
+		Affiliate
 	}
 }

@@ -47,7 +47,9 @@ namespace Daldaren.Serialization
 			FullHistory = CurrentFormat,
 			SetProject = 0x00020,
 			// Part 294's truss file: written as JSON.
-			Json = 0x00040
+			Json = 0x00040,
+			// Part 204's name for persisting to a file (file input and output).
+			IO = File
 		}
 
 		static PersistType currentPersistType = PersistType.CurrentFormat;

@@ -156,7 +156,28 @@ namespace Daldaren.Shared
       // Part 006 shows a floor truss's heights and length through this name: the base distance.
       // It keeps the category, since a lookup by value can find either name.
       [UnitCategory(Category.Length)]
-      Length = Distance
+      Length = Distance,
+      // Part 204 shows its lengths (a packer's thickness, a margin, a sheet's width, a position,
+      // a brick width, a replaced length, a member's size) through these names: the base distance;
+      // a large metric length through the big distance. Each keeps its value's category.
+      [UnitCategory(Category.Length)]
+      AbsoluteSmall = Distance,
+      [UnitCategory(Category.Length)]
+      Small = Distance,
+      [UnitCategory(Category.Length)]
+      Decimal = Distance,
+      [UnitCategory(Category.Length)]
+      Default = Distance,
+      [UnitCategory(Category.Length)]
+      Position = Distance,
+      [UnitCategory(Category.Length)]
+      WB = Distance,
+      [UnitCategory(Category.Length)]
+      linear = Distance,
+      [UnitCategory(Category.Length)]
+      xSize = Distance,
+      [UnitCategory(Category.Length)]
+      Length_Metric_Large_1_8 = BigDistance
     }
 
     /// <summary>
@@ -200,7 +221,9 @@ namespace Daldaren.Shared
       /// <summary>
       /// Values are displayed fractionally, e.g. 4' 3 1/8"
       /// </summary>
-      Fractional
+      Fractional,
+      // Part 204's name for the general (decimal) display.
+      General = Decimal
     };
 
     /// <summary>
@@ -327,7 +350,13 @@ namespace Daldaren.Shared
       // Read by part 202 under this name.
       MiliMeter = MM,
       // Read by part 021 under this name: the imperial inch.
-      ImperialInch = Inches
+      ImperialInch = Inches,
+      // Thirty-seconds of an inch (part 204's contact tolerance), after Eigths.
+      ThirtySecondInch = Eigths + 1,
+      // Read by part 204 under these names: inches with fractions, and sixteenths of an inch.
+      EnglishFractional = IF,
+      Fraction = IF,
+      SixteenthInches = SxthInch
     };
 
     /// <summary>
@@ -423,7 +452,9 @@ namespace Daldaren.Shared
       // Read by part 054 under these names.
       N = n,
       Lbs = lb,
-      Pound = lb
+      Pound = lb,
+      // Read by part 204 under this name.
+      PoundsForce = lb
     };
 
     /// <summary>
@@ -461,7 +492,9 @@ namespace Daldaren.Shared
       PoundsPerSquareFoot = lb_ft2,
       poundsPerSquareFoot = lb_ft2,
       // Read by part 054 under this name (a megapascal is a newton per square millimetre).
-      MPa = N_mm2
+      MPa = N_mm2,
+      // Read by part 204 under this name.
+      PoundsPerSquareInch = lb_in2
     };
 
     /// <summary>
@@ -498,7 +531,9 @@ namespace Daldaren.Shared
       kN_mm,
       kip_in,
       // Read by part 107 under this name.
-      poundPerFoot = lb_ft
+      poundPerFoot = lb_ft,
+      // Read by part 204 under this name.
+      PoundsPerInch = lb_in
     };
 
     /// <summary>

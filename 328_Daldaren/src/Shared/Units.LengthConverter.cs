@@ -38,6 +38,8 @@ namespace Daldaren.Shared
                         return LengthConversions[(int)LengthUnits.Inches] * 1000f;
                     case LengthUnits.Eigths:
                         return LengthConversions[(int)LengthUnits.Inches] * 8f;
+                    case LengthUnits.ThirtySecondInch:
+                        return LengthConversions[(int)LengthUnits.Inches] * 32f;
                     default:
                         return LengthConversions[index];
                 }

@@ -445,6 +445,8 @@ namespace Daldaren.SuiteHelpers
 			Equipment,
 			// Floor trusses of part 006 (joists), costed as items.
 			Joist,
+			// Part 204's consolidated material list items of no other kind, costed as items.
+			Generic = Item,
 		}
 	}
 

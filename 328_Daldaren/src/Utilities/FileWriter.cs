@@ -19,7 +19,9 @@ namespace Daldaren.Utilities
             // Part 066's export files.
             File,
             // Part 329's report files made for one run (in the temporary folder): a value of its own.
-            TemporaryFile = Debug + 1
+            TemporaryFile = Debug + 1,
+            // Part 204's name for an export file it creates.
+            FileCreation = File
         }
 
         /// <summary>

@@ -20,7 +20,9 @@ namespace Daldaren.Shared.DisplayProperties
     public enum PlateMaterialMethod
     {
         Standard,
-        Custom
+        Custom,
+        // Part 204: a plate of the wall's stud material.
+        StudForWall
     }
 
     /// <summary>

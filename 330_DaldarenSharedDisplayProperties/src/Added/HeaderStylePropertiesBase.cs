@@ -16,7 +16,9 @@ namespace Daldaren.Shared.DisplayProperties
     public enum HeaderStyleMemberMaterialMethod
     {
         Fixed,
-        Shared
+        Shared,
+        // Part 204's name for a material the user specifies (fixed in the style).
+        Specify = Fixed
     }
 
     /// <summary>

@@ -23,7 +23,9 @@ namespace Daldaren.Shared.DisplayProperties
         ExtendBy,
         UntilStudOrPost,
         UntilFramingOrWall,
-        WholeWall
+        WholeWall,
+        // Part 204's name for a header extended to the interior framing.
+        HeaderExtenderToInteriorFrame = UntilFramingOrWall
     }
 
     /// <summary>The ends of a portal's header that are extended.</summary>
@@ -31,7 +33,9 @@ namespace Daldaren.Shared.DisplayProperties
     {
         BothSides,
         Left,
-        Right
+        Right,
+        // Part 204's name for both sides.
+        Both = BothSides
     }
 
     /// <summary>Whether the space under a portal's opening is framed with cripples.</summary>

@@ -16,7 +16,10 @@ namespace Daldaren.Shared.DisplayProperties
         // manufactured panel (Shear), which it sizes from the panel material.
         MetalPanel,
         Intermittent,
-        FrameShearPanel = Shear
+        FrameShearPanel = Shear,
+        // Part 204: no shear assembly, and a rigid panel (after Intermittent).
+        None = Intermittent + 1,
+        Rigid
     }
 
     /// <summary>
@@ -37,7 +40,12 @@ namespace Daldaren.Shared.DisplayProperties
         Grouted,
         Foam,
         Tight,
-        Embedded
+        Embedded,
+        // A shear panel's place on the wall (part 204): at its top, at its bottom, or exactly at
+        // its elevation offset.
+        Top,
+        Bottom,
+        Exactly
     }
 
     /// <summary>
@@ -60,7 +68,9 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     public enum PanelMaterialFabricationType
     {
-        FabricatedLVL
+        FabricatedLVL,
+        // Part 204: a panel made of scabbed members.
+        Scab
     }
 
     /// <summary>
@@ -74,7 +84,9 @@ namespace Daldaren.Shared.DisplayProperties
         // The names part 204's shear panels and portals give the same sides.
         Left = Primary,
         Right = Secondary,
-        Middle = Centerline
+        Middle = Centerline,
+        // Part 204's blocking: centred on the wall's centre line.
+        Centered = Centerline
     }
 
     /// <summary>
@@ -125,6 +137,8 @@ namespace Daldaren.Shared.DisplayProperties
         // Both spellings are part 204's.
         Simpson,
         Lormenix,
-        LormeNix = Lormenix
+        LormeNix = Lormenix,
+        // Part 204: the panel claw shear panels' maker (after Lormenix).
+        Panelclaw = Lormenix + 1
     }
 }

@@ -11,6 +11,8 @@ namespace LormeNix.ModeledTruss.Details
     [LocDisplayNameAttribute((IntegrationInterfacesString)14)]
     LeftSide,
     [LocDisplayNameAttribute((IntegrationInterfacesString)15)]
-    RightSide
+    RightSide,
+    // Part 204's truss headers: centred.
+    Centered
   }
 }

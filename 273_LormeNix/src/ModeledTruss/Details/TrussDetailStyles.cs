@@ -117,6 +117,10 @@ namespace LormeNix.ModeledTruss.Details
         RoofBottomChordSupport = RoofBottomChordBearingSupport,
         // Read by the truss display properties (part 318) under these names.
         BirdsMouth = 321,
+        // Part 204's wall truss header details: the start and end details, and a floor detail.
+        Start = 322,
+        EndDetail = 323,
+        Floor = 324,
     }
 
     public enum VerticalStepStyle

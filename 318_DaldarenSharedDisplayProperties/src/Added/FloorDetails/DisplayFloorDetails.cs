@@ -280,6 +280,8 @@ namespace Daldaren.Shared.DisplayProperties
     public enum WebbingPropertyDisplayType
     {
         PosiStrut,
+        // Part 204's wall truss details: webbing of another kind.
+        Other,
     }
 
     /// <summary>A detail's webbing: its method.</summary>

@@ -41,6 +41,8 @@ namespace Daldaren.Shared.DisplayProperties
             Cantilever,
             Normal,
             Fire = FireCut,
+            // Part 204: a wall truss header's composite shim swing for an eave heel (after Normal).
+            CompositeShimSwingForEveHeel = Normal + 1,
         }
 
         private EndDetailType endDetail;

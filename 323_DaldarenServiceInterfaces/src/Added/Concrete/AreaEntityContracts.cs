@@ -116,7 +116,9 @@ namespace Daldaren.ServiceInterfaces
     {
         Foundation,
         // Part 006's floor truss: linked at its top, bottom and middle.
-        FloorTruss
+        FloorTruss,
+        // Part 204: a wall linked at an angle.
+        Angular
     }
 
     /// <summary>
@@ -126,7 +128,11 @@ namespace Daldaren.ServiceInterfaces
     {
         Top,
         Bottom,
-        Middle
+        Middle,
+        // Part 204's names: a member's top, bottom and mid span.
+        TopOfMember = Top,
+        BottomOfMember = Bottom,
+        MidSpanMember = Middle
     }
 
     /// <summary>
@@ -149,7 +155,17 @@ namespace Daldaren.ServiceInterfaces
         ChalkLine,
         App_25_Concrete = 25,
         // Part 004: the outlooker fascias.
-        OutlookerFascia
+        OutlookerFascia,
+        // Part 204 (and 197's holdowns): the edge sheathing, a consolidated member material label, a
+        // rough opening's label, a wall component, a wall strip bracing's label, a wood wall member
+        // with a label, and a wood wall holdown.
+        EdgeSheathing,
+        MemberConsolidatedMaterialLabel,
+        RoughOpeningLabel,
+        WallComponent,
+        WallStripBracingLabel,
+        WoodWallMemberWithLabel,
+        WoodwallHoldown
     }
 
     /// <summary>

@@ -42,7 +42,9 @@ namespace Daldaren.ServiceInterfaces
     {
         Default,
         DimensionLine,
-        OutlookerFascia
+        OutlookerFascia,
+        // Part 204: no midfix group (a consolidated material list item).
+        Nothing
     }
 
     /// <summary>
@@ -52,7 +54,11 @@ namespace Daldaren.ServiceInterfaces
     {
         None,
         Dimension,
-        OutLookerFascia
+        OutLookerFascia,
+        // Part 204 (and 197's holdowns): a header's parts, the holdowns' labels, the wood members.
+        HeaderPart,
+        HoldownsLabel,
+        WoodMembers
     }
 
     /// <summary>

@@ -24,7 +24,12 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
         DimensionChainedOuterCenterLineMetric = 1 << 11,
         DefaultChalkLine = 1 << 12,
         ChalkLine = 1 << 13,
-        Accumulative = 1 << 14
+        Accumulative = 1 << 14,
+        // Part 204: a wall's back edge dimension, and a universal dimension member's lines and
+        // its text.
+        BackEdge = 1 << 15,
+        TnLines = 1 << 16,
+        UniversalDim = 1 << 17
     }
 
     /// <summary>

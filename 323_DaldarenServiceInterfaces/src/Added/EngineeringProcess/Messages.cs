@@ -20,7 +20,9 @@ namespace Daldaren.ServiceInterfaces.Messages
         AnalysisAndDesign,
         LoadDistributionChecks,
         // The members' own structure checks (part 004's outlookers, part 204's headers).
-        StructureChecks
+        StructureChecks,
+        // Part 204: the messages of the posting (the wall's loads put on its members).
+        Posting
     }
 
     /// <summary>
@@ -33,7 +35,10 @@ namespace Daldaren.ServiceInterfaces.Messages
         // A member with too few bearings of full length, and one that runs too far past its last
         // bearing.
         BearingCountCheck,
-        CantileverCheck
+        CantileverCheck,
+        // Part 204: a header above the top plate, and headers that overlap.
+        HeaderAboveTopPlate,
+        HeadersOverlap
     }
 
     /// <summary>

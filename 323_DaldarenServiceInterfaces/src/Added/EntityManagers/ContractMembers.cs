@@ -22,7 +22,9 @@ namespace Daldaren.ServiceInterfaces
         Delete = Deleted,
         // The names part 004's auto-frame and fill-gap entities read.
         ENTITY_DELETED = Deleted,
-        EntityRemoved = Deleted
+        EntityRemoved = Deleted,
+        // Part 204's name for an entity added.
+        Created = Added
     }
 
     /// <summary>

@@ -35,7 +35,9 @@ namespace Daldaren.ServiceInterfaces
         Move,
         Stretch,
         Extend,
-        Delete
+        Delete,
+        // Part 204: a wall scaled by a smart move.
+        Scale
     }
 
     /// <summary>

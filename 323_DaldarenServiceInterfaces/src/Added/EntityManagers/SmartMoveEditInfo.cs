@@ -15,7 +15,9 @@ namespace Daldaren.ServiceInterfaces
         Begin = EdgeStart,
         End = EdgeEnd,
         Left = EdgeStart,
-        Right = EdgeEnd
+        Right = EdgeEnd,
+        // Part 204's name for the end (right) edge.
+        RightEdge = EdgeEnd
     }
 
     /// <summary>

@@ -110,7 +110,19 @@ namespace Daldaren.ServiceInterfaces
         NonModeledSolid = 8,
         // Part 006: a floor truss's stud track; a step floor's entity type.
         FloorTrussStudTrack = 16,
-        EntityTypeStepFloor = 32
+        EntityTypeStepFloor = 32,
+        // Part 204: a truss header's gable and girder kinds, a custom component opened for a truss,
+        // an edge sheathing that takes its contribution away from the youngest, a sheathing and a
+        // sheet zone, an opening whose side slit has a line, a solid header, a subassembly.
+        Gable = 64,
+        Girder = 128,
+        IsOpenedForTruss = 256,
+        REMOVE_CONTRIBUTION_FROM_YOUNGEST = 512,
+        Sheathing = 1024,
+        SheetZone = 2048,
+        SideSlitHasLine = 4096,
+        SolidHeader = 8192,
+        Subassembly = 16384
     }
 
     /// <summary>

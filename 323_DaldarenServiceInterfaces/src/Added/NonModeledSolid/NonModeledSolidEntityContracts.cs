@@ -9,7 +9,20 @@ namespace Daldaren.ServiceInterfaces
     {
         Null,
         // The concrete entities' (parts 195, 210).
-        Concrete
+        Concrete,
+        // Part 204's: a bearing (an opening), a subassembly's end (where it meets a header) and any
+        // other part, a male-only (edge sheathing) joint, a rotator (a header), a semi-rigid (sheet
+        // zone) and a topologic (fake sheathing) one.
+        Bearing,
+        End,
+        Other,
+        MALE_ONLY,
+        Rotator,
+        SemiRigid,
+        Topologic,
+        // Part 204's names for none.
+        None = Null,
+        NONE = Null
     }
 
     public partial interface IStructural

@@ -86,6 +86,8 @@ namespace Daldaren.ServiceInterfaces
         Parts,
         // Beams and joists (parts 004 and 087).
         HorizontalFraming,
+        // Part 204's headers.
+        Header,
     }
 
     /// <summary>

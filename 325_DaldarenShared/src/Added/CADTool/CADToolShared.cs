@@ -34,6 +34,10 @@ namespace Daldaren.Shared.DisplayProperties
     {
         None,
         Linear,
+        // Part 204's selection categories: headers, openings and wood wall components.
+        Header,
+        Openings,
+        WoodWallComponent,
     }
 
     /// <summary>

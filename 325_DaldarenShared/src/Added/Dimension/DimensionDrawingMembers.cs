@@ -181,7 +181,10 @@ namespace Daldaren.Shared.DrawingPrimitives
         public enum OutputUnits
         {
             system,
-            Model
+            Model,
+            // Part 204: a text always in inches; its name for the system's units (changing with them).
+            Inches,
+            Dynamic = system
         }
 
         public OutputUnits UnitsType { get; set; }

@@ -9,7 +9,13 @@ namespace Daldaren.Shared.DisplayProperties
         {
             Left,
             Center,
-            Right
+            Right,
+            // Part 204's names for the sides.
+            Centered = Center,
+            LeftEdge = Left,
+            left = Left,
+            RightEdge = Right,
+            RIGHT = Right
         }
 
         /// <summary>
@@ -22,7 +28,13 @@ namespace Daldaren.Shared.DisplayProperties
             Top,
             Center,
             Baseline,
-            Bottom
+            Bottom,
+            // Part 204's names: centred, the bottom, and the lower and upper sides of the centre.
+            Centered = Center,
+            center = Center,
+            BOTTOM = Bottom,
+            LowerCenter = Bottom,
+            UpperCenter = Top
         }
     }
 

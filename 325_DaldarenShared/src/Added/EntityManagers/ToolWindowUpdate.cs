@@ -12,7 +12,11 @@ namespace Daldaren.Shared
         Plan,
         Profile,
         ElementSelectionInformation,
-        PropertyGrid
+        PropertyGrid,
+        // Part 204's names: the framing display (the profile, an elevation) and the plan display of
+        // an entity's properties.
+        FramingDisplay = Profile,
+        PlanDisplayEntityProperties = Plan
     }
 
     /// <summary>

@@ -41,7 +41,11 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         Center,
         Custom,
         // Part 088's framing sets: the justification left as the member has it.
-        NoChange
+        NoChange,
+        // Part 204's names for the centre.
+        CENTER = Center,
+        Centered = Center,
+        Centre = Center
     }
 
     /// <summary>

@@ -143,7 +143,9 @@ namespace Daldaren.ServiceInterfaces.WallNotching
 		{
 			WallFront,
 			WallEnd,
-			Plan
+			Plan,
+			// The name of the wall's front view (its elevation).
+			Elevation = WallFront
 		}
 	}
 }
