@@ -17,7 +17,7 @@ namespace Daldaren.Geometry
 	/// </summary>
 	[Serializable]
 	[GuaranteedImmutable]
-	public class PolygonN : IMMDLFormatterPersist
+	public partial class PolygonN : IMMDLFormatterPersist
 	{
 		FPoint[] point;
 		int nPoints;

@@ -24,7 +24,7 @@ namespace LormeNix.Geometry
 	///</remarks>
 	[Serializable()]
 	[DebuggerDisplay("{DebugDisplayString,nq}")]
-	public sealed class Polygon2D : List<Point2D>
+	public sealed partial class Polygon2D : List<Point2D>
 	{
 		/// <summary>
 		/// The base List constructor copies the sequence as given, so duplicates and closing points

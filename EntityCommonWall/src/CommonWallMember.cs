@@ -16,7 +16,7 @@ namespace Daldaren.Entity
     /// move them along the wall when the wall is broken, merged or shifted.
     /// </summary>
     [Serializable]
-    public abstract class CommonWallMember : EntityBase, IWallMember, ISerializable, ISpecializedUndoRedoMemento
+    public abstract partial class CommonWallMember : EntityBase, IWallMember, ISerializable, ISpecializedUndoRedoMemento
     {
         private PolygonN poly;
         private LineSeg centerSegment;

@@ -16,7 +16,7 @@ namespace Daldaren.Entity
     /// assemblies, merged openings and walls; the common wall creates opening assemblies for it).
     /// </summary>
     [Serializable]
-    public class RoughOpening : EntityBase, IRoughOpening, ISerializable
+    public partial class RoughOpening : EntityBase, IRoughOpening, ISerializable
     {
         private RoughOpeningProperties properties;
 

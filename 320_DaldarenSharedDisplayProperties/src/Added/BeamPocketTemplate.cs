@@ -23,7 +23,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// portal's beam pockets).
     /// </summary>
     [Serializable]
-    public class BeamPocketTemplate : PropertiesBase
+    public partial class BeamPocketTemplate : PropertiesBase
     {
         /// <summary>The name of a template made from its wall's settings, not from the library.</summary>
         public const string DefaultTemplateName = "Default";
@@ -37,6 +37,7 @@ namespace Daldaren.Shared.DisplayProperties
             : base(source)
         {
             BeampocketTemplateName = source.BeampocketTemplateName;
+            SideOfPortal = source.SideOfPortal;
             PocketOrigin = source.PocketOrigin;
             PocketOffset = source.PocketOffset;
             PocketBottomHeight = source.PocketBottomHeight;

@@ -82,6 +82,9 @@ namespace Daldaren.Shared.DisplayProperties
             set { Type = value == ComponentBuilderOpeningType.Door ? OpeningType.Door : OpeningType.Window; }
         }
 
+        /// <summary>True for a window (it has a sill).</summary>
+        public bool IsWindow => ComponentType == ComponentBuilderOpeningType.Window;
+
         public ComponentBuilderDefiningWindowTopLocation DefiningWindowTop { get; set; }
 
         /// <summary>The side of its defining line the opening stands on, or centred on it.</summary>
@@ -90,11 +93,6 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>How far a window's top stands from the line its top is linked to.</summary>
         public float TopLinkOffset { get; set; }
 
-        public float TrueOpeningWidth { get; set; }
-
-        public float TrueOpeningHeight { get; set; }
-
-        public float TrueOpeningTopHeight { get; set; }
 
         /// <summary>How far a door's hole is extended below the floor for poured flooring.</summary>
         public float PouredFlooringOffset { get; private set; }

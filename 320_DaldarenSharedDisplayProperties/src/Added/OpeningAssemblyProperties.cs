@@ -15,7 +15,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// style and safety rail settings come with their types.
     /// </summary>
     [Serializable]
-    public class OpeningAssemblyProperties : IOpeningAssemblyProperties
+    public partial class OpeningAssemblyProperties : IOpeningAssemblyProperties
     {
         public OpeningAssemblyProperties()
         {
@@ -137,6 +137,7 @@ namespace Daldaren.Shared.DisplayProperties
             SillMultiPlyMaterialMap = new MultiPlyMaterialMap(source.SillMultiPlyMaterialMap);
             OpeningStrapBlockingProperties = new OpeningStrapBlockingProperties(source.OpeningStrapBlockingProperties);
             SideBlockingProperties = OpeningSideBlockingProperties.New(source.SideBlockingProperties);
+            CopyFramingFrom(source);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// fabrication); its template and door swing settings come with their types.
     /// </summary>
     [Serializable]
-    public class RoughOpeningProperties : LormeNix.DisplayProperties.PropertiesBase
+    public partial class RoughOpeningProperties : LormeNix.DisplayProperties.PropertiesBase
     {
         /// <summary>What the opening is for; the names are read by Enum.GetName.</summary>
         public enum OpeningType
@@ -67,6 +67,7 @@ namespace Daldaren.Shared.DisplayProperties
             SheetThroughOpening = source.SheetThroughOpening;
             RoutOpening = source.RoutOpening;
             TemporarySheetingNailer = source.TemporarySheetingNailer;
+            CopyOpeningFrom(source);
         }
 
         public OpeningType Type { get; set; }

@@ -115,7 +115,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// (source, property, value) constructor gives a copy with one setting replaced.
     /// </summary>
     [Serializable]
-    public class SheetZoneProperties
+    public partial class SheetZoneProperties
     {
         /// <summary>The setting a copy replaces.</summary>
         public enum Property
@@ -251,6 +251,7 @@ namespace Daldaren.Shared.DisplayProperties
             UserModified = source.UserModified;
             IsDeleted = source.IsDeleted;
             SelectedWallNailingLibraryTemplate = source.SelectedWallNailingLibraryTemplate;
+            CopyLayoutFrom(source);
         }
 
         /// <summary>
@@ -349,7 +350,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// back from its edges. New gives a copy with one setting replaced.
     /// </summary>
     [Serializable]
-    public sealed class AutoSheetZoneProperties
+    public sealed partial class AutoSheetZoneProperties
     {
         /// <summary>The setting a copy replaces.</summary>
         public enum Property

@@ -394,7 +394,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// settings do not change once made; each New gives a copy with one setting replaced.
     /// </summary>
     [Serializable]
-    public sealed class OuterStudProperties : LormeNix.DisplayProperties.PropertiesBase
+    public sealed partial class OuterStudProperties : LormeNix.DisplayProperties.PropertiesBase
     {
         /// <summary>The setting a New call replaces; the material selectors are set under either
         /// name.</summary>
@@ -445,6 +445,7 @@ namespace Daldaren.Shared.DisplayProperties
             OldFreeEnd = source.OldFreeEnd;
             OldAngleEnd = source.OldAngleEnd;
             OldSquareEnd = source.OldSquareEnd;
+            CollinearEndsShareStuds = source.CollinearEndsShareStuds;
         }
 
         /// <summary>How a square wall end is framed: with end studs, or from a junction template (a sub-component).</summary>

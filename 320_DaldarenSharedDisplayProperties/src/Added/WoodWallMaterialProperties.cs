@@ -10,7 +10,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// all of them) replaced. A kind with no selection yet reads null.
     /// </summary>
     [Serializable]
-    public sealed class WoodWallMaterialProperties
+    public sealed partial class WoodWallMaterialProperties
     {
         /// <summary>The selection a NewInstance call replaces; AllDefaultLists replaces them all.
         /// The header kinds are set under two names (the opening's and the header type's).</summary>
@@ -48,7 +48,14 @@ namespace Daldaren.Shared.DisplayProperties
             FillerBottomPlateMaterialPicker4,
             FillerBottomPlateMaterialPicker5,
             HeaderCapMaterial = TypeHeaderCapMaterialPicker,
-            HeaderHeaderSillMaterial = TypeHeaderSillMaterialPicker
+            HeaderHeaderSillMaterial = TypeHeaderSillMaterialPicker,
+            PadMaterialPicker = FillerBottomPlateMaterialPicker5 + 1,
+            SillCrippleMaterialPicker = FillerBottomPlateMaterialPicker5 + 2,
+            OuterStudMaterialPicker = FillerBottomPlateMaterialPicker5 + 3,
+            AngledOuterStudMaterialPicker = FillerBottomPlateMaterialPicker5 + 4,
+            RippedOuterStudMaterialPicker = FillerBottomPlateMaterialPicker5 + 5,
+            TemporarySheathingNailerPicker = FillerBottomPlateMaterialPicker5 + 6,
+            ThinnedMaterialPicker = FillerBottomPlateMaterialPicker5 + 7
         }
 
         private readonly Dictionary<WoodWallMaterialSelectionType, NonDesignMaterialSelection> selections =

@@ -20,7 +20,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// its other components (sheathing, plates, blocking, ...) come with their types.
     /// </summary>
     [Serializable]
-    public class WoodWallProperties : CommonWallProperties
+    public partial class WoodWallProperties : CommonWallProperties
     {
         public WoodWallProperties()
         {
@@ -109,6 +109,7 @@ namespace Daldaren.Shared.DisplayProperties
             MemberProductionScheme = source.MemberProductionScheme;
             FabricationStyle = source.FabricationStyle;
             RefLine = source.RefLine;
+            CopyWallFrom(source);
         }
 
         /// <summary>A new wall's settings: its studs laid out singly from the left, its materials

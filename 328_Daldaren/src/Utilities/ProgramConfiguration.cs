@@ -73,5 +73,16 @@ namespace Daldaren.Utilities
                 return DesignStandard.UnitedStates;
             }
         }
+
+        /// <summary>
+        /// Whether the configuration offers the design of walls (by the wall design engine, which
+        /// the callers check for as well): the North American design standards' (the United
+        /// States' and Canada's) do.
+        /// </summary>
+        public static bool IsWallDesignSupported()
+        {
+            DesignStandard standard = ManagementDesignStandard;
+            return standard == DesignStandard.UnitedStates || standard == DesignStandard.Canada;
+        }
     }
 }

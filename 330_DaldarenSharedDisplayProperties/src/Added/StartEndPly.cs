@@ -10,7 +10,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// outer studs). Written from its callers (this part's shear panels; part 204's openings).
     /// </summary>
     [Serializable]
-    public class StartEndPly : Daldaren.Interfaces.IPersist, ISerializable
+    public partial class StartEndPly : Daldaren.Interfaces.IPersist, ISerializable
     {
         private int startPly;
         private int endPly;
@@ -70,7 +70,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// The materials of the members at the start and at the end of a component.
     /// </summary>
     [Serializable]
-    public class StartEndMaterial : Daldaren.Interfaces.IPersist, ISerializable
+    public partial class StartEndMaterial : Daldaren.Interfaces.IPersist, ISerializable
     {
         private NonDesignMaterialSelection startmost;
         private NonDesignMaterialSelection endmost;

@@ -29,7 +29,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// as turned, with the side that stays in place when it is thinned.
     /// </summary>
     [Serializable]
-    public class WallMemberProperties : ICommonWallMemberProperties
+    public partial class WallMemberProperties : ICommonWallMemberProperties
     {
         /// <summary>A thinned size to be taken from the material as turned, not given.</summary>
         public const float CalculateThinning = -1f;

@@ -34,17 +34,6 @@ namespace Daldaren.Entity
             return Type;
         }
 
-        /// <summary>The long side to the left of the member's direction, from its start end to its end.</summary>
-        public LineSeg LeftSegment
-        {
-            get { return Side(true); }
-        }
-
-        /// <summary>The long side to the right of the member's direction, from its start end to its end.</summary>
-        public LineSeg RightSegment
-        {
-            get { return Side(false); }
-        }
 
         /// <summary>The member's start cut, from its left side to its right side.</summary>
         public LineSeg StartSegment
@@ -58,15 +47,6 @@ namespace Daldaren.Entity
             get { return new LineSeg(LeftSegment.EndPoint, RightSegment.EndPoint); }
         }
 
-        public LineEq LeftLine
-        {
-            get { return new LineEq(LeftSegment); }
-        }
-
-        public LineEq RightLine
-        {
-            get { return new LineEq(RightSegment); }
-        }
 
         /// <summary>The line through the member's middle along its length.</summary>
         public LineEq CenterLine
@@ -98,11 +78,6 @@ namespace Daldaren.Entity
             XExtents(out start, out end);
         }
 
-        /// <summary>The member's size in the wall's elevation across its length (a plate's height, a stud's width).</summary>
-        public float FabricationWidth
-        {
-            get { return Properties.ThinWidth; }
-        }
 
         /// <summary>The member's width in elevation: its fabrication width.</summary>
         public float Width
@@ -183,43 +158,10 @@ namespace Daldaren.Entity
         }
 
         /// <summary>Takes the member out of the component that holds it; false when nothing holds it.</summary>
-        public virtual bool Delete()
+        public override bool Delete()
         {
             return RemoveFromParentContainer();
         }
 
-        // A long side of the outline, from the start end to the end: the four-sided outline keeps
-        // its corners in the order it was made in; another outline gives the longest edge lying on
-        // that side of the middle segment.
-        private LineSeg Side(bool left)
-        {
-            PolygonN poly = Poly;
-            if (poly.NumPoints == 4)
-                return left ? new LineSeg(poly[0], poly[1]) : new LineSeg(poly[3], poly[2]);
-
-            FPoint start = CenterSegment.StartPoint;
-            FPoint direction = CenterSegment.EndPoint - start;
-            FPoint normal = new FPoint(-direction.Y, direction.X);
-            LineSeg best = null;
-            float bestLength = -1f;
-            for (int i = 0; i < poly.NumPoints; i++)
-            {
-                FPoint a = poly[i];
-                FPoint b = poly[(i + 1) % poly.NumPoints];
-                float sideA = (a.X - start.X) * normal.X + (a.Y - start.Y) * normal.Y;
-                float sideB = (b.X - start.X) * normal.X + (b.Y - start.Y) * normal.Y;
-                if (left ? sideA <= 0f || sideB <= 0f : sideA >= 0f || sideB >= 0f)
-                    continue;
-                float length = a.Distance(b);
-                if (length > bestLength)
-                {
-                    bestLength = length;
-                    // From the start end to the end: along the member's direction.
-                    bool forward = (b.X - a.X) * direction.X + (b.Y - a.Y) * direction.Y >= 0f;
-                    best = forward ? new LineSeg(a, b) : new LineSeg(b, a);
-                }
-            }
-            return best;
-        }
     }
 }

@@ -129,7 +129,7 @@ namespace Daldaren.Entity
         /// the member's direction for a horizontal and a vertical member; bottom and right the
         /// other), each end keeping its cut. The members touching it are not moved here.
         /// </summary>
-        public void Thin(bool adjustTouchingMembers, float thinDepth, float thinWidth, ThinDepthFixedSideType thinDepthFixedSide,
+        public override void Thin(bool adjustTouchingMembers, float thinDepth, float thinWidth, ThinDepthFixedSideType thinDepthFixedSide,
             ThinWidthFixedSideType thinWidthFixedSide, MaterialSelectionBase mat, OrientationModification orientationModification)
         {
             float oldWidth = Properties.ThinWidth;

@@ -71,7 +71,14 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
         {
         }
 
-        public LineSeg DimensionSegment { get; }
+        public LineSeg DimensionSegment { get; private set; }
+
+        /// <summary>Where the dimension starts; setting it moves its start, its end staying (part 204's wall lines its partial dimensions up).</summary>
+        public FPoint StartPoint
+        {
+            get { return DimensionSegment.StartPoint; }
+            set { DimensionSegment = new LineSeg(value, DimensionSegment.EndPoint); }
+        }
 
         public bool IsPartial { get; }
 

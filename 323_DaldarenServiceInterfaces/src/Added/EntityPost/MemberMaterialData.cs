@@ -24,6 +24,9 @@ namespace Daldaren.ServiceInterfaces
         public MaterialMemberCategory memberCategory;
 
         public MaterialEntityType materialListType;
+
+        /// <summary>The material selection the member is made of (part 204's walls, sheet zones and strip braces read it).</summary>
+        public MaterialSelectionBase materialSelection;
     }
 
     /// <summary>
@@ -32,7 +35,12 @@ namespace Daldaren.ServiceInterfaces
     [Serializable]
     public class SingleMemberMaterialData : MemberMaterialData
     {
-        public DesignMaterialSelection materialSelection;
+        /// <summary>The member's design material: the base's selection, as a design selection.</summary>
+        public new DesignMaterialSelection materialSelection
+        {
+            get { return base.materialSelection as DesignMaterialSelection; }
+            set { base.materialSelection = value; }
+        }
 
         public DesignMaterialSelection SecondaryMaterialSelection { get; set; }
 

@@ -47,6 +47,24 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         public int Ply { get; set; }
 
         public string WebMaterial { get; set; }
+
+        // Read by part 204's truss header, which reports itself as a floor truss.
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Slope Pitch { get; set; }
+
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Distance LeftCantilever { get; set; }
+
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Distance RightCantilever { get; set; }
+
+        public string TopChordMaterial { get; set; }
+
+        public string BottomChordMaterial { get; set; }
+
+        public bool Girder { get; set; }
+
+        public bool Gable { get; set; }
+
+        /// <summary>How many of the truss the model holds.</summary>
+        public int ModelQuantity { get; set; }
     }
 }
 
