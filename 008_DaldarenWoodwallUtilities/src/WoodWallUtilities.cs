@@ -94,7 +94,7 @@ namespace Daldaren.Woodwall.Utilities
         /// </summary>
         /// <param name="material">The material to get the width of</param>
         /// <returns>The sheet material width</returns>
-        public static float SheetMaterialWidth ( IMaterial material )
+        public static float SheetMaterialWidth ( this IMaterial material )
         {
             return material.ActualWidth;
         }
@@ -104,7 +104,7 @@ namespace Daldaren.Woodwall.Utilities
         /// </summary>
         /// <param name="material">The material to get the length of</param>
         /// <returns>The sheet material length</returns>
-        public static float SheetMaterialLength ( IMaterial material )
+        public static float SheetMaterialLength ( this IMaterial material )
         {
             var length = material is ISheetMaterial
                 ? ( material as ISheetMaterial ).Length

@@ -249,7 +249,7 @@ namespace Daldaren.Entity
 			{
 				// The start cut sits the holdback distance in from the wall's start, e.g. start 0
 				// with holdback 3 puts the cut at x = 3.
-				float available = this.ParentWall.StartMostX() + StartHoldback.Holdback;
+				float available = this.ParentWall.StartMostX + StartHoldback.Holdback;
 				return Plates.GetCuttingLine( StartHoldback.AngleHoldback, available, true );
 			}
 		}
@@ -259,7 +259,7 @@ namespace Daldaren.Entity
 			get
 			{
 				// The end cut mirrors the start: end 120 with holdback 3 puts the cut at x = 117.
-				float available = this.ParentWall.EndMostX() - EndHoldback.Holdback;
+				float available = this.ParentWall.EndMostX - EndHoldback.Holdback;
 				return Plates.GetCuttingLine( EndHoldback.AngleHoldback, available, false );
 			}
 		}
@@ -290,12 +290,12 @@ namespace Daldaren.Entity
 
 		protected float WallStart
 		{
-			get { return this.ParentWall.StartMostX(); }
+			get { return this.ParentWall.StartMostX; }
 		}
 
 		protected float WallEnd
 		{
-			get { return this.ParentWall.EndMostX(); }
+			get { return this.ParentWall.EndMostX; }
 		}
 		#endregion HoldBack
 		#region Connection Attributes

@@ -17,7 +17,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// back as their base properties (part 204 casts them to the wood wall's).
     /// </summary>
     [Serializable]
-    public abstract class CommonWallProperties : LormeNix.DisplayProperties.PropertiesBase
+    public abstract class CommonWallProperties : LormeNix.DisplayProperties.PropertiesBase, ICommonWallProperties
     {
         /// <summary>A face of the wall: the primary face (left looking from the start to the end,
         /// the front), the secondary face (right, the back), or its centre.</summary>

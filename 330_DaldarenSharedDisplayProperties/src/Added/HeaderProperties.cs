@@ -49,6 +49,7 @@ namespace Daldaren.Shared.DisplayProperties
             copy.PreferredFastener = source.PreferredFastener;
             copy.PreferredFastenerManufacturer = source.PreferredFastenerManufacturer;
             copy.CustomMemberBracingProperties = source.CustomMemberBracingProperties;
+            copy.DeflectionProperties = source.DeflectionProperties?.GetCopy();
             if (source.HeaderPlyToPlyLaminationProperties != null)
                 copy.HeaderPlyToPlyLaminationProperties = new PlyToPlyLaminationProperties(source.HeaderPlyToPlyLaminationProperties);
             return copy;
@@ -84,6 +85,10 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>How the header is braced along its top and bottom.</summary>
         public CustomMemberBracingProperties CustomMemberBracingProperties { get; set; }
+
+        /// <summary>The deflection limits the header is designed to (the building code's for a header,
+        /// or the user's), or null when none are given.</summary>
+        public LormeNix.Engineering.BuildingCode.ISolidDeflectionProperties DeflectionProperties { get; set; }
 
         public override void InitializeDefaultValues()
         {

@@ -8,8 +8,12 @@ namespace Daldaren.Shared.DisplayProperties
     /// header, cap, filler and sill members and of its supports. Written from part 204's callers;
     /// the grid's view that implements it comes with the header settings it shows.
     /// </summary>
-    public interface IDisplayHeaderProperties
+    public interface IDisplayHeaderProperties : LormeNix.Engineering.BuildingCode.IAllowSMDEDeflections
     {
+        /// <summary>True when the header's material is one of the Boise engineered products (whose
+        /// ply to ply settings come from the job).</summary>
+        bool IsDordatixMaterial { get; }
+
         HeaderStylePropertiesBase HeaderStyleProps { get; }
 
         DesignMaterialSelection HeaderMaterial { get; }
@@ -106,6 +110,56 @@ namespace Daldaren.Shared.DisplayProperties
 
         [System.ComponentModel.Browsable(false)]
         public NonDesignMaterialSelection RightSupportMaterial => ContainedProperties.RightSupportMaterial;
+
+        [System.ComponentModel.Browsable(false)]
+        public bool IsDordatixMaterial => HeaderMaterial?.SelectedInventoryMaterial?.Manufacturer != null
+            && HeaderMaterial.SelectedInventoryMaterial.Manufacturer.ID == MaterialManufacturers.BoiseID;
+
+        /// <summary>The deflection limits the header is designed to (its settings'); none until the
+        /// building code's are given to the settings.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public LormeNix.Engineering.BuildingCode.ISolidDeflectionProperties ContainedDeflections => ContainedProperties.DeflectionProperties;
+
+        private LormeNix.Engineering.BuildingCode.IAllowSMDEDeflections Deflections => ContainedDeflections as LormeNix.Engineering.BuildingCode.IAllowSMDEDeflections;
+
+        /// <summary>True when the header's settings carry deflection limits (the limits below read 0 otherwise).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool ValidData => Deflections != null && Deflections.ValidData;
+
+        [System.ComponentModel.Browsable(false)]
+        public float SpanLiveLoadLimit => Deflections?.SpanLiveLoadLimit ?? 0f;
+
+        [System.ComponentModel.Browsable(false)]
+        public float SpanLiveLoadLOverRatio => Deflections?.SpanLiveLoadLOverRatio ?? 0f;
+
+        [System.ComponentModel.Browsable(false)]
+        public float SpanTotalLoadLimit => Deflections?.SpanTotalLoadLimit ?? 0f;
+
+        [System.ComponentModel.Browsable(false)]
+        public float SpanTotalLoadLOverRatio => Deflections?.SpanTotalLoadLOverRatio ?? 0f;
+
+        [System.ComponentModel.Browsable(false)]
+        public float CantLiveLoadLOverRatio => Deflections?.CantLiveLoadLOverRatio ?? 0f;
+
+        [System.ComponentModel.Browsable(false)]
+        public float CantTotalLoadLOverRatio => Deflections?.CantTotalLoadLOverRatio ?? 0f;
+
+        /// <summary>Whether the user changed the header's deflection limits from the building code's.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool UserAltered
+        {
+            get { return Deflections != null && Deflections.UserAltered; }
+            set
+            {
+                if (Deflections != null)
+                    Deflections.UserAltered = value;
+            }
+        }
+
+        public void RefreshUserAlteredState(LormeNix.Engineering.BuildingCode.ISolidDeflectionProvider deflectionProvider)
+        {
+            Deflections?.RefreshUserAlteredState(deflectionProvider);
+        }
 
         public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
         {

@@ -252,7 +252,7 @@ namespace Daldaren.Commonwall.Utilities
         /// </summary>
         /// <param name="material"></param>
         /// <returns></returns>
-        public static float GetMaterialDepth(IMaterial material)
+        public static float GetMaterialDepth(this IMaterial material)
         {
             // Unlike the width, the depth falls back to thickness whether or not the material is
             // rotated.
@@ -287,7 +287,7 @@ namespace Daldaren.Commonwall.Utilities
         /// <summary>
         /// Gets the Width of a material.
         /// </summary>
-        public static float GetMaterialWidth(IMaterial material)
+        public static float GetMaterialWidth(this IMaterial material)
         {
             // The thickness fallback applies only when rotated, because an unrotated width is
             // never swapped with thickness.

@@ -13,7 +13,7 @@ namespace Daldaren.Entity
     /// its origin, regions and panel kind, nailing lines, and the automatic blocking, sheathing and
     /// cavity filler it keeps up to date.
     /// </summary>
-    public interface IWoodWall : IWall, IEntityContainer, IStructural
+    public partial interface IWoodWall : IWall, IEntityContainer, IStructural
     {
         Point3D Origin { get; }
 
@@ -47,9 +47,8 @@ namespace Daldaren.Entity
         // What the wall's components, members and helpers read of the wood wall (its settings, the
         // components it holds, its ends, heights and lines), as WoodWall and CommonWall give them.
         WoodWallProperties Properties { get; }
-        CommonWallProperties WallProperties { get; }
+        new CommonWallProperties WallProperties { get; }
         bool IsFieldFramed { get; }
-        EntityCollection InternalEntities { get; }
         IEditablePlates GetPlateComponent(bool getTopPlate);
         IWoodWallComponent GetComponentOfType(WoodWallComponent typeName);
         CommonStuds CommonStudsComponent { get; }
@@ -60,35 +59,23 @@ namespace Daldaren.Entity
         IBrickwork AutoBrickwork { get; }
         void UpdateAutoBrickwork(bool updateConnectingWalls);
         bool UpdateEdgeSheathing();
-        float StartMostX { get; }
-        float EndMostX { get; }
         float FabricatedStartMostX { get; }
         float FabricatedEndMostX { get; }
-        LineSeg StartFabricatedSegment { get; }
-        LineSeg EndFabricatedSegment { get; }
         LineSeg LeftFabricatedSegment { get; }
         LineSeg RightFabricatedSegment { get; }
         LineEq SheathingLine { get; }
         LineEq RefLine { get; }
-        LineEq LeftLine { get; }
-        LineEq RightLine { get; }
-        LineSeg CenterSegment { get; }
         float WallLength { get; }
         float TopHeight { get; }
         float BottomHeight { get; }
         // The wall's components of a type: one search, as both the wall and the container give it.
         new EntityCollection GetAllEntitiesOfType(System.Type type, bool recursive);
-        float LevelHeight { get; }
         WallInputEnd LeftEnd { get; }
-        WallInputEnd RightEnd { get; }
-        IWall GetConnectingWall(WallInputEnd end);
         IWall GetConnectingWall(WallInputEnd end, out WallInputEnd otherEnd);
         bool IsCollinear(IWall otherWall, ref WallInputEnd thisEnd, ref WallInputEnd otherEnd);
         bool IsCollinear(IWall otherWall, WallInputEnd end, out WallInputEnd otherEnd);
         bool IsCollinear(IWall otherWall, out WallInputEnd sharedEnd);
         bool IsCollinear(IWall otherWall);
-        PolygonN GetWallElevPolygon(float grow = 0f);
-        float TopHeightLocal(float x = 0f, bool actualHeight = false);
         float HeightAtLoc(bool atTop, int end, LineSeg locSeg);
         float HeightAtLoc(bool atTop, float locLeft, float locRight);
         bool SlopedAtLoc(bool atTop, int end, LineSeg locSeg);
@@ -100,7 +87,6 @@ namespace Daldaren.Entity
         PolygonN CalcFullHeightPolygon(float left, float right);
         List<PolygonN> RemoveWallOpeningsVerticallyFromPolygon(PolygonN poly);
         List<IWall> GetWallsAttachedToSheetZone(ISheetZone zone);
-        Daldaren.Shared.Mask OpeningLabelSwitchMask { get; }
         Daldaren.Shared.Mask OpeningHeaderLabelSwitchMask { get; }
         float GetNearestStartStudLocation(float xLocation);
         float GetNearestStartStudLocation(float xLocation, out IWoodWallMember nearestMember);
@@ -131,7 +117,5 @@ namespace Daldaren.Entity
         CommonStudProperties.StudLayoutDirection StuddingDirection { get; }
         bool RemoveOuterPlateAttribute(ConnectionObject connObj, ref EntityCollection wallsNeedingRefabrication);
         bool RemoveComponentByConnectionObject(ConnectionObject connObj);
-
-        EntityCollection ConnectingWalls { get; }
     }
 }

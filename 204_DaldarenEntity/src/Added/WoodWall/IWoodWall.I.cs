@@ -1,0 +1,21 @@
+namespace Daldaren.Entity
+{
+    /// <summary>What the wood wall's components and the walls next to it read of a wood wall
+    /// (part 204's WoodWall holds each under the same name).</summary>
+    public partial interface IWoodWall
+    {
+        /// <summary>Whether sheathing runs on across the breaks between panels (collinear walls).</summary>
+        bool IgnorePanelBreaks { get; }
+
+        /// <summary>How far the wall's pads stop short of the wall's end.</summary>
+        float PadOffsetAtEnd(WallInputEnd wallEnd);
+
+        // The wall's components, adding and removing one: one list, as both the wall and the
+        // container give it.
+        new Daldaren.ServiceInterfaces.EntityCollection InternalEntities { get; }
+
+        new bool AddEntity(Daldaren.ServiceInterfaces.IEntity entity);
+
+        new bool RemoveEntity(Daldaren.ServiceInterfaces.IEntity entity);
+    }
+}
