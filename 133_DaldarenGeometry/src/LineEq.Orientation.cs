@@ -36,5 +36,11 @@ namespace Daldaren.Geometry
 
             return new FPoint(x, -(a * x + c) / b);
         }
+
+        /// <summary>The point of the line straight above or below the point (at its x).</summary>
+        public FPoint VerticallyProject(FPoint point)
+        {
+            return VerticallyProject(point.X);
+        }
     }
 }

@@ -85,5 +85,14 @@ namespace Daldaren.Entity
                 points[i] = MirrorElevation(polygon[i]);
             return new PolygonN(points);
         }
+
+        /// <summary>The four-sided outline with each point mirrored, in the same order.</summary>
+        public Polygon4 MirrorElevation(Polygon4 polygon)
+        {
+            FPoint[] points = new FPoint[4];
+            for (int i = 0; i < points.Length; i++)
+                points[i] = MirrorElevation(polygon[i]);
+            return new Polygon4(points);
+        }
     }
 }

@@ -35,7 +35,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         public Guid EntityTypeID { get; set; }
 
-        public string SavedEntityTypeName { get; private set; }
+        public string SavedEntityTypeName { get; set; }
 
         public TrussBuildTypeModifier BuildTypeModifier { get; set; }
 

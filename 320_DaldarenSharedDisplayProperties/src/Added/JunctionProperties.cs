@@ -9,7 +9,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// of walls is built from, its extent along the wall and its ladders. Written from part 204's
     /// callers; the members that name the simulator's and component templates' types come with them.
     /// </summary>
-    public interface IJunctionTemplate
+    public interface IJunctionTemplate : Daldaren.ServiceInterfaces.IEntity
     {
         Guid ID { get; set; }
 

@@ -115,7 +115,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// (source, property, value) constructor gives a copy with one setting replaced.
     /// </summary>
     [Serializable]
-    public class SheetZoneProperties
+    public partial class SheetZoneProperties
     {
         /// <summary>The setting a copy replaces.</summary>
         public enum Property

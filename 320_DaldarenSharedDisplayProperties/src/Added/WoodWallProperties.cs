@@ -200,9 +200,26 @@ namespace Daldaren.Shared.DisplayProperties
         /// of its own.</summary>
         public List<MaterialLayerProperties> MaterialLayersPropertiesList { get; set; }
 
-        public int PrimaryMaterialLayerCount => MaterialLayersPropertiesList.Count(layer => layer.IsPrimaryLayer);
+        /// <summary>How many layers the primary face has; a smaller count drops the face's last
+        /// layers (part 204 clears an unlicensed user's layers so).</summary>
+        public int PrimaryMaterialLayerCount
+        {
+            get { return MaterialLayersPropertiesList.Count(layer => layer.IsPrimaryLayer); }
+            set { KeepMaterialLayers(true, value); }
+        }
 
-        public int SecondaryMaterialLayerCount => MaterialLayersPropertiesList.Count(layer => !layer.IsPrimaryLayer);
+        public int SecondaryMaterialLayerCount
+        {
+            get { return MaterialLayersPropertiesList.Count(layer => !layer.IsPrimaryLayer); }
+            set { KeepMaterialLayers(false, value); }
+        }
+
+        // Keeps the first count layers of the face, in order, and drops the face's others.
+        private void KeepMaterialLayers(bool primary, int count)
+        {
+            int kept = 0;
+            MaterialLayersPropertiesList.RemoveAll(layer => layer.IsPrimaryLayer == primary && ++kept > count);
+        }
 
         public LoadBearingWall LoadBearingType { get; set; }
 

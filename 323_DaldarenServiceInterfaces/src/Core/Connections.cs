@@ -109,9 +109,9 @@ namespace Daldaren.ServiceInterfaces
 
         public bool TreatAsBearing { get; private set; }
 
-        public ContactSurface SupporterSurface { get; private set; }
+        public ContactSurface SupporterSurface { get; set; }
 
-        public ContactSurface SupportedSurface { get; private set; }
+        public ContactSurface SupportedSurface { get; set; }
 
         public ContactGeometry Geometry { get; private set; }
 

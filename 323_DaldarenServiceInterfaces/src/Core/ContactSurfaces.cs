@@ -52,6 +52,14 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// A face through the points whose kind the caller sets afterwards if at all: part 204's
+        /// sheathing and wall faces, which stand upright, so a side until then.
+        /// </summary>
+        public ContactSurface(Point3DArray points) : this(ContactFaceType.Side, points)
+        {
+        }
+
+        /// <summary>
         /// The plan outline raised to the given height (a member's top or bottom).
         /// </summary>
         public ContactSurface(PolygonN outline, float height, ContactFaceType face)

@@ -165,14 +165,14 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A member of a wood wall that comes from outside the wall.
     /// </summary>
-    public interface IExternalWoodWallMember
+    public interface IExternalWoodWallMember : IEntity
     {
     }
 
     /// <summary>
     /// A component of a wood wall that comes from outside the wall.
     /// </summary>
-    public interface IExternalWoodWallComponent
+    public interface IExternalWoodWallComponent : IEntity
     {
     }
 

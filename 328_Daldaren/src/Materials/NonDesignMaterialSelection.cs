@@ -93,9 +93,32 @@ namespace Daldaren.Materials
         /// junctions replace a member's material so); a material that is not an inventory
         /// material leaves the selection's own.
         /// </summary>
-        public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection, IMaterial material)
+        public static NonDesignMaterialSelection NewInstance(MaterialSelectionBase selection, IMaterial material)
         {
-            return NewInstance(selection, selection.SelectedInventoryConsiderList, material as IInventoryMaterial ?? selection.SelectedInventoryMaterial);
+            // A designed selection (a portal's or seam blocking's, which callers pass as the base)
+            // gives way to its category's selection at its facility, with its own list and material.
+            NonDesignMaterialSelection nonDesign = selection as NonDesignMaterialSelection
+                ?? NewInstance(selection.ApplicationCategory, selection.SelectedInventoryConsiderList.FacilityId);
+            return NewInstance(nonDesign, selection.SelectedInventoryConsiderList, material as IInventoryMaterial ?? selection.SelectedInventoryMaterial);
+        }
+
+        /// <summary>
+        /// The selection with the list given and the material chosen from it, as the material
+        /// stands (part 204's junction templates cycle a member through a list's materials so).
+        /// </summary>
+        public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection, ConsiderList considerList, IMaterial material)
+        {
+            return NewInstance(selection, considerList, material.InventoryMaterial, material.IsRotated);
+        }
+
+        /// <summary>
+        /// The selection with the ply count given: a selection without a design has one ply (as
+        /// Copy_SetPlies says), so it is the same selection (part 204's side blocks and opening
+        /// supports ask for theirs so).
+        /// </summary>
+        public static NonDesignMaterialSelection NewInstance(NonDesignMaterialSelection selection, int plies)
+        {
+            return (NonDesignMaterialSelection)selection.Copy_SetPlies(plies);
         }
 
         public static NonDesignMaterialSelection Intern(NonDesignMaterialSelection src)

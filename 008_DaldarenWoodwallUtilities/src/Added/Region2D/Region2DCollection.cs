@@ -314,6 +314,21 @@ namespace Daldaren.Woodwall.Utilities
 		/// <summary>The parts of the regions below a height.</summary>
 		public Region2DCollection GetEverythingBelow(float y) { return Split(y, false); }
 
+		/// <summary>The parts of the regions above a line (a sloped top or bottom line of the wall).</summary>
+		public Region2DCollection GetEverythingAbove(LineEq line) { return Split(line, true); }
+
+		/// <summary>The parts of the regions below a line.</summary>
+		public Region2DCollection GetEverythingBelow(LineEq line) { return Split(line, false); }
+
+		private Region2DCollection Split(LineEq line, bool above)
+		{
+			Region2DCollection result = new Region2DCollection();
+			foreach (Region2D r in this)
+				foreach (Region2D part in r.Split(new Region2D.Edge(line, r.XStart, r.XEnd), above))
+					result.__AddFast(part);
+			return result;
+		}
+
 		private Region2DCollection Split(float y, bool above)
 		{
 			Region2DCollection result = new Region2DCollection();

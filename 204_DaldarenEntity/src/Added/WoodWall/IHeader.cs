@@ -8,7 +8,7 @@ namespace Daldaren.Entity
     /// The header over a wood wall opening (or standing alone): its design material, style, facing,
     /// fastener and the lintel end cuts.
     /// </summary>
-    public interface IHeader : Daldaren.ServiceInterfaces.IEntityContainer
+    public interface IHeader : Daldaren.ServiceInterfaces.IEntityContainer, Daldaren.ServiceInterfaces.IEntity
     {
         bool BuildOnPrimary { get; set; }
 

@@ -6,7 +6,7 @@ namespace Daldaren.Interfaces
     /// The wood wall as its members and external components (holdowns, ...) reach it: its actual
     /// length and the wall x of a point of its elevation view.
     /// </summary>
-    public interface IInteractiveWoodWall : Daldaren.ServiceInterfaces.IElevationViewCommonWall
+    public interface IInteractiveWoodWall : Daldaren.ServiceInterfaces.IElevationViewCommonWall, Daldaren.ServiceInterfaces.IEntity
     {
         /// <summary>The lines of the wall's faces and the segment through its middle.</summary>
         Daldaren.Geometry.LineEq PrimaryLine { get; }

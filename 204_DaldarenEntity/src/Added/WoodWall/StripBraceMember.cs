@@ -26,6 +26,7 @@ namespace Daldaren.Entity
         private readonly LineEq endCut1;
         private readonly StripBracingProperties properties;
         private DisplayPropertiesBase memberDisplayProperties;
+        private PolygonN stripPolygon;
 
         public StripBraceMember(LineSeg refSeg, LineEq end0, LineEq end1, StripBracingProperties props)
         {
@@ -38,6 +39,7 @@ namespace Daldaren.Entity
         public StripBraceMember(StripBraceMember source)
             : this(source.refSegment, source.endCut0, source.endCut1, source.properties)
         {
+            stripPolygon = source.stripPolygon;
         }
 
         public override string EntityName => EntityTypeName;
@@ -78,12 +80,17 @@ namespace Daldaren.Entity
 
         /// <summary>
         /// The strip in the wall's elevation: its line widened by half its material's width to
-        /// each side, each edge cut by the end lines where there are some.
+        /// each side, each edge cut by the end lines where there are some; or the outline its
+        /// component set when it shifted the strip (its end lines stay where they were), until
+        /// the strip is dragged.
         /// </summary>
         public PolygonN StripPolygon
         {
+            set { stripPolygon = value; }
             get
             {
+                if (stripPolygon != null)
+                    return stripPolygon;
                 float half = StripWidth / 2f;
                 LineSeg side0 = refSegment.ParallelDis(half);
                 LineSeg side1 = refSegment.ParallelDis(-half);
@@ -175,6 +182,7 @@ namespace Daldaren.Entity
             if (transform == null || refSegment == null)
                 return false;
             refSegment = new LineSeg(transform.TransformPoint(refSegment[0]), transform.TransformPoint(refSegment[1]));
+            stripPolygon = null;
             return true;
         }
 
@@ -186,6 +194,7 @@ namespace Daldaren.Entity
             FPoint start = pointIndex == 0 ? transform.TransformPoint(refSegment[0]) : refSegment[0];
             FPoint end = pointIndex == 1 ? transform.TransformPoint(refSegment[1]) : refSegment[1];
             refSegment = new LineSeg(start, end);
+            stripPolygon = null;
             return true;
         }
 

@@ -85,7 +85,8 @@ namespace Daldaren.Entity
 
         public EntityTypeMember EntityMemberType { get; }
 
-        public PolygonN Polygon { get; }
+        /// <summary>The member's outline; it follows the component when the component is mirrored.</summary>
+        public PolygonN Polygon { get; set; }
 
         /// <summary>Added by the user (or, in the list of marks, not structural).</summary>
         public bool Added { get; }

@@ -53,7 +53,7 @@ namespace Daldaren.Entity
 
     /// <summary>A wall member listed in the wall's cut list (parts 103, 185, 186, 204 and 283):
     /// its material list entry gives the label's place.</summary>
-    public interface IDisplayInWallCutList
+    public interface IDisplayInWallCutList : Daldaren.ServiceInterfaces.IEntity
     {
         MaterialListItem MaterialListEntry { get; }
     }

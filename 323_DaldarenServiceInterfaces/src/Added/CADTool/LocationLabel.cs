@@ -23,7 +23,7 @@ namespace Daldaren.ServiceInterfaces
         {
         }
 
-        public FPoint Location { get; private set; }
+        public FPoint Location { get; set; }
 
         public float Angle { get; }
 

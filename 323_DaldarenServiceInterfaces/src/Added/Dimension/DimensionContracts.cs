@@ -66,7 +66,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A dimension entity: a measured segment with a label.
     /// </summary>
-    public interface IDimension : IDraw, IEntityLabel
+    public interface IDimension : IDraw, IEntityLabel, IEntity
     {
         Point3D StartPt { get; }
 

@@ -28,15 +28,15 @@ namespace Daldaren.Entity
         /// </summary>
         Point3D GetPoint3DAtX(float x, bool top, bool clampToEnds, bool onReferenceLine);
 
-        LineSeg RefSegment { get; }
+        LineSeg RefSegment { get; set; }
 
         float Length { get; }
 
         float Thickness { get; }
 
-        LineSeg LeftSegment { get; }
+        LineSeg LeftSegment { get; set; }
 
-        LineSeg RightSegment { get; }
+        LineSeg RightSegment { get; set; }
 
         LineSeg StartSegment { get; }
 

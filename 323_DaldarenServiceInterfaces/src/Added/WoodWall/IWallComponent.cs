@@ -9,7 +9,7 @@ namespace Daldaren.Entity
     /// what it does when the wall's ends change or when it is carried into another wall on a break
     /// or merge (the common wall's distributors move it through this contract).
     /// </summary>
-    public interface IWallComponent
+    public interface IWallComponent : Daldaren.ServiceInterfaces.IEntity
     {
         WoodWallComponent ComponentTypeName { get; }
 

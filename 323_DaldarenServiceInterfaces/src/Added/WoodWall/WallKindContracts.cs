@@ -18,6 +18,8 @@ namespace Daldaren.ServiceInterfaces
 
         Daldaren.Geometry.PolygonN MirrorElevation(Daldaren.Geometry.PolygonN polygon);
 
+        Daldaren.Geometry.Polygon4 MirrorElevation(Daldaren.Geometry.Polygon4 polygon);
+
         /// <summary>Takes the wall's plan (its local frame) to the drawing's and back (part 204's parts).</summary>
         Daldaren.Geometry.PlanViewTransformer PlanViewTransformer { get; }
     }
@@ -51,8 +53,10 @@ namespace Daldaren.ServiceInterfaces
     {
     }
 
-    /// <summary>A wall's entity that carries a label set up by the wall.</summary>
-    public interface IWallEntityLabel
+    /// <summary>A wall's entity that carries a label set up by the wall (its label members are
+    /// IEntityLabel's: part 204's components keep them under this name's region, and pass
+    /// themselves where a labelled entity is asked for).</summary>
+    public interface IWallEntityLabel : IEntityLabel
     {
     }
 

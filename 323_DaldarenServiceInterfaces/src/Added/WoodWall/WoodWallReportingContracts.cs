@@ -76,7 +76,7 @@ namespace Daldaren.ServiceInterfaces
     {
         System.Collections.Generic.List<IEntity> Members { get; }
 
-        int GroupID { get; }
+        int GroupID { get; set; }
 
         void ClearMembers();
 

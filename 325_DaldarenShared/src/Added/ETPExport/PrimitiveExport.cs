@@ -36,9 +36,11 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         public bool UseMaskColor { get; set; } = true;
 
+        /// <summary>The text's font name (part 204's wall labels set it so).</summary>
         public string FontFamily
         {
             get { return FontName; }
+            set { FontName = value; }
         }
     }
 }
