@@ -50,7 +50,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// on other fields, so the order of assignments matters in the constructors and in the loader.
 	/// </summary>
 	[Serializable]
-	public class TrussProperties : PropertiesBase, IPersist, ISerializable, ISettingDependency, Daldaren.Entity.ITrussChordProperties
+	public class TrussProperties : PropertiesBase, IPersist, ISerializable, ISettingDependency
 	{
 		public enum RafterTypes
 		{

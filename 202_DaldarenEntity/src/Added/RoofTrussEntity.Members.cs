@@ -35,8 +35,6 @@ namespace Daldaren.Entity
         /// </summary>
         public TrussProperties Properties { get; set; }
 
-        ITrussChordProperties ITruss.Properties => Properties;
-
         ITrussPlaneCollection ITruss.BCPlanes => BCPlanes;
 
         /// <summary>

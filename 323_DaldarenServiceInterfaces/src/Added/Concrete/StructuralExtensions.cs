@@ -55,8 +55,7 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         public static bool IsRafter(this IStructural structural)
         {
-            return structural is Daldaren.Entity.ITruss truss
-                && (truss.Type == LormeNix.ModeledTruss.TrussType.RoofRafter || truss.Type == LormeNix.ModeledTruss.TrussType.ValleyRafter);
+            return structural is Truss.IRoofTrussBase truss && truss.IsRoofRafter();
         }
     }
 }

@@ -98,7 +98,7 @@ namespace Daldaren.ServiceInterfaces
         {
             IStructural self = structuralIsSupporter ? bearing.ISupporter : bearing.ISupported;
             IStructural other = structuralIsSupporter ? bearing.ISupported : bearing.ISupporter;
-            return self == structural && other is Daldaren.Entity.ITruss;
+            return self == structural && other is Daldaren.ServiceInterfaces.Truss.IRoofTrussBase;
         }
     }
 

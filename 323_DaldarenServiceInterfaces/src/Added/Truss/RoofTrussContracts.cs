@@ -181,6 +181,16 @@ namespace Daldaren.ServiceInterfaces.Truss
         /// How the chord is set down in the plane.
         /// </summary>
         ISetdownInfo SetDownInterface { get; }
+
+        /// <summary>
+        /// The plane's equation (following the roof plane entity where it lies in one).
+        /// </summary>
+        Plane3D PlaneEqn { get; }
+
+        /// <summary>
+        /// The roof plane entity the chord lies in, or null.
+        /// </summary>
+        IPlane ContainedIPlane { get; }
     }
 
     /// <summary>
