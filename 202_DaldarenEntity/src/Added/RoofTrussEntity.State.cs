@@ -43,7 +43,9 @@ namespace Daldaren.Entity
     {
         TLineA,
         TLineB,
-        Label
+        Label,
+        // Part 088's name of the first plan line.
+        A = TLineA
     }
 
     public partial class RoofTrussEntity

@@ -330,7 +330,28 @@ namespace Daldaren.Shared
         Solution = Calculate,
         // A change of the settings or more (any kind from Properties up) makes a header work out
         // its size again.
-        MinRecalculateHeaderRequiredChangeType = Properties
+        MinRecalculateHeaderRequiredChangeType = Properties,
+        // Part 088's names: a plane's pitch or a member's length or reference line changed, or the
+        // member was adjusted (its geometry); it moved to another level (moved); its label changed;
+        // a general change or modification (an update); an entity added; its children or content
+        // changed, or its family (a piggyback swapped end for end with its base); it was selected
+        // (its display updated).
+        E_CT_PITCH = Geometry,
+        E_CT_LENGTH = Geometry,
+        ReferenceLineChanged = Geometry,
+        EntityAdjusted = Geometry,
+        E_CT_LEVEL = MoveResize,
+        LevelChanged = MoveResize,
+        E_CT_LABEL = LabelMessage,
+        Labelled = LabelMessage,
+        E_CT_GENERAL = UPDATE,
+        Changed = UPDATE,
+        ModifiedEntity = UPDATE,
+        Selected = UPDATE,
+        AddedEntity = Add,
+        Children = ChildModified,
+        ContentChanged = ChildModified,
+        EntityFamilyChanged = ChildModified
     }
 }
 

@@ -4,11 +4,13 @@ using LormeNix.DisplayProperties;
 namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
-    /// The kinds of user layers.
+    /// The kinds of user layers: a layer of the user's, and the layer of what is shown in the model
+    /// only (parts 088 and 185: the auto-frame's model-only members, left out of the structure's output).
     /// </summary>
     public enum LayeringType
     {
-        Layer
+        Layer,
+        ModelOnly
     }
 
     /// <summary>

@@ -12,6 +12,11 @@ namespace Daldaren.Member
         /// </summary>
         Center,
         Back,
-        Front
+        Front,
+        // Part 088's names (the outlooker infill's justification): none is centred, left lies on
+        // the reference line's left (+Y, back), right on its right (-Y, front).
+        None = Center,
+        Left = Back,
+        Right = Front
     }
 }

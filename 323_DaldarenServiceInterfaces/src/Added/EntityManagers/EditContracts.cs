@@ -23,7 +23,29 @@ namespace Daldaren.ServiceInterfaces
         ElevationOffset,
         PasteSpecial,
         Dolly,
-        Stretch
+        Stretch,
+        // The edits part 088's framing managers answer for (the modify contract's own, the trims,
+        // extends and joins of a plane's outline, and the material and view edits).
+        Add,
+        Union,
+        Split,
+        Extend,
+        ExtendTo,
+        ExtendToTwo,
+        TrimViaLine,
+        TrimViaTwoLines,
+        TrimViaTwoCircles,
+        SwitchEdges,
+        FlipSecondaryEdges,
+        AssignToLevel,
+        Copy,
+        Cut,
+        Paste,
+        Elevate,
+        GeometricTransform,
+        Pickup,
+        RemoveMaterial,
+        ViewProperties
     }
 
     /// <summary>

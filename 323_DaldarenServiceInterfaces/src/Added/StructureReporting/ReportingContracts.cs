@@ -142,6 +142,22 @@ namespace Daldaren.ServiceInterfaces
         /// The job's layering entities.
         /// </summary>
         IEnumerable<IEntity> Entities { get; }
+
+        /// <summary>
+        /// Makes the job's model-only layer, where it has none yet (part 088 calls it before it puts a
+        /// model-only member on the layers of that kind).
+        /// </summary>
+        void CreateModelOnlyLayer();
+
+        /// <summary>
+        /// The IDs of the job's user layers of the kind.
+        /// </summary>
+        IEnumerable<Guid> GetUDLayersOfType(Daldaren.Shared.DisplayProperties.LayeringType layeringType);
+
+        /// <summary>
+        /// Puts the entity on the user layers of the IDs (and on no other user layer).
+        /// </summary>
+        void SetUDLayers(IEntity entity, List<Guid> layerIDs);
     }
 }
 
