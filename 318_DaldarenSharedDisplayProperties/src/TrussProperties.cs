@@ -171,7 +171,9 @@ namespace Daldaren.Shared.DisplayProperties
 			Bevel = SingleBevel,
 			Plumb = Vertical,
 			// Part 088's name for no cut given (the gable framing's members).
-			None = Undefined
+			None = Undefined,
+			// Part 088's name for a set-down's cut left to the truss (the job's extension end type).
+			TrussDefault = Undefined
 		}
 
 		private TrussEndCut leftExtensionEndType;

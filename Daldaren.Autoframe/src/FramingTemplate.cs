@@ -27,7 +27,9 @@ namespace Daldaren.Autoframe
     }
 
     /// <summary>
-    /// A template's name and whether it frames a gap between two structures.
+    /// A template's identity (a copy keeps it: a schemed command finds its template by it), name, whether
+    /// it frames a gap between two structures, and whether its trusses' top chord planes are taken in
+    /// reverse order (the fill-gap's reversed planes).
     /// </summary>
     [Serializable]
     public class FramingTemplateProperties
@@ -38,12 +40,18 @@ namespace Daldaren.Autoframe
 
         public FramingTemplateProperties(FramingTemplateProperties source)
         {
+            ID = source.ID;
             Name = source.Name;
             IsFillGapTemplate = source.IsFillGapTemplate;
+            UseReversedPlanes = source.UseReversedPlanes;
         }
+
+        public Guid ID { get; set; } = Guid.NewGuid();
 
         public string Name { get; set; }
 
         public bool IsFillGapTemplate { get; set; }
+
+        public bool UseReversedPlanes { get; set; }
     }
 }

@@ -65,7 +65,7 @@ namespace Daldaren.Autoframe
 
     /// <summary>
     /// A framing template entity's name (its name in the template's expressions), kind and whether what it
-    /// makes is shown in the model only.
+    /// makes is shown in the model only (an expression).
     /// </summary>
     [Serializable]
     public partial class FramingTemplateEntityProperties
@@ -78,7 +78,7 @@ namespace Daldaren.Autoframe
         {
             Name = source.Name;
             Type = source.Type;
-            ModelOnly = source.ModelOnly;
+            ModelOnlyText = source.ModelOnlyText;
             CopySettings(source);
         }
 
@@ -86,7 +86,16 @@ namespace Daldaren.Autoframe
 
         public FramingTemplateEntityType Type { get; set; }
 
-        public bool ModelOnly { get; set; }
+        public string ModelOnlyText { get; set; }
+
+        /// <summary>
+        /// Whether what the entity makes is shown in the model only: an expression of the template, as
+        /// its other settings are (part 088 reads its value as a yes/no).
+        /// </summary>
+        public SimpleExpression ModelOnly
+        {
+            get { return ExpressionParser.CreateExpression(ModelOnlyText); }
+        }
     }
 
     /// <summary>
@@ -110,16 +119,131 @@ namespace Daldaren.Autoframe
 
         public SetDown(SetDown source)
         {
-            Properties = new SetDownProperties { SetDown = source.Properties.SetDown };
+            Properties = new SetDownProperties(source.Properties);
         }
 
         public SetDownProperties Properties { get; set; } = new SetDownProperties();
     }
 
+    /// <summary>
+    /// A set-down's settings, expressions of the template as its entities' settings are: the plane it sets
+    /// the top chord down in, the lines its extension is cut along at its start and end (and a second pair
+    /// for a two-edge cut), the kind of extension and its end cut, the set-down distance, the step (every
+    /// how many trusses a new set-down starts) and the template entities whose trusses the lowest truss
+    /// is sought among.
+    /// </summary>
     [Serializable]
     public class SetDownProperties
     {
+        public SetDownProperties()
+        {
+        }
+
+        public SetDownProperties(SetDownProperties source)
+        {
+            SetDown = source.SetDown;
+            PlaneText = source.PlaneText;
+            StartText = source.StartText;
+            EndText = source.EndText;
+            AltStartText = source.AltStartText;
+            AltEndText = source.AltEndText;
+            TwoEdgeEndCut = source.TwoEdgeEndCut;
+            ExtensionTypeExpressionText = source.ExtensionTypeExpressionText;
+            ChordEndCut = source.ChordEndCut;
+            DistanceSetdownValueText = source.DistanceSetdownValueText;
+            SetdownStepIntervalText = source.SetdownStepIntervalText;
+            MatchingEntitiesText.AddRange(source.MatchingEntitiesText);
+        }
+
         public SetDownType SetDown { get; set; }
+
+        public string PlaneText { get; set; }
+
+        public SimpleExpression Plane
+        {
+            get { return ExpressionParser.CreateExpression(PlaneText); }
+        }
+
+        public string StartText { get; set; }
+
+        public SimpleExpression Start
+        {
+            get { return ExpressionParser.CreateExpression(StartText); }
+        }
+
+        public string EndText { get; set; }
+
+        public SimpleExpression End
+        {
+            get { return ExpressionParser.CreateExpression(EndText); }
+        }
+
+        public string AltStartText { get; set; }
+
+        public SimpleExpression AltStart
+        {
+            get { return ExpressionParser.CreateExpression(AltStartText); }
+        }
+
+        public string AltEndText { get; set; }
+
+        public SimpleExpression AltEnd
+        {
+            get { return ExpressionParser.CreateExpression(AltEndText); }
+        }
+
+        /// <summary>
+        /// Whether the extension is cut along two edges (the second pair of lines).
+        /// </summary>
+        public bool TwoEdgeEndCut { get; set; }
+
+        public string ExtensionTypeExpressionText { get; set; }
+
+        public SimpleExpression ExtensionTypeExpression
+        {
+            get { return ExpressionParser.CreateExpression(ExtensionTypeExpressionText); }
+        }
+
+        /// <summary>
+        /// The end cut of the chords at the set-down (the truss default takes the job's extension end type).
+        /// </summary>
+        public Daldaren.Shared.DisplayProperties.TrussProperties.TrussEndCut ChordEndCut { get; set; }
+
+        public string DistanceSetdownValueText { get; set; }
+
+        public SimpleExpression DistanceSetdownValue
+        {
+            get { return ExpressionParser.CreateExpression(DistanceSetdownValueText); }
+        }
+
+        public string SetdownStepIntervalText { get; set; }
+
+        public SimpleExpression SetdownStepInterval
+        {
+            get { return ExpressionParser.CreateExpression(SetdownStepIntervalText); }
+        }
+
+        /// <summary>
+        /// The texts of the template entities (or their trusses) matched: one expression each.
+        /// </summary>
+        public List<string> MatchingEntitiesText { get; } = new List<string>();
+
+        public SimpleExpressionCollection MatchingEntitesList
+        {
+            get
+            {
+                SimpleExpressionCollection expressions = new SimpleExpressionCollection();
+                foreach (string text in MatchingEntitiesText)
+                {
+                    SimpleExpression expression = ExpressionParser.CreateExpression(text);
+                    if (expression != null)
+                    {
+                        expressions.Add(expression);
+                    }
+                }
+                return expressions;
+            }
+        }
     }
 
     /// <summary>

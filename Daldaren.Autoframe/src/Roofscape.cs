@@ -363,6 +363,14 @@ namespace Daldaren.Autoframe
         {
             get { return new LineSeg(Segment.StartPoint.Point2D(), Segment.EndPoint.Point2D()); }
         }
+
+        /// <summary>
+        /// The line in 3D (a copy of its segment).
+        /// </summary>
+        public LineSeg3D ToLineSeg3D
+        {
+            get { return new LineSeg3D(Segment); }
+        }
     }
 
     /// <summary>

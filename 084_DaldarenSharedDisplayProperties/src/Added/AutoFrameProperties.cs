@@ -72,6 +72,11 @@ namespace Daldaren.Shared.DisplayProperties
         public FramingTemplate SelectedTemplate { get; set; }
 
         public CommonVariableCollection TemplateVariables { get; set; }
+
+        /// <summary>
+        /// The name shown for the choice: the roofscape's, with the recognizer's in brackets.
+        /// </summary>
+        public string RoofscapeName { get; set; }
     }
 
     /// <summary>

@@ -145,7 +145,9 @@ namespace Daldaren.Entity
     public enum TrussPlaneType
     {
         Relative,
-        Absolute
+        Absolute,
+        // Part 088's name for a plane of its own (not a roof plane) that a template's chord lies in.
+        RaceOut = Absolute
     }
 
     /// <summary>

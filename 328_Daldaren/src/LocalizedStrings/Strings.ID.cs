@@ -4962,6 +4962,11 @@ namespace Daldaren.LocalizedStrings
 			Wall_None,
 			faber_customcomponent_singlemember_id,
 			kSimulatorRootBackground,
+			PROMPT_AUTOFRAME_TEMPLATE_SELECTION,
+			PROMPT_AUTOFRAME_SELECT_ANOTHER_TEMPLATE,
+			PROMPT_AUTOFRAME_WRONG_LINE_OR_POINT,
+			PROMPT_AUTOFRAME_INVALID_LINES_ERROR,
+			PROMPT_AUTOFRAME_INVALID_LINES_TITLE,
 		}
 	}
 }

@@ -51,6 +51,11 @@ namespace Daldaren.ServiceInterfaces
         bool IsLineID { get; }
 
         bool IsLineIDOverhang { get; }
+
+        /// <summary>
+        /// The roof plane the edge is on, while it still is one (null once the plane is gone).
+        /// </summary>
+        IPlane ValidPlane { get; }
     }
 
     /// <summary>

@@ -98,6 +98,16 @@ namespace Daldaren.Entity
     public interface IAddinRoofDecking
     {
         Daldaren.ServiceInterfaces.IPlane ParentPlane { get; }
+
+        /// <summary>
+        /// The plane the decking lies in (part 088 lays the decking's build direction up its slope).
+        /// </summary>
+        Daldaren.Geometry.Plane3D PlaneEqn { get; }
+
+        /// <summary>
+        /// Whether the decking is laid as battens.
+        /// </summary>
+        bool IsBattens { get; }
     }
 
     /// <summary>

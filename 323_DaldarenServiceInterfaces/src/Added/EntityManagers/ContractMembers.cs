@@ -227,6 +227,14 @@ namespace Daldaren.ServiceInterfaces
         IStructural Supported { get; }
 
         ConnectionStatus Status { get; }
+
+        /// <summary>
+        /// How the two touch (at a point, along a line, over a surface), and the supporter's face they
+        /// touch on (part 088 keeps the fill-gap's bearings on a top face).
+        /// </summary>
+        ContactGeometry Geometry { get; }
+
+        ContactSurface SupporterSurface { get; }
     }
 
     public partial interface IConnectionList : IEnumerable
