@@ -101,7 +101,7 @@ namespace LormeNix.Projects.UI
 
         #region Properties (For Multi-Quote requests)
 
-        List<MultiQuote> ActiveMultiQuotes { get; }
+        List<ProjectManagement.BusinessEntities.InquiriesQuotesOrders.MultiQuote> ActiveMultiQuotes { get; }
         List<TransactionMultiQuote> ActiveTransactionMultiQuotes { get; }
 
         #endregion

@@ -267,7 +267,7 @@ namespace LormeNix.Projects.UI
         private readonly Dictionary<string, FeatureSuppressionTypes>    _suppressibleFeatures = new Dictionary<string, FeatureSuppressionTypes>();
         private readonly ObservableCollection<ListItem>                 _userSelectedEntities = new ObservableCollection<ListItem>();
         private readonly List<TransactionMultiQuote>                    _activeTransactionMultiQuotes = new List<TransactionMultiQuote>();
-        private List<MultiQuote>                                        _activeMultiQuotes = new List<MultiQuote>();
+        private List<ProjectManagement.BusinessEntities.InquiriesQuotesOrders.MultiQuote>                                        _activeMultiQuotes = new List<ProjectManagement.BusinessEntities.InquiriesQuotesOrders.MultiQuote>();
         private readonly List<Tuple<Guid, bool, bool>>                  _calendarChanges = new List<Tuple<Guid, bool, bool>>();
 
         /// <summary>

@@ -98,7 +98,7 @@ public sealed partial class ProjectsController : IProjectsController, ICleanupab
     /// <summary>
     /// This is the Multiquote that has been selected on the properties tab of the items/structure/set special cost screen
     /// </summary>
-    public List<MultiQuote> ActiveMultiQuotes => _activeMultiQuotes;
+    public List<ProjectManagement.BusinessEntities.InquiriesQuotesOrders.MultiQuote> ActiveMultiQuotes => _activeMultiQuotes;
 
     public bool HasMultipleFacilities => _hasMultipleFacilities;
 

@@ -94,7 +94,7 @@ namespace LormeNix.Projects.UI.Services
         /// <param name="pricingEngine">The pricing engine to use for updating material cost</param>
         /// <param name="aggregateSets"></param>
         /// <returns>The aggregateSets with the items</returns>
-        System.Collections.Generic.Dictionary<AggregateSet, System.Collections.Generic.IEnumerable<Item>> FillAggregateParents(OrderTransaction orderTransaction, BaseEntity parent, System.Collections.Generic.IEnumerable<IndividualItem> availableItems, IPricingEngine pricingEngine, out System.Collections.Generic.List<Projects.UI.Items.UserControls.AggregateItemWrapper> aggregateSets);
+        System.Collections.Generic.Dictionary<AggregateSet, System.Collections.Generic.IEnumerable<Item>> FillAggregateParents(OrderTransaction orderTransaction, BaseEntity parent, System.Collections.Generic.IEnumerable<IndividualItem> availableItems, IPricingEngine pricingEngine, out System.Collections.Generic.List<LormeNix.Projects.UI.Items.UserControls.AggregateItemWrapper> aggregateSets);
 
         /// <summary>
         /// Checks against the items in the selected groups, and filters out the items already in a group from the items to be consolidated

@@ -19,7 +19,7 @@ namespace LormeNix.Projects.UI.Services
 		/// </summary>
 		List<Structure> UpdateOrderDisposition(OrderTransaction versionedTransaction, OrderTransaction orderTransaction, IDictionary<Guid, Guid> mappedIds);
 
-		void AuditStructureOrderDisposition(OrderTransaction orderTransaction, StructureOrderDispositionType oldValue, bool askReasonRequired);
+		void AuditStructureOrderDisposition(OrderTransaction orderTransaction, StructureOrderDispositionType oldValue = StructureOrderDispositionType.None, bool askReasonRequired = false);
 		void AuditStructureOrderDisposition(Structure structure, StructureOrderDispositionType oldValue, bool askReasonRequired);
 	}
 }

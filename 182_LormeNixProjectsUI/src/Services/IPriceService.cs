@@ -62,7 +62,7 @@ namespace LormeNix.Projects.UI.Services
 		/// selectedManualChangeItems is a ref list; the items the user picks are written back into
 		/// it.
 		/// </summary>
-		bool? ShowHandleCostChangesDialog(IList<Item> manualCostChangedItems, string messageToDisplay, ref IList<BaseEntity> selectedManualChangeItems);
+		bool? ShowHandleCostChangesDialog(IList<Item> manualCostChangedItems, string messageToDisplay, out IList<BaseEntity> selectedManualChangeItems);
 		bool ShowSellPriceAdjustmentDialog(IProjectsController controller);
 
 		void UpdatePricingForChangingMaterialCostCategoryAtItems(IPricingEngine pricingEngine, IEnumerable<Item> items, OrderTransaction transaction, IMaterialCostCategoryModel materialCostCategory, RecostMethod recostMethod, Guid? facilityId = default(Guid?), IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null);
