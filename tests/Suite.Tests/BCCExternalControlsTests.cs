@@ -11,6 +11,7 @@ using Daldaren.Shared.DisplayProperties;
 using Daldaren.UI;
 using LormeNix.Common.WebAPIAccess;
 using LormeNix.ModelApp.Interfaces.TalmeRaInterfaces;
+using LormeNix.Settings;
 using LormeNix.TalmeRa.WebIntegration;
 using Xunit;
 
@@ -80,6 +81,9 @@ namespace Suite.Tests
                     }),
                 };
             }
+
+            public override IDesignServiceTicketData GetDesignServiceTicket(int locationId, int designServiceTicketId) =>
+                locationId == 7 ? new DesignServiceTicketData { TicketId = designServiceTicketId.ToString(), DisplayId = "DST-" + designServiceTicketId, DesignStatus = "Designed" } : null;
 
             public override string FileDownload(int locationId, int projectId, int attachmentId, string attachmentName, string workspaceFolder)
             {
@@ -245,6 +249,47 @@ namespace Suite.Tests
                 pane.UpdateBCCJobInformationPropertyGrid(null);
                 Assert.Null(pane.PropertyGrid.grid.SelectedObject);
             }
+        }
+
+        // A job's template: the settings set into it, by their type.
+        private sealed class Template : ISettingsContainer<ICommonJobSettings>
+        {
+            public readonly List<object> Saved = new List<object>();
+            public T GetSettings<T>() where T : class, LormeNix.DisplayProperties.IDisplayProperties, ICommonJobSettings => Saved.OfType<T>().LastOrDefault();
+            public bool SetSettings<T>(T settings) where T : class, LormeNix.DisplayProperties.IDisplayProperties, ICommonJobSettings { Saved.Add(settings); return true; }
+            public Guid Id => Guid.Empty;
+            public string Name => "House";
+        }
+
+        [Fact]
+        public void RefreshingTheJobsPropertiesPullsItsTicketAndKeepsThemInTheTemplate()
+        {
+            var info = new BCCJobInformationProperties { LocationId = 7, ProjectId = 11, DesignServiceTicket = new DesignServiceTicketData { TicketId = "40", DisplayId = "old" } };
+            var template = new Template();
+
+            Assert.True(BCCJobInformationProperties.UpdateJobInfoProperties(info, template, new MadeUpIntegration()));
+            Assert.Equal("DST-40", info.DesignServiceTicket.DisplayId);
+            Assert.Equal("Designed", info.DesignServiceTicket.DesignStatus);
+            Assert.Same(info, template.GetSettings<DisplayBCCJobInformationProperties>().ContainedProperties);
+
+            // No location, or a ticket without a number: nothing is asked or kept.
+            Assert.False(BCCJobInformationProperties.UpdateJobInfoProperties(new BCCJobInformationProperties(), template, new MadeUpIntegration()));
+            info.DesignServiceTicket = new DesignServiceTicketData { TicketId = "new" };
+            Assert.False(BCCJobInformationProperties.UpdateJobInfoProperties(info, template, new MadeUpIntegration()));
+            Assert.Single(template.Saved);
+        }
+
+        [Fact]
+        public void SavingDisplayPropertiesIntoATemplateSetsThemByTheirType()
+        {
+            var template = new Template();
+            var annotation = new DisplayBCCAnnotationProperties(new BCCJobInformationProperties { ProjectName = "House" });
+            Assert.True(template.SavePropertiesType(annotation));
+            Assert.Same(annotation, template.GetSettings<DisplayBCCAnnotationProperties>());
+            Assert.Equal("House", annotation.ProjectName);
+            // Display properties that are no job settings are not taken.
+            Assert.False(template.SavePropertiesType(new DisplayDordatixImportFileDialogProperties(new DordatixImportFileDialogProperties())));
+            Assert.Single(template.Saved);
         }
     }
 }
