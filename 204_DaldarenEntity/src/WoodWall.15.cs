@@ -537,7 +537,7 @@ namespace Daldaren.Entity
             if (grouping.DesignGroupingSolution != null)
                 return grouping.DesignGroupingSolution.DesignStatus;
             else
-                return DesignStatus.NotDesigned;
+                return LormeNix.Defaults.DesignStatus.NotDesigned;
         }
 
         private void AddToAllChildMasks(ref GroupPrimitive gp, Mask mask)

@@ -109,9 +109,7 @@ namespace Daldaren.Engineering
         // or design estimate has not run.
         Supports = DOE + 1,
         WallProblemEstimateNotRun,
-        WallDesignEstimateNotRun,
-        // Part 204's name for a wall design grouping with no solution yet.
-        NotDesigned = NotSolved
+        WallDesignEstimateNotRun
     }
 
     /// <summary>
