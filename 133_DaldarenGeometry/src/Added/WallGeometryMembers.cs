@@ -25,6 +25,31 @@ namespace Daldaren.Geometry
             return new LineEq(A, B, C - B * distance);
         }
 
+        /// <summary>
+        /// Whether the other line is this one (running either way) where they pass the point:
+        /// their directions within the angle tolerance and both within the distance tolerance of
+        /// the point.
+        /// </summary>
+        public bool EquivalentLineAtLocation(LineEq line, FPoint location, float angleTolerance, float distanceTolerance)
+        {
+            if (line == null || location == null)
+                return false;
+            float angle = Angle(line);
+            bool parallel = angle <= angleTolerance || Math.Abs(angle - (float)Math.PI) <= angleTolerance;
+            return parallel && Distance(location) <= distanceTolerance && line.Distance(location) <= distanceTolerance;
+        }
+
+        /// <summary>
+        /// The line's value at the point, signed so that points above the line (greater Y) give a
+        /// positive value whichever way the line runs (for an upright line, points to its right).
+        /// </summary>
+        public float EvaluateYPositive(FPoint point)
+        {
+            bool flip = B < 0 || (B == 0 && A < 0);
+            float value = Evaluate(point);
+            return flip ? -value : value;
+        }
+
         /// <summary>The vertical plane the line (taken in plan) stands in.</summary>
         public Plane3D CreateVerticalPlane()
         {
@@ -82,6 +107,39 @@ namespace Daldaren.Geometry
 
     public partial class Point3DArray
     {
+        /// <summary>
+        /// Whether the points stand in one upright plane: seen in plan they lie on one line (or on
+        /// one spot).
+        /// </summary>
+        public bool InVerticalPlane
+        {
+            get
+            {
+                ArrayList plan = GetPlanViewPoints();
+                if (plan.Count <= 2)
+                    return true;
+                FPoint first = (FPoint)plan[0];
+                FPoint far = first;
+                float farthest = 0f;
+                foreach (FPoint p in plan)
+                {
+                    float d = first.Distance(p);
+                    if (d > farthest)
+                    {
+                        farthest = d;
+                        far = p;
+                    }
+                }
+                LineEq line = new LineEq(first, far);
+                foreach (FPoint p in plan)
+                {
+                    if (line.Distance(p) > Tolerances.Tol3D)
+                        return false;
+                }
+                return true;
+            }
+        }
+
         /// <summary>
         /// The points seen in plan (their X and Y, as FPoints), each place once: a contact along a
         /// vertical line gives one, along a level line two, over an area three or more.

@@ -26,7 +26,7 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
 
     /// <summary>The settings of one row of blocking; each copy may take another material.</summary>
     [Serializable]
-    public class AccessoryBlockingProperties : IBlockingProperties
+    public partial class AccessoryBlockingProperties : IBlockingProperties
     {
         public AccessoryBlockingProperties()
         {
@@ -42,6 +42,7 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
                 if (accessory != null)
                 {
                     Justification = accessory.Justification;
+                    CopyRowFrom(accessory);
                 }
             }
         }
@@ -73,7 +74,7 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
     /// zero.
     /// </summary>
     [Serializable]
-    public sealed class SeamBlockingProperties : IBlockingProperties
+    public sealed partial class SeamBlockingProperties : IBlockingProperties
     {
         private SeamBlockingProperties()
         {
@@ -111,7 +112,7 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
     /// offset, the row settings, and any extra rows. None places no rows.
     /// </summary>
     [Serializable]
-    public sealed class AutomaticBlockingProperties
+    public sealed partial class AutomaticBlockingProperties
     {
         private AutomaticBlockingProperties()
         {

@@ -107,6 +107,7 @@ namespace Daldaren.Shared.DisplayProperties
             AlignmentEntityID = source.AlignmentEntityID;
             StudPly = source.StudPly;
             FirstStudLocation = source.FirstStudLocation;
+            AlternatePly = source.AlternatePly;
         }
 
         public float StudSpacing { get; private set; }
@@ -124,6 +125,9 @@ namespace Daldaren.Shared.DisplayProperties
         public Guid AlignmentEntityID { get; private set; }
 
         public int StudPly { get; private set; }
+
+        /// <summary>The plies of every other stud where studs alternate (One: they do not differ).</summary>
+        public AlternatingPly AlternatePly { get; private set; }
 
         /// <summary>The distance along the wall of the first common stud.</summary>
         public float FirstStudLocation { get; private set; }

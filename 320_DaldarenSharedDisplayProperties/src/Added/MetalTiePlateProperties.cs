@@ -23,7 +23,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// the members in elevation.
     /// </summary>
     [Serializable]
-    public sealed class MetalTiePlateInputProperties
+    public sealed partial class MetalTiePlateInputProperties
     {
         public MetalTiePlateInputProperties()
         {
@@ -39,6 +39,7 @@ namespace Daldaren.Shared.DisplayProperties
             BottomPlate = source.BottomPlate;
             VeryBottomPlate = source.VeryBottomPlate;
             ElevationAttachment = source.ElevationAttachment;
+            GenerateAutomaticMetalTiePlates = source.GenerateAutomaticMetalTiePlates;
         }
 
         /// <summary>True when the plates are placed from the plan view.</summary>

@@ -307,5 +307,8 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
         public OpeningSideBlockingProperties SideBlockingProperties { get; set; }
 
         public float MinDistHeaderTopPlate { get; set; }
+
+        /// <summary>The least distance between an opening's sill and the bottom plate under which blocking is still placed.</summary>
+        public float MinDistSillBottomPlate { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// rebated members take a substitute material (and within which tolerance).
     /// </summary>
     [Serializable]
-    public class PlateInterferenceSettings : LormeNix.DisplayProperties.PropertiesBase
+    public partial class PlateInterferenceSettings : LormeNix.DisplayProperties.PropertiesBase
     {
         public PlateInterferenceSettings()
         {
@@ -34,6 +34,7 @@ namespace Daldaren.Shared.DisplayProperties
             AlternateConsiderListPicker = source.AlternateConsiderListPicker;
             SubstituteMaterialRebatedMembers = source.SubstituteMaterialRebatedMembers;
             SubstituteMaterialRebatedMembersTolerance = source.SubstituteMaterialRebatedMembersTolerance;
+            CopyMirroringFrom(source);
         }
 
         public override void InitializeDefaultValues()

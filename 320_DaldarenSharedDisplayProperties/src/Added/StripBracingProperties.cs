@@ -9,7 +9,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// cross, its material, the face it is set on, and what is placed with it.
     /// </summary>
     [Serializable]
-    public sealed class StripBracingProperties
+    public sealed partial class StripBracingProperties
     {
         public enum BraceMaterialClass
         {
@@ -45,6 +45,7 @@ namespace Daldaren.Shared.DisplayProperties
             PlaceStudTies = source.PlaceStudTies;
             IsFTAOStrapping = source.IsFTAOStrapping;
             RebateWallMemberCuts = source.RebateWallMemberCuts;
+            stripFTAOMaterialSelector = source.stripFTAOMaterialSelector;
         }
 
         public BraceMaterialClass MaterialClass { get; set; }

@@ -65,7 +65,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// its dimension is taken from, and the object block drawn for it.
     /// </summary>
     [Serializable]
-    public class GangBoxProperties : LormeNix.DisplayProperties.PropertiesBase, IGangBoxProperties
+    public partial class GangBoxProperties : LormeNix.DisplayProperties.PropertiesBase, IGangBoxProperties
     {
         public GangBoxProperties()
         {
@@ -92,6 +92,8 @@ namespace Daldaren.Shared.DisplayProperties
             GangBoxMemberPlacement = source.GangBoxMemberPlacement;
             DimensionSide = source.DimensionSide;
             ObjectBlock = source.ObjectBlock;
+            ShouldSnapToMember = source.ShouldSnapToMember;
+            SnapToMemberTolerance = source.SnapToMemberTolerance;
         }
 
         public override void InitializeDefaultValues()

@@ -25,7 +25,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// style and the grid's backer pickers of this part; parts 186 and 204 read it).
     /// </summary>
     [Serializable]
-    public abstract class HeaderStylePropertiesBase : LormeNix.DisplayProperties.PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable, IDeserializationCallback
+    public abstract partial class HeaderStylePropertiesBase : LormeNix.DisplayProperties.PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable, IDeserializationCallback
     {
         protected HeaderStylePropertiesBase()
         {

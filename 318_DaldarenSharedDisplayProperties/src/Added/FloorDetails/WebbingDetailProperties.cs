@@ -23,7 +23,37 @@ namespace Daldaren.Shared.DisplayProperties
         private bool includeGableVerticals;
         private bool disableWebbingDesignCycling;
 
-        protected override object[] Values => new object[] { webbingMethod, includeGableVerticals, disableWebbingDesignCycling };
+        // The webbing of a wall truss detail (part 204's WallTrussDetail): its pattern, where its
+        // webs start and end, their direction, the longest horizontal web, and its strongbacks.
+        private WoodWebPatternEnum webPatternType;
+        private LormeNix.ModeledTruss.WebStartLocationEnum webStartLocation;
+        private LormeNix.ModeledTruss.WebStartLocationEnum oppositeWebEndLocation;
+        private WebbingDirectionEnum webbingDirection;
+        private float maximumHorizontalWebLength;
+        private LormeNix.ModeledTruss.IncludeStrongbackEnum includeStrongbacks;
+        private LormeNix.ModeledTruss.IncludeStrongbackEnum includeStrongbackAtChase;
+        private int strongbackVerticals;
+
+        protected override object[] Values => new object[] { webbingMethod, includeGableVerticals, disableWebbingDesignCycling,
+            webPatternType, webStartLocation, oppositeWebEndLocation, webbingDirection, maximumHorizontalWebLength,
+            includeStrongbacks, includeStrongbackAtChase, strongbackVerticals };
+
+        public WoodWebPatternEnum WebPatternType => webPatternType;
+
+        public LormeNix.ModeledTruss.WebStartLocationEnum WebStartLocation => webStartLocation;
+
+        public LormeNix.ModeledTruss.WebStartLocationEnum OppositeWebEndLocation => oppositeWebEndLocation;
+
+        public WebbingDirectionEnum WebbingDirection => webbingDirection;
+
+        public float MaximumHorizontalWebLength => maximumHorizontalWebLength;
+
+        public LormeNix.ModeledTruss.IncludeStrongbackEnum IncludeStrongbacks => includeStrongbacks;
+
+        public LormeNix.ModeledTruss.IncludeStrongbackEnum IncludeStrongbackAtChase => includeStrongbackAtChase;
+
+        /// <summary>How many verticals a strongback is fastened to (none: no strongback verticals).</summary>
+        public int StrongbackVerticals => strongbackVerticals;
 
         public WebbingMethodEnum WebbingMethod => webbingMethod;
 
@@ -69,6 +99,62 @@ namespace Daldaren.Shared.DisplayProperties
         {
             WebbingDetailProperties copy = (src ?? New()).Copy();
             copy.disableWebbingDesignCycling = value;
+            return Intern(copy);
+        }
+
+        public static WebbingDetailProperties New_WebPatternType(WebbingDetailProperties src, WoodWebPatternEnum value)
+        {
+            WebbingDetailProperties copy = (src ?? New()).Copy();
+            copy.webPatternType = value;
+            return Intern(copy);
+        }
+
+        public static WebbingDetailProperties New_WebStartLocation(WebbingDetailProperties src, LormeNix.ModeledTruss.WebStartLocationEnum value)
+        {
+            WebbingDetailProperties copy = (src ?? New()).Copy();
+            copy.webStartLocation = value;
+            return Intern(copy);
+        }
+
+        public static WebbingDetailProperties New_OppositeWebEndLocation(WebbingDetailProperties src, LormeNix.ModeledTruss.WebStartLocationEnum value)
+        {
+            WebbingDetailProperties copy = (src ?? New()).Copy();
+            copy.oppositeWebEndLocation = value;
+            return Intern(copy);
+        }
+
+        public static WebbingDetailProperties New_WebbingDirection(WebbingDetailProperties src, WebbingDirectionEnum value)
+        {
+            WebbingDetailProperties copy = (src ?? New()).Copy();
+            copy.webbingDirection = value;
+            return Intern(copy);
+        }
+
+        public static WebbingDetailProperties New_MaximumHorizontalWebLength(WebbingDetailProperties src, float value)
+        {
+            WebbingDetailProperties copy = (src ?? New()).Copy();
+            copy.maximumHorizontalWebLength = value;
+            return Intern(copy);
+        }
+
+        public static WebbingDetailProperties New_IncludeStrongbacks(WebbingDetailProperties src, LormeNix.ModeledTruss.IncludeStrongbackEnum value)
+        {
+            WebbingDetailProperties copy = (src ?? New()).Copy();
+            copy.includeStrongbacks = value;
+            return Intern(copy);
+        }
+
+        public static WebbingDetailProperties New_IncludeStrongbackAtChase(WebbingDetailProperties src, LormeNix.ModeledTruss.IncludeStrongbackEnum value)
+        {
+            WebbingDetailProperties copy = (src ?? New()).Copy();
+            copy.includeStrongbackAtChase = value;
+            return Intern(copy);
+        }
+
+        public static WebbingDetailProperties New_StrongbackVerticals(WebbingDetailProperties src, int value)
+        {
+            WebbingDetailProperties copy = (src ?? New()).Copy();
+            copy.strongbackVerticals = value;
             return Intern(copy);
         }
     }

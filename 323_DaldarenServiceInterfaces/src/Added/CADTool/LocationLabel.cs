@@ -27,9 +27,22 @@ namespace Daldaren.ServiceInterfaces
 
         public float Angle { get; }
 
-        public LabelProperties.HJustification HorizontalJustification { get; }
+        public LabelProperties.HJustification HorizontalJustification { get; private set; }
 
-        public LabelProperties.VJustification VerticalJustification { get; }
+        public LabelProperties.VJustification VerticalJustification { get; private set; }
+
+        /// <summary>The horizontal and vertical justification under the names part 204's labels set them by.</summary>
+        public LabelProperties.HJustification HJust
+        {
+            get { return HorizontalJustification; }
+            set { HorizontalJustification = value; }
+        }
+
+        public LabelProperties.VJustification VJust
+        {
+            get { return VerticalJustification; }
+            set { VerticalJustification = value; }
+        }
 
         /// <summary>
         /// The lower right corner of the points' bounds (largest X, smallest Y), level (part 195).

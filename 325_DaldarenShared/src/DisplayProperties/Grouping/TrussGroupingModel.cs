@@ -235,6 +235,26 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
             EntityReference = source.EntityReference;
             Quantity = source.Quantity;
             AdditionalQuantity = source.AdditionalQuantity;
+            Span = source.Span;
+            Pitch = source.Pitch;
+            IsProductionTruss = source.IsProductionTruss;
+            Profile = source.Profile;
+        }
+
+        /// <summary>The truss's span and pitch, whether it is a production truss, and its outline as drawn in the group (part 204's truss header sets them).</summary>
+        public float Span { get; set; }
+
+        public float Pitch { get; set; }
+
+        public bool IsProductionTruss { get; set; }
+
+        [NonSerialized]
+        private Daldaren.Shared.DrawingPrimitives.GroupPrimitive _profile;
+
+        public Daldaren.Shared.DrawingPrimitives.GroupPrimitive Profile
+        {
+            get { return _profile; }
+            set { _profile = value; }
         }
 
         [NonSerialized]
