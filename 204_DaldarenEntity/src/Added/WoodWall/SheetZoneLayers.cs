@@ -3,6 +3,7 @@ using System.Linq;
 using Daldaren.Geometry;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.Entity.SheetZones
 {
