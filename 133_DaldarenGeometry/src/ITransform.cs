@@ -18,6 +18,10 @@ namespace Daldaren.Geometry
 
         /// <summary>Whether the transformation turns shapes over (its determinant is negative).</summary>
         bool IsInherentlyMirrored();
+
+        /// <summary>Whether the transformation was made as a mirror (part 204's components flip their
+        /// members by it).</summary>
+        bool IsMirrored();
     }
 
     /// <summary>

@@ -11,6 +11,35 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
 
         /// <summary>The height of the row's blocks above the wall's bottom.</summary>
         float Height { get; }
+
+        /// <summary>Where the row lies across the wall: measured from the primary face (else from the
+        /// secondary one), at the distance from that face; and whether its blocks are let into the
+        /// studs.</summary>
+        bool FaceIsPrimary { get; }
+
+        float DistanceFromWallSide { get; }
+
+        bool LetIn { get; }
+
+        /// <summary>Whether the row also runs through the cripple bays above and below openings.</summary>
+        bool BlockingAtCrippleBays { get; }
+
+        /// <summary>Where the row's blocks sit on its line (its bottom, middle or top; a ply's inner or
+        /// outer face), and where they sit across the wall.</summary>
+        BlockingJustification ReferenceSide { get; }
+
+        MemberJustification Justification { get; }
+
+        /// <summary>The spacing of spaced blocks, and whether (and by how much) the blocks of
+        /// neighbouring bays are staggered.</summary>
+        float Spacing { get; }
+
+        bool Staggered { get; }
+
+        float StaggerDistance { get; }
+
+        /// <summary>The material the spaced blocks take where the code's blocks take the row's own.</summary>
+        NonDesignMaterialSelection AlternateBlockingMaterialSelector { get; }
     }
 
     /// <summary>How a wood wall places its automatic rows of blocking.</summary>
@@ -38,11 +67,16 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
             {
                 BlockingMaterialSelector = source.BlockingMaterialSelector;
                 Height = source.Height;
-                AccessoryBlockingProperties accessory = source as AccessoryBlockingProperties;
-                if (accessory != null)
-                {
-                    Justification = accessory.Justification;
-                }
+                FaceIsPrimary = source.FaceIsPrimary;
+                DistanceFromWallSide = source.DistanceFromWallSide;
+                LetIn = source.LetIn;
+                BlockingAtCrippleBays = source.BlockingAtCrippleBays;
+                ReferenceSide = source.ReferenceSide;
+                Justification = source.Justification;
+                Spacing = source.Spacing;
+                Staggered = source.Staggered;
+                StaggerDistance = source.StaggerDistance;
+                AlternateBlockingMaterialSelector = source.AlternateBlockingMaterialSelector;
             }
         }
 
@@ -50,7 +84,7 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
         public AccessoryBlockingProperties(IBlockingProperties source, BlockingJustification justification)
             : this(source)
         {
-            Justification = justification;
+            ReferenceSide = justification;
         }
 
         /// <summary>A copy of the row with its blocks of another material.</summary>
@@ -65,7 +99,26 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
         public float Height { get; private set; }
 
         /// <summary>Where the row's blocks sit on its line (above, on or below it).</summary>
-        public BlockingJustification Justification { get; private set; }
+        public BlockingJustification ReferenceSide { get; private set; }
+
+        /// <summary>Where the row's blocks sit across the wall.</summary>
+        public MemberJustification Justification { get; private set; }
+
+        public bool FaceIsPrimary { get; private set; }
+
+        public float DistanceFromWallSide { get; private set; }
+
+        public bool LetIn { get; private set; }
+
+        public bool BlockingAtCrippleBays { get; private set; }
+
+        public float Spacing { get; private set; }
+
+        public bool Staggered { get; private set; }
+
+        public float StaggerDistance { get; private set; }
+
+        public NonDesignMaterialSelection AlternateBlockingMaterialSelector { get; private set; }
     }
 
     /// <summary>
@@ -93,7 +146,17 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
             {
                 BlockingMaterialSelector = source?.BlockingMaterialSelector,
                 Height = source?.Height ?? 0f,
-                SelectedPlyIsZero = seam != null && seam.SelectedPlyIsZero
+                SelectedPlyIsZero = seam != null && seam.SelectedPlyIsZero,
+                FaceIsPrimary = source != null && source.FaceIsPrimary,
+                DistanceFromWallSide = source?.DistanceFromWallSide ?? 0f,
+                LetIn = source != null && source.LetIn,
+                BlockingAtCrippleBays = source != null && source.BlockingAtCrippleBays,
+                ReferenceSide = source?.ReferenceSide ?? default(BlockingJustification),
+                Justification = source?.Justification ?? default(MemberJustification),
+                Spacing = source?.Spacing ?? 0f,
+                Staggered = source != null && source.Staggered,
+                StaggerDistance = source?.StaggerDistance ?? 0f,
+                AlternateBlockingMaterialSelector = source?.AlternateBlockingMaterialSelector
             };
         }
 
@@ -104,6 +167,26 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
         public bool SelectedPlyIsZero { get; private set; }
 
         public bool PlaceSeamBlocking => !SelectedPlyIsZero;
+
+        public bool FaceIsPrimary { get; private set; }
+
+        public float DistanceFromWallSide { get; private set; }
+
+        public bool LetIn { get; private set; }
+
+        public bool BlockingAtCrippleBays { get; private set; }
+
+        public BlockingJustification ReferenceSide { get; private set; }
+
+        public MemberJustification Justification { get; private set; }
+
+        public float Spacing { get; private set; }
+
+        public bool Staggered { get; private set; }
+
+        public float StaggerDistance { get; private set; }
+
+        public NonDesignMaterialSelection AlternateBlockingMaterialSelector { get; private set; }
     }
 
     /// <summary>

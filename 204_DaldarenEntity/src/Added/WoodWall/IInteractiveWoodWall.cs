@@ -26,5 +26,8 @@ namespace Daldaren.Interfaces
         float GetActualLength();
 
         float GetLocalWallXElevView(PointF elevPt);
+
+        /// <summary>Whether the wall is framed in the field or made as panels.</summary>
+        Daldaren.ServiceInterfaces.FabricationType WallFabricationType { get; }
     }
 }

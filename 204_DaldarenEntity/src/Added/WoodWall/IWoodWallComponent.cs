@@ -14,7 +14,7 @@ namespace Daldaren.Entity
     /// build in, where it lies along the wall and when it is fabricated, and how it meets the other
     /// components.
     /// </summary>
-    public interface IWoodWallComponent : IEntity, IWallComponent, IBelongInWall, IEntityContainer
+    public interface IWoodWallComponent : IEntity, IWallComponent, IBelongInWall, IEntityContainer, IHaveWallExtents
     {
         bool BuildOnPrimary { get; set; }
 
@@ -44,8 +44,6 @@ namespace Daldaren.Entity
 
         bool InterferesWith(IWoodWallComponent otherComponent, out EntityCollection interferenceOccurences);
 
-        void Extents(out float start, out float end);
-
         bool BreakLocationCheck(float xLocation);
 
         void Shift(float distance);
@@ -67,5 +65,8 @@ namespace Daldaren.Entity
         void CheckUserModifiedDesignableEntities();
 
         void CheckNonStructuralDesignableEntities();
+
+        /// <summary>The line of the component the entity segment picks (a sheet zone's or brickwork's face).</summary>
+        LineSeg3D LineSegment(EntitySegment entitySegment);
     }
 }

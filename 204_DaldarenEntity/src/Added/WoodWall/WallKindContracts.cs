@@ -4,7 +4,7 @@ namespace Daldaren.Entity
 {
     /// <summary>A wall as its components see it: a wall of one thickness between two faces
     /// (parts 185, 186 and 204).</summary>
-    public interface ISimpleWall : Daldaren.ServiceInterfaces.IElevationViewCommonWall
+    public partial interface ISimpleWall : Daldaren.ServiceInterfaces.IElevationViewCommonWall
     {
         bool IsLoadBearing { get; }
 
@@ -23,7 +23,7 @@ namespace Daldaren.Entity
         Daldaren.Geometry.LineEq RightLine { get; }
     }
 
-    public interface IMergeableWall
+    public partial interface IMergeableWall
     {
     }
 
@@ -40,7 +40,7 @@ namespace Daldaren.Entity
     }
 
     /// <summary>The wood wall as the structural helpers see it.</summary>
-    public interface IWoodWallShared
+    public partial interface IWoodWallShared
     {
         /// <summary>The fabricated face on the wall's primary side.</summary>
         Daldaren.Geometry.LineSeg PrimaryFabricatedLineSegment { get; }

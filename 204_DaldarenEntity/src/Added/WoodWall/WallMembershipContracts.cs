@@ -18,7 +18,7 @@ namespace Daldaren.Entity
     /// A component that is shifted along its wall, and carried into another wall (the wall's
     /// break and merge distributors move it through 323's <c>IWallComponent</c>).
     /// </summary>
-    public interface IShiftInWall
+    public interface IShiftInWall : IHaveWallExtents
     {
         void Shift(float distance);
 
@@ -29,6 +29,9 @@ namespace Daldaren.Entity
         void TranslatePositionIntoNewWall(float distance, bool reversed);
 
         IEntity CreateCopy();
+
+        /// <summary>Whether the component may be shifted in the view.</summary>
+        bool ShiftEnabled(Daldaren.Shared.ViewType viewType);
     }
 
     /// <summary>

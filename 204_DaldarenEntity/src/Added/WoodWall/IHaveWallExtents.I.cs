@@ -1,0 +1,13 @@
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// What lies along a wall between two x (wall components, and the entities that shift in the
+    /// wall): one declaration that both contracts take, so a junction (both a component and shifted
+    /// in its wall) gives its extents once.
+    /// </summary>
+    public interface IHaveWallExtents
+    {
+        /// <summary>Where it starts and ends along the wall.</summary>
+        void Extents(out float start, out float end);
+    }
+}
