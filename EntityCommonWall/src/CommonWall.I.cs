@@ -1,16 +1,15 @@
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
-using LormeNix.Utilities;
 
 namespace Daldaren.Entity
 {
     /// <summary>
     /// What the wall contract (323's IWall) asks of every wall beyond what the common wall holds
     /// under its own names: its settings as the contract gives them, the faces cut back by the end
-    /// gaps joined across its ends, the extent of its framing, its job's facility, and the list of
-    /// its connections. The wood wall gives its own fabricated ends and framing extent (it lists
-    /// IWall itself, so its public members take the contract's place).
+    /// gaps joined across its ends, the extent of its framing, and the list of its connections.
+    /// The wood wall gives its own fabricated ends and framing extent (it lists IWall itself, so
+    /// its public members take the contract's place).
     /// </summary>
     public abstract partial class CommonWall
     {
@@ -40,13 +39,6 @@ namespace Daldaren.Entity
         float IWall.EndMostX
         {
             get { return LocalEndX; }
-        }
-
-        /// <summary>The facility of the wall's job, whose materials its members are picked from (none
-        /// outside a job).</summary>
-        public IFacilityAccessor FacilityAccessor
-        {
-            get { return ContainingJob == null ? null : ContainingJob.FacilityAccessor; }
         }
 
         /// <summary>Adds a connection to the wall's connections (a junction joining it to another wall).</summary>

@@ -45,7 +45,7 @@ namespace Daldaren.Entity
     /// 186, 204 and 283): its kind and settings, where it lies in the wall's elevation and how
     /// long it is.
     /// </summary>
-    public interface IWallMember
+    public partial interface IWallMember
     {
         /// <summary>The settings the member is made from (a change replaces them).</summary>
         WallMemberProperties Properties { get; set; }

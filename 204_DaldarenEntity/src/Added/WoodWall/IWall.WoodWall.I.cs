@@ -45,6 +45,20 @@ namespace Daldaren.Entity
                 return (wall as IWoodWall)?.GetWallRegionsMinusPlates();
             }
 
+            /// <summary>The transformer from the wall's engineering view to its elevation (the common
+            /// wall's).</summary>
+            public Daldaren.Commonwall.Utilities.ElevViewTransformer GetWallElevViewTransformer()
+            {
+                return ((CommonWall)wall).GetWallElevViewTransformer();
+            }
+
+            /// <summary>Places a component's label along the given face of the wall, at the point (the
+            /// common wall's).</summary>
+            public Daldaren.ServiceInterfaces.LocationLabel SetLabelParallelPositionProperties(CommonWallProperties.WallSide side, System.Drawing.PointF loc, ILabel labelArg)
+            {
+                return ((CommonWall)wall).SetLabelParallelPositionProperties(side, loc, labelArg);
+            }
+
             /// <summary>How far the wood wall's pads stop short of the wall's end.</summary>
             public float PadOffsetAtEnd(WallInputEnd wallEnd)
             {

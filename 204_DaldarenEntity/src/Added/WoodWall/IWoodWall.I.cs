@@ -10,6 +10,9 @@ namespace Daldaren.Entity
         /// <summary>How far the wall's pads stop short of the wall's end.</summary>
         float PadOffsetAtEnd(WallInputEnd wallEnd);
 
+        /// <summary>Places a component's label along the given face of the wall, at the point.</summary>
+        Daldaren.ServiceInterfaces.LocationLabel SetLabelParallelPositionProperties(Daldaren.Shared.DisplayProperties.CommonWallProperties.WallSide side, System.Drawing.PointF loc, ILabel labelArg);
+
         // The wall's components, adding and removing one: one list, as both the wall and the
         // container give it.
         new Daldaren.ServiceInterfaces.EntityCollection InternalEntities { get; }
@@ -17,5 +20,8 @@ namespace Daldaren.Entity
         new bool AddEntity(Daldaren.ServiceInterfaces.IEntity entity);
 
         new bool RemoveEntity(Daldaren.ServiceInterfaces.IEntity entity);
+
+        /// <summary>The wall's outline in plan: one outline, as both the wall and the structural entity give it.</summary>
+        new Daldaren.Geometry.PolygonN PlanPolygon { get; }
     }
 }

@@ -11,7 +11,7 @@ namespace Daldaren.Entity
     /// A framing member of a wood wall (stud, plate, block, header ply, ...): its outline and
     /// fabrication depth, the wall that holds it, and the trims the wall makes to it.
     /// </summary>
-    public interface IWoodWallMember : IEntity, IWallMember
+    public partial interface IWoodWallMember : IEntity, IWallMember
     {
         IInteractiveWoodWall ContainingWall { get; }
 
@@ -26,18 +26,8 @@ namespace Daldaren.Entity
         /// <summary>The line through the member's middle, from its start to its end.</summary>
         LineSeg CenterSegment { get; }
 
-        /// <summary>The long sides left and right of the member's direction, from its start end to its end.</summary>
-        LineSeg LeftSegment { get; }
-
-        LineSeg RightSegment { get; }
-
-        LineEq CenterLine { get; }
-
-        /// <summary>The lines along the member's long sides, and the heights of its outline's top and bottom.</summary>
-        LineEq LeftLine { get; }
-
-        LineEq RightLine { get; }
-
+        /// <summary>The heights of its outline's top and bottom (its sides and their lines are the
+        /// wall member's).</summary>
         float TopHeight { get; }
 
         float BottomHeight { get; }

@@ -8,6 +8,9 @@ namespace Daldaren.Entity
     {
         /// <summary>The wall's outline in its elevation, grown by the distance given.</summary>
         Daldaren.Geometry.PolygonN GetWallElevPolygon(float grow = 0f);
+
+        /// <summary>True when the wall is locked: its components keep their members as they are.</summary>
+        bool IsLocked { get; }
     }
 
     public partial interface IMergeableWall
@@ -28,5 +31,8 @@ namespace Daldaren.Entity
         float LevelHeight { get; }
 
         Daldaren.Geometry.PlanViewTransformer PlanViewTransformer { get; }
+
+        /// <summary>The height of the wall's top as its settings give it, above the building's datum.</summary>
+        float TopHeightFromPropsGlobal { get; }
     }
 }

@@ -46,6 +46,19 @@ namespace Daldaren.Entity
 
         float EndMostX { get; }
 
+        /// <summary>The heights of the wall's top and bottom above its level.</summary>
+        float TopHeight { get; }
+
+        float BottomHeight { get; }
+
+        /// <summary>True when the wall is locked: its components keep their members as they are.</summary>
+        bool IsLocked { get; }
+
+        /// <summary>The lines of the wall's start and end (from its left face to its right one).</summary>
+        LineEq StartLine { get; }
+
+        LineEq EndLine { get; }
+
         /// <summary>The height of the wall's level, and of the wall's top at x along it above that level.</summary>
         float LevelHeight { get; }
 
