@@ -66,7 +66,13 @@ namespace Daldaren.Geometry
 
         public bool IsPerpendicular(LineEq line)
         {
-            return Math.Abs(Angle(line) - Math.PI / 2) <= Units.ToleranceAngleInRadians;
+            return IsPerpendicular(line, Units.ToleranceAngleInRadians);
+        }
+
+        /// <summary>Perpendicular within the given angle tolerance (in radians).</summary>
+        public bool IsPerpendicular(LineEq line, float tolerance)
+        {
+            return Math.Abs(Angle(line) - Math.PI / 2) <= tolerance;
         }
 
         /// <summary>

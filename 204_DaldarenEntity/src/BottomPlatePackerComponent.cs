@@ -322,7 +322,7 @@ namespace Daldaren.Entity
 			if (member != null && member.IsVertical && member.Type != MemberType.TopPlate)
 			{
 				IWoodWallMember bottomPlateMember = null;
-				isValid = member.VerticalMemberTouchesPlate(false, out bottomPlateMember);
+				isValid = member.VerticalMemberTouchesPlate(false, ref bottomPlateMember);
 			}
 
 			return isValid;
@@ -381,7 +381,7 @@ namespace Daldaren.Entity
 			if( member != null )
 			{
 				IWoodWallMember bottomPlate = null;
-				if( member.VerticalMemberTouchesPlate(false, out bottomPlate) && bottomPlate != null &&
+				if( member.VerticalMemberTouchesPlate(false, ref bottomPlate) && bottomPlate != null &&
 					( bottomPlate.CenterSegment.IsHorizontal( Units.ToleranceDistance ) ) )
 				{
 					var bpProps = ((IWoodWall)this.ParentWall).Properties.BottomPlateProps;

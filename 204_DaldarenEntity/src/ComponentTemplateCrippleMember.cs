@@ -676,7 +676,7 @@ namespace Daldaren.Entity
         internal float GetShoulderWidth(PolygonN polyToIntersect, bool start, 
             ComponentStudAssemblyType typeToGet, bool all)
         {
-            polyToIntersect.Expand(Daldaren.Shared.Units.ToleranceDistance, ref polyToIntersect);
+            polyToIntersect.Expand(Daldaren.Shared.Units.ToleranceDistance, out polyToIntersect);
             float ret;
             int ply;
             if (GetShoulderInfo(polyToIntersect, start, typeToGet, all, out ret, out ply))
@@ -702,7 +702,7 @@ namespace Daldaren.Entity
                 total.AddPoint(curPoly.BottomLeft());
             }
             PolygonN curPolyToIntersect = total.BoundingBox();
-            curPolyToIntersect.Expand(Daldaren.Shared.Units.ToleranceDistance, ref curPolyToIntersect);
+            curPolyToIntersect.Expand(Daldaren.Shared.Units.ToleranceDistance, out curPolyToIntersect);
             return GetShoulderInfo(curPolyToIntersect, start, typeToGet, all, out width, out ply);
         }
 

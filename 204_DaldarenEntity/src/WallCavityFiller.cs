@@ -584,7 +584,7 @@ namespace Daldaren.Entity
                         var member = ent as WoodWallMember;
                         if (member.Type == MemberType.Cav)
                         {
-                            member.XExtents(ref cavityXMin, ref cavityXMax);
+                            member.XExtents(out cavityXMin, out cavityXMax);
                             foreach (IOpeningAssembly opening in openings)
                             {
                                 float openingXMax, openingXMin;

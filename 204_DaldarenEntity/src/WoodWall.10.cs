@@ -346,7 +346,7 @@ namespace Daldaren.Entity
 			Dictionary<ConsolidatedMaterialListItem, string> dictionary = new Dictionary<ConsolidatedMaterialListItem, string>();
 			foreach (MaterialListItem materialListItem in list)
 			{
-				IMaterialLabelToken materialEntity = EntityEnumerableUtilities.FindChildEntity(((EntityBase)this).Entities, materialListItem.ID, allowInactiveEntities: true) as IMaterialLabelToken;
+				IMaterialLabelToken materialEntity = EntityEnumerableUtilities.FindChildEntity(((EntityBase)this).Entities, materialListItem.ID, true) as IMaterialLabelToken;
 				MemberTypeLabelProperties mbrLabelProperties = ElevPartLabelSettings.GetMbrLabelProperties(materialListItem.type);
 				if (mbrLabelProperties == null)
 				{

@@ -351,7 +351,7 @@ namespace Daldaren.Entity
             return result;
         }
 
-        public PolygonN GetFabricatedWallElevPolygon(float trimTopThickness)
+        public PolygonN GetFabricatedWallElevPolygon(float trimTopThickness = 0f)
         {
             PolygonN polygon;
 

@@ -565,7 +565,7 @@ namespace Daldaren.Entity
 			}
 			float num = UnitsFactory.DefaultInstance.DistanceToInternal(90f, Units.LengthUnits.Millimeters);
 			float num2 = ((supporter.StructureType == StructuralType.RoofTruss) ? ((supporter as IRoofTruss).RoofTrussShape as IBasicTruss).MaterialDepthForLabelling : 0f);
-			foreach (OpeningAssembly item in EntityEnumerableUtilities.Filter(Entities, allMembers: false, typeof(OpeningAssembly)))
+			foreach (OpeningAssembly item in EntityEnumerableUtilities.Filter(Entities, false, typeof(OpeningAssembly)))
 			{
 				if (!(item.Header is IStructural structural))
 				{

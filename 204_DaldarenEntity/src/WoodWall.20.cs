@@ -64,7 +64,7 @@ namespace Daldaren.Entity
                 // Each zone is grown by the tolerance distance so that a zone edge lying exactly
                 // on the wall end still crosses the vertical end line. The same expandedPolygon
                 // instance is refilled for every zone.
-                sheetZone.ElevationViewPolygon.Expand(Units.ToleranceDistance, ref expandedPolygon);
+                sheetZone.ElevationViewPolygon.Expand(Units.ToleranceDistance, out expandedPolygon);
 
                 foreach (FPoint point in expandedPolygon.GetIntersectPoints(endLine))
                 {

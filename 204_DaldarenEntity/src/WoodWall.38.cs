@@ -622,7 +622,7 @@ namespace Daldaren.Entity
                             if (member.CenterLine.A < Daldaren.Shared.Units.ToleranceAngle)
                             {
                                 float farLeftX = 0f, farRightXx = 0f;
-                                member.XExtents(ref farLeftX, ref farRightXx);
+                                member.XExtents(out farLeftX, out farRightXx);
                                 // When the elevation is mirrored, the right extent becomes the
                                 // left edge, because mirroring reverses the order of x values.
                                 float left = StartsAtRightEnd ? this.MirrorElevation(farRightXx) : farLeftX;
@@ -638,7 +638,7 @@ namespace Daldaren.Entity
                                 {
 
                                     float farLeftX2 = 0f, farRightXx2 = 0f;
-                                    member2.XExtents(ref farLeftX2, ref farRightXx2);
+                                    member2.XExtents(out farLeftX2, out farRightXx2);
                                     
                                     float left2 = StartsAtRightEnd ? this.MirrorElevation(farRightXx2) : farLeftX2;
                                     float right2 = StartsAtRightEnd ? this.MirrorElevation(farLeftX2) : farRightXx2;

@@ -780,11 +780,11 @@ namespace Daldaren.Entity
 				get { return string.Format("Autodim - MinX={1}{0}", IsOpening ? "*" : "", MinX); }
 			}
 
-			public AutodimOffset(int index, float minX, bool isOpening = false)
+			public AutodimOffset(int index, float minX, bool isOpeningMarker = false)
 			{
 				this.Index = index;
 				this.MinX = minX;
-				this.IsOpening = isOpening;
+				this.IsOpening = isOpeningMarker;
 			}
 
 			public int CompareTo(AutodimOffset other)

@@ -1110,7 +1110,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
     /// </summary>
     internal void ConvertFosteredMembersToNativeMembers()
     {
-        foreach (IFosteredWoodWallMember fosteredMember in EntityEnumerableUtilities.GetAllEntitiesOfType(Entities, typeof(IFosteredWoodWallMember), traverseSubComponents: false))
+        foreach (IFosteredWoodWallMember fosteredMember in EntityEnumerableUtilities.GetAllEntitiesOfType(Entities, typeof(IFosteredWoodWallMember), false))
         {
             IWoodWallMember newMember = WoodWallMemberFactory.NewIMemberInstance(fosteredMember);
             AddEntity(newMember);
@@ -1119,7 +1119,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
     }
     internal void AssumeOringinalParentComponentOfFosteredMembers()
     {
-        foreach (IFosteredWoodWallMember fosteredMember in EntityEnumerableUtilities.GetAllEntitiesOfType(Entities, typeof(IFosteredWoodWallMember), traverseSubComponents: false))
+        foreach (IFosteredWoodWallMember fosteredMember in EntityEnumerableUtilities.GetAllEntitiesOfType(Entities, typeof(IFosteredWoodWallMember), false))
         {
             fosteredMember.SetFosterParentAsOriginalParentComponent();
             EntityChanged((IEntity)fosteredMember, EntityChangeType.Refresh);
@@ -2121,7 +2121,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
         var args = new WallComponentIFCExportArgs(entName, switchMask, this.ID, CreationTags);
         args.Transform = parentTransform;
 
-        foreach (IDraw member in EntityEnumerableUtilities.Filter(this.InternalEntities, ignoreMarked: false, typeof(IDraw)))
+        foreach (IDraw member in EntityEnumerableUtilities.Filter(this.InternalEntities, false, typeof(IDraw)))
         {
             if (member is IExportBuildingElementIFC item)
             {
@@ -2147,7 +2147,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
         WallComponentMCADExportArgs args = new WallComponentMCADExportArgs(EntityName, this.ID);
         args.Transform = parentTransform;
 
-        foreach (IDraw member in EntityEnumerableUtilities.Filter(this.InternalEntities, ignoreMarked: false, typeof(IDraw)))
+        foreach (IDraw member in EntityEnumerableUtilities.Filter(this.InternalEntities, false, typeof(IDraw)))
         {
             if (member is IExportBuildingElementMCAD item)
             {

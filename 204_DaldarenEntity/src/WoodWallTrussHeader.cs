@@ -3698,7 +3698,7 @@ namespace Daldaren.Entity
 		    LormeNix.ModeledTruss.IDesignTruss designTruss = this.ModeledTrussFrame()?.TrussDesign;
 		    LormeNix.TrussHelper.ITrussHelper trussHelper = LormeNix.TrussHelper.TrussHelperFactory.CreateTrussHelper(designTruss);
             string newCondition = null;
-            if (trussHelper != null && trussHelper.ApplyNewDesignCondition(designTruss, ID, ref newConditionID, ref newCondition))
+            if (trussHelper != null && trussHelper.ApplyNewDesignCondition(designTruss, ID, out newConditionID, out newCondition))
             {
                 headerText += newCondition;
             }
@@ -3727,7 +3727,7 @@ namespace Daldaren.Entity
             string removedCondition = null;
             if (newConditionID != Guid.Empty)
             {
-                trussHelper.ApplyNewDesignCondition(designTruss, newConditionID, ref removedConditionID, ref removedCondition);
+                trussHelper.ApplyNewDesignCondition(designTruss, newConditionID, out removedConditionID, out removedCondition);
             }
 
 		    return tns;

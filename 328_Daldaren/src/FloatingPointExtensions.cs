@@ -19,6 +19,15 @@ public static class FloatingPointExtensions
 		return Math.Abs(toCheck) <= tolerance;
 	}
 
+	/// <summary>
+	/// Whether the value is zero within the geometry's default tolerance (0.0001), as part 204's
+	/// blocking asks it.
+	/// </summary>
+	public static bool IsZero(this float toCheck)
+	{
+		return toCheck.IsZero(0.0001f);
+	}
+
 	#endregion
 
 	#region IsNotZero

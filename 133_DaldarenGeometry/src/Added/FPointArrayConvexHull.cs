@@ -5,7 +5,7 @@ namespace Daldaren.Geometry
         /// <summary>
         /// The convex hull of the points.
         /// </summary>
-        public FPointArray ConvexHull(float tol, bool useInteger)
+        public FPointArray ConvexHull(float tol, bool useInteger = false)
         {
             return ConvexHull(this, tol, useInteger);
         }

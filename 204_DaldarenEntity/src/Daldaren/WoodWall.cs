@@ -429,7 +429,7 @@ namespace Daldaren
         return new Polygon4(fabricatedWallPlanPolygon[1], wallPlanPolygon[1], wallPlanPolygon[2], fabricatedWallPlanPolygon[2]);
       }
 
-      private PolyLine GetWallPlanPolyLine(bool inactiveManager)
+      private PolyLine GetWallPlanPolyLine(bool inactiveManager = false)
       {
         Polygon4 wallPlanPolygon = this.GetWallPlanPolygon();
         PointF[] points = new PointF[4];

@@ -61,7 +61,7 @@ namespace Daldaren.Entity.SheetZones
                                     break;
                                 case ViewType.Model3D:
                                     bool filled = false;
-                                    polyPoints.Add(FPoint.ToFPointArray(circ.ConvertToPoints(ref filled)));
+                                    polyPoints.Add(FPoint.ToFPointArray(circ.ConvertToPoints(out filled)));
                                     break;
                             }
                         }

@@ -418,7 +418,7 @@ namespace Daldaren.Entity.SheetZones
 						{
 							num2 = Units.ToleranceDistance;
 						}
-						if (value.Expand(num2, ref expandedPolygon))
+						if (value.Expand(num2, out expandedPolygon))
 						{
 							polygonN = expandedPolygon;
 						}
@@ -493,7 +493,7 @@ namespace Daldaren.Entity.SheetZones
 		{
 			ClearCachedFabricationVariables();
 			bool flag = false;
-			foreach (Junction item in this.parentWall.Entities.Filter(includeDerivedTypes: false, typeof(Junction)))
+			foreach (Junction item in this.parentWall.Entities.Filter(false, typeof(Junction)))
 			{
 				if (item.Template != null && item.Template.IsFixedLadder)
 				{
@@ -535,7 +535,7 @@ namespace Daldaren.Entity.SheetZones
 				this.zoneFabricationData = null;
 				this.setUpSheetLines = false;
 			}
-			foreach (IEntity item in this.Entities.Filter(includeDerivedTypes: true))
+			foreach (IEntity item in this.Entities.Filter(true))
 			{
 				EntityChanged(item, EntityChangeType.EntityFabricated);
 			}

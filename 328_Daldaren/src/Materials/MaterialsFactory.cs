@@ -71,7 +71,7 @@ namespace Daldaren.Materials
             return false;
         }
 
-        public static IMaterial CreateMaterialInstance(IInventoryMaterial inventoryMaterial, bool isRotated)
+        public static IMaterial CreateMaterialInstance(IInventoryMaterial inventoryMaterial, bool isRotated = false)
         {
             IMaterial instanceMaterial;
             // The first lookup runs without the lock, so the lookup is repeated under the lock

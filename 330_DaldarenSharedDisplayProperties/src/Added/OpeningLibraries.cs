@@ -16,6 +16,12 @@ namespace Daldaren.Shared.DisplayProperties
         /// The settings of the library that the display type shows.
         /// </summary>
         PropertiesBase CreateFromLibrary<T>();
+
+        /// <summary>
+        /// The settings of the library that the display type shows, the type given at run time
+        /// (part 204's junctions and critical studs ask the job so, as IJob's callers do).
+        /// </summary>
+        object CreateFromLibrary(System.Type displayType);
     }
 
     /// <summary>

@@ -193,6 +193,12 @@ namespace Daldaren.Woodwall.Utilities
 			xEnd += distance;
 		}
 
+		/// <summary>Moves the region along the wall and up (a load cell taken to the wall's origin).</summary>
+		public void Move(float dx, float dy)
+		{
+			Set(xStart + dx, yStartBtm + dy, yStartTop + dy, xEnd + dx, yEndBtm + dy, yEndTop + dy);
+		}
+
 		/// <summary>Mirrors the region about the middle of a length (x becomes length - x).</summary>
 		public void ReverseLocation(float length)
 		{

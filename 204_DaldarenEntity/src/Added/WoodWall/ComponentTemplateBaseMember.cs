@@ -32,6 +32,15 @@ namespace Daldaren.Entity
         {
         }
 
+        /// <summary>
+        /// A copy of another member as an entity; each kind copies its own settings and links
+        /// (the header and rough opening members do).
+        /// </summary>
+        protected ComponentTemplateBaseMember(ComponentTemplateBaseMember memToCopy)
+            : base(memToCopy)
+        {
+        }
+
         #region Links and build state
 
         /// <summary>

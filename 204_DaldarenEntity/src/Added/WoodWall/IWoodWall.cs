@@ -87,6 +87,7 @@ namespace Daldaren.Entity
         bool IsCollinear(IWall otherWall, WallInputEnd end, out WallInputEnd otherEnd);
         bool IsCollinear(IWall otherWall, out WallInputEnd sharedEnd);
         bool IsCollinear(IWall otherWall);
+        bool IsCollinear(IWoodWall wall, out WallInputEnd thisEnd, out WallInputEnd wallEnd);
         PolygonN GetWallElevPolygon(float grow = 0f);
         float TopHeightLocal(float x = 0f, bool actualHeight = false);
         float HeightAtLoc(bool atTop, int end, LineSeg locSeg);

@@ -2,6 +2,13 @@ namespace Daldaren.Shared.DisplayProperties
 {
     public partial class SheetZoneProperties
     {
+        /// <summary>A copy of the settings (new settings when there are none).</summary>
+        public SheetZoneProperties(SheetZoneProperties source)
+        {
+            if (source != null)
+                CopyFrom(source);
+        }
+
         /// <summary>
         /// The zone's sheathing fastener: the panel fastener of the wall nailing template chosen
         /// for the zone (null when none is chosen). Part 204 builds a wall's nailing regions from

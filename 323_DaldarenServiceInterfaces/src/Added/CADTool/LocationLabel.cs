@@ -17,6 +17,13 @@ namespace Daldaren.ServiceInterfaces
             VerticalJustification = verticalJustification;
         }
 
+        /// <summary>A level label at the origin, justified by default: the place of an entity
+        /// that gives its labels no place of its own (parts 197 and 204).</summary>
+        public LocationLabel()
+            : this(new FPoint())
+        {
+        }
+
         /// <summary>A level label at the point, justified by default (part 196).</summary>
         public LocationLabel(FPoint location)
             : this(location, 0f, default(LabelProperties.HJustification), default(LabelProperties.VJustification))

@@ -10,7 +10,7 @@ namespace Daldaren.Entity
     /// (part 134) finds the job's walls by this type; the members come with the common wall entity:
     /// so far its plan geometry, which the wall's components read through it.
     /// </summary>
-    public interface IWall : IEntity, IElevationViewCommonWall
+    public interface IWall : IEntity, IEntityParent, IElevationViewCommonWall
     {
         /// <summary>
         /// The wall's top, in its own frame (x along the reference segment, y the height): the
