@@ -7,7 +7,7 @@ using Daldaren.Shared;
 
 namespace Daldaren.Woodwall.Utilities
 {
-	public class FPointSorterAscendingX : System.Collections.IComparer
+	public class FPointSorterAscendingX : System.Collections.IComparer, System.Collections.Generic.IComparer<FPoint>
 	{
 		#region Properties
 
@@ -36,6 +36,12 @@ namespace Daldaren.Woodwall.Utilities
             
             return retVal;
 		}
+
+        /// <summary>The same order for a typed list of points (part 204's plates sort theirs so).</summary>
+        public int Compare(FPoint ptA, FPoint ptB)
+        {
+            return Compare((Object)ptA, (Object)ptB);
+        }
 
 		#endregion Properties
 	}

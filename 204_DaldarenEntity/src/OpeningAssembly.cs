@@ -427,7 +427,7 @@ namespace Daldaren.Entity
                     IWoodWall wall_del0 = ParentWall as IWoodWall;
                     // The wall end angle projection plus a component tolerance lets a king stud
                     // count as at the wall start even when it is slightly inside it.
-                    float startMarginalOffset = this.StartOfWallEndAngleProjectedOffset(wall_del0)   +
+                    float startMarginalOffset = StartOfWallEndAngleProjectedOffset(wall_del0)   +
                                                 Shared.DefaultConstants.Walls.TolStartOrEndComponent;
 
                     // Extending to the bottom of the wall applies only when the king stud reaches
@@ -451,7 +451,7 @@ namespace Daldaren.Entity
                     GetKingStudExtents(out kingStudEndWithPocket, out kingStudStartWithPocket);
 
                     IWoodWall wall_del0 = ParentWall as IWoodWall;
-                    float endMarginalOffset = this.EndOfWallEndAngleProjectedOffset(wall_del0)   +
+                    float endMarginalOffset = EndOfWallEndAngleProjectedOffset(wall_del0)   +
                                               Shared.DefaultConstants.Walls.TolStartOrEndComponent;
 
                     // The mirror of the start test: the king stud's start must reach the wall end

@@ -1122,7 +1122,7 @@ namespace Daldaren.Entity
                     }
                     else
                     {
-                        detail.ClosestEnd = 1;
+                        detail.ClosestEnd = (HitTestDetail.End)1;
                     }
                 }
             }

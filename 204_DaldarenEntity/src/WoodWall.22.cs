@@ -114,7 +114,7 @@ namespace Daldaren.Entity
           if (claddingComponent.UserModified || claddingComponent is ManuallyAddedPieces || claddingComponent is StripBracingComponent || claddingComponent is IOpeningAssembly || claddingComponent is BeamPocket || claddingComponent is MaterialLayer || claddingComponent is Subassembly)
           {
             // The member is filtered out of its own component so it is never compared with itself.
-            foreach (IWoodWallInterferenceMember compareToMember in claddingComponent.InternalEntities.Filter<IWoodWallInterferenceMember>(true, (Predicate<IWoodWallInterferenceMember>) (e => e != memberToCheck)))
+            foreach (IWoodWallInterferenceMember compareToMember in claddingComponent.InternalEntities.Filter<IWoodWallInterferenceMember>(true, (e => e != memberToCheck)))
             {
               ElevationInterferenceOccurrence interferenceOccurrence;
               if (InterferenceDetector.Interferes(memberToCheck, compareToMember, out interferenceOccurrence))

@@ -29,7 +29,7 @@ namespace Daldaren.Entity
                 segRef = segRef.GetReversedSegment();
 
             FPoint ptX;
-            FPoint ptXx;
+            FPoint ptXx = null;
             bool bIntX = segRef.Intersect(member.LeftSegment, out ptX, false);
             // The second intersection is tried only when the first succeeds. When either misses,
             // nothing is added.
@@ -92,7 +92,7 @@ namespace Daldaren.Entity
             }
 
             FPoint ptX;
-            FPoint ptXx;
+            FPoint ptXx = null;
             bool bIntX = segRef.Intersect(lineSegL, out ptX, false);
             bool bIntXx = bIntX && segRef.Intersect(lineSegR, out ptXx, false);
 

@@ -206,7 +206,7 @@ namespace Daldaren.Entity
 
         // This picks the blocking reference point from the option. An unrecognised option value
         // yields 0.
-        private static float CalcBlockingDimensionHeight(WallAutoDimensionProperties dimProps, float top, float bottom)
+        private float CalcBlockingDimensionHeight(WallAutoDimensionProperties dimProps, float top, float bottom)
         {
             float result = 0f;
             switch (dimProps.AutodimBlockingToHeight)

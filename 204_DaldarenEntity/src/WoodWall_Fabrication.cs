@@ -798,7 +798,7 @@ namespace Daldaren.Entity
 
 					if (hasPitchBreak && (component is OpeningAssembly) == false)
 					{
-						this.UpdateAvailablePitchBreakFabricationRegions(pitchBreakRegions, component);
+						UpdateAvailablePitchBreakFabricationRegions(pitchBreakRegions, component);
 					}
 
 					CommonStuds commonStud = component as CommonStuds;

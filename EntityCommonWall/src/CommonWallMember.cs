@@ -169,6 +169,12 @@ namespace Daldaren.Entity
             return true;
         }
 
+        /// <summary>Moves the member's start (startEnd) or its end onto the line.</summary>
+        public bool ExtendToLine(LineEq intersectionLine, bool startEnd)
+        {
+            return ExtendToLine(intersectionLine, startEnd ? HitTestDetail.End.Beginning : HitTestDetail.End.End);
+        }
+
         /// <summary>A copy of the member, for the same parent.</summary>
         public abstract IEntity CreateCopy();
 

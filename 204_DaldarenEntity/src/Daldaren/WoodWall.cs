@@ -328,11 +328,11 @@ namespace Daldaren
         Point3DArray q = CommonWall.GetLocalSidePoints(planViewTransformer.Reverse(this.RightSegment), rakeSegments2, rakeSegments1, this.LevelHeight);
         Point3DArray source = planViewTransformer.Move(q);
         Polygon3D polygon3D1 = new Polygon3D(extended.Count, mask);
-        foreach (Point3D point3D in (CollectionBase) extended)
+        foreach (Point3D point3D in extended)
           polygon3D1.AddPoint(point3D);
         arrayList.Add((object) polygon3D1);
         Polygon3D polygon3D2 = new Polygon3D(source.Count, mask);
-        foreach (Point3D point3D in (CollectionBase) source)
+        foreach (Point3D point3D in source)
           polygon3D2.AddPoint(point3D);
         arrayList.Add((object) polygon3D2);
         int count = source.Count;

@@ -86,9 +86,9 @@ namespace Daldaren.ServiceInterfaces
         public Point3DArray Vertices => new Point3DArray(points);
 
         /// <summary>
-        /// The face's rank where faces are compared (part 195: top -8, bottom 7, sides 0).
+        /// The face's rank where faces are compared (part 195: top -8, bottom 7, sides 0; part 204's header and beam pocket faces carry their own, fractional, weights).
         /// </summary>
-        public int Weight { get; set; }
+        public float Weight { get; set; }
 
         /// <summary>
         /// The outline without its points that lie on a straight run between their neighbours

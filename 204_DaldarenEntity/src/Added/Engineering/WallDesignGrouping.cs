@@ -17,7 +17,7 @@ namespace Daldaren.Engineering
     /// its groupings out), with the solution their design came to. The wall draws each grouping's
     /// member outlines in its elevation, in the line of the grouping's design status.
     /// </summary>
-    public class WallDesignGrouping : IWallDesignGrouping
+    public class WallDesignGrouping : IWallDesignGroupingWithSolution
     {
         private readonly List<IModeledWallMember> members;
 

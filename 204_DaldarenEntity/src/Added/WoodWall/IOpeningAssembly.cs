@@ -8,7 +8,7 @@ namespace Daldaren.Entity
     /// extents, header and the openings that depend on it (those the wall's distributors read are
     /// the common wall's <c>IOpeningInformation</c>).
     /// </summary>
-    public interface IOpeningAssembly : IOpeningInformation, Daldaren.ServiceInterfaces.IEntity
+    public interface IOpeningAssembly : IOpeningInformation, Daldaren.ServiceInterfaces.IEntity, Daldaren.ServiceInterfaces.IEntityParent
     {
         IDisplayOpeningAssemblyProperties DisplayOpeningAssemblyProperties { get; }
 

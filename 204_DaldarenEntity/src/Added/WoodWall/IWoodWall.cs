@@ -13,7 +13,7 @@ namespace Daldaren.Entity
     /// its origin, regions and panel kind, nailing lines, and the automatic blocking, sheathing and
     /// cavity filler it keeps up to date.
     /// </summary>
-    public interface IWoodWall : IWall, IEntityContainer, IStructural
+    public interface IWoodWall : IWall, IEntityContainer, IStructural, ICommonWall
     {
         Point3D Origin { get; }
 

@@ -79,6 +79,15 @@ namespace Daldaren.ServiceInterfaces
 
         public List<PolygonN> RightEdgeNailingSupportPolygons { get; set; } = new List<PolygonN>();
 
+        /// <summary>
+        /// Whether the region has anything to nail: its polygon, and a support polygon (in its
+        /// field or at an edge) to take fastening (part 204 drops the regions that have none).
+        /// </summary>
+        public bool Any()
+        {
+            return RegionPolygon != null && AllSupportPolygons().Any(list => list.Count > 0);
+        }
+
         /// <summary>A polygon with an area: at least three corners, wider and taller than the tolerance.</summary>
         public static bool IsValidFastenerSupportPolygon(PolygonN polygon)
         {
