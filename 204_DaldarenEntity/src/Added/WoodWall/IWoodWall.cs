@@ -13,7 +13,7 @@ namespace Daldaren.Entity
     /// its origin, regions and panel kind, nailing lines, and the automatic blocking, sheathing and
     /// cavity filler it keeps up to date.
     /// </summary>
-    public partial interface IWoodWall : IWall, IEntityContainer, IStructural
+    public partial interface IWoodWall : IWall, IEntityContainer, IStructural, ICommonWall
     {
         Point3D Origin { get; }
 
@@ -76,6 +76,7 @@ namespace Daldaren.Entity
         bool IsCollinear(IWall otherWall, WallInputEnd end, out WallInputEnd otherEnd);
         bool IsCollinear(IWall otherWall, out WallInputEnd sharedEnd);
         bool IsCollinear(IWall otherWall);
+        bool IsCollinear(IWoodWall wall, out WallInputEnd thisEnd, out WallInputEnd wallEnd);
         float HeightAtLoc(bool atTop, int end, LineSeg locSeg);
         float HeightAtLoc(bool atTop, float locLeft, float locRight);
         bool SlopedAtLoc(bool atTop, int end, LineSeg locSeg);
