@@ -24,6 +24,7 @@ using System.Runtime.Serialization;
 
 namespace Daldaren.Entity
 {
+    using Configuration = LormeNix.Settings.Configuration;
     /// <summary>
     /// Holdown
     /// </summary>

@@ -23,6 +23,7 @@ using Daldaren.Woodwall.WoodPlugin.Localizable.Strings;
 using Daldaren.Entity;
 using IEntity = Daldaren.ServiceInterfaces.IEntity;
 using Strings = Daldaren.LocalizedStrings.Strings;
+using Stacking = Daldaren.ServiceInterfaces.Stacking;
 
 namespace Daldaren.Entity
 {

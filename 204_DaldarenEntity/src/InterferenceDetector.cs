@@ -7,6 +7,7 @@ using Daldaren.Geometry;
 using Daldaren.Utilities;
 using Daldaren.Defaults.Interfaces;
 using Region2DCollection = Daldaren.Woodwall.Utilities.Region2DCollection;
+using MemberType = Daldaren.Member.MemberType;
 using Daldaren.ServiceInterfaces.WallNotching;
 using Daldaren.Entity.Wall.Blocking;
 using Daldaren.Engineering;

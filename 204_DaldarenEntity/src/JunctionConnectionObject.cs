@@ -91,9 +91,9 @@ namespace Daldaren.Entity
         this.primarySide = buttedWall.IsPrimaryButtedBy(buttingWall);
 
         // Calculate the start and end of this junction in terms of the X-axis distance relative to the given wall.
-        LineEq lineToJoin = primarySide ? ((Daldaren.ServiceInterfaces.ISimpleWall)buttedWall).PrimaryLine : ((Daldaren.ServiceInterfaces.ISimpleWall)buttedWall).SecondaryLine;
-        FPoint pStart; lineToJoin.Intersect(((Daldaren.ServiceInterfaces.ISimpleWall)buttingWall).LeftLine, out pStart);
-        FPoint pEnd; lineToJoin.Intersect(((Daldaren.ServiceInterfaces.ISimpleWall)buttingWall).RightLine, out pEnd);
+        LineEq lineToJoin = primarySide ? ((Daldaren.Entity.ISimpleWall)buttedWall).PrimaryLine : ((Daldaren.Entity.ISimpleWall)buttedWall).SecondaryLine;
+        FPoint pStart; lineToJoin.Intersect(((Daldaren.Entity.ISimpleWall)buttingWall).LeftLine, out pStart);
+        FPoint pEnd; lineToJoin.Intersect(((Daldaren.Entity.ISimpleWall)buttingWall).RightLine, out pEnd);
         var ptTransformer = ((Daldaren.ServiceInterfaces.IElevationViewCommonWall)buttedWall).PlanViewTransformer;
         // The intersections are in plan coordinates; reversing the wall's plan transform turns
         // them into distances along the butted wall.

@@ -33,6 +33,7 @@ using Daldaren.Entity.Factory;
 using Daldaren.Shared.TrenchingOpenings;
 using Daldaren.Common.Settings;
 using LormeNix.Settings;
+using DisplayPropertiesBase = LormeNix.DisplayProperties.DisplayPropertiesBase;
 
 namespace Daldaren.Entity
 {

@@ -28,6 +28,7 @@ using Daldaren.ServiceInterfaces.StrategyPattern;
 
 namespace Daldaren.Entity
 {
+    using Configuration = LormeNix.Settings.Configuration;
     public partial class OpeningAssembly : WoodWallComponentEntity, IOpeningAssembly
     {
         #region Filler Nailer

@@ -24,6 +24,7 @@ using Daldaren.Woodwall.Utilities;
 
 namespace Daldaren.Entity
 {
+    using Configuration = LormeNix.Settings.Configuration;
     [Serializable]
     public class StripBracingComponent : WoodWallComponentEntity, IStripBracingComponent, IWallEntityLabel, IContainsMultipleLabels, IElevationLabelEntity, IMaterialLabelToken, IDistributableOnWoodWallBreak
     {

@@ -3,6 +3,7 @@ using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using System;
 using System.Collections.Generic;
+using IEntity = Daldaren.ServiceInterfaces.IEntity;
 
 namespace Daldaren.Entity
 {

@@ -18,6 +18,7 @@ using Lormenix.Design;
 
 namespace Daldaren.Entity
 {
+    using Configuration = LormeNix.Settings.Configuration;
     public static class WallDesignGroupingHelper
     {
         /// <summary>

@@ -26,6 +26,7 @@ using Daldaren.Woodwall.Utilities;
 
 namespace Daldaren.Entity
 {
+	using Configuration = LormeNix.Settings.Configuration;
 	internal partial class WoodWall : CommonWall, ICommonWallShared, IWoodWall, IWoodWallShared
 	{
 		/// <summary>

@@ -23,6 +23,7 @@ using Daldaren.Entity.SheetZones;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.ModeledWall.Interface;
 using Daldaren.Common.Utilities;
+using ObjectJustification = Daldaren.Shared.DisplayProperties.ObjectJustification;
 
 namespace Daldaren.Entity
 {

@@ -85,6 +85,7 @@ using Point3D = Daldaren.Geometry.Point3D;
 
 namespace Daldaren.Entity
 {
+	using Configuration = LormeNix.Settings.Configuration;
 	partial class WoodWall : CommonWall, IWoodWall, IInteractiveWoodWall
 	{
 		public void AddMetalTiePlatesToSplices(PlateRow plateRow)

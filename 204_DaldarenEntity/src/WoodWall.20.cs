@@ -38,6 +38,10 @@ using Daldaren.Woodwall.Utilities.AssemblyServices;
 using g3dWin32;
 using LormeNix.DisplayProperties;
 using LormeNix.EntityTypeInformation;
+using NonDesignMaterialSelection = Daldaren.Materials.NonDesignMaterialSelection;
+using DesignMaterialSelection = Daldaren.Materials.DesignMaterialSelection;
+using ApplicationModeSettings = LormeNix.Settings.ApplicationModeSettings;
+using StructureInputMode = LormeNix.Settings.StructureInputMode;
 
 namespace Daldaren.Entity
 {

@@ -32,6 +32,7 @@ using Urup.Drawing;
 using LormeNix.Settings;
 
 using Point = System.Drawing.Point;
+using MessageSettings = Daldaren.Shared.CommandStep.MessageSettings;
 
 namespace Daldaren.Entity
 {

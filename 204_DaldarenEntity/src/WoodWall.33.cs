@@ -43,9 +43,11 @@ using Daldaren.Utilities;
 using Daldaren.ServiceInterfaces.SearchAndView;
 using Daldaren.ServiceInterfaces.AddIn_Interfaces;
 using Daldaren.ServiceManager.PanelLifting;
+using ObjectJustification = Daldaren.Shared.DisplayProperties.ObjectJustification;
 
 namespace Daldaren.Entity
 {
+    using SheetSeam = EntityWoodWall.SheetSeam;
     internal partial class WoodWall : CommonWall, ISelectableWithOthers, IWoodWall, ISimpleWall, IMergeableWall, IStackableWallPanel, IDragDropMove, IAutoDimensionable, IOptionableEntityHighlight, IWallGlobalStudReference, IProvideProductionNote, IWallPlanCheckerEntity, ILinkToEntity, ICanProvideCuttingList, IPanelMaterialEntity, IRebuildWall, IAttachToLayer, IToolWindowDisplay, IComplexStructuralMaterial, IAutomationTraceOutputEntity, IReviewable, IModelDataProvider, IValidBOMLicensing, IBeamPocketLocation, IElevationViewDisplayer, IModelDataComplexProvider, IModelDataSelectionProvider, IWoodWallShared, IProvideAdditionalBuildingEnvelopeSurfaces, IExposesWeight, IPanelLifting, IExposesEngineeredConstruct, IProvideNailingRegionComponents, IInteractiveWoodWall, IAutomationXmlWallOutput, IDrawOrthogonalConnections
     {
 

@@ -15,6 +15,7 @@ using Daldaren.Shared.Interfaces;
 using Daldaren.Utilities;
 using Daldaren.Woodwall.Utilities;
 using Daldaren.Materials;
+using ObjectJustification = Daldaren.Shared.DisplayProperties.ObjectJustification;
 
 namespace Daldaren.Entity
 {

@@ -59,6 +59,7 @@ using Daldaren.Shared.DisplayProperties.Wall.Blocking;
 using Daldaren.Woodwall.Utilities;
 
 using DaldarenAutomationTrace;
+using Stacking = Daldaren.ServiceInterfaces.Stacking;
 
 namespace Daldaren.Entity
 {

@@ -18,6 +18,7 @@ using Daldaren.Woodwall.Utilities;
 
 namespace Daldaren.Entity
 {
+    using Configuration = LormeNix.Settings.Configuration;
     /// <summary>
     /// class <c> WoodWall </c> is designed to handle all of sections of the code in which there are variables, properties, or methods that belong to the following categories:
     /// 1. Data

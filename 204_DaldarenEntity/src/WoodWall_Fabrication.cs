@@ -28,6 +28,7 @@ using EntityWoodWall.Interfaces;
 
 namespace Daldaren.Entity
 {
+	using Configuration = LormeNix.Settings.Configuration;
 	internal partial class WoodWall
 	{
 		#region Fabrication

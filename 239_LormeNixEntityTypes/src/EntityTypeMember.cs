@@ -403,5 +403,19 @@ namespace LormeNix.EntityTypes
         Sider,
         // Part 004: the outlooker truss's member, in its design material list.
         InfillOutlooker,
+        // Part 204's wall member kinds that its nailing regions read from a framing model's pieces
+        // (its one file named them LormeNix.EntityType.BusinessEntities.MemberType; it reads these).
+        Trimmer,
+        Cripple,
+        MultiCripple,
+        SlabLedgerCripple,
+        WBCShearPanelCripple,
+        WBCShearPanelMultiCripple,
+        CementBoardInset,
+        AluminumWindowReinforcement,
+        SteelFinishReinforcement,
+        FinishReinforcement,
+        BasePlate,
+        Blocking,
     }
 }

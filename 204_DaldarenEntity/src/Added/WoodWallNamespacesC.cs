@@ -5,7 +5,6 @@ namespace Daldaren.Design { internal static class NamespaceMarker { } }
 namespace Daldaren.Entity.MemberProblem { internal static class NamespaceMarker { } }
 namespace Daldaren.Fabrication { internal static class NamespaceMarker { } }
 namespace Daldaren.Fabrication.Interfaces { internal static class NamespaceMarker { } }
-namespace Daldaren.MaterialType.BusinessEntities { internal static class NamespaceMarker { } }
 namespace Daldaren.MemberProblem { internal static class NamespaceMarker { } }
 namespace Daldaren.Properties { internal static class NamespaceMarker { } }
 namespace Daldaren.Properties.AutoSheetProperties { internal static class NamespaceMarker { } }

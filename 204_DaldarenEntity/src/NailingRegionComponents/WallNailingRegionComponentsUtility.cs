@@ -1219,7 +1219,7 @@ namespace Daldaren.Entity.NailingRegionComponents
                 {
                     return true;
                 }
-                if (woodWallMember is LormeNix.FabricatedItems.IMemberPiece memberPiece && memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.Trimmer)
+                if (woodWallMember is LormeNix.FabricatedItems.IMemberPiece memberPiece && memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.Trimmer)
                 {
                     return true;
                 }
@@ -1235,15 +1235,15 @@ namespace Daldaren.Entity.NailingRegionComponents
         {
             if (IsValidForNailing(woodWallMember) && woodWallMember is LormeNix.FabricatedItems.IMemberPiece memberPiece)
             {
-                return memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.Cripple || memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.MultiCripple
-                     || memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.SlabLedgerCripple
-                     || memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.WBCShearPanelCripple
-                     || memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.WBCShearPanelMultiCripple
-                     || memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.CementBoardInset
-                     || memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.AluminumWindowReinforcement
-                     || memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.SteelFinishReinforcement
-                     || memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.FinishReinforcement
-                     || memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.Header;
+                return memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.Cripple || memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.MultiCripple
+                     || memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.SlabLedgerCripple
+                     || memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.WBCShearPanelCripple
+                     || memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.WBCShearPanelMultiCripple
+                     || memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.CementBoardInset
+                     || memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.AluminumWindowReinforcement
+                     || memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.SteelFinishReinforcement
+                     || memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.FinishReinforcement
+                     || memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.Header;
             }
             return false;
         }
@@ -1252,7 +1252,7 @@ namespace Daldaren.Entity.NailingRegionComponents
         {
             if (IsValidForNailing(woodWallMember) && woodWallMember is LormeNix.FabricatedItems.IMemberPiece memberPiece)
             {
-                return memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.BasePlate;
+                return memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.BasePlate;
             }
             return false;
         }
@@ -1261,7 +1261,7 @@ namespace Daldaren.Entity.NailingRegionComponents
         {
             if (IsValidForNailing(woodWallMember) && woodWallMember is LormeNix.FabricatedItems.IMemberPiece memberPiece)
             {
-                return memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.TopPlate;
+                return memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.TopPlate;
             }
             return false;
         }
@@ -1270,7 +1270,7 @@ namespace Daldaren.Entity.NailingRegionComponents
         {
             if (IsValidForNailing(woodWallMember) && woodWallMember is LormeNix.FabricatedItems.IMemberPiece memberPiece)
             {
-                return memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.VeryBottomPlate;
+                return memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.VeryBottomPlate;
             }
             return false;
         }
@@ -1279,7 +1279,7 @@ namespace Daldaren.Entity.NailingRegionComponents
         {
             if (IsValidForNailing(woodWallMember) && woodWallMember is LormeNix.FabricatedItems.IMemberPiece memberPiece)
             {
-                return memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.VeryTopPlate;
+                return memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.VeryTopPlate;
             }
             return false;
         }
@@ -1318,7 +1318,7 @@ namespace Daldaren.Entity.NailingRegionComponents
         {
             if (IsValidForNailing(woodWallMember))
             {
-                return woodWallMember is LormeNix.FabricatedItems.IMemberPiece memberPiece && memberPiece.EntityMemberType == LormeNix.EntityType.BusinessEntities.MemberType.Blocking;
+                return woodWallMember is LormeNix.FabricatedItems.IMemberPiece memberPiece && memberPiece.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.Blocking;
             }
             return false;
         }

@@ -10,7 +10,6 @@ using Daldaren.Material.BusinessInterfaces;
 using Daldaren.Materials;
 using Daldaren.Materials.API;
 using Daldaren.Materials.Enums;
-using Daldaren.MaterialType.BusinessEntities;
 using Daldaren.ModeledWall.Interfaces;
 using Daldaren.ModeledTruss.Interface;
 using Daldaren.ModeledWall.Comparer;

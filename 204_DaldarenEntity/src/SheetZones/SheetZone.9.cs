@@ -16,6 +16,7 @@ using LormeNix.Settings;
 
 namespace Daldaren.Entity.SheetZones
 {
+    using Configuration = LormeNix.Settings.Configuration;
     /// <summary>
     /// The wood wall sheet zone component renders a polygon based area to a wall entity that is
     /// similar to the existing sheathing creation in prior releases of the software.

@@ -238,6 +238,26 @@ namespace LormeNix.Settings
     // A macro test's configuration (part 332) when it names none: no bit is left, and nothing
     // checks it, so it is no configuration of the suite.
     SqlServer = None,
+    // The wall features the wood wall entities (part 204) ask for: the wall model, the common wall
+    // and the wall design, all of the Daldaren program (no bit is left, so they read its bit).
+    Wall = Daldaren,
+    CommonWallSupported = Daldaren,
+    wallCombination = Daldaren,
+    // The other programs and editions part 204 names (the trim and panel programs, the space
+    // planner, the roof-and-floor and estimating editions, the automation interface, the new wood
+    // wall program, ...): no bit is left and none is a configuration of the suite, so each check
+    // of one of them answers as outside it.
+    Trim = None,
+    Panel = None,
+    PanelPro = None,
+    SpacePlanner = None,
+    WallExpress = None,
+    RoofAndFloor = None,
+    WoodWallNew = None,
+    Estimating = None,
+    DordatixCascadeMaterials = None,
+    AutomationInterface = None,
+    BuildingForTruss = None,
   }
 
     /// <summary>

@@ -58,7 +58,8 @@ namespace Daldaren.Shared.DisplayProperties
 
         public AngledPlateCutting PlateEndCutting { get; set; }
 
-        public bool SplicedPlateCutOnRakedWall { get; set; }
+        /// <summary>How a spliced plate is cut where it runs along a raked wall.</summary>
+        public SplicedPlateCutType SplicedPlateCutOnRakedWall { get; set; }
 
         public NonDesignMaterialSelection JunctionAdjustMemberMaterialPicker { get; set; }
 

@@ -140,7 +140,8 @@ namespace Daldaren.Shared.DisplayProperties
 
         public bool AutodimBlockingHeight { get; set; }
 
-        public bool AutodimBlockingToHeight { get; set; }
+        /// <summary>Where along its block a blocking row's height is dimensioned to.</summary>
+        public TopCenterOrBottom AutodimBlockingToHeight { get; set; }
 
         public bool AutodimBracing { get; set; }
 

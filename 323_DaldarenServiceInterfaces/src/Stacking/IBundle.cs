@@ -322,6 +322,14 @@ namespace Daldaren.ServiceInterfaces.Stacking
         [SlaveLineIDs(typeof(StackingLineID), new string[] { "BundleLabel", "BundleBoundary" })]
         [SlaveLineIDs(typeof(FamilyType), "Wall", typeof(PortalLineID), new string[] { "StackedPortal", "StackedPortalLabel" })]
         [SlaveLineIDs(typeof(FamilyType), "Wall", typeof(WallOpeningLineID), new string[] { "StackedOpening", "StackedOpeningLabel" })]        
-        Bundle3D = 0x1000
+        Bundle3D = 0x1000,
+        // Part 204: the panel of the active bundle, a wall's stacking line (a stacked wall) and
+        // a wall not stacked in any bundle (a free wall).
+        [NoSwitch]
+        ActiveBundlePanel = 0x2000,
+        [NoSwitch]
+        StackingLine = 0x4000,
+        [NoSwitch]
+        FreeWall = 0x8000
     }
 }

@@ -51,7 +51,10 @@ namespace Daldaren.ServiceInterfaces
         NonModeledSolid,
         // Part 004: a plain outlooker (a support of the roof's edge), and an outlooker truss.
         Support,
-        OutLooker
+        OutLooker,
+        // Part 197's holdowns (connectors) and part 204's sheet zones (sheathing).
+        Connector,
+        Sheathing
     }
 
     /// <summary>
@@ -68,7 +71,10 @@ namespace Daldaren.ServiceInterfaces
         RoofJoist,
         // Part 004: the plain outlookers' list, and the outlooker trusses'.
         Outlooker,
-        OutlookerMaterial
+        OutlookerMaterial,
+        // Part 197's holdowns and part 204's sheet zones.
+        HoldDown,
+        SheetZone
     }
 
     /// <summary>

@@ -41,7 +41,12 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         Center,
         Custom,
         // Part 088's framing sets: the justification left as the member has it.
-        NoChange
+        NoChange,
+        // Part 204's names: a critical stud placed by its centre (LocationAtCenter) or from the
+        // start of its plies (BeginningOfListedItems), a sheet seam left where it is.
+        LocationAtCenter = Center,
+        BeginningOfListedItems = Left,
+        DoNotModify_LeaveWhereIsAndDoNotAdjust = NoChange
     }
 
     /// <summary>

@@ -14,6 +14,7 @@ using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.ServiceInterfaces.WallNotching
 {
+	using Configuration = LormeNix.Settings.Configuration;
 	/// <summary>
 	/// Finds the notches, trenches, let-ins and rebates for wall members. A cut is kept only for
 	/// the member it belongs to.

@@ -13,6 +13,7 @@ using Region2D = Daldaren.Woodwall.Utilities.Region2D;
 
 namespace Daldaren.Shared.DisplayProperties
 {
+    using Configuration = LormeNix.Settings.Configuration;
     // this is purely a helper class - it is not persistable in its own right...
     // it is a transient object created by the interference resolver just to
     // provide an approach to resolving a particular interference occurrence

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Daldaren.Entity;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
+using Stacking = Daldaren.ServiceInterfaces.Stacking;
 
 namespace Daldaren.Woodwall.Utilities
 {
