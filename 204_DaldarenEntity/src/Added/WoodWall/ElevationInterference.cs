@@ -23,7 +23,7 @@ namespace Daldaren.Entity
     /// a rule says otherwise).
     /// </summary>
     [Serializable]
-    public class ElevationInterferenceOccurrence : EntityBase
+    public class ElevationInterferenceOccurrence : EntityBase, IInterferenceOccurrence
     {
         public ElevationInterferenceOccurrence(IEntity entity1, IEntity entity2, PolygonN region, float depth)
             : this(entity1, entity2, region, depth, InterferenceType.ActualInterference)

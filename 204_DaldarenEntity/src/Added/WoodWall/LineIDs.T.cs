@@ -27,13 +27,6 @@ namespace Daldaren.Entity
 
 namespace Daldaren.Entity
 {
-    /// <summary>The marker drawn at a wall truss detail's place in the truss elevation.</summary>
-    [System.Flags]
-    public enum TrussElevationLineIdExt
-    {
-        Special = 1
-    }
-
     /// <summary>The outline of a subassembly template's rough opening.</summary>
     [System.Flags]
     public enum SubassemblyRoughOpeningID

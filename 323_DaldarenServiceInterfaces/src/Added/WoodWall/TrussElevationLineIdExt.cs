@@ -1,0 +1,12 @@
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// More lines of a truss's elevation: the marker drawn at a wall truss detail's place (part
+    /// 204's wall truss detail). Part 215's truss design drawing names more of them.
+    /// </summary>
+    [System.Flags]
+    public enum TrussElevationLineIdExt
+    {
+        Special = 1
+    }
+}
