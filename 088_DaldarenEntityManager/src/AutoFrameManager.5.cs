@@ -615,11 +615,11 @@ namespace Daldaren.EntityManager
                         // other's, and then the length along the truss must overlap too. Trusses
                         // that sit side by side, or end to end with no shared length, are not
                         // counted as overlapping.
-                        if (line1.Overlap(line2, overlapTolerance, ref overlapseg, 0.0025f) && overlapseg.Length() > Units.ToleranceDistance)
+                        if (line1.Overlap(line2, overlapTolerance, out overlapseg, 0.0025f) && overlapseg.Length() > Units.ToleranceDistance)
                         {
                             var line3 = side1;
                             var line4 = new LineEq(line3).Project(tcl);
-                            if (line3.Overlap(line4, overlapTolerance, ref overlapseg, 0.0025f))
+                            if (line3.Overlap(line4, overlapTolerance, out overlapseg, 0.0025f))
                             {
                                 overlapping = overlapseg.Length() > Units.ToleranceDistance;
                             }

@@ -353,13 +353,13 @@ namespace Daldaren.EntityManager
                                                 // reference edge replaces that support. The block is
                                                 // then trimmed at that end (true means the start).
                                                 // Only one end is changed for each truss.
-                                                if (blk.StartEndSupport != null && lineEq3d.Intersect(blk.StartEndSupport.ReferenceEdge, ref intersectPoint))
+                                                if (blk.StartEndSupport != null && lineEq3d.Intersect(blk.StartEndSupport.ReferenceEdge, out intersectPoint))
                                                 {
                                                     blk.StartEndSupport = tr;
                                                     manAcc.TrimAccessoryToPlane(blk, vertPlane, true);
                                                     isTrimmed = true;
                                                 }
-                                                else if (blk.EndEndSupport != null && lineEq3d.Intersect(blk.EndEndSupport.ReferenceEdge, ref intersectPoint))
+                                                else if (blk.EndEndSupport != null && lineEq3d.Intersect(blk.EndEndSupport.ReferenceEdge, out intersectPoint))
                                                 {
                                                     blk.EndEndSupport = tr;
                                                     manAcc.TrimAccessoryToPlane(blk, vertPlane, false);

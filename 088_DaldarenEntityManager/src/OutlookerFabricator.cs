@@ -40,7 +40,7 @@ namespace Daldaren.EntityManager
         /// <summary>
         /// This method will cause the outlooker members to be fabricated.
         /// </summary>
-        public bool Fabricate(bool suppressMessage, bool typeChanged)
+        public bool Fabricate(bool suppressMessage, bool typeChanged = false)
         {
             // Starts out equal to suppressMessage, so a suppressed call still returns true.
             bool showMessage = suppressMessage;
@@ -1548,7 +1548,7 @@ namespace Daldaren.EntityManager
                             if (outlookerSet.OverhangSeg.Intersect(batten.RefSegment, ref refPt, false))
                             {
                                 LineSeg edge1 = null, edge2 = null;
-                                batten.CreateEdgeLineSegments(battenWidth, ref edge1, ref edge2);
+                                batten.CreateEdgeLineSegments(battenWidth, out edge1, out edge2);
                                 // The member line runs midway between the batten's two edges.
                                 LineEq battenLine = new LineEq(new LineSeg(new FPoint((edge1[0].X + edge2[0].X) / 2.0f, (edge1[0].Y + edge2[0].Y) / 2.0f),
                                     new FPoint((edge1[1].X + edge2[1].X) / 2.0f, (edge1[1].Y + edge2[1].Y) / 2.0f)));
@@ -1980,7 +1980,7 @@ namespace Daldaren.EntityManager
             {
                 // Any single overlapping edge is enough; the whole candidate segment is returned
                 // unchanged, not the overlap.
-                if (blockingLine.Project(segment).Overlap(possibleRetSeg, Units.ToleranceDistance, ref resultSeg, 0.0025f))
+                if (blockingLine.Project(segment).Overlap(possibleRetSeg, Units.ToleranceDistance, out resultSeg, 0.0025f))
                 {
                     retSeg = possibleRetSeg;
                     break;

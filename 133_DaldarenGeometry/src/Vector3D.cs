@@ -134,9 +134,10 @@ namespace Daldaren.Geometry
         }
 
         /// <summary>
-        /// Lengthens the vector by the distance, keeping its direction.
+        /// Lengthens the vector by the distance, keeping its direction; the vector is changed in place and
+        /// returned for chaining (part 088 takes the result), as LineSeg3D.Extend does.
         /// </summary>
-        public void Extend(float dist)
+        public Vector3D Extend(float dist)
         {
             float length = Length();
             if (length > 0)
@@ -146,6 +147,7 @@ namespace Daldaren.Geometry
                 fB *= scale;
                 fC *= scale;
             }
+            return this;
         }
 
         /// <summary>

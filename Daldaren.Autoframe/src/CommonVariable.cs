@@ -95,6 +95,26 @@ namespace Daldaren.Autoframe
         {
             return base.Find(v => v.Properties.ID == id);
         }
+
+        /// <summary>
+        /// Part 088 reads the variables as a CollectionBase (as the collection was where it was written):
+        /// a read view of them as they are at the cast.
+        /// </summary>
+        public static explicit operator System.Collections.CollectionBase(CommonVariableCollection variables)
+        {
+            return variables == null ? null : new VariableView(variables);
+        }
+
+        private sealed class VariableView : System.Collections.CollectionBase
+        {
+            public VariableView(IEnumerable<CommonVariable> variables)
+            {
+                foreach (CommonVariable variable in variables)
+                {
+                    List.Add(variable);
+                }
+            }
+        }
     }
 
     /// <summary>

@@ -157,7 +157,7 @@ namespace Daldaren.ServiceInterfaces.Accessory
     /// <summary>
     /// An entity that holds a roof's accessories (outlookers, blocking).
     /// </summary>
-    public interface IRoofAccessoryContainerEntity
+    public interface IRoofAccessoryContainerEntity : IEntity
     {
         IRoofAccessoryContainerProperties Properties { get; set; }
     }

@@ -233,6 +233,15 @@ namespace Daldaren.ServiceInterfaces
             EntityManager = entityManager;
         }
 
+        /// <summary>
+        /// A command of the given number, run in the given job with no manager behind it (part 088's
+        /// cantilevered gable and outlooker set inputs are started so).
+        /// </summary>
+        protected BaseCommand(int commandID, IJobPortalEx jobPortal)
+            : this(commandID, jobPortal, null)
+        {
+        }
+
         public int CommandID { get; }
 
         public IJobPortalEx JobPortal { get; }

@@ -47,8 +47,13 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A roof truss of the model (in this namespace, which every file that names it imports).
     /// </summary>
-    public interface IRoofTruss : Truss.IRoofTrussBase, IBackspanSupport, Truss.IAllowSelectionInDropBeamTool
+    public interface IRoofTruss : IEntity, IAllowGableEndBracing, Truss.IRoofTrussBase, IBackspanSupport, Truss.IAllowSelectionInDropBeamTool
     {
+        /// <summary>
+        /// The level that holds the truss (the entity's, which the back span support names too).
+        /// </summary>
+        new BribeLio ContainingLevel { get; }
+
         /// <summary>
         /// The edge the truss is laid out from.
         /// </summary>
@@ -174,6 +179,12 @@ namespace Daldaren.ServiceInterfaces.Truss
     public interface ITrussPlane
     {
         Plane3D Plane();
+
+        /// <summary>
+        /// The plane's equation: the roof plane entity's as it is now when asked to follow it, else the
+        /// one the chord plane was made with.
+        /// </summary>
+        Plane3D Plane(bool followContainedPlane);
 
         LineSeg3D ChordSegment { get; }
 
