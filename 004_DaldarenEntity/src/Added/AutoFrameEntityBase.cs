@@ -69,6 +69,14 @@ namespace Daldaren.Entity
         public abstract void CalculateHandlePoint();
 
         /// <summary>
+        /// Places the handle (part 088's fabricators' name for <see cref="CalculateHandlePoint"/>).
+        /// </summary>
+        public void CalculateHandleLocation()
+        {
+            CalculateHandlePoint();
+        }
+
+        /// <summary>
         /// The kind of the label's settings and the name of the kind on a label.
         /// </summary>
         public abstract Type LabelSettingsType { get; }

@@ -55,6 +55,14 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The grid of the set's settings (a copy of them, as the manager shows them).
+        /// </summary>
+        public DisplayOutlookerFramingProperties GetDisplayProperties()
+        {
+            return new DisplayOutlookerFramingProperties(properties);
+        }
+
+        /// <summary>
         /// The support the outlookers' back spans bear on (part 088 finds it anew when asked to).
         /// </summary>
         public IBackspanSupport BackspanSupport
@@ -310,7 +318,29 @@ namespace Daldaren.Entity
         /// </summary>
         public LineEq HeelLine(List<IBackspanSupport> supports)
         {
-            LineEq start = StartLine;
+            return HeelLineAt(StartLine, endSeg, supports);
+        }
+
+        /// <summary>
+        /// The heel line at the start line (part 088's name for <see cref="HeelLine"/>).
+        /// </summary>
+        public LineEq HeelReferenceLine(List<IBackspanSupport> supports)
+        {
+            return HeelLine(supports);
+        }
+
+        /// <summary>
+        /// The line the infill ends at: the heel line at the end line, parallel to it through the point of
+        /// the supports nearest to it; without supports that carry a plan outline, the end line moved in by
+        /// the plane's eave overhang.
+        /// </summary>
+        public LineEq InfillEndLine(List<IBackspanSupport> supports)
+        {
+            return HeelLineAt(EndLine, startSeg, supports);
+        }
+
+        private LineEq HeelLineAt(LineEq start, LineSeg otherSeg, List<IBackspanSupport> supports)
+        {
             FPoint heel = null;
             float best = float.MaxValue;
             IEnumerable<IBackspanSupport> all = supports ?? new List<IBackspanSupport>();
@@ -336,8 +366,8 @@ namespace Daldaren.Entity
             IPlane plane = Plane;
             float overhang = plane != null ? plane.Properties.Overhang : 0f;
             LineEq moved = start.ParallelDis(overhang);
-            // ParallelDis moves to the normal's side: keep the side of the set's end line.
-            FPoint endPt = new LineEq(endSeg).Intersect(OverhangLine);
+            // ParallelDis moves to the normal's side: keep the side of the set's other line.
+            FPoint endPt = new LineEq(otherSeg).Intersect(OverhangLine);
             if (endPt != null && moved.Distance(endPt) > start.Distance(endPt))
                 moved = start.ParallelDis(-overhang);
             return moved;

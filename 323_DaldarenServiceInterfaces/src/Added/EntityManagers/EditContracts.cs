@@ -353,6 +353,13 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public partial interface IWorklineManager
     {
+        /// <summary>
+        /// Makes a framing set's work line along the line at the height, and its work point at the
+        /// point (part 088's template work lines and points); the entity made.
+        /// </summary>
+        IEntity CreateFramingSetWorkLine(Daldaren.Geometry.LineSeg line, float height);
+
+        IEntity CreateFramingSetWorkPoint(Daldaren.Geometry.FPoint point);
     }
 
     /// <summary>
@@ -360,6 +367,10 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IWorklineSimple
     {
+        /// <summary>
+        /// The work line in 3D.
+        /// </summary>
+        Daldaren.Geometry.LineSeg3D WorklineLineSeg3D { get; }
     }
 
     /// <summary>
