@@ -5754,3 +5754,24 @@ namespace Prism.Services.Dialogs
     {
     }
 }
+
+namespace LormeNix.AuditTracking
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.SecurityLogic
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace ProjectManagementUI.MessageHandlers
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

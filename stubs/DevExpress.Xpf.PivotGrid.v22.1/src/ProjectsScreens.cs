@@ -105,4 +105,12 @@ namespace DevExpress.Xpf.PivotGrid
             grid.RaiseEvent(new RoutedEventArgs(DataSourceChangedEvent, grid));
         }
     }
+
+    /// <summary>
+    /// The records behind a pivot grid cell (PivotGridControl.CreateDrillDownDataSource), with
+    /// which the pricing details table reads and edits the cell's values.
+    /// </summary>
+    public class PivotDrillDownDataSource
+    {
+    }
 }

@@ -1,0 +1,10 @@
+namespace LormeNix.ProjectManagement.BusinessManagers.Financials
+{
+    /// <summary>
+    /// Makes the pricing engines (<see cref="IPricingEngine"/>) with which transactions are
+    /// priced; the projects shell (part 182) registers one factory for the shell.
+    /// </summary>
+    public interface IPricingEngineFactory
+    {
+    }
+}
