@@ -5775,3 +5775,80 @@ namespace ProjectManagementUI.MessageHandlers
     {
     }
 }
+
+namespace LormeNix.Projects.UI.Interfaces
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Main
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Security
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Settings
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Utilities
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.SortEngine
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Controls.Structures
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Shell.Financials
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.Utilities
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.IO
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.Core
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

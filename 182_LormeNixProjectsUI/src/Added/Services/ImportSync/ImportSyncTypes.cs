@@ -1,0 +1,57 @@
+using LormeNix.Integration.FramingModel;
+
+namespace LormeNix.Projects.UI.Services.ImportSync
+{
+    /// <summary>
+    /// Creates and updates the component items of a structure from the model's trusses and wall
+    /// panels (the truss importer and the item container populator use it).
+    /// </summary>
+    public interface IComponentItemCreatorUpdater
+    {
+    }
+
+    /// <summary>
+    /// Sets the calculated fields of imported component items (the wall fields).
+    /// </summary>
+    public interface IComponentItemFieldSetter
+    {
+    }
+
+    /// <summary>
+    /// The imports of one kind of model item (trusses, sheathing) into a structure, with the
+    /// branch of items they update.
+    /// </summary>
+    public class ModelItemImporter<T> where T : IModelEntityItem
+    {
+    }
+
+    /// <summary>
+    /// The items that a model item turns into (its pieces and materials) before they are added
+    /// to the structure.
+    /// </summary>
+    public class ItemContainer
+    {
+    }
+
+    /// <summary>
+    /// The item container of a model item with its members and fasteners in detail.
+    /// </summary>
+    public class DetailedItemContainer : ItemContainer
+    {
+    }
+
+    /// <summary>
+    /// A panel of a project that a mass import fills (its materials are imported onto it).
+    /// </summary>
+    public class ProjectPanel
+    {
+    }
+
+    /// <summary>
+    /// Works out the model's dynamic properties (the model search values stored with the
+    /// structure), keeping each value once it is worked out.
+    /// </summary>
+    public class CachingDynamicPropertyCalculator
+    {
+    }
+}
