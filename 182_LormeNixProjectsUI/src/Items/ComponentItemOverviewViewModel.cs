@@ -201,7 +201,7 @@ namespace LormeNix.Projects.UI.Items
 
         public ICommand RefreshUserDefinedValuesCommand => _refreshUserDefinedValuesCommand;
 
-        public ObservableCollection<UserDefinedValues.UserDefinedValueWrapper> UserDefinedValueWrappers => _userDefinedValuesHelper.UserDefinedValueWrappers;
+        public ObservableCollection<Shared.UserDefinedValues.UserDefinedValueWrapper> UserDefinedValueWrappers => _userDefinedValuesHelper.UserDefinedValueWrappers;
 
         public string ItemNote
         {

@@ -33,7 +33,7 @@ namespace LormeNix.Projects.UI.Shared
         /// consumers only see Price or the field as given.
         /// </summary>
         public PricingDetailsTableValueChange(OrderTransaction orderTransaction, HashSet<Guid> structureIds, HashSet<Guid> itemIds, ProjectManagement.BusinessManagers.Financials.Shared.PricingFields fieldChanged,
-            string auditProperty, decimal modifiedValue, PricingCostModel pricingModel, double nominalVolume, double linealLength, double area, decimal workUnitAmount, PricingDetailsTableMode viewMode, GeneralCostingPricingConfiguration.IQuantifiable quantifiable, IPricingEngine pricingEngine)
+            string auditProperty, decimal modifiedValue, PricingCostModel pricingModel, double nominalVolume, double linealLength, double area, decimal workUnitAmount, PricingDetailsTableMode viewMode, ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.IQuantifiable quantifiable, IPricingEngine pricingEngine)
         {
             this._structureIds = structureIds;
             this._itemIds = itemIds;

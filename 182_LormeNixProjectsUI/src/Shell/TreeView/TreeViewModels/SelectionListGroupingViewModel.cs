@@ -6,7 +6,7 @@ using LormeNix.Projects.UI.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GroupingViewModel = LormeNix.Common.UI.ViewModel.GroupingViewModel;
+using GroupingViewModel = LormeNix.Projects.UI.Shell.TreeView.TreeViewModels.GroupingViewModel;
 using LormeNix.Projects.UI.Properties;
 using LormeNix.Projects.UI.Resources;
 using LormeNix.Common.UI.ViewModel;
