@@ -16,6 +16,19 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         /// 
         /// Customer did not accept the Structure Pricing.
         /// 
-        Lost = 2
+        Lost = 2,
+        /// 
+        /// The structure goes along with the order (no win/loss was asked: the order's type differs
+        /// from the transaction's).
+        /// 
+        Structure = 3,
+        /// 
+        /// The win/loss dialog's name for a structure not yet decided (as None).
+        /// 
+        Undecided = None,
+        /// 
+        /// The win/loss dialog's name for a structure the customer accepted (as Won).
+        /// 
+        PositiveWin = Won
     }
 }
