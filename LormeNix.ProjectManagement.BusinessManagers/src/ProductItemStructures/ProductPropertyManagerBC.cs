@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.ProjectManagement.DataAccess.ProductItemStructures;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
 {
@@ -11,6 +13,14 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
         protected override bool Realize(ProductProperty entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// The stored product properties of the structure (part 117's DAC).
+        /// </summary>
+        public List<ProductProperty> GetProductPropertiesByStructureId(long structureId)
+        {
+            return ((ProductPropertyDAC)DAC).GetProductPropertyByStructureId(structureId);
         }
     }
 }
