@@ -9,7 +9,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// fabrication); its template and door swing settings come with their types.
     /// </summary>
     [Serializable]
-    public class RoughOpeningProperties : LormeNix.DisplayProperties.PropertiesBase
+    public partial class RoughOpeningProperties : LormeNix.DisplayProperties.PropertiesBase
     {
         /// <summary>What the opening is for; the names are read by Enum.GetName.</summary>
         public enum OpeningType
@@ -18,7 +18,16 @@ namespace Daldaren.Shared.DisplayProperties
             Door,
             Window,
             Combination,
-            NoRoughOpening
+            NoRoughOpening,
+            // Part 204's kinds: a regular (plain, not combination) opening, an angled, an arched, a
+            // framed and a PRO opening.
+            Regular,
+            Angled,
+            Arched,
+            Framed,
+            PRO,
+            // Part 204's name for the rough opening that is reported as a window.
+            RoughOpeningType = Window
         }
 
         /// <summary>
@@ -67,6 +76,7 @@ namespace Daldaren.Shared.DisplayProperties
             SheetThroughOpening = source.SheetThroughOpening;
             RoutOpening = source.RoutOpening;
             TemporarySheetingNailer = source.TemporarySheetingNailer;
+            CopyOpeningFrom(source);
         }
 
         public OpeningType Type { get; set; }

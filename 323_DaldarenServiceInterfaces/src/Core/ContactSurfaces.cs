@@ -31,13 +31,43 @@ namespace Daldaren.ServiceInterfaces
         LF,
         RF,
         // Part 006: the top of a member, where a planar contact bears on it.
-        PlanarTopOfMember = Top
+        PlanarTopOfMember = Top,
+        // Part 204's faces: a wall's interior and exterior faces, both ends, both faces, a face
+        // running straight up and down, no face, a header's cantilever, the extended bottom and top
+        // of a header or beam pocket, and the bottom and middle of a common wall.
+        Interior,
+        Exterior,
+        Ends,
+        Both,
+        StraightUpAndDown,
+        SurfaceFalse,
+        Cantilever,
+        Extended_Bottom,
+        Extended_Top,
+        CommonWallBottom,
+        CommonWallMiddle,
+        // Part 204's other names for the faces above.
+        TOP_FACE = Top,
+        TopFace = Top,
+        BOTTOM_FACE = Bottom,
+        BottomFace = Bottom,
+        BottomSide = Bottom,
+        Underside = Bottom,
+        Belly = Bottom,
+        LeftFace = Left,
+        RightFace = Right,
+        FrontFace = Front,
+        SIDE_FACE = Side,
+        INNER_FACE = Interior,
+        Inside = Interior,
+        OUTER_FACE = Exterior,
+        Outside = Exterior
     }
 
     /// <summary>
     /// One flat face of a structural: its corner points in order, and which face it is.
     /// </summary>
-    public class ContactSurface
+    public partial class ContactSurface
     {
         private readonly Point3D[] points;
 
@@ -48,6 +78,14 @@ namespace Daldaren.ServiceInterfaces
         }
 
         public ContactSurface(ContactFaceType face, Point3DArray points) : this(face, points.ToArray())
+        {
+        }
+
+        /// <summary>
+        /// A face through the points whose kind the caller sets afterwards if at all: part 204's
+        /// sheathing and wall faces, which stand upright, so a side until then.
+        /// </summary>
+        public ContactSurface(Point3DArray points) : this(ContactFaceType.Side, points)
         {
         }
 

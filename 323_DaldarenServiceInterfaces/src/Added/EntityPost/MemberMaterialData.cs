@@ -24,6 +24,9 @@ namespace Daldaren.ServiceInterfaces
         public MaterialMemberCategory memberCategory;
 
         public MaterialEntityType materialListType;
+
+        /// <summary>The material selection the member is made of (part 204's walls, sheet zones and strip braces read it).</summary>
+        public MaterialSelectionBase materialSelection;
     }
 
     /// <summary>
@@ -32,7 +35,12 @@ namespace Daldaren.ServiceInterfaces
     [Serializable]
     public class SingleMemberMaterialData : MemberMaterialData
     {
-        public DesignMaterialSelection materialSelection;
+        /// <summary>The member's design material: the base's selection, as a design selection.</summary>
+        public new DesignMaterialSelection materialSelection
+        {
+            get { return base.materialSelection as DesignMaterialSelection; }
+            set { base.materialSelection = value; }
+        }
 
         public DesignMaterialSelection SecondaryMaterialSelection { get; set; }
 
@@ -51,7 +59,10 @@ namespace Daldaren.ServiceInterfaces
         NonModeledSolid,
         // Part 004: a plain outlooker (a support of the roof's edge), and an outlooker truss.
         Support,
-        OutLooker
+        OutLooker,
+        // Part 197's holdowns (connectors) and part 204's sheet zones (sheathing).
+        Connector,
+        Sheathing
     }
 
     /// <summary>
@@ -68,7 +79,10 @@ namespace Daldaren.ServiceInterfaces
         RoofJoist,
         // Part 004: the plain outlookers' list, and the outlooker trusses'.
         Outlooker,
-        OutlookerMaterial
+        OutlookerMaterial,
+        // Part 197's holdowns and part 204's sheet zones.
+        HoldDown,
+        SheetZone
     }
 
     /// <summary>
