@@ -126,5 +126,23 @@ namespace Daldaren.Entity
             WallPrimarySide wallSide;
             return IsCorner45DegreeMiter(end, out wallSide);
         }
+
+        /// <summary>The outer line of the primary face's sheathing, between the wall's ends.</summary>
+        public LineSeg SheathingSeg
+        {
+            get { return AlongWall(SheathingLine); }
+        }
+
+        /// <summary>The outer line of the secondary face's sheathing (the face itself when it has none),
+        /// and its segment between the wall's ends.</summary>
+        public LineEq SecondarySheathingLine
+        {
+            get { return OutwardLine(SecondarySegment, PrimarySegment, WallProperties.SecondarySheathingThickness); }
+        }
+
+        public LineSeg SecondarySheathingSeg
+        {
+            get { return AlongWall(SecondarySheathingLine); }
+        }
     }
 }

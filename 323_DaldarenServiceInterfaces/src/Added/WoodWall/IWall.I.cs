@@ -35,6 +35,14 @@ namespace Daldaren.Entity
 
         LineEq RightLine { get; }
 
+        /// <summary>The outer lines of the sheathing on the wall's primary and secondary faces, between
+        /// the wall's ends.</summary>
+        LineSeg SheathingSeg { get; }
+
+        LineSeg SecondarySheathingSeg { get; }
+
+        LineEq SecondarySheathingLine { get; }
+
         /// <summary>The wall's faces cut back by its end gaps, joined across the wall at its start and
         /// at its end.</summary>
         LineSeg StartFabricatedSegment { get; }
