@@ -637,7 +637,7 @@ namespace Daldaren.Entity
 				}
 				else
 				{
-					UnitsFactory unitConverter = UnitsFactory.DefaultInstance;
+					Units unitConverter = UnitsFactory.DefaultInstance;
 					// Without a wood wall parent, a fixed thickness given in inches is converted
 					// to internal units.
 					wallThickness = unitConverter.DistanceToInternal(0.29166666f, Shared.Units.LengthUnits.Inch);	

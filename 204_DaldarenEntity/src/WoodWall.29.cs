@@ -130,7 +130,7 @@ namespace Daldaren.Entity
 						if ( startHoldback.IsDefinedBy( connObj, out currentConnection ) )
 						{
 							CollectUniqueConnections( currentConnection, ref connectionsToRemove );
-							Plates.HoldBack newStart = WoodWall.GetStartHoldback( WallIntersectionProps );
+							Plates.HoldBack newStart = GetStartHoldback( WallIntersectionProps );
 							changed = !startHoldback.SameFabricationProperties( newStart ) || !startHoldback.SameFabricationProperties( newStart );
 
                             if (ind == 0)
@@ -154,7 +154,7 @@ namespace Daldaren.Entity
 						else if ( endHoldback.IsDefinedBy( connObj, out currentConnection ) )
 						{
 							CollectUniqueConnections( currentConnection, ref connectionsToRemove );
-							Plates.HoldBack newEnd = WoodWall.GetEndHoldback( WallIntersectionProps );
+							Plates.HoldBack newEnd = GetEndHoldback( WallIntersectionProps );
 							changed = !endHoldback.SameFabricationProperties( newEnd ) || !endHoldback.SameFabricationProperties( newEnd );
 
                             if (ind == 0)

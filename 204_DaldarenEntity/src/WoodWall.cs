@@ -709,7 +709,7 @@ namespace Daldaren.Entity
 
             // We need to assume that these walls are being stacked in either 0 or 180
             // rotation otherwise polygon outline is off by wall thickness
-            UnitsFactory uf = UnitsFactory.DefaultInstance;
+            Units uf = UnitsFactory.DefaultInstance;
             float roation = 0.0f;
             if (IsStacked)
                 roation = uf.InternalToAngle(this.stackedPanel.RotationAngle, Units.AngleUnits.Degrees);

@@ -2195,9 +2195,9 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
             }
             else if (entity is IWoodWallSubComponent componentMembers)
             {
-                foreach (IWoodWallMember iwwm in componentMembers.InternalEntities.GetAllEntitiesOfType(typeof(IWoodWallMember), true))
+                foreach (IWoodWallMember member in componentMembers.InternalEntities.GetAllEntitiesOfType(typeof(IWoodWallMember), true))
                 {
-                    weight += this.CalculateWoodWallMemberWeight(iwwm);
+                    weight += this.CalculateWoodWallMemberWeight(member);
                 }
             }
             else if (entity is IContainHeaderInfo iChi)
@@ -2283,9 +2283,9 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
             }
             else if (entity is IWoodWallSubComponent componentMembers)
             {
-                foreach (IWoodWallMember iwwm in componentMembers.InternalEntities.GetAllEntitiesOfType(typeof(IWoodWallMember), true))
+                foreach (IWoodWallMember member in componentMembers.InternalEntities.GetAllEntitiesOfType(typeof(IWoodWallMember), true))
                 {
-                    carbonStoreMass += CalculateWoodWallMemberCarbonStoreMass(iwwm);
+                    carbonStoreMass += CalculateWoodWallMemberCarbonStoreMass(member);
                 }
             }
             else if (entity is IContainHeaderInfo iChi)
