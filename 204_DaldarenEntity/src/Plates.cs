@@ -741,7 +741,7 @@ namespace Daldaren.Entity
 
           // The loop stops when a pass adds no splice line, because keepSplicing starts false on
           // each pass. This guards against looping forever when no stud is usable.
-          while (keepSplicing && canAutosplice && FloatingPointExtensions.IsGreaterThan(fromLine.ParallelDist(toLine), maxLength, Units.ToleranceDistance))
+          while (keepSplicing && canAutosplice && global::FloatingPointExtensions.IsGreaterThan(fromLine.ParallelDist(toLine), maxLength, Units.ToleranceDistance))
 			 {
               keepSplicing = false;
 
