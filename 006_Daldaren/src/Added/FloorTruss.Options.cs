@@ -157,6 +157,36 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// A floor truss is used in the floors.
+        /// </summary>
+        public LormeNix.EntityTypes.EntityTypeUsageCategory ApplicationUsageCategory
+        {
+            get { return LormeNix.EntityTypes.EntityTypeUsageCategory.Floor; }
+        }
+
+        public LormeNix.EntityTypes.EntityTypeResults EntityTypeEvaluationResults
+        {
+            get { return Properties.TypeDescription.EntityTypeEvaluationResults; }
+        }
+
+        public bool IsEntityTypeUserModified
+        {
+            get { return Properties.IsTrussTypeUserModified; }
+            set { Properties.IsTrussTypeUserModified = value; }
+        }
+
+        /// <summary>
+        /// The truss takes the type evaluated for it (its id and name) and keeps the results it came from.
+        /// </summary>
+        public void UpdateEntityType(Guid newTypeID, LormeNix.EntityTypes.EntityTypeResults results)
+        {
+            Properties.EntityTypeID = newTypeID;
+            Properties.TypeDescription.EntityTypeID = newTypeID;
+            Properties.TypeDescription.SavedEntityTypeName = Daldaren.Shared.EntityTypingUtility.GetEntityTypeName(newTypeID);
+            Properties.TypeDescription.EntityTypeEvaluationResults = results;
+        }
+
+        /// <summary>
         /// The model data of a floor truss is listed under its type's name.
         /// </summary>
         public string ModelDataEntityTypeName

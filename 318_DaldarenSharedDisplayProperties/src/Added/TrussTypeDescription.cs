@@ -31,11 +31,15 @@ namespace Daldaren.Shared.DisplayProperties
             SavedEntityTypeName = src.SavedEntityTypeName;
             BuildTypeModifier = src.BuildTypeModifier;
             BuildType = src.BuildType;
+            EntityTypeEvaluationResults = src.EntityTypeEvaluationResults;
         }
 
         public Guid EntityTypeID { get; set; }
 
         public string SavedEntityTypeName { get; set; }
+
+        /// <summary>The entity type properties the type was last evaluated from (the truss keeps them to see when they change).</summary>
+        public LormeNix.EntityTypes.EntityTypeResults EntityTypeEvaluationResults { get; set; }
 
         public TrussBuildTypeModifier BuildTypeModifier { get; set; }
 

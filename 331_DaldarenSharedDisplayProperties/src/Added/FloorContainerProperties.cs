@@ -154,12 +154,18 @@ namespace Daldaren.Shared.DisplayProperties
             SnapFullLengthTCtoLowestStep = source.SnapFullLengthTCtoLowestStep;
             TypeDescription = new TrussTypeDescription(source.TypeDescription);
             HzJustification = source.HzJustification;
+            IsTrussTypeUserModified = source.IsTrussTypeUserModified;
         }
 
         /// <summary>
         /// The truss's entity type and how it was built (a girder, a deep beam).
         /// </summary>
         public TrussTypeDescription TypeDescription { get; set; } = new TrussTypeDescription();
+
+        /// <summary>
+        /// The user chose the truss's type (an evaluation keeps it while its results stay the same).
+        /// </summary>
+        public bool IsTrussTypeUserModified { get; set; }
 
         public bool Girder
         {

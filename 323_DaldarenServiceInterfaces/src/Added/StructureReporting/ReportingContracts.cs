@@ -121,6 +121,26 @@ namespace Daldaren.ServiceInterfaces
     public interface IDynamicTypedEntity
     {
         Guid EntityTypeID { get; }
+
+        /// <summary>
+        /// What the entity is used for in the building (roof, floor, wall), which picks its type's label settings.
+        /// </summary>
+        LormeNix.EntityTypes.EntityTypeUsageCategory ApplicationUsageCategory { get; }
+
+        /// <summary>
+        /// The entity type properties the entity's type was last evaluated from; null before the first evaluation.
+        /// </summary>
+        LormeNix.EntityTypes.EntityTypeResults EntityTypeEvaluationResults { get; }
+
+        /// <summary>
+        /// The user chose the entity's type: a new evaluation replaces it only when its results change.
+        /// </summary>
+        bool IsEntityTypeUserModified { get; set; }
+
+        /// <summary>
+        /// Gives the entity the type evaluated for it and keeps the results it was evaluated from.
+        /// </summary>
+        void UpdateEntityType(Guid newTypeID, LormeNix.EntityTypes.EntityTypeResults results);
     }
 
     /// <summary>
