@@ -26,6 +26,7 @@ using Daldaren.Woodwall.Utilities;
 
 namespace Daldaren.Entity
 {
+	using Configuration = LormeNix.Settings.Configuration;
 	internal partial class WoodWall : CommonWall, ICommonWallShared, IWoodWall, IWoodWallShared
 	{
 		/// <summary>
@@ -346,7 +347,7 @@ namespace Daldaren.Entity
 			Dictionary<ConsolidatedMaterialListItem, string> dictionary = new Dictionary<ConsolidatedMaterialListItem, string>();
 			foreach (MaterialListItem materialListItem in list)
 			{
-				IMaterialLabelToken materialEntity = EntityEnumerableUtilities.FindChildEntity(((EntityBase)this).Entities, materialListItem.ID, allowInactiveEntities: true) as IMaterialLabelToken;
+				IMaterialLabelToken materialEntity = EntityEnumerableUtilities.FindChildEntity(((EntityBase)this).Entities, materialListItem.ID, true) as IMaterialLabelToken;
 				MemberTypeLabelProperties mbrLabelProperties = ElevPartLabelSettings.GetMbrLabelProperties(materialListItem.type);
 				if (mbrLabelProperties == null)
 				{

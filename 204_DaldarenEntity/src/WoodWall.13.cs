@@ -85,6 +85,7 @@ using Point3D = Daldaren.Geometry.Point3D;
 
 namespace Daldaren.Entity
 {
+	using Configuration = LormeNix.Settings.Configuration;
 	partial class WoodWall : CommonWall, IWoodWall, IInteractiveWoodWall
 	{
 		public void AddMetalTiePlatesToSplices(PlateRow plateRow)
@@ -565,7 +566,7 @@ namespace Daldaren.Entity
 			}
 			float num = UnitsFactory.DefaultInstance.DistanceToInternal(90f, Units.LengthUnits.Millimeters);
 			float num2 = ((supporter.StructureType == StructuralType.RoofTruss) ? ((supporter as IRoofTruss).RoofTrussShape as IBasicTruss).MaterialDepthForLabelling : 0f);
-			foreach (OpeningAssembly item in EntityEnumerableUtilities.Filter(Entities, allMembers: false, typeof(OpeningAssembly)))
+			foreach (OpeningAssembly item in EntityEnumerableUtilities.Filter(Entities, false, typeof(OpeningAssembly)))
 			{
 				if (!(item.Header is IStructural structural))
 				{

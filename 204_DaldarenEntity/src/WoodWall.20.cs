@@ -38,6 +38,10 @@ using Daldaren.Woodwall.Utilities.AssemblyServices;
 using g3dWin32;
 using LormeNix.DisplayProperties;
 using LormeNix.EntityTypeInformation;
+using NonDesignMaterialSelection = Daldaren.Materials.NonDesignMaterialSelection;
+using DesignMaterialSelection = Daldaren.Materials.DesignMaterialSelection;
+using ApplicationModeSettings = LormeNix.Settings.ApplicationModeSettings;
+using StructureInputMode = LormeNix.Settings.StructureInputMode;
 
 namespace Daldaren.Entity
 {
@@ -64,7 +68,7 @@ namespace Daldaren.Entity
                 // Each zone is grown by the tolerance distance so that a zone edge lying exactly
                 // on the wall end still crosses the vertical end line. The same expandedPolygon
                 // instance is refilled for every zone.
-                sheetZone.ElevationViewPolygon.Expand(Units.ToleranceDistance, ref expandedPolygon);
+                sheetZone.ElevationViewPolygon.Expand(Units.ToleranceDistance, out expandedPolygon);
 
                 foreach (FPoint point in expandedPolygon.GetIntersectPoints(endLine))
                 {

@@ -29,7 +29,7 @@ namespace Daldaren.Entity
                 segRef = segRef.GetReversedSegment();
 
             FPoint ptX;
-            FPoint ptXx;
+            FPoint ptXx = null;
             bool bIntX = segRef.Intersect(member.LeftSegment, out ptX, false);
             // The second intersection is tried only when the first succeeds. When either misses,
             // nothing is added.
@@ -92,7 +92,7 @@ namespace Daldaren.Entity
             }
 
             FPoint ptX;
-            FPoint ptXx;
+            FPoint ptXx = null;
             bool bIntX = segRef.Intersect(lineSegL, out ptX, false);
             bool bIntXx = bIntX && segRef.Intersect(lineSegR, out ptXx, false);
 
@@ -622,7 +622,7 @@ namespace Daldaren.Entity
                             if (member.CenterLine.A < Daldaren.Shared.Units.ToleranceAngle)
                             {
                                 float farLeftX = 0f, farRightXx = 0f;
-                                member.XExtents(ref farLeftX, ref farRightXx);
+                                member.XExtents(out farLeftX, out farRightXx);
                                 // When the elevation is mirrored, the right extent becomes the
                                 // left edge, because mirroring reverses the order of x values.
                                 float left = StartsAtRightEnd ? this.MirrorElevation(farRightXx) : farLeftX;
@@ -638,7 +638,7 @@ namespace Daldaren.Entity
                                 {
 
                                     float farLeftX2 = 0f, farRightXx2 = 0f;
-                                    member2.XExtents(ref farLeftX2, ref farRightXx2);
+                                    member2.XExtents(out farLeftX2, out farRightXx2);
                                     
                                     float left2 = StartsAtRightEnd ? this.MirrorElevation(farRightXx2) : farLeftX2;
                                     float right2 = StartsAtRightEnd ? this.MirrorElevation(farLeftX2) : farRightXx2;

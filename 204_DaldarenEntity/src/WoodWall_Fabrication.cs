@@ -28,6 +28,7 @@ using EntityWoodWall.Interfaces;
 
 namespace Daldaren.Entity
 {
+	using Configuration = LormeNix.Settings.Configuration;
 	internal partial class WoodWall
 	{
 		#region Fabrication
@@ -798,7 +799,7 @@ namespace Daldaren.Entity
 
 					if (hasPitchBreak && (component is OpeningAssembly) == false)
 					{
-						this.UpdateAvailablePitchBreakFabricationRegions(pitchBreakRegions, component);
+						UpdateAvailablePitchBreakFabricationRegions(pitchBreakRegions, component);
 					}
 
 					CommonStuds commonStud = component as CommonStuds;

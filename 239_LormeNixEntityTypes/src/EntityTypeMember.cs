@@ -453,5 +453,19 @@ namespace LormeNix.EntityTypes
         TrimmerBlockingBlock,
         VComponent,
         XComponent,
+        // Part 204's wall member kinds that its nailing regions read from a framing model's pieces
+        // (its one file named them LormeNix.EntityType.BusinessEntities.MemberType; it reads these).
+        Trimmer,
+        Cripple,
+        MultiCripple,
+        SlabLedgerCripple,
+        WBCShearPanelCripple,
+        WBCShearPanelMultiCripple,
+        CementBoardInset,
+        AluminumWindowReinforcement,
+        SteelFinishReinforcement,
+        FinishReinforcement,
+        BasePlate,
+        Blocking,
     }
 }

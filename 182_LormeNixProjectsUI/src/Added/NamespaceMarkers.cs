@@ -5754,3 +5754,101 @@ namespace Prism.Services.Dialogs
     {
     }
 }
+
+namespace LormeNix.AuditTracking
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.SecurityLogic
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace ProjectManagementUI.MessageHandlers
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Interfaces
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Main
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Security
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Settings
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Utilities
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.SortEngine
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Controls.Structures
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Shell.Financials
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.Utilities
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.IO
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.Core
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -10,7 +10,6 @@ using Daldaren.Material.BusinessInterfaces;
 using Daldaren.Materials;
 using Daldaren.Materials.API;
 using Daldaren.Materials.Enums;
-using Daldaren.MaterialType.BusinessEntities;
 using Daldaren.ModeledWall.Interfaces;
 using Daldaren.ModeledTruss.Interface;
 using Daldaren.ModeledWall.Comparer;
@@ -418,7 +417,7 @@ namespace Daldaren.Entity.SheetZones
 						{
 							num2 = Units.ToleranceDistance;
 						}
-						if (value.Expand(num2, ref expandedPolygon))
+						if (value.Expand(num2, out expandedPolygon))
 						{
 							polygonN = expandedPolygon;
 						}
@@ -493,7 +492,7 @@ namespace Daldaren.Entity.SheetZones
 		{
 			ClearCachedFabricationVariables();
 			bool flag = false;
-			foreach (Junction item in this.parentWall.Entities.Filter(includeDerivedTypes: false, typeof(Junction)))
+			foreach (Junction item in this.parentWall.Entities.Filter(false, typeof(Junction)))
 			{
 				if (item.Template != null && item.Template.IsFixedLadder)
 				{
@@ -535,7 +534,7 @@ namespace Daldaren.Entity.SheetZones
 				this.zoneFabricationData = null;
 				this.setUpSheetLines = false;
 			}
-			foreach (IEntity item in this.Entities.Filter(includeDerivedTypes: true))
+			foreach (IEntity item in this.Entities.Filter(true))
 			{
 				EntityChanged(item, EntityChangeType.EntityFabricated);
 			}

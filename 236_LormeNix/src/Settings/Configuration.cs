@@ -253,6 +253,26 @@ namespace LormeNix.Settings
     WallPanelDesign = None,
     WoodTruss = None,
     c301AutoJunction = None,
+    // The wall features the wood wall entities (part 204) ask for: the wall model, the common wall
+    // and the wall design, all of the Daldaren program (no bit is left, so they read its bit).
+    Wall = Daldaren,
+    CommonWallSupported = Daldaren,
+    wallCombination = Daldaren,
+    // The other programs and editions part 204 names (the trim and panel programs, the space
+    // planner, the roof-and-floor and estimating editions, the automation interface, the new wood
+    // wall program, ...): no bit is left and none is a configuration of the suite, so each check
+    // of one of them answers as outside it.
+    Trim = None,
+    Panel = None,
+    PanelPro = None,
+    SpacePlanner = None,
+    WallExpress = None,
+    RoofAndFloor = None,
+    WoodWallNew = None,
+    Estimating = None,
+    DordatixCascadeMaterials = None,
+    AutomationInterface = None,
+    BuildingForTruss = None,
   }
 
     /// <summary>

@@ -17,6 +17,13 @@ namespace Daldaren.ServiceInterfaces
             VerticalJustification = verticalJustification;
         }
 
+        /// <summary>A level label at the origin, justified by default: the place of an entity
+        /// that gives its labels no place of its own (parts 197 and 204).</summary>
+        public LocationLabel()
+            : this(new FPoint())
+        {
+        }
+
         /// <summary>A level label at the point, justified by default (part 196).</summary>
         public LocationLabel(FPoint location)
             : this(location, 0f, default(LabelProperties.HJustification), default(LabelProperties.VJustification))
@@ -27,9 +34,22 @@ namespace Daldaren.ServiceInterfaces
 
         public float Angle { get; }
 
-        public LabelProperties.HJustification HorizontalJustification { get; }
+        public LabelProperties.HJustification HorizontalJustification { get; private set; }
 
-        public LabelProperties.VJustification VerticalJustification { get; }
+        public LabelProperties.VJustification VerticalJustification { get; private set; }
+
+        /// <summary>The horizontal and vertical justification under the names part 204's labels set them by.</summary>
+        public LabelProperties.HJustification HJust
+        {
+            get { return HorizontalJustification; }
+            set { HorizontalJustification = value; }
+        }
+
+        public LabelProperties.VJustification VJust
+        {
+            get { return VerticalJustification; }
+            set { VerticalJustification = value; }
+        }
 
         /// <summary>
         /// The lower right corner of the points' bounds (largest X, smallest Y), level (part 195).

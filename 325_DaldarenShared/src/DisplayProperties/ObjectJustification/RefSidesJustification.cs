@@ -45,7 +45,12 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         // Part 204's names for the centre.
         CENTER = Center,
         Centered = Center,
-        Centre = Center
+        Centre = Center,
+        // Part 204's names: a critical stud placed by its centre (LocationAtCenter) or from the
+        // start of its plies (BeginningOfListedItems), a sheet seam left where it is.
+        LocationAtCenter = Center,
+        BeginningOfListedItems = Left,
+        DoNotModify_LeaveWhereIsAndDoNotAdjust = NoChange
     }
 
     /// <summary>
