@@ -223,7 +223,7 @@ namespace Daldaren.Entity
 
             if (entity is IWoodWallComponent)
             {
-                return new Mask(Types.MaskDetail(FamilyType.Wall, DimensionLineID.BackEdge));
+                return Types.MaskDetail(FamilyType.Wall, DimensionLineID.BackEdge);
             }
 
             return new Mask();

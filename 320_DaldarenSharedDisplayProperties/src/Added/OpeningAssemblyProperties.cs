@@ -288,7 +288,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         public NonDesignMaterialSelection HeaderCrippleTopNailerMaterial { get; set; }
 
-        public NonDesignMaterialSelection HeaderMaterial { get; set; }
+        public DesignMaterialSelection HeaderMaterial { get; set; }
 
         public NonDesignMaterialSelection HeaderSillMaterial { get; set; }
 

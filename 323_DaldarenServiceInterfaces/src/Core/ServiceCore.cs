@@ -239,12 +239,6 @@ namespace Daldaren.ServiceInterfaces.FabricationView
     {
     }
 
-    /// <summary>
-    /// The side from which a fabrication view looks.
-    /// </summary>
-    public enum ViewOrientation
-    {
-    }
 }
 
 namespace Daldaren.ServiceInterfaces.OrthogonalConnection
