@@ -120,5 +120,16 @@ namespace Daldaren.ServiceInterfaces.Messages
         {
             return messages != null && messages.Any(m => m.Type.Equals(type));
         }
+
+        /// <summary>
+        /// The messages of that severity (an empty collection for none).
+        /// </summary>
+        public static MessageCollection Find(MessageCollection messages, Severity severity)
+        {
+            MessageCollection found = new MessageCollection();
+            if (messages != null)
+                found.AddRange(messages.Where(m => m.Type != null && m.Type.Severity == severity));
+            return found;
+        }
     }
 }
