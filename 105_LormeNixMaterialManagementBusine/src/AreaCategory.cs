@@ -1,0 +1,7 @@
+namespace LormeNix.MaterialManagement.BusinessModel
+{
+    // Part 182's import/export service names this area category by alias and uses none of its members yet.
+    public class AreaCategory
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration
+{
+    // Part 182's add material dialog names this pricing scheme configuration by alias and uses none of its members yet.
+    public class PricingSchemeConfiguration
+    {
+    }
+}
