@@ -86,7 +86,7 @@ namespace DevExpress.Xpf.Grid
     public partial class TreeListView
     {
         /// <summary>The node that has the focus; null where none has.</summary>
-        public TreeList.TreeListNode FocusedNode { get; set; }
+        public TreeListNode FocusedNode { get; set; }
     }
 
     /// <summary>A column's header; its column is the attached GridColumn value.</summary>
@@ -105,7 +105,7 @@ namespace DevExpress.Xpf.Grid
     }
 }
 
-namespace DevExpress.Xpf.Grid.TreeList
+namespace DevExpress.Xpf.Grid
 {
     public partial class TreeListNode
     {

@@ -350,7 +350,7 @@ namespace DevExpress.Xpf.Grid
     }
 }
 
-namespace DevExpress.Xpf.Grid.TreeList
+namespace DevExpress.Xpf.Grid
 {
     /// <summary>A node of a tree list.</summary>
     public partial class TreeListNode

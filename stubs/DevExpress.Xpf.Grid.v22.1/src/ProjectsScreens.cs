@@ -312,7 +312,7 @@ namespace DevExpress.Xpf.Grid
     }
 }
 
-namespace DevExpress.Xpf.Grid.TreeList
+namespace DevExpress.Xpf.Grid
 {
     public partial class TreeListNode
     {
@@ -328,5 +328,13 @@ namespace DevExpress.Xpf.Grid.Themes
         public static ComponentResourceKey BackgroundColor2Key { get; } = new ComponentResourceKey(typeof(GridSkinElementColors), "BackgroundColor2");
 
         public static ComponentResourceKey ForegroundBrushKey { get; } = new ComponentResourceKey(typeof(GridSkinElementColors), "ForegroundBrush");
+    }
+}
+
+namespace DevExpress.Xpf.Grid.TreeList
+{
+    // The package's tree list namespace, which callers import; the node itself stands in DevExpress.Xpf.Grid.
+    internal static class NamespaceMarker
+    {
     }
 }
