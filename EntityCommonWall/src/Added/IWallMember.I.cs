@@ -17,6 +17,10 @@ namespace Daldaren.Entity
 
         /// <summary>The line through the member's middle along its length.</summary>
         LineEq CenterLine { get; }
+
+        /// <summary>The member's outlines in the wall's elevation; actual: as the design sees them
+        /// (mirrored along the wall when its elevation starts at the right end).</summary>
+        System.Collections.ArrayList GetElevationPolys(bool actual);
     }
 
     public abstract partial class CommonWallMember
@@ -26,5 +30,8 @@ namespace Daldaren.Entity
         {
             get { return new LineEq(CenterSegment); }
         }
+
+        /// <summary>The member's outlines in the wall's elevation (the wood wall member draws them).</summary>
+        public abstract System.Collections.ArrayList GetElevationPolys(bool actual);
     }
 }

@@ -28,6 +28,13 @@ namespace Daldaren.Entity
 
         bool IsFloorPanel { get; }
 
+        /// <summary>How the wall's end meets the wall there (the common wall tells).</summary>
+        WallCornerType GetCornerType(WallInputEnd end);
+
+        /// <summary>True once the wall's header contact surfaces gave one reaching past the wall's
+        /// faces (an extended or cantilevered header surface).</summary>
+        bool ContainsExtendedHeaderSurface { get; }
+
         NailingLineCollection GetNailingLines();
 
         NailingLineCollection GetCombinedNailingLines();

@@ -51,6 +51,11 @@ namespace Daldaren.Entity
         /// <summary>The member's outline as elevation regions.</summary>
         Region2DCollection Regions { get; }
 
+        /// <summary>The member in the wall's bottom plate view, and its outline drawn there.</summary>
+        PolygonN BottomPlateViewPolygon { get; }
+
+        Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetBottomPlateViewDrawingBuffer(Daldaren.Shared.Mask mask);
+
         /// <summary>The component that holds the member, and the wall it stands in.</summary>
         WoodWallComponentEntity ParentComponent { get; }
 

@@ -72,6 +72,12 @@ namespace Daldaren.Entity
 
         float TopHeightLocal(float x = 0f, bool actualHeight = false);
 
+        /// <summary>The heights of the wall's top and bottom at an end, above its level (LOCAL) or in
+        /// the building's elevation.</summary>
+        float GetWallTopHeight(WallInputEnd end, CoordinateSystem system);
+
+        float GetWallBottomHeight(WallInputEnd end, CoordinateSystem system);
+
         /// <summary>The wall's outline in its elevation, grown by the distance given.</summary>
         PolygonN GetWallElevPolygon(float grow = 0f);
 
