@@ -39,6 +39,24 @@ namespace Daldaren.Entity
                     return PrimaryLineSegment;
             }
         }
+
+        /// <summary>
+        /// Lays the wall's reference and face segments into a wall's bottom plate view: out of plan
+        /// into that wall's own frame (x along it, y across it), raised by the view's start height (the
+        /// plate's height in the drawing). The callers keep the plan segments and put them back.
+        /// </summary>
+        public void AlterWallSegmentsForBottomPlateView(PlanViewTransformer transform, float startHeight)
+        {
+            RefSegment = ToBottomPlateView(transform, RefSegment, startHeight);
+            LeftSegment = ToBottomPlateView(transform, LeftSegment, startHeight);
+            RightSegment = ToBottomPlateView(transform, RightSegment, startHeight);
+        }
+
+        private static LineSeg ToBottomPlateView(PlanViewTransformer transform, LineSeg planSegment, float startHeight)
+        {
+            LineSeg local = transform.Reverse(planSegment);
+            return new LineSeg(new FPoint(local[0].X, local[0].Y + startHeight), new FPoint(local[1].X, local[1].Y + startHeight));
+        }
     }
 
     /// <summary>A wall's line by side as its components ask for it through IWall (the side's kind

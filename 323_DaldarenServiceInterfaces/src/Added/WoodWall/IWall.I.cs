@@ -78,6 +78,10 @@ namespace Daldaren.Entity
 
         float GetWallBottomHeight(WallInputEnd end, CoordinateSystem system);
 
+        /// <summary>Rewrites the wall's reference and face segments into a wall's bottom plate view
+        /// (that wall's frame, raised by the view's start height); the callers restore them.</summary>
+        void AlterWallSegmentsForBottomPlateView(PlanViewTransformer transform, float startHeight);
+
         /// <summary>The wall's outline in its elevation, grown by the distance given.</summary>
         PolygonN GetWallElevPolygon(float grow = 0f);
 
