@@ -38,6 +38,10 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
 
         float StaggerDistance { get; }
 
+        /// <summary>How the row places its blocks: in each stud bay, only the code's, at its spacing,
+        /// both, or one block across the studs.</summary>
+        BlockPlacement BlockPlacement { get; }
+
         /// <summary>The material the spaced blocks take where the code's blocks take the row's own.</summary>
         NonDesignMaterialSelection AlternateBlockingMaterialSelector { get; }
     }
@@ -77,8 +81,19 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
                 Staggered = source.Staggered;
                 StaggerDistance = source.StaggerDistance;
                 AlternateBlockingMaterialSelector = source.AlternateBlockingMaterialSelector;
+                BlockPlacement = source.BlockPlacement;
             }
         }
+
+        /// <summary>A copy of the row placing its blocks otherwise, of another material (an opening's
+        /// top strap spans across the studs).</summary>
+        public AccessoryBlockingProperties(IBlockingProperties source, BlockPlacement placement, NonDesignMaterialSelection material)
+            : this(source, material)
+        {
+            BlockPlacement = placement;
+        }
+
+        public BlockPlacement BlockPlacement { get; private set; }
 
         /// <summary>A copy of the row placed on another side of its line.</summary>
         public AccessoryBlockingProperties(IBlockingProperties source, BlockingJustification justification)
@@ -156,7 +171,8 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
                 Spacing = source?.Spacing ?? 0f,
                 Staggered = source != null && source.Staggered,
                 StaggerDistance = source?.StaggerDistance ?? 0f,
-                AlternateBlockingMaterialSelector = source?.AlternateBlockingMaterialSelector
+                AlternateBlockingMaterialSelector = source?.AlternateBlockingMaterialSelector,
+                BlockPlacement = source?.BlockPlacement ?? BlockPlacement.BetweenStuds
             };
         }
 
@@ -167,6 +183,9 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
         public bool SelectedPlyIsZero { get; private set; }
 
         public bool PlaceSeamBlocking => !SelectedPlyIsZero;
+
+        /// <summary>How the seam's blocks are placed (a block in each stud bay unless copied otherwise).</summary>
+        public BlockPlacement BlockPlacement { get; private set; }
 
         public bool FaceIsPrimary { get; private set; }
 
