@@ -72,6 +72,16 @@ namespace Daldaren.Entity
 
         float TopHeightLocal(float x = 0f, bool actualHeight = false);
 
+        /// <summary>The heights of the wall's top and bottom at an end, above its level (LOCAL) or in
+        /// the building's elevation.</summary>
+        float GetWallTopHeight(WallInputEnd end, CoordinateSystem system);
+
+        float GetWallBottomHeight(WallInputEnd end, CoordinateSystem system);
+
+        /// <summary>Rewrites the wall's reference and face segments into a wall's bottom plate view
+        /// (that wall's frame, raised by the view's start height); the callers restore them.</summary>
+        void AlterWallSegmentsForBottomPlateView(PlanViewTransformer transform, float startHeight);
+
         /// <summary>The wall's outline in its elevation, grown by the distance given.</summary>
         PolygonN GetWallElevPolygon(float grow = 0f);
 
