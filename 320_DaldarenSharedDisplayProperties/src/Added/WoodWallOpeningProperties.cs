@@ -21,6 +21,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         public bool OpeningStrapBlocking { get; set; }
 
+        /// <summary>The load chart (its name) the wall's opening headers are sized from.</summary>
+        public string CurrentLoadChart { get; set; }
+
         public bool OffsetFlushHeaderCripple { get; set; }
 
         public RunSillThroughJacksEnum RunSillThroughJacks { get; set; }

@@ -80,13 +80,13 @@ namespace Daldaren.Shared.DisplayProperties
         public Lormenix.Design.IDesignStatusResults DesignResults { get; }
 
         [System.ComponentModel.Browsable(false)]
-        public bool IncludeHeader { get; }
+        public bool IncludeHeader { get; private set; }
 
         [System.ComponentModel.Browsable(false)]
-        public bool BrowsableLeftSupportMaterial { get; }
+        public bool BrowsableLeftSupportMaterial { get; private set; }
 
         [System.ComponentModel.Browsable(false)]
-        public bool BrowsableRightSupportMaterial { get; }
+        public bool BrowsableRightSupportMaterial { get; private set; }
 
         [System.ComponentModel.Browsable(false)]
         public HeaderStylePropertiesBase HeaderStyleProps => ContainedProperties.HeaderStyleProps;
@@ -155,6 +155,37 @@ namespace Daldaren.Shared.DisplayProperties
                     Deflections.UserAltered = value;
             }
         }
+
+        /// <summary>Sets what the grid shows of the header: whether there is a header, whether its
+        /// block is shown, the name its cap choice is shown under, whether it has a cap and a sill,
+        /// and which support materials are shown (an opening's king studs not fabricated).</summary>
+        public void SetupBrowsable(bool includeHeader, bool browsableHeader, Daldaren.LocalizedStrings.Strings.ID includeHeaderCapName,
+            bool includeHeaderCap, bool includeHeaderSill, bool browsableLeftSupportMaterial, bool browsableRightSupportMaterial)
+        {
+            IncludeHeader = includeHeader;
+            BrowsableHeader = browsableHeader;
+            IncludeHeaderCapName = includeHeaderCapName;
+            IncludeHeaderCap = includeHeaderCap;
+            IncludeHeaderSill = includeHeaderSill;
+            BrowsableLeftSupportMaterial = browsableLeftSupportMaterial;
+            BrowsableRightSupportMaterial = browsableRightSupportMaterial;
+        }
+
+        /// <summary>True when the header's block is shown.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool BrowsableHeader { get; private set; } = true;
+
+        /// <summary>The name the header's cap choice is shown under.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public Daldaren.LocalizedStrings.Strings.ID IncludeHeaderCapName { get; private set; }
+
+        /// <summary>True when the header has a cap (its material is shown).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool IncludeHeaderCap { get; private set; }
+
+        /// <summary>True when the header has a sill (its material is shown).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool IncludeHeaderSill { get; private set; }
 
         public void RefreshUserAlteredState(LormeNix.Engineering.BuildingCode.ISolidDeflectionProvider deflectionProvider)
         {
