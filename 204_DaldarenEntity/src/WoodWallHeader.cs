@@ -399,26 +399,26 @@ namespace Daldaren.Entity
 
         #region IAutoDimensionEntity
 
-        public AutoDimension.AutoDimensionEntityType AutoDimensionEntityType
+        public ServiceInterfaces.AutoDimension.AutoDimensionEntityType AutoDimensionEntityType
         {
-            get { return AutoDimension.AutoDimensionEntityType.Header; }
+            get { return ServiceInterfaces.AutoDimension.AutoDimensionEntityType.Header; }
         }
 
-        public AutoDimension.AutoDimensionProfile GetAutoDimensionProfile(ViewType viewType, IDimensionProperties dimensionProperties)
+        public ServiceInterfaces.AutoDimension.AutoDimensionProfile GetAutoDimensionProfile(ViewType viewType, IDimensionProperties dimensionProperties)
         {
             if (viewType != ViewType.Elevation)
-                return new AutoDimension.AutoDimensionProfile(dimensionProperties, 0, 0, 0, 0);
+                return new ServiceInterfaces.AutoDimension.AutoDimensionProfile(dimensionProperties, 0, 0, 0, 0);
 
             return GetElevAutoDimensionProfile(dimensionProperties);
         }
-        public AutoDimension.AutoDimensionProfile GetCompleteAutoDimensionProfile(ViewType viewType, IDimensionProperties dimensionProperties)
+        public ServiceInterfaces.AutoDimension.AutoDimensionProfile GetCompleteAutoDimensionProfile(ViewType viewType, IDimensionProperties dimensionProperties)
         {
             return GetAutoDimensionProfile(viewType, dimensionProperties);
         }
 
-        private AutoDimension.AutoDimensionProfile GetElevAutoDimensionProfile(IDimensionProperties dimensionProperties)
+        private ServiceInterfaces.AutoDimension.AutoDimensionProfile GetElevAutoDimensionProfile(IDimensionProperties dimensionProperties)
         {
-            AutoDimension.AutoDimensionProfile autoDimensionProfile = new AutoDimension.AutoDimensionProfile(dimensionProperties, 0, 0, 0, 0);
+            ServiceInterfaces.AutoDimension.AutoDimensionProfile autoDimensionProfile = new ServiceInterfaces.AutoDimension.AutoDimensionProfile(dimensionProperties, 0, 0, 0, 0);
 
             PolygonN polygon = this.ElevationPoly;
             if (polygon != null)
@@ -430,7 +430,7 @@ namespace Daldaren.Entity
             return autoDimensionProfile;
         }
 
-        private void AddOverallLengthDimension(AutoDimension.AutoDimensionProfile autoDimensionProfile, PolygonN polygon, int location = -1)
+        private void AddOverallLengthDimension(ServiceInterfaces.AutoDimension.AutoDimensionProfile autoDimensionProfile, PolygonN polygon, int location = -1)
         {
             float min = polygon.Points.Min(p => p.X);
             float max = polygon.Points.Max(p => p.X);
@@ -438,11 +438,11 @@ namespace Daldaren.Entity
             FPoint start = polygon.Points.Where(p => Math.Abs(p.X - min) < Units.ToleranceDistance).OrderBy(p => p.Y).First();
             FPoint end = polygon.Points.Where(p => Math.Abs(p.X - max) < Units.ToleranceDistance).OrderBy(p => p.Y).First();
 
-            AutoDimension.AutoDimensionSegment sidesDimSegment = new AutoDimension.AutoDimensionSegment(start, end, AutoDimension.AutoDimensionOrientation.Horizontal, location);
+            ServiceInterfaces.AutoDimension.AutoDimensionSegment sidesDimSegment = new ServiceInterfaces.AutoDimension.AutoDimensionSegment(start, end, ServiceInterfaces.AutoDimension.AutoDimensionOrientation.Horizontal, location);
             autoDimensionProfile.Add(sidesDimSegment);
         }
 
-        private void AddOverallHeightDimension(AutoDimension.AutoDimensionProfile autoDimensionProfile, PolygonN polygon, int location = -1)
+        private void AddOverallHeightDimension(ServiceInterfaces.AutoDimension.AutoDimensionProfile autoDimensionProfile, PolygonN polygon, int location = -1)
         {
             float min = polygon.Points.Min(p => p.Y);
             float max = polygon.Points.Max(p => p.Y);
@@ -450,7 +450,7 @@ namespace Daldaren.Entity
             FPoint start = polygon.Points.Where(p => Math.Abs(p.Y - min) < Units.ToleranceDistance).OrderBy(p => p.X).First();
             FPoint end = polygon.Points.Where(p => Math.Abs(p.Y - max) < Units.ToleranceDistance).OrderBy(p => p.X).First();
 
-            AutoDimension.AutoDimensionSegment sidesDimSegment = new AutoDimension.AutoDimensionSegment(start, end, AutoDimension.AutoDimensionOrientation.Vertical, location);
+            ServiceInterfaces.AutoDimension.AutoDimensionSegment sidesDimSegment = new ServiceInterfaces.AutoDimension.AutoDimensionSegment(start, end, ServiceInterfaces.AutoDimension.AutoDimensionOrientation.Vertical, location);
             autoDimensionProfile.Add(sidesDimSegment);
         }
 
