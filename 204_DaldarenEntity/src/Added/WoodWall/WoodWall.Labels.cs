@@ -20,5 +20,15 @@ namespace Daldaren.Entity
         {
             return label != null && labelArg != null && label.ID == labelArg.ID;
         }
+
+        /// <summary>Refreshes the labels whose masks follow the wall's stacking and input mode
+        /// (its openings' and sheet zones'), after the wall is stacked, unstacked or the mode changes.</summary>
+        private void UpdateLabels()
+        {
+            foreach (OpeningAssembly opening in GetAllEntitiesOfType(typeof(OpeningAssembly), false))
+                opening.UpdateLabel();
+            foreach (Entity.SheetZones.SheetZone zone in GetAllEntitiesOfType(typeof(Entity.SheetZones.SheetZone), false))
+                zone.UpdateLabel();
+        }
     }
 }
