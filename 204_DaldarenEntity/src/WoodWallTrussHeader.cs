@@ -1140,6 +1140,15 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// Whether the header is an engineering truss: its truss member problem holds design
+        /// entities (the elevation view shows and edits those).
+        /// </summary>
+        public bool HasEngineeringTruss()
+        {
+            return MPTruss is IContainTrussDesignEntities;
+        }
+
+        /// <summary>
         /// Closing drops the faded list and, for an engineering truss, the analog member
         /// collections and the container.
         /// </summary>

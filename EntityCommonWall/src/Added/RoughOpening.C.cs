@@ -7,5 +7,15 @@ namespace Daldaren.Entity
         {
             Properties.FlipDoorSwingDirection();
         }
+
+        /// <summary>The opening's line kind in the drawing: a door's, else (a window or a custom
+        /// opening) a window's.</summary>
+        public Daldaren.ServiceInterfaces.WallOpeningLineID LineID
+        {
+            get
+            {
+                return Type == OpeningType.Door ? Daldaren.ServiceInterfaces.WallOpeningLineID.Door : Daldaren.ServiceInterfaces.WallOpeningLineID.Window;
+            }
+        }
     }
 }

@@ -216,6 +216,15 @@ namespace Daldaren.Entity
             return true;
         }
 
+        /// <summary>
+        /// Whether a member's name when the template is mirrored is free: no member of the
+        /// template goes by it (a mirrored component then keeps its members' names apart).
+        /// </summary>
+        public bool CheckUniqueMemberMirroredName(string newMirroredName)
+        {
+            return CheckUniqueMemberName(newMirroredName);
+        }
+
         #region ISerializable
 
         protected ComponentTemplate(SerializationInfo info, StreamingContext context)
