@@ -142,6 +142,13 @@ namespace Daldaren.Entity
             }
         }
 
+        /// <summary>The member's plan outline in the wall's own frame (LocalPlanPolygon); the wall's
+        /// plan view transformer places it in the plan.</summary>
+        public PolygonN GetPlanPoly()
+        {
+            return LocalPlanPolygon;
+        }
+
         private bool TouchesFarSide
         {
             get
