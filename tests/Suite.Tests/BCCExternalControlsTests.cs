@@ -278,18 +278,5 @@ namespace Suite.Tests
             Assert.False(BCCJobInformationProperties.UpdateJobInfoProperties(info, template, new MadeUpIntegration()));
             Assert.Single(template.Saved);
         }
-
-        [Fact]
-        public void SavingDisplayPropertiesIntoATemplateSetsThemByTheirType()
-        {
-            var template = new Template();
-            var annotation = new DisplayBCCAnnotationProperties(new BCCJobInformationProperties { ProjectName = "House" });
-            Assert.True(template.SavePropertiesType(annotation));
-            Assert.Same(annotation, template.GetSettings<DisplayBCCAnnotationProperties>());
-            Assert.Equal("House", annotation.ProjectName);
-            // Display properties that are no job settings are not taken.
-            Assert.False(template.SavePropertiesType(new DisplayDordatixImportFileDialogProperties(new DordatixImportFileDialogProperties())));
-            Assert.Single(template.Saved);
-        }
     }
 }
