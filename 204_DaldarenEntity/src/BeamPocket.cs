@@ -27,6 +27,7 @@ using LormeNix.Settings;
 
 namespace Daldaren.Entity
 {
+	using MemberClassifications = Daldaren.Shared.MemberClassifications;
 	using DisplayProperties = Daldaren.Shared.DisplayProperties;
 
 	/// <summary>

@@ -32,7 +32,7 @@ using Region2DCollection = Daldaren.Woodwall.Utilities.Region2DCollection;
 namespace Daldaren.Entity
 {
 	[Serializable]
-	public class CustomComponent : WoodWallComponentEntity, IWallEntityLabel, IContainsMultipleLabels, IDistributableOnWoodWallBreak, IMorphComponentsToCrippleComponents, IStructural, IStartEndComponent, IContainRoughOpenings, ISerializable, ITogglePrimarySecondarySide, ISupportWallTypeChange, IModelDataProvider, INeedWallBoundaryValidation
+	public partial class CustomComponent : WoodWallComponentEntity, IWallEntityLabel, IContainsMultipleLabels, IDistributableOnWoodWallBreak, IMorphComponentsToCrippleComponents, IStructural, IStartEndComponent, IContainRoughOpenings, ISerializable, ITogglePrimarySecondarySide, ISupportWallTypeChange, IModelDataProvider, INeedWallBoundaryValidation
 	{
 		private ComponentProperties properties;
 

@@ -21,6 +21,7 @@ using LormeNix.ModeledWall.Interface;
 
 namespace Daldaren.Entity
 {
+    using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
     /// <summary>
     /// Framing component for one wall-to-wall junction on its parent wall. A junction with no
     /// connection objects counts as manually input: its position comes from the stored butt

@@ -47,6 +47,7 @@ using MessageBox = System.Windows.Forms.MessageBox;
 using System.Linq;
 namespace Daldaren.Entity
 {
+    using Configurations = LormeNix.Settings.Configuration;
     internal partial class WoodWall : CommonWall, ISelectableWithOthers, IWoodWall,  ISelectable
     {
         #region Properties

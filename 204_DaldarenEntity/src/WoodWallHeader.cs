@@ -43,6 +43,7 @@ using AutoDimension = Daldaren.ServiceInterfaces.AutoDimension;
 namespace Daldaren.Entity
 {
     using Configuration = LormeNix.Settings.Configuration;
+    using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
     [Serializable]
     public class WoodWallHeader : HeaderBase, ISolidHeader, IHeader, IWallSubComponent, IBelongInSimpleWall, ServiceInterfaces.IEntity, ICloneable, LormeNix.Settings.ISupportedModes,
         Interfaces.IEntityID, ServiceInterfaces.IEntityContainer, ServiceInterfaces.IEntityParent, ServiceInterfaces.IWallEntityLabel, ServiceInterfaces.IEntityLabel, ServiceInterfaces.ILoadedComponent,

@@ -40,6 +40,7 @@ using LormeNix.EntityTypes;
 using TrussBuildType = LormeNix.ModeledTruss.TrussBuildType;
 using GableType = Daldaren.Shared.DisplayProperties.Truss.GableType;
 using TrussTopChordProfileSetting = LormeNix.Truss.StructureGeometry.TrussTopChordProfileSetting;
+using DrawingFlags = Daldaren.ServiceInterfaces.DrawingBufferContextFlags;
 
 namespace Daldaren.Entity
 {

@@ -31,10 +31,24 @@ namespace LormeNix.DisplayProperties
         /// </summary>
         public Daldaren.Shared.DisplayProperties.DialogDisplaySetting DialogDisplaySetting { get; set; }
 
+        /// <summary>
+        /// The hover-over text of a designed wall lintel (header) in elevation, its tokens (%Name%,
+        /// the hover tokens) replaced by the design's values (read by part 204's header).
+        /// </summary>
+        public string WallLintelHoverOverTemplate { get; set; }
+
+        /// <summary>
+        /// Whether a designed member that has analysis issues shows the issue icon in plan (read by
+        /// part 204's header).
+        /// </summary>
+        public bool DrawAnalysisIssueIcon { get; set; }
+
         public override void InitializeDefaultValues()
         {
             DisplayIndividualMaterialProperties = false;
             DrawMemberAsLine = false;
+            WallLintelHoverOverTemplate = "Deflection (dead load): %DeadLoadDeflection%";
+            DrawAnalysisIssueIcon = true;
         }
     }
 }

@@ -273,6 +273,9 @@ namespace LormeNix.Settings
     DordatixCascadeMaterials = None,
     AutomationInterface = None,
     BuildingForTruss = None,
+    // The edition whose walls always take the capping plate off their top heights (part 204's
+    // opening dimensions): no bit is left and it is no configuration of the suite (as above).
+    PRESIDIO = None,
   }
 
     /// <summary>

@@ -18,6 +18,8 @@ namespace Daldaren.ServiceInterfaces
         ContextReportable = 8,
         RubberBandBuffering = 16,
         Trim = 32,
+        // Part 204's truss header: a thumbnail, drawn the simpler way.
+        Thumbnail = 64,
     }
 
     /// <summary>

@@ -172,6 +172,24 @@ namespace Daldaren.Woodwall.Utilities
 		/// <summary>The height of the top line above the elevation's origin at x.</summary>
 		public float GetHeightAtX(float x) { return GetTopPointAtX(x).Y; }
 
+		/// <summary>
+		/// Splits the region at x into the part before it and the part after it, each with the
+		/// top and bottom the region has there; false (and no parts) when x is not inside the
+		/// region by more than the tolerance.
+		/// </summary>
+		public bool VerticalSplit(float x, out Region2D left, out Region2D right)
+		{
+			left = null;
+			right = null;
+			if (x <= xStart + Units.ToleranceDistance || x >= xEnd - Units.ToleranceDistance)
+				return false;
+			float btm = Lerp(yStartBtm, yEndBtm, x);
+			float top = Lerp(yStartTop, yEndTop, x);
+			left = new Region2D(xStart, yStartBtm, yStartTop, x, btm, top);
+			right = new Region2D(x, btm, top, xEnd, yEndBtm, yEndTop);
+			return true;
+		}
+
 		public bool IsXinRange(float x)
 		{
 			return x >= xStart - Units.ToleranceDistance && x <= xEnd + Units.ToleranceDistance;

@@ -38,7 +38,10 @@ namespace Daldaren.ServiceInterfaces.Messages
         CantileverCheck,
         // Part 204: a header above the top plate, and headers that overlap.
         HeaderAboveTopPlate,
-        HeadersOverlap
+        HeadersOverlap,
+        // Part 204: a wall whose studs are spaced further apart than its settings allow (the
+        // wall's own check; part 204 reads the ids as InternalMessageID).
+        WallStudSpacingOverspanMessageTypeID
     }
 
     /// <summary>
@@ -84,6 +87,7 @@ namespace Daldaren.ServiceInterfaces.Messages
                     return new InternalMessageType(id, MessageOrigin.LoadDistributionChecks, Severity.Error);
                 case MessageTypeID.BearingCountCheck:
                 case MessageTypeID.CantileverCheck:
+                case MessageTypeID.WallStudSpacingOverspanMessageTypeID:
                     return new InternalMessageType(id, MessageOrigin.StructureChecks, Severity.Error);
                 default:
                     return new InternalMessageType(id, MessageOrigin.AnalysisAndDesign, Severity.Error);

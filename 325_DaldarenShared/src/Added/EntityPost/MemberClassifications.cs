@@ -40,7 +40,9 @@ namespace Daldaren.Shared.MemberClassifications
     public enum BeamMemberTypes
     {
         Standard,
-        Roof
+        Roof,
+        // Part 204's beam pocket: a capping plate laid as a beam (not a beam a pocket is cut for).
+        CappingPlate
     }
 
     /// <summary>

@@ -1,0 +1,24 @@
+using Daldaren.Geometry;
+using Daldaren.Shared;
+
+namespace Daldaren.Engineering
+{
+    /// <summary>
+    /// Points of an elevation handed to the design engine: the program keeps its lengths in its
+    /// internal unit, the engine in the suite's, so each coordinate is converted and the point is
+    /// built by the caller's constructor (an engine point, a geometry point). Written from its
+    /// callers (part 204's truss header, which gives its opening members to the engine).
+    /// </summary>
+    public static class ElevationTransformUtility
+    {
+        /// <summary>Builds a point of the kind from its two coordinates.</summary>
+        public delegate T PointConstructionDelegate<T>(float x, float y);
+
+        /// <summary>The elevation point (internal units) as a point of the kind in suite units.</summary>
+        public static T ToSuitePoint<T>(FPoint point, PointConstructionDelegate<T> construct)
+        {
+            Units units = UnitsFactory.DefaultInstance;
+            return construct(units.DistanceToSuite(point.X), units.DistanceToSuite(point.Y));
+        }
+    }
+}

@@ -1,0 +1,32 @@
+namespace Daldaren.Engineering
+{
+    /// <summary>
+    /// The order a member problem's status takes in the design flow, so that a status can be moved
+    /// back (never forward) when what it rests on changes: nothing run yet, the wall's design
+    /// estimate not run, the wall problem's estimate not run, supports set, and last the results
+    /// (solved, passed, failed, blocked, passed by experience), which stand level with each other.
+    /// Read from its callers (part 204's wall design grouping, which resets a wall at or past its
+    /// problem estimate to its design estimate, and moves only later statuses back to it).
+    /// </summary>
+    public static class ProblemStatusUtilities
+    {
+        /// <summary>The status's step in the design flow (0 first).</summary>
+        public static int PositionInFlow(ProblemStatus status)
+        {
+            switch (status)
+            {
+                case ProblemStatus.NotSolved:
+                    return 0;
+                case ProblemStatus.WallDesignEstimateNotRun:
+                    return 1;
+                case ProblemStatus.WallProblemEstimateNotRun:
+                    return 2;
+                case ProblemStatus.Supports:
+                    return 3;
+                default:
+                    // Solved, Passed, Fail, Blocked, DOE: a result of the design.
+                    return 4;
+            }
+        }
+    }
+}
