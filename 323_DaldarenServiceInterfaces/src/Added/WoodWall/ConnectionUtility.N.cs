@@ -9,7 +9,8 @@ namespace Daldaren.ServiceInterfaces
     /// What a connection's contact is: its shape (a point, a line or a surface), and whether the
     /// connection manager broke it into separate contacts (islands). Written from its callers
     /// (part 204's wall, which saves a broken connection island by island and checks the plates
-    /// only at a line contact; part 088's valley blocking).
+    /// only at a line contact, and takes a long contact as separate supports; part 088's valley
+    /// blocking).
     /// </summary>
     public static partial class ConnectionUtility
     {
@@ -63,6 +64,42 @@ namespace Daldaren.ServiceInterfaces
                 return false;
             }
             return connection.Islands.All(island => island is ConnectionObject islandObject && islandObject.WorldIntersectionObject().Count > 0);
+        }
+
+        /// <summary>
+        /// A long contact (a plate's underside along a wall, in the wall's elevation: x along the
+        /// wall) taken as separate supports: bands the support width wide at the spacing, the first
+        /// at the start offset from the contact's left end, the last one ending no nearer its
+        /// right end than the end offset; each band is the part of the contact within it. None
+        /// without a spacing or a width, or where no band fits.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<PolygonN> BreakPolygonIntoDiscreteIslands(PolygonN polygon, float startOffset, float endOffset, float spacing, float width)
+        {
+            var islands = new System.Collections.Generic.List<PolygonN>();
+            float tolerance = Units.ToleranceDistance;
+            if (polygon == null || polygon.NumPoints < 3 || spacing <= tolerance || width <= tolerance)
+            {
+                return islands;
+            }
+            float left = polygon.Left(), right = polygon.Right();
+            float bottom = polygon.Bottom() - 1f, top = polygon.Top() + 1f;
+            for (float x = left + startOffset; x + width <= right - endOffset + tolerance; x += spacing)
+            {
+                PolygonN band = new PolygonN(new FPoint(x, bottom), new FPoint(x + width, bottom), new FPoint(x + width, top), new FPoint(x, top));
+                if (polygon.IsConvex())
+                {
+                    PolygonN piece = polygon.ClipConvexToConvex(band);
+                    if (piece != null && piece.NumPoints > 2)
+                    {
+                        islands.Add(piece);
+                    }
+                }
+                else
+                {
+                    islands.AddRange(PolygonN.GenericClip(polygon, band).OfType<PolygonN>().Where(p => p.NumPoints > 2));
+                }
+            }
+            return islands;
         }
 
         private static float[] Minus(Point3D a, Point3D b)
