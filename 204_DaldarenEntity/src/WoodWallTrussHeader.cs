@@ -1,3 +1,4 @@
+extern alias floorContainer;
 using System;
 using System.Runtime.Serialization;
 using System.Collections;
@@ -32,6 +33,10 @@ using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.ServiceInterfaces.AutoDimension;
 using Daldaren.ServiceInterfaces.Accessory;
 using Daldaren.ServiceInterfaces.SearchAndView;
+using Distance = LormeNix.DisplayProperties.UnitDisplayTypes.Distance;
+using Slope = LormeNix.DisplayProperties.UnitDisplayTypes.Slope;
+using FloorZoneInfo = floorContainer::Daldaren.Entity.FloorZoneInfo;
+using TempFloorZoneRegion = floorContainer::Daldaren.Entity.TempFloorZoneRegion;
 using Daldaren.Shared.DisplayProperties.Truss;
 using Daldaren.Shared.DisplayProperties.Grouping;
 using LormeNix.ModeledTruss;

@@ -137,6 +137,7 @@ namespace Daldaren.Shared.DisplayProperties
             SillMultiPlyMaterialMap = new MultiPlyMaterialMap(source.SillMultiPlyMaterialMap);
             OpeningStrapBlockingProperties = new OpeningStrapBlockingProperties(source.OpeningStrapBlockingProperties);
             SideBlockingProperties = OpeningSideBlockingProperties.New(source.SideBlockingProperties);
+            SafetyRailProps = new SafetyRailSettings(source.SafetyRailProps);
             CopyFramingFrom(source);
         }
 

@@ -18,7 +18,7 @@ namespace Daldaren.Entity
     /// A component that is shifted along its wall, and carried into another wall (the wall's
     /// break and merge distributors move it through 323's <c>IWallComponent</c>).
     /// </summary>
-    public interface IShiftInWall : IHaveWallExtents
+    public interface IShiftInWall : IFindExtents
     {
         void Shift(float distance);
 

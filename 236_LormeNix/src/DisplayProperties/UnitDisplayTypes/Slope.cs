@@ -22,6 +22,14 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
         {
         }
 
+        /// <summary>
+        /// A slope with no limits, as a getter casts a stored float (part 204's truss header).
+        /// </summary>
+        public static explicit operator Slope(float value)
+        {
+            return new Slope(value);
+        }
+
         public Slope(float value, float minValue, float maxValue) :
             base(SnapToBoundedValues(value, minValue, maxValue), minValue, maxValue)
         {

@@ -78,11 +78,12 @@ namespace Daldaren.Shared.DisplayProperties
 
     /// <summary>
     /// A truss end's ribbons, verticals and cuts: the end detail (among the options the owner
-    /// allows) and, when asked, the top ribbon depth of each notch.
+    /// allows) and, when asked, the top ribbon depth of each notch. Part 204's truss details read
+    /// the bottom chord's end settings through this base (DisplayEndDetailProperties).
     /// </summary>
-    public abstract class DisplayFloorEndDetailPropertiesBase : DisplayInternedDetailProperties<EndDetailProperties>
+    public abstract class DisplayEndDetailProperties : DisplayInternedDetailProperties<EndDetailProperties>
     {
-        protected DisplayFloorEndDetailPropertiesBase(EndDetailProperties properties, bool showRibbonNotchPositions, bool showOffsets, int firstNotch)
+        protected DisplayEndDetailProperties(EndDetailProperties properties, bool showRibbonNotchPositions, bool showOffsets, int firstNotch)
             : base(EndDetailProperties.New(properties))
         {
             ShowOffsets = showOffsets;
@@ -121,7 +122,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
     }
 
-    public class DisplayBottomChordEndDetailProperties : DisplayFloorEndDetailPropertiesBase
+    public class DisplayBottomChordEndDetailProperties : DisplayEndDetailProperties
     {
         public DisplayBottomChordEndDetailProperties(EndDetailProperties properties, bool showRibbonNotchPositions, bool showOffsets, int firstNotch)
             : base(properties, showRibbonNotchPositions, showOffsets, firstNotch)
@@ -129,7 +130,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
     }
 
-    public class DisplayCantileverEndDetailProperties : DisplayFloorEndDetailPropertiesBase
+    public class DisplayCantileverEndDetailProperties : DisplayEndDetailProperties
     {
         public DisplayCantileverEndDetailProperties(EndDetailProperties properties, bool showRibbonNotchPositions, bool showOffsets, int firstNotch)
             : base(properties, showRibbonNotchPositions, showOffsets, firstNotch)
@@ -137,7 +138,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
     }
 
-    public class DisplayFlushEndDetailProperties : DisplayFloorEndDetailPropertiesBase
+    public class DisplayFlushEndDetailProperties : DisplayEndDetailProperties
     {
         public DisplayFlushEndDetailProperties(EndDetailProperties properties, bool showRibbonNotchPositions, bool showOffsets, int firstNotch)
             : base(properties, showRibbonNotchPositions, showOffsets, firstNotch)

@@ -181,7 +181,7 @@ namespace EntityWoodWall.Sheathing.RebatedMemberSubstituter
 
             // Substitution is tried only for flat members with the setting on; every other case,
             // and a failed substitution, falls through to thinning below.
-            if ((settings.SubstituteMaterialRebatedMembers) && (wallMember.Properties.ActualOrientation == Daldaren.Shared.DisplayProperties.MemberOrientation.Flat))
+            if ((settings.SubstituteMaterialRebatedMembers) && (wallMember.Properties.ActualOrientation == Daldaren.Member.MemberOrientation.Flat))
             {
                 memberProperties = SubstituteRebatedMemberProperties(wallMember, newDepth, newWidth, settings);
             }
