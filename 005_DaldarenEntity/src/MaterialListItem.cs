@@ -14,7 +14,7 @@ namespace Daldaren.Entity
 	/// the entity whose id it carries. Equal items are consolidated into one label.
 	/// </summary>
 	[Serializable]
-	public class MaterialListItem : IComparable, ISerializable
+	public partial class MaterialListItem : IComparable, ISerializable
 	{
 		#region Fields
 		private Guid id;

@@ -38,7 +38,7 @@ namespace Daldaren.Entity
 
     private float SumOfLoads(IBearing bearing)
     {
-        return bearing.GetBearingLoads().FindAll(IsMatchingType).Sum(x => x.PointLoadValue);
+        return bearing.GetBearingLoads().Where(IsMatchingType).Sum(x => x.PointLoadValue);
     }
 
     private bool IsMatchingType(IBearingLoad load)
@@ -54,7 +54,7 @@ namespace Daldaren.Entity
     private void TraceLoads(IBearing bearing)
     {
       var list = new StringBuilder();
-      var text = bearing.GetBearingLoads().FindAll(IsMatchingType).Select(x => $"{x.PointLoadValue} [{x.TypeOfLoad}]");
+      var text = bearing.GetBearingLoads().Where(IsMatchingType).Select(x => $"{x.PointLoadValue} [{x.TypeOfLoad}]");
       Trace.TraceInformation("CombinedLoad {0} : {1} = {2} ({3})", ToString(), _factor * SumOfLoads(bearing),_factor,string.Join(" + ", text));  
     }
 

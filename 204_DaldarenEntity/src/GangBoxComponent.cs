@@ -895,7 +895,7 @@ namespace Daldaren.Entity
 				{
 					return false;
 				}
-				float y = GangBoxHelper.GetElevationGangBoxPolygon(interactiveWall, gangBox.Properties, gangBox.Location, gangBox.Properties.GangBoxMaterialWidth, gangBox.Properties.GangBoxMaterialHeight, false, false).Centre().Y;
+				float y = GangBoxHelper.GetElevationGangBoxPolygon(interactiveWall, gangBox.Properties, gangBox.PlacementLocation, gangBox.Properties.GangBoxMaterialWidth, gangBox.Properties.GangBoxMaterialHeight, false, false).Centre().Y;
 				// X is taken from the symbol's plan insertion point projected onto the wall; Y is
 				// the centre height of the box in elevation.
 				FPoint fpoint = new FPoint(interactiveWall.PlanViewTransformer.Reverse(objectBlock.InsertionPoint));

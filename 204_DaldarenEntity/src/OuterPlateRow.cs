@@ -202,7 +202,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                return this.ParentWoodWall;
+                return this.ParentWall;
             }
         }
         #endregion

@@ -294,7 +294,7 @@ namespace Daldaren.Entity
                     default(WallMemberProductionStyle));
 
                 // Create the stud.
-                IWoodWallMember stud = this.WoodWallMemberFactory.NewIMemberInstance(this,
+                IWoodWallMember stud = WoodWallMemberFactory.NewIMemberInstance(this,
                     lineEquation, new LineEq(region.BtmSeg), new LineEq(region.TopSeg), memberProperties);
 
                 // A null member from the factory is not added, and the method reports a partial

@@ -679,7 +679,7 @@ namespace Daldaren.Entity
 
                 foreach (ConsolidatedMaterialListItem item in this.materialListItems)
                 {
-                    string member = base.GetTypeName(item);
+                    string member = this.GetTypeName(item);
                     string material = item.material;
                     string orientation = item.orientation.ToString();
                     string length = UnitsFactory.DefaultInstance.InternalToDisplayString(item.length, Units.Type.xSize, true);

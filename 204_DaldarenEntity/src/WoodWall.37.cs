@@ -320,15 +320,15 @@ namespace Daldaren.Entity
           {
             case ChainStudsDimension.Centers:
             case ChainStudsDimension.CenterToOpenings:
-              text = Strings.Text(ID.DimensionCommentCenterStud);
+              text = Strings.Text(Strings.ID.DimensionCommentCenterStud);
               break;
 
             case ChainStudsDimension.Edges:
-              text = Strings.Text(ID.DimensionCommentEdgeStud);
+              text = Strings.Text(Strings.ID.DimensionCommentEdgeStud);
               break;
 
             case ChainStudsDimension.Opening:
-              text = Strings.Text(ID.DimensionCommentOpeningStud);
+              text = Strings.Text(Strings.ID.DimensionCommentOpeningStud);
               break;
           }
 
@@ -557,15 +557,15 @@ namespace Daldaren.Entity
           {
             case ChainStudsDimension.Centers:
             case ChainStudsDimension.CenterToOpenings:
-              text = Strings.Text(ID.DimensionCommentCenterStud);
+              text = Strings.Text(Strings.ID.DimensionCommentCenterStud);
               break;
 
             case ChainStudsDimension.Edges:
-              text = Strings.Text(ID.DimensionCommentEdgeStud);
+              text = Strings.Text(Strings.ID.DimensionCommentEdgeStud);
               break;
 
             case ChainStudsDimension.Opening:
-              text = Strings.Text(ID.DimensionCommentOpeningStud);
+              text = Strings.Text(Strings.ID.DimensionCommentOpeningStud);
               break;
           }
 

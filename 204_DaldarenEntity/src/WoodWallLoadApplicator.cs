@@ -1781,7 +1781,7 @@ namespace Daldaren.Entity
 
          foreach (CellSegments cs in loadCell.CellSegmentsList)
          {
-            if (!cs.IsBearing && cs.ACellSegment != null)
+            if (!cs.ProvidesSupport && cs.ACellSegment != null)
             {
                FPoint startPt = cs.ACellSegment.StartPoint;
                // Draw around the cell for unbearing ones

@@ -18,6 +18,15 @@ namespace Daldaren.Shared
         {
         }
 
+        /// <summary>
+        /// The font text is drawn in when nothing chooses one: Arial, six inches high, as the
+        /// labels' default font (LabelSettingsBase.GetDefaultFont).
+        /// </summary>
+        public static OptiFont DefaultFont
+        {
+            get { return Intern(new OptiFont(DrawingPrimitives.TextString.DefaultFontName, Units.TolSixInchToInternal)); }
+        }
+
         public string Name { get; }
 
         public float Size { get; }

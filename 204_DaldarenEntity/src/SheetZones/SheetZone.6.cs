@@ -407,7 +407,7 @@ namespace Daldaren.Entity.SheetZones
 			float num = regionPolygon.Left();
 			float num2 = regionPolygon.Right();
 			bool isStrappingAroundOpening = strappingStruct.IsStrappingAroundOpening;
-			PolygonN polygonN = base.WallAdjustedPolygon(regionPolygon, strappingStruct, true, true);
+			PolygonN polygonN = this.WallAdjustedPolygon(regionPolygon, strappingStruct, true, true);
 			// Only openings that reach into the region's horizontal span are processed. Each
 			// processed opening is replaced in the list by its axis-aligned bounding rectangle,
 			// with or without straps.
@@ -503,7 +503,7 @@ namespace Daldaren.Entity.SheetZones
 				sideMostPoint = polygonN[2].X;
 				// Every strap position is still stepped through even when the polygon check
 				// rejects it, so later straps keep their spacing.
-				if (base.ValidStrappingPolygon(polygonN, autoSheetZoneProps))
+				if (this.ValidStrappingPolygon(polygonN, autoSheetZoneProps))
 				{
 					StrappingEntity strappingEntity = new StrappingEntity();
 					layer.AddEntity(strappingEntity);
@@ -586,7 +586,7 @@ namespace Daldaren.Entity.SheetZones
 				// Top straps stack upward one width at a time, and topMost is local only, so the
 				// caller does not see it change.
 				topMost = polygonN[2].Y;
-				if (base.ValidStrappingPolygon(polygonN, autoSheetZoneProps))
+				if (this.ValidStrappingPolygon(polygonN, autoSheetZoneProps))
 				{
 					StrappingEntity strappingEntity = new StrappingEntity();
 					layer.AddEntity(strappingEntity);

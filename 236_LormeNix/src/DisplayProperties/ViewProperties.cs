@@ -31,10 +31,21 @@ namespace LormeNix.DisplayProperties
         /// </summary>
         public Daldaren.Shared.DisplayProperties.DialogDisplaySetting DialogDisplaySetting { get; set; }
 
+        /// <summary>
+        /// The text shown when hovering over a wall brace and a wall lintel (part 204), with the
+        /// hover tokens (%Name%) that the brace's shear resistance and the lintel's dead load
+        /// deflection replace.
+        /// </summary>
+        public string WallBraceHoverOverTemplate { get; set; }
+
+        public string WallLintelHoverOverTemplate { get; set; }
+
         public override void InitializeDefaultValues()
         {
             DisplayIndividualMaterialProperties = false;
             DrawMemberAsLine = false;
+            WallBraceHoverOverTemplate = "Shear Resistance: %ShearRes%";
+            WallLintelHoverOverTemplate = "Dead Load Deflection: %DeadLoadDeflection%";
         }
     }
 }

@@ -133,12 +133,18 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         public bool InTemplate { get; }
 
+        /// <summary>Asked before the member's name changes: the template refuses a name another of its members has.</summary>
+        public event NameChangedEventHandler MemberNameChanged;
+
+        /// <summary>Asked before the member's name in the mirrored template changes (the template refuses a name another of its members has; the settings hold no mirrored name yet, so nothing asks it).</summary>
+        public event MirroredNameChangedEventHandler MemberMirroredNameChanged;
+
         public string ComponentName
         {
             get { return properties.ComponentName; }
             set
             {
-                if (InTemplate && !ReadOnly)
+                if (InTemplate && !ReadOnly && NameChangedEvents.Accepts(MemberNameChanged, value))
                 {
                     properties.ComponentName = value;
                 }

@@ -30,5 +30,11 @@ namespace Daldaren.Shared.DisplayProperties
         public int AdditionalPliesForMatchPlus { get; set; }
 
         public StudPlacementMethod StudPlacementMethod { get; set; }
+
+        /// <summary>
+        /// Whether cripples are made with the critical studs where the studs are placed as
+        /// fractional studs collated by rows (they are unless the scheme says not).
+        /// </summary>
+        public bool CreateCriticalCripple { get; set; } = true;
     }
 }

@@ -104,7 +104,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// changed in place; the copy constructor gives a copy.
     /// </summary>
     [Serializable]
-    public class JunctionProperties
+    public partial class JunctionProperties
     {
         public JunctionProperties()
         {

@@ -13,7 +13,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// it is framed and the kind of junction the auto interference rules take it for. Its members' settings come with the simulator's template.
     /// </summary>
     [Serializable]
-    public class JunctionSimulatorTemplateProperties : PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
+    public partial class JunctionSimulatorTemplateProperties : PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
     {
         public JunctionSimulatorTemplateProperties(string junctionName)
         {
@@ -58,7 +58,7 @@ namespace Daldaren.Shared.DisplayProperties
 
     /// <summary>The junction templates of a job's junction library.</summary>
     [Serializable]
-    public class JunctionSimulatorTemplateCollection : PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
+    public partial class JunctionSimulatorTemplateCollection : PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
     {
         public JunctionSimulatorTemplateCollection()
         {
@@ -164,7 +164,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// choices are shared (Intern).
     /// </summary>
     [Serializable]
-    public sealed class JunctionTemplateSelection
+    public sealed partial class JunctionTemplateSelection
     {
         private static readonly FlyweightPool<JunctionTemplateSelection> pool = new FlyweightPool<JunctionTemplateSelection>(EqualityComparer<JunctionTemplateSelection>.Default, true);
 
@@ -204,7 +204,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         public JunctionSimulatorTemplateProperties Template(JunctionSimulatorTemplateCollection library)
         {
-            return library == null ? null : library.FindTemplate(SelectedTemplate);
+            return library == null ? null : library.Find(SelectedTemplate, true);
         }
 
         public override bool Equals(object obj)

@@ -30,6 +30,7 @@ namespace Daldaren.Shared.DisplayProperties
             SheathingProperties = source.SheathingProperties;
             StrappingProperties = source.StrappingProperties;
             LayerZones = new System.Collections.Generic.List<MaterialLayerZoneProperties>(source.LayerZones);
+            AddSeamBlocking = source.AddSeamBlocking;
         }
 
         /// <summary>The layer's place on its face, from 1 at the framing outward.</summary>
@@ -87,6 +88,12 @@ namespace Daldaren.Shared.DisplayProperties
         {
             return new MaterialLayerProperties(source) { IsStartShortPlus = shortPlus };
         }
+
+        /// <summary>
+        /// Whether blocking is framed behind the layer's horizontal sheet seams (the wall's seam
+        /// blocking; a layer of lumber boards gets none). A new layer's seams are blocked.
+        /// </summary>
+        public bool AddSeamBlocking { get; private set; } = true;
 
         public static MaterialLayerProperties New_EndShortPlus(MaterialLayerProperties source, bool shortPlus)
         {

@@ -32,7 +32,7 @@ namespace Daldaren.Shared.DisplayProperties
 
     /// <summary>The template background's outline as its editor shows it.</summary>
     [Serializable]
-    public class DisplayMaterialLayerBackgroundProperties : LormeNix.DisplayProperties.DisplayPropertiesBase
+    public class DisplayMaterialLayerBackgroundProperties : LormeNix.DisplayProperties.CompositeDisplayProperties
     {
         public DisplayMaterialLayerBackgroundProperties(MaterialLayerBackgroundProperties properties)
         {

@@ -138,6 +138,26 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         public override string DisplayPropertyName => Properties?.Label ?? DisplayPropertyTypeName;
 
+        /// <summary>
+        /// Joins the views added to the brace's grid (its stud ties) to it: their changes are
+        /// handed on as the brace's, they take the brace's facility and its read-only state, and
+        /// the grid sorts their categories.
+        /// </summary>
+        public void SetupCompositeProperties()
+        {
+            foreach (LormeNix.DisplayProperties.IDisplayProperties composite in CompositeProperties)
+            {
+                RegisterDelegates(composite as LormeNix.DisplayProperties.IDisplayPropertiesBase);
+                if (composite is LormeNix.DisplayProperties.DisplayPropertiesBase display)
+                {
+                    display.RecursivelySetFacilityAccessor(FacilityAccessor);
+                    if (ReadOnly)
+                        display.ReadOnly = true;
+                }
+            }
+            ForceSortCompositeProperties = true;
+        }
+
         [Browsable(false)]
         public override string DisplayPropertyTypeName => GetType().ToString();
     }

@@ -80,7 +80,7 @@ namespace Daldaren.Shared.DisplayProperties
 
     /// <summary>The plate settings every wall of a job shares: how far apart splices must be.</summary>
     [Serializable]
-    public sealed class PerWallPlateProperties
+    public sealed partial class PerWallPlateProperties
     {
         private static readonly FlyweightPool<PerWallPlateProperties> pool = new FlyweightPool<PerWallPlateProperties>(EqualityComparer<PerWallPlateProperties>.Default, true);
 
@@ -104,12 +104,13 @@ namespace Daldaren.Shared.DisplayProperties
 
         public override bool Equals(object obj)
         {
-            return obj is PerWallPlateProperties other && MinAdjacentSpliceOffset == other.MinAdjacentSpliceOffset && MinTopAndBottomSpliceOffset == other.MinTopAndBottomSpliceOffset;
+            return obj is PerWallPlateProperties other && MinAdjacentSpliceOffset == other.MinAdjacentSpliceOffset && MinTopAndBottomSpliceOffset == other.MinTopAndBottomSpliceOffset
+                && AutoSplice == other.AutoSplice && CreateWallHeaderPlacement == other.CreateWallHeaderPlacement;
         }
 
         public override int GetHashCode()
         {
-            return MinAdjacentSpliceOffset.GetHashCode() ^ MinTopAndBottomSpliceOffset.GetHashCode();
+            return MinAdjacentSpliceOffset.GetHashCode() ^ MinTopAndBottomSpliceOffset.GetHashCode() ^ ((int)CreateWallHeaderPlacement * 397) ^ (AutoSplice ? 1 : 0);
         }
     }
 

@@ -49,6 +49,12 @@ namespace Daldaren.Shared.DisplayProperties
             set { trueOpeningTopHeight = value; }
         }
 
+        /// <summary>
+        /// The library template the opening was made from (its label and its library's name; none
+        /// for an opening not made from a template). A copy of the settings shares it.
+        /// </summary>
+        public OpeningTemplateReference Template { get; set; } = new OpeningTemplateReference(string.Empty, string.Empty);
+
         public DoorSwingType DoorSwing { get; set; }
 
         public DoorSwingDirectionType DoorSwingDirection { get; set; }
@@ -78,6 +84,7 @@ namespace Daldaren.Shared.DisplayProperties
             IsCustomized = source.IsCustomized;
             OpeningStrapBlocking = source.OpeningStrapBlocking;
             AdditionalProducts = source.AdditionalProducts;
+            Template = source.Template;
         }
     }
 }

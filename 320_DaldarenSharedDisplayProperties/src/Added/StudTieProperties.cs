@@ -139,6 +139,10 @@ namespace Daldaren.Shared.DisplayProperties
         [System.ComponentModel.Browsable(false)]
         public StudTieInputProperties Properties { get; }
 
+        /// <summary>Where the stud ties' category stands among the categories of the grid they are shown in (a strip brace's).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public int CategorySortHint { get; set; }
+
         public override LormeNix.DisplayProperties.PropertiesBase GetBaseProperties()
         {
             return Properties;

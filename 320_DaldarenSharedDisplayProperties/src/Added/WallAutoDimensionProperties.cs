@@ -219,6 +219,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         public SlopedPieceDimensionSide SlopedPieceMeasureTo { get; set; }
 
+        /// <summary>Which end of a sloped plate's rakes its dimensions measure from (each rake's top left end on a new wall).</summary>
+        public SlopedPlateDimensionEnd SlopedPlateMeasureFrom { get; set; }
+
         public FirstCrippleDimensionFrom DimensionFirstCrippleFrom { get; set; }
 
         public MajorComponentsMeasurementLocations MajorComponentsLocation { get; set; }

@@ -62,6 +62,7 @@ namespace Daldaren.Shared.DisplayProperties
             IsPortalCrippleWall = source.IsPortalCrippleWall;
             NotchForBracing = source.NotchForBracing;
             SheathingInsideCladdingGap = source.SheathingInsideCladdingGap;
+            CopyWallLoadingFrom(source);
         }
     }
 }

@@ -430,7 +430,7 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
     /// <summary>
     /// An item of the search-and-view model data.
     /// </summary>
-    public class ModelData
+    public partial class ModelData
     {
     }
 

@@ -33,5 +33,14 @@ namespace Daldaren.Shared.DisplayProperties
         public float LabelTokenLengthValue { get; set; }
         public float LabelTokenWidthValue { get; set; }
         public float LabelTokenDepthValue { get; set; }
+
+        // The exact length and actual sizes as numbers (the member's cut length, the material's
+        // actual width and depth), beside the texts shown for them.
+        public float LabelTokenExactLengthValue { get; set; }
+        public float LabelTokenActualWidthValue { get; set; }
+        public float LabelTokenActualDepthValue { get; set; }
+
+        /// <summary>The product label prefix of an engineered (i-level) product (ProductLabelSettings.ProductPrefix).</summary>
+        public string LabelTokeniLevelProductLabel { get; set; } = string.Empty;
     }
 }

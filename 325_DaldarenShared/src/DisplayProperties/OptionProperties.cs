@@ -266,6 +266,11 @@ namespace Daldaren.Shared.DisplayProperties.Stacking
     [Serializable]
     public class DisplayStackedPanelProperties
     {
+        /// <summary>True while the panel's properties are drawn as the information of its elevation (the stacked panel's elevation view).</summary>
+        public bool IsPanelElevationViewInfo { get; set; }
+
+        /// <summary>True while the panel's properties are shown as the properties of the selection (the property grid), as they are by default.</summary>
+        public bool ViewedAsProperties { get; set; } = true;
     }
 }
 

@@ -13,6 +13,7 @@ namespace Daldaren.ServiceInterfaces
     {
         private static readonly Dictionary<Enum, List<Type>> entityEnums = new Dictionary<Enum, List<Type>>();
         private static readonly Dictionary<Enum, Tuple<Color, Color, object>> defaultColorStyles = new Dictionary<Enum, Tuple<Color, Color, object>>();
+        private static readonly Dictionary<Enum, ViewType> validViewTypes = new Dictionary<Enum, ViewType>();
 
         /// <summary>
         /// The part of a mask that names the entity's own lines; a Mask holds only those switch bits,
@@ -79,6 +80,18 @@ namespace Daldaren.ServiceInterfaces
             lock (defaultColorStyles)
             {
                 defaultColorStyles[lineID] = Tuple.Create(lineColor, fillColor, lineStyle);
+            }
+        }
+
+        /// <summary>
+        /// Records the views a line of the family is shown in (as a ValidViewType attribute on the
+        /// line would; a later call for the same line replaces it).
+        /// </summary>
+        public static void SetValidViewType(Enum family, Enum lineID, ViewType viewType)
+        {
+            lock (validViewTypes)
+            {
+                validViewTypes[lineID] = viewType;
             }
         }
     }

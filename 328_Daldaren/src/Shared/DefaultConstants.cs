@@ -10,7 +10,7 @@ namespace Daldaren.Shared
     /// by a static field initializer are fixed from then on. Values returned from a getter that
     /// checks the configuration or the unit system are worked out again on every read.
     /// </summary>
-    public class DefaultConstants
+    public partial class DefaultConstants
     {
         public DefaultConstants()
         {
@@ -1003,7 +1003,7 @@ namespace Daldaren.Shared
             }
         }
 
-        public class Materials
+        public partial class Materials
         {
             [NonSerialized]
             private static float defaultSpacing = Units.TolSixteenInchToInternal;

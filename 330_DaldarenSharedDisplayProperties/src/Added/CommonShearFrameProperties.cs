@@ -38,7 +38,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// callers (the shear panel properties, their grid, part 204's wall components).
     /// </summary>
     [Serializable]
-    public class CommonShearFrameProperties : LormeNix.DisplayProperties.PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
+    public partial class CommonShearFrameProperties : LormeNix.DisplayProperties.PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
     {
         public CommonShearFrameProperties()
         {
@@ -58,6 +58,8 @@ namespace Daldaren.Shared.DisplayProperties
             Primary_PerimeterFastenerSpacing = source.Primary_PerimeterFastenerSpacing;
             Primary_InteriorFastenerSpacing = source.Primary_InteriorFastenerSpacing;
             Primary_AlternateFastenerType = source.Primary_AlternateFastenerType;
+            HoldownConnectorProductLeft = source.HoldownConnectorProductLeft == null ? null : new Daldaren.Shared.Properties.Connectors.ScheduleConnectorData(source.HoldownConnectorProductLeft);
+            HoldownConnectorProductRight = source.HoldownConnectorProductRight == null ? null : new Daldaren.Shared.Properties.Connectors.ScheduleConnectorData(source.HoldownConnectorProductRight);
             Primary_AlternateFastenerTypeNone = source.Primary_AlternateFastenerTypeNone;
             Primary_AlternatePerimeterFastenerSpacing = source.Primary_AlternatePerimeterFastenerSpacing;
             Primary_AlternateInteriorFastenerSpacing = source.Primary_AlternateInteriorFastenerSpacing;
@@ -113,6 +115,8 @@ namespace Daldaren.Shared.DisplayProperties
             Primary_AlternateFastenerTypeNone = true;
             Secondary_AlternateFastenerTypeNone = true;
             EndPostPly = 1;
+            HoldownConnectorProductLeft = new Daldaren.Shared.Properties.Connectors.ScheduleConnectorData();
+            HoldownConnectorProductRight = new Daldaren.Shared.Properties.Connectors.ScheduleConnectorData();
         }
 
         /// <summary>

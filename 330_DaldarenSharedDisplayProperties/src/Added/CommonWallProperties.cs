@@ -62,6 +62,7 @@ namespace Daldaren.Shared.DisplayProperties
             ContainsStandaloneShearComponent = source.ContainsStandaloneShearComponent;
             PrimarySide = source.PrimarySide;
             LocationIntExt = source.LocationIntExt;
+            LabelPrefix = source.LabelPrefix;
         }
 
         public string Name { get; set; } = string.Empty;
@@ -95,5 +96,9 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>True when the wall holds a shear component that stands on its own (a shear
         /// panel framed without the wall's studs).</summary>
         public bool ContainsStandaloneShearComponent { get; set; }
+
+        /// <summary>The text the wall's label begins with, before its number (none on a new wall);
+        /// the panel export writes the two apart.</summary>
+        public string LabelPrefix { get; set; } = string.Empty;
     }
 }

@@ -76,6 +76,20 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>How the header's plies are fastened to each other (the header design reads it).</summary>
         public PlyToPlyLaminationProperties HeaderPlyToPlyLaminationProperties { get; set; } = new PlyToPlyLaminationProperties();
 
+        /// <summary>
+        /// Takes the job's ply-to-ply fastening (a header of an older file had none of its own),
+        /// unless the header keeps its own settings.
+        /// </summary>
+        public void SetPlyToPlyLaminationPropertiesFromJobProps(PlyToPlyLaminationProperties jobProperties)
+        {
+            if (jobProperties == null)
+                return;
+            if (HeaderPlyToPlyLaminationProperties == null)
+                HeaderPlyToPlyLaminationProperties = new PlyToPlyLaminationProperties();
+            if (!HeaderPlyToPlyLaminationProperties.IsUnique)
+                HeaderPlyToPlyLaminationProperties.CopyPlyToPlyPropsFrom(jobProperties);
+        }
+
         /// <summary>True when the header is built from the wall's primary face.</summary>
         public bool FabricateHeaderFromPrimarySide { get; set; }
 

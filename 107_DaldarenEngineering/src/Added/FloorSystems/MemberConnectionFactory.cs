@@ -25,5 +25,26 @@ namespace Daldaren.Engineering
         {
             return new UnlinkedSolidMemberConnection(supported, supporter, begPoint, endPoint, connectionArea, connectingFaceType, strengthType);
         }
+
+        /// <summary>
+        /// A support (or load) of a member problem from the begin to the end point along the
+        /// member (member-local), over the contact area, that bears on no entity of the model: a
+        /// wall header's members resting on each other or on its studs. It has the role given and
+        /// the kind of member problem it joins; the caller names what it stands for.
+        /// </summary>
+        public static IMemberConnection CreateNoBearingMemberConnection(FPoint begPoint, FPoint endPoint, float connectionArea, MemberRole role, MemberProblemType problemType)
+        {
+            return new NoBearingMemberConnection(begPoint, endPoint, connectionArea, role, problemType, string.Empty);
+        }
+
+        /// <summary>
+        /// A truss header's support on the studs beneath it, from the begin to the end point along
+        /// the truss (truss-local), over the contact area (the bottom chord's depth by the length it
+        /// bears), named as given.
+        /// </summary>
+        public static IMemberConnection CreateStudTrussSupportConnection(FPoint begPoint, FPoint endPoint, float connectionArea, string name)
+        {
+            return new NoBearingMemberConnection(begPoint, endPoint, connectionArea, MemberRole.Supporting, MemberProblemType.HeaderToHeader, name);
+        }
     }
 }

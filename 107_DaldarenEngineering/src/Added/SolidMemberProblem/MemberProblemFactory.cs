@@ -43,5 +43,18 @@ namespace Daldaren.Engineering
                     (end.X - begin.X) * width, ContactFaceType.Bottom, UnlinkedSolidSupportStrengthType.Bending));
             }
         }
+
+        /// <summary>
+        /// Puts the bearings on the member problem as its supports (as UpdateMemberBearings, a
+        /// truss header's over its truss's width) and tells whether the member now stands on any
+        /// support; false with no member problem.
+        /// </summary>
+        public static bool EstablishMemberBearings(IMemberProblem memberProblem, IEnumerable<IBearing> bearings, float width)
+        {
+            if (memberProblem == null)
+                return false;
+            UpdateMemberBearings(memberProblem, bearings ?? Enumerable.Empty<IBearing>(), width);
+            return memberProblem.GetSupportCount() > 0;
+        }
     }
 }

@@ -156,14 +156,15 @@ namespace Daldaren.Entity
         /// </summary>
         public bool SameContents(ISubassemblyTemplate templateToCompare)
         {
-            if (templateToCompare == null || templateToCompare.Entities.Count != InternalEntities.Count)
+            List<IEntity> theirEntities = templateToCompare == null ? null : new List<IEntity>(templateToCompare.Entities);
+            if (theirEntities == null || theirEntities.Count != InternalEntities.Count)
             {
                 return false;
             }
             for (int i = 0; i < InternalEntities.Count; i++)
             {
                 IEntity mine = InternalEntities[i];
-                IEntity theirs = templateToCompare.Entities[i];
+                IEntity theirs = theirEntities[i];
                 if (mine == null || theirs == null || mine.GetType() != theirs.GetType())
                 {
                     return false;

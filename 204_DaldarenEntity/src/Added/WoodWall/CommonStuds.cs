@@ -21,7 +21,7 @@ namespace Daldaren.Entity
     /// holds; a wall aligns its studs to another wall's through them.
     /// </summary>
     [Serializable]
-    public class CommonStuds : WoodWallComponentEntity
+    public partial class CommonStuds : WoodWallComponentEntity
     {
         private CommonStudProperties properties;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using Daldaren.Geometry;
 using LormeNix.Utilities;
 using Daldaren.LocalizedStrings;
 using Daldaren.Serialization;
@@ -141,6 +142,13 @@ namespace Daldaren.Entity
                 ComponentTemplateBackground background = Background;
                 return background != null && background.StartsAtRightEnd;
             }
+        }
+
+        /// <summary>The background's lines of the core link (the wall's absolute bottom, its plates' faces, ...); none without a background.</summary>
+        public IEnumerable<LineSeg> ResolveCoreLine(CustomComponentCoreLinks coreLink)
+        {
+            ComponentTemplateBackground background = Background;
+            return background == null ? new List<LineSeg>() : new List<LineSeg>(background.CachedLines.GetValues(coreLink));
         }
 
         /// <summary>The thickness of the wall under the template.</summary>

@@ -17,7 +17,7 @@ namespace Daldaren.Entity
     /// dimensions, stacking and interference checks).
     /// </summary>
     [Serializable]
-    public class StrappingEntity : WoodWallMember, IStrappingEntity
+    public partial class StrappingEntity : WoodWallMember, IStrappingEntity
     {
         /// <summary>
         /// Where a strap stands: inside the zone, at a wall side (left, right, top, bottom), at a

@@ -19,7 +19,7 @@ namespace Daldaren.Entity
     /// end by the lines given (none: the line's own ends). Written from its component.
     /// </summary>
     [Serializable]
-    public class StripBraceMember : EntityBase, IStripBraceMember
+    public partial class StripBraceMember : EntityBase, IStripBraceMember
     {
         private LineSeg refSegment;
         private readonly LineEq endCut0;

@@ -2,20 +2,6 @@ using Daldaren.Geometry;
 
 namespace Daldaren.Entity
 {
-    /// <summary>
-    /// The side of a wall that a wall's sheathing and labels are measured from (the wood wall's
-    /// current reference side starts at BottomChord): its primary or secondary face, its exterior
-    /// face, the face of its material, or the bottom chord of a truss-like wall.
-    /// </summary>
-    public enum GenericWallReferenceSide
-    {
-        Primary,
-        Secondary,
-        External,
-        Material,
-        BottomChord
-    }
-
     /// <summary>The face of the wall that a point is projected onto (WoodWall.ProjectPointOnWallLine).</summary>
     public enum WallJustification
     {

@@ -11,7 +11,7 @@ using Daldaren.ServiceInterfaces;
 namespace Daldaren.Entity.Wall.Blocking
 {
     [Serializable]
-    class AutomaticBlocking : AccessoryBlocking
+    partial class AutomaticBlocking : AccessoryBlocking
     {
         private bool blockHeightsAlternate = false;
 

@@ -142,6 +142,34 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
             segments.Add(segment);
         }
 
+        /// <summary>
+        /// Adds the segment unless the profile already holds one of the same orientation and nest
+        /// level between the same two points (either way round, within tolerance), so chains that
+        /// share points do not dimension a stretch twice. True when it was added.
+        /// </summary>
+        public bool AddUnique(AutoDimensionSegment segment)
+        {
+            foreach (AutoDimensionSegment existing in segments)
+            {
+                if (existing.Orientation == segment.Orientation && existing.NestLevel == segment.NestLevel
+                    && SameEnds(existing.DimensionSegment, segment.DimensionSegment))
+                {
+                    return false;
+                }
+            }
+            segments.Add(segment);
+            return true;
+        }
+
+        private static bool SameEnds(LineSeg first, LineSeg second)
+        {
+            if (first == null || second == null)
+                return first == second;
+            float tolerance = Daldaren.Shared.Units.ToleranceDistance;
+            return (first.StartPoint.Distance(second.StartPoint) <= tolerance && first.EndPoint.Distance(second.EndPoint) <= tolerance)
+                || (first.StartPoint.Distance(second.EndPoint) <= tolerance && first.EndPoint.Distance(second.StartPoint) <= tolerance);
+        }
+
         public IEnumerator<AutoDimensionSegment> GetEnumerator()
         {
             return segments.GetEnumerator();

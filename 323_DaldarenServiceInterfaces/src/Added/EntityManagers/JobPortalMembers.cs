@@ -218,6 +218,12 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The first manager of the given type (a class or an interface it implements), or null.
         /// </summary>
+        /// <summary>The engineering process manager among these, or null (the walls refresh their errors and warnings through it).</summary>
+        public IEngineeringProcessManager ManagerEngineeringProcess
+        {
+            get { return FindManager(typeof(IEngineeringProcessManager)) as IEngineeringProcessManager; }
+        }
+
         public IEntityManager FindManager(Type type)
         {
             return Find(type.IsInstanceOfType);

@@ -28,6 +28,7 @@ namespace Daldaren.ServiceInterfaces
                 LinkedEntity = toCopy.LinkedEntity;
                 LinkType = toCopy.LinkType;
                 LinkLines.AddRange(toCopy.LinkLines);
+                Offset = toCopy.Offset;
             }
         }
 

@@ -23,5 +23,14 @@ namespace Daldaren.ServiceInterfaces
         {
             return this[index];
         }
+
+        /// <summary>Puts the connection in the place of the one at the index (a null connection leaves it as it is).</summary>
+        public void ReplaceAt(int index, ConnectionObject connection)
+        {
+            if (connection != null)
+            {
+                this[index] = connection;
+            }
+        }
     }
 }

@@ -95,6 +95,9 @@ namespace Daldaren.Interfaces
     /// </summary>
     public class EntityInfo
     {
+        /// <summary>The id of the entity the information is about.</summary>
+        public System.Guid EntityID { get; set; }
+
         public string Name { get; set; }
 
         public string ShortInfo { get; set; }
@@ -110,6 +113,11 @@ namespace Daldaren.Interfaces
         /// How the hovered entity is outlined.
         /// </summary>
         public HoverOverDisplayType HoverOverType { get; set; }
+
+        /// <summary>
+        /// True when the hovered entity is selected (its hover pop-ups are shown only unselected).
+        /// </summary>
+        public bool Selected { get; set; }
 
         /// <summary>
         /// The pop-ups shown about the entity beside its hover text.
@@ -149,6 +157,22 @@ namespace Daldaren.Interfaces
         }
 
         /// <summary>
+        /// How a pop-up is laid out beside the others (flags): allowed outside the view's band,
+        /// placed above its point, offset, tiled with the others, its text wrapped, or at the mouse.
+        /// </summary>
+        [System.Flags]
+        public enum PopUpLayoutFlags
+        {
+            None = 0,
+            OutOfBandOK = 1 << 0,
+            PlaceAbove = 1 << 1,
+            Offset = 1 << 2,
+            Tiled = 1 << 3,
+            WrapText = 1 << 4,
+            MousePosition = 1 << 5
+        }
+
+        /// <summary>
         /// A pop-up about an entity: its text (or the text the program fills in), its point and its
         /// alignment there.
         /// </summary>
@@ -174,6 +198,9 @@ namespace Daldaren.Interfaces
             public PointF Location { get; }
 
             public PopUpAlignment Alignment { get; }
+
+            /// <summary>How the pop-up is laid out (none: as its alignment says).</summary>
+            public PopUpLayoutFlags LayoutFlags { get; set; }
         }
     }
 

@@ -37,7 +37,7 @@ namespace Daldaren.Shared
         {
             WindowType = windowType;
             Flags = flags;
-            Primitives = primitives;
+            DisplayPrimitives = primitives;
             EntityContext = entityContext;
         }
 
@@ -45,7 +45,11 @@ namespace Daldaren.Shared
 
         public ToolWindowFlags Flags { get; }
 
-        public PrimitiveBuffer Primitives { get; }
+        /// <summary>What the window draws; the entity asked to show itself fills it (IToolWindowDisplay).</summary>
+        public PrimitiveBuffer DisplayPrimitives { get; set; }
+
+        /// <summary>The window's primitives (DisplayPrimitives).</summary>
+        public PrimitiveBuffer Primitives => DisplayPrimitives;
 
         public object EntityContext { get; }
     }

@@ -26,6 +26,13 @@ namespace Daldaren.Shared
         /// </summary>
         public static EntityTypeMaskCache DesignTagSwitchMasks { get; } = new EntityTypeMaskCache();
         public static EntityTypeMaskCache ConditionTagSwitchMasks { get; } = new EntityTypeMaskCache();
+
+        /// <summary>
+        /// The masks of the entities themselves, by family and entity type: the switch that shows
+        /// them and the colour they are drawn in (a wood wall's, a truss header's).
+        /// </summary>
+        public static EntityTypeMaskCache SwitchMasks { get; } = new EntityTypeMaskCache();
+        public static EntityTypeMaskCache ColorMasks { get; } = new EntityTypeMaskCache();
     }
 
     /// <summary>

@@ -109,6 +109,12 @@ namespace Daldaren.Shared
             return Catalogue.GetSpecialEntityTypeID(EntityTypeUsageCategory.Roof);
         }
 
+        /// <summary>The catalogue's special entity type of floors (the type a floor entity of no type of its own is labelled as).</summary>
+        public static Guid GetSpecialFloorEntityTypeID()
+        {
+            return Catalogue.GetSpecialEntityTypeID(EntityTypeUsageCategory.Floor);
+        }
+
         public static string GetSpecialEntityTypeName()
         {
             return GetEntityTypeName(GetSpecialRoofEntityTypeID());

@@ -17,7 +17,11 @@ namespace Daldaren.Shared.DisplayProperties
 
         public EntityTypeSubGroupLabelSettings(EntityTypeSubGroupLabelSettings settings) : base(settings)
         {
+            TypeIdentifier = settings.TypeIdentifier;
         }
+
+        /// <summary>The entity type sub-group the settings label (its id is the sub-group's).</summary>
+        public EntityTypeIdentifier TypeIdentifier { get; set; } = new EntityTypeIdentifier();
 
         protected EntityTypeSubGroupLabelSettings(SerializationInfo info, StreamingContext context) : base(info, context)
         {

@@ -8,5 +8,17 @@ namespace Daldaren.Shared.DisplayProperties.Stacking
     [Serializable]
     public class DisplayStackedWallPanelProperties : DisplayStackedPanelProperties
     {
+        /// <summary>The name of the bundle the panel is stacked in (empty while it stands in none).</summary>
+        public string DisplayBundleName { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Puts the panel's display flags back to how the property grid shows it (a panel's
+        /// settings are kept between showings, and its elevation view sets them its own way).
+        /// </summary>
+        public void RefreshBrowsableFlagsToDefaultState()
+        {
+            IsPanelElevationViewInfo = false;
+            ViewedAsProperties = true;
+        }
     }
 }

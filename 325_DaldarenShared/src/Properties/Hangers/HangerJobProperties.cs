@@ -60,6 +60,12 @@ namespace Daldaren.Shared.DisplayProperties
         {
         }
 
+        /// <summary>
+        /// How the job's multi-ply members are fastened ply to ply unless a member keeps its own
+        /// settings (the default: not designed).
+        /// </summary>
+        public Daldaren.Shared.DisplayProperties.PlyToPlyLaminationProperties PlyToPlyLaminationJobProperties { get; set; } = new Daldaren.Shared.DisplayProperties.PlyToPlyLaminationProperties();
+
         public HangerConsiderListCollection ConsiderListsAnglesAndStraps(IFacilityAccessor facilityAccessor)
         {
             return ListsHolding(facilityAccessor, MaterialCategory.AngleAndStrap);

@@ -38,7 +38,7 @@ namespace Daldaren.ServiceInterfaces
     /// that starts at its right end reads them across.
     /// </summary>
     [Serializable]
-    public class NailingRegionPolygonComponents
+    public partial class NailingRegionPolygonComponents
     {
         public NailingRegionPolygonComponents()
         {
@@ -61,6 +61,7 @@ namespace Daldaren.ServiceInterfaces
             BottomEdgeNailingSupportPolygons = new List<PolygonN>(source.BottomEdgeNailingSupportPolygons);
             LeftEdgeNailingSupportPolygons = new List<PolygonN>(source.LeftEdgeNailingSupportPolygons);
             RightEdgeNailingSupportPolygons = new List<PolygonN>(source.RightEdgeNailingSupportPolygons);
+            ComplexRegionPolygons = new List<PolygonN>(source.ComplexRegionPolygons);
         }
 
         public LineEq MirrorLine { get; }
