@@ -32,9 +32,12 @@ namespace LormeNix.DisplayProperties
         public Daldaren.Shared.DisplayProperties.DialogDisplaySetting DialogDisplaySetting { get; set; }
 
         /// <summary>
-        /// The hover-over text of a designed wall lintel (header) in elevation, its tokens (%Name%,
-        /// the hover tokens) replaced by the design's values (read by part 204's header).
+        /// The text shown when hovering over a wall brace and a wall lintel (part 204), with the
+        /// hover tokens (%Name%) that the brace's shear resistance and the lintel's dead load
+        /// deflection replace.
         /// </summary>
+        public string WallBraceHoverOverTemplate { get; set; }
+
         public string WallLintelHoverOverTemplate { get; set; }
 
         /// <summary>
@@ -47,7 +50,8 @@ namespace LormeNix.DisplayProperties
         {
             DisplayIndividualMaterialProperties = false;
             DrawMemberAsLine = false;
-            WallLintelHoverOverTemplate = "Deflection (dead load): %DeadLoadDeflection%";
+            WallBraceHoverOverTemplate = "Shear Resistance: %ShearRes%";
+            WallLintelHoverOverTemplate = "Dead Load Deflection: %DeadLoadDeflection%";
             DrawAnalysisIssueIcon = true;
         }
     }
