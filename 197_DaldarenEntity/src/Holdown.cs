@@ -29,7 +29,7 @@ namespace Daldaren.Entity
     /// Holdown
     /// </summary>
     [Serializable]
-    class Holdown : EntityBase, IHoldownEntity
+    class Holdown : EntityBase, IHoldownEntity, IOptionModify
     {
         /// <summary>
         /// Saved-file version markers. Values must only grow, and Current must name the newest
@@ -1351,7 +1351,7 @@ namespace Daldaren.Entity
                 // The material sets the elevation height and thickness, so the elevation label is
                 // re-placed after the properties change.
                 var locationLabel = this.GetDefaultLabelLocation(this.ElevationLabel);
-                this.ElevationLabel.Location = locationLabel.Location;
+                this.ElevationLabel.SetLocation(locationLabel.Location);
 
                 this.Parent.EntityChanged(this, EntityChangeType.Material);
                 // Both this holdown and its parent report a material change, so both redraw and

@@ -33,7 +33,7 @@ namespace Daldaren.Entity
 	/// BeamPocket - component created to define a standlone wall pocket, or part of a portal
 	/// </summary>
 	[Serializable]
-	public class BeamPocket : WoodWallComponentEntity, IShiftInWall, IBelongInWall,  IDistributableOnWoodWallBreak, IDistributableOnWoodWallMerge, ITriggerCriticalStudUpdates , IWallPlanCheckerEntity, IPlanCheckerEntity
+	public class BeamPocket : WoodWallComponentEntity, IShiftInWall, IBelongInWall,  IDistributableOnWoodWallBreak, IDistributableOnWoodWallMerge, ITriggerCriticalStudUpdates , IWallPlanCheckerEntity, IPlanCheckerEntity, IOptionModify
 	{
 		#region PocketRegion2D class
         [Serializable]

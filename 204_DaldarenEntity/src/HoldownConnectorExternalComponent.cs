@@ -27,7 +27,7 @@ namespace Daldaren.Entity
     /// is removed and rebuilt by Fabricate.
     /// </summary>
     [Serializable]
-    internal class HoldownConnectorExternalComponent : ExternalWoodWallComponent, IHoldownConnectorExternalComponent
+    internal class HoldownConnectorExternalComponent : ExternalWoodWallComponent, IHoldownConnectorExternalComponent, IOptionModify
     {
         #region IHoldownConnectorExternalComponent
 

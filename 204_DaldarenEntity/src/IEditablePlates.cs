@@ -11,7 +11,7 @@ namespace Daldaren.Entity
 	/// Query and edit contract for the plates of a wall.
 	/// </summary>
 	public interface IEditablePlates :
-        IEntity
+        IEntity, IWallComponent
 	{
 		bool HasCappingPlate();
 		bool HasOuterPlate();

@@ -5,6 +5,7 @@ using LormeNix.ModeledTruss;
 using LormeNix.ModeledTruss.Details;
 using LormeNix.ModeledTruss.Engineering;
 using DselPropertiesBase = LormeNix.DisplayProperties.PropertiesBase;
+using WebbingDirectionEnum = Daldaren.Shared.DisplayProperties.WebbingDirectionEnum;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Interfaces;

@@ -302,7 +302,7 @@ namespace Daldaren.Entity
 			iLabel.ViewTypeCreatedIn = ViewType.elevation;
 			iLabel.ColorMask = item.Label.ColorMask;
 			iLabel.Mask = DrawingMaskCache.WoodWallMemberDesignTag;
-			iLabel.Location = entityLabelStartPt;
+			iLabel.SetLocation(entityLabelStartPt);
 			iLabel.TextAngle = 0f;
 			iLabel.HJust = LabelProperties.HJustification.left;
 			iLabel.VJust = LabelProperties.VJustification.center;

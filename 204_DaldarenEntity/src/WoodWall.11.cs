@@ -94,7 +94,7 @@ namespace Daldaren.Entity
                         calloutLabel.ViewTypeCreatedIn = ViewType.PowerDraw;
                         calloutLabel.ColorMask = cmli.Label.ColorMask;
                         calloutLabel.Mask = cmli.Label.Mask;
-                        calloutLabel.Location = labelPoint;
+                        calloutLabel.SetLocation(labelPoint);
                         calloutLabel.TextAngle = 0.0f;
                         calloutLabel.HJust = LabelProperties.HJustification.Center;
                         calloutLabel.VJust = LabelProperties.VJustification.Center;
@@ -139,7 +139,7 @@ namespace Daldaren.Entity
                 }
             }
             FPoint labelPoint = mli.LabelLocation(MemberLabelLocation.CalloutLabel);
-            consolidatedmli.Label.Location = labelPoint;
+            consolidatedmli.Label.SetLocation(labelPoint);
             consolidatedmli.Label.TextAngle = 0.0f;
             consolidatedmli.Label.HJust = LabelProperties.HJustification.Center;
             consolidatedmli.Label.VJust = LabelProperties.VJustification.Center;

@@ -204,7 +204,7 @@ namespace Daldaren.Entity
 			}
 			// Fail is returned when wall design is unavailable and also when no grouping still
 			// needing design contains the component's members.
-			return DesignStatus.Fail;
+			return LormeNix.Defaults.DesignStatus.Fail;
 		}
 
 		/// <summary>
@@ -442,7 +442,7 @@ namespace Daldaren.Entity
 
 		public void clearTopPlates(Region2DCollection availableRegions, bool standAlone, float xStart, float xEnd, float yStart, float yEnd)
 		{
-			if (!(GetPlateComponent(create: true) is Plates plates))
+			if (!(GetPlateComponent(true) is Plates plates))
 			{
 				return;
 			}
@@ -468,7 +468,7 @@ namespace Daldaren.Entity
 
 		public void GetTopPlateHeaderSupportDisplayInfo(out bool displayStartSupportProperties, out bool displayEndSupportProperties)
 		{
-			if (GetPlateComponent(create: true) is TopPlates topPlates)
+			if (GetPlateComponent(true) is TopPlates topPlates)
 			{
 				topPlates.GetHeaderSupportDisplayInfo(out displayStartSupportProperties, out displayEndSupportProperties);
 			}
@@ -508,7 +508,7 @@ namespace Daldaren.Entity
 				foreach (Point3D polyThing in conn.PolyThing)
 				{
 					FPoint fPoint = ElevationPoint(polyThing);
-					if (polygon.IsPointInside(fPoint, withBoundary: true, Units.ToleranceDistance))
+					if (polygon.IsPointInside(fPoint, true, Units.ToleranceDistance))
 					{
 						return true;
 					}
@@ -542,7 +542,7 @@ namespace Daldaren.Entity
 						continue;
 					}
 					FPoint point = ElevationPoint(polyThing);
-					if (!polygon2.IsPointInside(point, withBoundary: true, Units.ToleranceDistance))
+					if (!polygon2.IsPointInside(point, true, Units.ToleranceDistance))
 					{
 						continue;
 					}

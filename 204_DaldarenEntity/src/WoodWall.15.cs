@@ -198,7 +198,7 @@ namespace Daldaren.Entity
                             // they report.
                             if (designGrouping.DesignGroupingSolution != null && designGrouping.DesignGroupingSolution.HasAnalysisFailure)
                             {
-                                this.DrawDesignGrouping(designGrouping, DesignStatus.Blocked, gp);
+                                this.DrawDesignGrouping(designGrouping, LormeNix.Defaults.DesignStatus.Blocked, gp);
                             }
                         }
                         DrawNonStructuralMembers((IModeledWall)MemberProblem, gp);
@@ -425,7 +425,7 @@ namespace Daldaren.Entity
                     // The label is placed one label height plus half an inch above the top of the
                     // highest overlapping text. For example, a top of 100, a height of 8 and a
                     // half-inch gap of 0.5 give a new Y of 108.5.
-                    label.Location = new FPoint(label.Location.X, yCoordinate + labelSize.Height + Units.TolInchHalfInchToInternal);
+                    label.SetLocation(new FPoint(label.Location.X, yCoordinate + labelSize.Height + Units.TolInchHalfInchToInternal));
                     // A leader start point is returned only when an overlapping label sits at the
                     // same X as this connection, within ten times the distance tolerance.
                     // Otherwise null is returned and the caller draws the leader from the top

@@ -326,7 +326,7 @@ namespace Daldaren.Entity
 
                 Polygon4 wallPoly = BottomPlateViewWallPolygon;
                 Mask wallMask = DrawingMaskCache.WoodWallBottomPlateView;
-                Mask panelMask = DrawingMaskCache.Wall(true);
+                Mask panelMask = DrawingMaskCache.Wall(true, IsFieldFramed);
                 AddPolyDrawingPrimitive(ref gpBottomPlateView, new PolygonN(wallPoly), panelMask, wallMask);
 
                 Polygon4 fabWallPoly = BottomPlateViewFabricatedWallPolygon;

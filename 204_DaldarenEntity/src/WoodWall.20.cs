@@ -357,7 +357,7 @@ namespace Daldaren.Entity
             get
             {
                 // A locked wall always uses the locked line mask, whatever else its state is.
-                return !IsLocked ? DrawingMaskCache.Wall(true) : DrawingMaskCache.WoodWallLineLocked;
+                return !IsLocked ? DrawingMaskCache.Wall(true, IsFieldFramed) : DrawingMaskCache.WoodWallLineLocked;
             }
         }
 

@@ -175,7 +175,7 @@ namespace Daldaren.Entity
                     {
                         // A DOE status is shown with the same passed icon. Every other status gets
                         // the failed icon.
-                        designGroup.Status = solution.DesignStatus == DesignStatus.Passed || solution.DesignStatus == DesignStatus.DOE ?
+                        designGroup.Status = solution.DesignStatus == LormeNix.Defaults.DesignStatus.Passed || solution.DesignStatus == LormeNix.Defaults.DesignStatus.DOE ?
                             ImageArchiveCustom.GetCommonImage("jobTree.designStatusPassed_overlay.ico") :
                             ImageArchiveCustom.GetCommonImage("jobTree.designStatusStructureCheckFailed_overlay.ico");
                         designGroup.DesignGrouping = wallGroup.GroupingType.ExtractDisplayName();

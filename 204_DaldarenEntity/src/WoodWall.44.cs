@@ -121,7 +121,7 @@ namespace Daldaren.Entity
 					// flat top uses the single level segment between the elevation extents.
 					if (IsTopRaked)
 					{
-						foreach (var rakedSegment in TopRakeSegments)
+						foreach (LineSeg rakedSegment in TopRakeSegments)
 						{
 							split_segments.AddUnique(rakedSegment);
 						}

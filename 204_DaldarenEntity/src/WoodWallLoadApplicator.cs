@@ -1405,7 +1405,7 @@ namespace Daldaren.Entity
          // Find the first cell in which the center of the load resides.
          foreach (MemberLoadCell<IWoodWallMember> cell in sortedCells)
          {
-            if (cell.CellPolygon.IsPointInside(fpt, inclusive: true, tolerance: Shared.Units.ToleranceDistance))
+            if (cell.CellPolygon.IsPointInside(fpt, true, Shared.Units.ToleranceDistance))
             {
                // If the the load location is on a plate, check if it is also on a stud.
                // Studs take precedence - this prevents a problem where conc. loads appear on plates more than once, resulting in duplicate loading.
@@ -1418,7 +1418,7 @@ namespace Daldaren.Entity
                      {
                         continue;
                      }
-                     if (otherCell.CellPolygon.IsPointInside(fpt, inclusive: true, tolerance: Shared.Units.ToleranceDistance) && cell.CellPolygon.Intersect(otherCell.CellPolygon))
+                     if (otherCell.CellPolygon.IsPointInside(fpt, true, Shared.Units.ToleranceDistance) && cell.CellPolygon.Intersect(otherCell.CellPolygon))
                      {
                         // Also located on a plate - stop processing this cell and go to the next.
                         continueToNextCell = true;
@@ -1443,7 +1443,7 @@ namespace Daldaren.Entity
          // Now test load against load cells.
          foreach (var cell in cells.OfType<LoadCells>())
          {
-            if (cell.CellPolygon.IsPointInside(fpt, inclusive: true, tolerance: Shared.Units.ToleranceDistance))
+            if (cell.CellPolygon.IsPointInside(fpt, true, Shared.Units.ToleranceDistance))
             {
                // A point load that falls outside every member cell is spread over a square of side
                // PointLoadToAreaLoadSide. That square is clipped to the cell and the load is

@@ -38,6 +38,7 @@ using LormeNix.ModeledTruss;
 using LormeNix.ModeledTruss.Details;
 using LormeNix.EntityTypes;
 using TrussBuildType = LormeNix.ModeledTruss.TrussBuildType;
+using ChordTypes = Daldaren.Engineering.ChordTypes;
 using GableType = Daldaren.Shared.DisplayProperties.Truss.GableType;
 using TrussTopChordProfileSetting = LormeNix.Truss.StructureGeometry.TrussTopChordProfileSetting;
 

@@ -43,6 +43,12 @@ namespace LormeNix.Defaults
 		ConnectorDesignIndeterminate = 128,
 		/// <summary>Not Classified</summary>
 		[LocDisplayName(TrussInterfaces.Resources.Strings.DesignIndeterminateValue)]
-		DesignIndeterminate = 256
+		DesignIndeterminate = 256,
+		// Part 204 (the wall design's groupings): passed, failed, blocked by an analysis failure,
+		// and passed by design of experience (DOE).
+		Passed = Designed,
+		Fail = Failed,
+		Blocked = 512,
+		DOE = 1024
 	}
 }

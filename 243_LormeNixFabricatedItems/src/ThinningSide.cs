@@ -5,5 +5,11 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public enum ThinningSide
 	{
+		/// <summary>The member's front face (toward the wall's primary face) or its back face.</summary>
+		Front,
+		Back,
+		/// <summary>The member's left or right long side in the wall's elevation.</summary>
+		Left,
+		Right
 	}
 }

@@ -225,7 +225,7 @@ namespace Daldaren.Entity.SheetZones
 						// A vertex counts once it is inside, or once two vertices have been found
 						// on the boundary. Both neighbouring sides are tried and the first
 						// successful widening ends the loop.
-						if (resultPolygon.IsPointInside(fPoint, proper: false) || num2 == 2)
+						if (resultPolygon.IsPointInside(fPoint, false) || num2 == 2)
 						{
 							int index = ((num4 != 0) ? (num4 - 1) : (subtractPolygon.Points.Count() - 1));
 							if (ExpandPolygonSide(fPoint, num4, arrayList, subtractPolygon, resultPolygon, strappingWidth, index, ref polygonN))
@@ -302,8 +302,8 @@ namespace Daldaren.Entity.SheetZones
 				}
 				// Both outlines are made clockwise before subtracting so that the difference is
 				// worked out the same way whatever order the points were given in.
-				resultPolygon.MakeClockwiseOrAntiClockwise(makeClockWise: true);
-				polygonN.MakeClockwiseOrAntiClockwise(makeClockWise: true);
+				resultPolygon.MakeClockwiseOrAntiClockwise(true);
+				polygonN.MakeClockwiseOrAntiClockwise(true);
 				polygons = resultPolygon - polygonN;
 				// A widening is kept only when the first remaining piece is four-sided. Otherwise
 				// the caller keeps the unwidened cut-out.

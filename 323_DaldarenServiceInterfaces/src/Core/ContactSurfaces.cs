@@ -162,6 +162,16 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public class ContactSurfaceCollection : List<ContactSurface>
     {
+        public ContactSurfaceCollection()
+        {
+        }
+
+        /// <summary>A collection holding the given surfaces, in order.</summary>
+        public ContactSurfaceCollection(IEnumerable<ContactSurface> surfaces)
+            : base(surfaces ?? new List<ContactSurface>())
+        {
+        }
+
         /// <summary>
         /// The first top face, or null when there is none.
         /// </summary>

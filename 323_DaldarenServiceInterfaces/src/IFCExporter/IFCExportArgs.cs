@@ -69,6 +69,15 @@ namespace Daldaren.ServiceInterfaces.IFCExporter
         }
 
         /// <summary>
+        /// Records the error an entity's export met: the entity's kind and name, and the error's
+        /// text and kind.
+        /// </summary>
+        public void AddError(IEntity entity, IFCExportException exception)
+        {
+            AddError(entity == null ? null : entity.EntityTypeName, entity == null ? null : entity.EntityName, exception.Message, null, exception.ExceptionType);
+        }
+
+        /// <summary>
         /// The arguments of the entities these arguments hold.
         /// </summary>
         protected virtual IEnumerable<IFCExportArgs> Parts

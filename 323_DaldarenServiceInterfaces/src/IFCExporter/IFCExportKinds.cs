@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Daldaren.Geometry;
 using Daldaren.Shared;
 using Daldaren.ServiceInterfaces.IFCExporter.Enums;
@@ -216,9 +217,21 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Walls
             get { return BuildingElements.Count > 0; }
         }
 
+        /// <summary>The components this component holds (a wall component's sub components).</summary>
+        public List<WallComponentIFCExportArgs> SubComponents { get; } = new List<WallComponentIFCExportArgs>();
+
+        /// <summary>Adds a member, plate or obstruction the component is built of, or a component it holds.</summary>
+        public void Add(IFCExportArgs part)
+        {
+            if (part is BuildingElementExportArgs element)
+                BuildingElements.Add(element);
+            else if (part is WallComponentIFCExportArgs component)
+                SubComponents.Add(component);
+        }
+
         protected override IEnumerable<IFCExportArgs> Parts
         {
-            get { return BuildingElements; }
+            get { return BuildingElements.Cast<IFCExportArgs>().Concat(SubComponents); }
         }
     }
 

@@ -157,7 +157,9 @@ namespace Daldaren.Engineering
         Outlooker = None + 1,
         // Part 204: a load on a chord parallel to the member (after Outlooker); its name for the top.
         ParallelChord = Outlooker + 1,
-        Top = top
+        Top = top,
+        // Part 204: the bottom chord by its full name (a wall truss header's loads).
+        BottomChord = bottom
     }
 
     /// <summary>

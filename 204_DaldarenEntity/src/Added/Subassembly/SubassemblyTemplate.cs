@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Runtime.Serialization;
 using Daldaren.Geometry;
@@ -156,14 +157,19 @@ namespace Daldaren.Entity
         /// </summary>
         public bool SameContents(ISubassemblyTemplate templateToCompare)
         {
-            if (templateToCompare == null || templateToCompare.Entities.Count != InternalEntities.Count)
+            if (templateToCompare == null)
+            {
+                return false;
+            }
+            List<IEntity> theirEntities = templateToCompare.Entities.ToList();
+            if (theirEntities.Count != InternalEntities.Count)
             {
                 return false;
             }
             for (int i = 0; i < InternalEntities.Count; i++)
             {
                 IEntity mine = InternalEntities[i];
-                IEntity theirs = templateToCompare.Entities[i];
+                IEntity theirs = theirEntities[i];
                 if (mine == null || theirs == null || mine.GetType() != theirs.GetType())
                 {
                     return false;

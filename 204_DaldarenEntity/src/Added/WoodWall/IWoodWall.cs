@@ -49,7 +49,7 @@ namespace Daldaren.Entity
 
         void UpdateSeamBlocking(out bool needRefab);
 
-        ISheetZone UpdateAutoSheathing(out bool needRefab, bool formWallEnd);
+        ISheetZone UpdateAutoSheathing(out bool needRefab, bool formWallEnd = false);
 
         // What the wall's components, members and helpers read of the wood wall (its settings, the
         // components it holds, its ends, heights and lines), as WoodWall and CommonWall give them.

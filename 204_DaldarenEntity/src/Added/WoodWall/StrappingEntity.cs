@@ -6,6 +6,8 @@ using Daldaren.Member;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.DrawingPrimitives;
+using Daldaren.Woodwall.Utilities;
 
 namespace Daldaren.Entity
 {
@@ -184,6 +186,13 @@ namespace Daldaren.Entity
             }
             FPoint c = polygon[(longest + 2) % count], d = polygon[(longest + 3) % count];
             return new LineSeg((a + d) / 2f, (b + c) / 2f);
+        }
+
+        /// <summary>The strap's outline in the wall's bottom plate view, in the colour of its
+        /// attachment (as the sheet zone draws its sheets there).</summary>
+        public PrimitiveBuffer GetBottomPlateViewDrawingBuffer()
+        {
+            return GetBottomPlateViewDrawingBuffer(DrawingMaskCache.SheetZonePlanColor(Properties == null ? Attachment.Attached : Properties.Attachment));
         }
     }
 }

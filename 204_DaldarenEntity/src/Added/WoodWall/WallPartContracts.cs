@@ -6,7 +6,7 @@ namespace Daldaren.Entity
     }
 
     /// <summary>The component that holds the blocking along a wall's sheet seams.</summary>
-    public interface ISeamBlockingComponent : Daldaren.ServiceInterfaces.IEntity, Daldaren.ServiceInterfaces.IEntityParent
+    public interface ISeamBlockingComponent : Daldaren.ServiceInterfaces.IEntity, Daldaren.ServiceInterfaces.IEntityParent, Daldaren.Entity.Wall.Blocking.IBlockingComponent
     {
     }
 

@@ -37,6 +37,15 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
         }
 
         /// <summary>
+        /// A dimension at a nesting level only (part 204's headers measure their overall size so):
+        /// not the outermost, drawn in no masks of its own.
+        /// </summary>
+        public AutoDimensionSegment(FPoint start, FPoint end, AutoDimensionOrientation orientation, int nestLevel)
+            : this(start, end, orientation, nestLevel, false, default(Mask), default(Mask))
+        {
+        }
+
+        /// <summary>
         /// A wall's dimension (part 204): besides the above, whether it measures part of a run, how its
         /// value is written, whether its text is centred and highlighted, the point its text hangs from
         /// and the text when the wall gives them, what it measures, its masks (none unless given), and

@@ -104,6 +104,11 @@ namespace Daldaren.ServiceInterfaces.Messages
     /// </summary>
     public class MessageCollection : List<IMessage>
     {
+        /// <summary>Removes every message (an entity's messages are reset so).</summary>
+        public void RemoveAll()
+        {
+            Clear();
+        }
     }
 
     /// <summary>

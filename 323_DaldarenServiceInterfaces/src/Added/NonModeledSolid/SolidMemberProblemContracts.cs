@@ -97,9 +97,9 @@ namespace Daldaren.ServiceInterfaces
     public partial interface ILineLoadEx
     {
         /// <summary>
-        /// The load supports the load sits on.
+        /// The load supports the load sits on (line supports: where along each supporter it lies).
         /// </summary>
-        IEnumerable<ILoadSupport> LoadSupports { get; }
+        IEnumerable<ILineLoadSupport> LoadSupports { get; }
 
         /// <summary>
         /// The load's line in plan.
@@ -109,7 +109,8 @@ namespace Daldaren.ServiceInterfaces
 
     public partial interface IPointLoadEx
     {
-        IEnumerable<ILoadSupport> LoadSupports { get; }
+        /// <summary>The load supports the point load sits on.</summary>
+        IEnumerable<IPointLoadSupport> LoadSupports { get; }
     }
 }
 

@@ -10,7 +10,7 @@ namespace Daldaren.Shared
     /// An entity's type ids checked against the entity type catalogue (the organization's
     /// defined and obsolete entity types).
     /// </summary>
-    public static class EntityTypingUtility
+    public static partial class EntityTypingUtility
     {
         private static EntityTypeManager Catalogue
         {
