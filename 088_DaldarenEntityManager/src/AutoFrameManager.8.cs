@@ -716,7 +716,7 @@ namespace Daldaren.EntityManager
             {
                 // take each entity and rank it 
                 HitTestPreferences hitTestpreferences = new HitTestPreferences();
-                Mask desiredMask = new Mask(Types.MaskDetail(FamilyType.Plane, LineID.CutLine));
+                Mask desiredMask = Types.MaskDetail(FamilyType.Plane, LineID.CutLine);
                 hitTestpreferences.DesiredMask = desiredMask;
                 // An unlimited halo tolerance means every cut line is ranked by distance, however
                 // far it is from the click.

@@ -362,8 +362,8 @@ namespace Daldaren.EntityManager
             {
                 bool isCantilevered = InputFramingProps.Type == Shared.DisplayProperties.OutlookerSetType.Cantilevered;
                 Mask selectMask = isCantilevered ? 
-                    new Mask(Types.MaskDetail(FamilyType.Plane, LineID.BaseLine)) : 
-                    new Mask(Types.MaskDetail(FamilyType.Plane, LineID.OverhangLine));
+                    Types.MaskDetail(FamilyType.Plane, LineID.BaseLine) : 
+                    Types.MaskDetail(FamilyType.Plane, LineID.OverhangLine);
 
                 HitTestDetail closest = planes.HitTestForClosest(
                     JobPortal,

@@ -341,6 +341,11 @@ namespace Daldaren.Autoframe
         public float X { get; set; }
 
         public float Y { get; set; }
+
+        /// <summary>
+        /// Its height (part 088 traces a point variable's three coordinates).
+        /// </summary>
+        public float Z { get; set; }
     }
 
     /// <summary>

@@ -45,7 +45,19 @@ namespace Daldaren.Entity
         TLineB,
         Label,
         // Part 088's name of the first plan line.
-        A = TLineA
+        A = TLineA,
+        // The chord lines part 088 picks a truss by: its top and bottom chord lines in plan, a gable
+        // truss's two top chords, and the bottom chord's lines a ledger is cut along (the
+        // diaphragm blocking line and the joint line).
+        TcLine,
+        BcLine,
+        TopChordLeft,
+        TopChordRight,
+        BottomLeftChord,
+        BottomDiaphragmBlocking,
+        BottomJointLine,
+        // Part 088's other spelling of the left top chord.
+        TopLeftChord = TopChordLeft
     }
 
     public partial class RoofTrussEntity

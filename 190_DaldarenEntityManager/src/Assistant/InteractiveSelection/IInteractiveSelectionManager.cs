@@ -63,7 +63,24 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 		SelectedLine = 0x800,
 		// The preview of part 134's lateral transfer line.
 		[NoSwitch]
-		Violator = 0x1000
+		Violator = 0x1000,
+		// Part 088's auto-frame: the roof lines that touch a picked one, a line being input, the
+		// lines the auto-frame has taken, the blue line of a line entered by hand (also named
+		// Blue), a flat roof's region and the line under the pointer.
+		[NoSwitch]
+		TouchingLines = 0x2000,
+		[NoSwitch]
+		Input = 0x4000,
+		[NoSwitch]
+		AutoFrastLineHighlight = 0x8000,
+		[NoSwitch]
+		BlueLine = 0x10000,
+		[NoSwitch]
+		Region = 0x20000,
+		[NoSwitch]
+		PointerSelection = 0x40000,
+		[NoSwitch]
+		Blue = BlueLine
 	}
 
 	/// <summary>
@@ -155,6 +172,13 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 		Mod_FilterShouldSelectParentInsteadEntities = 0x20000,
 		Mod_AllowSelectionStyleToggle = 0x40000,
 		Mod_MouseButtonAddsUserInfoSelectedEntityIDs = 0x80000,
+		// Part 088's selections: one that picks no entity (a window drawn only for its corners),
+		// a click that takes both the entity and its line, one that brings the first hit to the
+		// front, and one that leaves panning and zooming on while it waits.
+		Mod_IgnoreEntities = 0x100000,
+		Mod_SingleClickBoth = 0x200000,
+		Mod_SingleClickFirstToFront = 0x400000,
+		Mod_PanZoomEnabled = 0x800000,
 		/// <summary>
 		/// Mask of every modifier bit; AND with its complement to leave only the shape bits. A new
 		/// modifier must be added here too, or stripping will miss it.
@@ -162,6 +186,16 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 		AllSelectionStyleModifiers = Mod_SnappingDuringSelection | Mod_HighlightAfterSelection | Mod_ClosestOnly |
 			Mod_ReturnSelectionsEvenWhenNoneValid | Mod_AutoSnap | Mod_CrossUntilDragStarted |
 			Mod_UsePointSelectionAlternative | Mod_InclusiveRectangleSelect | Mod_FilterShouldSelectParentInsteadEntities |
-			Mod_AllowSelectionStyleToggle | Mod_MouseButtonAddsUserInfoSelectedEntityIDs
+			Mod_AllowSelectionStyleToggle | Mod_MouseButtonAddsUserInfoSelectedEntityIDs |
+			Mod_IgnoreEntities | Mod_SingleClickBoth | Mod_SingleClickFirstToFront | Mod_PanZoomEnabled,
+		// Part 088's names: a window is the rectangle, a single select the point, and a selection
+		// that is returned although nothing valid was recognized.
+		Window = Style_Rectangle,
+		SingleSelect = Style_Point,
+		NotRecognizedAllowed = Mod_ReturnSelectionsEvenWhenNoneValid,
+		IgnoreEntities = Mod_IgnoreEntities,
+		SINGLE_CLICK_BOTH = Style_Point | Mod_SingleClickBoth,
+		SINGLE_CLICK_FIRST_TO_FRONT = Mod_SingleClickFirstToFront,
+		PAN_ZOOM_ENABLED = Mod_PanZoomEnabled
 	}
 }
