@@ -77,6 +77,10 @@ namespace Daldaren.Shared.DisplayProperties
         ValleyRafter,
         // Read by the truss display properties (part 318) under these names.
         Common,
+        // Part 088: a multi-ply material (a lay-in gable truss takes the one most like it), and its
+        // name of the lay-in gable.
+        Multiply,
+        LayinGableTruss = LayinGable
     }
 
     /// <summary>

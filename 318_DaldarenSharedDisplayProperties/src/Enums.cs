@@ -246,7 +246,11 @@ namespace Daldaren.Shared.DisplayProperties
 		/// Lay-in: send specified pieces of block to gable so the block can be removed and re-established
 		/// </summary>
 		[LocDisplayName( Strings.ID.STRInfillMethods_LayInGable )]
-		LayInGable = 1
+		LayInGable = 1,
+		// Part 088's names: the set-down of the trusses under the infill, and the lay-in gable end.
+		SET_HEIGHT = GenericSetdown,
+		Create = GenericSetdown,
+		LayInGableEnd = LayInGable
 	};
 	#endregion
 

@@ -30,7 +30,11 @@ namespace Daldaren.Shared.DisplayProperties
 			NonFixHeelSDM,
 			// Read by part 202 under these names.
 			Perpendicular = PerpendicularSDM,
-			Vertical = RealVerticalSDM
+			Vertical = RealVerticalSDM,
+			// Part 088's template set-downs: measured square to the chord at the bearing, or
+			// plumb (upright) at the cut.
+			Bearing = PerpendicularSDM,
+			PlumbCut = RealVerticalSDM
 		};
 
 		/// <summary>

@@ -80,6 +80,10 @@ namespace Daldaren.Shared.DisplayProperties
 
         [LocDisplayName((int)Strings.ID.objecttype_ParapetAttachment)]
         ParapetAttachment = 61,
+        // Part 088's template trusses: a truss with wood verticals, and a truss whose type the
+        // auto-frame decides.
+        WoodVert = 62,
+        AutoFrame = 63,
     }
 
     /// <summary>

@@ -59,7 +59,9 @@ namespace Daldaren.Shared.DisplayProperties
 			[LocDisplayName( ID.STR_END_SPLICED_RAFTER )]
 			SplicedRafter = 1,
 			[LocDisplayName( ID.STR_STACKED_RAFTER )]
-			StackedRafter = 2
+			StackedRafter = 2,
+			// Part 088's name of the spliced rafter.
+			Spliced = SplicedRafter
 		};
 
 		#region FieldsPrivate

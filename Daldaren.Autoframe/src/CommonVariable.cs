@@ -35,7 +35,11 @@ namespace Daldaren.Autoframe
             ID = source.ID;
             Name = source.Name;
             Type = source.Type;
+            defaultValueText = source.defaultValueText;
             ValueText = source.ValueText;
+            fixedValueText = source.fixedValueText;
+            IsFixed = source.IsFixed;
+            RecalculateAfterUserChange = source.RecalculateAfterUserChange;
         }
 
         /// <summary>
@@ -52,7 +56,60 @@ namespace Daldaren.Autoframe
         /// </summary>
         public VariableType Type { get; set; }
 
-        public string ValueText { get; set; }
+        /// <summary>
+        /// The variable's expression text. The first text it is given is its default, to which a
+        /// reset returns it.
+        /// </summary>
+        public string ValueText
+        {
+            get { return valueText; }
+            set
+            {
+                if (defaultValueText == null)
+                    defaultValueText = value;
+                valueText = value;
+            }
+        }
+
+        private string valueText;
+
+        private string defaultValueText;
+
+        private string fixedValueText;
+
+        /// <summary>
+        /// Whether a value the user changed is kept (fixed) through resets.
+        /// </summary>
+        public bool IsFixed { get; private set; }
+
+        /// <summary>
+        /// Whether the variable takes a value the user enters (for an auto-frame's framing set) and is
+        /// worked out again from it.
+        /// </summary>
+        public bool RecalculateAfterUserChange { get; set; }
+
+        /// <summary>
+        /// Keeps the present text as the variable's fixed value.
+        /// </summary>
+        public void FixChangedValue()
+        {
+            fixedValueText = ValueText;
+            IsFixed = true;
+        }
+
+        /// <summary>
+        /// Back to the default text, or to the fixed value while the variable is fixed; unfixing first
+        /// drops the fixed value, and a forced reset takes the default whether fixed or not.
+        /// </summary>
+        public void ResetExpression(bool unFix, bool forceReset)
+        {
+            if (unFix)
+            {
+                IsFixed = false;
+                fixedValueText = null;
+            }
+            valueText = IsFixed && !forceReset ? fixedValueText : defaultValueText;
+        }
 
         /// <summary>
         /// The expression of <see cref="ValueText"/> (parsed again on each read, so it follows the text).

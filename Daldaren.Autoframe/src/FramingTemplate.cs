@@ -19,11 +19,18 @@ namespace Daldaren.Autoframe
         {
             Properties = new FramingTemplateProperties(source.Properties);
             Variables = new CommonVariableCollection(source.Variables);
+            foreach (FramingTemplateEntity entity in source.Entities)
+                Entities.Add(new FramingTemplateEntity(entity));
         }
 
         public FramingTemplateProperties Properties { get; set; }
 
-        public CommonVariableCollection Variables { get; private set; }
+        public CommonVariableCollection Variables { get; set; }
+
+        /// <summary>
+        /// The template's entities, in the template's order (the order they are made in).
+        /// </summary>
+        public FramingTemplateEntityCollection Entities { get; } = new FramingTemplateEntityCollection();
     }
 
     /// <summary>

@@ -40,7 +40,7 @@ namespace Daldaren.Autoframe
     /// set-downs.
     /// </summary>
     [Serializable]
-    public class FramingTemplateEntity
+    public partial class FramingTemplateEntity
     {
         public FramingTemplateEntity()
         {
@@ -49,6 +49,7 @@ namespace Daldaren.Autoframe
         public FramingTemplateEntity(FramingTemplateEntity source)
         {
             Properties = new FramingTemplateEntityProperties(source.Properties);
+            Position = source.Position;
             EntityRules = new CommonRuleCollection(source.EntityRules);
             foreach (SetDown setDown in source.SetDowns)
             {

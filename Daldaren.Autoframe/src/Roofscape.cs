@@ -54,7 +54,7 @@ namespace Daldaren.Autoframe
         /// </summary>
         public List<RoofscapeRecognizer> Recognizers { get; } = new List<RoofscapeRecognizer>();
 
-        public List<FramingTemplate> Templates { get; } = new List<FramingTemplate>();
+        public FramingTemplateCollection Templates { get; set; } = new FramingTemplateCollection();
 
         /// <summary>
         /// The roofscape's named entities (the recognizer's entities it takes up) and its variables.

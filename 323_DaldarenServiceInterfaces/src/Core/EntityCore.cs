@@ -512,7 +512,9 @@ namespace Daldaren.ServiceInterfaces
         WallStacking = Stacking,
         Wood = Stacking,
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
-        SnowZoneEntity = SnowZone
+        SnowZoneEntity = SnowZone,
+        // Part 088's name of the line family.
+        Line = LINE
     }
 
     /// <summary>

@@ -30,7 +30,9 @@ namespace Daldaren.Shared.DisplayProperties
             // Part 332's weight of a plain message.
             Message = Warning + 1,
             // Part 204's weight between medium and high (a question about a collision).
-            MediumHigh = Message + 1
+            MediumHigh = Message + 1,
+            // Part 088's name for the high weight.
+            Priority_High = High
         }
     }
 

@@ -15,6 +15,8 @@ namespace Daldaren.Materials
 		AdvancedMaterialProperties,
 		// The capping plate shapes of a beam (part 307).
 		Triangular,
-		Rectangular
+		Rectangular,
+		// A member of sawn lumber sized by its own depth, width and weight (part 088's ledgers).
+		Lumber
 	}
 }

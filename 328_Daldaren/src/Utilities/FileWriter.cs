@@ -21,7 +21,9 @@ namespace Daldaren.Utilities
             // Part 329's report files made for one run (in the temporary folder): a value of its own.
             TemporaryFile = Debug + 1,
             // Part 204's name for an export file it creates.
-            FileCreation = File
+            FileCreation = File,
+            // Part 088's auto-frame log: a value of its own.
+            Log = TemporaryFile + 1
         }
 
         /// <summary>

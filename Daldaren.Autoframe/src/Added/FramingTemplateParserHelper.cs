@@ -10,13 +10,23 @@ namespace Daldaren.Autoframe
 {
     /// <summary>
     /// The vocabulary of framing template, recognizer and roofscape expressions: the general maths and
-    /// comparisons, the names of the current items (ExpressionParser.Items: roof lines, variables,
+    /// comparisons, "if(condition, then, else)", the names of the current items (ExpressionParser.Items: roof lines, variables,
     /// template entities and what they made; "ridge.FirstTruss" is an item of its own), a member of an
     /// item or of its value after a dot ("v1.end", "ridge.FirstTruss.Truss"), and the display names of
     /// the settings' kinds (justifications, end cuts, set-downs, beam ends, overlap resolutions, ...).
     /// </summary>
     public class FramingTemplateParserHelper : GeneralMathParserHelper
     {
+        public override bool GetTertiaryFunction(string text, SimpleExpression s1, SimpleExpression s2, SimpleExpression s3, out object function)
+        {
+            if (string.Equals(text, IFExpression.Identifier, StringComparison.OrdinalIgnoreCase))
+            {
+                function = new IFExpression(s1, s2, s3);
+                return true;
+            }
+            return base.GetTertiaryFunction(text, s1, s2, s3, out function);
+        }
+
         /// <summary>
         /// The kinds whose values the template's settings read (part 088 casts their values to them).
         /// </summary>

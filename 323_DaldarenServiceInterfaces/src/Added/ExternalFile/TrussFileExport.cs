@@ -16,7 +16,9 @@ namespace Daldaren.ServiceInterfaces
     {
         Manual,
         // Part 332's file size check measures a job as saved for a backup.
-        Backup
+        Backup,
+        // Part 088: the selected entities saved on their own.
+        SEL
     }
 
     public partial interface IJobPortalEx

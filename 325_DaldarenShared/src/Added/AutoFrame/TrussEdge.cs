@@ -8,6 +8,12 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Left,
         Right,
-        MiddleOfLine
+        MiddleOfLine,
+        // Part 088's names: the middle of the line, and the sides its template justifications name
+        // (down/right is the right side, up is the left).
+        Centered = MiddleOfLine,
+        CenterLine = MiddleOfLine,
+        DownRight = Right,
+        UpRight = Left
     }
 }

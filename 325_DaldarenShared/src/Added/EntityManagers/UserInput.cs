@@ -86,7 +86,14 @@ namespace Daldaren.Shared
             // Part 332's macro replay: the delete key, a visual shortcut hit, the left button.
             Delete = Finish + 1,
             VisualShortcut = Finish + 2,
-            LButton = Finish + 3
+            LButton = Finish + 3,
+            // Part 088's auto-frame input: the enter key (a line entered by hand is taken back), and
+            // its names of the abort, backspace and finish events.
+            Enter = Finish + 4,
+            ABORT = Abort,
+            kBackspace = Backspace,
+            BACKUP = Backspace,
+            END_INPUT = Finish
         }
 
         /// <summary>
