@@ -54,7 +54,7 @@ namespace Daldaren.Autoframe
         /// </summary>
         public List<RoofscapeRecognizer> Recognizers { get; } = new List<RoofscapeRecognizer>();
 
-        public List<FramingTemplate> Templates { get; } = new List<FramingTemplate>();
+        public FramingTemplateCollection Templates { get; set; } = new FramingTemplateCollection();
 
         /// <summary>
         /// The roofscape's named entities (the recognizer's entities it takes up) and its variables.
@@ -341,6 +341,11 @@ namespace Daldaren.Autoframe
         public float X { get; set; }
 
         public float Y { get; set; }
+
+        /// <summary>
+        /// Its height (part 088 traces a point variable's three coordinates).
+        /// </summary>
+        public float Z { get; set; }
     }
 
     /// <summary>
