@@ -17,7 +17,7 @@ namespace Daldaren.Entity
     /// truss behind it that its sprockets bear on; its members are its child entities.
     /// </summary>
     [Serializable]
-    public class GableFraming : AutoFrameEntityBase
+    public partial class GableFraming : AutoFrameEntityBase
     {
         private CantileveredGableFramingProperties properties;
         private IRoofTruss backspanSupport;

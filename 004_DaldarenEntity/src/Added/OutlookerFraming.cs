@@ -21,7 +21,7 @@ namespace Daldaren.Entity
     /// child entities.
     /// </summary>
     [Serializable]
-    public class OutlookerFraming : AutoFrameEntityBase
+    public partial class OutlookerFraming : AutoFrameEntityBase
     {
         private OutlookerFramingProperties properties;
         private IBackspanSupport backspanSupport;

@@ -3,16 +3,29 @@ using Daldaren.Materials;
 
 namespace Daldaren.Shared.DisplayProperties
 {
+    using Units = Daldaren.Shared.Units;
+
     /// <summary>
     /// The settings of a cantilevered gable framing set, which no part declares (written from part
     /// 004's gable framing factory and part 088's gable framing manager and fabricator, which make, copy
-    /// and read them): the sprockets' plies and end offset and the waling plate's material.
+    /// and read them): the sprockets' material, plies, spacing and end offset and the waling plate's
+    /// material. A <c>PropertiesBase</c>, as the set's grid hands it on.
     /// </summary>
     [Serializable]
-    public class CantileveredGableFramingProperties
+    public class CantileveredGableFramingProperties : LormeNix.DisplayProperties.PropertiesBase
     {
+        /// <summary>
+        /// The sprockets stand 24 inches apart unless set otherwise (the spacing of the trusses they
+        /// stand in for).
+        /// </summary>
+        public override void InitializeDefaultValues()
+        {
+            SprocketSpacing = UnitsFactory.DefaultInstance.DistanceToInternal(24f, Units.LengthUnits.Inches);
+        }
+
         public CantileveredGableFramingProperties()
         {
+            InitializeDefaultValues();
         }
 
         public CantileveredGableFramingProperties(CantileveredGableFramingProperties source)
@@ -20,6 +33,8 @@ namespace Daldaren.Shared.DisplayProperties
             SprocketPly = source.SprocketPly;
             EndProcketOffset = source.EndProcketOffset;
             WalingPlateMaterial = source.WalingPlateMaterial;
+            SprocketMaterial = source.SprocketMaterial;
+            SprocketSpacing = source.SprocketSpacing;
         }
 
         public int SprocketPly { get; set; }
@@ -29,6 +44,20 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         public float EndProcketOffset { get; set; }
 
+        /// <summary>
+        /// The waling plate's material; none: the set has no waling plate.
+        /// </summary>
         public DesignMaterialSelection WalingPlateMaterial { get; set; }
+
+        /// <summary>
+        /// The material of the support members (sprockets) (part 088's input command takes it from the
+        /// job's outlooker sprocket material).
+        /// </summary>
+        public DesignMaterialSelection SprocketMaterial { get; set; }
+
+        /// <summary>
+        /// The greatest distance between the support members laid out between the outer ones.
+        /// </summary>
+        public float SprocketSpacing { get; set; }
     }
 }

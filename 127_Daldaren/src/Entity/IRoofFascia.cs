@@ -8,7 +8,7 @@ namespace Daldaren.Entity
     /// A roof fascia as part 024's fascia utilities see it: a structural roof member on a roof
     /// plane, with its two sides, and its ends made from the lines it is cut to.
     /// </summary>
-    public interface IRoofFascia : IAddinRoofSolid, IStructural
+    public interface IRoofFascia : IAddinRoofSolid, ILinearStructural
     {
         IPlane RoofPlane { get; }
 
@@ -34,5 +34,23 @@ namespace Daldaren.Entity
         void Create(EntitySegment segment, bool atStart);
 
         void Rebuild();
+
+        /// <summary>
+        /// The fascia's label in the plan (part 088's outlooker framing).
+        /// </summary>
+        ILabel Label { get; set; }
+
+        /// <summary>
+        /// The lines the fascia's start and end are cut to.
+        /// </summary>
+        EntitySegment StartTrimDetail { get; }
+
+        EntitySegment EndTrimDetail { get; }
+
+        /// <summary>
+        /// Takes the fascia back from the stretch of the line between the start and end lines (delete
+        /// comes back true when none of it is left).
+        /// </summary>
+        void ClipToLines(LineEq fasciaLine, LineEq startLine, LineEq endLine, ref bool delete);
     }
 }

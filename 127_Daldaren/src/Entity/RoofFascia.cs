@@ -14,7 +14,7 @@ namespace Daldaren.Entity
 	/// A fascia board on a roof plane's edge. Its reference line (in plan) is its left side; its
 	/// body lies the properties' total width to the right of it. Its 3D line lies on the plane.
 	/// </summary>
-	public class RoofFascia : RoofSolid, IRoofFascia
+	public partial class RoofFascia : RoofSolid, IRoofFascia
 	{
 		private LineSeg refSeg;
 
@@ -203,7 +203,7 @@ namespace Daldaren.Entity
 	/// <summary>
 	/// Makes roof fascias.
 	/// </summary>
-	public static class RoofFasciaFactory
+	public static partial class RoofFasciaFactory
 	{
 		/// <summary>
 		/// A fascia from startPt to endPt (in plan) on the plane, with a copy of the properties, held

@@ -5068,6 +5068,7 @@ namespace Daldaren.LocalizedStrings
 			PROMPT_AUTOFRAME_WRONG_LINE_OR_POINT,
 			PROMPT_AUTOFRAME_INVALID_LINES_ERROR,
 			PROMPT_AUTOFRAME_INVALID_LINES_TITLE,
+			Outlooker_InvalidVergeOverhangLength,
 		}
 	}
 }

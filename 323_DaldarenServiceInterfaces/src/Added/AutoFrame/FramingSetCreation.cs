@@ -223,4 +223,15 @@ namespace Daldaren.ServiceInterfaces
     {
         IEntity CreateFramingSetLedger(LedgerFramingSetProperties properties);
     }
+
+    /// <summary>
+    /// A ledger manager that makes the waling plate of a cantilevered gable framing set (part 088's
+    /// gable framing fabricator): a ledger of the material on the gable truss's face under its two
+    /// top chords (in their planes), at the elevation given relative to the gable.
+    /// </summary>
+    public interface IManageGableEndLedgerCreation
+    {
+        IEntity CreateGableEndSupportLedger(IAllowLedgerInput gableTruss, MaterialApplicationCategory applicationCategory, MaterialSelectionBase material,
+            LineSeg3D topChordSeg1, LineSeg3D topChordSeg2, float elevationRelativeToGable, Plane3D topChordPlane1, Plane3D topChordPlane2);
+    }
 }

@@ -25,7 +25,7 @@ namespace Daldaren.ServiceInterfaces
     /// A plane built from a truss set: it knows the roof lines (eaves, rakes, ridges, hips, ...)
     /// that bound and cross it.
     /// </summary>
-    public interface IComplexPlane : IPlane
+    public partial interface IComplexPlane : IPlane
     {
     }
 }

@@ -63,7 +63,9 @@ namespace Daldaren.Shared
 		SoffitLineal,
 		// Part 313: a plane's gable fascia and its auto structural fascia.
 		Gable,
-		AutoStructuralFascia
+		AutoStructuralFascia,
+		// Part 088: an outlooker set's lean fascia.
+		Lean
 	}
 
 	/// <summary>
