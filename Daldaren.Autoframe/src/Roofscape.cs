@@ -12,7 +12,7 @@ namespace Daldaren.Autoframe
     /// and hand it on.
     /// </summary>
     [Serializable]
-    public class Roofscape : IContainRoofscapeImages
+    public class Roofscape : IContainRoofscapeImages, IComparable
     {
         public Roofscape()
         {
@@ -63,7 +63,7 @@ namespace Daldaren.Autoframe
 
         public CommonVariableCollection Variables { get; private set; } = new CommonVariableCollection();
 
-        public ArrayList ImageObjects { get; } = new ArrayList();
+        public RoofscapeContainerCollection ImageObjects { get; } = new RoofscapeContainerCollection();
 
         public LineEndPoint ImageDepthPoint { get; set; }
 
@@ -72,6 +72,15 @@ namespace Daldaren.Autoframe
         public RectangleF ImageViewRectangle { get; set; }
 
         public TrussSetGeometricLineCollection ImageRoofLines { get; } = new TrussSetGeometricLineCollection();
+
+        /// <summary>
+        /// Roofscapes sort by name (whatever its case).
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            Roofscape other = obj as Roofscape;
+            return other == null ? 1 : string.Compare(Properties.Name, other.Properties.Name, StringComparison.OrdinalIgnoreCase);
+        }
     }
 
     /// <summary>
@@ -89,9 +98,15 @@ namespace Daldaren.Autoframe
             ID = source.ID;
             Name = source.Name;
             IncludeInAutoframe = source.IncludeInAutoframe;
+            SequenceNumber = source.SequenceNumber;
         }
 
         public Guid ID { get; set; } = Guid.NewGuid();
+
+        /// <summary>
+        /// Where the roofscape stands in its library's order.
+        /// </summary>
+        public int SequenceNumber { get; set; }
 
         public string Name { get; set; }
 
@@ -136,7 +151,7 @@ namespace Daldaren.Autoframe
 
         public CommonRuleCollection Rules { get; private set; } = new CommonRuleCollection();
 
-        public ArrayList ImageObjects { get; } = new ArrayList();
+        public RoofscapeContainerCollection ImageObjects { get; } = new RoofscapeContainerCollection();
 
         public LineEndPoint ImageDepthPoint { get; set; }
 
@@ -174,7 +189,7 @@ namespace Daldaren.Autoframe
     /// </summary>
     public interface IContainRoofscapeImages
     {
-        ArrayList ImageObjects { get; }
+        RoofscapeContainerCollection ImageObjects { get; }
 
         LineEndPoint ImageDepthPoint { get; set; }
 
