@@ -5071,6 +5071,7 @@ namespace Daldaren.LocalizedStrings
 			DimensionCommentCenterStud,
 			DimensionCommentEdgeStud,
 			DimensionCommentOpeningStud,
+			Outlooker_InvalidVergeOverhangLength,
 		}
 	}
 }
