@@ -72,7 +72,6 @@ using LormeNix.ProjectManagement.BusinessManagers.Products;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.TrackingPoints;
 using LormeNix.ProjectManagement.Resources.Fields;
-using LormeNix.Projects.UI.Enum;
 using LormeNix.Projects.UI.Events;
 using LormeNix.Projects.UI.Model.Add;
 using LormeNix.Projects.UI.Model.Remove;

@@ -67,7 +67,6 @@ using LormeNix.Projects.UI.Dialogs.EditDisplayString;
 using LormeNix.Projects.UI.Dialogs.Inventory.ReleaseConfirmation;
 using LormeNix.Projects.UI.Dialogs.Inventory.ReleaseOwnership;
 using LormeNix.Projects.UI.Dialogs.MultiFamily;
-using LormeNix.Projects.UI.Dialogs.Project.CreateWizard;
 using LormeNix.Projects.UI.Dialogs.ProjectProperties;
 using LormeNix.Projects.UI.Dialogs.VerifyCUSIPDeliveryDates;
 using LormeNix.Projects.UI.Groups;

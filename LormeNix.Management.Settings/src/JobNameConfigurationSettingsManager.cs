@@ -11,8 +11,10 @@ namespace LormeNix.Management.Settings
     /// <summary>
     /// A facility's job and model name configurations (one per project category), stored as XML in
     /// the settings repository with the facility as owner (no stored id can be had: a GUID of its own).
+    /// The admin screens call it statically; the projects shells (parts 156, 182) have it injected as
+    /// <see cref="IJobNameConfigurationSettingsManager"/>.
     /// </summary>
-    public static class JobNameConfigurationSettingsManager
+    public class JobNameConfigurationSettingsManager : IJobNameConfigurationSettingsManager
     {
         public static readonly Guid SettingsId = new Guid("{7252F8F5-E75D-402E-A52C-E452D089D238}");
 
@@ -24,6 +26,14 @@ namespace LormeNix.Management.Settings
         public static JobNameConfigurationSettings GetSettings(Guid facilityId)
         {
             return SettingsManagerBC.Get(SettingsId, facilityId, _serializer) as JobNameConfigurationSettings ?? new JobNameConfigurationSettings();
+        }
+
+        /// <summary>
+        /// The facility's settings, as <see cref="GetSettings"/> gives them.
+        /// </summary>
+        public JobNameConfigurationSettings GetJobNameSettings(Guid facilityId)
+        {
+            return GetSettings(facilityId);
         }
 
         public static void SaveSettings(JobNameConfigurationSettings settings, Guid facilityId)

@@ -5852,3 +5852,39 @@ namespace LormeNix.Projects.Core
     {
     }
 }
+
+// Namespaces that 182's files import and whose holders hide no name its files use.
+namespace LormeNix.Projects.BusinessEntities.ProductItemStructures
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Model.Add
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Model.Remove
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Projects.UI.Model.Splits
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace LormeNix.Daldaren.BusinessEntities.Validation
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -19,7 +19,6 @@ using LormeNix.Foundation.UI.Events;
 using LormeNix.Foundation.UI.Interfaces;
 using System.Collections.ObjectModel;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
-using LormeNix.Prism;
 using LormeNix.MaterialManagement.BusinessModel;
 using System.Windows.Input;
 using Prism.Commands;

@@ -48,7 +48,7 @@ namespace LormeNix.Projects.UI.Projects
     using Prism.Events;
     using Services;
     using Services.ImportSync;
-    using static Common.UI.FilterConfiguration.FilterConfigurationHelpers;
+    using static Common.BusinessManagers.FilterConfiguration.DataTableUtilities;
     using Resource = Common.Resources.Resource;
 
     public abstract class BaseTractReleasesViewModel : SavableBaseViewModel, ITractProject, ITractReleasesData

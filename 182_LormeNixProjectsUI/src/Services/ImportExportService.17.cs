@@ -5,7 +5,6 @@ using LormeNix.Materials.API;
 using LormeNix.Materials.ModelAccess;
 using LormeNix.ManagementApp.Interfaces;
 using LormeNix.ModelApp.InvocationServices;
-using LormeNix.Projects.UI.Common;
 using LormeNix.Projects.UI.DesignEntry.Structures;
 using LormeNix.Projects.UI.Services.Settings;
 using LormeNix.Projects.UI.UserControls.Dialogs;

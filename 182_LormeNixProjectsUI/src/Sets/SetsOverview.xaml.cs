@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Data;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
-using LormeNix.Projects.UI.Common.Projects;
 using Unity;
 
 namespace LormeNix.Projects.UI.Sets

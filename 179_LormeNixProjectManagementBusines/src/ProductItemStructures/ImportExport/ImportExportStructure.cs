@@ -15,5 +15,20 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
 
         [XmlElement("Item")]
         public ImportExportEntity[] Items { get; set; }
+
+        /// <summary>
+        /// The name of the structure's category (the job creator picks the category by it).
+        /// </summary>
+        public string CategoryName { get; set; }
+
+        /// <summary>
+        /// The name of the import pattern the structure's model was imported with.
+        /// </summary>
+        public string ImportPatternName { get; set; }
+
+        /// <summary>
+        /// The structure's site address.
+        /// </summary>
+        public ImportExportSiteAddress SiteAddress { get; set; }
     }
 }

@@ -1,7 +1,6 @@
 using System.Windows;
 using LormeNix.Foundation.UI.Wizards;
 using Prism.Regions.Behaviors;
-using LormeNixDialogResult = LormeNix.Foundation.UI.DialogResult;
 using Unity;
 using System.Windows.Controls;
 using System.Windows.Navigation;

@@ -22,13 +22,10 @@ using LormeNix.Common.UI;
 using LormeNix.Projects.Representation.Logic;
 using LormeNix.TrussBase;
 using Point = LormeNix.Common.Primitive.Point;
-using LormeNix.Projects.UI.Common;
-using LormeNix.Projects.UI.Common.Settings;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.Integration.FramingModel.Plugin;
 using LormeNix.ProgramConfigurationDefaults;
 using LormeNix.Materials.Common;
-using LormeNix.Projects.Administration.Integration;
 using LormeNix.Infrastructure.DataAccess.Common;
 using LormeNix.Defaults.Interfaces;
 

@@ -11,7 +11,6 @@ using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Administration.BusinessManagers;
 using LormeNix.Administration.BusinessEntities;
-using LormeNix.Projects.Administration.Integration;
 
 namespace LormeNix.Projects.UI.Services.ImportSync
 {

@@ -18,6 +18,12 @@ namespace LormeNix.Infrastructure.SoftLocking.Entity
 		ExportLock = 0x10,
 		// Held in part and refused in part: the materials soft lock (part 162) holds a screen's
 		// zone while another user holds one of its extra zones.
-		Mixed = EditLock | FailToGetLock
+		Mixed = EditLock | FailToGetLock,
+		// The names the lock converter (part 109) reads: the lock just acquired is the edit lock,
+		// a lock held by another user the refused request.
+		EntityLockAcquired = EditLock,
+		Locked = FailToGetLock,
+		// The database is in single-user mode: the entity is held for that user alone.
+		SingleUserMode = 0x20
 	}
 }
