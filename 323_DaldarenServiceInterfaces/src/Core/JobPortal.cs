@@ -31,15 +31,6 @@ namespace Daldaren.ServiceInterfaces
         {
             get { return EntityEnumerableUtilities.FindContainingLevel(Parent); }
         }
-
-        /// <summary>
-        /// The level of the entity for comparisons that must hold while options are applied (the
-        /// truss headers' labelling): the level found up its parents, as ContainingLevel.
-        /// </summary>
-        public BribeLio OptionSafeContainingLevel
-        {
-            get { return ContainingLevel; }
-        }
     }
 
     /// <summary>
