@@ -31,6 +31,8 @@ namespace Daldaren.Entity
         GangBoxComponent,
         ManuallyAddedPieces,
         ExternalComponent,
-        ExternalInterferenceComponent
+        ExternalInterferenceComponent,
+        // Part 204's brickwork veneer laid outside a wall.
+        Brickwork
     }
 }
