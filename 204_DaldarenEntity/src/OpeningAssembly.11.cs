@@ -668,7 +668,7 @@ namespace Daldaren.Entity
                 float allowedOffset = roughOpening.Properties.RoughOpeningWidth + Properties.StartStudsWidth + Properties.EndStudsWidth;
                 allowedOffsetMin -= allowedOffset;
                 allowedOffsetMax += allowedOffset;
-                if (roughOpening.Properties.ShiftInWall(distance, allowedOffsetMin, allowedOffsetMax))
+                if (roughOpening.ShiftInWall(distance, allowedOffsetMin, allowedOffsetMax))
                 {
                     // Change notice and label reset come before the base shift moves the members.
                     EntityChanged(this);

@@ -7,6 +7,7 @@ using Daldaren.Materials;
 using Daldaren.Member;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.DrawingPrimitives;
 
 namespace Daldaren.ServiceInterfaces
 {
@@ -259,6 +260,25 @@ namespace Daldaren.ServiceInterfaces
         public void SetPolygonMirrorLine(LineEq mirror)
         {
             mirrorLine = mirror;
+        }
+
+        /// <summary>
+        /// Adds the line's rows of fasteners to the wall's elevation drawing: an open polyline
+        /// along each row, switched and coloured by the mask (a line that takes no fasteners adds
+        /// nothing).
+        /// </summary>
+        public void AddElevationPrimitives(GroupPrimitive gp, Mask switchMask)
+        {
+            if (gp == null || !ValidForNailing)
+            {
+                return;
+            }
+            foreach (LineSeg row in nailingLineSegs)
+            {
+                PolyLine rowLine = new PolyLine(switchMask, new[] { row.StartPoint, row.EndPoint }, false);
+                rowLine.ColorMask = switchMask;
+                gp.Primitives.Add(rowLine);
+            }
         }
 
         /// <summary>Whether the line's polygons are read across a mirror line, and which.</summary>
