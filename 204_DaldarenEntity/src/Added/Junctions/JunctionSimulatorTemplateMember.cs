@@ -32,7 +32,7 @@ namespace Daldaren.Entity
     /// (part 204's junction, its fabrication template, member and helper).
     /// </summary>
     [Serializable]
-    public class JunctionSimulatorTemplateMember : EntityBase, IDisplayInSimulatorMember, IBaseLinkInSimulator, IDraw, ISerializable
+    public class JunctionSimulatorTemplateMember : EntityBase, IDisplayInSimulatorMember, IBaseLinkInSimulator, IDraw, ISerializable, IJunctionTemplateMember
     {
         private JunctionSimulatorTemplateMemberProperties properties;
 
