@@ -599,7 +599,7 @@ namespace Daldaren.Entity
 
 		public override bool IsSupporterOnHeaderSide(IConnection conn)
 		{
-			return IsSupporterOnHeaderSide(conn.Supported, conn.Supporter, conn.PolyThing);
+			return IsSupporterOnHeaderSide(conn.Supported, conn.Supporter, conn.PolyThing.ToArray());
 		}
 	}
 }

@@ -159,7 +159,7 @@ namespace Daldaren.Entity
         /// <summary>
         /// Each component removes its own user-designed members of the listed types.
         /// </summary>
-        public void RemoveUserDesignableEntities(List<MemberType> changedTypes)
+        public void RemoveUserDesignableEntities(List<Daldaren.Shared.DisplayProperties.DesignMembersProperties.MemberType> changedTypes)
         {
             foreach (WoodWallComponentEntity component in Components)
             {

@@ -104,7 +104,7 @@ namespace Daldaren.Entity
             {
                 return;
             }
-            GetDimensionHeightPoints(polyElev, isSpray: false, this, out var leftTop, out var rightTop, out var bottomLeftTop, out var bottomRightTop, out var leftBottom, out var rightBottom, out var leftTopHeight, out var leftBottomZ, out var rightTopHeight, out var rightBottomZ, out var dimLeftX, out var dimRightX);
+            GetDimensionHeightPoints(polyElev, false, this, out var leftTop, out var rightTop, out var bottomLeftTop, out var bottomRightTop, out var leftBottom, out var rightBottom, out var leftTopHeight, out var leftBottomZ, out var rightTopHeight, out var rightBottomZ, out var dimLeftX, out var dimRightX);
             float x = BlockingHeightDimOffsetLeft;
             float x2 = BlockingHeightDimOffsetRight;
             bool flag = false;

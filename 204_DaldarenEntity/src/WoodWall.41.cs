@@ -246,7 +246,7 @@ namespace Daldaren.Entity
                 foreach (var modData in data.Cast<ModelDataWallMaterials>())
                 {
                     MaterialListItem m = null;
-                    foreach (var M in MaterialListItems)
+                    foreach (MaterialListItem M in MaterialListItems)
                     {
                         if (M.ID == modData.AltID)
                         {

@@ -1724,7 +1724,7 @@ namespace Daldaren.Entity
                 if (str != null)
                 {
                     LineSeg3D refSegment = str.ReferenceEdge;
-                    float angle = refSegment.StartPoint.Point2D().Angle(refSegment.EndPoint.Point2D());
+                    float angle = (float)refSegment.StartPoint.Point2D().Angle(refSegment.EndPoint.Point2D());
                     // Half of the longest plan side is stepped back along the wall direction from
                     // the plan centre. This gives the header's start end at its top height as the
                     // conversion origin.

@@ -517,7 +517,7 @@ namespace Daldaren.Entity.SheetZones
 					strappingEntity.Fabricate(polygonN, strappingStruct.StrappingMaterial, offset, StrappingEntity.StrappingLocation.Opening, layer.IsPrimaryLayer, false, attachment, true);
 				}
 				PolygonN polygonN2 = new PolygonN();
-				using (List<FPoint>.Enumerator enumerator = polygonN.Points.GetEnumerator())
+				using (List<FPoint>.Enumerator enumerator = polygonN.Points.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
@@ -598,7 +598,7 @@ namespace Daldaren.Entity.SheetZones
 					strappingEntity.Fabricate(polygonN, strappingStruct.StrappingMaterial, offset, StrappingEntity.StrappingLocation.Opening, layer.IsPrimaryLayer, false, attachment, true);
 				}
 				PolygonN polygonN2 = new PolygonN();
-				using (List<FPoint>.Enumerator enumerator = polygonN.Points.GetEnumerator())
+				using (List<FPoint>.Enumerator enumerator = polygonN.Points.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Daldaren.Utilities
@@ -15,6 +16,17 @@ namespace Daldaren.Utilities
             if (!collection.Contains(item))
             {
                 collection.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Adds the item to the untyped list (an ArrayList of points) unless the list already holds it.
+        /// </summary>
+        public static void AddUnique(IList list, object item)
+        {
+            if (!list.Contains(item))
+            {
+                list.Add(item);
             }
         }
     }

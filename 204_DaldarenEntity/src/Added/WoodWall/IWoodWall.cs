@@ -119,7 +119,7 @@ namespace Daldaren.Entity
         bool WallPlatesContainUserModifiedCutting { get; }
         void AlignStuds(IStudAlignmentEntity alignmentEntity);
         float BlockLength { get; }
-        void RemoveUserDesignableEntities(List<Daldaren.Member.MemberType> changedTypes);
+        void RemoveUserDesignableEntities(List<Daldaren.Shared.DisplayProperties.DesignMembersProperties.MemberType> changedTypes);
         bool UserModifiedDesignableEntitiesExist();
         bool RestudAfterWallBreak { get; }
         CommonStudProperties.StudLayoutDirection StuddingDirection { get; }

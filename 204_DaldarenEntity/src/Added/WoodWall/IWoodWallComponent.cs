@@ -16,6 +16,10 @@ namespace Daldaren.Entity
     /// </summary>
     public interface IWoodWallComponent : IEntity, IWallComponent, IBelongInWall, IEntityContainer, IHaveWallExtents
     {
+        /// <summary>Takes the user's design marks off the component's members of the given kinds (the
+        /// wall asks each of its components so when those kinds' design settings change).</summary>
+        void RemoveUserDesignableEntities(System.Collections.Generic.List<Daldaren.Shared.DisplayProperties.DesignMembersProperties.MemberType> changedTypes);
+
         bool BuildOnPrimary { get; set; }
 
         /// <summary>Whether a wall break may split the component (the wall's break checks read it).</summary>

@@ -18,8 +18,9 @@ namespace Daldaren.Entity
         /// <summary>The length of the member's longest side.</summary>
         float GetLongestLength();
 
-        /// <summary>The member's longest length, and where it starts and ends along the wall.</summary>
-        float GetLengthAndExtents(out float start, out float end);
+        /// <summary>The member's longest length, and the lines square to it through its farthest
+        /// points at its start and its end (a plate row splices between them).</summary>
+        float GetLengthAndExtents(out LineEq startLine, out LineEq endLine);
 
         /// <summary>How far the member lies from the wall's input end (its start, or its end).</summary>
         float GetOffsetFromEnd(WallInputEnd end);
@@ -53,9 +54,35 @@ namespace Daldaren.Entity
             return LongestLength();
         }
 
-        public float GetLengthAndExtents(out float start, out float end)
+        public float GetLengthAndExtents(out LineEq startLine, out LineEq endLine)
         {
-            XExtents(out start, out end);
+            startLine = endLine = null;
+            if (Poly == null || CenterSegment == null)
+                return LongestLength();
+            FPoint start = CenterSegment.StartPoint, end = CenterSegment.EndPoint;
+            float length = start.Distance(end);
+            if (length <= 0f)
+                return LongestLength();
+            FPoint direction = (end - start) / length;
+            FPoint first = Poly[0], last = Poly[0];
+            float least = Dot(first - start, direction), most = least;
+            for (int i = 1; i < Poly.NumPoints; i++)
+            {
+                float along = Dot(Poly[i] - start, direction);
+                if (along < least)
+                {
+                    least = along;
+                    first = Poly[i];
+                }
+                if (along > most)
+                {
+                    most = along;
+                    last = Poly[i];
+                }
+            }
+            LineEq centerLine = CenterLine;
+            startLine = centerLine.Perpendicular(first);
+            endLine = centerLine.Perpendicular(last);
             return LongestLength();
         }
 

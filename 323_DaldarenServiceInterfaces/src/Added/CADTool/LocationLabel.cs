@@ -67,6 +67,14 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// A label along a member as below, its text centred on its place (part 197's holdowns).
+        /// </summary>
+        public static LocationLabel ComputeLocationAndAngle(LineEq refLine, LineEq side1, LineEq side2, LineEq startLine, LineEq endLine, float fraction)
+        {
+            return ComputeLocationAndAngle(refLine, side1, side2, startLine, endLine, fraction, LabelProperties.HJustification.Center);
+        }
+
+        /// <summary>
         /// A label along a member (part 004's fascia): at the given fraction of the way along the
         /// reference line from the start line to the end line, midway between the member's two side
         /// lines, turned along the reference line and kept readable (never upside down).

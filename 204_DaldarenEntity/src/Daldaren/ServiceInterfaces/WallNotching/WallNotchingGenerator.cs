@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using Daldaren.Entity;
@@ -343,7 +344,7 @@ namespace Daldaren.ServiceInterfaces.WallNotching
 			bool flag2 = WallNotchingGenerator.IsPlate(woodWallMember.Type);
 			if (!flag && !flag2)
 			{
-				using (List<FPoint>.Enumerator enumerator = intersection.Points.GetEnumerator())
+				using (List<FPoint>.Enumerator enumerator = intersection.Points.ToList().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
