@@ -180,7 +180,7 @@ namespace Daldaren.Entity
                         }
 
                         int poly;
-                        ElevationPoly.ClosestSideToPoint(detail.ClosestSelectedSegment.MidPoint, out poly);
+                        ElevationPoly.ClosestSideToPoint(detail.ClosestSelectedSegment.MidPoint.Point2D(), out poly);
                         detail.ClosestEntitySegment = new EntitySegment(this, Types.LocalMask(detail.ClosestTypeMask), poly, detail.ViewType);
 
                         if (refSeg[0].DistanceSq(testPoint) < refSeg[1].DistanceSq(testPoint))

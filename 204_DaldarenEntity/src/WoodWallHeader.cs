@@ -2044,7 +2044,7 @@ namespace Daldaren.Entity
                         }
                         // Create the entity segment reference, since the segments exist in the true geometry
                         int pathSide;
-                        ElevationPoly.ClosestSideToPoint(detail.ClosestSelectedSegment.MidPoint, out pathSide);
+                        ElevationPoly.ClosestSideToPoint(detail.ClosestSelectedSegment.MidPoint.Point2D(), out pathSide);
                         detail.ClosestEntitySegment = new EntitySegment(this, detail.ClosestTypeMask.LocalMask(), pathSide, detail.ViewType);
                     }
                     else  // Plan

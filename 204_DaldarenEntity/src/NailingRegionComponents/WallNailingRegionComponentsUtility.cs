@@ -50,7 +50,7 @@ namespace Daldaren.Entity.NailingRegionComponents
             {
                 if (sheet is IFactoryFitted && ((IFactoryFitted) sheet).IsFactoryFitted)
                 {
-                    updateComponentsCallback(sheet.ID, sheet.NailingRegionSupportPolygons, sheet.NailingRegionProperties, wall.StartsAtRightEnd);
+                    updateComponentsCallback(((Daldaren.ServiceInterfaces.IEntity)sheet).ID, sheet.NailingRegionSupportPolygons, sheet.NailingRegionProperties, wall.StartsAtRightEnd);
                 }
             }
         }
