@@ -1725,7 +1725,7 @@ namespace Daldaren.Entity
                 if (str != null)
                 {
                     LineSeg3D refSegment = str.ReferenceEdge;
-                    float angle = refSegment.StartPoint.Point2D().Angle(refSegment.EndPoint.Point2D());
+                    float angle = (float)refSegment.StartPoint.Point2D().Angle(refSegment.EndPoint.Point2D());
                     // Half of the longest plan side is stepped back along the wall direction from
                     // the plan centre. This gives the header's start end at its top height as the
                     // conversion origin.
@@ -2045,7 +2045,7 @@ namespace Daldaren.Entity
                         }
                         // Create the entity segment reference, since the segments exist in the true geometry
                         int pathSide;
-                        ElevationPoly.ClosestSideToPoint(detail.ClosestSelectedSegment.MidPoint, out pathSide);
+                        ElevationPoly.ClosestSideToPoint(detail.ClosestSelectedSegment.MidPoint.Point2D(), out pathSide);
                         detail.ClosestEntitySegment = new EntitySegment(this, detail.ClosestTypeMask.LocalMask(), pathSide, detail.ViewType);
                     }
                     else  // Plan
