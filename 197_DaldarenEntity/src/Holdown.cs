@@ -654,10 +654,10 @@ namespace Daldaren.Entity
                 {
                     if (holdownMaterial != null)
                     {
-                        var holdownMaterialBuffer = holdownMaterial.GetDrawingBuffer(viewType, args);
+                        var holdownMaterialBuffer = ((IDraw)holdownMaterial).GetDrawingBuffer(viewType, args);
                         // Each child's buffer is stored in its last-drawn primitives so that child
                         // can be hit-tested later without redrawing.
-                        holdownMaterial.LastDrawnPrimitives.SetBuffer(viewType, holdownMaterialBuffer);
+                        ((IDraw)holdownMaterial).LastDrawnPrimitives.SetBuffer(viewType, holdownMaterialBuffer);
 
                         foreach (GroupPrimitive gp in holdownMaterialBuffer)
                         {

@@ -36,5 +36,7 @@ namespace Daldaren.Entity
 
         bool AllowDeletion {get;}
         bool IsCornerType { get; }
+
+        IModify Copy();
 	}
 }

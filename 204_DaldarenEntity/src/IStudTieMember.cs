@@ -36,6 +36,7 @@ namespace Daldaren.Entity
         /// Separates stud ties added by hand from the others.
         /// </summary>
         bool IsManuallyAdded { get; }
+        float GetLongestLength();
         
     }
 }

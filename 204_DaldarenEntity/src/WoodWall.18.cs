@@ -67,7 +67,7 @@ namespace Daldaren.Entity {
 					(dim as IEntity).ViewTypeCreatedIn == ViewType.Elevation) {
 					// The buffer from the last draw is used when there is one. Only when it is
 					// null or empty is the dimension drawn again to get its bounds.
-					var buffer = dim.LastDrawnPrimitives.GetBuffer(ViewType.Elevation);
+					var buffer = (dim as IDraw).LastDrawnPrimitives.GetBuffer(ViewType.Elevation);
 
 					if (buffer == null || buffer.Count == 0) {
 						buffer = (dim as IDraw).GetDrawingBuffer(ViewType.Elevation, DrawingBufferArgs.Default);

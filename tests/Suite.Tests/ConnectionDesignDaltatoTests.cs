@@ -27,6 +27,7 @@ namespace Suite.Tests
             public Vector3D PlaneDir { get; set; }
             public float PointLoadValue { get; set; }
             public IEnumerable<float> Values() => new[] { PointLoadValue };
+            public int Size => System.Linq.Enumerable.Count(Values());
         }
 
         static T Of<T>(string name, object value) => EngineeringProcessTests.Fake<T>.Of(new Dictionary<string, object> { [name] = value });

@@ -26,6 +26,7 @@ namespace Suite.Tests
             public Vector3D PlaneDir { get; set; }
             public float PointLoadValue { get; set; }
             public IEnumerable<float> Values() => new[] { PointLoadValue };
+            public int Size => System.Linq.Enumerable.Count(Values());
         }
 
         // A bearing or a structural as the job hands them in: the named values, the object's own

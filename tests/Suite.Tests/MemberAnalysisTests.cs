@@ -122,6 +122,7 @@ namespace Suite.Tests
             public void RemoveMessage(Daldaren.ServiceInterfaces.Messages.IMessage message) => throw new NotSupportedException();
             public void ResetMessages(Daldaren.ServiceInterfaces.Messages.Severity severity) => throw new NotSupportedException();
             public int GetSupportCount() => Supports.Count;
+            public void ClearSupports() => Supports.Clear();
             public void AddSupport(IMemberConnectionBase support) => throw new NotSupportedException();
             public void SortAndSetSupports() => throw new NotSupportedException();
             public void SetBearingFixities() => throw new NotSupportedException();
@@ -137,7 +138,7 @@ namespace Suite.Tests
             public bool HangerConditionExists() => false;
             public void AdjustAndAddLoad(IDistLoad load) => throw new NotSupportedException();
             public LormeNix.Support.ISupport CreateSupportWithAnalysisNodesFromMemberConnection(IMemberConnection connection, LormeNix.Engineering.BuildingCode.IBuildingCode buildingCode, Guid manufacturerId, bool debugDump) => throw new NotSupportedException();
-            public void ClearSupports() => throw new NotSupportedException();
+            public Lormenix.Design.IDesignSolution Solution { get; set; }
             public void RemoveSupport(IMemberConnectionBase support) => throw new NotSupportedException();
         }
 
@@ -146,6 +147,8 @@ namespace Suite.Tests
             public bool HasMissingSupport => false;
             public List<IWallDesignGroupingWithSolution> DesignGroupings => null;
             public List<IWallDesignGroupingWithSolution> NonDesignGroupings { get; set; }
+            public List<LormeNix.ModeledWall.IModeledWallMember> GetMembersFromDesignGroupings() => new List<LormeNix.ModeledWall.IModeledWallMember>();
+            public List<IZoneWallLoad> ZoneWallLoads { get; } = new List<IZoneWallLoad>();
         }
 
         class Behavior : IAnalysisBehavior

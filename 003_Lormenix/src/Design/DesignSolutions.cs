@@ -474,7 +474,7 @@ namespace Lormenix.Design
         public void SetCrushingResults(CrushingResults crushing) { Result(crushing, crushing.Pass); }
     }
 
-    public interface IDesignSolution
+    public interface IDesignSolution : IDesignStatusResults
     {
         /// <summary>
         /// The solution of the product of that material, rotation, plies and spacing, or null.
@@ -517,6 +517,16 @@ namespace Lormenix.Design
                 && s.Product.IsRotated == isRotated
                 && s.Product.Plies == plies
                 && Math.Abs(s.Product.OnCenterSpacing(lengthUnit) - onCenterSpacing) < SpacingTolerance);
+        }
+
+        /// <summary>
+        /// The design status of the product at those plies and spacing (flat: the product laid on
+        /// its side, as a rotated product is); undesigned when the member's design did not try it.
+        /// </summary>
+        public MaterialDesignStatus GetProductDesignStatus(Guid productId, bool isFlat, byte plies, float spacing, LengthMeasurementUnit spacingUnit)
+        {
+            IProductDesignSolution solution = GetProductDesignSolution(productId, isFlat, plies, spacing, spacingUnit);
+            return solution == null ? MaterialDesignStatus.Undesigned : solution.DesignStatus;
         }
     }
 

@@ -37,7 +37,7 @@ namespace Daldaren.Engineering
     /// where the two places are the same. A point load's values are spread over
     /// LoadEquivalences.PointLoadToLineLoadLength, the length its total is shared on.
     /// </summary>
-    public class DistLoad : IDistLoad
+    public partial class DistLoad : IDistLoad
     {
         public DistLoad(float begMagnitude, float endMagnitude, Point3D startLocation, Point3D endLocation, LoadCaseComponent typeOfLoad, LoadOrigin origin)
             : this(begMagnitude, endMagnitude, startLocation, endLocation, typeOfLoad, origin, ChordTypes.top, string.Empty, false, Guid.Empty)

@@ -88,7 +88,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The member problem of a truss.
     /// </summary>
-    public interface IMemberProblemTruss : IMemberProblem
+    public partial interface IMemberProblemTruss : IMemberProblem
     {
         ITrussDesignData TrussDesignData { get; }
 
@@ -125,7 +125,7 @@ namespace Daldaren.ServiceInterfaces
     /// The member problem of a truss made by the program's roof framing: its stored design
     /// reactions and its profile for the analyzer.
     /// </summary>
-    public interface IMemberProblemTrussEx : IMemberProblemTruss
+    public partial interface IMemberProblemTrussEx : IMemberProblemTruss
     {
         TrussBuildType BuildType { get; }
 
@@ -168,7 +168,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that holds the member problem of a truss.
     /// </summary>
-    public interface IExposesMemberProblemTruss
+    public partial interface IExposesMemberProblemTruss
     {
         /// <summary>
         /// The truss's span.

@@ -122,6 +122,18 @@ namespace Daldaren.Engineering
         /// </summary>
         public Lormenix.Design.MemberDesignSolution DesignSolution { get; set; }
 
+        private Lormenix.Design.IDesignSolution solution;
+
+        /// <summary>
+        /// The solution the member is shown with: the one set on it (a wall's header grouping
+        /// sets its own), else the design engine's.
+        /// </summary>
+        public Lormenix.Design.IDesignSolution Solution
+        {
+            get { return solution ?? DesignSolution; }
+            set { solution = value; }
+        }
+
         public void SetStatus(ProblemStatus status)
         {
             Status = status;

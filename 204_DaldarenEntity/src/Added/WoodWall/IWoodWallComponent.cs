@@ -14,7 +14,7 @@ namespace Daldaren.Entity
     /// build in, where it lies along the wall and when it is fabricated, and how it meets the other
     /// components.
     /// </summary>
-    public interface IWoodWallComponent : IEntity, IWallComponent, IBelongInWall, IEntityContainer, IHaveWallExtents
+    public interface IWoodWallComponent : IEntity, IWallComponent, IBelongInWall, IEntityContainer, IHaveWallExtents, LormeNix.Settings.ISupportedModes
     {
         bool BuildOnPrimary { get; set; }
 

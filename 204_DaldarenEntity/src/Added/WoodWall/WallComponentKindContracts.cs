@@ -29,6 +29,8 @@ namespace Daldaren.Entity
     /// <summary>A marker: the entity is a part of a simple wall (a header that stands in one).</summary>
     public interface IBelongInSimpleWall
     {
+        /// <summary>A copy of the part for another wall (null when it is not copied).</summary>
+        Daldaren.ServiceInterfaces.IEntity CreateCopy();
     }
 
     /// <summary>A part held by a wall component that its holder clears when it rebuilds.</summary>

@@ -3,7 +3,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A group of entities picked as one object: a click on a child selects the block.
     /// </summary>
-    public interface IObjectBlock : IEntity
+    public partial interface IObjectBlock : IEntity
     {
     }
 }

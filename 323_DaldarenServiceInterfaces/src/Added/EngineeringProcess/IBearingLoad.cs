@@ -8,7 +8,7 @@ namespace Daldaren.ServiceInterfaces
     /// A load that a bearing passes on: its load case, its direction and, for a load on a
     /// sloped plane, the plane's normal (part 134's load transfer check, parts 066, 204).
     /// </summary>
-    public interface IBearingLoad : ILoadCaseComponent
+    public partial interface IBearingLoad : ILoadCaseComponent
     {
         Vector3D PlaneDir { get; }
 

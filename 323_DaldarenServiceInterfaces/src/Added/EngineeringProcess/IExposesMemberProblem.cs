@@ -3,7 +3,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that holds a member problem and reports its messages (parts 134, 185).
     /// </summary>
-    public interface IExposesMemberProblem : IEngErrorsAndWarnings
+    public partial interface IExposesMemberProblem : IEngErrorsAndWarnings
     {
         IMemberProblem MemberProblem { get; }
     }

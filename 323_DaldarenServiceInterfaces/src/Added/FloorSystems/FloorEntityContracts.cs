@@ -363,7 +363,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// Where a bearing's members touch.
     /// </summary>
-    public interface IBearingContact
+    public partial interface IBearingContact
     {
         Point3D Centroid { get; }
     }

@@ -89,8 +89,6 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         LormeNix.Support.ISupport CreateSupportWithAnalysisNodesFromMemberConnection(IMemberConnection connection, LormeNix.Engineering.BuildingCode.IBuildingCode buildingCode, Guid manufacturerId, bool debugDump);
 
-        void ClearSupports();
-
         void RemoveSupport(IMemberConnectionBase support);
     }
 

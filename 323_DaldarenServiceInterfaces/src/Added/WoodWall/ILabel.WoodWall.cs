@@ -11,9 +11,7 @@ namespace Daldaren.Entity
         /// <summary>The entity the label names (a material list item for a design tag).</summary>
         IEntityLabel AssociatedEntity { get; set; }
 
-        /// <summary>The view and the sub view of it the label was made for.</summary>
-        ViewType ViewTypeCreatedIn { get; set; }
-
+        /// <summary>The sub view of its view (IEntity.ViewTypeCreatedIn) the label was made for.</summary>
         SubViewType SubViewCreatedIn { get; set; }
 
         /// <summary>Shows the label in the view whatever view it was made for.</summary>
@@ -43,8 +41,6 @@ namespace Daldaren.Entity
 
         /// <summary>Ends the leader on the side of the text nearest the anchor.</summary>
         void AdjustLeaderEndPoint();
-
-        float EntityBottomElevation { get; }
     }
 }
 

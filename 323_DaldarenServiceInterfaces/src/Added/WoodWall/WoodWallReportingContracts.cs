@@ -46,13 +46,13 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>A wall that exposes the member problem of its design and its member contacts.</summary>
-    public interface IExposesMemberProblemWall
+    public partial interface IExposesMemberProblemWall
     {
         IEnumerable<LormeNix.ModeledWall.IMemberContactArea> GetMemberContactAreas();
     }
 
     /// <summary>A design grouping of wall members that carries its design solution.</summary>
-    public interface IWallDesignGroupingWithSolution : LormeNix.ModeledWall.IWallDesignGrouping
+    public partial interface IWallDesignGroupingWithSolution : LormeNix.ModeledWall.IWallDesignGrouping
     {
     }
 }
@@ -103,7 +103,7 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>An out-of-plane load over a zone of a wall, held by the wall's member problem.</summary>
-    public interface IZoneWallLoad
+    public partial interface IZoneWallLoad
     {
     }
 
