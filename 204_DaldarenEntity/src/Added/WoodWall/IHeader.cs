@@ -12,6 +12,9 @@ namespace Daldaren.Entity
     {
         bool BuildOnPrimary { get; set; }
 
+        /// <summary>Whether the header is passive (its opening sets its own flag and the header's together).</summary>
+        bool Passive { get; set; }
+
         DesignMaterialSelection DesignMaterialForHeader { get; set; }
 
         string HeaderStyle { get; }

@@ -9,7 +9,7 @@ namespace Daldaren.Entity
     /// the area it takes in the wall's elevation, its material, whether it hangs from the top plate,
     /// and the moves its assembly makes to it.
     /// </summary>
-    public interface IHoldownWoodWallMember : IEntity, IExternalWoodWallMember
+    public partial interface IHoldownWoodWallMember : IEntity, IExternalWoodWallMember
     {
         /// <summary>True when the holdown hangs from the top plate.</summary>
         bool Inverted { get; }

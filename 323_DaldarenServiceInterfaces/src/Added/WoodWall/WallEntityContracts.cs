@@ -110,7 +110,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that can be made in a subassembly template and is shifted with it along the wall.
     /// </summary>
-    public interface ICanBeCreatedInSubassemblyTemplate
+    public partial interface ICanBeCreatedInSubassemblyTemplate
     {
         void Shift(float wallEndX, float templateStart, float templateEnd);
 

@@ -64,7 +64,7 @@ namespace Daldaren.ServiceInterfaces
     {
     }
 
-    public interface IExposesWeight
+    public partial interface IExposesWeight
     {
     }
 
