@@ -14,7 +14,7 @@ namespace Daldaren.Entity
     /// build in, where it lies along the wall and when it is fabricated, and how it meets the other
     /// components.
     /// </summary>
-    public interface IWoodWallComponent : IEntity, IWallComponent, IBelongInWall, IEntityContainer, IFindExtents
+    public interface IWoodWallComponent : IEntity, IWallComponent, IBelongInWall, IEntityContainer, IFindExtents, LormeNix.Settings.ISupportedModes
     {
         /// <summary>Takes the user's design marks off the component's members of the given kinds (the
         /// wall asks each of its components so when those kinds' design settings change).</summary>
