@@ -242,7 +242,7 @@ namespace Daldaren.Autoframe
     /// A recognizer's entities by name (names match whatever their case).
     /// </summary>
     [Serializable]
-    public class RoofscapeRecognizerEntityCollection : CollectionBase
+    public partial class RoofscapeRecognizerEntityCollection : CollectionBase
     {
         public RoofscapeRecognizerEntity this[int index]
         {

@@ -18,7 +18,9 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 	{
 		ClosestLine,
 		SelectedEntities,
-		Assistant
+		Assistant,
+		// Part 088's name: the entities selected are highlighted.
+		Highlight = SelectedEntities
 	}
 
 	/// <summary>

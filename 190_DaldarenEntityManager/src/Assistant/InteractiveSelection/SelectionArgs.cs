@@ -56,7 +56,7 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
         /// <summary>
         /// A mask of minus one has every bit set, so no mask filter applies.
         /// </summary>
-        public SelectionArgs(SelectionStyle mode, SelectionComplete handler, Type[] validTypesForSelection) :
+        public SelectionArgs(SelectionStyle mode, SelectionComplete handler, params Type[] validTypesForSelection) :
             this(mode, handler, validTypesForSelection, (Mask)(-1))
         {
         }

@@ -31,7 +31,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// What one tool window is to show: the primitives drawn for it and the entity it centres on.
     /// </summary>
-    public class ToolWindowUpdate
+    public partial class ToolWindowUpdate
     {
         public ToolWindowUpdate(ToolWindowTypes windowType, ToolWindowFlags flags, PrimitiveBuffer primitives, object entityContext)
         {

@@ -93,7 +93,9 @@ namespace Daldaren.Shared
             ABORT = Abort,
             kBackspace = Backspace,
             BACKUP = Backspace,
-            END_INPUT = Finish
+            END_INPUT = Finish,
+            // Part 088's fill-gap command: the pending input is cancelled (the escape key).
+            CANCEL_PENDING_INPUT = Escape
         }
 
         /// <summary>
