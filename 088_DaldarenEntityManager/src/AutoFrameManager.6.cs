@@ -310,7 +310,7 @@ namespace Daldaren.EntityManager {
                     // Model-only layers are applied to the entries collected in
                     // entityEntity.Entities. Only the first truss is added to that list in this
                     // method.
-                    foreach (var entity2 in entityEntity.Entities) {
+                    foreach (IEntity entity2 in entityEntity.Entities) {
                         this.JobPortal.Job.LayeringContainer.SetUDLayers(entity2, new List<Guid>(this.JobPortal.Job.LayeringContainer.GetUDLayersOfType(LayeringType.ModelOnly)));
                     }
                 }

@@ -29,7 +29,9 @@ namespace Daldaren.Shared.DisplayProperties
         {
             Interactive,
             InteractiveButOutlookerAll,
-            All
+            All,
+            // Part 088's fill-gap command's name.
+            INTERACTIVE = Interactive
         }
 
         public InteractionType AutoframeInteraction { get; set; }
@@ -44,6 +46,16 @@ namespace Daldaren.Shared.DisplayProperties
 
         public bool UseIntelligentManualInput { get; set; }
 
+        /// <summary>
+        /// How the fill-gap input asks the user (part 088's fill-gap command).
+        /// </summary>
+        public FillGapInteraction FillGapInteractionType { get; set; }
+
+        /// <summary>
+        /// Whether a framing set input by hand is first shown for the user to place (part 088).
+        /// </summary>
+        public bool ManualInputFramingSetInteraction { get; set; }
+
         public override void InitializeDefaultValues()
         {
             AutoframeInteraction = InteractionType.AtCreate;
@@ -52,6 +64,8 @@ namespace Daldaren.Shared.DisplayProperties
             AutoFillGaps = false;
             AutoInputOutlookers = false;
             UseIntelligentManualInput = false;
+            FillGapInteractionType = FillGapInteraction.Interactive;
+            ManualInputFramingSetInteraction = false;
         }
     }
 }

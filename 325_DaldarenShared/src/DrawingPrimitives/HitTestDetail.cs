@@ -38,7 +38,10 @@ namespace Daldaren.ServiceInterfaces
             ENDPOINT = End,
             Middle = Center,
             fFromHeight = Beginning,
-            fToHeight = End
+            fToHeight = End,
+            // Part 088's names of the start and end points.
+            StartPoint = Beginning,
+            EndPoint = End
         }
 
         /// <summary>

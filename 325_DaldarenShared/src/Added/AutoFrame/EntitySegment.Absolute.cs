@@ -31,6 +31,14 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// Whether the segment is a line of an entity (part 088 asks before it reads the entity).
+        /// </summary>
+        public bool IsValidEntity
+        {
+            get { return Entity != null; }
+        }
+
+        /// <summary>
         /// Whether the segment is a fixed line in space rather than a line of an entity.
         /// </summary>
         public bool IsAbsoluteEntitySegment
