@@ -157,7 +157,7 @@ namespace Daldaren.ServiceInterfaces.Accessory
     /// <summary>
     /// An entity that holds a roof's accessories (outlookers, blocking).
     /// </summary>
-    public interface IRoofAccessoryContainerEntity : IEntity
+    public partial interface IRoofAccessoryContainerEntity : IEntity
     {
         IRoofAccessoryContainerProperties Properties { get; set; }
     }
@@ -165,7 +165,7 @@ namespace Daldaren.ServiceInterfaces.Accessory
     /// <summary>
     /// The settings of a roof accessory container.
     /// </summary>
-    public interface IRoofAccessoryContainerProperties
+    public partial interface IRoofAccessoryContainerProperties
     {
         /// <summary>
         /// Whether the container holds the blocking between outlookers.

@@ -57,7 +57,7 @@ namespace Daldaren.ServiceInterfaces.Accessory
     /// A blocking member of an accessory container: its reference line, the entities its ends bear on,
     /// and whether its geometry could be made.
     /// </summary>
-    public interface IAccessoryBlockingMember : IStructural
+    public partial interface IAccessoryBlockingMember : IStructural
     {
         LineSeg3D MemberReferenceLineSeg { get; }
 
