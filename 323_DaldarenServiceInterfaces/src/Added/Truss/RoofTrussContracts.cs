@@ -42,6 +42,16 @@ namespace Daldaren.ServiceInterfaces
         /// The level that holds the entity (the outlooker set goes on it).
         /// </summary>
         BribeLio ContainingLevel { get; }
+
+        /// <summary>
+        /// The edge the entity is laid out from (part 088 keeps supports that run along the overhang).
+        /// </summary>
+        LineSeg3D ReferenceEdge { get; }
+
+        /// <summary>
+        /// The entity's line nearest the point (part 088 runs an outlooker set along it).
+        /// </summary>
+        EntitySegment ClosestEntitySegment(FPoint refPoint);
     }
 
     /// <summary>
