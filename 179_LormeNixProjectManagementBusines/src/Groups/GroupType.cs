@@ -34,7 +34,21 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         Production,
         StructureBandingPack,
         Invoice = InvoiceGroup,
-        Supplier = SupplierGroup
+        Supplier = SupplierGroup,
+        // The names the projects shell (part 182) reads for the kinds above: a level's delivery and
+        // production (manufacturing) groups, and its screens' "...GroupType" forms.
+        StructureDelivery = StructureDeliveryGroup,
+        StructureProduction = StructureProductionGroup,
+        StructureManufacturing = StructureProductionGroup,
+        ProjectDelivery = ProjectDeliveryGroup,
+        ProjectProduction = ProjectProductionGroup,
+        ProjectManufacturing = ProjectProductionGroup,
+        StructureDeliveryGroupType = StructureDeliveryGroup,
+        StructureProductionGroupType = StructureProductionGroup,
+        ProjectDeliveryGroupType = ProjectDeliveryGroup,
+        ProjectProductionGroupType = ProjectProductionGroup,
+        BandingPackGroupType = BandingPack,
+        StructureBandingPackGroup = StructureBandingPack
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using LormeNix.Integration.FramingModel;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
 namespace LormeNix.Projects.UI.Services.ImportSync
 {
@@ -31,6 +33,25 @@ namespace LormeNix.Projects.UI.Services.ImportSync
     /// </summary>
     public class ItemContainer
     {
+        /// <summary>
+        /// The item the model item turns into.
+        /// </summary>
+        public Item Item { get; set; }
+
+        /// <summary>
+        /// The item's pieces (the populator drops the incomplete ones before the item is added).
+        /// </summary>
+        public List<Piece> Pieces { get; set; } = new List<Piece>();
+
+        /// <summary>
+        /// The component items made of the model item's components, each with its pieces.
+        /// </summary>
+        public List<ComponentItem> Components { get; set; } = new List<ComponentItem>();
+
+        /// <summary>
+        /// The sets the item's pieces are grouped in.
+        /// </summary>
+        public List<Set> Sets { get; set; } = new List<Set>();
     }
 
     /// <summary>
