@@ -70,7 +70,7 @@ namespace Daldaren.Entity
             {
                 // Entity type colours apply only when the setting is on and a type is set;
                 // otherwise the colour follows locked, load-bearing and field-framed state.
-                if (Daldaren.Shared.DisplayProperties.ProgramSettings.GeneralProperties.UseEntityTypesForWallColors && Properties.EntityTypeId != Guid.Empty)
+                if (LormeNix.DisplayProperties.ProgramSettings.GeneralProperties.UseEntityTypesForWallColors && Properties.EntityTypeId != Guid.Empty)
                 {
                     return EntityTypeMasksCache.ColorMasks.GetMask(FamilyType.WOODWALL, Properties.EntityTypeId, true);
                 }

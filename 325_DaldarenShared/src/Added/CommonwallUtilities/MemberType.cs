@@ -334,6 +334,8 @@ namespace Daldaren.Member
         WindowSillMember,
         WoodWall,
         // Part 204: a metal tie plate on a row of wall plates.
-        MetalTiePlate
+        MetalTiePlate,
+        // Part 204's stud ties (part 021 files them with the tie straps).
+        Tie_Strap
     }
 }
