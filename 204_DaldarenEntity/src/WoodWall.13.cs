@@ -105,7 +105,7 @@ namespace Daldaren.Entity
 					}
 				}
 				FPoint point2 = TransformPlateLocation(point, metalTiePlateInputProperties.IsPlanInputMode);
-				MetalTiePlateComponent metalTiePlateComponent = GetMetalTiePlateComponent(create: true);
+				MetalTiePlateComponent metalTiePlateComponent = GetMetalTiePlateComponent(systemGenerated: true);
 				// The plate type comes from the first member that holds the point; this needs at
 				// least one member to contain it.
 				MetalTiePlateComponent.AddMetalTiePlateToPlate(((IWallMember)(entityCollection.First() as IWoodWallMember)).Type, metalTiePlateComponent, entityCollection, point2, metalTiePlateInputProperties);

@@ -40,14 +40,14 @@ namespace Suite.Tests
 
             public MemberRole Role => MemberRole.Supported;
             public bool Active { get; }
-            public string ConnectingEntityName { get; }
+            public string ConnectingEntityName { get; set; }
             public Guid ConnectingEntityGuid { get; } = Guid.NewGuid();
             public Guid SupporterGUID => ConnectingEntityGuid;
             public FPoint GetBegPoint() => new FPoint(begin, 0);
             public FPoint GetEndPoint() => new FPoint(end, 0);
             public IStructural Supporter => null;
             public IStructural Supported => null;
-            public float ConnectionArea { get; }
+            public float ConnectionArea { get; set; }
             public float CombinedArea => ConnectionArea;
             public IEnumerable<IStructural> CombinedSupports => Enumerable.Empty<IStructural>();
             public IBearing ActualConnection => null;
@@ -58,7 +58,7 @@ namespace Suite.Tests
             public void SetBegPoint(FPoint point) => throw new NotSupportedException();
             public void SetEndPoint(FPoint point) => throw new NotSupportedException();
             public float BearingLength => end - begin;
-            public bool HangerCondition => false;
+            public bool HangerCondition { get; set; }
         }
 
         // A member 10 long and 1 deep, lying along x.

@@ -100,8 +100,8 @@ namespace Daldaren.Entity.SheetZones
 				}
 				if (parentWall is IWoodWall)
 				{
-					LineEq middleLineBetweenWalls = woodWall.GetMiddleLineBetweenWalls((WoodWall)parentWall, wallInputEnd, project, useBottomPlate: true);
-					LineEq middleLineBetweenWalls2 = woodWall.GetMiddleLineBetweenWalls((WoodWall)parentWall, wallInputEnd, project, useBottomPlate: false);
+					LineEq middleLineBetweenWalls = woodWall.GetMiddleLineBetweenWalls((WoodWall)parentWall, wallInputEnd, project, primary: true);
+					LineEq middleLineBetweenWalls2 = woodWall.GetMiddleLineBetweenWalls((WoodWall)parentWall, wallInputEnd, project, primary: false);
 					LineSeg lineSeg = ((wallInputEnd != WallInputEnd.START) ? connectingWall.EndSegment : connectingWall.StartSegment);
 					LineSeg lineSeg2 = ((wallInputEnd != WallInputEnd.START) ? connectingWall.StartSegment : connectingWall.EndSegment);
 					PolygonN polygonN = new PolygonN();

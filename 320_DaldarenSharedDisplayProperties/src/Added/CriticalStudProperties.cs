@@ -22,7 +22,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// replaced. Two settings are equal when every setting is.
     /// </summary>
     [Serializable]
-    public sealed class CriticalStudProperties
+    public sealed partial class CriticalStudProperties : LormeNix.DisplayProperties.PropertiesBase
     {
         /// <summary>The setting a New call replaces.</summary>
         public enum Property

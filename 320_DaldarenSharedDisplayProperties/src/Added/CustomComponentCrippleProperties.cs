@@ -121,8 +121,8 @@ namespace Daldaren.Shared.DisplayProperties
 
         public bool CreateBottomNailer { get; set; }
 
-        /// <summary>Whether the top nailer runs on over the shoulder members beside it.</summary>
-        public bool RunTopNailerOverShoulderMembers { get; set; }
+        /// <summary>How the top nailer meets the shoulder members beside it (stops, runs on over them, or their jamb runs through).</summary>
+        public NailerOverShoulderOptions RunTopNailerOverShoulderMembers { get; set; }
 
         /// <summary>Whether a through cripple's bottom nailer runs on under the shoulder members.</summary>
         public bool RunBottomNailerUnderShoulderMembers { get; set; }
@@ -284,7 +284,7 @@ namespace Daldaren.Shared.DisplayProperties
             set { properties.CreateBottomNailer = value; }
         }
 
-        public bool RunTopNailerOverShoulderMembers
+        public NailerOverShoulderOptions RunTopNailerOverShoulderMembers
         {
             get { return properties.RunTopNailerOverShoulderMembers; }
             set { properties.RunTopNailerOverShoulderMembers = value; }

@@ -8,7 +8,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// tell it: whether the wall has a single bottom plate and a double top plate.
     /// </summary>
     [Serializable]
-    public class DisplayWoodWallProperties : DisplayCommonWallProperties
+    public partial class DisplayWoodWallProperties : DisplayCommonWallProperties
     {
         public DisplayWoodWallProperties()
             : this(new WoodWallProperties())

@@ -246,7 +246,6 @@ namespace Daldaren.Shared.DisplayProperties
             IncludeRightEdge = source.IncludeRightEdge;
             IncludeTopEdge = source.IncludeTopEdge;
             IncludeBottomEdge = source.IncludeBottomEdge;
-            ValidForContinuousSheeting = source.ValidForContinuousSheeting;
             SystemGenerated = source.SystemGenerated;
             UserModified = source.UserModified;
             IsDeleted = source.IsDeleted;
@@ -333,7 +332,22 @@ namespace Daldaren.Shared.DisplayProperties
 
         public bool IncludeBottomEdge { get; private set; }
 
-        public bool ValidForContinuousSheeting { get; private set; }
+        /// <summary>
+        /// Whether a zone of these settings and one of the other settings can be laid as one
+        /// continuous zone across two collinear walls (part 204's wall sheathing without a panel
+        /// break): both lay the same sheets, of the same kind of zone, materials, attachment,
+        /// layers and thicknesses, in the same orientation from the same start.
+        /// </summary>
+        public bool ValidForContinuousSheeting(SheetZoneProperties other)
+        {
+            return other != null && ZoneType == other.ZoneType
+                && Equals(PrimaryMaterialPicker, other.PrimaryMaterialPicker) && Equals(SecondaryMaterialPicker, other.SecondaryMaterialPicker)
+                && AttachmentPrimary == other.AttachmentPrimary && AttachmentSecondary == other.AttachmentSecondary
+                && SecondaryLayerActive == other.SecondaryLayerActive && SheetOrientation == other.SheetOrientation
+                && LayoutStartLocation == other.LayoutStartLocation
+                && Math.Abs(PrimarySheetThickness - other.PrimarySheetThickness) < 1e-4f
+                && Math.Abs(SecondarySheetThickness - other.SecondarySheetThickness) < 1e-4f;
+        }
 
         /// <summary>True for a zone the wall laid itself rather than one the user drew.</summary>
         public bool SystemGenerated { get; private set; }

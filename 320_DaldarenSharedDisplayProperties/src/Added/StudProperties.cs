@@ -82,7 +82,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// change once made.
     /// </summary>
     [Serializable]
-    public sealed class AutoStudProperties
+    public sealed partial class AutoStudProperties : LormeNix.DisplayProperties.PropertiesBase
     {
         private static readonly List<AutoStudProperties> Interned = new List<AutoStudProperties>();
 

@@ -55,6 +55,12 @@ namespace Daldaren.Shared.DisplayProperties
             return instance == null ? 0f : Daldaren.Commonwall.Utilities.CommonWallUtilities.GetMaterialWidth(instance);
         }
 
+        /// <summary>
+        /// What the wall's junctions do with a fixed ladder that the studs there can not make:
+        /// leave it as framed (a new wall's choice), or shift the studs into a true frame.
+        /// </summary>
+        public JunctionFixedLadderNotCreatedOptions JunctionLadderNotCreate { get; set; }
+
         private void CopyWallFrom(WoodWallProperties source)
         {
             PerWallPlateProps = source.PerWallPlateProps;
@@ -62,6 +68,7 @@ namespace Daldaren.Shared.DisplayProperties
             IsPortalCrippleWall = source.IsPortalCrippleWall;
             NotchForBracing = source.NotchForBracing;
             SheathingInsideCladdingGap = source.SheathingInsideCladdingGap;
+            JunctionLadderNotCreate = source.JunctionLadderNotCreate;
             CopyWallLoadingFrom(source);
         }
     }

@@ -208,7 +208,7 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Walls
     /// <summary>
     /// A component of a wall and the members and plates it is built of.
     /// </summary>
-    public class WallComponentIFCExportArgs : IFCExportArgs
+    public partial class WallComponentIFCExportArgs : IFCExportArgs
     {
         public List<BuildingElementExportArgs> BuildingElements { get; } = new List<BuildingElementExportArgs>();
 

@@ -14,7 +14,7 @@ namespace Daldaren.Engineering
 
         bool Active { get; }
 
-        string ConnectingEntityName { get; }
+        string ConnectingEntityName { get; set; }
 
         Guid ConnectingEntityGuid { get; }
 
@@ -38,7 +38,7 @@ namespace Daldaren.Engineering
         /// </summary>
         IStructural Supported { get; }
 
-        float ConnectionArea { get; }
+        float ConnectionArea { get; set; }
 
         /// <summary>
         /// The contact area of this support together with the supports combined with it.

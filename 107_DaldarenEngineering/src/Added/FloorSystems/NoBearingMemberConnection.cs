@@ -98,12 +98,10 @@ namespace Daldaren.Engineering
             get { return Math.Abs(_endPoint.X - _begPoint.X); }
         }
 
-        public bool HangerCondition
-        {
-            get { return false; }
-        }
+        /// <summary>True when the member hangs from the support (a header hung from a king stud); none does at first.</summary>
+        public bool HangerCondition { get; set; }
 
-        public float ConnectionArea { get; }
+        public float ConnectionArea { get; set; }
 
         public float CombinedArea
         {

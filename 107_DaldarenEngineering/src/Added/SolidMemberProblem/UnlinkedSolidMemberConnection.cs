@@ -58,9 +58,13 @@ namespace Daldaren.Engineering
 
         public bool Active { get; set; } = true;
 
+        // A name given to the connection replaces its supporter's.
+        private string connectingEntityName;
+
         public string ConnectingEntityName
         {
-            get { return Supporter != null ? MemberConnectionFactory.GetConnectingEntityName(Supporter) : string.Empty; }
+            get { return connectingEntityName ?? (Supporter != null ? MemberConnectionFactory.GetConnectingEntityName(Supporter) : string.Empty); }
+            set { connectingEntityName = value; }
         }
 
         public Guid ConnectingEntityGuid { get; }
@@ -113,12 +117,16 @@ namespace Daldaren.Engineering
         /// <summary>
         /// The member hangs here when a connector is placed at the support.
         /// </summary>
+        // A hanger condition set on the connection replaces the one its connector gives.
+        private bool? hangerCondition;
+
         public bool HangerCondition
         {
-            get { return ConnectorGeom != null; }
+            get { return hangerCondition ?? ConnectorGeom != null; }
+            set { hangerCondition = value; }
         }
 
-        public float ConnectionArea { get; }
+        public float ConnectionArea { get; set; }
 
         public float CombinedArea
         {

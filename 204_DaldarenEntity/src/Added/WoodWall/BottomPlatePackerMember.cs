@@ -52,6 +52,9 @@ namespace Daldaren.Entity
 
         public MemberType MemberType => MemberType.PlatePacker;
 
+        /// <summary>The packer material's selection.</summary>
+        internal NonDesignMaterialSelection MaterialSelector => materialSelector;
+
         public IBottomPlatePackerMaterial Material => materialSelector?.SelectedInstanceMaterial as IBottomPlatePackerMaterial;
 
         /// <summary>Packers are fixed under the plate they pack.</summary>
@@ -66,9 +69,9 @@ namespace Daldaren.Entity
         // The packer's size along the wall, across it, and its thickness (0 without a material).
         private float WidthAlongWall => Material == null ? 0f : BottomPlatePackerComponent.WidthForOrientation(orientation, Material);
 
-        private float DepthIntoWall => Material == null ? 0f : BottomPlatePackerComponent.DepthForOrientation(orientation, Material);
+        internal float DepthIntoWall => Material == null ? 0f : BottomPlatePackerComponent.DepthForOrientation(orientation, Material);
 
-        private float Thickness => Material == null ? 0f : Material.Thickness;
+        internal float Thickness => Material == null ? 0f : Material.Thickness;
 
         /// <summary>The packer in the wall's elevation: its width about its position, its thickness under its top.</summary>
         public PolygonN ElevationViewPolygon

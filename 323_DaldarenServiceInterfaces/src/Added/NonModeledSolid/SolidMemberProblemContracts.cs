@@ -140,7 +140,7 @@ namespace Daldaren.Engineering
         /// <summary>
         /// Whether the member hangs at the connection.
         /// </summary>
-        bool HangerCondition { get; }
+        bool HangerCondition { get; set; }
     }
 
     /// <summary>
