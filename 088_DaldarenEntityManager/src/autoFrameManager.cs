@@ -36,6 +36,7 @@ using Daldaren.ServiceManager.SchemesTemplates;
 
 namespace Daldaren.EntityManager
 {
+    using Configuration = LormeNix.Settings.Configuration; // namespace Daldaren.Configuration would hide the enum here
     public partial class AutoFrameManager : EntityManagerBase, IManageSimpleModify, ICanOverrideCommandState, IManageLabels, IManageDependOnOthers,
                                             IManageSmartMove, IManageModify, IManageAdjustRoofMember, IManagePropertyActions, IManageCustomSelectionFilters, 
                                             IManageSelectionFilters, 

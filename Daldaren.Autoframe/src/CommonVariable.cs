@@ -20,6 +20,14 @@ namespace Daldaren.Autoframe
             Properties = new CommonVariableProperties(source.Properties);
         }
 
+        /// <summary>
+        /// A variable of a copy of the settings given (a roofscape parameter's default).
+        /// </summary>
+        public CommonVariable(CommonVariableProperties properties)
+        {
+            Properties = new CommonVariableProperties(properties);
+        }
+
         public CommonVariableProperties Properties { get; set; }
     }
 

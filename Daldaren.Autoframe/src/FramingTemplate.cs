@@ -7,7 +7,7 @@ namespace Daldaren.Autoframe
     /// own properties and variables.
     /// </summary>
     [Serializable]
-    public class FramingTemplate
+    public partial class FramingTemplate
     {
         public FramingTemplate()
         {
@@ -39,7 +39,7 @@ namespace Daldaren.Autoframe
     /// reverse order (the fill-gap's reversed planes).
     /// </summary>
     [Serializable]
-    public class FramingTemplateProperties
+    public partial class FramingTemplateProperties
     {
         public FramingTemplateProperties()
         {
@@ -51,6 +51,7 @@ namespace Daldaren.Autoframe
             Name = source.Name;
             IsFillGapTemplate = source.IsFillGapTemplate;
             UseReversedPlanes = source.UseReversedPlanes;
+            RequiredLicenses.AddRange(source.RequiredLicenses);
         }
 
         public Guid ID { get; set; } = Guid.NewGuid();

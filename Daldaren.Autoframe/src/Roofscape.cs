@@ -12,7 +12,7 @@ namespace Daldaren.Autoframe
     /// and hand it on.
     /// </summary>
     [Serializable]
-    public class Roofscape : IContainRoofscapeImages, IComparable
+    public partial class Roofscape : IContainRoofscapeImages, IComparable
     {
         public Roofscape()
         {
@@ -32,6 +32,9 @@ namespace Daldaren.Autoframe
                 Recognizers.Add(new RoofscapeRecognizer(recognizer));
             foreach (FramingTemplate template in source.Templates)
                 Templates.Add(new FramingTemplate(template));
+            foreach (RoofscapeParameter parameter in source.Parameters)
+                Parameters.Add(new RoofscapeParameter(parameter));
+            CopyImage(source, this);
         }
 
         /// <summary>
@@ -117,7 +120,7 @@ namespace Daldaren.Autoframe
     /// The recognizer that found a roofscape from the roof lines. The entities only hold and hand it on.
     /// </summary>
     [Serializable]
-    public class RoofscapeRecognizer : IContainRoofscapeImages
+    public partial class RoofscapeRecognizer : IContainRoofscapeImages
     {
         public RoofscapeRecognizer()
         {
@@ -133,6 +136,7 @@ namespace Daldaren.Autoframe
                 Entities.Add(new RoofscapeRecognizerEntity(entity));
             Variables = new CommonVariableCollection(source.Variables);
             Rules = new CommonRuleCollection(source.Rules);
+            Roofscape.CopyImage(source, this);
         }
 
         /// <summary>

@@ -75,5 +75,8 @@ namespace Daldaren.Security
         // panelization.
         PanelWallBOM,
         VeneerPanelization,
+        // The auto-frame (part 088): its commands, and the outlooker and valley blocking input.
+        COMMERCIAL_AUTOFRAME,
+        STRUCTURAL_AF_OUTLOOKER,
     }
 }

@@ -182,7 +182,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         public DisplaySelectFramingTemplateProperties(FramingTemplateSelectionProperties properties, RoofscapeRecognizer recognizer,
-            TrussSetGeometricLineCollection roofLines, bool edittingProps)
+            TrussSetGeometricLineCollection roofLines, bool edittingProps = false)
         {
             ContainedProps = properties;
             Recognizer = recognizer;

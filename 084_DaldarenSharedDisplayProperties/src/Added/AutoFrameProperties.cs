@@ -22,7 +22,7 @@ namespace Daldaren.Shared.DisplayProperties
         public AutoFrameProperties(Guid roofscapeID)
         {
             ChosenTemplate = new FramingTemplateSelection(roofscapeID);
-            ChosenRecognizer = new RoofscapeRecognizerSelection();
+            ChosenRecognizer = new RoofscapeRecognizerSelection(roofscapeID);
             RoofscapeVariables = new CommonVariableCollection();
             RoofLines = new TrussSetGeometricLineCollection();
         }
@@ -77,6 +77,14 @@ namespace Daldaren.Shared.DisplayProperties
         /// The name shown for the choice: the roofscape's, with the recognizer's in brackets.
         /// </summary>
         public string RoofscapeName { get; set; }
+
+        /// <summary>
+        /// The roofscape of the id among those the auto-frame works with (null when it is not there).
+        /// </summary>
+        public Roofscape Roofscape
+        {
+            get { return RoofscapeContainer.Find(RoofscapeID); }
+        }
     }
 
     /// <summary>
@@ -86,8 +94,13 @@ namespace Daldaren.Shared.DisplayProperties
     public class RoofscapeRecognizerSelection
     {
         public RoofscapeRecognizerSelection()
+            : this(Guid.Empty)
         {
-            Properties = new RoofscapeRecognizerSelectionProperties();
+        }
+
+        public RoofscapeRecognizerSelection(Guid roofscapeID)
+        {
+            Properties = new RoofscapeRecognizerSelectionProperties { RoofscapeID = roofscapeID };
         }
 
         public RoofscapeRecognizerSelectionProperties Properties { get; set; }
@@ -97,5 +110,18 @@ namespace Daldaren.Shared.DisplayProperties
     public class RoofscapeRecognizerSelectionProperties
     {
         public RoofscapeRecognizer SelectedRecognizer { get; set; }
+
+        /// <summary>
+        /// The id of the roofscape the recognizer is of.
+        /// </summary>
+        public Guid RoofscapeID { get; set; }
+
+        /// <summary>
+        /// That roofscape among those the auto-frame works with (null when it is not there).
+        /// </summary>
+        public Roofscape Roofscape
+        {
+            get { return RoofscapeContainer.Find(RoofscapeID); }
+        }
     }
 }

@@ -18,5 +18,18 @@ namespace Daldaren.Shared.DisplayProperties
             get { return roofscapes; }
             set { roofscapes = value ?? new RoofscapeCollection(); }
         }
+
+        /// <summary>
+        /// The roofscape of the id, or null.
+        /// </summary>
+        public static Roofscape Find(System.Guid roofscapeID)
+        {
+            foreach (Roofscape roofscape in roofscapes)
+            {
+                if (roofscape.ID == roofscapeID)
+                    return roofscape;
+            }
+            return null;
+        }
     }
 }

@@ -276,6 +276,10 @@ namespace LormeNix.Settings
     // The edition whose walls always take the capping plate off their top heights (part 204's
     // opening dimensions): no bit is left and it is no configuration of the suite (as above).
     PRESIDIO = None,
+    // Part 088's names of the commercial edition (its schemed framing set commands, valley blocking)
+    // and the structural program (its gable end bracing ledgers).
+    eCommercial = BRCommercial,
+    eStructural = Structure,
   }
 
     /// <summary>
