@@ -36,6 +36,9 @@ namespace Daldaren.Entity
         IContainTrusses,
         IEntityContainer
     {
+        // One identity for the entity's and the ID holder's (part 088 reads it).
+        new Guid ID { get; }
+
         Mask LabelMask { get; }
 
         /// <summary>

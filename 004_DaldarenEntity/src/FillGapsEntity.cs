@@ -386,7 +386,9 @@ namespace Daldaren.Entity {
     public sealed class GapDataCache : IPersist {
         public enum GapType {
             Automatic,
-            Manual
+            Manual,
+            // Part 088's name for a gap the user input.
+            ByUserInput = Manual
         }
         private GapType _gapOriginType;
 

@@ -21,6 +21,7 @@ using Daldaren.EntityManager.Assistant.InteractiveSelection;
 namespace Daldaren.EntityManager
 {
     using Configuration = LormeNix.Settings.Configuration; // namespace Daldaren.Configuration would hide the enum here
+    using ChordEnd = Daldaren.Entity.ChordEnd; // a truss plane's chord end (LormeNix.ModeledTruss has one too)
     using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     public class AutoFrameHelper
     {

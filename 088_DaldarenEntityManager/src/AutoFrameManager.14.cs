@@ -41,6 +41,7 @@ using PropertiesRoofSolid;
 using PropertiesTruss.Preferences;
 using Daldaren.Shared.DisplayProperties;
 using DisplayPropertiesBase = LormeNix.DisplayProperties.DisplayPropertiesBase; // the file imports no LormeNix.DisplayProperties
+using IDisplayProperties = LormeNix.DisplayProperties.IDisplayProperties;
 
 namespace Daldaren.EntityManager
 {

@@ -76,6 +76,7 @@ namespace Daldaren.EntityManager
       InputFlatRoofTrusses,
       SelectFramingGap,
       DynamicRoofscapeSelect,
+      None = NoCommand,
     }
 
     /// <summary>
@@ -115,6 +116,7 @@ namespace Daldaren.EntityManager
       DoReversePlanes,
       ProcessAutoValleyBlocking,
       DoDynamicRoofscapeSelect,
+      None = Done,
     }
 
     private enum SharedValleysRoofscapeType

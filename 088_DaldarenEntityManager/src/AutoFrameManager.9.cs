@@ -50,6 +50,7 @@ using Daldaren.ExpressionParsing;
 namespace Daldaren.EntityManager
 {
     using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
+    using Compare = Daldaren.Geometry.LineSeg3D.Compare; // a segment comparison's answers (not the connections' Compare)
     #region AutoFrame Manager
 
     /// <summary>

@@ -37,6 +37,7 @@ using Daldaren.ServiceManager.SchemesTemplates;
 namespace Daldaren.EntityManager
 {
     using Configuration = LormeNix.Settings.Configuration; // namespace Daldaren.Configuration would hide the enum here
+    using IUserInput = Daldaren.Interfaces.IUserInput; // the view's input handler (the file imports no Daldaren.Interfaces)
     public partial class AutoFrameManager : EntityManagerBase, IManageSimpleModify, ICanOverrideCommandState, IManageLabels, IManageDependOnOthers,
                                             IManageSmartMove, IManageModify, IManageAdjustRoofMember, IManagePropertyActions, IManageCustomSelectionFilters, 
                                             IManageSelectionFilters, 

@@ -73,7 +73,12 @@ namespace Daldaren.Shared.DisplayProperties
 		/// Undefined
 		/// </summary>
 		[LocDisplayName(Strings.ID.STRpnlChordEndDetailAutoProfile_BottomChordAutoProfile_Undefined)]
-		Undefined
+		Undefined,
+		// Part 088's framing templates: the bottom chord along the planes the template gives, the
+		// job's own profile method; its name for the standard profile (along the ceiling planes).
+		UsePlanes = 4,
+		JobProfileMethod = 5,
+		Standard = FollowCeilingPlanes,
 	}
 	#endregion
 
@@ -122,7 +127,13 @@ namespace Daldaren.Shared.DisplayProperties
 		/// Undefined
 		/// </summary>
 		[LocDisplayName(Strings.ID.STRpnlChordEndDetailAutoProfile_BottomChordAutoProfile_Undefined)]
-		Undefined
+		Undefined,
+		// Part 088's framing templates: the top chord along the planes given as they are, the job's
+		// own profile method, the chord set down; its name for the profile from the roof planes.
+		UsePlanesAsGiven = 5,
+		JobProfileMethod = 6,
+		SetDown = 7,
+		ProfileFromPlanes = FillRoofSpace,
 	}
 	#endregion
 
@@ -593,7 +604,9 @@ namespace Daldaren.Shared.DisplayProperties
 		// A shape the truss keeps as it was entered (part 202 does not rebuild it from its planes).
 		StaticShape								= 63,
 		// Read by part 202 under this name.
-		DetailTruss								= Detail
+		DetailTruss								= Detail,
+		// Part 088's name for the standard (common) truss shape.
+		Common									= Standard
 	};
 	#endregion
 

@@ -86,6 +86,8 @@ namespace Daldaren.ServiceInterfaces
         // Part 204's other names: a floor beam, a girder truss, a wall's edge sheathing.
         FloorBeam = Beam,
         GirderTruss = Girder,
-        WALL_EDGE_SHEATHING = Sheathing
+        WALL_EDGE_SHEATHING = Sheathing,
+        // Part 088: a rafter, which a fill-gap may bear on.
+        Rafter = SlabOnGrade + 1
     }
 }

@@ -250,7 +250,11 @@ namespace Daldaren.Shared
         Side = Profile,
         elevation = Elevation,
         WoodWallElevation = Elevation,
-        WoodWallComponentViewTypeSet = AllViews
+        WoodWallComponentViewTypeSet = AllViews,
+        // Part 088's schemed framing set command's view and the view its labels are made in: the
+        // same 2D view.
+        World = eView2D,
+        AutoFrame = eView2D,
     }
 
     /// <summary>

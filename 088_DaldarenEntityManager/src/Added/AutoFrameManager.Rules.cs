@@ -2,6 +2,7 @@ using System;
 using Daldaren.Autoframe;
 using Daldaren.ExpressionParsing;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
 using Daldaren.Utilities;
 
 namespace Daldaren.EntityManager

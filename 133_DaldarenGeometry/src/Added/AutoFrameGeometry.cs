@@ -37,5 +37,15 @@ namespace Daldaren.Geometry
         {
             return new LineEq(this[0].Point2D(), this[1].Point2D());
         }
+
+        /// <summary>
+        /// The answers of <see cref="IsEqualTo"/> under the names part 088 compares them with.
+        /// </summary>
+        public static class Compare
+        {
+            public const int NotEqual = -1;
+            public const int Equal = 0;
+            public const int Reversed = 1;
+        }
     }
 }

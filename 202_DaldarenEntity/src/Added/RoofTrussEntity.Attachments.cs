@@ -56,7 +56,7 @@ namespace Daldaren.Entity
         public ParapetAttachmentLocation AttachmentFace { get; }
     }
 
-    internal static class TrussUtilities
+    public static partial class TrussUtilities
     {
         /// <summary>
         /// Truss modifier files apply to trusses the design engine designs: roof trusses with both

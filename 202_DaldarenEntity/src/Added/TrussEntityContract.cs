@@ -13,7 +13,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// A truss placed in the model.
     /// </summary>
-    public interface ITruss : IEntity, IRoofTrussBase, IExposesMemberProblemTruss, ISelectable
+    public partial interface ITruss : IEntity, IRoofTrussBase, IExposesMemberProblemTruss, ISelectable
     {
         /// <summary>
         /// The truss's line in plan.

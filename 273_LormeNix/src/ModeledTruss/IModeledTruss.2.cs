@@ -1255,6 +1255,8 @@ namespace LormeNix.ModeledTruss
         // Part 204: a wall truss header's materials and its members' bearings changed.
         Materials = 0x4000,
         MemberBearings = 0x8000,
+        // Part 088: the truss was turned end for end (its profile and its children's reversed).
+        Reversed = 0x10000,
     }
 
     /// <summary>

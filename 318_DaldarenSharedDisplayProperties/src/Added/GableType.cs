@@ -15,5 +15,7 @@ namespace Daldaren.Shared.DisplayProperties.Truss
 		NonStructuralGable,
 		// Read by part 202 under this name.
 		NoGable = None,
+		// Part 088's name for a structural gable.
+		Structural = StructuralGable,
 	}
 }

@@ -61,7 +61,10 @@ namespace Daldaren.ServiceInterfaces
         INNER_FACE = Interior,
         Inside = Interior,
         OUTER_FACE = Exterior,
-        Outside = Exterior
+        Outside = Exterior,
+        // Part 088: the sloped top face of a member (a rafter's or a raked chord's), a face a truss
+        // bears on as on a top.
+        TopSloped = CommonWallMiddle + 1
     }
 
     /// <summary>

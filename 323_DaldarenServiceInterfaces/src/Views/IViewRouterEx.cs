@@ -25,6 +25,11 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         new ViewType ViewType { get; }
 
+        /// <summary>
+        /// The view routed (the router's view; parts 020 and 088 take it as the view's form).
+        /// </summary>
+        new object View { get; }
+
         VisibilityChecker ViewVisibilityChecker { get; }
 
         /// <summary>

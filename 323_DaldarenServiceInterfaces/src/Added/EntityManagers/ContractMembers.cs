@@ -24,7 +24,9 @@ namespace Daldaren.ServiceInterfaces
         ENTITY_DELETED = Deleted,
         EntityRemoved = Deleted,
         // Part 204's name for an entity added.
-        Created = Added
+        Created = Added,
+        // Part 088's name for an entity taken out.
+        Remove = Deleted
     }
 
     /// <summary>

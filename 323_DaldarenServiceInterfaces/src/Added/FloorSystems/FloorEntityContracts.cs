@@ -122,7 +122,9 @@ namespace Daldaren.ServiceInterfaces
         SheetZone = 2048,
         SideSlitHasLine = 4096,
         SolidHeader = 8192,
-        Subassembly = 16384
+        Subassembly = 16384,
+        // Part 088: a roof truss that stands as a rafter (a fill-gap finds no gap beside it).
+        RoofTrussRafter = 32768
     }
 
     /// <summary>
