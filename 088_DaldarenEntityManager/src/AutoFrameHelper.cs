@@ -1145,7 +1145,7 @@ namespace Daldaren.EntityManager
             autoFrameEntityBase.Label = label;
             label.CreateLocation();
             int textIndex = -1;
-            string labelText = jobPortal.Managers.LabelManager.ParseLabel(autoFrameEntityBase, labelSettings.InternalTemplate, ref textIndex);
+            string labelText = jobPortal.Managers.LabelManager.ParseLabel(autoFrameEntityBase, labelSettings.InternalTemplate, out textIndex);
             jobPortal.Managers.LabelManager.SetLabelText(autoFrameEntityBase, labelText, textIndex);
         }
         public static void PopulateTrussSpacingCounts(IFillGaps gap, DisplayFillGapsProperties properties)

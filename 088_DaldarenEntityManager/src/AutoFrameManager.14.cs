@@ -536,7 +536,7 @@ namespace Daldaren.EntityManager
                 // the collection of labels that have already been checked. 
                 ExpressionParser.ClearCache();
 
-                string label = JobPortal.Managers.LabelManager.ParseLabel(entity, props.InternalTemplate, ref sequence);
+                string label = JobPortal.Managers.LabelManager.ParseLabel(entity, props.InternalTemplate, out sequence);
 
                 // Remember seq, sum 35299
                 JobPortal.Managers.LabelManager.SetLabelText(entity, label, sequence);

@@ -202,6 +202,30 @@ namespace Daldaren.Shared.DisplayProperties
 
         [Browsable(false)]
         public bool EdittingProps { get; set; }
+
+        /// <summary>
+        /// Gives the selection's roofscape the grid's variables: its template of the chosen template's
+        /// name takes a copy of the variables the grid holds (the other templates keep theirs). Nothing
+        /// happens without a roofscape, a chosen template or its grid item.
+        /// </summary>
+        public void SetSelectedTemplateVariablesToRoofscape()
+        {
+            Roofscape roofscape = ContainedProps == null ? null : ContainedProps.Roofscape;
+            DisplayFramingTemplateSelectionProperties selection = CompositeProperties.Count > 0 ? CompositeProperties[0] as DisplayFramingTemplateSelectionProperties : null;
+            if (roofscape == null || selection == null || selection.Template == null)
+                return;
+            foreach (DisplayCommonVariableProperties item in selection.CompositeProperties)
+            {
+                CommonVariable variable = selection.Template.Variables.Find(item.DisplayName);
+                if (variable != null)
+                    variable.Properties = new CommonVariableProperties(item.ContainedProps);
+            }
+            foreach (FramingTemplate template in roofscape.Templates)
+            {
+                if (template.Properties.Name == selection.Template.Properties.Name)
+                    template.Variables = new CommonVariableCollection(selection.Template.Variables);
+            }
+        }
     }
 
     /// <summary>

@@ -36,6 +36,20 @@ namespace Daldaren.Shared.DisplayProperties
         public TrussSetGeometricLineCollection RoofLines { get; private set; }
 
         public PointF ClickedPoint { get; set; }
+
+        /// <summary>
+        /// Back to no choice: no template or recognizer chosen (the roofscape's id is kept), no
+        /// variables, no roof lines, no point clicked.
+        /// </summary>
+        public void InitializeDefaultValues()
+        {
+            Guid roofscapeID = ChosenTemplate == null ? Guid.Empty : ChosenTemplate.Properties.RoofscapeID;
+            ChosenTemplate = new FramingTemplateSelection(roofscapeID);
+            ChosenRecognizer = new RoofscapeRecognizerSelection(roofscapeID);
+            RoofscapeVariables = new CommonVariableCollection();
+            RoofLines.Clear();
+            ClickedPoint = PointF.Empty;
+        }
     }
 
     /// <summary>

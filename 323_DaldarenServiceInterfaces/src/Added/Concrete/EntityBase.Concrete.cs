@@ -84,6 +84,9 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>A new label of the entity, made from the label settings given.</summary>
         Daldaren.Entity.ILabel NewInstance(DisplayLabelSettingsBase labelSettings, IEntityLabel entity);
 
+        /// <summary>A new label of the entity, made from the label settings given (part 088 holds them by their contract).</summary>
+        Daldaren.Entity.ILabel NewInstance(ILabelSettings labelSettings, IEntityLabel entity);
+
         /// <summary>The label text the template gives the entity, and its place in the label sequence.</summary>
         string ParseLabel(IEntityLabel entity, string internalTemplate, out int index);
 

@@ -10,6 +10,11 @@ namespace Daldaren.Shared.DisplayProperties
         LabelSettingsBase ContainedProps { get; }
 
         OptiFont Font { get; }
+
+        /// <summary>
+        /// The label template in its internal form (part 088 parses labels from it).
+        /// </summary>
+        string InternalTemplate { get; }
     }
 
     public abstract partial class DisplayLabelSettingsBase : ILabelSettings
