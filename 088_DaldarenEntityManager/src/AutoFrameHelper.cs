@@ -20,6 +20,8 @@ using Daldaren.EntityManager.Assistant.InteractiveSelection;
 
 namespace Daldaren.EntityManager
 {
+    using Configuration = LormeNix.Settings.Configuration; // namespace Daldaren.Configuration would hide the enum here
+    using ChordEnd = Daldaren.Entity.ChordEnd; // a truss plane's chord end (LormeNix.ModeledTruss has one too)
     using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     public class AutoFrameHelper
     {
@@ -1143,7 +1145,7 @@ namespace Daldaren.EntityManager
             autoFrameEntityBase.Label = label;
             label.CreateLocation();
             int textIndex = -1;
-            string labelText = jobPortal.Managers.LabelManager.ParseLabel(autoFrameEntityBase, labelSettings.InternalTemplate, ref textIndex);
+            string labelText = jobPortal.Managers.LabelManager.ParseLabel(autoFrameEntityBase, labelSettings.InternalTemplate, out textIndex);
             jobPortal.Managers.LabelManager.SetLabelText(autoFrameEntityBase, labelText, textIndex);
         }
         public static void PopulateTrussSpacingCounts(IFillGaps gap, DisplayFillGapsProperties properties)

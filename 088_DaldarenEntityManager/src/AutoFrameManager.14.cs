@@ -41,6 +41,7 @@ using PropertiesRoofSolid;
 using PropertiesTruss.Preferences;
 using Daldaren.Shared.DisplayProperties;
 using DisplayPropertiesBase = LormeNix.DisplayProperties.DisplayPropertiesBase; // the file imports no LormeNix.DisplayProperties
+using IDisplayProperties = LormeNix.DisplayProperties.IDisplayProperties;
 
 namespace Daldaren.EntityManager
 {
@@ -535,7 +536,7 @@ namespace Daldaren.EntityManager
                 // the collection of labels that have already been checked. 
                 ExpressionParser.ClearCache();
 
-                string label = JobPortal.Managers.LabelManager.ParseLabel(entity, props.InternalTemplate, ref sequence);
+                string label = JobPortal.Managers.LabelManager.ParseLabel(entity, props.InternalTemplate, out sequence);
 
                 // Remember seq, sum 35299
                 JobPortal.Managers.LabelManager.SetLabelText(entity, label, sequence);
