@@ -82,6 +82,9 @@ namespace LormeNix.Administration.BusinessEntities
         Builder = ActiveBuilderTypeCompanies,
         Customer = ActiveCustomerTypeCompanies,
         CustomersForConfigurationBlock = ActiveCustomerTypeCompanies,
-        Employee = ActiveEmployee
+        Employee = ActiveEmployee,
+        Company,
+        CompanyProfile,
+        Employees
     }
 }

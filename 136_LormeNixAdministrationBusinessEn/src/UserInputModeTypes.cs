@@ -32,6 +32,10 @@ namespace LormeNix.Administration.BusinessEntities
         /// <summary>
         /// Volume should only be used when measuring a volume
         /// </summary>
-        Volume = 8
+        Volume = 8,
+        ParametricInput = 16,
+        PowerInput = 32,
+        ProfileInput = 64,
+        SubSetInput = 128
     }
 }

@@ -8,6 +8,7 @@ namespace LormeNix.Management.Common.UI
 		Primary,
 		Secondary,
 		// The primary path, beside the program, as the Transfer Center wrapper reads it.
-		Default = Primary
+		Default = Primary,
+		Alternate
 	}
 }

@@ -22,6 +22,10 @@ namespace LormeNix.Materials.Model
 		/// </summary>
 		MaterialCategory=2,
 		// A material category scheme's list (part 135's material service reads its key), appended.
-		MaterialCategoryScheme = 3
+		MaterialCategoryScheme = 3,
+		ApplicationCategory,
+		Material,
+		Materials,
+		User
 	}
 }

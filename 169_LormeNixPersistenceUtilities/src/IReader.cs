@@ -53,6 +53,7 @@ namespace LormeNix.Persistence.Utilities
     /// <summary>
     /// Skip components (read by the job conversion, part 287).
     /// </summary>
-    Component = 0x4
+    Component = 0x4,
+    InvalidTreSections
 	}
 }

@@ -23,6 +23,12 @@ namespace LormeNix.Common.BusinessEntities
 		/// </summary>
         IntegratedSapphireEngineering,
 		Engineering2020,
-		SapphireDesign
+		SapphireDesign,
+		NONE,
+		NonMMDLModel,
+		None,
+		Panel,
+		Sapphire,
+		TrussMaster
     }
 }

@@ -26,6 +26,9 @@ namespace LormeNix.Defaults
 		/// <summary>No status: the model gives none for the item.</summary>
 		None = 6,
 		/// <summary>An item not used in the design (part 154 leaves it out of the sort); appended.</summary>
-		Unused = 7
+		Unused = 7,
+		DesignedFailed,
+		NotApplicable,
+		Undesigned
 	}
 }

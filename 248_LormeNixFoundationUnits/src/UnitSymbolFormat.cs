@@ -7,6 +7,7 @@ namespace LormeNix.Foundation.Units
     {
         Symbol,
         Abbreviation,
-        TrimUnderlineCharacters
+        TrimUnderlineCharacters,
+        Short
     }
 }

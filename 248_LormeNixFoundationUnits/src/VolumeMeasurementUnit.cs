@@ -49,5 +49,6 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("m³")]
         [ConversionFactor(1)]
         Metre3,
+        Medium
     }
 }

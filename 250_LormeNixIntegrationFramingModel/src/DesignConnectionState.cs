@@ -9,5 +9,7 @@ namespace LormeNix.Integration.FramingModel
         Connected = 1,
         Broken = 2,
         NoConnection = 3,
+        Designed,
+        NotDesigned
     }
 }

@@ -10,5 +10,11 @@ namespace LormeNix.Integration.FramingModel
         Frame = 2,
         Roof = 3,
         Other = 4,
+        BeamsFloor,
+        BeamsFrame,
+        BeamsOther,
+        BeamsRoof,
+        NONE,
+        None
     }
 }

@@ -30,5 +30,7 @@ namespace LormeNix.Integration.FramingModel
         /// Sum of every flag from 2 to 262144: 2^19 - 2 = 524286.
         /// </summary>
         All = 524286,
+        ReleaseData = 524288,
+        ReleaseGroup = 1048576
     }
 }

@@ -31,7 +31,8 @@ namespace LormeNix.Infrastructure.Common
         /// <summary>
         /// Reporting in dual mode
         /// </summary>
-        Reporting
+        Reporting,
+        Projects
     }
 
 }

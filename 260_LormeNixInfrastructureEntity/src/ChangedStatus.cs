@@ -30,6 +30,10 @@ namespace LormeNix.Infrastructure.Entity
     RelationAdded,
     // The name the admin screens (part 135) read for a modified entity, then the unchanged state they name (appended).
     Unchanged,
-    Updated = Modified
+    Updated = Modified,
+    Delete,
+    Deleted,
+    New,
+    Parent
   }
 }

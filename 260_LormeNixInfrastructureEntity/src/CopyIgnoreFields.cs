@@ -33,6 +33,8 @@ namespace LormeNix.Infrastructure.Entity
     /// </summary>
     AllEntities =
       (1 << 8) // Bit 8 ensures that AllEntities always covers any new fields added
-      - 1      // One less than a power of 2 will set the bits from MSB-1 down to LSB.
+      - 1,     // One less than a power of 2 will set the bits from MSB-1 down to LSB.
+    Id = 1 << 3,
+    Notification = 1 << 4
   }
 }

@@ -16,6 +16,8 @@ namespace LormeNix.Infrastructure.Entity
     /// <summary>
     /// Nothing is copied.
     /// </summary>
-    Disabled
+    Disabled,
+    CopyOfSource,
+    DeepCopy
   }
 }

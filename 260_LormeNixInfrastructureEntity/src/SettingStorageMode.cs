@@ -9,6 +9,9 @@ namespace LormeNix.Infrastructure.Entity
 		Xml = 1,
 		Binary = 2,
 		// Settings saved as serialized XML (the global settings).
-		XmlSerialization = Xml
+		XmlSerialization = Xml,
+		Data,
+		SQLTable,
+		XML = Xml
 	}
 }

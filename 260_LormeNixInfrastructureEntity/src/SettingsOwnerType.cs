@@ -52,6 +52,9 @@ namespace LormeNix.Infrastructure.Entity
 		/// <summary>
 		/// The owner type of the global settings, which are kept under the system settings owner.
 		/// </summary>
-		GlobalSettings = System
+		GlobalSettings = System,
+		Organization,
+		Owner,
+		Shell
 	}
 }

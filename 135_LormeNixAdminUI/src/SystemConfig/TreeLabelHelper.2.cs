@@ -22,7 +22,9 @@ namespace LormeNix.Admin.UI.SystemConfig
         /// <summary>
         /// Shows the project detail labels of the project tree
         /// </summary>
-        ProjectDetail
+        ProjectDetail,
+        CategoryView,
+        Normal
     }
 
     /// <summary>

@@ -32,5 +32,10 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		/// Structure Site Address Trigger is enabled.
 		/// </summary>
 		StructureSiteAddress = 16,
+		DefaultCustomer = 32,
+		JobSiteAddress = 64,
+		PrimaryContact = 128,
+		SpecificAddress = 256,
+		StructureAssociatedContact = 512
 	}
 }

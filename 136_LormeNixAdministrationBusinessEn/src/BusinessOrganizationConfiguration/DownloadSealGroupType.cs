@@ -22,6 +22,11 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		[Description("Selected Seal Tracking Number")]
 		SelectedTrackingNumber,
 		[Description("Selected Seal Reference Number")]
-		SelectedReferenceNumber
+		SelectedReferenceNumber,
+		AllSealed,
+		AllUnsealed,
+		SealedByDate,
+		SealedByReferenceNumber,
+		SealedByTrackingNumber
 	}
 }

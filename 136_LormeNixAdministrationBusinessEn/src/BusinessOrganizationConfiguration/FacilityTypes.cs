@@ -19,6 +19,12 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
         // truss and panel facilities (an appended bit).
         None = 0,
         ManufacturingFacility = Manufacturing,
-        TrussAndPanel = 0x10
+        TrussAndPanel = 0x10,
+        LormeNix = 32,
+        Manufacture = 64,
+        MetalPlate = 128,
+        Monarch = 256,
+        SalesDesignCenter = 512,
+        Truss = 1024
 	}
 }

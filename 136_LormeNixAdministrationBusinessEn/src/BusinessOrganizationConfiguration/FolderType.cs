@@ -16,6 +16,15 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		StructureModel,
 		StructureAttachments,
 		TransactionAttachments,
-		ProjectAttachments
+		ProjectAttachments,
+		Edit,
+		Engineering,
+		Internal,
+		Job,
+		Model,
+		ModelFiles,
+		SalesOrder,
+		Structure,
+		TemporaryReports
 	}
 }

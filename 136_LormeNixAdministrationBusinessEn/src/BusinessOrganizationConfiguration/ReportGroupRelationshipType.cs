@@ -40,6 +40,11 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		// The relationship the report group screens (part 135) name that has none above, appended; then the names they read for relationships above.
 		ProductionReport,
 		ServiceParent = ServicesParent,
-		Beams = BeamLocation
+		Beams = BeamLocation,
+		Application,
+		ApplicationCategoryId,
+		Item,
+		Material,
+		TrussMembers
 	}
 }

@@ -33,6 +33,11 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		ProductionItem,
 		ProjectInformationUpdatePanel,
 		StructureInformationUpdatePanel,
-		SupplierInformationUpdatePanel
+		SupplierInformationUpdatePanel,
+		Delivery,
+		Invoice,
+		PurchaseOrder,
+		Quote,
+		Transaction
 	}
 }

@@ -18,6 +18,7 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		StructureContactsTrigger,
 		StructureSiteAddressTrigger,
 		AuditTrigger,
-		StructureCategoryTrigger
+		StructureCategoryTrigger,
+		TrackingPointDefinition
 	}
 }

@@ -20,6 +20,8 @@ namespace LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders
 		// The customer's number, as an order transaction sets it (part 179); appended.
 		Customer,
 		// The owner kind of an inquiry's numbers, as the purchase order number DAC (part 083) reads it; appended.
-		Inquiry
+		Inquiry,
+		Custom,
+		Header
 	}
 }

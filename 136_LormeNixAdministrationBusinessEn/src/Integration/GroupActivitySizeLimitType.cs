@@ -17,5 +17,7 @@ namespace LormeNix.Administration.BusinessEntities.Integration
         /// Lumber Pieces
         /// </summary>
         LumberPieces,
+        Item,
+        Lumber
     }
 }

@@ -21,6 +21,7 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		/// No owning entity: the scheme DAC's name for an admin scheme (and for a parent type it
 		/// does not map).
 		/// </summary>
-		Invalid = SystemAdmin
+		Invalid = SystemAdmin,
+		Quote
 	}
 }

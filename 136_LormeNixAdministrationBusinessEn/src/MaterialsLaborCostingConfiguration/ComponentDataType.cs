@@ -36,6 +36,10 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
         Method = 7,
         FilterInt = 8,
         IntegerValue = 9,
-        Attribute = ProductItemAttribute
+        Attribute = ProductItemAttribute,
+        ApplySizeSelection,
+        ComponentData,
+        Detail,
+        DiscreteComponentData
 	}
 }

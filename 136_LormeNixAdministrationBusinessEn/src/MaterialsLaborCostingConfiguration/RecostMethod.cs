@@ -13,6 +13,12 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
         /// <summary>
         /// Recalculate both the cost and the selling price.
         /// </summary>
-        RecalculateCostAndSellingPrice
+        RecalculateCostAndSellingPrice,
+        Manual,
+        None,
+        RecostLocked,
+        RecostUnlocked,
+        RecostWithUpdatingPrice,
+        RecostWithoutUpdatingPrice
     }
 }

@@ -43,7 +43,9 @@ namespace LormeNix.Administration.BusinessEntities.OperationsCostsManagement
 		Facility,
 		Global,
 		Input,
-		WoodTruss
+		WoodTruss,
+		Project,
+		System
 	}
 
 	/// <summary>

@@ -25,6 +25,10 @@ namespace LormeNix.Administration.BusinessEntities.ProductServices
 		None,
 		QuarterHour,
 		HalfHour,
-		OneHour
+		OneHour,
+		EightTicks,
+		FourTicks,
+		Quantity,
+		SixteenTicks
 	}
 }

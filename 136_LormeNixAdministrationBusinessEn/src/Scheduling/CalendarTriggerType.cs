@@ -27,6 +27,7 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
 		AppearsOnSchedule = ScheduleTrigger,
 		ScheduledWorkOrder = ScheduleTrigger,
 		CompletedWorkOrder = CompletedTrigger,
-		PlannedSchedule = Estimated
+		PlannedSchedule = Estimated,
+		SequenceId
 	}
 }

@@ -16,6 +16,9 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
         /// <summary>
         /// Unit Size was set from an external system.
         /// </summary>
-        ExternallyControlled
+        ExternallyControlled,
+        Additional,
+        Minimum,
+        Override
     }
 }

@@ -44,6 +44,7 @@ namespace LormeNix.Administration.BusinessEntities.SecurityLogic
 		SystemConfiguration_Attachment_Customer = 51,
 		PersonnelWrite = Personnel,
 		LaborWrite = Labor,
-		RuleBookWrite = RuleBook
+		RuleBookWrite = RuleBook,
+		FusionSecurityPermission
 	}
 }

@@ -38,6 +38,11 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
         FormulaBased = 16,
         // The method that the delivery cost calculation (part 179) tests for; appended.
         [XmlEnum("32")]
-        PostcodeInArea = 32
+        PostcodeInArea = 32,
+        BackCharge = 64,
+        DeliveryArea = 128,
+        Exclude = 256,
+        Fixed = 512,
+        TotalAmount = 1024
     }
 }

@@ -10,6 +10,7 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		/// </summary>
 		Off,
 		Manual,
-		Automatic
+		Automatic,
+		Override
 	}
 }

@@ -21,6 +21,9 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		Item,
 		// No distribution: the delivery is hidden (part 179); appended.
 		[XmlEnum("2")]
-		None
+		None,
+		ByIndividualStructure,
+		GroupItem,
+		Project
 	}
 }

@@ -19,6 +19,9 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		Assembly,
 		// The level at which a group belongs to a system owner, not its order transaction
 		// (part 119's invoice group data); appended.
-		System
+		System,
+		Full,
+		Quote,
+		SchedulingLevel
 	}
 }

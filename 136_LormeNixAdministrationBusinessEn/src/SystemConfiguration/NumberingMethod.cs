@@ -28,6 +28,21 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		/// </summary>
 		AutoWithEditPrompt,
 		// A fixed prefix only, the one method that needs no reference tokens (part 135's rule), appended.
-		Prefix
+		Prefix,
+		AutoWithOverride,
+		Automatic,
+		Both,
+		BranchManual,
+		Database,
+		Fixed,
+		ManualRestart,
+		None,
+		Prompted,
+		Sequential,
+		SequentialBySelection,
+		Suffix,
+		System,
+		User,
+		UserDefined
 	}
 }

@@ -28,7 +28,9 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		/// <summary>
 		/// All Returnable Types
 		/// </summary>
-		All = int.MaxValue
-
+		All = int.MaxValue,
+		Attachments = 8,
+		OrderTransactions = 16,
+		Structures = 32
 	}
 }

@@ -196,6 +196,23 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		[LocalizableDescription("EnumDescription_BusinessObjectType_WorkOrder", typeof(Resource))]
 		WorkOrder = 85,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_WorkStationSchedulingUnit", typeof(Resource))]
-		WorkStationSchedulingUnit = 86
+		WorkStationSchedulingUnit = 86,
+		ArchivedGroup,
+		CandidateGroup,
+		ChildEntity,
+		Delivery,
+		InquiriesQuotesOrders_OrderTransaction,
+		InquiriesQuotesOrders_Project,
+		Items,
+		MasterGroup,
+		OrderEntryQuote,
+		OrderTransactions,
+		ProductItemStructures_Structure,
+		ProjectManagementProject,
+		ProjectManagementStructure,
+		Release,
+		StructureDelivery,
+		Structures,
+		TractQuoteTransaction
 	}
 }

@@ -34,6 +34,9 @@ namespace LormeNix.Foundation.UI.ViewModel
         UPDATE = Edit,
         // The modes they name that have none above; appended.
         Delete = 6,
-        MasterDetail = 7
+        MasterDetail = 7,
+        Full,
+        Limited,
+        Modification
     };
 }

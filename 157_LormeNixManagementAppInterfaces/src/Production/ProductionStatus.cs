@@ -13,6 +13,12 @@ namespace LormeNix.ManagementApp.Interfaces.Production
         RecallRejected,
         RecallRequested,
         QueuedForProduction,
-        InProduction
+        InProduction,
+        CancellationFailed,
+        NotSentToProduction,
+        Pending,
+        RecallFromProduction,
+        Rejected,
+        SentToProduction
     }
 }

@@ -32,7 +32,8 @@ namespace LormeNix.ModelApp.Interfaces.TalmeRaInterfaces
         MmdlAttachment,
 
         [Description(TalmeRaStrings.ProdMmdlAttachment)]
-        ProdMmdlAttachment
+        ProdMmdlAttachment,
+        MaterialList
     }
     /// <summary>
     /// No explicit values are given, so the members number from zero in declaration order, and

@@ -89,7 +89,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfi
         GroupingLevelOT = 5,
         GroupingLevelStructure = 6,
         GroupingLevelSet = 7,
-        GroupingLevelGroup = 8
+        GroupingLevelGroup = 8,
+        ByItemType,
+        GroupSet,
+        Transaction
     }
 
     public interface IPriceableEntity
@@ -268,6 +271,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfi
         InvoiceGroup,
         Facility,
         // The owner kind of an option's pricing (part 180's option controller); appended.
-        Option
+        Option,
+        SetOTPricing
     }
 }

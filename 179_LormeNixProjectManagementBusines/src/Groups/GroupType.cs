@@ -59,7 +59,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         DeliveryCost,
         DepositAmount,
         BackChargeAmount,
-        PaidAmount
+        PaidAmount,
+        AmountPaid,
+        Backcharge,
+        Delivery,
+        Deposit
     }
 
     /// <summary>

@@ -8,6 +8,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         OrderTransaction = 0,
         Structure = 1,
         // A delivery group, as the tracking point DAC (part 117) owns its items; appended.
-        DeliveryGroup = 2
+        DeliveryGroup = 2,
+        ComponentItem,
+        InvoiceGroup,
+        Item,
+        Project,
+        Set
     }
 }

@@ -7,6 +7,15 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     {
         NoParent = 0,
         HistoricTransaction = 1,
-        TractQuoteTransaction = 2
+        TractQuoteTransaction = 2,
+        Estimate,
+        Parent,
+        Prequalification,
+        Project,
+        Quote,
+        SelfEntity,
+        TractQuote,
+        UnitPrice,
+        Version
     }
 }

@@ -8,5 +8,6 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         Quantity,
         Length,
         CompositeItemProperty,
+        UserFormula
     }
 }

@@ -8,5 +8,6 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         Item,
         Piece,
         CompositeItemProperty,
+        MaterialPropertyValueProperty
     }
 }

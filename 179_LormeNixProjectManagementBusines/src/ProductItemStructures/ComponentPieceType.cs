@@ -8,6 +8,12 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         Members,
         Plates,
         Sheathing,
-        Miscellaneous
+        Miscellaneous,
+        Blank,
+        Chord,
+        Gusset,
+        MaterialsPlate,
+        Plate,
+        TrussDesign
     }
 }

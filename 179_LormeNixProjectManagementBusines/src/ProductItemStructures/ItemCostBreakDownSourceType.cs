@@ -11,6 +11,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         CalculationFromScheme,
         UserAddedCalculation,
         ManualLaborCostAdjustmentCalculation,
-        CalculationFromSchemeEdited
+        CalculationFromSchemeEdited,
+        None,
+        User
     }    
 }

@@ -8,6 +8,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         Always,
         Yes,
         No,
-        Never
+        Never,
+        Boring,
+        MoveFromFloorToRoof,
+        MoveFromRoofToFloor,
+        Nailing,
+        NoSetting
     }
 }

@@ -17,6 +17,14 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         ProductionMethodChange = 8,
         LaborAndMaterialAdderCostChange = 5,
         MaterialCostAndMaterialAdderCostChange = 6,
-        AllCostManuallyChanged = 7
+        AllCostManuallyChanged = 7,
+        IndividualItemUnitPriceChange = 16,
+        ItemCostChange = 32,
+        LaborCost = 64,
+        ManualChangeNoRealTimeUpdate = 128,
+        Measures = 256,
+        None = 0,
+        TransactionLaborCostChange = 1024,
+        Unchanged = None
     }
 }

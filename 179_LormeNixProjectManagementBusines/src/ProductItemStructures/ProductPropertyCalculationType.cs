@@ -7,6 +7,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
     {
         Actual,
         Formula,
-        Manual
+        Manual,
+        System
     }
 }

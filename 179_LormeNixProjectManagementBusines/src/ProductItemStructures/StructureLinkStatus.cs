@@ -7,6 +7,19 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
     {
         None,
         Child,
-        Parent
+        Parent,
+        Family,
+        IsAttachedToParentStructure,
+        IsLinkedChild,
+        IsLinkedParent,
+        IsParentStructure,
+        LinkOrphan,
+        LinkedMaster,
+        LinkedSlave,
+        MasterFamily,
+        NoLinks,
+        NoStructures,
+        NotLinked,
+        SubFamily
     }
 }

@@ -13,6 +13,13 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         ModelFiles = 4,
         ParentStructure = 8,
         QuoteStructures = 16,
-        TractMasterStructures = 32
+        TractMasterStructures = 32,
+        All,
+        DependentPrimary,
+        File,
+        ReiterationToQuote,
+        ReleaseToMaster,
+        TractQuoteToMaster,
+        Transaction
     }
 }

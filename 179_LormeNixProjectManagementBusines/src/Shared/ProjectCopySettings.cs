@@ -11,6 +11,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Shared
         CopyAll = 0,
         ExcludeStructureDelivery = 1,
         ExcludeOrderTransactionDelivery = 2,
-        LinkStructure = 4
+        LinkStructure = 4,
+        AllHierarchy = 8,
+        None = 0,
+        Transaction = 32
     }
 }

@@ -52,6 +52,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         JobSite = 25,
         // The object types that the production sort adapter (part 154) tests; appended.
         Unknown = 26,
-        Taping = 27
+        Taping = 27,
+        None
     }
 }

@@ -25,6 +25,11 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         Current,
         // The names the admin screens (part 135) read for the values above.
         Equal = Equals,
-        NotEqual = DoesNotEqual
+        NotEqual = DoesNotEqual,
+        Choice0,
+        EQ,
+        EqualTo,
+        LTE,
+        None
     }
 }

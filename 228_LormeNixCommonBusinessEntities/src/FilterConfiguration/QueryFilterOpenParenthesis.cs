@@ -13,6 +13,12 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         Double,
         Triple,
         Quadruple,
-        Quintuple
+        Quintuple,
+        Choice0,
+        No,
+        Not,
+        One,
+        Yes,
+        Zero
     }
 }

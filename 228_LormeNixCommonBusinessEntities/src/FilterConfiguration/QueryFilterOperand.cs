@@ -10,6 +10,8 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         /// </summary>
         None,
         And,
-        Or
+        Or,
+        Choice0,
+        Zero
     }
 }

@@ -22,6 +22,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
       ThirtyMinutes = 30,
       OneHour = 60,
       TwoHours = 120,
-      ThreeHours = 180
+      ThreeHours = 180,
+      None
    }
 }

@@ -17,6 +17,7 @@ namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
       Consumable,
       Material,
       Part,
-      Stock
+      Stock,
+      Production
    }
 }

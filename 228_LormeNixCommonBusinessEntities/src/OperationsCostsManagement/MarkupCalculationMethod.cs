@@ -10,6 +10,7 @@ namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
       // The method of a transaction service (part 179), appended.
       ApplyToCostAndMarkup,
       // No method chosen yet: a facility's new markup and discount rate types (part 135), appended.
-      None
+      None,
+      ExcludeWorkUnitsFromParentItem
    }
 }

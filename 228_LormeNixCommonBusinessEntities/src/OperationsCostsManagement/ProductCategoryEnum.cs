@@ -12,6 +12,17 @@ namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
       FloorTrusses = 1,
       WallPanels = 2,
       // The component walls that the production sort adapter (part 154) tells apart; appended.
-      ComponentWall = 3
+      ComponentWall = 3,
+      Beam,
+      FactoryAssembled,
+      FactoryProduced,
+      Floor,
+      FloorTruss,
+      OpenWeb,
+      Roof,
+      RoofTruss,
+      Software,
+      Truss,
+      TrussComponent
    }
 }

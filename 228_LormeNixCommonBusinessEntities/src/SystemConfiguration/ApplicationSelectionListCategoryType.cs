@@ -302,6 +302,25 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       StandardNoteCategory = NoteCategory,
       WorkAssignment_Type = AssignmentType,
       WorkAssignment_Priority = AssignmentPriority,
-      WorkAssignment_Status = AssignmentStatus
+      WorkAssignment_Status = AssignmentStatus,
+      Category,
+      EJSStructureCategories,
+      JobCategory,
+      OrderTransaction,
+      OrderTransactionProjectNoteType,
+      OrderTransactions,
+      PackageTypeList,
+      Production,
+      ProjectCategoryType,
+      ProjectNoteType,
+      Structure,
+      StructureCategories,
+      StructureDeliveryGroupView,
+      StructureDlvyCategory,
+      StructureNoteTypes,
+      StructureProdCategory,
+      StructureProductionGroupView,
+      Text_Color,
+      TractGroupSettings_IgnoredOptionsCategory
    }
 }

@@ -15,6 +15,7 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       Delete = 2,
       Value = 4,
       IsActive = 8,
-      HidePick = 16
+      HidePick = 16,
+      NoEditing = 32
    }
 }

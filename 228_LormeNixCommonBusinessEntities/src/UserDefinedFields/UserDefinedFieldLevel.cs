@@ -34,6 +34,10 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
       Order,
       Quote,
       SalesOrder,
-      Wip
+      Wip,
+      InquiryQuoteOrder,
+      StructureDeliveryGroup,
+      StructureProductionGroup,
+      Transaction
    }
 }

@@ -17,6 +17,8 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
       InvoiceGroup,
       Project,
       TransactionService,
-      SupplierGroup
+      SupplierGroup,
+      InquiryQuoteOrder,
+      RetailerGroup
    }
 }

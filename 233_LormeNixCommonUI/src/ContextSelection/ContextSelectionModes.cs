@@ -12,6 +12,11 @@ namespace LormeNix.Common.UI.ContextSelection
         CopyStructureToExistingOT,
         SuiteDialogService,
         ReportingSecondaryContext,
+        AllowLocalSearch,
+        CopyStructure,
+        CopyTransaction,
+        FullModel,
+        SelectAContext
     }
 
     /// <summary>

@@ -9,5 +9,6 @@ namespace LormeNix.Common.UI.DragAndDrop
         None,
         Insert,
         Highlight,
+        Line
     }
 }

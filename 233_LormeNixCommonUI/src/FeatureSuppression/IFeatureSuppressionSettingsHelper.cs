@@ -25,7 +25,18 @@ namespace LormeNix.Common.UI.FeatureSuppression
         Production,
         Ui,
         System = SystemDefault,
-        Company = OperatingCompany
+        Company = OperatingCompany,
+        Contracting,
+        Enabled,
+        FacilityLevel,
+        Hide,
+        Level2,
+        MachineSetting,
+        Plant,
+        Project,
+        ViewOnly,
+        Web,
+        WithWarning
     }
 
     /// <summary>

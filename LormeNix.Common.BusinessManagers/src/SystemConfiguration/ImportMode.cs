@@ -12,6 +12,7 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         Overwrite,
         Replace,
         PopulateEmpty,
-        Full
+        Full,
+        Update
     }
 }

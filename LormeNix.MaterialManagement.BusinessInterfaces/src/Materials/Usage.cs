@@ -31,5 +31,6 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         // Part 189's names (the North American truss helper), each a new value after the ones above.
         PrimaryUse = 0x40,
         SecondaryUse = 0x80,
+        Unassigned = None
     }
 }

@@ -16,6 +16,7 @@ namespace LormeNix.Management.Common.UI.Ribbons.Actions
 		StructureDeliveryGroup,
 		BandingPack,
 		Item,
-		MultiQuote
+		MultiQuote,
+		TransactionMultiQuote
 	}
 }

@@ -23,6 +23,19 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
         Employee,
         Formula,
         Volume,
-        Force
+        Force,
+        Angle,
+        Area,
+        Cost,
+        Dropdown,
+        EmployeeListOfSkills,
+        Float,
+        Int,
+        Price,
+        ProductivityFormula,
+        Quantity,
+        String,
+        Time,
+        Weight
     }
 }

@@ -13,6 +13,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
     {
         Invoice = 0,
         Production = 1,
-        Delivery = 2
+        Delivery = 2,
+        Detail,
+        ProductionGroup,
+        SDG,
+        Structure
     }
 }

@@ -13,6 +13,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
     {
         RoofTrusses = 0,
         FloorTrusses = 1,
-        WallPanels = 2
+        WallPanels = 2,
+        OpenWeb,
+        Software,
+        Truss
     }
 }

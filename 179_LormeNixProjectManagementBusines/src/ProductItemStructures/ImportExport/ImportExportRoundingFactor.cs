@@ -14,6 +14,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
         None,
         QuarterHour,
         HalfHour,
-        OneHour
+        OneHour,
+        EightTicks,
+        FourTicks,
+        SixteenTicks
     }
 }

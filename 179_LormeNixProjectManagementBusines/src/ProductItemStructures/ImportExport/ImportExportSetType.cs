@@ -20,5 +20,16 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
         BOM_ShoppingCart = 5,
         BOM_ShoppingCartGroup = 6,
         BOM_MaterialGroup = 7,
+        AdvancedWallPanelSet,
+        BOMMaterialGroup,
+        BOMShoppingCart,
+        BOMShoppingCartGroup,
+        JoistSet,
+        LoadingWallSet,
+        RafterSet,
+        RegularBeam,
+        RegularGirder,
+        RegularSet,
+        ShearWallSet
     }
 }

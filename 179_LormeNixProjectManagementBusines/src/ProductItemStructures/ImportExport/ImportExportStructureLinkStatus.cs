@@ -13,6 +13,17 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
     {
         None = 0,
         Child = 1,
-        Parent = 2
+        Parent = 2,
+        Family,
+        IsLinkedChild,
+        IsLinkedParent,
+        LinkSource,
+        Linked,
+        LinkedInstance,
+        MasterFamily,
+        ModelFile,
+        Standalone,
+        SubFamily,
+        Unlinked
     }
 }

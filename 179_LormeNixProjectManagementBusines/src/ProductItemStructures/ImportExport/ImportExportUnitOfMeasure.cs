@@ -12,6 +12,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
     public enum ImportExportUnitOfMeasure
     {
         PerOccurrence = 0,
-        PerHour = 1
+        PerHour = 1,
+        English,
+        Metric
     }
 }

@@ -53,5 +53,6 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
         /// Copy a tract project from existing tract project
         /// </summary>
         CopyTractProjectFromExistingTractProject,
+        CreateNewQuoteUsingCustomerSearch
     }
 }

@@ -69,5 +69,6 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
         ProjectPostalCode = 0x4000000000,
         [Description("Project")]
         ProjectCategory = 0x8000000000,
+        None = 1099511627776
     }
 }

@@ -33,6 +33,7 @@ namespace LormeNix.Projects.UI.Dialogs.MultiFamily
         /// <summary>
         /// Represents an empty node that may be used for dividing a single-family Tract Project.
         /// </summary>
-        EmptyNode
+        EmptyNode,
+        None
     }
 }

@@ -8,6 +8,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView
         CurrentProject,
         ExistingProject,
         NewProject,
-        MultiQuote
+        MultiQuote,
+        ExistingTransaction
     }
 }

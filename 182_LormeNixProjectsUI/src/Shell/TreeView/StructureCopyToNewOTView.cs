@@ -7,6 +7,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView
         /// </summary>
         CurrentProject,
         ExistingProject,
-        NewProject
+        NewProject,
+        SameProject
     }
 }
