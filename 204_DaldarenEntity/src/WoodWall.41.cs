@@ -74,7 +74,7 @@ namespace Daldaren.Entity
                 // Identifiers are regenerated first so the material list reflects the current
                 // members before its IDs are collected.
                 GenerateElevationViewIdentifiers(true);
-                foreach (var m in MaterialListItems)
+                foreach (ConsolidatedMaterialListItem m in MaterialListItems)
                 {
                     ids.Add(m.ID);
                 }

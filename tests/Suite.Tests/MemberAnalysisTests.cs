@@ -59,6 +59,7 @@ namespace Suite.Tests
             public void SetEndPoint(FPoint point) => throw new NotSupportedException();
             public float BearingLength => end - begin;
             public bool HangerCondition => false;
+            public MemberProblemType ConnectingEntityType => MemberProblemType.MemberProblemTypeNoneFraming;
         }
 
         // A member 10 long and 1 deep, lying along x.

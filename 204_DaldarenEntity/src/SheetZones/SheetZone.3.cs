@@ -69,7 +69,7 @@ namespace Daldaren.Entity.SheetZones
 		{
 			Dictionary<IWoodWall, PolygonN> dictionary = new Dictionary<IWoodWall, PolygonN>();
 			IWall parentWall = base.ParentWall;
-			foreach (IWoodWall connectingWall in ((ICommonWall)base.ParentWall).ConnectingWalls.Filter(includeDerivedTypes: false, typeof(IWoodWall)))
+			foreach (IWoodWall connectingWall in ((ICommonWall)base.ParentWall).ConnectingWalls.Filter(filterForSave: false, typeof(IWoodWall)))
 			{
 				FPoint fPoint;
 				// Joining walls that meet end to end, run parallel or share a segment do not

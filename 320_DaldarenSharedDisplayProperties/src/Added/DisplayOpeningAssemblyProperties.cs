@@ -67,6 +67,12 @@ namespace Daldaren.Shared.DisplayProperties
             get { return ContainedProps; }
         }
 
+        /// <summary>The opening's settings the grid edits, as the display's base settings.</summary>
+        IOpeningAssemblyProperties IDisplayOpeningAssemblyProperties.GetBaseProperties()
+        {
+            return ContainedProps;
+        }
+
         /// <summary>The header's block of the display.</summary>
         [Browsable(false)]
         public DisplayHeaderProperties DisplayHeaderProps { get; set; }

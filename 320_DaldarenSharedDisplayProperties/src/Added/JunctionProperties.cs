@@ -61,6 +61,10 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The template's background and members.</summary>
         IEnumerable<Daldaren.ServiceInterfaces.IEntity> Entities { get; }
+
+        /// <summary>Whether any of the template's studs is turned flat (the junction then checks
+        /// them against the wall's stud layout).</summary>
+        bool ContainsFlatStuds { get; }
     }
 
     /// <summary>

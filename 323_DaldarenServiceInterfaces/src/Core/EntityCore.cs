@@ -167,6 +167,11 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IExternalWoodWallMember : IEntity
     {
+        /// <summary>A copy of the member (its component copies its members so).</summary>
+        IExternalWoodWallMember CreateCopy();
+
+        /// <summary>The area the member takes in its wall's elevation.</summary>
+        Daldaren.Geometry.PolygonN RegionPolygon { get; }
     }
 
     /// <summary>
@@ -174,6 +179,8 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IExternalWoodWallComponent : IEntity
     {
+        /// <summary>The wood wall that holds the component (its members reach the wall through it).</summary>
+        Daldaren.Interfaces.IInteractiveWoodWall ContainingWall { get; }
     }
 
     /// <summary>

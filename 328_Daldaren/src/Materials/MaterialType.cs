@@ -61,6 +61,10 @@ namespace Daldaren.Materials
 		NailPlate,
 		DiaphragmAssembly,
 		MomentFrame,
-		ShearWallWood
+		ShearWallWood,
+		/// <summary>
+		/// Part 204's name for the steel (metal) members of a wall: the steel material's.
+		/// </summary>
+		MetalMembers = SteelMaterial
 	}
 }

@@ -8,15 +8,3 @@ namespace Daldaren.Shared.DisplayProperties
     {
     }
 }
-
-namespace Daldaren.Shared.DisplayProperties
-{
-    /// <summary>
-    /// A framed opening's settings as the grid shows them (part 320's display of
-    /// OpeningAssemblyProperties): the settings it edits.
-    /// </summary>
-    public interface IDisplayOpeningAssemblyProperties
-    {
-        IOpeningAssemblyProperties ContainedProps { get; }
-    }
-}

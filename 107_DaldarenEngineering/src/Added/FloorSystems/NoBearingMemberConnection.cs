@@ -34,6 +34,12 @@ namespace Daldaren.Engineering
         /// <summary>The kind of member problem the connection joins.</summary>
         public MemberProblemType ProblemType { get; }
 
+        /// <summary>The kind of member problem the connection joins, as the entity at its other end.</summary>
+        public MemberProblemType ConnectingEntityType
+        {
+            get { return ProblemType; }
+        }
+
         public bool Active { get; set; } = true;
 
         /// <summary>What the connection stands for (the callers name it after the member it rests on).</summary>

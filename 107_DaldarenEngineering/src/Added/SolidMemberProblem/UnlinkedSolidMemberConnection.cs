@@ -70,6 +70,17 @@ namespace Daldaren.Engineering
             get { return ConnectingEntityGuid; }
         }
 
+        /// <summary>The kind of member problem of the supporter, where it carries one; a supporter
+        /// that is no designed member (or none) joins as no framing.</summary>
+        public MemberProblemType ConnectingEntityType
+        {
+            get
+            {
+                IMemberProblem problem = (Supporter as IExposesMemberProblem)?.MemberProblem;
+                return problem != null ? problem.TypeOfMember : MemberProblemType.MemberProblemTypeNoneFraming;
+            }
+        }
+
         public FPoint GetBegPoint()
         {
             return _begPoint;

@@ -171,6 +171,22 @@ namespace Daldaren.Entity
             }
         }
 
+        /// <summary>Whether a member that stands (no rung) is turned flat.</summary>
+        public bool ContainsFlatStuds
+        {
+            get
+            {
+                foreach (JunctionSimulatorTemplateMember member in Members)
+                {
+                    if (member.IsFlat && !member.IsHorizontal)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
         private IEnumerable<JunctionSimulatorTemplateMember> Members
         {
             get

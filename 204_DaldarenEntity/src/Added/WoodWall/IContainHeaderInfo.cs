@@ -10,7 +10,8 @@ namespace Daldaren.Entity
 {
     /// <summary>
     /// A component that holds a header (custom header components, openings): the header, its
-    /// outline, material, properties, problem type and report messages.
+    /// outline, material, properties, problem type and report messages, the face it is built on,
+    /// its fastener and the openings that share it.
     /// </summary>
     public interface IContainHeaderInfo
     {
@@ -37,5 +38,17 @@ namespace Daldaren.Entity
         void SetHeaderLabelMask(ILabel label);
 
         string[] GetHeaderReportMessages();
+
+        /// <summary>Whether the header is built on the wall's primary face.</summary>
+        bool BuildOnPrimary { get; }
+
+        /// <summary>The fastener the header's plies are joined with, and its maker.</summary>
+        PreferredFastener Fastener { get; }
+
+        PreferredManufacturer FastenerManufacturer { get; }
+
+        /// <summary>The openings that share the header this one holds (none for a holder that is
+        /// no opening).</summary>
+        EntityCollection DependentOpenings { get; }
     }
 }

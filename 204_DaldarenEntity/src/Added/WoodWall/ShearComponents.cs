@@ -179,6 +179,25 @@ namespace Daldaren.Entity
             return null;
         }
 
+        /// <summary>The fastener of the header's plies: its settings'.</summary>
+        public PreferredFastener Fastener
+        {
+            get { return HeaderProperties == null ? default(PreferredFastener) : HeaderProperties.PreferredFastener; }
+        }
+
+        /// <summary>The maker of the header's fastener its settings name, where the design knows it;
+        /// LormeNix otherwise (as a header's own).</summary>
+        public PreferredManufacturer FastenerManufacturer
+        {
+            get
+            {
+                PreferredManufacturer maker;
+                if (HeaderProperties != null && Enum.TryParse(HeaderProperties.PreferredFastenerManufacturer.ToString(), true, out maker))
+                    return maker;
+                return PreferredManufacturer.LormeNix;
+            }
+        }
+
         /// <summary>
         /// A shear component lying wholly at or past the break (the broken wall's length) moves to
         /// the new wall, shifted by the break's offset; one across the break stays.

@@ -33,10 +33,13 @@ namespace Daldaren.Entity
         Daldaren.ServiceInterfaces.IEntity CreateCopy();
     }
 
-    /// <summary>A part held by a wall component that its holder clears when it rebuilds.</summary>
+    /// <summary>A part held by a wall component that its holder clears when it rebuilds (its
+    /// members only, when the part itself stays).</summary>
     public interface IWallSubComponent
     {
         void Clear();
+
+        void ClearMembers();
     }
 
     /// <summary>

@@ -82,7 +82,7 @@ namespace Daldaren.Entity
         /// keeps the wall's plate face at 0, its other face a wall thickness up). A wall that
         /// starts at its right end is mirrored along its length instead.
         /// </summary>
-        public PolygonN OrientPlanPolygonForBottomPlateView(PolygonN polygon)
+        public override PolygonN OrientPlanPolygonForBottomPlateView(PolygonN polygon)
         {
             if (polygon == null)
             {

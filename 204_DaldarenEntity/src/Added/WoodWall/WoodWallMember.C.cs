@@ -40,7 +40,7 @@ namespace Daldaren.Entity
         /// its rebate): along the line through its middle, its width the settings' width, cut by its
         /// end lines as they are. False when it can't be made so; the member then stays as it was.
         /// </summary>
-        public bool Refabricate()
+        public override bool Refabricate()
         {
             if (Poly == null || CenterSegment == null || Properties == null)
             {

@@ -35,6 +35,13 @@ namespace Daldaren.Entity
         {
         }
 
+        /// <summary>Takes out the part's members (and those of its own parts), keeping the parts
+        /// and its material layers, as the holding component does when it rebuilds.</summary>
+        public void ClearMembers()
+        {
+            ClearMembers(false);
+        }
+
         /// <summary>The component that holds this part.</summary>
         public WoodWallComponentEntity ParentWallComponent
         {

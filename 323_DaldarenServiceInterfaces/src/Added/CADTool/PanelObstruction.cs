@@ -41,5 +41,9 @@ namespace Daldaren.ServiceInterfaces
         FPoint BottomLeftCornerInElevationView { get; }
 
         PanelObstructionIFCExportArgs PanelObstructionIFC(Transform3D parentTransform);
+
+        /// <summary>The obstruction for the MCAD export: its mesh in the frame of the parent's
+        /// transform (a wall's), with that transform.</summary>
+        Daldaren.ServiceInterfaces.MCADExporter.PanelObstructionMCADExportArgs PanelObstructionMCAD(Transform3D parentTransform);
     }
 }

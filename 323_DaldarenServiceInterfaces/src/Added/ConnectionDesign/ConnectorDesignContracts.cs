@@ -54,6 +54,30 @@ namespace Daldaren.ServiceInterfaces
         IConnectorGeomProperties Properties { get; }
 
         Daldaren.Shared.DisplayProperties.ConnectorProductType ProductType { get; }
+
+        /// <summary>Where the connector stands in the model: the middle of its bearings' centroids
+        /// (null while it has no bearing).</summary>
+        Daldaren.Geometry.Point3D Location { get; }
+    }
+
+    /// <summary>The place of a connector, from the bearings it stands at.</summary>
+    public static class ConnectorGeomLocation
+    {
+        /// <summary>The mean of the bearings' world centroids; null for no bearing.</summary>
+        public static Daldaren.Geometry.Point3D FromBearings(BearingsCollection bearings)
+        {
+            if (bearings == null || bearings.Count == 0)
+                return null;
+            float x = 0f, y = 0f, z = 0f;
+            foreach (IBearing bearing in bearings)
+            {
+                Daldaren.Geometry.Point3D centroid = bearing.WorldCentroid;
+                x += centroid.X;
+                y += centroid.Y;
+                z += centroid.Z;
+            }
+            return new Daldaren.Geometry.Point3D(x / bearings.Count, y / bearings.Count, z / bearings.Count);
+        }
     }
 
     /// <summary>

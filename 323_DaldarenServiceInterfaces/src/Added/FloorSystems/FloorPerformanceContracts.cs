@@ -27,6 +27,12 @@ namespace Daldaren.ServiceInterfaces
         /// Whether the engines' debug dumps are on.
         /// </summary>
         bool DebugDumpOn();
+
+        /// <summary>
+        /// Brings the entity's design status up to date with the errors and warnings it now
+        /// carries (a wall after its geometry checks added or removed messages).
+        /// </summary>
+        void UpdateEntityErrorsAndWarnings(IJobPortalEx portal, IEntity entity);
     }
 
     /// <summary>

@@ -7,9 +7,10 @@ namespace Daldaren.Entity
     /// A component of a wall (part 204's studs, plates, junctions, openings, sheet zones, ...): its
     /// kind, display properties, whether the user changed it, its drawing masks, its fabrication, and
     /// what it does when the wall's ends change or when it is carried into another wall on a break
-    /// or merge (the common wall's distributors move it through this contract).
+    /// or merge (the common wall's distributors move it through this contract). It holds its
+    /// members and parts (the wall finds a component's members through it).
     /// </summary>
-    public interface IWallComponent : Daldaren.ServiceInterfaces.IEntity
+    public interface IWallComponent : Daldaren.ServiceInterfaces.IEntity, Daldaren.ServiceInterfaces.IEntityParent
     {
         WoodWallComponent ComponentTypeName { get; }
 

@@ -100,6 +100,8 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>An entity whose material list label can hold its own tokens.</summary>
     public interface IMaterialLabelToken
     {
+        /// <summary>The entity's values of the label's tokens (the wall adds the member's own).</summary>
+        Daldaren.Shared.DisplayProperties.MaterialLabelTokenTemplateData PopulateMaterialLabelTokenData();
     }
 
     /// <summary>An out-of-plane load over a zone of a wall, held by the wall's member problem.</summary>

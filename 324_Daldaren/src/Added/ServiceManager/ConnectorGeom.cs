@@ -23,6 +23,12 @@ namespace Daldaren.ServiceManager
 
         public Daldaren.Shared.DisplayProperties.ConnectorProductType ProductType { get; set; }
 
+        /// <summary>Where the connector stands: the middle of its bearings.</summary>
+        public Daldaren.Geometry.Point3D Location
+        {
+            get { return ConnectorGeomLocation.FromBearings(MyBearings); }
+        }
+
         public SupporterStructure Supporter { get; set; }
 
         /// <summary>The supported members' ends (<see cref="SupportedStructure"/>).</summary>

@@ -31,6 +31,12 @@ namespace Daldaren.ServiceManager
             get { return Properties.ProductType; }
         }
 
+        /// <summary>Where the connector stands: the middle of its bearings.</summary>
+        public Daldaren.Geometry.Point3D Location
+        {
+            get { return ConnectorGeomLocation.FromBearings(MyBearings); }
+        }
+
         /// <summary>
         /// What the design engines found for the connector.
         /// </summary>
