@@ -1493,7 +1493,7 @@ namespace Daldaren.Entity
 				if (componentTemplateBaseMember is ComponentTemplateRoughOpeningMember)
 				{
 					ComponentTemplateRoughOpeningMember item = componentTemplateBaseMember as ComponentTemplateRoughOpeningMember;
-					ComponentRoughOpeningProperties componentProperties = item.ComponentProperties;
+					ICustomComponentMemberProperties componentProperties = item.ComponentProperties;
 					list.Add(item);
 					continue;
 				}

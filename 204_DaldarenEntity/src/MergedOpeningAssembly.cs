@@ -11,10 +11,11 @@ using  Daldaren.Shared.DisplayProperties;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Woodwall.Utilities;
 using ServiceInterfaces = Daldaren.ServiceInterfaces;
-using Defaults = Daldaren.ServiceInterfaces.Types;
 
 namespace Daldaren.Entity
 {
+	using Defaults = Daldaren.ServiceInterfaces.Types;
+
 	[Serializable]
 	public class MergedOpeningAssembly : OpeningAssembly, IMergedOpeningAssembly
 	{

@@ -540,7 +540,7 @@ namespace Daldaren.Entity
                 }
                 Region2D connXZ = GetXZLocalIntersection(conn.WorldIntersectionObject());
                 float tol = Units.ToleranceDistance;
-                foreach (CommonWallComponentEntity comp in this.Components)
+                foreach (WoodWallComponentEntity comp in this.Components)
                 {
                     BeamPocket pocket = comp as BeamPocket;
 

@@ -544,7 +544,7 @@ namespace Daldaren.Entity.SheetZones
 		{
 			get
 			{
-				ICommonJob containingJob = base.ContainingJob;
+				IJob containingJob = base.ContainingJob;
 				if (containingJob != null && containingJob.InDraftMode)
 				{
 					return false;

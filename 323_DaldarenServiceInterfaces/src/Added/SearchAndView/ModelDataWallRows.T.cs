@@ -177,4 +177,27 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         /// <summary>"option:change" when the opening was changed in an option, else null.</summary>
         public string ChangeInOption { get; set; }
     }
+
+    /// <summary>
+    /// A connector's row (group CONNECTOR; part 197's holdowns fill it): its kind, maker and
+    /// product, the state it is shown in, its flange and attachment, and its cost and price.
+    /// </summary>
+    public class ModelDataConnector : ModelData
+    {
+        public string Type { get; set; }
+
+        public string Manufacturer { get; set; }
+
+        public string Product { get; set; }
+
+        public ModelState DisplayModelState { get; set; }
+
+        public FlangeType ConnectorFlangeType { get; set; }
+
+        public Attachment ConnectorAttachment { get; set; }
+
+        public float Cost { get; set; }
+
+        public float Price { get; set; }
+    }
 }
