@@ -494,8 +494,8 @@ namespace Daldaren.Entity
 				{
 					trenchingEnabled = parentWall.Properties.OpeningTrenchingProps.EnableTrenching;
 					viewTransformer = (parentWall as IWall).GetWallElevViewTransformer();
-					IDisplayWallInputSettings wallRules = ContainingJob.CreatePropertiesType<DisplayWallInputSettings>().Properties;
-					openingLibs = wallRules.GetFilteredOpeningLibraries(this.ContainingJob);
+					WallInputSettings wallRules = ContainingJob.CreatePropertiesType<DisplayWallInputSettings>().Properties;
+					openingLibs = wallRules.GetFilteredOpeningLibraries((ILibrarySettingsContainer)this.ContainingJob);
 					code = ContainingJob.EngineeringSetup.BuildingCode;
 				}
 				else
