@@ -70,8 +70,9 @@ namespace Daldaren.EntityManager
 		LineEq ReferenceLineEq { get; set; }
 	}
 
-	/// <summary>The reference-line manager as the commands that hand input to it see it.</summary>
-	public interface IReferenceLineManager
+	/// <summary>The reference-line manager as the commands that hand input to it see it (an entity
+	/// manager: part 088 adds it to its assistant managers).</summary>
+	public interface IReferenceLineManager : IEntityManager
 	{
 		EntitySegment SelectedEntitySegment { get; }
 		IInteractiveHighlightManager InteractiveHighlightManager { get; }

@@ -202,7 +202,7 @@ namespace Daldaren.Entity
     /// What cuts a chord at one end: the entity segment (a wall, a plane's edge) whose line the cut
     /// follows. An end without a line is not valid: the chord is cut square there.
     /// </summary>
-    public class TrussEnd
+    public partial class TrussEnd
     {
         /// <summary>
         /// The entity segment that defines the cut, or null.

@@ -8,7 +8,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A scratch pad: a container of entities being worked on outside the model.
     /// </summary>
-    public interface IScratchPad
+    public partial interface IScratchPad
     {
     }
 
