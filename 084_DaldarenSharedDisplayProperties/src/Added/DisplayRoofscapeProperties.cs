@@ -387,4 +387,55 @@ namespace Daldaren.Shared.DesignedDialogs
             base.OnFormClosing(e);
         }
     }
+
+    /// <summary>
+    /// The dialog of the auto-frame's member removal: whether to take out the auto-framed areas, the
+    /// members made by hand that are no girders, and the girders made by hand (the settings' check
+    /// boxes, written back on OK).
+    /// </summary>
+    public class RemoveMembersDialog : DialogFormBase
+    {
+        private readonly CheckBox autoFramedAreas = new CheckBox { AutoSize = true, Text = "Auto-framed areas" };
+        private readonly CheckBox manualNonGirders = new CheckBox { AutoSize = true, Text = "Manually input non-girders" };
+        private readonly CheckBox manualGirders = new CheckBox { AutoSize = true, Text = "Manually input girders" };
+
+        public RemoveMembersDialog()
+            : this(null)
+        {
+        }
+
+        public RemoveMembersDialog(DisplayPropertiesBase dispProps)
+            : base(dispProps)
+        {
+            ClientSize = new Size(300, 140);
+            autoFramedAreas.Location = new Point(12, 12);
+            manualNonGirders.Location = new Point(12, 38);
+            manualGirders.Location = new Point(12, 64);
+            Controls.Add(autoFramedAreas);
+            Controls.Add(manualNonGirders);
+            Controls.Add(manualGirders);
+            okButton.Location = new Point(136, 106);
+            cancelButton.Location = new Point(217, 106);
+            AutoDisplayCheckBoxVisibility = false;
+            DisplayRemoveMemberSettings settings = dispProps as DisplayRemoveMemberSettings;
+            if (settings == null)
+                return;
+            Text = settings.DisplayPropertyName;
+            autoFramedAreas.Checked = settings.ContainedProps.DeleteAutoFramedAreas;
+            manualNonGirders.Checked = settings.ContainedProps.DeleteManualNonGirders;
+            manualGirders.Checked = settings.ContainedProps.DeleteManualGirders;
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            DisplayRemoveMemberSettings settings = AttachedDisplayProperties as DisplayRemoveMemberSettings;
+            if (settings != null && DialogResult == DialogResult.OK)
+            {
+                settings.ContainedProps.DeleteAutoFramedAreas = autoFramedAreas.Checked;
+                settings.ContainedProps.DeleteManualNonGirders = manualNonGirders.Checked;
+                settings.ContainedProps.DeleteManualGirders = manualGirders.Checked;
+            }
+            base.OnFormClosing(e);
+        }
+    }
 }
