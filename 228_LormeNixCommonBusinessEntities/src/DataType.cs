@@ -94,6 +94,17 @@ namespace LormeNix.Common.BusinessEntities
         Integer = Int,
         Number = Numeric,
         Short = Int16,
-        String = Text
+        String = Text,
+        // The kinds the projects screens' import and export (part 182) name that have none above, appended; then the name they read for a kind above.
+        Angle = UserDefinedField + 1,
+        Weight,
+        Price,
+        Cost,
+        Area,
+        EmployeeListOfSkills,
+        EmployeeSkillsSelectionList,
+        ProductivityFormula,
+        DynamicFormula,
+        Dropdown = SelectionList
     }
 }

@@ -10,11 +10,11 @@ namespace LormeNix.Infrastructure.AuditTracking
 		public AuditResult(bool isSuccess, HistoryRecord historyRecord = null)
 		{
 			IsSuccess = isSuccess;
-			HistoryRecord = historyRecord;
+			Record = historyRecord;
 		}
 
 		public bool IsSuccess { get; }
 
-		public HistoryRecord HistoryRecord { get; }
+		public HistoryRecord Record { get; }
 	}
 }

@@ -41,10 +41,13 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		ProductionReport,
 		ServiceParent = ServicesParent,
 		Beams = BeamLocation,
-		Application,
-		ApplicationCategoryId,
-		Item,
-		Material,
-		TrussMembers
+		// The projects screens (part 182) read these for relationships above: aliases (appended after
+		// the aliases above, they had taken the next values, those of ModelImportOnlyApplicationCategory and on).
+		Application = ApplicationCategory,
+		ApplicationCategoryId = ApplicationCategory,
+		Item = EntityType,
+		Material = MaterialCategory,
+		TrussMembers = ModelImportOnlyApplicationCategory,
+		Product = BeamLocation
 	}
 }

@@ -30,6 +30,18 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
             TimeStamp = timeStamp;
         }
 
+        /// <summary>
+        /// A new definition of the project's phase, level and release names (not yet saved).
+        /// </summary>
+        public MultiFamilyDefinition(Guid id, long projectId, string phaseAlias, string levelAlias, string releaseAlias)
+            : base(id)
+        {
+            _projectId = projectId;
+            _phaseAlias = phaseAlias;
+            _levelAlias = levelAlias;
+            _releaseAlias = releaseAlias;
+        }
+
         public long ProjectId
         {
             get { return _projectId; }

@@ -12,6 +12,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     {
         private long _phaseId;
         private string _name;
+        private EntityCollection<OrderTransaction> _releases = new EntityCollection<OrderTransaction>();
 
         public MultiFamilyLevel()
         {
@@ -27,6 +28,16 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         }
 
         /// <summary>
+        /// A new level of the phase (not yet saved).
+        /// </summary>
+        public MultiFamilyLevel(Guid id, long phaseId, string name)
+            : base(id)
+        {
+            _phaseId = phaseId;
+            _name = name;
+        }
+
+        /// <summary>
         /// The database id of the phase the level is in.
         /// </summary>
         public long PhaseId
@@ -39,6 +50,19 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         {
             get { return _name; }
             set { Set(ref _name, value); }
+        }
+
+        /// <summary>
+        /// The level's releases (its order transactions).
+        /// </summary>
+        public EntityCollection<OrderTransaction> Releases
+        {
+            get { return _releases; }
+        }
+
+        internal EntityCollection<OrderTransaction> GetReleases()
+        {
+            return _releases;
         }
     }
 }

@@ -12,6 +12,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     {
         private long _projectId;
         private string _name;
+        private Guid _projectGuidId;
+        private EntityCollection<MultiFamilyLevel> _levels = new EntityCollection<MultiFamilyLevel>();
 
         public MultiFamilyPhase()
         {
@@ -27,6 +29,16 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         }
 
         /// <summary>
+        /// A new phase of the project (not yet saved).
+        /// </summary>
+        public MultiFamilyPhase(Guid id, long projectId, string name)
+            : base(id)
+        {
+            _projectId = projectId;
+            _name = name;
+        }
+
+        /// <summary>
         /// The database id of the project the phase belongs to.
         /// </summary>
         public long ProjectId
@@ -39,6 +51,28 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         {
             get { return _name; }
             set { Set(ref _name, value); }
+        }
+
+        /// <summary>
+        /// The id of the project the phase belongs to.
+        /// </summary>
+        public Guid ProjectGuidId
+        {
+            get { return _projectGuidId; }
+            set { Set(ref _projectGuidId, value); }
+        }
+
+        /// <summary>
+        /// The phase's levels.
+        /// </summary>
+        public EntityCollection<MultiFamilyLevel> Levels
+        {
+            get { return _levels; }
+        }
+
+        internal EntityCollection<MultiFamilyLevel> GetLevels()
+        {
+            return _levels;
         }
     }
 }

@@ -5861,27 +5861,6 @@ namespace LormeNix.Projects.BusinessEntities.ProductItemStructures
     }
 }
 
-namespace LormeNix.Projects.UI.Model.Add
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Model.Remove
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.Model.Splits
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Daldaren.BusinessEntities.Validation
 {
     internal static class NamespaceMarker

@@ -9,6 +9,7 @@ using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration
 using LormeNix.Administration.BusinessEntities.Integration;
 using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
 using LormeNix.Administration.BusinessEntities.ProductServices;
+using Service = LormeNix.Administration.BusinessEntities.ProductServices.Service;
 using LormeNix.Administration.BusinessEntities.UserManagement;
 using LormeNix.Administration.BusinessEntities.WorkStations;
 using LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfiguration;

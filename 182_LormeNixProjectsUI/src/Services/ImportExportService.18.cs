@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Admin.UI.Services;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 using LormeNix.Administration.BusinessEntities.Identity;
 using LormeNix.Administration.BusinessEntities.Identity.DifferenceResults;
 using LormeNix.Administration.BusinessEntities.Integration;

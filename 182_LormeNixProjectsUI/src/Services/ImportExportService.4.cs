@@ -33,6 +33,7 @@ using LormeNix.Management.Diagnostics;
 using LormeNix.MessengerService.Client.BusIntegration;
 using LormeNix.ProjectManagement.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using Group = LormeNix.ProjectManagement.BusinessEntities.Groups.Group;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.ImportExport;

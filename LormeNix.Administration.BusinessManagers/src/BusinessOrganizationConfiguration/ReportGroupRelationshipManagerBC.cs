@@ -1,4 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Administration.BusinessLogic.BusinessOrganizationConfiguration;
+using LormeNix.EntityTypes;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration
 {
@@ -18,5 +25,22 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         public static readonly Guid ReportGroupRelationship_BeamsRoofId = new Guid("1E2BD778-585C-43BB-83DC-EFDA069D8DFF");
 
         public static readonly Guid ReportGroupRelationship_ServicesParentId = new Guid("69AA6247-87EE-4878-B383-16DE99D0937C");
+
+        /// <summary>
+        /// The report group relationship of an owner (an application category, material category, beam
+        /// location ...) of the given relationship type, from the relationships stored
+        /// ([LormeNix].[Get_ItemGroupEntities] through the business controller); null where the owner has none.
+        /// A stored relationship holds no usage category, so an entity type's usage category, which the
+        /// import passes with a component's entity type, does not narrow the match.
+        /// </summary>
+        public static ReportGroupRelationship GetReportGroupRelationship(Guid ownerId, EntityTypeUsageCategory? usageCategory = null, ReportGroupRelationshipType reportGroupRelationshipType = ReportGroupRelationshipType.ApplicationCategory)
+        {
+            var transactionManager = new TransactionManager(DataContextBuilder.DefaultContext);
+            IEnumerable<ReportGroupRelationship> relationships =
+                transactionManager.ExecuteMethodInNonEntityBC<IEnumerable<ReportGroupRelationship>, ReportGroupRelationshipBC>(
+                    ReportGroupRelationshipBC.CustomFunction.GetAll, new object[] { });
+
+            return relationships?.FirstOrDefault(r => r.OwnerId == ownerId && r.OwnerType == reportGroupRelationshipType);
+        }
     }
 }

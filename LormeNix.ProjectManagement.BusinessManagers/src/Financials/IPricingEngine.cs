@@ -1,4 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
+using LormeNix.Common;
+using LormeNix.Common.BusinessEntities.Formulas;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.MaterialManagement.BusinessModel;
+using LormeNix.Materials.API;
+using LormeNix.Materials.ModelAccess;
 using LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.ImportExport;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.Financials.Shared;
 
@@ -18,5 +30,30 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
 		void CalculateOTFields(OrderTransaction orderTransaction);
 
 		bool IsInvokedBy(OrderTransaction orderTransaction);
+
+		/// <summary>
+		/// The material cost category that a material category is costed under in a material cost scheme.
+		/// </summary>
+		IMaterialCostCategoryModel GetMaterialCostCategoryForMaterialCategory(Guid materialCostSchemeId, Guid materialCategoryId);
+
+		MaterialCostSchemeHandle GetDefaultMaterialCostSchemeInFacility(IOrganization facility);
+
+		/// <summary>
+		/// A new pricing record for its owner (an item, or a set's pricing on the transaction).
+		/// </summary>
+		Pricing CreatePricing(Guid ownerId, PricingOwnerType ownerType, long ownerDbId = 0L);
+
+		/// <summary>
+		/// Sets an imported item's pricing fields from the pricing details of the exported item.
+		/// </summary>
+		void SetImportedPricingFieldsForItem(Item item, ImportExportPricingDetails pricingDetails, OrderTransaction orderTransaction);
+
+		void CalculatePriceOnRecost(MaterialCostInitializer materialCostInitializer, IList<Item> itemsToRecost, RecostPriceSettingsArgs recostingArgs, RecostMethod recostingMethod, RecostOptions recostOptions, EntityCollection<BaseEntity> selectedEntitiesToRecost, IEnumerable<OrderTransaction> clonedOrderTransactions, bool isModelSync, BackgroundWorker sender, Guid? facilityId = null, IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null);
+
+		bool CalculatePriceForIndividualOrCompositeItem(MaterialCostInitializer materialCostInitializer, Item item, OrderTransaction transaction, bool recalcStockLengths = false, bool isInStandardItemListMode = false, bool ignoreDeliveryCost = false, bool forceRateGroupRefresh = true, Guid? facilityId = null, IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null);
+
+		void CalculatePrice(MaterialCostInitializer materialCostInitializer, IList<Item> items, OrderTransaction transaction, IEnumerable<IDynamicPropertyCalculator> calculators, bool isModelSync = false, bool forceRateGroupRefresh = true, Guid? facilityId = null, IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null);
+
+		void UpdatePricingForChangingMaterialCostCategoryAtItems(MaterialCostInitializer materialCostInitializer, IEnumerable<Item> items, OrderTransaction transaction, IMaterialCostCategoryModel materialCostCategory, RecostMethod recostMethod, Guid? facilityId = null, IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null);
 	}
 }

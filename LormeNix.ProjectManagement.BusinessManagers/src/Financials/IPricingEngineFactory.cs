@@ -1,3 +1,5 @@
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+
 namespace LormeNix.ProjectManagement.BusinessManagers.Financials
 {
     /// <summary>
@@ -6,5 +8,9 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
     /// </summary>
     public interface IPricingEngineFactory
     {
+        /// <summary>
+        /// The pricing engine that prices the given order transaction.
+        /// </summary>
+        IPricingEngine CreatePricingEngine(OrderTransaction orderTransaction);
     }
 }

@@ -33,6 +33,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
          get { return _siteAddress; }
          set { _siteAddress = value; }
       }
+      /// <summary>
+      /// The item's user-defined values (its configured fields).
+      /// </summary>
+      [XmlArrayItem("ImportExportUserDefinedValue", IsNullable = false)]
+      public ImportExportUserDefinedValue[] UserDefinedValues { get; set; }
    }
 
    [PersistentlySerializable]
@@ -499,6 +504,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
          get { return _auditHistoryRecords; }
          set { _auditHistoryRecords = value; }
       }
+      /// <summary>
+      /// The item's user-defined values (its configured fields).
+      /// </summary>
+      [XmlArrayItem("ImportExportUserDefinedValue", IsNullable = false)]
+      public ImportExportUserDefinedValue[] UserDefinedValues { get; set; }
    }
 
    /// <summary>
@@ -651,6 +661,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
          get { return _auditHistoryRecords; }
          set { _auditHistoryRecords = value; }
       }
+      /// <summary>
+      /// The item's user-defined values (its configured fields).
+      /// </summary>
+      [XmlArrayItem("ImportExportUserDefinedValue", IsNullable = false)]
+      public ImportExportUserDefinedValue[] UserDefinedValues { get; set; }
    }
 
    /// <summary>
@@ -816,6 +831,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
          get { return _auditHistoryRecords; }
          set { _auditHistoryRecords = value; }
       }
+      /// <summary>
+      /// The item's user-defined values (its configured fields).
+      /// </summary>
+      [XmlArrayItem("ImportExportUserDefinedValue", IsNullable = false)]
+      public ImportExportUserDefinedValue[] UserDefinedValues { get; set; }
    }
 
    /// <summary>
@@ -911,6 +931,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
          get { return _auditHistoryRecords; }
          set { _auditHistoryRecords = value; }
       }
+      /// <summary>
+      /// The item's user-defined values (its configured fields).
+      /// </summary>
+      [XmlArrayItem("ImportExportUserDefinedValue", IsNullable = false)]
+      public ImportExportUserDefinedValue[] UserDefinedValues { get; set; }
    }
 
    [PersistentlySerializable]
@@ -1060,6 +1085,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
          get { return _auditHistoryRecords; }
          set { _auditHistoryRecords = value; }
       }
+      /// <summary>
+      /// The item's user-defined values (its configured fields).
+      /// </summary>
+      [XmlArrayItem("ImportExportUserDefinedValue", IsNullable = false)]
+      public ImportExportUserDefinedValue[] UserDefinedValues { get; set; }
    }
 
    /// <summary>

@@ -241,6 +241,12 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
             set { _auditHistoryRecords = value; }
         }
 
+        /// <summary>
+        /// The item's user-defined values (its configured fields).
+        /// </summary>
+        [XmlArrayItem("ImportExportUserDefinedValue", IsNullable = false)]
+        public ImportExportUserDefinedValue[] UserDefinedValues { get; set; }
+
         #endregion
     }
 }

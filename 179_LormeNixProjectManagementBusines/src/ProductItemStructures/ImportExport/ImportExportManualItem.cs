@@ -154,5 +154,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
             get { return _auditHistoryRecords; }
             set { _auditHistoryRecords = value; }
         }
+        /// <summary>
+        /// The item's user-defined values (its configured fields).
+        /// </summary>
+        [XmlArrayItem("ImportExportUserDefinedValue", IsNullable = false)]
+        public ImportExportUserDefinedValue[] UserDefinedValues { get; set; }
     }
 }

@@ -24,14 +24,6 @@ namespace LormeNix.Projects.UI.Services
     }
 
     /// <summary>
-    /// Sets the material costs of items before the pricing engine prices them (the price
-    /// service hands it to each engine call).
-    /// </summary>
-    public class MaterialCostInitializer
-    {
-    }
-
-    /// <summary>
     /// Adds the facility's automatically added items (the insert ribbon group uses it).
     /// </summary>
     public class AutoAddItemService

@@ -13,6 +13,7 @@ using LormeNix.Management.Diagnostics;
 using LormeNix.ModelApp.Interfaces;
 using LormeNix.Persistence.Utilities.TLFile;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using Group = LormeNix.ProjectManagement.BusinessEntities.Groups.Group;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessLogic.Groups;

@@ -30,6 +30,7 @@ using LormeNix.Management.Diagnostics;
 using LormeNix.Projects.UI.Services.ImportSync;
 using LormeNix.ProjectManagement.BusinessEntities;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using Group = LormeNix.ProjectManagement.BusinessEntities.Groups.Group;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers;

@@ -16,6 +16,7 @@ using LormeNix.Integration.FramingModel;
 using LormeNix.Management.Diagnostics;
 using LormeNix.Management.Projects.Services.ImportSync;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using Group = LormeNix.ProjectManagement.BusinessEntities.Groups.Group;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.Financials;

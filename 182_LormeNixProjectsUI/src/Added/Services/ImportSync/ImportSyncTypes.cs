@@ -67,12 +67,4 @@ namespace LormeNix.Projects.UI.Services.ImportSync
     public class ProjectPanel
     {
     }
-
-    /// <summary>
-    /// Works out the model's dynamic properties (the model search values stored with the
-    /// structure), keeping each value once it is worked out.
-    /// </summary>
-    public class CachingDynamicPropertyCalculator
-    {
-    }
 }
