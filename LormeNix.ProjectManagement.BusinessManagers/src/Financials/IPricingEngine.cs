@@ -54,6 +54,58 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
 
 		void CalculatePrice(MaterialCostInitializer materialCostInitializer, IList<Item> items, OrderTransaction transaction, IEnumerable<IDynamicPropertyCalculator> calculators, bool isModelSync = false, bool forceRateGroupRefresh = true, Guid? facilityId = null, IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null);
 
+		/// <summary>
+		/// Sets one pricing field of an entity (the transaction itself, a structure, set, package or item)
+		/// to the value the user entered, and prices the rest from it.
+		/// </summary>
+		void SetPrice(PricingFields field, OrderTransaction orderTransaction, IPriceableEntity priceableEntity, decimal value);
+
+		/// <summary>
+		/// Prices an item again after its quantity changed, with the entities above it.
+		/// </summary>
+		void SetPriceForQuantityChange(Item item, OrderTransaction orderTransaction);
+
+		/// <summary>
+		/// Prices an item again after its quantity changed, the item alone.
+		/// </summary>
+		void SetPriceForItemOnlyQuantityChange(Item item, OrderTransaction orderTransaction);
+
+		/// <summary>
+		/// Sets one pricing field of a material item being added, the item alone.
+		/// </summary>
+		void SetPriceForMaterialOnly(OrderTransaction orderTransaction, Item item, PricingFields field, decimal value);
+
+		/// <summary>
+		/// The contract price of the given quantity with the delivery cost.
+		/// </summary>
+		decimal CalculateContractPriceWithDelivery(Pricing pricing, decimal quantity = 1);
+
+		/// <summary>
+		/// Copies the pricing fields of a structure onto another (a tract's quote and release structures).
+		/// </summary>
+		void CopyPricingFields(OrderTransaction orderTransaction, Structure targetStructure, Structure sourceStructure);
+
+		void SetPriceForItemOnly(Item item, OrderTransaction orderTransaction, PricingFields field, decimal value);
+
+		/// <summary>
+		/// Whether a price set sums the pricing up to the order transaction (turned off while many
+		/// prices are set, the sum then made once).
+		/// </summary>
+		bool ShouldSumPricingToOT { get; set; }
+
+		/// <summary>
+		/// The pricing of the owner (a structure or an invoice group, by its database id) against which
+		/// the amount still available to invoice is worked out.
+		/// </summary>
+		Pricing GetPricingToCalculateAvailableAmount(long ownerDbId, PricingOwnerType ownerType);
+
+		/// <summary>
+		/// The ids of the material cost categories of a material cost scheme.
+		/// </summary>
+		IEnumerable<Guid> GetMaterialCostCategoryIdsInScheme(Guid materialCostSchemeId);
+
+		IMaterialCostCategoryModel GetMaterialCostCategoryForItem(Guid materialCostSchemeId, Item item);
+
 		void UpdatePricingForChangingMaterialCostCategoryAtItems(MaterialCostInitializer materialCostInitializer, IEnumerable<Item> items, OrderTransaction transaction, IMaterialCostCategoryModel materialCostCategory, RecostMethod recostMethod, Guid? facilityId = null, IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null);
 	}
 }
