@@ -169,6 +169,12 @@ namespace LormeNix.Foundation.Utilities
 			return Set(ref field, value, propertyExpression);
 		}
 
+		/// <summary>Sets the value of a member, the name of the property that the field stands for first.</summary>
+		protected bool Set<T>(string propertyName, ref T field, T value)
+		{
+			return Set(ref field, value, propertyName);
+		}
+
 		/// <summary>Sets the value of a member during construction.</summary>
 		/// <typeparam name="T">Specifies the type of the member.</typeparam>
 		/// <param name="field">Specifies a reference to the field to be set, which may return the value of the field.</param>

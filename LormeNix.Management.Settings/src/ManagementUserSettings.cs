@@ -9,7 +9,7 @@ namespace LormeNix.Management.Settings
     /// user keeps on, and which design program the user prefers (a UserDesignProgramPreference).
     /// </summary>
     [Serializable]
-    public class ManagementUserSettings : ApplicationUserSettings
+    public partial class ManagementUserSettings : ApplicationUserSettings
     {
         [XmlElement]
         public bool AutoPopulateDgAlert { get; set; }

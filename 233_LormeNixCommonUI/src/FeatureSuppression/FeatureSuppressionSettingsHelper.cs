@@ -249,7 +249,7 @@ namespace LormeNix.Common.UI.FeatureSuppression
             return GetIsSuppressed(facilityId, suppressionType, checkUpToSuppressionLevel);
         }
 
-        public bool IsGroupTypeSuppressed(Guid? facilityId, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures, string groupType, FeatureSuppressionLevel? checkUpToSuppressionLevel)
+        public bool IsGroupTypeSuppressed(Guid? facilityId, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures, string groupType, FeatureSuppressionLevel? checkUpToSuppressionLevel = null)
         {     
             return suppressibleFeatures.ContainsKey(groupType) && GetIsSuppressed(facilityId, suppressibleFeatures[groupType], checkUpToSuppressionLevel);
         }

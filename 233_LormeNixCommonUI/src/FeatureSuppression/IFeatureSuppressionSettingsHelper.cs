@@ -59,7 +59,7 @@ namespace LormeNix.Common.UI.FeatureSuppression
 
         bool IsTreeNodeSuppressed(Guid? facilityId, FeatureSuppressionTypes suppressionType, FeatureSuppressionLevel? checkUpToSuppressionLevel);
 
-        bool IsGroupTypeSuppressed(Guid? facilityId, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures, string groupType, FeatureSuppressionLevel? checkUpToSuppressionLevel);
+        bool IsGroupTypeSuppressed(Guid? facilityId, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures, string groupType, FeatureSuppressionLevel? checkUpToSuppressionLevel = null);
 
         bool FilterBusinessObjectTypes(object filterObject);
     }

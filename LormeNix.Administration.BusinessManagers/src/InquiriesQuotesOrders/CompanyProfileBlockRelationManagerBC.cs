@@ -17,7 +17,7 @@ namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The manager controller of company profiles' relations to configuration blocks.
     /// </summary>
-    public class CompanyProfileBlockRelationManagerBC : RootEntityManagerBC<CompanyProfileBlockRelation, CompanyProfileBlockRelationManagerBC>, ICompanyProfileBlockRelationManagerBC
+    public partial class CompanyProfileBlockRelationManagerBC : RootEntityManagerBC<CompanyProfileBlockRelation, CompanyProfileBlockRelationManagerBC>, ICompanyProfileBlockRelationManagerBC
     {
         protected override bool Realize(CompanyProfileBlockRelation entity)
         {

@@ -17,7 +17,7 @@ namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The contract of <see cref="CompanyProfileBlockRelationManagerBC"/>, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface ICompanyProfileBlockRelationManagerBC
+    public partial interface ICompanyProfileBlockRelationManagerBC
     {
         CompanyProfileBlockRelation GetCompanyProfileBlockRelation(Guid companyProfileId, IConfigurationBlock configurationBlock);
     }

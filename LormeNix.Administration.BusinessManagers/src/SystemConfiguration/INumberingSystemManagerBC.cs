@@ -9,7 +9,7 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
     /// <summary>
     /// The contract of <see cref="NumberingSystemManagerBC"/>, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface INumberingSystemManagerBC
+    public partial interface INumberingSystemManagerBC
     {
     }
 }

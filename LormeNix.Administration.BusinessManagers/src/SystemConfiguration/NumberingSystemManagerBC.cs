@@ -6,7 +6,7 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
     /// <summary>
     /// The manager controller of numbering systems (a configuration block's reference numbering).
     /// </summary>
-    public class NumberingSystemManagerBC : RootEntityManagerBC<NumberingSystem, NumberingSystemManagerBC>, INumberingSystemManagerBC
+    public partial class NumberingSystemManagerBC : RootEntityManagerBC<NumberingSystem, NumberingSystemManagerBC>, INumberingSystemManagerBC
     {
         protected override bool Realize(NumberingSystem entity)
         {

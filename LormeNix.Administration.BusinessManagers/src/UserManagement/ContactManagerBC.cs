@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.Administration.BusinessLogic.UserManagement;
@@ -33,6 +34,14 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
             {
                 contacts.Add(contact);
             }
+        }
+
+        /// <summary>
+        /// The company's contacts, in a list of their own (the projects screens, part 182, show and pick from it).
+        /// </summary>
+        public ObservableCollection<Contact> GetContactsFromCompanyProfile(CompanyProfile companyProfile)
+        {
+            return new ObservableCollection<Contact>(companyProfile.GetContacts());
         }
 
         /// <summary>

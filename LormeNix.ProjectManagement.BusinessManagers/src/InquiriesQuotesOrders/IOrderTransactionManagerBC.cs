@@ -9,7 +9,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The order transactions' manager, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface IOrderTransactionManagerBC
+    public partial interface IOrderTransactionManagerBC
     {
         OrderTransaction Get(Guid id = default(Guid), long? databaseId = null);
 

@@ -14,7 +14,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The manager controller of order transactions.
     /// </summary>
-    public class OrderTransactionManagerBC : RootEntityManagerBC<OrderTransaction, OrderTransactionManagerBC>, IOrderTransactionManagerBC
+    public partial class OrderTransactionManagerBC : RootEntityManagerBC<OrderTransaction, OrderTransactionManagerBC>, IOrderTransactionManagerBC
     {
         protected override bool Realize(OrderTransaction entity)
         {

@@ -44,7 +44,7 @@ namespace DevExpress.Xpf.PivotGrid
 
         private int _updateCount;
 
-        public ObservableCollection<PivotGridField> Fields { get; } = new ObservableCollection<PivotGridField>();
+        public PivotGridFieldCollection Fields { get; } = new PivotGridFieldCollection();
 
         public bool ShowGrandTotalsForSingleValues
         {

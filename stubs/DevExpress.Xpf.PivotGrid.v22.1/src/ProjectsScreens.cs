@@ -110,7 +110,7 @@ namespace DevExpress.Xpf.PivotGrid
     /// The records behind a pivot grid cell (PivotGridControl.CreateDrillDownDataSource), with
     /// which the pricing details table reads and edits the cell's values.
     /// </summary>
-    public class PivotDrillDownDataSource
+    public partial class PivotDrillDownDataSource
     {
     }
 }

@@ -39,6 +39,7 @@ using System.Windows;
 using System.Windows.Data;
 using ConfigurationBlock = LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock;
 using ConfigurationBlockManagerBC = LormeNix.Common.ConfigurationBlockComponent.Logic.ConfigurationBlockManagerBC;
+using FacilityPermission = LormeNix.Infrastructure.Entity.Privilege;
 
 namespace LormeNix.Projects.UI.Dialogs.AddMaterials
 {
