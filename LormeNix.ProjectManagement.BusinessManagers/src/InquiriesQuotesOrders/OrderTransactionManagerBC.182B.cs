@@ -8,6 +8,7 @@ using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
@@ -153,6 +154,32 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
                 .Where(ot => ot != null);
         }
 
+        /// <summary>The items of the transaction's structures (each structure's items read where not yet read).</summary>
+        public IEnumerable<Item> GetItems(OrderTransaction orderTransaction)
+        {
+            var structureManagerBC = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>();
+            return orderTransaction.Structures.SelectMany(structure => structureManagerBC.GetItems(structure)).ToList();
+        }
+
+        /// <summary>The transaction's structure of this id; null where it has none.</summary>
+        public Structure GetStructureFromOrderTransaction(Guid structureId, OrderTransaction orderTransaction)
+        {
+            return orderTransaction.Structures.FirstOrDefault(structure => structure.Id == structureId);
+        }
+
+        /// <summary>The transaction's structure that holds the item of this id; null where none does.</summary>
+        public Structure GetStructureFromItemId(OrderTransaction orderTransaction, Guid itemId)
+        {
+            var structureManagerBC = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>();
+            return orderTransaction.Structures.FirstOrDefault(structure => structureManagerBC.GetItems(structure).Any(item => item.Id == itemId));
+        }
+
+        /// <summary>The transaction that holds the structure (got through the cache); null for no structure.</summary>
+        public OrderTransaction GetOrderTransactionByStructure(Structure structure)
+        {
+            return structure == null ? null : Get(structure.TransactionsId, structure.TransactionsDbId);
+        }
+
         /// <summary>The id and database id of the transaction holding the entity of this database id and business object type.</summary>
         public KeyValuePair<Guid, long>? GetOrderTransactionIdByEntityIdAndType(long entityDbId, BusinessObjectType entityType)
         {
@@ -177,5 +204,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         IEnumerable<OrderTransaction> GetTransactionsByProjects_Id(long projectDbId);
 
         KeyValuePair<Guid, long>? GetOrderTransactionIdByEntityIdAndType(long entityDbId, BusinessObjectType entityType);
+
+        Structure GetStructureFromOrderTransaction(Guid structureId, OrderTransaction orderTransaction);
     }
 }
