@@ -3070,5 +3070,17 @@ namespace LormeNix.Fusion.Resources {
                 return ResourceManager.GetString("WorkUnits_ItemCostBreakdowns_bo_Description", resourceCulture);
             }
         }
+        
+        public static string ProjectTree_ExportTransaction {
+            get {
+                return ResourceManager.GetString("ProjectTree_ExportTransaction", resourceCulture);
+            }
+        }
+        
+        public static string ProjectTree_ImportTransaction {
+            get {
+                return ResourceManager.GetString("ProjectTree_ImportTransaction", resourceCulture);
+            }
+        }
     }
 }

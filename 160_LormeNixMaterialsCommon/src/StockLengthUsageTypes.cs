@@ -50,6 +50,17 @@ namespace LormeNix.Materials.Common
 		VariableLength = Assigned,
 		// The material service's names (part 135): lumber costs on the warehouse's regular stock lengths, other material on any.
 		LumberWarehouse = Regular,
-		OtherMaterial = Assigned
+		OtherMaterial = Assigned,
+		// The projects shell's names (part 182). A standard stock length, and the chord and stringer
+		// stock a custom length is cut from, are regular stock; costs per lineal or board foot are on
+		// regular stock, costs each on precut pieces; rounding an actual measurement to a stock
+		// length takes stock of any assigned usage.
+		Standard = Regular,
+		CustomChord = Regular,
+		Stringer = Regular,
+		Lf = Regular,
+		BdFt = Regular,
+		Each = Precut,
+		ActualMeasurement = Assigned
 	}
 }

@@ -97,6 +97,7 @@ using LormeNix.Projects.UI.Policies;
 using LormeNix.Projects.UI.Projects;
 using LormeNix.Projects.UI.Projects.OTStatusUpdate;
 using LormeNix.Projects.UI.Services;
+using InquiriesQuotesOrdersService = LormeNix.Projects.UI.Services.InquiriesQuotesOrdersService;
 using LormeNix.Projects.UI.Services.ImportSync;
 using LormeNix.Projects.UI.Services.MultiFamily;
 using LormeNix.Projects.UI.Shared;

@@ -51,6 +51,7 @@ using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures.Structure;
 using LormeNix.ProjectManagement.BusinessManagers.TrackingPoints;
 using LormeNix.ProjectManagement.Resources;
+using Resource = LormeNix.ProjectManagement.Resources.Resource;
 using LormeNix.Projects.UI.Events;
 using LormeNix.Projects.UI.Properties;
 using LormeNix.Projects.UI.Security;
@@ -96,6 +97,7 @@ using EditorWorkspacePagePropertiesViewModel = LormeNix.Projects.UI.Shell.ViewMo
 using Resources = LormeNix.Projects.UI.Properties.Resources;
 using LormeNix.Reporting.ReportEngine;
 using LormeNix.Material.Global.Materials.Catalog.Gateway.Controllers.Models;
+using ApplicationSelectionListItemType = LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType;
 
 namespace LormeNix.Projects.UI
 {

@@ -25,8 +25,11 @@ namespace LormeNix.Infrastructure.AuditTracking
 	}
 
 	/// <inheritdoc />
-	public class AuditManager : IAuditManager
+	public class AuditManager : IAuditManager, LormeNix.Infrastructure.UI.Interfaces.IHistoryRecordsContainer
 	{
+		// The screens (part 182) hand their audit manager on as the container of the records written.
+		IEnumerable<HistoryRecord> LormeNix.Infrastructure.UI.Interfaces.IHistoryRecordsContainer.HistoryRecords => _historyRecords;
+
 		private readonly ObservableCollection<HistoryRecord> _historyRecords = new ObservableCollection<HistoryRecord>();
 
 		public AuditManager(IAuditTrackingConfigurationProvider provider)

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Windows;
 using LormeNix.Foundation.Units.UI;
+using LengthConverter = LormeNix.Foundation.Units.UI.LengthConverter;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Foundation.Utilities.UI.Converters;

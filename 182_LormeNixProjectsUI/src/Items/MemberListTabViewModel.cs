@@ -24,6 +24,7 @@ using System.Windows.Input;
 using Prism.Commands;
 using LormeNix.Projects.UI.Events;
 using LormeNix.Fusion.Resources;
+using Resource = LormeNix.ProjectManagement.Resources.Resource;
 using LormeNix.Projects.UI.Services;
 using Item = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Item;
 using LormeNix.ProjectManagement.BusinessManagers.Services;

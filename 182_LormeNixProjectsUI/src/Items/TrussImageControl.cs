@@ -257,7 +257,7 @@ namespace LormeNix.Projects.UI.Items
             if (Lines.iCalcLinePointPoint2(out edge1Line, polygon[0], polygon[polygon.Count - 1]) > 0 &&
                 Lines.iCalcLinePointPoint2(out edge2Line, polygon[componentMember.NumPointsOnFirstEnd - 1], polygon[componentMember.NumPointsOnFirstEnd]) > 0)
             {
-                Lines.CalcLineDivision(ref centerLine, edge1Line, edge2Line, 0.5f);
+                Lines.CalcLineDivision(out centerLine, edge1Line, edge2Line, 0.5f);
                 // The radius is the distance from an edge to the centre line, so each circle spans
                 // the full member depth.
                 halfTurboCircleDiameter = Lines.fGetLineDistAbove(edge1Line, centerLine);
@@ -324,13 +324,13 @@ namespace LormeNix.Projects.UI.Items
                 {
                     Line offsetLine = new Line();
                     Lines.CalcLineAbove(out offsetLine, turboLine, turboCircleRadius);
-                    if (Point2DUtils.IntersectLines(ref circleOrigin, offsetLine, centerLine))
+                    if (Point2DUtils.IntersectLines(out circleOrigin, offsetLine, centerLine))
                     {
                         originOK = Polygon2DUtils.IsPointInPolygon(circleOrigin, polygon);
                         if (!originOK)
                         {
                             Lines.CalcLineAbove(out offsetLine, turboLine, -turboCircleRadius);
-                            if (Point2DUtils.IntersectLines(ref circleOrigin, offsetLine, centerLine))
+                            if (Point2DUtils.IntersectLines(out circleOrigin, offsetLine, centerLine))
                             {
                                 originOK = Polygon2DUtils.IsPointInPolygon(circleOrigin, polygon);
                             }
@@ -355,7 +355,7 @@ namespace LormeNix.Projects.UI.Items
                             Line offsetEndLine = new Line();
                             Lines.CalcLineAbove(out offsetEndLine, edge1EndLine, innerMultiplier * turboCircleRadius);
 
-                            if (Point2DUtils.IntersectLines(ref circleOrigin, offsetStartLine, offsetEndLine))
+                            if (Point2DUtils.IntersectLines(out circleOrigin, offsetStartLine, offsetEndLine))
                             {
                                 originOK = Polygon2DUtils.IsPointInPolygon(circleOrigin, polygon);
                             }
@@ -371,17 +371,17 @@ namespace LormeNix.Projects.UI.Items
             }
 
             Line ltCircle2 = new Line();
-            Lines.CalcLinePerpPoint(ref ltCircle2, centerLine, circleOrigin, 0);
+            Lines.CalcLinePerpPoint(out ltCircle2, centerLine, circleOrigin, 0);
 
             Point2D pt0 = new Point2D();
-            if (Point2DUtils.IntersectLines(ref pt0, ltCircle2, edge1Line))
+            if (Point2DUtils.IntersectLines(out pt0, ltCircle2, edge1Line))
             {
                 edge1EndPoint.X = pt0.X;
                 edge1EndPoint.Y = pt0.Y;
             }
 
             Point2D pt1 = new Point2D();
-            if (Point2DUtils.IntersectLines(ref pt1, ltCircle2, edge2Line))
+            if (Point2DUtils.IntersectLines(out pt1, ltCircle2, edge2Line))
             {
                 edge2EndPoint.X = pt1.X;
                 edge2EndPoint.Y = pt1.Y;

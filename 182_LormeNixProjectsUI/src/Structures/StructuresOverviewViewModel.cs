@@ -59,6 +59,7 @@ using LormeNix.ModelApp.Interfaces;
 using LormeNix.MessengerService.Client.BusIntegration;
 using LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using Group = LormeNix.ProjectManagement.BusinessEntities.Groups.Group;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;

@@ -483,6 +483,21 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       TractQuotes,
       TractReleaseProject,
       TractReleases,
-      TransactionStructureCategory
+      TransactionStructureCategory,
+      // The projects shell's names (part 182) in files that reach this type through an alias.
+      MultiFamily,
+      MultiFamilyEngineering,
+      MultiFamilyStructural,
+      MultiFamilyWithPhases,
+      MultifamilyMaster,
+      Structural,
+      QuoteCategory_Tract,
+      RoofTrussCommercialLayout,
+      RoofTrussCommercialTrussInstallationLayout,
+      RoofTrussLayoutCopiedFromIntegrityBOMorManuSheet,
+      FloorIntegrationTractMultifamily,
+      IntegrationMultiFamilyProjectSet,
+      RoofIntegrationTractMultifamily,
+      Multifamily = MultiFamily
    }
 }

@@ -17,7 +17,7 @@ namespace LormeNix.Administration.BusinessManagers.Integration
     /// <summary>
     /// The contract of <see cref="MgmtSchemeManagerBC"/>, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface IMgmtSchemeManagerBC
+    public partial interface IMgmtSchemeManagerBC
     {
         IEnumerable<ApplicationCategoryNode> GetSelectedApplicationCategories(List<ImportTemplateNode> nodes);
         MgmtScheme GetStructureBasePattern(string name, Guid facilityId);

@@ -19,7 +19,7 @@ namespace LormeNix.Administration.BusinessManagers.Integration
     /// manual component settings; an application category node is filtered by the material
     /// categories of its application category.
     /// </summary>
-    public class MgmtSchemeManagerBC : RootEntityManagerBC<MgmtScheme, MgmtSchemeManagerBC>, IMgmtSchemeManagerBC
+    public partial class MgmtSchemeManagerBC : RootEntityManagerBC<MgmtScheme, MgmtSchemeManagerBC>, IMgmtSchemeManagerBC
     {
         // The node types of an import pattern's groups. Their database ids can't be had: plain
         // distinct values stand for them.

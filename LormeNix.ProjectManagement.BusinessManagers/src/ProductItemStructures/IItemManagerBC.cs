@@ -6,7 +6,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
     /// <summary>
     /// The items' manager, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface IItemManagerBC
+    public partial interface IItemManagerBC
     {
         Item Get(Guid id = default(Guid), long? databaseId = null);
     }

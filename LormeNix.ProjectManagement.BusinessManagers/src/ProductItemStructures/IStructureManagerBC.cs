@@ -9,7 +9,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
     /// <summary>
     /// The structures' manager, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface IStructureManagerBC
+    public partial interface IStructureManagerBC
     {
         Structure Get(Guid id = default(Guid), long? databaseId = null);
 

@@ -6,7 +6,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
     /// <summary>
     /// The manager controller of items.
     /// </summary>
-    public class ItemManagerBC : RootEntityManagerBC<Item, ItemManagerBC>, IItemManagerBC
+    public partial class ItemManagerBC : RootEntityManagerBC<Item, ItemManagerBC>, IItemManagerBC
     {
         protected override bool Realize(Item entity)
         {

@@ -31,7 +31,7 @@ namespace LormeNix.Projects.UI.Groups
         private readonly IProjectsDialogService _projectsDialogService;
         private readonly NewService _newService;
         private readonly UserDefinedValuesHelper _userDefinedValuesHelper;
-        private readonly GroupService _groupService;
+        protected readonly GroupService _groupService;
         private readonly AuditManager _auditManager;
         private readonly DefaultTrackingPointMessenger _trackingPointMessenger;
         private readonly Group _group;
@@ -92,6 +92,12 @@ namespace LormeNix.Projects.UI.Groups
         public AuditManager AuditManager => _auditManager;
 
         public DefaultTrackingPointMessenger TrackingPointMessenger => _trackingPointMessenger;
+
+        /// <summary>
+        /// The facility of the project the group is in (the invoice screens price, tax and name
+        /// payment terms by it).
+        /// </summary>
+        public LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility Facility => Controller.CachedCurrentProject.Facility;
 
         /// <summary>
         /// The groups' manager controller.

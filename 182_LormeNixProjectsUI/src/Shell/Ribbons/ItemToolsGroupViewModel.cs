@@ -163,7 +163,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
             {
                 selectedFilesPath = _controller.SelectedFileAttachableEntity.AttachmentPath.FullPath;
             }
-            _commonDialogService.ShowOpenFilesDialog("", ref fileSelections, selectedFilesPath);
+            _commonDialogService.ShowOpenFilesDialog("", out fileSelections, selectedFilesPath);
 
             List<OrderTransaction> orderTransactions = new List<OrderTransaction>();
             var items = _controller.UserSelectedEntities.Select(li => li.Item).ToList();

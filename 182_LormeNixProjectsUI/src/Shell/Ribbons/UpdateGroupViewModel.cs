@@ -38,6 +38,7 @@ using LormeNix.Common.BusinessEntities.FeatureSuppression;
 using LormeNix.Common.UI.Events;
 using LormeNix.Fusion.Model;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using Group = LormeNix.ProjectManagement.BusinessEntities.Groups.Group;
 using LormeNix.ProjectManagement.BusinessEntities.Integration;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
@@ -46,6 +47,7 @@ using LormeNix.ProjectManagement.BusinessEntities.Shared;
 using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
+using ApplicationSelectionListItemEnum = LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType;
 
 namespace LormeNix.Projects.UI.Shell.Ribbons
 {

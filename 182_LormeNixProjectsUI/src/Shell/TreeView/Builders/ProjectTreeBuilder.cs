@@ -28,6 +28,7 @@ using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Administration.BusinessManagers.SystemConfiguration;
 using TransactionStatus = LormeNix.Administration.BusinessEntities.SystemConfiguration.TransactionStatus;
 using LormeNix.Fusion.Resources;
+using ApplicationSelectionListItemType = LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType;
 
 namespace LormeNix.Projects.UI.Shell.TreeView.Builders
 {

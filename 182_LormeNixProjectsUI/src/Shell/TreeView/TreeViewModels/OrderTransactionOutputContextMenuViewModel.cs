@@ -7,6 +7,7 @@ using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.Resources;
 using LormeNix.Fusion.Resources;
+using Resource = LormeNix.Fusion.Resources.Resource;
 
 namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
 {

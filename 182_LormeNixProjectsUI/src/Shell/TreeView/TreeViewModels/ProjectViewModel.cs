@@ -23,6 +23,7 @@ using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Infrastructure.Entity;
+using ApplicationSelectionListItemType = LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType;
 
 namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
 {

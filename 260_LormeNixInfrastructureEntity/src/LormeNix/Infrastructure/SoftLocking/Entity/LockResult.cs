@@ -24,6 +24,12 @@ namespace LormeNix.Infrastructure.SoftLocking.Entity
 		EntityLockAcquired = EditLock,
 		Locked = FailToGetLock,
 		// The database is in single-user mode: the entity is held for that user alone.
-		SingleUserMode = 0x20
+		SingleUserMode = 0x20,
+		// The projects shell's names (part 182): the entity locked for this user is the edit lock;
+		// a refused request failed, and a lock held by another user, which a forced check-in must
+		// fetch again, is flagged by the refusal.
+		EntityLocked = EditLock,
+		Failed = FailToGetLock,
+		Force = FailToGetLock
 	}
 }
