@@ -67,6 +67,7 @@ using Prism.Commands;
 using Prism.Events;
 using IProgressDialogWindowViewModel = LormeNix.Foundation.UI.Interfaces.IProgressDialogWindowViewModel;
 using LormeNix.Common.UI.Services;
+using Resource = LormeNix.Fusion.Resources.Resource;
 
 namespace LormeNix.Projects.UI.Dialogs
 {

@@ -24,6 +24,7 @@ using LormeNix.Infrastructure.Resources;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
+using Resource = LormeNix.ProjectManagement.Resources.Resource;
 
 namespace LormeNix.Projects.UI.Services
 {

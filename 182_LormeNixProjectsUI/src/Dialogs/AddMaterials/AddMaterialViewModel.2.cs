@@ -45,6 +45,7 @@ using LormeNix.Projects.UI.Items.UserControls;
 using Prism.Commands;
 using Prism.Events;
 using Infrastructure = LormeNix.Infrastructure.UI.Constants.Infrastructure;
+using Resource = LormeNix.ProjectManagement.Resources.Resource;
 
 namespace LormeNix.Projects.UI.Dialogs.AddMaterials
 {

@@ -88,6 +88,7 @@ using LormeNix.ProjectManagement.BusinessManagers.TrackingPoints;
 using Prism.Events;
 using Unity;
 using Unity.Resolution;
+using Resource = LormeNix.Fusion.Resources.Resource;
 
 namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
 {

@@ -78,6 +78,7 @@ using LormeNix.Projects.UI.Services;
 using LormeNix.Projects.UI.Services.ImportSync;
 using Unity;
 using Unity.Resolution;
+using Resource = LormeNix.Fusion.Resources.Resource;
 
 namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
 {

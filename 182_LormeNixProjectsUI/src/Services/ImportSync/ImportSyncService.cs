@@ -36,6 +36,7 @@ using LormeNix.Common.UI.Services;
 using LormeNix.Infrastructure.UI.Services;
 
 using ProjectMgmntModel = LormeNix.ProjectManagement.BusinessEntities;
+using Resource = LormeNix.ProjectManagement.Resources.Resource;
 
 namespace LormeNix.Projects.UI.Services.ImportSync
 {

@@ -40,6 +40,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using Resource = LormeNix.Fusion.Resources.Resource;
 
 namespace LormeNix.Projects.UI.Services.ImportSync
 {

@@ -26,6 +26,7 @@ using LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfigura
 using Item = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Item;
 using LormeNix.MaterialManagement.BusinessModel;
 using LormeNix.MaterialManagement.BusinessModel.Services;
+using Resource = LormeNix.ProjectManagement.Resources.Resource;
 
 namespace LormeNix.Projects.UI.Services.ImportSync
 {
