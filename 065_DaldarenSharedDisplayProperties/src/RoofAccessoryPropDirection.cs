@@ -7,5 +7,7 @@ namespace Daldaren.Shared.DisplayProperties
 	{
 		Inwards,
 		Outwards,
+		// Part 088: an outlooker set's blocking standing up.
+		Up,
 	}
 }

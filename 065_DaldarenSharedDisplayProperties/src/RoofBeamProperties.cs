@@ -66,6 +66,8 @@ namespace Daldaren.Shared.DisplayProperties
 			PlaneEdge,
 			[LocDisplayNameAttribute(Daldaren.LocalizedStrings.Strings.ID.ID274)]
 			GableEndBracing,
+			// Part 088: a gable end bracing's ledger, a panel of the braces combined.
+			CombinedPanel,
 		}
 		#endregion
 

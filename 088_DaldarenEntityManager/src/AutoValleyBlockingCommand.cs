@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.EntityTypes;
 using Daldaren.Entity;
+using Daldaren.Engineering;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Accessory;

@@ -5,6 +5,7 @@ using LormeNix.Infrastructure.Entity;
 using LormeNix.ModeledTruss.DataCollections;
 using LormeNix.ModeledTruss.Enumerations.Connect2D;
 using Daldaren.Entity;
+using Daldaren.Engineering;
 using Daldaren.Geometry;
 using Daldaren.Materials;
 using Daldaren.ServiceInterfaces;

@@ -24,6 +24,7 @@ using LormeNix.Settings;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
     class InputFillGapsCommand : BaseCommand
     {
         public delegate void FillGapsCommandCompleteDelegate();
@@ -137,7 +138,7 @@ namespace Daldaren.EntityManager
             {
                 if ( programSettings == null)
                 programSettings =
-                    (AutoFrameProgramSettings)Daldaren.Shared.DisplayProperties.ProgramSettings.GetProgramSetting(
+                    (AutoFrameProgramSettings)LormeNix.DisplayProperties.ProgramSettings.GetProgramSetting(
                     typeof(AutoFrameProgramSettings));
                 return programSettings;
             }
@@ -1206,7 +1207,7 @@ namespace Daldaren.EntityManager
             {
                 var autoFrameProgramSettings =
                     (AutoFrameProgramSettings)
-                        Daldaren.Shared.DisplayProperties.ProgramSettings.GetProgramSetting(typeof(AutoFrameProgramSettings));
+                        LormeNix.DisplayProperties.ProgramSettings.GetProgramSetting(typeof(AutoFrameProgramSettings));
                 return (autoFrameProgramSettings.FillGapInteractionType ==
                         AutoFrameProgramSettings.FillGapInteraction.INTERACTIVE);
             }            

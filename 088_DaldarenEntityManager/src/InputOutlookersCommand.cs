@@ -100,7 +100,7 @@ namespace Daldaren.EntityManager
             {
                 if (programSettings == null)
                 {
-                    programSettings = (AutoFrameProgramSettings)ProgramSettings.GetProgramSetting(typeof(AutoFrameProgramSettings));
+                    programSettings = (AutoFrameProgramSettings)LormeNix.DisplayProperties.ProgramSettings.GetProgramSetting(typeof(AutoFrameProgramSettings));
                 }
 
                 return programSettings;

@@ -1815,9 +1815,9 @@ namespace Daldaren.EntityManager
                 container.Properties = GetBlockingContainerProps(blockingSeg.GetProjected3DLineSeg(plane.PlaneEqn), BlockingMgr);
 
                 List<ISupportRoofAccessories> supports = new List<ISupportRoofAccessories>();
-                foreach (ISupportRoofAccessories support in sortedLookers)
+                foreach (ISupportRoofAccessories looker in sortedLookers)
                 {
-                    supports.Add(support);
+                    supports.Add(looker);
                 }
                 EntityCollection newMembers = BlockingMgr.CreateDimensionalRoofBlockingFabricator(container, null).FabricateContainer(supports);
                 // The container is added to the set only if at least one member passes

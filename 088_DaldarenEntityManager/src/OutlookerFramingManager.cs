@@ -1012,7 +1012,7 @@ namespace Daldaren.EntityManager
 			if (outlookerSet == null)
 				return labelText;
       
-			string[] tokens = InternalTokenHelper.GetNewInternalTokensInString(labelText);
+			string[] tokens = InternalTokenHelper.GetNewInternalTokensInString(labelText).ToArray();
 			foreach (string token in tokens)
 			{
 				if (token == InternalLabelingConstants.OutlookerSet)

@@ -467,5 +467,10 @@ namespace LormeNix.EntityTypes
         FinishReinforcement,
         BasePlate,
         Blocking,
+        // Part 088's names: a gable framing's studs (the gable stud material), and the bottom
+        // chord's lower and upper members that valley blocking is checked against.
+        STUD = GableStud,
+        BCBottom = BottomChord,
+        BCTop = AdditionalBottomChord,
     }
 }

@@ -73,7 +73,11 @@ namespace Daldaren.Shared.DisplayProperties
 		/// Undefined
 		/// </summary>
 		[LocDisplayName(Strings.ID.STRpnlChordEndDetailAutoProfile_BottomChordAutoProfile_Undefined)]
-		Undefined
+		Undefined,
+		// Part 088's outlooker and gable framing: a flat (horizontal) bottom chord, as from the left
+		// bearing.
+		Horizontal = FlatFromLeftBearing,
+		FlatOutLookerProfile = FlatFromLeftBearing,
 	}
 	#endregion
 
@@ -122,7 +126,11 @@ namespace Daldaren.Shared.DisplayProperties
 		/// Undefined
 		/// </summary>
 		[LocDisplayName(Strings.ID.STRpnlChordEndDetailAutoProfile_BottomChordAutoProfile_Undefined)]
-		Undefined
+		Undefined,
+		// Part 088's gable framing: no top chord profile (the sprockets take theirs from their ends);
+		// its outlooker set's gable truss: the top chord kept to the vertical its ends give.
+		NoTC = Disabled,
+		Vertical = 8,
 	}
 	#endregion
 
@@ -593,7 +601,11 @@ namespace Daldaren.Shared.DisplayProperties
 		// A shape the truss keeps as it was entered (part 202 does not rebuild it from its planes).
 		StaticShape								= 63,
 		// Read by part 202 under this name.
-		DetailTruss								= Detail
+		DetailTruss								= Detail,
+		// Part 088: no desired shape (a fill-gap decides), a verge's gable truss, a flat roof truss.
+		NonTruss								= 64,
+		Gable									= 65,
+		FlatTruss								= 66
 	};
 	#endregion
 

@@ -84,6 +84,10 @@ namespace Daldaren.Shared.DisplayProperties
         // auto-frame decides.
         WoodVert = 62,
         AutoFrame = 63,
+        // Part 088: the gable truss an outlooker set makes at a verge, and a container that makes
+        // no truss (the gable framing's sprocket members).
+        Gable = 64,
+        NoneTruss = 65,
     }
 
     /// <summary>

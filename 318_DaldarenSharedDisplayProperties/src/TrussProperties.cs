@@ -61,7 +61,11 @@ namespace Daldaren.Shared.DisplayProperties
 			[LocDisplayName( ID.STR_STACKED_RAFTER )]
 			StackedRafter = 2,
 			// Part 088's name of the spliced rafter.
-			Spliced = SplicedRafter
+			Spliced = SplicedRafter,
+			// Part 088's names: a truss that is no rafter keeps the default (single piece) kind, and
+			// the common rafter is a single piece one.
+			None = SingleRafter,
+			Common = SingleRafter
 		};
 
 		#region FieldsPrivate

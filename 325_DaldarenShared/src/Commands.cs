@@ -250,7 +250,15 @@ namespace Daldaren.Shared
         Side = Profile,
         elevation = Elevation,
         WoodWallElevation = Elevation,
-        WoodWallComponentViewTypeSet = AllViews
+        WoodWallComponentViewTypeSet = AllViews,
+        // Part 088's gable and outlooker framing: their commands' entry and layout views and the
+        // view their labels are made in (the 2D view its other framing commands name), the XZ
+        // (elevation) view an outlooker set is picked in, and the cut view a plane's tags are taken in.
+        Entry = eView2D,
+        Layout = eView2D,
+        Outlook = eView2D,
+        kXZ = Elevation,
+        Cutbackup = Cutting2D
     }
 
     /// <summary>

@@ -11,9 +11,10 @@ using Daldaren.Shared.DisplayProperties.Truss;
 namespace Daldaren.Entity
 {
     /// <summary>
-    /// A truss placed in the model.
+    /// A truss placed in the model: a structural (its reference edge, plan outline and bottom height
+    /// are the structural's).
     /// </summary>
-    public interface ITruss : IEntity, IRoofTrussBase, IExposesMemberProblemTruss, ISelectable
+    public interface ITruss : IEntity, IStructural, IRoofTrussBase, IExposesMemberProblemTruss, ISelectable
     {
         /// <summary>
         /// The truss's line in plan.
@@ -54,16 +55,6 @@ namespace Daldaren.Entity
         /// The truss's centre line in plan, between its two plan lines (part 088's fill-gap spacing).
         /// </summary>
         LineSeg tLineC { get; }
-
-        /// <summary>
-        /// The edge the truss is laid out from.
-        /// </summary>
-        LineSeg3D ReferenceEdge { get; }
-
-        /// <summary>
-        /// The truss's outline in plan.
-        /// </summary>
-        PolygonN PlanPolygon { get; }
 
         /// <summary>
         /// The points of the truss's top chord, left to right.
@@ -135,11 +126,6 @@ namespace Daldaren.Entity
         /// Whether the top chord is one slope (a mono truss): only its left end meets a plane.
         /// </summary>
         bool IsMonoPitched { get; }
-
-        /// <summary>
-        /// The height of the truss's bottom chord (the level it stands on, raised by its height offset).
-        /// </summary>
-        float BottomHeight { get; }
 
         /// <summary>
         /// Sets the ends (and end cuts) of the top and bottom chords at one end.

@@ -15,5 +15,7 @@ namespace Daldaren.Shared.DisplayProperties.Truss
 		NonStructuralGable,
 		// Read by part 202 under this name.
 		NoGable = None,
+		// Part 088: a built-up gable (its outlooker set bears on it, as a back span support).
+		BuiltUp = NonStructuralGable + 1,
 	}
 }

@@ -28,9 +28,12 @@ namespace Daldaren.ServiceInterfaces
         VisibilityChecker ViewVisibilityChecker { get; }
 
         /// <summary>
-        /// Asks the running command for its next step now, without waiting for the next input.
+        /// The view routed (a window of the program: 020 and 088 read it as their form); the view's
+        /// drawing surface is IView's.
         /// </summary>
-        void ForceNextCommandStep();
+        new object View { get; }
+
+        // ForceNextCommandStep is the view's (IView), which the router is.
     }
 
     public partial interface IJobPortalEx

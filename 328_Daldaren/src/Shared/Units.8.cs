@@ -356,7 +356,9 @@ namespace Daldaren.Shared
       // Read by part 204 under these names: inches with fractions, and sixteenths of an inch.
       EnglishFractional = IF,
       Fraction = IF,
-      SixteenthInches = SxthInch
+      SixteenthInches = SxthInch,
+      // Part 088's name for millimetres (the outlooker set's overhang margin).
+      Millimetre = MM
     };
 
     /// <summary>

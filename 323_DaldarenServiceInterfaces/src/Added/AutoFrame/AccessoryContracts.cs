@@ -37,7 +37,8 @@ namespace Daldaren.ServiceInterfaces.Accessory
         /// Places blocking under the valley truss along the segment, bearing on the support given (none:
         /// the truss alone).
         /// </summary>
-        void CreateValleyBlocking(IRoofTruss valleyTruss, LineSeg blockSegment, ISupportRoofAccessories support = null);
+        /// (The valley truss is taken as a roof truss base: the roof truss contract stands above, in part 202.)
+        void CreateValleyBlocking(IRoofTrussBase valleyTruss, LineSeg blockSegment, ISupportRoofAccessories support = null);
 
         /// <summary>
         /// Cuts the blocking member back to the plane at its start (true) or its end.

@@ -103,7 +103,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A reference to a plane through the entity line that picks it.
     /// </summary>
-    public class PlaneReference : EntitySegment
+    public partial class PlaneReference : EntitySegment
     {
         public PlaneReference(EntitySegment segment)
             : base(segment.Entity, segment.LocalMask, segment.Index, segment.ViewType)
@@ -123,7 +123,7 @@ namespace Daldaren.ServiceInterfaces
     /// An entity a plane can be put in from (part 088 asks it for the opposite line); part 004's
     /// auto-frame sets only tell it apart.
     /// </summary>
-    public interface IAllowPlaneInput
+    public partial interface IAllowPlaneInput
     {
     }
 

@@ -34,6 +34,11 @@ namespace Daldaren.ServiceInterfaces
         float TopHeight { get; }
 
         PolygonN PlanPolygon { get; }
+
+        /// <summary>
+        /// The ledger's reference line (part 088 braces from its middle, along its length).
+        /// </summary>
+        LineSeg3D ReferenceEdge { get; }
     }
 
     /// <summary>

@@ -190,6 +190,12 @@ namespace Daldaren.ServiceInterfaces
         IGraphicalView View { get; }
 
         /// <summary>
+        /// Asks the running command for its next step now, without waiting for the next input (part
+        /// 088's commands ask the job's current view; part 020's views hand it to the program).
+        /// </summary>
+        void ForceNextCommandStep();
+
+        /// <summary>
         /// The entity that holds what the view shows (a level, an elevation's entity).
         /// </summary>
         IEntityParent CurrentContainer { get; }

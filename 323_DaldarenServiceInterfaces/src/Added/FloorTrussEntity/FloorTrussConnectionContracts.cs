@@ -135,9 +135,10 @@ namespace Daldaren.ServiceInterfaces
     public partial interface IConnectionManager
     {
         /// <summary>
-        /// The connections in which the structural is the supporter or the supported one.
+        /// The connections in which the structural is the supporter or the supported one (a list:
+        /// parts 021, 088 and 204 count it).
         /// </summary>
-        IEnumerable<IConnection> GetAllConnectionInvolvingIStructural(IStructural structural);
+        IConnectionList GetAllConnectionInvolvingIStructural(IStructural structural);
     }
 
     public partial interface IContainFlangePacker

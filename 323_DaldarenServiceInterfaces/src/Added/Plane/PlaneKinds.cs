@@ -25,7 +25,10 @@ namespace Daldaren.Shared.DisplayProperties
         AutomaticNoSoffit,
         SpecifiedOffset,
         SpecifiedMemberDepth,
-        SpecifiedPitchMemberDepth
+        SpecifiedPitchMemberDepth,
+        // Part 088's flat roof trusses: a ceiling plane's heel taken from the left or right plate.
+        LeftPlate,
+        RightPlate
     }
 
     /// <summary>

@@ -26,5 +26,7 @@ namespace Daldaren.ServiceInterfaces
 		FactoryFabricated = Shop_Fabricated,
 		// Part 204's truss header: made in the truss plant.
 		Manufactured,
+		// Part 088: a gable end bracing's members.
+		Bracing,
 	}
 }

@@ -31,6 +31,14 @@ namespace Daldaren.Entity
 
         LineSeg RefSegment { get; }
 
+        /// <summary>
+        /// The beam's two long sides in plan (part 088's gable framing bears its members between
+        /// them, as between a wall's bearing lines).
+        /// </summary>
+        LineSeg LeftSideSegment { get; }
+
+        LineSeg RightSideSegment { get; }
+
         float BottomHeight { get; }
 
         IMaterial GetMaterial();

@@ -9,9 +9,11 @@ using LormeNix.ModeledTruss.RakingTopChordData;
 namespace Daldaren.ServiceInterfaces
 {
     /// <summary>
-    /// An entity whose top can carry the back span of an outlooker.
+    /// An entity whose top can carry the back span of an outlooker: a straight structural (part 088 hands
+    /// it on as the outlooker infill's start and end support; its reference edge, plan outline and level
+    /// are the structural's).
     /// </summary>
-    public interface IBackspanSupport
+    public interface IBackspanSupport : ILinearStructural
     {
         /// <summary>
         /// Whether a top face of the entity lies in the plane; the chords that lie in it come back in plan.
@@ -34,77 +36,12 @@ namespace Daldaren.ServiceInterfaces
         bool CanSupportOutlooker { get; }
 
         /// <summary>
-        /// The entity's outline in plan.
-        /// </summary>
-        Daldaren.Geometry.PolygonN PlanPolygon { get; }
-
-        /// <summary>
-        /// The level that holds the entity (the outlooker set goes on it).
-        /// </summary>
-        BribeLio ContainingLevel { get; }
-
-        /// <summary>
-        /// The edge the entity is laid out from (part 088 keeps supports that run along the overhang).
-        /// </summary>
-        LineSeg3D ReferenceEdge { get; }
-
-        /// <summary>
         /// The entity's line nearest the point (part 088 runs an outlooker set along it).
         /// </summary>
         EntitySegment ClosestEntitySegment(FPoint refPoint);
     }
-
-    /// <summary>
-    /// A roof truss of the model (in this namespace, which every file that names it imports).
-    /// </summary>
-    public interface IRoofTruss : IEntity, IAllowGableEndBracing, Truss.IRoofTrussBase, IBackspanSupport, Truss.IAllowSelectionInDropBeamTool
-    {
-        /// <summary>
-        /// The level that holds the truss (the entity's, which the back span support names too).
-        /// </summary>
-        new BribeLio ContainingLevel { get; }
-
-        /// <summary>
-        /// The edge the truss is laid out from.
-        /// </summary>
-        Daldaren.Geometry.LineSeg3D ReferenceEdge { get; }
-
-        /// <summary>
-        /// The truss's two plan lines (at the near and far faces of its plies) and its centre line.
-        /// </summary>
-        Daldaren.Geometry.LineSeg tLineA { get; }
-
-        Daldaren.Geometry.LineSeg tLineB { get; }
-
-        Daldaren.Geometry.LineSeg tLineC { get; }
-
-        /// <summary>
-        /// The points of the truss's top and bottom chords, left to right.
-        /// </summary>
-        Daldaren.Geometry.Point3DArray TCPoints { get; }
-
-        Daldaren.Geometry.Point3DArray BCPoints { get; }
-
-        /// <summary>
-        /// The depth of the bottom chord.
-        /// </summary>
-        float BCDepth { get; }
-
-        Truss.ITrussPlaneCollection TopChordPlanes { get; }
-
-        IMemberProblem MemberProblem { get; }
-
-        /// <summary>
-        /// Whether the truss is a valley rafter.
-        /// </summary>
-        bool IsValley();
-
-        /// <summary>
-        /// Builds the truss again from its planes and ends; false when it can't be built.
-        /// </summary>
-        bool ReBuildTruss();
-    }
-
+    // IRoofTruss, the roof truss as its callers read it (a truss with its settings and ends), stands with
+    // the truss contract in part 202 (EntityTruss.dll), in this namespace.
 }
 
 namespace Daldaren.ServiceInterfaces.Truss

@@ -14,6 +14,11 @@ namespace Daldaren.Shared.DisplayProperties
         Centered = MiddleOfLine,
         CenterLine = MiddleOfLine,
         DownRight = Right,
-        UpRight = Left
+        UpRight = Left,
+        // Part 088's gable and outlooker framing: the top edge is the up (left) side, the bottom
+        // edge the down (right) side.
+        TopEdge = Left,
+        BottomEdge = Right,
+        Bottom = Right
     }
 }

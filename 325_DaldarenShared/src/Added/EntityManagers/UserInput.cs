@@ -95,7 +95,10 @@ namespace Daldaren.Shared
             BACKUP = Backspace,
             END_INPUT = Finish,
             // Part 088's fill-gap command: the pending input is cancelled (the escape key).
-            CANCEL_PENDING_INPUT = Escape
+            CANCEL_PENDING_INPUT = Escape,
+            // Part 088's outlooker framing manager: a function key, and a parameter switched on.
+            FunctionKey = Finish + 5,
+            ParameterOn = Finish + 6
         }
 
         /// <summary>

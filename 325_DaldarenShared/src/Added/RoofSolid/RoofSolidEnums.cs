@@ -82,6 +82,8 @@ namespace Daldaren.Shared
 		INNER,
 		// Part 088: a framing template's fascia inside or outside its reference line.
 		Inside,
-		Outside
+		Outside,
+		// Part 088: an outlooker set's rake fascias trimmed on the right of their line.
+		RightTrim
 	}
 }
