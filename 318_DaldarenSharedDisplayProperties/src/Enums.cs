@@ -79,6 +79,10 @@ namespace Daldaren.Shared.DisplayProperties
 		UsePlanes = 4,
 		JobProfileMethod = 5,
 		Standard = FollowCeilingPlanes,
+		// Part 088's outlooker and gable framing: a flat (horizontal) bottom chord, as from the left
+		// bearing.
+		Horizontal = FlatFromLeftBearing,
+		FlatOutLookerProfile = FlatFromLeftBearing,
 	}
 	#endregion
 
@@ -134,6 +138,10 @@ namespace Daldaren.Shared.DisplayProperties
 		JobProfileMethod = 6,
 		SetDown = 7,
 		ProfileFromPlanes = FillRoofSpace,
+		// Part 088's gable framing: no top chord profile (the sprockets take theirs from their ends);
+		// its outlooker set's gable truss: the top chord kept to the vertical its ends give.
+		NoTC = Disabled,
+		Vertical = 8,
 	}
 	#endregion
 
@@ -606,7 +614,11 @@ namespace Daldaren.Shared.DisplayProperties
 		// Read by part 202 under this name.
 		DetailTruss								= Detail,
 		// Part 088's name for the standard (common) truss shape.
-		Common									= Standard
+		Common									= Standard,
+		// Part 088: no desired shape (a fill-gap decides), a verge's gable truss, a flat roof truss.
+		NonTruss								= 64,
+		Gable									= 65,
+		FlatTruss								= 66
 	};
 	#endregion
 

@@ -255,6 +255,14 @@ namespace Daldaren.Shared
         // same 2D view.
         World = eView2D,
         AutoFrame = eView2D,
+        // Part 088's gable and outlooker framing: their commands' entry and layout views and the
+        // view their labels are made in (the 2D view its other framing commands name), the XZ
+        // (elevation) view an outlooker set is picked in, and the cut view a plane's tags are taken in.
+        Entry = eView2D,
+        Layout = eView2D,
+        Outlook = eView2D,
+        kXZ = Elevation,
+        Cutbackup = Cutting2D
     }
 
     /// <summary>

@@ -17,5 +17,7 @@ namespace Daldaren.Shared.DisplayProperties.Truss
 		NoGable = None,
 		// Part 088's name for a structural gable.
 		Structural = StructuralGable,
+		// Part 088: a built-up gable (its outlooker set bears on it, as a back span support).
+		BuiltUp = NonStructuralGable + 1,
 	}
 }
