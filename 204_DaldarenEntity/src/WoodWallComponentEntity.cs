@@ -1750,7 +1750,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
     {
         if (source is GroupPrimitive asGroupPrim)
         {
-            foreach (Primitive prim in PrimitiveBuffer.FlattenPrimitives(asGroupPrim.Primitives, excludeTraversableTargets: false))
+            foreach (Primitive prim in PrimitiveBuffer.FlattenPrimitives(asGroupPrim.Primitives, keepGroups: false))
             {
                 dest.Primitives.Add(prim);
             }

@@ -49,7 +49,7 @@ namespace Suite.Tests
             public IStructural Supported => null;
             public float ConnectionArea { get; set; }
             public float CombinedArea => ConnectionArea;
-            public IEnumerable<IStructural> CombinedSupports => Enumerable.Empty<IStructural>();
+            public IReadOnlyCollection<IStructural> CombinedSupports => new IStructural[0];
             public IBearing ActualConnection => null;
             public bool SharedAssociatedConnections(IMemberConnection other) => false;
             public ContactFaceType ConnectingFaceType => ContactFaceType.Bottom;

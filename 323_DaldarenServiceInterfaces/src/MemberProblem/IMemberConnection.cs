@@ -45,7 +45,8 @@ namespace Daldaren.Engineering
         /// </summary>
         float CombinedArea { get; }
 
-        IEnumerable<IStructural> CombinedSupports { get; }
+        /// <summary>The supports combined with this one (a long bearing shared by several).</summary>
+        IReadOnlyCollection<IStructural> CombinedSupports { get; }
 
         IBearing ActualConnection { get; }
     }

@@ -108,9 +108,9 @@ namespace Daldaren.Engineering
             get { return ConnectionArea; }
         }
 
-        public IEnumerable<IStructural> CombinedSupports
+        public IReadOnlyCollection<IStructural> CombinedSupports
         {
-            get { return Enumerable.Empty<IStructural>(); }
+            get { return new IStructural[0]; }
         }
 
         public IBearing ActualConnection

@@ -18,6 +18,20 @@ namespace Daldaren.Entity
         /// </summary>
         public DrawingBuffer GetDrawingBuffer(ViewType viewType, DrawingBufferArgs args, Mask mask)
         {
+            return DrawOutline(viewType, mask, null);
+        }
+
+        /// <summary>
+        /// As above, with the outline also drawn filled with the fill mask under it (a wall's
+        /// cavity filler lying wholly in an opening).
+        /// </summary>
+        public DrawingBuffer GetDrawingBuffer(ViewType viewType, DrawingBufferArgs args, Mask mask, Mask fillMask)
+        {
+            return DrawOutline(viewType, mask, fillMask);
+        }
+
+        private DrawingBuffer DrawOutline(ViewType viewType, Mask mask, Mask? fillMask)
+        {
             DrawingBuffer buffer = new DrawingBuffer();
             if ((viewType & ViewsNotValidForDrawing) != 0 || Poly == null)
                 return buffer;
@@ -25,29 +39,11 @@ namespace Daldaren.Entity
             if (outline == null)
                 return buffer;
             GroupPrimitive gp = new GroupPrimitive(EntityName, ID);
+            if (fillMask.HasValue)
+                gp.Primitives.Add(new PolyLine(fillMask.Value, outline) { DrawSolid = true });
             gp.Primitives.Add(new PolyLine(mask, outline));
             gp.SetMaskFromPrimitives();
             buffer.Add(gp);
-            return buffer;
-        }
-
-        /// <summary>
-        /// As above, with the outline also drawn filled with the fill mask (a wall's cavity filler
-        /// lying wholly in an opening).
-        /// </summary>
-        public DrawingBuffer GetDrawingBuffer(ViewType viewType, DrawingBufferArgs args, Mask mask, Mask fillMask)
-        {
-            DrawingBuffer buffer = GetDrawingBuffer(viewType, args, mask);
-            foreach (Primitive primitive in buffer)
-            {
-                GroupPrimitive gp = primitive as GroupPrimitive;
-                PolyLine outline = gp == null || gp.Primitives.Count == 0 ? null : gp.Primitives[0] as PolyLine;
-                if (outline == null)
-                    continue;
-                PolyLine fill = new PolyLine(fillMask, outline.Points, true) { DrawSolid = true };
-                gp.Primitives.Insert(0, fill);
-                gp.SetMaskFromPrimitives();
-            }
             return buffer;
         }
     }
