@@ -32,12 +32,6 @@ namespace Daldaren.ServiceInterfaces
 
         VisibilityChecker ViewVisibilityChecker { get; }
 
-        /// <summary>
-        /// The view routed (a window of the program: 020 and 088 read it as their form); the view's
-        /// drawing surface is IView's.
-        /// </summary>
-        new object View { get; }
-
         // ForceNextCommandStep is the view's (IView), which the router is.
     }
 

@@ -64,7 +64,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Services
             manager.CurrentPropertyContext = context;
 
             AuditResult result = manager.Auditor.AuditPropertyChanged(context, hasChange);
-            HistoryRecord record = result.HistoryRecord;
+            HistoryRecord record = result.Record;
             if (record == null)
             {
                 return log;
