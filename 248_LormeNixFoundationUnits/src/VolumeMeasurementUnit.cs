@@ -49,6 +49,5 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("m³")]
         [ConversionFactor(1)]
         Metre3,
-        Medium
     }
 }

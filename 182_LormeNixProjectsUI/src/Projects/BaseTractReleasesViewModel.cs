@@ -530,7 +530,7 @@ namespace LormeNix.Projects.UI.Projects
                                 // they are displayed.
                                 foreach (DataRow row in DataTable.Rows)
                                 {
-                                    row[col] = new VolumeConverter { ExternalUnits = nameof(LormeNix.Foundation.Units.VolumeMeasurementUnit.Medium) }.Convert(row.Field<float?>(col), typeof(float), nameof(LormeNix.Foundation.Units.VolumeMeasurementUnit.Medium), CultureInfo.CurrentCulture);
+                                    row[col] = new VolumeConverter { ExternalUnits = "Medium" }.Convert(row.Field<float?>(col), typeof(float), "Medium", CultureInfo.CurrentCulture);
                                 }
                             }
                         }
