@@ -32,12 +32,6 @@ namespace Daldaren.ServiceInterfaces
     public partial interface IConnectionManager
     {
         /// <summary>
-        /// The connections in which the structural is the supporter (part 088's valley blocking finds
-        /// the trusses a support carries).
-        /// </summary>
-        IConnectionList GetAllConnectionInvolvingSupporter(IStructural supporter);
-
-        /// <summary>
         /// Works out every connection of the job's model again (part 088 asks after adding outrigger
         /// blocking).
         /// </summary>

@@ -37,14 +37,18 @@ namespace Daldaren.ServiceInterfaces
     public static class ConnectionManagerSupporter
     {
         /// <summary>The connections of the job in which the structural is the supporter.</summary>
-        public static IEnumerable<IConnection> GetAllConnectionInvolvingSupporter(this IConnectionManager connectionManager, IStructural supporter)
+        public static IConnectionList GetAllConnectionInvolvingSupporter(this IConnectionManager connectionManager, IStructural supporter)
         {
+            ConnectionList supported = new ConnectionList();
             IConnectionList connections = connectionManager.GetAllConnections();
-            if (connections == null)
+            if (connections != null)
             {
-                return Enumerable.Empty<IConnection>();
+                foreach (IConnection connection in ((IEnumerable<IConnection>)connections).Where(connection => connection.Supporter == supporter))
+                {
+                    supported.Add(connection);
+                }
             }
-            return ((IEnumerable<IConnection>)connections).Where(connection => connection.Supporter == supporter).ToList();
+            return supported;
         }
     }
 }
