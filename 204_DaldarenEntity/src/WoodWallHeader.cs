@@ -45,7 +45,7 @@ namespace Daldaren.Entity
     using Configuration = LormeNix.Settings.Configuration;
     using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
     [Serializable]
-    public class WoodWallHeader : HeaderBase, ISolidHeader, IHeader, IWallSubComponent, IBelongInSimpleWall, ServiceInterfaces.IEntity, ICloneable, LormeNix.Settings.ISupportedModes,
+    public partial class WoodWallHeader : HeaderBase, ISolidHeader, IHeader, IWallSubComponent, IBelongInSimpleWall, ServiceInterfaces.IEntity, ICloneable, LormeNix.Settings.ISupportedModes,
         Interfaces.IEntityID, ServiceInterfaces.IEntityContainer, ServiceInterfaces.IEntityParent, ServiceInterfaces.IWallEntityLabel, ServiceInterfaces.IEntityLabel, ServiceInterfaces.ILoadedComponent,
         ServiceInterfaces.IExposesMemberProblem, ServiceInterfaces.IDesignTag, ServiceInterfaces.IDesignStatus, ServiceInterfaces.IEngErrorsAndWarnings, ServiceInterfaces.IParticipateInEngineering,
         ServiceInterfaces.IOptionsEntity, ServiceInterfaces.IEngineeringTraceOutputEntity, Shared.IReportable, ServiceInterfaces.IMemberReportable, ServiceInterfaces.IMemberReportableBase,

@@ -27,10 +27,11 @@ namespace Daldaren.Shared.DisplayProperties
     /// The settings of a custom component template's header: its name in the template, its
     /// justification, its style and the materials of its members (header, filler, backer, cap and
     /// sill). Written from its callers (part 204's custom component, its header and its header
-    /// template member).
+    /// template member). A custom component's header is a header: its holder hands these settings
+    /// out as the header's (the style and materials are the header settings').
     /// </summary>
     [Serializable]
-    public class CustomComponentHeaderProperties : LormeNix.DisplayProperties.PropertiesBase, ICustomComponentMemberProperties
+    public class CustomComponentHeaderProperties : HeaderProperties, ICustomComponentMemberProperties
     {
         public CustomComponentHeaderProperties(string componentName, HeaderStylePropertiesBase headerStyleProps, DesignMaterialSelection headerMaterial)
         {
@@ -52,9 +53,19 @@ namespace Daldaren.Shared.DisplayProperties
             HeaderBackerMaterial = source.HeaderBackerMaterial;
             HeaderCapMaterial = source.HeaderCapMaterial;
             HeaderSillMaterial = source.HeaderSillMaterial;
+            LeftSupportMaterial = source.LeftSupportMaterial;
+            RightSupportMaterial = source.RightSupportMaterial;
+            FabricateHeaderFromPrimarySide = source.FabricateHeaderFromPrimarySide;
+            PreferredFastener = source.PreferredFastener;
+            PreferredFastenerManufacturer = source.PreferredFastenerManufacturer;
+            CustomMemberBracingProperties = source.CustomMemberBracingProperties;
+            DeflectionProperties = source.DeflectionProperties?.GetCopy();
+            if (source.HeaderPlyToPlyLaminationProperties != null)
+                HeaderPlyToPlyLaminationProperties = new PlyToPlyLaminationProperties(source.HeaderPlyToPlyLaminationProperties);
         }
 
-        public override void InitializeDefaultValues()
+        protected CustomComponentHeaderProperties(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
         {
         }
 
@@ -66,18 +77,12 @@ namespace Daldaren.Shared.DisplayProperties
 
         public HeaderMaterialMethod MaterialMethod { get; set; }
 
-        /// <summary>The header's style (its members' layout).</summary>
-        public HeaderStylePropertiesBase HeaderStyleProps { get; set; }
-
-        public DesignMaterialSelection HeaderMaterial { get; set; }
-
-        public NonDesignMaterialSelection HeaderFillerMaterial { get; set; }
-
-        public NonDesignMaterialSelection HeaderBackerMaterial { get; set; }
-
-        public NonDesignMaterialSelection HeaderCapMaterial { get; set; }
-
-        public NonDesignMaterialSelection HeaderSillMaterial { get; set; }
+        /// <summary>The backer behind the header: the header settings' wall header backer.</summary>
+        public NonDesignMaterialSelection HeaderBackerMaterial
+        {
+            get { return WallHeaderBackerMaterial; }
+            set { WallHeaderBackerMaterial = value; }
+        }
 
         /// <summary>
         /// A header of its own material type takes the component's header material; one from the
@@ -111,7 +116,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// A custom component header's settings in the grid, edited on a copy.
     /// </summary>
     [Serializable]
-    public class DisplayCustomComponentHeaderProperties : LormeNix.DisplayProperties.DisplayPropertiesBase
+    public class DisplayCustomComponentHeaderProperties : DisplayHeaderProperties
     {
         private readonly CustomComponentHeaderProperties properties;
 
@@ -124,8 +129,9 @@ namespace Daldaren.Shared.DisplayProperties
         /// <param name="inTemplate">Whether the header is shown in its template (its name may then change).</param>
         /// <param name="readOnly">Whether the settings are shown only.</param>
         public DisplayCustomComponentHeaderProperties(CustomComponentHeaderProperties properties, bool inTemplate, bool readOnly)
+            : base(new CustomComponentHeaderProperties(properties), null, true)
         {
-            this.properties = new CustomComponentHeaderProperties(properties);
+            this.properties = (CustomComponentHeaderProperties)ContainedProperties;
             InTemplate = inTemplate;
             ReadOnly = readOnly;
         }

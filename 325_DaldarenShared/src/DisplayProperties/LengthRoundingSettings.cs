@@ -33,7 +33,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// and costing (wastage) scheme, when the job uses them.
     /// </summary>
     [Serializable]
-    public class LengthRoundingSettings : PropertiesBase
+    public partial class LengthRoundingSettings : PropertiesBase
     {
         public LengthRoundingSettings()
         {
@@ -106,7 +106,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// A job's length rounding settings in the property grid.
     /// </summary>
-    public class DisplayLengthRoundingSettings : DisplayPropertiesBase
+    public partial class DisplayLengthRoundingSettings : DisplayPropertiesBase
     {
         public DisplayLengthRoundingSettings() : this(new LengthRoundingSettings())
         {

@@ -8,7 +8,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// expression templates compare. Texts start empty.
     /// </summary>
     [Serializable]
-    public class MaterialLabelTokenTemplateData
+    public partial class MaterialLabelTokenTemplateData
     {
         public string LabelTokenDepth { get; set; } = string.Empty;
         public string LabelTokenActualDepth { get; set; } = string.Empty;

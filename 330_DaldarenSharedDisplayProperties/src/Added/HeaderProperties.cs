@@ -14,12 +14,12 @@ namespace Daldaren.Shared.DisplayProperties
     [Serializable]
     public class HeaderProperties : LormeNix.DisplayProperties.PropertiesBase, Daldaren.Interfaces.IPersist, ISerializable
     {
-        private HeaderProperties()
+        protected HeaderProperties()
         {
             CustomMemberBracingProperties = new CustomMemberBracingProperties();
         }
 
-        private HeaderProperties(SerializationInfo info, StreamingContext context)
+        protected HeaderProperties(SerializationInfo info, StreamingContext context)
         {
             SerializeHelper.DataIn(this, info, context);
         }

@@ -10,7 +10,7 @@ namespace Daldaren.Entity
     /// connector geometry), which it holds as their parent, and the elevation view entities it
     /// already holds, which are only listed.
     /// </summary>
-    public class SolidElevationEntityContainer
+    public class SolidElevationEntityContainer : EngineeringElevationEntityContainer
     {
         private readonly List<IEntity> designEntities = new List<IEntity>();
         private readonly List<IEntity> elevationViewEntities = new List<IEntity>();
@@ -18,7 +18,7 @@ namespace Daldaren.Entity
         /// <summary>
         /// The design entities, held by the member.
         /// </summary>
-        public IList<IEntity> AllEntities
+        public override IList<IEntity> AllEntities
         {
             get { return designEntities; }
         }
