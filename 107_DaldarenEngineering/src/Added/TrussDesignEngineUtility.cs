@@ -62,6 +62,19 @@ namespace Daldaren.Engineering
                 : Daldaren.Materials.MaterialApplicationCategory.GenericallyModeledMember;
             return Daldaren.Materials.DataMap.GetConsiderLists(facilityAccessor).GetDefault(category);
         }
+
+        /// <summary>
+        /// Whether a point can be drawn in a truss's elevation view (part 204's wall truss details
+        /// skip the others): a real point no further from the origin, either way, than the
+        /// longest line the drawing draws.
+        /// </summary>
+        public static bool IsWithinValidElevationViewExtents(Daldaren.Geometry.FPoint location)
+        {
+            if (location == null || float.IsNaN(location.X) || float.IsNaN(location.Y) || float.IsInfinity(location.X) || float.IsInfinity(location.Y))
+                return false;
+            float limit = Daldaren.Shared.DrawingPrimitives.LinePrimitive3D.MaxInfiniteLineLength;
+            return System.Math.Abs(location.X) <= limit && System.Math.Abs(location.Y) <= limit;
+        }
     }
 
     /// <summary>

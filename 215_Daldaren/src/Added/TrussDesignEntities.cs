@@ -131,7 +131,7 @@ namespace Daldaren.Entity
     /// A member of a truss design, as an entity of its truss.
     /// </summary>
     [Serializable]
-    public class TrussDesignMember : EntityBase
+    public partial class TrussDesignMember : EntityBase
     {
         public TrussDesignMember(ITrussProfile parentTrussProfile, ITrussMember member)
         {

@@ -114,4 +114,27 @@ namespace Daldaren.Shared.DisplayProperties
     public abstract class DisplayTrussLabelSettingsBase : DisplayLabelSettingsBase
     {
     }
+
+    /// <summary>
+    /// The label settings of a truss kind's labelling sub-group (part 204's truss header reads
+    /// its sub-group's among the job's label manager settings), each kind shown by its own display.
+    /// </summary>
+    [Serializable]
+    public abstract class TrussLabelSettingsBase : EntityTypeSubGroupLabelSettings
+    {
+        protected TrussLabelSettingsBase()
+        {
+        }
+
+        protected TrussLabelSettingsBase(TrussLabelSettingsBase settings) : base(settings)
+        {
+        }
+
+        protected TrussLabelSettingsBase(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
+        {
+        }
+
+        /// <summary>The settings as their grid shows them.</summary>
+        public abstract DisplayTrussLabelSettingsBase CreateDisplayProps();
+    }
 }
