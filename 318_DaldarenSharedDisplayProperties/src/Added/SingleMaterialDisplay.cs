@@ -11,7 +11,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// name, description, category and sort hint. A change of the row's material is handed to the
     /// change delegate with the rows that changed, this one first.
     /// </summary>
-    public abstract class SingleMaterialDisplay
+    public abstract class SingleMaterialDisplay : DisplayPropertiesBase
     {
         public delegate void ChangeDelegate(List<SingleMaterialDisplay> changedMaterials);
 
@@ -27,7 +27,7 @@ namespace Daldaren.Shared.DisplayProperties
             this.readOnly = readOnly;
             RediffOnMaterialChange = rediffOnMaterialChange;
             this.changeDelegate = changeDelegate;
-            FacilityAccessor = facilityAccessor;
+            RecursivelySetFacilityAccessor(facilityAccessor);
         }
 
         public string CategoryName { get; }
@@ -41,7 +41,10 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>Whether the owner compares its design again after this row's material changes.</summary>
         public bool RediffOnMaterialChange { get; }
 
-        public IFacilityAccessor FacilityAccessor { get; }
+        /// <summary>The row as the grid names it: its display name.</summary>
+        public override string DisplayPropertyName => DisplayName;
+
+        public override string DisplayPropertyTypeName => GetType().ToString();
 
         /// <summary>The row's own read-only state where it has one, else its list's.</summary>
         public bool IsReadOnly(bool listReadOnly)
@@ -97,11 +100,45 @@ namespace Daldaren.Shared.DisplayProperties
 
         public IList<SingleMaterialDisplay> Materials => materials.AsReadOnly();
 
+        /// <summary>The rows as the grid nests them under the list's property.</summary>
+        public IEnumerable<DisplayPropertiesBase> NestedCompositeProperties => materials.AsReadOnly();
+
         public bool ReadOnly { get; set; }
 
         public void AddMaterial(SingleMaterialDisplay material)
         {
             materials.Add(material);
+        }
+    }
+
+    /// <summary>
+    /// The material row of a member kind whose material is not designed (a wood wall's studs
+    /// category: main stud, nailing and filler materials): the string id of its name and its
+    /// material (part 204's critical studs take theirs by the id).
+    /// </summary>
+    public class SingleNonDesignMaterialDisplay : SingleMaterialDisplay
+    {
+        private NonDesignMaterialSelection material;
+
+        public SingleNonDesignMaterialDisplay(Daldaren.LocalizedStrings.Strings.ID displayNameID, NonDesignMaterialSelection material, string categoryName, ushort sortHint,
+            string description, bool? readOnly, bool rediffOnMaterialChange, ChangeDelegate changeDelegate, IFacilityAccessor facilityAccessor)
+            : base(categoryName, sortHint, Daldaren.LocalizedStrings.Strings.Text(displayNameID), description, readOnly, rediffOnMaterialChange, changeDelegate, facilityAccessor)
+        {
+            DisplayNameID = displayNameID;
+            this.material = material;
+        }
+
+        public Daldaren.LocalizedStrings.Strings.ID DisplayNameID { get; }
+
+        /// <summary>The row's material; a new one set is handed to the change delegate.</summary>
+        public NonDesignMaterialSelection Material
+        {
+            get { return material; }
+            set
+            {
+                material = value;
+                OnMaterialChanged();
+            }
         }
     }
 }
