@@ -34,7 +34,7 @@ namespace Daldaren.Entity
     /// interface requires serialized labels to implement ISerializable with a constructor with arguments
     /// </summary>
     [Serializable]
-    class EdgeSheathing :
+    partial class EdgeSheathing :
         EntityBase, IEdgeSheathing, IDisplayInWallCutList, IBelongInWall, IStructural, IDraw, IEntityLabel
     {
         #region Data Members

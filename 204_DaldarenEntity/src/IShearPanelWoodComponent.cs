@@ -8,7 +8,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// Shear panel contract; unlike the portal contract it also appears in the wall cut list.
     /// </summary>
-    public interface IShearPanelWoodComponent : IShearPanelComponent, IShearComponent,IWoodWallComponent, IDistributableOnWoodWallBreak, IDistributableOnWoodWallMerge,IWallPlanViewEditComponent, IModify, IContainHeaderInfo,IMaterialSubstitutionShearComponent,IDisplayInWallCutList
+    public partial interface IShearPanelWoodComponent : IShearPanelComponent, IShearComponent,IWoodWallComponent, IDistributableOnWoodWallBreak, IDistributableOnWoodWallMerge,IWallPlanViewEditComponent, IModify, IContainHeaderInfo,IMaterialSubstitutionShearComponent,IDisplayInWallCutList
     {
         /// <summary>
         /// Each call builds a sheet zone for this panel.

@@ -21,7 +21,7 @@ using LormeNix.Settings;
 
 namespace Daldaren.Entity {
     [Serializable]
-    internal class ShearPanelWoodComponent : ShearPanelComponent, IShearPanelWoodComponent {
+    internal partial class ShearPanelWoodComponent : ShearPanelComponent, IShearPanelWoodComponent {
         private bool forceSheetFabrication = true;
         [NonSerialized]
         private Daldaren.Woodwall.Utilities.Region2DCollection availableRegions;

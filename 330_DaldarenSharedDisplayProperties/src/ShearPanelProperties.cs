@@ -26,7 +26,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// The Shear Panel Properties class holds data to be edited through the Shear Panel Properties window.
 	/// </summary>	
 	[Serializable]
-	public class ShearPanelProperties : PropertiesBase, IPersist, ISerializable, IDeserializationCallback
+	public partial class ShearPanelProperties : PropertiesBase, IPersist, ISerializable, IDeserializationCallback
 	{
 		#region Member Variables
 		private ShearAssemblyType panelType;

@@ -7,7 +7,7 @@ using Daldaren.Shared.DrawingPrimitives;
 // parent's space (written from its callers; no part declares them).
 namespace Daldaren.ServiceInterfaces.IFCExporter
 {
-    public static class IFCExportArgsUtilities
+    public static partial class IFCExportArgsUtilities
     {
         /// <summary>
         /// The faces of every solid in the primitive (a group is walked through), their vertices
@@ -45,7 +45,7 @@ namespace Daldaren.ServiceInterfaces.IFCExporter
 
 namespace Daldaren.ServiceInterfaces.MCADExporter
 {
-    public static class MCADExportArgsUtilities
+    public static partial class MCADExportArgsUtilities
     {
         public static Mesh ProcessPrimitive(Primitive primitive, Matrix3D transform)
         {
