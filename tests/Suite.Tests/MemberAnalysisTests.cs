@@ -160,14 +160,15 @@ namespace Suite.Tests
             public ICollection<IEntity> DesignSelectionSet => new List<IEntity>();
         }
 
-        class Preferences : ILoadSmootherPreferences
+        class Preferences : IDesignPreferences
         {
             public float MaxAllowableSmoothableLoad => 1000;
+            public float SystemLoadIgnoranceAllowance => 0;
         }
 
         class Setup : IEngineeringSetup
         {
-            public object DesignPreferences => new Preferences();
+            public IDesignPreferences DesignPreferences => new Preferences();
             public IStructureCheckSettings StructureCheckSettings => null;
             public LormeNix.Engineering.BuildingCode.IBuildingCode BuildingCode => null;
             public LormeNix.Engineering.BuildingCode.BuildingCodeSettingRanges BuildingCodeRanges => null;

@@ -119,7 +119,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The design preferences (for instance the load smoothing limits).
         /// </summary>
-        object DesignPreferences { get; }
+        IDesignPreferences DesignPreferences { get; }
 
         /// <summary>
         /// The job's building code (its roof loads).
@@ -208,5 +208,15 @@ namespace Daldaren.Engineering.LoadSmoothing
         /// The largest load that may be smoothed into a line load.
         /// </summary>
         float MaxAllowableSmoothableLoad { get; }
+    }
+
+    /// <summary>
+    /// The job's design preferences as the engineering reads them: the load smoothing limit, and
+    /// the system load below which a load is ignored where it is applied to the framing (part 204's
+    /// wall load applicator, part 134's engineering process).
+    /// </summary>
+    public interface IDesignPreferences : ILoadSmootherPreferences
+    {
+        float SystemLoadIgnoranceAllowance { get; }
     }
 }

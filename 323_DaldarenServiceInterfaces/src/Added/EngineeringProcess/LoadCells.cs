@@ -87,7 +87,7 @@ namespace Daldaren.Engineering
 	/// load. A cell given its axis is an unsupported
 	/// cell (one whose centre lies in an opening).
 	/// </summary>
-	public class LoadCells : ILoadCell
+	public partial class LoadCells : ILoadCell
 	{
 		public LoadCells(IEntity parent, ArrayList cellSegments, DeckingType deckingType)
 		{
