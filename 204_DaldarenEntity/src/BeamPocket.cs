@@ -1503,8 +1503,8 @@ namespace Daldaren.Entity
         {
             if ( topPlates != null )
             {
-                EntityCollection topPlatesColl = topPlates.GetPlateRow( PlateType.PlateC1U).Entities;
-                EntityCollection activeTopPlates = EntityEnumerableUtilities.Filter<IWoodWallMember>( topPlatesColl, true );
+                IEnumerable<IEntity> topPlatesColl = topPlates.GetPlateRow( PlateType.PlateC1U).Entities;
+                IEnumerable<IWoodWallMember> activeTopPlates = EntityEnumerableUtilities.Filter<IWoodWallMember>( topPlatesColl, true );
 
                 foreach ( IWoodWallMember member in activeTopPlates)
                 {

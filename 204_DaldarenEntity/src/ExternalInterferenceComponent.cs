@@ -134,7 +134,7 @@ namespace Daldaren.Entity
       var externalConnectingEntity = GetExternalConnectingEntity(connectionObject);
 
       // Ignore if it already exists or if we can't create a region
-      if (externalConnectingEntity.StructureSubTypeFlags != StructureSubType.Top &&
+      if (externalConnectingEntity.StructureSubTypeFlags != StructuralSubTypeFlag.Top &&
           !TryGetExternalInterferenceMemberByID(externalConnectingEntity.ID, out _) &&
           TryCreateElevationInterferenceRegion(connectionObject, out var region))
       {

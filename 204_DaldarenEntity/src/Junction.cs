@@ -4253,7 +4253,7 @@ namespace Daldaren.Entity
                         source.WallConnections_Remove(conn);
                         // match conneciton objects to the conns they used
                         
-                        if (CommonWallUtilities.EntitiesConnected(testWall, destination, true, out well, job))
+                        if (CommonWallUtilities.EntitiesConnected((IStructural)testWall, destination, true, out well, job))
                         {
                             float newStart;
                             float newEnd;

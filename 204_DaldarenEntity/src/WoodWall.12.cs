@@ -82,7 +82,7 @@ namespace Daldaren.Entity
                 IWall adjacentWall = (IWall)GetConnectingWall(connectWallDirection, out connectWallEnd);
                 // For a collinear neighbour the hold-back already stored in _leftEdgePanelHoldBack
                 // is taken off; otherwise a user-modified left hold-back is added to the extent.
-                if (adjacentWall != null && IsCollinear(adjacentWall, out connectWallEnd, out var startEnd))
+                if (adjacentWall != null && IsCollinear((IWoodWall)adjacentWall, out connectWallEnd, out var startEnd))
                     extent -= _leftEdgePanelHoldBack;
                 else if (Properties.SheathingProps.LeftEdgePanelHoldbackUserModified)
                     extent += Properties.SheathingProps.LeftEdgePanelHoldback;

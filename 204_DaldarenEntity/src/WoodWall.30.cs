@@ -733,7 +733,7 @@ namespace Daldaren.Entity
             {
                 return false;
             }
-            Point3D bearingLocation = bearing.Location;
+            FPoint bearingLocation = bearing.Location;
             // The bearing's bottom is used, relative to this wall's level. It must fall strictly
             // inside the pocket's height, allowing for tolerance.
             float bearingsZ = bearing.Connection.PolyThing.MinZ() - LevelHeight;

@@ -1891,7 +1891,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
     {
         if (this.parentWall == null)
             return new LineSeg3D();
-        IEntity hit = entitySegment.SelectedEntity;
+        IEntity hit = entitySegment.SelectedEntity as IEntity;
         if (hit is StartStuds || hit is EndStuds || hit is Junction)
         {
             if (InternalEntities.Count >= 1)

@@ -72,6 +72,10 @@ namespace Daldaren.Entity
 
         bool Create(LineSeg inputSeg, CommonWallProperties.WallReferenceLine inputReference, LineEq startLine, LineEq endLine, WallMemberProperties props);
 
+        /// <summary>Makes the member along the line, cut by its end lines, standing in the wall's plan
+        /// where the given outline (in the wall's own plan frame) puts it.</summary>
+        bool Create(LineEq refLine, LineEq startLine, LineEq endLine, PolygonN planPoly, WallMemberProperties props);
+
         bool TrimToPlane(Plane3D plane, bool trimStart);
 
         bool IntersectsPlane(Plane3D plane);

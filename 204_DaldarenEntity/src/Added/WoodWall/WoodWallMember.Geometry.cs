@@ -131,6 +131,10 @@ namespace Daldaren.Entity
         {
             get
             {
+                if (givenPlanPolygon != null)
+                {
+                    return givenPlanPolygon;
+                }
                 float near = Properties.OffsetFromFabricationSide;
                 if (!Properties.FabricateFromPrimarySide)
                 {

@@ -124,7 +124,10 @@ namespace Daldaren.ServiceInterfaces
         SolidHeader = 8192,
         Subassembly = 16384,
         // Part 088: a roof truss that stands as a rafter (a fill-gap finds no gap beside it).
-        RoofTrussRafter = 32768
+        RoofTrussRafter = 32768,
+        // Part 204: a structural that stands on the wall's top (it bears on the wall; it does not
+        // run into its framing, so the wall takes no interference from it).
+        Top = 65536
     }
 
     /// <summary>
