@@ -241,7 +241,7 @@ namespace Daldaren.Entity.SheetZones
               TEST_DIST_MIN = distance;
               // The closest point is reported as a zero-length segment.
               detail.ClosestSelectedPoint = point;
-              detail.ClosestSelectedSegment = new LineSeg(point, point);
+              detail.ClosestSelectedSegment = new LineSeg3D(new Point3D(point, 0), new Point3D(point, 0));
             }
           }
 

@@ -21,7 +21,7 @@ namespace Daldaren.Entity.SheetZones
     /// the wall's stacking, cut list and nailing).
     /// </summary>
     [Serializable]
-    public class SheetMember : WoodWallMember, ISheetMember
+    public partial class SheetMember : WoodWallMember, ISheetMember
     {
         private SheetZoneProperties.SheetOrientationType orientation;
         private bool isLooseMember;
