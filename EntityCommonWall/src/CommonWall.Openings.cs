@@ -14,6 +14,22 @@ namespace Daldaren.Entity
 
         public abstract IDisplayOpeningAssemblyProperties GetWallOpeningInputProperties(IOpeningAssemblyProperties openingAssemblyProps, RoughOpeningProperties roughProps, bool resetOpeningPropsFromWallProps);
 
-        public abstract void SetupFromImportArgs(OpeningImportArgs oi, IDisplayOpeningAssemblyProperties openingProps);
+        /// <summary>
+        /// Sets up an imported opening's settings from what the import gives every wall: a window
+        /// or a door, its rough width and height, and its header height (the rough opening's top).
+        /// A wall kind takes its own framing settings from the rest after this.
+        /// </summary>
+        public virtual void SetupFromImportArgs(OpeningImportArgs oi, IDisplayOpeningAssemblyProperties openingProps)
+        {
+            RoughOpeningProperties roughProps = openingProps?.DisplayedRoughProps?.ContainedProps;
+            if (oi == null || roughProps == null)
+            {
+                return;
+            }
+            roughProps.Type = oi.IsWindow ? RoughOpeningProperties.OpeningType.Window : RoughOpeningProperties.OpeningType.Door;
+            roughProps.RoughOpeningWidth = oi.RoughOpeningWidth;
+            roughProps.RoughOpeningHeight = oi.RoughOpeningHeight;
+            roughProps.RoughOpeningTopHeight = oi.HeaderHeight;
+        }
     }
 }

@@ -9,7 +9,7 @@ using System.Runtime.Serialization;
 namespace Daldaren.Shared.DisplayProperties
 {
     [Serializable]
-    public class PartLabelSettings : LabelSettingsBase
+    public partial class PartLabelSettings : LabelSettingsBase
     {
         public PartLabelSettings()
         {

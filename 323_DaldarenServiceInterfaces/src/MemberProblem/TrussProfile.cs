@@ -136,6 +136,16 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         ILoadingStandard LoadingStandard { get; }
     }
+
+    /// <summary>
+    /// The job's design preferences as the engineering reads them: the load smoothing limit, and
+    /// the system load below which a load is ignored where it is applied to the framing (part 204's
+    /// wall load applicator, part 134's engineering process).
+    /// </summary>
+    public interface IDesignPreferences : Daldaren.Engineering.LoadSmoothing.ILoadSmootherPreferences
+    {
+        float SystemLoadIgnoranceAllowance { get; }
+    }
 }
 
 namespace Daldaren.ServiceInterfaces.Truss
@@ -208,15 +218,5 @@ namespace Daldaren.Engineering.LoadSmoothing
         /// The largest load that may be smoothed into a line load.
         /// </summary>
         float MaxAllowableSmoothableLoad { get; }
-    }
-
-    /// <summary>
-    /// The job's design preferences as the engineering reads them: the load smoothing limit, and
-    /// the system load below which a load is ignored where it is applied to the framing (part 204's
-    /// wall load applicator, part 134's engineering process).
-    /// </summary>
-    public interface IDesignPreferences : ILoadSmootherPreferences
-    {
-        float SystemLoadIgnoranceAllowance { get; }
     }
 }
