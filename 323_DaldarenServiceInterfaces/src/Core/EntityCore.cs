@@ -393,7 +393,10 @@ namespace Daldaren.Shared
         AddedEntity = Add,
         Children = ChildModified,
         ContentChanged = ChildModified,
-        EntityFamilyChanged = ChildModified
+        EntityFamilyChanged = ChildModified,
+        // Part 047: the change its Nimbus sync counts an edit when one is "past" it: no kind of
+        // change (a drag, ProvisionalPositionChanged, is past it too).
+        ChangingTentative = None
     }
 }
 

@@ -27,10 +27,6 @@ namespace Daldaren.ServiceManager
 
 		public EntityChangeType ChangeType { get; set; }
 
-		// A change of an entity being dragged (its provisional position) is tentative.
-		EntityChangedType IEntityChangeToken.ChangeType =>
-			(ChangeType & EntityChangeType.ProvisionalPositionChanged) != 0 ? EntityChangedType.ChangingTentative : EntityChangedType.Changed;
-
 		public ViewType ViewType { get; set; }
 
 		public GroupPrimitive PrimitiveBuffer { get; set; }

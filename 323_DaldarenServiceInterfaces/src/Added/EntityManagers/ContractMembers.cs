@@ -132,19 +132,10 @@ namespace Daldaren.ServiceInterfaces
         GroupPrimitive PrimitiveBuffer { get; }
 
         /// <summary>
-        /// Whether the change is tentative (an entity being dragged) or made.
+        /// How the entity changed (a tentative change, of an entity being dragged, carries
+        /// ProvisionalPositionChanged); callers compare it with the kinds, as flags and in order.
         /// </summary>
-        EntityChangedType ChangeType { get; }
-    }
-
-    /// <summary>
-    /// How final a change is: tentative ones come first, those made after (part 047 counts a change
-    /// past ChangingTentative as an edit).
-    /// </summary>
-    public enum EntityChangedType
-    {
-        ChangingTentative,
-        Changed
+        EntityChangeType ChangeType { get; }
     }
 
     public partial interface IModify
