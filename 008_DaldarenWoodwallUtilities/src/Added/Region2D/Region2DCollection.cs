@@ -436,6 +436,16 @@ namespace Daldaren.Woodwall.Utilities
 			return false;
 		}
 
+		/// <summary>True when part of the segment lies within one of the regions (crossing it or inside it;
+		/// part 204's blocking asks it of a member's centre segment).</summary>
+		public bool Overlaps(LineSeg segment)
+		{
+			if (segment == null) return false;
+			foreach (Region2D r in this)
+				if (new PolygonN(r.RegionPolygon).IsLineIntersectingOrInside(segment)) return true;
+			return false;
+		}
+
 		/// <summary>True when the set holds a region with the same corners.</summary>
 		public bool ContainsExplicitly(Region2D region)
 		{
