@@ -4,6 +4,7 @@ using Daldaren.Entity;
 using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces.IFCExporter.Enums;
 using Daldaren.ServiceInterfaces.IFCExporter.Walls;
+using Daldaren.ServiceInterfaces.Importing;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 
