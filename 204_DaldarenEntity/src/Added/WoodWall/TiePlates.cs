@@ -8,6 +8,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.DependencyTracking;
 using Daldaren.ServiceInterfaces.SearchAndView;
 using Daldaren.Shared;
+using LormeNix.Settings;
 
 namespace Daldaren.Entity
 {
@@ -50,6 +51,11 @@ namespace Daldaren.Entity
         {
             get { return internalEntities ?? (internalEntities = new EntityCollection()); }
         }
+
+        /// <summary>The plate is named by its kind, as the material lists name a tie plate.</summary>
+        public override string EntityName => EntityTypeName;
+
+        public override string EntityTypeName => "TiePlates";
 
         /// <summary>The plate itself.</summary>
         public IMember Member { get; set; }
