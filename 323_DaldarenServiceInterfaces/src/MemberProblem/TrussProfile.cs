@@ -119,7 +119,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The design preferences (for instance the load smoothing limits).
         /// </summary>
-        object DesignPreferences { get; }
+        IDesignPreferences DesignPreferences { get; }
 
         /// <summary>
         /// The job's building code (its roof loads).
@@ -135,6 +135,16 @@ namespace Daldaren.ServiceInterfaces
         /// The job's loading standard (the load case kinds it offers).
         /// </summary>
         ILoadingStandard LoadingStandard { get; }
+    }
+
+    /// <summary>
+    /// The job's design preferences as the engineering reads them: the load smoothing limit, and
+    /// the system load below which a load is ignored where it is applied to the framing (part 204's
+    /// wall load applicator, part 134's engineering process).
+    /// </summary>
+    public interface IDesignPreferences : Daldaren.Engineering.LoadSmoothing.ILoadSmootherPreferences
+    {
+        float SystemLoadIgnoranceAllowance { get; }
     }
 }
 
