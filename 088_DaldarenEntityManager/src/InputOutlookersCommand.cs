@@ -16,6 +16,7 @@ using Daldaren.Utilities;
 namespace Daldaren.EntityManager
 {
     using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
+    using Configuration = LormeNix.Settings.Configuration; // namespace Daldaren.Configuration would hide the enum here
     /// <summary>
     /// Command that finds sloped overhang edges without outlooker framing, groups them, and either
     /// frames every group at once or walks the user through each group in turn.

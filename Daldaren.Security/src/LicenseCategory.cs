@@ -78,5 +78,9 @@ namespace Daldaren.Security
         // The auto-frame (part 088): its commands, and the outlooker and valley blocking input.
         COMMERCIAL_AUTOFRAME,
         STRUCTURAL_AF_OUTLOOKER,
+        // The outlooker framing and the cantilevered gable framing (part 088): the options their
+        // input commands are offered under.
+        OutlookerFraming,
+        CantileveredGable,
     }
 }

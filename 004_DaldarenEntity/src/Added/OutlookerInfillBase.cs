@@ -26,7 +26,7 @@ namespace Daldaren.Entity
     /// members, the factory and the fabricator read so far.
     /// </summary>
     [Serializable]
-    public abstract class OutlookerInfillBase : EntityBase, ISerializable
+    public abstract partial class OutlookerInfillBase : EntityBase, ISerializable
     {
         protected OutlookerInfillBase(OutlookerInfillEntityProperties props, OutlookerPlane plane, LineEq refLine,
             ILinearStructural startSupport, LineEq startLine, ILinearStructural endSupport, LineEq endLine,
@@ -584,6 +584,26 @@ namespace Daldaren.Entity
 
         public virtual void RunLDSChecks(IJobPortalEx jobPortal)
         {
+        }
+
+        /// <summary>
+        /// The grid of the member's settings (a copy of them, as part 088's manager shows them).
+        /// </summary>
+        public DisplayOutlookerInfillEntityProperties GetDisplayProperties()
+        {
+            return new DisplayOutlookerInfillEntityProperties(Properties);
+        }
+
+        /// <summary>
+        /// Takes the settings edited in the grid and builds the member again with them (nothing
+        /// changes for a grid of another kind).
+        /// </summary>
+        public void SetDisplayProperties(DisplayOutlookerInfillEntityProperties displayProperties)
+        {
+            if (displayProperties == null)
+                return;
+            Properties = new OutlookerInfillEntityProperties(displayProperties.ContainedProperties);
+            Fabricate();
         }
     }
 }

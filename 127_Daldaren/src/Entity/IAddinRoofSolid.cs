@@ -7,9 +7,10 @@ namespace Daldaren.Entity
 
 	/// <summary>
 	/// A roof member (beam, joist, fascia) as the roof solid utilities work on it: its reference
-	/// line in plan and in 3D, its outline in plan and the member its saw cuts.
+	/// line in plan and in 3D, its outline in plan and the member its saw cuts. It is an entity of
+	/// the model with a label (part 088's gable end bracing labels and adds the members it makes).
 	/// </summary>
-	public interface IAddinRoofSolid
+	public interface IAddinRoofSolid : IEntity, IEntityLabel
 	{
 		LineSeg RefSeg { get; }
 
@@ -30,5 +31,16 @@ namespace Daldaren.Entity
 		/// Sets the end trim line of the given end from the member as trimmed.
 		/// </summary>
 		void ResetEndTrimLine(FaceType end);
+
+		/// <summary>
+		/// The plane of the member's top face (part 088's gable end bracing sets it, level across
+		/// the member); the member is built square to it on the next Rebuild.
+		/// </summary>
+		Plane3D TopSurfacePlane { get; set; }
+
+		/// <summary>
+		/// Makes the member's outline, 3D line and member again from its reference line.
+		/// </summary>
+		void Rebuild();
 	}
 }

@@ -89,7 +89,7 @@ namespace Daldaren.Entity
 			LeftSide = refSeg;
 			RightSide = refSeg.ParallelVectorDis(-Properties.TotalWidth);
 			PlanPoly = new PolygonN(LeftSide[0], LeftSide[1], RightSide[1], RightSide[0]);
-			ReferenceEdge = refSeg.GetProjected3DLineSeg(RoofPlane.PlaneEqn);
+			ReferenceEdge = refSeg.GetProjected3DLineSeg(TopSurfacePlane);
 			Point3D start = ReferenceEdge.StartPoint;
 			Point3D end = ReferenceEdge.EndPoint;
 			int plies = Math.Max(1, Properties.Plies);

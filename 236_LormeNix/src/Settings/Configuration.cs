@@ -280,6 +280,17 @@ namespace LormeNix.Settings
     // and the structural program (its gable end bracing ledgers).
     eCommercial = BRCommercial,
     eStructural = Structure,
+    // Part 088's outlooker and gable framing: the Asia Pacific environment (its outlooker
+    // profiles), the roof program (the Daldaren program, as Wall), and the customer set-ups that
+    // fabricate outlookers straight away, follow them with valley blocking and gable end bracing,
+    // or take the South Pacific outlooker; no bit is left for those and none is a configuration
+    // of the suite, so each check of one of them answers as outside it.
+    EnvironmentAsiaPacificEes = AsiaPacific,
+    Roof = Daldaren,
+    Galtenix_Strong_Tie__DALTATO__RallaNo__RallaNo_AutoValley = None,
+    TELLAVEL_RallaNo = None,
+    SyrolorCustomer = None,
+    SouthPacificOutlooker = None,
   }
 
     /// <summary>

@@ -44,7 +44,8 @@ namespace Daldaren.ServiceInterfaces.DependencyTracking
 
 namespace Daldaren.ServiceInterfaces
 {
-    public partial interface IDependOnOthers
+    // An entity of the model (part 088's gable framing manager tells the changed one's parent).
+    public partial interface IDependOnOthers : IEntity
     {
         /// <summary>
         /// The entities this one depends on.

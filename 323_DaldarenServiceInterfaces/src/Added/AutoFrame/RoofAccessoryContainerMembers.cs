@@ -3,7 +3,7 @@ using Daldaren.Geometry;
 // The roof accessory container's members that part 088's outlooker fabricator reads and sets when it
 // blocks between outlookers, which no part declares (the accessory manager that makes containers is in
 // no part): written from that caller, with only the members called. The container's orientation and
-// vertical justification are of part 065's kinds, above this part, and are not declared here.
+// vertical justification are in RoofAccessoryContainerJustification.cs.
 namespace Daldaren.ServiceInterfaces.Accessory
 {
     public partial interface IRoofAccessoryContainerEntity

@@ -95,7 +95,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// The decking of a roof plane.
     /// </summary>
-    public interface IAddinRoofDecking
+    public partial interface IAddinRoofDecking
     {
         Daldaren.ServiceInterfaces.IPlane ParentPlane { get; }
 

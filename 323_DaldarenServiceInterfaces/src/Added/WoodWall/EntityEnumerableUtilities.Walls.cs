@@ -18,10 +18,11 @@ namespace Daldaren.ServiceInterfaces
             return GetAllEntitiesOfType(parent, type, true);
         }
 
-        /// <summary>The entities of the type the parent holds (searched into when recursive).</summary>
-        public static EntityCollection GetAllEntitiesOfType(this IEntityParent parent, Type type, bool recursive)
+        /// <summary>The entities of the type the parent holds (searched into, the children each entity
+        /// holds included, when includeQueuedChildren: part 088's gable end bracing names the flag).</summary>
+        public static EntityCollection GetAllEntitiesOfType(this IEntityParent parent, Type type, bool includeQueuedChildren)
         {
-            return GetAllEntitiesOfType<IEntityParent>(parent, type, recursive);
+            return GetAllEntitiesOfType<IEntityParent>(parent, type, includeQueuedChildren);
         }
     }
 }
