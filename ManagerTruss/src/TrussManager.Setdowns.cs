@@ -6,6 +6,8 @@ using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.EntityManager
 {
+    using Units = Daldaren.Shared.Units;
+
     /// <summary>
     /// The truss manager's set-downs that part 088's auto-frame asks for: the trusses under a hip
     /// infill set down as its set-down settings say, and a truss set down as the master truss of its
