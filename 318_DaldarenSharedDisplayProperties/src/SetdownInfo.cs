@@ -44,10 +44,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			ChordUndefined = -1,
 			TopChord,
-			BottomChord,
-			// Part 088's template set-downs store the distance against the truss's left chord,
-			// its top edge (as 088's truss edges read a truss's top edge as its left side).
-			Left = TopChord
+			BottomChord
 		};
 
 		/// <summary>
@@ -66,11 +63,6 @@ namespace Daldaren.Shared.DisplayProperties
 			ApplyExtensions,
             [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.CHORD_EXTENSION_NO_EXTENSIONS)]
 			NoExtensions,
-			// Part 088's template set-downs: the chord extended to the full rise of the roof (the
-			// extensions applied, the default where the template names none), or cut at the angle
-			// between the set-down plane and the one before it (a new value, after the saved ones).
-			FullRise = ApplyExtensions,
-			SetAngle = NoExtensions + 1,
 		};
 
 		public SetdownInfo()

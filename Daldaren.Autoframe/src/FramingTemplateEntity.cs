@@ -154,7 +154,6 @@ namespace Daldaren.Autoframe
             DistanceSetdownValueText = source.DistanceSetdownValueText;
             SetdownStepIntervalText = source.SetdownStepIntervalText;
             MatchingEntitiesText.AddRange(source.MatchingEntitiesText);
-            Dimension = source.Dimension;
         }
 
         public SetDownType SetDown { get; set; }
@@ -219,12 +218,6 @@ namespace Daldaren.Autoframe
         }
 
         public string SetdownStepIntervalText { get; set; }
-
-        /// <summary>
-        /// How the set-down distance is measured: at the bearing (square to the chord), else plumb
-        /// at the cut.
-        /// </summary>
-        public DimensionType Dimension { get; set; }
 
         public SimpleExpression SetdownStepInterval
         {

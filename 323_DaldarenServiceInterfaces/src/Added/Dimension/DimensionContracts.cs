@@ -13,10 +13,7 @@ namespace Daldaren.ServiceInterfaces
     {
         Picked,
         Temporary,
-        Deck,
-        // Part 088's framing template set-downs: the set-down distance measured square to the chord
-        // at the bearing (any other kind measures it plumb at the cut).
-        Bearing
+        Deck
     }
 
     /// <summary>
