@@ -65,6 +65,13 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
 
         /// <summary>How many of the truss the model holds.</summary>
         public int ModelQuantity { get; set; }
+
+        /// <summary>The truss design's notes on one line (part 204's truss header fills it).</summary>
+        public string SingleLineMessages { get; set; }
+
+        /// <summary>Whether the truss was designed for repetitive member stresses (shown where the
+        /// program can tell; part 204's truss header fills it).</summary>
+        public bool RepetitiveStress { get; set; }
     }
 }
 
