@@ -472,5 +472,16 @@ namespace LormeNix.EntityTypes
         STUD = GableStud,
         BCBottom = BottomChord,
         BCTop = AdditionalBottomChord,
+        // Part 182's names (the projects shell's model import sorts a wall's members into import
+        // categories by them), each a new value after the ones above.
+        WallTie = Blocking + 1,
+        WallWeb,
+        WallHeader,
+        EntityConstruction,
+        HardyFramePunchedMetalPlate,
+        Supply,
+        Plate,
+        RoofPlaneTruss,
+        Etching,
     }
 }

@@ -208,5 +208,37 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             get { return _items.OfType<IPriceableItem>(); }
         }
+
+        /// <summary>
+        /// Whether the set hangs in another set (it has a parent set), as an item's IsChildOfSet.
+        /// </summary>
+        public bool IsChildOfSet
+        {
+            get { return SetParentId.HasValue || SetParentDbId.HasValue; }
+        }
+
+        /// <summary>
+        /// Whether the set hangs directly in its structure.
+        /// </summary>
+        public bool IsChildOfStructure
+        {
+            get { return !IsChildOfSet; }
+        }
+
+        /// <summary>
+        /// The type of the set's parent in the project tree: its parent set, else its structure.
+        /// </summary>
+        public Type ParentType
+        {
+            get { return IsChildOfSet ? typeof(Set) : typeof(Structure); }
+        }
+
+        /// <summary>
+        /// The database id of the set's parent, with the same precedence as ParentType.
+        /// </summary>
+        public long? ParentDbId
+        {
+            get { return IsChildOfSet ? SetParentDbId : StructureDbId; }
+        }
     }
 }

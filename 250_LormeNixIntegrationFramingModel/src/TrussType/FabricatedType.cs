@@ -7,7 +7,12 @@ namespace LormeNix.Integration.FramingModel.TrussType
         /// </summary>
         Unknown = -1,
         Manufactured = 0,
-        FieldFramed
+        FieldFramed,
+        // Part 182's import names: a hanger modelled as a truss (no item is made of it), an item
+        // with no fabrication, and its short name for field framed.
+        Hanger,
+        None,
+        Field = FieldFramed
     }
 
 }

@@ -19,6 +19,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
     using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
     using LormeNix.ProjectManagement.Resources;
     using FusionResource = LormeNix.Fusion.Resources.Resource;
+    using TrussType = LormeNix.Integration.FramingModel.TrussType;
 
     #endregion
 

@@ -16,6 +16,7 @@ using LormeNix.Infrastructure.BusinessEntities.AccountEntities;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Integration.FramingModel;
+using TrussType = LormeNix.Integration.FramingModel.TrussType;
 using LormeNix.Materials.Common;
 using LormeNix.Materials.ModelAccess.Enum;
 using LormeNix.Materials.ModelAccess.Interface;

@@ -28,6 +28,7 @@ using Unity.Resolution;
 using LormeNix.Infrastructure.BusinessEntities;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Projects.UI.ViewModels;
+using EntityMemberType = LormeNix.EntityTypes.EntityTypeMember;
 
 namespace LormeNix.Projects.UI.Services.ImportSync
 {

@@ -11,6 +11,7 @@ using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Administration.BusinessManagers;
 using LormeNix.Administration.BusinessEntities;
+using EntityMemberType = LormeNix.EntityTypes.EntityTypeMember;
 
 namespace LormeNix.Projects.UI.Services.ImportSync
 {

@@ -34,6 +34,7 @@ using LormeNix.Administration.BusinessManagers.BundleMethods;
 using LormeNix.Administration.BusinessManagers.MemberPiecesBundleMethods;
 using LormeNix.DependencyInjection;
 using LormeNix.Geometry.Utilities;
+using EntityMemberTypes = LormeNix.EntityTypes.EntityTypeMember;
 
 namespace LormeNix.Projects.UI.Services.ImportSync
 {
