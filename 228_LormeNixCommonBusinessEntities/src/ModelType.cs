@@ -29,6 +29,10 @@ namespace LormeNix.Common.BusinessEntities
 		None,
 		Panel,
 		Sapphire,
-		TrussMaster
+		TrussMaster,
+		// Part 182's import names: a model of no known kind, and a framing model that is not
+		// Sapphire's; new values after the ones above.
+		Unknown,
+		Classic
     }
 }

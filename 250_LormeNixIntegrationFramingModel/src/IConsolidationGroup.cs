@@ -14,5 +14,11 @@ namespace LormeNix.Integration.FramingModel
         float TotalCost { get; }
         Guid MaterialID { get; }
         Guid ApplicationCategoryID { get; }
+
+        /// <summary>
+        /// The line's note (part 185's extraction hands it on; part 182's import copies it onto
+        /// the item when notes are imported).
+        /// </summary>
+        string Note { get; }
     }
 }

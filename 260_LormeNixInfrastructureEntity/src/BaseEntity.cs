@@ -1769,6 +1769,15 @@ namespace LormeNix.Infrastructure.Entity
 			return copy;
 		}
 
+		/// <summary>
+		/// A copy of the entity as its own type (read by part 182's sync audit, which copies a
+		/// history record per structure).
+		/// </summary>
+		public T GetCopy<T>(IDictionary<Guid, Guid> idDictionary = null) where T : BaseEntity
+		{
+			return (T)GetCopy(idDictionary);
+		}
+
 		#endregion
 
 		#region Properties

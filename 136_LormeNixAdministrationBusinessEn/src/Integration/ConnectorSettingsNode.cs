@@ -24,5 +24,13 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 
 		[XmlAttribute]
 		public bool IncludeAttachedHangersFromParentSets { get; set; }
+
+		// Read by the projects shell's model import (part 182): whether custom (user-defined)
+		// hangers are imported, and whether nailed connections come in as their fasteners.
+		[XmlAttribute]
+		public bool ImportCustomUserDefinedHangers { get; set; }
+
+		[XmlAttribute]
+		public bool ImportNailedConnectionsAsFasteners { get; set; }
 	}
 }

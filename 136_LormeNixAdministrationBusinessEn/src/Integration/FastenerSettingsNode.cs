@@ -36,5 +36,10 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 
 		[XmlAttribute]
 		public bool IncludeAttachedMultiPlyFastenersFromParentSets { get; set; }
+
+		// Read by the projects shell's model import (part 182): fasteners that attach a supported
+		// member go into the hanger's set.
+		[XmlAttribute]
+		public bool PlaceSupportedFastenersWithHanger { get; set; }
 	}
 }

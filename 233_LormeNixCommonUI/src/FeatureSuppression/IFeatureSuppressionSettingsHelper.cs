@@ -62,5 +62,10 @@ namespace LormeNix.Common.UI.FeatureSuppression
         bool IsGroupTypeSuppressed(Guid? facilityId, Dictionary<string, FeatureSuppressionTypes> suppressibleFeatures, string groupType, FeatureSuppressionLevel? checkUpToSuppressionLevel = null);
 
         bool FilterBusinessObjectTypes(object filterObject);
+
+        // Read by the projects shell's import (part 182) through the contract: whether the feature
+        // is suppressed for the organisation (the system's where none is given), checked up to the
+        // given level.
+        bool GetIsSuppressed(Guid? inputOrganisationId, FeatureSuppressionTypes featureSuppressionType, FeatureSuppressionLevel? checkUpToSuppressionLevel = null);
     }
 }

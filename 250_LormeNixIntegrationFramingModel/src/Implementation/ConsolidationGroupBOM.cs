@@ -23,6 +23,7 @@ namespace LormeNix.Integration.FramingModel.Implementation
         private float _totalCost;
         private Guid _materialID;
         private Guid _applicationCategoryID;
+        private string _note;
 
         #region IConsolidationGroup Members
 
@@ -71,13 +72,18 @@ namespace LormeNix.Integration.FramingModel.Implementation
             get { return _applicationCategoryID; }
         }
 
+        public string Note
+        {
+            get { return _note; }
+        }
+
         #endregion
 
         /// <summary>
         /// Argument order is easy to mix up between the same-typed float and Guid parameters;
         /// nothing validates them.
         /// </summary>
-        public ConsolidationGroupBOM(Guid id, string name, string partCode, float quantity, float actualLength, float totalPrice, float totalCost, Guid materialID, Guid applicationCategoryID)
+        public ConsolidationGroupBOM(Guid id, string name, string partCode, float quantity, float actualLength, float totalPrice, float totalCost, Guid materialID, Guid applicationCategoryID, string note = null)
         {
             _id = id;
             _name = name;
@@ -88,6 +94,7 @@ namespace LormeNix.Integration.FramingModel.Implementation
             _totalCost = totalCost;
             _materialID = materialID;
             _applicationCategoryID = applicationCategoryID;
+            _note = note;
         }
     }
 }

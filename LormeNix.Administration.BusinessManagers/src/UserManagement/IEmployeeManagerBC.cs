@@ -39,5 +39,11 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
         /// The user ids of the employees that have a login, keyed by employee id.
         /// </summary>
         Dictionary<Guid, Guid> GetUserIdsFromEmployees();
+
+        /// <summary>
+        /// The employee by id (or database id), from the manager's cache or store (the projects
+        /// shell's import reads a transaction's sales person so).
+        /// </summary>
+        Employee Get(Guid id = default(Guid), long? databaseId = null);
     }
 }

@@ -152,7 +152,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
         /// <param name="itemName">Name of the item.</param>
         /// <param name="isTrussItem">for if we are importing a truss item.</param>
         /// <returns> True or false.</returns>
-        private bool CheckDesignStatus(SimpleDesignStatus? designStatus, string itemName, bool isTrussItem)
+        private bool CheckDesignStatus(SimpleDesignStatus? designStatus, string itemName, bool isTrussItem = false)
         {
             // This initial value is always replaced by the dialog service result on the next line.
             var result = new Tuple<bool, bool?>(true, _isImportAllFailedOrUndesignedItems);
@@ -176,9 +176,9 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                  List<BrokenRule> errors,
                  StructureModel structureModel,
                  IPricingEngine pricingEngine,
-                 Dictionary<BusinessObjectType, List<TrackingPointDefinitionGroup>> tpGroupMap,
-                 ApplicationCategoryNode appCatNode,
-                 bool addTrussToHangerHolddownFastenerParentSetCandidateList)
+                 Dictionary<BusinessObjectType, List<TrackingPointDefinitionGroup>> tpGroupMap = null,
+                 ApplicationCategoryNode appCatNode = null,
+                 bool addTrussToHangerHolddownFastenerParentSetCandidateList = false)
         {
             BrokenRule error = null;
             var modelTruss = (IModelTruss)modelItems.First();
@@ -190,7 +190,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 // A truss already carried by the model item is used as is; the file is read only
                 // when it is missing, and a read failure leaves an error that is recorded after
                 // the model ids are marked processed.
-                var truss = modelTruss.Truss ?? _modelFileReader.ReadTruss(trussFileName, out error);
+                var truss = modelTruss.Truss ?? _modelFileReader.ReadTruss(trussFileName, ref error);
 
                 if (truss != null)
                 {
@@ -313,8 +313,8 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 IPricingEngine pricingEngine,
                 EntityCollection<Item> containerItems,
                 IEnumerable<IModelEntityItem> allModelItems,
-                ApplicationCategoryNode appCatNode,
-                bool addWallToHangerHolddownFastenerParentSetCandidateList)
+                ApplicationCategoryNode appCatNode = null,
+                bool addWallToHangerHolddownFastenerParentSetCandidateList = false)
         {
             ComponentItem parent = null;
             string parentName = null;
@@ -440,7 +440,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             ApplicationCategoryNode appCatNode,
             IList<Guid> excludedCustomHangerFastenerIds,
             IList<Guid> includedNailedHangerFastenerIds,
-            bool addItemToHangerHolddownFastenerParentSetCandidateList)
+            bool addItemToHangerHolddownFastenerParentSetCandidateList = false)
         {
             if (CanImportAsAncillaryItem(modelItem, containerItems, ancillaryItemSettings, idToItem.Values, allModelItems, structureModel, path, excludedCustomHangerFastenerIds: excludedCustomHangerFastenerIds, includedNailedHangerFastenerIds: includedNailedHangerFastenerIds))
             {

@@ -360,7 +360,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
         /// updated.
         /// </summary>
         private void UpdateTruss(Structure structure, IModelEntityItem modelItem, IDictionary<Guid, Item> idToItem, string path, Component existingComponent,
-            ComponentItem existingComponentItem, List<BrokenRule> errors, IEnumerable<IModelEntityItem> allModelItems, ApplicationCategoryNode appCatNode)
+            ComponentItem existingComponentItem, List<BrokenRule> errors, IEnumerable<IModelEntityItem> allModelItems, ApplicationCategoryNode appCatNode = null)
         {
             var fileName = GetTrussFileName(path, modelItem);
             var modelTruss = modelItem as IModelTruss;

@@ -47,7 +47,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 {
     public sealed partial class ItemContainerPopulator : IItemContainerPopulator
     {
-        private void UpdateWall(Structure structure, IItemContainer itemContainer, IModelEntityItem modelItem, ComponentItem existingComponentItem, StructureModel structureModel, IPricingEngine pricingEngine, IDictionary<Guid, Item> idToItem, EntityCollection<Item> containerItems, IEnumerable<IModelEntityItem> allModelItems, out bool includeHeaders, ApplicationCategoryNode appCatNode)
+        private void UpdateWall(Structure structure, IItemContainer itemContainer, IModelEntityItem modelItem, ComponentItem existingComponentItem, StructureModel structureModel, IPricingEngine pricingEngine, IDictionary<Guid, Item> idToItem, EntityCollection<Item> containerItems, IEnumerable<IModelEntityItem> allModelItems, out bool includeHeaders, ApplicationCategoryNode appCatNode = null)
         {
             Guid reportGroupId = Guid.Empty;
             Guid reportGroupItemSettingsId = Guid.Empty;
@@ -105,7 +105,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                     // carries the part's ID.
                     if (item.FramingModelReferences.FirstOrDefault((FramingModelReference r) => r.ModelEntitiesId == wallPart.ID) != null)
                     {
-                        ApplyWallSettings(structure, itemContainer, wallPart, idToItem, structureModel, pricingEngine, containerItems, allModelItems, modelItem as IWall, wallSettings, resetPricingStructure: true, appCatNode);
+                        ApplyWallSettings(structure, itemContainer, wallPart, idToItem, structureModel, pricingEngine, containerItems, allModelItems, modelItem as IWall, wallSettings, isUpdating: true, appCatNode);
                         // Without headers, the matched subcomponent is refilled from its own part
                         // and the search for further parts stops. With headers, the loop keeps
                         // checking the remaining parts.
@@ -178,7 +178,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             {
                 // Each new part becomes a subcomponent named after the wall, with its update
                 // fields filled.
-                ComponentItem componentItem = AddWallSubcomponentToParent(modelItem.Name, item, existingComponentItem, itemContainer, structureModel, pricingEngine, fillUpdateFields: true, appCatNode);
+                ComponentItem componentItem = AddWallSubcomponentToParent(modelItem.Name, item, existingComponentItem, itemContainer, structureModel, pricingEngine, shouldAddWallComponent: true, appCatNode);
                 newComponentItems.Add(componentItem);
             }
         }
@@ -235,7 +235,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             return list;
         }
 
-        private void UpdateAncillaryItem(IModelEntityItem modelItem, Item existingItem, ApplicationCategoryNode appCatNode)
+        private void UpdateAncillaryItem(IModelEntityItem modelItem, Item existingItem, ApplicationCategoryNode appCatNode = null)
         {
             // The status check can stop the whole update, so item type and report group stay
             // unchanged.

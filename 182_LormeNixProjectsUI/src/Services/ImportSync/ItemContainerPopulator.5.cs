@@ -203,7 +203,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
         }
 
         private FramingModelReference CreateNewFramingModelReference(Guid itemId, FabricatedItems.IEntityItem modelItem,
-            StructureModel structureModel, Guid? wallId, string levelName = null)
+            StructureModel structureModel, Guid? wallId = null, string levelName = null)
         {
             var framingModelReference = new FramingModelReference(itemId, modelItem.ID);
 

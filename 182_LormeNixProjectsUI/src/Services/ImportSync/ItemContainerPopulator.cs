@@ -368,7 +368,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 							if (modelItem is IModelTruss)
 							{
 								var existingComponent = existingTrussNameToComponentMap
-								  .TryGetValue(ShortDBName(modelItem.Name, shortNameForConnectedTrussId: true), out var comp) ? comp : null;
+								  .TryGetValue(ShortDBName(modelItem.Name, dictionarySafe: true), out var comp) ? comp : null;
 
 								CreateTruss(structure, itemContainer, new IModelEntityItem[] { modelItem }, idToItem, path, entityPieceItems,
 								  existingComponent, errors, structureModel, pricingEngine, trackingIdsTableBusinessObjectType, appCatNode,
@@ -398,7 +398,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 									if (modelItem.ApplicationCategoryId == _modelCategories.TrussApplicationCategoriesID)
 									{
 										var existingComponent = existingTrussNameToComponentMap
-										  .TryGetValue(ShortDBName(modelItem.Name, shortNameForConnectedTrussId: true), out var comp) ? comp : null;
+										  .TryGetValue(ShortDBName(modelItem.Name, dictionarySafe: true), out var comp) ? comp : null;
 										UpdateTruss(structure, modelItem, idToItem, path, existingComponent, compItem, errors,
 										  entityPieceItems, appCatNode);
 									}
