@@ -78,5 +78,11 @@ namespace LormeNix.TrussBase
 		float BottomChordPitch { get; }
 
 		int NumberOfJoints { get; }
+
+		// Read by the projects shell's import (part 182): the master truss a copy was made from
+		// (none for a master), and how many of the truss the model holds.
+		System.Guid? MasterID { get; }
+
+		int ModelQuantity { get; }
 	}
 }
