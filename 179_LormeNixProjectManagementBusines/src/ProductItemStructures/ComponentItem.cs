@@ -489,6 +489,15 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         }
 
         #endregion
+
+        /// <summary>
+        /// The id of the library truss the item's component was filled from (its component files
+        /// id); none where the component is no library truss.
+        /// </summary>
+        public Guid? LibraryTrussID
+        {
+            get { return Component?.ComponentFilesId; }
+        }
     }
 
 }

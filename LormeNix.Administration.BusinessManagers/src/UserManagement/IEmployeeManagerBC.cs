@@ -45,5 +45,10 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
         /// shell's import reads a transaction's sales person so).
         /// </summary>
         Employee Get(Guid id = default(Guid), long? databaseId = null);
+
+        /// <summary>
+        /// The employee as above; a safe read is made under the cache's lock.
+        /// </summary>
+        Employee Get(Guid id, long? databaseId, bool safe);
     }
 }

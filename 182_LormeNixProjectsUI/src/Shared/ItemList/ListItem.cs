@@ -32,6 +32,7 @@ using LormeNix.Projects.UI.Services.ImportSync;
 using LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration;
 using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using Component = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Component;
 using LormeNix.ProjectManagement.BusinessManagers.Financials;
 using LormeNix.ProjectManagement.BusinessManagers.Financials.Shared;
 using LormeNix.ProjectManagement.BusinessManagers.Financials.Shared.Models;
