@@ -167,7 +167,7 @@ namespace LormeNix.Projects.UI.Dialogs
                 // issued for, even if StatusDetail has changed since.
                 var statusDetail = _statusDetail;
                 string sequenceNumber = string.Empty;
-                string reference;
+                string reference = null;
                 var nsmbc = ManagerBCMapper.Instance.GetManagerBC<NumberingSystemManagerBC, NumberingSystem>();
                 var brokenRule = nsmbc.GenerateReferenceForOT(
                     _statusDetail,
@@ -179,7 +179,7 @@ namespace LormeNix.Projects.UI.Dialogs
                     _project.Reference,
                     dbId: null,
                     ref sequenceNumber,
-                   out reference,
+                   ref reference,
                    _orderTransaction.CreatedDate);
                 // A broken rule is shown to the user but does not stop the method; the returned
                 // reference is still assigned below.

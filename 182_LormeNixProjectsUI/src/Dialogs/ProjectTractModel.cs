@@ -105,7 +105,7 @@ namespace LormeNix.Projects.UI.Dialogs
                         orderTransactionId: null,
                         structureId: null,
                         _project.DatabaseId,
-                        issuingEmployeeDbId: null);
+                        statusId: null);
                     _sequenceNumber = null;
                     CancelSequenceNumber = null;
                 };

@@ -363,7 +363,7 @@ namespace LormeNix.Projects.UI.Services
             string reference = null;
             // Broken rules are shown to the user here, and the reference may still be null, so
             // callers must handle a null result.
-            BrokenRule brokenRule = ManagerBCMapper.Instance.GetManagerBC<NumberingSystemManagerBC, NumberingSystem>().GenerateReferenceForOT(transactionStatusBlockDetail, facility, customer, salesPerson, projectId, orderTransactionId, projectReference, orderTransactionDbId, out sequenceNumber, out reference, otCreatedDate);
+            BrokenRule brokenRule = ManagerBCMapper.Instance.GetManagerBC<NumberingSystemManagerBC, NumberingSystem>().GenerateReferenceForOT(transactionStatusBlockDetail, facility, customer, salesPerson, projectId, orderTransactionId, projectReference, orderTransactionDbId, ref sequenceNumber, ref reference, otCreatedDate);
             if (brokenRule != null)
             {
                 NumberingSystemManagerBC.ShowErrorMessages(brokenRule);

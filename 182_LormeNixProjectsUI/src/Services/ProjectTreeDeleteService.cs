@@ -50,6 +50,7 @@ using System.Linq;
 using System.Windows;
 using FusionResource = LormeNix.Fusion.Resources.Resource;
 using InfrastructureResource = LormeNix.Infrastructure.Resources.Resource;
+using OperationOwnerType = LormeNix.ProjectManagement.BusinessEntities.GenericOwnerType;
 
 namespace LormeNix.Projects.UI.Services
 {

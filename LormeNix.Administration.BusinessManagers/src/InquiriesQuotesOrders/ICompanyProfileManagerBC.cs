@@ -17,5 +17,11 @@ namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
     public interface ICompanyProfileManagerBC
     {
         CompanyProfile Get(Guid id = default(Guid), long? databaseId = null);
+
+        /// <summary>
+        /// The entity of this id (and database id); with <paramref name="safe"/>, null where it can't be read
+        /// instead of an error (the manager controller's safe read).
+        /// </summary>
+        CompanyProfile Get(Guid id, long? databaseId, bool safe);
     }
 }

@@ -15,6 +15,12 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
     public interface ITransactionStatusManagerBC
     {
         TransactionStatus Get(Guid id = default(Guid), long? databaseId = null);
+
+        /// <summary>
+        /// The entity of this id (and database id); with <paramref name="safe"/>, null where it can't be read
+        /// instead of an error (the manager controller's safe read).
+        /// </summary>
+        TransactionStatus Get(Guid id, long? databaseId, bool safe);
         IEnumerable<TransactionStatusIdValuePair> GetTransactionStatusByBlock(Guid blockId, Guid selectedTransactionStatusId);
     }
 }

@@ -39,5 +39,13 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
         /// The user ids of the employees that have a login, keyed by employee id.
         /// </summary>
         Dictionary<Guid, Guid> GetUserIdsFromEmployees();
+
+        Employee Get(Guid id = default(Guid), long? databaseId = null);
+
+        /// <summary>
+        /// The entity of this id (and database id); with <paramref name="safe"/>, null where it can't be read
+        /// instead of an error (the manager controller's safe read).
+        /// </summary>
+        Employee Get(Guid id, long? databaseId, bool safe);
     }
 }

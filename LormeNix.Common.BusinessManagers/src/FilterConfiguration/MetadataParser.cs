@@ -849,5 +849,15 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                 return path;
             }
         }
+
+        /// <summary>
+        /// The metadata of a business object's property, by the object's id and the property's id
+        /// (the ids <see cref="BusinessEntities.Metadata"/> names); null where the object has no such
+        /// property.
+        /// </summary>
+        public static BusinessPropertyMetadata GetProperty(Guid businessObjectId, Guid businessPropertyId)
+        {
+            return BusinessEntities.Metadata.GetBusinessObjectMetadata(businessObjectId)?.Properties.FirstOrDefault(p => p.Id == businessPropertyId);
+        }
     }
 }

@@ -17,6 +17,12 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
     public interface IApplicationSelectionListItemManagerBC
     {
         ApplicationSelectionListItem Get(Guid id = default(Guid), long? databaseId = null);
+
+        /// <summary>
+        /// The entity of this id (and database id); with <paramref name="safe"/>, null where it can't be read
+        /// instead of an error (the manager controller's safe read).
+        /// </summary>
+        ApplicationSelectionListItem Get(Guid id, long? databaseId, bool safe);
         ApplicationSelectionListItem GetApplicationSelectionListItem(ApplicationSelectionListItemType itemType);
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
+using LormeNix.Administration.BusinessEntities.ProductServices;
 using LormeNix.Common;
 using LormeNix.Common.BusinessEntities.Formulas;
 using LormeNix.Infrastructure.Entity;
@@ -12,6 +13,8 @@ using LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfigura
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.ImportExport;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using LormeNix.ProjectManagement.BusinessEntities.ProductServices;
 using LormeNix.ProjectManagement.BusinessManagers.Financials.Shared;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Financials
@@ -107,5 +110,58 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
 		IMaterialCostCategoryModel GetMaterialCostCategoryForItem(Guid materialCostSchemeId, Item item);
 
 		void UpdatePricingForChangingMaterialCostCategoryAtItems(MaterialCostInitializer materialCostInitializer, IEnumerable<Item> items, OrderTransaction transaction, IMaterialCostCategoryModel materialCostCategory, RecostMethod recostMethod, Guid? facilityId = null, IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null);
+
+		/// <summary>
+		/// Prices a service of the transaction (its hours and labor) again.
+		/// </summary>
+		void CalculatePriceForServices(TransactionService transactionService, OrderTransaction orderTransaction);
+
+		/// <summary>
+		/// The labor cost of a transaction's service from the facility's service it stands for.
+		/// </summary>
+		void CalculateCostForService(OrderTransaction orderTransaction, TransactionService transactionService, Service service);
+
+		/// <summary>
+		/// Prices an item again under another labor cost scheme; the item's cost breakdown that
+		/// comes out.
+		/// </summary>
+		IEnumerable<ItemCostBreakdown> UpdatePricingForChangingLaborCostSchemeAtItem(Item item, OrderTransaction orderTransaction, LaborCostScheme laborCostScheme);
+
+		/// <summary>
+		/// Prices an item again without a cost line the user removed from its breakdown.
+		/// </summary>
+		void CalculatePricingWithUserRemovedItemCostBreakdown(Item item, OrderTransaction orderTransaction, ItemCostBreakdown itemCostBreakdown);
+
+		/// <summary>
+		/// Prices an item again with a cost line of its breakdown the user edited (its unit cost
+		/// and work units).
+		/// </summary>
+		void CalculatePricingWithUserEditedItemCostBreakdown(Item item, OrderTransaction orderTransaction, ItemCostBreakdown itemCostBreakdown, decimal unitCost, decimal workUnits);
+
+		/// <summary>
+		/// Prices items again assembled at another work station (none for null).
+		/// </summary>
+		void UpdatePricingForChangingAssemblyWorkStationAtItems(IEnumerable<Item> items, OrderTransaction orderTransaction, Guid? assemblyWorkStationId);
+
+		/// <summary>
+		/// The delivery cost of an item, shared over the quantity given.
+		/// </summary>
+		decimal CalculateItemDeliveryCost(Item item, OrderTransaction orderTransaction, int quantity);
+
+		/// <summary>
+		/// Rounds a price to the nearest multiple of the rounding amount.
+		/// </summary>
+		void RoundPricingValue(ref decimal value, decimal roundingAmount);
+
+		/// <summary>
+		/// The price of an invoice group of the transaction, its totals worked out with it.
+		/// </summary>
+		decimal CalculateInvoiceGroupPriceAndTotals(OrderTransaction orderTransaction, InvoiceGroup invoiceGroup);
+
+		/// <summary>
+		/// The material cost scheme that holds a material cost category, among the facility's (or,
+		/// with validation disabled, any scheme); null where none holds it.
+		/// </summary>
+		MaterialCostSchemeHandle GetMaterialCostSchemeFromMaterialCostCategoryId(IOrganization facility, Guid materialCostCategoryId, bool disableValidation);
 	}
 }

@@ -247,7 +247,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 			var numberingSystem = _numberingSystemManagerBC.GetNumberingSystemUsedForGeneratingReference(
 				owner: project.Facility,
 				categoryType: CategoryType.StructureReference);
-			// This is passed by ref as the generator requires. The value it returns is not used
+			// This is passed as the generator's out parameter. The value it returns is not used
 			// here.
 			var incrementedPortionOfReference = string.Empty;
 
@@ -263,7 +263,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 				projectReference: project.Reference,
 				orderTransactionReference: orderTransaction.Reference,
 				structureCategoryAlias: structure.CategoryAlias,
-				incrementedPortionOfReference: ref incrementedPortionOfReference);
+				incrementedPortionOfReference: out incrementedPortionOfReference);
 		}
 	}
 }
