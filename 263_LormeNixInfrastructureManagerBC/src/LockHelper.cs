@@ -497,5 +497,21 @@ namespace LormeNix.Infrastructure.ManagerBC
         }
 
         #endregion Methods
+
+        /// <summary>
+        /// A checkout lock on the entity (see the overload without a name) that carries the name
+        /// the locked entity is shown by (the projects screens, part 182, name a transaction by its
+        /// type and reference).
+        /// </summary>
+        public static EntityLock GetCheckoutLockOnEntity(Guid entityId, string shellId, Type entityType, string checkoutFilePath, string lockedEntityName)
+        {
+            EntityLock entityLock = GetCheckoutLockOnEntity(entityId, shellId, entityType, checkoutFilePath);
+            if (entityLock != null)
+            {
+                entityLock.LockedEntityName = lockedEntityName;
+            }
+
+            return entityLock;
+        }
     }
 }

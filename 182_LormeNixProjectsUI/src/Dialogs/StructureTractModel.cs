@@ -257,7 +257,7 @@ namespace LormeNix.Projects.UI.Dialogs
                             _orderTransaction.Id,
                             _structure.Id,
                             _structure.DatabaseId,
-                            issuingEmployeeDbId: null);
+                            statusId: null);
                         _sequenceNumber = null;
                         CancelSequenceNumber = null;
                     };

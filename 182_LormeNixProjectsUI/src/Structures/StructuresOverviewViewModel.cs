@@ -1076,7 +1076,7 @@ namespace LormeNix.Projects.UI.Structures
             Employee salesPerson = ManagerBCMapper.Instance.GetManagerBC<EmployeeManagerBC, Employee>().Get(_orderTransaction.SalesPersonId);
             string addReferenceStructure = null;
 
-            // Only one structure is being renumbered here, so the item index is fixed at zero.
+            // Only one structure is being renumbered here.
             _structure.Reference = _nsmbc.GenerateReferenceForStructure(
                                                 _numberingSystem,
                                                 project.Facility,
@@ -1085,11 +1085,11 @@ namespace LormeNix.Projects.UI.Structures
                                                 project.Id,
                                                 _orderTransaction.Id,
                                                 _structure.Id,
-                                                itemIndex: 0,
+                                                _structure.DatabaseId,
                                                 project.Reference,
                                                 _orderTransaction.Reference,
                                                 _structure.CategoryAlias,
-                                                ref addReferenceStructure);
+                                                out addReferenceStructure);
 
             // This records which project, order and structure own the newly generated reference.
             _nsmbc.SaveUsedReferencesOwner(_numberingSystem, _structure.Reference, _structure.DatabaseId, project.Id, _orderTransaction.Id, _structure.Id, null);

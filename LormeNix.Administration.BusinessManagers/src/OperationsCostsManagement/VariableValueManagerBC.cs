@@ -43,5 +43,23 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
                 Constant = constant,
             };
         }
+
+        /// <summary>
+        /// A new, unsaved value of a constant for the owner, which takes the value a facility gives
+        /// the constant (the constant's default where the facility's value uses the default).
+        /// </summary>
+        public static VariableValue CreateVariableValue(Guid ownerId, long ownerDbId, ApplyToLevel ownerType, ConstantValue constantValue)
+        {
+            if (constantValue.UseDefault)
+            {
+                return CreateVariableValue(ownerId, ownerDbId, ownerType, constantValue.Constant);
+            }
+
+            return new VariableValue(Guid.NewGuid(), constantValue.ConstantId, ownerId, constantValue.Value, constantValue.SelectionListId,
+                SqlBinary.Null, ownerDbId, ownerType, 0L)
+            {
+                Constant = constantValue.Constant,
+            };
+        }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Administration.BusinessEntities.StandardItemLists;
+using LormeNix.Administration.DataAccess.StandardItemLists;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.StandardItemLists
@@ -46,6 +49,24 @@ namespace LormeNix.Administration.BusinessManagers.StandardItemLists
             }
 
             return copy;
+        }
+
+        /// <summary>
+        /// The facility item lists active on a structure (by its database id), each with the
+        /// structure it is linked to.
+        /// </summary>
+        public IEnumerable<(Guid FacilityItemListId, long StructureDbId)> GetActiveFacilityLists(long structureDbId)
+        {
+            return ((FacilityItemListDAC)DAC).GetActiveFacilityLists(structureDbId)
+                .Select(link => (FacilityItemListId: link.Item1, StructureDbId: link.Item2)).ToList();
+        }
+
+        /// <summary>
+        /// Makes the facility item list active on the structure (by its database id).
+        /// </summary>
+        public void InsertActiveFacilityItemList(Guid facilityItemListId, long structureDbId)
+        {
+            ((FacilityItemListDAC)DAC).InsertActiveFacilityList(facilityItemListId, structureDbId);
         }
     }
 }

@@ -11,5 +11,8 @@ namespace LormeNix.Administration.BusinessManagers.StandardItemLists
     /// </summary>
     public interface IFacilityItemListManagerBC
     {
+        IEnumerable<(Guid FacilityItemListId, long StructureDbId)> GetActiveFacilityLists(long structureDbId);
+
+        void InsertActiveFacilityItemList(Guid facilityItemListId, long structureDbId);
     }
 }

@@ -14,5 +14,8 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
     /// </summary>
     public interface ITransactionStatusBlockDetailManagerBC
     {
+        TransactionStatusBlockDetail GetTransactionStatusBlockDetail(Guid transactionStatusId, Guid facilityId);
+
+        TransactionStatusBlockDetail GetTransactionStatusBlockDetail(TransactionStatus transactionStatus, Guid facilityId);
     }
 }

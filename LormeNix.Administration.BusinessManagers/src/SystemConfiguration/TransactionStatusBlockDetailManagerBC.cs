@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
+using LormeNix.Administration.ConfigurationBlocks.Elements;
 using LormeNix.Common;
 using LormeNix.Common.ConfigurationBlockComponent;
+using LormeNix.Common.ConfigurationBlockComponent.Logic;
 using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
@@ -79,6 +81,25 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
             }
 
             return detail;
+        }
+
+        /// <summary>
+        /// The facility's detail of the status: the one in the order transaction status block the
+        /// facility has (its own, else the nearest of its parents'); null where there is none.
+        /// </summary>
+        public TransactionStatusBlockDetail GetTransactionStatusBlockDetail(Guid transactionStatusId, Guid facilityId)
+        {
+            IConfigurationBlock block = ConfigurationBlockManagerBC.Instance.GetBlock<OTStatusConfigurationBlockElement>(facilityId);
+            return block == null ? null
+                : GetTransactionStatusBlockDetails(block).FirstOrDefault(detail => detail.TransactionStatusId == transactionStatusId);
+        }
+
+        /// <summary>
+        /// The facility's detail of the status (see the overload by the status's id).
+        /// </summary>
+        public TransactionStatusBlockDetail GetTransactionStatusBlockDetail(TransactionStatus transactionStatus, Guid facilityId)
+        {
+            return transactionStatus == null ? null : GetTransactionStatusBlockDetail(transactionStatus.Id, facilityId);
         }
     }
 }

@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Administration.BusinessEntities.UserManagement;
+using LormeNix.Administration.BusinessLogic.SystemConfiguration;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Foundation.Validation;
+using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
@@ -133,6 +136,20 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
             pricingEngine.SumPricingToOT(orderTransaction);
             pricingEngine.CalculateOTFields(orderTransaction);
         }
+
+        /// <summary>
+        /// The days left before the transaction expires under the status: the status's days to
+        /// expiry counted from the day the transaction took its status (its creation where it has
+        /// not changed status); none (0) once they have passed.
+        /// </summary>
+        public int CalculateNumberOfDaysUntilExpiration(OrderTransaction orderTransaction, Guid transactionStatusesId)
+        {
+            short daysToExpiry = new TransactionManager(DAC.DataContext).ExecuteCustomFunction<short, TransactionStatusBlockDetail>(
+                TransactionStatusBlockDetailBC.CustomFunction.GetDaysToExpiry, transactionStatusesId);
+            DateTime statusDate = (orderTransaction.StatusUpdatedDate ?? orderTransaction.CreatedDate).Date;
+            int daysPassed = (DateTime.Today - statusDate).Days;
+            return Math.Max(0, daysToExpiry - daysPassed);
+        }
     }
 
     public partial interface IOrderTransactionManagerBC
@@ -150,6 +167,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         OrderTransaction Get(Guid id, long? databaseId, bool safe);
 
         void SetTotalPriceForStructureRecost(IPricingEngine pricingEngine, OrderTransaction orderTransaction);
+
+        int CalculateNumberOfDaysUntilExpiration(OrderTransaction orderTransaction, Guid transactionStatusesId);
 
         List<BrokenRule> Insert(OrderTransaction entity);
 

@@ -1,3 +1,7 @@
+using LormeNix.Administration.BusinessEntities.OperationsCostsManagement;
+using LormeNix.Administration.BusinessManagers.OperationsCostsManagement;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+
 namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
 {
     /// <summary>
@@ -5,6 +9,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// </summary>
     public interface ITransactionTaxCalculator
     {
+        decimal CalculatePostTaxPrice(decimal postTaxPrice, OrderTransaction orderTransaction, decimal deliveryPayTransferAmount);
     }
 
     /// <summary>
@@ -23,5 +28,23 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         /// Where the tax rates come from.
         /// </summary>
         public TaxRateProvider TaxRateProvider => _taxRateProvider;
+
+        /// <summary>
+        /// The plain total price in a price a user entered with tax and delivery in it: the tax of
+        /// the transaction's tax rate group taken off (at its single rate percent), then the
+        /// delivery cost. A transaction with no tax rate group, or a group whose charge depends on
+        /// the amount (no single percent), has no tax taken off.
+        /// </summary>
+        public decimal CalculatePostTaxPrice(decimal postTaxPrice, OrderTransaction orderTransaction, decimal deliveryPayTransferAmount)
+        {
+            decimal ratePercent = 0m;
+            if (orderTransaction?.TaxRateGroupId != null)
+            {
+                TaxRateGroup taxRateGroup = _taxRateProvider.TaxRateGroupManagerBC.Get(orderTransaction.TaxRateGroupId.Value);
+                ratePercent = new TaxRatePercentCalculator().CalculateRatePercentForTaxRateGroup(taxRateGroup) ?? 0m;
+            }
+
+            return postTaxPrice / (1m + ratePercent / 100m) - deliveryPayTransferAmount;
+        }
     }
 }

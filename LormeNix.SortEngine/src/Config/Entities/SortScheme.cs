@@ -61,6 +61,11 @@ namespace LormeNix.SortEngine.Config.Entities
     [Serializable]
     public class ActivityInformation
     {
+        /// <summary>
+        /// Which activity it is (the projects shell, part 182, finds its production and delivery
+        /// group activities by it).
+        /// </summary>
+        public Guid ActivityId { get; set; }
     }
 
     /// <summary>
