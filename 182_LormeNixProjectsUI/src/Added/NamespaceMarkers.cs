@@ -3354,27 +3354,6 @@ namespace LormeNix.MessengerService.Client.BusIntegration.Request
     }
 }
 
-namespace LormeNix.Model.UI.UIHelpers
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Model.UI.UIHelpers.UIDataHelper
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Model.UI.WindowsViewAPI
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.ModelApp.BusinessEntities
 {
     internal static class NamespaceMarker
@@ -4678,13 +4657,6 @@ namespace LormeNix.Projects.UI.Extensions
 }
 
 namespace LormeNix.Projects.UI.Extensions.ProductItemStructures
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Projects.UI.FacilityWorkStation.UI
 {
     internal static class NamespaceMarker
     {

@@ -27,7 +27,6 @@ using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.Groups;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
-using LormeNix.Projects.UI.FacilityWorkStation.UI;
 using LormeNix.Projects.UI.Services;
 using LormeNix.Projects.UI.Shared;
 using LormeNix.Projects.UI.Shared.Tracking;

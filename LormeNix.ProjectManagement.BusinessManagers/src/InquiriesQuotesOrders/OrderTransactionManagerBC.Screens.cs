@@ -63,6 +63,20 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         }
 
         /// <summary>
+        /// The transaction that holds the item (the cached one, else the one read); null for no
+        /// item or no such transaction.
+        /// </summary>
+        public OrderTransaction GetByItem(Item item)
+        {
+            if (item == null || item.OrderTransactionId == Guid.Empty)
+            {
+                return null;
+            }
+
+            return Lookup(item.OrderTransactionId) ?? Get(item.OrderTransactionId);
+        }
+
+        /// <summary>
         /// The transactions of these ids: the cached one, else the one read from the database;
         /// ids with no transaction are left out.
         /// </summary>
