@@ -4663,13 +4663,6 @@ namespace LormeNix.Projects.UI.Extensions.ProductItemStructures
     }
 }
 
-namespace LormeNix.Projects.UI.FacilityWorkStation.UI
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Projects.UI.Features.Importing
 {
     internal static class NamespaceMarker
