@@ -22,7 +22,7 @@ namespace LormeNix.Management.LoadTest
         public void ShowErrorMessage(string mainMessage, IEnumerable<string> subMessages)
         {
             // Only the sub-messages are logged, as info; the main message is dropped.
-            SuiteLogger.Instance.WriteInfo(string.Join("\r\n", subMessages));
+            SuiteLogger.Instance.WriteInfo(string.Join("\r\n", subMessages ?? new string[0]));
         }
         /// <summary>
         /// Information messages are swallowed with no output.

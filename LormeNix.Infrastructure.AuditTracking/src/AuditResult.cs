@@ -13,6 +13,11 @@ namespace LormeNix.Infrastructure.AuditTracking
 			Record = historyRecord;
 		}
 
+		/// <summary>
+		/// Nothing was audited (no audit manager, or nothing to audit): a success with no record.
+		/// </summary>
+		public static AuditResult None { get; } = new AuditResult(true);
+
 		public bool IsSuccess { get; }
 
 		public HistoryRecord Record { get; }

@@ -1,5 +1,6 @@
 using LormeNix.Common.BusinessEntities.BatchManager;
 using LormeNix.Common.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessManagers;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI.Events;

@@ -498,6 +498,7 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       FloorIntegrationTractMultifamily,
       IntegrationMultiFamilyProjectSet,
       RoofIntegrationTractMultifamily,
+      LormeNix_HV_Hardware,
       Multifamily = MultiFamily
    }
 }

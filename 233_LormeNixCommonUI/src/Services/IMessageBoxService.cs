@@ -16,9 +16,9 @@ namespace LormeNix.Common.UI.Services
     public interface IMessageBoxService
     {
         /// <summary>
-        /// An empty sub-message sequence leaves only the main message to show.
+        /// An empty sub-message sequence leaves only the main message to show; so does none.
         /// </summary>
-        void ShowErrorMessage(string mainMessage, IEnumerable<string> subMessages);
+        void ShowErrorMessage(string mainMessage, IEnumerable<string> subMessages = null);
         /// <summary>
         /// Callers should compare the returned value against the expected button rather than assume
         /// a yes/no pair.

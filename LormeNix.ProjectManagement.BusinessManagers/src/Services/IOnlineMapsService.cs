@@ -19,5 +19,12 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Services
         string GetDistanceUnitSymbol();
         bool GetRouteDrivingDistanceAndTime(Credentials credentials, string[] addresses, out float distance, out int travelTimeInMinutes);
         string CommunicationErrorMessage { get; }
+
+        // The members the projects screens' delivery tabs and overviews read (part 182).
+        bool IsMappingLicenseValid { get; }
+        bool HasCommunicationError { get; }
+        bool GetRouteDrivingDistanceAndTime(LormeNix.Common.BusinessEntities.ContactInformation.PostalAddress fromAddress, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.JobSiteInfo jobSite, out float distance, out int travelTimeInMinutes);
+        void CalculateTransactionShippingDistanceAndTimeToSite(LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction orderTransaction);
+        void CalculateStructureShippingDistanceAndTimeToSite(LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Structure structure, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction orderTransaction);
     }
 }

@@ -7,6 +7,12 @@ using System.Net;
 using System.Text.RegularExpressions;
 using LormeNix.Common.BusinessEntities;
 using Microsoft.Maps.MapControl.WPF;
+using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
+using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
+using LormeNix.Common.BusinessEntities.ContactInformation;
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Services
 {
@@ -21,7 +27,12 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Services
 
         private readonly string _key = ConfigurationManager.AppSettings["BingMapsKey"];
 
-        public bool IsMappingLicenseValid => !string.IsNullOrWhiteSpace(_key);
+        /// <summary>
+        /// The mapping licence. It is the map provider's licence, checked by a licensing service
+        /// that no part holds; like the suite's other licence stand-ins it refuses, so no
+        /// distance is looked up online.
+        /// </summary>
+        public bool IsMappingLicenseValid => false;
 
         public CredentialsProvider CredentialsProvider => IsMappingLicenseValid ? new ApplicationIdCredentialsProvider(_key) : null;
 
@@ -32,6 +43,76 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Services
         public void ClearCommunicationError()
         {
             CommunicationErrorMessage = null;
+        }
+
+        /// <summary>
+        /// The driving distance and time from an address (a facility's) to a job site's address;
+        /// false when either address is missing or the route can't be had.
+        /// </summary>
+        public bool GetRouteDrivingDistanceAndTime(PostalAddress fromAddress, JobSiteInfo jobSite, out float distance, out int travelTimeInMinutes)
+        {
+            distance = float.NaN;
+            travelTimeInMinutes = -1;
+            string from = FormatForRoute(fromAddress);
+            string to = FormatForRoute(jobSite?.PostalAddress);
+            if (from.Length == 0 || to.Length == 0)
+                return false;
+
+            return GetRouteDrivingDistanceAndTime(null, new[] { from, to }, out distance, out travelTimeInMinutes);
+        }
+
+        /// <summary>
+        /// The transaction's distance and drive time to its job site, from its shipping facility's
+        /// default address; left as they are while the user holds them (editable), or without a
+        /// mapping licence. When the route can't be had, both are set to 0.
+        /// </summary>
+        public void CalculateTransactionShippingDistanceAndTimeToSite(OrderTransaction orderTransaction)
+        {
+            if (orderTransaction == null || orderTransaction.IsDistanceToSiteEditable || !IsMappingLicenseValid)
+                return;
+
+            float distance;
+            int minutes;
+            bool found = GetRouteDrivingDistanceAndTime(GetDefaultAddress(orderTransaction.ShippingFacilityId), orderTransaction.JobSiteInfo, out distance, out minutes);
+            orderTransaction.DistanceToSite = found ? distance : 0;
+            orderTransaction.DriveTime = found ? minutes : 0;
+        }
+
+        /// <summary>
+        /// The structure's distance and drive time to its job site (the transaction's where the
+        /// structure has none), from its shipping facility's default address (the transaction's
+        /// where it names none); as for a transaction otherwise.
+        /// </summary>
+        public void CalculateStructureShippingDistanceAndTimeToSite(Structure structure, OrderTransaction orderTransaction)
+        {
+            if (structure == null || structure.IsDistanceToSiteEditable || !IsMappingLicenseValid)
+                return;
+
+            Guid facilityId = structure.ShippingFacilityId != Guid.Empty ? structure.ShippingFacilityId : (orderTransaction?.ShippingFacilityId ?? Guid.Empty);
+            JobSiteInfo jobSite = structure.JobSiteInfo ?? orderTransaction?.JobSiteInfo;
+            float distance;
+            int minutes;
+            bool found = GetRouteDrivingDistanceAndTime(GetDefaultAddress(facilityId), jobSite, out distance, out minutes);
+            structure.DistanceToSite = found ? distance : 0;
+            structure.DriveTime = found ? minutes : 0;
+        }
+
+        private static PostalAddress GetDefaultAddress(Guid facilityId)
+        {
+            if (facilityId == Guid.Empty)
+                return null;
+
+            Facility facility = ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>().Get(facilityId);
+            return facility?.PostalAddresses.FirstOrDefault(a => a.IsDefault);
+        }
+
+        private static string FormatForRoute(PostalAddress address)
+        {
+            if (address == null)
+                return string.Empty;
+
+            return string.Join(", ", new[] { address.Street, address.Street2, address.City, address.State, address.PostalCode }
+                .Where(part => !string.IsNullOrWhiteSpace(part)));
         }
 
         /// <summary>

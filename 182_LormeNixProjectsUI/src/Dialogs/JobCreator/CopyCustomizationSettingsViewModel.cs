@@ -4,6 +4,7 @@ using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.FeatureSuppression;
+using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.UI.FeatureSuppression;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Validation;

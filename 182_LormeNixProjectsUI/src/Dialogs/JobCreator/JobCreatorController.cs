@@ -580,7 +580,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
         {
             // Categories are carried over only for projects whose category is
             // LormeNix_HV_Hardware. For other projects the copies start with no categories.
-            if (_project.Category.ApplicationSelectionListItemType == ApplicationSelectionListItemTypes.LormeNix_HV_Hardware
+            if (_project.Category.ApplicationSelectionListItemType == ApplicationSelectionListItemType.LormeNix_HV_Hardware
                 && transactionIds.Any())
             {
                 var otMgr = ManagerBCMapper.Instance.GetManagerBC<OrderTransactionManagerBC, OrderTransaction>();

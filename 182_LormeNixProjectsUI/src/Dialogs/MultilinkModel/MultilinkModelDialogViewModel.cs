@@ -1,5 +1,6 @@
 using LormeNix.Administration.BusinessEntities.Integration;
 using LormeNix.Administration.BusinessManagers.Integration;
+using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.UI;
 using LormeNix.Common.UI.FilterConfiguration;
 using LormeNix.Common.UI.Services;
@@ -78,8 +79,8 @@ namespace LormeNix.Projects.UI.Dialogs.MultilinkModel
 
             // Structural categories nest structures two levels deeper, hence four Children hops
             // instead of two.
-            _isMultiFamily = project.Category.ApplicationSelectionListItemType == Common.ApplicationSelectionListItemType.MultiFamilyStructural
-                                                   || project.Category.ApplicationSelectionListItemType == Common.ApplicationSelectionListItemType.Structural;
+            _isMultiFamily = project.Category.ApplicationSelectionListItemType == ApplicationSelectionListItemType.MultiFamilyStructural
+                                                   || project.Category.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Structural;
 
             if (_isMultiFamily)
             {
