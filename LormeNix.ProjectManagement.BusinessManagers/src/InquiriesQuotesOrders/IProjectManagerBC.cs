@@ -15,5 +15,20 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         List<BrokenRule> Update(Project entity);
 
         Project GetProjectByOrderTransaction(OrderTransaction orderTransaction);
+
+        // The members the projects screens call through the contract (part 182).
+        List<BrokenRule> Insert(Project entity);
+
+        Project GetProjectByOrderTransactionId(Guid orderTransactionId, long? orderTransactionDbId = null);
+
+        bool IsProjectAMultiFamilyProject(long projectDbId);
+
+        bool IsProjectATractProject(long projectDbId);
+
+        void RefreshProjectWithoutChildren(Project project);
+
+        void RefreshProject(Project project);
+
+        Project CreateNewProject(LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility facility);
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+
 namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared.Models
 {
     /// <summary>
@@ -30,6 +33,96 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared.Models
     /// </summary>
     public class PricingDetailsTablePricingModel
     {
+        /// <summary>
+        /// A row of an item's pricing, in its structure, with the structure's measures.
+        /// </summary>
+        public PricingDetailsTablePricingModel(Item item, Structure structure, PricingModel pricing, bool isPriceLocked, decimal quantity,
+            double nominalVolume, double linealLength, double area)
+            : this(item, structure, null, pricing, null, isPriceLocked, quantity, nominalVolume, linealLength, area)
+        {
+        }
+
+        /// <summary>
+        /// A row of an item's pricing, in its structure, with the structure's lineal length and
+        /// area (a tract quote's row, which has no volume).
+        /// </summary>
+        public PricingDetailsTablePricingModel(Item item, Structure structure, PricingModel pricing, bool isPriceLocked, decimal quantity,
+            double linealLength, double area)
+            : this(item, structure, null, pricing, null, isPriceLocked, quantity, 0, linealLength, area)
+        {
+        }
+
+        /// <summary>
+        /// A row of a structure's pricing, with the delivery part of it beside, and its measures.
+        /// </summary>
+        public PricingDetailsTablePricingModel(Structure structure, PricingModel pricing, PricingDeliveryModel deliveryPricing, bool isPriceLocked,
+            double nominalVolume, double linealLength, double area)
+            : this(null, structure, null, pricing, deliveryPricing, isPriceLocked, 1, nominalVolume, linealLength, area)
+        {
+        }
+
+        private PricingDetailsTablePricingModel(Item item, Structure structure, Option option, PricingModel pricing, PricingDeliveryModel deliveryPricing,
+            bool isPriceLocked, decimal quantity, double nominalVolume, double linealLength, double area)
+        {
+            Item = item;
+            Structure = structure;
+            Option = option;
+            Pricing = pricing;
+            DeliveryPricing = deliveryPricing;
+            IsPriceLocked = isPriceLocked;
+            Quantity = quantity;
+            NominalVolume = nominalVolume;
+            LinealLength = linealLength;
+            Area = area;
+            ItemId = item?.Id;
+            StructureId = structure?.Id ?? option?.StructureId;
+        }
+
+        /// <summary>
+        /// The row of an option's pricing; null when there is no option.
+        /// </summary>
+        public static PricingDetailsTablePricingModel Create(PricingModel pricing, Option option)
+        {
+            return option == null ? null : new PricingDetailsTablePricingModel(null, null, option, pricing, null, false, 1, 0, 0, 0);
+        }
+
+        /// <summary>
+        /// The row of an item's pricing under its option.
+        /// </summary>
+        public static PricingDetailsTablePricingModel Create(PricingModel pricing, Item item, Option option, PricingDeliveryModel deliveryPricing,
+            bool isPriceLocked, decimal quantity)
+        {
+            return new PricingDetailsTablePricingModel(item, null, option, pricing, deliveryPricing, isPriceLocked, quantity, 0, 0, 0);
+        }
+
+        public Item Item { get; }
+
+        public Structure Structure { get; }
+
+        public Option Option { get; }
+
+        /// <summary>The pricing the engine gave the row's entity.</summary>
+        public PricingModel Pricing { get; }
+
+        /// <summary>The delivery part of a structure's pricing; null for other rows.</summary>
+        public PricingDeliveryModel DeliveryPricing { get; }
+
+        public bool IsPriceLocked { get; set; }
+
+        /// <summary>The count the row's pricing is of: 1 for a structure or option, else the item's.</summary>
+        public decimal Quantity { get; }
+
+        public double NominalVolume { get; }
+
+        public double LinealLength { get; }
+
+        public double Area { get; }
+
+        /// <summary>The item's id on an item's row; null on the others.</summary>
+        public Guid? ItemId { get; }
+
+        /// <summary>The structure's id on a structure's row (an option's structure on an option's row).</summary>
+        public Guid? StructureId { get; }
     }
 
     /// <summary>
