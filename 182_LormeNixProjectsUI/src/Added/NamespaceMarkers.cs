@@ -4313,13 +4313,6 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Shipping
     }
 }
 
-namespace LormeNix.ProjectManagement.BusinessManagers.Shortcuts
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints.FlattenedTrackingPoints
 {
     internal static class NamespaceMarker

@@ -23,5 +23,8 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
     /// </summary>
     public interface ITaxRateGroupManagerBC
     {
+        void DisableRefreshOnTaxRateGroup(Guid taxRateGroupId, IAdminSyncManager syncManager);
+
+        void EnableRefreshOnTaxRateGroup(Guid taxRateGroupId);
     }
 }

@@ -78,7 +78,7 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
             {
                 return;
             }
-            IList<TaxRateGroup> groups = Loaded().Where(group => group.ConfigurationBlockId == block.Id).ToList();
+            IList<TaxRateGroup> groups = Loaded().Where(group => group.ConfigurationBlockId == block.Id && !IsRefreshDisabled(group.Id)).ToList();
             LormeNix.Common.Sync.RefreshHelper.RefreshCollectionNotInParentEntity(groups, block.Id, typeof(ConfigurationBlock), syncManager, true);
         }
 
@@ -120,6 +120,67 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
             }
 
             return Enumerable.Empty<TaxRateGroup>();
+        }
+
+        private static readonly Dictionary<Guid, int> _refreshDisabledCounts = new Dictionary<Guid, int>();
+
+        /// <summary>
+        /// Brings the tax rate group up to date once, then keeps it as it is while prices are
+        /// worked out with it: the refreshes of its block leave it out until refresh is enabled
+        /// again as many times as it was disabled.
+        /// </summary>
+        public void DisableRefreshOnTaxRateGroup(Guid taxRateGroupId, IAdminSyncManager syncManager)
+        {
+            lock (_refreshDisabledCounts)
+            {
+                int count;
+                _refreshDisabledCounts.TryGetValue(taxRateGroupId, out count);
+                if (count == 0 && syncManager != null)
+                {
+                    TaxRateGroup group = Get(taxRateGroupId);
+                    if (group != null)
+                    {
+                        syncManager.AdminRefreshEntityEx(group);
+                    }
+                }
+
+                _refreshDisabledCounts[taxRateGroupId] = count + 1;
+            }
+        }
+
+        /// <summary>
+        /// Undoes one <see cref="DisableRefreshOnTaxRateGroup"/>.
+        /// </summary>
+        public void EnableRefreshOnTaxRateGroup(Guid taxRateGroupId)
+        {
+            lock (_refreshDisabledCounts)
+            {
+                int count;
+                if (!_refreshDisabledCounts.TryGetValue(taxRateGroupId, out count))
+                {
+                    return;
+                }
+
+                if (count <= 1)
+                {
+                    _refreshDisabledCounts.Remove(taxRateGroupId);
+                }
+                else
+                {
+                    _refreshDisabledCounts[taxRateGroupId] = count - 1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether the refreshes leave the tax rate group out.
+        /// </summary>
+        public bool IsRefreshDisabled(Guid taxRateGroupId)
+        {
+            lock (_refreshDisabledCounts)
+            {
+                return _refreshDisabledCounts.ContainsKey(taxRateGroupId);
+            }
         }
     }
 }

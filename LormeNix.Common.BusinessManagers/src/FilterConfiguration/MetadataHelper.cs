@@ -143,6 +143,23 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         }
 
         /// <summary>
+        /// The name a user reads for a property wherever it is named apart from its business
+        /// object (a shortcut's command line): the business object's name, a dot, and the
+        /// property's name with the item of dynamic data it belongs to.
+        /// </summary>
+        public static string GetBusinessPropertyLocalizedLongName(BusinessPropertyMetadata property)
+        {
+            if (property == null)
+            {
+                throw new ArgumentNullException(nameof(property));
+            }
+
+            BusinessObjectMetadata businessObject = AllBusinessObjects().FirstOrDefault(bo => bo.Id == property.BusinessObjectMetadataId);
+            string name = GetBusinessPropertyLocalizedName(property, true);
+            return businessObject == null ? name : businessObject.Name + "." + name;
+        }
+
+        /// <summary>
         /// The name that stands for a property in stored settings whatever the user's language:
         /// its metadata name, after the item of dynamic data it belongs to ("Item: Property") where
         /// it has one.

@@ -28,5 +28,16 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared
         MaterialCostSchemeHandle GetDefaultMaterialCostScheme(IOrganization organization);
 
         IEnumerable<DateTime> GetEffectiveDatesByMaterialCostSchemeId(Guid materialCostSchemeId);
+
+        // The members the projects screens call (part 182).
+        IMaterialCostCategoryModel GetMaterialCostCategory(Guid materialCostCategoryId);
+
+        MaterialCostSchemeHandle GetMaterialCostScheme(Guid materialCostSchemeId);
+
+        CostsAPI.MaterialCostLookup CreateMaterialCostLookup(IMaterialCostCategoryModel materialCostCategory, DateTime effectiveDate);
+
+        IEnumerable<LormeNix.MaterialManagement.BusinessModel.Ex.MaterialCost> GetMaterialCosts(IMaterialCostCategoryModel materialCostCategory, DateTime effectiveDate, bool checkingForCost, bool checkingForStock, bool checkingForInventory);
+
+        IEnumerable<AggregateCostInfo> AggregateMaterialQuantity(MaterialModel material, int materialQuantity, IMaterialCostCategoryModel materialCostCategory);
     }
 }

@@ -69,5 +69,44 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared
                 .Distinct()
                 .ToList();
         }
+
+        /// <summary>
+        /// The material cost category with the id; null when the library has none.
+        /// </summary>
+        public IMaterialCostCategoryModel GetMaterialCostCategory(Guid materialCostCategoryId)
+        {
+            MaterialCostCategoryModel model = Costs.GetMaterialCostCategory(materialCostCategoryId);
+            return model == null ? null : new MaterialCostCategoryModelAdapter(model);
+        }
+
+        public MaterialCostSchemeHandle GetMaterialCostScheme(Guid materialCostSchemeId)
+        {
+            return Costs.GetMaterialCostScheme(materialCostSchemeId);
+        }
+
+        /// <summary>
+        /// The category's costs at the effective date nearest the date given, for lookups by material.
+        /// </summary>
+        public CostsAPI.MaterialCostLookup CreateMaterialCostLookup(IMaterialCostCategoryModel materialCostCategory, DateTime effectiveDate)
+        {
+            return new CostsAPI.MaterialCostLookup(materialCostCategory?.MaterialCostCatagoryModel, effectiveDate);
+        }
+
+        /// <summary>
+        /// The category's costs (the default category's when none is given) at the effective date
+        /// on or before the date given.
+        /// </summary>
+        public IEnumerable<LormeNix.MaterialManagement.BusinessModel.Ex.MaterialCost> GetMaterialCosts(IMaterialCostCategoryModel materialCostCategory, DateTime effectiveDate, bool checkingForCost, bool checkingForStock, bool checkingForInventory)
+        {
+            return Costs.GetMaterialCosts(materialCostCategory?.MaterialCostCatagoryModel, effectiveDate, checkingForCost, checkingForStock, checkingForInventory);
+        }
+
+        /// <summary>
+        /// The quantity of a product split into its bulk-pack products.
+        /// </summary>
+        public IEnumerable<AggregateCostInfo> AggregateMaterialQuantity(MaterialModel material, int materialQuantity, IMaterialCostCategoryModel materialCostCategory)
+        {
+            return Costs.AggregateMaterialQuantity(material, materialQuantity, materialCostCategory?.MaterialCostCatagoryModel);
+        }
     }
 }
