@@ -5,10 +5,11 @@ using LormeNix.Infrastructure.Entity;
 namespace LormeNix.ProjectManagement.BusinessEntities.Groups
 {
   /// <summary>
-  /// A production pack of a structure: a group of the items produced together.
+  /// A production pack of a structure: a group of the items produced together, a structure
+  /// group (so it has the shift it is produced in).
   /// </summary>
   [Serializable]
-  public class ProductionPack : Group
+  public class ProductionPack : StructureGroup
   {
     private OrderedEntityCollection<IOrderable> _groupItems = new OrderedEntityCollection<IOrderable>();
 

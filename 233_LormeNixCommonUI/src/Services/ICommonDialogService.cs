@@ -156,8 +156,9 @@ namespace LormeNix.Common.UI.Services
         /// <param name="onDoWork">Delegate invoked on the worker thread.</param>
         /// <param name="onProgressChanged">Represents the method that is called when ReportProgress is invoked on the control.</param>
         /// <param name="onWorkerCompleted">Represents the method that is called when RunWorkerCompleted is invoked on control.</param>
+        /// <remarks>Either handler may be left out (null).</remarks>
         IProgressDialogWindowViewModel CreateProgressDialog(ProgressDialogWindowViewModelInitArgs initArgs, DoWorkEventHandler onDoWork,
-            ProgressChangedEventHandler onProgressChanged, RunWorkerCompletedEventHandler onWorkerCompleted);
+            ProgressChangedEventHandler onProgressChanged = null, RunWorkerCompletedEventHandler onWorkerCompleted = null);
 
         /// <summary>
         /// Opens progress dialog window

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Foundation.Validation;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
@@ -48,6 +49,14 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
 
             structure.Unlink();
             return Update(structure);
+        }
+
+        /// <summary>
+        /// The names of the structure's trusses (its component items), as its model's files are named.
+        /// </summary>
+        public IEnumerable<string> GetTrussFileNames(Structure structure)
+        {
+            return GetComponentItems(structure).Select(item => item.Name).ToList();
         }
     }
 }
