@@ -45,6 +45,28 @@ namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
             SetMainContact(GetBlockDetails(companyProfile, organization), contact);
         }
 
+        /// <summary>
+        /// The company's contact that the details name its main contact; null where they name
+        /// none or the company has no such contact.
+        /// </summary>
+        public static Contact GetMainContact(CompanyProfile companyProfile, CompanyProfileBlockDetails companyProfileBlockDetails)
+        {
+            if (companyProfile == null || companyProfileBlockDetails?.MainContactId == null)
+            {
+                return null;
+            }
+
+            return companyProfile.Contacts.FirstOrDefault(contact => contact.Id == companyProfileBlockDetails.MainContactId.Value);
+        }
+
+        /// <summary>
+        /// The company's main contact in the organization's company block.
+        /// </summary>
+        public static Contact GetMainContact(CompanyProfile companyProfile, IOrganization organization)
+        {
+            return GetMainContact(companyProfile, GetBlockDetails(companyProfile, organization));
+        }
+
         private static CompanyProfileBlockDetails GetBlockDetails(CompanyProfile companyProfile, IOrganization organization)
         {
             IConfigurationBlock block = ConfigurationBlockManagerBC.Instance.GetBlock<CompanyConfigurationBlockElement>(organization);

@@ -12,5 +12,8 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
     public interface ISkilledEmployeeService
     {
         IEnumerable<Employee> GetSkilledEmployeesFromOrganization(IOrganization organization, Guid skillId);
+
+        IEnumerable<Employee> GetSalesPersonsByFacility(LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility facility,
+            LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.SalesDeliveryArea salesDeliveryArea);
     }
 }

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.UserManagement;
+using LormeNix.Administration.BusinessLogic.BusinessOrganizationConfiguration;
 using LormeNix.Common;
+using LormeNix.Common.BusinessEntities;
+using LormeNix.Infrastructure.ManagerBC;
 
 namespace LormeNix.Administration.BusinessManagers.UserManagement
 {
@@ -33,6 +36,33 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
             }
 
             return employees.OrderBy(employee => employee.FullName).ToList();
+        }
+
+        /// <summary>
+        /// The ids and names of the facility's sales persons (employees with the sales skill), those
+        /// of the sales delivery area given where one is (the sales persons' stored procedure).
+        /// </summary>
+        public IEnumerable<IdValuePair> GetSalesPersonIdValuePairsByFacility(Facility facility, SalesDeliveryArea salesDeliveryArea)
+        {
+            if (facility == null)
+            {
+                return Enumerable.Empty<IdValuePair>();
+            }
+
+            return (IEnumerable<IdValuePair>)TransactionManager.DefaultInstance.ExecuteCustomFunction(
+                SalesPersonBC.CustomFunction.GetSalesPersonDetails, typeof(SalesPerson), facility.Id, salesDeliveryArea?.Id)
+                ?? Enumerable.Empty<IdValuePair>();
+        }
+
+        /// <summary>
+        /// The facility's sales persons (of the sales delivery area given, where one is).
+        /// </summary>
+        public IEnumerable<Employee> GetSalesPersonsByFacility(Facility facility, SalesDeliveryArea salesDeliveryArea)
+        {
+            return GetSalesPersonIdValuePairsByFacility(facility, salesDeliveryArea)
+                .Select(pair => _employeeManagerBC.Get(pair.Id))
+                .Where(employee => employee != null)
+                .ToList();
         }
 
         private static IEnumerable<IOrganization> GetFacilities(IOrganization organization)
