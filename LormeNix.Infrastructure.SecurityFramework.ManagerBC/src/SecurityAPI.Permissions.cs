@@ -73,5 +73,14 @@ namespace LormeNix.Infrastructure.SecurityFramework.ManagerBC
 		{
 			return (GetCurrentUserPrivilege(permissionId, facilitiesId) & privilege) == privilege;
 		}
+
+		/// <summary>
+		/// The logged on user's privilege under a dynamic permission: one that an item of data (a
+		/// transaction status and the like) stands for, whose id is the permission's, at the facility.
+		/// </summary>
+		public Privilege GetDynamicPermissionPrivilege(Guid dynamicPermissionId, Guid facilityId)
+		{
+			return GetCurrentUserPrivilege(dynamicPermissionId, facilityId);
+		}
 	}
 }

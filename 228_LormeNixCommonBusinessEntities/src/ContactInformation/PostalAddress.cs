@@ -379,5 +379,22 @@ namespace LormeNix.Common.BusinessEntities.ContactInformation
 			sPostalAddress.OwnerDbId = null;
 		}
 		#endregion
+
+		/// <summary>
+		/// The address as one text: street, second street, city, state and postal code (and, with
+		/// the extended information, the country's name), on lines of their own or joined by
+		/// commas; empty when the address has none of them.
+		/// </summary>
+		public string FormatPostalAddress(bool multiLine, bool extendedInfo = false)
+		{
+			var parts = new System.Collections.Generic.List<string> { Street, Street2, City, State, PostalCode };
+			if (extendedInfo)
+			{
+				parts.Add(Country?.Name);
+			}
+
+			parts.RemoveAll(part => string.IsNullOrWhiteSpace(part));
+			return string.Join(multiLine ? System.Environment.NewLine : ", ", parts.ConvertAll(part => part.Trim()));
+		}
 	}
 }

@@ -10,5 +10,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         Guid Id { get; }
 
         string Name { get; }
+
+        /// <summary>The enum type the property's values name; null for other values.</summary>
+        Type EnumType { get; }
     }
 }

@@ -25,6 +25,31 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared.Models
     /// </summary>
     public class PricingCostModel
     {
+        public PricingCostModel(decimal materialCost, decimal laborCost, decimal overheadCost, decimal markupAmount, decimal discountAmount,
+            decimal contractPrice, decimal totalPrice)
+        {
+            MaterialCost = materialCost;
+            LaborCost = laborCost;
+            OverheadCost = overheadCost;
+            MarkupAmount = markupAmount;
+            DiscountAmount = discountAmount;
+            ContractPrice = contractPrice;
+            TotalPrice = totalPrice;
+        }
+
+        public decimal MaterialCost { get; }
+
+        public decimal LaborCost { get; }
+
+        public decimal OverheadCost { get; }
+
+        public decimal MarkupAmount { get; }
+
+        public decimal DiscountAmount { get; }
+
+        public decimal ContractPrice { get; }
+
+        public decimal TotalPrice { get; }
     }
 
     /// <summary>
@@ -131,5 +156,14 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared.Models
     /// </summary>
     public class PurgedStructurePricingWrapper
     {
+        public PurgedStructurePricingWrapper(Structure structure)
+        {
+            Structure = structure ?? throw new ArgumentNullException(nameof(structure));
+        }
+
+        public Structure Structure { get; }
+
+        /// <summary>The pricing stored with the structure when its contents were purged.</summary>
+        public LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.Pricing Pricing => Structure.Pricing;
     }
 }
