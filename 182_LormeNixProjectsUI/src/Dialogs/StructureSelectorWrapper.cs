@@ -1,3 +1,6 @@
+using LormeNix.Common.BusinessManagers;
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Foundation.Utilities;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;

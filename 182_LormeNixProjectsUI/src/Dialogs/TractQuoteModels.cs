@@ -1,3 +1,4 @@
+using System;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
