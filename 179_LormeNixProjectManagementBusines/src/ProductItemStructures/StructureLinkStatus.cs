@@ -20,6 +20,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         NoLinks,
         NoStructures,
         NotLinked,
-        SubFamily
+        SubFamily,
+        // The multi family planner's names (part 182): the structure a bundle of linked structures
+        // shares, and one linked to it.
+        BundleOwner,
+        BundleMember
     }
 }

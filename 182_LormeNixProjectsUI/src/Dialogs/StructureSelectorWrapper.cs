@@ -1,3 +1,4 @@
+using LormeNix.Management.Diagnostics;
 using LormeNix.Common.BusinessManagers;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;

@@ -1,3 +1,4 @@
+using LormeNix.Management.Diagnostics;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;

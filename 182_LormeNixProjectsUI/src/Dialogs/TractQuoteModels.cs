@@ -1,3 +1,4 @@
+using LormeNix.Foundation.ResourceManagement;
 using System;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Infrastructure.Entity;

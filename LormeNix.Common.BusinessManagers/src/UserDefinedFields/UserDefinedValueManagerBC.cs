@@ -39,7 +39,8 @@ namespace LormeNix.Common.BusinessManagers.UserDefinedFields
         /// the formulas that could not be worked out.
         /// </summary>
         public IList<BrokenRule> AddNewUserDefinedValuesToParent(IEnumerable<ConfigureUserDefinedField> configuredFields, UserDefinedFieldLevel level,
-            IUserDefinedValuesAccessible parent, IUserDefinedValuesAccessible cachedParent, Guid? facilityId, IEnumerable<IDynamicPropertyCalculator> calculators)
+            IUserDefinedValuesAccessible parent, IUserDefinedValuesAccessible cachedParent = null, Guid? facilityId = null,
+            IEnumerable<IDynamicPropertyCalculator> dynamicPropertyCalculators = null)
         {
             var brokenRules = new List<BrokenRule>();
             if (parent == null || configuredFields == null)
@@ -61,7 +62,7 @@ namespace LormeNix.Common.BusinessManagers.UserDefinedFields
                 value.OwnerDbId = parent.DatabaseId ?? 0;
                 if (field.DataType == DataType.Formula)
                 {
-                    CalculateFormulaValue(value, calculators, brokenRules);
+                    CalculateFormulaValue(value, dynamicPropertyCalculators, brokenRules);
                 }
 
                 parent.UserDefinedValues.Add(value);

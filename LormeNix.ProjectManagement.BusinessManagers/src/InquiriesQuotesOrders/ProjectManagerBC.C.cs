@@ -75,17 +75,18 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         }
 
         /// <summary>
-        /// The database id and id of each of the project's order transactions.
+        /// The id and database id of each of the order transactions of the project with the
+        /// database id.
         /// </summary>
-        public IEnumerable<(long, Guid)> GetTransactionIdsByProjectId(Guid projectId)
+        public IEnumerable<(Guid, long)> GetTransactionIdsByProjectId(long projectDbId)
         {
-            Project project = Get(projectId);
+            Project project = GetByDatabaseId(projectDbId);
             if (project == null)
             {
-                return Enumerable.Empty<(long, Guid)>();
+                return Enumerable.Empty<(Guid, long)>();
             }
 
-            return project.OrderTransactions.Select(ot => (ot.DatabaseId ?? 0, ot.Id)).ToList();
+            return project.OrderTransactions.Select(ot => (ot.Id, ot.DatabaseId ?? 0)).ToList();
         }
 
         /// <summary>
@@ -106,10 +107,18 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
 
         private bool IsProjectOfCategory(long projectDbId, ICollection<ApplicationSelectionListItemType> categories)
         {
+            Project project = GetByDatabaseId(projectDbId);
+            return project?.Category != null && categories.Contains(project.Category.ApplicationSelectionListItemType);
+        }
+
+        /// <summary>
+        /// The project with the database id (its id read by the project controller's custom function).
+        /// </summary>
+        private Project GetByDatabaseId(long projectDbId)
+        {
             Guid projectId = (Guid)TransactionManager.DefaultInstance.ExecuteCustomFunction(
                 ProjectBC.CustomFunction.GetProjectId, typeof(Project), projectDbId);
-            Project project = Get(projectId, projectDbId);
-            return project?.Category != null && categories.Contains(project.Category.ApplicationSelectionListItemType);
+            return Get(projectId, projectDbId);
         }
 
         /// <summary>
