@@ -1,5 +1,9 @@
 using System.IO;
 using LormeNix.Admin.UI.Shared.Attachments;
+using LormeNix.ProjectManagement.BusinessEntities;
+using LormeNix.Common.SecurityLogic;
+using LormeNix.Infrastructure.Entity;
+using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Management.Common.UI;
 
@@ -27,6 +31,22 @@ namespace LormeNix.Projects.UI.Shared.Attachments
         {
             get => _currentDirectory;
             set => Set(ref _currentDirectory, value);
+        }
+
+        /// <summary>
+        /// Files may be dropped on the listing when a folder is shown and the user may edit under
+        /// the permission to move attachments.
+        /// </summary>
+        public bool CanMoveAttachments =>
+            _currentDirectory != null &&
+            (SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.MoveAttachments) & Privilege.Edit) == Privilege.Edit;
+
+        /// <summary>
+        /// Shows the attachments folder of the entity given (none for no entity or no folder).
+        /// </summary>
+        public void ReinitializeSource(IFileAttachable source)
+        {
+            CurrentDirectory = source == null ? null : AttachmentPathUpdater.CreateRootDirectoryInfo(source, _extensionInfoManager);
         }
 
         /// <summary>
