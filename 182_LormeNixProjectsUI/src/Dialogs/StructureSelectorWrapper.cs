@@ -1,3 +1,7 @@
+using LormeNix.Management.Diagnostics;
+using LormeNix.Common.BusinessManagers;
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Foundation.Utilities;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;

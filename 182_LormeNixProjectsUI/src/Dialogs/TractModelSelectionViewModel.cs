@@ -1,3 +1,5 @@
+using LormeNix.Management.Diagnostics;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;

@@ -1,3 +1,5 @@
+using LormeNix.Foundation.ResourceManagement;
+using System;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
