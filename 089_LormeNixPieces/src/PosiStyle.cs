@@ -22,5 +22,10 @@ namespace LormeNix.Pieces
 		PS_NORMAL = NO_POSI,
 		eNone = NO_POSI,
 		Unknown = Undefined,
+		// The metal-web pieces the projects shell's truss image (part 182) shows as they lie in the
+		// truss: a strut, a member and a joist; appended.
+		PosiStrut = Vertical + 1,
+		PosiMember,
+		PosiJoist,
 	}
 }

@@ -430,5 +430,23 @@ namespace LormeNix.Management.Diagnostics
 
         #endregion
 
+        #region Caller
+
+        /// <summary>
+        /// The full name (type and method) of the method that reads this property, for the
+        /// "method|step|" messages the shells write.
+        /// </summary>
+        public static string CurrentMethodFullName
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                var method = new System.Diagnostics.StackFrame(1, false).GetMethod();
+                return method == null ? string.Empty : (method.DeclaringType == null ? method.Name : method.DeclaringType.FullName + "." + method.Name);
+            }
+        }
+
+        #endregion
+
     }
 }

@@ -18,6 +18,11 @@ namespace LormeNix.Materials.Common
 		// The names the facility pricing settings (part 135) read for the wastage schemes above.
 		Length = LengthWastage,
 		Quantity = QuantityWastage,
-		Cost = CostWastage
+		Cost = CostWastage,
+		// The names the projects shell's structure pricing tab (part 182) reads for the length
+		// rounding, quantity (consumption) and cost wastage schemes above.
+		RoundingRule = LengthWastage,
+		ConsumptionRule = QuantityWastage,
+		CostWastageRule = CostWastage
 	}
 }

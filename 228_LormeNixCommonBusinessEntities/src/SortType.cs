@@ -15,6 +15,10 @@ namespace LormeNix.Common.BusinessEntities
         ByName,
         Unit,
         Alphabetical = Alphanumeric,
-        Manual = UserDefined
+        Manual = UserDefined,
+        // The names the projects tree's sort menu (part 182) reads for the orders above.
+        Alpha = Alphanumeric,
+        Input = InputOrder,
+        User = UserDefined
     }
 }

@@ -61,6 +61,38 @@ namespace LormeNix.Infrastructure.Entity
 		// Grants with no counterpart above (part 135's document actions); appended.
 		CanPrint = 0x20000,
 		CanSend = 0x40000,
-		CanSuspend = 0x80000
+		CanSuspend = 0x80000,
+
+		// The names the projects shell (part 182) reads for the grants above: adding a record is
+		// creating it; viewing or reading-only is reading; altering is updating; a single delete is
+		// deleting; a grant that permits an action (allow, choose, yes, process, recalculate,
+		// override) is the execute grant.
+		Add = Create,
+		AllowView = Read,
+		Viewable = Read,
+		ReadEntity = Read,
+		ReadOnly = Read,
+		AccessOnlyPrivilege = Read,
+		SeeCostAndTotalAmount = Read,
+		Project = Read,
+		AllowUpdate = Update,
+		UpdateAccess = Update,
+		ModifyPricing = Update,
+		OrderTransactionEditPrice = Update,
+		ReadAndWrite = RU,
+		AlterDelete = Update | Delete,
+		DeleteSingle = Delete,
+		Allow = Execute,
+		Yes = Execute,
+		Choose = Execute,
+		PrivilegeChoosable = Execute,
+		Process = Execute,
+		ExecuteAccess = Execute,
+		ExecuteOverride = Execute,
+		RecalculateAccess = Execute,
+
+		// A status secured against the current user's writing (the tract release screens, part 182):
+		// a denial, so no grant above stands for it; appended.
+		WriteDenied = 0x100000
 	}
 }

@@ -22,5 +22,18 @@ namespace LormeNix.Foundation.Validation
         public IList<BrokenRule> Errors { get; }
 
         public bool HasError => Errors.Count > 0;
+
+        /// <summary>
+        /// The outcome of a save that also reports whether it changed more than the entity saved
+        /// (the projects shell's saves: child supply changed, an upload rebuild triggered).
+        /// </summary>
+        public ResultInfo(IEnumerable<BrokenRule> errors, bool? processedChanges)
+            : this(errors)
+        {
+            ProcessedChanges = processedChanges;
+        }
+
+        /// <summary>Whether the save processed further changes; null where the save does not say.</summary>
+        public bool? ProcessedChanges { get; }
     }
 }

@@ -21,6 +21,17 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		IPNameMap,
 		Process,
 		Import = ImportPattern,
-		AccumulationGroupScheme = AccumulationGroup
+		AccumulationGroupScheme = AccumulationGroup,
+		// The projects shell (part 182): the names it reads for schemes above (the import patterns
+		// its model import dialogs list, the requested products scheme, the accumulation groups);
+		// then the schemes it names that have none above, appended.
+		ManagementIntegration = ImportPattern,
+		ModelImport = ImportPattern,
+		Product = RequestedProducts,
+		Accumulation = AccumulationGroup,
+		Submit = Process + 1,
+		XML,
+		TrussDesignXML,
+		Library
 	}
 }

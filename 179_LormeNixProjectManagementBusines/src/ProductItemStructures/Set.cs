@@ -208,5 +208,29 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             get { return _items.OfType<IPriceableItem>(); }
         }
+
+        /// <summary>Whether the set stands directly in its structure (it has no parent set).</summary>
+        public bool IsChildOfStructure
+        {
+            get { return !_setParentId.HasValue; }
+        }
+
+        /// <summary>Whether the set stands in another set.</summary>
+        public bool IsChildOfSet
+        {
+            get { return _setParentId.HasValue; }
+        }
+
+        /// <summary>The kind of the set's parent: the set that holds it, else its structure.</summary>
+        public Type ParentType
+        {
+            get { return IsChildOfSet ? typeof(Set) : typeof(Structure); }
+        }
+
+        /// <summary>The database id of the parent <see cref="ParentType"/> names.</summary>
+        public long? ParentDbId
+        {
+            get { return IsChildOfSet ? _setParentDbId : _structureDbId; }
+        }
     }
 }

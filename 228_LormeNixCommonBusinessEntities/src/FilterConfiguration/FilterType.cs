@@ -43,6 +43,11 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         FourDView = 16777216,
         Data = 33554432,
         AnalysisBuilder = 67108864,
-        None = 0
+        None = 0,
+        // The filter kinds that the projects shell's tract screens (part 182) save and load: a
+        // filter given as SQL, the query property filter and the project export filter; appended.
+        DynamicSQL = 134217728,
+        QueryProperty = 268435456,
+        ProjectExportFilter = 536870912
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for more of DevExpress.Xpf.Editors (DevExpress.Xpf.Core.v22.1), as the projects screens
-// (part 182) use it: an editor's validation event, a text editor's spin event (the up and down
+// (part 182) use it: an editor's validation event and the error it found, a text editor's spin event (the up and down
 // keys), and the checked-list style of a combo box.
 using System.Windows;
 using System.Windows.Input;
@@ -49,8 +49,14 @@ namespace DevExpress.Xpf.Editors
         {
             var args = new ValidationEventArgs(EditValue);
             Validate?.Invoke(this, args);
+            ValidationError = args.IsValid ? null : new DevExpress.Xpf.Editors.Validation.BaseValidationError(args.ErrorContent);
             return args.IsValid;
         }
+
+        /// <summary>The error the last validation found; null where the value passed.</summary>
+        public DevExpress.Xpf.Editors.Validation.BaseValidationError ValidationError { get; private set; }
+
+        public bool HasValidationError => ValidationError != null;
     }
 
     public partial class TextEditBase
@@ -72,5 +78,19 @@ namespace DevExpress.Xpf.Editors
                 base.OnPreviewKeyDown(e);
             }
         }
+    }
+}
+
+namespace DevExpress.Xpf.Editors.Validation
+{
+    /// <summary>An editor's validation error: what the handler that refused the value gave.</summary>
+    public class BaseValidationError
+    {
+        public BaseValidationError(object errorContent)
+        {
+            ErrorContent = errorContent;
+        }
+
+        public object ErrorContent { get; }
     }
 }

@@ -45,7 +45,7 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
-    public class GridColumnCollection : ObservableCollection<GridColumn>
+    public partial class GridColumnCollection : ObservableCollection<GridColumn>
     {
         /// <summary>The column bound to the field; null where none is.</summary>
         public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);

@@ -240,9 +240,9 @@ namespace DevExpress.Xpf.Grid
 
         public void ExpandGroupRow(int groupRowHandle)
         {
-            if (IsValidRowHandle(groupRowHandle) && groupRowHandle < 0)
+            if (IsValidRowHandle(groupRowHandle) && groupRowHandle < 0 && _expandedGroups.Add(groupRowHandle))
             {
-                _expandedGroups.Add(groupRowHandle);
+                GroupRowExpanded?.Invoke(this, new RowEventArgs(groupRowHandle, GetGroupRowValue(groupRowHandle)));
             }
         }
 
