@@ -10,7 +10,7 @@ namespace LormeNix.Infrastructure.Entity
   /// Typed view over the shared store; lookups of another type return null/false rather than
   /// throwing.
   /// </summary>
-  public abstract class EntityCacheBase<TEntity> : EntityCache, ICache<Guid, TEntity>
+  public abstract class EntityCacheBase<TEntity> : EntityCache, ICache<Guid, TEntity>, IEntityCache<TEntity>
     where TEntity : BaseEntity
   {
     public sealed override Type EntityType

@@ -50,5 +50,15 @@ namespace LormeNix.Administration.BusinessManagers.Invoices
         {
             return GetActivePaymentTermsByBlock(block).OrderBy(term => term.Description).Select(term => new IdValuePair(term.Id, term.Description)).ToList();
         }
+
+        /// <summary>
+        /// The ids and descriptions of the active payment terms of the organization's payment term
+        /// block (the nearest one up its parents), by description; none where it has no such block.
+        /// </summary>
+        public IEnumerable<IdValuePair> GetActivePaymentTermNamesByOrganization(IOrganization organization)
+        {
+            IConfigurationBlock block = organization == null ? null : ConfigurationBlockManagerBC.Instance.GetBlock<PaymentTermConfigurationBlockElement>(organization);
+            return GetActivePaymentTermNamesByBlock(block);
+        }
     }
 }

@@ -14,7 +14,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// The key of the business object a result row shows: its unique id, its database id and its
     /// kind (the business object's name).
     /// </summary>
-    public sealed class EntityKey
+    public sealed partial class EntityKey
     {
         /// <summary>
         /// The key of a row whose object has no stored key values.
@@ -88,7 +88,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// <summary>
     /// Reads the business properties and keys of the result tables of the query builder.
     /// </summary>
-    public static class DataTableUtilities
+    public static partial class DataTableUtilities
     {
         /// <summary>
         /// Adds the functions to the master list of the functions that filter criteria may call.

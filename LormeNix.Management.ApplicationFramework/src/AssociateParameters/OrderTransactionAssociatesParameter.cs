@@ -15,5 +15,8 @@ namespace LormeNix.Management.ApplicationFramework.AssociateParameters
         public Guid OrderTransactionStatusId { get; set; }
 
         public Guid? SalesDeliveryAreaId { get; set; }
+
+        /// <summary>The companies (vendors) of the transaction, whose associates the projects screens (part 182) list.</summary>
+        public Guid[] VendorIds { get; set; }
     }
 }

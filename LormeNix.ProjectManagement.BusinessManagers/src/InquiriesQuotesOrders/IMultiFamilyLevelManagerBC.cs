@@ -17,5 +17,9 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         List<BrokenRule> Update(MultiFamilyLevel entity);
 
         List<BrokenRule> Delete(MultiFamilyLevel entity);
+
+        List<MultiFamilyLevel> GetMultiFamilyLevelsByPhaseId(long phaseId);
+
+        MultiFamilyLevel GetMultiFamilyLevelByLevelId(long levelId);
     }
 }

@@ -17,5 +17,9 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         List<BrokenRule> Update(MultiFamilyPhase entity);
 
         List<BrokenRule> Delete(MultiFamilyPhase entity);
+
+        List<MultiFamilyPhase> GetMultiFamilyPhasesByProjectId(long projectId);
+
+        MultiFamilyPhase GetMultiFamilyPhaseByPhaseId(long phaseId);
     }
 }

@@ -13,5 +13,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         List<BrokenRule> Insert(TractQuote entity);
 
         List<BrokenRule> Update(TractQuote entity);
+
+        long? GetTractQuoteProjectByMasterProjectId(long tractMasterProjectId);
     }
 }

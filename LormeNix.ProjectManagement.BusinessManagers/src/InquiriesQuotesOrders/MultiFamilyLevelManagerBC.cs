@@ -6,7 +6,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The manager controller of multi family levels.
     /// </summary>
-    public class MultiFamilyLevelManagerBC : RootEntityManagerBC<MultiFamilyLevel, MultiFamilyLevelManagerBC>, IMultiFamilyLevelManagerBC
+    public partial class MultiFamilyLevelManagerBC : RootEntityManagerBC<MultiFamilyLevel, MultiFamilyLevelManagerBC>, IMultiFamilyLevelManagerBC
     {
         protected override bool Realize(MultiFamilyLevel entity)
         {

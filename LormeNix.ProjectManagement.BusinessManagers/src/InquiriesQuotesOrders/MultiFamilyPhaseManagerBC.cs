@@ -6,7 +6,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The manager controller of multi family phases.
     /// </summary>
-    public class MultiFamilyPhaseManagerBC : RootEntityManagerBC<MultiFamilyPhase, MultiFamilyPhaseManagerBC>, IMultiFamilyPhaseManagerBC
+    public partial class MultiFamilyPhaseManagerBC : RootEntityManagerBC<MultiFamilyPhase, MultiFamilyPhaseManagerBC>, IMultiFamilyPhaseManagerBC
     {
         protected override bool Realize(MultiFamilyPhase entity)
         {

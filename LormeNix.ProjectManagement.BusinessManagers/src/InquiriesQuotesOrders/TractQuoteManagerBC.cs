@@ -6,7 +6,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The manager controller of tract quotes.
     /// </summary>
-    public class TractQuoteManagerBC : RootEntityManagerBC<TractQuote, TractQuoteManagerBC>, ITractQuoteManagerBC
+    public partial class TractQuoteManagerBC : RootEntityManagerBC<TractQuote, TractQuoteManagerBC>, ITractQuoteManagerBC
     {
         protected override bool Realize(TractQuote entity)
         {

@@ -38,6 +38,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
     using LormeNix.ProjectManagement.ResourceAPI;
     using LormeNix.Administration.BusinessEntities.Integration;
     using LormeNix.Common.BusinessEntities;
+    using LormeNix.Infrastructure.ManagerBC;
     using TransactionType = LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders.TransactionType;
 
     public class TractGroupViewModel : EmptyViewModel
