@@ -15,7 +15,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
     /// The manager controller of groups: the structure or order transaction that holds a group,
     /// the items in it, and the production groups made from a production sort.
     /// </summary>
-    public class GroupManagerBC : RootEntityManagerBC<Group, GroupManagerBC>
+    public partial class GroupManagerBC : RootEntityManagerBC<Group, GroupManagerBC>
     {
         protected override bool Realize(Group entity)
         {

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using LormeNix.Foundation.Validation;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.ManagementApp.Interfaces.Production;
+using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Groups
 {
@@ -18,5 +22,21 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
         /// The structure's groups, each group's id to its database id.
         /// </summary>
         Dictionary<Guid, long> GetGroupIdsFromStructureId(long structureId);
+
+        // The members the projects screens (part 182) call through this contract.
+
+        List<BrokenRule> Insert(Group entity);
+
+        List<BrokenRule> Update(Group entity);
+
+        BaseEntity GetParent(BaseEntity entity);
+
+        Structure GetStructureContainingGroup(Group group);
+
+        /// <summary>
+        /// The group of that kind, read by itself where it is not cached (its parent need not be
+        /// loaded).
+        /// </summary>
+        Group GetGroupFromUnrealizedParent(Guid groupId, long groupDbId, GroupType groupType = GroupType.ProjectDeliveryGroup);
     }
 }
