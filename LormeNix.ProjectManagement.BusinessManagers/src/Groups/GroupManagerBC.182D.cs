@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ManagementApp.Interfaces.Production;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessLogic.Groups;
+using LormeNix.ProjectManagement.Resources;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Groups
 {
@@ -119,6 +121,80 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
                 default:
                     return typeof(ProjectDeliveryGroup);
             }
+        }
+
+        /// <summary>
+        /// The numbering category under which references of the group kind are numbered; throws
+        /// for a kind that is not numbered.
+        /// </summary>
+        public CategoryType GetCategoryTypeFromGroupType(GroupType groupType)
+        {
+            switch (groupType)
+            {
+                case GroupType.ProjectDeliveryGroup:
+                    return CategoryType.ProjectDeliveryGroup;
+                case GroupType.StructureDeliveryGroup:
+                    return CategoryType.StructureDeliveryGroup;
+                case GroupType.ProjectProductionGroup:
+                    return CategoryType.ProjectProductionGroup;
+                case GroupType.StructureProductionGroup:
+                    return CategoryType.StructureProductionGroup;
+                case GroupType.BandingPack:
+                    return CategoryType.BandingPack;
+                case GroupType.InvoiceGroup:
+                    return CategoryType.InvoiceGroup;
+                case GroupType.ProductionPack:
+                    return CategoryType.ProductionPack;
+                case GroupType.Delivery:
+                    return CategoryType.DeliveryGroup;
+                case GroupType.Production:
+                    return CategoryType.ProductionGroup;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(groupType), groupType, "No numbering category is kept for this group kind.");
+            }
+        }
+
+        /// <summary>The display name of the group kind; its enum name where it has none.</summary>
+        public string GetGroupTypeNameFromGroupType(GroupType groupType)
+        {
+            switch (groupType)
+            {
+                case GroupType.ProjectDeliveryGroup:
+                    return Resource.Project_DeliveryGroup_DisplayName;
+                case GroupType.ProjectProductionGroup:
+                    return Resource.Project_ProductionGroup_DisplayName;
+                case GroupType.StructureDeliveryGroup:
+                    return Resource.Structure_DeliveryGroup_DisplayName;
+                case GroupType.StructureProductionGroup:
+                    return Resource.Structure_ProductionGroup_DisplayName;
+                case GroupType.InvoiceGroup:
+                    return Resource.InvoiceGroup_DisplayName;
+                case GroupType.SupplierGroup:
+                    return Resource.SupplierGroup_DisplayName;
+                case GroupType.BandingPack:
+                    return Resource.BandingPack_DisplayName;
+                default:
+                    return groupType.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Whether the group is still stored (another user may have deleted it): read from the
+        /// database by its id, the cache aside. A group not saved yet exists.
+        /// </summary>
+        public bool ValidateExistenceForGroup(Group group)
+        {
+            if (group == null)
+            {
+                return false;
+            }
+
+            if (!group.DatabaseId.HasValue)
+            {
+                return true;
+            }
+
+            return new TransactionManager(DAC.DataContext).Get(group.GetType(), group.Id, group.DatabaseId) != null;
         }
 
         /// <summary>The production state of the structure's production groups.</summary>

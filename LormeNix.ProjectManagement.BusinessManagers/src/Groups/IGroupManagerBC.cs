@@ -38,5 +38,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
         /// loaded).
         /// </summary>
         Group GetGroupFromUnrealizedParent(Guid groupId, long groupDbId, GroupType groupType = GroupType.ProjectDeliveryGroup);
+
+        string GetGroupTypeNameFromGroupType(GroupType groupType);
     }
 }
