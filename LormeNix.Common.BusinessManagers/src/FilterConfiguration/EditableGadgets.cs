@@ -103,11 +103,11 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// <summary>
     /// The editing of a result grid's rows, which the editable gadgets resolve.
     /// </summary>
-    public interface IEditableQueryResultsManager
+    public partial interface IEditableQueryResultsManager
     {
     }
 
-    public sealed class EditableQueryResultsManager : IEditableQueryResultsManager
+    public sealed partial class EditableQueryResultsManager : IEditableQueryResultsManager
     {
     }
 

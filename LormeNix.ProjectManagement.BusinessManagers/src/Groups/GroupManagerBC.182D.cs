@@ -5,6 +5,7 @@ using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ManagementApp.Interfaces.Production;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using GroupType = LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType;
 using LormeNix.ProjectManagement.BusinessLogic.Groups;
 using LormeNix.ProjectManagement.Resources;
 

@@ -4,6 +4,7 @@ using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ManagementApp.Interfaces.Production;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
+using GroupType = LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Groups
