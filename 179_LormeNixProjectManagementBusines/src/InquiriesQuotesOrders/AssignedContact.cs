@@ -84,5 +84,35 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
             get { return _isPrimary; }
             set { Set(ref _isPrimary, value); }
         }
+
+        /// <summary>
+        /// The contact assigned: the one set, else the cached contact of <see cref="ContactsId"/>.
+        /// Setting a contact also assigns its id.
+        /// </summary>
+        public LormeNix.Administration.BusinessEntities.UserManagement.Contact Contact
+        {
+            get
+            {
+                if (_contact == null || _contact.Id != _contactsId)
+                {
+                    _contact = _contactsId == Guid.Empty
+                        ? null
+                        : EntityCacheFactory.Instance.GetCache<LormeNix.Administration.BusinessEntities.UserManagement.Contact>().GetValue(_contactsId);
+                }
+
+                return _contact;
+            }
+            set
+            {
+                _contact = value;
+                if (value != null)
+                {
+                    ContactsId = value.Id;
+                }
+            }
+        }
+
+        [NonSerialized]
+        private LormeNix.Administration.BusinessEntities.UserManagement.Contact _contact;
     }
 }

@@ -11,7 +11,7 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
     /// <summary>
     /// The manager controller of transaction status block details.
     /// </summary>
-    public class TransactionStatusBlockDetailManagerBC : RootEntityManagerBC<TransactionStatusBlockDetail, TransactionStatusBlockDetailManagerBC>, ITransactionStatusBlockDetailManagerBC
+    public partial class TransactionStatusBlockDetailManagerBC : RootEntityManagerBC<TransactionStatusBlockDetail, TransactionStatusBlockDetailManagerBC>, ITransactionStatusBlockDetailManagerBC
     {
         protected override bool Realize(TransactionStatusBlockDetail entity)
         {

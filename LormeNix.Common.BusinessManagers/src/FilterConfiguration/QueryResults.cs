@@ -195,12 +195,17 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// active items of its selection list, or the stored values of the property it reads them
     /// from. A table with Id and Value columns, or null without a lookup.
     /// </summary>
-    public sealed class BusinessPropertyLookupValuesProvider
+    public sealed partial class BusinessPropertyLookupValuesProvider
     {
         public static BusinessPropertyLookupValuesProvider Instance { get; } = new BusinessPropertyLookupValuesProvider();
 
         public object GetBusinessPropertyValues(BusinessPropertyMetadata property)
         {
+            if (property != null && TryGetCustomProvider(property, out var customProvider))
+            {
+                return customProvider.GetLookupValues(property);
+            }
+
             if (property == null || !BusinessEntities.Metadata.Instance.TryGetLookup(property, out var lookup) || lookup == null)
             {
                 return null;

@@ -7,7 +7,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
     /// <summary>
     /// The manager controller of sets.
     /// </summary>
-    public class SetManagerBC : RootEntityManagerBC<Set, SetManagerBC>
+    public partial class SetManagerBC : RootEntityManagerBC<Set, SetManagerBC>
     {
         protected override bool Realize(Set entity)
         {

@@ -11,5 +11,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials.Shared
 		void CalculateDeliveryCost();
 
 		void SetCostToArea();
+
+		/// <summary>Sets the delivery cost of a pricing (an invoice group's, from the projects screens, part 182).</summary>
+		void SetDeliveryCost(LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.Pricing pricing, decimal deliveryCost);
 	}
 }
