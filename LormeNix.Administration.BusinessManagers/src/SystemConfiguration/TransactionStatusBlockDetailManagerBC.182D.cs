@@ -4,6 +4,7 @@ using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Administration.ConfigurationBlocks.Elements;
+using LormeNix.Common;
 using LormeNix.Common.ConfigurationBlockComponent;
 using LormeNix.Common.ConfigurationBlockComponent.Logic;
 using LormeNix.Infrastructure.ManagerBC;
