@@ -84,7 +84,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
         /// The group of that kind: the cached one, else the one read by itself from the database
         /// (and cached), whose parent need not be loaded; null where there is none.
         /// </summary>
-        public Group GetGroupFromUnrealizedParent(Guid groupId, long groupDbId, GroupType groupType = GroupType.ProjectDeliveryGroup)
+        public Group GetGroupFromUnrealizedParent(Guid groupId, long? groupDbId, GroupType groupType = GroupType.ProjectDeliveryGroup)
         {
             Group group = Lookup(groupId);
             if (group != null)

@@ -38,7 +38,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
         /// The group of that kind, read by itself where it is not cached (its parent need not be
         /// loaded).
         /// </summary>
-        Group GetGroupFromUnrealizedParent(Guid groupId, long groupDbId, GroupType groupType = GroupType.ProjectDeliveryGroup);
+        Group GetGroupFromUnrealizedParent(Guid groupId, long? groupDbId, GroupType groupType = GroupType.ProjectDeliveryGroup);
 
         string GetGroupTypeNameFromGroupType(GroupType groupType);
     }
