@@ -14,7 +14,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// The key of the business object a result row shows: its unique id, its database id and its
     /// kind (the business object's name).
     /// </summary>
-    public sealed class EntityKey
+    public sealed partial class EntityKey
     {
         /// <summary>
         /// The key of a row whose object has no stored key values.
@@ -88,7 +88,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// <summary>
     /// Reads the business properties and keys of the result tables of the query builder.
     /// </summary>
-    public static class DataTableUtilities
+    public static partial class DataTableUtilities
     {
         /// <summary>
         /// Adds the functions to the master list of the functions that filter criteria may call.
@@ -195,12 +195,17 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// active items of its selection list, or the stored values of the property it reads them
     /// from. A table with Id and Value columns, or null without a lookup.
     /// </summary>
-    public sealed class BusinessPropertyLookupValuesProvider
+    public sealed partial class BusinessPropertyLookupValuesProvider
     {
         public static BusinessPropertyLookupValuesProvider Instance { get; } = new BusinessPropertyLookupValuesProvider();
 
         public object GetBusinessPropertyValues(BusinessPropertyMetadata property)
         {
+            if (property != null && TryGetCustomProvider(property, out var customProvider))
+            {
+                return customProvider.GetLookupValues(property);
+            }
+
             if (property == null || !BusinessEntities.Metadata.Instance.TryGetLookup(property, out var lookup) || lookup == null)
             {
                 return null;
