@@ -113,7 +113,7 @@ namespace Daldaren.EntityManager
                 if (reversePlanes && CheckConditionForReverseTCPlanes(container.TopChordsPlanes, container.ReferenceSegment, container.BottomHeight))
                 {
                     container.TrussEnds.SwapEnds();
-                    var reversedPlanes = container.TopChordsPlanes.Reverse();
+                    var reversedPlanes = Enumerable.Reverse(container.TopChordsPlanes).ToList();
                     container.TopChordsPlanes = new TrussPlaneCollection();
                     foreach (var plane in reversedPlanes)
                     {
@@ -1342,7 +1342,7 @@ namespace Daldaren.EntityManager
                 {
                     foreach (IEntityContainer container in EntityEnumerableUtilities.GetAllEntitiesOfType(jobPortal.Job, typeof(IAutoFrameEntityBase), true))
                     {
-                        EntityCollection containerEntities = ((IEntityParent)container).Entities;
+                        EntityCollection containerEntities = new EntityCollection(((IEntityParent)container).Entities);
                         bool checkContainer = (container is IAutoFrame && EntityEnumerableUtilities.Contains(containerEntities, (IEntity)gapData.AboveRightConnection.RoofSupport))
                             || EntityEnumerableUtilities.Contains(containerEntities, (IEntity)gapData.BelowLeftConnection.RoofSupport);
                         if (container is IFillGaps)
@@ -2608,7 +2608,7 @@ namespace Daldaren.EntityManager
                     List<IComplexPlane> topChordPlanes = new List<IComplexPlane>();
                     if (roofDecking.ParentPlane.Properties.IsRoof)
                     {
-                        topChordPlanes.Add(roofDecking.ParentPlane);
+                        topChordPlanes.Add((IComplexPlane)roofDecking.ParentPlane);
                     }
                     GapDataCache gap = new GapDataCache(fillGapsProps);
                     gap.BelowLeftConnection = belowLeftConnection;

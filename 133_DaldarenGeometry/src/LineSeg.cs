@@ -1067,6 +1067,11 @@ namespace Daldaren.Geometry
 							SwapEnds();
 					}
 					break;
+
+				case Direction.Clockwise:
+				case Direction.CounterClockwise:
+					SetWinding(direction == Direction.CounterClockwise);
+					break;
 			}
 		}
 
@@ -2413,7 +2418,10 @@ namespace Daldaren.Geometry
 			// Part 204's names: from the left bottom (smaller X, or smaller Y when vertical), and from
 			// right to left (the mirror).
 			LeftBottom = LeftBelowToRightAbove,
-			RightToLeft = RightAboveToLeftBelow
+			RightToLeft = RightAboveToLeftBelow,
+			// Part 088's names: the sense in which the segment turns about the origin (see SetWinding).
+			Clockwise,
+			CounterClockwise
 		}
 		#endregion
 	}

@@ -85,6 +85,14 @@ namespace Daldaren.Engineering
             get { return Get<ValidateModeledLoadingDesignCommand>(TrussDesignEngineCommandIdentifier.ValidateModeledLoadingDesign); }
         }
 
+        /// <summary>
+        /// The full rebuild of a truss design (part 088 rebuilds a gap truss it reversed).
+        /// </summary>
+        public RebuildTrussCommand RebuildTrussCommand
+        {
+            get { return Get<RebuildTrussCommand>(TrussDesignEngineCommandIdentifier.RebuildTruss); }
+        }
+
         private static T Get<T>(TrussDesignEngineCommandIdentifier commandID) where T : TrussDesignEngineCommand
         {
             ITrussDesignEngine engine = TrussDesignEngineUtility.Engine;

@@ -23,6 +23,11 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public partial interface IModifyProfileAndEntities
     {
+        /// <summary>
+        /// Turns the truss end for end, with the entities it carries (part 088 reverses a gap's
+        /// truss and, by a second call, puts it back).
+        /// </summary>
+        void ReverseEntityAndChildrenProfiles();
     }
 
     /// <summary>

@@ -14,6 +14,11 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IAllowTrussInput
     {
+        /// <summary>
+        /// The lines of the entity that truss input may end at (part 088 trims a gap truss at a
+        /// wall's lines).
+        /// </summary>
+        Mask GetSelectableTrussLines();
     }
 
     public partial interface IStructural

@@ -27,6 +27,8 @@ namespace Daldaren.ServiceInterfaces
 		// Part 134: a sloped (roof) plane, which may support a structure overhang.
 		Sloped,
 		// Part 202: a plane that holds the trusses it takes in; their chords need no set-down in it.
-		Captivator
+		Captivator,
+		// Part 088's name for a plain roof plane (not a ceiling, floor or set plane), whose level lines it reads.
+		Normal = Roof
 	}
 }

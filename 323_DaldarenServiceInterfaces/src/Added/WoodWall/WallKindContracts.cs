@@ -113,7 +113,7 @@ namespace Daldaren.ServiceInterfaces.Importing
 namespace Daldaren.Interfaces
 {
     /// <summary>A wall that other entities share (part 088 finds gable walls by it).</summary>
-    public interface ISharedWall
+    public partial interface ISharedWall
     {
         /// <summary>The wall's outline in plan (part 088 trims fill-gap trusses to it).</summary>
         Daldaren.Geometry.PolygonN PlanPolygon { get; }
