@@ -44,7 +44,10 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			ChordUndefined = -1,
 			TopChord,
-			BottomChord
+			BottomChord,
+			// Part 088's name for the chord a template set-down lowers: the top chord, measured
+			// from its left end.
+			Left = TopChord
 		};
 
 		/// <summary>
@@ -63,6 +66,10 @@ namespace Daldaren.Shared.DisplayProperties
 			ApplyExtensions,
             [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.CHORD_EXTENSION_NO_EXTENSIONS)]
 			NoExtensions,
+			// Part 088's template set-downs: an extension up to the full rise (the applied
+			// extension), or one cut at a set angle along the set-down's start and end lines.
+			FullRise = ApplyExtensions,
+			SetAngle,
 		};
 
 		public SetdownInfo()
@@ -225,7 +232,7 @@ namespace Daldaren.Shared.DisplayProperties
 
 		public bool Extend
 		{
-			get { return ExtensionType == ChordExtension.ApplyExtensions || (ExtensionType == ChordExtension.RetainEars && this.hipInfillOverframeType != OverframeType.None); }
+			get { return ExtensionType == ChordExtension.ApplyExtensions || ExtensionType == ChordExtension.SetAngle || (ExtensionType == ChordExtension.RetainEars && this.hipInfillOverframeType != OverframeType.None); }
 		}
 
 		public LormeNix.ModeledTruss.OverframeType HipInfillOverframeType

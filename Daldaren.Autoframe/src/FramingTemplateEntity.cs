@@ -154,6 +154,7 @@ namespace Daldaren.Autoframe
             DistanceSetdownValueText = source.DistanceSetdownValueText;
             SetdownStepIntervalText = source.SetdownStepIntervalText;
             MatchingEntitiesText.AddRange(source.MatchingEntitiesText);
+            Dimension = source.Dimension;
         }
 
         public SetDownType SetDown { get; set; }
@@ -245,6 +246,12 @@ namespace Daldaren.Autoframe
                 return expressions;
             }
         }
+
+        /// <summary>
+        /// Where the set-down distance is measured: square to the chord at the bearing, or plumb
+        /// at the cut (part 088 picks the truss plane's set-down method by it).
+        /// </summary>
+        public DimensionType Dimension { get; set; }
     }
 
     /// <summary>

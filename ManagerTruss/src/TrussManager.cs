@@ -15,7 +15,7 @@ namespace Daldaren.EntityManager
     /// (AutoCreateTruss: the auto-frame runs, fill-gap, gable and outlooker framing of part 088). Written
     /// from those callers, with only the members they call; its input commands are in no part.
     /// </summary>
-    public class TrussManager : EntityManagerBase, ITrussManager
+    public partial class TrussManager : EntityManagerBase, ITrussManager
     {
         public TrussManager(IJobPortalEx jobPortal)
             : base(jobPortal)

@@ -23,5 +23,11 @@ namespace Daldaren.ServiceInterfaces
         /// Whether the truss is a valley rafter.
         /// </summary>
         bool IsValley();
+
+        /// <summary>
+        /// Drops the end cuts whose defining entities are no longer in the job (part 088, after a
+        /// framing template's entities are made again), and rebuilds the truss if any was dropped.
+        /// </summary>
+        void CheckTrussEnds();
     }
 }

@@ -16,7 +16,7 @@ namespace Daldaren.Entity
     /// One chord plane of a truss: the plane's equation, the roof plane entity it came from (if any),
     /// the chord's line in it, and the ends that cut the chord at its left and right.
     /// </summary>
-    public class TrussPlane : ITrussPlane
+    public partial class TrussPlane : ITrussPlane
     {
         private Plane3D _plane;
 

@@ -13,7 +13,11 @@ namespace Daldaren.ServiceInterfaces
     {
         Picked,
         Temporary,
-        Deck
+        Deck,
+        // Part 088's template set-downs: where a set-down distance is measured, square to the
+        // chord at the bearing, or plumb at the cut.
+        Bearing,
+        PlumbCut
     }
 
     /// <summary>
