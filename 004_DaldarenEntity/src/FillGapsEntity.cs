@@ -388,7 +388,9 @@ namespace Daldaren.Entity {
             Automatic,
             Manual,
             // Part 088's name for a gap the user input.
-            ByUserInput = Manual
+            ByUserInput = Manual,
+            // Part 088's name for a gap the user drew: detection cannot find it again.
+            Custom = Manual
         }
         private GapType _gapOriginType;
 

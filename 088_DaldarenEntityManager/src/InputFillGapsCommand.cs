@@ -25,6 +25,7 @@ using LormeNix.Settings;
 namespace Daldaren.EntityManager
 {
     using Units = Daldaren.Shared.Units; // part 318\'s namespace Daldaren.Units would hide the class here
+    using Configuration = LormeNix.Settings.Configuration; // namespace Daldaren.Configuration would hide the enum here
     class InputFillGapsCommand : BaseCommand
     {
         public delegate void FillGapsCommandCompleteDelegate();
@@ -1179,7 +1180,7 @@ namespace Daldaren.EntityManager
             IFillGaps fillGap = FillGapsFactory.NewInstance(gapData);
             if (addToScratchPad)
             {
-                IEntityContainer scratchPad = ScratchPadFactory.NewInstance(jobPortal.Job.CurrentLevel as IEntityContainer);
+                IScratchPad scratchPad = ScratchPadFactory.NewInstance(jobPortal.Job.CurrentLevel as IEntityContainer);
                 scratchPad.AddEntity(fillGap);
             }
             else

@@ -186,6 +186,9 @@ namespace LormeNix.Settings
     // read alone: no bit is left for them and none is a configuration of the suite, so each
     // check of one of them answers as outside it.
     APC = None,
+    // The local display program part 088's gap fill asks for; no bit is left and none of the
+    // suite's configurations is it.
+    LormeNixLocalDisplay = None,
     ATLAS = None,
     Annaplan = None,
     AtmiTB12 = None,
