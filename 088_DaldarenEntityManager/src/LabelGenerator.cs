@@ -18,7 +18,7 @@ namespace Daldaren.EntityManager
             ILabelSettings labelSettings;
 
             if (entity.LabelSettingsType == typeof(DisplayEntityTypeSubGroupLabelSettings))
-                labelSettings = jobPortal.Job.CreatePropertiesType<DisplayLabelManagerProperties>().ContainedProperties.CreateDisplayEntityTypeSubGroupLabelSettings(entity.EntityTypeID, true, entity.ApplicationUsageCategory);
+                labelSettings = jobPortal.Job.CreatePropertiesType<DisplayLabelManagerProperties>().ContainedProperties.CreateDisplayEntityTypeSubGroupLabelSettings(((IDynamicTypedEntity)entity).EntityTypeID, true, ((IDynamicTypedEntity)entity).ApplicationUsageCategory);
             else
                 labelSettings = jobPortal.Job.CreatePropertiesFromType(entity.LabelSettingsType) as ILabelSettings;
 
