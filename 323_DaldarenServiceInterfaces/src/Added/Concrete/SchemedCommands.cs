@@ -68,7 +68,7 @@ namespace Daldaren.Interfaces.Commands
     /// <summary>
     /// An input command that applies one saved scheme (by its properties' id).
     /// </summary>
-    public class SchemedCommand : Command
+    public partial class SchemedCommand : Command
     {
         public SchemedCommand(CommandDefinition definition, Guid propertiesID, ViewType validViews, MenuCategories menuCategory, BarCategories barCategory)
             : base(definition, validViews, menuCategory, barCategory, 0, 0)
