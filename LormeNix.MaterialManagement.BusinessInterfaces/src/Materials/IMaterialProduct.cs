@@ -19,5 +19,11 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         string Description { get; }
 
         bool IsObsolete { get; }
+
+        /// <summary>
+        /// Whether the material was defined by a user (not shipped in the catalogue); the import/export
+        /// file marks such materials.
+        /// </summary>
+        bool IsUserdefined { get; }
     }
 }
