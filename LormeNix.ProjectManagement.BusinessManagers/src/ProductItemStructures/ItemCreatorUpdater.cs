@@ -6,8 +6,10 @@ using LormeNix.FabricatedItems;
 using LormeNix.Integration.FramingModel;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.Materials.API;
+using Piece = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Piece;
 using LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessEntities.Shared;
 using LormeNix.ProjectManagement.BusinessManagers.Financials;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
@@ -113,17 +115,15 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
         /// </summary>
         public T CreatePiece<T>(Item item, ItemAndPieceType pieceType, IMaterialProduct material, string name) where T : Piece, new()
         {
-            var piece = new T
-            {
-                ItemsId = item?.Id ?? Guid.Empty,
-                PieceType = pieceType,
-                Material = material,
-                MaterialCategoriesID = material?.Key?.MaterialCategoryKey,
-                Name = string.IsNullOrEmpty(name) ? material?.Name : name,
-                Description = material?.Description,
-                Quantity = 1f,
-            };
-            piece.Id = Guid.NewGuid();
+            // A new piece has its own id (Piece and CompositePiece take it in their constructors).
+            var piece = (T)Activator.CreateInstance(typeof(T), Guid.NewGuid());
+            piece.ItemsId = item?.Id ?? Guid.Empty;
+            piece.PieceType = pieceType;
+            piece.Material = material;
+            piece.MaterialCategoriesID = material?.Key?.MaterialCategoryKey;
+            piece.Name = string.IsNullOrEmpty(name) ? material?.Name : name;
+            piece.Description = material?.Description;
+            piece.Quantity = 1f;
             return piece;
         }
 
@@ -380,7 +380,6 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
             {
                 Quantity = 1,
             };
-            piece.Id = Guid.NewGuid();
 
             item.Pieces.Clear();
             item.Pieces.Add(piece);
