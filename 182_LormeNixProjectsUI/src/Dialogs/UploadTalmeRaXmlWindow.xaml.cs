@@ -103,10 +103,10 @@ namespace LormeNix.Projects.UI.Dialogs
             List<string> projects = null;
             // First throws when no location has this name, so the null check below never sees a
             // missing match.
-            var locationId = Requester.ListLocations(serviceLocation).First(l => l.Name == locationName);
+            var locationId = Requester.ListLocations(serviceLocation, System.IO.TextWriter.Null).First(l => l.Name == locationName);
             if (locationId != null)
             {
-                projects = Requester.ListAllProjects(locationId.OrganizationId, serviceLocation, true)
+                projects = Requester.ListAllProjects(locationId.OrganizationId, serviceLocation, true, System.IO.TextWriter.Null)
                     .Where(p => !string.IsNullOrEmpty(p.Name)).Select(p => p.Name).ToList();
             }
             return projects;

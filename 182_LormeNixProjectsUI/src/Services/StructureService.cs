@@ -1085,7 +1085,7 @@ namespace LormeNix.Projects.UI.Services
 
                         // A new project gets a newly posted attachment. An existing project reuses
                         // the update-attachment response from GetTalmeRaProject.
-                        var newAttachmentRequestDTO = createNewProject ? Requester.PostNewAttachment(serviceLocation, locationOrgId, projectResponse.ProjectId, attachmentString, xmlFileName, string.Empty, "Sample Request #1") : existingProjectResponse;
+                        var newAttachmentRequestDTO = createNewProject ? Requester.PostNewAttachment(serviceLocation, locationOrgId, projectResponse.ProjectId, attachmentString, xmlFileName, string.Empty, "Sample Request #1", System.IO.TextWriter.Null) : existingProjectResponse;
 
                         if (newAttachmentRequestDTO != null)
                         {
@@ -1116,7 +1116,7 @@ namespace LormeNix.Projects.UI.Services
             if (createNew)
             {
                 var createdProject = Requester.CreateProject(projectName, address, orgId);
-                projectResponse = Requester.PostProject(serviceLocation, createdProject);
+                projectResponse = Requester.PostProject(serviceLocation, createdProject, System.IO.TextWriter.Null);
             }
             else
             {
@@ -1128,7 +1128,7 @@ namespace LormeNix.Projects.UI.Services
                 if (projectAttachment != null)
                 {
                     var attachmentString = TalmeRaHelper.GetAttachmentString(BCCLocationAttachmentType.MaterialList);
-                    existingProjectResponse = Requester.PostUpdateAttachment(serviceLocation, orgId, pId, attachmentString, projectAttachment.FileName, string.Empty, projectAttachment.CollisionId, projectAttachment.AttachmentId, "Sample Request #4", string.Empty);
+                    existingProjectResponse = Requester.PostUpdateAttachment(serviceLocation, orgId, pId, attachmentString, projectAttachment.FileName, string.Empty, projectAttachment.CollisionId, projectAttachment.AttachmentId, "Sample Request #4", string.Empty, System.IO.TextWriter.Null);
                 }
             }
 
@@ -1153,7 +1153,7 @@ namespace LormeNix.Projects.UI.Services
 
         private int GetProjectID(string serviceLocation, int locationID, string projectName)
         {
-            IEnumerable<IProjectDTO> allProjects = Requester.ListAllProjects(locationID, serviceLocation, true);
+            IEnumerable<IProjectDTO> allProjects = Requester.ListAllProjects(locationID, serviceLocation, true, System.IO.TextWriter.Null);
             foreach (IProjectDTO project in allProjects)
             {
                 if (project.Name == projectName)
@@ -1167,7 +1167,7 @@ namespace LormeNix.Projects.UI.Services
 
         private bool GetProjectNamesFromTalmeRa(Structure structure, string serviceLocation, out string projectName, out int locationOrgId, out string address, out bool createNewProject)
         {
-            var locations = Requester.ListLocations(serviceLocation);
+            var locations = Requester.ListLocations(serviceLocation, System.IO.TextWriter.Null);
 
             // -1 means neither a current owning organization nor any location was found, so no
             // default location or project list is loaded.
@@ -1178,8 +1178,8 @@ namespace LormeNix.Projects.UI.Services
 
             if (locationId != -1)
             {
-                defaultLocation = Requester.ListLocations(serviceLocation).First(l => l.OrganizationId == locationId).Name;
-                allProjects = Requester.ListAllProjects(locationId, serviceLocation, true);
+                defaultLocation = Requester.ListLocations(serviceLocation, System.IO.TextWriter.Null).First(l => l.OrganizationId == locationId).Name;
+                allProjects = Requester.ListAllProjects(locationId, serviceLocation, true, System.IO.TextWriter.Null);
             }
 
             var projects = allProjects.Where(p => !string.IsNullOrEmpty(p.Name)).Select(p => p.Name).ToList();

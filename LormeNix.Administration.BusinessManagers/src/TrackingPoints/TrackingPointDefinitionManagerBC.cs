@@ -17,7 +17,7 @@ namespace LormeNix.Administration.BusinessManagers.TrackingPoints
     /// the caller edits: a definition is taken as the copy those groups hold (by id), so every level
     /// that shows it sees the change.
     /// </summary>
-    public class TrackingPointDefinitionManagerBC : RootEntityManagerBC<TrackingPointDefinition, TrackingPointDefinitionManagerBC>, ITrackingPointDefinitionManagerBC
+    public partial class TrackingPointDefinitionManagerBC : RootEntityManagerBC<TrackingPointDefinition, TrackingPointDefinitionManagerBC>, ITrackingPointDefinitionManagerBC
     {
         protected override bool Realize(TrackingPointDefinition entity)
         {
