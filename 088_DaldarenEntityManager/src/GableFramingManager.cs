@@ -18,6 +18,7 @@ using Daldaren.Utilities;
 using LormeNix.DisplayProperties;
 using LormeNix.EntityTypes;
 using LormeNix.Settings;
+using EntityType = LormeNix.EntityTypes.EntityType;
 
 namespace Daldaren.EntityManager
 {

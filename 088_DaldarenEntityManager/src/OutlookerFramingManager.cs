@@ -23,6 +23,7 @@ using Daldaren.EntityManager.Assistant.InteractiveSelection;
 using Daldaren.EntityManager.Assistant.AutoExtend;
 using Daldaren.EntityManager.Assistant.OutlookerFraming;
 using Daldaren.Materials;
+using EntityType = LormeNix.EntityTypes.EntityType;
 
 
 namespace Daldaren.EntityManager

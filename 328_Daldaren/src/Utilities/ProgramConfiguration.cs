@@ -84,5 +84,16 @@ namespace Daldaren.Utilities
             DesignStandard standard = ManagementDesignStandard;
             return standard == DesignStandard.UnitedStates || standard == DesignStandard.Canada;
         }
+
+        /// <summary>
+        /// Whether an entity type the user set on a member stays in force over the one the truss
+        /// design engine's typing evaluates while the evaluation results are unchanged (part 088's
+        /// outlooker and gable framing keep the user mark then). Enforced where the configuration
+        /// offers the engine's design, the North American design standards'.
+        /// </summary>
+        public static bool IsEntityTypeTDEOverrideEnforced()
+        {
+            return IsWallDesignSupported();
+        }
     }
 }
