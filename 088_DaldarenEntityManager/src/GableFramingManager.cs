@@ -18,10 +18,11 @@ using Daldaren.Utilities;
 using LormeNix.DisplayProperties;
 using LormeNix.EntityTypes;
 using LormeNix.Settings;
-using EntityType = LormeNix.EntityTypes.EntityType;
 
 namespace Daldaren.EntityManager
 {
+	using EntityType = LormeNix.EntityTypes.EntityType;
+
 	/// <summary>
 	/// GableFramingManager is the entity manager that adds and manages Roof Framing in the environment.
 	/// An Daldaren.Entity.GableFraming is the unit of framing that is managed.

@@ -23,11 +23,12 @@ using Daldaren.EntityManager.Assistant.InteractiveSelection;
 using Daldaren.EntityManager.Assistant.AutoExtend;
 using Daldaren.EntityManager.Assistant.OutlookerFraming;
 using Daldaren.Materials;
-using EntityType = LormeNix.EntityTypes.EntityType;
 
 
 namespace Daldaren.EntityManager
 {
+	using EntityType = LormeNix.EntityTypes.EntityType;
+
 	internal class OutlookerFramingManager : EntityManagerBase, IOutlookerManager, IManageSimpleModify, ICanOverrideCommandState, IManageModify, IManageLinearModify, IManageDependOnOthers,
 		IManageAdjustRoofMember, IManageLevelHeightChanges, IManageSelectionFilters, IManageLabels
 	{
