@@ -21,6 +21,8 @@ using LormeNix.Settings;
 
 namespace Daldaren.EntityManager
 {
+	using EntityType = LormeNix.EntityTypes.EntityType;
+
 	/// <summary>
 	/// GableFramingManager is the entity manager that adds and manages Roof Framing in the environment.
 	/// An Daldaren.Entity.GableFraming is the unit of framing that is managed.

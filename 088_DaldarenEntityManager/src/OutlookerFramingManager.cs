@@ -27,6 +27,8 @@ using Daldaren.Materials;
 
 namespace Daldaren.EntityManager
 {
+	using EntityType = LormeNix.EntityTypes.EntityType;
+
 	internal class OutlookerFramingManager : EntityManagerBase, IOutlookerManager, IManageSimpleModify, ICanOverrideCommandState, IManageModify, IManageLinearModify, IManageDependOnOthers,
 		IManageAdjustRoofMember, IManageLevelHeightChanges, IManageSelectionFilters, IManageLabels
 	{
