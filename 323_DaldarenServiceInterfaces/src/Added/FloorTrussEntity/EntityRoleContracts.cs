@@ -85,5 +85,8 @@ namespace Daldaren.Shared
     /// </summary>
     public partial interface IReportable
     {
+        /// <summary>The entity's rows of the reports (the wall report reads them, the entity
+        /// managers hand them out per entity).</summary>
+        Daldaren.ServiceInterfaces.ReportTableCollection GetReportData();
     }
 }

@@ -27,7 +27,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The report tables of one entity's report.
     /// </summary>
-    public class ReportTableCollection : List<IReportTable>
+    public partial class ReportTableCollection : List<IReportTable>
     {
     }
 
