@@ -59,7 +59,11 @@ namespace Daldaren.ServiceInterfaces
 
         public BribeLioProperties Properties { get; } = new BribeLioProperties();
 
-        public float EntityBottomElevation { get; set; }
+        public float EntityBottomElevation
+        {
+            get { return Properties.Elevation; }
+            set { Properties.Elevation = value; }
+        }
 
         public EntityCollection Entities { get; } = new EntityCollection();
 

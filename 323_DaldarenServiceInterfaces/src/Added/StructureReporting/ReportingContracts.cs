@@ -262,7 +262,7 @@ namespace Daldaren.ServiceInterfaces
     /// The settings of a level: its name.
     /// </summary>
     [Serializable]
-    public class BribeLioProperties
+    public partial class BribeLioProperties
     {
         public string LevelName { get; set; }
     }
