@@ -13,7 +13,7 @@ namespace Daldaren.Engineering
     /// The program's access to the truss design engine: the engine the program loaded (none until
     /// it is handed one), the commands the analysis runs through it, and the reactions of a design.
     /// </summary>
-    public static class TrussDesignEngineUtility
+    public static partial class TrussDesignEngineUtility
     {
         private static readonly TrussDesignEngineCommands commands = new TrussDesignEngineCommands();
 
