@@ -193,6 +193,29 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
+        /// The label holder contracts' masks (part 088's label generators label the outlooker and gable
+        /// framing sets and the gable end bracing so): the label takes the set's label line's mask.
+        /// </summary>
+        public Mask GetLabelMask()
+        {
+            return LabelMask;
+        }
+
+        public Mask GetDesignTagMask()
+        {
+            return GetLabelMask();
+        }
+
+        public void SetLabelMasks()
+        {
+            if (Label != null)
+            {
+                Label.Mask = GetLabelMask();
+                Label.ColorMask = GetLabelMask();
+            }
+        }
+
+        /// <summary>
         /// The set's label moves freely (no constraint line).
         /// </summary>
         public LineSeg GetLabelPositionConstraintSegment(ILabel label, ViewType vt)

@@ -81,32 +81,13 @@ namespace Daldaren.Entity
             get { return new LineSeg(gableTruss.ReferenceEdge[0].Point2D(), gableTruss.ReferenceEdge[1].Point2D()); }
         }
 
-        public Mask GetLabelMask()
-        {
-            return Types.MaskDetail(FamilyType.GableFraming, (Enum)GableFramingLineID.GableFramigSetLabel);
-        }
-
-        public Mask GetDesignTagMask()
-        {
-            return GetLabelMask();
-        }
-
-        public void SetLabelMasks()
-        {
-            if (Label != null)
-            {
-                Label.Mask = GetLabelMask();
-                Label.ColorMask = GetLabelMask();
-            }
-        }
-
         protected override Mask HandleMask => Types.MaskDetail(FamilyType.GableFraming, (Enum)GableFramingSetHandleLineID.GableFramingSetHandle);
 
         protected override Mask SwitchMask => Types.MaskDetail(FamilyType.GableFraming, (Enum)GableFramingLineID.GableFramingSet);
 
         protected override string IconName => "TrussFraming.CantileveredGable.ico";
 
-        public override Mask LabelMask => GetLabelMask();
+        public override Mask LabelMask => Types.MaskDetail(FamilyType.GableFraming, (Enum)GableFramingLineID.GableFramigSetLabel);
 
         public override Type LabelSettingsType => typeof(DisplayAutoframeLabelSettings);
 

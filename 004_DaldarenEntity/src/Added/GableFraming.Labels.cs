@@ -1,30 +1,11 @@
-using Daldaren.Shared;
-
 namespace Daldaren.Entity
 {
     /// <summary>
     /// The cantilevered gable framing set as a gable framing label holder (part 088's label generator
-    /// labels it as it labels the gable end bracing): its label takes the set's label line's masks.
+    /// labels it as it labels the gable end bracing): its label takes the set's label line's masks
+    /// (AutoFrameEntityBase's label mask members).
     /// </summary>
     public partial class GableFraming : IEntityLabelGableFraming
     {
-        public Mask GetLabelMask()
-        {
-            return LabelMask;
-        }
-
-        public Mask GetDesignTagMask()
-        {
-            return GetLabelMask();
-        }
-
-        public void SetLabelMasks()
-        {
-            if (Label != null)
-            {
-                Label.Mask = GetLabelMask();
-                Label.ColorMask = GetLabelMask();
-            }
-        }
     }
 }
