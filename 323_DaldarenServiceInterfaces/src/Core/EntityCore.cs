@@ -226,33 +226,34 @@ namespace Daldaren.ServiceInterfaces
 namespace Daldaren.Shared
 {
     /// <summary>
-    /// How an entity changed; callers combine and test the kinds as flags.
+    /// How an entity changed; callers combine and test the kinds as flags, and compare them by
+    /// order (a drag's provisional move is the least kind, so every committed change is above it).
     /// </summary>
     [Flags]
-    public enum EntityChangeType
+    public enum EntityChangeType : long
     {
         None = 0,
         // The changes part 190's managers report and read.
-        Add = 1 << 0,
-        UPDATE = 1 << 1,
-        Properties = 1 << 2,
-        Geometry = 1 << 3,
-        MoveResize = 1 << 4,
-        AreaChanged = 1 << 5,
-        ChildModified = 1 << 6,
-        RemovedSubEntity = 1 << 7,
+        Add = 1L << 1,
+        UPDATE = 1L << 2,
+        Properties = 1L << 3,
+        Geometry = 1L << 4,
+        MoveResize = 1L << 5,
+        AreaChanged = 1L << 6,
+        ChildModified = 1L << 7,
+        RemovedSubEntity = 1L << 8,
         // Part 324: a part's consolidated label changed.
-        TrussLabelingChanged = 1 << 8,
+        TrussLabelingChanged = 1L << 9,
         // Part 066: an item (a heat map, a deflection) was added to the entity.
-        AddItem = 1 << 9,
+        AddItem = 1L << 10,
         // Part 024: a fascia made by hand, and its connections remade.
-        ManualCreate = 1 << 10,
-        UpdateConnections = 1 << 11,
+        ManualCreate = 1L << 11,
+        UpdateConnections = 1L << 12,
         // Part 196: a label moved; a chalk line's dimension moved to another chalk line; an entity's
         // position changed while it is dragged.
-        LabelMoved = 1 << 14,
-        ChalkLineParentChanged = 1 << 15,
-        ProvisionalPositionChanged = 1 << 16,
+        LabelMoved = 1L << 15,
+        ChalkLineParentChanged = 1L << 16,
+        ProvisionalPositionChanged = 1L << 0,
         // Part 212: a property (a trace's transparency) changed.
         PROPERTY_CHANGED = Properties,
         // Part 210's names: its properties, its outline (plan polygon), its data changed.
@@ -263,47 +264,47 @@ namespace Daldaren.Shared
         // shown lines changed.
         GeometryChanged = Geometry,
         DisplayPropertiesChanged = Properties,
-        Hide = 1 << 12,
-        ModifiedMask = 1 << 13,
+        Hide = 1L << 13,
+        ModifiedMask = 1L << 14,
         // Part 004: the auto-frame and fill-gap entities' names.
         ENTITY_GEOMETRY = Geometry,
         Modified = UPDATE,
         // Part 202: a detail was added to a truss (an item added); a truss's struts changed, which
         // only its messages show.
         PartAdded = AddItem,
-        Messaging = 1 << 17,
+        Messaging = 1L << 17,
         // Part 087: the entities a solid shows in elevation, and its manual supports.
-        EntityContainers = 1 << 18,
-        ManualSupports = 1 << 19,
+        EntityContainers = 1L << 18,
+        ManualSupports = 1L << 19,
         // Part 202: a truss's members changed (not its properties or contact surfaces); its
         // properties changed.
-        EntityMemberChange = 1 << 20,
+        EntityMemberChange = 1L << 20,
         EntityProperties = Properties,
         // Part 006: an entity's shown lines (its label's masks) changed; a truss must be built
         // again, now or as work in progress.
-        Visibility = 1 << 21,
-        NeedsRegenerated = 1 << 22,
-        NeedsRegeneratedWip = 1 << 23,
+        Visibility = 1L << 21,
+        NeedsRegenerated = 1L << 22,
+        NeedsRegeneratedWip = 1L << 23,
         // Part 006: a truss's details must be made again; a recut truss was fitted to its place and
         // broken up into pieces.
-        NeedsRegeneratedDetails = 1 << 24,
-        PositionFitted = 1 << 25,
-        BrokenUp = 1 << 26,
+        NeedsRegeneratedDetails = 1L << 24,
+        PositionFitted = 1L << 25,
+        BrokenUp = 1L << 26,
         // Part 006: a truss was lengthened to its key detail (moved and resized).
         LocationChanged = MoveResize,
         // Part 204: a wood wall piece's geometry was brought up to date; its origin moved; every
         // kind of change at once.
         GeometryUpdated = Geometry,
         OriginChange = MoveResize,
-        All = ~None,
+        All = (1L << 32) - 1,
         // Part 204: a component's members were made again; a label's text or settings changed; a
         // material (and so the material list) changed; an entity that another depends on changed;
         // engineering must be worked out again (a new solution).
-        EntityFabricated = 1 << 27,
-        LabelMessage = 1 << 28,
-        Material = 1 << 29,
-        DependantEntityChanged = 1 << 30,
-        Calculate = 1 << 31,
+        EntityFabricated = 1L << 27,
+        LabelMessage = 1L << 28,
+        Material = 1L << 29,
+        DependantEntityChanged = 1L << 30,
+        Calculate = 1L << 31,
         // Part 204's other names for these kinds.
         GeometricModify = Geometry,
         GeometricOccurred = Geometry,
@@ -394,9 +395,9 @@ namespace Daldaren.Shared
         Children = ChildModified,
         ContentChanged = ChildModified,
         EntityFamilyChanged = ChildModified,
-        // Part 047: the change its Nimbus sync counts an edit when one is "past" it: no kind of
-        // change (a drag, ProvisionalPositionChanged, is past it too).
-        ChangingTentative = None
+        // Part 047: the tentative change (a drag) that its Nimbus sync does not count as an edit:
+        // only kinds above it do.
+        ChangingTentative = ProvisionalPositionChanged
     }
 }
 
