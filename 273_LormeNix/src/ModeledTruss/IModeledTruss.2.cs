@@ -2117,5 +2117,11 @@ namespace LormeNix.ModeledTruss
         Chase_Opening_Vertical = 230,
         Equal_Panel_Horizontal = 240,
         Equal_Panel_Vertical = 250,
+        // The webbing zone's directions part 215's elevation drawing tells apart (an arrow each way
+        // for these, one for Left or Right): unset (0, which matches no member above), both ways
+        // and neither way.
+        Undefined = 0,
+        Both = 260,
+        Neither = 270,
     }
 }

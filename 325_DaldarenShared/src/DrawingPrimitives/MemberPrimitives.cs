@@ -128,6 +128,8 @@ namespace Daldaren.Shared.DrawingPrimitives
             PanelEndIndicator,
             WallOpening,
             WallPlanSubassemblyOutline,
+            // Part 215's floor truss webbing zones in elevation.
+            FloorZones,
             Last,
             // Part 204's other names for the layers above.
             Six = Sixth,

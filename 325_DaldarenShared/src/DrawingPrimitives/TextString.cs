@@ -20,7 +20,9 @@ namespace Daldaren.Shared.DisplayProperties
         RightAlign = Right,
         BaseLeft = Left,
         BaseCenter = Center,
-        BaseRight = Right
+        BaseRight = Right,
+        // Part 215's name for left aligned text.
+        AlignLeft = Left
     }
 
     /// <summary>

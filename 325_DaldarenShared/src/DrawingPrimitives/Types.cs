@@ -28,7 +28,7 @@ namespace Daldaren.ServiceInterfaces
         /// The switch bit of one line of an entity family: bit n for the line whose value is n
         /// (0 to 62); a line of a [Flags] enumeration is its own bit.
         /// </summary>
-        public static Mask MaskDetail(Enum family, Enum lineID)
+        public static Mask MaskDetail(this Enum family, Enum lineID)
         {
             if (lineID.GetType().IsDefined(typeof(FlagsAttribute), false))
                 return new Mask(Convert.ToInt64(lineID));

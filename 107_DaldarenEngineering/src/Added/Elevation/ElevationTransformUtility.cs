@@ -20,5 +20,16 @@ namespace Daldaren.Engineering
             Units units = UnitsFactory.DefaultInstance;
             return construct(units.DistanceToSuite(point.X), units.DistanceToSuite(point.Y));
         }
+
+        /// <summary>
+        /// A point of the design (suite units) as a point of the kind in the elevation (internal
+        /// units), moved by the offset (a truss's place in the structure; part 215's elevation
+        /// drawing).
+        /// </summary>
+        public static T ToStructurePoint<T>(this LormeNix.Geometry.Point2D point, PointConstructionDelegate<T> construct, FPoint offset)
+        {
+            Units units = UnitsFactory.DefaultInstance;
+            return construct(units.DistanceFromSuite(point.X) + offset.X, units.DistanceFromSuite(point.Y) + offset.Y);
+        }
     }
 }

@@ -166,7 +166,11 @@ namespace Daldaren.ServiceInterfaces
     {
         None = 0,
         GenerericData = 1 << 0,
-        Details = 1 << 1
+        Details = 1 << 1,
+        // The parts part 215's truss XML output writes (TrussXmlOuputFactory): the design's pieces
+        // (members and plates), and its design (notes and reactions).
+        Pieces = 1 << 2,
+        Design = 1 << 3
     }
 
     /// <summary>

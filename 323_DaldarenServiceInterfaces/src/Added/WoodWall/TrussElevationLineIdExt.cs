@@ -7,6 +7,9 @@ namespace Daldaren.Entity
     [System.Flags]
     public enum TrussElevationLineIdExt
     {
-        Special = 1
+        Special = 1,
+
+        /// <summary>The marks of a floor truss's webbing zones (part 215's elevation drawing).</summary>
+        WebbingZone = 2
     }
 }
