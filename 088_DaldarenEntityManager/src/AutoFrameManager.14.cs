@@ -230,7 +230,7 @@ namespace Daldaren.EntityManager
                     // Each outlooker gets its own properties instance built from the edited
                     // values.
                     outLooker.Properties = new OutlookerFramingProperties((displayProperties as DisplayOutlookerFramingProperties).ContainedProperties);
-                    new OutlookerFabricator(outLooker, JobPortal).Fabricate(inspectChildLines: false, tryRebuildingWithBuildSimpleTruss: false);
+                    new OutlookerFabricator(outLooker, JobPortal).Fabricate(false, false);
                     // Only outlookers still in the job notify their parent; for the rest, Parent
                     // may not be a live container.
                     if(outLooker.ContainedInJob)

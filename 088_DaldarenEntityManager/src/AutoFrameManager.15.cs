@@ -924,7 +924,7 @@ namespace Daldaren.EntityManager
 
       // When the entity is not handled here, the table collection is empty and this loop does
       // nothing.
-      foreach (Shared.IReportTable t in tables)
+      foreach (IReportTable t in tables)
       {
         if (t is Entity.TrussSuperTable)
         {

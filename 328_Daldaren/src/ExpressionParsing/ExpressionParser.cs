@@ -643,5 +643,16 @@ namespace Daldaren.ExpressionParsing
 			}
 			return foundToken;
 		}
+
+		/// <summary>
+		/// Drops what the parser holds from the last evaluation: the named items and the runtime
+		/// items. Every caller fills them again before it parses, so nothing left from an earlier
+		/// framing set is looked up by the next parse (as the managers clear both at a command's end).
+		/// </summary>
+		public static void ClearCache()
+		{
+			items.Clear();
+			runtimeItems.Clear();
+		}
 	}
 }

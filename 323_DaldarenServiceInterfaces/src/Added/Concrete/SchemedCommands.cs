@@ -101,6 +101,19 @@ namespace Daldaren.ServiceInterfaces
                 if (info.ParentCommandGuid != parentCommandGuid)
                     continue;
                 parent.SubCommands.Clear();
+                if (info.FromLibraryFavorites)
+                {
+                    // A library's favourites lists: the manager's maker turns each into its command.
+                    if (info.CreateCommand == null)
+                        continue;
+                    foreach (LibraryFavoritesList list in LibraryFavorites.GetCategory(manager.JobPortal.Job.LibrarySettingsAccessor, info.PropertiesType).Lists)
+                    {
+                        Command command = info.CreateCommand(list, info);
+                        if (command != null)
+                            parent.SubCommands.Add(command);
+                    }
+                    continue;
+                }
                 foreach (Scheme scheme in SchemeTemplateManager.GetSchemeListForFacility(info.PropertiesType.ToString(), manager.JobPortal.Job.FacilityID))
                 {
                     Command command = info.CreateCommand != null
@@ -111,6 +124,24 @@ namespace Daldaren.ServiceInterfaces
                         parent.SubCommands.Add(command);
                 }
             }
+        }
+
+        /// <summary>
+        /// Makes, when the manager adds its commands, the schemed commands of each of its kinds under
+        /// its parent command (as a regeneration of each parent identity, once each).
+        /// </summary>
+        public static void CreateSchemedCommands(IManageSchemedInputCommands manager)
+        {
+            if (manager == null)
+                return;
+            var parentCommandGuids = new List<Guid>();
+            foreach (SchemedCommandInfo info in manager.SchemedCommandInformation)
+            {
+                if (!parentCommandGuids.Contains(info.ParentCommandGuid))
+                    parentCommandGuids.Add(info.ParentCommandGuid);
+            }
+            foreach (Guid parentCommandGuid in parentCommandGuids)
+                RegenerateSchemedCommand(manager, parentCommandGuid);
         }
 
         /// <summary>

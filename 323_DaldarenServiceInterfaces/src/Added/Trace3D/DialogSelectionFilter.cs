@@ -44,6 +44,62 @@ namespace Daldaren.ServiceInterfaces
                 filter.ids.Add(entity.ID);
             return new DialogSelectionFilter[] { filter };
         }
+
+        /// <summary>
+        /// The attributes that entities of any kind share, by which the dialog groups them.
+        /// </summary>
+        [Flags]
+        public enum CommonFilterTypes
+        {
+            None = 0,
+            /// <summary>The level the entity stands on, by its name.</summary>
+            Level = 1,
+            /// <summary>The entity's label text.</summary>
+            Label = 2,
+            AllAttributes = Level | Label
+        }
+
+        /// <summary>
+        /// For each attribute asked for, a property set named after it ("Level", "Label") with one
+        /// filter per value the entities have, holding the ids of the entities with that value, in
+        /// the order the values first occur; an attribute no entity has gives no set.
+        /// </summary>
+        public static DialogSelectionFilter[] GetCommonSelectionFilters(CommonFilterTypes filterTypes, EntityCollection entities)
+        {
+            List<DialogSelectionFilter> sets = new List<DialogSelectionFilter>();
+            if ((filterTypes & CommonFilterTypes.Level) != 0)
+                AddCommonFilterSet(sets, "Level", entities, entity => entity.ContainingLevel?.Name);
+            if ((filterTypes & CommonFilterTypes.Label) != 0)
+                AddCommonFilterSet(sets, "Label", entities, entity => (entity as IEntityLabel)?.Label?.Text);
+            return sets.ToArray();
+        }
+
+        private static void AddCommonFilterSet(List<DialogSelectionFilter> sets, string attributeName, EntityCollection entities, Func<IEntity, string> valueOf)
+        {
+            List<DialogSelectionFilter> filters = new List<DialogSelectionFilter>();
+            Dictionary<string, DialogSelectionFilter> byValue = new Dictionary<string, DialogSelectionFilter>();
+            if (entities != null)
+            {
+                foreach (IEntity entity in entities)
+                {
+                    string value = entity == null ? null : valueOf(entity);
+                    if (string.IsNullOrEmpty(value))
+                        continue;
+                    if (!byValue.TryGetValue(value, out DialogSelectionFilter filter))
+                    {
+                        filter = new DialogSelectionFilter(value);
+                        byValue.Add(value, filter);
+                        filters.Add(filter);
+                    }
+                    filter.ids.Add(entity.ID);
+                }
+            }
+            if (filters.Count == 0)
+                return;
+            DialogSelectionFilter set = new DialogSelectionFilter(DialogSelectionFilterType.PropertySet, attributeName);
+            set.propertySetFilters = filters.ToArray();
+            sets.Add(set);
+        }
     }
 
     /// <summary>

@@ -160,6 +160,15 @@ namespace Daldaren.EntityManager
                 library.Find(propertiesToSave.GetType(), true).Save(propertiesToSave.GetBaseProperties());
             }
         }
+
+        /// <summary>
+        /// The favourites lists that the organization's library holds for the kind of library
+        /// (by its display type), for a grid; an empty category when it holds none.
+        /// </summary>
+        public static DisplayLibraryFavoritesCategory GetLibraryFavoriteLists(Type libraryType, Guid organizationId)
+        {
+            return new DisplayLibraryFavoritesCategory(LibraryFavorites.GetCategory(CreateLibrarySettingsAccessor(organizationId), libraryType));
+        }
     }
 
     /// <summary>
