@@ -1,3 +1,4 @@
+extern alias entityTruss;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Design;
@@ -82,6 +83,7 @@ using Daldaren.Utilities;
 using Daldaren.Woodwall.Core.Interfaces;
 using Daldaren.Woodwall.Utilities;
 using Point3D = Daldaren.Geometry.Point3D;
+using IRoofTruss = entityTruss::Daldaren.ServiceInterfaces.IRoofTruss;
 
 namespace Daldaren.Entity
 {

@@ -271,7 +271,7 @@ namespace Daldaren.Entity
 	/// </summary>
 	[Serializable]
 	[Obsolete("WoodWallMemberWithLabel should no longer be needed or used.", true)]
-	class WoodWallMemberWithLabel : WoodWallMember, IWoodWallMemberWithLabel, IWoodWallMember, ICloneable, IEntityLabel, IEntityParent, ISpecializedUndoRedoMemento, IDeserializationCallback
+	partial class WoodWallMemberWithLabel : WoodWallMember, IWoodWallMemberWithLabel, IWoodWallMember, ICloneable, IEntityLabel, IEntityParent, ISpecializedUndoRedoMemento, IDeserializationCallback
 	{
 		#region ISpecializedUndoRedoMemento Members
 

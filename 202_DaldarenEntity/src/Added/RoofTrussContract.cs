@@ -12,7 +12,7 @@ namespace Daldaren.ServiceInterfaces
     /// A roof truss of the model: a truss that may back an outlooker span, carry gable end bracing and
     /// hold entities of its own (ledgers, details).
     /// </summary>
-    public interface IRoofTruss : ITruss, IAllowGableEndBracing, IBackspanSupport, IAllowSelectionInDropBeamTool, IEntityContainer
+    public partial interface IRoofTruss : ITruss, IAllowGableEndBracing, IBackspanSupport, IAllowSelectionInDropBeamTool, IEntityContainer
     {
         /// <summary>
         /// The depth of the bottom chord.
