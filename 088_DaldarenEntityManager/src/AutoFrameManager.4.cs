@@ -248,7 +248,7 @@ namespace Daldaren.EntityManager
 				// only create the beam if it is in-situ
 				if (beamFramingSetProps.CanBuildBeam())
 				{
-					beam = base.CreateBeam(beamFramingSetProps);
+					beam = CreateBeam(beamFramingSetProps);
 				}
 
 			}
@@ -408,7 +408,7 @@ namespace Daldaren.EntityManager
 			// plane.
 			if (ledgerFramingSetProperties.CanBuildLedger())
 			{
-					IEntity ledgerRet = base.CreateLedger(ledgerFramingSetProperties);
+					IEntity ledgerRet = CreateLedger(ledgerFramingSetProperties);
 					if (ledgerRet != null)
 					{
 						// adjust ledger to meet plane

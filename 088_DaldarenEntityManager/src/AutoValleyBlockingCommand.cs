@@ -163,7 +163,7 @@ namespace Daldaren.EntityManager
                 return;
             }            
 
-            IEnumerable<IRoofPlane> allPlanes = AutoFrameHelper.AllPlanesInLevel(JobPortal);
+            IEnumerable<IComplexPlane> allPlanes = AutoFrameHelper.AllPlanesInLevel(JobPortal).Cast<IComplexPlane>();
 
             float TrimAdjustValue = UnitsFactory.DefaultInstance.DistanceToInternal(150f, Units.LengthUnits.Millimeters);
             float cantLimit = UnitsFactory.DefaultInstance.DistanceToInternal(450f, Units.LengthUnits.Millimeters);

@@ -10,7 +10,7 @@ namespace Daldaren.Entity
     /// The infill of a hip end: the area between its top chords and its bottom chord in the infill's
     /// plane, with how it is filled (its properties) and the lay-in gable trusses' settings.
     /// </summary>
-    public class HipInfill : EntityBase
+    public partial class HipInfill : EntityBase
     {
         public HipInfill(HipInfillProperties properties, LayinGableTrussProperties layinGableProperties, TrussPlane infillPlane,
             EntitySegmentCollection chords, EntitySegment bottomChord)
