@@ -11,9 +11,9 @@ namespace Daldaren.Entity
     /// <summary>
     /// The wood wall as its components, managers and reports see it (part 204's <c>WoodWall</c>):
     /// its origin, regions and panel kind, nailing lines, and the automatic blocking, sheathing and
-    /// cavity filler it keeps up to date.
+    /// cavity filler it keeps up to date; a wall panel stacks in bundles (part 329 sorts walls by their stack).
     /// </summary>
-    public partial interface IWoodWall : IWall, IEntityContainer, IStructural, ICommonWall
+    public partial interface IWoodWall : IWall, IEntityContainer, IStructural, ICommonWall, Daldaren.ServiceInterfaces.Stacking.IStackable
     {
         Point3D Origin { get; }
 
