@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using Daldaren.Entity;
+using Daldaren.EntityManager;
+using Daldaren.Geometry;
+using Daldaren.Shared.DisplayProperties;
+using Xunit;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// Part 088 (ManagerAutoFrame.dll; issue 68): the fill-gap command's spacing checks, a new truss
+    /// against the parallel trusses already placed, and the side a gable or first truss is set to.
+    /// </summary>
+    public class AutoFrameHelperTests
+    {
+        static readonly LineSeg Candidate = new LineSeg(new FPoint(0f, 0f), new FPoint(10f, 0f));
+
+        static List<TrussDataCache> PlacedAt(float y)
+            => new List<TrussDataCache> { new TrussDataCache(new LineSeg(new FPoint(0f, y), new FPoint(10f, y)), TrussEdge.MiddleOfLine, 1) };
+
+        [Fact]
+        public void ACentredTrussOverlapsAParallelOneWithinItsWidthOnly()
+        {
+            Assert.True(AutoFrameHelper.DoesSegmentResultInOverlapOfExistingTruss(Candidate, TrussEdge.MiddleOfLine, 1.5f, 0.001f, PlacedAt(1.0f)));
+            Assert.False(AutoFrameHelper.DoesSegmentResultInOverlapOfExistingTruss(Candidate, TrussEdge.MiddleOfLine, 1.5f, 0.001f, PlacedAt(5.0f)));
+            Assert.False(AutoFrameHelper.DoesSegmentResultInOverlapOfExistingTruss(Candidate, TrussEdge.MiddleOfLine, 1.5f, 0.001f, new List<TrussDataCache>()));
+        }
+
+        [Fact]
+        public void AGableOnTheBuildLineTakesTheSideOfTheGapDirection()
+        {
+            var props = new FillGapsProperties { GableOffsetLine = FillGapsProperties.OffsetLine.TrussBuildLine };
+
+            Assert.Equal(TrussEdge.Right, AutoFrameHelper.CalculateGableTrussJustification(1, props, true));
+            Assert.Equal(TrussEdge.Left, AutoFrameHelper.CalculateGableTrussJustification(-1, props, true));
+            // The first truss reads its own offset line, the centre by default.
+            Assert.Equal(TrussEdge.MiddleOfLine, AutoFrameHelper.CalculateGableTrussJustification(1, props, false));
+        }
+    }
+}
