@@ -3082,5 +3082,17 @@ namespace LormeNix.Fusion.Resources {
                 return ResourceManager.GetString("ProjectTree_ImportTransaction", resourceCulture);
             }
         }
+        
+        public static string OrerTransaction_CustomerChanged_Warning {
+            get {
+                return ResourceManager.GetString("OrerTransaction_CustomerChanged_Warning", resourceCulture);
+            }
+        }
+        
+        public static string OrerTransaction_PricingLocked_Warning {
+            get {
+                return ResourceManager.GetString("OrerTransaction_PricingLocked_Warning", resourceCulture);
+            }
+        }
     }
 }

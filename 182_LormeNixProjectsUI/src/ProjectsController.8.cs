@@ -28,6 +28,7 @@ using LormeNix.Infrastructure.BusinessEntities.Settings.ProjectManagement.Quotin
 using LormeNix.Infrastructure.BusinessEntities.Settings.ProjectManagement.StructuralDesigning;
 using LormeNix.Infrastructure.BusinessManagers.Settings;
 using LormeNix.Infrastructure.Entity;
+using LormeNix.Infrastructure.SoftLocking.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Infrastructure.ManagerBC.Report;
 using LormeNix.Infrastructure.SecurityFramework.BusinessEntities.Logging.File;

@@ -483,5 +483,8 @@ namespace LormeNix.EntityTypes
         Plate,
         RoofPlaneTruss,
         Etching,
+        // The unassigned member type under the name the projects screens' converter (part 182)
+        // reads; appended.
+        Null = None,
     }
 }

@@ -93,6 +93,10 @@ namespace LormeNix.Infrastructure.Entity
 
 		// A status secured against the current user's writing (the tract release screens, part 182):
 		// a denial, so no grant above stands for it; appended.
-		WriteDenied = 0x100000
+		WriteDenied = 0x100000,
+
+		// Writing of every kind (creating, changing and deleting), all of which the projects
+		// screens (part 182) ask of a user before a transaction's fields may be edited; appended.
+		UnrestrictedWriteAccess = Create | Update | Delete
 	}
 }

@@ -131,7 +131,10 @@ namespace LormeNix.Foundation.UI.Controls
 			// The names the dashboard (part 028) reads; appended.
 			Undefined = None,
 			YesOK = Yes,
-			DialogCancel = Cancel
+			DialogCancel = Cancel,
+			// The box closed from its title bar, under the name the projects screens (part 182)
+			// read; appended.
+			Close = XButton
 		}
 
 		#endregion Enums

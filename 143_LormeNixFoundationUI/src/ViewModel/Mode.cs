@@ -37,6 +37,8 @@ namespace LormeNix.Foundation.UI.ViewModel
         MasterDetail = 7,
         Full,
         Limited,
-        Modification
+        Modification,
+        // Editing under the name the projects screens (part 182) read; appended.
+        Editor = Edit
     };
 }

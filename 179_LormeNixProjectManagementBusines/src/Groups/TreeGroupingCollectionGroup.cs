@@ -90,5 +90,20 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         private BaseEntity _parent;
 
         #endregion
+
+        /// <summary>
+        /// Instantiate a Instance for TreeGroupingCollectionGroup over groups given as a sequence
+        /// (a structure's delivery or production groups): the sequence itself where it is a list,
+        /// so that the view follows it, else a list of its groups.
+        /// </summary>
+        public TreeGroupingCollectionGroup(IEnumerable groupCollection, GroupType groupType)
+            : this(AsList(groupCollection), groupType)
+        {
+        }
+
+        internal static IList AsList(IEnumerable groupCollection)
+        {
+            return groupCollection as IList ?? new ArrayList(System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<object>(groupCollection)));
+        }
     }
 }

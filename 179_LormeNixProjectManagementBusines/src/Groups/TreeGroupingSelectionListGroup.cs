@@ -72,5 +72,14 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         }
 
         #endregion
+
+        /// <summary>
+        /// The groups of the selection list item, over groups given as a sequence (a structure's
+        /// production groups).
+        /// </summary>
+        public TreeGroupingSelectionListGroup(IEnumerable groupCollection, GroupType groupType, ApplicationSelectionListItem selectionListItem)
+            : this(TreeGroupingCollectionGroup.AsList(groupCollection), groupType, selectionListItem)
+        {
+        }
     }
 }

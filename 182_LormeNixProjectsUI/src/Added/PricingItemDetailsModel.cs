@@ -105,6 +105,9 @@ namespace LormeNix.Projects.UI
         /// <summary>The unit price times the quantity.</summary>
         public decimal TotalPrice => _unitPrice * _quantity;
 
+        /// <summary>The total cost over the quantity (nothing for no quantity).</summary>
+        public decimal UnitCost => _quantity == 0 ? 0 : _totalCost / _quantity;
+
         private bool Set(ref decimal field, decimal value, [CallerMemberName] string propertyName = null)
         {
             if (field == value)

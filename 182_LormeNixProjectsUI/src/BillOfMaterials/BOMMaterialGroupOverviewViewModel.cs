@@ -7,6 +7,7 @@ using Prism.Commands;
 using Prism.Events;
 using System.Windows;
 using System.Windows.Input;
+using PrivilegeOperationType = LormeNix.Infrastructure.Entity.Privilege;
 
 namespace LormeNix.Projects.UI.BillOfMaterials
 {

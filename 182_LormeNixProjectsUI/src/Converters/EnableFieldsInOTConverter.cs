@@ -4,6 +4,7 @@ using LormeNix.Foundation.Utilities.UI.Converters;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;
+using ProjectManagementPrivilege = LormeNix.Infrastructure.Entity.Privilege;
 
 namespace LormeNix.Projects.UI.Converters
 {

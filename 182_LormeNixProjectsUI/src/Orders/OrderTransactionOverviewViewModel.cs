@@ -39,6 +39,7 @@ using LormeNix.Common.UI.Services;
 using LormeNix.Foundation.UI.Controls;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Foundation.UI.Validation;
+using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Foundation.Utilities.Comparers;
 using LormeNix.Foundation.Utilities.Threading;

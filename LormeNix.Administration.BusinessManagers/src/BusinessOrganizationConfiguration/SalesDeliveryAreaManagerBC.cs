@@ -14,7 +14,7 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
     /// <summary>
     /// The manager controller of sales delivery areas.
     /// </summary>
-    public class SalesDeliveryAreaManagerBC : RootEntityManagerBC<SalesDeliveryArea, SalesDeliveryAreaManagerBC>
+    public class SalesDeliveryAreaManagerBC : RootEntityManagerBC<SalesDeliveryArea, SalesDeliveryAreaManagerBC>, ISalesDeliveryAreaManagerBC
     {
         protected override bool Realize(SalesDeliveryArea entity)
         {

@@ -22,5 +22,7 @@ namespace LormeNix.Administration.BusinessManagers.Integration
         IEnumerable<ApplicationCategoryNode> GetSelectedApplicationCategories(List<ImportTemplateNode> nodes);
         MgmtScheme GetStructureBasePattern(string name, Guid facilityId);
         IEnumerable<MgmtScheme> GetAllSchemesByType(SchemeType schemeType);
+        IEnumerable<MgmtScheme> GetActiveMgmtSchemesWithBlankItem(LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility facility, SchemeType integratedProgramType = SchemeType.ImportPattern);
+        bool ContainsSelectedBillOfMaterials(ImportTemplateNode node);
     }
 }

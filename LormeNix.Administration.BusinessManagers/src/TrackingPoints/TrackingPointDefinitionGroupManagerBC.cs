@@ -15,7 +15,7 @@ namespace LormeNix.Administration.BusinessManagers.TrackingPoints
     /// root groups a screen edits (copies of the stored ones, every level) and on the screen's copies
     /// of the facilities; nothing is stored until <see cref="SaveDefinitionChanges"/>.
     /// </summary>
-    public class TrackingPointDefinitionGroupManagerBC : RootEntityManagerBC<TrackingPointDefinitionGroup, TrackingPointDefinitionGroupManagerBC>
+    public class TrackingPointDefinitionGroupManagerBC : RootEntityManagerBC<TrackingPointDefinitionGroup, TrackingPointDefinitionGroupManagerBC>, ITrackingPointDefinitionGroupManagerBC
     {
         private const string PreDefinedGroupCanNotBeDeleted = "TrackingPointDefinition_Group_PreDefined_Can_Not_Be_Deleted";
         private const string GroupWithTrackingPointsCanNotBeDeleted = "TrackingPointDefinition_Group_Has_Tracking_Points";

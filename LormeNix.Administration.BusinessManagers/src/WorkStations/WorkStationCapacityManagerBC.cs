@@ -11,7 +11,7 @@ namespace LormeNix.Administration.BusinessManagers.WorkStations
     /// <summary>
     /// The manager controller of work station capacities.
     /// </summary>
-    public class WorkStationCapacityManagerBC : ChildEntityManagerBC<WorkStationCapacity, WorkStationCapacityManagerBC>
+    public class WorkStationCapacityManagerBC : ChildEntityManagerBC<WorkStationCapacity, WorkStationCapacityManagerBC>, IWorkStationCapacityManagerBC
     {
         protected override bool Realize(WorkStationCapacity entity)
         {

@@ -15,7 +15,7 @@ namespace LormeNix.Common.BusinessManagers.Formulas
     /// The manager controller of formulas: their categories, unit and data types, usage and the
     /// dynamic properties a formula may read.
     /// </summary>
-    public class FormulaManagerBC : RootEntityManagerBC<Formula, FormulaManagerBC>
+    public class FormulaManagerBC : RootEntityManagerBC<Formula, FormulaManagerBC>, IFormulaManagerBC
     {
         /// <summary>
         /// Fixed ids of the formula lists.

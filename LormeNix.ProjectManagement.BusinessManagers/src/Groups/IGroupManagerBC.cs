@@ -41,5 +41,21 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
         Group GetGroupFromUnrealizedParent(Guid groupId, long? groupDbId, GroupType groupType = GroupType.ProjectDeliveryGroup);
 
         string GetGroupTypeNameFromGroupType(GroupType groupType);
+
+        List<BrokenRule> DeleteGroup(BaseEntity parent, Group group, IEnumerable<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> historyRecords, bool clearItemWorkStations = false);
+
+        void AddGroupToParent(Group group, BaseEntity parent);
+
+        void UpdateItemSummaries(GroupType groupType, IList<StructureGroup> structureGroups);
+
+        IEnumerable<SealGroup> GetSealGroupsForOrderTransaction(IEnumerable<LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction> orderTransactions);
+
+        IEnumerable<BrokenRule> SaveProjectGroup(ProjectGroup projectGroup, IEnumerable<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> historyRecords);
+
+        IEnumerable<BrokenRule> SaveInvoiceGroup(InvoiceGroup invoiceGroup, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction orderTransaction, IEnumerable<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> historyRecords);
+
+        IEnumerable<BrokenRule> SaveSupplierGroup(SupplierGroup supplierGroup, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction orderTransaction, IEnumerable<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> historyRecords);
+
+        IList<BrokenRule> AddUserDefinedValues(Group group, LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility facility);
     }
 }

@@ -16,5 +16,13 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
     public interface ITrackingPointManagerBC
     {
         IEnumerable<TrackingPointDefinition> GetActiveTrackingPointDefinitionsForLevel(BusinessObjectType level, Facility facility);
+
+        void RefreshTrackingPoints(ITrackableEntity trackableEntity, ITrackableEntity cachedEntity = null);
+
+        Tuple<List<TrackingPoint>, List<TrackingPoint>> GetParentAndChildTrackingPointFromDatabaseId(long trackingPointDatabaseId);
+
+        void CreateParentTrackingPointDetails(long trackingPointDatabaseId, long parentTrackingPointDatabaseId);
+
+        void LogFailedTrigger(long triggerDatabaseId, string message, BusinessObjectType ownerType, string ownerReference, TriggerErrorItemType triggerItemType, string triggerItemName);
     }
 }

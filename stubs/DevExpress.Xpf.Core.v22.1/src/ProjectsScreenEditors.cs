@@ -94,3 +94,21 @@ namespace DevExpress.Xpf.Editors.Validation
         public object ErrorContent { get; }
     }
 }
+
+namespace DevExpress.Xpf.Editors
+{
+    using System.Collections;
+    using System.Linq;
+
+    public partial class LookUpEditBase
+    {
+        /// <summary>The index of the edit value among the items; -1 where it is none of them.</summary>
+        public int SelectedIndex
+        {
+            get { return SelectionItems.IndexOf(EditValue); }
+            set { EditValue = value >= 0 && value < SelectionItems.Count ? SelectionItems[value] : null; }
+        }
+
+        private IList SelectionItems => (IList)(ItemsSource as IEnumerable)?.Cast<object>().ToList() ?? new ArrayList();
+    }
+}

@@ -77,6 +77,8 @@ namespace DevExpress.Xpf.Grid
 
     public class TreeListUnboundColumnDataEventArgs : GridColumnDataEventArgs
     {
+        /// <summary>The node whose cell is read or written.</summary>
+        public TreeListNode Node { get; set; }
     }
 
     public delegate void TreeListUnboundColumnDataEventHandler(object sender, TreeListUnboundColumnDataEventArgs e);

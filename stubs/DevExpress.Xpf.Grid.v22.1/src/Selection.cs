@@ -85,6 +85,9 @@ namespace DevExpress.Xpf.Grid
     public class GridCellMenuInfo
     {
         public RowData Row { get; set; }
+
+        /// <summary>The grid or tree list whose cell the menu was opened on.</summary>
+        public DataControlBase DataControl { get; set; }
     }
 
     public partial class GridControl

@@ -15,6 +15,8 @@ namespace LormeNix.Management.Common.UI.Ribbons.Actions
 		Paste,
 		Delete,
 		// Enabling transmitted items, which the dashboard shell (part 028) excludes, appended.
-		EnableTransmitted
+		EnableTransmitted,
+		// Creating a new entity, which the projects shell (part 182) excludes, appended.
+		New
 	}
 }

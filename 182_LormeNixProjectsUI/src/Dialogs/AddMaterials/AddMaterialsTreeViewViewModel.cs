@@ -94,10 +94,10 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
             if (facility != null)
             {
                 _currentBlock = new ConfigurationBlockManagerBC(ApplicationModel.Instance, ApplicationModel.Instance).GetBlock<MaterialCategoryConfigurationBlockElement>(facility) as ConfigurationBlock;
-                _isPriceVisible = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ViewPrices, facility).HasFlag(LormeNix.Infrastructure.SecurityFramework.Entity.Privilege.All);
+                _isPriceVisible = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ViewPrices, facility).HasFlag(LormeNix.Infrastructure.Entity.Privilege.All);
                 // Costs are shown only when prices are also shown and the user has full privilege
                 // for both. With no facility, both stay false.
-                _isCostVisible = _isPriceVisible && ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ViewCosts, facility).HasFlag(LormeNix.Infrastructure.SecurityFramework.Entity.Privilege.All);
+                _isCostVisible = _isPriceVisible && ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ViewCosts, facility).HasFlag(LormeNix.Infrastructure.Entity.Privilege.All);
             }
             // used application categories
             _categories.AddRange(

@@ -14,6 +14,7 @@ using LormeNix.Common.UI.ViewModel;
 using LormeNix.Foundation.UI;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Utilities.Collections;
+using LormeNix.Foundation.Utilities.UI;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Management.Common.UI;
 using LormeNix.Infrastructure.ManagerBC;
