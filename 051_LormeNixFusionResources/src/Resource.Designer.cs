@@ -3094,5 +3094,17 @@ namespace LormeNix.Fusion.Resources {
                 return ResourceManager.GetString("OrerTransaction_PricingLocked_Warning", resourceCulture);
             }
         }
+        
+        public static string ProjectTree_ExportStructure {
+            get {
+                return ResourceManager.GetString("ProjectTree_ExportStructure", resourceCulture);
+            }
+        }
+        
+        public static string ProjectTree_ImportStructure {
+            get {
+                return ResourceManager.GetString("ProjectTree_ImportStructure", resourceCulture);
+            }
+        }
     }
 }

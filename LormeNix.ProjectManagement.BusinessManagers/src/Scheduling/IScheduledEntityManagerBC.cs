@@ -20,5 +20,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
         /// their entries of the calendar (the calendar screen asks it after a save).
         /// </summary>
         IEnumerable<BrokenRule> CreateScheduledEntitiesFromUncompleteEntitiesMarkedAsScheduled(Calendar calendar, Guid facilityId);
+
+        /// <summary>Whether any of the scheduling units (by database id) is on a trip.</summary>
+        bool EntitiesAreOnTrips(IEnumerable<long> schedulingUnitIds);
     }
 }

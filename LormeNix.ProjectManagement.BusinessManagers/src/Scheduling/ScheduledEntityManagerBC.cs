@@ -104,5 +104,21 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
             return parameters.ColumnProperties.Where(column => column.Value == keyProperty && !parameters.SelectedProperties.Contains(column.Value))
                 .Select(column => column.Key).FirstOrDefault() ?? string.Empty;
         }
+
+        /// <summary>
+        /// Whether any of the scheduling units (by database id) is on a trip, as the scheduled
+        /// entity controller (180) reads it; false for no units.
+        /// </summary>
+        public bool EntitiesAreOnTrips(IEnumerable<long> schedulingUnitIds)
+        {
+            List<long> ids = schedulingUnitIds?.ToList() ?? new List<long>();
+            if (ids.Count == 0)
+            {
+                return false;
+            }
+
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<bool, ScheduledEntity>(
+                ScheduledEntityBC.CustomFunction.CheckIfEntitiesOnTrips, ids);
+        }
     }
 }

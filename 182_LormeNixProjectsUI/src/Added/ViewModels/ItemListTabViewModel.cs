@@ -6,6 +6,7 @@ using System.Windows.Input;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Infrastructure.AuditTracking;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;
 using Prism.Commands;

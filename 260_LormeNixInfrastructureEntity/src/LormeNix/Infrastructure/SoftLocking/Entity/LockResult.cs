@@ -30,6 +30,10 @@ namespace LormeNix.Infrastructure.SoftLocking.Entity
 		// fetch again, is flagged by the refusal.
 		EntityLocked = EditLock,
 		Failed = FailToGetLock,
-		Force = FailToGetLock
+		Force = FailToGetLock,
+		// The projects controller's names (part 182): a lock acquired is the edit lock, and an
+		// export-locked transaction holds the export lock.
+		Acquired = EditLock,
+		Export = ExportLock
 	}
 }
