@@ -42,6 +42,7 @@ using LormeNix.Foundation.UI.Dialogs;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Foundation.UI.Validation;
 using LormeNix.Foundation.Utilities.Comparers;
+using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.Validation;
 using LormeNix.Fusion.Model;
 using LormeNix.Infrastructure.AuditTracking;

@@ -9,6 +9,7 @@ using LormeNix.Admin.UI.Services;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Foundation.UI.Interfaces;
+using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Infrastructure.AuditTracking;
 using LormeNix.Infrastructure.AuditTracking.Formatters;
 using LormeNix.Infrastructure.Entity;

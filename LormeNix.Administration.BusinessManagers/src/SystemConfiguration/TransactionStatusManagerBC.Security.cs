@@ -14,9 +14,10 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
     public partial class TransactionStatusManagerBC
     {
         /// <summary>
-        /// The statuses, each one whose dynamic permission (its status block detail's, as the tract
-        /// release screens read it) denies the current user writing at the facility marked
-        /// inactive, so that the lists offering active statuses leave it out.
+        /// The statuses, each secured one (its status marked secure) whose dynamic permission (its
+        /// status block detail's, as the tract release screens read it) does not give the current
+        /// user Modify at the facility marked inactive, so that the lists offering active statuses
+        /// leave it out.
         /// </summary>
         public IEnumerable<TransactionStatusIdValuePair> GetSecureStatusPrivilegeForCurrentUser(IEnumerable<TransactionStatusIdValuePair> statuses, Guid facilityId)
         {
@@ -28,8 +29,14 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
             List<TransactionStatusIdValuePair> result = statuses.ToList();
             foreach (TransactionStatusIdValuePair status in result.Where(s => s.IsActive))
             {
+                TransactionStatus transactionStatus = Get(status.Id);
+                if (transactionStatus == null || !transactionStatus.IsSecure)
+                {
+                    continue;
+                }
+
                 Privilege privilege = SecurityAPI.Instance.GetDynamicPermissionPrivilege(status.TransactionStatusBlockDetailId, facilityId);
-                if (privilege.HasFlag(Privilege.WriteDenied))
+                if (!privilege.HasFlag(Privilege.Modify))
                 {
                     status.IsActive = false;
                 }

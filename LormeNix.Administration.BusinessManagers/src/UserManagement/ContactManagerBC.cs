@@ -13,7 +13,7 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
     /// <summary>
     /// The manager controller of contacts.
     /// </summary>
-    public class ContactManagerBC : RootEntityManagerBC<Contact, ContactManagerBC>, IContactManagerBC
+    public partial class ContactManagerBC : RootEntityManagerBC<Contact, ContactManagerBC>, IContactManagerBC
     {
         protected override bool Realize(Contact entity)
         {

@@ -15,5 +15,8 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
 
         IEnumerable<Employee> GetSalesPersonsByFacility(LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility facility,
             LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.SalesDeliveryArea salesDeliveryArea);
+
+        IEnumerable<LormeNix.Common.BusinessEntities.IdValuePair> GetSalesPersonIdValuePairsByFacility(LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility facility,
+            LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.SalesDeliveryArea salesDeliveryArea);
     }
 }

@@ -34,5 +34,15 @@ namespace LormeNix.Common.BusinessManagers.ContactInformation
         {
             return new EntityCollection<Country>(GetAllItems().Cast<Country>().OrderBy(c => c.Name).ToList());
         }
+
+        /// <summary>
+        /// Every country stored, by name, as its id and name (the order screens of part 182 offer
+        /// them as trading countries).
+        /// </summary>
+        public IEnumerable<LormeNix.Common.BusinessEntities.IdValuePair> GetCountryNames()
+        {
+            return GetAllItems().Cast<Country>().OrderBy(c => c.Name)
+                .Select(c => new LormeNix.Common.BusinessEntities.IdValuePair(c.Id, c.Name)).ToList();
+        }
     }
 }
