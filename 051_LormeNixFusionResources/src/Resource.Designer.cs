@@ -3082,5 +3082,29 @@ namespace LormeNix.Fusion.Resources {
                 return ResourceManager.GetString("ProjectTree_ImportTransaction", resourceCulture);
             }
         }
+        
+        public static string OrerTransaction_CustomerChanged_Warning {
+            get {
+                return ResourceManager.GetString("OrerTransaction_CustomerChanged_Warning", resourceCulture);
+            }
+        }
+        
+        public static string OrerTransaction_PricingLocked_Warning {
+            get {
+                return ResourceManager.GetString("OrerTransaction_PricingLocked_Warning", resourceCulture);
+            }
+        }
+        
+        public static string ProjectTree_ExportStructure {
+            get {
+                return ResourceManager.GetString("ProjectTree_ExportStructure", resourceCulture);
+            }
+        }
+        
+        public static string ProjectTree_ImportStructure {
+            get {
+                return ResourceManager.GetString("ProjectTree_ImportStructure", resourceCulture);
+            }
+        }
     }
 }
