@@ -99,7 +99,7 @@ namespace Daldaren.Entity
         }
 
         /// <summary>
-        /// The bottom chord's segments in plan, in order.
+        /// The bottom chord's segments in the truss's profile, in order.
         /// </summary>
         public List<LineSeg> BottomChordProfileSegments
         {

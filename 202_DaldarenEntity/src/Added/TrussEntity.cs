@@ -42,19 +42,40 @@ namespace Daldaren.Entity
         public Point3DArray BCPoints { get; } = new Point3DArray();
 
         /// <summary>
-        /// The bottom chord's outline points in plan, in the order of BCPoints.
+        /// The bottom chord's outline points in the truss's profile (x along the truss, y up), in the
+        /// order of BCPoints.
         /// </summary>
         public FPointArray BottomProfilePoints
         {
-            get
+            get { return ToProfilePoints(BCPoints); }
+        }
+
+        /// <summary>
+        /// Model points in the truss's profile: the member problem's local frame (x along the member
+        /// from its conversion point, y up from it); with no member problem yet, the distance along
+        /// the truss's first plan line from its start, and the height.
+        /// </summary>
+        protected FPointArray ToProfilePoints(Point3DArray modelPoints)
+        {
+            FPointArray points = new FPointArray();
+            IMemberProblem memberProblem = MemberProblem;
+            LineSeg line = tLineA;
+            foreach (Point3D point in modelPoints)
             {
-                FPointArray points = new FPointArray();
-                foreach (Point3D point in BCPoints)
+                if (memberProblem != null)
+                {
+                    points.Add(memberProblem.TransformToLocal(point));
+                }
+                else if (line != null)
+                {
+                    points.Add(new FPoint((point.Point2D() - line.StartPoint).VectorDotProduct(line.LineDirection), point.Z));
+                }
+                else
                 {
                     points.Add(point.Point2D());
                 }
-                return points;
             }
+            return points;
         }
 
         public TrussPlaneCollection TCPlanes { get; set; } = new TrussPlaneCollection();
