@@ -98,7 +98,9 @@ namespace LormeNix.Foundation.UI.Controls
 			// question's three buttons (Yes to save, No to discard, Cancel).
 			Ok = OK,
 			OkCancel = OKCancel,
-			CancelDiscardSave = YesNoCancel
+			CancelDiscardSave = YesNoCancel,
+			// The name the model sync's save question (part 182) reads: Yes, No and Cancel.
+			TripleButton_YesNoCancel = YesNoCancel
 		}
 
 		/// <summary>
@@ -131,7 +133,11 @@ namespace LormeNix.Foundation.UI.Controls
 			// The names the dashboard (part 028) reads; appended.
 			Undefined = None,
 			YesOK = Yes,
-			DialogCancel = Cancel
+			DialogCancel = Cancel,
+			// The names the model sync's save question (part 182) reads for its three buttons.
+			ExtendedResult_Yes = Yes,
+			ExtendedResult_No = No,
+			ExtendedResult_Cancel = Cancel
 		}
 
 		#endregion Enums

@@ -26,7 +26,7 @@ using LormeNix.Common.BusinessEntities.FilterConfiguration;
 namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
 {
     [Serializable]
-    public class Item : CacheableEntity, ITrackableEntity, IManagementBusinessObject, IUserDefinedValuesAccessible, IPriceableItem, IParentId
+    public partial class Item : CacheableEntity, ITrackableEntity, IManagementBusinessObject, IUserDefinedValuesAccessible, IPriceableItem, IParentId
     {
         public Item()
         {
@@ -435,7 +435,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         /// </summary>
         public bool IsChildOfStructure
         {
-            get { return !IsChildOfSet; }
+            get { return !IsChildOfSet && !IsChildOfOption; }
         }
 
         public bool IsChildOfSet

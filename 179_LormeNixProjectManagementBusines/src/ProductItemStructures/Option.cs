@@ -11,7 +11,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
     /// own id.
     /// </summary>
     [Serializable]
-    public class Option : CacheableEntity
+    public partial class Option : CacheableEntity
     {
         private string _name;
         private Guid _structureId;

@@ -31,7 +31,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
     /// Represents a structure definition.
     /// </summary>
     [Serializable]
-    public class Structure : CacheableEntity, IFileAttachable, ITrackableEntity, IManagementBusinessObject, IItemContainer, IItemParent, ICloneable, IWorkAssignmentAware,
+    public partial class Structure : CacheableEntity, IFileAttachable, ITrackableEntity, IManagementBusinessObject, IItemContainer, IItemParent, ICloneable, IWorkAssignmentAware,
                              IReferenceable, IUserDefinedValuesAccessible, IRoundingAndWastageSchemeAware, IShallowLoadable, IPriceableStructure, IPriceableEntity, IFacilityRelatableEntity, ISealable, IParentId, IModelStructure
     {
         /// <summary>

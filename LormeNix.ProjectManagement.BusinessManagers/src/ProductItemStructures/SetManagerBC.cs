@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
@@ -17,9 +18,9 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
         /// <summary>
         /// The items of a set.
         /// </summary>
-        public IEnumerable<Item> GetItems(Set set)
+        public EntityCollection<Item> GetItems(Set set)
         {
-            return set.Items;
+            return set.GetItems();
         }
     }
 }

@@ -148,7 +148,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 
                         // Group items whose item is gone from the structure are removed before
                         // saving. This also covers items that were not in the list passed in.
-                        DeleteOldGroupItems(ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetItems(structure), deliverGroup);
+                        DeleteOldGroupItems(ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetItems(structure).ToList(), deliverGroup);
 
                         bool recheck;
                         bool childFramingModelChecked;
@@ -180,7 +180,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 modelGroups = groupType == GroupType.Delivery ? simplifiedFramingModel.DeliveryGroup.Subgroups : simplifiedFramingModel.ProductionGroup.Subgroups;
             }
             
-            var allItems = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetItems(structure);
+            var allItems = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetItems(structure).ToList();
             var allPackages = structure.GetSets().OfType<Package>().ToList();
             // The transaction is loaded only to reach the project, whose facility supplies the
             // user defined values added at the end of each group.

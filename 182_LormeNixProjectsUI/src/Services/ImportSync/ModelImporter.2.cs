@@ -96,7 +96,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 						IModelTruss modelTruss = modelTrussesLookup[tlPackageItem.Name].FirstOrDefault();
 						if (modelTruss != null)
 						{
-							_trussImporter.ImportManualTruss(modelTruss.Truss, tlPackageItem.Quantity, package, structure, pricingEngine, replaceIfExists: false, null, errors, ref isPackageItemQuantityTrackingSuppressed, ref trussModelImportSuppressed, modelTrusses, importedItems);
+							_trussImporter.ImportManualTruss(modelTruss.Truss, tlPackageItem.Quantity, package, structure, pricingEngine, isUpdateDesign: false, null, errors, ref isPackageItemQuantityTrackingSuppressed, ref trussModelImportSuppressed, modelTrusses, importedItems);
 							// The item is looked up by name after import because ImportManualTruss
 							// does not hand back the created item; First throws if no package item
 							// carries the list name.
@@ -140,7 +140,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 						container = structure;
 						break;
 					}
-					_trussImporter.ImportManualTruss(modelTruss.Truss, tlItem.Quantity, container, structure, pricingEngine, replaceIfExists: false, null, errors, ref isPackageItemQuantityTrackingSuppressed, ref trussModelImportSuppressed, modelTrusses, importedItems);
+					_trussImporter.ImportManualTruss(modelTruss.Truss, tlItem.Quantity, container, structure, pricingEngine, isUpdateDesign: false, null, errors, ref isPackageItemQuantityTrackingSuppressed, ref trussModelImportSuppressed, modelTrusses, importedItems);
 					// Matched by truss name, so if two imported items share a name the first one
 					// gets the reference and description.
 					ComponentItem importedItem = importedItems.First((ComponentItem componentItem) => componentItem.Name == modelTruss.Truss.Name);
@@ -281,7 +281,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 				}
 				// No quantity is passed and existing items are replaced, so sync refreshes the
 				// truss design while keeping the item in its current container.
-				_trussImporter.ImportManualTruss(truss, null, parentContainer, structure, pricingEngine, replaceIfExists: true, null, errors, ref isPackageItemQuantityTrackingSuppressed, ref isModelImportSuppressed, modelTrusses, importedItems);
+				_trussImporter.ImportManualTruss(truss, null, parentContainer, structure, pricingEngine, isUpdateDesign: true, null, errors, ref isPackageItemQuantityTrackingSuppressed, ref isModelImportSuppressed, modelTrusses, importedItems);
 			}
 			errors.AddRange(ManagerBCMapper.Instance.GetManagerBC<OrderTransactionManagerBC, OrderTransaction>().UpdateFromSync(orderTransaction, structure, includeProduction: false));
 		}

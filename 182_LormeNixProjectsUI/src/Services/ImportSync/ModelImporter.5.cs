@@ -290,7 +290,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                         {
                             // Bills of materials are not created under an option.
                             if (!isOption)
-                                brokenRules.AddRange((IEnumerable<BrokenRule>)this.CreateBillOfMaterials(((ImportTemplateNode)containerNode).Name.Trim(), level, importNewModel, ref sortOrder, sets, (ISet<Set>)guids, parent.Id, forBm, path, structure, orderTransaction, pricingEngine, idToItem, structureModel, consolidationEntities));
+                                brokenRules.AddRange((IEnumerable<BrokenRule>)this.CreateBillOfMaterials(((ImportTemplateNode)containerNode).Name.Trim(), level, importNewModel, ref sortOrder, sets, guids, parent.Id, forBm, path, structure, orderTransaction, pricingEngine, idToItem, structureModel, consolidationEntities));
                         }
                         else
                         {
@@ -318,7 +318,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                                             // before each level's set. This keeps candidates from
                                             // one level out of the next.
                                             this._itemContainerPopulator.ResetHangerHolddownFastenerParentSetCandidateItemsList();
-                                            brokenRules.AddRange((IEnumerable<BrokenRule>)this.CreateSet(modelLevel.Name.Trim(), (Level)modelLevel, importNewModel, ref sortOrder, selectedCategories, containsBillOfMaterials, sets, (ISet<Set>)guids, parent.Id, containerNode, path, structure, orderTransaction, pricingEngine, idToItem, structureModel, consolidationEntities, excludedCustomHangerFastenerIds, includedNailedHangerFastenerIds));
+                                            brokenRules.AddRange((IEnumerable<BrokenRule>)this.CreateSet(modelLevel.Name.Trim(), (Level)modelLevel, importNewModel, ref sortOrder, selectedCategories, containsBillOfMaterials, sets, guids, parent.Id, containerNode, path, structure, orderTransaction, pricingEngine, idToItem, structureModel, consolidationEntities, excludedCustomHangerFastenerIds, includedNailedHangerFastenerIds));
                                         }
                                     }
                                 }
@@ -330,7 +330,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                                             brokenRules.AddRange((IEnumerable<BrokenRule>)this._itemContainerPopulator.PopulateContainerWithItems(entitiesToProcess, item, structure, parent, path, idToItem, structureModel, pricingEngine, excludedCustomHangerFastenerIds, includedNailedHangerFastenerIds));
                                     }
                                     else
-                                        brokenRules.AddRange((IEnumerable<BrokenRule>)this.CreateSet(((ImportTemplateNode)containerNode).Name.Trim(), level, importNewModel, ref sortOrder, selectedCategories, containsBillOfMaterials, sets, (ISet<Set>)guids, parent.Id, containerNode, path, structure, orderTransaction, pricingEngine, idToItem, structureModel, consolidationEntities, excludedCustomHangerFastenerIds, includedNailedHangerFastenerIds));
+                                        brokenRules.AddRange((IEnumerable<BrokenRule>)this.CreateSet(((ImportTemplateNode)containerNode).Name.Trim(), level, importNewModel, ref sortOrder, selectedCategories, containsBillOfMaterials, sets, guids, parent.Id, containerNode, path, structure, orderTransaction, pricingEngine, idToItem, structureModel, consolidationEntities, excludedCustomHangerFastenerIds, includedNailedHangerFastenerIds));
                                 }
                             }
                         }
@@ -354,7 +354,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 if (!importNewModel)
                 {
                     if (!isOption)
-                        this.FixUpSetInfoOnSync(guids, (IEnumerable<Set>)sets);
+                        this.FixUpSetInfoOnSync(guids, sets);
                     if (parentStructure != null)
                         this.ClearItems(entitiesToProcess.EntityItems, parentStructure.GetItems(), structureModel);
                 }

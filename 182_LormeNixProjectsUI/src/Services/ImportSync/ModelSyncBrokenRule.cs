@@ -9,7 +9,7 @@ public sealed class ModelSyncBrokenRule : BrokenRule
     /// Every instance uses the same message key; only the detail strings differ between sync
     /// errors.
     /// </summary>
-    public ModelSyncBrokenRule(string[] errorDetails)
+    public ModelSyncBrokenRule(params string[] errorDetails)
         : base("SyncModel_ErrorSyncingMessage", (IEnumerable<string>)errorDetails, (Exception)null)
     {
     }

@@ -280,7 +280,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 						// depend on dialog order.
 						structure.ManualComponentSettingsXML =
 							MgmtSchemeManagerBC.GetStringFromManualComponentSettingNodes
-							(from s in settings orderby s.TrussName select s).ToList();
+							((from s in settings orderby s.TrussName select s).ToList());
 					}
 				}
 			}
@@ -548,7 +548,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 						{
 							if (createContainerIfDoesNotExist)
 							{
-								containerSet = setBc.CreateEntityByParent(itemContainer) as Set;
+								containerSet = setBc.CreateEntityByParent((BaseEntity)itemContainer) as Set;
 								containerSet.Name = containerNode.Name;
 								containerSet.SetTypeId = SystemSelectionListItemIds.Standard;
 								topSets.Add(containerSet);
