@@ -27,5 +27,8 @@ namespace LormeNix.Pieces
 		PosiStrut = Vertical + 1,
 		PosiMember,
 		PosiJoist,
+		// The style the model import (part 182) gives the one member it makes for a wall's nailing
+		// pieces; appended.
+		DoublePole,
 	}
 }

@@ -223,6 +223,9 @@ namespace LormeNix.Materials.Common
 		SteelFRProperties,
 
         /// <summary>Definition for a formed steel.</summary>
-        SteelFormed = 99
+        SteelFormed = 99,
+
+        /// <summary>Definition for a nail (the model import, part 182, tells nailed hanger connections by it); appended.</summary>
+        Nail
     }
 }

@@ -256,6 +256,12 @@ namespace LormeNix.Integration.FramingModel
             set { this._hasSiteSpecificOptions = value; }
         }
 
+        /// <summary>
+        /// The top options of an options (tract) model, with their framing models; null for a
+        /// model without options.
+        /// </summary>
+        public IEnumerable<ITractOption> AssociatedOptions { get; set; }
+
         #endregion
 
     }

@@ -25,5 +25,11 @@ namespace LormeNix.Integration.FramingModel
         bool IsSapphire { get; }
         IJobInformation JobInfo { get; }
         bool HasSiteSpecificOptions { get; }
+
+        /// <summary>
+        /// The top options of an options (tract) model, each with its framing model and sub-options
+        /// (the model extractor, part 185, fills them; the options model import, part 182, reads them).
+        /// </summary>
+        IEnumerable<ITractOption> AssociatedOptions { get; }
     }
 }

@@ -16,5 +16,11 @@ namespace LormeNix.Integration.FramingModel
         string OptionState { get; }
         IEnumerable<Guid> Components { get; }
         List<ITractOption> SubOptions { get; }
+
+        /// <summary>
+        /// The rows the option takes in the option report, comma separated ("3,7"); the options
+        /// model import orders options by the first.
+        /// </summary>
+        string RowsInReport { get; }
     }
 }

@@ -43,5 +43,19 @@ namespace LormeNix.Common.BusinessManagers
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<DirectoryPath, Model>(
                 ModelBC.CustomFunction.GetModelPathByModelId, modelId);
         }
+
+        /// <summary>
+        /// Stores the model's new path (the model sync's rename, part 182), through the model
+        /// controller's function (part 122's DAC, to its stored procedure).
+        /// </summary>
+        public static void UpdateModelPath(Model model)
+        {
+            if (model == null)
+            {
+                throw new ArgumentNullException(nameof(model));
+            }
+
+            TransactionManager.DefaultInstance.ExecuteCustomFunction(ModelBC.CustomFunction.UpdateModelPath, typeof(Model), model);
+        }
     }
 }

@@ -51,5 +51,12 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 			: base(nodeTypeId, name, isSelected)
 		{
 		}
+
+		/// <summary>
+		/// Whether the bill of materials' notes are imported with its items (the model import, part
+		/// 182, reads it; the data upgrader, part 151, writes false into older patterns).
+		/// </summary>
+		[XmlAttribute]
+		public bool ImportNotes { get; set; }
 	}
 }

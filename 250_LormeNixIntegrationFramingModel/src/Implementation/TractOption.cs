@@ -49,6 +49,9 @@ namespace LormeNix.Integration.FramingModel.Implementation
 		public string OptionState { get => _state; set => _state = value; }
         public IEnumerable<Guid> Components { get => _components; set => _components = value; }
 
+        /// <summary>The option's rows in the option report, comma separated.</summary>
+        public string RowsInReport { get; set; }
+
 		/// <summary>
 		/// Equality and hashing use only Id, so two options with the same Id count as equal in sets
 		/// and dictionaries even if their names or contents differ.

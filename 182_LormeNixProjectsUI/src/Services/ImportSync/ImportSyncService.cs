@@ -516,7 +516,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             }
             else if (structure.ModelSavedDateTime != default(DateTime) && !clearStructure.HasValue)
             {
-                var result = _messageBoxService.ShowQuestionMessage(Resource.ModelRemove_Confirmation, window: null, checkItem: clearStructureElement);
+                var result = _messageBoxService.ShowQuestionMessage(Resource.ModelRemove_Confirmation, owner: null, checkItem: clearStructureElement);
                 if (result != MessageBoxEx.ResultValue.Yes)
                 {
                     isValid = false;

@@ -77,18 +77,18 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 			// The scale minimum and maximum are both zero, so the dialog opens without a
 			// measurable range. The message is updated through ProgressChanged.
 			var progressDialogWindowViewModelInitArgs = new ProgressDialogWindowViewModelInitArgs(
-				title: string.Format(Resource.ReadOptionsModel_ProgressDialogWindowTitle),
-				initialMessage: Resource.ReadOptionsModel_ReadingElevations,
-				showProgressScale: true,
-				cancellationPending: false,
-				progressScaleMin: 0,
-				progressScaleMax: 0,
-				progressScaleValue: 0);
+				string.Format(Resource.ReadOptionsModel_ProgressDialogWindowTitle),
+				Resource.ReadOptionsModel_ReadingElevations,
+				true,
+				false,
+				0,
+				0,
+				0);
 
 			var progressDialogWindowViewModel = _commonDialogService.CreateProgressDialog(progressDialogWindowViewModelInitArgs,
-				doWork: ReadElevationsFromOptionsModelBackgroundWorkerDoWork,
-				progressChanged: null,
-				backgroundWorkerCompleted: onReadCompleted);
+				onDoWork: ReadElevationsFromOptionsModelBackgroundWorkerDoWork,
+				onProgressChanged: null,
+				onWorkerCompleted: onReadCompleted);
 
 			var readOptionsModelArgs = new ReadOptionsModelArgs(filepath, orderTransaction, pricingEngine, progressDialogWindowViewModel);
 
