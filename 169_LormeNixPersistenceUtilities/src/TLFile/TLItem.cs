@@ -1,7 +1,7 @@
 namespace LormeNix.Persistence.Utilities.TLFile
 {
     /// <summary>Item Type: one of <see cref="TLItemType"/>.</summary>
-    public class TLItem
+    public partial class TLItem
     {
         private TLItemType itemType;
         private string name;

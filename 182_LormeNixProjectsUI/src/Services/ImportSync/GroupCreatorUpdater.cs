@@ -121,8 +121,8 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                             {
                                 var groupItem =
                                     GroupItemBC.CreateGroupItem(deliverGroup, Guid.NewGuid(), item.Id,
-                                        (int)item.TotalQuantity, ownerDbId: item.DatabaseId);
-                                groupItem.OwnerType = item.ItemType == ItemAndPieceType.PackagedPart ? TransactionGroupItemOwnerType.Set : TransactionGroupItemOwnerType.Item;
+                                        (int)item.TotalQuantity, null, item.DatabaseId);
+                                groupItem.OwnerType = item.ItemType == ItemAndPieceType.PackagedPart ? LormeNix.ProjectManagement.BusinessEntities.TransactionGroupItemOwnerType.Set : LormeNix.ProjectManagement.BusinessEntities.TransactionGroupItemOwnerType.Item;
                                 deliverGroup.GroupItems.Add(groupItem);
                             }
                             else if (deliveryGroupItems.Count() == 1 && deliveryGroupItems.Any(gi => item.TotalQuantity != gi.Quantity))
@@ -165,7 +165,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
         /// A model group with no match creates a new management group, and management groups with
         /// no model match are left as they are.
         /// </summary>
-        public void UpdateGroups<T>(Structure structure, IEnumerable<T> managementGroups, GroupType groupType, IFramingModel simplifiedFramingModel, bool processBundle) where T : Group
+        public void UpdateGroups<T>(Structure structure, IEnumerable<T> managementGroups, GroupType groupType, IFramingModel simplifiedFramingModel, bool processBundle = false) where T : Group
         {
             //Logic for process bundle
             IEnumerable<IGroup> modelGroups = null;
@@ -379,7 +379,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                         // item is never given to two entities.
                         if (activeGrpItems == null || !activeGrpItems.Any())
                         {
-                            groupItem = GroupItemBC.CreateGroupItem(managementGroup, item.Id, quantity, ownerDbId: item.DatabaseId);
+                            groupItem = GroupItemBC.CreateGroupItem(managementGroup, item.Id, quantity, itemDbId: item.DatabaseId);
                             managementGroup.GroupItems.Add(groupItem);
                             //Create Tracking Points for a new group item (Will process existing / new tps)
                             if (managementGroup.GroupType == GroupType.Production && !isNewGroup)

@@ -21,7 +21,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
         /// The constraint on T lets one method handle any group kind, with groupType choosing which
         /// kind of group is updated.
         /// </summary>
-        void UpdateGroups<T>(Structure structure, IEnumerable<T> managementGroups, GroupType groupType, IFramingModel simplifiedFramingModel, bool processBundle)
+        void UpdateGroups<T>(Structure structure, IEnumerable<T> managementGroups, GroupType groupType, IFramingModel simplifiedFramingModel, bool processBundle = false)
             where T : Group;
     }
 }

@@ -19,7 +19,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
         /// May return null. The file actually read and whether the user canceled come back through
         /// the out parameters, and problems are added to brokenRules.
         /// </summary>
-        IModelInfo? ReadModelFileForSync(OrderTransaction orderTransaction, Structure? structure, List<BrokenRule> brokenRules, out string file, out bool isCanceled, string importPatternXML);
+        IModelInfo? ReadModelFileForSync(OrderTransaction orderTransaction, Structure? structure, List<BrokenRule> brokenRules, out string file, out bool isCanceled, string importPatternXML = null);
 
         /// <summary>
         /// Read errors come back through the ref errorInfo parameter.

@@ -1,3 +1,4 @@
+using Piece = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Piece;
 using LormeNix.Administration.BusinessEntities;
 using LormeNix.Administration.BusinessEntities.Integration;
 using LormeNix.Administration.BusinessManagers;

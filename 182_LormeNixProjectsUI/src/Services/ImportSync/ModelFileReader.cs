@@ -103,7 +103,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                                               List<BrokenRule> brokenRules,
                                               out string file,
                                               out bool isCanceled,
-                                              string importPatternXML)
+                                              string importPatternXML = null)
         {
             if (orderTransaction == null || structure == null || brokenRules == null)
             {

@@ -81,7 +81,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 				IEnumerable<TLGroup> packageList = tlFileReader.PackageList;
 				IEnumerable<TLItem> trussList = tlFileReader.TrussList;
 				// First throws if the set type category has no entry named "Other".
-				ApplicationSelectionListItem applicationSelectionListItem = applicationSelectionListCategoryManagerBC.Get(ApplicationSelectionListCategoryType.SetType).ApplicationSelectionListItems.First((ApplicationSelectionListItem asli) => asli.Name.Equals("Other"));
+				ApplicationSelectionListItem applicationSelectionListItem = applicationSelectionListCategoryManagerBC.Get(ApplicationSelectionListCategoryType.SetType).ApplicationSelectionListItems.First((ApplicationSelectionListItem asli) => asli.Value.Equals("Other"));
 				Set roofSet = (Set)setBC.CreateEntityByParent(structure);
 				roofSet.Name = "Roof Trusses";
 				roofSet.SetType = applicationSelectionListItem;
