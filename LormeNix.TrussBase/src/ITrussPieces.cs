@@ -27,6 +27,12 @@ namespace LormeNix.TrussBase
 		double LeftTopPitch { get; }
 
 		double LeftBottomPitch { get; }
+
+		/// <summary>
+		/// The truss's ply-to-ply fastenings (top chords, bottom chords, webs); none for a truss
+		/// without fastenings. The model import (part 182) and the model extractor (part 185) read them.
+		/// </summary>
+		IEnumerable<IPlyToPlyFastening> PlyToPlyFasteners { get; }
 	}
 
 	/// <summary>

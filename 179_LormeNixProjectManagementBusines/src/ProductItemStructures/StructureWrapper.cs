@@ -4,7 +4,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
     /// Copy-operation settings for a structure node; each string property holds the setting for one
     /// operation the structure supports, such as import, sync, recost, check-in or check-out.
     /// </summary>
-    public class StructureWrapper : LormeNix.ProjectManagement.BusinessEntities.Shared.CopyOperationWrapper
+    public partial class StructureWrapper : LormeNix.ProjectManagement.BusinessEntities.Shared.CopyOperationWrapper
     {
         private string _importModel;
         private string _removeModel;

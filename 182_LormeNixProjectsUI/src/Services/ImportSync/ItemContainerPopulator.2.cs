@@ -246,7 +246,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                             // still uses the component's current file id, so a component shared by
                             // other items is refilled without that option.
                             _componentItemCreatorUpdater.FillComponent(existingComponent, truss, modelTruss,
-                                !componentItems.Any(i => i.Component?.ComponentFilesId == existingComponent.ComponentFilesId), idMappings);
+                                !componentItems.Any(i => (i as ComponentItem)?.Component?.ComponentFilesId == existingComponent.ComponentFilesId), idMappings);
                             foreach (var item in componentItems.OfType<ComponentItem>().Where(i => i.Component.ComponentFilesId == truss.ID))
                             {
                                 _componentItemCreatorUpdater.UpdateComponentItem(item, truss, null, null,

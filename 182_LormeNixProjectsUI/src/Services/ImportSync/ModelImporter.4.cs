@@ -272,7 +272,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 //TFS 60991: Remove Unused Components here
                 var allItems =
                     ManagerBCMapper.Instance.GetManagerBC<ItemManagerBC, Item>()
-                                   .GetItems( structure, true );
+                                   .GetItems( structure, true ).ToList();
                 _structureManagerBC.RemoveUnusedComponents( structure, allItems );
 
                 //TFS 71985: To set flag for Product Property order transaction irrespective of Structure exists in db during Model Sync.
