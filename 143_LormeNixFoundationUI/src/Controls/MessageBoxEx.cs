@@ -98,7 +98,9 @@ namespace LormeNix.Foundation.UI.Controls
 			// question's three buttons (Yes to save, No to discard, Cancel).
 			Ok = OK,
 			OkCancel = OKCancel,
-			CancelDiscardSave = YesNoCancel
+			CancelDiscardSave = YesNoCancel,
+			// The name the model sync's save question (part 182) reads: Yes, No and Cancel.
+			TripleButton_YesNoCancel = YesNoCancel
 		}
 
 		/// <summary>
@@ -134,7 +136,11 @@ namespace LormeNix.Foundation.UI.Controls
 			DialogCancel = Cancel,
 			// The box closed from its title bar, under the name the projects screens (part 182)
 			// read; appended.
-			Close = XButton
+			Close = XButton,
+			// The names the model sync's save question (part 182) reads for its three buttons.
+			ExtendedResult_Yes = Yes,
+			ExtendedResult_No = No,
+			ExtendedResult_Cancel = Cancel
 		}
 
 		#endregion Enums
