@@ -950,7 +950,7 @@ namespace LormeNix.Administration.BusinessLogic.SystemConfiguration
         /// <param name="structureReference">The structure reference.</param>
         /// <param name="structureCategoryAlias">The structure category alias.</param>
         /// <returns></returns>
-        public static bool CanGenerateReference(NumberingSystem numberingSystem, Facility facility, CompanyProfile customer, Employee salesPerson, string projectReference, string orderTransactionReference, string structureReference, string structureCategoryAlias)
+        public static bool CanGenerateReference(NumberingSystem numberingSystem, Facility facility, CompanyProfile customer, Employee salesPerson, string projectReference, string orderTransactionReference = null, string structureReference = null, string structureCategoryAlias = null)
         {
             // Returns false at the first configured part whose input is missing, so references are
             // never built with a blank part. StructureCategoryAlias is rejected only when it is

@@ -106,5 +106,13 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
 
             return UpdateChanges(items.Where(item => item.CategoryId == category.Id).Select(item => new ChangedEntity(item, ChangedStatus.Removed)).ToList());
         }
+
+        /// <summary>
+        /// The active items of a system selection list in their order.
+        /// </summary>
+        public IEnumerable<ApplicationSelectionListItem> GetApplicationSelectionListItemsByCategoryType(ApplicationSelectionListCategoryType categoryType)
+        {
+            return GetApplicationSelectionListItemsByCategory(categoryType, true);
+        }
     }
 }

@@ -24,5 +24,12 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         /// </summary>
         ApplicationSelectionListItem Get(Guid id, long? databaseId, bool safe);
         ApplicationSelectionListItem GetApplicationSelectionListItem(ApplicationSelectionListItemType itemType);
+
+        /// <summary>
+        /// The active items of a system selection list in their order (the static
+        /// <see cref="ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType, bool)"/>
+        /// through the contract).
+        /// </summary>
+        IEnumerable<ApplicationSelectionListItem> GetApplicationSelectionListItemsByCategoryType(ApplicationSelectionListCategoryType categoryType);
     }
 }

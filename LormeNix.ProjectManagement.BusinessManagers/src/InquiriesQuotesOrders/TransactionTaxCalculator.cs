@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.OperationsCostsManagement;
 using LormeNix.Administration.BusinessManagers.OperationsCostsManagement;
+using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
@@ -10,6 +13,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     public interface ITransactionTaxCalculator
     {
         decimal CalculatePostTaxPrice(decimal postTaxPrice, OrderTransaction orderTransaction, decimal deliveryPayTransferAmount);
+
+        void CalculateInvoiceGroupTaxAmount(IEnumerable<InvoiceGroup> invoiceGroups, OrderTransaction orderTransaction, TaxRateGroup taxRateGroup = null);
     }
 
     /// <summary>
@@ -45,6 +50,45 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
             }
 
             return postTaxPrice / (1m + ratePercent / 100m) - deliveryPayTransferAmount;
+        }
+
+        /// <summary>
+        /// The tax amount of each invoice group: the group's contract price (with its delivery
+        /// cost where the transaction taxes delivery) at the single rate percent of the tax rate
+        /// group given, else the transaction's, rounded to cents; the group's net due follows its
+        /// new tax. No tax rate group (or one whose charge depends on the amount) gives no tax.
+        /// </summary>
+        public void CalculateInvoiceGroupTaxAmount(IEnumerable<InvoiceGroup> invoiceGroups, OrderTransaction orderTransaction, TaxRateGroup taxRateGroup = null)
+        {
+            if (invoiceGroups == null || orderTransaction == null)
+            {
+                return;
+            }
+
+            if (taxRateGroup == null && orderTransaction.TaxRateGroupId != null)
+            {
+                taxRateGroup = _taxRateProvider.TaxRateGroupManagerBC.Get(orderTransaction.TaxRateGroupId.Value);
+            }
+
+            decimal ratePercent = taxRateGroup == null ? 0m : new TaxRatePercentCalculator().CalculateRatePercentForTaxRateGroup(taxRateGroup) ?? 0m;
+            bool isTaxOnDelivery = orderTransaction.DeliveryCostCalculation?.IsTaxOnDelivery ?? false;
+            foreach (InvoiceGroup invoiceGroup in invoiceGroups)
+            {
+                if (invoiceGroup?.Pricing == null || invoiceGroup.Invoicing == null)
+                {
+                    continue;
+                }
+
+                decimal taxablePrice = invoiceGroup.Pricing.GetContractPrice(1m);
+                if (isTaxOnDelivery)
+                {
+                    taxablePrice += invoiceGroup.Pricing.DeliveryCost;
+                }
+
+                decimal taxAmount = Math.Round(taxablePrice * ratePercent / 100m, 2, MidpointRounding.AwayFromZero);
+                invoiceGroup.Invoicing.NetDueAmount += taxAmount - invoiceGroup.Invoicing.TaxAmount;
+                invoiceGroup.Invoicing.TaxAmount = taxAmount;
+            }
         }
     }
 }
