@@ -3082,5 +3082,11 @@ namespace LormeNix.Fusion.Resources {
                 return ResourceManager.GetString("ProjectTree_ImportTransaction", resourceCulture);
             }
         }
+        
+        public static string Structure_IsArchivedOrPurgedCannotBeOpened {
+            get {
+                return ResourceManager.GetString("Structure_IsArchivedOrPurgedCannotBeOpened", resourceCulture);
+            }
+        }
     }
 }

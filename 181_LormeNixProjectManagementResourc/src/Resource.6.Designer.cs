@@ -288,5 +288,23 @@ namespace LormeNix.ProjectManagement.Resources {
                 return ResourceManager.GetString("YesNoCalculationType_Yes", resourceCulture);
             }
         }
+        
+        public static string ArchiveRestore_CannotRestore_NotArchived {
+            get {
+                return ResourceManager.GetString("ArchiveRestore_CannotRestore_NotArchived", resourceCulture);
+            }
+        }
+        
+        public static string ArchiveRestore_InvalidOTStatus {
+            get {
+                return ResourceManager.GetString("ArchiveRestore_InvalidOTStatus", resourceCulture);
+            }
+        }
+        
+        public static string NumberingSystem_NoSequentialNumberWarning {
+            get {
+                return ResourceManager.GetString("NumberingSystem_NoSequentialNumberWarning", resourceCulture);
+            }
+        }
     }
 }

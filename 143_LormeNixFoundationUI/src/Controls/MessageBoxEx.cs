@@ -131,7 +131,9 @@ namespace LormeNix.Foundation.UI.Controls
 			// The names the dashboard (part 028) reads; appended.
 			Undefined = None,
 			YesOK = Yes,
-			DialogCancel = Cancel
+			DialogCancel = Cancel,
+			// An answer neither yes nor no (the status change's version prompt, part 182); appended.
+			Maybe = 6
 		}
 
 		#endregion Enums

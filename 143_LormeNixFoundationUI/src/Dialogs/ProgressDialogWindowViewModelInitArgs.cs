@@ -63,9 +63,9 @@ namespace LormeNix.Foundation.UI.Dialogs
 
 		/// <summary>
 		/// Range and position default to 0, so a determinate dialog needs an explicit maxProgress,
-		/// or every reported percentage maps to 0.
+		/// or every reported percentage maps to 0. A dialog offers no cancel unless asked.
 		/// </summary>
-		public ProgressDialogWindowViewModelInitArgs(string dialogTitleText, string statusText, bool isIndeterminate, bool isCancelEnabled, int minProgress = 0, int maxProgress = 0, int currentProgress = 0)
+		public ProgressDialogWindowViewModelInitArgs(string dialogTitleText, string statusText, bool isIndeterminate, bool isCancelEnabled = false, int minProgress = 0, int maxProgress = 0, int currentProgress = 0)
 		{
 			_dialogTitleText = dialogTitleText;
 			_statusText = statusText;

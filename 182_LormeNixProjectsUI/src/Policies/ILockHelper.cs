@@ -10,5 +10,10 @@ namespace LormeNix.Projects.UI.Policies
     public interface ILockHelper
     {
         EntityLock GetEntityLock(IEnumerable<Guid> entityIds);
+
+        /// <summary>
+        /// The lock on one entity (a transaction's, when its status changes).
+        /// </summary>
+        EntityLock GetEntityLock(Guid entityId);
     }
 }

@@ -12,5 +12,10 @@ namespace LormeNix.Projects.UI.Policies
         {
             return LockHelper.GetEntityLock(entityIds);
         }
+
+        public EntityLock GetEntityLock(System.Guid entityId)
+        {
+            return LockHelper.GetEntityLock(new[] { entityId });
+        }
     }
 }

@@ -731,7 +731,7 @@ namespace LormeNix.Projects.UI.Services
 
                 // These ids are passed by ref. Once the first set has filled them, the same values
                 // are used for every piece created after it.
-                ItemBC.GetTransactionAndStructureIdsForItem(set, ref transactionId, ref structureId);
+                ItemBC.GetTransactionAndStructureIdsForItem(set, out transactionId, out structureId);
 
                 // Create one source piece for each length/quantity pair
                 foreach (var lengthQuantity in accumulationResult.LengthsAndQuantities)
@@ -886,7 +886,7 @@ namespace LormeNix.Projects.UI.Services
                 {
                     var set = NewAggregateSet(materialModel, _aggregateSetType, parent);
 
-                    ItemBC.GetTransactionAndStructureIdsForItem(set, ref transactionId, ref structureId);
+                    ItemBC.GetTransactionAndStructureIdsForItem(set, out transactionId, out structureId);
 
                     foreach (var aggregateQty in aggregateQtys)
                     {

@@ -10,5 +10,10 @@ namespace LormeNix.Projects.UI.Services
 	public interface ILockHelperService
 	{
 		EntityLock GetEntityLock(IEnumerable<Guid> entityIds);
+
+		/// <summary>
+		/// The lock on one entity (a transaction's, for the external programs it opens).
+		/// </summary>
+		EntityLock GetEntityLock(Guid entityId);
 	}
 }

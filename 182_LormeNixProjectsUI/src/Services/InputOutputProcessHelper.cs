@@ -185,6 +185,15 @@ namespace LormeNix.Projects.UI.Services
         }
 
         /// <summary>
+        /// The lock on the Order or Quote (Transaction) where no shell asks for it (archiving and
+        /// restoring): a lock obtained for the Id of the Transaction.
+        /// </summary>
+        public EntityLock GetEntityLock(Guid transactionId)
+        {
+            return LockHelper.GetEntityLock(new List<Guid> { transactionId });
+        }
+
+        /// <summary>
         /// Given the full path name to a zipped file, extract all of the files to a specified output folder
         /// </summary>
         /// <param name="zipFilename">Path name to the zip file</param>

@@ -222,9 +222,9 @@ namespace LormeNix.Projects.UI.Services
                                                                      typeof(Project),
                                                                      cachedTransaction,
                                                                      cachedTransaction.ProjectId,
-                                                                     ShellId: _controller.ShellId,
-                                                                     ProjectDbId: cachedTransaction.ProjectDbId,
-                                                                     IsVersioned: true);
+                                                                     shellId: _controller.ShellId,
+                                                                     parentEntityDbId: cachedTransaction.ProjectDbId,
+                                                                     isVersionedEntity: true);
                 _eventAggregator.GetEvent<ProjectTreeEntityInfoChangedEvent>().Publish(args);
             }
         }

@@ -1079,6 +1079,13 @@ namespace LormeNix.Common.UI.Services
         {
             return MessageBoxEx.ShowWarningMessages(mainMessage, question, warningMessages, buttons);
         }
+        /// <summary>
+        /// The warnings with the question under them, with the warning box's own buttons.
+        /// </summary>
+        public MessageBoxEx.ResultValue ShowWarningMessages(string mainMessage, string question, IEnumerable<string> warningMessages)
+        {
+            return MessageBoxEx.ShowWarningMessages(mainMessage, question, warningMessages);
+        }
         #endregion
     }
 }

@@ -399,6 +399,11 @@ namespace LormeNix.Common.UI.Services
         ResultValue ShowWarningMessages(string mainMessage, string question, IEnumerable<string> warningMessages, MessageBoxExButton buttons);
 
         /// <summary>
+        /// The same with the warning box's own buttons (the status change's model lock warnings, part 182).
+        /// </summary>
+        ResultValue ShowWarningMessages(string mainMessage, string question, IEnumerable<string> warningMessages);
+
+        /// <summary>
         /// Shows dialog window with given QueryModels to configure visibility of specific QueryModel in query pad
         /// </summary>
         QueryModel ConfigureQueryModels(FilterType filterType, Guid queryModelId);

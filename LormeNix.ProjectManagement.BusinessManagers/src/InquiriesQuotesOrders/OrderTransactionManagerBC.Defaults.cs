@@ -10,6 +10,8 @@ using LormeNix.Administration.BusinessEntities.UserManagement;
 using LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.Common.BusinessEntities.ContactInformation;
 using LormeNix.Common.BusinessManagers.ContactInformation;
+using LormeNix.Foundation.Validation;
+using LormeNix.Infrastructure.BusinessEntities.AuditTracking;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Infrastructure.SecurityFramework.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
@@ -295,5 +297,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         void UpdatePreviousTable(OrderTransaction orderTransaction, User user);
 
         OrderTransaction CreateTransactionVersion(OrderTransaction orderTransaction, out IDictionary<Guid, Guid> mappedIds);
+
+        List<BrokenRule> Update(OrderTransaction entity, IEnumerable<HistoryRecord> historyRecords);
     }
 }

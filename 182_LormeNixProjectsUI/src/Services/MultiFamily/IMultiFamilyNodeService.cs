@@ -11,9 +11,9 @@ namespace LormeNix.Projects.UI.Services.MultiFamily
         void CopyValues(Dialogs.MultiFamily.ProjectPlannerNode newNode, Dialogs.MultiFamily.ProjectPlannerNode originalNode);
         void DeleteNode(Dialogs.MultiFamily.ProjectPlannerNode node);
         /// <summary>
-        /// Sets the phase, level and release names and the delivery charge that new nodes receive.
+        /// Sets the phase, level and release names and the delivery charge that new nodes receive (none unless given).
         /// </summary>
-        void PassNodeValues(string phaseName, string levelName, string releaseName, decimal defaultDeliveryCharge);
+        void PassNodeValues(string phaseName, string levelName, string releaseName, decimal defaultDeliveryCharge = 0);
         void SetStructureCategoryRequired(bool isStructureCategoryRequired);
     }
 }
