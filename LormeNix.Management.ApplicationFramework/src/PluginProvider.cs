@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using LormeNix.EngineeringApp.Interfaces;
 using LormeNix.ModelApp.Interfaces;
 using LormeNix.SortEngine.Shared;
 
@@ -66,6 +67,36 @@ namespace LormeNix.Management.ApplicationFramework
         }
 
         private static readonly Dictionary<string, Type> _modelAppTypes = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// A new instance of the engineering program's plug-in: the first class with a public
+        /// parameterless constructor that implements <see cref="IEngineeringApp"/> in the
+        /// assemblies of the alternate design programs' folder where that is asked for and set,
+        /// else of the program's own folder; null where none is there.
+        /// </summary>
+        public static IEngineeringApp GetEngineeringApplicationPlugIn(bool useAlternateDesignPath)
+        {
+            string folder = useAlternateDesignPath && !string.IsNullOrEmpty(AlternateDesignPath) ? AlternateDesignPath : AppDomain.CurrentDomain.BaseDirectory;
+            Type engineeringAppType;
+            lock (_engineeringAppTypes)
+            {
+                if (!_engineeringAppTypes.TryGetValue(folder, out engineeringAppType))
+                {
+                    engineeringAppType = Directory.Exists(folder)
+                        ? Directory.GetFiles(folder, "*.dll")
+                            .OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
+                            .SelectMany(GetLoadableTypes)
+                            .FirstOrDefault(type => type.IsClass && !type.IsAbstract && typeof(IEngineeringApp).IsAssignableFrom(type)
+                                && type.GetConstructor(Type.EmptyTypes) != null)
+                        : null;
+                    _engineeringAppTypes[folder] = engineeringAppType;
+                }
+            }
+
+            return engineeringAppType == null ? null : (IEngineeringApp)Activator.CreateInstance(engineeringAppType);
+        }
+
+        private static readonly Dictionary<string, Type> _engineeringAppTypes = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 
         private static Type[] GetLoadableTypes(string assemblyPath)
         {

@@ -224,6 +224,13 @@ namespace LormeNix.ProjectManagement.BusinessManagers
     /// </summary>
     public class FilePathBrokenRule : BrokenRule
     {
+        /// <summary>
+        /// A file or folder step that failed with no one path to name (a model copy).
+        /// </summary>
+        public FilePathBrokenRule() : this(string.Empty)
+        {
+        }
+
         public FilePathBrokenRule(string path) : this(path, null)
         {
         }

@@ -80,5 +80,13 @@ namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
                 .FirstOrDefault(relation => relation.CompanyProfileId == companyProfile.Id && relation.ConfigurationBlockId == block.Id)
                 ?.CompanyProfileBlockDetails;
         }
+
+        /// <summary>
+        /// The company's details in the organization's company block; null where it has none there.
+        /// </summary>
+        public static CompanyProfileBlockDetails GetCompanyProfileBlockDetails(CompanyProfile companyProfile, IOrganization organization)
+        {
+            return GetBlockDetails(companyProfile, organization);
+        }
     }
 }

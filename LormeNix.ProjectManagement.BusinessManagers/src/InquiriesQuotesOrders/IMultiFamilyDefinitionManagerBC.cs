@@ -11,5 +11,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     public interface IMultiFamilyDefinitionManagerBC
     {
         List<BrokenRule> Insert(MultiFamilyDefinition entity);
+
+        MultiFamilyDefinition GetMultiFamilyDefinitionByProjectId(long projectDbId);
     }
 }

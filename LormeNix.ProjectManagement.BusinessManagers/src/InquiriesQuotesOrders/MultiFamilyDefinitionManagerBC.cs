@@ -1,5 +1,6 @@
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
 {
@@ -11,6 +12,15 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         protected override bool Realize(MultiFamilyDefinition entity)
         {
             return true;
+        }
+
+        /// <summary>
+        /// The multi family definition of the project (its phase, level and release aliases), read
+        /// from the database; a blank definition where the project has none saved.
+        /// </summary>
+        public MultiFamilyDefinition GetMultiFamilyDefinitionByProjectId(long projectDbId)
+        {
+            return ((MultiFamilyDefinitionDAC)DAC).GetMultiFamilyDefinitionsByProjectId(projectDbId);
         }
     }
 }
