@@ -163,7 +163,7 @@ namespace LormeNix.Common.DataTransferLib
         /// as ApplicationException. A null useWindowsAuthentication falls back to the target
         /// system's security setting.
         /// </summary>
-        public User ReplicateUser(IDataContext targetDB, User sourceUser, IEnumerable<User> existingTargetUsers, bool? useWindowsAuthentication)
+        public User ReplicateUser(IDataContext targetDB, User sourceUser, IEnumerable<User> existingTargetUsers, bool? useWindowsAuthentication = null)
         {
             if (targetDB == null)
             {

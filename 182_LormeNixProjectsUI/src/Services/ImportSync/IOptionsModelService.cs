@@ -9,6 +9,6 @@ namespace LormeNix.Projects.UI.Services.ImportSync
     /// </summary>
     public interface IOptionsModelService
     {
-        void ReadElevationsFromOptionsModel(string filepath, OrderTransaction orderTransaction, IPricingEngine pricingEngine, RunWorkerCompletedEventHandler onReadCompleted);
+        void ReadElevationsFromOptionsModel(string filepath, OrderTransaction orderTransaction, IPricingEngine pricingEngine, RunWorkerCompletedEventHandler onReadCompleted = null);
     }
 }
