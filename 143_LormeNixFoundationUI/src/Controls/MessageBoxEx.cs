@@ -140,7 +140,9 @@ namespace LormeNix.Foundation.UI.Controls
 			// The names the model sync's save question (part 182) reads for its three buttons.
 			ExtendedResult_Yes = Yes,
 			ExtendedResult_No = No,
-			ExtendedResult_Cancel = Cancel
+			ExtendedResult_Cancel = Cancel,
+			// An answer neither yes nor no (the status change's version prompt, part 182); appended.
+			Maybe = 6
 		}
 
 		#endregion Enums
