@@ -20,6 +20,11 @@ namespace LormeNix.Infrastructure.SecurityFramework.Entity
         SupplierGroups = 0x200,
         JobFiles = 0x400,
         CompanyFinancialFields = 0x800,
-        CopyAll = 0xFFF
+        CopyAll = 0xFFF,
+
+        // The job creator's names (part 182): a copy's structures keep their model and job files,
+        // and its company financial fields (its pricing) are copied rather than priced again.
+        Structure = JobFiles,
+        PricingInfo = CompanyFinancialFields
     }
 }

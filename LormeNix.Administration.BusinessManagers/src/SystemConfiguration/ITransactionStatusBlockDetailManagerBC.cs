@@ -17,5 +17,8 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
         TransactionStatusBlockDetail GetTransactionStatusBlockDetail(Guid transactionStatusId, Guid facilityId);
 
         TransactionStatusBlockDetail GetTransactionStatusBlockDetail(TransactionStatus transactionStatus, Guid facilityId);
+
+        // The statuses a new transaction may start in (the tract screens, part 182).
+        IEnumerable<TransactionStatusBlockDetail> GetInheritableInitialTransactionStatuses(LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility facility);
     }
 }

@@ -30,5 +30,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         void RefreshProject(Project project);
 
         Project CreateNewProject(LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility facility);
+
+        LormeNix.Common.BusinessEntities.DirectoryPath GenerateProjectAttachmentFolderPath(Project project);
     }
 }

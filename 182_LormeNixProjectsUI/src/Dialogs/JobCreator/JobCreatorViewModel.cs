@@ -10,6 +10,7 @@ using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.UI.Controls;
 using LormeNix.Infrastructure.AuditTracking;
+using UserCopyOption = LormeNix.Infrastructure.SecurityFramework.Entity.UserCopyOptions;
 using LormeNix.Infrastructure.AuditTracking.Configuration;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.BC;
@@ -667,7 +668,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             // For tract-master projects the structure categories are stored per order transaction.
             // This applies only to OTs that already have a database id, and it is skipped in the
             // structure-copy modes.
-            if (this._controller.Project.Category.ApplicationSelectionListItemType == ProjectCategoryType.TractMaster
+            if (this._controller.Project.Category.ApplicationSelectionListItemType == ApplicationSelectionListItemType.ProjectCategoryTractMaster
                 && this._controller.Mode != CommonJobDialogMode.CopyStructureToExistingOrderTransaction
                 && this._controller.Mode != CommonJobDialogMode.CopyStructureToExistingProject
                 && this._controller.Mode != CommonJobDialogMode.CopyStructureToNewProject)
