@@ -8,6 +8,7 @@ using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.Administration.BusinessManagers.SystemConfiguration;
 using LormeNix.Common.BusinessEntities;
+using LormeNix.Common.BusinessEntities.ContactInformation;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessManagers.SystemConfiguration;
 using LormeNix.Foundation.UI.ViewModel;
