@@ -26,6 +26,10 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
 
         List<BrokenRule> UpdateStructureJobNames(IEnumerable<Structure> structures, Project project, OrderTransaction orderTransaction, bool saveStructures = false);
 
+        void RemoveUnusedComponents(Structure structure, IEnumerable<Item> items);
+
+        Structure GetBySet(Set set);
+
         void UpdateStructureJobName(Structure structure, JobNameConfigurationSettings settings, ApplicationSelectionListItem projectCategory, OrderTransaction orderTransaction);
     }
 }

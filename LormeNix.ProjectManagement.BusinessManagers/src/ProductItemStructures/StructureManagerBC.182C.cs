@@ -7,6 +7,7 @@ using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration
 using LormeNix.Administration.BusinessEntities.JobNameConfiguration;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
+using LormeNix.Common.BusinessManagers;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Infrastructure.SecurityFramework.Entity;
@@ -381,6 +382,105 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
             {
                 structure.IsPriceLocked = false;
             }
+        }
+
+        /// <summary>
+        /// Takes off the structure the components that none of these items (its items, child
+        /// items included) is made of.
+        /// </summary>
+        public void RemoveUnusedComponents(Structure structure, IEnumerable<Item> items)
+        {
+            if (structure == null)
+            {
+                return;
+            }
+
+            var usedComponentIds = new HashSet<Guid>((items ?? Enumerable.Empty<Item>())
+                .OfType<ComponentItem>()
+                .Where(item => item.Component != null)
+                .Select(item => item.Component.Id));
+
+            foreach (var component in structure.Components.Where(component => !usedComponentIds.Contains(component.Id)).ToList())
+            {
+                structure.Components.Remove(component);
+            }
+        }
+
+        /// <summary>
+        /// The structure a set belongs to (the cached one, else the one read); null for no set.
+        /// </summary>
+        public Structure GetBySet(Set set)
+        {
+            if (set == null || set.StructureId == Guid.Empty)
+            {
+                return null;
+            }
+
+            return Lookup(set.StructureId) ?? Get(set.StructureId);
+        }
+
+        /// <summary>
+        /// Stores a copy of a structure (made by the caller from <paramref name="sourceStructure"/>)
+        /// under its transaction: its pre-save defaults, its transaction's save where
+        /// <paramref name="saveOrderTransaction"/>, its attachment folder, the source model's files
+        /// copied into its model folder (only the truss files named, where names are given; a copy
+        /// linked to its master keeps the master's model times) and its job number. The rules the
+        /// saves break are returned; nothing is copied after a broken save.
+        /// </summary>
+        public List<BrokenRule> SaveCopyOfStructure(Structure newStructure, OrderTransaction orderTransaction, Project project, Structure sourceStructure,
+            bool saveOrderTransaction, IDictionary<Guid, Guid> mappedIds, IEnumerable<string> trussFileNames = null, bool isLinkingToMaster = false)
+        {
+            var brokenRules = new List<BrokenRule>();
+            var orderTransactionManagerBC = ManagerBCMapper.Instance.GetManagerBC<OrderTransactionManagerBC, OrderTransaction>();
+
+            if (!newStructure.ModelId.HasValue || (sourceStructure != null && newStructure.ModelId == sourceStructure.ModelId))
+            {
+                newStructure.ModelId = mappedIds != null && sourceStructure?.ModelId != null && mappedIds.TryGetValue(sourceStructure.ModelId.Value, out Guid mappedModelId)
+                    ? mappedModelId
+                    : Guid.NewGuid();
+            }
+
+            SetPreSaveDefaultsForNewStructures(new[] { newStructure }, project, orderTransaction, true);
+            if (saveOrderTransaction)
+            {
+                brokenRules.AddRange(orderTransactionManagerBC.Update(orderTransaction));
+                if (brokenRules.Any())
+                {
+                    return brokenRules;
+                }
+            }
+
+            newStructure.AttachmentPath = GenerateStructureFolderPath(newStructure, orderTransaction, project, FolderType.StructureAttachments);
+
+            DirectoryPath sourceModelPath = sourceStructure?.ModelId == null ? null : ModelRetrievalAPI.GetModelPathByModelId(sourceStructure.ModelId.Value);
+            DirectoryPath newModelPath = GenerateStructureFolderPath(newStructure, orderTransaction, project, FolderType.Model);
+            if (!string.IsNullOrEmpty(sourceModelPath?.FullPath) && Directory.Exists(sourceModelPath.FullPath) && !string.IsNullOrEmpty(newModelPath.FullPath))
+            {
+                var namedTrussFiles = trussFileNames == null ? null : new HashSet<string>(trussFileNames.Select(Path.GetFileName), StringComparer.OrdinalIgnoreCase);
+                var sourceTrussFiles = new HashSet<string>(GetTrussFileNames(sourceStructure).Select(Path.GetFileName), StringComparer.OrdinalIgnoreCase);
+                foreach (string file in Directory.GetFiles(sourceModelPath.FullPath))
+                {
+                    string fileName = Path.GetFileName(file);
+                    if (namedTrussFiles != null && sourceTrussFiles.Contains(fileName) && !namedTrussFiles.Contains(fileName))
+                    {
+                        continue;
+                    }
+
+                    string target = string.Equals(file, sourceModelPath.FilePath, StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(newModelPath.FilePath)
+                        ? newModelPath.FilePath
+                        : Path.Combine(newModelPath.FullPath, fileName);
+                    File.Copy(file, target, true);
+                }
+            }
+
+            if (isLinkingToMaster && sourceStructure != null)
+            {
+                newStructure.ModelSavedDateTime = sourceStructure.ModelSavedDateTime;
+                newStructure.ModelSyncDateTime = sourceStructure.ModelSyncDateTime;
+            }
+
+            UpdateJobNumber(newStructure, orderTransaction.Reference);
+            return brokenRules;
         }
     }
 }

@@ -24,6 +24,7 @@ using LormeNix.MaterialManagement.ConfigurationBlocks.Elements;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.Financials.Shared;
 using LormeNix.Infrastructure.AuditTracking;
+using static LormeNix.Foundation.Utilities.UI.ObservableCollectionExtensions;
 
 namespace LormeNix.Projects.UI.Dialogs.AddMaterials
 {

@@ -35,7 +35,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
         {
             // A clone of the logged-in user is edited, so toggling options changes nothing stored
             // until Save sends the clone to Update.
-            _user = ManagerBCMapper.Instance.GetManagerBC<UserManagerBC, User>().Get(LogonAPI.Instance.CurrentlyLoggedInUserId).Clone();
+            _user = (User)ManagerBCMapper.Instance.GetManagerBC<UserManagerBC, User>().Get(LogonAPI.Instance.CurrentlyLoggedInUserId).Clone();
             _controller = controller;
         }
 
