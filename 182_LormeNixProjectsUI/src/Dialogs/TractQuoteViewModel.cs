@@ -1155,7 +1155,7 @@ namespace LormeNix.Projects.UI.Dialogs
 
                 foreach (var pricing in structure.GetPricings())
                 {
-                    pricing.SetPricingVersion(transaction.Pricing);
+                    ((IEditablePricingRecord)pricing).SetPricingVersion(transaction.Pricing);
                 }
 
                 // Every enum value gets a system-calculated property with value 0; SaveStructure

@@ -1080,5 +1080,15 @@ namespace LormeNix.Common.UI.Services
             return MessageBoxEx.ShowWarningMessages(mainMessage, question, warningMessages, buttons);
         }
         #endregion
+
+        /// <summary>
+        /// Asks the user to confirm, under the title given, with Yes and No (the projects screens,
+        /// part 182, close or overwrite only on Yes).
+        /// </summary>
+        public MessageBoxEx.ResultValue ShowConfirmationMessage(string text, string title)
+        {
+            return MessageBoxEx.ShowMessage(text, title, string.Empty, null, MessageBoxEx.MessageBoxExButton.YesNo,
+                System.Drawing.SystemIcons.Question, string.Empty, string.Empty, FindActiveWindow());
+        }
     }
 }

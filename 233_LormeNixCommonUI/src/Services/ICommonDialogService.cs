@@ -415,5 +415,10 @@ namespace LormeNix.Common.UI.Services
         /// <param name="configurationBlock">Configuration Block</param>
         /// <param name="shellId">Shell window Id.</param>
         void ShowCompanyContactsDialog(IConfigurationBlock configurationBlock, Guid shellId);
+
+        /// <summary>
+        /// Asks the user to confirm, under the title given; the answer is Yes or No.
+        /// </summary>
+        LormeNix.Foundation.UI.Controls.MessageBoxEx.ResultValue ShowConfirmationMessage(string text, string title);
     }
 }
