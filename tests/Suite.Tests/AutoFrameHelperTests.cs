@@ -1,9 +1,11 @@
+extern alias autoFrame;
+
 using System.Collections.Generic;
 using Daldaren.Entity;
-using Daldaren.EntityManager;
 using Daldaren.Geometry;
 using Daldaren.Shared.DisplayProperties;
 using Xunit;
+using AutoFrameHelper = autoFrame::Daldaren.EntityManager.AutoFrameHelper;
 
 namespace Suite.Tests
 {

@@ -19,7 +19,7 @@ namespace Suite.Tests
         // A selection of one material of the kind, width and depth given, as the panel's consider list
         // hands it out. The material database is not here, so the selection is put together from
         // its parts.
-        private static NonDesignMaterialSelection MaterialOf(MaterialType type, float width, float depth)
+        internal static NonDesignMaterialSelection MaterialOf(MaterialType type, float width, float depth)
         {
             Assembly materials = typeof(NonDesignMaterialSelection).Assembly;
             object material = FormatterServices.GetUninitializedObject(materials.GetType("Daldaren.Materials.InventoryShearPanel"));
@@ -36,7 +36,7 @@ namespace Suite.Tests
             return result;
         }
 
-        private static void Set(object target, string field, object value)
+        internal static void Set(object target, string field, object value)
         {
             for (Type type = target.GetType(); type != null; type = type.BaseType)
             {
