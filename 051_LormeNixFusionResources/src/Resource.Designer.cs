@@ -3104,6 +3104,9 @@ namespace LormeNix.Fusion.Resources {
         public static string ProjectTree_ImportStructure {
             get {
                 return ResourceManager.GetString("ProjectTree_ImportStructure", resourceCulture);
+            }
+        }
+        
         public static string Structure_IsArchivedOrPurgedCannotBeOpened {
             get {
                 return ResourceManager.GetString("Structure_IsArchivedOrPurgedCannotBeOpened", resourceCulture);
