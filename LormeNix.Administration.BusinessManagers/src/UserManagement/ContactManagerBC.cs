@@ -63,26 +63,5 @@ namespace LormeNix.Administration.BusinessManagers.UserManagement
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<List<BrokenRule>, Contact>(
                 ContactBC.CustomFunction.ValidateDeletionOfContact, contact);
         }
-
-        /// <summary>
-        /// The contacts of the company (by its id) as the models the screens list: each one's id,
-        /// whether it is active, its name, email, job title and default phone; the inactive ones
-        /// only where asked. None for a company that can't be read.
-        /// </summary>
-        public IEnumerable<ContactModel> GetContactModelByCompany(System.Guid companyProfileId, bool includeInactive = true)
-        {
-            CompanyProfile companyProfile = ManagerBCMapper.Instance.GetManagerBC<CompanyProfileManagerBC, CompanyProfile>().Get(companyProfileId);
-            if (companyProfile == null)
-            {
-                return Enumerable.Empty<ContactModel>();
-            }
-
-            return companyProfile.GetContacts().Where(contact => includeInactive || contact.IsActive).Select(contact =>
-            {
-                var model = new ContactModel { ContactId = contact.Id, IsActive = contact.IsActive };
-                model.Copy(contact);
-                return model;
-            }).ToList();
-        }
     }
 }
