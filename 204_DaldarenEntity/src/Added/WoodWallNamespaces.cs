@@ -775,7 +775,9 @@ namespace LormeNix.Woodwall.Utilities { internal static class NamespaceMarker { 
 namespace LormeNixDisplayWrapper { internal static class NamespaceMarker { } }
 namespace ModeledWallEntity.Utilities.Extensions { internal static class NamespaceMarker { } }
 namespace Modeless.Wall.ModelAccess { internal static class NamespaceMarker { } }
-namespace PathGeometry { internal static class NamespaceMarker { } }
+// Empty, so it stays out of the assembly's metadata: a type in it made a namespace PathGeometry that
+// hid WPF's System.Windows.Media.PathGeometry from the parts that reference this one (186).
+namespace PathGeometry { }
 namespace Poly2Tri { internal static class NamespaceMarker { } }
 namespace PropertiesCommonWall { internal static class NamespaceMarker { } }
 namespace PropertiesCommonWall.DisplayProperties { internal static class NamespaceMarker { } }

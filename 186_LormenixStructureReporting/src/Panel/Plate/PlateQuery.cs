@@ -12,6 +12,7 @@ using LormeNix.Structure.Reporting.General.Utils;
 using LormeNix.Structure.Reporting.Panel.Elevation;
 using LormeNix.Structure.Reporting.Panel.Utils;
 using Daldaren.Woodwall.Utilities;
+using PlateRow = LormeNix.Structure.Reporting.DataSets.DataSet.PlateRow;
 
 namespace LormeNix.Structure.Reporting.Panel.Plate
 {

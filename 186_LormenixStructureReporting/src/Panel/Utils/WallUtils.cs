@@ -31,6 +31,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using WallNotching = Daldaren.ServiceInterfaces.WallNotching;
+using SheetZones = Daldaren.Entity.SheetZones;
 
 namespace LormeNix.Structure.Reporting.Panel.Utils;
 
