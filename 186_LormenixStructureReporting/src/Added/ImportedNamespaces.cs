@@ -133,7 +133,6 @@ namespace LormeNix.Globals.Resources { internal static class NamespaceDoc { } }
 namespace LormeNix.MaterialManagement.Application { internal static class NamespaceDoc { } }
 namespace LormeNix.Materials.Common.Application { internal static class NamespaceDoc { } }
 namespace LormeNix.Materials.Common.Settings { internal static class NamespaceDoc { } }
-namespace LormeNix.Math { internal static class NamespaceDoc { } }
 namespace LormeNix.Necc.MultiData.Data.Job { internal static class NamespaceDoc { } }
 namespace LormeNix.Plugin.Entity { internal static class NamespaceDoc { } }
 namespace LormeNix.Publishing.Showcase { internal static class NamespaceDoc { } }

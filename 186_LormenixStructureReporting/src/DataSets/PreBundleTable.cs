@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Structure.Reporting.OfsDataProvider;
+using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 using System.Windows;
 using LormeNix.Reporting.ReportEngine.DataProvider;
 

@@ -1,4 +1,5 @@
 using LormeNix.Structure.Reporting.OfsDataProvider;
+using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 namespace LormeNix.Structure.Reporting.DataSets.DataSet
 {
 	/// <summary>

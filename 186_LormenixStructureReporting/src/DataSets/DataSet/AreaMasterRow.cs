@@ -1,4 +1,3 @@
-using LormeNix.Math;
 using LormeNix.Reporting.ReportEngine.DataProvider;
 using LormeNix.Structure.Interface;
 using LormeNix.Structure.Reporting.OfsDataProvider;

@@ -1,4 +1,5 @@
 using LormeNix.Structure.Reporting.OfsDataProvider;
+using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 using Daldaren.Utilities;
 using System.Windows;
 

@@ -7,7 +7,6 @@ using LormeNix.Structure.Reporting.Utility;
 using DaldaRen.MSLibrary.Wrappers;
 using System;
 using System.Collections.Generic;
-using LormeNix.Math;
 using Daldaren;
 
 namespace LormeNix.Structure.Reporting.DataSets.DataSet

@@ -1,5 +1,6 @@
 using System;
 using LormeNix.Structure.Reporting.OfsDataProvider;
+using ReportingStrings = LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 
 namespace LormeNix.Structure.Reporting.DataSets.DataSet
 {
