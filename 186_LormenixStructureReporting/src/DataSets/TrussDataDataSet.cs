@@ -7,6 +7,8 @@ using System;
 using System.Collections.Generic;
 
 namespace LormeNix.Structure.Reporting.DataSets {
+	// Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+	using Configuration = LormeNix.Settings.Configuration;
 	/// <summary>
 	/// This data set will be used for any truss values.
 	/// </summary>

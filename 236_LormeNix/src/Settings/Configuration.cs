@@ -294,6 +294,14 @@ namespace LormeNix.Settings
     TELLAVEL_RallaNo = None,
     SyrolorCustomer = None,
     SouthPacificOutlooker = None,
+    // Part 186's reports: the engineering program (its wall design table's fields), and the
+    // ripped-tail truss program, the e-print program and the panel tablet whose fields the truss
+    // data and cutting reports show only there; no bit is left for those three and none is a
+    // configuration of the suite, so each check of one of them answers as outside it.
+    ENGINEERING = Engineering,
+    IWS = None,
+    ePRINT = None,
+    MFTablet = None,
   }
 
     /// <summary>

@@ -33,5 +33,15 @@ namespace LormeNix.Reporting.ReportEngine.Integration
         /// A setting whose value is another setting of the report.
         /// </summary>
         Setting,
+
+        /// <summary>
+        /// The other names of Boolean that part 186's report settings give: a check box, a yes/no
+        /// choice and a bit are each a Boolean setting.
+        /// </summary>
+        Bool = Boolean,
+        YesNoBoolean = Boolean,
+        YesNo = Boolean,
+        Check = Boolean,
+        bit = Boolean,
     }
 }

@@ -515,6 +515,34 @@ namespace Daldaren.ServiceInterfaces
         ProfileDynamicPrimitives,
         Structural,
         Subassembly,
+        // Part 186 (the reports' drawings): the wood members', accessories', connectors' and floor
+        // panels' lines, the CAD tools and CAD entities, the member problems (and a member problem
+        // report), the not yet classified lines, the drawing primitives, the annotation tools, the
+        // obstructions, object blocks, hatches, entity type labels, design disclaimers, auto dimensions
+        // shown as a family, objects above and below, material webs, cross sections, work lines and
+        // member reports.
+        WoodMember,
+        Accessory,
+        Connector,
+        FloorPanel,
+        CADTool,
+        CADFamily,
+        MemberProblems,
+        TBD,
+        PrimitiveFamily,
+        AnnotationTool,
+        Obstruction,
+        ObjectBlock,
+        HatchObjects,
+        EntityType,
+        DesignDisclaimer,
+        AutoDimensionFamily,
+        ObjectsAboveBelow,
+        MaterialWeb,
+        CrossSection,
+        WorkLinesFamily,
+        MemberReport,
+        MemberProblem = MemberProblems,
         Woodwall = WoodWall,
         // Part 204's other names: the wood wall; a rectangular opening's lines (an opening's); the
         // wall stacking lines and the wood wall's stacking lines (the stacking family's).

@@ -7,6 +7,8 @@ using System.Collections.Generic;
 
 namespace LormeNix.Structure.Reporting.DataSets.DataSet
 {
+	// Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+	using Configuration = LormeNix.Settings.Configuration;
 	public class APWallDesignEngineMasterTable : BaseReportingTable
 	{
 		public override string DataSetName => "APWallDesignEngineMaster";

@@ -6,6 +6,8 @@ using LormeNix.Settings;
 
 namespace LormeNix.Structure.Reporting.DataSets.DataSet
 {
+	// Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+	using Configuration = LormeNix.Settings.Configuration;
 	/// <summary>
 	/// TrussDataRow class. Used to create a data table for reporting.
 	/// </summary>

@@ -29,6 +29,8 @@ using SystemSettings = LormeNix.Administration.BusinessEntities.SystemConfigurat
 
 namespace LormeNix.Structure.Reporting.Panel.Cutting
 {
+	// Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+	using Configuration = LormeNix.Settings.Configuration;
     public class CuttingQuery : BasePanelQuery
     {
         #region Member Variables
