@@ -571,158 +571,158 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
 			// The default passed as the last argument must be of the declared type. The getters
 			// unbox with a direct cast, so a default of 0 (int) on a float field, or 0.0 (double),
 			// would throw InvalidCastException on the first read.
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MaterialName), ReportStrings.ID.Reporting_DataFields_MaterialName, ReportStrings.ID.Reporting_DataFields_MaterialName_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MaterialExactLength), ReportStrings.ID.Reporting_DataFields_MaterialLength, ReportStrings.ID.Reporting_DataFields_MaterialLength_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MaterialDepth), ReportStrings.ID.Reporting_DataFields_MaterialDepth, ReportStrings.ID.Reporting_DataFields_MaterialDepth_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(IsSheetMaterial), ReportStrings.ID.Reporting_Generic_IsSheetMaterial, ReportStrings.ID.Reporting_Generic_IsSheetMaterial_NoExplanation, typeof(bool), false);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			// Both Guid fields start at Guid.Empty, so a row that was never given an identity has
 			// an all-zero ID rather than a fresh one. Code that needs a unique row must assign
 			// RowID itself.
 			localField = new DataSetInternalField(nameof(RowID), ReportStrings.ID.Reporting_DataFields_RowID, ReportStrings.ID.Reporting_DataFields_RowID_NoExplanation, typeof(Guid), Guid.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(GroupingName), ReportStrings.ID.Reporting_PickList_GroupingName, ReportStrings.ID.Reporting_PickList_GroupingName_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MethodUsedToGroup), ReportStrings.ID.Reporting_PickList_MethodUsedToGroup, ReportStrings.ID.Reporting_PickList_MethodUsedToGroup_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			// The two sorting fields default to -1, not 0, so a row whose group order was never
 			// assigned can be told apart from one placed first.
 			localField = new DataSetInternalField(nameof(GroupingSorting), ReportStrings.ID.Reporting_PickList_GroupingName_Sorting, ReportStrings.ID.Reporting_PickList_GroupingName_Sorting_NoExplanation, typeof(int), -1);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MethodUsedToGroupSorting), ReportStrings.ID.Reporting_PickList_MethodUsedToGroup_Sorting, ReportStrings.ID.Reporting_PickList_MethodUsedToGroup_Sorting_NoExplanation, typeof(int), -1);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MaterialQuantity), ReportStrings.ID.Reporting_DataFields_MaterialQuantity, ReportStrings.ID.Reporting_DataFields_MaterialQuantity_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			// RoundedMaterialQuantity also starts at -1, while MaterialQuantity starts at 0.0f. A
 			// -1 here means the rounded value was never set, not that the quantity rounds to zero.
 			localField = new DataSetInternalField(nameof(RoundedMaterialQuantity), ReportStrings.ID.Reporting_DataFields_RoundedMaterialQuantity, ReportStrings.ID.Reporting_DataFields_RoundedMaterialQuantity_NoExplanation, typeof(int), -1);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(ConfiguredMethodUsed), ReportStrings.ID.Reporting_PickList_ConfiguredMethodUsed, ReportStrings.ID.Reporting_PickList_ConfiguredMethodUsed_NoExplanation, typeof(bool), false);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(JobName), ReportStrings.ID.Reporting_PickList_JobName, ReportStrings.ID.Reporting_PickList_JobName_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(LevelName), ReportStrings.ID.Reporting_PickList_LevelName, ReportStrings.ID.Reporting_PickList_LevelName_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			// The default is written 0.00f. It is the same float zero as 0.0f elsewhere and is
 			// still a float, which the getter's cast requires.
 			localField = new DataSetInternalField(nameof(MaterialPieceLength), ReportStrings.ID.Reporting_PickList_MaterialPieceLength, ReportStrings.ID.Reporting_PickList_MaterialPieceLength_NoExplanation, typeof(float), 0.00f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			// SheathingBoardFootage reuses the generic ActualBoardFootage label and explanation.
 			// ActualBoardFootage further down uses the DataFields strings instead, so the two
 			// columns are keyed separately even though their captions may read alike.
 			localField = new DataSetInternalField(nameof(SheathingBoardFootage), ReportStrings.ID.Reporting_Generic_ActualBoardFootage, ReportStrings.ID.Reporting_Generic_ActualBoardFootage_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(SheathingSqFootage), ReportStrings.ID.Reporting_Generic_ActualSqFootage, ReportStrings.ID.Reporting_Generic_ActualSqFootage_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			// NumberOfFullSheetsNeeded defaults to -1 for the same reason, so an unset count does
 			// not read as "no sheets".
 			localField = new DataSetInternalField(nameof(NumberOfFullSheetsNeeded), ReportStrings.ID.Reporting_DataFields_NumberOfFullSheetsNeeded, ReportStrings.ID.Reporting_DataFields_NumberOfFullSheetsNeeded_NoExplanation, typeof(int), -1);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(BundleName), ReportStrings.ID.Reporting_DataFields_BundleName, ReportStrings.ID.Reporting_DataFields_BundleName_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			// The explanation ID for BundleID is spelled with a lowercase "explanation", unlike
 			// its neighbours. It must be referenced exactly as declared in ReportStrings.
 			localField = new DataSetInternalField(nameof(BundleID), ReportStrings.ID.Reporting_DataFields_BundleId, ReportStrings.ID.Reporting_DataFields_BundleId_Noexplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			// PricePerCostMethod and PriceEach are labelled with per-lineal-foot/sheet-height and
 			// per-sheet strings. The property names, not these labels, are the keys used by the
 			// getters and setters.
 			localField = new DataSetInternalField(nameof(PricePerCostMethod), ReportStrings.ID.Reporting_DataFields_PricePerLinealFootSheetHeight, ReportStrings.ID.Reporting_DataFields_PricePerLinealFootSheetHeight_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(PriceEach), ReportStrings.ID.Reporting_DataFields_PricePerSheet, ReportStrings.ID.Reporting_DataFields_PricePerSheet_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(PricingMethod), ReportStrings.ID.Reporting_DataFields_CostMethod, ReportStrings.ID.Reporting_DataFields_CostMethod_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(WasteFactor), ReportStrings.ID.Reporting_DataFields_WasteFactor, ReportStrings.ID.Reporting_DataFields_WasteFactor_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(WasteFactorType), ReportStrings.ID.Reporting_DataFields_Type, ReportStrings.ID.Reporting_DataFields_Type_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(DistributedSheathingCost), ReportStrings.ID.Reporting_DataFields_DistributedSheathingCost, ReportStrings.ID.Reporting_DataFields_DistributedSheathingCost_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(IsRoofSheathingRow), ReportStrings.ID.Reporting_PickList_IsRoofSheathingRow, ReportStrings.ID.Reporting_PickList_IsRoofSheathingRow_NoExplanation, typeof(bool), false);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(IsFloorSheathingRow), ReportStrings.ID.Reporting_PickList_IsFloorSheathingRow, ReportStrings.ID.Reporting_PickList_IsFloorSheathingRow_NoExplanation, typeof(bool), false);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MaterialType), ReportStrings.ID.Reporting_DataFields_MaterialType, ReportStrings.ID.Reporting_DataFields_MaterialType_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			// MaterialInfo_MaterialID likewise stays Guid.Empty until it is assigned.
 			localField = new DataSetInternalField(nameof(MaterialInfo_MaterialID), ReportStrings.ID.Reporting_MaterialInfoDefaults_MaterialID, ReportStrings.ID.Reporting_MaterialInfoDefaults_MaterialID_NoExplanation, typeof(Guid), Guid.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MaterialInfo_StockLength), ReportStrings.ID.Reporting_MaterialInfoDefaults_StockLength, ReportStrings.ID.Reporting_MaterialInfoDefaults_StockLength_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MaterialInfo_PanelType), ReportStrings.ID.Reporting_MaterialInfoDefaults_PanelType, ReportStrings.ID.Reporting_MaterialInfoDefaults_PanelType_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MaterialInfo_ActualBoardLength), ReportStrings.ID.Reporting_MaterialInfoDefaults_BoardLength, ReportStrings.ID.Reporting_MaterialInfoDefaults_BoardLength_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MaterialInfo_IsPrecut), ReportStrings.ID.Reporting_MaterialInfoDefaults_IsPreCut, ReportStrings.ID.Reporting_MaterialInfoDefaults_IsPreCut_NoExplanation, typeof(bool), false);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			// PartCode is displayed with the StockType label. Renaming the property changes the
 			// key from nameof, but the caption stays as given here.
 			localField = new DataSetInternalField(nameof(PartCode), ReportStrings.ID.Reporting_DataFields_StockType, ReportStrings.ID.Reporting_DataFields_StockType_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(ActualBoardFootage), ReportStrings.ID.Reporting_DataFields_ActualBoardFootage, ReportStrings.ID.Reporting_DataFields_ActualBoardFootage_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(StockBoardFootage), ReportStrings.ID.Reporting_DataFields_StockBoardFootage, ReportStrings.ID.Reporting_DataFields_StockBoardFootage_NoExplanation, typeof(float), 0.0f);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(ManufacturerID), ReportStrings.ID.Reporting_DataFields_ManufacturerId, ReportStrings.ID.Reporting_DataFields_ManufacturerId_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(ApplicationCategory), ReportStrings.ID.Reporting_DataFields_ApplicationCategory, ReportStrings.ID.Reporting_DataFields_ApplicationCategory_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(MaterialCategory), ReportStrings.ID.Reporting_DataFields_Category, ReportStrings.ID.Reporting_DataFields_Category_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(IsCustomSectionSheathingRow), ReportStrings.ID.Reporting_PickList_IsCustomSectionSheathingRow, ReportStrings.ID.Reporting_PickList_IsCustomSectionSheathingRow_NoExplanation, typeof(bool), false);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(OriginalMaterialName), ReportStrings.ID.Reporting_DataFields_OriginalMaterialName, ReportStrings.ID.Reporting_DataFields_OriginalMaterialName_NoExplanation, typeof(string), string.Empty);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 
 			localField = new DataSetInternalField(nameof(LooseMaterial), ReportStrings.ID.Reporting_DataFields_LooseMaterial, ReportStrings.ID.Reporting_DataFields_LooseMaterial_NoExplanation, typeof(bool), false);
-			containedFields.Add(localField.Name, localField);
+			containedFields.Add(localField.FieldName, localField);
 		}
 
 		/// <summary>
