@@ -59,6 +59,7 @@ using ElementRoot = System.Collections.Generic.Dictionary<string, string>;
 
 namespace LormeNix.Structure.Reporting.Truss
 {
+    using AutoDimension = Daldaren.ServiceInterfaces.AutoDimension;
     using LormeNix.Structure.Reporting.Truss.DeadzoneSettings;
     using Daldaren.Dimension.Interface;
     using Daldaren.Drawing;

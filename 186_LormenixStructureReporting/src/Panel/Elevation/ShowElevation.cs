@@ -29,11 +29,12 @@ using System.Windows;
 using System.Windows.Media;
 
 using drawingColor = System.Drawing.Color;
-using Utilities = Daldaren.Woodwall.Utilities;
 #endregion
 
 namespace LormeNix.Structure.Reporting.Panel.Elevation
 {
+	// Inside the namespace, so that it comes before the namespace LormeNix.Utilities.
+	using Utilities = Daldaren.Woodwall.Utilities;
 	/// <summary>
 	/// Represents a report custom rendering item.
 	/// </summary>
