@@ -1,6 +1,7 @@
 using LormeNix.PlugIn.PanelUtils;
 using Daldaren.Member;
 using Daldaren.Shared;
+using Daldaren.ServiceInterfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
