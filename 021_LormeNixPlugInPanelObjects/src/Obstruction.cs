@@ -30,7 +30,11 @@ namespace LormeNix.PlugIn.PanelObjects
 	public enum ObstructionType
 	{
 		Horizontal,
-		Vertical
+		Vertical,
+		// A floor panel's obstructions (FloorPanelObjectsHelpers): an upright one is written as a
+		// glulam beam, any other as a tube.
+		Tube,
+		GlulamBeam
 	}
 
 	/// <summary>

@@ -97,7 +97,7 @@ namespace LormeNix.PlugIn.PanelObjects
             // assembly becomes KingStud.
             if(FamilyMember == (int)MemberType.Stud && count == Boards.Count && heights.Count == 1 && !isVerticalStud)
             {
-                FamilyMember = (int)MemberType.KingStud;
+                FamilyMember = (int)MemberType.King;
             }
 
             CoordXStart = x1;

@@ -22,5 +22,8 @@ namespace Daldaren.Geometry
         CreateLeftSide = 32,
         CreateRightSide = 64,
         CreateEnds = 128,
+        /// <summary>The side count given is the one built (as a plain cylinder is always built; part
+        /// 021 names it for its upright obstructions, whose end face it reads).</summary>
+        SetNumberOfSides = 256,
     }
 }

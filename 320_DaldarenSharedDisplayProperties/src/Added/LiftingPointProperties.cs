@@ -2,12 +2,8 @@ using System;
 
 namespace Daldaren.Shared.DisplayProperties
 {
-    /// <summary>The shape of a lifting point's hole.</summary>
-    public enum LiftingPointShape
-    {
-        Round,
-        Obround
-    }
+    // LiftingPointShape, the shape of a lifting point's hole, is in part 323 (PanelLifting.cs),
+    // since the lifting point's contract there reads it.
 
     /// <summary>
     /// The lifting points of a wood wall panel: the shape and size of the holes, how many are

@@ -47,17 +47,12 @@ namespace Daldaren.Shared.DisplayProperties
 namespace Daldaren.Entity
 {
     /// <summary>
-    /// An obstruction that a floor's members and decking are kept clear of: its settings, its
-    /// axis and its label.
+    /// An obstruction that a floor's members and decking are kept clear of: its settings (its
+    /// outline, axis and label are the structural's).
     /// </summary>
     public interface IObstruction : IStructural
     {
         ObstructionProperties Properties { get; }
-
-        /// <summary>The obstruction's axis, from its start to its end.</summary>
-        LineSeg3D ReferenceEdge { get; }
-
-        string GetLabel();
     }
 
     /// <summary>An obstruction that stands upright through the floor, at a point in plan.</summary>
@@ -72,6 +67,9 @@ namespace Daldaren.Entity
     {
         /// <summary>The opening's outline in plan.</summary>
         PolygonN GetPolygon();
+
+        /// <summary>Whether the floor's decking is cut away over the opening.</summary>
+        bool ExcludeFloorDecking { get; }
     }
 
     /// <summary>

@@ -10,6 +10,8 @@ namespace Daldaren.ServiceInterfaces
     {
         Polygon,
         Circle,
+        // Part 021's name for the circle (MPOHelpers.GetPanelObstructionHoles).
+        Circular = Circle,
     }
 
     /// <summary>

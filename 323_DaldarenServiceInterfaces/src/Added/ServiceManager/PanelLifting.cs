@@ -39,6 +39,22 @@ namespace Daldaren.ServiceManager.PanelLifting
         Point3D Center { get; }
 
         LiftPointLocationInfo CalculateLocationInfo();
+
+        /// <summary>The radius of a round hole, and the width and length of another (part 021's
+        /// floor panel export writes them).</summary>
+        float Radius { get; }
+
+        float Width { get; }
+
+        float Length { get; }
+
+        ILiftingPointProperties Properties { get; }
+    }
+
+    /// <summary>A lifting point's settings: the shape of the hole bored at its top.</summary>
+    public interface ILiftingPointProperties
+    {
+        Daldaren.Shared.DisplayProperties.LiftingPointShape TopHoleShape { get; }
     }
 
     /// <summary>An entity that a panel holds for its lifting (a lifting point, a centre of gravity).</summary>
@@ -77,6 +93,14 @@ namespace Daldaren.ServiceManager.PanelLifting
         public IEntity EntityOver { get; }
 
         public float Angle { get; }
+
+        /// <summary>Whether the point lies outside its panel (part 021's floor panel export leaves
+        /// such a point out).</summary>
+        public bool IsOutOfBounds { get; set; }
+
+        /// <summary>The places the point gives on its panel (one for each hole); none when the
+        /// point's centre is its only place.</summary>
+        public List<FPoint> Points { get; } = new List<FPoint>();
     }
 }
 
@@ -97,5 +121,15 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface ICheck3DInterior
     {
+    }
+}
+
+namespace Daldaren.Shared.DisplayProperties
+{
+    /// <summary>The shape of a lifting point's hole.</summary>
+    public enum LiftingPointShape
+    {
+        Round,
+        Obround
     }
 }
