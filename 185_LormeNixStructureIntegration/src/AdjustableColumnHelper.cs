@@ -11,6 +11,8 @@ namespace LormeNix.Structure.Integration
     using System;
     using LormeNix.FabricatedItems;
     using LormeNix.Integration.FramingModel;
+    using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;
+    using Materials = Daldaren.SuiteHelpers.Materials;
 
     internal sealed class AdjustableColumnHelper
     {

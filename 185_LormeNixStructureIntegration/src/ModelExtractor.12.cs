@@ -65,6 +65,9 @@ using Daldaren.Defaults.Structure;
 using Daldaren.Graphics;
 using Daldaren.ModelPersistence.Common;
 using Daldaren.NailingAnalysis;
+using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;
+using IWoodWall = Daldaren.Entity.IWoodWall;
+using IWall = Daldaren.Entity.IWall;
 
 namespace LormeNix.Structure.Integration
 {
@@ -393,7 +396,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception ex)
             {
-                createInfo.BrokenRules.Add(new BrokenRule("Failed to create non-model objects.", ex.Message));
+                createInfo.BrokenRules.Add(new BrokenRule("Failed to create non-model objects.", new[] { ex.Message }));
             }
         }
         #region Bill of Materials

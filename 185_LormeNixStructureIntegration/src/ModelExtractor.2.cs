@@ -522,7 +522,7 @@ namespace LormeNix.Structure.Integration
             {
                 // Failures are recorded as broken rules instead of thrown. ModelOnlyGroup may be
                 // left holding only the items added before the failure.
-                createInfo.BrokenRules.Add(new LormeNix.Foundation.Validation.BrokenRule("Failed to create Model", ex.Message));
+                createInfo.BrokenRules.Add(new LormeNix.Foundation.Validation.BrokenRule("Failed to create Model", new[] { ex.Message }));
             }
         }
 
@@ -551,7 +551,7 @@ namespace LormeNix.Structure.Integration
             {
                 // Like the model-only group, a failed level stays in LevelList, possibly with no
                 // groups, and only a broken rule reports it.
-                createInfo.BrokenRules.Add(new LormeNix.Foundation.Validation.BrokenRule("Failed to create Level", ex.Message));
+                createInfo.BrokenRules.Add(new LormeNix.Foundation.Validation.BrokenRule("Failed to create Level", new[] { ex.Message }));
             }
         }
 

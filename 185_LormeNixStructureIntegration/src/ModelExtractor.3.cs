@@ -358,7 +358,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception ex)
             {
-                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to properly create Shear Panel Component: " + entity.EntityName, ex.Message));
+                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to properly create Shear Panel Component: " + entity.EntityName, new[] { ex.Message }));
             }
 
             return component;
@@ -396,7 +396,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception ex)
             {
-                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Wood Wall Component: " + entity.EntityName, ex.Message));
+                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Wood Wall Component: " + entity.EntityName, new[] { ex.Message }));
             }
         }
 
@@ -423,7 +423,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception ex)
             {
-                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Base Wall Component: " + baseWallComponent.EntityName, ex.Message));
+                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Base Wall Component: " + baseWallComponent.EntityName, new[] { ex.Message }));
             }
             return null;
         }
@@ -444,7 +444,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception ex)
             {
-                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Floor Container: " + floorContainer.EntityName, ex.Message));
+                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Floor Container: " + floorContainer.EntityName, new[] { ex.Message }));
             }
             return null;
         }
@@ -517,7 +517,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception ex)
             {
-                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Floor Panel Container: " + floorPanel.EntityName, ex.Message));
+                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Floor Panel Container: " + floorPanel.EntityName, new[] { ex.Message }));
             }
             return null;
         }

@@ -28,6 +28,7 @@ using Daldaren.SuiteHelpers;
 using Daldaren.Utilities;
 using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;
 using Point3D = LormeNix.Geometry.Point3D;
+using NailingLine = LormeNix.Integration.FramingModel.NailingLine;
 
 namespace LormeNix.Structure.Integration
 {
@@ -68,7 +69,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception er)
             {
-                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Solid Wall: " + baseWall.EntityName, er.Message));
+                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Solid Wall: " + baseWall.EntityName, new[] { er.Message }));
             }
 
 
@@ -167,7 +168,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception er)
             {
-                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Wood Wall: " + woodWall.EntityName, er.Message));
+                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Wood Wall: " + woodWall.EntityName, new[] { er.Message }));
             }
 
             return null;

@@ -301,7 +301,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception e)
             {
-                createInfo.BrokenRules.Add(new("Failed to create Plane: " + plane.EntityName, e.Message));
+                createInfo.BrokenRules.Add(new("Failed to create Plane: " + plane.EntityName, new[] { e.Message }));
             }
 
             return null;

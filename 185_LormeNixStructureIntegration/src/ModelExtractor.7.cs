@@ -45,6 +45,8 @@ using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.BusinessEntities;
 using IFastener = LormeNix.MaterialManagement.BusinessInterfaces.IFastener;
 using IMaterial = LormeNix.MaterialManagement.BusinessInterfaces.IMaterial;
+using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;
+using ITruss = LormeNix.TrussBase.ITruss;
 
 namespace LormeNix.Structure.Integration
 {
@@ -129,7 +131,7 @@ namespace LormeNix.Structure.Integration
                             {
                                 // A failing connection is recorded as a broken rule and the loop
                                 // moves on, so one bad connector never drops the rest.
-                                createInfo.BrokenRules.Add(new BrokenRule("Failed to create Connection:" + externalConn.Name, e.Message));
+                                createInfo.BrokenRules.Add(new BrokenRule("Failed to create Connection:" + externalConn.Name, new[] { e.Message }));
                             }
                         }
                     }
@@ -513,7 +515,7 @@ namespace LormeNix.Structure.Integration
 			{
 				// Any failure records a broken rule and returns null, so callers must skip null
 				// trusses.
-				createInfo.BrokenRules.Add(new BrokenRule("Failed to create Truss: " + truss.EntityName, ex.Message));
+				createInfo.BrokenRules.Add(new BrokenRule("Failed to create Truss: " + truss.EntityName, new[] { ex.Message }));
 			}
 
 			return null;

@@ -46,6 +46,10 @@ namespace LormeNix.Structure.Integration
     using LormeNix.Common.Extensions;
     using Daldaren.Defaults;
     using LormeNix.Structure.Integration.ModelPersistence;
+    using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;
+    using IMaterial = LormeNix.MaterialManagement.BusinessInterfaces.IMaterial;
+    using IWoodWall = Daldaren.Entity.IWoodWall;
+    using IShearPanelWoodComponent = Daldaren.Entity.IShearPanelWoodComponent;
     using MemberType = Daldaren.Member.MemberType;
 
     /// <summary>
@@ -184,7 +188,7 @@ namespace LormeNix.Structure.Integration
             {
                 // A failure is recorded as a broken rule and null is returned, so one bad
                 // connector does not stop the rest of the extraction.
-                createInfo.BrokenRules.Add(new BrokenRule("Failed to Create Connector: " + cgm.EntityName, e.Message));
+                createInfo.BrokenRules.Add(new BrokenRule("Failed to Create Connector: " + cgm.EntityName, new[] { e.Message }));
             }
 
             #endregion
@@ -348,7 +352,7 @@ namespace LormeNix.Structure.Integration
 
             catch (Exception e)
             {
-                createInfo.BrokenRules.Add(new BrokenRule("Failed to create Generic Attachable: " + ent.EntityName, e.Message));
+                createInfo.BrokenRules.Add(new BrokenRule("Failed to create Generic Attachable: " + ent.EntityName, new[] { e.Message }));
             }
 
             #endregion

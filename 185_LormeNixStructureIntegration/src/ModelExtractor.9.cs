@@ -23,6 +23,7 @@ using Daldaren.ServiceInterfaces;
 using LormeNix.FabricatedItems;
 using Daldaren.Engineering;
 using LormeNix.Foundation.Validation;
+using MemberType = Daldaren.Member.MemberType;
 
 namespace LormeNix.Structure.Integration
 {
@@ -248,7 +249,7 @@ namespace LormeNix.Structure.Integration
                 // Any exception while building the item is reported as a broken rule instead of
                 // being thrown. The caller then gets null, the same as when no material data
                 // exists.
-                createInfo.BrokenRules.Add(new BrokenRule("Failed to create Material Entity: " + materialEntity.ToString(), e.Message));
+                createInfo.BrokenRules.Add(new BrokenRule("Failed to create Material Entity: " + materialEntity.ToString(), new[] { e.Message }));
             }
 
             return null;

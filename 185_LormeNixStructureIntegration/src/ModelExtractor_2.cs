@@ -18,6 +18,7 @@ using Daldaren.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BribeLio = Daldaren.ServiceInterfaces.BribeLio;
 
 namespace LormeNix.Structure.Integration
 {
@@ -447,7 +448,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception ex)
             {
-                createInfo.BrokenRules.Add(new BrokenRule("Failed to create Framing Model.", ex.Message));
+                createInfo.BrokenRules.Add(new BrokenRule("Failed to create Framing Model.", new[] { ex.Message }));
                 model = null;
             }
             return model;

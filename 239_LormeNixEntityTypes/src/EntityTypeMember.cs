@@ -483,6 +483,11 @@ namespace LormeNix.EntityTypes
         Plate,
         RoofPlaneTruss,
         Etching,
+        // Part 185's member kinds (the model extractor's pieces): a post's plate at a truss connection,
+        // a shear panel's strap, and a truss's nails; new values after the ones above.
+        PostPlate,
+        ShearPanelStrap,
+        NAIL,
         // The unassigned member type under the name the projects screens' converter (part 182)
         // reads; appended.
         Null = None,

@@ -31,6 +31,17 @@ namespace LormeNix.Integration.FramingModel
         /// </summary>
         All = 524286,
         ReleaseData = 524288,
-        ReleaseGroup = 1048576
+        ReleaseGroup = 1048576,
+        /// <summary>The floor containers (levels), as part 185's extractor names them.</summary>
+        Levels = FloorContainers,
+        FloorPanel = FloorPanels,
+        FloorTruss = ModelFloorTrusses,
+        RoofTruss = ModelRoofTrusses,
+        /// <summary>The member pieces of each floor truss (the extractor exports them only when asked).</summary>
+        BasicFloorTrussMembers = 2097152,
+        /// <summary>The member pieces of each roof truss (the extractor exports them only when asked).</summary>
+        BasicRoofTrussMembers = 4194304,
+        /// <summary>The job's options (its elevations and option groups) with the model.</summary>
+        PopulateOptions = 8388608
     }
 }

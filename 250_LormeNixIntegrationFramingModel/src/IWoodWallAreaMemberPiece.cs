@@ -5,7 +5,9 @@ namespace LormeNix.Integration.FramingModel
 	/// </summary>
 	public interface IWoodWallAreaMemberPiece : LormeNix.FabricatedItems.IMemberPiece
 	{
-		LormeNix.Geometry.Polygon2D Polygon { get; }
+		LormeNix.Geometry.Polygon2D Polygon { get; set; }
+		/// <summary>The piece's outline in its wall's plan (local) frame.</summary>
+		LormeNix.Geometry.Polygon2D LocalPlanPolygon { get; set; }
 		string ConsolidatedMemberLabel { get; }
 	}
 }

@@ -74,6 +74,8 @@ namespace LormeNix.Integration.FramingModel
         Bracing_WallStripBracingAssembly,
         Strongback,
         FloorMembers_Ribbon,
-        Bracing_RolledStripBracing
+        Bracing_RolledStripBracing,
+        // Part 185: a truss chord (its mapper's fallback category).
+        Chord
     }
 }

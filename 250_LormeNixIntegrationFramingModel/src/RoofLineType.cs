@@ -10,5 +10,8 @@ namespace LormeNix.Integration.FramingModel
         Hip,
         Ridge,
         Valley,
+        // Part 185's truss set lines: a gable end, and a flat line (an attic's eave).
+        Gable,
+        FlatLine,
     }
 }

@@ -53,7 +53,7 @@ namespace LormeNix.Integration.FramingModel
     /// </summary>
 
     [Serializable()]
-    public class WoodWall : Wall, IWoodWall
+    public partial class WoodWall : Wall, IWoodWall
     {
         /// <summary>
         /// The name of the level the wall stands on, and where its first stud sits.

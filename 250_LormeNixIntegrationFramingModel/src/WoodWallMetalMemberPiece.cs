@@ -22,7 +22,10 @@ namespace LormeNix.Integration.FramingModel
     public enum ComponentPlacementReferenceSide
     {
       PrimarySide,
-      SecondarySide
+      SecondarySide,
+      // Part 185's names: the wall's face (primary) and back (secondary) side.
+      Face = PrimarySide,
+      Back = SecondarySide
     };
     /// <summary>
     /// Records whether the part lies against the stud face or against the sheathing.
@@ -32,7 +35,10 @@ namespace LormeNix.Integration.FramingModel
     public enum AppliedAgainstSurface
     {
       StudFace,
-      Sheathing
+      Sheathing,
+      // Part 185's names: a strip brace on top of the sheathing, or below it, against the studs.
+      Top = Sheathing,
+      Bottom = StudFace
     };
   }
 }

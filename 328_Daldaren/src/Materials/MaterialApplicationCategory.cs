@@ -996,5 +996,9 @@ namespace Daldaren.Materials
         Sawn = WallMembers,
         StripBrace = Bracing_WallStripBracing,
         NailingRegionSupportMember = Fasteners,
+        // Part 185's names: a truss's chord members are truss materials, and a truss's nails are
+        // fasteners.
+        Chord = Truss,
+        TrussNail = Fasteners,
     }
 }

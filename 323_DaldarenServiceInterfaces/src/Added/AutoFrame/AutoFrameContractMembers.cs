@@ -196,7 +196,12 @@ namespace Daldaren.Entity
         ExplicitHorizontal,
         ConcaveSloped,
         EveEdge,
-        FlatRoof
+        FlatRoof,
+        // Part 185's truss set lines (appended, so the numbers above stay): a hip, a gable end, and
+        // the eave of an attic.
+        Hip,
+        Gable,
+        EaveAttic
     }
 
     /// <summary>

@@ -27,6 +27,9 @@ namespace Daldaren.ServiceInterfaces
 
         /// <summary>The material selection the member is made of (part 204's walls, sheet zones and strip braces read it).</summary>
         public MaterialSelectionBase materialSelection;
+
+        /// <summary>The material list category the member goes to (part 185 reads it, and sets a roof joist's to RetailRoofJoist).</summary>
+        public MaterialApplicationCategory ApplicationCategory { get; set; }
     }
 
     /// <summary>
@@ -47,6 +50,28 @@ namespace Daldaren.ServiceInterfaces
         public bool skewedEnds;
 
         public float length;
+
+        /// <summary>The member's actual cross-section: its depth and its width (part 185 takes the larger as a tie plate's thickness).</summary>
+        public float actualDepth;
+
+        public float actualWidth;
+    }
+
+    /// <summary>
+    /// The material of several members of one material selection (e.g. a roof decking's battens):
+    /// one length each, with their own ids and labels where given (part 185 reads one entry of each
+    /// list per length).
+    /// </summary>
+    [Serializable]
+    public class MultipleMemberMaterialData : MemberMaterialData
+    {
+        public System.Collections.Generic.List<float> lengths = new System.Collections.Generic.List<float>();
+
+        /// <summary>The members' ids, one per length; null when the members take their entity's id.</summary>
+        public System.Collections.Generic.List<Guid> IDs;
+
+        /// <summary>The members' labels, one per length; null when the members take their entity's label.</summary>
+        public System.Collections.Generic.List<string> labels;
     }
 
     /// <summary>

@@ -28,5 +28,19 @@ namespace Daldaren.ServiceInterfaces
 		Manufactured,
 		// Part 088: a gable end bracing's members.
 		Bracing,
+		// Part 185: a wall framed on site, or of unknown fabrication; a header of a wall that is not
+		// fabricated (one framed on site).
+		FieldFramed,
+		Undefined,
+		NotFabricated = FieldFramed,
+		// Part 185: a roof joist's fabrication (none, as a roof member, or collateral, left out of the
+		// framing model), a member made in a panel (component) or loose (stick), a truss built up or solid.
+		None,
+		Roof,
+		Collateral,
+		Component,
+		Stick,
+		Builtup,
+		Solid,
 	}
 }
