@@ -25,7 +25,7 @@ namespace LormeNix.Structure.Integration
         /// example Vertical to Web and Carrier to StacyDetail. An engine category missing from this
         /// switch stays None and yields Guid.Empty without any lookup.
         /// </summary>
-        public static Guid MapApplicationCategory(Daldaren.Materials.MaterialApplicationCategory tfAppCat, Daldaren.Member.MemberType? memberType)
+        public static Guid MapApplicationCategory(Daldaren.Materials.MaterialApplicationCategory tfAppCat, Daldaren.Member.MemberType? memberType = null)
         {
             LormeNix.Materials.Common.ApplicationCategoryType appCatType = LormeNix.Materials.Common.ApplicationCategoryType.None;
 
