@@ -5,7 +5,6 @@ using LormeNix.Engineering.Common;
 using LormeNix.Geometry;
 using LormeNix.Integration.FramingModel;
 using LormeNix.Settings;
-using LormeNix.Structure.Integration.Geometry;
 using LormeNix.Structure.Integration.MemberPieces;
 using LormeNix.Structure.Integration.TrussBaseExtensions;
 using LormeNix.TrussBase;

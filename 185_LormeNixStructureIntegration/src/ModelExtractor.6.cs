@@ -29,6 +29,7 @@ using LormeNix.TrussBase;
 namespace LormeNix.Structure.Integration
 {
     using Integration = LormeNix.Integration;
+    using Engineering = Daldaren.Engineering;
 
     public partial class ModelExtractor : LormeNix.Integration.FramingModel.IModelManager
     {

@@ -884,13 +884,6 @@ namespace LormeNix.Structure.Integration.Core
     }
 }
 
-namespace LormeNix.Structure.Integration.Geometry
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Structure.Integration.MemberPieces
 {
     internal static class NamespaceMarker
