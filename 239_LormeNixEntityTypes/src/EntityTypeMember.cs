@@ -488,6 +488,10 @@ namespace LormeNix.EntityTypes
         PostPlate,
         ShearPanelStrap,
         NAIL,
+        // Part 185's names for the unassigned kind and the stud.
+        kMember_None = None,
+        _NONE = None,
+        kMember_Stud = Stud,
         // The unassigned member type under the name the projects screens' converter (part 182)
         // reads; appended.
         Null = None,

@@ -42,6 +42,11 @@ namespace LormeNix.Integration.FramingModel
         /// <summary>The member pieces of each roof truss (the extractor exports them only when asked).</summary>
         BasicRoofTrussMembers = 4194304,
         /// <summary>The job's options (its elevations and option groups) with the model.</summary>
-        PopulateOptions = 8388608
+        PopulateOptions = 8388608,
+        // More of part 185's names for the sections above.
+        BillOfMaterials = BoM,
+        ModelOnly = ModelOnlyEntities,
+        NonModel = NonModelEntities,
+        Packages = TrussPackages
     }
 }
