@@ -5,7 +5,6 @@ using LormeNix.Engineering.Common;
 using LormeNix.Geometry;
 using LormeNix.Integration.FramingModel;
 using LormeNix.Settings;
-using LormeNix.Structure.Integration.Geometry;
 using LormeNix.Structure.Integration.MemberPieces;
 using LormeNix.Structure.Integration.TrussBaseExtensions;
 using LormeNix.TrussBase;
@@ -28,6 +27,7 @@ using Daldaren.SuiteHelpers;
 using Daldaren.Utilities;
 using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;
 using Point3D = LormeNix.Geometry.Point3D;
+using NailingLine = LormeNix.Integration.FramingModel.NailingLine;
 
 namespace LormeNix.Structure.Integration
 {
@@ -68,7 +68,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception er)
             {
-                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Solid Wall: " + baseWall.EntityName, er.Message));
+                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Solid Wall: " + baseWall.EntityName, new[] { er.Message }));
             }
 
 
@@ -167,7 +167,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception er)
             {
-                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Wood Wall: " + woodWall.EntityName, er.Message));
+                createInfo.BrokenRules.Add(new Foundation.Validation.BrokenRule("Failed to create Wood Wall: " + woodWall.EntityName, new[] { er.Message }));
             }
 
             return null;

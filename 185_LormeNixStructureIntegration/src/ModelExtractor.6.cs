@@ -29,6 +29,7 @@ using LormeNix.TrussBase;
 namespace LormeNix.Structure.Integration
 {
     using Integration = LormeNix.Integration;
+    using Engineering = Daldaren.Engineering;
 
     public partial class ModelExtractor : LormeNix.Integration.FramingModel.IModelManager
     {
@@ -301,7 +302,7 @@ namespace LormeNix.Structure.Integration
             }
             catch (Exception e)
             {
-                createInfo.BrokenRules.Add(new("Failed to create Plane: " + plane.EntityName, e.Message));
+                createInfo.BrokenRules.Add(new("Failed to create Plane: " + plane.EntityName, new[] { e.Message }));
             }
 
             return null;

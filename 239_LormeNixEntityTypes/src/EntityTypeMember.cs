@@ -483,6 +483,15 @@ namespace LormeNix.EntityTypes
         Plate,
         RoofPlaneTruss,
         Etching,
+        // Part 185's member kinds (the model extractor's pieces): a post's plate at a truss connection,
+        // a shear panel's strap, and a truss's nails; new values after the ones above.
+        PostPlate,
+        ShearPanelStrap,
+        NAIL,
+        // Part 185's names for the unassigned kind and the stud.
+        kMember_None = None,
+        _NONE = None,
+        kMember_Stud = Stud,
         // The unassigned member type under the name the projects screens' converter (part 182)
         // reads; appended.
         Null = None,
