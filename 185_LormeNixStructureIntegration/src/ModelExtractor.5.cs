@@ -28,6 +28,7 @@ using Daldaren.Utilities;
 using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;
 using Point3D = LormeNix.Geometry.Point3D;
 using NailingLine = LormeNix.Integration.FramingModel.NailingLine;
+using IObstruction = LormeNix.Integration.FramingModel.IObstruction;
 
 namespace LormeNix.Structure.Integration
 {
