@@ -27,6 +27,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             MemberDepth = source.MemberDepth;
             TrussFramingProps = new TrussFramingProperties(source.TrussFramingProps);
+            FastenerProps = new FloorFastenerProperties(source.FastenerProps);
         }
 
         /// <summary>The depth of the container's floor members (internal units); a step floor drops less.</summary>
@@ -39,7 +40,11 @@ namespace Daldaren.Shared.DisplayProperties
         {
             MemberDepth = UnitsFactory.DefaultInstance.DistanceToInternal(12f, LengthUnits.Inches);
             TrussFramingProps = new TrussFramingProperties();
+            FastenerProps = new FloorFastenerProperties();
         }
+
+        /// <summary>How the floor's decking is fastened to its members (its panels read it).</summary>
+        public FloorFastenerProperties FastenerProps { get; set; }
     }
 
     /// <summary>
