@@ -43,6 +43,12 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>A wall member that holes in the panel elevation pass through.</summary>
     public interface IPanelElevationHoleMember
     {
+        /// <summary>
+        /// The holes bored through the member: where the panel's obstructions pass through it,
+        /// and where its lifting points are set in it (part 021 writes them as the member's
+        /// features).
+        /// </summary>
+        IEnumerable<PanelElevationHole> GetPanelElevationHoles();
     }
 
     /// <summary>A wall that exposes the member problem of its design and its member contacts.</summary>
