@@ -452,5 +452,47 @@ namespace Daldaren.Entity
         }
 
         #endregion
+
+        #region Reporting (parts 185, 186)
+
+        /// <summary>The panel's outline in plan.</summary>
+        public PolygonN Polygon => PlanPolygon;
+
+        /// <summary>The weight of the panel with all it holds.</summary>
+        public float PanelWeight => GetActualWeight();
+
+        /// <summary>The area of the panel's outline.</summary>
+        public float ReportablePanelArea => PlanPolygon == null || PlanPolygon.NumberOfSides < 3 ? 0f : PlanPolygon.Area();
+
+        /// <summary>What the panel holds, with the sheets of its decking regions (each once).</summary>
+        public IEnumerable<IEntity> ReportableEntities
+        {
+            get
+            {
+                var reportable = new List<IEntity>(AssociatedEntities);
+                foreach (FloorDeckingContainer region in sheathingRegions)
+                {
+                    foreach (IEntity sheet in region.InternalEntities)
+                    {
+                        if (!reportable.Contains(sheet))
+                        {
+                            reportable.Add(sheet);
+                        }
+                    }
+                }
+                return reportable;
+            }
+        }
+
+        /// <summary>The panel's decking region; null before one is set.</summary>
+        public IEntityContainer DeckingRegion => FloorDeckingRegion;
+
+        /// <summary>Whether the sheet lies in one of the panel's decking regions.</summary>
+        public bool IsMyDeckingSheet(IFloorDeckingSheet sheet)
+        {
+            return sheet != null && sheathingRegions.Any(region => region.InternalEntities.Contains(sheet));
+        }
+
+        #endregion
     }
 }

@@ -259,6 +259,11 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IObstructionBase : IEntity
     {
+        /// <summary>
+        /// The obstruction's axis in the model, from end to end (part 185 clips a floor panel's
+        /// hole for a vertical obstruction to the heights of its ends).
+        /// </summary>
+        LineSeg3D MainAxisSegment { get; }
     }
 
     /// <summary>

@@ -49,12 +49,18 @@ namespace Daldaren.ServiceManager.PanelLifting
         float Length { get; }
 
         ILiftingPointProperties Properties { get; }
+
+        /// <summary>The diameter of a round hole (twice its radius; part 185 writes it).</summary>
+        float Diameter { get; }
     }
 
     /// <summary>A lifting point's settings: the shape of the hole bored at its top.</summary>
     public interface ILiftingPointProperties
     {
         Daldaren.Shared.DisplayProperties.LiftingPointShape TopHoleShape { get; }
+
+        /// <summary>How many holes the point is bored with (part 185 writes it).</summary>
+        int NumberOfHoles { get; }
     }
 
     /// <summary>An entity that a panel holds for its lifting (a lifting point, a centre of gravity).</summary>

@@ -95,11 +95,20 @@ namespace Daldaren.Entity
     /// <summary>
     /// A sheet of a floor's decking.
     /// </summary>
-    public interface IFloorDeckingSheet : IEntity
+    public interface IFloorDeckingSheet : IDeckingSheet
     {
         PolygonN SheetPolygon { get; }
 
         float BottomHeight { get; }
+
+        /// <summary>The sheet's label (the reports group equal sheets by its text).</summary>
+        ILabel Label { get; }
+
+        /// <summary>The floor the sheet is laid on.</summary>
+        Daldaren.ServiceInterfaces.IFloorContainer ParentFloor { get; }
+
+        /// <summary>The sheet's material selection.</summary>
+        Daldaren.Materials.MaterialSelectionBase Material { get; }
     }
 
     /// <summary>
