@@ -35,7 +35,12 @@ namespace Daldaren.Shared.DisplayProperties
         InteriorTail,
         ExteriorHead,
         ExteriorTail,
-        Outside
+        Outside,
+        // Part 186's report drawing helper: text set to the left or right of the line, or kept
+        // level whatever the line's angle.
+        Left,
+        Right,
+        Rotated_0Degrees
     }
 
     /// <summary>

@@ -60,7 +60,7 @@ namespace LormeNix.Structure.Reporting.DataSets
 				new DataSetField("SheathingSheetFull", ReportStrings.ID.DATASET_SUBCOMPONENT_SHEATHING_SHEET_FULL_DISPLAY_NAME, ReportStrings.ID.DATASET_SUBCOMPONENT_SHEATHING_SHEET_FULL_DESCRIPTION, typeof(bool), false),
 				new DataSetField("PartLabel", ReportStrings.ID.DATASET_SUBCOMPONENT_PART_LABEL_DISPLAY_NAME, ReportStrings.ID.DATASET_SUBCOMPONENT_PART_LABEL_DESCRIPTION, typeof(string), String.Empty),
 				new DataSetField("Portal", ReportStrings.ID.DATASET_SUBCOMPONENT_PORTAL_DISPLAY, ReportStrings.ID.DATASET_SUBCOMPONENT_PORTAL_DESCRIPTION, typeof(object), String.Empty),
-				new DataSetField("MeasureCrippleFrom", ReportStrings.ID.DATASET_SUBCOMPONENT_MEASURE_CRIPPLE_FROM_DISPLAY, ReportStrings.ID.DATASET_SUBCOMPONENT_MEASURE_CRIPPLE_FROM_DESCRIPTION, typeof(object), DisplayProperties.FirstCrippleDimensionFrom.Stud),
+				new DataSetField("MeasureCrippleFrom", ReportStrings.ID.DATASET_SUBCOMPONENT_MEASURE_CRIPPLE_FROM_DISPLAY, ReportStrings.ID.DATASET_SUBCOMPONENT_MEASURE_CRIPPLE_FROM_DESCRIPTION, typeof(object), Daldaren.Shared.DisplayProperties.FirstCrippleDimensionFrom.Stud),
 				new DataSetField("IsStudComponent", ReportStrings.ID.DATASET_SUBCOMPONENT_IS_STUD_COMPONENT_DISPLAY, ReportStrings.ID.DATASET_SUBCOMPONENT_IS_STUD_COMPONENT_DESCRIPTION, typeof(bool), false),
 
 				new DataSetField("IsElevationHatched", ReportStrings.ID.DATASET_SUBCOMPONENT_IS_ELEVATION_HATCHED_DISPLAY, ReportStrings.ID.DATASET_SUBCOMPONENT_IS_ELEVATION_HATCHED_DESCRIPTION, typeof(bool), false),

@@ -164,7 +164,7 @@ namespace LormeNix.Structure.Reporting.Truss
                 var boundary = (FRect) pd.Boundary;
                 // Corners are listed clockwise from the top-left so the closed outline traces the
                 // rectangle without crossing itself.
-                var points = new[] {(PointF)boundary.TopLeft, boundary.TopRight, boundary.BottomRight, boundary.BottomLeft};
+                var points = new PointF[] {(PointF)boundary.TopLeft, boundary.TopRight, boundary.BottomRight, boundary.BottomLeft};
                 const bool outline = true;
                 var polyLine = new PolyLine(imageMask, points, outline, PolyLineHatchingStyle.DIAGONAL)
                 {

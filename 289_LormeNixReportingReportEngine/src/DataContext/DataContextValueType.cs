@@ -18,6 +18,8 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         /// <summary>One entity's id, as the production sort adapter (part 154) names it.</summary>
         Single = Id,
         UniqueId = Id,
-        IsSingleEntityID = Id
+        IsSingleEntityID = Id,
+        /// <summary>Part 186's spelling of <see cref="Id"/>.</summary>
+        ID = Id
     }
 }

@@ -216,6 +216,7 @@ namespace Daldaren.Shared.DrawingPrimitives
             FillMask = source.FillMask;
             Fill = source.Fill;
             DrawBorder = source.DrawBorder;
+            Hatching = source.Hatching;
             segmentMasks = (Mask[])source.segmentMasks?.Clone();
         }
 

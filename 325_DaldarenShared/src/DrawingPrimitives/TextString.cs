@@ -51,7 +51,21 @@ namespace Daldaren.Shared.DisplayProperties
         Uniform,
         // Part 204's names: a text that never scales, and one scaled by its height (uniformly).
         None = neverScale,
-        Height = Uniform
+        Height = Uniform,
+        // The kinds part 186's report renderer sizes and places apart: numeric (dimension) texts,
+        // horizontal texts kept at a fixed, unscaled or overstruck size, texts always scaled, and
+        // CAD output text drawn where it stands.
+        Numeric,
+        NumericHorizontal,
+        NumericRotationAllowed,
+        NumericRotationNotAllowed,
+        NoScaleHorizontal,
+        OverstrikingHorizontal,
+        FixedHorizontal,
+        ScalingRotationValid,
+        ScalingNumericRotationAllowed,
+        ScalingHorizontal,
+        CADOutputText
     }
 }
 

@@ -369,7 +369,7 @@ namespace LormeNix.Structure.Reporting.Panel.Bundle
                                         ConvertUtils.ConvertDistance(bundleRow.BundleHeight, reportUnits),
                                         p1,
                                         p2,
-                                        DimensionTextAlignment.Rotated_0Degrees);
+                                        Daldaren.Shared.DisplayProperties.DimensionTextAlignment.Rotated_0Degrees);
         }
 
         private void DrawHorizontalDimension(BundleRow bundleRow, Rect rect)
@@ -388,7 +388,7 @@ namespace LormeNix.Structure.Reporting.Panel.Bundle
                                         ConvertUtils.ConvertDistance(bundleRow.BundleWidth, reportUnits),
                                         p1,
                                         p2,
-                                        DimensionTextAlignment.Rotated_0Degrees);
+                                        Daldaren.Shared.DisplayProperties.DimensionTextAlignment.Rotated_0Degrees);
         }
 
         #endregion Drawing Code

@@ -51,6 +51,8 @@ namespace Daldaren.Engineering
     /// </summary>
     [NoSwitch]
     DesignHoleDrawing,
+    // Part 186's report renderer: the member report's drawing.
+    MemberDrawing = ReportDrawing
   }
 
   /// <summary>
@@ -83,7 +85,13 @@ namespace Daldaren.Engineering
     [NoSwitch]
     DimensionBearingToBearing,
     [NoSwitch]
-    DimensionBearingToEnd
+    DimensionBearingToEnd,
+    // Part 186's member problem reports name the same dimensions by what they measure: the
+    // overall height and length, bearing to bearing, and bearing to the end (the stud).
+    OverallHeight = DimensionHeight,
+    OverallLength = DimensionLength,
+    Bearing = DimensionBearingToBearing,
+    Stud = DimensionBearingToEnd
   }
 
   /// <summary>
@@ -138,8 +146,10 @@ namespace Daldaren.Engineering
     /// </summary>
     [LocDisplayName(Strings.ID.OutputDrawingGroupingLine)]
     [NoSwitch]
-    ReportDrawingLoad
+    ReportDrawingLoad,
     #endregion
+    // Part 186's member problem report: the load amounts, which are the load drawing's line.
+    Amount = ReportDrawingLoad
   }
 
 #endregion

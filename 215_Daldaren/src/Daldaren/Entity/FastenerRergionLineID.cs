@@ -19,6 +19,8 @@ namespace Daldaren.Entity
     [LocDisplayName(Strings.ID.FastenerRegion)]
     [SwitchCategory(SwitchCategory.Additional, SwitchSubCategory.SheetingShortCuts)]
     FastenerRegion = 10,
+    // Part 186's member problem report: the wall's outline under the fastener regions.
+    WallLine = 11
   }
   #endregion
 }

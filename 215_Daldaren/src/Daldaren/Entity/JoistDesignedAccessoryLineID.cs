@@ -38,5 +38,9 @@ namespace Daldaren.Entity
     [ValidViewType(Daldaren.Shared.ViewType.ElevationView | Daldaren.Shared.ViewType.Drawing | Daldaren.Shared.ViewType.PlanView | Daldaren.Shared.ViewType.ThreeDView)]
     [LocDisplayName(Strings.ID.JoistWebStiffener)]
     WebStiffenerLine = 0x8,
+    // Part 186's floor panel report: all the designed accessories' geometry, and the
+    // reinforcements among them (the cantilever reinforcement and the web stiffener).
+    Geometry = BackerBlockLine | CantileverReinforcementLine | FillerBlockLine | WebStiffenerLine,
+    Reinforcement = CantileverReinforcementLine | WebStiffenerLine
   }
 }

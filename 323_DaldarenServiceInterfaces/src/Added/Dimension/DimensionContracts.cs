@@ -30,16 +30,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// The line style of a truss dimension; None reads as Default.
-    /// </summary>
-    public enum TrussDimensionLineStyleID
-    {
-        None,
-        Default,
-        Triangle
-    }
-
-    /// <summary>
     /// The group whose midfix a label's text takes.
     /// </summary>
     public enum MidfixGroupEnum
@@ -168,6 +158,66 @@ namespace Daldaren.ServiceInterfaces
 namespace Daldaren.ServiceInterfaces.AutoDimension
 {
     /// <summary>
+    /// The line style of a truss dimension; None reads as Default. Its values are also the lines
+    /// (display switches, family AutoDimension) of a truss's dimension labels: a line's value is
+    /// its switch bit, so the enum holds at most 63 lines and the rest go on in
+    /// <see cref="TrussDimensionLineStyleID2"/>. (It stands in this namespace, where part 186
+    /// names it; part 196 imports both.)
+    /// </summary>
+    public enum TrussDimensionLineStyleID
+    {
+        None,
+        Default,
+        Triangle,
+        // The truss dimension labels part 186's truss display switches (values 3 on).
+        RightOverallLabel,
+        RightDupOverallLabel,
+        RightBottomLabel,
+        RightDupBottomLabel,
+        LeftBotAutoLabel,
+        LeftOverAllLabel,
+        LeftTopAutoLabel,
+        UPLeftOverAllLabel,
+        UPLeftDupOverAllLabel,
+        UPLeftTopAutoLabel,
+        LeftBotBelowDupAutoLabel,
+        LeftDupOverAllLabel,
+        LeftTopBelowDupAutoLabel,
+        LeftDupBotAutoLabel,
+        LeftDupTopAutoLabel,
+        LeftPanelLengthLabel,
+        LeftOverallBottomLabel,
+        RightOverallBottomLabel,
+        BRRightOverallLabel,
+        TopLeftBot,
+        TopLeftMid,
+        CantilevRightRoofSlope,
+        CantilevLeftRoofSlope,
+        CantilevRightFloorPitch,
+        CantilevLeftFloorPitch,
+        CantilevRightSlopeLabel,
+        CantilevLeftSlopeLabel
+    }
+
+    /// <summary>
+    /// The further lines of a truss's dimension labels (part 186's truss display), past those of
+    /// <see cref="TrussDimensionLineStyleID"/>; a line's value is its switch bit.
+    /// </summary>
+    public enum TrussDimensionLineStyleID2
+    {
+        UPLBotLabel,
+        UPLDupBotLabel,
+        TopLeftTop,
+        TopRightTop,
+        TopRightMid,
+        CantilevRightSlopeLabel,
+        CantilevLeftSlopeLabel,
+        TopLeftGrabBarExtLine,
+        TopLeftGrabBarLengthLine,
+        BRRightWebTopFirstTopAngle
+    }
+
+    /// <summary>
     /// How a dimension's value is written and marked.
     /// </summary>
     public enum DimensionFormat
@@ -210,7 +260,10 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
         BrickworkMemberRight = 1 << 23,
         BrickworkMemberRightLeft = 1 << 24,
         WebStiffenerLeft = 1 << 25,
-        WebStiffenerRight = 1 << 26
+        WebStiffenerRight = 1 << 26,
+        // Part 186's wall elevation: a dimension drawn as a linear annotation (an opening's
+        // note), on the next free bit.
+        LinearAnnotation = 1 << 27
     }
 
     /// <summary>
@@ -256,7 +309,45 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
         WallHeight,
         WallSquare,
         WindowHeight,
-        WindowSillHeight
+        WindowSillHeight,
+        // What part 186's wall elevation and layout reports measure, appended.
+        ChainOpeningsDimension,
+        CommonBlockingHeight,
+        CommonHeadersChainBottom,
+        ConsolidatedOpenings,
+        ConsolidatedOpenings_ViewLayout,
+        Diagonal,
+        HeaderCrippleChain,
+        HeaderExtension,
+        Height_WallSection,
+        InchesOnlyDimension,
+        MajorComponentSize,
+        OpeningDimensionChain,
+        OpeningDropOffHeight,
+        OpeningHeight,
+        OpeningSillHeight,
+        OpeningSize,
+        Openings_WallLayout,
+        OverallLength,
+        Overall_WallLayout,
+        Overall_WallSection,
+        PostToPost_ViewLayout,
+        SheathingSize,
+        SideOpeningDimension,
+        SillCrippleChain,
+        SiteHardware,
+        SquaredDimension,
+        StrapWasherNailToEnd,
+        StudToStudDifferentMaterial,
+        StudToStudSameMaterial,
+        StudToStudTransition,
+        WallHeightLeft,
+        WallHeightLeftMiddle,
+        WallHeightMiddle,
+        WallHeightRight,
+        WallHeightRightMiddle,
+        WallRooms,
+        WallStudsChain
     }
 
     /// <summary>

@@ -29,7 +29,19 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
         // its text.
         BackEdge = 1 << 15,
         TnLines = 1 << 16,
-        UniversalDim = 1 << 17
+        UniversalDim = 1 << 17,
+        // Part 186: the truss display's grab bar, web angle, overhang and chord pitch dimensions,
+        // and the wall elevation's text-only, obstruction and opening size dimension switches.
+        TopLeftGrabBarExtLine = 1 << 18,
+        TopLeftGrabBarLengthLine = 1 << 19,
+        BRRightWebTopFirstTopAngleArea = 1 << 20,
+        BRRightWebTopFirstTopAngle = 1 << 21,
+        LeftOverhang = 1 << 22,
+        RightOverhang = 1 << 23,
+        BottomChordPitch = 1 << 24,
+        DimensionTextOnlySwitch = 1 << 25,
+        ObstructionDimensionSwitch = 1 << 26,
+        OpeningSizeDimensionSwitch = 1 << 27
     }
 
     /// <summary>
@@ -41,6 +53,28 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
         RotatedVertical = 1 << 0,
         RotatedVerticalBoxed = 1 << 1,
         RotatedVerticalTriangularBoxed = 1 << 2,
-        RotatedHorizontalBoxed = 1 << 3
+        RotatedHorizontalBoxed = 1 << 3,
+        // Part 186's truss display: the labels of a truss's automatic dimensions.
+        TEDTotalRightAutoLabel = 1 << 4,
+        RightBottomLabel = 1 << 5,
+        RightOverallLabel = 1 << 6,
+        RightTopLabel = 1 << 7,
+        RightDupTopLabel = 1 << 8,
+        RightDupBottomLabel = 1 << 9,
+        RightTopBelowDupContentLabel = 1 << 10,
+        RightDupOverallLabel = 1 << 11,
+        RightPanelLengthLabel = 1 << 12,
+        BRRightOverallLabel = 1 << 13,
+        LeftOverallBottomLabel = 1 << 14,
+        LeftBotAutoLabel = 1 << 15,
+        LeftOverAllLabel = 1 << 16,
+        LeftTopAutoLabel = 1 << 17,
+        UPLeftOverAllLabel = 1 << 18,
+        UPLeftDupOverAllLabel = 1 << 19,
+        UPLeftTopAutoLabel = 1 << 20,
+        LeftBotBelowDupAutoLabel = 1 << 21,
+        LeftDupOverAllLabel = 1 << 22,
+        TopLeftBot = 1 << 23,
+        TopLeftMid = 1 << 24
     }
 }

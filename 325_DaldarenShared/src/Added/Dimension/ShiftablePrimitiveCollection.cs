@@ -12,7 +12,27 @@ namespace Daldaren.Shared.DrawingPrimitives
         HorizontalTextAndLines,
         HorizontalNotTruncatedTextAndLines,
         VerticalTruncatedTextAndLines,
-        VerticalNotTruncatedTextAndLines
+        VerticalNotTruncatedTextAndLines,
+        // The kinds part 186's truss report tells apart when it shifts primitives. The order is
+        // its processing order: its general pass takes the kinds up to ProfileLine in this order
+        // (the truss's points, web holes, members, chords, manual webs and purlin lines, the
+        // dimension groups on each side, the profile), and the dimensions and labels by
+        // direction, after ProfileLine, get passes of their own.
+        Point,
+        WebHole,
+        Member,
+        Chord,
+        ManualWeb,
+        PurlinLine,
+        LeftDimensionGroup,
+        RightDimensionGroup,
+        TopDimensionGroup,
+        BottomlDimensionGroup,
+        ProfileLine,
+        DimensionVertical,
+        LabelVertical,
+        DimensionHorizontal,
+        LabelHorizontal
     }
 
     /// <summary>
@@ -37,6 +57,12 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// The primitives shifted along their own vector instead of the collection's.
         /// </summary>
         public Dictionary<Primitive, PointF> SpecializedPrimitiveMitigation { get; set; } = new Dictionary<Primitive, PointF>();
+
+        /// <summary>
+        /// The order in which collections of one kind are shifted (part 186's truss report sorts
+        /// and groups them by kind, then by this); 0 unless set.
+        /// </summary>
+        public int MitigationOrder { get; set; }
     }
 
     /// <summary>

@@ -58,7 +58,17 @@ namespace Daldaren.Shared.DrawingPrimitives
     {
         public enum DimensionLineID
         {
-            All
+            All,
+            // The floor panel report's dimension lines (part 186): each dimension's text and line, the
+            // overall, object and panel dimensions' texts and lines.
+            Text,
+            Line,
+            OverallText,
+            OverallLine,
+            ObjectText,
+            ObjectLine,
+            PanelText,
+            PanelLine
         }
     }
 
