@@ -11,7 +11,7 @@ namespace LormeNix.Structure.Integration
     using System;
     using LormeNix.FabricatedItems;
     using LormeNix.Integration.FramingModel;
-    using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;
+    using MaterialApplicationCategory = LormeNix.Integration.FramingModel.MaterialApplicationCategory;
     using Materials = Daldaren.SuiteHelpers.Materials;
 
     internal sealed class AdjustableColumnHelper

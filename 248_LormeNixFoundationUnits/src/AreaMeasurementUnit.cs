@@ -73,5 +73,12 @@ namespace LormeNix.Foundation.Units
 		[UnitSymbol("mm²")]
 		[ConversionFactor(1000d * 1000d)]
 		SquareMillimeter,
+		// Spellings of parts 185 and 186, with the factor and symbol of their unit.
+		[UnitSymbol("in²")]
+		[ConversionFactor(1d / (0.0254d * 0.0254d))]
+		gsi2,
+		[UnitSymbol("in²")]
+		[ConversionFactor(1d / (0.0254d * 0.0254d))]
+		Squareinch
 	}
 }

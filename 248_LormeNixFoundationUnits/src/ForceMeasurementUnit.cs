@@ -61,5 +61,9 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kN")]
         [ConversionFactor(0.001)]
         Kilonewtons,
+        // Spelling of part 186, with the factor and symbol of its unit.
+        [UnitSymbol("lb")]
+        [ConversionFactor(0.224808944)]
+        Pounds_Force
     }
 }

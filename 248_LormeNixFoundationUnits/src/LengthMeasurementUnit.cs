@@ -110,5 +110,15 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("m")]
         [ConversionFactor(1)]
         Metre,
+        // Spellings of part 186, with the factor and symbol of their unit.
+        [UnitSymbol("in", "\"")]
+        [ConversionFactor(39.37007874015748)]
+        INCH_DECIMAL,
+        [UnitSymbol("in", "\"")]
+        [ConversionFactor(39.37007874015748)]
+        ImperialInch,
+        [UnitSymbol("m")]
+        [ConversionFactor(1)]
+        MetricMeter
     }
 }

@@ -27,5 +27,9 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("t")]
         [ConversionFactor(1e-3)]
         Ton,
+        // Spelling of part 185, with the factor and symbol of its unit.
+        [UnitSymbol("lb")]
+        [ConversionFactor(2.20462262)]
+        Pounds
     }
 }

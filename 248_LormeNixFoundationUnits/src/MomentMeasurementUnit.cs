@@ -60,5 +60,9 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kip in")]
         [ConversionFactor(0.0026977073143221673)]
         Kinch,
+        // Spelling of part 186, with the factor and symbol of its unit.
+        [UnitSymbol("lb ft")]
+        [ConversionFactor(0.2248089428601806)]
+        foot_pound
     }
 }

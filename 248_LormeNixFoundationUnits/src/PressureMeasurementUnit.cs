@@ -91,5 +91,9 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("ksi")]
         [ConversionFactor(1.45037737871551199511422e-7)]
         Ksi,
+        // Spelling of part 186, with the factor and symbol of its unit.
+        [UnitSymbol("lb/in²")]
+        [ConversionFactor(0.000145037737871551199511422)]
+        pounds_per_square_inch
     }
 }

@@ -50,5 +50,9 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("mi/s")]
         [ConversionFactor(0.000621371192237334)]
         MilesPerSecond,
+        // Spelling of part 186, with the factor and symbol of its unit.
+        [UnitSymbol("mi/h", "mph")]
+        [ConversionFactor(2.2369362920544025)]
+        miles_per_hour
     }
 }

@@ -8,5 +8,9 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("Sec")]
         [ConversionFactor(1)]
         Seconds,
+        // Spelling of part 186, with the factor and symbol of its unit.
+        [UnitSymbol("Sec")]
+        [ConversionFactor(1)]
+        Second
     }
 }

@@ -97,6 +97,12 @@ namespace LormeNix.Integration.FramingModel
             typeMap[MaterialApplicationCategory.Sheathing_WallSheathing] = typeof(WoodWallAreaMemberPiece); 
             #endregion
 
+            // Part 185's categories: an adjustable column's cap piece is a truss web piece, which
+            // the caller sets plies and orientation on as an entity piece; a lumber sheet whose
+            // material is not a sheet or flat material is a piece of lumber.
+            typeMap[MaterialApplicationCategory.Web] = typeof(EntityPiece);
+            typeMap[MaterialApplicationCategory.LumberSheet] = typeof(EntityPiece);
+
         }
 
         public static MemberPiece Create(MaterialApplicationCategory appCat)

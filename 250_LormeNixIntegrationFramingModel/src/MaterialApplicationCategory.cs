@@ -76,6 +76,10 @@ namespace LormeNix.Integration.FramingModel
         FloorMembers_Ribbon,
         Bracing_RolledStripBracing,
         // Part 185: a truss chord (its mapper's fallback category).
-        Chord
+        Chord,
+        // Part 185: a truss web (an adjustable column's cap piece) and a sheet of lumber (a wall's
+        // sheet or flat material, which becomes an area piece).
+        Web,
+        LumberSheet
     }
 }

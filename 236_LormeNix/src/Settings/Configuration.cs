@@ -302,6 +302,23 @@ namespace LormeNix.Settings
     IWS = None,
     ePRINT = None,
     MFTablet = None,
+    // Part 185's and part 186's names: the Asia Pacific region; the programs, editions and plants
+    // they check besides (the AMD and investment editions, the CAD bridge form, the fastener and
+    // floor editions, the handy truss, Lynx, OFS and resale programs, the wood inspector) have no
+    // bit left and none is a configuration of the suite, so each check of one of them answers as
+    // outside it.
+    ASIA = AsiaPacific,
+    AMD = None,
+    CadBridgeForm = None,
+    Fastener = None,
+    HandyTruss = None,
+    Invest = None,
+    LYNX = None,
+    LormeNixFloor = None,
+    Ofs = None,
+    Resale = None,
+    WoodFloor = None,
+    WoodInspector = None
   }
 
     /// <summary>
@@ -339,6 +356,11 @@ namespace LormeNix.Settings
         // Part 332's macro steps: a new job of the engineering package, and a truss library opened
         // as a job.
         EngineeringPackageJob = 512,
-        TrussLibrary = 1024
+        TrussLibrary = 1024,
+        // Part 185's names: the jobs the structure integration opens and creates through the
+        // services, and a job of roof trusses (new bits; a roof truss job keeps its unlinked
+        // trusses).
+        DECADENCE = 2048,
+        RoofTruss = 4096
     }
 }

@@ -14,14 +14,15 @@ namespace Daldaren.Materials
 	public class MatCatHelper
 	{
 		/// <summary>
-		/// Upper bound on category values a collection can hold: two 64-bit words give 128 bits.
+		/// Upper bound on category values a collection can hold: four 64-bit words give 256 bits
+		/// (widened from two words, 128 bits, for the truss engine's categories that part 185 maps).
 		/// </summary>
-		public const int MAX_APP_CATS = 128;
+		public const int MAX_APP_CATS = 256;
 		/// <summary>
 		/// Number of 64-bit words in each category mask; together with MAX_APP_CATS this needs
 		/// CatArrayCount * 64 &gt;= MAX_APP_CATS.
 		/// </summary>
-		internal const int CatArrayCount = 2;
+		internal const int CatArrayCount = 4;
 
 		private static MatCatMetaData[] MatCatLookup = null;
 
@@ -524,7 +525,7 @@ namespace Daldaren.Materials
 		/// </summary>
 		public static long[] GetValidAppCatMask()
 		{
-			long[] result = new long[CatArrayCount] { 0, 0 };
+			long[] result = new long[CatArrayCount];
 			int ino, arrayIndex;
 			long val;
 			foreach ( MaterialApplicationCategory cat in Enum.GetValues( typeof( MaterialApplicationCategory ) ) )

@@ -9,7 +9,7 @@ namespace Daldaren.Materials
 {
 	#region MaterialApplicationCategoryCollection
 	/// <summary>
-	/// A set of application categories stored as a 128-bit mask over CatArrayCount longs, with one
+	/// A set of application categories stored as a 256-bit mask over CatArrayCount longs, with one
 	/// bit per enum value.
 	/// </summary>
 	[Serializable]
@@ -150,7 +150,7 @@ namespace Daldaren.Materials
 		#region Bit Manips
 		/// <summary>
 		/// Clears the target bit and then ORs in the new value, so Add and Remove are idempotent. A
-		/// category value of 128 or more would index past the array.
+		/// category value of 256 or more would index past the array.
 		/// </summary>
 		private void setBit( MaterialApplicationCategory cat, bool on )
 		{

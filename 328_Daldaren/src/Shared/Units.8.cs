@@ -177,7 +177,10 @@ namespace Daldaren.Shared
       [UnitCategory(Category.Length)]
       xSize = Distance,
       [UnitCategory(Category.Length)]
-      Length_Metric_Large_1_8 = BigDistance
+      Length_Metric_Large_1_8 = BigDistance,
+      // Read by part 186 under this name: the base distance.
+      [UnitCategory(Category.Length)]
+      DISTANCE = Distance
     }
 
     /// <summary>
@@ -267,7 +270,9 @@ namespace Daldaren.Shared
       // The internal sets under the names the job file's viewer primitives name them (part 296).
       ImperialInchPoundUnitSet = Imperial_Internal,
       MetricMillimeterCentimeterUnitSet = Metric2_Internal,
-      MetricMillimeterMeterUnitSet = Metric3_Internal
+      MetricMillimeterMeterUnitSet = Metric3_Internal,
+      // Read by part 186 under this name: the metric output set in millimetres.
+      Millimeters = Metric1_Output
     };
 
     /// <summary>
@@ -358,7 +363,11 @@ namespace Daldaren.Shared
       Fraction = IF,
       SixteenthInches = SxthInch,
       // Part 088's name for millimetres (the outlooker set's overhang margin).
-      Millimetre = MM
+      Millimetre = MM,
+      // Read by part 186 under these names: sixteenths of an inch, and the bundle drawing's unit
+      // (the inch).
+      Sixteenth = SxthInch,
+      Drawing = Inches
     };
 
     /// <summary>
@@ -389,7 +398,10 @@ namespace Daldaren.Shared
       cm2,
       m2,
       in2,
-      ft2
+      ft2,
+      // Read by parts 185 and 186 under these names: square inches.
+      In2 = in2,
+      Squareinch = in2
     };
 
     /// <summary>
@@ -422,7 +434,9 @@ namespace Daldaren.Shared
       KILOGRAMS = kg,
       Kilograms = kg,
       Pounds = lb,
-      poundMass = lb
+      poundMass = lb,
+      // Read by part 186 under this name: pounds mass.
+      lbm = lb
     };
 
     /// <summary>
@@ -456,7 +470,9 @@ namespace Daldaren.Shared
       Lbs = lb,
       Pound = lb,
       // Read by part 204 under this name.
-      PoundsForce = lb
+      PoundsForce = lb,
+      // Read by part 186 under this name: pounds force.
+      lbf = lb
     };
 
     /// <summary>
@@ -470,7 +486,9 @@ namespace Daldaren.Shared
       kgm,
       kgcm,
       lbin,
-      lbft
+      lbft,
+      // Read by part 186 under this name: foot pounds.
+      ftlb = lbft
     };
 
     /// <summary>
@@ -496,7 +514,9 @@ namespace Daldaren.Shared
       // Read by part 054 under this name (a megapascal is a newton per square millimetre).
       MPa = N_mm2,
       // Read by part 204 under this name.
-      PoundsPerSquareInch = lb_in2
+      PoundsPerSquareInch = lb_in2,
+      // Read by part 186 under this name: pounds per square inch.
+      lbind2 = lb_in2
     };
 
     /// <summary>
@@ -560,7 +580,9 @@ namespace Daldaren.Shared
       km_hr,
       ft_s,
       mph,
-      in_s
+      in_s,
+      // Read by part 186 under this name: feet per second.
+      fts = ft_s
     }
 
     /// <summary>

@@ -155,7 +155,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 
             row.PitchAng = string.Format("{0:0.##}", 0);
 
-            if (member.Type == MemberType.SingleTop || member.Type == MemberType.BotPlate)
+            if (member.Type == MemberType.SingleTop || member.Type == MemberType.BottomPlate)
             {
                 var edge = member.LeftLine;
                 var otherEdge = member.RightLine;
@@ -353,7 +353,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 
             // Bottom plates and sills take the bottom plate trench depth, single top plates and
             // straps the top plate trench depth; other types leave TrenchDepth unset.
-            if (member.Properties.MaterialMemberType == MemberType.BotPlate ||
+            if (member.Properties.MaterialMemberType == MemberType.BottomPlate ||
                             member.Properties.MaterialMemberType == MemberType.Sill)
             {
                 row.TrenchDepth = ConvertUtils.ConvertDistanceToReportInternal(units, wall.Properties.PlateTrenchingProps.BotPlateTrenchDepth);

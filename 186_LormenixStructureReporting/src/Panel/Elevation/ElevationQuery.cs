@@ -836,7 +836,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 							  where !((IWoodWallMember)p).IsLooseMember
 							  select p)
 			{
-				if (j.Type == MemberType.BtmPlate)
+				if (j.Type == MemberType.BottomPlate)
 				{
 					bottomPlateMembers.Add(j);
 				}
@@ -889,7 +889,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 			if (member.IsLooseMember) return;
 
 			// calculate top/btm pitch
-			if (member.Type == MemberType.TopPlate || member.Type == MemberType.BtmPlate)
+			if (member.Type == MemberType.TopPlate || member.Type == MemberType.BottomPlate)
 			{
 				LineEq useLineEq;
 				LineEq lineEqLeft = member.LeftLine;
@@ -987,7 +987,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 					row.PartBlockCenter = ConvertUtils.ConvertDistanceToReportInternal(units, mnY - wBotHeight);
 					break;
 
-				case MemberType.VTP:
+				case MemberType.VTplate:
 					// The VTP offset is measured from the leftmost bottom-plate X of the wall.
 					row.PartVtpOffset = ConvertUtils.ConvertDistanceToReportInternal(units, mnX - wBotStart);
 					break;

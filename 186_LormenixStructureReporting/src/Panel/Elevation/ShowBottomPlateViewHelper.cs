@@ -565,11 +565,11 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
       if (isVertical)
       {
         if (mbrType == MemberType.CommonStud || mbrType == MemberType.WallSpacerStud || mbrType == MemberType.UnusedStud ||
-            mbrType == MemberType.MoistureStud || mbrType == MemberType.KingStud ||
+            mbrType == MemberType.MoistureStud || mbrType == MemberType.King ||
             mbrType == MemberType.SolidSawnWood || mbrType == MemberType.IJoist ||
             mbrType == MemberType.ShearPanel || mbrType == MemberType.RefUplift ||
             mbrType == MemberType.StudConnector || mbrType == MemberType.WindowsDoorsStuds ||
-            mbrType == MemberType.JackStud)
+            mbrType == MemberType.Jack)
         {
           return true;
         }
@@ -611,7 +611,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
     {
       foreach (IBottomPlateViewDataRow row in rows)
       {
-        if ((MemberType)(row.PartTypeEnum) == MemberType.RO)
+        if ((MemberType)(row.PartTypeEnum) == MemberType.RoughOpening)
         {
           DrawWallItem(row, ref wallLeftX, ref wallRightX, ref dimensionStartY, shiftDown);
         }
@@ -622,7 +622,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
     {
       foreach (IBottomPlateViewDataRow row in rows)
       {
-        if ((MemberType)(row.PartTypeEnum) != MemberType.RO)
+        if ((MemberType)(row.PartTypeEnum) != MemberType.RoughOpening)
         {
           DrawWallItem(row, ref wallLeftX, ref wallRightX, ref dimensionStartY, shiftDown);
         }
@@ -651,7 +651,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
         DrawIndicators(bottomPlatePoints, true, false, shiftDown);
         mustFindDimensionStartAtEnd = true;
       }
-      else if (mbrType == MemberType.RO)
+      else if (mbrType == MemberType.RoughOpening)
       {
         DC.DrawGeometry(BrushHeader, WallPen, _polyGeometryCutLine);
         mustFindDimensionStartAtEnd = true;

@@ -332,7 +332,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
                     {
                         brush = BrushBracing;
                     }
-                    else if (vr.PartTypeEnum == (Int32)MemberType.Sheathing)
+                    else if (vr.PartTypeEnum == (Int32)MemberType.SHEATHING)
                     {
                         brush = BrushSheathing;
                     }
@@ -349,7 +349,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
                     criDrawingHelper.AddPolygon(pg, vr.ElevationPoints);
                     criDrawingHelper.DC.DrawGeometry(brush, PenGeneral, pg);
 
-                    if (vr.PartTypeEnum == (Int32)MemberType.Sheathing || vr.PartTypeEnum == (Int32)MemberType.Bracing)
+                    if (vr.PartTypeEnum == (Int32)MemberType.SHEATHING || vr.PartTypeEnum == (Int32)MemberType.Bracing)
                     {
                         DrawSheathingDiagonals(criDrawingHelper, vr.ElevationPoints, vr.SheathingSheetFull, PenGeneral);
                     }

@@ -394,7 +394,7 @@ namespace LormeNix.Structure.Reporting.Panel.Takeoff
             HashSet<string> topPlateEntities = new HashSet<string>();
             foreach (IWoodWallMember member in wall.GetAllEntitiesOfType(typeof(IWoodWallMember), true))
             {
-                if (member.Type == MemberType.TOP_PLATE && !member.IsLooseMember)
+                if (member.Type == MemberType.TopPlate && !member.IsLooseMember)
                 {
                     string material = ((IDisplayInWallCutList)member).MaterialListEntry.material;
                     topPlateEntities.Add(material);

@@ -220,7 +220,7 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
                 List<MemberAssembly> kingStudAssemblies = new List<MemberAssembly>();
                 foreach (MemberAssembly assembly in MemberAssemblies)
                 {
-                    if (assembly.Type == MemberType.KING_STUD)
+                    if (assembly.Type == MemberType.King)
                     {
                         kingStudAssemblies.Add(assembly);
                     }
@@ -236,7 +236,7 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
                 List<MemberAssembly> trimmerAssemblies = new List<MemberAssembly>();
                 foreach (MemberAssembly assembly in MemberAssemblies)
                 {
-                    if (assembly.Type == MemberType.TRIMMER)
+                    if (assembly.Type == MemberType.Trim)
                     {
                         trimmerAssemblies.Add(assembly);
                     }

@@ -767,7 +767,7 @@ public static class WallUtils
 
 	public static bool IsFullLengthStudType(MemberType type)
 	{
-		if (type == MemberType.KingStud || type == MemberType.CornerStud || type == MemberType.Stud || type == MemberType.PitchBreakStud || type == MemberType.EndStud || type == MemberType.RippedStudPlaceholder || type == MemberType.RippedTHDStudPlaceholder || type == MemberType.CriticalStud || type == MemberType.JunctionStud)
+		if (type == MemberType.King || type == MemberType.CornerStud || type == MemberType.Stud || type == MemberType.PitchBreakStud || type == MemberType.EndStud || type == MemberType.RippedStudPlaceholder || type == MemberType.RippedTHDStudPlaceholder || type == MemberType.CriticalStud || type == MemberType.JunctionStud)
 		{
 			return true;
 		}
