@@ -13,5 +13,8 @@ namespace LormeNix.Pieces
 		DOYourOwnDarnWork,
 		// Read by part 108 (connection design of a truss's hangers).
 		BottomChord,
+		// Part 185's names: an angled connection (a usage of its own), and a connection not used (none).
+		Angle = 6,
+		NotUsed = None
 	}
 }

@@ -186,6 +186,8 @@ namespace Daldaren.Geometry
             RIGHT = Right,
             East = End,
             West = Start,
+            // Part 186's name: a border's left vertical side is its start (west) side.
+            LeftVertical = Start
         }
         /// <summary>
         /// Returns a copy, so changing its elements does not change the outline. Use the indexer to

@@ -61,6 +61,10 @@ namespace LormeNix.Materials.Common
 		Lf = Regular,
 		BdFt = Regular,
 		Each = Precut,
-		ActualMeasurement = Assigned
+		ActualMeasurement = Assigned,
+		// Part 186's names: the costing that includes a material's stock lengths, and estimating,
+		// take stock of any assigned usage.
+		Include = Assigned,
+		Estimating = Assigned
 	}
 }

@@ -36,7 +36,12 @@ namespace LormeNix.ModelApp.Interfaces
         /// <summary>
         /// Job Overview view
         /// </summary>
-        JobOverview
+        JobOverview,
+        // Part 185's model views: the floor and wall framing, a heel, and a truss profile.
+        FloorFraming,
+        WallFraming,
+        Heel,
+        Profile
     }
 
     /// <summary>

@@ -54,6 +54,8 @@ namespace LormeNix.Persistence.Utilities
     /// Skip components (read by the job conversion, part 287).
     /// </summary>
     Component = 0x4,
-    InvalidTreSections
+    InvalidTreSections,
+    // Part 185: skip the data sections (a free bit).
+    Data = 0x8
 	}
 }

@@ -63,7 +63,7 @@ namespace LormeNix.Structure.Integration
                     // outline. Any other output uses the local plan polygon.
                     if (_modelCreationArgs.IsProduction)
                     {
-                        simplePiece.LocalPlanPolygon = ToSuiteCoordinates(simpleMember.BottomPolygon(BottomPlateViewSide.Outer));
+                        simplePiece.LocalPlanPolygon = ToSuiteCoordinates(simpleMember.BottomPolygon(Shared.BottomPlateViewSide.Outer));
                     }
                     else
                     {
@@ -191,7 +191,7 @@ namespace LormeNix.Structure.Integration
                             // output uses the entity's local plan polygon.
                             if (_modelCreationArgs.IsProduction)
                             {
-                                woodWallAreaMemberPiece.LocalPlanPolygon = ToSuiteCoordinates(sheetMember.BottomPolygon(BottomPlateViewSide.Outer));
+                                woodWallAreaMemberPiece.LocalPlanPolygon = ToSuiteCoordinates(sheetMember.BottomPolygon(Shared.BottomPlateViewSide.Outer));
                             }
                             else
                             {

@@ -66,7 +66,7 @@ namespace LormeNix.Structure.Integration
                     LormeNix.Geometry.Point3D memberPosition2 = new LormeNix.Geometry.Point3D(x2, y2, z2);
 
                     string entityName = ((Daldaren.Shared.DisplayProperties.ILabelProperties)((IEntityLabel)ds).Label).Text;
-                    LormeNix.Integration.FramingModel.Enums.StructuralType structureType = ds.StructureType;
+                    LormeNix.Integration.FramingModel.Enums.StructuralType structureType = EnumNameMapper.Map(ds.StructureType, LormeNix.Integration.FramingModel.Enums.StructuralType.Undefined);
 
                     LormeNix.Integration.FramingModel.Implementation.ContactingMember contactingMember =
                         new LormeNix.Integration.FramingModel.Implementation.ContactingMember(entityName, structureType, memberPosition1, memberPosition2, relativeLocation);
@@ -98,7 +98,7 @@ namespace LormeNix.Structure.Integration
                         global::Daldaren.Materials.IFastener fastener = material as global::Daldaren.Materials.IFastener;
                         if (fastener != null)
                         {
-                            FastenerType fastenerType = fastener.TypeFastener;
+                            FastenerType fastenerType = EnumNameMapper.Map(fastener.TypeFastener, FastenerType.Undefined);
                             float fastenerLength = UnitsFactory.DefaultInstance.DistanceToSuite(fastener.Length);
                             float fastenerWidth = UnitsFactory.DefaultInstance.DistanceToSuite(fastener.ActualWidth);
 

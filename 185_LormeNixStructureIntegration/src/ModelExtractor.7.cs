@@ -91,7 +91,7 @@ namespace LormeNix.Structure.Integration
                 var externalConnections = modeledTruss.Pieces.GetExternalConnections(truss.ID);
                 if (externalConnections != null)
                 {
-                    foreach (var externalConn in externalConnections.AllExternalConnections().Where(c => c.Material != null && c.Used != ExternalConnectorUsage.NotUsed))
+                    foreach (var externalConn in externalConnections.AllExternalConnections().Where(c => c.Material != null && c.Used != LormeNix.Pieces.ExternalConnectorUsage.NotUsed))
                     {
                         // Connections named "NAILED", or whose material is named "NAILED", are
                         // skipped; the comparison ignores case.
@@ -103,7 +103,7 @@ namespace LormeNix.Structure.Integration
 
                                 // Angled connections get their own category so they can be told
                                 // apart from straight wood-to-wood connectors.
-                                if (externalConn.Used == ExternalConnectorUsage.Angle)
+                                if (externalConn.Used == LormeNix.Pieces.ExternalConnectorUsage.Angle)
                                 {
                                     matcat = MaterialApplicationCategory.ConnectorWoodToWoodAngled;
                                 }

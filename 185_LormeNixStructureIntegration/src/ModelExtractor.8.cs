@@ -275,7 +275,7 @@ namespace LormeNix.Structure.Integration
                     //Convert Generic Header to unAttached
                     if (woodWallMemberEntity.Parent is IHeader
                         && MapWallFabricationType(woodWallMemberEntity.ParentWall) == FabricatedType.NotFabricated
-                        && (LormeNix.Integration.FramingModel.TrussType.FabricatedType)attachable.FabricatedType == TrussType.FabricatedType.Specific)
+                        && (LormeNix.Integration.FramingModel.TrussType.FabricatedType)attachable.FabricatedType == LormeNix.Integration.FramingModel.TrussType.FabricatedType.Specific)
                     {
                         attachable.IsFactoryFitted = false;
                     }

@@ -34,5 +34,7 @@ namespace LormeNix.Common.BusinessEntities
         AllSections = All,
         // Part 294's names.
         Truss = Trusses, Image = Images,
+        // Part 185: the settings of a multi-model job (a new bit, outside All).
+        MultiModelSettings = 1 << 11
 	}
 }

@@ -20,6 +20,8 @@ namespace LormeNix.Common.BusinessEntities
 		Normal = Full,
 		ReadWrite = Full | SupportsAdditionalData,
 		// Part 294: a save in the context of the job.
-		ForJob = Full
+		ForJob = Full,
+		// Part 185's name: the normal save.
+		NormalSaveContext = Normal
 	}
 }

@@ -495,5 +495,17 @@ namespace LormeNix.EntityTypes
         // The unassigned member type under the name the projects screens' converter (part 182)
         // reads; appended.
         Null = None,
+        // Part 185's member kinds: an adjustable column's jet cap (ANNEAL9), a jack, a metal brace
+        // and metal sheets, a plywood post and its cap, a sweep and a sweep's area; new values after
+        // NAIL. Its tie plate is the tie plates' kind.
+        ANNEAL9 = NAIL + 1,
+        Jack,
+        MetalBrace,
+        MetalSheets,
+        PlywoodPost,
+        PlywoodPostCap,
+        Sweep,
+        SweepArea,
+        TIE_PLATE = TiePlates,
     }
 }

@@ -63,7 +63,9 @@ namespace LormeNix.Foundation.PluginsAPI
 			/// <summary>
 			/// The program's folder, as <see cref="Programs"/> (part 266's job file copiers).
 			/// </summary>
-			AppPath = Programs
+			AppPath = Programs,
+			// Part 185's name: the executing application's folder.
+			ApplicationExecutingFolder = Programs
 		}
 
 		/// <summary>

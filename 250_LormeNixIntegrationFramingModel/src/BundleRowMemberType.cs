@@ -11,6 +11,10 @@ namespace LormeNix.Integration.FramingModel
         // Read by the job conversion (part 287).
         Regular,
         Clj,
-        Plj
+        Plj,
+        // Part 185's names: a bundle row's panel is a regular member, a dummy panel a dummy wall and a gap a fork gap.
+        Panel = Regular,
+        DummyPanel = DummyWall,
+        Gap = ForkGap
     }
 }

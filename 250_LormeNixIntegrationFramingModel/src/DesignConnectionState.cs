@@ -10,6 +10,11 @@ namespace LormeNix.Integration.FramingModel
         Broken = 2,
         NoConnection = 3,
         Designed,
-        NotDesigned
+        NotDesigned,
+        // Part 185's states: a truss not processed (with a warning when several share its name), processed, and valid.
+        NotProcessed = 6,
+        NotProcessedWarningOnMultiple = 7,
+        Processed = 8,
+        Valid = 9
     }
 }

@@ -15,6 +15,8 @@ namespace LormeNix.Integration.FramingModel
         BeamsOther,
         BeamsRoof,
         NONE,
-        None
+        None,
+        // Part 185: a location not yet set.
+        NotSet = 11
     }
 }

@@ -47,6 +47,9 @@ namespace LormeNix.Integration.FramingModel
         BillOfMaterials = BoM,
         ModelOnly = ModelOnlyEntities,
         NonModel = NonModelEntities,
-        Packages = TrussPackages
+        Packages = TrussPackages,
+        // Part 185's names: the release section is the release data; the snap XML files take a new bit.
+        Release = ReleaseData,
+        SnapXmlFiles = 16777216
     }
 }

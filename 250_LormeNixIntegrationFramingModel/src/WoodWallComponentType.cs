@@ -51,7 +51,9 @@ namespace LormeNix.Integration.FramingModel
         BottomPlate = BottomPlates,
         ShearPanel = SheerPanel,
         StripBrace = StripBracing,
-        Unknown = Miscellaneous
+        Unknown = Miscellaneous,
+        // Part 185's name: a library's assemblies are its subassemblies.
+        Assembly = Subassembly
     }
 
 }

@@ -262,7 +262,12 @@ namespace Daldaren.Shared
         Layout = eView2D,
         Outlook = eView2D,
         kXZ = Elevation,
-        Cutbackup = Cutting2D
+        Cutbackup = Cutting2D,
+        // Part 185's and part 186's names; no bit is left, so each is the view it means: the wall
+        // framing (the wall panels), a heel (a detail, the section view), and the elevation.
+        WallFraming = WallPanels,
+        Heel = Section,
+        eViewElevation = Elevation
     }
 
     /// <summary>

@@ -523,6 +523,8 @@ namespace Lormenix.Design
         FullRound,
         // Part 204's name for no fastener known (the design's own choice).
         Unknown = Default,
+        // Part 186: a two inch fastener (its reports mark it 2F).
+        TwoInch = 14
     }
 
     public enum PreferredFastenerManufacturer

@@ -29,5 +29,8 @@ namespace LormeNix.LoadingDefinitions
         ROOFLIVE = LiveRoof,
         SNOW = Snow,
         WIND = Wind,
+        // Part 186's names: the floor live load is the live load, the roof live load the roof's.
+        FloorLive = Live,
+        RoofLive = LiveRoof
     }
 }

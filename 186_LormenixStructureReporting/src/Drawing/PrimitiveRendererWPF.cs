@@ -35,6 +35,10 @@ namespace LormeNix.Structure.Reporting.Drawing
             MemberReportColorLineStyle = 1,
 
             FixedColors = 2,
+            // The truss display's fill modes: shading fills in the member report colours; no fill
+            // mode gives no default brush, so each primitive keeps its own.
+            Color = MemberReportColorLineStyle,
+            None = 3
         }
 
         #endregion

@@ -41,6 +41,8 @@ namespace LormeNix.Integration.FramingModel.Enums
         Ledger,
         RibbonBlock,
         CurtainWall,
-        OpeningHeader
+        OpeningHeader,
+        // Part 185: a floor cassette.
+        Cassette
     }
 }

@@ -657,6 +657,10 @@ namespace LormeNix.Reporting.ReportEngine.CustomReportItems
 			BDIAGONAL = 3,
 			CROSS = 4,
 			DIAGCROSS = 5,
+			// Part 186's names: an outline without a hatch (an invalid hatch) is not hatched; a
+			// solid fill is a style of its own.
+			Invalid = NotHatched,
+			Solid = 6
 		}
 
 		// The EtpSuppressOutput property

@@ -43,5 +43,12 @@ namespace LormeNix.Reporting.ReportEngine.Integration
         YesNo = Boolean,
         Check = Boolean,
         bit = Boolean,
+        // Part 186's report settings: BOOL is Boolean; a choice of an enumeration's values, a list
+        // of integers, a list, and a setting of several values are value types of their own.
+        BOOL = Boolean,
+        Enumeration = 12,
+        IntegerList = 13,
+        List = 14,
+        Multiple = 15
     }
 }

@@ -40,7 +40,9 @@ namespace Daldaren.Shared.DisplayProperties
     public enum AppliedAgainstSurface
     {
         StudFace,
-        Sheathing
+        Sheathing,
+        // Part 185's name (as part 250's): a strip brace applied on top is on the sheathing.
+        Top = Sheathing
     }
 
     /// <summary>How sheets are laid at an internal corner of two walls.</summary>

@@ -14,7 +14,16 @@ namespace Daldaren.Shared.DisplayProperties
         public enum BraceMaterialClass
         {
             Timber,
-            Metal
+            Metal,
+            // Part 186's names: a structural (lumber) brace and a brace of truss material are
+            // timber, a strip brace is metal; a sheet brace, a brace of a specified material and a
+            // brace of no material are classes of their own.
+            Structural = Timber,
+            TrussMaterial = Timber,
+            Strip = Metal,
+            Sheet,
+            SPECIFIED,
+            NONE
         }
 
         /// <summary>How the brace's straps are put together.</summary>

@@ -64,7 +64,9 @@ namespace Daldaren.ServiceInterfaces
         Outside = Exterior,
         // Part 088: the sloped top face of a member (a rafter's or a raked chord's), a face a truss
         // bears on as on a top.
-        TopSloped = CommonWallMiddle + 1
+        TopSloped = CommonWallMiddle + 1,
+        // Part 185: a connection of several faces.
+        Multi = TopSloped + 1
     }
 
     /// <summary>

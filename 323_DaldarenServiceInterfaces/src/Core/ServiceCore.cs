@@ -535,7 +535,9 @@ namespace Daldaren.ServiceInterfaces
         LinearStockLumber,
         // How an opening's header is made, in the opening material lists (part 204), beside Fabricated.
         FactoryFabricated,
-        NA
+        NA,
+        // Part 186's name: fabricated components are fabricated.
+        FabricatedComponents = Fabricated
     }
 
     /// <summary>

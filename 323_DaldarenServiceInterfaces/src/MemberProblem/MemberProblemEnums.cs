@@ -88,6 +88,14 @@ namespace Daldaren.Engineering
         HEADER_MULTIPLY = MultipleMembers,
         CombinedHeader = MultipleMembers,
         JACK = RoofJack,
+        // Part 185's kinds: a common wall, a floor bearing wall, a floor rim, a room polygon and a
+        // wood wall, after NotSet (64); a truss is TRUSS.
+        CommonWall = 65,
+        FloorBearingWall = 66,
+        FloorRim = 67,
+        RoomPolygon = 68,
+        Truss = TRUSS,
+        WoodWall = 69
     }
 
     /// <summary>
@@ -121,6 +129,8 @@ namespace Daldaren.Engineering
         Supporting,
         // Part 204's name for the primary (carrying) member of a connection.
         Primary = Supporting,
+        // Part 185: a truss's child member (a truss set's child).
+        TrussChild = 2
     }
 
     /// <summary>

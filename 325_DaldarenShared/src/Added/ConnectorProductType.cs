@@ -9,6 +9,13 @@ namespace Daldaren.Shared.DisplayProperties
         Hanger,
         Top3FlangeJoistHanger,
         // Part 197's holdowns in a wood wall.
-        Holdown
+        Holdown,
+        // Part 186's connector kinds: a THD anchor, a cut-back, a saddle, and a hanger in or on a
+        // member.
+        THD,
+        CutBack,
+        Saddle,
+        HangerInMember,
+        HangerOnMember
     }
 }

@@ -47,7 +47,14 @@ namespace Daldaren.Shared.DisplayProperties
         shopBuilt,
         fieldBuilt,
         // Part 204's name for a loose item.
-        loose = Loose
+        loose = Loose,
+        // Part 185's and part 186's names: a tensioner fitted in the wall factory is attached; a
+        // receptacle attached to a member or free, and a loose member with a toe kick, are
+        // attachments of their own (the reports show the first two by name).
+        WallFactoryFit = Attached,
+        Member = 20,
+        Free = 21,
+        WithToekick = 22
     }
 
     /// <summary>

@@ -89,7 +89,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             VisibilityCheckAnd = Mask,
             VisibleIfSet = Mask,
             CheckRegion = InsideView,
-            ViewCropping = InsideView
+            ViewCropping = InsideView,
+            // Part 186's name: a group tested by its mask, drawn in order and checked for collisions.
+            MITIGATION_ORDER_AND_COLLISION_CHECK = Mask
         }
 
         protected Primitive()

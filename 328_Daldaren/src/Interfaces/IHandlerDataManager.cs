@@ -43,6 +43,8 @@ namespace Daldaren.Interfaces
 		[LocDisplayName(Strings.ID.DataCategory_LevelStyles)]
 		LevelStyles,
 		[LocDisplayName(Strings.ID.DataCategory_JobStyles)]
-		JobStyles
+		JobStyles,
+		// Part 185: the management program's settings.
+		ManagerProgramSettings
 	}
 }

@@ -12,5 +12,7 @@ namespace Daldaren.Materials
         Rectangle = 1,
         Round = 2,
         Ushape = 3,
+        // Part 185: a column top (its column cap series).
+        Column = 4
     }       
 }

@@ -23,7 +23,8 @@ namespace Daldaren.Materials
         /// <summary>
         /// Both
         /// </summary>
-        Both = 2
-
+        Both = 2,
+        // Part 186: the count of costing types (a sheet row's cost method when none is set).
+        MAX = 3
     }
 }

@@ -49,7 +49,10 @@ namespace Daldaren.Serialization
 			// Part 294's truss file: written as JSON.
 			Json = 0x00040,
 			// Part 204's name for persisting to a file (file input and output).
-			IO = File
+			IO = File,
+			// Part 185's names: a job saved as a file (save as) is a file; the job settings of a whole structure saved on their own take a bit of their own.
+			SaveAs = File,
+			AllStructureJobSettings = 0x00080
 		}
 
 		static PersistType currentPersistType = PersistType.CurrentFormat;

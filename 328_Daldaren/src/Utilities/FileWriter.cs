@@ -23,7 +23,9 @@ namespace Daldaren.Utilities
             // Part 204's name for an export file it creates.
             FileCreation = File,
             // Part 088's auto-frame log: a value of its own.
-            Log = TemporaryFile + 1
+            Log = TemporaryFile + 1,
+            // Part 185: the system folder's files.
+            System = 7
         }
 
         /// <summary>

@@ -53,7 +53,10 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     public enum StrappingAttachment
     {
-        Factory
+        Factory,
+        // Part 185 compares a shear panel's strapping attachment by name with these: strapping applied over strapping or over sheathing.
+        Strapping,
+        Sheathing
     }
 
     /// <summary>
@@ -61,6 +64,9 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     public enum HFPanelType
     {
+    // Part 185's kinds: a HardyFrame panel, and a strap panel.
+    HF,
+    Strap
     }
 
     /// <summary>
@@ -70,7 +76,10 @@ namespace Daldaren.Shared.DisplayProperties
     {
         FabricatedLVL,
         // Part 204: a panel made of scabbed members.
-        Scab
+        Scab,
+        // Part 186: a header built up of plies, and a sandwich (flitch) header.
+        BuiltUp,
+        Sandwich
     }
 
     /// <summary>

@@ -26,6 +26,8 @@ namespace Daldaren.Member
         StraightCut = 256,
         NORMAL_L = 512,
         FitToStructure = 1024,
-        Both = 2048
+        Both = 2048,
+        // Part 186's name: a member thinned at its end.
+        ThinnedEnd = Thinned
     }    
 }

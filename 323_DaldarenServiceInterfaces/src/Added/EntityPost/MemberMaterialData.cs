@@ -107,7 +107,22 @@ namespace Daldaren.ServiceInterfaces
         OutlookerMaterial,
         // Part 197's holdowns and part 204's sheet zones.
         HoldDown,
-        SheetZone
+        SheetZone,
+        // Part 186's material cost tables: the wall framing kinds (header, post, stud, ledger,
+        // joist and rafter materials; the wall framing beams, posts, blocking, stud framing,
+        // headers and opening bracing).
+        HeaderMaterial,
+        PostMaterial,
+        StudMaterial,
+        LedgerMaterial,
+        JoistMaterial,
+        RafterMaterial,
+        WF_Beams,
+        WF_Posts,
+        WF_Blocking,
+        WF_StudFraming,
+        WF_Headers,
+        WF_OpeningBracing
     }
 
     /// <summary>

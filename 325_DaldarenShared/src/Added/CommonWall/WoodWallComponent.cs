@@ -33,6 +33,8 @@ namespace Daldaren.Entity
         ExternalComponent,
         ExternalInterferenceComponent,
         // Part 204's brickwork veneer laid outside a wall.
-        Brickwork
+        Brickwork,
+        // Part 186: a component report's row that only carries column headings.
+        HeadingOnly
     }
 }

@@ -13,6 +13,12 @@ namespace Daldaren.Shared.DisplayProperties
         /// The truss waits for the analysis to hand it the reactions of its supports.
         /// </summary>
         ProvideDesignReactions,
+        // Part 185's states: queued, designed, in design, queued for several versions, and none.
+        InQueue,
+        Designed,
+        DesignInProgress,
+        InMultiVersionQueue,
+        NONE
     }
 }
 

@@ -17,7 +17,10 @@ namespace Daldaren.Shared.DisplayProperties.Options
         Elevation,
         Combo,
         PlanPart,
-        Option
+        Option,
+        // Part 185's kinds: the base (root) option of a job, and an option of no kind.
+        BaseRoot,
+        Undefined
     }
 }
 
