@@ -11,7 +11,8 @@ namespace LormeNix.Integration.FramingModel
         NoConnection = 3,
         Designed,
         NotDesigned,
-        // Part 185's states: a truss not processed (with a warning when several share its name), processed, and valid.
+        // Part 185's states: a truss not processed (with a warning when several share its name),
+        // processed, and valid.
         NotProcessed = 6,
         NotProcessedWarningOnMultiple = 7,
         Processed = 8,

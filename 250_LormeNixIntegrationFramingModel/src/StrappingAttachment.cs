@@ -9,7 +9,8 @@ namespace LormeNix.Integration.FramingModel
         Factory,
         FieldApplied,
         None,
-        // Part 185: a shear panel's strapping applied over strapping or over sheathing (compared by name with the panel's setting).
+        // Part 185: a shear panel's strapping applied over strapping or over sheathing (compared by
+        // name with the panel's setting).
         Strapping,
         Sheathing
     }

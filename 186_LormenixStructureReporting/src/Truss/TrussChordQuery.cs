@@ -16,6 +16,7 @@ using System.Linq;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using Daldaren.Security;
 using Daldaren.EntityManager;
+using eHeelType = Daldaren.Shared.DisplayProperties.eHeelType;
 
 namespace LormeNix.Structure.Reporting.Truss
 {

@@ -5072,6 +5072,10 @@ namespace Daldaren.LocalizedStrings
 			DimensionCommentEdgeStud,
 			DimensionCommentOpeningStud,
 			Outlooker_InvalidVergeOverhangLength,
+			// Part 185: the names of a job's delivery and production truss groupings (their
+			// grouping entities are named by these texts).
+			Structure_DeliveryGroups,
+			Structure_ProductionGroups
 		}
 	}
 }

@@ -1065,10 +1065,12 @@ namespace Daldaren.Materials
         Sweep = 179,
         WoodWallCrippleMetal = 180,
         RetailRoofJoist = 181,
-        // and part 185's names for categories above: a roof or floor truss, a wall, a roof, a
-        // fastener (a mechanical one too) and a hold-down; none or unknown is undefined.
-        RoofTruss = RoofMembers_RoofTruss,
-        FloorTruss = FloorMembers_FloorTruss,
+        // A roof truss and a floor truss (the framing model's kinds of a truss profile; the
+        // categories of those names above are obsolete).
+        RoofTruss = 182,
+        FloorTruss = 183,
+        // and part 185's names for categories above: a wall, a roof, a fastener (a mechanical one
+        // too) and a hold-down; none or unknown is undefined.
         Wall = WallMembers_Wall,
         Roof = RoofMembers,
         Fastener = Fasteners,

@@ -50,7 +50,8 @@ namespace Daldaren.Serialization
 			Json = 0x00040,
 			// Part 204's name for persisting to a file (file input and output).
 			IO = File,
-			// Part 185's names: a job saved as a file (save as) is a file; the job settings of a whole structure saved on their own take a bit of their own.
+			// Part 185's names: a job saved as a file (save as) is a file; the job settings of a
+			// whole structure saved on their own take a bit of their own.
 			SaveAs = File,
 			AllStructureJobSettings = 0x00080
 		}

@@ -54,7 +54,8 @@ namespace Daldaren.Shared.DisplayProperties
     public enum StrappingAttachment
     {
         Factory,
-        // Part 185 compares a shear panel's strapping attachment by name with these: strapping applied over strapping or over sheathing.
+        // Part 185 compares a shear panel's strapping attachment by name with these: strapping
+        // applied over strapping or over sheathing.
         Strapping,
         Sheathing
     }

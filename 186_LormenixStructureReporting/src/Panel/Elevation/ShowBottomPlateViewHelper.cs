@@ -1381,15 +1381,15 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
       // prefix. Values within the tolerance get a fixed text with no number.
       if (extension > Units.ToleranceDistance)
       {
-        label = Strings.Text(Strings.ID.ID_FORMAT_19315) + ConvertUtils.ConvertDistance(extension, reportUnits, units);
+        label = Strings.Text(Strings.ID.holdback_inside_label_text) + ConvertUtils.ConvertDistance(extension, reportUnits, units);
       }
       else if (extension < -Units.ToleranceDistance)
       {
-        label = Strings.Text(Strings.ID.ID_FORMAT_19314) + ConvertUtils.ConvertDistance(extension, reportUnits, units);
+        label = Strings.Text(Strings.ID.holdback_outside_label_text) + ConvertUtils.ConvertDistance(extension, reportUnits, units);
       }
       else
       {
-        label = Strings.Text(Strings.ID.ID_FORMAT_19313);
+        label = Strings.Text(Strings.ID.holdback_flush_label_text);
       }
       FormattedText title = new FormattedText(label, CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight,
                                               Font, FontSizeComponentLabels, DrawColor);

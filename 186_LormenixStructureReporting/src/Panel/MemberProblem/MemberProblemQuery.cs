@@ -161,12 +161,12 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 
 					if (buildingCodeNbcc.IsPart4)
 					{
-						memberProblemRow.BuildingCodePartNumber = LoadingStandardParts.Part4.ToString();
+						memberProblemRow.BuildingCodePartNumber = Daldaren.ServiceInterfaces.NBCC.LoadingStandardParts.Part4.ToString();
 						memberProblemRow.ImportanceCategory = buildingCodeNbcc.ImportanceCategory;
 					}
 					else
 					{
-						memberProblemRow.BuildingCodePartNumber = LoadingStandardParts.Part9.ToString();
+						memberProblemRow.BuildingCodePartNumber = Daldaren.ServiceInterfaces.NBCC.LoadingStandardParts.Part9.ToString();
 					}
 				}
 

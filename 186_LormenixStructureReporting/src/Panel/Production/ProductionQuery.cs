@@ -1058,7 +1058,7 @@ namespace LormeNix.Structure.Reporting.Panel.Production
                 {
                     receptacleRow!.PartLabel = panel.GetCutListMemberLabel(gangBox);
                 }
-                WallUtils.AddReceptacleInfo(receptacleComponent, receptacleRow);
+                WallUtils.AddReceptacleInfo(receptacleComponent, receptacleRow, null);
             }
         }
 

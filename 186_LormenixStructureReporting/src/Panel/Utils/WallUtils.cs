@@ -1265,7 +1265,7 @@ public static class WallUtils
 			SuiteMaterialSettings settings = null;
 			if (curJob != null)
 			{
-				Costing.MaterialProductType productType = Costing.MaterialProductType.Wood;
+				Daldaren.SuiteHelpers.Costing.MaterialProductType productType = Daldaren.SuiteHelpers.Costing.MaterialProductType.Wood;
 				DisplayLengthRoundingSettings displayLengthRoundingSettings2 = ((IPropertiesContainer<ICommonJobSettings>)curJob).CreatePropertiesType<DisplayLengthRoundingSettings>();
 				if (displayLengthRoundingSettings2 != null && displayLengthRoundingSettings2.UsesMaterialManagementCostingScheme)
 				{
@@ -1273,7 +1273,7 @@ public static class WallUtils
 					// Sheet product type, and every other per-item material uses Wood.
 					if (suiteMaterial is FastenerHandle || suiteMaterial is AngleAndStrapHandle)
 					{
-						productType = Costing.MaterialProductType.Sheet;
+						productType = Daldaren.SuiteHelpers.Costing.MaterialProductType.Sheet;
 					}
 					settings = new SuiteMaterialSettings
 					{

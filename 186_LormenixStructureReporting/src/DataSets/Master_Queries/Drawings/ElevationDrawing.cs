@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Media;
 
 using LormeNix.Reporting.ReportEngine.CustomReportItems;
+using LormeNix.Reporting.ReportEngine.Integration;
 using LormeNix.Reporting.ReportEngine.Units;
 using LormeNix.Reporting.ReportEngine.UnitsConversion;
 using LormeNix.Structure.Reporting.Panel.CRIUtil;
