@@ -19,7 +19,9 @@ namespace Daldaren.Shared.DisplayProperties
 		Material = 1,
 
 		[LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.BeamBuildTypeCustom)]
-		CustomBeam = 2
+		CustomBeam = 2,
+		// Part 186: a steel beam (its costing lists no main member row for it).
+		Steel = 3
 	}
 
 	public enum BeamLabelingTemplate

@@ -92,6 +92,8 @@ namespace Daldaren.Shared.DisplayProperties
         Hanger = FaceMount,
         TopFlange = TopMount,
         // Part 185: a metal connector (a kind of its own).
-        Metal = 2
+        Metal = 2,
+        // Part 185: a hanger tie hole (its connector is made a generic attachable).
+        HangerTieHole = 3
     }
 }
