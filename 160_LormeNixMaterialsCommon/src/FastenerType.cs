@@ -38,8 +38,6 @@ namespace LormeNix.Materials.Common
         // Fastener kinds the material exchange (part 105) builds as plain fasteners.
         SDS = 16384,
         ScrewAnchor = 32768,
-        PunchPoint = 65536,
-        // Part 185's name: a fastener of no known kind.
-        Unknown = Undefined
+        PunchPoint = 65536
 	}
 }

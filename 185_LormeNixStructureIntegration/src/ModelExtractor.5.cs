@@ -462,7 +462,7 @@ namespace LormeNix.Structure.Integration
 
                             if (fastenerMaterial is IFastener optiFastener)
                             {
-                                fastenerType = EnumNameMapper.Map(optiFastener.TypeFastener, FastenerType.Unknown);
+                                fastenerType = optiFastener.TypeFastener;
                                 fastenerLength = UnitsFactory.DefaultInstance.DistanceToSuite(optiFastener.Length);
                                 fastenerWidth = UnitsFactory.DefaultInstance.DistanceToSuite(optiFastener.Width);
                             }

@@ -18,5 +18,7 @@ namespace Daldaren.Materials
 		Nut		= 0x08,
 		Washer	= 0x10,
 		Tensioner = 0x12,
+		// Part 185: a fastener of no known kind (no bit set).
+		Unknown = 0
 	};
 }
