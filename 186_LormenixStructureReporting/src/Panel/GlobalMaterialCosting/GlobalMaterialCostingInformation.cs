@@ -23,7 +23,9 @@ namespace LormeNix.Structure.Reporting.Panel.GlobalMaterialCosting
 		DimensionLumber = 1,
 		EWP = 2,
 		UDM = 4,
-		Steel = 8
+		Steel = 8,
+		// No material type included (the empty mask the costing builds a table's flags from).
+		None = 0
 	}
 
 	/// <summary>
