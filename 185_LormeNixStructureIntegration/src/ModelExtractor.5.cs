@@ -479,7 +479,7 @@ namespace LormeNix.Structure.Integration
                             // line has no material and no set was keyed on an empty ID.
                             FastenerSet fastener = fasteners.First(e => e.Key.MaterialID == materialId).Value;
 
-                            NailingLine nail = new NailingLine(fastenerType, fastenerLength, fastenerWidth, startPoint, endPoint, spacing, thickness, fastenerYield, fastenerUltimate);
+                            NailingLine nail = new NailingLine(EnumNameMapper.Map(fastenerType, LormeNix.Materials.Common.FastenerType.Undefined), fastenerLength, fastenerWidth, startPoint, endPoint, spacing, thickness, fastenerYield, fastenerUltimate);
 
                             // Lines on a seam count as perimeter nailing, and all other lines
                             // count as internal nailing. All of them go to the primary lists.
