@@ -46,6 +46,12 @@ namespace Daldaren.Shared.DisplayProperties
             IsFTAOStrapping = source.IsFTAOStrapping;
             RebateWallMemberCuts = source.RebateWallMemberCuts;
             stripFTAOMaterialSelector = source.stripFTAOMaterialSelector;
+            StripMaterialSelector = source.StripMaterialSelector;
+            AppliedAgainst = source.AppliedAgainst;
+            Assembly = source.Assembly;
+            LetIn = source.LetIn;
+            Tensioners = source.Tensioners;
+            TensionerAttachment = source.TensionerAttachment;
         }
 
         public BraceMaterialClass MaterialClass { get; set; }
@@ -60,8 +66,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         public NonDesignMaterialSelection MetalBraceMaterialSelector { get; set; }
 
-        /// <summary>The material of the brace's straps.</summary>
-        public IMaterial StripMaterial => MetalBraceMaterialSelector?.MaterialSelection.SelectedMaterial;
+        /// <summary>The material of the brace's straps: the metal material of a metal brace, else
+        /// its strip material (the metal one while it has none).</summary>
+        public IMaterial StripMaterial => (MaterialClass == BraceMaterialClass.Metal || StripMaterialSelector == null ? MetalBraceMaterialSelector : StripMaterialSelector)?.MaterialSelection.SelectedMaterial;
 
         public Attachment Attachment { get; set; }
 

@@ -97,7 +97,14 @@ namespace Daldaren.Shared.DisplayProperties
             Component = ComponentType.ShearPanel;
         }
 
-        public NonDesignMaterialSelection PanelSelection { get; set; }
+        /// <summary>The panel's material (the shear panel, or the column's).</summary>
+        public NonDesignMaterialSelection ComponentSelection { get; set; }
+
+        /// <summary>How the panel's strapping is attached.</summary>
+        public StrappingAttachment CompStrappingAttachment { get; set; } = StrappingAttachment.Factory;
+
+        /// <summary>The material of the panel's strapping (one strap each side of the panel).</summary>
+        public NonDesignMaterialSelection CompStrappingMaterial { get; set; }
 
         public PortalStudSetting KingStud { get; set; } = new PortalStudSetting();
 
@@ -114,6 +121,26 @@ namespace Daldaren.Shared.DisplayProperties
             PortalChildPanelProperties copy = (PortalChildPanelProperties)MemberwiseClone();
             copy.KingStud = KingStud.Copy();
             copy.Trimmer = Trimmer.Copy();
+            return copy;
+        }
+    }
+
+    /// <summary>A portal side that is a post: its material, with its plies.</summary>
+    [Serializable]
+    public class PortalChildPostProperties : PortalChildPropertiesBase
+    {
+        public PortalChildPostProperties()
+        {
+            Component = ComponentType.Column;
+        }
+
+        /// <summary>The post's material and plies.</summary>
+        public NonDesignMaterialSelection ComponentSelection { get; set; }
+
+        public override PortalChildPropertiesBase Copy()
+        {
+            PortalChildPostProperties copy = (PortalChildPostProperties)MemberwiseClone();
+            copy.ComponentSelection = ComponentSelection == null ? null : NonDesignMaterialSelection.NewInstance(ComponentSelection);
             return copy;
         }
     }
@@ -186,6 +213,7 @@ namespace Daldaren.Shared.DisplayProperties
             RightSupportProperties = (PortalChildBeamPocketProperties)source.RightSupportProperties?.Copy();
             HeaderProps = source.HeaderProps == null ? null : HeaderProperties.NewInstance(source.HeaderProps);
             AllBeamPocketTemplates = source.AllBeamPocketTemplates;
+            PanelMaterialFabricationType = source.PanelMaterialFabricationType;
         }
 
         private PortalProperties(SerializationInfo info, StreamingContext context)
@@ -234,6 +262,15 @@ namespace Daldaren.Shared.DisplayProperties
         public PortalChildBeamPocketProperties RightSupportProperties { get; set; }
 
         public HeaderProperties HeaderProps { get; set; }
+
+        /// <summary>How the portal's panels are made.</summary>
+        public PanelMaterialFabricationType PanelMaterialFabricationType { get; set; }
+
+        /// <summary>The header's material (that of its settings); null without them.</summary>
+        public DesignMaterialSelection HeaderSelection => HeaderProps?.HeaderMaterial;
+
+        /// <summary>The plies of the header's material; 0 without one.</summary>
+        public int HeaderPlies => HeaderSelection?.SelectedMaterialPly ?? 0;
 
         /// <summary>The job's beam pocket templates the form offers (not kept with the settings).</summary>
         [field: NonSerialized]

@@ -538,7 +538,7 @@ namespace Daldaren.Entity
             PortalChildPanelProperties panel = props as PortalChildPanelProperties;
             if (panel == null)
                 return null;
-            return member is IGenericColumnMember ? panel.KingStud.Selection : panel.PanelSelection;
+            return member is IGenericColumnMember ? panel.KingStud.Selection : panel.ComponentSelection;
         }
 
         /// <summary>
@@ -556,7 +556,7 @@ namespace Daldaren.Entity
                 member = column ? (ShearMemberEntity)new GenericColumnMember() : new ShearPanelMember();
             float height = 0f, width = 0f, thickness = 0f;
             PortalChildPanelProperties panel = props as PortalChildPanelProperties;
-            if (panel != null && !GetManufacturedPanelSize(panel.PanelSelection, out height, out width, out thickness) && panel.KingStud.Selection != null)
+            if (panel != null && !GetManufacturedPanelSize(panel.ComponentSelection, out height, out width, out thickness) && panel.KingStud.Selection != null)
             {
                 // A column of studs: as wide as its plies, as deep as the wall, up to the header.
                 IMaterial stud = panel.KingStud.Selection.SelectedInstanceMaterial;

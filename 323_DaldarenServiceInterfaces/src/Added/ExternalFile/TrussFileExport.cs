@@ -79,7 +79,7 @@ namespace Daldaren.ServiceInterfaces.UniversalTrussGrouping
     /// <summary>
     /// The groups of an option's trusses.
     /// </summary>
-    public interface IOptionGroupCollection
+    public partial interface IOptionGroupCollection
     {
     }
 

@@ -61,7 +61,7 @@ namespace Daldaren.ServiceInterfaces.UniversalTrussGrouping
     /// <summary>
     /// A group of an option: the trusses it holds, by truss ID, with their quantities.
     /// </summary>
-    public interface IOptionGroup
+    public partial interface IOptionGroup
     {
         IDictionary<Guid, int> ContainedTrussQuantities { get; }
     }

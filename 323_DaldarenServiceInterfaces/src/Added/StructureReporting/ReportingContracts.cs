@@ -31,7 +31,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The container of the job's truss groupings.
         /// </summary>
-        IEntityParent TrussGroupingContainer { get; }
+        ITrussGroupingContainer TrussGroupingContainer { get; }
     }
 }
 

@@ -11,7 +11,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// builder and dealer, and its design service ticket (parts 020, 033).
     /// </summary>
     [Serializable]
-    public class BCCJobInformationProperties : PropertiesBase
+    public partial class BCCJobInformationProperties : PropertiesBase
     {
         public BCCJobInformationProperties()
         {
@@ -33,6 +33,7 @@ namespace Daldaren.Shared.DisplayProperties
             DesignServiceTicket = src.DesignServiceTicket;
             DesignTicketAttatchmentStatus = src.DesignTicketAttatchmentStatus;
             DesignServiceTicketCreationInJobInfo = src.DesignServiceTicketCreationInJobInfo;
+            CopyContactDetails(src);
         }
 
         /// <summary>
@@ -93,6 +94,7 @@ namespace Daldaren.Shared.DisplayProperties
             DesignServiceTicket = null;
             DesignTicketAttatchmentStatus = false;
             DesignServiceTicketCreationInJobInfo = false;
+            ClearContactDetails();
         }
 
         /// <summary>
