@@ -97,6 +97,8 @@ namespace Suite.Tests
             public override void InitializeDefaultValues()
             {
             }
+
+            public override float Thickness => 0f;
         }
     }
 }

@@ -134,6 +134,9 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>The distance along the wall of the first common stud.</summary>
         public float FirstStudLocation { get; private set; }
 
+        /// <summary>True when the studs are laid out staggered (either staggered layout).</summary>
+        public bool IsStaggered => Layout == StudLayout.Staggered92Mils || Layout == StudLayout.Staggered150Mils;
+
         /// <summary>A copy of the settings with one setting replaced; a value of the wrong type
         /// throws.</summary>
         public static CommonStudProperties New(CommonStudProperties source, Property property, object value)

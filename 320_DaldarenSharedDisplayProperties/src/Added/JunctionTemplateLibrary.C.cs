@@ -10,6 +10,10 @@ namespace Daldaren.Shared.DisplayProperties
         /// made them (part 204's JunctionSimulatorTemplate). Junctions frame from a clone of it.
         /// </summary>
         public IJunctionTemplate ContainedTemplate { get; set; }
+
+        /// <summary>The name of the library the template is kept in (the structure integration's
+        /// group of a custom component's template).</summary>
+        public string LibraryName { get; set; } = string.Empty;
     }
 
     public partial class JunctionSimulatorTemplateCollection

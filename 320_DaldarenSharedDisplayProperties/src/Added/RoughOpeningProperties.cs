@@ -77,6 +77,7 @@ namespace Daldaren.Shared.DisplayProperties
             RoutOpening = source.RoutOpening;
             TemporarySheetingNailer = source.TemporarySheetingNailer;
             CopyOpeningFrom(source);
+            CopyReportedFrom(source);
         }
 
         public OpeningType Type { get; set; }

@@ -51,6 +51,8 @@ namespace Daldaren.Shared.DisplayProperties
         public SubassemblyTemplateProperties(SubassemblyTemplateProperties source)
         {
             TemplateName = source.TemplateName;
+            GroupName = source.GroupName;
+            IsOpening = source.IsOpening;
         }
 
         public override void InitializeDefaultValues()
@@ -65,6 +67,19 @@ namespace Daldaren.Shared.DisplayProperties
             get { return subassemblyTemplate; }
             set { subassemblyTemplate = value; }
         }
+
+        /// <summary>The template's name, as the structure integration reads it (its TemplateName).</summary>
+        public string Name
+        {
+            get { return TemplateName; }
+            set { TemplateName = value; }
+        }
+
+        /// <summary>The group of the library the template is kept in.</summary>
+        public string GroupName { get; set; } = string.Empty;
+
+        /// <summary>True when the template was saved as an opening (it frames one).</summary>
+        public bool IsOpening { get; set; }
     }
 
     /// <summary>

@@ -67,6 +67,7 @@ namespace Daldaren.Shared.DisplayProperties
             OldMidBreakTemplate = source.OldMidBreakTemplate;
             DoubleLadderOption = source.DoubleLadderOption;
             ConcealProperties = source.ConcealProperties;
+            Labor = source.Labor;
             CommonStudProps = source.CommonStudProps;
             MaterialProperties = source.MaterialProperties;
             AutoStudProps = source.AutoStudProps;
@@ -289,7 +290,7 @@ namespace Daldaren.Shared.DisplayProperties
         public WallReferenceLine RefLine { get; set; }
 
         /// <summary>The wall's framing thickness: the depth of its studs' material (0 before one is chosen).</summary>
-        public float Thickness
+        public override float Thickness
         {
             get
             {

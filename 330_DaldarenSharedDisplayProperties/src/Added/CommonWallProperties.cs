@@ -100,5 +100,8 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>The text the wall's label begins with, before its number (none on a new wall);
         /// the panel export writes the two apart.</summary>
         public string LabelPrefix { get; set; } = string.Empty;
+
+        /// <summary>The wall's framing thickness (each kind of wall has its own).</summary>
+        public abstract float Thickness { get; }
     }
 }

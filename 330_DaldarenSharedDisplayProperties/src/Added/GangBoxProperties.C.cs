@@ -7,5 +7,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>How near a member a gang box must be placed to be moved against it.</summary>
         public float SnapToMemberTolerance { get; set; }
+
+        /// <summary>True when the gang box is fitted to its member in the factory; false when it
+        /// goes loose with the wall.</summary>
+        public bool Attached { get; set; }
     }
 }

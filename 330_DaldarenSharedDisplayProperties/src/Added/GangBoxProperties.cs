@@ -75,7 +75,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             if (source == null)
                 return;
-            MaterialPicker = source.MaterialPicker;
+            GangBoxMaterialList = source.GangBoxMaterialList;
             GangBoxMaterialWidth = source.GangBoxMaterialWidth;
             GangBoxMaterialHeight = source.GangBoxMaterialHeight;
             GangBoxMaterialDepth = source.GangBoxMaterialDepth;
@@ -94,6 +94,7 @@ namespace Daldaren.Shared.DisplayProperties
             ObjectBlock = source.ObjectBlock;
             ShouldSnapToMember = source.ShouldSnapToMember;
             SnapToMemberTolerance = source.SnapToMemberTolerance;
+            Attached = source.Attached;
         }
 
         public override void InitializeDefaultValues()
@@ -101,7 +102,7 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         /// <summary>The gang box's material (a receptacle).</summary>
-        public NonDesignMaterialSelection MaterialPicker { get; set; }
+        public NonDesignMaterialSelection GangBoxMaterialList { get; set; }
 
         public float GangBoxMaterialWidth { get; set; }
 
@@ -113,7 +114,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                IInventoryUserDefinedMaterial material = MaterialPicker?.SelectedInventoryMaterial as IInventoryUserDefinedMaterial;
+                IInventoryUserDefinedMaterial material = GangBoxMaterialList?.SelectedInventoryMaterial as IInventoryUserDefinedMaterial;
                 return material != null && material.Shape == UserDefinedMaterialShape.Circular;
             }
         }
@@ -122,7 +123,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             if (!IsCircularMaterial)
                 return null;
-            IInventoryUserDefinedReceptacleMaterial receptacle = MaterialPicker.SelectedInventoryMaterial as IInventoryUserDefinedReceptacleMaterial;
+            IInventoryUserDefinedReceptacleMaterial receptacle = GangBoxMaterialList.SelectedInventoryMaterial as IInventoryUserDefinedReceptacleMaterial;
             return receptacle?.Diameter;
         }
 

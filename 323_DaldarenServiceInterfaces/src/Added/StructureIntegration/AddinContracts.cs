@@ -246,6 +246,12 @@ namespace Daldaren.Shared.DisplayProperties
         public float AllowedLeftShift { get; }
 
         public float AllowedRightShift { get; }
+
+        /// <summary>The accessory's material as it is listed (its strongback's material).</summary>
+        public NonDesignMaterialSelection CurrentMaterialList => StrongbackSelection;
+
+        /// <summary>The plies of the accessory's material; 0 without one.</summary>
+        public int Ply => CurrentMaterialList?.SelectedMaterialPly ?? 0;
     }
 }
 

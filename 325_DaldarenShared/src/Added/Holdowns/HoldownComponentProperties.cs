@@ -32,6 +32,8 @@ namespace Daldaren.Shared.DisplayProperties
             WallStudMaterial = source.WallStudMaterial;
             PlaceOppositeStuds = source.PlaceOppositeStuds;
             OppositeStudPly = source.OppositeStudPly;
+            AdjacentStudPly = source.AdjacentStudPly;
+            Mirrored = source.Mirrored;
             TopHoldownProperties = source.TopHoldownProperties == null ? null : new HoldownProperties(source.TopHoldownProperties);
             BottomHoldownProperties = source.BottomHoldownProperties == null ? null : new HoldownProperties(source.BottomHoldownProperties);
         }
@@ -50,6 +52,7 @@ namespace Daldaren.Shared.DisplayProperties
             PlaceAdjacentStuds = true;
             PlaceOppositeStuds = true;
             OppositeStudPly = 1;
+            AdjacentStudPly = 1;
         }
 
         /// <summary>The width kept free of other members beside a holdown.</summary>
@@ -68,6 +71,12 @@ namespace Daldaren.Shared.DisplayProperties
         public bool PlaceOppositeStuds { get; set; }
 
         public int OppositeStudPly { get; set; }
+
+        /// <summary>The plies of the studs placed beside the holdown (when PlaceAdjacentStuds).</summary>
+        public int AdjacentStudPly { get; set; }
+
+        /// <summary>True when the holdown is placed mirrored (facing the other way along the wall).</summary>
+        public bool Mirrored { get; set; }
 
         /// <summary>The settings of the assembly's holdowns on the top plate (null: none there).</summary>
         public HoldownProperties TopHoldownProperties { get; set; }
