@@ -123,6 +123,35 @@ namespace Daldaren.Shared.DisplayProperties
         {
             return ConcealProperties || base.IsDisplayPropertyFiltered(descriptor);
         }
+
+        /// <summary>The plies of the flush header cripples, left and right (none without settings).</summary>
+        [Browsable(false)]
+        public DisplayLeftRightPly DisplayFlushHeaderCripplePly =>
+            new DisplayLeftRightPly(ContainedProps?.LeftFlushHeaderCripplePly, ContainedProps?.RightFlushHeaderCripplePly);
+
+        /// <summary>The plies of the flush filler cripples, left and right (none without settings).</summary>
+        [Browsable(false)]
+        public DisplayLeftRightPly DisplayFlushFillerCripplePly =>
+            new DisplayLeftRightPly(ContainedProps?.LeftFlushFillerCripplePly, ContainedProps?.RightFlushFillerCripplePly);
+
+        /// <summary>The plies of the flush sill cripples, left and right (none without settings).</summary>
+        [Browsable(false)]
+        public DisplayLeftRightPly DisplayFlushSillCripplePly =>
+            new DisplayLeftRightPly(ContainedProps?.LeftFlushSillCripplePly, ContainedProps?.RightFlushSillCripplePly);
+    }
+
+    /// <summary>A ply on the left and on the right of an opening, as its display shows them.</summary>
+    public sealed class DisplayLeftRightPly
+    {
+        public DisplayLeftRightPly(int? left, int? right)
+        {
+            Left = left;
+            Right = right;
+        }
+
+        public int? Left { get; }
+
+        public int? Right { get; }
     }
 
     /// <summary>

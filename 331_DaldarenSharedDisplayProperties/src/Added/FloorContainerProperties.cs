@@ -47,7 +47,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// new interior detail starts from (bottom and top chord bearings, top chord steps, chases).
     /// </summary>
     [Serializable]
-    public class TrussFramingProperties : PropertiesBase
+    public partial class TrussFramingProperties : PropertiesBase
     {
         public TrussFramingProperties()
         {
@@ -68,6 +68,7 @@ namespace Daldaren.Shared.DisplayProperties
             InteriorBottomChordEndDetailProps = source.InteriorBottomChordEndDetailProps;
             CantileverEndDetailProps = source.CantileverEndDetailProps;
             NonParallelTopRibbonSelection = source.NonParallelTopRibbonSelection;
+            CopyMaterialsSchemeFrom(source);
         }
 
         public FloorTrussProperties FloorTrussProps { get; set; }

@@ -42,7 +42,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The cache of the job's entities by id, which drawing may hold from being cleared.
         /// </summary>
-        IEntitiesCache EntitiesCache { get; }
+        global::Daldaren.ServiceInterfaces.EntitiesCache.IEntitiesCache EntitiesCache { get; }
 
         /// <summary>
         /// The tables of the job's material list reports; null when the job keeps none.
@@ -123,22 +123,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// The cache of a job's entities by id. Drawing turns its clearing off while it draws and back
-    /// on after, so that what it looked up stays valid meanwhile.
-    /// </summary>
-    public interface IEntitiesCache
-    {
-        /// <summary>
-        /// The entity of the id among the job's, caching it and its kind; null when none is.
-        /// </summary>
-        IEntity FindChildEntityAndCacheTypes(Guid id, bool recursive);
-
-        void DisableClear();
-
-        void EnableClear();
-    }
-
-    /// <summary>
     /// The container of a job's truss groupings.
     /// </summary>
     public interface ITrussGroupingContainer : IEntityParent
@@ -153,6 +137,25 @@ namespace Daldaren.ServiceInterfaces
         /// to the job's).
         /// </summary>
         void CleanUpAfterJobLoad();
+    }
+}
+
+namespace Daldaren.ServiceInterfaces.EntitiesCache
+{
+    /// <summary>
+    /// The cache of a job's entities by id. Drawing turns its clearing off while it draws and back
+    /// on after, so that what it looked up stays valid meanwhile.
+    /// </summary>
+    public interface IEntitiesCache
+    {
+        /// <summary>
+        /// The entity of the id among the job's, caching it and its kind; null when none is.
+        /// </summary>
+        IEntity FindChildEntityAndCacheTypes(Guid id, bool recursive);
+
+        void DisableClear();
+
+        void EnableClear();
     }
 }
 
@@ -174,5 +177,17 @@ namespace Daldaren.ServiceInterfaces.UniversalTrussGrouping
     {
         /// <summary>The group's name.</summary>
         string Name { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial class BribeLioProperties
+    {
+        /// <summary>
+        /// The elevation of the level's floor (what the level's walls stand on). The level keeps no
+        /// floor depth beside its input elevation, so its floor lies at that elevation.
+        /// </summary>
+        public float FloorContainerElevation => Elevation;
     }
 }
