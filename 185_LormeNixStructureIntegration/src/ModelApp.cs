@@ -47,6 +47,7 @@ using Daldaren.Shared.FileUtilities;
 using static Daldaren.Shared.RuntimeSettingTypes;
 using Shared.UI.PropertyGrid.OptionManager;
 using Point = System.Drawing.Point;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace LormeNix.Structure.Integration
 {

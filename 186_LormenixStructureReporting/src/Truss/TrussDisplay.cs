@@ -44,6 +44,8 @@ using PointF = System.Drawing.PointF;
 using RectangleF = System.Drawing.RectangleF;
 using PointWPF = System.Windows.Point;
 using RectWPF = System.Windows.Rect;
+using TrussElevationDimensionLabelSettings = Daldaren.Shared.DisplayProperties.TrussElevationDimensionLabelSettings;
+using DisplayTrussElevationDimensionLabelSettings = Daldaren.Shared.DisplayProperties.DisplayTrussElevationDimensionLabelSettings;
 
 using System;
 using System.Collections.Generic;

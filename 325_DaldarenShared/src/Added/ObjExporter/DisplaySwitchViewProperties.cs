@@ -48,4 +48,16 @@ namespace Daldaren.Shared.DisplayProperties
             get { return ViewType.ProjectionView; }
         }
     }
+
+    /// <summary>
+    /// The switch scheme of a wall's elevation view (the panel elevation reports turn its
+    /// switches on and off).
+    /// </summary>
+    public class DisplaySwitchElevationViewProperties : DisplaySwitchViewPropertiesBase
+    {
+        public override ViewType View
+        {
+            get { return ViewType.Elevation; }
+        }
+    }
 }
