@@ -11,5 +11,8 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>True when the gang box is fitted to its member in the factory; false when it
         /// goes loose with the wall.</summary>
         public bool Attached { get; set; }
+
+        /// <summary>The edge of the box its vertical offset is measured to (its bottom unless set).</summary>
+        public VerticalJustification VerticalJustification { get; set; } = VerticalJustification.Bottom;
     }
 }

@@ -95,6 +95,7 @@ namespace Daldaren.Shared.DisplayProperties
             ShouldSnapToMember = source.ShouldSnapToMember;
             SnapToMemberTolerance = source.SnapToMemberTolerance;
             Attached = source.Attached;
+            VerticalJustification = source.VerticalJustification;
         }
 
         public override void InitializeDefaultValues()

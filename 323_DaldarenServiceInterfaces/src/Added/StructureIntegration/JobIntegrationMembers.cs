@@ -86,6 +86,17 @@ namespace Daldaren.ServiceInterfaces
         /// The truss groupings of the variants selected for the job; null when none are.
         /// </summary>
         IEnumerable<Daldaren.Shared.DisplayProperties.Grouping.Grouping> SelectedVariantTrussGroups { get; }
+
+        /// <summary>
+        /// The job's connectors (hangers and the like) that are to be designed.
+        /// </summary>
+        IList<Daldaren.ServiceInterfaces.IConnectorGeom> FilterConnectorsToBeDesigned();
+
+        /// <summary>
+        /// For each of the connectors, its connection with its design options and loads (what the
+        /// connection design reads of the job).
+        /// </summary>
+        List<LormeNix.ConnectionDesign.Interfaces.ConnectionData> GetConnectionInformation(IList<Daldaren.ServiceInterfaces.IConnectorGeom> connectors);
     }
 
     public partial interface IJobPortalEx

@@ -7,6 +7,9 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>Whether waste is added to the wall sheathing.</summary>
         public bool IncludeWallSheathingWasteFactor { get; set; }
 
+        /// <summary>Whether the wall sheathing's waste is given as a share or as sheets.</summary>
+        public WasteFactorTypes WallSheathingWasteFactorType { get; set; }
+
         /// <summary>The wall sheathing's waste as a share of its area (0.1 for 10 %).</summary>
         public float WallSheathingWasteFactorPercent { get; set; }
 
@@ -15,6 +18,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>Whether waste is added to the loose plates.</summary>
         public bool IncludeLoosePlateWasteFactor { get; set; }
+
+        /// <summary>Whether the loose plates' waste is given as a share or as pieces.</summary>
+        public WasteFactorTypes LoosePlateWasteFactorType { get; set; }
 
         /// <summary>The loose plates' waste as a share of their length (0.1 for 10 %).</summary>
         public float LoosePlateWasteFactorPercent { get; set; }
