@@ -17,8 +17,8 @@ namespace Daldaren.Shared.DisplayProperties
                 {
                     return null;
                 }
-                return template.GetContainedNailingRegionPropertiesOfType(PanelNailingLibraryPropertiesType.Sheathing)
-                    ?? template.GetContainedNailingRegionPropertiesOfType(PanelNailingLibraryPropertiesType.Panel);
+                return template.GetContainedNailingRegionPropertiesOfType(global::Daldaren.ServiceInterfaces.PanelNailingLibraryPropertiesType.Sheathing)
+                    ?? template.GetContainedNailingRegionPropertiesOfType(global::Daldaren.ServiceInterfaces.PanelNailingLibraryPropertiesType.Panel);
             }
         }
 
