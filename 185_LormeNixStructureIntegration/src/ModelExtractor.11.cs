@@ -41,6 +41,8 @@ using System.Windows.Forms;
 
 namespace LormeNix.Structure.Integration
 {
+    // Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+    using Configuration = LormeNix.Settings.Configuration;
 	/// <summary>
 	/// Converts the Orbiter model created to a model that can be used for downstream purposes (Optimization etc)
 	/// </summary>

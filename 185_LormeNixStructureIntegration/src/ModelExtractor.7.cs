@@ -50,6 +50,8 @@ using ITruss = LormeNix.TrussBase.ITruss;
 
 namespace LormeNix.Structure.Integration
 {
+    // Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+    using Configuration = LormeNix.Settings.Configuration;
 	public partial class ModelExtractor : IModelManager
 	{
 		#region Private Methods

@@ -313,8 +313,10 @@ namespace LormeNix.Plates
 {
     /// <summary>
     /// The same for this namespace, imported by part 226.
+    /// Internal, so that the namespace stays out of the assemblies that reference this one (there
+    /// it hid part 204's Plates class from part 186's files in namespace LormeNix.*).
     /// </summary>
-    public static class NamespaceDoc
+    internal static class NamespaceDoc
     {
     }
 }

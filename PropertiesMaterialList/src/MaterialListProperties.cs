@@ -1,5 +1,6 @@
 using System;
 using Daldaren.Shared;
+using Daldaren.Materials;
 
 // The display properties of the material lists (part 199's tables).
 namespace Daldaren.DisplayProperties
@@ -13,6 +14,17 @@ namespace Daldaren.DisplayProperties
         public OptiFont Font { get; set; }
 
         public OptiFont LayoutFont { get; set; }
+
+        /// <summary>
+        /// How the list's unit prices are shown (by cost or by price); null hides the unit price
+        /// column (part 186's material costing rows read it).
+        /// </summary>
+        public CostingType? ShowUnitPricing { get; set; }
+
+        /// <summary>
+        /// How the list's total prices are shown; null hides the total price column.
+        /// </summary>
+        public CostingType? ShowTotalPricing { get; set; }
     }
 
     /// <summary>
@@ -29,6 +41,8 @@ namespace Daldaren.DisplayProperties
         {
             Font = source.Font;
             LayoutFont = source.LayoutFont;
+            ShowUnitPricing = source.ShowUnitPricing;
+            ShowTotalPricing = source.ShowTotalPricing;
         }
     }
 }

@@ -7,6 +7,8 @@ using LormeNix.Settings;
 
 namespace LormeNix.Structure.Reporting.DataSets
 {
+    // Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+    using Configuration = LormeNix.Settings.Configuration;
     /// <summary>
     /// Report data source for timber wall design. It implements IDataSetCreator, so it supplies the
     /// field list, name, display strings, licensing and visibility that describe the data set.

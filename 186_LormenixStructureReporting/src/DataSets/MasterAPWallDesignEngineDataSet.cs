@@ -8,6 +8,8 @@ using Daldaren.Utilities;
 
 namespace LormeNix.Structure.Reporting.DataSets
 {
+    // Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+    using Configuration = LormeNix.Settings.Configuration;
 	/// <summary>
 	/// Supplies the field list for the "APWallDesignEngineMaster" report data source; it is offered
 	/// and licensed only when the advanced configuration is current.

@@ -11,6 +11,8 @@ using static LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings.Repor
 
 namespace LormeNix.Structure.Reporting.DataSets
 {
+    // Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+    using Configuration = LormeNix.Settings.Configuration;
 	/// <summary>
 	/// Declares the "BundlePanel" report data source: one row per panel inside a bundle, with
 	/// sizes, elevation outline, openings, plates, weights and board footage. It needs the same

@@ -302,6 +302,15 @@ namespace LormeNix.Settings
     IWS = None,
     ePRINT = None,
     MFTablet = None,
+    // Parts 185 and 186's wood, light, wall-plus, advanced, QUASAREX and OmniWall editions (the
+    // framing model export and the panel and wall design reports ask for them): no bit is left and
+    // none is a configuration of the suite, so each check of one of them answers as outside it.
+    Wood = None,
+    Light = None,
+    WallPlus = None,
+    Advanced = None,
+    QUASAREX = None,
+    OmniWall = None,
   }
 
     /// <summary>

@@ -9,7 +9,7 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
 	/// <summary>
 	/// Parameters are found by exact, case-sensitive ordinal comparison of their names.
 	/// </summary>
-	public class LormeNixOutputParameterCollection : Collection<LormeNixOutputParameter>, IDataParameterCollection
+	public partial class LormeNixOutputParameterCollection : Collection<LormeNixOutputParameter>, IDataParameterCollection
     {
         public void Add(LormeNixOutputParameter value)
         {

@@ -267,7 +267,7 @@ namespace Daldaren.SuiteHelpers
 			}
 		}
 
-		public static UnitBaseHandle GetSuiteCostMethod(MaterialSelection invMat, IFacilityAccessor facilityAccessor)
+		public static UnitBaseHandle GetSuiteCostMethod(this MaterialSelection invMat, IFacilityAccessor facilityAccessor)
 		{
 			if(!ConfigurationRouter.ReadFromDB)
 			{

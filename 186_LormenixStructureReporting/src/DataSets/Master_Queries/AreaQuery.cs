@@ -87,7 +87,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
                 FillGeometricInfo(row, panel);
 
                 FacilityAccessor facilityAccessor = job.FacilityAccessor;
-                row.PartCode = Materials.GetPartCode(panel.MaterialSelection.SelectedInventoryMaterial, facilityAccessor, ConvertUtils.ConvertReportInternalToDistance(units, panel.MaterialListEntry.length));
+                row.PartCode = Daldaren.SuiteHelpers.Materials.GetPartCode(panel.MaterialSelection.SelectedInventoryMaterial, facilityAccessor, ConvertUtils.ConvertReportInternalToDistance(units, panel.MaterialListEntry.length));
 
                 // Panels whose wall was not among the collected walls keep the default SortOrder.
                 // FindParent is assumed to return a wall here, because a null result would throw

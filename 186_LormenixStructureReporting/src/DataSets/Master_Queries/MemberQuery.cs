@@ -465,7 +465,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
             var facilityAccessor = member.FacilityAccessor;
             // The part code lookup receives the converted row length, so Length has to be filled
             // before this runs.
-            row.PartCode = Materials.GetPartCode(member.Properties.MaterialPicker.SelectedInventoryMaterial, facilityAccessor, row.Length);
+            row.PartCode = Daldaren.SuiteHelpers.Materials.GetPartCode(member.Properties.MaterialPicker.SelectedInventoryMaterial, facilityAccessor, row.Length);
         }
 
         /// <summary>
@@ -622,11 +622,11 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
             row.OriginalMaterialName = GeneralUtils.GetMaterialName(beam.Properties.Material.SelectedInstanceMaterial.InventoryMaterial);
             row.MaterialType = beam.Properties.Material.SelectedInstanceMaterial.GetType().ToString();
             var length = beam.GetLength();
-            bool isPrecut = Materials.IsPrecutInStock(beam.Properties.Material.SelectedInstanceMaterial, length, beam.Properties.Material.SelectedInventoryConsiderList, beam.FacilityAccessor);
+            bool isPrecut = Daldaren.SuiteHelpers.Materials.IsPrecutInStock(beam.Properties.Material.SelectedInstanceMaterial, length, beam.Properties.Material.SelectedInventoryConsiderList, beam.FacilityAccessor);
             row.IsPrecut = isPrecut;
             // The part code depends on row.Length, so FillGeometricBeamInfo has to run before
             // this.
-            row.PartCode = Materials.GetPartCode(beam.Properties.Material.SelectedInventoryMaterial, beam.FacilityAccessor, row.Length);
+            row.PartCode = Daldaren.SuiteHelpers.Materials.GetPartCode(beam.Properties.Material.SelectedInventoryMaterial, beam.FacilityAccessor, row.Length);
         }
 
         private void FillGeneralFloorTrussAccessoryInfo(IFloorTrussAccessoryMember accessory, MemberMasterRow row)
@@ -737,7 +737,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
             row.MaterialType = props.CurrentMaterialList.SelectedInstanceMaterial.GetType().ToString();
             // The part code uses the job's facility accessor and the converted row length, so the
             // geometry fill has to run first.
-            row.PartCode = Materials.GetPartCode(props.CurrentMaterialList.SelectedInventoryMaterial,
+            row.PartCode = Daldaren.SuiteHelpers.Materials.GetPartCode(props.CurrentMaterialList.SelectedInventoryMaterial,
                 accessory.ContainingJob.FacilityAccessor, row.Length);
         }
 

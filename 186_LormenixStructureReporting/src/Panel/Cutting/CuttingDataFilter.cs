@@ -9,6 +9,8 @@ using Daldaren.Utilities;
 
 namespace LormeNix.Structure.Reporting.Panel.Cutting
 {
+    // Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+    using Configuration = LormeNix.Settings.Configuration;
     class CuttingDataFilter : IDataFilter
     {
         readonly Dictionary<MemberType, MemberTypeMaterialTakeoffSettings> settings = new Dictionary<MemberType, MemberTypeMaterialTakeoffSettings>();

@@ -3715,7 +3715,7 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
                         InventoryCost cost = WallUtils.GetInventoryCost(member.Material, currentJob, this.CostType);
                         // Assumes every non-wall sheathing material has an inventory cost. A null
                         // cost throws here.
-                        UnitBaseHandle props = Costing.GetSuiteCostMethod(cost.Method);
+                        UnitBaseHandle props = Daldaren.SuiteHelpers.Costing.GetSuiteCostMethod(cost.Method);
 
                         CostingUnitBaseType costUnitType = props.Type;
 

@@ -1283,7 +1283,7 @@ public static class WallUtils
 					};
 				}
 			}
-			IProductCosting costing = Costing.GetCosting(suiteMaterial, costCategoryHandle, settings, LormeNix.Materials.Common.StockLengthUsageTypes.Include, null);
+			IProductCosting costing = Daldaren.SuiteHelpers.Costing.GetCosting(suiteMaterial, costCategoryHandle, settings, LormeNix.Materials.Common.StockLengthUsageTypes.Include, null);
 			costMethod = costing.CostMethod;
 			// With no cost type, ItemCost stays 0. Price selects the unit price, and Cost selects
 			// the unit cost.
@@ -1305,7 +1305,7 @@ public static class WallUtils
 		{
 			// Any other material is costed by the stock length chosen for the requested length,
 			// converted to suite units first.
-			IStockLengthProductCosting stockLengthCosting = Costing.GetStockLengthCosting(suiteMaterial, suiteLength, LormeNix.Materials.Common.StockLengthUsageTypes.Include, costCategoryHandle, null, null);
+			IStockLengthProductCosting stockLengthCosting = Daldaren.SuiteHelpers.Costing.GetStockLengthCosting(suiteMaterial, suiteLength, LormeNix.Materials.Common.StockLengthUsageTypes.Include, costCategoryHandle, null, null);
 			costMethod = stockLengthCosting.CostMethod;
 			stockLength = stockLengthCosting.Length;
 			if (costType.HasValue)
@@ -1577,7 +1577,7 @@ public static class WallUtils
 				{
 					InventoryCost inventoryCost = GetInventoryCost(item.Material, ((IEntity)reportBeam).ContainingJob, costType);
 					float actualArea = ((IReportInMaterialTakeoffArea)item).Area;
-					UnitBaseHandle suiteCostMethod = Costing.GetSuiteCostMethod(item.Material.MaterialSelection, ((IEntity)item).FacilityAccessor);
+					UnitBaseHandle suiteCostMethod = Daldaren.SuiteHelpers.Costing.GetSuiteCostMethod(item.Material.MaterialSelection, ((IEntity)item).FacilityAccessor);
 					// The beam's area is multiplied by its ply, so a 2-ply beam counts its
 					// sheathing twice.
 					actualArea *= ((IExposesMemberProblem)reportBeam).Ply;
@@ -1715,7 +1715,7 @@ public static class WallUtils
 				// The area of a sheet is its bounding box times the quantity on the list item.
 				// Cutouts and angled edges are not subtracted.
 				float num = (sheetMember.SheetPolygon.Right() - sheetMember.SheetPolygon.Left()) * (sheetMember.SheetPolygon.Top() - sheetMember.SheetPolygon.Bottom());
-				UnitBaseHandle suiteCostMethod = Costing.GetSuiteCostMethod(sheetMember.MaterialSelection.MaterialSelection, ((IEntity)sheetMember).FacilityAccessor);
+				UnitBaseHandle suiteCostMethod = Daldaren.SuiteHelpers.Costing.GetSuiteCostMethod(sheetMember.MaterialSelection.MaterialSelection, ((IEntity)sheetMember).FacilityAccessor);
 				num *= (float)((MaterialListItem)consolidatedMaterialListItem).quantity;
 				float thickness = sheetMember.Thickness;
 				AddToSheathingInfo(bundleSheathingList, inventoryCost, sheetMember.MaterialSelection.SelectedMaterialName, num, suiteCostMethod.Type, thickness);
@@ -1744,7 +1744,7 @@ public static class WallUtils
 			// the other way round. The area is length × face × quantity.
 			float materialArea = length * (float)((((MaterialListItem)consolidatedMaterialListItem).orientation == MemberOrientation.Flat) ? ((MaterialListItem)consolidatedMaterialListItem).width : ((MaterialListItem)consolidatedMaterialListItem).depth) * (float)((MaterialListItem)consolidatedMaterialListItem).quantity;
 			float materialThickness = ((((MaterialListItem)consolidatedMaterialListItem).orientation == MemberOrientation.Flat) ? ((MaterialListItem)consolidatedMaterialListItem).depth : ((MaterialListItem)consolidatedMaterialListItem).width);
-			UnitBaseHandle suiteCostMethod2 = Costing.GetSuiteCostMethod(matBase.MaterialSelection, ((IEntity)wallToAddInfoFor).FacilityAccessor);
+			UnitBaseHandle suiteCostMethod2 = Daldaren.SuiteHelpers.Costing.GetSuiteCostMethod(matBase.MaterialSelection, ((IEntity)wallToAddInfoFor).FacilityAccessor);
 			AddToSheathingInfo(bundleSheathingList, inventoryCost2, matBase.SelectedMaterialName, materialArea, suiteCostMethod2.Type, materialThickness);
 		}
 	}
@@ -1950,7 +1950,7 @@ public static class WallUtils
 		return 0f;
 	}
 
-	public static void PopulateMaterialInfo(IReportOnMaterialInfoRow rowToPopulate, float length, IWoodWall wall, MaterialSelectionBase matSelection, IJob job)
+	public static void PopulateMaterialInfo(this IReportOnMaterialInfoRow rowToPopulate, float length, IWoodWall wall, MaterialSelectionBase matSelection, IJob job)
 	{
 		if (wall != null)
 		{
@@ -2462,7 +2462,7 @@ public static class WallUtils
 		extendValue = Math.Abs(extendValue);
 	}
 
-	public static void PopulateBoardFootage(IReportOnBoardFootage boardFootageRow, MaterialSelectionBase matBase, float length, IJob job, CostingType? cost, float? lengthToUseForStock = null)
+	public static void PopulateBoardFootage(this IReportOnBoardFootage boardFootageRow, MaterialSelectionBase matBase, float length, IJob job, CostingType? cost, float? lengthToUseForStock = null)
 	{
 		boardFootageRow.ActualBoardFootage = GetMemberBoardFootage(matBase, length);
 		float length2 = length;

@@ -25,9 +25,10 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// The report tables of one entity's report.
+    /// The report tables of one entity's report (a CollectionBase: part 186's report queries walk it
+    /// as one).
     /// </summary>
-    public partial class ReportTableCollection : List<IReportTable>
+    public partial class ReportTableCollection : System.Collections.CollectionBase, IEnumerable<IReportTable>
     {
     }
 

@@ -42,7 +42,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// <summary>
     /// What a truss report asks its entities to draw; they hand back the primitives it may shift.
     /// </summary>
-    public class TrussReportDrawingBufferArgs : Daldaren.ServiceInterfaces.DrawingBufferArgs
+    public partial class TrussReportDrawingBufferArgs : Daldaren.ServiceInterfaces.DrawingBufferArgs
     {
         public TrussReportDrawingBufferArgs()
         {
