@@ -34,7 +34,7 @@ namespace LormeNix.Structure.Integration
 		/// When checkForUnsavedChanges is true, the answer depends on unsaved changes as judged by
 		/// the delegate that handles it.
 		/// </summary>
-		public IsModelOpenQuery(Guid modelID, bool checkForUnsavedChanges)
+		public IsModelOpenQuery(Guid modelID, bool checkForUnsavedChanges = false)
 			: base(modelID)
 		{
 			this.checkForUnsavedChanges = checkForUnsavedChanges;

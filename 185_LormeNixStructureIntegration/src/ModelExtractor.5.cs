@@ -32,6 +32,8 @@ using IObstruction = LormeNix.Integration.FramingModel.IObstruction;
 
 namespace LormeNix.Structure.Integration
 {
+    // Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+    using Configuration = LormeNix.Settings.Configuration;
     public partial class ModelExtractor : IModelManager
     {
         #region Conversion Methods

@@ -313,10 +313,8 @@ namespace LormeNix.Plates
 {
     /// <summary>
     /// The same for this namespace, imported by part 226.
-    /// Internal, so that the namespace stays out of the assemblies that reference this one (there
-    /// it hid part 204's Plates class from part 186's files in namespace LormeNix.*).
     /// </summary>
-    internal static class NamespaceDoc
+    public static class NamespaceDoc
     {
     }
 }

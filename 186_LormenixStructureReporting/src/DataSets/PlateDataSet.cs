@@ -119,7 +119,7 @@ namespace LormeNix.Structure.Reporting.DataSets
 			{
 				// The wall filter and sort parameters are given only by name and strings here. How
 				// they are applied is left to whatever consumes this dataset.
-				return new List<Utils.QueryParameterField>
+				return new List<QueryParameterField>
 				{
 					new QueryParameterField("IncludeWalls", ReportStrings.ID.qpIncludeWallsDisplayName, ReportStrings.ID.qpIncludeWallsDescription),
 					new QueryParameterField("SortOrder", ReportStrings.ID.qpSortOrderDisplayName, ReportStrings.ID.qpSortOrderDescription)

@@ -74,7 +74,7 @@ namespace LormeNix.Structure.Reporting.DataSets
 			get
 			{
 				// The list is empty, so this dataset takes no filter or sort input.
-				return new List<Utils.QueryParameterField>();
+				return new List<QueryParameterField>();
 			}
 		}
 

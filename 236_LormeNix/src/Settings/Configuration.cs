@@ -311,6 +311,9 @@ namespace LormeNix.Settings
     Advanced = None,
     QUASAREX = None,
     OmniWall = None,
+    // Part 185's territories configuration (its framing model export regenerates the elevation view
+    // identifiers there): no bit is left and none of the suite's configurations is it.
+    TerritoriesConfiguration = None,
   }
 
     /// <summary>

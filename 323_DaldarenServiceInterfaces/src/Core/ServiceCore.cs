@@ -194,7 +194,7 @@ namespace Daldaren.ServiceInterfaces.Options
     /// A group of consolidated parts.
     /// </summary>
     [Serializable]
-    public class ConsolidationGroup
+    public partial class ConsolidationGroup
     {
     }
 

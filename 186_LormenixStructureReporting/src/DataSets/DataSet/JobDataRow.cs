@@ -1244,8 +1244,8 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
 			// The bracing capacities are the only fields registered with two extra arguments: true
 			// and Utils.JobQuery.IncludeBracingCheck. Any change to how these two are registered
 			// should keep them matching each other.
-			this.containedFields.Add("BracingCapacityXAxis", new OfsDataProvider.DataSetInternalField("BracingCapacityXAxis", OfsDataProvider.ReportingStrings.ReportStrings.ID.BRACING_CAPACITY_X_AXIS, OfsDataProvider.ReportingStrings.ReportStrings.ID.BRACING_CAPACITY_X_AXIS_DESC, typeof(float), 0, true, Utils.JobQuery.IncludeBracingCheck));
-			this.containedFields.Add("BracingCapacityYAxis", new OfsDataProvider.DataSetInternalField("BracingCapacityYAxis", OfsDataProvider.ReportingStrings.ReportStrings.ID.BRACING_CAPACITY_Y_AXIS, OfsDataProvider.ReportingStrings.ReportStrings.ID.BRACING_CAPACITY_Y_AXIS_DESC, typeof(float), 0, true, Utils.JobQuery.IncludeBracingCheck));
+			this.containedFields.Add("BracingCapacityXAxis", new OfsDataProvider.DataSetInternalField("BracingCapacityXAxis", OfsDataProvider.ReportingStrings.ReportStrings.ID.BRACING_CAPACITY_X_AXIS, OfsDataProvider.ReportingStrings.ReportStrings.ID.BRACING_CAPACITY_X_AXIS_DESC, typeof(float), 0, true, LormeNix.Structure.Reporting.Utils.JobQuery.IncludeBracingCheck));
+			this.containedFields.Add("BracingCapacityYAxis", new OfsDataProvider.DataSetInternalField("BracingCapacityYAxis", OfsDataProvider.ReportingStrings.ReportStrings.ID.BRACING_CAPACITY_Y_AXIS, OfsDataProvider.ReportingStrings.ReportStrings.ID.BRACING_CAPACITY_Y_AXIS_DESC, typeof(float), 0, true, LormeNix.Structure.Reporting.Utils.JobQuery.IncludeBracingCheck));
 
 			// From here through DesignServiceTicketDesigner, every field shares
 			// JOB_INFORMATION_DESC as its description ID. Only the display string ID tells them

@@ -317,7 +317,7 @@ namespace LormeNix.Structure.Reporting.Panel.Bundle
       EntityCollection entityCollection = new EntityCollection();
       entityCollection.Add(EntityEnumerableUtilities.GetAllEntitiesOfType(woodWall.Entities, typeof (ITopPlates), true));
       entityCollection.Add(EntityEnumerableUtilities.GetAllEntitiesOfType(woodWall.Entities, typeof (IBottomPlates), true));
-      foreach (Plates plates in (IEnumerable<IEntity>) entityCollection)
+      foreach (Daldaren.Entity.Plates plates in (IEnumerable<IEntity>) entityCollection)
       {
         if (plates is ITopPlates)
         {

@@ -101,7 +101,7 @@ namespace LormeNix.Structure.Reporting.Panel.HeaderJack {
                         string label;
                         // Plates take the parent wall's name as label; portal components use their
                         // type name. The label is part of the assembly fingerprint.
-                        if (entity is Plates plate) {
+                        if (entity is Daldaren.Entity.Plates plate) {
                             //Plate entities are tied to a wood wall component with something with the openings are part of.
                             label = plate.ParentWall.EntityName;
                         } else if (entity is IPortalWoodComponent generic) {

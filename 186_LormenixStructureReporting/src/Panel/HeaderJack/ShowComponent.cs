@@ -15,6 +15,8 @@ using LormeNix.Reporting.ReportEngine.Units;
 
 namespace LormeNix.Structure.Reporting.Panel.HeaderJack
 {
+    // The report rows' namespace, which the drawing names as DataSet.
+    using DataSet = LormeNix.Structure.Reporting.DataSets.DataSet;
     /// <summary>
     /// Shows WallLayoutComponent.
     /// </summary>

@@ -191,7 +191,7 @@ namespace LormeNix.Structure.Reporting.Panel.Plate
                 // Stud height is the wall height minus the total widths of both plate components.
                 // For example, 100 minus 1.5 bottom minus 3 top gives 95, before conversion to
                 // report units.
-                row.WallStudHeight = ConvertUtils.ConvertDistanceToReportInternal(units, panel.VerticalLength -((Plates)panel.GetComponentOfType(WoodWallComponent.BottomPlate)).TotalPlateWidth - ((Plates)panel.GetComponentOfType(WoodWallComponent.TopPlate)).TotalPlateWidth);
+                row.WallStudHeight = ConvertUtils.ConvertDistanceToReportInternal(units, panel.VerticalLength -((Daldaren.Entity.Plates)panel.GetComponentOfType(WoodWallComponent.BottomPlate)).TotalPlateWidth - ((Daldaren.Entity.Plates)panel.GetComponentOfType(WoodWallComponent.TopPlate)).TotalPlateWidth);
             }
 
             float leftHoldback, rightHoldback, topHoldback, bottomHoldback;
@@ -248,7 +248,7 @@ namespace LormeNix.Structure.Reporting.Panel.Plate
                 row.MemberIsVertical = wallMember.IsVertical;
                 // Only bottom-type plate members in a plate component count as plates, so top
                 // plates and studs get a holdback of 0.
-                row.MemberIsPlate = wallMember.ParentComponent is Plates &&
+                row.MemberIsPlate = wallMember.ParentComponent is Daldaren.Entity.Plates &&
                     (wallMember.Properties.MaterialMemberType == Daldaren.Member.MemberType.SingleBottomSill ||
                     wallMember.Properties.MaterialMemberType == Daldaren.Member.MemberType.SingleBottomPlate ||
                     wallMember.Properties.MaterialMemberType == Daldaren.Member.MemberType.UpperBottomPlate ||

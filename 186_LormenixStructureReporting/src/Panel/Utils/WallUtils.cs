@@ -2762,7 +2762,7 @@ public static class WallUtils
 		return null;
 	}
 
-	public static void AddManualStudTieInfo(StudTieProperties studTieMemberProps, IReportOnStudTieInfo row, IJob currentJob, CostingType? costType, PolygonN elevPoly)
+	public static void AddManualStudTieInfo(StudTieProperties studTieMemberProps, IReportOnStudTieInfo row, IJob currentJob, CostingType? costType, PolygonN elevPoly = null)
 	{
 		row.IsStudTie = true;
 		row.StudTieGenerateAutomatic = EnumDataExtractor.ExtractDisplayName(StudTieAutomaticPlacementProperties.Location.Manual);

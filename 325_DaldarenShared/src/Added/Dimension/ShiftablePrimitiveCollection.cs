@@ -18,7 +18,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// <summary>
     /// Primitives of a report drawing that are shifted together along a vector.
     /// </summary>
-    public class ShiftablePrimitiveCollection
+    public partial class ShiftablePrimitiveCollection
     {
         public ShiftablePrimitiveCollection(TrussReportPrimitiveType primitiveType, DrawingBuffer consideredPrimitives, PointF mitigationVector)
         {
