@@ -486,7 +486,7 @@ namespace LormeNix.Structure.Integration
 						// becomes the running outline. If none is clockwise, the outline stays as
 						// it was for that step.
 						var unionPolys = PolygonN.Union(poly, polys[i] as PolygonN, false);
-						foreach (var up in unionPolys)
+						foreach (PolygonN up in unionPolys)
 						{
 							if (up.IsClockwise())
 							{

@@ -489,7 +489,7 @@ namespace LormeNix.Structure.Integration
             // such materials and Tensioners = 2, four extra attachables are added.
             foreach (var tensioner in MaterialApi.Instance.DataHandle.MaterialCategoryCollection.FastenerLicensedMaterials.OfType<TensionerHandle>())
             {
-	            if (!Daldaren.SuiteHelpers.Materials.TryGetMaterial(tensioner.Id, ref mat))
+	            if (!Daldaren.SuiteHelpers.Materials.TryGetMaterial(tensioner.Id, out mat))
 	            {
 		            continue;
 	            }

@@ -603,7 +603,7 @@ namespace LormeNix.Structure.Integration
 				OpenTrussesOnly = false,
 			};
 			if (modelId.HasValue)
-				options.ModelID = modelId;
+				options.ModelID = modelId.Value;
 			if (structureId.HasValue)
 				options.StructureId = structureId;
 			// A .tmdl file opens trusses only. Any other extension opens the full job.

@@ -762,7 +762,7 @@ namespace LormeNix.Structure.Reporting.Drawing
                 var path = new PathGeometry();
                 var figure = new PathFigure();
             
-                var vertices = revisionCloud.ConvertToPoints(ref isClosed);
+                var vertices = revisionCloud.ConvertToPoints(out isClosed);
                 // The fill path curves through each detailed line's midpoint, using its start,
                 // midpoint and end as control points.
                 figure.StartPoint = new Point(vertices[0].X, vertices[0].Y);

@@ -592,7 +592,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 						}
 
 						bool fitsOnWall = false;
-						var points = ledger.GetLedgerElevationPolygon(ref fitsOnWall).Select(pt => new Daldaren.Geometry.FPoint(pt));
+						var points = ledger.GetLedgerElevationPolygon(out fitsOnWall).Select(pt => new Daldaren.Geometry.FPoint(pt));
 						var elevationPoly = new Daldaren.Geometry.PolygonN(points.ToArray());
 
 						subRow.ElevationPoints = ConvertUtils.ConvertPolygonToPoints(elevationPoly, units);

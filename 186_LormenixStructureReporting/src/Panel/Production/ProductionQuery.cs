@@ -388,7 +388,7 @@ namespace LormeNix.Structure.Reporting.Panel.Production
                 {
                     LineSeg plateSeg = panel.StartsAtRightEnd ? panel.MirrorElevation(plate.CenterSegment) : plate.CenterSegment;
                     FPoint tempPoint = new FPoint();
-                    if (plateSeg.Intersect(studLine, ref tempPoint))
+                    if (plateSeg.Intersect(studLine, out tempPoint))
                     {
                         LineSeg testLine = new LineSeg(point, tempPoint);
                         float tempDistance = testLine.Length();

@@ -1233,7 +1233,7 @@ public static class WallUtils
 		Guid suiteAppCat = default(Guid);
 		// If the consider list's application category has no suite mapping, the object is returned
 		// with default fields: no cost, no stock length, and OverLengthDefault not set.
-		if (!matBase.SelectedInventoryConsiderList.ApplicationCategory.MapToSuiteAppCat(ref suiteAppCat))
+		if (!matBase.SelectedInventoryConsiderList.ApplicationCategory.MapToSuiteAppCat(out suiteAppCat))
 		{
 			return inventoryCost;
 		}
