@@ -28,6 +28,8 @@ using FontFamily = System.Drawing.FontFamily;
 
 namespace LormeNix.Structure.Reporting.Truss
 {
+    // The drawing's line primitive (LormeNix.Geometry also names a Line).
+    using Line = Daldaren.Shared.DrawingPrimitives.Line;
     public partial class TrussDisplay : BaseCRI, ICriSettingsManager, IUsesUnitsConversion
     {
         void ProcessDimensionGroupMitigation(TrussReportDrawingBufferArgs args, List<PrimitiveDeadzone> deadZones, Boolean isDryRun, Single overridingFontSize,

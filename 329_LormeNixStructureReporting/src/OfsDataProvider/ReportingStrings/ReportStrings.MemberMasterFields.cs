@@ -5,6 +5,8 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings
    // data set (186's MasterMemberDataSet) gives the same field.
    public partial class ReportStrings
    {
+      public const ID IDLabel = ID.ReportField_Id;
+      public const ID IDDescription = ID.ReportField_ActDesc_Id;
       public const ID ActualBoardFootageLabel = ID.ReportField_ActualBoardFootage;
       public const ID ActualBoardFootageDescription = ID.ReportField_ActDesc_ActualBoardFootage;
       public const ID ActualLinearFootageLabel = ID.ReportField_ActualLinearFootage;
