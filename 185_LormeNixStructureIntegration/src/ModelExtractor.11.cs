@@ -41,6 +41,8 @@ using System.Windows.Forms;
 
 namespace LormeNix.Structure.Integration
 {
+    // Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+    using Configuration = LormeNix.Settings.Configuration;
 	/// <summary>
 	/// Converts the Orbiter model created to a model that can be used for downstream purposes (Optimization etc)
 	/// </summary>
@@ -484,7 +486,7 @@ namespace LormeNix.Structure.Integration
 						// becomes the running outline. If none is clockwise, the outline stays as
 						// it was for that step.
 						var unionPolys = PolygonN.Union(poly, polys[i] as PolygonN, false);
-						foreach (var up in unionPolys)
+						foreach (PolygonN up in unionPolys)
 						{
 							if (up.IsClockwise())
 							{

@@ -318,7 +318,19 @@ namespace LormeNix.Settings
     Ofs = None,
     Resale = None,
     WoodFloor = None,
-    WoodInspector = None
+    WoodInspector = None,
+    // Parts 185 and 186's wood, light, wall-plus, advanced, QUASAREX and OmniWall editions (the
+    // framing model export and the panel and wall design reports ask for them): no bit is left and
+    // none is a configuration of the suite, so each check of one of them answers as outside it.
+    Wood = None,
+    Light = None,
+    WallPlus = None,
+    Advanced = None,
+    QUASAREX = None,
+    OmniWall = None,
+    // Part 185's territories configuration (its framing model export regenerates the elevation view
+    // identifiers there): no bit is left and none of the suite's configurations is it.
+    TerritoriesConfiguration = None,
   }
 
     /// <summary>

@@ -38,7 +38,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// <summary>
     /// Primitives of a report drawing that are shifted together along a vector.
     /// </summary>
-    public class ShiftablePrimitiveCollection
+    public partial class ShiftablePrimitiveCollection
     {
         public ShiftablePrimitiveCollection(TrussReportPrimitiveType primitiveType, DrawingBuffer consideredPrimitives, PointF mitigationVector)
         {
@@ -68,7 +68,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// <summary>
     /// What a truss report asks its entities to draw; they hand back the primitives it may shift.
     /// </summary>
-    public class TrussReportDrawingBufferArgs : Daldaren.ServiceInterfaces.DrawingBufferArgs
+    public partial class TrussReportDrawingBufferArgs : Daldaren.ServiceInterfaces.DrawingBufferArgs
     {
         public TrussReportDrawingBufferArgs()
         {
