@@ -13,7 +13,7 @@ namespace LormeNix.Common.BusinessManagers
     /// date a number of work days away. The days off of each facility, schedule and year are read
     /// once from the work-day schedule manager. Without a facility or a schedule no day is off.
     /// </summary>
-    public sealed class DateResolutionUtilities
+    public sealed partial class DateResolutionUtilities : IDateResolutionUtility
     {
         private readonly ConcurrentDictionary<Tuple<Guid, Guid, int>, HashSet<DateTime>> _daysOff = new ConcurrentDictionary<Tuple<Guid, Guid, int>, HashSet<DateTime>>();
 
