@@ -7,7 +7,7 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
     /// The multi-quote that an order transaction belongs to.
     /// </summary>
     [Serializable]
-    public class TransactionMultiQuote : CacheableEntity
+    public partial class TransactionMultiQuote : CacheableEntity
     {
         private long _transactionId;
         private long _multiQuoteId;

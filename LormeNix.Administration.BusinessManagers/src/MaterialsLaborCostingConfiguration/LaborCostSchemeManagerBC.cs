@@ -17,7 +17,7 @@ namespace LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfigur
     /// <summary>
     /// The manager controller of labor cost schemes.
     /// </summary>
-    public class LaborCostSchemeManagerBC : RootEntityManagerBC<LaborCostScheme, LaborCostSchemeManagerBC>
+    public partial class LaborCostSchemeManagerBC : RootEntityManagerBC<LaborCostScheme, LaborCostSchemeManagerBC>
     {
         protected override bool Realize(LaborCostScheme entity)
         {

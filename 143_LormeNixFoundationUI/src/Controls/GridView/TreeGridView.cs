@@ -33,5 +33,31 @@ namespace LormeNix.Foundation.UI.Controls.GridView
         {
             return item is TreeGridViewItem;
         }
+
+        /// <summary>
+        /// Expands every item of the tree, at every depth (each item's children are generated as it
+        /// opens, so its expander handlers run).
+        /// </summary>
+        public void ExpandAll()
+        {
+            ExpandItems(this);
+        }
+
+        private static void ExpandItems(ItemsControl parent)
+        {
+            foreach (object item in parent.Items)
+            {
+                var container = parent.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
+                if (container == null)
+                {
+                    continue;
+                }
+
+                container.IsExpanded = true;
+                container.ApplyTemplate();
+                container.UpdateLayout();
+                ExpandItems(container);
+            }
+        }
     }
 }
