@@ -180,5 +180,14 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             get { return _optionId.HasValue; }
         }
+
+        private long? _optionDbId;
+
+        /// <summary>The database id of the option that holds the item; null when a set or the structure holds it.</summary>
+        public long? OptionDbId
+        {
+            get { return _optionDbId; }
+            set { Set(ref _optionDbId, value, "OptionDbId"); }
+        }
     }
 }

@@ -2241,12 +2241,6 @@ namespace LormeNix.Infrastructure.AuditTracking.Base
     }
 }
 
-namespace LormeNix.Infrastructure.AuditTracking.Behaviors
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
 
 namespace LormeNix.Infrastructure.AuditTracking.BusinessLayer
 {

@@ -49,5 +49,22 @@ namespace LormeNix.Projects.UI.Shared.OptionPricing
         /// The table's view model (its data).
         /// </summary>
         public OptionPricingTableViewModel ViewModel => DataContext as OptionPricingTableViewModel;
+
+        /// <summary>
+        /// The pricing field a pivot grid field shows: the one its field name names, else none.
+        /// </summary>
+        public static PricingFields GetPricingField(PivotGridField field)
+        {
+            return PricingDetailsTable.GetPricingField(field);
+        }
+
+        /// <summary>
+        /// The mode of the option pricing table a pivot grid shows (its view model's); undefined for
+        /// a grid of no option pricing table.
+        /// </summary>
+        public static PricingDetailsTableMode GetViewMode(PivotGridControl pivotGrid)
+        {
+            return (pivotGrid?.DataContext as OptionPricingTableViewModel)?.ViewMode ?? PricingDetailsTableMode.Undefined;
+        }
     }
 }
