@@ -3112,5 +3112,23 @@ namespace LormeNix.Fusion.Resources {
                 return ResourceManager.GetString("Structure_IsArchivedOrPurgedCannotBeOpened", resourceCulture);
             }
         }
+        
+        public static string SoftLocking_Project_ManageVariables {
+            get {
+                return ResourceManager.GetString("SoftLocking_Project_ManageVariables", resourceCulture);
+            }
+        }
+        
+        public static string ErrorOpeningTractReleaseWindow {
+            get {
+                return ResourceManager.GetString("ErrorOpeningTractReleaseWindow", resourceCulture);
+            }
+        }
+        
+        public static string StandardItemList_Invalid {
+            get {
+                return ResourceManager.GetString("StandardItemList_Invalid", resourceCulture);
+            }
+        }
     }
 }

@@ -16,6 +16,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         SelfEntity,
         TractQuote,
         UnitPrice,
-        Version
+        Version,
+        // The name the projects controller (part 182) reads for a version of a transaction.
+        VersionTransaction = Version
     }
 }

@@ -1800,13 +1800,6 @@ namespace LormeNix.Common.BusinessManagers.PackageType
     }
 }
 
-namespace LormeNix.Common.BusinessManagers.ProjectsAssociatesProvider
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Common.BusinessManagers.SchedulingOptimization
 {
     internal static class NamespaceMarker

@@ -12,6 +12,7 @@ using LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.Administration.BusinessManagers.WorkStations;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessManagers;
+using ProjectsAssociatesProvider = LormeNix.Common.BusinessManagers.ProjectsAssociatesProvider;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Management.ApplicationFramework.AssociateParameters;

@@ -15,6 +15,7 @@ using LormeNix.Administration.BusinessManagers.MaterialsLaborCostingConfiguratio
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.FeatureSuppression;
 using LormeNix.Common.BusinessManagers;
+using ProjectsAssociatesProvider = LormeNix.Common.BusinessManagers.ProjectsAssociatesProvider;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI.FeatureSuppression;
 using LormeNix.Foundation.UI.Controls;

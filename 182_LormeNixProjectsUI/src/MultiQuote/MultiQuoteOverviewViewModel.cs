@@ -59,9 +59,9 @@ namespace LormeNix.Projects.UI.MultiQuote
 			{
 				// An entry already in the cache is preferred over the freshly loaded one; the last
 				// match is taken, and its clone is what is wrapped and watched.
-				if (cache.Any(mq => mq.TransactionId == multiQuote.TransactionId))
+				if (cache.Any<TransactionMultiQuote>(mq => mq.TransactionId == multiQuote.TransactionId))
 				{
-					var cachedValue = (TransactionMultiQuote)cache.Last(mq => mq.TransactionId == multiQuote.TransactionId).Clone();
+					var cachedValue = (TransactionMultiQuote)cache.Last<TransactionMultiQuote>(mq => mq.TransactionId == multiQuote.TransactionId).Clone();
 					multiQuoteOrders.Add(new TransactionMultiQuoteWrapper(cachedValue));
 					cachedValue.PropertyChanged += this.TransactionMultiQuote_PropertyChanged;
 				}

@@ -496,7 +496,7 @@ namespace LormeNix.Projects.UI.Projects
             if (!string.IsNullOrWhiteSpace(Project.Reference))
             {
                 ProjectManagerBC projectManager = ManagerBCMapper.Instance.GetManagerBC<ProjectManagerBC, Project>();
-                IEnumerable<long> ids = projectManager.GetChildIdsThatCanBeLocked(Project.DatabaseId.Value);
+                Guid[] ids = projectManager.GetChildIdsThatCanBeLocked(Project.DatabaseId.Value);
                 List<EntityLock> locks = PolicyHelper.GetLockOnChildren(ids, _controller.ShellId);
                 // A null lock list means some children could not be locked; the user is told, yet
                 // the bulk reference update below still runs.

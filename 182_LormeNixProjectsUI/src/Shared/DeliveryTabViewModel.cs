@@ -23,6 +23,7 @@ namespace LormeNix.Projects.UI.Shared
     using LormeNix.Common.BusinessManagers;
     using LormeNix.Common.BusinessManagers.FilterConfiguration;
     using LormeNix.Common.BusinessManagers.ProjectsAssociatesProvider;
+    using ProjectsAssociatesProvider = LormeNix.Common.BusinessManagers.ProjectsAssociatesProvider;
     using LormeNix.Common.SecurityLogic;
     using LormeNix.Common.UI.Events;
     using LormeNix.Fusion.Model;

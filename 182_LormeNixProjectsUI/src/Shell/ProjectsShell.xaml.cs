@@ -212,7 +212,7 @@ namespace LormeNix.Projects.UI.Shell
             if (parent == null)
                 return false;
 
-            if (parent is DataGrid || parent is GridControl || parent is TreeView)
+            if (parent is DataGrid || parent is GridControl || parent is System.Windows.Controls.TreeView)
                 return true;
 
             return IsParentDataGrid(parent);

@@ -16,7 +16,7 @@ namespace LormeNix.Common.UI.FeatureSuppression
     /// Decides suppression by walking settings from the widest level to the narrowest, and saves
     /// changes per owner.
     /// </summary>
-    public class FeatureSuppressionSettingsHelper : IFeatureSuppressionSettingsHelper
+    public partial class FeatureSuppressionSettingsHelper : IFeatureSuppressionSettingsHelper
     {
         #region Constructors
 

@@ -43,7 +43,7 @@ namespace LormeNix.Common.UI.FeatureSuppression
     /// Decides which features, views, modules and tree nodes are suppressed, and saves the
     /// suppression of a feature for an owner (see <see cref="FeatureSuppressionSettingsHelper"/>).
     /// </summary>
-    public interface IFeatureSuppressionSettingsHelper
+    public partial interface IFeatureSuppressionSettingsHelper
     {
         void SaveSuppressionValue(FeatureSuppressionTypes suppressionType, FeatureSuppressionLevel suppressionLevel, Guid ownerId, bool isSuppressed);
 

@@ -6,5 +6,11 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
     public interface IUserdefinedComposite : IUserdefinedMaterial
     {
         IUserdefinedComposite MakeCopy();
+
+        /// <summary>
+        /// Whether the composite has configurations (the add materials screen, part 182, asks
+        /// before it offers them); the user-defined composite (part 158) holds it.
+        /// </summary>
+        bool HasCompositeConfigurations { get; }
     }
 }

@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The multi family levels' manager, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface IMultiFamilyLevelManagerBC
+    public partial interface IMultiFamilyLevelManagerBC
     {
         MultiFamilyLevel Get(Guid id = default(Guid), long? databaseId = null);
 

@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The multi family phases' manager, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface IMultiFamilyPhaseManagerBC
+    public partial interface IMultiFamilyPhaseManagerBC
     {
         MultiFamilyPhase Get(Guid id = default(Guid), long? databaseId = null);
 

@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The projects' manager, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface IProjectManagerBC
+    public partial interface IProjectManagerBC
     {
         Project Get(Guid id = default(Guid), long? databaseId = null);
 

@@ -17,7 +17,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
 
         BaseEntity GetParent(BaseEntity entity);
 
-        IEnumerable<Item> GetItems(BaseEntity structure);
+        List<Item> GetItems(BaseEntity structure);
 
         // The structure links the projects screens make through the contract (part 182).
         List<BrokenRule> LinkStructure(Structure structure, Guid parentStructureId, long parentStructureDbId, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction orderTransaction,

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
@@ -18,11 +19,12 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
         }
 
         /// <summary>
-        /// The items of a structure.
+        /// The items of a structure, in a list of their own (the screens keep it as the structure's
+        /// original items and hand it to the export).
         /// </summary>
-        public IEnumerable<Item> GetItems(BaseEntity structure)
+        public List<Item> GetItems(BaseEntity structure)
         {
-            return ((Structure)structure).Items;
+            return ((Structure)structure).Items.ToList();
         }
 
         /// <summary>

@@ -9,12 +9,13 @@ namespace Prism.Events
     {
         private readonly List<Action<TPayload>> _subscribers = new List<Action<TPayload>>();
 
-        public void Subscribe(Action<TPayload> action)
+        /// <summary>
+        /// Subscribes an action delivered on the publisher's thread; the token it gives unsubscribes
+        /// it, as Prism's does.
+        /// </summary>
+        public SubscriptionToken Subscribe(Action<TPayload> action)
         {
-            lock (_subscribers)
-            {
-                _subscribers.Add(action);
-            }
+            return Subscribe(action, ThreadOption.PublisherThread, false);
         }
 
         public void Unsubscribe(Action<TPayload> action)
@@ -22,6 +23,14 @@ namespace Prism.Events
             lock (_subscribers)
             {
                 _subscribers.Remove(action);
+                foreach (var token in new List<SubscriptionToken>(_tokens.Keys))
+                {
+                    if (_tokens[token] == action)
+                    {
+                        _tokens.Remove(token);
+                        break;
+                    }
+                }
             }
         }
 

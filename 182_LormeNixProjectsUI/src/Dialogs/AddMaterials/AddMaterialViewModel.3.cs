@@ -40,6 +40,7 @@ using System.Windows.Data;
 using ConfigurationBlock = LormeNix.Common.ConfigurationBlockComponent.ConfigurationBlock;
 using ConfigurationBlockManagerBC = LormeNix.Common.ConfigurationBlockComponent.Logic.ConfigurationBlockManagerBC;
 using FacilityPermission = LormeNix.Infrastructure.Entity.Privilege;
+using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 
 namespace LormeNix.Projects.UI.Dialogs.AddMaterials
 {

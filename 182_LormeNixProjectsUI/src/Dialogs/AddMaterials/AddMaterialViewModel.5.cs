@@ -44,6 +44,7 @@ using LormeNix.Projects.UI.Events;
 using LormeNix.Projects.UI.Items.UserControls;
 using DisplayMaterial = LormeNix.Management.Common.UI.DisplayModels.DisplayMaterial;
 using Piece = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Piece;
+using DataType = LormeNix.Common.BusinessEntities.DataType;
 
 namespace LormeNix.Projects.UI.Dialogs.AddMaterials
 {

@@ -37,7 +37,7 @@ namespace LormeNix.Projects.UI.Shared.ItemList
             var country = ApplicationModel.Countries.FirstOrDefault(co => co.IsDefault);
             // The total cost scales the piece total by the item quantity only. Ply count is not
             // applied here, unlike in the quantity.
-            _totalCost = itemQuantity * piece.TotalCost;
+            _totalCost = (decimal)itemQuantity * piece.TotalCost;
             _totalCostDisplay = LormeNix.Common.UI.Helpers.NumberFormattingHelper.GetFormattedCurrency(country, _totalCost, 2);
             
             // The unit cost shows four decimals, while the total cost above shows two.

@@ -17,6 +17,7 @@ using LormeNix.Common;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.Interfaces;
 using LormeNix.Common.BusinessManagers;
+using ProjectsAssociatesProvider = LormeNix.Common.BusinessManagers.ProjectsAssociatesProvider;
 using LormeNix.Common.ConfigurationBlockComponent.Logic;
 using LormeNix.Common.UI.Events;
 using LormeNix.Common.UI.ViewModel;
