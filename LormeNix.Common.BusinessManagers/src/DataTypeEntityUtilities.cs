@@ -10,7 +10,7 @@ namespace LormeNix.Common.BusinessManagers
     /// <summary>
     /// Helpers over entities that carry a data type (user defined fields, constants).
     /// </summary>
-    public static class DataTypeEntityUtilities
+    public static partial class DataTypeEntityUtilities
     {
         /// <summary>
         /// The data type the entity's values take. An entity typed as another user defined field

@@ -48,6 +48,8 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         // filter given as SQL, the query property filter and the project export filter; appended.
         DynamicSQL = 134217728,
         QueryProperty = 268435456,
-        ProjectExportFilter = 536870912
+        ProjectExportFilter = 536870912,
+        // The filter of the archive and purge jobs dialog (part 182); appended, the last bit an int holds.
+        ArchivePurgeJobs = 1073741824
     }
 }

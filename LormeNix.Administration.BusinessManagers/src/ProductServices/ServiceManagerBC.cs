@@ -6,7 +6,7 @@ namespace LormeNix.Administration.BusinessManagers.ProductServices
     /// <summary>
     /// The manager controller of services.
     /// </summary>
-    public class ServiceManagerBC : RootEntityManagerBC<Service, ServiceManagerBC>
+    public partial class ServiceManagerBC : RootEntityManagerBC<Service, ServiceManagerBC>
     {
         protected override bool Realize(Service entity)
         {

@@ -48,6 +48,7 @@ using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 using ApplicationSelectionListItemEnum = LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType;
+using AuditWrapperOwnerType = LormeNix.ProjectManagement.BusinessEntities.GenericOwnerType;
 
 namespace LormeNix.Projects.UI.Shell.Ribbons
 {
