@@ -259,7 +259,7 @@ namespace LormeNix.Structure.Integration
         /// Undefined counts as shop built here too, so only an explicit field-framed wall type
         /// gives FieldFramed.
         /// </summary>
-        private static Daldaren.ServiceInterfaces.FabricatedType MapWallFabricationType(ISimpleWall simpleWall)
+        private static Daldaren.ServiceInterfaces.FabricatedType MapWallFabricationType(Daldaren.Entity.IWall simpleWall)
         {
             if (simpleWall.WallFabricationType == Daldaren.ServiceInterfaces.FabricationType.ShopBuilt ||
                     simpleWall.WallFabricationType == Daldaren.ServiceInterfaces.FabricationType.Undefined)

@@ -26,18 +26,33 @@ namespace Daldaren.Entity
     /// A shear panel in a wall (part 204's wood one; parts 185 and 186 find them in a wall's
     /// entities): the settings it was built from.
     /// </summary>
-    public interface IShearPanelComponent
+    public interface IShearPanelComponent : IEntity, IEntityLabel
     {
         ShearPanelProperties Properties { get; }
+
+        /// <summary>The header's length along the wall.</summary>
+        float HeaderWidth { get; }
     }
 
     /// <summary>
     /// A portal in a wall (part 204's wood one; part 186's reports and 204's beam pockets find them
     /// among a wall's entities and read their children): the settings it was built from.
     /// </summary>
-    public interface IPortalComponent : IEntityParent
+    public interface IPortalComponent : IEntityParent, IEntity, IEntityLabel
     {
         PortalProperties Properties { get; }
+
+        /// <summary>The portal's members: its side members (left first), then its beam pockets.</summary>
+        EntityCollection InternalEntities { get; }
+
+        /// <summary>The wall the portal stands in.</summary>
+        IWall ParentWall { get; }
+
+        /// <summary>The segment of the opening the portal spans, along the wall.</summary>
+        LineSeg OpeningSegment { get; }
+
+        /// <summary>The header's length along the wall.</summary>
+        float HeaderWidth { get; }
     }
 
     /// <summary>

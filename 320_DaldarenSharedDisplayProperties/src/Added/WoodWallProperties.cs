@@ -272,8 +272,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         public bool IgnoreRouteCrossLines { get; set; }
 
-        /// <summary>The entity type the wall is of (empty when none).</summary>
-        public Guid EntityTypeId { get; set; }
+        // EntityTypeId: the entity type the wall is of, kept with every wall's settings (CommonWallProperties).
 
         public string DynamicEntityTypeName { get; set; }
 

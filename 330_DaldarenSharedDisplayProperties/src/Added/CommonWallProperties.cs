@@ -63,6 +63,8 @@ namespace Daldaren.Shared.DisplayProperties
             PrimarySide = source.PrimarySide;
             LocationIntExt = source.LocationIntExt;
             LabelPrefix = source.LabelPrefix;
+            EntityTypeId = source.EntityTypeId;
+            Grounded = source.Grounded;
         }
 
         public string Name { get; set; } = string.Empty;
@@ -100,5 +102,12 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>The text the wall's label begins with, before its number (none on a new wall);
         /// the panel export writes the two apart.</summary>
         public string LabelPrefix { get; set; } = string.Empty;
+
+        /// <summary>The entity type the wall is of (empty when none); the framing model takes it with the wall.</summary>
+        public Guid EntityTypeId { get; set; }
+
+        /// <summary>True when the wall stands on the ground (a foundation), not on a floor; the framing
+        /// model takes it as the wall's grounded flag.</summary>
+        public bool Grounded { get; set; }
     }
 }

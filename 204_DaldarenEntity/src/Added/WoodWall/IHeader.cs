@@ -60,5 +60,14 @@ namespace Daldaren.Entity
 
         /// <summary>What holds the header: its opening assembly or portal.</summary>
         Daldaren.ServiceInterfaces.IEntityParent Parent { get; set; }
+
+        /// <summary>The number of plies the header is made of.</summary>
+        int Ply { get; }
+
+        /// <summary>The wall the header stands in.</summary>
+        IWall ParentWall { get; }
+
+        /// <summary>The header's labels shown in the view.</summary>
+        System.Collections.Generic.IList<ILabel> GetLabelsForView(Daldaren.Shared.ViewType view);
     }
 }

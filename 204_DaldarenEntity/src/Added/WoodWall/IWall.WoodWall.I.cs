@@ -64,6 +64,12 @@ namespace Daldaren.Entity
             {
                 return ((IWoodWall)wall).PadOffsetAtEnd(wallEnd);
             }
+
+            /// <summary>How the wood wall's elevation is dimensioned (null for another kind of wall).</summary>
+            public WallAutoDimensionProperties AutoDimensionProps
+            {
+                get { return (wall as IWoodWall)?.AutoDimensionProps; }
+            }
         }
     }
 }

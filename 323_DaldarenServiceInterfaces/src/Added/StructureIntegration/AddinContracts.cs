@@ -20,12 +20,16 @@ namespace Daldaren.Entity
         /// Whether the post is an adjustable column.
         /// </summary>
         bool IsAdjustable { get; }
+
+        /// <summary>The post's settings as its entity holds them (part 314's PostProperties, which its
+        /// Properties extension gives typed).</summary>
+        LormeNix.DisplayProperties.PropertiesBase EntityProperties { get; }
     }
 
     /// <summary>
     /// A beam placed in the model; it holds its members.
     /// </summary>
-    public interface IBeam : IEntity, IEntityParent
+    public interface IBeam : IEntity, IEntityParent, IEntityLabel
     {
         PolygonN PlanPolygon { get; }
 
@@ -42,6 +46,33 @@ namespace Daldaren.Entity
         float BottomHeight { get; }
 
         IMaterial GetMaterial();
+
+        // What the reports (part 186) and the structure integration (part 185) read of a beam.
+
+        /// <summary>The height of the beam's top.</summary>
+        float TopHeight { get; }
+
+        /// <summary>The beam's elevation as its settings place it (the height its reference is measured at).</summary>
+        float Elevation { get; }
+
+        /// <summary>The number of plies the beam is made of.</summary>
+        int Ply { get; }
+
+        /// <summary>The beam's length along its reference segment.</summary>
+        float GetLength();
+
+        /// <summary>The length its members are cut to.</summary>
+        float CutLength { get; }
+
+        /// <summary>The member kind the beam is designed as, or null when it is not set for design.</summary>
+        Daldaren.Member.MemberType? DesignMemberType { get; }
+
+        /// <summary>Where the beam lies in the framing (a drop or flush beam, ...).</summary>
+        LormeNix.Integration.FramingModel.FrameLocation GetBeamLocation { get; }
+
+        /// <summary>The beam's settings as its entity holds them (part 307's BeamProperties, which
+        /// its Properties extension gives typed).</summary>
+        LormeNix.DisplayProperties.PropertiesBase EntityProperties { get; }
     }
 
     /// <summary>
@@ -167,33 +198,72 @@ namespace Daldaren.Entity
         int SequenceNum { get; }
 
         string DriverInstructions { get; }
+
+        // What the reports (part 186) read of a bundle.
+
+        /// <summary>The bundle's settings (its size and weights).</summary>
+        BundleProperties Properties { get; }
+
+        /// <summary>The bundle's height, width and depth.</summary>
+        float Height { get; }
+
+        float Width { get; }
+
+        float Depth { get; }
+
+        /// <summary>The bundle's outline in plan.</summary>
+        PolygonN PlanPolygon { get; }
+
+        /// <summary>Where the bundle's label stands in its elevation.</summary>
+        BundleElevationLabelLocation BundleElevationLabelLocation { get; }
+
+        /// <summary>The number of the row in the bundle, counted from 1 (0 when the row is not the bundle's).</summary>
+        int RowNumber(IBundleRow row);
+    }
+
+    /// <summary>
+    /// Where a bundle's label stands in the bundle's elevation (the reports tell whether it is
+    /// centered). Only Center is named by the files; the other place is the label's default one.
+    /// </summary>
+    public enum BundleElevationLabelLocation
+    {
+        Default = 0,
+        Center = 1
+    }
+
+    /// <summary>
+    /// An entity laid in a bundle (a row, or a member of a row: a stacked or dummy panel): the
+    /// bundle it is in, its outline in the bundle's elevation and where it starts along it.
+    /// </summary>
+    public interface IBundleEntity : IEntity
+    {
+        IBundle ParentBundle { get; }
+
+        /// <summary>
+        /// The entity's outline in the bundle's elevation.
+        /// </summary>
+        PolygonN BundleElevationPolygon { get; }
+
+        /// <summary>Where the entity starts along the bundle's elevation (the left of its outline).</summary>
+        float Start { get; }
     }
 
     /// <summary>
     /// A row of a bundle.
     /// </summary>
-    public interface IBundleRow : IEntity
+    public interface IBundleRow : IBundleEntity
     {
-        IBundle ParentBundle { get; }
-
         List<IBundleRowMember> Members { get; }
-
-        /// <summary>
-        /// The row's outline in the bundle's elevation.
-        /// </summary>
-        PolygonN BundleElevationPolygon { get; }
     }
 
     /// <summary>
     /// A member laid in a bundle's row.
     /// </summary>
-    public interface IBundleRowMember : IEntity
+    public interface IBundleRowMember : IBundleEntity
     {
         IBundleRow ParentRow { get; }
 
         PolygonN LocalPlanPolygon { get; }
-
-        PolygonN BundleElevationPolygon { get; }
 
         bool IsOnFrontLine { get; }
 

@@ -157,5 +157,11 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>True when the wall's elevation is seen from its secondary face.</summary>
         bool ViewFromSecondarySide { get; }
+
+        /// <summary>The entity type the wall is of (empty when none).</summary>
+        System.Guid EntityTypeId { get; }
+
+        /// <summary>True when the wall stands on the ground (a foundation), not on a floor.</summary>
+        bool Grounded { get; }
     }
 }
