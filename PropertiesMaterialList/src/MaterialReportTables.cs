@@ -13,7 +13,7 @@ namespace Daldaren.DisplayProperties
     /// and charge columns it shows, whether it consolidates, and its inclusion tables.
     /// </summary>
     [Serializable]
-    public class MaterialReportProperties
+    public class MaterialReportProperties : IMaterialInclusionProperties
     {
         public string ReportTitle { get; set; }
 

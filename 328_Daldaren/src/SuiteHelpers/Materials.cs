@@ -109,7 +109,7 @@ namespace Daldaren.SuiteHelpers
         return false;
     }
 
-    public static bool IsPrecutInStock(IMaterial material, float length, ConsiderList considerList, LormeNix.Utilities.IFacilityAccessor facilityAccessor)
+    public static bool IsPrecutInStock(this IMaterial material, float length, ConsiderList considerList, LormeNix.Utilities.IFacilityAccessor facilityAccessor)
     {
       // The reason code is discarded. Callers that need it use the overload with the out
       // parameter.
@@ -863,7 +863,7 @@ namespace Daldaren.SuiteHelpers
     /// <summary>
     /// This returns the Part Code of the material.
     /// </summary>
-    public static string GetPartCode(IInventoryMaterial material, LormeNix.Utilities.IFacilityAccessor facilityAccessor, float stockLength = 0.0f)
+    public static string GetPartCode(this IInventoryMaterial material, LormeNix.Utilities.IFacilityAccessor facilityAccessor, float stockLength = 0.0f)
     {
       if (IsSuiteMaterial(material) == false)
         return Strings.Text(Strings.ID.GenericText_NA);

@@ -203,7 +203,7 @@ namespace LormeNix.Structure.Reporting.General.Utils
         }
 
         //Returns the adjusted material name if there is one.
-        public static string GetMaterialName(IInventoryMaterial inventoryMaterial)
+        public static string GetMaterialName(this IInventoryMaterial inventoryMaterial)
         {
             // A suite material takes priority, and its OriginalName is reported instead of the
             // inventory name.

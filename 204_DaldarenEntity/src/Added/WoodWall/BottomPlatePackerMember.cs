@@ -18,7 +18,7 @@ namespace Daldaren.Entity
     /// component and factory.
     /// </summary>
     [Serializable]
-    public class BottomPlatePackerMember : EntityBase, IBottomPlatePackerMember
+    public partial class BottomPlatePackerMember : EntityBase, IBottomPlatePackerMember
     {
         private readonly float position;
         private readonly float topOfPacker;

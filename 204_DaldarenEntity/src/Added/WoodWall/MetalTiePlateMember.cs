@@ -15,7 +15,7 @@ namespace Daldaren.Entity
     /// those a header over it blocks. Written from its component and factory.
     /// </summary>
     [Serializable]
-    public class MetalTiePlateMember : EntityBase, IMetalTiePlateMember
+    public partial class MetalTiePlateMember : EntityBase, IMetalTiePlateMember
     {
         private readonly PlateFaceApplication requestedApplication;
         private FPoint location;

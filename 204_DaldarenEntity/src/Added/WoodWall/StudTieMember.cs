@@ -22,7 +22,7 @@ namespace Daldaren.Entity
     /// part 185's export and part 186's reports).
     /// </summary>
     [Serializable]
-    public class StudTieMember : EntityBase, IStudTieMember
+    public partial class StudTieMember : EntityBase, IStudTieMember
     {
         private float position;
         private readonly StudTieProperties properties;

@@ -16,6 +16,15 @@ namespace Daldaren.Entity
     /// </summary>
     public interface IAnnotationTool : Daldaren.ServiceInterfaces.IEntityParent
     {
+        /// <summary>The callout's border (its text box) in the view.</summary>
+        Polygon4 Border { get; }
+
+        /// <summary>The callout's text settings: which sides of its border are drawn and where its
+        /// text sits in it.</summary>
+        Daldaren.Shared.DisplayProperties.AnnotationBubbleDialogProperties TextProperties { get; }
+
+        /// <summary>The callout's text, line by line, as a report draws it.</summary>
+        System.Collections.Generic.List<Daldaren.Shared.TextLineDrawingHelper> GetReportInfo();
     }
 
     /// <summary>

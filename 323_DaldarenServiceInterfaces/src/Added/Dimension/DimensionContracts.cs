@@ -91,6 +91,30 @@ namespace Daldaren.ServiceInterfaces
         System.Drawing.PointF OriginalLabelLocation { get; }
 
         DimensionPurpose Purpose { get; }
+
+        // What the structure integration (part 185) and the reports (part 186) read of a dimension
+        // (part 196's DimensionEntity holds each under the same name).
+
+        /// <summary>The measured segment, from its start point to its end point.</summary>
+        LineSeg DimensionSegment { get; }
+
+        FPoint StartPoint { get; }
+
+        FPoint EndPoint { get; }
+
+        /// <summary>True for a dimension the wall makes and keeps itself (false for one the user placed).</summary>
+        bool AutoManage { get; }
+
+        /// <summary>True when the dimension is drawn as a bar annotation (a label).</summary>
+        bool IsBarAnnotation { get; }
+
+        /// <summary>True for a dimension shown only while a command runs.</summary>
+        bool IsTemporaryDimension { get; }
+
+        /// <summary>The dimension's settings.</summary>
+        Daldaren.Shared.DisplayProperties.IDimensionProperties DimensionProps { get; }
+
+        DimensionFormat DimensionFormat { get; }
     }
 
     /// <summary>

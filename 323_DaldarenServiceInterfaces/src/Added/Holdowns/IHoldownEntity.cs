@@ -8,7 +8,7 @@ namespace Daldaren.Entity
     /// A holdown entity of a wood wall (part 197's): a labelled, drawn and selectable holdown that
     /// the search view reports, with its settings (the wall's reports read them, part 186).
     /// </summary>
-    public interface IHoldownEntity : IHoldownWoodWallMember, IEntityLabel, IElevationLabelEntity, IModify, IDraw, ISelectable, IModelDataProvider
+    public interface IHoldownEntity : IHoldownWoodWallMember, IEntityLabel, IElevationLabelEntity, IModify, IDraw, ISelectable, IModelDataProvider, IHoldownReporting
     {
         HoldownProperties Properties { get; set; }
     }

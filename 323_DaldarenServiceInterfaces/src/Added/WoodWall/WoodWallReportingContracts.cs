@@ -33,6 +33,14 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>A loose (unattached) member that the panel reports list by material.</summary>
     public interface ILooseMemberReporting
     {
+        /// <summary>The member's length (its longest side).</summary>
+        float GetLongestLength();
+
+        /// <summary>The material selection the member is made of.</summary>
+        Daldaren.Materials.MaterialSelectionBase GetMaterialSelection();
+
+        /// <summary>The name the loose member rows show (the member's kind).</summary>
+        string LooseReportingEntityName { get; }
     }
 
     /// <summary>An entity that the management export attaches to its parent piece.</summary>

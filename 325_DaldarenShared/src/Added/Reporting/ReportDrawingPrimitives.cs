@@ -194,5 +194,9 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         public AlignmentOptions TextAlignment { get; set; }
+
+        /// <summary>The sides of the border that are drawn, as bits: 1 the top, 2 the left, 4 the
+        /// right, 8 the bottom (as a drawing note's border segments).</summary>
+        public int Borders { get; set; }
     }
 }

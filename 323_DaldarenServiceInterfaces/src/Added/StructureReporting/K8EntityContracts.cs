@@ -1,0 +1,144 @@
+using Daldaren.Geometry;
+using Daldaren.ServiceInterfaces;
+
+// Entity contracts that the structure integration (part 185) and the reports (part 186) read and
+// no part declares: written from their callers, with only the members they read. The entities
+// themselves (posts, roof joists, lay-in gables, markup notes, the angle of rotation, ...) are
+// the add-ins' and managers' own.
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// A post of the model (a wall post or column the framing model and the costing report list):
+    /// its bottom, its cut length and the material it is made of in a job.
+    /// </summary>
+    public interface IPost : IEntity
+    {
+        /// <summary>The height of the post's bottom.</summary>
+        float BottomHeight { get; }
+
+        /// <summary>The length the post is cut to.</summary>
+        float CutLength { get; }
+
+        /// <summary>The material the post is made of, as the job's material lists take it.</summary>
+        SingleMemberMaterialData GetMaterialData(IJob job);
+    }
+
+    /// <summary>
+    /// A joist of a roof (a rafter): the framing model gives it as a roof member, its material as
+    /// a retail roof joist.
+    /// </summary>
+    public interface IRoofJoist : IEntity
+    {
+    }
+
+    /// <summary>
+    /// A gable truss laid in on a roof (the truss reports list it with the trusses, by its type).
+    /// </summary>
+    public interface ILayinGableTruss : IEntity, IDynamicTypedEntity
+    {
+    }
+
+    /// <summary>
+    /// A row of a bundle holding panels (its name is its number).
+    /// </summary>
+    public interface IPanelRow : IBundleRow
+    {
+    }
+
+    /// <summary>
+    /// A container of accessories shared by a floor panel's members (its entities are the accessories).
+    /// </summary>
+    public interface IAddinCommonAccessoryContainer : IEntity, IEntityParent
+    {
+    }
+
+    /// <summary>
+    /// A text note marked up on a wall or a floor panel: its plain text, where it stands, its angle
+    /// and its font.
+    /// </summary>
+    public interface IMarkupAnnotation : IEntity
+    {
+        string TextPlain { get; }
+
+        /// <summary>Where the text starts (its top left), in the drawing's frame.</summary>
+        FPoint TextLocation { get; }
+
+        float AngleRadians { get; }
+
+        string FontName { get; }
+
+        float FontSize { get; }
+
+        System.Drawing.FontStyle FontStyle { get; }
+
+        System.Drawing.Color FontColor { get; }
+    }
+
+    /// <summary>
+    /// A leader line of a note: from its start (at the note) to its end (at what it points to).
+    /// </summary>
+    public interface ILeader : IEntity
+    {
+        Point3D StartPt { get; }
+
+        Point3D EndPt { get; }
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A wind pressure zone or case: the mean height of the roof plane it loads.
+    /// </summary>
+    public interface IWindZone
+    {
+        float MeanPlaneHeight { get; }
+    }
+
+    /// <summary>
+    /// The site's angle of rotation (drawn in the site loading report): the mass and area it totals.
+    /// </summary>
+    public interface IAngleOfRotationEx : IEntity, IDraw
+    {
+        float TotalMass { get; }
+
+        float TotalArea { get; }
+
+        float TotalMassPerArea { get; }
+    }
+
+    /// <summary>
+    /// The settings a material list is made with (which materials it includes, whether it
+    /// consolidates); a report's own settings are merged with the job's.
+    /// </summary>
+    public interface IMaterialInclusionProperties
+    {
+        bool Consolidate { get; }
+    }
+
+    /// <summary>
+    /// The job's material list manager: it merges a report's material list settings with the
+    /// job's and makes the material list tables of the given entities.
+    /// </summary>
+    public interface IMaterialListManager
+    {
+        /// <summary>The report's settings merged with the job's material list settings.</summary>
+        IMaterialInclusionProperties MergeProperties(IMaterialInclusionProperties properties);
+
+        /// <summary>The material list tables of the entities (all levels together when allLevels;
+        /// consolidated when consolidate).</summary>
+        ReportTableCollection GetReportingDataForEntities(EntityCollection entities, bool allLevels, bool consolidate, LormeNix.DisplayProperties.IPropertiesBase properties);
+    }
+}
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// A holdown as the wall reports read it (part 197's holdowns): the mask its excluded framing
+    /// region is drawn under, which the elevation report shows or hides.
+    /// </summary>
+    public interface IHoldownReporting : IEntity
+    {
+        Daldaren.Shared.Mask HoldownExcludedFramingRegionMask { get; }
+    }
+}
