@@ -82,5 +82,8 @@ namespace Daldaren.Entity
         void XExtents(out float start, out float end);
 
         float LongestLength();
+
+        /// <summary>The wall the member stands in.</summary>
+        IWall ParentWall { get; }
     }
 }

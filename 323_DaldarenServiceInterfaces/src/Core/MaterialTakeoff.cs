@@ -6,8 +6,16 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that is listed in the material takeoff.
     /// </summary>
-    public interface IReportInMaterialTakeoff
+    public interface IReportInMaterialTakeoff : IReportInMaterialTakeoffLinear, IReportInMaterialTakeoffArea
     {
+        /// <summary>Whether the item is listed by its length (the reports take its linear side).</summary>
+        bool IsLinear { get; }
+
+        /// <summary>Whether the item is listed by its area (the reports take its area side).</summary>
+        bool IsArea { get; }
+
+        /// <summary>The item's material (the same on both its sides).</summary>
+        new Daldaren.Materials.MaterialSelectionBase Material { get; }
     }
 
     /// <summary>
@@ -15,13 +23,30 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IReportInMaterialTakeoffArea
     {
+        /// <summary>The item's area and thickness.</summary>
+        float Area { get; }
+
+        float Thickness { get; }
+
+        /// <summary>The item's material.</summary>
+        Daldaren.Materials.MaterialSelectionBase Material { get; }
+
+        /// <summary>Which sheathing the item is: a floor's, a roof's or a custom section's.</summary>
+        bool IsFloorSheathing { get; }
+
+        bool IsRoofSheathing { get; }
+
+        bool IsCustomSectionSheathing { get; }
     }
 
     /// <summary>
     /// An entity that is listed in the material takeoff by its length.
     /// </summary>
-    public interface IReportInMaterialTakeoffLinear
+    public interface IReportInMaterialTakeoffLinear : IEntity
     {
+        /// <summary>Whether the member is loose (not attached to a panel).</summary>
+        bool IsLoose { get; }
+
         /// <summary>
         /// The member's length (part 186's cutting lists, the output plug-ins' items; part 004's
         /// outlooker gives its longest length).

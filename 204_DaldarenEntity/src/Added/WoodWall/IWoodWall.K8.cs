@@ -60,3 +60,12 @@ namespace Daldaren.Entity
         IMemberProblem MemberProblem { get; }
     }
 }
+
+namespace Daldaren.Entity
+{
+    /// <summary>A wood wall member is shown in its wall's cut list (part 204's WoodWallMember gives its
+    /// cut list line); the reports (part 186) hand wall members to the cut list helpers as such.</summary>
+    public partial interface IWoodWallMember : IDisplayInWallCutList
+    {
+    }
+}

@@ -42,6 +42,15 @@ namespace Daldaren.Entity
         float GetEndOfMember();
 
         void AddPlanPrimitives(GroupPrimitive group, Mask colorMask, Mask switchMask, bool startsAtRightEnd, DrawingBufferArgs args);
+
+        /// <summary>The member's face in elevation (x along the wall, y up).</summary>
+        Polygon4 MemberPolygon { get; }
+
+        /// <summary>The face in elevation, mirrored along its wall when mirrored.</summary>
+        PolygonN ElevationPolygon(bool mirrored);
+
+        /// <summary>The wall the member's component stands in.</summary>
+        IWall ParentWall { get; }
     }
 
     /// <summary>A member at a side of a portal (a panel or a column).</summary>

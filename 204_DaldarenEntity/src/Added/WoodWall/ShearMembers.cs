@@ -69,7 +69,7 @@ namespace Daldaren.Entity
         }
 
         /// <summary>The wall the member's component stands in.</summary>
-        protected IWall ParentWall
+        public IWall ParentWall
         {
             get
             {

@@ -142,3 +142,20 @@ namespace Daldaren.Entity
         Daldaren.Shared.Mask HoldownExcludedFramingRegionMask { get; }
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A wall that holds the member problem of its design, as the wall design report (part 186)
+    /// and the model app (part 185) read it: the entity itself (its id, name and level), its stud
+    /// spacing and its height.
+    /// </summary>
+    public partial interface IExposesMemberProblemWall : IExposesMemberProblem, IEntity
+    {
+        /// <summary>The spacing of the wall's common studs.</summary>
+        float WallStudSpacing { get; }
+
+        /// <summary>The wall's full height.</summary>
+        float WallHeight { get; }
+    }
+}

@@ -14,6 +14,9 @@ namespace Daldaren.Entity
     {
         WoodWallComponent ComponentTypeName { get; }
 
+        /// <summary>The wall the component stands in.</summary>
+        Daldaren.Entity.IWall ParentWall { get; }
+
         LormeNix.DisplayProperties.DisplayPropertiesBase ComponentDisplayProperties { get; set; }
 
         bool UserModified { get; }
