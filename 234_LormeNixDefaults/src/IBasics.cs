@@ -43,6 +43,15 @@ namespace LormeNix.Defaults
         /// Gets if this truss is reviewed.
         /// </summary>
         bool IsReviewed { get;}
+
+        // What the structure integration (part 185) reads of a truss's basics (part 140's
+        // AlmedexBasics holds both).
+
+        /// <summary>Gets the quantity of the truss in the model.</summary>
+        int ModelQuantity { get; }
+
+        /// <summary>Gets whether the truss is designed by others.</summary>
+        bool IsDesignByOthers { get; }
 	}
 
     /// <summary>

@@ -172,6 +172,9 @@ namespace Daldaren.ServiceInterfaces
 
         /// <summary>The area the member takes in its wall's elevation.</summary>
         Daldaren.Geometry.PolygonN RegionPolygon { get; }
+
+        /// <summary>The wall the member stands in.</summary>
+        Daldaren.Entity.IWall ContainingWall { get; }
     }
 
     /// <summary>

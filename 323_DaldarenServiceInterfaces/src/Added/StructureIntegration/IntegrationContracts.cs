@@ -42,6 +42,8 @@ namespace Daldaren.ServiceInterfaces.Holes
     /// </summary>
     public interface IContainMemberHoles : IEntity
     {
+        /// <summary>The member problem of the member, which gives the holes it is designed with.</summary>
+        IMemberProblemHorizontalSolid MemberProblem { get; }
     }
 
     /// <summary>

@@ -61,6 +61,18 @@ namespace Daldaren.ServiceInterfaces.UniversalTrussGrouping
     public interface ITrussGroupEntity : IEntity
     {
         IEnumerable<IEntity> ContainedTrusses { get; }
+
+        // What the structure integration (part 185) reads of a truss group as it hands it to the
+        // framing model.
+
+        /// <summary>The IDs of the trusses the group holds.</summary>
+        IEnumerable<Guid> ContainedTrussIDs { get; }
+
+        /// <summary>The groups within this one.</summary>
+        IEnumerable<ITrussGroupEntity> Entities { get; }
+
+        /// <summary>Whether the group is one of the production grouping's (it then carries a cutting scheme).</summary>
+        bool IsProductionTrussGroup { get; }
     }
 }
 
