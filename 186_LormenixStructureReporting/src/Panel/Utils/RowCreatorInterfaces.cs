@@ -4,14 +4,30 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
     // TableInterfaces, and the tables that can make such rows implement them.
 
     /// <summary>A table that can also hold notching rows.</summary>
-    public interface ICreateNotchingRows { }
+    public interface ICreateNotchingRows
+    {
+        /// <summary>A copy of the row, added to the table (the reporting table's own copy).</summary>
+        LormeNix.Structure.Reporting.OfsDataProvider.IDataRow GetNewCopiedRow(LormeNix.Structure.Reporting.OfsDataProvider.IDataRow rowToCopy);
+    }
 
     /// <summary>A table that can also hold general sheathing fastener rows.</summary>
-    public interface ICreateSheathingFastenerGeneralRows { }
+    public interface ICreateSheathingFastenerGeneralRows
+    {
+        /// <summary>A copy of the row, added to the table (the reporting table's own copy).</summary>
+        LormeNix.Structure.Reporting.OfsDataProvider.IDataRow GetNewCopiedRow(LormeNix.Structure.Reporting.OfsDataProvider.IDataRow rowToCopy);
+    }
 
     /// <summary>A table that can also hold loose member rows.</summary>
-    public interface ICreateLooseMemberRows { }
+    public interface ICreateLooseMemberRows
+    {
+        /// <summary>A copy of the row, added to the table (the reporting table's own copy).</summary>
+        LormeNix.Structure.Reporting.OfsDataProvider.IDataRow GetNewCopiedRow(LormeNix.Structure.Reporting.OfsDataProvider.IDataRow rowToCopy);
+    }
 
     /// <summary>A table that can also hold sheathing fastener costing rows.</summary>
-    public interface ICreateSheathingFastenerCostingRows { }
+    public interface ICreateSheathingFastenerCostingRows
+    {
+        /// <summary>A copy of the row, added to the table (the reporting table's own copy).</summary>
+        LormeNix.Structure.Reporting.OfsDataProvider.IDataRow GetNewCopiedRow(LormeNix.Structure.Reporting.OfsDataProvider.IDataRow rowToCopy);
+    }
 }
