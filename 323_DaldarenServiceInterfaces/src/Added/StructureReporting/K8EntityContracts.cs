@@ -159,3 +159,31 @@ namespace Daldaren.ServiceInterfaces
         float WallHeight { get; }
     }
 }
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// A corner filler (a C4 junction post) as the costing report (part 186) reads it: its scheme,
+    /// material, heights, label and the names its loose rows show.
+    /// </summary>
+    public interface IC4JunctionReporting : IEntity
+    {
+        /// <summary>The name of the scheme the junction was made with.</summary>
+        string CurrentScheme { get; }
+
+        /// <summary>The junction's material.</summary>
+        Daldaren.Materials.MaterialSelectionBase C4JunctionMaterialSelection { get; }
+
+        float TopHeight { get; }
+
+        float BottomHeight { get; }
+
+        /// <summary>The text of the junction's label.</summary>
+        string LabelText { get; }
+
+        /// <summary>The names its loose member rows show: its kind and its material.</summary>
+        string LooseEntityName { get; }
+
+        string LooseMaterialName { get; }
+    }
+}

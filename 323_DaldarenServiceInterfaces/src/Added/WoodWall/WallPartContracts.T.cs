@@ -60,6 +60,20 @@ namespace Daldaren.Entity
     public interface ILedgerEx : ILedger
     {
         Daldaren.Shared.DisplayProperties.Attachment AttachmentType { get; }
+
+        // What the elevation report (part 186) reads of a ledger on a wall.
+
+        /// <summary>The ledger's material.</summary>
+        Daldaren.Materials.IMaterial GetMaterial();
+
+        /// <summary>The kind of structural the ledger is.</summary>
+        Daldaren.ServiceInterfaces.StructuralType StructureType { get; }
+
+        /// <summary>The ledger's reference edge (its length along the wall).</summary>
+        Daldaren.Geometry.LineSeg3D ReferenceEdge { get; }
+
+        /// <summary>The text of the ledger's label.</summary>
+        string GetLabel();
     }
 }
 
