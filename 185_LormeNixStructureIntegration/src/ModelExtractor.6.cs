@@ -40,7 +40,7 @@ namespace LormeNix.Structure.Integration
         /// </summary>
         private ConnectionDetails CreateConnectionDetails(Daldaren.Engineering.IMemberConnectionBase connectionMember, FPoint adjustedStart = null, FPoint adjustedEnd = null)
         {
-            var memberConnection = connectionMember as IMemberConnection;
+            var memberConnection = connectionMember as Daldaren.Engineering.IMemberConnection;
 
             // The supporter is treated as cut mono for every connecting face type except Multi.
             var areChildrenSupportedAndSupporterCutMono = memberConnection!.ConnectingFaceType != ContactFaceType.Multi;

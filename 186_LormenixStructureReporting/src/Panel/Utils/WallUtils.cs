@@ -1825,7 +1825,7 @@ public static class WallUtils
 	public static float NotchAngleDegrees(IEntity member)
 	{
 		float num = 0f;
-		if (member is IWallNotchingMember wallNotchingMember)
+		if (member is WallNotching.IWallNotchingMember wallNotchingMember)
 		{
 			// 57.29577951308232 is degrees per radian. The angle of the notching member's
 			// elevation line is then folded into the range 0 to 180.

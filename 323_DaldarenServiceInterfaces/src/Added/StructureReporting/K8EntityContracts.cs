@@ -187,3 +187,39 @@ namespace Daldaren.Entity
         string LooseMaterialName { get; }
     }
 }
+
+namespace Daldaren.Entity
+{
+    /// <summary>An attic room of a roof (the job summary counts them).</summary>
+    public interface IAttic : IEntity
+    {
+    }
+
+    /// <summary>A gap left in a bundle row for a forklift's forks (the framing model gives it as such a row member).</summary>
+    public interface IForkGap : IBundleRowMember
+    {
+    }
+
+    /// <summary>A banding row of a bundle (the straps round it), which holds no panels.</summary>
+    public interface IBanding : IBundleRow
+    {
+    }
+
+    /// <summary>A material list the user made in the job (the model app lists their names).</summary>
+    public interface IUserDefinedMaterialList : IEntity
+    {
+    }
+
+    /// <summary>An outlooker infill of a roof: how it is made.</summary>
+    public interface IOutlookerInfill : IEntity
+    {
+        FabricatedType FabricationType { get; }
+    }
+
+    /// <summary>A blocking panel among a floor's accessories (its notches go to the framing model).</summary>
+    public interface IBlockingPanel : IEntity
+    {
+        /// <summary>The notches cut in the panel's members (sorted when asked), unmerged and merged.</summary>
+        void GetMemberNotches(bool sort, System.Collections.Generic.List<LormeNix.Integration.FramingModel.IRegularNotch> unmergedNotches, System.Collections.Generic.List<LormeNix.Integration.FramingModel.IRegularNotch> mergedNotches);
+    }
+}
