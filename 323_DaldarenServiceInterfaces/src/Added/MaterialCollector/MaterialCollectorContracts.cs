@@ -47,6 +47,48 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IAdditionalMaterialData
     {
+        // What the additional materials report (part 186) reads of each line.
+
+        /// <summary>The material's label and ID.</summary>
+        string Label { get; }
+
+        System.Guid MaterialID { get; }
+
+        /// <summary>How many of the material, and the name of the unit it is counted in.</summary>
+        float Quantity { get; }
+
+        string QuantityUnitType { get; }
+
+        /// <summary>The entity the material is added to: its label and ID.</summary>
+        string AssociatedEntityLabel { get; }
+
+        System.Guid AssociatedEntityID { get; }
+
+        /// <summary>The floor container the entity is in (empty when none): its label and ID.</summary>
+        string FloorContainerLabel { get; }
+
+        System.Guid FloorContainerID { get; }
+
+        /// <summary>The level the entity is on: its name and ID.</summary>
+        string Level { get; }
+
+        System.Guid LevelID { get; }
+    }
+
+    /// <summary>
+    /// The additional materials of entities as the material collector gathers them with the rest of
+    /// their material list (the additional materials report reads only those).
+    /// </summary>
+    public static class MaterialCollectorAdditionalMaterials
+    {
+        public static void GetAdditionalMaterialData(this IMaterialCollector collector, EntityCollection entities, out IAdditionalMaterialData[] additionalMaterialData)
+        {
+            IMaterialData[] materialData;
+            IConnectorData[] connectorData;
+            IOpeningData[] openingData;
+            IPanelData[] panelData;
+            collector.GetMaterialData(entities, out materialData, out connectorData, out openingData, out panelData, out additionalMaterialData);
+        }
     }
 
     public partial class EntityManagers
