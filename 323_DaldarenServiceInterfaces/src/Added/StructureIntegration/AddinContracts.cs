@@ -330,5 +330,11 @@ namespace Daldaren.ServiceInterfaces.Stacking
         Daldaren.Entity.IBundle ParentBundle { get; }
 
         IStackable Entity { get; }
+
+        /// <summary>How the panel's wall is placed in the bundle (from the wall's elevation to the bundle's).</summary>
+        Daldaren.Geometry.Transform PanelTransform { get; }
+
+        /// <summary>The height of the panel's bottom in the bundle.</summary>
+        float Bottom { get; }
     }
 }
