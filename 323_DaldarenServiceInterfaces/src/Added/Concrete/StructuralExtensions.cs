@@ -40,6 +40,14 @@ namespace Daldaren.ServiceInterfaces
             return structural.StructureType == StructuralType.Beam || structural.StructureType == StructuralType.Girder || structural.StructureType == StructuralType.RoofBeam;
         }
 
+        /// <summary>
+        /// A post or column (the structure integration takes their reference edges as it does walls' and beams').
+        /// </summary>
+        public static bool IsPost(this IStructural structural)
+        {
+            return structural.StructureType == StructuralType.Column || structural.StructureType == StructuralType.ColumnStructural || structural.StructureType == StructuralType.BehindWallPostStructural;
+        }
+
         public static bool IsRoofTruss(this IStructural structural)
         {
             return structural.StructureType == StructuralType.RoofTruss;
