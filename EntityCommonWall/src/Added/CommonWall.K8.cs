@@ -4,6 +4,7 @@ using Daldaren.Geometry;
 using Daldaren.Member;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.Entity
 {
