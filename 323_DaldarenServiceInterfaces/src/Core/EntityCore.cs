@@ -174,7 +174,7 @@ namespace Daldaren.ServiceInterfaces
         Daldaren.Geometry.PolygonN RegionPolygon { get; }
 
         /// <summary>The wall the member stands in.</summary>
-        Daldaren.Entity.IWall ContainingWall { get; }
+        Daldaren.Interfaces.IInteractiveWoodWall ContainingWall { get; }
     }
 
     /// <summary>

@@ -6,11 +6,6 @@ namespace Daldaren.Entity
     // (part 323): its length, its material and the name its loose member rows show (the kind of
     // member it is).
 
-    public partial class SheetMember
-    {
-        /// <summary>The name the loose member rows show: the member's kind.</summary>
-        public string LooseReportingEntityName => EntityTypeName;
-    }
 
     public partial class StripBraceMember
     {
@@ -74,6 +69,15 @@ namespace Daldaren.Entity
             return null;
         }
 
+        public string LooseReportingEntityName => EntityTypeName;
+    }
+}
+
+namespace Daldaren.Entity.SheetZones
+{
+    public partial class SheetMember
+    {
+        /// <summary>The name the loose member rows show: the member's kind.</summary>
         public string LooseReportingEntityName => EntityTypeName;
     }
 }
