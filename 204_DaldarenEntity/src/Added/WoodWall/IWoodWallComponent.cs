@@ -16,6 +16,9 @@ namespace Daldaren.Entity
     /// </summary>
     public interface IWoodWallComponent : IEntity, IWallComponent, IBelongInWall, IEntityContainer, IFindExtents, LormeNix.Settings.ISupportedModes
     {
+        /// <summary>The wall the component stands in (the one both IWallComponent and IBelongInWall give).</summary>
+        new IWall ParentWall { get; }
+
         /// <summary>Takes the user's design marks off the component's members of the given kinds (the
         /// wall asks each of its components so when those kinds' design settings change).</summary>
         void RemoveUserDesignableEntities(System.Collections.Generic.List<Daldaren.Shared.DisplayProperties.DesignMembersProperties.MemberType> changedTypes);
