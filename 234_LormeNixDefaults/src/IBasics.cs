@@ -48,7 +48,7 @@ namespace LormeNix.Defaults
         // AlmedexBasics holds both).
 
         /// <summary>Gets the quantity of the truss in the model.</summary>
-        int ModelQuantity { get; }
+        int ModelQuantity { get; set; }
 
         /// <summary>Gets whether the truss is designed by others.</summary>
         bool IsDesignByOthers { get; }
