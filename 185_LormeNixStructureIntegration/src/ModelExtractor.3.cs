@@ -548,7 +548,7 @@ namespace LormeNix.Structure.Integration
                     PolygonN extendedFloorPanel = new PolygonN();
                     // The outline expanded by the search distance acts as a quick filter. Only
                     // cassettes touching it get the side-by-side comparison.
-                    floorPanel.Polygon.Expand(maxGap, ref extendedFloorPanel);
+                    floorPanel.Polygon.Expand(maxGap, out extendedFloorPanel);
                     if (extendedFloorPanel.IsAnyPointInsideOrTouching(cassettesInTheLevel.Polygon))
                     {
                         foreach (LineSeg intersetingLine in GetIntersetingLines(floorPanel, cassettesInTheLevel, maxGap, jobOpenings))
