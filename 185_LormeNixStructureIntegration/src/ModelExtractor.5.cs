@@ -466,7 +466,7 @@ namespace LormeNix.Structure.Integration
                             {
                                 fastenerType = optiFastener.TypeFastener;
                                 fastenerLength = UnitsFactory.DefaultInstance.DistanceToSuite(optiFastener.Length);
-                                fastenerWidth = UnitsFactory.DefaultInstance.DistanceToSuite(optiFastener.Width);
+                                fastenerWidth = UnitsFactory.DefaultInstance.DistanceToSuite(optiFastener.ActualWidth);
                             }
 
                             // A set is created for a line's material only if no set has that
