@@ -8,6 +8,8 @@ namespace LormeNix.Structure.Integration
 	using LormeNix.Common.BusinessManagers;
 	using LormeNix.Integration.FramingModel;
 	using LormeNix.ModelApp.Interfaces;
+	// The model retrieval API returns the model's path as a DirectoryPath.
+	using ModelPathInfo = LormeNix.Common.BusinessEntities.DirectoryPath;
 
 	/// <summary>
 	/// Represents a means of processing messages.

@@ -146,7 +146,7 @@ namespace LormeNix.Structure.Integration
             // only production truss members
             if (modeled is IModeledTruss && !((IModeledTruss)modeled).IsProductionTruss) return false;
 
-            return modeled.TrussDesign != null && trussesToExport.Contains(modeled.TrussDesign.Name);
+            return modeled.TrussDesign != null && trussesToExport.Contains(((LormeNix.FabricatedItems.IEntityItem)modeled.TrussDesign).Name);
         }
 
         public void ReleaseOpenJobCache()

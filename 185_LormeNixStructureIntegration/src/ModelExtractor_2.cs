@@ -623,7 +623,7 @@ namespace LormeNix.Structure.Integration
                 framingBundleRow.IsEmpty = true;
                 // An empty row's number is its 1-based position among the bundle's entities, so
                 // the third entity gets row 3.
-                framingBundleRow.RowNumber = bundleRow.ParentBundle.InternalEntities.IndexOf(bundleRow) + 1;
+                framingBundleRow.RowNumber = ((Daldaren.ServiceInterfaces.Stacking.IBundleEx)bundleRow.ParentBundle).InternalEntities.IndexOf(bundleRow) + 1;
                 framingBundleRow.RowMembers.Add(new LormeNix.Integration.FramingModel.Implementation.FramingBundleRowMember()
                 {
                     Name = emptyRow.EntityName,

@@ -74,5 +74,11 @@ namespace LormeNix.Integration.FramingModel.Implementation
             }
             return false;
         }
+
+        /// <summary>Whether this is the job's active option.</summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>Whether the user can select this option (only suboptions are selectable).</summary>
+        public bool IsUserSelected { get; set; }
     }
 }
