@@ -31,5 +31,17 @@ namespace Daldaren.EntityManager
                 return schemes.TryGetValue(Tuple.Create(settingsTypeName, facilityID), out saved) ? new ArrayList(saved) : new ArrayList();
             }
         }
+
+        /// <summary>
+        /// The schemes of a structure job settings type saved for the organization's facility,
+        /// keyed like the other callers by the display settings type's name.
+        /// </summary>
+        public static IEnumerable<Scheme> GetStructureSchemes(Type displaySettingsType, LormeNix.Common.IOrganization organization)
+        {
+            foreach (Scheme scheme in GetSchemeListForFacility(displaySettingsType.ToString(), organization))
+            {
+                yield return scheme;
+            }
+        }
     }
 }
