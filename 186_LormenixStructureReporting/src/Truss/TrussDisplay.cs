@@ -46,6 +46,8 @@ using PointWPF = System.Windows.Point;
 using RectWPF = System.Windows.Rect;
 using TrussElevationDimensionLabelSettings = Daldaren.Shared.DisplayProperties.TrussElevationDimensionLabelSettings;
 using DisplayTrussElevationDimensionLabelSettings = Daldaren.Shared.DisplayProperties.DisplayTrussElevationDimensionLabelSettings;
+using DrawingInfo = Daldaren.Shared.DrawingPrimitives.DrawingInfo;
+using TrussReportDrawingBufferArgs = Daldaren.Shared.DrawingPrimitives.TrussReportDrawingBufferArgs;
 
 using System;
 using System.Collections.Generic;
