@@ -331,6 +331,8 @@ namespace LormeNix.Settings
     // Part 185's territories configuration (its framing model export regenerates the elevation view
     // identifiers there): no bit is left and none of the suite's configurations is it.
     TerritoriesConfiguration = None,
+    // Part 186's component report: the common wall, of the Daldaren program (as CommonWallSupported).
+    CommonWall = Daldaren,
   }
 
     /// <summary>

@@ -454,5 +454,25 @@ namespace Daldaren.Woodwall.Utilities
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The height of the regions' top line at x: the highest top of the regions that span x
+		/// (within the tolerance); 0 when none spans it (part 186's elevation offsets).
+		/// </summary>
+		public double GetHeightAtX(float x)
+		{
+			bool found = false;
+			float height = 0;
+			foreach (Region2D r in this)
+			{
+				if (x >= r.XStart - Units.ToleranceDistance && x <= r.XEnd + Units.ToleranceDistance)
+				{
+					float h = r.GetHeightAtX(x);
+					height = found ? Math.Max(height, h) : h;
+					found = true;
+				}
+			}
+			return height;
+		}
 	}
 }

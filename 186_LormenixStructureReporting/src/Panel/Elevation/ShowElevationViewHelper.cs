@@ -15,6 +15,8 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
+// Both Daldaren.Geometry and WPF declare Transform; the callout clipping turns WPF points.
+using Transform = System.Windows.Media.Transform;
 
 namespace LormeNix.Structure.Reporting.Panel.Elevation
 {

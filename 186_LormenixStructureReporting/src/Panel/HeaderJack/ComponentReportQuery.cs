@@ -22,6 +22,8 @@ using CommonSubassembly = Daldaren.Entity.Subassembly;
 
 namespace LormeNix.Structure.Reporting.Panel.HeaderJack
 {
+    // Inside the namespace, so that it comes before the namespace LormeNix.Configuration (part 303).
+    using Configuration = LormeNix.Settings.Configuration;
     /// <summary>
     /// Report query that yields one row per framing member of each opening, opening subassembly or
     /// custom component, grouped so that identical components share a consolidation ID and count.

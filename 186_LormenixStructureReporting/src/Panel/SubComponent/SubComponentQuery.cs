@@ -19,6 +19,8 @@ using LormeNix.Structure.Reporting.Panel.Elevation;
 using LormeNix.Structure.Reporting.Panel.Utils;
 using LormeNix.Structure.Reporting.Utils;
 using LormeNix.Reporting.ReportEngine.DataContext;
+// The member outlines are Daldaren.Geometry polygons (the namespace is not imported whole here).
+using PolygonN = Daldaren.Geometry.PolygonN;
 
 namespace LormeNix.Structure.Reporting.Panel.SubComponent
 {

@@ -111,11 +111,11 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
 
                 if (jobInfo != null)
                 {
-                    Int32? linkedItemId = jobInfo.StructureId;
+                    Guid? linkedItemId = jobInfo.StructureId;
 
                     if (linkedItemId.HasValue)
                     {
-                        LormeNixDataResult laborData = managementDataProvider.GetLaborValues((int)linkedItemId.Value, frameItemIDs);
+                        LormeNixDataResult laborData = managementDataProvider.GetLaborValues(linkedItemId.Value, frameItemIDs);
                         if (laborData != null)
                         {
                             while (laborData.GetRecordData())

@@ -15,8 +15,8 @@ namespace Daldaren.Entity
         /// <summary>Whether the wall's top (or bottom) steps: one of its rake segments stands upright.</summary>
         bool ContainsSteppedRakeSeg(bool top);
 
-        /// <summary>The wall's outline in the bottom plate view, from the given height.</summary>
-        PolygonN GetBottomPlateViewPoly(float bpViewStartHeight);
+        /// <summary>The wall's outline in the bottom plate view, from the given height (the floor, 0, when none is given).</summary>
+        PolygonN GetBottomPlateViewPoly(float bpViewStartHeight = 0f);
 
         /// <summary>The bottom plate view outline of a wall that connects to this one, placed on this wall.</summary>
         PolygonN GetFullyOrientedConnectingWallBottomViewPoly(IWall connWall);
