@@ -12,7 +12,7 @@ namespace Daldaren.ServiceInterfaces
     /// Seismic site load results; members ending in X or Y hold the value for that building
     /// direction.
     /// </summary>
-    public interface ISiteSeismicLoadOutput
+    public partial interface ISiteSeismicLoadOutput
     {
         float Hn { get; }
         float Fa { get; }

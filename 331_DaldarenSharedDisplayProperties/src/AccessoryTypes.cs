@@ -1,14 +1,7 @@
 namespace Daldaren.Shared.DisplayProperties
 {
-    /// <summary>
-    /// The kinds of floor accessories a default material is looked up for (packers take Blocking's).
-    /// </summary>
-    public enum AllTypeOfAccessory
-    {
-        Block,
-        Blocking,
-        SquashBlocks
-    }
+    // AllTypeOfAccessory stands in part 323 (Added/StructureIntegration/AccessoryKinds.cs): the floor
+    // truss accessory's settings there name it.
 
     /// <summary>
     /// How an accessory (a step floor's packers) is built: by quantity, of a generic material of

@@ -3,7 +3,6 @@ using System.Drawing.Text;
 using System.Runtime.Serialization;
 using LormeNix.DisplayProperties;
 using LormeNix.Utility;
-using LormeNix.Constants;
 using Daldaren.Infrastructure.Resources;
 using Daldaren.Interfaces;
 using Daldaren.Services;

@@ -15,13 +15,6 @@ namespace Daldaren.Persist
     }
 }
 
-namespace LormeNix.Constants
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Infrastructure.Resources
 {
     internal static class NamespaceMarker

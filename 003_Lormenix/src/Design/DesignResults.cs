@@ -246,6 +246,10 @@ namespace Lormenix.Design
                 DesignReactionNegControllingCombination = designReactionNegControllingCombination,
                 Pass = pass,
                 Support = support,
+                _designCrushingStress = designCrushingStress.ConvertToInternal(pressureUnit),
+                _controlCrushingStress = controlCrushingStress.ConvertToInternal(pressureUnit),
+                _supportingMemberControlReaction = supportingMemberControlReaction.ConvertToInternal(forceUnit),
+                _maximumReaction = maximumReaction.ConvertToInternal(forceUnit),
             };
         }
 
@@ -268,6 +272,23 @@ namespace Lormenix.Design
             solution.DesignParams = designParams;
             return solution;
         }
+
+        // The crushing stresses at the bearing and the largest factored reaction, which the member
+        // problem report (part 186) reads; the factory above takes them with the reactions.
+
+        private float _designCrushingStress, _controlCrushingStress, _supportingMemberControlReaction, _maximumReaction;
+
+        /// <summary>The crushing (bearing) stress the support's reaction puts on the member.</summary>
+        public float DesignCrushingStress(PressureMeasurementUnit pressureUnit) { return _designCrushingStress.ConvertToExternal(pressureUnit); }
+
+        /// <summary>The crushing stress the member allows at the support.</summary>
+        public float ControlCrushingStress(PressureMeasurementUnit pressureUnit) { return _controlCrushingStress.ConvertToExternal(pressureUnit); }
+
+        /// <summary>The reaction the supporting member allows (its capacity).</summary>
+        public float SupportingMemberControlReaction(ForceMeasurementUnit forceUnit) { return _supportingMemberControlReaction.ConvertToExternal(forceUnit); }
+
+        /// <summary>The largest factored reaction at the support.</summary>
+        public float MaximumReaction(ForceMeasurementUnit forceUnit) { return _maximumReaction.ConvertToExternal(forceUnit); }
     }
 
     /// <summary>

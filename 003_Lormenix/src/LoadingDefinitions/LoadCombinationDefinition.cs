@@ -121,6 +121,23 @@ namespace LormeNix.LoadingDefinitions
         {
             return NewInstance(string.Empty);
         }
+
+        /// <summary>
+        /// The combination's name with the load cases it holds named after it by their
+        /// abbreviations (live, roof live, snow, wind), as the member problem report (part 186)
+        /// shows it beside the plain name: "D+L (L)". Just the name when it names none of them.
+        /// </summary>
+        public string NameSpecific
+        {
+            get
+            {
+                string[] cases = new LoadCaseIdentifier[] { LiveLoadCase, RoofLiveLoadCase, SnowLoadCase, WindLoadCase }
+                    .Where(c => c != null)
+                    .Select(c => c.NameAbbreviated)
+                    .ToArray();
+                return cases.Length == 0 ? Name : Name + " (" + string.Join(", ", cases) + ")";
+            }
+        }
     }
 
     /// <summary>

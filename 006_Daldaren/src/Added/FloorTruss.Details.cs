@@ -173,7 +173,7 @@ namespace Daldaren.Entity
         /// <summary>
         /// The bearings that carry the truss in its job.
         /// </summary>
-        private IEnumerable<IBearing> GetActiveBearings()
+        public IEnumerable<IBearing> GetActiveBearings()
         {
             IJob job = ContainingJob;
             if (job?.ConnectionManager == null)

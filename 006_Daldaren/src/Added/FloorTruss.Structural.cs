@@ -24,6 +24,14 @@ namespace Daldaren.Entity
         private FloorTrussProperties properties;
 
         /// <summary>
+        /// The truss's settings as the floor truss contract (IFloorTruss) holds them.
+        /// </summary>
+        public LormeNix.DisplayProperties.PropertiesBase EntityProperties
+        {
+            get { return properties; }
+        }
+
+        /// <summary>
         /// The side of its reference line the truss lies on, as its member info lays it.
         /// </summary>
         public Daldaren.Member.MemberFixedSide HzJustification

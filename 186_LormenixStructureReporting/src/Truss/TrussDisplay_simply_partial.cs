@@ -25,6 +25,7 @@ using LormeNix.Geometry;
 using LormeNix.Foundation.Units;
 using WindowsFont = System.Drawing.Font;
 using FontFamily = System.Drawing.FontFamily;
+using Constants = LormeNix.Structure.Reporting.Panel.Utils.Constants;
 
 namespace LormeNix.Structure.Reporting.Truss
 {

@@ -95,5 +95,12 @@ namespace Daldaren.Utilities
         {
             return IsWallDesignSupported();
         }
+
+        /// <summary>
+        /// The truss engineering designer's configuration, under which the truss report draws the
+        /// engineering plans (part 186): the truss engineering configuration (no bit of its own is
+        /// free; to check).
+        /// </summary>
+        public const Configuration TrussBuildingDesigner = Configuration.TrussEngineering;
     }
 }

@@ -161,6 +161,9 @@ namespace Daldaren.Shared.DisplayProperties
             TypeDescription = new TrussTypeDescription(source.TypeDescription);
             HzJustification = source.HzJustification;
             IsTrussTypeUserModified = source.IsTrussTypeUserModified;
+            TopChordSelection = source.TopChordSelection;
+            BottomChordSelection = source.BottomChordSelection;
+            BottomChordTributaryWidth = source.BottomChordTributaryWidth;
         }
 
         /// <summary>
@@ -262,6 +265,23 @@ namespace Daldaren.Shared.DisplayProperties
             TopChordPly = 1;
             BottomChordPly = 1;
             Ply = 1;
+            BottomChordTributaryWidth = UnitsFactory.DefaultInstance.DistanceToInternal(24f, LengthUnits.Inches);
         }
+
+        // What the truss reports (part 186) and the structure integration (part 185) read of a
+        // floor truss's settings.
+
+        /// <summary>
+        /// The top and bottom chords' materials (null until one is chosen), as the webs' are.
+        /// </summary>
+        public Daldaren.Materials.DesignMaterialSelection TopChordSelection { get; set; }
+
+        public Daldaren.Materials.DesignMaterialSelection BottomChordSelection { get; set; }
+
+        /// <summary>
+        /// The width of floor the truss carries (its spacing, internal units): 24 in by default, as
+        /// a roof truss's (the design preferences' roof default).
+        /// </summary>
+        public float BottomChordTributaryWidth { get; set; }
     }
 }

@@ -93,7 +93,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 					row.EdgeSpacing = ConvertUtils.ConvertDistanceToReportInternal(units, fastenerInfo.Zone.Properties.PerimeterSpacingPrimary);
 					row.EndGap = ConvertUtils.ConvertDistanceToReportInternal(units, fastenerInfo.Zone.Properties.FastenerEndGapPrimary);
 					row.FieldSpacing = ConvertUtils.ConvertDistanceToReportInternal(units, fastenerInfo.Zone.Properties.InteriorSpacingPrimary);
-					row.ID = fastenerInfo.Zone.ID;
+					row.ID = ((IEntity)fastenerInfo.Zone).ID;
 					row.Label = fastenerInfo.Zone.Label.Text;
 					row.Layer = "Primary";
 					row.LevelID = item.ContainingLevel.ID;

@@ -33,6 +33,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using FastenerDesignSolution = Lormenix.Design.FastenerResults;
 
 namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 {

@@ -14,7 +14,7 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
 		/// <summary>
 		/// Convert a distance to a string using internal reporting units.
 		/// </summary>
-		public static string ConvertDistance(float dist, ICriUnitsService reportUnits, Units units)
+		public static string ConvertDistance(this float dist, ICriUnitsService reportUnits, Units units)
 		{
 			float reportTempVal = ConvertDistanceToReportInternal(units, dist);
 			return reportUnits.ApplyUnits(reportTempVal, "length", units.IsCurrentDisplayInImperial);

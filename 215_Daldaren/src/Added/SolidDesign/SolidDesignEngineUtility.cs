@@ -19,6 +19,15 @@ namespace Daldaren.Engineering
         }
 
         /// <summary>
+        /// The design the entity's solid member problem selected (any kind of product design), or
+        /// null when the entity has no solid member problem or no design is selected.
+        /// </summary>
+        public static IProductDesignSolution GetDesignSolutionFromEntity(IEntity entity)
+        {
+            return ((entity as IExposesMemberProblemSolid)?.MemberProblem as IMemberProblemSolid)?.FindSelectedProductDesignSolution();
+        }
+
+        /// <summary>
         /// The names of the fasteners the design selected to join the member's plies (the
         /// distinct names, comma separated), or an empty string when the design selected none.
         /// </summary>

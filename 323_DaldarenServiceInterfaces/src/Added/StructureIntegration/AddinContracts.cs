@@ -196,6 +196,32 @@ namespace Daldaren.Entity
         float BottomHeight { get; }
 
         IMaterial GetMaterial();
+
+        // What the reports (part 186) read of an accessory member.
+
+        /// <summary>The member's reference segment at its top; its length is the member's length.</summary>
+        LineSeg3D ReferenceEdge { get; }
+
+        /// <summary>The height of the member's top.</summary>
+        float TopHeight { get; }
+
+        /// <summary>The member's label text.</summary>
+        string GetLabel();
+    }
+
+    /// <summary>
+    /// The accessory's settings under the name the reports read (part 186): they are its accessory
+    /// settings.
+    /// </summary>
+    public static class FloorTrussAccessoryReportMembers
+    {
+        extension(IFloorTrussAccessory accessory)
+        {
+            public FloorTrussAccessoryProperties Properties
+            {
+                get { return accessory.AccessoryProperties; }
+            }
+        }
     }
 
     /// <summary>
@@ -331,6 +357,10 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The plies of the accessory's material; 0 without one.</summary>
         public int Ply => CurrentMaterialList?.SelectedMaterialPly ?? 0;
+
+        /// <summary>The kind of accessory (a block, blocking or squash blocks); the structure
+        /// integration (part 185) and the reports (part 186) read it, set where the accessory is made.</summary>
+        public AllTypeOfAccessory TypeOfAccessory { get; set; }
     }
 }
 

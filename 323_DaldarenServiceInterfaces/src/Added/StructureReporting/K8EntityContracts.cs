@@ -36,6 +36,18 @@ namespace Daldaren.Entity
     /// </summary>
     public interface ILayinGableTruss : IEntity, IDynamicTypedEntity
     {
+        /// <summary>The truss's length along its reference segment.</summary>
+        float Span { get; }
+
+        /// <summary>The truss's height, bottom of its bottom chord to its peak.</summary>
+        float Height();
+
+        /// <summary>The number of trusses fastened side by side as one.</summary>
+        int Ply { get; }
+
+        /// <summary>The truss's settings as its entity holds them (part 318's LayinGableTrussProperties,
+        /// which its Properties extension gives typed).</summary>
+        LormeNix.DisplayProperties.PropertiesBase EntityProperties { get; }
     }
 
     /// <summary>

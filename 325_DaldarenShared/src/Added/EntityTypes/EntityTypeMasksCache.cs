@@ -33,6 +33,12 @@ namespace Daldaren.Shared
         /// </summary>
         public static EntityTypeMaskCache SwitchMasks { get; } = new EntityTypeMaskCache();
         public static EntityTypeMaskCache ColorMasks { get; } = new EntityTypeMaskCache();
+
+        /// <summary>
+        /// The masks of the frame dimensions (the truss report's dimension lines), by family and
+        /// entity type.
+        /// </summary>
+        public static EntityTypeMaskCache FrameDimensionSwitchMasks { get; } = new EntityTypeMaskCache();
     }
 
     /// <summary>
@@ -60,6 +66,23 @@ namespace Daldaren.Shared
         {
             lock (masks)
                 masks[Tuple.Create(family, entityTypeID)] = mask;
+        }
+
+        /// <summary>
+        /// The masks kept for the family, over all its entity types (none where none is kept).
+        /// </summary>
+        public List<Mask> AllMasks(Enum family)
+        {
+            var result = new List<Mask>();
+            lock (masks)
+            {
+                foreach (KeyValuePair<Tuple<Enum, Guid>, Mask> pair in masks)
+                {
+                    if (Equals(pair.Key.Item1, family))
+                        result.Add(pair.Value);
+                }
+            }
+            return result;
         }
     }
 }

@@ -14,6 +14,23 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             return GetAllPrimitivesOfType(typeof(T), true).Cast<T>();
         }
+
+        /// <summary>
+        /// The bounds of the primitives that the checker shows (of all when there is none), as a
+        /// drawing buffer's (part 186's truss report sizes its fonts by them).
+        /// </summary>
+        public RectangleF GetWorldBounds(VisibilityChecker visibilityChecker, DrawingInfo.VisibilityModifiers modifiers = DrawingInfo.VisibilityModifiers.None)
+        {
+            RectangleF bounds = RectangleF.Empty;
+            foreach (Primitive primitive in this)
+            {
+                if (!primitive.HasBounds || (visibilityChecker != null && !visibilityChecker.IsVisible(primitive, modifiers)))
+                    continue;
+                RectangleF r = primitive.WorldBounds();
+                bounds = bounds.IsEmpty ? r : RectangleF.Union(bounds, r);
+            }
+            return bounds;
+        }
     }
 
     public partial class DrawingBuffer

@@ -45,11 +45,38 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             get { return MitigationVector; }
         }
+
+        /// <summary>
+        /// The kind of the collection's primitives, as the truss report's dimension pass selects
+        /// the collections it shifts (the collection's primitive type).
+        /// </summary>
+        public TrussReportPrimitiveType ReportPrimitiveType
+        {
+            get { return PrimitiveType; }
+        }
+
+        /// <summary>
+        /// What the collection's maker tags it with: the truss report's dimension pass shifts the
+        /// collections of one tag and vector together, in the order of their tags; 0 unless set.
+        /// </summary>
+        public int Tag { get; set; }
     }
 }
 
 namespace Daldaren.Shared
 {
+    public partial class VisibilityChecker
+    {
+        /// <summary>
+        /// Whether the view shows the primitive, as a visibility check hands it with its arguments
+        /// (the default arguments carry nothing that changes the check).
+        /// </summary>
+        public bool IsVisible(Daldaren.Shared.DrawingPrimitives.Primitive primitive, Daldaren.Shared.DrawingPrimitives.CheckVisibilityArgs args)
+        {
+            return IsVisible(primitive, default(Daldaren.Shared.DrawingPrimitives.DrawingInfo.VisibilityModifiers));
+        }
+    }
+
     public partial class HitTestDetailCollection
     {
         /// <summary>

@@ -314,6 +314,16 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
         {
             get { return GetType().Name; }
         }
+
+        /// <summary>
+        /// The label the grouped entity is shown by (its grouped name; the truss report keys the
+        /// roof trusses' groups by it).
+        /// </summary>
+        [Browsable(false)]
+        public string DisplayLabel
+        {
+            get { return DisplayPropertyName; }
+        }
     }
 
     /// <summary>
