@@ -13,3 +13,20 @@ namespace Daldaren.Drawing
         public const ViewType Truss = ViewType.Elevation;
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    public static class JobPortalEntityDrawing
+    {
+        /// <summary>
+        /// The primitives an entity of the job draws in a view (part 186's truss drawing hands the
+        /// entity it found by ID): the job's drawing of it when it draws itself, else none.
+        /// </summary>
+        public static Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetEntityDrawingBuffer(this IJobPortalEx portal, IEntity entity, Daldaren.Shared.ViewType viewType, DrawingBufferArgs args)
+        {
+            return entity is IDraw drawable
+                ? portal.GetEntityDrawingBuffer(drawable, viewType, args)
+                : new Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer();
+        }
+    }
+}

@@ -52,6 +52,12 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
     /// </summary>
     public partial interface IAutoDimensionableTruss
     {
+        /// <summary>
+        /// The points of the truss's top chord and bottom chord profiles (extended to the ends)
+        /// that its dimensions are taken from (part 204's truss header has them; part 186's truss
+        /// report sizes its fonts by their extents).
+        /// </summary>
+        void GetDimensioningProfilePoints(out LormeNix.Geometry.Point2D[] tcPoints, out LormeNix.Geometry.Point2D[] bcPoints);
     }
 }
 
