@@ -70,7 +70,7 @@ namespace Daldaren.Woodwall.Utilities
             return uniqueSeams;
         }
 
-        public static string MemberTypeDisplayName ( MemberType type, MemberReduction reductions )
+        public static string MemberTypeDisplayName ( this MemberType type, MemberReduction reductions )
         {
             return AddReductionsToMemberName ( CommonWallUtilities.MemberTypeDisplayName ( type ), reductions );
         }

@@ -8,7 +8,7 @@ namespace Daldaren.EntityManager.References
     /// proxies of the referenced entities.
     /// </summary>
     [Serializable]
-    public class LevelReferenceEntity : BribeLioReferenceEntity
+    public partial class LevelReferenceEntity : BribeLioReferenceEntity
     {
         public LevelReferenceEntity(string name, Guid linkedJobRefID)
         {
@@ -40,7 +40,7 @@ namespace Daldaren.EntityManager.References
     /// The settings of a level reference: what kind of entity it refers to.
     /// </summary>
     [Serializable]
-    public class LevelReferenceProperties
+    public partial class LevelReferenceProperties
     {
         public Daldaren.Shared.DisplayProperties.ReferenceEntityType RefEntityType { get; set; }
     }

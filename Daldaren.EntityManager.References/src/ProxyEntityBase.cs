@@ -8,7 +8,7 @@ namespace Daldaren.EntityManager.References
     /// entity's ID.
     /// </summary>
     [Serializable]
-    public abstract class ProxyEntityBase : EntityBase
+    public abstract partial class ProxyEntityBase : EntityBase
     {
         protected ProxyEntityBase(Guid proxiedEntityID)
         {

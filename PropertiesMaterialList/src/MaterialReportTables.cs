@@ -38,9 +38,11 @@ namespace Daldaren.DisplayProperties
         /// <summary>
         /// The report's own tables: one inclusion table per material type it lists.
         /// </summary>
-        public IEnumerable<IReportTable> GetReportData()
+        public ReportTableCollection GetReportData()
         {
-            return InclusionTables;
+            ReportTableCollection tables = new ReportTableCollection();
+            tables.AddRange(InclusionTables);
+            return tables;
         }
     }
 

@@ -190,7 +190,7 @@ namespace LormeNix.Structure.Reporting.Master_Queries
         {
             if (!externalJobCache.ContainsKey(path))
             {
-                var ojOptions = new Daldaren.Interfaces.OpenJobOptions()
+                var ojOptions = new Daldaren.ServiceInterfaces.OpenJobOptions()
                 {
                     IsLockFileIgnored = false,
                     JobStyle =  LormeNix.Settings.JobApplicationStyle.Engineering

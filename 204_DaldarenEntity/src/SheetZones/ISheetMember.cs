@@ -158,5 +158,15 @@ namespace Daldaren.Entity.SheetZones
 		/// and update the associated NailingLines.
 		/// </summary>
 		void RefreshNailingLines();
+
+		/// <summary>
+		/// True when the sheet is fitted on the panel in the factory (not shipped loose beside it).
+		/// </summary>
+		bool IsFactoryFitted { get; }
+
+		/// <summary>
+		/// The sheet's identity (IEntity's and IEntityID's are one).
+		/// </summary>
+		new System.Guid ID { get; }
 	}
 }

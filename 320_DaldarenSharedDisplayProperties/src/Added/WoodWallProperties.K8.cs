@@ -12,5 +12,9 @@ namespace Daldaren.Shared.DisplayProperties
 
         /// <summary>The wall's height as input: from its bottom to its top.</summary>
         public float InputWallHeight => TopHeight - BottomHeight;
+
+        /// <summary>How the wall's labour is priced: per foot of its length or per board foot of its
+        /// members.</summary>
+        public PricingMethod PricingMethod { get; set; }
     }
 }

@@ -21,7 +21,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// An entity that is listed in the material takeoff by its area.
     /// </summary>
-    public interface IReportInMaterialTakeoffArea
+    public interface IReportInMaterialTakeoffArea : IEntity
     {
         /// <summary>The item's area and thickness.</summary>
         float Area { get; }

@@ -496,7 +496,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 		{
 			// BF pricing multiplies the labour rate by the wall board footage computed earlier.
 			// Every other method multiplies it by the wall length.
-			if (wall.Properties.PricingMethod == Daldaren.Shared.DisplayProperties.PricingMethod.BFCost)
+			if (wall.Properties.PricingMethod == Daldaren.Shared.DisplayProperties.PricingMethod.BoardFootage)
 			{
 				row.WallTotalCost = row.WallBoardFoot * wall.Properties.Labor;
 			}
@@ -504,7 +504,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 			{
 				row.WallTotalCost = wall.WallLength * wall.Properties.Labor;
 			}
-			row.WallPricingMethod = ((wall.Properties.PricingMethod == Daldaren.Shared.DisplayProperties.PricingMethod.BFCost) ? " per B.F." : " per L.F.");
+			row.WallPricingMethod = ((wall.Properties.PricingMethod == Daldaren.Shared.DisplayProperties.PricingMethod.BoardFootage) ? " per B.F." : " per L.F.");
 			row.Labor = wall.Properties.Labor;
 		}
 

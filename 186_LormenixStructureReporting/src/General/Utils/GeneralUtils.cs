@@ -112,7 +112,7 @@ namespace LormeNix.Structure.Reporting.General.Utils
         /// parameter is present with a value that is neither "Cost" nor "Price". For example,
         /// "cost" gives Cost and "Retail" gives null.
         /// </summary>
-        public static CostingType? GetCostingType(LormeNixOutputParameterCollection parameters)
+        public static CostingType? GetCostingType(this LormeNixOutputParameterCollection parameters)
         {
             CostingType? costingType = CostingType.Price;
 

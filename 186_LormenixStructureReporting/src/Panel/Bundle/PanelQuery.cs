@@ -341,7 +341,7 @@ namespace LormeNix.Structure.Reporting.Panel.Bundle
       int rowPlaceInBundle;
       float placeOnRowPlaceInBundle;
       string horizontalSide;
-      WallUtils.FindPlaceInBundle((IBundleEntity) dummyPanel, out rowPlaceInBundle, out placeOnRowPlaceInBundle, out horizontalSide);
+      WallUtils.FindPlaceInBundle((IBundleRowMember) dummyPanel, out rowPlaceInBundle, out placeOnRowPlaceInBundle, out horizontalSide);
       row.ContainedRow = rowPlaceInBundle;
       row.WallGapType = horizontalSide;
       row.WallOffset = ConvertUtils.ConvertDistanceToReportInternal(this.units, placeOnRowPlaceInBundle);

@@ -316,7 +316,7 @@ namespace LormeNix.Structure.Reporting.Panel.Cutting
                                 entityCollection.Add(wall.GetAllEntitiesOfType(typeof(ISheetMember), true));
                             }
 
-                            foreach (var mbr in entityCollection)
+                            foreach (IEntity mbr in entityCollection)
                             {
                                 // With panel information off, only header members of wood wall
                                 // members are listed, and only when header information is on.

@@ -115,7 +115,7 @@ namespace LormeNix.Structure.Reporting.Panel.GlobalMaterialCosting
       materialCostingTable.Add((IDataRow) globalMaterialCostingRow);
       IMaterialListManager listManager = (IMaterialListManager) null;
       // If several managers are material list managers, the last one wins.
-      foreach (EntityManagerBase manager in (ArrayList) jobPortal.Managers)
+      foreach (EntityManagerBase manager in jobPortal.Managers)
       {
         if (manager is IMaterialListManager)
           listManager = manager as IMaterialListManager;
@@ -535,7 +535,7 @@ namespace LormeNix.Structure.Reporting.Panel.GlobalMaterialCosting
         // current level is used.
         if (jobPortal.Job.SelectedItems.CountOf(typeof (IReportable)) > 0)
         {
-          foreach (HitTestDetail selectedItem in (CollectionBase) jobPortal.Job.SelectedItems)
+          foreach (HitTestDetail selectedItem in jobPortal.Job.SelectedItems)
           {
             IReportable entity = selectedItem.Entity as IReportable;
             if (entity != null && ((entity as IEntity).ContainingJob == null || !(entity as IEntity).ContainingJob.LayeringContainer.IsModelOnlyEntity((entity as IEntity).ID)))

@@ -399,14 +399,14 @@ namespace LormeNix.Structure.Reporting.Panel.HeaderJack
             // want flat list of all parts from all reportPanels
             foreach (IWoodWall wall in reportWalls)
             {
-                EntityCollection wallParts = wall.Entities.Filter(
+                EntityCollection wallParts = new EntityCollection(wall.Entities.Filter(
                     false,
                     new System.Type[] 
                     { 
                         typeof(OpeningAssembly),
                         typeof(CommonSubassembly),
                         typeof(CustomComponent) 
-                    });
+                    }));
 
                 foreach (IWoodWallComponent component in wallParts)
                 {

@@ -673,7 +673,7 @@ public static class WallUtils
 	/// </summary>
 	public static void GetLabelInfo(ILabel label, Units units, out System.Windows.Point[] leaderSegment, out System.Windows.Point[] location)
 	{
-		if (label.IsLeaderDrawn)
+		if (label.ValidLeader)
 		{
 			float x = ConvertUtils.ConvertDistanceToReportInternal(units, label.LeaderStartPt.X);
 			float y = ConvertUtils.ConvertDistanceToReportInternal(units, label.LeaderStartPt.Y);

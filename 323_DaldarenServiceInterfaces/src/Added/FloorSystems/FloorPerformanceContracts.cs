@@ -33,6 +33,13 @@ namespace Daldaren.ServiceInterfaces
         /// carries (a wall after its geometry checks added or removed messages).
         /// </summary>
         void UpdateEntityErrorsAndWarnings(IJobPortalEx portal, IEntity entity);
+
+        /// <summary>
+        /// The floor performance report's rows, one per level: its floor systems, modeled and
+        /// selected materials with their ratings, and the job's totals (part 066's
+        /// FloorPerformanceReportProperties makes them from the manager; part 186 reports them).
+        /// </summary>
+        List<Daldaren.Shared.FloorPerformanceReportPropertiesData> LevelList { get; }
     }
 
     /// <summary>

@@ -8,5 +8,12 @@ namespace Daldaren.ServiceInterfaces
             if (!Contains(entity))
                 Add(entity);
         }
+
+        /// <summary>Adds each of the entities the collection does not hold yet (part 186 adds a floor panel's reportable entities so).</summary>
+        public void AddUnique(System.Collections.Generic.IList<IEntity> entities)
+        {
+            foreach (IEntity entity in entities)
+                AddUnique(entity);
+        }
     }
 }

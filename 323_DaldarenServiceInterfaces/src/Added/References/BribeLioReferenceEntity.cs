@@ -9,5 +9,10 @@ namespace Daldaren.ServiceInterfaces
     [Serializable]
     public abstract class BribeLioReferenceEntity : EntityBase
     {
+        /// <summary>
+        /// The name of the job reference (in the same job) the level reference links to: the base
+        /// unit whose level it refers to (part 186's multi-family and job reports).
+        /// </summary>
+        public abstract string ParentJobReferenceName { get; }
     }
 }

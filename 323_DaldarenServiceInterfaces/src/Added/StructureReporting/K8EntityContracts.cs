@@ -128,6 +128,19 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>The material list tables of the entities (all levels together when allLevels;
         /// consolidated when consolidate).</summary>
         ReportTableCollection GetReportingDataForEntities(EntityCollection entities, bool allLevels, bool consolidate, LormeNix.DisplayProperties.IPropertiesBase properties);
+
+        /// <summary>The tables of a plan view material list: its print parameters and the material
+        /// tables of its levels (part 186's plan view material list reports).</summary>
+        ReportTableCollection GetReportingTables(IPlanViewMaterialList planViewMaterialList);
+    }
+
+    public partial class EntityManagers
+    {
+        /// <summary>The job's material list manager, or null.</summary>
+        public IMaterialListManager ManagerMaterialList
+        {
+            get { return FindManager(typeof(IMaterialListManager)) as IMaterialListManager; }
+        }
     }
 }
 

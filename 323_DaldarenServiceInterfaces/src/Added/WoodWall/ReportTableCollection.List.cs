@@ -27,6 +27,15 @@ namespace Daldaren.ServiceInterfaces
             }
         }
 
+        /// <summary>Adds each table of the other collection (none when it is null).</summary>
+        public void Add(ReportTableCollection tables)
+        {
+            if (tables != null)
+            {
+                AddRange(tables);
+            }
+        }
+
         public bool Contains(IReportTable table)
         {
             return List.Contains(table);

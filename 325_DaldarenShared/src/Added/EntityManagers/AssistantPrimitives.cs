@@ -441,6 +441,15 @@ namespace Daldaren.Shared
         {
             return Exists(detail => entityType.IsInstanceOfType(detail.Entity));
         }
+
+        /// <summary>
+        /// Whether a detail of the entity itself is in the collection (part 186 asks whether a
+        /// report's parent is selected).
+        /// </summary>
+        public bool Contains(Daldaren.ServiceInterfaces.ISelectable entity)
+        {
+            return entity != null && Exists(detail => ReferenceEquals(detail.Entity, entity));
+        }
     }
 }
 

@@ -25,7 +25,7 @@ namespace Lormenix.PanelReports.MemberAssemblies
 
 			// Only these component kinds contribute studs.
 			Type[] studTypes = { typeof(CommonStuds), typeof(OuterStudAssembly), typeof(PitchBreak), typeof(CriticalStuds) };
-			EntityCollection components = wall.Entities.Filter(false, studTypes);
+			EntityCollection components = new EntityCollection(wall.Entities.Filter(false, studTypes));
 			foreach (IWoodWallComponent component in components)
 			{
 				// don't use outer stud unless it is an outer stud assembly
