@@ -803,6 +803,15 @@ public static class WallUtils
 		return false;
 	}
 
+	/// <summary>
+	/// The plate length of the plate lines as the common wall gives them (its top or bottom plate
+	/// points).
+	/// </summary>
+	public static float GetPlateLength(IEnumerable<LineSeg> lineSegs)
+	{
+		return GetPlateLength(new ArrayList(lineSegs.ToList()));
+	}
+
 	public static float GetPlateLength(ArrayList lineSegs)
 	{
 		float plateStartX = GetPlateStartX(lineSegs);
