@@ -673,7 +673,7 @@ public static class WallUtils
 	/// </summary>
 	public static void GetLabelInfo(ILabel label, Units units, out System.Windows.Point[] leaderSegment, out System.Windows.Point[] location)
 	{
-		if (label.IsLeaderDrawn)
+		if (label.ValidLeader)
 		{
 			float x = ConvertUtils.ConvertDistanceToReportInternal(units, label.LeaderStartPt.X);
 			float y = ConvertUtils.ConvertDistanceToReportInternal(units, label.LeaderStartPt.Y);
@@ -801,6 +801,15 @@ public static class WallUtils
 			return true;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// The plate length of the plate lines as the common wall gives them (its top or bottom plate
+	/// points).
+	/// </summary>
+	public static float GetPlateLength(IEnumerable<LineSeg> lineSegs)
+	{
+		return GetPlateLength(new ArrayList(lineSegs.ToList()));
 	}
 
 	public static float GetPlateLength(ArrayList lineSegs)
