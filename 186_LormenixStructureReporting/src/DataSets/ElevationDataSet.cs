@@ -28,7 +28,7 @@ namespace LormeNix.Structure.Reporting.DataSets
       public List<DataSetField> GetDataSetItems()
       {
          // The "ThisRow" entry is the only one whose default is this creator instance and the only
-         // one that passes useGuidKey: false. The other defaults are empty strings, zero, false,
+         // one that passes shouldCopy: false. The other defaults are empty strings, zero, false,
          // empty point arrays, Rect.Empty, or -1 for SheathingLayer and UniqueNotchNumber.
          // PartPhantom is typed as string, so its default is the text "false" and not the bool.
          // PartPitchAng's default is 0 formatted with "{0:0.##}", which gives "0". WallObj,
@@ -101,7 +101,7 @@ namespace LormeNix.Structure.Reporting.DataSets
             new DataSetField("WallThickNess", ReportStrings.ID.WallThickNess_label, ReportStrings.ID.WallThickNess_help, typeof(float), 0f),
             new DataSetField("WallTopEdgeHoldback", ReportStrings.ID.WallTopEdgeHoldback_label, ReportStrings.ID.WallTopEdgeHoldback_help, typeof(float), 0f),
 
-            new DataSetField("ThisRow", ReportStrings.ID.ThisRow_label, ReportStrings.ID.ThisRow_help, typeof(IDataRow), this, useGuidKey: false),
+            new DataSetField("ThisRow", ReportStrings.ID.ThisRow_label, ReportStrings.ID.ThisRow_help, typeof(IDataRow), this, shouldCopy: false),
 
             new DataSetField("ElevationPoints", ReportStrings.ID.ElevationPoints_label, ReportStrings.ID.ElevationPoints_help, typeof(Point[]), new Point[] { }),
             new DataSetField("BottomPoints", ReportStrings.ID.BottomPoints_label, ReportStrings.ID.BottomPoints_help, typeof(Point[]), new Point[] { }),

@@ -32,6 +32,16 @@ namespace Daldaren.ServiceInterfaces
 
         VisibilityChecker ViewVisibilityChecker { get; }
 
+        /// <summary>
+        /// The entity the view shows (the router's and the view's are one).
+        /// </summary>
+        new object ViewedEntity { get; }
+
+        /// <summary>
+        /// The view's own copy of the switches of the kind of view (the router's and the view's are one).
+        /// </summary>
+        new RuntimeDrawingData[] GetLookupData(VisibilitySwitchesCollection switches, ViewType viewType);
+
         // ForceNextCommandStep is the view's (IView), which the router is.
     }
 

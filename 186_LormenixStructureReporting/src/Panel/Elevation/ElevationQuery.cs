@@ -873,7 +873,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 			row.PartLength = ConvertUtils.ConvertDistanceToReportInternal(units, matItem.length);
 			row.PartDepth = ConvertUtils.ConvertDistanceToReportInternal(units, matItem.depth);
 			row.PartWidth = ConvertUtils.ConvertDistanceToReportInternal(units, matItem.width); //Linear
-			row.IsThinned = ((matItem.reductions & MemberReductions.Thinned) != 0);
+			row.IsThinned = ((matItem.reductions & MemberReduction.Thinned) != 0);
 			row.PartStartBevelAngle = matItem.startBevelCuts;
 			row.PartEndBevelAngle = matItem.endBevelCuts;
 			row.PartStartMiterAngle = matItem.startAngleCuts;

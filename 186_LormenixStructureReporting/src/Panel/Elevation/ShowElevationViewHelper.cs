@@ -330,15 +330,15 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
                 if (IsMemberDrawn(vr))
                 {
                     Brush brush = null;
-                    if (vr.PartTypeEnum == (Int32)MemberType.Bracing)
+                    if (Equals(vr.PartTypeEnum, MemberType.Bracing))
                     {
                         brush = BrushBracing;
                     }
-                    else if (vr.PartTypeEnum == (Int32)MemberType.SHEATHING)
+                    else if (Equals(vr.PartTypeEnum, MemberType.SHEATHING))
                     {
                         brush = BrushSheathing;
                     }
-                    else if (vr.PartTypeEnum == (Int32)MemberType.ShearPanel)
+                    else if (Equals(vr.PartTypeEnum, MemberType.ShearPanel))
                     {
                         brush = BrushShearPanel;
                     }
@@ -351,7 +351,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
                     criDrawingHelper.AddPolygon(pg, vr.ElevationPoints);
                     criDrawingHelper.DC.DrawGeometry(brush, PenGeneral, pg);
 
-                    if (vr.PartTypeEnum == (Int32)MemberType.SHEATHING || vr.PartTypeEnum == (Int32)MemberType.Bracing)
+                    if (Equals(vr.PartTypeEnum, MemberType.SHEATHING) || Equals(vr.PartTypeEnum, MemberType.Bracing))
                     {
                         DrawSheathingDiagonals(criDrawingHelper, vr.ElevationPoints, vr.SheathingSheetFull, PenGeneral);
                     }
@@ -545,7 +545,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
                                 String prepend = dim.Purpose == DimensionPurpose.SquaredDimension ? "SQ: " : string.Empty;
                                 float dist = start.Distance(end);
                                 String finalString = String.Format("{0}{1}", prepend, ConvertUtils.ConvertDistance(dist, reportUnits));
-                                criDrawingHelper.DrawDimension(typeFace, PenDimension, finalString, start, end, dim.DimensionProps.TextAlignment);
+                                criDrawingHelper.DrawDimension(typeFace, PenDimension, finalString, start, end, ((DimensionPropertiesBase)dim.DimensionProps).TextAlignment);
                             }
                         }
                     }
@@ -1168,5 +1168,104 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
         }
 
         private static readonly Daldaren.Shared.Units units = Daldaren.Shared.UnitsFactory.DefaultInstance;
+
+        /// <summary>
+        /// The primitives the wall's CAD objects (its ICADTool entities, at any depth) draw in the
+        /// elevation view, groups opened into their members. CAD objects that do not draw give none.
+        /// </summary>
+        private IEnumerable<Daldaren.Shared.DrawingPrimitives.Primitive> GetElevationCADPrimitives()
+        {
+            var dbArgs = new DrawingBufferArgs(DrawingBufferContextFlags.Report, DrawingBufferViewStateFlags.None);
+            foreach (IEntity entity in EntityEnumerableUtilities.Filter(wall.Entities, true, typeof(ICADTool)))
+            {
+                IDraw drawn = entity as IDraw;
+                if (drawn == null)
+                    continue;
+                Daldaren.Shared.DrawingPrimitives.DrawingBuffer buffer = drawn.GetDrawingBuffer(ViewType.Elevation, dbArgs);
+                if (buffer == null)
+                    continue;
+                foreach (Daldaren.Shared.DrawingPrimitives.Primitive primitive in FlattenCADPrimitives(buffer.Primitives))
+                    yield return primitive;
+            }
+        }
+
+        private static IEnumerable<Daldaren.Shared.DrawingPrimitives.Primitive> FlattenCADPrimitives(Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer primitives)
+        {
+            foreach (Daldaren.Shared.DrawingPrimitives.Primitive primitive in primitives)
+            {
+                var group = primitive as Daldaren.Shared.DrawingPrimitives.GroupPrimitive;
+                if (group == null)
+                {
+                    yield return primitive;
+                    continue;
+                }
+                foreach (Daldaren.Shared.DrawingPrimitives.Primitive member in FlattenCADPrimitives(group.Primitives))
+                    yield return member;
+            }
+        }
+
+        /// <summary>
+        /// Area covered by the wall's CAD objects in the elevation, converted to report units.
+        /// Empty if the wall has none.
+        /// </summary>
+        private Rect DetermineCADRegion()
+        {
+            Rect result = Rect.Empty;
+            foreach (Daldaren.Shared.DrawingPrimitives.Primitive primitive in GetElevationCADPrimitives())
+            {
+                System.Drawing.RectangleF bounds = primitive.WorldBounds();
+                if (bounds.IsEmpty)
+                    continue;
+                float minX = ConvertUtils.ConvertDistanceToReportInternal(units, bounds.Left);
+                float minY = ConvertUtils.ConvertDistanceToReportInternal(units, bounds.Top);
+                float maxX = ConvertUtils.ConvertDistanceToReportInternal(units, bounds.Right);
+                float maxY = ConvertUtils.ConvertDistanceToReportInternal(units, bounds.Bottom);
+                result = Rect.Union(result, new Rect(minX, minY, maxX - minX, maxY - minY));
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Draws the wall's CAD objects in the elevation with the general pen: their texts at their
+        /// places and heights, every other primitive as its outline (closed where it forms a closed
+        /// shape), converted to report units and mapped to drawing coordinates.
+        /// </summary>
+        private void DrawElevationCADObjects(Utils.CRIDrawingHelper criDrawingHelper)
+        {
+            foreach (Daldaren.Shared.DrawingPrimitives.Primitive primitive in GetElevationCADPrimitives())
+            {
+                var text = primitive as Daldaren.Shared.DrawingPrimitives.TextString;
+                if (text != null)
+                {
+                    if (string.IsNullOrEmpty(text.Text) || text.Height <= 0)
+                        continue;
+                    float fontSize = ConvertUtils.ConvertDistanceToReportInternal(units, text.Height);
+                    Point location = criDrawingHelper.FromCartesian(new Point(ConvertUtils.ConvertDistanceToReportInternal(units, text.Location.X), ConvertUtils.ConvertDistanceToReportInternal(units, text.Location.Y)));
+                    FormattedText formatted = new FormattedText(text.Text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(string.IsNullOrEmpty(text.FontName) ? "Arial" : text.FontName), fontSize, Brushes.Black);
+                    // The text's location is its baseline's start (its angle in degrees, counter-clockwise); WPF places text by its top and turns clockwise.
+                    RotateTransform rotation = new RotateTransform(-text.Angle, location.X, location.Y);
+                    criDrawingHelper.DC.PushTransform(rotation);
+                    criDrawingHelper.DC.DrawText(formatted, new Point(location.X, location.Y - formatted.Baseline));
+                    criDrawingHelper.DC.Pop();
+                    continue;
+                }
+
+                bool closed;
+                System.Drawing.PointF[] points = primitive.ConvertToPoints(out closed);
+                if (points == null || points.Length < 2)
+                    continue;
+                PathFigure figure = new PathFigure();
+                figure.StartPoint = criDrawingHelper.FromCartesian(new Point(ConvertUtils.ConvertDistanceToReportInternal(units, points[0].X), ConvertUtils.ConvertDistanceToReportInternal(units, points[0].Y)));
+                for (int i = 1; i < points.Length; i++)
+                {
+                    Point next = criDrawingHelper.FromCartesian(new Point(ConvertUtils.ConvertDistanceToReportInternal(units, points[i].X), ConvertUtils.ConvertDistanceToReportInternal(units, points[i].Y)));
+                    figure.Segments.Add(new LineSegment(next, true));
+                }
+                figure.IsClosed = closed;
+                PathGeometry geometry = new PathGeometry();
+                geometry.Figures.Add(figure);
+                criDrawingHelper.DC.DrawGeometry(null, PenGeneral, geometry);
+            }
+        }
     }
 }

@@ -16,17 +16,6 @@ namespace Daldaren.Entity
 
         /// <summary>How far the wall's highest top rake lies below its top height (its settings' top less the highest top rake).</summary>
         public float RakeTopAdjustedForBeam { get; set; }
-
-        /// <summary>The line of the wall's top plates in its elevation: its top rake segments.</summary>
-        public IEnumerable<LineSeg> TopPlatePoints
-        {
-            get { return TopRakeSegments.Cast<LineSeg>(); }
-        }
-
-        /// <summary>The line of the wall's bottom plates in its elevation: its bottom rake segments.</summary>
-        public IEnumerable<LineSeg> BottomPlatePoints
-        {
-            get { return BottomRakeSegments.Cast<LineSeg>(); }
-        }
+        // TopPlatePoints and BottomPlatePoints are the common wall's (EntityCommonWall, CommonWall.PlatePoints.cs).
     }
 }

@@ -375,9 +375,10 @@ namespace Daldaren.ServiceInterfaces.AutoDimension
     }
 
     /// <summary>
-    /// An entity that carries an auto-dimension profile.
+    /// An entity that carries an auto-dimension profile; it holds the dimensions made from it (the
+    /// elevation report, part 186, reads them from its Entities).
     /// </summary>
-    public interface IContainAutoDimensionProfile
+    public interface IContainAutoDimensionProfile : IEntityParent
     {
     }
 }

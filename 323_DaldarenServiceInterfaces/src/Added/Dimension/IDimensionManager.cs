@@ -8,6 +8,16 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IDimensionManager : IEntityManager
     {
-        IEntity GetCompleteAutoDimensionForEntity(IAutoDimensionable entity);
+        /// <summary>
+        /// The complete automatic dimensions of the entity (a wall): the container of its auto
+        /// dimension profile.
+        /// </summary>
+        IEntity GetCompleteAutoDimensionForEntity(IEntity entity);
+
+        /// <summary>
+        /// The auto dimensions made for the entity in the kind of view (its profile's container,
+        /// holding the dimensions); null when the entity has no auto dimension profile there.
+        /// </summary>
+        Daldaren.ServiceInterfaces.AutoDimension.IContainAutoDimensionProfile GetAutoDimensionsForEntity(IEntity entity, Daldaren.Shared.ViewType viewType);
     }
 }

@@ -97,7 +97,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// A floor of the model: the container of its joists or trusses, decking and panels.
     /// </summary>
-    public interface IAddinFloorContainer : IEntity, IEntityParent
+    public partial interface IAddinFloorContainer : IEntity, IEntityParent
     {
         /// <summary>
         /// The depth of the floor's members.

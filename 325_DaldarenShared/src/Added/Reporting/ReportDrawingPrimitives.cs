@@ -173,6 +173,9 @@ namespace Daldaren.Shared
         public float Height { get; set; }
 
         public TextJustificationStyles Justification { get; set; }
+
+        /// <summary>The angle the line is drawn at, in radians (counter-clockwise from the x axis).</summary>
+        public float Rotation { get; set; }
     }
 }
 

@@ -134,7 +134,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries.Drawing
             return new DesignerProperties(properties);
         }
 
-        public bool IsForApRegion => ProgramConfiguration.IsCurrentConfiguration(Configuration.APRegion_On);
+        public bool IsForApRegion => ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific);
 
         protected override DrawingVisual CreateDrawingVisual(int width, int height, double horizontalResolution, double verticalResolution, bool isDesignTime)
         {

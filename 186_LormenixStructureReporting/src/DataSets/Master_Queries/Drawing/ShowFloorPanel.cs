@@ -17,6 +17,8 @@ using System.Windows.Media;
 using System.Globalization;
 using System.Windows;
 using Daldaren.ServiceManager;
+// The lifting marks' line ids are in the namespace Daldaren.ServiceManager.PanelLifting (part 323).
+using PanelLifting = Daldaren.ServiceManager.PanelLifting;
 
 namespace LormeNix.Structure.Reporting.DataSets.Master_Queries.Drawing
 {
