@@ -1001,7 +1001,7 @@ namespace LormeNix.Structure.Reporting.Drawing
                 case ScaleTextTypes.NumericRotationNotAllowed:
                 case ScaleTextTypes.ScalingHorizontal:
                     {
-                        bool useCenterJustificationStyle = textPrim.UseJustificationStyles && textPrim.HorizontalAlignment == TextJustificationStyles.Center;
+                        bool useCenterJustificationStyle = textPrim.UseJustification && textPrim.HorizontalAlignment == TextJustificationStyles.Center;
                         FindLocationAdjustmentsForTextStrings(
                             textPrim, 
                             fontOverrideSize, 
@@ -1219,7 +1219,7 @@ namespace LormeNix.Structure.Reporting.Drawing
             ConvertFontStyle(text, textPrim);
 
             Point textBoxOffset = new Point();
-            bool useCenterJustificationStyle = textPrim.UseJustificationStyles && textPrim.HorizontalAlignment == TextJustificationStyles.Center;
+            bool useCenterJustificationStyle = textPrim.UseJustification && textPrim.HorizontalAlignment == TextJustificationStyles.Center;
             // textBoxOffset starts at (0, 0), so scaling it here changes nothing. The switch keeps
             // the same form as FindLocationAdjustmentsForTextStrings.
             switch (textPrim.HorizontalAlignment)

@@ -53,7 +53,7 @@ namespace Daldaren.Entity
     }
 
     /// <summary>A sheet of decking (a floor's decking sheets are of this kind).</summary>
-    public interface IDeckingSheet : IEntity
+    public partial interface IDeckingSheet : IEntity
     {
     }
 
