@@ -24,7 +24,7 @@ namespace Daldaren.Entity
     /// Written from its readers (parts 021, 058, 170, 171, 185, 186) and the wood wall entity.
     /// </summary>
     [Serializable]
-    public class FloorPanelEntity : EntityParentBase, IFloorPanel, IStructural, IPanelLifting
+    public partial class FloorPanelEntity : EntityParentBase, IFloorPanel, IStructural, IPanelLifting
     {
         [NonSerialized]
         private EntityCollection internalEntities = new EntityCollection();
