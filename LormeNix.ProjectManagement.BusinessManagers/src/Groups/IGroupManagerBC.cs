@@ -57,5 +57,15 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
         IEnumerable<BrokenRule> SaveSupplierGroup(SupplierGroup supplierGroup, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction orderTransaction, IEnumerable<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> historyRecords);
 
         IList<BrokenRule> AddUserDefinedValues(Group group, LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility facility);
+
+        BrokenRule CreateNewGroup(BaseEntity parent, out LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.Project project, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction orderTransaction, GroupType groupType,
+            LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItem selectionList, Guid? laborCostSchemesId, Guid? cuttingSortsId, string paymentTermText, Guid? paymentTermId,
+            Guid? workStationsId, Guid? suppliersId, bool information, bool requiresFormulaSettingsModification, bool requiresLibraryUpdate,
+            out Group group, out string sequenceNumber, out IList<IGroupItem> itemsUsed, bool validateProjectAddress = false, string caller = null);
+
+        List<BrokenRule> SaveStructureGroup(Group group, Group originalGroup, Guid parentId, long parentDatabaseId, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction orderTransaction,
+            IEnumerable<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> historyRecords, out bool parentChanged, out bool childGroupsChanged);
+
+        Group CreateModelImportGroup(Structure structure, GroupType groupType, string name, Group parentGroup = null);
     }
 }
