@@ -344,30 +344,38 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
 
         /// <summary>
         /// The group a model import makes for a group of the model that the structure does not
-        /// hold yet: a group of the kind, named (referenced) as the model's group, under the
-        /// structure (or, for a banding pack, under its delivery group), added last to the
-        /// parent's groups of its kind. Not stored: the import saves it.
+        /// hold yet: a group of the kind, named (referenced) as the model's group, added last to
+        /// the structure's groups of its kind. Not stored: the import saves it.
         /// </summary>
-        public Group CreateModelImportGroup(Structure structure, GroupType groupType, string name, Group parentGroup = null)
+        public Group CreateModelImportGroup(Structure structure, GroupType groupType, string name)
         {
             if (structure == null)
             {
                 throw new ArgumentNullException(nameof(structure));
             }
 
-            GroupType concreteType = GetConcreteGroupType(structure, groupType);
-            Group group = GroupBC.CreateGroupByParent(structure, concreteType);
+            Group group = GroupBC.CreateGroupByParent(structure, GetConcreteGroupType(structure, groupType));
             group.Reference = name?.Trim();
-            if (parentGroup is StructureDeliveryGroup)
+            AddGroupToParent(group, structure);
+            return group;
+        }
+
+        /// <summary>
+        /// The banding pack a model import makes for a banding subgroup of a model group: named
+        /// (referenced) as the model's subgroup, contained by the structure and held last by its
+        /// delivery group (else by the structure's banding packs). Not stored: the import saves it.
+        /// </summary>
+        public BandingPack CreateModelImportGroup(Structure structure, GroupType groupType, string name, Group parentGroup)
+        {
+            if (structure == null)
             {
-                AddGroupToParent(group, parentGroup);
-            }
-            else
-            {
-                AddGroupToParent(group, structure);
+                throw new ArgumentNullException(nameof(structure));
             }
 
-            return group;
+            var bandingPack = (BandingPack)GroupBC.CreateGroupByParent(structure, GroupType.BandingPack);
+            bandingPack.Reference = name?.Trim();
+            AddGroupToParent(bandingPack, parentGroup is StructureDeliveryGroup ? (BaseEntity)parentGroup : structure);
+            return bandingPack;
         }
 
         /// <summary>

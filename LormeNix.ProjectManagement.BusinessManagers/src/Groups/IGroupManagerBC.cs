@@ -66,6 +66,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
         List<BrokenRule> SaveStructureGroup(Group group, Group originalGroup, Guid parentId, long parentDatabaseId, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction orderTransaction,
             IEnumerable<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> historyRecords, out bool parentChanged, out bool childGroupsChanged);
 
-        Group CreateModelImportGroup(Structure structure, GroupType groupType, string name, Group parentGroup = null);
+        Group CreateModelImportGroup(Structure structure, GroupType groupType, string name);
+
+        BandingPack CreateModelImportGroup(Structure structure, GroupType groupType, string name, Group parentGroup);
     }
 }
