@@ -42,5 +42,26 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
 
             return relationships?.FirstOrDefault(r => r.OwnerId == ownerId && r.OwnerType == reportGroupRelationshipType);
         }
+
+        /// <summary>
+        /// Reads the stored report group relationships again ([LormeNix].[Get_ItemGroupEntities]
+        /// through the business controller) into the application's cache
+        /// (<see cref="LormeNix.Fusion.Model.ApplicationModel.ReportGroupRelationships"/>), which
+        /// then holds exactly those read.
+        /// </summary>
+        public static void RefreshReportGroupRelationships()
+        {
+            var transactionManager = new TransactionManager(DataContextBuilder.DefaultContext);
+            List<ReportGroupRelationship> relationships =
+                (transactionManager.ExecuteMethodInNonEntityBC<IEnumerable<ReportGroupRelationship>, ReportGroupRelationshipBC>(
+                    ReportGroupRelationshipBC.CustomFunction.GetAll, new object[] { }) ?? Enumerable.Empty<ReportGroupRelationship>()).ToList();
+
+            var cache = LormeNix.Fusion.Model.ApplicationModel.ReportGroupRelationships;
+            cache.Clear();
+            foreach (ReportGroupRelationship relationship in relationships)
+            {
+                cache.Add(relationship);
+            }
+        }
     }
 }
