@@ -99,6 +99,11 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         public byte ConnectorQuantity { get; internal set; }
 
         /// <summary>
+        /// The quantity as the connector piece contract gives it (a whole number).
+        /// </summary>
+        int IConnectorPiece.ConnectorQuantity => ConnectorQuantity;
+
+        /// <summary>
         /// With no material set, every dimension reads as 0 rather than throwing.
         /// </summary>
         [JsonIgnore]

@@ -43,6 +43,7 @@ using System.Linq;
 using LormeNix.Persistence.Utilities;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using LormeNix.MaterialManagement.BusinessEntities;
+using static LormeNix.ProductionShared.Geometry.GenericUtilities;
 using IFastener = LormeNix.MaterialManagement.BusinessInterfaces.IFastener;
 using IMaterial = LormeNix.MaterialManagement.BusinessInterfaces.IMaterial;
 using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;

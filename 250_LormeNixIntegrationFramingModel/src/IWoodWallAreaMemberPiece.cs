@@ -8,6 +8,6 @@ namespace LormeNix.Integration.FramingModel
 		LormeNix.Geometry.Polygon2D Polygon { get; set; }
 		/// <summary>The piece's outline in its wall's plan (local) frame.</summary>
 		LormeNix.Geometry.Polygon2D LocalPlanPolygon { get; set; }
-		string ConsolidatedMemberLabel { get; }
+		string ConsolidatedMemberLabel { get; set; }
 	}
 }

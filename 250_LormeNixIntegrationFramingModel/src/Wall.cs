@@ -358,5 +358,14 @@ namespace LormeNix.Integration.FramingModel
         }
 
         #endregion
+
+        /// <summary>
+        /// The name of the level the wall stands on (part 185 copies it from the job's wall).
+        /// </summary>
+        public string LevelName
+        {
+            get;
+            set;
+        }
     }
 }

@@ -5,5 +5,9 @@ namespace LormeNix.TrussBase
 	/// </summary>
 	public interface IExternalConnections
 	{
+		/// <summary>
+		/// Every external connection of the truss (hangers, hold-downs and nails together).
+		/// </summary>
+		System.Collections.Generic.IEnumerable<LormeNix.Pieces.IExternalConnectionInfo> AllExternalConnections();
 	}
 }

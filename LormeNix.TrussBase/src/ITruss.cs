@@ -84,5 +84,9 @@ namespace LormeNix.TrussBase
 		System.Guid? MasterID { get; }
 
 		int ModelQuantity { get; }
+
+		// Written by the structure integration (part 185): the walls the truss connects to beyond
+		// its own bearings (part 300's trusses keep a copy of the list).
+		System.Collections.Generic.IEnumerable<ConnectionDetails> ConnectingWalls { get; set; }
 	}
 }

@@ -42,5 +42,10 @@ namespace Daldaren.Entity
 		/// Makes the member's outline, 3D line and member again from its reference line.
 		/// </summary>
 		void Rebuild();
+
+		/// <summary>
+		/// How the member is made (its properties' fabrication type); part 185's framing model reads it.
+		/// </summary>
+		Daldaren.ServiceInterfaces.FabricatedType FabricationType { get; }
 	}
 }

@@ -137,6 +137,14 @@ namespace Daldaren.Entity
 			return LocationLabel.ComputeLocationAndAngle(refLine, new LineEq(refSeg.ParallelVectorDis(halfWidth)),
 				new LineEq(refSeg.ParallelVectorDis(-halfWidth)), refLine.Perpendicular(refSeg[0]), refLine.Perpendicular(refSeg[1]), 0.5f);
 		}
+
+		/// <summary>
+		/// How the beam is made, as its properties give it.
+		/// </summary>
+		public FabricatedType FabricationType
+		{
+			get { return Properties.FabricationType; }
+		}
 	}
 
 	/// <summary>

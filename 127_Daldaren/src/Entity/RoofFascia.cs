@@ -31,6 +31,12 @@ namespace Daldaren.Entity
 
 		public FabricatedType FabricatedType { get; }
 
+		/// <summary>How the fascia is made: the fabrication it was made with (IAddinRoofSolid).</summary>
+		FabricatedType IAddinRoofSolid.FabricationType
+		{
+			get { return FabricatedType; }
+		}
+
 		public new RoofFasciaProperties Properties
 		{
 			get { return (RoofFasciaProperties)base.Properties; }

@@ -19,6 +19,16 @@ namespace LormeNix.ModeledTruss
 		/// </summary>
 		new Guid ID { get; }
 
+		/// <summary>
+		/// The truss's entity type: one value, the truss's and the entity item's (as IAlmedexTruss).
+		/// </summary>
+		new Guid EntityTypeId { get; }
+
+		/// <summary>
+		/// The library truss whose parameters the truss was made from; Guid.Empty when none.
+		/// </summary>
+		Guid LibraryTrussId { get; }
+
 		IAnalysisModel AnalysisModel { get; }
 
 		INonFabricatedMembers NonFabricatedMembers { get; }

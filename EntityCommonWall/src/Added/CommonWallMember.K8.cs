@@ -10,5 +10,9 @@ namespace Daldaren.Entity
         {
             get { return this.FindParent<IWall>(); }
         }
+
+        /// <summary>The member's plan outline (part 185 finds its bevels from its sides); each kind of
+        /// member knows its own (the wood wall member's is its outline in the wall's frame).</summary>
+        public abstract Daldaren.Geometry.PolygonN GetPlanPoly();
     }
 }

@@ -8,5 +8,10 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         IConnectorMaterial MemberMaterial { get; }
 
         System.Collections.Generic.IReadOnlyList<IFixingInfo> Fixings { get; }
+
+        /// <summary>
+        /// How many of the member material the connector uses (its class keeps it as a byte, 0 to 255).
+        /// </summary>
+        int ConnectorQuantity { get; }
     }
 }

@@ -148,7 +148,7 @@ namespace Daldaren.Entity
 
         /// <summary>The member's plan outline in the wall's own frame (LocalPlanPolygon); the wall's
         /// plan view transformer places it in the plan.</summary>
-        public PolygonN GetPlanPoly()
+        public override PolygonN GetPlanPoly()
         {
             return LocalPlanPolygon;
         }

@@ -21,7 +21,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// Lays out the battens of a roof decking.
     /// </summary>
-    public interface IBattensController
+    public partial interface IBattensController
     {
         /// <summary>
         /// The decking's normal battens (not the extra ones at its edges), each a member info of

@@ -93,6 +93,11 @@ namespace Daldaren.ServiceInterfaces
         Daldaren.Shared.DisplayProperties.ConnectorProductType ProductType { get; }
 
         MaterialApplicationCategory GetApplicationCategory();
+
+        /// <summary>
+        /// The connector's kind (metal or other), read by the model extractor to sort the attached connectors.
+        /// </summary>
+        Daldaren.Shared.DisplayProperties.ConnectorType Type { get; }
     }
 
     /// <summary>

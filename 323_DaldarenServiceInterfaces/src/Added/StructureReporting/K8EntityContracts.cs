@@ -72,6 +72,9 @@ namespace Daldaren.Entity
         System.Drawing.FontStyle FontStyle { get; }
 
         System.Drawing.Color FontColor { get; }
+
+        /// <summary>How the text is aligned on its location (the framing model's text annotation keeps it).</summary>
+        System.Drawing.ContentAlignment TextAlignment { get; }
     }
 
     /// <summary>

@@ -33,6 +33,15 @@ namespace Daldaren.Shared
             public string Name { get; }
 
             public SettingCategory Category { get; }
+
+            /// <summary>
+            /// The information of a stored setting type, as RuntimeSettingTypes.GetSettingInfo gives
+            /// it (part 185's model app asks the info type itself).
+            /// </summary>
+            public static SettingTypeInfo GetSettingInfo(Type type)
+            {
+                return RuntimeSettingTypes.GetSettingInfo(type);
+            }
         }
 
         /// <summary>
