@@ -13,5 +13,10 @@ namespace Daldaren.Entity
         /// Whether the truss has a top chord.
         /// </summary>
         bool HasTC();
+
+        /// <summary>
+        /// The truss's entity type: one value, the grouped truss's and the member-problem truss's.
+        /// </summary>
+        new System.Guid EntityTypeID { get; }
     }
 }

@@ -107,6 +107,11 @@ namespace Daldaren.ServiceInterfaces
     public partial interface IExposesMemberProblemTruss
     {
         IMemberProblem MemberProblem { get; }
+
+        /// <summary>
+        /// The truss's entity type (part 185's framing model gives each truss its type by it).
+        /// </summary>
+        Guid EntityTypeID { get; }
     }
 
     public partial interface IExposesMemberProblemWall
