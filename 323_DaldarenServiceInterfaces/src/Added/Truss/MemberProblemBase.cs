@@ -37,6 +37,19 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// A world point in the member's local frame in 3D: moved by minus the conversion point and
+        /// turned by the member's angle about Z, as TransformToLocal does, keeping all three
+        /// coordinates (x along the member, y across it, z up); part 185 places member holes by it.
+        /// </summary>
+        public static Point3D TransformToLocal3D(this IMemberProblemBase memberProblem, Point3D point)
+        {
+            Point3D origin = memberProblem.ConversionPoint;
+            float angle = memberProblem.ConversionAngle;
+            Point3D moved = new Point3D(point.X - origin.X, point.Y - origin.Y, point.Z - origin.Z);
+            return moved.RotationZ((float)System.Math.Cos(angle), (float)System.Math.Sin(angle));
+        }
+
+        /// <summary>
         /// The member's bearings (its supports that are connections) in order along it; inactive ones
         /// only when asked for.
         /// </summary>
