@@ -21,14 +21,5 @@ namespace Daldaren.ServiceInterfaces
         {
             return trussProfile as IModeledTrussFrame ?? (trussProfile as IExposesMemberProblem)?.MemberProblem as IModeledTrussFrame;
         }
-
-        /// <summary>
-        /// Whether the profile is an engineering truss: its modeled truss (its truss member problem)
-        /// holds truss design entities, as the wood wall truss header decides it.
-        /// </summary>
-        public static bool HasEngineeringTruss(this ITrussProfile trussProfile)
-        {
-            return trussProfile.ModeledTrussFrame() is Daldaren.Entity.IContainTrussDesignEntities;
-        }
     }
 }
