@@ -208,7 +208,7 @@ namespace LormeNix.Structure.Integration
             if (wall.IsLoadBearing)
             {
                 //wall absolute heights minus containing level height properties floor elevation = relative height, not absolute. 
-                float height = wall.TopHeightFromProps - wall.ContainingLevel.Properties.FloorContainerElevation;
+                float height = wall.TopHeightFromPropsGlobal - wall.ContainingLevel.Properties.FloorContainerElevation;
                 // Walls whose top is within ToleranceDistance of the level's floor elevation are
                 // skipped, so a zero difference is never listed.
                 if (Math.Abs(height) > Daldaren.Shared.Units.ToleranceDistance)

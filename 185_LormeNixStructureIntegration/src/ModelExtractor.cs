@@ -36,7 +36,7 @@ using Daldaren.ServiceInterfaces.Options;
 using Daldaren.ServiceInterfaces.UniversalTrussGrouping;
 using Daldaren.ServiceInterfaces.JobStorage;
 using Daldaren.Estimation;
-using BribeLio = Daldaren.ServiceInterfaces.BribeLio;
+using BribeLio = LormeNix.Integration.FramingModel.BribeLio;
 
 namespace LormeNix.Structure.Integration
 {

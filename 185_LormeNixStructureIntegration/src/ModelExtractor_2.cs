@@ -156,7 +156,7 @@ namespace LormeNix.Structure.Integration
             // Obstructions are gathered only under the Floor configuration; otherwise the existing
             // list comes back as it is. The list is never cleared, so repeated calls add the same
             // entities again.
-            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Floor))
+            if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Floor))
             {
                 foreach (IVerticalObstructionBase cur in EntityEnumerableUtilities.Filter(job.Entities, true, typeof(IVerticalObstructionBase)))
                 {

@@ -13,5 +13,8 @@ namespace LormeNix.Integration.FramingModel
         float Height { get; }
         float DatumHeight { get; }
         IEnumerable<IGroup> Groups { get; }
+
+        /// <summary>The level's groups, to add to (the same list as Groups; part 185 adds its truss type groups).</summary>
+        IList<IGroup> GroupList { get; }
     }
 }

@@ -9,7 +9,7 @@ namespace LormeNix.TrussBase
 	/// <summary>
 	/// A truss design: what the persistence, framing model and management interfaces hand on of a truss.
 	/// </summary>
-	public interface ITruss
+	public interface ITruss : System.ICloneable
 	{
 		/// <summary>
 		/// Gets the truss's name (its label in the job).

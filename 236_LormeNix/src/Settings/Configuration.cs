@@ -333,6 +333,10 @@ namespace LormeNix.Settings
     TerritoriesConfiguration = None,
     // Part 186's component report: the common wall, of the Daldaren program (as CommonWallSupported).
     CommonWall = Daldaren,
+    // Part 185's floor edition (its framing model export gathers the vertical obstructions there):
+    // no bit is left and it is no configuration of the suite (as LormeNixFloor and WoodFloor), so a
+    // check of it answers as outside it.
+    Floor = None,
   }
 
     /// <summary>

@@ -175,6 +175,12 @@ namespace Daldaren.ServiceInterfaces
     public partial interface ILayeringContainer
     {
         Guid[] GetAllUDLayers(Guid entityID);
+
+        /// <summary>
+        /// The IDs of the entities on the user layers of the IDs given (part 185's model-only
+        /// group gathers those of each model-only layer).
+        /// </summary>
+        IEnumerable<Guid> GetAllEntitiesAttachedToLayers(params Guid[] layerIDs);
     }
 
     /// <summary>
@@ -183,6 +189,27 @@ namespace Daldaren.ServiceInterfaces
     public interface IReleaseGroupingContainer
     {
         Guid GetAssociatedGroupingID(Guid entityID);
+
+        /// <summary>
+        /// The job's release groups (the framing model export, part 185, makes a subgroup of each
+        /// but the ungrouped one).
+        /// </summary>
+        IEnumerable<IReleaseGroup> Entities { get; }
+
+        /// <summary>
+        /// The IDs of the entities associated with the release group of the ID, in the order they
+        /// were associated.
+        /// </summary>
+        IEnumerable<Guid> GetAllEntitiesAssociatedToGroup(Guid groupID);
+    }
+
+    /// <summary>
+    /// A release group of the job: a named group of entities released together; the ungrouped
+    /// group holds the entities put in no other.
+    /// </summary>
+    public interface IReleaseGroup : IEntity
+    {
+        bool IsUngrouped { get; }
     }
 
     public partial interface IJob

@@ -176,6 +176,13 @@ namespace Daldaren.ServiceInterfaces
         float Span { get; }
 
         /// <summary>
+        /// Whether the truss is the parent of a truss set (the truss that its set's members are
+        /// made from); part 185 leaves set parents out when it counts trusses of one name. The
+        /// roof truss, the wall's truss header and the outlooker truss have it.
+        /// </summary>
+        bool IsParentTrussInSet { get; }
+
+        /// <summary>
         /// The masks its lines are coloured and switched by in the view (false: the truss's own).
         /// </summary>
         bool GetColorMask(Daldaren.Shared.ViewType viewType, out Daldaren.Shared.Mask colorMask);

@@ -28,5 +28,30 @@ namespace Daldaren.Engineering
                     return 4;
             }
         }
+
+        /// <summary>
+        /// A solid member's design status in the three-way form the framing model reports (part
+        /// 185): not designed while its member problem has not reached a result (none yet, the
+        /// estimates not run, only its supports set), failed when the result failed or was blocked,
+        /// designed when it solved or passed (by design or by experience).
+        /// </summary>
+        public static LormeNix.Defaults.SimpleDesignStatus GetSimpleDesignStatus(Daldaren.ServiceInterfaces.IExposesMemberProblemSolid solid)
+        {
+            var problem = solid?.MemberProblem;
+            if (problem == null)
+                return LormeNix.Defaults.SimpleDesignStatus.NotDesigned;
+            switch (problem.Status)
+            {
+                case ProblemStatus.Solved:
+                case ProblemStatus.Passed:
+                case ProblemStatus.DOE:
+                    return LormeNix.Defaults.SimpleDesignStatus.Designed;
+                case ProblemStatus.Fail:
+                case ProblemStatus.Blocked:
+                    return LormeNix.Defaults.SimpleDesignStatus.Failed;
+                default:
+                    return LormeNix.Defaults.SimpleDesignStatus.NotDesigned;
+            }
+        }
     }
 }

@@ -344,6 +344,12 @@ namespace Daldaren.ServiceInterfaces.Options
         /// </summary>
         IOptionGroupCollection TrussOptionGrouping { get; set; }
 
+        /// <summary>
+        /// Whether the option holds sub-options (a top-level option); the framing model export
+        /// (part 185) lets the user select only the options that do not.
+        /// </summary>
+        bool AcceptsChildren { get; }
+
         #endregion
     }
 

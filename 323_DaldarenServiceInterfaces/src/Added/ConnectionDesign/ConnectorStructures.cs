@@ -8,9 +8,29 @@ namespace Daldaren.ServiceInterfaces
         public SupporterStructure(IStructural structure)
         {
             Structure = structure;
+            label = LabelOf(structure);
         }
 
         public IStructural Structure { get; }
+
+        /// <summary>
+        /// The carrying member's name in the connector's attachment details (part 185): its label's text,
+        /// else its entity name, as the connector's maker found it.
+        /// </summary>
+        public string label { get; set; }
+
+        /// <summary>
+        /// The face of the carrying member that the connector is fastened to (undefined until the
+        /// connector's maker sets it).
+        /// </summary>
+        public LormeNix.Pieces.ConnectionFace ConnectionFace { get; set; }
+
+        private static string LabelOf(IStructural structure)
+        {
+            if (structure is IEntityLabel labelled && labelled.Label != null && !string.IsNullOrEmpty(labelled.Label.Text))
+                return labelled.Label.Text;
+            return (structure as IEntity)?.EntityName;
+        }
     }
 
     /// <summary>
@@ -21,9 +41,29 @@ namespace Daldaren.ServiceInterfaces
         public SupportedStructure(IStructural structure)
         {
             Structure = structure;
+            label = LabelOf(structure);
         }
 
         public IStructural Structure { get; }
+
+        /// <summary>
+        /// The carried member's name in the connector's attachment details (part 185): its label's text,
+        /// else its entity name, as the connector's maker found it.
+        /// </summary>
+        public string label { get; set; }
+
+        /// <summary>
+        /// The face of the carried member that the connector is fastened to (undefined until the
+        /// connector's maker sets it).
+        /// </summary>
+        public LormeNix.Pieces.ConnectionFace ConnectionFace { get; set; }
+
+        private static string LabelOf(IStructural structure)
+        {
+            if (structure is IEntityLabel labelled && labelled.Label != null && !string.IsNullOrEmpty(labelled.Label.Text))
+                return labelled.Label.Text;
+            return (structure as IEntity)?.EntityName;
+        }
     }
 }
 

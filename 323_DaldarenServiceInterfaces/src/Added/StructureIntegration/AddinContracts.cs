@@ -107,6 +107,24 @@ namespace Daldaren.Entity
         float GetArea();
 
         ILabel Label { get; }
+
+        /// <summary>
+        /// The floor's settings that the framing model export reads (part 185): its scheme and
+        /// what it is framed with.
+        /// </summary>
+        IAddinFloorContainerProperties Properties { get; }
+    }
+
+    /// <summary>
+    /// A floor's settings as the add-in reads them.
+    /// </summary>
+    public interface IAddinFloorContainerProperties
+    {
+        /// <summary>The name of the floor scheme the floor was made from.</summary>
+        string SelectedSchemeName { get; }
+
+        /// <summary>Whether the floor is framed with trusses or with joists.</summary>
+        Daldaren.Shared.DisplayProperties.FloorContainerType Type { get; }
     }
 
     /// <summary>
@@ -121,6 +139,20 @@ namespace Daldaren.Entity
         float BottomHeight { get; }
 
         IMemberProblemHorizontalSolid MPHorizontal { get; }
+
+        /// <summary>
+        /// The joist's settings that the framing model export reads (part 185): its spacing.
+        /// </summary>
+        IAddinFloorJoistProperties Properties { get; }
+    }
+
+    /// <summary>
+    /// A floor joist's settings as the add-in reads them.
+    /// </summary>
+    public interface IAddinFloorJoistProperties
+    {
+        /// <summary>The on-centre distance between the floor's joists (internal units).</summary>
+        float SpacingDistance { get; }
     }
 
     /// <summary>

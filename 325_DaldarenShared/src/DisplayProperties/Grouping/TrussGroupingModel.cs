@@ -175,6 +175,13 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
             SortOrder = SortTrussOrder.None;
             EnableOptionGrouping = false;
         }
+
+        /// <summary>
+        /// Whether equal trusses of the job are combined into one line (with their quantity) when
+        /// the job is handed to the framing model (part 185 copies it to the model's CombineTrusses);
+        /// off for a new job, as the list's other switches. A job with an option group always combines.
+        /// </summary>
+        public bool CombineTrusses { get; set; }
     }
 
     /// <summary>
