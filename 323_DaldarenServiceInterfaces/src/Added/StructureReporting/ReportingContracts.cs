@@ -73,6 +73,29 @@ namespace Daldaren.ServiceInterfaces.UniversalTrussGrouping
 
         /// <summary>Whether the group is one of the production grouping's (it then carries a cutting scheme).</summary>
         bool IsProductionTrussGroup { get; }
+
+        /// <summary>
+        /// The group's settings: the cutting scheme its trusses are cut by (a production group's),
+        /// and, for a group made from a package, the package (IPackageGroupProperties).
+        /// </summary>
+        ITrussGroupProperties Properties { get; }
+    }
+
+    /// <summary>
+    /// A truss group's settings as the framing model export (part 185) reads them.
+    /// </summary>
+    public interface ITrussGroupProperties
+    {
+        /// <summary>The cutting scheme the group's trusses are cut by, or null.</summary>
+        ICuttingScheme CuttingScheme { get; }
+    }
+
+    /// <summary>
+    /// A cutting scheme (the order a plant cuts a group's members in), known by its ID.
+    /// </summary>
+    public interface ICuttingScheme
+    {
+        Guid ID { get; }
     }
 }
 

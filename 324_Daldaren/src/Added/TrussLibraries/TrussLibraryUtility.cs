@@ -104,6 +104,44 @@ namespace Daldaren.ServiceManager.TrussLibraries
         }
 
         /// <summary>
+        /// The trusses of the library of the name, by their library IDs (part 185 finds a job's
+        /// library trusses by them): an external library's read from its file, any other's from the
+        /// facility's store. A library with no truss gives an empty dictionary.
+        /// </summary>
+        public Dictionary<Guid, LormeNix.TrussBase.ITruss> GetTrussDictionaryFromLibrary(string libraryName)
+        {
+            var dictionary = new Dictionary<Guid, LormeNix.TrussBase.ITruss>();
+            if (IsExternalTrussLibraryName(libraryName))
+            {
+                string fileName = libraryName.Substring(ExternalLibraryPrefix.Length);
+                IList<TLPersist> persisted = new ModelPersistenceAPI().ReadObjectFromFile<IList<TLPersist>>(fileName, SaveLocation.TLPersistList);
+                foreach (TLPersist truss in persisted ?? new List<TLPersist>())
+                {
+                    // A truss read from a file is set up as deserialization would set it up.
+                    truss.OnDeserialization();
+                    if (truss.Truss != null)
+                    {
+                        dictionary[truss.ID != Guid.Empty ? truss.ID : truss.Truss.ID] = truss.Truss;
+                    }
+                }
+
+                return dictionary;
+            }
+
+            foreach (TrussMetaData metaData in TrussLibraryManagerBC.GetAllTrusses(GetLibraryBlockID())
+                .Where(truss => truss.TrussLibraryName == libraryName))
+            {
+                LormeNix.TrussBase.ITruss truss = metaData.TrussObject;
+                if (truss != null)
+                {
+                    dictionary[metaData.TrussID] = truss;
+                }
+            }
+
+            return dictionary;
+        }
+
+        /// <summary>
         /// The facility's library store; the root organization's when no facility is named.
         /// </summary>
         private Guid GetLibraryBlockID()
