@@ -56,6 +56,19 @@ namespace Daldaren.Entity
         public ISettingsContainer<ICommonJobSettings> JobSettingsContainer => ContainingJob as ISettingsContainer<ICommonJobSettings>;
 
         public bool MDSMUnconsolidateInProgress { get; set; }
+
+        /// <summary>
+        /// Adds the entity to those drawn with the truss (part 185 brings a truss file's extra data,
+        /// its members and details, onto the truss it belongs to); an entity the truss holds already
+        /// is not added twice.
+        /// </summary>
+        public void AddEntity(IEntity entity)
+        {
+            if (entity != null && !TrussDesignEntities.Contains(entity))
+            {
+                TrussDesignEntities.Add(entity);
+            }
+        }
     }
 
     /// <summary>
