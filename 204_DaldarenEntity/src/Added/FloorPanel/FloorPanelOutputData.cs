@@ -21,6 +21,85 @@ namespace Daldaren.Entity
 
         /// <summary>The label of the member the row is written for (part 185 names its nail lines by it).</summary>
         public string MemberLabel { get; set; }
+
+        // What the exports (parts 015, 058, 170, 171, 185) read and write of a row besides its
+        // extent; FloorFastenerHelper fills them for the panel's members and decking.
+
+        /// <summary>The id of the entity the row is written for.</summary>
+        public string MemberID { get; set; }
+
+        /// <summary>The kind of the entity ("FloorTruss" for a floor truss; part 015 labels those apart).</summary>
+        public string Type { get; set; }
+
+        /// <summary>The member's material as the cutting files name it (its product name).</summary>
+        public string Quality { get; set; }
+
+        /// <summary>The member's size as text, width by thickness.</summary>
+        public string Measurements { get; set; }
+
+        /// <summary>The member's length as display text.</summary>
+        public string Length { get; set; }
+
+        public float ActualLength { get; set; }
+
+        public float ActualWidth { get; set; }
+
+        public float ActualThickness { get; set; }
+
+        public float NominalLength { get; set; }
+
+        public float NominalWidth { get; set; }
+
+        public float NominalThickness { get; set; }
+
+        /// <summary>1 when the member runs along the output's Y axis, else 0.</summary>
+        public int PartIsVertical { get; set; }
+
+        /// <summary>1 when the member runs along the output's X axis, else 0.</summary>
+        public int PartIsHorizontal { get; set; }
+
+        /// <summary>The member's structural kind (its StructuralType) as a number.</summary>
+        public int OCMStructureType { get; set; }
+
+        /// <summary>The member's structural kind by name (the exports sort and write rows by it).</summary>
+        public string OCMStructureTypeName { get; set; }
+
+        /// <summary>The member's reference edge in plan.</summary>
+        public Daldaren.Geometry.LineSeg ReferenceLineSeg { get; set; }
+
+        /// <summary>The row's outline in the output frame and unit.</summary>
+        public Daldaren.Geometry.PolygonN PlanPolygon { get; set; }
+
+        private System.Collections.Generic.List<NailingLineObj> nailingLines = new System.Collections.Generic.List<NailingLineObj>();
+
+        /// <summary>For a decking row: the nail lines that fasten it to the members under it.</summary>
+        public System.Collections.Generic.List<NailingLineObj> NailingLines
+        {
+            get { return nailingLines; }
+            set { nailingLines = value ?? new System.Collections.Generic.List<NailingLineObj>(); }
+        }
+    }
+
+    /// <summary>
+    /// A line of nails that fastens a decking row to a member under it (FloorFastenerHelper adds
+    /// them to the decking row), in the output frame and unit: from its start to its end, at the
+    /// height the nails are driven from, one nail each NailSpacing.
+    /// </summary>
+    public class NailingLineObj
+    {
+        public float NailLineStartX { get; set; }
+
+        public float NailLineStartY { get; set; }
+
+        public float NailLineStartZ { get; set; }
+
+        public float NailLineEndX { get; set; }
+
+        public float NailLineEndY { get; set; }
+
+        public float NailLineEndZ { get; set; }
+
+        public float NailSpacing { get; set; }
     }
 
     /// <summary>
