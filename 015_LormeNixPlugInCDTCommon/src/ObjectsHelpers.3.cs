@@ -43,7 +43,7 @@ namespace LormeNix.PlugIn.CDTCommon
                     // a vertical member.
                     if (part.PartIsVertical == 0)
                     {
-                        switch (part.OCMFamilyMember)
+                        switch ((FamilyMember)part.OCMFamilyMember)
                         {
                             case FamilyMember.Member80x3:         //regular top-track
                             case FamilyMember.Member80x5:
@@ -74,9 +74,9 @@ namespace LormeNix.PlugIn.CDTCommon
                     }
                     else //vertical member
                     {
-                        bool crippleAlignsWithRO = part.OCMFamilyMember == FamilyMember.DblHdrCpl600 || part.OCMFamilyMember == FamilyMember.DblHdrCpl900 ||
-                            part.OCMFamilyMember == FamilyMember.DblHdrCpl1200 || part.OCMFamilyMember == FamilyMember.DblHdrCpl1800 || part.OCMFamilyMember == FamilyMember.DblHdrCpl2400 || part.OCMFamilyMember == FamilyMember.DblHdrCpl3000 ||
-                            part.OCMFamilyMember == FamilyMember.ShHdrCpl50 || part.OCMFamilyMember == FamilyMember.ShHdrCpl150 || part.OCMFamilyMember == FamilyMember.ShHdrCpl;
+                        bool crippleAlignsWithRO = part.OCMFamilyMember == (int)FamilyMember.DblHdrCpl600 || part.OCMFamilyMember == (int)FamilyMember.DblHdrCpl900 ||
+                            part.OCMFamilyMember == (int)FamilyMember.DblHdrCpl1200 || part.OCMFamilyMember == (int)FamilyMember.DblHdrCpl1800 || part.OCMFamilyMember == (int)FamilyMember.DblHdrCpl2400 || part.OCMFamilyMember == (int)FamilyMember.DblHdrCpl3000 ||
+                            part.OCMFamilyMember == (int)FamilyMember.ShHdrCpl50 || part.OCMFamilyMember == (int)FamilyMember.ShHdrCpl150 || part.OCMFamilyMember == (int)FamilyMember.ShHdrCpl;
 
                         if (hasRoughOpening)
                         {

@@ -3,6 +3,7 @@ using LormeNix.PlugIn.PanelUtils;
 using LormeNix.PlugIn.Settings;
 using LormeNix.PlugIn.Utilities;
 using Daldaren.Shared;
+using Daldaren.Member;
 using System;
 using System.Collections.Generic;
 using System.Linq;

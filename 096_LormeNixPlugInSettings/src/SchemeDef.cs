@@ -1083,5 +1083,16 @@ namespace LormeNix.PlugIn.Settings
         }
 
         #endregion
+
+        /// <summary>
+        /// The board families an output scheme treats in its own way (part 015's plate nailing
+        /// gives a double-member walking chord one nail in the middle). Compared with a board's
+        /// family member; no file gives the code: it is set clear of the universal family codes
+        /// (Daldaren.Family, from 0). To check.
+        /// </summary>
+        public enum BoardFamilyMemberTypes
+        {
+            ekDoubleMemberWalkingChord = 1000
+        }
     }
 }

@@ -465,6 +465,11 @@ namespace Daldaren.Member
         JunctionStud,
         HeaderCheckerCripplePair,
         SillCheckerCripplePair,
-        HeaderCheckerCripple
+        HeaderCheckerCripple,
+        // Part 015's CDT writers compare a board's OCM family member with these: the trimmers
+        // across an opening at its top and at its bottom, and a panel's temporary bracing.
+        TrimmerTop,
+        TrimmerBottom,
+        mtTemporaryBracing
     }
 }
