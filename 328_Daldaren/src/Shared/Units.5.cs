@@ -311,6 +311,10 @@ namespace Daldaren.Shared
 		/// <example>InternalToDistance(595.4443f, LengthUnits.Feet) -> 595.4443ft, assuming distance is in inches</example>
 		public float InternalToDistance(float distance, LengthUnits convertTo)
 		{
+			if (convertTo == LengthUnits.mmOrInch)
+			{
+				return distance;
+			}
 			// InternalToDistance and its sibling conversions are thin wrappers. Each one fixes the
 			// Type, which chooses both the internal unit index and the converter category.
 			return ConvertInternalToValue(distance, Type.Distance, (int)convertTo);
@@ -325,6 +329,10 @@ namespace Daldaren.Shared
 		/// <example>DistanceToInternal(595.4443f, LengthUnits.Feet) -> 7145.3316in, assuming internal is in inches</example>
 		public float DistanceToInternal(float distance, LengthUnits convertFrom)
 		{
+			if (convertFrom == LengthUnits.mmOrInch)
+			{
+				return distance;
+			}
 			return ConvertValueToInternal(distance, Type.Distance, (int)convertFrom);
 		}
 		

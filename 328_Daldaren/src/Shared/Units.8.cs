@@ -367,7 +367,11 @@ namespace Daldaren.Shared
       // Read by part 186 under these names: sixteenths of an inch, and the bundle drawing's unit
       // (the inch).
       Sixteenth = SxthInch,
-      Drawing = Inches
+      Drawing = Inches,
+      // Part 015's CDT writers: the suite's own length unit, millimetres or inches as it runs
+      // (Distance's internal unit). No converter holds it: DistanceToInternal and
+      // InternalToDistance take a value in it as it stands.
+      mmOrInch = 1000
     };
 
     /// <summary>

@@ -244,8 +244,8 @@ namespace Daldaren.Entity
         /// <summary>
         /// The rows of a member of the panel (each of an accessory container's members in turn):
         /// its outline within the clip polygon (a piece a row; none when it lies outside), turned
-        /// into the output frame, its heights above the floor's bottom, all in the length unit.
-        /// Blocking is written only when the spacing asks to nail it.
+        /// into the output frame, its heights above the floor's bottom, all in the length unit;
+        /// each row carries the panel's spacing and offsets (in the same unit) for its nailing.
         /// </summary>
         public static List<FloorMemberObj> GetFloorMembersData(IEntity entity, float bottomHeight, PlanViewTransformer transformer, PolygonN clipPolygon, SpacingAndOffsets spacingAndOffsets, Units.LengthUnits lengthUnit)
         {
@@ -312,10 +312,6 @@ namespace Daldaren.Entity
                 structureTypeName = StructuralType.BlockingBand.ToString();
                 type = entity.EntityTypeName;
             }
-            if (structureType == (int)StructuralType.BlockingBand && spacingAndOffsets != null && !spacingAndOffsets.ProvideNailingForBlocking)
-            {
-                return rows;
-            }
 
             Units units = UnitsFactory.DefaultInstance;
             foreach (PolygonN piece in ClipToPolygon(plan, clipPolygon))
@@ -339,7 +335,8 @@ namespace Daldaren.Entity
                     ReferenceLineSeg = reference,
                     Quality = material != null && !string.IsNullOrEmpty(material.ProductName) ? material.ProductName : label,
                     Length = units.InternalToDisplayString(lengthInternal, Units.Type.Distance, false),
-                    ActualLength = units.InternalToDistance(lengthInternal, lengthUnit)
+                    ActualLength = units.InternalToDistance(lengthInternal, lengthUnit),
+                    SpacingAndOffsets = spacingAndOffsets
                 };
                 SetExtent(row, local, memberBottom - bottomHeight, memberTop - bottomHeight, units, lengthUnit);
                 row.PartIsVertical = alongY ? 1 : 0;

@@ -67,6 +67,9 @@ namespace Daldaren.Entity
         /// <summary>The member's reference edge in plan.</summary>
         public Daldaren.Geometry.LineSeg ReferenceLineSeg { get; set; }
 
+        /// <summary>The panel's spacing and offsets the member is nailed by (part 171 hands them to each member row).</summary>
+        public SpacingAndOffsets SpacingAndOffsets { get; set; }
+
         /// <summary>The row's outline in the output frame and unit.</summary>
         public Daldaren.Geometry.PolygonN PlanPolygon { get; set; }
 
