@@ -567,6 +567,14 @@ namespace Daldaren.Entity
             {
                 return false;
             }
+            // The member bears the decking: its top reaches the decking's bottom (a member lower
+            // down, as a dropped beam, is not nailed through it).
+            float deckingBottom = Math.Min(decking.CoordZStart, decking.CoordZStop);
+            float deckingThickness = Math.Abs(decking.CoordZStop - decking.CoordZStart);
+            if (Math.Max(member.CoordZStart, member.CoordZStop) < deckingBottom - Math.Max(deckingThickness, OutputTolerance))
+            {
+                return false;
+            }
 
             // Across the member (a) and along it (b), for the member and the decking.
             float memberA0 = alongY ? Math.Min(member.CoordXStart, member.CoordXStop) : Math.Min(member.CoordYStart, member.CoordYStop);
