@@ -750,7 +750,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         IWoodWallComponent subComponent = (IWoodWallComponent)se.Current;
         switch (subComponent.ComponentTypeName)
         {
-          case WoodWallComponent.Stud:
+          case WoodWallComponent.CommonStuds:
           case WoodWallComponent.Header:
           case WoodWallComponent.BearingHeader:
           case WoodWallComponent.WindowHeader:
@@ -778,7 +778,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
     {
       float boardFoot = 0;
 
-      IEntityEnumerator en1 = wall.GetAllEntitiesOfType(typeof(IWoodWallComponent), false);
+      IEntityEnumerator en1 = (EntityEnumerator)wall.GetAllEntitiesOfType(typeof(IWoodWallComponent), false);
       while (en1.MoveNext())
       {
         EntityEnumerator en = ((IWoodWallComponent)en1.Current).GetAllEntitiesOfType(typeof(IWoodWallMember), true);
@@ -2313,7 +2313,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                 subAssemblyObj.FamilyMember = (int)BoardLabel.EHXFutCode.LadderType;
               }
               break;
-            case WoodWallComponent.Gangbox:
+            case WoodWallComponent.Opening:
               IOpeningAssembly openingAssembly = subComponent as IOpeningAssembly;
               if (openingAssembly != null)
               {
@@ -2379,10 +2379,10 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
             case WoodWallComponent.WindowHeader:
               subAssemblyObj.FamilyMember = (int)BoardLabel.EHXFutCode.UserHardwareType;
               break;
-            case WoodWallComponent.Brace:
+            case WoodWallComponent.StripBrace:
               subAssemblyObj.FamilyMember = (int)BoardLabel.EHXFutCode.FlatagType; // ShopNet always expects slope values for this subassembly
               break;
-            case WoodWallComponent.Stud:
+            case WoodWallComponent.CommonStuds:
               // Common studs are never grouped here. Multi-ply studs are skipped, because
               // GetMultiPlyCommonStudsData already exported them.
               isSubcomponentMultipleMembers = false;
@@ -2587,7 +2587,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         // Walls with multi-ply studs should display each ply stud perimeter separately as they may not be perfectly nailed together, this may need to be revisited.
         foreach (IWoodWallComponent subComponent in wall.GetAllEntitiesOfType(typeof(IWoodWallComponent), false))
         {
-          if (subComponent.ComponentTypeName != WoodWallComponent.Stud || wall.CommonStudsComponent.Properties.StudPly == 1) continue;
+          if (subComponent.ComponentTypeName != WoodWallComponent.CommonStuds || wall.CommonStudsComponent.Properties.StudPly == 1) continue;
 
           List<List<IWoodWallMember>> lstWoodWallMbrs = new List<List<IWoodWallMember>>();
           foreach (IWoodWallMember member in subComponent.GetAllEntitiesOfType(typeof(IWoodWallMember), true))

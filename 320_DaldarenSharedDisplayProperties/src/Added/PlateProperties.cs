@@ -25,7 +25,14 @@ namespace Daldaren.Shared.DisplayProperties
         HeaderPlateC2,
         HeaderPlateC3,
         HeaderPlateC4,
-        Field
+        Field,
+        // Part 283 (the ShopNet EHX export) names the rows of a bottom plate by these.
+        BottomPlate,
+        Sole,
+        DoubleBottomPlate,
+        TripleBottomPlate,
+        DoubleBottomPlateWithThirdGirt,
+        BottomPlateWithThirdGirt
     }
 
     /// <summary>How the very top plates of two walls that meet in line are joined.</summary>

@@ -35,6 +35,13 @@ namespace Daldaren.Entity
         // Part 204's brickwork veneer laid outside a wall.
         Brickwork,
         // Part 186: a component report's row that only carries column headings.
-        HeadingOnly
+        HeadingOnly,
+        // Part 283 (the ShopNet EHX export) codes these kinds of component, which no component
+        // of part 204 is yet: a sole plate row (passed over, as the bottom plate), and the header
+        // components (coded as user hardware).
+        Sole,
+        Header,
+        BearingHeader,
+        WindowHeader
     }
 }
