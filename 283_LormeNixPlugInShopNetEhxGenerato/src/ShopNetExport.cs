@@ -539,7 +539,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
     private void GetLiftingPoints(ref PanelObj pnlObj, IWoodWall wall)
     {
       // Any shape other than Circular is treated as rectangular.
-      PanelObstructionCrossSection shapeOfLiftingPoint = wall.Properties.WoodWallLiftingPointProps.Shape == Daldaren.ServiceManager.PanelLifting.LiftingPointShape.Circular ? PanelObstructionCrossSection.Circular : PanelObstructionCrossSection.Rectangular;
+      PanelObstructionCrossSection shapeOfLiftingPoint = wall.Properties.WoodWallLiftingPointProps.Shape == Daldaren.Shared.DisplayProperties.LiftingPointShape.Round ? PanelObstructionCrossSection.Circular : PanelObstructionCrossSection.Rectangular;
       var MembersUsedForLiftingPoints = Daldaren.Entity.WoodWallPanelLiftingPointHelper.GetMembersUsedForLiftingPoints(wall).ToList();
 
       var allBoards = new List<BoardObj>();
@@ -708,7 +708,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
           ? new FPoint(obstructionSideToUse.StartPoint.X, obstructionSideToUse.StartPoint.Y)
           : new FPoint(obstructionSideToUse.EndPoint.X, board.Material.ActualThickness / 12f);
         var memberSmallestX = memberPoly.Points.Min(pt => pt.X);
-        var rotation = UnitsFactory.DefaultInstance.InternalToAngle((float)member.CenterSegment.Angle(obstructionSideToUse, ref boolv), Units.AngleUnits.Degrees);
+        var rotation = UnitsFactory.DefaultInstance.InternalToAngle((float)member.CenterSegment.Angle(obstructionSideToUse, out boolv), Units.AngleUnits.Degrees);
         var memberWidth = member.Width;
 
         if (panelObstruction.PanelObstructionShape == PanelObstructionCrossSection.Circular)

@@ -3,7 +3,7 @@ namespace LormeNix.PlugIn.PanelUtils
     /// <summary>
     /// Checks on the lines the wall panel output files write.
     /// </summary>
-    public static class WallUtils
+    public static partial class WallUtils
     {
         /// <summary>
         /// Whether the line from the start to the end point has no length (within the geometry's

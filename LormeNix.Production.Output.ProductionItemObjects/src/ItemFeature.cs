@@ -39,13 +39,27 @@ namespace LormeNix.Production.Output.ProductionItemObjects
         public string Attachment { get; set; }
     }
 
-    public class CircularHoleFeature : HoleFeature
+    /// <summary>
+    /// A plain hole, round or rectangular (part 283's export widens such holes by the gang box's
+    /// routing tolerance).
+    /// </summary>
+    public abstract class SimpleHoleFeature : HoleFeature
+    {
+        /// <summary>Whether the hole is round (a kind, not a value: not written).</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public bool IsCircular
+        {
+            get { return this is CircularHoleFeature; }
+        }
+    }
+
+    public class CircularHoleFeature : SimpleHoleFeature
     {
         /// <summary>Drilled across the member rather than through its face.</summary>
         public bool IsHorizontal { get; set; }
     }
 
-    public class RectangularHoleFeature : HoleFeature
+    public class RectangularHoleFeature : SimpleHoleFeature
     {
     }
 

@@ -36,7 +36,7 @@ namespace LormeNix.Production.Output.ProductionItemObjects
         internal static XElement ValuesToXml(object value, string name, string precision, int truncate)
         {
             var element = new XElement(name);
-            foreach (var property in value.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0))
+            foreach (var property in value.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0 && !p.IsDefined(typeof(System.Xml.Serialization.XmlIgnoreAttribute), true)))
             {
                 object content = property.GetValue(value);
                 if (content == null)

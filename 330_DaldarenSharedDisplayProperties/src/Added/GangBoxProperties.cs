@@ -96,6 +96,8 @@ namespace Daldaren.Shared.DisplayProperties
             SnapToMemberTolerance = source.SnapToMemberTolerance;
             Attached = source.Attached;
             VerticalJustification = source.VerticalJustification;
+            IncludeRoutingTolerance = source.IncludeRoutingTolerance;
+            StudMarkingText = source.StudMarkingText;
         }
 
         public override void InitializeDefaultValues()

@@ -188,7 +188,7 @@ namespace Daldaren.Entity.SheetZones
         public PolygonN BottomPoly => LocalPlanPolygon;
 
         /// <summary>The sheet as seen in the bottom plate view (plan polygons are the same from either side).</summary>
-        public PolygonN BottomPolygon(BottomPlateViewSide perspective)
+        public override PolygonN BottomPolygon(BottomPlateViewSide perspective)
         {
             return LocalPlanPolygon;
         }

@@ -23,10 +23,6 @@ namespace Daldaren.Entity
             get { return TopRakeSegments.Cast<LineSeg>(); }
         }
 
-        /// <summary>The line of the wall's bottom plates in its elevation: its bottom rake segments.</summary>
-        public IEnumerable<LineSeg> BottomPlatePoints
-        {
-            get { return BottomRakeSegments.Cast<LineSeg>(); }
-        }
+        // BottomPlatePoints: the common wall's (EntityCommonWall, CommonWall.PlatePoints.cs).
     }
 }

@@ -24,6 +24,12 @@ namespace Daldaren.ServiceInterfaces
     public interface IStructuralWithNailingMember
     {
         Daldaren.Materials.IInventoryMaterial TopPlateMaterial { get; }
+
+        /// <summary>
+        /// Whether the structure stands on a sill plate (part 283's export takes the sill plates
+        /// of the walls that do).
+        /// </summary>
+        bool HasSillPlate { get; }
     }
 }
 

@@ -126,6 +126,14 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>The markings of a tie plate on the wall's plates.</summary>
     public interface IPlateMarkupDetail
     {
+        /// <summary>The text marked on the plate (part 283's export labels the plate with it when it
+        /// is not blank).</summary>
+        string Label { get; }
+
+        /// <summary>The wall end the marking's symbol points to, in the wall's own frame: 0 its
+        /// start, 1 its end (part 283's export turns it round for a wall that does not start at
+        /// its right end).</summary>
+        int SymbolOrientation { get; }
     }
 
     /// <summary>The end that a linear check is defined from.</summary>
