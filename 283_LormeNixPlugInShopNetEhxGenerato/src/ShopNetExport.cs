@@ -369,7 +369,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                   dependencies.Add(dependency);
                 }
 
-                GetWallSillPlatesData(ref panelObj, panel, ref partIndex, job.FacilityAccessor, ref bundledPanels2, options);
+                GetWallSillPlatesData(ref panelObj, panel as Daldaren.ServiceInterfaces.IEntityContainer, ref partIndex, job.FacilityAccessor, ref bundledPanels2, options);
                 // A base wall that yields no sill-plate members is dropped, without being added to
                 // the bundle.
                 if (panelObj.LooseMembers.Count == 0) continue;

@@ -173,5 +173,9 @@ namespace Daldaren.Entity.SheetZones
         /// <param name="layer">The layer to get the offset for.</param>
         /// <returns>The offset for the layer.</returns>
         float GetLayerOffset(IMaterialLayer layer);
+
+        /// <summary>The zone's ID: one ID for IEntity's and IEntityID's (part 283's export reads it
+        /// through this interface).</summary>
+        new System.Guid ID { get; }
     }
 }

@@ -20,7 +20,7 @@ namespace Daldaren.Entity
     /// plate's nearer end. Written from its callers (the wood wall, part 185's framing model).
     /// </summary>
     [Serializable]
-    public class TiePlates : EntityParentBase, ITiePlates
+    public partial class TiePlates : EntityParentBase, ITiePlates
     {
         [NonSerialized]
         private EntityCollection internalEntities = new EntityCollection();
@@ -45,6 +45,7 @@ namespace Daldaren.Entity
             RefSegment = source.RefSegment == null ? null : new LineSeg3D(source.RefSegment);
             ConnectionObjects = new ConnectionObjectList();
             ConnectionObjects.AddRange(source.ConnectionObjects);
+            Properties = new TiePlateProperties(source.Properties);
         }
 
         public override EntityCollection InternalEntities

@@ -255,6 +255,10 @@ namespace Daldaren.Entity
 
         /// <summary>Where the entity starts along the bundle's elevation (the left of its outline).</summary>
         float Start { get; }
+
+        /// <summary>Where the entity ends along the bundle's elevation (the right of its outline;
+        /// part 283's export writes a stacked panel's start and stop).</summary>
+        float End { get; }
     }
 
     /// <summary>
