@@ -369,7 +369,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                   dependencies.Add(dependency);
                 }
 
-                GetWallSillPlatesData(ref panelObj, panel, ref partIndex, job.FacilityAccessor, ref bundledPanels2, options);
+                GetWallSillPlatesData(ref panelObj, panel as Daldaren.ServiceInterfaces.IEntityContainer, ref partIndex, job.FacilityAccessor, ref bundledPanels2, options);
                 // A base wall that yields no sill-plate members is dropped, without being added to
                 // the bundle.
                 if (panelObj.LooseMembers.Count == 0) continue;
@@ -539,7 +539,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
     private void GetLiftingPoints(ref PanelObj pnlObj, IWoodWall wall)
     {
       // Any shape other than Circular is treated as rectangular.
-      PanelObstructionCrossSection shapeOfLiftingPoint = wall.Properties.WoodWallLiftingPointProps.Shape == Daldaren.ServiceManager.PanelLifting.LiftingPointShape.Circular ? PanelObstructionCrossSection.Circular : PanelObstructionCrossSection.Rectangular;
+      PanelObstructionCrossSection shapeOfLiftingPoint = wall.Properties.WoodWallLiftingPointProps.Shape == Daldaren.Shared.DisplayProperties.LiftingPointShape.Round ? PanelObstructionCrossSection.Circular : PanelObstructionCrossSection.Rectangular;
       var MembersUsedForLiftingPoints = Daldaren.Entity.WoodWallPanelLiftingPointHelper.GetMembersUsedForLiftingPoints(wall).ToList();
 
       var allBoards = new List<BoardObj>();
@@ -708,7 +708,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
           ? new FPoint(obstructionSideToUse.StartPoint.X, obstructionSideToUse.StartPoint.Y)
           : new FPoint(obstructionSideToUse.EndPoint.X, board.Material.ActualThickness / 12f);
         var memberSmallestX = memberPoly.Points.Min(pt => pt.X);
-        var rotation = UnitsFactory.DefaultInstance.InternalToAngle((float)member.CenterSegment.Angle(obstructionSideToUse, ref boolv), Units.AngleUnits.Degrees);
+        var rotation = UnitsFactory.DefaultInstance.InternalToAngle((float)member.CenterSegment.Angle(obstructionSideToUse, out boolv), Units.AngleUnits.Degrees);
         var memberWidth = member.Width;
 
         if (panelObstruction.PanelObstructionShape == PanelObstructionCrossSection.Circular)
@@ -750,7 +750,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         IWoodWallComponent subComponent = (IWoodWallComponent)se.Current;
         switch (subComponent.ComponentTypeName)
         {
-          case WoodWallComponent.Stud:
+          case WoodWallComponent.CommonStuds:
           case WoodWallComponent.Header:
           case WoodWallComponent.BearingHeader:
           case WoodWallComponent.WindowHeader:
@@ -778,7 +778,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
     {
       float boardFoot = 0;
 
-      IEntityEnumerator en1 = wall.GetAllEntitiesOfType(typeof(IWoodWallComponent), false);
+      IEntityEnumerator en1 = (EntityEnumerator)wall.GetAllEntitiesOfType(typeof(IWoodWallComponent), false);
       while (en1.MoveNext())
       {
         EntityEnumerator en = ((IWoodWallComponent)en1.Current).GetAllEntitiesOfType(typeof(IWoodWallMember), true);
@@ -2313,7 +2313,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                 subAssemblyObj.FamilyMember = (int)BoardLabel.EHXFutCode.LadderType;
               }
               break;
-            case WoodWallComponent.Gangbox:
+            case WoodWallComponent.Opening:
               IOpeningAssembly openingAssembly = subComponent as IOpeningAssembly;
               if (openingAssembly != null)
               {
@@ -2379,10 +2379,10 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
             case WoodWallComponent.WindowHeader:
               subAssemblyObj.FamilyMember = (int)BoardLabel.EHXFutCode.UserHardwareType;
               break;
-            case WoodWallComponent.Brace:
+            case WoodWallComponent.StripBrace:
               subAssemblyObj.FamilyMember = (int)BoardLabel.EHXFutCode.FlatagType; // ShopNet always expects slope values for this subassembly
               break;
-            case WoodWallComponent.Stud:
+            case WoodWallComponent.CommonStuds:
               // Common studs are never grouped here. Multi-ply studs are skipped, because
               // GetMultiPlyCommonStudsData already exported them.
               isSubcomponentMultipleMembers = false;
@@ -2587,7 +2587,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         // Walls with multi-ply studs should display each ply stud perimeter separately as they may not be perfectly nailed together, this may need to be revisited.
         foreach (IWoodWallComponent subComponent in wall.GetAllEntitiesOfType(typeof(IWoodWallComponent), false))
         {
-          if (subComponent.ComponentTypeName != WoodWallComponent.Stud || wall.CommonStudsComponent.Properties.StudPly == 1) continue;
+          if (subComponent.ComponentTypeName != WoodWallComponent.CommonStuds || wall.CommonStudsComponent.Properties.StudPly == 1) continue;
 
           List<List<IWoodWallMember>> lstWoodWallMbrs = new List<List<IWoodWallMember>>();
           foreach (IWoodWallMember member in subComponent.GetAllEntitiesOfType(typeof(IWoodWallMember), true))
