@@ -150,6 +150,8 @@ namespace Suite.Tests
             public List<IWallDesignGroupingWithSolution> NonDesignGroupings { get; set; }
             public List<LormeNix.ModeledWall.IModeledWallMember> GetMembersFromDesignGroupings() => new List<LormeNix.ModeledWall.IModeledWallMember>();
             public List<IZoneWallLoad> ZoneWallLoads { get; } = new List<IZoneWallLoad>();
+            public IDesignUser WallDesigner => null;
+            public IDesignUser WallInputBy => null;
         }
 
         class Behavior : IAnalysisBehavior

@@ -412,7 +412,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
         private MaterialReportProperties GetMaterialListProperties(string propertiesName)
         {
             //Pull Material Report Properties from Material Library.
-            foreach (Report report in LibraryManager.GetReports())
+            foreach (var report in LibraryManager.GetReports())
             {
                 // The first report with a matching name whose properties are
                 // MaterialReportProperties is returned, and the name comparison is case-sensitive.

@@ -479,7 +479,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 			row.WallBoardFootActualLength = WallUtils.GetWallBoardFootage_ActualLength(wall);
 			row.WallBoardFootSheathing = WallUtils.GetWallBoardFootage_Sheathing(wall);
 			IDimensionManager dimManager = (IDimensionManager)jobPortal.AllManagers.FindManager(typeof(IDimensionManager));
-			IAutoDimensionContainer autoDimensionContainer = (object)dimManager.GetCompleteAutoDimensionForEntity((IAutoDimensionable)wall) as IAutoDimensionContainer;
+			IAutoDimensionContainer autoDimensionContainer = (object)dimManager.GetCompleteAutoDimensionForEntity((IEntity)wall) as IAutoDimensionContainer;
 			// Only the first diagonal segment is used. PanelDiagonal is left unset when the
 			// profile has no diagonal.
 			foreach (AutoDimensionSegment current4 in autoDimensionContainer.AutoDimProfile)
@@ -548,8 +548,8 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 			row.WallProductionNotes = wall.Properties.ProductionNotes;
 			row.PanelType = wall.Properties.Name;
 			row.BlockingStaggerDistance = ConvertUtils.ConvertDistanceToReportInternal(this.units, wall.Properties.BlockingProps.RowProps.StaggerDistance);
-			row.WallDesigner = (wall as IExposesMemberProblem).MemberProblem.WallDesigner.FullName;
-			row.WallInputBy = (wall as IExposesMemberProblem).MemberProblem.WallInputBy.FullName;
+			row.WallDesigner = ((IMemberProblemWall)(wall as IExposesMemberProblem).MemberProblem).WallDesigner.FullName;
+			row.WallInputBy = ((IMemberProblemWall)(wall as IExposesMemberProblem).MemberProblem).WallInputBy.FullName;
 			// True if the wall directly or indirectly contains any of these component kinds.
 			row.WallContainsComponents = wall.Entities.Filter(true, new Type[]
 			{

@@ -633,7 +633,7 @@ namespace LormeNix.Structure.Reporting.Panel.GlobalMaterialCosting
     /// </summary>
     private MaterialReportProperties GetMaterialListProperties(string propertiesName)
     {
-      foreach (Report report in LibraryManager.GetReports())
+      foreach (var report in LibraryManager.GetReports())
       {
         if (report != null && report.properties is MaterialReportProperties && report.ReportName.Equals(propertiesName))
           return report.properties as MaterialReportProperties;

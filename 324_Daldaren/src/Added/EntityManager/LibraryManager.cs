@@ -20,7 +20,7 @@ namespace Daldaren.EntityManager
     /// (Libraries\&lt;organization id&gt;) and cached once read. Jobs reach their facility's
     /// library through an accessor; the library manager dialog shows the current organization's.
     /// </summary>
-    public static class LibraryManager
+    public static partial class LibraryManager
     {
         private static readonly Dictionary<Guid, LibraryData> libraries = new Dictionary<Guid, LibraryData>();
         private static IOrganization currentOrganization;
