@@ -12,7 +12,7 @@ namespace Daldaren.ServiceInterfaces
     #region NailingRegionComponent class
 
     [Serializable]
-    public sealed class NailingRegionComponent : IPersist, System.Runtime.Serialization.ISerializable, System.Runtime.Serialization.IDeserializationCallback
+    public sealed partial class NailingRegionComponent : IPersist, System.Runtime.Serialization.ISerializable, System.Runtime.Serialization.IDeserializationCallback
     {
         #region private member variables
 

@@ -15,6 +15,7 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
             Spacing = spacing;
             DistanceFromWallSide = distanceFromWallSide;
             Height = startHeight;
+            this.endHeight = endHeight;
         }
     }
 }

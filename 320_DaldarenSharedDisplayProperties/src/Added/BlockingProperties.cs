@@ -44,6 +44,12 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
 
         /// <summary>The material the spaced blocks take where the code's blocks take the row's own.</summary>
         NonDesignMaterialSelection AlternateBlockingMaterialSelector { get; }
+
+        /// <summary>Whether the row slopes: its end is at another height than its start
+        /// (Height), EndHeight (the panel reports draw the row from one to the other).</summary>
+        bool IsSloped { get; }
+
+        float EndHeight { get; }
     }
 
     /// <summary>How a wood wall places its automatic rows of blocking.</summary>
@@ -82,6 +88,7 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
                 StaggerDistance = source.StaggerDistance;
                 AlternateBlockingMaterialSelector = source.AlternateBlockingMaterialSelector;
                 BlockPlacement = source.BlockPlacement;
+                endHeight = source.EndHeight;
             }
         }
 

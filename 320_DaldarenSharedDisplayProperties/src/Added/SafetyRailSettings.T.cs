@@ -67,6 +67,11 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking.Rim
         public BlockPlacement BlockPlacement { get; set; }
 
         public NonDesignMaterialSelection AlternateBlockingMaterialSelector { get; set; }
+
+        /// <summary>A rail runs level: its end at its height.</summary>
+        public bool IsSloped => false;
+
+        public float EndHeight => Height;
     }
 }
 

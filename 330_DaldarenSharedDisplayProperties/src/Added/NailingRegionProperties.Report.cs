@@ -32,7 +32,17 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>The fastener of the field.</summary>
         public NonDesignMaterialSelection FieldFastenerMaterial => FieldFastening.FastenerMaterial;
 
-        /// <summary>The label the region's hatching is drawn with: the region's name.</summary>
-        public string HatchingLabel => RegionName;
+        // The label a report gave the region's hatching (its legend's label); not kept with the job.
+        [System.NonSerialized]
+        private string hatchingLabel;
+
+        /// <summary>The label the region's hatching is drawn with: the one its report's legend
+        /// gave it (NailingRegionComponentCollection.CreateUniqueHatchingPropertiesList), else the
+        /// region's name.</summary>
+        public string HatchingLabel
+        {
+            get { return string.IsNullOrEmpty(hatchingLabel) ? RegionName : hatchingLabel; }
+            set { hatchingLabel = value; }
+        }
     }
 }

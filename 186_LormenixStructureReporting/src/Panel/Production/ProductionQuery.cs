@@ -1056,7 +1056,7 @@ namespace LormeNix.Structure.Reporting.Panel.Production
                 ProductionRow receptacleRow = table.GetNewCopiedRow(row) as ProductionRow;
                 if (gangBox is not null)
                 {
-                    receptacleRow!.PartLabel = panel.GetCutListMemberLabel(gangBox);
+                    receptacleRow!.PartLabel = panel.GetCutListMemberLabel((IDisplayInWallCutList)gangBox);
                 }
                 WallUtils.AddReceptacleInfo(receptacleComponent, receptacleRow, null);
             }

@@ -239,7 +239,7 @@ namespace Daldaren.ServiceInterfaces
     /// cut against each other, and applied to the panel's nailing lines.
     /// </summary>
     [Serializable]
-    public class NailingRegionComponentCollection : IEnumerable<NailingRegionComponent>
+    public partial class NailingRegionComponentCollection : IEnumerable<NailingRegionComponent>
     {
         [NonSerialized]
         private readonly IProvideNailingRegionComponents provider;
