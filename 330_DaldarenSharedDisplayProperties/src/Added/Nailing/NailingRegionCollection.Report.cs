@@ -131,14 +131,21 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
-        /// The manual regions of the elevation hatched (each with its settings' hatching, made with
-        /// no labels or colours first if none was), with its label at its middle.
+        /// The manual regions of the elevation hatched (each with its settings' hatching), with its
+        /// label at its middle. With no hatching made yet, it is made with the reports' default
+        /// labels (the letters after "NR-", part 186's WallUtils) and no colours, which the
+        /// legend gives too unless its report sets others.
         /// </summary>
         public PrimitiveBuffer GetReportingDrawingBuffer()
         {
             if (uniqueHatchings == null)
             {
-                CreateUniqueHatchingPropertiesList(null, string.Empty, false);
+                List<string> letters = new List<string>();
+                for (char c = 'A'; c <= 'Z'; c++)
+                {
+                    letters.Add(c.ToString());
+                }
+                CreateUniqueHatchingPropertiesList(letters, "NR-", false);
             }
             PrimitiveBuffer buffer = new PrimitiveBuffer();
             float spacing = HatchSpacing;
