@@ -90,6 +90,25 @@ namespace Daldaren.Member
             }
         }
 
+        /// <summary>
+        /// The room (inches, as the sizes given) a truss report leaves above and below a truss
+        /// profile of the given width and height for its dimension lines: as many rows as the
+        /// elevation dimensions nest on each side (the top chord's panel chain above; the bottom
+        /// chord's chain and the overall length below), each row a twentieth of the profile's larger
+        /// side, and never under six inches.
+        /// </summary>
+        public static void GetDimensionLineBufferForReporting(float profileWidth, float profileHeight, out float bufferTop, out float bufferBottom)
+        {
+            float rowSpacing = Math.Max(MinimumDimensionRowSpacing, Math.Max(Math.Abs(profileWidth), Math.Abs(profileHeight)) / DimensionRowsPerProfileSide);
+            bufferTop = TopDimensionRows * rowSpacing;
+            bufferBottom = BottomDimensionRows * rowSpacing;
+        }
+
+        private const int TopDimensionRows = 1;
+        private const int BottomDimensionRows = 2;
+        private const float DimensionRowsPerProfileSide = 20f;
+        private const float MinimumDimensionRowSpacing = 6f;
+
         private static List<FPoint> GetProfilePoints(ITrussProfile trussProfile)
         {
             List<FPoint> topChord;

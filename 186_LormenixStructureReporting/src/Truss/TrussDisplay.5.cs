@@ -87,7 +87,7 @@ namespace LormeNix.Structure.Reporting.Truss
         /// Requires ShiftablePrimitiveCollection to be set; the constructors without it leave it
         /// null, so reading this or an unset Label would throw.
         /// </summary>
-        public Enum MaskEnum => Daldaren.ServiceInterfaces.Types.LocalMask(ShiftablePrimitiveCollection.ConsideredPrimitives.OverallMask);
+        public Enum MaskEnum => Daldaren.ServiceInterfaces.Types.LineIDOf(ShiftablePrimitiveCollection.ConsideredPrimitives.OverallMask);
 
         public string Label
         {

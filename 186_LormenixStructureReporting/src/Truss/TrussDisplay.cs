@@ -267,7 +267,7 @@ namespace LormeNix.Structure.Reporting.Truss
                         if (memberProblemTruss != null)
                         {
                             TrussDesignITruss p3 = drawingData.Portal.Job.Entities.Filter<TrussDesignITruss>(recursive: true)
-                                .FirstOrDefault((TrussDesignITruss t) => t.TrussDesign == memberProblemTruss.ModeledTrussFrame().TrussDesign);
+                                .FirstOrDefault((TrussDesignITruss t) => t.TrussDesign == (memberProblemTruss as ITrussProfile).ModeledTrussFrame().TrussDesign);
                             if (p3 != null)
                             {
                                 trussEntity = p3;

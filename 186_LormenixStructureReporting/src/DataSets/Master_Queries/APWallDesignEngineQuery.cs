@@ -121,7 +121,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 									newDr.PartTypeName = bob.MaterialListEntry.type.ToString();
 									newDr.StudHeight = LormeNix.Structure.Reporting.Panel.Utils.ConvertUtils.ConvertDistanceToReportInternal(this.units, bob.MaterialListEntry.length).ToString();
 								}
-								if (wallmember.EntityMemberType == Passport.EntityMemberType.Lintel)
+								if (wallmember.EntityMemberType == EntityTypes.EntityTypeMember.Header)
 								{
 									var lintelParent = ((Daldaren.ServiceInterfaces.IEntity)wallmember).Parent as IHeader;
 									if (lintelParent != null)

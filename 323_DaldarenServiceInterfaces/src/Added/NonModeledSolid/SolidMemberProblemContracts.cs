@@ -64,6 +64,12 @@ namespace Daldaren.ServiceInterfaces
         /// it has not been designed.
         /// </summary>
         Lormenix.Design.IProductDesignSolution FindSelectedProductDesignSolution();
+
+        /// <summary>
+        /// The member that governs the problem's design when the problem stands for several
+        /// members (a truss sub component of a built-up member), or null when there is none.
+        /// </summary>
+        IExposesMemberProblemSolid GetCriticalMember();
     }
 
     public partial interface IMemberProblemHorizontalSolid

@@ -48,7 +48,7 @@ namespace Daldaren.ServiceInterfaces
         /// The first registered line (in the order the families registered their lines) whose mask
         /// is the given one, or null.
         /// </summary>
-        internal static Enum LineIDOf(Mask mask)
+        public static Enum LineIDOf(Mask mask)
         {
             lock (entityEnums)
             {
