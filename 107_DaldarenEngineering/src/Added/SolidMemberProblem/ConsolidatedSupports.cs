@@ -7,7 +7,9 @@ using Daldaren.ServiceInterfaces;
 using LormeNix.Foundation.Units;
 
 // A member problem's supports as its design report lists them (part 186's member problem query),
-// which no part holds: written from that caller and from IMemberConnection's combined supports.
+// which no part holds: written from that caller and from IMemberConnection's combined supports. The
+// class keeps the name 328's type-name substitutions give it (Daldaren.Engineering.ConsolidatedSupport,
+// once saved in job files), so it is serializable.
 namespace Daldaren.Engineering
 {
     /// <summary>
@@ -15,6 +17,7 @@ namespace Daldaren.Engineering
     /// and end there, all in feet (the report compares them with the design supports' locations in
     /// feet).
     /// </summary>
+    [Serializable]
     public class ConsolidatedSupport : IConsolidatedSupport
     {
         public ConsolidatedSupport(string supportIDString, FPoint begin, FPoint end)
