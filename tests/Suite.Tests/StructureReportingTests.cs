@@ -1,15 +1,20 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Daldaren.ServiceInterfaces;
 using LormeNix.Reporting.ReportEngine.DataContext;
+using LormeNix.Reporting.ReportEngine.DataProvider;
+using LormeNix.Structure.Reporting.OfsDataProvider;
 using LormeNix.Structure.Reporting.OfsDataProvider.Sorters;
+using LormeNix.Structure.Reporting.Truss;
 using Xunit;
 
 namespace Suite.Tests
 {
     /// <summary>
     /// Part 329 (OfsOutputDataProvider.dll; issue 64): a report's alphanumeric sort of its items by
-    /// entity name, shorter numbers first.
+    /// entity name, shorter numbers first; and the report data sets of part 186, which the provider
+    /// finds beside it by file name and answers a report's "select ... from" command with.
     /// </summary>
     public class StructureReportingTests
     {
@@ -28,6 +33,15 @@ namespace Suite.Tests
             Assert.True(sorter.Compare(ten, nine) > 0);
             Assert.True(sorter.Compare(none, nine) < 0);
             Assert.Equal(0, sorter.Compare(none, Part(Named("000"))));
+        }
+
+        [Fact]
+        public void TrussCommandIsAnsweredByTheDataSetsAssembly()
+        {
+            Assert.Equal(typeof(TrussQuery), OfsOutputDataProvider.Queries["truss"]);
+
+            LormeNixDataResult schema = new OfsOutputDataProvider().ProcessCommand(new LormeNixOutputCommand("select * from Truss"), true, Guid.NewGuid(), null);
+            Assert.Contains("TrussLabel", schema.FieldNames);
         }
     }
 }
