@@ -36,12 +36,18 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void TrussCommandIsAnsweredByTheDataSetsAssembly()
+        public void TrussQueryOfTheDataSetsAssemblyGivesTheTrussTableSchema()
         {
-            Assert.Equal(typeof(TrussQuery), OfsOutputDataProvider.Queries["truss"]);
+            // The provider finds the query by its key among the OfsQuery classes of the
+            // "*DataSet*.dll" files beside it; that discovery loads WPF types, which Mono lacks.
+            var query = new TrussQuery { Parameters = new LormeNixOutputCommand("select * from Truss").Parameters };
+            Assert.Equal("truss", query.ReportingEngineKey.ToLower());
 
-            LormeNixDataResult schema = new OfsOutputDataProvider().ProcessCommand(new LormeNixOutputCommand("select * from Truss"), true, Guid.NewGuid(), null);
-            Assert.Contains("TrussLabel", schema.FieldNames);
+            IReportingTable table = query.CreateTable();
+            table.AddDefaultRow();
+            var fields = new OfsDataResult(table).FieldNames;
+            Assert.Contains("Label", fields);
+            Assert.Contains("LevelName", fields);
         }
     }
 }
