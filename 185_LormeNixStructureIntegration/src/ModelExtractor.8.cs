@@ -179,7 +179,7 @@ namespace LormeNix.Structure.Integration
                     return null;
                 }
                // Only HangerTieHole connectors are given the hold-down application category.
-               return this.CreateGenericAttachable(cgm, parentID, createInfo, cgm.ConnectorType == ConnectorType.HangerTieHole, extraAttachables);
+               return this.CreateGenericAttachable((IEntity)cgm, parentID, createInfo, cgm.ConnectorType == ConnectorType.HangerTieHole, extraAttachables);
 
             }
             #region Catches

@@ -45,7 +45,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A connector (hanger) at a bearing between a supporter and a supported member.
     /// </summary>
-    public interface IConnectorGeom
+    public partial interface IConnectorGeom
     {
         BearingsCollection MyBearings { get; }
 
@@ -84,7 +84,7 @@ namespace Daldaren.ServiceInterfaces
     /// A connector's settings: the consider lists it is chosen from, its flange and product type, and
     /// the material application its connectors belong to.
     /// </summary>
-    public interface IConnectorGeomProperties
+    public partial interface IConnectorGeomProperties
     {
         Daldaren.Shared.DisplayProperties.HangerConsiderListCollection ConsiderList { get; }
 

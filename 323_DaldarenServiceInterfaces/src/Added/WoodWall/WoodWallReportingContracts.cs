@@ -44,7 +44,7 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>An entity that the management export attaches to its parent piece.</summary>
-    public interface IManagementAttachable
+    public partial interface IManagementAttachable
     {
     }
 

@@ -29,6 +29,18 @@ namespace Daldaren.ServiceManager
             get { return ConnectorGeomLocation.FromBearings(MyBearings); }
         }
 
+        /// <summary>The connector's kind, as its settings give it.</summary>
+        public Daldaren.Shared.DisplayProperties.ConnectorType ConnectorType
+        {
+            get { return Properties != null ? Properties.Type : default(Daldaren.Shared.DisplayProperties.ConnectorType); }
+        }
+
+        /// <summary>The connector's name: its selected design's hanger, else its kind.</summary>
+        public string EntityName
+        {
+            get { return Properties?.SolutionList?.SelectedDesign?.HangerName ?? GetType().Name; }
+        }
+
         public SupporterStructure Supporter { get; set; }
 
         /// <summary>The supported members' ends (<see cref="SupportedStructure"/>).</summary>

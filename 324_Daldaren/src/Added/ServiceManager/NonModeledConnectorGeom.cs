@@ -11,7 +11,7 @@ namespace Daldaren.ServiceManager
     /// and keeps what the connector design engines found for it until the solid's member problem
     /// is reset.
     /// </summary>
-    public class NonModeledConnectorGeom : IConnectorGeom
+    public class NonModeledConnectorGeom : IConnectorGeom, IDesignConnectorGeom
     {
         private readonly List<IConnectorDesignEngineOutput> _designOutput = new List<IConnectorDesignEngineOutput>();
 
@@ -35,6 +35,24 @@ namespace Daldaren.ServiceManager
         public Daldaren.Geometry.Point3D Location
         {
             get { return ConnectorGeomLocation.FromBearings(MyBearings); }
+        }
+
+        /// <summary>The connector's kind, as its settings give it.</summary>
+        public ConnectorType ConnectorType
+        {
+            get { return Properties != null ? Properties.Type : default(ConnectorType); }
+        }
+
+        /// <summary>The connector's name: its selected design's hanger, else its kind.</summary>
+        public string EntityName
+        {
+            get { return Properties?.SolutionList?.SelectedDesign?.HangerName ?? GetType().Name; }
+        }
+
+        /// <summary>How many designs the engines found for the connector.</summary>
+        public int DesignCount
+        {
+            get { return _designOutput.Count; }
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Daldaren.Shared
     /// fit to the supported member that the sort criteria compare.
     /// </summary>
     [Serializable]
-    public class ConnectorDesign
+    public partial class ConnectorDesign
     {
         public string HangerID { get; set; }
 
