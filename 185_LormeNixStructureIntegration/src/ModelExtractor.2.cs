@@ -423,7 +423,7 @@ namespace LormeNix.Structure.Integration
                         var parent = ConnectorParent(connector);
                         if (parent != null)
                         {
-                            AddAttachableEntity(connector, parent.ID);
+                            AddAttachableEntity(ent, parent.ID);
                         }
                     }
                 }

@@ -58,6 +58,10 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>Where the connector stands in the model: the middle of its bearings' centroids
         /// (null while it has no bearing).</summary>
         Daldaren.Geometry.Point3D Location { get; }
+
+        /// <summary>Whether the connector is suppressed: left out of the model's exports (part 185
+        /// maps no suppressed connector).</summary>
+        bool IsSuppressed { get; }
     }
 
     /// <summary>The place of a connector, from the bearings it stands at.</summary>

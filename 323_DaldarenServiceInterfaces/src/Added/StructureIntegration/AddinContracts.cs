@@ -172,6 +172,18 @@ namespace Daldaren.Entity
 
         /// <summary>The sheet's material selection.</summary>
         Daldaren.Materials.MaterialSelectionBase Material { get; }
+
+        /// <summary>The sheet's decking settings that the framing model export reads (part 185): its depth.</summary>
+        IFloorDeckingSheetProperties Properties { get; }
+    }
+
+    /// <summary>
+    /// A floor decking sheet's settings as the add-in reads them.
+    /// </summary>
+    public interface IFloorDeckingSheetProperties
+    {
+        /// <summary>The depth (thickness) of the decking (internal units).</summary>
+        float DeckingDepth { get; }
     }
 
     /// <summary>
@@ -197,6 +209,9 @@ namespace Daldaren.Entity
         float BottomHeight { get; }
 
         float GetDepth();
+
+        /// <summary>The kind of the accessory (blocking, bracing, ...).</summary>
+        AllTypeOfAccessory AccType { get; }
     }
 
     /// <summary>

@@ -31,6 +31,9 @@ namespace Daldaren.ServiceManager
 
         public SupporterStructure Supporter { get; set; }
 
+        /// <summary>Whether the connector is suppressed (left out of the exports); set by its owner.</summary>
+        public bool IsSuppressed { get; set; }
+
         /// <summary>The supported members' ends (<see cref="SupportedStructure"/>).</summary>
         public ArrayList Supported { get; } = new ArrayList();
 

@@ -24,6 +24,9 @@ namespace Daldaren.ServiceManager
 
         public float SkewAngle { get; set; }
 
+        /// <summary>Whether the connector is suppressed (left out of the exports); set by its owner.</summary>
+        public bool IsSuppressed { get; set; }
+
         public IConnectorGeomProperties Properties { get; }
 
         public ConnectorProductType ProductType
