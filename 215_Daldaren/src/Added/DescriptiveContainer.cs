@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Daldaren.Engineering;
 using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.Entity
@@ -9,12 +11,54 @@ namespace Daldaren.Entity
     /// extraction and part 295's import find them here).
     /// </summary>
     [Serializable]
-    public class DescriptiveContainer : EntityBase
+    public class DescriptiveContainer : EntityBase, IEntityParent
     {
         public override string EntityName => nameof(DescriptiveContainer);
 
         public override string EntityTypeName => nameof(DescriptiveContainer);
 
         public List<TrussDesignITruss> EngineeredTrusses { get; } = new List<TrussDesignITruss>();
+
+        /// <summary>The entities it holds: its trusses (part 185 sets itself as their parent).</summary>
+        public override IEnumerable<IEntity> Entities
+        {
+            get { return EngineeredTrusses; }
+        }
+
+        /// <summary>A change of a truss it holds is a change of the container, told to its parent.</summary>
+        public void EntityChanged(IEntity entity, EntityChangeType changeType)
+        {
+            Parent?.EntityChanged(this, changeType);
+        }
+
+        /// <summary>
+        /// Once the stand-alone trusses are brought onto the job (part 185's extraction adds them
+        /// here), puts the container's truss list back in order: one truss per ID (the first kept)
+        /// and each with this container for its parent.
+        /// </summary>
+        public void RestoreStandAloneTrussData()
+        {
+            var seen = new HashSet<Guid>();
+            EngineeredTrusses.RemoveAll(truss => truss == null || !seen.Add(truss.ID));
+            foreach (var truss in EngineeredTrusses)
+            {
+                truss.Parent = this;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The job's stand-alone truss holder as the truss design engine's helpers find it (part 185).
+    /// </summary>
+    public static class TrussDesignEngineUtilityDescriptiveContainer
+    {
+        extension(TrussDesignEngineUtility)
+        {
+            /// <summary>The job's first <see cref="DescriptiveContainer"/>; null when it has none.</summary>
+            public static DescriptiveContainer GetDescriptiveContainer(IJob job)
+            {
+                return (job as IEntityParent)?.Entities.OfType<DescriptiveContainer>().FirstOrDefault();
+            }
+        }
     }
 }

@@ -42,6 +42,11 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public partial interface IContainConnectionDetails
     {
+        /// <summary>
+        /// Adds the entity's connections to other entities of the model to the map, under the
+        /// entity's ID (the model extractor hands each truss its connecting walls from it).
+        /// </summary>
+        void AddConnectionDetails(System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.IEnumerable<LormeNix.TrussBase.ConnectionDetails>> connectionDetailsMap);
     }
 }
 
