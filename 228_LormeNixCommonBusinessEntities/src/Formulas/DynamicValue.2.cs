@@ -475,6 +475,13 @@ namespace LormeNix.Common.BusinessEntities.Formulas
       _dynamicPropertyIdMap.Add("Wood Wall.Wall stud spacing", new Guid("ab90a0eb-d9ac-4c55-88e9-f76f4e622c5e"));
     }
 
+    /// <summary>The fixed ID of the formula string, when the map holds one (see <see cref="DynamicPropertyIds"/>).</summary>
+    internal static bool TryGetDynamicPropertyId(string formulaString, out Guid id)
+    {
+      id = Guid.Empty;
+      return formulaString != null && DynamicPropertyIdMap.TryGetValue(formulaString, out id);
+    }
+
     #endregion
   }
 }
