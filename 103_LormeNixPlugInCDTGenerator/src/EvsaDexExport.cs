@@ -225,7 +225,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 								if (provideNailingRegionComponents != null)
 								{
 									IEnumerable<NailingLineExportData> data = null;
-									if (NailingLineDataExportUtility.TryGetWallNailingLineExportData(provideNailingRegionComponents, ref data))
+									if (NailingLineDataExportUtility.TryGetWallNailingLineExportData(provideNailingRegionComponents, out data))
 									{
 										float wallStartX = wall.LocalStartX;
 										foreach (NailingLineExportData datum in data)
