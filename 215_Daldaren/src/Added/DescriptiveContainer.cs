@@ -25,12 +25,6 @@ namespace Daldaren.Entity
             get { return EngineeredTrusses; }
         }
 
-        /// <summary>A change of a truss it holds is a change of the container, told to its parent.</summary>
-        public void EntityChanged(IEntity entity, EntityChangeType changeType)
-        {
-            Parent?.EntityChanged(this, changeType);
-        }
-
         /// <summary>
         /// Once the stand-alone trusses are brought onto the job (part 185's extraction adds them
         /// here), puts the container's truss list back in order: one truss per ID (the first kept)

@@ -10,9 +10,9 @@ namespace Daldaren.ServiceInterfaces
         /// order they are met; an ID no entity has gives nothing. Unless allowMultipleMatchesPerID,
         /// only the first entity met of each ID is taken (part 185's model-only group reads them).
         /// </summary>
-        public static EntityCollection FindChildEntities(this IEnumerable<IEntity> entities, IEnumerable<Guid> ids, bool recursive, bool allowMultipleMatchesPerID)
+        public static List<IEntity> FindChildEntities(this IEnumerable<IEntity> entities, IEnumerable<Guid> ids, bool recursive, bool allowMultipleMatchesPerID)
         {
-            var found = new EntityCollection();
+            var found = new List<IEntity>();
             var wanted = new HashSet<Guid>(ids ?? new Guid[0]);
             var matched = new HashSet<Guid>();
             if (entities == null || wanted.Count == 0)

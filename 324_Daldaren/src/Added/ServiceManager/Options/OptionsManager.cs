@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Options;
 
 // The job's options as the service manager exports them for a site (part 185's site-specific
 // option model): no part held it; written from that call.
@@ -32,7 +33,8 @@ namespace Daldaren.ServiceManager.Options
                 RemoveOptionsNotExported(container, exportOptions ?? new HashSet<Guid>());
             }
 
-            if (!job.SaveJobAs(fileName, new SaveJobOptions { ApplyLock = false }))
+            // The job is written through the program's portal of it (the one that saves jobs).
+            if (!(jobPortal is IJobPortalEx portalEx) || !portalEx.SaveJobAs(fileName, new SaveJobOptions { ApplyLock = false }))
             {
                 throw new InvalidOperationException("The site-specific options could not be written to " + fileName + ".");
             }
