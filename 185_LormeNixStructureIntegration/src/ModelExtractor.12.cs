@@ -266,7 +266,7 @@ namespace LormeNix.Structure.Integration
         {
             // Only the side 1 long-edge bevel flag is checked; other reduction bits do not affect
             // the result.
-            return (wallMember.Properties.Reductions & Daldaren.Member.Reduction.LongEdgeSide1Bevel) == Daldaren.Member.Reduction.LongEdgeSide1Bevel;
+            return (wallMember.Properties.Reductions & Daldaren.Member.MemberReduction.LongEdgeSide1Bevel) == Daldaren.Member.MemberReduction.LongEdgeSide1Bevel;
         }
 
         /// <summary>
@@ -451,7 +451,7 @@ namespace LormeNix.Structure.Integration
                             if (materials.TryGetValue(materialId, out ModelDataMaterial? material))
                             {
                                 var bomMatApp = Guid.Empty;
-                                material!.ApplicationCategory.MapToSuiteAppCat(ref bomMatApp);
+                                material!.ApplicationCategory.MapToSuiteAppCat(out bomMatApp);
 
                                 // When the application category has no suite mapping, the
                                 // material's single usage ID is used instead, or Guid.Empty when

@@ -89,7 +89,7 @@ namespace LormeNix.Structure.Integration
                 Daldaren.Entity.FloorPanelEntity floorPanelEntity = floorPanel as Daldaren.Entity.FloorPanelEntity;
                 if (floorPanelEntity != null)
                 {
-                    global::Daldaren.Shared.DisplayProperties.FloorFastenerProperties floorFastenerProperties = ((Daldaren.Entity.IAddinFloorContainer)((Daldaren.ServiceInterfaces.EntityBase)floorPanel).Parent).Properties.FastenerProps;
+                    global::Daldaren.Shared.DisplayProperties.FloorFastenerProperties floorFastenerProperties = ((Daldaren.Entity.IFloorContainerEntity)((Daldaren.ServiceInterfaces.EntityBase)floorPanel).Parent).Properties.FastenerProps;
                     // The material is read through floorFastenerProperties before the null check
                     // below, so a null FastenerProps throws here.
                     global::Daldaren.Materials.IMaterial material = ((global::Daldaren.Materials.MaterialSelectionBase)floorFastenerProperties.Material).SelectedInstanceMaterial;

@@ -40,5 +40,11 @@ namespace LormeNix.ModeledTruss
 		IEnumerable<ITrussReaction> TrussReactions();
 
 		IEnumerable<IConcentratedLoadInformation> ConcentratedLoadInformationCollection();
+
+		/// <summary>
+		/// Whether the design is unlinked from the structure (part 168's truss holds the flag; part 107
+		/// reads it for the framing model export).
+		/// </summary>
+		bool IsUnlinkedTruss { get; }
 	}
 }

@@ -27,6 +27,8 @@ namespace Daldaren.Member
         NORMAL_L = 512,
         FitToStructure = 1024,
         Both = 2048,
+        // Part 185's framing model export: a member whose long edge is bevelled on its side 1.
+        LongEdgeSide1Bevel = 4096,
         // Part 186's name: a member thinned at its end.
         ThinnedEnd = Thinned
     }    

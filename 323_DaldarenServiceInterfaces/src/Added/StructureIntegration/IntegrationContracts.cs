@@ -55,6 +55,25 @@ namespace Daldaren.ServiceInterfaces.Holes
         /// The entity (an obstruction) that makes the hole.
         /// </summary>
         IEntity ImpactingMember { get; }
+
+        /// <summary>
+        /// The hole's size and where it stands (part 185's framing model export reads them).
+        /// </summary>
+        MemberHoleProperties Properties { get; }
+    }
+
+    /// <summary>
+    /// The size of a hole cut through a member and where it stands, in internal units.
+    /// </summary>
+    [System.Serializable]
+    public class MemberHoleProperties
+    {
+        public float Height { get; set; }
+
+        public float Width { get; set; }
+
+        /// <summary>The hole's centre, in the model's coordinates.</summary>
+        public Daldaren.Geometry.Point3D Location { get; set; }
     }
 }
 
