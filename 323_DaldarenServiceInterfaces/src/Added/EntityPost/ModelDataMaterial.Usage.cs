@@ -2,10 +2,16 @@ using System;
 using System.Collections.Generic;
 using Daldaren.Materials;
 
-// What part 185's bill of materials export reads of a model material row: the material's
+// What part 185's bill of materials export reads of a model material row: its ID, the material's
 // application category and the usages it is used for.
 namespace Daldaren.ServiceInterfaces.SearchAndView
 {
+    public partial class ModelData
+    {
+        /// <summary>The ID of what the row shows (a material row: the material's).</summary>
+        public Guid ID { get; set; }
+    }
+
     public partial class ModelDataMaterial
     {
         /// <summary>What the material is applied as (the suite's application category).</summary>
