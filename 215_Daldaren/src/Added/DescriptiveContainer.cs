@@ -16,14 +16,5 @@ namespace Daldaren.Entity
         public override string EntityTypeName => nameof(DescriptiveContainer);
 
         public List<TrussDesignITruss> EngineeredTrusses { get; } = new List<TrussDesignITruss>();
-
-        /// <summary>
-        /// The entities the container holds: its engineered trusses (the framing model export reads
-        /// the trusses through them).
-        /// </summary>
-        public override IEnumerable<IEntity> Entities
-        {
-            get { return EngineeredTrusses; }
-        }
     }
 }
