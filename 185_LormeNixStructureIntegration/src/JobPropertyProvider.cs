@@ -21,6 +21,7 @@ using LormeNix.Integration.FramingModel;
 using LormeNix.Engineering.BuildingCode;
 using LormeNix.Engineering.BuildingCode.Display;
 using LormeNix.Integration.Utilities;
+using Daldaren.ServiceManager.SchemesTemplates;
 
 namespace LormeNix.Structure.Integration
 {

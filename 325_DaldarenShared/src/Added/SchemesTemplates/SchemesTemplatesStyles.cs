@@ -16,5 +16,11 @@ namespace Daldaren.ServiceManager.SchemesTemplates
 
     public class Template
     {
+        /// <summary>
+        /// The filters the template gives a job's synchronization with the framing model (the
+        /// release, production and delivery groups, levels, packages and shopping cart groups it
+        /// passes on); part 185 reads them from a job file's defaults.
+        /// </summary>
+        public LormeNix.Integration.FramingModel.IModelSyncFilters ModelSyncFilters { get; set; }
     }
 }
