@@ -3,7 +3,7 @@ using Integration = LormeNix.Integration;
 
 // The base wall kind is the suite's EntityBaseWall.dll, which no part holds (see EntityCommonWall's
 // BaseWallContracts): part 185 maps a base wall's components to their framing model kind through
-// its ComponentTypeHelper, written here beside the wood wall's own.
+// its ComponentTypeHelper, which hands wood wall components to the wood wall's own.
 namespace EntityBaseWall
 {
     public static class ComponentTypeHelper
