@@ -590,13 +590,6 @@ namespace Daldaren.ServiceInterfaces.ConsoleProcessorHelper
     }
 }
 
-namespace Daldaren.ServiceInterfaces.Holes
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.ServiceInterfaces.PlateTypeAttachable
 {
     internal static class NamespaceMarker
@@ -654,13 +647,6 @@ namespace Daldaren.Shared.Entity
 }
 
 namespace Daldaren.Shared.Entity.SheetZones
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Daldaren.Shared.FileUtilities
 {
     internal static class NamespaceMarker
     {
