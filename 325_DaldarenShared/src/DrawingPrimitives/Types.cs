@@ -84,6 +84,21 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// The drawing data of every line given a default colour so far (its mask, the line's
+        /// name, its line and fill colour), for a run that reads no colour settings.
+        /// </summary>
+        public static RuntimeDrawingData[] DefaultColorRuntimeDrawingData()
+        {
+            lock (defaultColorStyles)
+            {
+                var data = new List<RuntimeDrawingData>();
+                foreach (KeyValuePair<Enum, Tuple<Color, Color, object>> style in defaultColorStyles)
+                    data.Add(new RuntimeDrawingData { Mask = MaskDetail(style.Key), InvariantName = style.Key.ToString(), Color = style.Value.Item1, FillColor = style.Value.Item2 });
+                return data.ToArray();
+            }
+        }
+
+        /// <summary>
         /// Records the views a line of the family is shown in (as a ValidViewType attribute on the
         /// line would; a later call for the same line replaces it).
         /// </summary>

@@ -35,6 +35,14 @@ namespace Daldaren
         }
 
         /// <summary>
+        /// The set-up of a structure integration run, which needs no services of the program.
+        /// </summary>
+        public static Daldaren.ServiceManager.IntegrationServices ServicesForIntegration()
+        {
+            return new Daldaren.ServiceManager.IntegrationServices();
+        }
+
+        /// <summary>
         /// The process's services for a run without windows; null while there are none (the
         /// program has not made them, as when it is not licensed).
         /// </summary>
