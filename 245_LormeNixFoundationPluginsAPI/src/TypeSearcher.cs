@@ -446,16 +446,24 @@ namespace LormeNix.Foundation.PluginsAPI
             return resultList.Distinct(StringComparer.InvariantCultureIgnoreCase).ToList();
         }
 
+        // A search pattern matches file names whatever their case, as on Windows (Mono's
+        // Directory.GetFiles matches case on Linux).
+        private static IEnumerable<string> GetFilesIgnoringCase(string folder, string searchPattern)
+        {
+            var pattern = new System.Text.RegularExpressions.Regex("^" + System.Text.RegularExpressions.Regex.Escape(searchPattern).Replace(@"\*", ".*").Replace(@"\?", ".") + "$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            return Directory.GetFiles(folder).Where(file => pattern.IsMatch(Path.GetFileName(file)));
+        }
+
         private IEnumerable<string> GetFiles(string searchPattern)
         {
-            List<string> files = new List<string>(Directory.GetFiles(_searchPath, searchPattern));
+            List<string> files = new List<string>(GetFilesIgnoringCase(_searchPath, searchPattern));
             // The plugin folder is searched only one level deep, and only when SearchRecursively
             // is set. A null or empty PluginFolder turns the plugin folder search off.
             if (_searchOptions.HasFlag(TypeSearchOptions.SearchRecursively) && !string.IsNullOrEmpty(_pluginFolder))
             {
                 string pluginFolderLocation = Path.Combine(_searchPath, _pluginFolder);
                 if (Directory.Exists(pluginFolderLocation))
-                    files.AddRange(Directory.GetFiles(pluginFolderLocation, searchPattern));
+                    files.AddRange(GetFilesIgnoringCase(pluginFolderLocation, searchPattern));
             }
 
             // Patterns such as "*.*" also return non-assembly files, so only .dll and .exe files
