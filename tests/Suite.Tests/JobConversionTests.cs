@@ -11,7 +11,8 @@ namespace Suite.Tests
     // groups sent to production, with what the model adds.
     public class JobConversionTests
     {
-        // The structure integration plug-in (part 185) that reads the model is not in the build.
+        // The structure integration plug-in (part 185) that reads the model stops at the database at
+        // its start-up (StructureIntegrationTests), so this conversion runs without it.
         private sealed class JobConversionWithoutModelApp : JobConversionAPI
         {
             protected override IModelApp CreateModelApp() => null;
