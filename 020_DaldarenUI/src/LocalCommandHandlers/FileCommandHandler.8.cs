@@ -171,7 +171,7 @@ namespace Daldaren.UI.LocalCommandHandlers
           }
           // Only mirrors that support a button trigger and have a placement get a command; the
           // others take no ID, so numbering stays gap-free.
-          if ((mirrorEx.SupportedTriggerTypes & RenreRioTriggerType.ActiveButtonCommand) != RenreRioTriggerType.None)
+          if ((mirrorEx.SupportedTriggerTypes & RenreRioType.ActiveButtonCommand) != RenreRioType.None)
           {
             //only create a button trigger if the mirror location is set.
             if (mirrorEx.GetLocation != RenreRioPlacement.None)

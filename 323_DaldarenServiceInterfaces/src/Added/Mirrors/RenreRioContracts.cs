@@ -34,6 +34,12 @@ namespace Daldaren.Interfaces
         kFloorPanelExport = 8,
         // Part 283's ShopNet output.
         BeforeAutoDesign = 16,
+        // Part 020's Output menu (the host's RenreRioTriggerType, one thing under two names): no
+        // trigger, and the run from the menu's button, which the mirrors that are run by hand
+        // answer: the material exports (part 101, Metal, its menu entries) and Virtek (part 058,
+        // Manual). The others run on a save or on their own events.
+        None = 0,
+        ActiveButtonCommand = Metal | Manual,
     }
 
     /// <summary>A mirror: the host hands it the job to mirror out.</summary>

@@ -63,7 +63,8 @@ namespace Daldaren.ServiceManager
     /// <summary>
     /// The service manager's exchange with other programs' files (here, below IServices, which
     /// hands it out): the IFileExporter and IFileImporter
-    /// classes, internal ones too, of the assemblies in an add-in folder, one instance each.
+    /// classes, internal ones too, of the assemblies in an add-in folder, one instance each; and the
+    /// mirrors (output plug-ins) beside the program.
     /// </summary>
     public class InteropServices
     {
@@ -77,7 +78,27 @@ namespace Daldaren.ServiceManager
 
         public FileImporterCollection FileImporters { get; }
 
-        private static IEnumerable<T> FindClasses<T>(string folder)
+        private RenreRioManager renreRioManager;
+
+        /// <summary>
+        /// The mirrors of the plug-in assemblies in the program's folder (part 020's Output menu and
+        /// its saves), found on first use.
+        /// </summary>
+        public RenreRioManager RenreRioManager
+        {
+            get
+            {
+                return renreRioManager ?? (renreRioManager = new RenreRioManager(AppDomain.CurrentDomain.BaseDirectory));
+            }
+        }
+
+        /// <summary>
+        /// One instance of each concrete class of T with a constructor without parameters, in the
+        /// folder's assemblies (only the files that takeFile takes, when given), by file name. A
+        /// class whose constructor fails is left out, so that one faulty plug-in does not lose the
+        /// others.
+        /// </summary>
+        internal static IEnumerable<T> FindClasses<T>(string folder, Func<string, bool> takeFile = null)
         {
             if (!Directory.Exists(folder))
             {
@@ -86,6 +107,11 @@ namespace Daldaren.ServiceManager
 
             foreach (string file in Directory.GetFiles(folder, "*.dll").OrderBy(name => name, StringComparer.OrdinalIgnoreCase))
             {
+                if (takeFile != null && !takeFile(file))
+                {
+                    continue;
+                }
+
                 Type[] types;
                 try
                 {
@@ -107,7 +133,18 @@ namespace Daldaren.ServiceManager
                     if (type.IsClass && !type.IsAbstract && typeof(T).IsAssignableFrom(type)
                         && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                     {
-                        yield return (T)Activator.CreateInstance(type, true);
+                        object instance;
+                        try
+                        {
+                            instance = Activator.CreateInstance(type, true);
+                        }
+                        catch (TargetInvocationException e)
+                        {
+                            System.Diagnostics.Trace.WriteLine(type.FullName + " was not made: " + e.InnerException?.Message);
+                            continue;
+                        }
+
+                        yield return (T)instance;
                     }
                 }
             }
