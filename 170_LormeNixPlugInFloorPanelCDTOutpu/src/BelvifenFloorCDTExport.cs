@@ -17,7 +17,7 @@ using LormeNix.Infrastructure.ProductInfo;
 
 namespace LormeNix.PlugIn.FloorPanelCDTOutput
 {
-	public class BelvifenFloorCDTExport
+	public partial class BelvifenFloorCDTExport
 	{
 		SchemeDef                   _scheme;
 		EvsaDexGenerator			_generator;
@@ -46,7 +46,7 @@ namespace LormeNix.PlugIn.FloorPanelCDTOutput
 				ents = new EntityCollection();
 				foreach (HitTestDetail hitTest in selected.GetAllOfType(type))
 				{
-					ents.Add(hitTest.Entity);
+					ents.Add((IEntity)hitTest.Entity);
 				}
 			}
 			else

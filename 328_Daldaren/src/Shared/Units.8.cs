@@ -180,7 +180,10 @@ namespace Daldaren.Shared
       Length_Metric_Large_1_8 = BigDistance,
       // Read by part 186 under this name: the base distance.
       [UnitCategory(Category.Length)]
-      DISTANCE = Distance
+      DISTANCE = Distance,
+      // Part 170 shows a floor member's length through this name: the base distance.
+      [UnitCategory(Category.Length)]
+      General = Distance
     }
 
     /// <summary>
