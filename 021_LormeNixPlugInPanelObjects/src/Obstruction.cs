@@ -34,7 +34,10 @@ namespace LormeNix.PlugIn.PanelObjects
 		// A floor panel's obstructions (FloorPanelObjectsHelpers): an upright one is written as a
 		// glulam beam, any other as a tube.
 		Tube,
-		GlulamBeam
+		GlulamBeam,
+		// Part 171's WUP writer cuts only these (an opening through the panel): no file gives its
+		// number, so it is last. FloorPanelObjectsHelpers makes none yet.
+		Hole
 	}
 
 	/// <summary>

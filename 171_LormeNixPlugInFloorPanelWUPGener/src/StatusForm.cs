@@ -612,7 +612,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 theForm.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 
                 defaultUnitDim = _units.DistanceToInternal(defaultUnitDim, Units.LengthUnits.Inches);
-                Daldaren.Shared.DisplayProperties.Distance distance = new Daldaren.Shared.DisplayProperties.Distance(defaultUnitDim);
+                LormeNix.DisplayProperties.UnitDisplayTypes.Distance distance = new LormeNix.DisplayProperties.UnitDisplayTypes.Distance(defaultUnitDim);
 
                 using (Daldaren.Shared.DisplayProperties.CalculatorPickerForm _pickerForm = new Daldaren.Shared.DisplayProperties.CalculatorPickerForm
                 (theForm, _units, distance, defaultUnitDim))

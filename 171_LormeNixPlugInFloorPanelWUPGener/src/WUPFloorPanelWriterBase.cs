@@ -431,7 +431,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
                 // For rectangles the half extents are swapped, so Length runs along X and Width
                 // along Y.
-                if (liftingPoint.Shape == ObstructionShape.Rectangle)
+                if (liftingPoint.Shape == ObstructionShape.Rectangular)
                 {
                     halfWidth = liftingPoint.Length / 2;
                     halfLength = liftingPoint.Width / 2;
@@ -446,7 +446,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 AppendPolygonPoint(x - halfWidth - bounding - _panelXOffset, y - halfLength - bounding - _panelYOffset, zPos, index, 0, depth);
                 // Circles get a BOZ bore after the outer PSF rectangle; every other shape gets an
                 // inner PAF rectangle.
-                if (liftingPoint.Shape == ObstructionShape.Circle)
+                if (liftingPoint.Shape == ObstructionShape.Circular)
                 {
                     _output.AppendLine($"BOZ {RoundToOneDecimal(x - _panelXOffset)}, {RoundToOneDecimal(y - _panelYOffset)}, {radius}, {RoundToOneDecimal(zPos)};");
                 }
@@ -550,7 +550,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 AppendPolygonPoint(maxX, maxY, depth, index, 0, zCoord);
                 AppendPolygonPoint(minX, maxY, depth, index, 0, zCoord);
                 AppendPolygonPoint(minX, minY, depth, index, 0, zCoord);
-                if (obstruction.Shape == ObstructionShape.Circle)
+                if (obstruction.Shape == ObstructionShape.Circular)
                 {
                     // The BOZ radius field receives the full Diameter.
                     _output.AppendLine($"BOZ {RoundToOneDecimal(obstruction.Polygon.Centre().X)}, {RoundToOneDecimal(obstruction.Polygon.Centre().Y)}, {radius}, {depth};");

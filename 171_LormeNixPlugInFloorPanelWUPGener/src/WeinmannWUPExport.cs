@@ -120,7 +120,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 entityCollection = new EntityCollection();
                 foreach (HitTestDetail detail in selectedEntities.GetAllOfType(entityType))
                 {
-                    entityCollection.Add(detail.Entity);
+                    entityCollection.Add((IEntity)detail.Entity);
                 }
             }
             else
@@ -430,7 +430,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                     // its own marking carrying the wall's label.
                     if (panelPoly.Intersect(wallPoly) == true)
                     {
-                        IList<PolygonN> intersectedPolys = PolygonN.GenericClip(panelPoly, wallPoly);
+                        IList<PolygonN> intersectedPolys = PolygonN.GenericClip(panelPoly, wallPoly).Cast<PolygonN>().ToList();
                         foreach (PolygonN poly in intersectedPolys)
                         {
                             WallMarkingObj wallMarking = new WallMarkingObj();

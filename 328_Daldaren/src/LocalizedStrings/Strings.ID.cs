@@ -5075,7 +5075,9 @@ namespace Daldaren.LocalizedStrings
 			// Part 185: the names of a job's delivery and production truss groupings (their
 			// grouping entities are named by these texts).
 			Structure_DeliveryGroups,
-			Structure_ProductionGroups
+			Structure_ProductionGroups,
+			// Part 171: the title its WUP files' header banner shows (upper-cased).
+			strTitle
 		}
 	}
 }

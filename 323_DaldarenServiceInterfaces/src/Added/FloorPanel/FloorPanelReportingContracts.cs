@@ -66,4 +66,13 @@ namespace Daldaren.Entity
     public interface IFloorSheathing : IEntity
     {
     }
+
+    /// <summary>
+    /// A special floor sheathing region (the "Special Floor Sheathing" entity kind): sheathing laid
+    /// apart from the floor's normal decking, whose sheets still belong to the floor panel they are
+    /// associated with (part 171 writes them with that panel).
+    /// </summary>
+    public interface ISpecialFloorSheathing : IFloorSheathing
+    {
+    }
 }

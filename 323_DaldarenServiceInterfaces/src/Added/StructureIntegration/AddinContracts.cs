@@ -156,9 +156,10 @@ namespace Daldaren.Entity
     }
 
     /// <summary>
-    /// A sheet of a floor's decking.
+    /// A sheet of a floor's decking; a sheet of a floor panel (a cassette) names it as its
+    /// ParentCassette (part 171 finds a panel's sheets laid by other regions so).
     /// </summary>
-    public interface IFloorDeckingSheet : IDeckingSheet
+    public interface IFloorDeckingSheet : IDeckingSheet, Daldaren.ServiceInterfaces.IAllowCassetteAssociation
     {
         PolygonN SheetPolygon { get; }
 

@@ -58,9 +58,10 @@ namespace Daldaren.Entity
     }
 
     /// <summary>
-    /// A container of accessories shared by a floor panel's members (its entities are the accessories).
+    /// A container of accessories shared by a floor panel's members (its entities are the accessories):
+    /// the add-in's view of the common accessory container, with its material (part 171 reads it).
     /// </summary>
-    public interface IAddinCommonAccessoryContainer : IEntity, IEntityParent
+    public interface IAddinCommonAccessoryContainer : IEntity, IEntityParent, Daldaren.ServiceInterfaces.ICommonAccessoryContainer
     {
     }
 

@@ -605,6 +605,9 @@ namespace Daldaren.Member
         BridgingUnspecified,
         SillPlateFull,
         BondedDrywallTape,
-        BondedStudNail
+        BondedStudNail,
+        // Part 171: a floor rise box cassette, whose WUP label gives length and width the other
+        // way round (compared with a floor row's OCMStructureTypeName).
+        RiseboxCassette
     }
 }
