@@ -10,12 +10,6 @@ namespace Daldaren.ServiceInterfaces
         /// The height of the wall's top (a wall's and a structural's top are one).
         /// </summary>
         new float TopHeight { get; }
-
-        /// <summary>
-        /// The wall's outline in plan (a wall's and a structural's plan outline are one; the floor
-        /// panel exports, parts 058, 170 and 171, mark the walls above a panel by it).
-        /// </summary>
-        new Daldaren.Geometry.PolygonN PlanPolygon { get; }
     }
 }
 
