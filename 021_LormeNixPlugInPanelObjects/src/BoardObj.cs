@@ -327,5 +327,55 @@ namespace LormeNix.PlugIn.PanelObjects
             });
             return polygon;
         }
+
+        /// <summary>
+        /// The CDT family codes of a wall panel's boards (a board's FamilyMember, as part 103's
+        /// getFutCode sets it from the member's kind). The CDT writers (part 015) give three: the
+        /// bottom plate 28 and the top plate 29 (the bottom and top rail drilling sections, and the
+        /// plates the beam cut offsets and dummy beam pockets are measured from), and 1, the header
+        /// board whose plate nails the version 4.0 header exclusion leaves out. None and Undefined
+        /// are 0, no family: the field's default, which a subassembly's bounding box skips. No file
+        /// gives the other codes: they are numbered from 1000 in the order getFutCode first names
+        /// them, clear of the raw codes the writers compare (-1 to 99) and of the universal family
+        /// codes (Daldaren.Family) the other plug-ins put in the same field. To check.
+        /// </summary>
+        public enum MemberType
+        {
+            None = 0,
+            Undefined = None,
+            Header = 1,
+            BottomPlate = 28,
+            TopPlate = 29,
+            Stud = 1000,
+            Sill,
+            Nailer,
+            KingPosts,
+            TrimBlk,
+            Trimmer,
+            KingMullion,
+            MullionJack,
+            ButtFurring,
+            Furring,
+            PlateExtension,
+            RimBoard,
+            Fascia,
+            LowerHeaderCripple,
+            UpperHeaderCripple,
+            DoubleTopPlate,
+            Sheathing,
+            Lintel,
+            JoistHanger,
+            Backup,
+            KingStud,
+            Blocking,
+            Brace,
+            Cripple,
+            Ridge,
+            Filler,
+            Stiffener,
+            DeflectionBrace,
+            FastProp,
+            AssemblyGroup
+        }
     }
 }

@@ -97,7 +97,7 @@ namespace LormeNix.PlugIn.PanelObjects
             // assembly becomes KingStud.
             if(FamilyMember == (int)MemberType.Stud && count == Boards.Count && heights.Count == 1 && !isVerticalStud)
             {
-                FamilyMember = (int)MemberType.King;
+                FamilyMember = (int)MemberType.KingStud;
             }
 
             CoordXStart = x1;
@@ -111,6 +111,28 @@ namespace LormeNix.PlugIn.PanelObjects
             CompLength = x2 - x1;
             CompThickness = z2 - z1;
             CompHeight = y2 - y1;
+        }
+
+        /// <summary>
+        /// The CDT family codes of a wall panel's subassemblies (a subassembly's FamilyMember, as
+        /// part 103 sets it from the wall component's kind). The CDT writers (part 015) give three:
+        /// 20, the multi-ply beam written as an MSB block; 25, the opening whose nail lines follow
+        /// its rough opening (the king and trimmer set around it); 99, the dummy beam pocket pieces
+        /// (the load-bearing trim set part 103 adds between a beam and a plate) that never get
+        /// sheathing nail lines. No file gives the other codes: they are numbered from 1000 in the
+        /// order this class and part 103 first name them. To check.
+        /// </summary>
+        public enum MemberType
+        {
+            MultiPly = 20,
+            KingTrimSet = 25,
+            LBTrimSet = 99,
+            Stud = 1000,
+            KingStud,
+            LadderBlk,
+            DoublePly,
+            Header,
+            AssemblyGroup
         }
     }
 }

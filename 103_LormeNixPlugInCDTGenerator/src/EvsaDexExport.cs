@@ -60,7 +60,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 				entities = new EntityCollection();
 				foreach (HitTestDetail hitTestDetail in (IEnumerable)selectedItems.GetAllOfType(type))
 				{
-					entities.Add(hitTestDetail.Entity);
+					entities.Add((IEntity)hitTestDetail.Entity);
 				}
 			}
 			else
@@ -430,7 +430,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 				if (member != null)
 				{
 					var angle = member.CenterSegment.FindPerpAngleToHorizontal();
-					obj.AssociatedMemberType = PanelObjectMemberType.None;
+					obj.AssociatedMemberType = PanelObjectMemberType.NA;
 					if (member.Type != MemberType.DoubleTopPlate)
 					{
 						// A member with a non-zero perpendicular angle is treated as a stud, and
@@ -438,7 +438,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 						// the point spans the plate's mirrored left-to-right extent.
 						if (angle.IsNotZero(Units.ToleranceAngle))
 						{
-							obj.AssociatedMemberType = PanelObjectMemberType.PanelStud;
+							obj.AssociatedMemberType = PanelObjectMemberType.S;
 							var top = member.Poly.Top();
 							var bottom = member.Poly.Bottom();
 
@@ -453,7 +453,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 						}
 						else
 						{
-							obj.AssociatedMemberType = PanelObjectMemberType.PanelPlate;
+							obj.AssociatedMemberType = PanelObjectMemberType.TP;
 							var left = wall.StartsAtRightEnd ? wall.MirrorElevation(member.Poly.Left()) : member.Poly.Left();
 							var right = wall.StartsAtRightEnd ? wall.MirrorElevation(member.Poly.Right()) : member.Poly.Right();
 
@@ -467,7 +467,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 				switch (shapeOfLiftingPoint)
 				{
 					case PanelObstructionCrossSection.Round:
-						obj.Shape = ObstructionShape.Round;
+						obj.Shape = ObstructionShape.Circular;
 						obj.Radius = ConvertUtils.GetInches(_units, liftingPoint.Radius);
 						break;
 					case PanelObstructionCrossSection.Square:
@@ -586,11 +586,11 @@ namespace LormeNix.PlugIn.CDTGenerator
 			if (rV == true)
 			{
 				float otherMemberV1X = 0.0F, otherMemberV1Y = 0.0F, otherMemberV2X = 0.0F, otherMemberV2Y = 0.0F;
-				otherMember.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(ref otherMemberV1X, ref otherMemberV2X, ref otherMemberV1Y, ref otherMemberV2Y);
+				otherMember.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(out otherMemberV1X, out otherMemberV2X, out otherMemberV1Y, out otherMemberV2Y);
 				if ((member.Type == MemberType.BottomPlate || member.Type == MemberType.TopPlate) && otherMember.Type == MemberType.Stud && Math.Abs(otherMemberV2Y - otherMemberV1Y) > Math.Abs(otherMemberV2X - otherMemberV1X))
 				{
 					float myMemberV1X = 0.0F, myMemberV1Y = 0.0F, myMemberV2X = 0.0F, myMemberV2Y = 0.0F;
-					member.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(ref myMemberV1X, ref myMemberV2X, ref myMemberV1Y, ref myMemberV2Y);
+					member.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(out myMemberV1X, out myMemberV2X, out myMemberV1Y, out myMemberV2Y);
 					if (Math.Abs(otherMemberV2Y - otherMemberV1Y) > Math.Abs(myMemberV2Y - myMemberV1Y))
 					{
 						// The stud is marked "U" when its top matches the plate's top, and "D"
@@ -636,7 +636,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 						}
 					}
 					float memberV1X = 0.0F, memberV1Y = 0.0F, memberV2X = 0.0F, memberV2Y = 0.0F;
-					member.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(ref memberV1X, ref memberV2X, ref memberV1Y, ref memberV2Y);
+					member.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(out memberV1X, out memberV2X, out memberV1Y, out memberV2Y);
 					if (Math.Abs(otherMemberV2Y - otherMemberV1Y) < Math.Abs(otherMemberV2X - otherMemberV1X))
 					{
 						if (plateThickness > 0)
@@ -721,12 +721,12 @@ namespace LormeNix.PlugIn.CDTGenerator
 				if (rV == true)
 				{
 					float otherMemberX1 = 0.0F, otherMemberY1 = 0.0F, otherMemberX2 = 0.0F, otherMemberY2 = 0.0F;
-					otherMember.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(ref otherMemberX1, ref otherMemberX2, ref otherMemberY1, ref otherMemberY2);
+					otherMember.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(out otherMemberX1, out otherMemberX2, out otherMemberY1, out otherMemberY2);
 					// The block distance is the average of the perpendicular distances to the
 					// other member's two ends.
 					distance = (firstDistance + secondDistance) / 2;
 					float memberX1 = 0.0F, memberY1 = 0.0F, memberX2 = 0.0F, memberY2 = 0.0F;
-					member.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(ref memberX1, ref memberX2, ref memberY1, ref memberY2);
+					member.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(out memberX1, out memberX2, out memberY1, out memberY2);
 					float dist1 = otherMemberX2 - otherMemberX1;
 					// A match needs the other member to be more than 1.5 inches wide in X.
 					rV = ConvertUtils.GetInches(_units, dist1) > 1.5;
@@ -778,7 +778,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 						{
 							case MemberType.Cripple:
 							case MemberType.SillCripple:
-								mbr.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(ref v1x, ref v1y, ref v2x, ref v2y);
+								mbr.BottomPolygon(BottomPlateViewSide.Outside).CalcBounds(out v1x, out v1y, out v2x, out v2y);
 								arraylist1.Add(v1x);
 								break;
 						}
@@ -856,7 +856,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 				WoodWallComponent cType = Component.ComponentTypeName;
 				// The height is taken from the first member found in a common-stud, end-stud or
 				// flooring component. It is 0 when none exists.
-				if (cType == WoodWallComponent.CommonStuds || cType == WoodWallComponent.EndStudsEnd || cType == WoodWallComponent.EndStudsStart || cType == WoodWallComponent.Flooring)
+				if (cType == WoodWallComponent.CommonStuds || cType == WoodWallComponent.EndStud || cType == WoodWallComponent.StartStud || cType == WoodWallComponent.Flooring)
 				{
 					foreach (IEntity tmbr in Component.Entities)
 					{
@@ -1326,7 +1326,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 			pnlObj.CoordYStop = float.MinValue;
 			foreach (IWoodWallComponent Component in EntityEnumerableUtilities.GetAllEntitiesOfType(wall, typeof(IWoodWallComponent), false))
 			{
-				if (Component.ComponentTypeName == WoodWallComponent.BottomPlates || Component.ComponentTypeName == WoodWallComponent.TopPlates)
+				if (Component.ComponentTypeName == WoodWallComponent.BottomPlate || Component.ComponentTypeName == WoodWallComponent.TopPlate)
 				{
 					foreach (IWoodWallMember member in EntityEnumerableUtilities.GetAllEntitiesOfType(Component, typeof(IWoodWallMember), true))
 					{
@@ -1348,7 +1348,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 							}
 							PolygonN poly1 = polys[0];
 							poly1.MakeClockwiseOrAntiClockwise(true);
-							poly1.CalcBounds(ref v1x, ref v2x, ref v1y, ref v2y);
+							poly1.CalcBounds(out v1x, out v2x, out v1y, out v2y);
 							v1x = ConvertUtils.GetInches(_units, v1x);
 							v2x = ConvertUtils.GetInches(_units, v2x);
 							v2y = ConvertUtils.GetInches(_units, v2y);
@@ -1397,7 +1397,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 						sheetElevPolygon = zone.ParentWall.MirrorElevation(sheetElevPolygon);
 					}
 					sheetElevPolygon.MakeClockwiseOrAntiClockwise(true);
-					sheetElevPolygon.CalcBounds(ref v1x, ref v2x, ref v1y, ref v2y);
+					sheetElevPolygon.CalcBounds(out v1x, out v2x, out v1y, out v2y);
 					v1x = ConvertUtils.GetInches(_units, v1x);
 					v1y = ConvertUtils.GetInches(_units, v1y);
 					v2x = ConvertUtils.GetInches(_units, v2x);
@@ -1464,7 +1464,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 								}								
 							}
 							break;
-						case WoodWallComponent.OpeningAssy:
+						case WoodWallComponent.Opening:
 							IOpeningAssembly assembly = Component as IOpeningAssembly;
 							if (assembly != null)
 							{
@@ -1520,8 +1520,8 @@ namespace LormeNix.PlugIn.CDTGenerator
 								//
 							}
 							break;
-						case WoodWallComponent.EndStudsEnd:
-						case WoodWallComponent.EndStudsStart:
+						case WoodWallComponent.EndStud:
+						case WoodWallComponent.StartStud:
 						case WoodWallComponent.Flooring:
 							subObj.FamilyMember = (int)SubAssemblyObj.MemberType.DoublePly;
 							break;
@@ -1537,8 +1537,8 @@ namespace LormeNix.PlugIn.CDTGenerator
 							IsEdgeSubAssy = false;
 							MakeSubassembly = false;
 							break;
-						case WoodWallComponent.BottomPlates:
-						case WoodWallComponent.TopPlates:
+						case WoodWallComponent.BottomPlate:
+						case WoodWallComponent.TopPlate:
 							IsEdgeSubAssy = true;
 							MakeSubassembly = false;
 							break;
@@ -2473,7 +2473,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 				var polygon = GetPolygonsUnion(elevationPolys);
 				if (polygon != null)
 				{
-					polygon.CalcBounds(ref v1x, ref v2x, ref v1y, ref v2y);
+					polygon.CalcBounds(out v1x, out v2x, out v1y, out v2y);
 					if (mbr.Type == MemberType.BottomPlate)
 					{
 						topCoordY = Math.Max(v1y, topCoordY);

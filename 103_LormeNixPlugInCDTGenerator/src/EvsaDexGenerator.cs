@@ -131,7 +131,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                 StatusForm sfDialog = new StatusForm(this);
                 // A setting of 1 centres the dialog on its parent. Any other value lets
                 // WindowSaver handle its position.
-                if ((int)ProgramSettings.ViewProperties.DialogDisplaySetting == 1)
+                if ((int)LormeNix.DisplayProperties.ProgramSettings.ViewProperties.DialogDisplaySetting == 1)
                 {
 			        sfDialog.StartPosition = FormStartPosition.CenterParent;
                 }

@@ -21,11 +21,12 @@ using Daldaren.Shared;
 using Daldaren.Utilities;
 using Daldaren.Shared.DisplayProperties;
 using LormeNix.Production.Output.ProductionItemObjects;
+using LormeNix.PlugIn.PanelExportShared.Forms;
 
 using Daldaren.CMDCore.PlugIn.Session;
 using LormeNix.Infrastructure.Core;
 using LormeNix.WoodWall;
-using LormeNix.CommonWall;
+// using LormeNix.CommonWall: taken out; no type of it is used, and a namespace of that name would hide Daldaren.Entity.CommonWall here.
 using LormeNix.SessionObjects.Properties;
 
 
@@ -644,7 +645,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 
                 defaultUnitDim = _units.DistanceToInternal(defaultUnitDim, Daldaren.Shared.Units.LengthUnits.Inches);
                 
-                var distance = new Distance(defaultUnitDim);
+                var distance = new LormeNix.DisplayProperties.UnitDisplayTypes.Distance(defaultUnitDim);
                 using (CalculatorPickerForm form = new CalculatorPickerForm(editor, _units, distance, defaultUnitDim))
                 {
                     editor.DropDownControl(form);

@@ -11,7 +11,7 @@ using Daldaren.Settings;
 using Daldaren.Shared;
 using LormeNix.Plugin;
 using LormeNix.Plugin.Utilities;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using LormeNix.Plugin.Class;
 using Daldaren.Member;
 using Daldaren.SystemManagement;

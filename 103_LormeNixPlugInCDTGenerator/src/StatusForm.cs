@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
-using IO = System.IO;
 using LormeNix.PlugIn.Settings;
 using LormeNix.PlugIn.PanelExportShared.Forms;
 using LormeNix.PlugIn.PanelExportShared.Options;
@@ -22,6 +21,9 @@ using LormeNix.Infrastructure.Entity.CommonWallObjects;
 
 namespace LormeNix.PlugIn.CDTGenerator
 {
+    // Inside the namespace, so that IO is this alias and not the namespace LormeNix.IO.
+    using IO = System.IO;
+
     public partial class StatusForm : Form
     {
         /// <summary>

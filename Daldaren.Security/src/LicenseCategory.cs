@@ -118,5 +118,7 @@ namespace Daldaren.Security
         Suite,
         WALL,
         Wood_Level,
+        // The CDT output (part 103) shows its job menu entry and runs only under this option.
+        CloudXLServer2,
     }
 }

@@ -21,5 +21,12 @@ namespace LormeNix.PlugIn.PanelUtils
         {
             return units.InternalToDisplayString(distance, Units.Type.Distance, false);
         }
+
+        /// <summary>A length in inches in millimetres (25.4 to the inch): part 103 names its metric
+        /// board sizes by them.</summary>
+        public static float InchesToMM(float inches)
+        {
+            return inches * 25.4f;
+        }
     }
 }

@@ -76,6 +76,7 @@ namespace Daldaren.Shared.DisplayProperties
             SheetThroughOpening = source.SheetThroughOpening;
             RoutOpening = source.RoutOpening;
             TemporarySheetingNailer = source.TemporarySheetingNailer;
+            TemporarySheetingNailerIncludeInSubassy = source.TemporarySheetingNailerIncludeInSubassy;
             CopyOpeningFrom(source);
             CopyReportedFrom(source);
         }

@@ -253,6 +253,7 @@ namespace Daldaren.Shared.DisplayProperties
             IsDeleted = source.IsDeleted;
             SelectedWallNailingLibraryTemplate = source.SelectedWallNailingLibraryTemplate;
             CopyLayoutFrom(source);
+            CopyCdtOutputFrom(source);
         }
 
         /// <summary>

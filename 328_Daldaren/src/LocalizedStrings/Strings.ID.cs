@@ -5075,7 +5075,13 @@ namespace Daldaren.LocalizedStrings
 			// Part 185: the names of a job's delivery and production truss groupings (their
 			// grouping entities are named by these texts).
 			Structure_DeliveryGroups,
-			Structure_ProductionGroups
+			Structure_ProductionGroups,
+			// Part 103 (the CDT output): its job menu entry, description and error caption, and the
+			// caption of its status dialog.
+			CDT_MENU,
+			CDT_DESC_MENU,
+			CDT_ERROR,
+			CDTGENERATOR_CONSTRUCTIONDATAEXPORT_CDTGENERATORFORM_2
 		}
 	}
 }

@@ -153,6 +153,12 @@ namespace Daldaren.Shared
       Frequency,
       [UnitCategory(Category.Time)]
       Time,
+      // Part 103 labels its nail length and edge offset through IMPERIAL, and shows its sheathing
+      // trim width through Actual: the base distance.
+      [UnitCategory(Category.Length)]
+      IMPERIAL = Distance,
+      [UnitCategory(Category.Length)]
+      Actual = Distance,
       // Part 006 shows a floor truss's heights and length through this name: the base distance.
       // It keeps the category, since a lookup by value can find either name.
       [UnitCategory(Category.Length)]
@@ -324,6 +330,8 @@ namespace Daldaren.Shared
       TwelveInch = Feet,
       InchFractions = IF,
       IMPERIAL_FRACTIONAL = IF,
+      // Read by part 103 under this name: inches with fractions (its distance tolerance).
+      FRACTIONAL = IF,
       INCH = Inches,
       InchUnit = Inches,
       InchHundredths = Inches,

@@ -403,6 +403,14 @@ namespace Daldaren.Woodwall.Utilities
 			return LinesMeet(TopEdge, other.BtmEdge, other);
 		}
 
+		/// <summary>One of this region's sides lies on a side of the other: its start or end on the
+		/// other's end or start, or its bottom or top on the other's top or bottom (part 103 labels
+		/// the members that border an opening this way).</summary>
+		public bool IsAdjacentTo(Region2D other)
+		{
+			return IsStartAdjacentTo(other) || IsEndAdjacentTo(other) || IsBtmAdjacentTo(other) || IsTopAdjacentTo(other);
+		}
+
 		private bool LinesMeet(Edge mine, Edge theirs, Region2D other)
 		{
 			float x1 = Math.Max(xStart, other.xStart), x2 = Math.Min(xEnd, other.xEnd);

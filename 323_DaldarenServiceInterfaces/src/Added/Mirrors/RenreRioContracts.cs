@@ -21,6 +21,8 @@ namespace Daldaren.Interfaces
         // Part 283's ShopNet output, in the truss assembly and plan menus.
         TrusAssemblyMenu = 16,
         TrusPlanMenu = 32,
+        // Part 103's CDT output, in the job's context menu.
+        JobMenuContextUser = 64,
     }
 
     /// <summary>The triggers a mirror answers.</summary>
@@ -34,6 +36,8 @@ namespace Daldaren.Interfaces
         kFloorPanelExport = 8,
         // Part 283's ShopNet output.
         BeforeAutoDesign = 16,
+        // Part 103's CDT output: run at the end of a selection.
+        EndOfSelect = 32,
     }
 
     /// <summary>A mirror: the host hands it the job to mirror out.</summary>

@@ -301,6 +301,10 @@ namespace Daldaren.Entity
 
         /// <summary>The number of the row in the bundle, counted from 1 (0 when the row is not the bundle's).</summary>
         int RowNumber(IBundleRow row);
+
+        /// <summary>The bundle's rows: one list, as both the container and the stacking bundle give
+        /// it (part 103 reads them through the bundle).</summary>
+        new EntityCollection InternalEntities { get; }
     }
 
     /// <summary>

@@ -42,6 +42,14 @@ namespace Daldaren.Entity
         Sole,
         Header,
         BearingHeader,
-        WindowHeader
+        WindowHeader,
+        // Part 103 (the CDT export) codes these kinds of component, which no component of part 204
+        // is yet: the removable header (a header subassembly), the flooring (a double-ply one), and
+        // the sheathing nailers and temporary sheathing nailers (neither a subassembly nor an edge
+        // piece).
+        RemovableHeader,
+        Flooring,
+        SheathingNailers,
+        TempSheathingNailer
     }
 }
