@@ -5076,6 +5076,12 @@ namespace Daldaren.LocalizedStrings
 			// grouping entities are named by these texts).
 			Structure_DeliveryGroups,
 			Structure_ProductionGroups,
+			// Part 103 (the CDT output): its job menu entry, description and error caption, and the
+			// caption of its status dialog.
+			CDT_MENU,
+			CDT_DESC_MENU,
+			CDT_ERROR,
+			CDTGENERATOR_CONSTRUCTIONDATAEXPORT_CDTGENERATORFORM_2,
 			// Part 171: the title its WUP files' header banner shows (upper-cased).
 			strTitle
 		}
