@@ -21,6 +21,8 @@ namespace Daldaren.Interfaces
         // Part 283's ShopNet output, in the truss assembly and plan menus.
         TrusAssemblyMenu = 16,
         TrusPlanMenu = 32,
+        // Part 103's CDT output, in the job's context menu.
+        JobMenuContextUser = 64,
     }
 
     /// <summary>The triggers a mirror answers.</summary>
@@ -34,6 +36,8 @@ namespace Daldaren.Interfaces
         kFloorPanelExport = 8,
         // Part 283's ShopNet output.
         BeforeAutoDesign = 16,
+        // Part 103's CDT output: run at the end of a selection.
+        EndOfSelect = 32,
         // Part 020's Output menu (the host's RenreRioTriggerType, one thing under two names): no
         // trigger, and the run from the menu's button, which the mirrors that are run by hand
         // answer: the material exports (part 101, Metal, its menu entries) and Virtek (part 058,

@@ -156,9 +156,10 @@ namespace Daldaren.Entity
     }
 
     /// <summary>
-    /// A sheet of a floor's decking.
+    /// A sheet of a floor's decking; a sheet of a floor panel (a cassette) names it as its
+    /// ParentCassette (part 171 finds a panel's sheets laid by other regions so).
     /// </summary>
-    public interface IFloorDeckingSheet : IDeckingSheet
+    public interface IFloorDeckingSheet : IDeckingSheet, Daldaren.ServiceInterfaces.IAllowCassetteAssociation
     {
         PolygonN SheetPolygon { get; }
 
@@ -301,6 +302,10 @@ namespace Daldaren.Entity
 
         /// <summary>The number of the row in the bundle, counted from 1 (0 when the row is not the bundle's).</summary>
         int RowNumber(IBundleRow row);
+
+        /// <summary>The bundle's rows: one list, as both the container and the stacking bundle give
+        /// it (part 103 reads them through the bundle).</summary>
+        new EntityCollection InternalEntities { get; }
     }
 
     /// <summary>

@@ -605,6 +605,47 @@ namespace Daldaren.Member
         BridgingUnspecified,
         SillPlateFull,
         BondedDrywallTape,
-        BondedStudNail
+        BondedStudNail,
+        // Part 103's CDT export (its getFutCode and the wall's temporary sheathing nailers), in
+        // the order it first names them.
+        Undefined,
+        AnchorStud,
+        IncomingStud,
+        SubSill,
+        CStud,
+        TrimmerBlock,
+        KingTrimmerBlock,
+        Trimmer,
+        KingMullion,
+        MullionJack,
+        ButtFurring,
+        Furring,
+        PlateExtension,
+        RimBoard,
+        Fascia,
+        Sheathing,
+        Lintel,
+        JoistHanger,
+        Backing,
+        ScrewBackingPlate,
+        BackingPlate,
+        KingStud,
+        RemovableHeader,
+        CompositeHeader,
+        Brace,
+        CrossBrace,
+        Ridge,
+        Seat,
+        Ledger,
+        RoReinMB,
+        RoReinIS,
+        Stiffener,
+        StiffenerOrShortJack,
+        DeflectionBrace,
+        FastProp,
+        TemporarySheathingNailer,
+        // Part 171: a floor rise box cassette, whose WUP label gives length and width the other
+        // way round (compared with a floor row's OCMStructureTypeName).
+        RiseboxCassette
     }
 }
