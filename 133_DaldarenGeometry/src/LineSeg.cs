@@ -2421,7 +2421,11 @@ namespace Daldaren.Geometry
 			RightToLeft = RightAboveToLeftBelow,
 			// Part 088's names: the sense in which the segment turns about the origin (see SetWinding).
 			Clockwise,
-			CounterClockwise
+			CounterClockwise,
+			// Part 058's names (the ends of a member its placement marks are drawn at): along, from the
+			// left or below (its left end first), and the opposite way (its right end first).
+			AlongDirection = LeftBelowToRightAbove,
+			OppositeDirection = RightAboveToLeftBelow
 		}
 		#endregion
 	}
