@@ -37,7 +37,10 @@ namespace LormeNix.PlugIn.PanelObjects
 		GlulamBeam,
 		// Part 171's WUP writer cuts only these (an opening through the panel): no file gives its
 		// number, so it is last. FloorPanelObjectsHelpers makes none yet.
-		Hole
+		Hole,
+		// Part 058's names (its PNL writer's horizontal and vertical obstruction layers).
+		ObstructionTypeHorizontal = Horizontal,
+		ObstructionTypeVertical = Vertical
 	}
 
 	/// <summary>

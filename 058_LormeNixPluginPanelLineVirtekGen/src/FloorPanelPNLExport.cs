@@ -60,7 +60,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
             {
                 entities = new EntityCollection();
                 foreach (HitTestDetail item in detailItems.GetAllOfType(entityType))
-                    entities.Add(item.Entity);
+                    entities.Add((IEntity)item.Entity);
             }
             else
                 entities = EntityEnumerableUtilities.GetAllEntitiesOfType(job, entityType, true);
@@ -226,7 +226,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
                         // affect the shared origin.
                         if (selectedLevel != null)
                         {
-                            if (entity.ContainingLevel.Id.Equals(selectedLevel.Id) == false)
+                            if (entity.ContainingLevel.ID.Equals(selectedLevel.ID) == false)
                                 continue;
                         }
                         OriginX = Math.Min(OriginX, entity.PlanPolygon.Left());
@@ -426,7 +426,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
                     {
                         var polys = PolygonN.GenericClip(panelPoly, shearWallPoly);
 
-                        foreach (var p in polys)
+                        foreach (PolygonN p in polys)
                         {
                             var wallMarking = CreateWallMarkingObject(wall, p, transformer, distanceUnitType);
 
@@ -450,7 +450,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
                     {
                         var polys = PolygonN.GenericClip(panelPoly, shearPostPoly);
 
-                        foreach (var p in polys)
+                        foreach (PolygonN p in polys)
                         {
                             var postMarking = CreatePostMarkingObject(post, p, transformer, distanceUnitType);
 
@@ -514,11 +514,11 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
             LineSeg segPrimarySide;
             if (wall.PrimarySideIsLeftSide)
             {
-                segPrimarySide = transformer.Reverse(wall.LeftSide);
+                segPrimarySide = transformer.Reverse(wall.LeftSegment);
             }
             else
             {
-                segPrimarySide = transformer.Reverse(wall.RightSide);
+                segPrimarySide = transformer.Reverse(wall.RightSegment);
             }
 
             // The primary side is cut down to the part lying within the clipped footprint, so it

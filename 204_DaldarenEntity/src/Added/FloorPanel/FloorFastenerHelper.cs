@@ -334,6 +334,7 @@ namespace Daldaren.Entity
                     OCMStructureTypeName = structureTypeName,
                     ReferenceLineSeg = reference,
                     Quality = material != null && !string.IsNullOrEmpty(material.ProductName) ? material.ProductName : label,
+                    MaterialDescription = material?.ProductName ?? string.Empty,
                     Length = units.InternalToDisplayString(lengthInternal, Units.Type.Distance, false),
                     ActualLength = units.InternalToDistance(lengthInternal, lengthUnit),
                     SpacingAndOffsets = spacingAndOffsets
@@ -427,6 +428,7 @@ namespace Daldaren.Entity
                     OCMStructureTypeName = StructuralType.Floor.ToString(),
                     ReferenceLineSeg = sheet.SheetPolygon.Side(sheet.SheetPolygon.iIndexStartOfLongestSide()),
                     Quality = material != null && !string.IsNullOrEmpty(material.ProductName) ? material.ProductName : label,
+                    MaterialDescription = material?.ProductName ?? string.Empty,
                     Length = units.InternalToDisplayString(Math.Max(maxX - minX, maxY - minY), Units.Type.Distance, false),
                     ActualLength = units.InternalToDistance(Math.Max(maxX - minX, maxY - minY), lengthUnit),
                     PartIsVertical = alongX ? 0 : 1,

@@ -81,6 +81,9 @@ namespace Daldaren.Entity
             get { return nailingLines; }
             set { nailingLines = value ?? new System.Collections.Generic.List<NailingLineObj>(); }
         }
+
+        /// <summary>The member's material by name (its product name; empty where the member has no material): part 058's PNL legend writes it beside the member's kind.</summary>
+        public string MaterialDescription { get; set; }
     }
 
     /// <summary>

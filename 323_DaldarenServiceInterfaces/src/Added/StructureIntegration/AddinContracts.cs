@@ -14,7 +14,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// A post or column placed in the model.
     /// </summary>
-    public interface IAddinPost : IEntity
+    public partial interface IAddinPost : IEntity
     {
         /// <summary>
         /// Whether the post is an adjustable column.
