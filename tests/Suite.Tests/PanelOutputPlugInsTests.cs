@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using Daldaren.Entity;
+using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceManager;
+using LormeNix.PlugIn.FloorPanelWUPGenerator;
+using LormeNix.PlugIn.PanelExportShared;
+using LormeNix.PlugIn.PanelObjects;
+using LormeNix.PlugIn.Settings;
+using Xunit;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// Parts 103 (CDT), 058 (Virtek PNL) and 171 (Weinmann WUP), the panel output mirrors (issue 72),
+    /// as part 020's Output menu finds them beside the program; the floor panels' WUP file as 171 writes
+    /// it through the shared file assembler.
+    /// </summary>
+    public class PanelOutputPlugInsTests
+    {
+        [Fact]
+        public void LicensedMirrorsHaveAPlaceAndUnlicensedOnesStopAtTheCheck()
+        {
+            string bin = Path.GetDirectoryName(typeof(PanelOutputPlugInsTests).Assembly.Location);
+            var mirrors = new RenreRioManager(bin).MirrorList.Cast<IRenreRioEx>().ToDictionary(mirror => mirror.GetType().FullName);
+
+            // The licence stand-in refuses the CDT and Virtek outputs; the WUP output asks no licence.
+            IRenreRioEx cdt = mirrors["LormeNix.PlugIn.CDTGenerator.EvsaDexGenerator"];
+            IRenreRioEx virtek = mirrors["LormeNix.Plugin.PanelLineVirtekGenerator.RenreRio"];
+            Assert.Equal(RenreRioPlacement.None, cdt.GetLocation);
+            Assert.Equal(RenreRioPlacement.None, virtek.GetLocation);
+            Assert.Equal(RenreRioPlacement.kSHOP_DRAWINGS, mirrors["LormeNix.PlugIn.FloorPanelWUPGenerator.WeinmannWUPGenerator"].GetLocation);
+
+            string folder = Environment.CurrentDirectory;
+            cdt.DoMirror(null);
+            virtek.DoMirror(null);
+            Assert.Equal(folder, Environment.CurrentDirectory);
+        }
+
+        [Fact]
+        public void WupFileHoldsTheJoistTheDeckingAndItsNailLine()
+        {
+            var panel = new FloorPanelObj
+            {
+                PanelLabel = "F1",
+                CoordXStop = 48,
+                CoordYStop = 96,
+                CoordZStop = 10,
+                CenterOfGravity = new Point3DObj(24, 48, 5),
+                SpacingAndOffsets = new SpacingAndOffsets(12, 6, 0.5f, 0.5f, 5, false, NailPlacementMethod.MemberGeneralPanelExtent, 5, 3)
+            };
+            panel.Joists.Add(new FloorMemberObj { OCMStructureTypeName = "Joist", MemberLabel = "J1", PartIsVertical = 1, CoordXStart = 14.25f, CoordXStop = 15.75f, CoordYStop = 96, CoordZStop = 9.25f, ActualLength = 96, ActualThickness = 1.5f, ActualWidth = 9.25f });
+            panel.Decking.Add(new FloorMemberObj { OCMStructureTypeName = "Floor", CoordXStop = 48, CoordYStop = 96, CoordZStart = 9.25f, CoordZStop = 10 });
+            var job = new JobObj { JobID = "J1" };
+            job.FloorPanels.Add(panel);
+
+            // The writer of the version the export's dialog offers, as its run takes it.
+            var writer = new WeinmannWUPGenerator().WriterFactory.GetObjectWriter("3.4");
+            string folder = Path.Combine(Path.GetTempPath(), "wup-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                FileAssembler.Instance.WriteFloorPanelsToFile(job, new SchemeDef { FileDestination = folder, FileVersion = "3.4", DeckingFastenerToolIndex = 2, PerimeterTrimmingType = "None" }, writer);
+                string[] wup = File.ReadAllLines(Path.Combine(folder, "F1.WUP"));
+                Assert.Equal("VERSION 3.4;", wup[0]);
+                // The element is measured over its members, and placed from the first of them:
+                // the joist at the corner, the deck's outline 14.25 in before it, on the joist.
+                Assert.Contains("ELM 1.5, 96, 10, 1;", wup);
+                Assert.Contains("QS 96, 1.5, 9.2, 0, 0, 0, J1, 0;", wup);
+                Assert.Contains("PLI1 48, 96, 0.8, -14.2, 0, 0, , 9.2;", wup);
+                // Along the joist's middle, 5 in from its ends, at the field spacing, with the deck's tool.
+                Assert.Equal("NR 0.8, 5, 0.8, 91, 12, 2;", Assert.Single(wup, line => line.StartsWith("NR ")));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
