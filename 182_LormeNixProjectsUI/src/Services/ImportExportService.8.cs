@@ -243,7 +243,7 @@ namespace LormeNix.Projects.UI.Services {
 		private static void SetItemReportGroupData(Item item, Guid? applicationCategoryId, Guid? materialCategoryId) {
 			if (applicationCategoryId.HasValue) {
 				ReportGroupRelationship reportGroupRelationship =
-					BusinessOrganizationConfiguration.ReportGroupRelationshipManagerBC.GetReportGroupRelationship(
+					ReportGroupRelationshipManagerBC.GetReportGroupRelationship(
 						applicationCategoryId.Value);
 
 				if (reportGroupRelationship != null) {
@@ -253,7 +253,7 @@ namespace LormeNix.Projects.UI.Services {
 			}
 			else if (materialCategoryId.HasValue) {
 				ReportGroupRelationship reportGroupRelationship =
-					BusinessOrganizationConfiguration.ReportGroupRelationshipManagerBC.GetReportGroupRelationship(
+					ReportGroupRelationshipManagerBC.GetReportGroupRelationship(
 						materialCategoryId.Value, null, ReportGroupRelationshipType.MaterialCategory);
 
 				if (reportGroupRelationship != null) {

@@ -12,6 +12,7 @@ using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration
 using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguration;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Administration.BusinessEntities.WorkStations;
+using LormeNix.Administration.BusinessManagers.WorkStations;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessManagers.SystemConfiguration;
 using LormeNix.Foundation.UI.Dialogs;

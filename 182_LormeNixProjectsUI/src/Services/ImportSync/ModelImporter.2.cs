@@ -273,11 +273,11 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 				// others are taken to belong to a set.
 				if (componentItem.ParentType == typeof(Structure))
 				{
-					parentContainer = structureManagerBC.Get(componentItem.ParentId, componentItem.ParentDbId, parseStackingOrder: false);
+					parentContainer = structureManagerBC.Get(componentItem.ParentId, componentItem.ParentDbId);
 				}
 				else
 				{
-					parentContainer = setManagerBC.Get(componentItem.ParentId, componentItem.ParentItemsDbId, parseStackingOrder: false);
+					parentContainer = setManagerBC.Get(componentItem.ParentId, componentItem.ParentItemsDbId);
 				}
 				// No quantity is passed and existing items are replaced, so sync refreshes the
 				// truss design while keeping the item in its current container.
