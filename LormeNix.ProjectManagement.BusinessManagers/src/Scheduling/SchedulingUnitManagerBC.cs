@@ -21,7 +21,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
     /// <summary>
     /// The manager controller of scheduling units.
     /// </summary>
-    public class SchedulingUnitManagerBC : ChildEntityManagerBC<SchedulingUnit, SchedulingUnitManagerBC>, ISchedulingUnitManagerBC
+    public partial class SchedulingUnitManagerBC : ChildEntityManagerBC<SchedulingUnit, SchedulingUnitManagerBC>, ISchedulingUnitManagerBC
     {
         private const string SchedulingUnitsFieldName = "_schedulingUnitsCollection";
 
