@@ -513,5 +513,45 @@ namespace LormeNix.Infrastructure.ManagerBC
 
             return entityLock;
         }
+
+        /// <summary>
+        /// An export lock on the entity (see the overload without a name) that carries the name
+        /// the locked entity is shown by, as the checkout lock's does.
+        /// </summary>
+        public static EntityLock GetExportLockOnEntity(Guid entityId, string shellId, Type entityType, string lockedEntityName)
+        {
+            EntityLock entityLock = GetExportLockOnEntity(entityId, shellId, entityType);
+            if (entityLock != null)
+            {
+                entityLock.LockedEntityName = lockedEntityName;
+            }
+
+            return entityLock;
+        }
+
+        /// <summary>
+        /// An edit lock on the entity (one try). Where the caller does not expect an exception
+        /// (<paramref name="expectException"/> false), a lock request that throws gives back a lock
+        /// of the entity that failed (its result <see cref="LockResult.FailToGetLock"/>) for the
+        /// caller to test, instead of the exception.
+        /// </summary>
+        public static EntityLock LockEntity(Guid entityId, bool expectException, string shellId = "", Type entityType = null)
+        {
+            if (expectException)
+            {
+                return LockEntity(entityId, shellId, entityType);
+            }
+
+            try
+            {
+                return LockEntity(entityId, shellId, entityType);
+            }
+            catch (Exception)
+            {
+                EntityLock failedLock = CreateLock(new[] { entityId }, entityType, shellId);
+                failedLock.LockResult = LockResult.FailToGetLock;
+                return failedLock;
+            }
+        }
     }
 }

@@ -611,7 +611,7 @@ namespace LormeNix.Foundation.UI.Controls
 			return ShowMessage(mainMessage, Globals.MessageBoxTitle, question, null, buttons, SystemIcons.Warning, string.Empty, string.Empty, null, checkItem);
 		}
 
-		public static ResultValue ShowWarningMessage(string mainMessage, MessageBoxExButton buttons, Window owner = null)
+		public static ResultValue ShowWarningMessage(string mainMessage, MessageBoxExButton buttons = MessageBoxExButton.OK, Window owner = null)
 		{
 			return ShowMessage(mainMessage, Globals.MessageBoxTitle, string.Empty, null, buttons, SystemIcons.Warning, string.Empty, string.Empty, owner);
 		}

@@ -449,7 +449,7 @@ namespace LormeNix.Projects.UI.Services
 						// This text is passed as the owner name, so it identifies the locked
 						// transaction by type and reference rather than a user.
 						string ownerUsername = String.Format("{0} - {1} #{2}", Resource.OrderTransaction_TypeName, Resource.ReferencePropertyName, transaction.Reference);
-						LockResult pmExportLock = LockHelper.GetExportLockOnEntity(transaction.Id, _controller.ShellId.ToString(),
+						EntityLock pmExportLock = LockHelper.GetExportLockOnEntity(transaction.Id, _controller.ShellId.ToString(),
 							typeof(OrderTransaction), ownerUsername);
 						// IsExportLock is nullable, so model files are locked only when the export
 						// lock was actually granted.

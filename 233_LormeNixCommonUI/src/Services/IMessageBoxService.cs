@@ -40,8 +40,8 @@ namespace LormeNix.Common.UI.Services
         ResultValue ShowWarningMessage(string warningMessage);
         /// <summary>
         /// Only the buttons passed here can be returned, so callers should handle every value those
-        /// buttons allow.
+        /// buttons allow. Without buttons the warning offers OK and Cancel, as MessageBoxEx's does.
         /// </summary>
-        ResultValue ShowWarningMessage(string warningMessage, string question, MessageBoxExButton buttons);
+        ResultValue ShowWarningMessage(string warningMessage, string question, MessageBoxExButton buttons = MessageBoxExButton.OKCancel);
     }
 }

@@ -51,7 +51,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
         /// Defaults are headers on, fasteners off and no allowed categories, which hold when no
         /// matching selected settings node exists for the wall type.
         /// </summary>
-        private (bool, bool, List<Guid>) GetWallSettings(StructureModel structureModel, IWall wall)
+        private (bool ShouldRollFramingMembers, bool, List<Guid>) GetWallSettings(StructureModel structureModel, IWall wall)
         {
             var returnList = (true, false, new List<Guid>());
 

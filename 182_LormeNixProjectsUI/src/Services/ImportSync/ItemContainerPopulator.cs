@@ -447,7 +447,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 			}
 
 			_invalidTrussLibraryTrusses.ForEach(x =>
-			  errors.Add(new BrokenRule(x, String.Format(Resource.ImportTruss_InvalidLibraryTrussId, x))));
+			  errors.Add(new BrokenRule(null, x, String.Format(Resource.ImportTruss_InvalidLibraryTrussId, x))));
 
 			return errors;
 		}
