@@ -9,8 +9,9 @@ namespace LormeNix.Common.TalmeRaAPIAccess
         /// <summary>
         /// Parameter order differs from the property order: mlKeyID comes before mlLckID here and
         /// is stored in MaterialListKey.
+        /// A request that names no material list lock (the structure's upload, part 182) leaves it null.
         /// </summary>
-        public static IConfirmRequestDTO GetConfirmRequest(string attachType, string attachID, string collID, string lockID, string key, string mlAttID, string mlColID, string mlKeyID, string mlLckID)
+        public static IConfirmRequestDTO GetConfirmRequest(string attachType, string attachID, string collID, string lockID, string key, string mlAttID, string mlColID, string mlKeyID, string mlLckID = null)
         {
             return new ConfirmRequestDTO(attachType, attachID, collID, lockID, key, mlAttID, mlColID, mlKeyID, mlLckID);
         }

@@ -97,6 +97,9 @@ namespace LormeNix.Infrastructure.Entity
 
 		// Writing of every kind (creating, changing and deleting), all of which the projects
 		// screens (part 182) ask of a user before a transaction's fields may be edited; appended.
-		UnrestrictedWriteAccess = Create | Update | Delete
+		UnrestrictedWriteAccess = Create | Update | Delete,
+
+		// The multi-family job creation's name (part 182) for viewing; appended.
+		VIEW = Read
 	}
 }

@@ -11,7 +11,7 @@ namespace LormeNix.Administration.BusinessManagers.TrackingPoints
     /// The tracking point definitions' manager, as the tracking point screens (part 135) are handed it:
     /// lookups over the groups the screen edits (its clones) and the relationships between definitions.
     /// </summary>
-    public interface ITrackingPointDefinitionManagerBC : IRootEntityManagerBC<TrackingPointDefinition>
+    public partial interface ITrackingPointDefinitionManagerBC : IRootEntityManagerBC<TrackingPointDefinition>
     {
         TrackingPointDefinitionGroup GetTrackingPointDefinitionGroup(TrackingPointDefinition trackingPointDefinition, IEnumerable<TrackingPointDefinitionGroup> groups);
 

@@ -33,7 +33,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
         /// </summary>
         void ImportModel(Structure structure, OrderTransaction orderTransaction, IPricingEngine pricingEngine, Facility facility, Guid shellId);
 
-        void PerformModelImport(ImportModelArgs args, RunWorkerCompletedEventHandler onImportCompleted);
+        void PerformModelImport(ImportModelArgs args, RunWorkerCompletedEventHandler onImportCompleted = null);
 
         /// <summary>
         /// isUpdateDesign is passed through to PerformTrussImport.
@@ -43,7 +43,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
         /// <summary>
         /// isCancelEnabled decides whether the user may cancel the truss import while it runs.
         /// </summary>
-        void PerformTrussImport(IItemContainer parent, Structure structure, OrderTransaction orderTransaction, IPricingEngine pricingEngine, Guid shellId, bool isCancelEnabled, TrussFileProvider trussFileProvider, RunWorkerCompletedEventHandler onImportCompleted, bool isUpdateDesign);
+        void PerformTrussImport(IItemContainer parent, Structure structure, OrderTransaction orderTransaction, IPricingEngine pricingEngine, Guid shellId, bool isCancelEnabled, TrussFileProvider trussFileProvider, RunWorkerCompletedEventHandler onImportCompleted, bool isUpdateDesign = false);
 
         void ImportTL(Structure structure, OrderTransaction orderTransaction, Project project, IPricingEngine pricingEngine, Guid shellId);
 

@@ -172,7 +172,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             }
         }
 
-        public void PerformModelImport(ImportModelArgs args, RunWorkerCompletedEventHandler onImportCompleted)
+        public void PerformModelImport(ImportModelArgs args, RunWorkerCompletedEventHandler onImportCompleted = null)
         {
             var initArgs = new ProgressDialogWindowViewModelInitArgs(
                 string.Format(Resource.ImportModel_ProgressDialogWindowTitle, args.Structure.Reference),
@@ -293,7 +293,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             }
         }
 
-        public void PerformTrussImport(IItemContainer parent, Structure structure, OrderTransaction orderTransaction, IPricingEngine pricingEngine, Guid shellId, bool isCancelEnabled, TrussFileProvider trussFileProvider, RunWorkerCompletedEventHandler onImportCompleted, bool isUpdateDesign)
+        public void PerformTrussImport(IItemContainer parent, Structure structure, OrderTransaction orderTransaction, IPricingEngine pricingEngine, Guid shellId, bool isCancelEnabled, TrussFileProvider trussFileProvider, RunWorkerCompletedEventHandler onImportCompleted, bool isUpdateDesign = false)
         {
             if (parent == null || structure == null || orderTransaction == null || trussFileProvider == null)
             {

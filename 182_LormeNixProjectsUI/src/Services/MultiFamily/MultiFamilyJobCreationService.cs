@@ -60,6 +60,7 @@ using Unity;
 using Unity.Injection;
 using Unity.Resolution;
 using Resource = LormeNix.ProjectManagement.Resources.Resource;
+using AaccessRight = LormeNix.Infrastructure.Entity.Privilege;
 using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBusinessOrganizationConfigurationService;
 
 namespace LormeNix.Projects.UI.Services.MultiFamily
