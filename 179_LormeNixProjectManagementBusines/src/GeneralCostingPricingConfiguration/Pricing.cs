@@ -531,6 +531,34 @@ namespace LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfi
 		{
 			get { return GetUnitCost(); }
 		}
+
+		/// <summary>
+		/// The part of the unit cost that is neither material nor labour (the overhead the export
+		/// of a structure's pricing carries, part 182): the unit cost less both.
+		/// </summary>
+		public decimal Overhead
+		{
+			get { return GetUnitCost() - MaterialCost - LaborCost; }
+		}
+
+		/// <summary>
+		/// The share of the unit selling price above the material cost, in percent; 0 for an item
+		/// sold for nothing.
+		/// </summary>
+		public decimal MaterialMarginPercent
+		{
+			get { return UnitSellingPrice == 0m ? 0m : RoundPercentageValue((UnitSellingPrice - MaterialCost) / UnitSellingPrice * 100m); }
+		}
+
+		/// <summary>
+		/// The share of the unit selling price above the whole unit cost, in percent; 0 for an item
+		/// sold for nothing.
+		/// </summary>
+		public decimal NetMarginPercent
+		{
+			get { return UnitSellingPrice == 0m ? 0m : RoundPercentageValue((UnitSellingPrice - GetUnitCost()) / UnitSellingPrice * 100m); }
+		}
+
 		#endregion // Read Only Properties
 
 		#endregion // Public properties
