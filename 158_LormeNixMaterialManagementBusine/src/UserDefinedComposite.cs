@@ -10,7 +10,7 @@ using LormeNix.Common.SyncService;
 namespace LormeNix.MaterialManagement.BusinessEntities
 {
     [Serializable]
-    public class UserDefinedComposite : UserDefinedMaterial, IUserdefinedComposite
+    public class UserDefinedComposite : UserDefinedMaterial, IUserdefinedComposite, ICompositePackage
     {
         private bool _isConsumerModifiable;
         private EntityCollection<MaterialProperty> _compositeMaterialProperties;
@@ -168,5 +168,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         {
             return (IUserdefinedComposite)Clone();
         }
+
+        IEnumerable<IMaterialPropertyValue> ICompositePackage.CompositeMaterialPropertyValues => CompositeMaterialPropertyValues;
     }
 }

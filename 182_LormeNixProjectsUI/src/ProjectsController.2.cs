@@ -11,6 +11,7 @@ using LormeNix.Common.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI;
 using LormeNix.Common.UI.ViewModel;
+using LormeNix.Common.UI.Events;
 using LormeNix.Configuration;
 using LormeNix.Defaults.Interfaces;
 using LormeNix.Foundation.UI;

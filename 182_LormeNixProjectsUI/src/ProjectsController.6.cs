@@ -127,7 +127,7 @@ namespace LormeNix.Projects.UI
                 var simulatedList = currentRdo.JobSiteInfo.PostalAddresses;
                 // The original structure may have no site info loaded. An empty list means no
                 // cached address is walked, so no site flag can be raised.
-                var originalList = originalRdo.JobSiteInfo == null ? assignedAddress : originalRdo.JobSiteInfo.PostalAddresses;
+                IEnumerable<PostalAddress> originalList = originalRdo.JobSiteInfo == null ? assignedAddress : originalRdo.JobSiteInfo.PostalAddresses;
                 redoStructureSiteTrigger = GetSiteAddressChanges(simulatedList, originalList);
 
                 //Flat Contacts section in Structure to see if they changed

@@ -75,5 +75,14 @@ namespace LormeNix.Foundation.UI.Dialogs
 			_maxProgress = maxProgress;
 			_currentProgress = currentProgress;
 		}
+
+		/// <summary>
+		/// A dialog for work that reports no progress (the tract release builder's creation of the
+		/// releases): indeterminate, with no cancel.
+		/// </summary>
+		public ProgressDialogWindowViewModelInitArgs(string dialogTitleText, string statusText)
+			: this(dialogTitleText, statusText, true)
+		{
+		}
 	}
 }

@@ -134,3 +134,19 @@ namespace LormeNix.Foundation.UI.Helpers
         }
     }
 }
+
+namespace LormeNix.Foundation.UI.Helpers
+{
+    /// <summary>
+    /// The same search as UIHelpers.FindElementsOfType, called on an element of the tree (the add
+    /// material window disables the controls of its quick entry grid this way).
+    /// </summary>
+    public static class VisualTreeSearchExtensions
+    {
+        /// <summary>Every element of the type below the root in its visual tree, depth first.</summary>
+        public static IEnumerable<FrameworkElement> FindElementsOfType(this DependencyObject root, Type type)
+        {
+            return UIHelpers.FindElementsOfType(root, type).OfType<FrameworkElement>();
+        }
+    }
+}

@@ -39,6 +39,9 @@ namespace LormeNix.Foundation.UI.ViewModel
         Limited,
         Modification,
         // Editing under the name the projects screens (part 182) read; appended.
-        Editor = Edit
+        Editor = Edit,
+        // An existing record opened to be edited (the projects screens' model templates, part
+        // 182, against AddNew for a new model); appended.
+        Existing = Edit
     };
 }

@@ -163,5 +163,14 @@ namespace LormeNix.Management.Common.UI.Dialogs
             _result = ControlResult.OK;
             Close();
         }
+
+        /// <summary>
+        /// An alert that its feature detail says all of (the reporting sync error's question), with
+        /// no general or action message.
+        /// </summary>
+        public OkDisableAlertDialog(string featureDetail)
+            : this(featureDetail, null)
+        {
+        }
     }
 }

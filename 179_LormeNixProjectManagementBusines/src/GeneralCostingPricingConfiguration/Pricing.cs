@@ -793,6 +793,14 @@ namespace LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfi
 			// The quantity is a float, so it carries float precision into the decimal multiply.
 			return GetContractPrice((decimal)quantity);
 		}
+
+		/// <summary>
+		/// The contract price of one unit (a structure's own price, as its overview shows it).
+		/// </summary>
+		public decimal GetContractPrice()
+		{
+			return GetContractPrice(1m);
+		}
 		#endregion // IPricingRecord methods
 
 		#region BaseEntity overrides

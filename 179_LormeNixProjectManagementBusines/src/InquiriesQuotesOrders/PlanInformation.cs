@@ -17,5 +17,17 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         public string PlanName { get; }
 
         public long? OrientationId { get; }
+
+        /// <summary>A plan with no orientation (a structure with no plan of its own).</summary>
+        public PlanInformation(string planName)
+            : this(planName, null)
+        {
+        }
+
+        /// <summary>
+        /// The database id of the plan's orientation definition (the Orientation_Id the plan is
+        /// read with), under the name the tract release screens (part 182) read.
+        /// </summary>
+        public long? OrientationDefinitionId => OrientationId;
     }
 }

@@ -1317,13 +1317,6 @@ namespace DevExpress.Xpf.PivotGrid.Internal
     }
 }
 
-namespace DevExpress.XtraEditors.DXErrorProvider
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace DevExpress.XtraPivotGrid.Data
 {
     internal static class NamespaceMarker

@@ -382,7 +382,7 @@ namespace LormeNix.Projects.UI.Dialogs
                 // The ids are filled in by reference. If the selected structure has no link data,
                 // modelId stays the empty Guid and the file check below reports the path as
                 // unavailable.
-                structureManagerBC.GetStructureLinkToData(contextSelection.SelectedEntity.Id, (Guid)contextSelection.SelectedEntity.DatabaseId, ref shareId, ref modelStructureId, ref modelId, ref uploadedDate);
+                structureManagerBC.GetStructureLinkToData(contextSelection.SelectedEntity.Id, contextSelection.SelectedEntity.DatabaseId.Value, out shareId, out modelStructureId, out modelId, out uploadedDate);
                 string modelPath = ModelRetrievalAPI.GetModelPathByModelId(modelId).FilePath;
 
                 // A path is taken only when its file exists. Unlike Browse, picking a model here

@@ -442,7 +442,7 @@ namespace LormeNix.Projects.UI.Dialogs
 			return materials;
 		}
 
-		IEnumerable<MaterialModel> GetMaterialCategoryMaterials (MaterialCategoryModel matCategory) {
+		IEnumerable<IMaterialModel> GetMaterialCategoryMaterials (MaterialCategoryModel matCategory) {
 			return MaterialApi.Definitions.GetMaterials(matCategory, null, false);
 		}
 

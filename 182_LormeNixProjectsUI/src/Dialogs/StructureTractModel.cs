@@ -236,7 +236,7 @@ namespace LormeNix.Projects.UI.Dialogs
                 // The reference is generated only when the numbering system's parts can all be
                 // filled from these values; otherwise the method returns false and leaves the
                 // reference as it is.
-                if (NumberingSystemBC.CanGenerateReference(numberingSystem, _facility, customer, salesPerson, _project.Reference, _orderTransaction.Reference, additionalReference: null, structureTypeAlias: _structure.CategoryAlias))
+                if (NumberingSystemBC.CanGenerateReference(numberingSystem, _facility, customer, salesPerson, _project.Reference, _orderTransaction.Reference, structureReference: null, structureCategoryAlias: _structure.CategoryAlias))
                 {
                     // Cleared before generation so the cancel action never releases an earlier
                     // number.
@@ -301,5 +301,11 @@ namespace LormeNix.Projects.UI.Dialogs
                 GenerateReference();
             }
         }
+
+        /// <summary>
+        /// The structure the model shows (the base's entity, as the structure it always is; the
+        /// tract release builder reads its quote structure through it).
+        /// </summary>
+        public new Structure Entity => (Structure)base.Entity;
     }
 }

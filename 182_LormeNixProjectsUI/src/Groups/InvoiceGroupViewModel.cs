@@ -610,7 +610,7 @@ namespace LormeNix.Projects.UI.Groups
             foreach (var item in ot.InvoiceGroups)
             {
 
-                IList<IOrderable> assignedGroupItemCollection = item.GroupItems;
+                IList<IOrderable> assignedGroupItemCollection = item.GroupItems?.OfType<IOrderable>().ToList();
                 if (assignedGroupItemCollection != null)
                 {
                     if (assignedGroupItemCollection.OfType<GroupItem>()

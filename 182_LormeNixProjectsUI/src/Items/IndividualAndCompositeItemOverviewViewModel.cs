@@ -202,7 +202,7 @@ namespace LormeNix.Projects.UI.Items
             }
             _individualItem = _item as IndividualItem;
             _aggregateItem = _item as AggregateItem;
-            _itemDataProvider = Item;
+            _itemDataProvider = Item as IItemDataProvider;
             _facility = _businessOrganizationConfigurationService.GetFacility(Item.GetOrderTransactionFromChild());
 
             var structure = ItemManagerBC.GetStructureByItem(_item);

@@ -103,7 +103,7 @@ namespace LormeNix.Projects.UI.Items
             }
         }
 
-        public void Initialize(Item item)
+        public void Initialize(Item item = null)
         {
             _formulaLookUpViewModel.Initialize();
             // The flag keeps the audit from running when the item's current formula is copied into

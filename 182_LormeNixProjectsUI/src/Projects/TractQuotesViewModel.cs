@@ -361,7 +361,7 @@ namespace LormeNix.Projects.UI.Projects
                 // this is sort of chinsy, but will work - the column names currently match the field names, and
                 var validationError = _activeEditor.ValidationError;
                 var strContent = validationError.ErrorContent.ToString();
-                list.Add(new BrokenRule(((EditGridCellData)_activeEditor.DataContext).Column.Name, strContent));
+                list.Add(new BrokenRule(null, ((EditGridCellData)_activeEditor.DataContext).Column.Name, strContent));
             }
             return list;
         }
@@ -520,7 +520,7 @@ namespace LormeNix.Projects.UI.Projects
                         CancelChanges();
                         break;
 
-                    case MessageBoxEx.ResultValue.OK:
+                    // OK shares Yes's value (0) and is answered by the Yes case.
                     case MessageBoxEx.ResultValue.Cancel:
                         cancel = true;
                         break;

@@ -295,6 +295,15 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
                 this._isValueVariable = false;
             }
         }
+
+        /// <summary>
+        /// A filter that is neither a quick filter nor a report parameter, with no closing
+        /// parenthesis and no operand after it unless given.
+        /// </summary>
+        public QueryFilter(QueryFilterOpenParenthesis openParenthesis, BusinessPropertyMetadata businessProperty, QueryFilterCriterion criterion, string value, QueryFilterCloseParenthesis closeParenthesis = QueryFilterCloseParenthesis.None, QueryFilterOperand operand = QueryFilterOperand.None)
+            : this(openParenthesis, businessProperty, criterion, value, closeParenthesis, operand, false, false)
+        {
+        }
         #endregion
 
         #region Static Methods

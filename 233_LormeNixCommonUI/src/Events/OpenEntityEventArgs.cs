@@ -83,6 +83,15 @@ namespace LormeNix.Common.UI.Events
                 return this._openInNewWindow;
             }
         }
+
+        /// <summary>
+        /// A request from no particular shell (an empty shell id, as the other callers pass when
+        /// they have none), the handler choosing the window.
+        /// </summary>
+        public OpenEntityEventArgs(KeyValuePair<Guid, long> data, string entityName)
+            : this(data, entityName, Guid.Empty)
+        {
+        }
     }
 
 }

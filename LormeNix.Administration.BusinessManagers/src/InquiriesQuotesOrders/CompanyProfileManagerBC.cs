@@ -13,7 +13,7 @@ namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The manager controller of company profiles.
     /// </summary>
-    public class CompanyProfileManagerBC : RootEntityManagerBC<CompanyProfile, CompanyProfileManagerBC>, ICompanyProfileManagerBC
+    public partial class CompanyProfileManagerBC : RootEntityManagerBC<CompanyProfile, CompanyProfileManagerBC>, ICompanyProfileManagerBC
     {
         protected override bool Realize(CompanyProfile entity)
         {

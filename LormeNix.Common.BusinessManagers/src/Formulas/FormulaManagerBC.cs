@@ -84,5 +84,40 @@ namespace LormeNix.Common.BusinessManagers.Formulas
         {
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<IEnumerable<CalculationUsageInformation>, Formula>(FormulaBC.CustomFunction.GetFormulaUsageInformation, formulaId);
         }
+
+        /// <summary>
+        /// Gives a child formula (an item's own copy of a formula) back its parent's definition:
+        /// the fields FormulaBC.CreateChildFormula copies (name, description, category, sub
+        /// category, unit type, data type, precision and a copy of the instruction). A formula with
+        /// no parent, or whose parent is no longer there, is left as it is. The child is not saved
+        /// here: it is saved with what it belongs to.
+        /// </summary>
+        public void ResetChildFormula(Formula childFormula)
+        {
+            if (childFormula == null)
+            {
+                throw new ArgumentNullException(nameof(childFormula));
+            }
+
+            if (!childFormula.ParentFormulaId.HasValue)
+            {
+                return;
+            }
+
+            Formula parentFormula = Get(childFormula.ParentFormulaId.Value);
+            if (parentFormula == null)
+            {
+                return;
+            }
+
+            childFormula.CategoryId = parentFormula.CategoryId;
+            childFormula.DeclaredDataType = parentFormula.DeclaredDataType;
+            childFormula.Description = parentFormula.Description;
+            childFormula.Instruction = (Instruction)parentFormula.Instruction.Clone();
+            childFormula.Name = parentFormula.Name;
+            childFormula.Precision = parentFormula.Precision;
+            childFormula.SubCategoryId = parentFormula.SubCategoryId;
+            childFormula.UnitTypeId = parentFormula.UnitTypeId;
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace LormeNix.Infrastructure.AuditTracking.Formatters.FacilityIdResolver
 	/// </summary>
 	public class FacilityIdResolver
 	{
-		public Func<Guid> ResolveFacilityIdDelegate { get; set; }
+		public ResolveFacilityId ResolveFacilityIdDelegate { get; set; }
 
 		/// <summary>The facility from the delegate; Guid.Empty where none is set.</summary>
 		public Guid ResolveFacilityId()
@@ -15,6 +15,12 @@ namespace LormeNix.Infrastructure.AuditTracking.Formatters.FacilityIdResolver
 			return ResolveFacilityIdDelegate == null ? Guid.Empty : ResolveFacilityIdDelegate();
 		}
 	}
+
+	/// <summary>
+	/// The facility of an audited change, as a screen gives it (the screens name the delegate's
+	/// type, or cast their lambdas to it).
+	/// </summary>
+	public delegate Guid ResolveFacilityId();
 }
 
 namespace LormeNix.Infrastructure.AuditTracking.Formatters.AssociateNameResolver

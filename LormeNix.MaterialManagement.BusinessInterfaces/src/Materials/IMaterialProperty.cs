@@ -13,5 +13,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
 
         /// <summary>The enum type the property's values name; null for other values.</summary>
         Type EnumType { get; }
+
+        /// <summary>Whether the property is defined on composite materials only (its values are kept as given).</summary>
+        bool IsDefinedAtCompositeMaterialOnly { get; }
     }
 }

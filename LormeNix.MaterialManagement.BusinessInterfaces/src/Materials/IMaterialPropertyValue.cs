@@ -14,5 +14,13 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         string Value { get; set; }
 
         bool IsStandard { get; }
+
+        /// <summary>Whether the user of the material may change the value (a composite's items copy it).</summary>
+        bool IsConsumerModifiable { get; }
+
+        /// <summary>The formula the value is worked out by; null for a given value.</summary>
+        Guid? FormulaId { get; }
+
+        LormeNix.Common.BusinessEntities.Formulas.Formula Formula { get; }
     }
 }

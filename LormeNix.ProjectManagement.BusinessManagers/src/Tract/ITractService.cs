@@ -27,5 +27,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Tract
         void RemoveOptionElevationModel(TractOptionElevationModel optionElevation);
 
         void CopyOptionsToQuote(long masterProjectId, long quoteProjectId, IDictionary<long, long> quoteStructureIdsByMasterStructureId);
+
+        /// <summary>The option elevations of one structure (the option model configuration's elevation).</summary>
+        IEnumerable<TractOptionElevationModel> GetTractOptionsByStructureIds(long structureId);
     }
 }

@@ -69,5 +69,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Tract
 
             return copy;
         }
+
+        public IEnumerable<TractOptionElevationModel> GetTractOptionsByStructureIds(long structureId) => GetTractOptionsByStructureIds(new[] { structureId });
     }
 }

@@ -18,6 +18,9 @@ namespace DevExpress.Xpf.Editors
         public bool IsValid { get; set; } = true;
 
         public object ErrorContent { get; set; }
+
+        /// <summary>The kind of error shown where the value is not valid (Default unless the handler sets it).</summary>
+        public DevExpress.XtraEditors.DXErrorProvider.ErrorType ErrorType { get; set; } = DevExpress.XtraEditors.DXErrorProvider.ErrorType.Default;
     }
 
     public delegate void ValidationEventHandler(object sender, ValidationEventArgs e);
@@ -110,5 +113,25 @@ namespace DevExpress.Xpf.Editors
         }
 
         private IList SelectionItems => (IList)(ItemsSource as IEnumerable)?.Cast<object>().ToList() ?? new ArrayList();
+    }
+}
+
+namespace DevExpress.Xpf.Editors
+{
+    public partial class BaseEdit
+    {
+        /// <summary>
+        /// Whether the editor is active for editing: an in-place editor while it edits its cell, a
+        /// standalone one while it holds the keyboard focus.
+        /// </summary>
+        public bool IsEditorActive => EditMode == EditMode.InplaceActive || (EditMode == EditMode.Standalone && IsKeyboardFocusWithin);
+
+        /// <summary>
+        /// The editor's text as a dependency property (text and combo box editors): setting it sets
+        /// the edit value, which the editors' Text reads.
+        /// </summary>
+        public static readonly DependencyProperty TextProperty =
+            DependencyProperty.Register("Text", typeof(string), typeof(BaseEdit),
+                new FrameworkPropertyMetadata(null, (d, e) => ((BaseEdit)d).EditValue = e.NewValue));
     }
 }

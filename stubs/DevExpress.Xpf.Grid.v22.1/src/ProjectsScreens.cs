@@ -334,7 +334,9 @@ namespace DevExpress.Xpf.Grid.Themes
 namespace DevExpress.Xpf.Grid.TreeList
 {
     // The package's tree list namespace, which callers import; the node itself stands in DevExpress.Xpf.Grid.
-    internal static class NamespaceMarker
+    /// <summary>The data of a tree list row: its row (RowData) and the node that shows it.</summary>
+    public class TreeListRowData : RowData
     {
+        public TreeListNode Node { get; set; }
     }
 }

@@ -42,6 +42,9 @@ namespace Prism.Regions
         void Add(IRegion region);
 
         bool ContainsRegionWithName(string regionName);
+
+        /// <summary>Adds the region under the name given (the region takes that name).</summary>
+        void Add(string regionName, IRegion region);
     }
 
     public interface IRegionManager
@@ -228,6 +231,12 @@ namespace Prism.Regions
             {
                 _owner.CreatePendingRegions();
                 return _regions.Any(r => r.Name == regionName);
+            }
+
+            public void Add(string regionName, IRegion region)
+            {
+                region.Name = regionName;
+                Add(region);
             }
 
             public IEnumerator<IRegion> GetEnumerator() => _regions.GetEnumerator();

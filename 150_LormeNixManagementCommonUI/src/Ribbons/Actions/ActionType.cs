@@ -17,6 +17,9 @@ namespace LormeNix.Management.Common.UI.Ribbons.Actions
 		// Enabling transmitted items, which the dashboard shell (part 028) excludes, appended.
 		EnableTransmitted,
 		// Creating a new entity, which the projects shell (part 182) excludes, appended.
-		New
+		New,
+		// The entity-specific actions (those of a selected project, transaction or structure), which
+		// the tract release window of the projects shell (part 182) excludes, appended.
+		SpecificActions
 	}
 }

@@ -45,7 +45,7 @@ namespace LormeNix.Projects.UI.Groups
         private string _itemDetailsHeader;
         private bool _showSpecialOrdersOnly;
 
-        protected GroupViewModel(IProjectsController controller, IStructureService structureService, IEventAggregator eventAggregator, ICommonDialogService commonDialogService, IProjectsDialogService projectsDialogService, NewService newService, string availableGroupsHeader, string assignedGroupsHeader, UserDefinedValuesHelper userDefinedValuesHelper, GroupService groupService, AuditManager auditManager, DefaultTrackingPointMessenger trackingPointMessenger)
+        protected GroupViewModel(IProjectsController controller, IStructureService structureService, IEventAggregator eventAggregator, ICommonDialogService commonDialogService, IProjectsDialogService projectsDialogService, NewService newService, string availableGroupsHeader, string assignedGroupsHeader, UserDefinedValuesHelper userDefinedValuesHelper, GroupService groupService, AuditManager auditManager, DefaultTrackingPointMessenger trackingPointMessenger, Group group = null)
             : base(controller, structureService, eventAggregator)
         {
             _eventAggregator = eventAggregator;
@@ -59,9 +59,10 @@ namespace LormeNix.Projects.UI.Groups
             _auditManager = auditManager;
             _trackingPointMessenger = trackingPointMessenger;
 
-            // The screen edits the clone of the group that the shell's tree has selected; the
-            // cached group stays as loaded until the shell saves.
-            _group = controller.ClonedSelectedEntity as Group;
+            // The screen edits the group it is given (the invoicing screens' own invoice group),
+            // else the clone of the group that the shell's tree has selected; the cached group
+            // stays as loaded until the shell saves.
+            _group = group ?? controller.ClonedSelectedEntity as Group;
 
             _addToAssignedGroupCommand = new DelegateCommand<Tuple<object, int>>(AddToAssignedGroup, CanAddToAssignedGroup);
             _removeFromAssignedGroupCommand = new DelegateCommand<object>(RemoveFromAssignedGroup, CanRemoveFromAssignedGroup);
@@ -232,6 +233,27 @@ namespace LormeNix.Projects.UI.Groups
         {
             HasChanges = false;
             Refresh();
+        }
+
+        /// <summary>
+        /// Gives the items of the group items the production group's work station as their
+        /// assembly work station: the items of the group's structure (the production group's
+        /// parent, in the shell's cloned transaction) that the group items name. The items are
+        /// saved with the transaction.
+        /// </summary>
+        protected void SetAssemblyWorkstationForItem(Guid? workStationId, Guid structureId, IEnumerable<GroupItem> groupItems)
+        {
+            var structure = Controller.ClonedCurrentOrderTransaction?.Structures.FirstOrDefault(s => s.Id == structureId);
+            if (structure == null || groupItems == null)
+            {
+                return;
+            }
+
+            var itemIds = new HashSet<Guid>(groupItems.Select(groupItem => groupItem.ItemId));
+            foreach (var item in structure.Items.Where(item => itemIds.Contains(item.Id)))
+            {
+                item.AssemblyWorkStationId = workStationId;
+            }
         }
     }
 }

@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+
 namespace LormeNix.Projects.UI.Services
 {
     /// <summary>
@@ -52,12 +57,66 @@ namespace LormeNix.Projects.UI.Services
     /// </summary>
     public interface ITrussLibraryService
     {
+        IEnumerable<string> GetAllUniqueTrussLibraryNames();
+
+        string GetTrussLibrary(Project project);
+
+        void SetTrussLibrary(Project project, string trussLibrary);
     }
 
     /// <summary>
-    /// The truss library service the shell registers.
+    /// The truss library service the shell registers: the library names the truss library holds
+    /// (through the library manager), and a project's library, which its structures carry.
     /// </summary>
     public class TrussLibraryService : ITrussLibraryService
     {
+        /// <summary>
+        /// The names a project's library can be chosen from: the truss library's list (its
+        /// all-libraries and unassigned entries first, then the stored library names).
+        /// </summary>
+        public IEnumerable<string> GetAllUniqueTrussLibraryNames()
+        {
+            return LormeNix.Infrastructure.ManagerBC.TrussLibraryManagerBC.GetAllUniqueTrussLibraryNames();
+        }
+
+        /// <summary>
+        /// The project's library: the one its structures that name a library all name; null where
+        /// none names one or they name different ones.
+        /// </summary>
+        public string GetTrussLibrary(Project project)
+        {
+            if (project == null)
+            {
+                throw new ArgumentNullException(nameof(project));
+            }
+
+            var libraries = project.OrderTransactions
+                .SelectMany(orderTransaction => orderTransaction.Structures)
+                .Select(structure => structure.TrussLibrary)
+                .Where(library => !string.IsNullOrEmpty(library))
+                .Distinct()
+                .ToList();
+            return libraries.Count == 1 ? libraries[0] : null;
+        }
+
+        /// <summary>
+        /// Makes the library the project's: every structure of its transactions takes it (they are
+        /// saved with their transactions).
+        /// </summary>
+        public void SetTrussLibrary(Project project, string trussLibrary)
+        {
+            if (project == null)
+            {
+                throw new ArgumentNullException(nameof(project));
+            }
+
+            foreach (var orderTransaction in project.OrderTransactions)
+            {
+                foreach (var structure in orderTransaction.Structures)
+                {
+                    structure.TrussLibrary = trussLibrary;
+                }
+            }
+        }
     }
 }

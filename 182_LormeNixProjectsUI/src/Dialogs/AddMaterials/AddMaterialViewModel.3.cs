@@ -295,7 +295,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
         private IEnumerable<DisplayCategoryModel> GetCategories()
         {
             _materialCategories = MaterialApi.Definitions.GetMaterialCategoryModels();
-            _applicationCategories = MaterialApi.MaterialLists.GetApplicationCategoryModels(includeIfInUse: false).ToList();
+            _applicationCategories = MaterialApi.MaterialLists.GetApplicationCategoryModels(false).ToList();
             var selectedStructureType = new List<DisplayCategoryModel>();
 
             if (!_addMaterial)

@@ -44,6 +44,7 @@ using LormeNix.Projects.UI.Events;
 using LormeNix.Projects.UI.Items.UserControls;
 using DisplayMaterial = LormeNix.Management.Common.UI.DisplayModels.DisplayMaterial;
 using Piece = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Piece;
+using GeneralCostingPricingConfiguration = LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration;
 using DataType = LormeNix.Common.BusinessEntities.DataType;
 
 namespace LormeNix.Projects.UI.Dialogs.AddMaterials
@@ -142,11 +143,11 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
         /// </summary>
         /// <param name="matCategory">The mat category.</param>
         /// <returns>IEnumerable of MaterialModel.</returns>
-        private IEnumerable<MaterialModel> GetMaterialCategoryMaterials(MaterialCategoryModel matCategory)
+        private IEnumerable<IMaterialModel> GetMaterialCategoryMaterials(MaterialCategoryModel matCategory)
         {
             // Passes null as the second argument to the definitions API and returns its result
             // unchanged.
-            return MaterialApi.Definitions.GetMaterials(matCategory, null);
+            return MaterialApi.Definitions.GetMaterials(matCategory, null, false);
         }
 
         /// <summary>

@@ -103,12 +103,12 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
             }
         }
 
-        private bool CanSkipStandardItemListItem(bool moveSelectionUp)
+        private bool CanSkipStandardItemListItem(bool moveSelectionUp = false)
         {
             return IsInStandardItemListMode && this._standardItemListInputViewModel.CanHandle(new StandardItemListChangeSelectedItemMessage(moveSelectionUp));
         }
 
-        private void ChangeSelectedStandardListItem(bool moveSelectionUp)
+        private void ChangeSelectedStandardListItem(bool moveSelectionUp = false)
         {
             if (this.IsInStandardItemListMode)
             {

@@ -212,7 +212,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
         /// <summary>
         /// Focus changes to the standard item list.
         /// </summary>
-        public void FocusOnStandardItemList(bool moveFocusToNextItem)
+        public void FocusOnStandardItemList(bool moveFocusToNextItem = false)
         {
             _standardItemListControl.FocusStdListItemsUC(moveFocusToNextItem);
         }

@@ -19,7 +19,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
         void FocusOnActualMeasurement();
         void FocusOnStockLength();
         void FocusOnApplyButton(FocusApplyButtonEventArgs args);
-        void FocusOnStandardItemList(bool moveFocusToNextItem);
+        void FocusOnStandardItemList(bool moveFocusToNextItem = false);
         void FocusOnTotalQuantity();
         void RaiseLostFocusEvent();
         /// <summary>

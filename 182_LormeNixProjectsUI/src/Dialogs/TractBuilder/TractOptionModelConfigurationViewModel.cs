@@ -207,7 +207,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractBuilder
             // At least one option, at any depth, must be ticked.
             if (!_tractOptionsModelResources.TraverseDepthFirst(x => x.SubOptions).Any(x => x.IsOptionSelected))
             {
-                brokenRules.Add(new BrokenRule("Option", "Option must be selected"));
+                brokenRules.Add(new BrokenRule(null, "Option", "Option must be selected"));
             }
             else
             {

@@ -13,7 +13,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
     /// </summary>
     public interface ITractGroupService
     {
-        IEnumerable<string> ReadAvailableTractGroups(string filepath, OrderTransaction orderTransaction, RunWorkerCompletedEventHandler onReadCompleted);
+        IEnumerable<string> ReadAvailableTractGroups(string filepath, OrderTransaction orderTransaction, RunWorkerCompletedEventHandler onReadCompleted = null);
 
         /// <summary>
         /// includeDeliveryProduction also brings in the delivery and production groups.

@@ -168,7 +168,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 		/// <param name="orderTransaction">The parent order transaction.</param>
 		/// <param name="onReadCompleted">Completion functionality for the background worker.</param>
 		/// <returns>The tract groups available in a tmdl file</returns>
-		public IEnumerable<string> ReadAvailableTractGroups(string filepath, OrderTransaction orderTransaction, RunWorkerCompletedEventHandler onReadCompleted)
+		public IEnumerable<string> ReadAvailableTractGroups(string filepath, OrderTransaction orderTransaction, RunWorkerCompletedEventHandler onReadCompleted = null)
 		{
 			Log.Debug("TractGroupService.ReadAvailableTractGroups|Reading Available TractGroups|OrderTransaction=" + orderTransaction?.Reference);
 

@@ -24,5 +24,17 @@ namespace DevExpress.Data.Filtering
         {
             return CriteriaParser.Parse(text, out _);
         }
+
+        /// <summary>The criteria the text holds, its ? parameters given the values in their order (an extra ? keeps no value).</summary>
+        public static CriteriaOperator Parse(string text, params object[] parameters)
+        {
+            CriteriaOperator result = CriteriaParser.Parse(text, out OperandValue[] unboundParameters);
+            for (int i = 0; parameters != null && i < unboundParameters.Length && i < parameters.Length; i++)
+            {
+                unboundParameters[i].Value = parameters[i];
+            }
+
+            return result;
+        }
     }
 }
