@@ -105,6 +105,8 @@ namespace LormeNix.Common.BusinessEntities
         EmployeeSkillsSelectionList,
         ProductivityFormula,
         DynamicFormula,
-        Dropdown = SelectionList
+        Dropdown = SelectionList,
+        // An image, which a tract release does not copy from its master project's values (part 182); appended.
+        Image = DynamicFormula + 1
     }
 }

@@ -19,6 +19,8 @@ namespace LormeNix.Common.BusinessEntities
         // The names the projects tree's sort menu (part 182) reads for the orders above.
         Alpha = Alphanumeric,
         Input = InputOrder,
-        User = UserDefined
+        User = UserDefined,
+        // By job number, then location: the default order of a tract release's project tree (part 182); appended.
+        JobNumberAndLocation = Unit + 1
     }
 }

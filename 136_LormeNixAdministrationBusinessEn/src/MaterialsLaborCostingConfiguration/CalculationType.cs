@@ -34,6 +34,8 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		// No calculation, as the item cost breakdowns (part 179) test for it; appended.
 		None,
 		// A factor, as the labor cost calculation business controller (part 137) gives a new calculation; appended.
-		Factor
+		Factor,
+		// A count of what the calculation applies to, as the add labor cost calculation dialog (part 182) starts a calculation; appended.
+		CountBased
 	}
 }

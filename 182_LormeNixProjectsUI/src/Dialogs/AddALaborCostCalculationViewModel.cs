@@ -132,7 +132,7 @@ namespace LormeNix.Projects.UI.Dialogs
                 LaborRatesView = factorAndRates;
 
                 var laborWorkTypes = new List<LaborWorkType>();
-                ManagerBCMapper.Instance.GetManagerBC<LaborWorkTypeManagerBC, LaborWorkType>().GetByParent(LaborCostCategory.ConfigurationBlock, laborWorkTypes);
+                ManagerBCMapper.Instance.GetManagerBC<LaborWorkTypeManagerBC, LaborWorkType>().GetByParent((BaseEntity)LaborCostCategory.ConfigurationBlock, laborWorkTypes);
                 LaborWorkTypesView = new ListCollectionView(laborWorkTypes);
             }
 

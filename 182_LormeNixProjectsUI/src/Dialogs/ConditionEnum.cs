@@ -10,5 +10,7 @@ namespace LormeNix.Projects.UI.Dialogs
         /// </summary>
         AlwaysTrue,
         AlwaysFalse,
+        // The calculation's own conditions decide (a calculation that has any); appended.
+        Custom,
     }
 }

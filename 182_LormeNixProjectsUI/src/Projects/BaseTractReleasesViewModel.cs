@@ -536,7 +536,7 @@ namespace LormeNix.Projects.UI.Projects
                         }
 
                         // Create the column
-                        var column = _helper.CreateColumn(bpDescriptor, col, preserveEditableState: queryProperty.IsEditable);
+                        var column = _helper.CreateColumn(bpDescriptor, col, allowEditing: queryProperty.IsEditable);
                         column.Visible = true;
                         dynamicCols.Add(column);
 
@@ -564,7 +564,7 @@ namespace LormeNix.Projects.UI.Projects
 
             // Prompt the user for setup changes
             BusinessObjectMetadata metadata = Metadata.Instance.Lookup(Metadata.BusinessObjectStructure) as BusinessObjectMetadata;
-            Query query = new QueryModel(Guid.Empty, FilterType.QueryProperty, Metadata.BusinessObjectStructure)
+            QueryModel query = new QueryModel(Guid.Empty, FilterType.QueryProperty, Metadata.BusinessObjectStructure)
             {
                 Content = _queryPacket.BuildXML(),
                 BusinessObjectMetadata = metadata
