@@ -167,7 +167,7 @@ namespace LormeNix.Projects.UI
 				.RegisterInstance<ITransactionMultiQuoteManagerBC>(ManagerBCMapper.Instance.GetManagerBC<TransactionMultiQuoteManagerBC, TransactionMultiQuote>())
 				.RegisterInstance<IJobSiteInfoManagerBC>(ManagerBCMapper.Instance.GetManagerBC<JobSiteInfoManagerBC, JobSiteInfo>())
 				.RegisterInstance<IAssignedContactManagerBC>(ManagerBCMapper.Instance.GetManagerBC<AssignedContactManagerBC, AssignedContact>())
-				.RegisterInstance<IMultiQuoteManagerBC>(ManagerBCMapper.Instance.GetManagerBC<MultiQuoteManagerBC, MultiQuote>())
+				.RegisterInstance<IMultiQuoteManagerBC>(ManagerBCMapper.Instance.GetManagerBC<MultiQuoteManagerBC, ProjectManagement.BusinessEntities.InquiriesQuotesOrders.MultiQuote>())
 				.RegisterInstance<ITripManagerBC>(ManagerBCMapper.Instance.GetManagerBC<TripManagerBC, Trip>())
 				.RegisterInstance<ITrackingPointDefinitionGroupManagerBC>(ManagerBCMapper.Instance.GetManagerBC<TrackingPointDefinitionGroupManagerBC, TrackingPointDefinitionGroup>())
 				.RegisterInstance<IEmployeeManagerBC>(ManagerBCMapper.Instance.GetManagerBC<EmployeeManagerBC, Employee>())

@@ -42,7 +42,7 @@ namespace LormeNix.Projects.UI
                 .RegisterType<IOptionManagerBC, OptionManagerBC>()
                 .RegisterType<ITrackingPointDialogService, ProjectsDialogService>()
                 .RegisterType<ITrackingPointUpdater, TrackingPointUpdater>()
-                .RegisterType<ITrackingPointGadgetService, TrackingPointGadgetService>(new InjectionConstructor(new ResolvedParameter<TrackingPointMessenger>("BulkTrackingPointMessenger"), new ResolvedParameter<ReportingSelectionApi>("IReportingSelectionApi"), new ResolvedParameter<Administration.BusinessManagers.ReportingContextBuilder>("ReportingContextBuilder")))
+                .RegisterType<ITrackingPointGadgetService, TrackingPointGadgetService>(new InjectionConstructor(new ResolvedParameter<TrackingPointMessenger>("BulkTrackingPointMessenger"), new ResolvedParameter<ReportingSelectionApi>("IReportingSelectionApi"), new ResolvedParameter<ProjectManagement.BusinessManagers.TrackingPoints.ReportingContextBuilder>("ReportingContextBuilder")))
                 .RegisterTypeByName<IColumnChangeHandler, TrackingPointColumnChangedHandler>()
                 .RegisterTypeByName<IColumnChangeHandler, FlattenedTrackingPointColumnChangedHandler>()
 

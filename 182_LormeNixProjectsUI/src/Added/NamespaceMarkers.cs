@@ -1205,13 +1205,6 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackGroup
     }
 }
 
-namespace LormeNix.ProjectManagement.BusinessManagers.UserDefinedFields
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.ProjectManagement.BusinessManagers.Utilities
 {
     internal static class NamespaceMarker
@@ -1486,13 +1479,6 @@ namespace LormeNix.Administration.BusinessManagers.Organization
 }
 
 namespace LormeNix.Administration.BusinessManagers.SystemConfiguration.NumberingSystem
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Administration.BusinessManagers.UserDefinedFields
 {
     internal static class NamespaceMarker
     {
@@ -4273,13 +4259,6 @@ namespace LormeNix.ProjectManagement.BusinessManagers.SchedulingBase
 }
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Shipping
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints.FlattenedTrackingPoints
 {
     internal static class NamespaceMarker
     {

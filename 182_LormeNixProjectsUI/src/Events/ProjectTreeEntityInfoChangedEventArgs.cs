@@ -68,6 +68,24 @@ namespace LormeNix.Projects.UI.Events
             // Only this constructor can set the versioned flag, and it defaults to false.
             _isVersionedEntity = isVersionedEntity;
         }
+
+        /// <summary>
+        /// Single-entity form that says whether the tree selects the node again after the change
+        /// (a refresh from an overview that keeps its own selection does not).
+        /// </summary>
+        public ProjectTreeEntityInfoChangedEventArgs(
+            ChangeType entityChangeType,
+            Type entityType,
+            Type parentType,
+            BaseEntity entity,
+            Guid parentEntityId,
+            Guid shellId,
+            long? databaseId,
+            bool reselect)
+            : this(entityChangeType, entityType, parentType, entity, parentEntityId, shellId, databaseId ?? 0)
+        {
+            Reselect = reselect;
+        }
         #endregion
 
         public ChangeType EntityChangeType
@@ -108,6 +126,11 @@ namespace LormeNix.Projects.UI.Events
         {
             get { return _isVersionedEntity; }
         }
+
+        /// <summary>
+        /// Whether the tree selects the changed node again; true unless the publisher says not.
+        /// </summary>
+        public bool Reselect { get; } = true;
 
         #region ProjectTreeEntityInfoChangedEventArgs Enums
 

@@ -12,7 +12,7 @@ namespace LormeNix.Projects.UI.Shared
 	public partial class ItemPricingDetailsUC : UserControl
 	{
 		public static readonly DependencyProperty PricingModelProperty =
-			DependencyProperty.Register(nameof(PricingModel), typeof(GeneralCostingPricingConfiguration.PricingWrapper), typeof(ItemPricingDetailsUC));
+			DependencyProperty.Register(nameof(PricingModel), typeof(ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.PricingWrapper), typeof(ItemPricingDetailsUC));
 
 		public int PricingModel
 		{

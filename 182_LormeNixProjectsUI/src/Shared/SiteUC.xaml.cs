@@ -102,7 +102,7 @@ namespace LormeNix.Projects.UI.Shared
         {
             // Clear first so each refresh replaces the list instead of adding duplicates.
             _sites.Clear();
-            _sites.AddRange(((SiteManagerBC)ManagerBCMapper.Instance.GetManagerBC<SiteManagerBC, Site>()).GetAllItems(null).OfType<Site>());
+            _sites.AddRange(((SiteManagerBC)ManagerBCMapper.Instance.GetManagerBC<SiteManagerBC, Site>()).GetAllItems().OfType<Site>());
             // A new blank Site is always added last, so the lookup has one extra entry after the
             // loaded sites.
             _sites.Add(new Site());

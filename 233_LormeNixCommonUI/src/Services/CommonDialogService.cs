@@ -628,9 +628,13 @@ namespace LormeNix.Common.UI.Services
         /// <param name="isAssociatedObjectArchived">Flag indicating whether the associated object is archived or not.</param>
         /// <param name="facilityId">The facility identifier.</param>
         /// <param name="shellId">The id of the shell where the window is created.</param>
-        public void ShowWorkAssignmentsWindowByAssociatedObjectId(string associatedObjectName, long associatedObjectId, WorkAssignmentAssociatedObjectType associatedObjectType, bool isAssociatedObjectArchived, Guid facilityId, Guid shellId)
+        /// <param name="hasAssignmentsPermission">Whether the user may save and delete work assignments.</param>
+        /// <param name="hasOtherAssignmentsPermission">Whether the user may save and delete other employees' work assignments.</param>
+        public void ShowWorkAssignmentsWindowByAssociatedObjectId(string associatedObjectName, long associatedObjectId, WorkAssignmentAssociatedObjectType associatedObjectType, bool isAssociatedObjectArchived, Guid facilityId, Guid shellId, bool hasAssignmentsPermission = true, bool hasOtherAssignmentsPermission = true)
         {
-            ShowWorkAssignmentsWindow(new WorkAssignmentViewModelInitializeArguments(null, null, associatedObjectName, associatedObjectId, associatedObjectType, isAssociatedObjectArchived, facilityId, shellId));
+            // The window lists the work assignments of every employee on the object, so editing
+            // them takes both the user's own and the other employees' assignment permissions.
+            ShowWorkAssignmentsWindow(new WorkAssignmentViewModelInitializeArguments(null, null, associatedObjectName, associatedObjectId, associatedObjectType, isAssociatedObjectArchived, facilityId, shellId, hasAssignmentsPermission && hasOtherAssignmentsPermission));
         }
 
         private void ShowWorkAssignmentDialog(WorkAssignmentViewModelInitializeArguments initializeArguments)

@@ -306,7 +306,9 @@ namespace LormeNix.Common.UI.Services
         /// <param name="associatedObjectType">Object Type </param>
         /// <param name="isAssociatedObjectArchived">Indicates whether the object with which the <see cref="WorkAssignment"/> will be associated is archived or not.</param>
         /// <param name="facilityId">Facility Id</param>
-        void ShowWorkAssignmentsWindowByAssociatedObjectId(string associatedObjectName, long associatedObjectId, WorkAssignmentAssociatedObjectType associatedObjectType, bool isAssociatedObjectArchived, Guid facilityId, Guid shellId);
+        /// <param name="hasAssignmentsPermission">Whether the user may save and delete work assignments.</param>
+        /// <param name="hasOtherAssignmentsPermission">Whether the user may save and delete other employees' work assignments (the window lists every employee's on the object).</param>
+        void ShowWorkAssignmentsWindowByAssociatedObjectId(string associatedObjectName, long associatedObjectId, WorkAssignmentAssociatedObjectType associatedObjectType, bool isAssociatedObjectArchived, Guid facilityId, Guid shellId, bool hasAssignmentsPermission = true, bool hasOtherAssignmentsPermission = true);
 
         /// <summary>
         /// Show the <see cref="DiscussionWindow"/> for the associated object id

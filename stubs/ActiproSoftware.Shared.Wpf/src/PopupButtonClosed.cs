@@ -16,6 +16,10 @@ namespace ActiproSoftware.Windows.Controls
             {
                 PopupClosed?.Invoke(this, EventArgs.Empty);
             }
+            else if (e.Property == IsPopupOpenProperty && (bool)e.NewValue)
+            {
+                RaisePopupOpened();
+            }
         }
     }
 }

@@ -185,7 +185,7 @@ namespace DevExpress.Xpf.Grid
         public bool Visible { get; set; } = true;
     }
 
-    public class GridSummaryItemCollection : ObservableCollection<GridSummaryItem>
+    public partial class GridSummaryItemCollection : ObservableCollection<GridSummaryItem>
     {
     }
 

@@ -191,7 +191,7 @@ namespace LormeNix.Projects.UI.Shared.Attachments
                     // The message names the current directory, which may differ from the drop
                     // target; the listing is refreshed because items processed before the failure
                     // may already have been added.
-                    var folderPath = (_viewModel.CurrentDirectory as EditableFileSystemInfoItem)?.FullName ?? String.Empty;
+                    var folderPath = _viewModel.CurrentDirectory?.FullName ?? String.Empty;
                     MessageBoxEx.ShowErrorMessages(string.Format(Fusion.Resources.Resource.ErrorOpeningFolder, folderPath), new[] { exception.Message });
                     _viewModel.RefreshDirectory();
                 }

@@ -1280,7 +1280,7 @@ namespace LormeNix.Projects.UI.Shared.ItemList
                 IValueConverter materialConverter = new MaterialCategoryNameConverter();
                 _materialCategoryName = materialConverter.Convert(ItemManagerBC.GetMaterialCategoryId(itemDataProvider as Item), typeof(string), null, System.Globalization.CultureInfo.InvariantCulture) as string;
 
-                if (_materialCostsApi.IsStockLengthMaterial(itemDataProvider.Piece.Material))
+                if (_materialCostsApi.IsStockLengthMaterial(MaterialManagement.BusinessModel.DataModel.ToModel(itemDataProvider.Piece.Material)))
                 {
                     _actualLength = new LazyLoadGridCell<double?,string>(itemDataProvider.Piece.ActualMeasurement, new ActualLengthConverter(), true, itemDataProvider);
                     _length = new LazyLoadGridCell<double?, string>(itemDataProvider.Piece.StockLength, lengthConverter);

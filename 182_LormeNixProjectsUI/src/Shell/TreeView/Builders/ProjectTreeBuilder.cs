@@ -793,7 +793,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
 					if (item.ReportGroupId != null && !(_realParentNode is ComponentItemViewModel))
 					{
 						newParent = _reportGroupViewModels.FirstOrDefault(viewModel =>
-							viewModel.Id == (long)item.ReportGroupId);
+							viewModel.Id == (Guid)item.ReportGroupId);
 					}
 				}
 

@@ -111,7 +111,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
             }
         }
 
-        public void Add(object model, ObservableEventManager eventManager)
+        public void Add(object model, ObservableEventManager eventManager = null)
         {
             var parent = GetParent(model, eventManager);
             OrderTransaction transaction = model as OrderTransaction;
@@ -180,7 +180,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
             return currentTreeViewModel;
         }
 
-        public void Remove(object model, ObservableEventManager eventManager)
+        public void Remove(object model, ObservableEventManager eventManager = null)
         {
             var parent = GetParent(model, eventManager);
 

@@ -38,7 +38,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             // transaction children.
             _orderTransactionViewModels = CreateOrderTransactionViewModelsView();
 
-            var multiQuote = ManagerBCMapper.Instance.GetManagerBC<MultiQuoteManagerBC, MultiQuote>().GetMultiQuoteByTransactionId(transactionMultiQuote.TransactionId);
+            var multiQuote = ManagerBCMapper.Instance.GetManagerBC<MultiQuoteManagerBC, ProjectManagement.BusinessEntities.InquiriesQuotesOrders.MultiQuote>().GetMultiQuoteByTransactionId(transactionMultiQuote.TransactionId);
 
             // When no multi-quote matches the transaction id, the description stays null and
             // MultiQuoteName returns null.

@@ -50,7 +50,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             // declared order, so adding a value there changes this menu.
             var copyToViews = Enum.GetValues(typeof(OrderTransactionCopyToView)).Cast<OrderTransactionCopyToView>();
             // Both managers are fetched once, before the loop, and reused for every item.
-            var multiQuoteManager = ManagerBCMapper.Instance.GetManagerBC<MultiQuoteManagerBC, MultiQuote>();
+            var multiQuoteManager = ManagerBCMapper.Instance.GetManagerBC<MultiQuoteManagerBC, ProjectManagement.BusinessEntities.InquiriesQuotesOrders.MultiQuote>();
             var projectManager = ManagerBCMapper.Instance.GetManagerBC<ProjectManagerBC, Project>();
 
             foreach (var copyToView in copyToViews)
@@ -83,7 +83,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
                     {
                         // Creating a new multi-quote is offered only when the source transaction
                         // is not already a multi-quote.
-                        ContextMenuViewModel subMenuItem = new ContextMenuViewModel(Resource.ProjectTree_OTNode_CopyToNewMultiQuote, new DelegateCommand(() => _saveAsService.CopyTransaction(_orderTransaction, projectGuidId: _orderTransaction.ProjectId, projectDbId: _orderTransaction.ProjectDbId, copyToMultiQuote: true), () => _saveAsService.CanCopy(_orderTransaction)), copyToView);
+                        ContextMenuViewModel subMenuItem = new ContextMenuViewModel(Resource.ProjectTree_OTNode_CopyToNewMultiQuote, new DelegateCommand(() => _saveAsService.CopyTransaction(_orderTransaction, destinationProjectId: _orderTransaction.ProjectId, destinationProjectDbId: _orderTransaction.ProjectDbId, isMultiQuote: true), () => _saveAsService.CanCopy(_orderTransaction)), copyToView);
                         menuItem.SubmenuItems.Add(subMenuItem);
                     }
 
@@ -100,7 +100,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
                         {
                             // tempMultiQuote is declared inside the loop body, so each command
                             // captures its own multi-quote id.
-                            ContextMenuViewModel subMenuItem = new ContextMenuViewModel(string.Format(Resource.ProjectTree_OTNode_CopyToExistingMultiQuote, tempMultiQuote.MultiQuoteDescription), new DelegateCommand(() => _saveAsService.CopyTransaction(_orderTransaction, projectGuidId: _orderTransaction.ProjectId, projectDbId: _orderTransaction.ProjectDbId, copyToMultiQuote: true, multiQuoteId: tempMultiQuote.MultiQuoteId), () => _saveAsService.CanCopy(_orderTransaction)), copyToView);
+                            ContextMenuViewModel subMenuItem = new ContextMenuViewModel(string.Format(Resource.ProjectTree_OTNode_CopyToExistingMultiQuote, tempMultiQuote.MultiQuoteDescription), new DelegateCommand(() => _saveAsService.CopyTransaction(_orderTransaction, destinationProjectId: _orderTransaction.ProjectId, destinationProjectDbId: _orderTransaction.ProjectDbId, isMultiQuote: true, multiQuoteId: tempMultiQuote.MultiQuoteId), () => _saveAsService.CanCopy(_orderTransaction)), copyToView);
                             menuItem.SubmenuItems.Add(subMenuItem);
                             // The id is recorded only after its item is added, so the first
                             // matching transaction supplies the description.

@@ -448,7 +448,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             {
                 // Only the first added or removed item is handled, which matches the single
                 // purchase order number this node listens to.
-                EventManager.AddPropertyChangedListener(e.NewItems[0], OnOrderTransactionPropertyChanged);
+                EventManager.AddPropertyChangedListener((INotifyPropertyChanged)e.NewItems[0], OnOrderTransactionPropertyChanged);
             }
             else if (e.Action == NotifyCollectionChangedAction.Remove)
             {

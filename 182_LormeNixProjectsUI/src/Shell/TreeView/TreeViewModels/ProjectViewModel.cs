@@ -140,6 +140,15 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
       return _isSelected;
     }
 
+    /// <summary>
+    /// The copy command follows the menu's rule: no archived or purged order transaction, and
+    /// this node selected.
+    /// </summary>
+    private bool CanCopyNewProject()
+    {
+      return CanCopy();
+    }
+
     #endregion [Constructors]
 
     #region [Properties]

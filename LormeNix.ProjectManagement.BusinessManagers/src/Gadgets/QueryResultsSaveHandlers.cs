@@ -1,0 +1,68 @@
+using LormeNix.Common.BusinessManagers.FilterConfiguration;
+
+// The savers of edited result rows that the projects screens' gadget configurator (part 182)
+// registers by name for the editable gadgets, one for each kind of business object it lets the
+// gadgets edit. The save handler contract has no member yet: nothing calls into a handler, so each
+// is the kind's registration only.
+namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
+{
+    public class TrackingPointsQuerySaveHandler : IQueryResultsSaveHandler
+    {
+    }
+}
+
+namespace LormeNix.ProjectManagement.BusinessManagers.UserDefinedFields
+{
+    public class UserDefinedValueQuerySaveHandler : IQueryResultsSaveHandler
+    {
+    }
+}
+
+namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
+{
+    public class OrderTransactionQuerySaveHandler : IQueryResultsSaveHandler
+    {
+    }
+}
+
+namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
+{
+    public class StructureQuerySaveHandler : IQueryResultsSaveHandler
+    {
+    }
+}
+
+namespace LormeNix.ProjectManagement.BusinessManagers.Groups
+{
+    public class DeliveryGroupQuerySaveHandler : IQueryResultsSaveHandler
+    {
+    }
+
+    public class ProductionGroupQuerySaveHandler : IQueryResultsSaveHandler
+    {
+    }
+
+    public class InvoiceGroupQuerySaveHandler : IQueryResultsSaveHandler
+    {
+    }
+
+    public class SupplierGroupQuerySaveHandler : IQueryResultsSaveHandler
+    {
+    }
+}
+
+// The handlers of a changed result column for the tracking point columns, registered by name the
+// same way; the column change contract has no member yet either.
+namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
+{
+    public class TrackingPointColumnChangedHandler : IColumnChangeHandler
+    {
+    }
+}
+
+namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints.FlattenedTrackingPoints
+{
+    public class FlattenedTrackingPointColumnChangedHandler : IColumnChangeHandler
+    {
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using LormeNix.Common.BusinessEntities;
+using LormeNix.Common.BusinessManagers.FilterConfiguration;
+using LormeNix.Management.Projects.EntityFramework.DataAccess;
+using LormeNix.Management.Projects.EntityFramework.DataAccess.Scheduling;
+
+namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
+{
+    /// <summary>
+    /// The personnel an order transaction's or a structure's estimator and designer may be: those
+    /// with the estimator or the designer skill, as the personnel details pick them (the table the
+    /// skill's personnel procedure gives). Null for the other properties.
+    /// </summary>
+    public class PersonnelLookupValuesProvider : IEditableBusinessPropertyLookupValuesProvider, IBusinessPropertyLookupValuesProvider
+    {
+        private readonly IUnitOfWorkFactory _unitOfWorkFactory;
+
+        public PersonnelLookupValuesProvider(IUnitOfWorkFactory unitOfWorkFactory)
+        {
+            _unitOfWorkFactory = unitOfWorkFactory ?? throw new ArgumentNullException(nameof(unitOfWorkFactory));
+        }
+
+        public object GetLookupValues(BusinessPropertyMetadata property)
+        {
+            if (property == null)
+            {
+                return null;
+            }
+
+            bool isEstimator = property.Id == Metadata.StructureBusinessPropertyEstimator || property.Id == Metadata.OrderTransactionBusinessPropertyOTEstimator;
+            bool isDesigner = property.Id == Metadata.StructureBusinessPropertyDesigner || property.Id == Metadata.OrderTransactionBusinessPropertyOTDesigner;
+            if (!isEstimator && !isDesigner)
+            {
+                return null;
+            }
+
+            var unitOfWork = _unitOfWorkFactory.Create<SchedulingUnitOfWork>();
+            var repository = unitOfWork.SchedulingPersonnelRepository;
+            var selectionList = isEstimator ? repository.GetEstimatorSelectionList() : repository.GetDesignerSelectionList();
+            return repository.GetPersonnelWithSkill(selectionList.Id);
+        }
+    }
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Data;
+using System.Linq;
+using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Administration.BusinessManagers.TrackingPoints;
+using LormeNix.Common.BusinessEntities;
+using LormeNix.Common.BusinessEntities.FilterConfiguration;
+using LormeNix.Common.BusinessManagers.FilterConfiguration;
+using LormeNix.Common.BusinessManagers.SystemConfiguration;
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;
+using LormeNix.ProjectManagement.BusinessManagers.Gadgets;
+
+namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
+{
+    /// <summary>
+    /// The messenger of the gadgets' bulk edits of tracking points (many rows at once): as in jobs
+    /// without a user, nothing is shown for each point.
+    /// </summary>
+    public class BulkTrackingPointMessenger : TrackingPointMessenger
+    {
+        public BulkTrackingPointMessenger(ITrackingPointManagerBC trackingPointManagerBC) : base(trackingPointManagerBC)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The tracking point cells (of the tracking points and the flattened tracking points, and the
+    /// dynamic tracking point columns): editable with the update privilege on the tracking points.
+    /// </summary>
+    public class GadgetTrackingPointPermission : GadgetBusinessObjectPermission
+    {
+        public GadgetTrackingPointPermission()
+            : base(new[] { Metadata.BusinessObjectTrackingPoint, Metadata.FlattenedTrackingPoint }, ProjectManagementPermission.ManageTrackingPoints)
+        {
+        }
+
+        protected override bool Concerns(BusinessPropertyMetadata property)
+        {
+            return base.Concerns(property) || property.DynamicDataBusinessObjectType == CommonBusinessObjectType.TrackingPoint;
+        }
+    }
+
+    /// <summary>
+    /// The choices of a tracking point's selection: the active items, in their order, of the
+    /// selection list category that the column's tracking point definition names, with a blank
+    /// first item for no choice (as the tracking tab offers them). A table with Id and Value columns;
+    /// null where the column names no definition or the definition no category.
+    /// </summary>
+    public class TrackingPointLookupValuesProvider : IEditableBusinessPropertyLookupValuesProvider, IBusinessPropertyLookupValuesProvider
+    {
+        private readonly ITrackingPointDynamicDataProvider _dynamicDataProvider;
+
+        public TrackingPointLookupValuesProvider()
+            : this(new TrackingPointDynamicDataProvider())
+        {
+        }
+
+        public TrackingPointLookupValuesProvider(ITrackingPointDynamicDataProvider dynamicDataProvider)
+        {
+            _dynamicDataProvider = dynamicDataProvider ?? throw new ArgumentNullException(nameof(dynamicDataProvider));
+        }
+
+        public object GetLookupValues(BusinessPropertyMetadata property)
+        {
+            if (property == null)
+            {
+                return null;
+            }
+
+            var dynamicData = _dynamicDataProvider.GetTrackingPointDynamicData(property);
+            string dynamicId = dynamicData != null ? dynamicData.DynamicId : property.DynamicId;
+            return GetSelectionValues(dynamicId);
+        }
+
+        /// <summary>
+        /// The selection choices of the definition whose id the dynamic id holds.
+        /// </summary>
+        internal static DataTable GetSelectionValues(string definitionId)
+        {
+            if (!Guid.TryParse(definitionId, out Guid id))
+            {
+                return null;
+            }
+
+            TrackingPointDefinition definition = ManagerBCMapper.Instance.GetManagerBC<TrackingPointDefinitionManagerBC, TrackingPointDefinition>().Get(id);
+            if (definition == null || !definition.SelectionListCategoryId.HasValue)
+            {
+                return null;
+            }
+
+            var table = new DataTable();
+            table.Columns.Add("Id", typeof(Guid));
+            table.Columns.Add("Value", typeof(string));
+            table.Rows.Add(Guid.Empty, string.Empty);
+            foreach (var item in ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(definition.SelectionListCategoryId.Value, true).OrderBy(item => item.ItemOrder))
+            {
+                table.Rows.Add(item.Id, item.Value);
+            }
+
+            return table;
+        }
+    }
+}
+
+namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints.FlattenedTrackingPoints
+{
+    /// <summary>
+    /// The choices of a flattened tracking point's selection: a flattened row holds one tracking
+    /// point of one definition, so the choices are those of the definition the column names (its
+    /// dynamic id), as for the tracking point columns.
+    /// </summary>
+    public class FlattenedTrackingPointLookUpValuesProvider : IEditableBusinessPropertyLookupValuesProvider, IBusinessPropertyLookupValuesProvider
+    {
+        public object GetLookupValues(BusinessPropertyMetadata property)
+        {
+            return property == null ? null : TrackingPointLookupValuesProvider.GetSelectionValues(property.DynamicId);
+        }
+    }
+}
