@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Management.Projects.EntityFramework.DataAccess;
@@ -8,8 +9,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
 {
     /// <summary>
     /// The personnel an order transaction's or a structure's estimator and designer may be: those
-    /// with the estimator or the designer skill, as the personnel details pick them (the table the
-    /// skill's personnel procedure gives). Null for the other properties.
+    /// with the estimator or the designer skill, as the personnel details pick them, as a table
+    /// with Id and Value columns. Null for the other properties.
     /// </summary>
     public class PersonnelLookupValuesProvider : IEditableBusinessPropertyLookupValuesProvider, IBusinessPropertyLookupValuesProvider
     {
@@ -37,7 +38,19 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
             var unitOfWork = _unitOfWorkFactory.Create<SchedulingUnitOfWork>();
             var repository = unitOfWork.SchedulingPersonnelRepository;
             var selectionList = isEstimator ? repository.GetEstimatorSelectionList() : repository.GetDesignerSelectionList();
-            return repository.GetPersonnelWithSkill(selectionList.Id);
+            var personnel = repository.GetPersonnelWithSkill(selectionList.Id);
+
+            // The skill's personnel procedure names its columns PersonnelId and PersonnelName (as
+            // the scheduling screens read them); the lookup gives them as Id and Value.
+            var table = new DataTable();
+            table.Columns.Add("Id", typeof(Guid));
+            table.Columns.Add("Value", typeof(string));
+            foreach (DataRow row in personnel.Rows)
+            {
+                table.Rows.Add((Guid)row["PersonnelId"], row["PersonnelName"] as string);
+            }
+
+            return table;
         }
     }
 }
