@@ -1205,13 +1205,6 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackGroup
     }
 }
 
-namespace LormeNix.ProjectManagement.BusinessManagers.UserDefinedFields
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.ProjectManagement.BusinessManagers.Utilities
 {
     internal static class NamespaceMarker
@@ -1479,13 +1472,6 @@ namespace LormeNix.Administration.BusinessManagers.Organization
 }
 
 namespace LormeNix.Administration.BusinessManagers.SystemConfiguration.NumberingSystem
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.Administration.BusinessManagers.UserDefinedFields
 {
     internal static class NamespaceMarker
     {
@@ -4266,13 +4252,6 @@ namespace LormeNix.ProjectManagement.BusinessManagers.SchedulingBase
 }
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Shipping
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints.FlattenedTrackingPoints
 {
     internal static class NamespaceMarker
     {
