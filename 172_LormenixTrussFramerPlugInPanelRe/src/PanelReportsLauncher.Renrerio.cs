@@ -17,7 +17,7 @@ using Daldaren.Configuration;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
 using Daldaren.ServiceInterfaces;
-using Daldaren.Shared.CommandStep.MessageSettings;
+using static Daldaren.Shared.CommandStep.MessageSettings;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Logging;
 using Daldaren.Shared.Reports;

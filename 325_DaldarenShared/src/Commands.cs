@@ -391,7 +391,9 @@ namespace Daldaren.Shared
                 None = Close + 1,
                 YesNoCancel = YesNo,
                 Message_Yes = Yes,
-                Message_Yes_No_Cancel = YesNo
+                Message_Yes_No_Cancel = YesNo,
+                // Part 172's name for a message that only reports, which the user continues past.
+                Continue = Close
             }
         }
     }

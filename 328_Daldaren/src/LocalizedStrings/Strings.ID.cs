@@ -5083,7 +5083,11 @@ namespace Daldaren.LocalizedStrings
 			CDT_ERROR,
 			CDTGENERATOR_CONSTRUCTIONDATAEXPORT_CDTGENERATORFORM_2,
 			// Part 171: the title its WUP files' header banner shows (upper-cased).
-			strTitle
+			strTitle,
+			// Part 172 (the panel reports launcher): its menu caption, and the caption of the error
+			// shown when a report id names no scheme or report.
+			OCE_MSG_REPORT_DISPLAY_NAME,
+			IDS_REPORT_DROP_TARGET
 		}
 	}
 }

@@ -23,6 +23,8 @@ namespace Daldaren.Interfaces
         TrusPlanMenu = 32,
         // Part 103's CDT output, in the job's context menu.
         JobMenuContextUser = 64,
+        // Part 172's panel reports launcher, on the IPLM toolbar.
+        IPLM_TOOLBAR = 128,
     }
 
     /// <summary>The triggers a mirror answers.</summary>
@@ -44,6 +46,9 @@ namespace Daldaren.Interfaces
         // Manual). The others run on a save or on their own events.
         None = 0,
         ActiveButtonCommand = Metal | Manual,
+        // Part 172's panel reports launcher: run from the IPLM toolbar (not a button of the
+        // Output menu, which lists the ActiveButtonCommand mirrors).
+        IPLM = 64,
     }
 
     /// <summary>A mirror: the host hands it the job to mirror out.</summary>

@@ -3,15 +3,24 @@ using System.Linq;
 
 // The report resources the program offers at run time (part 332's report data validation lists
 // them): written from their callers; no part declares them.
-namespace Daldaren.ServiceManager.Reporting
+namespace Daldaren.Shared.Reports
 {
     /// <summary>
-    /// The kinds of report resource.
+    /// The kinds of report resource: the ActiveX query reports that part 332's report data
+    /// validation skips, and the reporting engine's schemes and report definitions that part 172's
+    /// launcher offers (its ReportItem.Type). One enum, in the namespace both parts import.
     /// </summary>
     public enum ReportResourceType
     {
-        ActiveXQueryReport
+        ActiveXQueryReport,
+        SCHEME,
+        REPORTDEFINITION
     }
+}
+
+namespace Daldaren.ServiceManager.Reporting
+{
+    using Daldaren.Shared.Reports;
 
     /// <summary>
     /// What a report command does with the report.
