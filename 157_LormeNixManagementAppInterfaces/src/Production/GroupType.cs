@@ -11,6 +11,10 @@ namespace LormeNix.ManagementApp.Interfaces.Production
         [EnumMember] Undefined,
         [EnumMember] Production,
         [EnumMember] Delivery,
-        [EnumMember] Structure
+        [EnumMember] Structure,
+        // The production handlers (part 031): an invoice group, the kind they take where a query
+        // names none (Unknown, the default value); appended.
+        [EnumMember] Invoice,
+        Unknown = Undefined
     }
 }

@@ -19,6 +19,11 @@ namespace LormeNix.ManagementApp.Interfaces.Production
         Pending,
         RecallFromProduction,
         Rejected,
-        SentToProduction
+        SentToProduction,
+        // The states the production bus handlers (part 031) set: groups exported to production on a
+        // project or standard import response, and groups back from production on a completed
+        // cancellation; appended, so the stored bytes above keep their values.
+        Exported,
+        Groups
     }
 }
