@@ -51,5 +51,10 @@ namespace LormeNix.Projects.UI
             // container itself, which is why the registry is unwrapped here.
             container.AddNewExtension<FullProjectShellConfigurator>();
         }
+
+        /// <summary>
+        /// The name of the shell this module opens: the project shell's name (ShellNames).
+        /// </summary>
+        public static string ProjectShellName => LormeNix.Common.UI.ShellNames.ProjectShell;
     }
 }
