@@ -59,9 +59,9 @@ namespace LormeNix.ModelApp.Interfaces
         /// </summary>
         /// <param name="modelId">The guid of the model currently displayed in the model app control</param>
         /// <param name="organizationId">The organization guid the current model belongs to</param>
-        /// <param name="mode">The mode to use on the control, generally for modal dialogs</param>
+        /// <param name="mode">The mode to use on the control, generally for modal dialogs; by default an existing model (the callers that name none open a structure's model).</param>
         /// <returns>True if the template was initialized.</returns>
-        bool Initialize(Guid modelId, Guid organizationId, Mode mode);
+        bool Initialize(Guid modelId, Guid organizationId, Mode mode = Mode.Existing);
 
         /// <summary>
         /// The nullable flag separates "not given" from an explicit true or false.
