@@ -499,6 +499,9 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       IntegrationMultiFamilyProjectSet,
       RoofIntegrationTractMultifamily,
       LormeNix_HV_Hardware,
+      // Project categories whose transactions sit on levels (the project tree removes a deleted one from its level)
+      Telescopic,
+      Open,
       Multifamily = MultiFamily
    }
 }

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
+using LormeNix.Infrastructure.AuditTracking;
+using LormeNix.ProjectManagement.BusinessEntities.TrackingPoints;
 
 // The savers of edited result rows that the projects screens' gadget configurator (part 182)
 // registers by name for the editable gadgets, one for each kind of business object it lets the
@@ -52,11 +56,25 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
 }
 
 // The handlers of a changed result column for the tracking point columns, registered by name the
-// same way; the column change contract has no member yet either.
+// same way; the column change contract has no member yet either. The tracking point handlers hold
+// the date mover review dialog their screens hand in.
 namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
 {
     public class TrackingPointColumnChangedHandler : IColumnChangeHandler
     {
+        private Func<ITrackableEntity, TrackingPoint, AuditManager, IList<TrackingPoint>> _openDateMoverReviewDialog;
+
+        /// <summary>
+        /// The dialog that reviews the dates a changed tracking point moves on its dependants; the
+        /// editable result screens hand in their dialog service's, which returns the tracking
+        /// points the user accepted.
+        /// </summary>
+        public Func<ITrackableEntity, TrackingPoint, AuditManager, IList<TrackingPoint>> OpenDateMoverReviewDialog => _openDateMoverReviewDialog;
+
+        public void SetOpenDateMoverReviewDialog(Func<ITrackableEntity, TrackingPoint, AuditManager, IList<TrackingPoint>> openDateMoverReviewDialog)
+        {
+            _openDateMoverReviewDialog = openDateMoverReviewDialog;
+        }
     }
 }
 
@@ -64,5 +82,18 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints.FlattenedTr
 {
     public class FlattenedTrackingPointColumnChangedHandler : IColumnChangeHandler
     {
+        private Func<ITrackableEntity, TrackingPoint, AuditManager, IList<TrackingPoint>> _openDateMoverReviewDialog;
+
+        /// <summary>
+        /// The dialog that reviews the dates a changed tracking point moves on its dependants; the
+        /// editable result screens hand in their dialog service's, which returns the tracking
+        /// points the user accepted.
+        /// </summary>
+        public Func<ITrackableEntity, TrackingPoint, AuditManager, IList<TrackingPoint>> OpenDateMoverReviewDialog => _openDateMoverReviewDialog;
+
+        public void SetOpenDateMoverReviewDialog(Func<ITrackableEntity, TrackingPoint, AuditManager, IList<TrackingPoint>> openDateMoverReviewDialog)
+        {
+            _openDateMoverReviewDialog = openDateMoverReviewDialog;
+        }
     }
 }

@@ -1,4 +1,6 @@
+using System.Windows;
 using LormeNix.Foundation.UI.ViewModel;
+using LormeNix.Foundation.UI.Wizards;
 
 namespace LormeNix.Projects.UI.Dialogs.Recosting
 {
@@ -7,5 +9,94 @@ namespace LormeNix.Projects.UI.Dialogs.Recosting
     /// </summary>
     public class RecostingViewModel : EmptyViewModel
     {
+        private WizardLauncher _launcher;
+        private Visibility _nextButtonVisibility = Visibility.Collapsed;
+        private Visibility _finishButtonVisibility = Visibility.Collapsed;
+        private object _model;
+        private bool _expandOnlyOTs;
+
+        /// <summary>
+        /// The page function that walks the wizard's pages; the window registers the pages and
+        /// navigates its frame to it. Each page it creates is handed this view model.
+        /// </summary>
+        public WizardLauncher Launcher
+        {
+            get
+            {
+                if (_launcher == null)
+                {
+                    _launcher = new WizardLauncher { ViewModel = this };
+                }
+
+                return _launcher;
+            }
+            set
+            {
+                _launcher = value;
+                OnPropertyChanged(nameof(Launcher));
+            }
+        }
+
+        /// <summary>
+        /// Whether the Next button shows; the window shows it when the wizard has more than one page.
+        /// </summary>
+        public Visibility NextButtonVisibility
+        {
+            get { return _nextButtonVisibility; }
+            set
+            {
+                if (_nextButtonVisibility != value)
+                {
+                    _nextButtonVisibility = value;
+                    OnPropertyChanged(nameof(NextButtonVisibility));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether the Finish button shows; the window shows it when the wizard has a single page.
+        /// </summary>
+        public Visibility FinishButtonVisibility
+        {
+            get { return _finishButtonVisibility; }
+            set
+            {
+                if (_finishButtonVisibility != value)
+                {
+                    _finishButtonVisibility = value;
+                    OnPropertyChanged(nameof(FinishButtonVisibility));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The entity the recost was started on; the options page selects it in its project tree.
+        /// </summary>
+        public object Model
+        {
+            get { return _model; }
+            set
+            {
+                _model = value;
+                OnPropertyChanged(nameof(Model));
+            }
+        }
+
+        /// <summary>
+        /// When set, the options page collapses and disables every tree node but the order
+        /// transactions, so only those can be chosen.
+        /// </summary>
+        public bool ExpandOnlyOTs
+        {
+            get { return _expandOnlyOTs; }
+            set
+            {
+                if (_expandOnlyOTs != value)
+                {
+                    _expandOnlyOTs = value;
+                    OnPropertyChanged(nameof(ExpandOnlyOTs));
+                }
+            }
+        }
     }
 }

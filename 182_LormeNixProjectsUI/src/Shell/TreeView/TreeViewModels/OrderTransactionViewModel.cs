@@ -38,6 +38,7 @@ using LormeNix.Projects.UI.Services;
 using Prism.Commands;
 using Prism.Events;
 using ICommand = System.Windows.Input.ICommand;
+using ProductSelectionListItemType = LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListItemType;
 #endregion
 
 namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
