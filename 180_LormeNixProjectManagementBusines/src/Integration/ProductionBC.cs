@@ -24,7 +24,9 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Integration
       GetThirdPartyReference,
       GetProductionJobActuals,
       InsertProductionReferences,
-      SetProductionStatus
+      SetProductionStatus,
+      // Storing a structure's third-party reference, by the name the structures overview (part 182) calls it.
+      SetThirdPartyReference = InsertThirdPartyReference
     }
 
     /// <summary>

@@ -21,5 +21,10 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
     /// </summary>
     public interface ISchedulingUnitManagerBC
     {
+        /// <summary>
+        /// A structure group's scheduling units after it was made or filled, under the facility
+        /// where its parent is made.
+        /// </summary>
+        IEnumerable<BrokenRule> RemoveCreateAndUpdateSchedulingUnits(StructureGroup group, BaseEntity parent);
     }
 }
