@@ -117,7 +117,7 @@ namespace LormeNix.PlugIn.PanelObjects
                 // practice the shared Y range is what decides this case.
                 if (XOverlap(r1, r2) || YOverlap(r1, r2)) return true;
             }
-            if (JobUtils.AlmostEquals(r2.CoordXStop, r1.CoordXStart))
+            if (JobUtils.AlmostEquals(r2.CoordXStart, r1.CoordXStop))
             {
                 if (XOverlap(r1, r2) || YOverlap(r1, r2)) return true;
             }

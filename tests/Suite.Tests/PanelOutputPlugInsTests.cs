@@ -15,8 +15,8 @@ namespace Suite.Tests
 {
     /// <summary>
     /// Parts 103 (CDT), 058 (Virtek PNL) and 171 (Weinmann WUP), the panel output mirrors (issue 72),
-    /// as part 020's Output menu finds them beside the program; the floor panels' WUP file as 171 writes
-    /// it through the shared file assembler.
+    /// as part 020's Output menu finds them beside the program; 021's board contact rules; the floor
+    /// panels' WUP file as 171 writes it through the shared file assembler.
     /// </summary>
     public class PanelOutputPlugInsTests
     {
@@ -37,6 +37,20 @@ namespace Suite.Tests
             cdt.DoMirror(null);
             virtek.DoMirror(null);
             Assert.Equal(folder, Environment.CurrentDirectory);
+        }
+
+        [Fact]
+        public void BoardsSideBySideTouchWithoutOverlapping()
+        {
+            var stud = new BoardObj { CoordXStop = 1.5f, CoordYStop = 92 };
+            var beside = new BoardObj { CoordXStart = 1.5f, CoordXStop = 3, CoordYStop = 92 };
+            var across = new BoardObj { CoordXStart = 1, CoordXStop = 2.5f, CoordYStop = 92 };
+            var apart = new BoardObj { CoordXStart = 10, CoordXStop = 11.5f, CoordYStop = 92 };
+
+            Assert.False(MPOHelpers.overlap(stud, beside));
+            Assert.True(MPOHelpers.touch(stud, beside));
+            Assert.True(MPOHelpers.overlap(stud, across));
+            Assert.False(MPOHelpers.touch(stud, apart));
         }
 
         [Fact]

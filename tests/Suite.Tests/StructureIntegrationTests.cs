@@ -9,9 +9,9 @@ using Xunit;
 namespace Suite.Tests
 {
     // Part 185 (LormeNix.Structure.Integration.dll): the model application plug-in that other programs
-    // find beside them by file name, as part 287's job conversion does. Its start-up is once per
-    // process and checks the database first, so it runs in a domain of its own, pointed by the ini
-    // file at a closed loopback port.
+    // find beside them by file name, as part 287's job conversion does, and its engine category
+    // mapping. Its start-up is once per process and checks the database first, so it runs in a
+    // domain of its own, pointed by the ini file at a closed loopback port.
     public sealed class StructureIntegrationTests
     {
         public sealed class ConversionProgram : MarshalByRefObject
@@ -30,6 +30,15 @@ namespace Suite.Tests
                     return ((TypeInitializationException)error.InnerException).TypeName + " < " + error.GetBaseException().GetType().Name;
                 }
             }
+        }
+
+        [Fact]
+        public void EngineCategoriesMapByNameAndAnUnmappedOneGivesNoIdWithoutALookup()
+        {
+            Assert.Equal(LormeNix.Integration.FramingModel.MaterialApplicationCategory.Post,
+                LormeNix.Structure.Integration.MatCatMapper.Map(Daldaren.Materials.MaterialApplicationCategory.Post));
+            // The material lists (a database) are asked only for a category of the table.
+            Assert.Equal(Guid.Empty, LormeNix.Structure.Integration.MatCatMapper.MapApplicationCategory(Daldaren.Materials.MaterialApplicationCategory.Undefined));
         }
 
         [Fact]

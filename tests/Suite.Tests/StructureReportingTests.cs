@@ -36,6 +36,17 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void BearingDataSetListsItsSevenFieldsAndIsRefusedByTheLicence()
+        {
+            var dataSet = new LormeNix.Structure.Reporting.DataSets.BearingInfoDataSet();
+            var fields = dataSet.GetDataSetItems();
+
+            Assert.Equal(new[] { "TrussID", "Order", "Location", "Width", "SupportMember", "Reaction", "Uplift" }, fields.ConvertAll(field => field.FieldName));
+            Assert.Equal(-1, fields[1].DefaultValue);
+            Assert.False(dataSet.ValidLicensing);
+        }
+
+        [Fact]
         public void TrussQueryOfTheDataSetsAssemblyGivesTheTrussTableSchema()
         {
             // The provider finds the query by its key among the OfsQuery classes of the
