@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using LormeNix.PlugIn.CDTCommon;
+using LormeNix.PlugIn.CDTGenerator;
 using LormeNix.PlugIn.PanelObjects;
 using LormeNix.PlugIn.PanelUtils;
 using LormeNix.PlugIn.Settings;
