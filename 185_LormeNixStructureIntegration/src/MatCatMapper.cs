@@ -110,7 +110,7 @@ namespace LormeNix.Structure.Integration
                 case Daldaren.Materials.MaterialApplicationCategory.Bridging:
                     appCatType = LormeNix.Materials.Common.ApplicationCategoryType.Bridging;
                     break;
-                case Daldaren.Materials.MaterialApplicationCategory.Chord:
+                case Daldaren.Materials.MaterialApplicationCategory.Truss:
                     appCatType = LormeNix.Materials.Common.ApplicationCategoryType.Chord;
                     break;
                 case Daldaren.Materials.MaterialApplicationCategory.Continuous:

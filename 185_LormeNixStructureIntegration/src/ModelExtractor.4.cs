@@ -449,7 +449,7 @@ namespace LormeNix.Structure.Integration
             wallData.ID = optiWall.ID;
             wallData.Name = optiWall.EntityName;
             wallData.LevelName = optiWall.ContainingLevel.Name;
-            wallData.ApplicationCategoryId = MatCatMapper.MapApplicationCategory(Daldaren.Materials.MaterialApplicationCategory.Wall, null);
+            wallData.ApplicationCategoryId = MatCatMapper.MapApplicationCategory(Daldaren.Materials.MaterialApplicationCategory.WallMembers_Wall, null);
             wallData.Area = UnitConverter.ConvertArea(optiWall.GetWallElevPolygon(0).Area());
             // This cast assumes every IWall is also an ICommonWallStructural, and it throws
             // otherwise.

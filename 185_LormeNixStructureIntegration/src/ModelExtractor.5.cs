@@ -192,7 +192,7 @@ namespace LormeNix.Structure.Integration
                 var memberMaterialData = ((IMaterialEntity)tp).GetMaterialData(woodWall.ContainingJob);
                 if (memberMaterialData != null)
                 {
-                    var appCat = MaterialApplicationCategory.Unknown;
+                    var appCat = MaterialApplicationCategory.Undefined;
                     if (memberMaterialData is SingleMemberMaterialData singleData)
                     {
                         var pieceData = CreateSingleMaterialItemPiece(singleData.materialSelection, tp.ID, "Ti", singleData.length, EntityTypes.EntityTypeMember.TIE_PLATE, appCat);
@@ -234,7 +234,7 @@ namespace LormeNix.Structure.Integration
             if(IsLooseSet(fasteners))
             {
                 LormeNix.Integration.FramingModel.Implementation.Attachable attachable = new LormeNix.Integration.FramingModel.Implementation.Attachable();
-                attachable.ApplicationCategoryId = MatCatMapper.MapApplicationCategory(MaterialApplicationCategory.TrussNail);
+                attachable.ApplicationCategoryId = MatCatMapper.MapApplicationCategory(MaterialApplicationCategory.Fasteners);
                 attachable.ID = Guid.NewGuid();
                 attachable.Name = fasteners.Material.Name;
                 attachable.AttachedParentId = woodWallData.ID;
@@ -250,7 +250,7 @@ namespace LormeNix.Structure.Integration
             {
                 if (fasteners.Material != null)
                 {
-                    var self = CreateModelEntityItem(fasteners.Material, MaterialApplicationCategory.TrussNail, fasteners.Quanitity);
+                    var self = CreateModelEntityItem(fasteners.Material, MaterialApplicationCategory.Fasteners, fasteners.Quanitity);
                     woodWallData.SubitemList.Add(self as ModelEntityItem);
 
                     // The item is registered by its ID, and a later item with the same ID replaces
@@ -273,7 +273,7 @@ namespace LormeNix.Structure.Integration
             piece.Material = material;
             // For nails, each fastener gets its own piece with a fresh ID. A quantity of 0 adds no
             // pieces, and any other category gets exactly one piece.
-            if (item.ApplicationCategoryId == MatCatMapper.MapApplicationCategory(MaterialApplicationCategory.TrussNail))
+            if (item.ApplicationCategoryId == MatCatMapper.MapApplicationCategory(MaterialApplicationCategory.Fasteners))
             {
                 for (int i = 0; i < fastenerQty; i++)
                 {         

@@ -181,7 +181,7 @@ namespace LormeNix.Structure.Integration
                 if (modeledTruss.Pieces.PlyToPlyFasteners.Any(x => x != null))
                 {
                     var plyFastenings = modeledTruss.Pieces.PlyToPlyFasteners.Where(x => x != null).SelectMany(x => x.MemberFastenings).GroupBy(x => x.FastenerID).ToList();
-                    var id = MatCatMapper.MapApplicationCategory(MaterialApplicationCategory.MechanicalFastener);
+                    var id = MatCatMapper.MapApplicationCategory(MaterialApplicationCategory.Fasteners);
                     foreach (var plyFastening in plyFastenings)
                     {
                         // Name and material for the group come from its first fastening.

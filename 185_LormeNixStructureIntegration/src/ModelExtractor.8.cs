@@ -240,13 +240,13 @@ namespace LormeNix.Structure.Integration
 
                 // The fastener category is checked before hold-down, so a hold-down fastener is
                 // still reported as a delivery insert.
-                if (managementAttachable.MaterialApplicationCategory == MaterialApplicationCategory.Fastener)
+                if (managementAttachable.MaterialApplicationCategory == MaterialApplicationCategory.Fasteners)
                 {
                     attachable.ApplicationCategoryId = MatCatMapper.MapApplicationCategory(MaterialApplicationCategory.DeliveryInsert);
                 }
                 else if (holdDown)
                 {
-                    attachable.ApplicationCategoryId = MatCatMapper.MapApplicationCategory(MaterialApplicationCategory.HoldDown);
+                    attachable.ApplicationCategoryId = MatCatMapper.MapApplicationCategory(MaterialApplicationCategory.FramingConnectors_Holdown);
                 }
                 else
                 {
@@ -450,7 +450,7 @@ namespace LormeNix.Structure.Integration
 	        string label,
 	        SingleMemberMaterialData smd)
         {
-	        var piece = CreateSingleMaterialItemPiece(smd.materialSelection, entity.ID, label, smd.length, entityMemberType, MaterialApplicationCategory.None);
+	        var piece = CreateSingleMaterialItemPiece(smd.materialSelection, entity.ID, label, smd.length, entityMemberType, MaterialApplicationCategory.Undefined);
 	        attachable.MemberPieceList.Add(piece);
 	        AddPieceInformation(entity, piece);
         }

@@ -70,7 +70,7 @@ namespace LormeNix.Structure.Integration
 
                     // if roof, classify as RetailRoofJoist
                     Daldaren.Materials.MaterialApplicationCategory applicationCategory = Daldaren.Materials.MaterialApplicationCategory.Undefined;
-                    if ((materialEntity is Daldaren.Entity.IRoofJoist) && (mmd.ApplicationCategory == Daldaren.Materials.MaterialApplicationCategory.Roof))
+                    if ((materialEntity is Daldaren.Entity.IRoofJoist) && (mmd.ApplicationCategory == Daldaren.Materials.MaterialApplicationCategory.RoofMembers))
                     {
                         applicationCategory = Daldaren.Materials.MaterialApplicationCategory.RetailRoofJoist;
                         // This writes the roof-joist category back into the material data, so the

@@ -1581,7 +1581,7 @@ namespace Daldaren.Entity
         /// <summary>
         /// Gets the material application category of the entity
         /// </summary>
-        public MaterialApplicationCategory MaterialApplicationCategory { get { return MaterialApplicationCategory.WoodWallHoldown; } }
+        public MaterialApplicationCategory MaterialApplicationCategory { get { return MaterialApplicationCategory.FramingConnectors_Holdown; } }
 
         /// <summary>
         /// Gets the entity material list type for lormenix material list purposes

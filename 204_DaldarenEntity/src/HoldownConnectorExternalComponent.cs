@@ -64,7 +64,7 @@ namespace Daldaren.Entity
         /// </summary>
         public NonDesignMaterialSelection AdjacentStudMaterial => (HoldownConnectorComponentDisplayProperties != null) ?
             HoldownConnectorComponentDisplayProperties.ContainedProperties.AdjacentStudMaterial :
-            NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.FullWoodWallMaterials, Facilities.RootOrganization.Id);
+            NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, Facilities.RootOrganization.Id);
 
         public bool PlaceOppositeStuds => (HoldownConnectorComponentDisplayProperties == null) ||
                                           HoldownConnectorComponentDisplayProperties.ContainedProperties.PlaceOppositeStuds;

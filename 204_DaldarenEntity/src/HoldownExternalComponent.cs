@@ -62,7 +62,7 @@ namespace Daldaren.Entity
         /// <summary>
         /// Gets the adjacent stud material
         /// </summary>
-        public NonDesignMaterialSelection AdjacentStudMaterial => HoldownComponentDisplayProperties?.ContainedProperties.AdjacentStudMaterial ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Sawn, SuiteHelpers.Facilities.RootOrganization.Id);
+        public NonDesignMaterialSelection AdjacentStudMaterial => HoldownComponentDisplayProperties?.ContainedProperties.AdjacentStudMaterial ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, SuiteHelpers.Facilities.RootOrganization.Id);
 
         /// <summary>
         /// Gets if holdown assembly place studs opposite of holdown.

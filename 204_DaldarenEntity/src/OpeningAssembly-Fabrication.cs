@@ -268,17 +268,17 @@ namespace Daldaren.Entity
             }
 
             NonDesignMaterialSelection tmpTrimmerStart = tempHeaderProperties.TrimmerMat.Startmost != null ? tempHeaderProperties.TrimmerMat.Startmost
-                                                         : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Trimmer, FacilityAccessor.FacilityID);
+                                                         : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, FacilityAccessor.FacilityID);
 
             NonDesignMaterialSelection tmpTrimmerEnd = tempHeaderProperties.TrimmerMat.Endmost != null ? tempHeaderProperties.TrimmerMat.Endmost
-                                                         : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Trimmer, FacilityAccessor.FacilityID);
+                                                         : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, FacilityAccessor.FacilityID);
 
             NonDesignMaterialSelection KingStudStart = tempHeaderProperties.KingStudMat.Startmost != null ? tempHeaderProperties.KingStudMat.Startmost
-                                                         : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Trimmer, FacilityAccessor.FacilityID);
+                                                         : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, FacilityAccessor.FacilityID);
 
 
             NonDesignMaterialSelection KingStudEnd = tempHeaderProperties.KingStudMat.Endmost != null ? tempHeaderProperties.KingStudMat.Endmost
-                                                         : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Trimmer, FacilityAccessor.FacilityID);
+                                                         : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, FacilityAccessor.FacilityID);
 
 
             // The region reaches past the rough opening by the trimmer plies and king stud plies

@@ -291,8 +291,8 @@ namespace Daldaren.Entity
 
 			// A missing trimmer or king stud material falls back to a new HeaderKing material for
 			// this facility, so the widths below are never read from null.
-			MaterialSelectionBase tempMat1 = (Properties.TrimmerMat.Startmost != null) ? Properties.TrimmerMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.HeaderKing, base.FacilityAccessor.FacilityID);
-			MaterialSelectionBase tempMat2 = (Properties.TrimmerMat.Endmost != null) ? Properties.TrimmerMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.HeaderKing, base.FacilityAccessor.FacilityID);
+			MaterialSelectionBase tempMat1 = (Properties.TrimmerMat.Startmost != null) ? Properties.TrimmerMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
+			MaterialSelectionBase tempMat2 = (Properties.TrimmerMat.Endmost != null) ? Properties.TrimmerMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
 			        
 			// The trimmer span is widened by ply times width on each side. For example, with 2
 			// plies of 1.5 wide trimmers on a side, the span grows 3 on that side. The king studs
@@ -300,8 +300,8 @@ namespace Daldaren.Entity
 			float tempOpeningStart = openingStart - StartmostTrimmerPly * CommonWallUtilities.GetMaterialWidth(tempMat1.SelectedInstanceMaterial);
 
 			float tempOpeningEnd = openingEnd + EndmostTrimmerPly * CommonWallUtilities.GetMaterialWidth(tempMat2.SelectedInstanceMaterial);
-			MaterialSelectionBase tempKingMat1 = (Properties.KingStudMat.Startmost != null) ? Properties.KingStudMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.HeaderKing, base.FacilityAccessor.FacilityID);
-			MaterialSelectionBase tempKingMat2 = (Properties.KingStudMat.Endmost != null) ? Properties.KingStudMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.HeaderKing, base.FacilityAccessor.FacilityID);
+			MaterialSelectionBase tempKingMat1 = (Properties.KingStudMat.Startmost != null) ? Properties.KingStudMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
+			MaterialSelectionBase tempKingMat2 = (Properties.KingStudMat.Endmost != null) ? Properties.KingStudMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
 
 			tempOpeningStart -= StartmostKingStudPly * CommonWallUtilities.GetMaterialWidth(tempKingMat1.SelectedInstanceMaterial);
 

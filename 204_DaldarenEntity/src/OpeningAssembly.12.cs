@@ -248,7 +248,7 @@ namespace Daldaren.Entity
                     // With no header material chosen, the depth comes from a fresh default
                     // header-member selection for the root organization, so the polygon always has
                     // a height.
-                    headerHeight = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Header_Member, RootOrganization.Id).SelectedInstanceMaterial.ActualDepth;
+                    headerHeight = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers_Header, RootOrganization.Id).SelectedInstanceMaterial.ActualDepth;
                 }
 
                 float headerWidth = HeaderWidth;

@@ -182,8 +182,8 @@ namespace Daldaren.Entity
             OpeningAssemblyProperties props = this.Properties;
             // When no trimmer material is chosen for an end, a new non-design trimmer selection
             // stands in so the width can still be read.
-            var startMostTrimPly = props.TrimmerMat.Startmost != null ? props.TrimmerMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodTrimmer, this.FacilityAccessor.FacilityID);
-            var endMostTrimPly = props.TrimmerMat.Endmost != null ? props.TrimmerMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodTrimmer, this.FacilityAccessor.FacilityID);
+            var startMostTrimPly = props.TrimmerMat.Startmost != null ? props.TrimmerMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID);
+            var endMostTrimPly = props.TrimmerMat.Endmost != null ? props.TrimmerMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID);
             // The header reaches past the hole by the trimmer plies on each side, for example a
             // start of 10 with 2 plies of 1.5 gives a header start of 7.
             headerStart = start - (this.StartmostTrimmerPly * CommonWallUtilities.GetMaterialWidth(startMostTrimPly.SelectedInstanceMaterial));
@@ -205,9 +205,9 @@ namespace Daldaren.Entity
             // plies and material of the opening at that side, not of this one.
             GetAllOpeningsStartEnd(OpeningStartEndMeasurement.RoughOpening, out crippleStart, out crippleEnd, out start, out end);
             OpeningAssemblyProperties props = start.Properties;
-            var startMostTrimPly = props.TrimmerMat.Startmost != null ? props.TrimmerMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodTrimmer, this.FacilityAccessor.FacilityID);
+            var startMostTrimPly = props.TrimmerMat.Startmost != null ? props.TrimmerMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID);
             props = end.Properties;
-            var endMostTrimPly = props.TrimmerMat.Endmost != null ? props.TrimmerMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodTrimmer, this.FacilityAccessor.FacilityID);
+            var endMostTrimPly = props.TrimmerMat.Endmost != null ? props.TrimmerMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID);
             crippleStart = crippleStart - (start.StartmostTrimmerPly * CommonWallUtilities.GetMaterialWidth(startMostTrimPly.SelectedInstanceMaterial));
             crippleEnd = crippleEnd + (end.EndmostTrimmerPly * CommonWallUtilities.GetMaterialWidth(endMostTrimPly.SelectedInstanceMaterial));
         }
@@ -532,7 +532,7 @@ namespace Daldaren.Entity
                     break;
                 case ExtendHeaderEnum.KingStud:
                     OpeningAssemblyProperties endOpeningProperties = endOpening.Properties;
-                    var endMostKingStudPly = endOpeningProperties.KingStudMat.Endmost != null ? endOpeningProperties.KingStudMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodTrimmer, this.FacilityAccessor.FacilityID);
+                    var endMostKingStudPly = endOpeningProperties.KingStudMat.Endmost != null ? endOpeningProperties.KingStudMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID);
                     rightExt += endMostKingStudPly.SelectedInstanceMaterial.ActualWidth * endOpeningProperties.KingStudPly.EndPly;
                     this._headerRightHandled = true;
                     returnValue = true;
@@ -545,7 +545,7 @@ namespace Daldaren.Entity
                     if (!this._commonStudsFabricated)
                     {
                         // Fabricate immediately without checking the distance (common studs are fabricated on the second go)
-                        var endMostKingStudPly1 = endOpening.Properties.KingStudMat.Endmost != null ? endOpening.Properties.KingStudMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodTrimmer, this.FacilityAccessor.FacilityID);
+                        var endMostKingStudPly1 = endOpening.Properties.KingStudMat.Endmost != null ? endOpening.Properties.KingStudMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID);
                         rightExt += endMostKingStudPly1.SelectedInstanceMaterial.ActualWidth * endOpening.Properties.KingStudPly.EndPly;
                         this._headerRightHandled = false;
                         returnValue = true;
@@ -652,7 +652,7 @@ namespace Daldaren.Entity
                     break;
                 case ExtendHeaderEnum.KingStud:
                     OpeningAssemblyProperties startOpeningProperties = startOpening.Properties;
-                    var startMostKingStudPly = startOpeningProperties.KingStudMat.Startmost != null ? startOpeningProperties.KingStudMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodTrimmer, this.FacilityAccessor.FacilityID);
+                    var startMostKingStudPly = startOpeningProperties.KingStudMat.Startmost != null ? startOpeningProperties.KingStudMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID);
                     leftExt -= startMostKingStudPly.SelectedInstanceMaterial.ActualWidth * startOpeningProperties.KingStudPly.StartPly;
                     this._headerLeftHandled = true;
                     returnValue = true;
@@ -663,7 +663,7 @@ namespace Daldaren.Entity
                     if (!this._commonStudsFabricated)
                     {
                         // Fabricate immediately without checking the distance (common studs are fabricated on the second go)
-                        var startMostKingStudPly1 = startOpening.Properties.KingStudMat.Startmost != null ? startOpening.Properties.KingStudMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodTrimmer, this.FacilityAccessor.FacilityID);
+                        var startMostKingStudPly1 = startOpening.Properties.KingStudMat.Startmost != null ? startOpening.Properties.KingStudMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID);
                         leftExt -= startMostKingStudPly1.SelectedInstanceMaterial.ActualWidth * startOpening.Properties.KingStudPly.StartPly;
                         this._headerLeftHandled = false;
                         returnValue = true;

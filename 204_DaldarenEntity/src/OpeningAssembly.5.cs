@@ -270,8 +270,8 @@ namespace Daldaren.Entity
 						float end = endMost;
 						if (props.RunFillerTopNailerOverJacks)
 						{
-							var startmostTrimmer = props.TrimmerMat.Startmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodWallJackStud, this.FacilityAccessor.FacilityID);
-							var endmostTrimmer = props.TrimmerMat.Endmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodWallJackStud, this.FacilityAccessor.FacilityID);
+							var startmostTrimmer = props.TrimmerMat.Startmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID);
+							var endmostTrimmer = props.TrimmerMat.Endmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID);
 
 							// Running the top nailer over the jacks widens it by the trimmer plies
 							// on each side. If no trimmer material is set, the default jack stud

@@ -657,10 +657,10 @@ namespace Daldaren.Entity
 
             // A missing material falls back to a new king stud selection, and this fallback also
             // applies to the trimmers.
-            NonDesignMaterialSelection startKingStudMaterial = (Properties.KingStudMat.Startmost != null) ? Properties.KingStudMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodWallKingStud, base.FacilityAccessor.FacilityID);
-            NonDesignMaterialSelection endKingStudMaterial = (Properties.KingStudMat.Endmost != null) ? Properties.KingStudMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodWallKingStud, base.FacilityAccessor.FacilityID);
-            NonDesignMaterialSelection startTrimmerMaterial = (Properties.TrimmerMat.Startmost != null) ? Properties.TrimmerMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodWallKingStud, base.FacilityAccessor.FacilityID);
-            NonDesignMaterialSelection endTrimmerMaterial = (Properties.TrimmerMat.Endmost != null) ? Properties.TrimmerMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodWallKingStud, base.FacilityAccessor.FacilityID);
+            NonDesignMaterialSelection startKingStudMaterial = (Properties.KingStudMat.Startmost != null) ? Properties.KingStudMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
+            NonDesignMaterialSelection endKingStudMaterial = (Properties.KingStudMat.Endmost != null) ? Properties.KingStudMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
+            NonDesignMaterialSelection startTrimmerMaterial = (Properties.TrimmerMat.Startmost != null) ? Properties.TrimmerMat.Startmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
+            NonDesignMaterialSelection endTrimmerMaterial = (Properties.TrimmerMat.Endmost != null) ? Properties.TrimmerMat.Endmost : NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
 
             float hdrTopNailerWidth
               = CommonWallUtilities.GetMaterialWidth(mainHdrProps.HeaderCrippleTopNailerMaterial.SelectedInstanceMaterial)

@@ -412,7 +412,7 @@ namespace Daldaren.Entity
                     case MemberType.Header:
                         // Only the opening's header material is set here; the wall defaults stay
                         // as they are.
-                        Properties.HeaderMaterial = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Header, Properties.HeaderMaterial, replacementMaterial.SelectedInstanceMaterial);
+                        Properties.HeaderMaterial = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers_Header, Properties.HeaderMaterial, replacementMaterial.SelectedInstanceMaterial);
                         break;
 
                     case MemberType.HeaderCap:

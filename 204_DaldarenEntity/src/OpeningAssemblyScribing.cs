@@ -694,9 +694,9 @@ namespace Daldaren.Entity
 			var item = Properties;
 			// A missing trimmer material falls back to a new default selection so a width can
 			// still be read.
-			var startmost = item.TrimmerMat.Startmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Other, FacilityAccessor.FacilityID);
+			var startmost = item.TrimmerMat.Startmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, FacilityAccessor.FacilityID);
 			var startDim = startmost.SelectedInstanceMaterial;
-			var endmost = item.TrimmerMat.Endmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Other, FacilityAccessor.FacilityID);
+			var endmost = item.TrimmerMat.Endmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, FacilityAccessor.FacilityID);
 			var endDim = endmost.SelectedInstanceMaterial;
 			start -= StartmostTrimmerPly * CommonWallUtilities.GetMaterialWidth(startDim);
 			end += EndmostTrimmerPly * CommonWallUtilities.GetMaterialWidth(endDim);
@@ -711,9 +711,9 @@ namespace Daldaren.Entity
 			// true.
 			GetHeaderExtents(out start, out end);
 			var item = Properties;
-			var startmost = item.KingStudMat.Startmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Other, FacilityAccessor.FacilityID);
+			var startmost = item.KingStudMat.Startmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, FacilityAccessor.FacilityID);
 			var startDim = startmost.SelectedInstanceMaterial;
-			var endmost = item.KingStudMat.Endmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Other, FacilityAccessor.FacilityID);
+			var endmost = item.KingStudMat.Endmost ?? NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, FacilityAccessor.FacilityID);
 			var endDim = endmost.SelectedInstanceMaterial;
 			start -= StartmostKingStudPly * CommonWallUtilities.GetMaterialWidth(startDim);
 			end += EndmostKingStudPly * CommonWallUtilities.GetMaterialWidth(endDim);

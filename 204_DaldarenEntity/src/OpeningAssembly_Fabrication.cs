@@ -576,9 +576,9 @@ namespace Daldaren.Entity
 				bool isRakedHeader = Math.Abs( discoveredTop - belowRegions.FindHighestBottomOfRegions() ) > Units.ToleranceDistance;
 				float sofitQuery = discoveredBottom - discoveredTop;
 				NonDesignMaterialSelection nonDesignStartmostMaterial = ( props.TrimmerMat.Startmost != null ) ?
-					props.TrimmerMat.Startmost : NonDesignMaterialSelection.NewInstance( MaterialApplicationCategory.Trimmer, this.FacilityAccessor.FacilityID );
+					props.TrimmerMat.Startmost : NonDesignMaterialSelection.NewInstance( MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID );
 				NonDesignMaterialSelection nonDesignEndmostMaterial = ( props.TrimmerMat.Endmost != null ) ?
-					props.TrimmerMat.Endmost : NonDesignMaterialSelection.NewInstance( MaterialApplicationCategory.Trimmer, this.FacilityAccessor.FacilityID );
+					props.TrimmerMat.Endmost : NonDesignMaterialSelection.NewInstance( MaterialApplicationCategory.WallMembers, this.FacilityAccessor.FacilityID );
 
 				// Outer edges of the trimmers, for sills or nailers that run through or under the
 				// jacks.

@@ -2232,7 +2232,7 @@ namespace Daldaren.Entity
                 {
                     // With no header material, the depth of the default header material for the
                     // root organization is used.
-                    thickness = DesignMaterialSelection.NewInstance(Daldaren.Materials.MaterialApplicationCategory.WoodWallPartitionHeader, Daldaren.SuiteHelpers.Facilities.RootOrganization.Id).SelectedInstanceMaterial.ActualDepth;
+                    thickness = DesignMaterialSelection.NewInstance(Daldaren.Materials.MaterialApplicationCategory.WallMembers_Header, Daldaren.SuiteHelpers.Facilities.RootOrganization.Id).SelectedInstanceMaterial.ActualDepth;
                 }
 
                 return new Polygon4(0, 0,

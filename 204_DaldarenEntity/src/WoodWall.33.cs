@@ -571,11 +571,11 @@ namespace Daldaren.Entity
             }
             if (foundConsiderList != null && foundConsiderListMaterial != null)
             {
-                props.HeaderMaterial = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Headers, props.HeaderMaterial, foundConsiderList, foundConsiderListMaterial);
+                props.HeaderMaterial = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers_Header, props.HeaderMaterial, foundConsiderList, foundConsiderListMaterial);
             } 
             else 
             {
-                props.HeaderMaterial = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Headers, props.HeaderMaterial, material);
+                props.HeaderMaterial = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers_Header, props.HeaderMaterial, material);
             }
             props.HeaderStyleProps = HeaderStylePropertiesFactory.CreateDefaultHeaderStyleProperty();
             props.HeaderCapMaterial = Materials.HeaderCapMaterialPicker;

@@ -1157,16 +1157,16 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
         switch ((MemberType)importArgs.Type)
         {
             case MemberType.Jack:
-                materialPicker = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.DesignedJackStud, base.FacilityAccessor.FacilityID);
+                materialPicker = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
                 break;
             case MemberType.StripBrace:
-                materialPicker = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.StripBrace, base.FacilityAccessor.FacilityID);
+                materialPicker = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Bracing_WallStripBracing, base.FacilityAccessor.FacilityID);
                 break;
             case MemberType.DesignedBlocking:
-                materialPicker = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.DesignedBlocking, base.FacilityAccessor.FacilityID);
+                materialPicker = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
                 break;
             default:
-                materialPicker = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.GeneratedMemberSize, base.FacilityAccessor.FacilityID);
+                materialPicker = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID);
                 break;
         }
 
@@ -1187,7 +1187,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
         if (importArgs.MatInfo.UDM.IsUserDefinedMaterial)
         {
             IInventoryUserDefinedRectangleMaterial userDefinedMaterial = DataMap.BuildNewUserDefinedRectangleMaterialForWall("A1B5B6B2-89F6-48ef-8DD5-D95EB299E402", "UDM", importArgs.MatInfo.UDM.Width, importArgs.MatInfo.UDM.Depth);
-            wProps = WallMemberProperties.NewInstance(NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.GeneratedMemberSize, base.FacilityAccessor.FacilityID).Copy_SetSelectedMaterial(MaterialsFactory.CreateMaterialInstance(userDefinedMaterial)), wProps.MaterialMemberType, MemberReduction.AutoReduction, BuildOnPrimary, wProps.OffsetFromFabricationSide);
+            wProps = WallMemberProperties.NewInstance(NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers, base.FacilityAccessor.FacilityID).Copy_SetSelectedMaterial(MaterialsFactory.CreateMaterialInstance(userDefinedMaterial)), wProps.MaterialMemberType, MemberReduction.AutoReduction, BuildOnPrimary, wProps.OffsetFromFabricationSide);
         }
         else
         {

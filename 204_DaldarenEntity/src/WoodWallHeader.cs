@@ -2122,7 +2122,7 @@ namespace Daldaren.Entity
             {
                 // The header's design material takes the replacement material's instance, so
                 // engineering uses the same product as the members.
-                HeaderInformation.DesignMaterialForHeader = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Header, HeaderInformation.DesignMaterialForHeader, replacementMaterial.SelectedInstanceMaterial);
+                HeaderInformation.DesignMaterialForHeader = DesignMaterialSelection.NewInstance(MaterialApplicationCategory.WallMembers_Header, HeaderInformation.DesignMaterialForHeader, replacementMaterial.SelectedInstanceMaterial);
             }
         }
 

@@ -304,8 +304,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			this.DetailType = PosiStrutRoofEndDetailTypes.NoRibbon;
 			this.RibbonPlacementType = RibbonPlacementTypes.Top;
-			this.topRibbonMaterialSelection = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Ribbon, RootOrganization.Id);
-			this.bottomRibbonMaterialSelection = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Ribbon, RootOrganization.Id);
+			this.topRibbonMaterialSelection = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.FloorMembers_Ribbon, RootOrganization.Id);
+			this.bottomRibbonMaterialSelection = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.FloorMembers_Ribbon, RootOrganization.Id);
 			this.LegDown = false;
 			this.ExtendVertical = false;
 			this.EndVerticalPlies = EndVerticalPlyCount.Two;

@@ -66,7 +66,7 @@ namespace Daldaren.Shared.DisplayProperties
 		public MaterialDepthPicker DisplayMemberDepth 
 		{
 			// Reading OutlookerMemberDepth here may build a default depth when none is stored.
-			get => MaterialDepthPicker.NewInstance(containedProperties.OutlookerMemberDepth.Size, Daldaren.Materials.MaterialApplicationCategory.OutlookerDepth, true, FacilityAccessor);
+			get => MaterialDepthPicker.NewInstance(containedProperties.OutlookerMemberDepth.Size, Daldaren.Materials.MaterialApplicationCategory.RoofMembers_OutlookersRoofOverhang, true, FacilityAccessor);
 			set
 			{
 				// Goes through the depth setter, so a standard pick also changes the drop

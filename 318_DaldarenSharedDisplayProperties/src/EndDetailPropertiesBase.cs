@@ -148,7 +148,7 @@ namespace Daldaren.Shared.DisplayProperties
             // this is read, so callers never get null.
             if (endMemberMaterial == null)
             {
-               endMemberMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.TrussEndDetailHTL, RootOrganization.Id);
+               endMemberMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Truss, RootOrganization.Id);
             }
             return endMemberMaterial;
          }
@@ -182,7 +182,7 @@ namespace Daldaren.Shared.DisplayProperties
          additionalVerticalStyle = AdditionalVerticalStyleType.Full;
          // Defaults to one inch, converted to internal distance units.
          overlapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inch);
-         endMemberMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.TrussEndDetailHTL, RootOrganization.Id);
+         endMemberMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Truss, RootOrganization.Id);
          selectedEndMemberMaterial = null;
          legDownBCAdjustment = 0;
       }

@@ -62,7 +62,7 @@ namespace Daldaren.Shared.DisplayProperties
       _overlapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.Inch);
 
       // Set the default for End vertical material to No Preference.
-      _endMemberMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.EndVertical, Facilities.RootOrganization.Id);
+      _endMemberMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Truss, Facilities.RootOrganization.Id);
       _selectedEndMemberMaterial = null;
       // Readjust to account for top chord thickness
       _legdownBCAdjustment = 0.0f;
@@ -149,7 +149,7 @@ namespace Daldaren.Shared.DisplayProperties
         // a setter stored null or a deserialized field was empty.
         if (this._endMemberMaterial == null)
         {
-          this._endMemberMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.EndVertical, Facilities.RootOrganization.Id);
+          this._endMemberMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Truss, Facilities.RootOrganization.Id);
         }
         return this._endMemberMaterial;
       }

@@ -220,7 +220,7 @@ namespace Daldaren.Shared.DisplayProperties
             ledgerPlacement = false;
             // New details start with a ledger selection in the roof-end-detail ledger category for
             // the root organization.
-            ledgerMaterialSelection = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.RoofEndDetailLedgers, Facilities.RootOrganization.Id);
+            ledgerMaterialSelection = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Ledgers, Facilities.RootOrganization.Id);
             gapDistance = 0;
             DetailType = PosiStrutRoofEndDetailTypes.NoRibbon;
             BoxGutterProps = new BoxGutterProperties();

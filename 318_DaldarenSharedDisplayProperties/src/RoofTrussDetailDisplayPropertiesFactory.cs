@@ -617,10 +617,10 @@ namespace Daldaren.Shared.DisplayProperties
 						// this order, stopping at the first hit. Reordering the array changes
 						// which list is chosen when several categories share the id.
 						MaterialApplicationCategory[] possibleDesignCategoriesInOrderOfPriority = new MaterialApplicationCategory[] {
-							MaterialApplicationCategory.TrussWoodMember, 
-							MaterialApplicationCategory.TrussPlate, 
+							MaterialApplicationCategory.Truss, 
+							MaterialApplicationCategory.FramingConnectors_MetalPlate, 
 							MaterialApplicationCategory.GenericallyModeledMember, 
-							MaterialApplicationCategory.DimensionalBeam, 
+							MaterialApplicationCategory.Beam, 
 							MaterialApplicationCategory.Assembly, };
 
 						int i = 0;

@@ -157,7 +157,7 @@ namespace Daldaren.Shared.DisplayProperties
 					// With no depth stored, a new default is built from the outlooker-depth
 					// material selection of the root organization on every call. The result is not
 					// cached, so each read may return a different instance.
-					Daldaren.Materials.MaterialSelectionBase selection = Daldaren.Materials.NonDesignMaterialSelection.NewInstance(Daldaren.Materials.MaterialApplicationCategory.OutlookerDepth, Facilities.RootOrganization.Id);
+					Daldaren.Materials.MaterialSelectionBase selection = Daldaren.Materials.NonDesignMaterialSelection.NewInstance(Daldaren.Materials.MaterialApplicationCategory.RoofMembers_OutlookersRoofOverhang, Facilities.RootOrganization.Id);
 
 					return new MaterialDepth(selection.SelectedInstanceMaterial);
 				}

@@ -216,7 +216,7 @@ namespace Daldaren.Shared.DisplayProperties
             this.IncludeBlock = false;
             ledgerPlacement = false;
             // The default ledger material is looked up for the root organization.
-            ledgerMaterialSelection = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Ledger, Daldaren.SuiteHelpers.Facilities.RootOrganization.Id);
+            ledgerMaterialSelection = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Ledgers, Daldaren.SuiteHelpers.Facilities.RootOrganization.Id);
             // The default gap is 10 inches, converted to internal length units.
             gapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(10,Daldaren.Shared.Units.LengthUnits.IN);
             EndDetailProps = TopChordEndDetailProperties.New();

@@ -834,7 +834,7 @@ namespace Daldaren.Shared.DisplayProperties
 				if( outlookerMaterialDepth == null )
 				{
 					Guid orgId = RootOrganization.Id;
-					NonDesignMaterialSelection matSelection = NonDesignMaterialSelection.NewInstance( MaterialApplicationCategory.DropTopOutlookerLegs, orgId );
+					NonDesignMaterialSelection matSelection = NonDesignMaterialSelection.NewInstance( MaterialApplicationCategory.RoofMembers_OutlookersRoofOverhang, orgId );
 					return new MaterialDepth( matSelection.SelectedInstanceMaterial );
 				}
 				return outlookerMaterialDepth;

@@ -585,11 +585,11 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 if (memberType == EntityTypeMember.Web)
                 {
-                    return MaterialApplicationCategory.TrussWebsDesignMaterialsSetting;
+                    return MaterialApplicationCategory.Truss;
                 }
                 else
                 {
-                    return MaterialApplicationCategory.TrussChordsDesignMaterialsSetting;
+                    return MaterialApplicationCategory.Truss;
                 }
             }
             readonly LormeNix.EntityTypes.EntityTypeMember memberType;

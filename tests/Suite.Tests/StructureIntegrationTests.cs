@@ -37,6 +37,11 @@ namespace Suite.Tests
         {
             Assert.Equal(LormeNix.Integration.FramingModel.MaterialApplicationCategory.Post,
                 LormeNix.Structure.Integration.MatCatMapper.Map(Daldaren.Materials.MaterialApplicationCategory.Post));
+            // Each category has one name, so a header and a truss keep their own (no other name of the same value).
+            Assert.Equal(LormeNix.Integration.FramingModel.MaterialApplicationCategory.WallMembers_Header,
+                LormeNix.Structure.Integration.MatCatMapper.Map(Daldaren.Materials.MaterialApplicationCategory.WallMembers_Header));
+            Assert.Equal(LormeNix.Integration.FramingModel.MaterialApplicationCategory.Truss,
+                LormeNix.Structure.Integration.MatCatMapper.Map(Daldaren.Materials.MaterialApplicationCategory.Truss));
             // The material lists (a database) are asked only for a category of the table.
             Assert.Equal(Guid.Empty, LormeNix.Structure.Integration.MatCatMapper.MapApplicationCategory(Daldaren.Materials.MaterialApplicationCategory.Undefined));
         }

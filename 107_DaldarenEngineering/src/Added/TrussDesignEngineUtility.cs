@@ -58,7 +58,7 @@ namespace Daldaren.Engineering
         public static Daldaren.Materials.ConsiderList GetConsiderList(IDesignTruss designTruss, LormeNix.EntityTypes.EntityTypeMember memberType, LormeNix.Utilities.IFacilityAccessor facilityAccessor)
         {
             var category = memberType == LormeNix.EntityTypes.EntityTypeMember.WoodMember
-                ? Daldaren.Materials.MaterialApplicationCategory.TrussWoodMember
+                ? Daldaren.Materials.MaterialApplicationCategory.Truss
                 : Daldaren.Materials.MaterialApplicationCategory.GenericallyModeledMember;
             return Daldaren.Materials.DataMap.GetConsiderLists(facilityAccessor).GetDefault(category);
         }

@@ -1433,7 +1433,7 @@ namespace Daldaren.Entity.NailingRegionComponents
             if (nailingLine.Properties.NailingLineLocation == NailingLineLocation.OutboardOfWall || !nailingLine.ValidForNailing) return;
             if (IsExcludedNailingEdge(nailingLine, wall))
             {
-                nailingLine.Properties.FastenerMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.NailingRegionSupportMember, Facilities.RootOrganization.Id);
+                nailingLine.Properties.FastenerMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Fasteners, Facilities.RootOrganization.Id);
                 nailingLine.Properties.FastenerMaterialIsNone = true;
             }
         }

@@ -20,7 +20,7 @@ namespace Daldaren.Shared
         {
             return materialType == PosiStrutMaterialType.MemberMaterialInvalid
                 ? null
-                : DesignMaterialSelection.NewInstance(MaterialApplicationCategory.TrussWoodMember, facilityAccessor.FacilityID);
+                : DesignMaterialSelection.NewInstance(MaterialApplicationCategory.Truss, facilityAccessor.FacilityID);
         }
     }
 }

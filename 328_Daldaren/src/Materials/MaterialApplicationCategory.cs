@@ -957,49 +957,6 @@ namespace Daldaren.Materials
         Fitting,
         // A step floor's packer of a generic size (part 331).
         GenericPacker,
-        // and the categories above under the part's names.
-        DimensionalBeam = Beam,
-        DropTopOutlookerLegs = RoofMembers_OutlookersRoofOverhang,
-        OutlookerDepth = RoofMembers_OutlookersRoofOverhang,
-        EndVertical = Truss,
-        Ledger = Ledgers,
-        RoofEndDetailLedgers = Ledgers,
-        Ribbon = FloorMembers_Ribbon,
-        TrussChordsDesignMaterialsSetting = Truss,
-        TrussWebsDesignMaterialsSetting = Truss,
-        TrussEndDetailHTL = Truss,
-        TrussPlate = FramingConnectors_MetalPlate,
-        TrussWoodMember = Truss,
-        // Part 197's holdown in a wood wall.
-        WoodWallHoldown = FramingConnectors_Holdown,
-        // Part 204: an opening's trimmer studs (wall members).
-        Trimmer = WallMembers,
-        WoodTrimmer = WallMembers,
-        // Part 204: an opening's king studs, and a member of no other kind (wall members take the
-        // members that fit nowhere else).
-        WoodWallKingStud = WallMembers,
-        HeaderKing = WallMembers,
-        Other = WallMembers,
-        // More of part 204's names: the headers (a partition wall's too) are wall headers; designed
-        // blocking and jack studs, a wall's full and generated member materials and a holdown's
-        // sawn adjacent stud are wall members; a strip brace is a wall strip bracing; a nailing
-        // region's support member takes a fastener.
-        Header = WallMembers_Header,
-        Header_Member = WallMembers_Header,
-        Headers = WallMembers_Header,
-        WoodWallPartitionHeader = WallMembers_Header,
-        DesignedBlocking = WallMembers,
-        DesignedJackStud = WallMembers,
-        WoodWallJackStud = WallMembers,
-        FullWoodWallMaterials = WallMembers,
-        GeneratedMemberSize = WallMembers,
-        Sawn = WallMembers,
-        StripBrace = Bracing_WallStripBracing,
-        NailingRegionSupportMember = Fasteners,
-        // Part 185's names: a truss's chord members are truss materials, and a truss's nails are
-        // fasteners.
-        Chord = Truss,
-        TrussNail = Fasteners,
         // Part 185's names. The truss design engine's material categories that its category mapper
         // (MatCatMapper) takes each to a suite category of its own, and the categories its
         // extractor asks for (values from 121: MatCatHelper's masks were widened to 256 categories
@@ -1068,15 +1025,6 @@ namespace Daldaren.Materials
         // A roof truss and a floor truss (the framing model's kinds of a truss profile; the
         // categories of those names above are obsolete).
         RoofTruss = 182,
-        FloorTruss = 183,
-        // and part 185's names for categories above: a wall, a roof, a fastener (a mechanical one
-        // too) and a hold-down; none or unknown is undefined.
-        Wall = WallMembers_Wall,
-        Roof = RoofMembers,
-        Fastener = Fasteners,
-        MechanicalFastener = Fasteners,
-        HoldDown = FramingConnectors_Holdown,
-        None = Undefined,
-        Unknown = Undefined
+        FloorTruss = 183
     }
 }

@@ -43,7 +43,7 @@ namespace Daldaren.Shared.DisplayProperties
         /// <summary>A holdown material of the root organization, on its plate, attached.</summary>
         public override void InitializeDefaultValues()
         {
-            HoldownMaterialList = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.WoodWallHoldown, Facilities.RootOrganization.Id);
+            HoldownMaterialList = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.FramingConnectors_Holdown, Facilities.RootOrganization.Id);
             Attached = true;
         }
 
