@@ -22,7 +22,8 @@ namespace LormeNix.Projects.UI.Services
 		/// out; a null facilityId and null part codes are allowed.
 		/// </summary>
 		void CalculatePrice(IPricingEngine pricingEngine, IList<Item> items, OrderTransaction transaction, IEnumerable<IDynamicPropertyCalculator> calculators, bool isModelSync = false,
-			bool forceRateGroupRefresh = true, Guid? facilityId = default(Guid?), IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null);
+			bool forceRateGroupRefresh = true, Guid? facilityId = default(Guid?), IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null,
+			bool skipReCaching = false, bool useFactoryPostSettings = false, bool validateBeforeCalculate = false);
 
 		/// <summary>
 		/// Defaults leave stock lengths as they are and keep delivery cost in the price; the bool

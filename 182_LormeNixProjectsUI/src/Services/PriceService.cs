@@ -383,9 +383,37 @@ namespace LormeNix.Projects.UI.Services
                 facilityPartCodeModels);
         }
 
-        public void CalculatePrice(IPricingEngine pricingEngine, IList<Item> items, OrderTransaction transaction, IEnumerable<IDynamicPropertyCalculator> calculators, bool isModelSync = false, bool forceRateGroupRefresh = true, Guid? facilityId = null, IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null)
+        /// <remarks>
+        /// The last three parameters are call forms of other callers (the model import, the job
+        /// creator's copy): with <paramref name="validateBeforeCalculate"/> the items that are no
+        /// items of the transaction (or none) are left out before pricing. The pricing engine has no
+        /// dynamic property cache to skip or factory post settings to apply (see PricingEngine), so
+        /// <paramref name="skipReCaching"/> and <paramref name="useFactoryPostSettings"/> have nothing
+        /// to act on yet.
+        /// </remarks>
+        public void CalculatePrice(IPricingEngine pricingEngine, IList<Item> items, OrderTransaction transaction, IEnumerable<IDynamicPropertyCalculator> calculators, bool isModelSync = false, bool forceRateGroupRefresh = true, Guid? facilityId = null, IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null, bool skipReCaching = false, bool useFactoryPostSettings = false, bool validateBeforeCalculate = false)
         {
+            if (validateBeforeCalculate && items != null && transaction != null)
+            {
+                items = items.Where(item => item != null && item.OrderTransactionId == transaction.Id).ToList();
+            }
+
             pricingEngine.CalculatePrice(_materialCostInitializer, items, transaction, calculators, isModelSync, forceRateGroupRefresh, facilityId, facilityPartCodeModels);
+        }
+
+        /// <summary>
+        /// The call form of the add materials dialog: prices the item with its delivery, and reads
+        /// its material cost through the service's initializer only when asked to update it (the
+        /// engine keeps the cost the item holds otherwise).
+        /// </summary>
+        public bool CalculatePriceForIndividualOrCompositeItem(IPricingEngine pricingEngine, Item item,
+            OrderTransaction transaction, bool recalcStockLengths, bool isInStandardItemListMode,
+            bool updateMaterialCost, bool forceRateGroupRefresh, Guid? facilityId,
+            IEnumerable<FacilityPartCodeModel> facilityPartCodeModels, bool ignoreDeliveryCost = false)
+        {
+            return pricingEngine.CalculatePriceForIndividualOrCompositeItem(updateMaterialCost ? _materialCostInitializer : null, item, transaction, recalcStockLengths,
+                isInStandardItemListMode, ignoreDeliveryCost, forceRateGroupRefresh, facilityId,
+                facilityPartCodeModels);
         }
 
         public void UpdatePricingForChangingMaterialCostCategoryAtItems(IPricingEngine pricingEngine, IEnumerable<Item> items, OrderTransaction transaction, IMaterialCostCategoryModel materialCostCategory, RecostMethod recostMethod, Guid? facilityId = null, IEnumerable<FacilityPartCodeModel> facilityPartCodeModels = null)

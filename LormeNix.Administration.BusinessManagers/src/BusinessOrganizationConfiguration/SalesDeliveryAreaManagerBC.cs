@@ -53,6 +53,14 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
             return new EntityCollection<SalesDeliveryArea>(GetAllItems(typeof(Employee), employee.Id).Cast<SalesDeliveryArea>().ToList());
         }
 
+        /// <summary>
+        /// The organization's sales delivery area block; null where it has none.
+        /// </summary>
+        public ConfigurationBlock GetSalesDeliveryAreaBlock(IOrganization organization)
+        {
+            return ConfigurationBlockManagerBC.GetInOrganizationByType<SalesDeliveryAreaConfigurationBlockElement>(organization);
+        }
+
         private IEnumerable<SalesDeliveryArea> GetAreas(IConfigurationBlock block)
         {
             return block == null ? Enumerable.Empty<SalesDeliveryArea>() : GetAllItems(typeof(ConfigurationBlock), block.Id).Cast<SalesDeliveryArea>();

@@ -163,5 +163,39 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
 		/// with validation disabled, any scheme); null where none holds it.
 		/// </summary>
 		MaterialCostSchemeHandle GetMaterialCostSchemeFromMaterialCostCategoryId(IOrganization facility, Guid materialCostCategoryId, bool disableValidation);
+
+		/// <summary>
+		/// Prices the transaction again after entities were deleted from it; the result holds the
+		/// errors that stop the deletion (the caller then puts the entity back).
+		/// </summary>
+		LormeNix.Foundation.Validation.ResultInfo UpdateAndRecalculatePriceForDeletedEntities(OrderTransaction orderTransaction, IEnumerable<IPriceableEntity> deletedEntities, IEnumerable<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> historyRecords);
+
+		/// <summary>
+		/// Prices a service of the transaction from the facility's unit cost and unit price of it.
+		/// </summary>
+		void SetServicePricing(OrderTransaction orderTransaction, TransactionService transactionService, decimal unitCost, decimal unitPrice);
+
+		/// <summary>
+		/// The pricing models of the entities the pricing details table shows for the selected
+		/// entity; a structure's are its pricing, then its delivery.
+		/// </summary>
+		IDictionary<IPriceableEntity, IEnumerable<LormeNix.ProjectManagement.BusinessManagers.Financials.Shared.Models.PricingModel>> CreatePricingModels(OrderTransaction orderTransaction, IPriceableEntity selectedEntity, bool isParentLevel);
+
+		/// <summary>
+		/// The pricing models of the options (and their items) the option pricing table shows for the
+		/// selected entity.
+		/// </summary>
+		IDictionary<IPriceableEntity, IEnumerable<LormeNix.ProjectManagement.BusinessManagers.Financials.Shared.Models.PricingModel>> CreateOptionPricingModels(OrderTransaction orderTransaction, IPriceableEntity selectedEntity, bool useNearestRounding);
+
+		/// <summary>
+		/// Gives a parent item the pricing of the children it stands for (their sum).
+		/// </summary>
+		void AddChildPricingToParent(OrderTransaction orderTransaction, Item parentItem, IEnumerable<IPriceableEntity> children);
+
+		/// <summary>
+		/// Sets one pricing field over several entities at once, the value rounded to the nearest
+		/// rounding amount first (none for null).
+		/// </summary>
+		void SetPrice(PricingFields field, OrderTransaction orderTransaction, IEnumerable<IPriceableEntity> priceableEntities, decimal value, decimal? nearestRoundingAmount);
 	}
 }

@@ -1,6 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Foundation.UI.Wizards;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 
 namespace LormeNix.Projects.UI.Dialogs.Recosting
 {
@@ -79,6 +82,20 @@ namespace LormeNix.Projects.UI.Dialogs.Recosting
             {
                 _model = value;
                 OnPropertyChanged(nameof(Model));
+            }
+        }
+
+        /// <summary>
+        /// Selects the entities the user chose in the item list as the ones to recost: the first of
+        /// them becomes the entity the options page selects in its project tree. With none chosen
+        /// the entity the recost was started on stays selected.
+        /// </summary>
+        public void SelectUserSpecifiedObjects(IList<Item> userSpecifiedObjects)
+        {
+            Item first = userSpecifiedObjects?.FirstOrDefault(item => item != null);
+            if (first != null)
+            {
+                Model = first;
             }
         }
 
