@@ -885,6 +885,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
             }
             else
             {
+                parent.LockedUnitSellingPrice = 0m;
                 parent.UnitPriceAdjustment = adjustment;
                 parent.UnitSellingPrice = sellingPrice;
             }
@@ -1037,19 +1038,28 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
                 return;
             }
 
-            var items = (entity == null ? ItemsUnder(orderTransaction) : ItemsUnder(entity)).ToList();
+            IPriceableEntity parent = entity ?? orderTransaction;
+            var items = ItemsUnder(parent).ToList();
             if (items.Count == 0)
             {
                 // A parent with nothing under it holds its own price.
-                if (entity?.Pricing is Pricing own)
+                if (parent?.Pricing is Pricing own)
                 {
-                    ApplyField(own, field, value, 1m, entity as Structure, null);
+                    ApplyField(own, field, value, 1m, parent as Structure, null);
                 }
 
                 return;
             }
 
-            ApplyToGroup(items, field, value, entity as Structure);
+            ApplyToGroup(items, field, value, parent as Structure);
+
+            // A locked parent keeps the price now set: its lock takes its items' new sum.
+            if (parent.Pricing is Pricing parentPricing)
+            {
+                bool isLocked = parent is IPriceableStructure structure ? structure.IsPriceLocked
+                    : parent is IPriceableTransaction transaction && transaction.IsPriceLocked;
+                parentPricing.LockedUnitSellingPrice = isLocked ? items.Sum(i => GetOrCreatePricing(i).GetContractPrice(Quantity(i))) : 0m;
+            }
         }
 
         /// <summary>
@@ -1090,6 +1100,11 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
                 {
                     Pricing pricing = GetOrCreatePricing(item);
                     decimal quantity = Quantity(item);
+                    if (quantity == 0m)
+                    {
+                        continue;
+                    }
+
                     decimal share = current != 0m ? pricing.GetContractPrice(quantity) / current : (quantities == 0m ? 0m : quantity / quantities);
                     SetUnitSellingPrice(pricing, total.Value * share / quantity);
                 }
@@ -1107,6 +1122,11 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
                 {
                     Pricing pricing = GetOrCreatePricing(item);
                     decimal quantity = Quantity(item);
+                    if (quantity == 0m)
+                    {
+                        continue;
+                    }
+
                     decimal share = current != 0m ? read(pricing) * quantity / current : (quantities == 0m ? 0m : quantity / quantities);
                     ApplyField(pricing, field, value * share / quantity, 1m, null, item);
                 }
@@ -1218,8 +1238,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
             switch (field)
             {
                 case PricingFields.Margin:
-                    total = (cost + value) * quantity;
-                    break;
+                    SetUnitSellingPrice(pricing, cost + value);
+                    return;
                 case PricingFields.PriceWithDeliveryCharge:
                     total = value - (pricing.DeliveryCost * quantity + pricing.DeliveryCostNotDistributed);
                     break;
@@ -1227,8 +1247,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
                 case PricingFields.UnitPrice:
                 case PricingFields.ProductPrice:
                 case PricingFields.MarkupPricePerUnit:
-                    total = value * quantity;
-                    break;
+                    SetUnitSellingPrice(pricing, value);
+                    return;
                 default:
                     total = TargetTotal(field, value, single, measures);
                     break;
@@ -1251,7 +1271,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
 
         private static decimal Quantity(Item item)
         {
-            return item.TotalQuantity > 0f ? (decimal)item.TotalQuantity : 1m;
+            return (decimal)item.TotalQuantity;
         }
 
         /// <summary>
