@@ -24,7 +24,7 @@ namespace LormeNix.Projects.UI.Services
     /// <summary>
     /// Downloads and applies engineering seals (the item tools ribbon group uses it).
     /// </summary>
-    public class SealService
+    public partial class SealService
     {
     }
 
