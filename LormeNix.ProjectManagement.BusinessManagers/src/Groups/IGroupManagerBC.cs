@@ -13,7 +13,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
     /// The groups' manager, as the production integration service (part 150) is handed it: the
     /// production state of a structure's or a production group's groups.
     /// </summary>
-    public interface IGroupManagerBC
+    public partial interface IGroupManagerBC
     {
         ProductionStatus GetProductionStatusByStructureId(long structureId);
 

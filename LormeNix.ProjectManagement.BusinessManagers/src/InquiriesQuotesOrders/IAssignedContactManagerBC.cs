@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The manager of the AssignedContact entities, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface IAssignedContactManagerBC
+    public partial interface IAssignedContactManagerBC
     {
         AssignedContact Get(Guid id = default(Guid), long? databaseId = null);
 

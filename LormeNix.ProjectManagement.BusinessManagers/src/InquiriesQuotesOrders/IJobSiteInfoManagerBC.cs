@@ -8,7 +8,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     /// <summary>
     /// The manager of the JobSiteInfo entities, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface IJobSiteInfoManagerBC
+    public partial interface IJobSiteInfoManagerBC
     {
         JobSiteInfo Get(Guid id = default(Guid), long? databaseId = null);
 

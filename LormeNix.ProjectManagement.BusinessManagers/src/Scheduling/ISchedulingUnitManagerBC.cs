@@ -19,7 +19,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
     /// <summary>
     /// The contract of <see cref="SchedulingUnitManagerBC"/>, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface ISchedulingUnitManagerBC
+    public partial interface ISchedulingUnitManagerBC
     {
         /// <summary>
         /// A structure group's scheduling units after it was made or filled, under the facility

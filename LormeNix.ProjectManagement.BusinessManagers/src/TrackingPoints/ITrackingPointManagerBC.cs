@@ -13,7 +13,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
     /// <summary>
     /// The contract of <see cref="TrackingPointManagerBC"/>, as the projects screens (part 182) are handed it.
     /// </summary>
-    public interface ITrackingPointManagerBC
+    public partial interface ITrackingPointManagerBC
     {
         IEnumerable<TrackingPointDefinition> GetActiveTrackingPointDefinitionsForLevel(BusinessObjectType level, Facility facility);
 

@@ -118,3 +118,30 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints.FlattenedTr
         }
     }
 }
+
+namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
+{
+    /// <summary>
+    /// The tracking point gadgets' service, as the projects gadget configurator registers it with
+    /// the bulk messenger, the reporting selection API and the reporting context builder. No file
+    /// resolves it or reads a member of it yet, so the contract declares none.
+    /// </summary>
+    public interface ITrackingPointGadgetService
+    {
+    }
+
+    public class TrackingPointGadgetService : ITrackingPointGadgetService
+    {
+        private readonly TrackingPointMessenger _trackingPointMessenger;
+        private readonly LormeNix.Reporting.UI.SelectionAPI.ReportingSelectionApi _reportingSelectionApi;
+        private readonly ReportingContextBuilder _reportingContextBuilder;
+
+        public TrackingPointGadgetService(TrackingPointMessenger trackingPointMessenger, LormeNix.Reporting.UI.SelectionAPI.ReportingSelectionApi reportingSelectionApi,
+            ReportingContextBuilder reportingContextBuilder)
+        {
+            _trackingPointMessenger = trackingPointMessenger;
+            _reportingSelectionApi = reportingSelectionApi;
+            _reportingContextBuilder = reportingContextBuilder;
+        }
+    }
+}
