@@ -411,6 +411,11 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
         bool IModelStructure.ShallowLoaded { get { return false; } }
         #endregion
 
+        /// <summary>
+        /// Whether the structure's data has been purged (its column beside IsArchived).
+        /// </summary>
+        public bool IsPurged { get; set; }
+
         public IEnumerable<string> GetChildrenAttachmentPaths(Func<string, bool> isValidAttachmentPath,
             Dictionary<ProjectManagementPermission, Privilege> privileges)
         {

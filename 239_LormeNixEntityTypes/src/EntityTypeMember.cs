@@ -576,5 +576,8 @@ namespace LormeNix.EntityTypes
         sng_mbr_line_width,
         sng_mbr_line_ventilation,
         sng_mbr_line_sawkerf,
+        // The nailing of a wall as the model lists it (the projects' model import, part 182, adds
+        // a wall's nailing where the model has it); appended, a new value after the ones above.
+        WallNailing,
     }
 }

@@ -16,5 +16,9 @@ namespace LormeNix.Integration.FramingModel
         TrussType.FabricatedType FabricatedType { get; set; }
         IEnumerable<IMemberHole> MemberHoles { get; set; }
         bool DesignByOthers { get; }
+        /// <summary>
+        /// The id of the fabricated item the model entity is (a copy's master is found by it).
+        /// </summary>
+        Guid ItemId { get; }
     }
 }

@@ -11,5 +11,9 @@ namespace LormeNix.Integration.FramingModel
         LormeNix.TrussBase.ITruss Truss { get; }
         Polygon2D PlanPolygon { get; }
         DesignConnectionState ConnectionState { get; }
+        /// <summary>
+        /// The id by which the entity manager's truss lists name the truss.
+        /// </summary>
+        string EntityManagerId { get; }
     }
 }

@@ -174,5 +174,13 @@ namespace LormeNix.Integration.FramingModel
             // show up when it is enumerated.
             return this._pieces.Cast<IPiece>();
         }
+
+        /// <summary>
+        /// The id of the fabricated item this model entity is: its own id.
+        /// </summary>
+        public Guid ItemId
+        {
+            get { return ID; }
+        }
     }
 }

@@ -38,6 +38,19 @@ namespace LormeNix.Integration.FramingModel
             get;
             set;
         }
+
+        private string _entityManagerId;
+
+        /// <summary>
+        /// The id by which the entity manager's truss lists name this truss (the projects' model
+        /// import, part 182, matches the lists' items to model trusses by it); the truss's name
+        /// where none was given.
+        /// </summary>
+        public string EntityManagerId
+        {
+            get { return _entityManagerId ?? Name; }
+            set { _entityManagerId = value; }
+        }
     }
 
 }

@@ -86,6 +86,19 @@ namespace LormeNix.MessengerService.DataTransferObjects
             return clientProxy;
         }
 
+        /// <summary>
+        /// The form that names the service path: the messenger service listens only at
+        /// LormeNix.Integration.MessengerService.WS, so any other path is refused; the certificate is
+        /// looked up by its subject as in the form above.
+        /// </summary>
+        public static MessengerServiceProxy Create(string hostName, int port, string servicePath, string certSubject)
+        {
+            if (!string.Equals(servicePath, "LormeNix.Integration.MessengerService.WS", StringComparison.Ordinal))
+                throw new ArgumentException("The messenger service is not reached at '" + servicePath + "'", nameof(servicePath));
+
+            return Create(hostName, port, certSubject, (X509Certificate2)null);
+        }
+
         public Response Send(Message message)
         {
             return Channel.Send(message);

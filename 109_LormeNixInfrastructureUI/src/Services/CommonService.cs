@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.BusinessEntities.AuditTracking;
 using LormeNix.Infrastructure.Entity;
@@ -53,6 +54,13 @@ namespace LormeNix.Infrastructure.UI.Services
         public ResultInfo Delete(BaseEntity entity) => new ResultInfo(Manager(entity).Delete(entity));
 
         public ResultInfo Delete(BaseEntity entity, IEnumerable<HistoryRecord> historyRecords) => new ResultInfo(Manager(entity).Delete(entity, historyRecords));
+
+        /// <summary>
+        /// This service gathers no audit records of its own in any of its saves, so both values of
+        /// saveAuditInformation save the entity with the prepared records only.
+        /// </summary>
+        public ResultInfo Update(BaseEntity entity, bool saveAuditInformation, IEnumerable<HistoryRecord> preProcessedHistoryRecords)
+            => Update(entity, preProcessedHistoryRecords ?? Enumerable.Empty<HistoryRecord>());
 
         private static BaseEntity AsEntity(object model)
         {

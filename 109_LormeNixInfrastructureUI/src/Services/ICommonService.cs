@@ -95,5 +95,11 @@ namespace LormeNix.Infrastructure.UI.Services
 		/// Same update, with audit history records supplied along with it.
 		/// </summary>
 		ResultInfo Update(BaseEntity entity, IEnumerable<HistoryRecord> historyRecords);
+
+		/// <summary>
+		/// Same update, with history records already prepared by the caller (an import's audit);
+		/// saveAuditInformation says whether audit information is to be gathered besides them.
+		/// </summary>
+		ResultInfo Update(BaseEntity entity, bool saveAuditInformation, IEnumerable<HistoryRecord> preProcessedHistoryRecords);
 	}
 }

@@ -14,5 +14,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         bool ShallowLoaded { get; }
         bool IsArchived { get; }
         Guid? ModelId { get; }
+        /// <summary>
+        /// True when the structure's data has been purged.
+        /// </summary>
+        bool IsPurged { get; }
     }
 }

@@ -240,5 +240,14 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         {
             get { return IsChildOfSet ? SetParentDbId : StructureDbId; }
         }
+
+        /// <summary>
+        /// The set's reference as an export writes it (its database id; none before it is saved),
+        /// by which an import appending to its structure finds it again.
+        /// </summary>
+        public string OriginalReference
+        {
+            get { return DatabaseId?.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+        }
     }
 }

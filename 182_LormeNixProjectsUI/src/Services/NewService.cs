@@ -1318,5 +1318,14 @@ namespace LormeNix.Projects.UI.Services
             return showSyncPrice;
         }
         #endregion
+
+        /// <summary>
+        /// The system settings record, whose fields (the default tract quote status among them)
+        /// the tract quote dialog reads and sets on its own copy.
+        /// </summary>
+        private SystemSettings GetRequiredSystemSettingFieldValues
+        {
+            get { return ManagerBCMapper.Instance.GetManagerBC<SystemSettingsManagerBC, SystemSettings>().Get(); }
+        }
     }
 }

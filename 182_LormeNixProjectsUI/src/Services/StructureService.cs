@@ -359,7 +359,7 @@ namespace LormeNix.Projects.UI.Services
                         }
                     }
 
-                    var contextSelectionDialog = this._commonDialogService.ShowMultiContextSelectionDialog(BusinessObjectStructure.Business, this._controller.ManagementUserSettings, ContextSelectionBehaviour.FullModel, true);
+                    var contextSelectionDialog = this._commonDialogService.ShowMultiContextSelectionDialog(BusinessObjectStructure, this._controller.ManagementUserSettings, ContextSelectionBehaviour.FullModel, true);
                     if (contextSelectionDialog.HasSelectedEntity)
                     {
                         // A structure cannot be linked to itself.

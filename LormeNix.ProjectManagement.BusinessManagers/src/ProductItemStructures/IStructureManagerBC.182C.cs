@@ -16,7 +16,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
     {
         Structure CreateEntity(OrderTransaction orderTransaction);
 
-        void SetPreSaveDefaultsForNewStructures(IEnumerable<Structure> structures, Project project, OrderTransaction orderTransaction, bool persistJobSiteInfoId = false);
+        void SetPreSaveDefaultsForNewStructures(IEnumerable<Structure> structures, Project project, OrderTransaction orderTransaction, bool persistJobSiteInfoId = false, bool isSuppressed = false);
 
         DirectoryPath GenerateStructureFolderPath(Structure structure, OrderTransaction orderTransaction, Project project, FolderType folderType = FolderType.StructureExport, bool createFolder = true);
 

@@ -69,9 +69,11 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
         /// Readies new structures for their transaction's save: the export folder, the
         /// transaction's wastage schemes, one system product property for each
         /// product property type, and the structure added to the transaction. With
-        /// <paramref name="persistJobSiteInfoId"/> the structures share the transaction's job site.
+        /// <paramref name="persistJobSiteInfoId"/> the structures share the transaction's job site;
+        /// <paramref name="isSuppressed"/> (the location admin setting is on: the feature
+        /// IfLocationAdminSettingIsOn suppressed, as the options model import reads it) asks the same.
         /// </summary>
-        public void SetPreSaveDefaultsForNewStructures(IEnumerable<Structure> structures, Project project, OrderTransaction orderTransaction, bool persistJobSiteInfoId = false)
+        public void SetPreSaveDefaultsForNewStructures(IEnumerable<Structure> structures, Project project, OrderTransaction orderTransaction, bool persistJobSiteInfoId = false, bool isSuppressed = false)
         {
             foreach (Structure structure in structures)
             {
@@ -81,7 +83,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
                     structure.TransactionsDbId = orderTransaction.DatabaseId.Value;
                 }
 
-                if (persistJobSiteInfoId || structure.JobSiteInfo == null)
+                if (persistJobSiteInfoId || isSuppressed || structure.JobSiteInfo == null)
                 {
                     structure.JobSiteInfo = orderTransaction.JobSiteInfo;
                     structure.JobSiteInfoId = orderTransaction.JobSiteInfoId;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LormeNix.SortEngine.Config.Entities;
 using LormeNix.SortEngine.Shared;
 
 namespace LormeNix.SortEngine.API
@@ -11,13 +12,17 @@ namespace LormeNix.SortEngine.API
     /// </summary>
     public interface ISortAPI
     {
-    }
+        /// <summary>
+        /// Runs the scheme's sorts for the session without their activities: one result for each
+        /// sort of the scheme (its child sorts after it), holding the groups of entities it sorted.
+        /// </summary>
+        IEnumerable<SortResult> ProcessSortSchemePreview(SortScheme sortScheme, ISortSessionContext sortSessionContext);
 
-    /// <summary>
-    /// The sort engine's entry as the projects shell registers it.
-    /// </summary>
-    public class SortAPI : ISortAPI
-    {
+        /// <summary>
+        /// Runs the activities of each result's sort over the groups it sorted, and gives the
+        /// results back with the entities each activity produced.
+        /// </summary>
+        IEnumerable<SortResult> ProcessActivities(SortScheme sortScheme, ISortSessionContext sortSessionContext, IEnumerable<SortResult> results);
     }
 
     /// <summary>
@@ -25,6 +30,21 @@ namespace LormeNix.SortEngine.API
     /// </summary>
     public class SortResult
     {
+        public SortResult(Sort sort)
+        {
+            Sort = sort;
+        }
+
+        /// <summary>
+        /// The sort the result is of.
+        /// </summary>
+        public Sort Sort { get; }
+
+        /// <summary>
+        /// The groups of entities the sort sorted, in order.
+        /// </summary>
+        public List<List<ISortable>> SortedGroups { get; } = new List<List<ISortable>>();
+
         /// <summary>
         /// The entities each activity of the run produced (the groups the projects shell creates),
         /// keyed by the activity's id (Key) and the id of the activity configuration it ran with

@@ -15,5 +15,11 @@ namespace LormeNix.SortEngine.Shared
         IEnumerable<SchemeCategory> GetSchemeCategories();
 
         IEnumerable<SortProductType> GetProductTypes(Guid schemeCategoryId);
+
+        /// <summary>
+        /// Runs an activity of a sort over the groups of entities the sort sorted, for the session,
+        /// and gives the entities it produced (the groups the projects shell creates).
+        /// </summary>
+        IEnumerable<ISortable> RunActivityAndGetResultEntities(ActivityInformation activityInformation, IEnumerable<IEnumerable<ISortable>> sortedGroups, ISortSessionContext sortContext);
     }
 }

@@ -36,5 +36,12 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Impo
 
         [XmlElement("Item")]
         public ImportExportEntity[] Items { get; set; }
+
+        /// <summary>
+        /// The set's reference where it was exported from (its database id there), by which an
+        /// import that appends to a structure finds the set it came from.
+        /// </summary>
+        [XmlIgnore]
+        public string OriginalReference => SetId.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
+using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessManagers.Groups;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 
 namespace LormeNix.Projects.UI.Services
 {
@@ -62,6 +67,8 @@ namespace LormeNix.Projects.UI.Services
         string GetTrussLibrary(Project project);
 
         void SetTrussLibrary(Project project, string trussLibrary);
+
+        void CheckForInvalidTrussSealFiles(Structure structure, Guid facilityId);
     }
 
     /// <summary>
@@ -115,6 +122,40 @@ namespace LormeNix.Projects.UI.Services
                 foreach (var structure in orderTransaction.Structures)
                 {
                     structure.TrussLibrary = trussLibrary;
+                }
+            }
+        }
+
+        /// <summary>
+        /// After a model import: a seal group of the structure whose seal files were made (or
+        /// downloaded) for a truss the structure no longer holds has seal files that no longer
+        /// match its trusses, so it is marked as having none and saved. The facility's seal
+        /// settings are not described by any part, so the facility changes nothing here.
+        /// </summary>
+        public void CheckForInvalidTrussSealFiles(Structure structure, Guid facilityId)
+        {
+            if (structure == null)
+            {
+                throw new ArgumentNullException(nameof(structure));
+            }
+
+            // An unsaved structure has no stored seal groups.
+            if (!structure.DatabaseId.HasValue)
+            {
+                return;
+            }
+
+            var groupManager = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>();
+            var structureItemIds = new HashSet<Guid>(ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetItems(structure).Select(item => item.Id));
+            var sealGroups = (groupManager.GetAllItems(typeof(Structure), structure.Id, structure.DatabaseId) ?? new List<Group>())
+                .OfType<SealGroup>()
+                .Where(group => group.GroupContainerId == structure.Id && group.ArtifactStatus != SealArtifactStatus.None);
+            foreach (SealGroup sealGroup in sealGroups.ToList())
+            {
+                if (sealGroup.GroupItems.OfType<SealGroupItem>().Any(groupItem => !structureItemIds.Contains(groupItem.ItemId)))
+                {
+                    sealGroup.ArtifactStatus = SealArtifactStatus.None;
+                    groupManager.Update(sealGroup);
                 }
             }
         }

@@ -41,5 +41,10 @@ namespace LormeNix.Projects.UI.Dialogs.ManageVariables
                 }
             }
         }
+
+        /// <summary>
+        /// The variables chosen in its list (the add variables dialog hands them back on OK).
+        /// </summary>
+        public System.Collections.Generic.IList<VariableValue> SelectedValues { get; } = new ObservableCollection<VariableValue>();
     }
 }

@@ -16,6 +16,12 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             bool copyModelFilesOnly, string importPatternXML);
 
         /// <summary>
+        /// Reads another model file into the structure by the structure's own import pattern;
+        /// with retainReferenceAndLinkedModel the structure keeps its stored model name and path.
+        /// </summary>
+        IModelInfo ReadModelFileForImport(string file, Structure structure, OrderTransaction orderTransaction, bool retainReferenceAndLinkedModel);
+
+        /// <summary>
         /// May return null. The file actually read and whether the user canceled come back through
         /// the out parameters, and problems are added to brokenRules.
         /// </summary>

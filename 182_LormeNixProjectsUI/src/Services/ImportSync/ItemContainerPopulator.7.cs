@@ -31,7 +31,7 @@ using LormeNix.ProjectManagement.BusinessEntities.Comparer;
 using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.MaterialManagement.BusinessInterfaces;
-
+using MemberType = LormeNix.EntityTypes.EntityTypeMember;
 using System;
 using System.Collections.Generic;
 using System.Linq;

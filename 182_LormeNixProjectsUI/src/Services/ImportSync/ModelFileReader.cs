@@ -259,6 +259,66 @@ namespace LormeNix.Projects.UI.Services.ImportSync
         }
 
         /// <summary>
+        /// Reads a given model file into the structure by the structure's own import pattern. With
+        /// retainReferenceAndLinkedModel the structure keeps its stored model name and path (and
+        /// the .tre files keep pointing at it): the file is read as the import above reads it, but
+        /// nothing is renamed; without it, it is the import above.
+        /// </summary>
+        public IModelInfo ReadModelFileForImport(string file, Structure structure, OrderTransaction orderTransaction, bool retainReferenceAndLinkedModel)
+        {
+            if (!retainReferenceAndLinkedModel)
+            {
+                return ReadModelFileForImport(file, structure, orderTransaction, false, structure?.ModelImportPatternXML);
+            }
+
+            if (orderTransaction == null || structure == null)
+            {
+                throw new ArgumentNullException();
+            }
+            if (String.IsNullOrWhiteSpace(file))
+            {
+                throw new ArgumentException();
+            }
+            if (!structure.HasModel)
+            {
+                throw new ArgumentException();
+            }
+
+            IModelInfo retVal = null;
+            IModelApp modelApp = PluginProvider.GetModelApplicationPlugIn(orderTransaction.UseAlternateDesignPath);
+            try
+            {
+                IList<string> filesToPreserve = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetFilesToPreserve(structure, true);
+
+                VerifyModelFileVersion(file);
+
+                FramingModelCreationArgs creationArgs = null;
+                if (!string.IsNullOrWhiteSpace(structure.ModelImportPatternXML))
+                {
+                    creationArgs = MgmtSchemeManagerBC.GetCreationArgsFromImportPattern(structure.ModelImportPatternXML);
+                }
+                if (creationArgs != null)
+                {
+                    creationArgs.StructureID = structure.Id;
+                }
+
+                if (orderTransaction.UseAlternateDesignPath)
+                {
+                    retVal = modelApp.ImportModelInfo(file, structure.ModelId.Value, ModelRetrievalAPI.GetModelPathByModelId(structure.ModelId.Value).FilePath, filesToPreserve, false, creationArgs);
+                }
+                else
+                {
+                    retVal = modelApp.ImportModelInfo(file, structure.ModelId.Value, filesToPreserve, false, creationArgs);
+                }
+            }
+            catch (Exception e)
+            {
+                ExceptionHelper.Instance.ProcessException(e);
+            }
+            return retVal;
+        }
+
+        /// <summary>
         /// Parses a given modelfile, returns site specific options available in the model.
         /// </summary>
         /// <param name="orderTransaction">The order transaction to which this model belongs</param>

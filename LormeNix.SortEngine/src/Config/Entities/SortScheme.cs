@@ -66,6 +66,12 @@ namespace LormeNix.SortEngine.Config.Entities
         /// group activities by it).
         /// </summary>
         public Guid ActivityId { get; set; }
+
+        /// <summary>
+        /// The activity's configuration the sort runs it with (the projects shell reads a
+        /// production group activity's settings by it).
+        /// </summary>
+        public Guid ConfigurationId { get; set; }
     }
 
     /// <summary>
