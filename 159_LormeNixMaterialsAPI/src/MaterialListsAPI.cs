@@ -655,5 +655,25 @@ namespace LormeNix.Materials.API
       #endregion
 
       #endregion
+
+      /// <summary>
+      /// The application category's materials as above; with <paramref name="addAccessoryCategories"/>
+      /// the materials of the application categories placed under it (its accessory categories)
+      /// follow, each once. With <paramref name="isInventoryOnly"/> only those held in the
+      /// organization's inventory are kept.
+      /// </summary>
+      public IEnumerable<MaterialModel> GetApplicationMaterials(ApplicationCategoryModel appCat, IOrganization org, bool isInventoryOnly = false, bool addAccessoryCategories = false)
+      {
+         List<MaterialModel> list = GetApplicationMaterials(appCat, org, isInventoryOnly).ToList();
+         if (addAccessoryCategories && appCat != null)
+         {
+            foreach (ApplicationCategoryModel accessoryCategory in GetApplicationCategoryModels(false).Where(ac => ac.ParentApplicationCategoryID == appCat.Id && ac.Id != appCat.Id))
+            {
+               list.AddRange(GetApplicationMaterials(accessoryCategory, org, isInventoryOnly).Where(m => !list.Contains(m)));
+            }
+         }
+
+         return list;
+      }
    }
 }

@@ -14,7 +14,19 @@ namespace LormeNix.Common.BusinessEntities
             copy.DynamicId = dynamicData.DynamicId;
             copy.DynamicName = dynamicData.Name;
             copy.DynamicDataBusinessObjectType = dynamicData.DynamicDataBusinessObjectType;
+            copy._userDefinedFieldDataType = (dynamicData as UserDefinedDynamicData)?.DynamicDataType;
             return copy;
+        }
+
+        private LormeNix.Common.BusinessEntities.DataType? _userDefinedFieldDataType;
+
+        /// <summary>
+        /// Whether the property is a user-defined field's column whose values hold a time of day
+        /// as well as a date (a field of the date and time type), so they are not cut to the date.
+        /// </summary>
+        public bool IsUDFTime
+        {
+            get { return _userDefinedFieldDataType == LormeNix.Common.BusinessEntities.DataType.DateTime; }
         }
     }
 }

@@ -264,5 +264,33 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
             DACHelper.AddCommandParameter(dbCommand, "@LinkedProjects_ID", DbType.Int64, entity.MasterProjectDBId);
             DACHelper.AddCommandParameter(dbCommand, "@BuildersID", DbType.Guid, entity.BuilderId);
         }
+
+        /// <summary>
+        /// Renews the project row's record version (its timestamp), as the transaction DAC does for
+        /// a transaction, and gives the new one.
+        /// </summary>
+        public System.Data.SqlTypes.SqlBinary UpdateProjectTimestamp(Guid projectId)
+        {
+            const string updateProjectTimeStamp = @"UPDATE [BusinessMgmt].[Projects]
+                                                     SET ProjectsId = @ProjectsId
+                                                     WHERE ProjectsId = @ProjectsId
+                                                     SELECT RecordVersion
+                                                     FROM [BusinessMgmt].[Projects]
+                                                     WHERE ProjectsId = @ProjectsId";
+            try
+            {
+                Database db = CreateDatabase();
+                using (DbCommand dbCommand = DACHelper.CreateCommand(db, updateProjectTimeStamp, false, CommandTimeout.Default))
+                {
+                    DACHelper.AddCommandParameter(dbCommand, "@ProjectsId", DbType.Guid, projectId);
+                    return new System.Data.SqlTypes.SqlBinary(ExecuteScalar(db, dbCommand) as byte[]);
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionHelper.Instance.ProcessException(ex);
+                throw;
+            }
+        }
     }
 }

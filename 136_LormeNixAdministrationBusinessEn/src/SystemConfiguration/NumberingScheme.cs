@@ -32,6 +32,8 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		Blank,
 		NewSequenceNumber,
 		RefValueOnly,
+		// A project quote's scheme: its reference is built from the numbering of the status that last created a new reference (the tract screens, part 182); appended.
+		ProjectQuote,
 		KeepSequence = KeepSequenceNumberOnly
 	}
 }

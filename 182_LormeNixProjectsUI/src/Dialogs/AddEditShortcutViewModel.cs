@@ -84,9 +84,45 @@ namespace LormeNix.Projects.UI.Dialogs
 
         #endregion
 
+        #region Constructor
 
+        /// <summary>
+        /// A null shortcut makes a new one owned by the current user (the add dialog); otherwise the
+        /// given shortcut is edited. The controller is null outside a projects shell.
+        /// </summary>
+        public AddEditShortcutViewModel(ShortcutEntity shortcut, IProjectsController controller, ICommonDialogService commonDialogService, SavableViewModelDependencies dependencies)
+            : base(dependencies)
+        {
+            _commonDialogService = commonDialogService;
+            _controller = controller;
+            _title = shortcut == null ? Resource.Shortcut_Title_New : Resource.Shortcut_Title_Edit;
+            _shortcut = shortcut ?? new ShortcutEntity(LogonAPI.Instance.CurrentlyLoggedInUserId);
 
+            _shortcutCommandLinePropertyName = nameof(ShortcutEntity.CommandLine);
+            _shortcutLogicalProgramPropertyName = nameof(ShortcutEntity.OutputLogicalProgramId);
+            _shortcutProgramPropertyName = nameof(ShortcutEntity.Program);
 
+            _logicalPrograms = ManagerBCMapper.Instance.GetManagerBC<OutputLogicalProgramManagerBC, OutputLogicalProgram>()
+                .GetAllItems().OfType<OutputLogicalProgram>().OrderBy(x => x.Name).ToList();
+            _businessObjectMetadataItems = MetadataHelper.GetAllBusinessObjectMetadata();
+            _previewCommandLine = new FlowDocument();
+
+            _browseCommand = new DelegateCommand(Browse);
+            _closeCommand = new DelegateCommand(CloseWindow);
+            _changeImageCommand = new DelegateCommand(ChangeImage);
+            _closedPreviewCommand = new DelegateCommand(ClosePreview);
+            _defaultImageCommand = new DelegateCommand(ChangeImageToDefault);
+            _insertFieldCommand = new DelegateCommand(InsertField);
+            _insertTokenCommand = new DelegateCommand<string>(InsertStringAtCaret);
+            _previewCommand = new DelegateCommand(Preview);
+
+            _isShortcutUsingLogicalProgram = _shortcut.OutputLogicalProgramId != null;
+            _localizedCommandLine = TranslateCommandLineToLocalized();
+
+            ((Notifiable)_shortcut).PropertyChanged += this.ShortcutPropertyChanged;
+        }
+
+        #endregion
 
         #region Public Properties
 

@@ -171,9 +171,17 @@ namespace LormeNix.Common.UI.Services
         /// built at all, so nothing is written for this call. saveUserOnly writes the current
         /// user's records alone, with no default-user record for the secondary entity;
         /// adminOverride also writes the same settings under the default (administrator) user.
+        /// With delayApplying and a dependent entity, the settings are only kept in memory for the
+        /// entity, to be written with the container's SaveCustomizations().
         /// </summary>
-        public void SaveCustomizations(FrameworkElement startingControl, Guid? dependentEntityId = null, Guid? secondaryDependentEntityId = null, bool includeDxFormatConditions = true, bool saveUserOnly = false, bool adminOverride = false)
+        public void SaveCustomizations(FrameworkElement startingControl, Guid? dependentEntityId = null, Guid? secondaryDependentEntityId = null, bool includeDxFormatConditions = true, bool saveUserOnly = false, bool adminOverride = false, bool delayApplying = false)
         {
+            if (delayApplying && dependentEntityId.HasValue)
+            {
+                CacheCustomizationControlSettings(dependentEntityId.Value, (UIElement)startingControl ?? _container, secondaryDependentEntityId);
+                return;
+            }
+
             var currentUserId = LogonAPI.Instance.CurrentlyLoggedInUserId;
 
             if (currentUserId != Guid.Empty)

@@ -20,5 +20,8 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
 
         // The statuses a new transaction may start in (the tract screens, part 182).
         IEnumerable<TransactionStatusBlockDetail> GetInheritableInitialTransactionStatuses(LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility facility);
+
+        // The status a project quote's reference is numbered from (the tract screens, part 182).
+        TransactionStatusBlockDetail GetPreviousCreateNewReferenceInitialStatus(TransactionStatusBlockDetail transactionStatusBlockDetail);
     }
 }

@@ -859,5 +859,77 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         {
             return BusinessEntities.Metadata.GetBusinessObjectMetadata(businessObjectId)?.Properties.FirstOrDefault(p => p.Id == businessPropertyId);
         }
+
+        /// <summary>
+        /// The form the archive and purge jobs screen calls: the statement of the query with the
+        /// key columns of its rows. With processFilterProperties the query's filters (and the
+        /// secondary filter, query XML of filters like filterContent above) narrow the rows;
+        /// without, every row of the business object is read. With strictFilterCheck the query's
+        /// XML is checked before it is parsed (a broken filter throws). This parser keeps neither
+        /// business units nor favourites, so includeBusinessUnit and userFavorites narrow nothing.
+        /// </summary>
+        public static string ParseXML(string xmlString, BusinessObjectMetadata rootBusinessObject, out ParseXmlOutParameters parseXmlOutParameters,
+            bool processFilterProperties, bool includeBusinessUnit, string secondaryFilterClause, bool userFavorites, bool strictFilterCheck)
+        {
+            if (strictFilterCheck)
+            {
+                GetPacketFromXML(xmlString, true);
+            }
+
+            string queryXml = xmlString;
+            if (!processFilterProperties)
+            {
+                var document = new XmlDocument();
+                document.LoadXml(xmlString);
+                foreach (XmlNode filters in document.DocumentElement.SelectNodes("Filters").Cast<XmlNode>().ToList())
+                {
+                    filters.ParentNode.RemoveChild(filters);
+                }
+
+                queryXml = document.OuterXml;
+            }
+
+            return ParseXML(queryXml, rootBusinessObject, true, out parseXmlOutParameters,
+                filterContent: processFilterProperties ? secondaryFilterClause : null);
+        }
+
+        /// <summary>
+        /// The statement of the query as above, with its FROM clause (the business object's table
+        /// and the joins) and its WHERE clause (the filters; empty where there are none) apart.
+        /// </summary>
+        public static string ParseXML(string xmlString, BusinessObjectMetadata rootBusinessObject, bool includeKeys, out ParseXmlOutParameters outParameters,
+            out string fromClause, out string filterClause)
+        {
+            string statement = ParseXML(xmlString, rootBusinessObject, includeKeys, out outParameters);
+            fromClause = string.Empty;
+            filterClause = string.Empty;
+
+            int fromIndex = statement.IndexOf(" FROM ", StringComparison.Ordinal);
+            if (fromIndex < 0)
+            {
+                return statement;
+            }
+
+            int start = fromIndex + " FROM ".Length;
+            int whereIndex = statement.IndexOf(" WHERE ", start, StringComparison.Ordinal);
+            int endIndex = new[] { " GROUP BY ", " ORDER BY " }
+                .Select(keyword => statement.IndexOf(keyword, whereIndex < 0 ? start : whereIndex, StringComparison.Ordinal))
+                .Where(index => index >= 0)
+                .DefaultIfEmpty(statement.Length)
+                .Min();
+
+            if (whereIndex >= 0)
+            {
+                fromClause = statement.Substring(start, whereIndex - start);
+                int filterStart = whereIndex + " WHERE ".Length;
+                filterClause = statement.Substring(filterStart, endIndex - filterStart);
+            }
+            else
+            {
+                fromClause = statement.Substring(start, endIndex - start);
+            }
+
+            return statement;
+        }
     }
 }

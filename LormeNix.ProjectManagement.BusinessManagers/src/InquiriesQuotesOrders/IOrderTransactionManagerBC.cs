@@ -17,6 +17,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
 
         ChangedEntity[] GetChanges(BaseEntity entity);
 
-        OrderTransaction GetClonedOrderTransaction(long databaseId, out bool isLocked, Guid id = default(Guid), bool checkLock = true, bool realizeChildren = true, bool useCache = true);
+        OrderTransaction GetClonedOrderTransaction(long databaseId, out bool isLocked, Guid id = default(Guid), bool checkLock = true, bool realizeChildren = true, bool useCache = true,
+            bool includeReferences = false, bool updateTimeStamp = false, bool performLock = false, bool updateStructures = false, bool checkStructuresPricing = false);
     }
 }

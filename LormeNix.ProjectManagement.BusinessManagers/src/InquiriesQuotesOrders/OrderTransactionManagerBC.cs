@@ -56,9 +56,18 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         /// that only read pass false). With <paramref name="realizeChildren"/> the structures' items
         /// are read before the copy is made, so the copy carries them; with
         /// <paramref name="useCache"/> a transaction already read is copied as it is, else it is
-        /// read again. Null where there is no such transaction.
+        /// read again. Null where there is no such transaction. With <paramref name="includeReferences"/>
+        /// the parts of a transaction read in part (a shallow read) are read before the copy;
+        /// with <paramref name="performLock"/> the transaction is locked for the current user
+        /// (<paramref name="isLocked"/> where another holds it); with
+        /// <paramref name="updateTimeStamp"/> its stored timestamp is renewed and the copy takes it;
+        /// with <paramref name="updateStructures"/> or <paramref name="checkStructuresPricing"/> the
+        /// structures' items (with their pricing) are read whatever <paramref name="realizeChildren"/>
+        /// says, and with <paramref name="updateStructures"/> their volumes and weights are worked
+        /// out again.
         /// </summary>
-        public OrderTransaction GetClonedOrderTransaction(long databaseId, out bool isLocked, Guid id = default(Guid), bool checkLock = true, bool realizeChildren = true, bool useCache = true)
+        public OrderTransaction GetClonedOrderTransaction(long databaseId, out bool isLocked, Guid id = default(Guid), bool checkLock = true, bool realizeChildren = true, bool useCache = true,
+            bool includeReferences = false, bool updateTimeStamp = false, bool performLock = false, bool updateStructures = false, bool checkStructuresPricing = false)
         {
             isLocked = false;
             OrderTransaction orderTransaction = useCache ? Get(id, databaseId) : (OrderTransaction)new TransactionManager(DAC.DataContext).Get(typeof(OrderTransaction), id, databaseId);
@@ -73,16 +82,38 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
                 isLocked = entityLock != null && entityLock.IsLocked && !entityLock.IsLockOwnerCurrentUser;
             }
 
-            if (realizeChildren)
+            if (performLock)
+            {
+                EntityLock entityLock = LockHelper.LockEntity(orderTransaction.Id, string.Empty, typeof(OrderTransaction));
+                isLocked = isLocked || (entityLock != null && entityLock.IsLocked && !entityLock.IsLockOwnerCurrentUser);
+            }
+
+            if (includeReferences)
+            {
+                RealizeShallowLoadedOrderTransaction(orderTransaction);
+            }
+
+            if (realizeChildren || updateStructures || checkStructuresPricing)
             {
                 var structureManagerBC = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>();
                 foreach (Structure structure in orderTransaction.Structures)
                 {
-                    structureManagerBC.GetItems(structure).ToList();
+                    var items = structureManagerBC.GetItems(structure).ToList();
+                    if (updateStructures)
+                    {
+                        items.ForEach(ItemManagerBC.CalculateVolumesAndWeight);
+                    }
                 }
             }
 
-            return (OrderTransaction)orderTransaction.Clone();
+            var clone = (OrderTransaction)orderTransaction.Clone();
+            if (updateTimeStamp)
+            {
+                clone.TimeStamp = UpdateTransactionTimeStamp(clone.Id);
+                orderTransaction.TimeStamp = clone.TimeStamp;
+            }
+
+            return clone;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures
     /// Creates items and pieces from materials, manual entries and other items, and updates them
     /// (the add materials dialogs, the consolidation and import services use it).
     /// </summary>
-    public class ItemCreatorUpdater
+    public partial class ItemCreatorUpdater
     {
         /// <summary>
         /// A manual entry item of the transaction's structure: an individual item of the manual

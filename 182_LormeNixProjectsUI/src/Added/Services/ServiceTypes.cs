@@ -9,7 +9,7 @@ namespace LormeNix.Projects.UI.Services
     /// The manufacturing facilities a transaction or structure can be made at (the overviews
     /// offer them).
     /// </summary>
-    public class ManufacturingFacilityService
+    public partial class ManufacturingFacilityService
     {
     }
 
@@ -31,7 +31,7 @@ namespace LormeNix.Projects.UI.Services
     /// <summary>
     /// Adds the facility's automatically added items (the insert ribbon group uses it).
     /// </summary>
-    public class AutoAddItemService
+    public partial class AutoAddItemService
     {
     }
 
@@ -39,7 +39,7 @@ namespace LormeNix.Projects.UI.Services
     /// The reasons the user has to give for a change, where the facility's audit configuration
     /// requires one.
     /// </summary>
-    public interface IRequiredReasonService
+    public partial interface IRequiredReasonService
     {
     }
 
@@ -47,7 +47,7 @@ namespace LormeNix.Projects.UI.Services
     /// The required reason service that asks once for each audited property and keeps the
     /// answer for the screen.
     /// </summary>
-    public class CachingRequiredReasonService : IRequiredReasonService
+    public partial class CachingRequiredReasonService : IRequiredReasonService
     {
     }
 

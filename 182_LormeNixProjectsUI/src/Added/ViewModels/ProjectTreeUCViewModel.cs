@@ -10,7 +10,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView
     /// <summary>
     /// The view model of the project tree: its nodes and their context menus.
     /// </summary>
-    public class ProjectTreeUCViewModel : EmptyViewModel
+    public partial class ProjectTreeUCViewModel : EmptyViewModel
     {
         private readonly IEventAggregator _eventAggregator;
         private readonly Guid _shellId;

@@ -20,6 +20,7 @@ using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Administration.BusinessLogic.SystemConfiguration;
 using LormeNix.Administration.BusinessManagers.SystemConfiguration;
 using LormeNix.Common.BusinessEntities.DrawingPath;
+using NumberingSchemeType = LormeNix.Administration.BusinessEntities.SystemConfiguration.NumberingScheme;
 
 namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
 {
