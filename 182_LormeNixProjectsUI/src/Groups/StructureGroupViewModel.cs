@@ -38,7 +38,7 @@ namespace LormeNix.Projects.UI.Groups
     using System.Windows.Input;
 using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.BusinessOrganizationConfigurationService;
 
-    public sealed class StructureGroupViewModel : SchedulableGroupViewModel, ICleanupable
+    public sealed partial class StructureGroupViewModel : SchedulableGroupViewModel, ICleanupable
     {
         #region Fields
 
