@@ -446,6 +446,38 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         }
 
         /// <summary>
+        /// The statement of the query as above, with the conditions of its WHERE clause (the
+        /// filters; empty where there are none) apart. The statements this parser writes filter no
+        /// totals, so they have no HAVING clause and havingClauses is empty.
+        /// </summary>
+        public static string ParseXML(string xmlString, BusinessObjectMetadata rootBusinessObject, bool includeKeys, out ParseXmlOutParameters outParameters,
+            out string whereClauses, out string havingClauses, bool queryResultsForPrimaryDisplay = false, string filterContent = null, bool isEditable = false)
+        {
+            string statement = ParseXML(xmlString, rootBusinessObject, includeKeys, out outParameters, queryResultsForPrimaryDisplay, filterContent, isEditable);
+            whereClauses = string.Empty;
+            havingClauses = string.Empty;
+
+            int whereIndex = statement.IndexOf(" WHERE ", StringComparison.Ordinal);
+            if (whereIndex >= 0)
+            {
+                int start = whereIndex + " WHERE ".Length;
+                int end = statement.Length;
+                foreach (string clause in new[] { " GROUP BY ", " ORDER BY " })
+                {
+                    int index = statement.IndexOf(clause, start, StringComparison.Ordinal);
+                    if (index >= 0 && index < end)
+                    {
+                        end = index;
+                    }
+                }
+
+                whereClauses = statement.Substring(start, end - start);
+            }
+
+            return statement;
+        }
+
+        /// <summary>
         /// The rows of a multi-context selection on the original context object: the rows of the
         /// contexts selected (by their unique id) where the selection was made on that object,
         /// else the contexts whose keys the search results hold. No contexts give no statement and
@@ -891,45 +923,6 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
 
             return ParseXML(queryXml, rootBusinessObject, true, out parseXmlOutParameters,
                 filterContent: processFilterProperties ? secondaryFilterClause : null);
-        }
-
-        /// <summary>
-        /// The statement of the query as above, with its FROM clause (the business object's table
-        /// and the joins) and its WHERE clause (the filters; empty where there are none) apart.
-        /// </summary>
-        public static string ParseXML(string xmlString, BusinessObjectMetadata rootBusinessObject, bool includeKeys, out ParseXmlOutParameters outParameters,
-            out string fromClause, out string filterClause)
-        {
-            string statement = ParseXML(xmlString, rootBusinessObject, includeKeys, out outParameters);
-            fromClause = string.Empty;
-            filterClause = string.Empty;
-
-            int fromIndex = statement.IndexOf(" FROM ", StringComparison.Ordinal);
-            if (fromIndex < 0)
-            {
-                return statement;
-            }
-
-            int start = fromIndex + " FROM ".Length;
-            int whereIndex = statement.IndexOf(" WHERE ", start, StringComparison.Ordinal);
-            int endIndex = new[] { " GROUP BY ", " ORDER BY " }
-                .Select(keyword => statement.IndexOf(keyword, whereIndex < 0 ? start : whereIndex, StringComparison.Ordinal))
-                .Where(index => index >= 0)
-                .DefaultIfEmpty(statement.Length)
-                .Min();
-
-            if (whereIndex >= 0)
-            {
-                fromClause = statement.Substring(start, whereIndex - start);
-                int filterStart = whereIndex + " WHERE ".Length;
-                filterClause = statement.Substring(filterStart, endIndex - filterStart);
-            }
-            else
-            {
-                fromClause = statement.Substring(start, endIndex - start);
-            }
-
-            return statement;
         }
     }
 }

@@ -91,34 +91,6 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         {
             new TransactionStructureCategoryDAC().SetStructureCategoryIds(orderTransactionDbId, structureCategoryIds ?? new List<Guid>());
         }
-
-        /// <summary>
-        /// The structure categories the transaction keeps (of the structure categories list), and
-        /// the active import patterns of its project's facility made for one of them.
-        /// </summary>
-        public IEnumerable<ApplicationSelectionListItem> GetStructureCategoriesWithImportPatterns(long orderTransactionDbId, out IEnumerable<MgmtScheme> importPatterns)
-        {
-            var categoryIds = new HashSet<Guid>(new TransactionStructureCategoryDAC().GetStructureCategoryIds(orderTransactionDbId));
-            ApplicationSelectionListCategory categoryList = ManagerBCMapper.Instance
-                .GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>()
-                .Get(ApplicationSelectionListCategoryType.StructureCategories);
-            List<ApplicationSelectionListItem> categories = categoryList == null
-                ? new List<ApplicationSelectionListItem>()
-                : categoryList.ApplicationSelectionListItems.Where(item => categoryIds.Contains(item.Id)).ToList();
-
-            OrderTransaction orderTransaction = Get(Guid.Empty, orderTransactionDbId);
-            var facility = orderTransaction == null
-                ? null
-                : ManagerBCMapper.Instance.GetManagerBC<ProjectManagerBC, Project>().Get(orderTransaction.ProjectId)?.Facility;
-            importPatterns = facility?.MgmtSchemes == null
-                ? new List<MgmtScheme>()
-                : facility.MgmtSchemes
-                    .Where(scheme => scheme.IsActive && scheme.SchemeType == SchemeType.ImportPattern &&
-                                     scheme.DefaultStructureCategoryId.HasValue && categoryIds.Contains(scheme.DefaultStructureCategoryId.Value))
-                    .ToList();
-
-            return categories;
-        }
     }
 
     public partial interface IOrderTransactionManagerBC
@@ -131,7 +103,5 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         IEnumerable<Guid> GetStructureCategoryIds(long orderTransactionDbId);
 
         void SetStructureCategories(long orderTransactionDbId, List<Guid> structureCategoryIds);
-
-        IEnumerable<ApplicationSelectionListItem> GetStructureCategoriesWithImportPatterns(long orderTransactionDbId, out IEnumerable<MgmtScheme> importPatterns);
     }
 }
