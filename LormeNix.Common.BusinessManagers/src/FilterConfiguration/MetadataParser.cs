@@ -451,7 +451,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// totals, so they have no HAVING clause and havingClauses is empty.
         /// </summary>
         public static string ParseXML(string xmlString, BusinessObjectMetadata rootBusinessObject, bool includeKeys, out ParseXmlOutParameters outParameters,
-            out string whereClauses, out string havingClauses, bool queryResultsForPrimaryDisplay, string filterContent, bool isEditable)
+            out string whereClauses, out string havingClauses, bool queryResultsForPrimaryDisplay = false, string filterContent = null, bool isEditable = false)
         {
             string statement = ParseXML(xmlString, rootBusinessObject, includeKeys, out outParameters, queryResultsForPrimaryDisplay, filterContent, isEditable);
             whereClauses = string.Empty;
