@@ -891,5 +891,38 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         {
             return BusinessEntities.Metadata.GetBusinessObjectMetadata(businessObjectId)?.Properties.FirstOrDefault(p => p.Id == businessPropertyId);
         }
+
+        /// <summary>
+        /// The form the archive and purge jobs screen calls: the statement of the query with the
+        /// key columns of its rows. With processFilterProperties the query's filters (and the
+        /// secondary filter, query XML of filters like filterContent above) narrow the rows;
+        /// without, every row of the business object is read. With strictFilterCheck the query's
+        /// XML is checked before it is parsed (a broken filter throws). This parser keeps neither
+        /// business units nor favourites, so includeBusinessUnit and userFavorites narrow nothing.
+        /// </summary>
+        public static string ParseXML(string xmlString, BusinessObjectMetadata rootBusinessObject, out ParseXmlOutParameters parseXmlOutParameters,
+            bool processFilterProperties, bool includeBusinessUnit, string secondaryFilterClause, bool userFavorites, bool strictFilterCheck)
+        {
+            if (strictFilterCheck)
+            {
+                GetPacketFromXML(xmlString, true);
+            }
+
+            string queryXml = xmlString;
+            if (!processFilterProperties)
+            {
+                var document = new XmlDocument();
+                document.LoadXml(xmlString);
+                foreach (XmlNode filters in document.DocumentElement.SelectNodes("Filters").Cast<XmlNode>().ToList())
+                {
+                    filters.ParentNode.RemoveChild(filters);
+                }
+
+                queryXml = document.OuterXml;
+            }
+
+            return ParseXML(queryXml, rootBusinessObject, true, out parseXmlOutParameters,
+                filterContent: processFilterProperties ? secondaryFilterClause : null);
+        }
     }
 }
