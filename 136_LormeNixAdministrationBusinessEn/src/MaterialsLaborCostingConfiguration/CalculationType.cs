@@ -36,9 +36,6 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		// A factor, as the labor cost calculation business controller (part 137) gives a new calculation; appended.
 		Factor,
 		// A count of what the calculation applies to, as the add labor cost calculation dialog (part 182) starts a calculation; appended.
-		CountBased,
-		// The item list (part 182) names the two kinds that give work units by these names: both cost and work units, and work units (of the material); aliases, to check.
-		Both = CostAndWorkUnit,
-		Material = WorkUnit
+		CountBased
 	}
 }

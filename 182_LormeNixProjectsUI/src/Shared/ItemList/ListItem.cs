@@ -1396,9 +1396,9 @@ namespace LormeNix.Projects.UI.Shared.ItemList
 
                 foreach (ItemCostBreakdown cb in ((ComponentItem)_item).ItemCostBreakDowns)
                 {
-                    // Only breakdowns of the Both or Material calculation type count toward work
+                    // Only breakdowns of the cost-and-work-unit or work-unit calculation type count toward work
                     // units.
-                    if (cb.CalculationType != CalculationType.Both && cb.CalculationType != CalculationType.Material)
+                    if (cb.CalculationType != CalculationType.CostAndWorkUnit && cb.CalculationType != CalculationType.WorkUnit)
                     {
                         continue;
                     }
