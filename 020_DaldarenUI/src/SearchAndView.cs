@@ -116,9 +116,9 @@ namespace Daldaren.UI
 						{
 							MainFrm.VisibilityManager.UnRegister( supplView );
 
-							if ( ( item != null ) && ( item.ContainerControl is DotNetBar.Bar == true ) )
+							if ( ( item != null ) && ( item.ContainerControl is DevComponents.DotNetBar.Bar == true ) )
 							{
-								DotNetBar.Bar bar = item.ContainerControl as DotNetBar.Bar;
+								DevComponents.DotNetBar.Bar bar = item.ContainerControl as DevComponents.DotNetBar.Bar;
 								bar.Items.Remove( item );
 								// A bar left with no items is removed so no empty docked bar is
 								// restored on the next start.

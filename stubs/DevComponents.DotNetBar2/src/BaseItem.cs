@@ -1,6 +1,6 @@
-// Stand-in for DevComponents.DotNetBar.BaseItem, SubItemsCollection and the simple items (DevComponents.DotNetBar2):
-// the item model of DotNetBar's bars, ribbons and menus. An item is a component with a name, text, image and sub-items;
-// a click raises Click; the control that hosts it draws it.
+// Stand-in for DevComponents.DotNetBar.BaseItem and SubItemsCollection (DevComponents.DotNetBar2): the item model of
+// DotNetBar's bars, ribbons and menus. An item is a component with a name, text and sub-items; the control that hosts
+// it (an ItemControl) lays it out into DisplayRectangle, paints it through Paint and turns mouse input into its events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,10 +14,18 @@ namespace DevComponents.DotNetBar
     public class BaseItem : Component
     {
         private string name = "";
-        private string text = "";
         private bool visible = true;
         private bool enabled = true;
-        private SubItemsCollection subItems;
+        private bool expanded;
+        private readonly SubItemsCollection subItems;
+        private object containerControl;
+
+        /// <summary>The item's text, read by Paint.</summary>
+        protected string m_Text = "";
+        /// <summary>Where the hosting control placed the item, in its client coordinates.</summary>
+        protected Rectangle m_Rect = Rectangle.Empty;
+        /// <summary>Whether the item is shown in its container's current layout.</summary>
+        protected bool m_Displayed;
 
         public BaseItem()
         {
@@ -31,13 +39,19 @@ namespace DevComponents.DotNetBar
 
         public BaseItem(string sItemName, string itemText) : this(sItemName)
         {
-            text = itemText ?? "";
+            m_Text = itemText ?? "";
         }
 
         public event EventHandler Click;
         public event EventHandler TextChanged;
         public event EventHandler VisibleChanged;
         public event EventHandler EnabledChanged;
+        public event EventHandler ExpandChange;
+        public event EventHandler MouseEnter;
+        public event EventHandler MouseLeave;
+        public event MouseEventHandler MouseDown;
+        public event MouseEventHandler MouseUp;
+        public event MouseEventHandler MouseClick;
 
         public string Name
         {
@@ -47,12 +61,12 @@ namespace DevComponents.DotNetBar
 
         public virtual string Text
         {
-            get { return text; }
+            get { return m_Text; }
             set
             {
-                if (text == (value ?? ""))
+                if (m_Text == (value ?? ""))
                     return;
-                text = value ?? "";
+                m_Text = value ?? "";
                 OnTextChanged();
             }
         }
@@ -66,7 +80,7 @@ namespace DevComponents.DotNetBar
                     return;
                 visible = value;
                 VisibleChanged?.Invoke(this, EventArgs.Empty);
-                Refresh();
+                NeedRecalcSize();
             }
         }
 
@@ -83,37 +97,91 @@ namespace DevComponents.DotNetBar
             }
         }
 
+        /// <summary>Whether the item's sub-items are shown (as a popup or an open drop-down).</summary>
+        public virtual bool Expanded
+        {
+            get { return expanded; }
+            set
+            {
+                if (expanded == value)
+                    return;
+                expanded = value;
+                if (!value)
+                    foreach (BaseItem item in subItems)
+                        if (item.Expanded)
+                            item.Expanded = false;
+                ExpandChange?.Invoke(this, EventArgs.Empty);
+                Refresh();
+            }
+        }
+
         public object Tag { get; set; }
-        public string Tooltip { get; set; } = "";
+        public virtual string Tooltip { get; set; } = "";
         public bool BeginGroup { get; set; }
         public bool GlobalItem { get; set; }
         public string Category { get; set; } = "";
         public string Description { get; set; } = "";
+        public string KeyTips { get; set; } = "";
+        public bool CanCustomize { get; set; } = true;
+        public bool ShowSubItems { get; set; } = true;
+        public bool AutoExpandOnClick { get; set; }
+        public bool AutoCollapseOnClick { get; set; } = true;
+        public bool Stretch { get; set; }
+        public eItemAlignment ItemAlignment { get; set; } = eItemAlignment.Near;
+        public eMenuVisibility MenuVisibility { get; set; } = eMenuVisibility.VisibleAlways;
+        public eDotNetBarStyle Style { get; set; } = eDotNetBarStyle.StyleManagerControlled;
+        public virtual eOrientation Orientation { get; set; } = eOrientation.Horizontal;
 
         /// <summary>The item whose SubItems hold this one; null at top level.</summary>
         public BaseItem Parent { get; internal set; }
 
-        /// <summary>The control that hosts this item (a Bar, ItemPanel, RibbonControl...), found through the parents.</summary>
+        /// <summary>The control that hosts this item (a Bar, ItemPanel, RibbonBar...), found through the parents.</summary>
         public object ContainerControl
         {
-            get
-            {
-                if (containerControl != null)
-                    return containerControl;
-                return Parent?.ContainerControl;
-            }
+            get { return containerControl ?? Parent?.ContainerControl; }
             set { containerControl = value; }
         }
-        private object containerControl;
 
         public SubItemsCollection SubItems
         {
             get { return subItems; }
         }
 
-        public bool Displayed
+        /// <summary>Whether the hosting control shows the item in its current layout.</summary>
+        public virtual bool Displayed
         {
-            get { return Visible && (Parent == null || Parent.Displayed) && ContainerControl is Control c && c.Visible; }
+            get { return m_Displayed; }
+            set { m_Displayed = value; }
+        }
+
+        /// <summary>Where the item is shown, in the hosting control's client coordinates.</summary>
+        public virtual Rectangle DisplayRectangle
+        {
+            get { return m_Rect; }
+            set { m_Rect = value; }
+        }
+
+        public Rectangle Bounds
+        {
+            get { return m_Rect; }
+        }
+
+        public virtual int Width
+        {
+            get { return m_Rect.Width; }
+            set { m_Rect.Width = value; }
+        }
+
+        public virtual int Height
+        {
+            get { return m_Rect.Height; }
+            set { m_Rect.Height = value; }
+        }
+
+        public Size Size
+        {
+            get { return m_Rect.Size; }
+            set { m_Rect.Size = value; }
         }
 
         /// <summary>Redraws the hosting control.</summary>
@@ -122,8 +190,70 @@ namespace DevComponents.DotNetBar
             (ContainerControl as Control)?.Invalidate();
         }
 
+        /// <summary>While true, changes to the item do not lay its container out again; setting false does it once.</summary>
+        public bool SuspendLayout
+        {
+            get { return suspendLayout; }
+            set
+            {
+                suspendLayout = value;
+                if (!value)
+                    NeedRecalcSize();
+            }
+        }
+        private bool suspendLayout;
+
+        /// <summary>Asks the hosting control to lay its items out again.</summary>
+        protected void NeedRecalcSize()
+        {
+            if (suspendLayout)
+                return;
+            Control control = ContainerControl as Control;
+            if (control is ItemControl itemControl)
+                itemControl.RecalcLayout();
+            else
+                control?.Invalidate();
+        }
+
+        /// <summary>Measures the item (and its sub-items): the size it needs with its current text and font.</summary>
+        public virtual void RecalcSize()
+        {
+            foreach (BaseItem item in subItems)
+                if (item.Visible)
+                    item.RecalcSize();
+            Size text = TextRenderer.MeasureText(string.IsNullOrEmpty(m_Text) ? " " : m_Text, GetFont(out bool _));
+            Size needed = new Size(text.Width + 8, text.Height + 6);
+            if (subItems.Count > 0 && this is ItemContainer container)
+                needed = container.MeasureSubItems();
+            m_Rect.Size = needed;
+        }
+
+        /// <summary>The font of the hosting control, or the system menu font when there is none.</summary>
+        public virtual Font GetFont(out bool systemFont)
+        {
+            Control control = ContainerControl as Control;
+            systemFont = control == null;
+            return control?.Font ?? SystemFonts.MenuFont ?? Control.DefaultFont;
+        }
+
+        /// <summary>Paints the item's text into its display rectangle.</summary>
+        public virtual void Paint(ItemPaintArgs p)
+        {
+            if (!string.IsNullOrEmpty(m_Text))
+            {
+                Color color = Enabled ? p.Colors.ItemText : p.Colors.ItemDisabledText;
+                TextRenderer.DrawText(p.Graphics, m_Text, p.Font, m_Rect, color,
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
+            }
+        }
+
         /// <summary>Raises Click as a user's click would.</summary>
         public virtual void RaiseClick()
+        {
+            RaiseClick(eEventSource.Code);
+        }
+
+        public virtual void RaiseClick(eEventSource source)
         {
             if (Enabled)
                 OnClick();
@@ -132,17 +262,52 @@ namespace DevComponents.DotNetBar
         protected virtual void OnClick()
         {
             Click?.Invoke(this, EventArgs.Empty);
+            if (AutoCollapseOnClick && SubItems.Count == 0)
+                CollapseAll(this);
         }
 
         protected virtual void OnTextChanged()
         {
             TextChanged?.Invoke(this, EventArgs.Empty);
-            Refresh();
+            NeedRecalcSize();
+        }
+
+        internal void InternalMouseEnter()
+        {
+            MouseEnter?.Invoke(this, EventArgs.Empty);
+        }
+
+        internal void InternalMouseLeave()
+        {
+            MouseLeave?.Invoke(this, EventArgs.Empty);
+        }
+
+        internal void InternalMouseDown(MouseEventArgs e)
+        {
+            MouseDown?.Invoke(this, e);
+        }
+
+        internal void InternalMouseUp(MouseEventArgs e)
+        {
+            MouseUp?.Invoke(this, e);
+            MouseClick?.Invoke(this, e);
+        }
+
+        /// <summary>Collapses the item's whole popup chain, from the top-most expanded parent down.</summary>
+        public static void CollapseAll(BaseItem objItem)
+        {
+            BaseItem top = objItem;
+            while (top?.Parent != null && top.Parent.Expanded)
+                top = top.Parent;
+            if (top != null)
+                top.Expanded = false;
+            if (objItem != null)
+                objItem.Expanded = false;
         }
 
         public override string ToString()
         {
-            return string.IsNullOrEmpty(text) ? name : text;
+            return string.IsNullOrEmpty(m_Text) ? name : m_Text;
         }
 
         protected override void Dispose(bool disposing)
@@ -158,7 +323,7 @@ namespace DevComponents.DotNetBar
         }
     }
 
-    /// <summary>The sub-items of an item (or the items of a container control); keeps each item's Parent.</summary>
+    /// <summary>The sub-items of an item (or the items of a container control); keeps each item's Parent and tells the owner.</summary>
     public class SubItemsCollection : CollectionBase
     {
         private readonly BaseItem owner;
@@ -166,6 +331,16 @@ namespace DevComponents.DotNetBar
         public SubItemsCollection(BaseItem owner)
         {
             this.owner = owner;
+        }
+
+        /// <summary>Raised with the item as sender after an item was added.</summary>
+        internal event EventHandler ItemAdded;
+        /// <summary>Raised with the item as sender after an item was removed.</summary>
+        internal event ItemControl.ItemRemovedEventHandler ItemRemoved;
+
+        public BaseItem Owner
+        {
+            get { return owner; }
         }
 
         public BaseItem this[int index]
@@ -183,13 +358,18 @@ namespace DevComponents.DotNetBar
             }
         }
 
+        /// <summary>Adds the item; a null item is not added (-1).</summary>
         public int Add(BaseItem item)
         {
+            if (item == null)
+                return -1;
             return List.Add(item);
         }
 
         public int Add(BaseItem item, int position)
         {
+            if (item == null)
+                return -1;
             if (position < 0 || position >= Count)
                 return List.Add(item);
             List.Insert(position, item);
@@ -250,31 +430,52 @@ namespace DevComponents.DotNetBar
             return items;
         }
 
+        protected override void OnValidate(object value)
+        {
+            if (!(value is BaseItem))
+                throw new ArgumentException("Only BaseItem objects can be added.", nameof(value));
+            base.OnValidate(value);
+        }
+
         protected override void OnInsertComplete(int index, object value)
         {
-            if (value is BaseItem item && owner != null)
+            BaseItem item = (BaseItem)value;
+            if (owner != null)
                 item.Parent = owner;
             base.OnInsertComplete(index, value);
+            ItemAdded?.Invoke(item, EventArgs.Empty);
+            (owner?.ContainerControl as ItemControl)?.RecalcLayout();
         }
 
         protected override void OnRemoveComplete(int index, object value)
         {
-            if (value is BaseItem item && item.Parent == owner)
+            BaseItem item = (BaseItem)value;
+            if (item.Parent == owner)
                 item.Parent = null;
             base.OnRemoveComplete(index, value);
+            ItemRemoved?.Invoke(item, new ItemRemovedEventArgs(owner));
+            (owner?.ContainerControl as ItemControl)?.RecalcLayout();
+        }
+
+        private BaseItem[] cleared;
+
+        protected override void OnClear()
+        {
+            cleared = ToArray();
+            foreach (BaseItem item in cleared)
+                if (item.Parent == owner)
+                    item.Parent = null;
+            base.OnClear();
         }
 
         protected override void OnClearComplete()
         {
             base.OnClearComplete();
-        }
-
-        protected override void OnClear()
-        {
-            foreach (BaseItem item in InnerList)
-                if (item.Parent == owner)
-                    item.Parent = null;
-            base.OnClear();
+            if (cleared != null)
+                foreach (BaseItem item in cleared)
+                    ItemRemoved?.Invoke(item, new ItemRemovedEventArgs(owner));
+            cleared = null;
+            (owner?.ContainerControl as ItemControl)?.RecalcLayout();
         }
     }
 }

@@ -1,8 +1,0 @@
-// Stand-in for the DevComponents.DotNetBar.Rendering namespace (DevComponents.DotNetBar2): part 020 imports it and calls no
-// type of it; this holder makes it exist.
-namespace DevComponents.DotNetBar.Rendering
-{
-    public static class NamespaceDoc
-    {
-    }
-}
