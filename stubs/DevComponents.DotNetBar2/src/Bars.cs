@@ -60,7 +60,29 @@ namespace DevComponents.DotNetBar
 
         public object Owner { get; internal set; }
         public eBarType BarType { get; set; } = eBarType.Toolbar;
-        public eDockSide DockSide { get; internal set; } = eDockSide.None;
+        /// <summary>
+        /// The side the bar is docked on. Set on a bar its manager owns, it docks the bar there (None floats it);
+        /// on a bar without a manager it is only recorded.
+        /// </summary>
+        public eDockSide DockSide
+        {
+            get { return dockSide; }
+            set
+            {
+                if (dockSide == value)
+                    return;
+                if (Owner is DotNetBarManager manager)
+                    manager.Dock(this, value);
+                else
+                    dockSide = value;
+            }
+        }
+        private eDockSide dockSide = eDockSide.None;
+
+        internal void SetDockSide(eDockSide side)
+        {
+            dockSide = side;
+        }
         public eOrientation DockOrientation { get; set; } = eOrientation.Horizontal;
         public eGrabHandleStyle GrabHandleStyle { get; set; } = eGrabHandleStyle.None;
         public bool AutoSyncBarCaption { get; set; }
@@ -178,6 +200,13 @@ namespace DevComponents.DotNetBar
             if (layoutType != eLayoutType.DockContainer)
             {
                 base.RecalcLayout();
+                // a toolbar docked on the top or bottom is as tall as its items
+                if (!IsDisposed && (dockSide == eDockSide.Top || dockSide == eDockSide.Bottom) && Items.Count > 0)
+                {
+                    int height = GetAutoSizeHeight();
+                    if (height > 0 && Height != height)
+                        Height = height;
+                }
                 return;
             }
             if (IsDisposed)
@@ -315,7 +344,20 @@ namespace DevComponents.DotNetBar
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);
+            if (Parent is FloatingBarForm floating)
+                floating.Text = Text;
             Invalidate();
+        }
+
+        /// <summary>A floating bar's window shows and hides with it; a bar shown without a place floats.</summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Parent is FloatingBarForm floating)
+                floating.Visible = Visible;
+            else if (Visible && Parent == null && Owner is DotNetBarManager manager && !(this is ContextMenuBar))
+                manager.Float(this);
+            (Parent as DockSite)?.SizeToBars();
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -336,6 +378,28 @@ namespace DevComponents.DotNetBar
         public ContextMenuBar()
         {
             Visible = false;
+        }
+    }
+
+    /// <summary>The tool window a floating bar is shown in.</summary>
+    internal class FloatingBarForm : Form
+    {
+        internal FloatingBarForm(Bar bar)
+        {
+            FormBorderStyle = FormBorderStyle.SizableToolWindow;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.Manual;
+            Text = bar.Text;
+            bar.Dock = DockStyle.Fill;
+            Controls.Add(bar);
+            FormClosing += (s, e) =>
+            {
+                if (e.CloseReason == CloseReason.UserClosing)
+                {
+                    e.Cancel = true;
+                    bar.CloseBar();
+                }
+            };
         }
     }
 
@@ -388,7 +452,7 @@ namespace DevComponents.DotNetBar
         internal void DockBar(Bar bar)
         {
             bar.Parent?.Controls.Remove(bar);
-            bar.DockSide = Side;
+            bar.SetDockSide(Side);
             // left and right sites stack bars downwards; top and bottom sites put them side by side, or one
             // above the other when a bar stretches across the site
             if (Side == eDockSide.Left || Side == eDockSide.Right)

@@ -246,42 +246,21 @@ namespace DevComponents.DotNetBar
             BarDock?.Invoke(bar, EventArgs.Empty);
         }
 
-        /// <summary>Takes the bar off its dock site and shows it in a tool window at InitalFloatLocation.</summary>
+        /// <summary>Takes the bar off its dock site and shows it in a tool window at InitalFloatLocation (else its Location).</summary>
         internal void Float(Bar bar)
         {
             if (bar.Parent is DockSite site)
                 site.UndockBar(bar);
-            bar.DockSide = eDockSide.None;
+            bar.SetDockSide(eDockSide.None);
             if (parentForm == null)
                 return;
-            Form floating = bar.Parent as Form;
-            if (floating == null)
+            if (!(bar.Parent is FloatingBarForm floating))
             {
-                floating = new Form
-                {
-                    FormBorderStyle = FormBorderStyle.SizableToolWindow,
-                    ShowInTaskbar = false,
-                    StartPosition = FormStartPosition.Manual,
-                    Text = bar.Text,
-                    Location = bar.InitalFloatLocation,
-                    ClientSize = bar.Size.IsEmpty ? new Size(256, 196) : bar.Size,
-                };
-                bar.Dock = DockStyle.Fill;
-                floating.Controls.Add(bar);
-                floating.FormClosing += (s, e) =>
-                {
-                    if (e.CloseReason == CloseReason.UserClosing)
-                    {
-                        e.Cancel = true;
-                        bar.CloseBar();
-                        if (!bar.Visible)
-                            floating.Hide();
-                    }
-                };
-                floating.Owner = parentForm;
+                Size size = bar.Size.IsEmpty ? new Size(256, 196) : bar.Size;
+                Point location = bar.InitalFloatLocation.IsEmpty ? bar.Location : bar.InitalFloatLocation;
+                floating = new FloatingBarForm(bar) { Location = location, ClientSize = size, Owner = parentForm };
             }
-            if (bar.Visible)
-                floating.Show();
+            floating.Visible = bar.Visible;
             BarTearOff?.Invoke(bar, EventArgs.Empty);
         }
 
@@ -292,7 +271,7 @@ namespace DevComponents.DotNetBar
                 return;
             if (bar.Parent is DockSite site)
                 site.UndockBar(bar);
-            else if (bar.Parent is Form floating && floating != parentForm)
+            else if (bar.Parent is FloatingBarForm floating)
             {
                 floating.Controls.Remove(bar);
                 floating.Dispose();
@@ -538,7 +517,7 @@ namespace DevComponents.DotNetBar
                 bar.SyncDockTabs();
                 if (!bar.Visible)
                     bar.Visible = true;
-                if (bar.Parent is Form floating && !floating.Visible)
+                if (bar.Parent is FloatingBarForm floating && !floating.Visible)
                     floating.Show();
             }
             else
