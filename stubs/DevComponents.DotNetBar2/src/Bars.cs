@@ -451,6 +451,11 @@ namespace DevComponents.DotNetBar
         /// <summary>Puts the bar on this site.</summary>
         internal void DockBar(Bar bar)
         {
+            // the bar's size across the side, taken before docking stretches it along the site
+            bool vertical = Side == eDockSide.Left || Side == eDockSide.Right;
+            int extent = vertical ? bar.Width : bar.Height;
+            if (extent > 0)
+                extents[bar] = extent;
             bar.Parent?.Controls.Remove(bar);
             bar.SetDockSide(Side);
             // left and right sites stack bars downwards; top and bottom sites put them side by side, or one
@@ -466,8 +471,11 @@ namespace DevComponents.DotNetBar
             SizeToBars();
         }
 
+        private readonly System.Collections.Generic.Dictionary<Bar, int> extents = new System.Collections.Generic.Dictionary<Bar, int>();
+
         internal void UndockBar(Bar bar)
         {
+            extents.Remove(bar);
             if (bar.Parent == this)
                 Controls.Remove(bar);
             documentDockContainer?.Bars.Remove(bar);
@@ -478,9 +486,15 @@ namespace DevComponents.DotNetBar
         internal void SizeToBars()
         {
             int extent = 0;
+            bool vertical = Side == eDockSide.Left || Side == eDockSide.Right;
             foreach (Control c in Controls)
                 if (c is Bar bar && bar.Visible)
-                    extent = Math.Max(extent, Side == eDockSide.Left || Side == eDockSide.Right ? bar.Width : bar.Height);
+                {
+                    int own = vertical ? bar.Width : bar.Height;
+                    if (extents.TryGetValue(bar, out int saved) && (vertical || bar.LayoutType == eLayoutType.DockContainer))
+                        own = Math.Max(own, saved);
+                    extent = Math.Max(extent, own);
+                }
             if (Side == eDockSide.Left || Side == eDockSide.Right)
                 Width = extent;
             else if (Side == eDockSide.Top || Side == eDockSide.Bottom)
