@@ -438,7 +438,6 @@ namespace DevComponents.DotNetBar
                 return;
             Point position = new Point(2, 0);
             int visibleIndex = 0;
-            using (Graphics g = CreateGraphics())
             {
                 foreach (TabItem tab in tabs)
                 {
@@ -448,7 +447,7 @@ namespace DevComponents.DotNetBar
                         continue;
                     }
                     Font font = tab == selectedTab && SelectedTabFont != null ? SelectedTabFont : Font;
-                    int width = TextRenderer.MeasureText(g, tab.Text, font).Width + 12;
+                    int width = TextRenderer.MeasureText(tab.Text ?? "", font).Width + 12;
                     if (tab.Icon != null && ShowMdiChildIcon)
                         width += tab.IconSize.Width + 4;
                     if (CloseButtonOnTabsVisible && tab.CloseButtonVisible)
