@@ -204,10 +204,6 @@ namespace DevComponents.DotNetBar
                 size = new Size(Math.Max(size.Width, imageSize.Width + ImagePaddingHorizontal), size.Height + imageSize.Height + ImagePaddingVertical);
             else
                 size = new Size(size.Width + imageSize.Width + ImagePaddingHorizontal, Math.Max(size.Height, imageSize.Height + ImagePaddingVertical));
-            if (ButtonStyle == eButtonStyle.Default && string.IsNullOrEmpty(m_Text) == false && Parent is ItemContainer == false && !(ContainerControl is MenuPanel))
-            {
-                // image-only by default on toolbars: the text is the tooltip
-            }
             m_Rect.Size = size;
         }
 
