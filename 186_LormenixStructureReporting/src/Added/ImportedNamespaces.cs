@@ -10,7 +10,6 @@ namespace Daldaren.Commonwall.DisplayProperties { internal static class Namespac
 namespace Daldaren.Commonwall.Enums { internal static class NamespaceDoc { } }
 namespace Daldaren.Commonwall.Properties { internal static class NamespaceDoc { } }
 namespace Daldaren.Conditions { internal static class NamespaceDoc { } }
-namespace Daldaren.Daldaren.Shared.CustomReportItems { internal static class NamespaceDoc { } }
 namespace Daldaren.DataBinding { internal static class NamespaceDoc { } }
 namespace Daldaren.DevTools { internal static class NamespaceDoc { } }
 namespace Daldaren.Dimension { internal static class NamespaceDoc { } }

@@ -24,7 +24,6 @@ using Daldaren.Geometry;
 using Daldaren.LevelCrossing;
 using Daldaren.ModeledWall;
 using Daldaren.ModeledWall.WallUtility;
-using Daldaren.Daldaren.Shared.CustomReportItems;
 using Daldaren.RegionalSupport;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.EntitiesCache;
@@ -68,7 +67,6 @@ namespace LormeNix.Structure.Reporting.Truss
     using Daldaren.Dimension.Interface;
     using Daldaren.Drawing;
     using Daldaren.Entity;
-    using Daldaren.Daldaren.Shared.CustomReportItems;
     using Daldaren.PluginsAPI;
     using Daldaren.ProductionManager;
     using Daldaren.ServiceInterfaces;
