@@ -28,7 +28,7 @@ using Daldaren.Shared.DesignedDialogs;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.GraphicsCache;
 using Daldaren.Shared.UI;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Security;
 using Daldaren.Utilities;
 

@@ -19,7 +19,7 @@ using Daldaren.Shared.UI.MultiStateTreeNode;
 using DotNetUnits = Daldaren.Shared.Units;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.DXFObject;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
 
 namespace Daldaren.UI
 {

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Daldaren.Shared;
 using Daldaren.Shared.UI;
 using Daldaren.Shared.UI.ViewGrips;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.Collections;
 

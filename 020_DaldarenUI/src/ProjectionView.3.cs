@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using Daldaren.Utilities;
 using Daldaren.Shared;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.Databases;
 using Daldaren.Shared.Primitives;
@@ -16,7 +16,7 @@ using Daldaren.Shared.CreationInfo;
 using Daldaren.Shared.Graphics3D;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Engine.PlottingControl;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
 #if DEBUG
 #else
 using Strobe;

@@ -5,7 +5,7 @@ using Daldaren.Shared.Graphics3D;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.UI;
 using Daldaren.Shared.DrawingPrimitives.Interface;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;

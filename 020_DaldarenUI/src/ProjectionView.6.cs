@@ -11,7 +11,7 @@ using Daldaren.UI.Controls.Texturing;
 using System.Drawing;
 using System.Windows.Forms;
 using Daldaren.Utilities;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
 using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Daldaren;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
 
 namespace Daldaren.UI
 {

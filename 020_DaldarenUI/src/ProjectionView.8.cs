@@ -6,7 +6,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using Daldaren.Drawing;
-using Daldaren.Graphics;
 using Daldaren.Interfaces;
 using Daldaren.LicenseSecurity;
 using Daldaren.ManagementApp.Interfaces;
@@ -24,7 +23,7 @@ using Daldaren.Shared.Structure.Events;
 using Daldaren.Shared.Structure.Visitors;
 using Daldaren.Structure.Utilities;
 using Daldaren.Utilities;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
 
 namespace Daldaren.UI
 {

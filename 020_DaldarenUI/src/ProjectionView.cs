@@ -8,7 +8,7 @@ using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.Graphics3D;
 using Daldaren.Shared.Graphics3D.Texturing;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
 using Daldaren.Support;
 using Daldaren.Interfaces;
 using Daldaren.ServiceManager;

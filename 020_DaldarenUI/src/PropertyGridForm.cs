@@ -12,10 +12,10 @@ namespace Daldaren.UI
 	using LormeNix.UI.Grids;
 
 	using LocalizedStrings;
-	using Daldaren.Shared.CommandStep.MessageSettings;
+	using static Daldaren.Shared.CommandStep.MessageSettings;
 	using Daldaren.Shared.DisplayProperties;
 	using Daldaren.Shared.DisplayProperties.DelegateEvents;
-	using Daldaren.Shared.DisplayProperties.WarningProperties;
+	using static Daldaren.Shared.DisplayProperties.WarningProperties;
 
 	using Daldaren.Macros;
 

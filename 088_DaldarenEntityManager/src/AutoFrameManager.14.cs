@@ -27,7 +27,6 @@ using Daldaren.ServiceInterfaces.Validation;
 using Daldaren.Structural.FramingLoad;
 using Daldaren.LocalizedStrings;
 
-using Daldaren.Graphics;
 using ServiceManager;
 using ManagerTruss;
 using Daldaren.EntityManager.Assistant.StrongbackAssistant;

@@ -32,7 +32,6 @@ namespace Daldaren.EntityPlane { internal static class NamespaceMarker { } }
 namespace Daldaren.EntityTruss { internal static class NamespaceMarker { } }
 namespace Daldaren.EntityTypes { internal static class NamespaceMarker { } }
 namespace Daldaren.Foundation.Utilities { internal static class NamespaceMarker { } }
-namespace Daldaren.Graphics { internal static class NamespaceMarker { } }
 namespace Daldaren.Infrastructure.Entity { internal static class NamespaceMarker { } }
 namespace Daldaren.Infrastructure.Portal { internal static class NamespaceMarker { } }
 namespace Daldaren.Interfaces.EntityBindings { internal static class NamespaceMarker { } }

@@ -62,7 +62,6 @@ using System.Linq;
 using LormeNix.ConnectionDesign.Interfaces.Forensic;
 using LormeNix.Materials.ModelAccess;
 using Daldaren.Defaults.Structure;
-using Daldaren.Graphics;
 using Daldaren.ModelPersistence.Common;
 using Daldaren.NailingAnalysis;
 using MaterialApplicationCategory = Daldaren.Materials.MaterialApplicationCategory;

@@ -26,7 +26,6 @@ using Daldaren.Entity.SheetZones;
 using Daldaren.Entity.Utilities;
 using Daldaren.Entity.WoodWall.Utilities;
 using Daldaren.Geometry;
-using Daldaren.Image;
 using Daldaren.Information;
 using Daldaren.Integration;
 using Daldaren.Material;

@@ -37,7 +37,6 @@ using Daldaren.FramingMaterials.Stacking;
 using Daldaren.Entity.NailingRegionComponents;
 using Daldaren.Utilities.Exceptions;
 using Daldaren.Entity.Wall.Blocking;
-using Daldaren.Graphics;
 using Daldaren.Tooling;
 using Daldaren.Entity.ReportProcessInterface;
 using Daldaren.Entity.Job.Views;

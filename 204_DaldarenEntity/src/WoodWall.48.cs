@@ -22,7 +22,6 @@ using Daldaren.Entity.Utilities;
 using Daldaren.Entity.Wall.Blocking;
 using Daldaren.FramingModel.Interfaces;
 using Daldaren.Geometry;
-using Daldaren.Graphics;
 using Daldaren.Member;
 using Daldaren.Properties.CommonWall;
 using Daldaren.Shared;

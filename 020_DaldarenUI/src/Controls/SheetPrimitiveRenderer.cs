@@ -2,7 +2,7 @@ using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.Printing;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

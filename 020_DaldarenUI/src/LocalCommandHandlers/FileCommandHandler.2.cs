@@ -39,7 +39,7 @@ using Daldaren.SuiteApplicationsComponents.DataPersistence;
 using Daldaren.SuiteApplicationsComponents.MainContainerComponents;
 using Daldaren.SuiteApplicationsComponents.PanelDisplay;
 using Daldaren.SuiteDataDLL;
-using Daldaren.SuiteHelpers.ModelPersistence;
+using static Daldaren.SuiteHelpers.ModelPersistence;
 using Daldaren.SuiteHelpers.SettingsDialogs;
 using Daldaren.SuiteHelpers.XmlSerialization;
 using Daldaren.UI.Controls;

@@ -48,7 +48,7 @@ using Daldaren.ServiceInterfaces.ApplicationUI;
 using Daldaren.ServiceInterfaces.ExternalFile;
 using Daldaren.ServiceManager;
 using Daldaren.Shared;
-using Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.UI.BasicControls;
 using Daldaren.UI.Controls;

@@ -55,7 +55,7 @@ using Daldaren.Security;
 using Daldaren.Security.IncidentReport;
 using Daldaren.ServiceInterfaces.ApplicationUI;
 using Daldaren.Shared;
-using Daldaren.Shared.DisplayProperties.ShortcutPicker;
+using static Daldaren.Shared.DisplayProperties.ShortcutPicker;
 using Daldaren.Shared.UI;
 using Daldaren.Shared.UI.Forms.ListControl;
 using Daldaren.Shared.UI.StateAndAction.Process;

@@ -13,7 +13,7 @@ using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Support;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using BoundingRectEventArgs=Daldaren.Shared.BoundingRectEventArgs;
 using UserInput = Daldaren.Shared.UserInput;
 

@@ -10,7 +10,7 @@ using Daldaren.LocalizedStrings;
 using Daldaren.Security;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
-using Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.UI;
 using Daldaren.UI;

@@ -1,5 +1,5 @@
 using Daldaren.Shared;
-using Daldaren.Shared.CommandTree;
+using static Daldaren.Shared.CommandTree;
 using Daldaren.Shared.DisplayProperties;
 using System;
 using System.Collections;

@@ -338,21 +338,7 @@ namespace Daldaren.Geo_Utilities
     }
 }
 
-namespace Daldaren.Graphics
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.HelpersAndExtensions
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Daldaren.Image
 {
     internal static class NamespaceMarker
     {

@@ -222,7 +222,6 @@ namespace Daldaren.Geometry.Internal { internal static class NamespaceMarker { }
 namespace Daldaren.Geometry.Objects { internal static class NamespaceMarker { } }
 namespace Daldaren.Geometry.Shapes { internal static class NamespaceMarker { } }
 namespace Daldaren.Geometry.Utilities { internal static class NamespaceMarker { } }
-namespace Daldaren.Graphics { internal static class NamespaceMarker { } }
 namespace Daldaren.Graphics3D { internal static class NamespaceMarker { } }
 namespace Daldaren.GraphicsEngine { internal static class NamespaceMarker { } }
 namespace Daldaren.GraphicsRealization { internal static class NamespaceMarker { } }
@@ -352,8 +351,6 @@ namespace Daldaren.PlanChecker { internal static class NamespaceMarker { } }
 namespace Daldaren.Plans { internal static class NamespaceMarker { } }
 namespace Daldaren.Platform { internal static class NamespaceMarker { } }
 namespace Daldaren.Platform.Property { internal static class NamespaceMarker { } }
-namespace Daldaren.Point { internal static class NamespaceMarker { } }
-namespace Daldaren.Point.Master { internal static class NamespaceMarker { } }
 namespace Daldaren.Pricing { internal static class NamespaceMarker { } }
 namespace Daldaren.Problem { internal static class NamespaceMarker { } }
 namespace Daldaren.Processes.WallPanel { internal static class NamespaceMarker { } }

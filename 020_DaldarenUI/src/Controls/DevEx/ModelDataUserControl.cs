@@ -12,9 +12,9 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.SearchAndView;
 using Daldaren.Shared;
 using Daldaren.Utilities;
-using Structure = LormeNix.DevEx.Structure;
 namespace Daldaren.UI.Controls.DevEx
 {
+    using Structure = LormeNix.DevEx.Structure;
     public abstract class ModelDataUserControl : UserControl
     {
         private const int LINE_THICKNESS = 4;

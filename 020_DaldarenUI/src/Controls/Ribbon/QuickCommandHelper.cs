@@ -4,7 +4,7 @@ using LormeNix.DevEx.Structure.Accordion.Enums;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared;
 using Daldaren.UI;
-using Daldaren.UI.CommandInterface;
+using static Daldaren.UI.CommandInterface;
 using Daldaren.UI.Controls.Ribbon;
 using System.Collections.Generic;
 using System.Linq;
