@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Daldaren.Interfaces.EntityInfo;
+using static Daldaren.Interfaces.EntityInfo;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Resources;
 using Daldaren.Geometry;
 using Daldaren.Interfaces;
-using Daldaren.Interfaces.EntityInfo;
+using static Daldaren.Interfaces.EntityInfo;
 using Daldaren.Shared;
 using Daldaren.Interfaces.PanelInterface;
 using Daldaren.Interfaces.WallInterface;

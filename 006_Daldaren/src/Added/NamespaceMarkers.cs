@@ -246,13 +246,6 @@ namespace Daldaren.Geometry.Objects
     }
 }
 
-namespace Daldaren.Interfaces.EntityInfo
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Logger
 {
     internal static class NamespaceMarker

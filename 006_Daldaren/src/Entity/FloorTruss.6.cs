@@ -15,7 +15,7 @@ using LormeNix.Settings;
 using Daldaren.Entity.DesignSplit;
 using Daldaren.Geometry;
 using Daldaren.Interfaces;
-using Daldaren.Interfaces.EntityInfo;
+using static Daldaren.Interfaces.EntityInfo;
 using Daldaren.LocalizedStrings;
 using Daldaren.Persistence.Utilities;
 using Daldaren.ServiceInterfaces;

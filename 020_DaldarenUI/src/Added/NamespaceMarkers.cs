@@ -345,13 +345,6 @@ namespace Daldaren.ManagementApp.Interfaces
     }
 }
 
-namespace Daldaren.ManagerBC.Interfaces.IResourceManager
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Modelling.RigidObjects
 {
     internal static class NamespaceMarker
@@ -507,13 +500,6 @@ namespace Daldaren.ServiceInterfaces.ShoppingCart
 }
 
 namespace Daldaren.ServiceInterfaces.ThumbnailView
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Daldaren.ServiceInterfaces.ViewRouterExtensions
 {
     internal static class NamespaceMarker
     {
@@ -919,27 +905,6 @@ namespace Daldaren.SuiteApplicationsComponents.DataPersistence
     }
 }
 
-namespace Daldaren.SuiteApplicationsComponents.DataPersistence.BaseDataPersistence
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Daldaren.SuiteApplicationsComponents.DataPersistence.JobDataPersistence
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Daldaren.SuiteApplicationsComponents.DataPersistence.JobDataPersistence.ModelDataQueryParameters
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.SuiteApplicationsComponents.MainContainerComponents
 {
     internal static class NamespaceMarker
@@ -947,21 +912,7 @@ namespace Daldaren.SuiteApplicationsComponents.MainContainerComponents
     }
 }
 
-namespace Daldaren.SuiteApplicationsComponents.MainContainerComponents.MainFrame
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.SuiteApplicationsComponents.PanelDisplay
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Daldaren.SuiteApplicationsComponents.PanelDisplay.FormattedPageSetupViewModel
 {
     internal static class NamespaceMarker
     {
@@ -1825,6 +1776,51 @@ namespace OfsOutputDataProvider
 namespace OfsOutputDataProvider.Data
 {
     internal static class NamespaceMarker
+    {
+    }
+}
+
+// Classes that files of this part import with "using static" and of which they call no member; each
+// is held empty, like the namespaces above.
+
+namespace Daldaren.ManagerBC.Interfaces
+{
+    internal interface IResourceManager
+    {
+    }
+}
+
+namespace Daldaren.SuiteApplicationsComponents.DataPersistence
+{
+    internal static class BaseDataPersistence
+    {
+    }
+
+    internal static class JobDataPersistence
+    {
+        internal static class ModelDataQueryParameters
+        {
+        }
+    }
+}
+
+namespace Daldaren.SuiteApplicationsComponents.MainContainerComponents
+{
+    internal static class MainFrame
+    {
+    }
+}
+
+namespace Daldaren.SuiteApplicationsComponents.PanelDisplay
+{
+    internal static class FormattedPageSetupViewModel
+    {
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    internal static class ViewRouterExtensions
     {
     }
 }

@@ -379,6 +379,12 @@ namespace LormeNix.Settings
         // services, and a job of roof trusses (new bits; a roof truss job keeps its unlinked
         // trusses).
         DECADENCE = 2048,
-        RoofTruss = 4096
+        RoofTruss = 4096,
+        // Part 020's job open under the Reinforcing configuration: the style a plain open asks
+        // for (no conversion), and the two job kinds that configuration opens (material
+        // estimation and the feedback loop); new bits.
+        Reinforcing = 8192,
+        MaterialEstimation = 16384,
+        FeedbackLoop = 32768
     }
 }

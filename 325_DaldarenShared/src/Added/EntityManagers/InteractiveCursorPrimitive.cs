@@ -16,7 +16,9 @@ namespace Daldaren.Shared.DrawingPrimitives
         FollowInputPoints,
         ForceZAxisConstraints,
         // Held to the current level (part 134).
-        Level
+        Level,
+        // Held to a surface of fixed normal (part 020's input surfaces).
+        Fixed
     }
 
     /// <summary>
