@@ -191,7 +191,7 @@ namespace Daldaren.UI
         /// </summary>
         internal void ApplyUIProgramSettings()
         {
-        	Daldaren.Shared.DisplayProperties.ViewProperties viewProperties = this.MainFrame.ViewProperties;
+        	LormeNix.DisplayProperties.ViewProperties viewProperties = this.MainFrame.ViewProperties;
 			DevComponents.DotNetBar.IOwnerAutoHideSupport parent = this.dotNetBarManager;
 			if (parent != null)
 			{

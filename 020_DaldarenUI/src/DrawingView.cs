@@ -40,7 +40,7 @@ using LormeNix.Utilities;
 
 namespace Daldaren.UI
 {
-    public abstract partial class DrawingView : BaseView, Daldaren.Interfaces.IGraphicalView, Daldaren.Interfaces.IView, Daldaren.Interfaces.IViewEx, IDraftModeStatusChangeObserver, IViewPropertiesUpdate
+    public abstract partial class DrawingView : BaseView, Daldaren.Interfaces.IGraphicalView, Daldaren.ServiceInterfaces.IView, Daldaren.Interfaces.IViewEx, IDraftModeStatusChangeObserver, IViewPropertiesUpdate
     {
         protected const bool debugViewPaint = false;
 

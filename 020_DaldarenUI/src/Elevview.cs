@@ -31,6 +31,7 @@ using static Daldaren.Utilities.WindowSaver;
 using Daldaren.Interfaces;
 using System.Drawing.Drawing2D;
 using System.Collections.Concurrent;
+using Daldaren.Materials;
 
 namespace Daldaren.UI
 {

@@ -14,6 +14,7 @@ using Daldaren.Shared;
 using Daldaren.Interfaces;
 using Daldaren.Utilities;
 using Daldaren.Shared.DrawingPrimitives;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI
 {

@@ -20,6 +20,7 @@ using DotNetUnits = Daldaren.Shared.Units;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.DXFObject;
 using static Daldaren.Utilities.WindowSaver;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI
 {

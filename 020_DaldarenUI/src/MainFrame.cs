@@ -3265,7 +3265,7 @@ namespace Daldaren.UI
 			bool isUpdated = false;
 			var ajp = viewRouter.JobPortalEx();
             LormeNix.Settings.JobApplicationStyle workingJobBeingImported = ViewRouterExtensions.JobPortalEx(viewRouter).Job.JobStyle;
-            Daldaren.Shared.IViewRouterFactory viewFactory = ((Daldaren.Interfaces.IJobPortal)ajp).ViewRouterFactory;
+            Daldaren.Shared.IViewRouterFactory viewFactory = ((Daldaren.ServiceInterfaces.IJobPortal)ajp).ViewRouterFactory;
 			JobComparisonData newJobData = new JobComparisonData(viewRouter);
 			foreach (BaseView bv in StaticJobViews.Where(v => v.SupportsJobStyle(workingJobBeingImported)))
 			{
@@ -3278,7 +3278,7 @@ namespace Daldaren.UI
 			}
 			if (trussSyncCtrl != null)
 			{
-				(trussSyncCtrl as TrussSyncControl).SetJob((Daldaren.Interfaces.IJobPortal)ajp);
+				(trussSyncCtrl as TrussSyncControl).SetJob((Daldaren.ServiceInterfaces.IJobPortal)ajp);
 			}
 
 			return isUpdated;
@@ -3331,7 +3331,7 @@ namespace Daldaren.UI
 			Program.Services.CloseJob(UniqueAppID, jobFullName);
 		}
 
-		private Daldaren.Shared.CommandStep.MessageSettings.MessageButtons ShowSaveJobDialog(Daldaren.Interfaces.IJobPortal portal)
+		private Daldaren.Shared.CommandStep.MessageSettings.MessageButtons ShowSaveJobDialog(Daldaren.ServiceInterfaces.IJobPortal portal)
 		{
 			return Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(
 					this, Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Question,
@@ -3344,7 +3344,7 @@ namespace Daldaren.UI
 						LocalizedStrings.Strings.ID.Job_Conclusion_Save_File_Warning_Question.ToString());
 		}
 		
-		private Daldaren.Shared.CommandStep.MessageSettings.MessageButtons ShowSiteSpecificSaveAsDialog(Daldaren.Interfaces.IJobPortal portal)
+		private Daldaren.Shared.CommandStep.MessageSettings.MessageButtons ShowSiteSpecificSaveAsDialog(Daldaren.ServiceInterfaces.IJobPortal portal)
 		{
 			return Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(
 					this,
@@ -3367,7 +3367,7 @@ namespace Daldaren.UI
 		/// <param name="view"></param>
 		/// <param name="portal"></param>
 		/// <returns></returns>
-		public bool SaveFile(BaseView view, Daldaren.Interfaces.IJobPortal portal)
+		public bool SaveFile(BaseView view, Daldaren.ServiceInterfaces.IJobPortal portal)
 		{
 
 			// The job is added to the recent list even when the save fails. Mirroring happens only
@@ -4073,7 +4073,7 @@ namespace Daldaren.UI
 			}
 		}
 
-		internal Daldaren.Shared.DisplayProperties.ViewProperties ViewProperties
+		internal LormeNix.DisplayProperties.ViewProperties ViewProperties
 		{
 			get { return Daldaren.Shared.DisplayProperties.ProgramSettings.ViewProperties; }
 		}

@@ -8,7 +8,6 @@ using static Daldaren.Utilities.WindowSaver;
 
 namespace Daldaren.UI
 {
-	[Serializable]
 	public partial class ProjectionView : DrawingView, IRegisterWindow, IDebugConsoleObject
 	{
 		public partial class ClipVolume

@@ -14,6 +14,7 @@ using Daldaren.Interfaces;
 using Daldaren.ServiceManager;
 using Daldaren.Geometry;
 using Daldaren.Utilities;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI
 {

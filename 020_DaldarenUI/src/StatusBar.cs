@@ -11,6 +11,7 @@ using Daldaren.Shared.Logging;
 
 namespace Daldaren.UI
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     /// <summary>
     /// Status bar for the main Daldaren window.  Will need to be created in the MainFrame.
     /// </summary>
@@ -65,7 +66,7 @@ namespace Daldaren.UI
         {
             this.mainfrm = frm;
 
-            this.converter = Daldaren.Program.Services.Units;
+            this.converter = Daldaren.UI.Program.Services.Units;
 
             commandArea = new LabelProgressItem("commandArea", "");
             absolutePositionArea = new LabelItemSimpleBorder("absolutePositionArea", "");            

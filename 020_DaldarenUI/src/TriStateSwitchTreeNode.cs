@@ -2,6 +2,7 @@ using Daldaren.Shared;
 using Daldaren.Shared.UI;
 using System;
 using System.Collections;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI {
   /// <summary>

@@ -1394,12 +1394,12 @@ namespace Daldaren.UI
         /// </summary>
         /// <param name="job">The new Job.</param>
         /// <returns>True if the job changed.</returns>
-        public bool SetJob(Daldaren.Interfaces.IJobPortal job)
+        public bool SetJob(Daldaren.ServiceInterfaces.IJobPortal job)
         {
             return SetJob(job, false);
         }
 
-        public void OnJobNameChanged(Daldaren.Interfaces.IJobPortal job)
+        public void OnJobNameChanged(Daldaren.ServiceInterfaces.IJobPortal job)
         {
             SetJob(job, true);
         }

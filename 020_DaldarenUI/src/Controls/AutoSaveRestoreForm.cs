@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI.Controls
 {

@@ -29,7 +29,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 		private static readonly Guid ZoomNextID = new Guid("2ED3A0F7-6274-401f-B7DE-502866388FD2");
 		private static readonly Guid PanID = new Guid("4EF695EF-884D-472c-B087-42B416ABDEB2");
 		
-		Daldaren.MainFrame mainFrame; // private Owning Frame.
+		Daldaren.UI.MainFrame mainFrame; // private Owning Frame.
 		PointF startPoint;
 		private DrawingViewOverlay advancedZoomActive = null;
 		private Command zoomNavigationCommand = null;	// Top level Navigation for using in Toolbars.
@@ -49,7 +49,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
 		private static ZoomCommandInputState inputState = ZoomCommandInputState.None;
 
-		public ZoomCommandHandler(Daldaren.MainFrame frame)
+		public ZoomCommandHandler(Daldaren.UI.MainFrame frame)
 		{
 			this.mainFrame = frame;
 		}
@@ -343,7 +343,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 		/// Falls back to this handler's own frame when there is no application instance or no
 		/// active view frame. In that case IsMyFrameActive is true and no forwarding happens.
 		/// </summary>
-		private Daldaren.MainFrame ActiveFrame
+		private Daldaren.UI.MainFrame ActiveFrame
 		{
 			get
 			{

@@ -8,6 +8,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using MessageButtons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons;
+using Daldaren.Shared.UI.PopUps;
 
 namespace MacroRecorder
 {

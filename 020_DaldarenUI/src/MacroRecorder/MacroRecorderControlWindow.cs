@@ -15,6 +15,8 @@ using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.UI;
 using Daldaren.UI;
 using static Daldaren.UI.JobComparisonData;
+using Daldaren.Shared.UI.PopUps;
+using Daldaren.Macros;
 
 namespace MacroRecorder
 {

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Daldaren.Interfaces;
 using Daldaren.Shared.UI;
+using Daldaren.Shared.UI.PopUps;
 
 namespace MacroRecorder
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Daldaren.LocalizedStrings;
+using Daldaren.Shared;
 
 namespace Daldaren.UI.Views.SearchAndView
 {

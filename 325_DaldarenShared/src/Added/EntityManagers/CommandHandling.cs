@@ -327,8 +327,12 @@ namespace Daldaren.Shared
         /// </summary>
         public virtual string HelpTopicName
         {
-            get { return string.Empty; }
+            get { return helpTopicName ?? string.Empty; }
+            // Part 020's window visibility handler overrides it with a setter.
+            set { helpTopicName = value; }
         }
+
+        private string helpTopicName;
 
         /// <summary>
         /// The input modes in which the handler's commands run.
@@ -378,6 +382,42 @@ namespace Daldaren.Shared
         public virtual bool ProcessKeyInput(UserKeyInput input)
         {
             return false;
+        }
+
+        // Members part 020's local command handlers override.
+
+        /// <summary>
+        /// The handler's name as the user reads it (status bar, macro steps): its class name unless
+        /// the handler names itself, as the entity managers do.
+        /// </summary>
+        public virtual string GetFriendlyName()
+        {
+            return GetType().Name;
+        }
+
+        /// <summary>
+        /// Whether the views stop showing hover information while the handler's command runs; a
+        /// handler lets it show unless it says otherwise.
+        /// </summary>
+        public virtual bool DisableHoverOver
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Told after the program's input mode changed (the old mode given). A handler that keeps
+        /// nothing per mode has nothing to change.
+        /// </summary>
+        public virtual void OnInputModeChanged(LormeNix.Settings.InputMode oldMode)
+        {
+        }
+
+        /// <summary>
+        /// Asked to show a system dialog (serial number, log-on). A handler that shows none of them
+        /// leaves the request to the others.
+        /// </summary>
+        public virtual void RequestSystemDialog(SystemDialogType type)
+        {
         }
     }
 }
