@@ -122,7 +122,7 @@ namespace Daldaren.Interfaces
         /// <summary>
         /// The pop-ups shown about the entity beside its hover text.
         /// </summary>
-        public System.Collections.Generic.List<EntityInfoPopUp> PopUps { get; } = new System.Collections.Generic.List<EntityInfoPopUp>();
+        public EntityInfoPopUpCollection PopUps { get; } = new EntityInfoPopUpCollection();
 
         /// <summary>
         /// The texts a pop-up shows that the program fills in (a joist's connection dimension at its
@@ -201,6 +201,14 @@ namespace Daldaren.Interfaces
 
             /// <summary>How the pop-up is laid out (none: as its alignment says).</summary>
             public PopUpLayoutFlags LayoutFlags { get; set; }
+        }
+
+        /// <summary>
+        /// The pop-ups of an entity, in the order they were added (part 020's views tile the ones
+        /// that overlap).
+        /// </summary>
+        public class EntityInfoPopUpCollection : System.Collections.Generic.List<EntityInfoPopUp>
+        {
         }
     }
 

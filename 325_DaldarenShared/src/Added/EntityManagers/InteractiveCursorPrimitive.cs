@@ -243,6 +243,19 @@ namespace Daldaren.Shared.DrawingPrimitives
             PrimitiveBuffer primitives;
             return customSections.TryGetValue(section, out primitives) ? primitives : null;
         }
+
+        /// <summary>
+        /// The snap marks the cursor draws at its point (part 020's drawing view cursor): end,
+        /// intersection, perpendicular, mid and centre point.
+        /// </summary>
+        public enum SnapType
+        {
+            stEndPoint,
+            stIntersectionPoint,
+            stPerpPoint,
+            stMidPoint,
+            stCenterPoint
+        }
     }
 
     /// <summary>
