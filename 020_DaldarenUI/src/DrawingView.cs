@@ -28,7 +28,7 @@ using Daldaren.Shared.DesignedDialogs;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.GraphicsCache;
 using Daldaren.Shared.UI;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
 using Daldaren.Security;
 using Daldaren.Utilities;
 
@@ -40,7 +40,7 @@ using LormeNix.Utilities;
 
 namespace Daldaren.UI
 {
-    public abstract partial class DrawingView : BaseView, Daldaren.Interfaces.IGraphicalView, Daldaren.Interfaces.IView, Daldaren.Interfaces.IViewEx, IDraftModeStatusChangeObserver, IViewPropertiesUpdate
+    public abstract partial class DrawingView : BaseView, Daldaren.Interfaces.IGraphicalView, Daldaren.ServiceInterfaces.IView, Daldaren.Interfaces.IViewEx, IDraftModeStatusChangeObserver, IViewPropertiesUpdate
     {
         protected const bool debugViewPaint = false;
 

@@ -20,17 +20,18 @@ using Daldaren.VisibilitySwitches.SwitchTree;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
-using Daldaren.Shared.DrawingPrimitives.DrawingInfo;
+using static Daldaren.Shared.DrawingPrimitives.DrawingInfo;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Print;
 using Daldaren.UI.Printing;
 using Daldaren.LocalizedStrings;
 using Daldaren.Utilities;
 using Table = Daldaren.Shared.DrawingPrimitives.Table;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
 using Daldaren.Interfaces;
 using System.Drawing.Drawing2D;
 using System.Collections.Concurrent;
+using Daldaren.Materials;
 
 namespace Daldaren.UI
 {

@@ -19,7 +19,8 @@ using Daldaren.Shared.UI.MultiStateTreeNode;
 using DotNetUnits = Daldaren.Shared.Units;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.DXFObject;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI
 {

@@ -4,11 +4,10 @@ using System.Windows.Forms;
 using Daldaren;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
 
 namespace Daldaren.UI
 {
-	[Serializable]
 	public partial class ProjectionView : DrawingView, IRegisterWindow, IDebugConsoleObject
 	{
 		public partial class ClipVolume

@@ -8,12 +8,13 @@ using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.Graphics3D;
 using Daldaren.Shared.Graphics3D.Texturing;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Utilities.WindowSaver;
+using static Daldaren.Utilities.WindowSaver;
 using Daldaren.Support;
 using Daldaren.Interfaces;
 using Daldaren.ServiceManager;
 using Daldaren.Geometry;
 using Daldaren.Utilities;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI
 {

@@ -10,11 +10,13 @@ using Daldaren.LocalizedStrings;
 using Daldaren.Security;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
-using Daldaren.Shared.CommandStep;
+using static Daldaren.Shared.CommandStep;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.UI;
 using Daldaren.UI;
 using static Daldaren.UI.JobComparisonData;
+using Daldaren.Shared.UI.PopUps;
+using Daldaren.Macros;
 
 namespace MacroRecorder
 {

@@ -16,7 +16,9 @@ namespace Daldaren.Shared.DrawingPrimitives
         FollowInputPoints,
         ForceZAxisConstraints,
         // Held to the current level (part 134).
-        Level
+        Level,
+        // Held to a surface of fixed normal (part 020's input surfaces).
+        Fixed
     }
 
     /// <summary>
@@ -240,6 +242,19 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             PrimitiveBuffer primitives;
             return customSections.TryGetValue(section, out primitives) ? primitives : null;
+        }
+
+        /// <summary>
+        /// The snap marks the cursor draws at its point (part 020's drawing view cursor): end,
+        /// intersection, perpendicular, mid and centre point.
+        /// </summary>
+        public enum SnapType
+        {
+            stEndPoint,
+            stIntersectionPoint,
+            stPerpPoint,
+            stMidPoint,
+            stCenterPoint
         }
     }
 
