@@ -14,7 +14,7 @@ namespace Daldaren.ServiceInterfaces.ConnectorGeom.CDE
 
         public DataMaterialType MaterialType { get; set; }
 
-        public ApplicationType ApplicationType { get; set; }
+        public Enums.ApplicationType ApplicationType { get; set; }
 
         public ConstructType ConstructType { get; set; }
 
