@@ -392,15 +392,16 @@ namespace Daldaren.Shared
 
         /// <summary>
         /// Points every entry of the tree at the program's current commands (by command identity);
-        /// an entry whose command is gone loses it. A tab page without a command identity (the
-        /// user's own) keeps the command made for it.
+        /// an item whose command is gone loses it. A tab page keeps the command it has where the
+        /// program lists none for it (a user-defined tab's command is made by the ribbon).
         /// </summary>
         public void UpdateCommands(Dictionary<Guid, Command> lookupCommands)
         {
             foreach (CommandTabPage page in new[] { backstage }.Concat(tabSet))
             {
-                if (page.CommandID != Guid.Empty)
-                    page.Command = Lookup(lookupCommands, page.CommandID);
+                Command command = Lookup(lookupCommands, page.CommandID);
+                if (command != null)
+                    page.Command = command;
             }
             foreach (CommandGroup group in AllGroups())
                 UpdateItems(group, lookupCommands);
