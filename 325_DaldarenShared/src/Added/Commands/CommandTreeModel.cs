@@ -9,19 +9,7 @@ namespace Daldaren.Shared
     // toolbar), which no part declares: written from part 020's calls (its ribbon, backstage, quick
     // command accordion and ribbon customisation dialog), with only the members those call.
 
-    /// <summary>
-    /// The job modes in which a ribbon entry is shown or enabled. All is every mode; None hides it.
-    /// </summary>
-    [Flags]
-    public enum JobModeFlags
-    {
-        None = 0,
-        Standard = 1,
-        Inactive = 2,
-        Editable = 4,
-        Universe = 8,
-        All = Standard | Inactive | Editable | Universe
-    }
+    // JobModeFlags (the job modes in which an entry shows or is enabled) is in JobModeFlags.cs.
 
     /// <summary>
     /// The kinds of view and input mode a contextual tab page belongs to; Standard is a tab that
