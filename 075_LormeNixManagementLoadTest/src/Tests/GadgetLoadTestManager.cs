@@ -19,7 +19,7 @@ namespace LormeNix.Management.LoadTest.Tests
             foreach (UserSelectedGadget gadget in ManagerBCMapper.Instance.GetManagerBC<UserSelectedGadgetManagerBC, UserSelectedGadget>().GetAllByUser(LogonAPI.Instance.CurrentlyLoggedInUserId))
             {
                 // AlternateContent replaces the query content whenever it is not blank.
-                string serializedQuery = MetadataParser.ParseXML(!string.IsNullOrWhiteSpace(gadget.QueryModel.AlternateContent) ? gadget.QueryModel.AlternateContent : gadget.QueryModel.Content, gadget.QueryModel.BusinessObjectMetadata, true, ref parseOuts, false, gadget.FilterContent, true, true, gadget.QueryModel.IncludeHistory, false);
+                string serializedQuery = MetadataParser.ParseXML(!string.IsNullOrWhiteSpace(gadget.QueryModel.AlternateContent) ? gadget.QueryModel.AlternateContent : gadget.QueryModel.Content, gadget.QueryModel.BusinessObjectMetadata, true, out parseOuts, false, gadget.FilterContent, true, true, gadget.QueryModel.IncludeHistory, false);
                 ManagerBCMapper.Instance.GetManagerBC<QueryManagerBC, Query>().ExecuteSearchAndProcessResults(serializedQuery, parseOuts);
             }
         }

@@ -22,6 +22,11 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		/// does not map).
 		/// </summary>
 		Invalid = SystemAdmin,
-		Quote
+		Quote,
+		/// <summary>
+		/// The Management load test's (part 075) name for the owner of the product scheme it gives a
+		/// new transaction: the transaction, as 182's job creator marks the same scheme.
+		/// </summary>
+		FactoryOwned = OrderTransaction
 	}
 }

@@ -32,6 +32,9 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		Submit = Process + 1,
 		XML,
 		TrussDesignXML,
-		Library
+		Library,
+		// The Management load test (part 075): the name it reads for the requested products scheme
+		// it gives a new transaction, as 182's job creator does with Product.
+		Cap = RequestedProducts
 	}
 }

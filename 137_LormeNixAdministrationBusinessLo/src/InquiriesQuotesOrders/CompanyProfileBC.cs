@@ -172,7 +172,9 @@ namespace LormeNix.Administration.BusinessLogic.InquiriesQuotesOrders
             CheckCompanyProfileUnique,
             CheckCompanyProfileNameUnique,
             GetDefaultImportPatternInfo,
-            GetCompanyProfilesByBlockId
+            GetCompanyProfilesByBlockId,
+            // The Management load test's (part 075) name for the same function.
+            CompanyProfilesByConfigurationBlockRelation = GetCompanyProfilesByBlockId
         }
         #endregion
 
