@@ -140,7 +140,7 @@ namespace LormeNix.Management.LoadTest
 
                 var laborCostSchemes = ManagerBCMapper.Instance
                    .GetManagerBC<LaborCostSchemeManagerBC, LaborCostScheme>()
-                   .GetCostSchemesByFacility(managementCenter, ref tempScheme)
+                   .GetCostSchemesByFacility(managementCenter, out tempScheme)
                    .ToList();
 
 
