@@ -31,8 +31,7 @@ namespace LormeNix.Management.ApplicationFramework
                 _sortProviderType = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll")
                     .OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
                     .SelectMany(GetLoadableTypes)
-                    .FirstOrDefault(type => type.IsClass && !type.IsAbstract && typeof(ISortProvider).IsAssignableFrom(type)
-                        && type.GetConstructor(Type.EmptyTypes) != null);
+                    .FirstOrDefault(IsPlugIn<ISortProvider>);
             }
 
             return _sortProviderType == null ? null : (ISortProvider)Activator.CreateInstance(_sortProviderType);
@@ -56,8 +55,7 @@ namespace LormeNix.Management.ApplicationFramework
                         ? Directory.GetFiles(folder, "*.dll")
                             .OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
                             .SelectMany(GetLoadableTypes)
-                            .FirstOrDefault(type => type.IsClass && !type.IsAbstract && typeof(IModelApp).IsAssignableFrom(type)
-                                && type.GetConstructor(Type.EmptyTypes) != null)
+                            .FirstOrDefault(IsPlugIn<IModelApp>)
                         : null;
                     _modelAppTypes[folder] = modelAppType;
                 }
@@ -86,8 +84,7 @@ namespace LormeNix.Management.ApplicationFramework
                         ? Directory.GetFiles(folder, "*.dll")
                             .OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
                             .SelectMany(GetLoadableTypes)
-                            .FirstOrDefault(type => type.IsClass && !type.IsAbstract && typeof(IEngineeringApp).IsAssignableFrom(type)
-                                && type.GetConstructor(Type.EmptyTypes) != null)
+                            .FirstOrDefault(IsPlugIn<IEngineeringApp>)
                         : null;
                     _engineeringAppTypes[folder] = engineeringAppType;
                 }
@@ -97,6 +94,23 @@ namespace LormeNix.Management.ApplicationFramework
         }
 
         private static readonly Dictionary<string, Type> _engineeringAppTypes = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// A class with a public parameterless constructor that implements T. A type that can't be
+        /// set up (under Mono, one whose parent or fields are WPF's, which does not run there) is
+        /// none; on .NET every such type loads.
+        /// </summary>
+        private static bool IsPlugIn<T>(Type type)
+        {
+            try
+            {
+                return type.IsClass && !type.IsAbstract && typeof(T).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
+        }
 
         private static Type[] GetLoadableTypes(string assemblyPath)
         {

@@ -4,6 +4,7 @@ using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Management.Projects.EntityFramework.DataAccess;
 using LormeNix.Management.Projects.EntityFramework.DataAccess.Scheduling;
+using Unity;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
 {
@@ -16,9 +17,14 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
     {
         private readonly IUnitOfWorkFactory _unitOfWorkFactory;
 
-        public PersonnelLookupValuesProvider(IUnitOfWorkFactory unitOfWorkFactory)
+        /// <summary>
+        /// The projects shell's gadget configurator resolves this provider before the shell's
+        /// configurator registers IUnitOfWorkFactory, so the units of work come from the container
+        /// itself, as the registered UnitOfWorkFactory makes them.
+        /// </summary>
+        public PersonnelLookupValuesProvider(IUnityContainer container)
         {
-            _unitOfWorkFactory = unitOfWorkFactory ?? throw new ArgumentNullException(nameof(unitOfWorkFactory));
+            _unitOfWorkFactory = new UnitOfWorkFactory(container ?? throw new ArgumentNullException(nameof(container)));
         }
 
         public object GetLookupValues(BusinessPropertyMetadata property)

@@ -17,42 +17,6 @@ namespace Daldaren.Shared
     public partial class CommandTree
     {
         /// <summary>
-        /// How an item of a ribbon group is drawn.
-        /// </summary>
-        public enum ItemStyle
-        {
-            Large,
-            Small,
-            ImageOnly,
-            ImageAndPullDown,
-            ImageAndSplitButton,
-            SmallAndPullDown,
-            ImageOnlyAndPullDown,
-            Gallery,
-            ExtraLargeButton,
-            ImageAndText,
-            TextOnly
-        }
-
-        /// <summary>
-        /// Whether a tab page always shows (Standard) or only in its views and modes (Contextual).
-        /// </summary>
-        public enum TabStyle
-        {
-            Standard,
-            Contextual
-        }
-
-        /// <summary>
-        /// A plain group, or one of the backstage's help and recent-file groups.
-        /// </summary>
-        public enum GroupStyle
-        {
-            Standard,
-            HelpGroup
-        }
-
-        /// <summary>
         /// The identity of the backstage's help group.
         /// </summary>
         public static readonly Guid HelpCommandID = new Guid("5B0E4C4A-3F1D-4E8B-9C55-7D2A1E6F0A11");
