@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using LormeNix.Foundation.Core.Logging;
 using LormeNix.ManagementApp.Interfaces;
-using LormeNix.Project;
 using System.Xml.Serialization;
 using System.IO;
 

@@ -11,7 +11,7 @@ namespace LormeNix.Infrastructure.AuditTracking
 	/// Writes a history record for a changed property whose configuration is tracked: its old and new
 	/// values (an associate's id as its name), the facility and the time.
 	/// </summary>
-	public class Auditor
+	public class Auditor : IAuditor
 	{
 		public Auditor(IAuditTrackingConfigurationProvider provider)
 		{

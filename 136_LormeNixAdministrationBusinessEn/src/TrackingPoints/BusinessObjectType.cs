@@ -213,6 +213,10 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		Release,
 		StructureDelivery,
 		Structures,
-		TractQuoteTransaction
+		TractQuoteTransaction,
+		// The levels the management integration (part 153) maps its upload levels to; appended.
+		// TransactionOrder is the order transaction's level under the name the integration uses.
+		BillOfMaterial,
+		TransactionOrder = OrderTransaction
 	}
 }

@@ -95,4 +95,36 @@ namespace IWshRuntimeLibrary {
         }
         #endregion
     }
+    
+    /// <summary>
+    /// The scripting runtime's shell object (Windows Script Host, COM class WshShell). Only
+    /// CreateShortcut is called here; it goes through IDispatch by its dispatch id, so no vtable
+    /// layout of IWshShell3 has to be matched. "new WshShell()" creates the COM class named by
+    /// CoClass (WshShellClass); outside Windows that creation fails, as it does on a machine
+    /// without the scripting runtime.
+    /// </summary>
+    [GuidAttribute("41904400-BE18-11D3-A28B-00104BD35090")]
+    [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIDispatch)]
+    [CoClassAttribute(typeof(WshShellClass))]
+    [ComImport()]
+    public interface WshShell {
+        
+        /// <summary>
+        /// Opens the shortcut at PathLink (an existing .lnk is loaded, a new path gives an empty
+        /// shortcut); returned as IDispatch and cast to IWshShortcut by the callers. Nothing is
+        /// written until the shortcut's Save is called.
+        /// </summary>
+        [DispIdAttribute(1002)]
+        [return: MarshalAsAttribute(UnmanagedType.IDispatch)]
+        object CreateShortcut([InAttribute()] [MarshalAsAttribute(UnmanagedType.BStr)] string PathLink);
+    }
+    
+    /// <summary>
+    /// The COM class behind WshShell (CLSID of WScript.Shell).
+    /// </summary>
+    [GuidAttribute("72C24DD5-D70A-438B-8A42-98424B88AFB8")]
+    [ClassInterfaceAttribute(ClassInterfaceType.None)]
+    [ComImport()]
+    public class WshShellClass {
+    }
 }

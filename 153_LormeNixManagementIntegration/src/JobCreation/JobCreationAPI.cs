@@ -28,6 +28,8 @@ namespace LormeNix.Management.Integration.JobCreation
     using LormeNix.Infrastructure.SecurityFramework.Entity;
     using LormeNix.Management.Integration.JobCreation.DataProviders;
     using LormeNix.Management.Integration.JobCreation.DataVerificationServices;
+    // Both imported namespaces hold a Result; the job creation API returns the integration one.
+    using Result = LormeNix.ManagementApp.Interfaces.Result;
     using LormeNix.Management.Settings;
     using LormeNix.ManagementApp.Interfaces;
     using LormeNix.ManagementApp.Interfaces.JobCreation;
@@ -39,6 +41,8 @@ namespace LormeNix.Management.Integration.JobCreation
     using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
     using LormeNix.ProjectManagement.BusinessManagers.Services;
     using Unity;
+    // IBusinessOrganizationConfigurationService (GetFacilities) is held by 135, LormeNix.Admin.UI.Services.
+    using LormeNix.Admin.UI.Services;
 
     /// <summary>
     /// Creates a customer job from integration data. It runs checks in a fixed order, and the first

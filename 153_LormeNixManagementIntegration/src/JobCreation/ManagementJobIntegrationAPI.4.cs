@@ -301,6 +301,10 @@ namespace LormeNix.Management.Integration.JobCreation
             return attachmentsList;
         }
 
+        // Left out of the build: an older copy of RemoveAllShortcuts and GetAllShortcuts, written
+        // against AttachmentItem.ItemPath and AttachmentLinkItem.Link, which the attachment types
+        // no longer have; ManagementJobIntegrationAPI.6.cs holds the copies that are built.
+#if OLDER_ATTACHMENT_SHORTCUT_HELPERS
         static void RemoveAllShortcuts(List<AttachmentItem> attachmentItems)
         {
             int index = 0;
@@ -344,6 +348,8 @@ namespace LormeNix.Management.Integration.JobCreation
 
             return attachmentLinkItems;
         }
+
+#endif
 
         /// <summary>
         /// Gets the Attachment link items for the specified owner.

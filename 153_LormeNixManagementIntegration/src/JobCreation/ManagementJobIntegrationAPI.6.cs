@@ -36,6 +36,8 @@ using LormeNix.Foundation.Core;
 using LormeNix.Foundation.Core.Collections.Generic;
 using LormeNix.Foundation.Core.Logging;
 using LormeNix.Foundation.Core.Utility;
+// The tracking point levels of the facility's definitions (TrackingPointManagerBC.GetActiveTrackingPointDefinitionsForLevel).
+using BusinessObjectType = LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType;
 using LormeNix.Infrastructure.BusinessEntities;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.Entity.Workflow;
@@ -69,23 +71,10 @@ using System.Linq;
 using System.Security.Principal;
 using IWshRuntimeLibrary;
 using CompanyProfile = LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders.CompanyProfile;
-using CompanyProfileAdditionalAddress = LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders.CompanyProfileAdditionalAddress;
-using CompanyProfileType = LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.CompanyProfileType;
 using CountryManagerBC = LormeNix.Common.BusinessManagers.ContactInformation.CountryManagerBC;
-using CutUserDefinedFieldManagerBC = LormeNix.Common.BusinessManagers.CutListManagement.ItemFeatures.CutUserDefinedFieldManagerBC;
-using EntityType = LormeNix.EntityType.BusinessEntities.EntityType;
-using IEntityType = LormeNix.EntityType.BusinessManagers.IEntityType;
-using Job = LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.Job;
-using JobUserDefinedFieldManagerBC = LormeNix.Common.BusinessManagers.CutListManagement.ItemFeatures.JobUserDefinedFieldManagerBC;
-using OrderItemManagerBC = LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders.OrderItemManagerBC;
 using OrderTransactionManagerBC = LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders.OrderTransactionManagerBC;
 using PostalAddress = LormeNix.Common.BusinessEntities.ContactInformation.PostalAddress;
 using PostalAddressType = LormeNix.Common.BusinessEntities.ContactInformation.PostalAddressType;
-using PostalAddressTypeManagerBC = LormeNix.Common.BusinessManagers.ContactInformation.PostalAddressTypeManagerBC;
-using Project = LormeNix.ProjectManagement.BusinessEntities.Projects.Project;
-using ProjectInventoryItem = LormeNix.ProjectManagement.BusinessEntities.Projects.ProjectInventoryItem;
-using TrackingPoint = LormeNix.Administration.BusinessEntities.TrackingPoints.TrackingPoint;
-using TrackingPointManagerBC = LormeNix.Administration.BusinessManagers.TrackingPoints.TrackingPointManagerBC;
 using WshShell = IWshRuntimeLibrary.WshShell;
 
 namespace LormeNix.Management.Integration.JobCreation

@@ -15,6 +15,8 @@ using LormeNix.Administration.ConfigurationBlocks.Elements;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.UserManagement;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
+// IBusinessOrganizationConfigurationService (GetFacilities) is held by 135, LormeNix.Admin.UI.Services.
+using LormeNix.Admin.UI.Services;
 using LormeNix.Administration.BusinessManagers.SystemConfiguration;
 using LormeNix.Administration.BusinessManagers.UserManagement;
 using LormeNix.Administration.Resources;
@@ -32,6 +34,10 @@ using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Reporting.UI.SelectionAPI;
 namespace LormeNix.Management.Integration.JobCreation
 {
+    // This part's own namespace LormeNix.Management.Integration.FacilityData would hide the
+    // FacilityData class that IManagementJobIntegrationAPI.GetActiveFacilityData returns.
+    using FacilityData = LormeNix.ManagementApp.Interfaces.FacilityData.FacilityData;
+
     /// <summary>
     /// This class should only have public facing members of it that are in the list of interfaces this 
     /// class implements

@@ -18,6 +18,8 @@ using LormeNix.ManagementApp.Interfaces;
 using LormeNix.ManagementApp.Interfaces.Metadata;
 using LormeNix.Management.Common.UI.Services;
 using LormeNix.Management.Projects.EntityFramework.Models.Query;
+// Both imported namespaces hold a QueryModel; the queries read here are the Entity Framework models.
+using QueryModel = LormeNix.Management.Projects.EntityFramework.Models.Query.QueryModel;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.QueryService;

@@ -19,6 +19,9 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
 		/// <summary>Any display type: a query of every kind of gadget.</summary>
 		AllQueryGadget,
 		/// <summary>No display type (part 128's mobile searches); appended.</summary>
-		None
+		None,
+		/// <summary>The grid that shows a search's results, under the name the management integration
+		/// (part 153) gives it; appended.</summary>
+		SearchResults = Grid
 	}
 }

@@ -3,6 +3,8 @@ using System.Linq;
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
+// IBusinessOrganizationConfigurationService (GetFacilities) is held by 135, LormeNix.Admin.UI.Services.
+using LormeNix.Admin.UI.Services;
 
 namespace LormeNix.Management.Integration.JobCreation.DataProviders
 {
