@@ -15,7 +15,7 @@ namespace LormeNix.Common.BusinessManagers.UserDefinedFields
     /// The manager controller of the user-defined values that a project, order, structure, item or
     /// group holds, as the projects screens (part 182) get it from the manager mapper.
     /// </summary>
-    public class UserDefinedValueManagerBC : ChildEntityManagerBC<UserDefinedValue, UserDefinedValueManagerBC>
+    public partial class UserDefinedValueManagerBC : ChildEntityManagerBC<UserDefinedValue, UserDefinedValueManagerBC>
     {
         protected override bool Realize(UserDefinedValue entity)
         {
