@@ -163,5 +163,12 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
 		/// with validation disabled, any scheme); null where none holds it.
 		/// </summary>
 		MaterialCostSchemeHandle GetMaterialCostSchemeFromMaterialCostCategoryId(IOrganization facility, Guid materialCostCategoryId, bool disableValidation);
+
+		/// <summary>
+		/// The labor cost of a component item (with its child items) under the data provider's
+		/// facility and labor cost scheme; the cost breakdowns are left on the item (the management
+		/// costing API, part 153, reads them).
+		/// </summary>
+		ComponentItemLaborCost GetLaborCostForComponentItem(ComponentItem componentItem, ICostCalculationDataProvider calculationDataProvider);
 	}
 }
