@@ -321,6 +321,28 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       StructureProdCategory,
       StructureProductionGroupView,
       Text_Color,
-      TractGroupSettings_IgnoredOptionsCategory
+      TractGroupSettings_IgnoredOptionsCategory,
+      // The names the management integration (part 153) reads for categories above: a company's
+      // and a contact's or employee's (a person's) address, e-mail and phone kinds, titles, job
+      // titles, skills and project categories.
+      CompanyAddressType = CompanyAddress,
+      CompanyAddressTypes = CompanyAddress,
+      CompanyEmailAddressType = CompanyEmail,
+      CompanyEmailAddressTypes = CompanyEmail,
+      CompanyPhoneNumberType = CompanyPhoneNumber,
+      CompanyPhoneNumberTypes = CompanyPhoneNumber,
+      CompanyProfileTypes = CompanyType,
+      ContactAddressType = PersonAddress,
+      ContactEmailAddressType = PersonEmail,
+      ContactPhoneNumberType = PersonPhoneNumber,
+      PostalAddressTypes = PersonAddress,
+      EmailAddressTypes = PersonEmail,
+      PhoneNumberTypes = PersonPhoneNumber,
+      Title = PersonTitle,
+      Titles = PersonTitle,
+      TitleTypes = PersonTitle,
+      EmployeeJobTitle = JobTitle,
+      PersonSkill = Skills,
+      Project = ProjectCategory
    }
 }
