@@ -7,6 +7,9 @@ namespace LormeNix.ManagementApp.Interfaces.FacilityData
     {
         Unknown = 0,
         OrderTransaction = 1,
-        Structure = 2
+        Structure = 2,
+        // The names the management integration (part 153) gives the two levels.
+        OrderLevel = OrderTransaction,
+        ProductLevel = Structure
     }
 }
