@@ -213,6 +213,8 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		Release,
 		StructureDelivery,
 		Structures,
-		TractQuoteTransaction
+		TractQuoteTransaction,
+		// The levels the management integration (part 153) maps its upload levels to; appended.
+		BillOfMaterial
 	}
 }

@@ -316,12 +316,12 @@ namespace LormeNix.Management.Integration.CompanyImport
             // failure at once, and validation is skipped entirely.
             if (!companiesToImport.Any())
             {
-                errors.Add(new CompanyImportError(CompanyImportErrorType.NoCompaniesToImport, null, string.Empty));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Error_NoCompaniesSupplied, null, string.Empty));
             }
 
             if (!configurationBlockIds.Any())
             {
-                errors.Add(new CompanyImportError(CompanyImportErrorType.NoConfigurationBlocks, null, string.Empty));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Error_NoConfigurationBlocksSupplied, null, string.Empty));
             }
 
             // The caller needs the Create flag on the company-profiles configuration-block
@@ -329,7 +329,7 @@ namespace LormeNix.Management.Integration.CompanyImport
             Privilege privilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.CompanyProfilesConfigurationBlock);
             if(!privilege.HasFlag(Privilege.Create))
             {
-                errors.Add(new CompanyImportError(CompanyImportErrorType.NoImportPermissions, null, string.Empty));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Error_NoPermissionToModifyCompanies, null, string.Empty));
             }
 
             // This stays false when preconditions fail, when validation leaves no valid company,
@@ -386,7 +386,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 // that list is reported with its text form.
                 if (!_allConfigurationBlocks.Any(cb => cb.Id == configBlockId))
                 {
-                    errors.Add(new CompanyImportError(CompanyImportErrorType.InvalidConfigurationBlock, null, configBlockId.ToString()));
+                    errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_NonExistentConfigurationBlockId, null, configBlockId.ToString()));
                 }
             }
 
@@ -450,13 +450,13 @@ namespace LormeNix.Management.Integration.CompanyImport
             // when the name is missing.
             if(string.IsNullOrWhiteSpace(company.CompanyID))
             {
-                errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyMissingCompanyID, null, company.CompanyName));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_MissingCompanyCompanyID, null, company.CompanyName));
                 isValid = false;
             }
 
             if(string.IsNullOrWhiteSpace(company.CompanyName))
             {
-                errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyMissingCompanyName, null, company.CompanyID));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_MissingCompanyCompanyName, null, company.CompanyID));
                 isValid = false;
             }
 
@@ -491,13 +491,13 @@ namespace LormeNix.Management.Integration.CompanyImport
             // Verify Contact required fields
             if (string.IsNullOrWhiteSpace(contact.ContactID))
             {
-                errors.Add(new CompanyImportError(CompanyImportErrorType.ContactMissingContactID, null, company.CompanyName + " - " + contact.FirstName));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_MissingContactContactID, null, company.CompanyName + " - " + contact.FirstName));
                 isValid = false;
             }
 
             if (string.IsNullOrWhiteSpace(contact.FirstName))
             {
-                errors.Add(new CompanyImportError(CompanyImportErrorType.ContactMissingFirstName, null, company.CompanyName + " - " + contact.ContactID));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_MissingContactFirstName, null, company.CompanyName + " - " + contact.ContactID));
                 isValid = false;
             }
 
@@ -548,27 +548,27 @@ namespace LormeNix.Management.Integration.CompanyImport
                 // carry the contact ID, as in "Acme - C001".
                 string fieldIdentifier = contact == null ? company.CompanyName : company.CompanyName + " - " + contact.ContactID;
                 if (!ValidateStringFieldSize(address.Street1, _companyImportFieldSizeLimits.AddressStreet1MaxLength, fieldIdentifier,
-                    CompanyImportErrorType.AddressFieldTooLong_Street1, errors))
+                    CompanyImportErrorType.Validation_AddressStreet1TooLong, errors))
                 {
                     isValid = false;
                 }
                 if (!ValidateStringFieldSize(address.Street2, _companyImportFieldSizeLimits.AddressStreet2MaxLength, fieldIdentifier,
-                    CompanyImportErrorType.AddressFieldTooLong_Street2, errors))
+                    CompanyImportErrorType.Validation_AddressStreet2TooLong, errors))
                 {
                     isValid = false;
                 }
                 if (!ValidateStringFieldSize(address.City, _companyImportFieldSizeLimits.AddressCityMaxLength, fieldIdentifier,
-                    CompanyImportErrorType.AddressFieldTooLong_City, errors))
+                    CompanyImportErrorType.Validation_AddressCityTooLong, errors))
                 {
                     isValid = false;
                 }
                 if (!ValidateStringFieldSize(address.State, _companyImportFieldSizeLimits.AddressStateMaxLength, fieldIdentifier,
-                    CompanyImportErrorType.AddressFieldTooLong_State, errors))
+                    CompanyImportErrorType.Validation_AddressStateTooLong, errors))
                 {
                     isValid = false;
                 }
                 if (!ValidateStringFieldSize(address.PostalCode, _companyImportFieldSizeLimits.AddressPostalCodeMaxLength, fieldIdentifier,
-                    CompanyImportErrorType.AddressFieldTooLong_PostalCode, errors))
+                    CompanyImportErrorType.Validation_AddressPostalCodeTooLong, errors))
                 {
                     isValid = false;
                 }
@@ -595,17 +595,17 @@ namespace LormeNix.Management.Integration.CompanyImport
             {
                 string fieldIdentifier = contact == null ? company.CompanyName : company.CompanyName + " - " + contact.ContactID;
                 if (!ValidateStringFieldSize(phoneNumber.AreaCode, _companyImportFieldSizeLimits.PhoneNumberAreaCodeMaxLength, fieldIdentifier,
-                    CompanyImportErrorType.PhoneNumberFieldTooLong_AreaCode, errors))
+                    CompanyImportErrorType.Validation_PhoneNumberAreaCodeTooLong, errors))
                 {
                     isValid = false;
                 }
                 if (!ValidateStringFieldSize(phoneNumber.PhoneNumber, _companyImportFieldSizeLimits.PhoneNumberPhoneNumberMaxLength, fieldIdentifier,
-                    CompanyImportErrorType.PhoneNumberFieldTooLong_PhoneNumber, errors))
+                    CompanyImportErrorType.Validation_PhoneNumberPhoneNumberTooLong, errors))
                 {
                     isValid = false;
                 }
                 if (!ValidateStringFieldSize(phoneNumber.Extension, _companyImportFieldSizeLimits.PhoneNumberExtensionMaxLength, fieldIdentifier,
-                    CompanyImportErrorType.PhoneNumberFieldTooLong_Extension, errors))
+                    CompanyImportErrorType.Validation_PhoneNumberExtensionTooLong, errors))
                 {
                     isValid = false;
                 }
@@ -629,37 +629,37 @@ namespace LormeNix.Management.Integration.CompanyImport
             // when the ContactID field itself is the one that is too long.
             string fieldIdentifier = company.CompanyName + " - " + contact.ContactID;
             if (!ValidateStringFieldSize(contact.ContactID, _companyImportFieldSizeLimits.ContactContactIDMaxLength, fieldIdentifier,
-                CompanyImportErrorType.ContactFieldTooLong_ContactID, errors))
+                CompanyImportErrorType.Validation_ContactContactIDTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(contact.Title, _companyImportFieldSizeLimits.ContactTitleMaxLength, fieldIdentifier,
-                CompanyImportErrorType.ContactFieldTooLong_Title, errors))
+                CompanyImportErrorType.Validation_ContactTitleTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(contact.FirstName, _companyImportFieldSizeLimits.ContactFirstNameMaxLength, fieldIdentifier,
-                CompanyImportErrorType.ContactFieldTooLong_FirstName, errors))
+                CompanyImportErrorType.Validation_ContactFirstNameTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(contact.MiddleName, _companyImportFieldSizeLimits.ContactMiddleNameMaxLength, fieldIdentifier,
-                CompanyImportErrorType.ContactFieldTooLong_MiddleName, errors))
+                CompanyImportErrorType.Validation_ContactMiddleNameTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(contact.LastName, _companyImportFieldSizeLimits.ContactLastNameMaxLength, fieldIdentifier,
-                CompanyImportErrorType.ContactFieldTooLong_LastName, errors))
+                CompanyImportErrorType.Validation_ContactLastNameTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(contact.Suffix, _companyImportFieldSizeLimits.ContactSuffixMaxLength, fieldIdentifier,
-                CompanyImportErrorType.ContactFieldTooLong_Suffix, errors))
+                CompanyImportErrorType.Validation_ContactSuffixTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(contact.JobTitle, _companyImportFieldSizeLimits.ContactJobTitleMaxLength, fieldIdentifier,
-                CompanyImportErrorType.ContactFieldTooLong_JobTitle, errors))
+                CompanyImportErrorType.Validation_ContactJobTitleTooLong, errors))
             {
                 isValid = false;
             }
@@ -676,7 +676,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 isValid = false;
             }
             if (!ValidateStringFieldSize(contact.Notes, _companyImportFieldSizeLimits.ContactNotesMaxLength, fieldIdentifier,
-                CompanyImportErrorType.ContactFieldTooLong_Notes, errors))
+                CompanyImportErrorType.Validation_ContactNotesTooLong, errors))
             {
                 isValid = false;
             }
@@ -685,7 +685,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 isValid = false;
             }
             if (!ValidateStringFieldSize(contact.BusinessEmailAddress, _companyImportFieldSizeLimits.ContactBusinessEmailAddressMaxLength, fieldIdentifier,
-                CompanyImportErrorType.ContactFieldTooLong_BusinessEmailAddress, errors))
+                CompanyImportErrorType.Validation_ContactBusinessEmailAddressTooLong, errors))
             {
                 isValid = false;
             }
@@ -704,62 +704,62 @@ namespace LormeNix.Management.Integration.CompanyImport
             bool isValid = true;
 
             if (!ValidateStringFieldSize(company.CompanyID, _companyImportFieldSizeLimits.CompanyCompanyIDMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_CompanyID, errors))
+                CompanyImportErrorType.Validation_CompanyCompanyIDTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.CompanyName, _companyImportFieldSizeLimits.CompanyCompanyNameMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_CompanyName, errors))
+                CompanyImportErrorType.Validation_CompanyCompanyNameTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.CompanyAlternateName, _companyImportFieldSizeLimits.CompanyCompanyAlternateNameMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_CompanyAlternateName, errors))
+                CompanyImportErrorType.Validation_CompanyCompanyAlternateNameTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.PaymentTerms, _companyImportFieldSizeLimits.CompanyPaymentTermsMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_PaymentTerms, errors))
+                CompanyImportErrorType.Validation_CompanyPaymentTermsTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.AccountingSystemID, _companyImportFieldSizeLimits.CompanyAccountingSystemIDMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_AccountingSystemID, errors))
+                CompanyImportErrorType.Validation_CompanyAccountingSystemIDTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.MarkupRateGroupName, _companyImportFieldSizeLimits.CompanyMarkupRateGroupNameMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_MarkupRateGroupName, errors))
+                CompanyImportErrorType.Validation_CompanyMarkupRateGroupNameTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.DiscountRateGroupName, _companyImportFieldSizeLimits.CompanyDiscountRateGroupNameMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_DiscountRateGroupName, errors))
+                CompanyImportErrorType.Validation_CompanyDiscountRateGroupNameTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.TaxRateGroupName, _companyImportFieldSizeLimits.CompanyTaxRateGroupNameMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_TaxRateGroupName, errors))
+                CompanyImportErrorType.Validation_CompanyTaxRateGroupNameTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.TaxID, _companyImportFieldSizeLimits.CompanyTaxIDMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_TaxID, errors))
+                CompanyImportErrorType.Validation_CompanyTaxIDTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.BusinessEmailAddress, _companyImportFieldSizeLimits.CompanyBusinessEmailAddressMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_BusinessEmailAddress, errors))
+                CompanyImportErrorType.Validation_CompanyBusinessEmailAddressTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.BusinessWebsiteAddress, _companyImportFieldSizeLimits.CompanyBusinessWebsiteAddressMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_BusinessWebsiteAddress, errors))
+                CompanyImportErrorType.Validation_CompanyBusinessWebsiteAddressTooLong, errors))
             {
                 isValid = false;
             }
             if (!ValidateStringFieldSize(company.Notes, _companyImportFieldSizeLimits.CompanyNotesMaxLength, company.CompanyName,
-                CompanyImportErrorType.CompanyFieldTooLong_Notes, errors))
+                CompanyImportErrorType.Validation_CompanyNotesTooLong, errors))
             {
                 isValid = false;
             }
@@ -788,7 +788,7 @@ namespace LormeNix.Management.Integration.CompanyImport
             // name with UseCompanyAlternateName set does not produce this error.
             if (company.CompanyAlternateName != null && company.CompanyAlternateName.Trim().Length == 0 && company.UseCompanyAlternateName)
             {
-                errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyFieldSet_UseCompanyAlternateNameTrue_CompanyAlternateNameEmpty, null, company.CompanyName));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_CompanyInvalidUseCompanyAlternateNameSetting, null, company.CompanyName));
                 isValid = false;
             }
 
@@ -820,7 +820,7 @@ namespace LormeNix.Management.Integration.CompanyImport
             var groupedCompanies = companiesToImport.Where(c => !string.IsNullOrWhiteSpace(c.CompanyID)).GroupBy(c => c.CompanyID.Trim()).Where(x => x.Count() > 1);
             foreach (var companyGroup in groupedCompanies)
             {
-                errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyInput_CompanyIDNotUnique, null, companyGroup.Key + " - " + string.Join(", ", companyGroup.Select(c => c.CompanyName))));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_CompanyCompanyIDDuplicatesBeingImported, null, companyGroup.Key + " - " + string.Join(", ", companyGroup.Select(c => c.CompanyName))));
 
                 // Every company sharing the ID is removed, not just the later ones, so none of the
                 // colliding rows are imported.
@@ -862,7 +862,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                     }
                 }
 
-                errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyInput_ContactIDNotUnique, null, contactGroup.Key + " - " + string.Join(", ", duplicateContacts)));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_ContactContactIDDuplicatesBeingImported, null, contactGroup.Key + " - " + string.Join(", ", duplicateContacts)));
             }
 
             foreach (ICompanyImportData company in companiesToImport)
@@ -873,7 +873,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                     // main contact id is stored per configuration block.
                     if (company.Contacts.Count(c => c.IsMainContact) > 1)
                     {
-                        errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyInput_MultipleContactsMarkedAsPrimary, null, company.CompanyName + " - " +
+                        errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_CompanyTooManyMainContacts, null, company.CompanyName + " - " +
                             string.Join(", ", company.Contacts.Where(c => c.IsMainContact).Select(c => c.ContactID))));
                         validCompanies.Remove(company);
                     }
@@ -910,7 +910,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 profileToCheckExistance.CompanyId = company.CompanyID.Trim();
                 if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(CompanyProfileBC.CustomFunction.ExistsCompanyProfile, typeof(CompanyProfile), profileToCheckExistance))
                 {
-                    errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyInput_CompanyIDNotUnqiueInExistingCompanies, null, company.CompanyID + " - " + company.CompanyName));
+                    errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_CompanyCompanyIDAlreadyExists, null, company.CompanyID + " - " + company.CompanyName));
                     isValid = false;
                 }
             }
@@ -949,7 +949,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 profileToCheckExistance.Alias = contact.ContactID.Trim();
                 if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(ContactBC.CustomFunction.ExistsContact, typeof(Contact), profileToCheckExistance))
                 {
-                    errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyInput_ContactIDNotUnqiueInExistingCompanies, null, company.CompanyName + " - " + contact.ContactID + " - " + contact.FirstName));
+                    errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_ContactContactIDAlreadyExists, null, company.CompanyName + " - " + contact.ContactID + " - " + contact.FirstName));
                     isValid = false;
                 }
             }
@@ -974,7 +974,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 // skipped because the required-field check reported it.
                 if (company.CompanyID.Contains('^') || company.CompanyID.Contains('\\'))
                 {
-                    errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyInput_CompanyIDInvalidCharacter, null, company.CompanyID));
+                    errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_CompanyCompanyIDInvalidCharacters, null, company.CompanyID));
                     isValid = false;
                 }
             }
@@ -983,7 +983,7 @@ namespace LormeNix.Management.Integration.CompanyImport
             {
                 if (company.CompanyName.Contains('^') || company.CompanyName.Contains('\\'))
                 {
-                    errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyInput_CompanyNameInvalidCharacter, null, company.CompanyName));
+                    errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_CompanyCompanyNameInvalidCharacters, null, company.CompanyName));
                     isValid = false;
                 }
             }
@@ -991,7 +991,7 @@ namespace LormeNix.Management.Integration.CompanyImport
             // A tax-exempt company must supply a tax ID. Whitespace counts as missing.
             if (string.IsNullOrWhiteSpace(company.TaxID) && company.IsTaxExempt)
             {
-                errors.Add(new CompanyImportError(CompanyImportErrorType.CompanyInput_TaxIDRequiredWhenTaxExemptIsSet, null, company.CompanyName));
+                errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_CompanyIsTaxExemptWithNoTaxID, null, company.CompanyName));
                 isValid = false;
             }
 
@@ -1041,13 +1041,13 @@ namespace LormeNix.Management.Integration.CompanyImport
             // companies in the batch through the fields. An inactive item is not returned because
             // of the false argument.
             _companyTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyType, false);
-            _companyAddressTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyAddressType, false);
-            _companyPhoneTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyPhoneNumberType, false);
-            _companyEmailTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyEmailAddressType, false);
+            _companyAddressTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyAddress, false);
+            _companyPhoneTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyPhoneNumber, false);
+            _companyEmailTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyEmail, false);
             _creditStatuses = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CreditStatus, false);
-            _contactPhoneTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ContactPhoneNumberType, false);
-            _contactAddressTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ContactAddressType, false);
-            _contactEmailTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ContactEmailAddressType, false);
+            _contactPhoneTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonPhoneNumber, false);
+            _contactAddressTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonAddress, false);
+            _contactEmailTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonEmail, false);
             _personTitles = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonTitle, false);
 
             // If no country is marked as default, this is null. Every address and phone number
@@ -1068,7 +1068,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 {
                     // A failure stops only the current company. The loop continues with the next
                     // one, and the extra error makes ImportCompanies return false.
-                    errors.Add(new CompanyImportError(CompanyImportErrorType.ExceptionOccurred_CompanyCreationImportStopped, ex, importingCompanyIdentifier));
+                    errors.Add(new CompanyImportError(CompanyImportErrorType.Importing_ErrorSavingNewCompany, ex, importingCompanyIdentifier));
                 }
             }
         }
@@ -1338,7 +1338,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                         // Add errors
                         foreach (BrokenRule rule in rulesBroken)
                         {
-                            errors.Add(new CompanyImportError(CompanyImportErrorType.ExceptionOccurred_ProfileNotCreated, rule.Exception,
+                            errors.Add(new CompanyImportError(CompanyImportErrorType.Importing_ErrorCreatingNewCompany, rule.Exception,
                                 string.Format("{0} ({1}) - {2}", newCompany.Name, newCompany.CompanyId, rule.ErrorMessage)));
                         }
 

@@ -149,8 +149,8 @@ namespace LormeNix.Management.Integration.JobCreation
                 return ResultHelper.CreateErrorMessageList(String.Format(Resource.CreateJobPrototype_Error_InvalidValue, "CreateOrUpdateEmployee", "EmployeeData", "FacilityId", employeeData.FacilityId));
             }
 
-            IEnumerable<ApplicationSelectionListItem> titles = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.Titles, true);
-            IEnumerable<ApplicationSelectionListItem> jobTitles = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.Title, true);
+            IEnumerable<ApplicationSelectionListItem> titles = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonTitle, true);
+            IEnumerable<ApplicationSelectionListItem> jobTitles = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonTitle, true);
             IEnumerable<ApplicationSelectionListItem> skills = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.Skill, true);
 
             // Titles and job titles are optional, but a supplied id must match an item in its
@@ -183,9 +183,9 @@ namespace LormeNix.Management.Integration.JobCreation
                 }
             }
 
-            IEnumerable<ApplicationSelectionListItem> addressTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PostalAddressTypes, true);
-            IEnumerable<ApplicationSelectionListItem> phoneTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PhoneNumberTypes, true);
-            IEnumerable<ApplicationSelectionListItem> emailTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.EmailAddressTypes, true);
+            IEnumerable<ApplicationSelectionListItem> addressTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonAddress, true);
+            IEnumerable<ApplicationSelectionListItem> phoneTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonPhoneNumber, true);
+            IEnumerable<ApplicationSelectionListItem> emailTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonEmail, true);
 
             // Null when no country is marked as default; it is passed on to the address and phone
             // builders.

@@ -185,7 +185,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 return ResultHelper.CreateErrorMessageList(errorMessage);
             }
 
-            var companyProfileTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyProfileTypes);
+            var companyProfileTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyType);
             if (companyData.CompanyProfileTypes != null && companyData.CompanyProfileTypes.Any())
             {
                 foreach (var type in companyData.CompanyProfileTypes)
@@ -203,7 +203,7 @@ namespace LormeNix.Management.Integration.JobCreation
             var existingContactAliases = new List<string>();
             if (companyData.Contacts != null)
             {
-                var companyContactTitleTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.TitleTypes);
+                var companyContactTitleTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonTitle);
                 foreach (var contactData in companyData.Contacts)
                 {
                     if (contactData == null)
@@ -284,9 +284,9 @@ namespace LormeNix.Management.Integration.JobCreation
                 }
             }
 
-            var companyAddressTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyAddressTypes);
-            var companyPhoneNumberTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyPhoneNumberTypes);
-            var companyEmailAddressTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyEmailAddressTypes);
+            var companyAddressTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyAddress);
+            var companyPhoneNumberTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyPhoneNumber);
+            var companyEmailAddressTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyEmail);
             // Holds the default country, or null when none is flagged as default.
             var countryListItems = ManagerBCMapper.Instance.GetManagerBC<CountryManagerBC, Country>().GetList().Cast<Country>().Where(country => country.IsDefault).FirstOrDefault();
             var contactManagerBC = ManagerBCMapper.Instance.GetManagerBC<ContactManagerBC, Contact>();

@@ -59,7 +59,7 @@ namespace LormeNix.Management.Integration.JobCreation
             }
 
             var skillsList = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(
-                    ApplicationSelectionListCategoryType.PersonSkill, true);
+                    ApplicationSelectionListCategoryType.Skills, true);
             // A skill id is accepted only if it appears in the PersonSkill selection list; a null
             // skillId disables skill filtering entirely.
             if (skillId.HasValue
@@ -91,7 +91,7 @@ namespace LormeNix.Management.Integration.JobCreation
             // exactly or JobTitleId stays null.
             var empJobTitlesList =
                 _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(
-                    ApplicationSelectionListCategoryType.EmployeeJobTitle, true);
+                    ApplicationSelectionListCategoryType.JobTitle, true);
             foreach (Guid faciliyID in facilities)
             {
                 var employees = new List<Employee>();

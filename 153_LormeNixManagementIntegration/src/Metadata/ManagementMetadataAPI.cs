@@ -18,6 +18,8 @@ using LormeNix.ManagementApp.Interfaces;
 using LormeNix.ManagementApp.Interfaces.Metadata;
 using LormeNix.Management.Common.UI.Services;
 using LormeNix.Management.Projects.EntityFramework.Models.Query;
+// Both imported namespaces hold a QueryModel; the queries read here are the Entity Framework models.
+using QueryModel = LormeNix.Management.Projects.EntityFramework.Models.Query.QueryModel;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.QueryService;
@@ -175,7 +177,7 @@ namespace LormeNix.Management.Integration.Metadata
         public IReadOnlyList<Search> GetAvailableGadgetQueriesByUserId(
             Guid userId,
             FilterType type = FilterType.Query,
-            GadgetType displayType = GadgetType.SearchResults,
+            GadgetType displayType = GadgetType.Grid,
             bool interactiveOnly = false)
         {
             // These are queries only used for the grid display of gadgetModel results
@@ -199,7 +201,7 @@ namespace LormeNix.Management.Integration.Metadata
             if (queryType == SearchType.Query)
             {
                 results = GetQueryService()
-                    .GetQueryModels(q => q.IsPublic && (q.FilterType & (int)FilterType.Query) == (int)FilterType.Query && q.GadgetModel.GadgetType == (byte) GadgetType.SearchResults)
+                    .GetQueryModels(q => q.IsPublic && (q.FilterType & (int)FilterType.Query) == (int)FilterType.Query && q.GadgetModel.GadgetType == (byte) GadgetType.Grid)
                     .Select(q => new Search
                     {
                         Id = q.QueriesId,

@@ -197,5 +197,12 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
 		/// rounding amount first (none for null).
 		/// </summary>
 		void SetPrice(PricingFields field, OrderTransaction orderTransaction, IEnumerable<IPriceableEntity> priceableEntities, decimal value, decimal? nearestRoundingAmount);
+
+		/// <summary>
+		/// The labor cost of a component item (with its child items) under the data provider's
+		/// facility and labor cost scheme; the cost breakdowns are left on the item (the management
+		/// costing API, part 153, reads them).
+		/// </summary>
+		ComponentItemLaborCost GetLaborCostForComponentItem(ComponentItem componentItem, ICostCalculationDataProvider calculationDataProvider);
 	}
 }

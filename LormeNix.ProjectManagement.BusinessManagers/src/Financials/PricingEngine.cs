@@ -471,6 +471,26 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
             SumIfWanted(orderTransaction);
         }
 
+        /// <summary>
+        /// The labor lines of the item's cost breakdown and its child items' (each child's taken
+        /// its quantity times), as <see cref="ApplyCostBreakdown"/> reads them.
+        /// </summary>
+        public ComponentItemLaborCost GetLaborCostForComponentItem(ComponentItem componentItem, ICostCalculationDataProvider calculationDataProvider)
+        {
+            return new ComponentItemLaborCost(componentItem == null ? 0m : LaborCostOf(componentItem));
+        }
+
+        private static decimal LaborCostOf(ComponentItem componentItem)
+        {
+            decimal cost = (GetCostBreakdowns(componentItem) ?? new List<ItemCostBreakdown>()).Where(l => !l.IsMaterialAdderCost).Sum(l => l.UnitCost);
+            if (componentItem.ComponentItemsCollection != null)
+            {
+                cost += componentItem.ComponentItemsCollection.Sum(c => LaborCostOf(c) * (decimal)c.TotalQuantity);
+            }
+
+            return cost;
+        }
+
         public void UpdatePricingForChangingAssemblyWorkStationAtItems(IEnumerable<Item> items, OrderTransaction orderTransaction, Guid? assemblyWorkStationId)
         {
             if (items == null)
