@@ -909,7 +909,7 @@ namespace LormeNix.Management.Integration.JobCreation
                     if (structureNumberingSystem.NumberingMethod == NumberingMethod.Automatic || structureNumberingSystem.NumberingMethod == NumberingMethod.Arbitrary)
                     {
                         string sequenceNumber = null;
-                        var brokenRule = _numberingSystemManagerBC.GenerateReferenceNumberForStructure(structureNumberingSystem, projectFacility, customer, salesPerson, project.Id, orderTransaction.Id, structure.Id, project.Reference, orderTransaction.Reference, structure.CategoryAlias, structure.DatabaseId, ref sequenceNumber, ref referenceNumber);
+                        var brokenRule = _numberingSystemManagerBC.GenerateReferenceNumberForStructure(structureNumberingSystem, projectFacility, customer, salesPerson, project.Id, orderTransaction.Id, structure.Id, project.Reference, orderTransaction.Reference, structure.CategoryAlias, structure.DatabaseId, out sequenceNumber, out referenceNumber);
 
                         if (brokenRule != null)
                         {
