@@ -30,6 +30,7 @@ using LormeNix.Management.Projects.EntityFramework.DataAccess;
 using LormeNix.Projects.UI;
 using LormeNix.Projects.UI.Dialogs;
 using LormeNix.Projects.UI.Services;
+using InquiriesQuotesOrdersService = LormeNix.Projects.UI.Services.InquiriesQuotesOrdersService;
 using LormeNix.Projects.UI.Services.ImportSync;
 using LormeNix.Projects.UI.Shared;
 using LormeNix.Projects.UI.Shared.Tracking;

@@ -109,7 +109,7 @@ namespace LormeNix.Management.LoadTest.Tests
         {
             var service = new SystemConfigurationService(null);
             //use the category list which is sorted by preference setting
-            var categoriesSelectionList = ApplicationSelectionListCategoryType.ProductItemStructureCategory;
+            var categoriesSelectionList = ApplicationSelectionListCategoryType.StructureCategory;
             var categories = service.GetCategories(categoriesSelectionList);
             // The category list comes back sorted by the preference setting, so the first item is
             // the preferred category. If the list is empty, CategoryId keeps whatever CreateEntity
