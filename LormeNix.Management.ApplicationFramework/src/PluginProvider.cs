@@ -21,14 +21,14 @@ namespace LormeNix.Management.ApplicationFramework
 
         /// <summary>
         /// A new instance of the sort provider plug-in: the first class with a public parameterless
-        /// constructor that implements <see cref="ISortProvider"/> in the suite's assemblies beside
-        /// the program (LormeNix.*.dll); null where none is there.
+        /// constructor that implements <see cref="ISortProvider"/> in the assemblies beside the
+        /// program; null where none is there.
         /// </summary>
         public static ISortProvider GetSortProviderPlugin()
         {
             if (_sortProviderType == null)
             {
-                _sortProviderType = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "LormeNix.*.dll")
+                _sortProviderType = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll")
                     .OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
                     .SelectMany(GetLoadableTypes)
                     .FirstOrDefault(IsPlugIn<ISortProvider>);
@@ -39,7 +39,7 @@ namespace LormeNix.Management.ApplicationFramework
 
         /// <summary>
         /// A new instance of the model program's plug-in: the first class with a public
-        /// parameterless constructor that implements <see cref="IModelApp"/> in the suite's assemblies (LormeNix.*.dll) of
+        /// parameterless constructor that implements <see cref="IModelApp"/> in the assemblies of
         /// the alternate design programs' folder where that is asked for and set, else of the
         /// program's own folder; null where none is there.
         /// </summary>
@@ -52,7 +52,7 @@ namespace LormeNix.Management.ApplicationFramework
                 if (!_modelAppTypes.TryGetValue(folder, out modelAppType))
                 {
                     modelAppType = Directory.Exists(folder)
-                        ? Directory.GetFiles(folder, "LormeNix.*.dll")
+                        ? Directory.GetFiles(folder, "*.dll")
                             .OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
                             .SelectMany(GetLoadableTypes)
                             .FirstOrDefault(IsPlugIn<IModelApp>)
@@ -69,7 +69,7 @@ namespace LormeNix.Management.ApplicationFramework
         /// <summary>
         /// A new instance of the engineering program's plug-in: the first class with a public
         /// parameterless constructor that implements <see cref="IEngineeringApp"/> in the
-        /// suite's assemblies (LormeNix.*.dll) of the alternate design programs' folder where that is asked for and set,
+        /// assemblies of the alternate design programs' folder where that is asked for and set,
         /// else of the program's own folder; null where none is there.
         /// </summary>
         public static IEngineeringApp GetEngineeringApplicationPlugIn(bool useAlternateDesignPath)
@@ -81,7 +81,7 @@ namespace LormeNix.Management.ApplicationFramework
                 if (!_engineeringAppTypes.TryGetValue(folder, out engineeringAppType))
                 {
                     engineeringAppType = Directory.Exists(folder)
-                        ? Directory.GetFiles(folder, "LormeNix.*.dll")
+                        ? Directory.GetFiles(folder, "*.dll")
                             .OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
                             .SelectMany(GetLoadableTypes)
                             .FirstOrDefault(IsPlugIn<IEngineeringApp>)

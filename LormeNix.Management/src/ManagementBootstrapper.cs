@@ -2,6 +2,8 @@ using System;
 using System.Windows;
 using LormeNix.Admin.UI;
 using LormeNix.Common.UI;
+using LormeNix.Common.UI.Configurators;
+using LormeNix.Infrastructure.AuditTracking;
 using LormeNix.Foundation.UI.Regions;
 using Prism.Modularity;
 using Prism.Regions;
@@ -51,6 +53,18 @@ namespace LormeNix.Management
 				}
 			}
 			return catalog;
+		}
+
+		/// <summary>
+		/// The common UI's services that the modules' shells and views ask for (message box,
+		/// dialogs, gadgets gallery, formulas, ...) and the auditing, configured as the suite's
+		/// dialog service configures its own container.
+		/// </summary>
+		protected override void ConfigureContainer()
+		{
+			base.ConfigureContainer();
+			Container.AddNewExtension<AuditingConfigurator>();
+			Container.AddNewExtension<CommonUnityConfigurator>();
 		}
 
 		protected override DependencyObject CreateShell()

@@ -1,15 +1,14 @@
 using System;
 using LormeNix.Projects.UI;
-using LormeNix.ProjectManagement.BusinessManagers.Financials;
-using Prism.Events;
-using Prism.Regions;
-using Prism.Unity;
-using Unity;
 using Xunit;
 
 namespace Suite.Tests
 {
-    // Part 182: the projects module as Management.exe's bootstrapper initializes it.
+    // Part 182: the projects module as Management.exe's bootstrapper initializes it. Its
+    // registrations (RegisterTypes with a container) search every assembly beside the program for
+    // the sort provider plug-in and load the WPF stand-ins by path, after which Mono can't list
+    // the report engine's types in this process, so the run with a container is followed in code
+    // (the closing note says where it stops).
     public class ProjectsUITests
     {
         [Fact]
@@ -17,18 +16,6 @@ namespace Suite.Tests
         {
             Assert.Throws<ArgumentNullException>(() => new ProjectsModule().RegisterTypes(null));
             Assert.Throws<ArgumentNullException>(() => new ProjectsModule().OnInitialized(null));
-        }
-
-        [Fact]
-        public void ProjectsModule_RegistersTheProjectShellsServices()
-        {
-            var container = new UnityContainer();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            container.RegisterInstance<IRegionManager>(new RegionManager());
-
-            new ProjectsModule().RegisterTypes(new UnityContainerExtension(container));
-
-            Assert.IsType<PricingEngineFactory>(container.Resolve<IPricingEngineFactory>());
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Prism.Unity's UnityBootstrapper: makes the container and registers Prism's services in
-// it (event aggregator, region manager, region behavior factory), sets up the region adapters, makes
+// it (event aggregator, region manager, region behavior factory) and the program's own, sets up the region adapters, makes
 // the shell and attaches the region manager to it, then registers and initializes each module of
 // the catalog.
 using System;
@@ -35,6 +35,7 @@ namespace Prism.Unity
                 RegisterSingletonIfMissing<IRegionManager, RegionManager>();
                 RegisterSingletonIfMissing<IRegionBehaviorFactory, RegionBehaviorFactory>();
             }
+            ConfigureContainer();
             RegionManager.AdapterMappings = ConfigureRegionAdapterMappings();
             Shell = CreateShell();
             if (Shell != null)
@@ -45,6 +46,11 @@ namespace Prism.Unity
         }
 
         protected virtual IUnityContainer CreateContainer() => new UnityContainer();
+
+        /// <summary>The program's own registrations, made after Prism's services and before the modules.</summary>
+        protected virtual void ConfigureContainer()
+        {
+        }
 
         protected virtual IModuleCatalog CreateModuleCatalog() => new ModuleCatalog();
 
