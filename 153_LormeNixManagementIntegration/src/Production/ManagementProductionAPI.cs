@@ -70,6 +70,9 @@ using GroupType = LormeNix.ManagementApp.Interfaces.Production.GroupType;
 
 namespace LormeNix.Management.Integration.Production
 {
+	using FacilityData = LormeNix.ManagementApp.Interfaces.FacilityData.FacilityData;
+	using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
+
 	public class ManagementProductionAPI : BaseManagementAPI, IManagementProductionAPI, ITrackingPointAssociateNameResolver
 	{
 		private static readonly Guid _3rdPartyPersonnelId = Guid.Parse( "6D3316AD-DECA-4713-ABD7-5CB6BF460DFD" );
@@ -182,13 +185,13 @@ namespace LormeNix.Management.Integration.Production
 			return jobs.OrderBy( j => j.Reference, new IntelligentStringComparer( ) );
 		}
 
-		public virtual IEnumerable<GroupData> GetProductionJobDetails( long structureId, GroupType groupType, bool includeAllItems = false, bool includePieces = false, bool includeCalendars = false, ExportDataType exportType = ExportDataType.AsDesigned, bool useModelFilePath = false )
+		public virtual IEnumerable<GroupData> GetProductionJobDetails( long structureId, GroupType groupType, bool includeAllItems = false, bool includePieces = false, bool includeCalendars = false, ExportDataType exportType = ExportDataType.Design, bool useModelFilePath = false )
 		{
 			Dictionary<Guid, long> groupMap = _groupManagerBC.GetGroupIdsFromStructureId( structureId );
 			return GetProductionJobDetails( groupType, groupMap.Values, includeAllItems, includePieces, includeCalendars, exportType, useModelFilePath );
 		}
 
-		public virtual IEnumerable<GroupData> GetProductionJobDetails( GroupType groupType, IEnumerable<long> groupIds, bool includeAllItems = false, bool includePieces = false, bool includeCalendars = false, ExportDataType exportType = ExportDataType.AsDesigned, bool useModelFilePath = false )
+		public virtual IEnumerable<GroupData> GetProductionJobDetails( GroupType groupType, IEnumerable<long> groupIds, bool includeAllItems = false, bool includePieces = false, bool includeCalendars = false, ExportDataType exportType = ExportDataType.Design, bool useModelFilePath = false )
 		{
 			JobContainer jobContainer = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<JobContainer, ProductionBC>(
 				ProductionBC.CustomFunction.GetProductionJobDetails, groupType, groupIds, includeAllItems, includePieces, includeCalendars, exportType );
@@ -754,7 +757,7 @@ namespace LormeNix.Management.Integration.Production
 			const bool includePieces = true;
 			const bool includeCalendars = true;
 
-			IEnumerable<GroupData> designInputs = GetProductionJobDetails ( GroupType.DesignInputPackingGroup, productionGroupIds, true, includePieces, includeCalendars, ExportDataType.AsDesigned, true );
+			IEnumerable<GroupData> designInputs = GetProductionJobDetails ( GroupType.DesignInputPackingGroup, productionGroupIds, true, includePieces, includeCalendars, ExportDataType.Design, true );
 
 			// Nothing is sent unless the first group returned is a packing group. An empty result
 			// gives a default Response.
@@ -1034,7 +1037,7 @@ namespace LormeNix.Management.Integration.Production
 
 				TrackingPointMessenger trackingPointMessenger = (TrackingPointMessenger)new DefaultTrackingPointMessenger ( _dialogService, _trackingPointManagerBC );
 				var historyRecords = new List<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> ();
-				BizMgr.ReportingContextBuilder reportingContextBuilder = new BizMgr.ReportingContextBuilder ();
+				ReportingContextBuilder reportingContextBuilder = new ReportingContextBuilder ();
 
 				// The audit manager is assigned to the static audit service only for the duration
 				// of this call. The finally block detaches it even when an update throws.
@@ -1077,7 +1080,7 @@ namespace LormeNix.Management.Integration.Production
 			return processSucceeded;
 		}
 
-		private bool SetParentTrackingPointDate ( TrackingPoint trackingPoint, TrackingPointMessenger messenger, BizMgr.ReportingContextBuilder reportingContextBuilder )
+		private bool SetParentTrackingPointDate ( TrackingPoint trackingPoint, TrackingPointMessenger messenger, ReportingContextBuilder reportingContextBuilder )
 		{
 			IEnumerable<TrackingPoint> parentTrackingPoint = _trackingPointManagerBC.GetParentAndChildTrackingPointFromDatabaseId ( ( long )trackingPoint.DatabaseId ).Item1;
 
@@ -1177,7 +1180,7 @@ namespace LormeNix.Management.Integration.Production
 				
 				foreach ( TrackingPoint trackingPoint in trackingPoints )
 				{
-					ITrackingPointDefinition trackingPointDefinition = _trackingPointDefinitionManagerBC.GetMinimal( trackingPoint.TrackingPointDefinitionId );
+					BizEntity.TrackingPoints.TrackingPointDefinition trackingPointDefinition = _trackingPointDefinitionManagerBC.GetMinimal( trackingPoint.TrackingPointDefinitionId );
 
 					Guid currentPersonnelId = GetCurrentPersonnelId( );
 
@@ -1304,7 +1307,7 @@ namespace LormeNix.Management.Integration.Production
 			return structure;
 		}
 
-		private Guid? GetSelectionListIdFromName( TrackingPoint trackingPoint, ITrackingPointDefinition trackingPointDefinition, string selectionText )
+		private Guid? GetSelectionListIdFromName( TrackingPoint trackingPoint, BizEntity.TrackingPoints.TrackingPointDefinition trackingPointDefinition, string selectionText )
 		{
 			ApplicationSelectionListCategory applicationSelectionListCategory = ( trackingPointDefinition?.SelectionListCategoryId != null ) 
 				? _applicationSelectionListCategoryManagerBC.Get( trackingPointDefinition.SelectionListCategoryId.Value )
@@ -1404,7 +1407,7 @@ namespace LormeNix.Management.Integration.Production
 
 		private void RealizeDesignPacks( JobContainer jobContainer, GroupData group, bool useModelFilePath, string mvpAlternateRootPath )
 		{
-			group.ExportDataType = ExportDataType.AsDesigned;
+			group.ExportDataType = ExportDataType.Design;
 			long otId;
 
 			switch ( group.Type )

@@ -11,7 +11,7 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
     /// <summary>
     /// The manager controller of selection list categories.
     /// </summary>
-    public class ApplicationSelectionListCategoryManagerBC : RootEntityManagerBC<ApplicationSelectionListCategory, ApplicationSelectionListCategoryManagerBC>
+    public class ApplicationSelectionListCategoryManagerBC : RootEntityManagerBC<ApplicationSelectionListCategory, ApplicationSelectionListCategoryManagerBC>, IApplicationSelectionListCategoryManagerBC
     {
         protected override bool Realize(ApplicationSelectionListCategory entity)
         {
