@@ -878,7 +878,7 @@ namespace LormeNix.Management.Integration.Production
 				if ( extendedPieceInformation.MaterialCategoryId != null )
 				{
 					MaterialKey materialKey = null;
-					StockLengthUsageTypes usageType = StockLengthUsageTypes.NoUsage;
+					StockLengthUsageTypes usageType = StockLengthUsageTypes.None;
 
 					if ( extendedPieceInformation.CostCategoryId != null )
 					{
@@ -902,7 +902,7 @@ namespace LormeNix.Management.Integration.Production
 									// For precut usage, the stored stock length is tried first.
 									// Matching with tolerance on the stock length comes next, and
 									// matching with tolerance on the cut length comes last.
-									if ( ( ( StockLengthUsageTypes ) extendedPieceInformation.Usage ).HasFlag( StockLengthUsageTypes.PrecutUsage ) )
+									if ( ( ( StockLengthUsageTypes ) extendedPieceInformation.Usage ).HasFlag( StockLengthUsageTypes.Precut ) )
 									{
 										realizedLengthCostHandle = productCost.FindPrecutStockLength( ( float )piece.StockLength );
 
@@ -927,7 +927,7 @@ namespace LormeNix.Management.Integration.Production
 										// random-length pricing.
 										realizedLengthCostHandle = productCost.StockLengthCosts( ).OrderBy(h => h.StockLength).FirstOrDefault(
 											h => h.IsStocked &&
-												 !( ( h.Usage & StockLengthUsageTypes.PrecutUsage ) == StockLengthUsageTypes.PrecutUsage ) &&
+												 !( ( h.Usage & StockLengthUsageTypes.Precut ) == StockLengthUsageTypes.Precut ) &&
 												 ( h.StockLength >= piece.Length || piece.Length - h.StockLength < ConstantTable.CostLengthTolerance )
 										);
 
@@ -950,7 +950,7 @@ namespace LormeNix.Management.Integration.Production
 										// the cost entry that was chosen, so the part code lookup
 										// below uses that resolved length.
 										piece.StockLength = realizedLengthCostHandle.StockLength;
-										piece.IsPrecut = ( usageType & StockLengthUsageTypes.PrecutUsage ) == StockLengthUsageTypes.PrecutUsage;
+										piece.IsPrecut = ( usageType & StockLengthUsageTypes.Precut ) == StockLengthUsageTypes.Precut;
 									}
 								}
 								else
@@ -999,7 +999,7 @@ namespace LormeNix.Management.Integration.Production
 			// length, in either direction.
 			return productCostHandle.StockLengthCosts( ).OrderBy( h => h.StockLength ).FirstOrDefault(
 				h => h.IsStocked &&
-					 ( h.Usage & StockLengthUsageTypes.PrecutUsage ) == StockLengthUsageTypes.PrecutUsage &&
+					 ( h.Usage & StockLengthUsageTypes.Precut ) == StockLengthUsageTypes.Precut &&
 					 Math.Abs( length - h.StockLength ) < ConstantTable.CostLengthTolerance );
 		}
 

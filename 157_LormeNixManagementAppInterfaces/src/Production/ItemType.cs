@@ -17,7 +17,15 @@ namespace LormeNix.ManagementApp.Interfaces.Production
         [EnumMember] Individual,
         [EnumMember] Manual,
         [EnumMember] Composite,
-        [EnumMember] Service
+        [EnumMember] Service,
+        // The production job export of part 153: a truss item of the export (as designed, or
+        // converted from the design inputs), the material items converted as designed or merged,
+        // and the material the conversion ignored; appended.
+        [EnumMember] Truss,
+        [EnumMember] ConvertedTruss,
+        [EnumMember] ConvertedAsDesignedMaterial,
+        [EnumMember] ConvertedMergedMaterial,
+        [EnumMember] IgnoredMaterial
     }
 
 }
