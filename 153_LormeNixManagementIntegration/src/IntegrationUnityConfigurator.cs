@@ -31,9 +31,12 @@ using LormeNix.Reporting.UI.SelectionAPI;
 using LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures;
 using IAuditManager = LormeNix.Infrastructure.AuditTracking.IAuditManager;
 using IAuditor = LormeNix.Infrastructure.AuditTracking.IAuditor;
+using LormeNix.Admin.UI.Services;
 
 namespace LormeNix.Management.Integration
 {
+    using Common = LormeNix.Common;
+
     /// <summary>
     /// Represents the configurator for stand-alone development and integration.
     /// </summary>

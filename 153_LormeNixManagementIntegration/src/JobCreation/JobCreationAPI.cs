@@ -33,6 +33,7 @@ namespace LormeNix.Management.Integration.JobCreation
     using LormeNix.Management.Settings;
     using LormeNix.ManagementApp.Interfaces;
     using LormeNix.ManagementApp.Interfaces.JobCreation;
+    using Common = LormeNix.Common;
     using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
     using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
     using LormeNix.ProjectManagement.BusinessLogic.Integration;

@@ -45,6 +45,7 @@ using LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessLogic.TrackingPoints;
 using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessManagers.TrackingPoints;
 using LormeNix.ProjectManagement.Resources;
 
 namespace LormeNix.Management.Integration.JobCreation

@@ -14,6 +14,7 @@ using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.Groups;
 using LormeNix.ProjectManagement.BusinessManagers.Groups;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
+using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration;
 using LormeNix.ProjectManagement.BusinessManagers.Financials;
 using Prism.Events;

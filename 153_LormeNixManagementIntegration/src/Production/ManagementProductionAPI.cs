@@ -72,6 +72,7 @@ namespace LormeNix.Management.Integration.Production
 {
 	using FacilityData = LormeNix.ManagementApp.Interfaces.FacilityData.FacilityData;
 	using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
+	using Fusion = LormeNix.Fusion.Model;
 
 	public class ManagementProductionAPI : BaseManagementAPI, IManagementProductionAPI, ITrackingPointAssociateNameResolver
 	{

@@ -33,6 +33,8 @@ using Unity;
 
 namespace LormeNix.Management.Integration.Production
 {
+    using Metadata = LormeNix.Common.BusinessEntities.Metadata;
+
     /// <summary>
     /// Production Schedule Event Implementation
     /// </summary>
