@@ -70,6 +70,10 @@ using GroupType = LormeNix.ManagementApp.Interfaces.Production.GroupType;
 
 namespace LormeNix.Management.Integration.Production
 {
+	using FacilityData = LormeNix.ManagementApp.Interfaces.FacilityData.FacilityData;
+	using CostingUnitBaseType = LormeNix.Materials.Common.CostingUnitBaseType;
+	using Fusion = LormeNix.Fusion.Model;
+
 	public class ManagementProductionAPI : BaseManagementAPI, IManagementProductionAPI, ITrackingPointAssociateNameResolver
 	{
 		private static readonly Guid _3rdPartyPersonnelId = Guid.Parse( "6D3316AD-DECA-4713-ABD7-5CB6BF460DFD" );
@@ -182,13 +186,13 @@ namespace LormeNix.Management.Integration.Production
 			return jobs.OrderBy( j => j.Reference, new IntelligentStringComparer( ) );
 		}
 
-		public virtual IEnumerable<GroupData> GetProductionJobDetails( long structureId, GroupType groupType, bool includeAllItems = false, bool includePieces = false, bool includeCalendars = false, ExportDataType exportType = ExportDataType.AsDesigned, bool useModelFilePath = false )
+		public virtual IEnumerable<GroupData> GetProductionJobDetails( long structureId, GroupType groupType, bool includeAllItems = false, bool includePieces = false, bool includeCalendars = false, ExportDataType exportType = ExportDataType.Design, bool useModelFilePath = false )
 		{
 			Dictionary<Guid, long> groupMap = _groupManagerBC.GetGroupIdsFromStructureId( structureId );
 			return GetProductionJobDetails( groupType, groupMap.Values, includeAllItems, includePieces, includeCalendars, exportType, useModelFilePath );
 		}
 
-		public virtual IEnumerable<GroupData> GetProductionJobDetails( GroupType groupType, IEnumerable<long> groupIds, bool includeAllItems = false, bool includePieces = false, bool includeCalendars = false, ExportDataType exportType = ExportDataType.AsDesigned, bool useModelFilePath = false )
+		public virtual IEnumerable<GroupData> GetProductionJobDetails( GroupType groupType, IEnumerable<long> groupIds, bool includeAllItems = false, bool includePieces = false, bool includeCalendars = false, ExportDataType exportType = ExportDataType.Design, bool useModelFilePath = false )
 		{
 			JobContainer jobContainer = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<JobContainer, ProductionBC>(
 				ProductionBC.CustomFunction.GetProductionJobDetails, groupType, groupIds, includeAllItems, includePieces, includeCalendars, exportType );
@@ -754,7 +758,7 @@ namespace LormeNix.Management.Integration.Production
 			const bool includePieces = true;
 			const bool includeCalendars = true;
 
-			IEnumerable<GroupData> designInputs = GetProductionJobDetails ( GroupType.DesignInputPackingGroup, productionGroupIds, true, includePieces, includeCalendars, ExportDataType.AsDesigned, true );
+			IEnumerable<GroupData> designInputs = GetProductionJobDetails ( GroupType.DesignInputPackingGroup, productionGroupIds, true, includePieces, includeCalendars, ExportDataType.Design, true );
 
 			// Nothing is sent unless the first group returned is a packing group. An empty result
 			// gives a default Response.
@@ -875,7 +879,7 @@ namespace LormeNix.Management.Integration.Production
 				if ( extendedPieceInformation.MaterialCategoryId != null )
 				{
 					MaterialKey materialKey = null;
-					StockLengthUsageTypes usageType = StockLengthUsageTypes.NoUsage;
+					StockLengthUsageTypes usageType = StockLengthUsageTypes.None;
 
 					if ( extendedPieceInformation.CostCategoryId != null )
 					{
@@ -899,7 +903,7 @@ namespace LormeNix.Management.Integration.Production
 									// For precut usage, the stored stock length is tried first.
 									// Matching with tolerance on the stock length comes next, and
 									// matching with tolerance on the cut length comes last.
-									if ( ( ( StockLengthUsageTypes ) extendedPieceInformation.Usage ).HasFlag( StockLengthUsageTypes.PrecutUsage ) )
+									if ( ( ( StockLengthUsageTypes ) extendedPieceInformation.Usage ).HasFlag( StockLengthUsageTypes.Precut ) )
 									{
 										realizedLengthCostHandle = productCost.FindPrecutStockLength( ( float )piece.StockLength );
 
@@ -924,7 +928,7 @@ namespace LormeNix.Management.Integration.Production
 										// random-length pricing.
 										realizedLengthCostHandle = productCost.StockLengthCosts( ).OrderBy(h => h.StockLength).FirstOrDefault(
 											h => h.IsStocked &&
-												 !( ( h.Usage & StockLengthUsageTypes.PrecutUsage ) == StockLengthUsageTypes.PrecutUsage ) &&
+												 !( ( h.Usage & StockLengthUsageTypes.Precut ) == StockLengthUsageTypes.Precut ) &&
 												 ( h.StockLength >= piece.Length || piece.Length - h.StockLength < ConstantTable.CostLengthTolerance )
 										);
 
@@ -947,7 +951,7 @@ namespace LormeNix.Management.Integration.Production
 										// the cost entry that was chosen, so the part code lookup
 										// below uses that resolved length.
 										piece.StockLength = realizedLengthCostHandle.StockLength;
-										piece.IsPrecut = ( usageType & StockLengthUsageTypes.PrecutUsage ) == StockLengthUsageTypes.PrecutUsage;
+										piece.IsPrecut = ( usageType & StockLengthUsageTypes.Precut ) == StockLengthUsageTypes.Precut;
 									}
 								}
 								else
@@ -996,7 +1000,7 @@ namespace LormeNix.Management.Integration.Production
 			// length, in either direction.
 			return productCostHandle.StockLengthCosts( ).OrderBy( h => h.StockLength ).FirstOrDefault(
 				h => h.IsStocked &&
-					 ( h.Usage & StockLengthUsageTypes.PrecutUsage ) == StockLengthUsageTypes.PrecutUsage &&
+					 ( h.Usage & StockLengthUsageTypes.Precut ) == StockLengthUsageTypes.Precut &&
 					 Math.Abs( length - h.StockLength ) < ConstantTable.CostLengthTolerance );
 		}
 
@@ -1034,7 +1038,7 @@ namespace LormeNix.Management.Integration.Production
 
 				TrackingPointMessenger trackingPointMessenger = (TrackingPointMessenger)new DefaultTrackingPointMessenger ( _dialogService, _trackingPointManagerBC );
 				var historyRecords = new List<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> ();
-				BizMgr.ReportingContextBuilder reportingContextBuilder = new BizMgr.ReportingContextBuilder ();
+				ReportingContextBuilder reportingContextBuilder = new ReportingContextBuilder ();
 
 				// The audit manager is assigned to the static audit service only for the duration
 				// of this call. The finally block detaches it even when an update throws.
@@ -1077,7 +1081,7 @@ namespace LormeNix.Management.Integration.Production
 			return processSucceeded;
 		}
 
-		private bool SetParentTrackingPointDate ( TrackingPoint trackingPoint, TrackingPointMessenger messenger, BizMgr.ReportingContextBuilder reportingContextBuilder )
+		private bool SetParentTrackingPointDate ( TrackingPoint trackingPoint, TrackingPointMessenger messenger, ReportingContextBuilder reportingContextBuilder )
 		{
 			IEnumerable<TrackingPoint> parentTrackingPoint = _trackingPointManagerBC.GetParentAndChildTrackingPointFromDatabaseId ( ( long )trackingPoint.DatabaseId ).Item1;
 
@@ -1177,7 +1181,7 @@ namespace LormeNix.Management.Integration.Production
 				
 				foreach ( TrackingPoint trackingPoint in trackingPoints )
 				{
-					ITrackingPointDefinition trackingPointDefinition = _trackingPointDefinitionManagerBC.GetMinimal( trackingPoint.TrackingPointDefinitionId );
+					BizEntity.TrackingPoints.TrackingPointDefinition trackingPointDefinition = _trackingPointDefinitionManagerBC.GetMinimal( trackingPoint.TrackingPointDefinitionId );
 
 					Guid currentPersonnelId = GetCurrentPersonnelId( );
 
@@ -1304,7 +1308,7 @@ namespace LormeNix.Management.Integration.Production
 			return structure;
 		}
 
-		private Guid? GetSelectionListIdFromName( TrackingPoint trackingPoint, ITrackingPointDefinition trackingPointDefinition, string selectionText )
+		private Guid? GetSelectionListIdFromName( TrackingPoint trackingPoint, BizEntity.TrackingPoints.TrackingPointDefinition trackingPointDefinition, string selectionText )
 		{
 			ApplicationSelectionListCategory applicationSelectionListCategory = ( trackingPointDefinition?.SelectionListCategoryId != null ) 
 				? _applicationSelectionListCategoryManagerBC.Get( trackingPointDefinition.SelectionListCategoryId.Value )
@@ -1404,7 +1408,7 @@ namespace LormeNix.Management.Integration.Production
 
 		private void RealizeDesignPacks( JobContainer jobContainer, GroupData group, bool useModelFilePath, string mvpAlternateRootPath )
 		{
-			group.ExportDataType = ExportDataType.AsDesigned;
+			group.ExportDataType = ExportDataType.Design;
 			long otId;
 
 			switch ( group.Type )
