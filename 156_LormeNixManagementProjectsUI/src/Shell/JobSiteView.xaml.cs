@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using LormeNix.Management.Projects.EntityFramework.Models.JobSiteInfo;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Management.Projects.UI.Shell
 {

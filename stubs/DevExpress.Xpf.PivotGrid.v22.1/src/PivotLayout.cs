@@ -28,7 +28,14 @@ namespace DevExpress.Xpf.PivotGrid
         public int AreaIndex
         {
             get { return _areaIndex; }
-            set { _areaIndex = value; }
+            set
+            {
+                if (_areaIndex != value)
+                {
+                    _areaIndex = value;
+                    PivotGrid?.OnFieldAreaIndexChanged(this);
+                }
+            }
         }
     }
 
@@ -62,7 +69,7 @@ namespace DevExpress.Xpf.PivotGrid
         public PivotGridField ColumnField => _column?.Field;
 
         /// <summary>The data field's summary over the cell's records.</summary>
-        public object Value => PivotGridControl.Summarize(DataField, CreateDrillDownDataSource());
+        public object Value => _pivotGrid.SummarizeCell(this);
 
         /// <summary>The value of a row or column field for this cell (null where the cell lies outside that field's groups).</summary>
         public object GetFieldValue(PivotGridField field)
@@ -145,20 +152,25 @@ namespace DevExpress.Xpf.PivotGrid
         /// <summary>The fields placed in an area, in their area order.</summary>
         public List<PivotGridField> GetFieldsByArea(FieldArea area)
         {
-            return Fields.Where(f => f.Area == area)
+            return Fields.Where(f => f.Area == area && f.Visible)
                 .Select((f, i) => new { Field = f, Order = f.AreaIndex < 0 ? int.MaxValue : f.AreaIndex, Position = i })
                 .OrderBy(f => f.Order).ThenBy(f => f.Position)
                 .Select(f => f.Field).ToList();
         }
 
         /// <summary>Expands every group: the layout is rebuilt from the data source with all groups open.</summary>
-        public void ExpandAll() => _rows = null;
+        public void ExpandAll()
+        {
+            _collapsedGroups.Clear();
+            _rows = null;
+        }
 
         /// <summary>Reads the data source again and rebuilds the layout.</summary>
         public void ReloadData()
         {
             _rows = null;
             InvalidateVisual();
+            OnEndRefresh();
         }
 
         /// <summary>Recomputes the summaries from the records (edits made through a drill-down source show).</summary>
@@ -267,7 +279,10 @@ namespace DevExpress.Xpf.PivotGrid
                 group.Values[field] = values.Key;
                 group.Records.AddRange(values);
                 groups.Add(group);
-                AddGroups(groups, fields, level + 1, group, group.Records);
+                if (!IsCollapsed(group))
+                {
+                    AddGroups(groups, fields, level + 1, group, group.Records);
+                }
             }
         }
     }

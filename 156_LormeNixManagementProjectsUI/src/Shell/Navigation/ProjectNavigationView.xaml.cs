@@ -34,7 +34,7 @@ namespace LormeNix.Management.Projects.UI.Shell.Navigation
         /// <summary>
         /// View Model 
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public ProjectNavigationViewModel ViewModel
         {
             get

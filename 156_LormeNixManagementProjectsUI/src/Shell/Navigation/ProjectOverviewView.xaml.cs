@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using LormeNix.Common.UI.Services;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Management.Projects.UI.Shell.Navigation
 {

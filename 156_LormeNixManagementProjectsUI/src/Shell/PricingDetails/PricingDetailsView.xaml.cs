@@ -18,7 +18,6 @@ using LormeNix.ProjectManagement.BusinessManagers.Financials.Shared;
 using LormeNix.ProjectManagement.BusinessManagers.Financials.Structures;
 using LormeNix.ProjectManagement.BusinessManagers.Pricing;
 using Unity;
-using Unity.Attributes;
 using ProjectManagementResources = LormeNix.ProjectManagement.Resources;
 
 namespace LormeNix.Management.Projects.UI.Shell.PricingDetails

@@ -13,7 +13,7 @@ namespace LormeNix.Management.Projects.UI.Shell.Ribbons
         /// Unity sets this after construction, so bindings in the XAML resolve once the view model
         /// becomes the DataContext.
         /// </summary>
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public HomeTabViewModel ViewModel
         {
             get => DataContext as HomeTabViewModel;

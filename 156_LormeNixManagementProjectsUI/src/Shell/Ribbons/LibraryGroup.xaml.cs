@@ -9,7 +9,7 @@ namespace LormeNix.Management.Projects.UI.Shell.Ribbons
             InitializeComponent();
         }
 
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public LibraryGroupViewModel ViewModel
         {
             get => DataContext as LibraryGroupViewModel;

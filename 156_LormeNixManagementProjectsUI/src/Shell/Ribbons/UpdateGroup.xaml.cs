@@ -12,7 +12,7 @@ namespace LormeNix.Management.Projects.UI.Shell.Ribbons
             InitializeComponent();
         }
 
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public UpdateGroupViewModel ViewModel
         {
             get => DataContext as UpdateGroupViewModel;
