@@ -8,6 +8,7 @@ using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI;
 using LormeNix.Common.UI.Events;
 using LormeNix.Common.UI.Services;
+using LormeNix.ProjectManagement.BusinessManagers.TrackingPoints;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Fusion.Resources;

@@ -9,6 +9,7 @@ using LormeNix.Management.Projects.EntityFramework.DataAccess.Scheduling;
 using LormeNix.Management.Projects.EntityFramework.Models.Scheduling;
 using LormeNix.Management.Projects.UI.Shell.PersonnelDetails;
 using LormeNix.Projects.UI.Shared.PersonnelDetails;
+using IPersonnelDetailsFactory = LormeNix.Management.Projects.UI.Shell.PersonnelDetails.IPersonnelDetailsFactory;
 
 namespace LormeNix.Management.Projects.UI.Services
 {

@@ -4,7 +4,7 @@
 // DragRecordOver what the drop does, raises DropRecord on the drop (appended after the grid's
 // rows: the stand-in draws no rows to drop beside) and, unless a handler took it, appends the
 // records to the grid's list; StartRecordDrag drags records out of the view and raises
-// CompleteRecordDragDrop when the drag ends.
+// CompleteRecordDragDrop when the drag ends; a click on a column header in a view raises ColumnHeaderClick.
 using System.Collections;
 using System.Windows;
 using DevExpress.Xpf.Core;
@@ -110,6 +110,58 @@ namespace DevExpress.Xpf.Grid
 
             e.Effects = args.Effects;
             e.Handled = true;
+        }
+    }
+}
+
+namespace DevExpress.Xpf.Grid
+{
+    /// <summary>A click on a column's header: the column, and whether Shift or Ctrl was held.</summary>
+    public class ColumnHeaderClickEventArgs : System.Windows.RoutedEventArgs
+    {
+        public ColumnHeaderClickEventArgs(ColumnBase column, bool isShift, bool isCtrl)
+        {
+            Column = column;
+            IsShift = isShift;
+            IsCtrl = isCtrl;
+        }
+
+        public ColumnBase Column { get; }
+
+        public bool IsShift { get; }
+
+        public bool IsCtrl { get; }
+
+        /// <summary>Set to keep the view from sorting by the clicked column.</summary>
+        public bool AllowSorting { get; set; } = true;
+    }
+
+    public delegate void ColumnHeaderClickEventHandler(object sender, ColumnHeaderClickEventArgs e);
+
+    public abstract partial class DataViewBase
+    {
+        /// <summary>Raised when a column header (a GridColumnHeader in the view) is clicked.</summary>
+        public event ColumnHeaderClickEventHandler ColumnHeaderClick;
+
+        protected override void OnMouseLeftButtonUp(System.Windows.Input.MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonUp(e);
+            for (var element = e.OriginalSource as System.Windows.DependencyObject; element != null && element != this; element = System.Windows.Media.VisualTreeHelper.GetParent(element))
+            {
+                if (element is BaseGridHeader header)
+                {
+                    var column = BaseGridHeader.GetGridColumn(header);
+                    if (column != null)
+                    {
+                        var modifiers = System.Windows.Input.Keyboard.Modifiers;
+                        ColumnHeaderClick?.Invoke(this, new ColumnHeaderClickEventArgs(column,
+                            (modifiers & System.Windows.Input.ModifierKeys.Shift) != 0,
+                            (modifiers & System.Windows.Input.ModifierKeys.Control) != 0));
+                    }
+
+                    return;
+                }
+            }
         }
     }
 }

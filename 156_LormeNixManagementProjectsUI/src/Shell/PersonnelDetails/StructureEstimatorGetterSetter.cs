@@ -43,5 +43,18 @@ namespace LormeNix.Management.Projects.UI.Shell.PersonnelDetails
 
 
         #endregion IPersonnelGetter Members
+
+        #region IPersonnelSetter Members
+
+        /// <summary>
+        /// Makes the given personnel the structure's estimator; the change is audited with the structure's other
+        /// changes when it is saved.
+        /// </summary>
+        public void SetPersonnel(System.Guid personnelId)
+        {
+            _structurePersonnelModel.EstimatorId = personnelId;
+        }
+
+        #endregion IPersonnelSetter Members
     }
 }

@@ -225,7 +225,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
         private decimal CalculatePriceByField(
             PivotDrillDownDataSource drill,
             PricingFields pricingField,
-            BusinessOrganizationConfiguration.CalculateMarginPercentMethod method)
+            Administration.BusinessEntities.BusinessOrganizationConfiguration.CalculateMarginPercentMethod method)
         {
             decimal materialCost = decimal.Zero;
             decimal laborCost = decimal.Zero;

@@ -5,6 +5,7 @@ using LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfiguratio
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Management.Projects.EntityFramework.Models;
 using LormeNix.Management.Projects.EntityFramework.Models.Items;
+using LormeNix.Management.Projects.EntityFramework.Models.Pricing;
 using LormeNix.Management.Projects.UI.Shell.PricingDetails;
 
 namespace LormeNix.Management.Projects.UI.Services.Pricing.PricingDetailContextBuilders
