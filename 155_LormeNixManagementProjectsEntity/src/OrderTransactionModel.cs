@@ -506,6 +506,15 @@ namespace LormeNix.Management.Projects.EntityFramework.Models
             set;
         }
 
+        /// <summary>
+        /// Whether the transaction's data has been purged (its column beside IsArchived, as the structure's).
+        /// </summary>
+        public bool IsPurged
+        {
+            get;
+            set;
+        }
+
         #endregion
 
         #region IPriceableTransaction members

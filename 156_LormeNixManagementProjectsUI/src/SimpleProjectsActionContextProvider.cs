@@ -16,7 +16,7 @@ namespace LormeNix.Management.Projects.UI
 		/// </summary>
 		private static readonly IDictionary<string, ActionContextType> _typeMap = new Dictionary<string, ActionContextType>
 			{
-				{"StructureModel",ActionContextType.StructureNode}
+				{"StructureModel",ActionContextType.Structure}
 			};
 
 		public SimpleProjectsActionContextProvider(INavigationSelectionService navigationSelectionService)

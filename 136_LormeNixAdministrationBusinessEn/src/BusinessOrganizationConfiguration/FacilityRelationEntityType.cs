@@ -9,6 +9,8 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		OrderTransaction,
 		Structure,
 		ProjectGroup,
-		StructureGroup
+		StructureGroup,
+		// A facility related to a personnel role (the designers' facilities the simple projects shell, part 156, looks up); appended.
+		Role
 	}
 }

@@ -43,6 +43,8 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
         DeliveryArea = 128,
         Exclude = 256,
         Fixed = 512,
-        TotalAmount = 1024
+        TotalAmount = 1024,
+        // By the load's weight and the distance, which the simple projects shell's pricing view (part 156) reads; appended.
+        WeightAndDistance = 2048
     }
 }

@@ -24,6 +24,8 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		None,
 		ByIndividualStructure,
 		GroupItem,
-		Project
+		Project,
+		// Over the whole transaction, which the simple projects shell's pricing view (part 156) reads; appended.
+		Transaction
 	}
 }

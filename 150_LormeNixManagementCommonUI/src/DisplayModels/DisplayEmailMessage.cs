@@ -15,5 +15,11 @@ namespace LormeNix.Management.Common.UI.DisplayModels
 			ToRecipients = toRecipients;
 			CcRecipients = ccRecipients;
 		}
+
+		/// <summary>The message's id (the id the e-mail service marks read).</summary>
+		public System.Guid Id { get; set; }
+
+		/// <summary>Whether the user has read the message.</summary>
+		public bool IsRead { get; set; }
 	}
 }

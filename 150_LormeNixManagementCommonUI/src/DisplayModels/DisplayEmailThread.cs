@@ -13,5 +13,8 @@ namespace LormeNix.Management.Common.UI.DisplayModels
 		{
 			Messages = messages;
 		}
+
+		/// <summary>Whether any of the thread's messages is unread.</summary>
+		public bool HasUnreadMessages => Messages != null && System.Linq.Enumerable.Any(Messages, m => !m.IsRead);
 	}
 }

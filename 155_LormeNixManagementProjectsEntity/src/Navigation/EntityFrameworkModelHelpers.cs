@@ -9,7 +9,7 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Navigation
 		/// Maps a model type, or any subclass of it, to its business entity type. The checks run in
 		/// order and the first match wins. Unrecognised types return null.
 		/// </summary>
-		public static Type GetManagementType(Type modelType)
+		public static Type GetManagementType(this Type modelType)
 		{
 			Type managementBusinessEntityType = null;
 			if (typeof(ProjectModel).IsAssignableFrom(modelType))

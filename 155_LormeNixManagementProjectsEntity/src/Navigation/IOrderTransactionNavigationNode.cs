@@ -34,6 +34,11 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Navigation
         /// Returns true if the Order Transaction is locally archived
         /// </summary>
         bool IsArchived { get; set; }
+
+        /// <summary>
+        /// Returns true if the Order Transaction's data has been purged
+        /// </summary>
+        bool IsPurged { get; set; }
     }
 
     /// <summary>

@@ -86,7 +86,7 @@ namespace LormeNix.Management.Projects.UI.Services
                     ResolveStructure(id.Value);
                 }
 
-                HasEditSalesPersonPermission = _permissionsService.HasPermission(ProjectManagementPermission.EditSalesPerson, Privilege.Update);
+                HasEditSalesPersonPermission = _permissionsService.HasPermission(ProjectManagementPermission.ChangeSalesPerson, Privilege.Update);
             }
 
             return Task.CompletedTask;
@@ -130,7 +130,7 @@ namespace LormeNix.Management.Projects.UI.Services
 
                 // The contract price stays null without read permission, so the model cannot show
                 // it.
-                if (_permissionsService.HasPermission(ProjectManagementPermission.ContractPrice, Privilege.Read))
+                if (_permissionsService.HasPermission(ProjectManagementPermission.ManagePricing, Privilege.Read))
                 {
                     contractPrice =
                         _unitOfWork.StructureJobInfoRepository.GetContractPrice(structureNode.DatabaseId);

@@ -149,7 +149,7 @@ namespace LormeNix.Management.Projects.UI.Services
 			JobSiteInfoContainer = _unitOfWork.StructureRepository.GetStructure(structureDatabaseId);
 			if (JobSiteInfo != null)
 			{
-				ResolvePostalAddress(JobSiteInfo.DatabaseId, PostalAddressType.BuildingSite);
+				ResolvePostalAddress(JobSiteInfo.DatabaseId, PostalAddressType.JobSiteInfo);
 			}
 		}
 

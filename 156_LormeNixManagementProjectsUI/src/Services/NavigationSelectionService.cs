@@ -154,9 +154,9 @@ namespace LormeNix.Management.Projects.UI.Services
                                 // types never set this flag.
                                 structure.HasLooseItems = unitOfWork.ProductionGroupItemRepository
                                     .GetLooseItemsForStructure(structure.DatabaseId)
-                                    .Count(x => x.ItemType == ProductItemStructures.ItemAndPieceType.Item
-                                        || x.ItemType == ProductItemStructures.ItemAndPieceType.Clip
-                                        || x.ItemType == ProductItemStructures.ItemAndPieceType.Jig) > 0;
+                                    .Count(x => x.ItemType == LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.ItemAndPieceType.Item
+                                        || x.ItemType == LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.ItemAndPieceType.Clip
+                                        || x.ItemType == LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.ItemAndPieceType.Jig) > 0;
 
                                 structure.HasProductionGroups = unitOfWork
                                     .ProductionGroupRepository

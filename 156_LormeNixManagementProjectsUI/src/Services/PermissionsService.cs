@@ -23,7 +23,7 @@ namespace LormeNix.Management.Projects.UI.Services
             // Rights are checked against the currently selected facility; a null selection throws.
             Guid facilityId = _selectionService.Facility.Id;
 
-            var privilege = Common.SecurityLogic.SecurityLogicAPI.GetCurrentUserPrivilege(permission, facilityId);
+            var privilege = LormeNix.Common.SecurityLogic.SecurityLogicAPI.GetCurrentUserPrivilege(permission, facilityId);
             // The requested privilege counts as granted only if all of its flags are set in the
             // user's privilege.
             return privilege.HasFlag(requestedPrivilege);

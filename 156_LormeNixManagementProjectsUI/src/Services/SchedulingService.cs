@@ -75,7 +75,7 @@ namespace LormeNix.Management.Projects.UI.Services
                 SchedulingUnits.Reset(_unitOfWork.SchedulingUnitRepository.GetSchedulingUnits(databaseId.Value, businessObjectType.Value));
 
                 // personnel details
-                if (businessObjectType.Value != BusinessObjectType.BillOfMaterials)
+                if (businessObjectType.Value != BusinessObjectType.BillOfMaterial)
                 {
 
                     // Every structure node is passed in, together with the new unit of work, so

@@ -153,7 +153,7 @@ namespace LormeNix.Management.Projects.UI.Services
                     break;
             }
 
-            HasManageTrackingPointsPermission = _permissionsService.HasPermission(ProjectManagementPermission.ProductionGroupEditTrackingPointDate);
+            HasManageTrackingPointsPermission = _permissionsService.HasPermission(ProjectManagementPermission.ManageTrackingPoints);
 
             return Task.CompletedTask;
         }

@@ -251,7 +251,7 @@ namespace LormeNix.Management.Projects.UI.Shell
                 case ApplicationSelectionListItemType.StructureDeliveryNote:
                     auditContext = StaticAuditService.Instance.CreateAuditContext(_structure!, nameof(Structure.DeliveryNoteValue));
                     break;
-                case ApplicationSelectionListItemType.NoType:
+                case ApplicationSelectionListItemType.Undefined:
                     if (isOTNote)
                     {
                         auditContext = StaticAuditService.Instance.CreateAuditContext(_orderTransaction!, nameof(OrderTransaction.CustomNoteValue));

@@ -286,7 +286,7 @@ namespace LormeNix.Management.Projects.UI.Shell
 
         private void ProjectsShell_OnCustomizationsLoaded(object sender, RoutedEventArgs e)
         {
-            var privilege = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectEmailCommunication);
+            var privilege = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.Emails);
             // Without Execute on project e-mail, the e-mail pane is taken out of the dock site, so
             // the loop below never attaches it.
             if (!privilege.HasFlag(Privilege.Execute))

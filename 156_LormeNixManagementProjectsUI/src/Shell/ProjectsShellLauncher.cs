@@ -224,9 +224,9 @@ namespace LormeNix.Management.Projects.UI.Shell
         {
             // True if the Read bit is set for any of project, production group or structure
             // attachments. Other bits in the level are masked off.
-            return ((ProjectsController.GetCurrentUserPrivilege(LormeNix.ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.ProjectAttachments, null) & SecurityFramework.ManagerBC.PermissionLevels.Read) == SecurityFramework.ManagerBC.PermissionLevels.Read ||
-                    (ProjectsController.GetCurrentUserPrivilege(LormeNix.ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.ProductionGroupAttachments, null) & SecurityFramework.ManagerBC.PermissionLevels.Read) == SecurityFramework.ManagerBC.PermissionLevels.Read ||
-                    (ProjectsController.GetCurrentUserPrivilege(LormeNix.ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.StructureAttachments, null) & SecurityFramework.ManagerBC.PermissionLevels.Read) == SecurityFramework.ManagerBC.PermissionLevels.Read);
+            return ((ProjectsController.GetCurrentUserPrivilege(LormeNix.ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.ProjectAttachments, null) & LormeNix.Infrastructure.Entity.Privilege.Read) == LormeNix.Infrastructure.Entity.Privilege.Read ||
+                    (ProjectsController.GetCurrentUserPrivilege(LormeNix.ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.ProductionGroupAttachments, null) & LormeNix.Infrastructure.Entity.Privilege.Read) == LormeNix.Infrastructure.Entity.Privilege.Read ||
+                    (ProjectsController.GetCurrentUserPrivilege(LormeNix.ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.StructureAttachments, null) & LormeNix.Infrastructure.Entity.Privilege.Read) == LormeNix.Infrastructure.Entity.Privilege.Read);
         }
 
         private ProjectsShell GetProjectShell(Guid? shellId)

@@ -1,4 +1,5 @@
 using LormeNix.Admin.UI.FacilityConfig.Scheduling;
+using LormeNix.Admin.UI.Services;
 using LormeNix.Admin.UI.Shared.Attachments;
 using LormeNix.Admin.UI.SystemConfig;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
@@ -7,6 +8,7 @@ using LormeNix.Administration.BusinessManagers.OperationsCostsManagement;
 using LormeNix.Common.BusinessManagers;
 using LormeNix.Common.UI.Services;
 using LormeNix.Foundation.UI;
+using LormeNix.Infrastructure.AuditTracking;
 using LormeNix.Infrastructure.AuditTracking.Configuration;
 using LormeNix.Infrastructure.AuditTracking.UI;
 using LormeNix.Infrastructure.BusConfiguration.DataAccess.ManagerBC;
@@ -167,7 +169,7 @@ namespace LormeNix.Management.Projects.UI.Shell
                 .RegisterType<IFilepathService, FilepathService>()
                 .RegisterType<IBusinessOrganizationConfigurationService, BusinessOrganizationConfigurationService>()
                 .RegisterType<IEndpointConfigurator>(new InjectionFactory( x => new EndpointConfigurator(BusConfigurationSettingsManagerBC.GetBusConfiguration())))
-                .RegisterType<IRequiredReasonService, RequiredReasonService>()
+                .RegisterType<IRequiredReasonService, CachingRequiredReasonService>()
                 .RegisterType<IProductionIntegrationService, ProductionIntegrationService>()
                 .RegisterInstance<IManagementLicenseManager>(ManagementLicenseManager.Instance)
                 .RegisterType<ITransactionCommonService, TransactionCommonService>()

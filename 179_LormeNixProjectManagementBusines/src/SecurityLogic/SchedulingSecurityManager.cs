@@ -168,7 +168,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.SecurityLogic
         ViewCosts,
         ViewDetailsAndPricingDetailsOfTransaction,
         ViewMultiFamilyOrders,
-        ViewPrices
+        ViewPrices,
+        // The read permission on a production group's attachments, which the simple projects shell (part 156)
+        // asks before it shows the attachments window; appended.
+        ProductionGroupAttachments
     }
     
     /// <summary>

@@ -502,6 +502,11 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       // Project categories whose transactions sit on levels (the project tree removes a deleted one from its level)
       Telescopic,
       Open,
-      Multifamily = MultiFamily
+      Multifamily = MultiFamily,
+      // The note kinds of a transaction and a structure, which the simple projects shell's notes (part 156) edit; appended.
+      OrderTransactionSummaryNote,
+      OrderTransactionDeliveryMessage,
+      StructureSummaryNote,
+      StructureDeliveryNote
    }
 }

@@ -347,7 +347,7 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
-    public class TableViewHitInfo : HitInfoBase<TableViewHitTest>
+    public partial class TableViewHitInfo : HitInfoBase<TableViewHitTest>
     {
         public TableViewHitInfo(TableViewHitTest hitTest, int rowHandle, FrameworkElement element) : base(hitTest, rowHandle, element)
         {

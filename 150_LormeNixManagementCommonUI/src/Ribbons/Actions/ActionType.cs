@@ -20,6 +20,11 @@ namespace LormeNix.Management.Common.UI.Ribbons.Actions
 		New,
 		// The entity-specific actions (those of a selected project, transaction or structure), which
 		// the tract release window of the projects shell (part 182) excludes, appended.
-		SpecificActions
+		SpecificActions,
+		// The paste variants (linked, pricing only, standard), which the simple projects shell (part 156)
+		// excludes, appended.
+		Paste_Linked,
+		Paste_Pricing,
+		Paste_Standard
 	}
 }

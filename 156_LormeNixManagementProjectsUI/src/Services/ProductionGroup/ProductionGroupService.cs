@@ -160,7 +160,7 @@ namespace LormeNix.Management.Projects.UI.Services.ProductionGroup
 
         public void Refresh(long structureDatabaseId)
         {
-            ReloadService(null, structureDatabaseId, BusinessObjectType.BaseStructure);
+            ReloadService(null, structureDatabaseId, BusinessObjectType.Structure);
         }
 
         public void AddItemToGroup(ProductionGroupItemWrapper groupItemWrapper, ProductionGroupModel targetGroup, long? sourceGroupDatabaseId, 
@@ -332,7 +332,7 @@ namespace LormeNix.Management.Projects.UI.Services.ProductionGroup
         {
             ResetUnitOfWork();
 
-            if (databaseId.HasValue && type.HasValue && type == BusinessObjectType.BaseStructure)
+            if (databaseId.HasValue && type.HasValue && type == BusinessObjectType.Structure)
             {
                 // Queues are cleared on reload because the new unit of work no longer holds the
                 // repository changes they refer to.
@@ -392,7 +392,7 @@ namespace LormeNix.Management.Projects.UI.Services.ProductionGroup
 
             // The reload already rebuilds Groups for this structure. The second fetch then repeats
             // it with the same unit of work.
-            ReloadService(null, _selectedGroup.StructureDatabaseId, BusinessObjectType.BaseStructure);
+            ReloadService(null, _selectedGroup.StructureDatabaseId, BusinessObjectType.Structure);
 
             var productionGroups =  _unitOfWork.ProductionGroupRepository.GetProductionGroupsForStructure(_selectedGroup.StructureDatabaseId);
 

@@ -58,10 +58,10 @@ namespace LormeNix.Management.Projects.UI.Shell.Navigation
         /// </summary>
         private static readonly Dictionary<string, string> _constantColumnFields = new Dictionary<string, string>
         {
-            { "TransactionName", Resources.ProjectOverview_JobName },
-            { "JobNumber", Resources.ProjectOverview_JobNumber },
-            { "StructureName", Resources.ProjectOverview_StructureName },
-            { "ListName", Resources.ProjectOverview_Category }
+            { "TransactionName", LormeNix.Management.Common.UI.Properties.Resources.ProjectOverview_JobName },
+            { "JobNumber", LormeNix.Management.Common.UI.Properties.Resources.ProjectOverview_JobNumber },
+            { "StructureName", LormeNix.Management.Common.UI.Properties.Resources.ProjectOverview_StructureName },
+            { "ListName", LormeNix.Management.Common.UI.Properties.Resources.ProjectOverview_Category }
         };
     }
 }

@@ -40,7 +40,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PersonnelDetails
             // The order's structures are loaded by the transaction id, not by input.StructureIds.
             // The designer facility lookup below uses the ids instead.
             var structurePersonnel = unitOfWork.SchedulingPersonnelRepository.GetStructurePersonnelByOrderTransaction(input.DatabaseId);
-            var designFacilityIds = unitOfWork.SchedulingPersonnelRepository.GetFacilitiesByIdsAndType(input.StructureIds, Administration.BusinessEntities.BusinessOrganizationConfiguration.FacilityRelationEntityType.Role, Administration.BusinessEntities.BusinessOrganizationConfiguration.FacilityTypes.Designer);
+            var designFacilityIds = unitOfWork.SchedulingPersonnelRepository.GetFacilitiesByIdsAndType(input.StructureIds, Administration.BusinessEntities.BusinessOrganizationConfiguration.FacilityRelationEntityType.Role, Administration.BusinessEntities.BusinessOrganizationConfiguration.FacilityTypes.Design);
 
             // If every structure maps to one designer facility, that facility is used. If they map
             // to several, or to none, the caller's FacilityId is used. For example, facilities F1,
@@ -65,7 +65,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PersonnelDetails
             // One instance is passed as both the getter and the setter, so reads and writes act on
             // the same structure list.
             var getterSetter = new OTEstimatorGetterSetter(structurePersonnelModel);
-            var hasPermission = _permissionsService.HasPermission(ProjectManagementPermission.UserHasPermissionToAssignDesigners, Privilege.OTEditor);
+            var hasPermission = _permissionsService.HasPermission(ProjectManagementPermission.ChangeDesigner, Privilege.Update);
 
             return new PersonnelDetailWrapper(selectionListModel.ListName, dataTable, getterSetter, getterSetter, designFacilityId, hasPermission);
         }
@@ -74,7 +74,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PersonnelDetails
         {
             var (selectionListModel, dataTable) = GetDesignerValues(input.UnitOfWork);
             var getterSetter = new OTDesignerGetterSetter(structurePersonnelModel);
-            var hasPermission = _permissionsService.HasPermission(ProjectManagementPermission.UserHasPermissionToAssignDesigners, Privilege.OTEditor);
+            var hasPermission = _permissionsService.HasPermission(ProjectManagementPermission.ChangeDesigner, Privilege.Update);
 
             return new PersonnelDetailWrapper(selectionListModel.ListName, dataTable, getterSetter, getterSetter, designFacilityId, hasPermission);
         }

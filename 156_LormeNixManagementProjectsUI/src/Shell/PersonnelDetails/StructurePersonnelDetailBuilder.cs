@@ -66,7 +66,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PersonnelDetails
             var (selectionListModel, dataTable) = GetEstimatorValues(input.UnitOfWork);
             // The getter and setter are one object over this one structure's model.
             var getterSetter = new StructureEstimatorGetterSetter(structurePersonnelModel, _auditManager);
-            var hasPermission = _permissionsService.HasPermission(ProjectManagementPermission.UserHasPermissionToAssignDesigners, Privilege.OTEditor);
+            var hasPermission = _permissionsService.HasPermission(ProjectManagementPermission.ChangeDesigner, Privilege.Update);
 
             return new PersonnelDetailWrapper(selectionListModel.ListName, dataTable, getterSetter, getterSetter, designFacilityId, hasPermission);
         }
@@ -75,7 +75,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PersonnelDetails
         {
             var (selectionListModel, dataTable) = GetDesignerValues(input.UnitOfWork);
             var getterSetter = new StructureDesignerGetterSetter(structurePersonnelModel, _auditManager);
-            var hasPermission = _permissionsService.HasPermission(ProjectManagementPermission.UserHasPermissionToAssignDesigners, Privilege.OTEditor);
+            var hasPermission = _permissionsService.HasPermission(ProjectManagementPermission.ChangeDesigner, Privilege.Update);
 
             return new PersonnelDetailWrapper(selectionListModel.ListName, dataTable, getterSetter, getterSetter, designFacilityId, hasPermission);
         }

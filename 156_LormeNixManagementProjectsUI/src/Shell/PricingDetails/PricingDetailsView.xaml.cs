@@ -43,9 +43,9 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
         private static readonly Dictionary<PricingFields, string> _pricingFieldMeasurementMapping =
             new Dictionary<PricingFields, string>
             {
-                { PricingFields.PricePerNominalMeasurement, nameof(StructurePricingData.NominalVolume) },
-                { PricingFields.PricePerLinealMeasurement, nameof(StructurePricingData.LinealLength) },
-                { PricingFields.PricePerAreaMeasurement, nameof(StructurePricingData.Area) }
+                { PricingFields.PricePerNominalMeasurement, nameof(PricingDetailContext.NominalVolume) },
+                { PricingFields.PricePerLinealMeasurement, nameof(PricingDetailContext.LinealLength) },
+                { PricingFields.PricePerAreaMeasurement, nameof(PricingDetailContext.Area) }
             };
 
         /// <summary>
@@ -340,7 +340,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
 
                         foreach ( PivotDrillDownDataRow y in source.Cast<PivotDrillDownDataRow>())
                         {
-                            var itemId = (Guid?)y[nameof(StructurePricingData.ItemId)];
+                            var itemId = (Guid?)y[nameof(PricingDetailContext.ItemId)];
                             if (itemId != null)
                             {
                                 ids.Add(itemId.Value);
@@ -380,7 +380,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
 
                         foreach (PivotDrillDownDataRow row in source.Cast<PivotDrillDownDataRow>())
                         {
-                            var structureId = (Guid?)row[nameof(StructurePricingData.StructureId)];
+                            var structureId = (Guid?)row[nameof(PricingDetailContext.StructureId)];
                             if (structureId != null)
                             {
                                 ids.Add(structureId.Value);
@@ -560,7 +560,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
                         new CustomizationAttributeValue[] {
                         new CustomizationAttributeValue(
                             Guid.Empty,
-                            CustomizationAttributeValue.AttributeType.DevXPivotGridXml,
+                            CustomizationAttributeValue.AttributeType.DXSerializer,
                             ViewModel.CustomizationSettings.SettingXmlData) },
                         _pricingDetailsPivotGrid);
 
@@ -572,7 +572,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
                     new CustomizationAttributeValue[] {
                         new CustomizationAttributeValue(
                             Guid.Empty,
-                            CustomizationAttributeValue.AttributeType.DevXPivotGridXml,
+                            CustomizationAttributeValue.AttributeType.DXSerializer,
                             _initialGridXml)
                     },
                 _pricingDetailsPivotGrid);
@@ -699,7 +699,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
 
         private void RoundingButton_Click(object sender, RoutedEventArgs e)
         {
-            if (sender is Button button )
+            if (sender is System.Windows.Controls.Button button )
             {
                 if (_focusedCell is not null)
                 {
@@ -709,7 +709,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
                     {
                         // A new menu is built on each click so the entries reflect the current
                         // value of _focusedCell.
-                        button.ContextMenu = new ContextMenu { DataContext = button.DataContext };
+                        button.ContextMenu = new System.Windows.Controls.ContextMenu { DataContext = button.DataContext };
                         button.ContextMenu.Items.Clear();
 
                         PopulateRoundingContextMenu(button.ContextMenu.Items, pricingField);
@@ -754,7 +754,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
 
             foreach (PivotDrillDownDataRow row in _pricingDetailsPivotGrid.CreateDrillDownDataSource(columnIndex, rowIndex).Cast<PivotDrillDownDataRow>())
             {
-                var itemId = (Guid?)row[nameof(StructurePricingData.ItemId)];
+                var itemId = (Guid?)row[nameof(PricingDetailContext.ItemId)];
                 if (itemId != null)
                 {
                     ids.Add(itemId.Value);

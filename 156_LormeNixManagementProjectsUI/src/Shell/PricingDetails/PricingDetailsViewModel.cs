@@ -146,12 +146,12 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
 			CanEditTransactionDelivery = OrderTransaction.Structures.Count == 1;
 			IsPriceLocked = Structure.IsPriceLocked;
 
-			HasManagePricingPermission = _permissionsService.HasPermission(ProjectManagementPermission.Pricing, Privilege.Manage);
+			HasManagePricingPermission = _permissionsService.HasPermission(ProjectManagementPermission.Pricing, Privilege.Update);
 			HasViewPricingPermission = _permissionsService.HasPermission(ProjectManagementPermission.Pricing, Privilege.View);
 			HasViewCostingPermission = _permissionsService.HasPermission(ProjectManagementPermission.Costing, Privilege.View);
 			HasViewCostingSettingsPermission = _permissionsService.HasPermission(ProjectManagementPermission.CostingSettings, Privilege.View);
 			HasLockUnlockPermission = _permissionsService.HasPermission(ProjectManagementPermission.PriceLock, Privilege.Edit);
-			HasCustomizeGridPermission = _permissionsService.HasPermission(ProjectManagementPermission.CustomizeGrid, Privilege.Edit);
+			HasCustomizeGridPermission = _permissionsService.HasPermission(ProjectManagementPermission.PricingGridCustomization, Privilege.Edit);
 
 			// The change handler must point at the new transaction before any recalculation below
 			// runs through it.
@@ -372,7 +372,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
 
 	public struct PricingChangedData
 	{
-		public PricingChangedData(IEnumerable<Guid> modifiedItemIds, PricingFields pricingField, decimal modifiedValue, decimal measurementValue, decimal? nearestRoundingAmount)
+		public PricingChangedData(IEnumerable<Guid> modifiedItemIds, PricingFields pricingField, decimal modifiedValue, decimal measurementValue, decimal? nearestRoundingAmount = null)
 		{
 			ModifiedItemIds = modifiedItemIds;
 			PricingField = pricingField;

@@ -31,7 +31,7 @@ namespace LormeNix.Management.Projects.UI.Shell.Ribbons
             {
                 // A new helper is built per type; suppressed groups are never resolved, so their
                 // view models and subscriptions are never created.
-                if (!new FeatureSuppressionSettingsHelper().IsViewSuppressed(null, _controller.SuppressibleFeatures, type.ToString()))
+                if (!new FeatureSuppressionSettingsHelper().IsViewSuppressed(null, _controller.SuppressibleFeatures, type.ToString(), null))
                 {
                     // The "shellId" override reaches only a constructor parameter with exactly
                     // that name on the resolved type.
