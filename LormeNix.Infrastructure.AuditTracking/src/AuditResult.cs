@@ -5,7 +5,7 @@ namespace LormeNix.Infrastructure.AuditTracking
 	/// <summary>
 	/// The outcome of auditing a change: whether it succeeded, and the history record written, if any.
 	/// </summary>
-	public class AuditResult
+	public class AuditResult : System.IDisposable
 	{
 		public AuditResult(bool isSuccess, HistoryRecord historyRecord = null)
 		{
@@ -20,6 +20,12 @@ namespace LormeNix.Infrastructure.AuditTracking
 
 		public bool IsSuccess { get; }
 
-		public HistoryRecord Record { get; }
+		public HistoryRecord Record { get; private set; }
+
+		/// <summary>Drops the result's record: a caller that keeps it reads it before disposing the result.</summary>
+		public void Dispose()
+		{
+			Record = null;
+		}
 	}
 }

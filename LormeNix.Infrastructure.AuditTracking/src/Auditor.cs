@@ -28,7 +28,7 @@ namespace LormeNix.Infrastructure.AuditTracking
 		public event EventHandler<HistoryRecordEventArgs> HistoryRecordCreated;
 
 		/// <summary>Raised when the records written are dropped again.</summary>
-		public event EventHandler RolledBack;
+		public event EventHandler<RolledBackEventArgs> RolledBack;
 
 		/// <summary>
 		/// Audits the change the context holds. A property that no configuration tracks, or whose value
@@ -74,7 +74,7 @@ namespace LormeNix.Infrastructure.AuditTracking
 		/// <summary>Tells the listeners that the records written are dropped.</summary>
 		public void RollBack()
 		{
-			RolledBack?.Invoke(this, EventArgs.Empty);
+			RolledBack?.Invoke(this, new RolledBackEventArgs());
 		}
 
 		private string Format(object value)

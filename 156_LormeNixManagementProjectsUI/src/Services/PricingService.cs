@@ -297,7 +297,7 @@ namespace LormeNix.Management.Projects.UI.Services
                 Id = viewId,
                 OwnerId = ownerId,
                 OwnerTypeByte = (byte)BusinessObjectType.Structure,
-                DataVersion = _systemInfoManagerBC.GetSystemDatabaseVersion(),
+                DataVersion = _systemInfoManagerBC.GetSystemDatabaseVersion()?.ToString(),
                 SettingBinaryData = new byte[] { },
                 SettingDataTypeByte = 1,
                 SettingType = string.Empty,

@@ -153,7 +153,7 @@ namespace LormeNix.Management.Projects.UI.Services
                     break;
             }
 
-            HasManageTrackingPointsPermission = _permissionsService.HasPermission(ProjectManagementPermission.ManageTrackingPoints);
+            HasManageTrackingPointsPermission = _permissionsService.HasPermission(ProjectManagementPermission.ManageTrackingPoints, Privilege.Update);
 
             return Task.CompletedTask;
         }
