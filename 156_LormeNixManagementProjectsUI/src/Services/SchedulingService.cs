@@ -9,6 +9,7 @@ using LormeNix.Management.Projects.EntityFramework.DataAccess.Scheduling;
 using LormeNix.Management.Projects.EntityFramework.Models.Scheduling;
 using LormeNix.Management.Projects.UI.Shell.PersonnelDetails;
 using LormeNix.Projects.UI.Shared.PersonnelDetails;
+using IPersonnelDetailsFactory = LormeNix.Management.Projects.UI.Shell.PersonnelDetails.IPersonnelDetailsFactory;
 
 namespace LormeNix.Management.Projects.UI.Services
 {
@@ -74,7 +75,7 @@ namespace LormeNix.Management.Projects.UI.Services
                 SchedulingUnits.Reset(_unitOfWork.SchedulingUnitRepository.GetSchedulingUnits(databaseId.Value, businessObjectType.Value));
 
                 // personnel details
-                if (businessObjectType.Value != BusinessObjectType.BillOfMaterials)
+                if (businessObjectType.Value != BusinessObjectType.BillOfMaterial)
                 {
 
                     // Every structure node is passed in, together with the new unit of work, so
