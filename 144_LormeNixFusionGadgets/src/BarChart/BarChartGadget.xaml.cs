@@ -70,7 +70,7 @@ namespace LormeNix.Fusion.Gadgets.BarChart
 
         public override GadgetType GadgetType
         {
-            get { return GadgetType.Bar; }
+            get { return GadgetType.BarChart; }
         }
 
         public override FrameworkElement View
@@ -78,7 +78,7 @@ namespace LormeNix.Fusion.Gadgets.BarChart
             get { return _view as FrameworkElement; }
         }
 
-        public string Description { get { return GadgetType.Bar.ToString(); } }
+        public string Description { get { return GadgetType.BarChart.ToString(); } }
 
         protected override IList<Common.BusinessEntities.BusinessPropertyMetadata> GetDataSource()
         {

@@ -63,7 +63,7 @@ namespace LormeNix.Fusion.Gadgets.ColumnChart
 
         public override GadgetType GadgetType
         {
-            get { return GadgetType.Column; }
+            get { return GadgetType.ColumnChart; }
         }
 
         public override FrameworkElement View
@@ -71,7 +71,7 @@ namespace LormeNix.Fusion.Gadgets.ColumnChart
             get { return _view as FrameworkElement; }
         }
 
-        public string Description { get { return GadgetType.Column.ToString(); } }
+        public string Description { get { return GadgetType.ColumnChart.ToString(); } }
 
         protected override IList<Common.BusinessEntities.BusinessPropertyMetadata> GetDataSource()
         {

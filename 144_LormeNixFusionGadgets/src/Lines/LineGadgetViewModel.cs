@@ -40,7 +40,7 @@ namespace LormeNix.Fusion.Gadgets.Lines
         /// </value>
         public override GadgetType GadgetType
         {
-            get { return GadgetType.Line; }
+            get { return GadgetType.LineChart; }
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace LormeNix.Fusion.Gadgets.Lines
         /// <value>
         /// The description.
         /// </value>
-        public string Description => GadgetType.Line.ToString();
+        public string Description => GadgetType.LineChart.ToString();
 
         /// <summary>
         /// Gets the gadget data source.

@@ -14,7 +14,7 @@ namespace LormeNix.Fusion.Gadgets.Map
     using Prism.Commands;
     using Prism.Events;
 
-    using Unity.Attributes;
+    using Unity;
 
     /// <summary>
     ///     The view model for the Map gadget user control.

@@ -112,8 +112,11 @@ namespace DevExpress.Xpf.Bars
     }
 
     /// <summary>A menu item that opens a sub-menu of items.</summary>
+    [System.Windows.Markup.ContentProperty("Items")]
     public class BarSubItem : BarButtonItem
     {
+        /// <summary>The items of the sub-menu (the grid gadgets' row menus, part 144).</summary>
+        public System.Collections.ObjectModel.Collection<object> Items { get; } = new System.Collections.ObjectModel.Collection<object>();
     }
 
     public class ItemClickEventArgs : RoutedEventArgs

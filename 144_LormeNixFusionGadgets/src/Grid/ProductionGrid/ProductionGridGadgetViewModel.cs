@@ -147,7 +147,7 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
         {
             get
             {
-                return GadgetType.ProductionGrid.ToString();
+                return GadgetType.Production.ToString();
             }
         }
 
@@ -158,7 +158,7 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
         {
             get
             {
-                return GadgetType.ProductionGrid;
+                return GadgetType.Production;
             }
         }
 
