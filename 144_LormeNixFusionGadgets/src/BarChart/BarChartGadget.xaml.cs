@@ -80,7 +80,7 @@ namespace LormeNix.Fusion.Gadgets.BarChart
 
         public string Description { get { return GadgetType.BarChart.ToString(); } }
 
-        protected override IList<Common.BusinessEntities.BusinessPropertyMetadata> GetDataSource()
+        protected override IList<LormeNix.Common.BusinessEntities.BusinessPropertyMetadata> GetDataSource()
         {
             // Detach the series first so it does not observe the data source while it is rebuilt.
             _view.ClearChartSourceBinding();

@@ -73,7 +73,7 @@ namespace LormeNix.Fusion.Gadgets.ColumnChart
 
         public string Description { get { return GadgetType.ColumnChart.ToString(); } }
 
-        protected override IList<Common.BusinessEntities.BusinessPropertyMetadata> GetDataSource()
+        protected override IList<LormeNix.Common.BusinessEntities.BusinessPropertyMetadata> GetDataSource()
         {
             // The binding is detached while the base refills the source and columns are added, so
             // the chart never renders a half-built table.

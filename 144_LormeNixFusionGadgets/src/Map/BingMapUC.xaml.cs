@@ -28,6 +28,7 @@ using LormeNix.Foundation.Utilities.UI.Converters;
 using LormeNix.Fusion.Resources;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
+using LormeNix.Management.Common.UI.Maps;
 using Resource = LormeNix.Fusion.Resources.Resource;
 
 namespace LormeNix.Fusion.Gadgets.Map

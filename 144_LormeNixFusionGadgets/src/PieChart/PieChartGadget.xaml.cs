@@ -69,7 +69,7 @@ namespace LormeNix.Fusion.Gadgets.PieChart
 
         public string Description { get { return GadgetType.PieChart.ToString(); } }
 
-        protected override IList<Common.BusinessEntities.BusinessPropertyMetadata> GetDataSource()
+        protected override IList<LormeNix.Common.BusinessEntities.BusinessPropertyMetadata> GetDataSource()
         {
             // Detach the series while the base refills the source and the calculated columns are added.
             _view.ClearChartSourceBinding();
