@@ -10,6 +10,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
 
 	using DevExpress.Xpf.Editors;
 	using DevExpress.Xpf.Editors.ExpressionEditor;
+	using DevExpress.Xpf.ExpressionEditor;
 	using DevExpress.Xpf.Grid;
 
 	using LormeNix.Common.BusinessEntities.FilterConfiguration;

@@ -273,6 +273,14 @@ namespace DevExpress.Xpf.Grid
         public ExpressionEditorMode ExpressionEditorMode { get; set; }
 
         public AutoCompleteExpressionEditorControl AutoCompleteExpressionEditorControl { get; } = new AutoCompleteExpressionEditorControl();
+
+        private DevExpress.Xpf.ExpressionEditor.ExpressionEditorControl _expressionEditorControl;
+
+        /// <summary>The editor shown: the auto-complete one in that mode, else a plain editor of the same expression.</summary>
+        public DevExpress.Xpf.ExpressionEditor.ExpressionEditorControl ExpressionEditorControl =>
+            ExpressionEditorMode == ExpressionEditorMode.AutoComplete
+                ? AutoCompleteExpressionEditorControl
+                : _expressionEditorControl ??= new DevExpress.Xpf.ExpressionEditor.ExpressionEditorControl { Expression = AutoCompleteExpressionEditorControl.Expression };
     }
 
     public delegate void UnboundExpressionEditorEventHandler(object sender, UnboundExpressionEditorEventArgs e);

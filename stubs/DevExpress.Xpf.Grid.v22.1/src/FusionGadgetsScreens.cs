@@ -104,4 +104,31 @@ namespace DevExpress.Xpf.Grid
     }
 
     public delegate void GridMenuEventHandler(object sender, GridMenuEventArgs e);
+
+    public abstract partial class DataControlBase
+    {
+        /// <summary>The handle of the new item row.</summary>
+        public const int NewItemRowHandle = -2147483647;
+    }
+
+    public abstract partial class DataViewBase
+    {
+        /// <summary>Whether a cell's editor is open.</summary>
+        public bool IsEditing => ActiveEditor != null;
+
+        /// <summary>Ends the open edit, writing its value to the cell.</summary>
+        public void CommitEditing()
+        {
+            if (IsEditing)
+            {
+                CloseEditor();
+            }
+        }
+    }
+
+    public partial class TableView
+    {
+        /// <summary>The view's conditional formats (its rules manager adds and removes them).</summary>
+        public System.Collections.ObjectModel.ObservableCollection<object> FormatConditions { get; } = new System.Collections.ObjectModel.ObservableCollection<object>();
+    }
 }

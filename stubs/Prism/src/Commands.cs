@@ -2,10 +2,11 @@
 // run a delegate and ask another whether they can run.
 using System;
 using System.Windows.Input;
+using Prism;
 
 namespace Prism.Commands
 {
-    public abstract class DelegateCommandBase : ICommand
+    public abstract class DelegateCommandBase : ICommand, IActiveAware
     {
         public event EventHandler CanExecuteChanged;
 
@@ -21,6 +22,24 @@ namespace Prism.Commands
         {
             CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
+
+        private bool _isActive;
+
+        /// <summary>Whether the command's owner is active (a composite command that monitors activity runs only active ones).</summary>
+        public bool IsActive
+        {
+            get { return _isActive; }
+            set
+            {
+                if (_isActive != value)
+                {
+                    _isActive = value;
+                    IsActiveChanged?.Invoke(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        public event EventHandler IsActiveChanged;
     }
 
     public class DelegateCommand : DelegateCommandBase

@@ -2,6 +2,7 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
 {
     using DevExpress.Xpf.Editors;
     using DevExpress.Xpf.Editors.ExpressionEditor;
+    using DevExpress.Xpf.ExpressionEditor;
     using DevExpress.Xpf.Grid;
     using LormeNix.Common.UI.Interfaces;
     using LormeNix.Common.UI.Services;
