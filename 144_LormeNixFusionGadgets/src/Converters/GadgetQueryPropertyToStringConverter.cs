@@ -22,7 +22,7 @@ namespace LormeNix.Fusion.Gadgets.Converters
                 var query = (Query)value;
                 // The action property is the second query property (index 1); every other type
                 // reads the first (index 0).
-                var isActionPropery = graphpropertiesType == GraphPropertiesType.ActionProperty ? 1 : 0;
+                var isActionPropery = graphpropertiesType == GraphPropertiesType.DependentValue ? 1 : 0;
                 // ElementAtOrDefault returns null when the packet has too few properties, so a
                 // short list yields an empty string.
                 var graphProperty = MetadataParser.GetPacketFromXML(query.Content, false, null, query.CalculatedValues).QueryProperties.ElementAtOrDefault(isActionPropery);

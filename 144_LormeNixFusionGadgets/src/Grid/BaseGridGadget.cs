@@ -1347,7 +1347,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
         {
             // The regular navigate opens the simple shell only when the user's project shell
             // setting is Legacy.
-            this.NavigateToShell(selectedRow, this._managementUserSettings.ProjectShellVersion == ProjectShellVersion.Legacy);
+            this.NavigateToShell(selectedRow, this._managementUserSettings.ProjectShellVersion == ProjectShellVersion.Full);
         }
 
         /// <summary>
@@ -2595,15 +2595,15 @@ namespace LormeNix.Fusion.Gadgets.Grid
                 var selectedRowsFacilities = orderTransactionsResult.GroupBy(x => x.ProjectId).Select(x => pmbc.GetProjectByOrderTransaction(x.First()).FacilityId).Distinct();
                 foreach (var selectedFacility in selectedRowsFacilities)
                 {
-                    Privilege restrictedRecostPrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.RestrictedRecostAccess, selectedFacility);
-                    Privilege recostPrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.RecostAccess, selectedFacility);
+                    Privilege restrictedRecostPrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ReCostCost, selectedFacility);
+                    Privilege recostPrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ReCostCostSale, selectedFacility);
                     // Each facility is checked in turn and the loop stops at the first one lacking
                     // both privileges. Either RestrictedRecostAccess or RecostAccess at Granted or
                     // FullAccess is enough. If any facility fails, the flag stays false and
                     // nothing is recosted or locked.
                     successfulInitializedLocks =
-                        restrictedRecostPrivilege == Privilege.Granted || restrictedRecostPrivilege == Privilege.FullAccess ||
-                        recostPrivilege == Privilege.Granted || recostPrivilege == Privilege.FullAccess;
+                        restrictedRecostPrivilege == Privilege.Execute || restrictedRecostPrivilege == Privilege.All ||
+                        recostPrivilege == Privilege.Execute || recostPrivilege == Privilege.All;
                     if (!successfulInitializedLocks)
                     {
                         break;

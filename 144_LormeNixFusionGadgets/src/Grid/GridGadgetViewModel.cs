@@ -81,11 +81,11 @@ public partial class GridGadgetViewModel : BaseGridGadget, IPlugin, IHistoryReco
         _hasProjectAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectAttachments, null).HasFlag(Privilege.Add);
         _hasOrderTransactionAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionAttachments, null).HasFlag(Privilege.Add);
         _hasStructureAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureAttachments, null).HasFlag(Privilege.Add);
-        _hasOpenAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OpenAttachment, null).HasFlag(Privilege.Add);
-        _hasOrderTransactionDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote, null).HasFlag(Privilege.Configure);
-        _hasOrderTransactionSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionSummaryNote, null).HasFlag(Privilege.Configure);
-        _hasStructureDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote, null).HasFlag(Privilege.Configure);
-        _hasStructureSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureSummaryNote, null).HasFlag(Privilege.Configure);
+        _hasOpenAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OpenAttachmentsFolder, null).HasFlag(Privilege.Add);
+        _hasOrderTransactionDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote, null).HasFlag(Privilege.Update);
+        _hasOrderTransactionSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionSummaryNote, null).HasFlag(Privilege.Update);
+        _hasStructureDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote, null).HasFlag(Privilege.Update);
+        _hasStructureSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureSummaryNote, null).HasFlag(Privilege.Update);
     }
 
     public override FrameworkElement View => _view as FrameworkElement;

@@ -111,7 +111,7 @@ namespace LormeNix.Fusion.Gadgets.Services
                                                    QueryFilterCriterion.Equals,
                                                    databaseId.ToString(),
                                                    QueryFilterCloseParenthesis.None,
-                                                   QueryFilterOperand.End,
+                                                   QueryFilterOperand.None,
                                                    false,
                                                    false));
 
@@ -250,7 +250,7 @@ namespace LormeNix.Fusion.Gadgets.Services
                 }
 
                 // Fix last query filter operand
-                query.QueryFilters.Last().Operand = QueryFilterOperand.End;
+                query.QueryFilters.Last().Operand = QueryFilterOperand.None;
 
                 string xml = MetadataParser.ParseXML(query.BuildXML(false, null, false),
                                                      contextBusinessObject,
@@ -345,10 +345,10 @@ namespace LormeNix.Fusion.Gadgets.Services
                                 // Which list item type applies depends on the property's foreign
                                 // metadata id. Anything other than ProjectNotesSummary is treated
                                 // as a delivery note.
-                                ApplicationSelectionListItemType noteListItemType = noteProperty.ForeignPropertyMetadataId == Metadata.ProjectNotesSummary ? ApplicationSelectionListItemType.TransactionNoteSummary : ApplicationSelectionListItemType.TransactionNoteDelivery;
+                                ApplicationSelectionListItemType noteListItemType = noteProperty.ForeignPropertyMetadataId == Metadata.ProjectNotesSummary ? ApplicationSelectionListItemType.OrderNoteTypeSummary : ApplicationSelectionListItemType.OrderNoteTypeDelivery;
                                 // The audit context names the property being audited. The names
                                 // must be "SummaryNoteValue" or "DeliveryNoteValue".
-                                context = StaticAuditService.Instance.CreateAuditContext(ot, noteListItemType == ApplicationSelectionListItemType.TransactionNoteSummary ? "SummaryNoteValue" : "DeliveryNoteValue");
+                                context = StaticAuditService.Instance.CreateAuditContext(ot, noteListItemType == ApplicationSelectionListItemType.OrderNoteTypeSummary ? "SummaryNoteValue" : "DeliveryNoteValue");
                                 auditableEntity = ot;
                                 ApplicationSelectionListItem noteListItem = alMgr.GetApplicationSelectionListItem(noteListItemType);
                                 ProjectNote projectNote = ot.ProjectNotes.FirstOrDefault(pn => pn.NoteTypeId == noteListItem.Id);
@@ -429,7 +429,7 @@ namespace LormeNix.Fusion.Gadgets.Services
         {
             // Business objects other than project, transaction or structure stay Unknown, and
             // nothing is shown for them.
-            WorkAssignmentAssociatedObjectType associatedObjectType = WorkAssignmentAssociatedObjectType.Unknown;
+            WorkAssignmentAssociatedObjectType associatedObjectType = WorkAssignmentAssociatedObjectType.None;
             if (businessObject.Id == Metadata.BusinessObjectProject)
             {
                 associatedObjectType = WorkAssignmentAssociatedObjectType.Project;
@@ -443,7 +443,7 @@ namespace LormeNix.Fusion.Gadgets.Services
                 associatedObjectType = WorkAssignmentAssociatedObjectType.Structure;
             }
 
-            if (associatedObjectType != WorkAssignmentAssociatedObjectType.Unknown)
+            if (associatedObjectType != WorkAssignmentAssociatedObjectType.None)
             {
                 var info = ManagerBCMapper.Instance.GetManagerBC<WorkAssignmentManagerBC, WorkAssignment>().GetWorkAssignmentAssociatedObjectIdAndReferenceInfoByDatabaseId(databaseId, associatedObjectType);
                 string associatedObjectReference = info.Item2;

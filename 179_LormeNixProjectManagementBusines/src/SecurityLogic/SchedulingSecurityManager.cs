@@ -168,7 +168,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.SecurityLogic
         ViewCosts,
         ViewDetailsAndPricingDetailsOfTransaction,
         ViewMultiFamilyOrders,
-        ViewPrices
+        ViewPrices,
+        // The note edits the dashboard's grid gadgets (part 144) check; no declared value means them. Appended.
+        OrderTransactionDeliveryNote,
+        OrderTransactionSummaryNote,
+        StructureSummaryNote
     }
     
     /// <summary>

@@ -128,5 +128,15 @@ namespace LormeNix.Administration.BusinessManagers.LicenseManager
             long check = AlmedexLicensing.CheckLormeNixSecurityWithoutWarning(args, string.Empty, ref hash);
             return check != 0 && check == new Random(hash).Next();
         }
+
+        /// <summary>
+        /// The key of the interactive maps (the dashboard's map gadget, part 144): the application
+        /// setting "BingMapsKey", handed out only where Management's licence holds; null otherwise,
+        /// and the map shows its invalid-key message.
+        /// </summary>
+        public string InteractiveMapsKey
+        {
+            get { return IsLicensed(ManagementLicenseNumber) ? System.Configuration.ConfigurationManager.AppSettings["BingMapsKey"] : null; }
+        }
     }
 }

@@ -83,6 +83,45 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         {
             return BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(Property);
         }
+
+        /// <summary>
+        /// Makes the key columns of a result table's root business object (its first key columns,
+        /// the unique id where the table has it, else the database id) the table's primary key, so
+        /// that its rows can be edited and saved one by one (the grid gadgets, part 144). False where
+        /// the table has no such column or its values don't tell the rows apart.
+        /// </summary>
+        public static bool TryAddPrimaryKey(DataTable table)
+        {
+            if (table == null)
+            {
+                return false;
+            }
+
+            if (table.PrimaryKey.Length > 0)
+            {
+                return true;
+            }
+
+            var keyColumns = table.Columns.Cast<DataColumn>().Where(c => c.ColumnName.StartsWith(MetadataParser.KeyColumnPrefix, StringComparison.Ordinal)).ToList();
+            var firstKey = keyColumns.FirstOrDefault(c => c.ColumnName.EndsWith("_UniqueId", StringComparison.Ordinal) || c.ColumnName.EndsWith("_Id", StringComparison.Ordinal));
+            if (firstKey == null)
+            {
+                return false;
+            }
+
+            string objectPrefix = firstKey.ColumnName.Substring(0, firstKey.ColumnName.LastIndexOf('_'));
+            DataColumn keyColumn = table.Columns[objectPrefix + "_UniqueId"] ?? table.Columns[objectPrefix + "_Id"];
+            try
+            {
+                table.PrimaryKey = new[] { keyColumn };
+                return true;
+            }
+            catch (Exception ex) when (ex is ArgumentException || ex is DataException)
+            {
+                // Null or repeated key values (a query joined to many rows of a child object).
+                return false;
+            }
+        }
     }
 
     /// <summary>

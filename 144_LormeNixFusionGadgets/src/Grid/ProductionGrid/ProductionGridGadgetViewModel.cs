@@ -124,16 +124,16 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
             _auditManager = ApplicationModel.UnityContainer.Resolve<AuditManager>();
             _auditDeleteOperationWrapper = new OrderTransactionWrapper();
 
-            _hasProjectAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectAttachment).HasFlag(Privilege.Update);
-            _hasOrderTransactionAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionAttachment).HasFlag(Privilege.Update);
-            _hasStructureAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureAttachment).HasFlag(Privilege.Update);
-            _hasOpenAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ViewAttachment).HasFlag(Privilege.Update);
+            _hasProjectAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectAttachments).HasFlag(Privilege.Update);
+            _hasOrderTransactionAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionAttachments).HasFlag(Privilege.Update);
+            _hasStructureAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureAttachments).HasFlag(Privilege.Update);
+            _hasOpenAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ReadAttachment).HasFlag(Privilege.Update);
 
-            _hasOrderTransactionDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote).HasFlag(Privilege.Insert);
-            _hasOrderTransactionSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionSummaryNote).HasFlag(Privilege.Insert);
+            _hasOrderTransactionDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote).HasFlag(Privilege.Create);
+            _hasOrderTransactionSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionSummaryNote).HasFlag(Privilege.Create);
             // This uses the OrderTransactionDeliveryNote permission, not a structure-specific one.
-            _hasStructureDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote).HasFlag(Privilege.Insert);
-            _hasStructureSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureSummaryNote).HasFlag(Privilege.Insert);
+            _hasStructureDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote).HasFlag(Privilege.Create);
+            _hasStructureSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureSummaryNote).HasFlag(Privilege.Create);
         }
 
         #endregion
