@@ -19,6 +19,7 @@ using LormeNix.Common.UI.Shared;
 using LormeNix.Dashboard.UI;
 using LormeNix.Fusion.Model;
 using LormeNix.Fusion.Resources;
+using Resource = LormeNix.Common.Resources.Resource;
 using LormeNix.Fusion.Resources.Grid;
 using LormeNix.Fusion.Resources.Grid.Settings;
 using LormeNix.Foundation.UI.Controls;
@@ -124,16 +125,16 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
             _auditManager = ApplicationModel.UnityContainer.Resolve<AuditManager>();
             _auditDeleteOperationWrapper = new OrderTransactionWrapper();
 
-            _hasProjectAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectAttachments).HasFlag(Privilege.Update);
-            _hasOrderTransactionAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionAttachments).HasFlag(Privilege.Update);
-            _hasStructureAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureAttachments).HasFlag(Privilege.Update);
-            _hasOpenAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ReadAttachment).HasFlag(Privilege.Update);
+            _hasProjectAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectAttachments, null).HasFlag(Privilege.Update);
+            _hasOrderTransactionAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionAttachments, null).HasFlag(Privilege.Update);
+            _hasStructureAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureAttachments, null).HasFlag(Privilege.Update);
+            _hasOpenAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ReadAttachment, null).HasFlag(Privilege.Update);
 
-            _hasOrderTransactionDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote).HasFlag(Privilege.Create);
-            _hasOrderTransactionSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionSummaryNote).HasFlag(Privilege.Create);
+            _hasOrderTransactionDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote, null).HasFlag(Privilege.Create);
+            _hasOrderTransactionSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionSummaryNote, null).HasFlag(Privilege.Create);
             // This uses the OrderTransactionDeliveryNote permission, not a structure-specific one.
-            _hasStructureDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote).HasFlag(Privilege.Create);
-            _hasStructureSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureSummaryNote).HasFlag(Privilege.Create);
+            _hasStructureDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote, null).HasFlag(Privilege.Create);
+            _hasStructureSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureSummaryNote, null).HasFlag(Privilege.Create);
         }
 
         #endregion
