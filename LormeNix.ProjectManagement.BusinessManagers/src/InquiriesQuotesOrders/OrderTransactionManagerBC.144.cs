@@ -26,8 +26,9 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         public Dictionary<Guid, long> GetTransactionIdsByProjects_Id(long projectDbId)
         {
             return GetShallowOrderTransactionIfNotFromCache(projectDbId, false)
+                .Where(ot => ot.DatabaseId.HasValue)
                 .GroupBy(ot => ot.Id)
-                .ToDictionary(g => g.Key, g => g.First().DatabaseId);
+                .ToDictionary(g => g.Key, g => g.First().DatabaseId.Value);
         }
     }
 }
