@@ -63,7 +63,7 @@ namespace LormeNix.Fusion.Gadgets.ColumnChart
 
         public override GadgetType GadgetType
         {
-            get { return GadgetType.Column; }
+            get { return GadgetType.ColumnChart; }
         }
 
         public override FrameworkElement View
@@ -71,9 +71,9 @@ namespace LormeNix.Fusion.Gadgets.ColumnChart
             get { return _view as FrameworkElement; }
         }
 
-        public string Description { get { return GadgetType.Column.ToString(); } }
+        public string Description { get { return GadgetType.ColumnChart.ToString(); } }
 
-        protected override IList<Common.BusinessEntities.BusinessPropertyMetadata> GetDataSource()
+        protected override IList<LormeNix.Common.BusinessEntities.BusinessPropertyMetadata> GetDataSource()
         {
             // The binding is detached while the base refills the source and columns are added, so
             // the chart never renders a half-built table.

@@ -171,7 +171,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.SecurityLogic
         ViewPrices,
         // The read permission on a production group's attachments, which the simple projects shell (part 156)
         // asks before it shows the attachments window; appended.
-        ProductionGroupAttachments
+        ProductionGroupAttachments,
+        // The note edits the dashboard's grid gadgets (part 144) check; no declared value means them. Appended.
+        OrderTransactionDeliveryNote,
+        OrderTransactionSummaryNote,
+        StructureSummaryNote
     }
     
     /// <summary>
