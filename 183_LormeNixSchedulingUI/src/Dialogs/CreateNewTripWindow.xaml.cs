@@ -1,5 +1,5 @@
 using System.Windows;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Scheduling.UI.Dialogs
 {

@@ -17,7 +17,7 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 using DxBindings = System.Windows.Data;
 
 namespace LormeNix.Scheduling.UI.Dialogs

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using LormeNix.Foundation.UI.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Scheduling.UI.Dialogs
 {

@@ -9,7 +9,7 @@ using DevExpress.Xpf.Grid;
 using LormeNix.Administration.BusinessManagers.Scheduling;
 using LormeNix.Common.UI.Helpers;
 using LormeNix.ProjectManagement.Resources;
-using Unity.Attributes;
+using Unity;
 using LormeNix.Scheduling.UI.Main;
 using LormeNix.Foundation.UI.Interfaces;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 using LormeNix.Common.UI.CalendarScheduler;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Scheduling.UI.Main
 {

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 using DevExpress.Xpf.Grid;
 using LormeNix.Administration.BusinessManagers.Scheduling;
 using LormeNix.Scheduling.UI.Events;

@@ -27,7 +27,6 @@ using LormeNix.Projects.UI.Services;
 using LormeNix.Reporting.UI.ReportFramework.ReportGrid;
 using LormeNix.Reporting.UI.SelectionAPI;
 using LormeNix.Scheduling.UI.Events;
-using LormeNix.Scheduling.UI.Main.Properties;
 using LormeNix.Scheduling.UI.Services;
 using Prism.Commands;
 using Prism.Common;

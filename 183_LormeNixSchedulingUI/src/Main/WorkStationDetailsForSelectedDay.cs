@@ -1,7 +1,6 @@
 using LormeNix.Administration.BusinessEntities.WorkStations;
 using LormeNix.Foundation.Utilities;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
-using LormeNix.Scheduling.UI.Main.SchedulingCalendar;
 
 namespace LormeNix.Scheduling.UI.Main
 {

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Unity.Attributes;
+using Unity;
 
 namespace LormeNix.Scheduling.UI.Main
 {

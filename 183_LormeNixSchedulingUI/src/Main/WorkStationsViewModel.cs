@@ -15,8 +15,6 @@ using LormeNix.ProjectManagement.BusinessManagers;
 using LormeNix.ProjectManagement.BusinessManagers.Scheduling;
 using LormeNix.Scheduling.UI.Converters;
 using LormeNix.Scheduling.UI.Events;
-using LormeNix.Scheduling.UI.References;
-using LormeNix.Scheduling.UI.Resources;
 using Prism.Commands;
 using Prism.Services.Dialogs;
 using System;

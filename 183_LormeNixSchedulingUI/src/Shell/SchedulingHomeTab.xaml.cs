@@ -3,7 +3,7 @@ using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Common.UI.Behaviors;
 using LormeNix.Scheduling.UI.Events;
 using LormeNix.Scheduling.UI.Main;
-using Unity.Attributes;
+using Unity;
 using RefreshRate = LormeNix.Common.BusinessEntities.FilterConfiguration.RefreshRate;
 using LormeNix.Common.UI.Interfaces;
 using System.Windows.Controls;

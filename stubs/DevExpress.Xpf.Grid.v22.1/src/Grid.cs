@@ -296,6 +296,7 @@ namespace DevExpress.Xpf.Grid
         public void ShowEditor()
         {
             ActiveEditor = new BaseEdit { EditValue = FocusedColumn == null ? null : DataControl?.GetCellValue(FocusedRowHandle, FocusedColumn) };
+            RaiseShownEditor(FocusedRowHandle, FocusedColumn, ActiveEditor);
         }
 
         /// <summary>Ends the edit, writing the editor's value to the focused row's cell.</summary>
