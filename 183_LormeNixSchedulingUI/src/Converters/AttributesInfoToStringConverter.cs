@@ -1,4 +1,3 @@
-using LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Foundation.Utilities.UI.Converters;
 using LormeNix.Infrastructure.Entity;

@@ -1,6 +1,5 @@
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
-using LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Foundation.Utilities.UI.Converters;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;

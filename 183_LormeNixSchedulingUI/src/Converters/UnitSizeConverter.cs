@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using LormeNix.Administration.BusinessEntities.WorkStations;
-using LormeNix.Administration.BusinessEntities.WorkStations.Enumerations;
 using LormeNix.Foundation.Utilities.UI.Converters;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
 

@@ -1,6 +1,5 @@
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessManagers.Auditing;
-using LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Common.UI.FilterConfiguration;
 using LormeNix.Common.UI.FilterConfiguration.Customizations;

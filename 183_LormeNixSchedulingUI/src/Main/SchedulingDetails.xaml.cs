@@ -4,7 +4,6 @@ using DevExpress.Xpf.Grid;
 
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessManagers.Scheduling;
-using LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Common.UI.Behaviors;
 using LormeNix.Common.UI.FilterConfiguration;
 using LormeNix.Common.UI.FilterConfiguration.Customizations;
@@ -45,7 +44,7 @@ namespace LormeNix.Scheduling.UI.Main
 
         #region Public Properties and Methods.
 
-        [Unity.Attributes.Dependency]
+        [Unity.Dependency]
         public SchedulingDetailsViewModel ViewModel
         {
             get { return (SchedulingDetailsViewModel)this.DataContext; }

@@ -24,7 +24,6 @@ using LormeNix.ProjectManagement.BusinessEntities.Trips;
 using LormeNix.ProjectManagement.BusinessManagers.Scheduling;
 using LormeNix.ProjectManagement.BusinessManagers.Trips;
 using LormeNix.Projects.UI.Services;
-using LormeNix.Reporting.UI.ReportFramework.ReportGrid;
 using LormeNix.Reporting.UI.SelectionAPI;
 using LormeNix.Scheduling.UI.Events;
 using LormeNix.Scheduling.UI.Services;

@@ -8,7 +8,6 @@ using LormeNix.Common.BusinessEntities.Interfaces;
 using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.ProjectManagement.BusinessEntities.Common;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
-using LormeNix.ProjectManagement.BusinessLogic.Helpers;
 using LormeNix.ProjectManagement.Resources;
 
 namespace LormeNix.Scheduling.UI.Main

@@ -2,7 +2,6 @@ using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.WorkStations;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessManagers;
-using LormeNix.Administration.BusinessManagers.Factories;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI.DragAndDrop;

@@ -28,3 +28,19 @@ namespace ActiproSoftware.Windows.Controls.Docking
         }
     }
 }
+
+namespace ActiproSoftware.Windows.Controls.Docking
+{
+    public partial class DockingWindow
+    {
+        public static readonly DependencyProperty TitleTemplateProperty =
+            DependencyProperty.Register("TitleTemplate", typeof(DataTemplate), typeof(DockingWindow));
+
+        /// <summary>The template of the window's title bar; the title text where none is set.</summary>
+        public DataTemplate TitleTemplate
+        {
+            get { return (DataTemplate)GetValue(TitleTemplateProperty); }
+            set { SetValue(TitleTemplateProperty, value); }
+        }
+    }
+}
