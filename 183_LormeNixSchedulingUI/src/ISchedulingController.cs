@@ -34,6 +34,7 @@ using LormeNix.ProjectManagement.BusinessManagers.TrackingPoints;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Scheduling.UI.Events;
 using Prism.Common;
+using LormeNix.ProjectManagement.BusinessEntities;
 
 namespace LormeNix.Scheduling.UI
 {

@@ -6,6 +6,7 @@ using System.Windows;
 using LormeNix.Common.UI.DragAndDrop;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
 using DevExpress.Xpf.Grid;
+using LormeNix.ProjectManagement.BusinessEntities;
 
 namespace LormeNix.Scheduling.UI.Dialogs
 {

@@ -77,6 +77,7 @@ using System.Windows.Input;
 using LormeNix.Administration.BusinessManagers.WorkStations;
 using Common = LormeNix.Common;
 using System.Collections.Concurrent;
+using LormeNix.ProjectManagement.BusinessEntities;
 
 namespace LormeNix.Scheduling.UI.Main
 {

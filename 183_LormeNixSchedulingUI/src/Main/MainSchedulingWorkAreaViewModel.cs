@@ -41,6 +41,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
+using LormeNix.ProjectManagement.BusinessManagers.TrackingPoints;
+using LormeNix.ProjectManagement.BusinessEntities;
 
 namespace LormeNix.Scheduling.UI.Main
 {

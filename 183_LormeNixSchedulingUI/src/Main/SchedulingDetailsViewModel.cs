@@ -69,6 +69,7 @@ using Prism.Commands;
 using Prism.Events;
 using Unity;
 using Unity.Resolution;
+using LormeNix.ProjectManagement.BusinessEntities;
 
 namespace LormeNix.Scheduling.UI.Main
 {

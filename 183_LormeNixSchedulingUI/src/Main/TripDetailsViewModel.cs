@@ -38,6 +38,7 @@ using System.Linq;
 using System.Windows.Input;
 using LormeNix.Fusion.Resources;
 using LormeNix.Foundation.Validation;
+using LormeNix.ProjectManagement.BusinessManagers.TrackingPoints;
 
 namespace LormeNix.Scheduling.UI.Main
 {

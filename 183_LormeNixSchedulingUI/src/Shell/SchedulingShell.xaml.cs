@@ -215,9 +215,9 @@ namespace LormeNix.Scheduling.UI.Shell
                 // The layout is saved only after the calendar has been restored, so an expanded,
                 // auto-hidden arrangement is never written back as the user's layout.
                 _settings.Layout = DefaultDockSiteLayoutSerializer.Instance.SaveToString(_dockSite);
-                // The dock site's MdiKind.Standard is stored as SDI; every other kind is stored as
-                // MDI.
-                _settings.MdiType = _dockSite.MdiKind == MdiKind.Standard ? MdiType.SDI : MdiType.MDI;
+                // The dock site's MdiKind.Standard is stored as Standard (SDI); every other kind is stored as
+                // Tabbed (MDI).
+                _settings.MdiType = _dockSite.MdiKind == MdiKind.Standard ? MdiType.Standard : MdiType.Tabbed;
                 _settingsManager.SaveSettings(_settings);
                 _customizationControlService.SaveCustomizations();
             }
@@ -301,7 +301,7 @@ namespace LormeNix.Scheduling.UI.Shell
             // With no saved layout, the XAML layout already in place is kept as is.
             if (_settings.Layout != null)
             {
-                _defaultSettings.MdiType = _dockSite.MdiKind == MdiKind.Standard ? MdiType.SDI : MdiType.MDI;
+                _defaultSettings.MdiType = _dockSite.MdiKind == MdiKind.Standard ? MdiType.Standard : MdiType.Tabbed;
                 DefaultDockSiteLayoutSerializer.Instance.LoadFromString(_settings.Layout, _dockSite);
             }
 
