@@ -9,14 +9,12 @@ using LormeNix.Administration.BusinessManagers;
 using LormeNix.Administration.BusinessManagers.Auditing;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessManagers.DataManagementTools;
-using LormeNix.Administration.BusinessManagers.ReportCreation;
 using LormeNix.Administration.BusinessManagers.TrackingPoints;
 using LormeNix.Administration.BusinessManagers.UserManagement;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Common.BusinessEntities.Formulas;
 using LormeNix.Common.BusinessEntities.Interfaces;
-using LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessEntities.UserDefinedFields;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
@@ -46,7 +44,6 @@ using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
 using LormeNix.ProjectManagement.BusinessEntities.TrackingPoints;
-using LormeNix.ProjectManagement.BusinessEntities.WorkLogging;
 using LormeNix.ProjectManagement.Resources;
 using LormeNix.ProjectManagement.BusinessManagers.Groups;
 using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
@@ -80,6 +77,7 @@ using System.Windows.Input;
 using LormeNix.Administration.BusinessManagers.WorkStations;
 using Common = LormeNix.Common;
 using System.Collections.Concurrent;
+using LormeNix.ProjectManagement.BusinessEntities;
 
 namespace LormeNix.Scheduling.UI.Main
 {

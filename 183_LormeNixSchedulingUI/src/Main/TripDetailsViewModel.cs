@@ -24,10 +24,8 @@ using LormeNix.ProjectManagement.BusinessEntities.Trips;
 using LormeNix.ProjectManagement.BusinessManagers.Scheduling;
 using LormeNix.ProjectManagement.BusinessManagers.Trips;
 using LormeNix.Projects.UI.Services;
-using LormeNix.Reporting.UI.ReportFramework.ReportGrid;
 using LormeNix.Reporting.UI.SelectionAPI;
 using LormeNix.Scheduling.UI.Events;
-using LormeNix.Scheduling.UI.Main.Properties;
 using LormeNix.Scheduling.UI.Services;
 using Prism.Commands;
 using Prism.Common;
@@ -40,6 +38,7 @@ using System.Linq;
 using System.Windows.Input;
 using LormeNix.Fusion.Resources;
 using LormeNix.Foundation.Validation;
+using LormeNix.ProjectManagement.BusinessManagers.TrackingPoints;
 
 namespace LormeNix.Scheduling.UI.Main
 {

@@ -2,7 +2,6 @@ using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.WorkStations;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessManagers;
-using LormeNix.Administration.BusinessManagers.Factories;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.SecurityLogic;
 using LormeNix.Common.UI.DragAndDrop;
@@ -15,8 +14,6 @@ using LormeNix.ProjectManagement.BusinessManagers;
 using LormeNix.ProjectManagement.BusinessManagers.Scheduling;
 using LormeNix.Scheduling.UI.Converters;
 using LormeNix.Scheduling.UI.Events;
-using LormeNix.Scheduling.UI.References;
-using LormeNix.Scheduling.UI.Resources;
 using Prism.Commands;
 using Prism.Services.Dialogs;
 using System;
@@ -29,6 +26,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using LormeNix.Foundation.UI.ViewModel;
+using LormeNix.ProjectManagement.BusinessEntities;
 
 namespace LormeNix.Scheduling.UI.Main
 {
