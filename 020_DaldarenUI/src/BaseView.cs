@@ -33,7 +33,7 @@ using Daldaren.Shared.UserSecurity.Types;
 using Daldaren.Shared.Utilities;
 using Daldaren.UI;
 using Daldaren.RegData;
-using Settings = Daldaren.Shared.DisplayProperties.ProgramSettings;
+using Settings = LormeNix.DisplayProperties.ProgramSettings;
 using Daldaren.Security;
 
 #endregion

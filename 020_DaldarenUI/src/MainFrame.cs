@@ -23,7 +23,7 @@ using Daldaren.Macros;
 using Daldaren.ServiceInterfaces;
 using Daldaren.UI.Views.CloudIntegrationView;
 using Daldaren.UI.Controls.Ribbon;
-using QuickInputControl = Daldaren.UI.Controls.Ribbon.QuickInputControl;
+using QuickInputControl = Daldaren.UI.Controls.QuickInputControl;
 
 #endregion
 

@@ -1824,3 +1824,10 @@ namespace Daldaren.ServiceInterfaces
     {
     }
 }
+
+namespace LormeNix.Foundation.Utilities.LormenixLogging
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -68,7 +68,7 @@ using static System.Net.Mime.MediaTypeNames;
 
 namespace Daldaren.UI.LocalCommandHandlers
 {
-    public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandler, IUserInput, IReflectionIdentity, ApplicationUI.IFileCommandHandler
+    public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandler, IUserInput, IReflectionIdentity, Daldaren.ServiceInterfaces.ApplicationUI.IFileCommandHandler
     {
         #region Command Routing
 

@@ -46,6 +46,7 @@ using OfsFrame = Daldaren;
 using Daldaren.Geometry;
 using static Daldaren.ServiceInterfaces.ViewRouterExtensions;
 using LormeNix.Persistence.Utilities;
+using LormeNix.TalmeRa.WebIntegration;
 using Daldaren.LocalizedStrings;
 using Application = System.Windows.Forms.Application;
 #endregion

@@ -219,9 +219,10 @@ namespace Daldaren.ServiceInterfaces.ApplicationUI
         bool HasValidJobOpen();
 
         /// <summary>
-        /// Stops the command that is running.
+        /// Stops the command that is running; true when the handler let it go (the main program's
+        /// file command handler, like every local command handler, answers so).
         /// </summary>
-        void AbortCommand();
+        bool AbortCommand();
 
         /// <summary>
         /// Closes the program.
@@ -491,7 +492,7 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
     /// <summary>
     /// The page of model data that a provider has moved to.
     /// </summary>
-    public class ModelDataPageChangedEventArgs : EventArgs
+    public partial class ModelDataPageChangedEventArgs : EventArgs
     {
     }
 }

@@ -89,7 +89,7 @@ namespace Daldaren.Shared.DesignedDialogs
     /// (by name). OK accepts, Cancel declines; the controls are refreshed from the properties when
     /// the dialog opens and after each action.
     /// </summary>
-    public class DialogFormBase : Form
+    public partial class DialogFormBase : Form
     {
         protected DisplayPropertiesBase containedDisplayProperties;
         protected Button okButton;

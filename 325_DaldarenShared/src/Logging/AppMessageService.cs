@@ -37,6 +37,7 @@ namespace Daldaren.Shared.Logging
         public static void Publish_ProgressUpdate(int percent, string text)
         {
             ProgressUpdated?.Invoke(percent, text);
+            progressMessageHandlers?.Invoke(new AppProgressMessage(percent, text));
         }
 
         public static void Publish_ProgressUpdate_Finished()
@@ -77,12 +78,28 @@ namespace Daldaren.Shared.Logging
         {
             errorMessageHandlers -= handler;
         }
+
+        private static Action<IProgressMessage> progressMessageHandlers;
+
+        /// <summary>
+        /// Has the handler called with each progress update published from now on (the program's
+        /// status bar shows them).
+        /// </summary>
+        public static void Subscribe_ProgressMessages(Action<IProgressMessage> handler)
+        {
+            progressMessageHandlers += handler;
+        }
+
+        public static void UnSubscribe_ProgressMessages(Action<IProgressMessage> handler)
+        {
+            progressMessageHandlers -= handler;
+        }
     }
 
     /// <summary>
     /// An error message as it is published: its level, text and description.
     /// </summary>
-    public class AppErrorMessage
+    public class AppErrorMessage : IErrorMessage
     {
         public AppErrorMessage(ErrorLevel severity, string message, string description)
         {
@@ -101,5 +118,5 @@ namespace Daldaren.Shared.Logging
     /// <summary>
     /// Called with each published error message and the id of the application that published it.
     /// </summary>
-    public delegate void ErrorMessageHandler(AppErrorMessage message, string callingAppID);
+    public delegate void ErrorMessageHandler(IErrorMessage message, string callingAppID);
 }

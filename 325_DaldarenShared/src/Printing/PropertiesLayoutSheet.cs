@@ -107,7 +107,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// The color and line style sets that layout sheets print with.
     /// </summary>
     [Serializable]
-    public class ColorLineStyleSetCollection : CollectionBase
+    public partial class ColorLineStyleSetCollection : CollectionBase
     {
     }
 

@@ -43,8 +43,14 @@ namespace Daldaren.Interfaces
         /// <summary>
         /// Shows the wait cursor; null when the window has none.
         /// </summary>
-        Action Cursor { get; }
+        SetWaitCursor Cursor { get; }
     }
+
+    /// <summary>
+    /// Shows the program's wait cursor (the macro recorder's validation window hands one to its
+    /// loaders through IUIMacroCallbacks.Cursor).
+    /// </summary>
+    public delegate void SetWaitCursor();
 
     /// <summary>
     /// A licence option a macro may record the state of (part 020's licence snapshot window).
