@@ -25,7 +25,7 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         public ModelDataGroup GroupType { get; }
     }
 
-    public class SearchAndViewPresenter
+    public class SearchAndViewPresenter : IViewPresenter
     {
         /// <summary>What the window shows, as it hands it to the presenter.</summary>
         public enum ViewableData
@@ -67,7 +67,20 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         }
 
         /// <summary>The router of the job whose model data is shown (set when the router takes the presenter).</summary>
-        public IViewRouterEx ViewRouter { get; set; }
+        public IViewRouter ViewRouter { get; set; }
+
+        /// <summary>The router's update: the groups shown are read where they changed.</summary>
+        void IViewPresenter.Update()
+        {
+            Update(false);
+        }
+
+        /// <summary>Display properties do not change what the grids list; the rows are read again on the next update.</summary>
+        public void DisplayPropertiesUpdated(LormeNix.DisplayProperties.IDisplayProperties updatedProperties)
+        {
+            foreach (ModelDataGroup group in _gridData.Keys)
+                _staleGroups.Add(group);
+        }
 
         /// <summary>Colours the grids give rows, columns and cells.</summary>
         public List<BaseSnVGridColorInfo> GridColors { get; }

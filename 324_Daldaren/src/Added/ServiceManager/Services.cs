@@ -12,7 +12,7 @@ namespace Daldaren.ServiceManager
     /// it (SaveJobAs, CreateJobByteArray); the facility's templates are the program's
     /// (setCurrentTemplate).
     /// </summary>
-    public class Services : IServices
+    public partial class Services : IServices
     {
         private readonly string autoSaveFolder;
         private readonly Func<string, string, OpenJobOptions, IViewRouter> openJob;
@@ -52,7 +52,11 @@ namespace Daldaren.ServiceManager
         /// </summary>
         public IViewRouter OpenJob(string appID, string fileName, OpenJobOptions options)
         {
-            return openJob(appID, fileName, options);
+            IViewRouter viewRouter = openJob(appID, fileName, options);
+            // Those waiting for the open (the main program's file commands) hear of the job's first view.
+            if (viewRouter != null)
+                OnJobOpened(viewRouter);
+            return viewRouter;
         }
 
         /// <summary>

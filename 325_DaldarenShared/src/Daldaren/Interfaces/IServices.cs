@@ -8,7 +8,7 @@ namespace Daldaren.Interfaces
     /// Built in part 323 (ServiceInterfaces.dll), which holds the view routers, job portals and job
     /// options its members take.
     /// </summary>
-    public interface IServices
+    public partial interface IServices
     {
         /// <summary>
         /// The services of the program's windows: its application portal.
