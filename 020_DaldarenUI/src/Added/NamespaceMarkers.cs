@@ -1831,3 +1831,16 @@ namespace LormeNix.Foundation.Utilities.LormenixLogging
     {
     }
 }
+
+namespace Daldaren.Shared.Interfaces
+{
+    /// <summary>
+    /// An object that keeps its state in the job's XML. The 3D view's file names it through an
+    /// alias and calls none of its members; it stands here, not in Shared.dll, where a
+    /// Daldaren.Shared.Interfaces namespace would hide Daldaren.Interfaces from the files that
+    /// write Interfaces.IPersist.
+    /// </summary>
+    internal interface IPersistXML
+    {
+    }
+}

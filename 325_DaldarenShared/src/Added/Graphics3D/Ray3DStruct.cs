@@ -49,14 +49,3 @@ namespace Daldaren.Shared.Graphics3D
         Texturing = 16
     }
 }
-
-namespace Daldaren.Shared.Interfaces
-{
-    /// <summary>
-    /// An object that keeps its state in the job's XML (the 3D view names it; nothing in the build
-    /// calls through it yet).
-    /// </summary>
-    public interface IPersistXML
-    {
-    }
-}

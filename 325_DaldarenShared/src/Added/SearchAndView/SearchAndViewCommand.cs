@@ -61,23 +61,4 @@ namespace Daldaren.Shared
             return snvCommandName.Replace("{0}", tabName ?? string.Empty).Replace("{1}", columnCaption ?? string.Empty);
         }
     }
-
-    public partial class Command
-    {
-        /// <summary>
-        /// The command's place for sorting buttons and menu items (part 020's sorted buttons and
-        /// search-and-view menus): its group, then its order within the group.
-        /// </summary>
-        public int OrderMajor
-        {
-            get { return Group; }
-            set { Group = value; }
-        }
-
-        public int OrderMinor
-        {
-            get { return Order; }
-            set { Order = value; }
-        }
-    }
 }
