@@ -1,6 +1,7 @@
 using System;
 using LormeNix.DisplayProperties;
 
+// Part 323 compiles IServices (325 keeps its file out of Shared.dll), so its added members stand here.
 namespace Daldaren.Interfaces
 {
     public partial interface IServices
