@@ -6,16 +6,10 @@ using System.Linq;
 using LormeNix.SortEngine.Config.Entities;
 using LormeNix.SortEngine.Logging;
 using LormeNix.SortEngine.Shared;
+using LormeNix.SortEngine.UI.Shared;
 
 namespace LormeNix.SortEngine.UI
 {
-    /// <summary>
-    /// A UI sort provider: a sort provider whose schemes the sort scheme editor edits.
-    /// </summary>
-    public interface ISortProviderUI : ISortProvider
-    {
-    }
-
     /// <summary>
     /// The sort scheme editor's view model: the schemes of an organization (those of the given
     /// providers), the selected one, whether they have unsaved changes, and saving (a new scheme

@@ -91,6 +91,11 @@ namespace LormeNix.SortEngine.Config.Entities
     public class SchemeCategory
     {
         public Guid Id { get; set; }
+
+        public string DisplayName { get; set; }
+
+        /// <summary>Whether the provider defines the category (the user cannot change it).</summary>
+        public bool IsSystemDefined { get; set; }
     }
 
     /// <summary>
@@ -98,5 +103,14 @@ namespace LormeNix.SortEngine.Config.Entities
     /// </summary>
     public class SortProductType
     {
+        public SortProductType(Guid id, string displayName)
+        {
+            Id = id;
+            DisplayName = displayName;
+        }
+
+        public Guid Id { get; }
+
+        public string DisplayName { get; }
     }
 }

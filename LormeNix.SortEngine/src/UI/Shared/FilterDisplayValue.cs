@@ -5,5 +5,10 @@ namespace LormeNix.SortEngine.UI.Shared
     /// </summary>
     public class FilterDisplayValue
     {
+        /// <summary>The value as the filter condition stores it (an enum member's name, an id as text).</summary>
+        public string Id { get; set; }
+
+        /// <summary>The value as the user sees it.</summary>
+        public string DisplayValue { get; set; }
     }
 }
