@@ -12,7 +12,7 @@ namespace LormeNix.Administration.BusinessEntities.Integration
     [Serializable]
     public class GroupActivityConfiguration : BaseEntity
     {
-        private readonly GroupType _groupType;
+        private GroupType _groupType;
         private Guid _selectedProductionGroupTypeId;
         private Guid _selectedDeliveryGroupTypeId;
         private Guid _selectedWorkStationId;
@@ -52,6 +52,7 @@ namespace LormeNix.Administration.BusinessEntities.Integration
         public GroupType GroupType
         {
             get { return _groupType; }
+            set { Set(ref _groupType, value); }
         }
 
         public Guid SelectedProductionGroupTypeId
@@ -95,5 +96,28 @@ namespace LormeNix.Administration.BusinessEntities.Integration
             get { return _groupSizeLimitType; }
             set { Set(ref _groupSizeLimitType, value); }
         }
+
+        /// <summary>
+        /// A configuration the sort provider (part 153) makes for a sort's activity before it knows
+        /// the group type: it sets the id, the group type and the sort afterwards.
+        /// </summary>
+        public GroupActivityConfiguration()
+            : this(Guid.Empty, GroupType.Undefined, Guid.Empty)
+        {
+        }
+
+        /// <summary>
+        /// The entity's id, which the sort provider (part 153) gives a configuration it makes.
+        /// </summary>
+        public new Guid Id
+        {
+            get { return base.Id; }
+            set { Set(ref _id, value, nameof(Id)); }
+        }
+
+        /// <summary>
+        /// The sort (of a sort scheme) whose activity this configuration is.
+        /// </summary>
+        public Guid SortId { get; set; }
     }
 }

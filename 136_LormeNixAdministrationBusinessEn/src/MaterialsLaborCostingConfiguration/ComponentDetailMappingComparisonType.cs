@@ -12,6 +12,9 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		/// <summary>
 		/// Length indicates that the input and mapping's length must match to be considered a unique (one value assertion) match.
 		/// </summary>
-		Length
+		Length,
+		// A detail compared as free text, whose sort key the management sort provider (part 153) gives a
+		// length unit; appended.
+		FreeText
 	}
 }

@@ -48,6 +48,10 @@ using System.Windows;
 using System.Windows.Data;
 using GroupType = LormeNix.ManagementApp.Interfaces.Production.GroupType;
 using StructureGroupType = LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType;
+using EntityType = LormeNix.EntityTypes.EntityType;
+using EnumToDisplayConverter = LormeNix.Foundation.UI.Converters.EnumToDisplayConverter;
+using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
+using MeasurementType = LormeNix.Foundation.Units.MeasurementType;
 
 namespace LormeNix.Management.Integration.Production
 {
@@ -132,10 +136,10 @@ namespace LormeNix.Management.Integration.Production
             : base()
         {
             _componentDetailMappingHelper = new ComponentDetailMappingHelper();
-            _productCategoryMap.Add(CostProductCategoryEnum.Roof, _roofProductCategoryId);
-            _productCategoryMap.Add(CostProductCategoryEnum.Floor, _floorProductCategoryId);
-            _productCategoryMap.Add(CostProductCategoryEnum.Wall, _wallProductCategoryId);
-            _productCategoryMap.Add(CostProductCategoryEnum.Manufactured, _manufacturedProductCategoryId);
+            _productCategoryMap.Add(CostProductCategoryEnum.RoofTrusses, _roofProductCategoryId);
+            _productCategoryMap.Add(CostProductCategoryEnum.FloorTrusses, _floorProductCategoryId);
+            _productCategoryMap.Add(CostProductCategoryEnum.WallPanels, _wallProductCategoryId);
+            _productCategoryMap.Add(CostProductCategoryEnum.ManufacturedItems, _manufacturedProductCategoryId);
             _productCategoryMap.Add(ItemAndPieceType.Item, _itemProductCategoryId);
             
             var autoGroupingSchemeCategory = new SchemeCategory()
@@ -149,10 +153,10 @@ namespace LormeNix.Management.Integration.Production
             // in the category map, so lookups by id and by enum give the same product type.
             _schemeCategoryProductTypesDictionary.Add(autoGroupingSchemeCategory, new SortProductType[]
             {
-                new SortProductType(_productCategoryMap[CostProductCategoryEnum.Roof], EnumToDisplayConverter.ToDisplayString(CostProductCategoryEnum.Roof)),
-                new SortProductType(_productCategoryMap[CostProductCategoryEnum.Floor], EnumToDisplayConverter.ToDisplayString(CostProductCategoryEnum.Floor)),
-                new SortProductType(_productCategoryMap[CostProductCategoryEnum.Wall], EnumToDisplayConverter.ToDisplayString(CostProductCategoryEnum.Wall)),
-                new SortProductType(_productCategoryMap[CostProductCategoryEnum.Manufactured], EnumToDisplayConverter.ToDisplayString(CostProductCategoryEnum.Manufactured)),
+                new SortProductType(_productCategoryMap[CostProductCategoryEnum.RoofTrusses], EnumToDisplayConverter.ToDisplayString(CostProductCategoryEnum.RoofTrusses)),
+                new SortProductType(_productCategoryMap[CostProductCategoryEnum.FloorTrusses], EnumToDisplayConverter.ToDisplayString(CostProductCategoryEnum.FloorTrusses)),
+                new SortProductType(_productCategoryMap[CostProductCategoryEnum.WallPanels], EnumToDisplayConverter.ToDisplayString(CostProductCategoryEnum.WallPanels)),
+                new SortProductType(_productCategoryMap[CostProductCategoryEnum.ManufacturedItems], EnumToDisplayConverter.ToDisplayString(CostProductCategoryEnum.ManufacturedItems)),
                 new SortProductType(_itemProductCategoryId, Resource.SortEngine_Item),
             });
 
@@ -320,12 +324,12 @@ namespace LormeNix.Management.Integration.Production
 
             // Each activity is offered only while its feature is not suppressed for the facility.
             // If both features are suppressed, the list is empty.
-            if (!process.GetIsSuppressed(facilityId, FeatureSuppressionTypes.APP_PROD_SCHEDULER, FeatureSuppressionLevel.FACILITY))
+            if (!process.GetIsSuppressed(facilityId, FeatureSuppressionTypes.Scheduling, FeatureSuppressionLevel.Facility))
             {
                 results.Add(new ActivityDisplayInformation(_deliveryGroupActivityId) { DisplayName = Resource.SortEngine_CreateDeliveryGroup });
             }
 
-            if (!process.GetIsSuppressed(facilityId, FeatureSuppressionTypes.APP_PROD_MONITORING, FeatureSuppressionLevel.FACILITY))
+            if (!process.GetIsSuppressed(facilityId, FeatureSuppressionTypes.TrackingPoints, FeatureSuppressionLevel.Facility))
             {
                 results.Add(new ActivityDisplayInformation(_productionGroupActivityId) { DisplayName = Resource.SortEngine_CreateProductionGroup });
             }
@@ -346,11 +350,11 @@ namespace LormeNix.Management.Integration.Production
             groupTypes.Add(new ApplicationSelectionListItem(Guid.Empty, string.Empty, 0, Guid.Empty));
             if (activityId == _productionGroupActivityId)
             {
-                groupTypes.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ProductionGroupsTypes, false));
+                groupTypes.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ProductionGroupType, false));
             }
             else if (activityId == _deliveryGroupActivityId)
             {
-                groupTypes.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.DeliveryGroupsTypes, false));
+                groupTypes.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.DeliveryGroupType, false));
             }
 
             if (sortSessionContext.ContextType != typeof(Facility) && sortSessionContext.IdType != typeof(Guid))
@@ -395,14 +399,14 @@ namespace LormeNix.Management.Integration.Production
             if (activityId == _productionGroupActivityId)
             {
                 configDisplayName = Resource.SortEngine_ProductionGroup;
-                groupConfig.GroupType = GroupType.ProductionGroup;
+                groupConfig.GroupType = GroupType.Production;
                 uiViewModel.ProductionGroupTypes = groupTypes;
                 uiViewModel.IsProductionGroup = true;
             }
             else
             {
                 configDisplayName = Resource.SortEngine_DeliveryGroup;
-                groupConfig.GroupType = GroupType.DeliveryGroup;
+                groupConfig.GroupType = GroupType.Delivery;
                 uiViewModel.DeliveryGroupTypes = groupTypes;
                 uiViewModel.IsDeliveryGroup = true;
             }
@@ -465,12 +469,12 @@ namespace LormeNix.Management.Integration.Production
                 }
                 else if (orderFilterKey.ProductTypeId == _floorProductCategoryId)
                 {
-                    allEntityTypes = entityTypeManager.GetDefinedEntityTypes(EntityTypeUsageCategory.FloorTruss);
+                    allEntityTypes = entityTypeManager.GetDefinedEntityTypes(EntityTypeUsageCategory.Floor);
                 }
 
                 if (orderFilterKey.ProductTypeId == _wallProductCategoryId)
                 {
-                    allEntityTypes = entityTypeManager.GetDefinedEntityTypes(EntityTypeUsageCategory.WallPanel);
+                    allEntityTypes = entityTypeManager.GetDefinedEntityTypes(EntityTypeUsageCategory.Wall);
                 }
 
                 foreach (EntityType entityTypeItem in allEntityTypes)
@@ -616,7 +620,7 @@ namespace LormeNix.Management.Integration.Production
                     var groupConfigToRemove = _groupConfigs.FirstOrDefault(x => x.Id == removedConfiguration.ConfigurationId);
                     if (groupConfigToRemove != null)
                     {
-                        if (groupConfigToRemove.GroupType == GroupType.ProductionGroup)
+                        if (groupConfigToRemove.GroupType == GroupType.Production)
                         {
                             _configurationManager.DeleteProductionActivities(groupConfigToRemove.Id);
                         }
@@ -640,7 +644,7 @@ namespace LormeNix.Management.Integration.Production
                     if (activityConfig != null)
                     {
                         bool insertOrUpdateRequired = false;
-                        if (activityConfig.GroupType == GroupType.ProductionGroup)
+                        if (activityConfig.GroupType == GroupType.Production)
                         {
                             // A production config is stored only when some field differs from its
                             // default. An untouched config is treated as stale, so a record stored
@@ -650,7 +654,7 @@ namespace LormeNix.Management.Integration.Production
                                 activityConfig.SelectedCuttingSchemeId != Guid.Empty ||
                                 activityConfig.SelectedWorkStationId != Guid.Empty ||
                                 activityConfig.GroupSizeLimit != default(int) ||
-                                activityConfig.GroupSizeLimitType != GroupActivitySizeLimitType.FewerThan)
+                                activityConfig.GroupSizeLimitType != GroupActivitySizeLimitType.None)
                             {
                                 insertOrUpdateRequired = true;
                             }
@@ -678,7 +682,7 @@ namespace LormeNix.Management.Integration.Production
                         // stale entry is deleted at most once per Save.
                         foreach (var staleGroupConfig in _staleGroupConfigs)
                         {
-                            if (staleGroupConfig.GroupType == GroupType.ProductionGroup)
+                            if (staleGroupConfig.GroupType == GroupType.Production)
                             {
                                 if (_configurationManager.GetProductionActivities(staleGroupConfig.Id) != null)
                                 {

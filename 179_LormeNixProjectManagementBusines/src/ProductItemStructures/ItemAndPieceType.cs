@@ -79,6 +79,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         Supply,
         Tag,
         Unspecified,
-        beam
+        beam,
+        // Items provided for installation, which the management sort provider (part 153) sorts with
+        // the manufactured items; appended.
+        ProvidedForInstallation
     }
 }
