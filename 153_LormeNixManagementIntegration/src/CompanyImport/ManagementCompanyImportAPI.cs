@@ -1292,7 +1292,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                         case CompanyImportCompanyCreditStatus.Restricted:
                             configurationBlockDetails.CreditStatus = _creditStatuses.FirstOrDefault(cs => cs.Id == SystemSelectionListItemIds.CreditStatusRestricted);
                             break;
-                        case CompanyImportCompanyCreditStatus.Stop:
+                        case CompanyImportCompanyCreditStatus.Stopped:
                             configurationBlockDetails.CreditStatus = _creditStatuses.FirstOrDefault(cs => cs.Id == SystemSelectionListItemIds.CreditStatusStopped);
                             break;
                     }

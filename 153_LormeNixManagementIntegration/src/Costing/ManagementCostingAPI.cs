@@ -180,7 +180,7 @@ namespace LormeNix.Management.Integration.Costing
 				componentItem.Component = new ComponentWall();
 				// Each wall part becomes a child item and is added to the panel's collection, so
 				// the panel is priced together with its parts.
-				componentItem.Component.ProductType = ProductCategoryEnum.Wall;
+				componentItem.Component.ProductType = ProductCategoryEnum.WallPanels;
 
 				var stockLengthProvider = new StockLengthProvider(calculationDataProvider.MaterialCostCategory.Handle);
 				_componentItemCreatorUpdater.FillWallPanel(componentItem, woodWall, true, stockLengthProvider, Guid.Empty, Guid.Empty);
@@ -193,7 +193,7 @@ namespace LormeNix.Management.Integration.Costing
 						StructureDbId = structureDbIdLong
 					};
 					childItem.Component = new ComponentWallComponent();
-					childItem.Component.ProductType = ProductCategoryEnum.Wall;
+					childItem.Component.ProductType = ProductCategoryEnum.WallPanels;
 
 					// Each part gets its own stock length provider built from the same material
 					// cost category.

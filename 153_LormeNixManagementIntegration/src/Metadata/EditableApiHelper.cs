@@ -676,7 +676,7 @@ namespace LormeNix.Management.Integration.Metadata
             {
                 Guid configureTrackingPointId = dynamicIds.Last();
 
-                if (item.DisplayType == SearchDataFieldDisplayType.CheckBox)
+                if (item.DisplayType == SearchDataFieldDisplayType.Bool)
                 {
                     // Any value that is not a boolean, null included, counts as not completed. The
                     // completion time is the current time in UTC.

@@ -688,7 +688,7 @@ namespace LormeNix.Management.Integration.Metadata
                     string.Empty, timeInServer, timeInServer, userName, 
                     Environment.MachineName, 
                     Process.GetCurrentProcess().Id,
-                    LockResult.SuccessCheckoutLock, string.Empty, checkoutFilePath, lockedEntityName);
+                    LockResult.CheckoutLock, string.Empty, checkoutFilePath, lockedEntityName);
             }
             else if (!entityLock.IsEditLock || entityLock.IsCheckoutLock)
             {
@@ -698,7 +698,7 @@ namespace LormeNix.Management.Integration.Metadata
             entityLock.LockCheckoutPath = checkoutFilePath;
             // OR keeps any edit flag already set, so the lock can be both an edit lock and a
             // checkout lock.
-            entityLock.LockResult |= LockResult.SuccessCheckoutLock;
+            entityLock.LockResult |= LockResult.CheckoutLock;
             entityLock = TransactionManager.DefaultInstance.LockEntity(entityLock);
             return entityLock;
         }
@@ -721,7 +721,7 @@ namespace LormeNix.Management.Integration.Metadata
                     string.Empty, timeInServer, timeInServer, userName, 
                     Environment.MachineName, 
                     Process.GetCurrentProcess().Id,
-                    LockResult.SuccessEditLock, string.Empty, string.Empty, lockedEntityName);
+                    LockResult.EditLock, string.Empty, string.Empty, lockedEntityName);
             }
             else if (entityLock.IsEditLock)
             {
@@ -739,7 +739,7 @@ namespace LormeNix.Management.Integration.Metadata
             if(entityLock.IsCheckoutLock)
             {
                 entityLock.LockCheckoutPath = string.Empty;
-                entityLock.LockResult &= ~LockResult.SuccessCheckoutLock;
+                entityLock.LockResult &= ~LockResult.CheckoutLock;
                 TransactionManager.DefaultInstance.UnlockEntity(entityLock);
             }
         }
@@ -749,7 +749,7 @@ namespace LormeNix.Management.Integration.Metadata
         /// </summary>
         private void UnlockEntity(EntityLock entityLock)
         {
-            entityLock.LockResult &= ~LockResult.SuccessEditLock;
+            entityLock.LockResult &= ~LockResult.EditLock;
             TransactionManager.DefaultInstance.UnlockEntity(entityLock);
         }
 

@@ -884,7 +884,7 @@ namespace LormeNix.Management.Integration.Metadata
                         displayType = SearchDataFieldDisplayType.Currency;
                         break;
                     case DataType.Date:
-                        displayType = SearchDataFieldDisplayType.DateTimeOnly;
+                        displayType = SearchDataFieldDisplayType.Date;
                         break;
                     case DataType.DateTime:
                         displayType = SearchDataFieldDisplayType.DateTime;
@@ -902,7 +902,7 @@ namespace LormeNix.Management.Integration.Metadata
                         displayType = SearchDataFieldDisplayType.Percentage;
                         break;
                     case DataType.Number:
-                        displayType = SearchDataFieldDisplayType.Number;
+                        displayType = SearchDataFieldDisplayType.Numeric;
                         break;
                     case DataType.TimeSpan:
                         displayType = SearchDataFieldDisplayType.TimeSpan;
@@ -961,7 +961,7 @@ namespace LormeNix.Management.Integration.Metadata
                 displayType = SearchDataFieldDisplayType.Date;
                 if (propMetadata.IsDateWithBlankTime)
                 {
-                    displayType = SearchDataFieldDisplayType.DateTimeOnly;
+                    displayType = SearchDataFieldDisplayType.Date;
                 }
                 else if (propMetadata.IsTime)
                 {
@@ -995,7 +995,7 @@ namespace LormeNix.Management.Integration.Metadata
                     displayType = SearchDataFieldDisplayType.Currency;
                     break;
                 case DataType.Date:
-                    displayType = SearchDataFieldDisplayType.DateTimeOnly;
+                    displayType = SearchDataFieldDisplayType.Date;
                     break;
                 case DataType.Length:
                     displayType = SearchDataFieldDisplayType.Length;
@@ -1004,7 +1004,7 @@ namespace LormeNix.Management.Integration.Metadata
                     displayType = SearchDataFieldDisplayType.Percentage;
                     break;
                 case DataType.Number:
-                    displayType = SearchDataFieldDisplayType.Number;
+                    displayType = SearchDataFieldDisplayType.Numeric;
                     break;
                 case DataType.Text:
                 default:
