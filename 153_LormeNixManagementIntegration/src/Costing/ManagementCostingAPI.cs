@@ -72,7 +72,7 @@ namespace LormeNix.Management.Integration.Costing
 
 		public Guid GetMaterialCostSchemeId(Guid structureId)
 		{
-			var structureDbId = (long?)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetId, typeof(Structure), structureId);
+			var structureDbId = (long?)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetStructureDbId, typeof(Structure), structureId);
 			var materialCostSchemeId = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetMaterialCostSchemeId(structureDbId);
 
 			// A structure with no material cost scheme yields Guid.Empty rather than null.
@@ -81,7 +81,7 @@ namespace LormeNix.Management.Integration.Costing
 
 		public Guid? GetLengthRoundingWastageSchemeId(Guid structureId)
 		{
-			var structureDbId = (long?)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetId, typeof(Structure), structureId);
+			var structureDbId = (long?)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetStructureDbId, typeof(Structure), structureId);
 			var lengthRoundingSchemeId = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetLengthRoundingWastageSchemeId(structureDbId);
 
 			// Unlike the material scheme lookup, a missing scheme is returned as null here.
@@ -118,7 +118,7 @@ namespace LormeNix.Management.Integration.Costing
 		public IEnumerable<ValueTuple<Guid, long>> GetStructureIdsFromModelPath(string fullModelPath)
 		{
 			return TransactionManager.DefaultInstance.ExecuteCustomFunction<IEnumerable<ValueTuple<Guid, long>>, Structure>(
-				StructureBC.CustomFunction.GetStructureIdsFromModelPath, fullModelPath);
+				StructureBC.CustomFunction.GetStructureIdsByModelPath, fullModelPath);
 		}
 
 		#region helper methods
@@ -133,7 +133,7 @@ namespace LormeNix.Management.Integration.Costing
 			if (truss == null && woodWall == null)
 				return 0m;
 
-			var structureDbId = (long?)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetId, typeof(Structure), structureId);
+			var structureDbId = (long?)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetStructureDbId, typeof(Structure), structureId);
 			// An unresolved structure is carried as database ID 0.
 			var structureDbIdLong = structureDbId ?? 0;
 
@@ -342,7 +342,7 @@ namespace LormeNix.Management.Integration.Costing
 				throw new ArgumentException("A valid structure Id must be provided.");
 
 			return (long?)TransactionManager.DefaultInstance
-				.ExecuteCustomFunction(StructureBC.CustomFunction.GetId, typeof(Structure), structureId);
+				.ExecuteCustomFunction(StructureBC.CustomFunction.GetStructureDbId, typeof(Structure), structureId);
 		}
 
 		#endregion helper methods
