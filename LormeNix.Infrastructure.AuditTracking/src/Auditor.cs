@@ -65,7 +65,7 @@ namespace LormeNix.Infrastructure.AuditTracking
 				EventTime = DateTime.Now,
 				OldValue = oldValue,
 				NewValue = newValue,
-				UserName = Environment.UserName,
+				UserName = ResolveUserName(),
 			};
 			HistoryRecordCreated?.Invoke(this, new HistoryRecordEventArgs(record));
 			return new AuditResult(true, record);
@@ -85,6 +85,29 @@ namespace LormeNix.Infrastructure.AuditTracking
 			}
 
 			return Convert.ToString(value, CultureInfo.CurrentCulture);
+		}
+
+		/// <summary>The user a change is made by, where the caller acts for one (part 153).</summary>
+		public Formatters.CurrentUserIdResolver CurrentUserIdResolver { get; } = new Formatters.CurrentUserIdResolver();
+
+		/// <summary>The name of the user a change is made by, where the caller acts for one.</summary>
+		public Formatters.CurrentUserNameResolver CurrentUserNameResolver { get; } = new Formatters.CurrentUserNameResolver();
+
+		/// <summary>
+		/// The name of the user the caller acts for, where its resolvers give one; else the account's.
+		/// </summary>
+		private string ResolveUserName()
+		{
+			if (CurrentUserIdResolver.ResolveCurrentUserIdDelegate != null)
+			{
+				string name = CurrentUserNameResolver.ResolveCurrentUserName(CurrentUserIdResolver.ResolveCurrentUserId());
+				if (!string.IsNullOrEmpty(name))
+				{
+					return name;
+				}
+			}
+
+			return Environment.UserName;
 		}
 	}
 
