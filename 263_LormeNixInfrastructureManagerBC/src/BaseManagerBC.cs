@@ -307,5 +307,14 @@ namespace LormeNix.Infrastructure.ManagerBC
             }
             return true;
         }
+
+        /// <summary>
+        /// The manager of this kind that the manager mapper holds (the management APIs, part 153,
+        /// take managers this way).
+        /// </summary>
+        public static TManagerBC Instance
+        {
+            get { return ManagerBCMapper.Instance.GetManagerBC<TManagerBC, TEntity>(); }
+        }
     }
 }
