@@ -1048,13 +1048,13 @@ namespace LormeNix.Management.Integration.Production
             NumberingSystem numberingSystem = managerBC.GetNumberingSystemUsedForGeneratingReference(project.Facility, groupManagerBC.GetCategoryTypeFromGroupType(groupType));
             // This is the number of distinct sequence values the alpha and numeric lengths allow.
             // Reaching it means no further numbers can be made.
-            double permutaionValueOfLastSequenceNumber = NumberingSystemBC.GetTotalPermutationsOfSequence((int)numberingSystem.AlphaLength, numberingSystem.SequenceLength);
+            double permutaionValueOfLastSequenceNumber = NumberingSystemBC.GetTotalPermutationsOfSequence((byte)numberingSystem.AlphaLength, numberingSystem.SequenceLength);
 
             foreach (var group1 in sortedGroups)
             {
                 // CreateNewGroup sets group, sequenceNumber and groupItems through ref. A non-null
                 // result means a group was created, and only then are items added.
-                if (groupManagerBC.CreateNewGroup(structure as BaseEntity, ref project, orderTransaction, groupType, null, null, null, null, null, null, null, false, false, true, ref group, ref sequenceNumber, ref groupItems, false, "ManagementSortProvider.CreateStructureGroup") != null)
+                if (groupManagerBC.CreateNewGroup(structure as BaseEntity, out project, orderTransaction, groupType, null, null, null, null, null, null, null, false, false, true, out group, out sequenceNumber, out groupItems, false, "ManagementSortProvider.CreateStructureGroup") != null)
                 {
                     structureGroups.Add(group as StructureGroup);
 
