@@ -69,5 +69,11 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Groups
         Group CreateModelImportGroup(Structure structure, GroupType groupType, string name);
 
         BandingPack CreateModelImportGroup(Structure structure, GroupType groupType, string name, Group parentGroup);
+
+        /// <summary>
+        /// The numbering category under which references of the group kind are numbered (the
+        /// management sort provider, part 153, numbers the groups it creates by it).
+        /// </summary>
+        LormeNix.Administration.BusinessEntities.SystemConfiguration.CategoryType GetCategoryTypeFromGroupType(GroupType groupType);
     }
 }
