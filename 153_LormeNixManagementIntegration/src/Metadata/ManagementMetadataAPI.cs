@@ -954,7 +954,7 @@ namespace LormeNix.Management.Integration.Metadata
             }
             else if (propMetadata.IsForeignKey)
             {
-                displayType = SearchDataFieldDisplayType.ForeignKey;
+                displayType = SearchDataFieldDisplayType.ForiegnKey;
             }
             else if (propMetadata.IsDate)
             {
@@ -1209,16 +1209,16 @@ namespace LormeNix.Management.Integration.Metadata
                     parenthesis = QueryFilterOpenParenthesis.One;
                     break;
                 case "((":
-                    parenthesis = QueryFilterOpenParenthesis.Two;
+                    parenthesis = QueryFilterOpenParenthesis.Double;
                     break;
                 case "(((":
-                    parenthesis = QueryFilterOpenParenthesis.Three;
+                    parenthesis = QueryFilterOpenParenthesis.Triple;
                     break;
                 case "((((":
-                    parenthesis = QueryFilterOpenParenthesis.Four;
+                    parenthesis = QueryFilterOpenParenthesis.Quadruple;
                     break;
                 case "(((((":
-                    parenthesis = QueryFilterOpenParenthesis.Five;
+                    parenthesis = QueryFilterOpenParenthesis.Quintuple;
                     break;
             }
 
@@ -1237,16 +1237,16 @@ namespace LormeNix.Management.Integration.Metadata
                     parenthesis = QueryFilterCloseParenthesis.One;
                     break;
                 case "))":
-                    parenthesis = QueryFilterCloseParenthesis.Two;
+                    parenthesis = QueryFilterCloseParenthesis.Double;
                     break;
                 case ")))":
-                    parenthesis = QueryFilterCloseParenthesis.Three;
+                    parenthesis = QueryFilterCloseParenthesis.Triple;
                     break;
                 case "))))":
-                    parenthesis = QueryFilterCloseParenthesis.Four;
+                    parenthesis = QueryFilterCloseParenthesis.Quadruple;
                     break;
                 case ")))))":
-                    parenthesis = QueryFilterCloseParenthesis.Five;
+                    parenthesis = QueryFilterCloseParenthesis.Quintuple;
                     break;
             }
 
@@ -1268,13 +1268,13 @@ namespace LormeNix.Management.Integration.Metadata
                     c = QueryFilterCriterion.GreaterThan;
                     break;
                 case ">=":
-                    c = QueryFilterCriterion.GreaterThanOrEqualTo;
+                    c = QueryFilterCriterion.GreaterThanOrEqual;
                     break;
                 case "<=":
-                    c = QueryFilterCriterion.LessThanOrEqualTo;
+                    c = QueryFilterCriterion.LessThanOrEqual;
                     break;
                 case "<>":
-                    c = QueryFilterCriterion.NotEqualTo;
+                    c = QueryFilterCriterion.DoesNotEqual;
                     break;
                 case "like":
                     c = QueryFilterCriterion.Like;
@@ -1284,7 +1284,7 @@ namespace LormeNix.Management.Integration.Metadata
                     break;
                 // "in" maps to QueryFilterCriterion.Is.
                 case "in":
-                    c = QueryFilterCriterion.Is;
+                    c = QueryFilterCriterion.In;
                     break;
                 case "next":
                     c = QueryFilterCriterion.Next;
@@ -1293,10 +1293,10 @@ namespace LormeNix.Management.Integration.Metadata
                     c = QueryFilterCriterion.Last;
                     break;
                 case "start":
-                    c = QueryFilterCriterion.BeginWith;
+                    c = QueryFilterCriterion.Start;
                     break;
                 case "end":
-                    c = QueryFilterCriterion.EndWith;
+                    c = QueryFilterCriterion.End;
                     break;
                 case "current":
                     c = QueryFilterCriterion.Current;
