@@ -48,13 +48,15 @@ using System.Windows;
 using System.Windows.Data;
 using GroupType = LormeNix.ManagementApp.Interfaces.Production.GroupType;
 using StructureGroupType = LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType;
-using EntityType = LormeNix.EntityTypes.EntityType;
 using EnumToDisplayConverter = LormeNix.Foundation.UI.Converters.EnumToDisplayConverter;
 using Facility = LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.Facility;
 using MeasurementType = LormeNix.Foundation.Units.MeasurementType;
 
 namespace LormeNix.Management.Integration.Production
 {
+    // Inside the namespace: the namespace LormeNix.EntityType would otherwise hide the type.
+    using EntityType = LormeNix.EntityTypes.EntityType;
+
     /// <summary>
     /// Sort provider for production and delivery grouping. It exposes one auto-grouping scheme
     /// category with five product types and the filter keys for each type. It turns order or
