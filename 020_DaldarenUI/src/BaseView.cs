@@ -1634,5 +1634,81 @@ namespace Daldaren.UI
             mainFrame.IsClosing = false;
         }
         #endregion
+
+        #region -- IView members the view answers from its router --
+
+        /// <summary>
+        /// The entity the view shows (its router's), or null.
+        /// </summary>
+        public virtual object ViewedEntity
+        {
+            get { return ViewRouter != null ? ViewRouter.ViewedEntity : null; }
+        }
+
+        /// <summary>
+        /// The ID of the entity the view shows; empty when none.
+        /// </summary>
+        public virtual Guid ViewedEntityID
+        {
+            get
+            {
+                IEntity entity = ViewedEntity as IEntity;
+                return entity != null ? entity.ID : Guid.Empty;
+            }
+        }
+
+        /// <summary>
+        /// The name of the entity the view shows, or the view's caption when it shows none.
+        /// </summary>
+        public virtual string EntityName
+        {
+            get
+            {
+                IEntity entity = ViewedEntity as IEntity;
+                return entity != null ? entity.EntityName : Text;
+            }
+        }
+
+        /// <summary>
+        /// The entity that holds what the view shows (the viewed level or elevation entity).
+        /// </summary>
+        public virtual IEntityParent CurrentContainer
+        {
+            get { return ViewedEntity as IEntityParent; }
+        }
+
+        /// <summary>
+        /// The lines the view shows (its router's mask).
+        /// </summary>
+        public virtual Mask VisibiltyMask
+        {
+            get { return ViewRouter != null ? ViewRouter.VisibiltyMask : Mask.Zero; }
+        }
+
+        /// <summary>
+        /// The view's drawing surface: the view itself when it draws the model, else null.
+        /// </summary>
+        public IGraphicalView View
+        {
+            get { return this as IGraphicalView; }
+        }
+
+        /// <summary>
+        /// Starts the command in this view (the kind of view it was chosen for is this one's).
+        /// </summary>
+        public bool RouteCommand(Command command, ViewType viewType)
+        {
+            return RouteCommand(command);
+        }
+
+        /// <summary>
+        /// The router's copy of the switches of the kind of view, with the states the view shows.
+        /// </summary>
+        public RuntimeDrawingData[] GetLookupData(VisibilitySwitchesCollection switches, ViewType viewType)
+        {
+            return ViewRouter != null ? ViewRouter.GetLookupData(switches, viewType) : null;
+        }
+
+        #endregion
     }
 }

@@ -2723,6 +2723,17 @@ namespace Daldaren.UI
                     point = this.surfaceTransform.TransformPoint(point);
                 return new Vector2DStruct(point.X, point.Y);
             }
+
+            // The interface's forms: the world point as a Point3D, the surface point as a PointF.
+            public Vector2DStruct GetSurfacePoint(Daldaren.Geometry.Point3D worldPoint)
+            {
+                return GetSurfacePoint((Vector3DStruct)worldPoint);
+            }
+
+            public Vector3DStruct GetWorldPoint(System.Drawing.PointF surfacePoint)
+            {
+                return GetWorldPoint((Vector2DStruct)surfacePoint);
+            }
         }
 
 

@@ -530,7 +530,7 @@ namespace Daldaren.UI
             UpdateRibbonTitle();
         }
 
-        public override void SwitchesUpdated(EntityVisibilityNodeCollection entityVisibilityNodes, TriStateSwitchTreeNode rootObject, TriStateSwitchTreeNode nodeUpdated)
+        public override void SwitchesUpdated(VisibilitySwitches.SwitchTree.EntityVisibilityNodeCollection entityVisibilityNodes, TriStateSwitchTreeNode rootObject, TriStateSwitchTreeNode nodeUpdated)
         {
             base.SwitchesUpdated(entityVisibilityNodes, rootObject, nodeUpdated);
             elevationDataUpdated = true;

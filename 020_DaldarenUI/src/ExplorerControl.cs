@@ -1291,6 +1291,74 @@ namespace Daldaren.UI
         {
         }
 
+        /// <summary>
+        /// The explorer lists the members of the whole job.
+        /// </summary>
+        public ViewType ViewType
+        {
+            get { return ViewType.ModelTreeSolidsView; }
+        }
+
+        public object ViewedEntity
+        {
+            get { return _viewRouter != null ? _viewRouter.ViewedEntity : null; }
+        }
+
+        public Guid ViewedEntityID
+        {
+            get
+            {
+                IEntity entity = ViewedEntity as IEntity;
+                return entity != null ? entity.ID : Guid.Empty;
+            }
+        }
+
+        public string EntityName
+        {
+            get
+            {
+                IEntity entity = ViewedEntity as IEntity;
+                return entity != null ? entity.EntityName : Name;
+            }
+        }
+
+        /// <summary>
+        /// The job the list shows.
+        /// </summary>
+        public IEntityParent CurrentContainer
+        {
+            get { return _jobPortal != null ? _jobPortal.Job as IEntityParent : null; }
+        }
+
+        public Mask VisibiltyMask
+        {
+            get { return _viewRouter != null ? _viewRouter.VisibiltyMask : Mask.Zero; }
+        }
+
+        /// <summary>
+        /// A list, not a drawing surface.
+        /// </summary>
+        public IGraphicalView View
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Hands the command to the job (false without a job).
+        /// </summary>
+        public bool RouteCommand(Command command, ViewType viewType)
+        {
+            if (_jobPortal == null || command == null)
+                return false;
+            _jobPortal.RouteExternalCommand(command.CommandID);
+            return true;
+        }
+
+        public RuntimeDrawingData[] GetLookupData(VisibilitySwitchesCollection switches, ViewType viewType)
+        {
+            return _viewRouter != null ? _viewRouter.GetLookupData(switches, viewType) : null;
+        }
+
         #endregion IView Members
 
         private void restoreAllColumnsToolStripMenuItem_Click(object sender, EventArgs e)

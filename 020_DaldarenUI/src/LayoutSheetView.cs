@@ -14,7 +14,7 @@ using Daldaren.LocalizedStrings;
 
 using COLOR = Daldaren.Shared.RuntimeDrawingDataManager.DrawingColorType;
 using Daldaren.UI.LocalCommandHandlers;
-using Daldaren.Shared.UI.MultiStateTreeNode;
+using static Daldaren.Shared.UI.MultiStateTreeNode;
 
 using DotNetUnits = Daldaren.Shared.Units;
 using Daldaren.Shared.DisplayProperties;
@@ -482,7 +482,7 @@ namespace Daldaren.UI
                         bool vis = false;
                         if (cat.Status == CheckStatus.Checked)
                             vis = true;
-                        else if (cat.Status == CheckStatus.Partial)
+                        else if (cat.Status == CheckStatus.Indeterminate)
                             vis = (st.Status == CheckStatus.Checked) ? true : false;
 
                         SelectedViewPort.EntityVisibilitySettings.SetVisibility((Guid)st.Tag, vis);
@@ -558,7 +558,7 @@ namespace Daldaren.UI
                 if (selectedViewPort.EntityNodeStatus.ContainsKey(cat))
                     return selectedViewPort.EntityNodeStatus[cat];
                 else
-                    return CheckStatus.Partial;
+                    return CheckStatus.Indeterminate;
             }
         }
 

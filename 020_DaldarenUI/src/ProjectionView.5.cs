@@ -122,7 +122,7 @@ namespace Daldaren.UI
 			}
 
 			// construct grid plane primitive
-			var gridPlaneBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.Polygon, RendererPrimitiveBatchFlags.None);
+			var gridPlaneBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.TriangleList, RendererPrimitiveBatchFlags.None);
 			gridPlaneBatch.AddTriangle(extX_n, extX_p, extX_pn, n, gridPrimColor);
 			gridPlaneBatch.AddTriangle(extX_n, extX_pn, extX_nn, n, gridPrimColor);
 			primitiveBatches.Add(gridPlaneBatch);
@@ -178,7 +178,7 @@ namespace Daldaren.UI
 					// OverlayDepth puts the highlight of the source face edges above the model.
 					// The edges are projected to 2D and drawn in screen space with a fixed 4-pixel
 					// thickness, whatever the zoom.
-					var srcFaceEdgeBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.Polygon, RendererPrimitiveBatchFlags.OverlayDepth);
+					var srcFaceEdgeBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.TriangleList, RendererPrimitiveBatchFlags.OverlayDepth);
 
 					// determine poly edge projections
 					Vector2DStruct srcEdge_p0 = default(Vector2DStruct), srcEdge_p1 = default(Vector2DStruct);
@@ -233,7 +233,7 @@ namespace Daldaren.UI
 			// Measurements shorter than the distance tolerance draw nothing and return false.
 			if ((end - start).Length > Units.ToleranceDistance)
 			{
-				var measurementPrimBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.Polygon, RendererPrimitiveBatchFlags.None, 2);
+				var measurementPrimBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.TriangleList, RendererPrimitiveBatchFlags.None, 2);
 				primitiveBatches.Add(measurementPrimBatch);
 
 				// draw weighted lines in screen space
@@ -372,7 +372,7 @@ namespace Daldaren.UI
 					grfx.DrawString(text, TextFont, pen.Brush, new PointF(0, 0));
 
 					// draw 2D text in alignment position
-					var textPrimBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.Polygon, RendererPrimitiveBatchFlags.AlphaTestPrimaryColor | RendererPrimitiveBatchFlags.AlphaTestTexture, 2);
+					var textPrimBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.TriangleList, RendererPrimitiveBatchFlags.AlphaTestPrimaryColor | RendererPrimitiveBatchFlags.AlphaTestTexture, 2);
 					textPrimBatch.Texture = texture;
 					var hRad = size.Height / 2F;
 					var wRad = size.Width / 2F;

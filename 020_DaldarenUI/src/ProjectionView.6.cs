@@ -304,7 +304,7 @@ namespace Daldaren.UI
 					// without lines adds no empty batch.
 					if (auxLineBatch == null)
 					{
-						auxLineBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.Segments);
+						auxLineBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.Lines);
 					}
 					auxLineBatch.AddLine(line.Start.X, line.Start.Y, pointZ, line.End.X, line.End.Y, pointZ, auxLineColor);
 				}

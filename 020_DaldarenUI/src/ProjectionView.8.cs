@@ -320,8 +320,8 @@ namespace Daldaren.UI
             /// </summary>
             public RendererPrimitiveBatch[] GetVolumePrimitives()
             {
-                RendererPrimitiveBatch rendererPrimitiveBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.LineSegment, RendererPrimitiveBatchFlags.None, 12);
-                RendererPrimitiveBatch rendererPrimitiveBatch2 = new RendererPrimitiveBatch(RendererPrimitiveTypes.Triangle, RendererPrimitiveBatchFlags.None, 24);
+                RendererPrimitiveBatch rendererPrimitiveBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.Lines, RendererPrimitiveBatchFlags.None, 12);
+                RendererPrimitiveBatch rendererPrimitiveBatch2 = new RendererPrimitiveBatch(RendererPrimitiveTypes.TriangleList, RendererPrimitiveBatchFlags.None, 24);
                 float num = UnitsFactory.DefaultInstance.DistanceToInternal(3f, Units.LengthUnits.Inches);
                 float[] array = new float[3];
                 for (int i = 0; i < 3; i++)
@@ -870,6 +870,17 @@ namespace Daldaren.UI
                 }
                 Vector3DStruct vector3DStruct = TransformWorldToLocal(worldPoint);
                 return new Vector2DStruct(vector3DStruct.X, vector3DStruct.Y);
+            }
+
+            // The interface's forms: the world point as a Point3D, the surface point as a PointF.
+            public Vector2DStruct GetSurfacePoint(Daldaren.Geometry.Point3D worldPoint)
+            {
+                return GetSurfacePoint((Vector3DStruct)worldPoint);
+            }
+
+            public Vector3DStruct GetWorldPoint(System.Drawing.PointF surfacePoint)
+            {
+                return GetWorldPoint((Vector2DStruct)surfacePoint);
             }
         }
 

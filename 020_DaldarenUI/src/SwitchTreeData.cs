@@ -164,10 +164,10 @@ namespace Daldaren.UI {
           hasDifferingChildStates = hasDifferingChildStates || oldNodeType != childNode.Status;
           // An unchecked parent whose child is now checked or ambiguous counts as differing even
           // if that child did not change.
-          if(!hasDifferingChildStates && node.Status == MultiStateTreeNode.CheckStatus.UnChecked && childNode.Status != MultiStateTreeNode.CheckStatus.UnChecked) {
+          if(!hasDifferingChildStates && node.Status == MultiStateTreeNode.CheckStatus.Unchecked && childNode.Status != MultiStateTreeNode.CheckStatus.Unchecked) {
             hasDifferingChildStates = true;
           }
-          allChildrenAreUnchecked = (allChildrenAreUnchecked && childNode.Status == MultiStateTreeNode.CheckStatus.UnChecked);
+          allChildrenAreUnchecked = (allChildrenAreUnchecked && childNode.Status == MultiStateTreeNode.CheckStatus.Unchecked);
         }
       }
       Mask andMask = (switchMask & overallMask);
@@ -175,17 +175,17 @@ namespace Daldaren.UI {
       // mixed but none changed, it keeps its old status.
       if(hasChildNodes) {
         if(allChildrenAreUnchecked) {
-          node.Status = MultiStateTreeNode.CheckStatus.UnChecked;
+          node.Status = MultiStateTreeNode.CheckStatus.Unchecked;
         }
         else if(hasDifferingChildStates &&
-          node.Status != MultiStateTreeNode.CheckStatus.Ambiguous) {
-          node.Status = MultiStateTreeNode.CheckStatus.Ambiguous;
+          node.Status != MultiStateTreeNode.CheckStatus.Indeterminate) {
+          node.Status = MultiStateTreeNode.CheckStatus.Indeterminate;
         }
       }
-      else if(andMask.IsZero && node.Status != MultiStateTreeNode.CheckStatus.UnChecked) {
+      else if(andMask.IsZero && node.Status != MultiStateTreeNode.CheckStatus.Unchecked) {
         if(!useCustom ||
             (switchMask & offMask) == switchMask) {
-          node.Status = MultiStateTreeNode.CheckStatus.UnChecked;
+          node.Status = MultiStateTreeNode.CheckStatus.Unchecked;
         }
       }
       else if(andMask == switchMask &&

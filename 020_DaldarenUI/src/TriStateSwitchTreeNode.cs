@@ -89,11 +89,11 @@ namespace Daldaren.UI {
         // root defers to the node's own status. Example: root Checked and node UnChecked gives
         // true.
         MultiStateTreeNode.CheckStatus parentStatus = ParentStatus();
-        return (parentStatus == CheckStatus.Ambiguous)
+        return (parentStatus == CheckStatus.Indeterminate)
           ? (Status == CheckStatus.Checked) : (parentStatus == CheckStatus.Checked);
       }
       set {
-        Status = value ? CheckStatus.Checked : CheckStatus.UnChecked;
+        Status = value ? CheckStatus.Checked : CheckStatus.Unchecked;
       }
     }
 

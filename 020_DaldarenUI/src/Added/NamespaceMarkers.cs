@@ -646,13 +646,6 @@ namespace Daldaren.Shared.DisplayProperties.DelegateEvents
     }
 }
 
-namespace Daldaren.Shared.DisplayProperties.PanZoomProperties
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Shared.DisplayProperties.ViewProperties
 {
     internal static class NamespaceMarker
@@ -822,13 +815,6 @@ namespace Daldaren.Shared.UI.Forms
 }
 
 namespace Daldaren.Shared.UI.Forms.ListControl
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Daldaren.Shared.UI.MultiStateTreeNode
 {
     internal static class NamespaceMarker
     {

@@ -23,7 +23,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.UI;
 using Daldaren.Shared.UI.PopUps;
-using DisplayProperties = Daldaren.Shared.DisplayProperties.ProgramSettings;
+using DisplayProperties = LormeNix.DisplayProperties.ProgramSettings;
 using Daldaren.Shared.DisplayProperties;
 
 namespace Daldaren.UI.LocalCommandHandlers

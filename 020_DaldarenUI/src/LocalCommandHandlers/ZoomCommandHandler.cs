@@ -14,7 +14,6 @@ using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Support;
 using static Daldaren.Shared.Units;
-using BoundingRectEventArgs=Daldaren.Shared.BoundingRectEventArgs;
 using UserInput = Daldaren.Shared.UserInput;
 
 namespace Daldaren.UI.LocalCommandHandlers

@@ -199,7 +199,7 @@ namespace Daldaren.UI.Views.SearchAndView
                 {
                     foundChecked = true;
                 }
-                else if (child.Status == MultiStateTreeNode.CheckStatus.PartiallyChecked)
+                else if (child.Status == MultiStateTreeNode.CheckStatus.Indeterminate)
                 {
                     foundChecked = true;
                     allChecked = false;
@@ -246,7 +246,7 @@ namespace Daldaren.UI.Views.SearchAndView
 
                 if (HasAnyChecked(parentNode.Nodes, out allChecked))
                 {
-                    parentNode.Status = allChecked ? MultiStateTreeNode.CheckStatus.Checked : MultiStateTreeNode.CheckStatus.PartiallyChecked;
+                    parentNode.Status = allChecked ? MultiStateTreeNode.CheckStatus.Checked : MultiStateTreeNode.CheckStatus.Indeterminate;
                 }
             }
         }
@@ -327,7 +327,7 @@ namespace Daldaren.UI.Views.SearchAndView
             {
                 return;
             }
-            ((MultiStateTreeNode)childNode.Parent).Status = MultiStateTreeNode.CheckStatus.PartiallyChecked;
+            ((MultiStateTreeNode)childNode.Parent).Status = MultiStateTreeNode.CheckStatus.Indeterminate;
             TriStateCheckAllParents(childNode.Parent as MultiStateTreeNode);
         }
     }

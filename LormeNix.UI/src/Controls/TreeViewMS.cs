@@ -1,0 +1,122 @@
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+
+// A tree view with more than one selected node (the job tree; written from part 020's callers; no
+// part declares it).
+namespace LormeNix.UI
+{
+    /// <summary>
+    /// A TreeView whose SelectedNodes hold the selection: a click selects the node, a Ctrl+click
+    /// adds or removes it, a Shift+click adds the nodes between it and the last clicked one. The
+    /// selected nodes are drawn highlighted.
+    /// </summary>
+    public class TreeViewMS : TreeView
+    {
+        private ArrayList selectedNodes = new ArrayList();
+        private TreeNode lastNode;
+
+        public ArrayList SelectedNodes
+        {
+            get { return selectedNodes; }
+            set
+            {
+                RemovePaint();
+                selectedNodes = value ?? new ArrayList();
+                PaintSelected();
+            }
+        }
+
+        /// <summary>
+        /// Makes the node the only selected one.
+        /// </summary>
+        public void SelectNode(TreeNode node)
+        {
+            RemovePaint();
+            selectedNodes.Clear();
+            if (node != null)
+            {
+                selectedNodes.Add(node);
+                lastNode = node;
+            }
+            PaintSelected();
+        }
+
+        /// <summary>
+        /// Removes every node and the selection.
+        /// </summary>
+        public virtual void Clear()
+        {
+            selectedNodes.Clear();
+            lastNode = null;
+            Nodes.Clear();
+        }
+
+        protected override void OnBeforeSelect(TreeViewCancelEventArgs e)
+        {
+            base.OnBeforeSelect(e);
+            bool ctrl = (ModifierKeys & Keys.Control) == Keys.Control;
+            // The control's own selection is not used for a node already in a multiple selection.
+            if (ctrl && selectedNodes.Contains(e.Node))
+            {
+                e.Cancel = true;
+                RemovePaint();
+                selectedNodes.Remove(e.Node);
+                PaintSelected();
+            }
+        }
+
+        protected override void OnAfterSelect(TreeViewEventArgs e)
+        {
+            base.OnAfterSelect(e);
+            bool ctrl = (ModifierKeys & Keys.Control) == Keys.Control;
+            bool shift = (ModifierKeys & Keys.Shift) == Keys.Shift;
+            RemovePaint();
+            if (ctrl)
+            {
+                if (!selectedNodes.Contains(e.Node))
+                    selectedNodes.Add(e.Node);
+            }
+            else if (shift && lastNode != null && lastNode.Parent == e.Node.Parent)
+            {
+                TreeNodeCollection siblings = e.Node.Parent != null ? e.Node.Parent.Nodes : Nodes;
+                int from = siblings.IndexOf(lastNode);
+                int to = siblings.IndexOf(e.Node);
+                if (from > to)
+                {
+                    int t = from;
+                    from = to;
+                    to = t;
+                }
+                for (int i = from; i <= to; i++)
+                    if (!selectedNodes.Contains(siblings[i]))
+                        selectedNodes.Add(siblings[i]);
+            }
+            else
+            {
+                selectedNodes.Clear();
+                selectedNodes.Add(e.Node);
+            }
+            lastNode = e.Node;
+            PaintSelected();
+        }
+
+        private void PaintSelected()
+        {
+            foreach (TreeNode node in selectedNodes)
+            {
+                node.BackColor = SystemColors.Highlight;
+                node.ForeColor = SystemColors.HighlightText;
+            }
+        }
+
+        private void RemovePaint()
+        {
+            foreach (TreeNode node in selectedNodes)
+            {
+                node.BackColor = BackColor;
+                node.ForeColor = ForeColor;
+            }
+        }
+    }
+}
