@@ -25,6 +25,9 @@ using Strobe;
 
 namespace Daldaren.UI
 {
+	// Graphics3D is Shared.dll's namespace here (a lower part's Daldaren.Graphics3D would hide it).
+	using Graphics3D = Daldaren.Shared.Graphics3D;
+
 	public partial class ProjectionView : DrawingView, IRegisterWindow, IDebugConsoleObject
 	{
 		#region Interactive Editing

@@ -38,5 +38,8 @@ namespace Daldaren.ServiceInterfaces
         public float LookatY { get; set; }
 
         public float LookatZ { get; set; }
+
+        /// <summary>The renderer's type name and the view's name, a line each (3D views).</summary>
+        public string ViewInfo { get; set; }
     }
 }

@@ -53,9 +53,9 @@ namespace Daldaren.Interfaces
 
         /// <summary>
         /// Draws the view's job anew (a macro step does so before it reads what the view shows);
-        /// the primitives drawn.
+        /// the changes of its entities since the view last drew (part 020's views read them).
         /// </summary>
-        Daldaren.Shared.DrawingPrimitives.DrawingBuffer GetDrawingBuffer();
+        Daldaren.Shared.DrawingPrimitives.PrimitiveChangeBuffer GetDrawingBuffer();
 
         /// <summary>
         /// Makes the view the active one.

@@ -1,0 +1,48 @@
+using System;
+using Daldaren.Shared;
+using Daldaren.Shared.DrawingPrimitives;
+
+// The view's part of the visibility switch tree (ISwitchesListener): brings the main frame's tree
+// in line with the view's switches and entities (written from the view's calls and the helpers it
+// had for this, AddRemoveMaskedVisibilityNodes and AddRemoveEntityVisibilityNodes, which nothing
+// else calls).
+namespace Daldaren.UI
+{
+    public abstract partial class DrawingView
+    {
+        /// <summary>
+        /// Adds and removes the tree's switch nodes and entity nodes to match the view's switch
+        /// data and the entities of its drawing; forceRepopulate rebuilds the tree's root list.
+        /// </summary>
+        internal virtual void UpdateSwitchesTree(bool forceRepopulate)
+        {
+            if (MainFrm == null || MainFrm.SwitchTree == null || VisibilitySwitchData == null || ViewRouter == null)
+                return;
+
+            VisibilitySwitches.SwitchTree tree = MainFrm.SwitchTree;
+            tree.BeginUpdate();
+            try
+            {
+                AddRemoveMaskedVisibilityNodes(VisibilitySwitchData.MaskedNodes, tree.TopLevelMaskNodes, ViewType);
+                if (drawingbuffer != null && tree.EntityVisibilityNodes != null)
+                    AddRemoveEntityVisibilityNodes(drawingbuffer.Primitives, tree.EntityVisibilityNodes, GetEntityVisibility, ViewType);
+                if (forceRepopulate || UpdateSwitchTreeImmediately)
+                    tree.PopulateNodes();
+            }
+            finally
+            {
+                tree.EndUpdate();
+            }
+            areSwitchesStale = false;
+        }
+
+        /// <summary>
+        /// True unless the user hid the entity in this view.
+        /// </summary>
+        private bool GetEntityVisibility(Guid id)
+        {
+            return ViewVisibilityChecker == null || ViewVisibilityChecker.EntityVisibilitySwitches == null
+                || ViewVisibilityChecker.EntityVisibilitySwitches.IsVisible(id);
+        }
+    }
+}
