@@ -173,7 +173,7 @@ namespace Daldaren.UI
         /// </summary>
         public virtual void DrawOverlayPrimitives(Graphics grfx)
         {
-            DrawingInfo info = new DrawingInfo(grfx, new GraphicsCache(), false, Mask.MinusOne);
+            DrawingInfo info = new DrawingInfo(grfx, new Daldaren.Shared.DrawingPrimitives.GraphicsCache(), false, Mask.MinusOne);
             foreach (Primitive primitive in overlayPrimitives)
                 primitive.Draw(info);
         }
@@ -181,7 +181,7 @@ namespace Daldaren.UI
         /// <summary>
         /// A click in the overlay; true when the overlay took it.
         /// </summary>
-        public virtual bool MouseButton(UserInput info)
+        public virtual bool MouseButton(Daldaren.Shared.UserInput info)
         {
             return false;
         }

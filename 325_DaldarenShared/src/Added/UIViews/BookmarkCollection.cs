@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Daldaren.Shared;
 
 // A job's saved 3D views (bookmarks), looked up by kind of view, renderer and viewed entity
 // (written from part 020's 3D view commands; no part declares it).
