@@ -36,6 +36,7 @@ using Daldaren.Utilities;
 using Daldaren.Interfaces;
 
 using LormeNix.Utilities;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 
 namespace Daldaren.UI

@@ -1,4 +1,4 @@
-using Daldaren.Shared.DisplayProperties.PanZoomProperties;
+using static Daldaren.Shared.DisplayProperties.PanZoomProperties;
 using System;
 using System.Windows.Forms;
 
