@@ -32,7 +32,7 @@ namespace LormeNix.UI
         /// </summary>
         public void SelectNode(TreeNode node)
         {
-            RemovePaint();
+            RemovePaintFromALLNodes(Nodes);
             selectedNodes.Clear();
             if (node != null)
             {
@@ -99,6 +99,19 @@ namespace LormeNix.UI
             }
             lastNode = e.Node;
             PaintSelected();
+        }
+
+        /// <summary>
+        /// Draws the nodes and all below them unselected (a derived tree may keep its own colours).
+        /// </summary>
+        protected virtual void RemovePaintFromALLNodes(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                node.BackColor = BackColor;
+                node.ForeColor = ForeColor;
+                RemovePaintFromALLNodes(node.Nodes);
+            }
         }
 
         private void PaintSelected()
