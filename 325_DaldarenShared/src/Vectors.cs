@@ -104,6 +104,7 @@ namespace Daldaren.Shared
             if (start < 0 || count < 3 || start + count > _vertices.Count)
                 throw new ArgumentOutOfRangeException(nameof(count), "A face takes three or more existing vertices.");
             Face face = new Face(start, count);
+            face.Owner = this;
             _faces.Add(face);
             return face;
         }

@@ -427,7 +427,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A primitive with a 3D shape that views can take apart into flat faces.
     /// </summary>
     [Serializable]
-    public abstract class Primitive3D : Primitive
+    public abstract partial class Primitive3D : Primitive
     {
         public abstract IEnumerable<Polygon3D> ExtractPolygons();
     }
