@@ -544,9 +544,9 @@ namespace Daldaren.UI
                 {
                     Primitive3DHitTestDetail r = result[i];
                     if (r.Group != null
-                        && !parentEntityList.Contains(r.Group.EntityID))
+                        && !parentEntityList.Contains(r.Group.ID))
                     {
-                        parentEntityList.Add(r.Group.EntityID);
+                        parentEntityList.Add(r.Group.ID);
                     }
                 }
 
@@ -649,7 +649,7 @@ namespace Daldaren.UI
                 for (int i = 0; i < result.Count; i++)
                 {
                     if (result[i].Group != null &&
-                        result[i].Group.EntityID == closestEntity)
+                        result[i].Group.ID == closestEntity)
                     {
                         match = result[i];
                         break;
