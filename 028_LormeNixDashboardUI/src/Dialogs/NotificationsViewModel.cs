@@ -110,14 +110,14 @@ namespace LormeNix.Dashboard.UI.Dialogs
             // Discussion is left out of the type choices. Discussions are kept apart in their own
             // tab.
             _availableWorkAssignmentTypes = new List<ApplicationSelectionListItem>(
-                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.WorkAssignment_Type, true)
+                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.AssignmentType, true)
                     .Where(asli => asli.Id != WorkAssignment.TypeDiscussion));
 
             _availableWorkAssignmentPriorities = new List<ApplicationSelectionListItem>(
-                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.WorkAssignment_Priority, true));
+                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.AssignmentPriority, true));
 
             _availableWorkAssignmentStatuses = new List<ApplicationSelectionListItem>(
-                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.WorkAssignment_Status, true));
+                ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.AssignmentStatus, true));
 
             _auditNotifications = new ObservableCollection<AuditNotificationWrapper>();
             _workAssignmentNotifications = new ObservableCollection<WorkAssignmentNotificationWrapper>();

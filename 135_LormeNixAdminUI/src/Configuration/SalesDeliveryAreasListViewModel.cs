@@ -136,7 +136,7 @@ namespace LormeNix.Admin.UI.Configuration
             {
                  _originalSalesDeliveryAreas = _salesDeliveryAreaManagerBC.GetSalesDeliveryAreasByOrganization(_businessLevelModifierViewModel.ConfigurationBlock.Organization);
                  PopulateSalesDeliveryAreasCollection();
-                _salesDeliveryAreaTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ShippingArea, false);
+                _salesDeliveryAreaTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.SalesDeliveryAreaType, false);
                 var applicationSelectionListItemManagerBC = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>();
                 var deliveryType = applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.SalesDeliveryAreaTypeDelivery);  
                 _deliveryType = deliveryType.Value;

@@ -34,7 +34,7 @@ namespace LormeNix.Admin.UI.Dialogs
             _skillsView =
                 new ListCollectionView(
                     ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(
-                        ApplicationSelectionListCategoryType.Skill));
+                        ApplicationSelectionListCategoryType.Skills));
         }
 
         public ListCollectionView SkillsView
@@ -116,11 +116,11 @@ namespace LormeNix.Admin.UI.Dialogs
             // The list is reloaded after the configuration dialog returns so that added or removed
             // skills appear. The new view has no filter, so FilterSkills must be called again to
             // hide chosen skills.
-            _commonDialogService.ShowSelectionListsDialog(ApplicationSelectionListCategoryType.Skill, null);
+            _commonDialogService.ShowSelectionListsDialog(ApplicationSelectionListCategoryType.Skills, null);
             SkillsView =
                 new ListCollectionView(
                     ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(
-                        ApplicationSelectionListCategoryType.Skill));
+                        ApplicationSelectionListCategoryType.Skills));
         }
     }
 }

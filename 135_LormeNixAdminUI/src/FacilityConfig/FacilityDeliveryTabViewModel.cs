@@ -60,7 +60,7 @@ public class FacilityDeliveryTabViewModel : SavableBaseViewModel, ISyncOnDemand,
       _deliveryCostFormulaLookUpViewModel = deliveryCostFormulaLookUpViewModel;
       _deliveryCostFormulaLookUpViewModel.Initialize();
       GetDeliveryCostToAreas();
-      _deliverySetLoadings = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.DeliverySetLoading, false);
+      _deliverySetLoadings = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.FacilityDeliverySetLoading, false);
       _distributionLevels = new List<DistributionLevel>(Enum.GetValues(typeof(DistributionLevel)) as IEnumerable<DistributionLevel>);
       _facilityDeliveryQuantities = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(
       ApplicationSelectionListCategoryType.FacilityDeliveryQuantity, false);

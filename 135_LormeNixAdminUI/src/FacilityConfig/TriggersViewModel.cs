@@ -190,10 +190,10 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
             _productionGroupTypes.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ProductionGroupType));
             _deliveryGroupTypes.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.DeliveryGroupType));
-            _structureCategories.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.StructureCategoryType));
+            _structureCategories.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.StructureCategory));
             var employeeManagerBC = ManagerBCMapper.Instance.GetManagerBC<EmployeeManagerBC, Employee>();
             Employees.AddRange(employeeManagerBC.GetFullyRealizedEmployeesForFacility(_facility.Id));
-            Skills.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.Skill));
+            Skills.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.Skills));
             JobTitles.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.JobTitle));
 
             foreach (ProductionMessageContext temp in Enum.GetValues(typeof(ProductionMessageContext)))

@@ -89,9 +89,9 @@ namespace LormeNix.Admin.UI.Services
         private void SetDefaultDataForNewFacility(Facility facility)
         {
             const ApplicationSelectionListCategoryType deliverySetLoadingType =
-                ApplicationSelectionListCategoryType.DeliverySetLoading;
+                ApplicationSelectionListCategoryType.FacilityDeliverySetLoading;
             const ApplicationSelectionListCategoryType quantityOfDeliveryType =
-                ApplicationSelectionListCategoryType.QuantityOfDelivery;
+                ApplicationSelectionListCategoryType.FacilityDeliveryQuantity;
 
             var deliverySetLoadings =
                 ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(deliverySetLoadingType,

@@ -226,7 +226,7 @@ namespace LormeNix.Admin.UI.Services
 		public IReadOnlyList<ApplicationSelectionListItem> GetCompanyProfileTypes()
 		{
 			return ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(
-				ApplicationSelectionListCategoryType.CompanyProfilesTypes, false);
+				ApplicationSelectionListCategoryType.CompanyType, false);
 		}
 	}
 }

@@ -151,7 +151,7 @@ namespace LormeNix.Management.Integration.JobCreation
 
             IEnumerable<ApplicationSelectionListItem> titles = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonTitle, true);
             IEnumerable<ApplicationSelectionListItem> jobTitles = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonTitle, true);
-            IEnumerable<ApplicationSelectionListItem> skills = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.Skill, true);
+            IEnumerable<ApplicationSelectionListItem> skills = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.Skills, true);
 
             // Titles and job titles are optional, but a supplied id must match an item in its
             // selection list.

@@ -868,7 +868,7 @@ namespace LormeNix.Projects.UI.Orders
                 }
 
                 foreach (var paymentMethod in ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(
-                  ApplicationSelectionListCategoryType.PaymentMethod))
+                  ApplicationSelectionListCategoryType.MethodOfPayment))
                 {
                     _paymentTypes.Add(paymentMethod);
                 }

@@ -812,7 +812,7 @@ namespace LormeNix.Scheduling.UI.Main
                         if (!otLocked)
                         {
                             // get value and set to ot                           
-                            ot.PaymentMethod = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PaymentMethod, false).Single(li => li.Value == info.Value);
+                            ot.PaymentMethod = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.MethodOfPayment, false).Single(li => li.Value == info.Value);
                             otmbc.Update(ot);
                         }
                     }
@@ -834,7 +834,7 @@ namespace LormeNix.Scheduling.UI.Main
                         setLockOnTrackableEntity = CheckEntityLock(project.Id);
                         if (!setLockOnTrackableEntity)
                         {
-                            project.Category = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ProjectType, false).Single(li => li.Value == info.Value);
+                            project.Category = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ProjectCategory, false).Single(li => li.Value == info.Value);
                             partialProjectManagerBC.Update(project);
                         }
                     }

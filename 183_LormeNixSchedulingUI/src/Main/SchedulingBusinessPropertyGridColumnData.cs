@@ -167,7 +167,7 @@ namespace LormeNix.Scheduling.UI.Main
             {
                 // Get relevant skilltype for the redistribution of EE and Cad Work Types
                 var role = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>().Get(
-                    ApplicationSelectionListCategoryType.Skill);
+                    ApplicationSelectionListCategoryType.Skills);
                 // First throws if the skill category has no matching item, so both skill items
                 // must exist.
                 var skilltype = _columnType == DetailColumnDataType.CadPersonnel

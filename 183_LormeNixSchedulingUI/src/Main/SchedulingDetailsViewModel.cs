@@ -934,7 +934,7 @@ namespace LormeNix.Scheduling.UI.Main
                             // unchanged without further action here.
                             if (entityIsLocked == false)
                             {
-                                editedOT.PaymentMethod = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PaymentMethod, false).Single(li => li.Value == info.Value);
+                                editedOT.PaymentMethod = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.MethodOfPayment, false).Single(li => li.Value == info.Value);
 
                                 oTMgr.Update(editedOT);
                             }

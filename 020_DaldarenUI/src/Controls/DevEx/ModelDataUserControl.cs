@@ -157,7 +157,7 @@ namespace Daldaren.UI.Controls.DevEx
                 if ((comboBox.EditValue).ToString().Equals(Strings.Text(Strings.ID.BOMModelData_NewNote)))
                 {
                     // Create Category and TrueFalseCategory Collection Views
-                    var categories = LormeNix.Common.BusinessManagers.SystemConfiguration.ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategoryType.StandardNoteCategory, false);
+                    var categories = LormeNix.Common.BusinessManagers.SystemConfiguration.ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategoryType.NoteCategory, false);
                     var categoryCV = new System.Windows.Data.ListCollectionView(categories);
                     categoryCV.SortDescriptions.Add(new System.ComponentModel.SortDescription("Value", System.ComponentModel.ListSortDirection.Ascending));
                     var trueFalse = LormeNix.Common.BusinessManagers.SystemConfiguration.ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategoryType.TrueFalseValue, false);

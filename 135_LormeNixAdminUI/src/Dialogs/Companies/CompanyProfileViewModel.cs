@@ -378,7 +378,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
                     _standardTitle = Resource.Company_Title_New;
                     // Single throws unless the list holds exactly one customer type item. A new
                     // profile always starts with the customer type.
-                    var customerType = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyProfileType_Resource, false).Single(ct => ct.ApplicationSelectionListItemType == ApplicationSelectionListItemType.CompanyProfile_Customer);
+                    var customerType = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyType, false).Single(ct => ct.ApplicationSelectionListItemType == ApplicationSelectionListItemType.CompanyProfile_Customer);
                     _companyProfile.Types.Add(customerType);
                     SelectedTabIndex = CustomerTabIndex;
                 }

@@ -261,11 +261,11 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
                 _companyProfileBlockDetails.DiscountGroup = DiscountGroups.SourceCollection.OfType<CollectionContainer>().FirstOrDefault()?.Collection.OfType<RateGroup>().FirstOrDefault(rg => rg.IsDefault);
             }
 
-            IssueMethods = _inquiriesQuotesOrdersService.GetApplicationSelectionListItemWithBlankItem(_companyProfileBlockRelation.ConfigurationBlock as ConfigurationBlock, ApplicationSelectionListCategoryType.IssueMethod);
+            IssueMethods = _inquiriesQuotesOrdersService.GetApplicationSelectionListItemWithBlankItem(_companyProfileBlockRelation.ConfigurationBlock as ConfigurationBlock, ApplicationSelectionListCategoryType.CompanyProfileIssueMethod);
 
             CreditStatuses = CollectionWithAdditionalItemHelper.CreateCompositeCollectionWithAdditionalItem(_inquiriesQuotesOrdersService.GetApplicationSelectionListItems(_companyProfileBlockRelation.ConfigurationBlock as ConfigurationBlock, ApplicationSelectionListCategoryType.CreditStatus), "");
-            CreditRatings = _inquiriesQuotesOrdersService.GetApplicationSelectionListItemWithBlankItem(_companyProfileBlockRelation.ConfigurationBlock as ConfigurationBlock, ApplicationSelectionListCategoryType.CreditRating);
-            RelationshipRatings = _inquiriesQuotesOrdersService.GetApplicationSelectionListItemWithBlankItem(_companyProfileBlockRelation.ConfigurationBlock as ConfigurationBlock, ApplicationSelectionListCategoryType.RelationshipRating);
+            CreditRatings = _inquiriesQuotesOrdersService.GetApplicationSelectionListItemWithBlankItem(_companyProfileBlockRelation.ConfigurationBlock as ConfigurationBlock, ApplicationSelectionListCategoryType.CustomerCreditRating);
+            RelationshipRatings = _inquiriesQuotesOrdersService.GetApplicationSelectionListItemWithBlankItem(_companyProfileBlockRelation.ConfigurationBlock as ConfigurationBlock, ApplicationSelectionListCategoryType.CustomerRelationshipRating);
             PaymentTermManagerBC paymentTermManager = ManagerBCMapper.Instance.GetManagerBC<PaymentTermManagerBC, PaymentTerm>();
             // The field is assigned without a change notification. This same instance is later
             // refilled in place by RefreshCollection, so bindings to PaymentTerms keep working.
@@ -289,7 +289,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             if (_companyProfileBlockDetails.Country == null)
                 _companyProfileBlockDetails.Country = _countries.Single(x => x.IsDefault);
 
-            PaymentMethods = new ListCollectionView(_inquiriesQuotesOrdersService.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PaymentMethod));
+            PaymentMethods = new ListCollectionView(_inquiriesQuotesOrdersService.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.MethodOfPayment));
 
             if (ApplicationModel.SystemSetting.IsMethodOfPaymentList)
             {

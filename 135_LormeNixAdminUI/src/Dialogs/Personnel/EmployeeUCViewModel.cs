@@ -355,10 +355,10 @@ namespace LormeNix.Admin.UI.Dialogs.Personnel
             if (this.Employee != null)
             {
                 // Refresh employee titles
-                this._employeeTitlesView = new ListCollectionView(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.EmployeeTitleType, false));
+                this._employeeTitlesView = new ListCollectionView(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PersonTitle, false));
 
                 // Refresh employee job titles
-                this._employeeJobTitlesView = new ListCollectionView(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.EmployeeJobTitleType, false));
+                this._employeeJobTitlesView = new ListCollectionView(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.JobTitle, false));
 
                 this.PhoneNumberUCViewModel.Initialize(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PhoneNumberType, false), this.Employee.PhoneNumbers, this.Employee, ApplicationModel.Countries);
 

@@ -266,7 +266,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             _scheduledDates = new List<ApplicationSelectionListItem>();
             _scheduledDates.Add(new ApplicationSelectionListItem(Guid.Empty, string.Empty, 0, Guid.Empty));
             _scheduledDates.AddRange(ApplicationSelectionListItemManagerBC.GetAllApplicationSelectionListItemsByCategory(
-                ApplicationSelectionListCategoryType.AdminScheduledDate).OrderBy(asli => asli.ItemOrder));
+                ApplicationSelectionListCategoryType.ScheduledDate).OrderBy(asli => asli.ItemOrder));
 
             // Parent and child relationship values are loaded once, during construction.
             _parentChildRelationships = _tpManagerBC.GetAllTrackingPointRelationshipValues();

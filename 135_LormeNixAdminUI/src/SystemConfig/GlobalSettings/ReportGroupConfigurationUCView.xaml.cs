@@ -71,10 +71,10 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
             _shellId = shellId;
             // Load drop-down menus
             _organizingRules = LormeNix.Management.Common.UI.Helpers.CollectionWithAdditionalItemHelper.CreateCompositeCollectionWithAdditionalItem(
-                LormeNix.Common.BusinessManagers.SystemConfiguration.ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategoryType.ManufacturingStatusOrganizingRules, false),
+                LormeNix.Common.BusinessManagers.SystemConfiguration.ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategoryType.ReportGroupOrganizingRule, false),
                 string.Empty);
             _groupCompositions = LormeNix.Management.Common.UI.Helpers.CollectionWithAdditionalItemHelper.CreateCompositeCollectionWithAdditionalItem(
-                LormeNix.Common.BusinessManagers.SystemConfiguration.ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategoryType.ManufacturingStatusGroupCompositions, false),
+                LormeNix.Common.BusinessManagers.SystemConfiguration.ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategoryType.ReportGroupComposition, false),
                 string.Empty);
         }
 

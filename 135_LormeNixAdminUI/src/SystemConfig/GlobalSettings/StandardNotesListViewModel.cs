@@ -47,7 +47,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
       // Create commands
       _newStandardNoteCommand = new DelegateCommand(OnNewStandardNote);
 
-      _categories = new ListCollectionView(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.StandardNoteCategory));
+      _categories = new ListCollectionView(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.NoteCategory));
       _categories.SortDescriptions.Add(new SortDescription("Value", ListSortDirection.Ascending));
 
       _levels = new ListCollectionView(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.Level));
