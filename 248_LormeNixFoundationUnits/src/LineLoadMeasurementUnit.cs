@@ -18,10 +18,6 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kN/m")]
         [ConversionFactor(9.80665)]
         KiloNewtonsPerMeter,
-        // The unit translator of part 328 also names kN/mm.
-        [UnitSymbol("kN/mm")]
-        [ConversionFactor(0.00980665)]
-        KiloNewtonsPerMillimeter,
         [UnitSymbol("kg/cm")]
         [ConversionFactor(10)]
         KilogramsPerCentimeter,
@@ -83,5 +79,9 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kN/m²")]
         [ConversionFactor(9.80665)]
         KilonewtonsPerSquareMetre,
+        // The unit translator of part 328 also names kN/mm.
+        [UnitSymbol("kN/mm")]
+        [ConversionFactor(0.00980665)]
+        KiloNewtonsPerMillimeter,
     }
 }

@@ -47,10 +47,6 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kN/m")]
         [ConversionFactor(9.80665)]
         KiloNewtonsPerMeter,
-        // The unit translator of part 328 also names kip/ft.
-        [UnitSymbol("kip/ft")]
-        [ConversionFactor(0.671962080685401429)]
-        KipsPerFoot,
 
         [UnitSymbol("lb/in")]
         [ConversionFactor(55.99684005711678)]
@@ -65,6 +61,10 @@ namespace LormeNix.Foundation.Units
         /// </summary>
         [UnitSymbol("plf")]
         [ConversionFactor(671.962080685401429)]
-        PoundsPerLinealFoot
+        PoundsPerLinealFoot,
+        // The unit translator of part 328 also names kip/ft.
+        [UnitSymbol("kip/ft")]
+        [ConversionFactor(0.671962080685401429)]
+        KipsPerFoot,
     }
 }

@@ -27,10 +27,6 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("kN m")]
         [ConversionFactor(0.0003048)]
         KiloNewtonMeter,
-        // The unit translator of part 328 also names kN mm.
-        [UnitSymbol("kN mm")]
-        [ConversionFactor(0.3048)]
-        KiloNewtonMillimeter,
 
         [UnitSymbol("lb in")]
         [ConversionFactor(2.6977073143221673)]
@@ -63,6 +59,10 @@ namespace LormeNix.Foundation.Units
         // Spelling of part 186, with the factor and symbol of its unit.
         [UnitSymbol("lb ft")]
         [ConversionFactor(0.2248089428601806)]
-        foot_pound
+        foot_pound,
+        // The unit translator of part 328 also names kN mm.
+        [UnitSymbol("kN mm")]
+        [ConversionFactor(0.3048)]
+        KiloNewtonMillimeter,
     }
 }

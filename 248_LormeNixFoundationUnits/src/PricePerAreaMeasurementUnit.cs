@@ -44,12 +44,6 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("$/ft²")]
         [ConversionFactor(92903.04)]
         CurrencyPerSquareFeet,
-        /// <summary>
-        /// The trade unit of sheets and panels: a hundred square feet, 100 * 92903.04 mm².
-        /// </summary>
-        [UnitSymbol("$/CSF")]
-        [ConversionFactor(9290304)]
-        CurrencyPerHundredSquareFeet,
 
         [UnitSymbol("$/mm²")]
         [ConversionFactor(1)]
@@ -62,5 +56,11 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("$/m²")]
         [ConversionFactor(1000000)]
         CurrencyPerSquareMeter,
+        /// <summary>
+        /// The trade unit of sheets and panels: a hundred square feet, 100 * 92903.04 mm².
+        /// </summary>
+        [UnitSymbol("$/CSF")]
+        [ConversionFactor(9290304)]
+        CurrencyPerHundredSquareFeet,
     }
 }

@@ -62,7 +62,6 @@ namespace LormeNix.DisplayProperties
         /// Shown when a property holds different values across several selected objects.
         /// </summary>
         Varies,
-        General,
         SettingCategory_Design,
         SettingCategory_Roof,
         SettingCategory_Truss,
@@ -105,5 +104,6 @@ namespace LormeNix.DisplayProperties
         False,
         // Read by the North American building codes (part 226) under these names.
         Uneven,
+        General,
     }
 }
