@@ -231,7 +231,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
       // Categories of type Unknown are hidden, and the rest are shown in their configured item
       // order.
-      _projectCategories = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ProjectCategory, false).Where(x => x.ApplicationSelectionListItemType != ApplicationSelectionListItemType.Unknown).OrderBy(x => x.ItemOrder).ToList();
+      _projectCategories = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ProjectCategory, false).Where(x => x.ApplicationSelectionListItemType != ApplicationSelectionListItemType.Undefined).OrderBy(x => x.ItemOrder).ToList();
 
       AvailableModelNameProperties = new EnhancedObservableCollection<ModelNameProperty>();
 

@@ -271,8 +271,8 @@ namespace LormeNix.Admin.UI.Services
             // otherwise MarkupRateType.
             ApplicationSelectionListItem applicationSelectionListItem =
                 isDiscount ?
-                applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.DiscountRateType) :
-                applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.MarkupRateType);
+                applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.Discount) :
+                applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.Markup);
             ConfigurationBlock cfgBlock = ConfigurationBlockManagerBC.GetInOrganizationByType<RateTypeConfigurationBlockElement>(organization);
 
             // Without a rate type configuration block in the organization no entity is created and
@@ -351,7 +351,7 @@ namespace LormeNix.Admin.UI.Services
             if (rateType != null)
             {
                 ApplicationSelectionListItemManagerBC applicationSelectionListItemManagerBC = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>();
-                ApplicationSelectionListItem applicationSelectionListItem = applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.DiscountRateType);
+                ApplicationSelectionListItem applicationSelectionListItem = applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.Discount);
                 // The rate type's Type is compared to the discount selection list item with ==,
                 // while IsDiscount(RateGroup) compares ids; anything that is not the discount
                 // item, including markup, gives false.
@@ -550,8 +550,8 @@ namespace LormeNix.Admin.UI.Services
         {
             ApplicationSelectionListItemManagerBC applicationSelectionListItemManagerBC = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>();
             ApplicationSelectionListItem applicationSelectionListItem =
-                isDiscount ? applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.DiscountRateType)
-                : applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.MarkupRateType);
+                isDiscount ? applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.Discount)
+                : applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.Markup);
 
             ConfigurationBlock cfgBlock = ConfigurationBlockManagerBC.GetInOrganizationByType<RateGroupConfigurationBlockElement>(organization);
 
@@ -621,8 +621,8 @@ namespace LormeNix.Admin.UI.Services
         {
             ApplicationSelectionListItemManagerBC applicationSelectionListItemManagerBC = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>();
             ApplicationSelectionListItem applicationSelectionListItem =
-                isDiscount ? applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.DiscountRateType)
-                : applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.MarkupRateType);
+                isDiscount ? applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.Discount)
+                : applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.Markup);
 
             // The block is looked up by RateTypeConfigurationBlockElement, the same element
             // CreateRateType uses, not the RateGroupConfigurationBlockElement used by
@@ -669,7 +669,7 @@ namespace LormeNix.Admin.UI.Services
             if (rateGroup != null)
             {
                 ApplicationSelectionListItemManagerBC applicationSelectionListItemManagerBC = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>();
-                ApplicationSelectionListItem applicationSelectionListItem = applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.DiscountRateType);
+                ApplicationSelectionListItem applicationSelectionListItem = applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.Discount);
                 // A rate group carries only TypeId, so it is compared with the discount item's Id;
                 // a markup group or an unset TypeId gives false.
                 return rateGroup.TypeId == applicationSelectionListItem.Id;

@@ -407,10 +407,6 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       SalesDeliveryAreaTypeDelivery,
       SalesDeliveryAreaTypeGeographic,
       SalesDeliveryAreaTypeSales,
-      Unknown = Undefined,
-      CompanyProfile_Customer = Customer,
-      MarkupRateType = Markup,
-      DiscountRateType = Discount,
       AggregatePropertyUnconsolidated,
       Ancillary,
       Cct,
@@ -502,7 +498,6 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       // Project categories whose transactions sit on levels (the project tree removes a deleted one from its level)
       Telescopic,
       Open,
-      Multifamily = MultiFamily,
       // The note kinds of a transaction and a structure, which the simple projects shell's notes (part 156) edit; appended.
       OrderTransactionSummaryNote,
       OrderTransactionDeliveryMessage,

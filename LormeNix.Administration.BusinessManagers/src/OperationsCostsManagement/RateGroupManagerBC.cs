@@ -33,7 +33,7 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
         /// </summary>
         public ICollectionView GetActiveMarkupGroupsWithBlankItem(IOrganization organization)
         {
-            return WithBlankItem(GetActiveGroups(organization, ApplicationSelectionListItemType.MarkupRateType));
+            return WithBlankItem(GetActiveGroups(organization, ApplicationSelectionListItemType.Markup));
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
         /// </summary>
         public ICollectionView GetActiveDiscountGroupsWithBlankItem(IOrganization organization)
         {
-            return WithBlankItem(GetActiveGroups(organization, ApplicationSelectionListItemType.DiscountRateType));
+            return WithBlankItem(GetActiveGroups(organization, ApplicationSelectionListItemType.Discount));
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
         /// </summary>
         public IEnumerable<IdValuePair> GetActiveMarkupGroupNames(IOrganization organization)
         {
-            return GetActiveGroups(organization, ApplicationSelectionListItemType.MarkupRateType).Select(g => new IdValuePair(g.Id, g.Name)).ToList();
+            return GetActiveGroups(organization, ApplicationSelectionListItemType.Markup).Select(g => new IdValuePair(g.Id, g.Name)).ToList();
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace LormeNix.Administration.BusinessManagers.OperationsCostsManagement
         /// </summary>
         public IEnumerable<IdValuePair> GetActiveDiscountGroupNames(IOrganization organization)
         {
-            return GetActiveGroups(organization, ApplicationSelectionListItemType.DiscountRateType).Select(g => new IdValuePair(g.Id, g.Name)).ToList();
+            return GetActiveGroups(organization, ApplicationSelectionListItemType.Discount).Select(g => new IdValuePair(g.Id, g.Name)).ToList();
         }
 
         /// <summary>

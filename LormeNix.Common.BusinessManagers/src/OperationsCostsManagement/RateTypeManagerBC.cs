@@ -36,7 +36,7 @@ namespace LormeNix.Common.BusinessManagers.OperationsCostsManagement
         /// </summary>
         public ListCollectionView GetMarkupRateTypesByOrganization(IOrganization organization)
         {
-            return new ListCollectionView(GetRateTypes(organization, ApplicationSelectionListItemType.MarkupRateType));
+            return new ListCollectionView(GetRateTypes(organization, ApplicationSelectionListItemType.Markup));
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace LormeNix.Common.BusinessManagers.OperationsCostsManagement
         /// </summary>
         public ListCollectionView GetDiscountRateTypesByOrganization(IOrganization organization)
         {
-            return new ListCollectionView(GetRateTypes(organization, ApplicationSelectionListItemType.DiscountRateType));
+            return new ListCollectionView(GetRateTypes(organization, ApplicationSelectionListItemType.Discount));
         }
 
         private List<RateType> GetRateTypes(IOrganization organization, ApplicationSelectionListItemType rateType)

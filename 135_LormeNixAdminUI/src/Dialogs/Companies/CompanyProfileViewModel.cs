@@ -315,7 +315,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
                 {
                     // Only profiles carrying the customer type count as customers. A null profile
                     // is treated as not a customer.
-                    return _companyProfile.Types.Any(type => type.ApplicationSelectionListItemType == ApplicationSelectionListItemType.CompanyProfile_Customer);
+                    return _companyProfile.Types.Any(type => type.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Customer);
                 }
 
                 return false;
@@ -378,7 +378,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
                     _standardTitle = Resource.Company_Title_New;
                     // Single throws unless the list holds exactly one customer type item. A new
                     // profile always starts with the customer type.
-                    var customerType = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyType, false).Single(ct => ct.ApplicationSelectionListItemType == ApplicationSelectionListItemType.CompanyProfile_Customer);
+                    var customerType = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.CompanyType, false).Single(ct => ct.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Customer);
                     _companyProfile.Types.Add(customerType);
                     SelectedTabIndex = CustomerTabIndex;
                 }

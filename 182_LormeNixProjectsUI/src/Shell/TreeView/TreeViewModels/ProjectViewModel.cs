@@ -105,7 +105,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             })));
 
       // Multifamily and multifamily master projects never get a copy entry.
-      if (project.Category.ApplicationSelectionListItemType != ApplicationSelectionListItemType.Multifamily &&
+      if (project.Category.ApplicationSelectionListItemType != ApplicationSelectionListItemType.MultiFamily &&
           project.Category.ApplicationSelectionListItemType != ApplicationSelectionListItemType.MultifamilyMaster)
       {
         ContextMenuItems.Add(
@@ -163,7 +163,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
       {
         string displayReference;
         int orderTransactionCount;
-        if (_project.Category.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Multifamily
+        if (_project.Category.ApplicationSelectionListItemType == ApplicationSelectionListItemType.MultiFamily
           || _project.Category.ApplicationSelectionListItemType == ApplicationSelectionListItemType.MultifamilyMaster)
         {
           // Multifamily projects count their phases instead of order transactions, which needs
