@@ -516,7 +516,7 @@ namespace LormeNix.Libraries.UI
                 // control loads.
                 gridControl.MainView.SaveLayoutToXml(GridLayoutFilePath, OptionsLayoutBase.FullLayout);
                 // The duplicate setting toggled by the button is persisted only here, on closing.
-                Infrastructure.ManagerBC.SettingsManagerBC.Update<TrussLibraryBlockSettings>(viewModel.BlocksID, SettingsOwnerType.Library, null, viewModel.BlockSettings);
+                Infrastructure.ManagerBC.SettingsManagerBC.Update<TrussLibraryBlockSettings>(viewModel.BlocksID, SettingsOwnerType.TrussLibraryBlock, null, viewModel.BlockSettings);
             }
         }
         

@@ -1952,10 +1952,10 @@ namespace LormeNix.ConnectionDesign.Data
             switch (country)
             {
                 case MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA:
-                    designStandard_ = DesignStandard.AMERICANSTANDARD;
+                    designStandard_ = DesignStandard.UnitedStates;
                     break;
                 case MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA:
-                    designStandard_ = DesignStandard.CANADIANSTANDARD;
+                    designStandard_ = DesignStandard.Canada;
                     break;
                 case MANAGED_CTRY_CODE.Mexico:
                     designStandard_ = DesignStandard.MexicanStandard;

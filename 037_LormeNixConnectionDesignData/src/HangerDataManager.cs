@@ -1069,7 +1069,7 @@ namespace LormeNix.ConnectionDesign.Data
             {
                 foreach (ConditionExpressionParameter cep in hc.ParameterisedExpression())
                 {
-                    if (cep.Token == ConditionToken.HGR_COND)
+                    if (cep.Token == ConditionToken.Condition)
                     {
                         // A condition id that cannot be found makes FindHangerConditionRecord
                         // return null, and reading Name then throws.

@@ -50,16 +50,16 @@ namespace LormeNix.EngineeringProperties
                 case DatasetType.USEdu:
                 case DatasetType.USTrn:
                 case DatasetType.USDevEnv:
-                    return DesignStandard.ANSI_AWC_NDS_2018;
+                    return DesignStandard.UnitedStates;
                 case DatasetType.CNDDevEnv:
-                    return DesignStandard.CAN_CSA_O86_14;
+                    return DesignStandard.Canada;
                 case DatasetType.AU:
-                    return DesignStandard.AS_AUF_HB_7_CA_2016;
+                    return DesignStandard.Australia;
                 case DatasetType.AUDevEnv:
-                    return DesignStandard.AS_AUF_HB_7_CA_2016;
+                    return DesignStandard.Australia;
                 case DatasetType.NZ:
                 case DatasetType.NZDevEnv:
-                    return DesignStandard.NZS_3603_1993;
+                    return DesignStandard.NewZealand;
                 default:
                     // Datasets without a mapping give null instead of throwing.
                     return null;

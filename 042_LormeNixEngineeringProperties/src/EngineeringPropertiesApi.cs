@@ -125,7 +125,7 @@ namespace LormeNix.EngineeringProperties
         {
             // The cast throws InvalidCastException if the Mem provider does not implement
             // ILumberPropertiesProvider.
-            return ((ILumberPropertiesProvider)GetProvider(MaterialClassType.Mem)).GetProperties(mat);
+            return ((ILumberPropertiesProvider)GetProvider(MaterialClassType.Lumber)).GetProperties(mat);
         }
 
         public IPlateProperties GetPlateProperties(IPlate mat)
@@ -135,7 +135,7 @@ namespace LormeNix.EngineeringProperties
 
         public ISheetModelingProperties GetSheetModelingProperties(ISheet mat)
         {
-            return GetProperties<ISheetModelingProperties, ISheet>(mat, MaterialClassType.Sheet);
+            return GetProperties<ISheetModelingProperties, ISheet>(mat, MaterialClassType.SheetModeling);
         }
 
         public IMaxReactionsAndLoadValues GetMaxReactionAndLoadValues(IMaterial mat)
@@ -150,17 +150,17 @@ namespace LormeNix.EngineeringProperties
 
         public IHingePlateProperties GetHingePlateProperties(IHingePlate mat)
         {
-            return GetProperties<IHingePlateProperties, IHingePlate>(mat, MaterialClassType.HPLT);
+            return GetProperties<IHingePlateProperties, IHingePlate>(mat, MaterialClassType.HingePlate);
         }
 
         public IIShapeEWPProperties GetIShapeEWPProperties(IIShapeEWP mat)
         {
-            return GetProperties<IIShapeEWPProperties, IIShapeEWP>(mat, MaterialClassType.ISHP);
+            return GetProperties<IIShapeEWPProperties, IIShapeEWP>(mat, MaterialClassType.IShapeEWP);
         }
 
         public IRectangularShapeEWPProperties GetRectangularShapeEWPProperties(IRectangularEWP mat)
         {
-            return GetProperties<IRectangularShapeEWPProperties, IRectangularEWP>(mat, MaterialClassType.REWP);
+            return GetProperties<IRectangularShapeEWPProperties, IRectangularEWP>(mat, MaterialClassType.RectangularShapeEWP);
         }
 
         public ISteelProperties GetSteelProperties(ISteel mat)
@@ -170,17 +170,17 @@ namespace LormeNix.EngineeringProperties
 
         public IWallStripBracingAssemblyProperties GetWallStripBracingAssemblyProperties(IWallBracingAssembly mat)
         {
-            return GetProperties<IWallStripBracingAssemblyProperties, IWallBracingAssembly>(mat, MaterialClassType.WSTP);
+            return GetProperties<IWallStripBracingAssemblyProperties, IWallBracingAssembly>(mat, MaterialClassType.WallStripBracingAssembly);
         }
 
         public IFastenerProperties GetFastenerProperties(IFastener mat)
         {
-            return GetProperties<IFastenerProperties, IFastener>(mat, MaterialClassType.Fastener);
+            return GetProperties<IFastenerProperties, IFastener>(mat, MaterialClassType.Connector);
         }
 
         public IPosiProperties GetPosiProperties(IMetalWeb mat)
         {
-            return GetProperties<IPosiProperties, IMetalWeb>(mat, MaterialClassType.MetalWeb);
+            return GetProperties<IPosiProperties, IMetalWeb>(mat, MaterialClassType.Posi);
         }
 
         public IEliminatorProperties GetEliminatorProperties(IEliminator mat)
@@ -190,7 +190,7 @@ namespace LormeNix.EngineeringProperties
 
         public ISteelHeaderProperties GetSteelHeaderProperties(LormeNix.MaterialManagement.BusinessInterfaces.ISteelHeader mat)
         {
-            return GetProperties<ISteelHeaderProperties, LormeNix.MaterialManagement.BusinessInterfaces.ISteelHeader>(mat, MaterialClassType.SteelHdr);
+            return GetProperties<ISteelHeaderProperties, LormeNix.MaterialManagement.BusinessInterfaces.ISteelHeader>(mat, MaterialClassType.SteelHeader);
         }
 
         /// <summary>

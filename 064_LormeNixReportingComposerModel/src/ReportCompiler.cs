@@ -29,7 +29,7 @@ namespace LormeNix.Reporting.ComposerModel
         private const string _fyiNamespaceURI = "http://www.fyireporting.com/schemas";
 
         private static readonly string _oneHundredPercentRSize = RSize.Format(100, RSizeUnit.Percent, CultureInfo.InvariantCulture);
-        private static readonly string _zeroPointsRSize = RSize.Format(0, RSizeUnit.Point, CultureInfo.InvariantCulture);
+        private static readonly string _zeroPointsRSize = RSize.Format(0, RSizeUnit.Points, CultureInfo.InvariantCulture);
 
         private readonly bool _convertOnly;
         private readonly ComposedReport _inputReport;
@@ -1297,7 +1297,7 @@ namespace LormeNix.Reporting.ComposerModel
             if (staticHeight > 0.0)
             {
                 // Convert the value to a Point size to make it consistent with the rest of the expression.
-                dynamicExpressions.Add(RSize.ConvertDouble(staticHeight, RSizeUnit.Inch, RSizeUnit.Point).ToString());
+                dynamicExpressions.Add(RSize.ConvertDouble(staticHeight, RSizeUnit.Inches, RSizeUnit.Points).ToString());
             }
             string dynamicHeight = string.Join(" + ", dynamicExpressions);
             // Footer page blocks can extend below the stacked blocks, so the footer height becomes
@@ -1377,7 +1377,7 @@ namespace LormeNix.Reporting.ComposerModel
                 if (bottomMargin > 0.0 || !string.IsNullOrWhiteSpace(topExpression))
                 {
                     expressions.Add(topExpression);
-                    bottomMargins.Add(RSize.ConvertDouble(bottomMargin, RSizeUnit.Inch, RSizeUnit.Point));
+                    bottomMargins.Add(RSize.ConvertDouble(bottomMargin, RSizeUnit.Inches, RSizeUnit.Points));
                 }
             }
 
@@ -1520,7 +1520,7 @@ namespace LormeNix.Reporting.ComposerModel
             string conditionExpression = builder.ToString();
             // Heights are held in inches and converted to points here, so they match the "pt"
             // suffix added in WriteDynamicHeightExpression.
-            double height = RSize.ConvertDouble(block.Metadata.PhysicalHeight, RSizeUnit.Inch, RSizeUnit.Point);
+            double height = RSize.ConvertDouble(block.Metadata.PhysicalHeight, RSizeUnit.Inches, RSizeUnit.Points);
             if (!switchParameters.ContainsKey(conditionExpression))
             {
                 switchParameters.Add(conditionExpression, height);
@@ -1569,8 +1569,8 @@ namespace LormeNix.Reporting.ComposerModel
         }
 
         private static readonly Guid _dummyReportId = new Guid("{9743EC82-7300-496A-BDB7-82FFE05DBDF5}");
-        private static readonly string _dummyReportHeight = RSize.Format(4, RSizeUnit.Pixel, CultureInfo.InvariantCulture);
-        private static readonly string _dummyReportBlockHeight = RSize.Format(1, RSizeUnit.Pixel, CultureInfo.InvariantCulture);
+        private static readonly string _dummyReportHeight = RSize.Format(4, RSizeUnit.Pixels, CultureInfo.InvariantCulture);
+        private static readonly string _dummyReportBlockHeight = RSize.Format(1, RSizeUnit.Pixels, CultureInfo.InvariantCulture);
 
         /// <summary>
         /// Each block becomes a one-pixel subreport one pixel below the previous one, for example
@@ -1616,7 +1616,7 @@ namespace LormeNix.Reporting.ComposerModel
                     writer.WriteStartElement("Subreport");
                     writer.WriteAttributeString("Name", instanceName);
                     XmlOutputHelper.WriteSize(writer, "Left", 0D);
-                    writer.WriteElementString("Top", RSize.Format(iBlock, RSizeUnit.Pixel, CultureInfo.InvariantCulture));
+                    writer.WriteElementString("Top", RSize.Format(iBlock, RSizeUnit.Pixels, CultureInfo.InvariantCulture));
                     writer.WriteElementString("Width", _oneHundredPercentRSize);
                     writer.WriteElementString("Height", _dummyReportBlockHeight);
                     writer.WriteElementString("ReportName", reportName);

@@ -413,11 +413,11 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                 case MaterialClassType.UserDefinedLumber:
                     material = new UserDefinedLumber(id, name, materialCategory.Id, propertyIds);
                     break;
-                case MaterialClassType.RectangularEWP:
+                case MaterialClassType.RectangularShapeEWP:
                 case MaterialClassType.UserDefinedRectangularEWP:
                     material = new UserDefinedRectangularEWP(id, name, materialCategory.Id, propertyIds);
                     break;
-                case MaterialClassType.Sheet:
+                case MaterialClassType.SheetModeling:
                 case MaterialClassType.UserDefinedSheet:
                     material = new UserDefinedSheet(id, name, materialCategory.Id, propertyIds);
                     break;

@@ -51,7 +51,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 		/// </summary>
 		public bool FindReplacement(IApplicationCategory appCategory, ref IMaterial replacedMaterial, ref IConsiderList givenConsiderList, Usage usage, IOrganization org, string nullMaterialName, string nullConsiderListName)
 		{
-			return (FindReplacement(appCategory, ref replacedMaterial, ref givenConsiderList, 0.0f, usage, org, false, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.Substituted);
+			return (FindReplacement(appCategory, ref replacedMaterial, ref givenConsiderList, 0.0f, usage, org, false, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.SubstitutionPerformed);
 		}
 
 		[Obsolete("Replaced by: bool FindReplacement(IApplicationCategory, ref IMaterial, ref IConsiderList, Usage, string, string", true)]
@@ -87,7 +87,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 
 			// This is the only path that forwards suppressPromptOnManualSubstitution. Length is
 			// fixed at 0.0f and the skip and cancel buttons are turned off.
-			return (BlockSubstitutionRuleManagerBC.FindReplacement(appCategory, ref givenConsiderList, ref replacedMaterial, 0.0f, usage, false, costingBlock, SubstitutionInquiry, suppressPromptOnManualSubstitution, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.Substituted);
+			return (BlockSubstitutionRuleManagerBC.FindReplacement(appCategory, ref givenConsiderList, ref replacedMaterial, 0.0f, usage, false, costingBlock, SubstitutionInquiry, suppressPromptOnManualSubstitution, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.SubstitutionPerformed);
 		}
 
 		/// <summary>

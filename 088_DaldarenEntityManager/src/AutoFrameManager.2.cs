@@ -74,7 +74,7 @@ namespace Daldaren.EntityManager
 			// selected.
 			float num = 9999f;
 			ITruss truss = null;
-			TrussLineID trussLineID = TrussLineID.A;
+			TrussLineID trussLineID = TrussLineID.TLineA;
 			foreach (ITruss truss2 in trusses)
 			{
 				lineSeg.Intersect(truss2.tLineA, out var intersect);
@@ -86,7 +86,7 @@ namespace Daldaren.EntityManager
 				{
 					num = num2;
 					truss = truss2;
-					trussLineID = TrussLineID.A;
+					trussLineID = TrussLineID.TLineA;
 				}
 				lineSeg.Intersect(truss2.tLineB, out intersect);
 				num2 = intersect.Distance(startPoint);
@@ -94,7 +94,7 @@ namespace Daldaren.EntityManager
 				{
 					num = num2;
 					truss = truss2;
-					trussLineID = TrussLineID.A;
+					trussLineID = TrussLineID.TLineA;
 				}
 			}
 			if (truss != null)

@@ -388,7 +388,7 @@ namespace Daldaren.EntityManager
 				// The linked entity is cast directly, so a non-selectable entity throws here.
 				// Whichever of the top and bottom left chords lies nearer the reference midpoint
 				// becomes the linked segment. On a tie, the top chord is used.
-				EntitySegment topSeg = new EntitySegment((ISelectable)ledgerFramingSetProperties.SelectedLinkedEntity, TrussLineID.TopLeftChord);
+				EntitySegment topSeg = new EntitySegment((ISelectable)ledgerFramingSetProperties.SelectedLinkedEntity, TrussLineID.TopChordLeft);
 				EntitySegment botSeg = new EntitySegment((ISelectable)ledgerFramingSetProperties.SelectedLinkedEntity, TrussLineID.BottomLeftChord);
 				FPoint midRef = referenceSegment.MidPoint;
 				float topDistance = System.Math.Abs(topSeg.Seg2D.Distance(midRef));

@@ -87,7 +87,7 @@ namespace Daldaren.EntityManager
                                 // When the extension type expression has no value, the extension
                                 // type is treated as full rise, and nothing more is done for this
                                 // setdown.
-                                SetdownInfo.ChordExtension extensionType = SetdownInfo.ChordExtension.FullRise;
+                                SetdownInfo.ChordExtension extensionType = SetdownInfo.ChordExtension.ApplyExtensions;
                                 object o = sd.Properties.ExtensionTypeExpression.Value;
                                 if (o != null)
                                     extensionType = (SetdownInfo.ChordExtension)o;
@@ -250,7 +250,7 @@ namespace Daldaren.EntityManager
                                     }
                                     else
                                     {
-                                        currentTcPlane.SetDownInfo.ExtensionType = SetdownInfo.ChordExtension.FullRise;
+                                        currentTcPlane.SetDownInfo.ExtensionType = SetdownInfo.ChordExtension.ApplyExtensions;
                                     }
 
                                     if (currentTcPlane.SetDownInfo.ExtensionType == SetdownInfo.ChordExtension.SetAngle)

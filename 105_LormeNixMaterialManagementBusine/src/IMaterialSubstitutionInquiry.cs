@@ -11,17 +11,11 @@ namespace LormeNix.MaterialManagement.BusinessModel
     /// </summary>
     public enum SubstitutionResultsEnum { NoSubstitutionRequired, SubstitutionPerformed, SubstitutionCancelled, SubstitutionSkipped, SubstitutionSkippedForAll, SubstitutionFailed, TemporarilyAdded,
         // The answers the materials API (part 159) gives and reads.
-        Substituted = SubstitutionPerformed,
-        Skip = SubstitutionSkipped,
-        SkipAll = SubstitutionSkippedForAll,
         Replace,
         NoReplace,
         UseOriginal,
         ConsiderListContainsFullySubstitutedMaterial,
-        // The manual prompt's buttons (part 271): OK is the replacement the API reads, and
-        // InternalError is reported before any prompt has run.
-        OK = Replace,
-        Cancel = SubstitutionCancelled,
+        // InternalError is reported before any prompt has run (part 271).
         InternalError }
     public interface IMaterialSubstitutionInquiry
     {

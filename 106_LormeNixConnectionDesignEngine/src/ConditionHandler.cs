@@ -169,7 +169,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
             if (expression != null && expression.Count > 0)
             {
-                ConditionToken token = ConditionToken.And;
+                ConditionToken token = ConditionToken.AND;
                 // Mount starts as side mounted whenever any condition of the requested type
                 // exists. Only a satisfied top mount condition changes it.
                 mount = Mount.SideMounted;
@@ -194,8 +194,8 @@ namespace LormeNix.ConnectionDesign.Engine
                             // short-circuits. An And term is evaluated only while the result so
                             // far is true, and an Or term only while it is false. Skipped terms
                             // keep the current result.
-                            if ((token == ConditionToken.And && satisfied) ||
-                                (token == ConditionToken.Or && (!satisfied)))
+                            if ((token == ConditionToken.AND && satisfied) ||
+                                (token == ConditionToken.OR && (!satisfied)))
                             {
                                 DimensionConditionEvaluationDelegate conditionCheck;
                                 float supportingCriticalDepth;
@@ -666,7 +666,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 throw new ArgumentNullException("expression");
             }
 
-            ConditionToken token = ConditionToken.And;
+            ConditionToken token = ConditionToken.AND;
             IEnumerator enumerator = expression.GetEnumerator();
             while (enumerator.MoveNext())
             {
@@ -695,7 +695,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                     filtered.Enqueue(new ConditionExpressionParameter(token, Guid.Empty));
                                 }
 
-                                filtered.Enqueue(new ConditionExpressionParameter(ConditionToken.Identifer, hangerCondition.Id));
+                                filtered.Enqueue(new ConditionExpressionParameter(ConditionToken.Condition, hangerCondition.Id));
                             }
                         }
                     }

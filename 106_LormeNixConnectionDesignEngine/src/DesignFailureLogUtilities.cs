@@ -41,7 +41,7 @@ namespace LormeNix.ConnectionDesign.Engine
         public static void AddReactionSearchFailure(DesignFailureLog log, CapacityCheckingMode capacityCheckingMode, bool isSupporting)
         {
             //Determine if it is supporting or supported reaction search failure
-            HangerDesignStatus failureStatus = isSupporting ? HangerDesignStatus.SupportingReactionSearch : HangerDesignStatus.SupportedReactionSearch;
+            HangerDesignStatus failureStatus = isSupporting ? HangerDesignStatus.FailSupportingReactionSearch : HangerDesignStatus.FailSupportedReactionSearch;
 
             //Add the reaction check failure to the log
             Add(log, failureStatus, capacityCheckingMode);
@@ -56,7 +56,7 @@ namespace LormeNix.ConnectionDesign.Engine
         public static void AddConditionFailure(DesignFailureLog log, DesignFailureLog.ConditionFailure conditionFailure, bool isSupporting)
         {
             //Determine if it is supporting or supported condition failure
-            HangerDesignStatus failureStatus = isSupporting ? HangerDesignStatus.SupportingReactionCondition : HangerDesignStatus.SupportedReactionCondition;
+            HangerDesignStatus failureStatus = isSupporting ? HangerDesignStatus.FailSupportingReactionCondition : HangerDesignStatus.FailSupportedReactionCondition;
 
             //Add the condition failure to the log
             Add(log, failureStatus, conditionFailure);
@@ -353,7 +353,7 @@ namespace LormeNix.ConnectionDesign.Engine
         public static bool InCorrectNumberOfTrusses(DesignFailureLog log)
         {
             foreach (HangerDesignStatus _failure in log.DesignFailures)
-                if (_failure == HangerDesignStatus.IncorrectHangerTruss || _failure == HangerDesignStatus.IncorrectFixingTruss)
+                if (_failure == HangerDesignStatus.FailHangerTrussQuantity || _failure == HangerDesignStatus.FailFixingTrussQuantity)
                     return true;
 
             return false;
@@ -447,10 +447,10 @@ namespace LormeNix.ConnectionDesign.Engine
             foreach (HangerDesignStatus _failure in log.DesignFailures)
             {
                 //Special case for having condition failures
-                if (_failure == HangerDesignStatus.FixingCondition)
+                if (_failure == HangerDesignStatus.FailFixingCondition)
                 {
                     //Go through all the condition failures
-                    foreach (DesignFailureLog.ConditionFailure conditionFailure in log.FailureConditions[HangerDesignStatus.FixingCondition])
+                    foreach (DesignFailureLog.ConditionFailure conditionFailure in log.FailureConditions[HangerDesignStatus.FailFixingCondition])
                     {
                         //If no failure ranges are available, which is the case for top mounts, just display the condition string
                         if (conditionFailure.FailureRanges.Count == 0)
@@ -658,157 +658,157 @@ namespace LormeNix.ConnectionDesign.Engine
 
             switch (status)
             {
-                case HangerDesignStatus.NotforTruss:
+                case HangerDesignStatus.FailNotForTrussConnection:
                     _failureString = Properties.Resources.failmsg_notfortruss;
                     break;
-                case HangerDesignStatus.NotforWall:
+                case HangerDesignStatus.FailNotForWallConnections:
                     _failureString = Properties.Resources.failmsg_notforwall;
                     break;
-                case HangerDesignStatus.ForWallConnectionsOnly:
+                case HangerDesignStatus.FailForWallConnnectionsOnly:
                     _failureString = Properties.Resources.failmsg_forwallconnectionsonly;
                     break;
-                case HangerDesignStatus.ForNailerConnectionsOnly:
+                case HangerDesignStatus.FailForNailerConnectionsOnly:
                     _failureString = Properties.Resources.FailMsg_ForNailerConnectionsOnly;
                     break;
-                case HangerDesignStatus.NotforFloor:
+                case HangerDesignStatus.FailNotForFloor:
                     _failureString = Properties.Resources.failmsg_notforfloor;
                     break;
-                case HangerDesignStatus.NotforInfill:
+                case HangerDesignStatus.FailNotForInfill:
                     _failureString = Properties.Resources.failmsg_notforinfill;
                     break;
-                case HangerDesignStatus.NotforBottomChord:
+                case HangerDesignStatus.FailNotForBottomChord:
                     _failureString = Properties.Resources.failmsg_notforbottomchord;
                     break;
-                case HangerDesignStatus.NotforTopChord:
+                case HangerDesignStatus.FailNotForTopChord:
                     _failureString = Properties.Resources.failmsg_notfortopchord;
                     break;
-                case HangerDesignStatus.NotforTopMount:
+                case HangerDesignStatus.FailNotForTopMount:
                     _failureString = Properties.Resources.failmsg_notfortopmount;
                     break;
-                case HangerDesignStatus.ForTopMountConnectionsOnly:
+                case HangerDesignStatus.FailForTopMountConnectionsOnly:
                     _failureString = Properties.Resources.failmsg_fortopmountconnectionsonly;
                     break;
-                case HangerDesignStatus.InvalidSupportingChordThickness:
+                case HangerDesignStatus.FailSupportingThickness:
                     _failureString = Properties.Resources.failmsg_supportingthickness;
                     break;
-                case HangerDesignStatus.InvalidSupportingChordDepth:
+                case HangerDesignStatus.FailSupportingDepth:
                     _failureString = Properties.Resources.failmsg_supportingdepth;
                     break;
-                case HangerDesignStatus.InvalidSupportingChordSlope:
+                case HangerDesignStatus.FailSupportingPitch:
                     _failureString = Properties.Resources.failmsg_supportingslope;
                     break;
-                case HangerDesignStatus.InvalidSupportedBottomChordThickness:
+                case HangerDesignStatus.FailSupportedThickness:
                     _failureString = Properties.Resources.failmsg_supportedthickness;
                     break;
-                case HangerDesignStatus.InvalidSupportedBottomChordDepth:
+                case HangerDesignStatus.FailSupportedDepth:
                     _failureString = Properties.Resources.failmsg_supporteddepth;
                     break;
-                case HangerDesignStatus.InvalidSupportedBottomChordSlope:
+                case HangerDesignStatus.FailSupportedPitch:
                     _failureString = Properties.Resources.failmsg_supportedslope;
                     break;
-                case HangerDesignStatus.InvalidSupportedBottomChordSkew:
+                case HangerDesignStatus.FailSupportedSkew:
                     _failureString = Properties.Resources.failmsg_supportedskew;
                     break;
-                case HangerDesignStatus.ExceededAllowableDownloadBearing:
+                case HangerDesignStatus.FailDownLoad:
                     _failureString = Properties.Resources.failmsg_faildownload;
                     break;
-                case HangerDesignStatus.ExceededAllowableUpliftBearing:
+                case HangerDesignStatus.FailUpLoad:
                     _failureString = Properties.Resources.failmsg_failuplift;
                     break;
-                case HangerDesignStatus.ExceededAllowableLeftLateralBearing:
+                case HangerDesignStatus.FailLeftLoad:
                     _failureString = Properties.Resources.failmsg_failleftload;
                     break;
-                case HangerDesignStatus.ExceededAllowableRightLateralBearing:
+                case HangerDesignStatus.FailRightLoad:
                     _failureString = Properties.Resources.failmsg_failrightload;
                     break;
-                case HangerDesignStatus.ExceededAllowableFrontLateralBearing:
+                case HangerDesignStatus.FailFrontLoad:
                     _failureString = Properties.Resources.failmsg_failfrontload;
                     break;
-                case HangerDesignStatus.ExceededAllowableBackLateralBearing:
+                case HangerDesignStatus.FailBackLoad:
                     _failureString = Properties.Resources.failmsg_failbacktload;
                     break;
-                case HangerDesignStatus.ExceededAllowableSumOfRatiosCheck:
+                case HangerDesignStatus.FailSumOfRatiosCheck:
                     _failureString = Properties.Resources.failmsg_failsumofratioscheck;
                     break;
-                case HangerDesignStatus.ExceededAllowableSumOfSquaresCheck:
+                case HangerDesignStatus.FailSumOfSquaresCheck:
                     _failureString = Properties.Resources.failmsg_failsumofsquarescheck;
                     break;
-                case HangerDesignStatus.ExceededAllowableHankinssonCheck:
+                case HangerDesignStatus.FailHankinsonsCheck:
                     _failureString = Properties.Resources.failmsg_failhankinssoncheck;
                     break;
-                case HangerDesignStatus.ExceededHorizontalLoadCapacity:
+                case HangerDesignStatus.FailHorizontalLoad:
                     _failureString = Properties.Resources.failmsg_failhorizontalload;
                     break;
-                case HangerDesignStatus.ExceededDeflection:
+                case HangerDesignStatus.FailDeflection:
                     _failureString = Properties.Resources.failmsg_faildeflection;
                     break;
                 case HangerDesignStatus.EccentricLoadingCheck:
                     _failureString = Properties.Resources.failmsg_failcsi;
                     break;
-                case HangerDesignStatus.HangerCondition:
+                case HangerDesignStatus.FailHangerCondition:
                     _failureString = Properties.Resources.failmsg_hangercondition; ;
                     break;
-                case HangerDesignStatus.InvalidInstallationGap:
+                case HangerDesignStatus.FailInvalidInstallationGap:
                     _failureString = Properties.Resources.failmsg_invalidInstallationGap; ;
                     break;
-                case HangerDesignStatus.FixingCondition:
+                case HangerDesignStatus.FailFixingCondition:
                     _failureString = Properties.Resources.failmsg_fixingcondition;
                     break;
-                case HangerDesignStatus.SupportedReactionCondition:
+                case HangerDesignStatus.FailSupportedReactionCondition:
                     _failureString = Properties.Resources.failmsg_supportedreactioncondition;
                     break;
-                case HangerDesignStatus.SupportingReactionCondition:
+                case HangerDesignStatus.FailSupportingReactionCondition:
                     _failureString = Properties.Resources.failmsg_supportingreactioncondition;
                     break;
-                case HangerDesignStatus.WallType:
+                case HangerDesignStatus.FailWallType:
                     _failureString = Properties.Resources.failmsg_walltype;
                     break;
-                case HangerDesignStatus.TimberGroup:
+                case HangerDesignStatus.FailTimberGroup:
                     _failureString = Properties.Resources.failmsg_timbergroup;
                     break;
-                case HangerDesignStatus.German:
+                case HangerDesignStatus.FailGermanDesign:
                     _failureString = Properties.Resources.failmsg_german;
                     break;
-                case HangerDesignStatus.WallHeight:
+                case HangerDesignStatus.FailWallHeight:
                     _failureString = Properties.Resources.failmsg_wallheight;
                     break;
-                case HangerDesignStatus.PitchBreak:
+                case HangerDesignStatus.FailPitchBreak:
                     _failureString = Properties.Resources.failmsg_pitchbreak;
                     break;
-                case HangerDesignStatus.Nailed:
+                case HangerDesignStatus.FailNailed:
                     _failureString = Properties.Resources.failmsg_nailed;
                     break;
-                case HangerDesignStatus.IncorrectHangerTruss:
+                case HangerDesignStatus.FailHangerTrussQuantity:
                     _failureString = Properties.Resources.failmsg_hangertrussquantity;
                     break;
-                case HangerDesignStatus.IncorrectFixingTruss:
+                case HangerDesignStatus.FailFixingTrussQuantity:
                     _failureString = Properties.Resources.failmsg_fixingtrussquantity;
                     break;
-                case HangerDesignStatus.UndesignableGirder:
+                case HangerDesignStatus.FailSupportingTrussUndesigned:
                     _failureString = Properties.Resources.failmsg_girderundesigned;
                     break;
-                case HangerDesignStatus.GirderOverstressed:
+                case HangerDesignStatus.FailSupportingConstructOverstressed:
                     _failureString = Properties.Resources.failmsg_girderoverstressed;
                     break;
-                case HangerDesignStatus.UndesignableSupportedTruss:
+                case HangerDesignStatus.FailSupportedTrussUndesigned:
                     _failureString = Properties.Resources.failmsg_supportedtrussundesigned;
                     break;
-                case HangerDesignStatus.SupportedTrussOverstressed:
+                case HangerDesignStatus.FailSupportedConstructOverstressed:
                     _failureString = Properties.Resources.failmsg_supportedtrussoverstressed;
                     break;
-                case HangerDesignStatus.SupportedReactionSearch:
+                case HangerDesignStatus.FailSupportedReactionSearch:
                     _failureString = Properties.Resources.failmsg_supportedreactionsearch;
                     break;
-                case HangerDesignStatus.SupportingReactionSearch:
+                case HangerDesignStatus.FailSupportingReactionSearch:
                     _failureString = Properties.Resources.failmsg_supportingreactionsearch;
                     break;
-                case HangerDesignStatus.AddIJFillerStiffener:
+                case HangerDesignStatus.FailAddingIJoistFillerOrStiffner:
                     _failureString = Properties.Resources.failmsg_addingijoistfillerstiffner;
                     break;
-                case HangerDesignStatus.ExcludedAreaOverlap:
+                case HangerDesignStatus.FailExcludedAreaOverlap:
                     _failureString = Properties.Resources.failmsg_excludedareaoverlap;
                     break;
-                case HangerDesignStatus.ZeroLoadForces:
+                case HangerDesignStatus.FailZeroLoadFoces:
                     _failureString = Properties.Resources.failmsg_ZeroLoadFoces;
                     break;
                 case HangerDesignStatus.BackToBackMustBeUs:
@@ -817,7 +817,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 case HangerDesignStatus.ConnectionDesignNotValid:
                     _failureString = Properties.Resources.failmsg_failconnectiondesigntypecheck;
                     break;
-                case HangerDesignStatus.ConstructLoadListIsEmpty:
+                case HangerDesignStatus.FailConstructLoadListIsEmpty:
                     _failureString = Properties.Resources.failmsg_ConstructLoadListIsEmpty;
                     break;
                 case HangerDesignStatus.FailSupportingFastenerPenetration:
@@ -826,10 +826,10 @@ namespace LormeNix.ConnectionDesign.Engine
                 case HangerDesignStatus.FailSupportedFastenerPenetration:
                     _failureString = Properties.Resources.failmsg_supportedfastenerpenetration;
                     break;
-                case HangerDesignStatus.ConstructVerticalConnectionCheck:
+                case HangerDesignStatus.FailConstructVerticalConnectionCheck:
                     _failureString = Properties.Resources.failmsg_constructverticalconnectioncheck;
                     break;
-                case HangerDesignStatus.ConstructPrimaryLoadTransfer:
+                case HangerDesignStatus.FailConstructLoadTransfer:
                     _failureString = Properties.Resources.failmsg_constructloadtransfer;
                     break;
                 case HangerDesignStatus.FailSupportedMaterialTypeCheck:
@@ -838,10 +838,10 @@ namespace LormeNix.ConnectionDesign.Engine
                 case HangerDesignStatus.FailSupportingMaterialTypeCheck:
                     _failureString = Properties.Resources.failmsg_failSupportingMaterialTypeCheck;
                     break;
-                case HangerDesignStatus.GirderChordDepthError:
+                case HangerDesignStatus.FailGirderChordDepth:
                     _failureString = Properties.Resources.failmsg_failGirderChordDepth;
                     break;
-                case HangerDesignStatus.SupportingNailPenetration:
+                case HangerDesignStatus.FailSupportingNailPenetration:
                     _failureString = Properties.Resources.failmsg_SupportingNailPenetration;
                     break;
                 case HangerDesignStatus.SupportedNailPenetration:
@@ -849,28 +849,28 @@ namespace LormeNix.ConnectionDesign.Engine
                     // supported penetration message.
                     _failureString = Properties.Resources.FailMsg_SupportingArea;
                     break;
-                case HangerDesignStatus.SupportingMember:
+                case HangerDesignStatus.FailSupportingMember:
                     _failureString = Properties.Resources.failmsg_supportingMember;
                     break;
-                case HangerDesignStatus.FloorInvalidFastener:
+                case HangerDesignStatus.FailFloorFastener:
                     _failureString = Properties.Resources.failmsg_floorInvalidFastener;
                     break;
-                case HangerDesignStatus.SideNailingRequirment:
+                case HangerDesignStatus.FailSideNailingRequirements:
                     _failureString = Properties.Resources.failmsg_sideNailingRequirments;
                     break;
-                case HangerDesignStatus.Unstocked:
+                case HangerDesignStatus.FailUnstocked:
                     _failureString = Properties.Resources.failmsg_unstocked;
                     break;
-                case HangerDesignStatus.FailBackToBackFastenerLengthInterferenceCheck:
+                case HangerDesignStatus.FailBackToBackFastenerLengthInterference:
                     _failureString = Properties.Resources.FailMsg_FailBackToBackFastenerLengthInterference;
                     break;
                 case HangerDesignStatus.FailBackToBackFastenerInterferenceCheck:
                     _failureString = Properties.Resources.FailMsg_FailFastenerInterferenceCheck;
                     break;
-                case HangerDesignStatus.FailBackToBackTopFlangeInterferenceCheck:
+                case HangerDesignStatus.FailBackToBackTopFlangeInterference:
                     _failureString = Properties.Resources.FailMsg_FailBackToBackTopFlangeInterference;
                     break;
-                case HangerDesignStatus.FailBackToBackNailPenetrationCheck:
+                case HangerDesignStatus.FailBackToBackNailPenetration:
                     _failureString = Properties.Resources.FailMsg_FailBackToBackNailPenetration;
                     break;
                 case HangerDesignStatus.FailConnectorLicenseCheck:
@@ -937,37 +937,37 @@ namespace LormeNix.ConnectionDesign.Engine
         private static bool IsLoadingFailure(HangerDesignStatus status)
         {
             //return true if this is a loading failure
-            return (status == HangerDesignStatus.ExceededAllowableDownloadBearing
-                 || status == HangerDesignStatus.ExceededAllowableUpliftBearing
-                 || status == HangerDesignStatus.ExceededAllowableLeftLateralBearing
-                 || status == HangerDesignStatus.ExceededAllowableRightLateralBearing
-                 || status == HangerDesignStatus.ExceededAllowableFrontLateralBearing
-                 || status == HangerDesignStatus.ExceededAllowableBackLateralBearing
-                 || status == HangerDesignStatus.ExceededAllowableSumOfRatiosCheck
-                 || status == HangerDesignStatus.ExceededAllowableSumOfSquaresCheck
-                 || status == HangerDesignStatus.ExceededAllowableHankinssonCheck
-                 || status == HangerDesignStatus.ExceededHorizontalLoadCapacity
+            return (status == HangerDesignStatus.FailDownLoad
+                 || status == HangerDesignStatus.FailUpLoad
+                 || status == HangerDesignStatus.FailLeftLoad
+                 || status == HangerDesignStatus.FailRightLoad
+                 || status == HangerDesignStatus.FailFrontLoad
+                 || status == HangerDesignStatus.FailBackLoad
+                 || status == HangerDesignStatus.FailSumOfRatiosCheck
+                 || status == HangerDesignStatus.FailSumOfSquaresCheck
+                 || status == HangerDesignStatus.FailHankinsonsCheck
+                 || status == HangerDesignStatus.FailHorizontalLoad
                  || status == HangerDesignStatus.EccentricLoadingCheck
-                 || status == HangerDesignStatus.ExceededDeflection
-                 || status == HangerDesignStatus.ConstructLoadListIsEmpty
-                 || status == HangerDesignStatus.ZeroLoadForces
-                 || status == HangerDesignStatus.ExceededAllowableBackLateralBearing
-                 || status == HangerDesignStatus.ExceededAllowableFrontLateralBearing
-                 || status == HangerDesignStatus.ExceededAllowableLeftLateralBearing
-                 || status == HangerDesignStatus.ExceededAllowableRightLateralBearing
-                 || status == HangerDesignStatus.SupportingReactionSearch
-                 || status == HangerDesignStatus.SupportedReactionSearch
-                 || status == HangerDesignStatus.SupportedReactionCondition
-                 || status == HangerDesignStatus.SupportingReactionCondition
+                 || status == HangerDesignStatus.FailDeflection
+                 || status == HangerDesignStatus.FailConstructLoadListIsEmpty
+                 || status == HangerDesignStatus.FailZeroLoadFoces
+                 || status == HangerDesignStatus.FailBackLoad
+                 || status == HangerDesignStatus.FailFrontLoad
+                 || status == HangerDesignStatus.FailLeftLoad
+                 || status == HangerDesignStatus.FailRightLoad
+                 || status == HangerDesignStatus.FailSupportingReactionSearch
+                 || status == HangerDesignStatus.FailSupportedReactionSearch
+                 || status == HangerDesignStatus.FailSupportedReactionCondition
+                 || status == HangerDesignStatus.FailSupportingReactionCondition
                  || status == HangerDesignStatus.FailSupportedFastenerPenetration
                  || status == HangerDesignStatus.FailSupportingFastenerPenetration
-                 || status == HangerDesignStatus.ConstructPrimaryLoadTransfer
+                 || status == HangerDesignStatus.FailConstructLoadTransfer
                  || status == HangerDesignStatus.ConnectionDesignNotValid
                  || status == HangerDesignStatus.BackToBackMustBeUs
                  || status == HangerDesignStatus.FailSupportedMaterialTypeCheck
                  || status == HangerDesignStatus.FailSupportingMaterialTypeCheck
-                 || status == HangerDesignStatus.GirderChordDepthError
-                 || status == HangerDesignStatus.ExceededAllowableCombinedLoading
+                 || status == HangerDesignStatus.FailGirderChordDepth
+                 || status == HangerDesignStatus.FailCSI
                  || status == HangerDesignStatus.ExceededAllowableMemberCapacity
                  || status == HangerDesignStatus.FailConnectorLicenseCheck
                  || IsTimberDesignFailure(status));
@@ -984,10 +984,10 @@ namespace LormeNix.ConnectionDesign.Engine
         {
             // These four statuses are also counted as loading failures through IsLoadingFailure,
             // so a timber design failure makes FailLoading true as well.
-            return status == HangerDesignStatus.UndesignableGirder ||
-                 status == HangerDesignStatus.GirderOverstressed ||
-                status == HangerDesignStatus.UndesignableSupportedTruss
-                || status == HangerDesignStatus.SupportedTrussOverstressed;
+            return status == HangerDesignStatus.FailSupportingTrussUndesigned ||
+                 status == HangerDesignStatus.FailSupportingConstructOverstressed ||
+                status == HangerDesignStatus.FailSupportedTrussUndesigned
+                || status == HangerDesignStatus.FailSupportedConstructOverstressed;
         }
 
         /// <summary>

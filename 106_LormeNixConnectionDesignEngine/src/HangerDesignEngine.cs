@@ -811,7 +811,7 @@ namespace LormeNix.ConnectionDesign.Engine
       DesignFailureLog failureLog = new DesignFailureLog();
       if (!this.IsLicensedConnector(hangerAttributes))
         {
-        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.NotLicensedForUseWithConnection);
+        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailConnectorLicenseCheck);
         if (!_options.LogAllFailureReasons)
           {
           return false;
@@ -822,7 +822,7 @@ namespace LormeNix.ConnectionDesign.Engine
       {
         if (!hangerAttributes.InStock)
         {
-          DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.NotInStock);
+          DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailUnstocked);
           if (!_options.LogAllFailureReasons)
           {
             WriteOutAllFixingsAsFailures(hangerAttributes, failureLog, fixingID, fixingRecords);
@@ -849,7 +849,7 @@ namespace LormeNix.ConnectionDesign.Engine
         }
       if (!hangerAttributes.IsSpecifiedByOthers && AllowSupportedTrussMaxDepthCheck(Connection.SupportedConstructs[0]) && !this.SolutionPassesSixtyPercentRule(hangerAttributes))
         {
-        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.NotSixtyPercentMinimumSupportedDepth);
+        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailSixtyPercentRule);
         if (!_options.LogAllFailureReasons)
           {
           WriteOutAllFixingsAsFailures(hangerAttributes, failureLog, fixingID, fixingRecords);
@@ -897,7 +897,7 @@ namespace LormeNix.ConnectionDesign.Engine
         {
           if (!supportingConstruct.Designed)
           {
-            DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.SupportingConstructNotDesigned);
+            DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailSupportingTrussUndesigned);
             if (!_options.LogAllFailureReasons)
             {
               WriteOutAllFixingsAsFailures(hangerAttributes, failureLog, fixingID, fixingRecords);
@@ -907,7 +907,7 @@ namespace LormeNix.ConnectionDesign.Engine
           else if (supportingConstruct.Overstressed && !_options.DesignOverstressed
             && DesignOptionsHandler.GetAllowConstructOverstressCkeck(_options))
           {
-            DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.SupportingConstructDesignedOverstressed);
+            DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailSupportingConstructOverstressed);
             if (!_options.LogAllFailureReasons)
             {
               WriteOutAllFixingsAsFailures(hangerAttributes, failureLog, fixingID, fixingRecords);
@@ -920,7 +920,7 @@ namespace LormeNix.ConnectionDesign.Engine
         {
           if (!supportedConstruct.Designed)
           {
-            DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.SupportedConstructNotDesigned);
+            DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailSupportedTrussUndesigned);
             if (!_options.LogAllFailureReasons)
             {
               WriteOutAllFixingsAsFailures(hangerAttributes, failureLog, fixingID, fixingRecords);
@@ -930,7 +930,7 @@ namespace LormeNix.ConnectionDesign.Engine
           else if (supportedConstruct.Overstressed && !_options.DesignOverstressed
             && DesignOptionsHandler.GetAllowConstructOverstressCkeck(_options))
           {
-            DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.SupportedConstructDesignedOverstressed);
+            DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailSupportedConstructOverstressed);
             if (!_options.LogAllFailureReasons)
             {
               WriteOutAllFixingsAsFailures(hangerAttributes, failureLog, fixingID, fixingRecords);
@@ -950,7 +950,7 @@ namespace LormeNix.ConnectionDesign.Engine
       var conditionFailure = new DesignFailureLog.ConditionFailure();
       if (!HangerConditionCheck(hangerAttributes, conditionFailure))
         {
-        DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.HangerConditionFailed, conditionFailure);
+        DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailHangerCondition, conditionFailure);
         if (!_options.LogAllFailureReasons)
           {
           WriteOutAllFixingsAsFailures(hangerAttributes, failureLog, fixingID, fixingRecords);
@@ -1054,7 +1054,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
         if (!ConditionHandler.IsMinMaxTestSuccessful(supportingConstruct.TotalThickness, hangerMember.MinThickness, hangerMember.MaxThickness, distTol))
         {
-          DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportingMemberThicknessOutsideOfRange, supportingConstruct.TotalThickness, hangerMember.MinThickness, hangerMember.MaxThickness);
+          DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportingThickness, supportingConstruct.TotalThickness, hangerMember.MinThickness, hangerMember.MaxThickness);
           testResults = false;
         }
 
@@ -1071,18 +1071,18 @@ namespace LormeNix.ConnectionDesign.Engine
             {
               if (DesignOptionsHandler.GetDesignRegion(_options) != LormeNixRegion.NA_CUSTOM)
               {
-                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportingMemberDeepFaceOutsideOfRange, elementDepth, hangerMember.MinDepth, hangerMember.MaxDepth);
+                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportingDepth, elementDepth, hangerMember.MinDepth, hangerMember.MaxDepth);
                 testResults = false;
               }
               else if (supportingConstruct.FixingHeight == 0 || !ConditionHandler.IsMinMaxTestSuccessful(supportingConstruct.ElementDepth - supportingConstruct.FixingHeight, hangerMember.MinDepth, hangerMember.MaxDepth, distTol))
               {
-                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportingMemberDeepFaceOutsideOfRange, elementDepth, hangerMember.MinDepth, hangerMember.MaxDepth);
+                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportingDepth, elementDepth, hangerMember.MinDepth, hangerMember.MaxDepth);
                 testResults = false;
               }
             }
           if (!ConditionHandler.IsMinMaxTestSuccessful(supportingConstruct.Slope, hangerMember.MinSlope, hangerMember.MaxSlope, angTol))
           {
-            DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportingMemberSlopeOutsideOfRange, supportingConstruct.Slope, hangerMember.MinSlope, hangerMember.MaxSlope);
+            DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportingPitch, supportingConstruct.Slope, hangerMember.MinSlope, hangerMember.MaxSlope);
             testResults = false;
           }
         }
@@ -1218,7 +1218,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
         if (!ConditionHandler.IsMinMaxTestSuccessful(supportedConstruct.TotalThickness, hangerMember.MinThickness, hangerMember.MaxThickness, distTol))
         {
-          DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportedMemberThicknessOutsideOfRange, supportedConstruct.TotalThickness, hangerMember.MinThickness, hangerMember.MaxThickness);
+          DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportedThickness, supportedConstruct.TotalThickness, hangerMember.MinThickness, hangerMember.MaxThickness);
           testResults = false;
         }
 
@@ -1229,7 +1229,7 @@ namespace LormeNix.ConnectionDesign.Engine
             // its width tolerance.
             if (fixingWidth < fixingAttributes.FixingDimensionData.OverallWidth + fixingAttributes.WidthTolerance)
               {
-                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportedMemberThicknessOutsideOfRange, fixingWidth, fixingAttributes.FixingDimensionData.OverallWidth, null);
+                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportedThickness, fixingWidth, fixingAttributes.FixingDimensionData.OverallWidth, null);
                 testResults = false;
               }
             }
@@ -1240,18 +1240,18 @@ namespace LormeNix.ConnectionDesign.Engine
           maximumDepth = float.MaxValue;
         if (!ConditionHandler.IsMinMaxTestSuccessful(supportedConstruct.ElementDepth, hangerMember.MinDepth, maximumDepth, distTol))
         {
-          DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportedMemberDepthOutsideOfRange, supportedConstruct.ElementDepth, hangerMember.MinDepth, hangerMember.MaxDepth);
+          DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportedDepth, supportedConstruct.ElementDepth, hangerMember.MinDepth, hangerMember.MaxDepth);
           testResults = false;
         }
         if (!ConditionHandler.IsMinMaxTestSuccessful(supportedConstruct.Slope, hangerMember.MinSlope, hangerMember.MaxSlope, angTol))
         {
-          DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportedMemberSlopeOutsideOfRange, supportedConstruct.Slope, hangerMember.MinSlope, hangerMember.MaxSlope);
+          DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportedPitch, supportedConstruct.Slope, hangerMember.MinSlope, hangerMember.MaxSlope);
           testResults = false;
         }
 
         if (!CheckSupportedSkew(supportedConstruct.Skew, hangerMember.MinSkew, hangerMember.MaxSkew, hangerAttributes.HangerApplicationType, angTol))
         {
-          DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportedMemberSkewOutsideOfRange, supportedConstruct.Skew, hangerMember.MinSkew, hangerMember.MaxSkew);
+          DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportedSkew, supportedConstruct.Skew, hangerMember.MinSkew, hangerMember.MaxSkew);
           testResults = false;
         }
 
@@ -1331,7 +1331,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         }
                     }
                     if (currentHangerMember != null)
-                        DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportedMemberSkewOutsideOfRange, supportedConstruct.Skew, currentHangerMember.MinSkew, currentHangerMember.MaxSkew);
+                        DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportedSkew, supportedConstruct.Skew, currentHangerMember.MinSkew, currentHangerMember.MaxSkew);
                     else
                         DesignFailureLogUtilities.Add(failureLog, 
                             HangerDesignStatus.InsufficientSplayedToeNailConnectedMembers, 
@@ -1351,7 +1351,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 
                 if (!ConditionHandler.IsMinMaxTestSuccessful(supportedConstruct.TotalThickness, currentHangerMember.MinThickness, currentHangerMember.MaxThickness, distTol))
                 {
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportedMemberThicknessOutsideOfRange, supportedConstruct.TotalThickness, currentHangerMember.MinThickness, currentHangerMember.MaxThickness);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportedThickness, supportedConstruct.TotalThickness, currentHangerMember.MinThickness, currentHangerMember.MaxThickness);
                     testResults = false;
                 }
                 if (ConnectionAttributes.WallConnection)
@@ -1359,7 +1359,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     var fixingWidth = GetConnectionMemberWidth(supportedConstruct);
                     if (fixingWidth < fixingAttributes.FixingDimensionData.OverallWidth + fixingAttributes.WidthTolerance)
                     {
-                        DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportedMemberThicknessOutsideOfRange, fixingWidth, fixingAttributes.FixingDimensionData.OverallWidth, null);
+                        DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportedThickness, fixingWidth, fixingAttributes.FixingDimensionData.OverallWidth, null);
                         testResults = false;
                     }
                 }
@@ -1368,12 +1368,12 @@ namespace LormeNix.ConnectionDesign.Engine
                     maximumDepth = float.MaxValue;
                 if (!ConditionHandler.IsMinMaxTestSuccessful(supportedConstruct.ElementDepth, currentHangerMember.MinDepth, maximumDepth, distTol))
                 {
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportedMemberDepthOutsideOfRange, supportedConstruct.ElementDepth, currentHangerMember.MinDepth, currentHangerMember.MaxDepth);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportedDepth, supportedConstruct.ElementDepth, currentHangerMember.MinDepth, currentHangerMember.MaxDepth);
                     testResults = false;
                 }
                 if (!ConditionHandler.IsMinMaxTestSuccessful(supportedConstruct.Slope, currentHangerMember.MinSlope, currentHangerMember.MaxSlope, angTol))
                 {
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SupportedMemberSlopeOutsideOfRange, supportedConstruct.Slope, currentHangerMember.MinSlope, currentHangerMember.MaxSlope);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSupportedPitch, supportedConstruct.Slope, currentHangerMember.MinSlope, currentHangerMember.MaxSlope);
                     testResults = false;
                 }
             }
@@ -2367,14 +2367,14 @@ namespace LormeNix.ConnectionDesign.Engine
         }
       if (!FixingConnectorUsageCheck(fixingAttributes))
         {
-        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FastenerConnectionTypeUsageMismatch);
+        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailConnectionTypeUsageCheck);
         bReturn = false;
         if (!_options.LogAllFailureReasons)
           return (bReturn);
         }
       if (!FixingConnectionDesignTypeCheck(fixingAttributes))
         {
-        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FastenerConnectionDesignTypeUsageMismatch);
+        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailConnectionDesignTypeCheck);
         bReturn = false;
         if (!_options.LogAllFailureReasons)
           return (bReturn);
@@ -2482,7 +2482,7 @@ namespace LormeNix.ConnectionDesign.Engine
         }
       if (!FixingDeflectionChecks(fixingAttributes))
         {
-        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FixingMaximumDeflectionExceeded);
+        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailDeflection);
         bReturn = false;
         if (!_options.LogAllFailureReasons)
           return (bReturn);
@@ -3014,14 +3014,14 @@ namespace LormeNix.ConnectionDesign.Engine
       var returnValue = true;
       if (!IsSuitableForConstructMaterialType(fixingAttributes, false))
       {
-        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.SupportedConstructMaterialTypeMismatch);
+        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailSupportedMaterialTypeCheck);
         returnValue = false;
         if (!this.Options.LogAllFailureReasons)
           return (returnValue);
       }
       if (!IsSuitableForConstructMaterialType(fixingAttributes, true))
       {
-        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.SupportingConstructMaterialTypeMismatch);
+        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailSupportingMaterialTypeCheck);
         returnValue = false;
         if (!this.Options.LogAllFailureReasons)
           return (returnValue);

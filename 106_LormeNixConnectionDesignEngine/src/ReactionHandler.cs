@@ -241,7 +241,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						    capacityCheckingMode, _connection.Centre))
 						{
 							// Girder and held down hangers Chord Depth check failure
-							DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.GirderChordDepthCheckFailed, capacityCheckingMode);
+							DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailGirderChordDepth, capacityCheckingMode);
 							result = false;
 						}
 					}
@@ -395,7 +395,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         if(GermanDesignChecks(hangerAttributes,fixingAttributes, construct, 
                                             fastenerMemberIndex, load) == false) 
                                         {
-                                            DesignFailureLogUtilities.Add(reactionDesignData.FailureLog, HangerDesignStatus.GermanDesignCheckFailed, capacityCheckingMode);
+                                            DesignFailureLogUtilities.Add(reactionDesignData.FailureLog, HangerDesignStatus.FailGermanDesign, capacityCheckingMode);
                                             isValid = false;
                                         }
                                     }
@@ -403,7 +403,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                     // PTS39669
                                     if (supporting == false && !CheckSideNailingRequirementsCA(hangerAttributes, fixingAttributes, reactionDesignData.Reaction))
                                     {
-                                        DesignFailureLogUtilities.Add(reactionDesignData.FailureLog, HangerDesignStatus.SideNailRequirementNotMet, capacityCheckingMode);
+                                        DesignFailureLogUtilities.Add(reactionDesignData.FailureLog, HangerDesignStatus.FailSideNailingRequirements, capacityCheckingMode);
                                         isValid = false;
                                     }
                                 }
@@ -885,7 +885,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				if (timberGroupInfo.Value >= 0 && ((reaction.WoodGroup & timberGroupInfo.Value) == 0) )
 				{
                     if (failureLog != null)
-                        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.InsufficientTimberGroup);
+                        DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.FailTimberGroup);
 					result = false;
 				}
 			}
@@ -1067,7 +1067,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				{
 					if (reactionAttributes.DownLoad < load.ForceDown)
 					{
-					    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.DownForceExceedsMaxDownLoad, capacityCheckingMode);
+					    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailDownLoad, capacityCheckingMode);
                         if(_options.LogAllFailureReasons == false)
                             return false;
                         result = false;
@@ -1079,7 +1079,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				if (reactionAttributes.UpLift < load.ForceUp)
 				{
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.UpForceExceedsMaxUpLoad, capacityCheckingMode);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailUpLoad, capacityCheckingMode);
                     if (_options.LogAllFailureReasons == false)
 					    return false;
                     result = false;
@@ -1089,7 +1089,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			//If Wall Connection Checks
             if (_connectionAttributes.WallConnection && reactionAttributes.HorizontalLoad < EngineeredLoadUtilities.GetMaximumLateralForce(load)) 
 			{
-                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.HorizontalForceExceedsHorizontalLoad, capacityCheckingMode);
+                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailHorizontalLoad, capacityCheckingMode);
                 if (_options.LogAllFailureReasons == false)
                     return false;
                 result = false;
@@ -1100,7 +1100,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				if (EngineeredLoadUtilities.GetCombinedCSI(load, reactionAttributes.UpLift, reactionAttributes.HorizontalLoad) > _options.CSILimit)
 				{
-                   DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.CombinedCSIExceedsMaxCombindedCSI, capacityCheckingMode);
+                   DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailCSI, capacityCheckingMode);
                     if (false == _options.LogAllFailureReasons)
 					    return false;
                     result = false;
@@ -1127,7 +1127,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				if (reactionAttributes.DownLoad < load.ForceDown)
 				{
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.DownForceExceedsMaxDownLoad, capacityCheckingMode);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailDownLoad, capacityCheckingMode);
                     if (_options.LogAllFailureReasons == false)
 					    return false;
                     result = false;
@@ -1138,7 +1138,7 @@ namespace LormeNix.ConnectionDesign.Engine
             {
                 if (reactionAttributes.UpLift < load.ForceUp)
                 {
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.UpForceExceedsMaxUpLoad, capacityCheckingMode);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailUpLoad, capacityCheckingMode);
                     if (_options.LogAllFailureReasons == false)
                         return false;
                     result = false;
@@ -2448,7 +2448,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				if (reactionAttributes.DownLoad < load.ForceDown)
 				{
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.DownForceExceedsMaxDownLoad, capacityCheckingMode);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailDownLoad, capacityCheckingMode);
                     if (_options.LogAllFailureReasons == false)
                         return false;
 				    result = false;
@@ -2478,7 +2478,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
 				    if (failencurred)
 				    {
-				        DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.UpForceExceedsMaxUpLoad, capacityCheckingMode);
+				        DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailUpLoad, capacityCheckingMode);
                         if (_options.LogAllFailureReasons == false)
                             return false;
 				        result = false;
@@ -2490,7 +2490,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				if (reactionAttributes.LeftLoad < load.ForceLeft)
 				{
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.ForceLeftExceedsMaxLeftLoad, capacityCheckingMode);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailLeftLoad, capacityCheckingMode);
                     if (_options.LogAllFailureReasons == false)
                         return false;
 				    result = false;
@@ -2501,7 +2501,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				if (reactionAttributes.RightLoad < load.ForceRight)
 				{
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.ForceRightExceedsMaxRightLoad, capacityCheckingMode);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailRightLoad, capacityCheckingMode);
                     if (_options.LogAllFailureReasons == false)
                         return false;
 				    result = false;
@@ -2513,7 +2513,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				if (reactionAttributes.FrontLoad < load.ForceFront)
 				{
 
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.ForceFrontExceedsMaxFrontLoad, capacityCheckingMode);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailFrontLoad, capacityCheckingMode);
                     if (_options.LogAllFailureReasons == false)
                         return false;
 				    result = false;
@@ -2524,7 +2524,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				if (reactionAttributes.BackLoad < load.ForceBack)
 				{
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.ForceBackExceedsMaxBackLoad, capacityCheckingMode);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailBackLoad, capacityCheckingMode);
                     if (_options.LogAllFailureReasons == false)
                         return false;
 				    result = false;
@@ -2566,7 +2566,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			// fails.
 			if (sumOfRatios == null || 1.0f < sumOfRatios)
 			{
-                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SumOfRatiosExceedsMaxLoad, capacityCheckingMode);
+                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSumOfRatiosCheck, capacityCheckingMode);
                 if (_options.LogAllFailureReasons == false)
                     return false;
                 result = false;
@@ -2605,7 +2605,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			
 			if (sumOfSquares == null || 1.0f < sumOfSquares)
 			{
-                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.SumOfSqauresExceedsMaxLoad, capacityCheckingMode);
+                DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailSumOfSquaresCheck, capacityCheckingMode);
                 if (_options.LogAllFailureReasons == false)
                     return false;
                 result = false;
@@ -2659,7 +2659,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                 if (hankinsons != null && 1.0f < hankinsons)
                 {
-                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.HankinsonExceedsMaxLoad, capacityCheckingMode);
+                    DesignFailureLogUtilities.Add(failureLog, HangerDesignStatus.FailHankinsonsCheck, capacityCheckingMode);
                     if (_options.LogAllFailureReasons == false)
                         return false;
                     result = false;

@@ -19,12 +19,8 @@ namespace LormeNix.ConnectionDesign.Objects
         /// Token to check ANY of the children of the node
         /// </summary>
         OR = 2,
-        HGR_COND = Condition,
         LeftParenthesis,
         RightParenthesis,
-        And = AND,
-        Or = OR,
-        Identifer = Condition
     }
 
     /// <summary>

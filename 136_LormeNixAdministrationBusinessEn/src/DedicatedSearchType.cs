@@ -73,16 +73,10 @@ namespace LormeNix.Administration.BusinessEntities
         /// Must be active and have a configuration block with the Company/Builder type.
         /// </summary>
         ActiveBuilderTypeCompanies,
-        // The searches the admin screens (part 135) run that have none above, appended; then the names they read for searches above.
+        // The searches the admin screens (part 135) run that have none above, appended.
         InvolvedParty,
         Jurisdiction,
         User,
-        AllCompanyProfiles = AllCompanies,
-        CompanyProfilesForConfigurationBlock = CompaniesByBlock,
-        Builder = ActiveBuilderTypeCompanies,
-        Customer = ActiveCustomerTypeCompanies,
-        CustomersForConfigurationBlock = ActiveCustomerTypeCompanies,
-        Employee = ActiveEmployee,
         Company,
         CompanyProfile,
         Employees

@@ -7,8 +7,6 @@ namespace LormeNix.Management.Common.UI
 	{
 		Primary,
 		Secondary,
-		// The primary path, beside the program, as the Transfer Center wrapper reads it.
-		Default = Primary,
 		Alternate
 	}
 }

@@ -98,7 +98,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         public override MaterialClassType MaterialClassType
         {
             // Every fastener reports the same class type, whatever its FastenerType is.
-            get { return MaterialClassType.Fastener; }
+            get { return MaterialClassType.Connector; }
         }
 
         #endregion

@@ -61,7 +61,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
     [ExcludeFromOutput]
     public override MaterialClassType MaterialClassType
     {
-      get { return MaterialClassType.MetalWeb; }
+      get { return MaterialClassType.Posi; }
     }
 
     public float Weight

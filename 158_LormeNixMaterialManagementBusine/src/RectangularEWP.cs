@@ -94,7 +94,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 		[ExcludeFromOutput]
         public override MaterialClassType MaterialClassType
         {
-        	get { return MaterialClassType.RectangularEWP; }
+        	get { return MaterialClassType.RectangularShapeEWP; }
         }
 
 		#endregion not inherited

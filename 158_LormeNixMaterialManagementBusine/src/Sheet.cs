@@ -55,7 +55,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities {
 
         [ExcludeFromOutput]
         public override MaterialClassType MaterialClassType {
-            get { return MaterialClassType.Sheet; }
+            get { return MaterialClassType.SheetModeling; }
         }
 
         #region ISheet Members

@@ -97,7 +97,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         {
             switch (material.MaterialClassType)
             {
-                case MaterialClassType.Fastener:
+                case MaterialClassType.Connector:
                     IFastener fastener = material as IFastener;
                     if (fastener != null)
                     {

@@ -269,7 +269,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
 		/// </summary>
 		public override bool CopyPropertiesFrom(IMaterial material)
 		{
-			if (material.MaterialClassType == MaterialClassType.Sheet)
+			if (material.MaterialClassType == MaterialClassType.SheetModeling)
 			{
 				var sheet = material as ISheet;
 				if (sheet != null)

@@ -67,7 +67,7 @@ namespace LormeNix.Materials.API
             // Passing 0 as the length means no member length is supplied. The bool overloads
             // report success only for Substituted, so every other result, including skip, reads as
             // false.
-            return FindReplacement(appCategory, ref replacedMaterial, ref givenConsiderList, 0, usage, block, false, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.Substituted;
+            return FindReplacement(appCategory, ref replacedMaterial, ref givenConsiderList, 0, usage, block, false, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.SubstitutionPerformed;
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace LormeNix.Materials.API
         /// <returns>False if consideration should be cancelled, true if replacement should proceed.</returns>
         public bool FindReplacement(ApplicationCategoryHandle appCategory, ref MaterialHandle replacedMaterial, ref ConsiderGroupHandle givenConsiderList, Usage usage, string nullMaterialName, string nullConsiderListName)
         {
-            return FindReplacement(appCategory, ref replacedMaterial, ref givenConsiderList, usage, false, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.Substituted;
+            return FindReplacement(appCategory, ref replacedMaterial, ref givenConsiderList, usage, false, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.SubstitutionPerformed;
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace LormeNix.Materials.API
             BlockHandle block = _materialApi.DataHandle.SelectedBlockHandle;
             // Unlike the other overloads, this path can suppress the prompt when a manual
             // substitution is already recorded. It always hides the skip and cancel buttons.
-            return SubstitutionsHelper.FindReplacement(appCategory, ref givenConsiderList, ref replacedMaterial, 0, usage, false, block, SubstitutionInquiry, suppressPromptOnManualSubstitution, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.Substituted;
+            return SubstitutionsHelper.FindReplacement(appCategory, ref givenConsiderList, ref replacedMaterial, 0, usage, false, block, SubstitutionInquiry, suppressPromptOnManualSubstitution, nullMaterialName, nullConsiderListName) == SubstitutionResultsEnum.SubstitutionPerformed;
         }
 
         /// <summary>

@@ -895,7 +895,7 @@ namespace LormeNix.Materials.API
                     return MaterialApi.Definitions.GetMaterialCategory(MaterialManagementBusinessInterfaces.MaterialClassType.MetalPlate);
 
                 case MATERIAL_TYPE.MATERIAL_SHEET:
-                    return MaterialApi.Definitions.GetMaterialCategory(MaterialManagementBusinessInterfaces.MaterialClassType.Sheet);
+                    return MaterialApi.Definitions.GetMaterialCategory(MaterialManagementBusinessInterfaces.MaterialClassType.SheetModeling);
 
                 case MATERIAL_TYPE.MATERIAL_GYPSUM_BOARD:
                     return MaterialApi.Definitions.GetMaterialCategory(MaterialManagementBusinessInterfaces.MaterialClassType.WallBracing);

@@ -215,7 +215,7 @@ namespace LormeNix.Projects.UI
             {
                 // Permission is tested by the Read flag of the matching job permission, JobArchive
                 // for archiving or JobRestore for restoring.
-                if (!SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.JobArchive, null).HasFlag(Privilege.Read))
+                if (!SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ArchiveAndPurgeJobs, null).HasFlag(Privilege.Read))
                 {
                     _commonDialogService.ShowErrorMessage(Resource.ArchiveRestore_CannotArchive_NoPermission);
                     return;
@@ -224,7 +224,7 @@ namespace LormeNix.Projects.UI
 
             else
             {
-                if (!SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.JobRestore, null).HasFlag(Privilege.Read))
+                if (!SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.RestoreJobs, null).HasFlag(Privilege.Read))
                 {
                     _commonDialogService.ShowErrorMessage(Resource.ArchiveRestore_CannotRestore_NoPermission);
                     return;
@@ -297,9 +297,9 @@ namespace LormeNix.Projects.UI
         private void PurgeJobs(EventArgs args)
         {
             //If you have job archive/purge/restore or job archive you can purge.
-            if (!SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.JobArchivePurgeRestore, null).HasFlag(Privilege.Read))
+            if (!SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ArchiveAndPurgeJobs, null).HasFlag(Privilege.Read))
             {
-                if (!SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.JobArchive, null).HasFlag(Privilege.Read))
+                if (!SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ArchiveAndPurgeJobs, null).HasFlag(Privilege.Read))
                 {
                     _commonDialogService.ShowErrorMessage(Resource.PurgeJobs_CannotPurge_NoArchiveOrPurgePermissions);
                     return;

@@ -736,10 +736,10 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             IIShapeEWPProperties ewpProps = null;
             if (properties.Product.MaterialDetails as IJoistEwpInfo != null)
             {
-                LormeNix.EngineeringInterfaces.DesignStandard design = LormeNix.EngineeringInterfaces.DesignStandard.SmDesignEngineUsa;
+                LormeNix.EngineeringInterfaces.DesignStandard design = LormeNix.EngineeringInterfaces.DesignStandard.UnitedStates;
                 if (properties as CsaProductProperties != null)
                 {
-                    design = LormeNix.EngineeringInterfaces.DesignStandard.SmDesignEngineCsa;
+                    design = LormeNix.EngineeringInterfaces.DesignStandard.Canada;
                 }
 
                 ewpProps = (properties.Product.MaterialDetails as IJoistEwpInfo).GetIShapeEWPProperties(design);

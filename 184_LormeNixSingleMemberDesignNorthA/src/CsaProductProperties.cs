@@ -79,7 +79,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
         protected override LormeNix.EngineeringInterfaces.DesignStandard DesignStandard
         {
-            get { return LormeNix.EngineeringInterfaces.DesignStandard.Csa; }
+            get { return LormeNix.EngineeringInterfaces.DesignStandard.Canada; }
         }
 
         internal CsaServiceConditionFactors ServiceConditionFactors

@@ -293,9 +293,9 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         {
             designStandardCategory = null;
             if (RequiresCsaDesign(buildingCodeType))
-                designStandardCategory = LormeNix.EngineeringInterfaces.DesignStandard.CSA086_10;
+                designStandardCategory = LormeNix.EngineeringInterfaces.DesignStandard.Canada;
             else if (RequiresNdsDesign(buildingCodeType))
-                designStandardCategory = LormeNix.EngineeringInterfaces.DesignStandard.IBC_2000;
+                designStandardCategory = LormeNix.EngineeringInterfaces.DesignStandard.UnitedStates;
             return designStandardCategory.HasValue;
         }
 

@@ -86,7 +86,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
       {
          get
          {
-            return LormeNix.EngineeringInterfaces.DesignStandard.NDS;
+            return LormeNix.EngineeringInterfaces.DesignStandard.UnitedStates;
          }
       }
 

@@ -573,12 +573,12 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			// product replaces them.
 			if (productProperties is CsaProductProperties)
 			{
-				designEngine = LormeNix.EngineeringInterfaces.DesignStandard.CSA086;
+				designEngine = LormeNix.EngineeringInterfaces.DesignStandard.Canada;
 				sideLoadCapacity = 135 * 12; // 1620 lbs
 			}
 			else
 			{
-				designEngine = LormeNix.EngineeringInterfaces.DesignStandard.ASD2012;
+				designEngine = LormeNix.EngineeringInterfaces.DesignStandard.UnitedStates;
 				sideLoadCapacity = 160 * 8; // 1280 lbs
 			}
 
@@ -1448,11 +1448,11 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			if (productProperties.Product.MaterialDetails is IRectangularEwpInfo)
 			{
 				var rect = productProperties.Product.MaterialDetails as IRectangularEwpInfo;
-				var designStandard = LormeNix.EngineeringInterfaces.DesignStandard.ASD2012;
+				var designStandard = LormeNix.EngineeringInterfaces.DesignStandard.UnitedStates;
 
 				if (productProperties is CsaProductProperties)
 				{
-					designStandard = LormeNix.EngineeringInterfaces.DesignStandard.CSA086;
+					designStandard = LormeNix.EngineeringInterfaces.DesignStandard.Canada;
 				}
 
 				var lumberProperties = rect.GetLumberProperties(designStandard);
@@ -1512,11 +1512,11 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				if (productProperties.Product.MaterialDetails is IJoistEwpInfo)
 				{
 					var joist = productProperties.Product.MaterialDetails as IJoistEwpInfo;
-					var engineeringStandard = LormeNix.EngineeringInterfaces.DesignStandard.ASD2012;
+					var engineeringStandard = LormeNix.EngineeringInterfaces.DesignStandard.UnitedStates;
 
 					if (productProperties is CsaProductProperties)
 					{
-						engineeringStandard = LormeNix.EngineeringInterfaces.DesignStandard.CSA086;
+						engineeringStandard = LormeNix.EngineeringInterfaces.DesignStandard.Canada;
 					}
 
 					var k = joist.GetIShapeEWPProperties(engineeringStandard).ShearStiffnessCoeffK;

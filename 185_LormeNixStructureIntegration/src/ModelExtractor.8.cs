@@ -274,7 +274,7 @@ namespace LormeNix.Structure.Integration
 
                     //Convert Generic Header to unAttached
                     if (woodWallMemberEntity.Parent is IHeader
-                        && MapWallFabricationType(woodWallMemberEntity.ParentWall) == FabricatedType.NotFabricated
+                        && MapWallFabricationType(woodWallMemberEntity.ParentWall) == FabricatedType.FieldFramed
                         && (LormeNix.Integration.FramingModel.TrussType.FabricatedType)attachable.FabricatedType == LormeNix.Integration.FramingModel.TrussType.FabricatedType.Specific)
                     {
                         attachable.IsFactoryFitted = false;

@@ -171,7 +171,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             if (mp != null)
             {
                 IMaterial material = mp.Material;
-                if (material.MaterialClassType == MaterialManagement.BusinessInterfaces.MaterialClassType.RectangularEWP)
+                if (material.MaterialClassType == MaterialManagement.BusinessInterfaces.MaterialClassType.RectangularShapeEWP)
                 {
                     IRectangularEWP ewp = material as IRectangularEWP;
                     if (ewp != null)
@@ -198,7 +198,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             if (mp != null)
             {
                 IMaterial material = mp.Material;
-                if (material.MaterialClassType == MaterialManagement.BusinessInterfaces.MaterialClassType.RectangularEWP)
+                if (material.MaterialClassType == MaterialManagement.BusinessInterfaces.MaterialClassType.RectangularShapeEWP)
                 {
                     IRectangularEWP ewp = material as IRectangularEWP;
                     if (ewp != null)
@@ -225,7 +225,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             if (mp != null)
             {
                 IMaterial material = mp.Material;
-                if (material.MaterialClassType == MaterialManagement.BusinessInterfaces.MaterialClassType.RectangularEWP)
+                if (material.MaterialClassType == MaterialManagement.BusinessInterfaces.MaterialClassType.RectangularShapeEWP)
                 {
                     IRectangularEWP ewp = material as IRectangularEWP;
                     if (ewp != null)

@@ -509,7 +509,7 @@ namespace Daldaren.Entity
             {
                 case ViewType.ElevationView:
                     {
-                        GroupPrimitive returnGroup = new GroupPrimitive(EntityName, ID, Primitive.VisibilityCheckType.ViewCropping);
+                        GroupPrimitive returnGroup = new GroupPrimitive(EntityName, ID, Primitive.VisibilityCheckType.InsideView);
 
                         // The handle goes first in the group, ahead of the outline primitives.
                         // Views other than elevation get an empty buffer.

@@ -460,7 +460,7 @@ namespace Daldaren.Entity
 			// buffer.
 			if (viewType == ViewType.Elevation || viewType == ViewType.Plan)
 			{
-				GroupPrimitive		primitives = new GroupPrimitive(ID, Primitive.VisibilityCheckType.Show);
+				GroupPrimitive		primitives = new GroupPrimitive(ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
 				Mask				switchValue = GetSwitchMask();
 
 				primitives.Mask = switchValue;

@@ -90,7 +90,7 @@ namespace Daldaren.Entity
 
 			if (viewType == ViewType.Elevation)
 			{
-				GroupPrimitive group = new GroupPrimitive(ID, Primitive.VisibilityCheckType.ObjectMask);
+				GroupPrimitive group = new GroupPrimitive(ID, Primitive.VisibilityCheckType.Mask);
 
 				// Draws every template member's simulator polygons as one group under this
 				// entity's ID. Each polygon takes its member's colour line ID, so kings and

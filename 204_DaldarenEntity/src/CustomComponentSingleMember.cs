@@ -103,7 +103,7 @@ namespace Daldaren.Entity
          {
             // All the polygons go in one group under this entity's ID, so a hit on any one of them
             // selects the whole component.
-            GroupPrimitive blobPrim = new GroupPrimitive(ID, Primitive.VisibilityCheckType.AlwaysVisible);
+            GroupPrimitive blobPrim = new GroupPrimitive(ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
             foreach (var simPoly in templateBeingBuilt.FabricatedSimulatorPolys)
             {
                PolyLine blobInstance = new PolyLine(ServiceInterfaces.Types.MaskDetail(FamilyType.Custom, BuilderLineID.ElevationBlobs), new PolygonN(simPoly));

@@ -422,7 +422,7 @@ namespace Daldaren.Entity
                 return DrawingBuffer.ReadonlySingleton;
             }
             DrawingBuffer buffer = new DrawingBuffer();
-            GroupPrimitive gp = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.ALL_TRUE);
+            GroupPrimitive gp = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
             switch (viewType)
             {
                 case ViewType.PLAN:
@@ -587,7 +587,7 @@ namespace Daldaren.Entity
         public DrawingBuffer GetBottomPlateViewDrawingBuffer(DrawingBufferArgs args)
         {
             DrawingBuffer buffer = new DrawingBuffer();
-            GroupPrimitive gp = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.ALL_TRUE);
+            GroupPrimitive gp = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
             gp.DrawOrderHint = Primitive.DrawingOrderHint.SHEATHING;
 
             AutoSheetZoneProperties props = buttingCornerWall.Properties.SheathingProps;
@@ -1017,7 +1017,7 @@ namespace Daldaren.Entity
                 // The outer face is added with its vertices reversed so its normal points the
                 // other way; the negative weight marks it against the inner face.
                 ContactSurface outerSurface2 = new ContactSurface(outerSurfaceReversePoints);
-                outerSurface2.Face = ContactFaceType.OUTER_FACE;
+                outerSurface2.Face = ContactFaceType.Exterior;
                 outerSurface2.Weight = -3;
                 surfaces.Add(outerSurface2);
             }
@@ -1027,7 +1027,7 @@ namespace Daldaren.Entity
             {
                 // The inner face is added in its built order with a positive weight so it is
                 // always taken as intersecting.
-                innerSurface.Face = ContactFaceType.INNER_FACE;
+                innerSurface.Face = ContactFaceType.Interior;
                 innerSurface.Weight = 4;
                 surfaces.Add(innerSurface);
             }
@@ -1066,17 +1066,17 @@ namespace Daldaren.Entity
                     // plane's Z component separates the top from the bottom face.
                     if (lineSeg.IsVertical())
                     {
-                        contactSurface.Face = ContactFaceType.SIDE_FACE;
+                        contactSurface.Face = ContactFaceType.Side;
                         contactSurface.Weight = 0;
                     }
                     else if (contactSurface.Plane.C > 0)
                     {
-                        contactSurface.Face = ContactFaceType.TOP_FACE;
+                        contactSurface.Face = ContactFaceType.Top;
                         contactSurface.Weight = 7;
                     }
                     else
                     {
-                        contactSurface.Face = ContactFaceType.BOTTOM_FACE;
+                        contactSurface.Face = ContactFaceType.Bottom;
                         contactSurface.Weight = -8;
                     }
                     retCollection.Add(contactSurface);

@@ -190,7 +190,7 @@ namespace Daldaren.Entity
          DrawingBuffer drawingBuffer = new DrawingBuffer();
 
          // Elevation, detail and any other view still return a group, but it holds no primitives.
-         GroupPrimitive gp = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.VisibleIfSet);
+         GroupPrimitive gp = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.Mask);
 
          switch (viewType)
          {

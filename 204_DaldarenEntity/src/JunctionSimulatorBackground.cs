@@ -662,7 +662,7 @@ namespace Daldaren.Entity
             {
                // The group carries this entity's ID, so picking the handle selects this
                // background, and layer visibility hides everything together.
-               GroupPrimitive groupId = new GroupPrimitive(EntityName, ID, Primitive.VisibilityCheckType.LayerVisibility);
+               GroupPrimitive groupId = new GroupPrimitive(EntityName, ID, Primitive.VisibilityCheckType.Mask);
                 // The handle is added before the lines so that it is part of the last drawn buffer
                 // used by hit testing.
                 groupId.Primitives.Add(GetSelectionHandlePolyLine());

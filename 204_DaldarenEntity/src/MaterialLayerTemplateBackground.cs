@@ -244,7 +244,7 @@ namespace Daldaren.Entity {
 			if(viewType == ViewType.FaceView) {
 				// Face view is the only view that draws anything. In every other view the buffer
 				// comes back empty.
-				GroupPrimitive rawPrims = new GroupPrimitive(this.EntityName,ID,Primitive.VisibilityCheckType.DrawingOnly);
+				GroupPrimitive rawPrims = new GroupPrimitive(this.EntityName,ID,Primitive.VisibilityCheckType.DoNotCheckVisibility);
 				rawPrims.Primitives.Add(GetSelectionHandlePolyLine());
 				rawPrims.Primitives.AddRange(BackgroundPrimitives);
 				drawingBuffer.Add(rawPrims);

@@ -983,7 +983,7 @@ namespace Daldaren.Entity
                 case FabricatedType.Fabricated:
                     returnValue = FabricationType.Fabricated.ExtractDisplayName();
                     break;
-                case FabricatedType.FactoryFabricated:
+                case FabricatedType.Shop_Fabricated:
                     returnValue = FabricationType.FactoryFabricated.ExtractDisplayName();
                     break;
                 default:

@@ -164,7 +164,7 @@ namespace Daldaren.Entity
 
 		protected GroupPrimitive AddPlateEditorPrimitives( EntityCollection members, ViewType viewType, DrawingBufferArgs args )
 		{
-			GroupPrimitive groupPrimitives = new GroupPrimitive( this.ID, Primitive.VisibilityCheckType.Member );
+			GroupPrimitive groupPrimitives = new GroupPrimitive( this.ID, Primitive.VisibilityCheckType.Mask );
 
 			// Top rows draw above the other rows in the editor so they stay visible where they
 			// overlap.

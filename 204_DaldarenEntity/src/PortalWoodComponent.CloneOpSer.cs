@@ -447,7 +447,7 @@ namespace Daldaren.Entity
     {
       IWoodWall parentWall = this.Parent as WoodWall;
       DrawingBuffer drawingBuffer = new DrawingBuffer();
-      GroupPrimitive primitive = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.CheckRegion);
+      GroupPrimitive primitive = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.InsideView);
       Mask colorMask1 = ServiceInterfaces.Types.MaskDetail((Enum)ServiceInterfaces.FamilyType.Portal, (Enum)PortalLineID.Generic);
       foreach (IShearMember allEntitiesOfType in EntityEnumerableUtilities.GetAllEntitiesOfType((IEntityParent)this, typeof(IShearMember), false))
         allEntitiesOfType.AddPlanPrimitives(primitive, colorMask1, colorMask1, parentWall.StartsAtRightEnd, args);
@@ -689,7 +689,7 @@ namespace Daldaren.Entity
       if (viewType != ViewType.PlanElevation && viewType != ViewType.FrameElevation && viewType == ViewType.Illustration)
         return base.GetDrawingBuffer(viewType, args);
       DrawingBuffer drawingBuffer = new DrawingBuffer();
-      GroupPrimitive primitive = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.CheckRegion);
+      GroupPrimitive primitive = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.InsideView);
       primitive.DrawOrderHint = Primitive.DrawingOrderHint.LowPriority;
       primitive.VisibleWhenTiny = true;
       PolyLine polyLine = new PolyLine(((IShearComponent) this).GetSwitchMask(viewType), this.OpeningPolygon(viewType));

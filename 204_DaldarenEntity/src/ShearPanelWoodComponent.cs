@@ -326,7 +326,7 @@ namespace Daldaren.Entity {
 
             DrawingBuffer pb = new DrawingBuffer();
             if (Properties.PanelType == ShearAssemblyType.FrameShearPanel) {
-                GroupPrimitive panelGroup = new GroupPrimitive(ID, Primitive.VisibilityCheckType.Require);
+                GroupPrimitive panelGroup = new GroupPrimitive(ID, Primitive.VisibilityCheckType.Mask);
                 Mask SLMask = Types.MaskDetail(FamilyType.Elevation, ShearLineID.ShearPanel);
                 ShearPanel.AddPlanPrimitives(panelGroup, SLMask, SLMask, parentWall.StartsAtRightEnd, args);
 

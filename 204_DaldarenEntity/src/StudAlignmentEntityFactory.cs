@@ -277,7 +277,7 @@ namespace Daldaren.Entity
 
 			if (viewType == ViewType.Front)
 			{
-				var buff = new DrawingPrimitives.GroupPrimitive(ID, DrawingPrimitives.Primitive.VisibilityCheckType.NotCheckingVisibility);
+				var buff = new DrawingPrimitives.GroupPrimitive(ID, DrawingPrimitives.Primitive.VisibilityCheckType.DoNotCheckVisibility);
 				if (!Hidden)
 				{
 					LineEq eq = AlignmentLine;

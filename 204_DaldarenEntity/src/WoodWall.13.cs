@@ -550,7 +550,7 @@ namespace Daldaren.Entity
 					}
 					foreach (ContactSurface contactSurface in conn.Supported.ContactSurfaces)
 					{
-						if ((contactSurface.Face == ContactFaceType.TopFace || contactSurface.Face == ContactFaceType.BottomFace) && contactSurface.Plane.IsVertical() && contactSurface.Plane.IsPointOnPlane(polyThing, Units.ToleranceDistance) && IsSufficientHorizontalContact(contactSurface, internalDistance, polygon2) && IsSufficientVerticalContact(contactSurface, num, polygon2))
+						if ((contactSurface.Face == ContactFaceType.Top || contactSurface.Face == ContactFaceType.Bottom) && contactSurface.Plane.IsVertical() && contactSurface.Plane.IsPointOnPlane(polyThing, Units.ToleranceDistance) && IsSufficientHorizontalContact(contactSurface, internalDistance, polygon2) && IsSufficientVerticalContact(contactSurface, num, polygon2))
 						{
 							return true;
 						}
@@ -589,7 +589,7 @@ namespace Daldaren.Entity
 					}
 					foreach (ContactSurface contactSurface in supporter.ContactSurfaces)
 					{
-						if ((contactSurface.Face == ContactFaceType.LeftFace || contactSurface.Face == ContactFaceType.RightFace || contactSurface.Face == ContactFaceType.FrontFace) && contactSurface.Plane.IsVertical() && contactSurface.Plane.IsPointOnPlane(point3d, Units.ToleranceDistance) && IsSufficientVerticalContact(contactSurface, num3, polygon2))
+						if ((contactSurface.Face == ContactFaceType.Left || contactSurface.Face == ContactFaceType.Right || contactSurface.Face == ContactFaceType.Front) && contactSurface.Plane.IsVertical() && contactSurface.Plane.IsPointOnPlane(point3d, Units.ToleranceDistance) && IsSufficientVerticalContact(contactSurface, num3, polygon2))
 						{
 							return true;
 						}

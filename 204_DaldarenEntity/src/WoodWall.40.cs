@@ -513,7 +513,7 @@ namespace Daldaren.Entity
 				case ToolWindowTypes.FramingDisplay:
 
 					{
-						GroupPrimitive groupPrim = new GroupPrimitive(ID, Primitive.VisibilityCheckType.Always);
+						GroupPrimitive groupPrim = new GroupPrimitive(ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
 
 						this.AddComponentPrimitives(ref groupPrim, ViewType.Elevation, DrawingBufferArgs.Default);
 
@@ -524,7 +524,7 @@ namespace Daldaren.Entity
 					}
 				case ToolWindowTypes.PlanDisplayEntityProperties:
 					{
-						GroupPrimitive planSelectablePrims = new GroupPrimitive(ID, Primitive.VisibilityCheckType.Always);
+						GroupPrimitive planSelectablePrims = new GroupPrimitive(ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
 
 						planSelectablePrims.Primitives.Add(this.GetWallPlanPolyLine());
 

@@ -361,18 +361,18 @@ namespace Daldaren.Entity
         /// <param name="fileName">The file name to output the information in.</param>
         public void AutomationOutputToTrace(string fileName)
         {
-            FileWriter.Append(FileWriter.ContentType.FileCreation, fileName, "Wall - " + this.Properties.Name);
-            FileWriter.Append(FileWriter.ContentType.FileCreation, fileName, "Reference Segment: " + LineSegOutputFormat(this.RefSegment));
+            FileWriter.Append(FileWriter.ContentType.File, fileName, "Wall - " + this.Properties.Name);
+            FileWriter.Append(FileWriter.ContentType.File, fileName, "Reference Segment: " + LineSegOutputFormat(this.RefSegment));
             // Writes the segments numbered from 1 so the trace reads naturally.
             for (int x = 0; x < this.TopRakeSegments.Count; x++)
             {
                 LineSeg seg = (LineSeg)(this.TopRakeSegments[x]);
-                FileWriter.Append(FileWriter.ContentType.FileCreation, fileName, "Top Rake Segment " + (x + 1).ToString() + ": " + LineSegOutputFormat(seg));
+                FileWriter.Append(FileWriter.ContentType.File, fileName, "Top Rake Segment " + (x + 1).ToString() + ": " + LineSegOutputFormat(seg));
             }
             for (int x = 0; x < this.BottomRakeSegments.Count; x++)
             {
                 LineSeg seg = (LineSeg)(this.BottomRakeSegments[x]);
-                FileWriter.Append(FileWriter.ContentType.FileCreation, fileName, "Bottom Rake Segment " + (x + 1).ToString() + ": " + LineSegOutputFormat(seg));
+                FileWriter.Append(FileWriter.ContentType.File, fileName, "Bottom Rake Segment " + (x + 1).ToString() + ": " + LineSegOutputFormat(seg));
             }
 
             List<string> materialStrings = new List<string>();
@@ -419,15 +419,15 @@ namespace Daldaren.Entity
             // Material lines are sorted so the trace does not depend on entity order and two runs
             // compare line by line.
             materialStrings.Sort();
-            FileWriter.Append(FileWriter.ContentType.FileCreation, fileName, "*** Materials Start ***");
+            FileWriter.Append(FileWriter.ContentType.File, fileName, "*** Materials Start ***");
             foreach (string m in materialStrings)
             {
-                FileWriter.Append(FileWriter.ContentType.FileCreation, fileName, m);
+                FileWriter.Append(FileWriter.ContentType.File, fileName, m);
             }
-            FileWriter.Append(FileWriter.ContentType.FileCreation, fileName, "*** Materials End ***");
+            FileWriter.Append(FileWriter.ContentType.File, fileName, "*** Materials End ***");
 
             // A blank line separates this wall from whatever is appended next to the same file.
-            FileWriter.Append(FileWriter.ContentType.FileCreation, fileName, "");
+            FileWriter.Append(FileWriter.ContentType.File, fileName, "");
         }
 
         static private string LineSegOutputFormat(LineSeg seg)

@@ -151,7 +151,7 @@ namespace Daldaren.Entity
         /// <returns></returns>
         private Solid3D Create3DSolidIFCMesh()
         {
-            GroupPrimitive drawPrimitive = new GroupPrimitive(EntityName, ID, Primitive.VisibilityCheckType.None);
+            GroupPrimitive drawPrimitive = new GroupPrimitive(EntityName, ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
             Mask mask = DrawingMaskCache.WoodWallOutline;
             AddOutlinePrimitives(ref drawPrimitive, mask, mask);
             Solid3D solid = new Solid3D(mask);

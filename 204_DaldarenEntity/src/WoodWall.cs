@@ -603,7 +603,7 @@ namespace Daldaren.Entity
             Shared.DrawingPrimitives.DrawingBuffer buffer = new Shared.DrawingPrimitives.DrawingBuffer();
 
             // The And visibility check draws the group only when all of its masks are visible.
-            Shared.DrawingPrimitives.GroupPrimitive groupPrim = new Shared.DrawingPrimitives.GroupPrimitive(ID, Shared.DrawingPrimitives.Primitive.VisibilityCheckType.VisibilityCheckAnd);
+            Shared.DrawingPrimitives.GroupPrimitive groupPrim = new Shared.DrawingPrimitives.GroupPrimitive(ID, Shared.DrawingPrimitives.Primitive.VisibilityCheckType.Mask);
             groupPrim.DrawOrderHint = Shared.DrawingPrimitives.Primitive.DrawingOrderHint.HintTop;
             groupPrim.VisibleWhenTiny = true;
 

@@ -1258,7 +1258,7 @@ namespace Daldaren.Entity
             {
                 return true;
             }
-            if (b.SupporterSurface != null && b.SupporterSurface.Face == ContactFaceType.BottomSide)
+            if (b.SupporterSurface != null && b.SupporterSurface.Face == ContactFaceType.Bottom)
             {
                 return true;
             }
@@ -1323,7 +1323,7 @@ namespace Daldaren.Entity
                                         {
                                             if (bearing.SupportedSurface != null)
                                             {
-                                                if (bearing.SupportedSurface.Face == ContactFaceType.Belly || bearing.SupportedSurface.Face == ContactFaceType.Underside)
+                                                if (bearing.SupportedSurface.Face == ContactFaceType.Bottom || bearing.SupportedSurface.Face == ContactFaceType.Bottom)
                                                     addedPoint = true;
                                             }
                                         }
@@ -1384,7 +1384,7 @@ namespace Daldaren.Entity
             {
                 result =  bearing.SupportedSurface.Vertices[0].Z;
             }
-            else if(bearing.SupporterEntity != null && bearing.SupporterEntity.StructureType == StructuralType.Floor && (bearing.SupportedSurface != null && (bearing.SupportedSurface.Face ==  ContactFaceType.Belly || bearing.SupportedSurface.Face == ContactFaceType.Underside)))
+            else if(bearing.SupporterEntity != null && bearing.SupporterEntity.StructureType == StructuralType.Floor && (bearing.SupportedSurface != null && (bearing.SupportedSurface.Face ==  ContactFaceType.Bottom || bearing.SupportedSurface.Face == ContactFaceType.Bottom)))
             {
                 result = bearing.SupportedSurface.Vertices.MaxZ();
             }else

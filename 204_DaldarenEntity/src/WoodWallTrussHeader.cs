@@ -2765,7 +2765,7 @@ namespace Daldaren.Entity
                 groupedProperties.Span = Span();
                 groupedProperties.Pitch = Pitch;
                 groupedProperties.IsProductionTruss = MPTruss != null ? ((ITrussDesignData)MPTruss).IsProductionTruss : false;
-                groupedProperties.Profile = new GroupPrimitive(ID, Primitive.VisibilityCheckType.Always);
+                groupedProperties.Profile = new GroupPrimitive(ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
                 return new DisplayGroupedTrussProperties(groupedProperties);
             }
             set

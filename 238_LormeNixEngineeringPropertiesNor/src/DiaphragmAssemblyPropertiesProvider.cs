@@ -7,8 +7,8 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
   /// This provider is offered only for the two listed design standards.
   /// </summary>
   [SupportsDesignStandards(
-    DesignStandard.Standard_3rdEdition2005,
-    DesignStandard.Standard_3rdEdition2012)]
+    DesignStandard.UnitedStates,
+    DesignStandard.UnitedStates)]
   public sealed class DiaphragmAssemblyPropertiesProvider :
     GenericPropertiesProvider<IDiaphragmAssemblyProperties, DiaphragmAssemblyProperties, IDiaphragmAssembly>,
     IDiaphragmAssemblyPropertiesProvider

@@ -8,7 +8,7 @@ using LormeNix.MaterialManagement.BusinessInterfaces;
 
 namespace LormeNix.EngineeringProperties.NorthAmerica
 {
-  [SupportsMaterialClassTypes(MaterialClassType.Fastener)]
+  [SupportsMaterialClassTypes(MaterialClassType.Connector)]
   public sealed class FastenerPropertiesBuilder : SimpleEngineeringPropertiesBuilderFromSpreadsheet
   {
     #region Private fields
@@ -34,7 +34,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
       get { return @"NA Fastener Properties"; }
     }
 
-    public override MaterialClassType? PropertyType { get { return MaterialClassType.Fastener; } }
+    public override MaterialClassType? PropertyType { get { return MaterialClassType.Connector; } }
 
     public override string SourceString
     {

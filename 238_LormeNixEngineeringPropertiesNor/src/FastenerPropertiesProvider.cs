@@ -6,7 +6,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 	/// <summary>
 	/// Declares support for both ASD and LRFD; all behaviour comes from the generic provider base.
 	/// </summary>
-	[SupportsDesignStandards(DesignStandard.ASD, DesignStandard.LRFD)]
+	[SupportsDesignStandards(DesignStandard.UnitedStates, DesignStandard.Canada)]
 	public class FastenerPropertiesProvider : GenericPropertiesProvider<IFastenerProperties, FastenerProperties, IFastener>, IFastenerPropertiesProvider
 	{
 		#region ctors

@@ -6,7 +6,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
     /// <summary>
     /// Provides the IHingePlateProperties
     /// </summary>
-    [SupportsDesignStandards(DesignStandard.ASD, DesignStandard.LRFD)]
+    [SupportsDesignStandards(DesignStandard.UnitedStates, DesignStandard.Canada)]
     public class HingePlatePropertiesProvider
         : GenericPropertiesProvider<IHingePlateProperties, HingePlateProperties, IHingePlate>, IHingePlatePropertiesProvider
     {

@@ -6,7 +6,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
     /// <summary>
     /// Maintains a collection of <see cref="IMaxReactionsAndLoadValues"/>.
     /// </summary>
-    [SupportsDesignStandards(DesignStandard.NDS2015, DesignStandard.CSA086)]
+    [SupportsDesignStandards(DesignStandard.UnitedStates, DesignStandard.Canada)]
     public class MaxReactionsAndLoadValuesProvider : GenericPropertiesProvider<
         IMaxReactionsAndLoadValues, MaxReactionsAndLoadValues, IMaterial>, IMaxReactionsAndLoadValuesProvider
     {}

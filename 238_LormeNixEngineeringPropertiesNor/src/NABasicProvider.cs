@@ -3,7 +3,7 @@ using LormeNix.EngineeringInterfaces;
 
 namespace LormeNix.EngineeringProperties.NorthAmerica
 {
-    [SupportsDesignStandards(DesignStandard.NAWoodStandard, DesignStandard.NASteelStandard)]
+    [SupportsDesignStandards(DesignStandard.UnitedStates, DesignStandard.Canada)]
     public abstract class NABasicProvider<TDesignValues,TMaterial> : 
         IEngineeringPropertiesProvider<TDesignValues,TMaterial>
         where TDesignValues : IDesignValues

@@ -670,7 +670,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
         {
             // With no material, the switch below takes its default branch. No lumber or EWP rows
             // are configured, and the product type list is empty.
-            return GetDisplaySettings(null, DesignStandard.IBC_UBC_2012_US);
+            return GetDisplaySettings(null, DesignStandard.UnitedStates);
         }
         public Infrastructure.UI.DisplaySettings.IDisplaySettings GetDisplaySettings(IMaterial material, DesignStandard designStandard)
         {
@@ -797,7 +797,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 
                 // The US and Canadian standards label the volume factor differently, and the
                 // accepted range is 0 to 2 under both.
-                string resourceName = designStandard == DesignStandard.IBC_UBC_2012_US
+                string resourceName = designStandard == DesignStandard.UnitedStates
                     ? nameof(Resources.RectangularShapeProperties_VolumeFactor_US)
                     : nameof(Resources.RectangularShapeProperties_VolumeFactor_CA);
                 displaySettings.Get(p => p.VolumeFactor).Validate(0f, 2f)

@@ -7,7 +7,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
   /// Serves these properties only for the two listed NDS editions; the lookup itself comes from the
   /// generic base.
   /// </summary>
-  [SupportsDesignStandards(DesignStandard.NDS2018, DesignStandard.NDS2015)]
+  [SupportsDesignStandards(DesignStandard.UnitedStates, DesignStandard.UnitedStates)]
   public class SheetModelingPropertiesProvider : GenericPropertiesProvider<ISheetModelingProperties, SheetModelingProperties, ISheet>, ISheetModelingPropertiesProvider
   {
   }

@@ -9,7 +9,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 {
     /// <summary>  Provides North American Steel Properties
     /// </summary>
-    [SupportsDesignStandards(DesignStandard.ASD, DesignStandard.LSD)]
+    [SupportsDesignStandards(DesignStandard.UnitedStates, DesignStandard.Canada)]
     public class SteelPropertiesProvider : NABasicProvider<ISteelProperties, ISteel>, ISteelPropertiesProvider
     {
         #region Public Methods
@@ -71,7 +71,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
         private ISteelProperties Read(IMaterial mat)
         {
             // Always reads the ASD values, even though the class also declares LSD support.
-            return EngPropManagerBC.GetEngProperties<ISteelProperties>(mat.Id, mat.MaterialClassType, DesignStandard.ASD);
+            return EngPropManagerBC.GetEngProperties<ISteelProperties>(mat.Id, mat.MaterialClassType, DesignStandard.UnitedStates);
         }
         #endregion
 

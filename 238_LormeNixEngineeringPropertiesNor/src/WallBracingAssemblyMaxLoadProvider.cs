@@ -6,7 +6,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
     /// <summary>
     /// Provides North American Wall Bracing Assembly properties
     /// </summary>
-    [SupportsDesignStandards(DesignStandard.ASD, DesignStandard.LSD)]
+    [SupportsDesignStandards(DesignStandard.UnitedStates, DesignStandard.Canada)]
     public class WallBracingAssemblyMaxLoadProvider : GenericPropertiesProvider<IWallBracingAssemblyMaxLoad, WallBracingAssemblyMaxLoad, IWallBracingAssembly>, IWallBracingAssemblyMaxLoadProvider
     {
     }

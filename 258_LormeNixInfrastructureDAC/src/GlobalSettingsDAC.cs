@@ -120,9 +120,9 @@ namespace LormeNix.Infrastructure.DAC
 			// Global settings are always saved under the system settings owner and the global
 			// owner type, whatever the entity holds.
 			DACHelper.AddCommandParameter(dbCommand, _ownerIdParm, DbType.Guid, SettingsData.SystemSettingsId);
-			DACHelper.AddCommandParameter(dbCommand, _ownerTypeParm, DbType.Int32, SettingsOwnerType.GlobalSettings);
+			DACHelper.AddCommandParameter(dbCommand, _ownerTypeParm, DbType.Int32, SettingsOwnerType.System);
 			DACHelper.AddCommandParameter(dbCommand, _settingTypeParm, DbType.String, entity.Name);
-			DACHelper.AddCommandParameter(dbCommand, _storageModeParam, DbType.Int16, SettingStorageMode.XmlSerialization);
+			DACHelper.AddCommandParameter(dbCommand, _storageModeParam, DbType.Int16, SettingStorageMode.Xml);
 			DACHelper.AddCommandParameter(dbCommand, _xmlParam, DbType.Xml, entity.Xml);
 			// The data version is always written as null.
 			DACHelper.AddCommandParameter(dbCommand, _dataVersionParam, DbType.String, null);

@@ -28,9 +28,8 @@ namespace LormeNix.Infrastructure.Entity
     /// </summary>
     Replaced,
     RelationAdded,
-    // The name the admin screens (part 135) read for a modified entity, then the unchanged state they name (appended).
+    // The unchanged state the admin screens (part 135) name (appended).
     Unchanged,
-    Updated = Modified,
     Delete,
     Deleted,
     New,

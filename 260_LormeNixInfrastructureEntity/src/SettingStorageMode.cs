@@ -8,10 +8,7 @@ namespace LormeNix.Infrastructure.Entity
 		None = 0,
 		Xml = 1,
 		Binary = 2,
-		// Settings saved as serialized XML (the global settings).
-		XmlSerialization = Xml,
 		Data,
 		SQLTable,
-		XML = Xml
 	}
 }

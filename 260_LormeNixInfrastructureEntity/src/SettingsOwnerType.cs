@@ -42,17 +42,10 @@ namespace LormeNix.Infrastructure.Entity
 		OperatingCompany = 6,
 
 		/// <summary>
-		/// The settings of a truss library block; the library screens write them as Library and
-		/// read them as TrussLibraryBlock.
+		/// The settings of a truss library block.
 		/// </summary>
 		TrussLibraryBlock = 7,
 
-		Library = TrussLibraryBlock,
-
-		/// <summary>
-		/// The owner type of the global settings, which are kept under the system settings owner.
-		/// </summary>
-		GlobalSettings = System,
 		Organization,
 		Owner,
 		Shell

@@ -203,7 +203,7 @@ namespace LormeNix.Materials.Substitution
             }
         }
 
-        private SubstitutionResultsEnum _subsitutionResults = SubstitutionResultsEnum.Cancel;
+        private SubstitutionResultsEnum _subsitutionResults = SubstitutionResultsEnum.SubstitutionCancelled;
         /// <summary>
         /// Starts as Cancel, so closing the window any way other than a button reports Cancel.
         /// </summary>
@@ -355,25 +355,25 @@ namespace LormeNix.Materials.Substitution
 
         private void OnOKButtonExecute(object parameter)
         {
-            this.Result = SubstitutionResultsEnum.OK;
+            this.Result = SubstitutionResultsEnum.Replace;
             this.View.Close();
         }
 
         private void OnCancelButtonExecute(object parameter)
         {
-            this.Result = SubstitutionResultsEnum.Cancel;
+            this.Result = SubstitutionResultsEnum.SubstitutionCancelled;
             this.View.Close();
         }
 
         private void OnSkipButtonExecute(object parameter)
         {
-            this.Result = SubstitutionResultsEnum.Skip;
+            this.Result = SubstitutionResultsEnum.SubstitutionSkipped;
             this.View.Close();
         }
 
         private void OnSkipAllButtonExecute(object parameter)
         {
-            this.Result = SubstitutionResultsEnum.SkipAll;
+            this.Result = SubstitutionResultsEnum.SubstitutionSkippedForAll;
             this.View.Close();
         }
         #endregion  

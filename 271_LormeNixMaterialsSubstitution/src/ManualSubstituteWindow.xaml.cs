@@ -32,7 +32,7 @@ namespace LormeNix.Materials.Substitution
             InitializeComponent();
             // Cancel is the result if the window is closed without a button, for example with the
             // title bar close.
-            _subsitutionResults = SubstitutionResultsEnum.Cancel;
+            _subsitutionResults = SubstitutionResultsEnum.SubstitutionCancelled;
         }
 
         public ManualSubstituteWindow(ConsiderMaterialHandle givenConsiderMaterial, ConsiderMaterialCollection givenConsiderList,
@@ -42,31 +42,31 @@ namespace LormeNix.Materials.Substitution
             InitializeComponent();
             // Defaults to Cancel before the view model exists, so an early close still gives a
             // defined result.
-            _subsitutionResults = SubstitutionResultsEnum.Cancel;
+            _subsitutionResults = SubstitutionResultsEnum.SubstitutionCancelled;
 
             this.DataContext = new ManualSubstituteViewModel(this, givenConsiderMaterial, givenConsiderList, applicationCategoryName, considerLists, showSkipAndCancelButtons, nullMaterialName, nullMaterialListName);
         }
         private void OnSkip(object sender, RoutedEventArgs e)
         {
-            _subsitutionResults = SubstitutionResultsEnum.Skip;
+            _subsitutionResults = SubstitutionResultsEnum.SubstitutionSkipped;
             this.Close();
         }
 
         private void OnSkipAll(object sender, RoutedEventArgs e)
         {
-            _subsitutionResults = SubstitutionResultsEnum.SkipAll;
+            _subsitutionResults = SubstitutionResultsEnum.SubstitutionSkippedForAll;
             this.Close();
         }
 
         private void OnOK(object sender, RoutedEventArgs e)
         {
-            _subsitutionResults = SubstitutionResultsEnum.OK;
+            _subsitutionResults = SubstitutionResultsEnum.Replace;
             this.Close();
         }
 
         private void OnCancel(object sender, RoutedEventArgs e)
         {
-            _subsitutionResults = SubstitutionResultsEnum.Cancel;
+            _subsitutionResults = SubstitutionResultsEnum.SubstitutionCancelled;
             this.Close();
         }
     }

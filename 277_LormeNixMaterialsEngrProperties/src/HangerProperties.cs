@@ -375,7 +375,7 @@ namespace LormeNix.Materials.EngrProperties
 		/// </summary>
 		public static HingePlateProperty GetHingePlateProperties(IPlate plate)
 		{
-			IEngineeringProperties igrp = EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(DesignStandard.UFC);            
+			IEngineeringProperties igrp = EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(DesignStandard.UnitedStates);            
             
             IHingePlate igf=(IHingePlate)plate;
             IHingePlateProperties co = ((IEngineeringProperties)igrp).GetHingePlateProperties(igf);
@@ -393,11 +393,11 @@ namespace LormeNix.Materials.EngrProperties
             IEngineeringProperties igrp = null;
             if (CountryFlag == 1)
             {
-                igrp = EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(DesignStandard.NBCC);
+                igrp = EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(DesignStandard.Canada);
             }
             else if (CountryFlag == 0)
             {
-                igrp = EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(DesignStandard.UFC);
+                igrp = EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(DesignStandard.UnitedStates);
             }
             IHingePlate igf = (IHingePlate)plate;
             IHingePlateProperties co = igrp.GetHingePlateProperties(igf);

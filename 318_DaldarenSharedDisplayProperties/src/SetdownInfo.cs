@@ -66,9 +66,8 @@ namespace Daldaren.Shared.DisplayProperties
 			ApplyExtensions,
             [LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.CHORD_EXTENSION_NO_EXTENSIONS)]
 			NoExtensions,
-			// Part 088's template set-downs: an extension up to the full rise (the applied
-			// extension), or one cut at a set angle along the set-down's start and end lines.
-			FullRise = ApplyExtensions,
+			// Part 088's template set-downs: one cut at a set angle along the set-down's start and
+			// end lines.
 			SetAngle,
 		};
 

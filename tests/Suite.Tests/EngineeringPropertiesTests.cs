@@ -105,9 +105,9 @@ namespace Suite.Tests
         {
             var unitedStates = EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(DesignStandard.UnitedStates);
             // The API reads the hinge plates' provider under its short class code.
-            var provider = Assert.IsType<HingePlatePropertiesProvider>(unitedStates.GetProvider(MaterialClassType.HPLT));
+            var provider = Assert.IsType<HingePlatePropertiesProvider>(unitedStates.GetProvider(MaterialClassType.HingePlate));
             Assert.Equal(DesignStandard.UnitedStates, provider.DesignCode);
-            Assert.IsType<LumberPropertiesProvider>(unitedStates.GetProvider(MaterialClassType.Mem));
+            Assert.IsType<LumberPropertiesProvider>(unitedStates.GetProvider(MaterialClassType.Lumber));
 
             var australia = EngineeringPropertiesFactory.Instance.GetPropertiesForDesignCode(DesignStandard.Australia);
             Assert.IsNotType<HingePlatePropertiesProvider>(australia.GetProvider(MaterialClassType.HingePlate));

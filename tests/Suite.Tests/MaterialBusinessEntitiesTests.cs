@@ -187,9 +187,9 @@ namespace Suite.Tests
         {
             Assert.Equal(FastenerTypesEnum.Bolt, new Bolt().FastenerType);
             Assert.Equal(FastenerTypesEnum.Washer, new Washer().FastenerType);
-            Assert.Equal(MaterialClassType.Fastener, new Nail().MaterialClassType);
+            Assert.Equal(MaterialClassType.Connector, new Nail().MaterialClassType);
             // A fastener of a kind with no class of its own.
-            Assert.Equal(MaterialClassType.Fastener, new Fastener().MaterialClassType);
+            Assert.Equal(MaterialClassType.Connector, new Fastener().MaterialClassType);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Suite.Tests
         {
             public Guid Id { get; } = Guid.NewGuid();
             public Guid MaterialCategoriesId => Guid.Empty;
-            public MaterialClassType MaterialClassType => MaterialClassType.MetalWeb;
+            public MaterialClassType MaterialClassType => MaterialClassType.Posi;
             public bool IsComposite => false;
             public bool IsUserdefined => false;
             public LormeNix.Materials.Common.MaterialKey Key => new LormeNix.Materials.Common.MaterialKey(MaterialCategoriesId, Id);

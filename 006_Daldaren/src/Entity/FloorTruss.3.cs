@@ -24,7 +24,7 @@ namespace Daldaren.Entity
 			bool isStepSupport = false;
 
 			if (connection.IsVoluminous()
-				|| (connection.IsPlanar() == true && connection.SupportedSurface != null && connection.SupportedSurface.Face == ContactFaceType.PlanarTopOfMember))
+				|| (connection.IsPlanar() == true && connection.SupportedSurface != null && connection.SupportedSurface.Face == ContactFaceType.Top))
 			{
 				// The connected object is whichever side of the connection is not this truss.
 				IStructural connectedObject

@@ -91,8 +91,8 @@ namespace LormeNix.Reporting.ComposerModel.Document
                     if (!RSize.IsRelativeUnit(rSizeUnit))
                     {
                         _physicalSize = physical;
-                        _displaySize = RSize.Format(physical, RSizeUnit.wpfUnit, rSizeUnit, CultureInfo.CurrentCulture);
-                        _neutralSize = RSize.Format(physical, RSizeUnit.wpfUnit, rSizeUnit);
+                        _displaySize = RSize.Format(physical, RSizeUnit.WpfUnits, rSizeUnit, CultureInfo.CurrentCulture);
+                        _neutralSize = RSize.Format(physical, RSizeUnit.WpfUnits, rSizeUnit);
                         OnPropertyChanged("NeutralSize");
                         OnNonDocumentPropertyChanged("DisplaySize");
                         OnNonDocumentPropertyChanged("PhysicalSize");
@@ -156,7 +156,7 @@ namespace LormeNix.Reporting.ComposerModel.Document
 
         public static bool TryParseWpfUnitsSize(string sizeText, out double wpfUnits)
         {
-            return RSize.TryEvaluate(sizeText, RSizeUnit.wpfUnit, out wpfUnits);
+            return RSize.TryEvaluate(sizeText, RSizeUnit.WpfUnits, out wpfUnits);
         }
 
         public static bool IsRelativeSize(string sizeText)
@@ -205,9 +205,9 @@ namespace LormeNix.Reporting.ComposerModel.Document
                 if (!double.IsNaN(physical))
                 {
                     if (wasUpdated || (mask & DisplaySizeMask) != 0)
-                        _displaySize = RSize.Format(physical, RSizeUnit.wpfUnit, rSizeUnit, CultureInfo.CurrentCulture);
+                        _displaySize = RSize.Format(physical, RSizeUnit.WpfUnits, rSizeUnit, CultureInfo.CurrentCulture);
                     if (wasUpdated || (mask & NeutralSizeMask) != 0)
-                        _neutralSize = RSize.Format(physical, RSizeUnit.wpfUnit, rSizeUnit);
+                        _neutralSize = RSize.Format(physical, RSizeUnit.WpfUnits, rSizeUnit);
                 }
 
                 // Raised even when nothing changed, so setting any text always marks the document

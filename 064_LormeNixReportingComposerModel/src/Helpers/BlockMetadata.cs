@@ -303,12 +303,12 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                 ComposerSizeScope scope = ComposerSizeScope.Instance;
                 // The relative expression is evaluated in points, so the page size is converted
                 // into points and the result converted back to design units.
-                scope.PageWidth = RSize.ConvertDouble(pageWidth, RSizeUnit.DesignUnit, RSizeUnit.Point);
-                scope.PageHeight = RSize.ConvertDouble(pageHeight, RSizeUnit.DesignUnit, RSizeUnit.Point);
+                scope.PageWidth = RSize.ConvertDouble(pageWidth, RSizeUnit.WpfUnits, RSizeUnit.Points);
+                scope.PageHeight = RSize.ConvertDouble(pageHeight, RSizeUnit.WpfUnits, RSizeUnit.Points);
 
                 double calculatedRel = _relativeHeightExpression.EvaluateRelative(null, RelativeTo.Height, scope);
 
-                return RSize.ConvertDouble(calculatedRel, RSizeUnit.Point, RSizeUnit.DesignUnit);
+                return RSize.ConvertDouble(calculatedRel, RSizeUnit.Points, RSizeUnit.WpfUnits);
             }
 
             return this.PhysicalHeight;

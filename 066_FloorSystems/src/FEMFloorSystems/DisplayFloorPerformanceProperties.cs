@@ -2748,7 +2748,7 @@ namespace FloorSystems.FEMFloorSystems
 			string description = "FEM design pricing for " + fileNameBase + ".mmdl";
 
 			string fileName = fileNameBase + ".xml";
-			string path = FileWriter.GetPath(FileWriter.ContentType.TRACE, fileName);
+			string path = FileWriter.GetPath(FileWriter.ContentType.Trace, fileName);
 			if (System.IO.File.Exists(path))
 			{
 				System.IO.File.Delete(path);

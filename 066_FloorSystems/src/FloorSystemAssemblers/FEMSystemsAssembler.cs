@@ -960,7 +960,7 @@ namespace FloorSystems.FloorSystemAssemblers
             string filename = platformName + payload.Name + ".xml";
             try
             {
-                FileWriter.Write(FileWriter.ContentType.TraceFile, filename, doc.ToString());
+                FileWriter.Write(FileWriter.ContentType.Trace, filename, doc.ToString());
             }
             catch (Exception)
             {
@@ -975,7 +975,7 @@ namespace FloorSystems.FloorSystemAssemblers
 
             string filename = platformName + ".xml";
 
-            string fullPath = FileWriter.GetPath(FileWriter.ContentType.TraceFile, filename);
+            string fullPath = FileWriter.GetPath(FileWriter.ContentType.Trace, filename);
             // An older results file is deleted first, then rewritten from scratch in ASCII
             // encoding.
             if (File.Exists(fullPath))
@@ -1086,7 +1086,7 @@ namespace FloorSystems.FloorSystemAssemblers
             // and before the min/max range is taken.
             float metersToInternal = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, UnitsLengthUnit.Meters);
 
-            using (var textFile = File.CreateText(FileWriter.GetPath(FileWriter.ContentType.TraceFile, filename)))
+            using (var textFile = File.CreateText(FileWriter.GetPath(FileWriter.ContentType.Trace, filename)))
             {
                 textFile.WriteLine("#");
                 textFile.WriteLine("# Total Load Displacement Map");
@@ -1113,7 +1113,7 @@ namespace FloorSystems.FloorSystemAssemblers
 
             filename = platformName + ".disp";
 
-            using (var textFile = File.CreateText(FileWriter.GetPath(FileWriter.ContentType.TraceFile, filename)))
+            using (var textFile = File.CreateText(FileWriter.GetPath(FileWriter.ContentType.Trace, filename)))
             {
                 textFile.WriteLine("#");
                 textFile.WriteLine("# Nodal Displacement Map");
@@ -1127,7 +1127,7 @@ namespace FloorSystems.FloorSystemAssemblers
 
             // Write GNU Plot Script
             filename = platformName + ".gpl";
-            using (var textFile = File.CreateText(FileWriter.GetPath(FileWriter.ContentType.TraceFile, filename)))
+            using (var textFile = File.CreateText(FileWriter.GetPath(FileWriter.ContentType.Trace, filename)))
             {
                 textFile.WriteLine("#");
                 textFile.WriteLine("# gnuplot input script");
@@ -1446,7 +1446,7 @@ namespace FloorSystems.FloorSystemAssemblers
         private static void OutputHeatMapToTrace(string traceFileName, string fileType, List<Point3D> deflections)
         {
             traceFileName = traceFileName + "_" + fileType + ".txt";
-            string filename = FileWriter.GetPath(FileWriter.ContentType.TraceFile, traceFileName);
+            string filename = FileWriter.GetPath(FileWriter.ContentType.Trace, traceFileName);
 
             using (var textFile = File.CreateText(filename))
             {

@@ -154,7 +154,7 @@ namespace LormeNix.Management.LoadTest.Tests
                         Name = mgmtScheme.Name,
                         XML = mgmtScheme.XML,
                         SchemeType = mgmtScheme.SchemeType,
-                        OwnerType = LormeNix.Administration.BusinessEntities.Integration.SchemeOwnerType.FactoryOwned
+                        OwnerType = LormeNix.Administration.BusinessEntities.Integration.SchemeOwnerType.OrderTransaction
                     };
                 }
             }

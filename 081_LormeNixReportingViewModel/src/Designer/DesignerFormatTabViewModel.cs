@@ -551,7 +551,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     case RSizeUnit.Centimetres:
                     case RSizeUnit.Points:
                     case RSizeUnit.Picas:
-                    case RSizeUnit.DesignUnit:
+                    case RSizeUnit.WpfUnits:
                         convUnit = new ConvertUnitType(unitType, false);
                         break;
 

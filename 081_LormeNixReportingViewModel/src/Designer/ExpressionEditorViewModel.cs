@@ -1045,7 +1045,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             string expressionText = _expressionText;
             if (String.IsNullOrEmpty(_expressionText) && _expression.IsRequiredReportUnitExpression())
             {
-                expressionText = RSize.Format(0, RSizeUnit.Inch);
+                expressionText = RSize.Format(0, RSizeUnit.Inches);
             }
 
             // When the dialog was opened from a property grid, the value goes through the property

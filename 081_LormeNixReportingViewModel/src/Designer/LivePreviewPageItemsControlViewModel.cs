@@ -39,8 +39,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             // Page sizes arrive in points and are converted to pixels for layout; margins come
             // from the helper without conversion here.
-            PageWidth = RSize.ConvertDouble(page.PageWidth, RSizeUnit.Point, RSizeUnit.Pixel);
-            PageHeight = RSize.ConvertDouble(page.PageHeight, RSizeUnit.Point, RSizeUnit.Pixel);
+            PageWidth = RSize.ConvertDouble(page.PageWidth, RSizeUnit.Points, RSizeUnit.Pixels);
+            PageHeight = RSize.ConvertDouble(page.PageHeight, RSizeUnit.Points, RSizeUnit.Pixels);
 
             TopMargin = RdlPropertyHelper.PageTopMargin(page);
             LeftMargin = RdlPropertyHelper.PageLeftMargin(page);

@@ -72,15 +72,15 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 // dimension for them.
                 if (_pageSize.Width != null && _pageSize.Height != null)
                 {
-                    RSizeUnit sizeUnit = RSizeUnit.Inch;
+                    RSizeUnit sizeUnit = RSizeUnit.Inches;
                     if (useMetricUnit)
                         sizeUnit = RSizeUnit.Centimetres;
 
                     // Width and height arrive in points and are converted to inches, or
                     // centimetres when metric units were requested.
-                    string width = RSize.Format(_pageSize.Width.Value, RSizeUnit.Point, sizeUnit,
+                    string width = RSize.Format(_pageSize.Width.Value, RSizeUnit.Points, sizeUnit,
                                                  CultureInfo.CurrentCulture);
-                    string height = RSize.Format(_pageSize.Height.Value, RSizeUnit.Point, sizeUnit,
+                    string height = RSize.Format(_pageSize.Height.Value, RSizeUnit.Points, sizeUnit,
                                                  CultureInfo.CurrentCulture);
                     _dimension = string.Format("{0} x {1}", width, height);
                 }

@@ -70,7 +70,7 @@ namespace LormeNix.Administration.DataAccess.Integration
         public override void FillParentIdsQueryCommandParams(Database database, DbCommand command, Type type, long parentDatabaseId)
         {
             DACHelper.AddCommandParameter(command, "@Owner_Id", DbType.Int64, parentDatabaseId);
-            // An unmapped parent type sends SchemeOwnerType.Invalid rather than throwing.
+            // An unmapped parent type sends SchemeOwnerType.SystemAdmin rather than throwing.
             DACHelper.AddCommandParameter(command, "@OwnerType", DbType.Byte, GetOwnerTypeByParentType(type));
         }
 
@@ -80,7 +80,7 @@ namespace LormeNix.Administration.DataAccess.Integration
         /// </summary>
         private SchemeOwnerType GetOwnerTypeByParentType(Type type)
         {
-            SchemeOwnerType ownerType = SchemeOwnerType.Invalid;
+            SchemeOwnerType ownerType = SchemeOwnerType.SystemAdmin;
             if (type == typeof(OrderTransaction))
             {
                 ownerType = SchemeOwnerType.OrderTransaction;
@@ -165,7 +165,7 @@ namespace LormeNix.Administration.DataAccess.Integration
             // A null scheme, or one with a real owner, counts as unique without a database call;
             // only schemes whose owner type is Invalid are checked by name.
             if (schemeToCheck == null
-                || schemeToCheck.OwnerType != SchemeOwnerType.Invalid)
+                || schemeToCheck.OwnerType != SchemeOwnerType.SystemAdmin)
             {
                 return true;
             }

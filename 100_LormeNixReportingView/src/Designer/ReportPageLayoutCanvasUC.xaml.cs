@@ -326,7 +326,7 @@ namespace LormeNix.Reporting.View.Designer
                 if (rSize != null && rSize.TryGetRelativeResizeDelta(out changeAmount))
                 {
                     changeAmount = ReportEngine.Core.RSize.ConvertDouble(
-                        changeAmount, ReportEngine.Core.RSizeUnit.Pixels, ReportEngine.Core.RSizeUnit.Point);
+                        changeAmount, ReportEngine.Core.RSizeUnit.Pixels, ReportEngine.Core.RSizeUnit.Points);
                 }
                 else
                 {

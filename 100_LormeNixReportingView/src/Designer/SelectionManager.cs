@@ -1360,7 +1360,7 @@ public class SelectionManager : BaseObservable
 
             if (DesignRSize.TryGetRelativeUnitSize(sizes, out double relativeSize))
             {
-                delta = RSize.ConvertDouble(relativeSize, RSizeUnit.Point, RSizeUnit.Pixel);
+                delta = RSize.ConvertDouble(relativeSize, RSizeUnit.Points, RSizeUnit.Pixels);
                 return true;
             }
         }
@@ -1388,7 +1388,7 @@ public class SelectionManager : BaseObservable
 
             if (DesignRSize.TryGetRelativeUnitSize(sizes, out double relativeSize))
             {
-                delta = RSize.ConvertDouble(relativeSize, RSizeUnit.Point, RSizeUnit.Pixel);
+                delta = RSize.ConvertDouble(relativeSize, RSizeUnit.Points, RSizeUnit.Pixels);
                 return true;
             }
         }
@@ -1415,7 +1415,7 @@ public class SelectionManager : BaseObservable
 
             if (DesignRSize.TryGetRelativeUnitSize(sizes, out double relativeSize))
             {
-                delta = RSize.ConvertDouble(relativeSize, RSizeUnit.Point, RSizeUnit.Pixel);
+                delta = RSize.ConvertDouble(relativeSize, RSizeUnit.Points, RSizeUnit.Pixels);
                 return true;
             }
         }
@@ -1438,7 +1438,7 @@ public class SelectionManager : BaseObservable
 
             if (DesignRSize.TryGetRelativeUnitSize(sizes, out double relativeSize))
             {
-                delta = RSize.ConvertDouble(relativeSize, RSizeUnit.Point, RSizeUnit.Pixel);
+                delta = RSize.ConvertDouble(relativeSize, RSizeUnit.Points, RSizeUnit.Pixels);
                 return true;
             }
         }

@@ -274,17 +274,17 @@ namespace LormeNix.Admin.UI.Companies
 
             if (!_isDisplayAll)
             {
-                _companiesByBlock = SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.CompanyProfilesForConfigurationBlock, searchCriteria);
+                _companiesByBlock = SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.CompaniesByBlock, searchCriteria);
                 ObjectSource = _companiesByBlock;
             }
             else
             {
-                _allCompanies = SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.AllCompanyProfiles, searchCriteria);
+                _allCompanies = SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.AllCompanies, searchCriteria);
                 ObjectSource = _allCompanies;
             }
             // Customers are reloaded on every refresh whatever the mode, because the reassign
             // sales person window is given this table.
-            _customersByBlock = SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.CustomersForConfigurationBlock, searchCriteria);
+            _customersByBlock = SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.ActiveCustomerTypeCompanies, searchCriteria);
         }
 
         private void OnCompanyProfileChanged(UpdateDedicateSearchEventArgs args)

@@ -451,7 +451,7 @@ namespace LormeNix.Admin.UI.Configuration
             foreach (ChangedEntity changed in ManagerBCHelper.GetChanges(originalCollection, currentCollection,
                 EntityCacheFactory.Instance.GetCache<TransactionStatusBlockDetail>()).Where(x => x.Status != ChangedStatus.Unchanged))
             {
-                if (changed.Status == ChangedStatus.Updated)
+                if (changed.Status == ChangedStatus.Modified)
                 {
                     if (changed.Entity is TransactionStatus || changed.Entity is NumberingSystem)
                     {

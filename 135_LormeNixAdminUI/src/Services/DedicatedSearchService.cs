@@ -25,15 +25,15 @@ namespace LormeNix.Admin.UI.Services
         }
 
         public void SearchBuilders(IOrganization organization, System.Action<List<CompanyProfile>> searchHandlerCallback)
-            => SearchCompanies(DedicatedSearchType.Builder, organization, searchHandlerCallback);
+            => SearchCompanies(DedicatedSearchType.ActiveBuilderTypeCompanies, organization, searchHandlerCallback);
 
         public void SearchCustomers(IOrganization organization, System.Action<List<CompanyProfile>> searchHandlerCallback)
-            => SearchCompanies(DedicatedSearchType.Customer, organization, searchHandlerCallback);
+            => SearchCompanies(DedicatedSearchType.ActiveCustomerTypeCompanies, organization, searchHandlerCallback);
 
         public void SearchSalesPersons(System.Action<List<Employee>> searchHandlerCallback)
         {
             // Sales-person searches carry no organization and no create or edit commands.
-            var searchQuery = new DedicatedSearchQuery(DedicatedSearchType.Employee, Resource.DedicatedSearch_ListOfActiveSalesPersons);
+            var searchQuery = new DedicatedSearchQuery(DedicatedSearchType.ActiveEmployee, Resource.DedicatedSearch_ListOfActiveSalesPersons);
             var searchViewModel = CreateDedicatedSearchViewModel(searchQuery, searchHandlerCallback);
             var searchWindow = new DedicatedSearchWindow { ViewModel = searchViewModel, Owner = WindowHelper.GetActiveWindow() };
             searchWindow.ShowDialog();
@@ -79,6 +79,6 @@ namespace LormeNix.Admin.UI.Services
         /// title.
         /// </summary>
         private static string GetWindowTitle(DedicatedSearchType searchType)
-            => DedicatedSearchType.Builder == searchType ? Resource.DedicatedSearch_ListOfBuilders: Resource.DedicatedSearch_ListOfCompanies;
+            => DedicatedSearchType.ActiveBuilderTypeCompanies == searchType ? Resource.DedicatedSearch_ListOfBuilders: Resource.DedicatedSearch_ListOfCompanies;
     }
 }

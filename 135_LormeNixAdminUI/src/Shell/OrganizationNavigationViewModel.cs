@@ -160,7 +160,7 @@ namespace LormeNix.Admin.UI.Shell
     {
       // Despite the variable's name, the value is whether delivery management is suppressed at
       // company level, and a true value hides the node.
-      var hasLicensedModuleForDelivery = new FeatureSuppressionSettingsHelper().GetIsSuppressed(null, FeatureSuppressionTypes.DeliveryManagement, FeatureSuppressionLevel.Company);
+      var hasLicensedModuleForDelivery = new FeatureSuppressionSettingsHelper().GetIsSuppressed(null, FeatureSuppressionTypes.DeliveryManagement, FeatureSuppressionLevel.OperatingCompany);
       var facilityDelivery = OrganizationNavigationModel.Lookup("FacilityDelivery");
       if (facilityDelivery != null)
         facilityDelivery.IsItemHidden = hasLicensedModuleForDelivery;

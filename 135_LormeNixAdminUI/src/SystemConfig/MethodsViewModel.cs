@@ -108,7 +108,7 @@ namespace LormeNix.Admin.UI.SystemConfig
 
             _yesNo = service.GetYesNo();
 
-            _entityTypeCriterias = new QueryFilterCriterion[] { QueryFilterCriterion.Equal, QueryFilterCriterion.NotEqual };
+            _entityTypeCriterias = new QueryFilterCriterion[] { QueryFilterCriterion.Equals, QueryFilterCriterion.DoesNotEqual };
 
             _textTypeCriterias = MethodTableCreator.Criteria.Keys;
             // Business properties, item UDFs and labor work type properties share one key space,

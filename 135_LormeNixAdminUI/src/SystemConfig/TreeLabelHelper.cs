@@ -260,7 +260,7 @@ namespace LormeNix.Admin.UI.SystemConfig
 
             // Rows are limited to those whose project GuidID equals this project; the id is passed
             // quoted.
-            qPacket.QueryFilters.Add(new QueryFilter(QueryFilterOpenParenthesis.None, guidId, QueryFilterCriterion.Equal, "'" + projectGuid + "'", QueryFilterCloseParenthesis.None, QueryFilterOperand.None, false, false));
+            qPacket.QueryFilters.Add(new QueryFilter(QueryFilterOpenParenthesis.None, guidId, QueryFilterCriterion.Equals, "'" + projectGuid + "'", QueryFilterCloseParenthesis.None, QueryFilterOperand.None, false, false));
 
             ParseXmlOutParameters outParams;
 

@@ -21,12 +21,10 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		/// No owning entity: the scheme DAC's name for an admin scheme (and for a parent type it
 		/// does not map).
 		/// </summary>
-		Invalid = SystemAdmin,
 		Quote,
 		/// <summary>
 		/// The Management load test's (part 075) name for the owner of the product scheme it gives a
 		/// new transaction: the transaction, as 182's job creator marks the same scheme.
 		/// </summary>
-		FactoryOwned = OrderTransaction
 	}
 }

@@ -36,7 +36,6 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
         Method = 7,
         FilterInt = 8,
         IntegerValue = 9,
-        Attribute = ProductItemAttribute,
         ApplySizeSelection,
         ComponentData,
         Detail,

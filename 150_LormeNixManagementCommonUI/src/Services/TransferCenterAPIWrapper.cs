@@ -347,7 +347,7 @@ namespace LormeNix.Management.Common.UI.Services
         if (API is null || API.CompatibilityStatus != CompatibilityStatus.Compatible)
           return null;
 
-        string path = designProgramsLocation == DesignProgramPath.Default ? AppDomain.CurrentDomain.BaseDirectory : PluginProvider.AlternateDesignPath;
+        string path = designProgramsLocation == DesignProgramPath.Primary ? AppDomain.CurrentDomain.BaseDirectory : PluginProvider.AlternateDesignPath;
 
         IEnumerable<Product> products = this.API.StandardAPI.GetProducts(path);
         if (isTrussLibraryJob)

@@ -417,7 +417,7 @@ namespace LormeNix.Management.Integration.Metadata
             {
                 queryPacket.QueryProperties.Add(queryProperty);
             }
-            queryPacket.QueryFilters.Add(new QueryFilter(QueryFilterOpenParenthesis.None, ownerBusObj.PrimaryKeyProperty, QueryFilterCriterion.Equal, ownerDbId.ToString(),
+            queryPacket.QueryFilters.Add(new QueryFilter(QueryFilterOpenParenthesis.None, ownerBusObj.PrimaryKeyProperty, QueryFilterCriterion.Equals, ownerDbId.ToString(),
                 QueryFilterCloseParenthesis.None, QueryFilterOperand.Nothing, false, false));
             // The last filter's operand is set to And after it is added, even though it is the
             // only filter.

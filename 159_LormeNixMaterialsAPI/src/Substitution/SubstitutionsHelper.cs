@@ -388,7 +388,7 @@ namespace LormeNix.Materials.API.Substitution
                 // asking. Nothing in this class resets the flag.
                 if (_skipAll)
                 {
-                    return SubstitutionResultsEnum.Skip;
+                    return SubstitutionResultsEnum.SubstitutionSkipped;
                 }
                 else
                 {
@@ -411,11 +411,11 @@ namespace LormeNix.Materials.API.Substitution
                             }
                         }
                     }
-                    else if (substitutionInquiry.Result == SubstitutionResultsEnum.SkipAll)
+                    else if (substitutionInquiry.Result == SubstitutionResultsEnum.SubstitutionSkippedForAll)
                     {
                         // SkipAll is recorded here and reported to the caller as a plain Skip.
                         _skipAll = true;
-                        return SubstitutionResultsEnum.Skip;
+                        return SubstitutionResultsEnum.SubstitutionSkipped;
                     }
                     // Any other result from the prompt is passed through. A Replace with no
                     // selected material leaves material and list unchanged.

@@ -124,7 +124,7 @@ namespace LormeNix.Truss
             get
             {
                 // The justification is never taken from the source. It always reports the default.
-                return InteriorDetailVerticalJustification.DefaultJustification;
+                return InteriorDetailVerticalJustification.Auto;
             }
         }
     }

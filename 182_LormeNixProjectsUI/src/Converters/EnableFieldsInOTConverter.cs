@@ -25,7 +25,7 @@ namespace LormeNix.Projects.UI.Converters
 				{
 					// Editing needs every bit of UnrestrictedWriteAccess in the user's privilege
 					// for the project's facility.
-					enabled = (ProjectManagementPrivilege.UnrestrictedWriteAccess == (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Project, project.Facility) & ProjectManagementPrivilege.UnrestrictedWriteAccess));
+					enabled = (ProjectManagementPrivilege.UnrestrictedWriteAccess == (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManageProjects, project.Facility) & ProjectManagementPrivilege.UnrestrictedWriteAccess));
 				}
 			}
 			return enabled;

@@ -129,10 +129,10 @@ namespace LormeNix.Projects.UI.Dialogs
 
             // Get the security levels this user has for archiving/purging.
             _userHasArchivePermission = SecurityLogicAPI
-                .GetCurrentUserPrivilege(ProjectManagementPermission.Jobs_ArchiveJobs)
+                .GetCurrentUserPrivilege(ProjectManagementPermission.ArchiveAndPurgeJobs)
                 .HasFlag(Privilege.ReadWrite);
             _userHasPurgePermission = SecurityLogicAPI
-                .GetCurrentUserPrivilege(ProjectManagementPermission.Jobs_PurgeDeletedJobs)
+                .GetCurrentUserPrivilege(ProjectManagementPermission.PurgeJobs)
                 .HasFlag(Privilege.ReadWrite);
 
             // Get all the queries.

@@ -395,7 +395,7 @@ namespace LormeNix.Projects.UI.Items
         {
             get
             {
-                var cost = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditItemCost, _facility);
+                var cost = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditCost, _facility);
                 // Editing item cost requires the Edit flag of the EditItemCost privilege for this
                 // facility.
                 return cost.HasFlag(Privilege.Edit);

@@ -227,7 +227,7 @@ namespace LormeNix.Projects.UI.Items
             get
             {
                 return
-                    ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.CommonCostingFields, _facility).HasFlag
+                    ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.CostingFields, _facility).HasFlag
                         (Privilege.ExecuteOverride);
             }
         }
@@ -237,7 +237,7 @@ namespace LormeNix.Projects.UI.Items
             get
             {
                 return
-                    ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.CommonCostingFields, _facility).HasFlag(
+                    ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.CostingFields, _facility).HasFlag(
                         Privilege.Read) ? Visibility.Visible : Visibility.Collapsed;
             }
         }

@@ -318,7 +318,7 @@ namespace LormeNix.Projects.UI.Orders
 
             _isChangeFacilityDesignationsEnabled = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ChangeFacilityDesignations, null).HasFlag(Privilege.Execute);
 
-            _isReferenceEditable = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditReference, Facility).HasFlag(Privilege.Update);
+            _isReferenceEditable = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditReferenceNumbers, Facility).HasFlag(Privilege.Update);
             _isSalesPersonEditable = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ChangeSalesPerson, _facility).HasFlag(Privilege.Execute);
 
             // Any property change on the order or its delivery cost calculation runs the lock
@@ -457,7 +457,7 @@ namespace LormeNix.Projects.UI.Orders
                     return false;
                 }
 
-                var privilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ChangeTransactionStatus, _facility);
+                var privilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ChangeJobStatus, _facility);
                 return privilege.HasFlag(Privilege.Update);
             }
         }

@@ -817,7 +817,7 @@ namespace LormeNix.Projects.UI.Projects
                         SettingsOwnerType.Owner,
                         Guid.Empty,
                         typeof(BaseTractReleasesViewModel).ToString(),
-                        SettingStorageMode.XML,
+                        SettingStorageMode.Xml,
                         _queryPacket.BuildXML(),
                         null,
                         SysInfoManagerBC.GetSysInfo(DataContextBuilder.DefaultContext).DBVersion.ToString()

@@ -151,7 +151,7 @@ namespace LormeNix.Projects.UI.Projects
 
             // Editing the reference requires the Edit bit of the reference permission for the
             // project's facility.
-            _isReferenceEditable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectEditReference, _project.Facility) & Privilege.Edit) == Privilege.Edit;
+            _isReferenceEditable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditReferenceNumbers, _project.Facility) & Privilege.Edit) == Privilege.Edit;
             Privilege priceFieldsPrivilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionEditPrices, _project.Facility);
             // Price columns are shown only when the user's privilege includes
             // OrderTransactionEditPrice.

@@ -186,7 +186,7 @@ namespace LormeNix.Projects.UI.Services
 
         private static bool HasPrivilege(Privilege privilege)
         {
-            return SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.JobArchivePurgeRestore, null).HasFlag(privilege);
+            return SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ArchiveAndPurgeJobs, null).HasFlag(privilege);
         }
     }
 }

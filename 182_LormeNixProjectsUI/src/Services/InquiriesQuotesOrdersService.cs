@@ -264,7 +264,7 @@ namespace LormeNix.Projects.UI.Services
         public IEnumerable<Employee> ShowSearchEmployeeDialog()
         {
             DedicatedSearchWindow window = new DedicatedSearchWindow();
-            DedicatedSearchQuery searchQuery = new DedicatedSearchQuery(DedicatedSearchType.Employee, Resource.DedicatedSearch_ListOfActiveEmployees);
+            DedicatedSearchQuery searchQuery = new DedicatedSearchQuery(DedicatedSearchType.ActiveEmployee, Resource.DedicatedSearch_ListOfActiveEmployees);
             // The employee search is limited to the home facility.
             searchQuery.FilterCriteria.Add(_facilityManagerBC.GetHomeFacility().Id);
 

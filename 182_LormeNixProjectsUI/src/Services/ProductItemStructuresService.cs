@@ -699,7 +699,7 @@ namespace LormeNix.Projects.UI.Services
 
                     foreach (AddedMaterialsInStructure addedMaterialsInStructure in addedMaterialsInTransaction.MaterialsInStructures)
                     {
-                        changedEntities.Add(new ChangedEntity(addedMaterialsInStructure.Structure, ChangedStatus.Updated));
+                        changedEntities.Add(new ChangedEntity(addedMaterialsInStructure.Structure, ChangedStatus.Modified));
                     }
                     _otManagerBC.UpdateVariableAndUDFChanges(addedMaterialsInTransaction.OrderTransaction, changedEntities);
                 }

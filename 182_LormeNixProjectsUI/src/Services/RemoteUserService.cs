@@ -214,7 +214,7 @@ namespace LormeNix.Projects.UI.Services
         /// </summary>
         private bool IsForceCheckinUser(Guid? facilityId)
         {
-            return SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.CheckInAllModels, facilityId).HasFlag(Privilege.Execute);
+            return SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ForceCheckIn, facilityId).HasFlag(Privilege.Execute);
         }
 
         /// <summary>

@@ -244,7 +244,7 @@ namespace LormeNix.Projects.UI.Services
             // Create rights are needed for both transactions and structures, because copying a
             // transaction also creates its structures. The first failing check shows its own
             // message, and the second is then not evaluated.
-            if (destinationProject == null || (CheckPrivilege(destinationProject.Facility, ProjectManagementPermission.OrderTransaction, Resource.OrderTransaction_TypeName) && CheckPrivilege(destinationProject.Facility, ProjectManagementPermission.Structure, Resource.Structure_TypeName)))
+            if (destinationProject == null || (CheckPrivilege(destinationProject.Facility, ProjectManagementPermission.ManageOrderTransactions, Resource.OrderTransaction_TypeName) && CheckPrivilege(destinationProject.Facility, ProjectManagementPermission.ManageStructures, Resource.Structure_TypeName)))
             {
                 OrderTransaction newTransaction;
                 if (!_jobCreatorService.CopyTransactionToProjectUsingDialog(sourceOT, destinationProject, isMultiQuote, multiQuoteId, out newTransaction).HasError && newTransaction != null)
@@ -305,7 +305,7 @@ namespace LormeNix.Projects.UI.Services
 
             // Only Create rights on structures are checked here, because the destination
             // transaction already exists.
-            if (CheckPrivilege(destinationProject.Facility, ProjectManagementPermission.Structure, Resource.Structure_TypeName))
+            if (CheckPrivilege(destinationProject.Facility, ProjectManagementPermission.ManageStructures, Resource.Structure_TypeName))
             {
                 // Lock Destination OT
                 EntityLock destinationOTLock = null;
@@ -441,7 +441,7 @@ namespace LormeNix.Projects.UI.Services
 
             Mouse.OverrideCursor = null;
             // If the user has permission for the Create action of the destination object .
-            if (destinationProject == null || (CheckPrivilege(destinationProject.Facility, ProjectManagementPermission.OrderTransaction, Resource.OrderTransaction_TypeName) && CheckPrivilege(destinationProject.Facility, ProjectManagementPermission.Structure, Resource.Structure_TypeName)))
+            if (destinationProject == null || (CheckPrivilege(destinationProject.Facility, ProjectManagementPermission.ManageOrderTransactions, Resource.OrderTransaction_TypeName) && CheckPrivilege(destinationProject.Facility, ProjectManagementPermission.ManageStructures, Resource.Structure_TypeName)))
             {
                 Structure newStructure;
                 OrderTransaction newTransaction;

@@ -259,7 +259,7 @@ namespace LormeNix.Projects.UI.Services
                 // The previous version is announced as removed from the project tree, and then the
                 // newly saved history is announced as added. Both are sent with the shell id, so
                 // listeners can tell which shell caused the change.
-                PublishEventForStatusChange(previousVersion, ChangedStatus.Updated, ProjectTreeEntityInfoChangedEventArgs.ChangeType.EntityRemoved);
+                PublishEventForStatusChange(previousVersion, ChangedStatus.Modified, ProjectTreeEntityInfoChangedEventArgs.ChangeType.EntityRemoved);
                 // The saved history is re-read from the cache so the event carries the cached
                 // instance and not the object that was passed in.
                 var history = cache.GetValue(newHistory.Id);

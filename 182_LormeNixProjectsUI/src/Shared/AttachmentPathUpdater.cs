@@ -411,7 +411,7 @@ namespace LormeNix.Projects.UI.Shared
                 {
           { ProjectManagementPermission.ReadAttachment, ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ReadAttachment, null)}
         , { ProjectManagementPermission.AddAttachment, ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.AddAttachment, null) }
-        , { ProjectManagementPermission.DeleteAttachment, ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.DeleteAttachment, null) }
+        , { ProjectManagementPermission.DeleteAttachments, ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.DeleteAttachments, null) }
                 };
         }
         #endregion

@@ -99,7 +99,7 @@ namespace LormeNix.Projects.UI.Shared
 
         private bool DisplayAuditHistory()
         {
-            Privilege permission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.AuditTrackingShow, null);
+            Privilege permission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ViewAuditTracking, null);
             // Passes only when the ReadOnly bit is present; other bits in the privilege value are
             // ignored.
             return Privilege.ReadOnly == (permission & Privilege.ReadOnly);

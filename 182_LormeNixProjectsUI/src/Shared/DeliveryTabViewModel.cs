@@ -207,7 +207,7 @@ using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.Busi
                 .Where(x => _deliveryCostCalculator.IsValidDistributionLevel(x));
             _ownerFacility = businessOrganizationConfigurationService.GetFacility(this.OrderTransaction);
 
-            Privilege privilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Project, _ownerFacility);
+            Privilege privilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManageProjects, _ownerFacility);
 
             // Seeing costs needs Create privilege, while editing them needs Write, so a user can
             // see costs but not change them.

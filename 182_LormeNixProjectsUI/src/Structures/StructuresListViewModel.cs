@@ -240,7 +240,7 @@ namespace LormeNix.Projects.UI.Structures
 			{
 				Privilege.Read
 			}.Contains<Privilege>(pricingPrivilege & Privilege.Read);
-			Privilege dispositionPrivilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureSetStructureDisposition, this._facility);
+			Privilege dispositionPrivilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ChangeStructureDisposition, this._facility);
 			// The same masking applies to Add: changing disposition needs the Add bit, and no
 			// other bit counts.
 			this._canChangeStructureDisposition = new Privilege[1]

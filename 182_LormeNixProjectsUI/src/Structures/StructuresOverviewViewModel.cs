@@ -266,7 +266,7 @@ namespace LormeNix.Projects.UI.Structures
             RefreshUserDefinedValues();
             _personnelDetails = _personnelDetailsFactory.Create(BusinessObjectType.Structure, _auditManager);
             _isChangeFacilityDesignationsEnabled = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.TransactionPricingFormulaSwitch, _facility).HasFlag(Privilege.Modify);
-            IsReferenceEditable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Structures, _facility) & Privilege.Modify) == Privilege.Modify;
+            IsReferenceEditable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManageStructures, _facility) & Privilege.Modify) == Privilege.Modify;
             _schedulingDetailsGridUCViewModel.UpdateSchedulingUnitWrappers();
             var grantedPrivileges = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.TransactionPricing, _facility);
             PriceFieldsVisibility = (grantedPrivileges & Privilege.View) == Privilege.View ? Visibility.Visible : Visibility.Collapsed;
@@ -297,7 +297,7 @@ namespace LormeNix.Projects.UI.Structures
                 _thirdPartyReference = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<string, ProductionBC>(ProductionBC.CustomFunction.GetThirdPartyReference, _structure.DatabaseId);
             }
 
-            grantedPrivileges = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.SetThirdPartyReference, _facility);
+            grantedPrivileges = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditThirdPartyReference, _facility);
             _canEditThirdPartyReference = grantedPrivileges.HasFlag(Privilege.Modify);
             _isSentToProduction = _structure.SentToProduction;
 

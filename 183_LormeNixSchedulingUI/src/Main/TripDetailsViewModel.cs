@@ -585,7 +585,7 @@ namespace LormeNix.Scheduling.UI.Main
                 }
                 else
                     entity.TripsOrder = order++;
-                changedEntities.Add(new ChangedEntity(entity, ChangedStatus.Updated));
+                changedEntities.Add(new ChangedEntity(entity, ChangedStatus.Modified));
             }
             // Nothing is removed from the screen unless the save reports no broken rules; on
             // failure the entities keep the cleared TripsId and order in memory.
@@ -702,7 +702,7 @@ namespace LormeNix.Scheduling.UI.Main
             // The whole trip's order is saved in one transaction; if it fails the reordered list
             // stays on screen and only a message is shown.
             ChangedEntity[] changedEntities =
-                AssignedScheduledEntities.Select(entity => new ChangedEntity(entity, ChangedStatus.Updated)).ToArray();
+                AssignedScheduledEntities.Select(entity => new ChangedEntity(entity, ChangedStatus.Modified)).ToArray();
             if (!TransactionManager.DefaultInstance.Save(changedEntities).Any())
             {
                 ManagerBCHelper.UpdateCache(changedEntities.ToArray(), EntityCacheFactory.Instance.GetCache<ScheduledEntity>());

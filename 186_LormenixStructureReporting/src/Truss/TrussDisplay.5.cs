@@ -157,7 +157,7 @@ namespace LormeNix.Structure.Reporting.Truss
             var imageMask = Daldaren.ServiceInterfaces.Types.MaskDetail(FamilyType.MemberProblem, TrussElevationLineID.ENGINEERING_CALLOUT);
             var gpDeadzones =
                 new GroupPrimitive("Deadzones", new Guid("7EC9AD24-8619-4390-A979-9FEF11DB4AB5"),
-                    Primitive.VisibilityCheckType.MITIGATION_ORDER_AND_COLLISION_CHECK) {Mask = imageMask};
+                    Primitive.VisibilityCheckType.Mask) {Mask = imageMask};
 
             foreach (var pd in primitiveDeadzones)
             {

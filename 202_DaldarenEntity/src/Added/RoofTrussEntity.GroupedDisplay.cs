@@ -34,7 +34,7 @@ namespace Daldaren.Entity
                 groupedProperties.Span = Span(false);
                 groupedProperties.Pitch = TCPlanes.Count > 0 ? TCPlanes[0].Pitch : 0f;
                 groupedProperties.IsProductionTruss = (MemberProblem as ITrussDesignData)?.IsProductionTruss ?? false;
-                groupedProperties.Profile = new GroupPrimitive(ID, Primitive.VisibilityCheckType.Always);
+                groupedProperties.Profile = new GroupPrimitive(ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
                 return new DisplayGroupedTrussProperties(groupedProperties);
             }
         }

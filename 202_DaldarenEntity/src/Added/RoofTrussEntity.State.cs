@@ -44,8 +44,6 @@ namespace Daldaren.Entity
         TLineA,
         TLineB,
         Label,
-        // Part 088's name of the first plan line.
-        A = TLineA,
         // The chord lines part 088 picks a truss by: its top and bottom chord lines in plan, a gable
         // truss's two top chords, and the bottom chord's lines a ledger is cut along (the
         // diaphragm blocking line and the joint line).
@@ -56,8 +54,6 @@ namespace Daldaren.Entity
         BottomLeftChord,
         BottomDiaphragmBlocking,
         BottomJointLine,
-        // Part 088's other spelling of the left top chord.
-        TopLeftChord = TopChordLeft
     }
 
     public partial class RoofTrussEntity

@@ -220,7 +220,7 @@ namespace Daldaren.Entity.SheetZones
         public override DrawingBuffer GetBottomPlateViewDrawingBuffer(DrawingBufferArgs args)
         {
             DrawingBuffer mainDrawingBuffer = new DrawingBuffer();
-            GroupPrimitive gp = new GroupPrimitive(ID, Primitive.VisibilityCheckType.BasedOnItems);
+            GroupPrimitive gp = new GroupPrimitive(ID, Primitive.VisibilityCheckType.CheckChildren);
 
             foreach (SheetMember member in EntityEnumerableUtilities.GetAllEntitiesOfType(Entities, typeof(SheetMember), true).Cast<SheetMember>())
             {

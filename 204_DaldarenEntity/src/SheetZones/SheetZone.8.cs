@@ -694,14 +694,14 @@ namespace Daldaren.Entity.SheetZones
 				}
 
 				ContactSurface other = new ContactSurface(pts);
-				other.Face = ContactFaceType.Outside;
+				other.Face = ContactFaceType.Exterior;
 				other.Weight = -3;
 				surfaces.Add(other);
 			}
 
 			if (innerSurface.Length > 2)
 			{
-				innerSurface.Face = ContactFaceType.Inside;
+				innerSurface.Face = ContactFaceType.Interior;
 				innerSurface.Weight = +4;
 				surfaces.Add(innerSurface);
 			}

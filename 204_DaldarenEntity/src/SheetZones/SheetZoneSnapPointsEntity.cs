@@ -150,7 +150,7 @@ namespace Daldaren.Entity.SheetZones
 
       DrawingBuffer buffer = new DrawingBuffer();
       Daldaren.Shared.DrawingPrimitives.GroupPrimitive group;
-      group = new Daldaren.Shared.DrawingPrimitives.GroupPrimitive(this.ID, Primitive.VisibilityCheckType.UseChildren);
+      group = new Daldaren.Shared.DrawingPrimitives.GroupPrimitive(this.ID, Primitive.VisibilityCheckType.CheckChildren);
 
       FPointArray snapPointsArray;
       if (viewType == ViewType.ElevationView)

@@ -23,9 +23,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         Start, 
         End, //Start and End are currently reserved operators for the Start and End of the given interval type
         Current,
-        // The names the admin screens (part 135) read for the values above.
-        Equal = Equals,
-        NotEqual = DoesNotEqual,
+        // Read by the admin screens (part 135) under these names.
         Choice0,
         EQ,
         EqualTo,

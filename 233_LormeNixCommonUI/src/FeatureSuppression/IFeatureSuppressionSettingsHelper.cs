@@ -24,8 +24,6 @@ namespace LormeNix.Common.UI.FeatureSuppression
         Organization,
         Production,
         Ui,
-        System = SystemDefault,
-        Company = OperatingCompany,
         Contracting,
         Enabled,
         FacilityLevel,

@@ -12,16 +12,15 @@ namespace LormeNix.Integration.FramingModel.TrussType
         // with no fabrication, and its short name for field framed.
         Hanger,
         None,
-        Field = FieldFramed,
-        // Part 185's names: an item made in the shop or plant (a fabricated wall panel as a truss
-        // is manufactured), and one whose fabrication is not known.
-        Fabricated = Manufactured,
-        Undefined = Unknown,
         // Part 185's truss and member kinds: a built-up (laminated) truss, a solid member, and a
         // member of its own (specific) material.
         Builtup,
         Solid,
-        Specific
+        Specific,
+        // Part 185's names: an item made in the shop or plant (a fabricated wall panel as a truss
+        // is manufactured), and one whose fabrication is not known.
+        Fabricated = Manufactured,
+        Undefined = Unknown
     }
 
 }

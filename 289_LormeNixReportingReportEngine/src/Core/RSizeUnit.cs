@@ -30,12 +30,6 @@ namespace LormeNix.Reporting.ReportEngine.Core
         PercentPageWidth,
         PercentPageHeight,
 
-        // Other names the suite's callers give the units above (same values).
-        Inch = Inches,
-        Point = Points,
-        Pixel = Pixels,
-        wpfUnit = WpfUnits,
-        DesignUnit = WpfUnits,
         FontHeightInch16,
         FontHeightInch32,
         FontHeightInch64,

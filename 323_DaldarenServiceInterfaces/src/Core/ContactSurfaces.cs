@@ -30,8 +30,6 @@ namespace Daldaren.ServiceInterfaces
         // The left and right faces as the envelope generator (part 134) and part 185 name them.
         LF,
         RF,
-        // Part 006: the top of a member, where a planar contact bears on it.
-        PlanarTopOfMember = Top,
         // Part 204's faces: a wall's interior and exterior faces, both ends, both faces, a face
         // running straight up and down, no face, a header's cantilever, the extended bottom and top
         // of a header or beam pocket, and the bottom and middle of a common wall.
@@ -46,22 +44,6 @@ namespace Daldaren.ServiceInterfaces
         Extended_Top,
         CommonWallBottom,
         CommonWallMiddle,
-        // Part 204's other names for the faces above.
-        TOP_FACE = Top,
-        TopFace = Top,
-        BOTTOM_FACE = Bottom,
-        BottomFace = Bottom,
-        BottomSide = Bottom,
-        Underside = Bottom,
-        Belly = Bottom,
-        LeftFace = Left,
-        RightFace = Right,
-        FrontFace = Front,
-        SIDE_FACE = Side,
-        INNER_FACE = Interior,
-        Inside = Interior,
-        OUTER_FACE = Exterior,
-        Outside = Exterior,
         // Part 088: the sloped top face of a member (a rafter's or a raked chord's), a face a truss
         // bears on as on a top.
         TopSloped = CommonWallMiddle + 1,

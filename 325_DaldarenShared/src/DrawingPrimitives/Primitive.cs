@@ -58,9 +58,6 @@ namespace Daldaren.Shared.DrawingPrimitives
             DoNotCheckVisibility,
             // Part 087: a group shown when one of its children is.
             CheckChildren,
-            // Part 204: groups shown as their line's switch (layer) says, tested by their mask.
-            LayerVisibility = Mask,
-            ObjectMask = Mask,
             // Part 204's kinds: a group shown only when its entity is in the job, a new entity's
             // group while it is placed, a group tested by its view and its entity's height, a group
             // whose selection is limited, a group drawn without translating its coordinates, a
@@ -72,26 +69,6 @@ namespace Daldaren.Shared.DrawingPrimitives
             DoNotTranslateCoords,
             Pixel,
             LowDetail,
-            // Part 204's other names for the kinds above: always shown (no check), shown as its
-            // children are, tested by its mask (all its bits, or as its switch is set), and shown
-            // inside the view (its region, the view's crop).
-            ALL_TRUE = DoNotCheckVisibility,
-            Always = DoNotCheckVisibility,
-            AlwaysVisible = DoNotCheckVisibility,
-            Show = DoNotCheckVisibility,
-            None = DoNotCheckVisibility,
-            NotCheckingVisibility = DoNotCheckVisibility,
-            DrawingOnly = DoNotCheckVisibility,
-            BasedOnItems = CheckChildren,
-            UseChildren = CheckChildren,
-            Member = Mask,
-            Require = Mask,
-            VisibilityCheckAnd = Mask,
-            VisibleIfSet = Mask,
-            CheckRegion = InsideView,
-            ViewCropping = InsideView,
-            // Part 186's name: a group tested by its mask, drawn in order and checked for collisions.
-            MITIGATION_ORDER_AND_COLLISION_CHECK = Mask
         }
 
         protected Primitive()

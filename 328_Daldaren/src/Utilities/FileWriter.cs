@@ -13,15 +13,10 @@ namespace Daldaren.Utilities
             Trace,
             Chrono,
             Debug,
-            // Read by part 066 under these names.
-            TraceFile = Trace,
-            TRACE = Trace,
             // Part 066's export files.
             File,
             // Part 329's report files made for one run (in the temporary folder): a value of its own.
             TemporaryFile = Debug + 1,
-            // Part 204's name for an export file it creates.
-            FileCreation = File,
             // Part 088's auto-frame log: a value of its own.
             Log = TemporaryFile + 1,
             // Part 185: the system folder's files.

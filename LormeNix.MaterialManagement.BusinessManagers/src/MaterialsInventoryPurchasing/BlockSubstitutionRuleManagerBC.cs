@@ -164,10 +164,10 @@ namespace LormeNix.MaterialManagement.BusinessManagers.MaterialsInventoryPurchas
                 }
 
                 if (result == SubstitutionResultsEnum.NoReplace && found != null)
-                    result = SubstitutionResultsEnum.Substituted;
+                    result = SubstitutionResultsEnum.SubstitutionPerformed;
                 if (result != SubstitutionResultsEnum.NoReplace)
                 {
-                    if (result == SubstitutionResultsEnum.Substituted)
+                    if (result == SubstitutionResultsEnum.SubstitutionPerformed)
                     {
                         materialList = foundList;
                         material = found;
@@ -196,16 +196,16 @@ namespace LormeNix.MaterialManagement.BusinessManagers.MaterialsInventoryPurchas
                 material = remembered.Item2.Material;
                 var listId = remembered.Item2.ConsiderListsId;
                 materialList = candidateLists.FirstOrDefault(list => list.Id == listId);
-                return SubstitutionResultsEnum.Substituted;
+                return SubstitutionResultsEnum.SubstitutionPerformed;
             }
 
             if (substitutionInquiry != null && !suppressPrompt)
             {
                 if (SkipAll)
-                    return SubstitutionResultsEnum.Skip;
+                    return SubstitutionResultsEnum.SubstitutionSkipped;
                 substitutionInquiry.PerformInquiry(material, materialList, candidateLists.Cast<IConsiderList>(), showSkipAndCancelButtons, nullMaterialName, nullMaterialListName, appCat.Name);
                 var answer = substitutionInquiry.Result;
-                if (answer == SubstitutionResultsEnum.OK || answer == SubstitutionResultsEnum.Replace)
+                if (answer == SubstitutionResultsEnum.Replace || answer == SubstitutionResultsEnum.Replace)
                 {
                     var selected = substitutionInquiry.SelectedConsiderMaterialLegacy;
                     if (selected == null)
@@ -215,14 +215,14 @@ namespace LormeNix.MaterialManagement.BusinessManagers.MaterialsInventoryPurchas
                     materialList = candidateLists.FirstOrDefault(list => list.Id == listId);
                     if (substitutionInquiry.UseUntilExit)
                         _replacedMap[key] = Tuple.Create(true, selected);
-                    return SubstitutionResultsEnum.Substituted;
+                    return SubstitutionResultsEnum.SubstitutionPerformed;
                 }
-                if (answer == SubstitutionResultsEnum.SkipAll)
+                if (answer == SubstitutionResultsEnum.SubstitutionSkippedForAll)
                 {
                     SkipAll = true;
-                    return SubstitutionResultsEnum.Skip;
+                    return SubstitutionResultsEnum.SubstitutionSkipped;
                 }
-                return answer == SubstitutionResultsEnum.Skip || answer == SubstitutionResultsEnum.Cancel ? answer : SubstitutionResultsEnum.NoReplace;
+                return answer == SubstitutionResultsEnum.SubstitutionSkipped || answer == SubstitutionResultsEnum.SubstitutionCancelled ? answer : SubstitutionResultsEnum.NoReplace;
             }
 
             if (suppressPrompt && material != null)
@@ -241,7 +241,7 @@ namespace LormeNix.MaterialManagement.BusinessManagers.MaterialsInventoryPurchas
                     _replacedMap[key] = Tuple.Create(false, pick);
                 material = similar;
                 materialList = list;
-                return SubstitutionResultsEnum.Substituted;
+                return SubstitutionResultsEnum.SubstitutionPerformed;
             }
             return SubstitutionResultsEnum.NoReplace;
         }

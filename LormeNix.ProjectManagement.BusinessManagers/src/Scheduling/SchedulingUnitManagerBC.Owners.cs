@@ -101,7 +101,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
                 }
                 else
                 {
-                    changes.AddRange(units.Select(unit => new ChangedEntity(ownerType, owner.Id, SchedulingUnitsFieldName, unit, ChangedStatus.Updated)));
+                    changes.AddRange(units.Select(unit => new ChangedEntity(ownerType, owner.Id, SchedulingUnitsFieldName, unit, ChangedStatus.Modified)));
                 }
             }
         }

@@ -379,7 +379,7 @@ namespace LormeNix.Settings.EngineeringPlateSettings
 
             // The Canadian version reads CSA settings and all others read TPI, matching the static
             // constructor's choice of setting IDs.
-            DesignStandard designStandard = settingsManager.IsCanadianVersion ? DesignStandard.CSA : DesignStandard.TPI;
+            DesignStandard designStandard = settingsManager.IsCanadianVersion ? DesignStandard.Canada : DesignStandard.UnitedStates;
             IDesignStandardBasedSettingsManager manager =
                 settingsManager[designStandard];
 

@@ -766,7 +766,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
             }
             else if (e.PropertyName == LaborCostCalculation.CalculationLevelPropertyName && _calculation.CalculationLevel == CalculationLevel.CostCategory)
             {
-                _calculation.ComponentDataType = ComponentDataType.Attribute;
+                _calculation.ComponentDataType = ComponentDataType.ProductItemAttribute;
                 _calculation.FactorOperator = OperatorType.Multiplication;
                 var componentDataList = new List<ComponentDetailMapping>(ApplicationModel.ComponentDetails);
                 _calculation.ComponentData = componentDataList.First(x => x.Id == _uniquePiecesGuid);

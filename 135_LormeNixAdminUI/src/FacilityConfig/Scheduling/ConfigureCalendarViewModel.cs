@@ -266,7 +266,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             // Production communication is available when the feature is not suppressed at system
             // level for the current organization. This is read once at construction, so a change
             // to the suppression setting takes effect only when the screen is reopened.
-            _isProductionCommunicationAvailable = !new FeatureSuppressionSettingsHelper().GetIsSuppressed(_controller.CurrentOrganization.Id, FeatureSuppressionTypes.ProductionCommunication, FeatureSuppressionLevel.System);
+            _isProductionCommunicationAvailable = !new FeatureSuppressionSettingsHelper().GetIsSuppressed(_controller.CurrentOrganization.Id, FeatureSuppressionTypes.ProductionCommunication, FeatureSuppressionLevel.SystemDefault);
 
             // Keeps non-predefined categories and the predefined ones that are user extensible,
             // sorted by name. The ap.IsPredefined test inside the || clause is redundant, but

@@ -84,7 +84,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
                 return;
             }
 
-            DedicatedSearchQuery query = new DedicatedSearchQuery(DedicatedSearchType.Employee, PopupHeader);
+            DedicatedSearchQuery query = new DedicatedSearchQuery(DedicatedSearchType.ActiveEmployee, PopupHeader);
             // The search is limited to the selection-list ids of the user-defined field.
             query.FilterCriteria.Add(field.UserDefinedField.SelectionLists.Select(sl => sl.Id));
             SetQuery(SystemDefaultViewModel, query, field.UserDefinedField);

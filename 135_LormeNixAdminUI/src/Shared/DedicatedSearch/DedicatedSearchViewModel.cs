@@ -148,7 +148,7 @@ namespace LormeNix.Admin.UI.Shared.DedicatedSearch
             {
                 // New, edit and delete buttons appear only for these four search types. This
                 // property throws if Initialize has not run, because _query is null.
-                if (SearchType == DedicatedSearchType.Customer ||
+                if (SearchType == DedicatedSearchType.ActiveCustomerTypeCompanies ||
                     SearchType == DedicatedSearchType.Jurisdiction ||
                     SearchType == DedicatedSearchType.InvolvedParty ||
                     SearchType == DedicatedSearchType.User)
@@ -164,7 +164,7 @@ namespace LormeNix.Admin.UI.Shared.DedicatedSearch
         {
             get
             {
-                if (SearchType == DedicatedSearchType.Customer || SearchType == DedicatedSearchType.InvolvedParty)
+                if (SearchType == DedicatedSearchType.ActiveCustomerTypeCompanies || SearchType == DedicatedSearchType.InvolvedParty)
                 {
                     return Visibility.Visible;
                 }

@@ -146,11 +146,11 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
 			CanEditTransactionDelivery = OrderTransaction.Structures.Count == 1;
 			IsPriceLocked = Structure.IsPriceLocked;
 
-			HasManagePricingPermission = _permissionsService.HasPermission(ProjectManagementPermission.Pricing, Privilege.Update);
-			HasViewPricingPermission = _permissionsService.HasPermission(ProjectManagementPermission.Pricing, Privilege.View);
+			HasManagePricingPermission = _permissionsService.HasPermission(ProjectManagementPermission.ManagePricing, Privilege.Update);
+			HasViewPricingPermission = _permissionsService.HasPermission(ProjectManagementPermission.ManagePricing, Privilege.View);
 			HasViewCostingPermission = _permissionsService.HasPermission(ProjectManagementPermission.Costing, Privilege.View);
 			HasViewCostingSettingsPermission = _permissionsService.HasPermission(ProjectManagementPermission.CostingSettings, Privilege.View);
-			HasLockUnlockPermission = _permissionsService.HasPermission(ProjectManagementPermission.PriceLock, Privilege.Edit);
+			HasLockUnlockPermission = _permissionsService.HasPermission(ProjectManagementPermission.LockUnlockPricing, Privilege.Edit);
 			HasCustomizeGridPermission = _permissionsService.HasPermission(ProjectManagementPermission.PricingGridCustomization, Privilege.Edit);
 
 			// The change handler must point at the new transaction before any recalculation below

@@ -70,7 +70,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
          
          _isReportGroupsVisible= !(new FeatureSuppressionSettingsHelper().IsGroupTypeSuppressed( facility?.Id,controller.SuppressibleFeatures,typeof(ReportGroup).ToString()));
 
-         var privilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManageProductItemStructures, facility);
+         var privilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManageItems, facility);
 
          // True only when the privilege flags include Read; any other combined flags are kept as
          // they are.

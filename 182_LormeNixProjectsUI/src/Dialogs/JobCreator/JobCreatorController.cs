@@ -114,7 +114,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
                 // values such as 1, 3 or 5 pass. Even values such as 0, 2 or 4 do not.
                 if (facility.Active == ActiveStatus.Active &&
                     facility.ProductType.HasFlag(FacilityTypes.MetalPlate) &&
-                    ((uint)ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Structure, facility) & 1) == 1)
+                    ((uint)ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManageStructures, facility) & 1) == 1)
                 {
                     _activeAccessibleFacilities.Add(facility);
                 }

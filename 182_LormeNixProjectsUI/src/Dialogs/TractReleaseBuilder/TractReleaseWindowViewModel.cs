@@ -239,7 +239,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                 syncManager.AdminRefreshEntityEx(facility, true, new[] { typeof(Facility) });
                 if (facility.Active == ActiveStatus.Active
                     && facility.ProductType.HasFlag(FacilityTypes.Monarch)
-                    && ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Transactions, facility)
+                    && ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManageOrderTransactions, facility)
                         .HasFlag(Privilege.Viewable))
                 {
                     _activeAccessibleFacilities.Add(facility);

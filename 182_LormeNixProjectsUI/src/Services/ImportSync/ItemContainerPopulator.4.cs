@@ -265,7 +265,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 // item stays Composite or Individual.
                 if (MgmtSchemeManagerBC.FabricationTypeSettingsApplicationCategoryIds.Contains(modelItem.ApplicationCategoryId) || MgmtSchemeManagerBC.FabricationTypeAndLocationSettingsApplicationCategoryIds.Contains(modelItem.ApplicationCategoryId))
                 {
-                    if (modelItem.FabricatedType == TrussType.FabricatedType.Field)
+                    if (modelItem.FabricatedType == TrussType.FabricatedType.FieldFramed)
                     {
                         itemType = ItemAndPieceType.FieldComposite;
                     }
@@ -277,7 +277,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 ItemAndPieceType individualItemType = ItemAndPieceType.Individual;
                 if (MgmtSchemeManagerBC.FabricationTypeSettingsApplicationCategoryIds.Contains(modelItem.ApplicationCategoryId) || MgmtSchemeManagerBC.FabricationTypeAndLocationSettingsApplicationCategoryIds.Contains(modelItem.ApplicationCategoryId))
                 {
-                    if (modelItem.FabricatedType == TrussType.FabricatedType.Field)
+                    if (modelItem.FabricatedType == TrussType.FabricatedType.FieldFramed)
                     {
                         individualItemType = ItemAndPieceType.FieldPiece;
                     }

@@ -306,11 +306,11 @@ namespace LormeNix.Projects.UI.Shared.OptionPricing
             _facility = _organizationService.GetFacility(_orderTransaction);
 
             var userPrivilegeForPricingPermission =
-                ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Pricing, _facility);
+                ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManagePricing, _facility);
             var userPrivilegeForCostingPermission =
                 ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Costing, _facility);
             var userPrivilegePriceLockPermission =
-                ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.PriceLock, _facility);
+                ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.LockUnlockPricing, _facility);
             // Edit and view rights come from separate bits of the same pricing privilege, so a
             // user can see prices without being able to change them.
             IsPricingEditable = (userPrivilegeForPricingPermission &

@@ -96,11 +96,11 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
         {
             { GroupType.BandingPack, ProjectManagementPermission.CreateBandingPack },
             { GroupType.StructureDelivery, ProjectManagementPermission.CreateBandingPack },
-            { GroupType.StructureManufacturing, ProjectManagementPermission.CreateStructureProductionGroup }, 
-            { GroupType.ProjectDelivery, ProjectManagementPermission.CreateProjectDeliveryGroup }, 
-            { GroupType.ProjectManufacturing, ProjectManagementPermission.CreateProjectProductionGroup },
-            { GroupType.InvoiceGroup, ProjectManagementPermission.CreateInvoiceGroup },
-            { GroupType.SupplierGroup, ProjectManagementPermission.CreateSupplierGroup }
+            { GroupType.StructureManufacturing, ProjectManagementPermission.StructureProductionGroup }, 
+            { GroupType.ProjectDelivery, ProjectManagementPermission.ProjectDeliveryGroup }, 
+            { GroupType.ProjectManufacturing, ProjectManagementPermission.ProjectProductionGroup },
+            { GroupType.InvoiceGroup, ProjectManagementPermission.ManageInvoiceGroups },
+            { GroupType.SupplierGroup, ProjectManagementPermission.ManageSupplierGroups }
         };
 
         public IHistoryRecordsContainer Container
@@ -521,7 +521,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
 
             return !(Controller.CachedSelectedObject is ReportGroup) &&
                    _businessOrganizationConfigurationService.GetFacilities(ApplicationModel.OperatingCompany, false).Any(x =>
-                           HasPrivilegeToCreate( ProjectManagementPermission.CreateProject, x));
+                           HasPrivilegeToCreate( ProjectManagementPermission.ProjectCreate, x));
         }
 
         /// <summary>
@@ -537,7 +537,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
                    Controller.CachedCurrentProject.Category.ApplicationSelectionListItemType != ApplicationSelectionListItemEnum.RoofIntegrationTractMultifamily &&
                    Controller.CachedCurrentProject.Category.ApplicationSelectionListItemType != ApplicationSelectionListItemEnum.FloorIntegrationTractMultifamily &&
                    Controller.CachedCurrentProject.IsActive && HasPrivilegeToCreate(
-                       ProjectManagementPermission.CreateTransaction);
+                       ProjectManagementPermission.ManageOrderTransactions);
                    
         }
 
@@ -573,7 +573,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
                 {
                     return false;
                 }
-                return HasPrivilegeToCreate(ProjectManagementPermission.CreateStructure);
+                return HasPrivilegeToCreate(ProjectManagementPermission.ManageStructures);
             }
 
             return false;
@@ -615,12 +615,12 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
                             if (transaction.Structures.Count() == 1
                                 && !transaction.Structures.First().IsRestricted)
                             {
-                                return HasPrivilegeToCreate(ProjectManagementPermission.CreateSet);
+                                return HasPrivilegeToCreate(ProjectManagementPermission.ManageSets);
                             }
                         }
                         else
                         {
-                            return HasPrivilegeToCreate(ProjectManagementPermission.CreateSet);
+                            return HasPrivilegeToCreate(ProjectManagementPermission.ManageSets);
                         }
                         
                     }

@@ -527,7 +527,7 @@ namespace Daldaren.Entity
             DrawingBuffer buffer = new DrawingBuffer();
             if (viewType == ViewType.DrawingView && HasBuildInformation)
             {
-                GroupPrimitive group = new GroupPrimitive(EntityName, ID, Primitive.VisibilityCheckType.LayerVisibility);
+                GroupPrimitive group = new GroupPrimitive(EntityName, ID, Primitive.VisibilityCheckType.Mask);
                 foreach (Polygon4 poly in FabricatedSimulatorPolys)
                 {
                     PolyLine line = new PolyLine(Types.MaskDetail(FamilyType.Simulator, BuilderLineID.JunctionMembers), new PolygonN(poly));

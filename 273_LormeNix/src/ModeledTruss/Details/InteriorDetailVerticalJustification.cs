@@ -9,8 +9,6 @@ namespace LormeNix.ModeledTruss.Details
     Centre,
     Right,
     Left,
-    // Part 168's names: where it means a value above, the same value; else a new one after them.
-    DefaultJustification = Auto,
     // Part 324's inserted verticals: at the truss spacing.
     TrussSpacing,
   }

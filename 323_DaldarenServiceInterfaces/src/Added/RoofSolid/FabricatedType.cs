@@ -21,9 +21,8 @@ namespace Daldaren.ServiceInterfaces
 		// Part 004's outlooker members: made in no known way, and cut to length.
 		Unknown,
 		Cut,
-		// Part 204's openings: framed as a fabricated assembly, or made in the factory (the shop).
+		// Part 204's openings: framed as a fabricated assembly.
 		Fabricated,
-		FactoryFabricated = Shop_Fabricated,
 		// Part 204's truss header: made in the truss plant.
 		Manufactured,
 		// Part 088: a gable end bracing's members.
@@ -32,7 +31,6 @@ namespace Daldaren.ServiceInterfaces
 		// fabricated (one framed on site).
 		FieldFramed,
 		Undefined,
-		NotFabricated = FieldFramed,
 		// Part 185: a roof joist's fabrication (none, as a roof member, or collateral, left out of the
 		// framing model), a member made in a panel (component) or loose (stick), a truss built up or solid.
 		None,

@@ -621,7 +621,7 @@ namespace LormeNix.Materials.TrussMaterial
                 {
                     var substResult = CheckDefaultMaterialAvailability(tld.TrussTypeID, s);
 
-                    if (SubstitutionResultsEnum.Substituted == substResult)
+                    if (SubstitutionResultsEnum.SubstitutionPerformed == substResult)
                         readOnlyMaterialReplaced = true;
                     else if (SubstitutionResultsEnum.TemporarilyAdded == substResult)
                         _haveTemporaryMaterialsBeenAdded = true;
@@ -671,7 +671,7 @@ namespace LormeNix.Materials.TrussMaterial
 
             // The setting is rewritten only when a substitute was chosen automatically or a
             // temporary material was added. Other results leave it as it was.
-            if (SubstitutionResultsEnum.Substituted == substitutionResult || SubstitutionResultsEnum.TemporarilyAdded == substitutionResult)
+            if (SubstitutionResultsEnum.SubstitutionPerformed == substitutionResult || SubstitutionResultsEnum.TemporarilyAdded == substitutionResult)
             {                
                 member.ConsiderListID = considerList.Id;
                 member.DefaultMaterialID = currentMaterial.Id;

@@ -174,7 +174,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
         /// </summary>
         private bool CanCreateBandingPack()
         {
-            return SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.StructureDelivery).HasFlag(Privilege.Create);
+            return SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.StructureDeliveryGroup).HasFlag(Privilege.Create);
         }
     }
 }

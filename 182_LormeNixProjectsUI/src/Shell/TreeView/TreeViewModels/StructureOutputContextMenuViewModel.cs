@@ -157,7 +157,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
         /// </summary>
         private bool IsCheckOutCheckinUser()
         {
-            Privilege privilege = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.CheckinCheckoutProject, _facilityId);
+            Privilege privilege = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.CheckOutCheckIn, _facilityId);
             return privilege.HasFlag(Privilege.Add);
         }
     }

@@ -172,7 +172,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries.Drawing
                 IJobPortalEx portalEx = drs[0].Portal as IJobPortalEx;
 
                 DrawingBufferArgs drawArgs = new DrawingBufferArgs(DrawingBufferContextFlags.Trim, DrawingBufferViewStateFlags.Visible);
-                GroupPrimitive buffer = new GroupPrimitive(deckingSheet.EntityName, deckingSheet.ID, Primitive.VisibilityCheckType.Always);
+                GroupPrimitive buffer = new GroupPrimitive(deckingSheet.EntityName, deckingSheet.ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
                 PrimitiveBuffer ret = new PrimitiveBuffer();
                 ret.Add(buffer);
 

@@ -71,7 +71,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
     public abstract void UpdateOccupancyCategory(OccupancyCategory category);
 
     /// <inheritdoc />
-    public override DesignStandard DesignStandard => DesignStandard.NBCC;
+    public override DesignStandard DesignStandard => DesignStandard.Canada;
 
     ///<inheritdoc />
     public override int CeilingTypeRoof

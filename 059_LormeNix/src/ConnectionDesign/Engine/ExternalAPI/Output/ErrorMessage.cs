@@ -93,67 +93,67 @@ namespace LormeNix.ConnectionDesign.Engine.ExternalAPI.Output
 
 			switch (designError)
 			{
-				case HangerDesignStatus.FailureSupportingMemberMaterialThickness:
+				case HangerDesignStatus.FailSupportingThickness:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailSupportingThickness;
 					break;
 				}
-				case HangerDesignStatus.FailureSupportingMemberTotalMemberDepth:
+				case HangerDesignStatus.FailSupportingDepth:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailSupportingDepth;
 					break;
 				}
-				case HangerDesignStatus.FailureSupportingMemberPitch:
+				case HangerDesignStatus.FailSupportingPitch:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailSupportingPitch;
 					break;
 				}
-				case HangerDesignStatus.FailureSupportedMemberSkew:
+				case HangerDesignStatus.FailSupportedSkew:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailSupportedSkew;
 					break;
 				}
-				case HangerDesignStatus.FailureSupportedMemberPitch:
+				case HangerDesignStatus.FailSupportedPitch:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailSupportedPitch;
 					break;
 				}
-				case HangerDesignStatus.FailureSupportedMemberMaterialThickness:
+				case HangerDesignStatus.FailSupportedThickness:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailSupportedThickness;
 					break;
 				}
-				case HangerDesignStatus.FailureSupportedMemberTotalMemberDepth:
+				case HangerDesignStatus.FailSupportedDepth:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailSupportedDepth;
 					break;
 				}
-				case HangerDesignStatus.FailureExceedsDownLoadCapacity:
+				case HangerDesignStatus.FailDownLoad:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailDownLoad;
 					break;
 				}
-				case HangerDesignStatus.FailureExceedsUpLoadCapacity:
+				case HangerDesignStatus.FailUpLoad:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailUpLoad;
 					break;
 				}
-				case HangerDesignStatus.FailureAddingIStiffenerOrIJoistFiller:
+				case HangerDesignStatus.FailAddingIJoistFillerOrStiffner:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailAddingIJoistFillerOrStiffner;
 					break;
 				}
-				case HangerDesignStatus.FailureSixtyPercentRule:
+				case HangerDesignStatus.FailSixtyPercentRule:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_FailSixtyPercentRule;
 					break;
 				}
-				case HangerDesignStatus.VariationFaceMountingPrecluded:
+				case HangerDesignStatus.FailFaceMountGeometry:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_ConnectionGeometryPrecludesFaceMount;
 					break;
 				}
-				case HangerDesignStatus.VariationTopMountingPrecluded:
+				case HangerDesignStatus.FailTopMountGeometry:
 				{
 					aa = ExternalAPIErrorStrings.DesignError_ConnectionGeometryPrecludesTopMount;
 					break;
