@@ -78,5 +78,11 @@ namespace LormeNix.Infrastructure.AuditTracking
 		{
 			_historyRecords.Clear();
 		}
+
+		/// <summary>
+		/// The screen's current audit context, whose target is the business entity being audited (the
+		/// target the simple projects shell, part 156, hands on to the property contexts it builds).
+		/// </summary>
+		public AuditManagerContext CurrentContext => new AuditManagerContext(BusinessEntity);
 	}
 }

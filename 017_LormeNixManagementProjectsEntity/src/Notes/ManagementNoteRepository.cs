@@ -28,5 +28,21 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Notes
                 .ThenInclude(x => x.NoteType)
                 .Where(x => x.OwnerDatabaseId == ownerDatabaseId && x.OwnerTypeByte == (byte)ownerType);
         }
+
+        /// <summary>
+        /// Gets the management notes of an owner named by the common business object type, the type
+        /// a note's <see cref="ManagementNoteModel.OwnerType"/> gives (the notes service of part 156
+        /// asks so).
+        /// </summary>
+        /// <param name="ownerDatabaseId">The owner's primary key.</param>
+        /// <param name="ownerType">The owner's type.</param>
+        /// <returns>The owner's notes.</returns>
+        public IQueryable<ManagementNoteModel> GetManagementNotes(long ownerDatabaseId, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType ownerType)
+        {
+            byte ownerTypeByte = (byte)ownerType;
+            return DataContext.ManagementNotes
+                .ThenInclude(x => x.NoteType)
+                .Where(x => x.OwnerDatabaseId == ownerDatabaseId && x.OwnerTypeByte == ownerTypeByte);
+        }
     }
 }

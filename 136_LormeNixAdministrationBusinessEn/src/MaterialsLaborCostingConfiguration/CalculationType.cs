@@ -36,6 +36,8 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		// A factor, as the labor cost calculation business controller (part 137) gives a new calculation; appended.
 		Factor,
 		// A count of what the calculation applies to, as the add labor cost calculation dialog (part 182) starts a calculation; appended.
-		CountBased
+		CountBased,
+		// Worked out per piece, as the pricing details of part 156 leave such breakdowns out of an item's labor rows; appended.
+		Pieces
 	}
 }

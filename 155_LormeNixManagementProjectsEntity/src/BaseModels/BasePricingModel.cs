@@ -458,5 +458,15 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.BaseModels
         }
 
         #endregion
+
+        /// <summary>
+        /// The part of the unit cost that is neither material nor labor, as the business pricing
+        /// record (part 179) works it out: the unit cost less both.
+        /// </summary>
+        [NotMapped]
+        public decimal Overhead
+        {
+            get { return GetUnitCost() - MaterialCost - LaborCost; }
+        }
     }
 }

@@ -65,5 +65,12 @@ namespace LormeNix.Management.Projects.EntityFramework.Models.Items
             get { return (CalculationType)this.CalculationTypeByte; }
         }
         #endregion Property Helpers
+
+        /// <summary>
+        /// Whether the cost is an overhead (the column the breakdown's DAC, part 117, reads and
+        /// stores); the pricing details of part 156 show it apart from the labor cost.
+        /// </summary>
+        [Column("IsOverhead")]
+        public bool IsOverhead { get; internal set; }
     }
 }

@@ -195,10 +195,10 @@ namespace LormeNix.Management.Projects.UI.Services
             // types leave the previous models in place.
             if (id.HasValue && type.Value == BusinessObjectType.Structure)
             {
-                CurrentModel = _unitOfWork.ManagementNoteRepository.GetStructure(id.Value);
+                CurrentModel = _unitOfWork.Repository.GetStructure(id.Value);
 
                 var structureModel = (StructureModel)CurrentModel;
-                CurrentProjectModel = _unitOfWork.ManagementNoteRepository.GetProject(structureModel.OrderTransaction.Project.Id);
+                CurrentProjectModel = _unitOfWork.Repository.GetProject(structureModel.OrderTransaction.Project.Id);
                 // ToList materializes the notes before the repository query can be affected by
                 // later unit of work changes.
                 StructureManagementNoteModels = _unitOfWork.ManagementNoteRepository.GetManagementNotes(structureModel.DatabaseId, CommonBusinessObjectType.Structure).ToList();
@@ -238,7 +238,7 @@ namespace LormeNix.Management.Projects.UI.Services
                 while (shouldTrySave);
                 // The audit is recorded only after the save loop ends, using the owner of the
                 // first order transaction note, so that list must be non-empty.
-                StaticAuditService.Instance.UpdateAuditRecords(ManagerBCMapper.Instance.GetManagerBC<OrderTransactionManagerBC>().GetClonedOrderTransaction(OrderTransactionManagementNoteModels.First().OwnerDatabaseId, out bool isbeingUsedinOtherForms), AuditManager);
+                StaticAuditService.Instance.UpdateAuditRecords(ManagerBCMapper.Instance.GetManagerBC<OrderTransactionManagerBC, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction>().GetClonedOrderTransaction(OrderTransactionManagementNoteModels.First().OwnerDatabaseId, out bool isbeingUsedinOtherForms), AuditManager);
 
             }
         }

@@ -76,7 +76,7 @@ namespace LormeNix.Management.Projects.UI.Services
             _auditManager.BusinessEntity = _selectionService.SelectedOrderTransaction;
             // The audit context is captured before StatusId is changed, so the previous status is
             // recorded as the old value.
-            var auditContext = AuditContext.CreateContext(_selectionService.SelectedOrderTransaction, _auditManager.CurrentContext.Target).GetPropertyAuditContext(nameof(OrderTransaction.StatusId));
+            var auditContext = AuditContext.CreateContext(_selectionService.SelectedOrderTransaction, _auditManager.CurrentContext.Target).GetPropertyAuditContext(nameof(IOrderTransactionNavigationNode.StatusId));
             _selectionService.SelectedOrderTransaction.StatusId = status.Id;
             return _auditService.AuditChange(auditContext, this, _auditManager, null, _selectionService.SelectedOrderTransaction.DatabaseId);
         }

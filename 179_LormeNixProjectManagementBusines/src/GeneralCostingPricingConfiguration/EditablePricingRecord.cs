@@ -245,6 +245,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfi
         /// </summary>
         decimal GetContractPrice(decimal quantity);
         decimal GetContractPrice(IPriceableEntity priceableEntity);
+        /// <summary>
+        /// The part of the unit cost that is neither material nor labor (the pricing details of part
+        /// 156 show it as its own column); appended.
+        /// </summary>
+        decimal Overhead { get; }
     }
 
     public enum PricingVersion
@@ -255,6 +260,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfi
         Undefined = 0,
         V1 = 1, // Versions 1 and 2 Used for migration of legacy pricing to new pricing objects
         V2 = 2,
+        // The version the simple projects shell (part 156) prices with; a structure stored under
+        // another is upgraded when opened there. Appended.
+        V005 = 5,
     };
     
     /// <summary>

@@ -82,6 +82,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         beam,
         // Items provided for installation, which the management sort provider (part 153) sorts with
         // the manufactured items; appended.
-        ProvidedForInstallation
+        ProvidedForInstallation,
+        // The loose item kinds that the simple projects shell (part 156) counts (clips, jigs) or
+        // prices from their first piece (single members); appended.
+        Clip,
+        Jig,
+        Member
     }
 }
