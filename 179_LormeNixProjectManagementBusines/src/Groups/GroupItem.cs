@@ -261,5 +261,15 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
             c.ContainerDbId = 0;
             c.ItemDbId = 0;
         }
+
+        /// <summary>
+        /// A group item that names only itself, its container and its item (no order, quantity,
+        /// container group type or time stamp), as the production groups of part 156 build one to
+        /// tell the tracking points of an item that left its group.
+        /// </summary>
+        public GroupItem(Guid id, long databaseId, Guid containerId, long containerDbId, Guid itemId, long itemDbId)
+            : this(id, databaseId, containerId, containerDbId, itemId, itemDbId, 0, 0, default(GroupType), SqlBinary.Null)
+        {
+        }
     }
 }

@@ -45,5 +45,15 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Integration
 
     private IEnumerable<SortScheme> _sortSchemes;
     #endregion
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="SortSchemeData"/> class with the scheme to
+    /// apply as the only scheme offered (the auto grouping of part 156 gives no others).
+    /// </summary>
+    /// <param name="sortScheme">The sort scheme to apply.</param>
+    public SortSchemeData(SortScheme sortScheme)
+      : this(sortScheme, new[] { sortScheme })
+    {
+    }
   }
 }

@@ -24,7 +24,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
 	/// fields a user may edit, the transaction's totals summed from its structures, and whether a
 	/// transaction is the one the engine prices.
 	/// </summary>
-	public interface IPricingEngine
+	public partial interface IPricingEngine
 	{
 		bool CanEditField(PricingFields field, IPriceableTransaction transaction = null);
 

@@ -6,7 +6,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
     /// Makes the pricing engines (<see cref="IPricingEngine"/>) with which transactions are
     /// priced; the projects shell (part 182) registers one factory for the shell.
     /// </summary>
-    public interface IPricingEngineFactory
+    public partial interface IPricingEngineFactory
     {
         /// <summary>
         /// The pricing engine that prices the given order transaction.

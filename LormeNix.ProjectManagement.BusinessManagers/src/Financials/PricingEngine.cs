@@ -36,7 +36,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
     /// sets on a parent is spread over the items under it in proportion to their prices. No cost is
     /// looked up: the material cost initializer hands none, so items keep the costs they hold.
     /// </summary>
-    public class PricingEngine : IPricingEngine
+    public partial class PricingEngine : IPricingEngine
     {
         private readonly OrderTransaction _orderTransaction;
         private readonly IMaterialCostsApi _materialCostsApi = new MaterialCostsApi();

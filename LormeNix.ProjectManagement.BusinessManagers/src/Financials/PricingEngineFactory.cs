@@ -11,7 +11,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
     /// <see cref="IPricingEngineFactory"/>. The suite's own engine is missing: the engine made is
     /// <see cref="PricingEngine"/>, the plainest form its callers imply.
     /// </summary>
-    public class PricingEngineFactory : IPricingEngineFactory
+    public partial class PricingEngineFactory : IPricingEngineFactory
     {
         /// <summary>
         /// The pricing engine that prices the given order transaction.

@@ -15,6 +15,12 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
         decimal CalculatePostTaxPrice(decimal postTaxPrice, OrderTransaction orderTransaction, decimal deliveryPayTransferAmount);
 
         void CalculateInvoiceGroupTaxAmount(IEnumerable<InvoiceGroup> invoiceGroups, OrderTransaction orderTransaction, TaxRateGroup taxRateGroup = null);
+
+        /// <summary>
+        /// The plain total price in a price entered with tax and delivery in it, of a transaction
+        /// known by its priceable interface (a management model's, part 156).
+        /// </summary>
+        decimal CalculatePostTaxPrice(decimal postTaxPrice, LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.IPriceableTransaction transaction, decimal deliveryPayTransferAmount);
     }
 
     /// <summary>
@@ -89,6 +95,27 @@ namespace LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders
                 invoiceGroup.Invoicing.NetDueAmount += taxAmount - invoiceGroup.Invoicing.TaxAmount;
                 invoiceGroup.Invoicing.TaxAmount = taxAmount;
             }
+        }
+
+        /// <summary>
+        /// As for an order transaction: the tax of the transaction's tax rate group taken off (at
+        /// its single rate percent), then the delivery cost.
+        /// </summary>
+        public decimal CalculatePostTaxPrice(decimal postTaxPrice, LormeNix.ProjectManagement.BusinessEntities.GeneralCostingPricingConfiguration.IPriceableTransaction transaction, decimal deliveryPayTransferAmount)
+        {
+            if (transaction is OrderTransaction orderTransaction)
+            {
+                return CalculatePostTaxPrice(postTaxPrice, orderTransaction, deliveryPayTransferAmount);
+            }
+
+            decimal ratePercent = 0m;
+            if (transaction?.TaxRateGroupId != null)
+            {
+                TaxRateGroup taxRateGroup = _taxRateProvider.TaxRateGroupManagerBC.Get(transaction.TaxRateGroupId.Value);
+                ratePercent = new TaxRatePercentCalculator().CalculateRatePercentForTaxRateGroup(taxRateGroup) ?? 0m;
+            }
+
+            return postTaxPrice / (1m + ratePercent / 100m) - deliveryPayTransferAmount;
         }
     }
 }

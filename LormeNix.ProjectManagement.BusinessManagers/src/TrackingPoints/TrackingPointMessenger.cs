@@ -12,6 +12,20 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
         }
 
         protected ITrackingPointManagerBC TrackingPointManagerBC { get; }
+
+        /// <summary>
+        /// The event aggregator through which the screens hear of the changes the messenger tells
+        /// of (the production groups of part 156 publish on it); null for a messenger without one.
+        /// </summary>
+        public Prism.Events.IEventAggregator EventAggregator => GetEventAggregator();
+
+        /// <summary>
+        /// The event aggregator a kind of messenger holds; none by default.
+        /// </summary>
+        protected virtual Prism.Events.IEventAggregator GetEventAggregator()
+        {
+            return null;
+        }
     }
 
     /// <summary>

@@ -48,7 +48,7 @@ namespace LormeNix.Management.Projects.UI.Shell.PersonnelDetails
             var ids = new List<long>() { input.DatabaseId };
             // First() throws InvalidOperationException if the structure has no designer facility.
             // Unlike the order builder, there is no fallback to input.FacilityId.
-            var designFacilityId = unitOfWork.SchedulingPersonnelRepository.GetFacilitiesByIdsAndType(structureIds: ids, FacilityRelationEntityType.Role, FacilityTypes.Design).First();
+            var designFacilityId = unitOfWork.SchedulingPersonnelRepository.GetFacilitiesByIdsAndType(ids, FacilityRelationEntityType.Role, FacilityTypes.Design).First();
 
             // Estimator first, then designer, matching the order used by the order transaction
             // builder.

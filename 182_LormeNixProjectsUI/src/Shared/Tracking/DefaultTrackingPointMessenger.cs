@@ -20,6 +20,14 @@ namespace LormeNix.Projects.UI.Shared.Tracking
 
         protected ICommonDialogService DialogService { get; }
 
-        protected IEventAggregator EventAggregator { get; }
+        protected new IEventAggregator EventAggregator { get; }
+
+        /// <summary>
+        /// The event aggregator given, which the base messenger hands on to its callers.
+        /// </summary>
+        protected override IEventAggregator GetEventAggregator()
+        {
+            return EventAggregator;
+        }
     }
 }
