@@ -305,7 +305,7 @@ namespace LormeNix.Management.Projects.UI.Services.ProductionGroup
             var dbStructure = ot.Structures.Single(s => s.DatabaseId == structureDbId);
             var facility = _facilityManagerBC.Get(facilityId);
 
-            _autoGroupService.AutoGroup(new SortSchemeData(sortScheme), dbStructure, ot, facility);
+            _autoGroupService.AutoGroup(new SortSchemeData(sortScheme), dbStructure, ot, facility, _eventAggregator, Guid.Empty);
         }
 
         public IEnumerable<ProductionGroupItemWrapper> GetLooseItems(long structureDbId)
