@@ -473,7 +473,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 orderTransaction = LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders.OrderTransactionBC.CreateEntity(project, null, activeAccessibleFacilities);
                 orderTransaction.ProductScheme = CreateProductScheme(projectFacility);
 
-                if (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(projectFacility.Id, FeatureSuppressionTypes.Delivery))
+                if (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(projectFacility.Id, FeatureSuppressionTypes.DeliveryCosting))
                 {
                     orderTransaction.DeliveryCostCalculation.HideDelivery = true;
                 }
@@ -698,7 +698,7 @@ namespace LormeNix.Management.Integration.JobCreation
             LormeNix.Infrastructure.ManagerBC.ManagerBCMapper.Instance.GetManagerBC<FacilitySchemeManagerBC, FacilityScheme>().GetByParent(projectFacility, productSchemes);
             foreach (var facilityScheme in productSchemes.Where(fs => fs.IsDefault))
             {
-                var mgmtSchemeForFacility = projectFacility.MgmtSchemes.FirstOrDefault(ms => ms.SchemeType == SchemeType.ProductScheme && ms.Id == facilityScheme.MgmtSchemesId);
+                var mgmtSchemeForFacility = projectFacility.MgmtSchemes.FirstOrDefault(ms => ms.SchemeType == SchemeType.RequestedProducts && ms.Id == facilityScheme.MgmtSchemesId);
                 if (mgmtSchemeForFacility != null)
                 {
                     return new MgmtScheme
@@ -706,7 +706,7 @@ namespace LormeNix.Management.Integration.JobCreation
                         Name = mgmtSchemeForFacility.Name,
                         XML = mgmtSchemeForFacility.XML,
                         SchemeType = mgmtSchemeForFacility.SchemeType,
-                        OwnerType = SchemeOwnerType.Order
+                        OwnerType = SchemeOwnerType.OrderTransaction
                     };
                 }
             }
@@ -1022,7 +1022,7 @@ namespace LormeNix.Management.Integration.JobCreation
             {
                 // The model is cloned before its path is changed, then saved with Update.
                 var model = (_modelManagerBC.Get(structure.ModelId.Value) as LormeNix.Common.BusinessEntities.Model).Clone() as LormeNix.Common.BusinessEntities.Model;
-                structure.AttachmentPath = _structureManagerBC.GenerateStructureFolderPath(structure, orderTransaction, project, FolderType.StructureWorkingFolder, false);
+                structure.AttachmentPath = _structureManagerBC.GenerateStructureFolderPath(structure, orderTransaction, project, FolderType.StructureAttachments, false);
                 model.ModelPath = _structureManagerBC.GenerateStructureFolderPath(structure, FolderType.Model, false);
                 _modelManagerBC.Update(model);
 

@@ -127,7 +127,7 @@ namespace LormeNix.Management.Integration.JobCreation
 
             }
 
-            if ((workAssignmentData.OwnerType == WorkAssignmentOwnerType.System) 
+            if ((workAssignmentData.OwnerType == WorkAssignmentOwnerType.None) 
                 && (workAssignmentData.AssociatedObjectDbId.HasValue) 
                 && (workAssignmentData.AssociatedObjectDbId.Value > 0))
             {
@@ -139,24 +139,24 @@ namespace LormeNix.Management.Integration.JobCreation
             // Together with the check above, this makes OwnerType and AssociatedObjectDbId agree.
             // A System owner must carry no positive id, and every other owner type needs an id of
             // 1 or more. A value of 0 or below counts as absent here, but is accepted for System.
-            if ((workAssignmentData.OwnerType != WorkAssignmentOwnerType.System) 
+            if ((workAssignmentData.OwnerType != WorkAssignmentOwnerType.None) 
                 && ((!workAssignmentData.AssociatedObjectDbId.HasValue) || (workAssignmentData.AssociatedObjectDbId.Value < 1)))
             {
                 return ResultHelper.CreateErrorMessageList(string.Format(Resource.CreateJobPrototype_Error_RequiredField, "CreateWorkAssignment", "AssociatedObjectDbId"));
             }
 
-            var associatedObjectType = WorkAssignmentAssociatedObjectType.System;
+            var associatedObjectType = WorkAssignmentAssociatedObjectType.None;
             var validAssociatedObject = false;
 
             switch (workAssignmentData.OwnerType)
             {
-                case WorkAssignmentOwnerType.System:
-                    associatedObjectType = WorkAssignmentAssociatedObjectType.System;
+                case WorkAssignmentOwnerType.None:
+                    associatedObjectType = WorkAssignmentAssociatedObjectType.None;
                     validAssociatedObject = true;
                     break;
                 
-                case WorkAssignmentOwnerType.ProjectItem:
-                    associatedObjectType = WorkAssignmentAssociatedObjectType.ProjectItem;
+                case WorkAssignmentOwnerType.Project:
+                    associatedObjectType = WorkAssignmentAssociatedObjectType.Project;
                     // The object exists only if the lookup returns a non-empty Guid in Item1. The
                     // HasValue test can never be false at this point, because the earlier range
                     // check has already returned for a missing id.
@@ -165,14 +165,14 @@ namespace LormeNix.Management.Integration.JobCreation
                         false;
                     break;
                 
-                case WorkAssignmentOwnerType.BuildingStructure:
-                    associatedObjectType = WorkAssignmentAssociatedObjectType.BuildingStructure;
+                case WorkAssignmentOwnerType.Structure:
+                    associatedObjectType = WorkAssignmentAssociatedObjectType.Structure;
                     validAssociatedObject = workAssignmentData.AssociatedObjectDbId.HasValue ?
                         ManagerBCMapper.Instance.GetManagerBC<WorkAssignmentManagerBC, WorkAssignment>().GetWorkAssignmentAssociatedObjectIdAndReferenceInfoByDatabaseId(workAssignmentData.AssociatedObjectDbId.Value, associatedObjectType).Item1 != Guid.Empty :
                         false;
                     break;
                 
-                case WorkAssignmentOwnerType.Job:
+                case WorkAssignmentOwnerType.OrderTransaction:
                     associatedObjectType = WorkAssignmentAssociatedObjectType.Job;
                     validAssociatedObject = workAssignmentData.AssociatedObjectDbId.HasValue ?
                         ManagerBCMapper.Instance.GetManagerBC<WorkAssignmentManagerBC, WorkAssignment>().GetWorkAssignmentAssociatedObjectIdAndReferenceInfoByDatabaseId(workAssignmentData.AssociatedObjectDbId.Value, associatedObjectType).Item1 != Guid.Empty :

@@ -89,20 +89,20 @@ namespace LormeNix.Management.Integration.JobCreation
             }
 
             // A single entry with NoteType None rejects the whole batch before any lookup.
-            if (notes.Where(x => x.NoteType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteType.None).Any())
+            if (notes.Where(x => x.NoteType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteType.Unknown).Any())
             {
                 return ResultHelper.CreateErrorMessageList(Resource.CreateJobPrototype_Error_NoteDataNoteType);
             }
 
             // A single entry with OwnerType None rejects the whole batch before any lookup.
-            if (notes.Where(x => x.OwnerType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteOwnerType.None).Any())
+            if (notes.Where(x => x.OwnerType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteOwnerType.Unknown).Any())
             {
                 return ResultHelper.CreateErrorMessageList(Resource.CreateJobPrototype_Error_NoteDataOwnerType);
             }
 
             Dictionary<long, List<long>> structureMappings = new Dictionary<long, List<long>>();
             Dictionary<long, Guid> structureIDToOrderTransactionIDMappings = new Dictionary<long, Guid>();
-            foreach (long dbID in notes.Where(x => x.OwnerType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteOwnerType.Structure).Select(x => x.OwnerDbID).Distinct())
+            foreach (long dbID in notes.Where(x => x.OwnerType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteOwnerType.Structure).Select(x => x.OwnerDbId).Distinct())
             {
                 KeyValuePair<Guid, long>? orderTransactionParentIDAndID = OrderTransactionManagerBC.GetOrderTransactionIdByEntity(dbID, typeof(Structure).Name);
 
@@ -133,7 +133,7 @@ namespace LormeNix.Management.Integration.JobCreation
             }
 
             // Determine all the DBIDs of the owning OT.
-            List<long> orderTransactionDBIDs = notes.Where(x => x.OwnerType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteOwnerType.OrderTransaction).Select(x => x.OwnerDbID).Distinct().ToList();
+            List<long> orderTransactionDBIDs = notes.Where(x => x.OwnerType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteOwnerType.OrderTransaction).Select(x => x.OwnerDbId).Distinct().ToList();
 
             // Find the IDs of the owning OT.
             foreach (long orderTransactionDBID in orderTransactionDBIDs)
@@ -186,10 +186,10 @@ namespace LormeNix.Management.Integration.JobCreation
             {
                 // Duplicate entries for the same owner run one after another on the same clone. In
                 // append mode, the same text would be appended again for each duplicate.
-                foreach (NoteData noteData in notes.Where(x => x.OwnerType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteOwnerType.OrderTransaction && x.OwnerDbID == clonedOT.DatabaseId))
+                foreach (NoteData noteData in notes.Where(x => x.OwnerType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteOwnerType.OrderTransaction && x.OwnerDbId == clonedOT.DatabaseId))
                 {
                     // Get the applicationselectionlistItemId
-                    ApplicationSelectionListItemType noteListType = noteData.NoteType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteType.GeneralNote ? ApplicationSelectionListItemType.ProjectNoteType_OrderTransactionGeneralNote : ApplicationSelectionListItemType.ProjectNoteType_OrderTransactionSpecialNote;
+                    ApplicationSelectionListItemType noteListType = noteData.NoteType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteType.Summary ? ApplicationSelectionListItemType.OrderNoteTypeSummary : ApplicationSelectionListItemType.OrderNoteTypeDelivery;
                     var applicationSelectionListItem = applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(noteListType);
 
                     // A null result from the conversion becomes an empty string, so a new note
@@ -244,10 +244,10 @@ namespace LormeNix.Management.Integration.JobCreation
                         // structures. The mapping above only tells which transaction the structure
                         // belongs to.
                         Structure structure = clonedOT.Structures.First(st => st.DatabaseId == structureDBID);
-                        foreach (NoteData noteData in notes.Where(x => x.OwnerType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteOwnerType.Structure && x.OwnerDbID == structureDBID))
+                        foreach (NoteData noteData in notes.Where(x => x.OwnerType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteOwnerType.Structure && x.OwnerDbId == structureDBID))
                         {
                             // Get the applicationselectionlistItemId
-                            ApplicationSelectionListItemType noteListType = noteData.NoteType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteType.GeneralNote ? ApplicationSelectionListItemType.ProjectNoteType_StructureGeneralNote : ApplicationSelectionListItemType.ProjectNoteType_StructureSpecialNote;
+                            ApplicationSelectionListItemType noteListType = noteData.NoteType == LormeNix.ManagementApp.Interfaces.JobCreation.NoteType.Summary ? ApplicationSelectionListItemType.StructureNoteTypeSummary : ApplicationSelectionListItemType.StructureNoteTypeDelivery;
                             var applicationSelectionListItem = applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(noteListType);
 
                             string noteXaml = FlowDocumentXmlHandler.StringToFlowDocumentXaml(noteData.Note) ?? String.Empty;

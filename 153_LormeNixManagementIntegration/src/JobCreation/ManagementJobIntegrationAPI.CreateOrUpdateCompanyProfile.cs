@@ -406,7 +406,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 postalAddresses.Add(CreateOrUpdatePostalAddress(companyProfile.GetPostalAddresses(), companyData.BusinessPostalAddress, companyProfile.Id, PostalAddressType.Business, companyAddressTypes.First(a => a.Id == CompanyAddressType_BusinessId), countryListItems, true));
             }
 
-            CompanyProfileBC.SetPostalAddresses(companyProfile, postalAddresses.GetNonBlankPostalAddresses());
+            CompanyProfileBC.SetPostalAddresses(companyProfile, PostalAddressBC.GetNonBlankPostalAddresses(postalAddresses));
 
             // Business phone number and fax number
             var phoneNumbers = new EntityCollection<PhoneNumber>();
@@ -428,7 +428,7 @@ namespace LormeNix.Management.Integration.JobCreation
             }
 
             // Only non-blank numbers are applied.
-            CompanyProfileBC.SetPhoneNumbers(companyProfile, phoneNumbers.GetNonBlankPhoneNumbers());
+            CompanyProfileBC.SetPhoneNumbers(companyProfile, PhoneNumberBC.GetNonBlankPhoneNumbers(phoneNumbers));
 
             // Business email address
             var emailAddresses = new EntityCollection<EmailAddress>();
@@ -437,7 +437,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 emailAddresses.Add(CreateOrUpdateEmailAddress(companyProfile.GetEmailAddresses(), companyData.BusinessEmailAddress, companyProfile.Id, companyEmailAddressTypes.First(e => e.Id == CompanyEmailAddressType_BusinessId), true));
             }
 
-            CompanyProfileBC.SetEmailAddresses(companyProfile, emailAddresses.GetNonBlankEmailAddresses());
+            CompanyProfileBC.SetEmailAddresses(companyProfile, EmailAddressBC.GetNonBlankEmailAddresses(emailAddresses));
 
             // Update Contacts
             Guid? mainContactId = null;

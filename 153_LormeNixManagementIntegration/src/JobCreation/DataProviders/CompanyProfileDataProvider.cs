@@ -25,7 +25,7 @@ namespace LormeNix.Management.Integration.JobCreation.DataProviders
         public CompanyProfile GetActiveCustomer(OrderTransactionData orderTransactionData, Facility projectFacility)
         {
             CompanyProfile customer;
-            DedicatedSearchQuery dedicatedSearchQuery = new DedicatedSearchQuery(DedicatedSearchType.CompanyProfileUnrestricted, string.Empty);
+            DedicatedSearchQuery dedicatedSearchQuery = new DedicatedSearchQuery(DedicatedSearchType.AllCompanies, string.Empty);
             dedicatedSearchQuery.AddConfigurationBlockCriteria(projectFacility);
             DataTable dt = dedicatedSearchQuery.Execute();
             List<object> objList = new List<object>();
@@ -35,7 +35,7 @@ namespace LormeNix.Management.Integration.JobCreation.DataProviders
                 // resolves.
                 objList.Add(dt.Rows[i][dt.Rows[i].ItemArray.Length - 1]);
             }
-            customer = SearchManagerBC.FindAllSelectedObjects<CompanyProfile>(objList).FirstOrDefault(c => c.CompanyId == orderTransactionData.Customer.CompanyId);
+            customer = SearchManagerBC.RetrieveSelectedObjects<CompanyProfile>(objList).FirstOrDefault(c => c.CompanyId == orderTransactionData.Customer.CompanyId);
 
             return customer;
         }

@@ -90,7 +90,7 @@ namespace LormeNix.Management.Integration.JobCreation.DataSetters
         {
             var trackingPoints =
                 _trackingPointManagerBC.GetTrackingPointsByConfigureTrackingPointId(
-                    structureDbIds, BusinessObjectType.StructureBO,
+                    structureDbIds, BusinessObjectType.Structure,
                     TrackingPointDefinitionIds.StructureTrackingPoint_RequestedDeliveryDateId_AP);
 
             // The NA definition is queried only when the AP definition yields no points for any of
@@ -99,7 +99,7 @@ namespace LormeNix.Management.Integration.JobCreation.DataSetters
             {
                 trackingPoints =
                     _trackingPointManagerBC.GetTrackingPointsByConfigureTrackingPointId(
-                        structureDbIds, BusinessObjectType.StructureBO,
+                        structureDbIds, BusinessObjectType.Structure,
                         TrackingPointDefinitionIds.StructureTrackingPoint_RequestedDeliveryDateId_NA);
             }
 

@@ -34,11 +34,11 @@ namespace LormeNix.Management.Integration.JobCreation.DataVerificationServices
             // The project number is always generated, so its numbering system must let the system
             // assign numbers. The order's system must do so only when the request gives no
             // reference.
-            if ((projectNumberingSystem.NumberingMethod != NumberingMethod.SystemOnly
-                 && projectNumberingSystem.NumberingMethod != NumberingMethod.SystemWithUserModification) ||
+            if ((projectNumberingSystem.NumberingMethod != NumberingMethod.Auto
+                 && projectNumberingSystem.NumberingMethod != NumberingMethod.AutoWithEdit) ||
                 (String.IsNullOrWhiteSpace(orderTransactionData.TransactionReference) &&
-                 orderNumberingSystem.NumberingMethod != NumberingMethod.SystemOnly
-                 && orderNumberingSystem.NumberingMethod != NumberingMethod.SystemWithUserModification))
+                 orderNumberingSystem.NumberingMethod != NumberingMethod.Auto
+                 && orderNumberingSystem.NumberingMethod != NumberingMethod.AutoWithEdit))
             {
                 return ResultHelper.CreateErrorMessage(Administration.Resources.Resource.CreateJobPrototype_Error_NumberingSystem);
             }
@@ -47,8 +47,8 @@ namespace LormeNix.Management.Integration.JobCreation.DataVerificationServices
                 // Each structure without its own reference needs a structure numbering system that
                 // generates numbers; the first such structure stops the check.
                 if (String.IsNullOrWhiteSpace(sData.StructureReference) &&
-                    structureNumberingSystem.NumberingMethod != NumberingMethod.SystemOnly
-                    && structureNumberingSystem.NumberingMethod != NumberingMethod.SystemWithUserModification)
+                    structureNumberingSystem.NumberingMethod != NumberingMethod.Auto
+                    && structureNumberingSystem.NumberingMethod != NumberingMethod.AutoWithEdit)
                 {
                     return ResultHelper.CreateErrorMessage(Administration.Resources.Resource.CreateJobPrototype_Error_StructureNumberingSystem);
                 }

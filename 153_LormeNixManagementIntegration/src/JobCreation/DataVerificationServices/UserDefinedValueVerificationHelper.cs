@@ -33,7 +33,7 @@ namespace LormeNix.Management.Integration.JobCreation.DataVerificationServices
                 {
                     // List values are accepted only as "true" or "false" in any letter case, since
                     // they must parse as a Boolean.
-                    case LormeNix.Common.BusinessEntities.DataType.List:
+                    case LormeNix.Common.BusinessEntities.DataType.Boolean:
                         bool isout;
                         valid = Boolean.TryParse(udvValue, out isout);
                         break;
