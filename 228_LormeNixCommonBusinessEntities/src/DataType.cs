@@ -107,6 +107,13 @@ namespace LormeNix.Common.BusinessEntities
         DynamicFormula,
         Dropdown = SelectionList,
         // An image, which a tract release does not copy from its master project's values (part 182); appended.
-        Image = DynamicFormula + 1
+        Image = DynamicFormula + 1,
+        // The kinds the management integration (part 153) hands on to its user defined field data that have none above; appended.
+        TextArea,
+        PositiveDecimal,
+        PositiveInteger,
+        Facility,
+        Company,
+        Miscellaneous
     }
 }

@@ -174,7 +174,7 @@ namespace LormeNix.Management.Integration.JobCreation
             contact.Suffix = contactData.Suffix;
             contact.Alias = contactData.Alias;
             contact.JobTitle = contactData.JobTitle;
-            contact.Note = contactData.Notes.StringToFlowDocumentXaml();
+            contact.Note = FlowDocumentXmlHandler.StringToFlowDocumentXaml(contactData.Notes);
 
             var addressTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PostalAddressType, true);
             var phoneTypes = _applicationSelectionListItemProvider.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.PhoneNumberType, true);
@@ -197,7 +197,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 postalAddresses.Add(CreateOrUpdatePostalAddress(
                     person.GetPostalAddresses(),
                      contactData.BusinessPostalAddress,
-                    contact.Id, PostalAddressType.Personal,
+                    contact.Id, PostalAddressType.Contact,
                     addressTypes.First(a => a.Id == PersonAddressType_BusinessId), country, true));
             }
 
@@ -327,7 +327,7 @@ namespace LormeNix.Management.Integration.JobCreation
             BusinessObjectType? businessObjectType = null;
             switch (udf.BusinessObjectType)
             {
-                case UserDefinedFieldLevel.Product:
+                case UserDefinedFieldLevel.Project:
                     businessObjectType = BusinessObjectType.BillOfMaterial;
                     break;
                 case UserDefinedFieldLevel.Order:

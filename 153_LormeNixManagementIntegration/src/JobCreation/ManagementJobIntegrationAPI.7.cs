@@ -102,7 +102,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 // Each owner level is queried with its own owner type, so the same database id
                 // under another type would return different values.
                 var udvCollection = userDefinedValueManagerBC.GetUserDefinedValuesByOwner(
-                        job.ProjectId, UserDefinedValueOwnerType.Job);
+                        job.ProjectId, UserDefinedValueOwnerType.Project);
 
                 var udvs = new List<UserDefinedValueData>();
 

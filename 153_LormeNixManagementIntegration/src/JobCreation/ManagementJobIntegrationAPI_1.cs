@@ -150,7 +150,7 @@ namespace LormeNix.Management.Integration.JobCreation
             }
             // The session is only opened after the credentials pass. The password travels on as a
             // SecureString, while userData.Password itself stays a plain string.
-            if (!LogonAPI.Instance.LogonToSystem(new LogonContext { UserName = userData.UserName, Password = StringHelper.MakeSecureString(userData.Password) }))
+            if (!LogonAPI.Instance.LogonToSystem(new LogonContext { UserName = userData.UserName, Password = userData.Password.MakeSecureString() }))
             {
                 return ResultHelper.CreateErrorMessage(string.Format(Resource.CreateJobPrototype_Error_Login, userData.UserName));
             }
@@ -248,7 +248,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 // Only Client, Transaction and Calculation level fields are exposed. Fields of any
                 // other business object level are skipped entirely, so the first switch below
                 // always finds a match.
-                if (userDefinedField.BusinessObjectType == UserDefinedFieldLevel.Client || userDefinedField.BusinessObjectType == UserDefinedFieldLevel.Transaction || userDefinedField.BusinessObjectType == UserDefinedFieldLevel.Calculation)
+                if (userDefinedField.BusinessObjectType == UserDefinedFieldLevel.Project || userDefinedField.BusinessObjectType == UserDefinedFieldLevel.OrderTransaction || userDefinedField.BusinessObjectType == UserDefinedFieldLevel.Structure)
                 {
 
                     var userDefined = new UserDefinedFieldData
@@ -261,14 +261,14 @@ namespace LormeNix.Management.Integration.JobCreation
                         };
                     switch (userDefinedField.BusinessObjectType)
                     {
-                        case UserDefinedFieldLevel.Client:
-                            userDefined.UDFLevel = UDFLevel.Client;
+                        case UserDefinedFieldLevel.Project:
+                            userDefined.UDFLevel = UDFLevel.Project;
                             break;
-                        case UserDefinedFieldLevel.Transaction:
-                            userDefined.UDFLevel = UDFLevel.Transaction;
+                        case UserDefinedFieldLevel.OrderTransaction:
+                            userDefined.UDFLevel = UDFLevel.OrderTransaction;
                             break;
-                        case UserDefinedFieldLevel.Calculation:
-                            userDefined.UDFLevel = UDFLevel.Calculation;
+                        case UserDefinedFieldLevel.Structure:
+                            userDefined.UDFLevel = UDFLevel.Structure;
                             break;
                     }
 
@@ -281,25 +281,25 @@ namespace LormeNix.Management.Integration.JobCreation
                             userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Text;
                             break;
                         case DataType.TextArea:
-                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.TextArea;
+                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Text;
                             break;
                         case DataType.Decimal:
-                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Decimal;
+                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Numeric;
                             break;
                         case DataType.PositiveDecimal:
-                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.PositiveDecimal;
+                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Numeric;
                             break;
-                        case DataType.Bool:
-                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Bool;
+                        case DataType.Boolean:
+                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Boolean;
                             break;
                         case DataType.Integer:
-                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Integer;
+                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Numeric;
                             break;
                         case DataType.PositiveInteger:
-                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.PositiveInteger;
+                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Numeric;
                             break;
-                        case DataType.Option:
-                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Option;
+                        case DataType.SelectionList:
+                            userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.SelectionList;
                             break;
                         case DataType.Employee:
                             userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Employee;
@@ -337,7 +337,7 @@ namespace LormeNix.Management.Integration.JobCreation
                         FacilityId = activeAccessibleFacility.Id,
                         FacilityName = activeAccessibleFacility.Name,
                         FacilityAlias = activeAccessibleFacility.FacilityId,
-                        FacilityType = activeAccessibleFacility.ProductType
+                        FacilityType = (FacilityType)activeAccessibleFacility.ProductType
                     };
                     retValue.Add(facilityData);
                 }
@@ -351,7 +351,7 @@ namespace LormeNix.Management.Integration.JobCreation
             // The configuration blocks are gathered across the hierarchy starting from the
             // operating company, so the result can include blocks owned by organizations other
             // than the company itself.
-            Company company = _operatingCompanyProvider.GetOperatingCompany();
+            Business company = _operatingCompanyProvider.GetOperatingCompany();
             IEnumerable<IConfigurationBlock> configurationBlocks = ConfigurationBlockManagerBC.Instance.GetListOfConfigurationBlocksInHierarchy<CompanyConfigurationBlockElement>(company);
 
             foreach (IConfigurationBlock configurationBlock in configurationBlocks)

@@ -1329,36 +1329,36 @@ namespace LormeNix.Management.Integration.Production
 
 		private UnitBase ConvertBaseUnit( CostingUnitBaseType unitBaseType )
 		{
-			UnitBase unitBase = UnitBase.EachUnit;
+			UnitBase unitBase = UnitBase.Piece;
 
 			switch ( unitBaseType )
 			{
-			case CostingUnitBaseType.EachUnit:
-				unitBase = UnitBase.EachUnit;
+			case CostingUnitBaseType.Piece:
+				unitBase = UnitBase.Piece;
 				break;
-			case CostingUnitBaseType.LinealUnit:
-				unitBase = UnitBase.LinealUnit;
+			case CostingUnitBaseType.Length:
+				unitBase = UnitBase.Length;
 				break;
-			case CostingUnitBaseType.SquareUnit:
-				unitBase = UnitBase.SquareUnit;
+			case CostingUnitBaseType.Area:
+				unitBase = UnitBase.Area;
 				break;
-			case CostingUnitBaseType.PerMThUnit:
-				unitBase = UnitBase.PerMThUnit;
+			case CostingUnitBaseType.Box:
+				unitBase = UnitBase.Box;
 				break;
-			case CostingUnitBaseType.PerMBFUnit:
-				unitBase = UnitBase.PerMBFUnit;
+			case CostingUnitBaseType.Nominal_Volume:
+				unitBase = UnitBase.Nominal_Volume;
 				break;
-			case CostingUnitBaseType.PerPlacementUnit:
-				unitBase = UnitBase.PerPlacementUnit;
+			case CostingUnitBaseType.Unit:
+				unitBase = UnitBase.Piece;
 				break;
-			case CostingUnitBaseType.PerBoardFootUnit:
-				unitBase = UnitBase.PerBoardFootUnit;
+			case CostingUnitBaseType.Imperial:
+				unitBase = UnitBase.Nominal_Volume;
 				break;
-			case CostingUnitBaseType.PerCubicInchUnit:
-				unitBase = UnitBase.PerCubicInchUnit;
+			case CostingUnitBaseType.Actual_Volume:
+				unitBase = UnitBase.Actual_Volume;
 				break;
 			default:
-				unitBase = UnitBase.EachUnit;
+				unitBase = UnitBase.Piece;
 				break;
 			}
 
@@ -1369,7 +1369,7 @@ namespace LormeNix.Management.Integration.Production
 		{
 			switch ( groupType )
 			{
-			case GroupType.None:
+			case GroupType.Undefined:
 				throw new NotImplementedException( $"Cannot convert Group type '{groupType}' to BusinessObjectType" );
 			case GroupType.DesignInputGroup:
 				return BizEntity.TrackingPoints.BusinessObjectType.DesignInputGroup;
@@ -1693,7 +1693,7 @@ namespace LormeNix.Management.Integration.Production
 						FacilityId = facility.Id,
 						FacilityName = facility.Name,
 						FacilityAlias = facility.FacilityId,
-						FacilityType = facility.ProductType
+						FacilityType = (FacilityType)facility.ProductType
 					};
 
 					// This Add throws on duplicate ids, so active facilities must have unique ids.

@@ -84,7 +84,7 @@ namespace LormeNix.Management.Integration.Production
                 EventType eventType = scheduleEventInfoList.First().EventType;
 
                 ScheduledEventManagerBC scheduledEventManagerBc = ManagerBCMapper.Instance.GetManagerBC<ScheduledEventManagerBC, ScheduledEvent>();
-                if (eventType == EventType.Run)
+                if (eventType == EventType.Report)
                 {
                     foreach (ScheduledEvent scheduleEventInfo in scheduleEventInfoList)
                     {
@@ -181,8 +181,8 @@ namespace LormeNix.Management.Integration.Production
         {
             switch (botype)
             {
-                case BusinessObjectType.DeliveryGroup: return UserDefinedValueOwnerType.DeliveryGroup;
-                case BusinessObjectType.ProductionGroup: return UserDefinedValueOwnerType.ProductionGroup;
+                case BusinessObjectType.DeliveryGroup: return UserDefinedValueOwnerType.StructureDeliveryGroup;
+                case BusinessObjectType.ProductionGroup: return UserDefinedValueOwnerType.StructureProductionGroup;
                 case BusinessObjectType.Structure: return UserDefinedValueOwnerType.Structure;
                 default: return UserDefinedValueOwnerType.OrderTransaction;
             }

@@ -19,6 +19,10 @@ namespace LormeNix.ManagementApp.Interfaces.JobCreation
         Employee,
         Formula,
         Volume,
-        Force
+        Force,
+        // The kinds of a facility, a company or another selection that the integration (part 153) hands on; appended.
+        Facility,
+        Company,
+        Miscellaneous
     }
 }
