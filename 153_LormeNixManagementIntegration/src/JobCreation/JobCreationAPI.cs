@@ -139,7 +139,7 @@ namespace LormeNix.Management.Integration.JobCreation
         /// </summary>
         public IEnumerable<string> GetSubdivisionsList()
         {
-            IDictionary<long, string> subdivisionSites = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IDictionary<long, string>, JobCreationBC>(JobCreationBC.CustomFunction.GetSubdivisionList);
+            IDictionary<long, string> subdivisionSites = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IDictionary<long, string>, JobCreationBC>(JobCreationBC.CustomFunction.GetSubdivisions);
             List<string> result = new List<string>();
             if (subdivisionSites != null && subdivisionSites.Any())
             {

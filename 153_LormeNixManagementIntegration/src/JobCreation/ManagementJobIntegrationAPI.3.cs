@@ -323,7 +323,7 @@ namespace LormeNix.Management.Integration.JobCreation
             }
 
             // The block id is null when no facility was given.
-            return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<CompanyProfileData>, JobCreationBC>(JobCreationBC.CustomFunction.GetActiveCompanyList, companyConfigurationBlockElement?.Id, companyId, name);
+            return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<CompanyProfileData>, JobCreationBC>(JobCreationBC.CustomFunction.GetCompanyProfileDataByCompanyName, companyConfigurationBlockElement?.Id, companyId, name);
         }
     }
 }

@@ -128,7 +128,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 projectReference = null;
             }
 
-            var jobs = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<ProjectData>, JobCreationBC>(JobCreationBC.CustomFunction.GetJobPrototypeDataList, facilityId, customerId, statusId, projectReference);
+            var jobs = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<ProjectData>, JobCreationBC>(JobCreationBC.CustomFunction.GetJobPrototypeByFacilityId, facilityId, customerId, statusId, projectReference);
 
             if (jobs.Any())
             {
@@ -179,7 +179,7 @@ namespace LormeNix.Management.Integration.JobCreation
         /// </summary>
         public ProjectData GetJobPrototypeData(long transactionId)
         {
-            var jobData = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ProjectData, JobCreationBC>(JobCreationBC.CustomFunction.GetJobPrototypeData, transactionId);
+            var jobData = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<ProjectData, JobCreationBC>(JobCreationBC.CustomFunction.GetJobPrototypeByTransactionId, transactionId);
             // GetJobInfo receives the result as is. No null check is made when the transaction id
             // matches nothing.
             GetJobInfo(jobData);

@@ -434,7 +434,7 @@ namespace LormeNix.Management.Integration.JobCreation
             fullPath = string.Empty;
             // Item1 is the root folder and Item2 the attachment folder under it. Each blank or
             // missing case gets its own message below.
-            Tuple<string, string> rootPaths = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Tuple<string, string>, JobCreationBC>(JobCreationBC.CustomFunction.GetAttachmentPath, ownerType, ownerDbId);
+            Tuple<string, string> rootPaths = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Tuple<string, string>, JobCreationBC>(JobCreationBC.CustomFunction.GetAttachmentPathByOwnerId, ownerType, ownerDbId);
             // When both parts are blank, the owner is reported as the invalid value rather than a
             // configuration problem.
             if (string.IsNullOrWhiteSpace(rootPaths.Item1) && string.IsNullOrWhiteSpace(rootPaths.Item2))
