@@ -112,7 +112,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 return ResultHelper.CreateErrorMessageList(string.Format(Resource.CreateJobPrototype_Error_EmployeeAliasInOtherContact, existingContact.Alias));
             }
 
-            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(EmployeeBC.CustomFunction.AliasNotInValidWithOtherEmployee, typeof(Employee), employeeData.Alias, employeeId))
+            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(EmployeeBC.CustomFunction.CheckEmployeeUnique, typeof(Employee), employeeData.Alias, employeeId))
             {
                 string theResult = string.Format(Resource.CreateJobPrototype_Error_EmployeeAliasUnique, employeeData.Alias);
                 if (isInsert == false)

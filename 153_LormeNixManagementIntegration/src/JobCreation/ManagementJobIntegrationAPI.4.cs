@@ -474,7 +474,7 @@ namespace LormeNix.Management.Integration.JobCreation
 
             if (udv.OwnerType == UserDefinedValueOwnerType.Project)
             {
-                facilityId = (Guid)TransactionManager.DefaultInstance.ExecuteCustomFunction(ProjectBC.CustomFunction.GetFacilityIdByProjectId, typeof(Project), udv.OwnerDbId);
+                facilityId = (Guid)TransactionManager.DefaultInstance.ExecuteCustomFunction(ProjectBC.CustomFunction.GetOwnerFacilityId, typeof(Project), udv.OwnerDbId);
                 // The inner dictionary is created lazily. When the outer lookup failed,
                 // TryGetValue left it null, and this type is registered once here.
                 if (ownerDbIdToFacilityId == null)
@@ -485,7 +485,7 @@ namespace LormeNix.Management.Integration.JobCreation
             }
             else if (udv.OwnerType == UserDefinedValueOwnerType.OrderTransaction)
             {
-                facilityId = (Guid)TransactionManager.DefaultInstance.ExecuteCustomFunction(OrderTransactionBC.CustomFunction.GetFacilityIdByOrderTransactionId, typeof(OrderTransaction), udv.OwnerDbId);
+                facilityId = (Guid)TransactionManager.DefaultInstance.ExecuteCustomFunction(OrderTransactionBC.CustomFunction.GetOwnerFacilityId, typeof(OrderTransaction), udv.OwnerDbId);
                 if (ownerDbIdToFacilityId == null)
                 {
                     ownerDbIdToFacilityId = new Dictionary<long, Guid>();
@@ -494,7 +494,7 @@ namespace LormeNix.Management.Integration.JobCreation
             }
             else if (udv.OwnerType == UserDefinedValueOwnerType.Structure)
             {
-                facilityId = (Guid)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetFacilityIdByStructureId, typeof(Structure), udv.OwnerDbId);
+                facilityId = (Guid)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetOwnerFacilityId, typeof(Structure), udv.OwnerDbId);
                 if (ownerDbIdToFacilityId == null)
                 {
                     ownerDbIdToFacilityId = new Dictionary<long, Guid>();

@@ -213,9 +213,9 @@ namespace LormeNix.Management.Integration.JobCreation
         {
             return facilityId == Guid.Empty
                 ? TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC
-                    <List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.GetAvailableUsers)
+                    <List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.GetUserDetailListForAllUsersInAllFacilities)
                 : TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC
-                    <List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.FindAvailableUsers, facilityId);
+                    <List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.GetUserDetailListForUsersInFacility, facilityId);
         }
 
         private string GetCurrentUserName(Guid userId)

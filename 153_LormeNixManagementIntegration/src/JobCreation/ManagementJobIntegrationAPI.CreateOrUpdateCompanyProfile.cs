@@ -133,7 +133,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 if (String.IsNullOrWhiteSpace(companyData.CompanyId))
                 {
                     // generate default company id
-                    var companyIdNumberExtension = TransactionManager.DefaultInstance.ExecuteCustomFunction<int, CompanyProfile>(CompanyProfileBC.CustomFunction.GenerateCompanyIDSeriesNumber, null);
+                    var companyIdNumberExtension = TransactionManager.DefaultInstance.ExecuteCustomFunction<int, CompanyProfile>(CompanyProfileBC.CustomFunction.GenerateNewCompanyId, null);
                     var companyIdName = FileHelper.ReplaceInvalidFileNameChars(companyData.Name, '-');
 
                     // The generated ID is the name with invalid file-name characters replaced by
@@ -172,7 +172,7 @@ namespace LormeNix.Management.Integration.JobCreation
 
             // Uniqueness is checked against the normalized or generated ID held in companyId,
             // which carries the profile's own Id for an edit.
-            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(CompanyProfileBC.CustomFunction.IsUniqueCompany, typeof(CompanyProfile), companyId))
+            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(CompanyProfileBC.CustomFunction.CheckCompanyProfileUnique, typeof(CompanyProfile), companyId))
             {
                 // For a new profile the message shows the raw input ID; for an edit it shows the
                 // normalized ID and the profile Id.
@@ -260,12 +260,12 @@ namespace LormeNix.Management.Integration.JobCreation
                     };
 
                     // A false result here rejects the alias as one already used by an employee.
-                    if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(EmployeeBC.CustomFunction.Exist, typeof(Employee), contact2.Alias, null))
+                    if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(EmployeeBC.CustomFunction.CheckEmployeeUnique, typeof(Employee), contact2.Alias, null))
                     {
                         return ResultHelper.CreateErrorMessageList(String.Format(Resource.CreateJobPrototype_Error_ContactAliasInOtherEmployee, contact2.Alias));
                     }
 
-                    if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(ContactBC.CustomFunction.IsUniqueContact, typeof(Contact), contact2))
+                    if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(ContactBC.CustomFunction.IsAliasUnique, typeof(Contact), contact2))
                     {
                         var errorMessage = string.Format(Resource.CreateJobPrototype_Error_ContactAliasUnique, contact2.Alias);
                         // Existing contacts get a message that names their own Id alongside the
@@ -474,7 +474,7 @@ namespace LormeNix.Management.Integration.JobCreation
             cpbr.CompanyProfileBlockDetails.MainContactId = mainContactId;
             // The accounting system link is kept only for back-office vendors and is cleared for
             // every other type.
-            if (companyProfile.Types.Any(t => t.ApplicationSelectionListItemType == ApplicationSelectionListItemType.BackOfficeVendor))
+            if (companyProfile.Types.Any(t => t.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Supplier))
             {
                 cpbr.CompanyProfileBlockDetails.AccountingSystemId = companyData.AccountingSystemId;
             }

@@ -63,7 +63,7 @@ namespace LormeNix.Management.Integration.Production
             // StructureProductionGroup, and every other value falls through to
             // StructureDeliveryGroup.
             ISupplyAssociatesParameter supplyParameter = null;
-            if (config.GroupType == LormeNix.ManagementApp.Interfaces.Production.GroupType.ProductionGroup)
+            if (config.GroupType == LormeNix.ManagementApp.Interfaces.Production.GroupType.Production)
             {
                 supplyParameter = new GroupAssociatesParameter
                 {

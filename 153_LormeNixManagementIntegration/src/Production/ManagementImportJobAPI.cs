@@ -113,14 +113,14 @@ namespace LormeNix.Management.Integration.Production
 
                     // newGroup and errorMessage are filled through ref, and newGroup is used below
                     // without a null check.
-                    groupManagerBC.CreateNewGroup(orderTransaction, ref project, orderTransaction, LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType.SystemManagedInvoiceGroup, null, null, null, null, null, null, null, false, false, false, ref newGroup, ref errorMessage, ref newGroupItems, isUpdateAreaData: true);
+                    groupManagerBC.CreateNewGroup(orderTransaction, ref project, orderTransaction, LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType.InvoiceGroup, null, null, null, null, null, null, null, false, false, false, ref newGroup, ref errorMessage, ref newGroupItems, isUpdateAreaData: true);
                     newGroup.Reference = data.Reference;
                     newGroup.Note = data.Notes;
 
                     PricingEngineFactory.Create(orderTransaction).CreateSystemManagedPricingForGroup(newGroup, data);
 
                     var invoiceGroup = (newGroup as InvoiceGroup);
-                    invoiceGroup.SystemManageLevel = GroupManageLevel.Order;
+                    invoiceGroup.SystemManageLevel = GroupManageLevel.OrderTransaction;
                     // The group is added to the order's collection before the insert, so the two
                     // stay together.
                     orderTransaction.InvoiceGroupCollection.Add(invoiceGroup);
@@ -254,7 +254,7 @@ namespace LormeNix.Management.Integration.Production
                 {
                     // Only invoice groups are imported, and only for Invoice jobs. Other groups
                     // stay in the file.
-                    if(group.Type == ImportExportGroupType.InvoiceGroup && jobType == JobType.Invoice)
+                    if(group.Type == ImportExportGroupType.Invoice && jobType == JobType.ExternalInvoice)
                     {
                         if (CreateSystemManagedInvoiceGroup(group, shellId, eventAggregator))
                         {

@@ -198,7 +198,7 @@ namespace LormeNix.Management.Integration.Production
 				ProductionBC.CustomFunction.GetProductionJobDetails, groupType, groupIds, includeAllItems, includePieces, includeCalendars, exportType );
 
 			var jobCategories = 
-				ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory( ApplicationSelectionListCategoryType.Manufacturing_JobCategory ).OrderBy( x => x.ItemOrder ).ToList();
+				ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory( ApplicationSelectionListCategoryType.JobCategory ).OrderBy( x => x.ItemOrder ).ToList();
 
 			foreach ( GroupData group in jobContainer.Groups )
 			{
@@ -379,7 +379,7 @@ namespace LormeNix.Management.Integration.Production
 
 			if ( productionTrackingPointId != Guid.Empty )
 			{
-				setTrackingPointSucceeded = ProcessProductionTrackingPoint ( true, owner_ID, productionTrackingPointId, TextName, 0, dateTimeCompleted, BizEntity.TrackingPoints.BusinessObjectType.Material );
+				setTrackingPointSucceeded = ProcessProductionTrackingPoint ( true, owner_ID, productionTrackingPointId, TextName, 0, dateTimeCompleted, BizEntity.TrackingPoints.BusinessObjectType.Item );
 			}
 
 			return setTrackingPointSucceeded;
@@ -613,7 +613,7 @@ namespace LormeNix.Management.Integration.Production
 
 				// For a structure, this passes the structure's own database id. For a group, it
 				// passes the parent order transaction's id.
-				Guid facilityId = ( Guid )TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetFacilityIdByDbId, typeof( Structure ), new object[]{ transactionId } );
+				Guid facilityId = ( Guid )TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetOwnerFacilityId, typeof( Structure ), new object[]{ transactionId } );
 
 				Dictionary<Guid, List<ApplicationSelectionListItem>> productionCalendarMappingLists = new Dictionary<Guid, List<ApplicationSelectionListItem>>( );
 
@@ -666,7 +666,7 @@ namespace LormeNix.Management.Integration.Production
 										// stops there.
 										schedulingUnit.UnitSize = calendarUnits;
 										schedulingUnit.EstimatedUnitSize = 0.0M;
-										schedulingUnit.UnitSizeCalculationType = BizEntity.Scheduling.SchedulingUnitSizeCalculationType.OverrideFacilityCalendar;
+										schedulingUnit.UnitSizeCalculationType = BizEntity.Scheduling.SchedulingUnitSizeCalculationType.Override;
 
 										setCalendarUnitsSucceeded = true;
 										break;
@@ -766,7 +766,7 @@ namespace LormeNix.Management.Integration.Production
 			{
 				long otId = designInputs.First().ParentId;
 				DirectoryPath modelFilePath = ModelRetrievalAPI.GetModelPathByOwnerId(otId);
-				IEnumerable<GroupDTO> convertedDesignInputs = _jobConversionAPI.EnhanceProductionMetaDataWithModelInfo ( designInputs, modelFilePath.FilePath, LormeNix.ProductionShared.DataTransferObjects.SenderApplication.ManagementStudio );
+				IEnumerable<GroupDTO> convertedDesignInputs = _jobConversionAPI.EnhanceProductionMetaDataWithModelInfo ( designInputs, modelFilePath.FilePath, LormeNix.ProductionShared.DataTransferObjects.SenderApplication.Management );
 
 				Parallel.ForEach ( convertedDesignInputs, groupDTO => groupDTO.JobFilesPath = modelFilePath.FullPath );
 
@@ -1023,7 +1023,7 @@ namespace LormeNix.Management.Integration.Production
 				{
 					_productionTrackingPointIds = new List<Guid>( );
 
-					_productionTrackingPointIds.AddRange( _applicationSelectionListCategoryManagerBC.Get( ApplicationSelectionListCategoryType.Manufacturing_ProductionTrackingPoint )
+					_productionTrackingPointIds.AddRange( _applicationSelectionListCategoryManagerBC.Get( ApplicationSelectionListCategoryType.ProductionTrackingPointStatus )
 															 .ApplicationSelectionListItems.Select( asl => asl.Id ).ToList( ) );
 				}
 
@@ -1087,7 +1087,7 @@ namespace LormeNix.Management.Integration.Production
 
 			foreach ( TrackingPoint tp in parentTrackingPoint )
 			{
-				if ( _trackingPointManagerBC.GetParentChildRelationshipValues ( tp.TrackingPointDefinitionId, trackingPoint.TrackingPointDefinitionId ).ParentDateType == BizEntity.TrackingPoints.ParentDateType.EarliestChildDate )
+				if ( _trackingPointManagerBC.GetParentChildRelationshipValues ( tp.TrackingPointDefinitionId, trackingPoint.TrackingPointDefinitionId ).ParentDateType == BizEntity.TrackingPoints.ParentDateType.EarliestDateOfChildren )
 				{
 					TrackingPoint tpClone = ( TrackingPoint )tp.Clone();
 
@@ -1289,13 +1289,13 @@ namespace LormeNix.Management.Integration.Production
 						// A refreshed transaction is preferred. Cached data is used only when the
 						// refresh failed and no refresh was needed; otherwise the result is null.
 						var refreshTransaction = _orderTransactionManagerBC.RefreshTransaction(orderTransaction);
-						if (refreshTransaction.rc)
+						if (refreshTransaction.WasTransactionReplaced)
 						{
-							structure = refreshTransaction.ot.Structures
+							structure = refreshTransaction.Transaction.Structures
 															 .FirstOrDefault( s => s.Id == structureId.Value );
-							parentOTReference = refreshTransaction.ot.Reference;
+							parentOTReference = refreshTransaction.Transaction.Reference;
 						}
-						else if ( !refreshTransaction.refreshRequired )
+						else if ( !refreshTransaction.BlockProcessing )
 						{
 							structure = orderTransaction.Structures.FirstOrDefault( s => s.Id == structureId.Value );
 

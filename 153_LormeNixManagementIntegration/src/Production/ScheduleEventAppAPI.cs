@@ -245,7 +245,7 @@ namespace LormeNix.Management.Integration.Production
         /// <returns>List of scheduled events that matches the given scheduled event name.</returns>
         private List<ScheduledEvent> GetScheduledEventInfo(String scheduledEventName)
         {
-            return (List<ScheduledEvent>)TransactionManager.DefaultInstance.ExecuteCustomFunction(Administration.BusinessLogic.BusinessOrganizationConfiguration.ScheduledEventBC.CustomFunction.GetScheduleEventsByName, typeof(ScheduledEvent), scheduledEventName);
+            return (List<ScheduledEvent>)TransactionManager.DefaultInstance.ExecuteCustomFunction(Administration.BusinessLogic.BusinessOrganizationConfiguration.ScheduledEventBC.CustomFunction.GetScheduledEventByName, typeof(ScheduledEvent), scheduledEventName);
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace LormeNix.Management.Integration.Production
 
         private List<Guid> GetEmployeeIdsForFacility(Guid facilitiesId)
         {
-            return (List<Guid>)TransactionManager.DefaultInstance.ExecuteCustomFunction(ScheduledEventBC.CustomFunction.GetEmployeeIdsByFacilityId, typeof(ScheduledEvent), facilitiesId);
+            return (List<Guid>)TransactionManager.DefaultInstance.ExecuteCustomFunction(ScheduledEventBC.CustomFunction.GetEmployeeIdsForFacility, typeof(ScheduledEvent), facilitiesId);
         }
     }
 }

@@ -321,6 +321,10 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       StructureProdCategory,
       StructureProductionGroupView,
       Text_Color,
-      TractGroupSettings_IgnoredOptionsCategory
+      TractGroupSettings_IgnoredOptionsCategory,
+      // The production calendars that the management integration (part 153) maps a design input group's, its packing group's and a work order's calendar units by; appended.
+      Manufacturing_DesignInputCalendar,
+      Manufacturing_DesignInputPackingCalendar,
+      Manufacturing_WorkOrderCalendar
    }
 }
