@@ -637,7 +637,7 @@ namespace LormeNix.Management.Integration.JobCreation
 
                 // The final attachment path is only saved through this update. From here on the
                 // transaction exists, so its folder is rolled back as well.
-                var result1 = _orderTransactionUpdateLocker.LockThreadForOrderTransactionUpdate(orderTransaction, true);
+                var result1 = _orderTransactionUpdateLocker.LockThreadForOrderTransactionUpdate(orderTransaction, true, false);
                 if (result1.Any())
                 {
                     if (isNewProject)

@@ -95,7 +95,7 @@ namespace LormeNix.Management.Integration.Production
                 var managementProductionAPI = ManagementAPIFactory.Create<IManagementProductionAPI>();
                 // The clone is checked out. When isLocked comes back true, nothing on the order is
                 // changed.
-                var orderTransaction = orderTransactionMgr.GetClonedOrderTransaction(orderTransactionIds.First(), out isLocked, isCheckout: true);
+                var orderTransaction = orderTransactionMgr.GetClonedOrderTransaction(orderTransactionIds.First(), out isLocked, performLock: true);
 
                 if (managementProductionAPI != null && !isLocked)
                 {

@@ -500,7 +500,7 @@ namespace LormeNix.Management.Integration.Production
 
 				cloned.ThirdPartyCredentialsKey = key;
 
-				IList<BrokenRule> brokenRules = _facilityManagerBC.Update ( cloned );
+				IList<BrokenRule> brokenRules = _facilityManagerBC.Update ( cloned, new List<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> ( ) );
 
 				setSucceeded = !brokenRules.Any ();
 			}
@@ -872,7 +872,7 @@ namespace LormeNix.Management.Integration.Production
 
 			// Ply is always reset to 1 for exported pieces.
 			piece.Ply = 1;
-			piece.UnitBase = ConvertBaseUnit( extendedPieceInformation.BaseUnitsType );
+			piece.UnitBase = ConvertBaseUnit( ( CostingUnitBaseType )extendedPieceInformation.BaseUnitsType );
 
 			if ( extendedPieceInformation.MaterialId != null )
 			{

@@ -24,5 +24,8 @@ namespace LormeNix.Administration.BusinessManagers.Scheduling
         void FullyRealizeCalendar(Calendar calendar);
 
         ResultInfo SaveUnselectedCalendarChanges(IEnumerable<Calendar> calendars);
+
+        // Every calendar (the management integration's production calendars, part 153).
+        List<Calendar> GetAllItems();
     }
 }

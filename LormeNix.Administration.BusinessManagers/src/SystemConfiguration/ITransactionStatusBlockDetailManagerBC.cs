@@ -23,5 +23,8 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
 
         // The status a project quote's reference is numbered from (the tract screens, part 182).
         TransactionStatusBlockDetail GetPreviousCreateNewReferenceInitialStatus(TransactionStatusBlockDetail transactionStatusBlockDetail);
+
+        // The facility's transaction status details (the management integration's job creation, part 153).
+        IEnumerable<TransactionStatusBlockDetail> GetTransactionStatusBlockDetails(Guid facilityId);
     }
 }

@@ -30,5 +30,22 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
 
         void UpdateTrackingPoint(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver,
             IPropertyAuditContext propertyAuditContext, bool auditOtherEntitiesToo, bool silent, bool processDependentTrackingPoints, bool inactive = false, bool resubmitting = false);
+
+        // The forms of the management integration (part 153): the caller has written the change's history
+        // itself (historyUpdated), the completion names who completed it, and trigger runs get the
+        // reporting API they print through.
+        void SetTrackingPointCompletion(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver,
+            bool isCompleted, bool hasTrackingPointDate = false, bool historyUpdated = false, Guid? personnelId = null);
+
+        void SetTrackingPointUser(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver, Guid? personnelId,
+            bool historyUpdated, bool silent = false);
+
+        void SetTrackingPointTextEntry(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver, string textEntry,
+            bool historyUpdated);
+
+        void SetTrackingPointSelection(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver, Guid? selectionListId,
+            bool historyUpdated);
+
+        void SetReportingHeadlessProcessingApi(LormeNix.Reporting.UI.SelectionAPI.IReportingHeadlessProcessingApi reportingHeadlessProcessingApi);
     }
 }

@@ -120,5 +120,51 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
                 throw new ArgumentNullException(nameof(trackableEntity));
             }
         }
+
+        /// <summary>
+        /// The reporting API that the trigger runs of the tracking points set here print through
+        /// (the management integration hands its headless one).
+        /// </summary>
+        public LormeNix.Reporting.UI.SelectionAPI.IReportingHeadlessProcessingApi ReportingHeadlessProcessingApi { get; private set; }
+
+        public void SetReportingHeadlessProcessingApi(LormeNix.Reporting.UI.SelectionAPI.IReportingHeadlessProcessingApi reportingHeadlessProcessingApi)
+        {
+            ReportingHeadlessProcessingApi = reportingHeadlessProcessingApi;
+        }
+
+        /// <summary>
+        /// Completes (or reopens) the tracking point as the plain form does; where a personnel is
+        /// named, the tracking point records who completed it. The updater writes no history of
+        /// its own, so one the caller has written already (historyUpdated) is not doubled.
+        /// </summary>
+        public void SetTrackingPointCompletion(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver,
+            bool isCompleted, bool hasTrackingPointDate = false, bool historyUpdated = false, Guid? personnelId = null)
+        {
+            CheckArguments(trackingPoint, trackableEntity);
+            if (personnelId.HasValue)
+            {
+                trackingPoint.PersonnelId = personnelId;
+            }
+
+            SetTrackingPointCompletion(trackingPoint, trackableEntity, associateNameResolver, isCompleted, hasTrackingPointDate);
+        }
+
+        public void SetTrackingPointUser(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver, Guid? personnelId,
+            bool historyUpdated, bool silent = false)
+        {
+            SetTrackingPointUser(trackingPoint, trackableEntity, associateNameResolver, personnelId);
+        }
+
+        public void SetTrackingPointTextEntry(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver, string textEntry,
+            bool historyUpdated)
+        {
+            SetTrackingPointTextEntry(trackingPoint, trackableEntity, associateNameResolver, textEntry);
+        }
+
+        public void SetTrackingPointSelection(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver, Guid? selectionListId,
+            bool historyUpdated)
+        {
+            SetTrackingPointSelection(trackingPoint, trackableEntity, associateNameResolver, selectionListId);
+        }
     }
 }
