@@ -907,7 +907,7 @@ namespace LormeNix.Management.Integration.JobCreation
 
                     // Automatic and Arbitrary numbering generate the reference. Any other method
                     // verifies the supplied one.
-                    if (structureNumberingSystem.NumberingMethod == NumberingMethod.Automatic || structureNumberingSystem.NumberingMethod == NumberingMethod.Arbitrary)
+                    if (structureNumberingSystem.NumberingMethod == NumberingMethod.Automatic || structureNumberingSystem.NumberingMethod == NumberingMethod.AutoWithEdit)
                     {
                         string sequenceNumber = null;
                         var brokenRule = _numberingSystemManagerBC.GenerateReferenceNumberForStructure(structureNumberingSystem, projectFacility, customer, salesPerson, project.Id, orderTransaction.Id, structure.Id, project.Reference, orderTransaction.Reference, structure.CategoryAlias, structure.DatabaseId, out sequenceNumber, out referenceNumber);

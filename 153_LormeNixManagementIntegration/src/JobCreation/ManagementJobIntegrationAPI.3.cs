@@ -107,7 +107,7 @@ namespace LormeNix.Management.Integration.JobCreation
             };
             existingContact.Alias = employeeData.Alias;
 
-            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(ContactBC.CustomFunction.DoesAliasBelongToCompanyProfile, typeof(Contact), existingContact))
+            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(ContactBC.CustomFunction.IsAliasUnique, typeof(Contact), existingContact))
             {
                 return ResultHelper.CreateErrorMessageList(string.Format(Resource.CreateJobPrototype_Error_EmployeeAliasInOtherContact, existingContact.Alias));
             }

@@ -113,7 +113,7 @@ namespace LormeNix.Management.Integration.Production
 
                     // newGroup and errorMessage are filled through ref, and newGroup is used below
                     // without a null check.
-                    groupManagerBC.CreateNewGroup(orderTransaction, ref project, orderTransaction, LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType.InvoiceGroup, null, null, null, null, null, null, null, false, false, false, ref newGroup, ref errorMessage, ref newGroupItems, isUpdateAreaData: true);
+                    groupManagerBC.CreateNewGroup(orderTransaction, out project, orderTransaction, LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType.InvoiceGroup, null, null, null, null, null, null, null, false, false, false, out newGroup, out errorMessage, out newGroupItems);
                     newGroup.Reference = data.Reference;
                     newGroup.Note = data.Notes;
 
@@ -145,7 +145,7 @@ namespace LormeNix.Management.Integration.Production
                     // is neither refreshed nor given a new selection.
                     if (eventAggregator != null)
                     {
-                        var arg = new ProjectTreeEntityInfoChangedEventArgs(ProjectTreeEntityInfoChangedEventArgs.ChangeType.InsertEntities,
+                        var arg = new ProjectTreeEntityInfoChangedEventArgs(ProjectTreeEntityInfoChangedEventArgs.ChangeType.EntityAdded,
                                                                       typeof(Group),
                                                                       typeof(OrderTransaction),
                                                                       new List<BaseEntity>

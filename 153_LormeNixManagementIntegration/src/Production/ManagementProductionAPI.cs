@@ -106,7 +106,7 @@ namespace LormeNix.Management.Integration.Production
 
 		public ManagementProductionAPI() : base ( false )
 		{
-			_jobConversionAPI = PluginsManager.GetPluginsFromAssembly<IJobConversionAPI>( "LormeNix.ProductionIntegration.JobConversionAPI.dll", PluginsManager.SearchFolder.ExecutablePath ).First( );
+			_jobConversionAPI = PluginsManager.GetPluginsFromAssembly<IJobConversionAPI>( "LormeNix.ProductionIntegration.JobConversionAPI.dll", PluginsManager.SearchFolder.Programs ).First( );
 			_productionBusMessageSender = new ProductionBusMessageSender( );
 
 			_reportingHeadlessApi = new LormeNix.Reporting.UI.SelectionAPI.ReportingHeadlessProcessingApi( );
@@ -180,7 +180,7 @@ namespace LormeNix.Management.Integration.Production
 		public IEnumerable<JobData> GetAvailableProductionJobs( string reference, GroupType groupType, bool includeAllGroups = false )
 		{
 			IEnumerable<JobData> jobs = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<JobData>, ProductionBC>(
-				ProductionBC.CustomFunction.GetProductionJobs, reference, groupType, includeAllGroups );
+				ProductionBC.CustomFunction.GetAvailableProductionJobs, reference, groupType, includeAllGroups );
 			// References are ordered with IntelligentStringComparer instead of plain ordinal
 			// order.
 			return jobs.OrderBy( j => j.Reference, new IntelligentStringComparer( ) );
@@ -779,7 +779,7 @@ namespace LormeNix.Management.Integration.Production
 		public bool SetProductionReferences(Dictionary<long, string> productionReferences, string productionProjectReference, long? productionProjectId)
 		{
 			return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<bool, ProductionBC>(
-				ProductionBC.CustomFunction.SetProductionGroupReferences, productionReferences, productionProjectReference, productionProjectId);
+				ProductionBC.CustomFunction.InsertProductionReferences, productionReferences, productionProjectReference, productionProjectId);
 		}
 
 		public bool SetProductionStatus(IEnumerable<long> groupIds, ProductionStatus productionStatus)

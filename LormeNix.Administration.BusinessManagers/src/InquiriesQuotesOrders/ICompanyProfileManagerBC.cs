@@ -23,5 +23,8 @@ namespace LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders
         /// instead of an error (the manager controller's safe read).
         /// </summary>
         CompanyProfile Get(Guid id, long? databaseId, bool safe);
+
+        // The cached company, else a shallow one read for the purpose (the management integration's production export, part 153).
+        CompanyProfile GetShallowIfNotFromCache(Guid id);
     }
 }

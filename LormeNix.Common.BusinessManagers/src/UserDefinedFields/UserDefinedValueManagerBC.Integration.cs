@@ -83,5 +83,20 @@ namespace LormeNix.Common.BusinessManagers.UserDefinedFields
             ChangedEntity[] changes = ManagerBCHelper.MergeChangedEntities(valueChanges, recordChanges);
             return UpdateChangesInternal(changes, autoSort: true);
         }
+
+        /// <summary>
+        /// The owner's value of that field; null where the owner holds none (the scheduled events'
+        /// clear action of part 153).
+        /// </summary>
+        public UserDefinedValue GetUserDefinedValueByOwnerAndUserDefinedFieldId(long ownerDbId, UserDefinedValueOwnerType ownerType, Guid userDefinedFieldId)
+        {
+            return GetUserDefinedValuesByOwner(ownerDbId, ownerType).FirstOrDefault(value => value.UserDefinedFieldId == userDefinedFieldId);
+        }
+
+        /// <summary>Stores the value's changes with no history record.</summary>
+        public List<BrokenRule> UpdateUserDefinedValue(UserDefinedValue userDefinedValue)
+        {
+            return UpdateUserDefinedValue(userDefinedValue, null);
+        }
     }
 }
