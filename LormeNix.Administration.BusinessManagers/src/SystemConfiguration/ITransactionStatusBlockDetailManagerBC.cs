@@ -26,5 +26,8 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
 
         // The facility's transaction status details (the management integration's job creation, part 153).
         IEnumerable<TransactionStatusBlockDetail> GetTransactionStatusBlockDetails(Guid facilityId);
+
+        // The block's transaction status details (the management integration's job data, part 153).
+        IEnumerable<TransactionStatusBlockDetail> GetTransactionStatusBlockDetails(IConfigurationBlock block);
     }
 }

@@ -17,6 +17,12 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// </summary>
     public interface IQueryManagerBC
     {
+        // What the management integration's production searches (part 153) call.
+        Query Get(Guid id = default(Guid), long? databaseId = null);
+
+        void RefreshQuery(Query query, IAdminSyncManager syncManager);
+
+        DataTable ExecuteSearchAndProcessResults(string sqlStatement, ParseXmlOutParameters parameters);
     }
 
     /// <summary>
