@@ -213,7 +213,7 @@ namespace LormeNix.Management.Integration.Production
                                                         out sqlParamsValue,false, null, false, false, false, null, false, null, null, null,scheduledEvent.FacilitiesId);
 
 
-            foreach (DataRow dr in ((DataTable)TransactionManager.DefaultInstance.ExecuteCustomFunction(QueryBC.CustomFunction.BuildFilterSelect, typeof(Query), new[] { filterSql })).Rows)
+            foreach (DataRow dr in ((DataTable)TransactionManager.DefaultInstance.ExecuteCustomFunction(QueryBC.CustomFunction.ExecuteSearch, typeof(Query), new[] { filterSql })).Rows)
             {
                 // Rows are read only if an ID column exists; otherwise the list stays empty.
                 if (dr.Table.Columns.Contains("ID"))
