@@ -139,7 +139,7 @@ namespace LormeNix.Management.Integration.JobCreation
         /// </summary>
         public IEnumerable<string> GetSubdivisionsList()
         {
-            IDictionary<long, string> subdivisionSites = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IDictionary<long, string>, JobCreationBC>(JobCreationBC.CustomFunction.GetSubdivisionList);
+            IDictionary<long, string> subdivisionSites = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IDictionary<long, string>, JobCreationBC>(JobCreationBC.CustomFunction.GetSubdivisions);
             List<string> result = new List<string>();
             if (subdivisionSites != null && subdivisionSites.Any())
             {
@@ -473,7 +473,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 orderTransaction = LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders.OrderTransactionBC.CreateEntity(project, null, activeAccessibleFacilities);
                 orderTransaction.ProductScheme = CreateProductScheme(projectFacility);
 
-                if (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(projectFacility.Id, FeatureSuppressionTypes.Delivery))
+                if (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(projectFacility.Id, FeatureSuppressionTypes.DeliveryCosting))
                 {
                     orderTransaction.DeliveryCostCalculation.HideDelivery = true;
                 }
@@ -637,7 +637,7 @@ namespace LormeNix.Management.Integration.JobCreation
 
                 // The final attachment path is only saved through this update. From here on the
                 // transaction exists, so its folder is rolled back as well.
-                var result1 = _orderTransactionUpdateLocker.LockThreadForOrderTransactionUpdate(orderTransaction, true);
+                var result1 = _orderTransactionUpdateLocker.LockThreadForOrderTransactionUpdate(orderTransaction, true, false);
                 if (result1.Any())
                 {
                     if (isNewProject)
@@ -698,7 +698,7 @@ namespace LormeNix.Management.Integration.JobCreation
             LormeNix.Infrastructure.ManagerBC.ManagerBCMapper.Instance.GetManagerBC<FacilitySchemeManagerBC, FacilityScheme>().GetByParent(projectFacility, productSchemes);
             foreach (var facilityScheme in productSchemes.Where(fs => fs.IsDefault))
             {
-                var mgmtSchemeForFacility = projectFacility.MgmtSchemes.FirstOrDefault(ms => ms.SchemeType == SchemeType.ProductScheme && ms.Id == facilityScheme.MgmtSchemesId);
+                var mgmtSchemeForFacility = projectFacility.MgmtSchemes.FirstOrDefault(ms => ms.SchemeType == SchemeType.RequestedProducts && ms.Id == facilityScheme.MgmtSchemesId);
                 if (mgmtSchemeForFacility != null)
                 {
                     return new MgmtScheme
@@ -706,7 +706,7 @@ namespace LormeNix.Management.Integration.JobCreation
                         Name = mgmtSchemeForFacility.Name,
                         XML = mgmtSchemeForFacility.XML,
                         SchemeType = mgmtSchemeForFacility.SchemeType,
-                        OwnerType = SchemeOwnerType.Order
+                        OwnerType = SchemeOwnerType.OrderTransaction
                     };
                 }
             }
@@ -907,7 +907,7 @@ namespace LormeNix.Management.Integration.JobCreation
 
                     // Automatic and Arbitrary numbering generate the reference. Any other method
                     // verifies the supplied one.
-                    if (structureNumberingSystem.NumberingMethod == NumberingMethod.Automatic || structureNumberingSystem.NumberingMethod == NumberingMethod.Arbitrary)
+                    if (structureNumberingSystem.NumberingMethod == NumberingMethod.Automatic || structureNumberingSystem.NumberingMethod == NumberingMethod.AutoWithEdit)
                     {
                         string sequenceNumber = null;
                         var brokenRule = _numberingSystemManagerBC.GenerateReferenceNumberForStructure(structureNumberingSystem, projectFacility, customer, salesPerson, project.Id, orderTransaction.Id, structure.Id, project.Reference, orderTransaction.Reference, structure.CategoryAlias, structure.DatabaseId, out sequenceNumber, out referenceNumber);
@@ -1022,7 +1022,7 @@ namespace LormeNix.Management.Integration.JobCreation
             {
                 // The model is cloned before its path is changed, then saved with Update.
                 var model = (_modelManagerBC.Get(structure.ModelId.Value) as LormeNix.Common.BusinessEntities.Model).Clone() as LormeNix.Common.BusinessEntities.Model;
-                structure.AttachmentPath = _structureManagerBC.GenerateStructureFolderPath(structure, orderTransaction, project, FolderType.StructureWorkingFolder, false);
+                structure.AttachmentPath = _structureManagerBC.GenerateStructureFolderPath(structure, orderTransaction, project, FolderType.StructureAttachments, false);
                 model.ModelPath = _structureManagerBC.GenerateStructureFolderPath(structure, FolderType.Model, false);
                 _modelManagerBC.Update(model);
 

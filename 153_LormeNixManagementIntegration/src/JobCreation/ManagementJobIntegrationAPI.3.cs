@@ -107,12 +107,12 @@ namespace LormeNix.Management.Integration.JobCreation
             };
             existingContact.Alias = employeeData.Alias;
 
-            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(ContactBC.CustomFunction.DoesAliasBelongToCompanyProfile, typeof(Contact), existingContact))
+            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(ContactBC.CustomFunction.IsAliasUnique, typeof(Contact), existingContact))
             {
                 return ResultHelper.CreateErrorMessageList(string.Format(Resource.CreateJobPrototype_Error_EmployeeAliasInOtherContact, existingContact.Alias));
             }
 
-            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(EmployeeBC.CustomFunction.AliasNotInValidWithOtherEmployee, typeof(Employee), employeeData.Alias, employeeId))
+            if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(EmployeeBC.CustomFunction.CheckEmployeeUnique, typeof(Employee), employeeData.Alias, employeeId))
             {
                 string theResult = string.Format(Resource.CreateJobPrototype_Error_EmployeeAliasUnique, employeeData.Alias);
                 if (isInsert == false)
@@ -323,7 +323,7 @@ namespace LormeNix.Management.Integration.JobCreation
             }
 
             // The block id is null when no facility was given.
-            return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<CompanyProfileData>, JobCreationBC>(JobCreationBC.CustomFunction.GetActiveCompanyList, companyConfigurationBlockElement?.Id, companyId, name);
+            return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<CompanyProfileData>, JobCreationBC>(JobCreationBC.CustomFunction.GetCompanyProfileDataByCompanyName, companyConfigurationBlockElement?.Id, companyId, name);
         }
     }
 }

@@ -102,7 +102,7 @@ namespace LormeNix.Management.Integration.JobCreation
                 // Each owner level is queried with its own owner type, so the same database id
                 // under another type would return different values.
                 var udvCollection = userDefinedValueManagerBC.GetUserDefinedValuesByOwner(
-                        job.ProjectId, UserDefinedValueOwnerType.Job);
+                        job.ProjectId, UserDefinedValueOwnerType.Project);
 
                 var udvs = new List<UserDefinedValueData>();
 
@@ -213,9 +213,9 @@ namespace LormeNix.Management.Integration.JobCreation
         {
             return facilityId == Guid.Empty
                 ? TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC
-                    <List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.GetAvailableUsers)
+                    <List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.GetUserDetailListForAllUsersInAllFacilities)
                 : TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC
-                    <List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.FindAvailableUsers, facilityId);
+                    <List<UserDetail>, UserDetailBC>(UserDetailBC.CustomFunction.GetUserDetailListForUsersInFacility, facilityId);
         }
 
         private string GetCurrentUserName(Guid userId)

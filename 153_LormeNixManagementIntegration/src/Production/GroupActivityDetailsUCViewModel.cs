@@ -22,6 +22,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Data;
+using ProjectsAssociatesProvider = LormeNix.Common.BusinessManagers.ProjectsAssociatesProvider;
 
 namespace LormeNix.Management.Integration.Production
 {
@@ -63,7 +64,7 @@ namespace LormeNix.Management.Integration.Production
             // StructureProductionGroup, and every other value falls through to
             // StructureDeliveryGroup.
             ISupplyAssociatesParameter supplyParameter = null;
-            if (config.GroupType == LormeNix.ManagementApp.Interfaces.Production.GroupType.ProductionGroup)
+            if (config.GroupType == LormeNix.ManagementApp.Interfaces.Production.GroupType.Production)
             {
                 supplyParameter = new GroupAssociatesParameter
                 {

@@ -84,7 +84,7 @@ namespace LormeNix.Management.Integration.Production
                 EventType eventType = scheduleEventInfoList.First().EventType;
 
                 ScheduledEventManagerBC scheduledEventManagerBc = ManagerBCMapper.Instance.GetManagerBC<ScheduledEventManagerBC, ScheduledEvent>();
-                if (eventType == EventType.Run)
+                if (eventType == EventType.Report)
                 {
                     foreach (ScheduledEvent scheduleEventInfo in scheduleEventInfoList)
                     {
@@ -181,8 +181,8 @@ namespace LormeNix.Management.Integration.Production
         {
             switch (botype)
             {
-                case BusinessObjectType.DeliveryGroup: return UserDefinedValueOwnerType.DeliveryGroup;
-                case BusinessObjectType.ProductionGroup: return UserDefinedValueOwnerType.ProductionGroup;
+                case BusinessObjectType.DeliveryGroup: return UserDefinedValueOwnerType.StructureDeliveryGroup;
+                case BusinessObjectType.ProductionGroup: return UserDefinedValueOwnerType.StructureProductionGroup;
                 case BusinessObjectType.Structure: return UserDefinedValueOwnerType.Structure;
                 default: return UserDefinedValueOwnerType.OrderTransaction;
             }
@@ -213,7 +213,7 @@ namespace LormeNix.Management.Integration.Production
                                                         out sqlParamsValue,false, null, false, false, false, null, false, null, null, null,scheduledEvent.FacilitiesId);
 
 
-            foreach (DataRow dr in ((DataTable)TransactionManager.DefaultInstance.ExecuteCustomFunction(QueryBC.CustomFunction.BuildFilterSelect, typeof(Query), new[] { filterSql })).Rows)
+            foreach (DataRow dr in ((DataTable)TransactionManager.DefaultInstance.ExecuteCustomFunction(QueryBC.CustomFunction.ExecuteSearch, typeof(Query), new[] { filterSql })).Rows)
             {
                 // Rows are read only if an ID column exists; otherwise the list stays empty.
                 if (dr.Table.Columns.Contains("ID"))
@@ -245,7 +245,7 @@ namespace LormeNix.Management.Integration.Production
         /// <returns>List of scheduled events that matches the given scheduled event name.</returns>
         private List<ScheduledEvent> GetScheduledEventInfo(String scheduledEventName)
         {
-            return (List<ScheduledEvent>)TransactionManager.DefaultInstance.ExecuteCustomFunction(Administration.BusinessLogic.BusinessOrganizationConfiguration.ScheduledEventBC.CustomFunction.GetScheduleEventsByName, typeof(ScheduledEvent), scheduledEventName);
+            return (List<ScheduledEvent>)TransactionManager.DefaultInstance.ExecuteCustomFunction(Administration.BusinessLogic.BusinessOrganizationConfiguration.ScheduledEventBC.CustomFunction.GetScheduledEventByName, typeof(ScheduledEvent), scheduledEventName);
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace LormeNix.Management.Integration.Production
 
         private List<Guid> GetEmployeeIdsForFacility(Guid facilitiesId)
         {
-            return (List<Guid>)TransactionManager.DefaultInstance.ExecuteCustomFunction(ScheduledEventBC.CustomFunction.GetEmployeeIdsByFacilityId, typeof(ScheduledEvent), facilitiesId);
+            return (List<Guid>)TransactionManager.DefaultInstance.ExecuteCustomFunction(ScheduledEventBC.CustomFunction.GetEmployeeIdsForFacility, typeof(ScheduledEvent), facilitiesId);
         }
     }
 }

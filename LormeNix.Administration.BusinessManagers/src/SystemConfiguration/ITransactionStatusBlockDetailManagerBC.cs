@@ -23,5 +23,11 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
 
         // The status a project quote's reference is numbered from (the tract screens, part 182).
         TransactionStatusBlockDetail GetPreviousCreateNewReferenceInitialStatus(TransactionStatusBlockDetail transactionStatusBlockDetail);
+
+        // The facility's transaction status details (the management integration's job creation, part 153).
+        IEnumerable<TransactionStatusBlockDetail> GetTransactionStatusBlockDetails(Guid facilityId);
+
+        // The block's transaction status details (the management integration's job data, part 153).
+        IEnumerable<TransactionStatusBlockDetail> GetTransactionStatusBlockDetails(IConfigurationBlock block);
     }
 }
