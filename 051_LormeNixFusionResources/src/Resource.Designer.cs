@@ -3130,5 +3130,17 @@ namespace LormeNix.Fusion.Resources {
                 return ResourceManager.GetString("StandardItemList_Invalid", resourceCulture);
             }
         }
+        
+        public static string RemoteUser_CanNotCheckOut {
+            get {
+                return ResourceManager.GetString("RemoteUser_CanNotCheckOut", resourceCulture);
+            }
+        }
+        
+        public static string RemoteUser_CanNotCheckIn {
+            get {
+                return ResourceManager.GetString("RemoteUser_CanNotCheckIn", resourceCulture);
+            }
+        }
     }
 }

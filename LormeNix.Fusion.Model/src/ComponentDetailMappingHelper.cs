@@ -61,5 +61,18 @@ namespace LormeNix.Fusion.Model
         {
             return mapping?.Name;
         }
+
+        /// <summary>
+        /// The text a detail is shown by where details of several containers stand together (part 153's
+        /// sort keys): the name after its container's; the name alone when it has no container.
+        /// </summary>
+        public static string CreateLocalizedComponentDetailName(string container, string name)
+        {
+            if (string.IsNullOrWhiteSpace(container))
+            {
+                return name;
+            }
+            return container.Trim() + " " + name;
+        }
     }
 }

@@ -45,6 +45,7 @@ using Unity;
 using MetaResource = LormeNix.Common.BusinessEntities.Metadata;
 using AdminResource = LormeNix.Administration.Resources.Resource;
 using PMResource = LormeNix.ProjectManagement.Resources.Resource;
+using SystemConfiguration = LormeNix.Administration.BusinessEntities.SystemConfiguration;
 
 namespace LormeNix.Management.Integration.Metadata
 {
@@ -193,7 +194,7 @@ namespace LormeNix.Management.Integration.Metadata
 
             // create subfolder inside temp folder
             localRootFolder = Path.Combine(temprootFolder, Path.GetRandomFileName());
-            if (!filepathService.TryCreateDirectory(localRootFolder, ref brokenRule))
+            if (!filepathService.TryCreateDirectory(localRootFolder, out brokenRule))
             {
                 errorMessage = brokenRule.ErrorMessage;
                 return checkoutContent;
@@ -217,13 +218,13 @@ namespace LormeNix.Management.Integration.Metadata
 
             // If any directory fails to be created, the nested checks stop and the broken rule
             // from that failure is returned at the end.
-            if(filepathService.TryCreateDirectory(modelFolder, ref brokenRule))
+            if(filepathService.TryCreateDirectory(modelFolder, out brokenRule))
             {
-                if(!downloadStructureAttachment || filepathService.TryCreateDirectory(strAttachmentPath, ref brokenRule))
+                if(!downloadStructureAttachment || filepathService.TryCreateDirectory(strAttachmentPath, out brokenRule))
                 {
-                    if(!downloadTransactionAttachment || filepathService.TryCreateDirectory(otAttachmentPath, ref brokenRule))
+                    if(!downloadTransactionAttachment || filepathService.TryCreateDirectory(otAttachmentPath, out brokenRule))
                     {
-                        if(!downloadProjectAttachment || filepathService.TryCreateDirectory(projectAttachmentPath, ref brokenRule))
+                        if(!downloadProjectAttachment || filepathService.TryCreateDirectory(projectAttachmentPath, out brokenRule))
                         {
                             var archiveName = FileHelper.ReplaceInvalidFileNameChars(structure.JobNumber, '-');
                             var downloadsFolder = GetDownloadsFolder(_user.UserName);
@@ -405,7 +406,7 @@ namespace LormeNix.Management.Integration.Metadata
                         if (structure.HasModel)
                         {
                             var defaultExcludedValues = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetSmartSyncExcludedList(structure.ModelId.Value).ToArray();
-                            TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.UpdateIntegrationChangeFlags, typeof(Structure), structure.ModelId.Value, DateTime.Now, defaultExcludedValues);
+                            TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.UpdateModelSavedTime, typeof(Structure), structure.ModelId.Value, DateTime.Now, defaultExcludedValues);
                         }
                     }
                     catch (Exception ex)

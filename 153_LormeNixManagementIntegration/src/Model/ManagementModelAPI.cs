@@ -72,8 +72,8 @@ namespace LormeNix.Management.Integration.Model
             var transactionManager = new TransactionManager(Infrastructure.Entity.DataContextBuilder.PrimaryContext);
             // Resolves the structure's owner first, then that owner's facility; both use the same
             // transaction manager.
-            long? ownerId = (long?)transactionManager.ExecuteCustomFunction(StructureBC.CustomFunction.GetOwnerIdForStructures, typeof(Structure), structureId);
-            return (Guid)transactionManager.ExecuteCustomFunction(StructureBC.CustomFunction.GetOwnerFacilityIdForStructure, typeof(Structure), ownerId);
+            long? ownerId = (long?)transactionManager.ExecuteCustomFunction(StructureBC.CustomFunction.GetStructureDbId, typeof(Structure), structureId);
+            return (Guid)transactionManager.ExecuteCustomFunction(StructureBC.CustomFunction.GetOwnerFacilityId, typeof(Structure), ownerId);
         }
 
         public DirectoryPath GetEngineeringJobFilePath(Guid structureId)
@@ -98,7 +98,7 @@ namespace LormeNix.Management.Integration.Model
             // The excluded list is made into an array once so the database notify and every
             // message share the same ids.
             var smartSyncExcludedList = _strunctureManagerBC.GetSmartSyncExcludedList(modelId, changedInfo).ToArray();
-            TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.NotifyFromEngineering, typeof(Structure), modelId, savedDateTime, smartSyncExcludedList);
+            TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.UpdateModelSavedTime, typeof(Structure), modelId, savedDateTime, smartSyncExcludedList);
             try
             {
                 // Only processes named "Management" under the alternate design path are told; a

@@ -24,6 +24,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         // The multi family planner's names (part 182): the structure a bundle of linked structures
         // shares, and one linked to it.
         BundleOwner,
-        BundleMember
+        BundleMember,
+        // The structure's model is linked in a designer session now (part 153's remote check-out
+        // refuses it); appended.
+        structuresAreCurrentlyLinked
     }
 }

@@ -281,5 +281,17 @@ namespace LormeNix.Infrastructure.SoftLocking.Entity
       // answer follows whichever principal is set on the calling thread.
       get { return string.Equals(_lockOwnerLoginName, Thread.CurrentPrincipal.Identity.Name, StringComparison.OrdinalIgnoreCase); }
     }
+
+    /// <summary>
+    /// A lock that names its entity (the management integration's check-out and edit locks, part 153).
+    /// </summary>
+    public EntityLock(Guid id, long? databaseId, IEnumerable<Guid> lockedEntityIdList, string lockedEntityType,
+      string lockInfo, DateTime lockInitiated, DateTime lastRefreshTime, string lockOwnerLoginName, string lockOwnerMachineName,
+      int lockOwnerProcessId, LockResult lockResult, string lockOwnerShellId, string lockCheckoutPath, string lockedEntityName)
+      : this(id, databaseId, lockedEntityIdList, lockedEntityType, lockInfo, lockInitiated, lastRefreshTime, lockOwnerLoginName,
+          lockOwnerMachineName, lockOwnerProcessId, lockResult, lockOwnerShellId, lockCheckoutPath)
+    {
+      LockedEntityName = lockedEntityName;
+    }
   }  
 }
