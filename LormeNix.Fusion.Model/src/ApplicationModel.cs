@@ -54,7 +54,7 @@ namespace LormeNix.Fusion.Model
 
         public event EventHandler NotificationCountChanged;
 
-        private ApplicationModel()
+        public ApplicationModel()
         {
         }
 

@@ -326,7 +326,7 @@ namespace LormeNix.Management.Integration.CompanyImport
 
             // The caller needs the Create flag on the company-profiles configuration-block
             // permission. Any privilege value without that flag blocks the whole import.
-            Privilege privilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.CompanyProfilesConfigurationBlock);
+            Privilege privilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.CompanyProfile);
             if(!privilege.HasFlag(Privilege.Create))
             {
                 errors.Add(new CompanyImportError(CompanyImportErrorType.Error_NoPermissionToModifyCompanies, null, string.Empty));
@@ -908,7 +908,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 // profile with an empty Guid is sent.
                 CompanyProfile profileToCheckExistance = new CompanyProfile(Guid.Empty);
                 profileToCheckExistance.CompanyId = company.CompanyID.Trim();
-                if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(CompanyProfileBC.CustomFunction.ExistsCompanyProfile, typeof(CompanyProfile), profileToCheckExistance))
+                if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(CompanyProfileBC.CustomFunction.CheckCompanyProfileUnique, typeof(CompanyProfile), profileToCheckExistance))
                 {
                     errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_CompanyCompanyIDAlreadyExists, null, company.CompanyID + " - " + company.CompanyName));
                     isValid = false;
@@ -947,7 +947,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                 // the check covers contacts of every company.
                 profileToCheckExistance.CompanyProfileId = Guid.Empty;
                 profileToCheckExistance.Alias = contact.ContactID.Trim();
-                if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(ContactBC.CustomFunction.ExistsContact, typeof(Contact), profileToCheckExistance))
+                if (!(bool)TransactionManager.DefaultInstance.ExecuteCustomFunction(ContactBC.CustomFunction.IsAliasUnique, typeof(Contact), profileToCheckExistance))
                 {
                     errors.Add(new CompanyImportError(CompanyImportErrorType.Validation_ContactContactIDAlreadyExists, null, company.CompanyName + " - " + contact.ContactID + " - " + contact.FirstName));
                     isValid = false;
@@ -1219,7 +1219,7 @@ namespace LormeNix.Management.Integration.CompanyImport
                     // parameter.
                     List<CompanyProfileBlockRelation> companyProfileConfigurationBlockRelations =
                         companyProfileBlockRelationManager.PopulateCompanyProfileBlockRelations(newCompany, configurationBlock.Organization, true,
-                        ApplicationModel.SyncManager, out companyProfileConfigurationBlock);
+                        ApplicationModel.SyncManager, ref companyProfileConfigurationBlock);
 
                     // Set proper configuration block as active
                     foreach (CompanyProfileBlockRelation companyProfileConfigurationBlockRelation in companyProfileConfigurationBlockRelations)

@@ -50,11 +50,11 @@ namespace LormeNix.Management.Integration.FacilityData
             var companyTypeToSelect = ApplicationSelectionListItemType.Undefined;
             switch (companyProfileType)
             {
-                case CompanyProfileType.OrderTaker :
-                    companyTypeToSelect = ApplicationSelectionListItemType.OrderTaker;
+                case CompanyProfileType.Customer :
+                    companyTypeToSelect = ApplicationSelectionListItemType.Customer;
                     break;
-                case CompanyProfileType.OrderMaker:
-                    companyTypeToSelect = ApplicationSelectionListItemType.OrderMaker;
+                case CompanyProfileType.Supplier:
+                    companyTypeToSelect = ApplicationSelectionListItemType.Supplier;
                     break;
             }
 
@@ -69,7 +69,7 @@ namespace LormeNix.Management.Integration.FacilityData
                     // takers get it looked up.
                     var accountingSystemId = "";
                     
-                    if (companyProfileType == CompanyProfileType.OrderTaker)
+                    if (companyProfileType == CompanyProfileType.Customer)
                     {
                         // Reads the ID from the company's relation at this plant; the lookup
                         // result is dereferenced directly.
