@@ -51,5 +51,18 @@ namespace LormeNix.ManagementApp.Interfaces
         Prism = (1 << 14),
         [EnumMember]
         Portal = (1 << 15),
+        // The search kinds the management metadata API (part 153) reports for function, designer
+        // file and attachment file queries and for distributed execution on the management or the
+        // mobile portal; appended.
+        [EnumMember]
+        Function = (1 << 16),
+        [EnumMember]
+        DesignerFile = (1 << 17),
+        [EnumMember]
+        AttachmentFile = (1 << 18),
+        [EnumMember]
+        DistributedExecution = (1 << 19),
+        [EnumMember]
+        MobileDistributedExecution = (1 << 20),
     }
 }

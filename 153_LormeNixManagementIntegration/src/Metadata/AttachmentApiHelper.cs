@@ -90,7 +90,7 @@ namespace LormeNix.Management.Integration.Metadata
                 StructureManagerBC structureBC = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>();
                 Guid? parentPermission;
                 structureBC.GetPermission(structure, out parentPermission);
-                privilege = SecurityLogicAPI.GetUserPrivilege(userId, ProjectManagementPermission.ProjectStructureAttachmentManagement, parentPermission);
+                privilege = SecurityLogicAPI.GetUserPrivilege(userId, ProjectManagementPermission.StructureAttachments, parentPermission);
             }
             else
             {
@@ -100,7 +100,7 @@ namespace LormeNix.Management.Integration.Metadata
                     OrderTransactionManagerBC transactionBC = ManagerBCMapper.Instance.GetManagerBC<OrderTransactionManagerBC, OrderTransaction>();
                     Guid? parentPermission;
                     transactionBC.GetPermission(transaction, out parentPermission);
-                    privilege = SecurityLogicAPI.GetUserPrivilege(userId, ProjectManagementPermission.OrderTransactionAttachmentManagement, parentPermission);
+                    privilege = SecurityLogicAPI.GetUserPrivilege(userId, ProjectManagementPermission.OrderTransactionAttachments, parentPermission);
                 }
                 else
                 {
@@ -110,7 +110,7 @@ namespace LormeNix.Management.Integration.Metadata
                         ProjectManagerBC projectBC = ManagerBCMapper.Instance.GetManagerBC<ProjectManagerBC, LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.Project>();
                         Guid? parentPermission;
                         projectBC.GetPermission(project, out parentPermission);
-                        privilege = SecurityLogicAPI.GetUserPrivilege(userId, ProjectManagementPermission.ProjectAttachmentManagement, parentPermission);
+                        privilege = SecurityLogicAPI.GetUserPrivilege(userId, ProjectManagementPermission.ProjectAttachments, parentPermission);
                     }
                 }
 
@@ -123,7 +123,7 @@ namespace LormeNix.Management.Integration.Metadata
             StructureManagerBC structureBC = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>();
             Guid? parentPermission;
             structureBC.GetPermission(structure, out parentPermission);
-            Privilege privilege = SecurityLogicAPI.GetUserPrivilege(userId, ProjectManagementPermission.ProjectStructureManagement, parentPermission);
+            Privilege privilege = SecurityLogicAPI.GetUserPrivilege(userId, ProjectManagementPermission.ManageStructures, parentPermission);
             return privilege.HasFlag(Privilege.Update);
         }
 
@@ -197,7 +197,7 @@ namespace LormeNix.Management.Integration.Metadata
             {
                 RootEntityManagerBC<Group, GroupManagerBC> groupBC = (RootEntityManagerBC<Group, GroupManagerBC>)ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>();
                 Group group = groupBC.Get(ownerId, ownerDbId);
-                if (group.GroupType == GroupType.InProgress || group.GroupType == GroupType.Deleted)
+                if (group.GroupType == GroupType.StructureDeliveryGroup || group.GroupType == GroupType.StructureProductionGroup)
                 {
                     returnValue = GetStructure(group.ParentId, group.ParentDbId);
                 }

@@ -198,7 +198,7 @@ namespace LormeNix.Management.Integration.Metadata
         public IReadOnlyList<Search> GetAllQueries(SearchType queryType)
         {
             Search[] results = Array.Empty<Search>();
-            if (queryType == SearchType.Query)
+            if (queryType == SearchType.Search)
             {
                 results = GetQueryService()
                     .GetQueryModels(q => q.IsPublic && (q.FilterType & (int)FilterType.Query) == (int)FilterType.Query && q.GadgetModel.GadgetType == (byte) GadgetType.Grid)
@@ -869,7 +869,7 @@ namespace LormeNix.Management.Integration.Metadata
 
         private SearchDataFieldDisplayType GetDisplayType(BusinessPropertyMetadata propMetadata)
         {
-            var displayType = SearchDataFieldDisplayType.Undefined;
+            var displayType = SearchDataFieldDisplayType.Text;
             DataType dataType = default;
             // A dynamic DataType entry takes precedence over the static flags. After that, the
             // flags are tested in order, and the first one that is true wins.
@@ -904,11 +904,11 @@ namespace LormeNix.Management.Integration.Metadata
                     case DataType.Number:
                         displayType = SearchDataFieldDisplayType.Numeric;
                         break;
-                    case DataType.TimeSpan:
-                        displayType = SearchDataFieldDisplayType.TimeSpan;
+                    case DataType.Time:
+                        displayType = SearchDataFieldDisplayType.Time;
                         break;
                     default:
-                        displayType = SearchDataFieldDisplayType.Undefined;
+                        displayType = SearchDataFieldDisplayType.Text;
                         break;
                 }
             }
@@ -985,7 +985,7 @@ namespace LormeNix.Management.Integration.Metadata
         }
         private SearchDataFieldDisplayType GetDisplayType(ICalculatedValue calculatedValue)
         {
-            var displayType = SearchDataFieldDisplayType.Undefined;
+            var displayType = SearchDataFieldDisplayType.Text;
             switch (calculatedValue.DataType)
             {
                 case DataType.Boolean:
@@ -1008,7 +1008,7 @@ namespace LormeNix.Management.Integration.Metadata
                     break;
                 case DataType.Text:
                 default:
-                    displayType = SearchDataFieldDisplayType.Undefined;
+                    displayType = SearchDataFieldDisplayType.Text;
                     break;
             }
 
@@ -1024,10 +1024,10 @@ namespace LormeNix.Management.Integration.Metadata
 
         private SearchType GetSearchType(QueryModel q)
         {
-            var searchType = SearchType.Undefined;
+            var searchType = SearchType.None;
             if (q.QueryType.HasFlag(FilterType.Query))
             {
-                searchType |= SearchType.Query;
+                searchType |= SearchType.Search;
             }
 
             if (q.QueryType.HasFlag(FilterType.Function))
@@ -1059,12 +1059,12 @@ namespace LormeNix.Management.Integration.Metadata
 
             if (q.GadgetModel?.IsInteractive ?? false)
             {
-                searchType |= SearchType.IsInteractive;
+                searchType |= SearchType.Interactive;
             }
 
             if (q.GadgetModel?.IsSortable ?? false)
             {
-                searchType |= SearchType.IsSortable;
+                searchType |= SearchType.Sortable;
             }
 
             return searchType;
@@ -1076,12 +1076,12 @@ namespace LormeNix.Management.Integration.Metadata
         /// </summary>
         private static SearchType GetSearchType(QueryHelper q)
         {
-            return (SearchType)FilterType.Query | SearchType.IsInteractive;
+            return (SearchType)FilterType.Query | SearchType.Interactive;
         }
 
         internal static IEnumerable<Search> GetTypeSearches(Guid userId, Guid businessObjMetadataId)
         {
-            var results = TransactionManager.DefaultInstance.ExecuteCustomFunction<IList<QueryHelper>, Query>(LormeNix.Common.BusinessLogic.FilterConfiguration.QueryBC.CustomFunction.GetSearchesByTypeAndUserId, businessObjMetadataId, userId)
+            var results = TransactionManager.DefaultInstance.ExecuteCustomFunction<IList<QueryHelper>, Query>(LormeNix.Common.BusinessLogic.FilterConfiguration.QueryBC.CustomFunction.GetSearchQueryIdsAndNamesByBusinessObjectMetadataId, businessObjMetadataId, userId)
                 .Select(q => new Search
                 {
                     Id = q.Id,

@@ -10,6 +10,9 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         /// </summary>
         None = 0,
         SingleInstance = 1,
-        MultiInstance = 2
+        MultiInstance = 2,
+        // The portals a query runs on in the management metadata API (part 153); appended.
+        Management = 3,
+        Mobile = 4
     }
 }

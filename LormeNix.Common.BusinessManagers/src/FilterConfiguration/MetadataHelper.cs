@@ -288,5 +288,30 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<List<DynamicData>, DynamicAttributesBC>(
                 DynamicAttributesBC.CustomFunction.GetDynamicData, ((int)dynamicType).ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
+
+        /// <summary>
+        /// The text a user sees for a business object (the management metadata API, part 153, names
+        /// information sources by it): the common string table's text for its name, else its alias,
+        /// else its name.
+        /// </summary>
+        public static string GetBusinessObjectLocalizedName(BusinessObjectMetadata businessObject)
+        {
+            if (businessObject == null)
+            {
+                throw new ArgumentNullException(nameof(businessObject));
+            }
+
+            string text = string.IsNullOrEmpty(businessObject.Name) ? null : Resource.ResourceManager.GetString(businessObject.Name, Resource.Culture);
+            return text ?? (string.IsNullOrEmpty(businessObject.Alias) ? businessObject.Name : businessObject.Alias);
+        }
+
+        /// <summary>
+        /// The description of a property that a column shows as its header (part 153): its
+        /// localized name, after the item of dynamic data it belongs to where it has one.
+        /// </summary>
+        public static string GetBusinessPropertyLocalizedDescription(BusinessPropertyMetadata property)
+        {
+            return GetBusinessPropertyLocalizedName(property, true);
+        }
     }
 }

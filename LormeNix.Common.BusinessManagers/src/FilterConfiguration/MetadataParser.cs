@@ -135,7 +135,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// The name of a property's result column: its alias where one is given, else its name,
         /// with the item of dynamic data it belongs to.
         /// </summary>
-        public static string GetPropertyName(BusinessPropertyMetadata property, string alias, bool quoted)
+        public static string GetPropertyName(BusinessPropertyMetadata property, string alias = null, bool quoted = false)
         {
             if (property == null)
             {

@@ -212,5 +212,26 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                 queryPacket.QueryProperties.Add(new QueryProperty(property, true));
             }
         }
+
+        /// <summary>
+        /// <see cref="ExecuteSearchAndProcessResults(string, ParseXmlOutParameters)"/> in the data
+        /// context given (the management metadata API, part 153, runs its searches in its own).
+        /// </summary>
+        public static DataTable ExecuteSearchAndProcessResults(string sqlStatement, ParseXmlOutParameters parameters, LormeNix.Infrastructure.Entity.IDataContext dataContext)
+        {
+            if (string.IsNullOrWhiteSpace(sqlStatement))
+            {
+                throw new ArgumentNullException(nameof(sqlStatement));
+            }
+            if (parameters == null)
+            {
+                throw new ArgumentNullException(nameof(parameters));
+            }
+
+            var transactionManager = dataContext == null ? TransactionManager.DefaultInstance : new TransactionManager(dataContext);
+            var table = (DataTable)transactionManager.ExecuteCustomFunction(QueryBC.CustomFunction.ExecuteSearchWithParameters, typeof(Query),
+                sqlStatement, (parameters.SqlParameters ?? Enumerable.Empty<DbParameter>()).ToList());
+            return MetadataParser.ProcessResults(table, parameters);
+        }
     }
 }
