@@ -148,7 +148,7 @@ namespace LormeNix.Management.Integration.Metadata
 
                         if (lookupValuesTable == null)
                         {
-                            lookupValuesTable = BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(clonedColumn.GetPropertyMetadata());
+                            lookupValuesTable = BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(clonedColumn.GetPropertyMetadata()) as DataTable;
                         }
 
                         if (lookupValuesTable != null && lookupValuesTable.Rows.Count > 0)
@@ -418,7 +418,7 @@ namespace LormeNix.Management.Integration.Metadata
                 queryPacket.QueryProperties.Add(queryProperty);
             }
             queryPacket.QueryFilters.Add(new QueryFilter(QueryFilterOpenParenthesis.None, ownerBusObj.PrimaryKeyProperty, QueryFilterCriterion.Equal, ownerDbId.ToString(),
-                QueryFilterCloseParenthesis.None, QueryFilterOperand.Nothing, false, false));
+                QueryFilterCloseParenthesis.None, QueryFilterOperand.None, false, false));
             // The last filter's operand is set to And after it is added, even though it is the
             // only filter.
             queryPacket.QueryFilters.Last().Operand = QueryFilterOperand.And;
@@ -960,7 +960,7 @@ namespace LormeNix.Management.Integration.Metadata
 
                         if (lookupValuesTable == null)
                         {
-                            lookupValuesTable = BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(clonedColumn.GetPropertyMetadata());
+                            lookupValuesTable = BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(clonedColumn.GetPropertyMetadata()) as DataTable;
                         }
 
                         if (lookupValuesTable != null && lookupValuesTable.Rows.Count > 0)

@@ -793,7 +793,7 @@ namespace LormeNix.Management.Integration.Metadata
                     businessPropMetadata.BusinessObjectMetadataId == Metadata.FlattenedTrackingPoint
                     )
                 {
-                    var entityKey = DataTableUtilities.GetEntityKey(row, columnName);
+                    var entityKey = DataTableUtilities.GetEntityKey(row, row.Table.Columns[columnName]);
                     var employeeId = _transactionManager.ExecuteMethodInNonEntityBC<Guid?, LormeNix.Infrastructure.LogonComponent.LogonBC>(LormeNix.Infrastructure.LogonComponent.LogonBC.CustomFunction.GetEmployeeIdByUserId, new object[] { userId });
                     // A user with no employee record is passed as Guid.Empty.
                     var editRequest = new EditBusinessObjectRequest(entityKey, userId.Value, employeeId ?? Guid.Empty, businessPropMetadata);
@@ -873,7 +873,7 @@ namespace LormeNix.Management.Integration.Metadata
             DataType dataType = default;
             // A dynamic DataType entry takes precedence over the static flags. After that, the
             // flags are tested in order, and the first one that is true wins.
-            if (propMetadata.TryGetDynamicMetadata<DataType>("DataType", ref dataType))
+            if (propMetadata.TryGetDynamicMetadata<DataType>("DataType", out dataType))
             {
                 switch (dataType)
                 {

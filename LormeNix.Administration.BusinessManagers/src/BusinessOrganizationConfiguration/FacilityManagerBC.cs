@@ -198,5 +198,16 @@ namespace LormeNix.Administration.BusinessManagers.BusinessOrganizationConfigura
         {
             return groups.SelectMany(group => group.TrackingPointDefinitions.Concat(AllDefinitions(group.SubGroups)));
         }
+
+        /// <summary>
+        /// The home facility of the user with this id (the management metadata API, part 153, puts
+        /// its name in calculated values), read from the database; null where he has none.
+        /// </summary>
+        public Facility GetHomeFacility(Guid userId)
+        {
+            var facilityId = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, LormeNix.Infrastructure.LogonComponent.LogonBC>(
+                LormeNix.Infrastructure.LogonComponent.LogonBC.CustomFunction.FindHomeFacilityId, userId);
+            return facilityId.HasValue && facilityId.Value != Guid.Empty ? Get(facilityId.Value) : null;
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// registered for the criteria that the filters evaluate. With <paramref name="ordinal"/> of
         /// 0 or more the new columns are placed from that position on, else at the end.
         /// </summary>
-        public static void AddCalculatedValueDataColumnsToTable(DataTable table, IEnumerable<CalculatedValue> calculatedValues,
+        public static void AddCalculatedValueDataColumnsToTable(DataTable table, IEnumerable<ICalculatedValue> calculatedValues,
             IEnumerable<ICustomFunctionOperator> customFunctions = null, int ordinal = -1)
         {
             if (table == null || calculatedValues == null)
@@ -37,7 +37,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             }
 
             int position = ordinal;
-            foreach (CalculatedValue calculatedValue in calculatedValues.Where(cv => cv != null && !string.IsNullOrEmpty(cv.FieldName)))
+            foreach (ICalculatedValue calculatedValue in calculatedValues.Where(cv => cv != null && !string.IsNullOrEmpty(cv.FieldName)))
             {
                 if (table.Columns.Contains(calculatedValue.FieldName))
                 {

@@ -164,6 +164,27 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         {
             return BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(property);
         }
+
+        private static DefaultEditableLookupValuesProvider _instance;
+
+        /// <summary>
+        /// The provider <see cref="Factory"/> makes, made at first use (the management integration's
+        /// editable API, part 153, asks it for a cell's values).
+        /// </summary>
+        public static DefaultEditableLookupValuesProvider Instance
+        {
+            get { return _instance ?? (_instance = Factory()); }
+        }
+
+        /// <summary>
+        /// The values a cell of a result row may take: the lookup values of the business property its
+        /// column shows, as a table; null where the column shows none or its values are not a table.
+        /// </summary>
+        public DataTable GetBusinessPropertyValues(DataRow row, DataColumn column)
+        {
+            BusinessPropertyMetadata property = column?.GetPropertyMetadata();
+            return property == null ? null : GetLookupValues(property) as DataTable;
+        }
     }
 
     /// <summary>

@@ -122,6 +122,23 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                 return false;
             }
         }
+
+        /// <summary>
+        /// The business property information of each column of a result table that has one, in
+        /// column order (the management metadata API, part 153, describes the columns by it).
+        /// </summary>
+        public static IList<DataColumnPropertyInfo> GetPropertyInfos(DataTable table)
+        {
+            if (table == null)
+            {
+                throw new ArgumentNullException(nameof(table));
+            }
+
+            return table.Columns.Cast<DataColumn>()
+                .Select(DataTableUtilities.GetDataColumnPropertyInfo)
+                .Where(info => info != null)
+                .ToList();
+        }
     }
 
     /// <summary>
