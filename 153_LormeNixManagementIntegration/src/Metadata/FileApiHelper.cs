@@ -565,9 +565,9 @@ namespace LormeNix.Management.Integration.Metadata
             otAttachmentPath = string.IsNullOrWhiteSpace(orderTransaction.AttachmentPath.RelativePath) ? null : Path.Combine(localRootFolder, orderTransaction.AttachmentPath.RelativePath);
             projectAttachmentPath = string.IsNullOrWhiteSpace(project.AttachmentPath.RelativePath) ? null : Path.Combine(localRootFolder, project.AttachmentPath.RelativePath);
 
-            downloadStructureAttachment = (strAttachmentPath != null && project.Facility.RemoteDesignerDownloads.HasFlag(SystemConfiguration.RemoteDesignerDownloads.StructureAttachments));
-            downloadTransactionAttachment = (otAttachmentPath != null && project.Facility.RemoteDesignerDownloads.HasFlag(SystemConfiguration.RemoteDesignerDownloads.TransactionAttachments));
-            downloadProjectAttachment = (projectAttachmentPath != null && project.Facility.RemoteDesignerDownloads.HasFlag(SystemConfiguration.RemoteDesignerDownloads.ProjectAttachments));
+            downloadStructureAttachment = (strAttachmentPath != null && project.Facility.RemoteDesignerDownloads.HasFlag(SystemConfiguration.RemoteDesignerDownloads.StructureAttatchments));
+            downloadTransactionAttachment = (otAttachmentPath != null && project.Facility.RemoteDesignerDownloads.HasFlag(SystemConfiguration.RemoteDesignerDownloads.OrderTransactionAttatchments));
+            downloadProjectAttachment = (projectAttachmentPath != null && project.Facility.RemoteDesignerDownloads.HasFlag(SystemConfiguration.RemoteDesignerDownloads.ProjectAttatchments));
         }
 
         /// <summary>

@@ -798,7 +798,7 @@ namespace LormeNix.Management.Integration.Metadata
                     // A user with no employee record is passed as Guid.Empty.
                     var editRequest = new EditBusinessObjectRequest(entityKey, userId.Value, employeeId ?? Guid.Empty, businessPropMetadata);
                     var gadgetTrackingPointPermission = new GadgetTrackingPointPermission(new TrackingPointDynamicDataProvider());
-                    searchDataField.IsEditable = singleOwner ? gadgetTrackingPointPermission.CanEdit(editRequest) == BusinessObjectPermission.Update : gadgetTrackingPointPermission.CanEditColumn(editRequest) == BusinessObjectPermission.Update;
+                    searchDataField.IsEditable = singleOwner ? gadgetTrackingPointPermission.CanEdit(editRequest) == BusinessObjectPermission.Full : gadgetTrackingPointPermission.CanEditColumn(editRequest) == BusinessObjectPermission.Full;
                 }
             }
 

@@ -19,7 +19,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// <summary>
     /// The result table whose rows are being edited.
     /// </summary>
-    public sealed class EditDataTableContext
+    public sealed class EditDataTableContext : IEditDataTableContext
     {
         public EditDataTableContext(DataTable table)
         {
@@ -196,5 +196,17 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         {
             return property != null && property.Id == BusinessEntities.Metadata.UserDefinedFieldBusinessPropertyValue ? base.GetLookupValues(property) : null;
         }
+    }
+}
+
+namespace LormeNix.Common.BusinessManagers.FilterConfiguration
+{
+    /// <summary>
+    /// The contract of the result table being edited, as the management integration's editable API
+    /// (part 153) holds it; <see cref="EditDataTableContext"/> implements it.
+    /// </summary>
+    public interface IEditDataTableContext
+    {
+        DataTable Table { get; }
     }
 }
