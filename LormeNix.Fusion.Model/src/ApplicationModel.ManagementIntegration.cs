@@ -5,7 +5,7 @@ namespace LormeNix.Fusion.Model
 {
     /// <summary>
     /// What the management integration APIs (part 153) use of the model: a model made for a process
-    /// that runs without the management program, the registration of the application's model, the signed-in user's home organization, and the
+    /// that runs without the management program, the registration of the application's model, and the
     /// synchronisation manager that company imports hand to the company block relations.
     /// </summary>
     public sealed partial class ApplicationModel
@@ -22,17 +22,6 @@ namespace LormeNix.Fusion.Model
             {
                 AppModel.RegisterAppModel(Instance);
             }
-        }
-
-        /// <summary>
-        /// The signed-in user's home organization, as the model initializer sets it from his employee
-        /// record; null until set.
-        /// </summary>
-        public IOrganization HomeOrganization { get; private set; }
-
-        public void SetHomeOrganization(IOrganization organization)
-        {
-            HomeOrganization = organization;
         }
 
         /// <summary>

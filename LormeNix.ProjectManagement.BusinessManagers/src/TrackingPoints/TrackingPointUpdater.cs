@@ -120,43 +120,5 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
                 throw new ArgumentNullException(nameof(trackableEntity));
             }
         }
-
-        // The forms the management integration's editable API (part 153) calls, with the audit and
-        // silence flags of SetTrackingPointDate: like that method, this updater stores the tracking
-        // point and sends no messages of its own, so the flags change nothing here.
-
-        public void SetTrackingPointSelection(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver,
-            Guid? selectionListId, bool silent)
-        {
-            SetTrackingPointSelection(trackingPoint, trackableEntity, associateNameResolver, selectionListId);
-        }
-
-        public void SetTrackingPointUser(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver,
-            Guid? personnelId, bool auditOtherEntitiesToo, bool silent)
-        {
-            SetTrackingPointUser(trackingPoint, trackableEntity, associateNameResolver, personnelId);
-        }
-
-        public void SetTrackingPointTextEntry(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver,
-            string textEntry, bool silent)
-        {
-            SetTrackingPointTextEntry(trackingPoint, trackableEntity, associateNameResolver, textEntry);
-        }
-
-        /// <summary>
-        /// Completes the tracking point (or takes its completion back) as the user given, where one is:
-        /// a completion names him, as a dated tracking point does.
-        /// </summary>
-        public void SetTrackingPointCompletion(TrackingPoint trackingPoint, ITrackableEntity trackableEntity, ITrackingPointAssociateNameResolver associateNameResolver,
-            bool isCompleted, bool hasTrackingPointDate, bool silent, Guid? personnelId)
-        {
-            CheckArguments(trackingPoint, trackableEntity);
-            if (isCompleted && personnelId.HasValue)
-            {
-                trackingPoint.PersonnelId = personnelId;
-            }
-
-            SetTrackingPointCompletion(trackingPoint, trackableEntity, associateNameResolver, isCompleted, hasTrackingPointDate);
-        }
     }
 }
