@@ -11,7 +11,7 @@ namespace Daldaren.ServiceInterfaces.CAD
     /// in page space from 0,0, placed in the world by its position, scale and rotation.
     /// </summary>
     [Serializable]
-    public class PDFTraceEntity : EntityBase, IDraw, ISelectable
+    public class PDFTraceEntity : EntityBase, IDraw, ISelectable, IPDFTrace
     {
         private PrimitiveBuffer pagePrimitives = new PrimitiveBuffer();
         private string name;
@@ -90,7 +90,7 @@ namespace Daldaren.ServiceInterfaces.CAD
         /// </summary>
         public bool HitTestLine(ref HitTestDetail detail, LineSeg line)
         {
-            return LineTestLastDrawnPrimitiveBuffer(ref detail, line);
+            return Selectable && LineTestLastDrawnPrimitiveBuffer(ref detail, line);
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace Daldaren.ServiceInterfaces.CAD
         /// </summary>
         public bool HitTestRectangle(ref HitTestDetail detail, FRect rectangle, bool onlyInside)
         {
-            return RectangleHitTestLastDrawn(ref detail, rectangle, onlyInside);
+            return Selectable && RectangleHitTestLastDrawn(ref detail, rectangle, onlyInside);
         }
 
         /// <summary>
@@ -141,6 +141,26 @@ namespace Daldaren.ServiceInterfaces.CAD
             RemoveFromParentContainer();
             container.AddEntity(this);
             Parent = container;
+        }
+
+        /// <summary>
+        /// Whether a pick selects the trace (the thumbnail view's menu turns it off and on): a
+        /// trace that is not selectable is passed over by the hit tests.
+        /// </summary>
+        public bool Selectable { get; set; } = true;
+
+        /// <summary>
+        /// The thumbnail view groups traces by the level they are on (the rule is named by the
+        /// level's kind); a trace on no level has no rule.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<ThumbnailView.ThumbnailGroupRule> GroupRules
+        {
+            get
+            {
+                var level = ContainingLevel;
+                if (level != null)
+                    yield return new ThumbnailView.ThumbnailGroupRule(level.EntityTypeName, level);
+            }
         }
     }
 }

@@ -835,13 +835,6 @@ namespace Daldaren.Shared.UI.StateAndAction.Process
     }
 }
 
-namespace Daldaren.Shared.UI.ThumbnailListView
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Shared.UI.ViewGrips
 {
     internal static class NamespaceMarker

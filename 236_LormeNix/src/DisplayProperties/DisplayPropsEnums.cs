@@ -29,7 +29,14 @@ namespace LormeNix.DisplayProperties
         SingleList,
         /// <summary>Header area has two drop lists (single selection) and the ability
         /// to add and remove constraints from the selected list.</summary>
-        SingleListWithFilters
+        SingleListWithFilters,
+        /// <summary>Header shows the shown object's information messages (combined with
+        /// Warning and Error by the main window's properties pane, part 020).</summary>
+        Info = 4,
+        /// <summary>Header shows the shown object's warnings.</summary>
+        Warning = 8,
+        /// <summary>Header shows the shown object's errors.</summary>
+        Error = 16
     }
 
     /// <summary>

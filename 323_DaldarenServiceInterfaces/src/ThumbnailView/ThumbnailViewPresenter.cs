@@ -35,14 +35,14 @@ namespace Daldaren.ServiceInterfaces.ThumbnailView {
       // The option and elevation rule names are localized strings, so they only match when the
       // caller passes the same localized text that GetGroupByRules appended.
       if (ruleName == _optionString) {
-        this.GroupWhere(OptionType.OptionalConstruction);
+        GroupWhere(OptionType.Option);
       }
       else if (ruleName == this._elevationString) {
         // The elevation grouping also lists the option container itself, under the primary
         // elevation name, as a group beside the engineered elevation options.
         var container = this.ViewRouter.JobPortalEx().Job.OptionContainer;
         updatedGroups.Add(new ModelThumbnailGroup(container.ID, container.Properties.PrimaryElevationName));
-        this.GroupWhere(OptionType.EngineeredElevation);
+        GroupWhere(OptionType.Elevation);
       }
       else {
         foreach (var item in this._items) {
@@ -132,7 +132,7 @@ namespace Daldaren.ServiceInterfaces.ThumbnailView {
     ///   Handles the case when thumbnail are enabled or disabled for select.
     /// </summary>
     public void ItemContext_EnableDisableSelectability(
-      IEnumerable<ThumbnailListView.ThumbnailItemData> selectedItems, bool makeSelectable) {
+      IEnumerable<Daldaren.Shared.UI.ThumbnailListView.ThumbnailItemData> selectedItems, bool makeSelectable) {
       foreach (var selitem in selectedItems) {
         // IDs that do not resolve to a PDF trace are ignored.
         if (this.Job.FindChildEntity(selitem.ID, true) is IPDFTrace ent) {
@@ -157,7 +157,7 @@ namespace Daldaren.ServiceInterfaces.ThumbnailView {
           }
 
           //// Checking if it is a container. If true then find all the nested thumbnails and update according to the change token.
-          if (change.EntityChanged is IEntityContainer entityContainer && change.ActionChanged != EntityAction.Edited) {
+          if (change.EntityChanged is IEntityContainer entityContainer && change.ActionChanged != EntityAction.Changed) {
             foreach (var item in entityContainer.Entities.Filter<IModelThumbnail>(true)) {
               this.UpdateData(item, change.ActionChanged, change.ChangeType);
             }
@@ -176,14 +176,14 @@ namespace Daldaren.ServiceInterfaces.ThumbnailView {
     /// </summary>
     private void UpdateData(IModelThumbnail entity, EntityAction action, EntityChangeType changeType) {
       switch (action) {
-        case EntityAction.Edited:
+        case EntityAction.Changed:
           this.ThumbnailUpdated?.Invoke(this, new ModelThumbnailEventArgs(entity));
           break;
         case EntityAction.Deleted:
           this._items.Remove(entity);
           this.ThumbnailRemoved?.Invoke(this, new ModelThumbnailEventArgs(entity));
           break;
-        case EntityAction.Created:
+        case EntityAction.Added:
           this._items.Add(entity);
 
           //// It stores all unique ThumbnailTypeName instead of storing all thumbnails.

@@ -43,6 +43,13 @@ namespace Daldaren.ServiceInterfaces
         new RuntimeDrawingData[] GetLookupData(VisibilitySwitchesCollection switches, ViewType viewType);
 
         // ForceNextCommandStep is the view's (IView), which the router is.
+
+        /// <summary>
+        /// The changes of the job's entities the view has not yet taken (all the job's entities,
+        /// as created, when all is set); the router then counts them as taken (323's thumbnail
+        /// view presenter and 020's web view pull them at idle).
+        /// </summary>
+        IEnumerable<IEntityChangeToken> PullEntityChanges(bool all);
     }
 
     public partial interface IJobPortalEx

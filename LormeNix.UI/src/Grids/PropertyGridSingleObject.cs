@@ -31,15 +31,6 @@ namespace LormeNix.UI.Grids
         public event EventHandler GenericToolBarEvent;
 
         /// <summary>
-        /// Whether the pane's tool bar is shown.
-        /// </summary>
-        public bool ShowToolBar
-        {
-            get { return this.toolBar.Visible; }
-            set { this.toolBar.Visible = value; }
-        }
-
-        /// <summary>
         /// The generic button, once it is made.
         /// </summary>
         public ToolStripButton GenericToolBarButton
