@@ -201,7 +201,7 @@ namespace Daldaren.UI
                 // put back afterwards, so every other drawing keeps its own mode.
                 COLOR oldColorSetting = RuntimeDrawingDataManager.ColorRuntimeDrawingDataType;
 
-                RuntimeDrawingDataManager.ColorRuntimeDrawingDataType = COLOR.Default;
+                RuntimeDrawingDataManager.ColorRuntimeDrawingDataType = COLOR.Screen;
                 // The model is uploaded only when it was flagged as stale, by a new renderer or by
                 // a switch change in UpdateViewPortSwitchInfo. Otherwise the renderer reuses what
                 // it already holds.
@@ -334,7 +334,7 @@ namespace Daldaren.UI
             if (DrawingBuffer != null)
             {
                 RuntimeDrawingDataManager.DrawingColorType savedColorType = RuntimeDrawingDataManager.ColorRuntimeDrawingDataType;
-                RuntimeDrawingDataManager.ColorRuntimeDrawingDataType = RuntimeDrawingDataManager.DrawingColorType.Default;
+                RuntimeDrawingDataManager.ColorRuntimeDrawingDataType = RuntimeDrawingDataManager.DrawingColorType.Screen;
 
                 
                 RuntimeDrawingDataManager.ColorRuntimeDrawingDataType = savedColorType;
@@ -882,7 +882,7 @@ namespace Daldaren.UI
                 visibilityChecker = new VisibilityChecker(LayoutSwitchData.OverallMask, layoutEntityVisibilitySettings);
 
                 COLOR savedColorType = RuntimeDrawingDataManager.ColorRuntimeDrawingDataType;
-                RuntimeDrawingDataManager.ColorRuntimeDrawingDataType = COLOR.Default;
+                RuntimeDrawingDataManager.ColorRuntimeDrawingDataType = COLOR.Screen;
 
                 // Sheet items whose draw order is below the first viewport group's are drawn
                 // before the viewports. All the others are deferred and drawn on top of them.

@@ -188,21 +188,21 @@ namespace Daldaren.UI
             // append to the same log.
             string logfile = _sealsLogFile = "SESeals.log";
 
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfile, " ");
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfile, "Running SE seals using job=" + sjob + " and mapping file=" + sealMapFile);
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfile, "Reference Number=" + refnum);
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfile, "Started=" + DateTime.Now.ToString());
+            FileWriter.Append(FileWriter.ContentType.Log, logfile, " ");
+            FileWriter.Append(FileWriter.ContentType.Log, logfile, "Running SE seals using job=" + sjob + " and mapping file=" + sealMapFile);
+            FileWriter.Append(FileWriter.ContentType.Log, logfile, "Reference Number=" + refnum);
+            FileWriter.Append(FileWriter.ContentType.Log, logfile, "Started=" + DateTime.Now.ToString());
 
             int retVal = RunSeals(sjob, sealMapFile, logfile);
 
             if (retVal == 1)
             {
-               FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfile, "Finished running seals successfully.");
+               FileWriter.Append(FileWriter.ContentType.Log, logfile, "Finished running seals successfully.");
             }
-            else FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfile, "Problems found running seals.");
+            else FileWriter.Append(FileWriter.ContentType.Log, logfile, "Problems found running seals.");
 
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfile, "Finished=" + DateTime.Now.ToString());
-            FileWriter.Close(FileWriter.ContentType.ActivityLogs, logfile);
+            FileWriter.Append(FileWriter.ContentType.Log, logfile, "Finished=" + DateTime.Now.ToString());
+            FileWriter.Close(FileWriter.ContentType.Log, logfile);
             // Log out before exiting, because Environment.Exit skips the normal shutdown path.
             Facilities.Logout();
             Environment.Exit(retVal);
@@ -418,7 +418,7 @@ namespace Daldaren.UI
          {
             if (e.ExceptionObject is Exception && !string.IsNullOrWhiteSpace(_sealsLogFile))
             {
-               FileWriter.Append(FileWriter.ContentType.ActivityLogs, _sealsLogFile, "Exception occurred running seals=" + ((Exception)e.ExceptionObject).Message.ToString());
+               FileWriter.Append(FileWriter.ContentType.Log, _sealsLogFile, "Exception occurred running seals=" + ((Exception)e.ExceptionObject).Message.ToString());
             }
             UIExceptionReportGenerator.HandleUnhandledExceptionEvent(WindowWrapper.MainframeHandle, e.ExceptionObject as Exception, null, isTrussIntegrationJob, true, true);
          }
@@ -446,14 +446,14 @@ namespace Daldaren.UI
 
          if (!DbEnvironment.ValidateDBCompatibility(false))
          {
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Error - Database Incompatible.");
+            FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Error - Database Incompatible.");
 
             return 0;
          }
 
          if (!ApplicationSettings.ApplicationSupportsTrussIntegration)
          {
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Error - Truss Integration not supported.");
+            FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Error - Truss Integration not supported.");
 
             return 0;
          }
@@ -463,7 +463,7 @@ namespace Daldaren.UI
          services = ClientHelper.GetServices(serverName, databaseName, port, encrypt, remotingConnectionType);
          if (Services == null)
          {
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Error - Cannot get services.");
+            FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Error - Cannot get services.");
 
             return 0;
          }
@@ -474,7 +474,7 @@ namespace Daldaren.UI
 
          if (!services.JobExists(sealsJob))
          {
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Error - Job file does not exist.");
+            FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Error - Job file does not exist.");
 
             return 0;
          }
@@ -493,7 +493,7 @@ namespace Daldaren.UI
 
          if (viewRouter == null)
          {
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Error - Job file cannot be opened.");
+            FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Error - Job file cannot be opened.");
          }
          else
          {
@@ -503,11 +503,11 @@ namespace Daldaren.UI
 
             if (trussDesignManager == null)
             {
-               FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Error - Truss Design Manager not found.");
+               FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Error - Truss Design Manager not found.");
             }
             else
             {
-               FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Job opened successfully.");
+               FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Job opened successfully.");
 
                // filePNumber is passed through as the seal mapping file. The same file later
                // selects the report scheme.
@@ -515,9 +515,9 @@ namespace Daldaren.UI
 
                if (allTrussesAnalyzedSuccessfully == true)
                {
-                  FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "All trusses analyzed successfully.");
+                  FileWriter.Append(FileWriter.ContentType.Log, logfileName, "All trusses analyzed successfully.");
                }
-               else FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Warning - Not all trusses analyzed successfully.");
+               else FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Warning - Not all trusses analyzed successfully.");
 
                // Launch Output settings and delivery:
                LaunchSealOutput(jobPortal, reporting, ParseXMLFileForReportScheme(filePNumber), logfileName);
@@ -540,7 +540,7 @@ namespace Daldaren.UI
       private static void LaunchSealOutput(IJobPortalEx jobPortal, IReportingRoot reporting, string scheme, string logfileName)
       {
          string origCurrentDir = null;
-         FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Starting output reports.");
+         FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Starting output reports.");
          try
          {
             var jpw = new JobPortalWrapper() { JobPortal = jobPortal };
@@ -573,11 +573,11 @@ namespace Daldaren.UI
          }
          catch (Exception exc)
          {
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Error - Output reports error=" + exc.ToString());
+            FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Error - Output reports error=" + exc.ToString());
          }
          finally
          {
-            FileWriter.Append(FileWriter.ContentType.ActivityLogs, logfileName, "Finished output reports.");
+            FileWriter.Append(FileWriter.ContentType.Log, logfileName, "Finished output reports.");
             if (origCurrentDir != null)
             {
                Environment.CurrentDirectory = origCurrentDir;

@@ -858,7 +858,7 @@ namespace Daldaren.UI.LocalCommandHandlers
       {
         foreach (DisplayColorLineStyleSettings display in displayColorSettingsCategory)
         {
-          if (display.GetColorType() == RuntimeDrawingDataManager.DrawingColorType.UserColor)
+          if (display.GetColorType() == RuntimeDrawingDataManager.DrawingColorType.Screen)
           {
             ObjectAction action = new ObjectAction("Match Selected Object Color", ActionType.Button, handler);
             display.Actions.Add(action);

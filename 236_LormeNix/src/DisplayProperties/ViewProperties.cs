@@ -7,7 +7,7 @@ namespace LormeNix.DisplayProperties
     /// shows a material's own properties.
     /// </summary>
     [Serializable]
-    public class ViewProperties : PropertiesBase
+    public partial class ViewProperties : PropertiesBase
     {
         public bool DisplayIndividualMaterialProperties { get; set; }
 

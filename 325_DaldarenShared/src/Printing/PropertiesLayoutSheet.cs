@@ -10,7 +10,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// of the views on it.
     /// </summary>
     [Serializable]
-    public class PropertiesLayoutSheet : PropertiesBase
+    public partial class PropertiesLayoutSheet : PropertiesBase
     {
         /// <summary>
         /// What a change of settings asks of the sheet's drawing.
@@ -34,6 +34,7 @@ namespace Daldaren.Shared.DisplayProperties
             SheetWidth = source.SheetWidth;
             SheetHeight = source.SheetHeight;
             BorderMargin = source.BorderMargin;
+            CopyPrintSettings(source);
         }
 
         public string SheetName { get; set; }
@@ -75,7 +76,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// A layout sheet's settings in the property grid.
     /// </summary>
-    public class DisplayPropertiesLayoutSheet : DisplayPropertiesBase
+    public partial class DisplayPropertiesLayoutSheet : DisplayPropertiesBase
     {
         public DisplayPropertiesLayoutSheet(PropertiesLayoutSheet properties)
         {

@@ -33,7 +33,9 @@ namespace Daldaren.Shared
         public enum DrawingColorType
         {
             Screen,
-            InfoTipParentView
+            InfoTipParentView,
+            /// <summary>A layout sheet being printed (the plot set: part 020's print session).</summary>
+            Plot
         }
 
         private static readonly System.Collections.Generic.Dictionary<DrawingColorType, RuntimeDrawingData[]> colorData = new System.Collections.Generic.Dictionary<DrawingColorType, RuntimeDrawingData[]>();
