@@ -508,7 +508,7 @@ namespace Daldaren.UI
                     // ModifiedDirty are marked ModifiedUndirty, so a pending dirty state is never
                     // downgraded. The Length check guards the [0] access on an empty merge.
                     bool validData = (container != null && container.MergedProperties.Length != 0 && container.MergedProperties[0].GetType() == curSelectedObjType
-                        && container.PropertyState != DisplayPropertiesState.ModifiedDirty);
+                        && container.PropertyState != DisplayPropertiesState.Modified);
 
                     if (validData)
                     {

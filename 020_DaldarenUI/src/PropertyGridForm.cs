@@ -657,7 +657,7 @@ namespace Daldaren.UI
 		private static bool ContentsWereUpdated(DisplayPropertiesBase container)
 		{
 			bool value = false;
-			if (container.PropertyState != DisplayPropertiesState.Unchanged)
+			if (container.PropertyState != DisplayPropertiesState.UpToDate)
 			{
 				value = true;
 			}
@@ -676,7 +676,7 @@ namespace Daldaren.UI
 			if (props != null)
 			{
 				// This is a cancel, so revert any property updates by changing the dirty flag bits
-				props.PropertyState = DisplayPropertiesState.Unchanged;
+				props.PropertyState = DisplayPropertiesState.UpToDate;
 
 				foreach (IDisplayProperties child in props)
 				{

@@ -36,6 +36,9 @@ namespace LormeNix.DisplayProperties
 		Normal,
 		Custom,
 		Overridden,
-		Error
+		Error,
+		// The main window's properties pane (part 020): a merged selection whose edit has been
+		// taken up but is not itself a change still to apply (unlike Modified).
+		ModifiedUndirty
 	}
 }

@@ -10,7 +10,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// a child (parts 020 and 332 look into it for the child they change).
     /// </summary>
     [Serializable]
-    public class MergedDisplayPropertiesContainer : CompositeDisplayProperties
+    public class MergedDisplayPropertiesContainer : CompositeDisplayProperties, IMergedPropertiesDisplay
     {
         public MergedDisplayPropertiesContainer()
         {
@@ -22,8 +22,8 @@ namespace Daldaren.Shared.DisplayProperties
         }
 
         /// <summary>
-        /// The properties of each entity merged (the container's children).
+        /// The properties of each entity merged (the container's children), in order.
         /// </summary>
-        public IEnumerable<IDisplayProperties> MergedProperties => CompositeProperties ?? Enumerable.Empty<IDisplayProperties>();
+        public IDisplayProperties[] MergedProperties => (CompositeProperties ?? Enumerable.Empty<IDisplayProperties>()).ToArray();
     }
 }
