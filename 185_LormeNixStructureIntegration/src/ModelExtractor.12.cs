@@ -30,7 +30,6 @@ using Daldaren.Entity.WoodWall;
 using Daldaren.Fbo;
 using Daldaren.Flux;
 using Daldaren.Interfaces;
-using Daldaren.Math;
 using Daldaren.Materials;
 using Daldaren.Model;
 using Daldaren.Properties.Common;

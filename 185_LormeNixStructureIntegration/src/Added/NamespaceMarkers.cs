@@ -422,12 +422,6 @@ namespace Daldaren.Materials.Services
     }
 }
 
-namespace Daldaren.Math
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
 
 namespace Daldaren.Member.Curved
 {

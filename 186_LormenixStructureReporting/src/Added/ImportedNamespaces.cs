@@ -167,7 +167,6 @@ namespace LormeNix.TrussCustomization.CustomStyles { internal static class Names
 namespace LormeNix.WoodWall.Enums { internal static class NamespaceDoc { } }
 namespace LormeNix.Woodwall.Utilities.WallMaterialsGrouping { internal static class NamespaceDoc { } }
 namespace Lormenix.PanelReports.MemberAssemblies.Helpers { internal static class NamespaceDoc { } }
-namespace Daldaren.Math { internal static class NamespaceDoc { } }
 namespace Daldaren.Managed { internal static class NamespaceDoc { } }
 namespace Daldaren.Libraries { internal static class NamespaceDoc { } }
 namespace Daldaren.Entity.InstanceModel { internal static class NamespaceDoc { } }

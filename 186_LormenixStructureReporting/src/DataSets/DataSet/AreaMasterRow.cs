@@ -4,7 +4,6 @@ using LormeNix.Structure.Reporting.OfsDataProvider;
 using LormeNix.Structure.Reporting.OfsDataProvider.ReportingStrings;
 using LormeNix.Structure.Reporting.Utility;
 using Daldaren;
-using Daldaren.Math;
 using DaldaRen.MSLibrary.Wrappers;
 using System;
 using System.Windows;

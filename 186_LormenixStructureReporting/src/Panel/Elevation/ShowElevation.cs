@@ -13,7 +13,6 @@ using Daldaren.Materials.API.ManufacturingViews;
 using Daldaren.Materials.API.ModelAccess;
 using Daldaren.Materials.Common;
 using Daldaren.Materials.Model;
-using Daldaren.Math;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.AutoDimension;
 using Daldaren.Shared;
