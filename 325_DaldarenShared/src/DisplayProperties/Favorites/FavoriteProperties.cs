@@ -36,6 +36,12 @@ namespace Daldaren.Shared.DisplayProperties.Favorites
 
     public class FavoritePropertiesList : PropertiesBase
     {
+        /// <summary>
+        /// The favourite set the quick (radial) properties editor shows: its filters narrow the
+        /// selection's properties to the favourite ones (none: all are shown).
+        /// </summary>
+        public FavoriteProperties QuickProperties { get; set; }
+
         public override void InitializeDefaultValues()
         {
         }
