@@ -100,7 +100,10 @@ namespace LormeNix.Foundation.UI.Controls
 			OkCancel = OKCancel,
 			CancelDiscardSave = YesNoCancel,
 			// The name the model sync's save question (part 182) reads: Yes, No and Cancel.
-			TripleButton_YesNoCancel = YesNoCancel
+			TripleButton_YesNoCancel = YesNoCancel,
+			// A button that copies the messages (the gadgets' note errors, part 144); appended.
+			CopyToClipboard = 32,
+			OKCopyToClipboard = 33
 		}
 
 		/// <summary>
@@ -142,7 +145,9 @@ namespace LormeNix.Foundation.UI.Controls
 			ExtendedResult_No = No,
 			ExtendedResult_Cancel = Cancel,
 			// An answer neither yes nor no (the status change's version prompt, part 182); appended.
-			Maybe = 6
+			Maybe = 6,
+			// The copy-to-clipboard button chosen (part 144); appended.
+			CopyToClipboard = 7
 		}
 
 		#endregion Enums
@@ -393,6 +398,7 @@ namespace LormeNix.Foundation.UI.Controls
 			AddButtonIfWanted(MessageBoxExButton.No, ResultValue.No, LormeNix.Foundation.UI.Properties.Resources.System_ButtonNo);
 			AddButtonIfWanted(MessageBoxExButton.Retry, ResultValue.Retry, LormeNix.Foundation.UI.Properties.Resources.System_ButtonRetry);
 			AddButtonIfWanted(MessageBoxExButton.Cancel, ResultValue.Cancel, LormeNix.Foundation.UI.Properties.Resources.System_ButtonCancel);
+			AddButtonIfWanted(MessageBoxExButton.CopyToClipboard, ResultValue.CopyToClipboard, LormeNix.Foundation.UI.Properties.Resources.System_ButtonCopyToClipboard);
 		}
 
 		/// <summary>

@@ -371,5 +371,11 @@ namespace LormeNix.Foundation.UI.Properties {
                 return ResourceManager.GetString("WebBrowser_NotFound", resourceCulture);
             }
         }
+        
+        public static string System_ButtonCopyToClipboard {
+            get {
+                return ResourceManager.GetString("System_ButtonCopyToClipboard", resourceCulture);
+            }
+        }
     }
 }

@@ -19,7 +19,6 @@ using LormeNix.Common.BusinessEntities.Extensions;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Common.BusinessEntities.Formulas;
 using static LormeNix.Common.BusinessEntities.Metadata;
-using QueryChangeTracker = LormeNix.Projects.UI.Projects.QueryChangeTracker;
 using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.BusinessEntities.UserDefinedFields;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
@@ -2444,7 +2443,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
                 // and treat any lock as blocking.
                 if (!CheckEntityLock(entity.Item1.Id))
                 {
-                    if (_deleteService.CanDelete(entity.Item1, entity.Item2))
+                    if (_deleteService.CanDelete(entity.Item1, entity.Item2, Guid.Empty))
                     {
                         // The confirmation is shown at most once per delete run.
                         // hideWarningMessage is passed by ref and set to true after the first
@@ -2706,7 +2705,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
                         // orderTransactionsResult still holds every unlocked, unarchived
                         // transaction, even one whose only structures were removed as restricted.
                         // itemsToRecost holds what is actually recalculated.
-                        _priceService.RecalculateCost(orderTransactionsResult, itemsToRecost, Guid.Empty, _auditManager);
+                        _priceService.RecalculateCost(orderTransactionsResult, itemsToRecost, Guid.Empty, _auditManager, false);
                         Save();
                     }
 
@@ -2866,6 +2865,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
                 this._selectedRow.Row.GetEntityKey().Id.ToString(),
                 QueryFilterCloseParenthesis.None,
                 QueryFilterOperand.None,
+                false,
                 false));
 
             string queryText = packet.BuildXML();
@@ -2965,7 +2965,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
                         reportingContextBuilder.BuildDataContext(row.Row.GetEntityKey().UniqueId.ToString(), entityType) :
                         reportingContextBuilder.BuildDataContext(row.Row.GetEntityKey().Id.ToString(), entityType);
 
-                    reportingContexts.Add(new ExternalDataContext(reportingContext));
+                    reportingContexts.Add(new ExternalDataContext(reportingContext, null));
                 }
             }
 

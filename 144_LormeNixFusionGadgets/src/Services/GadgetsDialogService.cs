@@ -67,7 +67,7 @@ namespace LormeNix.Fusion.Gadgets.Services
             _auditManager = _container.Resolve<AuditManager>();
 
             // Handle the facility Id resolution
-            _auditManager.Auditor.FacilityIdResolver.ResolveFacilityIdDelegate = new FacilityIdResolver.ResolveFacilityId(ResolveFacilityId);
+            _auditManager.Auditor.FacilityIdResolver.ResolveFacilityIdDelegate = ResolveFacilityId;
         }
 
         #endregion " Ctor "
@@ -269,7 +269,7 @@ namespace LormeNix.Fusion.Gadgets.Services
 
                 // Rows are grouped by the note entity's key, so a record that appears in several
                 // joined rows is edited once.
-                IGrouping<EntityKey, DataRow>[] idNotesGroup = results.Rows.OfType<DataRow>().GroupBy(x => DataTableUtilities.GetEntityKey(x, noteBusinessObject.Name + noteBusinessObject.PrimaryKeyProperty.Name)).ToArray();
+                IGrouping<EntityKey, DataRow>[] idNotesGroup = results.Rows.OfType<DataRow>().GroupBy(x => DataTableUtilities.GetEntityKey(x, results.Columns[noteBusinessObject.Name + noteBusinessObject.PrimaryKeyProperty.Name])).ToArray();
 
                 DataColumn notesColumn = results.Columns.OfType<DataColumn>().First(x => x.ColumnName == noteBusinessObject.Name + noteProperty.Name);
                 // For transaction notes, this alias is the same column as the note object's
@@ -283,7 +283,7 @@ namespace LormeNix.Fusion.Gadgets.Services
                 string updatedNote = null;
                 // The update runs only when the dialog returns true. Cancel or null leaves every
                 // record unchanged.
-                if (_functionService.ShowAddNoteDialog(note, shellId, ref updatedNote) == true)
+                if (_functionService.ShowAddNoteDialog(note, shellId, out updatedNote) == true)
                 {
                     // Per-record problems are collected here so one failure does not stop the rest
                     // of the batch. They are shown together at the end.
@@ -317,12 +317,12 @@ namespace LormeNix.Fusion.Gadgets.Services
                         {
                             if (isProjectNote)
                             {
-                                errorMessages.Add(string.Format(ProjectManagementResource.Notes_CannotEditNoteInArchivedTransaction, ot.Reference));
+                                errorMessages.Add(string.Format(ProjectManagementResource.Notes_CannotEditNoteInArchivedOrPurgedTransaction, ot.Reference));
                             }
                             else
                             {
                                 Structure st = ot.Structures.First(s => s.DatabaseId == boKey.Id);
-                                errorMessages.Add(string.Format(ProjectManagementResource.Notes_CannotEditNoteInArchivedStructure, st.Reference, ot.Reference));
+                                errorMessages.Add(string.Format(ProjectManagementResource.Notes_CannotEditNoteInArchivedOrPurgedStructure, st.Reference, ot.Reference));
                             }
                             continue;
                         }

@@ -53,10 +53,17 @@ namespace DevExpress.Xpf.Core
     }
 }
 
-namespace DevExpress.Xpf.Core.ConditionalFormattingManager
+namespace DevExpress.Xpf.Core
 {
-    /// <summary>The view model of the conditional formatting rules manager, the DataContext of its dialog.</summary>
-    public class ManagerViewModel
+    /// <summary>
+    /// The conditional formatting rules manager (DevExpress's ConditionalFormattingManager), named
+    /// by the callers as ConditionalFormattingManager.ManagerViewModel under DevExpress.Xpf.Core.
+    /// </summary>
+    public static class ConditionalFormattingManager
     {
+        /// <summary>The view model of the conditional formatting rules manager, the DataContext of its dialog.</summary>
+        public class ManagerViewModel
+        {
+        }
     }
 }
