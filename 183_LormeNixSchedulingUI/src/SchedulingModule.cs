@@ -44,7 +44,7 @@ namespace LormeNix.Scheduling.UI
 
 		private static bool HasSchedulingModulePrivileges()
 		{
-			return SecurityLogicAPI.GetCurrentUserPrivilege(SchedulingPermission.SchedulingModuleContainer)
+			return SecurityLogicAPI.GetCurrentUserPrivilege(SchedulingPermission.Scheduling)
 				.HasFlag(Privilege.Assign);
 		}
 	}

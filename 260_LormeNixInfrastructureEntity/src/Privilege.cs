@@ -100,6 +100,10 @@ namespace LormeNix.Infrastructure.Entity
 		UnrestrictedWriteAccess = Create | Update | Delete,
 
 		// The multi-family job creation's name (part 182) for viewing; appended.
-		VIEW = Read
+		VIEW = Read,
+
+		// The grant of a module container that lets its shell be offered (the scheduling module,
+		// part 183): the bit between Execute and Active that no grant above uses; appended.
+		Assign = 0x04
 	}
 }

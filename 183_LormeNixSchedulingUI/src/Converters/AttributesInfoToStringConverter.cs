@@ -1,4 +1,5 @@
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
+using static LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Foundation.Utilities.UI.Converters;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;

@@ -33,7 +33,7 @@ namespace LormeNix.Scheduling.UI.Converters
                         bool IsLockedForScheduledItemGrid = displayMode == AvailableItemsDisplayMode.Scheduled &&
                                                     values[1] != null && !(values[1] is ServicingPeriod) && !(bool)values[3];
 
-                        bool IsLockedForAvailableItemGrid = displayMode == AvailableItemsDisplayMode.Available &&
+                        bool IsLockedForAvailableItemGrid = displayMode == AvailableItemsDisplayMode.Unscheduled &&
                                                     values[2] != null && !(values[2] is ServicingPeriod) && !(bool)values[4];
 
                         return IsLockedForScheduledItemGrid || IsLockedForAvailableItemGrid;

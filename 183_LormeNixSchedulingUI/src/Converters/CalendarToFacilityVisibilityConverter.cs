@@ -1,5 +1,6 @@
 using LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration;
 using LormeNix.Administration.BusinessEntities.Scheduling;
+using Calendar = LormeNix.Administration.BusinessEntities.Scheduling.Calendar;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
@@ -23,7 +24,7 @@ namespace LormeNix.Scheduling.UI.Converters
 
             if (calendar != null)
             {
-                if (calendar.FacilityType.GetValueOrDefault() == FacilityTypes.ManufacturingPlant)
+                if (calendar.FacilityType.GetValueOrDefault() == FacilityTypes.Manufacturing)
                 {
                     visibility = Visibility.Visible;
                 }

@@ -1,5 +1,6 @@
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using static LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Foundation.Utilities.UI.Converters;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;

@@ -57,7 +57,7 @@ namespace LormeNix.Scheduling.UI.Customizations
                     var permission = Permission.CanEdit(request);
                     // Every permission level other than Edit, including read-only, removes the row
                     // from the bulk update.
-                    if (permission != BusinessObjectPermission.Edit)
+                    if (permission != BusinessObjectPermission.Full)
                         filter.Remove(item);
                 }
             }

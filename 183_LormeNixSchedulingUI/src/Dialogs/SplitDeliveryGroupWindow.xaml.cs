@@ -111,7 +111,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
             DragDropHelper.SetDragDropTemplate(gridControl, drag);
             DragDropHelper.SetIsDragSource(gridControl, true);
             DragDropHelper.SetIsDropTarget(gridControl, true);
-            DragDropHelper.SetTargetAdorner(gridControl, DropTargetAdornerType.Transparent);
+            DragDropHelper.SetTargetAdorner(gridControl, DropTargetAdornerType.None);
             DragDropHelper.SetDropTargetValidation(gridControl, _dropTargetValidator);
         }
 

@@ -207,19 +207,19 @@ namespace LormeNix.Scheduling.UI.Dialogs
             {
                 // With no project there is no numbering system, so the generate button stays
                 // hidden and the reference stays at its defaults.
-                _numberingSystem = numberingSystemBc.GetNumberingSystemUsedForGeneratingReference(_project.Facility, CategoryType.Group);
+                _numberingSystem = numberingSystemBc.GetNumberingSystemUsedForGeneratingReference(_project.Facility, CategoryType.StructureDeliveryGroup);
             }
 
             if (_numberingSystem != null)
             {
                 var numberingMethod = _numberingSystem.NumberingMethod;
                 IsGenerateReferenceButtonVisible = numberingMethod == NumberingMethod.Auto;
-                CanEditReference = numberingMethod != NumberingMethod.Readonly;
+                CanEditReference = numberingMethod != NumberingMethod.Auto;
 
                 // Readonly and Manual methods get a reference filled in at once. Readonly because
                 // the user cannot type one, Manual so there is a starting value to edit. Auto
                 // waits for the user to press the button.
-                if (numberingMethod == NumberingMethod.Readonly || numberingMethod == NumberingMethod.Manual)
+                if (numberingMethod == NumberingMethod.Auto || numberingMethod == NumberingMethod.Manual)
                 {
                     GenerateReference();
                 }

@@ -401,7 +401,7 @@ namespace LormeNix.Scheduling.UI.Main
                     // An entry without a facility is checked against Guid.Empty.
                     var facilityId = scheduleItem.FacilitiesID ?? Guid.Empty;
                     var request = new EditBusinessObjectRequest(key, loggedInUserId, facilityId, columnData.Property);
-                    val = _permission.CanEdit(request) == BusinessObjectPermission.Editable;
+                    val = _permission.CanEdit(request) == BusinessObjectPermission.Full;
                 }
             }
 
@@ -520,7 +520,7 @@ namespace LormeNix.Scheduling.UI.Main
                                 // Stops the loop on the first calendar with no unscheduled entry,
                                 // so calendars already handled in this pass keep their changes and
                                 // the final refresh is not posted.
-                                return new AutoScheduleResult(AutoScheduleResultStatus.Fail, Resource.AutoSchedule_Failure_CannotFindSchedulableEntity);
+                                return new AutoScheduleResult(AutoScheduleResultStatus.Failure, Resource.AutoSchedule_Failure_CannotFindSchedulableEntity);
                             }
                         }
 
@@ -779,7 +779,7 @@ namespace LormeNix.Scheduling.UI.Main
                                 criteria.Add(_controller.FacilityCalendar.FacilitiesId);
                                 // Matches the shown personnel name in column 0 and reads the id
                                 // from column 1; First throws when no row has that name.
-                                Guid personnelSkillId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.Personnel, criteria).AsEnumerable().Where(x => x[0].ToString() == info.Value).First()[1];
+                                Guid personnelSkillId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.ActiveEmployeePersonnel, criteria).AsEnumerable().Where(x => x[0].ToString() == info.Value).First()[1];
                                 trackingPoint.PersonnelId = personnelSkillId;
                             }
                             else if (info.MetaDataPropertyID == Metadata.TrackingPointBusinessPropertyIsCompleted)
@@ -982,7 +982,7 @@ namespace LormeNix.Scheduling.UI.Main
                                 {
                                     SearchCriteria criteria = new SearchCriteria();
                                     criteria.Add(_controller.FacilityCalendar.FacilitiesId);
-                                    Guid personnelSkillId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.Personnel, criteria).AsEnumerable().Where(x => x[0].ToString() == info.Value).First()[1];
+                                    Guid personnelSkillId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.ActiveEmployeePersonnel, criteria).AsEnumerable().Where(x => x[0].ToString() == info.Value).First()[1];
                                     Employee employee = ManagerBCMapper.Instance.GetManagerBC<EmployeeManagerBC, Employee>().GetEmployeeByPersonnelId(personnelSkillId);
                                     udv.ValueId = employee.Id;
                                 }
@@ -1277,7 +1277,7 @@ namespace LormeNix.Scheduling.UI.Main
                 {
                     // Permission is checked against the first entity only and then used for all of
                     // them.
-                    if (_controller.CheckPermissions(schedulableEntities.First(), CalendarTriggerType.Manual))
+                    if (_controller.CheckPermissions(schedulableEntities.First(), CalendarTriggerType.ScheduleTrigger))
                     {
                         WorkStation workStation = _controller.GetWorkStationSelection();
                         foreach (var entity in schedulableEntities)
@@ -1552,7 +1552,7 @@ namespace LormeNix.Scheduling.UI.Main
         {
             // Only one bulk window can be open at a time; the command stays disabled until the
             // window closes.
-            return _bulkSchedulingWindow == null && _controller.CheckPermissions(_controller.Calendar.Id, (_controller.SelectedFacility ?? _controller.CurrentFacility)?.Id, CalendarTriggerType.Manual);
+            return _bulkSchedulingWindow == null && _controller.CheckPermissions(_controller.Calendar.Id, (_controller.SelectedFacility ?? _controller.CurrentFacility)?.Id, CalendarTriggerType.ScheduleTrigger);
         }
 
         private void BulkScheduleOrReschedule()

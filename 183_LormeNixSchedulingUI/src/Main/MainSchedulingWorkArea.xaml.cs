@@ -34,7 +34,7 @@ namespace LormeNix.Scheduling.UI.Main
                         {
                             return _monthView;
                         }
-                        if (calendarViewType == CalendarViewType.TwoWeekView)
+                        if (calendarViewType == CalendarViewType.TwoWeek)
                         {
                             return _twoWeekView;
                         }

@@ -364,7 +364,7 @@ namespace LormeNix.Scheduling.UI.Main
 
 			// Read permission on AdjustCapacity is enough to enable set capacity. The value is
 			// read once here and is not re-evaluated.
-			_isSetCapacityEnabled = Controller.GetCurrentUserPrivilege(SchedulingPermission.AdjustCapacity).HasFlag(Privilege.Read);
+			_isSetCapacityEnabled = Controller.GetCurrentUserPrivilege(SchedulingPermission.SchedulingCapacity).HasFlag(Privilege.Read);
 
 			Controller.GetProductionValues();
 		}
@@ -594,7 +594,7 @@ namespace LormeNix.Scheduling.UI.Main
 			// archived or purged entity. Other calendar entries and trips can always be completed.
 			if (entity is IScheduleItemInfo si)
 			{
-				return Controller.CheckPermissions(si, CalendarTriggerType.CompleteJobAction) && !Controller.IsScheduleItemFromAnArchivedOrPurgedEntity(si);
+				return Controller.CheckPermissions(si, CalendarTriggerType.CompletedTrigger) && !Controller.IsScheduleItemFromAnArchivedOrPurgedEntity(si);
 			}
 
 			if (entity is IScheduledCalendarEntry)

@@ -4,6 +4,7 @@ using DevExpress.Xpf.Grid;
 
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessManagers.Scheduling;
+using static LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Common.UI.Behaviors;
 using LormeNix.Common.UI.FilterConfiguration;
 using LormeNix.Common.UI.FilterConfiguration.Customizations;

@@ -455,7 +455,7 @@ namespace LormeNix.Scheduling.UI.Main
                             scheduleItem.FacilitiesID ?? Guid.Empty,
                             columnData.Property);
 
-                        result = _permission.CanEdit(permissionRequest) == BusinessObjectPermission.Edit;
+                        result = _permission.CanEdit(permissionRequest) == BusinessObjectPermission.Full;
                     }
                 }
             }
@@ -1720,7 +1720,7 @@ namespace LormeNix.Scheduling.UI.Main
             if (scheduleItem != null)
             {
                 //Need to test if the ScheduleItem comes from an archived facility, because it will delete it's underlying value.
-                return _controller.CheckPermissions(scheduleItem, CalendarTriggerType.CompleteJob)
+                return _controller.CheckPermissions(scheduleItem, CalendarTriggerType.CompletedTrigger)
                        && !_controller.IsScheduleItemFromAnArchivedOrPurgedEntity(scheduleItem);
             }
 

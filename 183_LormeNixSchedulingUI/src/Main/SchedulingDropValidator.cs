@@ -155,12 +155,12 @@ namespace LormeNix.Scheduling.UI.Main
                         }
                         else
                         {
-                            return _controller.CheckPermissions(scheduleItem, CalendarTriggerType.ScheduledEntityMoved);
+                            return _controller.CheckPermissions(scheduleItem, CalendarTriggerType.ScheduleTrigger);
                         }
                     }
 
                     // A schedule item that is neither scheduled nor schedulable is refused.
-                    return scheduleItem is SchedulableEntity && _controller.CheckPermissions(scheduleItem, CalendarTriggerType.ScheduledEntityMoved);
+                    return scheduleItem is SchedulableEntity && _controller.CheckPermissions(scheduleItem, CalendarTriggerType.ScheduleTrigger);
                 }
 
                 if (data is ServicingPeriod)

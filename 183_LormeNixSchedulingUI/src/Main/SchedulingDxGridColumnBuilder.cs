@@ -495,11 +495,11 @@ namespace LormeNix.Scheduling.UI.Main
                     }
                     else if (property.IsCurrency || (dataType == DataType.Currency))
                     {
-                        textBinding.Converter = new CurrencyConverter();
+                        textBinding.Converter = new Converters.CurrencyConverter();
                     }
                     else if (property.IsPercentage || (dataType == DataType.Percentage))
                     {
-                        textBinding.Converter = new PercentageConverter();
+                        textBinding.Converter = new Converters.PercentageConverter();
                     }
                     else if (property.IsDistance)
                     {

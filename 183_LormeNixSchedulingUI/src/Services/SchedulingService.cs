@@ -66,7 +66,7 @@ namespace LormeNix.Scheduling.UI.Services
             this._auditor = auditor;
             // Points the shared auditor's facility lookup at this service's home facility. Any
             // later assignment to the same resolver replaces this one.
-            this._auditor.FacilityIdResolver.ResolveFacilityIdDelegate = (FacilityIdResolver.ResolveFacilityId)(() => this._facilityId);
+            this._auditor.FacilityIdResolver.ResolveFacilityIdDelegate = (LormeNix.Infrastructure.AuditTracking.Formatters.FacilityIdResolver.ResolveFacilityId)(() => this._facilityId);
             this._dialogService = dialogService;
             this._entityCacheFactory = entityCacheFactory;
             this._groupManagerBC = groupManagerBC;

@@ -121,7 +121,7 @@ namespace LormeNix.Scheduling.UI.Shell
             // The modification right is evaluated once at construction. The new work assignment
             // command stays disabled without it, and the flag is also passed on to the assignment
             // dialogs.
-            bool hasAssignmentsPermission = assignmentsPermissions.HasFlag(Privilege.Modification);
+            bool hasAssignmentsPermission = assignmentsPermissions.HasFlag(Privilege.Update);
 
             _newWorkAssignmentCommand = new DelegateCommand(() =>
                                                             _commonDialogService.ShowNewWorkAssignmentDialog(null,
@@ -151,7 +151,7 @@ namespace LormeNix.Scheduling.UI.Shell
             _deleteTripCommand = new DelegateCommand(DeleteSelectedTrip);
             // Set-capacity rights are read once from the machines and sections permission and
             // exposed through IsSetCapacityEnabled. The command itself has no CanExecute check.
-            _isSetCapacityEnabled = Controller.GetCurrentUserPrivilege(SchedulingPermission.MachinesSections).HasFlag(Privilege.Modification);
+            _isSetCapacityEnabled = Controller.GetCurrentUserPrivilege(SchedulingPermission.SchedulingCapacity).HasFlag(Privilege.Update);
             _createNewServicingPeriodCommand = new DelegateCommand(() => CreateNewServicingPeriod(), () => CanCreateServicingPeriod());
             _deleteServicingPeriodCommand = new DelegateCommand(() => DeleteSelectedServicingPeriod(), () => CanDeleteServicingPeriod());
 
@@ -607,7 +607,7 @@ namespace LormeNix.Scheduling.UI.Shell
         /// </summary>
         private void IntializeRefreshRateButtonList()
         {
-            bool isEnabled = SecurityLogicAPI.GetCurrentUserPrivilege(SchedulingPermission.SchedulingManagement).HasFlag(Privilege.Modification);
+            bool isEnabled = SecurityLogicAPI.GetCurrentUserPrivilege(SchedulingPermission.CalendarRefreshRate).HasFlag(Privilege.Update);
 
             foreach (RefreshRate refreshRate in Enum.GetValues(typeof(RefreshRate)))
             {
