@@ -215,6 +215,22 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		Structures,
 		TractQuoteTransaction,
 		// The levels the management integration (part 153) maps its upload levels to; appended.
-		BillOfMaterial
+		BillOfMaterial,
+		// The scheduling levels and schedule item owners the scheduling screens (part 183) name:
+		// work stations and their types, lines, calendar units and their types, reservation groups,
+		// components and component groups, operation and process instructions, the structure's
+		// information and a delivery group's production sequence; appended.
+		WorkStation,
+		WorkStationType,
+		Line,
+		CalendarUnit,
+		CalendarUnitType,
+		ReservationGroup,
+		Component,
+		ComponentGroup,
+		OperationInstructionTask,
+		ProcessInstruction,
+		StructureInformation,
+		DeliveryGroupProductionSequence
 	}
 }

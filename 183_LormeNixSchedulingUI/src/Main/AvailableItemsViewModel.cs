@@ -1134,7 +1134,7 @@ namespace LormeNix.Scheduling.UI.Main
                             setLockOnTrackableEntity = CheckEntityLock(structure.Id);
                             if (!setLockOnTrackableEntity)
                             {
-                                ApplicationSelectionListCategory skillTypeApplicationSelectionList = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>().Get(ApplicationSelectionListCategoryType.SkillType);
+                                ApplicationSelectionListCategory skillTypeApplicationSelectionList = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>().Get(ApplicationSelectionListCategoryType.Skills);
                                 ApplicationSelectionListItem item = businessProperty.Id == Metadata.StructureBusinessPropertyEstimator ? skillTypeApplicationSelectionList.ApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.StructureEstimator) : skillTypeApplicationSelectionList.ApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.StructureDesigner);
                                 // Personnel are matched by display name, so First takes the first
                                 // person when two share a name and throws when none match.

@@ -365,7 +365,7 @@ namespace LormeNix.Scheduling.UI.Main
                 }
                 else if (columnType == DetailColumnDataType.SalesEngineerDesigner || columnType == DetailColumnDataType.SalesEngineerConstraints)
                 {
-                    ApplicationSelectionListCategory applicationSelectionListCategoryType = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>().Get(ApplicationSelectionListCategoryType.SkillTypes);
+                    ApplicationSelectionListCategory applicationSelectionListCategoryType = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>().Get(ApplicationSelectionListCategoryType.Skills);
 
                     // First throws if the skill type category has no active item of the needed
                     // qualification type. The designer column uses the designer qualification and
