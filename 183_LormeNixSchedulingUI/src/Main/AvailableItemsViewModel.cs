@@ -466,7 +466,7 @@ namespace LormeNix.Scheduling.UI.Main
 
                 // Fills capacities with one entry per calendar keyed by calendar id; any status
                 // other than Success skips every scheduling step and is returned as is.
-                var result = _autoScheduler.GetWorkStationCapacities(schedulingUnit, trackableEntity, SelectedCalendar, SelectedFacilityCalendar, workStationId, ref capacities);
+                var result = _autoScheduler.GetWorkStationCapacities(schedulingUnit, trackableEntity, SelectedCalendar, SelectedFacilityCalendar, workStationId, out capacities);
                 if (result.Result == AutoScheduleResultStatus.Success)
                 {
                     foreach (var capacity in capacities)

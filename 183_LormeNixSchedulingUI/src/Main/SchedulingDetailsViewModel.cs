@@ -1023,7 +1023,7 @@ namespace LormeNix.Scheduling.UI.Main
                                         var editedStructure = orderTransactionEntity.Structures.Single(s => s.DatabaseId == entityOwnerId);
                                         editedUdfGroupEntityId = editedStructure.Id;
                                         editedUdfGroupEntity = editedStructure;
-                                        strucMgr.UpdateAuditDescription(editedStructure);
+                                        strucMgr.UpdateAuditDescription(editedStructure, null);
                                         
                                         auditTarget = new AuditTarget(BusinessEntityProxy.CreateProxy(editedStructure, true));
                                     }
@@ -1053,7 +1053,7 @@ namespace LormeNix.Scheduling.UI.Main
 
                                         var editedItem = itemMgr.GetItems(orderTransactionEntity, false).First(i => i.DatabaseId == entityOwnerId);
                                         var editedStructure = orderTransactionEntity.Structures.Single(s => s.Id == editedItem.StructureId);
-                                        strucMgr.UpdateAuditDescription(editedStructure);
+                                        strucMgr.UpdateAuditDescription(editedStructure, null);
 
                                         editedUdfGroupEntityId = editedItem.Id;
 

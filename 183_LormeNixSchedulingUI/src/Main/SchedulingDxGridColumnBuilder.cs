@@ -156,8 +156,8 @@ namespace LormeNix.Scheduling.UI.Main
             // stay empty and no bounds apply.
             if (property != null)
             {
-                property.TryGetDynamicMetadata("MinRange", ref minRange);
-                property.TryGetDynamicMetadata("MaxRangeKey", ref maxRange);
+                property.TryGetDynamicMetadata("MinRange", out minRange);
+                property.TryGetDynamicMetadata("MaxRangeKey", out maxRange);
             }
 
             // A single MultiBinding instance is attached to whichever editor the branch below
@@ -308,7 +308,7 @@ namespace LormeNix.Scheduling.UI.Main
                     if (property != null)
                     {
                         DataType dataType = DataType.Numeric;
-                        property.TryGetDynamicMetadata("DataType", ref dataType);
+                        property.TryGetDynamicMetadata("DataType", out dataType);
                         if (dataType == DataType.Currency)
                         {
                             textEditElement.SetValue(TextEdit.MaskProperty, "c2");
@@ -325,7 +325,7 @@ namespace LormeNix.Scheduling.UI.Main
                         else
                         {
                             int mask = 0;
-                            property.TryGetDynamicMetadata("Scale", ref mask);
+                            property.TryGetDynamicMetadata("Scale", out mask);
                             textEditElement.SetValue(TextEdit.MaskProperty, "n" + mask);
                         }
                     }
@@ -471,7 +471,7 @@ namespace LormeNix.Scheduling.UI.Main
                 if (property != null)
                 {
                     DataType dataType = DataType.Numeric;
-                    property.TryGetDynamicMetadata("DataType", ref dataType);
+                    property.TryGetDynamicMetadata("DataType", out dataType);
                     if (property.IsVolume)
                     {
                         textBinding.Converter = QueryPropertiesTemplateHelper.VolumeConverter;
