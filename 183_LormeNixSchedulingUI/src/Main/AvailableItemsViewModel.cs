@@ -401,7 +401,7 @@ namespace LormeNix.Scheduling.UI.Main
                     // An entry without a facility is checked against Guid.Empty.
                     var facilityId = scheduleItem.FacilitiesID ?? Guid.Empty;
                     var request = new EditBusinessObjectRequest(key, loggedInUserId, facilityId, columnData.Property);
-                    val = _permission.CanEdit(request) == BusinessObjectPermission.Editable;
+                    val = _permission.CanEdit(request) == BusinessObjectPermission.Full;
                 }
             }
 
@@ -466,7 +466,7 @@ namespace LormeNix.Scheduling.UI.Main
 
                 // Fills capacities with one entry per calendar keyed by calendar id; any status
                 // other than Success skips every scheduling step and is returned as is.
-                var result = _autoScheduler.GetWorkStationCapacities(schedulingUnit, trackableEntity, SelectedCalendar, SelectedFacilityCalendar, workStationId, ref capacities);
+                var result = _autoScheduler.GetWorkStationCapacities(schedulingUnit, trackableEntity, SelectedCalendar, SelectedFacilityCalendar, workStationId, out capacities);
                 if (result.Result == AutoScheduleResultStatus.Success)
                 {
                     foreach (var capacity in capacities)
@@ -520,7 +520,7 @@ namespace LormeNix.Scheduling.UI.Main
                                 // Stops the loop on the first calendar with no unscheduled entry,
                                 // so calendars already handled in this pass keep their changes and
                                 // the final refresh is not posted.
-                                return new AutoScheduleResult(AutoScheduleResultStatus.Fail, Resource.AutoSchedule_Failure_CannotFindSchedulableEntity);
+                                return new AutoScheduleResult(AutoScheduleResultStatus.Failure, Resource.AutoSchedule_Failure_CannotFindSchedulableEntity);
                             }
                         }
 
@@ -779,7 +779,7 @@ namespace LormeNix.Scheduling.UI.Main
                                 criteria.Add(_controller.FacilityCalendar.FacilitiesId);
                                 // Matches the shown personnel name in column 0 and reads the id
                                 // from column 1; First throws when no row has that name.
-                                Guid personnelSkillId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.Personnel, criteria).AsEnumerable().Where(x => x[0].ToString() == info.Value).First()[1];
+                                Guid personnelSkillId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.ActiveEmployeePersonnel, criteria).AsEnumerable().Where(x => x[0].ToString() == info.Value).First()[1];
                                 trackingPoint.PersonnelId = personnelSkillId;
                             }
                             else if (info.MetaDataPropertyID == Metadata.TrackingPointBusinessPropertyIsCompleted)
@@ -982,7 +982,7 @@ namespace LormeNix.Scheduling.UI.Main
                                 {
                                     SearchCriteria criteria = new SearchCriteria();
                                     criteria.Add(_controller.FacilityCalendar.FacilitiesId);
-                                    Guid personnelSkillId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.Personnel, criteria).AsEnumerable().Where(x => x[0].ToString() == info.Value).First()[1];
+                                    Guid personnelSkillId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.ActiveEmployeePersonnel, criteria).AsEnumerable().Where(x => x[0].ToString() == info.Value).First()[1];
                                     Employee employee = ManagerBCMapper.Instance.GetManagerBC<EmployeeManagerBC, Employee>().GetEmployeeByPersonnelId(personnelSkillId);
                                     udv.ValueId = employee.Id;
                                 }
@@ -1134,7 +1134,7 @@ namespace LormeNix.Scheduling.UI.Main
                             setLockOnTrackableEntity = CheckEntityLock(structure.Id);
                             if (!setLockOnTrackableEntity)
                             {
-                                ApplicationSelectionListCategory skillTypeApplicationSelectionList = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>().Get(ApplicationSelectionListCategoryType.SkillType);
+                                ApplicationSelectionListCategory skillTypeApplicationSelectionList = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>().Get(ApplicationSelectionListCategoryType.Skills);
                                 ApplicationSelectionListItem item = businessProperty.Id == Metadata.StructureBusinessPropertyEstimator ? skillTypeApplicationSelectionList.ApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.StructureEstimator) : skillTypeApplicationSelectionList.ApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.StructureDesigner);
                                 // Personnel are matched by display name, so First takes the first
                                 // person when two share a name and throws when none match.
@@ -1277,7 +1277,7 @@ namespace LormeNix.Scheduling.UI.Main
                 {
                     // Permission is checked against the first entity only and then used for all of
                     // them.
-                    if (_controller.CheckPermissions(schedulableEntities.First(), CalendarTriggerType.Manual))
+                    if (_controller.CheckPermissions(schedulableEntities.First(), CalendarTriggerType.ScheduleTrigger))
                     {
                         WorkStation workStation = _controller.GetWorkStationSelection();
                         foreach (var entity in schedulableEntities)
@@ -1552,7 +1552,7 @@ namespace LormeNix.Scheduling.UI.Main
         {
             // Only one bulk window can be open at a time; the command stays disabled until the
             // window closes.
-            return _bulkSchedulingWindow == null && _controller.CheckPermissions(_controller.Calendar.Id, (_controller.SelectedFacility ?? _controller.CurrentFacility)?.Id, CalendarTriggerType.Manual);
+            return _bulkSchedulingWindow == null && _controller.CheckPermissions(_controller.Calendar.Id, (_controller.SelectedFacility ?? _controller.CurrentFacility)?.Id, CalendarTriggerType.ScheduleTrigger);
         }
 
         private void BulkScheduleOrReschedule()
