@@ -7,6 +7,7 @@ using Daldaren.Shared.DrawingPrimitives;
 
 namespace Daldaren.UI
 {
+    using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
     /// <summary>
     /// Помощник по выводу операций с битовыми картами для вывода различных всплывающих окон
     /// </summary>

@@ -41,6 +41,7 @@ using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.UI
 {
+    using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
     public abstract partial class DrawingView : BaseView, Daldaren.Interfaces.IGraphicalView, Daldaren.ServiceInterfaces.IView, Daldaren.Interfaces.IViewEx, IDraftModeStatusChangeObserver, IViewPropertiesUpdate
     {
         protected const bool debugViewPaint = false;

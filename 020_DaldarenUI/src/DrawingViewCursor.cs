@@ -17,6 +17,8 @@ using Daldaren.Interfaces.CADPath;
 
 namespace Daldaren.UI
 {
+    using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     /// <summary>
     /// An interactive cursor on the DrawingView.
     /// </summary>

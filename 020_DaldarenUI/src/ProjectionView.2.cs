@@ -17,11 +17,13 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.Graphics3D;
+using WindingOrder = LormeNix.Utilities.Renderer.WindingOrder; // the renderer's face winding (part 304)
 using Daldaren.Shared.UI;
 using Daldaren.UI.LocalCommandHandlers;
 
 namespace Daldaren.UI
 {
+    using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
     /// <summary>
     /// Main projection view for the MiDb Plus project manager application
     /// </summary>

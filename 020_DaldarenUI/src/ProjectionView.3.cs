@@ -25,6 +25,8 @@ using Strobe;
 
 namespace Daldaren.UI
 {
+	using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
+	using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
 	// Graphics3D is Shared.dll's namespace here (a lower part's Daldaren.Graphics3D would hide it).
 	using Graphics3D = Daldaren.Shared.Graphics3D;
 

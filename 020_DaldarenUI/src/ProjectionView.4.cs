@@ -13,6 +13,8 @@ using Daldaren.Shared.Internal.MathUtility;
 using IPersistXML = Daldaren.Shared.Interfaces.IPersistXML;
 namespace Daldaren.UI
 {
+	using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
+	using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
 	/// <summary>
 	/// The 3D Projection View uses the I3DRenderer interface to render objects.  The view
 	/// uses PrimitiveBatches to render the DrawingPrimitive objects.

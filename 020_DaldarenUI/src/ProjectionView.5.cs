@@ -8,12 +8,15 @@ using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.DrawingPrimitives.Materials;
 using Daldaren.Shared.Graphics3D;
+using WindingOrder = LormeNix.Utilities.Renderer.WindingOrder; // the renderer's face winding (part 304)
 using Daldaren.Shared.DebugTools;
 using Daldaren.Shared.PropertyBag;
 using Daldaren.Utilities;
 
 namespace Daldaren.UI
 {
+	using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
+	using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
 	public partial class ProjectionView : DrawingView, WindowSaver.IRegisterWindow, IDebugConsoleObject
 	{
 		#region Input edit control

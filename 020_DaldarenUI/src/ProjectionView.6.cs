@@ -16,6 +16,7 @@ using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI
 {
+	using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
 	public partial class ProjectionView : DrawingView, IRegisterWindow, IDebugConsoleObject
 	{
 		#region DrawingView Overrides

@@ -8,6 +8,7 @@ using static Daldaren.Utilities.WindowSaver;
 
 namespace Daldaren.UI
 {
+	using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
 	public partial class ProjectionView : DrawingView, IRegisterWindow, IDebugConsoleObject
 	{
 		public partial class ClipVolume

@@ -27,6 +27,8 @@ using static Daldaren.Utilities.WindowSaver;
 
 namespace Daldaren.UI
 {
+    using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     public partial class ProjectionView : DrawingView, IRegisterWindow, IDebugConsoleObject
     {
         /// <summary>

@@ -13,6 +13,7 @@ using Daldaren.Shared.DrawingPrimitives;
 
 namespace Daldaren.UI
 {
+	using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
 	partial class ProjectionView
 	{
 		/// <summary>

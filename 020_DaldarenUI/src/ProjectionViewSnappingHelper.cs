@@ -10,6 +10,8 @@ using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI
 {
+    using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     /// <summary>
     /// This class provides several helper methods and services for the ProjectionView class to support 3D model definition and editing.
     /// </summary>

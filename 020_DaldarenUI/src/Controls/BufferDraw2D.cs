@@ -9,6 +9,7 @@ using Daldaren.Shared.Manufacturing;
 using System.Collections.Generic;
 
 namespace Daldaren.UI.Controls {
+	using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
 	public class BufferDraw2D : UserControl {
 		public enum NavigationType {
 			None,

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 
 namespace Daldaren.UI.Controls
 {
+    using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
   public class SheetPrimitiveRenderer : BufferDraw2D
   {
     private float sheetScale = 1.0f;

@@ -19,6 +19,7 @@ using Daldaren.Theme;
 
 namespace Daldaren.UI.LocalCommandHandlers
 {
+    using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
   /// <summary>
   /// CommandHandler subsystem for 3D View Commands.
   /// </summary>

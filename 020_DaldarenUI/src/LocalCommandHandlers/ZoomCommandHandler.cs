@@ -18,6 +18,7 @@ using UserInput = Daldaren.Shared.UserInput;
 
 namespace Daldaren.UI.LocalCommandHandlers
 {
+	using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
 	public class ZoomCommandHandler : Daldaren.Shared.LocalCommandHandlerBase, Daldaren.Interfaces.ICommandHandler, Daldaren.Interfaces.IUserInput, Daldaren.Shared.IReflectionIdentity
 	{
 		private static readonly Guid ZoomAdvancedID = new Guid("3B020162-017B-47db-83CF-4E78EBEFDDDC");

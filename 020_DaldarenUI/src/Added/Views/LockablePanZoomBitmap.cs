@@ -7,6 +7,7 @@ using System.Threading;
 // drawing view's calls; no part declares it).
 namespace Daldaren.UI
 {
+    using Math = System.Math; // parts 185/186 hold a namespace Daldaren.Math, which would hide System.Math here
     public class LockablePanZoomBitmap
     {
         private readonly object sync = new object();

@@ -41,5 +41,45 @@ namespace Daldaren.ServiceInterfaces
 
         /// <summary>The renderer's type name and the view's name, a line each (3D views).</summary>
         public string ViewInfo { get; set; }
+
+        public ViewBookmark()
+        {
+        }
+
+        /// <summary>
+        /// A copy of the bookmark (its switches copied too, so the copy keeps their states).
+        /// </summary>
+        public ViewBookmark(ViewBookmark source)
+        {
+            if (source == null)
+                throw new System.ArgumentNullException(nameof(source));
+            BookmarkName = source.BookmarkName;
+            ViewedEntityID = source.ViewedEntityID;
+            ViewType = source.ViewType;
+            BestFit = source.BestFit;
+            ZoomScale = source.ZoomScale;
+            CameraUpX = source.CameraUpX;
+            CameraUpY = source.CameraUpY;
+            CameraUpZ = source.CameraUpZ;
+            CameraX = source.CameraX;
+            CameraY = source.CameraY;
+            CameraZ = source.CameraZ;
+            LookatX = source.LookatX;
+            LookatY = source.LookatY;
+            LookatZ = source.LookatZ;
+            ViewInfo = source.ViewInfo;
+            ViewSubID = source.ViewSubID;
+            VisibilityCollection = source.VisibilityCollection == null ? null : SwitchInfoCollection.Copy(source.VisibilityCollection);
+        }
+
+        /// <summary>
+        /// A view's own detail of what it shows (a 3D view: its ViewState3D drawing options).
+        /// </summary>
+        public int ViewSubID { get; set; }
+
+        /// <summary>
+        /// The visibility switches the view had (null: the view's current ones stay).
+        /// </summary>
+        public SwitchInfoCollection VisibilityCollection { get; set; }
     }
 }

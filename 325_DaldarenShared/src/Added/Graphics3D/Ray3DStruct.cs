@@ -33,19 +33,4 @@ namespace Daldaren.Shared.Graphics3D
             return true;
         }
     }
-
-    /// <summary>
-    /// How a 3D view draws (a renderer reports the ones it supports; a view's saved state holds
-    /// the ones in use).
-    /// </summary>
-    [Flags]
-    public enum ViewState3D
-    {
-        None = 0,
-        WireFrame = 1,
-        Lighting = 2,
-        Outlining = 4,
-        OrthographicView = 8,
-        Texturing = 16
-    }
 }

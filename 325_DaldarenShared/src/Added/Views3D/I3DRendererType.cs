@@ -6,8 +6,7 @@ using Daldaren.ServiceInterfaces;
 
 // The 3D renderers the program's 3D views draw with (installed renderer assemblies implement
 // these; the program finds them by the interface's name and makes them with Activator) (written
-// from part 020's 3D views; no part declares them; the members the views call on the model's
-// primitive collection and on the view options are still to come, with those types).
+// from part 020's 3D views; no part declares them).
 namespace Daldaren.Shared
 {
     /// <summary>
@@ -67,6 +66,32 @@ namespace Daldaren.Shared
         void Render(Graphics graphics);
 
         Image RenderImage(Size size);
+
+        /// <summary>
+        /// The kind of view the renderer draws (a view made with it takes this type).
+        /// </summary>
+        ViewType ViewType { get; }
+
+        /// <summary>
+        /// The drawing options (wire frame, lighting, outlines, orthographic, textures) the
+        /// renderer can draw with.
+        /// </summary>
+        ViewState3D GetViewOptionSupport();
+
+        /// <summary>
+        /// The drawing options to draw with from now on (of those it supports).
+        /// </summary>
+        void SetViewOptions(ViewState3D viewOptions);
+
+        /// <summary>
+        /// The model to draw: the visible 3D primitives of the view's drawing.
+        /// </summary>
+        void SetModelPrimitives(Primitive3DCollection primitives);
+
+        /// <summary>
+        /// The scene as seen now, flattened to 2D lines laid out as the arguments say.
+        /// </summary>
+        RenderedPrimitive2D Get2DPrimitive(PrimitiveRenderingOutputArgs outputArgs);
     }
 
     /// <summary>
@@ -99,5 +124,10 @@ namespace Daldaren.Shared
         /// The renderer's service of the type, or null when it offers none.
         /// </summary>
         object GetRendererService(Type serviceType);
+
+        /// <summary>
+        /// One tile (as the tile parameters say) of the image of the given size.
+        /// </summary>
+        Image RenderImageTile(Size imageSize, RenderImageTileParams tileParams);
     }
 }

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Daldaren.Shared.DrawingPrimitives;
+// The face winding is the renderer's (part 304), not a second copy here.
+using WindingOrder = LormeNix.Utilities.Renderer.WindingOrder;
 
 // The 3D view's model list and its hit testing: the visible 3D primitives of a drawing with the
 // group (entity drawing) each lies in, rays cast from the screen into them, and the faces they hit
@@ -10,20 +12,6 @@ using Daldaren.Shared.DrawingPrimitives;
 // them).
 namespace Daldaren.Shared
 {
-    /// <summary>
-    /// The order in which a face's corners run, seen from the face's front (the side its normal
-    /// points to).
-    /// </summary>
-    public enum WindingOrder
-    {
-        /// <summary>
-        /// None is 0, the default for this enum.
-        /// </summary>
-        None = 0,
-        Clockwise = 1,
-        CounterClockwise = 2,
-    }
-
     /// <summary>
     /// What a ray hit: the distance along the ray (in units of the ray's direction) and the face.
     /// </summary>
