@@ -77,7 +77,7 @@ namespace Daldaren.UI
 			// The plane corners are built in the XY plane around the origin and rotated so that -Z
 			// lines up with the edit plane normal. OrientNormal returns false when no rotation is
 			// needed, and the corners are then left unrotated.
-			if (GraphicsUtility3D.OrientNormal(-Vector3DStruct.UnitZ, n, ref rotAxis, ref rotRads))
+			if (GraphicsUtility3D.OrientNormal(-Vector3DStruct.UnitZ, n, out rotAxis, out rotRads))
 			{
 				u0.Rotate(rotAxis, rotRads);
 				extX_n.Rotate(rotAxis, rotRads);
@@ -93,7 +93,7 @@ namespace Daldaren.UI
 			var cameraRight = Vector3DStruct.Normalize(n.Cross(cameraUp));
 			var rotAxis2 = default(Vector3DStruct);
 			var rotRads2 = 0F;
-			if (GraphicsUtility3D.OrientNormal(u0, cameraRight, ref rotAxis2, ref rotRads2))
+			if (GraphicsUtility3D.OrientNormal(u0, cameraRight, out rotAxis2, out rotRads2))
 			{
 				cameraRight.Rotate(rotAxis2, rotRads2);
 				extX_n.Rotate(rotAxis2, rotRads2);

@@ -776,8 +776,8 @@ namespace Daldaren.UI
                 rotateAxis2 = Vector3DStruct.Empty;
                 rotateAngle2 = 0f;
                 translateOffset = Vector3DStruct.Empty;
-                GraphicsUtility3D.OrientNormal(dirZ, dirZ2, ref rotateAxis1, ref rotateAngle1);
-                if (GraphicsUtility3D.OrientNormal(dirY, new Vector3DStruct(0f - dirZ2.X, 0f - dirZ2.Y, 0f), ref rotateAxis2, ref rotateAngle2))
+                GraphicsUtility3D.OrientNormal(dirZ, dirZ2, out rotateAxis1, out rotateAngle1);
+                if (GraphicsUtility3D.OrientNormal(dirY, new Vector3DStruct(0f - dirZ2.X, 0f - dirZ2.Y, 0f), out rotateAxis2, out rotateAngle2))
                 {
                     if (rotateAxis2.Z < 0f)
                     {

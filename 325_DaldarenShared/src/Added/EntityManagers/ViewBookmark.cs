@@ -44,6 +44,8 @@ namespace Daldaren.ServiceInterfaces
 
         public ViewBookmark()
         {
+            ViewSignX = 1;
+            ViewSignY = 1;
         }
 
         /// <summary>
@@ -69,6 +71,9 @@ namespace Daldaren.ServiceInterfaces
             LookatZ = source.LookatZ;
             ViewInfo = source.ViewInfo;
             ViewSubID = source.ViewSubID;
+            ViewRotation = source.ViewRotation;
+            ViewSignX = source.ViewSignX;
+            ViewSignY = source.ViewSignY;
             VisibilityCollection = source.VisibilityCollection == null ? null : SwitchInfoCollection.Copy(source.VisibilityCollection);
         }
 
@@ -81,5 +86,35 @@ namespace Daldaren.ServiceInterfaces
         /// The visibility switches the view had (null: the view's current ones stay).
         /// </summary>
         public SwitchInfoCollection VisibilityCollection { get; set; }
+
+        /// <summary>
+        /// A flat view's turn of the drawing (degrees, as Graphics.RotateTransform takes it).
+        /// </summary>
+        public float ViewRotation { get; set; }
+
+        /// <summary>
+        /// A flat view's mirroring along X and Y (1, or -1 for a mirrored axis).
+        /// </summary>
+        public float ViewSignX { get; set; }
+
+        public float ViewSignY { get; set; }
+
+        /// <summary>
+        /// True for a bookmark of a 3D view (which names its renderer in ViewInfo).
+        /// </summary>
+        public bool IsProjectionView
+        {
+            get { return !string.IsNullOrEmpty(ViewInfo); }
+        }
+
+        /// <summary>
+        /// The point the view looks at (a flat view: the centre of what it shows).
+        /// </summary>
+        public void SetLookAt(float x, float y, float z)
+        {
+            LookatX = x;
+            LookatY = y;
+            LookatZ = z;
+        }
     }
 }

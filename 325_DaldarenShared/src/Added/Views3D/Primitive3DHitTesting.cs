@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Daldaren.Shared.DrawingPrimitives;
+using Daldaren.Shared.Graphics3D;
 // The face winding is the renderer's (part 304), not a second copy here.
 using WindingOrder = LormeNix.Utilities.Renderer.WindingOrder;
 
@@ -262,12 +263,81 @@ namespace Daldaren.Shared
 
         public IEnumerator<Primitive3DInfo> GetEnumerator()
         {
+            if (FilterDynamicRendererEffectPrimitives)
+                return items.Where(info => !IsDynamicRendererEffectPrimitive(info.Primitive)).GetEnumerator();
             return items.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
+        }
+
+        /// <summary>
+        /// Whether the primitives drawn as camera effects (the 3D lines, which have no faces and
+        /// are drawn as strips turned to face the camera, GetDynamicRendererEffectPrimitiveData)
+        /// are left out when the collection is enumerated (handed to the renderer as the model).
+        /// </summary>
+        public bool FilterDynamicRendererEffectPrimitives { get; set; }
+
+        /// <summary>
+        /// True when a primitive of the collection is drawn as a camera effect.
+        /// </summary>
+        public bool HasDynamicRendererEffectPrimitives
+        {
+            get { return items.Any(info => IsDynamicRendererEffectPrimitive(info.Primitive)); }
+        }
+
+        /// <summary>
+        /// The camera effect primitives as the camera sees them now: each drawn 3D line as a strip
+        /// of its line weight in pixels (at the depth the camera looks at, at least one pixel),
+        /// turned to face the camera, in its line colour.
+        /// </summary>
+        public RendererPrimitiveData GetDynamicRendererEffectPrimitiveData(Camera3D camera)
+        {
+            if (camera == null)
+                throw new ArgumentNullException(nameof(camera));
+            RendererPrimitiveData data = new RendererPrimitiveData();
+            List<LinePrimitive3D> lines = items.Select(info => info.Primitive).Where(IsDynamicRendererEffectPrimitive).Cast<LinePrimitive3D>().ToList();
+            if (lines.Count == 0)
+                return data;
+
+            // The world length of a pixel at the target's depth.
+            float viewHeight = camera.ViewSize.Height > 0 ? camera.ViewSize.Height : 1f;
+            float targetDistance = (camera.Target - camera.Position).Length;
+            float pixelSize = 2f * targetDistance * (float)Math.Tan(camera.FieldOfView / 2f) / viewHeight;
+            if (!(pixelSize > 0) || float.IsInfinity(pixelSize))
+                pixelSize = 1f;
+            Vector3DStruct viewDirection = camera.Direction;
+
+            RendererPrimitiveBatch batch = new RendererPrimitiveBatch(RendererPrimitiveTypes.WeightedLines3D, RendererPrimitiveBatchFlags.None, lines.Count * 2);
+            foreach (LinePrimitive3D line in lines)
+            {
+                ColorLineStyleInfo style = line.ColorLineStyle;
+                System.Drawing.Color color;
+                float weight = 1f;
+                if (style != null)
+                {
+                    color = style.LineColor;
+                    weight = style.LineWeight;
+                }
+                else
+                {
+                    RuntimeDrawingData drawingData = RuntimeDrawingDataManager.GetRuntimeDrawingData(line.ColorMask);
+                    color = drawingData != null ? drawingData.Color : System.Drawing.Color.Black;
+                    if (drawingData != null)
+                        weight = drawingData.LineWeight;
+                }
+                batch.CreateWeightedLine(line.StartPoint, line.EndPoint, color, Math.Max(1f, weight) * pixelSize, viewDirection);
+            }
+            data.AddBatch(batch);
+            return data;
+        }
+
+        private static bool IsDynamicRendererEffectPrimitive(Primitive3D primitive)
+        {
+            LinePrimitive3D line = primitive as LinePrimitive3D;
+            return line != null && line.EnableOutlines;
         }
     }
 

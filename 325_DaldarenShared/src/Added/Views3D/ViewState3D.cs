@@ -16,6 +16,10 @@ namespace Daldaren.Shared
         Lighting = 2,
         Outlining = 4,
         OrthographicView = 8,
-        Texturing = 16
+        Texturing = 16,
+        /// <summary>How the faces are shaded: wire frame or lit (a bookmark's own choice).</summary>
+        ShadingMask = WireFrame | Lighting,
+        /// <summary>What is drawn on the faces: outlines and textures (a bookmark's own choice).</summary>
+        SurfaceMask = Outlining | Texturing
     }
 }
