@@ -38,7 +38,9 @@ namespace Daldaren.Shared
     }
 
     /// <summary>
-    /// A 3D vector (or point) of floats; Empty (all NaN) stands for no value.
+    /// A 3D vector (or point) of floats; Empty is the zero vector, which also stands for no value
+    /// (a face with no normal given), as the renderer's Vector3.Empty (part 304) and the 3D views'
+    /// callers (part 020: a camera target set to Empty is the origin) take it.
     /// </summary>
     [Serializable]
     public partial struct Vector3DStruct
@@ -47,7 +49,7 @@ namespace Daldaren.Shared
         public float Y;
         public float Z;
 
-        public static readonly Vector3DStruct Empty = new Vector3DStruct(float.NaN, float.NaN, float.NaN);
+        public static readonly Vector3DStruct Empty = new Vector3DStruct(0, 0, 0);
 
         public Vector3DStruct(float x, float y, float z)
         {
@@ -63,7 +65,7 @@ namespace Daldaren.Shared
 
         public bool IsEmpty()
         {
-            return float.IsNaN(X) && float.IsNaN(Y) && float.IsNaN(Z);
+            return X == 0 && Y == 0 && Z == 0;
         }
     }
 

@@ -189,6 +189,14 @@ namespace Daldaren.UI
         public virtual void MouseMove(Point devicePoint, MouseButtons buttons)
         {
         }
+
+        /// <summary>
+        /// The world rectangle the overlay stands for (its own primitives' bounds).
+        /// </summary>
+        public virtual RectangleF Bounds
+        {
+            get { return overlayPrimitives.WorldBounds; }
+        }
     }
 
     /// <summary>

@@ -58,17 +58,25 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         public LinePrimitive3D(Vector3DStruct startPoint, Vector3DStruct endPoint, Mask change, Mask lineProperty, ColorLineStyleInfo lineStyle)
         {
-            StartPoint = startPoint;
-            EndPoint = endPoint;
+            Start = startPoint;
+            End = endPoint;
             Mask = change;
             ColorMask = lineProperty;
             ColorLineStyle = lineStyle;
             SnapTypes = SnapType.EndPointSnap | SnapType.MidpointSnap;
         }
 
-        public Vector3DStruct StartPoint { get; private set; }
+        public Vector3DStruct Start { get; private set; }
 
-        public Vector3DStruct EndPoint { get; private set; }
+        public Vector3DStruct End { get; private set; }
+
+        /// <summary>
+        /// The point halfway along the line (the 3D view snaps to it).
+        /// </summary>
+        public Vector3DStruct Mid
+        {
+            get { return new Vector3DStruct((Start.X + End.X) * 0.5f, (Start.Y + End.Y) * 0.5f, (Start.Z + End.Z) * 0.5f); }
+        }
 
         /// <summary>How the line is shown in 3D (part 193's hit-test line is hollow).</summary>
         public LinePrimitive3DType LineType { get; set; }
@@ -85,32 +93,32 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         public override Primitive CreateCopy()
         {
-            return new LinePrimitive3D(StartPoint, EndPoint, Mask, ColorMask, ColorLineStyle) { SnapTypes = SnapTypes };
+            return new LinePrimitive3D(Start, End, Mask, ColorMask, ColorLineStyle) { SnapTypes = SnapTypes };
         }
 
         public override RectangleF WorldBounds()
         {
-            return DrawingUtilities.CreateRectangleBounds(new[] { new PointF(StartPoint.X, StartPoint.Y), new PointF(EndPoint.X, EndPoint.Y) });
+            return DrawingUtilities.CreateRectangleBounds(new[] { new PointF(Start.X, Start.Y), new PointF(End.X, End.Y) });
         }
 
         public override void Draw(DrawingInfo drawInfo)
         {
             if (EnableOutlines && drawInfo.IsVisible(this))
-                drawInfo.Grfx.DrawLine(GetPrimaryPen(ColorMask, drawInfo), StartPoint.X, StartPoint.Y, EndPoint.X, EndPoint.Y);
+                drawInfo.Grfx.DrawLine(GetPrimaryPen(ColorMask, drawInfo), Start.X, Start.Y, End.X, End.Y);
         }
 
         public override PointF[] ConvertToPoints(out bool formsClosedShape)
         {
             formsClosedShape = false;
-            return new[] { new PointF(StartPoint.X, StartPoint.Y), new PointF(EndPoint.X, EndPoint.Y) };
+            return new[] { new PointF(Start.X, Start.Y), new PointF(End.X, End.Y) };
         }
 
         public override void GeometricTransform(Transform xform)
         {
-            PointF start = xform.TransformPoint(new PointF(StartPoint.X, StartPoint.Y));
-            PointF end = xform.TransformPoint(new PointF(EndPoint.X, EndPoint.Y));
-            StartPoint = new Vector3DStruct(start.X, start.Y, StartPoint.Z);
-            EndPoint = new Vector3DStruct(end.X, end.Y, EndPoint.Z);
+            PointF start = xform.TransformPoint(new PointF(Start.X, Start.Y));
+            PointF end = xform.TransformPoint(new PointF(End.X, End.Y));
+            Start = new Vector3DStruct(start.X, start.Y, Start.Z);
+            End = new Vector3DStruct(end.X, end.Y, End.Z);
         }
     }
 
@@ -317,7 +325,7 @@ namespace Daldaren.Shared
         {
             Point3D[] corners = (CurrentPrimitive as DrawingPrimitives.Polygon3D)?.GetPoints3D().ToArray();
             if (CurrentPrimitive is DrawingPrimitives.LinePrimitive3D line)
-                corners = new Point3D[] { line.StartPoint, line.EndPoint };
+                corners = new Point3D[] { line.Start, line.End };
             if (corners == null || corners.Length < 2)
                 return null;
             LineSeg3D closest = null;

@@ -27,12 +27,6 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             return _mesh;
         }
-
-        /// <summary>The ARGB value of the solid's color.</summary>
-        public int GetColorValue()
-        {
-            return RuntimeDrawingDataManager.GetMaskColor(ColorMask).ToArgb();
-        }
     }
 
     public partial class Polygon3D

@@ -44,6 +44,31 @@ namespace Daldaren.Shared
         public Guid CommandID { get; set; }
 
         public bool IsCommand => CommandID != Guid.Empty;
+
+        /// <summary>
+        /// A text the shortcut shows on the 3D view's screen, at the corners its location names.
+        /// </summary>
+        public class ScreenText
+        {
+            public ScreenText(string displayText, Daldaren.Interfaces.EntityInfo.PopUpAlignment textLocation)
+            {
+                DisplayText = displayText;
+                TextLocation = textLocation;
+            }
+
+            public string DisplayText { get; set; }
+
+            /// <summary>
+            /// The corners of the view the text is shown at (TopLeft, TopRight, BottomRight,
+            /// BottomLeft, or several of them).
+            /// </summary>
+            public Daldaren.Interfaces.EntityInfo.PopUpAlignment TextLocation { get; set; }
+        }
+
+        /// <summary>
+        /// The text the shortcut shows on the 3D view's screen (null: none).
+        /// </summary>
+        public ScreenText ScreenDisplayText { get; set; }
     }
 }
 

@@ -328,7 +328,7 @@ namespace Daldaren.Shared
                     if (drawingData != null)
                         weight = drawingData.LineWeight;
                 }
-                batch.CreateWeightedLine(line.StartPoint, line.EndPoint, color, Math.Max(1f, weight) * pixelSize, viewDirection);
+                batch.CreateWeightedLine(line.Start, line.End, color, Math.Max(1f, weight) * pixelSize, viewDirection);
             }
             data.AddBatch(batch);
             return data;

@@ -271,5 +271,46 @@ namespace Daldaren.Shared.Graphics3D
         {
             batches.Clear();
         }
+
+        /// <summary>
+        /// The batches of a face: its triangles filled in its fill colour (a corner's own colour
+        /// where it has one), and its edges in its line colour when they are drawn. None for a
+        /// face with fewer than three corners.
+        /// </summary>
+        public static RendererPrimitiveData FromPolygon3D(DrawingPrimitives.Polygon3D polygon, Primitive3DStyle style)
+        {
+            if (polygon == null)
+                throw new ArgumentNullException(nameof(polygon));
+            RendererPrimitiveData data = new RendererPrimitiveData();
+            int[] triangles = polygon.LastTriangles;
+            if (triangles == null)
+                return data;
+
+            Vector3DStruct[] corners = polygon.GetVertices();
+            DrawingPrimitives.ColorLineStyleInfo colorStyle = polygon.ColorLineStyle;
+            Color fillColor = colorStyle != null ? colorStyle.FillColor : Color.FromArgb(polygon.GetColorValue());
+            Color lineColor = colorStyle != null ? colorStyle.LineColor : Color.FromArgb(polygon.GetColorValue());
+            Vector3DStruct faceNormal = polygon.FaceNormal;
+            int[] cornerColors = polygon.PerVertexColors;
+            Vector3DStruct[] cornerNormals = polygon.PerVertexNormals;
+
+            RendererPrimitiveBatch faces = new RendererPrimitiveBatch(RendererPrimitiveTypes.TriangleList, RendererPrimitiveBatchFlags.None, triangles.Length / 3);
+            foreach (int index in triangles)
+            {
+                Color color = cornerColors != null && index < cornerColors.Length ? Color.FromArgb(cornerColors[index]) : fillColor;
+                Vector3DStruct normal = cornerNormals != null && index < cornerNormals.Length ? cornerNormals[index] : faceNormal;
+                faces.Vertices.Add(new RendererVertex(corners[index], normal, color, PointF.Empty));
+            }
+            data.AddBatch(faces);
+
+            if (polygon.EnableOutlines)
+            {
+                RendererPrimitiveBatch edges = new RendererPrimitiveBatch(RendererPrimitiveTypes.Lines, RendererPrimitiveBatchFlags.None, corners.Length);
+                for (int i = 0; i < corners.Length; i++)
+                    edges.AddLine(corners[i], corners[(i + 1) % corners.Length], lineColor);
+                data.AddBatch(edges);
+            }
+            return data;
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace Daldaren.Shared
         public static readonly Vector3DStruct UnitY = new Vector3DStruct(0, 1, 0);
 
         /// <summary>
-        /// The vector's length (NaN for Empty).
+        /// The vector's length.
         /// </summary>
         public float Length
         {
@@ -98,7 +98,7 @@ namespace Daldaren.Shared
         }
 
         /// <summary>
-        /// Component-wise equality; Empty equals Empty (its NaN components compare equal here).
+        /// Component-wise equality (NaN components compare equal, as float.Equals has it).
         /// </summary>
         public static bool operator ==(Vector3DStruct a, Vector3DStruct b)
         {
