@@ -47,8 +47,8 @@ namespace Daldaren.UI
             : base(name, view, scalingFactor, viewType, viewedEntity, OverlaySettings.OverlayPosition.WholeScreen, OverlaySettings.OverlaySize.Size100)
         {
             Temporary = true;
-            previousArea = RectangleF.FromLTRB(Math.Min(bottomLeft.X, topRight.X), Math.Min(bottomLeft.Y, topRight.Y),
-                Math.Max(bottomLeft.X, topRight.X), Math.Max(bottomLeft.Y, topRight.Y));
+            previousArea = RectangleF.FromLTRB(System.Math.Min(bottomLeft.X, topRight.X), System.Math.Min(bottomLeft.Y, topRight.Y),
+                System.Math.Max(bottomLeft.X, topRight.X), System.Math.Max(bottomLeft.Y, topRight.Y));
             OverlayPrimitives.Add(OverlayRectangle.Outline(bottomLeft, topRight));
         }
 
