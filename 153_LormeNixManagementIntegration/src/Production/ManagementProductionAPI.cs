@@ -106,7 +106,7 @@ namespace LormeNix.Management.Integration.Production
 
 		public ManagementProductionAPI() : base ( false )
 		{
-			_jobConversionAPI = PluginsManager.GetPluginsFromAssembly<IJobConversionAPI>( "LormeNix.ProductionIntegration.JobConversionAPI.dll", PluginsManager.SearchFolder.ExecutablePath ).First( );
+			_jobConversionAPI = PluginsManager.GetPluginsFromAssembly<IJobConversionAPI>( "LormeNix.ProductionIntegration.JobConversionAPI.dll", PluginsManager.SearchFolder.Programs ).First( );
 			_productionBusMessageSender = new ProductionBusMessageSender( );
 
 			_reportingHeadlessApi = new LormeNix.Reporting.UI.SelectionAPI.ReportingHeadlessProcessingApi( );
@@ -180,7 +180,7 @@ namespace LormeNix.Management.Integration.Production
 		public IEnumerable<JobData> GetAvailableProductionJobs( string reference, GroupType groupType, bool includeAllGroups = false )
 		{
 			IEnumerable<JobData> jobs = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<JobData>, ProductionBC>(
-				ProductionBC.CustomFunction.GetProductionJobs, reference, groupType, includeAllGroups );
+				ProductionBC.CustomFunction.GetAvailableProductionJobs, reference, groupType, includeAllGroups );
 			// References are ordered with IntelligentStringComparer instead of plain ordinal
 			// order.
 			return jobs.OrderBy( j => j.Reference, new IntelligentStringComparer( ) );
@@ -198,7 +198,7 @@ namespace LormeNix.Management.Integration.Production
 				ProductionBC.CustomFunction.GetProductionJobDetails, groupType, groupIds, includeAllItems, includePieces, includeCalendars, exportType );
 
 			var jobCategories = 
-				ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory( ApplicationSelectionListCategoryType.Manufacturing_JobCategory ).OrderBy( x => x.ItemOrder ).ToList();
+				ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory( ApplicationSelectionListCategoryType.JobCategory ).OrderBy( x => x.ItemOrder ).ToList();
 
 			foreach ( GroupData group in jobContainer.Groups )
 			{
@@ -379,7 +379,7 @@ namespace LormeNix.Management.Integration.Production
 
 			if ( productionTrackingPointId != Guid.Empty )
 			{
-				setTrackingPointSucceeded = ProcessProductionTrackingPoint ( true, owner_ID, productionTrackingPointId, TextName, 0, dateTimeCompleted, BizEntity.TrackingPoints.BusinessObjectType.Material );
+				setTrackingPointSucceeded = ProcessProductionTrackingPoint ( true, owner_ID, productionTrackingPointId, TextName, 0, dateTimeCompleted, BizEntity.TrackingPoints.BusinessObjectType.Item );
 			}
 
 			return setTrackingPointSucceeded;
@@ -500,7 +500,7 @@ namespace LormeNix.Management.Integration.Production
 
 				cloned.ThirdPartyCredentialsKey = key;
 
-				IList<BrokenRule> brokenRules = _facilityManagerBC.Update ( cloned );
+				IList<BrokenRule> brokenRules = _facilityManagerBC.Update ( cloned, new List<LormeNix.Infrastructure.BusinessEntities.AuditTracking.HistoryRecord> ( ) );
 
 				setSucceeded = !brokenRules.Any ();
 			}
@@ -613,7 +613,7 @@ namespace LormeNix.Management.Integration.Production
 
 				// For a structure, this passes the structure's own database id. For a group, it
 				// passes the parent order transaction's id.
-				Guid facilityId = ( Guid )TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetFacilityIdByDbId, typeof( Structure ), new object[]{ transactionId } );
+				Guid facilityId = ( Guid )TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetOwnerFacilityId, typeof( Structure ), new object[]{ transactionId } );
 
 				Dictionary<Guid, List<ApplicationSelectionListItem>> productionCalendarMappingLists = new Dictionary<Guid, List<ApplicationSelectionListItem>>( );
 
@@ -666,7 +666,7 @@ namespace LormeNix.Management.Integration.Production
 										// stops there.
 										schedulingUnit.UnitSize = calendarUnits;
 										schedulingUnit.EstimatedUnitSize = 0.0M;
-										schedulingUnit.UnitSizeCalculationType = BizEntity.Scheduling.SchedulingUnitSizeCalculationType.OverrideFacilityCalendar;
+										schedulingUnit.UnitSizeCalculationType = BizEntity.Scheduling.SchedulingUnitSizeCalculationType.Override;
 
 										setCalendarUnitsSucceeded = true;
 										break;
@@ -766,7 +766,7 @@ namespace LormeNix.Management.Integration.Production
 			{
 				long otId = designInputs.First().ParentId;
 				DirectoryPath modelFilePath = ModelRetrievalAPI.GetModelPathByOwnerId(otId);
-				IEnumerable<GroupDTO> convertedDesignInputs = _jobConversionAPI.EnhanceProductionMetaDataWithModelInfo ( designInputs, modelFilePath.FilePath, LormeNix.ProductionShared.DataTransferObjects.SenderApplication.ManagementStudio );
+				IEnumerable<GroupDTO> convertedDesignInputs = _jobConversionAPI.EnhanceProductionMetaDataWithModelInfo ( designInputs, modelFilePath.FilePath, LormeNix.ProductionShared.DataTransferObjects.SenderApplication.Management );
 
 				Parallel.ForEach ( convertedDesignInputs, groupDTO => groupDTO.JobFilesPath = modelFilePath.FullPath );
 
@@ -779,7 +779,7 @@ namespace LormeNix.Management.Integration.Production
 		public bool SetProductionReferences(Dictionary<long, string> productionReferences, string productionProjectReference, long? productionProjectId)
 		{
 			return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<bool, ProductionBC>(
-				ProductionBC.CustomFunction.SetProductionGroupReferences, productionReferences, productionProjectReference, productionProjectId);
+				ProductionBC.CustomFunction.InsertProductionReferences, productionReferences, productionProjectReference, productionProjectId);
 		}
 
 		public bool SetProductionStatus(IEnumerable<long> groupIds, ProductionStatus productionStatus)
@@ -872,7 +872,7 @@ namespace LormeNix.Management.Integration.Production
 
 			// Ply is always reset to 1 for exported pieces.
 			piece.Ply = 1;
-			piece.UnitBase = ConvertBaseUnit( extendedPieceInformation.BaseUnitsType );
+			piece.UnitBase = ConvertBaseUnit( ( CostingUnitBaseType )extendedPieceInformation.BaseUnitsType );
 
 			if ( extendedPieceInformation.MaterialId != null )
 			{
@@ -1023,7 +1023,7 @@ namespace LormeNix.Management.Integration.Production
 				{
 					_productionTrackingPointIds = new List<Guid>( );
 
-					_productionTrackingPointIds.AddRange( _applicationSelectionListCategoryManagerBC.Get( ApplicationSelectionListCategoryType.Manufacturing_ProductionTrackingPoint )
+					_productionTrackingPointIds.AddRange( _applicationSelectionListCategoryManagerBC.Get( ApplicationSelectionListCategoryType.ProductionTrackingPointStatus )
 															 .ApplicationSelectionListItems.Select( asl => asl.Id ).ToList( ) );
 				}
 
@@ -1087,7 +1087,7 @@ namespace LormeNix.Management.Integration.Production
 
 			foreach ( TrackingPoint tp in parentTrackingPoint )
 			{
-				if ( _trackingPointManagerBC.GetParentChildRelationshipValues ( tp.TrackingPointDefinitionId, trackingPoint.TrackingPointDefinitionId ).ParentDateType == BizEntity.TrackingPoints.ParentDateType.EarliestChildDate )
+				if ( _trackingPointManagerBC.GetParentChildRelationshipValues ( tp.TrackingPointDefinitionId, trackingPoint.TrackingPointDefinitionId ).ParentDateType == BizEntity.TrackingPoints.ParentDateType.EarliestDateOfChildren )
 				{
 					TrackingPoint tpClone = ( TrackingPoint )tp.Clone();
 
@@ -1289,13 +1289,13 @@ namespace LormeNix.Management.Integration.Production
 						// A refreshed transaction is preferred. Cached data is used only when the
 						// refresh failed and no refresh was needed; otherwise the result is null.
 						var refreshTransaction = _orderTransactionManagerBC.RefreshTransaction(orderTransaction);
-						if (refreshTransaction.rc)
+						if (refreshTransaction.WasTransactionReplaced)
 						{
-							structure = refreshTransaction.ot.Structures
+							structure = refreshTransaction.Transaction.Structures
 															 .FirstOrDefault( s => s.Id == structureId.Value );
-							parentOTReference = refreshTransaction.ot.Reference;
+							parentOTReference = refreshTransaction.Transaction.Reference;
 						}
-						else if ( !refreshTransaction.refreshRequired )
+						else if ( !refreshTransaction.BlockProcessing )
 						{
 							structure = orderTransaction.Structures.FirstOrDefault( s => s.Id == structureId.Value );
 
@@ -1329,36 +1329,36 @@ namespace LormeNix.Management.Integration.Production
 
 		private UnitBase ConvertBaseUnit( CostingUnitBaseType unitBaseType )
 		{
-			UnitBase unitBase = UnitBase.EachUnit;
+			UnitBase unitBase = UnitBase.Piece;
 
 			switch ( unitBaseType )
 			{
-			case CostingUnitBaseType.EachUnit:
-				unitBase = UnitBase.EachUnit;
+			case CostingUnitBaseType.Piece:
+				unitBase = UnitBase.Piece;
 				break;
-			case CostingUnitBaseType.LinealUnit:
-				unitBase = UnitBase.LinealUnit;
+			case CostingUnitBaseType.Length:
+				unitBase = UnitBase.Length;
 				break;
-			case CostingUnitBaseType.SquareUnit:
-				unitBase = UnitBase.SquareUnit;
+			case CostingUnitBaseType.Area:
+				unitBase = UnitBase.Area;
 				break;
-			case CostingUnitBaseType.PerMThUnit:
-				unitBase = UnitBase.PerMThUnit;
+			case CostingUnitBaseType.Box:
+				unitBase = UnitBase.Box;
 				break;
-			case CostingUnitBaseType.PerMBFUnit:
-				unitBase = UnitBase.PerMBFUnit;
+			case CostingUnitBaseType.Nominal_Volume:
+				unitBase = UnitBase.Nominal_Volume;
 				break;
-			case CostingUnitBaseType.PerPlacementUnit:
-				unitBase = UnitBase.PerPlacementUnit;
+			case CostingUnitBaseType.Unit:
+				unitBase = UnitBase.Piece;
 				break;
-			case CostingUnitBaseType.PerBoardFootUnit:
-				unitBase = UnitBase.PerBoardFootUnit;
+			case CostingUnitBaseType.Imperial:
+				unitBase = UnitBase.Nominal_Volume;
 				break;
-			case CostingUnitBaseType.PerCubicInchUnit:
-				unitBase = UnitBase.PerCubicInchUnit;
+			case CostingUnitBaseType.Actual_Volume:
+				unitBase = UnitBase.Actual_Volume;
 				break;
 			default:
-				unitBase = UnitBase.EachUnit;
+				unitBase = UnitBase.Piece;
 				break;
 			}
 
@@ -1369,7 +1369,7 @@ namespace LormeNix.Management.Integration.Production
 		{
 			switch ( groupType )
 			{
-			case GroupType.None:
+			case GroupType.Undefined:
 				throw new NotImplementedException( $"Cannot convert Group type '{groupType}' to BusinessObjectType" );
 			case GroupType.DesignInputGroup:
 				return BizEntity.TrackingPoints.BusinessObjectType.DesignInputGroup;
@@ -1693,7 +1693,7 @@ namespace LormeNix.Management.Integration.Production
 						FacilityId = facility.Id,
 						FacilityName = facility.Name,
 						FacilityAlias = facility.FacilityId,
-						FacilityType = facility.ProductType
+						FacilityType = (FacilityType)facility.ProductType
 					};
 
 					// This Add throws on duplicate ids, so active facilities must have unique ids.

@@ -455,7 +455,7 @@ namespace LormeNix.Scheduling.UI.Main
                             scheduleItem.FacilitiesID ?? Guid.Empty,
                             columnData.Property);
 
-                        result = _permission.CanEdit(permissionRequest) == BusinessObjectPermission.Edit;
+                        result = _permission.CanEdit(permissionRequest) == BusinessObjectPermission.Full;
                     }
                 }
             }
@@ -1023,7 +1023,7 @@ namespace LormeNix.Scheduling.UI.Main
                                         var editedStructure = orderTransactionEntity.Structures.Single(s => s.DatabaseId == entityOwnerId);
                                         editedUdfGroupEntityId = editedStructure.Id;
                                         editedUdfGroupEntity = editedStructure;
-                                        strucMgr.UpdateAuditDescription(editedStructure);
+                                        strucMgr.UpdateAuditDescription(editedStructure, null);
                                         
                                         auditTarget = new AuditTarget(BusinessEntityProxy.CreateProxy(editedStructure, true));
                                     }
@@ -1053,7 +1053,7 @@ namespace LormeNix.Scheduling.UI.Main
 
                                         var editedItem = itemMgr.GetItems(orderTransactionEntity, false).First(i => i.DatabaseId == entityOwnerId);
                                         var editedStructure = orderTransactionEntity.Structures.Single(s => s.Id == editedItem.StructureId);
-                                        strucMgr.UpdateAuditDescription(editedStructure);
+                                        strucMgr.UpdateAuditDescription(editedStructure, null);
 
                                         editedUdfGroupEntityId = editedItem.Id;
 
@@ -1720,7 +1720,7 @@ namespace LormeNix.Scheduling.UI.Main
             if (scheduleItem != null)
             {
                 //Need to test if the ScheduleItem comes from an archived facility, because it will delete it's underlying value.
-                return _controller.CheckPermissions(scheduleItem, CalendarTriggerType.CompleteJob)
+                return _controller.CheckPermissions(scheduleItem, CalendarTriggerType.CompletedTrigger)
                        && !_controller.IsScheduleItemFromAnArchivedOrPurgedEntity(scheduleItem);
             }
 
