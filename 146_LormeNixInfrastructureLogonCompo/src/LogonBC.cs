@@ -74,6 +74,11 @@ namespace LormeNix.Infrastructure.LogonComponent
                         (command, parameters);
                     retVal = FindHomeFacilityId((Guid)parameters[0]);
                     break;
+                case CustomFunction.GetEmployeeIdByUserId:
+                    ParameterVerifier.VerifyParametersEnum<CustomFunction, Guid>
+                        (command, parameters);
+                    retVal = GetEmployeeIdByUserId((Guid)parameters[0]);
+                    break;
                 default:
                     ParameterVerifier.VerifyNotImplementedFunction(command, this);
                     break;
@@ -197,6 +202,13 @@ namespace LormeNix.Infrastructure.LogonComponent
             return _dac.FindHomeFacilityId(userId);
         }
 
+        // The employee record of the user's personnel (the management metadata API, part 153,
+        // asks whether that employee may edit a tracking point); null where there is none.
+        private Guid? GetEmployeeIdByUserId(Guid userId)
+        {
+            return _dac.GetEmployeeIdByUserId(userId);
+        }
+
         #endregion
 
         public enum CustomFunction
@@ -204,6 +216,7 @@ namespace LormeNix.Infrastructure.LogonComponent
             AuthenticateNonDomainUsernameAndPassword = 0,
             CanUserLogon = 1,
             FindHomeFacilityId = 2,
+            GetEmployeeIdByUserId = 3,
         }
     }
 }

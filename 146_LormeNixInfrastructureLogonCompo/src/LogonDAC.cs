@@ -83,5 +83,37 @@ namespace LormeNix.Infrastructure.LogonComponent
             }
             return null;
         }
+
+        private const string GetEmployeeIdByUserIdSql =
+            @"
+         SELECT E.[EmployeesId]
+         FROM [Common].[Users] as U
+         INNER JOIN  [BusinessMgmt].[Employees] E ON U.PersonnelId=E.PersonnelId
+         WHERE  U.[UsersId] = @p_UserId";
+
+        internal Guid? GetEmployeeIdByUserId(Guid userId)
+        {
+            try
+            {
+                var database = DatabaseFactoryWrapper.CreateDatabase(_context);
+                using (var cmd = DACHelper.CreateCommand(database, GetEmployeeIdByUserIdSql, false, 1))
+                {
+                    DACHelper.AddCommandParameter(cmd, "@p_UserId", System.Data.DbType.Guid, userId);
+
+                    using (var reader = new TypedDataReader(DACHelper.ExecuteReader(_context, database, cmd), false))
+                    {
+                        if (reader.Read())
+                        {
+                            return reader.GetGuid(0);
+                        }
+                    }
+                }
+            }
+            catch (Exception t)
+            {
+                ExceptionHelper.Instance.ProcessException(t);
+            }
+            return null;
+        }
     }
   }

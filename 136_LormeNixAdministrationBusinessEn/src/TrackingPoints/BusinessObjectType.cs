@@ -231,6 +231,8 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		OperationInstructionTask,
 		ProcessInstruction,
 		StructureInformation,
-		DeliveryGroupProductionSequence
+		DeliveryGroupProductionSequence,
+		// The design input groups whose tracking points the management integration (part 153) updates; appended.
+		DesignInputGroup
 	}
 }

@@ -103,7 +103,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         CustomerJob,
         Connector,
         Building,
-        Accessory
+        Accessory,
+        // The design input groups of a structure and their packing groups, which the management
+        // integration (part 153) exports to production; appended.
+        DesignInputGroup,
+        DesignInputPackingGroup
     }
 
     /// <summary>

@@ -3,6 +3,11 @@ using LormeNix.ProjectManagement.BusinessEntities.Groups;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Groups
 {
+    public partial interface IGroupManagerBC
+    {
+        Group GetGroupByIdAndType(long groupDbId, GroupType groupType);
+    }
+
     /// <summary>
     /// A group by its database id and kind (the management integration's editable API, part 153,
     /// finds the group a tracking point belongs to).
