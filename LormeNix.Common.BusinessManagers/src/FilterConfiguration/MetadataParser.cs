@@ -340,7 +340,8 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
         /// </summary>
         public static string ParseXML(string xmlString, BusinessObjectMetadata rootBusinessObject, bool includeKeys, out ParseXmlOutParameters outParameters,
             bool queryResultsForPrimaryDisplay = false, string filterContent = null, bool isEditable = false, bool isContainerFormat = false,
-            bool includeHistory = false, bool isPreview = false, int? maxNumberOfResultsToReturn = null, bool isAdvancedGadget = false)
+            bool includeHistory = false, bool isPreview = false, int? maxNumberOfResultsToReturn = null, bool isAdvancedGadget = false,
+            bool includeParenthesisAroundExpressions = false)
         {
             if (rootBusinessObject == null)
             {
@@ -409,7 +410,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                 }
             }
 
-            string where = builder.Where(packet.QueryFilters.Cast<QueryFilter>().ToList());
+            string where = builder.Where(packet.QueryFilters.Cast<QueryFilter>().ToList(), includeParenthesisAroundExpressions);
 
             var sql = new StringBuilder("SELECT ");
             if (queryResultsForPrimaryDisplay && !isGrouped)
@@ -640,13 +641,15 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
                     : property.SQLExpr.Replace("{0}", alias);
             }
 
-            public string Where(IList<QueryFilter> filters)
+            // With parenthesizeConditions each filter's condition stands in parentheses of its own
+            // (the management production API, part 153, runs the statement with them).
+            public string Where(IList<QueryFilter> filters, bool parenthesizeConditions = false)
             {
                 var where = new StringBuilder();
                 foreach (var filter in filters)
                 {
                     where.Append('(', (int)filter.OpenParenthesis);
-                    where.Append(Condition(filter));
+                    where.Append(parenthesizeConditions ? "(" + Condition(filter) + ")" : Condition(filter));
                     where.Append(')', (int)filter.CloseParenthesis);
                     if (filter.Operand != QueryFilterOperand.None)
                     {
