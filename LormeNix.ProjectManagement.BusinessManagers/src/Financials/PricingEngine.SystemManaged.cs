@@ -42,7 +42,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Financials
                 throw new ArgumentException("Only an invoice group holds a system managed pricing.", nameof(group));
             }
 
-            Pricing pricing = CreatePricing(invoiceGroup.Id, PricingOwnerType.InvoiceGroup, invoiceGroup.DatabaseId);
+            Pricing pricing = CreatePricing(invoiceGroup.Id, PricingOwnerType.InvoiceGroup, invoiceGroup.DatabaseId ?? 0L);
             ImportExportPricingDetails details = data.PricingDetails;
             if (details != null)
             {
