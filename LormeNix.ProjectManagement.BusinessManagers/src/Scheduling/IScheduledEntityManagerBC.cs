@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
 using LormeNix.Foundation.Validation;
+using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
 using LormeNix.ProjectManagement.BusinessEntities.TrackingPoints;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
@@ -23,5 +24,29 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
 
         /// <summary>Whether any of the scheduling units (by database id) is on a trip.</summary>
         bool EntitiesAreOnTrips(IEnumerable<long> schedulingUnitIds);
+
+        /// <summary>The entry with the id (the scheduling screens re-read one after a save).</summary>
+        ScheduledEntity Get(Guid id = default(Guid), long? databaseId = null);
+
+        /// <summary>
+        /// The reference (name) of each owner of the type by database id, as the bulk scheduling
+        /// dialog shows them beside the rules its entries broke.
+        /// </summary>
+        IEnumerable<(long, string)> GetOwnerReferencesByIds(BusinessObjectType ownerType, IEnumerable<long> ownerDbIds);
+
+        /// <summary>
+        /// The calendar's entries of the facility scheduled between the dates, with the columns of
+        /// the calendar's work order template.
+        /// </summary>
+        IList<ScheduledEntity> GetScheduledEntitiesForTimePeriod(Calendar calendar, DateTime startDate, DateTime endDate, DateTime selectedDate, Guid facilityId);
+
+        /// <summary>The calendar's entries of the scheduling units (by database id).</summary>
+        IList<ScheduledEntity> GetScheduledEntitiesByCalendarUnitsId(Guid calendarId, List<long> calendarUnitsIds);
+
+        /// <summary>
+        /// The facility's entities that the calendar may schedule and has not, with the columns of
+        /// the calendar's work order template.
+        /// </summary>
+        IList<SchedulableEntity> GetUnscheduledEntities(Calendar calendar, Guid facilityId);
     }
 }

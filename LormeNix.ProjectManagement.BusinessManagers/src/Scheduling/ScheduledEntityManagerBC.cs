@@ -18,6 +18,7 @@ using LormeNix.ProjectManagement.BusinessLogic.Scheduling;
 using LormeNix.ProjectManagement.BusinessManagers.Groups;
 using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
+using LormeNix.ProjectManagement.DataAccess.Scheduling;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
 {
@@ -27,6 +28,12 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
     /// </summary>
     public class ScheduledEntityManagerBC : RootEntityManagerBC<ScheduledEntity, ScheduledEntityManagerBC>, IScheduledEntityManagerBC
     {
+        /// <summary>The earliest date SQL Server's smalldatetime holds (a period's open start).</summary>
+        public static readonly DateTime SqlSmallDateMinValue = new DateTime(1900, 1, 1);
+
+        /// <summary>The latest date SQL Server's smalldatetime holds (a period's open end).</summary>
+        public static readonly DateTime SqlSmallDateMaxValue = new DateTime(2079, 6, 6);
+
         protected override bool Realize(ScheduledEntity entity)
         {
             return true;
@@ -119,6 +126,64 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
 
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<bool, ScheduledEntity>(
                 ScheduledEntityBC.CustomFunction.CheckIfEntitiesOnTrips, ids);
+        }
+
+        /// <summary>
+        /// The reference (name) of each owner of the type by database id; none for no ids.
+        /// </summary>
+        public IEnumerable<(long, string)> GetOwnerReferencesByIds(BusinessObjectType ownerType, IEnumerable<long> ownerDbIds)
+        {
+            List<long> ids = ownerDbIds?.Distinct().ToList() ?? new List<long>();
+            if (ids.Count == 0)
+            {
+                return new List<(long, string)>();
+            }
+
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<IEnumerable<(long DatabaseId, string OwnerReference)>, ScheduledEntity>(
+                ScheduledEntityBC.CustomFunction.GetOwnerReferencesByIds, ownerType, (IEnumerable<long>)ids)
+                ?.Select(owner => (owner.DatabaseId, owner.OwnerReference)).ToList() ?? new List<(long, string)>();
+        }
+
+        /// <summary>
+        /// The calendar's entries of the facility scheduled between the dates, with the columns of
+        /// the calendar's work order template (the entities of its scheduling level).
+        /// </summary>
+        public IList<ScheduledEntity> GetScheduledEntitiesForTimePeriod(Calendar calendar, DateTime startDate, DateTime endDate, DateTime selectedDate, Guid facilityId)
+        {
+            if (calendar == null)
+            {
+                throw new ArgumentNullException(nameof(calendar));
+            }
+
+            GetWorkOrderTemplateQuery(calendar, out string sql, out string primaryKeyField, out string secondaryKeyField, out IList<KeyValuePair<Guid, Guid>> columns);
+            return ((ScheduledEntityDAC)DAC).GetScheduledEntitiesForTimePeriod(calendar, startDate, endDate, selectedDate, sql, primaryKeyField, secondaryKeyField, columns,
+                string.Empty, calendar.SchedulingLevel, facilityId);
+        }
+
+        /// <summary>The calendar's entries of the scheduling units (by database id); none for no units.</summary>
+        public IList<ScheduledEntity> GetScheduledEntitiesByCalendarUnitsId(Guid calendarId, List<long> calendarUnitsIds)
+        {
+            if (calendarUnitsIds == null || calendarUnitsIds.Count == 0)
+            {
+                return new List<ScheduledEntity>();
+            }
+
+            return ((ScheduledEntityDAC)DAC).GetScheduledEntitiesByCalendarUnitsId(calendarId, calendarUnitsIds);
+        }
+
+        /// <summary>
+        /// The facility's entities of the calendar's scheduling level that it has not scheduled,
+        /// with the columns of the calendar's work order template.
+        /// </summary>
+        public IList<SchedulableEntity> GetUnscheduledEntities(Calendar calendar, Guid facilityId)
+        {
+            if (calendar == null)
+            {
+                throw new ArgumentNullException(nameof(calendar));
+            }
+
+            GetWorkOrderTemplateQuery(calendar, out string sql, out string primaryKeyField, out string secondaryKeyField, out IList<KeyValuePair<Guid, Guid>> columns);
+            return ((ScheduledEntityDAC)DAC).GetUnscheduledEntities(calendar, sql, primaryKeyField, secondaryKeyField, columns, string.Empty, calendar.SchedulingLevel, facilityId);
         }
     }
 }

@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.Scheduling;
+using LormeNix.ProjectManagement.DataAccess.Scheduling;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
 {
@@ -9,6 +12,8 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
     /// </summary>
     public interface IServicingPeriodManagerBC
     {
+        /// <summary>The facility's servicing periods on the calendar between the dates.</summary>
+        IList<ServicingPeriod> GetServicingPeriodsForTimePeriod(Guid facilityId, Guid calendarId, DateTime startDate, DateTime endDate);
     }
 
     /// <summary>
@@ -19,6 +24,12 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
         protected override bool Realize(ServicingPeriod entity)
         {
             return true;
+        }
+
+        /// <summary>The facility's servicing periods on the calendar between the dates (none where there are none).</summary>
+        public IList<ServicingPeriod> GetServicingPeriodsForTimePeriod(Guid facilityId, Guid calendarId, DateTime startDate, DateTime endDate)
+        {
+            return ((ServicingPeriodDAC)DAC).GetServicingPeriodsForTimePeriod(facilityId, calendarId, startDate, endDate);
         }
     }
 }
