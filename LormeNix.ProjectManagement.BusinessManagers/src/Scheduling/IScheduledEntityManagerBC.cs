@@ -48,5 +48,11 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
         /// the calendar's work order template.
         /// </summary>
         IList<SchedulableEntity> GetUnscheduledEntities(Calendar calendar, Guid facilityId);
+
+        /// <summary>
+        /// The database id of the owner's tracking point that the attribute shows (0 where the
+        /// owner has none).
+        /// </summary>
+        long GetTrackingPointDbId(SchedulingAttributesInfo info, BusinessObjectType ownerType, long entityOwnerId);
     }
 }

@@ -185,5 +185,42 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
             GetWorkOrderTemplateQuery(calendar, out string sql, out string primaryKeyField, out string secondaryKeyField, out IList<KeyValuePair<Guid, Guid>> columns);
             return ((ScheduledEntityDAC)DAC).GetUnscheduledEntities(calendar, sql, primaryKeyField, secondaryKeyField, columns, string.Empty, calendar.SchedulingLevel, facilityId);
         }
+
+        /// <summary>
+        /// The database id of the owner's tracking point that the attribute shows: of the
+        /// attribute's tracking point definitions, the one the owner has (the database picks it
+        /// where there are several, as for delivery groups); 0 where the owner has none.
+        /// </summary>
+        public long GetTrackingPointDbId(SchedulingAttributesInfo info, BusinessObjectType ownerType, long entityOwnerId)
+        {
+            if (info == null)
+            {
+                throw new ArgumentNullException(nameof(info));
+            }
+
+            Guid[] configureTrackingPointIds = info.ConfigurationID?.Distinct().ToArray() ?? new Guid[0];
+            if (configureTrackingPointIds.Length == 0)
+            {
+                return 0;
+            }
+
+            ScheduledEntityDAC scheduledEntityDAC = (ScheduledEntityDAC)DAC;
+            Guid configureTrackingPointId = configureTrackingPointIds.Length == 1
+                ? configureTrackingPointIds[0]
+                : scheduledEntityDAC.GetConfigureTrackingPointForDelGroups(configureTrackingPointIds, entityOwnerId, ownerType);
+            return configureTrackingPointId == Guid.Empty
+                ? 0
+                : scheduledEntityDAC.GetTrackingPointIdBasedOnDynamicId(configureTrackingPointId, entityOwnerId, ownerType);
+        }
+
+        /// <summary>Stores the entries' scheduled priorities (a day's order on a work station).</summary>
+        public void UpdatePriorities(IEnumerable<ScheduledEntity> scheduledEntities)
+        {
+            List<ScheduledEntity> entries = scheduledEntities?.ToList() ?? new List<ScheduledEntity>();
+            if (entries.Count > 0)
+            {
+                ((ScheduledEntityDAC)DAC).UpdateScheduledEntitiesPriority(entries);
+            }
+        }
     }
 }
