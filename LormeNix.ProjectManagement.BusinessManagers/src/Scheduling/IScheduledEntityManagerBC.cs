@@ -54,5 +54,12 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
         /// owner has none).
         /// </summary>
         long GetTrackingPointDbId(SchedulingAttributesInfo info, BusinessObjectType ownerType, long entityOwnerId);
+
+        /// <summary>
+        /// Moves the entry to the work station on the same day (last in the day's order there);
+        /// NoActionRequired where it is already on it.
+        /// </summary>
+        SchedulingLockAndRefreshStatus AssignScheduledEntityToWorkStation(Calendar calendar, ScheduledEntity scheduledEntity, Guid workStationId, Guid facilityId,
+            IList<IScheduledCalendarEntry> scheduledEntities);
     }
 }

@@ -222,5 +222,61 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
                 ((ScheduledEntityDAC)DAC).UpdateScheduledEntitiesPriority(entries);
             }
         }
+
+        /// <summary>
+        /// Moves the entry to the work station on the same day and stores it: it goes last in the
+        /// day's order on the new work station, and the entries left on the old one close up
+        /// (their priorities stored, the servicing periods' through their manager).
+        /// NoActionRequired where the entry is already on the work station.
+        /// </summary>
+        public SchedulingLockAndRefreshStatus AssignScheduledEntityToWorkStation(Calendar calendar, ScheduledEntity scheduledEntity, Guid workStationId, Guid facilityId,
+            IList<IScheduledCalendarEntry> scheduledEntities)
+        {
+            if (scheduledEntity == null)
+            {
+                throw new ArgumentNullException(nameof(scheduledEntity));
+            }
+
+            Guid sourceWorkStationId = scheduledEntity.WorkStationsID;
+            if (sourceWorkStationId == workStationId)
+            {
+                return SchedulingLockAndRefreshStatus.NoActionRequired;
+            }
+
+            ((ScheduledEntityDAC)DAC).AssignScheduledEntityToWorkStation(scheduledEntity, workStationId);
+            scheduledEntity.WorkStationsID = workStationId;
+
+            List<IScheduledCalendarEntry> entries = scheduledEntities?.Where(entry => entry != null && entry.Id != scheduledEntity.Id && entry.ScheduledDate.Date == scheduledEntity.ScheduledDate.Date).ToList()
+                ?? new List<IScheduledCalendarEntry>();
+            List<IScheduledCalendarEntry> targetDay = entries.Where(entry => entry.WorkStationsID == workStationId).OrderBy(entry => entry.ScheduledPriority).ToList();
+            targetDay.Add(scheduledEntity);
+            StoreDayPriorities(targetDay);
+            StoreDayPriorities(entries.Where(entry => entry.WorkStationsID == sourceWorkStationId).OrderBy(entry => entry.ScheduledPriority).ToList());
+            return SchedulingLockAndRefreshStatus.Success;
+        }
+
+        /// <summary>
+        /// Numbers a day's entries on a work station from 1 in their order and stores the
+        /// priorities that changed.
+        /// </summary>
+        private void StoreDayPriorities(IList<IScheduledCalendarEntry> entriesInOrder)
+        {
+            List<IScheduledCalendarEntry> changed = new List<IScheduledCalendarEntry>();
+            for (int priority = 0; priority < entriesInOrder.Count; priority++)
+            {
+                if (entriesInOrder[priority].ScheduledPriority != priority + 1)
+                {
+                    entriesInOrder[priority].ScheduledPriority = priority + 1;
+                    changed.Add(entriesInOrder[priority]);
+                }
+            }
+
+            UpdatePriorities(changed.OfType<ScheduledEntity>());
+            List<ServicingPeriod> servicingPeriods = changed.OfType<ServicingPeriod>().ToList();
+            if (servicingPeriods.Count > 0)
+            {
+                ManagerBCMapper.Instance.GetManagerBC<ServicingPeriodManagerBC, ServicingPeriod>().UpdatePriorities(servicingPeriods);
+            }
+        }
     }
 }

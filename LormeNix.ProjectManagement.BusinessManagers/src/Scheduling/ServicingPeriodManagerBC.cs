@@ -212,16 +212,22 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
                 entries[priority].ScheduledPriority = priority + 1;
             }
 
-            List<ServicingPeriod> servicingPeriods = entries.OfType<ServicingPeriod>().ToList();
-            if (servicingPeriods.Count > 0)
-            {
-                ((ServicingPeriodDAC)DAC).UpdatePriorities(servicingPeriods);
-            }
+            UpdatePriorities(entries.OfType<ServicingPeriod>());
 
             List<ScheduledEntity> scheduledEntities = entries.OfType<ScheduledEntity>().ToList();
             if (scheduledEntities.Count > 0)
             {
                 ManagerBCMapper.Instance.GetManagerBC<ScheduledEntityManagerBC, ScheduledEntity>().UpdatePriorities(scheduledEntities);
+            }
+        }
+
+        /// <summary>Stores the periods' scheduled priorities (a day's order on a work station).</summary>
+        public void UpdatePriorities(IEnumerable<ServicingPeriod> servicingPeriods)
+        {
+            List<ServicingPeriod> periods = servicingPeriods?.ToList() ?? new List<ServicingPeriod>();
+            if (periods.Count > 0)
+            {
+                ((ServicingPeriodDAC)DAC).UpdatePriorities(periods);
             }
         }
     }
