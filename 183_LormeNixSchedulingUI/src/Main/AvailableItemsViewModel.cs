@@ -934,19 +934,19 @@ namespace LormeNix.Scheduling.UI.Main
                                         calculators = new DynamicPropertyCalculatorProvider().GetCalculators(userDefinedValuesAccessible as Structure);
                                         break;
                                     case BusinessObjectType.StructureProductionGroup:
-                                        level = UserDefinedFieldLevel.StructureProduction;
+                                        level = UserDefinedFieldLevel.StructureProductionGroup;
                                         calculators = new DynamicPropertyCalculatorProvider().GetCalculators(groupMatchingUdf as StructureGroup);
                                         break;
                                     case BusinessObjectType.StructureDeliveryGroup:
-                                        level = UserDefinedFieldLevel.StructureDelivery;
+                                        level = UserDefinedFieldLevel.StructureDeliveryGroup;
                                         calculators = new DynamicPropertyCalculatorProvider().GetCalculators(groupMatchingUdf as StructureGroup);
                                         break;
                                     case BusinessObjectType.InvoiceGroup:
-                                        level = UserDefinedFieldLevel.Invoicing;
+                                        level = UserDefinedFieldLevel.InvoiceGroup;
                                         calculators = new DynamicPropertyCalculatorProvider().GetCalculators(groupMatchingUdf as InvoiceGroup);
                                         break;
                                     case BusinessObjectType.SupplierGroup:
-                                        level = UserDefinedFieldLevel.Supplier;
+                                        level = UserDefinedFieldLevel.SupplierGroup;
                                         calculators = new DynamicPropertyCalculatorProvider().GetCalculators(groupMatchingUdf as SupplierGroup);
                                         break;
                                     case BusinessObjectType.Item:

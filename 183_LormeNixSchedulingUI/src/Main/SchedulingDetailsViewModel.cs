@@ -1919,7 +1919,7 @@ namespace LormeNix.Scheduling.UI.Main
             return SelectedScheduledItems.Count == 1 &&
                 SelectedScheduledItems.First() is ScheduledEntity &&
                 attachmentLevel != null &&
-                (attachmentLevel.Value == CommonBusinessObjectType.Delivery_Group ||
+                (attachmentLevel.Value == CommonBusinessObjectType.DeliveryGroup ||
                 attachmentLevel.Value == CommonBusinessObjectType.OrderTransaction ||
                 attachmentLevel.Value == CommonBusinessObjectType.Structure);
         }
