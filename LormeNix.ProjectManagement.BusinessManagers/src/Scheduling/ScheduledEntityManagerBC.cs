@@ -18,6 +18,7 @@ using LormeNix.ProjectManagement.BusinessLogic.Scheduling;
 using LormeNix.ProjectManagement.BusinessManagers.Groups;
 using LormeNix.ProjectManagement.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
+using LormeNix.ProjectManagement.DataAccess.Scheduling;
 
 namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
 {
@@ -27,6 +28,12 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
     /// </summary>
     public class ScheduledEntityManagerBC : RootEntityManagerBC<ScheduledEntity, ScheduledEntityManagerBC>, IScheduledEntityManagerBC
     {
+        /// <summary>The earliest date SQL Server's smalldatetime holds (a period's open start).</summary>
+        public static readonly DateTime SqlSmallDateMinValue = new DateTime(1900, 1, 1);
+
+        /// <summary>The latest date SQL Server's smalldatetime holds (a period's open end).</summary>
+        public static readonly DateTime SqlSmallDateMaxValue = new DateTime(2079, 6, 6);
+
         protected override bool Realize(ScheduledEntity entity)
         {
             return true;
@@ -119,6 +126,157 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
 
             return TransactionManager.DefaultInstance.ExecuteCustomFunction<bool, ScheduledEntity>(
                 ScheduledEntityBC.CustomFunction.CheckIfEntitiesOnTrips, ids);
+        }
+
+        /// <summary>
+        /// The reference (name) of each owner of the type by database id; none for no ids.
+        /// </summary>
+        public IEnumerable<(long, string)> GetOwnerReferencesByIds(BusinessObjectType ownerType, IEnumerable<long> ownerDbIds)
+        {
+            List<long> ids = ownerDbIds?.Distinct().ToList() ?? new List<long>();
+            if (ids.Count == 0)
+            {
+                return new List<(long, string)>();
+            }
+
+            return TransactionManager.DefaultInstance.ExecuteCustomFunction<IEnumerable<(long DatabaseId, string OwnerReference)>, ScheduledEntity>(
+                ScheduledEntityBC.CustomFunction.GetOwnerReferencesByIds, ownerType, (IEnumerable<long>)ids)
+                ?.Select(owner => (owner.DatabaseId, owner.OwnerReference)).ToList() ?? new List<(long, string)>();
+        }
+
+        /// <summary>
+        /// The calendar's entries of the facility scheduled between the dates, with the columns of
+        /// the calendar's work order template (the entities of its scheduling level).
+        /// </summary>
+        public IList<ScheduledEntity> GetScheduledEntitiesForTimePeriod(Calendar calendar, DateTime startDate, DateTime endDate, DateTime selectedDate, Guid facilityId)
+        {
+            if (calendar == null)
+            {
+                throw new ArgumentNullException(nameof(calendar));
+            }
+
+            GetWorkOrderTemplateQuery(calendar, out string sql, out string primaryKeyField, out string secondaryKeyField, out IList<KeyValuePair<Guid, Guid>> columns);
+            return ((ScheduledEntityDAC)DAC).GetScheduledEntitiesForTimePeriod(calendar, startDate, endDate, selectedDate, sql, primaryKeyField, secondaryKeyField, columns,
+                string.Empty, calendar.SchedulingLevel, facilityId);
+        }
+
+        /// <summary>The calendar's entries of the scheduling units (by database id); none for no units.</summary>
+        public IList<ScheduledEntity> GetScheduledEntitiesByCalendarUnitsId(Guid calendarId, List<long> calendarUnitsIds)
+        {
+            if (calendarUnitsIds == null || calendarUnitsIds.Count == 0)
+            {
+                return new List<ScheduledEntity>();
+            }
+
+            return ((ScheduledEntityDAC)DAC).GetScheduledEntitiesByCalendarUnitsId(calendarId, calendarUnitsIds);
+        }
+
+        /// <summary>
+        /// The facility's entities of the calendar's scheduling level that it has not scheduled,
+        /// with the columns of the calendar's work order template.
+        /// </summary>
+        public IList<SchedulableEntity> GetUnscheduledEntities(Calendar calendar, Guid facilityId)
+        {
+            if (calendar == null)
+            {
+                throw new ArgumentNullException(nameof(calendar));
+            }
+
+            GetWorkOrderTemplateQuery(calendar, out string sql, out string primaryKeyField, out string secondaryKeyField, out IList<KeyValuePair<Guid, Guid>> columns);
+            return ((ScheduledEntityDAC)DAC).GetUnscheduledEntities(calendar, sql, primaryKeyField, secondaryKeyField, columns, string.Empty, calendar.SchedulingLevel, facilityId);
+        }
+
+        /// <summary>
+        /// The database id of the owner's tracking point that the attribute shows: of the
+        /// attribute's tracking point definitions, the one the owner has (the database picks it
+        /// where there are several, as for delivery groups); 0 where the owner has none.
+        /// </summary>
+        public long GetTrackingPointDbId(SchedulingAttributesInfo info, BusinessObjectType ownerType, long entityOwnerId)
+        {
+            if (info == null)
+            {
+                throw new ArgumentNullException(nameof(info));
+            }
+
+            Guid[] configureTrackingPointIds = info.ConfigurationID?.Distinct().ToArray() ?? new Guid[0];
+            if (configureTrackingPointIds.Length == 0)
+            {
+                return 0;
+            }
+
+            ScheduledEntityDAC scheduledEntityDAC = (ScheduledEntityDAC)DAC;
+            Guid configureTrackingPointId = configureTrackingPointIds.Length == 1
+                ? configureTrackingPointIds[0]
+                : scheduledEntityDAC.GetConfigureTrackingPointForDelGroups(configureTrackingPointIds, entityOwnerId, ownerType);
+            return configureTrackingPointId == Guid.Empty
+                ? 0
+                : scheduledEntityDAC.GetTrackingPointIdBasedOnDynamicId(configureTrackingPointId, entityOwnerId, ownerType);
+        }
+
+        /// <summary>Stores the entries' scheduled priorities (a day's order on a work station).</summary>
+        public void UpdatePriorities(IEnumerable<ScheduledEntity> scheduledEntities)
+        {
+            List<ScheduledEntity> entries = scheduledEntities?.ToList() ?? new List<ScheduledEntity>();
+            if (entries.Count > 0)
+            {
+                ((ScheduledEntityDAC)DAC).UpdateScheduledEntitiesPriority(entries);
+            }
+        }
+
+        /// <summary>
+        /// Moves the entry to the work station on the same day and stores it: it goes last in the
+        /// day's order on the new work station, and the entries left on the old one close up
+        /// (their priorities stored, the servicing periods' through their manager).
+        /// NoActionRequired where the entry is already on the work station.
+        /// </summary>
+        public SchedulingLockAndRefreshStatus AssignScheduledEntityToWorkStation(Calendar calendar, ScheduledEntity scheduledEntity, Guid workStationId, Guid facilityId,
+            IList<IScheduledCalendarEntry> scheduledEntities)
+        {
+            if (scheduledEntity == null)
+            {
+                throw new ArgumentNullException(nameof(scheduledEntity));
+            }
+
+            Guid sourceWorkStationId = scheduledEntity.WorkStationsID;
+            if (sourceWorkStationId == workStationId)
+            {
+                return SchedulingLockAndRefreshStatus.NoActionRequired;
+            }
+
+            ((ScheduledEntityDAC)DAC).AssignScheduledEntityToWorkStation(scheduledEntity, workStationId);
+            scheduledEntity.WorkStationsID = workStationId;
+
+            List<IScheduledCalendarEntry> entries = scheduledEntities?.Where(entry => entry != null && entry.Id != scheduledEntity.Id && entry.ScheduledDate.Date == scheduledEntity.ScheduledDate.Date).ToList()
+                ?? new List<IScheduledCalendarEntry>();
+            List<IScheduledCalendarEntry> targetDay = entries.Where(entry => entry.WorkStationsID == workStationId).OrderBy(entry => entry.ScheduledPriority).ToList();
+            targetDay.Add(scheduledEntity);
+            StoreDayPriorities(targetDay);
+            StoreDayPriorities(entries.Where(entry => entry.WorkStationsID == sourceWorkStationId).OrderBy(entry => entry.ScheduledPriority).ToList());
+            return SchedulingLockAndRefreshStatus.Success;
+        }
+
+        /// <summary>
+        /// Numbers a day's entries on a work station from 1 in their order and stores the
+        /// priorities that changed.
+        /// </summary>
+        private void StoreDayPriorities(IList<IScheduledCalendarEntry> entriesInOrder)
+        {
+            List<IScheduledCalendarEntry> changed = new List<IScheduledCalendarEntry>();
+            for (int priority = 0; priority < entriesInOrder.Count; priority++)
+            {
+                if (entriesInOrder[priority].ScheduledPriority != priority + 1)
+                {
+                    entriesInOrder[priority].ScheduledPriority = priority + 1;
+                    changed.Add(entriesInOrder[priority]);
+                }
+            }
+
+            UpdatePriorities(changed.OfType<ScheduledEntity>());
+            List<ServicingPeriod> servicingPeriods = changed.OfType<ServicingPeriod>().ToList();
+            if (servicingPeriods.Count > 0)
+            {
+                ManagerBCMapper.Instance.GetManagerBC<ServicingPeriodManagerBC, ServicingPeriod>().UpdatePriorities(servicingPeriods);
+            }
         }
     }
 }
