@@ -850,5 +850,41 @@ namespace LormeNix.Common.BusinessEntities
             return _idMapper.Remove(id);
         }
         #endregion
+
+        // The ids of two business objects that no fixed id names, for the management integration
+        // (part 153), which compares a property's foreign object with them: each is the business
+        // object that owns a property whose id is fixed above (the selection list item's value, the
+        // personnel's full name), read from the loaded metadata. Null until that property's object
+        // is loaded, so that no foreign object compares equal before then.
+
+        /// <summary>
+        /// The id of the application selection list item business object.
+        /// </summary>
+        public static Guid? ApplicationSelectionListItem
+        {
+            get { return GetOwnerBusinessObjectId(ApplicationSelectionListItemBusinessPropertyValue); }
+        }
+
+        /// <summary>
+        /// The id of the personnel business object.
+        /// </summary>
+        public static Guid? BusinessObjectPersonnel
+        {
+            get { return GetOwnerBusinessObjectId(PersonnelBusinessPropertyFullname); }
+        }
+
+        /// <summary>
+        /// The business object that owns the property: its own BusinessObjectMetadataId where the
+        /// property is stored alone, else the loaded business object listing it; null where neither.
+        /// </summary>
+        private static Guid? GetOwnerBusinessObjectId(Guid propertyId)
+        {
+            if (Instance.Lookup(propertyId) is BusinessPropertyMetadata property && property.BusinessObjectMetadataId != Guid.Empty)
+            {
+                return property.BusinessObjectMetadataId;
+            }
+
+            return _idMapper.OfType<BusinessObjectMetadata>().FirstOrDefault(bo => bo.Properties != null && bo.Properties.Any(p => p.Id == propertyId))?.Id;
+        }
     }
 }

@@ -5,7 +5,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
 {
     [PersistentlySerializable]
     [System.Flags]
-    public enum FilterType
+    public enum FilterType : long
     {
         /// <summary>
         /// Hidden from generated UI fields; the values are bits, so a filter may combine several
@@ -50,6 +50,12 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         QueryProperty = 268435456,
         ProjectExportFilter = 536870912,
         // The filter of the archive and purge jobs dialog (part 182); appended, the last bit an int holds.
-        ArchivePurgeJobs = 1073741824
+        ArchivePurgeJobs = 1073741824,
+        // The filter kinds of the management metadata API's searches (part 153): functions, designer
+        // files, attachment files and distributed executions; appended past the int's bits (the enum is long).
+        Function = 1L << 31,
+        DesignerFile = 1L << 32,
+        AttachmentFile = 1L << 33,
+        DistributedExecution = 1L << 34
     }
 }

@@ -31,15 +31,33 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
 
     /// <summary>
     /// A request to edit one cell of a result row: the business object the column's property
-    /// belongs to, in that row.
+    /// belongs to, in that row. The second form names the business object, the user and the
+    /// property without a result table (the management integration, part 153, and the scheduling
+    /// screens, part 183, ask for one cell of a business object that way).
     /// </summary>
     public sealed class EditBusinessObjectRequest
     {
+        private readonly EntityKey _entityKey;
+        private readonly BusinessPropertyMetadata _property;
+
         public EditBusinessObjectRequest(EditDataTableContext context, DataRow row, DataColumn column)
         {
             Context = context ?? throw new ArgumentNullException(nameof(context));
             Row = row ?? throw new ArgumentNullException(nameof(row));
             Column = column ?? throw new ArgumentNullException(nameof(column));
+        }
+
+        /// <summary>
+        /// A request for the property of the business object that the key names, asked for the user
+        /// at a facility (Guid.Empty: none). The scheduling screens hand in the row's facility; the
+        /// management integration hands in the user's employee id in that place.
+        /// </summary>
+        public EditBusinessObjectRequest(EntityKey entityKey, Guid userId, Guid facilityId, BusinessPropertyMetadata property)
+        {
+            _entityKey = entityKey;
+            _property = property ?? throw new ArgumentNullException(nameof(property));
+            UserId = userId;
+            FacilityId = facilityId;
         }
 
         public EditDataTableContext Context { get; }
@@ -48,9 +66,20 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
 
         public DataColumn Column { get; }
 
-        public BusinessPropertyMetadata Property => DataTableUtilities.GetPropertyMetadata(Column);
+        /// <summary>
+        /// The user the request is asked for; null where the request comes from a result table
+        /// (the current user's).
+        /// </summary>
+        public Guid? UserId { get; }
 
-        public EntityKey EntityKey => DataTableUtilities.GetEntityKey(Row, Column);
+        /// <summary>
+        /// The facility the request is asked at; Guid.Empty where none is given.
+        /// </summary>
+        public Guid FacilityId { get; }
+
+        public BusinessPropertyMetadata Property => _property ?? DataTableUtilities.GetPropertyMetadata(Column);
+
+        public EntityKey EntityKey => Column == null ? _entityKey : DataTableUtilities.GetEntityKey(Row, Column);
     }
 
     /// <summary>
@@ -116,6 +145,18 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// </summary>
     public interface IQueryResultsSaveHandler
     {
+        /// <summary>
+        /// Picks the properties of a query whose cells this handler saves.
+        /// </summary>
+        QueryResultsPropertySelector PropertySelector { get; }
+
+        /// <summary>
+        /// Saves the changed cells; a cell that could not be saved gets the reason as its row's
+        /// column error (an empty column error: saved). silentMode is handed on to the managers
+        /// that take it; recostRequested asks for the costs of the object to be worked out again
+        /// where a change moves them.
+        /// </summary>
+        void SaveChanges(IEditDataTableContext context, IEnumerable<ClaimedChanges> changes, bool silentMode, bool recostRequested);
     }
 
     /// <summary>

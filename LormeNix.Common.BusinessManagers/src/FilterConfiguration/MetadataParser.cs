@@ -343,15 +343,46 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             bool includeHistory = false, bool isPreview = false, int? maxNumberOfResultsToReturn = null, bool isAdvancedGadget = false,
             bool includeParenthesisAroundExpressions = false)
         {
+            return ParseXML(xmlString, rootBusinessObject, includeKeys, out outParameters, queryResultsForPrimaryDisplay, new[] { filterContent }, isEditable,
+                isContainerFormat, maxNumberOfResultsToReturn, includeParenthesisAroundExpressions, null, null, null);
+        }
+
+        /// <summary>
+        /// The form the management APIs call (part 153): the statement with its WHERE conditions
+        /// apart, as the form above with out clauses. userId stands for the current user token
+        /// ([Current User]) and facilityId for the home facility token ([Home Facility]) in the
+        /// filter values, as Guid parameters; without them a token stays text. A variableValue fills
+        /// the filters whose value is a variable, a secondaryFilterContent (filter XML, like
+        /// filterContent) narrows the rows further, and maxNumberOfResultsToReturn limits them. The
+        /// mobile portal's statement is the desktop's (the portal groups and sums the rows itself,
+        /// by the fields' group-by and summary flags), and the history and preview flags do not
+        /// change the statement either, as above.
+        /// </summary>
+        public static string ParseXML(string xmlString, BusinessObjectMetadata rootBusinessObject, bool includeKeys, out ParseXmlOutParameters outParameters,
+            out string whereClauses, out string havingClauses, bool queryResultsForPrimaryDisplay, string filterContent, bool isEditable, bool fromMobilePortal,
+            bool includeHistory, Guid? userId, bool isPreview = false, int? maxNumberOfResultsToReturn = null, string variableValue = null,
+            string secondaryFilterContent = null, Guid? facilityId = null)
+        {
+            string statement = ParseXML(xmlString, rootBusinessObject, includeKeys, out outParameters, queryResultsForPrimaryDisplay, new[] { filterContent, secondaryFilterContent },
+                isEditable, false, maxNumberOfResultsToReturn, false, variableValue, userId, facilityId);
+            whereClauses = GetWhereClauses(statement);
+            havingClauses = string.Empty;
+            return statement;
+        }
+
+        private static string ParseXML(string xmlString, BusinessObjectMetadata rootBusinessObject, bool includeKeys, out ParseXmlOutParameters outParameters,
+            bool queryResultsForPrimaryDisplay, IEnumerable<string> filterContents, bool isEditable, bool isContainerFormat, int? maxNumberOfResultsToReturn,
+            bool includeParenthesisAroundExpressions, string variableValue, Guid? userId, Guid? facilityId)
+        {
             if (rootBusinessObject == null)
             {
                 throw new ArgumentNullException(nameof(rootBusinessObject));
             }
 
-            var packet = GetPacketFromXML(xmlString);
-            if (!string.IsNullOrWhiteSpace(filterContent))
+            var packet = GetPacketFromXML(xmlString, true, variableValue);
+            foreach (string filterContent in filterContents.Where(content => !string.IsNullOrWhiteSpace(content)))
             {
-                var extra = GetPacketFromXML(filterContent.Replace("FilterContent", "QueryContent"));
+                var extra = GetPacketFromXML(filterContent.Replace("FilterContent", "QueryContent"), true, variableValue);
                 if (packet.QueryFilters.Any() && extra.QueryFilters.Any())
                 {
                     ((QueryFilter)packet.QueryFilters.Last()).Operand = QueryFilterOperand.And;
@@ -366,7 +397,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             IsValidPacket(packet);
             var selected = packet.QueryProperties.Where(qp => qp.IsSelected && qp.BusinessProperty is BusinessPropertyMetadata).ToList();
             outParameters = new ParseXmlOutParameters();
-            var builder = new StatementBuilder(rootBusinessObject, outParameters.SqlParameters);
+            var builder = new StatementBuilder(rootBusinessObject, outParameters.SqlParameters, userId, facilityId);
 
             var columns = new List<string>();
             var groupColumns = new List<string>();
@@ -455,27 +486,34 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             out string whereClauses, out string havingClauses, bool queryResultsForPrimaryDisplay = false, string filterContent = null, bool isEditable = false)
         {
             string statement = ParseXML(xmlString, rootBusinessObject, includeKeys, out outParameters, queryResultsForPrimaryDisplay, filterContent, isEditable);
-            whereClauses = string.Empty;
+            whereClauses = GetWhereClauses(statement);
             havingClauses = string.Empty;
+            return statement;
+        }
 
+        /// <summary>
+        /// The conditions of a statement's WHERE clause; empty where it has none.
+        /// </summary>
+        private static string GetWhereClauses(string statement)
+        {
             int whereIndex = statement.IndexOf(" WHERE ", StringComparison.Ordinal);
-            if (whereIndex >= 0)
+            if (whereIndex < 0)
             {
-                int start = whereIndex + " WHERE ".Length;
-                int end = statement.Length;
-                foreach (string clause in new[] { " GROUP BY ", " ORDER BY " })
-                {
-                    int index = statement.IndexOf(clause, start, StringComparison.Ordinal);
-                    if (index >= 0 && index < end)
-                    {
-                        end = index;
-                    }
-                }
-
-                whereClauses = statement.Substring(start, end - start);
+                return string.Empty;
             }
 
-            return statement;
+            int start = whereIndex + " WHERE ".Length;
+            int end = statement.Length;
+            foreach (string clause in new[] { " GROUP BY ", " ORDER BY " })
+            {
+                int index = statement.IndexOf(clause, start, StringComparison.Ordinal);
+                if (index >= 0 && index < end)
+                {
+                    end = index;
+                }
+            }
+
+            return statement.Substring(start, end - start);
         }
 
         /// <summary>
@@ -617,11 +655,15 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
             private readonly List<string> _joins = new List<string>();
             private readonly List<BusinessObjectMetadata> _joined = new List<BusinessObjectMetadata>();
             private readonly IList<DbParameter> _parameters;
+            private readonly Guid? _userId;
+            private readonly Guid? _facilityId;
 
-            public StatementBuilder(BusinessObjectMetadata root, IList<DbParameter> parameters)
+            public StatementBuilder(BusinessObjectMetadata root, IList<DbParameter> parameters, Guid? userId = null, Guid? facilityId = null)
             {
                 _root = root;
                 _parameters = parameters;
+                _userId = userId;
+                _facilityId = facilityId;
                 _aliases[Key(root.Id, null)] = "T0";
                 _joined.Add(root);
             }
@@ -745,13 +787,23 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
 
             /// <summary>
             /// A value as a parameter of the property's type; the current date token reads the
-            /// server's date.
+            /// server's date, the current user and home facility tokens stand for the ids given.
             /// </summary>
             private string Parameter(string value, Type type)
             {
                 if (QueryResourceToTokenMap.TryGetValue(value, out var token) && token == QueryFilterToken.CurrentDate)
                 {
                     return "CAST(GETDATE() AS date)";
+                }
+
+                if (token == QueryFilterToken.CurrentUser && _userId.HasValue)
+                {
+                    return Parameter(DbType.Guid, _userId.Value);
+                }
+
+                if (token == QueryFilterToken.HomeFacility && _facilityId.HasValue)
+                {
+                    return Parameter(DbType.Guid, _facilityId.Value);
                 }
 
                 type = Nullable.GetUnderlyingType(type ?? typeof(string)) ?? type ?? typeof(string);

@@ -25,7 +25,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Gadgets
             _permissions = permissions ?? new Enum[0];
         }
 
-        public BusinessObjectPermission CanEdit(EditBusinessObjectRequest request)
+        public virtual BusinessObjectPermission CanEdit(EditBusinessObjectRequest request)
         {
             if (request == null)
             {
@@ -38,7 +38,10 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Gadgets
                 return BusinessObjectPermission.Full;
             }
 
-            int granted = _permissions.Count(permission => SecurityLogicAPI.GetCurrentUserPrivilege(permission).CanEdit());
+            // A request asked for a user is answered with that user's privileges, else the current user's.
+            int granted = _permissions.Count(permission => (request.UserId.HasValue
+                ? SecurityLogicAPI.GetUserPrivilege(request.UserId.Value, permission)
+                : SecurityLogicAPI.GetCurrentUserPrivilege(permission)).CanEdit());
             if (granted == 0)
             {
                 return BusinessObjectPermission.None;

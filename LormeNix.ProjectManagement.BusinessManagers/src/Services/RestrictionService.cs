@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
@@ -99,6 +100,30 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Services
                 : string.Format(Resource.Restricted_MultiStructureReferenceMessage, string.Join(", ", RestrictedStructures.Select(s => s.Reference)));
             RestrictedStructures.Clear();
             MessageBoxEx.ShowWarningMessage(message);
+        }
+
+        /// <summary>
+        /// Whether a tracking point may be updated from the portals (the management integration's
+        /// editable API, part 153): not on a restricted structure, unless the point is one of the
+        /// restrictors that hold it (setting those lifts the restriction). Where it may not, the
+        /// message tells which structure is restricted; nothing is shown, the portal shows the
+        /// message. The user's own edit permission on the point was checked when the field was made
+        /// editable, so userId narrows nothing more here.
+        /// </summary>
+        public bool CanUpdateTrackingPointPortal(TrackingPoint trackingPoint, ITrackableEntity parent, Guid userId, ref string message)
+        {
+            if (trackingPoint == null)
+            {
+                throw new ArgumentNullException(nameof(trackingPoint));
+            }
+
+            if (parent is Structure structure && IsRestricted(structure) && !IsRestrictorTrackingPoint(trackingPoint))
+            {
+                message = string.Format(Resource.Restricted_SingleStructureReferenceMessage, structure.Reference);
+                return false;
+            }
+
+            return true;
         }
     }
 }

@@ -7,6 +7,7 @@ using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Common.BusinessManagers.SystemConfiguration;
+using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.ProjectManagement.BusinessEntities.SecurityLogic;
 using LormeNix.ProjectManagement.BusinessManagers.Gadgets;
@@ -30,9 +31,84 @@ namespace LormeNix.ProjectManagement.BusinessManagers.TrackingPoints
     /// </summary>
     public class GadgetTrackingPointPermission : GadgetBusinessObjectPermission
     {
+        private readonly ITrackingPointDynamicDataProvider _dynamicDataProvider;
+
+        [Unity.InjectionConstructor]
         public GadgetTrackingPointPermission()
+            : this(new TrackingPointDynamicDataProvider())
+        {
+        }
+
+        /// <summary>
+        /// With the provider that gives a tracking point column's dynamic data (its definition and
+        /// whether it is read-only).
+        /// </summary>
+        public GadgetTrackingPointPermission(ITrackingPointDynamicDataProvider dynamicDataProvider)
             : base(new[] { Metadata.BusinessObjectTrackingPoint, Metadata.FlattenedTrackingPoint }, ProjectManagementPermission.ManageTrackingPoints)
         {
+            _dynamicDataProvider = dynamicDataProvider ?? throw new ArgumentNullException(nameof(dynamicDataProvider));
+        }
+
+        /// <summary>
+        /// The permission of a tracking point column, whatever its row: none where the column's
+        /// tracking point is shown read-only, or where its definition is secured and the user has
+        /// no edit privilege on it; else the update privilege on the tracking points decides.
+        /// </summary>
+        public BusinessObjectPermission CanEditColumn(EditBusinessObjectRequest request)
+        {
+            var permission = base.CanEdit(request);
+            if (permission == BusinessObjectPermission.None || !Concerns(request.Property))
+            {
+                return permission;
+            }
+
+            var dynamicData = _dynamicDataProvider.GetTrackingPointDynamicData(request.Property);
+            if (dynamicData != null && dynamicData.IsReadOnly)
+            {
+                return BusinessObjectPermission.None;
+            }
+
+            var definition = GetDefinition(dynamicData != null ? dynamicData.DynamicId : request.Property.DynamicId);
+            if (definition != null && definition.IsSecure)
+            {
+                Guid userId = request.UserId ?? LormeNix.Infrastructure.LogonComponent.LogonAPI.Instance.CurrentlyLoggedInUserId;
+                var privileges = LormeNix.Infrastructure.SecurityFramework.ManagerBC.SecurityAPI.Instance.GetUserPrivilegesForEntities(userId, new[] { definition.Id }, typeof(TrackingPointDefinition).Name);
+                if (!privileges.TryGetValue(definition.Id, out var privilege) || !privilege.CanEdit())
+                {
+                    return BusinessObjectPermission.None;
+                }
+            }
+
+            return permission;
+        }
+
+        /// <summary>
+        /// The permission of a tracking point cell of one business object: the column's, and where
+        /// the definition is secured and the request names a facility, the dynamic permission on the
+        /// definition at that facility must give Modify.
+        /// </summary>
+        public override BusinessObjectPermission CanEdit(EditBusinessObjectRequest request)
+        {
+            var permission = CanEditColumn(request);
+            if (permission == BusinessObjectPermission.None || request.FacilityId == Guid.Empty || !Concerns(request.Property))
+            {
+                return permission;
+            }
+
+            var definition = GetDefinition(_dynamicDataProvider.GetTrackingPointDynamicData(request.Property)?.DynamicId ?? request.Property.DynamicId);
+            return definition == null || ManagerBCMapper.Instance.GetManagerBC<TrackingPointDefinitionManagerBC, TrackingPointDefinition>().UserHasPermissionForTrackingPoint(definition, request.FacilityId)
+                ? permission
+                : BusinessObjectPermission.None;
+        }
+
+        /// <summary>
+        /// The tracking point definition whose id a column's dynamic id holds; null where it holds none.
+        /// </summary>
+        private static TrackingPointDefinition GetDefinition(string dynamicId)
+        {
+            return Guid.TryParse(dynamicId, out Guid id)
+                ? ManagerBCMapper.Instance.GetManagerBC<TrackingPointDefinitionManagerBC, TrackingPointDefinition>().Get(id)
+                : null;
         }
 
         protected override bool Concerns(BusinessPropertyMetadata property)
