@@ -37,9 +37,11 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void AnOperationWithNoPluginBesideItRunsNothing()
+        public void AnOperationRunsThroughTheIntegrationPluginUpToTheServerAndEndsQuietly()
         {
-            Assert.False(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LormeNix.Management.Integration.dll")));
+            // Part 153's ScheduleEventAppAPI is the plug-in beside it; its model initialization goes
+            // to SQL Server, which can't be had: the error is logged as info and the program ends.
+            Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LormeNix.Management.Integration.dll")));
             Assert.Equal(0, Run("Daily Run"));
         }
     }
