@@ -5,6 +5,7 @@ using LormeNix.Management.ProductionIntegration;
 using LormeNix.Management.ProductionIntegration.DTO;
 using LormeNix.ManagementApp.Interfaces.CompanyImport;
 using LormeNix.MessengerService.Client;
+using LormeNix.MessengerService.DataTransferObjects;
 using Xunit;
 
 namespace Suite.Tests
@@ -40,7 +41,7 @@ namespace Suite.Tests
             Assert.Equal("Message must be of type 'AvailableProductionJobsQuery'.", error.Message);
         }
 
-        private sealed class OtherMessage : LormeNix.MessengerService.DataTransferObjects.Message
+        private sealed class OtherMessage : Message
         {
         }
     }
