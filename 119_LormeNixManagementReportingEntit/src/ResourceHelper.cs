@@ -49,5 +49,32 @@ namespace LormeNix.Management.Reporting.Entities
 			}
 			return result;
 		}
+
+		// The texts the list windows of the management report provider (part 044) bind to with
+		// x:Static: each reads its key as GetResourceString does.
+
+		public static string GF_Button_Cancel => GetResourceString(nameof(GF_Button_Cancel));
+
+		public static string GF_Button_DeselectAll => GetResourceString(nameof(GF_Button_DeselectAll));
+
+		public static string GF_Button_Ok => GetResourceString(nameof(GF_Button_Ok));
+
+		public static string GF_Button_SelectAll => GetResourceString(nameof(GF_Button_SelectAll));
+
+		public static string GF_Column_FileName => GetResourceString(nameof(GF_Column_FileName));
+
+		public static string GF_Column_Name => GetResourceString(nameof(GF_Column_Name));
+
+		public static string GF_Label_DataFields => GetResourceString(nameof(GF_Label_DataFields));
+
+		public static string GF_ToolTip_DeselectAll => GetResourceString(nameof(GF_ToolTip_DeselectAll));
+
+		public static string GF_ToolTip_SelectAll => GetResourceString(nameof(GF_ToolTip_SelectAll));
+
+		public static string Generic_Title_PrimaryCallDownLines => GetResourceString(nameof(Generic_Title_PrimaryCallDownLines));
+
+		public static string RGL_Columns_Name => GetResourceString(nameof(RGL_Columns_Name));
+
+		public static string RGL_Title => GetResourceString(nameof(RGL_Title));
 	}
 }

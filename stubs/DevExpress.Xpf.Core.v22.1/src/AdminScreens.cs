@@ -47,5 +47,7 @@ namespace DevExpress.Xpf.Editors.Settings
     /// <summary>A column editor of a check box.</summary>
     public class CheckEditSettings : BaseEditSettings
     {
+        /// <summary>Where the check box stands in its cell (the management report provider's lists, part 044, center it).</summary>
+        public EditSettingsHorizontalAlignment HorizontalContentAlignment { get; set; }
     }
 }
