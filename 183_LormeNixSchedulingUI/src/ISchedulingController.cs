@@ -317,5 +317,12 @@ namespace LormeNix.Scheduling.UI
         /// </summary>
         bool IsDragDropBetweenSchedulingComponents(DropInfo dropInfo);
         bool IsScheduledItemPartOfATrip(ScheduledEntity scheduledEntity);
+
+        /// <summary>
+        /// The form the bulk scheduling dialog calls after each entity it schedules: brings the
+        /// owner's data in step with its new entry, its operations and its job information each
+        /// only where asked, and returns the broken rules found without showing them.
+        /// </summary>
+        List<BrokenRule> SyncOwnerData(IScheduleItemInfo scheduleItemInfo, bool syncOperations, bool syncJI);
     }
 }

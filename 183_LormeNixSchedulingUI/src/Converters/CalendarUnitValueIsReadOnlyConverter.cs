@@ -46,7 +46,7 @@ namespace LormeNix.Scheduling.UI.Converters
                     {
                         // Unit size is editable only when it is calculated statically and the
                         // unit's owner matches the calendar's scheduling level.
-                        if (unitSizeCalculationType == SchedulingUnitSizeCalculationType.Static &&
+                        if (unitSizeCalculationType == SchedulingUnitSizeCalculationType.Overridden &&
                             IsCalendarUnitLevelOKForEditing(attributesInfo.OwnerType, calendarSchedulingLevel))
                         {
                             returnValue = false;

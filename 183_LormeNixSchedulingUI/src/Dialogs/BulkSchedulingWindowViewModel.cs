@@ -1863,7 +1863,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
                                         SmartDispatcher.Invoke(() =>
                                         {
                                             refreshStatus =
-                                                _schedulingService.ScheduleSchedulabeEntity(unscheduledEntity, _allWorkStations[unscheduledEntity.WorkStationsID].Id, date, _calendar.ConsiderOvertime);
+                                                _schedulingService.Schedule(unscheduledEntity, date, _controller.GetWorkStationForSchedulableEntity(unscheduledEntity).Id, null, _calendar, _facility.Id, existingScheduledItemsForNewDate, null);
                                         });
 
                                         // Here, success is any status other than the enum's
@@ -2075,7 +2075,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
 
                                     SmartDispatcher.Invoke(() =>
                                     {
-                                        refreshStatus = _schedulingService.ScheduleResource(new List<ScheduledEntity> { scheduledEntity }, dateBeingScheduled.Date, null, _calendar, _facility.Id, _allWorkStations[scheduledEntity.StationsID], additionalSplitEntities);
+                                        refreshStatus = _schedulingService.ScheduleResource(new List<ScheduledEntity> { scheduledEntity }, dateBeingScheduled.Date, null, _calendar, _facility.Id, _allWorkStations[scheduledEntity.WorkStationsID], additionalSplitEntities);
                                     });
 
                                     // A missing key in the result, or a failure without a message,
@@ -2251,7 +2251,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
                         }
                         SmartDispatcher.Invoke(() =>
                         {
-                            refreshStatus = _schedulingService.ScheduleResource(new List<ScheduledEntity> { scheduledEntity }, newDate, null, _calendar, _facility.Id, _allWorkStations[scheduledEntity.StationsID], additionalSplitEntities);
+                            refreshStatus = _schedulingService.ScheduleResource(new List<ScheduledEntity> { scheduledEntity }, newDate, null, _calendar, _facility.Id, _allWorkStations[scheduledEntity.WorkStationsID], additionalSplitEntities);
                         });
 
                         if (refreshStatus.ContainsKey(scheduledEntity.Id) && refreshStatus[scheduledEntity.Id].RefreshStatus != SchedulingLockAndRefreshStatus.Success && !string.IsNullOrWhiteSpace(refreshStatus[scheduledEntity.Id].Message))

@@ -39,7 +39,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
         public EditServicingPeriodViewModel(SystemConfigurationService systemConfigurationService)
         {
             _systemConfigurationService = systemConfigurationService;
-            _periodTypesView = _systemConfigurationService.GetAppSelectionListItems(ApplicationSelectionListCategoryType.ServicingPeriodType);
+            _periodTypesView = _systemConfigurationService.GetAppSelectionListItems(ApplicationSelectionListCategoryType.ReservedPeriodType);
 
             _cancelCommand = new DelegateCommand(Cancel);
             _okCommand = new DelegateCommand(Ok);

@@ -600,6 +600,40 @@ namespace LormeNix.Scheduling.UI.Dialogs
             SelectAllRows(_availableItemsGridControl);
         }
 
+        /// <summary>
+        /// The available items' row menu Split: asks how many of the selected row's quantity to
+        /// split off; the row keeps the rest and the part split off becomes a row of its own under
+        /// it, which then goes to the new group. A row of one, or a cancelled or whole quantity,
+        /// splits nothing.
+        /// </summary>
+        private void _availableTableViewSplitButton_Click(object sender, DevExpress.Xpf.Bars.ItemClickEventArgs e)
+        {
+            var groupItemModel = _availableItemsGridControl.SelectedItem as GroupItemModel;
+            if (groupItemModel == null || groupItemModel.Quantity < 2)
+            {
+                return;
+            }
+
+            int quantitySelected = 0;
+            if (_projectsDialogService.ShowSplitQuantitiesDialog(groupItemModel.Reference, groupItemModel.Quantity, ref quantitySelected) != MessageBoxResult.OK
+                || quantitySelected <= 0 || quantitySelected >= groupItemModel.Quantity)
+            {
+                return;
+            }
+
+            GroupItemModel splitItemModel = _groupService.Split(groupItemModel, groupItemModel.Quantity - quantitySelected, quantitySelected);
+            if (splitItemModel == null)
+            {
+                return;
+            }
+
+            ViewModel.OriginalGroupItems.Insert(ViewModel.OriginalGroupItems.IndexOf(groupItemModel) + 1, splitItemModel);
+            if (ViewModel.AddSingleToNewGroupCommand.CanExecute(splitItemModel))
+            {
+                ViewModel.AddSingleToNewGroupCommand.Execute(splitItemModel);
+            }
+        }
+
 
 
         private void _assignedDownButton_Click(object sender, RoutedEventArgs e)

@@ -228,7 +228,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
             var groupBc = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>();
             // forMove is false because this list is the source of a split, not the target of a
             // move.
-            OriginalGroupItems.AddRange(groupBc.GetAvailableAndAssignedGroupItems(OriginalDeliveryGroup, forMove: false).Value);
+            OriginalGroupItems.AddRange(groupBc.GetAvailableAndAssignedGroupItems(OriginalDeliveryGroup, includeGroupReferenceColumn: false).Value);
         }
 
         /// <summary>
@@ -576,7 +576,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
             // For an assembly group, each item's assembly workstation is set to the group's
             // workstation. Guid.Empty counts as no workstation. Component items already on a
             // different workstation are left unchanged and collected instead.
-            if (brokenRules.Count == 0 && group.GroupType == GroupType.Assembly)
+            if (brokenRules.Count == 0 && group.GroupType == GroupType.StructureProductionGroup)
             {
                 var srcStructure = _structure;
                 if (srcStructure != null)

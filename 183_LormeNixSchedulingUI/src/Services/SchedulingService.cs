@@ -1,5 +1,6 @@
 using LormeNix.Administration.BusinessEntities.Scheduling;
 using LormeNix.Administration.BusinessEntities.TrackingPoints;
+using LormeNix.Administration.BusinessEntities.WorkStations;
 using LormeNix.Administration.BusinessManagers;
 using LormeNix.Administration.BusinessManagers.BusinessOrganizationConfiguration;
 using LormeNix.Common.BusinessEntities.BusinessOrganizationConfiguration;
@@ -222,6 +223,64 @@ namespace LormeNix.Scheduling.UI.Services
         }
 
         /// <summary>
+        /// The bulk rescheduling dialog's move: the entries go to the day on the work station
+        /// given (their own where none is), after the day's last entry, and the other parts of
+        /// their split jobs are handed on with them so that the owners' tracking points take the
+        /// earliest day of the parts. No date mover review is shown (the dependent tracking points
+        /// follow the dependency rules). One status and message per entry, by its id.
+        /// </summary>
+        public IDictionary<Guid, (SchedulingLockAndRefreshStatus, string)> ScheduleResource(
+            IEnumerable<ScheduledEntity> entitiesToReschedule,
+            DateTime date,
+            int? insertionIndex,
+            Calendar calendar,
+            Guid facilityId,
+            WorkStation workStation,
+            IEnumerable<ScheduledEntity> additionalSplitEntities)
+        {
+            List<ScheduledEntity> entities = new List<ScheduledEntity>(entitiesToReschedule ?? new List<ScheduledEntity>());
+            if (workStation != null)
+            {
+                foreach (ScheduledEntity scheduledEntity in entities)
+                {
+                    scheduledEntity.WorkStationsID = workStation.Id;
+                }
+            }
+
+            IList<IScheduledCalendarEntry> scheduledEntities = new List<IScheduledCalendarEntry>();
+            foreach (ScheduledEntity splitEntity in additionalSplitEntities ?? new List<ScheduledEntity>())
+            {
+                if (!scheduledEntities.Contains(splitEntity))
+                {
+                    scheduledEntities.Add(splitEntity);
+                }
+            }
+
+            Mouse.OverrideCursor = Cursors.AppStarting;
+            try
+            {
+                return this._scheduledEntityManagerBC.Reschedule(
+                    this._trackingPointMessenger,
+                    calendar,
+                    entities,
+                    insertionIndex,
+                    date.Date,
+                    facilityId,
+                    this._auditor,
+                    scheduledEntities,
+                    this._reportingSelectionApi,
+                    this._reportingContextBuilder,
+                    false,
+                    null,
+                    false);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = null;
+            }
+        }
+
+        /// <summary>
         /// Moves servicing periods within the home facility. No facility parameter is taken.
         /// </summary>
         public void Reschedule(
@@ -345,9 +404,9 @@ namespace LormeNix.Scheduling.UI.Services
             else
             {
                 // probably working with a change order, get the associated details
-                orderId = this._orderTransactionManagerBC.GetIdByAssociatedEntity(
+                orderId = this._orderTransactionManagerBC.GetOrderTransactionIdByEntityIdAndType(
                     productionGroup.ParentDbId,
-                    BusinessObjectType.StructureInformation).Item1;
+                    BusinessObjectType.StructureInformation)?.Key ?? Guid.Empty;
             }
 
             // An empty order id means no order was found, and the entity is treated as unlocked.

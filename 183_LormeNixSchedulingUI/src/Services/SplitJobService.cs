@@ -66,5 +66,46 @@ namespace LormeNix.Scheduling.UI.Services
             viewModel.RequestClose += (sender, e) => window.DialogResult = e.DialogResult ?? false;
             return window.ShowDialog() == true;
         }
+
+        /// <summary>
+        /// Puts the parts of the entry's split job on consecutive work days after its first part
+        /// (the controller's calendar and facility) and refreshes the view where any moved.
+        /// </summary>
+        public SchedulingLockAndRefreshStatus RealignSplitJob(ScheduledEntity scheduledEntity)
+        {
+            if (!CanRealignSplitJob(scheduledEntity))
+            {
+                return SchedulingLockAndRefreshStatus.NoActionRequired;
+            }
+
+            SchedulingLockAndRefreshStatus status = _scheduledEntityManagerBC.RealignSplitJob(scheduledEntity, _controller.Calendar, _controller.CurrentFacility.Id);
+            RefreshAfterSplitChange(scheduledEntity, status);
+            return status;
+        }
+
+        /// <summary>
+        /// Joins the parts of the entry's split job into its first part again and refreshes the
+        /// view where it did.
+        /// </summary>
+        public SchedulingLockAndRefreshStatus UnSplitJob(ScheduledEntity scheduledEntity)
+        {
+            if (!CanUnSplitJob(scheduledEntity))
+            {
+                return SchedulingLockAndRefreshStatus.NoActionRequired;
+            }
+
+            SchedulingLockAndRefreshStatus status = _scheduledEntityManagerBC.UnsplitJob(scheduledEntity, _controller.Calendar);
+            RefreshAfterSplitChange(scheduledEntity, status);
+            return status;
+        }
+
+        /// <summary>A change that went through, wholly or partly, is shown: the controller refreshes the entry's view.</summary>
+        private void RefreshAfterSplitChange(ScheduledEntity scheduledEntity, SchedulingLockAndRefreshStatus status)
+        {
+            if (status == SchedulingLockAndRefreshStatus.Success || status == SchedulingLockAndRefreshStatus.Partial)
+            {
+                _controller.RefreshViewAfterRefreshingSchedulingEntity(scheduledEntity, scheduledEntity.WorkStationsID, status);
+            }
+        }
     }
 }

@@ -117,7 +117,7 @@ namespace LormeNix.Scheduling.UI.Shell
             // company contacts commands for the lifetime of this tab.
             Facility homeFacility = _facilityManagerBC.GetHomeFacility();
 
-            SimplePermission assignmentsPermissions = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementFunctionalArea.ProjectWorkAssignments);
+            Privilege assignmentsPermissions = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementFunctionalArea.Assignments);
             // The modification right is evaluated once at construction. The new work assignment
             // command stays disabled without it, and the flag is also passed on to the assignment
             // dialogs.
@@ -297,7 +297,7 @@ namespace LormeNix.Scheduling.UI.Shell
 
             if (entityLock == null)
             {
-                entityLock = LockHelper.LockEntity(Controller.Calendar.Id, Controller.ShellId.ToString(), Controller.Calendar.GetType(), RequestedLockMode.Changeable, $"{AdministrationResource.Calendar_DisplayName} - {ProjectManagementResource.NamePropertyName} #{Controller.Calendar.CalendarName}");
+                entityLock = LockHelper.LockEntity(Controller.Calendar.Id, Controller.ShellId.ToString(), Controller.Calendar.GetType(), LockMode.DoEditLock, $"{AdministrationResource.Calendar_DisplayName} - {ProjectManagementResource.NamePropertyName} #{Controller.Calendar.CalendarName}");
             }
             else if (entityLock.IsLocked)
             {

@@ -1101,5 +1101,10 @@ namespace LormeNix.Common.UI.Services
             return MessageBoxEx.ShowMessage(text, title, string.Empty, null, MessageBoxEx.MessageBoxExButton.YesNo,
                 System.Drawing.SystemIcons.Question, string.Empty, string.Empty, FindActiveWindow());
         }
+
+        public void ShowErrorMessages(string mainMessage, IEnumerable<LormeNix.Foundation.Validation.BrokenRule> brokenRules)
+        {
+            ShowErrorMessages(mainMessage, (brokenRules ?? Enumerable.Empty<LormeNix.Foundation.Validation.BrokenRule>()).Select(rule => rule.ErrorMessage));
+        }
     }
 }

@@ -427,5 +427,11 @@ namespace LormeNix.Common.UI.Services
         /// Asks the user to confirm, under the title given; the answer is Yes or No.
         /// </summary>
         LormeNix.Foundation.UI.Controls.MessageBoxEx.ResultValue ShowConfirmationMessage(string text, string title);
+
+        /// <summary>
+        /// Shows the broken rules' messages under the main message (the scheduling screens, part
+        /// 183, show their validation results so).
+        /// </summary>
+        void ShowErrorMessages(string mainMessage, IEnumerable<LormeNix.Foundation.Validation.BrokenRule> brokenRules);
     }
 }

@@ -12,7 +12,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
     /// The scheduled entities' manager, as the production integration service (part 150) and the
     /// calendar screen (part 135) are handed it.
     /// </summary>
-    public interface IScheduledEntityManagerBC
+    public partial interface IScheduledEntityManagerBC
     {
         ITrackableEntity GetTrackableEntity(BusinessObjectType ownerType, long ownerDbId);
 

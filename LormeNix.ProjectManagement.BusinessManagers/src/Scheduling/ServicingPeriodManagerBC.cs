@@ -41,7 +41,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
     /// <summary>
     /// The manager controller of work stations' servicing periods.
     /// </summary>
-    public class ServicingPeriodManagerBC : RootEntityManagerBC<ServicingPeriod, ServicingPeriodManagerBC>, IServicingPeriodManagerBC
+    public partial class ServicingPeriodManagerBC : RootEntityManagerBC<ServicingPeriod, ServicingPeriodManagerBC>, IServicingPeriodManagerBC
     {
         protected override bool Realize(ServicingPeriod entity)
         {

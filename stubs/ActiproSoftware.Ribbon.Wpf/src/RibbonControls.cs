@@ -88,6 +88,15 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             get { return (string)GetValue(LabelProperty); }
             set { SetValue(LabelProperty, value); }
         }
+
+        /// <summary>Raised when the check box runs its command (a click), as the ribbon's controls report it.</summary>
+        public new event ExecuteRoutedEventHandler Click;
+
+        protected override void OnClick()
+        {
+            base.OnClick();
+            Click?.Invoke(this, new ExecuteRoutedEventArgs());
+        }
     }
 
     public partial class ComboBox : System.Windows.Controls.ComboBox
