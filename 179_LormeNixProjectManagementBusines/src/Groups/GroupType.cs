@@ -107,7 +107,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         // The design input groups of a structure and their packing groups, which the management
         // integration (part 153) exports to production; appended.
         DesignInputGroup,
-        DesignInputPackingGroup
+        DesignInputPackingGroup,
+        // The production sequence of a delivery group, a scheduling level whose owner the
+        // scheduling screens (part 183) read as a group; appended.
+        DeliveryGroupProductionSequence
     }
 
     /// <summary>

@@ -822,7 +822,7 @@ namespace LormeNix.Scheduling.UI.Main
                         OrderTransaction ot = otmbc.GetClonedOrderTransaction(orderTransactionDatabaseId, out otLocked, OrderTransactionManagerBC.GetOrderTransactionIdByEntity(orderTransactionDatabaseId, BusinessObjectType.OrderTransaction.ToString()).Value.Key, true, true, true);
                         if (!otLocked)
                         {
-                            ot.Category = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.OrderTransactionType, false).Single(li => li.Value == info.Value);
+                            ot.Category = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.OrderCategory, false).Single(li => li.Value == info.Value);
                             otmbc.Update(ot);
                         }
                     }
@@ -978,7 +978,7 @@ namespace LormeNix.Scheduling.UI.Main
                                 {
                                     udv.ValueId = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ManagerBCMapper.Instance.GetManagerBC<UserDefinedFieldManagerBC, UserDefinedField>().Get(info.ConfigurationID.First(), null, false).SelectionListCategoryId.Value).Single(li => li.Value == info.Value).Id;
                                 }
-                                else if (udv.UserDefinedField.DataType == DataType.User)
+                                else if (udv.UserDefinedField.DataType == DataType.Employee)
                                 {
                                     SearchCriteria criteria = new SearchCriteria();
                                     criteria.Add(_controller.FacilityCalendar.FacilitiesId);
@@ -1135,7 +1135,7 @@ namespace LormeNix.Scheduling.UI.Main
                             if (!setLockOnTrackableEntity)
                             {
                                 ApplicationSelectionListCategory skillTypeApplicationSelectionList = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>().Get(ApplicationSelectionListCategoryType.Skills);
-                                ApplicationSelectionListItem item = businessProperty.Id == Metadata.StructureBusinessPropertyEstimator ? skillTypeApplicationSelectionList.ApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.StructureEstimator) : skillTypeApplicationSelectionList.ApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.StructureDesigner);
+                                ApplicationSelectionListItem item = businessProperty.Id == Metadata.StructureBusinessPropertyEstimator ? skillTypeApplicationSelectionList.ApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.SkillsEstimator) : skillTypeApplicationSelectionList.ApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.SkillsDesigner);
                                 // Personnel are matched by display name, so First takes the first
                                 // person when two share a name and throws when none match.
                                 var val = ManagerBCMapper.Instance.GetManagerBC<QueryManagerBC, Query>().GetPersonnelBySkillType(item.Id).DefaultView.Cast<DataRowView>().First(x => x.Row.Field<string>("PersonnelName") == info.Value).Row.Field<Guid>("PersonnelId");
@@ -1199,7 +1199,7 @@ namespace LormeNix.Scheduling.UI.Main
             else
             {
                 // Any other owner type is treated as an item and resolved to its structure.
-                structureDBId = (long)imbc.GetForeignKeyIdByItemsId(entityOwnerId);
+                structureDBId = imbc.GetForeignKeyIdByItemsId(entityOwnerId).Value;
             }
 
             return structureDBId;

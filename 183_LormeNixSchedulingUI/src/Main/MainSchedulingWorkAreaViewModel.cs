@@ -52,7 +52,7 @@ namespace LormeNix.Scheduling.UI.Main
 
 		private readonly SchedulingModule _schedulingModule;
 		private readonly SchedulingModuleDialogService _schedulingModuleDialogService;
-		private readonly SetCapacityArgs _setCapacityArgs = new SetCapacityArgs(useWorkStation: true);
+		private readonly SetCapacityArgs _setCapacityArgs = new SetCapacityArgs(true);
 		private readonly IFacilityCalendarManagerBC _facilityCalendarManagerBC;
 		private readonly IScheduledEntityManagerBC _scheduledEntityManagerBC;
 		private readonly IEventAggregator _eventAggregator;

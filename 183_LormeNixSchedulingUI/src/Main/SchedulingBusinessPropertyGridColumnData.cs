@@ -106,7 +106,7 @@ namespace LormeNix.Scheduling.UI.Main
                 // search; otherwise from employee names for that property.
                 if (_dynamicBusinessPropertyId == Guid.Empty)
                 {
-                    dt = SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.PmPersonQuery,
+                    dt = SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.ActiveEmployeePersonnel,
                         new SearchCriteria { _facilityId });
                 }
                 else
@@ -186,7 +186,7 @@ namespace LormeNix.Scheduling.UI.Main
             {
                 // Properties without lookup metadata get an empty view rather than null.
                 _lookupValues = GetLookupView(Metadata.Instance.ContainsLookup(Property)
-                    ? BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(Property)
+                    ? BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(Property) as DataTable
                     : null);
             }
         }

@@ -166,7 +166,7 @@ namespace LormeNix.Scheduling.UI.Main
                     // The priority attribute already has its fixed column above, so it is not
                     // added a second time. The index still advances, so column names can have
                     // gaps, e.g. _newAttributeColumn0, _newAttributeColumn2.
-                    if (attribute.AttributeBusinessProperty.Id == CalendarUnitBusinessProperty.ScheduledPriority)
+                    if (attribute.AttributeBusinessProperty.Id == CalendarUnitBusinessPropertyScheduledPriority)
                     {
                         continue;
                     }

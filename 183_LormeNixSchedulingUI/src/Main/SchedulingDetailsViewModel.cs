@@ -877,7 +877,7 @@ namespace LormeNix.Scheduling.UI.Main
                                         // Personnel are matched by display name. Column 0 holds
                                         // the name and column 1 the id, and First throws when no
                                         // person in the current facility has that name.
-                                        var personnelId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.GetCurrentFacilityPersonnel, termsCriteria).AsEnumerable().First(x => x[0].ToString() == info.Value)[1];
+                                        var personnelId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.ActiveEmployeePersonnel, termsCriteria).AsEnumerable().First(x => x[0].ToString() == info.Value)[1];
 
                                         trackingPoint.PersonnelId = personnelId;
                                     }
@@ -944,7 +944,7 @@ namespace LormeNix.Scheduling.UI.Main
                             var editedOT = oTMgr.GetClonedOrderTransaction(orderTransactionDbId, out entityIsLocked, Guid.Empty, true, true, true);
                             if (entityIsLocked == false)
                             {
-                                editedOT.Category = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.OrderStatus, false).Single(li => li.Value == info.Value);
+                                editedOT.Category = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.OrderCategory, false).Single(li => li.Value == info.Value);
                                 oTMgr.Update(editedOT);
                             }
                         }
@@ -979,7 +979,7 @@ namespace LormeNix.Scheduling.UI.Main
                                     // The audit context is created before the category is changed
                                     // so the audit compares the old value with the new one.
                                     var propertyAuditContext = StaticAuditService.Instance.CreateAuditContext(editedStructure, "CategoryAlias");
-                                    editedStructure.Category = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.GroupCategory, false).Single(li => li.Value == info.Value);
+                                    editedStructure.Category = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.StructureCategory, false).Single(li => li.Value == info.Value);
 
                                     StaticAuditService.Instance.BaseAuditProcedure(propertyAuditContext, editedStructure, _auditManager);
                                     strucMgr.Update(editedStructure);
@@ -1036,7 +1036,7 @@ namespace LormeNix.Scheduling.UI.Main
                                         // group type. The first two select the order transaction
                                         // to clone, and the third selects the structure that holds
                                         // the group.
-                                        var groupdetails = TransactionManager.DefaultInstance.ExecuteCustomFunction(GroupBC.CustomFunction.GetFacilityIdOrderTransactionIdAndGroupId, typeof(Group), new object[] { entityOwnerId, BusinessObjectTypeToGroupType(info.OwnerType) }) as Tuple<Guid, long, Guid?, GroupType>;
+                                        var groupdetails = TransactionManager.DefaultInstance.ExecuteCustomFunction(GroupBC.CustomFunction.GetRootIdFromGroup, typeof(Group), new object[] { entityOwnerId, BusinessObjectTypeToGroupType(info.OwnerType) }) as Tuple<Guid, long, Guid?, GroupType>;
                                         orderTransactionEntity = oTMgr.GetClonedOrderTransaction(groupdetails.Item2, out entityIsLocked, groupdetails.Item1, true, true, true);
 
                                         groupEntity = orderTransactionEntity.Structures.Single(s => s.Id == groupdetails.Item3.Value).Groups.First(g => g.DatabaseId == entityOwnerId);
@@ -1066,7 +1066,7 @@ namespace LormeNix.Scheduling.UI.Main
                                     break;
                                 case BusinessObjectType.InvoiceGroup:
                                     {
-                                        var groupdetails = TransactionManager.DefaultInstance.ExecuteCustomFunction(GroupBC.CustomFunction.GetFacilityIdOrderTransactionIdAndGroupId, typeof(Group), new object[] { entityOwnerId, BusinessObjectTypeToGroupType(info.OwnerType) }) as Tuple<Guid, long, Guid?, GroupType>;
+                                        var groupdetails = TransactionManager.DefaultInstance.ExecuteCustomFunction(GroupBC.CustomFunction.GetRootIdFromGroup, typeof(Group), new object[] { entityOwnerId, BusinessObjectTypeToGroupType(info.OwnerType) }) as Tuple<Guid, long, Guid?, GroupType>;
                                         orderTransactionEntity = oTMgr.GetClonedOrderTransaction(groupdetails.Item2, out entityIsLocked, groupdetails.Item1, true, true, true);
 
                                         groupEntity = orderTransactionEntity.InvoiceGroups.First(g => g.DatabaseId == entityOwnerId);
@@ -1078,7 +1078,7 @@ namespace LormeNix.Scheduling.UI.Main
                                     break;
                                 case BusinessObjectType.SupplierGroup:
                                     {
-                                        var groupdetails = TransactionManager.DefaultInstance.ExecuteCustomFunction(GroupBC.CustomFunction.GetFacilityIdOrderTransactionIdAndGroupId, typeof(Group), new object[] { entityOwnerId, BusinessObjectTypeToGroupType(info.OwnerType) }) as Tuple<Guid, long, Guid?, GroupType>;
+                                        var groupdetails = TransactionManager.DefaultInstance.ExecuteCustomFunction(GroupBC.CustomFunction.GetRootIdFromGroup, typeof(Group), new object[] { entityOwnerId, BusinessObjectTypeToGroupType(info.OwnerType) }) as Tuple<Guid, long, Guid?, GroupType>;
                                         orderTransactionEntity = oTMgr.GetClonedOrderTransaction(groupdetails.Item2, out entityIsLocked, groupdetails.Item1, true, true, true);
 
                                         groupEntity = orderTransactionEntity.SupplierGroups.First(g => g.DatabaseId == entityOwnerId);
@@ -1212,7 +1212,7 @@ namespace LormeNix.Scheduling.UI.Main
                                         editedFieldValue.ValueId = selectedItem?.Id ?? Guid.Empty;
                                     }
 
-                                    else if (editedFieldValue.UserDefinedField.DataType == DataType.PersonnelSelectionList)
+                                    else if (editedFieldValue.UserDefinedField.DataType == DataType.Employee)
                                     {
                                         Employee oldSelectedPerson = null;
                                         if (editedFieldValue.ValueId != null)
@@ -1227,7 +1227,7 @@ namespace LormeNix.Scheduling.UI.Main
                                         // As with tracking point users, the person is found by
                                         // display name in the current facility's personnel. First
                                         // throws on no match.
-                                        var personnelId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.GetCurrentFacilityPersonnel, termsCriteria).AsEnumerable().First(x => x[0].ToString() == info.Value)[1];
+                                        var personnelId = (Guid)SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.ActiveEmployeePersonnel, termsCriteria).AsEnumerable().First(x => x[0].ToString() == info.Value)[1];
                                         var selectedPerson =
                                             ManagerBCMapper.Instance.GetManagerBC<EmployeeManagerBC, Employee>().GetEmployeeByPersonnelId(personnelId);
 
@@ -1269,11 +1269,11 @@ namespace LormeNix.Scheduling.UI.Main
                                     }
                                     else if (info.OwnerType == BusinessObjectType.InvoiceGroup)
                                     {
-                                        grpMgr.SaveInvoiceGroup(groupEntity, orderTransactionEntity, _auditManager.HistoryRecords);
+                                        grpMgr.SaveInvoiceGroup(groupEntity as InvoiceGroup, orderTransactionEntity, _auditManager.HistoryRecords);
                                     }
                                     else if (info.OwnerType == BusinessObjectType.SupplierGroup)
                                     {
-                                        grpMgr.SaveSupplierGroup(groupEntity, orderTransactionEntity, _auditManager.HistoryRecords);
+                                        grpMgr.SaveSupplierGroup(groupEntity as SupplierGroup, orderTransactionEntity, _auditManager.HistoryRecords);
                                     }
                                     else
                                     {
@@ -1522,10 +1522,10 @@ namespace LormeNix.Scheduling.UI.Main
                                 {
                                     // Estimators and designers share one skill category and are
                                     // told apart by item type.
-                                    var skillType = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>().Get(ApplicationSelectionListCategoryType.StructureDesigner);
+                                    var skillType = ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListCategoryManagerBC, ApplicationSelectionListCategory>().Get(ApplicationSelectionListCategoryType.Skills);
                                     var estimatorSkill = businessObjectProperty.Id == LormeNix.Common.BusinessEntities.Metadata.StructureBusinessPropertyEstimator
-                                    ? skillType.ApplicationSelectionListItems.First(item => item.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Estimator) : 
-                                    skillType.ApplicationSelectionListItems.First(item => item.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Designer);
+                                    ? skillType.ApplicationSelectionListItems.First(item => item.ApplicationSelectionListItemType == ApplicationSelectionListItemType.SkillsEstimator) : 
+                                    skillType.ApplicationSelectionListItems.First(item => item.ApplicationSelectionListItemType == ApplicationSelectionListItemType.SkillsDesigner);
 
                                     // The personnel table is kept in a field because
                                     // ResolveAssociateName reads it during the audit below to turn

@@ -27,7 +27,7 @@ namespace LormeNix.Scheduling.UI.Main
         /// </summary>
         private readonly Action<DropInfo, IEnumerable<Trip>> _processDroppedTrips;
 
-        public SchedulingDropValidator(ISchedulingController controller, Action<DropInfo, IEnumerable<ICalendarDraggable>> processDroppedObject, Action<DropInfo, IEnumerable<Trip>> processDroppedTrips)
+        public SchedulingDropValidator(ISchedulingController controller, Action<DropInfo, IEnumerable<ICalendarDraggable>> processDroppedObject, Action<DropInfo, IEnumerable<Trip>> processDroppedTrips = null)
         {
             if (controller == null)
             {

@@ -229,7 +229,7 @@ namespace LormeNix.Scheduling.UI.Main
                     {
                         var searchCriteria = new SearchCriteria();
                         searchCriteria.Add(facilityId);
-                        resultData = SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.EmployeesByFacility, searchCriteria);
+                        resultData = SearchManagerBC.ExecuteDedicatedSearch(DedicatedSearchType.ActiveEmployeePersonnel, searchCriteria);
                     }
                     else
                     {
@@ -370,7 +370,7 @@ namespace LormeNix.Scheduling.UI.Main
                     // First throws if the skill type category has no active item of the needed
                     // qualification type. The designer column uses the designer qualification and
                     // the constraints column uses the contractor one.
-                    ApplicationSelectionListItem selectedSelectionItem = columnType == DetailColumnDataType.SalesEngineerDesigner ? applicationSelectionListCategoryType.ActiveApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.QualificationDesigner)
+                    ApplicationSelectionListItem selectedSelectionItem = columnType == DetailColumnDataType.SalesEngineerDesigner ? applicationSelectionListCategoryType.ActiveApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.SkillsDesigner)
                         : applicationSelectionListCategoryType.ActiveApplicationSelectionListItems.First(x => x.ApplicationSelectionListItemType == ApplicationSelectionListItemType.QualificationContractor);
 
                     var personnelResultData = ManagerBCMapper.Instance.GetManagerBC<QueryManagerBC, Query>().GetPersonnelBySkillType(selectedSelectionItem.Id);

@@ -8,7 +8,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
     /// <summary>
     ///  Query packet class
     /// </summary>
-    public class QueryPacket : Notifiable, IConditionsPacket
+    public class QueryPacket : PacketBase, IConditionsPacket
     {
         #region Fields
 
@@ -29,7 +29,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         /// <summary>
         /// Gets the query properties
         /// </summary>
-        public ObservableCollection<QueryProperty> QueryProperties
+        public override ObservableCollection<QueryProperty> QueryProperties
         {
             get
             {

@@ -304,6 +304,15 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       // The production calendars that the management integration (part 153) maps a design input group's, its packing group's and a work order's calendar units by; appended.
       Manufacturing_DesignInputCalendar,
       Manufacturing_DesignInputPackingCalendar,
-      Manufacturing_WorkOrderCalendar
+      Manufacturing_WorkOrderCalendar,
+      // The scheduling screens' (part 183) categories with none above: an unset category, the job, material and
+      // shop status lists of a work order's status columns, and its class, size and job site lists; appended.
+      Undefined,
+      JobStatus,
+      MaterialStatus,
+      ShopStatus,
+      ClassList,
+      SizeList,
+      JobsiteList
    }
 }

@@ -502,6 +502,11 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       OrderTransactionSummaryNote,
       OrderTransactionDeliveryMessage,
       StructureSummaryNote,
-      StructureDeliveryNote
+      StructureDeliveryNote,
+      // The skills the scheduling screens' (part 183) personnel columns read that have none above: the contractor
+      // qualification, and the CAD and electrical drawing skills; appended.
+      QualificationContractor,
+      DrawCad_Skill,
+      DrawEE_Skill
    }
 }

@@ -16,7 +16,7 @@ namespace LormeNix.Administration.BusinessManagers.Scheduling
     /// scheduling units (part 083's DAC), the calendar triggers' tracking points, and the saving of
     /// the calendars whose use in a facility was switched on or off.
     /// </summary>
-    public class CalendarManagerBC : RootEntityManagerBC<Calendar, CalendarManagerBC>, ICalendarManagerBC
+    public partial class CalendarManagerBC : RootEntityManagerBC<Calendar, CalendarManagerBC>, ICalendarManagerBC
     {
         protected override bool Realize(Calendar entity)
         {

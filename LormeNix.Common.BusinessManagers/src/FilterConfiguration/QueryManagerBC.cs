@@ -29,7 +29,7 @@ namespace LormeNix.Common.BusinessManagers.FilterConfiguration
     /// The manager controller of saved queries (quick searches): their names, uniqueness, the
     /// execution of a parsed search and the default columns of a search.
     /// </summary>
-    public class QueryManagerBC : RootEntityManagerBC<Query, QueryManagerBC>, IQueryManagerBC
+    public partial class QueryManagerBC : RootEntityManagerBC<Query, QueryManagerBC>, IQueryManagerBC
     {
         protected override bool Realize(Query entity)
         {

@@ -206,6 +206,26 @@ namespace DevExpress.Xpf.Editors
 
     public class DateEdit : PopupBaseEdit
     {
+        /// <summary>The earliest date the editor takes; none where null.</summary>
+        public static readonly DependencyProperty MinValueProperty =
+            DependencyProperty.Register("MinValue", typeof(DateTime?), typeof(DateEdit), new PropertyMetadata(null));
+
+        /// <summary>The latest date the editor takes; none where null.</summary>
+        public static readonly DependencyProperty MaxValueProperty =
+            DependencyProperty.Register("MaxValue", typeof(DateTime?), typeof(DateEdit), new PropertyMetadata(null));
+
+        public DateTime? MinValue
+        {
+            get { return (DateTime?)GetValue(MinValueProperty); }
+            set { SetValue(MinValueProperty, value); }
+        }
+
+        public DateTime? MaxValue
+        {
+            get { return (DateTime?)GetValue(MaxValueProperty); }
+            set { SetValue(MaxValueProperty, value); }
+        }
+
         public DateTime DateTime
         {
             get { return EditValue is DateTime date ? date : DateTime.MinValue; }

@@ -86,7 +86,7 @@ namespace DevExpress.Mvvm.UI
     public static class LayoutTreeHelper
     {
         /// <summary>Every element below the root in its visual tree, depth first.</summary>
-        public static IEnumerable<DependencyObject> GetVisualChildren(DependencyObject root)
+        public static IEnumerable<DependencyObject> GetVisualChildren(this DependencyObject root)
         {
             for (int i = 0; root != null && i < VisualTreeHelper.GetChildrenCount(root); i++)
             {

@@ -223,6 +223,11 @@ namespace DevExpress.Xpf.Editors
             set { SetValue(ClickModeProperty, value); }
         }
 
+        /// <summary>The checked state as a property to bind; setting it sets the edit value.</summary>
+        public static readonly DependencyProperty IsCheckedProperty =
+            DependencyProperty.Register("IsChecked", typeof(bool?), typeof(CheckEdit),
+                new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((CheckEdit)d).EditValue = e.NewValue));
+
         public bool? IsChecked
         {
             get { return EditValue as bool?; }

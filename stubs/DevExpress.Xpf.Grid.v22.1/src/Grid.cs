@@ -43,7 +43,8 @@ namespace DevExpress.Xpf.Grid
 
     public class GridColumnDataEventArgs : EventArgs
     {
-        public ColumnBase Column { get; set; }
+        /// <summary>The grid column whose cell is read or written (a grid's columns are grid columns).</summary>
+        public GridColumn Column { get; set; }
 
         public int ListSourceRowIndex { get; set; }
 
@@ -62,6 +63,12 @@ namespace DevExpress.Xpf.Grid
 
         public object Value2 { get; set; }
 
+        /// <summary>The list index of the first row's item.</summary>
+        public int ListSourceRowIndex1 { get; set; }
+
+        /// <summary>The list index of the second row's item.</summary>
+        public int ListSourceRowIndex2 { get; set; }
+
         public int Result { get; set; }
 
         public bool Handled { get; set; }
@@ -75,8 +82,17 @@ namespace DevExpress.Xpf.Grid
 
     public delegate void TreeListCustomColumnSortEventHandler(object sender, TreeListCustomColumnSortEventArgs e);
 
-    public class TreeListUnboundColumnDataEventArgs : GridColumnDataEventArgs
+    public class TreeListUnboundColumnDataEventArgs : EventArgs
     {
+        /// <summary>The tree list column whose cell is read or written.</summary>
+        public ColumnBase Column { get; set; }
+
+        public int ListSourceRowIndex { get; set; }
+
+        public bool IsGetData { get; set; }
+
+        public object Value { get; set; }
+
         /// <summary>The node whose cell is read or written.</summary>
         public TreeListNode Node { get; set; }
     }
@@ -238,18 +254,31 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Sorts the rows by a column, asking CustomColumnSort to compare, then raises EndSorting.</summary>
         public void SortBy(ColumnBase column)
         {
-            if (ItemsSource is IList list && !list.IsReadOnly && !list.IsFixedSize)
+            SortBy(column, DevExpress.Data.ColumnSortOrder.Ascending);
+        }
+
+        /// <summary>
+        /// Sorts the rows by a column in the order given (None leaves the rows as they are), asking
+        /// CustomColumnSort to compare two rows by their values and list indexes; the column keeps
+        /// the order. Then raises EndSorting.
+        /// </summary>
+        public void SortBy(ColumnBase column, DevExpress.Data.ColumnSortOrder sortOrder)
+        {
+            column.SortOrder = sortOrder;
+            if (sortOrder != DevExpress.Data.ColumnSortOrder.None && ItemsSource is IList list && !list.IsReadOnly && !list.IsFixedSize)
             {
                 var rows = list.Cast<object>().ToList();
-                var property = (string name, object row) => TypeDescriptor.GetProperties(row)[name]?.GetValue(row);
-                rows.Sort((a, b) =>
+                var indexes = rows.Select((row, index) => (row, index)).ToList();
+                var property = (string name, object row) => string.IsNullOrEmpty(name) ? null : TypeDescriptor.GetProperties(row)[name]?.GetValue(row);
+                int sign = sortOrder == DevExpress.Data.ColumnSortOrder.Descending ? -1 : 1;
+                indexes.Sort((a, b) =>
                 {
-                    var args = new CustomColumnSortEventArgs { Column = column, Value1 = property(column.FieldName, a), Value2 = property(column.FieldName, b) };
+                    var args = new CustomColumnSortEventArgs { Column = column, Value1 = property(column.FieldName, a.row), Value2 = property(column.FieldName, b.row), ListSourceRowIndex1 = a.index, ListSourceRowIndex2 = b.index };
                     CustomColumnSort?.Invoke(this, args);
-                    return args.Handled ? args.Result : Comparer.Default.Compare(args.Value1, args.Value2);
+                    return sign * (args.Handled ? args.Result : Comparer.Default.Compare(args.Value1, args.Value2));
                 });
                 list.Clear();
-                rows.ForEach(r => list.Add(r));
+                indexes.ForEach(r => list.Add(r.row));
             }
             RaiseEvent(new RoutedEventArgs(EndSortingEvent, this));
         }
@@ -257,7 +286,7 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Asks CustomUnboundColumnData for an unbound column's value.</summary>
         public object GetUnboundValue(int rowHandle, ColumnBase column)
         {
-            var args = new GridColumnDataEventArgs { Column = column, ListSourceRowIndex = rowHandle, IsGetData = true };
+            var args = new GridColumnDataEventArgs { Column = column as GridColumn, ListSourceRowIndex = rowHandle, IsGetData = true };
             CustomUnboundColumnData?.Invoke(this, args);
             return args.Value;
         }
