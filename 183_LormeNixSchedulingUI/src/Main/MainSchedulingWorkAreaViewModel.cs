@@ -588,6 +588,12 @@ namespace LormeNix.Scheduling.UI.Main
 			}
 		}
 
+		/// <summary>Completes the entry (see <see cref="SchedulingJobCompletion"/>).</summary>
+		private void CompleteJob(BaseEntity entity)
+		{
+			SchedulingJobCompletion.Complete(Controller, entity);
+		}
+
 		private bool CanCompleteJob(BaseEntity entity)
 		{
 			// Schedule items need the CompleteJobAction permission and must not come from an

@@ -1731,6 +1731,21 @@ namespace LormeNix.Scheduling.UI.Main
             return false;
         }
 
+        /// <summary>Completes the entry (see <see cref="SchedulingJobCompletion"/>).</summary>
+        private void CompleteJob(BaseEntity entity)
+        {
+            SchedulingJobCompletion.Complete(_controller, entity);
+        }
+
+        /// <summary>Completes each selected entry in turn.</summary>
+        private void CompleteSelectedJobs()
+        {
+            foreach (var entity in SelectedScheduledItems.OfType<BaseEntity>().ToList())
+            {
+                CompleteJob(entity);
+            }
+        }
+
         private bool CanCompleteJobs()
         {
             var baseEntities = SelectedScheduledItems.OfType<BaseEntity>().ToList();

@@ -478,6 +478,30 @@ namespace LormeNix.Scheduling.UI.Main
             OnPropertyChanged("TruckName");
         }
 
+        /// <summary>
+        /// The trip's completed box was checked: the selected trip is marked completed and saved.
+        /// </summary>
+        private void UpdateTripAsCompleted()
+        {
+            UpdateTripCompleted(true);
+        }
+
+        /// <summary>
+        /// The trip's completed box was cleared: the selected trip is marked not completed and saved.
+        /// </summary>
+        private void UpdateTripAsNotCompleted()
+        {
+            UpdateTripCompleted(false);
+        }
+
+        private void UpdateTripCompleted(bool isCompleted)
+        {
+            Trip trip = SelectedTrip.Value as Trip;
+            if (trip == null) return;
+            trip.IsCompleted = isCompleted;
+            UpdateTrip();
+        }
+
         private void InitializeTripChildren()
         {
             _availableDrivers = _skilledEmployeeService.GetSkilledEmployeesFromOrganization(CurrentFacility, SystemSelectionListItemIds.SkillsDriver).ToList();

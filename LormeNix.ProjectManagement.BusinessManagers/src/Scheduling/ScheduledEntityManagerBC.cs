@@ -26,7 +26,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
     /// The manager controller of scheduled entities (a calendar's entries for the order
     /// transactions, structures, items and groups it schedules).
     /// </summary>
-    public class ScheduledEntityManagerBC : RootEntityManagerBC<ScheduledEntity, ScheduledEntityManagerBC>, IScheduledEntityManagerBC
+    public partial class ScheduledEntityManagerBC : RootEntityManagerBC<ScheduledEntity, ScheduledEntityManagerBC>, IScheduledEntityManagerBC
     {
         /// <summary>The earliest date SQL Server's smalldatetime holds (a period's open start).</summary>
         public static readonly DateTime SqlSmallDateMinValue = new DateTime(1900, 1, 1);

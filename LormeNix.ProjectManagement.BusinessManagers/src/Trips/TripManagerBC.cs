@@ -10,7 +10,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Trips
     /// <summary>
     /// The manager controller of trips.
     /// </summary>
-    public class TripManagerBC : RootEntityManagerBC<Trip, TripManagerBC>, ITripManagerBC
+    public partial class TripManagerBC : RootEntityManagerBC<Trip, TripManagerBC>, ITripManagerBC
     {
         protected override bool Realize(Trip entity)
         {
