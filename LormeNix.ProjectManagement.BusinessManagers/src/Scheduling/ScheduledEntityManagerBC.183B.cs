@@ -35,7 +35,7 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Scheduling
                 return SchedulingLockAndRefreshStatus.EntityUpToDate;
             }
 
-            if (!scheduledEntity.DatabaseId.HasValue || scheduledEntity.CalendarId != calendar.Id)
+            if (!scheduledEntity.DatabaseId.HasValue || scheduledEntity.CalendarID != calendar.Id)
             {
                 return SchedulingLockAndRefreshStatus.Failure;
             }

@@ -38,11 +38,11 @@ namespace LormeNix.ProjectManagement.BusinessManagers.Trips
                 }
                 else if (propertyId == Metadata.TripBusinessPropertyTruck)
                 {
-                    info.Value = trip.TruckName;
+                    info.Value = trip.Truck?.Name;
                 }
                 else if (propertyId == Metadata.TripBusinessPropertyTrailer)
                 {
-                    info.Value = trip.TrailerName;
+                    info.Value = trip.Trailer?.Name;
                 }
                 else if (propertyId == Metadata.TripBusinessPropertyDriverName)
                 {
