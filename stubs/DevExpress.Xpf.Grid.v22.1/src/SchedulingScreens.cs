@@ -1,6 +1,7 @@
 // Stand-in for the DevExpress.Xpf.Grid members that the scheduling screens (part 183) use: the
 // auto-filter row's handle, a column's display template, the focused-cell mark of a cell element,
-// the data behind a cell (its row's handle), and the cell presenters the helpers search for.
+// the data behind a cell (its row's handle), the cell presenters the helpers search for, and a
+// total summary added by its kind and field.
 using System.Windows;
 using System.Windows.Controls;
 
@@ -57,6 +58,17 @@ namespace DevExpress.Xpf.Grid
     /// <summary>The element that presents a grid cell's content.</summary>
     public class GridCellContentPresenter : ContentControl
     {
+    }
+
+    public partial class GridSummaryItemCollection
+    {
+        /// <summary>Adds a summary of the kind over the field's values, and gives it back.</summary>
+        public GridSummaryItem Add(DevExpress.Data.SummaryItemType summaryType, string fieldName)
+        {
+            var item = new GridSummaryItem { SummaryType = summaryType, FieldName = fieldName };
+            Add(item);
+            return item;
+        }
     }
 
     /// <summary>The light-weight editor of a grid cell.</summary>
