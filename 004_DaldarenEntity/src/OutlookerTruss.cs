@@ -109,7 +109,7 @@ namespace Daldaren.Entity
                 {
                     // A heel block is designable only under the engineering configuration, and
                     // only when it is not itself a blocking member.
-                    return ProgramConfiguration.IsCurrentConfiguration(Configuration.Engineering) && !IsBlockingMember;
+                    return ProgramConfiguration.IsCurrentConfiguration(Configuration.TrussEngineering) && !IsBlockingMember;
                 }
 
                 // Other blocking members never take part in design.

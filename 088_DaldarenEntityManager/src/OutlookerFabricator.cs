@@ -24,7 +24,7 @@ namespace Daldaren.EntityManager
         private Entity.OutlookerFraming outlookerSet;
         private IJobPortalEx JobPortal;
 
-        private static readonly bool _isAsiaPacific = Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.EnvironmentAsiaPacificEes);
+        private static readonly bool _isAsiaPacific = Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific);
 
         public OutlookerFabricator(Entity.OutlookerFraming of, IJobPortalEx jobPortal)
         {

@@ -541,7 +541,7 @@ namespace Daldaren.EntityManager
             // Gable-end bracing is only tracked in the structural configuration, and only for
             // changes to the children of a bracing ledger. The ledger's parent is cast straight to
             // IAllowGableEndBracing, so a ledger whose parent does not implement it throws here.
-            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.eStructural) && changedToken.ChangeType == EntityChangeType.Children && changedToken.EntityChanged is IGableEndBracingLedger)
+            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Structure) && changedToken.ChangeType == EntityChangeType.Children && changedToken.EntityChanged is IGableEndBracingLedger)
             {
                 var trussWithGableEndDiagonals = (IAllowGableEndBracing)changedToken.EntityChanged.Parent;
 
@@ -620,7 +620,7 @@ namespace Daldaren.EntityManager
                 // the schemed commands are created below.
                 parentQuickInputCommand = autoframeCommand;
                 #region Schemed Input Commands
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.eCommercial))
+                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.BRCommercial))
                 {
                     ManageSchemedInputCommandsHelper.CreateSchemedCommands(this);
                 }
@@ -647,7 +647,7 @@ namespace Daldaren.EntityManager
                 Command inputFlatRoofTrussesCommand = new Command(inputFlatRoofTrussesCommandDefinition, ViewType.eView2D, MenuCategories.Edit | MenuCategories.Roofscape, BarCategories.RoofLayingBar, 1, 8);
                 AllValidCommands.Add(inputFlatRoofTrussesCommand);
 
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.eCommercial))
+                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.BRCommercial))
                 {
                     CommandDefinition autoValleyBlockingCommandDefinition = new CommandDefinition((int)AutoFrameCommand.AutoValleyBlocking, AutoFrameCommand.AutoValleyBlocking.ToString(), new Guid("14AEFC0D-DED1-46CD-886D-4DC2DF108F6A"), (Strings.ID)11324, "autoframe.AutoValleyBlocking.ico");
                     Command autoValleyBlockingCommand = new Command(autoValleyBlockingCommandDefinition, ViewType.eView2D, MenuCategories.Edit | MenuCategories.Roofscape, BarCategories.RoofLayingBar, 1, 9);

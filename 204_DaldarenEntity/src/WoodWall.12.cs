@@ -220,7 +220,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                if (!ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.LormeNixAustralia))
+                if (!ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Australia))
                     return false;
 
                 if (Properties.AutoStudProps.StudPlacementNailer == JoiningStudPlacement.Sandwich)
@@ -413,7 +413,7 @@ namespace Daldaren.Entity
 
             // Non-vertical supports count only in the Australian configuration and when the hull's
             // longest side is horizontal.
-            IEnumerable<IEntity> supportMembers = Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.LormeNixAustralia) && allIslandsPolygon.Side(allIslandsPolygon.iIndexStartOfLongestSide()).IsHorizontal(Units.ToleranceAngle) ? verticalSupportMembers.Concat(nonVerticalSupportMembers) : verticalSupportMembers;
+            IEnumerable<IEntity> supportMembers = Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Australia) && allIslandsPolygon.Side(allIslandsPolygon.iIndexStartOfLongestSide()).IsHorizontal(Units.ToleranceAngle) ? verticalSupportMembers.Concat(nonVerticalSupportMembers) : verticalSupportMembers;
             foreach (IEntity supportMember in supportMembers)
             {
                 IModeledWallMember modWallMember = supportMember as IModeledWallMember;

@@ -56,7 +56,7 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         private bool IsNorthAmerica
         {
-            get { return ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NORTH_AMERICA); }
+            get { return ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NorthAmerica); }
         }
 
 		#region IDisplaySavablePropertiesTemplate Members

@@ -120,7 +120,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(3)]
 		[LocDisplayName(Strings.ID.dispAuxTrussBottomInteriorJointTypeName)]
 		[LocDescription(Strings.ID.dispAuxTrussBottomInteriorJointTypeDescription)]
-		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.BldgCode | LormeNix.Settings.Configuration.Engineer | LormeNix.Settings.Configuration.Fabricator | LormeNix.Settings.Configuration.Labeler | LormeNix.Settings.Configuration.HIP | LormeNix.Settings.Configuration.iGraphix | LormeNix.Settings.Configuration.LormeNixUser | LormeNix.Settings.Configuration.NonLormeNixUser)]
+		[DynamicBrowsableConfig(LormeNix.Settings.Configuration.BuildingCode | LormeNix.Settings.Configuration.Engineer | LormeNix.Settings.Configuration.Fabricator | LormeNix.Settings.Configuration.Labeler | LormeNix.Settings.Configuration.HIP | LormeNix.Settings.Configuration.iGraphix | LormeNix.Settings.Configuration.LormeNixUser | LormeNix.Settings.Configuration.NonLormeNixUser)]
 		[DynamicReadOnly("ReadOnlyInteriorPeakStyle")]
 		[RefreshProperties(RefreshProperties.All)]
 		public EnumPicker DisplayInteriorPeakStyle

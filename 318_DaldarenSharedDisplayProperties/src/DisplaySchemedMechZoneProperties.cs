@@ -11,7 +11,7 @@ namespace Daldaren.Shared.DisplayProperties
   /// Applies the North American browsable setting to the class as a whole; the individual
   /// properties below are also gated per field through DynamicBrowsable.
   /// </summary>
-  [DynamicBrowsableConfig(LormeNix.Settings.Configuration.NA)]
+  [DynamicBrowsableConfig(LormeNix.Settings.Configuration.NorthAmerica)]
   public class DisplaySchemedMechZoneProperties : DisplayPropertiesBase, IJobSettings, IModelInstantiatedSettings
   {
     private SchemedMechZoneProperties properties;
@@ -54,7 +54,7 @@ namespace Daldaren.Shared.DisplayProperties
     [System.ComponentModel.Browsable(false)]
     private bool IsNorthAmerica
     {
-      get { return ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NA); }
+      get { return ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NorthAmerica); }
     }
 
     /// <summary>

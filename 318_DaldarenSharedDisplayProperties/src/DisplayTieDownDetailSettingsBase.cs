@@ -54,7 +54,7 @@ namespace Daldaren.Shared.DisplayProperties
     }
 
     [Browsable(false)]
-    public bool ShowBearingTieDownDetailProperty => ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.LormeNixSoftware) && ApplicationSettings.ApplicationSupportsTrussIntegration;
+    public bool ShowBearingTieDownDetailProperty => ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.LormeNix) && ApplicationSettings.ApplicationSupportsTrussIntegration;
 
     /// <summary>
     /// Only clears the list, so GetProperties checks it again on every call while it stays empty.

@@ -116,7 +116,7 @@ namespace Daldaren.Shared.DisplayProperties
 	/// <summary>
 	/// Hoist zone properties that are displayed on the Hoist Zone Properties dialog.
 	/// </summary>
-	[DynamicBrowsableConfig(LormeNix.Settings.Configuration.PacificIN)]
+	[DynamicBrowsableConfig(LormeNix.Settings.Configuration.AsiaPacific)]
 	public class DisplaySchemedHoistZoneProperties : DisplayPropertiesBase, LormeNix.Settings.ICommonJobSettings
 	{
 		private SchemedHoistZoneProperties properties;
@@ -166,7 +166,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// Both displayed properties are shown only when the current configuration is
 				// PacificIN, which matches the class-level DynamicBrowsableConfig.
-				return LormeNix.Settings.ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.PacificIN);
+				return LormeNix.Settings.ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific);
 			}
 		}
 

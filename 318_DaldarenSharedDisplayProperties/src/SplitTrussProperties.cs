@@ -21,7 +21,7 @@ namespace Daldaren.Shared.DisplayProperties
 			/// Hidden in the NA configuration through the inverted mask.
 			/// </summary>
 			[LocDisplayName((int)Strings.ID.SplitMethodCutAndKey)]
-			[DynamicBrowsableConfig(~LormeNix.Settings.Configuration.NA)]
+			[DynamicBrowsableConfig(~LormeNix.Settings.Configuration.NorthAmerica)]
 			CutAndKey,
 			[LocDisplayName((int)Strings.ID.SplitMethodCutAtCorridor)]
 			CutAtCorridor

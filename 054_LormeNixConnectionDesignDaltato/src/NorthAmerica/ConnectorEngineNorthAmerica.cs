@@ -49,8 +49,8 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
         /// <returns><see langword="true"/> if it does; otherwise <see langword="false"/>.</returns>
         public bool IsCurrentRegionValid()
         {
-            return ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.USen
-           || ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.CANen;
+            return ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.USA
+           || ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.Canada;
         }
 
         protected static void AddTraceNote(List<string> notes, string note)

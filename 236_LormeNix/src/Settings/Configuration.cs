@@ -94,9 +94,6 @@ namespace LormeNix.Settings
     TenHundred = (1L << 35),
     // Part 168's names: where it means a value above, the same value; else a new one after them.
     CanadaPE = 1099511627776,
-    // The North American hanger engines' (part 054) names of the US and Canadian configurations.
-    USen = USA,
-    CANen = Canada,
     // Asked for by the roof solid display properties (part 065): the Daldaren program, the metal
     // connectors offered on lumber and beams, and four program editions; bits of their own,
     // outside All.
@@ -126,11 +123,6 @@ namespace LormeNix.Settings
     NonFlex = NonBianca,
     // The truss repairs edition, under which the repair gusset (part 215) finds its sheathing by kind.
     Repairs = (1L << 58),
-    // The short names the truss display properties (part 318) read for North America and the
-    // building code.
-    NA = NorthAmerica,
-    NORTH_AMERICA = NorthAmerica,
-    BldgCode = BuildingCode,
     // The programs, editions and switches the truss display properties (part 318) read. Only
     // bits 3, 4, 7-9 and 59-63 were free, fewer than the values, so values the callers read only
     // together share one bit, and a value read only beside another takes that one's bit.
@@ -139,7 +131,6 @@ namespace LormeNix.Settings
     Digit42GableDesign = Digit38GableDesign,
     CommonConfigurations = (1L << 60),
     SteelFabrication2017 = (1L << 61),
-    Config_SteelFabrication2017 = SteelFabrication2017,
     Professional = (1L << 62),
     // Read only beside Professional.
     Plus = Professional,
@@ -156,8 +147,6 @@ namespace LormeNix.Settings
     PosiStrut = PosiRoof,
     JobPropertiesSettingsContainer = (1L << 9),
     RoofTrussSettingsContainer = JobPropertiesSettingsContainer,
-    // The hoist zone's reader calls it the Asia Pacific check.
-    PacificIN = AsiaPacific,
     // The design programs.
     Design = designQPV9 | designQuickRoof,
     // Read only beside Daldaren.
@@ -180,8 +169,6 @@ namespace LormeNix.Settings
     MSD = None,
     // The metric configurations (those part 328's program settings give metric units).
     Metric = AsiaPacific | CanadaMetric,
-    // The company's own software: its regions.
-    LormeNixSoftware = LormeNix,
     // The other programs, editions and plants the truss display properties (part 318) name, each
     // read alone: no bit is left for them and none is a configuration of the suite, so each
     // check of one of them answers as outside it.
@@ -224,7 +211,6 @@ namespace LormeNix.Settings
     // The outlooker members (part 004): the heel block is designed under the truss engineering
     // program. The editions and setups they name besides have no bit left and are no
     // configuration of the suite, so each check of one of them answers as outside it.
-    Engineering = TrussEngineering,
     WoodCo = None,
     RoomInTrussSheetUK = None,
     EngineeringSetup = None,
@@ -244,7 +230,6 @@ namespace LormeNix.Settings
     // Part 204's names: the Australian edition of the company's software (the Australia region);
     // the programs, editions and switches it checks besides have no bit left and none is a
     // configuration of the suite, so each check of one of them answers as outside it.
-    LormeNixAustralia = Australia,
     Alpha = None,
     Architect = None,
     ComprehendTrussBeta = None,
@@ -279,16 +264,11 @@ namespace LormeNix.Settings
     // The edition whose walls always take the capping plate off their top heights (part 204's
     // opening dimensions): no bit is left and it is no configuration of the suite (as above).
     PRESIDIO = None,
-    // Part 088's names of the commercial edition (its schemed framing set commands, valley blocking)
-    // and the structural program (its gable end bracing ledgers).
-    eCommercial = BRCommercial,
-    eStructural = Structure,
     // Part 088's outlooker and gable framing: the Asia Pacific environment (its outlooker
     // profiles), the roof program (the Daldaren program, as Wall), and the customer set-ups that
     // fabricate outlookers straight away, follow them with valley blocking and gable end bracing,
     // or take the South Pacific outlooker; no bit is left for those and none is a configuration
     // of the suite, so each check of one of them answers as outside it.
-    EnvironmentAsiaPacificEes = AsiaPacific,
     Roof = Daldaren,
     Galtenix_Strong_Tie__DALTATO__RallaNo__RallaNo_AutoValley = None,
     TELLAVEL_RallaNo = None,
@@ -298,7 +278,6 @@ namespace LormeNix.Settings
     // ripped-tail truss program, the e-print program and the panel tablet whose fields the truss
     // data and cutting reports show only there; no bit is left for those three and none is a
     // configuration of the suite, so each check of one of them answers as outside it.
-    ENGINEERING = Engineering,
     IWS = None,
     ePRINT = None,
     MFTablet = None,
@@ -307,7 +286,6 @@ namespace LormeNix.Settings
     // floor editions, the handy truss, Lynx, OFS and resale programs, the wood inspector) have no
     // bit left and none is a configuration of the suite, so each check of one of them answers as
     // outside it.
-    ASIA = AsiaPacific,
     AMD = None,
     CadBridgeForm = None,
     Fastener = None,

@@ -20,8 +20,8 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
 		/// Licensing and visibility share the same engineering-configuration test, so the dataset
 		/// is either fully available or hidden and unlicensed together.
 		/// </summary>
-		public override bool ValidLicensing => ProgramConfiguration.IsCurrentConfiguration(Configuration.ENGINEERING);
-		public override bool IsVisible => ProgramConfiguration.IsCurrentConfiguration(Configuration.ENGINEERING);
+		public override bool ValidLicensing => ProgramConfiguration.IsCurrentConfiguration(Configuration.TrussEngineering);
+		public override bool IsVisible => ProgramConfiguration.IsCurrentConfiguration(Configuration.TrussEngineering);
 		/// <summary>
 		/// A fresh empty list on every read, so callers cannot alter a shared one.
 		/// </summary>

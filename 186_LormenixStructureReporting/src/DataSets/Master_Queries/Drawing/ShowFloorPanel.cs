@@ -78,7 +78,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries.Drawing
       {
         // Evaluated on every access; CreateSettingDefinitions reads it twice while building the
         // list.
-        return Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.ASIA);
+        return Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific);
       }
     }
 
