@@ -73,7 +73,7 @@ namespace Daldaren.UI
 
         #region constructors
         public Elevview(MainFrame parent, IViewRouter viewRouter)
-            : this(parent, viewRouter, ViewType.Elev, TabOrder)
+            : this(parent, viewRouter, ViewType.Elevation, TabOrder)
         {
         }
 

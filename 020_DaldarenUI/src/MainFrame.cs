@@ -2035,7 +2035,7 @@ namespace Daldaren.UI
 				case Daldaren.Shared.ViewType.Elevation:
 					icon = Daldaren.Shared.ImageArchiveCustom.GetCommonIcon("elevation.elevationView.ico");
 					break;
-				case Daldaren.Shared.ViewType.Projection:
+				case Daldaren.Shared.ViewType.ProjectionView:
 					icon = Daldaren.Shared.ImageArchiveCustom.GetCommonIcon("unknown.solidView.ico");
 					break;
 				case Daldaren.Shared.ViewType.Projection3DWithHidden:
@@ -3478,7 +3478,7 @@ namespace Daldaren.UI
 				case Daldaren.Shared.ViewType.Elevation:
 					view = new Elevview(this, viewRouter);
 					break;
-				case Daldaren.Shared.ViewType.Projection:
+				case Daldaren.Shared.ViewType.ProjectionView:
 					view = new ProjectionView(this, viewRouter, View3DCommandHandler.GetDefault3DRendererType());
 					break;
 				case Daldaren.Shared.ViewType.MaterialList:
@@ -3525,8 +3525,8 @@ namespace Daldaren.UI
 			// the 3d view to be associated with the project
 				Daldaren.Interfaces.IViewRouter view3D = viewRouter.JobPortal().NewViewRouter();
 				view3D.RequestedViewAttributes = Daldaren.Shared.ViewOptions.ForceActive;
-				Daldaren.Shared.ViewUpdate viewChange = new Daldaren.Shared.ViewUpdate(view3D, Daldaren.Shared.ViewUpdate.ActionType.Create, Daldaren.Shared.ViewType.Projection, -1);
-				var appFrame = ApplicationFrame.Instance.GetViewFrameForChildView(Daldaren.Shared.ViewType.Projection);
+				Daldaren.Shared.ViewUpdate viewChange = new Daldaren.Shared.ViewUpdate(view3D, Daldaren.Shared.ViewUpdate.ActionType.Create, Daldaren.Shared.ViewType.ProjectionView, -1);
+				var appFrame = ApplicationFrame.Instance.GetViewFrameForChildView(Daldaren.Shared.ViewType.ProjectionView);
 
 				// Views created in a peripheral frame are activated. In the main frame the plan
 				// view stays in front.
@@ -3634,7 +3634,7 @@ namespace Daldaren.UI
 			{
 				if (view is ProjectionView)
 				{
-					if (VisibilityManager.FindDockContainerItem(Daldaren.Shared.ViewType.Projection | Daldaren.Shared.ViewType.Projection3DWithHidden, (view as ProjectionView).RendererType, out earliestVisibleBarParent, out dockableFormTabItemParent, out dockItem))
+					if (VisibilityManager.FindDockContainerItem(Daldaren.Shared.ViewType.ProjectionView | Daldaren.Shared.ViewType.Projection3DWithHidden, (view as ProjectionView).RendererType, out earliestVisibleBarParent, out dockableFormTabItemParent, out dockItem))
 					{
 						useOnlyOneView = ViewProperties.AllowOnlyOne3dView;
 					}
@@ -3893,7 +3893,7 @@ namespace Daldaren.UI
 						view = new SimulatorView(this, vRouter);
 					}
 					break;
-				case Daldaren.Shared.ViewType.Projection:
+				case Daldaren.Shared.ViewType.ProjectionView:
 				case Daldaren.Shared.ViewType.Projection3DWithHidden:
 					Type rendererType = viewChange.Object as Type;
 					// A missing renderer type, or one that lacks the renderer interface, falls

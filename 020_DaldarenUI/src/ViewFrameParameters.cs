@@ -87,7 +87,7 @@ namespace Daldaren.UI
         /// </summary>
         public ViewFrameParameters()
         {
-            initialViewType = ViewType.Undefined;
+            initialViewType = ViewType.None;
             // The stored setting says whether the ribbon is expanded, so it is inverted here. A
             // user with the ribbon expanded gets MinimizeRibbon false.
             MinimizeRibbon = !ApplicationFrame.UISettings.ExpandedRibbon;

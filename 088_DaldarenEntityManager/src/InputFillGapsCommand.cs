@@ -600,7 +600,7 @@ namespace Daldaren.EntityManager
                     foreach (IFillGaps fillGapEntity in fillGapCollection)
                     {
                         HitTestDetail click = new HitTestDetail(
-                           ViewType.PLAN_VIEW, new FPoint(),
+                           ViewType.PlanView, new FPoint(),
                            new Mask[] { Mask.SALL });
                         click.ClosestEntitySegment = new EntitySegment(fillGapEntity as ISelectable, Types.LocalMask(click.ClosestTypeMask));
 

@@ -561,7 +561,7 @@ namespace LormeNix.Structure.Integration
             {
                 switch (view.Value)
                 {
-                    case ModelView.Elevation: return new System.Nullable<Daldaren.Shared.ViewType>(ViewType.Front);
+                    case ModelView.Elevation: return new System.Nullable<Daldaren.Shared.ViewType>(ViewType.FrontView);
                     case ModelView.FloorFraming: return new System.Nullable<Daldaren.Shared.ViewType>(ViewType.Framing);
                     case ModelView.WallFraming: return new System.Nullable<Daldaren.Shared.ViewType>(ViewType.WallFraming);
                     case ModelView.Heel: return new System.Nullable<Daldaren.Shared.ViewType>(ViewType.Heel);

@@ -766,7 +766,7 @@ namespace Daldaren.EntityManager.Concrete
             DrawingBuffer drawingBuffer = new DrawingBuffer();
             GroupPrimitive mainGroup = new GroupPrimitive(EntityName, ID);
             Mask concreteMask = ServiceInterfaces.Types.MaskDetail(ConcreteFamily.Concrete, ConcreteLineIDs.ConcreteLine);
-            if (viewType == ViewType.Undefined)
+            if (viewType == ViewType.None)
             {
                 return DrawingBuffer.ReadonlySingleton;
             }

@@ -1864,7 +1864,7 @@ namespace Daldaren.Entity
       /// <param name="newLabelProperties">The changed label properties.</param>
       public void LabelPropertyChanged(ILabel oldLabel, Daldaren.Shared.DisplayProperties.ILabelProperties newLabelProperties)
       {
-         List<ILabel> labels = this.GetLabelsForView(ViewType.TwoDimensional).ToList();
+         List<ILabel> labels = this.GetLabelsForView(ViewType.TwoDimension).ToList();
          foreach (ILabel label in labels)
          {
             if (oldLabel != label)
@@ -2948,7 +2948,7 @@ namespace Daldaren.Entity
       {
          get
          {
-            return this.ViewTypeCreatedIn == ViewType.TwoDimensional && this.Properties.DimensionType != DimensionType.Temporary;
+            return this.ViewTypeCreatedIn == ViewType.TwoDimension && this.Properties.DimensionType != DimensionType.Temporary;
          }
       }
       #endregion

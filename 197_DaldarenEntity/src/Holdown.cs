@@ -270,7 +270,7 @@ namespace Daldaren.Entity
         /// <returns>ViewDef.NoType</returns>
         public override ViewType ViewsNotValidForDrawing
         {
-            get { return ViewType.NoType; }
+            get { return ViewType.None; }
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace Daldaren.Entity
 
             // Only plan, elevation and projection views are drawn. Any other view gets an empty
             // buffer, not an empty group.
-            if (viewType != ViewType.Planview && viewType != ViewType.Elevation && viewType != ViewType.Projection)
+            if (viewType != ViewType.PlanView && viewType != ViewType.Elevation && viewType != ViewType.ProjectionView)
             {
                 Debug.WriteLine("ViewType not recognized");
                 return buffer;
@@ -335,7 +335,7 @@ namespace Daldaren.Entity
 
             switch (viewType)
             {
-                case ViewType.Planview:
+                case ViewType.PlanView:
                     // Plan view draws only the footprint rectangle plus the child entities. Labels
                     // are not added in this view.
                     gp = GetPlanviewPrimitives(gp, switchMask, colorMask, ReferenceLocation.X, holdownDepth, holdownWidthOffset);
@@ -348,7 +348,7 @@ namespace Daldaren.Entity
                     // Only the elevation view adds label primitives from this method.
                     this.AddLabelPrimitives(gp, viewType, args);
                     break;
-                case ViewType.Projection:
+                case ViewType.ProjectionView:
                     gp = GetProjectionPrimitives(gp, switchMask, holdownLocation, holdownThickness, bottom, holdownDepth,
                         halfHoldownDepth, holdownWidthOffset, verticalSign);
                     break;
@@ -647,7 +647,7 @@ namespace Daldaren.Entity
         {
             var buffer = new PrimitiveBuffer();
 
-            if (viewType == ViewType.Planview)
+            if (viewType == ViewType.PlanView)
             {
                 var holdownMaterials = Entities;
                 foreach (var holdownMaterial in holdownMaterials)
@@ -1121,7 +1121,7 @@ namespace Daldaren.Entity
             var labels = new List<ILabel>();
             // Plan view gets the plan label and elevation view the elevation label. Every other
             // view gets an empty list, and an entry may be null if that label was never created.
-            if (view == ViewType.Planview)
+            if (view == ViewType.PlanView)
             {
                 labels.Add(Label);
             }
@@ -1162,7 +1162,7 @@ namespace Daldaren.Entity
         {
             // Labels that share the changed label's settings are found so their text stays in
             // step.
-            var labels = GetLabelsForView(ViewType.AllViewTypes).ToList().FindAll(l => l.LabelSettings.Equals(oldLabel.LabelSettings));
+            var labels = GetLabelsForView(ViewType.AllViews).ToList().FindAll(l => l.LabelSettings.Equals(oldLabel.LabelSettings));
 
             //we want to make sure the text is always the same
             foreach (ILabel label in labels)

@@ -544,7 +544,7 @@ namespace Daldaren.Entity
 		{
 			gp.DrawOrderHint = Primitive.DrawingOrderHint.CustomComponent;
 			gp.VisibleWhenTiny = true;
-			if (viewType == ViewType.FloorElevation || viewType == ViewType.BottomPlate)
+			if (viewType == ViewType.FloorElevation || viewType == ViewType.BottomPlateView)
 			{
 				GetOpeningDrawingPrimitives(gp, viewType, args);
 			}
@@ -675,7 +675,7 @@ namespace Daldaren.Entity
 					}
 					return new LocationLabel(new FPoint(location.X, location.Y));
 				}
-				case ViewType.BottomPlate:
+				case ViewType.BottomPlateView:
 					return new LocationLabel(new FPoint(location.X, location.Y))
 					{
 						HJust = LabelProperties.HJustification.Center,
@@ -692,7 +692,7 @@ namespace Daldaren.Entity
 			{
 				return SecondarySideLineSegment;
 			}
-			if (label.ViewTypeCreatedIn == ViewType.BottomPlate && label.SubViewCreatedIn == SubViewType.BottomPlate)
+			if (label.ViewTypeCreatedIn == ViewType.BottomPlateView && label.SubViewCreatedIn == SubViewType.BottomPlate)
 			{
 				// The bottom plate label slides along a horizontal line at its anchor height
 				// across the component's extents. The line is mirrored for walls that start at the
@@ -709,7 +709,7 @@ namespace Daldaren.Entity
 
 		public bool IsMyLabel(ILabel labelArg)
 		{
-			return GetLabelsForView(ViewType.All, forceInitalization: false).Contains(labelArg);
+			return GetLabelsForView(ViewType.AllViews, forceInitalization: false).Contains(labelArg);
 		}
 
 		public ILabel Label
@@ -726,7 +726,7 @@ namespace Daldaren.Entity
 
 		private FPoint GetLocation(ILabel labelToGetFor, out ViewType viewBelongsIn)
 		{
-			viewBelongsIn = ViewType.NoView;
+			viewBelongsIn = ViewType.None;
 			if (labelToGetFor == Label)
 			{
 				viewBelongsIn = ViewType.FloorElevation;
@@ -735,7 +735,7 @@ namespace Daldaren.Entity
 			}
 			if (labelToGetFor == bottomPlateViewLabel)
 			{
-				viewBelongsIn = ViewType.BottomPlate;
+				viewBelongsIn = ViewType.BottomPlateView;
 				PointF location = new PointF(0f, 0f);
 				location.X = (StartX + EndX) / 2f;
 				return ParentWall.SetElevationLabelPosition(labelToGetFor, location).Location;
@@ -750,7 +750,7 @@ namespace Daldaren.Entity
 
 		public IList<ILabel> GetLabelsForView(ViewType view)
 		{
-			if (view == ViewType.All)
+			if (view == ViewType.AllViews)
 			{
 				EnsureLabelsVisibility();
 			}
@@ -806,7 +806,7 @@ namespace Daldaren.Entity
 
 		public void PrepareLabelsForView(ViewType view)
 		{
-			if ((view & ViewType.BottomPlate) == ViewType.BottomPlate)
+			if ((view & ViewType.BottomPlateView) == ViewType.BottomPlateView)
 			{
 				ParentWall.PrepareElevationLabels(BottomPlateViewLabel);
 				foreach (CustomComponentRoughOpening item in Entities.Filter(filterForSave: false, typeof(CustomComponentRoughOpening)))
@@ -1385,7 +1385,7 @@ namespace Daldaren.Entity
 			{
 				list.Add(Label);
 			}
-			if ((view & ViewType.BottomPlate) == ViewType.BottomPlate && label != null)
+			if ((view & ViewType.BottomPlateView) == ViewType.BottomPlateView && label != null)
 			{
 				list.Add(label);
 			}

@@ -199,7 +199,7 @@ namespace Daldaren.Entity
             Mask retMask;
             // A locked parent wall overrides the attachment colour in plan, projection and
             // elevation.
-            if (viewType == ViewType.PLAN)
+            if (viewType == ViewType.Plan)
             {
                 if (ParentWall.IsLocked)
                 {
@@ -210,7 +210,7 @@ namespace Daldaren.Entity
                     retMask = DrawingMaskCache.SheetZonePlanColor(attachment);
                 }
             }
-            else if (viewType == ViewType.PROJECTION)
+            else if (viewType == ViewType.ProjectionView)
             {
                 if (ParentWall.IsLocked)
                 {
@@ -221,7 +221,7 @@ namespace Daldaren.Entity
                     retMask = DrawingMaskCache.Sheathing3DColor(attachment);
                 }
             }
-            else if (viewType == ViewType.ELEVATION)                      // sheathing uses cutlist color in elevation
+            else if (viewType == ViewType.Elevation)                      // sheathing uses cutlist color in elevation
             {
                 if (ParentWall.IsLocked)
                 {
@@ -317,7 +317,7 @@ namespace Daldaren.Entity
             if (label != null)
             {
                 label.TextEditable = false;
-                label.ViewTypeCreatedIn = ViewType.ELEVATION;
+                label.ViewTypeCreatedIn = ViewType.Elevation;
                 label.TextAngle = (float)(Math.PI / 2);
                 label.Text = this.buttingCornerWall.Properties.SheathingProps.SheetZoneProps.PrimaryMaterialPicker.MaterialSelectionName +
                     " " + Daldaren.LocalizedStrings.Strings.Text(Strings.ID.WDPLUGIN_EDGE_SHEATHING_LABEL);
@@ -425,12 +425,12 @@ namespace Daldaren.Entity
             GroupPrimitive gp = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
             switch (viewType)
             {
-                case ViewType.PLAN:
+                case ViewType.Plan:
                     // Regular sheet zone
                     this.AddPlanPrimitives(gp);
                     break;
 
-                case ViewType.ELEVATION:
+                case ViewType.Elevation:
                     // Regular sheet zone
                     this.AddElevationPrimitives(gp);
                     if (this != null && this.Label != null)
@@ -440,7 +440,7 @@ namespace Daldaren.Entity
                     }
                     break;
 
-                case ViewType.PROJECTION:
+                case ViewType.ProjectionView:
                 case ViewType.TUTORIAL_SNAP:
                     this.AddProjectionPrimitives(gp);
                     break;
@@ -521,13 +521,13 @@ namespace Daldaren.Entity
             {
                 if (!props.SheetZoneProps.SelectedPrimaryMaterialIsNone)
                 {
-                    this.AddElevPrimitivePoly(gp, this.PrimaryPlanPolygon(), GetColorMask(ViewType.ELEVATION,
+                    this.AddElevPrimitivePoly(gp, this.PrimaryPlanPolygon(), GetColorMask(ViewType.Elevation,
                         props.SheetZoneProps.AttachmentPrimary));
                 }
                 if (!props.SheetZoneProps.SelectedSecondaryMaterialIsNone)
                 {
                     this.AddElevPrimitivePoly(gp, this.SecondaryPlanPolygon(),
-                        GetColorMask(ViewType.ELEVATION, props.SheetZoneProps.AttachmentSecondary));
+                        GetColorMask(ViewType.Elevation, props.SheetZoneProps.AttachmentSecondary));
                 }
             }
             gp.DrawOrderHint = Primitive.DrawingOrderHint.SHEATHING;
@@ -551,13 +551,13 @@ namespace Daldaren.Entity
             {
                 if (!props.SheetZoneProps.SelectedPrimaryMaterialIsNone)
                 {
-                    this.AddPlanPrimitivePoly(gp, this.PrimaryPlanPolygon(), GetColorMask(ViewType.PLAN,
+                    this.AddPlanPrimitivePoly(gp, this.PrimaryPlanPolygon(), GetColorMask(ViewType.Plan,
                         props.SheetZoneProps.AttachmentPrimary));
                 }
                 if (!props.SheetZoneProps.SelectedSecondaryMaterialIsNone)
                 {
                     this.AddPlanPrimitivePoly(gp, this.SecondaryPlanPolygon(),
-                        GetColorMask(ViewType.PLAN, props.SheetZoneProps.AttachmentSecondary));
+                        GetColorMask(ViewType.Plan, props.SheetZoneProps.AttachmentSecondary));
                 }
             }
         }
@@ -609,13 +609,13 @@ namespace Daldaren.Entity
 
                 if (!props.SheetZoneProps.SelectedPrimaryMaterialIsNone)
                 {
-                    AddBottomPlateViewPrimitivePoly(gp, PrimaryPlanPolygon(), GetColorMask(ViewType.ELEVATION,
+                    AddBottomPlateViewPrimitivePoly(gp, PrimaryPlanPolygon(), GetColorMask(ViewType.Elevation,
                         props.SheetZoneProps.AttachmentPrimary));
                 }
                 if (!props.SheetZoneProps.SelectedSecondaryMaterialIsNone)
                 {
                     AddBottomPlateViewPrimitivePoly(gp, SecondaryPlanPolygon(),
-                        GetColorMask(ViewType.ELEVATION, props.SheetZoneProps.AttachmentSecondary));
+                        GetColorMask(ViewType.Elevation, props.SheetZoneProps.AttachmentSecondary));
                 }
 
                 // Restore the butting wall's original segments and rebuild its transformer; this
@@ -676,13 +676,13 @@ namespace Daldaren.Entity
                 {
                     this.AddProjectionPrimitiveSurfaces(gp,
                         CalcContactSurfaces(this.PrimaryPlanPolygon()),
-                        GetColorMask(ViewType.PROJECTION, props.SheetZoneProps.AttachmentPrimary));
+                        GetColorMask(ViewType.ProjectionView, props.SheetZoneProps.AttachmentPrimary));
                 }
                 if (!props.SheetZoneProps.SelectedSecondaryMaterialIsNone)
                 {
                     this.AddProjectionPrimitiveSurfaces(gp,
                         CalcContactSurfaces(this.SecondaryPlanPolygon()),
-                        GetColorMask(ViewType.PROJECTION, props.SheetZoneProps.AttachmentSecondary));
+                        GetColorMask(ViewType.ProjectionView, props.SheetZoneProps.AttachmentSecondary));
                 }
             }
         }

@@ -551,7 +551,7 @@ namespace Daldaren.Entity
 
         public bool IsMyLabel(ILabel labelArg)
         {
-            return GetLabelsForView(ViewType.All, false).Contains(labelArg);
+            return GetLabelsForView(ViewType.AllViews, false).Contains(labelArg);
         }
 
         /// <inheritDoc/>
@@ -582,9 +582,9 @@ namespace Daldaren.Entity
         {
             // Positions are reset before masks are set. Bottom plate view labels get their own
             // mask, and all others follow the wall's opening label switch.
-            ResetLabelPositions(ViewType.All);
+            ResetLabelPositions(ViewType.AllViews);
 
-            foreach (ILabel label in GetLabelsForView(ViewType.All, false))
+            foreach (ILabel label in GetLabelsForView(ViewType.AllViews, false))
             {
                 if (label.SubViewCreatedIn == SubViewType.WoodWallBottomPlateView)
                 {

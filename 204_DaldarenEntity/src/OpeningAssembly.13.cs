@@ -430,7 +430,7 @@ namespace Daldaren.Entity
 			if (oldLabel == ElevationLabel) return;
 
 			// Update Together
-			List<ILabel> labels = GetLabelsForView(ViewType.All, false).ToList().FindAll
+			List<ILabel> labels = GetLabelsForView(ViewType.AllViews, false).ToList().FindAll
 				(l => l.LabelSettings.Equals(oldLabel.LabelSettings));
 
 			foreach (ILabel updatedLabel in labels)

@@ -210,7 +210,7 @@ namespace Daldaren.Entity {
             else {
                 switch (viewType) {
                     case ViewType.Elevation:
-                    case ViewType.FrontElevation:
+                    case ViewType.FrontView:
                     case ViewType.RearElevation:
                         return DrawingMaskCache.WoodWallMemberElevation;
                     default:
@@ -231,7 +231,7 @@ namespace Daldaren.Entity {
             }
             switch (viewType) {
                 case ViewType.Plan:
-                case ViewType.FrontElevation:
+                case ViewType.FrontView:
                 case ViewType.RearElevation:
                 return DrawingMaskCache.ShearPanels(ParentWall.IsLoadBearing, ((IWoodWall)ParentWall).IsFieldFramed);
                 default: return GetColorMask(viewType);

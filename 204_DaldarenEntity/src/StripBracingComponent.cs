@@ -934,7 +934,7 @@ namespace Daldaren.Entity
 
         public void UpdateLabel()
         {
-            this.ResetLabelPositions(ViewType.All);
+            this.ResetLabelPositions(ViewType.AllViews);
             this.SetLabelMasks();
         }
 
@@ -1083,7 +1083,7 @@ namespace Daldaren.Entity
         public bool IsMyLabel(ILabel label)
         {
             bool forceInitialization = false;
-            return this.GetLabelsForView(ViewType.All, forceInitialization).Contains(label);
+            return this.GetLabelsForView(ViewType.AllViews, forceInitialization).Contains(label);
         }
 
         public ILabel Label
@@ -1202,7 +1202,7 @@ namespace Daldaren.Entity
             Boolean forceInitialization = false;
             // Only labels whose settings match the changed label's settings are synced. The label
             // that raised the change is left untouched.
-            foreach (ILabel label in GetLabelsForView(ViewType.All, forceInitialization).ToList().FindAll(l => l.LabelSettings.Equals(oldLabel.LabelSettings)))
+            foreach (ILabel label in GetLabelsForView(ViewType.AllViews, forceInitialization).ToList().FindAll(l => l.LabelSettings.Equals(oldLabel.LabelSettings)))
             {
                 // don't change the text of the instance of the label that was the cause of the call
                 // that change is recorded in the string member of the strip eentity.  

@@ -275,7 +275,7 @@ namespace Daldaren.Entity
 		{
 			var dbuff = new DrawingPrimitives.DrawingBuffer();
 
-			if (viewType == ViewType.Front)
+			if (viewType == ViewType.FrontView)
 			{
 				var buff = new DrawingPrimitives.GroupPrimitive(ID, DrawingPrimitives.Primitive.VisibilityCheckType.DoNotCheckVisibility);
 				if (!Hidden)
@@ -299,7 +299,7 @@ namespace Daldaren.Entity
 			get 
 			{	
 				// XOR with Front marks every view except Front as not valid for drawing.
-				return ViewTypeExt.AllViews ^ ViewType.Front;
+				return ViewTypeExt.AllViews ^ ViewType.FrontView;
 			}
 		}
 
@@ -338,7 +338,7 @@ namespace Daldaren.Entity
 
 		public override bool ValidViewForSelection(ViewType view)
 		{
-			return view == ViewType.Front;
+			return view == ViewType.FrontView;
 		}
 		#endregion
 

@@ -299,7 +299,7 @@ namespace Daldaren.Entity
 			iLabel.Text = designTag;
 			iLabel.TextEditable = false;
 			iLabel.Parent = this;
-			iLabel.ViewTypeCreatedIn = ViewType.elevation;
+			iLabel.ViewTypeCreatedIn = ViewType.Elevation;
 			iLabel.ColorMask = item.Label.ColorMask;
 			iLabel.Mask = DrawingMaskCache.WoodWallMemberDesignTag;
 			iLabel.SetLocation(entityLabelStartPt);

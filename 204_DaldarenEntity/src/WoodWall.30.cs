@@ -779,7 +779,7 @@ namespace Daldaren.Entity
             float nearestDist = float.MaxValue;
             if (Properties.ContainsStandaloneShearComponent == false)
             {
-                if (detail.ViewType != ViewType.PLAN)
+                if (detail.ViewType != ViewType.Plan)
                 {
                     // Force load on stacked panels so that we can select
                     // easily in pre-stack mode.

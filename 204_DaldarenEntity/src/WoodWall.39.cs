@@ -186,7 +186,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                Type dimensionLabelSettingsType = DimensionUtilities.GetDimensionLabelSettingsType(DimensionFormat.Height, ViewType.Elev, LabelSettingCategory.TopPlateBlockingBlockDim);
+                Type dimensionLabelSettingsType = DimensionUtilities.GetDimensionLabelSettingsType(DimensionFormat.Height, ViewType.Elevation, LabelSettingCategory.TopPlateBlockingBlockDim);
                 ILabelSettings labelSettings = ContainingJob.CreatePropertiesFromType(dimensionLabelSettingsType) as ILabelSettings;
                 // The offsets scale with the label font size, so the dimension line clears its own
                 // text. The right side uses the larger factor.
@@ -198,7 +198,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                Type dimensionLabelSettingsType = DimensionUtilities.GetDimensionLabelSettingsType(DimensionFormat.Height, ViewType.Elev, LabelSettingCategory.TopPlateBlockingBlockDim);
+                Type dimensionLabelSettingsType = DimensionUtilities.GetDimensionLabelSettingsType(DimensionFormat.Height, ViewType.Elevation, LabelSettingCategory.TopPlateBlockingBlockDim);
                 ILabelSettings labelSettings = ContainingJob.CreatePropertiesFromType(dimensionLabelSettingsType) as ILabelSettings;
                 return labelSettings.Font.Size * 1.05f;
             }

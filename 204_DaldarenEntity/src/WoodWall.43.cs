@@ -272,7 +272,7 @@ namespace Daldaren.Entity
                    return null;
                }
                ContactSurfaceCollection contactSurfaceCollection = new ContactSurfaceCollection();
-               foreach (Polygon3D polygon3D in ((IDraw)this.AutoBrickwork).GetDrawingBuffer(ViewType.ThreeDim, DrawingBufferArgs.Default).GetAllPrimitivesOfType<Polygon3D>(true).ToList<Polygon3D>())
+               foreach (Polygon3D polygon3D in ((IDraw)this.AutoBrickwork).GetDrawingBuffer(ViewType.Model3D, DrawingBufferArgs.Default).GetAllPrimitivesOfType<Polygon3D>(true).ToList<Polygon3D>())
                {
                    ContactSurface surface = new ContactSurface(polygon3D.GetPoints3D());
                    // Polygons with too few usable points cannot define a plane and are dropped
@@ -467,7 +467,7 @@ namespace Daldaren.Entity
                // Get all the IExposes weigh entities and calculate the center point from each entity and the weight from them 
                foreach (IEntity entity in (IEnumerable<IEntity>)new EntityCollection(this.InternalEntities).GetAllEntitiesOfType(typeof(IExposesWeight), true))
                {
-                   PrimitiveBuffer buffer = ((IDraw)entity).GetDrawingBuffer(ViewType.ThreeDim, DrawingBufferArgs.Default);
+                   PrimitiveBuffer buffer = ((IDraw)entity).GetDrawingBuffer(ViewType.Model3D, DrawingBufferArgs.Default);
                    float weight = ((IExposesWeight)entity).GetActualWeight();
                    // Parts whose weight is within tolerance of zero are skipped, so they add
                    // nothing to the weighted sums. Each primitive with a centre adds its centre

@@ -1379,7 +1379,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
                 gp.DrawOrderHint = SetDrawOrderHintForElevationView(gp);
             }
         }
-        else if (viewType == ViewType.BottomPlate)
+        else if (viewType == ViewType.BottomPlateView)
         {
             return buffer;
         }

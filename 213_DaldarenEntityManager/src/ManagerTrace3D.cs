@@ -46,11 +46,11 @@ namespace Daldaren.EntityManager
             // Hidden parent entry under the import/export menu. Its ID is the NoCommand value, so
             // it maps to the no-op command.
             CommandDefinition commandDef = new CommandDefinition((int)Trace3DCommands.NoCommand, "NavCmd", new System.Guid("28C5168C-AE4C-4C62-98B7-BE55B6D7A946"), Strings.ID.Navigation, "");
-            Command parentCmdDisplay = new Command(commandDef, ViewType.All, MenuCategories.ImportExportMenu, BarCategories.Unspecified, 0, 0);
+            Command parentCmdDisplay = new Command(commandDef, ViewType.AllViews, MenuCategories.ImportExportMenu, BarCategories.Unspecified, 0, 0);
             parentCmdDisplay.AllowCommandToBeDisplayed = false;
 
             commandDef = new CommandDefinition((int)Trace3DCommands.ImportMxf, Trace3DCommands.ImportMxf.ToString(), new System.Guid("36D4EE66-2B18-479f-911D-46D34EC51453"), Strings.ID.MxfImport, "trace3d.ico");
-            Command menuCmdDisplay = new Command(commandDef, ViewType.All, MenuCategories.ImportExportMenu, BarCategories.Unspecified, 3, 2);
+            Command menuCmdDisplay = new Command(commandDef, ViewType.AllViews, MenuCategories.ImportExportMenu, BarCategories.Unspecified, 3, 2);
             parentCmdDisplay.SubCommands.Add(menuCmdDisplay);
             ManagerCommands.Add(new ImportMxfCommand((int)Trace3DCommands.ImportMxf, JobPortal));
             AllValidCommands.Add(parentCmdDisplay);
@@ -58,7 +58,7 @@ namespace Daldaren.EntityManager
             // Also add commands for individual traces, this way the user 
             // can click on just one trace and convert it.
             commandDef = new CommandDefinition((int)Trace3DCommands.ConvertTraceObjects, Trace3DCommands.ConvertTraceObjects.ToString(), new System.Guid("A60FA9D6-5B9B-4384-9C89-9B87BA3DF02D"), Strings.ID.MakeCompleteTrace, "trace3d.converttraceobject.ico");
-            Command convertCmd = new Command(commandDef, ViewType.All, MenuCategories.DetailTrace3DMenu, BarCategories.Detail, 0, 0);
+            Command convertCmd = new Command(commandDef, ViewType.AllViews, MenuCategories.DetailTrace3DMenu, BarCategories.Detail, 0, 0);
             AllValidCommands.Add(convertCmd);
             ManagerCommands.Add(new ConvertTraceObjectCommand((int)Trace3DCommands.ConvertTraceObjects, JobPortal));
         }

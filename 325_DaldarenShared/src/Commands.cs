@@ -103,7 +103,6 @@ namespace Daldaren.Shared
         Print = LayoutSheetView,
         Model = Model3D,
         Elevation3D = ProjectionView,
-        Undefined = None,
         /// <summary>The structure's model view, which a reloaded job opens with (no bit is left).</summary>
         TrussStructureView = ModelView,
         // The design view and the wind view the auto-frame input entities (part 004) name: no bit is
@@ -115,7 +114,6 @@ namespace Daldaren.Shared
         NavbarItem = None,
         SimpleTextView = References,
         AllViews = long.MaxValue,
-        All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,
         AllViewButPlan3d = AllViews & ~(Plan | All3DViews),
@@ -124,7 +122,6 @@ namespace Daldaren.Shared
         AllRoofPitch = FCVW_RoofPlanSimple | FCVW_RoofPlanDetailed | FCVW_PrintOut_RPSimple | FCVW_PrintOut_RPDetailed,
         PlanTypes = Plan | All3DViews,
         // The names part 193 gives views; no bit is left, so each is one of the views above.
-        Elev = Elevation,
         Framing3D = Model3D,
         Interior3D = Arch3D,
         // Every view, as part 193 masks it (an int): all bits set.
@@ -134,7 +131,6 @@ namespace Daldaren.Shared
         // The graphics window of part 062's commands: every graphic view.
         GraphicsWindow = ALL_2D_3D_BOTH,
         // The names part 196's dimensions give views: the 2D view, and the 3D views.
-        TwoDimensional = TwoDimension,
         Visible3d = All3DViews,
         // The views part 004's outlooker truss is drawn in: the truss engine's production drawing
         // and its analysis (elevation) view, and the truck drawing, the one bit left (the sign bit,
@@ -158,23 +154,15 @@ namespace Daldaren.Shared
         AllViewsWithoutFramings = AllViews & ~(FramingPlanView | Model3D),
         // Part 332's names; no bit is left, so each is the view it means: no view (a macro with no
         // view router asks for the commands of none), and the truss view a truss library opens in.
-        Invalid = None,
         Truss = Truss2D,
         // Part 088's names; no bit is left, so each is the view it means: the 2D view its auto-frame
         // and fill-gap commands work in (the roof lines' 2D view), and the plan view.
         eView2D = Common2D,
-        PLAN_VIEW = PlanView,
         // Part 204's junction simulator draws its template in the simulator view.
         DrawingView = SimulatorView,
         // Part 204's custom components: the elevation they are drawn in, their bottom plate view
         // and no view (no bit is left).
         FloorElevation = Elevation,
-        BottomPlate = BottomPlateView,
-        NoView = None,
-        // Part 204's spellings of the elevation and plan views.
-        ELEVATION = Elevation,
-        PLAN = Plan,
-        Planview = PlanView,
         // More of part 204's (and 197's) view names; no bit is left, so each is the view it means:
         // every view; the pictorial (perspective) and presentation (architectural 3D) views; the
         // sheet layout (the printed layout sheet) and the bill of materials, material list, schedule
@@ -190,7 +178,6 @@ namespace Daldaren.Shared
         // the plan views (footprint, plan top, extruded plan, model editor, main, plan elevation,
         // the wall plan); the building and 3D model views; and the set of views a wall component's
         // labels are placed in (every view).
-        AllViewTypes = AllViews,
         PictorialView = Perspective,
         PresentationView = Arch3D,
         Illustration = Perspective,
@@ -207,8 +194,6 @@ namespace Daldaren.Shared
         TopPlate = TOP,
         RearElevation = ElevationView,
         Back = RearElevation,
-        Front = FrontView,
-        FrontElevation = FrontView,
         FaceView = FrontView,
         Detail = Section,
         CustomDetail = Section,
@@ -222,7 +207,6 @@ namespace Daldaren.Shared
         WallElevation = ElevationView,
         FramePrt = LayoutSheetView,
         SNAP_ONLY = None,
-        NoType = None,
         Junk = None,
         TUTORIAL_SNAP = View3DNonInteractive,
         IsometricOrientationCube = View3DNonInteractive,
@@ -242,13 +226,9 @@ namespace Daldaren.Shared
         ExtrudedPlanView = PlanView,
         ModelEditor = PlanView,
         WallPlanView = PlanView,
-        PROJECTION = ProjectionView,
-        Projection = ProjectionView,
         Building = Model3D,
-        ThreeDim = Model3D,
         RenderModel = Model3DView,
         Side = Profile,
-        elevation = Elevation,
         WoodWallElevation = Elevation,
         WoodWallComponentViewTypeSet = AllViews,
         // Part 088's schemed framing set command's view and the view its labels are made in: the

@@ -51,7 +51,7 @@ namespace Suite.Tests
             manager = new ManagerTrace3D(portal);
             manager.AddCommands();
             Command import = manager.AllValidCommands[0].SubCommands[0];
-            Assert.True(manager.RouteCommand(import, ViewType.All));
+            Assert.True(manager.RouteCommand(import, ViewType.AllViews));
 
             CommandStep step = manager.GetNextCommandStep();
             Assert.Equal(CommandStep.MessageSettings.MessageForm.OpenFileMessage, step.UserMessage.Form);

@@ -590,10 +590,10 @@ namespace Daldaren.UI.LocalCommandHandlers
 
             case LocalCommands.PrintLayout:
             {
-                  // The view type must share at least one bit with ViewType.All, or Print Layout
+                  // The view type must share at least one bit with ViewType.AllViews, or Print Layout
                   // is hidden.
                   if ((this.mainFrame.ActiveView != null) &&
-                    (((int)this.mainFrame.ActiveView.ViewType & (int)(ViewType.All)) > 0))
+                    (((int)this.mainFrame.ActiveView.ViewType & (int)(ViewType.AllViews)) > 0))
                   {
                      // For a supplier in an Elevation view, Print Layout is hidden when there is
                      // no router or the current container is a wall.

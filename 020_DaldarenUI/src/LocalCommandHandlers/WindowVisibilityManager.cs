@@ -568,7 +568,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     loadedResource = true;
                 }
             }
-            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.Planview)
+            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.PlanView)
             {
                 if (DockedWindowLayoutSettings.PlanLayout == null
                     && DefaultDockedWindowLayoutSettings != null
@@ -582,7 +582,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     loadedResource = true;
                 }
             }
-            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.Projection)
+            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.ProjectionView)
             {
                 if (DockedWindowLayoutSettings.ProjectionLayout == null
                     && DefaultDockedWindowLayoutSettings != null
@@ -672,7 +672,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     DockedWindowLayoutSettings.LayoutSheetViewLayout = GetFactoryDefaultDockedWindowLayout();
                 }
             }
-            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.Planview)
+            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.PlanView)
             {
                 if (useDefaultSettings && DefaultDockedWindowLayoutSettings.StackingLayout != null)
                 {
@@ -683,7 +683,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     DockedWindowLayoutSettings.PlanLayout = GetFactoryDefaultDockedWindowLayout();
                 }
             }
-            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.Projection)
+            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.ProjectionView)
             {
                 if (useDefaultSettings && DefaultDockedWindowLayoutSettings.StackingLayout != null)
                 {
@@ -991,11 +991,11 @@ namespace Daldaren.UI.LocalCommandHandlers
             {
                 DockedWindowLayoutSettings.LayoutSheetViewLayout = new string(xmlDoc.InnerXml.ToCharArray());
             }
-            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.Planview)
+            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.PlanView)
             {
                 DockedWindowLayoutSettings.PlanLayout = new string(xmlDoc.InnerXml.ToCharArray());
             }
-            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.Projection)
+            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.ProjectionView)
             {
                 DockedWindowLayoutSettings.ProjectionLayout = new string(xmlDoc.InnerXml.ToCharArray());
             }
@@ -1705,7 +1705,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             if ((cmd.CommandView & view) != view)
             {
                 bool elevationView = view == ViewType.Elevation;
-                bool viewAndPanel = ((cmd.CommandView & ViewType.Planview) == ViewType.Planview) && (cmd.MenuCategory == MenuCategories.Panels || (int)cmd.MenuCategory == 705);
+                bool viewAndPanel = ((cmd.CommandView & ViewType.PlanView) == ViewType.PlanView) && (cmd.MenuCategory == MenuCategories.Panels || (int)cmd.MenuCategory == 705);
                 // The one exception is the elevation view: commands with a Planview bit in the
                 // Panels category, or in the raw category 705, stay valid there.
                 if(!elevationView || !viewAndPanel) // is the Planview and Elevation option -  The elevation match only matters for stick based duplicates, not Stacking commands.
@@ -1716,7 +1716,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
         public override ViewType ValidViewsForInput
         {
-            get { return ViewType.Planview; }
+            get { return ViewType.PlanView; }
         }
 
         public override bool AbortCommand()
@@ -2039,7 +2039,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             {
                 // The order is written to the plan view switch state and applies to all views,
                 // because the plan view has every category.
-                VisibilitySwitchUserState state = DrawingView.GetSwitchUserState(ViewType.Planview);		// Standard is for all - planview has all categories - HACK
+                VisibilitySwitchUserState state = DrawingView.GetSwitchUserState(ViewType.PlanView);		// Standard is for all - planview has all categories - HACK
                 foreach (ListViewItem item in dlg.ListView.Items)
                 {
                     SwitchCategory category = (SwitchCategory)item.Tag;
@@ -2789,7 +2789,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				// reuse an existing one.
 				route.RequestedViewAttributes = Daldaren.Shared.ViewOptions.ForceNewWindow;
 				commandStep.Prompt = "";
-                commandStep.ViewChange = new ViewUpdate(route, ViewUpdate.ActionType.UpdateUI, ViewType.Planview);
+                commandStep.ViewChange = new ViewUpdate(route, ViewUpdate.ActionType.UpdateUI, ViewType.PlanView);
             }
 
             return commandStep;

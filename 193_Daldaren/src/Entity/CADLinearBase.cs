@@ -309,7 +309,7 @@ namespace Entity
                 // Only entities created in the plan or elevation view can show options. Among
                 // those, any entity inside an element is handled by the element's own process and
                 // is hidden from options.
-                if ((this.ViewTypeCreatedIn & (ViewType.Plan | ViewType.Elev)) > 0)
+                if ((this.ViewTypeCreatedIn & (ViewType.Plan | ViewType.Elevation)) > 0)
                 {
                     // check if this entity is an elements.
                     // if it is an element then the carpentry process, process it and not the cadprocess
@@ -350,7 +350,7 @@ namespace Entity
                     // into the queried view's coordinates. A pick within three inches of the
                     // midpoint, compared as squared distances, selects the middle instead of an
                     // end.
-                    if ((this.ViewTypeCreatedIn & (ViewType.Plan | ViewType.Elev)) == 0)
+                    if ((this.ViewTypeCreatedIn & (ViewType.Plan | ViewType.Elevation)) == 0)
                     {
                         LineSeg currentSegment = CADEntityHelper.GetLineSegUsingCoordsFromViewCreatedIn(this, detail.ViewType, this.Segment);
 
@@ -405,7 +405,7 @@ namespace Entity
                 // second, check if the critiea being requested is on this entity
                 if (RectangleHitTestLastDrawn(ref detail, rectangle, onlyInside))
                 {
-                    if ((this.ViewTypeCreatedIn & (ViewType.Plan | ViewType.Elev)) == 0)
+                    if ((this.ViewTypeCreatedIn & (ViewType.Plan | ViewType.Elevation)) == 0)
                     {
                         LineSeg currentSegment = CADEntityHelper.GetLineSegUsingCoordsFromViewCreatedIn(this, detail.ViewType, this.Segment);
 
@@ -451,7 +451,7 @@ namespace Entity
             FPoint endPoint = null;
             // this linear will have an end point given a detail if the view being queried for matches
             // the view this linear was created in
-            if ((this.ViewTypeCreatedIn & detail.ViewType) == detail.ViewType || (this.ViewTypeCreatedIn & (ViewType.Plan | ViewType.Elev)) != 0)
+            if ((this.ViewTypeCreatedIn & detail.ViewType) == detail.ViewType || (this.ViewTypeCreatedIn & (ViewType.Plan | ViewType.Elevation)) != 0)
             {
                 if (detail.ClosestEnd == HitTestDetail.End.Start)
                 {
@@ -528,7 +528,7 @@ namespace Entity
             bool result = RemoveFromParentContainer();
             // Lines created only in elevation report a Hide change on their level after removal.
             // This happens only when the removal succeeded.
-            if (result && this.ViewTypeCreatedIn == ViewType.Elev)
+            if (result && this.ViewTypeCreatedIn == ViewType.Elevation)
             {
                 containingJob.EntityChanged(bottomMostLevel, EntityChangeType.Hide);
             }

@@ -86,7 +86,7 @@ namespace Daldaren.Entity.SheetZones
         {
             // Passing false avoids creating elevation labels just to answer an ownership check.
             bool initializeLabels = false;
-            return GetLabelsForView(ViewType.All, initializeLabels).Contains(label);
+            return GetLabelsForView(ViewType.AllViews, initializeLabels).Contains(label);
         }
 
 
@@ -832,7 +832,7 @@ namespace Daldaren.Entity.SheetZones
         public void LabelPropertyChanged(ILabel oldLabel, ILabelProperties newLabelProperties)
         {
             bool initializeLabels = false;
-            foreach (ILabel label in GetLabelsForView(ViewType.All, initializeLabels))
+            foreach (ILabel label in GetLabelsForView(ViewType.AllViews, initializeLabels))
             {
                 // The label that was changed is skipped; the others take its text and lock flag so
                 // all labels of this zone stay in agreement.

@@ -56,7 +56,7 @@ namespace Daldaren.EntityManager.PDFTrace
             CommandDefinition definition = new CommandDefinition((int)id, id.ToString(), new System.Guid(guid), text, "pdftrace." + id.ToString().ToLowerInvariant() + ".ico");
             if (parameterName != null)
                 definition.Parameters.Add(parameterName, new CommandParameterDefinition(parameterName));
-            AllValidCommands.Add(new Command(definition, ViewType.All, MenuCategories.None, BarCategories.Detail, 0, (int)id));
+            AllValidCommands.Add(new Command(definition, ViewType.AllViews, MenuCategories.None, BarCategories.Detail, 0, (int)id));
             managerCommands.Add(command);
         }
 

@@ -110,9 +110,9 @@ namespace MacroHelpers.Helpers
             // Get the guid to search the command system for the command
             if (!commandNameCache.ContainsKey(commandName))
             {
-                // A null view router asks for commands with ViewType.Invalid. The Activate call
+                // A null view router asks for commands with ViewType.None. The Activate call
                 // above, however, already needs a non-null view router.
-                UICommandArgs commandArgs = new UICommandArgs(viewRouter?.ViewType ?? ViewType.Invalid, false);
+                UICommandArgs commandArgs = new UICommandArgs(viewRouter?.ViewType ?? ViewType.None, false);
                 appPortal.UICommands(commandArgs, viewRouter);
 
                 // Duplicate nodes for one command are collapsed by UniqueID, so the same command

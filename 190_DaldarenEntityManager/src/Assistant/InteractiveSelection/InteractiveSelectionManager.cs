@@ -996,7 +996,7 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 		{
 			get
 			{
-				return ViewType.All;
+				return ViewType.AllViews;
 			}
 		}
 

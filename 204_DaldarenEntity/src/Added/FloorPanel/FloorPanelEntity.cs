@@ -278,7 +278,7 @@ namespace Daldaren.Entity
         {
             if (entity is IDraw drawn)
             {
-                PrimitiveBuffer buffer = drawn.GetDrawingBuffer(ViewType.ThreeDim, DrawingBufferArgs.Default);
+                PrimitiveBuffer buffer = drawn.GetDrawingBuffer(ViewType.Model3D, DrawingBufferArgs.Default);
                 var centres = new List<Point3D>();
                 if (buffer != null)
                 {

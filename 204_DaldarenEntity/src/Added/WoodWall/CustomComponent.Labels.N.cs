@@ -13,7 +13,7 @@ namespace Daldaren.Entity
         {
             ILabel bottomPlateLabel = BottomPlateViewLabel;
             Label?.ForceLabelToView(ViewType.FloorElevation);
-            bottomPlateLabel?.ForceLabelToView(ViewType.BottomPlate);
+            bottomPlateLabel?.ForceLabelToView(ViewType.BottomPlateView);
         }
     }
 }

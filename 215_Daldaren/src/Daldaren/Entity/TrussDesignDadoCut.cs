@@ -151,7 +151,7 @@ namespace Daldaren.Entity
             // an empty buffer is returned, which the hit tests then have nothing to test against.
             if ((ViewsNotValidForDrawing & viewType) == ViewType.NONE)
             {
-                if (viewType == ViewType.ELEVATION)
+                if (viewType == ViewType.Elevation)
                 {
                     GroupPrimitive gp = new GroupPrimitive(ID);
                     DrawElevation(gp);
@@ -235,7 +235,7 @@ namespace Daldaren.Entity
         {
             // All bits are set except ELEVATION, so elevation is the only view in which this cut
             // is drawn.
-            get { return ~ViewType.ELEVATION; }
+            get { return ~ViewType.Elevation; }
         }
 
         /// <summary>
@@ -256,7 +256,7 @@ namespace Daldaren.Entity
             // When the view is not elevation, float.MaxValue is returned, so the cut never wins a
             // nearest-hit comparison there.
             float distance = float.MaxValue;
-            if (detail.ViewType == ViewType.ELEVATION)
+            if (detail.ViewType == ViewType.Elevation)
             {
                 // Hit testing relies on the last drawn primitive buffer. A cut that has not been
                 // drawn in elevation has nothing to hit.
@@ -276,7 +276,7 @@ namespace Daldaren.Entity
         {
             bool bRet = false;
 
-            if (detail.ViewType == ViewType.ELEVATION)
+            if (detail.ViewType == ViewType.Elevation)
             {
                 bRet = base.LineTestLastDrawnPrimitiveBuffer(ref detail, lineSegment);
             }
@@ -292,7 +292,7 @@ namespace Daldaren.Entity
         /// <returns></returns>
         bool ISelectable.HitTestRectangle(ref HitTestDetail detail, FRect rectangle, bool onlyInside)
         {
-            if (detail.ViewType == ViewType.ELEVATION)
+            if (detail.ViewType == ViewType.Elevation)
             {
                 if (base.RectangleHitTestLastDrawn(ref detail, rectangle, onlyInside))
                 {

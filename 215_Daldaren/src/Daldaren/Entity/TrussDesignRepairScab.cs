@@ -399,7 +399,7 @@ namespace Daldaren.Entity
                     return;
                 }
                 Mask switchMask;
-                trussImpl.GetSwitchMask(ViewType.Projection, out switchMask);
+                trussImpl.GetSwitchMask(ViewType.ProjectionView, out switchMask);
 
                 var maskSelct = GetMemberProjectionColorMask();
                 Solid3D sld = new Solid3D(switchMask, maskSelct);
