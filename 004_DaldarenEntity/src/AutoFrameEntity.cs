@@ -434,7 +434,7 @@ namespace Daldaren.Entity
                     (e as IModify).GeometricTransform(transform);
                     // Each moved member reports its own geometry change before this entity reports
                     // to its parent.
-                    e.Parent.EntityChanged(e, EntityChangeType.ENTITY_GEOMETRY);
+                    e.Parent.EntityChanged(e, EntityChangeType.Geometry);
                 }
             }
 

@@ -181,7 +181,7 @@ namespace Daldaren.Entity {
                 if(ent is IModify iModify)
                 {
                     iModify.GeometricTransform(transform);
-                    ent.Parent.EntityChanged(ent, EntityChangeType.Modified);
+                    ent.Parent.EntityChanged(ent, EntityChangeType.UPDATE);
                 }
             }
 

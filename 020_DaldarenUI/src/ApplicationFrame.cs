@@ -856,7 +856,7 @@ namespace Daldaren.UI
 				if (viewRouter.ViewedEntity is IEntity)
 				{
 					var entity = (IEntity)viewRouter.ViewedEntity;
-					entity.Parent.EntityChanged(entity, EntityChangeType.Modified);
+					entity.Parent.EntityChanged(entity, EntityChangeType.UPDATE);
 					viewJob.SetJobChanged();
 				}
 			}

@@ -676,7 +676,7 @@ namespace LormeNix.Integration.Nimbus.Manager
 
         // Only committed changes to editable entities count; tentative changes and changes made
         // during load are ignored. The flag is only ever set here, never cleared.
-        if (!_jobIsLoading && change.ChangeType > EntityChangeType.ChangingTentative
+        if (!_jobIsLoading && change.ChangeType > EntityChangeType.ProvisionalPositionChanged
             && change.EntityChanged.IsEditable && !HasChangeSinceLastSync)
             HasChangeSinceLastSync = true;
     }

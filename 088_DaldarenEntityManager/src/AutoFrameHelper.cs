@@ -2092,7 +2092,7 @@ namespace Daldaren.EntityManager
             }
             fillGap.CalculateHandlePoint();
             fillGap.Label.CreateLocation();
-            fillGap.Label.Parent.EntityChanged(fillGap.Label, EntityChangeType.Modified);
+            fillGap.Label.Parent.EntityChanged(fillGap.Label, EntityChangeType.UPDATE);
         }
         private static bool isValidHorizontalOverhangLine(TrussSetGeometricLine line)
         {

@@ -375,7 +375,7 @@ namespace Daldaren.EntityManager
                                         {
                                             // The parent is told only after a real trim, so
                                             // untouched blocks raise no reference-line change.
-                                            blk.Parent.EntityChanged(blk, EntityChangeType.ReferenceLineChanged);
+                                            blk.Parent.EntityChanged(blk, EntityChangeType.Geometry);
                                         }
                                     }
                                 }

@@ -63,7 +63,7 @@ namespace Daldaren.EntityManager
         }
         this._gableEndBracing.MemberNeedsRebuild = false;
         // The parent is notified even when FabricateBracing returned early without members.
-        this._gableEndBracing.Parent.EntityChanged(this._gableEndBracing.GableTruss, EntityChangeType.ContentChanged);
+        this._gableEndBracing.Parent.EntityChanged(this._gableEndBracing.GableTruss, EntityChangeType.ChildModified);
       }
       return true;
     }

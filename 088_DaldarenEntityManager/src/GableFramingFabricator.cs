@@ -110,7 +110,7 @@ namespace Daldaren.EntityManager
                 // clearing false on Fabrication so we get called on Paint only if something changed.
                 ((IAdjustRoofMember)_gableFraming).MemberNeedsRebuild = false;
                 // Our fabricator brings us into this universe, so we announce that.
-                _gableFraming.Parent.EntityChanged(_gableFraming.GableTruss, EntityChangeType.AddedEntity);
+                _gableFraming.Parent.EntityChanged(_gableFraming.GableTruss, EntityChangeType.Add);
             }
             return true;
         }
@@ -427,7 +427,7 @@ namespace Daldaren.EntityManager
             GableFramingLabelGenerator.CreateGableFramingLabel(_gableFraming, _jobPortal);
             GableFramingLabelGenerator.CreateLabels(_gableFraming, _jobPortal);
             _gableFraming.Label.UpdateAnchor();
-            _gableFraming.Parent.EntityChanged((IEntity)_gableFraming.Label, EntityChangeType.ModifiedEntity);
+            _gableFraming.Parent.EntityChanged((IEntity)_gableFraming.Label, EntityChangeType.UPDATE);
         }
 
         /// <summary>

@@ -462,7 +462,7 @@ namespace Daldaren.EntityManager
 			{
 				//have to make sure, because this entity can also call this method.
 				//so we have to update all others as well that depend on it.
-				myEntity.Parent.EntityChanged( (IEntity)myEntity, EntityChangeType.LevelChanged );
+				myEntity.Parent.EntityChanged( (IEntity)myEntity, EntityChangeType.MoveResize );
 				return true;
 			}
 
@@ -704,7 +704,7 @@ namespace Daldaren.EntityManager
 			// The container is reported as adjusted only when at least one member actually
 			// changed, so an adjust that changes nothing raises no event.
 			if ( result )
-				( (IEntity)roofMbr ).Parent.EntityChanged( (IEntity)roofMbr, EntityChangeType.EntityAdjusted );
+				( (IEntity)roofMbr ).Parent.EntityChanged( (IEntity)roofMbr, EntityChangeType.Geometry );
 
 			return result;
 		}
@@ -740,7 +740,7 @@ namespace Daldaren.EntityManager
 			{
 				bool adjusted = adjustMbr.Adjust();
 				if ( adjusted )
-					( (IEntity)adjustMbr ).Parent.EntityChanged( (IEntity)adjustMbr, EntityChangeType.EntityAdjusted );
+					( (IEntity)adjustMbr ).Parent.EntityChanged( (IEntity)adjustMbr, EntityChangeType.Geometry );
 				return adjusted;
 			}
 		}
@@ -845,7 +845,7 @@ namespace Daldaren.EntityManager
 				// Both the label and its owner are reported as changed so that label displays and
 				// dependent entities refresh.
 				entity.Label.Parent.EntityChanged( entity.Label );
-				entity.Parent.EntityChanged( entity, EntityChangeType.Labelled );
+				entity.Parent.EntityChanged( entity, EntityChangeType.LabelMessage );
 			}
 		}
 

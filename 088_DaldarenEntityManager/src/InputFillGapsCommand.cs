@@ -614,7 +614,7 @@ namespace Daldaren.EntityManager
                         _gapDataIterator = fillGapEntity.GapDataCache;
                         selectedProps = gapProps;
                         base.JobPortal.Job.SelectedItems.Add(click);
-                        base.JobPortal.Job.EntityChanged(fillGapEntity, EntityChangeType.Changed);
+                        base.JobPortal.Job.EntityChanged(fillGapEntity, EntityChangeType.UPDATE);
                     }
                     base.JobPortal.Job.SetJobChanged();
                 }               
@@ -978,7 +978,7 @@ namespace Daldaren.EntityManager
                             { 
                                 startPiggy.SwapEnds();
                                 startPiggy.ReBuildTruss();
-                                ((IEntityParent)startPiggy).EntityChanged(startPiggy, EntityChangeType.EntityFamilyChanged);    
+                                ((IEntityParent)startPiggy).EntityChanged(startPiggy, EntityChangeType.ChildModified);    
                             }
                         }
                     }
@@ -995,7 +995,7 @@ namespace Daldaren.EntityManager
                             {
                                 endPiggy.SwapEnds();                                
                                 endPiggy.ReBuildTruss();
-                                ((IEntityParent)endPiggy).EntityChanged(endPiggy, EntityChangeType.EntityFamilyChanged);
+                                ((IEntityParent)endPiggy).EntityChanged(endPiggy, EntityChangeType.ChildModified);
                             }
                         }
                     }

@@ -583,7 +583,7 @@ namespace Daldaren.EntityManager
                                             Types.LocalMask(htd.ClosestTypeMask));
                 JobPortal.Job.SelectedItems.Add(htd);
 
-                JobPortal.Job.EntityChanged(outlookerframing, EntityChangeType.Modified);
+                JobPortal.Job.EntityChanged(outlookerframing, EntityChangeType.UPDATE);
                 this.AutoFrameManager.CurrentOutlookers.Add(outlookerframing);
                 outlookerFraming = outlookerframing;
             }

@@ -481,7 +481,7 @@ namespace Daldaren.EntityManager
 
 			if (myEntity.AssignToLevel( level))
 			{
-				((IEntity) myEntity).Parent.EntityChanged((IEntity) myEntity, EntityChangeType.E_CT_LEVEL);
+				((IEntity) myEntity).Parent.EntityChanged((IEntity) myEntity, EntityChangeType.MoveResize);
 				return true;
 			}
 			return false;
@@ -518,7 +518,7 @@ namespace Daldaren.EntityManager
 		{
 			if (myEntity.Elevate(distance))
 			{
-				((IEntity)myEntity).Parent.EntityChanged((IEntity)myEntity, EntityChangeType.E_CT_PITCH);
+				((IEntity)myEntity).Parent.EntityChanged((IEntity)myEntity, EntityChangeType.Geometry);
 				// Elevating, transforming or pasting a set marks the roof as changed, so every set
 				// is readjusted when dependency checks complete.
 				adjustRoofMemberChanged = true;
@@ -544,7 +544,7 @@ namespace Daldaren.EntityManager
 					((OutlookerFraming)myEntity).Label.TransformLocation(transform);
 				}
 				adjustRoofMemberChanged = true;
-				((IEntity)myEntity).Parent.EntityChanged((IEntity)myEntity, EntityChangeType.E_CT_PITCH); 
+				((IEntity)myEntity).Parent.EntityChanged((IEntity)myEntity, EntityChangeType.Geometry); 
 				return true;
 			}
 
@@ -735,7 +735,7 @@ namespace Daldaren.EntityManager
 		{
 			if (myEntity.ExtendByLength(detail, distance))
 			{
-				((IEntity)myEntity).Parent.EntityChanged((IEntity)myEntity, EntityChangeType.E_CT_LENGTH);
+				((IEntity)myEntity).Parent.EntityChanged((IEntity)myEntity, EntityChangeType.Geometry);
 				return true;
 			}
 			return false;
@@ -745,7 +745,7 @@ namespace Daldaren.EntityManager
 		{
 			if (myEntity.ExtendToLine(detail, detailToExtendTo))
 			{
-				((IEntity)myEntity).Parent.EntityChanged((IEntity)myEntity, EntityChangeType.E_CT_LENGTH);
+				((IEntity)myEntity).Parent.EntityChanged((IEntity)myEntity, EntityChangeType.Geometry);
 				return true;
 
 			}
@@ -847,7 +847,7 @@ namespace Daldaren.EntityManager
 			// actually adjusted.
 			if (result)
 			{
-				((IEntity)roofMbr).Parent.EntityChanged((IEntity)roofMbr, EntityChangeType.E_CT_GENERAL);
+				((IEntity)roofMbr).Parent.EntityChanged((IEntity)roofMbr, EntityChangeType.UPDATE);
 			}
 			return result;
 		}
@@ -893,7 +893,7 @@ namespace Daldaren.EntityManager
 			bool result = adjustMbr.Adjust();
 			if (result)
 			{
-				((IEntity)adjustMbr).Parent.EntityChanged((IEntity)adjustMbr, EntityChangeType.E_CT_PITCH);
+				((IEntity)adjustMbr).Parent.EntityChanged((IEntity)adjustMbr, EntityChangeType.Geometry);
 			}
 			return result;
 		}
@@ -982,7 +982,7 @@ namespace Daldaren.EntityManager
 					{
 						JobPortal.Managers.LabelManager.ParseAndSetLabel(entity, labelSettings.InternalTemplate);
 						entity.Label.Parent.EntityChanged( entity.Label );
-						entity.Parent.EntityChanged( entity, EntityChangeType.E_CT_LABEL );
+						entity.Parent.EntityChanged( entity, EntityChangeType.LabelMessage );
 					}
 				}
 			}

@@ -541,7 +541,7 @@ namespace Daldaren.EntityManager
             // Gable-end bracing is only tracked in the structural configuration, and only for
             // changes to the children of a bracing ledger. The ledger's parent is cast straight to
             // IAllowGableEndBracing, so a ledger whose parent does not implement it throws here.
-            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Structure) && changedToken.ChangeType == EntityChangeType.Children && changedToken.EntityChanged is IGableEndBracingLedger)
+            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Structure) && changedToken.ChangeType == EntityChangeType.ChildModified && changedToken.EntityChanged is IGableEndBracingLedger)
             {
                 var trussWithGableEndDiagonals = (IAllowGableEndBracing)changedToken.EntityChanged.Parent;
 

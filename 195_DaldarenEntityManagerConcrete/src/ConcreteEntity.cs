@@ -282,7 +282,7 @@ namespace Daldaren.EntityManager.Concrete
             if (UpdatePolygonAfterModify(resultPoly))
             {
                 label.UpdateAnchor();
-                Parent.EntityChanged(this, EntityChangeType.Data);
+                Parent.EntityChanged(this, EntityChangeType.UPDATE);
                 return true;
             }
 

@@ -1172,7 +1172,7 @@ namespace Daldaren.Entity
                 if (oldLabel != label)
                 {
                     label.Text = newLabelProperties.Text;
-                    label.Parent.EntityChanged(label, EntityChangeType.LabelPropertyChanged);
+                    label.Parent.EntityChanged(label, EntityChangeType.LabelMessage);
                 }
             }
         }
@@ -1190,7 +1190,7 @@ namespace Daldaren.Entity
                 // Each label is re-placed at its default position and the change is announced, so
                 // views redraw it.
                 label.MoveLocation();
-                this.EntityChanged(label, EntityChangeType.LabelPropertyChanged);
+                this.EntityChanged(label, EntityChangeType.LabelMessage);
             }
         }
 
@@ -1292,7 +1292,7 @@ namespace Daldaren.Entity
                 EntityRemoved(this._elevationLabel);
             }
             // when the holdown is deleted, contents of hiding silo change
-            this.Parent.EntityChanged(this.ContainingWall, EntityChangeType.LabelPropertyChanged);
+            this.Parent.EntityChanged(this.ContainingWall, EntityChangeType.LabelMessage);
 
             return this.RemoveFromParentContainer();
         }
@@ -1343,10 +1343,10 @@ namespace Daldaren.Entity
                 // Both labels must exist here. Their text follows the newly selected material
                 // name.
                 Label.Text = this.Properties.HoldownMaterialList.SelectedMaterialName;
-                EntityChanged(Label, EntityChangeType.LabelPropertyChanged);
+                EntityChanged(Label, EntityChangeType.LabelMessage);
 
                 ElevationLabel.Text = this.Properties.HoldownMaterialList.SelectedMaterialName;
-                EntityChanged(ElevationLabel, EntityChangeType.LabelPropertyChanged);
+                EntityChanged(ElevationLabel, EntityChangeType.LabelMessage);
 
                 // The material sets the elevation height and thickness, so the elevation label is
                 // re-placed after the properties change.
@@ -1522,8 +1522,8 @@ namespace Daldaren.Entity
 
             // The holdown and its parent both report a move before the labels are re-placed, so
             // the labels see the new geometry.
-            Parent.EntityChanged(this, EntityChangeType.MoveRotate);
-            Parent.EntityChanged(Parent as IEntity, EntityChangeType.MoveRotate);
+            Parent.EntityChanged(this, EntityChangeType.MoveResize);
+            Parent.EntityChanged(Parent as IEntity, EntityChangeType.MoveResize);
 
             if (this.Label != null)
             {
@@ -1814,7 +1814,7 @@ namespace Daldaren.Entity
                 
                 if (fireChanged)
                 {
-                    this.Parent.EntityChanged(this, EntityChangeType.MoveRotate);
+                    this.Parent.EntityChanged(this, EntityChangeType.MoveResize);
                 }
             }
         }

@@ -479,7 +479,7 @@ namespace Daldaren.Entity
 			{
 				// Changed surfaces are sent as a property change; otherwise only a member change
 				// is reported.
-				EntityChangeType entityChangeType = surfacesHaveChanged ? EntityChangeType.EntityProperties : EntityChangeType.EntityMemberChange;
+				EntityChangeType entityChangeType = surfacesHaveChanged ? EntityChangeType.Properties : EntityChangeType.EntityMemberChange;
 				Parent.EntityChanged(this, entityChangeType);
 			}
 		}

@@ -86,7 +86,7 @@ namespace Daldaren.Entity
                                 default(TrussEndCut),
                                 whichEnd);
             // Raised as a part change so listeners rebuild geometry after the profile has changed.
-            ourTruss.EntityChanged(ourTruss, EntityChangeType.PartAdded);
+            ourTruss.EntityChanged(ourTruss, EntityChangeType.AddItem);
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace Daldaren.Entity
                     // Each matching detail gets its own copy so later edits to one detail do not
                     // affect others.
                     detail.Properties = ((CustomizableDetailProperties)updatedProp).Copy();
-                    detail.Parent.EntityChanged(detail, EntityChangeType.PartAdded);
+                    detail.Parent.EntityChanged(detail, EntityChangeType.AddItem);
                 }
             }
         }

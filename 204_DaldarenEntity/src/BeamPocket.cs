@@ -2456,7 +2456,7 @@ namespace Daldaren.Entity
 			// just update the graphics of the beam pocket
 			if (this.Parent != null)
 			{
-				this.Parent.EntityChanged(this, EntityChangeType.BeamPocketRegionsChanged);
+				this.Parent.EntityChanged(this, EntityChangeType.Geometry);
 			}
 		}
 
@@ -2917,7 +2917,7 @@ namespace Daldaren.Entity
             memberPoints[6] = new Point3D(memberPoints[2].X, memberPoints[2].Y, height);
             memberPoints[7] = new Point3D(memberPoints[3].X, memberPoints[3].Y, height);
 
-            this.Parent.EntityChanged((IEntity)this, EntityChangeType.PositionChanged);
+            this.Parent.EntityChanged((IEntity)this, EntityChangeType.MoveResize);
                       
             return ret;
         }

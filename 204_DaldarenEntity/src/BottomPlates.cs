@@ -335,7 +335,7 @@ namespace Daldaren.Entity
                     bool found;
                     this.SetHeaderDisplayProperties(
                         bProps.DispPlateHeaderProps,
-                        Daldaren.Shared.EntityChangeType.PropertyChange,
+                        Daldaren.Shared.EntityChangeType.Properties,
                         out found);
                 }
             }

@@ -2316,7 +2316,7 @@ namespace Daldaren.Entity
 			base.Shift(shiftDist);
 			if (Parent != null)
 			{
-				this.Parent.EntityChanged(this, EntityChangeType.GeometricOccurred);
+				this.Parent.EntityChanged(this, EntityChangeType.Geometry);
 			}
 		}
 

@@ -265,7 +265,7 @@ namespace Daldaren.Entity
 			}
 			foreach (IEntity item5 in InternalEntities.Filter(filterForSave: false, typeof(CustomComponentHeader), typeof(CustomComponentRoughOpening)))
 			{
-				EntityChanged(item5, EntityChangeType.GeometryUpdated);
+				EntityChanged(item5, EntityChangeType.Geometry);
 			}
 		}
 
@@ -414,7 +414,7 @@ namespace Daldaren.Entity
 				// the other way.
 				float num3 = (((IElevationViewCommonWall)parentWall).StartsAtRightEnd ? (0f - distance) : distance);
 				firstPlacementLocation = DefinedLineLocation + num3;
-				EntityChanged(Template, EntityChangeType.OriginChange);
+				EntityChanged(Template, EntityChangeType.MoveResize);
 				EntityChanged(this);
 				result = true;
 			}
@@ -614,12 +614,12 @@ namespace Daldaren.Entity
 			{
 				label.MoveLocation();
 				label.Mask = ((IWall)parentWall).OpeningLabelSwitchMask;
-				Parent.EntityChanged(Label, EntityChangeType.GeometryUpdated);
+				Parent.EntityChanged(Label, EntityChangeType.Geometry);
 				if (bottomPlateViewLabel != null)
 				{
 					bottomPlateViewLabel.MoveLocation();
 					bottomPlateViewLabel.Mask = DrawingMaskCache.BottomPlateViewLabels;
-					Parent.EntityChanged(bottomPlateViewLabel, EntityChangeType.GeometryUpdated);
+					Parent.EntityChanged(bottomPlateViewLabel, EntityChangeType.Geometry);
 				}
 			}
 		}
@@ -642,7 +642,7 @@ namespace Daldaren.Entity
 			if (labelToUpdate != null && !labelToUpdate.EditedByUser && labelToUpdate.Text != Template.Properties.TemplateName)
 			{
 				labelToUpdate.Text = Template.Properties.TemplateName;
-				EntityChanged(labelToUpdate, EntityChangeType.GeometryUpdated);
+				EntityChanged(labelToUpdate, EntityChangeType.Geometry);
 			}
 		}
 
@@ -777,7 +777,7 @@ namespace Daldaren.Entity
 				}
 				if (flag)
 				{
-					parentWall.EntityChanged(label, EntityChangeType.GeometryUpdated);
+					parentWall.EntityChanged(label, EntityChangeType.Geometry);
 				}
 				flag = false;
 				if (bottomPlateViewLabel.Text != newLabelProperties.Text)
@@ -792,7 +792,7 @@ namespace Daldaren.Entity
 				}
 				if (flag)
 				{
-					parentWall.EntityChanged(bottomPlateViewLabel, EntityChangeType.GeometryUpdated);
+					parentWall.EntityChanged(bottomPlateViewLabel, EntityChangeType.Geometry);
 				}
 			}
 		}
@@ -844,7 +844,7 @@ namespace Daldaren.Entity
 				if (!item.IsPinned)
 				{
 					item.MoveLocation();
-					EntityChanged(item, EntityChangeType.GeometryUpdated);
+					EntityChanged(item, EntityChangeType.Geometry);
 				}
 			}
 		}
@@ -1248,7 +1248,7 @@ namespace Daldaren.Entity
 			{
 				firstPlacementLocation = DefinedLineLocation + extendLength;
 				Template.SetDefinedLineLocation(DefinedLineLocation);
-				EntityChanged(Template, EntityChangeType.OriginChange);
+				EntityChanged(Template, EntityChangeType.MoveResize);
 				EntityChanged(this);
 			}
 		}
@@ -1259,7 +1259,7 @@ namespace Daldaren.Entity
 			{
 				firstPlacementLocation = DefinedLineLocation + extendLength;
 				Template.SetDefinedLineLocation(DefinedLineLocation);
-				EntityChanged(Template, EntityChangeType.OriginChange);
+				EntityChanged(Template, EntityChangeType.MoveResize);
 				EntityChanged(this);
 			}
 		}
@@ -1313,10 +1313,10 @@ namespace Daldaren.Entity
 			properties.UpdateMemberProperties();
 			foreach (IEntity item2 in Entities.Filter(filterForSave: true, typeof(IEntity)))
 			{
-				Template.EntityChanged(item2, EntityChangeType.OriginChange);
+				Template.EntityChanged(item2, EntityChangeType.MoveResize);
 			}
-			EntityChanged(Template, EntityChangeType.OriginChange);
-			Parent.EntityChanged(this, EntityChangeType.OriginChange);
+			EntityChanged(Template, EntityChangeType.MoveResize);
+			Parent.EntityChanged(this, EntityChangeType.MoveResize);
 		}
 
 		public void SetLabel(ILabel l)
@@ -1612,7 +1612,7 @@ namespace Daldaren.Entity
 				float offsetFromBottomPlateViewHeight = (parentWall as WoodWall).GetOffsetFromBottomPlateViewHeight(num);
 				labelToAdjust.UpdateLocation(new PointF(labelToAdjust.Location.X, offsetFromBottomPlateViewHeight));
 				(labelToAdjust as Label).UpdateLeaderVerticalStartLocs(offsetFromBottomPlateViewHeight);
-				labelToAdjust.ContainingLevel.EntityChanged(labelToAdjust, EntityChangeType.GeometryUpdated);
+				labelToAdjust.ContainingLevel.EntityChanged(labelToAdjust, EntityChangeType.Geometry);
 			}
 		}
 

@@ -549,7 +549,7 @@ namespace Daldaren.Entity
             if (oldLabel == Label || oldLabel == HeaderElevationLabel)
             {
                 TemplateBeingBuilt.LabelPropertyChanged(oldLabel, newLabelProperties);
-                ParentWall.EntityChanged(oldLabel, EntityChangeType.PropertyChanged);
+                ParentWall.EntityChanged(oldLabel, EntityChangeType.Properties);
             }
         }
         #endregion

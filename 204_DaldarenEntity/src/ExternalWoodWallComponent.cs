@@ -105,7 +105,7 @@ namespace Daldaren.Entity
                 if (member is IModify modify)
                 {
                     modify.GeometricTransform(transform);
-                    EntityChanged(modify, EntityChangeType.Modified);
+                    EntityChanged(modify, EntityChangeType.UPDATE);
                 }
             }
             return true;

@@ -88,14 +88,14 @@ namespace Daldaren.Entity
 							matchingGangBox.Properties.ObjectBlock.Parent = this;
 							// Change notices go out for the component, the new symbol and each of
 							// the symbol's children, so views drawing any of them update.
-							base.EntityChanged(this, EntityChangeType.EntityModified);
-							base.EntityChanged(objectBlock2, EntityChangeType.EntityModified);
+							base.EntityChanged(this, EntityChangeType.UPDATE);
+							base.EntityChanged(objectBlock2, EntityChangeType.UPDATE);
 							IEntityParent objectBlock3 = objectBlock2 as IEntityParent;
 							if (objectBlock3 != null)
 							{
 								foreach (IEntity toChange in objectBlock3.Entities)
 								{
-									base.EntityChanged(toChange, EntityChangeType.EntityModified);
+									base.EntityChanged(toChange, EntityChangeType.UPDATE);
 								}
 							}
 						}
@@ -171,7 +171,7 @@ namespace Daldaren.Entity
 				if (modify != null)
 				{
 					modify.GeometricTransform(transform);
-					base.EntityChanged(modify, EntityChangeType.ParameterlineModified);
+					base.EntityChanged(modify, EntityChangeType.Geometry);
 				}
 			}
 			return true;
@@ -757,14 +757,14 @@ namespace Daldaren.Entity
 					}
 					gangBoxComponent.FabricateMembers();
 					gangBox2.ElevationLabel.CreateLocation();
-					gangBoxComponent.ContainingJob.EntityChanged(gangBox2.ElevationLabel, EntityChangeType.EntityModified);
-					gangBoxComponent.ContainingJob.EntityChanged(gangBoxComponent, EntityChangeType.ParameterlineModified);
+					gangBoxComponent.ContainingJob.EntityChanged(gangBox2.ElevationLabel, EntityChangeType.UPDATE);
+					gangBoxComponent.ContainingJob.EntityChanged(gangBoxComponent, EntityChangeType.Geometry);
 				}
 				this.FabricateMembers();
 				foreach (IGangBox gangBox3 in Entities.Filter<GangBox>(false))
 				{
 					gangBox3.ElevationLabel.CreateLocation();
-					this.ContainingJob.EntityChanged(gangBox3.ElevationLabel, EntityChangeType.EntityModified);
+					this.ContainingJob.EntityChanged(gangBox3.ElevationLabel, EntityChangeType.UPDATE);
 				}
 				return list.Count > 0;
 			}
@@ -778,7 +778,7 @@ namespace Daldaren.Entity
 				foreach (IGangBox gangBox in destination.Entities.Filter<GangBox>(true))
 				{
 					gangBox.ElevationLabel.CreateLocation();
-					destination.Parent.EntityChanged(gangBox.ElevationLabel, EntityChangeType.EntityModified);
+					destination.Parent.EntityChanged(gangBox.ElevationLabel, EntityChangeType.UPDATE);
 				}
 				return true;
 			}
@@ -824,7 +824,7 @@ namespace Daldaren.Entity
 				Transform transform = new Transform();
 				transform.Translate(fpoint3);
 				gangBox.Properties.ObjectBlock.GeometricTransform(transform);
-				this.ContainingJob.EntityChanged(gangBox.Properties.ObjectBlock, EntityChangeType.EntityModified);
+				this.ContainingJob.EntityChanged(gangBox.Properties.ObjectBlock, EntityChangeType.UPDATE);
 				IEntityParent entityParent = gangBox.Properties.ObjectBlock as IEntityParent;
 				if (entityParent != null)
 				{
@@ -834,7 +834,7 @@ namespace Daldaren.Entity
 						// Children are only reported when their own transform returns true.
 						if (modify != null && modify.GeometricTransform(transform))
 						{
-							this.ContainingJob.EntityChanged(entity, EntityChangeType.EntityModified);
+							this.ContainingJob.EntityChanged(entity, EntityChangeType.UPDATE);
 						}
 					}
 				}

@@ -565,7 +565,7 @@ namespace Daldaren.Entity
 
                 if (updated)
                     Parent.EntityChanged(this,
-                       EntityChangeType.EntityPropertiesChanged
+                       EntityChangeType.Properties
                        );
             }
         }

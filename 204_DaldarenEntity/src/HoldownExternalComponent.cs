@@ -579,7 +579,7 @@ namespace Daldaren.Entity
                 {
                     // Sends the parent a change notice only when a property entry was actually
                     // applied.
-                    Parent.EntityChanged(this, EntityChangeType.Modified);
+                    Parent.EntityChanged(this, EntityChangeType.UPDATE);
                 }
             }
         }

@@ -3881,7 +3881,7 @@ namespace Daldaren.Entity
             if (Properties.Template != null)
             {
                 Properties.Template.Shift = Properties.Template.Shift * -1;
-                EntityChanged(Properties.Template, EntityChangeType.Modified);
+                EntityChanged(Properties.Template, EntityChangeType.UPDATE);
             }
             userEditedProperties = true;
             MirrorUserModifiedDesignableEntities();
@@ -3968,8 +3968,8 @@ namespace Daldaren.Entity
                         break;
                 }
                 Properties.UpdateMemberProperties();
-                Parent.EntityChanged(this, EntityChangeType.Modified);
-                parentWall.Parent.EntityChanged(parentWall, EntityChangeType.Modified);
+                Parent.EntityChanged(this, EntityChangeType.UPDATE);
+                parentWall.Parent.EntityChanged(parentWall, EntityChangeType.UPDATE);
             }
         }
 
@@ -4021,7 +4021,7 @@ namespace Daldaren.Entity
             }
             if(Template != null)
             {
-                EntityChanged(Template, EntityChangeType.Modified);
+                EntityChanged(Template, EntityChangeType.UPDATE);
             }
         }
         #endregion IWoodWallComponent implementation
@@ -4352,7 +4352,7 @@ namespace Daldaren.Entity
                     if (junctionType == JunctionType.Butting && !plateSettings.MirrorJunctionsOnMirrorWall)
                     {
                         Template.Shift = Template.Shift * -1;
-                        EntityChanged(Template, EntityChangeType.Modified);
+                        EntityChanged(Template, EntityChangeType.UPDATE);
                     }
                 }
                 return base.GeometricTransform(transform);

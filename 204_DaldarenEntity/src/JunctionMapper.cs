@@ -312,12 +312,12 @@ namespace Daldaren.Entity
                     // returned walls.
                     if (!lockJunctions)
                     {
-                        junction.Parent.EntityChanged(junction, EntityChangeType.ChangeEntity);
+                        junction.Parent.EntityChanged(junction, EntityChangeType.UPDATE);
                         wallsToUpdate.Add(junction.ParentWall);
                     }
                     else
                     {
-                        junction.Parent.EntityChanged(junction, EntityChangeType.ChangeEntityGraphic);
+                        junction.Parent.EntityChanged(junction, EntityChangeType.Geometry);
                     }
                 }
             }

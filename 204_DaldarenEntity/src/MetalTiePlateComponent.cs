@@ -41,7 +41,7 @@ namespace Daldaren.Entity
                 {
                     _metalTiePlateProps = new MetalTiePlateProperties();
                     if (ContainedInJob)
-                        EntityChanged(this, EntityChangeType.ModifiedProperties);
+                        EntityChanged(this, EntityChangeType.Properties);
                 }
                 return _metalTiePlateProps;
 		    }
@@ -178,7 +178,7 @@ namespace Daldaren.Entity
                             mtp.ParentMember = curMember;
                             // The job is told of the new parent member so its geometry is
                             // refreshed.
-                            mtp.ParentWall.ContainingJob.EntityChanged(mtp.ParentMember, EntityChangeType.GeometricModify);
+                            mtp.ParentWall.ContainingJob.EntityChanged(mtp.ParentMember, EntityChangeType.Geometry);
                             break;
                         }
                     }
@@ -283,9 +283,9 @@ namespace Daldaren.Entity
                     }
                     // Plate, new parent and owning component are each reported so every dependent
                     // view refreshes.
-                    mtp.ParentWall.ContainingJob.EntityChanged(mtp, EntityChangeType.GeometricModify);
-                    mtp.ParentWall.ContainingJob.EntityChanged(mtp.ParentMember, EntityChangeType.GeometricModify);
-                    mtp.ParentWall.ContainingJob.EntityChanged(mtp.ParentComponent, EntityChangeType.GeometricModify);
+                    mtp.ParentWall.ContainingJob.EntityChanged(mtp, EntityChangeType.Geometry);
+                    mtp.ParentWall.ContainingJob.EntityChanged(mtp.ParentMember, EntityChangeType.Geometry);
+                    mtp.ParentWall.ContainingJob.EntityChanged(mtp.ParentComponent, EntityChangeType.Geometry);
                 }
             }
         }

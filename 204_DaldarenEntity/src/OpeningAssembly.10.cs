@@ -423,7 +423,7 @@ namespace Daldaren.Entity
 				header.Label.SuppressLabels = !useLabels;
 				// The change is reported without redoing engineering, because only label
 				// suppression changed.
-				header.EntityChanged(header.Label, EntityChangeType.ModifyWithoutRedoEngineering);
+				header.EntityChanged(header.Label, EntityChangeType.LabelMessage);
 			}
 		}
       

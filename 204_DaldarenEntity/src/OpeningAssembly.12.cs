@@ -462,7 +462,7 @@ namespace Daldaren.Entity
                             opening.BuildOnPrimary = disHeaderProp.HeaderProperties.FabricateHeaderFromPrimarySide;
                             // ContainedItemsChanged is raised before the caller's change type,
                             // matching the order used for this opening below.
-                            opening.ParentWall.EntityChanged(opening, EntityChangeType.ContainedItemsChanged);
+                            opening.ParentWall.EntityChanged(opening, EntityChangeType.ChildModified);
                             opening.ParentWall.EntityChanged(opening, changeType);
                         }
                     }
@@ -479,7 +479,7 @@ namespace Daldaren.Entity
             Properties.HeaderCapMaterial = NonDesignMaterialSelection.NewInstance(disHeaderProp.HeaderProperties.HeaderCapMaterial);
             BuildOnPrimary = disHeaderProp.HeaderProperties.FabricateHeaderFromPrimarySide;
 
-            this.ParentWall.EntityChanged(this, EntityChangeType.ContainedItemsChanged);
+            this.ParentWall.EntityChanged(this, EntityChangeType.ChildModified);
             this.ParentWall.EntityChanged(this, changeType);
             this.ParentWall.EntityChanged(Header, changeType);
             // This is always true, so every call asks the caller to refabricate the wall.

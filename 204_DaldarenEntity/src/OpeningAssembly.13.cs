@@ -440,7 +440,7 @@ namespace Daldaren.Entity
 				if (oldLabel != updatedLabel)
 				{
 					updatedLabel.Text = newLabelProperties.Text;
-					updatedLabel.Parent.EntityChanged(updatedLabel, EntityChangeType.DisplayText);
+					updatedLabel.Parent.EntityChanged(updatedLabel, EntityChangeType.LabelMessage);
 				}
 			}
 		}
@@ -455,7 +455,7 @@ namespace Daldaren.Entity
 			foreach (ILabel label in labels)
 			{
 				label.MoveLocation();
-				EntityChanged(label, EntityChangeType.DisplayText);
+				EntityChanged(label, EntityChangeType.LabelMessage);
 			}
 		}
 
@@ -484,7 +484,7 @@ namespace Daldaren.Entity
 					float height = parent.GetOffsetFromBottomPlateViewHeight(offsetFromWallBottom);
 					elevLabel.UpdateLocation(new PointF(elevLabel.Location.X, height));
 					elevLabel.UpdateLeaderVerticalStartLocs(height);
-					elevLabel.ContainingLevel.EntityChanged(elevLabel, EntityChangeType.DisplayLocation);
+					elevLabel.ContainingLevel.EntityChanged(elevLabel, EntityChangeType.LabelMoved);
 				}
 				else
 				{

@@ -66,7 +66,7 @@ namespace Daldaren.Entity
                 if (startHoldback == null)
                 {
                     startHoldback = Plates.HoldBack.NewInstance(this.ParentPlateComp.PlateStartHoldback);
-                    this.EntityChanged(this, EntityChangeType.Modify);
+                    this.EntityChanged(this, EntityChangeType.UPDATE);
                 }
 
                 return startHoldback;
@@ -91,7 +91,7 @@ namespace Daldaren.Entity
                 if (endHoldback == null)
                 {
                     endHoldback = Plates.HoldBack.NewInstance(this.ParentPlateComp.PlateEndHoldback);
-                    this.EntityChanged(this, EntityChangeType.Modify);
+                    this.EntityChanged(this, EntityChangeType.UPDATE);
                 }
 
                 return endHoldback;

@@ -1311,7 +1311,7 @@ namespace Daldaren.Entity
 						{
 							//only the outer stud material in the wall properties gets updated here.
 							parentWall.Properties.MaterialProperties = DisplayProperties.WoodWallMaterialProperties.NewInstance(parentWall.Materials, DisplayProperties.WoodWallMaterialProperties.WoodWallMaterialSelectionType.Stud, NonDesignMaterialSelection.NewInstance(parentWall.Materials.OuterStudMaterialSelector, replacementMaterial.SelectedInstanceMaterial));
-							parentWall.Parent.EntityChanged(parentWall, EntityChangeType.Modified);
+							parentWall.Parent.EntityChanged(parentWall, EntityChangeType.UPDATE);
 						}
 					}
 					break;
@@ -1320,7 +1320,7 @@ namespace Daldaren.Entity
 			}
             // The parent is notified after every call, even for junction types that change
             // nothing.
-            Parent.EntityChanged(this, EntityChangeType.Modified);
+            Parent.EntityChanged(this, EntityChangeType.UPDATE);
 		}
 
 		#endregion

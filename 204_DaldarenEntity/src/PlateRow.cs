@@ -68,7 +68,7 @@ namespace Daldaren.Entity
 				if ( this.splits == null )
 				{
 					this.splits = new PlateSplitCollection();
-					Parent.EntityChanged( this, EntityChangeType.ChildChange );
+					Parent.EntityChanged( this, EntityChangeType.ChildModified );
 				}
 				return this.splits; 
 			}
@@ -406,7 +406,7 @@ namespace Daldaren.Entity
 			// it with its angles.
 			this.FabricatePlateSplit( split );
 
-			this.Parent.EntityChanged( this, EntityChangeType.ChildChange );
+			this.Parent.EntityChanged( this, EntityChangeType.ChildModified );
 
 			return true;
 		}

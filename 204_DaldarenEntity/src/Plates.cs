@@ -501,7 +501,7 @@ namespace Daldaren.Entity
         /// <returns></returns>
         protected void MarkRowUndoRedoChanged(PlateRow row)
         {
-            this.EntityChanged(row, EntityChangeType.Modified);
+            this.EntityChanged(row, EntityChangeType.UPDATE);
         }
         #endregion
         #endregion
@@ -1486,7 +1486,7 @@ namespace Daldaren.Entity
           foreach (PlateRow row in this.PlateRows)
           {
               row.GeometricTransform(transform);
-              this.EntityChanged(row, EntityChangeType.Modified);
+              this.EntityChanged(row, EntityChangeType.UPDATE);
           }
           
           return true;
@@ -2334,7 +2334,7 @@ namespace Daldaren.Entity
       {
           UpdateHeaderProperties((Daldaren.Shared.DisplayProperties.DisplayHeaderProperties)modifiedProps);
 
-          this.ParentWall.EntityChanged(this, Daldaren.Shared.EntityChangeType.HeaderStyleChanged);
+          this.ParentWall.EntityChanged(this, Daldaren.Shared.EntityChangeType.Properties);
           this.ParentWall.EntityChanged(this, changeType);
           // The caller is always told to refabricate the wall.
           refabricateWall = true;

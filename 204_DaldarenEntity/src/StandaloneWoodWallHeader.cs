@@ -385,7 +385,7 @@ namespace Daldaren.Entity
             ParentWallComponent.UserModified = true;
 
             // Send the host wall the "parent changed" notification
-            ParentWall.EntityChanged(this, EntityChangeType.WallComponentChanged);
+            ParentWall.EntityChanged(this, EntityChangeType.ChildModified);
             // The component-changed notification is sent before the specific change type, on every
             // update.
             ParentWall.EntityChanged(this, changeType);

@@ -211,7 +211,7 @@ namespace Daldaren.Entity
             foreach (IWoodWallMember member in this.Entities.GetAllEntitiesOfType(typeof(IWoodWallMember), true))
             {
                 member.Properties = WallMemberProperties.NewInstance(member.Properties, primarySide);
-                member.Parent.EntityChanged(member, EntityChangeType.ComponentChange);
+                member.Parent.EntityChanged(member, EntityChangeType.ChildModified);
             }
         }
 
@@ -246,7 +246,7 @@ namespace Daldaren.Entity
             foreach (IWoodWallMember member in this.Entities.GetAllEntitiesOfType(typeof(IWoodWallMember), true))
             {
                 member.Properties = WallMemberProperties.NewInstance(member.Properties, additionalThickness);
-                member.Parent.EntityChanged(member, EntityChangeType.ComponentChange);
+                member.Parent.EntityChanged(member, EntityChangeType.ChildModified);
             }
         }
 
@@ -327,7 +327,7 @@ namespace Daldaren.Entity
                     if (brace.Properties.Label != this.Label.Text)
                     {
                         brace.Properties.Label = this.Label.Text;
-                        brace.ParentWall.Parent.EntityChanged(brace.ParentWall, EntityChangeType.ComponentChange);
+                        brace.ParentWall.Parent.EntityChanged(brace.ParentWall, EntityChangeType.ChildModified);
                     }
                 }
             }
@@ -1224,7 +1224,7 @@ namespace Daldaren.Entity
                         label.EditedByUser = label.EditedByUser | oldLabel.EditedByUser;
                     }
 
-                    label.Parent.EntityChanged(label, EntityChangeType.ComponentChange);
+                    label.Parent.EntityChanged(label, EntityChangeType.ChildModified);
                 }
             }
 
@@ -1251,7 +1251,7 @@ namespace Daldaren.Entity
                 if (!label.IsPinned)
                 {
                     label.MoveLocation();
-                    this.EntityChanged(label, EntityChangeType.ComponentChange);
+                    this.EntityChanged(label, EntityChangeType.ChildModified);
                 }
             }
         }

@@ -251,7 +251,7 @@ namespace Daldaren.Entity
 		{
 			if (ContainedInJob)
 			{
-				Parent.EntityChanged(this, EntityChangeType.FamilyChange);
+				Parent.EntityChanged(this, EntityChangeType.Properties);
 			}
 		}
 

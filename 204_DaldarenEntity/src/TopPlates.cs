@@ -827,7 +827,7 @@ namespace Daldaren.Entity
                     // The base properties replace TopPlateProps before the header properties are
                     // applied, so this assignment does not overwrite them.
                     this.parentWall.Properties.TopPlateProps = value.GetBaseProperties() as TopPlateProperties;
-                    SetHeaderDisplayProperties(props.DispPlateHeaderProps, EntityChangeType.HeaderProperties|EntityChangeType.InnerAssemblyUpdate, out bool affectsPreview);
+                    SetHeaderDisplayProperties(props.DispPlateHeaderProps, EntityChangeType.Properties|EntityChangeType.ChildModified, out bool affectsPreview);
                 }
             }
         }

@@ -193,7 +193,7 @@ namespace Daldaren.Entity
                                   ? ProblemStatus.WallDesignEstimateNotRun : wallMemberProblem.Status;
 
             wallMemberProblem.SetStatus(newStatus);
-            ((IEntity)exposesMemberProblemWall).Parent.EntityChanged((IEntity)exposesMemberProblemWall, EntityChangeType.Solution);
+            ((IEntity)exposesMemberProblemWall).Parent.EntityChanged((IEntity)exposesMemberProblemWall, EntityChangeType.Calculate);
         }
 
         public static void AddDesignGroups(List<LormeNix.ModeledWall.IModeledWallMember> members)
@@ -926,7 +926,7 @@ namespace Daldaren.Entity
                 // The cast yields null if the returned sequence is not a List.
                 memberProblemWall.NonDesignGroupings = CalculateGroupsNotRequiringDesign(woodWall) as List<IWallDesignGroupingWithSolution>;
                 
-                woodWall.Parent.EntityChanged(woodWall, EntityChangeType.Solution);
+                woodWall.Parent.EntityChanged(woodWall, EntityChangeType.Calculate);
             }
         }
 

@@ -225,9 +225,9 @@ namespace Daldaren.Entity
 			// parent truss profile and a parent truss.
 			if (setProperties)
 			{
-				ParentTrussProfile.EntityChanged(ParentTrussProfile, EntityChangeType.WallTrussDetailProperties);
+				ParentTrussProfile.EntityChanged(ParentTrussProfile, EntityChangeType.Properties);
 				ParentTrussProfile.DesignDataCache.AddUpdateNotification(ParentTrussProfile, ModeledTrussChangeType.Materials);
-				TrussDesignEngineUtility.NotifyModelsOfTrussChanges(jobPortal, ParentTruss.ModeledTrussFrame(), EntityChangeType.WallTrussDetailProperties);
+				TrussDesignEngineUtility.NotifyModelsOfTrussChanges(jobPortal, ParentTruss.ModeledTrussFrame(), EntityChangeType.Properties);
 			}
 
 			return setProperties;

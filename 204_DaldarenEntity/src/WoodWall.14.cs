@@ -338,7 +338,7 @@ namespace Daldaren.Entity
                     {
                         RemoveMessage(msg);
                     }
-                    ContainingLevel.EntityChanged(this, EntityChangeType.MemberProblemUpdated);
+                    ContainingLevel.EntityChanged(this, EntityChangeType.Calculate);
                     portal.AllManagers.ManagerEngineeringProcess?.UpdateEntityErrorsAndWarnings(portal, this);
                 }
             }
@@ -391,7 +391,7 @@ namespace Daldaren.Entity
                     IPanelObstruction obstruction = e as IPanelObstruction;
                     if ((obstruction != null) && (this.Parent != null))
                     {
-                        this.Parent.EntityChanged(this, EntityChangeType.HolesNotchesAdded);
+                        this.Parent.EntityChanged(this, EntityChangeType.Geometry);
                     }
                 }
                 return result;
@@ -413,7 +413,7 @@ namespace Daldaren.Entity
                     this.ElevationDrawingCacheNeedsUpdated = true;
                     if (e is IPanelObstruction)
                     {
-                        this.Parent.EntityChanged(this, EntityChangeType.HolesNotchesAdded);
+                        this.Parent.EntityChanged(this, EntityChangeType.Geometry);
                     }
                 }
                 return result;

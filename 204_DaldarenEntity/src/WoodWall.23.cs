@@ -332,7 +332,7 @@ namespace Daldaren.Entity
             // The entity has to be added before the OpeningAdded change is raised, so that
             // listeners can find it in the wall.
             AddEntity(newOpening);
-            EntityChanged(newOpening, Shared.EntityChangeType.OpeningAdded);
+            EntityChanged(newOpening, Shared.EntityChangeType.AddItem);
 
             return newOpening;
         }
@@ -358,7 +358,7 @@ namespace Daldaren.Entity
                                                                mergedRoughOpening);
 
                 AddEntity(newMergedOpening);
-                EntityChanged(newMergedOpening, Shared.EntityChangeType.OpeningAdded);
+                EntityChanged(newMergedOpening, Shared.EntityChangeType.AddItem);
             }
 
             return newMergedOpening;

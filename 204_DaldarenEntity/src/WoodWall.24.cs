@@ -940,7 +940,7 @@ namespace Daldaren.Entity {
 
             // Change notification goes to the parent only when the junction is in a job.
             if (j.ContainedInJob)
-                j.Parent.EntityChanged(j, EntityChangeType.PropertiesChanged);
+                j.Parent.EntityChanged(j, EntityChangeType.Properties);
 
             j.WidthAdjustDuringFabrication(true);
 

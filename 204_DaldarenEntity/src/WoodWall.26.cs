@@ -47,7 +47,7 @@ namespace Daldaren.Entity
 						needRefab = true;
 						// Trims depend on the zone outline, so they are refreshed after the
 						// polygon changes.
-						EntityChanged(szone, DaldarenShared.EntityChangeType.UpdateTrims);
+						EntityChanged(szone, DaldarenShared.EntityChangeType.UpdateConnections);
 					}
 				}
 				else if (szone != null)

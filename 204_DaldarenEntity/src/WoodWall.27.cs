@@ -215,7 +215,7 @@ namespace Daldaren.Entity
                 autoSheet.UpdateMaterialLayers();
 
             // Modified events need to fire on the connecting walls
-            connWall.Parent.EntityChanged(connWall, EntityChangeType.Modified);
+            connWall.Parent.EntityChanged(connWall, EntityChangeType.UPDATE);
         }
 
         /// <summary>
@@ -449,7 +449,7 @@ namespace Daldaren.Entity
             (AutoSheetZone as SheetZone)?.UpdateMaterialLayers();
 
             // Modified events need to fire on the connecting walls
-            connWall.Parent.EntityChanged(connWall, EntityChangeType.Modified);
+            connWall.Parent.EntityChanged(connWall, EntityChangeType.UPDATE);
         }
 
         /// <summary>

@@ -505,7 +505,7 @@ namespace Daldaren.Entity
                 // because converting headers below changes the members.
                 if (!delete && !changed && !refabricateWall)
                 {
-                    Parent.EntityChanged(this, EntityChangeType.MemberStateChanged);
+                    Parent.EntityChanged(this, EntityChangeType.EntityMemberChange);
                 }
                 foreach (WoodWallMember member in EntityEnumerableUtilities.GetAllEntitiesOfType(Entities, typeof(IWoodWallMember), true))
                 {

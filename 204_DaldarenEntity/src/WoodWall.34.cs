@@ -42,7 +42,7 @@ namespace Daldaren.Entity
 			{
 				// The geometry change is raised before the message is added and engineering is
 				// updated. Engineering only refreshes when its manager exists.
-				ContainingLevel.EntityChanged(this, EntityChangeType.GeometryChanged);
+				ContainingLevel.EntityChanged(this, EntityChangeType.Geometry);
 				AddMessage(MessageFactory.CreateMessage(InternalMessageType.Create(InternalMessageID.WallStudSpacingOverspanMessageTypeID)));
 				if (null != portal.AllManagers.ManagerEngineeringProcess)
 				{
@@ -145,7 +145,7 @@ namespace Daldaren.Entity
 			//This EntityChange required so that Connectors do not lose attachment
 			//to the wall when the underlying CDE_uid changes. This causes UpdateGeometry
 			//to be called on the connector.
-			Parent.EntityChanged(this, EntityChangeType.ConnectorDataChanged);
+			Parent.EntityChanged(this, EntityChangeType.Properties);
 
 			return constructDTO;
 		}
@@ -386,7 +386,7 @@ namespace Daldaren.Entity
 			}
 			foreach (ISheetZone sz in EntityEnumerableUtilities.Filter(this.Entities, false, typeof(ISheetZone)))
 			{
-				EntityChanged(sz, EntityChangeType.Panelization);
+				EntityChanged(sz, EntityChangeType.AreaChanged);
 			}
 
 			//remove and update fake sheathing
@@ -521,7 +521,7 @@ namespace Daldaren.Entity
 			if( null != brickWork )
 			{
 				((IWallComponent)brickWork).Fabricate();
-				EntityChanged( brickWork, EntityChangeType.GeometryChanged );
+				EntityChanged( brickWork, EntityChangeType.Geometry );
 			}
 
 			base.MirrorEdges(transform);

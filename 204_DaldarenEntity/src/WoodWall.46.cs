@@ -500,7 +500,7 @@ namespace Daldaren.Entity
                     // collection already holds does not raise a change.
                     if (newLine != null && sheetMember.NailingLines.TryAdd(newLine))
                     {
-                        EntityChanged(sheetMember, EntityChangeType.Property);
+                        EntityChanged(sheetMember, EntityChangeType.Properties);
                     }
                     //if newLine is null, then no need to recast the entity. If it isn't, keep going until we get a null return value
                     //meaning all lines have been completely split.
@@ -535,7 +535,7 @@ namespace Daldaren.Entity
             var wallNailingComponentsProvider = (IProvideNailingRegionComponents) this;
             var nailingLines = wallNailingComponentsProvider.GetNailingLines();
             wallNailingComponentsProvider.NailingRegionComponents.ApplyWallNailingRegionProperties(nailingLines);
-            Parent.EntityChanged(this, EntityChangeType.Property);
+            Parent.EntityChanged(this, EntityChangeType.Properties);
         }
 
         void IProvideNailingRegionComponents.SetSheathingAndFastenerAttachment(Attachment attachment)

@@ -621,7 +621,7 @@ namespace Daldaren.Entity
                     ((IEntityContainer)source).AddEntity(entity);
                 }
 
-                source.EntityChanged(source, EntityChangeType.Constraints);
+                source.EntityChanged(source, EntityChangeType.Properties);
                 ClearSharedHeaderTables();
             }
 

@@ -379,7 +379,7 @@ namespace Daldaren.Entity
                        if (beamPocket != null && !beamPocket.Properties.FrameAboveBeam)
                        {
                            // Notify others that beam pocket has been removed.
-                           this.EntityChanged(this, EntityChangeType.GeometricChangedInArea);
+                           this.EntityChanged(this, EntityChangeType.AreaChanged);
                        }
                    }
                }

@@ -180,7 +180,7 @@ namespace Daldaren.Entity
                 // above. When FrameAboveBeam is off, junctions are told to update.
                 if(beamPocketResult != null && beamPocketResult.Properties.FrameAboveBeam == false)
                 {
-                    EntityChanged(this, EntityChangeType.UpdateJunctions);
+                    EntityChanged(this, EntityChangeType.UpdateConnections);
                 }
             }
             else if (compProps is AutoStudProperties)

@@ -163,7 +163,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
             if(userModifedDesignableEntities == null)
             {
                 userModifedDesignableEntities = new List<DesignableMarkedEntity>();
-                EntityChanged(this, EntityChangeType.Refresh);
+                EntityChanged(this, EntityChangeType.UPDATE);
             }
             return userModifedDesignableEntities;
         }
@@ -176,7 +176,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
             if (nonStructuralMarkedEntities == null)
             {
                 nonStructuralMarkedEntities = new List<DesignableMarkedEntity>();
-                EntityChanged(this, EntityChangeType.Refresh);
+                EntityChanged(this, EntityChangeType.UPDATE);
             }
 
             return nonStructuralMarkedEntities;
@@ -241,7 +241,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
             if (connectionObjects == null)
             {
                 connectionObjects = new SurfaceLessConnectionObjectList();
-                EntityChanged(this, EntityChangeType.Refresh);
+                EntityChanged(this, EntityChangeType.UPDATE);
             }
 
             return connectionObjects;
@@ -876,7 +876,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
             if (entities == null)
             {
                 entities = new EntityCollection();
-                EntityChanged(this, EntityChangeType.Refresh);
+                EntityChanged(this, EntityChangeType.UPDATE);
             }
 
             return entities;
@@ -1122,7 +1122,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
         foreach (IFosteredWoodWallMember fosteredMember in EntityEnumerableUtilities.GetAllEntitiesOfType(Entities, typeof(IFosteredWoodWallMember), false))
         {
             fosteredMember.SetFosterParentAsOriginalParentComponent();
-            EntityChanged((IEntity)fosteredMember, EntityChangeType.Refresh);
+            EntityChanged((IEntity)fosteredMember, EntityChangeType.UPDATE);
         }
     }
 

@@ -988,8 +988,8 @@ namespace Daldaren.Entity
         protected virtual void HandleUserModification()
         {
             this.ParentWallComponent.UserModified = true;
-            this.ParentWallComponent.EntityChanged(this, EntityChangeType.DependantEntityChanged2);
-            this.ParentWallComponent.EntityChanged(this.ParentWallComponent, EntityChangeType.DependantEntityChanged2);
+            this.ParentWallComponent.EntityChanged(this, EntityChangeType.DependantEntityChanged);
+            this.ParentWallComponent.EntityChanged(this.ParentWallComponent, EntityChangeType.DependantEntityChanged);
         }
 
         /// <summary>

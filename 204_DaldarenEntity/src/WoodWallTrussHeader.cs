@@ -215,7 +215,7 @@ namespace Daldaren.Entity
                         Label.DesignTag = value;
 
                         // Build/update action
-                        Parent.EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelSettingsChanged);
+                        Parent.EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelMessage);
                     }
                 }
             }
@@ -1244,7 +1244,7 @@ namespace Daldaren.Entity
             // A change is reported when entities existed before or exist now, so removing the last
             // one still redraws.
             if ((hadEntities | trussElevationEntityContainer.HasNonContainerTypeEntities()) && Parent != null)
-                Parent.EntityChanged(this, EntityChangeType.LabelSettingsChanged);
+                Parent.EntityChanged(this, EntityChangeType.LabelMessage);
         }
 
         private void RemoveElevationEntityContainer()
@@ -1346,7 +1346,7 @@ namespace Daldaren.Entity
                 Label.Mask = EntityTypeMasksCache.LabelSwitchMasks.GetMask(FamilyType.TrussHeader, EntityTypeID, true);
                 Label.ColorMask = EntityTypeMasksCache.LabelColorMasks.GetMask(FamilyType.TrussHeader, EntityTypeID, true);
                 Label.DesignTagMask = EntityTypeMasksCache.DesignTagSwitchMasks.GetMask(FamilyType.TrussHeader, EntityTypeID, true);
-                EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelSettingsChanged);
+                EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelMessage);
             }
         }
 
@@ -2776,8 +2776,8 @@ namespace Daldaren.Entity
                 if (string.Compare(containedProperties.Name, Label.Text, true) != 0)
                 {
                     Label.Text = containedProperties.Name;
-                    Parent.EntityChanged(this, EntityChangeType.NameChanged);
-                    Parent.EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelSettingsChanged);
+                    Parent.EntityChanged(this, EntityChangeType.Properties);
+                    Parent.EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelMessage);
                     // Setting LabelConsolidated also sets the label masks again.
                     LabelConsolidated = true;
                     Label.EditedByUser = false;
@@ -3075,7 +3075,7 @@ namespace Daldaren.Entity
 	    public void UpdateMemberMaterials(EntityTypeMaterialProperties materials)
 	    {
 		    Properties.UpdateMemberMaterials(materials);
-		    Parent.EntityChanged(this, EntityChangeType.MaterialListChanged);
+		    Parent.EntityChanged(this, EntityChangeType.Material);
 	    }
 	    #endregion Header Interface Implementations
 
@@ -3130,7 +3130,7 @@ namespace Daldaren.Entity
                     symmetryLine.ResetSymmetryLineLocation();
             }
 
-            Parent.EntityChanged(this, EntityChangeType.Tools);   // Update the Tools Window in the UI
+            Parent.EntityChanged(this, EntityChangeType.UPDATE);   // Update the Tools Window in the UI
         }
 
         /// <summary>

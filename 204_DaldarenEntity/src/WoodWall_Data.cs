@@ -303,27 +303,27 @@ namespace Daldaren.Entity
                     ElevationDrawingCacheNeedsUpdated = true;
                     Parent.EntityChanged(this, EntityChangeType.AffectsEngineering);
                 }
-                else if ((changeType & EntityChangeType.Layout) == EntityChangeType.Layout)
+                else if ((changeType & EntityChangeType.AreaChanged) == EntityChangeType.AreaChanged)
                 {
                     if (this.AutoSheetZone == entity)
                     {
-                        Parent.EntityChanged(this, EntityChangeType.Components);
+                        Parent.EntityChanged(this, EntityChangeType.ChildModified);
                     }
                 }
-                else if ((changeType & EntityChangeType.Members) == EntityChangeType.Members && entity is IBelongInWall)
+                else if ((changeType & EntityChangeType.EntityMemberChange) == EntityChangeType.EntityMemberChange && entity is IBelongInWall)
                 {
                     if (entity is IEditablePlates || entity is IOpeningAssembly)
-                        Parent.EntityChanged(this, EntityChangeType.Members);
+                        Parent.EntityChanged(this, EntityChangeType.EntityMemberChange);
                     else
-                        Parent.EntityChanged(this, EntityChangeType.Framing);
+                        Parent.EntityChanged(this, EntityChangeType.EntityFabricated);
                 }
                 else if (entity is IPanelObstruction)
                 {
-                    if ((changeType & EntityChangeType.Position) == EntityChangeType.Position ||
-                        (changeType & EntityChangeType.Members) == EntityChangeType.Members ||
-                        (changeType & EntityChangeType.Framing) == EntityChangeType.Framing)
+                    if ((changeType & EntityChangeType.MoveResize) == EntityChangeType.MoveResize ||
+                        (changeType & EntityChangeType.EntityMemberChange) == EntityChangeType.EntityMemberChange ||
+                        (changeType & EntityChangeType.EntityFabricated) == EntityChangeType.EntityFabricated)
                     {
-                        Parent.EntityChanged(this, EntityChangeType.Framing);
+                        Parent.EntityChanged(this, EntityChangeType.EntityFabricated);
                     }
                 }
             }

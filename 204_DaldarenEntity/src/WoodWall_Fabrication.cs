@@ -915,7 +915,7 @@ namespace Daldaren.Entity
 
 			foreach (IEntity entity in engineeredComponents)
 			{
-				this.EntityChanged(entity, EntityChangeType.EntityLabelChanged);
+				this.EntityChanged(entity, EntityChangeType.LabelMessage);
 			}
 
 			// The count is rebuilt from scratch on every fabrication.

@@ -164,7 +164,7 @@ namespace Daldaren.EntityManager.PDFTrace
                     {
                         entity.Properties.Transparency = GetPDFTransparency(selectedAlpha);
                         // Notifies the parent so the trace redraws with the new transparency.
-                        entity.Parent.EntityChanged(entity, EntityChangeType.PROPERTY_CHANGED);
+                        entity.Parent.EntityChanged(entity, EntityChangeType.Properties);
                     }
                     cs.CommandCurrentStatus = CommandStep.CommandStatus.CommandComplete;
                     commandState = AdjustPDFAlphaState.Done;

@@ -109,7 +109,7 @@ namespace Daldaren.EntityManager.PDFTrace
                         // Adds to the current angle, so alignment is relative to the trace's
                         // present rotation.
                         alignEntity.AngleRadians += angle;
-                        alignEntity.Parent.EntityChanged(alignEntity, EntityChangeType.PROPERTY_CHANGED);
+                        alignEntity.Parent.EntityChanged(alignEntity, EntityChangeType.Properties);
                     }
                     cs.CommandCurrentStatus = CommandStep.CommandStatus.CommandComplete;
                     commandState = AlignPDFState.Done;

@@ -155,7 +155,7 @@ namespace Daldaren.EntityManager.PDFTrace
 
                                 newPDFEntity.SetPrimitiveStream(primitives);
 
-                                newPDFEntity.EntityChanged(newPDFEntity, EntityChangeType.PROPERTY_CHANGED);
+                                newPDFEntity.EntityChanged(newPDFEntity, EntityChangeType.Properties);
                                 // A trace with no containing level goes back into the job itself.
                                 if (parent == null)
                                 {

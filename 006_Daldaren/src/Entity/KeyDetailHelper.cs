@@ -483,7 +483,7 @@ namespace Daldaren.Entity
                         // near, end 1 is used.
                         int extensionEnd = (trussToExtend.RefSegment[0].DistanceSq(location) < trussToExtend.RefSegment[1].DistanceSq(location)) ? 0 : 1;
                         trussToExtend.ExtendByLength(extensionEnd, extensionLength);
-                        trussToExtend.EntityChanged(trussToExtend, EntityChangeType.LocationChanged);
+                        trussToExtend.EntityChanged(trussToExtend, EntityChangeType.MoveResize);
                     }
 
                     // Rebuilds the current truss's key span from the end nearest the detail. This

@@ -686,7 +686,7 @@ namespace Daldaren.Entity.SheetZones
 				}
 				else
 				{
-					((IEntity)layer).Parent.EntityChanged((IEntity)layer, EntityChangeType.EntityModified);
+					((IEntity)layer).Parent.EntityChanged((IEntity)layer, EntityChangeType.UPDATE);
 				}
 			}
 		}

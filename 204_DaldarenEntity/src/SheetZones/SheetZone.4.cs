@@ -476,7 +476,7 @@ namespace Daldaren.Entity.SheetZones
             }
             lastStrappedStud = currentStud;
         }
-        woodWall.EntityChanged(layer, EntityChangeType.Updated);
+        woodWall.EntityChanged(layer, EntityChangeType.UPDATE);
     }
 
     /// <summary>

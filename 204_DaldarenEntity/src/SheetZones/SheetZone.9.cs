@@ -859,7 +859,7 @@ namespace Daldaren.Entity.SheetZones
                         // user has edited stays edited.
                         label.EditedByUser |= oldLabel.EditedByUser;
                     }
-                    label.Parent.EntityChanged(label, EntityChangeType.Modified);
+                    label.Parent.EntityChanged(label, EntityChangeType.UPDATE);
                 }
             }
         }
@@ -877,7 +877,7 @@ namespace Daldaren.Entity.SheetZones
                 if (!label.IsPinned)
                 {
                     label.MoveLocation();
-                    this.EntityChanged(label, EntityChangeType.Modified);
+                    this.EntityChanged(label, EntityChangeType.UPDATE);
                 }
             }
         }

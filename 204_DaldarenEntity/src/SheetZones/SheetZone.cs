@@ -783,8 +783,8 @@ namespace Daldaren.Entity.SheetZones
         void ISheetZone.MemberEdited(ISheetMember sheetMember)
         {
             UserModified = true; // to indicate to users that this sheathing is modified
-            this.EntityChanged(sheetMember, EntityChangeType.Modified);
-            this.Parent.EntityChanged(this, EntityChangeType.Modified);
+            this.EntityChanged(sheetMember, EntityChangeType.UPDATE);
+            this.Parent.EntityChanged(this, EntityChangeType.UPDATE);
         }
 
         public void ResetLabels()
@@ -812,7 +812,7 @@ namespace Daldaren.Entity.SheetZones
                 // Members get new property instances for the new side before the zone's own side
                 // changes.
                 woodWallEntity.Properties = WallMemberProperties.NewInstance(woodWallEntity.Properties, primarySide);
-                woodWallEntity.Parent.EntityChanged(woodWallEntity, EntityChangeType.Modified);
+                woodWallEntity.Parent.EntityChanged(woodWallEntity, EntityChangeType.UPDATE);
             }
             this.PlacementReferenceSide = primarySide ? ComponentPlacementReferenceSide.PrimarySide : ComponentPlacementReferenceSide.SecondarySide;
         }

@@ -414,7 +414,7 @@ namespace EntityManagers
                 // The entity gets its own copy, so later edits to the dialog's properties object
                 // do not reach the pad.
                 myEntity.Properties = new ConcreteProperties(updatedConcreteProperties);
-                this.JobPortal.Job.EntityChanged(myEntity, from3DComponentRegeneration ? EntityChangeType.ChangedPlanPolygon : EntityChangeType.ChangedProperties);
+                this.JobPortal.Job.EntityChanged(myEntity, from3DComponentRegeneration ? EntityChangeType.AreaChanged : EntityChangeType.Properties);
             }
 
             return output;
@@ -448,7 +448,7 @@ namespace EntityManagers
             {
                 // Only a successful move raises a change notification; a failed move leaves the
                 // pad and its parent as they were.
-                entity.Parent.EntityChanged(entity, EntityChangeType.ChangedProperties);
+                entity.Parent.EntityChanged(entity, EntityChangeType.Properties);
             }
             return output;
         }
@@ -496,7 +496,7 @@ namespace EntityManagers
             
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedProperties);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.Properties);
             }
             return output;
         }
@@ -528,7 +528,7 @@ namespace EntityManagers
             bool output = myEntity.DragDropMoveSegmentTransform(segIndex, transform, args);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedProperties);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.Properties);
             }
             return output;
         }
@@ -578,7 +578,7 @@ namespace EntityManagers
             bool output = myEntity.GeometricTransform(transform);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedProperties);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.Properties);
             }
             return output;
         }
@@ -601,7 +601,7 @@ namespace EntityManagers
             bool output = myEntity.GeometricTransform(transform);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedProperties);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.Properties);
             }
             return output;
         }
@@ -618,7 +618,7 @@ namespace EntityManagers
             bool output = myEntity.Elevate(distance);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedProperties);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.Properties);
             }
             return output;
         }
@@ -633,7 +633,7 @@ namespace EntityManagers
             {
                 // Outline edits report a plan polygon change, which rebuilds the geometry, while
                 // moves and transforms above report only a property change.
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedPlanPolygon);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.AreaChanged);
             }
             return output;
         }
@@ -644,7 +644,7 @@ namespace EntityManagers
             bool output = myEntity.MovePoint(detail, transform);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedPlanPolygon);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.AreaChanged);
             }
             return output;
         }
@@ -655,7 +655,7 @@ namespace EntityManagers
             bool output = myEntity.MoveLine(detail, transform);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedPlanPolygon);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.AreaChanged);
             }
             return output;
         }
@@ -666,7 +666,7 @@ namespace EntityManagers
             bool output = myEntity.SplitEqually(detail, numSegs);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedPlanPolygon);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.AreaChanged);
             }
             return output;
         }
@@ -677,7 +677,7 @@ namespace EntityManagers
             bool output = myEntity.Split(detail, distance);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedPlanPolygon);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.AreaChanged);
             }
             return output;
         }
@@ -688,7 +688,7 @@ namespace EntityManagers
             bool output = myEntity.AddPoint(detail, pointToAdd);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedPlanPolygon);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.AreaChanged);
             }
             return output;
         }
@@ -699,7 +699,7 @@ namespace EntityManagers
             bool output = myEntity.DeletePoint(detail);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedPlanPolygon);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.AreaChanged);
             }
             return output;
         }
@@ -710,7 +710,7 @@ namespace EntityManagers
             bool output = myEntity.DeleteLine(detail);
             if (output)
             {
-                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.ChangedPlanPolygon);
+                myEntity.Parent.EntityChanged(myEntity, EntityChangeType.AreaChanged);
             }
             return output;
         }

@@ -257,24 +257,12 @@ namespace Daldaren.Shared
         LabelMoved = 1L << 15,
         ChalkLineParentChanged = 1L << 16,
         ProvisionalPositionChanged = 1L << 0,
-        // Part 212: a property (a trace's transparency) changed.
-        PROPERTY_CHANGED = Properties,
-        // Part 210's names: its properties, its outline (plan polygon), its data changed.
-        ChangedProperties = Properties,
-        ChangedPlanPolygon = AreaChanged,
-        Data = UPDATE,
         // Part 193's names: its geometry or display properties changed, it was hidden, its
         // shown lines changed.
-        GeometryChanged = Geometry,
-        DisplayPropertiesChanged = Properties,
         Hide = 1L << 13,
         ModifiedMask = 1L << 14,
-        // Part 004: the auto-frame and fill-gap entities' names.
-        ENTITY_GEOMETRY = Geometry,
-        Modified = UPDATE,
         // Part 202: a detail was added to a truss (an item added); a truss's struts changed, which
         // only its messages show.
-        PartAdded = AddItem,
         Messaging = 1L << 17,
         // Part 087: the entities a solid shows in elevation, and its manual supports.
         EntityContainers = 1L << 18,
@@ -282,7 +270,6 @@ namespace Daldaren.Shared
         // Part 202: a truss's members changed (not its properties or contact surfaces); its
         // properties changed.
         EntityMemberChange = 1L << 20,
-        EntityProperties = Properties,
         // Part 006: an entity's shown lines (its label's masks) changed; a truss must be built
         // again, now or as work in progress.
         Visibility = 1L << 21,
@@ -293,12 +280,8 @@ namespace Daldaren.Shared
         NeedsRegeneratedDetails = 1L << 24,
         PositionFitted = 1L << 25,
         BrokenUp = 1L << 26,
-        // Part 006: a truss was lengthened to its key detail (moved and resized).
-        LocationChanged = MoveResize,
         // Part 204: a wood wall piece's geometry was brought up to date; its origin moved; every
         // kind of change at once.
-        GeometryUpdated = Geometry,
-        OriginChange = MoveResize,
         All = (1L << 32) - 1,
         // Part 204: a component's members were made again; a label's text or settings changed; a
         // material (and so the material list) changed; an entity that another depends on changed;
@@ -309,98 +292,16 @@ namespace Daldaren.Shared
         DependantEntityChanged = 1L << 30,
         Calculate = 1L << 31,
         // Part 204's other names for these kinds.
-        GeometricModify = Geometry,
-        GeometricOccurred = Geometry,
-        ParameterlineModified = Geometry,
-        BeamPocketRegionsChanged = Geometry,
         AnyGeometric = Geometry | MoveResize,
-        MoveRotate = MoveResize,
-        PositionChanged = MoveResize,
-        Property = Properties,
-        PropertyChange = Properties,
-        ModifiedProperties = Properties,
-        EntityPropertiesChanged = Properties,
-        HeaderProperties = Properties,
-        HeaderStyleChanged = Properties,
-        WallTrussDetailProperties = Properties,
-        NameChanged = Properties,
-        FamilyChange = Properties,
-        EntityModified = UPDATE,
-        Modify = UPDATE,
-        Updated = UPDATE,
-        Refresh = UPDATE,
-        Tools = UPDATE,
-        ChildChange = ChildModified,
-        InnerAssemblyUpdate = ChildModified,
-        ComponentChange = ChildModified,
-        WallComponentChanged = ChildModified,
-        LabelPropertyChanged = LabelMessage,
-        LabelSettingsChanged = LabelMessage,
-        MaterialListChanged = Material,
-        DependantEntityChanged2 = DependantEntityChanged,
-        Solution = Calculate,
         // A change of the settings or more (any kind from Properties up) makes a header work out
         // its size again.
         MinRecalculateHeaderRequiredChangeType = Properties,
-        // More of part 204's names; no bit is left, so each is the kind it means: the least change
-        // that affects engineering (a wall compares above it, as the header above), the least
-        // change that can move an entity (geometry and up); an entity or its graphic changed; a
-        // component's, a connector's, a constraint's or a property's change; contained items and
-        // components (children); a label's place and text; the framing made again (fabricated);
-        // the members; a change in the area; holes and notches (geometry); the sheathing layout
-        // and panelization (the area); a member problem updated (engineering worked out again);
-        // the position; a label-only change (no engineering redone); an opening added (an item);
-        // junctions and trims brought up to date (the connections).
+        // Part 204's levels: the least change that affects engineering (a wall compares above it,
+        // as the header above), the least change that can move an entity (geometry and up).
         AffectsEngineering = Properties,
         Entity = Geometry,
-        ChangeEntity = UPDATE,
-        ChangeEntityGraphic = Geometry,
-        Components = ChildModified,
-        ContainedItemsChanged = ChildModified,
-        ConnectorDataChanged = Properties,
-        Constraints = Properties,
-        PropertiesChanged = Properties,
-        PropertyChanged = Properties,
-        DisplayLocation = LabelMoved,
-        DisplayText = LabelMessage,
-        EntityLabelChanged = LabelMessage,
-        ModifyWithoutRedoEngineering = LabelMessage,
-        Framing = EntityFabricated,
-        Members = EntityMemberChange,
-        MemberStateChanged = EntityMemberChange,
-        GeometricChangedInArea = AreaChanged,
-        HolesNotchesAdded = Geometry,
-        Layout = AreaChanged,
-        Panelization = Layout,
-        MemberProblemUpdated = Calculate,
-        Position = MoveResize,
-        OpeningAdded = AddItem,
-        UpdateJunctions = UpdateConnections,
-        UpdateTrims = UpdateConnections,
-        // Part 088's names: a plane's pitch or a member's length or reference line changed, or the
-        // member was adjusted (its geometry); it moved to another level (moved); its label changed;
-        // a general change or modification (an update); an entity added; its children or content
-        // changed, or its family (a piggyback swapped end for end with its base); it was selected
-        // (its display updated).
-        E_CT_PITCH = Geometry,
-        E_CT_LENGTH = Geometry,
-        ReferenceLineChanged = Geometry,
-        EntityAdjusted = Geometry,
-        E_CT_LEVEL = MoveResize,
-        LevelChanged = MoveResize,
-        E_CT_LABEL = LabelMessage,
-        Labelled = LabelMessage,
-        E_CT_GENERAL = UPDATE,
-        Changed = UPDATE,
-        ModifiedEntity = UPDATE,
+        // Part 088: an entity was selected (its display updated).
         Selected = UPDATE,
-        AddedEntity = Add,
-        Children = ChildModified,
-        ContentChanged = ChildModified,
-        EntityFamilyChanged = ChildModified,
-        // Part 047: the tentative change (a drag) that its Nimbus sync does not count as an edit:
-        // only kinds above it do.
-        ChangingTentative = ProvisionalPositionChanged
     }
 }
 

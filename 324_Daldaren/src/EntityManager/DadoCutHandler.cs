@@ -363,7 +363,7 @@ namespace Daldaren.EntityManager
             associatedChordWithDados = null;
 
             // Relies on the enum order: change types ordered below Modify never affect dado cuts.
-            if (changedToken == null || changedToken.EntityChanged == null || changedToken.ChangeType < EntityChangeType.Modify)
+            if (changedToken == null || changedToken.EntityChanged == null || changedToken.ChangeType < EntityChangeType.UPDATE)
             {
                 return false;
             }

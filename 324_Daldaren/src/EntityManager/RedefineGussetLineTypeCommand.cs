@@ -446,7 +446,7 @@ namespace Daldaren.EntityManager
                 JobPortal.AbortCommand();
 
                 TrussDesignEngineUtility.NotifyModelsOfTrussChanges(
-                        JobPortal, _modeledTruss, EntityChangeType.Modified);
+                        JobPortal, _modeledTruss, EntityChangeType.UPDATE);
             }
             return step;
         }

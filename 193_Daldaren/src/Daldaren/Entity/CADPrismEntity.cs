@@ -791,7 +791,7 @@ namespace Daldaren.Entity
 				lineSeg3DMember[0] = new Geometry.Point3D(tSP.X, tSP.Y, lineSeg3DMember[0].Z);
 				lineSeg3DMember[1] = new Geometry.Point3D(tEP.X, tEP.Y, lineSeg3DMember[1].Z);
 			}
-			Parent.EntityChanged(this, Daldaren.Shared.EntityChangeType.GeometryChanged);
+			Parent.EntityChanged(this, Daldaren.Shared.EntityChangeType.Geometry);
 			return true;
 		}
 
@@ -811,7 +811,7 @@ namespace Daldaren.Entity
         public override bool DragDropMovePointTransform(int pointIndex, Geometry.ITransform transform)
 		{
 			bool transOK = base.DragDropMovePointTransform(pointIndex, transform);
-			Parent.EntityChanged(this, Daldaren.Shared.EntityChangeType.GeometryChanged);
+			Parent.EntityChanged(this, Daldaren.Shared.EntityChangeType.Geometry);
 			return transOK;
 		}
 
@@ -822,7 +822,7 @@ namespace Daldaren.Entity
 			if (pointIndex < 0 || pointIndex > 1)
 				return false;
 			lineSeg3DMember[pointIndex] = alteredPoint;
-			Parent.EntityChanged(this, Daldaren.Shared.EntityChangeType.GeometryChanged);
+			Parent.EntityChanged(this, Daldaren.Shared.EntityChangeType.Geometry);
 			return true;
 		}
 
@@ -921,7 +921,7 @@ namespace Daldaren.Entity
 			{
 				ColorizationProperties.ColorSchemePatternProperties = new Daldaren.Shared.Colorization.ColorSchemePatternProperties(props.ColorSchemePatternProperties);
 			}
-			EntityChanged(this, Daldaren.Shared.EntityChangeType.DisplayPropertiesChanged);
+			EntityChanged(this, Daldaren.Shared.EntityChangeType.Properties);
 		}
 
 		/// <summary>

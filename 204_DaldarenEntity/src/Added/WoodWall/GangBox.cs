@@ -158,7 +158,7 @@ namespace Daldaren.Entity
         public void SetDisplayProperties(DisplayGangBoxProperties displayProperties)
         {
             properties = new GangBoxProperties(displayProperties.ContainedProperties);
-            Parent?.EntityChanged(this, EntityChangeType.Property);
+            Parent?.EntityChanged(this, EntityChangeType.Properties);
         }
 
         /// <summary>The box in plan (its outline against the face it is set in) or in elevation.</summary>
@@ -223,7 +223,7 @@ namespace Daldaren.Entity
             }
             if (modified)
             {
-                Parent?.EntityChanged(this, EntityChangeType.Property);
+                Parent?.EntityChanged(this, EntityChangeType.Properties);
             }
         }
 

@@ -71,7 +71,7 @@ namespace Daldaren.Entity
             if (replacementMaterial is NonDesignMaterialSelection material && (memberType == MemberType.SheetMaterialMember || memberType == MemberType.SheathingPanel))
             {
                 layerMaterial = material;
-                Parent?.EntityChanged(this, EntityChangeType.MaterialListChanged);
+                Parent?.EntityChanged(this, EntityChangeType.Material);
             }
         }
 
@@ -222,7 +222,7 @@ namespace Daldaren.Entity
         public void MemberEdited(IEntity member)
         {
             UserModified = true;
-            Parent?.EntityChanged(this, EntityChangeType.EntityModified);
+            Parent?.EntityChanged(this, EntityChangeType.UPDATE);
         }
 
         /// <summary>Removes the short-plus pieces at the wall's start (or at its end).</summary>

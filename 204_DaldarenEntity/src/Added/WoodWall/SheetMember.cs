@@ -296,7 +296,7 @@ namespace Daldaren.Entity.SheetZones
         {
             if (nailingLines != null)
                 nailingLines = NailingLineCombinationUtility.GetCombinedNailingLines(nailingLines);
-            Parent?.EntityChanged(this, EntityChangeType.GeometricModify);
+            Parent?.EntityChanged(this, EntityChangeType.Geometry);
         }
 
         /// <summary>Moves the side of the sheet the hit names by the transform.</summary>

@@ -95,7 +95,7 @@ namespace Daldaren.Entity
             CenterSegment = LengthLine(polygon);
             if (notifyParent && Parent != null)
             {
-                Parent.EntityChanged(this, EntityChangeType.Property);
+                Parent.EntityChanged(this, EntityChangeType.Properties);
             }
         }
 
