@@ -57,7 +57,7 @@ namespace LanvaNor
         /// </summary>
         public static string Slope(float slope, bool isMetric, bool isUS, bool addSlopeText = true)
         {
-            BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.CA_Slope_mm : BCUnitTool.UnitsType.US_Slope;
+            BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kRiseOver12;
             string displayString = BCUnitTool.GetString(slope, unitType);
             if (addSlopeText)
                 return string.Format(isUS ? Resources.Web.SSLOPE : Resources.Web.SSLOPEDEG, displayString);
@@ -745,26 +745,26 @@ namespace LanvaNor
             loadTypeName = string.Empty;
             // This is the default unit, so unlisted load types report their enum identifier with a
             // force unit (kN or lbf).
-            loadTypeUnit = isMetric ? BCUnitTool.UnitsType.CA_Force_kN : BCUnitTool.UnitsType.US_Force_lbf;
+            loadTypeUnit = isMetric ? BCUnitTool.UnitsType.kkNFmt : BCUnitTool.UnitsType.kLBSFmt;
             switch (loadType)
             {
                 case LoadTypeEnum.Concentrated:
                     loadTypeName = Resources.Language.POINTLOAD;
-                    loadTypeUnit = isMetric ? BCUnitTool.UnitsType.CA_Force_kN : BCUnitTool.UnitsType.US_Force_lbf;
+                    loadTypeUnit = isMetric ? BCUnitTool.UnitsType.kkNFmt : BCUnitTool.UnitsType.kLBSFmt;
                     break;
                 case LoadTypeEnum.TrapezoidalLinear:
                     loadTypeName = Resources.Language.TRAPEZOIDALLINEARLOAD;
-                    loadTypeUnit = isMetric ? BCUnitTool.UnitsType.CA_Force_Lin_kN_m : BCUnitTool.UnitsType.US_Force_Lin_plf;
+                    loadTypeUnit = isMetric ? BCUnitTool.UnitsType.kkNpermFmt : BCUnitTool.UnitsType.kPLFFmt;
                     break;
                 case LoadTypeEnum.UniformLinear:
                     loadTypeName = Resources.Language.UNIFORMLINEARLOAD;
-                    loadTypeUnit = isMetric ? BCUnitTool.UnitsType.CA_Force_Lin_kN_m : BCUnitTool.UnitsType.US_Force_Lin_plf;
+                    loadTypeUnit = isMetric ? BCUnitTool.UnitsType.kkNpermFmt : BCUnitTool.UnitsType.kPLFFmt;
                     break;
                 // Area loads use pressure units, kN/m² or psf, while the linear and trapezoidal
                 // loads use force per length.
                 case LoadTypeEnum.UniformPsf:
                     loadTypeName = Resources.Language.UNIFORMAREALOAD;
-                    loadTypeUnit = isMetric ? BCUnitTool.UnitsType.CA_Force_Pres_kN_m2 : BCUnitTool.UnitsType.US_Force_Pres_psf;
+                    loadTypeUnit = isMetric ? BCUnitTool.UnitsType.kkNpM2Fmt : BCUnitTool.UnitsType.kPSFFmt;
                     break;
                 default:
                     loadTypeName = loadType.ToString();

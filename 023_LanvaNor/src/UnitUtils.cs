@@ -55,9 +55,9 @@ namespace LanvaNor
             // Imperial slopes keep the caller's suffix choice with 2 decimals. Metric slopes
             // always show the suffix with 1 decimal.
             if (!isMetric)
-                sValue = BCUnitTool.GetString(value, BCUnitTool.UnitsType.SLOPE, 2, suffix, true);
+                sValue = BCUnitTool.GetString(value, BCUnitTool.UnitsType.kRiseOver12, 2, suffix, true);
             else
-                sValue = BCUnitTool.GetString(value, BCUnitTool.UnitsType.SLOPE_METRIC, 1, true, true);
+                sValue = BCUnitTool.GetString(value, BCUnitTool.UnitsType.kRiseOver10, 1, true, true);
             return sValue;
         }
 
@@ -81,7 +81,7 @@ namespace LanvaNor
 
         public static string GetLocation(double location, bool isMetric, int precision)
         {
-            BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.LENGTH_METRIC : BCUnitTool.UnitsType.LENGTH_IMP_FT;
+            BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kImpFtWInchesFmt;
             return BCUnitTool.GetString(location, unitType, precision, true, true);
         }
 
@@ -129,7 +129,7 @@ namespace LanvaNor
                     case AlveRen.GenericLoadType.POINT_DEAD:
                     case AlveRen.GenericLoadType.POINT_LIVE:
                     case AlveRen.GenericLoadType.POINT_WIND:
-                        unitType = isMetric ? BCUnitTool.UnitsType.FORCE_KN : BCUnitTool.UnitsType.FORCE_LBS;
+                        unitType = isMetric ? BCUnitTool.UnitsType.kkNFmt : BCUnitTool.UnitsType.kLBSFmt;
                         break;
                     case AlveRen.GenericLoadType.CANTILEVERED_LINEAR:
                     case AlveRen.GenericLoadType.LT_LinearLoad:
@@ -139,13 +139,13 @@ namespace LanvaNor
                     case AlveRen.GenericLoadType.LINE_FLOORLIVE:
                     case AlveRen.GenericLoadType.DISTRIBUTED_WIND:
                     case AlveRen.GenericLoadType.HIP_HVL:
-                        unitType = isMetric ? BCUnitTool.UnitsType.FORCE_KN_PER_METER : BCUnitTool.UnitsType.FORCE_LBS_PER_FOOT;
+                        unitType = isMetric ? BCUnitTool.UnitsType.kkNpermFmt : BCUnitTool.UnitsType.kPLFFmt;
                         break;
                     case AlveRen.GenericLoadType.LT_AreaLoad:
                     case AlveRen.GenericLoadType.AREA_TERMINAL:
                     case AlveRen.GenericLoadType.AREA_FLOOR:
                     case AlveRen.GenericLoadType.AREA_WIND:
-                        unitType = isMetric ? BCUnitTool.UnitsType.KILOPASCAL_SUITABLE : BCUnitTool.UnitsType.FORCE_LBS_PER_SQFT;
+                        unitType = isMetric ? BCUnitTool.UnitsType.kkPaFmt : BCUnitTool.UnitsType.kPSFFmt;
                         break;
                     default:
                         throw new NotImplementedException("Unkown load dimension.");
@@ -175,7 +175,7 @@ namespace LanvaNor
 
         public static string GetLinearLoad(double load, bool isMetric, int precision, bool showUnits)
         {
-            BCUnitTool.UnitsType loadUnitType = isMetric ? BCUnitTool.UnitsType.FORCE_KN_PER_METER : BCUnitTool.UnitsType.FORCE_LBS_PER_FOOT;
+            BCUnitTool.UnitsType loadUnitType = isMetric ? BCUnitTool.UnitsType.kkNpermFmt : BCUnitTool.UnitsType.kPLFFmt;
             string lin = BCUnitTool.GetString(load, loadUnitType, precision, showUnits, false);
             return lin;
         }
@@ -239,13 +239,13 @@ namespace LanvaNor
 
         public static string GetLength(double length, bool isMetric, int precision)
         {
-            BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.LENGTH_METRIC_MM : BCUnitTool.UnitsType.LENGTH_IMP_IN;
+            BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesFmt;
             return BCUnitTool.GetString(length, unitType, precision, true, true);
         }
 
         public static string GetLengthDecimal(double length, bool isMetric, int precision = 2, bool withSuffix = true)
         {
-            BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.LENGTH_METRIC_MM : BCUnitTool.UnitsType.DECIMAL_INCH_OAL;
+            BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesFmt;
             return BCUnitTool.GetString(length, unitType, precision, withSuffix, true);
         }
         
@@ -255,7 +255,7 @@ namespace LanvaNor
         /// </summary>
         public static string GetLength(double length, bool isMetric)
         {
-            BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.LENGTH_METRIC : BCUnitTool.UnitsType.LENGTH_IMP_DECIMAL;
+            BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesFmt;
             return BCUnitTool.GetString(length, unitType, isMetric ? 3 : 0, true, true);
         }
 
@@ -277,7 +277,7 @@ namespace LanvaNor
 
         public static string GetLocalizedDuration(float duration, bool isUS)
         {
-            BCUnitTool.UnitsType eUnit = isUS ? BCUnitTool.UnitsType.DURATION_IMP : BCUnitTool.UnitsType.DURATION_METRIC;
+            BCUnitTool.UnitsType eUnit = isUS ? BCUnitTool.UnitsType.kDurationUSFmt : BCUnitTool.UnitsType.kDurationCAFmt;
             int iPrecision = isUS ? 0 : 2;
 
             return BCUnitTool.GetString(duration, eUnit, iPrecision);
@@ -307,7 +307,7 @@ namespace LanvaNor
 
         public static string GetReactionValue(AlveRen.MaxReactionByLoad reaction, bool isMetric, bool bIsDownwardValue)
         {
-            BCUnitTool.UnitsType reactionUnitType = isMetric ? BCUnitTool.UnitsType.FORCE_KN : BCUnitTool.UnitsType.FORCE_LBS;
+            BCUnitTool.UnitsType reactionUnitType = isMetric ? BCUnitTool.UnitsType.kkNFmt : BCUnitTool.UnitsType.kLBSFmt;
             int iPrecision = isMetric ? 2 : 0;
             string sValue = BCUnitTool.GetString(bIsDownwardValue ? reaction.downwardValue : reaction.upliftValue, reactionUnitType, iPrecision, false);
 
@@ -319,11 +319,11 @@ namespace LanvaNor
             BCUnitTool.UnitsType type;
             if (isMetric)
             {
-                type = BCUnitTool.UnitsType.FORCE_KN;
+                type = BCUnitTool.UnitsType.kkNFmt;
             }
             else
             {
-                type = BCUnitTool.UnitsType.FORCE_LBS;
+                type = BCUnitTool.UnitsType.kLBSFmt;
             }
 
             // Bearing demand always shows 0 decimals, even in kN.
@@ -370,7 +370,7 @@ namespace LanvaNor
                 || (control.complianceType == ComplianceTypeEnum.CMB_REACTION)
                 || (control.complianceType == ComplianceTypeEnum.FLOORJOIST))
             {
-                BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.FORCE_KN : BCUnitTool.UnitsType.FORCE_LBS;
+                BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.kkNFmt : BCUnitTool.UnitsType.kLBSFmt;
                 int iPrecision = isMetric ? 2 : 0;
                 return BCUnitTool.GetString(value, unitType, iPrecision, true, true);
             }
@@ -379,7 +379,7 @@ namespace LanvaNor
             {
                 // For floor trusses the metric and imperial unit families differ: moment in
                 // metric, force per foot in imperial.
-                BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.MOMENT_METERNEWTON_METRIC : BCUnitTool.UnitsType.FORCE_LBS_PER_FOOT;
+                BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.kNmFmt : BCUnitTool.UnitsType.kPLFFmt;
                 int iPrecision = 2;
                 return BCUnitTool.GetString(value, unitType, iPrecision, true, true);
             }
@@ -391,13 +391,13 @@ namespace LanvaNor
                 || (control.complianceType == ComplianceTypeEnum.BEND_NEG)
                 || (control.complianceType == ComplianceTypeEnum.CMB_BENDING))
             {
-                BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.MOMENT_KILONEWTONMETER_METRIC : BCUnitTool.UnitsType.MOMENT_FOOTPOUND_IMP;
+                BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.kkNmFmt : BCUnitTool.UnitsType.kFtLbsFmt;
                 return BCUnitTool.GetString(value, unitType, 0, true, true);
             }
 
             if (control.complianceType == ComplianceTypeEnum.DEFL_DIFFERENTIAL)
             {
-                BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.LENGTH_METRIC : BCUnitTool.UnitsType.LENGTH_IMP_INCHES;
+                BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesWSuffixFmt;
                 return BCUnitTool.GetString(value, unitType, 3, true, true);
             }
 
@@ -405,7 +405,7 @@ namespace LanvaNor
                 || (control.complianceType == ComplianceTypeEnum.CMB_TENSION))
             {
                 BCUnitTool.UnitsType unitType =
-                    isMetric ? BCUnitTool.UnitsType.FORCE_KN : BCUnitTool.UnitsType.FORCE_LBS;
+                    isMetric ? BCUnitTool.UnitsType.kkNFmt : BCUnitTool.UnitsType.kLBSFmt;
                 int iPrecision = isMetric ? 2 : 0;
                 return BCUnitTool.GetString(value, unitType, iPrecision, true, true);
             }
@@ -492,7 +492,7 @@ namespace LanvaNor
             {
                 // Metric compression and tension use the from-newtons force unit, unlike the kN
                 // unit used for the CMB_ variants above.
-                BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.FORCE_METRIC_FROM_NEWTONS : BCUnitTool.UnitsType.FORCE_LBS;
+                BCUnitTool.UnitsType unitType = isMetric ? BCUnitTool.UnitsType.kkNFmt : BCUnitTool.UnitsType.kLBSFmt;
                 int iPrecision = isMetric ? 2 : 0;
                 return BCUnitTool.GetString(value, unitType, iPrecision, true, true);
             }
@@ -506,12 +506,12 @@ namespace LanvaNor
 
                 if (isMetric)
                 {
-                    unitType = BCUnitTool.UnitsType.LENGTH_METRIC_MM;
+                    unitType = BCUnitTool.UnitsType.kMmFmt;
                     iPrecision = 1;
                 }
                 else
                 {
-                    unitType = BCUnitTool.UnitsType.DECIMAL_INCH_OAL;
+                    unitType = BCUnitTool.UnitsType.kInchesFmt;
                     iPrecision = 3;
                 }
 
@@ -536,19 +536,19 @@ namespace LanvaNor
                     lOverD *= 2;
                 }
 
-                sLOverD += BCUnitTool.GetString(lOverD, BCUnitTool.UnitsType.RATIO_IMP, 0, true, false);
+                sLOverD += BCUnitTool.GetString(lOverD, BCUnitTool.UnitsType.kUnitaryFmt, 0, true, false);
 
                 BCUnitTool.UnitsType unitType;
                 int iPrecision = 0;
 
                 if (isMetric)
                 {
-                    unitType = BCUnitTool.UnitsType.LENGTH_METRIC_MM;
+                    unitType = BCUnitTool.UnitsType.kMmFmt;
                     iPrecision = 1;
                 }
                 else
                 {
-                    unitType = BCUnitTool.UnitsType.DECIMAL_INCH_OAL;
+                    unitType = BCUnitTool.UnitsType.kInchesFmt;
                     iPrecision = 3;
                 }
 
@@ -635,7 +635,7 @@ namespace LanvaNor
 
         public static string GetHeigthString(double value, bool isMetric)
         {
-            BCUnitTool.UnitsType lengthHeight = isMetric ? BCUnitTool.UnitsType.LENGTH_METRIC_M : BCUnitTool.UnitsType.LENGTH_IMP_FT;
+            BCUnitTool.UnitsType lengthHeight = isMetric ? BCUnitTool.UnitsType.kMetersFmt : BCUnitTool.UnitsType.kImpFtWInchesFmt;
             // The last flag follows isMetric, so it is set for metric heights and cleared for
             // imperial feet.
             return BCUnitTool.GetString(value, lengthHeight, 3, true, isMetric);
@@ -647,13 +647,13 @@ namespace LanvaNor
         /// </summary>
         public static double GetHeigthValue(string value, bool isMetric)
         {
-            BCUnitTool.UnitsType lengthHeight = isMetric ? BCUnitTool.UnitsType.LENGTH_METRIC_M : BCUnitTool.UnitsType.LENGTH_IMP_FT;
+            BCUnitTool.UnitsType lengthHeight = isMetric ? BCUnitTool.UnitsType.kMetersFmt : BCUnitTool.UnitsType.kImpFtWInchesFmt;
             return BCUnitTool.GetValue(value, lengthHeight);
         }
 
         public static string GetReportOCS(double ocs, bool isMetric, bool formatText = true)
         {
-            BCUnitTool.UnitsType units = isMetric ? BCUnitTool.UnitsType.LENGTH_METRIC_MM : BCUnitTool.UnitsType.DECIMAL_INCH_OAL;
+            BCUnitTool.UnitsType units = isMetric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesFmt;
             // Metric spacing is shown in whole mm, imperial in inches with 2 decimals.
             int precision = isMetric ? 0 : 2;
             if (formatText == true)
@@ -669,30 +669,30 @@ namespace LanvaNor
 
         public static string GetLOverD(double lOverD)
         {
-            BCUnitTool.UnitsType displayType = BCUnitTool.UnitsType.RATIO_IMP;
+            BCUnitTool.UnitsType displayType = BCUnitTool.UnitsType.kUnitaryFmt;
             return BCUnitTool.GetString(lOverD, displayType, 0);
         }
 
         public static string ConvertFromNewtonsMetersToFeetPound(double value, bool isMetric, int precision = 0, bool suffix = false)
         {
-            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.MOMENT_METERNEWTON_METRIC : BCUnitTool.UnitsType.MOMENT_FOOTPOUND_IMP;
+            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.kNmFmt : BCUnitTool.UnitsType.kFtLbsFmt;
             return BCUnitTool.GetString(value, type, precision, suffix);
         }
 
         public static string ConvertFromNewtonsToPound(double value, bool isMetric, int precision = 0, bool suffix = false, BCUnitTool.Tens multiplier = BCUnitTool.Tens.Zero)
         {
-            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.FORCE_KN : BCUnitTool.UnitsType.FORCE_LBS;
+            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.kkNFmt : BCUnitTool.UnitsType.kLBSFmt;
             return BCUnitTool.GetString(value, type, precision, suffix, false, multiplier);
         }
 
         public static string ConvertFromPascalToPSI(double value, bool isMetric, int precision = 2, bool suffix = true, BCUnitTool.Tens multiplier = BCUnitTool.Tens.Zero)
         {
-            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.PRESSURE_METRIC_MM : BCUnitTool.UnitsType.PRESSURE_IMP_PSI;
+            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.kNpmm2Fmt : BCUnitTool.UnitsType.kPSIFmt;
             // A metric pressure scaled by 10^6 switches to the MPa unit and drops the multiplier,
             // so the scaling is not applied twice.
-            if ((type == BCUnitTool.UnitsType.PRESSURE_METRIC_MM) && (multiplier == BCUnitTool.Tens.SIX))
+            if ((type == BCUnitTool.UnitsType.kNpmm2Fmt) && (multiplier == BCUnitTool.Tens.SIX))
             {
-                type = BCUnitTool.UnitsType.PRESSURE_METRIC_MPA;
+                type = BCUnitTool.UnitsType.kMPaFmt;
                 multiplier = BCUnitTool.Tens.Zero;
             }    
             return BCUnitTool.GetString(value, type, precision, suffix, false, multiplier);
@@ -700,7 +700,7 @@ namespace LanvaNor
 
         public static string ConvertFromNewtonMeterSquaredToPoundInchSquared(double value, bool isMetric)
         {
-            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.STIFFNESS_METRIC_SQ : BCUnitTool.UnitsType.STIFFNESS_US_SQ;
+            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.kkNmm2Fmt : BCUnitTool.UnitsType.kLbsIn2Fmt;
             // The Tens multiplier is applied to the imperial output for this stiffness and to the
             // metric output for the next one.
             return BCUnitTool.GetString(value, type, 2, true, false, isMetric ? BCUnitTool.Tens.Zero : BCUnitTool.Tens.SIX);
@@ -708,13 +708,13 @@ namespace LanvaNor
 
         public static string ConvertFromNewtonMeterForthToPoundInchForth(double value, bool isMetric)
         {
-            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.STIFFNESS_METRIC_4 : BCUnitTool.UnitsType.STIFFNESS_IMP;
+            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.kMm4Fmt : BCUnitTool.UnitsType.kLbsIn2Fmt;
             return BCUnitTool.GetString(value, type, 2, true, false, isMetric ? BCUnitTool.Tens.SIX : BCUnitTool.Tens.Zero);
         }
 
         public static string ConvertSmallLength(double length, bool isMetric)
         {
-            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.LENGTH_METRIC_MM : BCUnitTool.UnitsType.DECIMAL_IMP_NO_INCH;
+            BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesFmt;
             // Imperial small lengths use 4 decimals without the inch unit type, while metric ones
             // show whole mm.
             int precision = isMetric ? 0 : 4;

@@ -163,60 +163,9 @@ namespace BCUnits
             kString,                        // 53
             kInt,                           // 54
             kNoType = 999,					// 999
-            CA_Force_Lin_kN_m = kkNpermFmt,
-            CA_Force_Pres_kN_m2 = kkNpM2Fmt,
-            CA_Force_kN = kkNFmt,
-            CA_Slope_mm = kMmFmt,
-            DECIMAL_IMP_NO_INCH = kInchesFmt,
-            DECIMAL_INCH_OAL = kInchesFmt,
-            DURATION_IMP = kDurationUSFmt,
-            DURATION_METRIC = kDurationCAFmt,
-            FORCE_KN = kkNFmt,
-            FORCE_KN_PER_METER = kkNpermFmt,
-            FORCE_LBS = kLBSFmt,
-            FORCE_LBS_PER_FOOT = kPLFFmt,
-            FORCE_LBS_PER_SQFT = kPSFFmt,
-            FORCE_METRIC_FROM_NEWTONS = kkNFmt,
-            FieldLength_Station = kImpFtWInchesFmt,
-            INCH = kInchesFmt,
-            Inch = kInchesFmt,
-            Inches = kInchesFmt,
-            KILOPASCAL_SUITABLE = kkPaFmt,
-            KiloNewtonMeterPerRadian = kkNmFmt,
-            KiloNewtons = kkNFmt,
-            KipFeetPerRadian = kFtLbsFmt,
-            LENGTH_IMP_DECIMAL = kInchesFmt,
-            LENGTH_IMP_FT = kImpFtWInchesFmt,
-            LENGTH_IMP_IN = kInchesFmt,
-            LENGTH_IMP_INCHES = kInchesWSuffixFmt,
-            LENGTH_METRIC = kMmFmt,
-            LENGTH_METRIC_M = kMetersFmt,
-            LENGTH_METRIC_MM = kMmFmt,
-            MILLIMETER = kMmFmt,
-            MOMENT_FOOTPOUND_IMP = kFtLbsFmt,
-            MOMENT_KILONEWTONMETER_METRIC = kkNmFmt,
-            MOMENT_METERNEWTON_METRIC = kNmFmt,
-            Millimeter_MM = kMmFmt,
-            Millimeters = kMmFmt,
-            PRESSURE_IMP_PSI = kPSIFmt,
-            PRESSURE_METRIC_MM = kNpmm2Fmt,
-            PRESSURE_METRIC_MPA = kMPaFmt,
-            Pounds = kLBSFmt,
-            RATIO_IMP = kUnitaryFmt,
-            SLOPE = kRiseOver12,
-            SLOPE_METRIC = kRiseOver10,
-            STIFFNESS_IMP = kLbsIn2Fmt,
-            STIFFNESS_METRIC_4 = kMm4Fmt,
-            STIFFNESS_METRIC_SQ = kkNmm2Fmt,
-            STIFFNESS_US_SQ = kLbsIn2Fmt,
-            US_Force_Lin_plf = kPLFFmt,
-            US_Force_Pres_psf = kPSFFmt,
-            US_Force_lbf = kLBSFmt,
-            US_Slope = kRiseOver12,
-            pressure = kPSFFmt,
-            psi = kPSIFmt,
-            US = kImpFtWInchesFmt
 
+            KiloNewtonMeterPerRadian = 1000,
+            KipFeetPerRadian = 1001,
         };
 
         public static List<Tuple<UnitsType, string, Tens>> GetUnitList(UnitsType type, double samplevalue = 0)
@@ -501,6 +450,10 @@ namespace BCUnits
             forcemoments.AddUnit(UnitsType.kNmmFmt, TD_MILLIMETERS, new List<string> { "N-mm", "Nmm", "N.mm" });
             forcemoments.AddUnit(UnitsType.kKgmFmt, 0.10197162129779283, new List<string> { "kg-m", "kgm", "kg.m" });
             forcemoments.AddUnit(UnitsType.kKgCmWSuffixFmt, 10.197162129779283, new List<string> { "kg-cm", "kgcm", "kg.cm" }, 1);
+            // The rotational stiffnesses (a moment per radian; the radian has no dimension): kN-m and
+            // kip-ft (1000 ft-lbs) per radian.
+            forcemoments.AddUnit(UnitsType.KiloNewtonMeterPerRadian, 1000.0, new List<string> { "kN-m/rad", "kNm/rad", "kN.m/rad" });
+            forcemoments.AddUnit(UnitsType.KipFeetPerRadian, 1000.0 * TD_FORCEPOUNDS, new List<string> { "kip-ft/rad", "kipft/rad", "kip.ft/rad" });
 
             UnitGroups.Add(forcemoments);
 

@@ -354,7 +354,7 @@ namespace RallaVia
             internal string Export()
             {
                 // The location is always written in US units, whatever the member's locale.
-                return "(" + BCUnitTool.GetString(Location, BCUnitTool.UnitsType.US, 0, true, true, BCUnitTool.Tens.Inch) + ", " + SideOfMember.ToString() + ")";
+                return "(" + BCUnitTool.GetString(Location, BCUnitTool.UnitsType.kImpFtWInchesFmt, 0, true, true, BCUnitTool.Tens.Inch) + ", " + SideOfMember.ToString() + ")";
             }
             public float Location { get; private set; }
 

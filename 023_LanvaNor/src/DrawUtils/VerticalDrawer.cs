@@ -669,7 +669,7 @@ namespace LanvaNor.DrawUtils
             // Centres the section inside the horizontal limit to the right of x = 450.
             double ecFLx = 450 + horizontalDrawingLimit / 2 - memberWidthEcc / 2;
             double ecFLy = 150;
-            var unit = isMetric ? UnitsType.Millimeter_MM : UnitsType.Inch;
+            var unit = isMetric ? UnitsType.kMmFmt : UnitsType.kInchesFmt;
             var precision = isMetric ? 1 : 2;
             var memberWidthStr = GetString(memberWidth, unit, precision, true, true);
             var memberDepthStr = GetString(memberDepth, unit, precision, true, true);

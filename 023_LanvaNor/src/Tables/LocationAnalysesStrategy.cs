@@ -75,9 +75,9 @@ namespace LanvaNor.Tables
             // AddLocationAnalysisRow, or the headings will not describe the values.
             var metric = ReportGeneralInformation.IsMetric;
 
-            BCUnitTool.UnitsType forceUnits = metric ? BCUnitTool.UnitsType.KiloNewtons : BCUnitTool.UnitsType.Pounds;
+            BCUnitTool.UnitsType forceUnits = metric ? BCUnitTool.UnitsType.kkNFmt : BCUnitTool.UnitsType.kLBSFmt;
             BCUnitTool.UnitsType rotationalStiffnessUnits = metric ? BCUnitTool.UnitsType.KiloNewtonMeterPerRadian : BCUnitTool.UnitsType.KipFeetPerRadian;
-            BCUnitTool.UnitsType lengthUnitsMemberResults = metric ? BCUnitTool.UnitsType.Millimeters : BCUnitTool.UnitsType.Inches;
+            BCUnitTool.UnitsType lengthUnitsMemberResults = metric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesFmt;
 
             headerRow3[3].AddParagraph("(" + BCUnitTool.GetUnitString(forceUnits) + ")");
             headerRow3[4].AddParagraph("(" + BCUnitTool.GetUnitString(forceUnits) + ")");
@@ -90,9 +90,9 @@ namespace LanvaNor.Tables
         {
             var metric = ReportGeneralInformation.IsMetric;
 
-            BCUnitTool.UnitsType forceUnits = metric ? BCUnitTool.UnitsType.KiloNewtons : BCUnitTool.UnitsType.Pounds;
+            BCUnitTool.UnitsType forceUnits = metric ? BCUnitTool.UnitsType.kkNFmt : BCUnitTool.UnitsType.kLBSFmt;
             BCUnitTool.UnitsType rotationalStiffnessUnits = metric ? BCUnitTool.UnitsType.KiloNewtonMeterPerRadian : BCUnitTool.UnitsType.KipFeetPerRadian;
-            BCUnitTool.UnitsType lengthUnitsMemberResults = metric ? BCUnitTool.UnitsType.Millimeters : BCUnitTool.UnitsType.Inches;
+            BCUnitTool.UnitsType lengthUnitsMemberResults = metric ? BCUnitTool.UnitsType.kMmFmt : BCUnitTool.UnitsType.kInchesFmt;
             int precisionMoment = 0;
             // Moments always show whole numbers. Forces show 2 decimals in metric and 0 in US, and
             // deflections show 1 in metric and 3 in US.

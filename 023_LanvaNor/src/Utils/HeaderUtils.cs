@@ -341,9 +341,9 @@ namespace LanvaNor.Utils
         /// </summary>
         public void GetVerticalSpecificInfo(ref Paragraph pPar, MemberReportData pData, ReportGeneralInformation pReportGeneralInformation, LanvaNor.Report.ReportUtils.ReportType pReportType)
         {
-            BCUnits.BCUnitTool.UnitsType typeUnits = BCUnits.BCUnitTool.UnitsType.INCH;
+            BCUnits.BCUnitTool.UnitsType typeUnits = BCUnits.BCUnitTool.UnitsType.kInchesFmt;
             if (pReportGeneralInformation.IsMetric)
-                typeUnits = BCUnits.BCUnitTool.UnitsType.MILLIMETER;
+                typeUnits = BCUnits.BCUnitTool.UnitsType.kMmFmt;
 
             int decimals = 3;
             String strLength = BCUnits.BCUnitTool.GetString(pData.Member.verticalMemberPayload.length, typeUnits, decimals, true, true);

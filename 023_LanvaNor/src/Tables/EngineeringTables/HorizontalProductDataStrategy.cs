@@ -170,7 +170,7 @@ namespace LanvaNor.Tables.EngineeringTables
       string _moment = UnitUtils.ConvertFromNewtonsMetersToFeetPound(horizontalEngineeringData.moment, isMetric, isMetric ? 2 : 0, true);
       rows[0][1].AddParagraph(Resources.Language.SHEAR + " = " + _shear);
       rows[1][1].AddParagraph(Resources.Language.MOMENT + " = " + _moment);
-      string _cpr = BCUnitTool.GetString(horizontalEngineeringData.Fc, isMetric ? BCUnitTool.UnitsType.pressure : BCUnitTool.UnitsType.psi, isMetric ? 2 : 0, true, false, BCUnitTool.Tens.Zero);
+      string _cpr = BCUnitTool.GetString(horizontalEngineeringData.Fc, isMetric ? BCUnitTool.UnitsType.kPSFFmt : BCUnitTool.UnitsType.kPSIFmt, isMetric ? 2 : 0, true, false, BCUnitTool.Tens.Zero);
       rows[0][2].AddParagraph(Resources.Language.COMPRESSIONPERPENDICULARTOGRAIN + " = " + _cpr);
     }
 

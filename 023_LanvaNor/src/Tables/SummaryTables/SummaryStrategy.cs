@@ -92,7 +92,7 @@ namespace LanvaNor.Tables.SummaryTables
                     return valueWhenEmpty;
                 }
 
-                return BCUnits.BCUnitTool.GetString(worstCaseValue, BCUnits.BCUnitTool.UnitsType.FieldLength_Station)
+                return BCUnits.BCUnitTool.GetString(worstCaseValue, BCUnits.BCUnitTool.UnitsType.kImpFtWInchesFmt)
                     .Replace(" ", string.Empty);
             }
 
