@@ -596,158 +596,158 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
       // by the checks in GetCompanyData.
       switch (error.ErrorType)
       {
-        case CompanyImportErrorType.ApiNoCompanies:
+        case CompanyImportErrorType.Error_NoCompaniesSupplied:
           message = Resource.CompanyImport_Error_NoCompaniesSupplied;
           break;
-        case CompanyImportErrorType.ApiNoConfigurationBlocks:
+        case CompanyImportErrorType.Error_NoConfigurationBlocksSupplied:
           message = Resource.CompanyImport_Error_NoConfigurationBlocksSupplied;
           break;
-        case CompanyImportErrorType.ApiNoPermissions:
+        case CompanyImportErrorType.Error_NoPermissionToModifyCompanies:
           // Current user does not have permission to add/edit/remove companies
           message = Resource.CompanyImport_Error_NoPermissionToModifyCompanies;
           break;
-        case CompanyImportErrorType.ErrorCreatingNewCompany:
+        case CompanyImportErrorType.Importing_ErrorCreatingNewCompany:
           message = Resource.CompanyImport_Importing_ErrorCreatingNewCompany;
           break;
-        case CompanyImportErrorType.ErrorSavingNewCompany:
+        case CompanyImportErrorType.Importing_ErrorSavingNewCompany:
           message = Resource.CompanyImport_Importing_ErrorSavingNewCompany;
           break;
-        case CompanyImportErrorType.AddressCityTooLong:
+        case CompanyImportErrorType.Validation_AddressCityTooLong:
           message = Resource.CompanyImport_Validation_AddressCityTooLong;
           break;
-        case CompanyImportErrorType.AddressPostalCodeTooLong:
+        case CompanyImportErrorType.Validation_AddressPostalCodeTooLong:
           message = Resource.CompanyImport_Validation_AddressPostalCodeTooLong;
           break;
-        case CompanyImportErrorType.AddressStateTooLong:
+        case CompanyImportErrorType.Validation_AddressStateTooLong:
           message = Resource.CompanyImport_Validation_AddressStateTooLong;
           break;
-        case CompanyImportErrorType.AddressStreet1TooLong:
+        case CompanyImportErrorType.Validation_AddressStreet1TooLong:
           message = Resource.CompanyImport_Validation_AddressStreet1TooLong;
           break;
-        case CompanyImportErrorType.AddressStreet2TooLong:
+        case CompanyImportErrorType.Validation_AddressStreet2TooLong:
           message = Resource.CompanyImport_Validation_AddressStreet2TooLong;
           break;
-        case CompanyImportErrorType.CompanyAccountingSystemIDTooLong:
+        case CompanyImportErrorType.Validation_CompanyAccountingSystemIDTooLong:
           message = Resource.CompanyImport_Validation_CompanyAccountingSystemIDTooLong;
           break;
-        case CompanyImportErrorType.CompanyBusinessEmailAddressTooLong:
+        case CompanyImportErrorType.Validation_CompanyBusinessEmailAddressTooLong:
           message = Resource.CompanyImport_Validation_CompanyBusinessEmailAddressTooLong;
           break;
-        case CompanyImportErrorType.CompanyBusinessWebsiteAddressTooLong:
+        case CompanyImportErrorType.Validation_CompanyBusinessWebsiteAddressTooLong:
           message = Resource.CompanyImport_Validation_CompanyBusinessWebsiteAddressTooLong;
           break;
-        case CompanyImportErrorType.CompanyCompanyAlternateNameTooLong:
+        case CompanyImportErrorType.Validation_CompanyCompanyAlternateNameTooLong:
           message = Resource.CompanyImport_Validation_CompanyCompanyAlternateNameTooLong;
           break;
-        case CompanyImportErrorType.CompanyCompanyIDAlreadyExists:
+        case CompanyImportErrorType.Validation_CompanyCompanyIDAlreadyExists:
           message = Resource.CompanyImport_Validation_CompanyCompanyIDAlreadyExists;
           break;
-        case CompanyImportErrorType.CompanyCompanyIDDuplicatesBeingImported:
+        case CompanyImportErrorType.Validation_CompanyCompanyIDDuplicatesBeingImported:
           message = Resource.CompanyImport_Validation_CompanyCompanyIDDuplicatesBeingImported;
           break;
-        case CompanyImportErrorType.CompanyCompanyIDInvalidCharacters:
+        case CompanyImportErrorType.Validation_CompanyCompanyIDInvalidCharacters:
           message = Resource.CompanyImport_Validation_CompanyCompanyIDInvalidCharacters;
           break;
-        case CompanyImportErrorType.CompanyCompanyIDTooLong:
+        case CompanyImportErrorType.Validation_CompanyCompanyIDTooLong:
           message = Resource.CompanyImport_Validation_CompanyCompanyIDTooLong;
           break;
-        case CompanyImportErrorType.CompanyCompanyNameInvalidCharacters:
+        case CompanyImportErrorType.Validation_CompanyCompanyNameInvalidCharacters:
           message = Resource.CompanyImport_Validation_CompanyCompanyNameInvalidCharacters;
           break;
-        case CompanyImportErrorType.CompanyCompanyNameTooLong:
+        case CompanyImportErrorType.Validation_CompanyCompanyNameTooLong:
           message = Resource.CompanyImport_Validation_CompanyCompanyNameTooLong;
           break;
-        case CompanyImportErrorType.CompanyDiscountRateGroupNameTooLong:
+        case CompanyImportErrorType.Validation_CompanyDiscountRateGroupNameTooLong:
           message = Resource.CompanyImport_Validation_CompanyDiscountRateGroupNameTooLong;
           break;
-        case CompanyImportErrorType.CompanyDiscountRateGroupNotInAllConfigurationBlocks:
+        case CompanyImportErrorType.Validation_CompanyDiscountRateGroupNotInAllConfigurationBlocks:
           message = Resource.CompanyImport_Validation_CompanyDiscountRateGroupNotInAllConfigurationBlocks;
           break;
-        case CompanyImportErrorType.CompanyInvalidUseCompanyAlternateNameSetting:
+        case CompanyImportErrorType.Validation_CompanyInvalidUseCompanyAlternateNameSetting:
           message = Resource.CompanyImport_Validation_CompanyInvalidUseCompanyAlternateNameSetting;
           break;
-        case CompanyImportErrorType.CompanyMarkupRateGroupNameTooLong:
+        case CompanyImportErrorType.Validation_CompanyMarkupRateGroupNameTooLong:
           message = Resource.CompanyImport_Validation_CompanyMarkupRateGroupNameTooLong;
           break;
-        case CompanyImportErrorType.CompanyMarkupRateGroupNotInAllConfigurationBlocks:
+        case CompanyImportErrorType.Validation_CompanyMarkupRateGroupNotInAllConfigurationBlocks:
           message = Resource.CompanyImport_Validation_CompanyMarkupRateGroupNotInAllConfigurationBlocks;
           break;
-        case CompanyImportErrorType.CompanyNotesTooLong:
+        case CompanyImportErrorType.Validation_CompanyNotesTooLong:
           message = Resource.CompanyImport_Validation_CompanyNotesTooLong;
           break;
-        case CompanyImportErrorType.CompanyPaymentTermsTooLong:
+        case CompanyImportErrorType.Validation_CompanyPaymentTermsTooLong:
           message = Resource.CompanyImport_Validation_CompanyPaymentTermsTooLong;
           break;
-        case CompanyImportErrorType.CompanyTaxIDTooLong:
+        case CompanyImportErrorType.Validation_CompanyTaxIDTooLong:
           message = Resource.CompanyImport_Validation_CompanyTaxIDTooLong;
           break;
-        case CompanyImportErrorType.CompanyTaxRateGroupNameTooLong:
+        case CompanyImportErrorType.Validation_CompanyTaxRateGroupNameTooLong:
           message = Resource.CompanyImport_Validation_CompanyTaxRateGroupNameTooLong;
           break;
-        case CompanyImportErrorType.CompanyTaxRateGroupNotInAllConfigurationBlocks:
+        case CompanyImportErrorType.Validation_CompanyTaxRateGroupNotInAllConfigurationBlocks:
           message = Resource.CompanyImport_Validation_CompanyTaxRateGroupNotInAllConfigurationBlocks;
           break;
-        case CompanyImportErrorType.CompanyTooManyMainContacts:
+        case CompanyImportErrorType.Validation_CompanyTooManyMainContacts:
           message = Resource.CompanyImport_Validation_CompanyTooManyMainContacts;
           break;
-        case CompanyImportErrorType.ContactContactIDAlreadyExists:
+        case CompanyImportErrorType.Validation_ContactContactIDAlreadyExists:
           message = Resource.CompanyImport_Validation_ContactContactIDAlreadyExists;
           break;
-        case CompanyImportErrorType.ContactContactIDDuplicatesBeingImported:
+        case CompanyImportErrorType.Validation_ContactContactIDDuplicatesBeingImported:
           message = Resource.CompanyImport_Validation_ContactContactIDDuplicatesBeingImported;
           break;
-        case CompanyImportErrorType.ContactContactIDTooLong:
+        case CompanyImportErrorType.Validation_ContactContactIDTooLong:
           message = Resource.CompanyImport_Validation_ContactContactIDTooLong;
           break;
-        case CompanyImportErrorType.ContactFirstNameTooLong:
+        case CompanyImportErrorType.Validation_ContactFirstNameTooLong:
           message = Resource.CompanyImport_Validation_ContactFirstNameTooLong;
           break;
-        case CompanyImportErrorType.ContactJobTitleTooLong:
+        case CompanyImportErrorType.Validation_ContactJobTitleTooLong:
           message = Resource.CompanyImport_Validation_ContactJobTitleTooLong;
           break;
-        case CompanyImportErrorType.ContactLastNameTooLong:
+        case CompanyImportErrorType.Validation_ContactLastNameTooLong:
           message = Resource.CompanyImport_Validation_ContactLastNameTooLong;
           break;
-        case CompanyImportErrorType.ContactMiddleNameTooLong:
+        case CompanyImportErrorType.Validation_ContactMiddleNameTooLong:
           message = Resource.CompanyImport_Validation_ContactMiddleNameTooLong;
           break;
-        case CompanyImportErrorType.ContactNotesTooLong:
+        case CompanyImportErrorType.Validation_ContactNotesTooLong:
           message = Resource.CompanyImport_Validation_ContactNotesTooLong;
           break;
-        case CompanyImportErrorType.ContactSuffixTooLong:
+        case CompanyImportErrorType.Validation_ContactSuffixTooLong:
           message = Resource.CompanyImport_Validation_ContactSuffixTooLong;
           break;
-        case CompanyImportErrorType.ContactTitleTooLong:
+        case CompanyImportErrorType.Validation_ContactTitleTooLong:
           message = Resource.CompanyImport_Validation_ContactTitleTooLong;
           break;
-        case CompanyImportErrorType.MissingCompanyCompanyID:
+        case CompanyImportErrorType.Validation_MissingCompanyCompanyID:
           message = Resource.CompanyImport_Validation_MissingCompanyCompanyID;
           break;
-        case CompanyImportErrorType.MissingCompanyCompanyName:
+        case CompanyImportErrorType.Validation_MissingCompanyCompanyName:
           message = Resource.CompanyImport_Validation_MissingCompanyCompanyName;
           break;
-        case CompanyImportErrorType.MissingContactContactID:
+        case CompanyImportErrorType.Validation_MissingContactContactID:
           message = Resource.CompanyImport_Validation_MissingContactContactID;
           break;
-        case CompanyImportErrorType.MissingContactFirstName:
+        case CompanyImportErrorType.Validation_MissingContactFirstName:
           message = Resource.CompanyImport_Validation_MissingContactFirstName;
           break;
-        case CompanyImportErrorType.NonExistentConfigurationBlockId:
+        case CompanyImportErrorType.Validation_NonExistentConfigurationBlockId:
           message = Resource.CompanyImport_Validation_NonExistentConfigurationBlockId;
           break;
-        case CompanyImportErrorType.PhoneNumberAreaCodeTooLong:
+        case CompanyImportErrorType.Validation_PhoneNumberAreaCodeTooLong:
           message = Resource.CompanyImport_Validation_PhoneNumberAreaCodeTooLong;
           break;
-        case CompanyImportErrorType.PhoneNumberExtensionTooLong:
+        case CompanyImportErrorType.Validation_PhoneNumberExtensionTooLong:
           message = Resource.CompanyImport_Validation_PhoneNumberExtensionTooLong;
           break;
-        case CompanyImportErrorType.PhoneNumberPhoneNumberTooLong:
+        case CompanyImportErrorType.Validation_PhoneNumberPhoneNumberTooLong:
           message = Resource.CompanyImport_Validation_PhoneNumberPhoneNumberTooLong;
           break;
-        case CompanyImportErrorType.CompanyIsTaxExemptWithNoTaxID:
+        case CompanyImportErrorType.Validation_CompanyIsTaxExemptWithNoTaxID:
           message = Resource.CompanyImport_Validation_CompanyIsTaxExemptWithNoTaxID;
           break;
-        case CompanyImportErrorType.ContactBusinessEmailAddressTooLong:
+        case CompanyImportErrorType.Validation_ContactBusinessEmailAddressTooLong:
           message = Resource.CompanyImport_Validation_ContactBusinessEmailAddressTooLong;
           break;
         default:
