@@ -63,9 +63,9 @@ namespace Daldaren.Entity
             float gapLength = fillGapSeg.Length();
             // Shaft width is one unit and heads are two units wide and two long, converted to
             // internal units. A gap of 5 gives a shaft running to 3 before the end head starts.
-            float arrowWidthInternal = unitConverter.DistanceToInternal(1, Units.LengthUnits.Decimal);
-            float arrowWingsInternal = unitConverter.DistanceToInternal(2, Units.LengthUnits.Decimal);
-            float arrowLengthInternal = unitConverter.DistanceToInternal(2, Units.LengthUnits.Decimal);
+            float arrowWidthInternal = unitConverter.DistanceToInternal(1, Units.LengthUnits.Inches);
+            float arrowWingsInternal = unitConverter.DistanceToInternal(2, Units.LengthUnits.Inches);
+            float arrowLengthInternal = unitConverter.DistanceToInternal(2, Units.LengthUnits.Inches);
             // Goes negative for gaps shorter than the head length, which flips the shaft points
             // behind the start.
             float shaftLengthInternal = gapLength - arrowLengthInternal;

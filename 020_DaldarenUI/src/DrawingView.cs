@@ -1054,7 +1054,7 @@ namespace Daldaren.UI
 
             // This scales internal model units to inches. For example, if one inch is 1000
             // internal units, the scale is 0.001.
-            float a = 1 / ViewRouter.Units.DistanceToInternal(1, LengthUnits.Inch);
+            float a = 1 / ViewRouter.Units.DistanceToInternal(1, LengthUnits.Inches);
 
             grfx.ScaleTransform(a, a);
         }
@@ -1676,7 +1676,7 @@ namespace Daldaren.UI
             if (zoomBounds.IsEmpty == false)
             {
                 // Add some margins to the zoom
-                float margins = ViewRouter.Units.DistanceToInternal((float)8, LengthUnits.Foot);
+                float margins = ViewRouter.Units.DistanceToInternal((float)8, LengthUnits.Feet);
                 zoomBounds = Daldaren.Shared.DrawingPrimitives.DrawingUtilities.ScaleBounds(zoomBounds, 1F + 0.2F, new SizeF(margins, margins));
             }
             return zoomBounds;

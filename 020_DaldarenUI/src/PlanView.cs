@@ -70,7 +70,7 @@ namespace Daldaren.UI
                     // Make the size of the bounding box comparable by
                     // measuring from the internal length of 10 inches
                     // to a non-scaled equivalent in the modelview unit.
-                    float delta = UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Inch);
+                    float delta = UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Inches);
                     // Width and Height are set to exactly delta while Left and Top stay at
                     // -originSize, so the box grows right and down from the origin marker's
                     // corner. For example, a 2×2 marker box at -1 becomes a delta×delta box

@@ -240,7 +240,7 @@ namespace Daldaren.UI
 				primitiveBatches.Add(measurementPrimBatch);
 
 				// draw weighted lines in screen space
-				var ringPenLen = UnitsFactory.DefaultInstance.DistanceToInternal(1 / 12F, Units.LengthUnits.Foot);
+				var ringPenLen = UnitsFactory.DefaultInstance.DistanceToInternal(1 / 12F, Units.LengthUnits.Feet);
 				var ringThickness = 4F;
 				var ringColor = Color.FromArgb(255, 32, 32, 32);
 				var viewDir = camera.Direction;

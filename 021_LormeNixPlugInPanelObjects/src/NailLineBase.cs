@@ -11,7 +11,7 @@ namespace LormeNix.PlugIn.PanelObjects
         /// Computed once for the whole type: the shared tolerance distance converted to imperial
         /// inches. It is used by the Horizontal and Vertical checks below.
         /// </summary>
-        private static readonly float tol = UnitsFactory.DefaultInstance.InternalToDistance(Units.ToleranceDistance, Units.LengthUnits.ImperialInch);
+        private static readonly float tol = UnitsFactory.DefaultInstance.InternalToDistance(Units.ToleranceDistance, Units.LengthUnits.Inches);
 
         public LineSeg3D Line { get; set; }
         public virtual bool OnSeam { get; set; }

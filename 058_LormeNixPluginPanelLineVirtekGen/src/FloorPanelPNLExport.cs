@@ -302,7 +302,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
                             if (revTransform == null)
                                 continue;
 
-                            var _fp = GenerateFloorPanelObject(floorPanel, lvlObj, wallsAbove, postsAbove, revTransform, Units.LengthUnits.Millimeters);
+                            var _fp = GenerateFloorPanelObject(floorPanel, lvlObj, wallsAbove, postsAbove, revTransform, Units.LengthUnits.MM);
                             if (selectedLevel == null)
                             {
                                 _jfp.Add(_fp);
@@ -316,7 +316,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
                                 {
                                     CassettePerimeterObj cp = new CassettePerimeterObj
                                     {
-                                        Segments = GetCassettePerimeter(_fp.PlanPolygon, Units.LengthUnits.Millimeters, OriginX, OriginY)
+                                        Segments = GetCassettePerimeter(_fp.PlanPolygon, Units.LengthUnits.MM, OriginX, OriginY)
                                     };
                                     _fp.CassettePerimeters.Add(cp);
                                 }

@@ -160,7 +160,7 @@ namespace IFCAdapter.Import
             {IfcSIPrefix.ATTO, -18 },
         };
 
-        private Units.LengthUnits _lengthUnits = Units.LengthUnits.feet;
+        private Units.LengthUnits _lengthUnits = Units.LengthUnits.Feet;
         private Units _units;
         private IfcSIPrefix? _distancePrefix;
         private Dictionary<int, IFCImportArgsBase> argsRefCache = new Dictionary<int, IFCImportArgsBase>();

@@ -66,7 +66,7 @@ namespace IFCAdapter.Import
         /// </summary>
         private void GetUnits(IfcStore model)
         {
-            LengthUnits = LengthUnits.mm;
+            LengthUnits = LengthUnits.MM;
             DistancePrefix = null;
 
             IEnumerable<Xbim.Ifc4.MeasureResource.IfcUnit> ifcUnits = model.Instances.OfType<Xbim.Ifc4.MeasureResource.IfcUnit>();
@@ -85,12 +85,12 @@ namespace IFCAdapter.Import
                     if (conversionUnit.UnitType != IfcUnitEnum.LENGTHUNIT) continue;
                     if (conversionUnit.Symbol == LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.Foot))
                     {
-                        LengthUnits = LengthUnits.ft;
+                        LengthUnits = LengthUnits.Feet;
                         return;
                     }
                     if (conversionUnit.Symbol == LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.INCH))
                     {
-                        LengthUnits = LengthUnits.inch;
+                        LengthUnits = LengthUnits.Inches;
                         return;
                     }
                     // A length conversion unit with an unrecognised symbol ends the search instead
@@ -203,7 +203,7 @@ namespace IFCAdapter.Import
             return false;
         }
 
-        private LengthUnits LengthUnits = LengthUnits.mm;
+        private LengthUnits LengthUnits = LengthUnits.MM;
         private string error = string.Empty;
         /// <summary>
         /// Returns the message from the most recent failure; it is not cleared by a later

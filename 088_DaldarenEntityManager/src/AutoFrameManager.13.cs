@@ -430,7 +430,7 @@ namespace Daldaren.EntityManager
                     PrimitiveBuffer primBuffer = new PrimitiveBuffer();
                     Mask rotMask = Types.MaskDetail(FamilyType.Line, LineID.AutoFrame);
                     //this is our default scale of text
-                    float RS = UnitsFactory.DefaultInstance.DistanceToInternal(500, LengthUnits.Foot);
+                    float RS = UnitsFactory.DefaultInstance.DistanceToInternal(500, LengthUnits.Feet);
                     
                     LineSeg l1 = selectedRecognizer.ImagePerspectiveLine.ToLineSeg2D;
                     FPoint  dp = new FPoint(selectedRecognizer.ImageDepthPoint.X, selectedRecognizer.ImageDepthPoint.Y);

@@ -165,9 +165,9 @@ namespace Daldaren.EntityManager
 
             IEnumerable<IComplexPlane> allPlanes = AutoFrameHelper.AllPlanesInLevel(JobPortal).Cast<IComplexPlane>();
 
-            float TrimAdjustValue = UnitsFactory.DefaultInstance.DistanceToInternal(150f, Units.LengthUnits.Millimeters);
-            float cantLimit = UnitsFactory.DefaultInstance.DistanceToInternal(450f, Units.LengthUnits.Millimeters);
-            float blockLength = UnitsFactory.DefaultInstance.DistanceToInternal(1500f, Units.LengthUnits.Millimeters);
+            float TrimAdjustValue = UnitsFactory.DefaultInstance.DistanceToInternal(150f, Units.LengthUnits.MM);
+            float cantLimit = UnitsFactory.DefaultInstance.DistanceToInternal(450f, Units.LengthUnits.MM);
+            float blockLength = UnitsFactory.DefaultInstance.DistanceToInternal(1500f, Units.LengthUnits.MM);
 
             IManagerAccessory managAccessory = JobPortal.Managers.ManagerAccessory;
             foreach (var roofTruss in roofTrusses)

@@ -1108,7 +1108,7 @@ namespace Daldaren.EntityManager
             LineSeg gapLine = new LineSeg(_startReferenceLineSeg.MidPoint, remoteEndPoint); // can be an angle ...
             // Half-width of the query rectangle built around the gap line, a distance of 1000 feet
             // on each side so that framing anywhere along the picked lines falls inside it.
-            float gapQueryRadius = UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.FEET);
+            float gapQueryRadius = UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Feet);
 
             PolygonN gapRect = new PolygonN();
 

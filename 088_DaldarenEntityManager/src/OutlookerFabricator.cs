@@ -105,7 +105,7 @@ namespace Daldaren.EntityManager
                 {
                     // A 0.5 mm margin keeps rounding error from triggering the overlong-overhang
                     // warning.
-                    var margin = UnitsFactory.DefaultInstance.DistanceToInternal(0.5f, Units.LengthUnits.Millimetre);
+                    var margin = UnitsFactory.DefaultInstance.DistanceToInternal(0.5f, Units.LengthUnits.MM);
                     var endSupport = OutlookerUtil.GetInfillEndSupport(outlookerSet, supports);
                     float oldOverhangLength = outlookerSet.Properties.VergeOverhangDistance;
                     Properties.VergeOverhangDistance = outlookerSet.CalculateVergeOverhangDistance(endSupport);
@@ -844,7 +844,7 @@ namespace Daldaren.EntityManager
                 (outlookerSet.Properties.Type == OutlookerSetType.Piggyback || outlookerSet.Properties.Type == OutlookerSetType.Leanto || (_isAsiaPacific && outlookerSet.Properties.Type == OutlookerSetType.Outrigger)))
             {
                 // Eaves shorter than 200 mm get no overhang infill.
-                float minEaveLengthForInfillOverhang = UnitsFactory.DefaultInstance.DistanceToInternal(200.0f, Units.LengthUnits.Millimetre);
+                float minEaveLengthForInfillOverhang = UnitsFactory.DefaultInstance.DistanceToInternal(200.0f, Units.LengthUnits.MM);
                 bool includeInfillOverhang = true;
                 if (outlookerSet.HasEave)
                 {

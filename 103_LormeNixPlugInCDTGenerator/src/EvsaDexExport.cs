@@ -242,15 +242,15 @@ namespace LormeNix.PlugIn.CDTGenerator
 												end = wall.MirrorElevation(end);
 											}
 											//
-											float startX = UnitsFactory.DefaultInstance.InternalToDistance(start.X - wallStartX, Units.LengthUnits.Inch);
-											float endX = UnitsFactory.DefaultInstance.InternalToDistance(end.X - wallStartX, Units.LengthUnits.Inch);
-											float startY = UnitsFactory.DefaultInstance.InternalToDistance(start.Y, Units.LengthUnits.Inch);
-											float endY = UnitsFactory.DefaultInstance.InternalToDistance(end.Y, Units.LengthUnits.Inch);
-											float normalZ = UnitsFactory.DefaultInstance.InternalToDistance(datum.TotalPanelThickness, Units.LengthUnits.Inch);
+											float startX = UnitsFactory.DefaultInstance.InternalToDistance(start.X - wallStartX, Units.LengthUnits.Inches);
+											float endX = UnitsFactory.DefaultInstance.InternalToDistance(end.X - wallStartX, Units.LengthUnits.Inches);
+											float startY = UnitsFactory.DefaultInstance.InternalToDistance(start.Y, Units.LengthUnits.Inches);
+											float endY = UnitsFactory.DefaultInstance.InternalToDistance(end.Y, Units.LengthUnits.Inches);
+											float normalZ = UnitsFactory.DefaultInstance.InternalToDistance(datum.TotalPanelThickness, Units.LengthUnits.Inches);
 											Point3D p1 = new Point3D(startX, startY, normalZ);
 											Point3D p2 = new Point3D(endX, endY, normalZ);
 											SheetNail nail = new SheetNail(new LineSeg3D(p1, p2), 0);
-											nail.Spacing = UnitsFactory.DefaultInstance.InternalToDistance(datum.Spacing, Units.LengthUnits.Inch);
+											nail.Spacing = UnitsFactory.DefaultInstance.InternalToDistance(datum.Spacing, Units.LengthUnits.Inches);
 											nail.OnSeam = datum.IsLineOnSeam;
 											nail.FastenerType = datum.FastenerType.SelectedMaterialName;
 											//
@@ -513,12 +513,12 @@ namespace LormeNix.PlugIn.CDTGenerator
 			{
 				if (!ObjectsHelpers.IsMemberInAssemblyGroups(wall.AssemblyGroups, board.PartID))
 				{
-					string key = _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordXStart, Units.LengthUnits.Inch), Units.Type.Distance, true);
-					key += " " + _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordYStart, Units.LengthUnits.Inch), Units.Type.Distance, true);
-					key += " " + _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordZStart, Units.LengthUnits.Inch), Units.Type.Distance, true);
-					key += " " + _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordXStop, Units.LengthUnits.Inch), Units.Type.Distance, true);
-					key += " " + _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordYStop, Units.LengthUnits.Inch), Units.Type.Distance, true);
-					key += " " + _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordZStop, Units.LengthUnits.Inch), Units.Type.Distance, true);
+					string key = _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordXStart, Units.LengthUnits.Inches), Units.Type.Distance, true);
+					key += " " + _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordYStart, Units.LengthUnits.Inches), Units.Type.Distance, true);
+					key += " " + _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordZStart, Units.LengthUnits.Inches), Units.Type.Distance, true);
+					key += " " + _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordXStop, Units.LengthUnits.Inches), Units.Type.Distance, true);
+					key += " " + _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordYStop, Units.LengthUnits.Inches), Units.Type.Distance, true);
+					key += " " + _units.InternalToDisplayString(_units.DistanceToInternal(board.CoordZStop, Units.LengthUnits.Inches), Units.Type.Distance, true);
 					if (collisionCheckerList.ContainsKey(key))
 					{
 						Exception ex = new Exception("Duplicate members found");

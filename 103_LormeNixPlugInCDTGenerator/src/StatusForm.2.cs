@@ -162,7 +162,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.FramingNailValue = float.Parse(schemeNameNode.InnerText.ToString());
             }
             currentScheme.FramingNailLength = _units.InternalToDisplayString(
-                                            _units.DistanceToInternal(currentScheme.FramingNailValue, Daldaren.Shared.Units.LengthUnits.Inch),
+                                            _units.DistanceToInternal(currentScheme.FramingNailValue, Daldaren.Shared.Units.LengthUnits.Inches),
                                             Daldaren.Shared.Units.Type.Length, true);
             txtFramingNailLength.Text = currentScheme.FramingNailLength;
 
@@ -173,7 +173,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.FramingNailOffsetFromEdge = float.Parse(schemeNameNode.InnerText.ToString());
             }
             currentScheme.FramingNailOffsetFromEdgeDisplay = _units.InternalToDisplayString(
-                                _units.DistanceToInternal(currentScheme.FramingNailOffsetFromEdge, Daldaren.Shared.Units.LengthUnits.Inch),
+                                _units.DistanceToInternal(currentScheme.FramingNailOffsetFromEdge, Daldaren.Shared.Units.LengthUnits.Inches),
                                 Daldaren.Shared.Units.Type.Length, true);
             txtFramingNailOffsetFromEdge.Text = currentScheme.FramingNailOffsetFromEdgeDisplay;
 
@@ -184,7 +184,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.MinimumMemberLengthToNailValue = float.Parse(schemeNameNode.InnerText.ToString());
             }
             currentScheme.MinimumMemberLengthToNail = _units.InternalToDisplayString(
-                _units.DistanceToInternal(currentScheme.MinimumMemberLengthToNailValue, Daldaren.Shared.Units.LengthUnits.Inch),
+                _units.DistanceToInternal(currentScheme.MinimumMemberLengthToNailValue, Daldaren.Shared.Units.LengthUnits.Inches),
                 Daldaren.Shared.Units.Type.Length, true);
             txtMinimumMemberLengthToNail.Text = currentScheme.MinimumMemberLengthToNail;
 
@@ -195,7 +195,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.MinimumMemberThicknessToNailValue = float.Parse(schemeNameNode.InnerText.ToString());
             }
             currentScheme.MinimumMemberThicknessToNail = _units.InternalToDisplayString(
-                _units.DistanceToInternal(currentScheme.MinimumMemberThicknessToNailValue, Daldaren.Shared.Units.LengthUnits.Inch),
+                _units.DistanceToInternal(currentScheme.MinimumMemberThicknessToNailValue, Daldaren.Shared.Units.LengthUnits.Inches),
                 Daldaren.Shared.Units.Type.Length, true);
             txtMinimumMemberThicknessToNail.Text = currentScheme.MinimumMemberThicknessToNail;
 
@@ -326,7 +326,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.TrimSheathingWidthValue = value;
             }
             currentScheme.TrimSheathingWidthDisplay = _units.InternalToDisplayString(
-                                            _units.DistanceToInternal(currentScheme.TrimSheathingWidthValue, Daldaren.Shared.Units.LengthUnits.Inch),
+                                            _units.DistanceToInternal(currentScheme.TrimSheathingWidthValue, Daldaren.Shared.Units.LengthUnits.Inches),
                                             Daldaren.Shared.Units.Type.Length, true);
             txtTrimSheathing.Text = currentScheme.TrimSheathingWidthDisplay;
 
@@ -592,7 +592,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                         {
                             string[] splitThickness = splitStrings[i].Split(':');
                             float fVal = float.Parse(splitThickness[0]);
-                            float intVal = _units.DistanceToInternal(fVal, Daldaren.Shared.Units.LengthUnits.Inch);
+                            float intVal = _units.DistanceToInternal(fVal, Daldaren.Shared.Units.LengthUnits.Inches);
                             string displayVal = _units.InternalToDisplayString(intVal, Daldaren.Shared.Units.Type.Length, true);
                             // An entry without ":flag" counts as not selected; a flag other than 1
                             // also shows unchecked.

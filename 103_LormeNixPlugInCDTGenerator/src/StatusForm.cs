@@ -184,7 +184,7 @@ namespace LormeNix.PlugIn.CDTGenerator
             // The form subscribes to generator progress events. Nothing shown here unsubscribes,
             // so the generator holds a reference to the form for as long as the generator lives.
             _dataSource.Changed += ObjChanged;
-            distanceTolerance = _units.InternalToDistance(Units.ToleranceDistance, Units.LengthUnits.FRACTIONAL);
+            distanceTolerance = _units.InternalToDistance(Units.ToleranceDistance, Units.LengthUnits.IF);
         }
 
         private void StatusForm_Load(object sender, EventArgs e)

@@ -37,7 +37,7 @@ namespace Daldaren.Engineering
         private const long OutlookerBlockingBottomCapFloorJoistTop = 72057594037927936L;
 
         // Outlooker blocking shorter than this is not sent to the analyzer when it lacks two active supports.
-        private static float _minimumMemberLength = UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, Units.LengthUnits.inch) * 2.0f;
+        private static float _minimumMemberLength = UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, Units.LengthUnits.Inches) * 2.0f;
         private static float MemberOverlapTolerance = Units.TolTwelveInchToInternal * 0.002f;
         private object analyzerAdapter;
 
@@ -2242,12 +2242,12 @@ namespace Daldaren.Engineering
             List<string> commSet = new List<string>();
             Units units = UnitsFactory.DefaultInstance;
 
-            float pointLoadLocation = units.InternalToDistance(0.333f, Units.LengthUnits.foot);
-            float nonStructLoadLocation = units.InternalToDistance(0.666f, Units.LengthUnits.foot);
-            float baseFtFilterBearingLengthVsPointLoad = units.InternalToDistance(2f, Units.LengthUnits.foot);
+            float pointLoadLocation = units.InternalToDistance(0.333f, Units.LengthUnits.Feet);
+            float nonStructLoadLocation = units.InternalToDistance(0.666f, Units.LengthUnits.Feet);
+            float baseFtFilterBearingLengthVsPointLoad = units.InternalToDistance(2f, Units.LengthUnits.Feet);
 
-            float assumePlyToless = units.InternalToDistance(8.0938f, Units.LengthUnits.foot);
-            float midBeam = units.InternalToDistance(mp.CutLength, Units.LengthUnits.foot);
+            float assumePlyToless = units.InternalToDistance(8.0938f, Units.LengthUnits.Feet);
+            float midBeam = units.InternalToDistance(mp.CutLength, Units.LengthUnits.Feet);
             // A member with no level name gets a default level name.
             string levelName = mp.CurrentLevelName == null ? "First Floor" : mp.CurrentLevelName;
 
@@ -2313,7 +2313,7 @@ namespace Daldaren.Engineering
                 }
 
                 var al = new StringBuilder();
-                al.AppendFormat("{0:0.000} {1:0.000}", units.InternalToDistance(x, Units.LengthUnits.foot), units.InternalToDistance(elev, Units.LengthUnits.foot));
+                al.AppendFormat("{0:0.000} {1:0.000}", units.InternalToDistance(x, Units.LengthUnits.Feet), units.InternalToDistance(elev, Units.LengthUnits.Feet));
                 if (san.VertRestraint)
                 {
                     commSet.Add(al.ToString() + " 0 0 " + boardType + " " + supportType + " " + supportResultType + " " + xuxp + " Y+," + fixity);
@@ -2334,7 +2334,7 @@ namespace Daldaren.Engineering
             }
             else
             {
-                midPolygon = new Polygon4(units.InternalToDistance(midPolygon[0].X, Units.LengthUnits.foot), units.InternalToDistance(midPolygon[0].Y, Units.LengthUnits.foot), units.InternalToDistance(midPolygon[1].X, Units.LengthUnits.foot), units.InternalToDistance(midPolygon[1].Y, Units.LengthUnits.foot), units.InternalToDistance(midPolygon[2].X, Units.LengthUnits.foot), units.InternalToDistance(midPolygon[2].Y, Units.LengthUnits.foot), units.InternalToDistance(midPolygon[3].X, Units.LengthUnits.foot), units.InternalToDistance(midPolygon[3].Y, Units.LengthUnits.foot));
+                midPolygon = new Polygon4(units.InternalToDistance(midPolygon[0].X, Units.LengthUnits.Feet), units.InternalToDistance(midPolygon[0].Y, Units.LengthUnits.Feet), units.InternalToDistance(midPolygon[1].X, Units.LengthUnits.Feet), units.InternalToDistance(midPolygon[1].Y, Units.LengthUnits.Feet), units.InternalToDistance(midPolygon[2].X, Units.LengthUnits.Feet), units.InternalToDistance(midPolygon[2].Y, Units.LengthUnits.Feet), units.InternalToDistance(midPolygon[3].X, Units.LengthUnits.Feet), units.InternalToDistance(midPolygon[3].Y, Units.LengthUnits.Feet));
 
                 commSet.Add(4 + " 0 0");
 
@@ -2641,7 +2641,7 @@ namespace Daldaren.Engineering
 
                 // Loads narrower than half a foot horizontally need their extent changed.
                 // Otherwise the analyzer would get a zero-width or near-vertical load.
-                if (Math.Abs(endX - startX) < UnitsFactory.DefaultInstance.DistanceToInternal(0.5f, Units.LengthUnits.foot))
+                if (Math.Abs(endX - startX) < UnitsFactory.DefaultInstance.DistanceToInternal(0.5f, Units.LengthUnits.Feet))
                 {
                     if (loadLength == 0.0f)
                     {
@@ -2678,8 +2678,8 @@ namespace Daldaren.Engineering
                     }
                 }
 
-                LoadPoint startPoint = new LoadPoint(units.InternalToDistance(startX, Units.LengthUnits.foot), units.InternalToDistance(startY, Units.LengthUnits.foot), units.InternalToForcePerUnitLength(startV, Units.ForcePerUnitLengthUnits.poundPerFoot));
-                LoadPoint endPoint = new LoadPoint(units.InternalToDistance(endX, Units.LengthUnits.foot), units.InternalToDistance(endY, Units.LengthUnits.foot), units.InternalToForcePerUnitLength(endV, Units.ForcePerUnitLengthUnits.poundPerFoot));
+                LoadPoint startPoint = new LoadPoint(units.InternalToDistance(startX, Units.LengthUnits.Feet), units.InternalToDistance(startY, Units.LengthUnits.Feet), units.InternalToForcePerUnitLength(startV, Units.ForcePerUnitLengthUnits.poundPerFoot));
+                LoadPoint endPoint = new LoadPoint(units.InternalToDistance(endX, Units.LengthUnits.Feet), units.InternalToDistance(endY, Units.LengthUnits.Feet), units.InternalToForcePerUnitLength(endV, Units.ForcePerUnitLengthUnits.poundPerFoot));
                 ldg5.points.Add(startPoint);
                 ldg5.points.Add(endPoint);
 
@@ -2775,8 +2775,8 @@ namespace Daldaren.Engineering
                         y2 += slope * (x1 - x2);
 
                         Units u = UnitsFactory.DefaultInstance;
-                        LoadPoint f = new LoadPoint(u.InternalToDistance(x2, Units.LengthUnits.foot), u.InternalToDistance(y1, Units.LengthUnits.foot), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
-                        LoadPoint lo = new LoadPoint(u.InternalToDistance(x1, Units.LengthUnits.foot), u.InternalToDistance(y2, Units.LengthUnits.foot), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
+                        LoadPoint f = new LoadPoint(u.InternalToDistance(x2, Units.LengthUnits.Feet), u.InternalToDistance(y1, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
+                        LoadPoint lo = new LoadPoint(u.InternalToDistance(x1, Units.LengthUnits.Feet), u.InternalToDistance(y2, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
 
                         ldGFront.points.Add(f);
                         ldGFront.points.Add(lo);
@@ -2841,8 +2841,8 @@ namespace Daldaren.Engineering
                         y1 += slope * (x1 - x2);
 
                         Units u = UnitsFactory.DefaultInstance;
-                        LoadPoint f = new LoadPoint(u.InternalToDistance(x1, Units.LengthUnits.foot), u.InternalToDistance(y1, Units.LengthUnits.foot), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
-                        LoadPoint lo = new LoadPoint(u.InternalToDistance(x2, Units.LengthUnits.foot), u.InternalToDistance(y2, Units.LengthUnits.foot), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
+                        LoadPoint f = new LoadPoint(u.InternalToDistance(x1, Units.LengthUnits.Feet), u.InternalToDistance(y1, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
+                        LoadPoint lo = new LoadPoint(u.InternalToDistance(x2, Units.LengthUnits.Feet), u.InternalToDistance(y2, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
 
                         ldgBack.points.Add(f);
                         ldgBack.points.Add(lo);
@@ -2875,8 +2875,8 @@ namespace Daldaren.Engineering
         /// </summary>
         private static void GetLocalCoords(ReactionPoint reactionPt, IMemberProblem mp, out float xLoc, out float yLoc)
         {
-            xLoc = UnitsFactory.DefaultInstance.DistanceToInternal(reactionPt.GetXLocation(), Units.LengthUnits.inch);
-            yLoc = UnitsFactory.DefaultInstance.DistanceToInternal(reactionPt.GetYLocation(), Units.LengthUnits.inch);
+            xLoc = UnitsFactory.DefaultInstance.DistanceToInternal(reactionPt.GetXLocation(), Units.LengthUnits.Inches);
+            yLoc = UnitsFactory.DefaultInstance.DistanceToInternal(reactionPt.GetYLocation(), Units.LengthUnits.Inches);
 
             if (mp.Parent is IExposesMemberProblemTruss mpMy)
             {

@@ -1797,14 +1797,14 @@ namespace Daldaren.EntityManager
             if (isBeam == false)
                 return false;
 
-            float verticalTol = UnitsFactory.DefaultInstance.DistanceToInternal(500f, Units.LengthUnits.Millimeters);
+            float verticalTol = UnitsFactory.DefaultInstance.DistanceToInternal(500f, Units.LengthUnits.MM);
             //only ignore beams close to the overhang plane (from a vertical perspective)
             Point3D beamTopCentre = new Point3D(structural.PlanPolygon.Centre(), structural.TopHeight);
             if (Math.Abs(overhangPlane.Distance(beamTopCentre)) > verticalTol)
                 return false;
 
             var overhangs = overhangLineSegs.Cast<LineSeg>();
-            float horizontalTol = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.Millimeters);
+            float horizontalTol = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.MM);
             return structural.PlanPolygon.Sides.Any(beamSide => overhangs.Any(overhang => beamSide.IsParallel(overhang) && overhang.Distance(beamSide) < horizontalTol));
         }
 
@@ -2268,7 +2268,7 @@ namespace Daldaren.EntityManager
         /// </summary>
         private static List<PolygonN> CreateInternalVerticalPolygons(PlanViewTransformer transformer, PolygonN poly, EntityCollection entities)
         {
-            float minimumStringerHeight = UnitsFactory.DefaultInstance.DistanceToInternal(150f, Units.LengthUnits.Millimeters); // we wont create a tail smaller than this
+            float minimumStringerHeight = UnitsFactory.DefaultInstance.DistanceToInternal(150f, Units.LengthUnits.MM); // we wont create a tail smaller than this
             List<PolygonN> internalAndExternalPolys = new List<PolygonN>() { poly };
 
             if (entities != null && entities.Any())
@@ -3959,6 +3959,6 @@ namespace Daldaren.EntityManager
         /// Horizontal plan distance, 600 mm in internal units, within which a wall top or plane cut
         /// edge counts as adjacent to a roof envelope or a geometric line for load obstruction.
         /// </summary>
-        static float _loadObstructionProximityTolerance = UnitsFactory.DefaultInstance.DistanceToInternal(600, Units.LengthUnits.Millimeters);
+        static float _loadObstructionProximityTolerance = UnitsFactory.DefaultInstance.DistanceToInternal(600, Units.LengthUnits.MM);
     }
 }

@@ -62,7 +62,7 @@ namespace Daldaren.EntityManager
 		private static bool OverlappingColinearCA(ConnectionAnalog extendingCA, ConnectionAnalog extendToCA, ArrayList connectionAnalogs)
 		{
 			bool result = false;
-			float tollInternal3incht = UnitsFactory.DefaultInstance.DistanceToInternal(3.0f, Units.LengthUnits.Inch);
+			float tollInternal3incht = UnitsFactory.DefaultInstance.DistanceToInternal(3.0f, Units.LengthUnits.Inches);
 			FPoint ptStart = extendingCA.FirstSegment.LineSegment.StartPoint;
 			FPoint ptEnd = extendingCA.LastSegment.LineSegment.EndPoint;
 			FPoint interPoint = extendingCA.LineEquation.Intersect(extendToCA.LineEquation);
@@ -334,7 +334,7 @@ namespace Daldaren.EntityManager
 		private static void SoloEndExtending(ArrayList connectionAnalogs)
 		{
 			// Ends shorter than this are treated as overshoots past the last connection.
-			float overExtensionTol = UnitsFactory.DefaultInstance.DistanceToInternal(0.3f, Units.LengthUnits.InternalEnglish);
+			float overExtensionTol = UnitsFactory.DefaultInstance.DistanceToInternal(0.3f, Units.LengthUnits.Inches);
 
 			void HandleSoloEndExtendingConditions(ConnectionAnalog currentCA, int index, bool isAtStart)
 			{

@@ -225,12 +225,12 @@ namespace LormeNix.PlugIn.FloorPanelCDTOutput
 								// GetFloorPanelReferenceRectangle, because versions other than 3.0
 								// take the panel extents from these member lists.
 								GetFloorPanelMembersData(ref floorPanelObj, panelEntity, transformer);
-								floorPanelObj.Decking = FloorFastenerHelper.GetDeckingMembersData(panelEntity.SheathingRegions, panelEntity.ParentFloor.BottomHeight, transformer, Units.LengthUnits.inches);
+								floorPanelObj.Decking = FloorFastenerHelper.GetDeckingMembersData(panelEntity.SheathingRegions, panelEntity.ParentFloor.BottomHeight, transformer, Units.LengthUnits.Inches);
 								CalculateFloorPanelWallMarkings(ref floorPanelObj, panelEntity.GapPolygon, wallsAboveCurrentLevel, transformer);
 								GetFloorPanelReferenceRectangle(ref floorPanelObj, panelEntity, transformer);
-								FloorPanelObjectsHelpers.CreateFloorSawLineObjs(floorPanelObj, panelEntity.ParentFloor, transformer, Units.LengthUnits.inches, panelEntity, _scheme);
-								FloorPanelObjectsHelpers.CalculateFloorPanelLiftingPoints(ref floorPanelObj, panelEntity, transformer, Units.LengthUnits.inches);
-								FloorPanelObjectsHelpers.CalculateFloorPanelCenterOfGravity(ref floorPanelObj, panelEntity, transformer, Units.LengthUnits.inches);
+								FloorPanelObjectsHelpers.CreateFloorSawLineObjs(floorPanelObj, panelEntity.ParentFloor, transformer, Units.LengthUnits.Inches, panelEntity, _scheme);
+								FloorPanelObjectsHelpers.CalculateFloorPanelLiftingPoints(ref floorPanelObj, panelEntity, transformer, Units.LengthUnits.Inches);
+								FloorPanelObjectsHelpers.CalculateFloorPanelCenterOfGravity(ref floorPanelObj, panelEntity, transformer, Units.LengthUnits.Inches);
 								_jobObj.FloorPanels.Add(floorPanelObj);
 							}
 						}

@@ -32,7 +32,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
             get
             {
                 //floor frame generator compatible with english units
-                return LengthUnits.inch;
+                return LengthUnits.Inches;
             }
         }
 

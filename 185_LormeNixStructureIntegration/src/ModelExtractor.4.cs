@@ -120,11 +120,11 @@ namespace LormeNix.Structure.Integration
                                         // Member data is taken in inches relative to the parent
                                         // floor's bottom height, and the spacing values passed
                                         // with it are already converted to suite units.
-                                        memberData.AddRange(Daldaren.Entity.FloorFastenerHelper.GetFloorMembersData(entity, ((IStructural)floorPanelEntity.ParentFloor).BottomHeight, optiPlanViewTransformer, floorPanelEntity.GapPolygon, spacingAndOffsets, global::Daldaren.Shared.Units.LengthUnits.Inch));
+                                        memberData.AddRange(Daldaren.Entity.FloorFastenerHelper.GetFloorMembersData(entity, ((IStructural)floorPanelEntity.ParentFloor).BottomHeight, optiPlanViewTransformer, floorPanelEntity.GapPolygon, spacingAndOffsets, global::Daldaren.Shared.Units.LengthUnits.Inches));
                                     }
                                 }
 
-                                var deckingData = Daldaren.Entity.FloorFastenerHelper.GetDeckingMembersData(floorPanelEntity.SheathingRegions, ((IStructural)floorPanelEntity.ParentFloor).BottomHeight, optiPlanViewTransformer, global::Daldaren.Shared.Units.LengthUnits.Inch);
+                                var deckingData = Daldaren.Entity.FloorFastenerHelper.GetDeckingMembersData(floorPanelEntity.SheathingRegions, ((IStructural)floorPanelEntity.ParentFloor).BottomHeight, optiPlanViewTransformer, global::Daldaren.Shared.Units.LengthUnits.Inches);
 
                                 // In panel-extent mode all decking pieces are merged into one
                                 // keepout covering the whole panel, so each joist gets nail lines

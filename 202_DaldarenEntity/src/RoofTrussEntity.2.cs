@@ -328,7 +328,7 @@ namespace Daldaren.Entity
                     // Bearings whose intersection with tLineC lies within 150 mm of the first
                     // bearing's are treated as the same support. The right connection is the first
                     // bearing farther away than that.
-                    float distTolerance = Shared.UnitsFactory.DefaultInstance.DistanceToInternal(150, Units.LengthUnits.mm);
+                    float distTolerance = Shared.UnitsFactory.DefaultInstance.DistanceToInternal(150, Units.LengthUnits.MM);
 
                     for (int index = 1; index < al.Count; index++)
                     {
@@ -467,7 +467,7 @@ namespace Daldaren.Entity
 
                 // A right overhang shorter than 300 mm is treated as a hip tail, not a real
                 // overhang.
-                float maxHipTailRoh = UnitsFactory.DefaultInstance.DistanceToInternal(300, Units.LengthUnits.mm);
+                float maxHipTailRoh = UnitsFactory.DefaultInstance.DistanceToInternal(300, Units.LengthUnits.MM);
                 if (fROH.IsGreaterThan(0, Units.ToleranceDistance) && fROH.IsLessThan(maxHipTailRoh, Units.ToleranceDistance)) // it is tail
                 {
                     float AdjustFor45Cut = 0;

@@ -39,7 +39,7 @@ namespace Daldaren.Entity
 
             if (Type == TrussType.RoofRafter)
             {
-                float rafterOverhangThreshold = UnitsFactory.DefaultInstance.DistanceToInternal(350F, LengthUnits.MiliMeter);
+                float rafterOverhangThreshold = UnitsFactory.DefaultInstance.DistanceToInternal(350F, LengthUnits.MM);
 
                 //Check to make sure that the rafter is not a hip
                 var rafterStartPoint = TrussProfile.PTC[0];
@@ -318,7 +318,7 @@ namespace Daldaren.Entity
             }
 
             // *** changed the criteria for strutting by looking only into the bottom chord tributary width because the truss may not have the tributary width to start with.
-            if (Properties.BottomChordTributaryWidth > UnitsFactory.DefaultInstance.DistanceToInternal(1250F, LengthUnits.MiliMeter))
+            if (Properties.BottomChordTributaryWidth > UnitsFactory.DefaultInstance.DistanceToInternal(1250F, LengthUnits.MM))
             {
                 return false;
             }
@@ -327,8 +327,8 @@ namespace Daldaren.Entity
             // zero.
             bool bBackSpanCriteria = bSupportedByHipOnly;     //Check for hip girder if it is the backspan supporter
             float refSpan = 0;
-            float weight = UnitsFactory.DefaultInstance.DistanceToInternal(350, LengthUnits.MiliMeter);
-            float minCanti = UnitsFactory.DefaultInstance.DistanceToInternal(200, LengthUnits.MiliMeter);
+            float weight = UnitsFactory.DefaultInstance.DistanceToInternal(350, LengthUnits.MM);
+            float minCanti = UnitsFactory.DefaultInstance.DistanceToInternal(200, LengthUnits.MM);
             float strutEndOverhangLength = 0;
 
             if (strutEndOverhang != null)
@@ -346,11 +346,11 @@ namespace Daldaren.Entity
 
             if (isHipTruss)
             {
-                refSpan = UnitsFactory.DefaultInstance.DistanceToInternal(1350, LengthUnits.MiliMeter);
+                refSpan = UnitsFactory.DefaultInstance.DistanceToInternal(1350, LengthUnits.MM);
             }
             else
             {
-                refSpan = UnitsFactory.DefaultInstance.DistanceToInternal(950, LengthUnits.MiliMeter);
+                refSpan = UnitsFactory.DefaultInstance.DistanceToInternal(950, LengthUnits.MM);
             }
 
             // Manual calls mark the end MANUAL_STRUT and auto calls mark it AUTOMATIC_STRUT.
@@ -451,7 +451,7 @@ namespace Daldaren.Entity
 
             if (conns.Count > 0)
             {
-                float tolerance = UnitsFactory.DefaultInstance.DistanceToInternal(36F, LengthUnits.Inch);
+                float tolerance = UnitsFactory.DefaultInstance.DistanceToInternal(36F, LengthUnits.Inches);
                 foreach (IConnection conn in conns)
                 {
                     // Deleted connections and connections that support other entities are ignored.

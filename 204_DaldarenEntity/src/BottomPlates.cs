@@ -50,7 +50,7 @@ namespace Daldaren.Entity
             {
                 // This fallback depth applies when there is no wall or no material has been
                 // selected.
-                float depth = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, global::Daldaren.Shared.Units.LengthUnits.Fraction);
+                float depth = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, global::Daldaren.Shared.Units.LengthUnits.IF);
                 if (this.parentWall != null)
                 {
                     if (this.parentWall.Materials.BottomPlateMaterialPicker.SelectedInstanceMaterial != null)
@@ -66,7 +66,7 @@ namespace Daldaren.Entity
             get
             {
                 // The outer plate reads from the very-bottom picker, not the bottom plate picker.
-                float depth = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, global::Daldaren.Shared.Units.LengthUnits.Fraction);
+                float depth = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, global::Daldaren.Shared.Units.LengthUnits.IF);
                 if (this.parentWall != null)
                 {
                     if (this.parentWall.Materials.VeryBottomPlateMaterialPicker.SelectedInstanceMaterial != null)
@@ -82,7 +82,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                float width = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, global::Daldaren.Shared.Units.LengthUnits.Fraction);
+                float width = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, global::Daldaren.Shared.Units.LengthUnits.IF);
                 if (this.parentWall != null)
                 {
                     if (this.parentWall.Materials.BottomPlateMaterialPicker.SelectedInstanceMaterial != null)
@@ -97,7 +97,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                float width = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, global::Daldaren.Shared.Units.LengthUnits.Fraction);
+                float width = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, global::Daldaren.Shared.Units.LengthUnits.IF);
                 if (this.parentWall != null)
                 {
                     if (this.parentWall.Materials.VeryBottomPlateMaterialPicker.SelectedInstanceMaterial != null)

@@ -435,7 +435,7 @@ namespace Daldaren.Entity
 				}
 				else if (properties.HeaderStyleProps as HeaderStylePropertiesTruss != null)
 				{
-					highest = UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, Units.LengthUnits.Inch);
+					highest = UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, Units.LengthUnits.Inches);
 					lowest = 0;
 				}
 

@@ -90,7 +90,7 @@ namespace Daldaren.Entity
 
             // With detection turned off, the region test uses this small internal tolerance;
             // otherwise the default test is used.
-            float internalToleranceDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.35e-05f, Daldaren.Shared.Units.LengthUnits.Fractional);
+            float internalToleranceDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.35e-05f, Daldaren.Shared.Units.LengthUnits.IF);
 
             if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.NoInterferenceDetection) ?
                 member1.GetInterferenceRegions().Intersects(member2.GetInterferenceRegions(), internalToleranceDistance) :

@@ -641,7 +641,7 @@ namespace Daldaren.Entity
 					Units unitConverter = UnitsFactory.DefaultInstance;
 					// Without a wood wall parent, a fixed thickness given in inches is converted
 					// to internal units.
-					wallThickness = unitConverter.DistanceToInternal(0.29166666f, Shared.Units.LengthUnits.Inch);	
+					wallThickness = unitConverter.DistanceToInternal(0.29166666f, Shared.Units.LengthUnits.Inches);	
 				}
                 Hashtable memberCrossSections = (properties.HeaderStyleProps as Shared.DisplayProperties.HeaderStyleProperties).GetMemberCrossSections(
                     wallThickness,

@@ -314,7 +314,7 @@ namespace Daldaren.Entity
 
 			var headerBottom = headerPoints.Min(point => point.Y);
 			var headerTop = headerPoints.Max(point => point.Y);
-			var minWidthOfSupport = UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.Millimeters);
+			var minWidthOfSupport = UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.MM);
 			// The 100 mm floor keeps studs in a double or triple pack from counting as separate
 			// supports under a thin header.
 			var widthToUse = Math.Max(headerTop - headerBottom, minWidthOfSupport); // some walls have really tiny header heights.

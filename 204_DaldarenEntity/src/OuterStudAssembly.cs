@@ -170,17 +170,17 @@ namespace Daldaren.Entity
 
 		protected float cornerPostLongSide
 		{
-			get { return UnitsFactory.DefaultInstance.DistanceToInternal(0.19791666667f, LengthUnits.Imperial); }
+			get { return UnitsFactory.DefaultInstance.DistanceToInternal(0.19791666667f, LengthUnits.Inches); }
 		}
 
 		protected float cornerPostShortSide
 		{
-			get { return UnitsFactory.DefaultInstance.DistanceToInternal(0.078125f, LengthUnits.Imperial); }
+			get { return UnitsFactory.DefaultInstance.DistanceToInternal(0.078125f, LengthUnits.Inches); }
 		}
 
 		protected float threeSixteenths
 		{
-			get { return UnitsFactory.DefaultInstance.DistanceToInternal(0.015625f, LengthUnits.Imperial); }
+			get { return UnitsFactory.DefaultInstance.DistanceToInternal(0.015625f, LengthUnits.Inches); }
 		}
 
 		/// <summary>
@@ -1352,8 +1352,8 @@ namespace Daldaren.Entity
 			}
 			else 
 			{
-				studWidth = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, LengthUnits.Imperial);
-				studDepth = UnitsFactory.DefaultInstance.DistanceToInternal(0.29166666f, LengthUnits.Imperial);
+				studWidth = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, LengthUnits.Inches);
+				studDepth = UnitsFactory.DefaultInstance.DistanceToInternal(0.29166666f, LengthUnits.Inches);
 			}
 		}
 

@@ -606,7 +606,7 @@ namespace Daldaren.Entity
                 //Need to subtract 200mm from speedbrace type B for unit measurement length
                 if (StripBracingProperties.IsSpeedbrace(material) && StripBracingProperties.IsTypeB(material))
                 {
-                    length -= UnitsFactory.DefaultInstance.DistanceToInternal(200, Units.LengthUnits.Millimeters);
+                    length -= UnitsFactory.DefaultInstance.DistanceToInternal(200, Units.LengthUnits.MM);
                 }
             }
             else //user defined
@@ -1788,8 +1788,8 @@ namespace Daldaren.Entity
             float reductionFactor = 1.0f;
             // The factor is 1 up to 2700 mm of wall height, 2700/height up to 4200 mm, and 0 above
             // that. For example, a 3000 mm wall gives 0.9.
-            float reductionStartHeight = UnitsFactory.DefaultInstance.DistanceToInternal(2700, Units.LengthUnits.Millimeters);
-            float maximumHeight = UnitsFactory.DefaultInstance.DistanceToInternal(4200, Units.LengthUnits.Millimeters);
+            float reductionStartHeight = UnitsFactory.DefaultInstance.DistanceToInternal(2700, Units.LengthUnits.MM);
+            float maximumHeight = UnitsFactory.DefaultInstance.DistanceToInternal(4200, Units.LengthUnits.MM);
             float wallHeight = ((IStructural)this.parentWall).TopHeight - ((IStructural)this.parentWall).BottomHeight;
 
             if (wallHeight > maximumHeight)

@@ -83,7 +83,7 @@ namespace Daldaren.Entity
 											WebStartLocationEnum.TrussChord),
 										WebStartLocationEnum.TrussChord),
 									WebbingDirectionEnum.Vertical),
-								UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, Daldaren.Shared.Units.LengthUnits.Imperial)),
+								UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, Daldaren.Shared.Units.LengthUnits.Inches)),
 							IncludeStrongbackEnum.NotUsed),
 						IncludeStrongbackEnum.NotUsed),
 						0);
@@ -307,7 +307,7 @@ namespace Daldaren.Entity
 			FPointArray pts = new FPointArray();
 			// The marker is a diamond with a radius of 1.5 English fractional units. A radius
 			// below tolerance draws nothing.
-			float rad = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, Shared.Units.LengthUnits.EnglishFractional);
+			float rad = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, Shared.Units.LengthUnits.IF);
 
 			if (rad < Shared.Units.ToleranceDistance)
 			{

@@ -527,7 +527,7 @@ namespace Daldaren.Entity
 			}
 			// The contact needed from a truss against a header side is 85 mm vertically and the
 			// truss material width times ply horizontally.
-			float num = UnitsFactory.DefaultInstance.DistanceToInternal(85f, Units.LengthUnits.Millimeters);
+			float num = UnitsFactory.DefaultInstance.DistanceToInternal(85f, Units.LengthUnits.MM);
 			float internalDistance = roofTruss.MaterialWidthForLabelling * roofTruss.Ply;
 			foreach (OpeningAssembly allEntitiesOfType in EntityEnumerableUtilities.GetAllEntitiesOfType(this, typeof(OpeningAssembly), false))
 			{
@@ -566,7 +566,7 @@ namespace Daldaren.Entity
 			{
 				return false;
 			}
-			float num = UnitsFactory.DefaultInstance.DistanceToInternal(90f, Units.LengthUnits.Millimeters);
+			float num = UnitsFactory.DefaultInstance.DistanceToInternal(90f, Units.LengthUnits.MM);
 			float num2 = ((supporter.StructureType == StructuralType.RoofTruss) ? ((supporter as IRoofTruss).RoofTrussShape as IBasicTruss).MaterialDepthForLabelling : 0f);
 			foreach (OpeningAssembly item in EntityEnumerableUtilities.Filter(Entities, false, typeof(OpeningAssembly)))
 			{

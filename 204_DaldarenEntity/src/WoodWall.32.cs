@@ -99,9 +99,9 @@ namespace Daldaren.Entity
             {
                 float smallestXElevation = smallestX;
                 float largestXElevation = (StartsAtRightEnd) ? MirrorElevation(plyContainer.Poly.Left()) : plyContainer.Poly.Right();
-                pnl.Vtpleft = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(smallestXElevation, Units.LengthUnits.Fractional)));
-                pnl.Vtpright = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(largestXElevation, Units.LengthUnits.Fractional)));
-                pnl.Vtplength = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(plyContainer.LongestLength(), Units.LengthUnits.Fractional)));
+                pnl.Vtpleft = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(smallestXElevation, Units.LengthUnits.IF)));
+                pnl.Vtpright = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(largestXElevation, Units.LengthUnits.IF)));
+                pnl.Vtplength = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(plyContainer.LongestLength(), Units.LengthUnits.IF)));
             }
 
             if (Properties.TopPlateProps.HasLooseOuterPlate)
@@ -123,11 +123,11 @@ namespace Daldaren.Entity
                 pnl.Bundlerow = AssociatedStackedPanel.RowNumber;
             }
 
-            pnl.Maxheight = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(WallHeight, Units.LengthUnits.Fractional)));
-            pnl.Extsht1bot = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(Properties.SheathingProps.BottomEdgePanelHoldback, Units.LengthUnits.Fractional)));
-            pnl.Extsht1top = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(Properties.SheathingProps.TopEdgePanelHoldback, Units.LengthUnits.Fractional)));
-            pnl.Extsht1l = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(Properties.SheathingProps.LeftEdgePanelHoldback, Units.LengthUnits.Fractional)));
-            pnl.Extsht1r = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(Properties.SheathingProps.RightEdgePanelHoldback, Units.LengthUnits.Fractional)));
+            pnl.Maxheight = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(WallHeight, Units.LengthUnits.IF)));
+            pnl.Extsht1bot = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(Properties.SheathingProps.BottomEdgePanelHoldback, Units.LengthUnits.IF)));
+            pnl.Extsht1top = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(Properties.SheathingProps.TopEdgePanelHoldback, Units.LengthUnits.IF)));
+            pnl.Extsht1l = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(Properties.SheathingProps.LeftEdgePanelHoldback, Units.LengthUnits.IF)));
+            pnl.Extsht1r = (int)(Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(Properties.SheathingProps.RightEdgePanelHoldback, Units.LengthUnits.IF)));
             pnl.Extsht1des = Properties.SheathingProps.SheetZoneProps.PrimaryMaterialPicker.SelectedMaterialName;
 
             string panelLabel = GetLabel();
@@ -379,15 +379,15 @@ namespace Daldaren.Entity
 
                         float holeWidth = holePoly.Right() - holePoly.Left();
                         fanopen.HoleWidth = (int)Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(holeWidth,
-                            Units.LengthUnits.Fractional));
+                            Units.LengthUnits.IF));
                         fanopen.HoleHeight =
                             (int)
                             Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(
-                                holePoly.Top() - holePoly.Bottom(), Units.LengthUnits.Fractional));
+                                holePoly.Top() - holePoly.Bottom(), Units.LengthUnits.IF));
                         fanopen.HoleTop =
                             (int)
                             Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(holePoly.Top(),
-                                                                                       Units.LengthUnits.Fractional));
+                                                                                       Units.LengthUnits.IF));
                         float holeLeft = holePoly.Centre().X;
                         float absoluteHoleLeft;
                         if (StartsAtRightEnd)
@@ -401,7 +401,7 @@ namespace Daldaren.Entity
                         fanopen.HoleLoc =
                             (int)
                             Math.Round(UnitsFactory.DefaultInstance.InternalToDistance(absoluteHoleLeft - 0.5f * holeWidth,
-                                                                                       Units.LengthUnits.Fractional));
+                                                                                       Units.LengthUnits.IF));
                     }
                     tableCollection.Add(fanopen);
                 }
@@ -454,17 +454,17 @@ namespace Daldaren.Entity
                 if (mySheetMaterial != null)
                 {
                     cuts.Thickness = AddDashesToFIS(UnitsFactory.DefaultInstance.InternalDistanceToDisplayString(
-                        mySheetMaterial.Thickness, Units.LengthUnits.Decimal, Units.Display.General));
+                        mySheetMaterial.Thickness, Units.LengthUnits.Inches, Units.Display.General));
                 }
                 else if (myUserDefinedMaterial != null)
                 {
                     cuts.Thickness = AddDashesToFIS(UnitsFactory.DefaultInstance.InternalDistanceToDisplayString(
-                        myUserDefinedMaterial.Thickness, Units.LengthUnits.Decimal, Units.Display.General));
+                        myUserDefinedMaterial.Thickness, Units.LengthUnits.Inches, Units.Display.General));
                 }
                 cuts.Length= AddDashesToFIS(UnitsFactory.DefaultInstance.InternalDistanceToDisplayString(length,
-                                                                            Units.LengthUnits.Decimal, Units.Display.General));
+                                                                            Units.LengthUnits.Inches, Units.Display.General));
                 cuts.Width= AddDashesToFIS(UnitsFactory.DefaultInstance.InternalDistanceToDisplayString(width,
-                                                                            Units.LengthUnits.Decimal, Units.Display.General));
+                                                                            Units.LengthUnits.Inches, Units.Display.General));
                 
                 cuts.JobName = ContainingJob.Name;
                 cuts.WallLabel = Label.Text;

@@ -134,8 +134,8 @@ namespace Daldaren.Entity
             var leftVertical = new LineEq(new FPoint(leftOfWall, 0), new FPoint(leftOfWall, 100));
             var rightVertical = new LineEq(new FPoint(rightOfWall, 0), new FPoint(rightOfWall, 100));
             // Starting heel tolerance of 300 mm in internal units; GetPlatesAtHeels may widen it.
-            var leftHeelWidth = UnitsFactory.DefaultInstance.DistanceToInternal(300, Units.LengthUnits.Millimeters);
-            var rightHeelWidth = UnitsFactory.DefaultInstance.DistanceToInternal(300, Units.LengthUnits.Millimeters);
+            var leftHeelWidth = UnitsFactory.DefaultInstance.DistanceToInternal(300, Units.LengthUnits.MM);
+            var rightHeelWidth = UnitsFactory.DefaultInstance.DistanceToInternal(300, Units.LengthUnits.MM);
 
             GetPlatesAtHeels(horizPlateMembers, nonHorizPlateMembers, leftHorizontalPlates,
                 leftNonHorizontalPlates, rightHorizontalPlates, rightNonHorizontalPlates,

@@ -299,7 +299,7 @@ namespace Daldaren.Entity
 				FPoint topEnd = new FPoint(btmEnd.X, this.BottomHeightLocal(btmEnd.X));
 
                 //calculate the x val to use so it doesn't extend too far past the beam pocket
-                var dimLocX = beamPocket.EndMostX + Builder.DistanceToInternal(50, Daldaren.Shared.Units.LengthUnits.mm);
+                var dimLocX = beamPocket.EndMostX + Builder.DistanceToInternal(50, Daldaren.Shared.Units.LengthUnits.MM);
 
                 if(this.StartsAtRightEnd)
                 {

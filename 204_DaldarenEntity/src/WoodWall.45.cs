@@ -558,7 +558,7 @@ namespace Daldaren.Entity
         private bool BeamPocketsQualifyForLiftingPoints()
         {
             // remove beam pockets that are no, longer applicable, now they can't hit the roller when stacked
-            float maxBeamDepth = UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.Millimeters);
+            float maxBeamDepth = UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.MM);
 
             // Any pocket whose minimum height exceeds 300 mm disqualifies the whole wall.
             return !(from BeamPocket bP in EntityEnumerableUtilities.Filter<BeamPocket>(InternalEntities, false)

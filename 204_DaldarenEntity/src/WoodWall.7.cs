@@ -143,7 +143,7 @@ namespace Daldaren.Entity
                 {
                     // this is a beam/beam check, needs to be deeper to differ between beam and beampocket case
                     //
-                    float minimumOffset = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, Units.LengthUnits.SixteenthInches);
+                    float minimumOffset = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, Units.LengthUnits.SxthInch);
                     // one wall still have curvey section -possible to have more than four points to create region
                     // this can break our desired logic
                     // hopefully best fix is to accept beampocket

@@ -3512,7 +3512,7 @@ namespace Daldaren.Entity
 	    /// </summary>
 	    public float DimensionLineOffset
 	    {
-		    get { return UnitsFactory.DefaultInstance.DistanceToInternal(0.65f, Units.LengthUnits.Inch); }
+		    get { return UnitsFactory.DefaultInstance.DistanceToInternal(0.65f, Units.LengthUnits.Inches); }
         }
 
 	    public void GetDimensioningProfilePoints(out LormeNix.Geometry.Point2D[] tcPoints, out LormeNix.Geometry.Point2D[] bcPoints)

@@ -483,7 +483,7 @@ namespace Daldaren.Entity
 										// Tolerance of 1/96 ft, which is one eighth of an inch,
 										// widens the search window on the top plate around the
 										// supported beam.
-										float plateSplitTolerance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0F/96, Daldaren.Shared.Units.LengthUnits.ft);
+										float plateSplitTolerance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0F/96, Daldaren.Shared.Units.LengthUnits.Feet);
 
 										TopPlates topPlate = GetPlateComponent(true) as TopPlates;
 										TopPlateProperties topProps = topPlate.Properties as TopPlateProperties;
@@ -563,7 +563,7 @@ namespace Daldaren.Entity
 								// Truss building allows 10 inches of slack when cripple regions
 								// are matched to the stud; every other configuration requires an
 								// exact fit.
-								float tolerance = ProgramConfiguration.IsCurrentConfiguration(Configuration.BuildingForTruss) ? UnitsFactory.DefaultInstance.DistanceToInternal(10, Daldaren.Shared.Units.LengthUnits.inch) : 0;
+								float tolerance = ProgramConfiguration.IsCurrentConfiguration(Configuration.BuildingForTruss) ? UnitsFactory.DefaultInstance.DistanceToInternal(10, Daldaren.Shared.Units.LengthUnits.Inches) : 0;
 								LineSeg seg = new LineSeg(new FPoint(studStartX, 0), new FPoint(studEndX, 0));
 								foreach (IMorphComponentsToCrippleComponents component1 in engineeredComponentsOfMorpableTypes)
 								{

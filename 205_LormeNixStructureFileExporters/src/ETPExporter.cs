@@ -215,14 +215,14 @@ namespace LormeNix.Structure.FileExporters
             switch (viewType)
             {
                 case ViewType.Model3DView:
-                    var oneFtInInternal = UnitsFactory.DefaultInstance.DistanceToInternal(1.0F, LengthUnits.Foot);
-                    var oneInInternal = UnitsFactory.DefaultInstance.DistanceToInternal(1.0F, LengthUnits.Inch);
-                    var fourthInInternal = UnitsFactory.DefaultInstance.DistanceToInternal(0.25F, LengthUnits.Inch);
+                    var oneFtInInternal = UnitsFactory.DefaultInstance.DistanceToInternal(1.0F, LengthUnits.Feet);
+                    var oneInInternal = UnitsFactory.DefaultInstance.DistanceToInternal(1.0F, LengthUnits.Inches);
+                    var fourthInInternal = UnitsFactory.DefaultInstance.DistanceToInternal(0.25F, LengthUnits.Inches);
                     var oneFtContentScale = fourthInInternal / oneInInternal;
                     scale *= oneFtContentScale;
                     break;
                 case ViewType.LayoutSheetView:
-                    var oneTwelveInInternal = UnitsFactory.DefaultInstance.InternalToDistance(TolTwelveInchToInternal, LengthUnits.Inch);
+                    var oneTwelveInInternal = UnitsFactory.DefaultInstance.InternalToDistance(TolTwelveInchToInternal, LengthUnits.Inches);
                     scale *= oneTwelveInInternal;
                     break;
             }
@@ -280,8 +280,8 @@ namespace LormeNix.Structure.FileExporters
                 Write(Tags.EndOfFile);
 
                 // write other sizes
-                var oneFtInInternal = UnitsFactory.DefaultInstance.DistanceToInternal(1.0F, LengthUnits.Foot);
-                var fourthInInternal = UnitsFactory.DefaultInstance.DistanceToInternal(0.25F, LengthUnits.Inch);
+                var oneFtInInternal = UnitsFactory.DefaultInstance.DistanceToInternal(1.0F, LengthUnits.Feet);
+                var fourthInInternal = UnitsFactory.DefaultInstance.DistanceToInternal(0.25F, LengthUnits.Inches);
 
                 Write(Tags.DrawingScale);
                 // For model exports the trailer holds a quarter inch and one foot in internal

@@ -1970,7 +1970,7 @@ namespace Daldaren.Shared.DisplayProperties
             get
             {
                 // The birdsmouth range is fixed at 0 to 2 inches, converted to internal units.
-                return new Distance(Properties.Birdsmouth, UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.INCHES), UnitsFactory.DefaultInstance.DistanceToInternal(2, Units.LengthUnits.INCHES));
+                return new Distance(Properties.Birdsmouth, UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.Inches), UnitsFactory.DefaultInstance.DistanceToInternal(2, Units.LengthUnits.Inches));
             }
             set
             {
@@ -2036,7 +2036,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 if (Properties.IsSlave)
                 {
-                    return new Distance(Properties.Cantilever, UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.INCHES), UnitsFactory.DefaultInstance.DistanceToInternal(this.Properties.MasterPlane.Properties.Cantilever, Units.LengthUnits.INCHES));
+                    return new Distance(Properties.Cantilever, UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.Inches), UnitsFactory.DefaultInstance.DistanceToInternal(this.Properties.MasterPlane.Properties.Cantilever, Units.LengthUnits.Inches));
                 }
                 return new Distance(this.Properties.Cantilever);
 
@@ -2093,7 +2093,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 // The depth to match ranges from a quarter foot up to the current heel height. If
                 // the heel height is below a quarter foot, the maximum is below the minimum.
-                return new Distance(Properties.DepthToMatch, UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, Units.LengthUnits.FEET), Properties.HeelHeight);
+                return new Distance(Properties.DepthToMatch, UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, Units.LengthUnits.Feet), Properties.HeelHeight);
             }
             set
             {
@@ -2169,7 +2169,7 @@ namespace Daldaren.Shared.DisplayProperties
             get
             {
                 // The tag size is capped at 10 inches, converted to internal units.
-                return new Distance(Properties.PlaneTagSize, PropertiesPlane.PlaneTagMinimumSize, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.INCHES));
+                return new Distance(Properties.PlaneTagSize, PropertiesPlane.PlaneTagMinimumSize, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.Inches));
             }
             set
             {

@@ -322,7 +322,7 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					// The offset is limited to plus or minus 2000 mm, converted to internal units
 					// each time it is read.
-					get{ return new Distance( properties.VerticalOffset, UnitsFactory.DefaultInstance.DistanceToInternal( -2000.0f, LengthUnits.Millimeters ), UnitsFactory.DefaultInstance.DistanceToInternal( +2000.0f, LengthUnits.Millimeters ) ); }
+					get{ return new Distance( properties.VerticalOffset, UnitsFactory.DefaultInstance.DistanceToInternal( -2000.0f, LengthUnits.MM ), UnitsFactory.DefaultInstance.DistanceToInternal( +2000.0f, LengthUnits.MM ) ); }
 					set{ properties.VerticalOffset = value.Value; }
 				}
 
@@ -402,7 +402,7 @@ namespace Daldaren.Shared.DisplayProperties
 				public Distance DisplayRakeVerticalOffset
 				{
 					// Same plus or minus 2000 mm range as the eave offset.
-					get{ return new Distance( properties.RakeVerticalOffset, UnitsFactory.DefaultInstance.DistanceToInternal( -2000.0f, LengthUnits.Millimeters ), UnitsFactory.DefaultInstance.DistanceToInternal( +2000.0f, LengthUnits.Millimeters ) ); }
+					get{ return new Distance( properties.RakeVerticalOffset, UnitsFactory.DefaultInstance.DistanceToInternal( -2000.0f, LengthUnits.MM ), UnitsFactory.DefaultInstance.DistanceToInternal( +2000.0f, LengthUnits.MM ) ); }
 					set{ properties.RakeVerticalOffset = value.Value; }
 				}
 				

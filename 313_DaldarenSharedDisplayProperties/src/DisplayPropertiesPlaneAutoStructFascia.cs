@@ -298,7 +298,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// Limited to plus or minus 2000 sixteenths, which is 125 inches either way,
 				// converted to internal units.
-				return new Distance(this.properties.VerticalOffset, UnitsFactory.DefaultInstance.DistanceToInternal(-2000f, LengthUnits.Sixteenths), UnitsFactory.DefaultInstance.DistanceToInternal(2000f, LengthUnits.Sixteenths));
+				return new Distance(this.properties.VerticalOffset, UnitsFactory.DefaultInstance.DistanceToInternal(-2000f, LengthUnits.SxthInch), UnitsFactory.DefaultInstance.DistanceToInternal(2000f, LengthUnits.SxthInch));
 			}
 			set
 			{
@@ -417,7 +417,7 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// Uses the same plus or minus 125 inch range as the main fascia vertical offset.
-				return new Distance(this.properties.RakeVerticalOffset, UnitsFactory.DefaultInstance.DistanceToInternal(-2000f, LengthUnits.Sixteenths), UnitsFactory.DefaultInstance.DistanceToInternal(2000f, LengthUnits.Sixteenths));
+				return new Distance(this.properties.RakeVerticalOffset, UnitsFactory.DefaultInstance.DistanceToInternal(-2000f, LengthUnits.SxthInch), UnitsFactory.DefaultInstance.DistanceToInternal(2000f, LengthUnits.SxthInch));
 			}
 			set
 			{

@@ -118,7 +118,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     private float MinBattenLengthMinValue
     {
-      get { return UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.Millimeters); }
+      get { return UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.MM); }
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     private float MinBattenLengthMaxValue
     {
-      get { return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Millimeters); }
+      get { return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.MM); }
     }
     /// <summary>
     /// Minimum batten spacing
@@ -141,7 +141,7 @@ namespace Daldaren.Shared.DisplayProperties
         if (roofMaterialProps.IsPiggyback || ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific))
         {
           // Batten spacing pertains to piggyback plane.
-          return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.Millimeters);
+          return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.MM);
         }
 
         // If the roof supported-material picker is hidden, this falls back to the ceiling
@@ -162,7 +162,7 @@ namespace Daldaren.Shared.DisplayProperties
         if (roofMaterialProps.IsPiggyback || ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific))
         {
           // Batten spacing pertains to piggyback plane.
-          return UnitsFactory.DefaultInstance.DistanceToInternal(1200f, Units.LengthUnits.Millimeters);
+          return UnitsFactory.DefaultInstance.DistanceToInternal(1200f, Units.LengthUnits.MM);
         }
 
         return BrowsableDisplayRoofSupportedMaterial ?
@@ -199,9 +199,9 @@ namespace Daldaren.Shared.DisplayProperties
         // all four in step.
         if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
-          return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.Millimeters);
+          return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.MM);
         }
-        return UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.Millimeters);
+        return UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.MM);
       }
     }
     private float OffsetFromEaveMaxValue
@@ -210,9 +210,9 @@ namespace Daldaren.Shared.DisplayProperties
       {
         if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
-          return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Millimeters);
+          return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.MM);
         }
-        return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.Millimeters);
+        return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.MM);
       }
     }
 
@@ -222,9 +222,9 @@ namespace Daldaren.Shared.DisplayProperties
       {
         if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
-          return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.Millimeters);
+          return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.MM);
         }
-        return UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.Millimeters);
+        return UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.MM);
       }
     }
     private float OffsetFromRidgeLineMaxValue
@@ -233,9 +233,9 @@ namespace Daldaren.Shared.DisplayProperties
       {
         if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
-          return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Millimeters);
+          return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.MM);
         }
-        return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.Millimeters);
+        return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.MM);
       }
     }
 
@@ -245,9 +245,9 @@ namespace Daldaren.Shared.DisplayProperties
       {
         if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
-          return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.Millimeters);
+          return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.MM);
         }
-        return UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.Millimeters);
+        return UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.MM);
       }
     }
     private float OffsetFromHipLineMaxValue
@@ -256,9 +256,9 @@ namespace Daldaren.Shared.DisplayProperties
       {
         if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
-          return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Millimeters);
+          return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.MM);
         }
-        return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.Millimeters);
+        return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.MM);
       }
     }
 
@@ -268,9 +268,9 @@ namespace Daldaren.Shared.DisplayProperties
       {
         if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
-          return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.Millimeters);
+          return UnitsFactory.DefaultInstance.DistanceToInternal(0f, Units.LengthUnits.MM);
         }
-        return UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.Millimeters);
+        return UnitsFactory.DefaultInstance.DistanceToInternal(100f, Units.LengthUnits.MM);
       }
     }
     private float OffsetFromValleyLineMaxValue
@@ -279,9 +279,9 @@ namespace Daldaren.Shared.DisplayProperties
       {
         if (ApplicationConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.SAL))
         {
-          return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Millimeters);
+          return UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.MM);
         }
-        return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.Millimeters);
+        return UnitsFactory.DefaultInstance.DistanceToInternal(300f, Units.LengthUnits.MM);
       }
     }
     #region Browsable Methods

@@ -112,13 +112,13 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         public override void InitializeDefaultValues()
         {
-            Height = UnitsFactory.DefaultInstance.DistanceToInternal(20f, LengthUnits.Wall);
-            Width = UnitsFactory.DefaultInstance.DistanceToInternal(53f, LengthUnits.Wall);
-            Depth = UnitsFactory.DefaultInstance.DistanceToInternal(20f, LengthUnits.Wall);
+            Height = UnitsFactory.DefaultInstance.DistanceToInternal(20f, LengthUnits.Feet);
+            Width = UnitsFactory.DefaultInstance.DistanceToInternal(53f, LengthUnits.Feet);
+            Depth = UnitsFactory.DefaultInstance.DistanceToInternal(20f, LengthUnits.Feet);
             Weight = 0;
             AdditionalWeight = 0;
-            MaximumOverhang = UnitsFactory.DefaultInstance.DistanceToInternal(100f, LengthUnits.Wall);
-            MaximumRowGap = UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Wall);
+            MaximumOverhang = UnitsFactory.DefaultInstance.DistanceToInternal(100f, LengthUnits.Feet);
+            MaximumRowGap = UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Feet);
             DriverInstructions = string.Empty;
             NumBandingRows = 1;
         }

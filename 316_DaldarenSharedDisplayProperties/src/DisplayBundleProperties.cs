@@ -84,8 +84,8 @@ namespace Daldaren.Shared.DisplayProperties
                 // The limits are 1 to 20 in Wall units, converted to internal units. The same
                 // conversion is used for the stored value, so the range and the value are compared
                 // on one scale.
-                return new Distance(ContainedProperties.Height, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Wall),
-                                        UnitsFactory.DefaultInstance.DistanceToInternal(20f, LengthUnits.Wall));
+                return new Distance(ContainedProperties.Height, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Feet),
+                                        UnitsFactory.DefaultInstance.DistanceToInternal(20f, LengthUnits.Feet));
             }
             set { ContainedProperties.Height = value.Value; }
         }
@@ -100,8 +100,8 @@ namespace Daldaren.Shared.DisplayProperties
             get
             {
                 // Width allows up to 53 Wall units, far more than height or depth allow.
-                return new Distance(ContainedProperties.Width, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Wall),
-                                        UnitsFactory.DefaultInstance.DistanceToInternal(53f, LengthUnits.Wall));
+                return new Distance(ContainedProperties.Width, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Feet),
+                                        UnitsFactory.DefaultInstance.DistanceToInternal(53f, LengthUnits.Feet));
             }
             set { ContainedProperties.Width = value.Value; }
         }
@@ -115,8 +115,8 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                return new Distance(ContainedProperties.Depth, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Wall),
-                                        UnitsFactory.DefaultInstance.DistanceToInternal(20f, LengthUnits.Wall));
+                return new Distance(ContainedProperties.Depth, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Feet),
+                                        UnitsFactory.DefaultInstance.DistanceToInternal(20f, LengthUnits.Feet));
             }
             set { ContainedProperties.Depth = value.Value; }
         }
@@ -163,8 +163,8 @@ namespace Daldaren.Shared.DisplayProperties
             get
             {
                 // The lower limit is 0, so a bundle with no overhang at all is allowed.
-                return new Distance(ContainedProperties.MaximumOverhang, UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, LengthUnits.Wall),
-                                        UnitsFactory.DefaultInstance.DistanceToInternal(100f, LengthUnits.Wall));
+                return new Distance(ContainedProperties.MaximumOverhang, UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, LengthUnits.Feet),
+                                        UnitsFactory.DefaultInstance.DistanceToInternal(100f, LengthUnits.Feet));
             }
             set { ContainedProperties.MaximumOverhang = value.Value; }
         }
@@ -180,8 +180,8 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 // The lower limit is 1 in Decimal units and the upper limit is 10 in Wall units.
                 // The two bounds use different unit kinds.
-                return new Distance(ContainedProperties.MaximumRowGap, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Decimal),
-                                        UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Wall));
+                return new Distance(ContainedProperties.MaximumRowGap, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inches),
+                                        UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Feet));
             }
             set { ContainedProperties.MaximumRowGap = value.Value; }
         }

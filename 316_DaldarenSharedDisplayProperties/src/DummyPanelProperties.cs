@@ -93,8 +93,8 @@ namespace Daldaren.Shared.DisplayProperties
             // Defaults are 4 Wall units wide and 4 Decimal units thick, with a depth given in
             // TenThousanthInch. AutoAdd starts off.
             Name = Strings.Text(Strings.ID.STRING18534);
-            Width = UnitsFactory.DefaultInstance.DistanceToInternal(4, LengthUnits.Wall);
-            Thickness = UnitsFactory.DefaultInstance.DistanceToInternal(4, LengthUnits.Decimal);
+            Width = UnitsFactory.DefaultInstance.DistanceToInternal(4, LengthUnits.Feet);
+            Thickness = UnitsFactory.DefaultInstance.DistanceToInternal(4, LengthUnits.Inches);
             Depth = UnitsFactory.DefaultInstance.DistanceToInternal(80102, LengthUnits.TenThousanthInch);
             AutoAdd = false;
         }
@@ -164,7 +164,7 @@ namespace Daldaren.Shared.DisplayProperties
             // The lowest allowed thickness is the Units.TolSixteenthInchToInternal tolerance, not
             // zero.
             get { return new Distance(ContainedProperties.Thickness, Units.TolSixteenthInchToInternal,
-                                                                      UnitsFactory.DefaultInstance.DistanceToInternal(3, LengthUnits.Wall)); }
+                                                                      UnitsFactory.DefaultInstance.DistanceToInternal(3, LengthUnits.Feet)); }
             set { ContainedProperties.Thickness = value.Value; }
         }
 
@@ -177,7 +177,7 @@ namespace Daldaren.Shared.DisplayProperties
             // The lowest allowed width is Units.TolThreeHalfInchToInternal. The upper limit is 50
             // Wall units.
             get { return new Distance(ContainedProperties.Width, Units.TolThreeHalfInchToInternal,
-                                                                  UnitsFactory.DefaultInstance.DistanceToInternal(50, LengthUnits.Wall)); }
+                                                                  UnitsFactory.DefaultInstance.DistanceToInternal(50, LengthUnits.Feet)); }
             set { ContainedProperties.Width = value.Value; }
         }
 
@@ -187,8 +187,8 @@ namespace Daldaren.Shared.DisplayProperties
         [DisplayProperties.LocDescription(Strings.ID.STRING18542)] // "The depth (perpendicular to the plane of truss) of the dummy panel."
         public Distance DisplayDepth
         {
-            get { return new Distance(ContainedProperties.Depth, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Wall),
-                                                                  UnitsFactory.DefaultInstance.DistanceToInternal(40, LengthUnits.Wall)); }
+            get { return new Distance(ContainedProperties.Depth, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Feet),
+                                                                  UnitsFactory.DefaultInstance.DistanceToInternal(40, LengthUnits.Feet)); }
             set { ContainedProperties.Depth = value.Value; }
         }
 

@@ -72,7 +72,7 @@ namespace Daldaren.Shared.DisplayProperties
 		public override void InitializeDefaultValues()
 		{
 			Name      = Strings.Text(Strings.ID.STRING18527);
-            Thickness = UnitsFactory.DefaultInstance.DistanceToInternal(4, LengthUnits.Decimal);
+            Thickness = UnitsFactory.DefaultInstance.DistanceToInternal(4, LengthUnits.Inches);
 		}
         #region ISerializable Members
 		/// <summary>
@@ -137,8 +137,8 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // Limits run from 1 in Decimal units to 10 in Wall units, with both converted to
             // internal units.
-            get { return new Distance(ContainedProperties.Thickness, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Decimal),
-                                                                      UnitsFactory.DefaultInstance.DistanceToInternal(10, LengthUnits.Wall)); }
+            get { return new Distance(ContainedProperties.Thickness, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inches),
+                                                                      UnitsFactory.DefaultInstance.DistanceToInternal(10, LengthUnits.Feet)); }
             set { ContainedProperties.Thickness = value.Value; }
         }
 

@@ -80,10 +80,10 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // Default gap is 6 Wall units, filled with panels placed between the forks, each at
             // most 4 Wall units wide.
-            Width = UnitsFactory.DefaultInstance.DistanceToInternal(6, LengthUnits.Wall);
+            Width = UnitsFactory.DefaultInstance.DistanceToInternal(6, LengthUnits.Feet);
             SupportType = ForkGapSupport.Panels;
             PanelsPlacedBetweenForks = true;
-            MaxPanelWidth = UnitsFactory.DefaultInstance.DistanceToInternal(4, LengthUnits.Wall);
+            MaxPanelWidth = UnitsFactory.DefaultInstance.DistanceToInternal(4, LengthUnits.Feet);
         }
 
         #region ISerializable Members

@@ -68,7 +68,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// Defaults are an 8/16 inch bearing gap, a 6/8 inch overlap and a one foot maximum
 			// width.
-			bearingGapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(8, LengthUnits.Sixteenths);
+			bearingGapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(8, LengthUnits.SxthInch);
 			widthWithoutBearing = 0;
 			verticalStyle = LormeNix.ModeledTruss.Details.AdditionalVerticalStyleType.NotIncluded;
 			beamPocketType = RoofBeamPocketTypes.Standard;

@@ -300,7 +300,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// The offset is shown with bounds from the three-inch unit constant up to 999 in
 				// English1 length units, both converted to internal units.
-				return new Distance(this.ContainedProperties.MinimumOffset, Units.TolThreeInchToInternal, UnitsFactory.DefaultInstance.DistanceToInternal((float)999, Units.LengthUnits.English1));
+				return new Distance(this.ContainedProperties.MinimumOffset, Units.TolThreeInchToInternal, UnitsFactory.DefaultInstance.DistanceToInternal((float)999, Units.LengthUnits.Inches));
 			}
 			set
 			{

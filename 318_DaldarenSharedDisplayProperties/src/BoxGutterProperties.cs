@@ -126,10 +126,10 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         public override void InitializeDefaultValues()
         {
-            Depth = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, LengthUnits.Millimeters);
-            Width = UnitsFactory.DefaultInstance.DistanceToInternal(150.0f, LengthUnits.Millimeters);
+            Depth = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, LengthUnits.MM);
+            Width = UnitsFactory.DefaultInstance.DistanceToInternal(150.0f, LengthUnits.MM);
             NoOfParapets = ParapetCount.One;
-            ParapetHeight = UnitsFactory.DefaultInstance.DistanceToInternal(300.0f, LengthUnits.Millimeters);
+            ParapetHeight = UnitsFactory.DefaultInstance.DistanceToInternal(300.0f, LengthUnits.MM);
             NoOfVerticals = ParapetVerticalsCount.One;
             PlaceBoxGutterFillerWeb = false;
         }
@@ -315,7 +315,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// Width is capped at 1000 mm in internal units. Depth and parapet height use limits
 			// from RoofDetailUtil instead.
-			get { return (new Distance(this.containedProperties.Width, 0, UnitsFactory.DefaultInstance.DistanceToInternal(1000.0f, LengthUnits.Millimeters))); }
+			get { return (new Distance(this.containedProperties.Width, 0, UnitsFactory.DefaultInstance.DistanceToInternal(1000.0f, LengthUnits.MM))); }
 			set { this.containedProperties.Width = value.Value; }
 		}
 

@@ -332,7 +332,7 @@ namespace Daldaren.Shared.DisplayProperties
         public Distance DisplayBearingGapDistance
         {
             // The bearing gap is limited to between 0 and 3.5 inches, converted to internal units.
-            get { return new Distance(ContainedProperties.BearingGapDistance, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, Units.LengthUnits.inchFraction)); }
+            get { return new Distance(ContainedProperties.BearingGapDistance, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, Units.LengthUnits.IF)); }
             set { ContainedProperties.BearingGapDistance = value.Value; }
         }
 
@@ -374,8 +374,8 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // The overlap is bounded from 6 to 10 inches. The min and max are built with different
             // inch unit styles, but both describe inch values.
-            get { return new Distance(ContainedProperties.OverlapDistance, UnitsFactory.DefaultInstance.DistanceToInternal(6, Units.LengthUnits.inchFraction),
-                UnitsFactory.DefaultInstance.DistanceToInternal(10f, Units.LengthUnits.inchDecimal)); }
+            get { return new Distance(ContainedProperties.OverlapDistance, UnitsFactory.DefaultInstance.DistanceToInternal(6, Units.LengthUnits.IF),
+                UnitsFactory.DefaultInstance.DistanceToInternal(10f, Units.LengthUnits.Inches)); }
             set { ContainedProperties.OverlapDistance = value.Value; }
         }
 
@@ -389,8 +389,8 @@ namespace Daldaren.Shared.DisplayProperties
         public Distance DisplayBeamPocketMaximumWidth
         {
             // The maximum width is bounded from 3 to 6 inches.
-            get { return new Distance(ContainedProperties.BeamPocketMaximumWidth, UnitsFactory.DefaultInstance.DistanceToInternal(3, Units.LengthUnits.inchFraction),
-                UnitsFactory.DefaultInstance.DistanceToInternal(6f, Units.LengthUnits.inchDecimal)); }
+            get { return new Distance(ContainedProperties.BeamPocketMaximumWidth, UnitsFactory.DefaultInstance.DistanceToInternal(3, Units.LengthUnits.IF),
+                UnitsFactory.DefaultInstance.DistanceToInternal(6f, Units.LengthUnits.Inches)); }
             set { ContainedProperties.BeamPocketMaximumWidth = value.Value; }
         }
 

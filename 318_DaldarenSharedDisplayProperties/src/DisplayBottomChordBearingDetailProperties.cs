@@ -471,7 +471,7 @@ namespace Daldaren.Shared.DisplayProperties
          {
             // The setback is bounded from 0 to 135 mm, converted to internal units. For example,
             // with internal units in inches the upper bound is about 5.31.
-            return new Distance( ContainedProperties.EndVerticalSetback, 0, UnitsFactory.DefaultInstance.DistanceToInternal( 135, LengthUnits.Millimeters ) );
+            return new Distance( ContainedProperties.EndVerticalSetback, 0, UnitsFactory.DefaultInstance.DistanceToInternal( 135, LengthUnits.MM ) );
          }
          set
          {

@@ -242,7 +242,7 @@ namespace Daldaren.Shared.DisplayProperties
                 float minVal = 0f;
                 // The default is 135 mm, converted to internal units so the Distance editor shows
                 // it in the current display units; the minimum is 0.
-                float default_ = UnitsFactory.DefaultInstance.DistanceToInternal(135f, Units.LengthUnits.Millimeters);
+                float default_ = UnitsFactory.DefaultInstance.DistanceToInternal(135f, Units.LengthUnits.MM);
                 return new Distance(ContainedProperties.EndVerticalSetback, minVal, default_); 
             }
             // Only the numeric value is kept; the minimum and default travel with the getter.

@@ -126,7 +126,7 @@ namespace Daldaren.Shared.DisplayProperties
                 {
                     // Choosing custom resets the drop distance to 3.5 inches in internal units,
                     // and the distance field becomes editable through IsDropDistanceEnabled.
-                    ContainedProperties.DropTopDistance = UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, LengthUnits.IMPERIAL_INCHES);
+                    ContainedProperties.DropTopDistance = UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, LengthUnits.Inches);
                 }
             }
         }
@@ -141,9 +141,9 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                float dMin = UnitsFactory.DefaultInstance.DistanceToInternal(0, LengthUnits.IMPERIAL_INCHES);
+                float dMin = UnitsFactory.DefaultInstance.DistanceToInternal(0, LengthUnits.Inches);
                 // The editor limits the drop distance to 0 to 120 inches.
-                float dMax = UnitsFactory.DefaultInstance.DistanceToInternal(120f, LengthUnits.IMPERIAL_INCHES);
+                float dMax = UnitsFactory.DefaultInstance.DistanceToInternal(120f, LengthUnits.Inches);
                 return new Distance(this.droptopProperties.DropTopDistance, dMin, dMax);
             }
             set
@@ -187,7 +187,7 @@ namespace Daldaren.Shared.DisplayProperties
                             // Choosing EndOnly for a side resets that side's heel offset to 2 in
                             // IMPERIAL_FRACTIONAL units, which brings the offset fields into view
                             // with a starting value.
-                            this.ContainedProperties.LeftHeelOffset = UnitsFactory.DefaultInstance.DistanceToInternal(2f, LengthUnits.IMPERIAL_FRACTIONAL);
+                            this.ContainedProperties.LeftHeelOffset = UnitsFactory.DefaultInstance.DistanceToInternal(2f, LengthUnits.IF);
                         }
                     }
                     else if (item.DisplayName == Strings.Text(Strings.ID.GE_TRUSSPROPERTIES_RIGHTRAKINGTOPCHORDTYPE_DISPLAYNAME))
@@ -196,7 +196,7 @@ namespace Daldaren.Shared.DisplayProperties
                         rightStackedChord = (TrussStackedChordType)droptopProperties.RightRakingTopChordType;
                         if (rightStackedChord == TrussStackedChordType.EndOnly)
                         {
-                            this.ContainedProperties.RightHeelOffset = UnitsFactory.DefaultInstance.DistanceToInternal(2f, LengthUnits.IMPERIAL_FRACTIONAL);
+                            this.ContainedProperties.RightHeelOffset = UnitsFactory.DefaultInstance.DistanceToInternal(2f, LengthUnits.IF);
                         }
                     }
                 }
@@ -213,9 +213,9 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                float dMin = UnitsFactory.DefaultInstance.DistanceToInternal(0, LengthUnits.IMPERIAL_FRACTIONAL);
+                float dMin = UnitsFactory.DefaultInstance.DistanceToInternal(0, LengthUnits.IF);
                 // Both heel offsets are limited to 0 to 50 in IMPERIAL_FRACTIONAL units.
-                float dMax = UnitsFactory.DefaultInstance.DistanceToInternal(50f, LengthUnits.IMPERIAL_FRACTIONAL);
+                float dMax = UnitsFactory.DefaultInstance.DistanceToInternal(50f, LengthUnits.IF);
                 Distance leftOffsetDistance = new Distance(droptopProperties.LeftHeelOffset, dMin, dMax);
                 Distance rightOffsetDistance = new Distance(droptopProperties.RightHeelOffset, dMin, dMax);
 

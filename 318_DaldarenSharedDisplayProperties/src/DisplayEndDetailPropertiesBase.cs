@@ -338,8 +338,8 @@ namespace Daldaren.Shared.DisplayProperties
             // Limits are -10 to +10 inches, converted to internal units, so the adjustment may
             // shorten or extend the bottom chord.
             get => new Distance(this.ContainedProperties.LegDownBCAdjustment,
-                UnitsFactory.DefaultInstance.DistanceToInternal(-10f, LengthUnits.INCH),
-                UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.INCH));
+                UnitsFactory.DefaultInstance.DistanceToInternal(-10f, LengthUnits.Inches),
+                UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Inches));
             set => this.ContainedProperties.LegDownBCAdjustment = value.Value;
         }
 
@@ -366,8 +366,8 @@ namespace Daldaren.Shared.DisplayProperties
             // Overlap is limited to 0.5 to 10 inches; zero overlap is not allowed through the
             // grid.
             get => new Distance(this.ContainedProperties.OverlapDistance,
-                UnitsFactory.DefaultInstance.DistanceToInternal(0.5f, LengthUnits.INCH),
-                UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.INCH));
+                UnitsFactory.DefaultInstance.DistanceToInternal(0.5f, LengthUnits.Inches),
+                UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Inches));
             set => ContainedProperties.OverlapDistance = value.Value;
         }
 
@@ -381,8 +381,8 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // Link offset uses the same -10 to +10 inch range as the bottom chord adjustment.
             get => new Distance(this.ContainedProperties.LegDownLinkOffset,
-                UnitsFactory.DefaultInstance.DistanceToInternal(-10f, LengthUnits.INCH),
-                UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.INCH));
+                UnitsFactory.DefaultInstance.DistanceToInternal(-10f, LengthUnits.Inches),
+                UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Inches));
             set => ContainedProperties.LegDownLinkOffset = value.Value;
         }
 

@@ -240,7 +240,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// Setback is limited to the range 0 to 45 cm, converted to internal units, so the cap
 			// stays the same physical length in any display units.
-			get { return new Distance( ContainedProperties.EndVerticalSetback, 0f, UnitsFactory.DefaultInstance.DistanceToInternal( 45f, Daldaren.Shared.Units.LengthUnits.CentiMeters ) ); }
+			get { return new Distance( ContainedProperties.EndVerticalSetback, 0f, UnitsFactory.DefaultInstance.DistanceToInternal( 45f, Daldaren.Shared.Units.LengthUnits.CM ) ); }
 			set { ContainedProperties.EndVerticalSetback = value.Value; }
 		}
 

@@ -77,7 +77,7 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// The editor range runs from 0 to 10 inches, converted to internal units.
-				return new Distance(ContainedProperties.OffsetDistance, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Inch));
+				return new Distance(ContainedProperties.OffsetDistance, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Inches));
 			}
 			set
 			{

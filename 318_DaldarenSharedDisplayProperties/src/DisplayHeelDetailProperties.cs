@@ -692,7 +692,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // height use the RoofDetailUtil maximums instead.
                 return new Distance(
                     ContainedProperties.BoxGutterWidth, 0.0f, 
-                    UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.Millimeters));
+                    UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Units.LengthUnits.MM));
             }
             set
             {

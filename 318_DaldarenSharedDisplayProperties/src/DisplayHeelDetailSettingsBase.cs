@@ -395,7 +395,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // Slider length is limited to between zero and 10 inches, converted to internal units.
             // The offset and reduction distances use the same limit.
-            get { return new Distance(ContainedProperties.SliderLength, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.FRACTIONAL_INCH) ); }
+            get { return new Distance(ContainedProperties.SliderLength, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.IF) ); }
             set
             {
                 ContainedProperties.SliderLength = value.Value;
@@ -414,7 +414,7 @@ namespace Daldaren.Shared.DisplayProperties
         [DynamicBrowsable(nameof(DisplayOffsetDist))]
         public Distance DisplayOffsetDistance
         {
-            get { return new Distance(ContainedProperties.OffsetDistance, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.FRACTIONAL_INCH) ); }
+            get { return new Distance(ContainedProperties.OffsetDistance, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.IF) ); }
             set
             {
                 ContainedProperties.OffsetDistance = value.Value;
@@ -444,7 +444,7 @@ namespace Daldaren.Shared.DisplayProperties
         [DynamicBrowsable(nameof(ShouldDisplayReductionDistance))]
         public Distance DisplayReductionDistance
         {
-            get { return new Distance(ContainedProperties.ReductionDistance, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.FRACTIONAL_INCH) ); }
+            get { return new Distance(ContainedProperties.ReductionDistance, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.IF) ); }
             set
             {
                 ContainedProperties.ReductionDistance = value.Value;

@@ -483,11 +483,11 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                // Both butt cuts are limited to 0 through 6 in LengthUnits.TwelveInch, converted
+                // Both butt cuts are limited to 0 through 6 in LengthUnits.Feet, converted
                 // to internal units.
                 return new Distance(Properties.BCButtCut,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.TwelveInch),
-                    UnitsFactory.DefaultInstance.DistanceToInternal(6, Units.LengthUnits.TwelveInch));
+                    UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.Feet),
+                    UnitsFactory.DefaultInstance.DistanceToInternal(6, Units.LengthUnits.Feet));
             }
 
             set
@@ -506,8 +506,8 @@ namespace Daldaren.Shared.DisplayProperties
             get
             {
                 return new Distance(Properties.TCButtCut,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.TwelveInch),
-                    UnitsFactory.DefaultInstance.DistanceToInternal(6, Units.LengthUnits.TwelveInch));
+                    UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.Feet),
+                    UnitsFactory.DefaultInstance.DistanceToInternal(6, Units.LengthUnits.Feet));
             }
 
             set

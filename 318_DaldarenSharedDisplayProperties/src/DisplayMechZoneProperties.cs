@@ -359,8 +359,8 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// All location and size distances are limited to 1 through 100 ft, converted to
 				// internal units.
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.Location, minDistance, maxDistance);
 			}
@@ -381,8 +381,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.Width, minDistance, maxDistance);
 			}
@@ -402,8 +402,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.Width, minDistance, maxDistance);
 			}
@@ -427,8 +427,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.Width, minDistance, maxDistance);
 			}
@@ -452,8 +452,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.Length, minDistance, maxDistance);
 			}
@@ -475,8 +475,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.Height, minDistance, maxDistance);
 			}
@@ -498,8 +498,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.LowerThresholdOffset, minDistance, maxDistance);
 			}
@@ -559,8 +559,8 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// The butt cut is limited to 0 through 6 ft.
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(6.0f, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(6.0f, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.CollarTieButtCutt, minDistance, maxDistance);
 			}
@@ -642,8 +642,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.StackedBCLength, minDistance, maxDistance);
 			}
@@ -758,8 +758,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-                float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FEETINCHES);
+                float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.AC_CenterlineLocation, minDistance, maxDistance);
 			}
@@ -803,8 +803,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-                float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FEETINCHES);
+                float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.AC_UserWidth, minDistance, maxDistance);
 			}
@@ -1001,8 +1001,8 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// The lower threshold height is limited to 1 through 100 ft and shows only in plan
 				// view.
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.LowerThresholdHeight, minDistance, maxDistance);
 			}

@@ -282,7 +282,7 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// Offset is limited to the range 0 to 10 feet, converted to internal length units.
-				return new Distance(ContainedProperties.KickerWebOffset, 0, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.Foot));
+				return new Distance(ContainedProperties.KickerWebOffset, 0, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.Feet));
 			}
 			set
 			{

@@ -74,7 +74,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // The offset ranges from 0 up to 10 inches in internal units; negative offsets cannot
             // be entered.
-            get => new Distance(this.ContainedProperties.OffsetDistance, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.INCH));
+            get => new Distance(this.ContainedProperties.OffsetDistance, 0f, UnitsFactory.DefaultInstance.DistanceToInternal(10f, LengthUnits.Inches));
             set => this.ContainedProperties.OffsetDistance = value.Value;
         }
 

@@ -88,8 +88,8 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// Range passed to the Distance editor, 0 to 10 in internal units.
-				float minDropDist = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, LengthUnits.InternalUnits);
-				float maxDropDist = UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, LengthUnits.InternalUnits);
+				float minDropDist = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, LengthUnits.Inches);
+				float maxDropDist = UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, LengthUnits.Inches);
 				return new Distance(containedProperties.DropTopDistanceInInternalUnits, minDropDist, maxDropDist);
 			}
 			set => ContainedProperties.DropTopDistanceInInternalUnits = value.Value;
@@ -160,8 +160,8 @@ namespace Daldaren.Shared.DisplayProperties
 			get
             {
 				// Heel offsets are limited to 0 to 50 in internal units in the editor.
-				float minOffset = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, LengthUnits.InternalUnits);
-				float maxOffset = UnitsFactory.DefaultInstance.DistanceToInternal(50.0f, LengthUnits.InternalUnits);
+				float minOffset = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, LengthUnits.Inches);
+				float maxOffset = UnitsFactory.DefaultInstance.DistanceToInternal(50.0f, LengthUnits.Inches);
 
 				Distance leftOffsetDistance = new Distance(this.ContainedProperties.LeftHeelOffsetInInternalUnits, minOffset, maxOffset);
 				Distance rightOffsetDistance = new Distance(this.ContainedProperties.RightHeelOffsetInInternalUnits, minOffset, maxOffset);

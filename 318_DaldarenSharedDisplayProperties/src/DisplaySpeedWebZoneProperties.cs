@@ -230,7 +230,7 @@ namespace Daldaren.Shared.DisplayProperties
                                 // internal distance units.
                                 return new Distance(ContainedProperties.MinimumChaseWidth,
                                                         0.0f,
-                                                        UnitsFactory.DefaultInstance.DistanceToInternal(10, Daldaren.Shared.Units.LengthUnits.Foot));
+                                                        UnitsFactory.DefaultInstance.DistanceToInternal(10, Daldaren.Shared.Units.LengthUnits.Feet));
                         }
 
                         set
@@ -250,7 +250,7 @@ namespace Daldaren.Shared.DisplayProperties
                         {
                                 return new Distance(ContainedProperties.MaximumChaseWidth,
                                                     0.0f,
-                                                    UnitsFactory.DefaultInstance.DistanceToInternal(10, Daldaren.Shared.Units.LengthUnits.Foot));
+                                                    UnitsFactory.DefaultInstance.DistanceToInternal(10, Daldaren.Shared.Units.LengthUnits.Feet));
                         }
 
                         set
@@ -273,8 +273,8 @@ namespace Daldaren.Shared.DisplayProperties
                                 // The limits are 1 inch to 20 ft, expressed in internal units. The
                                 // row is hidden for the Equal and Converging directions, which use
                                 // a web count instead.
-                                float low = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Daldaren.Shared.Units.LengthUnits.Inch);
-                                float high = UnitsFactory.DefaultInstance.DistanceToInternal(20, Daldaren.Shared.Units.LengthUnits.Foot);
+                                float low = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Daldaren.Shared.Units.LengthUnits.Inches);
+                                float high = UnitsFactory.DefaultInstance.DistanceToInternal(20, Daldaren.Shared.Units.LengthUnits.Feet);
                                 return new Distance(ContainedProperties.HorizontalWebLength, low, high);
                         }
 

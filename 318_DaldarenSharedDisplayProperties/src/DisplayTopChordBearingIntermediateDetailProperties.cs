@@ -139,7 +139,7 @@ namespace Daldaren.Shared.DisplayProperties
 		public Distance DisplayBearingGapDistance
 		{
             // The grid limits this gap to between 0 and 12 mm.
-            get { return new Distance(this.ContainedProperties.BearingGapDistance, 0.0f, UnitsFactory.DefaultInstance.DistanceToInternal(12f, LengthUnits.Millimeters)); }
+            get { return new Distance(this.ContainedProperties.BearingGapDistance, 0.0f, UnitsFactory.DefaultInstance.DistanceToInternal(12f, LengthUnits.MM)); }
 		    set { this.ContainedProperties.BearingGapDistance = value.Value; }
 		}
 

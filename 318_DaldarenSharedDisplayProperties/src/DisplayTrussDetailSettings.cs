@@ -237,7 +237,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// The editor clamps the offset from zero up to 10 in fractional length units,
 			// converted to internal units. Negative offsets cannot be entered here.
-			get { return new Distance( ContainedProperties.EndVerticalOffset, 0.0f, UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, Units.LengthUnits.Fractional) ); }
+			get { return new Distance( ContainedProperties.EndVerticalOffset, 0.0f, UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, Units.LengthUnits.IF) ); }
 			set
 			{
 				ContainedProperties.EndVerticalOffset = value.Value;

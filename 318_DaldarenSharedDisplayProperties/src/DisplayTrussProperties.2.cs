@@ -144,7 +144,7 @@ namespace Daldaren.Shared.DisplayProperties
                 Units defaultInstance = UnitsFactory.DefaultInstance;
                 // Rafter thickness is limited to the range 0 to 10 feet, converted to internal
                 // units.
-                return new Distance(Properties.RafterThickness, 0.0f, defaultInstance.DistanceToInternal(10f, LengthUnits.Foot));
+                return new Distance(Properties.RafterThickness, 0.0f, defaultInstance.DistanceToInternal(10f, LengthUnits.Feet));
             }
             set
             {
@@ -428,8 +428,8 @@ namespace Daldaren.Shared.DisplayProperties
                 Units defaultInstance = UnitsFactory.DefaultInstance;
                 // Each heel offset is limited to the range 0 to 100 feet, converted to internal
                 // units.
-                Distance item = new Distance(Properties.LeftHeelOffset, 0.0f, defaultInstance.DistanceToInternal(100f, LengthUnits.Foot));
-                Distance item2 = new Distance(Properties.RightHeelOffset, 0.0f, defaultInstance.DistanceToInternal(100f, LengthUnits.Foot));
+                Distance item = new Distance(Properties.LeftHeelOffset, 0.0f, defaultInstance.DistanceToInternal(100f, LengthUnits.Feet));
+                Distance item2 = new Distance(Properties.RightHeelOffset, 0.0f, defaultInstance.DistanceToInternal(100f, LengthUnits.Feet));
                 return new ExpandableItemsPicker<Distance>(new List<ExpandablePickerItem<Distance>>
                 {
                     new ExpandablePickerItem<Distance>(item, Strings.ID.LeftStackedTopChord, Strings.ID.Category_DisplayHeelOffsetOrientationsHelp),

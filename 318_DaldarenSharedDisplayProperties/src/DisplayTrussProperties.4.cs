@@ -340,7 +340,7 @@ using Daldaren.SecureLicense;
       {
         // The bounds follow the same argument order as the stud spacing limits. The value may go
         // from a quarter inch up to the left heel height.
-        Distance depthOffset = new Distance(Properties.LeftDepthToMatch, UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, LengthUnits.Inch), this.leftHeelHeight);
+        Distance depthOffset = new Distance(Properties.LeftDepthToMatch, UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, LengthUnits.Inches), this.leftHeelHeight);
         return depthOffset;
       }
 
@@ -479,7 +479,7 @@ using Daldaren.SecureLicense;
       {
         // The bounds are a quarter inch and this.leftHeelHeight, passed in the same order as on
         // the left side.
-        Distance depthOffset = new Distance(Properties.RightDepthToMatch, UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, LengthUnits.Inch), this.leftHeelHeight);
+        Distance depthOffset = new Distance(Properties.RightDepthToMatch, UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, LengthUnits.Inches), this.leftHeelHeight);
         return depthOffset;
       }
 

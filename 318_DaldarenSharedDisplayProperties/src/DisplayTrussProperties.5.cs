@@ -124,15 +124,15 @@ public partial class DisplayTrussProperties : CompositeDisplayProperties, IJobSe
           // float.Parse uses the current culture and throws on text that is not a number, so an
           // empty stored value fails here.
           if (toDisplay)
-            result = new Distance(UnitsFactory.DefaultInstance.DistanceToInternal(float.Parse(val), LengthUnits.Metric)).ToString();
+            result = new Distance(UnitsFactory.DefaultInstance.DistanceToInternal(float.Parse(val), LengthUnits.MM)).ToString();
           else
           {
             // Going back, the typed text is parsed as a display distance, taken to British units,
             // then converted from British to metric, so the stored text stays metric whatever
             // units the user types in.
             float internalDistance = UnitsFactory.DefaultInstance.DisplayStringToInternal(val, Units.Type.Distance);
-            internalDistance = UnitsFactory.DefaultInstance.InternalToDistance(internalDistance, LengthUnits.British);
-            result = UnitsFactory.DefaultInstance.ConvertUnit(internalDistance, LengthUnits.British, LengthUnits.Metric).ToString();
+            internalDistance = UnitsFactory.DefaultInstance.InternalToDistance(internalDistance, LengthUnits.Inches);
+            result = UnitsFactory.DefaultInstance.ConvertUnit(internalDistance, LengthUnits.Inches, LengthUnits.MM).ToString();
           }
           break;
         case "A":

@@ -259,7 +259,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // The lowest allowed first member spacing is 1 ft, converted to internal units. There
             // is no practical upper bound.
-            get { return new SpacingDistance(Properties.FirstMemberSpacing, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.FEET), float.MaxValue); }
+            get { return new SpacingDistance(Properties.FirstMemberSpacing, UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Feet), float.MaxValue); }
             set { Properties.FirstMemberSpacing = value.Value; }
         }
 
@@ -367,7 +367,7 @@ namespace Daldaren.Shared.DisplayProperties
                 // Depth ranges from 0.75 in, converted to internal units, up to the standard
                 // distance from the units factory.
                 return new Distance(Properties.TrussDepth,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(0.75f, LengthUnits.INCHES),
+                    UnitsFactory.DefaultInstance.DistanceToInternal(0.75f, LengthUnits.Inches),
                     UnitsFactory.DefaultInstance.StandardDistance);
             }
             set { Properties.TrussDepth = value.Value; }

@@ -90,8 +90,8 @@ namespace Daldaren.Shared.DisplayProperties
 				// inches, with both bounds converted to internal units. Zero cannot be entered
 				// here, unlike the slope setdown.
 				return new Distance((float)this.Properties.Setdown,
-					UnitsFactory.DefaultInstance.DistanceToInternal(Units.TolSixteenthInchToInternal, Units.LengthUnits.InchFractions),
-					UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, Units.LengthUnits.InchFractions));
+					UnitsFactory.DefaultInstance.DistanceToInternal(Units.TolSixteenthInchToInternal, Units.LengthUnits.IF),
+					UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, Units.LengthUnits.IF));
 			}
 			set
 			{
@@ -149,8 +149,8 @@ namespace Daldaren.Shared.DisplayProperties
 				// The slope setdown ranges from 0 to 10 inches, so zero is allowed here, unlike
 				// the main setdown amount.
 				return new Distance((float)this.Properties.SlopeSetdown,
-                    UnitsFactory.DefaultInstance.DistanceToInternal(0f, Daldaren.Shared.Units.LengthUnits.InchFractions),
-					UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, Daldaren.Shared.Units.LengthUnits.InchFractions));
+                    UnitsFactory.DefaultInstance.DistanceToInternal(0f, Daldaren.Shared.Units.LengthUnits.IF),
+					UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, Daldaren.Shared.Units.LengthUnits.IF));
 			}
 			set
 			{
@@ -245,8 +245,8 @@ namespace Daldaren.Shared.DisplayProperties
 				// Setback is limited to 0 to 50 inches. It can be edited only when the type is
 				// Specified Setback; see ReadOnlySetback.
 				return new Distance(this.Properties.Setback,
-					UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.InchFractions),
-					UnitsFactory.DefaultInstance.DistanceToInternal(50.0f, Units.LengthUnits.InchFractions));
+					UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.IF),
+					UnitsFactory.DefaultInstance.DistanceToInternal(50.0f, Units.LengthUnits.IF));
 			}
 			set
 			{

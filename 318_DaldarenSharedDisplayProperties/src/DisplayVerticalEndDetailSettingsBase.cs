@@ -302,7 +302,7 @@ namespace Daldaren.Shared.DisplayProperties
             // Width is limited to 0 to 1000 mm. Depth and parapet height take their upper limits
             // from RoofDetailUtil.
             get => new Distance(ContainedProperties.BoxGutterWidth, 0,
-                UnitsFactory.DefaultInstance.DistanceToInternal(1000f, LengthUnits.Millimeters));
+                UnitsFactory.DefaultInstance.DistanceToInternal(1000f, LengthUnits.MM));
             set
             {
                 ContainedProperties.BoxGutterWidth      = value.Value;

@@ -181,7 +181,7 @@ namespace Daldaren.Shared.DisplayProperties
          additionalLegDownEndVerticalPlies = AdditionalEndVerticalPlyCount.One;
          additionalVerticalStyle = AdditionalVerticalStyleType.Full;
          // Defaults to one inch, converted to internal distance units.
-         overlapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inch);
+         overlapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inches);
          endMemberMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Truss, RootOrganization.Id);
          selectedEndMemberMaterial = null;
          legDownBCAdjustment = 0;
@@ -301,7 +301,7 @@ namespace Daldaren.Shared.DisplayProperties
          legDownEndVerticalPlies = EndVerticalPlyCount.One;
          additionalLegDownEndVerticalPlies = AdditionalEndVerticalPlyCount.One;
          additionalVerticalStyle = AdditionalVerticalStyleType.Full;
-         overlapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inch);
+         overlapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inches);
          selectedEndMemberMaterial = null;
          legDownBCAdjustment = 0;
       }

@@ -59,7 +59,7 @@ namespace Daldaren.Shared.DisplayProperties
       _additionalVerticalStyle = AdditionalVerticalStyleType.Full;
       // Stored in internal distance units, so the default is one inch whatever units the user
       // displays.
-      _overlapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.Inch);
+      _overlapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.Inches);
 
       // Set the default for End vertical material to No Preference.
       _endMemberMaterial = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Truss, Facilities.RootOrganization.Id);
@@ -667,8 +667,8 @@ namespace Daldaren.Shared.DisplayProperties
         // converted to internal units.
         return new Distance(
           this.ContainedProperties.LegDownBCAdjustment,
-          UnitsFactory.DefaultInstance.DistanceToInternal(-10.0f, Units.LengthUnits.Inch),
-          UnitsFactory.DefaultInstance.DistanceToInternal(10.00f, Units.LengthUnits.Inch));
+          UnitsFactory.DefaultInstance.DistanceToInternal(-10.0f, Units.LengthUnits.Inches),
+          UnitsFactory.DefaultInstance.DistanceToInternal(10.00f, Units.LengthUnits.Inches));
       }
       set
       {
@@ -710,8 +710,8 @@ namespace Daldaren.Shared.DisplayProperties
         // The overlap distance is limited to between zero and ten inches; negative overlap is not
         // offered.
         return new Distance(ContainedProperties.OverlapDistance,
-          UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.Inch),
-          UnitsFactory.DefaultInstance.DistanceToInternal(10.00f, Units.LengthUnits.Inch));
+          UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.Inches),
+          UnitsFactory.DefaultInstance.DistanceToInternal(10.00f, Units.LengthUnits.Inches));
       }
       set
       {

@@ -319,7 +319,7 @@ namespace Daldaren.Shared.DisplayProperties
       get
       {
         // Range 0 to 10 inches, converted to internal distance units.
-        return new Distance(ContainedProperties.KickerWebOffset, 0, UnitsFactory.DefaultInstance.DistanceToInternal(10, Daldaren.Shared.Units.LengthUnits.inches));
+        return new Distance(ContainedProperties.KickerWebOffset, 0, UnitsFactory.DefaultInstance.DistanceToInternal(10, Daldaren.Shared.Units.LengthUnits.Inches));
       }
       set
       {

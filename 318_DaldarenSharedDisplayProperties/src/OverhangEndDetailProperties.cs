@@ -141,7 +141,7 @@ namespace Daldaren.Shared.DisplayProperties
             }
             // The model offset is read as inches and stored in internal length units; for example
             // 6 becomes the internal equivalent of 6 inches.
-            verticalOffset = UnitsFactory.DefaultInstance.DistanceToInternal(detailData.VerticalOffset, Units.LengthUnits.Inch);
+            verticalOffset = UnitsFactory.DefaultInstance.DistanceToInternal(detailData.VerticalOffset, Units.LengthUnits.Inches);
         }
 
         /// <summary>

@@ -100,12 +100,12 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         internal static float BoxGutterDepthMax // 60 inches or 1500 mm
         {
-			get { return UnitsFactory.DefaultInstance.DistanceToInternal(1500, LengthUnits.Millimeters); }
+			get { return UnitsFactory.DefaultInstance.DistanceToInternal(1500, LengthUnits.MM); }
         }
                 
         internal static float ParapetHeightMax // 60 inches or 1500 mm
         {
-			get { return UnitsFactory.DefaultInstance.DistanceToInternal(1500, LengthUnits.Millimeters); }
+			get { return UnitsFactory.DefaultInstance.DistanceToInternal(1500, LengthUnits.MM); }
         }
 
         /// <summary>

@@ -288,10 +288,10 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // Defaults are given in inches and feet and converted to internal distance units, so
             // they stay correct whatever the internal unit is.
-            this.keyGap = (float)(UnitsFactory.DefaultInstance.DistanceToInternal(0.5f, LengthUnits.InchUnit));
-            this.keyHeight = (float)(UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.FootUnit));
+            this.keyGap = (float)(UnitsFactory.DefaultInstance.DistanceToInternal(0.5f, LengthUnits.Inches));
+            this.keyHeight = (float)(UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Feet));
             this.createKeyRibbon = false;
-            this.keyRibbonThickness = (float)(UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.InchUnit));  
+            this.keyRibbonThickness = (float)(UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.Inches));  
             this.verticals_TopKey = 1;
             this.cutBottomChordBy_TopKey = 0;
             this.verticals_BottomKey = 1;
@@ -573,7 +573,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
             // The grid limits the ribbon thickness to 0..1.5 inch, which is the same as its
             // default.
-            get { return (new Distance(this.Properties.KeyRibbonThickness,0.0f,UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.InchUnit))); }
+            get { return (new Distance(this.Properties.KeyRibbonThickness,0.0f,UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.Inches))); }
             set
             {
                 this.Properties = RoofKeyDetailProperties.New_KeyRibbonThickness(this.Properties, value.Value);
@@ -588,7 +588,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // The grid limits the gap to 0..1.4375 inch. Changing either bound here does not touch
             // the stored value.
-            get { return (new Distance(this.Properties.KeyGap, 0.0f, UnitsFactory.DefaultInstance.DistanceToInternal(1.4375f, LengthUnits.InchUnit))); }
+            get { return (new Distance(this.Properties.KeyGap, 0.0f, UnitsFactory.DefaultInstance.DistanceToInternal(1.4375f, LengthUnits.Inches))); }
             set
             {
                 this.Properties = RoofKeyDetailProperties.New_KeyGap(this.Properties, value.Value);

@@ -81,7 +81,7 @@ namespace Daldaren.Shared.DisplayProperties
             _length = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(10.0f, Daldaren.Shared.Units.LengthUnits.Feet);
 
             _collarTieOption = MechZoneCollarTieOption.CutBelow;
-            _collarTieButtCutt = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, Daldaren.Shared.Units.LengthUnits.Inch);
+            _collarTieButtCutt = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(0.25f, Daldaren.Shared.Units.LengthUnits.Inches);
 
             _unInhabitable = true;
 
@@ -102,7 +102,7 @@ namespace Daldaren.Shared.DisplayProperties
             _acAppliedLocation = MechZoneACAppliedLocation.BottomChord;
 
             _thresholdHeight = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(8.0f, Daldaren.Shared.Units.LengthUnits.Feet);
-            _thresholdOffset = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, Daldaren.Shared.Units.LengthUnits.Inch);
+            _thresholdOffset = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(3.5f, Daldaren.Shared.Units.LengthUnits.Inches);
 
             // A unit mass and capacity of zero means no mechanical unit load is set by default.
             _unitMass = 0;

@@ -146,11 +146,11 @@ namespace Daldaren.Shared.DisplayProperties
 			// Defaults are given in inches and converted to internal units: chase width 6 to 24
 			// inches, web length 15 inches.
 			_minimumChaseWidth = UnitsFactory.DefaultInstance
-				.DistanceToInternal( 6.0F, LengthUnits.LU_Inches );
+				.DistanceToInternal( 6.0F, LengthUnits.Inches );
 			_maximumChaseWidth = UnitsFactory.DefaultInstance
-				.DistanceToInternal( 24.0F, LengthUnits.LU_Inches );
+				.DistanceToInternal( 24.0F, LengthUnits.Inches );
 			_horizontalWebLength = UnitsFactory.DefaultInstance
-				.DistanceToInternal( 15.0F, LengthUnits.LU_Inches );
+				.DistanceToInternal( 15.0F, LengthUnits.Inches );
 			_numberOfWebs = 5;
 			// Matches the default count of 5 webs, and is the same method the NumberOfWebs setter
 			// would choose.

@@ -37,7 +37,7 @@ namespace Daldaren.Shared.DisplayProperties
       // the eighth inch constant, both converted to internal units.
       if (Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Metric))
       {
-        this.stackedTopChordSegmentNotchingTolerance = UnitsFactory.DefaultInstance.DistanceToInternal(10f, Units.LengthUnits.Millimeters);
+        this.stackedTopChordSegmentNotchingTolerance = UnitsFactory.DefaultInstance.DistanceToInternal(10f, Units.LengthUnits.MM);
       }
       else
       {

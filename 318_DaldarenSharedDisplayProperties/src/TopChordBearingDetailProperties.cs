@@ -218,7 +218,7 @@ namespace Daldaren.Shared.DisplayProperties
             // The default ledger material is looked up for the root organization.
             ledgerMaterialSelection = NonDesignMaterialSelection.NewInstance(MaterialApplicationCategory.Ledgers, Daldaren.SuiteHelpers.Facilities.RootOrganization.Id);
             // The default gap is 10 inches, converted to internal length units.
-            gapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(10,Daldaren.Shared.Units.LengthUnits.IN);
+            gapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(10,Daldaren.Shared.Units.LengthUnits.Inches);
             EndDetailProps = TopChordEndDetailProperties.New();
         }
 

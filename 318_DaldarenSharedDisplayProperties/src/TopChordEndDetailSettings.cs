@@ -241,7 +241,7 @@ namespace Daldaren.Shared.DisplayProperties
             get
             {
                 // Picker range is 0 up to 10 inches, converted to internal length units.
-                return new Distance(ContainedProperties.EndVerticalOffset, 0, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.In));
+                return new Distance(ContainedProperties.EndVerticalOffset, 0, UnitsFactory.DefaultInstance.DistanceToInternal(10, Units.LengthUnits.Inches));
             }
             set
             {

@@ -79,7 +79,7 @@ namespace Daldaren.Shared.DisplayProperties
 			topProfileMethod = TopChordAutoProfile.FillRoofSpace;
 			// Default minimum end chord length is 6 inches, converted to internal distance units
 			// so it stays valid whatever display units are active.
-			endChordMinimumLength = (float)UnitsFactory.DefaultInstance.DistanceToInternal(6,Units.LengthUnits.unitsIn);
+			endChordMinimumLength = (float)UnitsFactory.DefaultInstance.DistanceToInternal(6,Units.LengthUnits.Inches);
 			autoProfileFlip = true;
 		}
 	}

@@ -50,7 +50,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// The default is Verdana at 120 points, expressed in internal distance units so the
 			// symbol text scales with the drawing.
-			return new OptiFont("Verdana", UnitsFactory.DefaultInstance.DistanceToInternal(120, Units.LengthUnits.unitsPt));
+			return new OptiFont("Verdana", UnitsFactory.DefaultInstance.DistanceToInternal(120, Units.LengthUnits.Points));
 		}
 
 		private  TrussAutoStrutProperties(SerializationInfo info, StreamingContext context)
@@ -79,7 +79,7 @@ namespace Daldaren.Shared.DisplayProperties
 			// Only the option and font are reset here; the symbol location keeps its field
 			// initializer value of Center.
 			_autoStrutOption = AutoStrutOptions.Disable;
-			_font = new OptiFont("Verdana", UnitsFactory.DefaultInstance.DistanceToInternal(120,Units.LengthUnits.unitsPt));
+			_font = new OptiFont("Verdana", UnitsFactory.DefaultInstance.DistanceToInternal(120,Units.LengthUnits.Points));
 		}
 
 	}

@@ -311,9 +311,9 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// Defaults are given in decimal length units and converted to internal units: a
 			// setback of 7 and a setdown of 0.125.
-			Setback = UnitsFactory.DefaultInstance.DistanceToInternal(7, Units.LengthUnits.Decimal);
-			Setdown = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, Units.LengthUnits.Decimal);
-			SlopeSetdown = UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.Decimal);
+			Setback = UnitsFactory.DefaultInstance.DistanceToInternal(7, Units.LengthUnits.Inches);
+			Setdown = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, Units.LengthUnits.Inches);
+			SlopeSetdown = UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.Inches);
 			Method = SetdownInfo.SetdownMethod.PerpendicularSDM;
 			Chord = SetdownInfo.SetdownChord.TopChord;
 

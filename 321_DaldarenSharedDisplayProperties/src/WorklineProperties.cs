@@ -154,8 +154,8 @@ namespace Daldaren.Shared.DisplayProperties
 		public override void InitializeDefaultValues()
 		{
 			this.sameElevation = true;
-            this.startPoint = new Point3D(0.0f, 0.0f, UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.Inch));
-            this.endPoint = new Point3D(0.0f, 0.0f, UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.Inch));
+            this.startPoint = new Point3D(0.0f, 0.0f, UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.Inches));
+            this.endPoint = new Point3D(0.0f, 0.0f, UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.Inches));
 		}
 
 		public void GetObjectData(SerializationInfo info, StreamingContext context)

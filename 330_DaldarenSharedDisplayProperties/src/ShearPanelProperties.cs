@@ -286,7 +286,7 @@ namespace Daldaren.Shared.DisplayProperties
 			this.inputJustification = ShearComponentLineJustification.Center;
 			// Grout depth is stored in internal distance units. The default is 1.5 inches
 			// converted by the units factory.
-			this.groutDepth = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, Daldaren.Shared.Units.LengthUnits.Inch); //Inches
+			this.groutDepth = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, Daldaren.Shared.Units.LengthUnits.Inches); //Inches
 
 			this.headerProps = HeaderProperties.NewInstance();
 			this.createHeader = false;
@@ -760,8 +760,8 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					var matPanel = (this.PanelSelection.SelectedInstanceMaterial as IShearPanel);
 					var height = matPanel.NetPanelHeight;
-					computed = height != UnitsFactory.DefaultInstance.DistanceToInternal(78.0f, Shared.Units.LengthUnits.Inch) && 
-						height != UnitsFactory.DefaultInstance.DistanceToInternal(79.5f, Shared.Units.LengthUnits.Inch);
+					computed = height != UnitsFactory.DefaultInstance.DistanceToInternal(78.0f, Shared.Units.LengthUnits.Inches) && 
+						height != UnitsFactory.DefaultInstance.DistanceToInternal(79.5f, Shared.Units.LengthUnits.Inches);
 				}
 				return computed;
 			}

@@ -384,7 +384,7 @@ namespace Daldaren.Entity {
 
                                 // Check It is First Full or Second Full (shrink or not shrink)
                                 if ( (Properties.TopChordPly * Properties.TopChordDepth) < stepDropDist ) {
-                                    float defaultShortChordValue = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(67.5f, Daldaren.Shared.Units.LengthUnits.Inch);
+                                    float defaultShortChordValue = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(67.5f, Daldaren.Shared.Units.LengthUnits.Inches);
                                     sd.Properties = TopChordStepFloorDetailProperties.New_InnerShortChordLength((TopChordStepFloorDetailProperties)sd.Properties, defaultShortChordValue);
                                     sd.Properties = TopChordStepFloorDetailProperties.New_OuterShortChordLength((TopChordStepFloorDetailProperties)sd.Properties, defaultShortChordValue);
                                 }

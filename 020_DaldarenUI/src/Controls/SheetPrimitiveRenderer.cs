@@ -318,7 +318,7 @@ namespace Daldaren.UI.Controls
       float yPageOffset = (displayRect.Height - actualPageSize.Height) / 2;
       grfx.TranslateTransform(xPageOffset, yPageOffset, System.Drawing.Drawing2D.MatrixOrder.Append);
 
-      float factor = 1.0f / UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.inch);
+      float factor = 1.0f / UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inches);
       grfx.ScaleTransform(factor, factor);         //  scale to inches
     }
 

@@ -894,7 +894,7 @@ if (Daldaren.Security.SecurityChecker.HideFeaturesUnderConsideration)
 				if (activeView is LayoutSheetView)
 				{	// Layout view is not a DrawingView, so it must be treated differently just to be safe.
 					// No zoom allowed on layout view that is smaller than 1 inch in any direction.
-					float value = activeView.ViewRouter.Units.DistanceToInternal(1, LengthUnits.Inch);
+					float value = activeView.ViewRouter.Units.DistanceToInternal(1, LengthUnits.Inches);
 					if (zoomArea.Width > value && zoomArea.Height > value)
 					{
 						valid = true;

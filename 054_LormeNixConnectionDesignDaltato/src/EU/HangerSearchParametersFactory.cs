@@ -573,26 +573,26 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
         {
             // 999 mm is the tallest supporting member height the search takes. H1 is capped to it
             // below, and H3 is reduced by whatever the supporter exceeds it by.
-            float maxStructureHeight = UnitsFactory.DefaultInstance.DistanceToInternal(999f, Units.LengthUnits.mm);
+            float maxStructureHeight = UnitsFactory.DefaultInstance.DistanceToInternal(999f, Units.LengthUnits.MM);
             IBearing bearing = connectorGeom.MyBearings[0];
 
             // W1, IN:mm
             float width1, height1;
             ConnectorDesignEngineUtilties.GetStructrualGeometry(bearing.ISupporter, bearing.SupporterPlyCount, false, out width1, out height1);
-            searchParams.W1 = UnitsFactory.DefaultInstance.InternalToDistance(width1, Units.LengthUnits.mm);
+            searchParams.W1 = UnitsFactory.DefaultInstance.InternalToDistance(width1, Units.LengthUnits.MM);
 
             // H1, IN:mm
-            searchParams.H1 = Math.Min(UnitsFactory.DefaultInstance.InternalToDistance(height1, Units.LengthUnits.mm), 999f);
+            searchParams.H1 = Math.Min(UnitsFactory.DefaultInstance.InternalToDistance(height1, Units.LengthUnits.MM), 999f);
 
             // W2, IN:mm
             float width2, height2;
             // Both calls pass false for the same flag, so width and height are measured the same
             // way for the supporter and the supported member.
             ConnectorDesignEngineUtilties.GetStructrualGeometry(bearing.ISupported, bearing.SupporterPlyCount, false, out width2, out height2);
-            searchParams.W2 = UnitsFactory.DefaultInstance.InternalToDistance(width2, Units.LengthUnits.mm);
+            searchParams.W2 = UnitsFactory.DefaultInstance.InternalToDistance(width2, Units.LengthUnits.MM);
 
             // H2, IN:mm
-            searchParams.H2 = UnitsFactory.DefaultInstance.InternalToDistance(height2, Units.LengthUnits.mm);
+            searchParams.H2 = UnitsFactory.DefaultInstance.InternalToDistance(height2, Units.LengthUnits.MM);
 
             // H3, IN:mm
             float heightToNailOn = bearing.ISupported.BottomHeight - bearing.ISupporter.BottomHeight;
@@ -611,7 +611,7 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
             {
                 heightToNailOn = 0f;
             }
-            searchParams.H3 = UnitsFactory.DefaultInstance.InternalToDistance(heightToNailOn, Units.LengthUnits.mm);
+            searchParams.H3 = UnitsFactory.DefaultInstance.InternalToDistance(heightToNailOn, Units.LengthUnits.MM);
 
             // Skew, IN:degrees
             searchParams.Skew = UnitsFactory.DefaultInstance.InternalToAngle(connectorGeom.SkewAngle, Units.AngleUnits.Degrees);

@@ -255,7 +255,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
             get
             {
                 // Engine sizes are in inches and are converted to internal distance units.
-                return UnitsFactory.DefaultInstance.DistanceToInternal(this.outputData.HSize, LengthUnits.Imperial);
+                return UnitsFactory.DefaultInstance.DistanceToInternal(this.outputData.HSize, LengthUnits.Inches);
             }
         }
 
@@ -263,7 +263,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
         {
             get
             {
-                return UnitsFactory.DefaultInstance.DistanceToInternal(this.outputData.WSize, LengthUnits.Imperial);
+                return UnitsFactory.DefaultInstance.DistanceToInternal(this.outputData.WSize, LengthUnits.Inches);
             }
         }
 
@@ -271,7 +271,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
         {
             get
             {
-                return UnitsFactory.DefaultInstance.DistanceToInternal(this.outputData.BSize, LengthUnits.Imperial);
+                return UnitsFactory.DefaultInstance.DistanceToInternal(this.outputData.BSize, LengthUnits.Inches);
             }
         }
 

@@ -13,7 +13,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
     /// </summary>
     internal abstract class InputDataValuesFactoryNorthAmerica
     {
-        private static readonly float maxSupporterHeight = UnitsFactory.DefaultInstance.DistanceToInternal(17.25f, LengthUnits.Inch);
+        private static readonly float maxSupporterHeight = UnitsFactory.DefaultInstance.DistanceToInternal(17.25f, LengthUnits.Inches);
         protected const string seriesForUdm = "SPF";
 
         public InputDataValues CreateInstance(IJobPortalEx jobPortal, IConnectorGeom connectorGeom, ControlData controlData)
@@ -201,8 +201,8 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
                 // to inches for the engine.
                 ConnectorDesignEngineUtilties.GetStructrualGeometry(bearing.ISupporter, 1.0f, true, out width, out height);
                 supporter.Ply = bearing.SupporterPlyCount;
-                supporter.Height = UnitsFactory.DefaultInstance.InternalToDistance(height, LengthUnits.Inch);
-                supporter.Width = UnitsFactory.DefaultInstance.InternalToDistance(width, LengthUnits.Inch);
+                supporter.Height = UnitsFactory.DefaultInstance.InternalToDistance(height, LengthUnits.Inches);
+                supporter.Width = UnitsFactory.DefaultInstance.InternalToDistance(width, LengthUnits.Inches);
 
             }
 
@@ -292,8 +292,8 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
             float width;
             float height;
             ConnectorDesignEngineUtilties.GetStructrualGeometry(bearing.ISupported, 1.0f, false, out width, out height);
-            supported.Width = UnitsFactory.DefaultInstance.InternalToDistance(width, LengthUnits.Inch);
-            supported.Height = UnitsFactory.DefaultInstance.InternalToDistance(height, LengthUnits.Inch);
+            supported.Width = UnitsFactory.DefaultInstance.InternalToDistance(width, LengthUnits.Inches);
+            supported.Height = UnitsFactory.DefaultInstance.InternalToDistance(height, LengthUnits.Inches);
             supported.Ply = bearing.SupportedPlyCount;
             supported.Skew = GetSupportedSkew(bearing);
             supported.Slope = GetSupportedSlope(bearing);

@@ -35,6 +35,6 @@ namespace FloorSystems.OAFFloorSystems
         /// The value is converted to inches on read.
         /// </summary>
         [XmlElement]
-        public float Radius => UnitsFactory.DefaultInstance.InternalToDistance(_radius, LengthUnits.Inch);
+        public float Radius => UnitsFactory.DefaultInstance.InternalToDistance(_radius, LengthUnits.Inches);
     }
 }

@@ -46,13 +46,13 @@ namespace FloorSystems.OAFFloorSystems
         /// The value is converted to inches on each access.
         /// </summary>
         [XmlElement]
-        public float RowOffset => UnitsFactory.DefaultInstance.InternalToDistance(_rowOffset, LengthUnits.Inch);
+        public float RowOffset => UnitsFactory.DefaultInstance.InternalToDistance(_rowOffset, LengthUnits.Inches);
 
         /// <summary>
         /// The value is converted to inches on each access.
         /// </summary>
         [XmlElement]
-        public float ExternalPerimeterHoldback => UnitsFactory.DefaultInstance.InternalToDistance(_externalPerimeterHoldback, LengthUnits.Inch);
+        public float ExternalPerimeterHoldback => UnitsFactory.DefaultInstance.InternalToDistance(_externalPerimeterHoldback, LengthUnits.Inches);
 
         [XmlElement]
         public string FieldApplied { get; }

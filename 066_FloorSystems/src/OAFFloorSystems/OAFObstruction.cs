@@ -46,6 +46,6 @@ namespace FloorSystems.OAFFloorSystems
         /// units factory.
         /// </summary>
         [XmlElement]
-        public float RelativeHeight => UnitsFactory.DefaultInstance.InternalToDistance(this._relativeHeight, LengthUnits.Inch);
+        public float RelativeHeight => UnitsFactory.DefaultInstance.InternalToDistance(this._relativeHeight, LengthUnits.Inches);
     }
 }

@@ -37,9 +37,9 @@ namespace FloorSystems.OAFFloorSystems
         /// The value is converted to inches on read; the field keeps the internal unit.
         /// </summary>
         [XmlElement]
-        public float Depth => UnitsFactory.DefaultInstance.InternalToDistance(_depth, LengthUnits.Inch);
+        public float Depth => UnitsFactory.DefaultInstance.InternalToDistance(_depth, LengthUnits.Inches);
 
         [XmlElement]
-        public float Width => UnitsFactory.DefaultInstance.InternalToDistance(_width, LengthUnits.Inch);
+        public float Width => UnitsFactory.DefaultInstance.InternalToDistance(_width, LengthUnits.Inches);
     }
 }

@@ -30,12 +30,12 @@ namespace FloorSystems.OAFFloorSystems
         }
 
         [XmlElement]
-        public float Depth => UnitsFactory.DefaultInstance.InternalToDistance(RectangleData.Depth, LengthUnits.Inch);
+        public float Depth => UnitsFactory.DefaultInstance.InternalToDistance(RectangleData.Depth, LengthUnits.Inches);
 
         [XmlElement]
-        public float Width => UnitsFactory.DefaultInstance.InternalToDistance(RectangleData.Width, LengthUnits.Inch);
+        public float Width => UnitsFactory.DefaultInstance.InternalToDistance(RectangleData.Width, LengthUnits.Inches);
 
         [XmlElement]
-        public float Radius => UnitsFactory.DefaultInstance.InternalToDistance(CircleData.Radius, LengthUnits.Inch);
+        public float Radius => UnitsFactory.DefaultInstance.InternalToDistance(CircleData.Radius, LengthUnits.Inches);
     }
 }

@@ -38,7 +38,7 @@ namespace FloorSystems.OAFFloorSystems
         /// The value is converted to inches on every read.
         /// </summary>
         [XmlElement]
-        public float Width => UnitsFactory.DefaultInstance.InternalToDistance(_width, LengthUnits.Inch);
+        public float Width => UnitsFactory.DefaultInstance.InternalToDistance(_width, LengthUnits.Inches);
 
         [XmlElement]
         public IMemberPayload SupportingMemberPayload { get; }

@@ -128,7 +128,7 @@ namespace Daldaren.Entity.AutoDimension
         {
             LineSeg newLineSeg;
             // One inch in internal units; it sets how far the axis is pushed past the origin.
-            float offsetDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inch);
+            float offsetDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inches);
 
 
             // The first call for an axis builds its original from the current axis, clipped back
@@ -590,7 +590,7 @@ namespace Daldaren.Entity.AutoDimension
         private PointF[] GenerateCrosshairPoints(PointF center, float radius, float offsetAngle, bool perpendicular)
         {
             PointF[] points = new PointF[2];
-            float gapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1f, LengthUnits.Inch);
+            float gapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1f, LengthUnits.Inches);
 
             if (perpendicular == false)
             {

@@ -309,80 +309,17 @@ namespace Daldaren.Shared
       Thousandths,
       // Eighths of an inch (part 318's beam pocket overlap).
       Eigths,
-      // Read by part 107 under these names.
-      inch = Inches,
-      foot = Feet,
-      // Read by parts 205 and 321 under these names.
-      Inch = Inches,
-      Foot = Feet,
-      // Read by part 316 under these names: wall sizes in feet, decimal inches.
-      Wall = Feet,
-      Decimal = Inches,
-      // Read by part 313 under these names.
-      INCHES = Inches,
-      FEET = Feet,
-      Millimeters = MM,
-      Sixteenths = SxthInch,
-      // Read by part 082 under these names.
-      mm = MM,
-      ft = Feet,
-      feet = Feet,
-      // Read by part 318 under these names: feet and inches (a value in feet), a foot, inches
-      // with fractions, and decimal inches.
-      FEETINCHES = FIS,
-      TwelveInch = Feet,
-      InchFractions = IF,
-      IMPERIAL_FRACTIONAL = IF,
-      // Read by part 103 under this name: inches with fractions (its distance tolerance).
-      FRACTIONAL = IF,
-      INCH = Inches,
-      InchUnit = Inches,
-      InchHundredths = Inches,
-      IN = Inches,
-      In = Inches,
-      inches = Inches,
-      unitsIn = Inches,
-      LU_Inches = Inches,
-      IMPERIAL_INCHES = Inches,
-      inchDecimal = Inches,
-      FRACTIONAL_INCH = IF,
-      inchFraction = IF,
-      Fractional = IF,
-      CentiMeters = CM,
-      FootUnit = Feet,
-      unitsPt = Points,
-      // Read by part 054 under this name: inches.
-      Imperial = Inches,
-      // Read by part 134 under this name: the English internal unit, the inch.
-      InternalEnglish = Inches,
-      // Read by part 318 under these names: the imperial (British, English) inch, the internal
-      // unit (inches), metric numbers (millimetres); a notching tolerance it reads in "degrees"
-      // is a length too, taken in inches.
-      British = Inches,
-      English1 = Inches,
-      InternalUnits = Inches,
-      Metric = MM,
+      // Read by part 318 under this name: a notching tolerance it reads in "degrees" is a length
+      // too, taken in inches.
       Degrees = Inches,
-      // Read by part 202 under this name.
-      MiliMeter = MM,
-      // Read by part 021 under this name: the imperial inch.
-      ImperialInch = Inches,
       // Thirty-seconds of an inch (part 204's contact tolerance), after Eigths.
       ThirtySecondInch = Eigths + 1,
-      // Read by part 204 under these names: inches with fractions, and sixteenths of an inch.
-      EnglishFractional = IF,
-      Fraction = IF,
-      SixteenthInches = SxthInch,
-      // Part 088's name for millimetres (the outlooker set's overhang margin).
-      Millimetre = MM,
-      // Read by part 186 under these names: sixteenths of an inch, and the bundle drawing's unit
-      // (the inch).
-      Sixteenth = SxthInch,
-      Drawing = Inches,
       // Part 015's CDT writers: the suite's own length unit, millimetres or inches as it runs
       // (Distance's internal unit). No converter holds it: DistanceToInternal and
       // InternalToDistance take a value in it as it stands.
-      mmOrInch = 1000
+      mmOrInch = 1000,
+      // Hundredths of an inch (part 318's infill stud spacing bound).
+      InchHundredths = 1001,
     };
 
     /// <summary>

@@ -40,6 +40,8 @@ namespace Daldaren.Shared
                         return LengthConversions[(int)LengthUnits.Inches] * 8f;
                     case LengthUnits.ThirtySecondInch:
                         return LengthConversions[(int)LengthUnits.Inches] * 32f;
+                    case LengthUnits.InchHundredths:
+                        return LengthConversions[(int)LengthUnits.Inches] * 100f;
                     default:
                         return LengthConversions[index];
                 }

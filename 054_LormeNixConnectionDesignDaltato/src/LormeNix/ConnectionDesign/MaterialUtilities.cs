@@ -14,11 +14,11 @@ namespace LormeNix.ConnectionDesign
         /// convert to inexact internal floats.
         /// </summary>
         private static readonly float tol = Units.ToleranceDistance;
-        private static readonly float dist1125 = UnitsFactory.DefaultInstance.DistanceToInternal(1.125f, LengthUnits.Imperial);
-        private static readonly float dist1250 = UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, LengthUnits.Imperial);
-        private static readonly float dist1313 = UnitsFactory.DefaultInstance.DistanceToInternal(1.3125f, LengthUnits.Imperial);
-        private static readonly float dist1375 = UnitsFactory.DefaultInstance.DistanceToInternal(1.375f, LengthUnits.Imperial);
-        private static readonly float dist1500 = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.Imperial);
+        private static readonly float dist1125 = UnitsFactory.DefaultInstance.DistanceToInternal(1.125f, LengthUnits.Inches);
+        private static readonly float dist1250 = UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, LengthUnits.Inches);
+        private static readonly float dist1313 = UnitsFactory.DefaultInstance.DistanceToInternal(1.3125f, LengthUnits.Inches);
+        private static readonly float dist1375 = UnitsFactory.DefaultInstance.DistanceToInternal(1.375f, LengthUnits.Inches);
+        private static readonly float dist1500 = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.Inches);
 
         internal static bool IsIShape1125(float flangeDepth)
         {

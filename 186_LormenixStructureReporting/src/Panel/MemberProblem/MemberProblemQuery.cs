@@ -668,7 +668,7 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 
 						// Have to do it this way to get the exact converted value into the report that was seen on the Member Details view in the InfoTabs.
 						//  I wanted to set the control span for the design table but the control ratio is based off the actual span, instead this is a work around.
-						float controlSpan = units.DistanceToInternal(designTable.CvcControlSpan, Units.LengthUnits.Inch);
+						float controlSpan = units.DistanceToInternal(designTable.CvcControlSpan, Units.LengthUnits.Inches);
 						memberProblemRow.CvcActualSpan = units.DistanceToSuite(controlSpan);
 						float actualSpan = (controlSpan / designTable.CvcRatio);
 						memberProblemRow.CvcControlSpan = units.DistanceToSuite(actualSpan);

@@ -42,7 +42,7 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
 		/// </summary>
 		public static float ConvertDistanceToReportInternal(Units units, float distance)
 		{
-			return UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(units.InternalToDistance(distance, Units.LengthUnits.In), LengthMeasurementUnit.Inches);
+			return UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(units.InternalToDistance(distance, Units.LengthUnits.Inches), LengthMeasurementUnit.Inches);
 		}
 		/// <summary>
 		/// Inverse of ConvertDistanceToReportInternal, back through inches to model units.
@@ -50,7 +50,7 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
 		public static float ConvertReportInternalToDistance(Units units, float distance)
 		{
 			float convertToExternal = UnitsAPI.ConvertToExternal(distance, LengthMeasurementUnit.Inches);
-			return units.DistanceToInternal(convertToExternal, Units.LengthUnits.In);
+			return units.DistanceToInternal(convertToExternal, Units.LengthUnits.Inches);
 		}
 		public static float ConvertPressureToReportInternal(Units units, float pressure)
 		{

@@ -969,8 +969,8 @@ public static class WallUtils
 			else
 			{
 				bundleRow = ((IEntityContainer)parentBundleEx).InternalEntities.IndexOf(((IEntity)associatedStackedPanel).Parent as IEntity);
-				int num2 = (int)Math.Round(units.InternalToDistance(associatedStackedPanel.BundleElevationLocation.Right(), Units.LengthUnits.Drawing));
-				int num3 = (int)Math.Round(units.InternalToDistance(associatedStackedPanel.BundlePlanViewDepth, Units.LengthUnits.Inch));
+				int num2 = (int)Math.Round(units.InternalToDistance(associatedStackedPanel.BundleElevationLocation.Right(), Units.LengthUnits.Inches));
+				int num3 = (int)Math.Round(units.InternalToDistance(associatedStackedPanel.BundlePlanViewDepth, Units.LengthUnits.Inches));
 				// Sort key for bundle order: 100000 per row, plus 90000 minus 1000 per inch of
 				// plan depth, plus the right edge in drawing units. For example, row 2, depth 3
 				// and right edge 450 give 200000 + 87000 + 450 = 287450. The key stays ordered
@@ -2044,10 +2044,10 @@ public static class WallUtils
 		{
 			float num6 = (float)Math.Round(num2, MidpointRounding.AwayFromZero);
 			float num7 = (float)Math.Round(num, MidpointRounding.AwayFromZero);
-			float num8 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(1f, Units.LengthUnits.Sixteenth));
-			float num9 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(25f, Units.LengthUnits.Sixteenth));
-			float num10 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(38f, Units.LengthUnits.Sixteenth));
-			float num11 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(42f, Units.LengthUnits.Sixteenth));
+			float num8 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(1f, Units.LengthUnits.SxthInch));
+			float num9 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(25f, Units.LengthUnits.SxthInch));
+			float num10 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(38f, Units.LengthUnits.SxthInch));
+			float num11 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(42f, Units.LengthUnits.SxthInch));
 			if (num6 <= num10)
 			{
 				num4 = num10;
