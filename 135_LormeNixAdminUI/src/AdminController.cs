@@ -583,15 +583,15 @@ namespace LormeNix.Admin.UI
                     var cache = EntityCacheFactory.Instance.GetCache(baseEntity.GetType());
                     entityFromCache = cache.GetValue(baseEntity.Id);
                 }
-                if (entityFromCache == null && (Privilege.CanCreate == (privilege & Privilege.CanCreate)))
+                if (entityFromCache == null && (Privilege.Create == (privilege & Privilege.Create)))
                 {
                     mode = Mode.Create;
                 }
-                else if (entityFromCache != null && (Privilege.CanEdit == (privilege & Privilege.CanEdit)))
+                else if (entityFromCache != null && (Privilege.Update == (privilege & Privilege.Update)))
                 {
                     mode = Mode.Edit;
                 }
-                else if (entityFromCache != null && (Privilege.CanView == (privilege & Privilege.CanView)))
+                else if (entityFromCache != null && (Privilege.Read == (privilege & Privilege.Read)))
                 {
                     mode = Mode.View;
                 }
@@ -599,15 +599,15 @@ namespace LormeNix.Admin.UI
             else if (secModel is Enum securityEntity)
             {
                 privilege = SecurityLogicAPI.GetCurrentUserPrivilege(securityEntity);
-                if (Privilege.CanEdit == (privilege & Privilege.CanEdit))
+                if (Privilege.Update == (privilege & Privilege.Update))
                 {
                     mode = Mode.Edit;
                 }
-                else if (Privilege.CanCreate == (privilege & Privilege.CanCreate))
+                else if (Privilege.Create == (privilege & Privilege.Create))
                 {
                     mode = Mode.Create;
                 }
-                else if (Privilege.CanView == (privilege & Privilege.CanView))
+                else if (Privilege.Read == (privilege & Privilege.Read))
                 {
                     mode = Mode.View;
                 }
@@ -712,7 +712,7 @@ namespace LormeNix.Admin.UI
                     LormeNix.Foundation.UI.ViewModel.Mode mode = Mode.View;
                     // These default rights apply to views without a security model. The default
                     // grants view and edit rights, but does not include CanCreate.
-                    Privilege privilege = Privilege.CanView | Privilege.CanEdit | Privilege.CanPrint | Privilege.CanSuspend | Privilege.CanSend;
+                    Privilege privilege = Privilege.Read | Privilege.Update | Privilege.CanPrint | Privilege.CanSuspend | Privilege.CanSend;
                     ISecurityLogicModel securityLogicModel = view.DataContext as ISecurityLogicModel;
                     if (securityLogicModel != null)
                     {
@@ -724,7 +724,7 @@ namespace LormeNix.Admin.UI
                     {
                         viewModel.Mode = mode;
                         // The view is hidden only when the user has neither view nor print rights.
-                        viewModel.IsVisible = ((privilege & Privilege.CanView) == Privilege.CanView
+                        viewModel.IsVisible = ((privilege & Privilege.Read) == Privilege.Read
                                                 || (privilege & Privilege.CanPrint) == Privilege.CanPrint);
                     }
                     

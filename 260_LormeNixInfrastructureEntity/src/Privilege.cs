@@ -43,19 +43,7 @@ namespace LormeNix.Infrastructure.Entity
 		// Converting a record and saving the result (the materials screens' push to facilities, part 067).
 		ConvertAndSave = 0x10000,
 
-		// The names the admin screens (part 135) read for the same grants.
-		CanCreate = Create,
-		CreatePrivilege = Create,
-		CanView = Read,
-		View = Read,
-		ViewReadPrivilege = Read,
-		ACCESS = Read,
-		CanEdit = Update,
-		Edit = Update,
-		Modify = Update,
-		Write = Update,
-		ReadWrite = RU,
-		ViewModify = RU,
+		// The admin screens' (part 135) grant to delete and to execute.
 		RemoveDeleteExecutePrivilege = Delete | Execute,
 
 		// Grants with no counterpart above (part 135's document actions); appended.
@@ -63,33 +51,8 @@ namespace LormeNix.Infrastructure.Entity
 		CanSend = 0x40000,
 		CanSuspend = 0x80000,
 
-		// The names the projects shell (part 182) reads for the grants above: adding a record is
-		// creating it; viewing or reading-only is reading; altering is updating; a single delete is
-		// deleting; a grant that permits an action (allow, choose, yes, process, recalculate,
-		// override) is the execute grant.
-		Add = Create,
-		AllowView = Read,
-		Viewable = Read,
-		ReadEntity = Read,
-		ReadOnly = Read,
-		AccessOnlyPrivilege = Read,
-		SeeCostAndTotalAmount = Read,
-		Project = Read,
-		AllowUpdate = Update,
-		UpdateAccess = Update,
-		ModifyPricing = Update,
-		OrderTransactionEditPrice = Update,
-		ReadAndWrite = RU,
+		// The projects shell's (part 182) grant to alter and to delete.
 		AlterDelete = Update | Delete,
-		DeleteSingle = Delete,
-		Allow = Execute,
-		Yes = Execute,
-		Choose = Execute,
-		PrivilegeChoosable = Execute,
-		Process = Execute,
-		ExecuteAccess = Execute,
-		ExecuteOverride = Execute,
-		RecalculateAccess = Execute,
 
 		// A status secured against the current user's writing (the tract release screens, part 182):
 		// a denial, so no grant above stands for it; appended.
@@ -98,9 +61,6 @@ namespace LormeNix.Infrastructure.Entity
 		// Writing of every kind (creating, changing and deleting), all of which the projects
 		// screens (part 182) ask of a user before a transaction's fields may be edited; appended.
 		UnrestrictedWriteAccess = Create | Update | Delete,
-
-		// The multi-family job creation's name (part 182) for viewing; appended.
-		VIEW = Read,
 
 		// The grant of a module container that lets its shell be offered (the scheduling module,
 		// part 183): the bit between Execute and Active that no grant above uses; appended.

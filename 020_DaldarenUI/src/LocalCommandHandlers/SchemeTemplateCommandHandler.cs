@@ -400,7 +400,7 @@ namespace Daldaren.UI.LocalCommandHandlers
     {
       Privilege p = LormeNix.Common.SecurityLogic.SecurityLogicAPI.GetCurrentUserPrivilege(perm);
       // Either flag grants access, so an administrator without Write still sees the entry.
-      if (p.HasFlag(Privilege.Write) || p.HasFlag(Privilege.Administrator))
+      if (p.HasFlag(Privilege.Update) || p.HasFlag(Privilege.Administrator))
       {
         return true;
       }
@@ -616,7 +616,7 @@ namespace Daldaren.UI.LocalCommandHandlers
       Privilege p = SecurityLogicAPI.GetCurrentUserPrivilege(perm);
       // True only for users with Write who are not Administrators. The viewer application never
       // gets read-only grids.
-      return p.HasFlag(Privilege.Write) && !p.HasFlag(Privilege.Administrator);
+      return p.HasFlag(Privilege.Update) && !p.HasFlag(Privilege.Administrator);
     }
 
     #region sample Routines

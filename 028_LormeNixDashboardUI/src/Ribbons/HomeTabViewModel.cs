@@ -86,7 +86,7 @@ namespace LormeNix.Dashboard.UI.Ribbons
             var isProjectButtonEnabled = _configBusinessService.GetFacilities(ApplicationModel.OperatingCompany, false)
                 .Any(x => SecurityLogicAPI
                 .GetCurrentUserPrivilege(ProjectManagementPermission.ProjectCreate, x.Id)
-                .HasFlag(Privilege.View));
+                .HasFlag(Privilege.Read));
 
             // New Project, New Tract Project and Project Planner share the one flag; the split
             // button's main face and its first menu item both bind to this command.

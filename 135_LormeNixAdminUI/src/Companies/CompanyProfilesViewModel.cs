@@ -84,7 +84,7 @@ namespace LormeNix.Admin.UI.Companies
 
             var privilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.CompanyProfile);
 
-            _hasModifyPermission = privilege.HasFlag(Privilege.Modify);
+            _hasModifyPermission = privilege.HasFlag(Privilege.Update);
 
             _modifier.InitializeConfigurationBlock(typeof(CompanyConfigurationBlockElement));
             // With a single facility the modifier is always forced to local, so editing and
@@ -390,7 +390,7 @@ namespace LormeNix.Admin.UI.Companies
         private bool CanEdit(object param)
         {
             var privilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.CompanyProfile);
-            return privilege.HasFlag(Privilege.Modify);
+            return privilege.HasFlag(Privilege.Update);
         }
         #endregion
 

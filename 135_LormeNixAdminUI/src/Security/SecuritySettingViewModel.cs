@@ -87,7 +87,7 @@ namespace LormeNix.Admin.UI.Security
             this.SecuritySettings = ApplicationModel.SecuritySettings.Clone() as SecuritySettings;
             this._lockingInfo = new AdminLockingInfo(AdminLockingInfo.SecurityLockingId);
             this._hasMaintenanceModePermission = SecurityLogicAPI.GetCurrentUserPrivilege(
-                LormeNix.Infrastructure.SecurityFramework.Entity.InfrastructurePermission.SystemPermission).HasFlag(LormeNix.Infrastructure.Entity.Privilege.Modify);
+                LormeNix.Infrastructure.SecurityFramework.Entity.InfrastructurePermission.SystemPermission).HasFlag(LormeNix.Infrastructure.Entity.Privilege.Update);
         }
 
         public AdminLockingInfo LockingInfo

@@ -433,7 +433,7 @@ namespace LormeNix.Admin.UI.Security
 
                     var securitySettings = SecuritySettingsManagerBC.GetSecuritySettingsForSystem();
 
-                    if (dbUser == null && (privilege & Privilege.ViewModify) == Privilege.ViewModify)
+                    if (dbUser == null && (privilege & Privilege.RU) == Privilege.RU)
                     {
                         // With Windows authentication on, only accounts already marked as new may
                         // be created here.
@@ -446,7 +446,7 @@ namespace LormeNix.Admin.UI.Security
                     {
                         mode = Mode.Edit;
                     }
-                    else if (dbUser != null && (privilege & Privilege.View) == Privilege.View)
+                    else if (dbUser != null && (privilege & Privilege.Read) == Privilege.Read)
                     {
                         mode = Mode.View;
                     }
@@ -457,7 +457,7 @@ namespace LormeNix.Admin.UI.Security
                 Guid homeFacilityId = _facilityManagerBC.GetHomeFacility().Id;
 
                 _userAccountDetailViewModel.Mode = mode;
-                _userAccountDetailViewModel.IsVisible = (privilege & Privilege.View) == Privilege.View;
+                _userAccountDetailViewModel.IsVisible = (privilege & Privilege.Read) == Privilege.Read;
                 // The detail view gets a clone, so edits do not reach the list entry until they
                 // are saved. Stand-alone users default to the home facility.
                 _userAccountDetailViewModel.Initialize(person.User.Clone() as User, person.Employee != null ? person.Employee.FacilityId : homeFacilityId, person.IsNew);

@@ -371,7 +371,7 @@ namespace LormeNix.Admin.UI.Services
 				LormeNix.Foundation.UI.ViewModel.Mode windowMode = LormeNix.Foundation.UI.ViewModel.Mode.Default;
 				// The requested mode is granted only if the user holds the matching privilege bit:
 				// Edit for Edit, Create for New. Otherwise the window opens in Default mode.
-				if (Privilege.Edit == (privilege & Privilege.Edit) && mode == LormeNix.Foundation.UI.ViewModel.Mode.Edit)
+				if (Privilege.Update == (privilege & Privilege.Update) && mode == LormeNix.Foundation.UI.ViewModel.Mode.Edit)
 				{
 					windowMode = LormeNix.Foundation.UI.ViewModel.Mode.Edit;
 				}
@@ -382,7 +382,7 @@ namespace LormeNix.Admin.UI.Services
 
 				window.ViewModel.Mode = windowMode;
 				// Visibility depends only on the View privilege, regardless of mode.
-				window.ViewModel.IsVisible = Privilege.View == (privilege & Privilege.View);
+				window.ViewModel.IsVisible = Privilege.Read == (privilege & Privilege.Read);
 
 				window.Owner = FindActiveWindow();
 				window.ShowDialog();

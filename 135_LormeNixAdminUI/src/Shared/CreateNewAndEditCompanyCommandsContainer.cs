@@ -66,12 +66,12 @@ namespace LormeNix.Admin.UI.Shared
         private bool CanEdit(object param)
         {
             // The parameter is ignored; the check depends only on the current user's privilege.
-            return ((Privilege)SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.AdministrationCompanies)).HasFlag(Privilege.Modify);
+            return ((Privilege)SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.AdministrationCompanies)).HasFlag(Privilege.Update);
         }
 
         private bool CanCreate(object param)
         {
-            return ((Privilege)SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.AdministrationCompanies)).HasFlag(Privilege.Modify);
+            return ((Privilege)SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.AdministrationCompanies)).HasFlag(Privilege.Update);
         }
     }
 }

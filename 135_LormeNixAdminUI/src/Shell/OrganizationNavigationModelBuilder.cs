@@ -253,7 +253,7 @@ namespace LormeNix.Admin.UI.Shell
     private static Boolean CheckSecurity(AdministrationPermission permission, Guid? facilitiesId = null)
     {
       var privilege = SecurityLogicAPI.GetCurrentUserPrivilege(permission, facilitiesId);
-      return (privilege & LormeNix.Infrastructure.Entity.Privilege.ReadWrite) == LormeNix.Infrastructure.Entity.Privilege.ReadWrite;
+      return (privilege & LormeNix.Infrastructure.Entity.Privilege.RU) == LormeNix.Infrastructure.Entity.Privilege.RU;
     }
 
     private void AddChildNodes(NavigationItem parentItem, Dictionary<String, String> childNodeKeys, String moduleName = null)

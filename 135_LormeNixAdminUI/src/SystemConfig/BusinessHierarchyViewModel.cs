@@ -122,7 +122,7 @@ namespace LormeNix.Admin.UI.SystemConfig
 
             // Privilege is a flag set. Only the ACCESS bit is tested here, so other bits in the
             // value do not matter.
-            _isAbleToAccessMainOverview = ((administrationPrivilege & Privilege.ACCESS) == Privilege.ACCESS);
+            _isAbleToAccessMainOverview = ((administrationPrivilege & Privilege.Read) == Privilege.Read);
             _lockingInfo = new AdminLockingInfo(AdminLockingInfo.BusinessHierarchyLockingId);
         }
 

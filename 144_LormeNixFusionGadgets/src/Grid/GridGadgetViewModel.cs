@@ -78,10 +78,10 @@ public partial class GridGadgetViewModel : BaseGridGadget, IPlugin, IHistoryReco
         _auditDeleteOperationWrapper = new OrderTransactionWrapper();
         // Attachment and note rights are read once at construction, so a privilege change takes
         // effect only for widgets created afterwards.
-        _hasProjectAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectAttachments, null).HasFlag(Privilege.Add);
-        _hasOrderTransactionAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionAttachments, null).HasFlag(Privilege.Add);
-        _hasStructureAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureAttachments, null).HasFlag(Privilege.Add);
-        _hasOpenAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OpenAttachmentsFolder, null).HasFlag(Privilege.Add);
+        _hasProjectAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectAttachments, null).HasFlag(Privilege.Create);
+        _hasOrderTransactionAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionAttachments, null).HasFlag(Privilege.Create);
+        _hasStructureAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.StructureAttachments, null).HasFlag(Privilege.Create);
+        _hasOpenAttachmentPermissions = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OpenAttachmentsFolder, null).HasFlag(Privilege.Create);
         _hasOrderTransactionDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote, null).HasFlag(Privilege.Update);
         _hasOrderTransactionSummaryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionSummaryNote, null).HasFlag(Privilege.Update);
         _hasStructureDeliveryNoteEditPermission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionDeliveryNote, null).HasFlag(Privilege.Update);

@@ -9,9 +9,9 @@ namespace LormeNix.ProjectManagement.BusinessEntities.SecurityLogic
     /// </summary>
     public static class SecurityHandler
     {
-        public const Privilege View = Privilege.View;
+        public const Privilege View = Privilege.Read;
 
-        public const Privilege Edit = Privilege.Edit;
+        public const Privilege Edit = Privilege.Update;
 
         public const Privilege BusinessProcess = Privilege.Execute;
     }

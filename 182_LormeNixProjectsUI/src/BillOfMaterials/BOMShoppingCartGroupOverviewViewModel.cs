@@ -39,7 +39,7 @@ namespace LormeNix.Projects.UI.BillOfMaterials
             Infrastructure.Entity.Privilege result = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.GeneralCostingPricing, facility);
 
             // Needs the Edit flag set; a privilege without it leaves the fields collapsed.
-            if ((result & Infrastructure.Entity.Privilege.Edit) == Infrastructure.Entity.Privilege.Edit)
+            if ((result & Infrastructure.Entity.Privilege.Update) == Infrastructure.Entity.Privilege.Update)
             {
                 this._pricingFieldsVisibility = Visibility.Visible;
             }

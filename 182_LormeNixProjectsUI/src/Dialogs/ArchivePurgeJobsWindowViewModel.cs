@@ -130,10 +130,10 @@ namespace LormeNix.Projects.UI.Dialogs
             // Get the security levels this user has for archiving/purging.
             _userHasArchivePermission = SecurityLogicAPI
                 .GetCurrentUserPrivilege(ProjectManagementPermission.ArchiveAndPurgeJobs)
-                .HasFlag(Privilege.ReadWrite);
+                .HasFlag(Privilege.RU);
             _userHasPurgePermission = SecurityLogicAPI
                 .GetCurrentUserPrivilege(ProjectManagementPermission.PurgeJobs)
-                .HasFlag(Privilege.ReadWrite);
+                .HasFlag(Privilege.RU);
 
             // Get all the queries.
             foreach (var query in _queryModelManagerBC.GetModelsByUser(

@@ -244,7 +244,7 @@ namespace LormeNix.Projects.UI.Dialogs
             foreach (var transactionStatus in _transactionStatuses)
             {
                 var permissionResult = SecurityAPI.Instance.GetDynamicPermissionPrivilege(transactionStatus.Id, _masterProject.FacilityId);
-                transactionStatus.IsStatusSecureForCurrentUser = permissionResult.HasFlag(Privilege.Modify);
+                transactionStatus.IsStatusSecureForCurrentUser = permissionResult.HasFlag(Privilege.Update);
             }
 
             // The remembered default status is used when present, else the first one. First throws
@@ -270,7 +270,7 @@ namespace LormeNix.Projects.UI.Dialogs
                 // read the create-quote permission there.
                 var isApplicableFacility = fac.Active == ActiveStatus.Active
                                            && fac.ProductType.HasFlag(FacilityTypes.Truss)
-                                           && 0 != ((int)ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.CanCreateQuote, fac) & (int)Privilege.ReadEntity);
+                                           && 0 != ((int)ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.CanCreateQuote, fac) & (int)Privilege.Read);
 
                 if(isApplicableFacility) applicableFacilities.Add(fac);
             }
@@ -313,7 +313,7 @@ namespace LormeNix.Projects.UI.Dialogs
 
                 var userPrivilege = ProjectsController.GetCurrentUserPrivilege(
                     ProjectManagementPermission.CanPriceQuote, _workingProject.Facility);
-                _isPriceEditable = userPrivilege.HasFlag(Privilege.ModifyPricing);
+                _isPriceEditable = userPrivilege.HasFlag(Privilege.Update);
             }
             else
             {

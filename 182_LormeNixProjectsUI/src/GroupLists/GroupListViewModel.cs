@@ -131,7 +131,7 @@ namespace LormeNix.Projects.UI.GroupLists
                 var privilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Order, _facility);
 
                 //override privilege if user had billing privileges
-                if ((((int)privilege & (int)Privilege.Add) == (int)Privilege.Add))
+                if ((((int)privilege & (int)Privilege.Create) == (int)Privilege.Create))
                 {
                     this._priceFieldsVisibility = Visibility.Visible;
                 }

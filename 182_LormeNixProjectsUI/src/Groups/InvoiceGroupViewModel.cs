@@ -180,7 +180,7 @@ namespace LormeNix.Projects.UI.Groups
 
             // Both the read and the write bits must be set; a user holding only one of them still
             // gets collapsed price fields.
-            _priceFieldsVisibility = Privilege.ReadAndWrite == (pricingPrivilege & Privilege.ReadAndWrite)
+            _priceFieldsVisibility = Privilege.RU == (pricingPrivilege & Privilege.RU)
                 ? Visibility.Visible
                 : Visibility.Collapsed;
 

@@ -83,10 +83,10 @@ namespace LormeNix.Projects.UI.Groups
             var permission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectJob_Price_View, currentBusinessOrg);
             // A right counts only when the PrivilegeChoosable flag is set. Other flags returned
             // for the same permission do not grant it.
-            _isPriceChoosable = (permission & LormeNix.Infrastructure.Entity.Privilege.PrivilegeChoosable) == LormeNix.Infrastructure.Entity.Privilege.PrivilegeChoosable;
+            _isPriceChoosable = (permission & LormeNix.Infrastructure.Entity.Privilege.Execute) == LormeNix.Infrastructure.Entity.Privilege.Execute;
 
             permission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectJob_Cost_View, currentBusinessOrg);
-            _isCostChoosable = (permission & LormeNix.Infrastructure.Entity.Privilege.PrivilegeChoosable) == LormeNix.Infrastructure.Entity.Privilege.PrivilegeChoosable;
+            _isCostChoosable = (permission & LormeNix.Infrastructure.Entity.Privilege.Execute) == LormeNix.Infrastructure.Entity.Privilege.Execute;
 
             // Shipping volume depends on the facility setting, not on a user privilege.
             _isShippingVolumeChoosable = currentBusinessOrg.CalculateVolumePerItem;

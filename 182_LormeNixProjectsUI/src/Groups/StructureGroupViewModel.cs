@@ -128,8 +128,8 @@ using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.Busi
             _facility = _businessOrganizationConfigurationService.GetFacility(Controller.ClonedCurrentOrderTransaction);
             // Choosing is allowed only when the user's privilege for this facility includes the
             // Choose flag.
-            _isPriceChoosable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectManagementDefaultPricePick, _facility) & Privilege.Choose) == Privilege.Choose;
-            _isCostChoosable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.DefaultCostPick, _facility) & Privilege.Choose) == Privilege.Choose;
+            _isPriceChoosable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectManagementDefaultPricePick, _facility) & Privilege.Execute) == Privilege.Execute;
+            _isCostChoosable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.DefaultCostPick, _facility) & Privilege.Execute) == Privilege.Execute;
             _isShippingVolumeChoosable = _facility.CalculateVolumePerItem;
 
             // Command to notify "Assign Items"/"Unassign Items" Menu item of the Available ListView

@@ -70,11 +70,11 @@ namespace LormeNix.Projects.UI.Groups
             var canUserChoosePrice = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ChoosePrice, Facility);
             // Privilege is read as flags: price is choosable only when the Yes bit is set,
             // whatever other bits the value carries.
-            _isPriceChoosable = (canUserChoosePrice & Infrastructure.Entity.Privilege.Yes) == Infrastructure.Entity.Privilege.Yes;
+            _isPriceChoosable = (canUserChoosePrice & Infrastructure.Entity.Privilege.Execute) == Infrastructure.Entity.Privilege.Execute;
 
             var canUserChooseCost = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ChooseCost, Facility);
             // Same flag test as price, for cost.
-            _isCostChoosable = (canUserChooseCost & Infrastructure.Entity.Privilege.Yes) == Infrastructure.Entity.Privilege.Yes;
+            _isCostChoosable = (canUserChooseCost & Infrastructure.Entity.Privilege.Execute) == Infrastructure.Entity.Privilege.Execute;
 
             _isShippingVolumeChoosable = Facility.CalculateVolumePerItem;
 

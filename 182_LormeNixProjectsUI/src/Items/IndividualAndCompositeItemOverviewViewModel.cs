@@ -398,7 +398,7 @@ namespace LormeNix.Projects.UI.Items
                 var cost = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditCost, _facility);
                 // Editing item cost requires the Edit flag of the EditItemCost privilege for this
                 // facility.
-                return cost.HasFlag(Privilege.Edit);
+                return cost.HasFlag(Privilege.Update);
             }
         }
 
@@ -726,7 +726,7 @@ namespace LormeNix.Projects.UI.Items
                     // Without the EditMaterialCostCategory edit privilege, or when the order's
                     // price is locked, the category is applied with RecostMethod.None. Otherwise
                     // it is applied with RecostMethod.Manual.
-                    var recostMethod = (OrderTransaction.IsPriceLocked || (privilege & Privilege.Edit) != Privilege.Edit) ? RecostMethod.None : RecostMethod.Manual;
+                    var recostMethod = (OrderTransaction.IsPriceLocked || (privilege & Privilege.Update) != Privilege.Update) ? RecostMethod.None : RecostMethod.Manual;
                     _priceService.UpdatePricingForChangingMaterialCostCategoryAtItems(_controller.PricingEngine, new Item[] { _item }, OrderTransaction, materialCostCategory, recostMethod);
                     GetCostListAndStockLengthListForSelectedItem(materialCostCategory);
                     // Publishing with this item's id also triggers this view model's own

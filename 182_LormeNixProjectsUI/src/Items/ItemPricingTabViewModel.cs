@@ -228,7 +228,7 @@ namespace LormeNix.Projects.UI.Items
             {
                 return
                     ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.CostingFields, _facility).HasFlag
-                        (Privilege.ExecuteOverride);
+                        (Privilege.Execute);
             }
         }
 

@@ -91,7 +91,7 @@ namespace LormeNix.Projects.UI.Items
             var privilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.MemberAccess, facility);
             // Cost is visible only when every bit of SeeCostAndTotalAmount is present in the
             // user's privilege for the facility of the owning order transaction.
-            _isCostVisible = (privilege & Privilege.SeeCostAndTotalAmount) == Privilege.SeeCostAndTotalAmount;
+            _isCostVisible = (privilege & Privilege.Read) == Privilege.Read;
 
             // Pieces must be built before the first piece is selected; on an empty list the
             // selection is null.

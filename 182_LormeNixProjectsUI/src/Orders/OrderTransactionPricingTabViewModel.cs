@@ -300,7 +300,7 @@ namespace LormeNix.Projects.UI.Orders
             AuditPricing = new PricingWrapper(OrderTransaction, _facility.Id);
         }
 
-        private Visibility PermissionVisibility(ProjectManagementPermission permission) => HasPermission(permission, Privilege.Project) ? Visibility.Visible : Visibility.Collapsed;
+        private Visibility PermissionVisibility(ProjectManagementPermission permission) => HasPermission(permission, Privilege.Read) ? Visibility.Visible : Visibility.Collapsed;
 
         /// <summary>
         /// The privilege returned for the user is treated as flags; visibility checks the Project

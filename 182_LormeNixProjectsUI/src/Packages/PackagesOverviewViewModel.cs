@@ -67,7 +67,7 @@ namespace LormeNix.Projects.UI.Packages
 
             //if a user has the privilege to override package pricing then allow them to see the pricing information
             //in the package overview...which they basically can only see by going to the pricing tab
-            if (((int)privilege & (int)Privilege.AccessOnlyPrivilege) == (int)Privilege.AccessOnlyPrivilege)
+            if (((int)privilege & (int)Privilege.Read) == (int)Privilege.Read)
             {
                 _pricingFieldsVisibility = Visibility.Visible;
             }

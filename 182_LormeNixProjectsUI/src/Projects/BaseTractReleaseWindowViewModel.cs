@@ -228,7 +228,7 @@ namespace LormeNix.Projects.UI.Projects
 
         /// <summary>Gets a value indicating whether this instance is toggled editing enabled.</summary>
         /// <value><c>true</c> if this instance is toggled editing enabled; otherwise, <c>false</c>.</value>
-        public bool IsEditable { get { return _privilege.HasFlag(Privilege.UpdateAccess); } }
+        public bool IsEditable { get { return _privilege.HasFlag(Privilege.Update); } }
 
         /// <summary>Gets or sets the active editor.</summary>
         /// <value>The active editor.</value>

@@ -131,7 +131,7 @@ namespace LormeNix.Projects.UI.Projects
         { 
             get 
             { 
-                return _privilege.HasFlag(Privilege.Edit); 
+                return _privilege.HasFlag(Privilege.Update); 
             } 
         }
 

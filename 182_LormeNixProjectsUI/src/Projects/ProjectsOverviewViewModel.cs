@@ -151,11 +151,11 @@ namespace LormeNix.Projects.UI.Projects
 
             // Editing the reference requires the Edit bit of the reference permission for the
             // project's facility.
-            _isReferenceEditable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditReferenceNumbers, _project.Facility) & Privilege.Edit) == Privilege.Edit;
+            _isReferenceEditable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditReferenceNumbers, _project.Facility) & Privilege.Update) == Privilege.Update;
             Privilege priceFieldsPrivilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionEditPrices, _project.Facility);
             // Price columns are shown only when the user's privilege includes
             // OrderTransactionEditPrice.
-            _priceFieldsVisibility = ((priceFieldsPrivilege & Privilege.OrderTransactionEditPrice) == Privilege.OrderTransactionEditPrice) ? Visibility.Visible : Visibility.Collapsed;
+            _priceFieldsVisibility = ((priceFieldsPrivilege & Privilege.Update) == Privilege.Update) ? Visibility.Visible : Visibility.Collapsed;
             _previousProjectReference = Project.Reference;
             _userDefinedValuesHelper = userDefinedValuesHelper;
             _userDefinedValuesHelper.AuditManager = _auditManager;

@@ -174,13 +174,13 @@ namespace LormeNix.Projects.UI.Projects
 
             _editGridCommand = new DelegateCommand(EditGrid, () => IsEditable);
 
-            _newQuoteCommand = new DelegateCommand(() => CreateNewQuote(newService), () => _privilege.HasFlag(Privilege.Add));
-            _requoteCommand = new DelegateCommand(() => Requote(newService), () => _privilege.HasFlag(Privilege.Add));
+            _newQuoteCommand = new DelegateCommand(() => CreateNewQuote(newService), () => _privilege.HasFlag(Privilege.Create));
+            _requoteCommand = new DelegateCommand(() => Requote(newService), () => _privilege.HasFlag(Privilege.Create));
 
-            _createReleaseCommand = new DelegateCommand(() => CreateNewRelease(newService), () => _orderTransaction != null && _privilege.HasFlag(Privilege.Add));
-            _insertMastersCommand = new DelegateCommand(() => InsertMasters(newService), () => _privilege.HasFlag(Privilege.Edit));
-            _deleteCommand = new DelegateCommand(DeleteQuote, () => _privilege.HasFlag(Privilege.DeleteSingle) && _orderTransaction != null);
-            _addQuoteItemsCommand = new DelegateCommand(AddQuoteItems, () => _privilege.HasFlag(Privilege.Add));
+            _createReleaseCommand = new DelegateCommand(() => CreateNewRelease(newService), () => _orderTransaction != null && _privilege.HasFlag(Privilege.Create));
+            _insertMastersCommand = new DelegateCommand(() => InsertMasters(newService), () => _privilege.HasFlag(Privilege.Update));
+            _deleteCommand = new DelegateCommand(DeleteQuote, () => _privilege.HasFlag(Privilege.Delete) && _orderTransaction != null);
+            _addQuoteItemsCommand = new DelegateCommand(AddQuoteItems, () => _privilege.HasFlag(Privilege.Create));
             _updateQuoteOptionPriceCommand = new DelegateCommand<(TractOptionPivot, decimal)?>(UpdateQuoteOptionPrice);
 
             _sortInfoManager = new SortInfoManager(new TreeLabelHelper());
@@ -232,7 +232,7 @@ namespace LormeNix.Projects.UI.Projects
             set => _changeTracker = value;
         }
 
-        public bool IsEditable => _privilege.HasFlag(Privilege.Edit);
+        public bool IsEditable => _privilege.HasFlag(Privilege.Update);
         public BaseEdit ActiveEditor
         {
             get => _activeEditor;

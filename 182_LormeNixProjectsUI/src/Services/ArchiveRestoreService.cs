@@ -78,8 +78,8 @@ using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBu
             _businessOrganizationConfigurationService = businessOrganizationConfigurationService;
             _inputOutputProcessHelper = inputOutputProcessHelper;
 
-            _userHasArchivePermission = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ArchiveTransactions).HasFlag(Privilege.ExecuteAccess);
-            _userHasRestorePermission = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.RestoreTransactions).HasFlag(Privilege.ExecuteAccess);
+            _userHasArchivePermission = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ArchiveTransactions).HasFlag(Privilege.Execute);
+            _userHasRestorePermission = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.RestoreTransactions).HasFlag(Privilege.Execute);
         }
 
         /// <summary>

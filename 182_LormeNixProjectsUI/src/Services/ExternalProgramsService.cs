@@ -387,7 +387,7 @@ namespace LormeNix.Projects.UI.Services
             {
                 privilege = _userPrivilegeService.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectManagementStructureFunctionArea, facility);
             }
-            return (privilege & Privilege.View) == Privilege.View;
+            return (privilege & Privilege.Read) == Privilege.Read;
         }
 
         #region Secondary Database Sync

@@ -657,7 +657,7 @@ namespace LormeNix.Projects.UI.Services
         private bool CheckPrivilege(Facility facility, ProjectManagementPermission permission)
         {
             var privilege = ProjectsController.GetCurrentUserPrivilege(permission, facility);
-            return privilege.HasFlag(Privilege.Allow);
+            return privilege.HasFlag(Privilege.Execute);
         }
 
         /// <summary>

@@ -331,7 +331,7 @@ namespace LormeNix.Projects.UI.Services
 
                     // Edit rights under either ReCostCostSale or ReCostCost are enough. The bit
                     // test accepts any privilege value that includes the Edit flag.
-                    if (Privilege.Edit == (privilege2 & Privilege.Edit) || Privilege.Edit == (privilege1 & Privilege.Edit))
+                    if (Privilege.Update == (privilege2 & Privilege.Update) || Privilege.Update == (privilege1 & Privilege.Update))
                     {
                         return true;
                     }

@@ -252,7 +252,7 @@ namespace LormeNix.Projects.UI.Services
                                                                   organization.Id);
                     // Edit is a flag inside the privilege value, so other bits set alongside it do
                     // not matter.
-                    if ((userPrivilege & Privilege.Edit) == Privilege.Edit)
+                    if ((userPrivilege & Privilege.Update) == Privilege.Update)
                     {
                         return true;
                     }

@@ -123,7 +123,7 @@ namespace LormeNix.Projects.UI.Services
             }
 
             // Requires the Process flag itself; other flags in the mask do not grant access.
-            return (Privilege.Process == (privileges & Privilege.Process));
+            return (Privilege.Execute == (privileges & Privilege.Execute));
         }
     }
 }

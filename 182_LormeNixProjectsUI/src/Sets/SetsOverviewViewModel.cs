@@ -82,7 +82,7 @@ namespace LormeNix.Projects.UI.Sets
             LormeNix.Infrastructure.Entity.Privilege privilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Project_PricingFieldAccess, facility);
             // Every bit of RecalculateAccess must be present; a privilege holding only part of
             // those flags leaves the fields hidden.
-            if ((privilege & Privilege.RecalculateAccess) == Privilege.RecalculateAccess)
+            if ((privilege & Privilege.Execute) == Privilege.Execute)
             {
                 _priceFieldsVisibility = Visibility.Visible;
             }

@@ -102,7 +102,7 @@ namespace LormeNix.Projects.UI.Shared
             Privilege permission = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ViewAuditTracking, null);
             // Passes only when the ReadOnly bit is present; other bits in the privilege value are
             // ignored.
-            return Privilege.ReadOnly == (permission & Privilege.ReadOnly);
+            return Privilege.Read == (permission & Privilege.Read);
         }
     }
 }

@@ -215,7 +215,7 @@ using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.Busi
                 ? Visibility.Visible
                 : Visibility.Collapsed;
 
-            _isCostEnabled = privilege.HasFlag(Privilege.Write);
+            _isCostEnabled = privilege.HasFlag(Privilege.Update);
             // The distribution level always lives on the order's calculation, even at structure
             // level.
             _selectedDistributionLevel = OrderTransaction.DeliveryCostCalculation.DistributionLevel;

@@ -312,14 +312,14 @@ public sealed class PricingDetailsTableViewModel : ValidatableViewModel, ICleanu
 
         // Each flag needs its full bit. For example, a privilege with View but not Edit shows
         // pricing but keeps it read-only.
-        IsPricingEditable = (privilege & Privilege.Edit) == Privilege.Edit;
-        IsPricingVisible = (privilege & Privilege.View) == Privilege.View;
-        IsCostingVisible = (privilegeCosting & Privilege.View) == Privilege.View;
-        HasLockUnlockPermission = privilegePriceLock.HasFlag(Privilege.Modify);
+        IsPricingEditable = (privilege & Privilege.Update) == Privilege.Update;
+        IsPricingVisible = (privilege & Privilege.Read) == Privilege.Read;
+        IsCostingVisible = (privilegeCosting & Privilege.Read) == Privilege.Read;
+        HasLockUnlockPermission = privilegePriceLock.HasFlag(Privilege.Update);
         
         // Unlike the checks above, this privilege is not scoped to the facility.
         HasAdminPrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.ManageEnterpriseAndFacilityConfigurations)
-            .HasFlag(Privilege.Modify);
+            .HasFlag(Privilege.Update);
 
         // IsPriceLocked has no setter, so bindings are told by hand that the new order transaction
         // may have a different lock state.

@@ -156,11 +156,11 @@ namespace LormeNix.Projects.UI.Shell
         // Full, and View alone gives Limited.
         if (((ISelectionContainer)controller).CachedSelectedObject != null && Privilege.Update == (privilege & Privilege.Update))
           mode = Mode.Full;
-        else if (((ISelectionContainer)controller).CachedSelectedObject != null && Privilege.View == (privilege & Privilege.View))
+        else if (((ISelectionContainer)controller).CachedSelectedObject != null && Privilege.Read == (privilege & Privilege.Read))
           mode = Mode.Limited;
 
         viewModel.Mode = mode;
-        viewModel.IsVisible = Privilege.View == (privilege & Privilege.View);
+        viewModel.IsVisible = Privilege.Read == (privilege & Privilege.Read);
       }
     }
   }

@@ -319,7 +319,7 @@ namespace LormeNix.Projects.UI.Shell
             // The privilege is checked once, at construction. If it changes later in the session,
             // the tab list is not updated until a new mapper is created. Within each of these
             // lists the e-mail tab is appended after every static tab.
-            if (SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.Emails).HasFlag(Privilege.View))
+            if (SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.Emails).HasFlag(Privilege.Read))
             {
                 // The order, structure and project lists all exist in the initializer above.
                 // TryGetValue only stops a missing key from throwing.
@@ -364,7 +364,7 @@ namespace LormeNix.Projects.UI.Shell
         /// </summary>
         internal void RefreshEmailHeader(long ownerId, BusinessObjectType ownerType)
         {
-            if (SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.Emails).HasFlag(Privilege.View)
+            if (SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.Emails).HasFlag(Privilege.Read)
                 && _emailService.CheckIfConfigured("ProjectShellViewMapper.RefreshEmailHeader"))
             {
                 // Indexing the dictionary directly is fine here because all three keys are always

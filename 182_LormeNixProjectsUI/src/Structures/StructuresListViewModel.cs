@@ -245,8 +245,8 @@ namespace LormeNix.Projects.UI.Structures
 			// other bit counts.
 			this._canChangeStructureDisposition = new Privilege[1]
 			{
-				Privilege.Add
-			}.Contains<Privilege>(dispositionPrivilege & Privilege.Add);
+				Privilege.Create
+			}.Contains<Privilege>(dispositionPrivilege & Privilege.Create);
 			this._isStructureAreaPropertyVisible = ApplicationModel.SystemSetting.ItemSummaryValuesConfiguration.StructureTotalArea;
 			this._isStructureVolumePropertyVisible = ApplicationModel.SystemSetting.ItemSummaryValuesConfiguration.StructureTotalComponentNominalVolume;
 			this._isStructureLinealLengthPropertyVisible = ApplicationModel.SystemSetting.ItemSummaryValuesConfiguration.StructureTotalLength;

@@ -265,11 +265,11 @@ namespace LormeNix.Projects.UI.Structures
             // User-defined values need the audit manager assigned on the line above.
             RefreshUserDefinedValues();
             _personnelDetails = _personnelDetailsFactory.Create(BusinessObjectType.Structure, _auditManager);
-            _isChangeFacilityDesignationsEnabled = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.TransactionPricingFormulaSwitch, _facility).HasFlag(Privilege.Modify);
-            IsReferenceEditable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManageStructures, _facility) & Privilege.Modify) == Privilege.Modify;
+            _isChangeFacilityDesignationsEnabled = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.TransactionPricingFormulaSwitch, _facility).HasFlag(Privilege.Update);
+            IsReferenceEditable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManageStructures, _facility) & Privilege.Update) == Privilege.Update;
             _schedulingDetailsGridUCViewModel.UpdateSchedulingUnitWrappers();
             var grantedPrivileges = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.TransactionPricing, _facility);
-            PriceFieldsVisibility = (grantedPrivileges & Privilege.View) == Privilege.View ? Visibility.Visible : Visibility.Collapsed;
+            PriceFieldsVisibility = (grantedPrivileges & Privilege.Read) == Privilege.Read ? Visibility.Visible : Visibility.Collapsed;
             SetPricing();
 
             // Mirrors the setter: a selected job number type is shown by its display name,
@@ -298,7 +298,7 @@ namespace LormeNix.Projects.UI.Structures
             }
 
             grantedPrivileges = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditThirdPartyReference, _facility);
-            _canEditThirdPartyReference = grantedPrivileges.HasFlag(Privilege.Modify);
+            _canEditThirdPartyReference = grantedPrivileges.HasFlag(Privilege.Update);
             _isSentToProduction = _structure.SentToProduction;
 
             // Facilities are sorted by name with a natural-order comparer.

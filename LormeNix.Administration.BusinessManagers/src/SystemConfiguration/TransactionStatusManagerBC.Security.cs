@@ -36,7 +36,7 @@ namespace LormeNix.Administration.BusinessManagers.SystemConfiguration
                 }
 
                 Privilege privilege = SecurityAPI.Instance.GetDynamicPermissionPrivilege(status.TransactionStatusBlockDetailId, facilityId);
-                if (!privilege.HasFlag(Privilege.Modify))
+                if (!privilege.HasFlag(Privilege.Update))
                 {
                     status.IsActive = false;
                 }

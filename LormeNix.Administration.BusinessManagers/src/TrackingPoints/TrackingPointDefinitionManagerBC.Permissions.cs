@@ -29,7 +29,7 @@ namespace LormeNix.Administration.BusinessManagers.TrackingPoints
             }
 
             Privilege privilege = SecurityAPI.Instance.GetDynamicPermissionPrivilege(trackingPointDefinition.Id, facilityId);
-            return privilege.HasFlag(Privilege.Modify);
+            return privilege.HasFlag(Privilege.Update);
         }
     }
 

@@ -359,7 +359,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             _companyProfile = companyProfile.Clone() as CompanyProfile;
 
             Privilege companyProfilePrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.Customer, null);
-            var IsCompanyAccessAllowed = companyProfilePrivilege.HasFlag(Privilege.Write);
+            var IsCompanyAccessAllowed = companyProfilePrivilege.HasFlag(Privilege.Update);
 
             Privilege attachmentPrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.SystemConfiguration_Attachment_Customer, null);
             Privilege attachmentTaskPrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.SystemConfiguration_AttachmentTask_Customer, null);
@@ -407,7 +407,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             _companyProfileBlockRelation = _assignedRelations.First(cpbr => cpbr.ConfigurationBlockId == companyProfileConfigurationBlock.Id);
 
             // show the attachments 
-            IsAttachmentsVisible = (attachmentPrivilege.HasFlag(Privilege.Write) || attachmentTaskPrivilege.HasFlag(Privilege.Write)) && _companyProfileBlockRelation.IsActive &&
+            IsAttachmentsVisible = (attachmentPrivilege.HasFlag(Privilege.Update) || attachmentTaskPrivilege.HasFlag(Privilege.Update)) && _companyProfileBlockRelation.IsActive &&
                                    !string.IsNullOrWhiteSpace(LormeNix.Fusion.Model.ApplicationModel.SystemSetting.CompanyAttachmentPath);
 
             // load the import pattern list
@@ -429,7 +429,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             _contactViewModel.PropertyChanged += ContactViewModel_PropertyChanged;
 
             // Initialize the attachments view model
-            _attachmentsViewModel.Initialize(_companyProfile, _companyProfileBlockRelation, IsCompanyAccessAllowed && attachmentTaskPrivilege.HasFlag(Privilege.Write));
+            _attachmentsViewModel.Initialize(_companyProfile, _companyProfileBlockRelation, IsCompanyAccessAllowed && attachmentTaskPrivilege.HasFlag(Privilege.Update));
         }
 
         /// <summary>

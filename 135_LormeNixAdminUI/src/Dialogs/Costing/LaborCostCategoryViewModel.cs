@@ -79,8 +79,8 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 			// dialog.
 			var privilege = new LoginSecurityService().GetCurrentUserPrivilege(new LaborCostCalculation());
 			// Each flag needs all bits of its privilege mask to be set, not just some of them.
-			_isCalculationVisible = ((privilege & Privilege.ViewReadPrivilege) == Privilege.ViewReadPrivilege);
-			_canCreateCalculation = ((privilege & Privilege.CreatePrivilege) == Privilege.CreatePrivilege);
+			_isCalculationVisible = ((privilege & Privilege.Read) == Privilege.Read);
+			_canCreateCalculation = ((privilege & Privilege.Create) == Privilege.Create);
 			_canRemoveCalculation = ((privilege & Privilege.RemoveDeleteExecutePrivilege) == Privilege.RemoveDeleteExecutePrivilege);
 			_configurationBlock = _laborCostCategory.ConfigurationBlock as ConfigurationBlock;
 

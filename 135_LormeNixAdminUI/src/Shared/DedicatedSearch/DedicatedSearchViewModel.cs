@@ -308,7 +308,7 @@ namespace LormeNix.Admin.UI.Shared.DedicatedSearch
         {
             Privilege privileges = SecurityLogicAPI.GetCurrentUserPrivilege(LormeNix.Administration.BusinessEntities.SecurityLogic.AdministrationPermission.DataManagementTools);
             // Delete needs the Modify flag on the data-management-tools permission.
-            return privileges.HasFlag(Privilege.Modify);
+            return privileges.HasFlag(Privilege.Update);
         }
 
         private void OnCancelCommand()

@@ -147,11 +147,11 @@ namespace LormeNix.Management.Projects.UI.Shell.PricingDetails
 			IsPriceLocked = Structure.IsPriceLocked;
 
 			HasManagePricingPermission = _permissionsService.HasPermission(ProjectManagementPermission.ManagePricing, Privilege.Update);
-			HasViewPricingPermission = _permissionsService.HasPermission(ProjectManagementPermission.ManagePricing, Privilege.View);
-			HasViewCostingPermission = _permissionsService.HasPermission(ProjectManagementPermission.Costing, Privilege.View);
-			HasViewCostingSettingsPermission = _permissionsService.HasPermission(ProjectManagementPermission.CostingSettings, Privilege.View);
-			HasLockUnlockPermission = _permissionsService.HasPermission(ProjectManagementPermission.LockUnlockPricing, Privilege.Edit);
-			HasCustomizeGridPermission = _permissionsService.HasPermission(ProjectManagementPermission.PricingGridCustomization, Privilege.Edit);
+			HasViewPricingPermission = _permissionsService.HasPermission(ProjectManagementPermission.ManagePricing, Privilege.Read);
+			HasViewCostingPermission = _permissionsService.HasPermission(ProjectManagementPermission.Costing, Privilege.Read);
+			HasViewCostingSettingsPermission = _permissionsService.HasPermission(ProjectManagementPermission.CostingSettings, Privilege.Read);
+			HasLockUnlockPermission = _permissionsService.HasPermission(ProjectManagementPermission.LockUnlockPricing, Privilege.Update);
+			HasCustomizeGridPermission = _permissionsService.HasPermission(ProjectManagementPermission.PricingGridCustomization, Privilege.Update);
 
 			// The change handler must point at the new transaction before any recalculation below
 			// runs through it.

@@ -39,7 +39,7 @@ namespace LormeNix.Projects.UI.Shared.Attachments
         /// </summary>
         public bool CanMoveAttachments =>
             _currentDirectory != null &&
-            (SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.MoveAttachments) & Privilege.Edit) == Privilege.Edit;
+            (SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.MoveAttachments) & Privilege.Update) == Privilege.Update;
 
         /// <summary>
         /// Shows the attachments folder of the entity given (none for no entity or no folder).

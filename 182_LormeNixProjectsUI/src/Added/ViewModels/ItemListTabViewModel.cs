@@ -44,8 +44,8 @@ namespace LormeNix.Projects.UI.Shared.ItemList
             Facility facility = businessOrganizationConfigurationService.GetFacility(controller.ClonedCurrentOrderTransaction);
             // Choosing is allowed only when the user's privilege for this facility includes the
             // Choose flag.
-            _isPriceChoosable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectManagementDefaultPricePick, facility) & Privilege.Choose) == Privilege.Choose;
-            _isCostChoosable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.DefaultCostPick, facility) & Privilege.Choose) == Privilege.Choose;
+            _isPriceChoosable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ProjectManagementDefaultPricePick, facility) & Privilege.Execute) == Privilege.Execute;
+            _isCostChoosable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.DefaultCostPick, facility) & Privilege.Execute) == Privilege.Execute;
             _isShippingVolumeChoosable = facility != null && facility.CalculateVolumePerItem;
 
             SelectItemsCommand = new DelegateCommand(() => Select(item => true), () => _items.Any());

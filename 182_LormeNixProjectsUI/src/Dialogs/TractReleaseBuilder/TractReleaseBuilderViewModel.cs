@@ -323,7 +323,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                 Privilege privilege = SecurityAPI.Instance.GetDynamicPermissionPrivilege(detail.Id, _facility.Id);
                 // This writes to the status entities themselves, so any other holder of the same
                 // instances sees the flag too.
-                detail.IsStatusSecureForCurrentUser = privilege.HasFlag(Privilege.Modify);
+                detail.IsStatusSecureForCurrentUser = privilege.HasFlag(Privilege.Update);
             }
 
             Project project = null;

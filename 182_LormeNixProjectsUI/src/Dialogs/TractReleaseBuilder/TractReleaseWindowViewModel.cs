@@ -240,7 +240,7 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                 if (facility.Active == ActiveStatus.Active
                     && facility.ProductType.HasFlag(FacilityTypes.Monarch)
                     && ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ManageOrderTransactions, facility)
-                        .HasFlag(Privilege.Viewable))
+                        .HasFlag(Privilege.Read))
                 {
                     _activeAccessibleFacilities.Add(facility);
                 }

@@ -264,7 +264,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             {
                 // Users with View privilege on the Fusion security permission may choose to
                 // continue. Everyone else is stopped with a rule.
-                if ((SecurityLogicAPI.GetCurrentUserPrivilege((Enum)AdministrationPermission.FusionSecurityPermission) & LormeNix.Infrastructure.Entity.Privilege.View) == LormeNix.Infrastructure.Entity.Privilege.View)
+                if ((SecurityLogicAPI.GetCurrentUserPrivilege((Enum)AdministrationPermission.FusionSecurityPermission) & LormeNix.Infrastructure.Entity.Privilege.Read) == LormeNix.Infrastructure.Entity.Privilege.Read)
                 {
                     // Only Cancel aborts. Both Yes and No continue with the full sync.
                     if (MessageBoxEx.ShowWarningMessage(string.Format(Resource.SyncingModel_LargeModelWarning, (object)entitiesToProcess.EntityItems.Count<FabricatedItems.IEntityItem>((Func<FabricatedItems.IEntityItem, bool>)(item => item is IWall || item is IModelTruss)), (object)itemSyncLimit), LormeNix.Foundation.UI.Properties.Resources.System_Question_Confirmation_Msg, MessageBoxEx.MessageBoxExButton.YesNoCancel) == MessageBoxEx.ResultValue.Cancel)

@@ -324,7 +324,7 @@ namespace LormeNix.Projects.UI.Shared.ItemList
                             // price-locked or the user lacks full read/write on financials for the
                             // project's facility. Locked prices are recosted only by a user with
                             // read/write on an unlocked transaction.
-                            RecostMethod recostMethod = _controller.ClonedCurrentOrderTransaction.IsPriceLocked || ((privilege & Privilege.ReadWrite) != Privilege.ReadWrite)
+                            RecostMethod recostMethod = _controller.ClonedCurrentOrderTransaction.IsPriceLocked || ((privilege & Privilege.RU) != Privilege.RU)
                                 ? RecostMethod.RecostUnlocked : RecostMethod.RecostLocked;
 
                             _priceService.UpdatePricingForChangingMaterialCostCategoryAtItems(_controller.PricingEngine, changedItems, _controller.ClonedCurrentOrderTransaction, materialCostCategoryModel, recostMethod);

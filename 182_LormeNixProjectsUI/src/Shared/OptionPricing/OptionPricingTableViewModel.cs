@@ -314,20 +314,20 @@ namespace LormeNix.Projects.UI.Shared.OptionPricing
             // Edit and view rights come from separate bits of the same pricing privilege, so a
             // user can see prices without being able to change them.
             IsPricingEditable = (userPrivilegeForPricingPermission &
-                                 LormeNix.Infrastructure.Entity.Privilege.AllowUpdate) != 0;
+                                 LormeNix.Infrastructure.Entity.Privilege.Update) != 0;
 
             IsPricingVisible = (userPrivilegeForPricingPermission &
-                         LormeNix.Infrastructure.Entity.Privilege.AllowView) != 0;
+                         LormeNix.Infrastructure.Entity.Privilege.Read) != 0;
             IsCostingVisible = (userPrivilegeForCostingPermission &
-                                LormeNix.Infrastructure.Entity.Privilege.AllowView) != 0;
+                                LormeNix.Infrastructure.Entity.Privilege.Read) != 0;
             // Lock/unlock and admin rights require the Allow flag; admin is checked without a
             // facility, unlike the other three.
             HasLockUnlockPermission =
-                userPrivilegePriceLockPermission.HasFlag(LormeNix.Infrastructure.Entity.Privilege.Allow);
+                userPrivilegePriceLockPermission.HasFlag(LormeNix.Infrastructure.Entity.Privilege.Execute);
 
             HasAdminPrivilege =
                 SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.Administration)
-                                .HasFlag(LormeNix.Infrastructure.Entity.Privilege.Allow);
+                                .HasFlag(LormeNix.Infrastructure.Entity.Privilege.Execute);
             // IsPriceLocked reads the new transaction directly, so bindings must be told it may
             // have changed.
             OnPropertyChanged(nameof(IsPriceLocked));

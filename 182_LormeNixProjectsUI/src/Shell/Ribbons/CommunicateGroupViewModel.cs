@@ -53,8 +53,8 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
             _commonDialogService = commonDialogService;
             _newService = newService;
             _controller = controller;
-            _hasAssignmentsPermission = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.Assignments).HasFlag(Privilege.Allow);
-            _hasOtherAssignmentsPermission = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.OtherAssignments).HasFlag(Privilege.Allow);
+            _hasAssignmentsPermission = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.Assignments).HasFlag(Privilege.Execute);
+            _hasOtherAssignmentsPermission = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.OtherAssignments).HasFlag(Privilege.Execute);
             // Can-execute depends only on the permission read at construction, so raising
             // CanExecuteChanged for this command never changes its state.
             _newWorkAssignmentCommand = new DelegateCommand(CreateNewWorkAssignment, () => _hasAssignmentsPermission);

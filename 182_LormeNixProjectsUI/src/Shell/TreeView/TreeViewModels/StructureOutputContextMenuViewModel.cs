@@ -158,7 +158,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
         private bool IsCheckOutCheckinUser()
         {
             Privilege privilege = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementPermission.CheckOutCheckIn, _facilityId);
-            return privilege.HasFlag(Privilege.Add);
+            return privilege.HasFlag(Privilege.Create);
         }
     }
 }
