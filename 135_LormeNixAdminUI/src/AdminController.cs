@@ -113,9 +113,9 @@ namespace LormeNix.Admin.UI
             _suppressibleFeatures.Add(BusinessObjectType.StandardCut.ToString(), FeatureSuppressionTypes.JobAssignments);
             _suppressibleFeatures.Add(BusinessObjectType.Location.ToString(), FeatureSuppressionTypes.ProductionLocation);
             _suppressibleFeatures.Add(BusinessObjectType.Task.ToString(), FeatureSuppressionTypes.ProductionLocation);
-            _suppressibleFeatures.Add(typeof(ConfigureReportGroupsView).ToString(), FeatureSuppressionTypes.ReportGroup);
+            _suppressibleFeatures.Add(typeof(ConfigureReportGroupsView).ToString(), FeatureSuppressionTypes.ReportGroups);
             _suppressibleFeatures.Add(typeof(DeliveryTemplate).ToString(), FeatureSuppressionTypes.FacilityDelivery);
-            _suppressibleFeatures.Add(typeof(LormeNix.Admin.UI.FacilityConfig.Scheduling.ConfigureCalendarView).ToString(), FeatureSuppressionTypes.Calendar);
+            _suppressibleFeatures.Add(typeof(LormeNix.Admin.UI.FacilityConfig.Scheduling.ConfigureCalendarView).ToString(), FeatureSuppressionTypes.Scheduling);
             _suppressibleFeatures.Add(BusinessObjectType.PackagingRuleSet.ToString(), FeatureSuppressionTypes.Packaging);
 
             this._facilityManagerBC = ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>();

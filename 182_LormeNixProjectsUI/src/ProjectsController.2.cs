@@ -496,17 +496,17 @@ namespace LormeNix.Projects.UI
             // duplicate key, so a new entry must not match any existing string. Several keys can
             // map to the same suppression type. For example, both delivery groups and Invoice are
             // hidden by DeliveryTabAndGroup.
-            _suppressibleFeatures.Add(typeof(CommunicateGroup).ToString(), FeatureSuppressionTypes.CommunicateExporting);
-            _suppressibleFeatures.Add(GroupType.ProjectDeliveryGroup.ToString(), FeatureSuppressionTypes.DeliveryTabAndGroup);
-            _suppressibleFeatures.Add(GroupType.StructureDeliveryGroup.ToString(), FeatureSuppressionTypes.DeliveryTabAndGroup);
-            _suppressibleFeatures.Add(GroupType.Invoice.ToString(), FeatureSuppressionTypes.DeliveryTabAndGroup);
-            _suppressibleFeatures.Add(GroupType.Package.ToString(), FeatureSuppressionTypes.PackageTabAndGroup);
-            _suppressibleFeatures.Add(GroupType.ProjectProductionGroup.ToString(), FeatureSuppressionTypes.ProductionTabAndGroup);
-            _suppressibleFeatures.Add(GroupType.StructureProductionGroup.ToString(), FeatureSuppressionTypes.ProductionTabAndGroup);
-            _suppressibleFeatures.Add(typeof(SchedulingDetailsGridUC).ToString(), FeatureSuppressionTypes.SchedulingTab);
-            _suppressibleFeatures.Add(typeof(Shared.Tracking.TrackingTab).ToString(), FeatureSuppressionTypes.TrackingTab);
-            _suppressibleFeatures.Add(typeof(ReportGroup).ToString(), FeatureSuppressionTypes.ReportsTabAndGroup);
-            _suppressibleFeatures.Add(GroupType.SupplierGroup.ToString(), FeatureSuppressionTypes.ProductionPackTabGroup);
+            _suppressibleFeatures.Add(typeof(CommunicateGroup).ToString(), FeatureSuppressionTypes.Communication);
+            _suppressibleFeatures.Add(GroupType.ProjectDeliveryGroup.ToString(), FeatureSuppressionTypes.DeliveryGroups);
+            _suppressibleFeatures.Add(GroupType.StructureDeliveryGroup.ToString(), FeatureSuppressionTypes.DeliveryGroups);
+            _suppressibleFeatures.Add(GroupType.Invoice.ToString(), FeatureSuppressionTypes.DeliveryGroups);
+            _suppressibleFeatures.Add(GroupType.Package.ToString(), FeatureSuppressionTypes.Packaging);
+            _suppressibleFeatures.Add(GroupType.ProjectProductionGroup.ToString(), FeatureSuppressionTypes.ProductionGroups);
+            _suppressibleFeatures.Add(GroupType.StructureProductionGroup.ToString(), FeatureSuppressionTypes.ProductionGroups);
+            _suppressibleFeatures.Add(typeof(SchedulingDetailsGridUC).ToString(), FeatureSuppressionTypes.Scheduling);
+            _suppressibleFeatures.Add(typeof(Shared.Tracking.TrackingTab).ToString(), FeatureSuppressionTypes.TrackingPoints);
+            _suppressibleFeatures.Add(typeof(ReportGroup).ToString(), FeatureSuppressionTypes.ReportGroups);
+            _suppressibleFeatures.Add(GroupType.SupplierGroup.ToString(), FeatureSuppressionTypes.SupplierGroups);
 
             // Facility lists are built once, when the controller is created. A facility activated
             // or deactivated later does not show up in them until a new controller is constructed.

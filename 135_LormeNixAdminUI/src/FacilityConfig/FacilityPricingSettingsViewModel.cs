@@ -122,8 +122,8 @@ namespace LormeNix.Admin.UI.FacilityConfig
 			_lockingInfo = new AdminLockingInfo(AdminLockingInfo.FacilityEditLockingId, _facility);
 			// Both flags are inverted: true means the feature is not suppressed above the
 			// OperationsCosts level, so the control is shown.
-			_displayWorkUnitRate = !new FeatureSuppressionSettingsHelper().GetIsControlSuppressedAboveLevel(null, FeatureSuppressionTypes.WorkUnitRate, FeatureSuppressionLevel.OperationsCosts);
-			_displayMaterialCostSchemeType = !new FeatureSuppressionSettingsHelper().GetIsControlSuppressedAboveLevel(null, FeatureSuppressionTypes.MaterialCostSchemeType, FeatureSuppressionLevel.OperationsCosts);
+			_displayWorkUnitRate = !new FeatureSuppressionSettingsHelper().GetIsControlSuppressedAboveLevel(null, FeatureSuppressionTypes.WorkUnitRates, FeatureSuppressionLevel.OperationsCosts);
+			_displayMaterialCostSchemeType = !new FeatureSuppressionSettingsHelper().GetIsControlSuppressedAboveLevel(null, FeatureSuppressionTypes.MaterialCostSchemes, FeatureSuppressionLevel.OperationsCosts);
 
 		}
 

@@ -185,7 +185,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             _facility = _controller.CurrentOrganization as Facility;
             // Communicating with production needs two things: the feature must not be suppressed
             // for this facility, and the system setting must allow showing all of its options.
-            _isCommunicateWithProductionValid = !new FeatureSuppressionSettingsHelper().GetIsSuppressed(_facility.Id, FeatureSuppressionTypes.TriggersCommunicateWithProduction, FeatureSuppressionLevel.Facility)
+            _isCommunicateWithProductionValid = !new FeatureSuppressionSettingsHelper().GetIsSuppressed(_facility.Id, FeatureSuppressionTypes.ProductionCommunication, FeatureSuppressionLevel.Facility)
                                                 && ApplicationModel.SystemSetting.ShowAllCommunicateWithProductionOptions;
 
             _productionGroupTypes.AddRange(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(ApplicationSelectionListCategoryType.ProductionGroupType));

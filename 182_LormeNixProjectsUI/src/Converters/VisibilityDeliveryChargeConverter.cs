@@ -21,7 +21,7 @@ namespace LormeNix.Projects.UI.Converters
 			if (values != null)
 			{
 				FeatureSuppressionSettingsHelper fHelper = new FeatureSuppressionSettingsHelper();
-				bool isSuppressed = fHelper.GetIsSuppressed(null, FeatureSuppressionTypes.DeliveryCharge, FeatureSuppressionLevel.Contracting);
+				bool isSuppressed = fHelper.GetIsSuppressed(null, FeatureSuppressionTypes.DeliveryCosting, FeatureSuppressionLevel.Contracting);
 				if (!isSuppressed)
 				{
 					var haveRigsCharge = values[0] as bool?;

@@ -192,7 +192,7 @@ namespace LormeNix.Projects.UI.Services
                     if (toPreviousDatesForAffectedTrackingPoints.Values.Any(x => x.HasValue))
                     {
                         var datePreviewWarningFeatureSuppressionSettingHelper = new FeatureSuppressionSettingsHelper();
-                        var isDatePreviewWarningSuppressed = datePreviewWarningFeatureSuppressionSettingHelper.GetIsSuppressed(null, FeatureSuppressionTypes.DatePreviewWarning, null);
+                        var isDatePreviewWarningSuppressed = datePreviewWarningFeatureSuppressionSettingHelper.GetIsSuppressed(null, FeatureSuppressionTypes.PreviewTrackingPointDateChangesMadeByAdvancedRules, null);
 
                         if (!isDatePreviewWarningSuppressed)
                         {

@@ -188,7 +188,7 @@ namespace LormeNix.Projects.UI.Shared
             // parent item, when cost is visible and the feature is not suppressed above facility
             // level.
             _displayWorkUnitMarkup = _costFieldsVisibility == Visibility.Visible && componentItem != null && componentItem.MarkupCalculationMethod == MarkupCalculationMethod.ExcludeWorkUnitsFromParentItem && 
-                                             !new FeatureSuppressionSettingsHelper().GetIsControlSuppressedAboveLevel(null, FeatureSuppressionTypes.SortMcpIncludeWorkUnitMarkup, FeatureSuppressionLevel.FacilityLevel);
+                                             !new FeatureSuppressionSettingsHelper().GetIsControlSuppressedAboveLevel(null, FeatureSuppressionTypes.MarkupOnWorkUnits, FeatureSuppressionLevel.FacilityLevel);
             _displayWorkUnitMarkupForTradingCurrency = _displayWorkUnitMarkup && _showTradingCurrencyFields == Visibility.Visible;
         }
 

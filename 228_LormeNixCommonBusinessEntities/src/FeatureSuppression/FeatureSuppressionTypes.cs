@@ -36,7 +36,7 @@ namespace LormeNix.Common.BusinessEntities.FeatureSuppression
         MaterialCostScheme,
 		ImportInvoices = 8388608,
         // The features the admin screens (part 135) suppress that have none above (appended bits; the
-        // type is now a long for them), then the names they read for features above.
+        // type is now a long for them).
         Assignment = 1L << 24,
         JobAssignments = 1L << 25,
         ProductionLocation = 1L << 26,
@@ -51,40 +51,8 @@ namespace LormeNix.Common.BusinessEntities.FeatureSuppression
         WorkUnitRates = 1L << 35,
         WorkUnitCostingControls = 1L << 36,
         OperationsCostsSettings_InputMarkupCalculationMethod = 1L << 37,
-        ReportGroup = ReportGroups,
-        Calendar = Scheduling,
-        MaterialCostSchemeType = MaterialCostSchemes,
-        TriggersCommunicateWithProduction = ProductionCommunication,
-        WorkUnitRate = WorkUnitRates,
-        // The projects shell's names (part 182). Where a name is another spelling of a feature above
-        // (a singular, a ribbon tab or tree node of that feature), it is that feature; the rest get
-        // bits 38 and up.
-        DeliveryGroup = DeliveryGroups,
-        InvoiceGroup = InvoiceGroups,
-        ProductionGroup = ProductionGroups,
-        SupplierGroup = SupplierGroups,
-        ShouldSuppressAggregates = Aggregates,
-        // A tree node that no setting hides: None never counts as suppressed.
-        CanNotSuppress = None,
-        DeliveryTabAndGroup = DeliveryGroups,
-        ProductionTabAndGroup = ProductionGroups,
-        PackageTabAndGroup = Packaging,
-        SchedulingTab = Scheduling,
-        TrackingTab = TrackingPoints,
-        ReportsTabAndGroup = ReportGroups,
-        // The supplier group type's tab.
-        ProductionPackTabGroup = SupplierGroups,
-        ProductionGroupReportGroups = ReportGroups,
-        CommunicateExporting = Communication,
-        DeliveryCharge = DeliveryCosting,
-        HideDeliveryCostCategory = DeliveryCosting,
-        DatePreviewWarning = PreviewTrackingPointDateChangesMadeByAdvancedRules,
-        SortMcpIncludeWorkUnitMarkup = MarkupOnWorkUnits,
-        // A delivery group's feature by the transaction it delivers: a structure's delivery groups,
-        // an order's invoices, a purchase order's suppliers; a quote's has a bit of its own.
-        StructureDelivery = DeliveryGroups,
-        OrderTransactions = InvoiceGroups,
-        PurchaseOrder = SupplierGroups,
+        // The projects shell's (part 182) features that have none above: a delivery group's by the
+        // sales order it delivers, and the others it suppresses (bits 38 and up).
         SalesOrderDelivered = 1L << 38,
         TransactionSaveSuppression = 1L << 39,
         Launch3D = 1L << 40,

@@ -199,8 +199,8 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             {
                 // A group counts as activated unless its feature is suppressed at the Hide level
                 // for the facility.
-                _isProductionGroupActivated = (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(fac.Id, FeatureSuppressionTypes.ProductionGroup, FeatureSuppressionLevel.Hide));
-                _isDeliveryGroupActivated = (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(fac.Id, FeatureSuppressionTypes.DeliveryGroup, FeatureSuppressionLevel.Hide));
+                _isProductionGroupActivated = (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(fac.Id, FeatureSuppressionTypes.ProductionGroups, FeatureSuppressionLevel.Hide));
+                _isDeliveryGroupActivated = (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(fac.Id, FeatureSuppressionTypes.DeliveryGroups, FeatureSuppressionLevel.Hide));
             }
             return _isProductionGroupActivated || _isDeliveryGroupActivated;
         }
@@ -211,8 +211,8 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             var isOrderTransaction = !(_controller.Mode == CommonJobDialogMode.CopyStructureToExistingOrderTransaction || _controller.Mode == CommonJobDialogMode.CopyStructureToExistingProject || _controller.Mode == CommonJobDialogMode.CopyStructureToNewProject);
             if (fac != null)
             {
-                _isInvoiceGroupActivated = (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(fac.Id, FeatureSuppressionTypes.InvoiceGroup, FeatureSuppressionLevel.Hide)) && isOrderTransaction;
-                _isSupplierGroupActivated = (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(fac.Id, FeatureSuppressionTypes.SupplierGroup, FeatureSuppressionLevel.Hide)) && isOrderTransaction;
+                _isInvoiceGroupActivated = (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(fac.Id, FeatureSuppressionTypes.InvoiceGroups, FeatureSuppressionLevel.Hide)) && isOrderTransaction;
+                _isSupplierGroupActivated = (!new FeatureSuppressionSettingsHelper().GetIsSuppressed(fac.Id, FeatureSuppressionTypes.SupplierGroups, FeatureSuppressionLevel.Hide)) && isOrderTransaction;
             }
             // The result reflects the fields, so with a null facility it repeats the last computed
             // state.

@@ -267,7 +267,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
                     // Feature suppression settings are loaded only on this path. In copy modes
                     // FeatureSuppressionSettings stays null.
                     _featureSuppressionSettings = new FeatureSuppressionSettingsHelper().GetFeatureSuppressionSettings(_project.FacilityId);
-                    if (new FeatureSuppressionSettingsHelper().GetIsSuppressed(_project.FacilityId, FeatureSuppressionTypes.HideDeliveryCostCategory, FeatureSuppressionLevel.User))
+                    if (new FeatureSuppressionSettingsHelper().GetIsSuppressed(_project.FacilityId, FeatureSuppressionTypes.DeliveryCosting, FeatureSuppressionLevel.User))
                     {
                         ot.DeliveryCostCalculation.HideDelivery = true;
                     }

@@ -135,17 +135,17 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
                 case GroupType.Delivery:
                 case GroupType.StructureDelivered:
                 case GroupType.StructureDelivery:
-                    suppressionType = FeatureSuppressionTypes.StructureDelivery;
+                    suppressionType = FeatureSuppressionTypes.DeliveryGroups;
                     break;
                 case GroupType.InvoiceDelivery:
                 case GroupType.InvoiceDelivered:
-                    suppressionType = FeatureSuppressionTypes.OrderTransactions;
+                    suppressionType = FeatureSuppressionTypes.InvoiceGroups;
                     break;
                 case GroupType.QuoteDelivery:
                     suppressionType = FeatureSuppressionTypes.Quote;
                     break;
                 case GroupType.PurchaseOrderDelivery:
-                    suppressionType = FeatureSuppressionTypes.PurchaseOrder;
+                    suppressionType = FeatureSuppressionTypes.SupplierGroups;
                     break;
                 default:
                     throw new NotSupportedException(string.Format("Feature suppression does not support {0}.", groupType));

@@ -32,7 +32,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             if (item is IAggregateItem aggregateItem)
             {
                 _isGhosted = aggregateItem.AggregateSetId.HasValue;
-                _suppressionType = FeatureSuppressionTypes.ShouldSuppressAggregates;
+                _suppressionType = FeatureSuppressionTypes.Aggregates;
             }
             else
             {

@@ -63,7 +63,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             _isSelected = isSelected;
         }
 
-        public FeatureSuppressionTypes SuppressionType => FeatureSuppressionTypes.CanNotSuppress;
+        public FeatureSuppressionTypes SuppressionType => FeatureSuppressionTypes.None;
 
         public ICollectionView OrderTransactionViewModels => _orderTransactionViewModels;
 

@@ -33,7 +33,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
 
     public FeatureSuppressionTypes SuppressionType
     {
-      get { return FeatureSuppressionTypes.ProductionGroupReportGroups; }
+      get { return FeatureSuppressionTypes.ReportGroups; }
     }
 
     internal object Source
