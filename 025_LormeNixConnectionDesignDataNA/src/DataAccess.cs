@@ -432,7 +432,7 @@ namespace LormeNix.ConnectionDesign.Data.NA
             string materialName = xmlHangerAssembyID;
             if (!String.IsNullOrEmpty(hangerTitle) && !String.IsNullOrEmpty(xmlHangerAssembyID))
             {
-                IMaterial material = base.GetIMaterialFromV2MapByXmlID(xmlHangerAssembyID, MATERIAL_TYPE.MaterialConnector, manufacturerCode);
+                IMaterial material = base.GetIMaterialFromV2MapByXmlID(xmlHangerAssembyID, MATERIAL_TYPE.MATTYPE_CONNECTOR, manufacturerCode);
                 if (material != null && material is Connector)
                 {
                     materialName = material.Name.Trim();
@@ -467,7 +467,7 @@ namespace LormeNix.ConnectionDesign.Data.NA
 
             if (!String.IsNullOrEmpty(hangerTitle) && !String.IsNullOrEmpty(xmlHangerAssembyID))
             {
-                IMaterial material = base.GetIMaterialFromV2MapByXmlID(xmlHangerAssembyID, MATERIAL_TYPE.MaterialConnector, manufacturerCode);
+                IMaterial material = base.GetIMaterialFromV2MapByXmlID(xmlHangerAssembyID, MATERIAL_TYPE.MATTYPE_CONNECTOR, manufacturerCode);
                 if (material != null && material is Connector)
                 {
                     Connector connector = (Connector)material;
@@ -524,7 +524,7 @@ namespace LormeNix.ConnectionDesign.Data.NA
         {
             // The mapped hanger material name takes priority. The manufacturer prefix is stripped
             // only when no mapping exists.
-            IMaterial material = base.GetIMaterialFromV2MapByXmlID(hangerTitle, MATERIAL_TYPE.MaterialHanger, manufacturerCode);
+            IMaterial material = base.GetIMaterialFromV2MapByXmlID(hangerTitle, MATERIAL_TYPE.MATTYPE_HANGER, manufacturerCode);
             
             if (material != null)
             {

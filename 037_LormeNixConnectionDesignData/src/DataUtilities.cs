@@ -1207,7 +1207,7 @@ namespace LormeNix.ConnectionDesign.Data
 			{
 				MANAGED_CTRY_CODE currentCountry = HangerDataCache.GetCountryMatchingSQLDatabase(LormeNixRegion.Unknown);
 				availableTimberNameValues = HangerDataCache.GetTimberGroupNameValueMap
-					(SuiteApiHelper.GetMaterials(MATERIAL_TYPE.SolidTimber), currentCountry);
+					(SuiteApiHelper.GetMaterials(MATERIAL_TYPE.MATTYPE_TIMBER), currentCountry);
 				// In the UK region, the HDWood and Optional names are added with value 0. Add
 				// throws if the map already has either name.
 				if (HangerDataCache.GetRegion(currentCountry) == LormeNixRegion.UK)

@@ -115,7 +115,7 @@ namespace LormeNix.ConnectionDesign.Data
         public IEnumerable<IMaterial> GetConnectorMaterials()
         {
             // This goes through GetMaterials, which always returns an empty sequence here.
-            return this.GetMaterials(MATERIAL_TYPE.CONNECTOR);
+            return this.GetMaterials(MATERIAL_TYPE.MATTYPE_CONNECTOR);
         }
 
         /// <summary>

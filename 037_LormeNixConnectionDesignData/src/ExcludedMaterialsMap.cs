@@ -23,7 +23,7 @@ namespace LormeNix.ConnectionDesign.Data
         public ExcludedMaterialsMap()
         {
             _excludedUsage = ConnectorUsage.Hanger;
-            _materialCategoryType = MATERIAL_TYPE.NOT_DEFINED;
+            _materialCategoryType = MATERIAL_TYPE.NONE;
             _applicationCategoryId = Guid.Empty;
             // The set stays null here, unlike in the value constructor. Every member below treats
             // null the same as an empty set.

@@ -1640,7 +1640,7 @@ namespace LormeNix.ConnectionDesign.Data
                                                             // country's map.
                                                             if (_cachedHangerFromSqlDatabase == null)
                                                             {
-                                                                IEnumerable<IMaterial> materials = SuiteApiHelper.GetMaterials(MATERIAL_TYPE.Hanger);
+                                                                IEnumerable<IMaterial> materials = SuiteApiHelper.GetMaterials(MATERIAL_TYPE.MATTYPE_HANGER);
 
                                                                 if (materials != null && materials.Any())
                                                                 {
@@ -1657,7 +1657,7 @@ namespace LormeNix.ConnectionDesign.Data
                                                             {
                                                                 if (_cachedConnectorFromSqlDatabase == null)
                                                                 {
-                                                                    IEnumerable<IMaterial> materials = SuiteApiHelper.GetMaterials(MATERIAL_TYPE.Connector);
+                                                                    IEnumerable<IMaterial> materials = SuiteApiHelper.GetMaterials(MATERIAL_TYPE.MATTYPE_CONNECTOR);
 
                                                                     if (materials != null && materials.Any())
                                                                     {

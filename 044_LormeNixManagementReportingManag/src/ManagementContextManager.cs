@@ -74,18 +74,18 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             // checked in one lookup rather than by walking the tree.
             _parentChildRelations.Add(DataContextType.Facility, new[]
                 {
-                    DataContextType.Project, DataContextType.OrderTransaction, DataContextType.InvoiceGroup,
+                    DataContextType.Project, DataContextType.Transaction, DataContextType.InvoiceGroup,
                     DataContextType.SupplierGroup, DataContextType.SingleSpan,
                     DataContextType.Set, DataContextType.Item, DataContextType.ProductionGroup,
                     DataContextType.DeliveryGroup, DataContextType.Bundle
                 });
             _parentChildRelations.Add(DataContextType.Project, new[]
                 {
-                    DataContextType.OrderTransaction, DataContextType.InvoiceGroup, DataContextType.SupplierGroup, DataContextType.SingleSpan,
+                    DataContextType.Transaction, DataContextType.InvoiceGroup, DataContextType.SupplierGroup, DataContextType.SingleSpan,
                     DataContextType.Set, DataContextType.Item, DataContextType.ProductionGroup,
                     DataContextType.DeliveryGroup, DataContextType.Bundle
                 });
-            _parentChildRelations.Add(DataContextType.OrderTransaction, new[]
+            _parentChildRelations.Add(DataContextType.Transaction, new[]
                 {
                     DataContextType.InvoiceGroup, DataContextType.SupplierGroup, DataContextType.SingleSpan,
                     DataContextType.Set, DataContextType.Item, DataContextType.ProductionGroup,
@@ -269,7 +269,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 case DataContextType.Project:
                     businessObjectType = Metadata.BusinessObjectProject;
                     break;
-                case DataContextType.OrderTransaction:
+                case DataContextType.Transaction:
                     businessObjectType = Metadata.BusinessObjectOrderTransaction;
                     break;
                 case DataContextType.SingleSpan:
@@ -511,7 +511,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 
             //path from Item to the others context
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Item, DataContextType.SingleSpan }, true);
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Item, DataContextType.OrderTransaction }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Item, DataContextType.Transaction }, true);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Item, DataContextType.Project }, false);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Item, DataContextType.Facility }, false);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Item, DataContextType.Set }, true);
@@ -521,42 +521,42 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Item, DataContextType.InvoiceGroup }, true);
 
             //path from Single Span to the others context
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.SingleSpan, DataContextType.OrderTransaction }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.SingleSpan, DataContextType.Transaction }, true);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.SingleSpan, DataContextType.Project }, true);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.SingleSpan, DataContextType.Facility }, true);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.SingleSpan, DataContextType.Site }, true);
 
             //path from OrderTransaction to the others context
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.OrderTransaction, DataContextType.Project }, true);
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.OrderTransaction, DataContextType.Facility }, true);
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.OrderTransaction, DataContextType.Site }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Transaction, DataContextType.Project }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Transaction, DataContextType.Facility }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Transaction, DataContextType.Site }, true);
 
             //path from ProductionGroup to the others context
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.ProductionGroup, DataContextType.SingleSpan }, true);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.ProductionGroup, DataContextType.Project }, true);
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.ProductionGroup, DataContextType.OrderTransaction }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.ProductionGroup, DataContextType.Transaction }, true);
 
             //path from Bundle to the others context
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Bundle, DataContextType.SingleSpan }, true);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Bundle, DataContextType.DeliveryGroup }, true);
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Bundle, DataContextType.OrderTransaction }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Bundle, DataContextType.Transaction }, true);
 
             //path from Delivery Group to the others context
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.DeliveryGroup, DataContextType.SingleSpan }, true);
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.DeliveryGroup, DataContextType.OrderTransaction }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.DeliveryGroup, DataContextType.Transaction }, true);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.DeliveryGroup, DataContextType.Project }, true);
 
             //path from Invoice Group to the others context
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.InvoiceGroup, DataContextType.OrderTransaction }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.InvoiceGroup, DataContextType.Transaction }, true);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.InvoiceGroup, DataContextType.Project }, true);
 
             //path from SupplierGroup to the others context
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.SupplierGroup, DataContextType.OrderTransaction }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.SupplierGroup, DataContextType.Transaction }, true);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.SupplierGroup, DataContextType.Project }, true);
 
             //path from Set to the others context
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Set, DataContextType.SingleSpan }, true);
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Set, DataContextType.OrderTransaction }, true);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Set, DataContextType.Transaction }, true);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.Set, DataContextType.Project }, true);
 
             //path from Project to Facility
@@ -567,7 +567,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 
             // Operating Company
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.OperatingCompany, DataContextType.Facility }, false);
-            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.OperatingCompany, DataContextType.OrderTransaction }, false);
+            AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.OperatingCompany, DataContextType.Transaction }, false);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.OperatingCompany, DataContextType.Project }, false);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.OperatingCompany, DataContextType.SingleSpan }, false);
             AddTraversalPaths(dataTraversalPaths, new[] { DataContextType.OperatingCompany, DataContextType.Trip }, false);
@@ -826,7 +826,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 case DataContextType.Project:
                     commonBusinessObjectType = CommonBusinessObjectType.Project;
                     break;
-                case DataContextType.OrderTransaction:
+                case DataContextType.Transaction:
                     commonBusinessObjectType = CommonBusinessObjectType.OrderTransaction;
                     break;
                 case DataContextType.SingleSpan:
@@ -1364,7 +1364,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                     originalPart.ContextType != DataContextType.FacilityStructures &&
                     originalPart.ContextType != DataContextType.Facility &&
                     originalPart.ContextType != DataContextType.Project &&
-                    originalPart.ContextType != DataContextType.OrderTransaction)
+                    originalPart.ContextType != DataContextType.Transaction)
                 {
                     desiredContextPart = originalPart;
                 }

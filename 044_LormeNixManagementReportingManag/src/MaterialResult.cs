@@ -184,7 +184,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
     private DataContextType GetContextTypeByField(string fieldName)
     {
       if (fieldName == this._OrderTransactionId)
-        return DataContextType.OrderTransaction;
+        return DataContextType.Transaction;
       return fieldName == this._structureId ? DataContextType.Structure : DataContextType.Others;
     }
   }

@@ -544,7 +544,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             // This repeats the timber reclassification on the raw id. The changed matType also
             // decides which rebuild branch runs below, so a lumber id shaped like a sheet is
             // rebuilt as a sheet.
-            if (!mid.HasValue && (matType == MATERIAL_TYPE.DIMENSIONAL_LUMBER))
+            if (!mid.HasValue && (matType == MATERIAL_TYPE.MATERIAL_TIMBER))
             {
                 // Some legacy lumber materials were stored as UDMs. Check if the type matches a udm instead.
                 matType = CheckLegacyTimberType(materialStringID);
@@ -557,13 +557,13 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                 // legacy identifier that's unmapped. do an easily matched string parse instead
                 switch (matType)
                 {
-                    case MATERIAL_TYPE.ODD_SIZE_LUMBER:
+                    case MATERIAL_TYPE.MATERIAL_ODD_SIZE_LUMBER:
                         return FindOddSizeMaterial(materialStringID, nameExtension);
-                    case MATERIAL_TYPE.ALTERNATE_LUMBER:
+                    case MATERIAL_TYPE.MATERIAL_ALTERNATE_LUMBER:
                         return FindAlternateMaterial(materialStringID, nameExtension);
-                    case MATERIAL_TYPE.USER_DEFINED_RECTANGULAR:
+                    case MATERIAL_TYPE.MATERIAL_USER_DEFINED_RECTANGULAR:
                         return FindUserDefinedRectangularMaterial(materialStringID, nameExtension);
-                    case MATERIAL_TYPE.USER_DEFINED_SHEET:
+                    case MATERIAL_TYPE.MATERIAL_USER_DEFINED_SHEET:
                         return FindUserDefinedSheetMaterial(materialStringID, nameExtension);
                     case MATERIAL_TYPE.USER_DEFINED_STRIP:
                         return FindUserDefinedStripMaterial(materialStringID, nameExtension);
@@ -590,7 +590,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             // udmThickness is the most specific and least likely to be truncated
             if (identifierPieces.Length > 9 && identifierPieces[9].StartsWith(identifierPieces[0]))
             {
-                return MATERIAL_TYPE.USER_DEFINED_SHEET;
+                return MATERIAL_TYPE.MATERIAL_USER_DEFINED_SHEET;
             }
             if (identifierPieces.Length > 8 && identifierPieces[8].StartsWith(identifierPieces[0]))
             {
@@ -601,9 +601,9 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             // therefore stays DIMENSIONAL_LUMBER here.
             if (identifierPieces.Length > 7 && identifierPieces[6].StartsWith(identifierPieces[0]))
             {
-                return MATERIAL_TYPE.USER_DEFINED_RECTANGULAR;
+                return MATERIAL_TYPE.MATERIAL_USER_DEFINED_RECTANGULAR;
             }
-            return MATERIAL_TYPE.DIMENSIONAL_LUMBER;
+            return MATERIAL_TYPE.MATERIAL_TIMBER;
         }
 
         private IMaterial FindUserDefinedRectangularMaterial(String legacyId, String nameExtension)
@@ -767,7 +767,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             MaterialApi.Instance.ParseOddSizeLumberLegacyId(legacyId, out matType, out matId, out osW, out osD);
 
             // Get this material ready to repopulate
-            if (matType != MATERIAL_TYPE.NONE_USED)
+            if (matType != MATERIAL_TYPE.NONE)
             {
                 // The invariant culture is used so "1.5" parses the same under any regional
                 // setting, unlike the user-defined parsers above.
@@ -1008,7 +1008,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         /// <returns></returns>
         public ILumber FindLumberMaterial(string lumid)
         {
-            return FindMaterial(MATERIAL_TYPE.DIMENSIONAL_LUMBER, lumid) as ILumber;
+            return FindMaterial(MATERIAL_TYPE.MATERIAL_TIMBER, lumid) as ILumber;
         }
 
         /// <summary>
@@ -1018,7 +1018,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         /// <returns></returns>
         public IPlate FindPlateMaterial(string plateid)
         {
-            return FindMaterial(MATERIAL_TYPE.PLATE_MATERIAL, plateid) as IPlate;
+            return FindMaterial(MATERIAL_TYPE.MATERIAL_METAL_PLATE, plateid) as IPlate;
         }
 
         /// <summary>
@@ -1028,7 +1028,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         /// <returns></returns>
         public IHanger FindHangerMaterial(string hangerid)
         {
-            return FindMaterial(MATERIAL_TYPE.HANGER, hangerid) as IHanger;
+            return FindMaterial(MATERIAL_TYPE.MATTYPE_HANGER, hangerid) as IHanger;
         }
 
         /// <summary>
@@ -1063,7 +1063,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 		{
 			if (material == null)
 			{
-				return MATERIAL_TYPE.NONE_USED;
+				return MATERIAL_TYPE.NONE;
 			}
 
             var matCategoryType = material.GetType();
@@ -1080,7 +1080,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 			// nearest mapped ancestor.
 			if (mType == typeof(Material))
 			{
-				return MATERIAL_TYPE.NONE_USED;
+				return MATERIAL_TYPE.NONE;
 			}
 
 			foreach (MATERIAL_TYPE tIter in Enum.GetValues(typeof(MATERIAL_TYPE)))
@@ -1207,7 +1207,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 			}
 
             // v3.1.3 fix for discovery of "truncated identifier" legacy type confusion in library
-            if (matType == MATERIAL_TYPE.DIMENSIONAL_LUMBER)
+            if (matType == MATERIAL_TYPE.MATERIAL_TIMBER)
             {
                 // Some legacy lumber materials were stored as UDMs. Check if the type matches a udm instead.
                 matType = CheckLegacyTimberType(v2Id);

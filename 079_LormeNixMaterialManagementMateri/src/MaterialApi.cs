@@ -304,7 +304,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                 throw new ArgumentNullException();
 
             MATERIAL_TYPE matType = GetEngineeringMaterialType(material.GetType());
-            if (matType != MATERIAL_TYPE.null_Type)
+            if (matType != MATERIAL_TYPE.NONE)
             {
                 // The id must be normalized before the lookup. Otherwise an equivalent id written
                 // in a different order or multiplicity would miss the existing mapping and be
@@ -1368,10 +1368,10 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         {
             switch (matType)
             {
-                case MATERIAL_TYPE.OddSizeLumber:
+                case MATERIAL_TYPE.MATERIAL_ODD_SIZE_LUMBER:
                     legacyId = NormalizeOddSizeLumberLegacyId(legacyId);
                     break;
-                case MATERIAL_TYPE.AlternateMacroLumber:
+                case MATERIAL_TYPE.MATERIAL_ALTERNATE_LUMBER:
                     legacyId = NormalizeAlternateLumberLegacyId(legacyId);
                     break;
             }
@@ -1488,7 +1488,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         /// </summary>
         internal void ParseOddSizeLumberLegacyId(string legacyId, out MATERIAL_TYPE matType, out string timberId, out string oddWidth, out string oddDepth)
         {
-            matType = MATERIAL_TYPE.null_Type;
+            matType = MATERIAL_TYPE.NONE;
             timberId = null;
             oddWidth = null;
             oddDepth = null;
@@ -1510,7 +1510,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             string parentId, width, depth;
             ParseOddSizeLumberLegacyId(legacyId, out matType, out parentId, out width, out depth);
 
-            if (matType == MATERIAL_TYPE.null_Type)
+            if (matType == MATERIAL_TYPE.NONE)
                 return legacyId;
 
             // OddSizeLumberWood stores width and depth in the opposite order, so they are swapped

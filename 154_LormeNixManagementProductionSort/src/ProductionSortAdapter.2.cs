@@ -403,7 +403,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                         }
                         break;
 
-                    case Reporting.ReportEngine.DataContext.DataContextType.OrderTransaction:
+                    case Reporting.ReportEngine.DataContext.DataContextType.Transaction:
                         orderTransaction = GetOrderTransactionFromDataContextPart(dataContextPart);
                         break;
 

@@ -367,9 +367,9 @@ namespace LormeNix.Management.ProductionSortAdapter
 
                 // Only the first order transaction context is checked; an order with more than one
                 // structure loses the same output options as invoicing.
-                if (workingDataContexts.Any(dc => dc.ContextType == DataContextType.OrderTransaction))
+                if (workingDataContexts.Any(dc => dc.ContextType == DataContextType.Transaction))
                 {
-                    var orderTransactionContext = workingDataContexts.FirstOrDefault(dc => dc.ContextType == DataContextType.OrderTransaction);
+                    var orderTransactionContext = workingDataContexts.FirstOrDefault(dc => dc.ContextType == DataContextType.Transaction);
                     if (orderTransactionContext != null)
                     {
                         var orderTransaction = GetOrderTransactionFromDataContextPart(orderTransactionContext);
@@ -431,7 +431,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                     case DataContextType.Invoicing:
                         AddLocksForInvoiceGroupToLockList(context, lockedEntities, ref lockSuccessful);
                         break;
-                    case DataContextType.OrderTransaction:
+                    case DataContextType.Transaction:
                         AddLocksForOrderTransactionToLockList(context, lockedEntities, ref lockSuccessful);
                         break;
                     // Select, framing model and range contexts take no locks here.

@@ -449,7 +449,7 @@ namespace LormeNix.Management.ProductionSortAdapter
 
         private Structure GetStructureFromDataContextPart(DataContextPart dcPart)
         {
-            if (dcPart == null || dcPart.ContextType != DataContextType.Structures)
+            if (dcPart == null || dcPart.ContextType != DataContextType.Structure)
                 return null;
             CommonBusinessObjectType? objectType;
             var contextId = GetAndValidateContextId(dcPart, out objectType);

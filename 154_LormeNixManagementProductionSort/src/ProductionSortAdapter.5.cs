@@ -242,7 +242,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                         AddInvoiceGroupItemsToSortList(dcPart, itemsToExclude, entitiesToSort, separateTrussRuns);
                         break;
 
-                    case DataContextType.OrderTransaction:
+                    case DataContextType.Transaction:
                         // An order transaction is only expanded when all structures with a model
                         // share the same model. Otherwise it adds nothing to the list.
                         OrderTransaction ot = GetOrderTransactionFromDataContextPart(dcPart);

@@ -109,7 +109,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         MATTYPE_MAX = 99,
         // The engineering (V2) material types of the legacy ids that the materials API (part 159) reads.
         MATERIAL_NONE = 100,
-        MATERIAL_UNKNOWN = NONE,
+        MATERIAL_UNKNOWN = 101,
         MATERIAL_TIMBER = 102,
         MATERIAL_METAL_PLATE = 103,
         MATERIAL_METAL_PLATE_IJOIST = 104,
@@ -136,30 +136,12 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         MATERIAL_PAINTED_FINISH = 125,
         MATERIAL_SHEATHING_FINISH = 126,
         MATERIAL_PRODUCT = 127,
-        // The names by which the older materials API (part 079) reads the same V2 types, its
-        // user-defined strip, and the macro types of the legacy odd-size and alternate ids.
-        NONE_USED = NONE,
-        null_Type = NONE,
-        DIMENSIONAL_LUMBER = MATERIAL_TIMBER,
-        PLATE_MATERIAL = MATERIAL_METAL_PLATE,
-        HANGER = MATTYPE_HANGER,
-        ODD_SIZE_LUMBER = MATERIAL_ODD_SIZE_LUMBER,
-        ALTERNATE_LUMBER = MATERIAL_ALTERNATE_LUMBER,
-        USER_DEFINED_RECTANGULAR = MATERIAL_USER_DEFINED_RECTANGULAR,
-        USER_DEFINED_SHEET = MATERIAL_USER_DEFINED_SHEET,
+        // The older materials API's (part 079) user-defined strip, and the macro types of the
+        // legacy odd-size and alternate ids.
         USER_DEFINED_STRIP = 128,
         MacroWood = 129,
         MacroBeamWood = 130,
-        OddSizeLumber = MATERIAL_ODD_SIZE_LUMBER,
         OddSizeLumberWood = 131,
-        AlternateMacroLumber = MATERIAL_ALTERNATE_LUMBER,
-        CONNECTOR = MATTYPE_CONNECTOR,
-        Connector = MATTYPE_CONNECTOR,
-        Hanger = MATTYPE_HANGER,
-        NOT_DEFINED = NONE,
-        SolidTimber = MATTYPE_TIMBER,
-        MaterialConnector = MATTYPE_CONNECTOR,
-        MaterialHanger = MATTYPE_HANGER,
         // Read by part 108 (connection design of a truss's hangers).
         MWF = 132,
         LVLWF,
@@ -167,9 +149,6 @@ namespace LormeNix.MaterialManagement.BusinessEntities
         // Part 189's names (the North American truss helper), each a new value after the ones above.
         SOLID_BLOCK,
         PLYWOOD,
-        // Part 189's names for values above.
-        MATERIAL_TYPE_WOOD = MATTYPE_TIMBER,
-        EWP = MATERIAL_ENGINEERED_WOOD,
     };
 
     /// <summary>

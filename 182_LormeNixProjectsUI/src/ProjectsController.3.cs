@@ -287,7 +287,7 @@ public sealed partial class ProjectsController : IProjectsController, ICleanupab
                         parentStructureForGroup = GetStructure(_clonedCurrentOrderTransaction, cachedGroup.GroupContainerId);
                         group = parentStructureForGroup.DeliveryGroups.FirstOrDefault(d => d.Id == entity.Id);
                         break;
-                    case GroupType.Banding:
+                    case GroupType.BandingPack:
                         parentStructureForGroup = GetStructure(_clonedCurrentOrderTransaction, cachedGroup.ParentId);
                         if (parentStructureForGroup != null)
                         {
@@ -308,7 +308,7 @@ public sealed partial class ProjectsController : IProjectsController, ICleanupab
                     case GroupType.Invoice:
                         group = _clonedCurrentOrderTransaction.InvoiceGroups.FirstOrDefault(d => d.Id == entity.Id);
                         break;
-                    case GroupType.SupplierOrder:
+                    case GroupType.SupplierGroup:
                         group = _clonedCurrentOrderTransaction.SupplierGroups.FirstOrDefault(d => d.Id == entity.Id);
                         break;
                 }

@@ -270,7 +270,7 @@ namespace LormeNix.Projects.UI
 
             // A null result from CreateNewGroup is taken as success; any other result skips
             // adding, saving and filling the group.
-            if (_groupManagerBC.CreateNewGroup(structure, out invoicedProject, parentOT, GroupType.StructureDelivery,
+            if (_groupManagerBC.CreateNewGroup(structure, out invoicedProject, parentOT, GroupType.StructureDeliveryGroup,
                     null, null, null, null, null, null, null, false, false, true, out group, out groupDisplayStructure, out conflictsFound) == null)
             {
                 // The group is added and the structure saved before it is filled and its

@@ -531,7 +531,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             }
             if (MatLib == null)
             {
-                MatLib = MaterialApi.Definitions.FindMaterial(MATERIAL_TYPE.EWP, szMatID);
+                MatLib = MaterialApi.Definitions.FindMaterial(MATERIAL_TYPE.MATERIAL_ENGINEERED_WOOD, szMatID);
             }
 
             if (MatLib != null)

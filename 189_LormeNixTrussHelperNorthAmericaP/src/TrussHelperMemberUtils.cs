@@ -681,7 +681,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 }
                 else if (mp.MemberType == MemberType.MTYPE_STUD_METAL)
                 {
-                    material = MaterialApi.Definitions.FindMaterial(MATERIAL_TYPE.MATERIAL_TYPE_WOOD, "000210");
+                    material = MaterialApi.Definitions.FindMaterial(MATERIAL_TYPE.MATTYPE_TIMBER, "000210");
                     return ((IWoodMaterial)material).Density;
                 }
                 else

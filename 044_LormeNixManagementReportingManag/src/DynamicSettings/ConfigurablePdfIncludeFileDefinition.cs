@@ -207,7 +207,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
                         .FirstOrDefault(x => x.ContextType == DataContextType.Structure);
                 var orderTransactionDataContextPart =
                     currentDataSelection
-                        .FirstOrDefault(x => x.ContextType == DataContextType.OrderTransaction);
+                        .FirstOrDefault(x => x.ContextType == DataContextType.Transaction);
 
                 if (structureDataContextPart != null &&
                     orderTransactionDataContextPart != null)

@@ -20,7 +20,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Sorts
 		public OrderTransactionIdSort()
 			: base(new System.Guid("E0380EAC-073F-4D51-A10B-934D3165B942"),
 				   ResourceHelper.GetResourceString("SortName_OrderTransactionId"),
-				   DataContextType.OrderTransaction, false)
+				   DataContextType.Transaction, false)
 		{
 		}
 		

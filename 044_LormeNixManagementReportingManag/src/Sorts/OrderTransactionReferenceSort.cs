@@ -21,7 +21,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Sorts
 		public OrderTransactionReferenceSort()
 			: base(new System.Guid("A9543DF1-1EE9-47D2-917B-B878BDCF88E1"),
 				   ResourceHelper.GetResourceString("SortName_OrderTransactionReference"),
-				   DataContextType.OrderTransaction, false)
+				   DataContextType.Transaction, false)
 		{
 		}
 		

@@ -23,7 +23,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Sorts
 		public OrderTransactionSortOrderSort()
 			: base(new System.Guid("C9D6C5CA-EE58-4E1A-AE2E-61C40C2E4688"),
 				   ResourceHelper.GetResourceString("SortName_OrderTransactionSortOrder"),
-				   DataContextType.OrderTransaction, false)
+				   DataContextType.Transaction, false)
 		{
 		}
 		

@@ -463,7 +463,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                 case GroupType.Production:
                     type = SortOwnerType.ProductionGroup;
                     break;
-                case GroupType.Supplier:
+                case GroupType.SupplierGroup:
                     type = SortOwnerType.SupplierGroup;
                     break;
                 case GroupType.Invoice:

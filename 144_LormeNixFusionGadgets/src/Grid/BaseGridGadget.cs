@@ -1112,7 +1112,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
                     }
                     else if (Settings.QueryModel.BusinessObjectMetadataId == Metadata.BusinessObjectSupplierGroup)
                     {
-                        grpType = GroupType.Supplier;
+                        grpType = GroupType.SupplierGroup;
                     }
 
                     GroupManagerBC gmbc = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>();
@@ -2335,11 +2335,11 @@ namespace LormeNix.Fusion.Gadgets.Grid
                         OrderTransaction parentTransaction = null;
                         Group groupToDelete = gmbc.Get((Guid)row.Row["GroupsGUIDId"], (long)row.Row["GroupsId"]);
                         if (groupToDelete.GroupType == GroupType.Delivery || groupToDelete.GroupType == GroupType.Production ||
-                            groupToDelete.GroupType == GroupType.Invoice || groupToDelete.GroupType == GroupType.Supplier)
+                            groupToDelete.GroupType == GroupType.Invoice || groupToDelete.GroupType == GroupType.SupplierGroup)
                         {
                             // Group types other than invoice and supplier are looked up as
                             // Delivery. Production groups use that same lookup.
-                            KeyValuePair<Guid, long> otIdData = gmbc.GetOtDatabaseIdOfGroup((long)row.Row["GroupsId"], ((groupToDelete.GroupType == GroupType.Invoice) ? GroupType.Invoice : ((groupToDelete.GroupType == GroupType.Supplier) ? GroupType.Supplier : GroupType.Delivery)));
+                            KeyValuePair<Guid, long> otIdData = gmbc.GetOtDatabaseIdOfGroup((long)row.Row["GroupsId"], ((groupToDelete.GroupType == GroupType.Invoice) ? GroupType.Invoice : ((groupToDelete.GroupType == GroupType.SupplierGroup) ? GroupType.SupplierGroup : GroupType.Delivery)));
                             parentTransaction = otmbc.GetClonedOrderTransaction(otIdData.Value, out isLocked, otIdData.Key);
 
                             Group parentStructure = null;
@@ -2350,7 +2350,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
                                 // deleted instead.
                                 parentStructure = parentTransaction.InvoiceGroups.Where(x => x.Reference == groupToDelete.Reference).FirstOrDefault();
                             }
-                            else if (groupToDelete.GroupType == GroupType.Supplier)
+                            else if (groupToDelete.GroupType == GroupType.SupplierGroup)
                             {
                                 parentStructure = parentTransaction.SupplierGroups.Where(x => x.Reference == groupToDelete.Reference).FirstOrDefault();
                             }

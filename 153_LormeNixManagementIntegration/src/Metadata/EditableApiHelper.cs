@@ -820,11 +820,11 @@ namespace LormeNix.Management.Integration.Metadata
                     reference = (parent as Structure)?.Reference;
                     break;
                 case BusinessObjectType.DeliveryGroup:
-                    parent = _groupManagerBC.GetGroupByIdAndType(ownerDatabaseId, GroupType.DeliveryGroup);
+                    parent = _groupManagerBC.GetGroupByIdAndType(ownerDatabaseId, GroupType.Delivery);
                     reference = (parent as Group)?.Reference;
                     break;
                 case BusinessObjectType.ProductionGroup:
-                    parent = _groupManagerBC.GetGroupByIdAndType(ownerDatabaseId, GroupType.ProductionGroup);
+                    parent = _groupManagerBC.GetGroupByIdAndType(ownerDatabaseId, GroupType.Production);
                     reference = (parent as Group)?.Reference;
                     break;
                 case BusinessObjectType.InvoiceGroup:

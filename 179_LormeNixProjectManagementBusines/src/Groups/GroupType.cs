@@ -29,36 +29,13 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         TransportGroup,
         // The taping groups that the production sort adapter (part 154) reads; appended.
         Taping,
-        // The kinds the sort screens (part 135) name that have none above, appended; then the names they read for kinds above.
+        // The kinds the sort screens (part 135) name that have none above, appended; then the name they read for a kind above.
         OrderChangePackage,
         Production,
         StructureBandingPack,
         Invoice = InvoiceGroup,
-        Supplier = SupplierGroup,
-        // The names the projects shell (part 182) reads for the kinds above: a level's delivery and
-        // production (manufacturing) groups, and its screens' "...GroupType" forms.
-        StructureDelivery = StructureDeliveryGroup,
-        StructureProduction = StructureProductionGroup,
-        StructureManufacturing = StructureProductionGroup,
-        ProjectDelivery = ProjectDeliveryGroup,
-        ProjectProduction = ProjectProductionGroup,
-        ProjectManufacturing = ProjectProductionGroup,
-        StructureDeliveryGroupType = StructureDeliveryGroup,
-        StructureProductionGroupType = StructureProductionGroup,
-        ProjectDeliveryGroupType = ProjectDeliveryGroup,
-        ProjectProductionGroupType = ProjectProductionGroup,
-        BandingPackGroupType = BandingPack,
-        StructureBandingPackGroup = StructureBandingPack,
-        // The projects shell (part 182): names it reads for kinds above (a group of either level
-        // by its kind, the banding and supplier groups, an unset type); aliases.
+        // The projects shell (part 182): its name for an unset type.
         Unknown = Undefined,
-        DeliveryGroup = Delivery,
-        ProductionGroup = Production,
-        Installation = Delivery,
-        Banding = BandingPack,
-        BandingGroup = BandingPack,
-        SupplierOrder = SupplierGroup,
-        Purchase = SupplierGroup,
         // The projects shell's kinds with none above (its switches name them beside the kinds
         // above, so each is its own value); appended.
         ProductionSeries = 21,

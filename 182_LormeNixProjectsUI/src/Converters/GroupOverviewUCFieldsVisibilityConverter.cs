@@ -32,7 +32,7 @@ namespace LormeNix.Projects.UI.Converters
 			{
 				// Scheduled date is the one field shared by two group types, Delivery and
 				// StructureDelivery.
-				return (typeValue == GroupType.Delivery || typeValue == GroupType.StructureDelivery);
+				return (typeValue == GroupType.Delivery || typeValue == GroupType.StructureDeliveryGroup);
 			}
 			else if (parameterValue == "DeliveredDate")
 			{
@@ -46,23 +46,23 @@ namespace LormeNix.Projects.UI.Converters
 			{
 				// Completed date, work station, labor cost scheme and cutting sort file belong
 				// only to structure deliveries.
-				return typeValue == GroupType.StructureDelivery;
+				return typeValue == GroupType.StructureDeliveryGroup;
 			}
 			else if (parameterValue == "WorkStation")
 			{
-				return typeValue == GroupType.StructureDelivery;
+				return typeValue == GroupType.StructureDeliveryGroup;
 			}
 			else if (parameterValue == "LaborCostScheme")
 			{
-				return typeValue == GroupType.StructureDelivery;
+				return typeValue == GroupType.StructureDeliveryGroup;
 			}
 			else if (parameterValue == "CuttingSortFile")
 			{
-				return typeValue == GroupType.StructureDelivery;
+				return typeValue == GroupType.StructureDeliveryGroup;
 			}
 			else if (parameterValue == "Description")
 			{
-				return typeValue == GroupType.ProductionGroup;
+				return typeValue == GroupType.Production;
 			}
 			else if (parameterValue == "CreatedDate")
 			{
@@ -92,7 +92,7 @@ namespace LormeNix.Projects.UI.Converters
 			}
 			else if (parameterValue == "Supplier")
 			{
-				return typeValue == GroupType.Purchase;
+				return typeValue == GroupType.SupplierGroup;
 			}
 			else
 			{

@@ -37,7 +37,7 @@ namespace LormeNix.Projects.UI.Converters
 					// feature suppression setting cannot show the tab for them.
 					if (group.GroupType == LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType.BandingPack ||
 						group.GroupType == LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType.Shipping ||
-						group.GroupType == LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType.Supplier)
+						group.GroupType == LormeNix.ProjectManagement.BusinessEntities.Groups.GroupType.SupplierGroup)
 					{
 						return Visibility.Collapsed;
 					}

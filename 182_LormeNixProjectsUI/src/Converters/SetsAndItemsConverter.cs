@@ -67,7 +67,7 @@ namespace LormeNix.Projects.UI.Converters
 					// branch below adds the banding pack node only for Installation, and it needs
 					// Parent to be a Structure.
 					TreeGroupingCollectionGroup deliveryGroupCollectionGroup = new TreeGroupingCollectionGroup(
-							(value as Structure).DeliveryGroups, GroupType.Installation);
+							(value as Structure).DeliveryGroups, GroupType.Delivery);
 					deliveryGroupCollectionGroup.Parent = (value as Structure);
 
 					TreeGroupingCollectionGroup productionGroupCollectionGroup = new TreeGroupingCollectionGroup(
@@ -95,7 +95,7 @@ namespace LormeNix.Projects.UI.Converters
 					return cpc;
 				}
 				Structure structure = tgcg.Parent as Structure;
-				if (tgcg.TreeGroupingType == GroupType.Installation)
+				if (tgcg.TreeGroupingType == GroupType.Delivery)
 				{
 					// Under the installation node, the banding pack node comes first, followed by
 					// the installation groups.

@@ -102,7 +102,7 @@ namespace LormeNix.Projects.UI.Converters
 			if (ot != null)
 			{
 				TreeGroupingCollectionGroup supplierBillGroupCollectionGroup = new TreeGroupingCollectionGroup(
-							ot.SupplierGroupCollection, GroupType.Supplier);
+							ot.SupplierGroupCollection, GroupType.SupplierGroup);
 				supplierBillGroupCollectionGroup.Parent = parent;
 
 				ObservableCollection<LormeNix.ProjectManagement.BusinessEntities.Groups.TreeGroupingCollectionGroup> collection = new ObservableCollection<LormeNix.ProjectManagement.BusinessEntities.Groups.TreeGroupingCollectionGroup>();

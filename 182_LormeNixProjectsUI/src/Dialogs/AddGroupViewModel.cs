@@ -329,7 +329,7 @@ namespace LormeNix.Projects.UI.Dialogs
                     _numberingSystem = managerCBusinessManagerBC.GetNumberingSystemUsedForGeneratingReference(_project.Facility, CategoryType.StructureProductionReference);
                 }
             }
-            else if (_group.GroupType == GroupType.BandingGroup)
+            else if (_group.GroupType == GroupType.BandingPack)
             {
                 _caption = Resource.CreateGroup_BandingPack;
                 if (_structure == null)

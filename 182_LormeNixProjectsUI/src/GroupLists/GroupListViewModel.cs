@@ -51,13 +51,13 @@ namespace LormeNix.Projects.UI.GroupLists
         private readonly ObservableCollection<IdValuePair> _laborCostSchemes;
         private readonly Dictionary<GroupType, string> _groupHeaders = new Dictionary<GroupType, string>
                                                                            {
-                                                                               {GroupType.Banding, Resource.Header_BandingPackDetails},
+                                                                               {GroupType.BandingPack, Resource.Header_BandingPackDetails},
                                                                                {GroupType.Invoice, Resource.Header_InvoiceGroupDetails},
                                                                                {GroupType.Delivery, Resource.Header_DeliveryGroupDetails},
                                                                                {GroupType.Production, Resource.Header_ProductionGroupDetails},
                                                                                {GroupType.Staging, Resource.Header_DeliveryGroupDetails},
                                                                                {GroupType.Loading, Resource.Header_ProductionGroupDetails},
-                                                                               {GroupType.Supplier, Resource.Header_SupplierGroupDetails}
+                                                                               {GroupType.SupplierGroup, Resource.Header_SupplierGroupDetails}
                                                                            };
         private readonly List<IdValuePair> _laborCostSchemeIdValuePairs = new List<IdValuePair>();
         private readonly List<IdValuePair> _cuttingSchemeIdValuePairs = new List<IdValuePair>();
@@ -206,7 +206,7 @@ namespace LormeNix.Projects.UI.GroupLists
                 _workStationIdValuePairs.AddRange(
                   ManagerBCMapper.Instance.GetManagerBC<FacilityWorkStationManagerBC, LormeNix.Administration.BusinessEntities.WorkStations.FacilityWorkStation>().GetFacilityWorkStationIdAndNames(_facility.Id));               
             }
-            else if (_groupType == GroupType.Supplier)
+            else if (_groupType == GroupType.SupplierGroup)
             {
                 // Replaces the empty list from the field initializer.
                 _supplierCompanyIdValuePairs = ManagerBCMapper.Instance

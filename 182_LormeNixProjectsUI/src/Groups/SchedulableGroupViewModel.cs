@@ -83,7 +83,7 @@ namespace LormeNix.Projects.UI.Groups
             _hasSortProvider = ProductionService.HasProductionSortProvider();
             _facility = _controller.CachedCurrentProject.Facility;
 
-            if (Group.GroupType == GroupType.StructureDeliveryGroupType || Group.GroupType == GroupType.StructureProductionGroupType)
+            if (Group.GroupType == GroupType.StructureDeliveryGroup || Group.GroupType == GroupType.StructureProductionGroup)
             {
                 _structure = ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().Get(Group.GroupContainerId, Group.GroupContainerDbId);
                 // A blank item with Guid.Empty is put first, so a group with no category still has
@@ -93,7 +93,7 @@ namespace LormeNix.Projects.UI.Groups
                                         {
                                             new ApplicationSelectionListItem(Guid.Empty, string.Empty, 0, Guid.Empty)
                                         }
-                                    .Concat(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(Group.GroupType == GroupType.StructureProductionGroupType ? ApplicationSelectionListCategoryType.StructureProdCategory : ApplicationSelectionListCategoryType.StructureDlvyCategory, false))
+                                    .Concat(ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(Group.GroupType == GroupType.StructureProductionGroup ? ApplicationSelectionListCategoryType.StructureProdCategory : ApplicationSelectionListCategoryType.StructureDlvyCategory, false))
                                     .ToList();
 
                 var structureGroup = (StructureGroup)Group;
@@ -107,7 +107,7 @@ namespace LormeNix.Projects.UI.Groups
                 // assigned above.
                 InitializeWorkStations();
 
-                if (Group.GroupType == GroupType.StructureDeliveryGroupType)
+                if (Group.GroupType == GroupType.StructureDeliveryGroup)
                 {
                     // Delivery groups need job site info, and a shallow-loaded structure does not
                     // carry it yet, so it is loaded in place here.
@@ -119,7 +119,7 @@ namespace LormeNix.Projects.UI.Groups
             }
             else
             {
-                if (Group.GroupType == GroupType.ProjectProductionGroupType)
+                if (Group.GroupType == GroupType.ProjectProductionGroup)
                 {
                     InitializeWorkStations();
                 }
@@ -154,27 +154,27 @@ namespace LormeNix.Projects.UI.Groups
 
         public bool IsBandingPackView
         {
-            get { return Group.GroupType == GroupType.BandingPackGroupType; }
+            get { return Group.GroupType == GroupType.BandingPack; }
         }
 
         public bool IsStructureProductionView
         {
-            get { return Group.GroupType == GroupType.StructureProductionGroupType; }
+            get { return Group.GroupType == GroupType.StructureProductionGroup; }
         }
 
         public bool IsStructureProductionViewAndProjectGroupsVisible
         {
-            get { return Group.GroupType == GroupType.StructureProductionGroupType && _controller.UseProjectGroups; }
+            get { return Group.GroupType == GroupType.StructureProductionGroup && _controller.UseProjectGroups; }
         }
 
         public bool IsStructureDeliveryGroupView
         {
-            get { return Group.GroupType == GroupType.StructureDeliveryGroupType; }
+            get { return Group.GroupType == GroupType.StructureDeliveryGroup; }
         }
 
         public bool IsStructureDeliveryOrProductionGroupView
         {
-            get { return Group.GroupType == GroupType.StructureDeliveryGroupType || Group.GroupType == GroupType.StructureProductionGroupType; }
+            get { return Group.GroupType == GroupType.StructureDeliveryGroup || Group.GroupType == GroupType.StructureProductionGroup; }
         }
 
         public bool IsLaborCostSchemeInherited
@@ -255,7 +255,7 @@ namespace LormeNix.Projects.UI.Groups
         /// </summary>
         private void InitializeWorkStations()
         {
-            if (Group.GroupType == GroupType.StructureProductionGroupType || Group.GroupType == GroupType.ProjectProductionGroupType)
+            if (Group.GroupType == GroupType.StructureProductionGroup || Group.GroupType == GroupType.ProjectProductionGroup)
             {
                 var workStationManager = ManagerBCMapper.Instance.GetManagerBC<FacilityWorkStationManagerBC, FacilityWorkStation>();
                 var productionGroup = Group as IProductionDetail;
@@ -315,7 +315,7 @@ namespace LormeNix.Projects.UI.Groups
                     var productionGroup = Group as IProductionDetail;
                     if (productionGroup != null)
                     {
-                        if (Group.GroupType == GroupType.StructureProductionGroupType)
+                        if (Group.GroupType == GroupType.StructureProductionGroup)
                         {
                             if (productionGroup.LaborCostSchemesId.HasValue)
                             {
@@ -356,12 +356,12 @@ namespace LormeNix.Projects.UI.Groups
                     CuttingSchemes = new ListCollectionView(_cuttingSchemesIdValuePairs);
 
                     var productionGroup = Group as IProductionDetail;
-                    if (Group.GroupType == GroupType.StructureProductionGroupType || Group.GroupType == GroupType.ProjectProductionGroupType)
+                    if (Group.GroupType == GroupType.StructureProductionGroup || Group.GroupType == GroupType.ProjectProductionGroup)
                     {
                         var noCuttingSchemes = false;
                         noCuttingSchemes = _cuttingSchemesIdValuePairs.Count <= 0;
 
-                        if (Group.GroupType == GroupType.StructureProductionGroupType && _projectGroup != null)
+                        if (Group.GroupType == GroupType.StructureProductionGroup && _projectGroup != null)
                         {
 
                             _isStructureProdGroupAssignedToProjectProdGroup = true;
@@ -390,7 +390,7 @@ namespace LormeNix.Projects.UI.Groups
         {
             ISupplyAssociatesParameter associatesParameter = null;
 
-            if (Group.GroupType == GroupType.ProjectProductionGroupType)
+            if (Group.GroupType == GroupType.ProjectProductionGroup)
             {
                 var groupAssociatesParameter = new Management.ApplicationFramework.AssociateParameters.GroupAssociatesParameter();
                 groupAssociatesParameter.OwnerType = typeof(ProjectProductionGroup);
@@ -429,7 +429,7 @@ namespace LormeNix.Projects.UI.Groups
 
                 associatesParameter = groupAssociatesParameter;
             }
-            else if (Group.GroupType == GroupType.ProjectDeliveryGroupType)
+            else if (Group.GroupType == GroupType.ProjectDeliveryGroup)
             {
                 var groupAssociatesParameter = new Management.ApplicationFramework.AssociateParameters.GroupAssociatesParameter();
                 groupAssociatesParameter.OwnerType = typeof(ProjectDeliveryGroup);

@@ -104,7 +104,7 @@ namespace LormeNix.Projects.UI.Groups
 
             // Delivery groups drop the associated group column from both grids. Other types mirror
             // only the available grid's column visibility into the view model.
-            if (ViewModel.Group.GroupType == GroupType.DeliveryGroup)
+            if (ViewModel.Group.GroupType == GroupType.Delivery)
             {
                _deliveryGroupsUC.AvailableGroupItemsGrid.Columns.Remove(_deliveryGroupsUC.AvailableGroupItemsGrid.Columns.GetColumnByName("_associatedGroupColumn"));
                _deliveryGroupsUC.AssignedGroupItemsGrid.Columns.Remove(_deliveryGroupsUC.AssignedGroupItemsGrid.Columns.GetColumnByName("_associatedGroupColumn"));

@@ -137,7 +137,7 @@ using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.Busi
 
             // The associated item commands exist only for delivery groups. For other group types
             // they stay null, so the bound commands are null.
-            if (Group.GroupType == GroupType.DeliveryGroup)
+            if (Group.GroupType == GroupType.Delivery)
             {
                 // The flag chooses the direction. True moves items from Available into Assigned,
                 // and false moves them from Assigned back out.
@@ -200,7 +200,7 @@ using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.Busi
         /// A delivery group shows the production group column, and every other group type shows the
         /// delivery group column.
         /// </summary>
-        public string AssociatedGroupHeader => Group.GroupType != GroupType.DeliveryGroup ? Resource.Header_DeliveryGroupColumn : Resource.Header_ProductionGroupColumn;
+        public string AssociatedGroupHeader => Group.GroupType != GroupType.Delivery ? Resource.Header_DeliveryGroupColumn : Resource.Header_ProductionGroupColumn;
 
         /// <summary>
         /// Gets or sets a value indicating whether Associated Groups Column is Visible.
@@ -787,7 +787,7 @@ using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.Busi
         internal void RefreshBandingPackDetails(GroupItemModel selectedGroupItemModel)
         {
             // Delivery groups are the only type that shows banding pack details.
-            if (Group.GroupType == GroupType.DeliveryGroup) // the view is shared between production and delivery groups
+            if (Group.GroupType == GroupType.Delivery) // the view is shared between production and delivery groups
             {
                 string itemDetailsHeader = Fusion.Resources.Resource.BandingPackItemsHeader;
 

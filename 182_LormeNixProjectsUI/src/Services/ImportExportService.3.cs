@@ -44,7 +44,7 @@ namespace LormeNix.Projects.UI.Services
 
                 if (importGroup.Type == ImportExportGroupType.ProductionGroup)
                 {
-                    groupType = GroupType.ProductionGroup;
+                    groupType = GroupType.Production;
                     selectionListItem = _productionGroupTypes.FirstOrDefault(sli => sli.Value == importGroup.SelectionListsName);
                     // Existing groups are matched by reference ignoring case, so "PG1" updates
                     // "pg1" instead of creating a second group.
@@ -52,14 +52,14 @@ namespace LormeNix.Projects.UI.Services
                 }
                 else
                 {
-                    groupType = GroupType.DeliveryGroup;
+                    groupType = GroupType.Delivery;
                     selectionListItem = _deliveryGroupTypes.FirstOrDefault(sli => sli.Value == importGroup.SelectionListsName);
                     group = structure.DeliveryGroups.FirstOrDefault(dg => dg.Reference.Equals(importGroup.Reference, StringComparison.InvariantCultureIgnoreCase));
                 }
 
                 if (group != null)
                 {
-                    if (group.GroupType == GroupType.ProductionGroup)
+                    if (group.GroupType == GroupType.Production)
                     {
                         var productionGroup = (StructureProductionGroup)group;
                         productionGroup.SelectionListItem = selectionListItem;
@@ -77,7 +77,7 @@ namespace LormeNix.Projects.UI.Services
                         }
                         productionGroup.WorkStationsId = workStationId;
                     }
-                    else if (group.GroupType == GroupType.DeliveryGroup)
+                    else if (group.GroupType == GroupType.Delivery)
                     {
                         var deliveryGroup = (StructureDeliveryGroup)group;
                         deliveryGroup.SelectionListItem = selectionListItem;

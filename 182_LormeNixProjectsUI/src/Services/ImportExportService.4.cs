@@ -315,7 +315,7 @@ namespace LormeNix.Projects.UI.Services
                     var groupManagerBC = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>();
                     string invalidPropertyMessage;
 
-                    brokenRule = groupManagerBC.CreateNewGroup(structure, out var _, orderTransaction, GroupType.DeliveryGroup, null, null, null, null,
+                    brokenRule = groupManagerBC.CreateNewGroup(structure, out var _, orderTransaction, GroupType.Delivery, null, null, null, null,
                         null, null, null, false, false, true, out var newDeliveryGroup, out invalidPropertyMessage, out _, false, "ImportExportService.CreateDeliveryGroup");
 
                     if (brokenRule == null)

@@ -766,8 +766,8 @@ namespace LormeNix.Projects.UI.Services
                 var cachedStructure = EntityCacheFactory.Instance.GetCache<Structure>();
                 switch (group.GroupType)
                 {
-                    case GroupType.StructureDelivery:
-                    case GroupType.StructureProduction:
+                    case GroupType.StructureDeliveryGroup:
+                    case GroupType.StructureProductionGroup:
                         structureToCreateDefaultGroup = cachedStructure.GetValue(group.GroupContainerId);
                         break;
                     // A sub group's container is either a structure or a production group, so a
@@ -856,8 +856,8 @@ namespace LormeNix.Projects.UI.Services
                     case GroupType.ProductionNone:
                         parent = project != null ? project.ShallowClone() : null;
                         break;
-                    case GroupType.StructureDelivery:
-                    case GroupType.StructureProduction:
+                    case GroupType.StructureDeliveryGroup:
+                    case GroupType.StructureProductionGroup:
                     case GroupType.ProductionSeries:
                         parent = GetStructure();
                         break;
@@ -944,7 +944,7 @@ namespace LormeNix.Projects.UI.Services
             // Only project level and structure production groups check the add-group feature lock;
             // the lock owner's login name goes in the message, or an empty string when the lock
             // object is not returned.
-            if (groupType == GroupType.ProductionNone || groupType == GroupType.StructureProduction)
+            if (groupType == GroupType.ProductionNone || groupType == GroupType.StructureProductionGroup)
             {
                 EntityLock projectTreeLock;
                 if (FeatureLockHelper.IsFeatureLocked(FeatureLockHelper.Feature.AddingNewGroup,
@@ -984,8 +984,8 @@ namespace LormeNix.Projects.UI.Services
                     {
                         // Facilities set to use no group type for delivery or production groups,
                         // and production series groups, get no selection list item.
-                        if ((groupType == GroupType.StructureDelivery && project.Facility.NoGroupTypeForDeliveryGroups) ||
-                            (groupType == GroupType.StructureProduction &&
+                        if ((groupType == GroupType.StructureDeliveryGroup && project.Facility.NoGroupTypeForDeliveryGroups) ||
+                            (groupType == GroupType.StructureProductionGroup &&
                              project.Facility.NoGroupTypeForProductionGroups) || groupType == GroupType.ProductionSeries)
                         {
                             selectionList = null;
@@ -1001,8 +1001,8 @@ namespace LormeNix.Projects.UI.Services
                             _controller.ClonedSelectedEntity as StructureGroup;
                         if (group1 != null)
                         {
-                            if ((groupType == GroupType.StructureDelivery && project.Facility.NoGroupTypeForDeliveryGroups) ||
-                                (groupType == GroupType.StructureProduction &&
+                            if ((groupType == GroupType.StructureDeliveryGroup && project.Facility.NoGroupTypeForDeliveryGroups) ||
+                                (groupType == GroupType.StructureProductionGroup &&
                                  project.Facility.NoGroupTypeForProductionGroups))
                             {
                                 selectionList = null;
@@ -1206,13 +1206,13 @@ namespace LormeNix.Projects.UI.Services
                     case GroupType.ShipWithSet:
                     case GroupType.ProductionSeries:
                         break;
-                    case GroupType.StructureDelivery:
+                    case GroupType.StructureDeliveryGroup:
                         //update scheduling units
                         schedulingUnitBC.RemoveCreateAndUpdateSchedulingUnits((StructureGroup)group, parent);
                         //update item summaries
                         groupBC.UpdateItemSummaries(group.GroupType, new List<StructureGroup>() { (StructureGroup)group });
                         break;
-                    case GroupType.StructureProduction:
+                    case GroupType.StructureProductionGroup:
                         //update scheduling units
                         schedulingUnitBC.RemoveCreateAndUpdateSchedulingUnits((StructureGroup)group, parent);
                         //update item summaries

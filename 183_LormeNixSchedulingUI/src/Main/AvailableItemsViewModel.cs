@@ -1246,19 +1246,19 @@ namespace LormeNix.Scheduling.UI.Main
             switch (boType)
             {
                 case BusinessObjectType.ProjectDeliveryGroup:
-                    groupType = GroupType.ProjectDelivery;
+                    groupType = GroupType.ProjectDeliveryGroup;
                     break;
                 case BusinessObjectType.InvoiceGroup:
                     groupType = GroupType.Invoice;
                     break;
                 case BusinessObjectType.ProjectProductionGroup:
-                    groupType = GroupType.ProjectProduction;
+                    groupType = GroupType.ProjectProductionGroup;
                     break;
                 case BusinessObjectType.StructureDeliveryGroup:
-                    groupType = GroupType.StructureDelivery;
+                    groupType = GroupType.StructureDeliveryGroup;
                     break;
                 case BusinessObjectType.StructureProductionGroup:
-                    groupType = GroupType.StructureProduction;
+                    groupType = GroupType.StructureProductionGroup;
                     break;
             }
 

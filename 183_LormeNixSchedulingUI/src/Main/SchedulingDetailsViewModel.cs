@@ -1647,7 +1647,7 @@ namespace LormeNix.Scheduling.UI.Main
 			switch (boType)
 			{
 				case BusinessObjectType.DeliveryGroup:
-					groupType = GroupType.DeliveryGroup;
+					groupType = GroupType.Delivery;
 					break;
 				case BusinessObjectType.InvoiceGroup:
 					groupType = GroupType.InvoiceGroup;

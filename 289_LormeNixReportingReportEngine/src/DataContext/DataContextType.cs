@@ -167,10 +167,7 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         WorkOrders = 73,
         JobGroup = 74,
         ComponentStatus = 75,
-        // The management contexts that the production sort adapter (part 154) reads; the order
-        // transaction and structures are the transaction and structure contexts; appended.
-        OrderTransaction = Transaction,
-        Structures = Structure,
+        // The management contexts that the production sort adapter (part 154) reads; appended.
         BandingPack = 76,
         DeliveryGroup = 77,
         DeliveryGroupRange = 78,
@@ -195,29 +192,7 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         StructureID = 97,
         StructureIDCollection = 98,
         StructureLibrary = 99,
-        // The structure provider's contexts (part 329): spellings of the contexts above, and the
-        // pairs its none-object lookup and handlers treat as one (the member, multi-family unit,
-        // bundle materials and floor container contexts); the others appended.
-        STRUCTURE = Structure,
-        TRUSS = Truss,
-        Structure_11_Truss = Truss,
-        ContextItemTruss = Truss,
-        TrussProfile = Truss,
-        WOOD_WALL = WoodWall,
-        ContextItemWoodWall = WoodWall,
-        COMMON_WALL = Wall,
-        CommonWall = Wall,
-        General_18_Wall = Wall,
-        General_02_JobName = Job,
-        ContextItemFloorPanel = FloorPanel,
-        ContextItemLevel = Level,
-        ContextItemBundle = Bundle,
-        BundleMaterialsGroup = Bundle,
-        ContextItemMultiFamily = MultiFamilyUnit,
-        MultiFamilyUnitObject = MultiFamilyUnit,
-        MemberObject = Member,
-        ContextItemMemberType = Member,
-        RuReferenceCoords = FloorContainer,
+        // The structure provider's contexts (part 329); appended.
         Layer = 100,
         Hanger = 101,
         WallPanel = 102,
@@ -243,9 +218,8 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         Entity = 121,
         // The company profiles used at a block (the admin company profiles' reports, part 135), appended.
         CompanyProfileUsedAtBlock = 122,
-        // The structure reporting data sets' contexts (part 186): its spelling of the plan view
-        // material list context, and the contexts its queries prefer, appended.
-        PlanViewMaterialList = PlanViewMaterialsList,
+        // The structure reporting data sets' contexts (part 186): the contexts its queries prefer,
+        // appended.
         AdvancedMemberGraphXML = 123,
         CommonPanels = 124,
         DetailParts = 125,

@@ -40,10 +40,10 @@ namespace LormeNix.Structure.Reporting.ContextHandler
                 bool isParentItem = false;
                 bool isChildItem = true;
                 yield return new ContextHandlerTypeAssociation(DataContextType.BuildingObject, isParentItem, isChildItem);
-                yield return new ContextHandlerTypeAssociation(DataContextType.MultiFamilyUnitObject, isParentItem, isChildItem);
+                yield return new ContextHandlerTypeAssociation(DataContextType.MultiFamilyUnit, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.DetailObject, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.InternalObject,isParentItem,isChildItem);
-                yield return new ContextHandlerTypeAssociation(DataContextType.MemberObject, isParentItem, isChildItem);
+                yield return new ContextHandlerTypeAssociation(DataContextType.Member, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.JointObject, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.AnnotationObject, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.TrussObject, isParentItem, isChildItem);

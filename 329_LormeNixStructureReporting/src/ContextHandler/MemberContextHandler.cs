@@ -22,7 +22,7 @@ namespace LormeNix.Structure.Reporting.ContextHandler
         /// </summary>
         public override DataContextType HandledType
         {
-            get { return DataContextType.MemberObject; }
+            get { return DataContextType.Member; }
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace LormeNix.Structure.Reporting.ContextHandler
                 bool isChildItem = false;
                 yield return new ContextHandlerTypeAssociation(DataContextType.All, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.Level, isParentItem, isChildItem);
-                yield return new ContextHandlerTypeAssociation(DataContextType.MultiFamilyUnitObject, isParentItem, isChildItem);
+                yield return new ContextHandlerTypeAssociation(DataContextType.MultiFamilyUnit, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.DetailObject, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.InternalObject, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.JointObject, isParentItem, isChildItem);

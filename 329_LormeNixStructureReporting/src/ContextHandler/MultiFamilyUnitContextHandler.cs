@@ -82,7 +82,7 @@ namespace LormeNix.Structure.Reporting.ContextHandler
         /// </summary>
         public override DataContextType HandledType
         {
-            get { return DataContextType.MultiFamilyUnitObject; }
+            get { return DataContextType.MultiFamilyUnit; }
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace LormeNix.Structure.Reporting.ContextHandler
                 yield return new ContextHandlerTypeAssociation(DataContextType.BuildingObject, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.DetailObject, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.InternalObject, isParentItem, isChildItem);
-                yield return new ContextHandlerTypeAssociation(DataContextType.MemberObject, isParentItem, isChildItem);
+                yield return new ContextHandlerTypeAssociation(DataContextType.Member, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.JointObject, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.AnnotationObject, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.ComponentObject, isParentItem, isChildItem);

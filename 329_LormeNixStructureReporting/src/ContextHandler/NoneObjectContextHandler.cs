@@ -108,7 +108,7 @@ namespace LormeNix.Structure.Reporting.ContextHandler
                         associatedItems.Add(job);
                         return associatedItems;
 
-                    case DataContextType.BundleMaterialsGroup:
+                    case DataContextType.Bundle:
                         entsFound.AddRange(FilterItemsBySelection(noneObj.GetEntitiesNotExcluded(typeof(IBundleEx)), job, typeof(IBundleEx), onlyAllowSelected, out emptySlot, null));
                         associatedItems.AddRange(entsFound);
                         // A nested NoneObject is added only when no empty slot was reported and
@@ -144,7 +144,7 @@ namespace LormeNix.Structure.Reporting.ContextHandler
                     case DataContextType.FloorPanel:
                         associatedItems.AddRange(GetReportableItems(noneObj.GetEntitiesNotExcluded(typeof(IFloorPanel)), typeof(IFloorPanel), job, onlyAllowSelected));
                         break;
-                    case DataContextType.CommonWall:
+                    case DataContextType.Wall:
                         associatedItems.AddRange(GetReportableItems(noneObj.GetEntitiesNotExcluded(typeof(ICommonWall)), typeof(ICommonWall), job, onlyAllowSelected));
                         break;
                     case DataContextType.Member:
@@ -159,7 +159,7 @@ namespace LormeNix.Structure.Reporting.ContextHandler
                     case DataContextType.PlanViewMaterialsList:
                         associatedItems.AddRange(GetReportableItems(noneObj.GetEntitiesNotExcluded(typeof(IPlanViewMaterialList)), typeof(IPlanViewMaterialList), job, onlyAllowSelected));
                         break;
-                    case DataContextType.RuReferenceCoords:
+                    case DataContextType.FloorContainer:
                         associatedItems.AddRange(GetReportableItems(noneObj.GetEntitiesNotExcluded(typeof(IFloorContainer)), typeof(IFloorContainer), job, onlyAllowSelected));
                         break;
                     case DataContextType.Plane:

@@ -41,7 +41,7 @@ namespace LormeNix.Structure.Reporting.ContextHandler
                 yield return new ContextHandlerTypeAssociation(DataContextType.Job, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.RefUnit, isParentItem, isChildItem);
                 yield return new ContextHandlerTypeAssociation(DataContextType.RefPoint, isParentItem, isChildItem);
-                yield return new ContextHandlerTypeAssociation(DataContextType.RuReferenceCoords, isParentItem, isChildItem);
+                yield return new ContextHandlerTypeAssociation(DataContextType.FloorContainer, isParentItem, isChildItem);
             }
         }
 

@@ -183,7 +183,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 			{
 				foreach (DataContextPart dataContextPart in dataContexts)
 				{
-					if (dataContextPart.ContextType == DataContextType.General_02_JobName)
+					if (dataContextPart.ContextType == DataContextType.Job)
 					{
 						jobDataContext = dataContextPart;
 						break;
@@ -194,7 +194,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
             // Only the first job-name part is considered, and any others are ignored.
             if (jobDataContext != null )
             {
-                if ( jobDataContext.ContextType == DataContextType.General_02_JobName )
+                if ( jobDataContext.ContextType == DataContextType.Job )
                 {
                     string jobFileName = null;
                     Guid? structureID = null;
@@ -623,7 +623,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 
                             if( job != null )
                             {
-                                if (partsToUse.Any(part => part.ContextType == DataContextType.Structure_11_Truss))
+                                if (partsToUse.Any(part => part.ContextType == DataContextType.Truss))
                                 {
                                     partsToUse = OfsContextManager.ProcessTrussContextParts(partsToUse, job);
                                 }
@@ -673,7 +673,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 								{
 									object foundEntity = null;
 									Guid entityID = Guid.Empty;
-									if (curPartToCheck.ContextType == DataContextType.General_02_JobName)
+									if (curPartToCheck.ContextType == DataContextType.Job)
 									{
 										foundEntity = curPortal.Job;
 										entityID = curPortal.Job.ID;
@@ -684,7 +684,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 
 										// needed to make walls work for the Single Wall Report
 										IEntity originalEntity = null;
-										if (curPartToCheck.ContextType == DataContextType.General_18_Wall)
+										if (curPartToCheck.ContextType == DataContextType.Wall)
 										{
 											// The wall map holds each wall plus the entities
 											// inside it, so an ID that points at a wall component
@@ -816,12 +816,12 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 
             // This assumes a job-name handler is registered. Without one, FirstOrDefault returns
             // null and the next line throws.
-            BaseContextHandler newHandler = OfsDataProviderHelper.ContextHandlers.FirstOrDefault(handler => handler.HandledType == DataContextType.General_02_JobName);
-            foundItems.AddRange( newHandler.GetAssociatedItems( job, DataContextType.Structure_11_Truss, false ) );
+            BaseContextHandler newHandler = OfsDataProviderHelper.ContextHandlers.FirstOrDefault(handler => handler.HandledType == DataContextType.Job);
+            foundItems.AddRange( newHandler.GetAssociatedItems( job, DataContextType.Truss, false ) );
 
             // contextParts.First() throws on an empty sequence. The only caller reaches here after
             // checking that a truss part exists.
-            List<DataContextPart> foundParts = CreateContextPartsFromFoundItems(foundItems, DataContextType.Structure_11_Truss, contextParts.First()?.Parent);
+            List<DataContextPart> foundParts = CreateContextPartsFromFoundItems(foundItems, DataContextType.Truss, contextParts.First()?.Parent);
 
             // make sure all of the found parts look towards the same CADListener/storage container
             foreach( DataContextPart part in foundParts )
@@ -847,7 +847,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
             // lastly, we want to convert those truss DataContextParts to new trusses that are contained within the Structure data we found.
             foreach( DataContextPart part in contextParts)
             {
-                if( part.ContextType == DataContextType.Structure_11_Truss)
+                if( part.ContextType == DataContextType.Truss)
                 {
                     List<DataContextPart> foundTrusses = GetTrussPartsFromListOfParts(part, foundParts);
                     if(foundTrusses.Any())
@@ -866,7 +866,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
         private static List<DataContextPart> GetTrussPartsFromListOfParts(DataContextPart trussPart, List<DataContextPart> partsToSearch)
         {
             List<DataContextPart> foundParts = new List<DataContextPart>();
-            if (trussPart.ContextType == DataContextType.Structure_11_Truss)
+            if (trussPart.ContextType == DataContextType.Truss)
             {
                 IEntity entityToFind = trussPart.ApplicationData as IEntity;
                 if( entityToFind != null )
@@ -1004,7 +1004,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
                         currentInternalPart = GetPossiblePrimaryContext(contextType, service);
                         if (currentInternalPart != null)
                         {
-                            if( contextType != DataContextType.General_02_JobName )
+                            if( contextType != DataContextType.Job )
                             {
                                 break;
                             }
@@ -1323,7 +1323,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
                 DataContextPart jobDataContext = null;
                 foreach (DataContextPart dataContextPart in commandLineDataContexts)
                 {
-                    if (dataContextPart.ContextType == DataContextType.General_02_JobName)
+                    if (dataContextPart.ContextType == DataContextType.Job)
                     {
                         jobDataContext = dataContextPart;
                         break;

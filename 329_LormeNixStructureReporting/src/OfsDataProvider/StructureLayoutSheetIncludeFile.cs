@@ -100,7 +100,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
         #endregion
 
         public StructureLayoutSheetIncludeFile(ICompatibleContextManager preProcessingDataContextPartConverter = null)
-            : base(ID, DisplayName, DataContextType.STRUCTURE, AllowConfiguration, AllowMultipleFiles)
+            : base(ID, DisplayName, DataContextType.Structure, AllowConfiguration, AllowMultipleFiles)
         {
             preProcessingContextPartConverter = preProcessingDataContextPartConverter;
         }
@@ -331,16 +331,16 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
             {
                 // Converted parts are tagged with this manager's type name.
                 string typeName = typeof(OfsContextManager).FullName;
-                var supportedContexts = new[] { DataContextType.STRUCTURE };
+                var supportedContexts = new[] { DataContextType.Structure };
                 List<DataContextPart> converted = new List<DataContextPart>();
                 foreach (var currentContext in availableContexts)
                 {
                     DataContextPart structureContextPart;
-                    if (preProcessingContextPartConverter.TryCreateCompatibleContextPart(currentContext, DataContextType.STRUCTURE, supportedContexts, typeName, out structureContextPart))
+                    if (preProcessingContextPartConverter.TryCreateCompatibleContextPart(currentContext, DataContextType.Structure, supportedContexts, typeName, out structureContextPart))
                     {
                         // A part that is already Structure replaces anything converted so far and
                         // ends the search.
-                        if (currentContext.ContextType == DataContextType.STRUCTURE)
+                        if (currentContext.ContextType == DataContextType.Structure)
                         {
                             converted.Clear();
                             converted.Add(structureContextPart);
@@ -373,7 +373,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 
             foreach (DataContextPart currentContext in availableContexts)
             {
-                if (currentContext.ContextType == DataContextType.STRUCTURE)
+                if (currentContext.ContextType == DataContextType.Structure)
                 {
                     var structurePath = currentContext.ContextValue;
                     structureJob = currentContext.ApplicationData as IJob;

@@ -264,7 +264,7 @@ namespace LormeNix.Management.Projects.UI.Services.ProductionGroup
             var project = _projectManagerBC.Get(ot.ProjectId, ot.ProjectDbId);
             var structure = ot.Structures.Single(s => s.DatabaseId == structureId);
 
-            var productionGroupDatabaseId = _newService.CreateNewGroup(GroupType.ProductionGroup, project, structure, ot);
+            var productionGroupDatabaseId = _newService.CreateNewGroup(GroupType.Production, project, structure, ot);
 
             // The project and order transaction caches are cleared even when creation returns no
             // id, so later reads load fresh data.

@@ -220,7 +220,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                                 managementGroup.GroupItems.OfType<BandingPack>().FirstOrDefault(g => DoGroupsMatch(modelBandingSubGroup, g));
                             if (managementSubGroup == null)
                             {
-                                managementSubGroup = _groupManagerBC.CreateModelImportGroup(structure, GroupType.Banding, modelBandingSubGroup.Name, managementGroup);
+                                managementSubGroup = _groupManagerBC.CreateModelImportGroup(structure, GroupType.BandingPack, modelBandingSubGroup.Name, managementGroup);
                             }
                             // The banding pack takes the parent's new-group flag, so tracking
                             // points are not added for items of a banding pack under a group that
@@ -229,7 +229,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                         }
                     }
                 }
-                else if (groupType == GroupType.Banding && structure.DeliveryGroupsCollection.Count > 0)
+                else if (groupType == GroupType.BandingPack && structure.DeliveryGroupsCollection.Count > 0)
                 {
                     // An item scheduled in a banding pack is taken out of every delivery group.
                     // Only the first matching group item in each delivery group is removed.
@@ -247,7 +247,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 }
                 
                 // Banding groups do not get user defined values.
-                if (groupType != GroupType.Banding)
+                if (groupType != GroupType.BandingPack)
                 {
                     _groupManagerBC.AddUserDefinedValues(managementGroup, project.Facility);
                 }

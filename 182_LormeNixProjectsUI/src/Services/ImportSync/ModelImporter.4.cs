@@ -304,7 +304,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 {
                     this._groupCreatorUpdater.UpdateGroups<StructureDeliveryGroup>( structure,
                                                                          structure.DeliveryGroupsCollection,
-                                                                         GroupType.DeliveryGroup,
+                                                                         GroupType.Delivery,
                                                                          structureModel.SimplifiedFramingModel );
                 }
 
@@ -312,7 +312,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 {
                     this._groupCreatorUpdater.UpdateGroups<StructureProductionGroup>( structure,
                                                                            structure.ProductionGroupsCollection,
-                                                                           GroupType.ProductionGroup,
+                                                                           GroupType.Production,
                                                                            structureModel.SimplifiedFramingModel );
                 }
 
@@ -331,7 +331,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                     {
                         this._groupCreatorUpdater.UpdateGroups<StructureProductionGroup>( structure,
                                                                                structure.ProductionGroupsCollection,
-                                                                               GroupType.ProductionGroup,
+                                                                               GroupType.Production,
                                                                                structureModel.SimplifiedFramingModel,
                                                                                true );
                     }
@@ -345,7 +345,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                         IEnumerable<Group> groups = null;
                         if( structureModel.HandleDeliveryBundles )
                         {
-                            groupType = GroupType.DeliveryGroup;
+                            groupType = GroupType.Delivery;
                             groups = structure.DeliveryGroupsCollection;
                         }
                         else

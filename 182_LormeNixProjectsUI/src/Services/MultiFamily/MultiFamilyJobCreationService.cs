@@ -665,7 +665,7 @@ namespace LormeNix.Projects.UI.Services.MultiFamily
                 string deliveryGroupName = string.Format(LormeNix.Fusion.Resources.Resource.CreateGroup_Auto_StructureDelivery, structure.Reference, (i + 1), numberOfDeliveryGroupsToCreate);
 
                 BaseEntity groupOwner = structure;
-                NewService.CreateNewGroup(ref groupOwner,  GroupType.DeliveryGroup, orderTransaction,  null, null, null,  string.Empty, null, null, null, Guid.Empty, false, out Group newGroup, deliveryGroupName, String.Empty);
+                NewService.CreateNewGroup(ref groupOwner,  GroupType.Delivery, orderTransaction,  null, null, null,  string.Empty, null, null, null, Guid.Empty, false, out Group newGroup, deliveryGroupName, String.Empty);
                 if (newGroup != null)
                 {
                     _gmbc.AddUserDefinedValues(newGroup, _project.Facility);

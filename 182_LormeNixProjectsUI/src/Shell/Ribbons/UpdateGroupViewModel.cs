@@ -95,10 +95,10 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
         private static readonly Dictionary<GroupType, ProjectManagementPermission> _groupPermissionMapper = new Dictionary<GroupType, ProjectManagementPermission>()
         {
             { GroupType.BandingPack, ProjectManagementPermission.CreateBandingPack },
-            { GroupType.StructureDelivery, ProjectManagementPermission.CreateBandingPack },
-            { GroupType.StructureManufacturing, ProjectManagementPermission.StructureProductionGroup }, 
-            { GroupType.ProjectDelivery, ProjectManagementPermission.ProjectDeliveryGroup }, 
-            { GroupType.ProjectManufacturing, ProjectManagementPermission.ProjectProductionGroup },
+            { GroupType.StructureDeliveryGroup, ProjectManagementPermission.CreateBandingPack },
+            { GroupType.StructureProductionGroup, ProjectManagementPermission.StructureProductionGroup }, 
+            { GroupType.ProjectDeliveryGroup, ProjectManagementPermission.ProjectDeliveryGroup }, 
+            { GroupType.ProjectProductionGroup, ProjectManagementPermission.ProjectProductionGroup },
             { GroupType.InvoiceGroup, ProjectManagementPermission.ManageInvoiceGroups },
             { GroupType.SupplierGroup, ProjectManagementPermission.ManageSupplierGroups }
         };
@@ -654,7 +654,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
                     // Structure-level groups are allowed on a transaction with exactly one
                     // structure, or on any non-project selection whose grouping node, if any, is
                     // itself a structure-level container.
-                    if (groupType == GroupType.StructureDelivery || groupType == GroupType.StructureManufacturing || groupType == GroupType.BandingPack)
+                    if (groupType == GroupType.StructureDeliveryGroup || groupType == GroupType.StructureProductionGroup || groupType == GroupType.BandingPack)
                     {
                         var transaction = Controller.CachedSelectedObject as OrderTransaction;
                         if (transaction != null && transaction.Structures.Count() == 1)
@@ -665,14 +665,14 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
                         }
                         else if (!(Controller.CachedSelectedObject is Project) &&
                                 (!(Controller.CachedSelectedObject is GroupingViewModel) || 
-                                 ((GroupingViewModel) Controller.CachedSelectedObject).GroupType == GroupType.StructureDelivery ||
-                                 ((GroupingViewModel) Controller.CachedSelectedObject).GroupType == GroupType.StructureManufacturing ||
+                                 ((GroupingViewModel) Controller.CachedSelectedObject).GroupType == GroupType.StructureDeliveryGroup ||
+                                 ((GroupingViewModel) Controller.CachedSelectedObject).GroupType == GroupType.StructureProductionGroup ||
                                  ((GroupingViewModel) Controller.CachedSelectedObject).GroupType == GroupType.BandingPack))
                         {
                             result = HasPrivilegeToCreate(_groupPermissionMapper[groupType]);
                         }                        
                     }
-                    else if (groupType == GroupType.ProjectDelivery || groupType == GroupType.ProjectManufacturing)
+                    else if (groupType == GroupType.ProjectDeliveryGroup || groupType == GroupType.ProjectProductionGroup)
                     {
                         result = HasPrivilegeToCreate(_groupPermissionMapper[groupType]);
                     }
@@ -830,22 +830,22 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
             {
                 switch (((GroupingViewModel)model).GroupType)
                 {
-                    case GroupType.ProjectDelivery:
+                    case GroupType.ProjectDeliveryGroup:
                         {
                             SetCurrentUserContextToActive(UserContextEnum.ProjectDeliveryContainer);
                             break;
                         }
-                    case GroupType.ProjectManufacturing:
+                    case GroupType.ProjectProductionGroup:
                         {
                             SetCurrentUserContextToActive(UserContextEnum.ProjectProductionContainer);
                             break;
                         }
-                    case GroupType.StructureDelivery:
+                    case GroupType.StructureDeliveryGroup:
                         {
                             SetCurrentUserContextToActive(UserContextEnum.StructureDeliveryContainer);
                             break;
                         }
-                    case GroupType.StructureManufacturing:
+                    case GroupType.StructureProductionGroup:
                         {
                             SetCurrentUserContextToActive(UserContextEnum.StructureProductionContainer);
                             break;
@@ -945,16 +945,16 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
                     return CanCreateNewGroup(GroupType.BandingPack);
                 case UserContextEnum.StructureDeliveryContainer:
                 case UserContextEnum.StructureDeliveryGroupContext:
-                    return CanCreateNewGroup(GroupType.StructureDelivery);
+                    return CanCreateNewGroup(GroupType.StructureDeliveryGroup);
                 case UserContextEnum.StructureProductionContainer:
                 case UserContextEnum.StructureProductionGroupContext:
-                    return CanCreateNewGroup(GroupType.StructureManufacturing);
+                    return CanCreateNewGroup(GroupType.StructureProductionGroup);
                 case UserContextEnum.ProjectProductionContainer:
                 case UserContextEnum.ProjectProductionGroupContext:
-                    return CanCreateNewGroup(GroupType.ProjectManufacturing);
+                    return CanCreateNewGroup(GroupType.ProjectProductionGroup);
                 case UserContextEnum.ProjectDeliveryContainer:
                 case UserContextEnum.ProjectDeliveryGroupContext:
-                    return CanCreateNewGroup(GroupType.ProjectDelivery);
+                    return CanCreateNewGroup(GroupType.ProjectDeliveryGroup);
                 case UserContextEnum.TransactionInvoiceGroupsContainer:
                 case UserContextEnum.TransactionInvoiceGroupContext:
                     return CanCreateNewGroup(GroupType.InvoiceGroup);

@@ -92,13 +92,13 @@ namespace LormeNix.Projects.UI.Shell.TreeView
                 { Resource.ProjectTreeGroup_ProductionGroups, "_productionGroupsDataTemplate" },
                 { Resource.ProjectTreeGroup_Packs, "_packsDataTemplate" },
                 { Resource.ProjectTreeGroup_SupplierGroups, "_supplierGroupsDataTemplate" },
-                { GroupType.ProjectDelivery, "_projectDeliveryGroupDataTemplate" },
-                { GroupType.ProjectProduction, "_projectProductionGroupDataTemplate" },
-                { GroupType.StructureDelivery, "_structureDeliveryGroupDataTemplate" },
-                { GroupType.StructureProduction, "_structureProductionGroupDataTemplate" },
+                { GroupType.ProjectDeliveryGroup, "_projectDeliveryGroupDataTemplate" },
+                { GroupType.ProjectProductionGroup, "_projectProductionGroupDataTemplate" },
+                { GroupType.StructureDeliveryGroup, "_structureDeliveryGroupDataTemplate" },
+                { GroupType.StructureProductionGroup, "_structureProductionGroupDataTemplate" },
                 { GroupType.BandingPack, "_bandingPackDataTemplate" },
                 { GroupType.Invoice, "_invoiceGroupDataTemplate" },
-                { GroupType.Supplier, "_supplierGroupDataTemplate" },
+                { GroupType.SupplierGroup, "_supplierGroupDataTemplate" },
             };
         }
 

@@ -20,7 +20,7 @@ namespace LormeNix.Structure.Reporting.Panel.PlanViewMaterialList
   {
     private Units units = UnitsFactory.DefaultInstance;
     public override string ReportingEngineKey => "PlanViewMaterialList";
-    protected override IEnumerable<DataContextType> PreferredReportingType => new DataContextType[1] { DataContextType.PlanViewMaterialList };
+    protected override IEnumerable<DataContextType> PreferredReportingType => new DataContextType[1] { DataContextType.PlanViewMaterialsList };
 
     public override IReportingTable CreateTable()
     {
@@ -47,7 +47,7 @@ namespace LormeNix.Structure.Reporting.Panel.PlanViewMaterialList
       ReportTableCollection reportTableCollection = null;
 
       // Want the new panel material list.
-      if (allParts.First().ContextType != DataContextType.PlanViewMaterialList)
+      if (allParts.First().ContextType != DataContextType.PlanViewMaterialsList)
       {
         reportTableCollection = job.ReportTableCollection;
       }

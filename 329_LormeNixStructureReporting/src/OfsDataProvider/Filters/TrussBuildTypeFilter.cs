@@ -37,7 +37,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
     public TrussBuildTypeFilter() :
       base(new Guid("73859B42-7114-425B-BBA0-25ACE2E564A4"),
         filterName,
-        DataContextType.TrussProfile)
+        DataContextType.Truss)
     { ; }
 
     #region "IDataFilter Implementation"

@@ -21,7 +21,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
     public TrussFabricationTypeFilter() 
       : base(new Guid("97F38BCC-5A53-4AA7-AFD3-B57547E9A82F"), 
              TrussFabricationTypeFilter.filterName,
-             DataContextType.TrussProfile)
+             DataContextType.Truss)
     { ; }
 
     #region "IDataFilter Implementation"

@@ -11,7 +11,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
     public class BundleAlphaNumericSorter : BaseAlphaNumericSorter
     {
         public BundleAlphaNumericSorter()
-            : base(new Guid("0C974061-9053-4E7B-BBB7-328288357AAD"), ReportingStrings.ReportStrings.Text(ReportingStrings.ReportStrings.ID.ReportIntegration_Sorters_BundleAlphaNumeric_Name), LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemBundle)
+            : base(new Guid("0C974061-9053-4E7B-BBB7-328288357AAD"), ReportingStrings.ReportStrings.Text(ReportingStrings.ReportStrings.ID.ReportIntegration_Sorters_BundleAlphaNumeric_Name), LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Bundle)
         {
         }
     }

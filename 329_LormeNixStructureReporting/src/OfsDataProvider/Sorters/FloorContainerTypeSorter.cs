@@ -19,7 +19,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
 
     #region Constructors
     public FloorContainerTypeSorter()
-      : base(new Guid("6808544C-0582-4700-8CC7-1E73B80F4103"),sorterName, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemFloorPanel)
+      : base(new Guid("6808544C-0582-4700-8CC7-1E73B80F4103"),sorterName, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.FloorPanel)
     {
     }
     #endregion

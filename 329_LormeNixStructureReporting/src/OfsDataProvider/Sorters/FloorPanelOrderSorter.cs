@@ -12,7 +12,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
   public class FloorPanelOrderSorter : DataSort
   {
     public FloorPanelOrderSorter()
-      : base(new Guid("F1AD5042-77B4-4723-B322-F3F80506AD9C"), ReportingStrings.ReportStrings.Text(ReportingStrings.ReportStrings.ID.ReportIntegration_Sorters_FloorPanel_Panel), LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemFloorPanel, false)
+      : base(new Guid("F1AD5042-77B4-4723-B322-F3F80506AD9C"), ReportingStrings.ReportStrings.Text(ReportingStrings.ReportStrings.ID.ReportIntegration_Sorters_FloorPanel_Panel), LormeNix.Reporting.ReportEngine.DataContext.DataContextType.FloorPanel, false)
     {
     }
     public override int Compare(DataContextPart part1, DataContextPart part2)

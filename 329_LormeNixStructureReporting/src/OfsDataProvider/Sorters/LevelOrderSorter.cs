@@ -11,7 +11,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
   public class LevelOrderSorter : DataSort
   {
     public LevelOrderSorter()
-      : base(new Guid("B29ED45F-28A3-41E6-8132-2EB23F2B4C2F"), ReportingStrings.ReportStrings.Text(ReportingStrings.ReportStrings.ID.ReportIntegration_Sorters_LevelOrder_Name), LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemLevel, false)
+      : base(new Guid("B29ED45F-28A3-41E6-8132-2EB23F2B4C2F"), ReportingStrings.ReportStrings.Text(ReportingStrings.ReportStrings.ID.ReportIntegration_Sorters_LevelOrder_Name), LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Level, false)
     {
     }
     public override int Compare(DataContextPart part1, DataContextPart part2)

@@ -11,7 +11,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
   public class MemberNameSorter : BaseAlphaNumericSorter
   {
     public MemberNameSorter() : 
-      base(new Guid("05986AB9-9CF1-4AEA-8E92-883FFAC38AD6"), ReportingStrings.ReportStrings.Text(ReportingStrings.ReportStrings.ID.ReportIntegration_Sorters_MemberName_Name),LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemMemberType)
+      base(new Guid("05986AB9-9CF1-4AEA-8E92-883FFAC38AD6"), ReportingStrings.ReportStrings.Text(ReportingStrings.ReportStrings.ID.ReportIntegration_Sorters_MemberName_Name),LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Member)
     {
     }
   }

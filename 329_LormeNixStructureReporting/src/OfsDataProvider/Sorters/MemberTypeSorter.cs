@@ -19,7 +19,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
 
     #region Constructors
     public MemberTypeSorter() : 
-      base(new Guid("31D15F7D-DF20-4BB7-882D-BFFB2F551998"),filterName,LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemMemberType)
+      base(new Guid("31D15F7D-DF20-4BB7-882D-BFFB2F551998"),filterName,LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Member)
     {
     }
     #endregion

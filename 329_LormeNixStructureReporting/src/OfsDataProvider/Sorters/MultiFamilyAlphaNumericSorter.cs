@@ -11,7 +11,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
   public class MultiFamilyAlphaNumericSorter : BaseAlphaNumericSorter
   {
     public MultiFamilyAlphaNumericSorter() :
-      base(new Guid("31C3A13A-F0CE-41B5-AACC-13ADD8399736"), ReportingStrings.ReportStrings.Text(ReportingStrings.ReportStrings.ID.ReportIntegration_Sorters_MultiFamilyAlphaNumeric_Name), LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemMultiFamily)
+      base(new Guid("31C3A13A-F0CE-41B5-AACC-13ADD8399736"), ReportingStrings.ReportStrings.Text(ReportingStrings.ReportStrings.ID.ReportIntegration_Sorters_MultiFamilyAlphaNumeric_Name), LormeNix.Reporting.ReportEngine.DataContext.DataContextType.MultiFamilyUnit)
     {
     }
   }

@@ -48,7 +48,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
 
     #region Constructors
     public TrussGroupsSorter()
-      : base(new Guid("5F6548EE-C406-4BB7-ADAB-25A47C14D9E8"), sorterName, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemTruss)
+      : base(new Guid("5F6548EE-C406-4BB7-ADAB-25A47C14D9E8"), sorterName, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Truss)
     {
     }
     #endregion

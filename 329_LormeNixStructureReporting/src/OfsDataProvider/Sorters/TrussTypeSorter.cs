@@ -22,7 +22,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
 
     #region Constructors
     public TrussTypeSorter() :
-      base(new Guid("418CCC5B-3628-4170-885C-FF80B22B8AEC"), sorterName, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemTruss)
+      base(new Guid("418CCC5B-3628-4170-885C-FF80B22B8AEC"), sorterName, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.Truss)
     {
     }
     #endregion

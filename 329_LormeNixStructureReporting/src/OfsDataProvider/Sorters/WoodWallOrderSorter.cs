@@ -25,7 +25,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
 
     #region Constructors
     public WoodWallOrderSorter()
-      : base(new Guid("73AC1325-72F3-4F79-BCCD-29661D37C764"), filterName, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemWoodWall)
+      : base(new Guid("73AC1325-72F3-4F79-BCCD-29661D37C764"), filterName, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.WoodWall)
     {
     }
     #endregion
@@ -71,7 +71,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
       if (configurationData != standardOrder)
       {
         //The default is  alphanumeric if nothing is selected to be backwards compatible
-        alphaSorter = new BaseAlphaNumericSorter(Guid.NewGuid(), string.Empty, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.ContextItemWoodWall);
+        alphaSorter = new BaseAlphaNumericSorter(Guid.NewGuid(), string.Empty, LormeNix.Reporting.ReportEngine.DataContext.DataContextType.WoodWall);
         alphaSorter.Prepare(itemsToBeSorted, configurationData);
       }
     }

@@ -142,7 +142,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
                         // selection-list nodes added at the end of the builder methods.
                         if (!(parent.Children[i] is GroupViewModel) &&
                             ((!(parent.Children[i] is GroupingViewModel) ||
-                              ((GroupingViewModel)parent.Children[i]).GroupType != GroupType.StructureBandingPackGroup)))
+                              ((GroupingViewModel)parent.Children[i]).GroupType != GroupType.StructureBandingPack)))
                         {
                             return i;
                         }
@@ -280,7 +280,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
         {
             GroupingViewModel parentNode = CreateGroupingViewModel(
                 Fusion.Resources.Resource.ProjectTreeGroup_Deliveries, parent,
-                GroupType.DeliveryGroup, project.DeliveryGroups);
+                GroupType.Delivery, project.DeliveryGroups);
 
             AddGroups(project.DeliveryGroups, parentNode,
                 (p, g) => CreateGroupViewModel(((Group)g), p));
@@ -290,7 +290,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
         {
             GroupingViewModel parentNode = CreateGroupingViewModel(
                 Fusion.Resources.Resource.ProjectTreeGroup_Production, parent,
-                GroupType.ProductionGroup, project.ProductionGroups);
+                GroupType.Production, project.ProductionGroups);
 
             AddGroups(project.ProductionGroups, parentNode,
                 (p, g) => CreateGroupViewModel(((Group)g), p));
@@ -339,7 +339,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
             // starts, so the index rule in GetIndexForStructureGroup places groups around it.
             GroupingViewModel bandingPackParentNode = CreateGroupingViewModel(
                 Fusion.Resources.Resource.ProjectTreeGroup_Packs, parentNode,
-                GroupType.StructureBandingPackGroup, structure.StructureBandingPacks);
+                GroupType.StructureBandingPack, structure.StructureBandingPacks);
 
             AddGroups(structure.BandingPackCollection, bandingPackParentNode,
                 (p, g) => CreateBandingPackViewModel(((BandingPack)g), p));

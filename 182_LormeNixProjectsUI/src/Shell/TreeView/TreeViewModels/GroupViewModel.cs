@@ -54,11 +54,11 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
 
             // Only structure delivery groups offer the banding pack command; it always creates a
             // structure delivery group.
-            if (_group.GroupType == GroupType.StructureDelivered || _group.GroupType == GroupType.StructureDelivery)
+            if (_group.GroupType == GroupType.StructureDelivered || _group.GroupType == GroupType.StructureDeliveryGroup)
             {
                 _createBandingPackCommand = new DelegateCommand(delegate()
                 {
-                    _newService.CreateNewGroup(GroupType.StructureDelivery);
+                    _newService.CreateNewGroup(GroupType.StructureDeliveryGroup);
                 }, CanCreateBandingPack);
 
                 ContextMenuItems.Add(new ContextMenuViewModel(Resource.ProjectTree_CreateBandingPack, _createBandingPackCommand));
@@ -134,7 +134,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             {
                 case GroupType.Delivery:
                 case GroupType.StructureDelivered:
-                case GroupType.StructureDelivery:
+                case GroupType.StructureDeliveryGroup:
                     suppressionType = FeatureSuppressionTypes.DeliveryGroups;
                     break;
                 case GroupType.InvoiceDelivery:

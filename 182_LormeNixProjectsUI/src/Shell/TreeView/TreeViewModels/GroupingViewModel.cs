@@ -45,11 +45,11 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
 
             // Only structure delivery groupings offer the banding pack command; it always creates
             // a structure delivery group.
-            if (_groupType == GroupType.StructureDelivery || _groupType == GroupType.StructureDelivered)
+            if (_groupType == GroupType.StructureDeliveryGroup || _groupType == GroupType.StructureDelivered)
             {
                 _createBandingPackCommand = new DelegateCommand(delegate()
                 {
-                    _newService.CreateNewGroup(GroupType.StructureDelivery);
+                    _newService.CreateNewGroup(GroupType.StructureDeliveryGroup);
                 }, CanCreateBandingPack);
 
                 ContextMenuItems.Add(new ContextMenuViewModel(Resource.ProjectTree_CreateBandingPack, _createBandingPackCommand));

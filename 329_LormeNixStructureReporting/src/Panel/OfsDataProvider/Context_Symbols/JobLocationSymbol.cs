@@ -23,7 +23,7 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.Context_Symbols
                 ReportStrings.Text(ReportStrings.ID.ReportIntegration_ContextSymbol_JobLocation_Token),
                 ReportStrings.Text(ReportStrings.ID.ReportIntegration_ContextSymbol_JobLocation_Description),
                 true,
-                DataContextType.STRUCTURE)
+                DataContextType.Structure)
         {
         }
 

@@ -14,7 +14,7 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.Filters
 	    /// </summary>
 	    static readonly Guid id = new Guid("FAE10DFE-E189-4CC0-8046-7AE5C588E66B");
 
-        public TrussDuplicateFilter() : base(id, DataContextType.TRUSS)
+        public TrussDuplicateFilter() : base(id, DataContextType.Truss)
         {
         }
     }
@@ -26,7 +26,7 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.Filters
     {
         static readonly Guid id = new Guid("E5A41232-2BE8-4E3B-A96A-660AA268938D");
 
-        public CommonWallDuplicateFilter() : base(id, DataContextType.COMMON_WALL)
+        public CommonWallDuplicateFilter() : base(id, DataContextType.Wall)
         {
         }
     }
@@ -38,7 +38,7 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.Filters
     {
         static readonly Guid id = new Guid("ADCBD276-F704-4072-949B-4B43CF06B9DA");
 
-        public WoodWallDuplicateFilter(): base(id, DataContextType.WOOD_WALL)
+        public WoodWallDuplicateFilter(): base(id, DataContextType.WoodWall)
         {
             
         }
