@@ -1352,7 +1352,7 @@ namespace Daldaren.UI
 					step.UserMessage.InitialDirectory = (result == DialogResult.OK ? Path.GetDirectoryName(openFileDialog.FileName) : null);
 					step.UserMessage.Message = (result == DialogResult.OK ? openFileDialog.FileName : null);
 					step.UserMessage.Messages = (result == DialogResult.OK ? openFileDialog.FileNames : null);
-					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
+					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
 				}
 				else if (step.UserMessage.Form == Daldaren.Shared.CommandStep.MessageSettings.MessageForm.SaveFileMessage)
 				{
@@ -1377,7 +1377,7 @@ namespace Daldaren.UI
 					DialogResult result = saveFileDialog.ShowDialog();
 					step.UserMessage.InitialDirectory = (result == DialogResult.OK ? Path.GetDirectoryName(saveFileDialog.FileName) : null);
 					step.UserMessage.Message = (result == DialogResult.OK ? saveFileDialog.FileName : null);
-					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
+					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
 				}
 				else if (step.UserMessage.Form == Daldaren.Shared.CommandStep.MessageSettings.MessageForm.WarningMessage)
 				{
@@ -1390,7 +1390,7 @@ namespace Daldaren.UI
 					if (result == DialogResult.OK)
 					{
 						step.UserMessage.DontShowMessageAgain = ccf.Checked;
-						step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok;
+						step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK;
 					}
 					else if (result == DialogResult.No)
 					{
@@ -1419,7 +1419,7 @@ namespace Daldaren.UI
 						DialogResult result = step.UserMessage.CustomDialog.ShowDialog(this);
 						if (result == DialogResult.OK)
 						{
-							step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok;
+							step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK;
 						}
 						else if (result == DialogResult.Cancel)
 						{
@@ -1447,7 +1447,7 @@ namespace Daldaren.UI
 
 					step.UserMessage.Message = result == DialogResult.OK ? folderDialog.SelectedPath : null;
 					step.UserMessage.SelectedPath = result == DialogResult.OK ? folderDialog.SelectedPath : null;
-					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
+					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
 
 				}
 				else
@@ -1480,7 +1480,7 @@ namespace Daldaren.UI
 				{
 					// Buttons start as Ok and become Cancel only when the dialog returns something
 					// other than OK.
-					step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok;
+					step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK;
 
 					if (modalGrid != null)
 					{
@@ -1825,7 +1825,7 @@ namespace Daldaren.UI
 						DialogResult result = propertyGridDialog.ShowDialog(this);
 						if (result == DialogResult.OK)
 						{
-							step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok;
+							step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK;
 							// A suspended dialog with a pending action trigger runs that action
 							// only after the dialog returns OK.
 							if (IsDialogSuspended && ActionTrigger != null)
@@ -1861,7 +1861,7 @@ namespace Daldaren.UI
 						{
 							if (modalForm.ShowDialog(this) == DialogResult.OK)
 							{
-								step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok;
+								step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK;
 							}
 							else
 							{
@@ -2473,7 +2473,7 @@ namespace Daldaren.UI
 					}
 					catch
                     {
-						Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Question, "Something is wrong with the nimbus browser and it has not bee attached to the views.", "Error with Nimbus", Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok, "NimbusError");
+						Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Question, "Something is wrong with the nimbus browser and it has not bee attached to the views.", "Error with Nimbus", Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK, "NimbusError");
                     }
                 }
 				else

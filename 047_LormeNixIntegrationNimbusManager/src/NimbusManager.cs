@@ -519,12 +519,12 @@ namespace LormeNix.Integration.Nimbus.Manager
                 WarningProperties.PriorityLevel.Priority2_YesNoCancel_DefaultYes,
                 string.Format(Strings.Text(Strings.ID.CloudCloseQuestion), JobPortal.Name),
                 Strings.Text(Strings.ID.CloudCloseSpecificAsk),
-                CommandStep.MessageSettings.MessageButtons.UserYes_No_Cancel,
+                CommandStep.MessageSettings.MessageButtons.YesNoCancel,
                 Strings.ID.CloudCloseQuestion.ToString());
             JobPortal.ShowUserMessage(userMsg);
 
             //YES in this case means save and stash to Nimbus
-            if (userMsg.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.UserYes)
+            if (userMsg.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.Yes)
             {                
                 // The job must be saved before syncing, otherwise the export would send the last
                 // saved state without the current edits.
@@ -534,7 +534,7 @@ namespace LormeNix.Integration.Nimbus.Manager
             else
             {
                 if (userMsg.UserMessage.Buttons
-                    != CommandStep.MessageSettings.MessageButtons.UserCancel)
+                    != CommandStep.MessageSettings.MessageButtons.Cancel)
                 {
                     // Closing without saving deletes the local model here, so the user is asked to
                     // confirm discarding the changes first.
@@ -544,10 +544,10 @@ namespace LormeNix.Integration.Nimbus.Manager
                         userMsg.UserMessage.SetMessage(WarningProperties.PriorityLevel.Priority2_YesNoCancel_DefaultYes,
                                                        NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_LoseChangesMessage),
                                                        NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_LoseChangesCaption),
-                                                       CommandStep.MessageSettings.MessageButtons.UserYes_No_Cancel,
+                                                       CommandStep.MessageSettings.MessageButtons.YesNoCancel,
                                                        NimbusStrings.NimbusCloseJob_LoseChangesMessage.ToString());
                         JobPortal.ShowUserMessage(userMsg);
-                        if (userMsg.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.UserYes)
+                        if (userMsg.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.Yes)
                         {
                             // Marked as saved so the host does not ask a second time to save the
                             // changes being discarded.
@@ -588,19 +588,19 @@ namespace LormeNix.Integration.Nimbus.Manager
                 WarningProperties.PriorityLevel.Priority2_YesNoCancel_DefaultYes,
                 string.Format(NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_FinalSyncMessage), JobPortal.Name),
                 NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_FinalSyncCaption),
-                CommandStep.MessageSettings.MessageButtons.UserYes_No_Cancel,
+                CommandStep.MessageSettings.MessageButtons.YesNoCancel,
                 NimbusStrings.NimbusCloseJob_FinalSyncMessage.ToString());
 
             JobPortal.ShowUserMessage(userMsg);
             //2.a. YES - synchronize local changes to cloud item
-            if (userMsg.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.UserYes)
+            if (userMsg.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.Yes)
             {
                 _onClose.DoSync = true;
                 _onClose.ReleaseLock = true;
                 _onClose.DeleteLocalFiles = salesItem.DeleteLocalModelOnSync;
             }
             //2.b. CANCEL - keep the job open
-            else if (userMsg.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.UserCancel)
+            else if (userMsg.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.Cancel)
             {
                 allowedToWarn = false;
             }

@@ -296,7 +296,7 @@ namespace IFCImportExport
                 case InputState.DoChooseExportOptions:
                     // Only Ok moves on to the export. Any other result aborts, because the dialog
                     // style is set up with ManagerHandlesCancel.
-                    if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.Ok)
+                    if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OK)
                     {
                         // Assumes the dialog returns the properties object built in
                         // ExportIFCDoChooseExportOptions.

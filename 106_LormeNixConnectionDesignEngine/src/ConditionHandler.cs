@@ -886,7 +886,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 {
                     if (!IsMinMaxTestSuccessful(gauge, dimensionCondition.MinGauge, dimensionCondition.MaxGauge, distanceTolerance))
                     {
-                        AddConditionFailureRange(hangerCondition, ConditionCheckStatus.Gauge, gauge, dimensionCondition.MinGauge, dimensionCondition.MaxGauge, conditionFailure, isSupporting);
+                        AddConditionFailureRange(hangerCondition, ConditionCheckStatus.Guage, gauge, dimensionCondition.MinGauge, dimensionCondition.MaxGauge, conditionFailure, isSupporting);
                         success = false;
                     }
                 }
@@ -975,7 +975,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     case 1:
                         if (!IsMinMaxTestSuccessful(span, spanCondition.MinSpan1Ply, spanCondition.MaxSpan1Ply, tolerance))
                         {
-                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanWithPly, span, spanCondition.MinSpan1Ply, spanCondition.MaxSpan1Ply, conditionFailure);
+                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanPly, span, spanCondition.MinSpan1Ply, spanCondition.MaxSpan1Ply, conditionFailure);
                             success = false;
                         }
 
@@ -984,7 +984,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     case 2:
                         if (!IsMinMaxTestSuccessful(span, spanCondition.MinSpan2Ply, spanCondition.MaxSpan2Ply, tolerance))
                         {
-                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanWithPly, span, spanCondition.MinSpan2Ply, spanCondition.MaxSpan2Ply, conditionFailure);
+                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanPly, span, spanCondition.MinSpan2Ply, spanCondition.MaxSpan2Ply, conditionFailure);
                             success = false;
                         }
 
@@ -994,7 +994,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                         if (!IsMinMaxTestSuccessful(span, spanCondition.MinSpan3Ply, spanCondition.MaxSpan3Ply, tolerance))
                         {
-                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanWithPly, span, spanCondition.MinSpan3Ply, spanCondition.MaxSpan3Ply, conditionFailure);
+                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanPly, span, spanCondition.MinSpan3Ply, spanCondition.MaxSpan3Ply, conditionFailure);
                             success = false;
                         }
 
@@ -1004,7 +1004,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                         if (!IsMinMaxTestSuccessful(span, spanCondition.MinSpan4Ply, spanCondition.MaxSpan4Ply, tolerance))
                         {
-                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanWithPly, span, spanCondition.MinSpan4Ply, spanCondition.MaxSpan4Ply, conditionFailure);
+                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanPly, span, spanCondition.MinSpan4Ply, spanCondition.MaxSpan4Ply, conditionFailure);
                             success = false;
                         }
 
@@ -1553,7 +1553,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                         if (Tolerance.Compare(bottomChordHeight, webCondition.WebRequiredHeight, distanceTolerance) < 0)
                         {
-                            conditionFailure.FailureRanges.Add(ConditionCheckStatus.WebHeight, new DesignFailureLog.FailureRange(bottomChordHeight, webCondition.WebRequiredHeight));
+                            conditionFailure.FailureRanges.Add(ConditionCheckStatus.VerticalWebHeight, new DesignFailureLog.FailureRange(bottomChordHeight, webCondition.WebRequiredHeight));
                             success = false;
                         }
 
@@ -1830,7 +1830,7 @@ namespace LormeNix.ConnectionDesign.Engine
                             }
                             else
                             {
-                                AddConditionFailureRange(hangerCondition, ConditionCheckStatus.Strap, strapLengthCondition.StrapLength, totalItemParameterValue, null, conditionFailure);
+                                AddConditionFailureRange(hangerCondition, ConditionCheckStatus.StrapLength, strapLengthCondition.StrapLength, totalItemParameterValue, null, conditionFailure);
                                 success = false;
                             }
                         }
@@ -1842,7 +1842,7 @@ namespace LormeNix.ConnectionDesign.Engine
                             }
                             else
                             {
-                                AddConditionFailureRange(hangerCondition, ConditionCheckStatus.Strap, strapLengthCondition.StrapLength, null, totalItemParameterValue, conditionFailure);
+                                AddConditionFailureRange(hangerCondition, ConditionCheckStatus.StrapLength, strapLengthCondition.StrapLength, null, totalItemParameterValue, conditionFailure);
                                 success = false;
                             }
                         }
@@ -2038,7 +2038,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 }
                 else
                 {
-                    AddConditionFailureRange(hangerCondition, ConditionCheckStatus.NumberOfCarriedTrusses, numberOfSupportedTrusses, hangerNumTrussRangeCondition.MinRequired, hangerNumTrussRangeCondition.MaxAllowed, conditionFailure);
+                    AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SupportedCount, numberOfSupportedTrusses, hangerNumTrussRangeCondition.MinRequired, hangerNumTrussRangeCondition.MaxAllowed, conditionFailure);
                 }
             }
 

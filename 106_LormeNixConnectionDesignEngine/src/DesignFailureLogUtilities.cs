@@ -591,54 +591,54 @@ namespace LormeNix.ConnectionDesign.Engine
             string failReason = string.Empty;
             switch (key)
             {
-                case ConditionCheckStatus.FailMemberDepthConditionCheck:
+                case ConditionCheckStatus.Depth:
                     failReason = Properties.Resources.FailMsg_MemberDepth;
                     break;
-                case ConditionCheckStatus.FailMemberThicknessConditionCheck:
+                case ConditionCheckStatus.Thickness:
                     failReason = Properties.Resources.FailMsg_MemberThickness;
                     break;
-                case ConditionCheckStatus.FailMemberSlopeConditionCheck:
+                case ConditionCheckStatus.Slope:
                     failReason = Properties.Resources.FailMsg_MemberSlope;
                     break;
-                case ConditionCheckStatus.FailMemberGaugeConditionCheck:
+                case ConditionCheckStatus.Guage:
                     failReason = Properties.Resources.FailMsg_MemberGuage;
                     break;
-                case ConditionCheckStatus.FailMemberSkewConditionCheck:
+                case ConditionCheckStatus.Skew:
                     failReason = Properties.Resources.FailMsg_MemberSkew;
                     break;
-                case ConditionCheckStatus.FailMemberSpanCheck:
+                case ConditionCheckStatus.Span:
                     failReason = Properties.Resources.FailMsg_MemberSpan;
                     break;
-                case ConditionCheckStatus.FailVerticalWebWidthConditionCheck:
+                case ConditionCheckStatus.VerticalWebWidth:
                     failReason = Properties.Resources.FailMsg_VerticalWebWidth;
                     break;
-                case ConditionCheckStatus.FailVerticalWebHeightConditionCheck:
+                case ConditionCheckStatus.VerticalWebHeight:
                     failReason = Properties.Resources.FailMsg_VerticalWebHeight;
                     break;
-                case ConditionCheckStatus.FailBottomChordDepthConditionCheck:
+                case ConditionCheckStatus.BottomChordDepth:
                     failReason = Properties.Resources.FailMsg_BottomChordDepth;
                     break;
-                case ConditionCheckStatus.FailTopFlangeLengthConditionCheck:
+                case ConditionCheckStatus.TopMountFlangeLength:
                     failReason = Properties.Resources.FailMsg_TopMountFlangeLength;
                     break;
-                case ConditionCheckStatus.FailTopMountConstructGeometryCheck:
+                case ConditionCheckStatus.TopMountConstructGeometryCheck:
                     failReason = Properties.Resources.FailMsg_TopMountConstructGeometryCheck;
                     break;
-                case ConditionCheckStatus.FailConstructDepthConditionCheck:
+                case ConditionCheckStatus.ConstructDepth:
                     failReason = Properties.Resources.failmsg_constructDepth;
                     break;
-                case ConditionCheckStatus.FailSupportingFaceAreaCheck:
+                case ConditionCheckStatus.SupportingFaceArea:
                     {
                         failReason = Properties.Resources.FailMsg_SupportingFaceArea;
                         break;
                     }
-                case ConditionCheckStatus.FailSupportedCountConditionCheck:
+                case ConditionCheckStatus.SupportedCount:
                     failReason = Properties.Resources.FailMsg_SupportedCountFailed;
                     break;
-                case ConditionCheckStatus.FailStrapLengthConditionCheck:
+                case ConditionCheckStatus.StrapLength:
                     failReason = Properties.Resources.FailMsg_StrapLengthConditionCheckFailure;
                     break;
-                case ConditionCheckStatus.FailMinimumOffsetToMemberEndConditionCheck:
+                case ConditionCheckStatus.MinimumOffsetToMemberEnd:
                     failReason = Properties.Resources.FailMsg_MinimumOffsetToMemberEndConditionCheckFailure;
                     break;
             }

@@ -219,7 +219,7 @@ namespace Daldaren.EntityManager
             // An OK_Cancel button setting is treated as the user cancelling; the command goes back
             // to line selection with Point1 and Point2 still holding the picked segment, so the
             // next click continues in point mode.
-            if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OK_Cancel)
+            if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.ShowOKCancel)
             {
                 this.CurrentState = State.SelectLine;
             }

@@ -585,7 +585,7 @@ namespace LormeNix.Admin.UI
                 }
                 if (entityFromCache == null && (Privilege.Create == (privilege & Privilege.Create)))
                 {
-                    mode = Mode.Create;
+                    mode = Mode.AddNew;
                 }
                 else if (entityFromCache != null && (Privilege.Update == (privilege & Privilege.Update)))
                 {
@@ -605,7 +605,7 @@ namespace LormeNix.Admin.UI
                 }
                 else if (Privilege.Create == (privilege & Privilege.Create))
                 {
-                    mode = Mode.Create;
+                    mode = Mode.AddNew;
                 }
                 else if (Privilege.Read == (privilege & Privilege.Read))
                 {

@@ -61,7 +61,7 @@ namespace LormeNix.ModelApp.Interfaces
         /// <param name="organizationId">The organization guid the current model belongs to</param>
         /// <param name="mode">The mode to use on the control, generally for modal dialogs; by default an existing model (the callers that name none open a structure's model).</param>
         /// <returns>True if the template was initialized.</returns>
-        bool Initialize(Guid modelId, Guid organizationId, Mode mode = Mode.Existing);
+        bool Initialize(Guid modelId, Guid organizationId, Mode mode = Mode.Edit);
 
         /// <summary>
         /// The nullable flag separates "not given" from an explicit true or false.

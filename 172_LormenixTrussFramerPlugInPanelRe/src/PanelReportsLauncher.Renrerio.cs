@@ -276,7 +276,7 @@ namespace Lormenix.TrussFramer.PlugIn.PanelReportsLauncher
                 return data.Name;
             }
 
-            DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, outError, Strings.Text(Strings.ID.IDS_REPORT_DROP_TARGET), MessageButtons.Continue, Strings.ID.IDS_REPORT_DROP_TARGET.ToString());
+            DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, outError, Strings.Text(Strings.ID.IDS_REPORT_DROP_TARGET), MessageButtons.Close, Strings.ID.IDS_REPORT_DROP_TARGET.ToString());
             return string.Empty;
         }
 

@@ -2266,7 +2266,7 @@ namespace Daldaren.Entity
 				string caption = Strings.Text(Strings.ID.RF_MOVE_COLLISION);
 				string desc = Strings.Text(Strings.ID.FP_WARN_POST_COLLISION);
 				int userResult = (int)DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.MediumHigh, caption, desc,
-					MessageSettings.MessageButtons.OKCancel, Strings.ID.RF_MOVE_COLLISION.ToString());
+					MessageSettings.MessageButtons.ShowOKCancel, Strings.ID.RF_MOVE_COLLISION.ToString());
 				//since messaging will spit up the message multiple times if you handle it from controller code, just do it here
 				if (userResult == (int)System.Windows.Forms.DialogResult.OK)
 				{
@@ -2282,7 +2282,7 @@ namespace Daldaren.Entity
 				string caption = Strings.Text(Strings.ID.RF_MOVE_COLLISION);
 				string desc = Strings.Text(Strings.ID.FP_WARN_POST_COLLISION);
 				int userResult = (int)DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.MediumHigh,
-						caption, desc, MessageSettings.MessageButtons.OKCancel, Strings.ID.RF_MOVE_COLLISION.ToString());
+						caption, desc, MessageSettings.MessageButtons.ShowOKCancel, Strings.ID.RF_MOVE_COLLISION.ToString());
 
 				//since messaging will spit up the message multiple times if you handle it from controller code, just do it here
 				if (userResult == (int)System.Windows.Forms.DialogResult.OK)

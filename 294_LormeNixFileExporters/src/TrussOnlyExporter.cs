@@ -133,7 +133,7 @@ namespace LormeNix.FileExporters
       {
         if (this.currentState == InputState.SelectFile)
         {
-          if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OKCancel)
+          if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.ShowOKCancel)
           {
             // The chosen path comes back in the message text. Any existing file at that path is
             // overwritten without another prompt.

@@ -342,7 +342,7 @@ namespace LormeNix.FileImporters
 			{
 				if (currentState == InputState.SelectFile)
 				{
-					if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.Ok)
+					if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OK)
 					{
 						fileName = step.UserMessage.Message;
 						currentState = InputState.Import;

@@ -219,7 +219,7 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				text2 = string.Format(text2, arg, Strings.Text(Strings.ID.ERR_MSG_MMDL_REASONING_FILE));
 				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 			return BccMmdlData.CreateInstance();
 		}
@@ -268,7 +268,7 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				text2 = string.Format(text2, arg, Strings.Text(Strings.ID.ERR_MSG_DRAWINGS_FILE));
 				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 			return list;
 		}
@@ -483,7 +483,7 @@ namespace LormeNix.ModelPersistence.Structure
 				string text4 = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING);
 				text4 = string.Format(text4, text, Strings.Text(Strings.ID.ERR_MSG_TRUSS_FILE));
 				text4 = text4 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text4, text3, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text4, text3, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 			return trussList;
 		}
@@ -846,7 +846,7 @@ namespace LormeNix.ModelPersistence.Structure
 			string text2 = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING);
 			text2 = string.Format(text2, fileName, categoryName);
 			text2 = text2 + "\n\n" + e.ToString();
-			DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+			DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 		}
 
 		private static void HandleJobSaveException(Exception ex, string fileName, string originalFilename)
@@ -858,7 +858,7 @@ namespace LormeNix.ModelPersistence.Structure
 			FileAccess.handlingUserPromptSaveError = true;
 			string text = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
 			string text2 = string.Format("{0} '{1}'", Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE), fileName);
-			MessageSettings.MessageButtons buttons = MessageSettings.MessageButtons.MB_YES;
+			MessageSettings.MessageButtons buttons = MessageSettings.MessageButtons.Yes;
 			bool reportException = false;
 			string message = string.Empty;
 			FileInfo fileInfo = null;
@@ -883,12 +883,12 @@ namespace LormeNix.ModelPersistence.Structure
 					string text4 = Strings.Text(Strings.ID.ERR_MESSAGE_FILE_MIGHT_BE_CORRUPT);
 					string text5 = Strings.Text(Strings.ID.FMT_ERRORDESCRIPTION);
 					message = string.Format("{0}\n\n{1}\n\n{2}", text2, text4, text5);
-					buttons = MessageSettings.MessageButtons.MB_YES_NO_CANCEL;
+					buttons = MessageSettings.MessageButtons.YesNoCancel;
 					reportException = true;
 				}
 			}
 			MessageSettings.MessageButtons messageButtons = DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, text, buttons, Strings.ID.ERR_CAPTION_CANT_SAVE_FILE.ToString());
-			if (reportException && messageButtons == MessageSettings.MessageButtons.MB_YES)
+			if (reportException && messageButtons == MessageSettings.MessageButtons.Yes)
 			{
 				FileInfo snapShot = ExceptionReportGenerator.CreateScreenshot();
 				UIExceptionReportGenerator.ReportHandledExceptionEvent(WindowWrapper.MainframeHandle, ex, snapShot, false);
@@ -1061,7 +1061,7 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				string text2 = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
 				string text3 = string.Format("{0} '{1}'\n\n{2}", Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE), fileName, ex.ToString());
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text3, text2, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CAPTION_CANT_SAVE_FILE.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text3, text2, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CAPTION_CANT_SAVE_FILE.ToString());
 				return false;
 			}
 			return true;
@@ -1369,7 +1369,7 @@ namespace LormeNix.ModelPersistence.Structure
 				string text2 = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DESIGN_REASONING);
 				text2 = string.Format(text2, jobName, Strings.Text(Strings.ID.ERR_MSG_MMDL_REASONING_FILE));
 				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 		}
 
@@ -1398,7 +1398,7 @@ namespace LormeNix.ModelPersistence.Structure
 				string text2 = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS);
 				text2 = string.Format(text2, jobName, Strings.Text(Strings.ID.ERR_MSG_DRAWINGS_FILE));
 				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 		}
 
@@ -1580,7 +1580,7 @@ namespace LormeNix.ModelPersistence.Structure
 				string text2 = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS);
 				text2 = string.Format(text2, jobName, Strings.Text(Strings.ID.ERR_MSG_TRUSS_FILE));
 				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 		}
 

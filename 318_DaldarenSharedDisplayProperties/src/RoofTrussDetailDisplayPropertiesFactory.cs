@@ -54,7 +54,7 @@ namespace Daldaren.Shared.DisplayProperties
 		    }
 
             // Bottom Chord Bearing Support
-            if (detailType == TrussDetailType.RoofBottomChordSupport)
+            if (detailType == TrussDetailType.RoofBottomChordBearingSupport)
             {
                 IRoofBottomChordBearingSupportData roofBottomChordSupportData = trussDetail.DetailDataProvider.RoofBottomChordBearingSupportData;
                 if (roofBottomChordSupportData != null)
@@ -63,7 +63,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
             // High-End Bottom Chord Bearing
-            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutBottomChord)
+            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutBottomChordBearingHighEnd)
             {
                 IRoofPosiStrutBottomChordBearingData roofPosiStrutBottomChordData = trussDetail.DetailDataProvider.RoofPosiStrutBottomChordBearingData;
                 if (roofPosiStrutBottomChordData != null)
@@ -74,7 +74,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
             // Low-End Bottom Chord Bearing
-            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutLowEndBottomChord)
+            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutBottomChordBearingLowEnd)
             {
                 IRoofPosiStrutBottomChordBearingData roofPosiStrutBottomChordData = trussDetail.DetailDataProvider.RoofPosiStrutBottomChordBearingData;
                 if (roofPosiStrutBottomChordData != null)
@@ -85,7 +85,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
             // High-End Cantilever
-            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutCantilever)
+            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutCantileverDetailHighEnd)
             {
                 IRoofPosiStrutCantileverDetailData roofCantileverData = trussDetail.DetailDataProvider.RoofPosiStrutCantileverDetailData;
                 if (roofCantileverData != null)
@@ -96,7 +96,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
             // Low-End Cantilever
-            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutLowEndCantilever)
+            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutCantileverDetailLowEnd)
             {
                 IRoofPosiStrutCantileverDetailData roofCantileverData = trussDetail.DetailDataProvider.RoofPosiStrutCantileverDetailData;
                 if (roofCantileverData != null)
@@ -107,7 +107,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
             // High-End Flush
-            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutFlush)
+            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutFlushDetailHighEnd)
             {
                 IRoofPosiStrutFlushDetailData roofFlushData = trussDetail.DetailDataProvider.RoofPosiStrutFlushDetailData;
                 if (roofFlushData != null)
@@ -118,7 +118,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
             // Low-End Flush
-            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutLowEndFlush)
+            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutFlushDetailLowEnd)
             {
                 IRoofPosiStrutFlushDetailData roofFlushData = trussDetail.DetailDataProvider.RoofPosiStrutFlushDetailData;
                 if (roofFlushData != null)
@@ -129,7 +129,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
             // High-End Top Chord Bearing
-            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutTopChord)
+            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutTopChordBearingHighEnd)
             {
                 IRoofPosiStrutTopChordBearingData roofPosiStrutTopChordData = trussDetail.DetailDataProvider.RoofPosiStrutTopChordBearingData;
                 if (roofPosiStrutTopChordData != null)
@@ -150,7 +150,7 @@ namespace Daldaren.Shared.DisplayProperties
             }
 
             // Low-End Top Chord Bearing
-            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutLowEndTopChord)
+            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutTopChordBearingLowEnd)
             {
                 IRoofPosiStrutTopChordBearingData roofPosiStrutTopChordData = trussDetail.DetailDataProvider.RoofPosiStrutTopChordBearingData;
                 if (roofPosiStrutTopChordData != null)
@@ -167,7 +167,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
             // Intermediate Top Chord Bearing
-            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutTopChordIntermediate)
+            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutTopChordBearingIntermediate)
             {
                 IRoofPosiStrutTopChordBearingIntermediateData roofPosiStrutTopChordIntermediateData = trussDetail.DetailDataProvider.RoofPosiStrutTopChordBearingIntermediateData;
                 if (roofPosiStrutTopChordIntermediateData != null)
@@ -193,7 +193,7 @@ namespace Daldaren.Shared.DisplayProperties
                 }
             }
             // Intermediate Bottom Chord Bearing
-            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutBottomChordIntermediate)
+            else if (trussDetail.DetailType == TrussDetailType.RoofPosiStrutBottomChordBearingIntermediate)
             {
                 IRoofPosiStrutBottomChordBearingIntermediateData roofPosiStrutBottomChordIntermediateData = trussDetail.DetailDataProvider.RoofPosiStrutBottomChordBearingIntermediateData;
                 if (roofPosiStrutBottomChordIntermediateData != null)
@@ -730,17 +730,17 @@ namespace Daldaren.Shared.DisplayProperties
                     case TrussDetailType.RoofFlushEnd:
                     case TrussDetailType.RoofVerticalStep:
                     case TrussDetailType.RoofBeamPocket:
-                    case TrussDetailType.RoofPosiStrutBottomChord:
-                    case TrussDetailType.RoofPosiStrutLowEndBottomChord:
-                    case TrussDetailType.RoofPosiStrutBottomChordIntermediate:
-                    case TrussDetailType.RoofPosiStrutCantilever:
-                    case TrussDetailType.RoofPosiStrutLowEndCantilever:
-                    case TrussDetailType.RoofPosiStrutFlush:
-                    case TrussDetailType.RoofPosiStrutLowEndFlush:
-                    case TrussDetailType.RoofPosiStrutTopChord:
-                    case TrussDetailType.RoofPosiStrutLowEndTopChord:
-                    case TrussDetailType.RoofPosiStrutTopChordIntermediate:
-                    case TrussDetailType.RoofBottomChordSupport:
+                    case TrussDetailType.RoofPosiStrutBottomChordBearingHighEnd:
+                    case TrussDetailType.RoofPosiStrutBottomChordBearingLowEnd:
+                    case TrussDetailType.RoofPosiStrutBottomChordBearingIntermediate:
+                    case TrussDetailType.RoofPosiStrutCantileverDetailHighEnd:
+                    case TrussDetailType.RoofPosiStrutCantileverDetailLowEnd:
+                    case TrussDetailType.RoofPosiStrutFlushDetailHighEnd:
+                    case TrussDetailType.RoofPosiStrutFlushDetailLowEnd:
+                    case TrussDetailType.RoofPosiStrutTopChordBearingHighEnd:
+                    case TrussDetailType.RoofPosiStrutTopChordBearingLowEnd:
+                    case TrussDetailType.RoofPosiStrutTopChordBearingIntermediate:
+                    case TrussDetailType.RoofBottomChordBearingSupport:
                     case TrussDetailType.Custom:
                         return true;
                 }
@@ -774,7 +774,7 @@ namespace Daldaren.Shared.DisplayProperties
             // With a block and a height, the edited height becomes Y. Otherwise Y snaps to the top
             // of the profile extents. This is the reverse of the depth-relative height shown in
             // GetDisplayProperties.
-            if (currentDetail.Detail.DetailType == TrussDetailType.RoofPosiStrutLowEndTopChord && displayProperties is DisplayLowEndTopChordBearingDetailProperties)
+            if (currentDetail.Detail.DetailType == TrussDetailType.RoofPosiStrutTopChordBearingLowEnd && displayProperties is DisplayLowEndTopChordBearingDetailProperties)
             {
                 TopChordEndDetailProperties endProperties = ((DisplayLowEndTopChordBearingDetailProperties)displayProperties).ContainedProperties.EndDetailProps;
                 if (endProperties.IncludeBlock && endProperties.Height.HasValue)
@@ -786,7 +786,7 @@ namespace Daldaren.Shared.DisplayProperties
                     location = new Point2D(location.X, UnitsFactory.DefaultInstance.DistanceToSuite(currentDetail.ParentTrussProfile.ProfileExtents.Top));
                 }
             }
-            else if (currentDetail.Detail.DetailType == TrussDetailType.RoofPosiStrutTopChord && displayProperties is DisplayHighEndTopChordBearingDetailProperties)
+            else if (currentDetail.Detail.DetailType == TrussDetailType.RoofPosiStrutTopChordBearingHighEnd && displayProperties is DisplayHighEndTopChordBearingDetailProperties)
             {
                 TopChordEndDetailProperties endProperties = ((DisplayHighEndTopChordBearingDetailProperties)displayProperties).ContainedProperties.EndDetailProps;
                 if (endProperties.IncludeBlock && endProperties.Height.HasValue)
@@ -798,7 +798,7 @@ namespace Daldaren.Shared.DisplayProperties
                     location = new Point2D(location.X, UnitsFactory.DefaultInstance.DistanceToSuite(currentDetail.ParentTrussProfile.ProfileExtents.Top));
                 }
             }
-            else if (currentDetail.Detail.DetailType == TrussDetailType.RoofPosiStrutBottomChordIntermediate && displayProperties is DisplayBottomChordBearingIntermediateDetailProperties)
+            else if (currentDetail.Detail.DetailType == TrussDetailType.RoofPosiStrutBottomChordBearingIntermediate && displayProperties is DisplayBottomChordBearingIntermediateDetailProperties)
             {
                 // The bottom chord intermediate only moves along X, and Y is kept.
                 BottomChordIntermediateDetailProperties intermediatePropertiesBottom = ((DisplayBottomChordBearingIntermediateDetailProperties)displayProperties).ContainedProperties.IntermediateDetailProps;
@@ -807,7 +807,7 @@ namespace Daldaren.Shared.DisplayProperties
                     location = new Point2D(UnitsFactory.DefaultInstance.DistanceToSuite(intermediatePropertiesBottom.Location.Value), location.Y);
                 }
             }
-            else if (currentDetail.Detail.DetailType == TrussDetailType.RoofPosiStrutTopChordIntermediate && displayProperties is DisplayTopChordBearingIntermediateDetailProperties)
+            else if (currentDetail.Detail.DetailType == TrussDetailType.RoofPosiStrutTopChordBearingIntermediate && displayProperties is DisplayTopChordBearingIntermediateDetailProperties)
             {
                 TopChordIntermediateDetailProperties intermediateProperties = ((DisplayTopChordBearingIntermediateDetailProperties)displayProperties).ContainedProperties.IntermediateDetailProps;
                 // Y is set from height before X is set from location, so each override keeps the

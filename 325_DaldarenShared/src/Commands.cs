@@ -346,34 +346,14 @@ namespace Daldaren.Shared
                 YesNo,
                 Yes,
                 No,
-                // The names the job file reader and writer (part 296) give the same buttons; the
-                // question whether to report a failed save offers Yes and No.
-                MB_OK = OK,
-                MB_YES = Yes,
-                MB_YES_NO_CANCEL = YesNo,
-                // Part 330's name for OK.
-                Ok = OK,
                 // A message offering Retry and Cancel (part 047's failed sign-in).
                 RetryCancel = No + 1,
-                // Part 047's names: OK alone, OK and Cancel, Yes, No and Cancel, and the answers.
-                OkButtonOnly = OK,
-                OkButton = OK,
-                OKCancel = ShowOKCancel,
-                AllowAbort = ShowOKCancel,
-                UserYes_No_Cancel = YesNo,
-                UserYes = Yes,
-                UserCancel = Cancel,
                 // A message that only reports (part 062's export errors).
                 Close = No + 2,
-                // Part 134's name for OK and Cancel.
-                OK_Cancel = ShowOKCancel,
-                // Part 332's names: no buttons (a message that asks nothing), Yes, No and Cancel.
+                // Part 332's: no buttons (a message that asks nothing).
                 None = Close + 1,
-                YesNoCancel = YesNo,
-                Message_Yes = Yes,
-                Message_Yes_No_Cancel = YesNo,
-                // Part 172's name for a message that only reports, which the user continues past.
-                Continue = Close
+                // A message offering Yes, No and Cancel (parts 047, 296 and 332).
+                YesNoCancel = 9,
             }
         }
     }

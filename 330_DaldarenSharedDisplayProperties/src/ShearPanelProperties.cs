@@ -366,7 +366,7 @@ namespace Daldaren.Shared.DisplayProperties
 				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.High,
 					msg,
 					header,
-					MessageSettings.MessageButtons.Ok,
+					MessageSettings.MessageButtons.OK,
 					Strings.ID.InvalidShearPanelLength.ToString());
 			}
 			else

@@ -156,7 +156,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel level = Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.High;
 				string text2 = Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.CONVERT_NONTI_TO_TI_READY);
 				CommandStep.MessageSettings.MessageButtons? messageButtons2 = Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(level, text, text2, CommandStep.MessageSettings.MessageButtons.Yes | CommandStep.MessageSettings.MessageButtons.No, Daldaren.LocalizedStrings.Strings.ID.WARNING_CONVERT_NONTI_TO_TI_READY.ToString());
-				if (messageButtons2 == CommandStep.MessageSettings.MessageButtons.Ok)
+				if (messageButtons2 == CommandStep.MessageSettings.MessageButtons.OK)
 				{
 					return true;
 				}
@@ -506,7 +506,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 						this.inputState = FileCommandHandler.InputState.Done;
 						string text = Strings.Text(Strings.ID.WARNING_NEW_INTEGRATION_STATUS);
 						string text2 = Strings.Text(Strings.ID.YES_NO_NEW_INTEGRATION_STATUS);
-						step.UserMessage.SetMessage(Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.High, text, text2, CommandStep.MessageSettings.MessageButtons.Ok, Strings.ID.WARNING_NEW_INTEGRATION_STATUS.ToString());
+						step.UserMessage.SetMessage(Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.High, text, text2, CommandStep.MessageSettings.MessageButtons.OK, Strings.ID.WARNING_NEW_INTEGRATION_STATUS.ToString());
 						result = true;
 					}
 				}
@@ -738,7 +738,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 					string text = string.Format("{0}", Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.STATUS_LIB_FILE_MISSING));
 					Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel level = Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Low;
 					string text2 = Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.DESC_MODAL_LIB_FILE_MISSING);
-					Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(level, text, text2, CommandStep.MessageSettings.MessageButtons.Ok, Daldaren.LocalizedStrings.Strings.ID.STATUS_LIB_FILE_MISSING.ToString());
+					Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(level, text, text2, CommandStep.MessageSettings.MessageButtons.OK, Daldaren.LocalizedStrings.Strings.ID.STATUS_LIB_FILE_MISSING.ToString());
 				}
 				else if (trussLibraryDialogDisplayArgs.UseLibraries && jobPortalEx2 != null)
 				{

@@ -162,7 +162,7 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 		case InputState.DoTemplateSelectorResults:
 			// An OKCancel button set means the template selector was cancelled, and nothing is
 			// created.
-			if (step.UserMessage.Buttons != CommandStep.MessageSettings.MessageButtons.OKCancel)
+			if (step.UserMessage.Buttons != CommandStep.MessageSettings.MessageButtons.ShowOKCancel)
 			{
 				if (importingJob || openingNewJob)
 				{
@@ -175,7 +175,7 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 						openingNewJob = false;
 					}
 					Program.Services.TemplateSelectorPropertyGrid(step, displayOnly: true);
-					if (step.UserMessage.Buttons != CommandStep.MessageSettings.MessageButtons.OKCancel)
+					if (step.UserMessage.Buttons != CommandStep.MessageSettings.MessageButtons.ShowOKCancel)
 					{
 						Program.Services.InitializeJobTemplate(mainFrame.ActiveViewRouter.JobPortal(), null);
 					}
@@ -246,11 +246,11 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 		{
 			// When not importing, a scheme template is always used; when importing, only if the
 			// selector was not cancelled.
-			newJobOptions.UseSchemeTemplate = ((!importingJob) ? true : (step.UserMessage.Buttons != CommandStep.MessageSettings.MessageButtons.OKCancel));
+			newJobOptions.UseSchemeTemplate = ((!importingJob) ? true : (step.UserMessage.Buttons != CommandStep.MessageSettings.MessageButtons.ShowOKCancel));
 		}
 		else
 		{
-			newJobOptions.UseSchemeTemplate = step.UserMessage.Buttons != CommandStep.MessageSettings.MessageButtons.OKCancel;
+			newJobOptions.UseSchemeTemplate = step.UserMessage.Buttons != CommandStep.MessageSettings.MessageButtons.ShowOKCancel;
 		}
 		NewJob(newJobOptions, mainFrame, structureId);
 		if (DisplayProperties.ProgramSettings.GeneralProperties.ShowJobPropertiesOnNewJobStart)

@@ -740,7 +740,7 @@ namespace Daldaren.UI.LocalCommandHandlers
       Program.AppPortal.RaiseCommandStepComplete(step);
       // check what happened
 
-      if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OKCancel)
+      if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.ShowOKCancel)
       {
         if (this.IsDialogSuspended)
         {
@@ -1005,7 +1005,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             case LocalCommands.ManageJobSettings:
                 // Visibility scheme changes are applied only on OKCancel.
                 // ManageSettingsPropertyGrid is still called for every other result.
-                if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OKCancel)
+                if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.ShowOKCancel)
                 {
                     container = step.ModalGridStyle.Properties;
                     switchSchemeHelper.ProcessVisibilitySwitchSchemeChanges(container);

@@ -288,7 +288,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
                 // work, so the user must confirm before it is overwritten.
                 if (modelRevision.HasValue && jobInfo.Revision < modelRevision.Value)
                 {
-                    step.UserMessage.SetMessage(WarningProperties.PriorityLevel.Critical, NimbusStrings.JobStaleTitle.Text(), NimbusStrings.JobStaleMessage.Text(), CommandStep.MessageSettings.MessageButtons.OKCancel, NimbusStrings.JobStaleTitle.ToString());
+                    step.UserMessage.SetMessage(WarningProperties.PriorityLevel.Critical, NimbusStrings.JobStaleTitle.Text(), NimbusStrings.JobStaleMessage.Text(), CommandStep.MessageSettings.MessageButtons.ShowOKCancel, NimbusStrings.JobStaleTitle.ToString());
                     _currentState = InputState.WarnStale;
                     return false;
                 }

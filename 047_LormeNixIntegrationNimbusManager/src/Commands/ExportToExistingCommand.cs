@@ -104,7 +104,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             {
                 // OkButtonOnly continues the export. Any other button ends the command without
                 // exporting.
-                if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OkButtonOnly)
+                if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OK)
                 {
                     _currentState = InputState.Export;
                 }
@@ -177,7 +177,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             if (JobPortal.HasUnsavedChanges && _sourceSalesItem != null && _sourceSalesItem.Reference != _salesItem.Reference)
             {
                 var msg = string.Format(NimbusStrings.Message_SourceJobHasUnsavedChanges.Text(), _sourceSalesItem.Reference, _salesItem.Reference);
-                step.UserMessage.SetMessage(PriorityLevel.Error, msg, NimbusStrings.Caption_SourceJobHasUnsavedChanges.Text(), CommandStep.MessageSettings.MessageButtons.AllowAbort, NimbusStrings.Message_SourceJobHasUnsavedChanges.ToString());
+                step.UserMessage.SetMessage(PriorityLevel.Error, msg, NimbusStrings.Caption_SourceJobHasUnsavedChanges.Text(), CommandStep.MessageSettings.MessageButtons.ShowOKCancel, NimbusStrings.Message_SourceJobHasUnsavedChanges.ToString());
                 _currentState = InputState.WarnUnsavedChanges;
                 return false;
             }
@@ -231,7 +231,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             step.UserMessage.SetMessage(PriorityLevel.Error,
                                             message.Text(),
                                             caption.Text(),
-                                            CommandStep.MessageSettings.MessageButtons.OkButton,
+                                            CommandStep.MessageSettings.MessageButtons.OK,
                                             message.ToString());
             // Always true. The step is shown to the user through the message it carries.
             return true;

@@ -183,7 +183,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
         {
             // Builds its own step because DoImport has no step to return, and shows it right away.
             var step = new CommandStep();
-            step.UserMessage.SetMessage(PriorityLevel.Error, message, NimbusStrings.NimbusImport_ImportFailed_Caption.Text(), CommandStep.MessageSettings.MessageButtons.OkButtonOnly, NimbusStrings.NimbusImport_ImportFailed_Caption.ToString());
+            step.UserMessage.SetMessage(PriorityLevel.Error, message, NimbusStrings.NimbusImport_ImportFailed_Caption.Text(), CommandStep.MessageSettings.MessageButtons.OK, NimbusStrings.NimbusImport_ImportFailed_Caption.ToString());
             JobPortal.ShowUserMessage(step);
         }
     }

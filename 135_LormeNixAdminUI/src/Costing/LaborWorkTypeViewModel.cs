@@ -216,7 +216,7 @@ namespace LormeNix.Admin.UI.Costing
                 else if (SelectedLaborWorkType != null && EntityCacheFactory.Instance.GetCache<LaborWorkType>().GetValue(SelectedLaborWorkType.Id) is null)
                 {
                     HasChanges = true;
-                    Mode = Mode.Add;
+                    Mode = Mode.AddNew;
                 }
                 else
                 {

@@ -129,7 +129,7 @@ namespace LormeNix.Admin.UI.Dialogs
             {
                 var info = args.Data;
                 // Only Create mode counts; edits of existing rate types are ignored here.
-                if (info != null && args.DedicatedSearchEnum == LormeNix.Foundation.UI.ViewModel.Mode.Create)
+                if (info != null && args.DedicatedSearchEnum == LormeNix.Foundation.UI.ViewModel.Mode.AddNew)
                 {
                     var rateType = _operationsCostManagementService.GetRateType(((RateType)info).Id);
                     // Uses SelectedRateGroupEffectiveDate, which the caller must set before a rate

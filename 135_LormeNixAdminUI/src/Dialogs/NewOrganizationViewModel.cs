@@ -505,7 +505,7 @@ namespace LormeNix.Admin.UI.Dialogs
             if (Validate().Count == 0)
             {
                 // To prevent messing around with tree we will set readonly mode.
-                this.Mode = Mode.ReadOnly;
+                this.Mode = Mode.View;
 
                 IOrganization organization = null;
                 string ribbonButton = string.Empty;

@@ -184,7 +184,7 @@ namespace LormeNix.Admin.UI.Dialogs
 
             var isSave = true;
             // An unchanged edit skips the empty-group warning. A new group is always checked.
-            if (Mode == Mode.New || (Mode == Mode.Edit && changedEntities.Length > 0))
+            if (Mode == Mode.AddNew || (Mode == Mode.Edit && changedEntities.Length > 0))
             {
                 if (TaxRateGroupBC.IsMissingTaxRateTypesOrOtherTaxRateGroups(GetModel() as TaxRateGroup))
                 {

@@ -266,7 +266,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             if (_selectedTemplate != null)
             {
                 // An unsaved template is discarded by removing it entirely.
-                if (Mode == Mode.Adding)
+                if (Mode == Mode.AddNew)
                 {
                     HasChanges = false;
 
@@ -411,7 +411,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             if (_selectedTemplate != null)
             {
                 var commonService = new CommonService();
-                if (Mode == Mode.Adding)
+                if (Mode == Mode.AddNew)
                 {
                     // The template is inserted before its facility links, because the links refer
                     // to its Id. Links stop at the first error. The result of saving company
@@ -691,7 +691,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             if (_selectedTemplate != null)
             {
                 // A dialog result of null is treated as cancelled.
-                var done = _adminDialogService.ShowEditImportTemplateDialog(_selectedTemplate, AllImportTemplates, Mode == Mode.Adding, _isReportGroupsAvailable, _currentFacility) ?? false;
+                var done = _adminDialogService.ShowEditImportTemplateDialog(_selectedTemplate, AllImportTemplates, Mode == Mode.AddNew, _isReportGroupsAvailable, _currentFacility) ?? false;
 
                 if (done)
                 {
@@ -700,7 +700,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
                     TemplateSelectionChanged();
                 }
-                else if (Mode == Mode.Adding)
+                else if (Mode == Mode.AddNew)
                 {
                     DiscardChanges();
 
@@ -796,7 +796,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             else
             if (_selectedTemplate.Template == null || EntityCacheFactory.Instance.GetCache<MA.Integration.MgmtScheme>().GetValue(_selectedTemplate.Template.Id) == null)
             {
-                Mode = Mode.Adding;
+                Mode = Mode.AddNew;
                 HasChanges = true;
             }
             else

@@ -258,7 +258,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
                     // Insert or update is chosen by this view model's mode, not by whether the
                     // business already exists.
-                    if (Mode == Foundation.UI.ViewModel.Mode.InsertMode)
+                    if (Mode == Foundation.UI.ViewModel.Mode.AddNew)
                     {
                         result = commonService.Insert(Business, historyRecords);
                     }

@@ -643,7 +643,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             // Mode is Add when the clone's Id is not in the entity cache yet, otherwise Edit.
             if (_facilityConfigurationClone != null && EntityCacheFactory.Instance.GetCache<FacilityConfiguration>().GetValue(_facilityConfigurationClone.Id) == null)
             {
-                Mode = Mode.Add;
+                Mode = Mode.AddNew;
             }
             else
             {

@@ -181,7 +181,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
         {
             // An unsaved new event exists only in the list, so discarding removes it instead of
             // reverting a stored copy.
-            if (Mode == Mode.New)
+            if (Mode == Mode.AddNew)
             {
                 // Cleared first so reselecting null below does not prompt to cancel changes again.
                 HasChanges = false;
@@ -259,7 +259,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
         {
             // A new event was never stored, so after confirmation deletion skips the store and
             // runs only the local cleanup.
-            if (Mode == Mode.New)
+            if (Mode == Mode.AddNew)
             {
                 if (DisplayDeleteConfirmation() == ResultValue.Yes)
                 {
@@ -278,7 +278,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             // After the first save the new database id is copied onto the action so it refers to
             // its event; this relies on the base save having assigned DatabaseId, and .Value
             // throws if it has not.
-            if (Mode == Mode.New && _selectedScheduledEvent.ActionConfiguration != null)
+            if (Mode == Mode.AddNew && _selectedScheduledEvent.ActionConfiguration != null)
             {
                 _selectedScheduledEvent.ActionConfiguration.TriggerConfigurationDatabaseId = _selectedScheduledEvent.DatabaseId.Value;
             }
@@ -325,7 +325,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             var scheduledEvent = new ScheduledEvent(0L, Guid.NewGuid(), string.Empty, EventType.ClearValues, _facility.Id, SqlBinary.Null, false);
             ScheduledEventConfigurations.Add(scheduledEvent);
             SelectedScheduledEvent = scheduledEvent;
-            Mode = Mode.New;
+            Mode = Mode.AddNew;
             // Set after selecting so the selection setter does not see pending changes and cancel
             // them.
             HasChanges = true;

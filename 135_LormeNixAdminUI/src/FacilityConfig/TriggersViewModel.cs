@@ -312,7 +312,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                 _lockingInfo = new AdminLockingInfo(AdminLockingInfo.ConfigureTriggersLockingId);
                 // The screen opens read-only, and only NewTriggerConfiguration switches it to Edit
                 // mode.
-                Mode = Mode.ReadOnly;
+                Mode = Mode.View;
 
                 var otStatusBlockElement = ConfigurationBlockManagerBC.Instance.GetBlock<OTStatusConfigurationBlockElement>(_facility.Id);
                 foreach (var transactionStatus in ManagerBCMapper.Instance.GetManagerBC<LormeNix.Administration.BusinessManagers.SystemConfiguration.TransactionStatusManagerBC, TransactionStatus>().GetTransactionStatusByBlock(otStatusBlockElement.Id, Guid.Empty).Where(x => x.IsActive))
@@ -1417,7 +1417,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
         private void RemoveTriggerConfiguration()
         {
-            Mode = Mode.ReadOnly;
+            Mode = Mode.View;
 
             // The action type is reset to None before the configuration is removed from the list.
             SelectedActionType = ActionType.None;
@@ -1757,7 +1757,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                 SelectedTriggerConfiguration = currentTriggerConfigToView;
                 PopulateTriggers();
                 _currentlySelectedTriggerConfiguration = currentTriggerConfigToView;
-                Mode = Mode.ReadOnly;
+                Mode = Mode.View;
 
                 OnPropertyChanged(() => SelectedMessageType);
             }

@@ -121,11 +121,11 @@ namespace LormeNix.Admin.UI.FacilityConfig
 	    {
 		    // A vehicle being inserted was only added to the local list, so discarding drops it;
 		    // in update mode the base class restores the edited vehicle.
-		    if (Mode == Mode.INSERT)
+		    if (Mode == Mode.AddNew)
 		    {
 			    RemoveVehicle(SelectedVehicle);
 		    }
-		    else if (Mode == Mode.UPDATE)
+		    else if (Mode == Mode.Edit)
 		    {
 			    base.DiscardChanges();
 		    }
@@ -171,7 +171,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
             // Insert mode must be set before the vehicle is added and selected so that
             // DiscardChanges removes it rather than reverting it.
-            Mode = Mode.INSERT;
+            Mode = Mode.AddNew;
 
             var newVehicle = TripVehiclesBC.CreateNewTripVehicle(SelectedVehiclesType);
             _vehicles.Add(newVehicle);
@@ -197,7 +197,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                 }
 
                 SelectedVehicle = _vehicles.Any() ? _vehicles[currentIndex] : null;
-                Mode = Mode.UPDATE;
+                Mode = Mode.Edit;
                 _deleteCommand.RaiseCanExecuteChanged();
             }
         }

@@ -226,7 +226,7 @@ namespace LormeNix.Admin.UI.Security
             // Unsaved edits on an existing group must be resolved before switching. While in
             // Insert mode the check is skipped, so a newly created group can be selected straight
             // after creation.
-            if (HasChanges && Mode != Mode.Insert)
+            if (HasChanges && Mode != Mode.AddNew)
             {
                 // When CancelChanges returns true, the switch is abandoned and the current group
                 // stays loaded.
@@ -422,7 +422,7 @@ namespace LormeNix.Admin.UI.Security
                     HasChanges = true;
                     // Insert mode is set after the selection. This lets the next
                     // SelectedGroupChanged skip the unsaved-changes prompt for the new group.
-                    Mode = Mode.Insert;
+                    Mode = Mode.AddNew;
                 }
             }
         }

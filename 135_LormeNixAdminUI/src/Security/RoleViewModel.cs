@@ -500,12 +500,12 @@ namespace LormeNix.Admin.UI.Security
 
       if (_currentRole == null)
       {
-        Mode = Mode.Display;
+        Mode = Mode.View;
         HasChanges = false;
       }
       else if (EntityCacheFactory.Instance.GetCache<Infrastructure.Role>().GetValue(_currentRole.Id) == null)
       {
-        Mode = Mode.Create;
+        Mode = Mode.AddNew;
         HasChanges = true;
         IsRoleNameTextBoxFocused = true;
       }

@@ -331,7 +331,7 @@ namespace LormeNix.Admin.UI.Security
             _selectedPerson.IsNew = false;
 
             var info = base.DoSave();
-            if (!info.HasError && _userAccountDetailViewModel.Mode == Mode.New)
+            if (!info.HasError && _userAccountDetailViewModel.Mode == Mode.AddNew)
             {
                 // Only a newly created login copies the default user's settings. It is skipped
                 // when no default user exists or the new user has no user name.
@@ -439,7 +439,7 @@ namespace LormeNix.Admin.UI.Security
                         // be created here.
                         if (!securitySettings.EmployeeUseWindowsAuthenticationIndicator || person.IsNew)
                         {
-                            mode = Mode.New;
+                            mode = Mode.AddNew;
                         }
                     }
                     else if (dbUser != null && (privilege & Privilege.Delete) == Privilege.Delete)

@@ -65,7 +65,7 @@ namespace LormeNix.Admin.UI.Services
 
 		public void ShowNewLaborCostCategoryDialog(LaborCostCategory newItem)
 		{
-			ShowLaborCostCategoryDialog(newItem, LormeNix.Foundation.UI.ViewModel.Mode.New);
+			ShowLaborCostCategoryDialog(newItem, LormeNix.Foundation.UI.ViewModel.Mode.AddNew);
 		}
 
 		public bool? ShowAddLaborCostCategoryDialog(LaborCostScheme laborCostScheme,
@@ -368,16 +368,16 @@ namespace LormeNix.Admin.UI.Services
 				ILaborCostCategoryWindow window = _container.Resolve<ILaborCostCategoryWindow>(new ParameterOverride("laborCostCategory", costCategory));
 
 				Privilege privilege = new LoginSecurityService().GetCurrentUserPrivilege(costCategory);
-				LormeNix.Foundation.UI.ViewModel.Mode windowMode = LormeNix.Foundation.UI.ViewModel.Mode.Default;
+				LormeNix.Foundation.UI.ViewModel.Mode windowMode = LormeNix.Foundation.UI.ViewModel.Mode.None;
 				// The requested mode is granted only if the user holds the matching privilege bit:
 				// Edit for Edit, Create for New. Otherwise the window opens in Default mode.
 				if (Privilege.Update == (privilege & Privilege.Update) && mode == LormeNix.Foundation.UI.ViewModel.Mode.Edit)
 				{
 					windowMode = LormeNix.Foundation.UI.ViewModel.Mode.Edit;
 				}
-				else if (Privilege.Create == (privilege & Privilege.Create) && mode == LormeNix.Foundation.UI.ViewModel.Mode.New)
+				else if (Privilege.Create == (privilege & Privilege.Create) && mode == LormeNix.Foundation.UI.ViewModel.Mode.AddNew)
 				{
-					windowMode = LormeNix.Foundation.UI.ViewModel.Mode.New;
+					windowMode = LormeNix.Foundation.UI.ViewModel.Mode.AddNew;
 				}
 
 				window.ViewModel.Mode = windowMode;

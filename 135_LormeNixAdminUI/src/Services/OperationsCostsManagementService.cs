@@ -152,7 +152,7 @@ namespace LormeNix.Admin.UI.Services
                                                             rateGroupEffectiveDate, rateGroup.TypeId);
 
                 AvailableRateTypesWindow dialog = _container.Resolve<AvailableRateTypesWindow>(new ParameterOverride("shellId", shellId));
-                dialog.ViewModel.Mode = Mode.Add;
+                dialog.ViewModel.Mode = Mode.AddNew;
                 dialog.ViewModel.RateGroup = rateGroup;
                 dialog.ViewModel.SelectedRateGroupEffectiveDate = rateGroupEffectiveDate;
                 dialog.ViewModel.Initialize(rateTypes);
@@ -178,7 +178,7 @@ namespace LormeNix.Admin.UI.Services
             if (organization != null)
             {
                 RateTypeWindow dialog = _container.Resolve<RateTypeWindow>(new ParameterOverride("shellId", shellId));
-                dialog.ViewModel.Mode = Mode.New;
+                dialog.ViewModel.Mode = Mode.AddNew;
                 dialog.ViewModel.IsDiscountView = isDiscountView;
                 // CreateRateType can return null when the organization has no rate type
                 // configuration block, and that null is passed on to Initialize.
@@ -391,7 +391,7 @@ namespace LormeNix.Admin.UI.Services
             {
                 RateGroup rateGroup = CreateRateGroup(organization, isDiscountView);
                 RateGroupWindow dialog = _container.Resolve<RateGroupWindow>(new ParameterOverride("shellId", shellId));
-                dialog.ViewModel.Mode = Mode.New;
+                dialog.ViewModel.Mode = Mode.AddNew;
                 dialog.ViewModel.IsDiscountView = isDiscountView;            
                 dialog.ViewModel.Initialize(rateGroup, rateGroups, organization);
                 dialog.Owner = FindActiveWindow();
@@ -692,7 +692,7 @@ namespace LormeNix.Admin.UI.Services
             if (taxRateType != null)
             {
                 TaxRateTypeDetailsWindow dialog = _container.Resolve<TaxRateTypeDetailsWindow>(new ParameterOverride("shellId", shellId));
-                dialog.ViewModel.Mode = Mode.New;
+                dialog.ViewModel.Mode = Mode.AddNew;
                 dialog.ViewModel.Initialize(taxRateType);
                 dialog.Owner = FindActiveWindow();
                 dialog.ShowDialog();
@@ -846,7 +846,7 @@ namespace LormeNix.Admin.UI.Services
             if (taxRateGroup != null)
             {
                 TaxRateGroupDetailsWindow dialog = _container.Resolve<TaxRateGroupDetailsWindow>(new ParameterOverride("shellId", shellId));
-                dialog.ViewModel.Mode = Mode.New;
+                dialog.ViewModel.Mode = Mode.AddNew;
                 dialog.ViewModel.Initialize(taxRateGroup, taxRateGroups,organization);
                 dialog.Owner = FindActiveWindow();
                 dialog.ShowDialog();

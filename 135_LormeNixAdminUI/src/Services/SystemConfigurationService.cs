@@ -36,7 +36,7 @@ namespace LormeNix.Admin.UI.Services
                                                                 new Unity.Resolution.ParameterOverride("transactionStatusesView", transactionStatusesView));
       // Sets ADD mode before the dialog opens, so this entry point always treats the scheme as a
       // new one.
-      dlg.ViewModel.Mode = LormeNix.Foundation.UI.ViewModel.Mode.ADD;
+      dlg.ViewModel.Mode = LormeNix.Foundation.UI.ViewModel.Mode.AddNew;
       dlg.Owner = FindActiveWindow();
 
       dlg.ShowDialog();

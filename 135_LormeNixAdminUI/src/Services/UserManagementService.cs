@@ -124,7 +124,7 @@ namespace LormeNix.Admin.UI.Services
       if (emp != null)
       {
         EmployeeWindow window = _container.Resolve<EmployeeWindow>(new ParameterOverride("shellId", shellId));
-        window.ViewModel.Mode = Foundation.UI.ViewModel.Mode.Add;
+        window.ViewModel.Mode = Foundation.UI.ViewModel.Mode.AddNew;
         window.ViewModel.Initialize(emp,  allEmployees);
         window.Owner = this.FindActiveWindow();
         window.ShowDialog();

@@ -329,7 +329,7 @@ namespace LormeNix.Admin.UI.SystemConfig
             // Mode is set to Edit just before the check, so the New-mode branch below never runs
             // from here.
             Mode = Mode.Edit;
-            if (Mode == Mode.New)
+            if (Mode == Mode.AddNew)
             {
                 var parentBusiness = Business.Parent as Business;
                 if (parentBusiness != null)

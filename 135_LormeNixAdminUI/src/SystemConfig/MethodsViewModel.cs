@@ -166,7 +166,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                 // Only Browse-mode selections are cloned, so edits stay off the cached copy and
                 // can be undone; a new method is edited directly because it is also the instance
                 // that was added to Methods.
-                Method = value != null && Mode != Mode.New ? (Method)_cachedMethod.Clone() : value;
+                Method = value != null && Mode != Mode.AddNew ? (Method)_cachedMethod.Clone() : value;
             }
         }
 
@@ -277,7 +277,7 @@ namespace LormeNix.Admin.UI.SystemConfig
 
         public override void DiscardChanges()
         {
-            if (Mode == Mode.New)
+            if (Mode == Mode.AddNew)
             {
                 // A new method was added to Methods when it was created, so discarding it removes
                 // that same entry and selects the last remaining method, or null when the list is
@@ -301,7 +301,7 @@ namespace LormeNix.Admin.UI.SystemConfig
 
             // Mode must be Browse before CachedMethod is set, so the selected method is cloned
             // rather than edited in place.
-            Mode = Mode.Browse;
+            Mode = Mode.View;
             // The reloaded list holds new instances, so the selection is matched by Id; if the
             // method is gone, the first method is selected, or nothing when the list is empty.
             CachedMethod = selected ?? _methods.FirstOrDefault();
@@ -511,7 +511,7 @@ namespace LormeNix.Admin.UI.SystemConfig
             // drop them.
             if (!HasChanges || !CancelChanges())
             {
-                Mode = Mode.New;
+                Mode = Mode.AddNew;
                 Method method = new()
                 {
                     ProductCategory = MethodProductCategories.Item,

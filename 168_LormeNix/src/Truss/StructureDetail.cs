@@ -213,7 +213,7 @@ namespace LormeNix.Truss
 					return DoesMatch(DetailDataProvider.RoofTopChordEndData, detailData.RoofTopChordEndData);
 				case TrussDetailType.RoofVerticalEnd:
 					return DoesMatch(DetailDataProvider.RoofVerticalEndData, detailData.RoofVerticalEndData);
-				case TrussDetailType.RoofFlush:
+				case TrussDetailType.RoofFlushEnd:
 					return DoesMatch(DetailDataProvider.RoofFlushEndData, detailData.RoofFlushEndData);
 				case TrussDetailType.RoofVerticalStep:
 					return DoesMatch(DetailDataProvider.RoofVerticalStepData, detailData.RoofVerticalStepData);
@@ -222,13 +222,13 @@ namespace LormeNix.Truss
 				// A jack detail has no compared settings, so this always reports a match.
 				case TrussDetailType.RoofJack:
 					return true;
-				case TrussDetailType.RoofHeel:
+				case TrussDetailType.RoofHeelEnd:
 					return DoesMatch(DetailDataProvider.RoofHeelEndData, detailData.RoofHeelEndData);
-				case TrussDetailType.RoofOverhang:
+				case TrussDetailType.RoofOverhangEnd:
 					return DoesMatch(DetailDataProvider.RoofOverhangEndData, detailData.RoofOverhangEndData);
-				case TrussDetailType.RoofRafterHeel:
+				case TrussDetailType.RoofRafterHeelEnd:
 					return DoesMatch(DetailDataProvider.RoofRafterHeelEndData, detailData.RoofRafterHeelEndData);
-				case TrussDetailType.RoofBearingSupport:
+				case TrussDetailType.RoofBottomChordBearingSupport:
 					return DoesMatch(DetailDataProvider.RoofBottomChordBearingSupportData, detailData.RoofBottomChordBearingSupportData);
 				case TrussDetailType.RoofKey:
 					return DoesMatch(DetailDataProvider.RoofKeyData, detailData.RoofKeyData);
@@ -258,11 +258,11 @@ namespace LormeNix.Truss
 					return DoesMatch(DetailDataProvider.RoofPosiStrutTopChordBearingIntermediateData, detailData.RoofPosiStrutTopChordBearingIntermediateData);
 				case TrussDetailType.RoofPosiStrutVerticalBearing:
 					return DoesMatch(DetailDataProvider.RoofPosiStrutTopChordBearingData, detailData.RoofPosiStrutTopChordBearingData);
-				case TrussDetailType.RoofRafterEndJoint:
+				case TrussDetailType.RoofRafterEnd:
 					return DoesMatch(DetailDataProvider.RoofRafterEndData, detailData.RoofRafterEndData);
 				case TrussDetailType.RoofBeamPocket:
 					return DoesMatch(DetailDataProvider.RoofBeamPocketData, detailData.RoofBeamPocketData);
-				case TrussDetailType.RoofCustom:
+				case TrussDetailType.Custom:
 					// Only this kind honours ignoringVariableValues; its equivalence test is
 					// delegated to the custom detail info.
 					return DoesMatch(DetailDataProvider.CustomizableDetailData, detailData.CustomizableDetailData, ignoringVariableValues);

@@ -141,7 +141,7 @@ namespace LormeNix.Projects.UI.Projects
             _refreshTractQuotesToken = _eventAggregator.GetEvent<DataChangedEvent>().Subscribe(RefreshTractQuotes);
 
             _attachmentsViewModel = attachmentsViewModel;
-            _attachmentsViewModel.Mode = Mode.Editor;
+            _attachmentsViewModel.Mode = Mode.Edit;
 
             _helper = templateHelper;
             _container = container;

@@ -124,7 +124,7 @@ namespace LormeNix.Projects.UI.Shell
         // Privilege starts at All, so a securable that is neither an entity nor an enum gives full
         // rights, limited only by the selection check below.
         Privilege privilege = Privilege.All;
-        Mode mode = Mode.ReadOnly;
+        Mode mode = Mode.View;
         object securable = ((ISelectionContainer)controller).CachedSelectedObject;
 
         if (viewModel is ISecurityLogicModel logicModel)

@@ -581,7 +581,7 @@ namespace LormeNix.Projects.UI.Structures
             if (_modelTemplateProvider == null && _structure.HasModel)
             {
                 _modelTemplateProvider = TemplateProviderService.GetTemplateProviderPlugIn();
-                _modelTemplateProvider.Initialize(_structure.ModelId.Value, _project.FacilityId, Mode.Existing);
+                _modelTemplateProvider.Initialize(_structure.ModelId.Value, _project.FacilityId, Mode.Edit);
                 TemplateProviderDisplay = _modelTemplateProvider.ContentToDisplay;
 
                 // The change handler is hooked only when the provider has content to show. Without

@@ -43,12 +43,17 @@ namespace Daldaren.Shared.DisplayProperties
     {
         /// <summary>
         /// Shows the message with the buttons asked for and returns the one chosen (OK when the
-        /// message shows OK alone; Yes or No for YesNo).
+        /// message shows OK alone; Yes or No for YesNo; Yes, No or Cancel for YesNoCancel).
         /// </summary>
         public static MessageButtons ShowMessage(WarningProperties.PriorityLevel level, string text, string caption, MessageButtons buttons, string messageId)
         {
             if (buttons == MessageButtons.YesNo)
                 return MessageBox.Show(text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes ? MessageButtons.Yes : MessageButtons.No;
+            if (buttons == MessageButtons.YesNoCancel)
+            {
+                DialogResult answer = MessageBox.Show(text, caption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
+                return answer == DialogResult.Yes ? MessageButtons.Yes : answer == DialogResult.No ? MessageButtons.No : MessageButtons.Cancel;
+            }
             MessageBoxButtons boxButtons = buttons == MessageButtons.ShowOKCancel ? MessageBoxButtons.OKCancel : MessageBoxButtons.OK;
             DialogResult result = MessageBox.Show(text, caption, boxButtons, MessageBoxIcon.Warning);
             return result == DialogResult.OK ? MessageButtons.OK : MessageButtons.Cancel;

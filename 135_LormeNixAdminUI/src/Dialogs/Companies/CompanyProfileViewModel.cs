@@ -373,7 +373,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             }
             else
             {
-                if(Mode == Mode.Add)
+                if(Mode == Mode.AddNew)
                 {
                     _standardTitle = Resource.Company_Title_New;
                     // Single throws unless the list holds exactly one customer type item. A new
@@ -401,7 +401,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             IConfigurationBlock companyProfileConfigurationBlock = null;
 
             // Make a set of all relationships
-            _assignedRelations = _inquiriesQuotesOrdersService.PopulateBlockRelations(_companyProfile, organization, Mode == Mode.Add, _syncManager, ref companyProfileConfigurationBlock);
+            _assignedRelations = _inquiriesQuotesOrdersService.PopulateBlockRelations(_companyProfile, organization, Mode == Mode.AddNew, _syncManager, ref companyProfileConfigurationBlock);
             // First throws if no relation belongs to the returned configuration block. Later steps
             // assume this relation exists.
             _companyProfileBlockRelation = _assignedRelations.First(cpbr => cpbr.ConfigurationBlockId == companyProfileConfigurationBlock.Id);
@@ -422,7 +422,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             _companyProfileTabViewModel.PropertyChanged += CompanyProfileTabViewModel_PropertyChanged;
 
             // Initialize the financials view model
-            _financialsViewModel.Initialize(_companyProfileBlockRelation, IsCompanyAccessAllowed, Mode == Mode.Add);
+            _financialsViewModel.Initialize(_companyProfileBlockRelation, IsCompanyAccessAllowed, Mode == Mode.AddNew);
 
             // Initialize the contact view model
             _contactViewModel.Initialize(_companyProfile, _companyProfileBlockRelation.CompanyProfileBlockDetails, selectedContact, IsCompanyAccessAllowed);

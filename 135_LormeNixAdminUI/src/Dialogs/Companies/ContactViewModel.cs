@@ -409,7 +409,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             // shouldn't add a new contact if cannot pass firstname and alias' validatios
             if (Validator.Validate().Count > 0) return;
 
-            Mode = Mode.Add;
+            Mode = Mode.AddNew;
             // Resets the flag so the new contact's alias follows its name until the user types an
             // alias.
             _isAliasInputted = false;
@@ -522,7 +522,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
 
                     if (CompanyProfile.Contacts.Count == 0)
                     {
-                        Mode = Mode.Select;
+                        Mode = Mode.View;
                         Contact = null;
                         IsEditable = false;
                     }
@@ -620,7 +620,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
         {
             var previousFirstLetter = !string.IsNullOrEmpty(previousName) ? (char?)char.ToUpper(previousName[0]) : null;
             var currentFirstLetter = !string.IsNullOrEmpty(currentName) ? (char?)char.ToUpper(currentName[0]) : null;
-            if (previousFirstLetter != currentFirstLetter && Mode == Mode.Add && _isAliasInputted == false)
+            if (previousFirstLetter != currentFirstLetter && Mode == Mode.AddNew && _isAliasInputted == false)
                 _userManagementService.GenerateAlias(Contact);
             // Runs even when no alias is generated, because CanAddContact checks for blank first
             // names and aliases and must be re-evaluated after every name edit.

@@ -499,7 +499,7 @@ namespace LormeNix.Admin.UI.Dialogs.Personnel
         {
             // An alias is generated only for new records, so editing the names of an existing
             // employee keeps its alias.
-            if (!string.IsNullOrEmpty(this.Employee.FirstName) && this.Mode == LormeNix.Foundation.UI.ViewModel.Mode.Insert)
+            if (!string.IsNullOrEmpty(this.Employee.FirstName) && this.Mode == LormeNix.Foundation.UI.ViewModel.Mode.AddNew)
             {
                 this.GenerateAlias();
             }
@@ -511,7 +511,7 @@ namespace LormeNix.Admin.UI.Dialogs.Personnel
         /// <param name="paramater">The paramater.</param>
         private void OnLastNameChangedCommand(object paramater)
         {
-            if (!string.IsNullOrEmpty(this.Employee.LastName) && this.Mode == LormeNix.Foundation.UI.ViewModel.Mode.Insert)
+            if (!string.IsNullOrEmpty(this.Employee.LastName) && this.Mode == LormeNix.Foundation.UI.ViewModel.Mode.AddNew)
             {
                 this.GenerateAlias();
             }

@@ -296,7 +296,7 @@ namespace LormeNix.Admin.UI.Dialogs.Personnel
                 this._embc.SetImage(this.EmployeeUCViewModel.SignatureData);
                 resultInfo = commonService.Update(this.EmployeeUCViewModel.Employee);
             }
-            else if (this.EmployeeUCViewModel.Mode == LormeNix.Foundation.UI.ViewModel.Mode.Insert)
+            else if (this.EmployeeUCViewModel.Mode == LormeNix.Foundation.UI.ViewModel.Mode.AddNew)
             {
                 this._embc.SetImage(this.EmployeeUCViewModel.SignatureData);
                 // Any mode other than Edit or Insert writes nothing and returns ValidResult.

@@ -316,7 +316,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 			// In Insert mode the scheme exists only locally, so discarding removes it outright and
 			// restores the previous selection; in Edit mode the template is replaced by a fresh
 			// deep copy of the stored original.
-			if (Mode == Mode.Insert)
+			if (Mode == Mode.AddNew)
 			{
 				_allAccumulationGroupSchemes.Remove(_selectedScheme.Template);
 				var newScheme = _selectedScheme;
@@ -431,7 +431,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 			var result = ResultInfo.ValidResult;
 			if (_selectedScheme != null)
 			{
-				if (Mode == Mode.Insert)
+				if (Mode == Mode.AddNew)
 				{
 					result = AddAccumulationGroupScheme();
 				}
@@ -711,7 +711,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 			displayScheme.PropertyChanged += AccumulationGroupScheme_PropertyChanged;
 			_accumulationGroupSchemes.Add(displayScheme);
 
-			Mode = Mode.Insert;
+			Mode = Mode.AddNew;
 			SelectedScheme = displayScheme;
 			HasChanges = true;
 		}
@@ -784,8 +784,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 
 				// Insert mode applies when the template is not in the entity cache yet, meaning it
 				// has never been stored; the name box is then focused for entry.
-				Mode = _selectedScheme.Template == null || EntityCacheFactory.Instance.GetCache<MgmtScheme>().GetValue(_selectedScheme.Template.Id) == null ? Mode.Insert : Mode.Edit;
-				IsSchemeNameTextBoxFocused = Mode == Mode.Insert;
+				Mode = _selectedScheme.Template == null || EntityCacheFactory.Instance.GetCache<MgmtScheme>().GetValue(_selectedScheme.Template.Id) == null ? Mode.AddNew : Mode.Edit;
+				IsSchemeNameTextBoxFocused = Mode == Mode.AddNew;
 			}
 		}
 

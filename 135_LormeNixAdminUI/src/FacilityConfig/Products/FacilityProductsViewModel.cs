@@ -291,7 +291,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 				return;
 			}
 
-			if (Mode == Mode.Add)
+			if (Mode == Mode.AddNew)
 			{
 				// A new unsaved template exists only in memory, so discarding removes it from both
 				// lists and returns to the prior selection.
@@ -423,7 +423,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 				// Every facility link write uses this one service instance, so adding a template,
 				// updating it and setting defaults all run through the same service.
 				var service = new CommonService();
-				if (Mode == Mode.Add)
+				if (Mode == Mode.AddNew)
 				{
 					ret = AddProductTemplate(service);
 				}
@@ -722,7 +722,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 			var dpp = new DisplayScheme(newTemplate);
 			dpp.PropertyChanged += ProductTemplate_PropertyChanged;
 			_productTemplates.Add(dpp);
-			Mode = Mode.Add;
+			Mode = Mode.AddNew;
 			SelectedTemplate = dpp;
 			HasChanges = true;
 		}
@@ -805,7 +805,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 				// case for a newly created or copied template that has not been saved.
 				Mode = _selectedTemplate.Template != null && EntityCacheFactory.Instance.GetCache<MgmtScheme>().GetValue(_selectedTemplate.Template.Id) != null
 					       ? Mode.Edit
-					       : Mode.Add;
+					       : Mode.AddNew;
 
                 EditProductsTemplateViewModel.Initialize((_selectedTemplate == null ? null : _selectedTemplate.Template),
                                                          _allProductsTemplates, _displayFacilityTemplate, updateExistingProcessParameters);

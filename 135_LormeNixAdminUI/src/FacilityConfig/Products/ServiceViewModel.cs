@@ -320,7 +320,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
             var commonService = new CommonService();
             ResultInfo result = ResultInfo.ValidResult;
             var entityToSave = DisplayService.Service;
-            if (Mode == Mode.Add)
+            if (Mode == Mode.AddNew)
             {
                 result = commonService.Insert(entityToSave);
             }
@@ -384,7 +384,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
             if (DisplayService != null && Service != null)
             {
 
-                if (Mode == Mode.Add)
+                if (Mode == Mode.AddNew)
                 {
                     var currentIndex = _displayServices.IndexOf(DisplayService);
                     _services.Remove(Service);
@@ -636,12 +636,12 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
             // HasChanges is forced on for new rows so the unsaved row triggers the save prompt.
             Mode = Mode.Edit;
             if (Service != null && EntityCacheFactory.Instance.GetCache<Service>().GetValue(Service.Id) == null)
-                Mode = Mode.Add;
+                Mode = Mode.AddNew;
 
             // HasChanges is only ever raised here, never cleared, so edits made before the
             // selection change are kept.
-            HasChanges = HasChanges || Mode == Mode.Add;
-            IsServiceNameTextBoxFocused = Mode == Mode.Add;
+            HasChanges = HasChanges || Mode == Mode.AddNew;
+            IsServiceNameTextBoxFocused = Mode == Mode.AddNew;
         }
 
         private void OnUnitOfMeasureChanged(object parameter)

@@ -191,7 +191,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
             if (SelectedItemList == null)
                 return;
 
-            if (Mode == Mode.New)
+            if (Mode == Mode.AddNew)
             {
                 // The index is taken before removal. The list before it in insertion order, not
                 // sort order, becomes the new selection; index 0 leaves nothing selected.
@@ -313,7 +313,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
             {
                 var commonService = new CommonService();
 
-                if (Mode == Mode.New)
+                if (Mode == Mode.AddNew)
                 {
                     if (_facility != null)
                     {
@@ -348,7 +348,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
         {
             if (SelectedItemList != null && !info.HasError)
             {
-                if (Mode == Mode.New)
+                if (Mode == Mode.AddNew)
                 {
                     // The baseline stores a clone so that later edits to the selected list do not
                     // change it.
@@ -445,7 +445,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
             if (SelectedItemList == null)
             {
                 StandardItemListUCViewModel.ItemsList = null;
-                Mode = Mode.Viewing;
+                Mode = Mode.View;
                 HasChanges = false;
             }
             else
@@ -463,7 +463,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
                         StandardItemListUCViewModel.SelectedItems.Add(StandardItemListUCViewModel.ItemsList.FirstOrDefault());
                     }
 
-                    Mode = Mode.New;
+                    Mode = Mode.AddNew;
                     HasChanges = true;
                     IsNameTextBoxFocused = true;
                 }

@@ -203,7 +203,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                 CreatingNewCalendar = false;
                 // On the first successful save of a new calendar, the screen switches to edit mode
                 // and the cached calendar is added to the list.
-                if (Mode == Mode.Create)
+                if (Mode == Mode.AddNew)
                 {
                     if (info == null || !info.HasError)
                     {

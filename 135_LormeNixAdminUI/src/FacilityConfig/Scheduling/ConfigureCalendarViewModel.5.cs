@@ -422,7 +422,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                 GenerateFacilityCalendar(newCalendar, true);
                 _clonedCalendars.Add(newCalendar);
                 CalendarsView.MoveCurrentTo(newCalendar);
-                Mode = LormeNix.Foundation.UI.ViewModel.Mode.Add;
+                Mode = LormeNix.Foundation.UI.ViewModel.Mode.AddNew;
                 HasChanges = true;
                 CreatingNewCalendar = true;
                 IsNameFocused = true;

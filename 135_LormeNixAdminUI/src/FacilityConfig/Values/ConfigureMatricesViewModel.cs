@@ -707,11 +707,11 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 
       CommonService commonServive = new CommonService();
       ResultInfo result = ResultInfo.ValidResult;
-      if (mode == Mode.Create)
+      if (mode == Mode.AddNew)
       {
         result = commonServive.Insert(matrix);
       }
-      else if (mode == Mode.Modify)
+      else if (mode == Mode.Edit)
       {
         result = commonServive.Update(matrix);
       }
@@ -859,7 +859,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
       {
         int indexOfDelete = this._matrices.IndexOf(this.SelectedMatrix);
 
-        if (this.Mode == Mode.Modify)
+        if (this.Mode == Mode.Edit)
         {
           var reloadedMatrix = action();
           this._isSuppressSavingDialog = true;
@@ -872,7 +872,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
             this.DeleteMatrix(indexOfDelete);
           }
         }
-        else if (this.Mode == Mode.Create)
+        else if (this.Mode == Mode.AddNew)
         {
           DeleteMatrix(indexOfDelete);
         }
@@ -930,12 +930,12 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
       else if (EntityCacheFactory.Instance.GetCache<Matrix>().GetValue(this.SelectedMatrix.Id) == null)
       {
         this.IsNameTextBoxFocused = true;
-        this.Mode = Mode.Create;
+        this.Mode = Mode.AddNew;
         this.HasChanges = true;
       }
       else
       {
-        this.Mode = Mode.Modify;
+        this.Mode = Mode.Edit;
       }
 
       IMatrix thisMatrix = SelectedMatrix;

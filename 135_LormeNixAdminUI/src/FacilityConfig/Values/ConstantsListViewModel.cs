@@ -510,7 +510,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
         /// </summary>
         public void Refresh()
         {
-            this.Mode = Mode.Editing;
+            this.Mode = Mode.Edit;
 
             // Get all the constants.
             this._constantList = ManagerBCMapper.Instance.GetManagerBC<ConstantManagerBC, Constant>().GetClonedConstants();
@@ -823,7 +823,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
         private void DataTypeChanged(object parameter)
         {
             // Make sure that we are creating a new constant.
-            if (this.Mode != Mode.CreatingNew)
+            if (this.Mode != Mode.AddNew)
             {
                 return;
             }
@@ -910,7 +910,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
                 this.NullableObjectType = null;
             }
 
-            this.Mode = Mode.CreatingNew;
+            this.Mode = Mode.AddNew;
             this.HasChanges = true;
             // Replaces the value the Constant setter made so it is built for the new entry in the
             // editing facility and starts with a new timestamp.
@@ -973,9 +973,9 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 
         private void ChangeToProperMode()
         {
-            if (this.Mode == Mode.CreatingNew)
+            if (this.Mode == Mode.AddNew)
             {
-                this.Mode = Mode.Editing;
+                this.Mode = Mode.Edit;
             }
         }
 
@@ -1013,7 +1013,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
                 this._previousSelectedConstant = null;
             }
 
-            this.Mode = Mode.Editing;
+            this.Mode = Mode.Edit;
             this._deleteCommand.RaiseCanExecuteChanged();
         }
 

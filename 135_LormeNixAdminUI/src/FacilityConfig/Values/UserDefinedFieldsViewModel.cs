@@ -373,7 +373,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 						DisplayUserDefinedField displayUserDefinedField = EditUserDefinedField ?? SelectedDisplayUDF;
 						if (displayUserDefinedField != null && !displayUserDefinedField.HasDataType(value.Value))
 						{
-							if (base.Mode == Mode.New)
+							if (base.Mode == Mode.AddNew)
 							{
 								displayUserDefinedField.SetDataType(value.Value);
 							}
@@ -452,7 +452,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 						UserDefinedField userDefinedField = EditUserDefinedField.UserDefinedField;
 						if (userDefinedField.DataType.Equals(DataType.Formula))
 						{
-							if (base.Mode != Mode.New)
+							if (base.Mode != Mode.AddNew)
 							{
 								base.HasChanges = true;
 							}
@@ -679,7 +679,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 			base.PostDelete(resultInfo);
 			if (!resultInfo.HasError)
 			{
-				base.Mode = Mode.ReadOnly;
+				base.Mode = Mode.View;
 			}
 		}
 
@@ -710,7 +710,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 				MetadataHelper.BuildDynamicProperties();
 				// The sync notice is shown at most once per view-model instance, and only after a
 				// new field is saved.
-				if (base.Mode == Mode.New && !_isRequireSyncMsgDisplayed)
+				if (base.Mode == Mode.AddNew && !_isRequireSyncMsgDisplayed)
 				{
 					MessageBoxEx.ShowInformationMessage(LormeNix.Administration.Resources.Resource.ConfigureUserDefinedFields_RequireSyncMsg, MessageBoxEx.MessageBoxExButton.OK);
 					_isRequireSyncMsgDisplayed = true;
@@ -851,7 +851,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 			CreateConfigUDFAndAddToFacilityUDFCollection(displayUserDefinedField);
 			_fullDisplayUDFList.Add(displayUserDefinedField);
 			RecreateDisplayUDFList();
-			base.Mode = Mode.New;
+			base.Mode = Mode.AddNew;
 			SelectedDisplayUDF = displayUserDefinedField;
 			base.HasChanges = true;
 			View.SetFocusOnNameField();
@@ -983,7 +983,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 					// unsaved new fields stay in New mode.
 					if (EntityCacheFactory.Instance.GetCache<UserDefinedField>().GetValue(SelectedDisplayUDF.UserDefinedField.Id) != null)
 					{
-						base.Mode = Mode.ReadOnly;
+						base.Mode = Mode.View;
 					}
 				}
 				EditUserDefinedField = _selectedDisplayUDF;

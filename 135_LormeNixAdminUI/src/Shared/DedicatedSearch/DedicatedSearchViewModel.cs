@@ -253,7 +253,7 @@ namespace LormeNix.Admin.UI.Shared.DedicatedSearch
                 if (data != null)
                 {
                     //Create
-                    if (args.DedicatedSearchEnum == Mode.Create)
+                    if (args.DedicatedSearchEnum == Mode.AddNew)
                     {
                         // A created entity is appended as a new row. The row is added even if the
                         // copy below skips it because the entity type differs, leaving a blank

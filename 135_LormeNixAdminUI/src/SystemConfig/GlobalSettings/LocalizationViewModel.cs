@@ -353,7 +353,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
             _countries.MoveCurrentTo(newCountry);
             SelectedCountry = newCountry;
 
-            Mode = Mode.Add;
+            Mode = Mode.AddNew;
             HasChanges = true;
             IsCountryComboBoxFocused = true;
 
@@ -383,7 +383,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
             else
             {
                 SelectedCountry = country;
-                if (Mode == Mode.Add)
+                if (Mode == Mode.AddNew)
                 {
                     Mode = Mode.Edit;
                 }
@@ -468,7 +468,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
 
             // The country can only be renamed while adding; in edit mode only the culture list is
             // rebuilt.
-            if (!string.IsNullOrWhiteSpace(displayName) && _selectedCountry != null && Mode == Mode.Add)
+            if (!string.IsNullOrWhiteSpace(displayName) && _selectedCountry != null && Mode == Mode.AddNew)
             {
                 // Indexer throws KeyNotFoundException for a name not in the list, so displayName
                 // must come from CountryNameListView.

@@ -123,7 +123,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
         {
           // A changed selection ends an insert in progress, so a later save is not treated as an
           // insert of the newly selected note.
-          if ( Mode == Mode.Insert )
+          if ( Mode == Mode.AddNew )
           {
             Mode = Mode.View;
           }
@@ -269,7 +269,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
       // moves to it.
       _standardNotesList.Add(standardNote);
       SelectedStandardNote = standardNote;
-      Mode = Mode.Insert;
+      Mode = Mode.AddNew;
       HasChanges = true;
       IsTitleFocused = true;
     }

@@ -75,13 +75,6 @@ namespace LormeNix.ModeledTruss.Details
         //Custom
         Custom = 300,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        RoofHeel = RoofHeelEnd,
-        RoofOverhang = RoofOverhangEnd,
-        RoofFlush = RoofFlushEnd,
-        RoofCustom = Custom,
-        RoofRafterHeel = RoofRafterHeelEnd,
-        RoofRafterEndJoint = RoofRafterEnd,
-        RoofBearingSupport = RoofBottomChordBearingSupport,
         FloorBottomRibbon = 301,
         FloorCutEnd = 302,
         FloorKey = 303,
@@ -102,19 +95,6 @@ namespace LormeNix.ModeledTruss.Details
         RoofPosiStrutFlushExterior = 318,
         RoofPosiStrutTopChordBearing = 319,
         RoofPosiStrutVerticalBearing = 320,
-        // Part 318's names of the strut trusses' details (a detail without "LowEnd" is the high
-        // end's) and of the bottom chord bearing support.
-        RoofPosiStrutBottomChord = RoofPosiStrutBottomChordBearingHighEnd,
-        RoofPosiStrutLowEndBottomChord = RoofPosiStrutBottomChordBearingLowEnd,
-        RoofPosiStrutTopChord = RoofPosiStrutTopChordBearingHighEnd,
-        RoofPosiStrutLowEndTopChord = RoofPosiStrutTopChordBearingLowEnd,
-        RoofPosiStrutCantilever = RoofPosiStrutCantileverDetailHighEnd,
-        RoofPosiStrutLowEndCantilever = RoofPosiStrutCantileverDetailLowEnd,
-        RoofPosiStrutFlush = RoofPosiStrutFlushDetailHighEnd,
-        RoofPosiStrutLowEndFlush = RoofPosiStrutFlushDetailLowEnd,
-        RoofPosiStrutBottomChordIntermediate = RoofPosiStrutBottomChordBearingIntermediate,
-        RoofPosiStrutTopChordIntermediate = RoofPosiStrutTopChordBearingIntermediate,
-        RoofBottomChordSupport = RoofBottomChordBearingSupport,
         // Read by the truss display properties (part 318) under these names.
         BirdsMouth = 321,
         // Part 204's wall truss header details: the start and end details, and a floor detail.

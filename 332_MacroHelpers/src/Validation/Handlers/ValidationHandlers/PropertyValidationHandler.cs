@@ -238,7 +238,7 @@ namespace  MacroHelpers.Validation.Handlers.ValidationHandlers
         private IEnumerable<IMacroValidationNode> LoadDelayedProperties(IMacroValidationNode curNode, IUIMacroCallbacks callbacks)
         {
             if(curNode.ValidationData is DelayedPropertyLoading loader && 
-                DisplayPropertiesBaseMessaging.ShowMessage(PriorityLevel.Critical, $"This will load properties that live in {curNode.Name}.{Environment.NewLine}Continue?", "Load settings", CommandStep.MessageSettings.MessageButtons.Message_Yes_No_Cancel, "LoadValidationProperties") == CommandStep.MessageSettings.MessageButtons.Message_Yes)
+                DisplayPropertiesBaseMessaging.ShowMessage(PriorityLevel.Critical, $"This will load properties that live in {curNode.Name}.{Environment.NewLine}Continue?", "Load settings", CommandStep.MessageSettings.MessageButtons.YesNoCancel, "LoadValidationProperties") == CommandStep.MessageSettings.MessageButtons.Yes)
             {
                 callbacks.Cursor?.Invoke();
                 DisplayPropertiesBase displayPropBase = null;

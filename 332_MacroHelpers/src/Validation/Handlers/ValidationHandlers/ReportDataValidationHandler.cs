@@ -282,7 +282,7 @@ namespace MacroHelpers.Validation.Handlers.ValidationHandlers
                     (DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.High,
                         "This will submit the selected scheme to allow us to get the generated data." + Environment.NewLine +
                         "Continue?",
-                        "Submit Scheme", MessageButtons.OKCancel, "ShowJobReportGeneration") == MessageButtons.OK))
+                        "Submit Scheme", MessageButtons.ShowOKCancel, "ShowJobReportGeneration") == MessageButtons.OK))
                 {
                     //Important that we turn the waiting cursor on or we will spin until the submit has completed. 
                     callbacks?.Cursor?.Invoke();
