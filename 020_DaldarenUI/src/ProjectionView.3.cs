@@ -268,7 +268,7 @@ namespace Daldaren.UI
 
 			Vector3DStruct labelPos = dimLineStart + Vector3DStruct.Scale(dim, dimLen / 2f);
 			PointF labelPosSc = rendererEx.Project(labelPos);
-			string labelText = UnitsFactory.DefaultInstance.InternalToDisplayString(dimLen, Units.Type.Length, true);
+			string labelText = UnitsFactory.DefaultInstance.InternalToDisplayString(dimLen, Units.Type.Distance, true);
 
 			return this.CreateInputEditPrimitiveLabel(labelText, Color.Black, Color.White, labelPosSc); 
 		}

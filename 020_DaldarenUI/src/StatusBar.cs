@@ -351,9 +351,9 @@ namespace Daldaren.UI
                     angleString = this.converter.InternalToDisplayString(rads, Units.Type.Angle, true);
                 }
 
-                string lengthString = this.converter.InternalToDisplayString(length, Units.Type.Length, true);
-                string deltaXString = this.converter.InternalToDisplayString(deltaX, Units.Type.Length, true);
-                string deltaYString = this.converter.InternalToDisplayString(deltaY, Units.Type.Length, true);
+                string lengthString = this.converter.InternalToDisplayString(length, Units.Type.Distance, true);
+                string deltaXString = this.converter.InternalToDisplayString(deltaX, Units.Type.Distance, true);
+                string deltaYString = this.converter.InternalToDisplayString(deltaY, Units.Type.Distance, true);
                 // Output is two lines, for example "3, 4" then "5 <angle", where the angle comes
                 // from a 3-4-5 triangle.
                 posText = string.Format("{0}, {1}\n{2} <{3}", new object[] { deltaXString, deltaYString, lengthString, angleString });
@@ -397,8 +397,8 @@ namespace Daldaren.UI
             // is cleared.
             if (this.relativeDisplay)
             {
-                lhs_posString = this.converter.InternalToDisplayString(diffX, Units.Type.Length, true);
-                rhs_posString = this.converter.InternalToDisplayString(diffY, Units.Type.Length, true);
+                lhs_posString = this.converter.InternalToDisplayString(diffX, Units.Type.Distance, true);
+                rhs_posString = this.converter.InternalToDisplayString(diffY, Units.Type.Distance, true);
 
                 float length = Length(diffX, diffY);
                 if (length != 0)
@@ -412,7 +412,7 @@ namespace Daldaren.UI
                     angleString = this.converter.InternalToDisplayString(rads, Units.Type.Angle, true);
                 }
 
-                string lengthString = this.converter.InternalToDisplayString(length, Units.Type.Length, true);
+                string lengthString = this.converter.InternalToDisplayString(length, Units.Type.Distance, true);
                 posText = String.Format("{0}, {1}\n{2} <{3}", lhs_posString, rhs_posString, lengthString, angleString);
             }
 

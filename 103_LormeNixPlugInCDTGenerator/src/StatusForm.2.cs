@@ -163,7 +163,7 @@ namespace LormeNix.PlugIn.CDTGenerator
             }
             currentScheme.FramingNailLength = _units.InternalToDisplayString(
                                             _units.DistanceToInternal(currentScheme.FramingNailValue, Daldaren.Shared.Units.LengthUnits.Inches),
-                                            Daldaren.Shared.Units.Type.Length, true);
+                                            Daldaren.Shared.Units.Type.Distance, true);
             txtFramingNailLength.Text = currentScheme.FramingNailLength;
 
             schemeNameNode = scheme.SelectSingleNode("descendant::FramingNailOffsetFromEdge");
@@ -174,7 +174,7 @@ namespace LormeNix.PlugIn.CDTGenerator
             }
             currentScheme.FramingNailOffsetFromEdgeDisplay = _units.InternalToDisplayString(
                                 _units.DistanceToInternal(currentScheme.FramingNailOffsetFromEdge, Daldaren.Shared.Units.LengthUnits.Inches),
-                                Daldaren.Shared.Units.Type.Length, true);
+                                Daldaren.Shared.Units.Type.Distance, true);
             txtFramingNailOffsetFromEdge.Text = currentScheme.FramingNailOffsetFromEdgeDisplay;
 
             schemeNameNode = scheme.SelectSingleNode("descendant::MinimumMemberLengthToNailValue");
@@ -185,7 +185,7 @@ namespace LormeNix.PlugIn.CDTGenerator
             }
             currentScheme.MinimumMemberLengthToNail = _units.InternalToDisplayString(
                 _units.DistanceToInternal(currentScheme.MinimumMemberLengthToNailValue, Daldaren.Shared.Units.LengthUnits.Inches),
-                Daldaren.Shared.Units.Type.Length, true);
+                Daldaren.Shared.Units.Type.Distance, true);
             txtMinimumMemberLengthToNail.Text = currentScheme.MinimumMemberLengthToNail;
 
             schemeNameNode = scheme.SelectSingleNode("descendant::MinimumMemberThicknessToNailValue");
@@ -196,7 +196,7 @@ namespace LormeNix.PlugIn.CDTGenerator
             }
             currentScheme.MinimumMemberThicknessToNail = _units.InternalToDisplayString(
                 _units.DistanceToInternal(currentScheme.MinimumMemberThicknessToNailValue, Daldaren.Shared.Units.LengthUnits.Inches),
-                Daldaren.Shared.Units.Type.Length, true);
+                Daldaren.Shared.Units.Type.Distance, true);
             txtMinimumMemberThicknessToNail.Text = currentScheme.MinimumMemberThicknessToNail;
 
             // Each flag below is read only while its control is enabled. When the control is
@@ -327,7 +327,7 @@ namespace LormeNix.PlugIn.CDTGenerator
             }
             currentScheme.TrimSheathingWidthDisplay = _units.InternalToDisplayString(
                                             _units.DistanceToInternal(currentScheme.TrimSheathingWidthValue, Daldaren.Shared.Units.LengthUnits.Inches),
-                                            Daldaren.Shared.Units.Type.Length, true);
+                                            Daldaren.Shared.Units.Type.Distance, true);
             txtTrimSheathing.Text = currentScheme.TrimSheathingWidthDisplay;
 
             if (cbxTrimFullSheet.Enabled)
@@ -593,7 +593,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                             string[] splitThickness = splitStrings[i].Split(':');
                             float fVal = float.Parse(splitThickness[0]);
                             float intVal = _units.DistanceToInternal(fVal, Daldaren.Shared.Units.LengthUnits.Inches);
-                            string displayVal = _units.InternalToDisplayString(intVal, Daldaren.Shared.Units.Type.Length, true);
+                            string displayVal = _units.InternalToDisplayString(intVal, Daldaren.Shared.Units.Type.Distance, true);
                             // An entry without ":flag" counts as not selected; a flag other than 1
                             // also shows unchecked.
                             int isSelected = splitThickness.Length == 2 ? int.Parse(splitThickness[1]) : 0;

@@ -636,7 +636,7 @@ namespace LormeNix.PlugIn.CDTGenerator
             dimString = string.Empty;
             // The unit label is added to the caption, for example "Panel Height (in)" when the
             // internal unit label is "in".
-            title = string.Format("{0} ({1})", title, _units.GetInternalUnitLabel(Daldaren.Shared.Units.Type.Length));
+            title = string.Format("{0} ({1})", title, _units.GetInternalUnitLabel(Daldaren.Shared.Units.Type.Distance));
             using (PropertyEditorForm editor = new PropertyEditorForm())
             {
                 editor.Text = title;
@@ -655,7 +655,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                     if (form.DialogResult == DialogResult.OK && (float)form.Value > 0)
                     {
                         inchesDim = _units.InternalToDistance((float)form.Value, Daldaren.Shared.Units.LengthUnits.Inches);
-                        dimString = _units.InternalToDisplayString((float)form.Value, Daldaren.Shared.Units.Type.Length, true);
+                        dimString = _units.InternalToDisplayString((float)form.Value, Daldaren.Shared.Units.Type.Distance, true);
                         return true;
                     }
                 }

@@ -141,7 +141,7 @@ namespace LormeNix.PlugIn.CDTGenerator
       if (!txtTrimSheathing.Enabled)
       {
         currentScheme.TrimSheathingWidthValue = 0.125f;
-        currentScheme.TrimSheathingWidthDisplay = _units.InternalToDisplayString(_units.DistanceToInternal(currentScheme.TrimSheathingWidthValue, default(LengthUnits)), Daldaren.Shared.Units.Type.Actual, true);
+        currentScheme.TrimSheathingWidthDisplay = _units.InternalToDisplayString(_units.DistanceToInternal(currentScheme.TrimSheathingWidthValue, default(LengthUnits)), Daldaren.Shared.Units.Type.Distance, true);
         txtTrimSheathing.Text = currentScheme.TrimSheathingWidthDisplay;
       }
       if (!cbxTrimFullSheet.Enabled)

@@ -178,8 +178,8 @@ namespace LormeNix.PlugIn.CDTGenerator
             _dataSource = dataSource;
 
             // Units
-            lblFramingNailLength.Text = string.Format("Nail Length ({0})", _units.GetInternalUnitLabel(Units.Type.IMPERIAL));
-            lblOffsetFromEdge.Text = string.Format("Offset From Edge ({0})", _units.GetInternalUnitLabel(Units.Type.IMPERIAL));
+            lblFramingNailLength.Text = string.Format("Nail Length ({0})", _units.GetInternalUnitLabel(Units.Type.Distance));
+            lblOffsetFromEdge.Text = string.Format("Offset From Edge ({0})", _units.GetInternalUnitLabel(Units.Type.Distance));
 
             // The form subscribes to generator progress events. Nothing shown here unsubscribes,
             // so the generator holds a reference to the form for as long as the generator lives.

@@ -898,22 +898,22 @@ namespace LormeNix.ConnectionDesign.Engine
                 // in the log takes exactly one line.
                 switch (failure)
                 {
-                    case ProductUsageCheckStatus.NotforEntityType:
+                    case ProductUsageCheckStatus.FailUsableByEntityType:
                         _report += Properties.Resources.failmsg_notUsableByEntityType;
                         break;
-                    case ProductUsageCheckStatus.MaxSpanExceeded:
+                    case ProductUsageCheckStatus.FailUsableByMaxSpan:
                         _report += Properties.Resources.failmsg_notUsableByMaxSpan;
                         break;
-                    case ProductUsageCheckStatus.MaxReactionExceeded:
+                    case ProductUsageCheckStatus.FailUsableByMaxReaction:
                         _report += Properties.Resources.failmsg_notUsableByMaxReaction;
                         break;
-                    case ProductUsageCheckStatus.NotValidForSupportsTopChord:
+                    case ProductUsageCheckStatus.FailUsableBySupportsTopChord:
                         _report += Properties.Resources.failmsg_notUsableBySupportsTopChord;
                         break;
-                    case ProductUsageCheckStatus.NotValidForSupportsBottomChord:
+                    case ProductUsageCheckStatus.FailUsableBySupportsBottomChord:
                         _report += Properties.Resources.failmsg_notUsableBySupportsBottomChord;
                         break;
-                    case ProductUsageCheckStatus.NotValidForSupportsNormalHeel:
+                    case ProductUsageCheckStatus.FailUsableBySupportsNormalHeel:
                         _report += Properties.Resources.failmsg_notUsableBySupportsNormalHeel;
                         break;
                 }

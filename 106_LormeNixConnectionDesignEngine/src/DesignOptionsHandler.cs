@@ -618,11 +618,11 @@ namespace LormeNix.ConnectionDesign.Engine
 								if (hangerAttributes.IsUsableByEntityType &&
 									!entityTypeUsage.IsSelected)
 									hangerAttributes.ProductUsageStatus |=
-										ProductUsageCheckStatus.NotUsableByEntityType;
+										ProductUsageCheckStatus.FailUsableByEntityType;
 								if (!entityTypeUsage.IsMaxSpan && hangerAttributes.IsUsableByMaxSpan)
 									if (entityTypeUsage.MaxSpan < construct.Span)
 										hangerAttributes.ProductUsageStatus |=
-											ProductUsageCheckStatus.NotUsableByMaxSpan;
+											ProductUsageCheckStatus.FailUsableByMaxSpan;
 								hangerMaxDownwardsReaction = entityTypeUsage.MaxReaction;
 								allMaxDownwardReaction = Math.Max(allMaxDownwardReaction,
 									hangerMaxDownwardsReaction);
@@ -721,7 +721,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						reactionAttributes.UpliftBlock > load.ForceUp.Value &&
 						userMaxReaction < reactionAttributes.UpliftBlock)
 						hangerAttributes.ProductUsageStatus |=
-							ProductUsageCheckStatus.NotUsableByMaxReaction;
+							ProductUsageCheckStatus.FailUsableByMaxReaction;
 					// Each force direction is checked in turn, and the first one over the limit
 					// sets the flag and returns; missing directions are skipped.
 					if (hangerAttributes.IsUsableByMaxReaction)
@@ -730,41 +730,41 @@ namespace LormeNix.ConnectionDesign.Engine
 							if (userMaxReaction < load.ForceDown.Value)
 							{
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 								return;
 							}
 						if (load.ForceUp.HasValue)
 							if (userMaxReaction < load.ForceUp.Value)
 							{
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 								return;
 							}
 						if (load.ForceLeft.HasValue)
 							if (userMaxReaction < load.ForceLeft.Value)
 							{
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 								return;
 							}
 						if (load.ForceRight.HasValue)
 							if (userMaxReaction < load.ForceRight.Value)
 							{
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 								return;
 							}
 						if (load.ForceFront.HasValue)
 							if (userMaxReaction < load.ForceFront.Value)
 							{
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 								return;
 							}
 						if (load.ForceBack.HasValue)
 							if (userMaxReaction < load.ForceBack.Value)
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 					}
 				}
 			}
@@ -783,7 +783,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			if (!hangerAttributes.IsUsableByEntityType)
 			{
 				DesignFailureLogUtilities.Add(failureLog,
-					ProductUsageCheckStatus.NotUsableByEntityType);
+					ProductUsageCheckStatus.FailUsableByEntityType);
 				if (options == null || options.LogAllFailureReasons)
 					ret = false;
 				else
@@ -792,7 +792,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
 			if (!hangerAttributes.IsUsableByMaxSpan)
 			{
-				DesignFailureLogUtilities.Add(failureLog, ProductUsageCheckStatus.NotUsableByMaxSpan);
+				DesignFailureLogUtilities.Add(failureLog, ProductUsageCheckStatus.FailUsableByMaxSpan);
 				if (options == null || options.LogAllFailureReasons)
 					ret = false;
 				else
@@ -802,7 +802,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			if (!hangerAttributes.IsUsableByMaxReaction)
 			{
 				DesignFailureLogUtilities.Add(failureLog,
-					ProductUsageCheckStatus.NotUsableByMaxReaction);
+					ProductUsageCheckStatus.FailUsableByMaxReaction);
 				if (options == null || options.LogAllFailureReasons)
 					ret = false;
 				else

@@ -154,42 +154,42 @@ namespace LormeNix.ConnectionDesign.Engine
         {
             get
             {
-                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.EntityType);
+                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.FailUsableByEntityType);
             }
         }
         internal bool IsUsableByMaxSpan
         {
             get
             {
-                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.MaxSpan);
+                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.FailUsableByMaxSpan);
             }
         }
         internal bool IsUsableByMaxReaction
         {
             get
             {
-                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.MaxReaction);
+                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.FailUsableByMaxReaction);
             }
         }
         internal bool IsUsableBySupportsTopChord
         {
             get
             {
-                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.SupportTopChord);
+                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.FailUsableBySupportsTopChord);
             }
         }
         internal bool IsUsableBySupportsBottomChord
         {
             get
             {
-                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.SupportBottomChord);
+                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.FailUsableBySupportsBottomChord);
             }
         }
         internal bool IsUsableBySupportsNormalHeel
         {
             get
             {
-                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.SupportNormalHeel);
+                return !_productUsageStatus.HasFlag(ProductUsageCheckStatus.FailUsableBySupportsNormalHeel);
             }
         }
     }

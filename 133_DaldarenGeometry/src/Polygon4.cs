@@ -168,26 +168,6 @@ namespace Daldaren.Geometry
             End,                // (1,2)
             Right,              // (3,2)
             Start,              // (0,3)
-            // Part 204's names for the sides (no new value: the values index arrays). Going from
-            // the start to the end along the length, the left side is the top, positive Y (or Z)
-            // side and the right side the bottom, negative one; the end is the east side and the
-            // start the west one.
-            Top = Left,
-            TOP = Left,
-            Positive = Left,
-            PosY = Left,
-            PosZ = Left,
-            LEFT = Left,
-            Bottom = Right,
-            BOTTOM = Right,
-            Negative = Right,
-            NegY = Right,
-            NegZ = Right,
-            RIGHT = Right,
-            East = End,
-            West = Start,
-            // Part 186's name: a border's left vertical side is its start (west) side.
-            LeftVertical = Start
         }
         /// <summary>
         /// Returns a copy, so changing its elements does not change the outline. Use the indexer to

@@ -469,7 +469,7 @@ namespace LormeNix.PlugIn.FloorPanelCDTOutput
 				floorMemberObj.MemberLabel = label;
 				floorMemberObj.MemberID = ID;
 				floorMemberObj.ActualLength = ConvertUtils.GetInches(_units, length);
-				floorMemberObj.Length = _units.InternalToDisplayString(length, Units.Type.General, false);
+				floorMemberObj.Length = _units.InternalToDisplayString(length, Units.Type.Distance, false);
 				floorMemberObj.ReferenceLineSeg = structural.ReferenceEdge.LineSeg2D();
 				PolygonN planPoly = transformer.Reverse(plyPlan);
 				GetFloorMemberGeometryData(planPoly, floorMemberObj, coordZStart, coordZStop,

@@ -72,7 +72,7 @@ namespace LormeNix.PlugIn.FloorPanelCDTOutput
 
                 // Length is stored as display text in the current units, while ActualLength and
                 // NominalLength hold inches.
-                sheetMember.Length = units.InternalToDisplayString(LengthInternal, Daldaren.Shared.Units.Type.Length, false);
+                sheetMember.Length = units.InternalToDisplayString(LengthInternal, Daldaren.Shared.Units.Type.Distance, false);
 
                 memberObj = sheetMember;
             }
@@ -113,7 +113,7 @@ namespace LormeNix.PlugIn.FloorPanelCDTOutput
 
                 float LengthInternal = userDefinedFlatMaterial.Length;
                 sheetMember.ActualLength = ConvertUtils.GetInches(units, LengthInternal);
-                sheetMember.Length = units.InternalToDisplayString(LengthInternal, Daldaren.Shared.Units.Type.Length, false);
+                sheetMember.Length = units.InternalToDisplayString(LengthInternal, Daldaren.Shared.Units.Type.Distance, false);
 
                 memberObj = sheetMember;
             }

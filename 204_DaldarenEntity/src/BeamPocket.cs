@@ -2677,7 +2677,7 @@ namespace Daldaren.Entity
                         if (marginLeftNew < 0)
                         {
                             IEntityLabel label = supportedEntity as IEntityLabel;
-                            string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.MarginLeft, Units.Type.Small, true);
+                            string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.MarginLeft, Units.Type.Distance, true);
                             toleranceError = string.Format(Strings.Text(Strings.ID.SnappingTolerance_BeamPocket), distanceDisplay, label.Label.Text);
 
                             // Takes MarginRight and consumes the back patch of it
@@ -2688,7 +2688,7 @@ namespace Daldaren.Entity
                         if (marginRightNew < 0)
                         {
                             IEntityLabel label = supportedEntity as IEntityLabel;
-                            string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.MarginRight, Units.Type.Small, true);
+                            string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.MarginRight, Units.Type.Distance, true);
                             toleranceError = string.Format(Strings.Text(Strings.ID.SnappingTolerance_BeamPocket), distanceDisplay, label.Label.Text);
 
                             // Takes MarginLeft and consumes the front patch of it
@@ -2703,7 +2703,7 @@ namespace Daldaren.Entity
                     else
                     {
                         IEntityLabel label = supportedEntity as IEntityLabel;
-                        string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(0, Units.Type.Small, true);
+                        string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(0, Units.Type.Distance, true);
                         toleranceError = string.Format(Strings.Text(Strings.ID.SnappingTolerance_BeamPocket), distanceDisplay, label.Label.Text);
                         DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(DisplayProperties.WarningProperties.PriorityLevel.High, toleranceError, Strings.Text(Strings.ID.GeneralText_NotImplemented), Shared.CommandStep.MessageSettings.MessageButtons.OK, Strings.ID.SnappingTolerance_BeamPocket.ToString());
                         toleranceError = null;

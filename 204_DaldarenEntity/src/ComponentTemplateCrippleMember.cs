@@ -58,10 +58,10 @@ namespace Daldaren.Entity
                 if (HasBuildInformation)
                 {
                     Polygon4 curPoly = FabricatedSimulatorPolys[0];
-                    LineSeg leftSeg = curPoly.GetSideSegment(Polygon4.SideType.LEFT);
-                    LineSeg rightSeg = curPoly.GetSideSegment(Polygon4.SideType.RIGHT);
-                    LineSeg topSeg = curPoly.GetSideSegment(Polygon4.SideType.TOP);
-                    LineSeg bottomSeg = curPoly.GetSideSegment(Polygon4.SideType.BOTTOM);
+                    LineSeg leftSeg = curPoly.GetSideSegment(Polygon4.SideType.Left);
+                    LineSeg rightSeg = curPoly.GetSideSegment(Polygon4.SideType.Right);
+                    LineSeg topSeg = curPoly.GetSideSegment(Polygon4.SideType.Left);
+                    LineSeg bottomSeg = curPoly.GetSideSegment(Polygon4.SideType.Right);
                     ret.Add(ComponentTemplateLink.Left, leftSeg.MidPoint);
                     ret.Add(ComponentTemplateLink.Right, rightSeg.MidPoint);
                     ret.Add(ComponentTemplateLink.Top, topSeg.MidPoint);
@@ -728,19 +728,19 @@ namespace Daldaren.Entity
 
         internal LineEq GetSideLine(Polygon4 poly, bool start)
         {
-            Polygon4.SideType check = start ? Polygon4.SideType.LEFT : Polygon4.SideType.RIGHT;
+            Polygon4.SideType check = start ? Polygon4.SideType.Left : Polygon4.SideType.Right;
             return GetLinkedLineEq(poly, check);
         }
 
         internal LineEq GetSideLine(bool start)
         {
-            Polygon4.SideType check = start ? Polygon4.SideType.LEFT : Polygon4.SideType.RIGHT;
+            Polygon4.SideType check = start ? Polygon4.SideType.Left : Polygon4.SideType.Right;
             return GetLinkedLineEq(check);
         }
 
         internal LineEq GetExtentLine(Polygon4 poly, bool top)
         {
-            Polygon4.SideType check = top ? Polygon4.SideType.TOP : Polygon4.SideType.BOTTOM;
+            Polygon4.SideType check = top ? Polygon4.SideType.Left : Polygon4.SideType.Right;
             return GetLinkedLineEq(poly, check);
         }
 
@@ -771,16 +771,16 @@ namespace Daldaren.Entity
         private LineEq GetLinkedLineEq(Polygon4.SideType sideToGet)
         {
             LineEq ret = new LineEq();
-            float farSide = (sideToGet == Polygon4.SideType.LEFT ? float.MaxValue : float.MinValue);
+            float farSide = (sideToGet == Polygon4.SideType.Left ? float.MaxValue : float.MinValue);
             foreach (Polygon4 curPoly in FabricatedSimulatorPolys)
             {
                 LineEq curEq = GetLinkedLineEq(curPoly, sideToGet);
-                if (sideToGet == Polygon4.SideType.LEFT && curPoly.Left() < farSide)
+                if (sideToGet == Polygon4.SideType.Left && curPoly.Left() < farSide)
                 {
                     ret = curEq;
                     farSide = curPoly.Left();
                 }
-                else if (sideToGet == Polygon4.SideType.RIGHT && curPoly.Right() > farSide)
+                else if (sideToGet == Polygon4.SideType.Right && curPoly.Right() > farSide)
                 {
                     ret = curEq;
                     farSide = curPoly.Right();

@@ -65,9 +65,9 @@ namespace Daldaren.Entity
                 LineSeg top = poly.GetSideSegment(Polygon4.SideType.Right);
                 LineSeg middle = null;
                 if (this.properties.Justification == HeaderJustification.Top)
-                    middle = poly.GetSideSegment(Polygon4.SideType.Positive);
+                    middle = poly.GetSideSegment(Polygon4.SideType.Left);
                 else
-                    middle = poly.GetSideSegment(Polygon4.SideType.Negative);
+                    middle = poly.GetSideSegment(Polygon4.SideType.Right);
 
                 centers.Add(ComponentTemplateLink.Left, bottom.MidPoint);
                 centers.Add(ComponentTemplateLink.Right, top.MidPoint);
@@ -620,7 +620,7 @@ namespace Daldaren.Entity
         internal void GetLinkLocations(Polygon4 curPoly, out LineEq refLine, out LineEq leftLine, out LineEq rightLine)
         {
             refLine = null;
-            Polygon4.SideType refType = properties.Justification == HeaderJustification.Top ? Polygon4.SideType.Positive : Polygon4.SideType.Negative;
+            Polygon4.SideType refType = properties.Justification == HeaderJustification.Top ? Polygon4.SideType.Left : Polygon4.SideType.Right;
 
             refLine = new LineEq(curPoly.GetSideSegment(refType));
             leftLine = new LineEq(curPoly.GetSideSegment(Polygon4.SideType.Left));

@@ -701,8 +701,8 @@ namespace Daldaren.Entity
                 {
                     case RoughOpeningLinkLines.Horizontal_Center:
                         {
-                            LineSeg top = fabPoly.GetSideSegment(Polygon4.SideType.Top);
-                            LineSeg bottom = fabPoly.GetSideSegment(Polygon4.SideType.Bottom);
+                            LineSeg top = fabPoly.GetSideSegment(Polygon4.SideType.Left);
+                            LineSeg bottom = fabPoly.GetSideSegment(Polygon4.SideType.Right);
 
                             float startX = (float)Math.Min(Math.Min(top.StartPoint.X, top.EndPoint.X
                                                           ), Math.Min(bottom.StartPoint.X, bottom.EndPoint.X));
@@ -718,9 +718,9 @@ namespace Daldaren.Entity
                             return new LineSeg(new FPoint(startX, midY), new FPoint(endX, midY));
                         }
                     case RoughOpeningLinkLines.Horizontal_Top:
-                        return fabPoly.GetSideSegment(Polygon4.SideType.Top);
+                        return fabPoly.GetSideSegment(Polygon4.SideType.Left);
                     case RoughOpeningLinkLines.Horizontal_Bottom:
-                        return fabPoly.GetSideSegment(Polygon4.SideType.Bottom);
+                        return fabPoly.GetSideSegment(Polygon4.SideType.Right);
                 }
             }
 

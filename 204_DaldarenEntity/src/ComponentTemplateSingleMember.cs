@@ -67,15 +67,15 @@ namespace Daldaren.Entity
                 // width.
                 if (properties.Justification == SingleMemberJustification.A)
                 {
-                    instanceMaterialEdge = fabricatedShape.GetSideSegment(Polygon4.SideType.Top);
+                    instanceMaterialEdge = fabricatedShape.GetSideSegment(Polygon4.SideType.Left);
                 }
                 else if (properties.Justification == SingleMemberJustification.B)
                 {
-                    instanceMaterialEdge = fabricatedShape.GetSideSegment(Polygon4.SideType.Bottom);
+                    instanceMaterialEdge = fabricatedShape.GetSideSegment(Polygon4.SideType.Right);
                 }
                 else
                 {
-                    instanceMaterialEdge = fabricatedShape.GetSideSegment(Polygon4.SideType.Top).ParallelDis(
+                    instanceMaterialEdge = fabricatedShape.GetSideSegment(Polygon4.SideType.Left).ParallelDis(
                         properties.Material.SelectedInstanceMaterial.ActualWidth / 2f);
                 }
                 centerPointOverrides.Add(ComponentTemplateLink.Left, leftLine.MidPoint);

@@ -559,14 +559,14 @@ namespace Daldaren.Entity
             // positive distance extend outward at either end.
             if (detail.ClosestEnd == 0)
             {
-                LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.NegZ);
+                LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Right);
                 wallPlateLine = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(posZSeg);
             
                 sign = -1; // for trim
             }
             else
             {
-                LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.PosZ);
+                LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Left);
                 wallPlateLine = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(posZSeg);
 
                 sign = 1; // for trim
@@ -604,7 +604,7 @@ namespace Daldaren.Entity
             LineEq lineToExtendTo = new LineEq(detailToExtendTo.ClosestSelectedSegment);
             LineEq projToLine2Eq = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(lineToExtendTo);
 
-            LineSeg posYSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.PosY);
+            LineSeg posYSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Left);
             LineSeg projPosY = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(posYSeg); // Toward outside of the wall
 
             LineEq projPosYEq = null;
@@ -614,7 +614,7 @@ namespace Daldaren.Entity
             }
             else
             {
-                LineSeg negYSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.NegY);
+                LineSeg negYSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Right);
                 projPosYEq = new LineEq(((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(negYSeg)); // The vector from the front to the line
             }
 
@@ -626,12 +626,12 @@ namespace Daldaren.Entity
                 LineSeg wallPlateLine;
                 if (detail.ClosestEnd == 0)
                 {
-                    LineSeg negZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.NegZ);
+                    LineSeg negZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Right);
                     wallPlateLine = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(negZSeg);
                 }
                 else
                 {
-                    LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.PosZ);
+                    LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Left);
                     wallPlateLine = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(posZSeg);
                 }
 
@@ -673,20 +673,20 @@ namespace Daldaren.Entity
             {
                 endInFromR = Math.Max(segmentToTrimEndTo.StartPoint.X, segmentToTrimEndTo.EndPoint.X);
 
-                LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.PosZ);
+                LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Left);
                 LineSeg projPosZ = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(posZSeg);
                 endInFromL = Math.Min(projPosZ.StartPoint.X, projPosZ.EndPoint.X);
             }
             else
             {
-                LineSeg negZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.NegZ);
+                LineSeg negZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Right);
                 LineSeg projNegZ = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(negZSeg);
                 endInFromR = Math.Max(projNegZ.StartPoint.X, projNegZ.EndPoint.X);
 
                 endInFromL = Math.Min(segmentToTrimEndTo.StartPoint.X, segmentToTrimEndTo.EndPoint.X);
             }
 
-            LineSeg posYSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.PosY); // Toward outside of the wall
+            LineSeg posYSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Left); // Toward outside of the wall
             LineEq posYSideEq = new LineEq(((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(posYSeg));
 
             LineEq posYToExtendEq = new LineEq(segmentToTrimEndTo);
@@ -706,9 +706,9 @@ namespace Daldaren.Entity
         /// <exceptionsafe>Weak</exceptionsafe>
         public bool SquareCutLong(HitTestDetail detail)
         {
-            LineSeg negZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.NegZ);
+            LineSeg negZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Right);
             LineSeg projNegZ = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(negZSeg);
-            LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.PosZ);
+            LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Left);
             LineSeg projPosZ = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(posZSeg);
 
             float endInFromR; //lowest x of top segment
@@ -735,9 +735,9 @@ namespace Daldaren.Entity
         /// <exceptionsafe>Weak</exceptionsafe>
         public bool SquareCutShort(HitTestDetail detail)
         {
-            LineSeg negZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.NegZ);
+            LineSeg negZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Right);
             LineSeg projNegZ = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(negZSeg);
-            LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.PosZ);
+            LineSeg posZSeg = this.PlanPoly.GetSideSegment(Polygon4.SideType.Left);
             LineSeg projPosZ = ((IElevationViewCommonWall)this.ParentWall).PlanViewTransformer.Reverse(posZSeg);
 
             float endInFromR; //lowest x of top segment
@@ -1112,8 +1112,8 @@ namespace Daldaren.Entity
                     FPoint selectionPoint = detail.RequestedSelectionPoint;
 
                     // Find the closest end
-                    LineSeg negZSeg = poly.GetSideSegment(Polygon4.SideType.NegZ);
-                    LineSeg posZSeg = poly.GetSideSegment(Polygon4.SideType.PosZ);
+                    LineSeg negZSeg = poly.GetSideSegment(Polygon4.SideType.Right);
+                    LineSeg posZSeg = poly.GetSideSegment(Polygon4.SideType.Left);
                     // Whichever end side is nearer to the pick sets ClosestEnd, which every trim
                     // and extend edit then reads. Equal distances choose the end (1).
                     if (negZSeg.DistanceSq(selectionPoint) < posZSeg.DistanceSq(selectionPoint))

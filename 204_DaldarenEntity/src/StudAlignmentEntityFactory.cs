@@ -380,12 +380,12 @@ namespace Daldaren.Entity
 			// position.
 			if (eq.IsHorizontal())
 			{
-				var height = UnitsFactory.DefaultInstance.InternalToDisplayString(eq.C, Daldaren.Shared.Units.Type.Position, true);
+				var height = UnitsFactory.DefaultInstance.InternalToDisplayString(eq.C, Daldaren.Shared.Units.Type.Distance, true);
 				entityInfo.Name += " Y: " + height;
 			}
 			else if (eq.IsVertical())
 			{
-				var height = UnitsFactory.DefaultInstance.InternalToDisplayString(eq.C, Daldaren.Shared.Units.Type.Position, true);
+				var height = UnitsFactory.DefaultInstance.InternalToDisplayString(eq.C, Daldaren.Shared.Units.Type.Distance, true);
 				entityInfo.Name += " X: " + height;
 			}
 		}

@@ -203,7 +203,7 @@ namespace Daldaren.Entity
 					maxX = Math.Max(maxX, point.X);
 				}
 				float value = maxX - minX;
-				string replaceWith = UnitsFactory.DefaultInstance.InternalToDisplayString(value, Units.Type.linear);
+				string replaceWith = UnitsFactory.DefaultInstance.InternalToDisplayString(value, Units.Type.Distance);
 				return labelText.Replace(InternalLabelingConstants.HorizontalLength, replaceWith);
 			}
 			return labelText;

@@ -682,9 +682,9 @@ namespace Daldaren.Entity
                     string member = this.GetTypeName(item);
                     string material = item.material;
                     string orientation = item.orientation.ToString();
-                    string length = UnitsFactory.DefaultInstance.InternalToDisplayString(item.length, Units.Type.xSize, true);
-                    string width = UnitsFactory.DefaultInstance.InternalToDisplayString(item.width, Units.Type.xSize, true);
-                    string depth = UnitsFactory.DefaultInstance.InternalToDisplayString(item.depth, Units.Type.xSize, true);
+                    string length = UnitsFactory.DefaultInstance.InternalToDisplayString(item.length, Units.Type.Distance, true);
+                    string width = UnitsFactory.DefaultInstance.InternalToDisplayString(item.width, Units.Type.Distance, true);
+                    string depth = UnitsFactory.DefaultInstance.InternalToDisplayString(item.depth, Units.Type.Distance, true);
                     string startAngleCuts = item.startAngleCuts;
                     string endAngleCuts = item.endAngleCuts;
                     string startBevelCuts = item.startBevelCuts;

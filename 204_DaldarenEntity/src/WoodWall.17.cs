@@ -138,13 +138,13 @@ namespace Daldaren.Entity
             else if (holdback > Units.ToleranceDistance)
             {
                 holdbackLabel = Strings.Text(Strings.ID.holdback_inside_label_text);
-                holdbackLabel += UnitsFactory.DefaultInstance.InternalToDisplayString(holdback, Units.Type.Length, true);
+                holdbackLabel += UnitsFactory.DefaultInstance.InternalToDisplayString(holdback, Units.Type.Distance, true);
             }
             else if (holdback < -Units.ToleranceDistance)
             {
                 holdbackLabel = Strings.Text(Strings.ID.holdback_outside_label_text);
                 // The value is negated so the outside label shows a positive distance.
-                holdbackLabel += UnitsFactory.DefaultInstance.InternalToDisplayString(-holdback, Units.Type.Length, true);
+                holdbackLabel += UnitsFactory.DefaultInstance.InternalToDisplayString(-holdback, Units.Type.Distance, true);
             }
             else
             {
@@ -459,11 +459,11 @@ namespace Daldaren.Entity
                 // assign text as distance from wall starting point (just like we did before)
                 var dimensionFromOrigin = Math.Abs(seg[0].X - dimOrigin.X);
                 var isImperial = UnitsFactory.DefaultInstance.IsCurrentDisplayInImperial;
-                var dimStr = UnitsFactory.DefaultInstance.InternalToDisplayString(dimensionFromOrigin, Units.Type.Length, isImperial);
+                var dimStr = UnitsFactory.DefaultInstance.InternalToDisplayString(dimensionFromOrigin, Units.Type.Distance, isImperial);
 
                 if (AutoDimensionProps.AutodimStudThicknessBP && dimel.DimensionedMemberWidth > Units.ToleranceDistance)
                 {
-                    var studSize = UnitsFactory.DefaultInstance.InternalToDisplayString(dimel.DimensionedMemberWidth, Units.Type.Length, isImperial);
+                    var studSize = UnitsFactory.DefaultInstance.InternalToDisplayString(dimel.DimensionedMemberWidth, Units.Type.Distance, isImperial);
                     dimStr = string.Format("{0} ({1})", dimStr, studSize);
                 }
 

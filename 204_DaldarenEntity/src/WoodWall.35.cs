@@ -483,7 +483,7 @@ namespace Daldaren.Entity
                     string dimensionText;
                     if (comp.Attachment == Attachment.Below)
                         dimensionText = string.Format(Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.BottomPlatePackerCountAbove),
-                                                      UnitsFactory.DefaultInstance.InternalToDisplayString(comp.Material.Thickness, Units.Type.AbsoluteSmall, true),
+                                                      UnitsFactory.DefaultInstance.InternalToDisplayString(comp.Material.Thickness, Units.Type.Distance, true),
                                                       cnt.ToString());
                     else
                         dimensionText = Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.BottomPlatePackerCountBelow);

@@ -329,7 +329,7 @@ namespace Daldaren.Entity
                     if (num11 < Units.ToleranceDistance && !list[i - 1].IsOpening)
                     {
                         bool isImperial = UnitsFactory.DefaultInstance.IsCurrentDisplayInImperial;
-                        string arg = UnitsFactory.DefaultInstance.InternalToDisplayString(num5, Units.Type.WB, isImperial);
+                        string arg = UnitsFactory.DefaultInstance.InternalToDisplayString(num5, Units.Type.Distance, isImperial);
                         string text = string.Format("{0}B", arg);
                         result.Add(new AutoDimensionSegment(startPoint, endPoint, AutoDimensionOrientation.Horizontal, num4, isPartial: false, format, autoCenter: true, isHighlighted: true, new FPoint(0f, 0f), text, DimensionPurpose.OverallLengthBrickGap));
                     }

@@ -402,7 +402,7 @@ namespace Daldaren.Entity
                     {
                         s += "Length: " + UnitsFactory.DefaultInstance.InternalToDisplayString(
                             (data as SingleMemberMaterialData).length,
-                            Units.Type.Length_Metric_Large_1_8, true) + ", ";
+                            Units.Type.BigDistance, true) + ", ";
 
                         materialStrings.Add(s);
                     }
@@ -455,8 +455,8 @@ namespace Daldaren.Entity
 
         static private string PointOutputFormat(FPoint pt)
         {
-            return "(" + UnitsFactory.DefaultInstance.InternalToDisplayString(pt.X, Units.Type.Length_Metric_Large_1_8, false) + ", " +
-                          UnitsFactory.DefaultInstance.InternalToDisplayString(pt.Y, Units.Type.Length_Metric_Large_1_8, false) + ")";
+            return "(" + UnitsFactory.DefaultInstance.InternalToDisplayString(pt.X, Units.Type.BigDistance, false) + ", " +
+                          UnitsFactory.DefaultInstance.InternalToDisplayString(pt.Y, Units.Type.BigDistance, false) + ")";
         }
 
         #region Automatic interference stuff

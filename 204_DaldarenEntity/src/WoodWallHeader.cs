@@ -299,7 +299,7 @@ namespace Daldaren.Entity
                 {
                     if(newToken == HoverTokens.InternalConstant(HoverTokens.Token.DeadLoadDeflection))
                     {
-                        string displayValue = UnitsFactory.DefaultInstance.InternalToDisplayString(grouping.DesignGroupingSolution.DeadLoadDeflection, Units.Type.Length, true);
+                        string displayValue = UnitsFactory.DefaultInstance.InternalToDisplayString(grouping.DesignGroupingSolution.DeadLoadDeflection, Units.Type.Distance, true);
                         toolTipText = HoverTokens.ParseLabelText(toolTipText, newToken, displayValue);
                     }
                 }

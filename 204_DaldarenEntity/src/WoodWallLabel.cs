@@ -101,8 +101,8 @@ namespace Daldaren.Entity
           Polygon4 boundinBox = new Polygon4(rotatedWorldBounds);
           // Negative extensions pull the east and west sides out, placing the arrows 3 cm off the
           // label.
-          boundinBox.ExtendSide(-0.03f, Polygon4.SideType.East); // 3 cm extension along the top and bottom, used to move lines outward.
-          boundinBox.ExtendSide(-0.03f, Polygon4.SideType.West); // 3 cm extension along the top and bottom, used to move lines outward.
+          boundinBox.ExtendSide(-0.03f, Polygon4.SideType.End); // 3 cm extension along the top and bottom, used to move lines outward.
+          boundinBox.ExtendSide(-0.03f, Polygon4.SideType.Start); // 3 cm extension along the top and bottom, used to move lines outward.
           switch (FramingArrowDirection)
           {
             case ArrowDirection.PointingLeft:

@@ -3795,7 +3795,7 @@ namespace Daldaren.Entity
 					    // units.
 					    if ((pd as LormeNix.DisplayProperties.LocPropertyDescriptor).PropertyType.FullName == "Daldaren.Shared.DisplayProperties.Distance")
 					    {
-						    detailNode.Children.Add(StructureXmlComparableFactory.Instance.CreateDistanceNode(pd.DisplayName, UnitsFactory.DefaultInstance.DisplayStringToInternal(strValue, Units.Type.Length)));
+						    detailNode.Children.Add(StructureXmlComparableFactory.Instance.CreateDistanceNode(pd.DisplayName, UnitsFactory.DefaultInstance.DisplayStringToInternal(strValue, Units.Type.Distance)));
 					    }
 					    else
 					    {

@@ -55,7 +55,7 @@ namespace Daldaren.Entity
 
         private static TextString CreateDimensionText(float distance, Line leader, MemberType plateType, WallAutoDimensionProperties properties, OptiFont tickFont)
         {
-            var text = UnitsFactory.DefaultInstance.InternalToDisplayString(distance, Units.Type.Default, true);
+            var text = UnitsFactory.DefaultInstance.InternalToDisplayString(distance, Units.Type.Distance, true);
             // The location stays at the default until AdjustDimensionTextToLeader places it; on a
             // horizontal leader it is left unchanged.
             var textLocation = default(PointF); // note: this may be overridden later

@@ -774,7 +774,7 @@ namespace Daldaren.Shared.DisplayProperties
 					ContainedProperties.PostMaterialList.SelectedInventoryMaterial.SuiteMaterial, 
 					LormeNix.Materials.API.MaterialApi.Costs.GetDefaultMaterialCostCategory( FacilityAccessor.Organization ), 
 					materialSettings, 
-					StockLengthUsageTypes.VariableLength, 
+					StockLengthUsageTypes.Assigned, 
 					null ).Cost;
 			}
 
@@ -809,7 +809,7 @@ namespace Daldaren.Shared.DisplayProperties
 					ContainedProperties.AdjustableColumnTopPlateCapMaterialList.SelectedInventoryMaterial.SuiteMaterial,
 					LormeNix.Materials.API.MaterialApi.Costs.GetDefaultMaterialCostCategory( FacilityAccessor.Organization ),
 					materialSettings,
-					StockLengthUsageTypes.VariableLength,
+					StockLengthUsageTypes.Assigned,
 					null ).Cost;
 			}
 

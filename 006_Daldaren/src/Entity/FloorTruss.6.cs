@@ -477,11 +477,11 @@ namespace Daldaren.Entity
         public override void UpdateEntityInfo(EntityInfo entityInfo)
         {
             entityInfo.Name = Label != null ? Label.Text : "Floor Truss";
-            entityInfo.ShortInfo = "Bottom Height: " + UnitsFactory.DefaultInstance.InternalToDisplayString(BottomHeight, Units.Type.Length);
+            entityInfo.ShortInfo = "Bottom Height: " + UnitsFactory.DefaultInstance.InternalToDisplayString(BottomHeight, Units.Type.Distance);
 
             entityInfo.Properties = EntityTypeName +
-                                    "  Depth :" + UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.TrussDepth, Units.Type.Length) +
-                                    " Length :" + UnitsFactory.DefaultInstance.InternalToDisplayString(RefSegment.Length(), Units.Type.Length) +
+                                    "  Depth :" + UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.TrussDepth, Units.Type.Distance) +
+                                    " Length :" + UnitsFactory.DefaultInstance.InternalToDisplayString(RefSegment.Length(), Units.Type.Distance) +
                                     "  Ply :" + Properties.Ply;
 
             if (entityInfo.CurrentView == ViewType.Plan)

@@ -55,7 +55,7 @@ namespace LormeNix.Admin.UI.Services
 
             // Lumber is costed against warehouse stock lengths and everything else as other
             // material; this choice feeds both the rule-based path and the fallback below.
-            StockLengthUsageTypes stockLengthUsage = materialModel.Entity is LormeNix.MaterialManagement.BusinessInterfaces.ILumber ? StockLengthUsageTypes.LumberWarehouse : StockLengthUsageTypes.OtherMaterial;
+            StockLengthUsageTypes stockLengthUsage = materialModel.Entity is LormeNix.MaterialManagement.BusinessInterfaces.ILumber ? StockLengthUsageTypes.Regular : StockLengthUsageTypes.Assigned;
             // The rule path needs all four conditions together: a stock-length material, a
             // non-null and non-empty scheme id, and rounding switched on. If any one fails,
             // execution drops through to the fallback below.

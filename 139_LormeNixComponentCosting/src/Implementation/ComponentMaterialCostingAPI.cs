@@ -227,7 +227,7 @@ namespace LormeNix.ComponentCosting.Implementation
                continue;
 
             var sMatCategoryId = piece.MaterialKey.MaterialCategoryKey;
-            var sWWUsage = LormeNix.Materials.Common.StockLengthUsageTypes.MemberStockLength;
+            var sWWUsage = LormeNix.Materials.Common.StockLengthUsageTypes.Regular;
             // Wall pieces use the piece's own Length, whereas truss members use the helper's
             // overall length.
             float dStockLength = modulePiece.Length;
@@ -278,8 +278,8 @@ namespace LormeNix.ComponentCosting.Implementation
             // Plastic gussets are looked up under their own stock length usage. All other members
             // use member stock length.
             var sWWUsage = (member.EntityMemberType == EntityTypeMember.PlasticGussett)
-                ? LormeNix.Materials.Common.StockLengthUsageTypes.PlasticGusset
-                : LormeNix.Materials.Common.StockLengthUsageTypes.MemberStockLength;
+                ? LormeNix.Materials.Common.StockLengthUsageTypes.Regular
+                : LormeNix.Materials.Common.StockLengthUsageTypes.Regular;
             // The helper's overall length is the starting length for both the rule lookup and the
             // stock length.
             float dStockLength = trussHelper.GetMemberOverallLength(member);

@@ -806,7 +806,7 @@ namespace LormeNix.Projects.UI.Items
                     // over-length, plus custom-chord and stringer lengths. If none qualify, the
                     // list is the single value 12. The list is sorted in ascending order, so the
                     // dictionary receives lengths from shortest to longest.
-                    var stockLengths = _materialCostsForSelectedMaterial.OfType<StockLengthMaterialCost>().Where(cost => cost.IsStocked && ((!cost.IsRandomLength && !cost.IsOverLength && cost.StockLengthUsage == StockLengthUsageTypes.Standard) || cost.StockLengthUsage == StockLengthUsageTypes.CustomChord || cost.StockLengthUsage == StockLengthUsageTypes.Stringer)).Select(cost => cost.StockLength).DefaultIfEmpty(12).OrderBy(length => length).ToList();
+                    var stockLengths = _materialCostsForSelectedMaterial.OfType<StockLengthMaterialCost>().Where(cost => cost.IsStocked && ((!cost.IsRandomLength && !cost.IsOverLength && cost.StockLengthUsage == StockLengthUsageTypes.Regular) || cost.StockLengthUsage == StockLengthUsageTypes.Regular || cost.StockLengthUsage == StockLengthUsageTypes.Regular)).Select(cost => cost.StockLength).DefaultIfEmpty(12).OrderBy(length => length).ToList();
                     var currentLengthUnit = UnitsAPI.Instance.CurrentUnitScheme.GetExternalUnit<LengthMeasurementUnit>("Small");
                     _stockLengthDictionary.Clear();
 

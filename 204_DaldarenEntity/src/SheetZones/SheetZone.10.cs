@@ -101,9 +101,9 @@ namespace Daldaren.Entity.SheetZones
             IInventorySheetMaterial sheetMaterial = material as IInventorySheetMaterial;
             if (sheetMaterial != null)
             {
-              tokenData.LabelTokenSize = UnitsFactory.DefaultInstance.InternalToDisplayString(sheetMaterial.ActualWidth, Units.Type.Decimal, false)
+              tokenData.LabelTokenSize = UnitsFactory.DefaultInstance.InternalToDisplayString(sheetMaterial.ActualWidth, Units.Type.Distance, false)
                 + "x" + UnitsFactory.DefaultInstance.InternalToDisplayString(sheetMaterial.Length,
-                Units.Type.Decimal, false);
+                Units.Type.Distance, false);
               tokenData.LabelTokenLengthValue = sheetMaterial.Length;
               tokenData.LabelTokenSpecies = material.Name;
             }
@@ -113,9 +113,9 @@ namespace Daldaren.Entity.SheetZones
             IInventoryUserDefinedFlatMaterial userDefinedMaterial = material as IInventoryUserDefinedFlatMaterial;
             if (userDefinedMaterial != null)
             {
-              tokenData.LabelTokenSize = UnitsFactory.DefaultInstance.InternalToDisplayString(userDefinedMaterial.ActualWidth, Units.Type.Decimal, false)
+              tokenData.LabelTokenSize = UnitsFactory.DefaultInstance.InternalToDisplayString(userDefinedMaterial.ActualWidth, Units.Type.Distance, false)
                 + "x" + UnitsFactory.DefaultInstance.InternalToDisplayString(userDefinedMaterial.Length,
-                Units.Type.Decimal, false);
+                Units.Type.Distance, false);
               tokenData.LabelTokenLengthValue = userDefinedMaterial.Length;
               tokenData.LabelTokenSpecies = userDefinedMaterial.Type.ToString();
               tokenData.LabelTokenGrade = userDefinedMaterial.Grade;

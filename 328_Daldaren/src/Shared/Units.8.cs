@@ -153,43 +153,6 @@ namespace Daldaren.Shared
       Frequency,
       [UnitCategory(Category.Time)]
       Time,
-      // Part 103 labels its nail length and edge offset through IMPERIAL, and shows its sheathing
-      // trim width through Actual: the base distance.
-      [UnitCategory(Category.Length)]
-      IMPERIAL = Distance,
-      [UnitCategory(Category.Length)]
-      Actual = Distance,
-      // Part 006 shows a floor truss's heights and length through this name: the base distance.
-      // It keeps the category, since a lookup by value can find either name.
-      [UnitCategory(Category.Length)]
-      Length = Distance,
-      // Part 204 shows its lengths (a packer's thickness, a margin, a sheet's width, a position,
-      // a brick width, a replaced length, a member's size) through these names: the base distance;
-      // a large metric length through the big distance. Each keeps its value's category.
-      [UnitCategory(Category.Length)]
-      AbsoluteSmall = Distance,
-      [UnitCategory(Category.Length)]
-      Small = Distance,
-      [UnitCategory(Category.Length)]
-      Decimal = Distance,
-      [UnitCategory(Category.Length)]
-      Default = Distance,
-      [UnitCategory(Category.Length)]
-      Position = Distance,
-      [UnitCategory(Category.Length)]
-      WB = Distance,
-      [UnitCategory(Category.Length)]
-      linear = Distance,
-      [UnitCategory(Category.Length)]
-      xSize = Distance,
-      [UnitCategory(Category.Length)]
-      Length_Metric_Large_1_8 = BigDistance,
-      // Read by part 186 under this name: the base distance.
-      [UnitCategory(Category.Length)]
-      DISTANCE = Distance,
-      // Part 170 shows a floor member's length through this name: the base distance.
-      [UnitCategory(Category.Length)]
-      General = Distance
     }
 
     /// <summary>

@@ -94,7 +94,7 @@ namespace Daldaren.SuiteHelpers
 
 				if(material != null && considerGroup != null)
 				{
-					result = MaterialApi.Costs.GetMaterialLengthCostMethod(material, considerGroup, length, StockLengthUsageTypes.Laminated);
+					result = MaterialApi.Costs.GetMaterialLengthCostMethod(material, considerGroup, length, StockLengthUsageTypes.Regular);
 				}
 			}
 			

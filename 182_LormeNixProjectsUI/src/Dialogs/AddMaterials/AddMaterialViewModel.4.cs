@@ -114,7 +114,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
             {
                 IEnumerable<StockLengthMaterialCost> allUsedLengths = materialCosts.OfType<StockLengthMaterialCost>()
                     .Where(cost => (cost.IsStocked || cost.IsUsedForCosting) && !cost.IsRandomLength && !cost.IsOverLength)
-                    .Where(cost => cost.StockLengthUsage.Equals(StockLengthUsageTypes.Lf) || cost.StockLengthUsage.Equals(StockLengthUsageTypes.Each) || cost.StockLengthUsage.Equals(StockLengthUsageTypes.BdFt));
+                    .Where(cost => cost.StockLengthUsage.Equals(StockLengthUsageTypes.Regular) || cost.StockLengthUsage.Equals(StockLengthUsageTypes.Precut) || cost.StockLengthUsage.Equals(StockLengthUsageTypes.Regular));
 
 
                 IEnumerable<float> allCosting = allUsedLengths.Select(cost => cost.StockLength).ToArray();

@@ -527,7 +527,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
         
         float stockLength = IsRoundedToStockLength ?
           _materialCostsApi.GetMaterialStockLength(_material, actualMeasurement,
-            StockLengthUsageTypes.ActualMeasurement, true, _costCategory, true) : actualMeasurement;
+            StockLengthUsageTypes.Assigned, true, _costCategory, true) : actualMeasurement;
         
         piece.StockLength = stockLength;
     }

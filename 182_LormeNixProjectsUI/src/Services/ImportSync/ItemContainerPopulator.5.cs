@@ -111,7 +111,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                     Description = attachingFastenerPiece.Material.Description,
                     PieceType = ItemAndPieceType.Fastener,
                     Quantity = attachingFastenerPiece.Quantity,
-                    Usage = StockLengthUsageTypes.Standard.ToString(),
+                    Usage = StockLengthUsageTypes.Regular.ToString(),
                     ModelEntityPieceId = modelItem.ID
                 };
 

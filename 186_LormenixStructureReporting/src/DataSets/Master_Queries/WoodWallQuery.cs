@@ -268,7 +268,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 					// The first opening is extended down by the full wall height, so an opening
 					// below it that overlaps horizontally counts as stacked. Only the first
 					// opening of the pair is extended.
-					polygon.ExtendSide((float)(panel.TopHeight - panel.BottomHeight), Polygon4.SideType.Bottom);
+					polygon.ExtendSide((float)(panel.TopHeight - panel.BottomHeight), Polygon4.SideType.Right);
 					if (polygon.Intersects(poly, Daldaren.Shared.Units.ToleranceDistance))
 					{
 						result = true;

@@ -1036,7 +1036,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
                 {
                     totalTextHeight += textLineInfo.Height;
                 }
-                float verticalSpacePermitted = border.GetSideSegment(Daldaren.Geometry.Polygon4.SideType.LeftVertical).Length();
+                float verticalSpacePermitted = border.GetSideSegment(Daldaren.Geometry.Polygon4.SideType.Start).Length();
                 float differenceInSpace = (float)(verticalSpacePermitted - totalTextHeight);
                 if ((textAlignment == AnnotationBubbleDialogProperties.AlignmentOptions.Middle) && (differenceInSpace > Daldaren.Shared.Units.TolSixtyFourthInchToInternal))
                 {

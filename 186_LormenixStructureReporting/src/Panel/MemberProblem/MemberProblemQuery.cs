@@ -266,7 +266,7 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 					// rather than shown as zero.
 					if (height > 0)
 					{
-						memberProblemRow.HeightAboveGround = UnitsFactory.DefaultInstance.InternalToDisplayString(height, Units.Type.DISTANCE);
+						memberProblemRow.HeightAboveGround = UnitsFactory.DefaultInstance.InternalToDisplayString(height, Units.Type.Distance);
 					}
 				}
 
@@ -1104,7 +1104,7 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 		/// </summary>
 		private string ConvertSeatLengthToString(float seatLength)
 		{
-			return seatLength == 0 ? na : UnitsFactory.DefaultInstance.InternalToDisplayString(seatLength, Units.Type.DISTANCE);
+			return seatLength == 0 ? na : UnitsFactory.DefaultInstance.InternalToDisplayString(seatLength, Units.Type.Distance);
 		}
 
 		/// <summary>

@@ -930,7 +930,7 @@ namespace LormeNix.Structure.Reporting.Panel.Production
                         // Each opening is stretched downward, by a large fixed amount, so any
                         // other opening that meets it, including ones lying below it, counts as
                         // stacked.
-                        poly1.ExtendSide(1000.0f, Polygon4.SideType.Bottom);
+                        poly1.ExtendSide(1000.0f, Polygon4.SideType.Right);
                         stacked = poly1.Intersects(poly2, Units.ToleranceDistance);
 
                         if (stacked)

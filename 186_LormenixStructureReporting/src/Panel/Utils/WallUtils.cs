@@ -1292,7 +1292,7 @@ public static class WallUtils
 					};
 				}
 			}
-			IProductCosting costing = Daldaren.SuiteHelpers.Costing.GetCosting(suiteMaterial, costCategoryHandle, settings, LormeNix.Materials.Common.StockLengthUsageTypes.Include, null);
+			IProductCosting costing = Daldaren.SuiteHelpers.Costing.GetCosting(suiteMaterial, costCategoryHandle, settings, LormeNix.Materials.Common.StockLengthUsageTypes.Assigned, null);
 			costMethod = costing.CostMethod;
 			// With no cost type, ItemCost stays 0. Price selects the unit price, and Cost selects
 			// the unit cost.
@@ -1314,7 +1314,7 @@ public static class WallUtils
 		{
 			// Any other material is costed by the stock length chosen for the requested length,
 			// converted to suite units first.
-			IStockLengthProductCosting stockLengthCosting = Daldaren.SuiteHelpers.Costing.GetStockLengthCosting(suiteMaterial, suiteLength, LormeNix.Materials.Common.StockLengthUsageTypes.Include, costCategoryHandle, null, null);
+			IStockLengthProductCosting stockLengthCosting = Daldaren.SuiteHelpers.Costing.GetStockLengthCosting(suiteMaterial, suiteLength, LormeNix.Materials.Common.StockLengthUsageTypes.Assigned, costCategoryHandle, null, null);
 			costMethod = stockLengthCosting.CostMethod;
 			stockLength = stockLengthCosting.Length;
 			if (costType.HasValue)
@@ -1338,7 +1338,7 @@ public static class WallUtils
 		LormeNix.Materials.ModelAccess.ConsiderGroupHandle considerList = LormeNix.Materials.API.MaterialApi.MaterialLists.GetConsiderList(matBase.SelectedInventoryConsiderList.ID, suiteAppCat, true);
 		// Uses the job's FacilityAccessor, so curJob must not be null here, even though the
 		// earlier branch allows a null job.
-		float materialMaxStockLength = LormeNix.Materials.API.MaterialApi.Costs.GetMaterialMaxStockLength(suiteMaterial, considerList, LormeNix.Materials.Common.StockLengthUsageTypes.Estimating, curJob.FacilityAccessor.Organization);
+		float materialMaxStockLength = LormeNix.Materials.API.MaterialApi.Costs.GetMaterialMaxStockLength(suiteMaterial, considerList, LormeNix.Materials.Common.StockLengthUsageTypes.Assigned, curJob.FacilityAccessor.Organization);
 		float num2 = UnitsFactory.DefaultInstance.DistanceFromSuite(materialMaxStockLength);
 		// Marks lengths longer than the longest estimating stock length, plus tolerance, as over
 		// length. A length of 0 is never over length.

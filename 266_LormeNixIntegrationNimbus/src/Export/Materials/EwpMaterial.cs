@@ -81,7 +81,7 @@ namespace LormeNix.Integration.Nimbus.Export.Materials
             var quantity = ewpPieces.Sum(e => e.Quantity);
             // The cost is looked up for the group's stock length, so the same material can have
             // different unit prices at different lengths.
-            var cost = _costingService.GetMaterialCost(MaterialCategory.EWP, ewpPiece.Piece.MaterialKey, (float)ewpPiece.EWPKey.Length, 0f, 0, CostConsumptionProductType.Unit, StockLengthUsageTypes.NominalStockLength);
+            var cost = _costingService.GetMaterialCost(MaterialCategory.EWP, ewpPiece.Piece.MaterialKey, (float)ewpPiece.EWPKey.Length, 0f, 0, CostConsumptionProductType.Unit, StockLengthUsageTypes.Regular);
 
             return new EwpAdapter
             {

@@ -60,7 +60,7 @@ namespace LormeNix.Integration.Nimbus.Export.Materials
             // The price is per stock length, so each stock length of the same timber is priced on
             // its own line.
             var cost = _costingService.GetMaterialCost(MaterialCategory.DimensionLumber, piece.MaterialKey, (float)lumberKey.StockLength, 0f, 0, 
-                                                       CostConsumptionProductType.Unit, StockLengthUsageTypes.NominalStockLength);
+                                                       CostConsumptionProductType.Unit, StockLengthUsageTypes.Regular);
 
             return new RectangularTimberAdapter
             {

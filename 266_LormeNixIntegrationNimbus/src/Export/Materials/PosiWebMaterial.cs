@@ -81,7 +81,7 @@ namespace LormeNix.Integration.Nimbus.Export.Materials
                                                                     0,
                                                                     0,
                                                                     CostConsumptionProductType.Unit,
-                                                                    StockLengthUsageTypes.NominalStockLength);
+                                                                    StockLengthUsageTypes.Regular);
                 
                                                                 
                 // The summed count is rounded up once per group, not per member. For example, 0.5
