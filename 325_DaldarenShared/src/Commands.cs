@@ -114,6 +114,8 @@ namespace Daldaren.Shared
         NavbarItem = None,
         SimpleTextView = References,
         AllViews = long.MaxValue,
+        // Read by the suite's tests under this name: every view.
+        All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,
         AllViewButPlan3d = AllViews & ~(Plan | All3DViews),
@@ -354,6 +356,8 @@ namespace Daldaren.Shared
                 None = Close + 1,
                 // A message offering Yes, No and Cancel (parts 047, 296 and 332).
                 YesNoCancel = 9,
+                // Read by the suite's tests under this name: OK and Cancel.
+                OKCancel = ShowOKCancel,
             }
         }
     }

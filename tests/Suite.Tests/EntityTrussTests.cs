@@ -34,7 +34,7 @@ namespace Suite.Tests
             public TrussDesignDataCache Cache => (TrussDesignDataCache)DesignDataCache;
         }
 
-        private static float Mm(float mm) => UnitsFactory.DefaultInstance.DistanceToInternal(mm, Units.LengthUnits.MM);
+        private static float Mm(float mm) => UnitsFactory.DefaultInstance.DistanceToInternal(mm, Units.LengthUnits.mm);
 
         // A common truss 96 long: heels 10 high, peak 40 at the middle; bottom chord at 0.
         private static PlacedRoofTruss CommonTruss()

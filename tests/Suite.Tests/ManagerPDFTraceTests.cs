@@ -19,7 +19,7 @@ namespace Suite.Tests
         {
             var selection = new HitTestDetailCollection();
             foreach (var trace in traces)
-                selection.Add(new HitTestDetail { ClosestEntitySegment = new EntitySegment(trace, Mask.Zero, 0, ViewType.AllViews) });
+                selection.Add(new HitTestDetail { ClosestEntitySegment = new EntitySegment(trace, Mask.Zero, 0, ViewType.All) });
             return selection;
         }
 
@@ -61,7 +61,7 @@ namespace Suite.Tests
             Assert.Equal(new[] { "100%", "75%", "50%", "25%" }, opacity.Definition.Parameters[AdjustPDFAlphaCommand.ParamAlpha].StandardValues);
 
             opacity.Parameters.Push(new UserCommandParameter(AdjustPDFAlphaCommand.ParamAlpha, "75%"));
-            Assert.True(manager.RouteCommand(opacity, ViewType.AllViews));
+            Assert.True(manager.RouteCommand(opacity, ViewType.All));
             Assert.True(manager.HasActiveCommand());
             Assert.Equal(CommandStep.CommandStatus.CommandComplete, manager.GetNextCommandStep().CommandCurrentStatus);
 
@@ -84,7 +84,7 @@ namespace Suite.Tests
             Assert.Equal(new[] { "50%" }, opacity.Definition.Parameters[AdjustPDFAlphaCommand.ParamAlpha].SelectedValues);
 
             opacity.Parameters.Push(new UserCommandParameter(AdjustPDFAlphaCommand.ParamAlpha, "60%"));
-            manager.RouteCommand(opacity, ViewType.AllViews);
+            manager.RouteCommand(opacity, ViewType.All);
             manager.GetNextCommandStep();
             Assert.Equal(0f, trace.Properties.Transparency);
         }

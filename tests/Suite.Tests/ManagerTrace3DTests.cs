@@ -51,11 +51,11 @@ namespace Suite.Tests
             manager = new ManagerTrace3D(portal);
             manager.AddCommands();
             Command import = manager.AllValidCommands[0].SubCommands[0];
-            Assert.True(manager.RouteCommand(import, ViewType.AllViews));
+            Assert.True(manager.RouteCommand(import, ViewType.All));
 
             CommandStep step = manager.GetNextCommandStep();
             Assert.Equal(CommandStep.MessageSettings.MessageForm.OpenFileMessage, step.UserMessage.Form);
-            step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.ShowOKCancel;
+            step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.OKCancel;
             step.UserMessage.Message = fileName;
             Assert.True(manager.CommandStepUserResults(step));
             Assert.Equal(CommandStep.CommandStatus.Completed, manager.GetNextCommandStep().CommandCurrentStatus);

@@ -19,7 +19,7 @@ namespace Suite.Tests
             public IEntity EntityChanged => null;
             public EntityAction ActionChanged => EntityAction.Add;
             public GroupPrimitive PrimitiveBuffer => null;
-            public EntityChangeType ChangeType => EntityChangeType.UPDATE;
+            public EntityChangeType ChangeType => EntityChangeType.Changed;
         }
 
         // Change log: one entry per entity and table, a repeat change merged into it, a delete moving

@@ -170,7 +170,7 @@ namespace Suite.Tests
             });
             BaseCommand command = ((IFileImporterCommand)Importer()).GetExternalCommand(portal, 7, null);
 
-            Assert.True(command.RouteCommand(ViewType.AllViews));
+            Assert.True(command.RouteCommand(ViewType.All));
             CommandStep step = command.GetNextCommandStep();
             Assert.Equal(CommandStep.MessageSettings.MessageForm.OpenFileMessage, step.UserMessage.Form);
             Assert.Equal("Truss Model File (*.tmdl)|*.tmdl", step.UserMessage.Filter);

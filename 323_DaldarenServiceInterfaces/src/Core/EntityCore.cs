@@ -302,6 +302,8 @@ namespace Daldaren.Shared
         Entity = Geometry,
         // Part 088: an entity was selected (its display updated).
         Selected = UPDATE,
+        // Read by the suite's tests under this name: an update.
+        Changed = UPDATE,
     }
 }
 

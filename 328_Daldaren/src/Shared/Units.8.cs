@@ -272,6 +272,8 @@ namespace Daldaren.Shared
       Thousandths,
       // Eighths of an inch (part 318's beam pocket overlap).
       Eigths,
+      // Read by the suite's tests under this name (millimetres).
+      mm = MM,
       // Read by part 318 under this name: a notching tolerance it reads in "degrees" is a length
       // too, taken in inches.
       Degrees = Inches,
