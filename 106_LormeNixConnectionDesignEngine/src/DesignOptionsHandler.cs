@@ -197,7 +197,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								if (!DesignFailureLogUtilities.IsLoadingConditionFailed(
 										standardConnectionLog))
 									DesignFailureLogUtilities.Add(standardConnectionLog,
-										StandardConnectionCheckStatus.Success);
+										StandardConnectionCheckStatus.Passed);
 								standardConnectionLogs.Add(standardConnectionLog);
 							}
 						}
@@ -247,7 +247,7 @@ namespace LormeNix.ConnectionDesign.Engine
 										if (!DesignFailureLogUtilities.IsFailed(
 												standardConnectionLog))
 											DesignFailureLogUtilities.Add(standardConnectionLog,
-												StandardConnectionCheckStatus.Success);
+												StandardConnectionCheckStatus.Passed);
 										standardConnectionLogs.Add(standardConnectionLog);
 									}
 								}
@@ -283,7 +283,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						ret = false;
 						if (shouldLog)
 							DesignFailureLogUtilities.Add(standardConnectionLog,
-								StandardConnectionCheckStatus.WindSpeedMismatch);
+								StandardConnectionCheckStatus.FailLoadingConditionWindSpeed);
 					}
 				}
 				else
@@ -291,7 +291,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					ret = false;
 					if (shouldLog)
 						DesignFailureLogUtilities.Add(standardConnectionLog,
-							StandardConnectionCheckStatus.WindSpeedMismatch);
+							StandardConnectionCheckStatus.FailLoadingConditionWindSpeed);
 				}
 				if (connection.DeadLoad.HasValue)
 				{
@@ -302,7 +302,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						ret = false;
 						if (shouldLog)
 							DesignFailureLogUtilities.Add(standardConnectionLog,
-								StandardConnectionCheckStatus.DeadLoadMismatch);
+								StandardConnectionCheckStatus.FailLoadingConditionDeadLoad);
 					}
 				}
 				else
@@ -310,7 +310,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					ret = false;
 					if (shouldLog)
 						DesignFailureLogUtilities.Add(standardConnectionLog,
-							StandardConnectionCheckStatus.DeadLoadMismatch);
+							StandardConnectionCheckStatus.FailLoadingConditionDeadLoad);
 				}
 				if (connection.LiveLoad.HasValue)
 				{
@@ -321,7 +321,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						ret = false;
 						if (shouldLog)
 							DesignFailureLogUtilities.Add(standardConnectionLog,
-								StandardConnectionCheckStatus.LiveLoadMismatch);
+								StandardConnectionCheckStatus.FailLoadingConditionLiveLoad);
 					}
 				}
 				else
@@ -329,7 +329,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					ret = false;
 					if (shouldLog)
 						DesignFailureLogUtilities.Add(standardConnectionLog,
-							StandardConnectionCheckStatus.LiveLoadMismatch);
+							StandardConnectionCheckStatus.FailLoadingConditionLiveLoad);
 				}
 			}
 			return ret;
@@ -367,7 +367,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					ret = false;
 					if (shouldLog)
 						DesignFailureLogUtilities.Add(standardConnectionLog,
-							StandardConnectionCheckStatus.NoSupportedConstructs);
+							StandardConnectionCheckStatus.FailNoSupportedConstructs);
 					else
 						return false;
 				}
@@ -391,7 +391,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						ret = false;
 						if (shouldLog)
 							DesignFailureLogUtilities.Add(standardConnectionLog,
-								StandardConnectionCheckStatus.SpanMismatch);
+								StandardConnectionCheckStatus.FailSupportedSpan);
 					}
 				}
 
@@ -438,7 +438,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								ret = false;
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
-										StandardConnectionCheckStatus.MaterialMismatch);
+										StandardConnectionCheckStatus.FailSupportedDataMaterialType);
 								else
 									return false;
 							}
@@ -452,7 +452,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								ret = false;
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
-										StandardConnectionCheckStatus.EntityTypeMismatch);
+										StandardConnectionCheckStatus.FailSupportedEntityType);
 								else
 									return false;
 							}
@@ -480,7 +480,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								ret = false;
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
-										StandardConnectionCheckStatus.EntityTypeMemberMismatch);
+										StandardConnectionCheckStatus.FailSupportedEntityTypeMember);
 								else
 									return false;
 							}

@@ -19,11 +19,11 @@ namespace LormeNix.Structure.Integration
 			IEnumerable<ILibraryGroup> groups = null;
 
 			var settingsAccessor = LibraryManager.CreateLibrarySettingsAccessor(org.Id);
-			if (type == WoodWallComponentType.Assembly)
+			if (type == WoodWallComponentType.Subassembly)
 			{
 				groups = GetSubassemblies(settingsAccessor);
 			}
-			else if (type == WoodWallComponentType.Opening)
+			else if (type == WoodWallComponentType.OpeningAssembly)
 			{
 				groups = GetOpenings(settingsAccessor);
 			}

@@ -22,27 +22,27 @@ namespace Daldaren.Entity
             switch (component.ComponentTypeName)
             {
                 case WoodWallComponent.AccessoryBlocking: return Integration.FramingModel.WoodWallComponentType.AccessoryBlocking;
-                case WoodWallComponent.Subassembly: return Integration.FramingModel.WoodWallComponentType.SubAssembly;
+                case WoodWallComponent.Subassembly: return Integration.FramingModel.WoodWallComponentType.Subassembly;
                 case WoodWallComponent.BeamPocket: return Integration.FramingModel.WoodWallComponentType.BeamPocket;
-                case WoodWallComponent.CommonStuds: return Integration.FramingModel.WoodWallComponentType.CommonStud;
-                case WoodWallComponent.CriticalStud: return Integration.FramingModel.WoodWallComponentType.CriticalStud;
+                case WoodWallComponent.CommonStuds: return Integration.FramingModel.WoodWallComponentType.CommonStuds;
+                case WoodWallComponent.CriticalStud: return Integration.FramingModel.WoodWallComponentType.CriticalStuds;
                 // Start and end studs both map to EndStud; the framing model does not tell the two
                 // ends apart.
                 case WoodWallComponent.StartStud:
-                case WoodWallComponent.EndStud: return Integration.FramingModel.WoodWallComponentType.EndStud;
+                case WoodWallComponent.EndStud: return Integration.FramingModel.WoodWallComponentType.EndStuds;
                 case WoodWallComponent.Junction: return Integration.FramingModel.WoodWallComponentType.Junction;
-                case WoodWallComponent.Opening: return Integration.FramingModel.WoodWallComponentType.Opening;
-                case WoodWallComponent.PitchBreak: return Integration.FramingModel.WoodWallComponentType.PitchBreak;
-                case WoodWallComponent.TopPlate: return Integration.FramingModel.WoodWallComponentType.TopPlate;
-                case WoodWallComponent.BottomPlate: return Integration.FramingModel.WoodWallComponentType.BottomPlate;
+                case WoodWallComponent.Opening: return Integration.FramingModel.WoodWallComponentType.OpeningAssembly;
+                case WoodWallComponent.PitchBreak: return Integration.FramingModel.WoodWallComponentType.PitchBreaks;
+                case WoodWallComponent.TopPlate: return Integration.FramingModel.WoodWallComponentType.TopPlates;
+                case WoodWallComponent.BottomPlate: return Integration.FramingModel.WoodWallComponentType.BottomPlates;
                 case WoodWallComponent.Portal: return Integration.FramingModel.WoodWallComponentType.Portal;
-                case WoodWallComponent.ShearPanel: return Integration.FramingModel.WoodWallComponentType.ShearPanel;
+                case WoodWallComponent.ShearPanel: return Integration.FramingModel.WoodWallComponentType.SheerPanel;
                 case WoodWallComponent.Sheathing: return Integration.FramingModel.WoodWallComponentType.Sheathing;
-                case WoodWallComponent.StripBrace: return Integration.FramingModel.WoodWallComponentType.StripBrace;
+                case WoodWallComponent.StripBrace: return Integration.FramingModel.WoodWallComponentType.StripBracing;
                 case WoodWallComponent.CavityFiller: return Integration.FramingModel.WoodWallComponentType.CavityFiller;
                 // Any name not listed here, including a new component kind, maps to Unknown
                 // instead of throwing, so adding a kind needs a matching case here.
-                default: return Integration.FramingModel.WoodWallComponentType.Unknown;
+                default: return Integration.FramingModel.WoodWallComponentType.Miscellaneous;
             }
         }
     }

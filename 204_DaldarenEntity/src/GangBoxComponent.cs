@@ -467,7 +467,7 @@ namespace Daldaren.Entity
 				{
 					polygonN = new PolygonN(crippleFabricationRegions.BoundingRegion.RegionPolygon);
 				}
-				if (openingAssembly.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.None || openingAssembly.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.None)
+				if (openingAssembly.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.DoNotExtend || openingAssembly.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.DoNotExtend)
 				{
 					headerRegions = openingAssembly.HeaderRegions;
 				}

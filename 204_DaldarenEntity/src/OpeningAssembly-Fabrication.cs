@@ -42,7 +42,7 @@ namespace Daldaren.Entity
                      AvailableRegions.TopMostY : HeaderRegions.BottomMostY;
 
             //Create members and materials
-            if (Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.NoPacking && Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.Framing)
+            if (Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.DoNotExtend && Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.KingStud)
             {
                 if (fabricateLeft)
                 {
@@ -53,7 +53,7 @@ namespace Daldaren.Entity
                     CreateMembersToTopHeight(ndms, MemberType.ExtendedHeaderLeftPacking, start, ndms.SelectedMaterialPly, topMost, false, 0.0f, out float left);
                 }
             }
-            if (Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.NoPacking && Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.Framing)
+            if (Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.DoNotExtend && Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.KingStud)
             {
                 if (fabricateRight)
                 {

@@ -881,8 +881,8 @@ namespace Daldaren.Entity
 		public bool IsHeaderExtendedBySpecificDistance()
 		{
 			// This is true if either end uses a fixed distance. The other end may use any method.
-			if ((Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExtendFixedDistance) ||
-				(Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExtendFixedDistance))
+			if ((Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExactLength) ||
+				(Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExactLength))
 			{
 				return true;
 			}
@@ -892,16 +892,16 @@ namespace Daldaren.Entity
 
 		public bool IsHeaderExtendedToEndOfPanel(out bool leftExtended, out bool rightExtended)
 		{
-			leftExtended = (Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExtendToEnd);
-			rightExtended = (Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExtendToEnd);
+			leftExtended = (Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExtendToWallOuter);
+			rightExtended = (Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExtendToWallOuter);
 
 			return leftExtended || rightExtended;
 		}
 
 		public bool IsHeaderExtendedToNearestStud(out bool leftExtended, out bool rightExtended)
 		{
-			leftExtended = (Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExtendToStud);
-			rightExtended = (Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExtendToStud);
+			leftExtended = (Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.KingStudIfOneStudAway);
+			rightExtended = (Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.KingStudIfOneStudAway);
 
 			return leftExtended || rightExtended;
 		}

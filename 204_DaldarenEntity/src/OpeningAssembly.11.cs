@@ -41,28 +41,28 @@ namespace Daldaren.Entity
             bool extended = true;
             // The header counts as extended unless every extension resolves to nothing: each end
             // either not extended or a user-defined range of zero.
-            if (Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.NoExtend && Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.NoExtend)
+            if (Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.DoNotExtend && Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.DoNotExtend)
             {
                 extended = false;
             }
 
             // Left end is a user-defined range without extension and the right end is not extended.
-            if ((Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.UserDefinedRange) && Properties.HeaderStartExtension == 0 &&
-                Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.NoExtend)
+            if ((Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExactLength) && Properties.HeaderStartExtension == 0 &&
+                Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.DoNotExtend)
             {
                 extended = false;
             }
 
             // Right end is a user-defined range without extension and the left end is not extended.
-            if ((Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.UserDefinedRange) && Properties.HeaderEndExtension == 0 &&
-                Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.NoExtend)
+            if ((Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExactLength) && Properties.HeaderEndExtension == 0 &&
+                Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.DoNotExtend)
             {
                 extended = false;
             }
 
             // When both extensions are user-defined range and both extensions are zero, no header extensions are defined.
-            if ((Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.UserDefinedRange) && Properties.HeaderStartExtension == 0 &&
-                Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.UserDefinedRange && Properties.HeaderEndExtension == 0)
+            if ((Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExactLength) && Properties.HeaderStartExtension == 0 &&
+                Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExactLength && Properties.HeaderEndExtension == 0)
             {
                 extended = false;
             }

@@ -63,7 +63,7 @@ namespace Daldaren.Entity
 
 				info.fillerCripplesFabricationInfo.mat = GetFillerCrippleMaterial(info.fillerCripplesFabricationInfo.mat, properties, info.HeaderBottom, info.fillerCripplesFabricationInfo.bottom);
 				
-				if (layout == CrippleLayoutEnum.SingleInEachBay || layout == CrippleLayoutEnum.SingleAtSupport)
+				if (layout == CrippleLayoutEnum.EqualSpaced || layout == CrippleLayoutEnum.SingleAtSupport)
 				{
 					float start = FindIntermediateCrippleStartLocation(info.fillerCripplesFabricationInfo.startMost, info.fillerCripplesFabricationInfo.endMost, info.fillerCripplesFabricationInfo.spacing, info.fillerCripplesFabricationInfo.width, layout, false);
 					// Cripples are placed while their start is less than endMost minus one width,
@@ -80,7 +80,7 @@ namespace Daldaren.Entity
 						start += info.fillerCripplesFabricationInfo.spacing;
 					}
 				}
-				else if (layout == CrippleLayoutEnum.SingleCenteredInFillerAssemblyExtents)
+				else if (layout == CrippleLayoutEnum.EqualCenterOut)
 				{
 					float startMost = FindCenterOutCrippleStartLocation(info.fillerCripplesFabricationInfo.startMost, info.fillerCripplesFabricationInfo.endMost, info.fillerCripplesFabricationInfo.width, info.fillerCripplesFabricationInfo.spacing, out _);
 					var endMost = info.fillerCripplesFabricationInfo.endMost - info.fillerCripplesFabricationInfo.width;
@@ -92,7 +92,7 @@ namespace Daldaren.Entity
 						startMost += info.fillerCripplesFabricationInfo.spacing;
 					}
 				}
-				else if (layout == CrippleLayoutEnum.EquallySpaced)
+				else if (layout == CrippleLayoutEnum.EqualLeftAndRight)
 				{
 					float spacing = info.fillerCripplesFabricationInfo.spacing;
 					float end = info.fillerCripplesFabricationInfo.endMost - info.fillerCripplesFabricationInfo.width;
@@ -104,7 +104,7 @@ namespace Daldaren.Entity
 					// tolerance, and the material and plies match. Otherwise the filler is laid
 					// out on its own.
 					bool applySpacing = ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.Door &&
-							   props.IncludeSill && props.SillCrippleLayout == CrippleLayoutEnum.EquallySpaced &&
+							   props.IncludeSill && props.SillCrippleLayout == CrippleLayoutEnum.EqualLeftAndRight &&
 							   Math.Abs(GetCrippleSpacing(MemberType.SillCripple) - info.fillerCripplesFabricationInfo.spacing) < Units.ToleranceDistance
 							   && DoesFillerAndSillCrippleMaterialMatch(info);
 

@@ -206,7 +206,7 @@ namespace Daldaren.Entity
                 // info.mainHdrProps.
                 CrippleLayoutEnum hdrLayout = Properties.HeaderCrippleLayout;
 
-                if (hdrLayout == CrippleLayoutEnum.EqualSpaced || hdrLayout == CrippleLayoutEnum.EqualRightToLeft)
+                if (hdrLayout == CrippleLayoutEnum.EqualSpaced || hdrLayout == CrippleLayoutEnum.EqualSpaced)
                 {
                     //Start from left to right
                     float location = FindIntermediateCrippleStartLocation(hdrCrippleInfo.startMost,

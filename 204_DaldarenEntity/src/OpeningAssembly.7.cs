@@ -464,7 +464,7 @@ namespace Daldaren.Entity
             {
                 switch (props.SillCrippleLayout)
                 {
-                    case CrippleLayoutEnum.CentralStops:
+                    case CrippleLayoutEnum.EqualSpaced:
                     case CrippleLayoutEnum.CentralCrosses:
                         {
                             crippleMemberStart = FindIntermediateCrippleStartLocation(intCrippleLeftMost, intCrippleRightMost, brokenLength, sillCrippleWidth, props.SillCrippleLayout, false);
@@ -501,15 +501,15 @@ namespace Daldaren.Entity
 
 
 
-                    case CrippleLayoutEnum.EvenlyDistributed:
-                    case CrippleLayoutEnum.EvenlySpaced:
+                    case CrippleLayoutEnum.EqualCenterOut:
+                    case CrippleLayoutEnum.EqualLeftAndRight:
                         {
                             float intCrippleAdjustedSpacing = brokenLength;
                             // Even layouts place cripples only between the flush cripples.
                             // Stepping uses the adjusted spacing returned by the start finder, not
                             // the raw spacing.
                             float crippleMemberEnd = intCrippleEnd - sillCripplePlyWidth;
-                            if (props.SillCrippleLayout == CrippleLayoutEnum.EvenlyDistributed)
+                            if (props.SillCrippleLayout == CrippleLayoutEnum.EqualCenterOut)
                             {
                                 crippleMemberStart = FindCenterOutCrippleStartLocation(intCrippleStart,
                                     intCrippleEnd, sillCripplePlyWidth, brokenLength, out intCrippleAdjustedSpacing);

@@ -549,9 +549,9 @@ namespace Daldaren.Entity
 
                 // A user-defined extension moves the allowed left edge further left, so a header
                 // running past the regions is still accepted.
-                if (thisAssembly.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.UserDefined)
+                if (thisAssembly.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExactLength)
                     leftEdge -= thisAssembly.Properties.HeaderStartExtension;
-                if (thisAssembly.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.UserDefined)
+                if (thisAssembly.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExactLength)
                     rightEdge += thisAssembly.Properties.HeaderEndExtension;
             }
 

@@ -283,7 +283,7 @@ namespace Daldaren.Entity
 			      }
 			      if( props.HeaderCripplePly > 0 )
 			      {
-				      if( props.HeaderCrippleLayout != CrippleLayoutEnum.DoNotFabricate )
+				      if( props.HeaderCrippleLayout != CrippleLayoutEnum.None )
 				      {
 					      headerCripplesFabricationInfo.createCripples = true;
 					      headerCripplesFabricationInfo.mat = nonDesignHeaderCrippleMaterial;

@@ -346,7 +346,7 @@ namespace Daldaren.Entity
             // A side hides its support properties when an opening extends its header on that side
             // by Support, or a portal component sits there. The start and end flags swap when the
             // wall starts at its right end.
-            if (parentWall.Entities.Any(entity => entity is OpeningAssembly openingAssembly && openingAssembly.Properties.ExtendHeaderLeftEndMethod == Shared.DisplayProperties.ExtendHeaderEnum.Support) ||
+            if (parentWall.Entities.Any(entity => entity is OpeningAssembly openingAssembly && openingAssembly.Properties.ExtendHeaderLeftEndMethod == Shared.DisplayProperties.ExtendHeaderEnum.ExtendToWallOuter) ||
                 parentWall.Entities.Any(entity => entity is PortalWoodComponent component && component.StartComponent))
             {
                 if (parentWall.StartsAtRightEnd)
@@ -358,7 +358,7 @@ namespace Daldaren.Entity
                     displayStartSupportProperties = false;
                 }
             }
-            if (parentWall.Entities.Any(entity => entity is OpeningAssembly openingAssembly && openingAssembly.Properties.ExtendHeaderRightEndMethod == Shared.DisplayProperties.ExtendHeaderEnum.Support) ||
+            if (parentWall.Entities.Any(entity => entity is OpeningAssembly openingAssembly && openingAssembly.Properties.ExtendHeaderRightEndMethod == Shared.DisplayProperties.ExtendHeaderEnum.ExtendToWallOuter) ||
                 parentWall.Entities.Any(entity => entity is PortalWoodComponent component && component.EndComponent))
             {
                 if (parentWall.StartsAtRightEnd)

@@ -340,7 +340,7 @@ namespace Daldaren.Entity
 
                 retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.CriticalStuds,
                                                             CriticalStudsGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.EndStud,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.EndStuds,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
@@ -348,7 +348,7 @@ namespace Daldaren.Entity
                 List<LormeNix.ModeledWall.IMemberContactArea> nailingContactAreas = GetNailingStudContactAreas(memberContactAreas);
                 retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.CriticalStuds,
                                                             CriticalStudsGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.EndStud,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.EndStuds,
                                                             nailingContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
@@ -369,14 +369,14 @@ namespace Daldaren.Entity
 
                 retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.TopPlates,
                                                             TopPlateGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlate,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlates,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
                 retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.BottomPlates,
                                                             BottomPlateGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlate,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlates,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
@@ -385,7 +385,7 @@ namespace Daldaren.Entity
                 // because each call excludes members claimed by earlier ones.
                 retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.CriticalStuds,
                                                             CommonStudsGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStud,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStuds,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
@@ -427,7 +427,7 @@ namespace Daldaren.Entity
 
                 retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.CriticalStuds,
                                                             EndStudsGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreak,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreaks,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
@@ -814,7 +814,7 @@ namespace Daldaren.Entity
                         List<LormeNix.ModeledWall.IMemberContactArea> filteredContactAreaList = FilterContactAreas(memberContactAreas, true);
                         PopulateWallDesignGroup(DesignGroupingType.CriticalStuds,
                                                 CriticalStudsGroupMemberTypes,
-                                                LormeNix.Integration.FramingModel.WoodWallComponentType.EndStud,
+                                                LormeNix.Integration.FramingModel.WoodWallComponentType.EndStuds,
                                                 filteredContactAreaList,
                                                 memberProblemWall);
                     }
@@ -841,7 +841,7 @@ namespace Daldaren.Entity
                     {
                         PopulateWallDesignGroup(DesignGroupingType.TopPlates,
                                                 TopPlateGroupMemberTypes,
-                                                LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlate,
+                                                LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlates,
                                                 memberContactAreas,
                                                 memberProblemWall);
                     }
@@ -850,7 +850,7 @@ namespace Daldaren.Entity
                     {
                         PopulateWallDesignGroup(DesignGroupingType.BottomPlates,
                                                 BottomPlateGroupMemberTypes,
-                                                LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlate,
+                                                LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlates,
                                                 memberContactAreas,
                                                 memberProblemWall);
                     }
@@ -859,7 +859,7 @@ namespace Daldaren.Entity
                     {
                         PopulateWallDesignGroup(DesignGroupingType.CriticalStuds,
                                                 CommonStudsGroupMemberTypes,
-                                                LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStud,
+                                                LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStuds,
                                                 memberContactAreas,
                                                 memberProblemWall);
 
@@ -910,7 +910,7 @@ namespace Daldaren.Entity
                     {
                         PopulateWallDesignGroup(DesignGroupingType.CriticalStuds,
                                                 EndStudsGroupMemberTypes,
-                                                LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreak,
+                                                LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreaks,
                                                 memberContactAreas,
                                                 memberProblemWall);
                     }
@@ -1169,7 +1169,7 @@ namespace Daldaren.Entity
                         List<LormeNix.Integration.FramingModel.WoodWallComponentType> fallbackComponentTypes =
                             new List<LormeNix.Integration.FramingModel.WoodWallComponentType>();
                         fallbackComponentTypes.Add(LormeNix.Integration.FramingModel.WoodWallComponentType.Cap);
-                        fallbackComponentTypes.Add(LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreak);
+                        fallbackComponentTypes.Add(LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreaks);
 
                         UpdateGroupsWithFallbackMemberType(members, memberAndFallbackTypes, fallbackComponentTypes, memberContactAreas, membersToExclude);
                     }
@@ -1187,14 +1187,14 @@ namespace Daldaren.Entity
                 return new List<LormeNix.Integration.FramingModel.WoodWallComponentType>()
                 {
                     LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
-                    LormeNix.Integration.FramingModel.WoodWallComponentType.EndStud,
+                    LormeNix.Integration.FramingModel.WoodWallComponentType.EndStuds,
                     LormeNix.Integration.FramingModel.WoodWallComponentType.BeamPocket,
-                    LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlate,
-                    LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlate,
-                    LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStud,
+                    LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlates,
+                    LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlates,
+                    LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStuds,
                     LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreakStud,
                     LormeNix.Integration.FramingModel.WoodWallComponentType.Cap,
-                    LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreak,
+                    LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreaks,
                     LormeNix.Integration.FramingModel.WoodWallComponentType.Post
                 };
             }
@@ -1471,8 +1471,8 @@ namespace Daldaren.Entity
         {
             switch (parentComponentType)
             {
-                case LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlate:
-                case LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlate:
+                case LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlates:
+                case LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlates:
                     return MembersParallel(memberContactArea);
 
                 case LormeNix.Integration.FramingModel.WoodWallComponentType.Cap:

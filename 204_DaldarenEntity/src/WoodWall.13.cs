@@ -322,7 +322,7 @@ namespace Daldaren.Entity
 				{
 					polygon2D.Add(new Point2D(UnitsFactory.DefaultInstance.DistanceToSuite(point2.X), UnitsFactory.DefaultInstance.DistanceToSuite(point2.Y + lift2)));
 				}
-				Location location = Location.LocationLeft;
+				Location location = Location.Left;
 				switch (item.View)
 				{
 				case ServiceInterfaces.WallNotching.NotchData.NotchView.Elevation:
@@ -336,11 +336,11 @@ namespace Daldaren.Entity
 					}
 					if (lineEq.IsVertical())
 					{
-						location = ((!(fPoint5.X < p.X)) ? Location.LocationRight : Location.LocationLeft);
+						location = ((!(fPoint5.X < p.X)) ? Location.Right : Location.Left);
 					}
 					else
 					{
-						location = ((!(fPoint5.Y < p.Y)) ? Location.LocationBottom : Location.LocationTop);
+						location = ((!(fPoint5.Y < p.Y)) ? Location.Bottom : Location.Top);
 					}
 					break;
 				}
@@ -348,7 +348,7 @@ namespace Daldaren.Entity
 				case ServiceInterfaces.WallNotching.NotchData.NotchView.Plan:
 					// Plan and wall-end notches take their face from the sign of FSign, and the
 					// sign is flipped when the member is mirrored from the right end.
-					location = ((!((!isRight) ? (item.FSign > 0f) : (0f - item.FSign > 0f))) ? Location.LocationBack : Location.LocationFront);
+					location = ((!((!isRight) ? (item.FSign > 0f) : (0f - item.FSign > 0f))) ? Location.Back : Location.Front);
 					break;
 				}
 				IRegularNotch regularNotch = new RegularNotch(num, UnitsFactory.DefaultInstance.DistanceToSuite(num3), UnitsFactory.DefaultInstance.DistanceToSuite(num4 - num3), UnitsFactory.DefaultInstance.DistanceToSuite(item.Depth), location, polygon2D, num2, NotchType.Irregular);

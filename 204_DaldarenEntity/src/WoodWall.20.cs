@@ -227,9 +227,9 @@ namespace Daldaren.Entity
                     // StudsAboveOpeningStyle or StudsBelowOpeningStyle further down then overrides
                     // header/filler or sill. So for the same import, the style strings win over
                     // this numeric layout.
-                    osp.HeaderCrippleLayout = oi.TopCrippleLayout == 0 ? CrippleLayoutEnum.Normal : CrippleLayoutEnum.Spaced;
-                    osp.FillerCrippleLayout = oi.TopCrippleLayout == 0 ? CrippleLayoutEnum.Normal : CrippleLayoutEnum.Spaced;
-                    osp.SillCrippleLayout = oi.TopCrippleLayout == 0 ? CrippleLayoutEnum.Normal : CrippleLayoutEnum.Spaced;
+                    osp.HeaderCrippleLayout = oi.TopCrippleLayout == 0 ? CrippleLayoutEnum.EqualSpaced : CrippleLayoutEnum.EqualLeftAndRight;
+                    osp.FillerCrippleLayout = oi.TopCrippleLayout == 0 ? CrippleLayoutEnum.EqualSpaced : CrippleLayoutEnum.EqualLeftAndRight;
+                    osp.SillCrippleLayout = oi.TopCrippleLayout == 0 ? CrippleLayoutEnum.EqualSpaced : CrippleLayoutEnum.EqualLeftAndRight;
                 }
 
                 if (oi.CrippleSpacing.HasValue)

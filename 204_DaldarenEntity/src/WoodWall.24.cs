@@ -343,11 +343,11 @@ namespace Daldaren.Entity {
 
                 // An opening with no header extension on either end is accepted. If either end is
                 // extended, both ends must use GableEnd.
-                if (currOpening.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.None
-                    || currOpening.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.None)
+                if (currOpening.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.DoNotExtend
+                    || currOpening.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.DoNotExtend)
                 {
-                    if (currOpening.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.GableEnd
-                        || currOpening.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.GableEnd)
+                    if (currOpening.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.ExtendToWallOuter
+                        || currOpening.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.ExtendToWallOuter)
                         return false;
                 }
             }

@@ -267,8 +267,8 @@ namespace Daldaren.Entity
       // Any user edit or an explicit extend method at either end is enough; the cut-to segments on
       // the header are checked only when neither applies.
       if (opening.UserModified
-        || opening.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.None
-        || opening.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.None
+        || opening.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.DoNotExtend
+        || opening.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.DoNotExtend
         )
       {
         return true;

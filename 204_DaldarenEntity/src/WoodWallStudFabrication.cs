@@ -110,8 +110,8 @@ namespace Daldaren.Entity
 
                     // The custom method also needs a nonzero extension; a custom method with zero
                     // extension adds no support on that side.
-                    leftExtendedByExtOption &= (open.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.Custom && open.Properties.HeaderStartExtension != 0.0f);
-                    rightExtendedByExtOption &= (open.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.Custom && open.Properties.HeaderEndExtension != 0.0f);
+                    leftExtendedByExtOption &= (open.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExactLength && open.Properties.HeaderStartExtension != 0.0f);
+                    rightExtendedByExtOption &= (open.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExactLength && open.Properties.HeaderEndExtension != 0.0f);
 
                     // create header supports
                     open.FabricateHeaderSupports(leftExtendedByExtOption, rightExtendedByExtOption);
@@ -239,7 +239,7 @@ namespace Daldaren.Entity
                         }
                         else {
                             if (comp is OpeningAssembly opening) {
-                                if (opening.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ToEndOfPanel) {
+                                if (opening.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExtendToWallOuter) {
                                     IsStartEndComponentList.Add(comp);
                                 }
                             }
@@ -261,7 +261,7 @@ namespace Daldaren.Entity
                         }
                         else {
                             if (comp is OpeningAssembly opening) {
-                                if (opening.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ToEndOfPanel) {
+                                if (opening.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExtendToWallOuter) {
                                     IsEndEndComponentList.Add(comp);
                                 }
                             }

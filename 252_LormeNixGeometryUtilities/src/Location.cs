@@ -96,19 +96,5 @@ namespace LormeNix.Geometry.Utilities
 		OutwardFacing = 0x100,
 		// Read by the load list (part 278): a load at the end location.
 		END = 0x200,
-		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		LEFT = Left,
-		RIGHT = Right,
-		// Part 299's names for values above.
-		NoCluePoint = None,
-		LeftPoint = Left,
-		RightPoint = Right,
-		// Part 204's names for a notch's face.
-		LocationLeft = Left,
-		LocationRight = Right,
-		LocationTop = Top,
-		LocationBottom = Bottom,
-		LocationFront = Front,
-		LocationBack = Back,
 	}
 }

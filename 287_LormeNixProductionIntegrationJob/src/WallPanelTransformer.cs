@@ -63,7 +63,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                 EntityTypeName = baseModelWall.WallTypeName,
                 Fasteners = GetFasteners(baseModelWall.SheathingFasteners),
                 FloorLevel = baseModelWall.LevelName,
-                HasOpenings = baseModelWall.Parts.OfType<IWoodWallComponent>().Any(c => c.ComponentType == WoodWallComponentType.Roughopening),
+                HasOpenings = baseModelWall.Parts.OfType<IWoodWallComponent>().Any(c => c.ComponentType == WoodWallComponentType.OpeningAssembly),
                 Height = Helper.ConvertLength(baseModelWall.Height),
                 IsInterior = baseModelWall.IsInterior,
                 IsRaked = baseModelWall.IsRaked,
@@ -133,7 +133,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
         private WallComponentDTO GetWallComponent(IWoodWallComponent wallComponent)
         {
             //Sheathing
-            if (wallComponent.ComponentType == WoodWallComponentType.SheathingZone)
+            if (wallComponent.ComponentType == WoodWallComponentType.Sheathing)
             {
                 return new WallSheetZoneDTO
                 {

@@ -1277,7 +1277,7 @@ namespace LormeNix.TrussHelper
                     // 1 mm to find whether the notch touches the left or right edge of the member.
                     if (notch.Type == NotchType.BackScabTruss || notch.Type == NotchType.FrontScabTruss)
                     {
-                        Location loc = Location.NoCluePoint;
+                        Location loc = Location.None;
                         for (int i = 0; i < notch.Polygon.Count; i++)
                         {
                             minNotchX = Math.Min(notch.Polygon[i].x, minNotchX);
@@ -1288,11 +1288,11 @@ namespace LormeNix.TrussHelper
 
                         if (Tolerance.IsNearEqual(minNotchX, minX, Tolerance.Onemm))
                         {
-                            loc = Location.LeftPoint;
+                            loc = Location.Left;
                         }
                         else if (Tolerance.IsNearEqual(maxNotchX, maxX, Tolerance.Onemm))
                         {
-                            loc = Location.RightPoint;
+                            loc = Location.Right;
                         }
 
                         // When notch points 2 and 3 share an x value on that edge, both are moved
@@ -1302,10 +1302,10 @@ namespace LormeNix.TrussHelper
                         {
                             if (Tolerance.IsNearEqual(driftedNotchPolygon[2].x, driftedNotchPolygon[3].x, 0.001f))
                             {
-                                if (loc == Location.LeftPoint || loc == Location.RightPoint)
+                                if (loc == Location.Left || loc == Location.Right)
                                 {
                                     Line notchOppLine;
-                                    Line notchVert = Lines.CalcLineVert(loc == Location.LeftPoint ? minX : maxX);
+                                    Line notchVert = Lines.CalcLineVert(loc == Location.Left ? minX : maxX);
                                     if (Tolerance.IsNearEqual(driftedNotchPolygon[2].x, notchVert.C, 0.1f))
                                     {
                                         if (Tolerance.IsNearEqual(driftedNotchPolygon[3].x, notchVert.C, 0.001f))

@@ -225,7 +225,7 @@ namespace LormeNix.Utilities
                     ModifyPtsToOffset(ref ptStart, ref ptEnd, elimFraction, 0);
                     Line ln1 = Lines.CalcLinePointAngle(ptStart, fAngleRad, 0);
                     Line ln2 = Lines.CalcLinePointAngle(ptEnd, fAngleRad, 0);
-                    if (bCanadianEng && panel.iTypeDesign == PanelDesignType.CS_WEB && panel.iLeft_or_Right == Location.RIGHT && panel.BracingPermanent.BrType == BracingTypeFlag.WSWEB_ELIM_DIAG)
+                    if (bCanadianEng && panel.iTypeDesign == PanelDesignType.CS_WEB && panel.iLeft_or_Right == Location.Right && panel.BracingPermanent.BrType == BracingTypeFlag.WSWEB_ELIM_DIAG)
                     {
                         //faceout surface top Left  and bottom right eliminators on on side and top right and bottom left on the other for Canadian
                         CreateAnEliminator(trussObject, mpList, ln1, ln2, fAngleDeg, fVertical, bracingDepth, BRACE_BELOW);
@@ -583,7 +583,7 @@ namespace LormeNix.Utilities
             for (int i = 0; i < chord.panels.Count; i++)
             {
                 EngrPanel panel = chord.panels[i];
-                if (panel.iTypeDesign == PanelDesignType.CS_WEB && panel.iLeft_or_Right == Location.LEFT)
+                if (panel.iTypeDesign == PanelDesignType.CS_WEB && panel.iLeft_or_Right == Location.Left)
                     fCS_Top = true;
             }
             EngrMember engr1 = Get1stEngineeringMemberInChord(chord);

@@ -18,27 +18,10 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         QuickOrLinear = 3,            // 00000011
         AreaOrVolume = 12,            // 00001100
         All = 15,                     // 00001111
-        // The add material screen's names (part 182). Plain entry has no quick mode; each entry mode
-        // is its input's bit (the linear/area mode is linear, its inverse area), so every linear,
-        // area and volume mode is above Quick.
-        Basic = None,
-        QuickEntry = Quick,
-        LinearInput = Linear,
-        AreaInput = Area,
-        LinearArea = Linear,
-        LinearAreaInverse = Area,
+        // The add material screen's (part 182) linear and area entry.
         Both = Linear | Area,
-        QuickLinearSingleEntry = Linear,
-        QuickLinearAreaMultiEntry = Area,
-        QuickVolumeEntry = Volume,
-        // The modes a material category offers: members and beams by count or length, sheets by
-        // count or area, strip bracing by count or length; a user-defined stock-length category
-        // by its own length, any other by its children's measures.
-        TrussInputSet = QuickOrLinear,
+        // The modes a material category offers for sheets: by count or area.
         SheetingAndFloorSheeting = Quick | Area,
-        StripBracing = QuickOrLinear,
-        IcmQSelf = QuickOrLinear,
-        IcmQChildLen = All,
         // The standard item list's input modes, at the bits UserInputModeTypes gives them.
         ParametricInput = 16,
         PowerInput = 32,

@@ -8,8 +8,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// How far an opening's header reaches past the opening at one end (part 204's
     /// OpeningAssembly.GetHeaderExtension): not at all, by the set extension, over the king
     /// studs, to the nearest stud (over the king studs until the common studs stand), or to the
-    /// wall's outer framing. The names after the first five are the callers' other names for
-    /// them: the packing and support checks, the merge check and the older settings.
+    /// wall's outer framing.
     /// </summary>
     public enum ExtendHeaderEnum
     {
@@ -18,26 +17,13 @@ namespace Daldaren.Shared.DisplayProperties
         KingStud,
         KingStudIfOneStudAway,
         ExtendToWallOuter,
-        NoExtend = DoNotExtend,
-        None = DoNotExtend,
-        NoPacking = DoNotExtend,
-        UserDefinedRange = ExactLength,
-        UserDefined = ExactLength,
-        Custom = ExactLength,
-        ExtendFixedDistance = ExactLength,
-        Framing = KingStud,
-        ExtendToStud = KingStudIfOneStudAway,
-        ExtendToEnd = ExtendToWallOuter,
-        ToEndOfPanel = ExtendToWallOuter,
-        Support = ExtendToWallOuter,
-        GableEnd = ExtendToWallOuter
     }
 
     /// <summary>
     /// How an opening's header, filler or sill cripples are laid out (part 204's
     /// OpeningAssembly fabrication): none; on the stud grid from one end (at the supports for
     /// <see cref="SingleAtSupport"/>); from the middle out; or spaced equally between the flush
-    /// cripples. The later names are the callers' and the older settings' other names.
+    /// cripples.
     /// </summary>
     public enum CrippleLayoutEnum
     {
@@ -46,18 +32,6 @@ namespace Daldaren.Shared.DisplayProperties
         SingleAtSupport,
         EqualCenterOut,
         EqualLeftAndRight,
-        DoNotFabricate = None,
-        Standard = EqualSpaced,
-        Normal = EqualSpaced,
-        EqualRightToLeft = EqualSpaced,
-        CentralStops = EqualSpaced,
-        SingleInEachBay = EqualSpaced,
-        SingleCenteredInFillerAssemblyExtents = EqualCenterOut,
-        EvenlyDistributed = EqualCenterOut,
-        EquallySpaced = EqualLeftAndRight,
-        EvenlySpaced = EqualLeftAndRight,
-        Spaced = EqualLeftAndRight,
-        Custom = EqualLeftAndRight,
         // The central crossing layout, a case of its own beside the central stops in the sill
         // cripples' layout switch (part 204), so it takes a value of its own after the layouts.
         CentralCrosses = EqualLeftAndRight + 1

@@ -355,7 +355,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
 
         public bool IsQuickEntryModeAvailable
         {
-            get { return _addMaterial && !_isEditMaterialFromList && CheckIfQuickInputModeTypeAvailable(QuickInputModeTypes.QuickEntry); }
+            get { return _addMaterial && !_isEditMaterialFromList && CheckIfQuickInputModeTypeAvailable(QuickInputModeTypes.Quick); }
         }
 
         public bool IsLinearQuickInputModeAvailable
@@ -387,7 +387,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
         {
             // The flags are combined, so this holds only if the check accepts the full set of mode
             // types together.
-            get { return _addMaterial && !_isEditMaterialFromList && CheckIfQuickInputModeTypeAvailable(QuickInputModeTypes.QuickEntry | QuickInputModeTypes.Linear | QuickInputModeTypes.Area | QuickInputModeTypes.Volume); }
+            get { return _addMaterial && !_isEditMaterialFromList && CheckIfQuickInputModeTypeAvailable(QuickInputModeTypes.Quick | QuickInputModeTypes.Linear | QuickInputModeTypes.Area | QuickInputModeTypes.Volume); }
         }
 
         public bool IsCostVisible

@@ -441,8 +441,8 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
             // If Quick Input Mode is LinearArea, switch to quick linear areaInputMode
             if (quickInputModeType > QuickInputModeTypes.None)
             {
-                if (((quickInputModeType == QuickInputModeTypes.LinearArea) ||
-                     (quickInputModeType == QuickInputModeTypes.LinearAreaInverse)) &&
+                if (((quickInputModeType == QuickInputModeTypes.Linear) ||
+                     (quickInputModeType == QuickInputModeTypes.Area)) &&
                     !IsInLinearAreaInputMode)
                 {
                     ToggleQuickLinearAreaInputMode(true);

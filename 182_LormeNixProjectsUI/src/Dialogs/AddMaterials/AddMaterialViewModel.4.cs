@@ -578,11 +578,11 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
                 {
                     if (materialCategory.IsStockLength)
                     {
-                        return ((int)QuickInputModeTypes.IcmQSelf & (int)modeType) == (int)modeType;
+                        return ((int)QuickInputModeTypes.QuickOrLinear & (int)modeType) == (int)modeType;
                     }
                     else
                     {
-                        return ((int)QuickInputModeTypes.IcmQChildLen & (int)modeType) == (int)modeType;
+                        return ((int)QuickInputModeTypes.All & (int)modeType) == (int)modeType;
                     }
                 }
             }

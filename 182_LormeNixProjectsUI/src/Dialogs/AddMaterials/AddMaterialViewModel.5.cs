@@ -425,19 +425,19 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
             // Volume mode is checked first and wins if both flags are set.
             if (IsInVolumeInputMode)
             {
-                newModeToToggleTo = QuickInputModeTypes.QuickVolumeEntry;
+                newModeToToggleTo = QuickInputModeTypes.Volume;
             }
             else
             {
                 // The single-entry linear mode is preferred over the multi-entry linear/area mode
                 // when both are available.
-                if (CheckIfQuickInputModeTypeAvailable(QuickInputModeTypes.QuickLinearSingleEntry))
+                if (CheckIfQuickInputModeTypeAvailable(QuickInputModeTypes.Linear))
                 {
-                    newModeToToggleTo = QuickInputModeTypes.QuickLinearSingleEntry;
+                    newModeToToggleTo = QuickInputModeTypes.Linear;
                 }
-                else if (CheckIfQuickInputModeTypeAvailable(QuickInputModeTypes.QuickLinearAreaMultiEntry))
+                else if (CheckIfQuickInputModeTypeAvailable(QuickInputModeTypes.Area))
                 {
-                    newModeToToggleTo = QuickInputModeTypes.QuickLinearAreaMultiEntry;
+                    newModeToToggleTo = QuickInputModeTypes.Area;
                 }
             }
 
@@ -820,7 +820,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
                 {
                     // This relies on every linear, area and volume mode ordering at or above
                     // QuickLinearSingleEntry in the enum.
-                    if (compItem.QuickInputModeType >= QuickInputModeTypes.QuickLinearSingleEntry)
+                    if (compItem.QuickInputModeType >= QuickInputModeTypes.Linear)
                     {
                         // fire event to reset/recalc composite item for mode being toggled off
                         _eventAggregator.GetEvent<AddingItemIntoMaterialListEvent>().Publish(new AddingItemIntoMaterialListEventArgs(Prototype, _addedMaterialsGridViewModel.SelectedItemModel.Item));

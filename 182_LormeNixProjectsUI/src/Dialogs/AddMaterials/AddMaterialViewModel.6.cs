@@ -231,7 +231,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
 
                         switch (quickInputType)
                         {
-                            case QuickInputModeTypes.Basic:
+                            case QuickInputModeTypes.None:
                                 ExecuteAsync(_view.FocusOnLabel);
                                 break;
                             case QuickInputModeTypes.Quick:

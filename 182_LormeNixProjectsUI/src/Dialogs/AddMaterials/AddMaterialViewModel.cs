@@ -61,21 +61,21 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
         private readonly static IDictionary<Guid, QuickInputModeTypes> _materialCategoryIdQuickInputModeTypesMap = new Dictionary<Guid, QuickInputModeTypes>
         {
             { Guid.Empty, QuickInputModeTypes.None },
-            { MaterialCategoryKey.ConstructaBeamTypeId, QuickInputModeTypes.TrussInputSet },
-            { MaterialCategoryKey.FlitchBeamTypeId, QuickInputModeTypes.TrussInputSet },
-            { new Guid("FEAD54D6-FC38-4F9A-90A4-6C838F44DC6D"), QuickInputModeTypes.TrussInputSet },
-            { MaterialCategoryKey.GanglamTypeId, QuickInputModeTypes.TrussInputSet },
-            { MaterialCategoryKey.IShapeEWPTypeId, QuickInputModeTypes.TrussInputSet },
-            { MaterialCategoryKey.RectangularEWPTypeId, QuickInputModeTypes.TrussInputSet },
-            { MaterialCategoryKey.HybridTypeId, QuickInputModeTypes.TrussInputSet },
-            { MaterialCategoryKey.OddSizeTypeId, QuickInputModeTypes.TrussInputSet },
+            { MaterialCategoryKey.ConstructaBeamTypeId, QuickInputModeTypes.QuickOrLinear },
+            { MaterialCategoryKey.FlitchBeamTypeId, QuickInputModeTypes.QuickOrLinear },
+            { new Guid("FEAD54D6-FC38-4F9A-90A4-6C838F44DC6D"), QuickInputModeTypes.QuickOrLinear },
+            { MaterialCategoryKey.GanglamTypeId, QuickInputModeTypes.QuickOrLinear },
+            { MaterialCategoryKey.IShapeEWPTypeId, QuickInputModeTypes.QuickOrLinear },
+            { MaterialCategoryKey.RectangularEWPTypeId, QuickInputModeTypes.QuickOrLinear },
+            { MaterialCategoryKey.HybridTypeId, QuickInputModeTypes.QuickOrLinear },
+            { MaterialCategoryKey.OddSizeTypeId, QuickInputModeTypes.QuickOrLinear },
             { MaterialCategoryKey.SheetTypeId, QuickInputModeTypes.SheetingAndFloorSheeting },
-            { MaterialCategoryKey.SteelBeamTypeId, QuickInputModeTypes.TrussInputSet },
-            { MaterialCategoryKey.TimberTypeId, QuickInputModeTypes.TrussInputSet },
-            { MaterialCategoryKey.UDMIShapeTypeId, QuickInputModeTypes.TrussInputSet },
-            { MaterialCategoryKey.UDMRectangularTypeId, QuickInputModeTypes.TrussInputSet },
+            { MaterialCategoryKey.SteelBeamTypeId, QuickInputModeTypes.QuickOrLinear },
+            { MaterialCategoryKey.TimberTypeId, QuickInputModeTypes.QuickOrLinear },
+            { MaterialCategoryKey.UDMIShapeTypeId, QuickInputModeTypes.QuickOrLinear },
+            { MaterialCategoryKey.UDMRectangularTypeId, QuickInputModeTypes.QuickOrLinear },
             { MaterialCategoryKey.UDMSheetTypeId, QuickInputModeTypes.SheetingAndFloorSheeting },
-            { MaterialCategoryKey.UDMStripBracingTypeId, QuickInputModeTypes.StripBracing }
+            { MaterialCategoryKey.UDMStripBracingTypeId, QuickInputModeTypes.QuickOrLinear }
         };
 
         private readonly ObservableCollection<DisplayCategoryModel> _categories = new ObservableCollection<DisplayCategoryModel>();

@@ -348,9 +348,9 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
                 StockLengthListView = quickInputMessage.StockLengthListView;
                 _costCategory = quickInputMessage.CostCategory;
                 // Volume mode also shows the length input, so both flags are true in that mode.
-                IsLengthInputShown = quickInputMessage.InputMode == QuickInputModeTypes.LinearInput || 
+                IsLengthInputShown = quickInputMessage.InputMode == QuickInputModeTypes.Linear || 
                   quickInputMessage.InputMode == QuickInputModeTypes.Volume;
-                IsAreaInputShown = quickInputMessage.InputMode == QuickInputModeTypes.AreaInput;
+                IsAreaInputShown = quickInputMessage.InputMode == QuickInputModeTypes.Area;
                 IsVolumeInputShown = quickInputMessage.InputMode == QuickInputModeTypes.Volume;
                 IsRoundedToStockLength = UserSettings.AddMaterialRoundToStockLengthLinearInputSetting;
                 AreSameSizeInputsCombined = UserSettings.AddMaterialAreSameSizeInputsCombinedSetting;

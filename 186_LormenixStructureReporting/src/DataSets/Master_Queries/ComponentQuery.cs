@@ -307,7 +307,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
                     row.FirstHeaderCripple = ConvertUtils.ConvertDistanceToReportInternal(units,headerDim.Length());
                     // Standard layout uses the wall's common stud spacing; any other layout uses
                     // the opening's own header cripple spacing.
-                    float dist = (header.HeaderCrippleLayout == CrippleLayoutEnum.Standard) ? //we use our default studspacing
+                    float dist = (header.HeaderCrippleLayout == CrippleLayoutEnum.EqualSpaced) ? //we use our default studspacing
                                                         ((IWoodWall)opening.ParentWall).Properties.CommonStudProps.StudSpacing : header.HeaderCrippleSpacing;
                     row.HeaderCrippleSpacing = ConvertUtils.ConvertDistanceToReportInternal(units, dist);
                 }
@@ -323,7 +323,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
                 if(sillDim != null)
                 {
                     row.FirstSillCripple = ConvertUtils.ConvertDistanceToReportInternal(units,sillDim.Length());
-                    float dist = (header.SillCrippleLayout == CrippleLayoutEnum.Standard) ?
+                    float dist = (header.SillCrippleLayout == CrippleLayoutEnum.EqualSpaced) ?
                         ((IWoodWall)opening.ParentWall).Properties.CommonStudProps.StudSpacing : header.SillCrippleSpacing;
                     row.SillCrippleSpacing = ConvertUtils.ConvertDistanceToReportInternal(units, dist);
                 }

@@ -659,7 +659,7 @@ namespace LormeNix.Structure.Reporting.Panel.HeaderJack
 
                 // Custom layouts use the opening's own spacing; any other layout uses the wall's
                 // common stud spacing.
-                float headerCrippleSpacing = oAProp.HeaderCrippleLayout == CrippleLayoutEnum.Custom ? oAProp.HeaderCrippleSpacing : opening.ParentWall.Properties.CommonStudProps.StudSpacing;
+                float headerCrippleSpacing = oAProp.HeaderCrippleLayout == CrippleLayoutEnum.EqualLeftAndRight ? oAProp.HeaderCrippleSpacing : opening.ParentWall.Properties.CommonStudProps.StudSpacing;
                 row.HeaderCrippleSpacing = ConvertUtils.ConvertDistanceToReportInternal(units, headerCrippleSpacing);
             }
             else
@@ -676,7 +676,7 @@ namespace LormeNix.Structure.Reporting.Panel.HeaderJack
             {
                 row.FirstSillCripple = ConvertUtils.ConvertDistanceToReportInternal(units, firstSillCrippleSeg.Length());
 
-                float sillCrippleSpacing = oAProp.SillCrippleLayout == CrippleLayoutEnum.Custom ? oAProp.SillCrippleSpacing : opening.ParentWall.Properties.CommonStudProps.StudSpacing;
+                float sillCrippleSpacing = oAProp.SillCrippleLayout == CrippleLayoutEnum.EqualLeftAndRight ? oAProp.SillCrippleSpacing : opening.ParentWall.Properties.CommonStudProps.StudSpacing;
                 row.SillCrippleSpacing = ConvertUtils.ConvertDistanceToReportInternal(units, sillCrippleSpacing);
             }
             else
