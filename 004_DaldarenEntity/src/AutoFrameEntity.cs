@@ -640,7 +640,7 @@ namespace Daldaren.Entity
             this.HitTest(ref detail);
             // A hit nearest the first end selects the beginning edge; any other result selects the
             // end.
-            return (detail.ClosestEnd == HitTestDetail.End.End1) ? ExtendableEdge.Begin : ExtendableEdge.End;
+            return (detail.ClosestEnd == HitTestDetail.End.Beginning) ? ExtendableEdge.Begin : ExtendableEdge.End;
         }
 
         public virtual bool SmartMoveEdit(Daldaren.ServiceInterfaces.SmartMoveEditInfo info)

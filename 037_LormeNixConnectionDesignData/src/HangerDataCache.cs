@@ -1704,8 +1704,8 @@ namespace LormeNix.ConnectionDesign.Data
             if (SuiteApiHelper.CanAccessSuiteSettings && schemedConnectionOptions != null)
             {
                 MANAGED_CTRY_CODE country = GetCountryMatchingSQLDatabase(LormeNixRegion.UnknownRegion);
-                ApplicationCategoryEnum buttAppCategory = DataUtilities.GetConsiderListApplicationCategory(country, ConnectionType.ButtConnection);
-                ApplicationCategoryEnum crossAppCategory = DataUtilities.GetConsiderListApplicationCategory(country, ConnectionType.CrossConnection);
+                ApplicationCategoryEnum buttAppCategory = DataUtilities.GetConsiderListApplicationCategory(country, ConnectionType.Butt);
+                ApplicationCategoryEnum crossAppCategory = DataUtilities.GetConsiderListApplicationCategory(country, ConnectionType.Cross);
 
                 SetSerialisedConsiderList(schemedConnectionOptions.ButtConnectionOptions, buttAppCategory, facilityId);
                 SetSerialisedConsiderList(schemedConnectionOptions.CrossConnectionOptions, crossAppCategory, facilityId);

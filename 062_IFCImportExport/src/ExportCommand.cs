@@ -422,20 +422,20 @@ namespace IFCImportExport
             AvailableIFCExportOptions returnValue = new AvailableIFCExportOptions();
 
             if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportTrussLOD1))
-                returnValue.AddTrussLOD(IFCLOD.IFCTruss_Simple);
+                returnValue.AddTrussLOD(IFCLOD.LOD2);
             if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportTrussLOD2))
-                returnValue.AddTrussLOD(IFCLOD.IFCTruss_Medium);
+                returnValue.AddTrussLOD(IFCLOD.LOD3);
             if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportTrussLOD3))
                 returnValue.AddTrussLOD(IFCLOD.IFCTruss_Full);
 
             if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportWallLOD1))
-                returnValue.AddWallLOD(IFCLOD.IFCWall_Simple);
+                returnValue.AddWallLOD(IFCLOD.LOD2);
 
             if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportWallLOD2))
-                returnValue.AddWallLOD(IFCLOD.IFCWall_Full);
+                returnValue.AddWallLOD(IFCLOD.LOD3);
 
             if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportWallLOD3))
-                returnValue.AddWallLOD(IFCLOD.IFCWall_IncludeJoist);
+                returnValue.AddWallLOD(IFCLOD.LOD4);
             return returnValue;
         }
 
@@ -467,7 +467,7 @@ namespace IFCImportExport
             // joists. For every other level it is left as null.
             FavoriteProperties wallFavoriteProps = 
                 ifcExportProps.TrussLOD == IFCLOD.IFCTruss_Full ||
-                ifcExportProps.WallLOD == IFCLOD.IFCWall_IncludeJoist ? 
+                ifcExportProps.WallLOD == IFCLOD.LOD4 ? 
                 ifcExportProps.SelectedPropertiesScheme.WrappedObject 
                 : null;
 

@@ -36,7 +36,7 @@ namespace LormeNix.Materials.View
 
       _parent = parent;
       ShowWarning = showCostsDifferWarning;
-      Result = MessageBoxEx.ResultValue.Default;
+      Result = MessageBoxEx.ResultValue.None;
       _oKCommand = new DelegateCommand<object>(OnOK);
       _cancelCommand = new DelegateCommand<object>(OnCancel);
       CloseCommand = new DelegateCommand<object>(OnClose);
@@ -265,7 +265,7 @@ namespace LormeNix.Materials.View
     /// </summary>
     private void OnClose(object parameter)
     {
-      if (Result == MessageBoxEx.ResultValue.Default)
+      if (Result == MessageBoxEx.ResultValue.None)
       {
         Result = MessageBoxEx.ResultValue.Cancel;
       }

@@ -329,7 +329,7 @@ namespace LormeNix.Materials.View
                     }
 
                     return true;
-                case MessageBoxEx.ResultValue.Unknown:
+                case MessageBoxEx.ResultValue.None:
                     // Respond to the order of making changes: Exit --> Yes(unknown)
                     // We don't save the changes while we close this view.
                     MMSController.DataHandle.Rollback();

@@ -428,7 +428,7 @@ namespace Daldaren.EntityManager
                 {
                     //build to a full set of primitives
                     PrimitiveBuffer primBuffer = new PrimitiveBuffer();
-                    Mask rotMask = Types.MaskDetail(FamilyType.Line, LineID.AutoFrame);
+                    Mask rotMask = Types.MaskDetail(FamilyType.LINE, LineID.AutoFrame);
                     //this is our default scale of text
                     float RS = UnitsFactory.DefaultInstance.DistanceToInternal(500, LengthUnits.Feet);
                     

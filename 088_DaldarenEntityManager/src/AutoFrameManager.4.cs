@@ -428,7 +428,7 @@ namespace Daldaren.EntityManager
 							hit.ClosestEntitySegment = closestEntitySegment;
 							// The start cut extends the ledger's start end, or its end point when
 							// the ledger was reversed.
-							hit.ClosestEnd = reverse ? HitTestDetail.End.EndPoint : HitTestDetail.End.StartPoint;
+							hit.ClosestEnd = reverse ? HitTestDetail.End.End : HitTestDetail.End.Beginning;
 							HitTestDetail planeHit = new HitTestDetail(ViewType.Elevation, (startCut as IPlane).TagBaseLineSeg.MidPoint, mask);
 							closestEntitySegment = new EntitySegment(startCut as ISelectable, (LineID.Line)); //"Baseline"
 							planeHit.ClosestEntitySegment = closestEntitySegment;
@@ -441,7 +441,7 @@ namespace Daldaren.EntityManager
 							hit.ClosestEntitySegment = closestEntitySegment;
 							// The end cut extends the opposite end from the start cut, using the
 							// same reversal rule.
-							hit.ClosestEnd = reverse ? HitTestDetail.End.StartPoint : HitTestDetail.End.EndPoint;
+							hit.ClosestEnd = reverse ? HitTestDetail.End.Beginning : HitTestDetail.End.End;
 							HitTestDetail planeHit = new HitTestDetail(ViewType.Elevation, (endCut as IPlane).TagBaseLineSeg.MidPoint, mask);
 							closestEntitySegment = new EntitySegment(endCut as ISelectable, (LineID.Line)); //"Baseline"
 							planeHit.ClosestEntitySegment = closestEntitySegment;

@@ -304,7 +304,7 @@ namespace Daldaren.EntityManager
                                 {
                                     // Only the bottom chord surfaces of the supporting truss are
                                     // tested, because the block sits against the bottom chord.
-                                    List<EntityTypeMember> entTypeMem = new List<EntityTypeMember>() { EntityTypeMember.BCBottom, EntityTypeMember.BCTop };
+                                    List<EntityTypeMember> entTypeMem = new List<EntityTypeMember>() { EntityTypeMember.BottomChord, EntityTypeMember.AdditionalBottomChord };
                                     var contactSurfaces = ms.DesignEntityContactSurfaces(entTypeMem);
 
                                     if (VolumeOverlapExist(blkcontactSurface, contactSurfaces))

@@ -168,12 +168,12 @@ namespace Daldaren.EntityManager
 
                         if (isWithinExtents)
                         {
-                            List<EntityTypeMember> memberTypes = EntityTypingUtility.GetMaterialDependentMember(truss.Properties.TrussMemberMaterialProperties.MaterialPropertiesID, EntityTypeMember.STUD);
+                            List<EntityTypeMember> memberTypes = EntityTypingUtility.GetMaterialDependentMember(truss.Properties.TrussMemberMaterialProperties.MaterialPropertiesID, EntityTypeMember.GableStud);
                             // STUD goes first in the list of member types that take the framing
                             // material, ahead of the material-dependent types.
-                            memberTypes.Insert(0, EntityTypeMember.STUD);
+                            memberTypes.Insert(0, EntityTypeMember.GableStud);
 
-                            MaterialAnalysisInfo materialInfo = truss.Properties.TrussMemberMaterialProperties.GetSelectedAnalysisForMemberType(EntityTypeMember.STUD);
+                            MaterialAnalysisInfo materialInfo = truss.Properties.TrussMemberMaterialProperties.GetSelectedAnalysisForMemberType(EntityTypeMember.GableStud);
                             truss.Properties.TrussMemberMaterialProperties = TrussTypeMaterialProperties.NewInstance(truss.Properties.TrussMemberMaterialProperties, _gableFraming.SprocketMemberMaterial, materialInfo, memberTypes.ToArray());
                             _gableFraming.AddEntity(truss);
                         }
@@ -406,10 +406,10 @@ namespace Daldaren.EntityManager
                     topChordRightDist = useSegPoint.Distance(topChordRightPoint);
                 }
 
-                List<EntityTypeMember> memberTypes = EntityTypingUtility.GetMaterialDependentMember(outerTruss.Properties.TrussMemberMaterialProperties.MaterialPropertiesID, EntityTypeMember.STUD);
-                memberTypes.Insert(0, EntityTypeMember.STUD);
+                List<EntityTypeMember> memberTypes = EntityTypingUtility.GetMaterialDependentMember(outerTruss.Properties.TrussMemberMaterialProperties.MaterialPropertiesID, EntityTypeMember.GableStud);
+                memberTypes.Insert(0, EntityTypeMember.GableStud);
 
-                MaterialAnalysisInfo materialInfo = outerTruss.Properties.TrussMemberMaterialProperties.GetSelectedAnalysisForMemberType(EntityTypeMember.STUD);
+                MaterialAnalysisInfo materialInfo = outerTruss.Properties.TrussMemberMaterialProperties.GetSelectedAnalysisForMemberType(EntityTypeMember.GableStud);
                 outerTruss.Properties.TrussMemberMaterialProperties = TrussTypeMaterialProperties.NewInstance(outerTruss.Properties.TrussMemberMaterialProperties, _gableFraming.SprocketMemberMaterial, materialInfo, memberTypes.ToArray());
                 _gableFraming.AddEntity(outerTruss);
                 if (topChordLeftDist > topChordRightDist)

@@ -454,8 +454,8 @@ namespace LormeNix.ConnectionDesign.API
       {
         // check the connection types to see if one of them is of ButtConnectionOptions and
         // the other is of CrossConnectionOptions
-        if (( buttConnectionOptions as ConnectionOptions ).ConnectionType == ConnectionType.ButtConnection &&
-            ( crossConnectionOptions as ConnectionOptions ).ConnectionType == ConnectionType.CrossConnection )
+        if (( buttConnectionOptions as ConnectionOptions ).ConnectionType == ConnectionType.Butt &&
+            ( crossConnectionOptions as ConnectionOptions ).ConnectionType == ConnectionType.Cross )
         {
           Cursor currentCursor = Cursor.Current;
           // The cursor is restored before the modal dialog opens, so the wait cursor does not stay
@@ -479,7 +479,7 @@ namespace LormeNix.ConnectionDesign.API
     /// <returns>Return a list of IConsiderList references for butt connections</returns>
     public List<IConsiderList> GetAvailableButtConnectionConsiderLists( Guid facilityId )
     {
-      return DataUtilities.GetConnectorConsiderLists( ConnectionType.ButtConnection, facilityId );
+      return DataUtilities.GetConnectorConsiderLists( ConnectionType.Butt, facilityId );
     }
 
     /// <summary>
@@ -488,7 +488,7 @@ namespace LormeNix.ConnectionDesign.API
     /// <returns>Return a list of IConsiderList references for cross connections</returns>
     public List<IConsiderList> GetAvailableCrossConnectionConsiderLists( Guid facilityId )
     {
-      return DataUtilities.GetConnectorConsiderLists( ConnectionType.CrossConnection, facilityId );
+      return DataUtilities.GetConnectorConsiderLists( ConnectionType.Cross, facilityId );
     }
 
     public bool DesignConnection( Guid facilityId, MANAGED_CTRY_CODE country, IEngineeredConnection connection, IHangerDesignOptions options, out IHangerRecordCollection results )
@@ -1827,7 +1827,7 @@ namespace LormeNix.ConnectionDesign.API
       // any other type returns false.
       if ( connectorMaterialId != Guid.Empty )
       {
-        if ( connectionType == ConnectionType.ButtConnection || connectionType == ConnectionType.CrossConnection )
+        if ( connectionType == ConnectionType.Butt || connectionType == ConnectionType.Cross )
         {
           HangerDataManager dataManager = ConnectionDesignHelper.GetHangerDataManagerForSQLDatabaseMatchingCountry();
 

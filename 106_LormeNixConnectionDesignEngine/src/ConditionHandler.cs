@@ -1774,7 +1774,7 @@ namespace LormeNix.ConnectionDesign.Engine
             {
                 bool validStrapStatus = false;
                 HangerStrapLengthCondition strapLengthCondition = hangerCondition as HangerStrapLengthCondition;
-                if (connection != null && connection.ConnectionType != ConnectionType.Unspecified && connection.SupportingConstructs.Count > 0 && connection.SupportedConstructs.Count > 0)
+                if (connection != null && connection.ConnectionType != ConnectionType.None && connection.SupportingConstructs.Count > 0 && connection.SupportedConstructs.Count > 0)
                 {
                     float? supportedThickness = null;
                     float? supportedDepth = null;

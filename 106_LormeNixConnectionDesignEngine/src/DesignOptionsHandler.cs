@@ -1507,7 +1507,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			ProductTypeUsage productTypeUsage, ConnectionType connectionType)
 		{
 			EntityTypeUsage ret = null;
-			if (productTypeUsage != null && connectionType != ConnectionType.Unknown)
+			if (productTypeUsage != null && connectionType != ConnectionType.None)
 			{
 				EntityTypeUsageCollection entityTypeUsageCollection = null;
 				switch (connectionType)
@@ -1542,7 +1542,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			FactoryFitProduct factoryFitProduct, ConnectionType connectionType)
 		{
 			FactoryFitEntityType ret = null;
-			if (factoryFitProduct != null && connectionType != ConnectionType.Unknown)
+			if (factoryFitProduct != null && connectionType != ConnectionType.None)
 			{
 				FactoryFitEntityTypeCollection factoryFitEntityTypeCollection = null;
 				switch (connectionType)

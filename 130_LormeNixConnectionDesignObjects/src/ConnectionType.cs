@@ -36,16 +36,6 @@ namespace LormeNix.ConnectionDesign.Objects
         /// Maximum pre-defined connect types. This is not an actual connection type to be used.
         /// </summary>
         Max,
-        ButtConnection = Butt,
-        CrossConnection = Cross,
-        TrussToTruss = Butt,
-        TimberToTimber = Butt,
-        TimberToConcrete = Cross,
-        Hanger = Butt,
-        HoldDown = Cross,
-        TieDown = Cross,
-        Unknown = None,
-        Unspecified = None,
         Girder = Max + 1,
         Cleat,
         Padstud,
@@ -61,5 +51,14 @@ namespace LormeNix.ConnectionDesign.Objects
         Multi,
         TopChordConnection,
         BottomChordConnection,
+        // The connections the connection design engine (part 106) and its data (part 037) tell
+        // apart by what they join or hold: truss to truss, timber to timber or to concrete, a hanger,
+        // a hold-down and a tie-down; each a type of its own.
+        TrussToTruss = 20,
+        TimberToTimber = 21,
+        TimberToConcrete = 22,
+        Hanger = 23,
+        HoldDown = 24,
+        TieDown = 25,
     }
 }

@@ -22,20 +22,6 @@ namespace LormeNix.Materials.Model
 		/// </summary>
 		None = 12,
 		All = 13,
-		// The names the materials API's substitution helper (part 159) gives the same schemes:
-		// "Current" keeps the consider list, "Stack" searches any list.
-		ManuallySubstitutionRule = ManualPromptForSubstitutionsAsNeeded,
-		AddSubstitutionRuleToLeftToTopStackPermanently = PermanentlyAddMaterialToSameConsiderList,
-		CurrentMiddleStrictSubstitutionRule = SameGradeSizeAndConsiderList,
-		StackMiddleStrictSubstitutionRule = SameGradeSizeAnyConsiderList,
-		StandardOrSameSubstitutionRule = SameMaterialAnyConsiderList,
-		CurrentRelaxedSizeSubstitutionRule = SameSizeAndConsiderList,
-		StackRelaxedSizeSubstitutionRule = SameSizeAnyConsiderList,
-		StackMiddleSpeciesSubstitutionRule = SameSpeciesSizeAndAnyConsiderList,
-		CurrentMiddleSpeciesSubstitutionRule = SameSpeciesSizeAndConsiderList,
-		InsertReplacerSubstitutionFromLeft = TemporarilyAddMaterialToSameConsiderList,
-		TopOfStackAnyListSubstitutionScheme = TopOfStackAnyConsiderList,
-		TopOfStackCurrentListSubstitutionScheme = TopOfStackSameConsiderList,
 	}
 	/// <summary>
 	/// Values are implicit, starting at zero with BeamPost, so inserting a member shifts every

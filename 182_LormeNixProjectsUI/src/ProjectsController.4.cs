@@ -595,7 +595,7 @@ namespace LormeNix.Projects.UI
                     }
 
                     // Any answer other than Ok cancels the save and returns false.
-                    if (dialog.Result != MessageBoxEx.ResultValue.Ok)
+                    if (dialog.Result != MessageBoxEx.ResultValue.OK)
                     {
                         Log.Debug(String.Concat(Log.CurrentMethodFullName, "|finish - user declined reporting sync alert prompt|"));
                         return false;

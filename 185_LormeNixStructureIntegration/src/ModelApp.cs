@@ -329,7 +329,7 @@ namespace LormeNix.Structure.Integration
                 var type = memberType.ToEntityTypeMember();
                 // Several MemberType values can map to the same entity member type, and only the
                 // first one found keeps its alias. Values that map to _NONE are left out.
-                if (type != EntityTypes.EntityTypeMember._NONE && !dictionary.ContainsKey(type))
+                if (type != EntityTypes.EntityTypeMember.None && !dictionary.ContainsKey(type))
                 {
                     var alias = memberType.ExtractDisplayName();
                     dictionary.Add(type, alias);

@@ -688,8 +688,8 @@ namespace LormeNix.Structure.Integration
 
 						LormeNix.EntityTypes.EntityTypeMember memberType = battensMaterialData.memberType.ToEntityTypeMember();
 						// A battens member type with no mapping falls back to stud.
-						if (memberType == LormeNix.EntityTypes.EntityTypeMember.kMember_None)
-							memberType = LormeNix.EntityTypes.EntityTypeMember.kMember_Stud;
+						if (memberType == LormeNix.EntityTypes.EntityTypeMember.None)
+							memberType = LormeNix.EntityTypes.EntityTypeMember.Stud;
 
 						int index = 0;
 						// IDs and labels, when present, are indexed in step with lengths, so each

@@ -164,7 +164,7 @@ namespace LormeNix.Structure.Integration
             {
                 // Floors and floor panels become groups only at group level and only when their
                 // section flag is set. Otherwise the whole subtree is left out.
-                if (allowGroups && createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.Levels))
+                if (allowGroups && createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.FloorContainers))
                 {
                     var floor = entity as IAddinFloorContainer;
                     return CreateFloorContainer(floor, createInfo);
@@ -173,7 +173,7 @@ namespace LormeNix.Structure.Integration
             }
             else if (entity is IFloorPanel)
             {
-                if (allowGroups && createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.FloorPanel))
+                if (allowGroups && createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.FloorPanels))
                 {
                     var floor = entity as IFloorPanel;
                     return CreateFloorPanelContainer(floor, createInfo);
@@ -200,8 +200,8 @@ namespace LormeNix.Structure.Integration
 
                 // Only floor and roof trusses are filtered by flags. Any other truss profile is
                 // always created.
-                if (entity is IBasicFloorTruss && !createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.FloorTruss)
-                    || entity is IRoofTrussBase && !createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.RoofTruss))
+                if (entity is IBasicFloorTruss && !createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.ModelFloorTrusses)
+                    || entity is IRoofTrussBase && !createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.ModelRoofTrusses))
                 {
                     return null;
                 }

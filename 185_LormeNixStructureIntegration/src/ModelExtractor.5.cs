@@ -195,7 +195,7 @@ namespace LormeNix.Structure.Integration
                     var appCat = MaterialApplicationCategory.Undefined;
                     if (memberMaterialData is SingleMemberMaterialData singleData)
                     {
-                        var pieceData = CreateSingleMaterialItemPiece(singleData.materialSelection, tp.ID, "Ti", singleData.length, EntityTypes.EntityTypeMember.TIE_PLATE, appCat);
+                        var pieceData = CreateSingleMaterialItemPiece(singleData.materialSelection, tp.ID, "Ti", singleData.length, EntityTypes.EntityTypeMember.TiePlates, appCat);
 
                         // The larger cross-section dimension is used as the plate thickness,
                         // whatever the orientation.

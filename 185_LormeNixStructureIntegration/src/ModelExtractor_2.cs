@@ -367,7 +367,7 @@ namespace LormeNix.Structure.Integration
                 
                 GetTrussGroupingSettings(model, createInfo);
 
-                if (createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.ModelOnly))
+                if (createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.ModelOnlyEntities))
                 {
                     CreateModelOnly(model, createInfo);
                 }
@@ -394,12 +394,12 @@ namespace LormeNix.Structure.Integration
                     CreateLevel(model, level, createInfo);
                 }
 
-                if (createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.NonModel))
+                if (createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.NonModelEntities))
                 {
                     CreateNonModel(model, createInfo);
                 }
 
-                if (createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.Packages))
+                if (createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.TrussPackages))
                 {
                     model.TrussPackages = CreatePackages(createInfo);
                 }
@@ -418,7 +418,7 @@ namespace LormeNix.Structure.Integration
 
                 CreateTrussGroups(model, createInfo);
 
-                if (createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.Release))
+                if (createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.ReleaseData))
                 {
                     model.ReleaseGroup = CreateReleaseGroup(createInfo);
                 }
@@ -427,7 +427,7 @@ namespace LormeNix.Structure.Integration
 
                 // The bill of materials is built only when the license option is selected and the
                 // section is requested.
-                if (SecurityChecker.IsOptionSelected(LicenseCategory.BillOfMaterials) && createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.BillOfMaterials))
+                if (SecurityChecker.IsOptionSelected(LicenseCategory.BillOfMaterials) && createInfo.CreationArgs.SectionsToCreate.HasFlag(FramingModelSections.BoM))
                 {
                     model.ShoppingCarts = GetBillOfMaterials(createInfo);
                 }

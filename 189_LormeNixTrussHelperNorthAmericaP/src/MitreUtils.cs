@@ -132,7 +132,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 // cancel: a negative centre-line angle, a right end, and an opposite-sign mitre.
                 bool bLeftMitre = true;
                 // calculate the orientation of a mitre that was based on this line
-                if (Lines.GetLineAngle(mp.MLine[LineLocn.Centre].ln) < 0.0F)
+                if (Lines.GetLineAngle(mp.MLine[LineLocn.Center].ln) < 0.0F)
                 {
                     bLeftMitre = !bLeftMitre;
                 }
@@ -190,7 +190,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 // They could be non-parallel and vertical in degenerate cases,
                 // and then only enforcing a zero B would not allow A to be near zero for a strictly vertical line.
                 // We'll ignore these for now.
-                if (Tolerance.IsNearEqual((double)(mp.MLine[LineLocn.Centre].ln.B), 0.0, 0.001f) == false)
+                if (Tolerance.IsNearEqual((double)(mp.MLine[LineLocn.Center].ln.B), 0.0, 0.001f) == false)
                 {
                     return false;
                 }
@@ -212,7 +212,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 // within 0.001 of zero.
                 if ((Tolerance.IsNearEqual((double)(mp.MLine[LineLocn.Left].ln.B), 0.0, 0.001f) == false)
                     || (Tolerance.IsNearEqual((double)(mp.MLine[LineLocn.Right].ln.B), 0.0, 0.001f) == false)
-                    || (Tolerance.IsNearEqual((double)(mp.MLine[LineLocn.Centre].ln.B), 0.0, 0.001f) == false)
+                    || (Tolerance.IsNearEqual((double)(mp.MLine[LineLocn.Center].ln.B), 0.0, 0.001f) == false)
                     )
                 {
                     return false;

@@ -350,7 +350,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 
                             // Check the angle.
                             if (mp2.PosiStyle == PosiStyle.FortyFive && mp1.PosiStyle == PosiStyle.FortyFive &&
-                                Lines.GetLineAngle(mp1.MLine[LineLocn.Centerline].ln) * Lines.GetLineAngle(mp2.MLine[LineLocn.Centerline].ln) < 0)
+                                Lines.GetLineAngle(mp1.MLine[LineLocn.Center].ln) * Lines.GetLineAngle(mp2.MLine[LineLocn.Center].ln) < 0)
                             {
                                 continue;
                             }

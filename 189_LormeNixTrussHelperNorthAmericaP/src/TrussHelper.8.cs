@@ -550,7 +550,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
                 // Whether the centre line lies above the span line decides which polygon edge is
                 // the low side. The polygon is read as one run of PointsOnEnd0 points followed by
                 // the remaining points, so PointsOnEnd0 must be at least 1 and below Count.
-                bool startOfModelLow = Lines.fGetLineDistAbove(mp.MLine[LineLocn.CenterLine].ln, mp.MLine[LineLocn.Span].ln) > 0;
+                bool startOfModelLow = Lines.fGetLineDistAbove(mp.MLine[LineLocn.Center].ln, mp.MLine[LineLocn.Span].ln) > 0;
                 int iPointsOnEnd0 = mp.PointsOnEnd0; // this is the end of the high cut. On web chords it will be the end too.
                 // In the low-start case, the low line joins the first and last polygon points, and
                 // the high line joins points PointsOnEnd0 and PointsOnEnd0 - 1. In the other case

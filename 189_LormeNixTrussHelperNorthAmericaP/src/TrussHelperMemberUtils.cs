@@ -194,15 +194,15 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             switch (memberLabelAndLocation[finalCharPos - 1])
             {
                 case '+':
-                    whichLine = LineLocn.LINELOCN_1;
+                    whichLine = LineLocn.Top;
                     memberLabel = memberLabelAndLocation.Substring(0, finalCharPos - 1);
                     break;
                 case '-':
-                    whichLine = LineLocn.LINELOCN_2;
+                    whichLine = LineLocn.Bottom;
                     memberLabel = memberLabelAndLocation.Substring(0, finalCharPos - 1);
                     break;
                 default:
-                    whichLine = LineLocn.LINELOCN_0;
+                    whichLine = LineLocn.Center;
                     memberLabel = memberLabelAndLocation.Substring(0, finalCharPos);
                     break;
             }
@@ -259,7 +259,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 // Members are taken from the member list and must be vertical top chords within a
                 // hundredth of an inch.
                 if (mp.MemberType == MemberType.MTYPE_TOP_CHORD &&
-                    Lines.IsVertical(mp.Line[LineLocn.LINELOCN_0], f100thInch))
+                    Lines.IsVertical(mp.Line[LineLocn.Center], f100thInch))
                 {
                     if (side == "LEFT")
                     {
@@ -301,7 +301,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             {
 
                 if (mp.Exist && mp != excludedMember && mp.MemberType == MemberType.MTYPE_TOP_CHORD &&
-                    Lines.IsVertical(mp.Line[LineLocn.LINELOCN_0], f100thInch))
+                    Lines.IsVertical(mp.Line[LineLocn.Center], f100thInch))
                 {
                     if (side == "LEFT")
                     {
@@ -572,7 +572,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 Polygon2D poly = member.Polygon;
                 if (poly.Count > 2)
                 {
-                    Line lnPrimaryLine = member.MLine[LineLocn.LINELOCN_0].ln;
+                    Line lnPrimaryLine = member.MLine[LineLocn.Center].ln;
                     float perpDistMin = float.MaxValue;
                     float perpDistMax = float.MinValue;
                     int iIndexMin = int.MaxValue;
@@ -888,25 +888,25 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 if (truss.Defaults.Basics.TopSlope >= 0)
                 {
                     bIsOrthogonalFirst = Geometry.Utilities.Tolerance.IsNearEqual(
-                        mpA.MLine[LineLocn.LINELOCN_0].ln.A,
-                        mpB.MLine[LineLocn.LINELOCN_0].ln.B,
+                        mpA.MLine[LineLocn.Center].ln.A,
+                        mpB.MLine[LineLocn.Center].ln.B,
                         fCloseTolerance);
 
                     bIsOrthogonalSecond = Geometry.Utilities.Tolerance.IsNearEqual(
-                        mpA.MLine[LineLocn.LINELOCN_0].ln.B,
-                        -mpB.MLine[LineLocn.LINELOCN_0].ln.A,
+                        mpA.MLine[LineLocn.Center].ln.B,
+                        -mpB.MLine[LineLocn.Center].ln.A,
                         fCloseTolerance);
                 }
                 else
                 {
                     bIsOrthogonalFirst = Geometry.Utilities.Tolerance.IsNearEqual(
-                        mpA.MLine[LineLocn.LINELOCN_0].ln.A,
-                        -mpB.MLine[LineLocn.LINELOCN_0].ln.B,
+                        mpA.MLine[LineLocn.Center].ln.A,
+                        -mpB.MLine[LineLocn.Center].ln.B,
                         fCloseTolerance);
 
                     bIsOrthogonalSecond = Geometry.Utilities.Tolerance.IsNearEqual(
-                        mpA.MLine[LineLocn.LINELOCN_0].ln.B,
-                        mpB.MLine[LineLocn.LINELOCN_0].ln.A,
+                        mpA.MLine[LineLocn.Center].ln.B,
+                        mpB.MLine[LineLocn.Center].ln.A,
                         fCloseTolerance);
                 }
             }
@@ -976,13 +976,13 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         public static bool IsMemberVertical(Pieces.Member member)
         {
             if (member != null)
-                return (IsMLineVertical(member.MLine[LineLocn.LINELOCN_0], LINE_TOLERANCE));
+                return (IsMLineVertical(member.MLine[LineLocn.Center], LINE_TOLERANCE));
             return false;
         }
         public static bool IsMemberVertical(Pieces.Member member, float tolerance)
         {
             if (member != null)
-                return (IsMLineVertical(member.MLine[LineLocn.LINELOCN_0], tolerance));
+                return (IsMLineVertical(member.MLine[LineLocn.Center], tolerance));
             return false;
         }
 
@@ -1005,13 +1005,13 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         public static bool IsMemberHorizontal(Pieces.Member member)
         {
             if (member != null)
-                return (IsMLineHorizontal(member.MLine[LineLocn.LINELOCN_0], LINE_TOLERANCE));
+                return (IsMLineHorizontal(member.MLine[LineLocn.Center], LINE_TOLERANCE));
             return false;
         }
         public static bool IsMemberHorizontal(Pieces.Member member, float tolerance)
         {
             if (member != null)
-                return (IsMLineHorizontal(member.MLine[LineLocn.LINELOCN_0], tolerance));
+                return (IsMLineHorizontal(member.MLine[LineLocn.Center], tolerance));
             return false;
 
         }
@@ -1024,15 +1024,15 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             {
                 // The edge with a positive distance above the other is treated as the higher edge;
                 // on a distance of exactly 0, line 1 is taken as the lower edge.
-                if (Lines.fGetLineDistAbove(member.MLine[LineLocn.LINELOCN_1].ln, member.MLine[LineLocn.LINELOCN_2].ln) > 0.0f)
+                if (Lines.fGetLineDistAbove(member.MLine[LineLocn.Top].ln, member.MLine[LineLocn.Bottom].ln) > 0.0f)
                 {
-                    lowerMemberEdge = member.MLine[LineLocn.LINELOCN_2];
-                    higherMemberEdge = member.MLine[LineLocn.LINELOCN_1];
+                    lowerMemberEdge = member.MLine[LineLocn.Bottom];
+                    higherMemberEdge = member.MLine[LineLocn.Top];
                 }
                 else
                 {
-                    lowerMemberEdge = member.MLine[LineLocn.LINELOCN_1];
-                    higherMemberEdge = member.MLine[LineLocn.LINELOCN_2];
+                    lowerMemberEdge = member.MLine[LineLocn.Top];
+                    higherMemberEdge = member.MLine[LineLocn.Bottom];
                 }
             }
             // The return value only reports whether a member was given; the out edges are null

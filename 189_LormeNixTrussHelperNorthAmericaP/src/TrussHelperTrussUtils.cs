@@ -541,7 +541,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
                         if (truss.StructureInformation.PiggybackCapTruss || IsPiggybackTruss()) {
                             var tailLineMember = truss.Modifications.PiggyBackReferenceLines.TailOffsetLineMember as LineMember;
                             if (tailLineMember != null) {
-                                var tailLine = tailLineMember.Line[LineLocn.CL];
+                                var tailLine = tailLineMember.Line[LineLocn.Center];
                                 if (Lines.AreLinesParallel(tcLine, tempBCLine.ln) && Lines.AreLinesColinear(tailLine, tcLine)) {
                                     isPiggybackCondition = true;
                                     return true;

@@ -1369,13 +1369,13 @@ namespace Daldaren.Entity
             {
                 // If the trim leaves nothing but the whole region lies above the beam, the whole
                 // region is kept as cripple material. The jack side does the same below.
-                tempRegion.Trim( new LineEq( this.BeamRegion.TopSeg.ParallelDis( bpProps.MarginTop ) ), Region2D.TrimType.MoveTop, ref largeCripples );
+                tempRegion.Trim( new LineEq( this.BeamRegion.TopSeg.ParallelDis( bpProps.MarginTop ) ), Region2D.TrimType.Top, ref largeCripples );
                 if (largeCripples.Count <= 0 && tempRegion.YBtm > this.BeamRegion.YTop)
                     largeCripples.Add(tempRegion);
 
                 tempCripplesMaterialRegions.Add(largeCripples);
 
-                tempRegion.Trim(new LineEq( this.BeamRegion.BtmSeg.ParallelDis( -this.MarginBottom ) ), Region2D.TrimType.MoveBottom, ref largeJacks);
+                tempRegion.Trim(new LineEq( this.BeamRegion.BtmSeg.ParallelDis( -this.MarginBottom ) ), Region2D.TrimType.Bottom, ref largeJacks);
                 if (largeJacks.Count <= 0 && tempRegion.YTop < this.BeamRegion.YBtm)
                     largeJacks.Add(tempRegion);
 

@@ -183,7 +183,7 @@ namespace Daldaren.Entity
 						{
 							Region2D newRegion = new Region2D(region);
 							LineSeg line = region.BtmSeg.ParallelDis(this.Material.Thickness);
-							newRegion.Trim(line, Region2D.TrimType.Below, out remainder);
+							newRegion.Trim(line, Region2D.TrimType.Top, out remainder);
 							regions.Add(newRegion);
 						}
 					}

@@ -87,7 +87,7 @@ namespace Daldaren.Entity
 
 			float inset = parentWall.Properties.EndButtingJunctionSetback;
 			position -= inset;
-			region.Extend(-1 * inset, false, Region2D.TrimType.XTrim);
+			region.Extend(-1 * inset, false, Region2D.TrimType.End);
 		}
 
 		public override WallInputEnd WallEnd

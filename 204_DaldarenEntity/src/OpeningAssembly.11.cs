@@ -469,7 +469,7 @@ namespace Daldaren.Entity
                  // by a sixty-fourth of an inch so this opening wins ties with the wall lines it
                  // sits on.
                  if (detail.ViewType == ViewType.Plan && 
-                     (detail.RequestedTypeMask & ServiceInterfaces.Types.MaskDetail(FamilyType.Rectangular,WallOpeningLineID.LineB)) != 0 && 
+                     (detail.RequestedTypeMask & ServiceInterfaces.Types.MaskDetail(FamilyType.Opening,WallOpeningLineID.LineB)) != 0 && 
                      opening.IsPointInside(detail.RequestedSelectionPoint))
                  {
                      detail.ClosestDistance -= Units.TolSixtyFourthInchToInternal;

@@ -501,8 +501,8 @@ namespace Daldaren.Entity
 
                 // The start is extended to the left cut line and the end to the right cut line,
                 // both spanning from bottom to top.
-                member.ExtendToLine(leftLine, HitTestDetail.End.STARTPOINT);
-                member.ExtendToLine(rightLine, HitTestDetail.End.ENDPOINT);
+                member.ExtendToLine(leftLine, HitTestDetail.End.Beginning);
+                member.ExtendToLine(rightLine, HitTestDetail.End.End);
             }
         }
 

@@ -20,11 +20,11 @@ namespace Daldaren.Entity
 		#region Color Masks
 
 		// normal member masks
-		public static Mask VeryTopPlate_Attached	= Daldaren.ServiceInterfaces.Types.MaskDetail( FamilyType.Woodwall, PlateEditorLineID.VeryTopPlate_Attached );
-		public static Mask VeryTopPlate_Loose		= Daldaren.ServiceInterfaces.Types.MaskDetail( FamilyType.Woodwall, PlateEditorLineID.VeryTopPlate_Loose );
-		public static Mask TopPlate			= Daldaren.ServiceInterfaces.Types.MaskDetail( FamilyType.Woodwall, PlateEditorLineID.TopPlate );
-		public static Mask TiePlate			= Daldaren.ServiceInterfaces.Types.MaskDetail( FamilyType.Woodwall, PlateEditorLineID.TiePlate );
-		public static Mask Studs			= Daldaren.ServiceInterfaces.Types.MaskDetail( FamilyType.Woodwall, PlateEditorLineID.Studs );
+		public static Mask VeryTopPlate_Attached	= Daldaren.ServiceInterfaces.Types.MaskDetail( FamilyType.WoodWall, PlateEditorLineID.VeryTopPlate_Attached );
+		public static Mask VeryTopPlate_Loose		= Daldaren.ServiceInterfaces.Types.MaskDetail( FamilyType.WoodWall, PlateEditorLineID.VeryTopPlate_Loose );
+		public static Mask TopPlate			= Daldaren.ServiceInterfaces.Types.MaskDetail( FamilyType.WoodWall, PlateEditorLineID.TopPlate );
+		public static Mask TiePlate			= Daldaren.ServiceInterfaces.Types.MaskDetail( FamilyType.WoodWall, PlateEditorLineID.TiePlate );
+		public static Mask Studs			= Daldaren.ServiceInterfaces.Types.MaskDetail( FamilyType.WoodWall, PlateEditorLineID.Studs );
 		#endregion Color Masks
 	}
 }

@@ -129,7 +129,7 @@ namespace Daldaren.Entity
 			position = (float)region.XStart;
 			float sideAdjustment = parentWall.Properties.StartButtingJunctionSetback;
 			position += sideAdjustment;
-			region.Extend( -sideAdjustment, false, Region2D.TrimType.Free);
+			region.Extend( -sideAdjustment, false, Region2D.TrimType.Start);
 
 		}
 		

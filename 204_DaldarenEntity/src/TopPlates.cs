@@ -675,7 +675,7 @@ namespace Daldaren.Entity
                         // part left below the plate is what this method returns.
                         for (int j = i; j <= lastMemberIndex; j++)
                         {
-                            Region2D pReg = regionsToUse.GetItem(j).Trim(topOfMember, Region2D.TrimType.Pningning);
+                            Region2D pReg = regionsToUse.GetItem(j).Trim(topOfMember, Region2D.TrimType.Top);
                             pningOutputRegion.Add(pReg);
                         }
                     }

@@ -72,7 +72,7 @@ namespace Daldaren.Entity
                 // otherwise the colour follows locked, load-bearing and field-framed state.
                 if (LormeNix.DisplayProperties.ProgramSettings.GeneralProperties.UseEntityTypesForWallColors && Properties.EntityTypeId != Guid.Empty)
                 {
-                    return EntityTypeMasksCache.ColorMasks.GetMask(FamilyType.WOODWALL, Properties.EntityTypeId, true);
+                    return EntityTypeMasksCache.ColorMasks.GetMask(FamilyType.WoodWall, Properties.EntityTypeId, true);
                 }
 
                 return IsLocked ? DrawingMaskCache.WoodWallLineLocked : DrawingMaskCache.Wall(IsLoadBearing, IsFieldFramed);

@@ -49,7 +49,7 @@ namespace Daldaren.Entity
             // ComponentDimensionLineID is registered here for WoodWall and again further down for
             // OtherDimensionPreferences, so both families list it.
             Types.RegisterEntityEnum(FamilyType.WoodWall, typeof(ComponentDimensionLineID));
-            Types.RegisterEntityEnum(FamilyType.WallStacking, typeof(WallStackingLineID));
+            Types.RegisterEntityEnum(FamilyType.Stacking, typeof(WallStackingLineID));
             // SheathingLineID and SheetBraceLineID are registered here so that their label styles
             // further down belong to an already registered enum.
             Types.RegisterEntityEnum(FamilyType.WoodWall, typeof(SheathingLineID));

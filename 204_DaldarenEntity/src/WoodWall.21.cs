@@ -581,12 +581,12 @@ namespace Daldaren.Entity
 																trenchStart = trenchStart.ParallelDis(-fsign * trench.TrenchDepth);
 																if (botCheck)
 																{
-																	mem.ExtendToLine(trenchStart, HitTestDetail.End.fFromHeight);
+																	mem.ExtendToLine(trenchStart, HitTestDetail.End.Beginning);
 																	hasTrenchedBot = true;
 																}
 																else
 																{
-																	mem.ExtendToLine(trenchStart, HitTestDetail.End.fToHeight);
+																	mem.ExtendToLine(trenchStart, HitTestDetail.End.End);
 																	hasTrenchedTop = true;
 																}
 															}

@@ -638,8 +638,8 @@ namespace Daldaren.Entity
 				for (int r = 0; r < WallRegions.Count; r++)
 				{
 					Daldaren.Woodwall.Utilities.Region2D wallReg = new Daldaren.Woodwall.Utilities.Region2D(WallRegions.GetItem(r));
-					wallReg.Extend(-otp, true, Daldaren.Woodwall.Utilities.Region2D.TrimType.TOP);
-					wallReg.Extend(-bop, true, Daldaren.Woodwall.Utilities.Region2D.TrimType.BTM);
+					wallReg.Extend(-otp, true, Daldaren.Woodwall.Utilities.Region2D.TrimType.Top);
+					wallReg.Extend(-bop, true, Daldaren.Woodwall.Utilities.Region2D.TrimType.Bottom);
 					retRegs.Add(wallReg);
 				}
 			}

@@ -179,7 +179,7 @@ namespace Daldaren.Entity
       if (tempDist.IsLessThan(dist, Units.ToleranceDistance))
       {
         dist = tempDist;
-        closestEnd = End.Middle;
+        closestEnd = End.Center;
       }
 
       tempDist = RefSegment.EndPoint.Distance(point);

@@ -104,7 +104,7 @@ namespace Daldaren.Entity
             // Both must be fetched before any component is processed.
             IJunctionLabel endAtWallStart, endAtWallEnd;
             JunctionLabelUtilities.GetEnds(this, junctionLabels, out endAtWallStart, out endAtWallEnd);
-            if (creationArgs.WallLOD == IFCLOD.LOD300)
+            if (creationArgs.WallLOD == IFCLOD.LOD3)
             {
                 // At this level of detail sheet zones are left out of the per-component export;
                 // every other level includes them.
@@ -122,11 +122,11 @@ namespace Daldaren.Entity
             
             // The LOD conversion runs only after every component, obstruction and lifting point
             // has been added, because it works on the complete collection.
-            if (creationArgs.WallLOD == IFCLOD.LOD200)
+            if (creationArgs.WallLOD == IFCLOD.LOD2)
             {
                 wallExportArgs = IFCExportArgsUtilities.FullWallToLod200(wallExportArgs);
             }
-            else if (creationArgs.WallLOD == IFCLOD.LOD300)
+            else if (creationArgs.WallLOD == IFCLOD.LOD3)
             {
                 wallExportArgs = IFCExportArgsUtilities.FullWallToLod350(wallExportArgs);
             }
@@ -321,7 +321,7 @@ namespace Daldaren.Entity
             // Layers are added from the outside in: cladding, gap, secondary sheet material,
             // primary sheet material or plain sheathing, framing members, and then secondary
             // sheathing on the inner side.
-            if (levelOfDetal == IFCLOD.LOD350)
+            if (levelOfDetal == IFCLOD.LOD4)
             {
                 if (wallProps.CladdingThickness > 0)
                 {

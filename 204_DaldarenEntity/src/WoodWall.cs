@@ -610,9 +610,9 @@ namespace Daldaren.Entity
             Mask mask = this.SwitchMask;
             Mask stackingMask;
             if (IsStacked)
-                stackingMask = Types.MaskDetail(FamilyType.Wood, Stacking.StackingLineID.StackingLine);
+                stackingMask = Types.MaskDetail(FamilyType.Stacking, Stacking.StackingLineID.StackingLine);
             else
-                stackingMask = Types.MaskDetail(FamilyType.Wood, Stacking.StackingLineID.FreeWall);
+                stackingMask = Types.MaskDetail(FamilyType.Stacking, Stacking.StackingLineID.FreeWall);
 
             switch (viewType)
             {

@@ -344,8 +344,6 @@ namespace LormeNix.EntityTypes
         WallLStripStud,
         WallRStripStud,
         CustomMember,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        Empty = None,
         // Read by part 139's costing, after CustomMember.
         [NameTag("ETM_PlasticGussett")]
         PlasticGussett = CustomMember + 1,
@@ -467,11 +465,6 @@ namespace LormeNix.EntityTypes
         FinishReinforcement,
         BasePlate,
         Blocking,
-        // Part 088's names: a gable framing's studs (the gable stud material), and the bottom
-        // chord's lower and upper members that valley blocking is checked against.
-        STUD = GableStud,
-        BCBottom = BottomChord,
-        BCTop = AdditionalBottomChord,
         // Part 182's names (the projects shell's model import sorts a wall's members into import
         // categories by them), each a new value after the ones above.
         WallTie = Blocking + 1,
@@ -488,16 +481,9 @@ namespace LormeNix.EntityTypes
         PostPlate,
         ShearPanelStrap,
         NAIL,
-        // Part 185's names for the unassigned kind and the stud.
-        kMember_None = None,
-        _NONE = None,
-        kMember_Stud = Stud,
-        // The unassigned member type under the name the projects screens' converter (part 182)
-        // reads; appended.
-        Null = None,
         // Part 185's member kinds: an adjustable column's jet cap (ANNEAL9), a jack, a metal brace
         // and metal sheets, a plywood post and its cap, a sweep and a sweep's area; new values after
-        // NAIL. Its tie plate is the tie plates' kind.
+        // NAIL.
         ANNEAL9 = NAIL + 1,
         Jack,
         MetalBrace,
@@ -506,11 +492,8 @@ namespace LormeNix.EntityTypes
         PlywoodPostCap,
         Sweep,
         SweepArea,
-        TIE_PLATE = TiePlates,
         // The truss drawing's member line and text kinds that 323's MemberTypeExtensions maps part
-        // 325's truss member kinds to (no file gives their values: new values after SweepArea), and
-        // the unmapped kind under its name there, the unassigned one.
-        Undefined = None,
+        // 325's truss member kinds to (no file gives their values: new values after SweepArea).
         sng_mbr_line_slope_extension = SweepArea + 1,
         sng_mbr_line_slope_edge_cut,
         sng_mbr_line_ijack,

@@ -22,18 +22,5 @@ namespace LormeNix.FabricatedItems
 		Right,
 		Span,
 		TOP_NODAL,
-		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		OutSide = Outside,
-		// The two side lines after the centre line, as ResultantData names them.
-		LocnA = Top,
-		LocnB = Bottom,
-		// Part 189's names for the centre, upper and lower lines above.
-		CL = Center,
-		CenterLine = Center,
-		Centerline = Center,
-		Centre = Center,
-		LINELOCN_0 = Center,
-		LINELOCN_1 = Top,
-		LINELOCN_2 = Bottom,
 	}
 }

@@ -32,24 +32,13 @@ namespace LormeNix.Integration.FramingModel
         All = 524286,
         ReleaseData = 524288,
         ReleaseGroup = 1048576,
-        /// <summary>The floor containers (levels), as part 185's extractor names them.</summary>
-        Levels = FloorContainers,
-        FloorPanel = FloorPanels,
-        FloorTruss = ModelFloorTrusses,
-        RoofTruss = ModelRoofTrusses,
         /// <summary>The member pieces of each floor truss (the extractor exports them only when asked).</summary>
         BasicFloorTrussMembers = 2097152,
         /// <summary>The member pieces of each roof truss (the extractor exports them only when asked).</summary>
         BasicRoofTrussMembers = 4194304,
         /// <summary>The job's options (its elevations and option groups) with the model.</summary>
         PopulateOptions = 8388608,
-        // More of part 185's names for the sections above.
-        BillOfMaterials = BoM,
-        ModelOnly = ModelOnlyEntities,
-        NonModel = NonModelEntities,
-        Packages = TrussPackages,
-        // Part 185's names: the release section is the release data; the snap XML files take a new bit.
-        Release = ReleaseData,
+        // Part 185's snap XML files: a bit of their own.
         SnapXmlFiles = 16777216
     }
 }

@@ -192,17 +192,6 @@ namespace LormeNix.Infrastructure.BC
 			GetSettingsByIDAndOwnerType,
 			GetSettingsIgnoreHierarchy,
 			GetSettingsByOwnerIds,
-			// The names the projects screens (part 182) call the functions above by: reading one
-			// setting, reading the settings of several ids and owners, and saving a setting.
-			GetSetting = GetSettingsById,
-			GetSettingsDataByMultipleSettingsIdsAndOwnerIds = GetMultipleSettings,
-			GetSettingsByUser = GetMultipleSettings,
-			LoadSettings = GetMultipleSettings,
-			GetData = GetMultipleSettings,
-			AddOrUpdate = UpdateSettings,
-			SaveSettingsData = UpdateSettings,
-			UpdateSetting = UpdateSettings,
-			SaveNoRelease = UpdateSettings,
 		}
 
 		/// <summary>

@@ -194,7 +194,7 @@ namespace LormeNix.Infrastructure.DAC
                 var entityDeletedInfo = new UpdatedEntityInfo(typeof(TEntity))
                 {
                     EntityId = id,
-                    UpdatedEntityStatus = UpdatedEntityStatus.EntityAdded,
+                    UpdatedEntityStatus = UpdatedEntityStatus.NewEntityHasBeenAdded,
                     UpdatedEntity = entities.First(entity => entity.Id.Equals(id))
                 };
                 updates.Add(entityDeletedInfo);
@@ -217,16 +217,16 @@ namespace LormeNix.Infrastructure.DAC
 
             if (entity == null)
             {
-                updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityDeleted;
+                updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityHasBeenDeleted;
             }
             else if (entity.TimeStamp == timestamp)
             {
-                updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityUpToDate;
+                updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityHasNotBeenModified;
             }
             else
             {
                 updatedEntityInfo.UpdatedEntity = entity;
-                updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityOutdated;
+                updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityHasBeenUpdated;
             }
 
             return updatedEntityInfo;

@@ -596,7 +596,7 @@ namespace LormeNix.Infrastructure.DAC
 			if (!dataReader.Read())
 			{
 				// If we could not get the entity due to deletion.
-				return new UpdatedEntityInfo(typeof(TEntity)) { UpdatedEntityStatus = UpdatedEntityStatus.Deleted };
+				return new UpdatedEntityInfo(typeof(TEntity)) { UpdatedEntityStatus = UpdatedEntityStatus.EntityHasBeenDeleted };
 			}
 
 			// Create the updated entity information
@@ -606,12 +606,12 @@ namespace LormeNix.Infrastructure.DAC
 			if (databaseTimestamp == passedTimestamp)
 			{
 				// The timestamps are the same
-				return new UpdatedEntityInfo(typeof(TEntity)) { UpdatedEntityStatus = UpdatedEntityStatus.Unchanged };
+				return new UpdatedEntityInfo(typeof(TEntity)) { UpdatedEntityStatus = UpdatedEntityStatus.EntityHasNotBeenModified };
 			}
 
 			// The timestamps are not the same
 			var updatedEntityInfo = new UpdatedEntityInfo(typeof(TEntity))
-			{ UpdatedEntityStatus = UpdatedEntityStatus.Updated };
+			{ UpdatedEntityStatus = UpdatedEntityStatus.EntityHasBeenUpdated };
 
 			// Copy the information
 			updatedEntityInfo.UpdatedEntity = this.CreateEntity(dataReader);
@@ -684,7 +684,7 @@ namespace LormeNix.Infrastructure.DAC
 			foreach (var entityId in entityIdsToAdd)
 			{
 				var updatedEntityInfo = new UpdatedEntityInfo(typeof(TEntity)) { EntityId = entityId };
-				updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.Added;
+				updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.NewEntityHasBeenAdded;
 				// Each added id costs a further query to load the full entity.
 				updatedEntityInfo.UpdatedEntity = this.Get(entityId);
 
@@ -744,7 +744,7 @@ namespace LormeNix.Infrastructure.DAC
 					// and therefore must be deleted. We also don't need the rest of the fields
 
 					updatedEntityInfo = this.GetUpdatedEntityInfo(manyToManyRelationIds[i], null);
-					updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.RelationDeleted;
+					updatedEntityInfo.UpdatedEntityStatus = UpdatedEntityStatus.EntityHasBeenRemovedFromRelation;
 
 				}
 				else
@@ -774,7 +774,7 @@ namespace LormeNix.Infrastructure.DAC
 				// Relation additions carry no entity, only the id, unlike Added in
 				// GetUpdateInformation.
 				var updatedEntityInfo = new UpdatedEntityInfo(typeof(TEntity))
-				{ EntityId = entityId, UpdatedEntityStatus = UpdatedEntityStatus.RelationAdded };
+				{ EntityId = entityId, UpdatedEntityStatus = UpdatedEntityStatus.EntityHasBeenAddedToRelation };
 
 				updatedEntityInfoCollection.Add(updatedEntityInfo);
 			}

@@ -37,16 +37,5 @@ namespace LormeNix.Infrastructure.Entity
 		/// </summary>
 		EntityNotFoundInBatchLoadCache = 0x06,
 
-		// The names the data access layer (part 258) reads for the same states.
-		Unchanged = EntityHasNotBeenModified,
-		EntityUpToDate = EntityHasNotBeenModified,
-		Updated = EntityHasBeenUpdated,
-		EntityOutdated = EntityHasBeenUpdated,
-		Deleted = EntityHasBeenDeleted,
-		EntityDeleted = EntityHasBeenDeleted,
-		Added = NewEntityHasBeenAdded,
-		EntityAdded = NewEntityHasBeenAdded,
-		RelationAdded = EntityHasBeenAddedToRelation,
-		RelationDeleted = EntityHasBeenRemovedFromRelation
 	}
 }

@@ -369,7 +369,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                 {
                     EntityId = id,
                     UpdatedEntity = entity,
-                    UpdatedEntityStatus = UpdatedEntityStatus.Added
+                    UpdatedEntityStatus = UpdatedEntityStatus.NewEntityHasBeenAdded
                 };
                 rtn.Add(updatedEntityInfo);
             }
@@ -395,16 +395,16 @@ namespace LormeNix.Infrastructure.ManagerBC
             var updatedEntity = entities.FirstOrDefault(e => e.Id == id);
             if (updatedEntity == null)
             {
-                rtn.UpdatedEntityStatus = UpdatedEntityStatus.Deleted;
+                rtn.UpdatedEntityStatus = UpdatedEntityStatus.EntityHasBeenDeleted;
                 return rtn;
             }
 
             rtn.UpdatedEntity = updatedEntity;
             var timestamp = updatedEntity.TimeStamp;
             if (timestamp == passedTimeStamp)
-                rtn.UpdatedEntityStatus = UpdatedEntityStatus.Unchanged;
+                rtn.UpdatedEntityStatus = UpdatedEntityStatus.EntityHasNotBeenModified;
             else
-                rtn.UpdatedEntityStatus = UpdatedEntityStatus.Updated;
+                rtn.UpdatedEntityStatus = UpdatedEntityStatus.EntityHasBeenUpdated;
             return rtn;
         }
 

@@ -221,7 +221,7 @@ namespace LormeNix.Dashboard.UI.Dialogs
             // before returning, so it must be reset on every path out.
             _processingSelectedNotifications = true;
 
-            var result = ResultValue.Undefined;
+            var result = ResultValue.None;
 
             var audits = _auditNotifications.Where(x => x.ShouldDelete);
             var assignments = _workAssignmentNotifications.Where(x => x.ShouldDelete);
@@ -247,7 +247,7 @@ namespace LormeNix.Dashboard.UI.Dialogs
                 }
             }
 
-            if (result == ResultValue.Undefined && totalSelectedCount > 0)
+            if (result == ResultValue.None && totalSelectedCount > 0)
             {
                 // delete em
                 _embc.DeleteManyAuditNotifications(
@@ -322,7 +322,7 @@ namespace LormeNix.Dashboard.UI.Dialogs
             // With nothing checked, ProcessSelectedNotifications shows no prompt and returns
             // Undefined, so the window closes at once. Only Cancel on the Yes/No/Cancel prompt
             // keeps it open.
-            if (ProcessSelectedNotifications(true) != ResultValue.DialogCancel)
+            if (ProcessSelectedNotifications(true) != ResultValue.Cancel)
             {
                 // unsubscribe from event
                 ApplicationModel.Instance.NotificationCountChanged -= NotificationCountChanged;

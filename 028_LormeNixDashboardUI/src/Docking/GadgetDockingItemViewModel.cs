@@ -1037,7 +1037,7 @@ namespace LormeNix.Dashboard.UI.Docking
         /// <param name="gadgetContext">The gadget context with the new refresh rate.</param>
         private void ResetRefreshRatesToDefaultCommand(ContextMenuViewModel gadgetContext)
         {
-            if (MessageBoxEx.ShowQuestionMessage(Fusion.Resources.Resource.RefreshRate_ConfirmResetToDefault, MessageBoxEx.MessageBoxExButton.YesNo) == MessageBoxEx.ResultValue.YesOK)
+            if (MessageBoxEx.ShowQuestionMessage(Fusion.Resources.Resource.RefreshRate_ConfirmResetToDefault, MessageBoxEx.MessageBoxExButton.YesNo) == MessageBoxEx.ResultValue.Yes)
             {
                 // After a reset, the menu is rebuilt so the checked items show the default rates.
                 Gadget.ResetRefreshRatesToDefault();

@@ -275,11 +275,11 @@ namespace IFCImportExport.Dialogs
             {
                 switch (lod)
                 {
-                    case IFCLOD.None:
-                        selList.Add(new SelectionValue<IFCLOD>(IFCLOD.None, AddInStrings.Text(IFCStrings.IFCMetaDataLOD_NONE)));
+                    case IFCLOD.LOD2:
+                        selList.Add(new SelectionValue<IFCLOD>(IFCLOD.LOD2, AddInStrings.Text(IFCStrings.IFCMetaDataLOD_NONE)));
                         break;
-                    case IFCLOD.BoundingBox:
-                        selList.Add(new SelectionValue<IFCLOD>(IFCLOD.BoundingBox, AddInStrings.Text(IFCStrings.IFCMetaDataLOD_BoundingBox)));
+                    case IFCLOD.LOD3:
+                        selList.Add(new SelectionValue<IFCLOD>(IFCLOD.LOD3, AddInStrings.Text(IFCStrings.IFCMetaDataLOD_BoundingBox)));
                         break;
                     case IFCLOD.FullLOD:
                         selList.Add(new SelectionValue<IFCLOD>(IFCLOD.FullLOD, AddInStrings.Text(IFCStrings.IFCMetaDataLOD_FullLOD)));

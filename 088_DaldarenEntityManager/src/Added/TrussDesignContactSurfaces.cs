@@ -9,7 +9,7 @@ using LormeNix.EntityTypes;
 
 // The bodies of a truss's members of given kinds, which no part holds: written from the valley
 // blocking command, which tests a block's body against the bottom chord of each truss it may run
-// into (EntityTypeMember.BCBottom and BCTop, the bottom chord and the bottom chord stacked on it).
+// into (EntityTypeMember.BottomChord and BCTop, the bottom chord and the bottom chord stacked on it).
 namespace Daldaren.EntityManager
 {
     internal static class TrussDesignContactSurfaces

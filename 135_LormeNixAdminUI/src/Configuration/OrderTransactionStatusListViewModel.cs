@@ -740,7 +740,7 @@ namespace LormeNix.Admin.UI.Configuration
                 // declines, nothing changes, but the lists are still renumbered below.
                 if (status.IsException)
                 {
-                    if (MessageBoxEx.ShowWarningMessage(Resource.TransactionStatus_ExceptionToMainFlowWarning) == MessageBoxEx.ResultValue.YES)
+                    if (MessageBoxEx.ShowWarningMessage(Resource.TransactionStatus_ExceptionToMainFlowWarning) == MessageBoxEx.ResultValue.Yes)
                     {
                         UncheckExceptionCheckbox(status, _transactionStatusBlockDetails, _mainStatuses, _exceptionalStatuses);
                         status.IsException = false;
@@ -827,7 +827,7 @@ namespace LormeNix.Admin.UI.Configuration
         {
             if (currentStatus != null
                     && ValidateCanDeleteOTStatus(currentStatus)
-                    && MessageBoxEx.ShowWarningMessage(InfrastructureResource.System_Delete_Warning_Msg) == MessageBoxEx.ResultValue.YES)
+                    && MessageBoxEx.ShowWarningMessage(InfrastructureResource.System_Delete_Warning_Msg) == MessageBoxEx.ResultValue.Yes)
             {
                 // Deletion goes to the manager at once and does not wait for Save. If it reports
                 // broken rules, the screen is left unchanged.

@@ -82,7 +82,7 @@ namespace LormeNix.Admin.UI.Security
             IList users = param as IList;
             // The question is only shown when there is something to log out; the service is called
             // only on an explicit YES.
-            if (users != null && users.Count > 0 && LormeNix.Foundation.UI.Controls.MessageBoxEx.ShowQuestionMessage(Resource.Security_LogoutUsers_Confirmation) == MessageBoxEx.ResultValue.YES)
+            if (users != null && users.Count > 0 && LormeNix.Foundation.UI.Controls.MessageBoxEx.ShowQuestionMessage(Resource.Security_LogoutUsers_Confirmation) == MessageBoxEx.ResultValue.Yes)
             {
                 LoginSecurityService loginService = new LoginSecurityService();
                 // The grid is not changed here; logged-out users disappear on a later tick.

@@ -642,7 +642,7 @@ namespace LormeNix.Admin.UI.Security
         return;
       }
 
-      if (MessageBoxEx.ShowWarningMessage(LormeNix.Infrastructure.Resources.Resource.Role_Permission_Remove) != MessageBoxEx.ResultValue.Ok)
+      if (MessageBoxEx.ShowWarningMessage(LormeNix.Infrastructure.Resources.Resource.Role_Permission_Remove) != MessageBoxEx.ResultValue.OK)
       {
         return;
       }

@@ -37,17 +37,7 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		/// ModelImportOnlyApplicationCategory
 		/// </summary>
 		ModelImportOnlyApplicationCategory,
-		// The relationship the report group screens (part 135) name that has none above, appended; then the names they read for relationships above.
+		// The relationship the report group screens (part 135) name that has none above, appended.
 		ProductionReport,
-		ServiceParent = ServicesParent,
-		Beams = BeamLocation,
-		// The projects screens (part 182) read these for relationships above: aliases (appended after
-		// the aliases above, they had taken the next values, those of ModelImportOnlyApplicationCategory and on).
-		Application = ApplicationCategory,
-		ApplicationCategoryId = ApplicationCategory,
-		Item = EntityType,
-		Material = MaterialCategory,
-		TrussMembers = ModelImportOnlyApplicationCategory,
-		Product = BeamLocation
 	}
 }

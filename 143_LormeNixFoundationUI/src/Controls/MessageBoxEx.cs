@@ -114,11 +114,7 @@ namespace LormeNix.Foundation.UI.Controls
 		public enum ResultValue
 		{
 			Yes = 0,
-			// The name the management actions tab (part 150) reads.
-			YES = Yes,
 			OK = 0,
-			// The name the admin screens (part 135) read.
-			Ok = OK,
 			Delete = 0,
 			Save = 0,
 
@@ -131,19 +127,6 @@ namespace LormeNix.Foundation.UI.Controls
 
 			// No answer (yet): the start value of a dialog's result before any button is chosen.
 			None = 5,
-			Default = None,
-			Unknown = None,
-			// The names the dashboard (part 028) reads; appended.
-			Undefined = None,
-			YesOK = Yes,
-			DialogCancel = Cancel,
-			// The box closed from its title bar, under the name the projects screens (part 182)
-			// read; appended.
-			Close = XButton,
-			// The names the model sync's save question (part 182) reads for its three buttons.
-			ExtendedResult_Yes = Yes,
-			ExtendedResult_No = No,
-			ExtendedResult_Cancel = Cancel,
 			// An answer neither yes nor no (the status change's version prompt, part 182); appended.
 			Maybe = 6,
 			// The copy-to-clipboard button chosen (part 144); appended.

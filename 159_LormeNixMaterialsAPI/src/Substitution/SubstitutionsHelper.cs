@@ -206,7 +206,7 @@ namespace LormeNix.Materials.API.Substitution
                     MaterialHandle givenMaterial = material;
                     switch ((SubstitutionScheme)LormeNix.MaterialManagement.BusinessEntities.SubstitutionRule.GetSubstitutionScheme(subOrder.Rule.Id))
                     {
-                        case SubstitutionScheme.ManuallySubstitutionRule:
+                        case SubstitutionScheme.ManualPromptForSubstitutionsAsNeeded:
                             if (!isApplicable)
                             {
                                 result = SubstitutionsHelper.Manual(candidateLists, ref defaultList, ref givenMaterial, length,
@@ -219,13 +219,13 @@ namespace LormeNix.Materials.API.Substitution
                                     usage, showSkipAndCancelButtons, block, substitutionInquiry, suppressPromptOnManualSubstitution, nullMaterialName, nullMaterialListName, application);
                             }
                             break;
-                        case SubstitutionScheme.StandardOrSameSubstitutionRule:
+                        case SubstitutionScheme.SameMaterialAnyConsiderList:
                             if (SameMaterialAnyConsiderList(candidateLists, ref givenConsiderList, givenMaterial, length, usage, block, substitutionGroup.IsCheckStock))
                             {
                                 result = SubstitutionResultsEnum.Replace;
                             }
                             break;
-                        case SubstitutionScheme.CurrentMiddleStrictSubstitutionRule:
+                        case SubstitutionScheme.SameGradeSizeAndConsiderList:
                             // The Current rules search only the chosen list, so the list written
                             // back is that list unchanged.
                             if (middleFilteringProps != null && SubstitutionsHelper.AndConsiderList(materialList, material, out givenMaterial, length, usage, block, middleFilteringProps, substitutionGroup.IsCheckStock))
@@ -233,37 +233,37 @@ namespace LormeNix.Materials.API.Substitution
                                 result = SubstitutionResultsEnum.Replace;
                             }
                             break;
-                        case SubstitutionScheme.StackMiddleStrictSubstitutionRule:
+                        case SubstitutionScheme.SameGradeSizeAnyConsiderList:
                             if (middleFilteringProps != null && SubstitutionsHelper.AnyConsiderList(candidateLists, ref givenConsiderList, material, out givenMaterial, length, usage, block, middleFilteringProps, substitutionGroup.IsCheckStock))
                             {
                                 result = SubstitutionResultsEnum.Replace;
                             }
                             break;
-                        case SubstitutionScheme.CurrentMiddleSpeciesSubstitutionRule:
+                        case SubstitutionScheme.SameSpeciesSizeAndConsiderList:
                             if (relaxFilteringProps != null && SubstitutionsHelper.AndConsiderList(materialList, material, out givenMaterial, length, usage, block, relaxFilteringProps, substitutionGroup.IsCheckStock))
                             {
                                 result = SubstitutionResultsEnum.Replace;
                             }
                             break;
-                        case SubstitutionScheme.StackMiddleSpeciesSubstitutionRule:
+                        case SubstitutionScheme.SameSpeciesSizeAndAnyConsiderList:
                             if (relaxFilteringProps != null && SubstitutionsHelper.AnyConsiderList(candidateLists, ref givenConsiderList, material, out givenMaterial, length, usage, block, relaxFilteringProps, substitutionGroup.IsCheckStock))
                             {
                                 result = SubstitutionResultsEnum.Replace;
                             }
                             break;
-                        case SubstitutionScheme.CurrentRelaxedSizeSubstitutionRule:
+                        case SubstitutionScheme.SameSizeAndConsiderList:
                             if (strictFilteringProps != null && SubstitutionsHelper.AndConsiderList(materialList, material, out givenMaterial, length, usage, block, strictFilteringProps, substitutionGroup.IsCheckStock))
                             {
                                 result = SubstitutionResultsEnum.Replace;
                             }
                             break;
-                        case SubstitutionScheme.StackRelaxedSizeSubstitutionRule:
+                        case SubstitutionScheme.SameSizeAnyConsiderList:
                             if (strictFilteringProps != null && SubstitutionsHelper.AnyConsiderList(candidateLists, ref givenConsiderList, material, out givenMaterial, length, usage, block, strictFilteringProps, substitutionGroup.IsCheckStock))
                             {
                                 result = SubstitutionResultsEnum.Replace;
                             }
                             break;
-                        case SubstitutionScheme.InsertReplacerSubstitutionFromLeft:
+                        case SubstitutionScheme.TemporarilyAddMaterialToSameConsiderList:
                             if (givenMaterial != null)
                             {
                                 // When the list was swapped to the fallback and the fallback
@@ -279,7 +279,7 @@ namespace LormeNix.Materials.API.Substitution
                                 }
                             }
                             break;
-                        case SubstitutionScheme.AddSubstitutionRuleToLeftToTopStackPermanently:
+                        case SubstitutionScheme.PermanentlyAddMaterialToSameConsiderList:
                             if (givenMaterial != null)
                             {
                                 if (!isApplicable && givenConsiderList.MaterialList.Contains(givenMaterial.Id))
@@ -292,13 +292,13 @@ namespace LormeNix.Materials.API.Substitution
                                 }
                             }
                             break;
-                        case SubstitutionScheme.TopOfStackCurrentListSubstitutionScheme:
+                        case SubstitutionScheme.TopOfStackSameConsiderList:
                             if (SubstitutionsHelper.TopStackSameConsiderList(materialList, out givenMaterial, length, usage, block, substitutionGroup.IsCheckStock))
                             {
                                 result = SubstitutionResultsEnum.Replace;
                             }
                             break;
-                        case SubstitutionScheme.TopOfStackAnyListSubstitutionScheme:
+                        case SubstitutionScheme.TopOfStackAnyConsiderList:
                             if (SubstitutionsHelper.TopStackAnyConsiderList(candidateLists, ref givenConsiderList, material, out givenMaterial, length, usage, block, substitutionGroup.IsCheckStock))
                             {
                                 result = SubstitutionResultsEnum.Replace;

@@ -397,11 +397,11 @@ namespace LormeNix.Modifications
 		public WebPatInfo(IWoodWebbingZoneProperties properties)
 		{
 			// Set the non static portion of the WebPatInfo, mapping between Section.Webbingzone and WebPatInfo.
-			this.StartLeft = (properties.WebbingDirection == WebbingDirectionEnum.Right) ?  
+			this.StartLeft = (properties.WebbingDirection == WebbingDirectionEnum.WebFromRight) ?  
 				MapStartLocation(properties.EndLocation) : 
 				MapStartLocation(properties.StartLocation);
 
-			this.StartRight = (properties.WebbingDirection == WebbingDirectionEnum.Right) ?  
+			this.StartRight = (properties.WebbingDirection == WebbingDirectionEnum.WebFromRight) ?  
 				MapStartLocation(properties.StartLocation) : 
 				MapStartLocation(properties.EndLocation); 
 
@@ -455,31 +455,31 @@ namespace LormeNix.Modifications
 		{
 			switch (direction)
 			{
-				case WebbingDirectionEnum.Floating:
+				case WebbingDirectionEnum.Chase_Floating:
 				{
 					return FloorWebDirection.ChaseFloating;
 				}
-				case WebbingDirectionEnum.Centered:
+				case WebbingDirectionEnum.Chase_Centered:
 				{
 					return FloorWebDirection.ChaseCentered;
 				}
-				case WebbingDirectionEnum.RelativeToChaseStart:
+				case WebbingDirectionEnum.WebFromLeft:
 				{
 					return FloorWebDirection.Left;
 				}
-				case WebbingDirectionEnum.RelativeToChaseEnd:
+				case WebbingDirectionEnum.WebFromRight:
 				{
 					return FloorWebDirection.Right;
 				}
-				case WebbingDirectionEnum.OutsideIn:
+				case WebbingDirectionEnum.WebOutsideIn:
 				{
 					return FloorWebDirection.OutsideIn;
 				}
-				case WebbingDirectionEnum.EqualPanel:
+				case WebbingDirectionEnum.WebEqualPanels:
 				{
 					return FloorWebDirection.EqualPanel;
 				}
-				case WebbingDirectionEnum.EqualPanelSymmetrical:
+				case WebbingDirectionEnum.WebEqualPanelsSym:
 				{
 					return FloorWebDirection.EqualPanelSymmetrical;
 				}

@@ -128,7 +128,7 @@ namespace LormeNix.Truss
                     // the next read.
                     if (V0member != null && V0member.MLine.Count > 0)
                     {
-                        _lnpV0 = V0member.MLine[LineLocn.OutSide];
+                        _lnpV0 = V0member.MLine[LineLocn.Outside];
                     }
                 }
                 return _lnpV0;
@@ -149,7 +149,7 @@ namespace LormeNix.Truss
                     Member V99member = _members.FirstOrDefault(m => m.InternalLabel == MemberList.V99);
                     if (V99member != null && V99member.MLine.Count > 0)
                     {
-                        _lnpV99 = V99member.MLine[LineLocn.OutSide];
+                        _lnpV99 = V99member.MLine[LineLocn.Outside];
                     }
                 }
                 return _lnpV99;
@@ -169,7 +169,7 @@ namespace LormeNix.Truss
                     Member H0member = _members.FirstOrDefault(m => m.InternalLabel == MemberList.H0);
                     if (H0member != null && H0member.MLine.Count > 0)
                     {
-                        _lnpH0 = H0member.MLine[LineLocn.OutSide];
+                        _lnpH0 = H0member.MLine[LineLocn.Outside];
                     }
                 }
                 return _lnpH0;
@@ -189,7 +189,7 @@ namespace LormeNix.Truss
                     Member OH1member = _members.FirstOrDefault(m => m.InternalLabel == MemberList.OH1);
                     if (OH1member != null && OH1member.MLine.Count > 0)
                     {
-                        _lnpOH1 = OH1member.MLine[LineLocn.OutSide];
+                        _lnpOH1 = OH1member.MLine[LineLocn.Outside];
                     }
                 }
                 return _lnpOH1;
@@ -210,7 +210,7 @@ namespace LormeNix.Truss
                     Member OH2member = _members.FirstOrDefault(m => m.InternalLabel == MemberList.OH2);
                     if (OH2member != null && OH2member.MLine.Count > 0)
                     {
-                        _lnpOH2 = OH2member.MLine[LineLocn.OutSide];
+                        _lnpOH2 = OH2member.MLine[LineLocn.Outside];
                     }
                 }
                 return _lnpOH2;

@@ -566,14 +566,14 @@ namespace LormeNix.Truss
 					// B.
 					LineLocn eEnd = LineSeg2DUtils.IsPointOnLseg(conPt, woodMem.Polygon[woodMem.PointsOnEnd0-1], 
 					                                                    woodMem.Polygon[woodMem.PointsOnEnd0], 0.05f)? 
-																        LineLocn.LocnA: LineLocn.LocnB;
+																        LineLocn.Top: LineLocn.Bottom;
 					// needing to extend from the left edge must be reversed on member
 					//
 					if (Tolerance.IsNearEqual(conPt.x, extPt.x, Tolerance.SmallDistance) && panel.BracingPermanent.BrType != BracingTypeFlag.SpecifiedBothSides)
 					{
 						// A vertical brace (equal x) ignores the found end and picks it by the
 						// reversal flag, except for both-sides panel bracing.
-						eEnd = (reverse)? LineLocn.LocnA: LineLocn.LocnB;
+						eEnd = (reverse)? LineLocn.Top: LineLocn.Bottom;
 					}
 
 					return woodMem.Line[eEnd];

@@ -34,7 +34,7 @@ namespace LormeNix.Truss
             minimumOpening = 0.0f;
             numberOfWebsToDouble = 0;
             rightWebDistance = 0.0f;
-            webbingDirection = WebbingDirectionEnum.Left;
+            webbingDirection = WebbingDirectionEnum.WebFromLeft;
             webbingPattern = WebPatternTypeEnum.HybridWarren;
             webStartLocation = WebStartLocationEnum.MidOfFirstPanel;
             webEndLocation = WebStartLocationEnum.MidOfFirstPanel;  // default of the start
@@ -310,7 +310,7 @@ namespace LormeNix.Truss
             // The floating chase flag only counts when this zone's direction is Floating. Both
             // checks use this zone's settings, but since the pattern and direction must already be
             // equal above, the result is the same either way round.
-            if (webbingDirection == WebbingDirectionEnum.Floating && useAlternateFloatingChaseLocation != other.UseAlternateFloatingChaseLocation)
+            if (webbingDirection == WebbingDirectionEnum.Chase_Floating && useAlternateFloatingChaseLocation != other.UseAlternateFloatingChaseLocation)
                 return false;
 
             if (Tolerance.Compare(gableStudOffset, other.GableStudOffset, Tolerance.Distance) != 0)
@@ -437,10 +437,10 @@ namespace LormeNix.Truss
 
             // Only Left and Right are swapped. Any other direction, such as Floating, reads the
             // same from either end and keeps the value copied above.
-            if (webbingDirection == WebbingDirectionEnum.Left)
-                newZone.webbingDirection = WebbingDirectionEnum.Right;
-            else if (webbingDirection == WebbingDirectionEnum.Right)
-                newZone.webbingDirection = WebbingDirectionEnum.Left;
+            if (webbingDirection == WebbingDirectionEnum.WebFromLeft)
+                newZone.webbingDirection = WebbingDirectionEnum.WebFromRight;
+            else if (webbingDirection == WebbingDirectionEnum.WebFromRight)
+                newZone.webbingDirection = WebbingDirectionEnum.WebFromLeft;
 
             // Any value other than LeftEnd becomes LeftEnd. The loading constructor only ever
             // leaves LeftEnd or RightEnd, so this is an exact swap.

@@ -116,7 +116,7 @@ namespace LormeNix.Truss
 
         private void Initialize()
         {
-            defaultEntityTypeMember = EntityTypeMember.Empty;
+            defaultEntityTypeMember = EntityTypeMember.None;
             defaultMaterial = null;
             defaultMaterialID = Guid.Empty;
             materialFixity = null;

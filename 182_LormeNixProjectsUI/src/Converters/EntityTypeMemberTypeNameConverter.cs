@@ -24,7 +24,7 @@ namespace LormeNix.Projects.UI.Converters
             {
                 return null;
             }
-            if (memberType.Value == EntityTypeMember.Null)
+            if (memberType.Value == EntityTypeMember.None)
             {
                 return string.Empty;
             }

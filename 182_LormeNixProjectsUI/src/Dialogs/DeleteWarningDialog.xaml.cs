@@ -19,7 +19,7 @@ namespace LormeNix.Projects.UI.Dialogs
         {
             InitializeComponent();
             // Default stays the result if the window is closed without either button.
-            Result =  MessageBoxEx.ResultValue.Default;
+            Result =  MessageBoxEx.ResultValue.None;
             this.Title = Resource.Application_Title;
         }
 

@@ -25,7 +25,7 @@ namespace LormeNix.Projects.UI.Dialogs
             InitializeComponent();
 
             IModelInfo modelInfo = PluginProvider.GetModelApplicationPlugIn(false)?.GetModelInfo(modelFile, false,
-                new FramingModelCreationArgs { SectionsToCreate = FramingModelSections.Levels | FramingModelSections.BoM });
+                new FramingModelCreationArgs { SectionsToCreate = FramingModelSections.FloorContainers | FramingModelSections.BoM });
             IFramingModel framingModel = modelInfo?.FramingModel;
             if (framingModel != null)
             {

@@ -494,7 +494,7 @@ namespace LormeNix.Projects.UI.Projects
                     case MessageBoxEx.ResultValue.Cancel:
                     // Closing the message box is treated the same as Cancel, so the caller's
                     // action does not run.
-                    case MessageBoxEx.ResultValue.Close:
+                    case MessageBoxEx.ResultValue.XButton:
                         cancelAction = true;
                         break;
 
@@ -520,7 +520,7 @@ namespace LormeNix.Projects.UI.Projects
         {
             // Check if viewmodel has a saved querysettings; else setup default querypacket
             string xml = TransactionManager.DefaultInstance
-                .ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, LormeNix.Infrastructure.BC.SettingsBC>(SettingsBC.CustomFunction.GetSettingsDataByMultipleSettingsIdsAndOwnerIds,
+                .ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, LormeNix.Infrastructure.BC.SettingsBC>(SettingsBC.CustomFunction.GetMultipleSettings,
                 new object[]
                 {
                     new Guid[] { GetQuerySettingsId() },
@@ -811,7 +811,7 @@ namespace LormeNix.Projects.UI.Projects
                 // settings id.
                 TransactionManager.DefaultInstance
                     .ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, LormeNix.Infrastructure.BC.SettingsBC>(
-                        SettingsBC.CustomFunction.SaveSettingsData,
+                        SettingsBC.CustomFunction.UpdateSettings,
                     [
                         GetQuerySettingsId(),
                         SettingsOwnerType.Owner,

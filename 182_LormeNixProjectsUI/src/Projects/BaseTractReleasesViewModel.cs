@@ -317,7 +317,7 @@ namespace LormeNix.Projects.UI.Projects
 
                     // Cancel the operation and do not change the selection
                     case MessageBoxEx.ResultValue.Cancel:
-                    case MessageBoxEx.ResultValue.Unknown:
+                    case MessageBoxEx.ResultValue.None:
                         shouldCancel = true;
                         break;
 
@@ -336,7 +336,7 @@ namespace LormeNix.Projects.UI.Projects
         private void LoadGridColumns()
         {
             // Attempt to load the grid configuration that the user previously saved
-            string setting = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>((SettingsBC.CustomFunction)SettingsBC.CustomFunction.GetSettingsByUser, new object[] {
+            string setting = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>((SettingsBC.CustomFunction)SettingsBC.CustomFunction.GetMultipleSettings, new object[] {
                 new Guid[] { GetQuerySettingsId() },
                 new Guid?[] { Guid.Empty }
             })?.FirstOrDefault()?.Xml;
@@ -596,7 +596,7 @@ namespace LormeNix.Projects.UI.Projects
             _queryPacket.Filters.Clear();
 
             // Save changes to settings object
-            TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>((SettingsBC.CustomFunction)SettingsBC.CustomFunction.UpdateSetting, new object[] {
+            TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>((SettingsBC.CustomFunction)SettingsBC.CustomFunction.UpdateSettings, new object[] {
                 GetQuerySettingsId(),
                 SettingsOwnerType.System,
                 Guid.Empty,

@@ -553,7 +553,7 @@ namespace LormeNix.Projects.UI.Projects
                     // the same key LoadTractGridColumns reads.
                     TransactionManager.DefaultInstance
                         .ExecuteMethodInNonEntityBC<IEnumerable<Infrastructure.Entity.SettingsData>, SettingsBC>(
-                            SettingsBC.CustomFunction.SaveNoRelease,
+                            SettingsBC.CustomFunction.UpdateSettings,
                             _tractQuoteGridId,
                             SettingsOwnerType.Shell,
                             Guid.Empty,
@@ -574,7 +574,7 @@ namespace LormeNix.Projects.UI.Projects
         {
             var result = TransactionManager.DefaultInstance
                 .ExecuteMethodInNonEntityBC<IEnumerable<Infrastructure.Entity.SettingsData>, SettingsBC>(
-                    SettingsBC.CustomFunction.LoadSettings,
+                    SettingsBC.CustomFunction.GetMultipleSettings,
                     new[] { _tractQuoteGridId },
                     new Guid?[] { Guid.Empty });
 

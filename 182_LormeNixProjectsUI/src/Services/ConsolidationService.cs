@@ -712,7 +712,7 @@ namespace LormeNix.Projects.UI.Services
 
                     if (nullableSetAppCatId != null)
                     {
-                        relationship = ReportGroupRelationshipManagerBC.GetReportGroupRelationship((Guid)nullableSetAppCatId, reportGroupRelationshipType: ReportGroupRelationshipType.ApplicationCategoryId);
+                        relationship = ReportGroupRelationshipManagerBC.GetReportGroupRelationship((Guid)nullableSetAppCatId, reportGroupRelationshipType: ReportGroupRelationshipType.ApplicationCategory);
                     }
                     
                     // if report group wasnt found based on application category, try again using material type

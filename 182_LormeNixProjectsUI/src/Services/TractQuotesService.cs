@@ -41,7 +41,7 @@ namespace LormeNix.Projects.UI.Services
                 project = _projectManagerBC.Get(Guid.Empty, quoteProjectId, false);
             }
 
-            var settingsBCFunctionType = SettingsBC.CustomFunction.GetData;
+            var settingsBCFunctionType = SettingsBC.CustomFunction.GetMultipleSettings;
             // Reads the stored grid layout for this grid id; with no stored layout an empty query
             // packet is used.
             var parameterValues = new object[] { new Guid[] { _tractQuoteGridId }, new Guid?[] { Guid.Empty } };

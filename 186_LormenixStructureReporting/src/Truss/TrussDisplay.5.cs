@@ -154,7 +154,7 @@ namespace LormeNix.Structure.Reporting.Truss
         {
             // Every outline and caption shares the group's mask, so the whole layer is shown or
             // hidden together.
-            var imageMask = Daldaren.ServiceInterfaces.Types.MaskDetail(FamilyType.MemberProblem, TrussElevationLineID.ENGINEERING_CALLOUT);
+            var imageMask = Daldaren.ServiceInterfaces.Types.MaskDetail(FamilyType.MemberProblems, TrussElevationLineID.ENGINEERING_CALLOUT);
             var gpDeadzones =
                 new GroupPrimitive("Deadzones", new Guid("7EC9AD24-8619-4390-A979-9FEF11DB4AB5"),
                     Primitive.VisibilityCheckType.Mask) {Mask = imageMask};

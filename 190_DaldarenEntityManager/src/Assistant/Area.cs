@@ -228,7 +228,7 @@ namespace Daldaren.EntityManager.Assistant
 
                 if (closestDistance < origClose)
                 {
-                    detail.ClosestEnd = HitTestDetail.End.End1;
+                    detail.ClosestEnd = HitTestDetail.End.Beginning;
                 }
             }
             return closestDistance;
@@ -242,7 +242,7 @@ namespace Daldaren.EntityManager.Assistant
             // it can be hit.
             if (base.LineTestLastDrawnPrimitiveBuffer(ref detail, lineSegment))
             {
-                detail.ClosestEnd = HitTestDetail.End.End1;
+                detail.ClosestEnd = HitTestDetail.End.Beginning;
                 lHit = true;
             }
 
@@ -254,7 +254,7 @@ namespace Daldaren.EntityManager.Assistant
             bool lHit = false;
             if (base.RectangleHitTestLastDrawn(ref detail, rectangle, onlyInside))
             {
-                detail.ClosestEnd = HitTestDetail.End.End1;
+                detail.ClosestEnd = HitTestDetail.End.Beginning;
                 lHit = true;
             }
 

@@ -326,11 +326,11 @@ namespace Daldaren.EntityManager.Assistant
 			// End points are reported only in the FOUNDATION view. Other views get null.
 			if ( detail.ViewType == ViewType.FOUNDATION )
 			{
-				if ( detail.ClosestEnd == HitTestDetail.End.START )
+				if ( detail.ClosestEnd == HitTestDetail.End.Beginning )
 				{
 					ret = ReferenceLineSeg.StartPoint;
 				}
-				else if ( detail.ClosestEnd == HitTestDetail.End.END )
+				else if ( detail.ClosestEnd == HitTestDetail.End.End )
 				{
 					ret = ReferenceLineSeg.EndPoint;
 				}
@@ -352,9 +352,9 @@ namespace Daldaren.EntityManager.Assistant
 		{
 			if ( ReferenceLineSeg[0].DistanceSq( pt ) < ReferenceLineSeg[1].DistanceSq( pt ) )
 			{
-				return HitTestDetail.End.START;
+				return HitTestDetail.End.Beginning;
 			}
-			return HitTestDetail.End.END;
+			return HitTestDetail.End.End;
 		}
 
 		public float HitTest( ref HitTestDetail detail )

@@ -357,7 +357,7 @@ namespace Entity
                         // user snapped on the midpoint
                         if (currentSegment.MidPoint.DistanceSq(detail.RequestedSelectionPoint) <= Daldaren.Shared.Units.TolThreeInchToInternal * Daldaren.Shared.Units.TolThreeInchToInternal)
                         {
-                            detail.ClosestEnd = HitTestDetail.End.MiddleOfEntity;
+                            detail.ClosestEnd = HitTestDetail.End.Center;
                         }
                         else
                         {
@@ -412,7 +412,7 @@ namespace Entity
                         // user snapped on the midpoint
                         if (currentSegment.MidPoint.DistanceSq(detail.RequestedSelectionPoint) <= Daldaren.Shared.Units.TolThreeInchToInternal * Daldaren.Shared.Units.TolThreeInchToInternal)
                         {
-                            detail.ClosestEnd = HitTestDetail.End.MiddleOfEntity;
+                            detail.ClosestEnd = HitTestDetail.End.Center;
                         }
                         else
                         {

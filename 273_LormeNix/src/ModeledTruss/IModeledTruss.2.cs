@@ -2090,16 +2090,6 @@ namespace LormeNix.ModeledTruss
         WebEqualPanelsSym = 70,
         WebToSpanCenter = 80,
         WebCenterOut = 90,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        Floating = Chase_Floating,
-        Centered = Chase_Centered,
-        RelativeToChaseStart = WebFromLeft,
-        RelativeToChaseEnd = WebFromRight,
-        OutsideIn = WebOutsideIn,
-        EqualPanel = WebEqualPanels,
-        EqualPanelSymmetrical = WebEqualPanelsSym,
-        Left = WebFromLeft,
-        Right = WebFromRight,
         // The speed web zones' directions (part 318), each a value of its own after these.
         USE_DEFAULT = 100,
         Vertical = 110,

@@ -448,18 +448,6 @@ namespace Daldaren.ServiceInterfaces
         CrossSection,
         WorkLinesFamily,
         MemberReport,
-        MemberProblem = MemberProblems,
-        Woodwall = WoodWall,
-        // Part 204's other names: the wood wall; a rectangular opening's lines (an opening's); the
-        // wall stacking lines and the wood wall's stacking lines (the stacking family's).
-        WOODWALL = WoodWall,
-        Rectangular = Opening,
-        WallStacking = Stacking,
-        Wood = Stacking,
-        // Balanced zones are the snow zones' family; last, so that no family follows the alias.
-        SnowZoneEntity = SnowZone,
-        // Part 088's name of the line family.
-        Line = LINE
     }
 
     /// <summary>

@@ -9,23 +9,12 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Enums
         LOD2,
         LOD3,
         LOD4,
-        // Part 062's names: its dialog's metadata levels (none, bounding box, full) and the truss
-        // and wall levels that the licence offers, simplest to fullest; Unknown is no selection.
-        None = LOD2,
-        BoundingBox = LOD3,
+        // Part 062's names: its dialog's full metadata level and fullest truss level (read by the
+        // tests under these names); Unknown is no selection.
         FullLOD = LOD4,
-        IFCTruss_Simple = LOD2,
-        IFCTruss_Medium = LOD3,
         IFCTruss_Full = LOD4,
-        IFCWall_Simple = LOD2,
-        IFCWall_Full = LOD3,
-        IFCWall_IncludeJoist = LOD4,
         Unknown = -1,
-        // Part 204's wall levels: 200 the simple wall, 300 the full wall, 350 the fullest (with its
-        // material layers); 100, the wall as its type only, is a level of its own no dialog offers.
-        LOD200 = LOD2,
-        LOD300 = LOD3,
-        LOD350 = LOD4,
+        // Part 204's wall level 100, the wall as its type only: a level of its own no dialog offers.
         LOD100 = LOD4 + 1
     }
 

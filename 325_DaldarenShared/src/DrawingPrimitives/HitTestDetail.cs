@@ -21,27 +21,11 @@ namespace Daldaren.ServiceInterfaces
             Beginning,
             End,
             NearestEnd,
-            // The names part 190 gives the ends.
-            START = Beginning,
-            END = End,
-            End1 = Beginning,
             // The names parts 193, 204 and 020 give the ends.
             Start = Beginning,
             Center = NearestEnd + 1,
-            // Part 193's name for a pick at the middle.
-            MiddleOfEntity = Center,
             // Part 204: no end (after the ends above).
             None,
-            // Part 204's names: the start and end points, the middle, and a vertical member's from
-            // (bottom, its start) and to (top, its end) heights.
-            STARTPOINT = Beginning,
-            ENDPOINT = End,
-            Middle = Center,
-            fFromHeight = Beginning,
-            fToHeight = End,
-            // Part 088's names of the start and end points.
-            StartPoint = Beginning,
-            EndPoint = End
         }
 
         /// <summary>

@@ -25,14 +25,6 @@ namespace Daldaren.Woodwall.Utilities
 			Start,
 			/// <summary>The end side (XEnd) moves.</summary>
 			End,
-			TOP = Top,
-			MoveTop = Top,
-			Below = Top,
-			Pningning = Top,
-			BTM = Bottom,
-			MoveBottom = Bottom,
-			Free = Start,
-			XTrim = End
 		}
 
 		private float xStart, xEnd, yStartBtm, yStartTop, yEndBtm, yEndTop;

@@ -177,10 +177,10 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
 
                     // These four nodes use the Beams relationship type, not ProductionReport, so
                     // their selection publishes a different type to listeners.
-                    currentParent.Children.Add(new ReportGroupRelationshipTreeNode(ReportGroupRelationshipManagerBC.ReportGroupRelationship_BeamsFloorId, Resource.ReportGroupRelationship_BeamsFloorNodeName, ReportGroupRelationshipType.Beams));
-                    currentParent.Children.Add(new ReportGroupRelationshipTreeNode(ReportGroupRelationshipManagerBC.ReportGroupRelationship_BeamsFrameId, Resource.ReportGroupRelationship_BeamsFrameNodeName, ReportGroupRelationshipType.Beams));
-                    currentParent.Children.Add(new ReportGroupRelationshipTreeNode(ReportGroupRelationshipManagerBC.ReportGroupRelationship_BeamsOtherId, Resource.ReportGroupRelationship_BeamsOtherNodeName, ReportGroupRelationshipType.Beams));
-                    currentParent.Children.Add(new ReportGroupRelationshipTreeNode(ReportGroupRelationshipManagerBC.ReportGroupRelationship_BeamsRoofId, Resource.ReportGroupRelationship_BeamsRoofNodeName, ReportGroupRelationshipType.Beams));
+                    currentParent.Children.Add(new ReportGroupRelationshipTreeNode(ReportGroupRelationshipManagerBC.ReportGroupRelationship_BeamsFloorId, Resource.ReportGroupRelationship_BeamsFloorNodeName, ReportGroupRelationshipType.BeamLocation));
+                    currentParent.Children.Add(new ReportGroupRelationshipTreeNode(ReportGroupRelationshipManagerBC.ReportGroupRelationship_BeamsFrameId, Resource.ReportGroupRelationship_BeamsFrameNodeName, ReportGroupRelationshipType.BeamLocation));
+                    currentParent.Children.Add(new ReportGroupRelationshipTreeNode(ReportGroupRelationshipManagerBC.ReportGroupRelationship_BeamsOtherId, Resource.ReportGroupRelationship_BeamsOtherNodeName, ReportGroupRelationshipType.BeamLocation));
+                    currentParent.Children.Add(new ReportGroupRelationshipTreeNode(ReportGroupRelationshipManagerBC.ReportGroupRelationship_BeamsRoofId, Resource.ReportGroupRelationship_BeamsRoofNodeName, ReportGroupRelationshipType.BeamLocation));
                 }
                 else
                 {
@@ -291,7 +291,7 @@ namespace LormeNix.Admin.UI.SystemConfig.GlobalSettings
                 new ReportGroupRelationshipTreeNode(
                     ReportGroupRelationshipManagerBC.ReportGroupRelationship_ServicesParentId,
                     Resource.ReportGroupRelationship_ServicesParentNodeName,
-                    ReportGroupRelationshipType.ServiceParent);
+                    ReportGroupRelationshipType.ServicesParent);
 
             // grab the services
             foreach (LormeNix.Administration.BusinessEntities.ProductServices.Service service in  

@@ -214,7 +214,7 @@ namespace LormeNix.Management.Common.UI.Ribbons.Actions
             else if (MessageBoxEx.ShowConfirmationMessage(isArchiving
                                                               ? Properties.Resources.ArchiveRestore_ArchiveTransactionConfirmation
                                                               : Properties.Resources.ArchiveRestore_RestoreTransactionConfirmation)
-                     == MessageBoxEx.ResultValue.YES)
+                     == MessageBoxEx.ResultValue.Yes)
             {
                 // Keys are sent as Guid/database-id pairs. On restore only the first, and only,
                 // context is sent.

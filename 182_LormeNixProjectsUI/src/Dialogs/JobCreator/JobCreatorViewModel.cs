@@ -1261,7 +1261,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
 
         private OptionallyMandatoryFieldsEnum GetOptionallyMandatoryFieldsSettings()
         {
-            IEnumerable<SettingsData> data = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>(SettingsBC.CustomFunction.GetSetting, _optionallyMandatoryFieldsSettingsId);
+            IEnumerable<SettingsData> data = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>(SettingsBC.CustomFunction.GetSettingsById, _optionallyMandatoryFieldsSettingsId);
             // With no stored setting, no optional field is mandatory.
             if (data.Count() != 0)
             {
@@ -1278,7 +1278,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             if (_isUserHasMaintenanceModePermission)
             {
                 TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<object, SettingsBC>(
-                SettingsBC.CustomFunction.AddOrUpdate,
+                SettingsBC.CustomFunction.UpdateSettings,
                 _optionallyMandatoryFieldsSettingsId,
                 SettingsOwnerType.Organization,
                 Guid.Empty,

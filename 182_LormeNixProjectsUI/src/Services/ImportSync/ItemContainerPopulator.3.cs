@@ -251,7 +251,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 ReportGroupRelationship reportGroupRelationship = null;
                 if (item is ComponentItem componentItem && componentItem.Component.EntityTypeId.HasValue)
                 {
-                    reportGroupRelationship = ReportGroupRelationshipManagerBC.GetReportGroupRelationship(componentItem.Component.EntityTypeId.Value, componentItem.Component.UsageCategory, ReportGroupRelationshipType.Item);
+                    reportGroupRelationship = ReportGroupRelationshipManagerBC.GetReportGroupRelationship(componentItem.Component.EntityTypeId.Value, componentItem.Component.UsageCategory, ReportGroupRelationshipType.EntityType);
                 }
                 else if (item.ApplicationCategoryId.HasValue)
                 {
@@ -265,11 +265,11 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                     {
                         // If the application category is a Beam Capping Plate or one of the categories
                         // imported only from the model, then it is a Model Import Truss Member
-                        reportGroupRelationship = ReportGroupRelationshipManagerBC.GetReportGroupRelationship(modelCategoryId.Value, null, ReportGroupRelationshipType.TrussMembers);
+                        reportGroupRelationship = ReportGroupRelationshipManagerBC.GetReportGroupRelationship(modelCategoryId.Value, null, ReportGroupRelationshipType.ModelImportOnlyApplicationCategory);
                     }
                     else
                     {
-                        reportGroupRelationship = ReportGroupRelationshipManagerBC.GetReportGroupRelationship(item.ApplicationCategoryId.Value, null, ReportGroupRelationshipType.Application);
+                        reportGroupRelationship = ReportGroupRelationshipManagerBC.GetReportGroupRelationship(item.ApplicationCategoryId.Value, null, ReportGroupRelationshipType.ApplicationCategory);
                     }
                 }
                 else
@@ -290,7 +290,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 
                     if (materialCategoryId != null)
                     {
-                        reportGroupRelationship = ReportGroupRelationshipManagerBC.GetReportGroupRelationship(materialCategoryId.Value, null, ReportGroupRelationshipType.Material);
+                        reportGroupRelationship = ReportGroupRelationshipManagerBC.GetReportGroupRelationship(materialCategoryId.Value, null, ReportGroupRelationshipType.MaterialCategory);
                     }
                 }
 

@@ -305,7 +305,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                         Guid? beamLocationId = GetBeamLocationId(item);
                         if (beamLocationId.HasValue)
                         {
-                            var orgItem = ReportGroupRelationshipManagerBC.GetReportGroupRelationship(beamLocationId.Value, null, LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.ReportGroupRelationshipType.Product);
+                            var orgItem = ReportGroupRelationshipManagerBC.GetReportGroupRelationship(beamLocationId.Value, null, LormeNix.Administration.BusinessEntities.BusinessOrganizationConfiguration.ReportGroupRelationshipType.BeamLocation);
                             if (orgItem != null)
                             {
                                 item.ReportGroupId = orgItem.ReportGroupId;

@@ -132,7 +132,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                     {
                         MessageBoxEx.ResultValue messageResult = MessageBoxEx.ShowQuestionMessage(Resource.SyncingModel_SaveModel, MessageBoxEx.MessageBoxExButton.TripleButton_YesNoCancel);
 
-                        if (messageResult == MessageBoxEx.ResultValue.ExtendedResult_Yes)
+                        if (messageResult == MessageBoxEx.ResultValue.Yes)
                         {
                             if (!modelApp.SaveOpenModel(structure.ModelId.Value))
                             {
@@ -141,7 +141,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                         }
                         // Any broken rule stops the sync, including ones the caller passed in
                         // before this call, not only a failed save.
-                        if (messageResult == MessageBoxEx.ResultValue.ExtendedResult_No || messageResult == MessageBoxEx.ResultValue.ExtendedResult_Cancel || brokenRules.Any())
+                        if (messageResult == MessageBoxEx.ResultValue.No || messageResult == MessageBoxEx.ResultValue.Cancel || brokenRules.Any())
                         {
                             // Canceled
                             isCanceled = true;

@@ -131,8 +131,8 @@ internal sealed class NBCCBalancedSnowZoneEntity : NBCCSnowZoneEntity, INBCCBala
 
     public override bool RegisterLocalMaskEnums()
     {
-        Types.RegisterEntityEnum(FamilyType.SnowZoneEntity, typeof(NBCCBalancedSnowZoneLineID));
-        Types.RegisterDefaultColorStyle(FamilyType.SnowZoneEntity, NBCCBalancedSnowZoneLineID.Zone, Color.DarkBlue, Color.LightSteelBlue);
+        Types.RegisterEntityEnum(FamilyType.SnowZone, typeof(NBCCBalancedSnowZoneLineID));
+        Types.RegisterDefaultColorStyle(FamilyType.SnowZone, NBCCBalancedSnowZoneLineID.Zone, Color.DarkBlue, Color.LightSteelBlue);
         return true;
     }
     #region INBCCBalancedSnowZoneEntity Members

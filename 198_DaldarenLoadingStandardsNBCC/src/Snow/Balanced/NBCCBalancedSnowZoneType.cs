@@ -31,7 +31,7 @@ internal class NBCCBalancedSnowZoneType : NBCCSnowZoneType
 
     public override Mask ZoneFillMask
     {
-        get { return Types.MaskDetail(FamilyType.SnowZoneEntity, NBCCBalancedSnowZoneLineID.Zone); }
+        get { return Types.MaskDetail(FamilyType.SnowZone, NBCCBalancedSnowZoneLineID.Zone); }
     }
 
     public override bool IsAlwaysZeroLoad

@@ -22,7 +22,7 @@ internal class NBCCUnbalancedRoofParallelZoneType : NBCCUnbalancedSnowZoneType
 
     public override Mask ZoneFillMask
     {
-        get { return Types.MaskDetail(FamilyType.SnowZoneEntity, NBCCUnbalancedSnowZoneLineID.RoofParallel); }
+        get { return Types.MaskDetail(FamilyType.SnowZone, NBCCUnbalancedSnowZoneLineID.RoofParallel); }
     }
 
     public override bool IsAlwaysZeroLoad

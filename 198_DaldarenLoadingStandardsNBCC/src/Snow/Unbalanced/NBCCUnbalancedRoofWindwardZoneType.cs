@@ -22,7 +22,7 @@ internal class NBCCUnbalancedRoofWindwardZoneType : NBCCUnbalancedSnowZoneType
 
     public override Mask ZoneFillMask
     {
-        get { return Types.MaskDetail(FamilyType.SnowZoneEntity, NBCCUnbalancedSnowZoneLineID.RoofWindward); }
+        get { return Types.MaskDetail(FamilyType.SnowZone, NBCCUnbalancedSnowZoneLineID.RoofWindward); }
     }
 
     public override bool IsAlwaysZeroLoad

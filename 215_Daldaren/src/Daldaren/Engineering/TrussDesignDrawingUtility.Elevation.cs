@@ -97,10 +97,10 @@ namespace Daldaren.Engineering
                                 DrawArrow(new FPoint(st.X + strHt / 3, txtPt.Y - (1.25f * strHt)), gp, mask, true, size);
                                 DrawArrow(new FPoint(ed.X - strHt / 3, txtPt.Y - (1.25f * strHt)), gp, mask, false, size);
                                 break;
-                            case WebbingDirectionEnum.Left:
+                            case WebbingDirectionEnum.WebFromLeft:
                                 DrawArrow(new FPoint(txtPt.X, txtPt.Y - (1.25f * strHt)), gp, mask, true, size);
                                 break;
-                            case WebbingDirectionEnum.Right:
+                            case WebbingDirectionEnum.WebFromRight:
                                 DrawArrow(new FPoint(txtPt.X, txtPt.Y - (1.25f * strHt)), gp, mask, false, size);
                                 break;
                         }

@@ -168,7 +168,7 @@ namespace LormeNix.Structure.Integration
 				// Error maps explicitly to Undefined, so callers cannot tell it apart from an
 				// unmapped kind.
 				case Daldaren.Member.MemberType.Error:
-					return EntityTypes.EntityTypeMember.Undefined;
+					return EntityTypes.EntityTypeMember.None;
 				// These Fa member kinds carry no dedicated entity kind, so they are grouped under
 				// user defined.
 				case Daldaren.Member.MemberType.FaLeftTopChord:
@@ -188,7 +188,7 @@ namespace LormeNix.Structure.Integration
 				case Daldaren.Member.MemberType.SawKerfLines:
 					return EntityTypes.EntityTypeMember.sng_mbr_line_sawkerf;
 				default:
-					return EntityTypes.EntityTypeMember.Undefined;
+					return EntityTypes.EntityTypeMember.None;
 			}
 		}
 	}

@@ -219,7 +219,7 @@ namespace Daldaren.ServiceManager.TrussDesignEngine.Commands.CommandHelpers
 
                         if (candidateMember != null)
                         {
-                            Line geometryLine = candidateMember.GetMLine(LineLocn.CenterLine)?.Line;
+                            Line geometryLine = candidateMember.GetMLine(LineLocn.Center)?.Line;
                             if (geometryLine != null)
                             {
                                 resultAngle = geometryLine.GetAngle();
