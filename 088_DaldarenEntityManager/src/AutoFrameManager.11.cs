@@ -537,7 +537,7 @@ namespace Daldaren.EntityManager
                     return;
                 
                 case AutoFrameInputState.DoAssociateGotRectangle:
-                    this.SetHardwareCursor(InteractiveCursorPrimitive.HardwareCursorType.Busy);
+                    this.SetHardwareCursor(InteractiveCursorPrimitive.HardwareCursorType.Wait);
                     if (this.roofscapeOnly)
                     {
                         // The target of the association is the roofscape when only a roofscape was

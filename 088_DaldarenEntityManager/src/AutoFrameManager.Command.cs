@@ -100,7 +100,7 @@ namespace Daldaren.EntityManager
                                 // first pick always has to be made by hand.
                                 if (currentEntityCount > 0 && AFProgramSettings.UseIntelligentManualInput == true)
                                 {
-                                    base.SetHardwareCursor(Daldaren.Shared.DrawingPrimitives.InteractiveCursorPrimitive.HardwareCursorType.Working);
+                                    base.SetHardwareCursor(Daldaren.Shared.DrawingPrimitives.InteractiveCursorPrimitive.HardwareCursorType.Wait);
                                     foundValidCombos = FindValidLineCombos(this.currentLineCollection);
 
                                     // Lines are replaced only when exactly one combination fits.
@@ -138,7 +138,7 @@ namespace Daldaren.EntityManager
                                 // survive a failed check.
                                 autoframeRoofLines = null;
 
-                                base.SetHardwareCursor(Daldaren.Shared.DrawingPrimitives.InteractiveCursorPrimitive.HardwareCursorType.Working);
+                                base.SetHardwareCursor(Daldaren.Shared.DrawingPrimitives.InteractiveCursorPrimitive.HardwareCursorType.Wait);
                                 if (ValidateRules(selectedRoofscape, selectedRecognizer
                                     , this.currentLineCollection, out this.autoframeRoofLines))
                                 {

@@ -151,7 +151,7 @@ namespace Daldaren.EntityManager
         /// </summary>
         private void InputValleyBlocks()
         {
-            AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.BusyWait);
+            AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.Wait);
             // The valley query is lazy and runs again each time it is enumerated, here once for
             // Count and again in the loop.
             IEnumerable<IRoofTruss> roofTrusses = AllValleyTrussInLevel;
@@ -159,7 +159,7 @@ namespace Daldaren.EntityManager
             {
                 // The busy cursor set above must be cleared on this early exit as well, or it
                 // would stay on.
-                AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.None);
+                AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.NoHardwareCursor);
                 return;
             }            
 
@@ -266,7 +266,7 @@ namespace Daldaren.EntityManager
 
             }
 
-            AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.None);
+            AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.NoHardwareCursor);
               
         }
 

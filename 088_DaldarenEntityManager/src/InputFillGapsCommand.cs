@@ -1043,7 +1043,7 @@ namespace Daldaren.EntityManager
             var fillGapList = AutoFrameHelper.DetectFramingGaps(_fillGapsProps,
                 this.TrussJobProperties,
                 base.JobPortal, this.PlanesToProcess, this.TrussMgr);
-            this.AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.STANDARD);
+            this.AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.Default);
             PerformFillGap(fillGapList);            
 
             MoveGapDataIterator(ref step);
@@ -1153,7 +1153,7 @@ namespace Daldaren.EntityManager
                     endStr,
                     picked);
 
-                this.AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.STANDARD);
+                this.AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.Default);
                 if (gapList.Any())
                 {
                     PerformFillGap(gapList);
@@ -1161,7 +1161,7 @@ namespace Daldaren.EntityManager
             }
             else
             {
-                this.AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.STANDARD);
+                this.AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.Default);
 
             }
 

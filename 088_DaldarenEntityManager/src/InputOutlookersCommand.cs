@@ -303,7 +303,7 @@ namespace Daldaren.EntityManager
             // Clears outlookers and properties left from an earlier run, so the defaults are
             // rebuilt below.
             ClearOutlookersInputData();
-            AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.Busy);
+            AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.Wait);
 
             interactiveHighlightManager.EndAutoLineHighlights();
 

@@ -92,8 +92,8 @@ namespace Daldaren.Shared.DrawingPrimitives
         }
 
         /// <summary>
-        /// The windows cursor a view shows (part 020's view maps these; Busy is part 088's name for Wait,
-        /// CUSTOM its name for the cursor the command draws).
+        /// The windows cursor a view shows (part 020's view maps these; CUSTOM is part 088's name for
+        /// the cursor the command draws).
         /// </summary>
         public enum HardwareCursorType
         {
@@ -104,12 +104,7 @@ namespace Daldaren.Shared.DrawingPrimitives
             Wait,
             No,
             CUSTOM,
-            Busy = Wait,
-        // Part 088's names: the plain cursor, the busy ones, and no hardware cursor (the view draws it).
-        None = Default,
-        STANDARD = Default,
-        BusyWait = Wait,
-        Working = Wait,
+        // No hardware cursor: the view draws it (part 088).
         NoHardwareCursor = CUSTOM + 1
         }
 
