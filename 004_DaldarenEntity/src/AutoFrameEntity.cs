@@ -545,7 +545,7 @@ namespace Daldaren.Entity
             for (int i = 0; i <= changes.GetUpperBound(0); i++)
             {
                 IEntityChangeToken ect = changes[i];
-                if (ect.ActionChanged == ( EntityAction.ENTITY_DELETED))
+                if (ect.ActionChanged == ( EntityAction.Deleted))
                 {
                     if (entities.Count == 0)
                     {
@@ -640,7 +640,7 @@ namespace Daldaren.Entity
             this.HitTest(ref detail);
             // A hit nearest the first end selects the beginning edge; any other result selects the
             // end.
-            return (detail.ClosestEnd == HitTestDetail.End.Beginning) ? ExtendableEdge.Begin : ExtendableEdge.End;
+            return (detail.ClosestEnd == HitTestDetail.End.Beginning) ? ExtendableEdge.EdgeStart : ExtendableEdge.EdgeEnd;
         }
 
         public virtual bool SmartMoveEdit(Daldaren.ServiceInterfaces.SmartMoveEditInfo info)

@@ -245,7 +245,7 @@ namespace Daldaren.Entity {
             for (int i = 0; i <= changes.GetUpperBound(0); i++) {
                 IEntityChangeToken change = changes[i];
                 // Remove this entity if any dependents are removed
-                if (change.ActionChanged == EntityAction.EntityRemoved) {
+                if (change.ActionChanged == EntityAction.Deleted) {
                     if (entities.Count==0) {
                         return ContainingJob.InitiateEntityDelete(this);
                     }
@@ -290,9 +290,9 @@ namespace Daldaren.Entity {
             HitTestDetail result = new HitTestDetail(view, point, mask);
             this.HitTest(ref result);
             if (result.ClosestEnd == HitTestDetail.End.Start) {
-                return ExtendableEdge.Left;
+                return ExtendableEdge.EdgeStart;
             } else {
-                return ExtendableEdge.Right;
+                return ExtendableEdge.EdgeEnd;
             }
         }
 
@@ -387,10 +387,6 @@ namespace Daldaren.Entity {
         public enum GapType {
             Automatic,
             Manual,
-            // Part 088's name for a gap the user input.
-            ByUserInput = Manual,
-            // Part 088's name for a gap the user drew: detection cannot find it again.
-            Custom = Manual
         }
         private GapType _gapOriginType;
 

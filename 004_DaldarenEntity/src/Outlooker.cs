@@ -250,15 +250,15 @@ namespace Daldaren.Entity
 		}
 		public PreferredFastener PreferredFastener
 		{
-			get { return PreferredFastener.DeterminedByEngine; }
+			get { return PreferredFastener.Default; }
 		}
 		public PreferredManufacturer PreferredFastenerManufacturer
 		{
-			get { return PreferredManufacturer.Default; }
+			get { return PreferredManufacturer.MATCH; }
 		}
 		public ServiceLevel ServiceLevel
 		{
-			get { return ServiceLevel.Normal; }
+			get { return ServiceLevel.DryUse; }
 		}
 		public UsageCategory UsageCategory
 		{

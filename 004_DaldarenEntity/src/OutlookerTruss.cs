@@ -134,7 +134,7 @@ namespace Daldaren.Entity
             {
                 // Every other fabricate pass queues a profile change so that the truss design data
                 // picks up the new shape.
-                DesignDataCache.AddUpdateNotification(this, LormeNix.ModeledTruss.ModeledTrussChangeType.Profile);
+                DesignDataCache.AddUpdateNotification(this, LormeNix.ModeledTruss.ModeledTrussChangeType.TrussProfile);
             }
 
             // The 2D points of the member problem are refreshed after fabricate so they match the

@@ -210,7 +210,7 @@ namespace Daldaren.Entity
             // Walls are filtered for parallelism only when refLine is given. The tolerance is half
             // a degree.
             bool bCheckParallel = refLine != null;
-            float toleranceAngle = Shared.UnitsFactory.DefaultInstance.AngleToInternal(0.5f, Units.AngleUnits.DEGREES);
+            float toleranceAngle = Shared.UnitsFactory.DefaultInstance.AngleToInternal(0.5f, Units.AngleUnits.Degrees);
             LineEqArray lines = new LineEqArray();
             EntityCollection connections = supported.ContainingJob.ConnectionManager.GetSupportersFromConnections(supported);
             if (connections != null)

@@ -426,8 +426,5 @@ namespace LormeNix.Utilities.Units
 		/// UConvertBaseToBase.
 		/// </summary>
 		IDU_MAX = 40,
-		// Part 189's names for values above.
-		Length = IDU_DISTANCE,
-		LENGTH3 = IDU_VOLUME,
 	}
 }

@@ -394,7 +394,7 @@ namespace Daldaren.UI
             info.Details |= UserInput.InputDetails.DoubleClick;
             if ((Control.ModifierKeys & Keys.Shift) != 0)
             {
-              info.Details |= UserInput.InputDetails.Shift;
+              info.Details |= UserInput.InputDetails.ShiftIsDown;
             }
             if ((Control.ModifierKeys & Keys.Control) != 0)
             {

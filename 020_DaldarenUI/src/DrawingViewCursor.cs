@@ -1934,8 +1934,8 @@ namespace Daldaren.UI
 
                     float curSign = (float)(Math.Sign(eqRef.LineDirection.X) * Math.Sign(eqRef.LineDirection.Y));
 
-                    float sa = units.ConvertUnit(angleOfStart, Units.AngleUnits.Radian, Units.AngleUnits.Degree);
-                    float sw = units.ConvertUnit(distAngle * -curSign, Units.AngleUnits.Radian, Units.AngleUnits.Degree);
+                    float sa = units.ConvertUnit(angleOfStart, Units.AngleUnits.Radians, Units.AngleUnits.Degrees);
+                    float sw = units.ConvertUnit(distAngle * -curSign, Units.AngleUnits.Radians, Units.AngleUnits.Degrees);
 
                     if (HeadsUpInfo == null || HeadsUpInfo.DisplayedValueTypes.HasFlag(HeadsUpDisplayInfo.ValueType.Angle))
                     {

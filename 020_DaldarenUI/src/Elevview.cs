@@ -1588,7 +1588,7 @@ namespace Daldaren.UI
                                 // This if statement help you to create a selection of rows using Ctrl and Shift.
                                 if ((ModifierKeys & Keys.Control) > 0 || (ModifierKeys & Keys.Shift) > 0)
                                 {
-                                    user.Details |= UserInput.InputDetails.Shift;
+                                    user.Details |= UserInput.InputDetails.ShiftIsDown;
                                     HandleShiftKeySelectionOfRow(user, hitInfo, selectedRowHandles);
                                 }
                                 else

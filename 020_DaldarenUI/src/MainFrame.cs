@@ -2912,7 +2912,7 @@ namespace Daldaren.UI
 			}
 
 			if (shiftDown)
-				info.Details |= Daldaren.Shared.UserInput.InputDetails.ShiftKeyDown;
+				info.Details |= Daldaren.Shared.UserInput.InputDetails.ShiftIsDown;
 
 			if (controlDown)
 				info.Details |= Daldaren.Shared.UserInput.InputDetails.ControlKeyDown;

@@ -379,7 +379,7 @@ namespace Daldaren.UI
 			switch (primitiveSnapType)
 			{
 				// Square for endpoint
-				case Primitive.SnapType.EndPoint:
+				case Primitive.SnapType.EndPointSnap:
 					pointHighlightType = PointHighlightType.Sqaure;
 					break;
 				// Triangle for Closest Point on Line
@@ -387,11 +387,11 @@ namespace Daldaren.UI
 					pointHighlightType = PointHighlightType.Triangle;
 					break;
 				// Circle for Mid Point
-				case Primitive.SnapType.MidPoint:
+				case Primitive.SnapType.MidpointSnap:
 					pointHighlightType = PointHighlightType.Circle;
 					break;
 				// X for intersection point
-				case Primitive.SnapType.Intersection:
+				case Primitive.SnapType.IntersectionPointSnap:
 					pointHighlightType = PointHighlightType.X;
 					break;
 				// Cross otherwise (default)

@@ -222,18 +222,18 @@ namespace Daldaren.UI
                 AddPolyCentroidSnapPoint(primitive, polyFace, snapPoints);
             }
 
-            if (snapSettings.EndPointSnap && primitive.SnapTypes.HasFlag(Primitive.SnapType.EndPoint))
+            if (snapSettings.EndPointSnap && primitive.SnapTypes.HasFlag(Primitive.SnapType.EndPointSnap))
             {
                 AddPolyEndSnapPoints(primitive, polyFace, snapPoints);
             }
 
-            if (snapSettings.MidPointSnap && primitive.SnapTypes.HasFlag(Primitive.SnapType.MidPoint))
+            if (snapSettings.MidPointSnap && primitive.SnapTypes.HasFlag(Primitive.SnapType.MidpointSnap))
             {
                 AddPolyMidSnapPoints(primitive, polyFace, snapPoints);
             }
 
             // Intersections need at least one other hit primitive besides the source.
-            if (snapSettings.IntersectionSnap && primitive.SnapTypes.HasFlag(Primitive.SnapType.Intersection) && allHitPrimitives != null && allHitPrimitives.Count > 1)
+            if (snapSettings.IntersectionSnap && primitive.SnapTypes.HasFlag(Primitive.SnapType.IntersectionPointSnap) && allHitPrimitives != null && allHitPrimitives.Count > 1)
             {
                 AddPolyIntersectSnapPoints(primitive, polyFace, allHitPrimitives, snapPoints);
             }
@@ -267,8 +267,8 @@ namespace Daldaren.UI
             if (primitive is LinePrimitive3D)
             {
                 LinePrimitive3D linePrim = (LinePrimitive3D)primitive;
-                snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(linePrim.Start), linePrim.Start, Primitive.SnapType.EndPoint));
-                snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(linePrim.End), linePrim.End, Primitive.SnapType.EndPoint));
+                snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(linePrim.Start), linePrim.Start, Primitive.SnapType.EndPointSnap));
+                snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(linePrim.End), linePrim.End, Primitive.SnapType.EndPointSnap));
             }
             else
             {
@@ -276,7 +276,7 @@ namespace Daldaren.UI
                 for (int vIndx = 0; vIndx < polyFace.FaceIndexCount; vIndx++)
                 {
                     vertex = polyFace.GetFaceVertex(vIndx);
-                    snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(vertex), vertex, Primitive.SnapType.EndPoint));
+                    snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(vertex), vertex, Primitive.SnapType.EndPointSnap));
                 }
             }
         }
@@ -286,7 +286,7 @@ namespace Daldaren.UI
             if (primitive is LinePrimitive3D)
             {
                 LinePrimitive3D linePrim = (LinePrimitive3D)primitive;
-                snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(linePrim.Mid), linePrim.Mid, Primitive.SnapType.MidPoint));
+                snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(linePrim.Mid), linePrim.Mid, Primitive.SnapType.MidpointSnap));
             }
             else
             {
@@ -299,7 +299,7 @@ namespace Daldaren.UI
                     edgeEnd = polyFace.GetFaceVertex((vIndx + 1) % polyFace.FaceIndexCount);
                     edgeMid = (edgeStart + edgeEnd) / 2.0f;
 
-                    snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(edgeMid), edgeMid, Primitive.SnapType.MidPoint));
+                    snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(edgeMid), edgeMid, Primitive.SnapType.MidpointSnap));
                 }
             }
         }
@@ -358,7 +358,7 @@ namespace Daldaren.UI
                             // corners.
                             if (GraphicsUtility3D.LineIntersectLine(srcLinePts.Item1, srcLinePts.Item2, ptPair.Item1, ptPair.Item2, ref intersectPt))
                             {
-                                snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(intersectPt), intersectPt, Primitive.SnapType.Intersection));
+                                snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(intersectPt), intersectPt, Primitive.SnapType.IntersectionPointSnap));
                             }
                         }
                     }

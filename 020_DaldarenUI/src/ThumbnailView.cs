@@ -222,7 +222,7 @@ namespace Daldaren.UI
             user.ViewType = ViewType;
             user.EventDetails = UserInput.InputEvent.ShiftPressed | UserInput.InputEvent.ButtonDown;
             user.SelectedEntityIDs = Enumerable.Repeat(entityID, 1).ToList();
-            user.Details = UserInput.InputDetails.ToggleHighlighting | UserInput.InputDetails.Shift;
+            user.Details = UserInput.InputDetails.ToggleHighlighting | UserInput.InputDetails.ShiftIsDown;
 
             AppPortal.ProcessMouseButton(ref user, viewRouter); 
         }

@@ -616,7 +616,7 @@ namespace LormeNix.PlugIn.PanelObjects
                     // lines do not change the list of holes returned.
                     PolygonN[] array = (PolygonN[])((IWallMember)member).GetElevationPolys(true).ToArray(typeof(PolygonN));
                     GetPolygonsUnion(array);
-                    if (hole.PanelObstructionShape == PanelObstructionCrossSection.Circular)
+                    if (hole.PanelObstructionShape == PanelObstructionCrossSection.Circle)
                     {
                         CircularHoleFeature circularTrimmingHoleFeature = new CircularHoleFeature
                         {

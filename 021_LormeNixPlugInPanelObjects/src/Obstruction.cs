@@ -38,9 +38,6 @@ namespace LormeNix.PlugIn.PanelObjects
 		// Part 171's WUP writer cuts only these (an opening through the panel): no file gives its
 		// number, so it is last. FloorPanelObjectsHelpers makes none yet.
 		Hole,
-		// Part 058's names (its PNL writer's horizontal and vertical obstruction layers).
-		ObstructionTypeHorizontal = Horizontal,
-		ObstructionTypeVertical = Vertical
 	}
 
 	/// <summary>

@@ -690,7 +690,7 @@ namespace LanvaNor
             BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.kNpmm2Fmt : BCUnitTool.UnitsType.kPSIFmt;
             // A metric pressure scaled by 10^6 switches to the MPa unit and drops the multiplier,
             // so the scaling is not applied twice.
-            if ((type == BCUnitTool.UnitsType.kNpmm2Fmt) && (multiplier == BCUnitTool.Tens.SIX))
+            if ((type == BCUnitTool.UnitsType.kNpmm2Fmt) && (multiplier == BCUnitTool.Tens.Mega))
             {
                 type = BCUnitTool.UnitsType.kMPaFmt;
                 multiplier = BCUnitTool.Tens.Zero;
@@ -703,13 +703,13 @@ namespace LanvaNor
             BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.kkNmm2Fmt : BCUnitTool.UnitsType.kLbsIn2Fmt;
             // The Tens multiplier is applied to the imperial output for this stiffness and to the
             // metric output for the next one.
-            return BCUnitTool.GetString(value, type, 2, true, false, isMetric ? BCUnitTool.Tens.Zero : BCUnitTool.Tens.SIX);
+            return BCUnitTool.GetString(value, type, 2, true, false, isMetric ? BCUnitTool.Tens.Zero : BCUnitTool.Tens.Mega);
         }
 
         public static string ConvertFromNewtonMeterForthToPoundInchForth(double value, bool isMetric)
         {
             BCUnitTool.UnitsType type = isMetric ? BCUnitTool.UnitsType.kMm4Fmt : BCUnitTool.UnitsType.kLbsIn2Fmt;
-            return BCUnitTool.GetString(value, type, 2, true, false, isMetric ? BCUnitTool.Tens.SIX : BCUnitTool.Tens.Zero);
+            return BCUnitTool.GetString(value, type, 2, true, false, isMetric ? BCUnitTool.Tens.Mega : BCUnitTool.Tens.Zero);
         }
 
         public static string ConvertSmallLength(double length, bool isMetric)

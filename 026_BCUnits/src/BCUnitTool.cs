@@ -63,12 +63,7 @@ namespace BCUnits
             Giga = 9,
             Tera = 12,
             Peta = 15,
-            Millions = Mega,
-            Ones = Zero,
-            SIX = Mega,
-            Six = Mega,
             tens = 1,
-            Inch = Zero
         };
         [Serializable]
         public enum UnitsType

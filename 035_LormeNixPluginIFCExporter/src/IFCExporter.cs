@@ -460,7 +460,7 @@ namespace LormeNix.Plugin.IFCExporter
                         _errors.AddRange(floorArgs.Errors);
                     }
                     //floor replacement decking
-                    else if (args is DeckingCollectionIfcExportArgs deckingArgs && deckingArgs.Type == DeckingType.FloorReplacement)
+                    else if (args is DeckingCollectionIfcExportArgs deckingArgs && deckingArgs.Type == DeckingType.FloorReplacementDecking)
                     {
                         _exportFactory.CreateAndAdd_FloorReplacementDecking(deckingArgs, ifcStorey, _visibilityChecker, propertyExporter);
                         _errors.AddRange(deckingArgs.Errors);

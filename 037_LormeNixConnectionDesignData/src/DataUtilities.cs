@@ -241,15 +241,15 @@ namespace LormeNix.ConnectionDesign.Data
 							// A connector usable as both hanger and hold down is offered for
 							// either connection type. HangerOnly connectors are offered only for
 							// timber to timber, and HoldDownOnly only for timber to concrete.
-							if (connectorUsage == ConnectorUsage.HangerAndHoldDown)
+							if (connectorUsage == ConnectorUsage.Both)
 							{
 								isGood = true;
 							}
-							else if ((connectionType == ConnectionType.TimberToTimber) && (connectorUsage == ConnectorUsage.HangerOnly))
+							else if ((connectionType == ConnectionType.TimberToTimber) && (connectorUsage == ConnectorUsage.Hanger))
 							{
 								isGood = true;
 							}
-							else if ((connectionType == ConnectionType.TimberToConcrete) && (connectorUsage == ConnectorUsage.HoldDownOnly))
+							else if ((connectionType == ConnectionType.TimberToConcrete) && (connectorUsage == ConnectorUsage.Holddown))
 							{
 								isGood = true;
 							}
@@ -353,7 +353,7 @@ namespace LormeNix.ConnectionDesign.Data
 			// passed in.
 			connectorUsageList = null;
 			List<IMaterial> connectorMaterialList = null;
-			ConnectorUsage connectionUsage = ConnectorUsage.NotSet;
+			ConnectorUsage connectionUsage = ConnectorUsage.None;
 			IEnumerable<IMaterial> materialList = SuiteApiHelper.GetConnectorMaterials();
 			// Count() runs through the enumerable once before the foreach below runs through it
 			// again.
@@ -373,7 +373,7 @@ namespace LormeNix.ConnectionDesign.Data
 						connectionUsage = GetConnectorUsageFromXmlDatabase(xmlDatabaseList, connectorMaterial.Id);
 						// Materials that no database lists with a hanger or hold down usage are
 						// left out altogether. No list gets an entry for them.
-						if (connectionUsage != ConnectorUsage.NotSet)
+						if (connectionUsage != ConnectorUsage.None)
 						{
 							connectorMaterialList.Add(connectorMaterial);
 							connectorUsageList.Add(connectionUsage);
@@ -1210,7 +1210,7 @@ namespace LormeNix.ConnectionDesign.Data
 					(SuiteApiHelper.GetMaterials(MATERIAL_TYPE.MATTYPE_TIMBER), currentCountry);
 				// In the UK region, the HDWood and Optional names are added with value 0. Add
 				// throws if the map already has either name.
-				if (HangerDataCache.GetRegion(currentCountry) == LormeNixRegion.UK)
+				if (HangerDataCache.GetRegion(currentCountry) == LormeNixRegion.EA)
 				{
 					// Hacked for UK
 					availableTimberNameValues.Add(DataMaterialType.HDWood.ToString(), 0);
@@ -1310,7 +1310,7 @@ namespace LormeNix.ConnectionDesign.Data
 		/// <remarks>Hardcode for UK, we should have this in the registry.</remarks>
 		public static MANAGED_CTRY_CODE GetCountryCodeFromCurrentConfiguration(LormeNixRegion lormenixRegion)
 		{
-			MANAGED_CTRY_CODE country = MANAGED_CTRY_CODE.NotSet;
+			MANAGED_CTRY_CODE country = MANAGED_CTRY_CODE.CTRY_UNKNOWN;
 			switch (LormeNix.Settings.ApplicationConfiguration.CurrentConfiguration)
 			{
 				case LormeNix.Settings.Configuration.Symphony:
@@ -1323,7 +1323,7 @@ namespace LormeNix.ConnectionDesign.Data
 					country = MANAGED_CTRY_CODE.Mexico;
 					break;
 				case LormeNix.Settings.Configuration.Germany:
-					country = MANAGED_CTRY_CODE.Germany;
+					country = MANAGED_CTRY_CODE.CTRY_GER;
 					break;
 				// CanadaBlue maps to the United Kingdom, the same as Symphony.
 				case LormeNix.Settings.Configuration.CanadaBlue:
@@ -1334,7 +1334,7 @@ namespace LormeNix.ConnectionDesign.Data
 					break;
 				default:
 					//Development and USA.
-					country = MANAGED_CTRY_CODE.NotSet;
+					country = MANAGED_CTRY_CODE.CTRY_UNKNOWN;
 					break;
 			}
 
@@ -1352,7 +1352,7 @@ namespace LormeNix.ConnectionDesign.Data
 						List<MANAGED_CTRY_CODE> idList = xmlDataAccess.GetAvailableCountries();
 						if ((idList == null) || !idList.Contains(country))
 						{
-							country = MANAGED_CTRY_CODE.NotSet;
+							country = MANAGED_CTRY_CODE.CTRY_UNKNOWN;
 						}
 					}
 					break;
@@ -1430,9 +1430,9 @@ namespace LormeNix.ConnectionDesign.Data
 			bool isGood = false;
 			switch (materialType)
 			{
-				case DataMaterialType.SolidTimber:
+				case DataMaterialType.Timber:
 				case DataMaterialType.Optional:
-				case DataMaterialType.Metal:
+				case DataMaterialType.Steel:
 				case DataMaterialType.HDWood:
 				case DataMaterialType.Custom:
 					isGood = true;
@@ -1476,7 +1476,7 @@ namespace LormeNix.ConnectionDesign.Data
 			// Editing is allowed when the country is NotSet or has no data access. Only the
 			// country's data can turn it off.
 			bool allowEdits = true;
-			if (country != MANAGED_CTRY_CODE.NotSet)
+			if (country != MANAGED_CTRY_CODE.CTRY_UNKNOWN)
 			{
 				XmlDataAccess xmlDataAccess = HangerDataCache.GetXmlDataAccess(country);
 				if (xmlDataAccess != null)
@@ -1497,7 +1497,7 @@ namespace LormeNix.ConnectionDesign.Data
 		/// <returns>The usage type (None, Hanger Only, Hold Down Only, Hanger and Hold Down) for the given connecter name.</returns>
 		private static ConnectorUsage GetConnectorUsage(HangerDataManager database, string connectorName, Guid materialID)
 		{
-			ConnectorUsage settingType = ConnectorUsage.NotSet;
+			ConnectorUsage settingType = ConnectorUsage.None;
 			if ((materialID != Guid.Empty) && (!string.IsNullOrEmpty(connectorName)))
 			{
 				// The last space-separated word is taken as the fixing and the rest as the hanger.
@@ -1522,35 +1522,35 @@ namespace LormeNix.ConnectionDesign.Data
 							{
 								// A fixing record is found but carries no usage flags and no
 								// Hanger or HoldDown value, so it defaults to both uses.
-								settingType = ConnectorUsage.HangerAndHoldDown;
+								settingType = ConnectorUsage.Both;
 								// When flags are set they decide the usage and the Hanger and
 								// HoldDown booleans are ignored. A flag value with neither a
 								// hanger nor a hold down bit gives NotSet.
 								if (hangerFixing.ConnectionTypeUsage != ConnectionTypeUsage.None)
 								{
-									settingType = ConnectorUsage.NotSet;
+									settingType = ConnectorUsage.None;
 
 									if ((hangerFixing.ConnectionTypeUsage.HasFlag(ConnectionTypeUsage.Hanger)) || (hangerFixing.ConnectionTypeUsage.HasFlag(ConnectionTypeUsage.HangerSpecial)))
 									{
-										settingType = ConnectorUsage.HangerOnly;
+										settingType = ConnectorUsage.Hanger;
 									}
 
 									if ((hangerFixing.ConnectionTypeUsage.HasFlag(ConnectionTypeUsage.HoldDown)) || (hangerFixing.ConnectionTypeUsage.HasFlag(ConnectionTypeUsage.HoldDownSpecial)))
 									{
-										settingType = (settingType == ConnectorUsage.HangerOnly) ? ConnectorUsage.HangerAndHoldDown : ConnectorUsage.HoldDownOnly;
+										settingType = (settingType == ConnectorUsage.Hanger) ? ConnectorUsage.Both : ConnectorUsage.Holddown;
 									}
 								}
 								else if ((hangerFixing.Hanger) && (hangerFixing.HoldDown))
 								{
-									settingType = ConnectorUsage.HangerAndHoldDown;
+									settingType = ConnectorUsage.Both;
 								}
 								else if (hangerFixing.Hanger)
 								{
-									settingType = ConnectorUsage.HangerOnly;
+									settingType = ConnectorUsage.Hanger;
 								}
 								else if (hangerFixing.HoldDown)
 								{
-									settingType = ConnectorUsage.HoldDownOnly;
+									settingType = ConnectorUsage.Holddown;
 								}
 							}
 						}
@@ -1636,7 +1636,7 @@ namespace LormeNix.ConnectionDesign.Data
 		/// </summary>
 		private static ConnectorUsage GetConnectorUsageFromXmlDatabase(List<HangerDataManager> xmlDatabaseList, Guid materialID)
 		{
-			ConnectorUsage localConnectorUsage = ConnectorUsage.NotSet;
+			ConnectorUsage localConnectorUsage = ConnectorUsage.None;
 			if (xmlDatabaseList != null)
 			{
 				foreach (HangerDataManager localXmlDatabase in xmlDatabaseList)
@@ -1647,14 +1647,14 @@ namespace LormeNix.ConnectionDesign.Data
 						foreach (string connectorName in connectorNames)
 						{
 							localConnectorUsage = GetConnectorUsage(localXmlDatabase, connectorName, materialID);
-							if (localConnectorUsage != ConnectorUsage.NotSet)
+							if (localConnectorUsage != ConnectorUsage.None)
 							{
 								break;
 							}
 						}
 					}
 
-					if (localConnectorUsage != ConnectorUsage.NotSet)
+					if (localConnectorUsage != ConnectorUsage.None)
 					{
 						break;
 					}
@@ -2014,7 +2014,7 @@ namespace LormeNix.ConnectionDesign.Data
 				{
 					if (connCon.MaterialTypes == DataMaterialType.Undefined)
 					{
-						connCon.MaterialTypes = DataMaterialType.SolidTimber;
+						connCon.MaterialTypes = DataMaterialType.Timber;
 					}
 				}
 			}

@@ -87,8 +87,6 @@ namespace LormeNix.ConnectionDesign.Data
         SumOfRatios,
         SumOfSquares,
         Hankinson,
-        Simple = SimpleRatios,
-        AngleBasedEquation = Hankinson
     }
 
     /// <summary>
@@ -147,7 +145,6 @@ namespace LormeNix.ConnectionDesign.Data
         /// Inclusion check is performed using nail depth multiples
         /// </summary>
         Depth,
-        NumberOfElements = Number,
         EntireCollection = 3,
         OffsetDistanceFromConnectionVerticalLine
     }

@@ -13,7 +13,7 @@ namespace LormeNix.ConnectionDesign.Data
         /// <summary>
         /// Conditions are used for validation unless they are told otherwise.
         /// </summary>
-        private HangerConditionUsageType _conditionUsageType = HangerConditionUsageType.Validation;
+        private HangerConditionUsageType _conditionUsageType = HangerConditionUsageType.Condition;
         private string _name = string.Empty;
 
         /// <summary>

@@ -242,22 +242,22 @@ namespace LormeNix.ConnectionDesign.Data
                 {
                     if (conditionTypeParameter == 4)
                     {
-                        if (region == LormeNixRegion.NZ_AUSTRALIA)
+                        if (region == LormeNixRegion.AP)
                         {
                             returnConditionTypes = 4;
                         }
-                        else if (region == LormeNixRegion.NA || region == LormeNixRegion.AUSTRALIA)
+                        else if (region == LormeNixRegion.NA || region == LormeNixRegion.AP)
                         {
                             returnConditionTypes = 7;
                         }
                     }
                     else if (conditionTypeParameter == 5)
                     {
-                        if (region == LormeNixRegion.NZ_AUSTRALIA)
+                        if (region == LormeNixRegion.AP)
                         {
                             returnConditionTypes = 5;
                         }
-                        else if (region == LormeNixRegion.NA || region == LormeNixRegion.AUSTRALIA)
+                        else if (region == LormeNixRegion.NA || region == LormeNixRegion.AP)
                         {
                             returnConditionTypes = 8;
                         }
@@ -270,7 +270,7 @@ namespace LormeNix.ConnectionDesign.Data
                     }
                     else if (conditionTypeParameter == 6)
                     {
-                        if (region == LormeNixRegion.NZ_AUSTRALIA)
+                        if (region == LormeNixRegion.AP)
                         {
                             returnConditionTypes = 6;
                         }

@@ -146,7 +146,7 @@ namespace LormeNix.ConnectionDesign.Data
 				// Unknown is a "not resolved yet" marker, so inference runs on the first read and
 				// its result is cached. If Title or Description changes later, the cached type
 				// does not follow unless FastenerType is reset to Unknown.
-				if (_fastenerType == FastenerTypesEnum.Unknown)
+				if (_fastenerType == FastenerTypesEnum.Undefined)
 				{
 					_fastenerType = this.GetFastenerType();
 				}
@@ -174,7 +174,7 @@ namespace LormeNix.ConnectionDesign.Data
 			_applicationType = ConnectorApplicationType.Unknown;
 			_memberConnectorIdList = new List<Guid>();
 			_packageConnectorIdList = new List<Guid>();
-			_fastenerType = FastenerTypesEnum.Unknown;
+			_fastenerType = FastenerTypesEnum.Undefined;
 		}
 
 		public override bool DataEquals(object obj)
@@ -225,7 +225,7 @@ namespace LormeNix.ConnectionDesign.Data
 		{
 			// Matching is a case-insensitive substring test, so any word that contains a keyword
 			// also matches. Null text, or text with no keyword, falls through to Others.
-			FastenerTypesEnum outFastenerType = FastenerTypesEnum.Others;
+			FastenerTypesEnum outFastenerType = FastenerTypesEnum.Misc;
 			if (_title != null && _title.ToLower().Contains("nail"))
 			{
 				outFastenerType = FastenerTypesEnum.Nail;
@@ -249,11 +249,11 @@ namespace LormeNix.ConnectionDesign.Data
 			}
 			else if (_title != null && _title.ToLower().Contains("washer"))
 			{
-				outFastenerType = FastenerTypesEnum.Others;
+				outFastenerType = FastenerTypesEnum.Misc;
 			}
 			else if (_description != null && _description.ToLower().Contains("washer"))
 			{
-				outFastenerType = FastenerTypesEnum.Others;
+				outFastenerType = FastenerTypesEnum.Misc;
 			}
 			else if (_title != null && _title.ToLower().Contains("nut"))
 			{
@@ -265,7 +265,7 @@ namespace LormeNix.ConnectionDesign.Data
 			}
 			else
 			{
-				outFastenerType = FastenerTypesEnum.Others;
+				outFastenerType = FastenerTypesEnum.Misc;
 			}
 			return outFastenerType;
 		}

@@ -68,7 +68,7 @@ namespace LormeNix.ConnectionDesign.Data
         /// Europe and unknown regions are never looked up. Other regions are added here at run time
         /// when their data assembly cannot be loaded.
         /// </summary>
-        private static List<LormeNixRegion> _skipRegionLookup = new List<LormeNixRegion>() { LormeNixRegion.UnknownRegion, LormeNixRegion.Europe };
+        private static List<LormeNixRegion> _skipRegionLookup = new List<LormeNixRegion>() { LormeNixRegion.UnknownRegion, LormeNixRegion.EA };
         private static Dictionary<LormeNixRegion, Assembly> _assemblyLookup = new Dictionary<LormeNixRegion, Assembly>();
         private static Dictionary<Assembly, XmlDataAccess> _dataAccessLookup = new Dictionary<Assembly, XmlDataAccess>();
 
@@ -87,7 +87,7 @@ namespace LormeNix.ConnectionDesign.Data
         private static Dictionary<string, int> _materialTimberGroupValueMap = null;
 
         private static string _programsPathLookup = null;
-        private static MANAGED_CTRY_CODE _countryMatchingSQLDatabase = MANAGED_CTRY_CODE.UnknownCountry;
+        private static MANAGED_CTRY_CODE _countryMatchingSQLDatabase = MANAGED_CTRY_CODE.CTRY_UNKNOWN;
         private static HangerEditorOptions _hangerEditorOptions = null;
         private static StandardConnectionOptions _standardConnectionOptions = null;
         private static Dictionary<Guid, ConnectionDesignOptions> _connectionDesignOptionsLookup = new Dictionary<Guid, ConnectionDesignOptions>();
@@ -661,7 +661,7 @@ namespace LormeNix.ConnectionDesign.Data
             bool found = false;
             manufacturer = string.Empty;
             region = LormeNixRegion.UnknownRegion;
-            country = MANAGED_CTRY_CODE.UnknownCountry;
+            country = MANAGED_CTRY_CODE.CTRY_UNKNOWN;
 
             foreach (LormeNixRegion lormeNixRegion in _lormenixRegions)
             {
@@ -683,7 +683,7 @@ namespace LormeNix.ConnectionDesign.Data
         public static bool FindXmlDatabaseData(string xmlResourceName, LormeNixRegion region, out MANAGED_CTRY_CODE country, out string manufacturer)
         {
             bool found = false;
-            country = MANAGED_CTRY_CODE.UnknownCountry;
+            country = MANAGED_CTRY_CODE.CTRY_UNKNOWN;
             manufacturer = string.Empty;
 
             if (!_skipRegionLookup.Contains(region))
@@ -1024,11 +1024,11 @@ namespace LormeNix.ConnectionDesign.Data
                                     if (lumberProperties != null)
                                     {
                                         timberGroupStuff = new MaterialTimberGroup();
-                                        timberGroupStuff.HangerWoodGroupInfo = new TimberGroupInfo(lumberProperties.HangerWoodGroup, lumberProperties.HangerWoodGroupName, TimberGroupType.HangerWoodGroup, DataMaterialType.LumberMaterial);
-                                        timberGroupStuff.WoodGroupInfo = new TimberGroupInfo(lumberProperties.WoodGroup, lumberProperties.WoodGroupName, TimberGroupType.WoodGroup, DataMaterialType.LumberMaterial);
+                                        timberGroupStuff.HangerWoodGroupInfo = new TimberGroupInfo(lumberProperties.HangerWoodGroup, lumberProperties.HangerWoodGroupName, TimberGroupType.HangerWood, DataMaterialType.Timber);
+                                        timberGroupStuff.WoodGroupInfo = new TimberGroupInfo(lumberProperties.WoodGroup, lumberProperties.WoodGroupName, TimberGroupType.Wood, DataMaterialType.Timber);
                                         // Only a fresh lookup sets materialType here. On a cache
                                         // hit it is set again from the requested group below.
-                                        materialType = DataMaterialType.LumberMaterial;
+                                        materialType = DataMaterialType.Timber;
 
                                         AddMaterialTimberGroupInfoToCache(material, timberGroupStuff);
                                     }
@@ -1045,13 +1045,13 @@ namespace LormeNix.ConnectionDesign.Data
 
             if (timberGroupStuff != null)
             {
-                if (timberGroupType == TimberGroupType.HangerWoodGroup)
+                if (timberGroupType == TimberGroupType.HangerWood)
                 {
                     timberGroup = timberGroupStuff.HangerWoodGroupInfo.Value;
                     timberGroupName = timberGroupStuff.HangerWoodGroupInfo.Name;
                     materialType = timberGroupStuff.HangerWoodGroupInfo.MaterialType;
                 }
-                else if(timberGroupType == TimberGroupType.WoodGroup)
+                else if(timberGroupType == TimberGroupType.Wood)
                 {
                     timberGroup = timberGroupStuff.WoodGroupInfo.Value;
                     timberGroupName = timberGroupStuff.WoodGroupInfo.Name;
@@ -1542,7 +1542,7 @@ namespace LormeNix.ConnectionDesign.Data
                         }
                         else
                         {
-                            programsPath = ConfigLibrary.BuildConfigurationPath(ConfigAreaEnum.ProgramPath, "");
+                            programsPath = ConfigLibrary.BuildConfigurationPath(ConfigAreaEnum.CONFIGAREA_PROGRAMS, "");
                         }
 
                         if(!string.IsNullOrEmpty(programsPath))
@@ -1568,13 +1568,13 @@ namespace LormeNix.ConnectionDesign.Data
 
         public static MANAGED_CTRY_CODE GetCountryMatchingSQLDatabase(LormeNixRegion lormenixRegion = LormeNixRegion.UnknownRegion)
         {
-            if(_countryMatchingSQLDatabase == MANAGED_CTRY_CODE.UnknownCountry)
+            if(_countryMatchingSQLDatabase == MANAGED_CTRY_CODE.CTRY_UNKNOWN)
             {
                 // Prefer the country set in the current configuration to discovering the value heuristically below
                 _countryMatchingSQLDatabase = DataUtilities.GetCountryCodeFromCurrentConfiguration(lormenixRegion);
             }
 
-            if (_countryMatchingSQLDatabase != MANAGED_CTRY_CODE.UnknownCountry)
+            if (_countryMatchingSQLDatabase != MANAGED_CTRY_CODE.CTRY_UNKNOWN)
             {
                 return _countryMatchingSQLDatabase;
             }
@@ -1689,7 +1689,7 @@ namespace LormeNix.ConnectionDesign.Data
                 }
             }
 
-            return MANAGED_CTRY_CODE.UnknownCountry;
+            return MANAGED_CTRY_CODE.CTRY_UNKNOWN;
         }
         #endregion Private methods...
 

@@ -55,7 +55,7 @@ namespace LormeNix.ConnectionDesign.Data
         private string _errorMessage;
         private static string _hangerDataManagerLock = "HangerDataManagerLock";
         private string _xmlDBManufacturer = null;
-        private MANAGED_CTRY_CODE _xmlDBCountry = MANAGED_CTRY_CODE.UNKNOWN_CTRY;
+        private MANAGED_CTRY_CODE _xmlDBCountry = MANAGED_CTRY_CODE.CTRY_UNKNOWN;
         private HangerMaterialMap _hangerMaterialMap;
 
         #endregion
@@ -88,7 +88,7 @@ namespace LormeNix.ConnectionDesign.Data
             _errorTitle = null;
             _errorMessage = null;
             _xmlDBManufacturer = null;
-            _xmlDBCountry = MANAGED_CTRY_CODE.UNKNOWN_CTRY;
+            _xmlDBCountry = MANAGED_CTRY_CODE.CTRY_UNKNOWN;
             _hangerMaterialMap = null;
 
             GetExtraHangerData = null;
@@ -309,7 +309,7 @@ namespace LormeNix.ConnectionDesign.Data
             if (xmlAssembly != null)
             {
                 Stream xmlStream = GetXmlDataResourceStream(xmlAssembly, country, manufacturer);
-                if (xmlStream == null && country != MANAGED_CTRY_CODE.UNKNOWN_CTRY && showErrorMessage)
+                if (xmlStream == null && country != MANAGED_CTRY_CODE.CTRY_UNKNOWN && showErrorMessage)
                 {
                     SetError("Loading regional Xml stream.", "Could not create stream. Xml database will not be loaded.");
                 }
@@ -1504,7 +1504,7 @@ namespace LormeNix.ConnectionDesign.Data
 
                             // The wood-group test only runs when the data assembly's filter asks
                             // for it; without timber group info no reaction passes.
-                            if ((reactionFilter & ReactionFilter.WoodGroup) == ReactionFilter.WoodGroup)
+                            if ((reactionFilter & ReactionFilter.TimberGroup) == ReactionFilter.TimberGroup)
                             {
                                 if (timberGroupInfo == null)
                                     addReaction = false;
@@ -1537,7 +1537,7 @@ namespace LormeNix.ConnectionDesign.Data
                                 // Duration of load is matched when the filter has no flags at all
                                 // or asks for it explicitly, so a filter with only WoodGroup set
                                 // skips the duration test.
-                                if (reactionFilter == ReactionFilter.Unknown || ((reactionFilter & ReactionFilter.DurationOfLoad) == ReactionFilter.DurationOfLoad))
+                                if (reactionFilter == ReactionFilter.Unknown || ((reactionFilter & ReactionFilter.LoadDuration) == ReactionFilter.LoadDuration))
                                 {
                                     // Exact matches use the tolerance comparison, so near-equal
                                     // float durations still count as the same duration.
@@ -1703,9 +1703,9 @@ namespace LormeNix.ConnectionDesign.Data
                                 // Returns the first member connector whose title matches the
                                 // reaction's connector title for the requested direction.
                                 // Otherwise it returns 0.
-                                if ((rDir == ReactionDirection.UpDownForce && mtc.Title == fr.MemberUpDownConnectorTitle) ||
-                                    (rDir == ReactionDirection.LeftRightForce && mtc.Title == fr.MemberLeftRightConnectorTitle) ||
-                                    (rDir == ReactionDirection.FrontBackForce && mtc.Title == fr.MemberFrontBackConnectorTitle))
+                                if ((rDir == ReactionDirection.UpDown && mtc.Title == fr.MemberUpDownConnectorTitle) ||
+                                    (rDir == ReactionDirection.LeftRight && mtc.Title == fr.MemberLeftRightConnectorTitle) ||
+                                    (rDir == ReactionDirection.FrontBack && mtc.Title == fr.MemberFrontBackConnectorTitle))
                                 {
                                     if (supporting)
                                     {
@@ -1743,7 +1743,7 @@ namespace LormeNix.ConnectionDesign.Data
                 HangerConnector hc = this.FindHangerConnectorRecord(fc.ConnectorId);
                 if (!object.Equals(hc, null))
                 {
-                    return (hc.ApplicationType == ConnectorApplicationType.SlantUpDownAngle);
+                    return (hc.ApplicationType == ConnectorApplicationType.Slanted);
                 }
             }
 

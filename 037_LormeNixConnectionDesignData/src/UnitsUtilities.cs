@@ -102,7 +102,7 @@ namespace LormeNix.ConnectionDesign.Data
             }
             // A hint passed in is changed in place and keeps showing value and unit after the call
             // returns.
-            hint.UnitDisplayFormat = DisplayFormat.ValueAndUnit;
+            hint.UnitDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol;
             return UnitsAPI.ConvertToExternal(value, unitOutput, hint);
         }
 

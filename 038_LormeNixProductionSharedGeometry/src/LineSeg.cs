@@ -20,11 +20,9 @@ namespace LormeNix.ProductionShared.Geometry
 			// Other names for the two directions, as other callers spell them: RightToLeft
 			// starts at the smaller X, LeftToRight at the larger.
 			RightToLeft = LeftBelowToRightAbove,
-			LeftToRight = RightAboveToLeftBelow,
 
 			// The CDT writer's names: Left (and StartThenEnd) starts at the smaller X, Right at the larger.
 			Left = LeftBelowToRightAbove,
-			StartThenEnd = LeftBelowToRightAbove,
 			Right = RightAboveToLeftBelow,
 
 			// The winding asked of an outline's points, as the wall transform takes it.

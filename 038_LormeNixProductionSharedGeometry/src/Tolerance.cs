@@ -43,7 +43,7 @@ namespace LormeNix.ProductionShared.Geometry
         {
             // Defaults to English internal units until a caller picks others; this also sets the
             // global units in UnitsAPI.
-            InitializeUnits(InternalUnits.English);
+            InitializeUnits(InternalUnits.Imperial);
         }
 
         /// <summary>

@@ -262,7 +262,7 @@ namespace LormeNix.LoadingDefinitions
                 Node.NewInstance(10, SupportFixity.NoneFree, false, LengthMeasurementUnit.USFeet),
             }, LengthMeasurementUnit.USFeet, AngleMeasurementUnit.Radians);
 
-            DistributedAnalogLoad distributedLoad = new DistributedAnalogLoad(1, 7, LoadApplicationDirection.LOCAL_Y, 1, -5.0f, -5.0f);
+            DistributedAnalogLoad distributedLoad = new DistributedAnalogLoad(1, 7, LoadApplicationDirection.Normal, 1, -5.0f, -5.0f);
             ConcentratedAnalogLoad concentratedLoad = new ConcentratedAnalogLoad(5, -20, 0);
 
             AnalysisNodeSolution solution1 = new AnalysisNodeSolution(0, 0, 24, 0, 24, 0, 0);
@@ -295,8 +295,8 @@ namespace LormeNix.LoadingDefinitions
                 Node.NewInstance(10, SupportFixity.NoneFree, false, LengthMeasurementUnit.USFeet)
             }, LengthMeasurementUnit.USFeet, AngleMeasurementUnit.Radians);
 
-            DistributedAnalogLoad distributedLoad1 = new DistributedAnalogLoad(1, 7, LoadApplicationDirection.LOCAL_Y, cos, -5.0f, -5.0f);
-            DistributedAnalogLoad distributedLoad2 = new DistributedAnalogLoad(4, 8, LoadApplicationDirection.LOCAL_Y, cos, -2.0f, -2.0f);
+            DistributedAnalogLoad distributedLoad1 = new DistributedAnalogLoad(1, 7, LoadApplicationDirection.Normal, cos, -5.0f, -5.0f);
+            DistributedAnalogLoad distributedLoad2 = new DistributedAnalogLoad(4, 8, LoadApplicationDirection.Normal, cos, -2.0f, -2.0f);
             ConcentratedAnalogLoad concentratedLoad = new ConcentratedAnalogLoad(5, -20, 0);
 
             AnalysisNodeSolution solution1 = new AnalysisNodeSolution(0, 0, 24, 0, 24, 0, 0);
@@ -337,7 +337,7 @@ namespace LormeNix.LoadingDefinitions
 
             // The load rises from 0 to -50 across 7 to 13 ft horizontal, with the global-Y
             // magnitudes split into normal and axial parts.
-            DistributedAnalogLoad distributedLoad = new DistributedAnalogLoad(7.0f, 13.0f, LoadApplicationDirection.GLOBAL_Y, cosSlope, 0.0f, -50.0f);
+            DistributedAnalogLoad distributedLoad = new DistributedAnalogLoad(7.0f, 13.0f, LoadApplicationDirection.Vertical, cosSlope, 0.0f, -50.0f);
 
             List<AnalysisNodeSolution> solutions = new List<AnalysisNodeSolution>();
             solutions.Add(new AnalysisNodeSolution(0.0f, 0f, 0.0f, 0.0f, 0.0f, 0.00454f, -0.0195f));

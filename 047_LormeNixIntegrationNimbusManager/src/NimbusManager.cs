@@ -516,7 +516,7 @@ namespace LormeNix.Integration.Nimbus.Manager
             //User is stalling close, either yes, no, or cancel option shown.
             var userMsg = new CommandStep();
             userMsg.UserMessage.SetMessage(
-                WarningProperties.PriorityLevel.Priority2_YesNoCancel_DefaultYes,
+                WarningProperties.PriorityLevel.YesNo,
                 string.Format(Strings.Text(Strings.ID.CloudCloseQuestion), JobPortal.Name),
                 Strings.Text(Strings.ID.CloudCloseSpecificAsk),
                 CommandStep.MessageSettings.MessageButtons.YesNoCancel,
@@ -541,7 +541,7 @@ namespace LormeNix.Integration.Nimbus.Manager
                     if (salesItem.DeleteLocalModelOnSync)
                     {
                         userMsg = new CommandStep();
-                        userMsg.UserMessage.SetMessage(WarningProperties.PriorityLevel.Priority2_YesNoCancel_DefaultYes,
+                        userMsg.UserMessage.SetMessage(WarningProperties.PriorityLevel.YesNo,
                                                        NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_LoseChangesMessage),
                                                        NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_LoseChangesCaption),
                                                        CommandStep.MessageSettings.MessageButtons.YesNoCancel,
@@ -585,7 +585,7 @@ namespace LormeNix.Integration.Nimbus.Manager
 
             var userMsg = new CommandStep();
             userMsg.UserMessage.SetMessage(
-                WarningProperties.PriorityLevel.Priority2_YesNoCancel_DefaultYes,
+                WarningProperties.PriorityLevel.YesNo,
                 string.Format(NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_FinalSyncMessage), JobPortal.Name),
                 NimbusStringsExt.Text(NimbusStrings.NimbusCloseJob_FinalSyncCaption),
                 CommandStep.MessageSettings.MessageButtons.YesNoCancel,

@@ -22,9 +22,5 @@ namespace LormeNix.Infrastructure.SecurityFramework.Entity
         CompanyFinancialFields = 0x800,
         CopyAll = 0xFFF,
 
-        // The job creator's names (part 182): a copy's structures keep their model and job files,
-        // and its company financial fields (its pricing) are copied rather than priced again.
-        Structure = JobFiles,
-        PricingInfo = CompanyFinancialFields
     }
 }

@@ -382,18 +382,18 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
 			// a type that is neither horizontal nor vertical gets no header of its own and lands
 			// in whichever layer precedes it.
 			var orderedObstructions = floorPanel.Obstructions.Where(obs => obs.Polygon.NumPoints >= 4).
-				OrderBy(obs => obs.ObstructionType == ObstructionType.ObstructionTypeHorizontal).
+				OrderBy(obs => obs.ObstructionType == ObstructionType.Horizontal).
 				ThenBy(obs => obs.Label);
 			bool first= true;
 			bool second = true;
 			foreach (ObstructionObj obstruction in orderedObstructions)
 			{
-				if (first && obstruction.ObstructionType == ObstructionType.ObstructionTypeHorizontal)
+				if (first && obstruction.ObstructionType == ObstructionType.Horizontal)
 				{
 					PNLBuilder.AppendLayer("HORIZONTAL OBSTRUCTIONS");
 					first = false;
 				}
-				else if ( second && obstruction.ObstructionType == ObstructionType.ObstructionTypeVertical )
+				else if ( second && obstruction.ObstructionType == ObstructionType.Vertical )
 				{
 					PNLBuilder.AppendLayer("VERTICAL OBSTRUCTIONS");
 					second = false;

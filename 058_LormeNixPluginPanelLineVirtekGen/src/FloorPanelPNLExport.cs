@@ -152,7 +152,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
                 var ex = new Exception();
                 AddException(ex, $"CalculatePanelTransformation-No Joist", floorPanel.EntityTypeName, "", floorPanel.EntityName);
             }
-            if (errors.HasFlag(TransformationErrors.WidthLengthErrors))
+            if (errors.HasFlag(TransformationErrors.NoParallelTruss))
             {
                 var ex = new Exception();
                 AddException(ex, $"CalculatePanelTransformation-Panel has no edges that are parallel with joists/trusses.",

@@ -143,7 +143,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
 
                 StatusForm statusForm = new StatusForm(this, _jobPortal);
 
-                if (DisplayProperties.ProgramSettings.ViewProperties.DialogDisplaySetting == DialogDisplaySetting.DisplayAsParentForm)
+                if (DisplayProperties.ProgramSettings.ViewProperties.DialogDisplaySetting == DialogDisplaySetting.CenterOnParent)
                 {
                     statusForm.StartPosition = FormStartPosition.CenterParent;
                 }

@@ -1043,8 +1043,8 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
 				O = I.ParallelVectorDis(offset);
             }
 
-            I.SetDirection(Daldaren.Geometry.LineSeg.Direction.AlongDirection);
-			O.SetDirection(Daldaren.Geometry.LineSeg.Direction.AlongDirection);
+            I.SetDirection(Daldaren.Geometry.LineSeg.Direction.LeftBelowToRightAbove);
+			O.SetDirection(Daldaren.Geometry.LineSeg.Direction.LeftBelowToRightAbove);
 			
 			return new Daldaren.Geometry.PolygonN(I[0], I[1], O[1], O[0]);
         }
@@ -1060,11 +1060,11 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
             Daldaren.Geometry.LineSeg.Direction direction;
             if (location == MemberPlacementLocation.InsideMemberRight || location == MemberPlacementLocation.OutsideMemberRight)
             {
-                direction = Daldaren.Geometry.LineSeg.Direction.OppositeDirection;
+                direction = Daldaren.Geometry.LineSeg.Direction.RightAboveToLeftBelow;
             }
             else
             {
-                direction = Daldaren.Geometry.LineSeg.Direction.AlongDirection;
+                direction = Daldaren.Geometry.LineSeg.Direction.LeftBelowToRightAbove;
             }
 
             below.SetDirection(direction);

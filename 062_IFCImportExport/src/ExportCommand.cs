@@ -396,7 +396,7 @@ namespace IFCImportExport
 
             // US units are the fallback whenever the Metric configuration is not the one in
             // effect.
-            ifcProps.ExportUnits = IFCExportUnits.USUnits;
+            ifcProps.ExportUnits = IFCExportUnits.Imperial;
 
             // ALMEDEX-9369 : Only change the form to metric if Metric properties are in effect
             if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Metric))
@@ -421,20 +421,20 @@ namespace IFCImportExport
             // having the lower ones.
             AvailableIFCExportOptions returnValue = new AvailableIFCExportOptions();
 
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportTrussLOD1))
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCTrussLOD2))
                 returnValue.AddTrussLOD(IFCLOD.LOD2);
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportTrussLOD2))
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCTrussLOD3))
                 returnValue.AddTrussLOD(IFCLOD.LOD3);
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportTrussLOD3))
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCTrussLOD4))
                 returnValue.AddTrussLOD(IFCLOD.IFCTruss_Full);
 
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportWallLOD1))
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCWallLOD2))
                 returnValue.AddWallLOD(IFCLOD.LOD2);
 
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportWallLOD2))
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCWallLOD3))
                 returnValue.AddWallLOD(IFCLOD.LOD3);
 
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportWallLOD3))
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCWallLOD4))
                 returnValue.AddWallLOD(IFCLOD.LOD4);
             return returnValue;
         }

@@ -121,7 +121,7 @@ namespace IFCImportExport
         private void GetNextCommandStep_DoChooseFileDialog(CommandStep step)
         {
             step.Prompt = AddInStrings.Text(IFCStrings.ImportFilenamePrompt);
-            step.UserMessage.Form = CommandStep.MessageSettings.MessageForm.FileDialog;
+            step.UserMessage.Form = CommandStep.MessageSettings.MessageForm.OpenFileMessage;
             step.UserMessage.Filter = GetIFCFileFilter();
         }
 

@@ -306,25 +306,25 @@ namespace RallaVia
             // A status not listed here leaves DesignStatus empty and keeps the defaults.
             switch (concentrated.GetStatus())
             {
-                case ConcentratedConnectionsPossibilities.ConnectionStatus.CONCENTRATED_LOAD_EXCEEDS_ALLOWANCE:
+                case ConcentratedConnectionsPossibilities.ConnectionStatus.load_too_large:
                     string format1 = Resources.Web.CONCENTRATEDSIDELOADSEXCEEDAVAILABLECONNECTIONCAPACITYPLEASECONSULTATECHNICALREPRESENTATIVEORPROFESSIONALOFRECORD;
                     DesignStatus = string.Format(format1, export);
                     break;
-                case ConcentratedConnectionsPossibilities.ConnectionStatus.NOT_EVALUATABLE_CLOSERTHAN18FROMENDOFMEMBERANDORMEMBERLDOL:
+                case ConcentratedConnectionsPossibilities.ConnectionStatus.invalid_position_end:
                     string format2 = Resources.Web.CONCENTRATEDSIDELOADSARECLOSERTHAN18FROMENDOFMEMBER;
                     DesignStatus = string.Format(format2, export);
                     break;
-                case ConcentratedConnectionsPossibilities.ConnectionStatus.NOT_EVALUATABLE_INTERFERENCEWITHLEFTCUTSANDOROTHERMEMBERSANDORMEMBERLDOL:
+                case ConcentratedConnectionsPossibilities.ConnectionStatus.invalid_position_notch_left:
                     string format3 = Resources.Web.CONCENTRATEDSIDELOADINTERFEREWITHANOTCHORBEVELCUTATBEARING;
                     // Both interference cases share one message; the side of the member is passed
                     // as the second format argument.
                     DesignStatus = string.Format(format3, export, "Left");
                     break;
-                case ConcentratedConnectionsPossibilities.ConnectionStatus.NOT_EVALUATABLE_INTERFERENCEWITHRIGHTCUTSANDOROTHERMEMBERSANDORMEMBERLDOL:
+                case ConcentratedConnectionsPossibilities.ConnectionStatus.invalid_position_notch_right:
                     string format4 = Resources.Web.CONCENTRATEDSIDELOADINTERFEREWITHANOTCHORBEVELCUTATBEARING;
                     DesignStatus = string.Format(format4, export, "Right");
                     break;
-                case ConcentratedConnectionsPossibilities.ConnectionStatus.VALID:
+                case ConcentratedConnectionsPossibilities.ConnectionStatus.valid:
                     FactoredDOL dolConc = concentrated.GetFactoredLoad();
                     LoadDuration = (float)dolConc.DOL();
                     DemandLoad = (float)dolConc.value;
@@ -354,7 +354,7 @@ namespace RallaVia
             internal string Export()
             {
                 // The location is always written in US units, whatever the member's locale.
-                return "(" + BCUnitTool.GetString(Location, BCUnitTool.UnitsType.kImpFtWInchesFmt, 0, true, true, BCUnitTool.Tens.Inch) + ", " + SideOfMember.ToString() + ")";
+                return "(" + BCUnitTool.GetString(Location, BCUnitTool.UnitsType.kImpFtWInchesFmt, 0, true, true, BCUnitTool.Tens.Zero) + ", " + SideOfMember.ToString() + ")";
             }
             public float Location { get; private set; }
 

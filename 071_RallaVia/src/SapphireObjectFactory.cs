@@ -60,7 +60,7 @@ namespace RallaVia
         /// </summary>
         static SapphireObjectFactory()
         {
-            LormeNix.Foundation.Units.UnitsAPI.Instance.SetInternalUnits(LormeNix.Foundation.Units.InternalUnits.English);
+            LormeNix.Foundation.Units.UnitsAPI.Instance.SetInternalUnits(LormeNix.Foundation.Units.InternalUnits.Imperial);
             // Code page 1252 is fixed here, so every use of this encoding assumes Windows-1252
             // text.
             encoding = System.Text.Encoding.GetEncoding(1252);
@@ -277,7 +277,7 @@ namespace RallaVia
                         validationNote.strText = CSUtil.StringUtil.GetByteArrayFromString(note);
                         validationNote.includeInDesignSummary = true;
                         validationNote.includeInMemberReportDesignNotes = true;
-                        validationNote.messageType = RenteVio.Note.DesignNoteMessageTypeEnum.DESIGN_NOTE_MESSAGE_TYPE_ERROR;
+                        validationNote.messageType = RenteVio.Note.DesignNoteMessageTypeEnum.ERROR_LEVEL;
                         solution.noteColl.Add(validationNote);
                     }
                     ++vibSupportIndex;
@@ -2424,10 +2424,10 @@ namespace RallaVia
                 case RenteVio.Note.DesignNoteMessageTypeEnum.DESIGN_NOTE_MESSAGE_TYPE_NONE:
                     result = DesignNoteMessageType.None;
                     break;
-                case RenteVio.Note.DesignNoteMessageTypeEnum.DESIGN_NOTE_MESSAGE_TYPE_ERROR:
+                case RenteVio.Note.DesignNoteMessageTypeEnum.ERROR_LEVEL:
                     result = DesignNoteMessageType.Error;
                     break;
-                case RenteVio.Note.DesignNoteMessageTypeEnum.DESIGN_NOTE_MESSAGE_TYPE_INFORMATION:
+                case RenteVio.Note.DesignNoteMessageTypeEnum.INFORMATIONAL_LEVEL:
                     result = DesignNoteMessageType.Info;
                     break;
                 default:

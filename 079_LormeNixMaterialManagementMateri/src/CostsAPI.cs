@@ -351,7 +351,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                 {
                     switch (costParams.LengthRoundingWastageRule.CostType)
                     {
-                        case CostTypeEnum.Exact:
+                        case CostTypeEnum.UseForCosting:
                             {
                                 // Only the Exact cost type can change length, through the out
                                 // parameter, to the stock length of the chosen cost. For Over and
@@ -359,12 +359,12 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                                 costToUse = GetMaterialCost(rawLength, costParams.CostUsage, lengths, out length);
                                 break;
                             }
-                        case CostTypeEnum.Over:
+                        case CostTypeEnum.UseOverLength:
                             {
                                 costToUse = lengths.FirstOrDefault(cost => cost.IsOverLength);
                                 break;
                             }
-                        case CostTypeEnum.Random:
+                        case CostTypeEnum.UseRandomLength:
                             {
                                 costToUse = lengths.FirstOrDefault(cost => cost.IsRandomLength);
                                 break;
@@ -498,7 +498,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 
                     cost.Cost = matCost;
                     cost.Price = matPrice;
-                    cost.CostingUsage = Usage.NoUsage;
+                    cost.CostingUsage = Usage.None;
                     cost.BasedUnitsType = materialCostBase.BasedUnitsType.ToUnitBaseType();
                     cost.UnitCost = materialCostBase.Cost;
                     cost.UnitPrice = materialCostBase.Price;
@@ -955,7 +955,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         public bool IsInStock(IMaterial material, IConsiderList materialList)
         {
             var costCategory = (materialList != null) ? materialList.MaterialCostCategory : null;
-            return IsInStock(material, 0, Usage.NoUsage, costCategory, null);
+            return IsInStock(material, 0, Usage.None, costCategory, null);
         }
 
         /// <summary>
@@ -973,7 +973,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         /// </summary>
         /// <param name="material">The material to check.</param>
         /// <returns>Boolean indicating if stocked or not.</returns>
-        public bool IsInStock(IMaterial material, float length = 0, Usage usage = Usage.NoUsage, IMaterialCostCategory costCategory = null, DateTime? costEffectiveDate = null)
+        public bool IsInStock(IMaterial material, float length = 0, Usage usage = Usage.None, IMaterialCostCategory costCategory = null, DateTime? costEffectiveDate = null)
         {
             if(material == null)
                 throw new ArgumentNullException("material");
@@ -982,7 +982,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 
             // Without a usage, any stocked cost counts as in stock. Costing validity is not
             // required, because checkingForCost is false.
-            if (usage == Usage.NoUsage)
+            if (usage == Usage.None)
                 return matCost.Any();
 
             var costs = matCost.OfType<StockLengthMaterialCost>();
@@ -1219,7 +1219,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                         break;                    
 
                     //Check the usage first since that method is the fastest.
-                    if((cost.LengthUsage & usage) != Usage.NoUsage)
+                    if((cost.LengthUsage & usage) != Usage.None)
                     {
                         if (!checkCost || (cost.IsUsedForCosting && cost.IsStocked))
                         {

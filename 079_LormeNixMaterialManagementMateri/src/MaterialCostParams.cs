@@ -62,7 +62,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         public MaterialCostParams()
         {
             UsePartialCost = true;
-            CostUsage = Usage.Bty;
+            CostUsage = Usage.None;
         }
     }
 }

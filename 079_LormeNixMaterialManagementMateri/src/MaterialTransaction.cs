@@ -137,7 +137,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 		/// <param name="usage"></param>
 		/// <param name="overLengthOption"></param>
 		/// <returns></returns>
-		MaterialCost CreateNewMaterialCost(CostEffectiveDate costEffectiveDate, Guid blockId, IMaterial material, CostingUnitBaseType basedUnit, float cost, float price, bool isStocked, bool isUsedForCosting, float stockLength = default(float), Usage usage = Usage.Linear, OverLengthOption overLengthOption = OverLengthOption.Prohibit)
+		MaterialCost CreateNewMaterialCost(CostEffectiveDate costEffectiveDate, Guid blockId, IMaterial material, CostingUnitBaseType basedUnit, float cost, float price, bool isStocked, bool isUsedForCosting, float stockLength = default(float), Usage usage = Usage.None, OverLengthOption overLengthOption = OverLengthOption.Prohibit)
 		{
 			// Costs may only be created in the block this transaction was opened on, so a cost
 			// category from another block is rejected before anything is created.
@@ -180,7 +180,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 		/// <param name="isStocked"></param>
 		/// <param name="isUsedForCosting"></param>
 		/// <param name="usage"></param>
-		public MaterialCost CreateNewMaterialCost(CostEffectiveDate costEffectiveDate, IMaterial material, CostingUnitBaseType basedUnit, float cost, float price, bool isStocked, bool isUsedForCosting, float stockLength = default(float), Usage usage = Usage.Linear, OverLengthOption overLengthOption = OverLengthOption.Prohibit)
+		public MaterialCost CreateNewMaterialCost(CostEffectiveDate costEffectiveDate, IMaterial material, CostingUnitBaseType basedUnit, float cost, float price, bool isStocked, bool isUsedForCosting, float stockLength = default(float), Usage usage = Usage.None, OverLengthOption overLengthOption = OverLengthOption.Prohibit)
 		{
 			if (costEffectiveDate == null)
 			{
@@ -216,7 +216,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 		/// <param name="isUsedForCosting"></param>
 		/// <param name="usage"></param>
 		/// <returns></returns>
-		public MaterialCost UpdateMaterialCost(MaterialCost matCost, CostingUnitBaseType basedUnit, float cost, float price, bool isStocked, bool isUsedForCosting, float stockLength = default(float), Usage usage = Usage.Linear, OverLengthOption overLengthOption = OverLengthOption.Prohibit)
+		public MaterialCost UpdateMaterialCost(MaterialCost matCost, CostingUnitBaseType basedUnit, float cost, float price, bool isStocked, bool isUsedForCosting, float stockLength = default(float), Usage usage = Usage.None, OverLengthOption overLengthOption = OverLengthOption.Prohibit)
 		{
 			matCost.BasedUnitsType = basedUnit.ToCostingUnit();
 			matCost.Cost = cost;

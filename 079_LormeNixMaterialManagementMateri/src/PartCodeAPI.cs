@@ -124,7 +124,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         /// <param name="lengthUsage">Same as <paramref name="stockLength"/></param>
         /// <param name="fallBackUsage">The fallback usage.</param>
         /// <returns>Part code for the given material and facility</returns>
-        public IFacilityPartCode GetPartCodeForMaterial(Guid? facilityId, Guid materialId, float stockLength = 0.0f, Usage lengthUsage = Usage.Bty, Usage fallBackUsage = Usage.Bty)
+        public IFacilityPartCode GetPartCodeForMaterial(Guid? facilityId, Guid materialId, float stockLength = 0.0f, Usage lengthUsage = Usage.None, Usage fallBackUsage = Usage.None)
         {
             return FacilityPartCodeManagerBC.GetPartCodeForMaterial(facilityId, materialId, stockLength, lengthUsage, fallBackUsage);
         }
@@ -138,7 +138,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         /// <param name="stockLength">Default is 0. Used for matching materials with given stock length. This parameter is only valid for Length Stock Materials.</param>
         /// <param name="lengthUsage">Default is 0. Same as <paramref name="stockLength"/></param>
         /// <param name="inventoryUnitId">Optionally provide the identifier of the new InventoryUnit being purchased.</param>
-        public void SetPartCode(IMaterial material, string partCode, Guid? facilityId, float stockLength = 0.0f, Usage lengthUsage = Usage.Bty, Guid? inventoryUnitId = null)
+        public void SetPartCode(IMaterial material, string partCode, Guid? facilityId, float stockLength = 0.0f, Usage lengthUsage = Usage.None, Guid? inventoryUnitId = null)
         {
             if (material == null)
             {
@@ -149,7 +149,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 			// values other than the defaults are rejected.
 			if(!CostsAPI.Instance.IsStockLengthMaterial(material))
 			{
-				if(stockLength != 0.0f || lengthUsage != Usage.Bty)
+				if(stockLength != 0.0f || lengthUsage != Usage.None)
 				{
 					throw new ArgumentException("Cannot apply stock length or usage to non-stocklength material. Use default stockLength and lengthUsage values.");
 				}
@@ -163,7 +163,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 	        }
             // The lookup may fall back to the default part code of another facility or stock
             // length, so the match is checked below before the record is changed.
-            FacilityPartCode fpc = FacilityPartCodeManagerBC.GetPartCodeForMaterial(facilityId, material.Id, stockLength, lengthUsage, Usage.Bty) as FacilityPartCode;
+            FacilityPartCode fpc = FacilityPartCodeManagerBC.GetPartCodeForMaterial(facilityId, material.Id, stockLength, lengthUsage, Usage.None) as FacilityPartCode;
 
             Guid inventoryUnitIdValue = inventoryUnitId ?? Guid.Empty;
 
@@ -200,7 +200,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         /// <param name="facilityId">The id of the facility or null if just generally the default part code is wanted. Can be null if we want to use this part code for all facilities</param>
         /// <param name="stockLength">Default is 0. Used for matching materials with given stock length. This parameter is only valid for Length Stock Materials.</param>
         /// <param name="lengthUsage">Default is 0. Same as <paramref name="stockLength"/></param>
-        public void DeletePartCode(Guid materialId, Guid? facilityId, float stockLength = 0.0f, Usage lengthUsage = Usage.Bty)
+        public void DeletePartCode(Guid materialId, Guid? facilityId, float stockLength = 0.0f, Usage lengthUsage = Usage.None)
         {
             if (materialId == Guid.Empty)
             {
@@ -213,7 +213,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                 throw new ArgumentException("There was no facility found with the given Id", "facilityId");
             }
 
-            FacilityPartCode fpc = FacilityPartCodeManagerBC.GetPartCodeForMaterial(facilityId, materialId, stockLength, lengthUsage, Usage.Bty) as FacilityPartCode;
+            FacilityPartCode fpc = FacilityPartCodeManagerBC.GetPartCodeForMaterial(facilityId, materialId, stockLength, lengthUsage, Usage.None) as FacilityPartCode;
 
             // Only an exact facility and stock length match is deleted, so a fallback default
             // record found by the lookup is kept.

@@ -1736,7 +1736,7 @@ namespace IFCAdapter.Import
                                 {
                                     string title = "Error Getting Mesh Data";
                                     string short_message = $"Unable to get mesh data for {shapeInstance.InstanceLabel}{Environment.NewLine}{ex.Message}";
-                                    AppMessageService.Publish_ErrorMessage_WithDescription(ErrorLevel.ERROR, title, short_message, null);
+                                    AppMessageService.Publish_ErrorMessage_WithDescription(ErrorLevel.Error, title, short_message, null);
                                 }
                             }
                         }

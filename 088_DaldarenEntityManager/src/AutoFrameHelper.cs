@@ -251,7 +251,7 @@ namespace Daldaren.EntityManager
             ArrayList planePolys = new ArrayList();
             foreach (IComplexPlane plane in planeEntities)
             {
-                if (plane.Properties.Type == PlaneType.Normal &&
+                if (plane.Properties.Type == PlaneType.Roof &&
                     plane.CutPlanePoly != null && plane.CutPlanePoly.GetUpperBound(0) > 0)
                 {
                     Point3DArray planePoly = new Point3DArray(plane.CutPlanePoly);
@@ -289,7 +289,7 @@ namespace Daldaren.EntityManager
             gap.Clear();
             EntityCollection gapEnts;
 
-            if (gap.GapDataCache.GapOriginType == GapDataCache.GapType.ByUserInput)
+            if (gap.GapDataCache.GapOriginType == GapDataCache.GapType.Manual)
             {
                 InitializeGap(gap.GapDataCache);
                 gapEnts = CreateGapTrusses(gap.GapDataCache, trussProperties, jobPortal, allPlanesInJob, trussManager);
@@ -1063,7 +1063,7 @@ namespace Daldaren.EntityManager
                     StartStructural = startConnection.RoofSupport as ILinearStructural,
                     EndStructural = endConnection.RoofSupport as ILinearStructural,
                     TopChordPlanes = topChordPlanes,
-                    GapOriginType = GapDataCache.GapType.ByUserInput,
+                    GapOriginType = GapDataCache.GapType.Manual,
                     StartSegment = startReferenceLineSeg,
                     EndSegment = endReferenceLineSeg,
                     GapSegment = new LineSeg(startReferenceLineSeg.MidPoint, new LineEq(endReferenceLineSeg).Project(startReferenceLineSeg.MidPoint)),
@@ -1404,7 +1404,7 @@ namespace Daldaren.EntityManager
             ILinearStructural aboveRightSupport = aboveRightConnection.RoofSupport as ILinearStructural;
             bool reverseDirection = gapData.UserReversedGapDirection;
 
-            if (gapData.GapOriginType != GapDataCache.GapType.ByUserInput)
+            if (gapData.GapOriginType != GapDataCache.GapType.Manual)
             {
                 FillGapsProperties.PriorityItem belowLeftPriority = FillGapsProperties.PriorityItem.NonTruss;
                 ITruss belowLeftTruss = belowLeftSupport as ITruss;
@@ -1655,7 +1655,7 @@ namespace Daldaren.EntityManager
                 // With no truss to profile from, the planes are used exactly as given and a
                 // standard bottom chord is used.
                 topProfile = TopChordAutoProfile.UsePlanesAsGiven;
-                bottomProfile = BottomChordAutoProfile.Standard;
+                bottomProfile = BottomChordAutoProfile.FollowCeilingPlanes;
             }
             else
             {
@@ -1754,13 +1754,13 @@ namespace Daldaren.EntityManager
                                 // from the right-end wall or no right trim was made.
                                 ICommonWall farWall = sortedWalls.Last().Key;
                                 Mask trussLineMask = ((IAllowTrussInput)farWall).GetSelectableTrussLines();
-                                TrussProperties.TrussEndCut endCut = TrussProperties.TrussEndCut.None;
+                                TrussProperties.TrussEndCut endCut = TrussProperties.TrussEndCut.Undefined;
                                 if (trimRight)
                                 {
                                     HitTestDetail hitTest = new HitTestDetail(ViewType.Plan, referenceSeg.EndPoint, new Mask[] { trussLineMask });
                                     ((ISelectable)farWall).HitTest(ref hitTest);
                                     TrussEnd rightEnd = new TrussEnd(new EntitySegment((ISelectable)farWall, Types.LocalMask(hitTest.ClosestTypeMask)));
-                                    gapTruss.EndsAdjust(rightEnd, null, rightEnd, null, endCut, endCut, e_End.Right);
+                                    gapTruss.EndsAdjust(rightEnd, null, rightEnd, null, endCut, endCut, e_End.right);
                                 }
                                 if (trimLeft && (!trimRight || sortedWalls.Count() > 1))
                                 {
@@ -1768,7 +1768,7 @@ namespace Daldaren.EntityManager
                                     HitTestDetail hitTest = new HitTestDetail(ViewType.Plan, referenceSeg.StartPoint, new Mask[] { trussLineMask });
                                     ((ISelectable)nearWall).HitTest(ref hitTest);
                                     TrussEnd leftEnd = new TrussEnd(new EntitySegment((ISelectable)nearWall, Types.LocalMask(hitTest.ClosestTypeMask)));
-                                    gapTruss.EndsAdjust(leftEnd, null, leftEnd, null, endCut, endCut, e_End.Left);
+                                    gapTruss.EndsAdjust(leftEnd, null, leftEnd, null, endCut, endCut, e_End.left);
                                 }
                                 // If trimming left the truss undersized, or removed a bottom chord
                                 // the profile truss has, the trimmed truss is replaced by an
@@ -1806,7 +1806,7 @@ namespace Daldaren.EntityManager
                 }
                 else if (!maintainConsistentProfile)
                 {
-                    if (walls.Any() && gapTruss.Properties.ShapeStatus == ShapeClass.Common)
+                    if (walls.Any() && gapTruss.Properties.ShapeStatus == ShapeClass.Standard)
                     {
                         if (!gapTruss.Ends.TCLeft.definingEntity.Equals(gapTruss.Ends.BCLeft.definingEntity) ||
                             !gapTruss.Ends.TCRight.definingEntity.Equals(gapTruss.Ends.BCRight.definingEntity))
@@ -1829,7 +1829,7 @@ namespace Daldaren.EntityManager
             {
                 foreach (ITruss gableTruss in gableTrusses)
                 {
-                    if (gableTruss.Properties.ShapeStatus == ShapeClass.Common)
+                    if (gableTruss.Properties.ShapeStatus == ShapeClass.Standard)
                     {
                         if (!gableTruss.Ends.TCLeft.definingEntity.Equals(gableTruss.Ends.BCLeft.definingEntity) ||
                             !gableTruss.Ends.TCRight.definingEntity.Equals(gableTruss.Ends.BCRight.definingEntity))
@@ -1903,7 +1903,7 @@ namespace Daldaren.EntityManager
                 IOrderedEnumerable<KeyValuePair<ICommonWall, float>> sortedWalls = intersectedWall.OrderBy(e => e.Value);
                 ICommonWall endWall = sortedWalls.Last().Key;
                 Mask trussLineMask = ((IAllowTrussInput)endWall).GetSelectableTrussLines();
-                TrussProperties.TrussEndCut endCut = TrussProperties.TrussEndCut.None;
+                TrussProperties.TrussEndCut endCut = TrussProperties.TrussEndCut.Undefined;
 
                 bool trimEnd = false;
                 // An end is trimmed only when its top and bottom chords share a plane. A plane end
@@ -1932,7 +1932,7 @@ namespace Daldaren.EntityManager
                     }
                     if (trimEnd)
                     {
-                        TrimTrussToWall(endWall, e_End.Right, referenceSeg.EndPoint, gapTruss, trussLineMask, endCut);
+                        TrimTrussToWall(endWall, e_End.right, referenceSeg.EndPoint, gapTruss, trussLineMask, endCut);
                     }
                 }
 
@@ -1961,7 +1961,7 @@ namespace Daldaren.EntityManager
                     }
                     if (trimStart)
                     {
-                        TrimTrussToWall(startWall, e_End.Left, referenceSeg.StartPoint, gapTruss, trussLineMask, endCut);
+                        TrimTrussToWall(startWall, e_End.left, referenceSeg.StartPoint, gapTruss, trussLineMask, endCut);
                     }
                 }
 
@@ -2052,12 +2052,12 @@ namespace Daldaren.EntityManager
             if (referenceLine.Intersect(wallLeftLine, out FPoint leftIntersection) && referenceLine.Intersect(wallRightLine, out FPoint rightIntersection))
             {
                 // The wall side that is farther from the truss's opposite end becomes the new end.
-                FPoint trussEndPoint = endToTrim == e_End.Right ? referenceSeg.StartPoint : referenceSeg.EndPoint;
+                FPoint trussEndPoint = endToTrim == e_End.right ? referenceSeg.StartPoint : referenceSeg.EndPoint;
                 pointToLocate = trussEndPoint.DistanceSq(leftIntersection) > trussEndPoint.DistanceSq(rightIntersection) ? leftIntersection : rightIntersection;
                 HitTestDetail hitTest = new HitTestDetail(ViewType.Plan, pointToLocate, new Mask[] { mask });
                 ((ISelectable)wall).HitTest(ref hitTest);
                 EntitySegment wallSegment = new EntitySegment((ISelectable)wall, Types.LocalMask(hitTest.ClosestTypeMask));
-                ISelectable currentEndEntity = endToTrim == e_End.Right
+                ISelectable currentEndEntity = endToTrim == e_End.right
                     ? trussToTrim.Ends.BCRight.definingEntity.SelectedEntity
                     : trussToTrim.Ends.BCLeft.definingEntity.SelectedEntity;
                 // Ends resting on trusses are never moved. A plane end is moved only if the wall
@@ -2918,7 +2918,7 @@ namespace Daldaren.EntityManager
         }
         private static bool MaintainConsistentGapProfile(FillGapsProperties props, TrussPlaneCollection planes)
         {
-            return props.TopProfileMethod == TopChordAutoProfile.ProfileFromPlanes &&
+            return props.TopProfileMethod == TopChordAutoProfile.FillRoofSpace &&
                 props.MaintainConsistentGapProfile &&
                 ValidPlanesForMaintainConsistentGapProfile(planes);
         }

@@ -449,7 +449,7 @@ namespace Daldaren.EntityManager
 
                 this.ExplodeFramingSets(setsToExplode);
 
-                step.CommandCurrentStatus = CommandStep.CommandStatus.Finished;
+                step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                 currentCommand = AutoFrameCommand.NoCommand;
             }
         }
@@ -467,7 +467,7 @@ namespace Daldaren.EntityManager
                     AutoFrameHelper.RecalculateGap(item.Entity as IFillGaps, this.TrussJobProperties, this.JobPortal, this.AllPlanesInJob, this.TrussMgr);
                 }
 
-                step.CommandCurrentStatus = CommandStep.CommandStatus.Finished;
+                step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                 currentCommand = AutoFrameCommand.NoCommand;
             }
         }
@@ -517,7 +517,7 @@ namespace Daldaren.EntityManager
                         {
                             // The window selection ignores entities because only a view rectangle
                             // is wanted for the template image.
-                            SelectionArgs selectionArgs = new SelectionArgs(SelectionStyle.Window | SelectionStyle.IgnoreEntities, this.ViewPortSelect, new Type[0]);
+                            SelectionArgs selectionArgs = new SelectionArgs(SelectionStyle.Style_Rectangle | SelectionStyle.Mod_IgnoreEntities, this.ViewPortSelect, new Type[0]);
                             step.Prompt = Strings.Text(Strings.ID.AUTOFRAME_SELECT_VIEW_RECTANGLE);
                             this.interactiveSelectionManager.StartInteractiveSelection(selectionArgs);
                             return;
@@ -553,7 +553,7 @@ namespace Daldaren.EntityManager
                     this.inputState = AutoFrameInputState.Done;
                     this.currentCommand = AutoFrameCommand.NoCommand;
                     step.ClearPrompts = true;
-                    step.CommandCurrentStatus = CommandStep.CommandStatus.Finished;
+                    step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                     // The library is saved after the command is marked finished, while the busy
                     // cursor is still shown.
                     this.SaveTemplateToLibrary(this.selectedProps);

@@ -42,7 +42,7 @@ namespace Daldaren.EntityManager
 
                     SetHardwareCursor(HardwareCursorType.Wait);
                     UpdateAutoframeSections();
-                    step.CommandCurrentStatus = CommandStep.CommandStatus.Done;
+                    step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                     // This assignment is overwritten by DoNextAutoFrame. It only matters if the
                     // goto target changes.
                     inputState = AutoFrameInputState.DoIdentifySetTypesCont;
@@ -59,7 +59,7 @@ namespace Daldaren.EntityManager
 
                     if (CreateAutoFrameSection())
                     {
-                        step.CommandCurrentStatus = CommandStep.CommandStatus.Done;
+                        step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                     }
 
                     SetHardwareCursor(HardwareCursorType.NoHardwareCursor);
@@ -105,7 +105,7 @@ namespace Daldaren.EntityManager
                     goto case AutoFrameInputState.DoIdentifySetTypesCont;
 
                 case AutoFrameInputState.DoCompleteAutoframeRemoval:
-                    step.CommandCurrentStatus = CommandStep.CommandStatus.Done;
+                    step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                     // Falls through to redisplay the selection at the current marker once removal
                     // has finished.
                     goto case AutoFrameInputState.DoIdentifySetTypesCont;
@@ -283,7 +283,7 @@ namespace Daldaren.EntityManager
 
                     // The step is marked Done on every branch, including after a sub-command has
                     // replaced it.
-                    step.CommandCurrentStatus = CommandStep.CommandStatus.Done;
+                    step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                     isInteractiveAutoFrameComplete = true;
 
                     defaultVariableCollection.Clear();
@@ -722,7 +722,7 @@ namespace Daldaren.EntityManager
 
                     // don't even try the rule evaluation...
                     step.UserMessage.Message = LocaleStrings.Text(LocaleStrings.PROMPT_AUTOFRAME_INVALID_LINES_ERROR);
-                    step.UserMessage.MessagePriority = WarningProperties.PriorityLevel.Priority_High;
+                    step.UserMessage.MessagePriority = WarningProperties.PriorityLevel.High;
                     step.UserMessage.MessageTitle = LocaleStrings.Text(LocaleStrings.PROMPT_AUTOFRAME_INVALID_LINES_TITLE);
 
                     // currentEntityCount was just reset to 0, so this reads the first entity of

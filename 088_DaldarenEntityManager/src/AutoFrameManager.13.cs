@@ -106,7 +106,7 @@ namespace Daldaren.EntityManager
             }
 
             // client side command and cancel behavior
-            if (step.CommandCurrentStatus == CommandStep.CommandStatus.Done && RequestLibrarySetupUponCmdCompletion)
+            if (step.CommandCurrentStatus == CommandStep.CommandStatus.Complete && RequestLibrarySetupUponCmdCompletion)
             {
                 // On normal completion the pending request raises the dialog without changing the
                 // status, and is then cleared.
@@ -188,7 +188,7 @@ namespace Daldaren.EntityManager
                         //LineSeg to object
                         LineSeg eraser = new LineSeg(new FPoint(tsl.Segment[0].X, tsl.Segment[0].Y), new FPoint(tsl.Segment[1].X, tsl.Segment[1].Y));
                         //take the current linesegment and remove it from the highlight manager (erase it)
-                        interactiveSelectionManager.RemoveHighlight(this.JobPortal.Job.CurrentLevel, eraser, HighlightID.Blue);
+                        interactiveSelectionManager.RemoveHighlight(this.JobPortal.Job.CurrentLevel, eraser, HighlightID.BlueLine);
 
                         //remove the last item from the linecollection
                         this.currentLineCollection.Remove(tsl);

@@ -196,7 +196,7 @@ namespace Daldaren.EntityManager
                 {
                     // Setdown is done only for hip infills using SET_HEIGHT. It runs after the
                     // rebuild so it acts on the trusses that now sit under the infill.
-                    if( hipInFill.Properties.InfillMethod == InfillMethods.SET_HEIGHT )
+                    if( hipInFill.Properties.InfillMethod == InfillMethods.GenericSetdown )
                     {
                         TrussMgr.PerformSetdownOnTrussesUnderHipInfill(hipInFill, hipInFill.Properties.SetdownProps);
                     }

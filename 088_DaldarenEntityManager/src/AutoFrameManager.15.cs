@@ -1085,9 +1085,9 @@ namespace Daldaren.EntityManager
       // A favourites list gives a plain parent command and a list item gives a schemed command
       // carrying its ID; any other component gives no command.
       if (props is LibraryFavoritesList)
-        command = new Shared.Command(commandDef, props.LibraryComponentValidViews, Shared.MenuCategories.Main, Shared.BarCategories.AllBars);
+        command = new Shared.Command(commandDef, props.LibraryComponentValidViews, Shared.MenuCategories.Main, Shared.BarCategories.All);
       else if (props is LibraryFavoritesListItem)
-        command = new SchemedCommand(commandDef, (props as LibraryFavoritesListItem).LibraryComponentID, props.LibraryComponentValidViews, Shared.MenuCategories.Main, Shared.BarCategories.AllBars);
+        command = new SchemedCommand(commandDef, (props as LibraryFavoritesListItem).LibraryComponentID, props.LibraryComponentValidViews, Shared.MenuCategories.Main, Shared.BarCategories.All);
       else
         return null;
 

@@ -76,7 +76,6 @@ namespace Daldaren.EntityManager
       InputFlatRoofTrusses,
       SelectFramingGap,
       DynamicRoofscapeSelect,
-      None = NoCommand,
     }
 
     /// <summary>
@@ -116,7 +115,6 @@ namespace Daldaren.EntityManager
       DoReversePlanes,
       ProcessAutoValleyBlocking,
       DoDynamicRoofscapeSelect,
-      None = Done,
     }
 
     private enum SharedValleysRoofscapeType

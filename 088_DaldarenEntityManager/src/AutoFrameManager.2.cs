@@ -388,7 +388,7 @@ namespace Daldaren.EntityManager
 					// job, and only for hip infills set to create.
 					foreach (HipInfill item3 in autoFrame.InternalEntities.Filter<HipInfill>(false))
 					{
-						if (item3.Properties.InfillMethod == InfillMethods.Create)
+						if (item3.Properties.InfillMethod == InfillMethods.GenericSetdown)
 						{
 							TrussMgr.PerformSetdownOnTrussesUnderHipInfill(item3, item3.Properties.SetdownProps);
 						}

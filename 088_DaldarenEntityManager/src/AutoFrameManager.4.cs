@@ -590,7 +590,7 @@ namespace Daldaren.EntityManager
 					}
 
 					// An NA end cut falls back to the job-wide left and right extension end types.
-					if (entity.Properties.SetdownChordEndCut != null && (TrussProperties.TrussEndCut)entity.Properties.SetdownChordEndCut.Value != TrussProperties.TrussEndCut.NA)
+					if (entity.Properties.SetdownChordEndCut != null && (TrussProperties.TrussEndCut)entity.Properties.SetdownChordEndCut.Value != TrussProperties.TrussEndCut.Undefined)
 					{
 						hipInfillProperties.SetdownProps.LeftEndCutType = (TrussProperties.TrussEndCut)entity.Properties.SetdownChordEndCut.Value;
 						hipInfillProperties.SetdownProps.RightEndCutType = (TrussProperties.TrussEndCut)entity.Properties.SetdownChordEndCut.Value;
@@ -604,7 +604,7 @@ namespace Daldaren.EntityManager
 				// The lay-in gable properties are always built from job defaults and scheme
 				// settings. Template values overwrite them only for the lay-in gable method.
 				TrussTypeMaterialProperties trussTypeMaterialProperties = TrussUtilities.GetTrussMaterialSelectionProperties(JobPortal.Job)
-					.GetSimilarMaterialProperties(TrussMaterialTypes.LayinGableTruss);
+					.GetSimilarMaterialProperties(TrussMaterialTypes.LayinGable);
 				DisplayLayinGableTrussProperties displayLayinGableTrussProperties =
 					(DisplayLayinGableTrussProperties)((IPropertiesContainer<ICommonJobSettings>)JobPortal.Job).CreatePropertiesFromType(typeof(DisplayLayinGableTrussProperties));
 				LayinGableTrussProperties layinGableTrussProperties = new LayinGableTrussProperties(trussTypeMaterialProperties);

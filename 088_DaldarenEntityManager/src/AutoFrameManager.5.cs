@@ -247,7 +247,7 @@ namespace Daldaren.EntityManager
             containerProps.MaintainOverhangAtInternalCornersStart = GetMaintainOverheadAtInternalCorners(containerProps, entity, entity.Properties.ApplyMaintainOverhangAtInternalCornersStart, entity.Properties.StartType);
             containerProps.MaintainOverhangAtInternalCornersEnd = GetMaintainOverheadAtInternalCorners(containerProps, entity, entity.Properties.ApplyMaintainOverhangAtInternalCornersEnd, entity.Properties.EndType);
             containerProps.RafterType = entity.Properties.RafterType;
-            if (entity.Properties.RafterType == RafterTypes.Spliced)
+            if (entity.Properties.RafterType == RafterTypes.SplicedRafter)
             {
                 // An empty splice location text gives a default LineSeg rather than evaluating the
                 // expression.

@@ -150,7 +150,7 @@ namespace Daldaren.EntityManager {
                     // The lay-in gable truss is added only after the infill has been placed in the
                     // auto frame container. It takes the job's input infill settings and the
                     // material most like a multiply material.
-                    if ((entity2 as Daldaren.Entity.HipInfill).Properties.InfillMethod == InfillMethods.LayInGableEnd) {
+                    if ((entity2 as Daldaren.Entity.HipInfill).Properties.InfillMethod == InfillMethods.LayInGable) {
                         InfillProperties layInGableProperties = ((DisplayInfillProperties)((IPropertiesContainer<ICommonJobSettings>)this.JobPortal.Job).CreatePropertiesType<DisplayInputInfillProperties>()).GetInfillProperties();
                         TrussTypeMaterialProperties materialProperties = TrussUtilities.GetTrussMaterialSelectionProperties(this.JobPortal.Job).GetSimilarMaterialProperties(TrussMaterialTypes.Multiply);
                         (entity2 as Daldaren.Entity.HipInfill).AddLayinGableTruss((entity2 as Daldaren.Entity.HipInfill).LayinGableProperties, materialProperties, layInGableProperties);

@@ -158,13 +158,13 @@ namespace Daldaren.EntityManager
             // counts as distance 0.
             switch (justification)
             {
-                case TrussEdge.DownRight:
+                case TrussEdge.Right:
                     upLine = new LineEq(refSeg.ParallelDis(-trussThickness));
                     break;
-                case TrussEdge.UpRight:
+                case TrussEdge.Left:
                     upLine = new LineEq(refSeg.ParallelDis(trussThickness));
                     break;
-                case TrussEdge.Centered:
+                case TrussEdge.MiddleOfLine:
                 default:
                     float halfThickness = trussThickness / 2.0f;
                     upLine = new LineEq(refSeg.ParallelDis(halfThickness));

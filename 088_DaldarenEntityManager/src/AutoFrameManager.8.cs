@@ -152,7 +152,7 @@ namespace Daldaren.EntityManager
         private TrussProperties.TrussEndCut GetExtensionCut(SetDown sd, bool getLeft)
         {
             TrussProperties.TrussEndCut cut = sd.Properties.ChordEndCut;
-            if (sd.Properties.ChordEndCut == TrussProperties.TrussEndCut.TrussDefault)
+            if (sd.Properties.ChordEndCut == TrussProperties.TrussEndCut.Undefined)
             {
                 if (getLeft)
                 {
@@ -198,7 +198,7 @@ namespace Daldaren.EntityManager
                         currentTcPlane = new TrussPlane(tcPlane as Plane3D);
                         // Plain 3D planes that are not complex planes are marked as race-out
                         // planes. Objects of any other type in the list are skipped.
-                        currentTcPlane.PlaneType = TrussPlaneType.RaceOut;
+                        currentTcPlane.PlaneType = TrussPlaneType.Absolute;
                     }
                     if (currentTcPlane != null)
                     {
@@ -208,11 +208,11 @@ namespace Daldaren.EntityManager
                             {
                                 if ((IPlane)sd.Properties.Plane.Value == tcPlane)
                                 {
-                                    SetdownInfo.SetdownMethod method = sd.Properties.Dimension == DimensionType.Bearing ? SetdownInfo.SetdownMethod.Bearing : SetdownInfo.SetdownMethod.PlumbCut;
+                                    SetdownInfo.SetdownMethod method = sd.Properties.Dimension == DimensionType.Bearing ? SetdownInfo.SetdownMethod.PerpendicularSDM : SetdownInfo.SetdownMethod.RealVerticalSDM;
                                     // The setdown distance is always stored against the left
                                     // chord, with no overframe.
                                     float dimension = (float)Convert.ToDouble(sd.Properties.DistanceSetdownValue.Value);
-                                    currentTcPlane.SetDownInfo.SetValues(dimension, method, SetdownInfo.SetdownChord.Left, 0, LormeNix.ModeledTruss.OverframeType.None);
+                                    currentTcPlane.SetDownInfo.SetValues(dimension, method, SetdownInfo.SetdownChord.TopChord, 0, LormeNix.ModeledTruss.OverframeType.None);
 
                                     if (sd.Properties.SetDown == SetDownType.Step && trusses != null)
                                     {

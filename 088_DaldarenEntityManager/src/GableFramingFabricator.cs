@@ -145,7 +145,7 @@ namespace Daldaren.EntityManager
                 {
                     // Justification is reset on every pass because the outer-support fabrication
                     // leaves the container at top edge or centre line.
-                    trussContainer.Justification = TrussEdge.BottomEdge;
+                    trussContainer.Justification = TrussEdge.Right;
                     FPoint supportMemberStart = lineEqSupportMemberStart.Project(supportMemberLocation);
                     FPoint supportMemberEnd = lineEqSupportMemberEnd.Project(supportMemberLocation);
                     trussContainer.ReferenceSegment = new LineSeg(supportMemberStart, supportMemberEnd);
@@ -195,8 +195,8 @@ namespace Daldaren.EntityManager
             TrussCreationDataContainer container = new TrussCreationDataContainer();
             DesignPreferencesProperties designPreferences = _jobPortal.Job.CreatePropertiesType<DisplayDesignPreferencesProperties>().GetBaseProperties() as DesignPreferencesProperties;
             container.BottomChordTributaryWidth = designPreferences.RoofBottomChordTributaryWidth;
-            container.TopAutoProfile = TopChordAutoProfile.NoTC;
-            container.BottomAutoProfile = BottomChordAutoProfile.FlatOutLookerProfile;
+            container.TopAutoProfile = TopChordAutoProfile.Disabled;
+            container.BottomAutoProfile = BottomChordAutoProfile.FlatFromLeftBearing;
             container.Plies = _gableFraming.Properties.SprocketPly;
             container.TopProfileIncludeNonIntersectedPlanes = false;
             container.BottomProfileIncludeNonIntersectedPlanes = false;
@@ -209,13 +209,13 @@ namespace Daldaren.EntityManager
             container.TrussEnds.TCRight = new TrussEnd(_gableFraming.SupportMemberEndTrimLine);
             container.TrussEnds.BCRight = new TrussEnd(_gableFraming.SupportMemberEndTrimLine);
             container.Type = UserInputTrussType.NoneTruss;
-            container.BCLeftEndCut = TrussEndCut.None;
-            container.BCRightEndCut = TrussEndCut.None;
-            container.TCLeftEndCut = TrussEndCut.None;
-            container.TCRightEndCut = TrussEndCut.None;
+            container.BCLeftEndCut = TrussEndCut.Undefined;
+            container.BCRightEndCut = TrussEndCut.Undefined;
+            container.TCLeftEndCut = TrussEndCut.Undefined;
+            container.TCRightEndCut = TrussEndCut.Undefined;
             container.IsGirder = false;
             container.ForceGirderFlag = false;
-            container.RafterType = RafterTypes.Common;
+            container.RafterType = RafterTypes.SingleRafter;
             // The gable truss and backspan support are listed as already created so automatic
             // creation takes them into account as existing entities.
             container.EntitiesAlreadyCreated = new EntityCollection();
@@ -386,7 +386,7 @@ namespace Daldaren.EntityManager
             container.ReferenceSegment = refLineSeg;
             // Top-edge justification is tried first; it mutates the shared container, so later
             // members must set their own justification.
-            container.Justification = TrussEdge.TopEdge;
+            container.Justification = TrussEdge.Left;
             outerTruss = trussMgr.AutoCreateTruss(container);
             if (outerTruss != null)
             {
@@ -398,7 +398,7 @@ namespace Daldaren.EntityManager
                 // If the member reaches past the bearing side, justify it the other way
                 if (topChordLeftDist.IsGreaterThan(useSegPoint.Distance(useSideProjectedBearingLocation), Units.ToleranceDistance) || topChordRightDist.IsGreaterThan(useSegPoint.Distance(useSideProjectedBearingLocation), Units.ToleranceDistance))
                 {
-                    container.Justification = TrussEdge.CenterLine;
+                    container.Justification = TrussEdge.MiddleOfLine;
                     outerTruss = trussMgr.AutoCreateTruss(container);
                     topChordLeftPoint = supportSegmentEq.Project(((ISelectable)outerTruss).LineSegment(new EntitySegment((ISelectable)outerTruss, TrussLineID.TopChordLeft)).StartPoint.Point2D());
                     topChordRightPoint = supportSegmentEq.Project(((ISelectable)outerTruss).LineSegment(new EntitySegment((ISelectable)outerTruss, TrussLineID.TopChordRight)).StartPoint.Point2D());

@@ -53,8 +53,8 @@ namespace Daldaren.EntityManager
 
                     TrussMaterialSelectionProperties trussMaterialSelectionProps = TrussUtilities.GetTrussMaterialSelectionProperties(JobPortal.Job);
                     TrussTypeMaterialProperties trussTypeMaterialProperties =
-                                    trussMaterialSelectionProps.GetSimilarMaterialProperties(TrussMaterialTypes.kApplication);
-                    Daldaren.Materials.MaterialSelectionBase holddownMaterial = trussTypeMaterialProperties.GetSelectedMaterialForMemberType(TrussMemberTypes.kOutlookerSprocket.ToEntityTypeMember());
+                                    trussMaterialSelectionProps.GetSimilarMaterialProperties(TrussMaterialTypes.VergeSprocket);
+                    Daldaren.Materials.MaterialSelectionBase holddownMaterial = trussTypeMaterialProperties.GetSelectedMaterialForMemberType(TrussMemberTypes.VergeSprocketSpan.ToEntityTypeMember());
                     // A new selection instance is made from the job material, so edits in the grid
                     // go to this command's copy and not to the job default.
                     _inputFramingProps.SprocketMaterial = 
@@ -116,7 +116,7 @@ namespace Daldaren.EntityManager
                         // Only IAllowGableEndBracing entities are offered. The callback narrows
                         // further to IRoofTruss with gable end bracing to be done.
                         SelectionArgs selectionArgs = new SelectionArgs(
-                            SelectionStyle.SingleSelect | SelectionStyle.NotRecognizedAllowed,
+                            SelectionStyle.Style_Point | SelectionStyle.Mod_ReturnSelectionsEvenWhenNoneValid,
                             new SelectionComplete(GableTrussSelectionComplete),
                             new Type[] { typeof(IAllowGableEndBracing) });
 
@@ -133,7 +133,7 @@ namespace Daldaren.EntityManager
                 case InputState.SelectBackspan:
                     {
                         SelectionArgs selectionArgs = new SelectionArgs(
-                            SelectionStyle.SingleSelect | SelectionStyle.NotRecognizedAllowed,
+                            SelectionStyle.Style_Point | SelectionStyle.Mod_ReturnSelectionsEvenWhenNoneValid,
                             new SelectionComplete(BackspanSelectionComplete),
                             new Type[] { typeof(IBackspanSupport) });
 
@@ -241,7 +241,7 @@ namespace Daldaren.EntityManager
 
         public override bool InputEvent(Daldaren.Shared.UserInput info)
         {
-            if (info.EventDetails == UserInput.InputEvent.kBackspace)
+            if (info.EventDetails == UserInput.InputEvent.Backspace)
                 return GoBackOneStep();
             return false;
         }

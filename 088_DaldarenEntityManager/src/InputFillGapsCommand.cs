@@ -313,7 +313,7 @@ namespace Daldaren.EntityManager
         {
             if (this.CurrentCommandObject is NoCommand)
             {
-            if (info.EventDetails == UserInput.InputEvent.CANCEL_PENDING_INPUT)
+            if (info.EventDetails == UserInput.InputEvent.Escape)
             {
                 switch (this._inputState)
                 {
@@ -349,7 +349,7 @@ namespace Daldaren.EntityManager
 
                 return true;
             }
-            else if (info.EventDetails == UserInput.InputEvent.END_INPUT)
+            else if (info.EventDetails == UserInput.InputEvent.Finish)
             {
                 base.JobPortal.AbortCommand();
                 return true;
@@ -417,12 +417,12 @@ namespace Daldaren.EntityManager
                 case FillGapsInputState.SelectOneGapTemplate:
                     var selArgs = new SelectionArgs(
                         SelectionStyle.SINGLE_CLICK_BOTH |
-                        SelectionStyle.SINGLE_CLICK_FIRST_TO_FRONT |
-                        SelectionStyle.PAN_ZOOM_ENABLED,
+                        SelectionStyle.Mod_SingleClickFirstToFront |
+                        SelectionStyle.Mod_PanZoomEnabled,
                         OneGapSelectionComplete,
                         typeof(IRoofTruss));
 
-                    selArgs.HighlightAfterSelection = HighlightAfterSelection.Highlight;
+                    selArgs.HighlightAfterSelection = HighlightAfterSelection.SelectedEntities;
                     _interactiveSelectionManager.StartInteractiveSelection(selArgs);
                     step.Prompt = Strings.Text(Strings.ID.PICK_TEMPLATE);
                     break;
@@ -453,7 +453,7 @@ namespace Daldaren.EntityManager
                     break;
 
                 case FillGapsInputState.ForceCommandStep_MarkStepComplete:
-                    step.CommandCurrentStatus = CommandStep.CommandStatus.COMPLETED;
+                    step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                     break;
 
                 case FillGapsInputState.Done:
@@ -663,7 +663,7 @@ namespace Daldaren.EntityManager
                     {
                         // Custom gaps cannot be found again by detection, so their new properties
                         // are applied in place and the gables are refreshed directly.
-                        if (gapCacheToUse.GapOriginType == GapDataCache.GapType.Custom)
+                        if (gapCacheToUse.GapOriginType == GapDataCache.GapType.Manual)
                         {
                             gapCacheToUse.Properties = new FillGapsProperties(fillGapPropsDisplay.ContainedProps);
                             AutoFrameHelper.InitializeGap(gapCacheToUse);
@@ -727,7 +727,7 @@ namespace Daldaren.EntityManager
                 this.AutoFrameManager.LocationOfAutoFrameSelection++;
                 step.ClearPrompts = true;
                 step.ModelessGridStyle = null;
-                step.CommandCurrentStatus = CommandStep.CommandStatus.COMPLETED;
+                step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                 _inputState = FillGapsInputState.Done;
                 base.JobPortal.AbortCommand();
             }
@@ -740,7 +740,7 @@ namespace Daldaren.EntityManager
                 this.CurrentCommandObject.StartCommand(_viewType);
 
                 step = this.CurrentCommandObject.GetNextCommandStep();
-                if (step.CommandCurrentStatus == CommandStep.CommandStatus.COMPLETED)
+                if (step.CommandCurrentStatus == CommandStep.CommandStatus.Complete)
                 {
                     step.ClearPrompts = true;
                     _inputState = FillGapsInputState.Done;
@@ -765,7 +765,7 @@ namespace Daldaren.EntityManager
                 }
                 else
                 {
-                    step.CommandCurrentStatus = CommandStep.CommandStatus.COMPLETED;
+                    step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                 }
 
                 _inputState = FillGapsInputState.Done;
@@ -860,8 +860,8 @@ namespace Daldaren.EntityManager
             FillGapsProperties fillGapProps = fillGapCache.Properties;
             // An even spacing split appears to center truss location using an even split in the width
             // required to cover the gap segment.
-            if (fillGapProps.SpacingMethodType == FillGapsProperties.SpacingMethod.U_TRUSS_DISTANCE &&
-                fillGapProps.OddSpacingLocationType == FillGapsProperties.OddSpacingLocation.EVEN_SPLIT)
+            if (fillGapProps.SpacingMethodType == FillGapsProperties.SpacingMethod.FixedSpacing &&
+                fillGapProps.OddSpacingLocationType == FillGapsProperties.OddSpacingLocation.StartAndEnd)
             {
                 // With the even split, two highlights run from each end toward the midpoint. Only
                 // the first is tied to the fill gap, so the selection resolves to that one gap.
@@ -882,8 +882,8 @@ namespace Daldaren.EntityManager
             {
                 // The middle highlight is left out only when the spacing is by truss distance and
                 // the odd space sits at the center.
-                bool needsMiddleHighlight = fillGapProps.SpacingMethodType != FillGapsProperties.SpacingMethod.U_TRUSS_DISTANCE ||
-                                            fillGapProps.OddSpacingLocationType != FillGapsProperties.OddSpacingLocation.AT_CENTER;
+                bool needsMiddleHighlight = fillGapProps.SpacingMethodType != FillGapsProperties.SpacingMethod.FixedSpacing ||
+                                            fillGapProps.OddSpacingLocationType != FillGapsProperties.OddSpacingLocation.Center;
 
                 IEntity entity = InteractiveFillGapEntityFactory.NewInstance(fillGapSegment, 
                                                                             needsMiddleHighlight,
@@ -937,7 +937,7 @@ namespace Daldaren.EntityManager
             // A step that is already COMPLETED is left as it is; otherwise it is stalled so the
             // user can edit the gap properties, fill it with a left click, skip it with a right
             // click or reverse the planes with Tab.
-            if (step.CommandCurrentStatus != CommandStep.CommandStatus.COMPLETED)
+            if (step.CommandCurrentStatus != CommandStep.CommandStatus.Complete)
             {
                 step.CommandCurrentStatus = CommandStep.CommandStatus.STALLED;
             }
@@ -1006,7 +1006,7 @@ namespace Daldaren.EntityManager
                 {
                     this.AutoFrameManager.AutoframeInteractionAggregator.SwapHighlightWithFillGap(this.AutoFrameManager.LocationOfAutoFrameSelection,
                                                                                                    fillGap);
-                    step.CommandCurrentStatus = CommandStep.CommandStatus.COMPLETED;
+                    step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                 }
             }
             else if (fillGapCollection[0] is IFillGaps)
@@ -1020,7 +1020,7 @@ namespace Daldaren.EntityManager
 
                 AutoFrameHelper.RecalculateGap(fillGap, this.TrussJobProperties, base.JobPortal,
                     this.PlanesToProcess, this.TrussMgr);
-                step.CommandCurrentStatus = CommandStep.CommandStatus.COMPLETED;
+                step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
             }
             if (base.JobPortal.Job.SelectedItems.Count > 0)
             {
@@ -1210,7 +1210,7 @@ namespace Daldaren.EntityManager
                     (AutoFrameProgramSettings)
                         LormeNix.DisplayProperties.ProgramSettings.GetProgramSetting(typeof(AutoFrameProgramSettings));
                 return (autoFrameProgramSettings.FillGapInteractionType ==
-                        AutoFrameProgramSettings.FillGapInteraction.INTERACTIVE);
+                        AutoFrameProgramSettings.FillGapInteraction.Interactive);
             }            
         }
 

@@ -302,11 +302,11 @@ namespace Daldaren.EntityManager
             }
             else
             {
-                if (info.EventDetails == UserInput.InputEvent.BACKUP)
+                if (info.EventDetails == UserInput.InputEvent.Backspace)
                 {
                     return HandleBackupSteps();
                 }
-                else if (info.EventDetails == UserInput.InputEvent.ABORT)
+                else if (info.EventDetails == UserInput.InputEvent.Abort)
                 {
                     Abort();
                 }

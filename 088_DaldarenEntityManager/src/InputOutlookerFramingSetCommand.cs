@@ -57,9 +57,9 @@ namespace Daldaren.EntityManager
 
                     TrussMaterialSelectionProperties trussMaterialSelectionProps = TrussUtilities.GetTrussMaterialSelectionProperties(JobPortal.Job);
                     TrussTypeMaterialProperties trussTypeMaterialProperties =
-                                    trussMaterialSelectionProps.GetSimilarMaterialProperties(TrussMaterialTypes.kApplication);
-                    Daldaren.Materials.MaterialSelectionBase vergeOverhangMaterial = trussTypeMaterialProperties.GetSelectedMaterialForMemberType(TrussMemberTypes.kOutlookerOverhangMat.ToEntityTypeMember());
-                    Daldaren.Materials.MaterialSelectionBase vergeSpanMaterial = trussTypeMaterialProperties.GetSelectedMaterialForMemberType(TrussMemberTypes.kOutlookerSprocket.ToEntityTypeMember());
+                                    trussMaterialSelectionProps.GetSimilarMaterialProperties(TrussMaterialTypes.VergeSprocket);
+                    Daldaren.Materials.MaterialSelectionBase vergeOverhangMaterial = trussTypeMaterialProperties.GetSelectedMaterialForMemberType(TrussMemberTypes.VergeSprocketOverhang.ToEntityTypeMember());
+                    Daldaren.Materials.MaterialSelectionBase vergeSpanMaterial = trussTypeMaterialProperties.GetSelectedMaterialForMemberType(TrussMemberTypes.VergeSprocketSpan.ToEntityTypeMember());
                     inputFramingProps.VergeOverhangMaterial =
                         Daldaren.Materials.DesignMaterialSelection.NewInstance(vergeOverhangMaterial.ApplicationCategory, vergeOverhangMaterial as Daldaren.Materials.DesignMaterialSelection); ;
                     inputFramingProps.VergeSpanMaterial =
@@ -263,7 +263,7 @@ namespace Daldaren.EntityManager
 
         public override bool InputEvent(Daldaren.Shared.UserInput info)
         {
-            if (info.EventDetails == UserInput.InputEvent.kBackspace)
+            if (info.EventDetails == UserInput.InputEvent.Backspace)
                 return GoBackOneStep();
             return false;
         }

@@ -75,9 +75,9 @@ namespace Daldaren.EntityManager
                 {
                     OutlookerFramingProperties oflProps = JobPortal.Job.CreatePropertiesType<DisplayOutlookerFramingProperties>().GetBaseProperties() as OutlookerFramingProperties;
                     var materialSelection = Entity.TrussUtilities.GetTrussMaterialSelectionProperties(JobPortal.Job);
-                    var similarMaterial = materialSelection.GetSimilarMaterialProperties(TrussMaterialTypes.OutlookerFraming);
-                    var defaultOverhangMaterial = similarMaterial.GetSelectedMaterialForMemberType(TrussMemberTypes.VergeOverhangOutlooker.ToEntityTypeMember());
-                    var defaultHangingWallMaterial = similarMaterial.GetSelectedMaterialForMemberType(TrussMemberTypes.VergeSpanOutlooker.ToEntityTypeMember());
+                    var similarMaterial = materialSelection.GetSimilarMaterialProperties(TrussMaterialTypes.VergeSprocket);
+                    var defaultOverhangMaterial = similarMaterial.GetSelectedMaterialForMemberType(TrussMemberTypes.VergeSprocketOverhang.ToEntityTypeMember());
+                    var defaultHangingWallMaterial = similarMaterial.GetSelectedMaterialForMemberType(TrussMemberTypes.VergeSprocketSpan.ToEntityTypeMember());
 
                     oflProps.VergeOverhangMaterial = DesignMaterialSelection.NewInstance(defaultOverhangMaterial.ApplicationCategory, defaultOverhangMaterial as DesignMaterialSelection);
                     oflProps.VergeSpanMaterial = DesignMaterialSelection.NewInstance(defaultHangingWallMaterial.ApplicationCategory, defaultHangingWallMaterial as DesignMaterialSelection);

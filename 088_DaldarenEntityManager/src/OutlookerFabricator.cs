@@ -209,7 +209,7 @@ namespace Daldaren.EntityManager
                 FPoint nextPt;
                 wallSegment.Seg2D.Intersect(l, out nextPt);
 
-                CreateParapetTruss(autoFrameManager, nextPt, Daldaren.Shared.DisplayProperties.TrussEdge.Bottom);
+                CreateParapetTruss(autoFrameManager, nextPt, Daldaren.Shared.DisplayProperties.TrussEdge.Right);
             }
         }
 
@@ -270,7 +270,7 @@ namespace Daldaren.EntityManager
             // Tributary width is never less than the roof default from design preferences.
             ret.BottomChordTributaryWidth = Math.Max(outlookerSet.Properties.InfillSpacing, designPrefsProp.RoofBottomChordTributaryWidth);
             ret.TopAutoProfile = TopChordAutoProfile.Vertical;
-            ret.BottomAutoProfile = BottomChordAutoProfile.Horizontal;
+            ret.BottomAutoProfile = BottomChordAutoProfile.FlatFromLeftBearing;
 
             ret.Plies = 1;
             ret.TopProfileIncludeNonIntersectedPlanes = false;
@@ -307,14 +307,14 @@ namespace Daldaren.EntityManager
             ret.TrussEnds.BCRight = new TrussEnd(wallClosestSupSegment);
             ret.Type = UserInputTrussType.Gable;
             ret.InputDesiredShapeTrussType = ShapeClass.Gable;
-            ret.BCLeftEndCut = TrussProperties.TrussEndCut.Plumb;
-            ret.BCRightEndCut = TrussProperties.TrussEndCut.Plumb;
-            ret.TCLeftEndCut = TrussProperties.TrussEndCut.Plumb;
-            ret.TCRightEndCut = TrussProperties.TrussEndCut.Plumb;
+            ret.BCLeftEndCut = TrussProperties.TrussEndCut.Vertical;
+            ret.BCRightEndCut = TrussProperties.TrussEndCut.Vertical;
+            ret.TCLeftEndCut = TrussProperties.TrussEndCut.Vertical;
+            ret.TCRightEndCut = TrussProperties.TrussEndCut.Vertical;
 
             ret.IsGirder = false;
             ret.ForceGirderFlag = false;
-            ret.RafterType = TrussProperties.RafterTypes.None;
+            ret.RafterType = TrussProperties.RafterTypes.SingleRafter;
 
             ret.EntitiesAlreadyCreated = new EntityCollection();
             ret.IsTrimmed = true;
@@ -627,7 +627,7 @@ namespace Daldaren.EntityManager
             float notchDepth, notchWidth;
             outlookerSet.GetInfillNotchInfo(out notchDepth, out notchWidth);
             OutlookerInfillEntityProperties infillProps = new OutlookerInfillEntityProperties(outlookerSet.InfillMemberMaterial, outlookerSet.InfillMaterialAnalysisInfo,
-                Properties.Type, Properties.InfillOrientation, OoPlaneRefAxis.None, Properties.IncludeMaterials);
+                Properties.Type, Properties.InfillOrientation, OoPlaneRefAxis.Center, Properties.IncludeMaterials);
 
             // Vergeside outlooker with batten
             if ((Properties.Type == OutlookerSetType.Vergeside) && (Properties.CantileverBattenInfillType == CantileverBattenInfillPlacement.BattensRunDirection))
@@ -637,7 +637,7 @@ namespace Daldaren.EntityManager
                 LineEqArray battenLines = GetBattenLines();
                 if (battenLines.Count > 0)
                 {
-                    infillProps.Justification = OoPlaneRefAxis.None;
+                    infillProps.Justification = OoPlaneRefAxis.Center;
                     foreach (LineEq battenLine in battenLines)
                     {
                         CreateInfillEntity(infillProps, battenLine, rakeFascia, innerRakeFascia, endSupport, innerBackspan, notchDepth, notchWidth, false, false, supports);
@@ -693,7 +693,7 @@ namespace Daldaren.EntityManager
                 LineEqArray battenLines = GetBattenLines();
                 if (battenLines.Count > 0)
                 {
-                    infillProps.Justification = OoPlaneRefAxis.None;
+                    infillProps.Justification = OoPlaneRefAxis.Center;
                     var heelMemberLine = outlookerSet.HeelLine(supports);
                     var refPt = heelMemberLine.Intersect(innerRakeFascia);
                     // Battens closer than three notch widths to the heel are skipped so their
@@ -722,11 +722,11 @@ namespace Daldaren.EntityManager
                 // In Asia-Pacific with a zero heel offset, the heel member is centred on its line.
                 if (_isAsiaPacific && FloatingPointExtensions.IsZero(Properties.InfillHeelOffset, 0.0f))
                 {
-                    heelJustification = OoPlaneRefAxis.None;
+                    heelJustification = OoPlaneRefAxis.Center;
                 }
                 else
                 {
-                    heelJustification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Left : OoPlaneRefAxis.Right;
+                    heelJustification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Back : OoPlaneRefAxis.Front;
                 }
                 infillProps.Justification = heelJustification;
                 infillProps.Ply = Properties.FirstInfillPly;
@@ -748,7 +748,7 @@ namespace Daldaren.EntityManager
                 if (dist >= heelMemberWidth + memberWidthPitchedThick &&
                     (firstPt.Sign(lastPt) == outlookerSet.FabricationStartLine.Intersect(innerRakeFascia).Sign(lastPt)))
                 {
-                    infillProps.Justification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Right : OoPlaneRefAxis.Left;
+                    infillProps.Justification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Front : OoPlaneRefAxis.Back;
                     infillProps.Ply = Properties.InfillPly;
                     // In Asia-Pacific, a zero high heel offset with a high eave leaves out the
                     // member at the high heel.
@@ -776,7 +776,7 @@ namespace Daldaren.EntityManager
                         if (rightJustifyFirstOutlooker) { startOffset *= -1; }
                         layoutStartLine = outlookerSet.FabricationStartLine.ParallelVectorDis(spacing + startOffset);
                         remainingDist = layoutStartLine.Distance(lastPt);
-                        infillProps.Justification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Left : OoPlaneRefAxis.Right;
+                        infillProps.Justification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Back : OoPlaneRefAxis.Front;
                     }
                     else
                     {
@@ -811,9 +811,9 @@ namespace Daldaren.EntityManager
                         // justified side. No shift is applied when the heel is centred.
                         switch (heelJustification)
                         {
-                            case OoPlaneRefAxis.None:
+                            case OoPlaneRefAxis.Center:
                                 break;
-                            case OoPlaneRefAxis.Right:
+                            case OoPlaneRefAxis.Front:
                                 layoutStartLine = layoutStartLine.ParallelVectorDis(heelMemberWidth / 2.0f);
                                 break;
                             default:
@@ -822,7 +822,7 @@ namespace Daldaren.EntityManager
                         }
 
                         remainingDist = layoutStartLine.Distance(lastPt);
-                        infillProps.Justification = OoPlaneRefAxis.None;
+                        infillProps.Justification = OoPlaneRefAxis.Center;
                     }
 
                     layoutStartPt = layoutStartLine.Intersect(innerRakeFascia);
@@ -873,7 +873,7 @@ namespace Daldaren.EntityManager
                             // the eave line.
                             int numOfMembers = (int)((eaveOutlookerLine.Distance(outlookerSet.OverhangSeg[0]) - memberWidthPitchedThick) / spacing) + 1;
                             spacing *= sign;
-                            infillProps.Justification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Right : OoPlaneRefAxis.Left;
+                            infillProps.Justification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Front : OoPlaneRefAxis.Back;
                             CreateInfillEntity(infillProps, eaveOutlookerLine, numOfMembers, spacing, rakeFascia, innerRakeFascia, endSupport, innerBackspan, notchDepth, notchWidth, supports);
                         }
                     }
@@ -891,7 +891,7 @@ namespace Daldaren.EntityManager
                             float spacing = CalculatePlanViewDistance(outlookerSet.InfillSpacing);
                             int numOfMembers = (int)((eaveOutlookerLine.Distance(outlookerSet.OverhangSeg[1]) - memberWidthPitchedThick) / spacing) + 1;
                             spacing *= sign;
-                            infillProps.Justification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Right : OoPlaneRefAxis.Left;
+                            infillProps.Justification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Front : OoPlaneRefAxis.Back;
                             CreateInfillEntity(infillProps, eaveOutlookerLine, numOfMembers, spacing, rakeFascia, innerRakeFascia, endSupport, innerBackspan, notchDepth, notchWidth, supports);
                         }
                     }
@@ -1153,7 +1153,7 @@ namespace Daldaren.EntityManager
                     // member width.
                     if ((!heelMemberTooClose || excludeInfillAtHighHeel) && heelLine.Distance(lastPt) > memberWidthPlan - Units.ToleranceDistance)
                     {
-                        infillProps.Justification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Left : OoPlaneRefAxis.Right;
+                        infillProps.Justification = rightJustifyFirstOutlooker ? OoPlaneRefAxis.Back : OoPlaneRefAxis.Front;
 
                         LineEqArray supportLines = new LineEqArray();
 

@@ -489,8 +489,8 @@ namespace Daldaren.EntityManager
         }
         #endregion
         #region CurrentCommand
-        private AutoFrameCommand currentCommand = AutoFrameCommand.None;
-        private AutoFrameInputState inputState = AutoFrameInputState.None;
+        private AutoFrameCommand currentCommand = AutoFrameCommand.NoCommand;
+        private AutoFrameInputState inputState = AutoFrameInputState.Done;
         private BaseCommand currentCommandObject = null;
         /// <summary>
         /// Never returns null. With no command set, a NoCommand stands in, so callers can use it
@@ -533,7 +533,7 @@ namespace Daldaren.EntityManager
         {
             // Any add or change to a plane clears the cached plane list, so the next read of
             // AllPlanesInJob queries the job again. A removal alone leaves the cache as it is.
-            if(changedToken.ActionChanged != EntityAction.Remove && changedToken.EntityChanged is IPlane)
+            if(changedToken.ActionChanged != EntityAction.Deleted && changedToken.EntityChanged is IPlane)
             {
                 allPlanesInJob = null;
             }
@@ -560,8 +560,8 @@ namespace Daldaren.EntityManager
                     // Removals are only queued when no autoframe command, or only the abort
                     // command, is running. AddUnique keeps each truss in the queue at most once,
                     // even after repeated removals.
-                    case EntityAction.Remove:
-                        if (currentCommand == AutoFrameCommand.None || currentCommand == AutoFrameCommand.AbortAutoFrame)
+                    case EntityAction.Deleted:
+                        if (currentCommand == AutoFrameCommand.NoCommand || currentCommand == AutoFrameCommand.AbortAutoFrame)
                         {
                             _gableTrussesToBeBraced.AddUnique(trussWithGableEndDiagonals);
                         }

@@ -17,8 +17,6 @@ namespace LormeNix.Pieces
 		FrontAndBack = 0xC,
 		TopAndBottom = 0x3,
 		AllFaces = 0xF,
-		Face1 = Front,
-		Face2 = Back,
 		// Read by part 280's hanger part: the girder's sides, opposite a carried truss's direction.
 		Left = 0x10,
 		Right = 0x20,

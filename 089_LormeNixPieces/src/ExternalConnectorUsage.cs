@@ -15,6 +15,5 @@ namespace LormeNix.Pieces
 		BottomChord,
 		// Part 185's names: an angled connection (a usage of its own), and a connection not used (none).
 		Angle = 6,
-		NotUsed = None
 	}
 }

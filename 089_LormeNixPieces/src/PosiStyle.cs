@@ -18,10 +18,6 @@ namespace LormeNix.Pieces
 		FortyFive,
 		FourtyFiveHalf,
 		Vertical,
-		// Part 189's names for values above.
-		PS_NORMAL = NO_POSI,
-		eNone = NO_POSI,
-		Unknown = Undefined,
 		// The metal-web pieces the projects shell's truss image (part 182) shows as they lie in the
 		// truss: a strut, a member and a joist; appended.
 		PosiStrut = Vertical + 1,

@@ -581,7 +581,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     // Only the first member line sets the quadrant. UpRight and DownLeft count as
                     // right-leaning; any other quadrant, Unknown included, counts as left.
                     quadrant = Legacy.ConvertLineToQuadrant(polyContainer.Member.MemberLines[0].Line);
-                    if (quadrant == Legacy.Quadrant.UpRight || quadrant == Legacy.Quadrant.DownLeft)
+                    if (quadrant == Legacy.Quadrant.Quad1 || quadrant == Legacy.Quadrant.Quad3)
                     {
                         rightMember = true;
                     }

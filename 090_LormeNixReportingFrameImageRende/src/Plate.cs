@@ -704,7 +704,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 			bool inside = true;
 			foreach (var point in poly.Points)
 			{
-				if (zoomRect.GetClipArea(point, CoordinateSystem.World) != RectClipArea.InArea)
+				if (zoomRect.GetClipArea(point, CoordinateSystem.World) != RectClipArea.Inside)
 				{
 					inside = false;
 					break;

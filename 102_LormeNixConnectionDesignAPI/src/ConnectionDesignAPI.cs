@@ -1292,7 +1292,7 @@ namespace LormeNix.ConnectionDesign.API
         Cursor.Current = Cursors.WaitCursor;
         editOptionsControl = new EditOptionsControl();
         // No country is known in this context, so UNKNOWN_CTRY_CODE is passed to the presenter.
-        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( editOptionsControl, productTypeUsageCollection, MANAGED_CTRY_CODE.UNKNOWN_CTRY_CODE );
+        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( editOptionsControl, productTypeUsageCollection, MANAGED_CTRY_CODE.CTRY_UNKNOWN );
         Cursor.Current = currentCursor;
       }
 
@@ -1311,7 +1311,7 @@ namespace LormeNix.ConnectionDesign.API
         Cursor currentCursor = Cursor.Current;
         Cursor.Current = Cursors.WaitCursor;
         editOptionsControl = new EditOptionsControl();
-        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( editOptionsControl, factoryFitProductCollection, MANAGED_CTRY_CODE.UNKNOWN_CTRY_CODE );
+        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( editOptionsControl, factoryFitProductCollection, MANAGED_CTRY_CODE.CTRY_UNKNOWN );
         Cursor.Current = currentCursor;
       }
 
@@ -1332,7 +1332,7 @@ namespace LormeNix.ConnectionDesign.API
         control = new EditOptionsControl();
         // This uses the unknown country and false for the last flag, unlike the public control
         // method, which passes a country and true.
-        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( control, standardConnectionCollection, loadingConditionCollection, connectionConstructCollection, MANAGED_CTRY_CODE.UNKNOWN_CTRY_CODE, false );
+        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( control, standardConnectionCollection, loadingConditionCollection, connectionConstructCollection, MANAGED_CTRY_CODE.CTRY_UNKNOWN, false );
         Cursor.Current = currentCursor;
       }
 

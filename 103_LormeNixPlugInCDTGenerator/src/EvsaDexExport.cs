@@ -409,7 +409,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 
 		private void GetLiftingPoints(ref PanelObj pnlObj, IWoodWall wall)
 		{
-			PanelObstructionCrossSection shapeOfLiftingPoint = wall.Properties.WoodWallLiftingPointProps.Shape == LiftingPointShape.Round ? PanelObstructionCrossSection.Round : PanelObstructionCrossSection.Square;
+			PanelObstructionCrossSection shapeOfLiftingPoint = wall.Properties.WoodWallLiftingPointProps.Shape == LiftingPointShape.Round ? PanelObstructionCrossSection.Circle : PanelObstructionCrossSection.Polygon;
 			List<IWoodWallMember> MembersUsedForLiftingPoints = WoodWallPanelLiftingPointHelper.GetMembersUsedForLiftingPoints(wall).ToList();
 
 			Func<ILiftingPoint, FPoint, LiftingPointObj> createLiftingPointObj = new Func<ILiftingPoint, FPoint, LiftingPointObj>((liftingPoint, point) =>
@@ -466,11 +466,11 @@ namespace LormeNix.PlugIn.CDTGenerator
 
 				switch (shapeOfLiftingPoint)
 				{
-					case PanelObstructionCrossSection.Round:
+					case PanelObstructionCrossSection.Circle:
 						obj.Shape = ObstructionShape.Circular;
 						obj.Radius = ConvertUtils.GetInches(_units, liftingPoint.Radius);
 						break;
-					case PanelObstructionCrossSection.Square:
+					case PanelObstructionCrossSection.Polygon:
 						obj.Shape = ObstructionShape.Square;
 						obj.Width = ConvertUtils.GetInches(_units, liftingPoint.Width);
 						obj.Length = ConvertUtils.GetInches(_units, liftingPoint.Length);

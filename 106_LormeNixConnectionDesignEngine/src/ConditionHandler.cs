@@ -95,7 +95,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         case HangerConditionType.Unknown:
                                             break;
                                         case HangerConditionType.TopMount:
-                                            return Mount.TopMounted;
+                                            return Mount.Top;
                                     }
                                 }
                             }
@@ -172,7 +172,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 ConditionToken token = ConditionToken.AND;
                 // Mount starts as side mounted whenever any condition of the requested type
                 // exists. Only a satisfied top mount condition changes it.
-                mount = Mount.SideMounted;
+                mount = Mount.Face;
                 // This holds the last condition evaluated as false. A later Or term that passes
                 // does not clear it.
                 failedHangerCondition = null;
@@ -345,7 +345,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         else
                                         {
                                             satisfied = true;
-                                            mount = Mount.TopMounted;
+                                            mount = Mount.Top;
                                         }
 
                                         break;
@@ -1185,7 +1185,7 @@ namespace LormeNix.ConnectionDesign.Engine
                             SetConditionFailureTypeNameAndResultNote(hangerCondition, conditionFailure);
                         }
                     }
-                    else if (region == LormeNixRegion.EMEA)
+                    else if (region == LormeNixRegion.EA)
                     {
                         // A value of -1 on a bearing tab field means it is not set. An unset left
                         // start defaults to minus half the hanger width, and an unset right end
@@ -1880,7 +1880,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 HangerOffsetCondition hangerOffsetCondition = hangerCondition as HangerOffsetCondition;
                 if (connection != null && connection.ConnectionType == ConnectionType.IHanger && connection.SupportingConstructs.Count > 0 && connection.SupportedConstructs.Count > 0)
                 {
-                    ConstructType supporttingConstructType = ConstructType.None;
+                    ConstructType supporttingConstructType = ConstructType.Undefined;
                     float? supportedMaximumTopDepth = null;
                     float? supportedMinimumBottomDepth = null;
                     float? supportingMaximumTopDepth = null;
@@ -2593,7 +2593,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     {
                         result = true;
                     }
-                    else if (condition.InclusionMethod == InclusionMethod.NumberOfElements)
+                    else if (condition.InclusionMethod == InclusionMethod.Number)
                     {
                         result = value.ElementCollection.Count <= condition.InclusionNumber;
                     }
@@ -2663,7 +2663,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                 }
                             }
                         }
-                        else if (condition.InclusionMethod == InclusionMethod.NumberOfElements)
+                        else if (condition.InclusionMethod == InclusionMethod.Number)
                         {
                             for (int i = 0; i < sortedSegmentCollection.Count; i++)
                             {
@@ -2699,7 +2699,7 @@ namespace LormeNix.ConnectionDesign.Engine
             bool containsElementType = false;
             if (currentConstructs != null)
             {
-                if (connectedElementArrangement == ConnectedElementArrangement.Unspecified)
+                if (connectedElementArrangement == ConnectedElementArrangement.None)
                 {
                     // return true
                     containsElementType = true;
@@ -2827,7 +2827,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                 value |= WebFillerStiffener.SupportingItemBottomFiller;
                                 if (supportingConstruct.PlyQuantity > 1)
                                 {
-                                    value |= WebFillerStiffener.SpacerBlock;
+                                    value |= WebFillerStiffener.BackerBlock1;
                                 }
 
                                 break;
@@ -2866,7 +2866,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                     value |= WebFillerStiffener.SupportingItemBottomFiller;
                                     if (supportingConstruct.PlyQuantity > 1)
                                     {
-                                        value |= WebFillerStiffener.SpacerBlock;
+                                        value |= WebFillerStiffener.BackerBlock1;
                                     }
 
                                     // evalute support size of joist connector selection as per construct type

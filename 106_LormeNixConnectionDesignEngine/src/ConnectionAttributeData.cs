@@ -42,7 +42,7 @@ namespace LormeNix.ConnectionDesign.Engine
 		/// Left null until assigned, so readers must handle a null list as well as an empty one.
 		/// </summary>
 		private List<Guid> _preferredConnectors = null;
-		private ConnectionDesignType _connectionDesignType = ConnectionDesignType.TimberToTimber;
+		private ConnectionDesignType _connectionDesignType = ConnectionDesignType.Standard;
 		private ConnectionType _connectionType = ConnectionType.None;
 		#endregion
 

@@ -26,9 +26,9 @@ namespace LormeNix.ConnectionDesign.Engine
         public static void Add(DesignFailureLog log, HangerDesignStatus status, CapacityCheckingMode capacityCheckingMode)
         {
             //Add the reaction check failure to the log
-            if (capacityCheckingMode == CapacityCheckingMode.SingleCheck)
+            if (capacityCheckingMode == CapacityCheckingMode.Single)
                 log.AddSingleCheck(status);
-            else if (capacityCheckingMode == CapacityCheckingMode.OverallCheck)
+            else if (capacityCheckingMode == CapacityCheckingMode.Overall)
                 log.AddOverallCheck(status);
         }
 

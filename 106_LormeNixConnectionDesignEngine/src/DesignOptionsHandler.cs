@@ -629,11 +629,11 @@ namespace LormeNix.ConnectionDesign.Engine
 								allMinReaction = Math.Min(allMinReaction,
 									hangerMaxDownwardsReaction);
 								var arrangement = construct.ConnectedElementArrangement;
-								if (arrangement == ConnectedElementArrangement.TopChord &&
+								if (arrangement == ConnectedElementArrangement.SingleTopChord &&
 									!entityTypeUsage.DoesSupportTopChord)
 									hangerAttributes.ProductUsageStatus |=
 										ProductUsageCheckStatus.NotUsableByAnchoredChordType;
-								if (arrangement == ConnectedElementArrangement.BottomChord &&
+								if (arrangement == ConnectedElementArrangement.SingleBottomChord &&
 									!entityTypeUsage.DoesSupportBotChord)
 									hangerAttributes.ProductUsageStatus |=
 										ProductUsageCheckStatus.NotUsableByGirderChordType;
@@ -1200,7 +1200,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
 			// Falls back to Bearing when no mode is configured.
 			if (ret == null)
-				return CapacityCheckingMode.Bearing;
+				return CapacityCheckingMode.Single;
 			return ret.Value;
 		}
 

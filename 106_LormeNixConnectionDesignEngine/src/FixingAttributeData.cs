@@ -100,7 +100,7 @@ namespace LormeNix.ConnectionDesign.Engine
         /// <summary>
         /// Gets or sets the connection design type of the fixing.
         /// </summary>
-        public ConnectionDesignType ConnectionDesignType { get; set; } = ConnectionDesignType.IndependentConnection;
+        public ConnectionDesignType ConnectionDesignType { get; set; } = ConnectionDesignType.Standard;
 
         /// <summary>
         /// Gets or sets the connection type usage of the fixing.

@@ -22,8 +22,8 @@ namespace LormeNix.ConnectionDesign.Engine
         /// A bit test, so several application flags can be set together and IsVirtual and IsCustom
         /// can both be true.
         /// </summary>
-        internal bool IsVirtual { get { return ((HangerApplicationType & HangerApplicationType.IsVirtual) == HangerApplicationType.IsVirtual); } }
-        internal bool IsCustom { get { return ((HangerApplicationType & HangerApplicationType.IsCustom) == HangerApplicationType.IsCustom); } }
+        internal bool IsVirtual { get { return ((HangerApplicationType & HangerApplicationType.Virtual) == HangerApplicationType.Virtual); } }
+        internal bool IsCustom { get { return ((HangerApplicationType & HangerApplicationType.Custom) == HangerApplicationType.Custom); } }
 
         public string SolutionNotes { get; set; }
 

@@ -695,9 +695,9 @@ namespace LormeNix.ConnectionDesign.Engine
         }
       foreach (var supportingConstruct in Connection.SupportingConstructs)
         {
-        if (supportingConstruct.ConstructType == ConstructType.TopChord)
+        if (supportingConstruct.ConstructType == ConstructType.TrussTopChord)
           _connectionAttributes.TopChord = true;
-        if (supportingConstruct.ConstructType == ConstructType.BottomChord)
+        if (supportingConstruct.ConstructType == ConstructType.TrussBottomChord)
           _connectionAttributes.BottomChord = true;
         if (supportingConstruct.PitchBreak)
           _connectionAttributes.PitchBreak = true;
@@ -1427,7 +1427,7 @@ namespace LormeNix.ConnectionDesign.Engine
     private bool AllowSupportedTrussMaxDepthCheck(EngineeredConstruct construct)
       {
       var returnValue = true;
-      if (construct.ConstructType == ConstructType.BottomChord || construct.ConstructType == ConstructType.TopChord)
+      if (construct.ConstructType == ConstructType.TrussBottomChord || construct.ConstructType == ConstructType.TrussTopChord)
         returnValue = DesignOptionsHandler.GetAllowSupportedTrussMaxDepthCheck(_options);
       return (returnValue);
       }
@@ -2229,7 +2229,7 @@ namespace LormeNix.ConnectionDesign.Engine
         bool bearingLengthExceeded;
         bReturn = ConditionHandler.CheckBearingLength(Connection, hangerAttributes.OverallDepth, out bearingLengthExceeded);
         if (bReturn && bearingLengthExceeded)
-          fixingAttributes.RequiredWebFillersAndStiffeners |= WebFillerStiffener.Stiffener;
+          fixingAttributes.RequiredWebFillersAndStiffeners |= WebFillerStiffener.Stiffeners;
         }
       return (bReturn);
       }
@@ -2546,7 +2546,7 @@ namespace LormeNix.ConnectionDesign.Engine
             {
             // Get the tolerance
             var tolerance = DesignOptionsHandler.GetAreaTolerance(_options) + SlopeToleranceAdjustment(fixingAttributes.FixingDimensionData, constructSupporting.Slope, hangerAttributes.HangerId);
-            var hangerPoly = this.GetHangerOnSupportingPoly(fixingAttributes.FixingDimensionData, constructSupporting.ConstructType.HasFlag(ConstructType.TopChord));
+            var hangerPoly = this.GetHangerOnSupportingPoly(fixingAttributes.FixingDimensionData, constructSupporting.ConstructType.HasFlag(ConstructType.TrussTopChord));
             var polyArea = Polygon2DUtils.CalcArea(hangerPoly);
             // The face fails when the part of the box lying on valid supporting elements is
             // smaller than the box's own area, allowing for the area tolerance.
@@ -2641,7 +2641,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 {
                 var hangerConnector = this.Database.FindHangerConnectorRecord(hangerFixingConnector.ConnectorId);
                 if (hangerConnector != null
-                  && hangerConnector.FastenerType == FastenerTypesEnum.nail
+                  && hangerConnector.FastenerType == FastenerTypesEnum.Nail
                   && (supportingConstruct.TotalThickness < nailDiameterMultiplier * hangerConnector.Diameter - tolerance))
                   return (false);
                 }
@@ -2715,7 +2715,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     var leftFlangeWidth = fixingDimensionData.LeftFlangeType == FlangeType.Planed ? fixingDimensionData.LeftFlangeWidth : 0.0f;
                     var rightFlangeWidth = fixingDimensionData.RightFlangeType == FlangeType.Planed ? fixingDimensionData.RightFlangeWidth : 0.0f;
                     var connectableWidth = fixingDimensionData.OverallWidth - (leftFlangeWidth + rightFlangeWidth);
-                    if (positionMode == PositionMode.Center)
+                    if (positionMode == PositionMode.Centre)
                       {
                       // Centre mode moves the registration point from the box centre by half the
                       // width minus the origin offset. For example, a width of 10 with an offset
@@ -3089,7 +3089,7 @@ namespace LormeNix.ConnectionDesign.Engine
     private bool MaterialTypesSuggestNailer(DataMaterialType materialType)
       {
       // A nailer needs the pBA flag together with pine, lumber or PSL.
-      return ((materialType.HasFlag(DataMaterialType.pine) || materialType.HasFlag(DataMaterialType.lumber) || materialType.HasFlag(DataMaterialType.pSL))
+      return ((materialType.HasFlag(DataMaterialType.Timber) || materialType.HasFlag(DataMaterialType.Timber) || materialType.HasFlag(DataMaterialType.pSL))
         && materialType.HasFlag(DataMaterialType.pBA));
       }
 
@@ -3216,7 +3216,7 @@ namespace LormeNix.ConnectionDesign.Engine
         }
       if (ConnectionAttributes.WallConnection)
         {
-        if ((!hangerApplicationType.HasFlag(HangerApplicationType.WallConnection) && !MaterialTypesSuggestNailer(ConnectionAttributes.NailerAndSupportTypes)))
+        if ((!hangerApplicationType.HasFlag(HangerApplicationType.Wall) && !MaterialTypesSuggestNailer(ConnectionAttributes.NailerAndSupportTypes)))
           {
           DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.NailerOrWallHangerOnly);
           bReturn = false;

@@ -573,10 +573,10 @@ namespace LormeNix.ConnectionDesign.Engine
       string connectionTypeString = string.Empty;
       switch (connectionType)
       {
-        case ConstructType.TopChord:
+        case ConstructType.TrussTopChord:
           connectionTypeString = Resources.TC;
           break;
-        case ConstructType.BottomChord:
+        case ConstructType.TrussBottomChord:
           connectionTypeString = Resources.BC;
           break;
         case ConstructType.Common:
@@ -1136,7 +1136,7 @@ namespace LormeNix.ConnectionDesign.Engine
     /// <summary>
     /// Stays Undetermined for the inventory constructors, which never set it.
     /// </summary>
-    private MANAGED_CTRY_CODE _country = MANAGED_CTRY_CODE.Undetermined;
+    private MANAGED_CTRY_CODE _country = MANAGED_CTRY_CODE.CTRY_UNKNOWN;
     /// <summary>
     /// Set only by the multi-connection constructor that takes a country; elsewhere it keeps the
     /// enum's default value.

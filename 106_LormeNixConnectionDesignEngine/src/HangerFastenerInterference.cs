@@ -42,7 +42,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 && options.ExistingConnections.Any()
                 && ((supportingConstruct.ApplicationType == ApplicationType.Blocking)
                     || (supportingConstruct.ApplicationType == ApplicationType.Nogging))
-                && (hangerAttributeData.ProductType == ConnectorProductFilterType.Hanger))
+                && (hangerAttributeData.ProductType == ConnectorProductFilterType.Hangers))
             {
                 float currentFixingLeft = connection.Centre.X;
                 // Half the overall width, so the sides below are centre ± half width, e.g. centre

@@ -78,7 +78,7 @@ namespace LormeNix.ConnectionDesign.Engine
             //there is fixing reaction entry for both standard and overall mode 
 			CapacityCheckingMode capacityModes = DesignOptionsHandler.GetCapacityCheckingMode(options);
             // PTS-21750 Check if standard design mode entry is present in Fixlist
-			bool checkStandard = capacityModes.HasFlag(CapacityCheckingMode.Standard) && IsCapacityCheckingRequired(CapacityCheckingMode.Standard, fixingAttributes.FixingId);
+			bool checkStandard = capacityModes.HasFlag(CapacityCheckingMode.Single) && IsCapacityCheckingRequired(CapacityCheckingMode.Single, fixingAttributes.FixingId);
 
             // PTS-21750 Check if overall mode entry is present in Fixlist
             bool checkOverall = capacityModes.HasFlag(CapacityCheckingMode.Overall) && IsCapacityCheckingRequired(CapacityCheckingMode.Overall, fixingAttributes.FixingId);
@@ -97,10 +97,10 @@ namespace LormeNix.ConnectionDesign.Engine
 			bool isStandardValid = true;
 			if (checkStandard)
 			{
-				isStandardValid = ReactionChecks(CapacityCheckingMode.Standard, fixingAttributes, hangerAttributes, failureLog);
+				isStandardValid = ReactionChecks(CapacityCheckingMode.Single, fixingAttributes, hangerAttributes, failureLog);
                 // The processed-mode flags are set even when the check fails. They record which
                 // modes were run, not which passed.
-                fixingAttributes.ProcessedCapacityCheckingMode |= CapacityCheckingMode.Standard;
+                fixingAttributes.ProcessedCapacityCheckingMode |= CapacityCheckingMode.Single;
 			}
 
 			bool isOverallValid = true;
@@ -610,7 +610,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					// Overall mode searches with the overall capacity member index. Standard mode
 					// uses the index of the member the fasteners go into.
 					int memberIndex = HangerDataCache.OverallCapacityIndex;
-					if (capacityCheckingMode == CapacityCheckingMode.Standard)
+					if (capacityCheckingMode == CapacityCheckingMode.Single)
 					{
 						memberIndex = ConnectionDesignHelper.GetFastenerMemberIndex(_database, _connection, construct, 
 						                                                            fixingAttributes, supporting); 
@@ -734,7 +734,7 @@ namespace LormeNix.ConnectionDesign.Engine
             bool result = true;
 
             LormeNixRegion designRegion = DesignOptionsHandler.GetDesignRegion(_options);
-            if (designRegion == LormeNixRegion.Canada || designRegion == LormeNixRegion.Europe)
+            if (designRegion == LormeNixRegion.Canada || designRegion == LormeNixRegion.EA)
             {
                 result = FixingSupportedReactionCheck(reactionAttributes, construct, fixingAttributes, hangerAttributes, load, 
                     removedConnectors, capacityCheckingMode, failureLog);
@@ -755,7 +755,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			bool result = true;
 
             LormeNixRegion designRegion = DesignOptionsHandler.GetDesignRegion(_options);
-            if (designRegion == LormeNixRegion.Canada || designRegion == LormeNixRegion.Europe)
+            if (designRegion == LormeNixRegion.Canada || designRegion == LormeNixRegion.EA)
             {
                 result = FixingSupportingReactionCheck(reactionAttributes, construct, fixingAttributes, hangerAttributes, load, 
                     removedConnectors, capacityCheckingMode, failureLog);
@@ -1169,7 +1169,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				if (removedConnectors.Contains(connectorId))
 				{
-					float connectorValue = _database.GetFixingConnectorSupportedValue(connectorId, reactionAttributes.ReactionId, ReactionDirection.Down);
+					float connectorValue = _database.GetFixingConnectorSupportedValue(connectorId, reactionAttributes.ReactionId, ReactionDirection.UpDown);
 					if(connectorValue != 0.0f)
 					{
                         // Example: a removed nail value of 50 with duration 1.15 takes 57.5 off
@@ -1186,7 +1186,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					if(_database.FixingConnectorRemovable(connectorId) == false)
 						return false;
 
-					float connectorValue = _database.GetFixingConnectorSupportedValue(connectorId, reactionAttributes.ReactionId, ReactionDirection.Down);
+					float connectorValue = _database.GetFixingConnectorSupportedValue(connectorId, reactionAttributes.ReactionId, ReactionDirection.UpDown);
 					if(connectorValue != 0.0f)
 					{
                         connectorValue *= load.Duration;
@@ -1219,7 +1219,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			foreach (Guid connectorId in RemovedConnectors)
 			{
 				float connectorValue = _database.GetFixingConnectorSupportedValue(connectorId, 
-					reactionAttributes.ReactionId, ReactionDirection.Down);
+					reactionAttributes.ReactionId, ReactionDirection.UpDown);
 
 				if(connectorValue != 0.0f)
 				{
@@ -1332,11 +1332,11 @@ namespace LormeNix.ConnectionDesign.Engine
 
             //General Restriction Check
             GetTrussReactions(hangerAttributes, fixingAttributes, construct, load.Duration, reactionAttributes, 
-                slantNailList, ReactionDirection.Down, blockReducedHeel, trussReactionLog);
+                slantNailList, ReactionDirection.UpDown, blockReducedHeel, trussReactionLog);
             GetTrussReactions(hangerAttributes, fixingAttributes, construct, load.Duration, reactionAttributes, 
-                slantNailList, ReactionDirection.Left, blockReducedHeel, trussReactionLog);
+                slantNailList, ReactionDirection.LeftRight, blockReducedHeel, trussReactionLog);
             GetTrussReactions(hangerAttributes, fixingAttributes, construct, load.Duration, reactionAttributes, 
-                slantNailList, ReactionDirection.Front, blockReducedHeel, trussReactionLog);
+                slantNailList, ReactionDirection.FrontBack, blockReducedHeel, trussReactionLog);
 
             float forceTolerance = DesignOptionsHandler.GetForceTolerance(_options);
             DesignOptionsHandler.SetHangerAttributesMaxReaction(hangerAttributes, _connectionAttributes, 
@@ -1371,11 +1371,11 @@ namespace LormeNix.ConnectionDesign.Engine
             // supported checks must therefore run first for a connection that is not a bearing
             // enhancer.
             GetGirderReactions(hangerAttributes, fixingAttributes, construct, load, reactionAttributes, slantNailList,
-                               ReactionDirection.Down, girderReactionLog, false);
+                               ReactionDirection.UpDown, girderReactionLog, false);
             GetGirderReactions(hangerAttributes, fixingAttributes, construct, load, reactionAttributes, slantNailList,
-                               ReactionDirection.Left, girderReactionLog, false);
+                               ReactionDirection.LeftRight, girderReactionLog, false);
             GetGirderReactions(hangerAttributes, fixingAttributes, construct, load, reactionAttributes, slantNailList,
-                               ReactionDirection.Front, girderReactionLog, false);
+                               ReactionDirection.FrontBack, girderReactionLog, false);
 
             float forceTolerance = DesignOptionsHandler.GetForceTolerance(_options);
             DesignOptionsHandler.SetHangerAttributesMaxReaction(hangerAttributes, _connectionAttributes, 
@@ -1783,7 +1783,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				
 				GetReactionAttributesLoads(ref loadDownLeftFront, ref loadUpRightBack, reactionAttributes, reactionDirection);
 				
-				if (reactionDirection == ReactionDirection.Down)
+				if (reactionDirection == ReactionDirection.UpDown)
 				{
 					LimitReactions(ref loadDownLeftFront, ref loadUpRightBack, reaction.MaxDownLoad, reaction.MaxUplift, 
 						reaction.BearingDown, reaction.BearingUplift, fNailReduction);
@@ -1798,12 +1798,12 @@ namespace LormeNix.ConnectionDesign.Engine
 						reactionAttributes.UpliftBlock = loadUpRightBackBlocked;
 					}
 				}
-				else if (reactionDirection == ReactionDirection.Left)
+				else if (reactionDirection == ReactionDirection.LeftRight)
 				{
 					LimitReactions(ref loadDownLeftFront, ref loadUpRightBack, reaction.MaxLeftLoad, reaction.MaxRightLoad, 
 						reaction.BearingLeft, reaction.BearingRight, fNailReduction);
 				}
-				else if (reactionDirection == ReactionDirection.Front)
+				else if (reactionDirection == ReactionDirection.FrontBack)
 				{
 					LimitReactions(ref loadDownLeftFront, ref loadUpRightBack, reaction.MaxFrontLoad, reaction.MaxBackLoad, 
 						reaction.BearingFront, reaction.BearingBack, fNailReduction);
@@ -1865,7 +1865,7 @@ namespace LormeNix.ConnectionDesign.Engine
             ModifyGirderNailReactions(reaction, fixingAttributes, hangerAttributes, construct, fDOL, reactionAttributes, ref fNailReduction, SlantNailList, reactionDirection, failureLog);
 
 			//Reduce the bearing force
-			if (reactionDirection == ReactionDirection.Down)
+			if (reactionDirection == ReactionDirection.UpDown)
 			{
 				ModifyTrussBearingReactions(reaction, reactionAttributes);
 			}
@@ -1994,7 +1994,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						reactionAttributes.UpLift = 0;
 						if(failureLog != null)
 						{
-						    DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.UnprotectableGirder, FastenerTypesEnum.Unknown);
+						    DesignFailureLogUtilities.AddGeneral(failureLog, HangerDesignStatus.UnprotectableGirder, FastenerTypesEnum.Undefined);
 						}
                         return;
 					}
@@ -2038,17 +2038,17 @@ namespace LormeNix.ConnectionDesign.Engine
 		{
 			if (reactionAttributes != null)
 			{
-				if (reactionDirection == ReactionDirection.Down)
+				if (reactionDirection == ReactionDirection.UpDown)
 				{
 					loadDownLeftFront = reactionAttributes.DownLoad;
 					loadUpRightBack = reactionAttributes.UpLift;
 				}
-				else if (reactionDirection == ReactionDirection.Left)
+				else if (reactionDirection == ReactionDirection.LeftRight)
 				{
 					loadDownLeftFront = reactionAttributes.LeftLoad;
 					loadUpRightBack = reactionAttributes.RightLoad;
 				}
-				else if (reactionDirection == ReactionDirection.Front)
+				else if (reactionDirection == ReactionDirection.FrontBack)
 				{
 					loadDownLeftFront = reactionAttributes.FrontLoad;
 					loadUpRightBack = reactionAttributes.BackLoad;
@@ -2060,17 +2060,17 @@ namespace LormeNix.ConnectionDesign.Engine
 		{
 			if (reactionAttributes != null)
 			{
-				if (reactionDirection == ReactionDirection.Down)
+				if (reactionDirection == ReactionDirection.UpDown)
 				{
 					reactionAttributes.DownLoad = loadDownLeftFront;
 					reactionAttributes.UpLift = loadUpRightBack;
 				}
-				else if (reactionDirection == ReactionDirection.Left)
+				else if (reactionDirection == ReactionDirection.LeftRight)
 				{
 					reactionAttributes.LeftLoad = loadDownLeftFront;
 					reactionAttributes.RightLoad = loadUpRightBack;
 				}
-				else if (reactionDirection == ReactionDirection.Front)
+				else if (reactionDirection == ReactionDirection.FrontBack)
 				{
 					reactionAttributes.FrontLoad = loadDownLeftFront;
 					reactionAttributes.BackLoad = loadUpRightBack;
@@ -2090,15 +2090,15 @@ namespace LormeNix.ConnectionDesign.Engine
             if (designRegion == LormeNixRegion.Canada)
             {
                 // Canada modifies only supporting wall constructs in the down direction.
-                if (!supported && construct.IsWall && reactionDirection == ReactionDirection.Down)
+                if (!supported && construct.IsWall && reactionDirection == ReactionDirection.UpDown)
                     modifyLoads = TpiCalculator.ModifyGirderCountryReactions(construct, fixingAttributes, _options, fDOL,
                                                                              iModFactor, ref loadDownLeftFront,
                                                                              ref loadUpRightBack);
             }
-            else if (designRegion == LormeNixRegion.Europe)
+            else if (designRegion == LormeNixRegion.EA)
             {
                 FailureType criticalFailureCategory = _connection != null ? _connection.GetCriticalFailureCategory()
-                                                          : FailureType.None;
+                                                          : FailureType.PassedEngineeringTest;
                 if (criticalFailureCategory == FailureType.Interaction)
                 {
                     // Europe scales capacity by the failure category. Interaction uses 0.8/0.85 ≈
@@ -2274,8 +2274,8 @@ namespace LormeNix.ConnectionDesign.Engine
             if (designRegion != LormeNixRegion.NA)
             {                
                 bool isGroupEleMaterialFound = false;                        
-                Interfaces.TimberGroupType timberGroupTypToUse = fixingAttributes.UseSupportingWoodGroup ? TimberGroupType.Supporting :
-                    TimberGroupType.Supported;
+                Interfaces.TimberGroupType timberGroupTypToUse = fixingAttributes.UseSupportingWoodGroup ? TimberGroupType.Wood :
+                    TimberGroupType.HangerWood;
                 ConstructElementCollection constructElementCollection = construct.ElementCollection;
                 if (constructElementCollection != null && constructElementCollection.Count > 1)
                 {
@@ -2337,7 +2337,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
                 DataMaterialType constructMaterialType = construct.MaterialType;
                 // PTS34501 In Europe, the material type of Eurostud is reported as SP. 
-				if(designRegion==LormeNixRegion.Europe)
+				if(designRegion==LormeNixRegion.EA)
 					constructMaterialType = ( (int)construct.MaterialType == 128 ? DataMaterialType.Regular : construct.MaterialType);
                 
                 // PTS-24819: Construct EC can be considered as member and material type is taken directly
@@ -2355,21 +2355,21 @@ namespace LormeNix.ConnectionDesign.Engine
 		{
 			float fDOLFact = GetDOLFact(reaction, fDOL);
 			horzLoad = reaction.HorizontalLoad;
-			if (reactionDirection == ReactionDirection.Down)
+			if (reactionDirection == ReactionDirection.UpDown)
 			{
 				fNlDwnLoad = reaction.NailDownLoad * fDOLFact;
 				fNlUpLoad = reaction.NailUplift * fDOLFact;
 				fBrgDnLoad = reaction.BearingDown;
 				fBrgUpLoad = reaction.BearingUplift;
 			}
-			else if (reactionDirection == ReactionDirection.Left)
+			else if (reactionDirection == ReactionDirection.LeftRight)
 			{
 				fNlDwnLoad = reaction.NailLoadLeft * fDOLFact;
 				fNlUpLoad = reaction.NailLoadRight * fDOLFact;
 				fBrgDnLoad = reaction.BearingLeft;
 				fBrgUpLoad = reaction.BearingRight;
 			}
-			else if (reactionDirection == ReactionDirection.Front)
+			else if (reactionDirection == ReactionDirection.FrontBack)
 			{
 				fNlDwnLoad = reaction.NailLoadFront * fDOLFact;
 				fNlUpLoad = reaction.NailLoadBack * fDOLFact;
@@ -2383,17 +2383,17 @@ namespace LormeNix.ConnectionDesign.Engine
 			float fDOLFact = GetDOLFact(reaction, fDOL);
 			reactionAttributes.HorizontalLoad = reaction.HorizontalLoad;
 
-			if (reactionDirection == ReactionDirection.Down)
+			if (reactionDirection == ReactionDirection.UpDown)
 			{
 				reactionAttributes.DownLoad = (reaction.NailDownLoad * fDOLFact) + reaction.BearingDown;
 				reactionAttributes.UpLift = (reaction.NailUplift * fDOLFact) + reaction.BearingUplift;
 			}
-			else if (reactionDirection == ReactionDirection.Left)
+			else if (reactionDirection == ReactionDirection.LeftRight)
 			{
 				reactionAttributes.LeftLoad = (reaction.NailLoadLeft * fDOLFact) + reaction.BearingLeft;
 				reactionAttributes.RightLoad = (reaction.NailLoadRight * fDOLFact) + reaction.BearingRight;
 			}
-			else if (reactionDirection == ReactionDirection.Front)
+			else if (reactionDirection == ReactionDirection.FrontBack)
 			{
 				reactionAttributes.FrontLoad = (reaction.NailLoadFront * fDOLFact) + reaction.BearingFront;
 				reactionAttributes.BackLoad = (reaction.NailLoadBack * fDOLFact) + reaction.BearingBack;
@@ -2415,7 +2415,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 			    // reaction is used without a null test. The records passed to CheckReactions were
 			    // already found in the database.
-			    if (reaction.ReactionCheckMethod != ReactionCheckMethod.Simple
+			    if (reaction.ReactionCheckMethod != ReactionCheckMethod.SimpleRatios
 			        && reaction.ReactionCheckMethod != ReactionCheckMethod.None)
 			    {
 			        switch (reaction.ReactionCheckMethod)
@@ -2429,7 +2429,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			                result = SumOfSquaresCheck(load, reactionAttributes, capacityCheckingMode, failureLog) && result;
 			                break;
 			            // Hankinson's Formulae
-			            case ReactionCheckMethod.AngleBasedEquation:
+			            case ReactionCheckMethod.Hankinson:
 			                result = HankinsonsCheck(construct, load, reactionAttributes, capacityCheckingMode, failureLog) && result;
 			                break;
 			        }
@@ -2686,7 +2686,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				{
 					fDOLFact = fDOL;
 				}
-				else if (designRegion == LormeNixRegion.Europe && reaction.LoadDuration > 0)
+				else if (designRegion == LormeNixRegion.EA && reaction.LoadDuration > 0)
 				{
 					fDOLFact = fDOL;
 				}
@@ -2756,7 +2756,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     HangerFixingReaction hangerFixingReaction = database.FindHangerFixingReactionRecord(fixingReactionId);
 					if (hangerFixingReaction != null)
 					{
-						if (currentCapacityCheckingMode == CapacityCheckingMode.Standard)
+						if (currentCapacityCheckingMode == CapacityCheckingMode.Single)
 						{
 							// Standard mode needs at least one record with a non-negative member
 							// index. Overall mode needs one whose index equals the overall
@@ -2994,7 +2994,7 @@ namespace LormeNix.ConnectionDesign.Engine
         private string GetPenetrationTracingInfo(HangerDataManager database, LormeNixRegion region, EngineeredConstruct construct, bool isSupporter, Point2D originPoint, Point2D fastenerLocPoint, Guid connectorId, float  endDist, float edgeDist, bool result)
         {
             string retVal = string.Empty;
-            if(region == LormeNixRegion.Europe && database != null && construct != null)
+            if(region == LormeNixRegion.EA && database != null && construct != null)
             {
                 string constructName = construct.ElementCollection.GetElementCollectionLabels();
                 string penResult = result ? Resources.successful.ToLower() : Resources.failed.ToLower();

@@ -37,11 +37,11 @@ namespace LormeNix.ConnectionDesign.Engine
             // Only the first supported construct's loads are considered; an empty collection
             // throws here.
             EngineeredConstruct supportedMember = supportedConstructs[0];
-            if (capacityCheckingMode == CapacityCheckingMode.Individual)
+            if (capacityCheckingMode == CapacityCheckingMode.Single)
             {
                 return GetHighestForceDown(supportedMember.ConnectionLoads);
             }
-            else if (capacityCheckingMode == CapacityCheckingMode.Group)
+            else if (capacityCheckingMode == CapacityCheckingMode.Overall)
             {
                 return GetHighestForceDown(supportedMember.OverallConnectionLoads);
             }

@@ -1242,8 +1242,8 @@ namespace Daldaren.Engineering
                                         System.Guid connGuid = im.ConnectingEntityGuid;
                                         foreach (ReactionLoad rLoad in reactionPoint.bearingLoads)
                                         {
-                                            float maximumNegativeLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxNeg, Units.ForceUnits.pound) : rLoad.fYmaxNeg;
-                                            float maximumPositiveLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxPos, Units.ForceUnits.pound) : rLoad.fYmaxPos;
+                                            float maximumNegativeLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxNeg, Units.ForceUnits.lb) : rLoad.fYmaxNeg;
+                                            float maximumPositiveLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxPos, Units.ForceUnits.lb) : rLoad.fYmaxPos;
 
                                             if (!(mp is IMemberProblemTruss))
                                             {
@@ -1288,8 +1288,8 @@ namespace Daldaren.Engineering
                         {
                             foreach (ReactionLoad rLoad in reactionPoint.bearingLoads)
                             {
-                                float maximumNegativeLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxNeg, Units.ForceUnits.pound) : rLoad.fYmaxNeg;
-                                float maximumPositiveLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxPos, Units.ForceUnits.pound) : rLoad.fYmaxPos;
+                                float maximumNegativeLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxNeg, Units.ForceUnits.lb) : rLoad.fYmaxNeg;
+                                float maximumPositiveLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxPos, Units.ForceUnits.lb) : rLoad.fYmaxPos;
 
                                 if (rLoad.fYmaxNeg != 0.0f)
                                 {
@@ -1308,8 +1308,8 @@ namespace Daldaren.Engineering
                 {
                     foreach (ReactionLoad rLoad in reactionPoint.bearingLoads)
                     {
-                        float maximumNegativeLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxNeg, Units.ForceUnits.pound) : rLoad.fYmaxNeg;
-                        float maximumPositiveLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxPos, Units.ForceUnits.pound) : rLoad.fYmaxPos;
+                        float maximumNegativeLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxNeg, Units.ForceUnits.lb) : rLoad.fYmaxNeg;
+                        float maximumPositiveLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxPos, Units.ForceUnits.lb) : rLoad.fYmaxPos;
 
                         this.ApplyReactionsToCombinedSupporters(mp, anMC, rLoad, (short)reactionPoint.GetBearingID(), maximumNegativeLoad, maximumPositiveLoad);
                     }
@@ -1319,9 +1319,9 @@ namespace Daldaren.Engineering
             {
                 foreach (ReactionLoad rLoad in reactionPoint.bearingLoads)
                 {
-                    float maximumNegativeLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxNeg, Units.ForceUnits.pound) : rLoad.fYmaxNeg;
+                    float maximumNegativeLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxNeg, Units.ForceUnits.lb) : rLoad.fYmaxNeg;
 
-                    float maximumPositiveLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxPos, Units.ForceUnits.pound) : rLoad.fYmaxPos;
+                    float maximumPositiveLoad = needConvertFromLB ? UnitsFactory.DefaultInstance.ForceToInternal(rLoad.fYmaxPos, Units.ForceUnits.lb) : rLoad.fYmaxPos;
 
                     float magnitude = 1.0f;
 
@@ -2678,8 +2678,8 @@ namespace Daldaren.Engineering
                     }
                 }
 
-                LoadPoint startPoint = new LoadPoint(units.InternalToDistance(startX, Units.LengthUnits.Feet), units.InternalToDistance(startY, Units.LengthUnits.Feet), units.InternalToForcePerUnitLength(startV, Units.ForcePerUnitLengthUnits.poundPerFoot));
-                LoadPoint endPoint = new LoadPoint(units.InternalToDistance(endX, Units.LengthUnits.Feet), units.InternalToDistance(endY, Units.LengthUnits.Feet), units.InternalToForcePerUnitLength(endV, Units.ForcePerUnitLengthUnits.poundPerFoot));
+                LoadPoint startPoint = new LoadPoint(units.InternalToDistance(startX, Units.LengthUnits.Feet), units.InternalToDistance(startY, Units.LengthUnits.Feet), units.InternalToForcePerUnitLength(startV, Units.ForcePerUnitLengthUnits.lb_ft));
+                LoadPoint endPoint = new LoadPoint(units.InternalToDistance(endX, Units.LengthUnits.Feet), units.InternalToDistance(endY, Units.LengthUnits.Feet), units.InternalToForcePerUnitLength(endV, Units.ForcePerUnitLengthUnits.lb_ft));
                 ldg5.points.Add(startPoint);
                 ldg5.points.Add(endPoint);
 
@@ -2775,8 +2775,8 @@ namespace Daldaren.Engineering
                         y2 += slope * (x1 - x2);
 
                         Units u = UnitsFactory.DefaultInstance;
-                        LoadPoint f = new LoadPoint(u.InternalToDistance(x2, Units.LengthUnits.Feet), u.InternalToDistance(y1, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
-                        LoadPoint lo = new LoadPoint(u.InternalToDistance(x1, Units.LengthUnits.Feet), u.InternalToDistance(y2, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
+                        LoadPoint f = new LoadPoint(u.InternalToDistance(x2, Units.LengthUnits.Feet), u.InternalToDistance(y1, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.lb_ft));
+                        LoadPoint lo = new LoadPoint(u.InternalToDistance(x1, Units.LengthUnits.Feet), u.InternalToDistance(y2, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.lb_ft));
 
                         ldGFront.points.Add(f);
                         ldGFront.points.Add(lo);
@@ -2841,8 +2841,8 @@ namespace Daldaren.Engineering
                         y1 += slope * (x1 - x2);
 
                         Units u = UnitsFactory.DefaultInstance;
-                        LoadPoint f = new LoadPoint(u.InternalToDistance(x1, Units.LengthUnits.Feet), u.InternalToDistance(y1, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
-                        LoadPoint lo = new LoadPoint(u.InternalToDistance(x2, Units.LengthUnits.Feet), u.InternalToDistance(y2, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.poundPerFoot));
+                        LoadPoint f = new LoadPoint(u.InternalToDistance(x1, Units.LengthUnits.Feet), u.InternalToDistance(y1, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.lb_ft));
+                        LoadPoint lo = new LoadPoint(u.InternalToDistance(x2, Units.LengthUnits.Feet), u.InternalToDistance(y2, Units.LengthUnits.Feet), u.InternalToForcePerUnitLength(amt, Units.ForcePerUnitLengthUnits.lb_ft));
 
                         ldgBack.points.Add(f);
                         ldgBack.points.Add(lo);

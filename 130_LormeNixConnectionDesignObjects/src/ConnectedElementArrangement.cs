@@ -12,9 +12,6 @@ namespace LormeNix.ConnectionDesign.Objects
     Single,
     Double,
     Triple,
-    TopChord = SingleTopChord,
-    BottomChord = SingleBottomChord,
-    Unspecified = None,
     // Read by part 108 (connection design of a truss's hangers).
     Continuous = Triple + 1,
   }

@@ -72,7 +72,7 @@ namespace LormeNix.ConnectionDesign.Objects
             switch (connectorType)
             {
                 case ConnectorType.Hanger:
-                    result = ConnectorProductFilterType.Hanger;
+                    result = ConnectorProductFilterType.Hangers;
                     break;
                 case ConnectorType.Plate:
                     result = ConnectorProductFilterType.Plate;
@@ -275,11 +275,11 @@ namespace LormeNix.ConnectionDesign.Objects
 
             switch (supported.Type)
             {
-                case SupportedMemberType.Stud:
+                case SupportedMemberType.RafterOrJoist:
                     {
                         // Only Rounded studs cast their properties to the I-shape interface; other
                         // categories keep the default element values.
-                        if (supported.Category == SupportedMemberShape.Rounded)
+                        if (supported.Category == SupportedMemberShape.IShape)
                         {
                             ISupportedIShapeMemberProperties supportedIShape = (ISupportedIShapeMemberProperties)supported.SupportedMemberProperties;
                             constructElement.WebThickness = supportedIShape.WebThickness;
@@ -293,7 +293,7 @@ namespace LormeNix.ConnectionDesign.Objects
                 case SupportedMemberType.Compression:
                 case SupportedMemberType.Tension:
                     {
-                        result.MaterialType = DataMaterialType.Wood;
+                        result.MaterialType = DataMaterialType.Timber;
                         bool compression = (supported.Type == SupportedMemberType.Compression);
                         result.ConstructType = compression ? ConstructType.CompressionMember : ConstructType.TensionMember;
                         result.MaterialDepth = supportingDimensions.TotalHeight - supported.VerticalOffset;
@@ -334,7 +334,7 @@ namespace LormeNix.ConnectionDesign.Objects
             EngineeredConstruct result = new EngineeredConstruct
             {
                 ApplicationType = ApplicationType.Undefined,
-                ConnectionFace = LormeNix.Pieces.ConnectionFace.Face1,
+                ConnectionFace = LormeNix.Pieces.ConnectionFace.Front,
                 Designed = true,
                 ElementCollection = { constructElement }
             };
@@ -370,9 +370,9 @@ namespace LormeNix.ConnectionDesign.Objects
 
             switch (supporting.Type)
             {
-                case SupportingMemberType.Header:
+                case SupportingMemberType.GirderOrBeam:
                     {
-                        if (supporting.Category == SupportingMemberShape.Rounded)
+                        if (supporting.Category == SupportingMemberShape.IShape)
                         {
                             if (TimberEwp)
                             {
@@ -389,7 +389,7 @@ namespace LormeNix.ConnectionDesign.Objects
                         {
                             if (TimberEwp)
                             {
-                                construct.MaterialType = DataMaterialType.Wood;
+                                construct.MaterialType = DataMaterialType.Timber;
                             }
                         }
                         construct.PlyQuantity = supporting.Plies;
@@ -398,7 +398,7 @@ namespace LormeNix.ConnectionDesign.Objects
                 case SupportingMemberType.CompressionStud:
                 case SupportingMemberType.TensionStud:
                     {
-                        construct.MaterialType = DataMaterialType.Wood;
+                        construct.MaterialType = DataMaterialType.Timber;
                         bool compression = (supporting.Type == SupportingMemberType.CompressionStud);
                         construct.ConstructType = compression ? ConstructType.CompressionMember : ConstructType.TensionMember;
                         construct.PlyQuantity = supporting.Plies;
@@ -420,7 +420,7 @@ namespace LormeNix.ConnectionDesign.Objects
                         supportingDimensions.TotalWidth = supporting.Depth;
                         if (TimberEwp)
                         {
-                            construct.MaterialType = DataMaterialType.Wood;
+                            construct.MaterialType = DataMaterialType.Timber;
                         }
                         else
                         {
@@ -432,10 +432,10 @@ namespace LormeNix.ConnectionDesign.Objects
                     {
                         construct.ConstructType = ConstructType.Nailer;
                         construct.MaterialType = DataMaterialType.Oriented;
-                        construct.ConnectionFace = LormeNix.Pieces.ConnectionFace.Face2;
+                        construct.ConnectionFace = LormeNix.Pieces.ConnectionFace.Back;
                         if (TimberEwp)
                         {
-                            construct.MaterialType |= DataMaterialType.Wood;
+                            construct.MaterialType |= DataMaterialType.Timber;
                             supportingDimensions.FixingDepth = supporting.WidthSinglePly * supporting.Plies;
                             supportingDimensions.TotalHeight = DesignValueFactory.DefaultHeightNailerSupport + supporting.WidthSinglePly * supporting.Plies;
                             supportingDimensions.TotalWidth = supporting.Depth;
@@ -455,7 +455,7 @@ namespace LormeNix.ConnectionDesign.Objects
                         construct.ConstructType = ConstructType.Undefined;
                         if (supporting.MaterialType.IsTimber())
                         {
-                            construct.MaterialType = DataMaterialType.Wood;
+                            construct.MaterialType = DataMaterialType.Timber;
                         }
                         float memberWidthSinglePly = supporting.WidthSinglePly * supporting.Plies;
                         float memberDepth = supporting.Depth;
@@ -496,16 +496,16 @@ namespace LormeNix.ConnectionDesign.Objects
             float fv = 0.0f;
             switch (materialType)
             {
-                case SupportingMaterialType.Timber:
+                case SupportingMaterialType.SPF:
                     fv = 180;
                     break;
-                case SupportingMaterialType.DFL:
+                case SupportingMaterialType.DF:
                     fv = 150;
                     break;
-                case SupportingMaterialType.SP:
+                case SupportingMaterialType.SYP:
                     fv = 135;
                     break;
-                case SupportingMaterialType.EWP:
+                case SupportingMaterialType.LVL:
                     fv = 175;
                     break;
             }
@@ -529,11 +529,11 @@ namespace LormeNix.ConnectionDesign.Objects
         {
             switch (materialType)
             {
-                case SupportingMaterialType.EWP:
+                case SupportingMaterialType.LVL:
                     return 1;
-                case SupportingMaterialType.SP:
+                case SupportingMaterialType.SYP:
                     return 4;
-                case SupportingMaterialType.DFL:
+                case SupportingMaterialType.DF:
                     return 8;
                 default:
                     // Every material type not listed, Timber included, falls into group 2.
@@ -545,11 +545,11 @@ namespace LormeNix.ConnectionDesign.Objects
         {
             switch (materialType)
             {
-                case SupportedMaterialType.EWP:
+                case SupportedMaterialType.LVL:
                     return 1;
-                case SupportedMaterialType.SP:
+                case SupportedMaterialType.SYP:
                     return 4;
-                case SupportedMaterialType.DFL:
+                case SupportedMaterialType.DF:
                     return 8;
                 default:
                     return 2;

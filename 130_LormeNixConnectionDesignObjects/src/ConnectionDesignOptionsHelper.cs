@@ -63,12 +63,12 @@ namespace LormeNix.ConnectionDesign.Objects
             MANAGED_CTRY_CODE countryCode = (MANAGED_CTRY_CODE)(-1);
             switch (region)
             {
-                case Region.US:
+                case Region.UnitedStates:
                     {
                         countryCode = Interfaces.MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_USA;
                         break;
                     }
-                case Region.CA:
+                case Region.Canada:
                     {
                         countryCode = Interfaces.MANAGED_CTRY_CODE.MANAGED_CTRY_CODE_CANADA;
                         break;

@@ -21,6 +21,5 @@ namespace LormeNix.ConnectionDesign.Objects
     /// NoPenetrationReduction describes that the connector has no penetration reduction.
     /// </summary>
     NoPenetrationReduction = 2,
-    SlantUpDownAngle = Slanted
   }
 }

@@ -43,7 +43,7 @@ namespace LormeNix.ConnectionDesign.Objects
 		//the supported member, a facemount will be allowed when the supported member
 		//is to be facemounted.
 		private HashSet<EngineeredConstruct> _faceMountFlags = new HashSet<EngineeredConstruct> ();
-		private Contracts.ConnectionDesignType _connectionDesignType = Contracts.ConnectionDesignType.ConnectionOriented;
+		private Contracts.ConnectionDesignType _connectionDesignType = Contracts.ConnectionDesignType.Standard;
 
 		public EngineeredConnection () : base ()
 		{
@@ -212,7 +212,7 @@ namespace LormeNix.ConnectionDesign.Objects
 			get {
 				// This is a bit test, so a filter that combines Hanger with other product types
 				// still counts as valid.
-				return ((Contracts.ConnectorProductFilterType.Hanger == (ConnectorProductTypeFilter & Contracts.ConnectorProductFilterType.Hanger)));
+				return ((Contracts.ConnectorProductFilterType.Hangers == (ConnectorProductTypeFilter & Contracts.ConnectorProductFilterType.Hangers)));
 			}
 		}
 		#endregion

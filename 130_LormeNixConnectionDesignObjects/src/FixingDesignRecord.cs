@@ -1096,7 +1096,7 @@ namespace LormeNix.ConnectionDesign.Objects
         /// <summary>
         /// Type of fixing.
         /// </summary>
-        private ConnectionDesignType _connectionDesignType = ConnectionDesignType.GirderTruss;
+        private ConnectionDesignType _connectionDesignType = ConnectionDesignType.Standard;
 
         /// <summary>
         /// Notes to the designer in the case when fixing is not valid.

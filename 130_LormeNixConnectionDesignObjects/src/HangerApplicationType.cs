@@ -80,9 +80,6 @@ namespace LormeNix.ConnectionDesign.Objects
         /// Nailer describes that the hanger has the nailer feature. 
         /// </summary>
         Nailer = 16384, // ability to connect to nailers.
-        IsCustom = Custom,
-        IsVirtual = Virtual,
-        WallConnection = Wall,
         CleatApplication = 32768,
         EmbeddedWall = 65536,
         FaceMount = 131072,
@@ -92,6 +89,5 @@ namespace LormeNix.ConnectionDesign.Objects
         ToeNailToTopMount = 2097152,
         ToeNailed = 4194304,
         Ulterior = 8388608,
-        SupportsWall = Wall
     }
 }

@@ -8,7 +8,6 @@ namespace LormeNix.ConnectionDesign.Objects
     None=0,
     Condition=1,
     DesignExtension=2,
-    Validation = Condition,
     Fail = 3,
     FailWithSolution,
     InclusionCondition,

@@ -17,6 +17,5 @@ namespace LormeNix.ConnectionDesign.Objects
         MainSupporting,
         SupportingMemberEdge,
         SupportingMemberFace,
-        Undefined = Unknown
     };
 }

@@ -9,7 +9,6 @@ namespace LormeNix.ConnectionDesign.Objects
         Left = 1,
         Right = 2,
         Number = 3,
-        Center = Centre,
         BeamTopAligned = 4,
         CheckRange = 5
     }

@@ -9,11 +9,5 @@ namespace LormeNix.ConnectionDesign.Objects
         UpDown,
         LeftRight,
         FrontBack,
-        UpDownForce = UpDown,
-        LeftRightForce = LeftRight,
-        FrontBackForce = FrontBack,
-        Down = UpDown,
-        Left = LeftRight,
-        Front = FrontBack
     }
 }

@@ -24,8 +24,6 @@ namespace LormeNix.ConnectionDesign.Objects
         /// TimberGroupAndLoadDuration describes that both the load duration and timber group are in effect, in other words, ModelReactions will be filtered for both this ModelLoadDuration and ModelTimberGroup objects. This is also its default value.
         /// </summary>
         TimberGroupAndLoadDuration = LoadDuration | TimberGroup,
-        WoodGroup = TimberGroup,
-        DurationOfLoad = LoadDuration,
         rfInputUpliftAndDownload = 4
     }
 }

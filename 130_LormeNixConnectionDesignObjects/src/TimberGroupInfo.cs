@@ -111,7 +111,7 @@ namespace LormeNix.ConnectionDesign.Objects
 		public TimberGroupInfo(int timberGroup, string timberGroupName, DataMaterialType materialType)
 		{
 			// defined an initial type.
-			_type = TimberGroupType.Normal;
+			_type = TimberGroupType.Wood;
 			// The type is set to Normal first so the four-argument constructor can chain here and
 			// then override it.
 			_value = timberGroup;

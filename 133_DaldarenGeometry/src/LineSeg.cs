@@ -2411,21 +2411,12 @@ namespace Daldaren.Geometry
 		{
 			LeftBelowToRightAbove,
 			RightAboveToLeftBelow,
-			// The dimensions' name for the reading direction: from the left, or from below when vertical.
-			Outward = LeftBelowToRightAbove,
-			// The nailing lines' name for the same direction (coordinates increasing).
-			INCREASING = LeftBelowToRightAbove,
 			// Part 204's names: from the left bottom (smaller X, or smaller Y when vertical), and from
 			// right to left (the mirror).
-			LeftBottom = LeftBelowToRightAbove,
 			RightToLeft = RightAboveToLeftBelow,
 			// Part 088's names: the sense in which the segment turns about the origin (see SetWinding).
 			Clockwise,
 			CounterClockwise,
-			// Part 058's names (the ends of a member its placement marks are drawn at): along, from the
-			// left or below (its left end first), and the opposite way (its right end first).
-			AlongDirection = LeftBelowToRightAbove,
-			OppositeDirection = RightAboveToLeftBelow
 		}
 		#endregion
 	}

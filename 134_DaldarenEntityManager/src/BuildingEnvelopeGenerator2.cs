@@ -687,7 +687,7 @@ namespace Daldaren.EntityManager
         private static void CreateLoadObstructionPolygons(IJobPortalEx jobPortal, IHaveRoofDecking roofPlane, IRoofEnvelopePolygon roofEnvelope)
         {
             // Roofs pitched under 10 degrees start out flagged as drift-only.
-            bool applicableForDriftOnly = (Math.Abs(roofPlane.Pitch).IsLessThan(UnitsFactory.DefaultInstance.AngleToInternal(10.0f, Units.AngleUnits.DEGREES), Units.ToleranceAngle));
+            bool applicableForDriftOnly = (Math.Abs(roofPlane.Pitch).IsLessThan(UnitsFactory.DefaultInstance.AngleToInternal(10.0f, Units.AngleUnits.Degrees), Units.ToleranceAngle));
             TrussSetGeometricLineCollection geometricLines = roofPlane.GeometricLines;
             Polygon3DImmutable envelopePolygon = roofEnvelope.Polygon;
             PolygonN envelopePolygon2D = new PolygonN(envelopePolygon);
@@ -1401,7 +1401,7 @@ namespace Daldaren.EntityManager
             if (envelopePolygon == null || candidatePlane == null || !candidatePlane.IsCut)
                 return false;
 
-            if (Math.Abs(candidatePlane.Pitch).IsLessThan(UnitsFactory.DefaultInstance.AngleToInternal(10.0f, Units.AngleUnits.DEGREES), Units.ToleranceAngle))
+            if (Math.Abs(candidatePlane.Pitch).IsLessThan(UnitsFactory.DefaultInstance.AngleToInternal(10.0f, Units.AngleUnits.Degrees), Units.ToleranceAngle))
                 return false;
 
             if (!candidatePlane.IsVertical)

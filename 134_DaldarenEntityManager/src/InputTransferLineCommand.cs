@@ -82,7 +82,7 @@ namespace Daldaren.EntityManager
 			switch (info.EventDetails)
 			{
 
-				case UserInput.InputEvent.KeyPress_Esc:
+				case UserInput.InputEvent.Escape:
                     // Esc drops any partly picked line but stays in the command; the state is
                     // unchanged.
                     Point1 = Point2 = null;
@@ -111,7 +111,7 @@ namespace Daldaren.EntityManager
             {
                 // Point mode applies while Control is held or once a first point exists, so the
                 // second click does not need Control again.
-                if (input.Details.HasFlag(UserInput.InputDetails.Control)
+                if (input.Details.HasFlag(UserInput.InputDetails.ControlIsDown)
                     || Point1 != null)
                 {
 
@@ -132,7 +132,7 @@ namespace Daldaren.EntityManager
                     Point2 = segment.EndPoint;
 
                     // Shift defers creation until the offset dialog returns a distance.
-                    if (input.Details.HasFlag(UserInput.InputDetails.Shift))
+                    if (input.Details.HasFlag(UserInput.InputDetails.ShiftIsDown))
                     {
                         CurrentState = State.OffsetDialog;
                     }
@@ -253,7 +253,7 @@ namespace Daldaren.EntityManager
         {
             // Point mode draws a rubber-band line from Point1 to the snapped cursor; otherwise the
             // hovered roof edge, wall, truss or beam is previewed.
-            if (input.Details.HasFlag(UserInput.InputDetails.Control) 
+            if (input.Details.HasFlag(UserInput.InputDetails.ControlIsDown) 
                 || Point1 != null)
             {
                 var cursor = JobPortal.Cursor;

@@ -809,7 +809,7 @@ namespace LormeNix.Admin.UI
                 Window errorWindow = new LormeNix.Foundation.UI.Controls.MessageBoxEx(new MessageBoxEx.Properties
                 {
                     MainMessage = Administration.Resources.Resource.TransferCenter_IncompatibilityMessage,
-                    Buttons = MessageBoxEx.MessageBoxExButton.Ok,
+                    Buttons = MessageBoxEx.MessageBoxExButton.OK,
                     MessageIcon = System.Drawing.SystemIcons.Error
                 });
                 errorWindow.Title = Administration.Resources.Resource.TransferCenter_IncompatibilityTitle;

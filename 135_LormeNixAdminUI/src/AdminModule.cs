@@ -74,7 +74,7 @@ namespace LormeNix.Admin.UI
         {
             // Either functional area is enough to pass. A privilege for material user-defined
             // fields alone also opens the admin shell.
-            string adminFunctionalArea = SecurityLogicAPI.GetResourceKey(AdministrationFunctionalArea.Admin);
+            string adminFunctionalArea = SecurityLogicAPI.GetResourceKey(AdministrationFunctionalArea.SystemAdmin);
             string materialFunctionalArea = SecurityLogicAPI.GetResourceKey(MaterialSecurityRegistrar.MaterialFunctionalArea.UserDefinedFields);
 
             // The check short-circuits, so the second area is queried only when the first one

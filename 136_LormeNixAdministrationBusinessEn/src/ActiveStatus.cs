@@ -24,11 +24,5 @@ namespace LormeNix.Administration.BusinessEntities
         /// </summary>
         [XmlEnum("2")]
         ManuallyInActive,
-        // The name the admin screens (part 135) read for a manual deactivation.
-        Inactive = ManuallyInActive,
-        // The admin screens' other names (part 135): a facility switched on, a new one left off until set up.
-        True = Active,
-        ActiveString = Active,
-        False = ManuallyInActive
     }
 }

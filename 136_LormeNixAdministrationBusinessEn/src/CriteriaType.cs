@@ -52,10 +52,5 @@ namespace LormeNix.Administration.BusinessEntities
         /// Used when a value is meant to be contained within the target(with wildcards - [~,~]).
         /// </summary>
         In,
-        // The names the admin screens (part 135) read for the values above.
-        Equal = EqualTo,
-        eqCriteria = EqualTo,
-        NotEqual = NotEqualTo,
-        neCriteria = NotEqualTo
     }
 }

@@ -20,7 +20,5 @@ namespace LormeNix.Administration.BusinessEntities
         /// Indicates an operand type OR.
         /// </summary>
         Or,
-        // The attribute conditions' name (part 135) for a condition joined to none.
-        NoOperand = None
     }
 }

@@ -61,8 +61,6 @@ namespace LormeNix.Defaults
         SolveLeft = 1,
         SolveRight = 2,
         SolveNone = 3,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        Full = SolveBoth,
     } 
     
     // Connector types

@@ -27,7 +27,7 @@ namespace LormeNix.Management.Data.Updater
         /// except for Priority and Description.
         /// </summary>
         public DataUpgraderArea Area { get { return DataUpgraderArea.Management; } }
-        public DataUpgraderPriority Priority { get { return DataUpgraderPriority.Management; } }
+        public DataUpgraderPriority Priority { get { return DataUpgraderPriority.Normal; } }
         public string Description { get { return Properties.Resources.DataUpgrader_Description; } }
         /// <summary>
         /// Both initializers are listed as dependencies of this upgrader.

@@ -20,7 +20,7 @@ namespace LormeNix.Management.Data.Updater
         /// It shares area and dependencies with DataUpgrader and differs only in priority and
         /// description.
         /// </summary>
-        public DataUpgraderPriority Priority { get { return DataUpgraderPriority.Regional; } }
+        public DataUpgraderPriority Priority { get { return DataUpgraderPriority.Lowest; } }
         public string Description { get { return Properties.Resources.RegionalDataUpgrader_Description; } }
         public IEnumerable<Type> InitializerDependencies { get { return new Type[] { typeof(INIT2), typeof(INIT1) }; } }
 

@@ -395,7 +395,7 @@ namespace LormeNix.Management.ProductionSortAdapter
         private static long? GetAndValidateContextId(DataContextPart dcPart, out CommonBusinessObjectType? objectType)
         {
             objectType = null;
-            if (dcPart.ValueType == DataContextValueType.Single)
+            if (dcPart.ValueType == DataContextValueType.Id)
             {
                 // Validate context Id.
                 long contextId;

@@ -255,7 +255,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                                 // Each structure is wrapped as its own structure part so it goes
                                 // through the same path as a directly selected structure, passing
                                 // true so the date comes from the transaction.
-                                var dcp = new DataContextPart(DataContextType.Structure, structure.DatabaseId.ToString(), DataContextValueType.UniqueId);
+                                var dcp = new DataContextPart(DataContextType.Structure, structure.DatabaseId.ToString(), DataContextValueType.Id);
                                 AddStructureItemsToSortList(dcp, itemsToExclude, entitiesToSort, onlyIncludeItemsNotInProductionGroups, separateTrussRuns, true);
                             }
 

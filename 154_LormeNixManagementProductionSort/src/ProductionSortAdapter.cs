@@ -538,7 +538,7 @@ namespace LormeNix.Management.ProductionSortAdapter
                 {
                     foreach (long id in idList)
                     {
-                        productionGroupDataContext.Add(new DataContextPart(DataContextType.ProductionGroupIDCollection, id.ToString(), DataContextValueType.IsSingleEntityID));
+                        productionGroupDataContext.Add(new DataContextPart(DataContextType.ProductionGroupIDCollection, id.ToString(), DataContextValueType.Id));
                     }
                 }
                 else

@@ -19,7 +19,7 @@ namespace LormeNix.ManagementApp.Interfaces
             }
          // Takes the first plugin in the integration assembly that implements T; if none is found
          // the result is null, and in release builds the assert below does not run.
-         T data = PluginsManager.GetPluginsFromAssembly<T>(Assembly, PluginsManager.SearchFolder.Management).FirstOrDefault();
+         T data = PluginsManager.GetPluginsFromAssembly<T>(Assembly, PluginsManager.SearchFolder.Programs).FirstOrDefault();
          Debug.Assert(data != null);
          return data;
       }

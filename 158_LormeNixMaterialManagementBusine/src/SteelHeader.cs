@@ -84,7 +84,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             , float weight, string extension, string coating, string nameWithoutCoating, bool isObsolete
             , SqlBinary timeStamp) :
             base(materialsId, materialCategoriesId, manufacturersId, name, description, alias
-                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.DoubleHinge
+                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.DoubleHingePlate
                 , extension, coating, nameWithoutCoating, isObsolete, timeStamp)
         {
             // Pieces are gathered in a local list and wrapped only after every node has been read.
@@ -156,7 +156,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             , System.Collections.Generic.IEnumerable<PlatePiece> platePieces
             , string coating, string nameWithoutCoating, bool isObsolete, SqlBinary timeStamp) :
             base(materialsId, materialCategoriesId, manufacturersId, name, description, alias
-                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.DoubleHinge
+                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.DoubleHingePlate
                 , string.Empty, coating, nameWithoutCoating, isObsolete, timeStamp)
         {
             _area = area;
@@ -194,7 +194,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
                     , imagesID, image, plateType, size, width, length, weight, extension, coating, nameWithoutCoating, isObsolete, timeStamp)
         {
             // This overrides the Hinge kind that the HingePlate constructor sets.
-            _kind = PlateKindsEnum.FieldHinge;
+            _kind = PlateKindsEnum.FieldHingePlate;
             if (string.IsNullOrEmpty(_xmlExtension))
                 return;
             var doc = new System.Xml.XmlDocument();
@@ -216,7 +216,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
                   , imagesID, image, plateType, size, width, length, weight, polygon, area, innerringradius
                   , outerringradius, perpOffset, coating, nameWithoutCoating, isObsolete, timeStamp)
         {
-            _kind = PlateKindsEnum.FieldHinge;
+            _kind = PlateKindsEnum.FieldHingePlate;
             // ToArray copies the nail sequence before it is wrapped.
             _nails = new System.Collections.ObjectModel.ReadOnlyCollection<NailPos>(nails.ToArray());
         }
@@ -246,7 +246,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             , string extension, string coating, string nameWithoutCoating, bool isObsolete
             , SqlBinary timeStamp) :
             base(materialsId, materialCategoriesId, manufacturersId, name, description, alias
-                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.Hinge
+                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.HingePlate
                 , extension, coating, nameWithoutCoating, isObsolete, timeStamp)
         {
             if (string.IsNullOrEmpty(_xmlExtension))
@@ -292,7 +292,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             , float outerringradius, float perpOffset
             , string coating, string nameWithoutCoating, bool isObsolete, SqlBinary timeStamp) :
             base(materialsId, materialCategoriesId, manufacturersId, name, description, alias
-                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.Hinge
+                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.HingePlate
                 , string.Empty, coating, nameWithoutCoating, isObsolete, timeStamp)
         {
             // The outline is copied, so the caller's sequence can change without affecting the
@@ -596,7 +596,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             , object image, string plateType, string size, float width, float length, float weight
             , string extension, string coating, string nameWithoutCoating, bool isObsolete, SqlBinary timestamp) :
             base(materialsId, materialCategoriesId, manufacturersId, name, description, alias
-                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.SideStep
+                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.SideStepHingePlate
                 , extension, coating, nameWithoutCoating, isObsolete, timestamp)
         {
             if (string.IsNullOrEmpty(_xmlExtension))
@@ -633,7 +633,7 @@ namespace LormeNix.MaterialManagement.BusinessEntities
             , System.Collections.Generic.IEnumerable<NailPos> nails
             , string coating, string nameWithoutCoating, bool isObsolete, SqlBinary timestamp) :
             base(materialsId, materialCategoriesId, manufacturersId, name, description, alias
-                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.SideStep
+                , imagesID, image, plateType, size, width, length, weight, PlateKindsEnum.SideStepHingePlate
                 , string.Empty, coating, nameWithoutCoating, isObsolete, timestamp)
         {
             _polygon = new System.Collections.ObjectModel.ReadOnlyCollection<System.Drawing.PointF>(polygon.ToList());

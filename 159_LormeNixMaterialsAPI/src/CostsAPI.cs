@@ -1687,7 +1687,7 @@ namespace LormeNix.Materials.API
                                                  && (cost.Usage & usage) != StockLengthUsageTypes.None
                                                  && !cost.IsRandomLength
                                                  && (cost.LengthInfo == OverLengthOptions.None || ((cost.LengthInfo & OverLengthOptions.AllowUnstockedItem) != 0))
-                                                    || ((cost.LengthInfo & OverLengthOptions.MaximumStockInformation) != 0))
+                                                    || ((cost.LengthInfo & OverLengthOptions.StandardLength) != 0))
                                      .OrderByDescending(cost => cost.StockLength)
                                      .FirstOrDefault();
             if (matCost == null)

@@ -289,7 +289,7 @@ namespace LormeNix.Materials.API
                 // The out argument overwrites stockLength with the length chosen by the lookup.
                 MaterialCostLogic.GetMaterialLengthCostBaseMethod(
                     totalLength,
-                    Usage.NotSpecified,
+                    Usage.None,
                     true,
                     orderedLengthCosts,
                     true,

@@ -119,9 +119,9 @@ namespace LormeNix.Materials.API
         public SubstitutionResultsEnum FindReplacement(ApplicationCategoryHandle appCategory, ref MaterialHandle replacedMaterial, ref ConsiderGroupHandle givenConsiderList, bool showSkipAndCancelButtons, string nullMaterialName, string nullConsiderListName)
         {
             BlockHandle block = _materialApi.DataHandle.SelectedBlockHandle;
-            // Length 0 and Usage.NotSpecified are passed because this overload takes neither a
+            // Length 0 and Usage.None are passed because this overload takes neither a
             // length nor a usage.
-            return SubstitutionsHelper.FindReplacement(appCategory, ref givenConsiderList, ref replacedMaterial, 0, Usage.NotSpecified, showSkipAndCancelButtons, block, SubstitutionInquiry, nullMaterialName, nullConsiderListName);
+            return SubstitutionsHelper.FindReplacement(appCategory, ref givenConsiderList, ref replacedMaterial, 0, Usage.None, showSkipAndCancelButtons, block, SubstitutionInquiry, nullMaterialName, nullConsiderListName);
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace LormeNix.Materials.API
         /// <returns>SubstitutionResultsEnum</returns>
         public SubstitutionResultsEnum FindReplacement(ApplicationCategoryHandle appCategory, ref MaterialHandle replacedMaterial, ref ConsiderGroupHandle givenConsiderList, BlockHandle block, bool showSkipAndCancelButtons, string nullMaterialName, string nullConsiderListName)
         {
-            return SubstitutionsHelper.FindReplacement(appCategory, ref givenConsiderList, ref replacedMaterial, 0, Usage.NotSpecified, showSkipAndCancelButtons, block, SubstitutionInquiry, nullMaterialName, nullConsiderListName);
+            return SubstitutionsHelper.FindReplacement(appCategory, ref givenConsiderList, ref replacedMaterial, 0, Usage.None, showSkipAndCancelButtons, block, SubstitutionInquiry, nullMaterialName, nullConsiderListName);
         }
 
         /// <summary>

@@ -16,6 +16,5 @@ namespace LormeNix.Materials.Common
 		LengthBased = StockLength | LinearLength,
 		Pack = 32,
 		Quantity = 64,
-		Base = Normal,
 	}
 }

@@ -28,16 +28,5 @@ namespace LormeNix.Materials.Common
 		Default = 11,
 		Unit = 12,
 		Foot = 13,
-		// The names the projects shell's piece rate (part 182) reads for the units above: a piece
-		// each, the nominal and actual volumes, a length, a box, a group of pieces per unit, a
-		// weight, and the backwards cost, which is priced per area.
-		EachUnit = Piece,
-		VolumeUnit = Nominal_Volume,
-		VolumeLengthUnit = Actual_Volume,
-		LengthUnit = Length,
-		BoxUnit = Box,
-		GroupUnit = Unit,
-		WeightUnit = Weight,
-		BackwardsCost = Area,
 	}
 }

@@ -39,6 +39,5 @@ namespace LormeNix.Materials.Common
 		StandardLength = 0x40,
 		// The over-length choices the materials API (part 159) reads.
 		AllowUnstockedItem = 0x80,
-		MaximumStockInformation = StandardLength,
 	}
 }

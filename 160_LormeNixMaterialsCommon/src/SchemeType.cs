@@ -15,14 +15,5 @@ namespace LormeNix.Materials.Common
 		// The grid cut wastage schemes that an order transaction keeps (part 117); appended.
 		GridCutCost,
 		GridCutQuantity,
-		// The names the facility pricing settings (part 135) read for the wastage schemes above.
-		Length = LengthWastage,
-		Quantity = QuantityWastage,
-		Cost = CostWastage,
-		// The names the projects shell's structure pricing tab (part 182) reads for the length
-		// rounding, quantity (consumption) and cost wastage schemes above.
-		RoundingRule = LengthWastage,
-		ConsumptionRule = QuantityWastage,
-		CostWastageRule = CostWastage
 	}
 }

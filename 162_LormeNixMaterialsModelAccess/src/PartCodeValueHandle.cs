@@ -113,7 +113,7 @@ namespace LormeNix.Materials.ModelAccess
         /// <summary>
         /// Chosen once per process from the unit system in force when the class is first used.
         /// </summary>
-        public static readonly Guid DefaultInventoryUnitId = UnitsAPI.Instance.InternalUnits == InternalUnits.English
+        public static readonly Guid DefaultInventoryUnitId = UnitsAPI.Instance.InternalUnits == InternalUnits.Imperial
             ? new Guid("78240FD2-9B94-4275-A6D9-C240A0054771")
             : new Guid("342CF87D-B8FC-48EF-9DE6-77D251E983E0");
 

@@ -196,7 +196,7 @@ namespace LormeNix.JobManSettings
             DeliveryCostFloor = new DeliveryCost();
             PosiDefs = new PosiDef();
             NotchDirecDefault = OutlookersDirecEnum.BOTTOM;
-            OrientationDefault = OutlookersOrientationEnum.VERTICAL;
+            OrientationDefault = OutlookersOrientationEnum.OnEdge;
             Misc = new Misc();
             _toolDefaults = new ToolDefaults();
             // Must be created before anything reads a forwarding property, because those all

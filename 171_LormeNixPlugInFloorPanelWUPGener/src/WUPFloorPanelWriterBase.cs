@@ -43,7 +43,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
         {
             get
             {
-                return AngleUnits.Degree;
+                return AngleUnits.Degrees;
             }
         }
 

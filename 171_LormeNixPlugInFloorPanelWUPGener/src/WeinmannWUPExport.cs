@@ -250,7 +250,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
             {
                 AddException(new Exception(), "CalculatePanelTransformation-No Joist.", floorPanel.EntityTypeName, "", floorPanel.EntityName);
             }
-            if (errors.HasFlag(TransformationErrors.PanelHasNormalEdges))
+            if (errors.HasFlag(TransformationErrors.NoParallelTruss))
             {
                 AddException(new Exception(), "CalculatePanelTransformation-Panel has no edges that are parallel with joists/trusses.", floorPanel.EntityTypeName, "", floorPanel.EntityName);
             }

@@ -59,7 +59,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 if (IsLicenced())
                     return RenreRioPlacement.kSHOP_DRAWINGS;
                 else
-                    return RenreRioPlacement.kNONE;
+                    return RenreRioPlacement.None;
             }
         }
         public void DoMirror(IJobPortal jobPortal)
@@ -100,7 +100,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 StatusForm form = new StatusForm(this);
                 // With start-at-mouse, the form centers on its parent; otherwise its placement is
                 // handled by WindowSaver and the parent window is brought forward first.
-                if (LormeNix.DisplayProperties.ProgramSettings.ViewProperties.DialogDisplaySetting == DialogDisplaySetting.kStartAtMouse)
+                if (LormeNix.DisplayProperties.ProgramSettings.ViewProperties.DialogDisplaySetting == DialogDisplaySetting.CenterOnParent)
                 {
                     form.StartPosition = FormStartPosition.CenterParent;
                 }

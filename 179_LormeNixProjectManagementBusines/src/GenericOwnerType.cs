@@ -13,7 +13,5 @@ namespace LormeNix.ProjectManagement.BusinessEntities
         // (part 182) writes them; appended, 6 left to the group's record (GroupWrapper writes 6).
         OrderTransaction = 5,
         Project = 7,
-        // The name the group ribbon's copy audit (part 182) gives the order transaction's record.
-        Transaction = OrderTransaction
     }
 }

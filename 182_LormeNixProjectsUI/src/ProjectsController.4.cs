@@ -232,7 +232,7 @@ namespace LormeNix.Projects.UI
                     if(!currentLevelLock.IsEditLock) // somehow our current level lock has been released...
                     {
                         MessageBoxEx.ShowInformationMessage(string.Format(LormeNix.Fusion.Resources.Resource.SoftLocking_UnsavedData_Msg, 
-                            currentLevelLock.LockInfo), MessageBoxEx.MessageBoxExButton.Ok);
+                            currentLevelLock.LockInfo), MessageBoxEx.MessageBoxExButton.OK);
                     }
                     else
                     {

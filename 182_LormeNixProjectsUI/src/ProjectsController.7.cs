@@ -446,7 +446,7 @@ namespace LormeNix.Projects.UI
                     flushList.Add(loop.Id);
                     // Version transactions belonging to this project (matched by database id) are
                     // flushed along with the project.
-                    var vt = cache.Where<OrderTransaction>(ot => ot.ParentTransactionType == ParentTransactionType.VersionTransaction).ToArray();
+                    var vt = cache.Where<OrderTransaction>(ot => ot.ParentTransactionType == ParentTransactionType.Version).ToArray();
                     if (vt.Any())
                     {
                         foreach (var vtLoop in vt.Where(vt => vt.ProjectDbId == project.DatabaseId))

@@ -234,7 +234,7 @@ namespace LormeNix.Projects.UI
                 // before it clears the field. The reload runs only when the lock is now an edit
                 // lock and was not acquired before, for example a keep-editing lock that has just
                 // turned into an edit lock.
-                if (_currentLevelLock.IsEditLock && !_previousLockResult.Value.HasFlag(LockResult.Acquired))
+                if (_currentLevelLock.IsEditLock && !_previousLockResult.Value.HasFlag(LockResult.EditLock))
                 {
                     // if it is a project then refresh the full Project because 
                     // other transaction may have been added by another user
@@ -429,7 +429,7 @@ namespace LormeNix.Projects.UI
                     {
                         // Export-locked transactions are not realized from their shallow load
                         // before the clone is refreshed.
-                        if (_currentLevelLock.LockResult.HasFlag(LockResult.Export) == false)
+                        if (_currentLevelLock.LockResult.HasFlag(LockResult.ExportLock) == false)
                         {
                             _orderTransactionManagerBC.RealizeShallowLoadedOrderTransaction(CachedCurrentOrderTransaction);
                         }

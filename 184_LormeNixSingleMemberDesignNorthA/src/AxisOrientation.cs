@@ -9,7 +9,5 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         Undefined,
         AlongMaterialDepth,
         AlongMaterialSinglePlyWidth,
-        None = Undefined,
-        AlongMaterialWidth = AlongMaterialSinglePlyWidth
     }
 }

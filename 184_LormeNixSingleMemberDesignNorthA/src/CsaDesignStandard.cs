@@ -1710,7 +1710,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             {
                 string support = (isSupport) ? " for support" : string.Empty;
                 notes.Add(Note.NewInstance(string.Format("Qr{0}={1} lbs (phi={2}, Fcp={3} psi, Ab={4} in^2, KB={5}, KZcp={6})", support, Qr, phi, Fcp / 144.0, Ab * 144.0, KB, KZcp),
-                                                                                                    true, false, DesignNoteMessageType.Information));
+                                                                                                    true, false, DesignNoteMessageType.Info));
             }
         }
 
@@ -1755,7 +1755,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             {
                 traceNotes.Add(Note.NewInstance(string.Format("Pr={0} lbs (pliesFactor={1:0.00}, phi={2:0.00}, Fc={3} psi, A={4:0.00} in^2, Kz={5:0.00}, Kc={6:0.0000})",
                                                     Pr, multiPlyFactor, phi, MemberDesignUtilities.TRACE_PsfToPsi(Fc), A * 144, Kz, Kc),
-                                      true, false, DesignNoteMessageType.Information));
+                                      true, false, DesignNoteMessageType.Info));
             }
         }
 
@@ -1873,7 +1873,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             {
                 traceNotes.Add(Note.NewInstance(string.Format("Tr={0} lbs (phi={1:0.00}, Ft={2} psi, An={3:0.00} in^2, Kz={4:0.00})",
                                                                                         Tr, phi, Ft / 144, An * 144, Kz),
-                                                                                     true, false, DesignNoteMessageType.Information));
+                                                                                     true, false, DesignNoteMessageType.Info));
             }
         }
         
@@ -1901,7 +1901,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             {
                 traceNotes.Add(Note.NewInstance(string.Format("Ft={0} psi (ft={1} psi, Kd={2:0.00}, Kh={3:0.00}, Kst={4:0.00}, Kt={5:0.00})",
                                                                                 MemberDesignUtilities.TRACE_PsfToPsi(Ft), MemberDesignUtilities.TRACE_PsfToPsi(ft), Kd, Kh, Kst, Kt),
-                                                                             true, false, DesignNoteMessageType.Information));
+                                                                             true, false, DesignNoteMessageType.Info));
             }
         }
         

@@ -101,7 +101,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             // 7.3.4.2
             double KZc = 1.0;
             // With no axial axis no compression size adjustment applies and KZc stays 1.0.
-            if (axialAxis != AxisOrientation.None)
+            if (axialAxis != AxisOrientation.Undefined)
             {
                 bool isCompalongDepth = axialAxis == AxisOrientation.AlongMaterialDepth;
                 // A rotated member swaps which cross-section dimension lies along the compression

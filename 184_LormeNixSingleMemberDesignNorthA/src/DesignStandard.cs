@@ -321,7 +321,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                         Strings.Text(MemberDesignStrings.LblSlendernessRatioWasExceeded),
                         true,
                         true,
-                        DesignNoteMessageType.Information);
+                        DesignNoteMessageType.Info);
                 }
 
                 return slendernessRatioExceeded;

@@ -219,8 +219,8 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             var depth = product.MaterialDetails.MaterialDepth(LengthMeasurementUnit.DecimalFeet);
             // On a tie, the width is taken as the strong axis.
             bool widthIsStrongerThanDepth = width >= depth;
-            strongAxis = widthIsStrongerThanDepth ? AxisOrientation.AlongMaterialWidth : AxisOrientation.AlongMaterialDepth;
-            weakAxis = widthIsStrongerThanDepth ? AxisOrientation.AlongMaterialDepth : AxisOrientation.AlongMaterialWidth;
+            strongAxis = widthIsStrongerThanDepth ? AxisOrientation.AlongMaterialSinglePlyWidth : AxisOrientation.AlongMaterialDepth;
+            weakAxis = widthIsStrongerThanDepth ? AxisOrientation.AlongMaterialDepth : AxisOrientation.AlongMaterialSinglePlyWidth;
         }
 
         internal static double ProductAxisDistance(ProductProperties productProperties, bool isRotated)
@@ -419,12 +419,12 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
             foreach (var load in loads.GetConcentratedLoads())
             {
-                if (load.LoadApplication.LoadLocation == MemberLoadLocation.BackFace)
+                if (load.LoadApplication.LoadLocation == MemberLoadLocation.BackSide)
                 {
                     var newLoad = new ConcentratedLoad(load);
                     backSideConcentratedLoad.Add(newLoad);
                 }
-                else if (load.LoadApplication.LoadLocation == MemberLoadLocation.FrontFace)
+                else if (load.LoadApplication.LoadLocation == MemberLoadLocation.FrontSide)
                 {
                     var newLoad = new ConcentratedLoad(load);
                     frontSideConcentratedLoad.Add(newLoad);
@@ -433,12 +433,12 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
             foreach (var load in loads.GetDistributedLoads())
             {
-                if (load.LoadApplication.LoadLocation == MemberLoadLocation.BackFace)
+                if (load.LoadApplication.LoadLocation == MemberLoadLocation.BackSide)
                 {
                     var newLoad = new DistributedLoad(load);
                     backSideDistributedLoad.Add(newLoad);
                 }
-                else if (load.LoadApplication.LoadLocation == MemberLoadLocation.FrontFace)
+                else if (load.LoadApplication.LoadLocation == MemberLoadLocation.FrontSide)
                 {
                     var newLoad = new DistributedLoad(load);
                     frontSideDistributedLoad.Add(newLoad);
@@ -791,11 +791,11 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
         private static bool IsLoadOnCorrectFace(ISupportedConnection conn, bool front)
         {
-            if (conn.LoadFace == MemberLoadLocation.FrontFace && front)
+            if (conn.LoadFace == MemberLoadLocation.FrontSide && front)
             {
                 return true;
             }
-            else if (conn.LoadFace == MemberLoadLocation.BackFace && !front)
+            else if (conn.LoadFace == MemberLoadLocation.BackSide && !front)
             {
                 return true;
             }

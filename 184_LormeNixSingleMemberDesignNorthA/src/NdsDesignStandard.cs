@@ -614,7 +614,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 		{
 			// With no axis design values the ratio stays NaN, and NaN carries through FcE and Cp.
 			double axialSlenderness = double.NaN;
-			if (productProperties.AxisDesignValues != AxisOrientation.None)
+			if (productProperties.AxisDesignValues != AxisOrientation.Undefined)
 			{
 				double axisLength = length;
 				double axisDistance = MemberDesignUtilities.ProductAxisDistance(productProperties, false);
@@ -761,7 +761,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			// Multiplying by 12 gives the spacing in inches, and the cast truncates it.
 			int spacing = (int)(fastenersPerFoot * 12f);
 			PlyToPlyConnectorsTrace(fastener.Name, groupActionFactor, initialLateralDesignValue);
-			return Lormenix.Design.ConnectionResults.NewInstance(fastener.Name, rows, spacing, LengthMeasurementUnit.Inches, Lormenix.Design.FastenerPattern.Regular);
+			return Lormenix.Design.ConnectionResults.NewInstance(fastener.Name, rows, spacing, LengthMeasurementUnit.Inches, Lormenix.Design.FastenerPattern.Aligned);
 		}
 
 		internal override double GetPlyToPlyFastenerCapacity(IFastener fastener, ProductProperties productProperties, Lormenix.Design.IHorizontalMemberPayload payload, ForceMeasurementUnit forceUnits)

@@ -88,7 +88,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 		protected ProductProperties(IProduct product, IHorizontalMemberPayload payload)
 		{
 			StartProductPropertiesTrace();
-			AxisOrientation axis = product.IsRotated ? AxisOrientation.AlongMaterialWidth : AxisOrientation.AlongMaterialDepth;
+			AxisOrientation axis = product.IsRotated ? AxisOrientation.AlongMaterialSinglePlyWidth : AxisOrientation.AlongMaterialDepth;
 			Init(product, payload, axis);
 			// Composite EI is only computed for horizontal payloads. Vertical members leave it at
 			// zero until SetCompositeEI is called.
@@ -324,10 +324,10 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			IRectangularShapeEWPPropertiesNA ewpPropsNA = rectangularEwpProps as IRectangularShapeEWPPropertiesNA;
 			// An explicit structural group wins. The name matching below only runs when the group
 			// is missing or None.
-			if (ewpPropsNA != null && ewpPropsNA.StructuralGroup != StructuralGroupValues.None)
+			if (ewpPropsNA != null && ewpPropsNA.StructuralGroup != StructuralGroupValues.UNDEF)
 			{
-				IsGlulam = ewpPropsNA.StructuralGroup == StructuralGroupValues.Glulam;
-				IsParallam = ewpPropsNA.StructuralGroup == StructuralGroupValues.Parallam;
+				IsGlulam = ewpPropsNA.StructuralGroup == StructuralGroupValues.GLULAM;
+				IsParallam = ewpPropsNA.StructuralGroup == StructuralGroupValues.PSL;
 				IsLVL = ewpPropsNA.StructuralGroup == StructuralGroupValues.LVL;
 				IsLSL = ewpPropsNA.StructuralGroup == StructuralGroupValues.LSL;
 			}

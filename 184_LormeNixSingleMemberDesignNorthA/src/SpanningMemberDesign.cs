@@ -155,7 +155,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				// The indices in the note are the 1-based positions of supports whose nodes are
 				// all removed.
 				string idIndicesString = string.Join(", ", removedSupportIndices.Select(i => i.ToString()));
-				Note removedSupportNode = Note.NewInstance(string.Format(Strings.Text(MemberDesignStrings.RemovedSupportNodesNotConsidered), idIndicesString), true, true, DesignNoteMessageType.WARNING);
+				Note removedSupportNode = Note.NewInstance(string.Format(Strings.Text(MemberDesignStrings.RemovedSupportNodesNotConsidered), idIndicesString), true, true, DesignNoteMessageType.Warning);
 				builder.AddNote(removedSupportNode);
 			}
 
@@ -175,7 +175,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 					csaRafterNote += csaRafterContinousSupportNote;
 				}
 
-				builder.AddNote(Note.NewInstance(csaRafterNote, true, true, DesignNoteMessageType.INFORMATION));
+				builder.AddNote(Note.NewInstance(csaRafterNote, true, true, DesignNoteMessageType.Info));
 			}
 
 			builder.SetProduct(productProperties.Product);
@@ -200,17 +200,17 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 					// set adds its own warning instead.
 					if (!shear.TaperNoteForReviewRequired & !shear.TaperNoteNotMeetingCriteria)
 					{
-						builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.TaperCutMeetsCriteria), true, true, DesignNoteMessageType.WARNING));
+						builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.TaperCutMeetsCriteria), true, true, DesignNoteMessageType.Warning));
 					}
 
 					if (shear.TaperNoteNotMeetingCriteria)
 					{
-						builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.TaperCutDoesNotMeetCriteria), true, true, DesignNoteMessageType.WARNING));
+						builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.TaperCutDoesNotMeetCriteria), true, true, DesignNoteMessageType.Warning));
 					}
 
 					if (shear.TaperNoteForReviewRequired)
 					{
-						builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.TaperCutForReview), true, true, DesignNoteMessageType.WARNING));
+						builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.TaperCutForReview), true, true, DesignNoteMessageType.Warning));
 					}
 				}
 			}
@@ -241,7 +241,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				{
 					string calculatedLSF = maxMomentCapacityFactor.ToString("F2", System.Globalization.CultureInfo.InvariantCulture);
 					string note = designStandard is NdsDesignStandard ? string.Format(Strings.Text(MemberDesignStrings.LsfUsedNote_NDS), calculatedLSF) : string.Format(Strings.Text(MemberDesignStrings.LsfUsedNote_CSA), calculatedLSF);
-					builder.AddNote(Note.NewInstance(note, true, true, DesignNoteMessageType.INFORMATION));
+					builder.AddNote(Note.NewInstance(note, true, true, DesignNoteMessageType.Info));
 				}
 			}
 
@@ -258,7 +258,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 					string calculatedLSF = minMomentCapacityFactor.ToString("F2", System.Globalization.CultureInfo.InvariantCulture);
 					string note = designStandard is NdsDesignStandard ? string.Format(Strings.Text(MemberDesignStrings.LsfUsedNote_NDS_Negative), calculatedLSF) : string.Format(Strings.Text(MemberDesignStrings.LsfUsedNote_CSA_Negative), calculatedLSF);
 
-					builder.AddNote(Note.NewInstance(note, true, true, DesignNoteMessageType.INFORMATION));
+					builder.AddNote(Note.NewInstance(note, true, true, DesignNoteMessageType.Info));
 				}
 			}
 
@@ -422,11 +422,11 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				// instead of one quoting a value.
 				if (Math.Abs(allowableCantileverDeflection) < FragmentUtility.ToleranceDistance_Feet)
 				{
-					builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.CantileverDeflectionCriteriaCheckWarning), true, true, DesignNoteMessageType.WARNING));
+					builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.CantileverDeflectionCriteriaCheckWarning), true, true, DesignNoteMessageType.Warning));
 				}
 				else
 				{
-					builder.AddNote(Note.NewInstance(GetCantileverDeflectionNote(payload), true, true, DesignNoteMessageType.WARNING));
+					builder.AddNote(Note.NewInstance(GetCantileverDeflectionNote(payload), true, true, DesignNoteMessageType.Warning));
 				}
 			}
 
@@ -469,12 +469,12 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
 			// A reinforcement note is added for each end that needs reinforcement, whatever the
 			// material.
-			if (cantileverLeftReinforcement.Type != CantileverReinforcementType.NONE)
+			if (cantileverLeftReinforcement.Type != CantileverReinforcementType.None)
 			{
 				AddCantileverReinforcementNote(builder, cantileverLeftReinforcement.Type, true, cantileverLeftReinforcement.Length(LengthMeasurementUnit.INCH));
 			}
 
-			if (cantileverRightReinforcement.Type != CantileverReinforcementType.NONE)
+			if (cantileverRightReinforcement.Type != CantileverReinforcementType.None)
 			{
 				AddCantileverReinforcementNote(builder, cantileverRightReinforcement.Type, false, cantileverRightReinforcement.Length(LengthMeasurementUnit.INCH));
 			}
@@ -537,11 +537,11 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			{
 				foreach (var load in payload.Loads.GetConcentratedLoads())
 				{
-					if (load.LoadApplication.LoadLocation == MemberLoadLocation.BOT)
+					if (load.LoadApplication.LoadLocation == MemberLoadLocation.Bottom)
 					{
 						botLoads.Add(load);
 					}
-					else if (load.LoadApplication.LoadLocation == MemberLoadLocation.TOP)
+					else if (load.LoadApplication.LoadLocation == MemberLoadLocation.Top)
 					{
 						topLoads.Add(load);
 					}
@@ -609,7 +609,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			var locInUnitDisplay = UnitsAPI.ConvertToExternal(UnitsAPI.ConvertToInternal(location, LengthMeasurementUnit.FOOT), inUnitDisplay);
 
 			// The limit is shown in pounds as a raw number with " lbs" added.
-			return Note.NewInstance(string.Format(Strings.Text(MemberDesignStrings.ConcentratedLoadForMultiplePlyExceeds), label, locInUnitDisplay, load + " lbs"), true, true, DesignNoteMessageType.ERROR);
+			return Note.NewInstance(string.Format(Strings.Text(MemberDesignStrings.ConcentratedLoadForMultiplePlyExceeds), label, locInUnitDisplay, load + " lbs"), true, true, DesignNoteMessageType.Error);
 		}
 
 		private static void AddCantileverReinforcementNote(HorizontalSpanningSolutionBuilder builder, CantileverReinforcementType cantReinforcementType, bool atLeftEnd, float reinforcementLength)
@@ -635,7 +635,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				note = string.Format(Strings.Text(MemberDesignStrings.SingleSidesCantileverReinforcementString), reinforcementSides, loc, reinforcementLengthInDisplayUnit);
 			}
 
-			builder.AddNote(Note.NewInstance(note, true, true, DesignNoteMessageType.INFORMATION));
+			builder.AddNote(Note.NewInstance(note, true, true, DesignNoteMessageType.Info));
 		}
 
 		[SuppressMessage(Constants.GlobalizationRuleCategory, Constants.CA1305AlwaysSuppress, Justification = Constants.InvariantStringJustification)]
@@ -682,12 +682,12 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			if (minWidth > 0 && minWidth < productProperties.Width)
 			{
 				builder.PassMaxPliesCheck = false;
-				builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.MaximumPliesExceeded), true, true, DesignNoteMessageType.ERROR));
+				builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.MaximumPliesExceeded), true, true, DesignNoteMessageType.Error));
 			}
 			else if (productProperties.Plies > maxPlies)
 			{
 				builder.PassMaxPliesCheck = false;
-				builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.MaximumPliesExceeded), true, true, DesignNoteMessageType.ERROR));
+				builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.MaximumPliesExceeded), true, true, DesignNoteMessageType.Error));
 			}
 		}
 
@@ -793,19 +793,19 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
 					GetPlyToPlySpacingInfoBasedOnLumber(productProperties, fastener, out float fastenerMinSpacing, out float fastenerSpacingPerp, out float fastenerEndDistance, out float fastenerEdgeDistance);
 
-					if (fastener.TypeFastener == PreferredFastener.NAIL && productProperties.Plies > 2)
+					if (fastener.TypeFastener == PreferredFastener.Nail && productProperties.Plies > 2)
 					{
 						// Nails through more than two plies use double the minimum spacing. This
 						// matches the per-interface multiplication of the nail count.
 						fastenerMinSpacing *= 2;
 					}
 
-					int rows = fastener.TypeFastener == PreferredFastener.NAIL ? minimumNumberOfRowsForNails : minimumNumberOfRowsForScrews;
+					int rows = fastener.TypeFastener == PreferredFastener.Nail ? minimumNumberOfRowsForNails : minimumNumberOfRowsForScrews;
 					// The upper row count is how many rows fit across the depth between the two
 					// edge distances. Nails get only 70 % of that. For example, depth 11.875 in,
 					// edge 0.5 in and perpendicular spacing 1 in give (10.875 / 1) + 1 = 11.875
 					// rows, which is 8.3 for nails and truncates to 8.
-					float maxRows = fastener.TypeFastener == PreferredFastener.NAIL ? 7f / 10f * ((depth - 2 * fastenerEdgeDistance) / fastenerSpacingPerp + 1) : ((depth - 2 * fastenerEdgeDistance) / fastenerSpacingPerp + 1f);
+					float maxRows = fastener.TypeFastener == PreferredFastener.Nail ? 7f / 10f * ((depth - 2 * fastenerEdgeDistance) / fastenerSpacingPerp + 1) : ((depth - 2 * fastenerEdgeDistance) / fastenerSpacingPerp + 1f);
 					// At least one row is always allowed. Truncating to int drops partial rows.
 					int maxRowsInt = maxRows > 1 ? (int)maxRows : 1;
 
@@ -814,7 +814,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 					// fastener adds no solution. A smaller value makes Enumerable.Range throw,
 					// because the count would be negative.
 					int[] rowsVariations = Enumerable.Range(rows, maxRowsInt - rows + 1).ToArray();
-					float maxSpacing = fastener.TypeFastener == PreferredFastener.NAIL ? 12 : 24;
+					float maxSpacing = fastener.TypeFastener == PreferredFastener.Nail ? 12 : 24;
 
 					foreach (var rowCount in rowsVariations)
 					{
@@ -871,8 +871,8 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				if (!realSolutionExists)
 				{
 					// Fall back to an empty nail result when no fastener gives a valid spacing
-					FastenerResults noResultsFastenerResults = FastenerResults.NewInstance(null, 0, 0, LengthMeasurementUnit.INCH, FastenerPattern.NONE, 0, transferLoad, loadDurationFactor, 0, 0, 0, 0, LineLoadMeasurementUnit.POUNDPERFOOT, ForceMeasurementUnit.POUND);
-					connectorResultsPerFastenerTypeCollectionTemp.AddPlyToPlySolutions(PreferredFastener.NAIL, PreferredManufacturer.MATCH, noResultsFastenerResults);
+					FastenerResults noResultsFastenerResults = FastenerResults.NewInstance(null, 0, 0, LengthMeasurementUnit.INCH, FastenerPattern.NoPattern, 0, transferLoad, loadDurationFactor, 0, 0, 0, 0, LineLoadMeasurementUnit.POUNDPERFOOT, ForceMeasurementUnit.POUND);
+					connectorResultsPerFastenerTypeCollectionTemp.AddPlyToPlySolutions(PreferredFastener.Nail, PreferredManufacturer.MATCH, noResultsFastenerResults);
 				}
 
 				// Any zone without a usable fastener makes the whole member report that no valid
@@ -905,11 +905,11 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
 			if (!sectionSolutions.Any() || !validFasteners)
 			{
-				builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.NoValidFastenersFound), true, true, DesignNoteMessageType.INFORMATION));
+				builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.NoValidFastenersFound), true, true, DesignNoteMessageType.Info));
 				
 				if (payload.AvoidLaminationAtHangerLocation)
 				{
-					builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.NotRecommendedWhenLessThanOneWidth), true, true, DesignNoteMessageType.INFORMATION));
+					builder.AddNote(Note.NewInstance(Strings.Text(MemberDesignStrings.NotRecommendedWhenLessThanOneWidth), true, true, DesignNoteMessageType.Info));
 				}
 			}
 
@@ -1045,7 +1045,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 		private static int CalculateSingleZoneQuantityForPlyToPly(IFastener fastener, int plies, float actualQuantity, float zoneLength, int rows)
 		{
 			float current;
-			if (plies > 2 && fastener.TypeFastener == PreferredFastener.NAIL)
+			if (plies > 2 && fastener.TypeFastener == PreferredFastener.Nail)
 			{
 				// With more than two plies, nails only join neighbouring plies, so the count is
 				// multiplied by the plies - 1 interfaces. For example, 4 plies need 3 sets.
@@ -1064,7 +1064,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
 		private static void CreateAndAddFastenerSolutionToCollection(ConnectorResultsPerFastenerTypeCollection fastenerSolutionsCollection, IFastener fastener, int rows, float requiredSpacing, int groupZoneQuantity, float transferLoad, float loadDurationFactor, float fastenerCapacity, float spacingPerp, float endDistance, float edgeDistance, ref bool solutionSelected /* By Reference */)
 		{
-			FastenerResults resultsForFastener = FastenerResults.NewInstance(fastener, rows, requiredSpacing, LengthMeasurementUnit.INCH, FastenerPattern.NONE, groupZoneQuantity, transferLoad, loadDurationFactor, fastenerCapacity, spacingPerp, endDistance, edgeDistance, LineLoadMeasurementUnit.POUNDPERFOOT, ForceMeasurementUnit.POUND);
+			FastenerResults resultsForFastener = FastenerResults.NewInstance(fastener, rows, requiredSpacing, LengthMeasurementUnit.INCH, FastenerPattern.NoPattern, groupZoneQuantity, transferLoad, loadDurationFactor, fastenerCapacity, spacingPerp, endDistance, edgeDistance, LineLoadMeasurementUnit.POUNDPERFOOT, ForceMeasurementUnit.POUND);
 			// The ref flag is shared across every fastener and row count of a zone. Only the first
 			// solution added is marked Selected, so the order of PlyToPlyFastenerConsiderList and
 			// the ascending row order decide the preselected pattern.
@@ -1080,7 +1080,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 		private static string GetCantileverDeflectionNote(IHorizontalMemberPayload payload)
 		{
 			ExternalUnit<LengthMeasurementUnit> externalUnit = ApplicationDisplaySettings.DisplayUnits.GetExternalUnit<LengthMeasurementUnit>("Small");
-			UnitFormatHint<LengthMeasurementUnit> displayHint = new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.FRACTIONINCH };
+			UnitFormatHint<LengthMeasurementUnit> displayHint = new UnitFormatHint<LengthMeasurementUnit>() { UnitDisplayFormat = DisplayFormat.ValueWithMeasurementUnitSymbol };
 			displayHint.UnitFormatId = "FractionalInches";
 
 			ExternalUnit<LengthMeasurementUnit> defaultWholeUnit = UnitsAPI.Instance.CurrentUnitScheme.GetExternalUnit<LengthMeasurementUnit>("Small");
@@ -1893,7 +1893,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				{
 					if (deadDeflection != null)
 					{
-						float deadFactor = controllingDeflectionIdentifier.Definition.LoadCaseFactor(LoadCase.DEAD);
+						float deadFactor = controllingDeflectionIdentifier.Definition.LoadCaseFactor(LoadCase.Dead);
 						effectiveDeflectionDiagram = RemoveDeadFromDiagram(solution.Deflection, deadDeflection, deadFactor);
 						effectiveShearDiagram = RemoveDeadFromDiagram(solution.Shear, deadShear, deadFactor);
 					}
@@ -1969,7 +1969,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
 					if ((consideration == DeflectionConsideration.BARELL || consideration == DeflectionConsideration.LLOCATION) && deadDeflection != null)
 					{
-						float deadFactor = loadResult.LoadIdentifier.Definition.LoadCaseFactor(LoadCase.DEAD);
+						float deadFactor = loadResult.LoadIdentifier.Definition.LoadCaseFactor(LoadCase.Dead);
 						solutionDeflection = RemoveDeadFromDiagram(loadResult.LoadObject.Deflection, deadDeflection, deadFactor);
 						solutionShear = RemoveDeadFromDiagram(loadResult.LoadObject.Shear, deadShear, deadFactor);
 						Diagram<Polynomial> tempMomentDiagram = RemoveDeadFromDiagram(loadResult.LoadObject.Moment, deadMoment, deadFactor);
@@ -2131,11 +2131,11 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
 			// Live-only means the live factor is at least 0.01 and the dead, snow, wind and roof
 			// live factors are at most 0.01.
-			return !(definition.LoadCaseFactor(LoadCase.LIVE) < 0.01)
-				&& !(definition.LoadCaseFactor(LoadCase.DEAD) > 0.01)
-				&& !(definition.LoadCaseFactor(LoadCase.SNOW) > 0.01)
-				&& !(definition.LoadCaseFactor(LoadCase.WIND) > 0.01)
-				&& !(definition.LoadCaseFactor(LoadCase.ROOFLIVE) > 0.01);
+			return !(definition.LoadCaseFactor(LoadCase.Live) < 0.01)
+				&& !(definition.LoadCaseFactor(LoadCase.Dead) > 0.01)
+				&& !(definition.LoadCaseFactor(LoadCase.Snow) > 0.01)
+				&& !(definition.LoadCaseFactor(LoadCase.Wind) > 0.01)
+				&& !(definition.LoadCaseFactor(LoadCase.LiveRoof) > 0.01);
 		}
 
 		private static void GetDeflectionResultsForLoadCombination(LoadingResult<LoadCombinationIdentifier, AnalysisSolution> loadingResult, SpanningDesignParameters parameters, ProductProperties productProperties, DeflectionConsideration consideration, DeflectionType deflectionType, float weightRatio, float spacingRatio, float eiRatio, float wfDead, LoadDurationFactors loadDurationFactors, float cantileverLimit, float cantileverRatio, float spanLimit, float spanRatio, float hugeDeflection, float allowableCantileverDeflection, Diagram<Polynomial> deflectionDiagram, Diagram<Polynomial> shearDiagram, Diagram<Polynomial> positiveMomentDiagram, Diagram<Polynomial> negativeMomentDiagram, out AnalysisResultInspection.WorstCaseDeflection curWorstCantileverSpan, out AnalysisResultInspection.WorstCaseDeflection curWorstCantileverRatio, out AnalysisResultInspection.WorstCaseDeflection curWorstNonCantileverSpan, out AnalysisResultInspection.WorstCaseDeflection curWorstNonCantileverRatio)
@@ -2522,7 +2522,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			var webStiffenerProximityLoadAdditionUtility = new WebStiffenerProximityLoadAdditionUtility(concentratedMap, concentratedLocations);
 			// Loads within 3 in along the member, scaled to horizontal by cos(slope), are combined
 			// before checking.
-			return webStiffenerProximityLoadAdditionUtility.CombineWorstLoadsWithinDistance(CombineConcentratedLoadTolerance * cosSlope, designStandard, provider, cosSlope, LoadApplicationDirection.RIGHT);
+			return webStiffenerProximityLoadAdditionUtility.CombineWorstLoadsWithinDistance(CombineConcentratedLoadTolerance * cosSlope, designStandard, provider, cosSlope, LoadApplicationDirection.Normal);
 		}
 
 		private static void GetConcentratedLoadsForWebstiffeners(ILoadingContainer loads, float cosSlope, IEnumerable<ISupport> supports, IEnumerable<ISupport> passThruSupports, out MultiMap<LoadFragmentIdentifier, OrientedConcentratedLoad> concentratedMap, out List<float> concentratedLocations)
@@ -2535,14 +2535,14 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				LoadFragmentIdentifier identifier;
 				float location;
 				float force;
-				ProximityLoadAdditionUtility.IdentifyConcentratedLoad(load, cosSlope, LoadApplicationDirection.RIGHT, out identifier, out location, out force);
+				ProximityLoadAdditionUtility.IdentifyConcentratedLoad(load, cosSlope, LoadApplicationDirection.Normal, out identifier, out location, out force);
 
 				var supportFeedingLoad = MemberDesignUtilities.FindSupportUnderLocation(location, supports);
 				// Loads sitting over a support go straight into the bearing, so they get no load
 				// stiffener.
 				if (supportFeedingLoad == null)
 				{
-					var concentratedLoad = new OrientedConcentratedLoad(location, force, LoadApplicationDirection.RIGHT, load.Source, load.SourceID, load.LoadSourceType);
+					var concentratedLoad = new OrientedConcentratedLoad(location, force, LoadApplicationDirection.Normal, load.Source, load.SourceID, load.LoadSourceType);
 
 					concentratedMap.Add(identifier, concentratedLoad);
 					// Locations within the tolerance are recorded only once; every load is still
@@ -2606,7 +2606,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 					}
 
 					var bearingLength = supportAtReaction.End(LengthMeasurementUnit.FOOT) - supportAtReaction.Start(LengthMeasurementUnit.FOOT);
-					var supportLocation = isCantileverReaction ? SupportLocation.END : SupportLocation.INTERIOR;
+					var supportLocation = isCantileverReaction ? SupportLocation.End : SupportLocation.Intermediate;
 
 					// The critical reaction for this bearing length and support location is scaled
 					// by the duration factor. For example, a 1.15 factor on a 1000 lb critical

@@ -4,8 +4,5 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
     {
         End,
         Intermediate,
-        Interior = Intermediate,
-        END = End,
-        INTERIOR = Intermediate
     }
 }

@@ -31,7 +31,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         /// Static note fields hold one shared instance that is handed out on every use, unlike the
         /// methods below, which create a new note per call.
         /// </summary>
-        internal static Note OnlyWebStiffenerSupportConsidered = Note.NewInstance(Strings.Text(MemberDesignStrings.OnlyWebStiffenerSupportConsidered), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Information);
+        internal static Note OnlyWebStiffenerSupportConsidered = Note.NewInstance(Strings.Text(MemberDesignStrings.OnlyWebStiffenerSupportConsidered), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Info);
 
         static readonly string bearingCapacityReductionText = Strings.Text(MemberDesignStrings.Q_PrimeRNotesIntro_NewFormat_ConditionPass);
         static readonly string bearingCapacityReductionText_ConditionFail = Strings.Text(MemberDesignStrings.Q_PrimeRNotesIntro_NewFormat_ConditionFail);
@@ -60,22 +60,22 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         /// </summary>
         internal static Note BearingLengthWithoutWebStiffener(float requiredBearingLengthInFt)
         {
-            return Note.NewInstance(FormatLengthString_Feet(bearingLengthWithoutWebStiffener, requiredBearingLengthInFt), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Information);
+            return Note.NewInstance(FormatLengthString_Feet(bearingLengthWithoutWebStiffener, requiredBearingLengthInFt), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Info);
         }
 
         internal static Note NotDesingingSupportingMembers()
         {
-            return Note.NewInstance(notDesigningSupportingString, isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Information);
+            return Note.NewInstance(notDesigningSupportingString, isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Info);
         }
 
         internal static Note BearingLengthWithWebStiffener(float requiredBearingLengthInFt)
         {
-            return Note.NewInstance(FormatLengthString_Feet(bearingLengthWithWebStiffener, requiredBearingLengthInFt), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Information);
+            return Note.NewInstance(FormatLengthString_Feet(bearingLengthWithWebStiffener, requiredBearingLengthInFt), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Info);
         }
 
         internal static Note BearingLengthsWithAndWithoutWebStiffenersEqual(float requiredBearingLengthInFt)
         {
-            return Note.NewInstance(FormatLengthString_Feet(bearingLengthsWithAndWithoutWebStiffenersEqual, requiredBearingLengthInFt), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Information);
+            return Note.NewInstance(FormatLengthString_Feet(bearingLengthsWithAndWithoutWebStiffenersEqual, requiredBearingLengthInFt), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Info);
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             // reductionSupports fills the {0} placeholder of whichever intro text is chosen.
             sb.AppendFormat(utilizationPass ? bearingCapacityReductionText : bearingCapacityReductionText_ConditionFail, reductionSupports);
             sb.Append(innerSB);
-            return Note.NewInstance(sb.ToString(), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Information);
+            return Note.NewInstance(sb.ToString(), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Info);
         }
 
         internal static Note BearingLengthUnexpected(IEnumerable<int> supportNumbers)
@@ -146,13 +146,13 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             // Support numbers appear as "1, 3". An empty sequence leaves the list blank in the
             // message.
             string supportList = string.Join(", ", supportNumbers);
-            return Note.NewInstance(string.Format(bearingLengthUnexpected, supportList), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Information);
+            return Note.NewInstance(string.Format(bearingLengthUnexpected, supportList), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Info);
         }
 
         internal static Note BearingHasHangingPly(IEnumerable<int> supportNumbers)
         {
             string supportList = string.Join(", ", supportNumbers);
-            return Note.NewInstance(string.Format(bearingHasHangingPly, supportList), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Information);
+            return Note.NewInstance(string.Format(bearingHasHangingPly, supportList), isStandardNote: true, showNoteOnDesigns: true, severity: DesignNoteMessageType.Info);
         }
 
         internal static Note FireWallHangerUsed()

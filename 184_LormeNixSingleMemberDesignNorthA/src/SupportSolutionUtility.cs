@@ -1315,7 +1315,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             float xStart = support.Start(LengthMeasurementUnit.Feet);
             float xEnd = support.End(LengthMeasurementUnit.Feet);
             bool isEndSupp = IsEndSupport(node, orderedNodes, xStart, xEnd, isLongSupport, this.HorizontalLength);
-            SupportLocation location = isEndSupp ? SupportLocation.End : SupportLocation.Interior;
+            SupportLocation location = isEndSupp ? SupportLocation.End : SupportLocation.Intermediate;
             if (isIJoist)
             {
                 minSupportLength = (float)this.ProductProperties.GetRequiredIJoistBearingLengthForForce(
@@ -1752,7 +1752,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                 {
                     double maxCapacityWithoutWebstiffener;
                     double tmp; //value not needed, need GetRequiredIJoistBearingLengthForForce calculation to get Max Cap Without stiffener
-                    SupportLocation location = (isEndSupport ? SupportLocation.End : SupportLocation.Interior);
+                    SupportLocation location = (isEndSupport ? SupportLocation.End : SupportLocation.Intermediate);
                     productProperties.SupportLengthAndStrength(location, SupportLengthClassification.Long,
                         WebStiffenerAtSupport.With, out maxCapacityWithoutWebstiffener, out tmp);
                     // When the long-support table has zero capacity, the medium classification is
@@ -1877,14 +1877,14 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                 LoadFragmentIdentifier fragmentIdentifier;
                 float magnitude;
                 ProximityLoadAdditionUtility.IdentifyConcentratedLoad(concentratedLoad, cosSlope,
-                    LoadApplicationDirection.Analogous, out fragmentIdentifier, out xLocation, out magnitude);
+                    LoadApplicationDirection.Normal, out fragmentIdentifier, out xLocation, out magnitude);
 
                 // Only loads within considerLoadDist (depth times cos(slope)) of some support node
                 // are kept.
                 if (supportNodes.Any(supportNode => Math.Abs(supportNode.Location(LengthMeasurementUnit.Feet) - xLocation) < considerLoadDist))
                 {
                     OrientedConcentratedLoad orientedConcentratedLoad = new OrientedConcentratedLoad(xLocation, magnitude,
-                        LoadApplicationDirection.Analogous, concentratedLoad.Source, concentratedLoad.SourceID, concentratedLoad.LoadSourceType);
+                        LoadApplicationDirection.Normal, concentratedLoad.Source, concentratedLoad.SourceID, concentratedLoad.LoadSourceType);
                     concentratedMap.Add(fragmentIdentifier, orientedConcentratedLoad);
                     // Locations are kept without duplicates, using the tolerance scaled by
                     // cos(slope).
@@ -1904,7 +1904,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         {
             // Released nodes carry no reaction and are left out. The rest are sorted by location,
             // so First and Last are the outer nodes.
-            IEnumerable<INode> orderedNodes = support.DefaultNodes.Where(n => n.Fixity != SupportFixity.Released)
+            IEnumerable<INode> orderedNodes = support.DefaultNodes.Where(n => n.Fixity != SupportFixity.Free)
                 .OrderBy(node => node.Location(LengthMeasurementUnit.Feet));
 
             //Official rule. For a pass thru support, only take the first and last nodes.

@@ -124,7 +124,7 @@ namespace LormeNix.Structure.Integration
 				const ModelDataTypes saveMode = ModelDataTypes.Defaults;
 				DefaultsSaveContent jobContent1 = new DefaultsSaveContent(job, defaults, PersistType.AllStructureJobSettings, false);
 				// Only the defaults part of the file is rewritten, as a normal save.
-				PersistenceAPI.Write(jobContent1, modelFilePath, saveMode, LormeNix.Common.BusinessEntities.WriteContextMode.NormalSaveContext);
+				PersistenceAPI.Write(jobContent1, modelFilePath, saveMode, LormeNix.Common.BusinessEntities.WriteContextMode.Full);
 			}
 		}
 		//Extract the browsable properties of a settings class

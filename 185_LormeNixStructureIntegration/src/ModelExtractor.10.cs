@@ -63,7 +63,7 @@ namespace LormeNix.Structure.Integration
                     // outline. Any other output uses the local plan polygon.
                     if (_modelCreationArgs.IsProduction)
                     {
-                        simplePiece.LocalPlanPolygon = ToSuiteCoordinates(simpleMember.BottomPolygon(Shared.BottomPlateViewSide.Outer));
+                        simplePiece.LocalPlanPolygon = ToSuiteCoordinates(simpleMember.BottomPolygon(Shared.BottomPlateViewSide.Outside));
                     }
                     else
                     {
@@ -160,7 +160,7 @@ namespace LormeNix.Structure.Integration
                             if (stripBraceMember.Properties.AppliedAgainst == AppliedAgainstSurface.Top)
                                 ((Integration.WoodWallMetalMemberPiece)piece).AppliedAgainst = Integration.WoodWallMetalMemberPiece.AppliedAgainstSurface.Top;
                             else
-                                ((Integration.WoodWallMetalMemberPiece)piece).AppliedAgainst = Integration.WoodWallMetalMemberPiece.AppliedAgainstSurface.Bottom;
+                                ((Integration.WoodWallMetalMemberPiece)piece).AppliedAgainst = Integration.WoodWallMetalMemberPiece.AppliedAgainstSurface.StudFace;
 
                             // Any reference side other than Face becomes Back.
                             if (stripBraceMember.Properties.PlacementReferenceSide == ComponentPlacementReferenceSide.Face)
@@ -191,7 +191,7 @@ namespace LormeNix.Structure.Integration
                             // output uses the entity's local plan polygon.
                             if (_modelCreationArgs.IsProduction)
                             {
-                                woodWallAreaMemberPiece.LocalPlanPolygon = ToSuiteCoordinates(sheetMember.BottomPolygon(Shared.BottomPlateViewSide.Outer));
+                                woodWallAreaMemberPiece.LocalPlanPolygon = ToSuiteCoordinates(sheetMember.BottomPolygon(Shared.BottomPlateViewSide.Outside));
                             }
                             else
                             {

@@ -319,7 +319,7 @@ namespace LormeNix.Structure.Integration
                 OriginalFileName = originalFileName;
                 AutoSaving = false; //set to false, as this class is only used when autosaving an export of trusses.
                 // Every save through this content is written as a save-as.
-                PersistType = PersistType.SaveAs;
+                PersistType = PersistType.File;
             }
 
         }

@@ -45,7 +45,7 @@ namespace LormeNix.Structure.Integration
             var exportBundleRowMember = new LormeNix.Integration.FramingModel.Implementation.FramingBundleRowMember()
             {
                 Name = bundleRowMember.EntityName,
-                RowMemberType = LormeNix.Integration.FramingModel.BundleRowMemberType.Panel,
+                RowMemberType = LormeNix.Integration.FramingModel.BundleRowMemberType.Regular,
                 PlanPolygon = ConvertFramingModelPolygon(bundleRowMember.LocalPlanPolygon),
                 ElevationPolygon = ConvertFramingModelPolygon(bundleRowMember.BundleElevationPolygon),
                 IsOnFrontLine = bundleRowMember.IsOnFrontLine,
@@ -70,11 +70,11 @@ namespace LormeNix.Structure.Integration
             }
             else if (bundleRowMember is IDummyPanel)
             {
-                exportBundleRowMember.RowMemberType = LormeNix.Integration.FramingModel.BundleRowMemberType.DummyPanel;
+                exportBundleRowMember.RowMemberType = LormeNix.Integration.FramingModel.BundleRowMemberType.DummyWall;
             }
             else if (bundleRowMember is IForkGap)
             {
-                exportBundleRowMember.RowMemberType = LormeNix.Integration.FramingModel.BundleRowMemberType.Gap;
+                exportBundleRowMember.RowMemberType = LormeNix.Integration.FramingModel.BundleRowMemberType.ForkGap;
             }
             return exportBundleRowMember;
         }

@@ -281,7 +281,7 @@ namespace LormeNix.Structure.Integration
                         float y1 = 0;
                         float z1 = 0;
                         float z2 = 0;
-                        LormeNix.Integration.FramingModel.ProfileShapeType crossSectionShape = LormeNix.Integration.FramingModel.ProfileShapeType.Circular;
+                        LormeNix.Integration.FramingModel.ProfileShapeType crossSectionShape = LormeNix.Integration.FramingModel.ProfileShapeType.Circle;
 
                         string memberLabel = member.EntityName;
 
@@ -358,9 +358,9 @@ namespace LormeNix.Structure.Integration
             switch (shape)
             {
                 case "Circular":
-                    return LormeNix.Integration.FramingModel.ProfileShapeType.Circular;
+                    return LormeNix.Integration.FramingModel.ProfileShapeType.Circle;
                 case "Rectangular":
-                    return LormeNix.Integration.FramingModel.ProfileShapeType.Rectangular;
+                    return LormeNix.Integration.FramingModel.ProfileShapeType.Rectangle;
                 case "Ellipse":
                     return LormeNix.Integration.FramingModel.ProfileShapeType.Ellipse;
                 case "Obround":
@@ -368,7 +368,7 @@ namespace LormeNix.Structure.Integration
                 case "RoundedRectangular":
                     return LormeNix.Integration.FramingModel.ProfileShapeType.RoundedRectangular;
                 default:
-                    return LormeNix.Integration.FramingModel.ProfileShapeType.Circular;
+                    return LormeNix.Integration.FramingModel.ProfileShapeType.Circle;
             }
         }
 

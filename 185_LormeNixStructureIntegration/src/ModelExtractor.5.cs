@@ -109,8 +109,8 @@ namespace LormeNix.Structure.Integration
                 // The shipping weight is read as pounds of mass and then treated as the same
                 // number of pounds-force. For example, 250 lb gives 250 lbf before the suite
                 // conversion.
-                var mass = UnitsFactory.DefaultInstance.InternalToMass(woodWall.TotalShippingWeight(),MassUnits.Pounds);
-                data.Weight = (UnitConverter.ConvertWeight(UnitsFactory.DefaultInstance.ForceToInternal(mass, ForceUnits.PoundsForce)));
+                var mass = UnitsFactory.DefaultInstance.InternalToMass(woodWall.TotalShippingWeight(),MassUnits.lb);
+                data.Weight = (UnitConverter.ConvertWeight(UnitsFactory.DefaultInstance.ForceToInternal(mass, ForceUnits.lb)));
 
                 data.ContainsStaggeredStuds = woodWall.Properties.CommonStudProps.IsStaggered;
 
@@ -135,7 +135,7 @@ namespace LormeNix.Structure.Integration
                 // same configuration flag as the identifiers above.
                 foreach (IMemberConnectionBase connection in woodWall.MemberProblem.GetSupports())
                 {
-                    if (connection.ConnectingEntityType == MemberProblemType.Truss || connection.ConnectingEntityType == MemberProblemType.WoodWall ||
+                    if (connection.ConnectingEntityType == MemberProblemType.TRUSS || connection.ConnectingEntityType == MemberProblemType.WoodWall ||
                         connection.ConnectingEntityType == MemberProblemType.RoomPolygon)
                     {
                         FPoint begPoint = connection.GetBegPoint();
@@ -345,13 +345,13 @@ namespace LormeNix.Structure.Integration
 
                 switch (entity.PanelObstructionShape)
                 {
-                    case PanelObstructionCrossSection.Square:
+                    case PanelObstructionCrossSection.Polygon:
                         {
                             obstruction = new Obstruction(startPoint, endPoint, entity.Width, entity.Depth);
                             break;
                         }
                     // Circular and any unrecognised shape pass only Depth, with no width.
-                    case PanelObstructionCrossSection.Circular:
+                    case PanelObstructionCrossSection.Circle:
                     default:
                         {
                             obstruction = new Obstruction(startPoint, endPoint, entity.Depth);

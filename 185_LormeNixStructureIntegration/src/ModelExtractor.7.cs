@@ -94,7 +94,7 @@ namespace LormeNix.Structure.Integration
                 var externalConnections = modeledTruss.Pieces.GetExternalConnections(truss.ID);
                 if (externalConnections != null)
                 {
-                    foreach (var externalConn in externalConnections.AllExternalConnections().Where(c => c.Material != null && c.Used != LormeNix.Pieces.ExternalConnectorUsage.NotUsed))
+                    foreach (var externalConn in externalConnections.AllExternalConnections().Where(c => c.Material != null && c.Used != LormeNix.Pieces.ExternalConnectorUsage.None))
                     {
                         // Connections named "NAILED", or whose material is named "NAILED", are
                         // skipped; the comparison ignores case.
@@ -155,7 +155,7 @@ namespace LormeNix.Structure.Integration
                         // later placeholder trusses.
                         if (this._trussReader == null)
                         {
-                            this._trussReader = PluginsManager.GetPluginsFromAssembly<IReader<ITrussList>>("LormeNix.ReaderWriters.Utilities.dll", PluginsManager.SearchFolder.ApplicationExecutingFolder).First();
+                            this._trussReader = PluginsManager.GetPluginsFromAssembly<IReader<ITrussList>>("LormeNix.ReaderWriters.Utilities.dll", PluginsManager.SearchFolder.Programs).First();
                         }
 
                         if (this._trussHelper == null)

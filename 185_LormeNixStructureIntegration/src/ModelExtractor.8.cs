@@ -494,7 +494,7 @@ namespace LormeNix.Structure.Integration
 		            continue;
 	            }
 
-                var isAttached = ent.Properties.TensionerAttachment == Attachment.WallFactoryFit;
+                var isAttached = ent.Properties.TensionerAttachment == Attachment.Attached;
 
                 for (int i = 0; i < ent.Properties.Tensioners; i++)
                 {

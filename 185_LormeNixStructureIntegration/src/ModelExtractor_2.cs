@@ -627,7 +627,7 @@ namespace LormeNix.Structure.Integration
                 framingBundleRow.RowMembers.Add(new LormeNix.Integration.FramingModel.Implementation.FramingBundleRowMember()
                 {
                     Name = emptyRow.EntityName,
-                    RowMemberType = BundleRowMemberType.Panel,
+                    RowMemberType = BundleRowMemberType.Regular,
                     ElevationPolygon = ConvertFramingModelPolygon(bundleRow.BundleElevationPolygon),
                     IsOnFrontLine = false,
                     IsOnBackLine = false,

@@ -8,14 +8,14 @@ namespace LormeNix.Structure.Integration
         public static float ConvertArea(float internalUnitValue)
         {
             // Square inches on both sides, so the number passes through unchanged in meaning.
-            float areaUnit = Daldaren.Shared.UnitsFactory.DefaultInstance.InternalToArea(internalUnitValue, Daldaren.Shared.Units.AreaUnits.Squareinch);
+            float areaUnit = Daldaren.Shared.UnitsFactory.DefaultInstance.InternalToArea(internalUnitValue, Daldaren.Shared.Units.AreaUnits.in2);
             return LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal<LormeNix.Foundation.Units.AreaMeasurementUnit, float>(areaUnit, LormeNix.Foundation.Units.AreaMeasurementUnit.Squareinch);
         }
 
         public static float ConvertWeight(float internalUnitValue)
         {
             // Pounds on both sides, matched the same way as area.
-            float massUnits = Daldaren.Shared.UnitsFactory.DefaultInstance.InternalToMass(internalUnitValue, Daldaren.Shared.Units.MassUnits.Pounds);
+            float massUnits = Daldaren.Shared.UnitsFactory.DefaultInstance.InternalToMass(internalUnitValue, Daldaren.Shared.Units.MassUnits.lb);
             return LormeNix.Foundation.Units.UnitsAPI.ConvertToInternal<LormeNix.Foundation.Units.MassMeasurementUnit, float>(massUnits, LormeNix.Foundation.Units.MassMeasurementUnit.Pounds);
         }
 

@@ -10,7 +10,5 @@ namespace LormeNix.TrussHelper
         /// </summary>
         End,
         Internal,
-        // Part 189's name: a detail placed along the truss rather than at its end.
-        Location = Internal,
     }
 }

@@ -12,6 +12,4 @@ public enum DragLoadType
     TotalLoad,
     // Part 189's names (the North American truss helper), each a new value after the ones above.
     Pressure,
-    // Part 189's name: a uniformly distributed load.
-    UDL = Uniform,
 }

@@ -6,6 +6,5 @@ namespace LormeNix.TrussHelper
     public enum TrussBracedMemberType { ChordBrace, WebBrace,
  // Part 287's and part 168's names: where it means a value above, the same value; else a new one after them.
  Web = WebBrace,
- TopChord = ChordBrace,
  ChordHigh = 2,}
 }

@@ -746,7 +746,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             float sideTransferLoadFactor = 1f;
             bool isSideLoadOrHasSideLoadCaseCombo = false;   
             int plies = truss.Defaults.Basics.Plies;
-            if (truss.Defaults.BuildingCodeSettings.DesignCode == DesignCode.Europe && plies > 1)
+            if (truss.Defaults.BuildingCodeSettings.DesignCode == DesignCode.Eurocode && plies > 1)
             {
                 for (int i = 0; i < truss.LoadCases.Count; i++)
                 {

@@ -8,8 +8,5 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
     SORT_NO,
     SORT_LEFTRIGHT,
     SORT_RIGHTLEFT,
-    // The names the span utilities use: the end the sort starts from.
-    LEFTMOST = SORT_LEFTRIGHT,
-    RIGHTMOST = SORT_RIGHTLEFT,
   }
 }

@@ -740,7 +740,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 int count = 0;
                 foreach (Pieces.Member mp in nonEndVertWebsThruJt)
                 {
-                    if (mp.PosiStyle != Pieces.PosiStyle.eNone)
+                    if (mp.PosiStyle != Pieces.PosiStyle.NO_POSI)
                         count++;
                 }
 
@@ -774,7 +774,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 if (!IsTopChordBearingJoint())
                     return false;
 
-                if (_bearing.TrussZone != BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.Internal)
+                if (_bearing.TrussZone != BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.Interior)
                     return false;
 
                 return true;
@@ -805,9 +805,9 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 {
                     switch (_bearing.TrussZone)
                     {
-                        case LormeNix.BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.Left:
+                        case LormeNix.BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.LeftEndZone:
                             return _bearing.BearingRectF(0).Left - ((LormeNix.Parts.SolidMember)_bearing.SnapEdgeMbr).BottomLeftMostPoint.X;
-                        case LormeNix.BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.Right:
+                        case LormeNix.BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.RightEndZone:
                             return ((LormeNix.Parts.SolidMember)_bearing.SnapEdgeMbr).BottomRightMostPoint.X - _bearing.BearingRectF(0).Right;
                         default:
                             break;
@@ -875,7 +875,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 if (JointDetailType != BuildingCode.NorthAmerica.TC_BEARING_DUP.eNotBuildable && _bearing == null)
                     return false;
 
-                return _bearing.TrussZone == BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.Left ? true : false;
+                return _bearing.TrussZone == BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.LeftEndZone ? true : false;
             }
         }
         public float EquivalentAcuteBearingWallAngleToTruss
@@ -908,7 +908,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 if (JointDetailType != BuildingCode.NorthAmerica.TC_BEARING_DUP.eNotBuildable && _bearing == null)
                     return false;
 
-                return _bearing.TrussZone == BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.Right ? true : false;
+                return _bearing.TrussZone == BuildingCode.NorthAmerica.NAEngineeringInterfaces.TrussZone.RightEndZone ? true : false;
             }
         }
         public float TopChordBearingLength
@@ -1022,9 +1022,9 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             get
             {
                 if (JointDetailType == BuildingCode.NorthAmerica.TC_BEARING_DUP.eNotBuildable)
-                    return TrussZone.Internal;
+                    return TrussZone.Interior;
                 if (JointDetailType != BuildingCode.NorthAmerica.TC_BEARING_DUP.eNotBuildable && _bearing == null)
-                    return TrussZone.Internal;
+                    return TrussZone.Interior;
 
                 return _bearing.TrussZone;
             }

@@ -279,7 +279,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             WallAngle Angle_Value = EquivalentAcuteBearingWallAngleToTrussEnum;
             // A tie plate is required only for a double top chord on the flat with an end
             // vertical, bearing on a wall at an equivalent acute angle of 0 to 29 degrees.
-            if ((JointDetailType == TC_BEARING_DUP.TC_BEARING_DBL_TOP_SNAP_FLAT_END_VERT) && (Angle_Value == WallAngle.WALL_ANGLE_0_TO_29_DEG))
+            if ((JointDetailType == TC_BEARING_DUP.TC_BEARING_DBL_TOP_SNAP_FLAT_END_VERT) && (Angle_Value == WallAngle.ANGLE_0))
                 return true;
 
             return false;

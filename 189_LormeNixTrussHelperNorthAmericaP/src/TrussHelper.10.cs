@@ -219,12 +219,12 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             // When several bearings match one end, the last one in the bearing list wins.
             foreach (Bearing bearing in truss.Bearings)
             {
-                if (bearing.TrussZone == TrussZone.LeftEnd && bearing.IsATopChordBearing)
+                if (bearing.TrussZone == TrussZone.LeftEndZone && bearing.IsATopChordBearing)
                 {
                     leftTCBrng = bearing;
                 }
 
-                if (bearing.TrussZone == TrussZone.RightEnd && bearing.IsATopChordBearing)
+                if (bearing.TrussZone == TrussZone.RightEndZone && bearing.IsATopChordBearing)
                 {
                     rightTCBrng = bearing;
                 }
@@ -646,7 +646,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                                     break;
                                 case MemberType.LADDER_BRACE:
                                 case MemberType.REDUNDANT_LADDER_BRACE:
-                                    if (trussPtr.Defaults.GeneralSettings.TrussApplicationType == TrussApplicationType.FloorTruss)
+                                    if (trussPtr.Defaults.GeneralSettings.TrussApplicationType == TrussApplicationType.Floor)
                                     {
                                         if (mpt2.MemberType == MemberType.LADDER_BRACE || mpt2.MemberType == MemberType.REDUNDANT_LADDER_BRACE)
                                         {
@@ -739,7 +739,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                         case MemberType.LADDER_BRACE:
                         case MemberType.REDUNDANT_LADDER_BRACE:
                             {
-                                if (trussPtr.Defaults.GeneralSettings.TrussApplicationType == TrussApplicationType.FloorTruss)
+                                if (trussPtr.Defaults.GeneralSettings.TrussApplicationType == TrussApplicationType.Floor)
                                 {
                                     if (mpt.MemberType == MemberType.LADDER_BRACE || mpt.MemberType == MemberType.REDUNDANT_LADDER_BRACE)
                                     {

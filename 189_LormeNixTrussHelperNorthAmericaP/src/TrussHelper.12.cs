@@ -556,7 +556,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             if (pTrim == null || pTrim.TrimmableEnd == TrimmableEndEnum.None)
                 return;
 
-            string szBrandName = (whichEnd == TrimmableEndEnum.LeftEnd) ?
+            string szBrandName = (whichEnd == TrimmableEndEnum.LeftEndOnly) ?
                                                 pTrim.LeftEnd.TrimmableEndBrand :
                                                 pTrim.RightEnd.TrimmableEndBrand;
 
@@ -607,7 +607,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             // whatever its brand.
             AdjustTrimmableEndSolidBlockWidthForOutput(truss, pTrim, whichEnd, ref fBlockWidth);
 
-            TrimEndInfo trimInfo = (whichEnd == TrimmableEndEnum.LeftEnd) ? pTrim.LeftEnd : pTrim.RightEnd;
+            TrimEndInfo trimInfo = (whichEnd == TrimmableEndEnum.LeftEndOnly) ? pTrim.LeftEnd : pTrim.RightEnd;
             float plateEdgeDistFromBorder = piTruss.Defaults.PlatingOptions.MinDistPlateTruss;
             fRequiredMinimumTrimLength = GetMinimumRequiredTrimLength(trimInfo.Material, plateEdgeDistFromBorder);
         }

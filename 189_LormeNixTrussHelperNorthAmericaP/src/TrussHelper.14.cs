@@ -103,7 +103,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 				case MemberType.Strut:
 					entityMemberType = EntityTypeMember.Girt;
 					break;
-				case MemberType.Vertical:
+				case MemberType.VERT:
 					entityMemberType = EntityTypeMember.Vertical;
 					break;
 				case MemberType.Post:
@@ -306,7 +306,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 		{
 			// The default is 120 in base units, converted to the internal unit set. It is returned
 			// when there are no facility settings or no matching preferred entry.
-			float panelLength = (float)MiUnits.UConvertBaseToBase(120f, UnitTypes.Length, 0, MiUnits.UGetInternalUnitSet());
+			float panelLength = (float)MiUnits.UConvertBaseToBase(120f, UnitTypes.IDU_DISTANCE, 0, MiUnits.UGetInternalUnitSet());
 			if (facilitySettings == null)
 			{
 				return panelLength;

@@ -242,27 +242,27 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 				// end.
 				case DetailType.BALCONY:
 					attributeName = "Balcony Step Detail";
-					location = DetailLocation.Location;
+					location = DetailLocation.Internal;
 					break;
 				case DetailType.VERT:
 					attributeName = "Single Vertical";
-					location = DetailLocation.Location;
+					location = DetailLocation.Internal;
 					break;
 				case DetailType.MULTVERTS:
 					attributeName = "Multiple Verticals";
-					location = DetailLocation.Location;
+					location = DetailLocation.Internal;
 					break;
 				case DetailType.DUCT:
 					attributeName = "Duct Chase";
-					location = DetailLocation.Location;
+					location = DetailLocation.Internal;
 					break;
 				case DetailType.POCKET:
 					attributeName = "Beam Pocket";
-					location = DetailLocation.Location;
+					location = DetailLocation.Internal;
 					break;
 				case DetailType.POCKETFILLER:
 					attributeName = "Beam Pocket with Fillers";
-					location = DetailLocation.Location;
+					location = DetailLocation.Internal;
 					break;
 			}
 

@@ -135,7 +135,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 // Volume is converted as a cubic length type, so the factor is the cube of the
                 // length factor, not the linear one.
                 result = (float)MiUnits.UConvertBaseToBase(result,
-                                     Utilities.Units.UnitTypes.LENGTH3, // Note the 3
+                                     Utilities.Units.UnitTypes.IDU_VOLUME, // Note the 3
                                      Utilities.Units.MiUnits.UGetInternalUnitSet(),
                                      Utilities.Units.MiUnits.UGetOutputUnitSet());
             }

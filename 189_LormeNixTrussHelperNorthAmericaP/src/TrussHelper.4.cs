@@ -89,7 +89,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             ASCELoadingStandardSettings ASCELoadingStdSettings = (ASCELoadingStandardSettings)pBCS.LoadingStandard;
             if (ASCELoadingStdSettings != null)
             {
-                isExposureC = ASCELoadingStdSettings.ExposureCategory == LormeNix.Defaults.ExposureCategory.C;
+                isExposureC = ASCELoadingStdSettings.ExposureCategory == LormeNix.Defaults.ExposureCategory.ScatteredObstructions;
             }
             bool isFloridaExpCZone = false;
             // Only IBC settings carry the FloridaExpCZone option; any other settings type is never
@@ -295,13 +295,13 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     return "Concrete Wall";
                 case LormeNix.Bearings.BearingSymbol.FasciaSide:
                     return "Fascia Side";
-                case LormeNix.Bearings.BearingSymbol.HangerWall:
+                case LormeNix.Bearings.BearingSymbol.HangerAndWall:
                     return "Hanger & Wall";
                 case LormeNix.Bearings.BearingSymbol.HangerSide:
                     return "Hanger Side";
-                case LormeNix.Bearings.BearingSymbol.HorizontalPlateSegment:
+                case LormeNix.Bearings.BearingSymbol.PlateHorizontalSegment:
                     return "Plate Horizontal Segment";
-                case LormeNix.Bearings.BearingSymbol.NewFascia:
+                case LormeNix.Bearings.BearingSymbol.SupportingFascia:
                     return "Supporting Fascia";
                 case LormeNix.Bearings.BearingSymbol.SupportingFasciaSide:
                     return "Supporting Fascia Side";
@@ -309,11 +309,11 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     return "supporting Work Line";
                 case LormeNix.Bearings.BearingSymbol.ToeNail:
                     return "Toe Nail";
-                case LormeNix.Bearings.BearingSymbol.UseWebHoldDown:
+                case LormeNix.Bearings.BearingSymbol.UserWebHoldDown:
                     return "Use Web Hold Down";
-                case LormeNix.Bearings.BearingSymbol.WebMember:
+                case LormeNix.Bearings.BearingSymbol.VerticalWebHoldDown:
                     return "Vertical Web Hold Down";
-                case LormeNix.Bearings.BearingSymbol.WallPlate:
+                case LormeNix.Bearings.BearingSymbol.WalingPlate:
                     return "Wall Plate";
                 case LormeNix.Bearings.BearingSymbol.Solid:
                     return "Double Plate";

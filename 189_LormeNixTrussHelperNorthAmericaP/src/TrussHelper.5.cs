@@ -53,15 +53,15 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         // If no trimmable block exists, both outputs stay null.
         if (member.Exist && member.MemberType == FabricatedItems.MemberType.MT_TRIMMABLE_BLOCK)
         {
-          if (trimmableEnd.TrimmableEnd == LormeNix.Defaults.TrimmableEndEnum.Left)
+          if (trimmableEnd.TrimmableEnd == LormeNix.Defaults.TrimmableEndEnum.LeftEndOnly)
           {
             pLeftBlockMat = member.Material;
           }
-          else if (trimmableEnd.TrimmableEnd == LormeNix.Defaults.TrimmableEndEnum.Right)
+          else if (trimmableEnd.TrimmableEnd == LormeNix.Defaults.TrimmableEndEnum.RightEndOnly)
           {
             pRightBlockMat = member.Material;
           }
-          else if (trimmableEnd.TrimmableEnd == LormeNix.Defaults.TrimmableEndEnum.Both)
+          else if (trimmableEnd.TrimmableEnd == LormeNix.Defaults.TrimmableEndEnum.BothEnds)
           {
             // When both ends are trimmable, the first trimmable block found supplies the left
             // material and any later one supplies the right. A third block overwrites the right.
@@ -94,7 +94,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             if (member.Points > 2)
             {
               // Birdsmouth notches are counted only on existing members with more than two points.
-              numBirds = numBirds + member.Notches.Count(notch => notch.Type == NotchType.BIRDSMOUTH);
+              numBirds = numBirds + member.Notches.Count(notch => notch.Type == NotchType.Birdsmouth);
             }
           }
           member = member.NextMember as Member;
@@ -381,7 +381,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 
     public override Polygon2D CalculateMitredPolygon(ITruss truss, Member member, bool includeMitre)
     {
-      PolygonFlag includeMitreFlag = includeMitre ? PolygonFlag.IncludeMitre : PolygonFlag.None;
+      PolygonFlag includeMitreFlag = includeMitre ? PolygonFlag.IncludeMitre : PolygonFlag.UNMODIFIED;
       return CalculateMitredPolygon(member, includeMitreFlag);
     }
 

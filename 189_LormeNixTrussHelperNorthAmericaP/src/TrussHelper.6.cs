@@ -387,8 +387,8 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                             // Other load types are converted to external units, with the unit
                             // chosen by whether internal units are customary or metric, and are
                             // reported as UDL.
-                            loadValue = UnitsAPI.ConvertToExternal(loadValue, UnitsAPI.Instance.InternalUnits == InternalUnits.Customary ? LineLoadMeasurementUnit.PoundsPerSquareFoot : LineLoadMeasurementUnit.KilonewtonsPerSquareMetre);
-                            dragLoadType = DragLoadType.UDL;
+                            loadValue = UnitsAPI.ConvertToExternal(loadValue, UnitsAPI.Instance.InternalUnits == InternalUnits.Imperial ? LineLoadMeasurementUnit.PoundsPerSquareFoot : LineLoadMeasurementUnit.KilonewtonsPerSquareMetre);
+                            dragLoadType = DragLoadType.Uniform;
                         }
 
                         var dragLoad = new DragLoadData(loadValue, dragLoadType);
@@ -724,7 +724,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         {
             if (member == null)
             {
-                posiStyle = PosiStyle.Unknown;
+                posiStyle = PosiStyle.Undefined;
                 polygon = null;
                 return;
             }
@@ -746,7 +746,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 return;
             }
 
-            posiStyle = PosiStyle.Unknown;
+            posiStyle = PosiStyle.Undefined;
             polygon = null;
             return;
         }
@@ -809,7 +809,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     {
                         numberOfOtherBearings++;
                     }
-                    else if (bearing.FixityType == BearingFixity.Fix)
+                    else if (bearing.FixityType == BearingFixity.Fixed)
                     {
                         numberOfFixedBearings++;
                     }

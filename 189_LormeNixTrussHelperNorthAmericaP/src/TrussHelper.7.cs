@@ -262,7 +262,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             if (geometrySettings != null)
             {
                 // Without cached facility settings, the base class decides the end cut type.
-                return geometrySettings.WebEndCutType == EndCutTypeEnum.Double;
+                return geometrySettings.WebEndCutType == EndCutTypeEnum.DOUBLE_CUT_WEBS;
             }
             
             return base.IsWebEndCutDouble(facilityId);
@@ -301,7 +301,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     for (int j = 0; j < wmbr.DamageList.Count; j++)
                     {
                         var dam = wmbr.DamageList[j];
-                        if (dam.DamageType == Damage.DAMAGE_TYPE.SECTION)
+                        if (dam.DamageType == Damage.DAMAGE_TYPE.DAMAGE_SECTION)
                         {
                             DamageSection ds = (DamageSection)dam;
                             // A damaged section belongs to this gusset when the midpoint between
@@ -452,7 +452,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     for (int j = 0; j < wmbr.DamageList.Count; j++)
                     {
                         var dam = wmbr.DamageList[j];
-                        if (dam.DamageType == Damage.DAMAGE_TYPE.SECTION)
+                        if (dam.DamageType == Damage.DAMAGE_TYPE.DAMAGE_SECTION)
                         {
                             DamageSection ds = (DamageSection)dam;
                             Point2D midpointDamage = Point2DUtils.CalcMidpoint(ds.DamagePoint, ds.DamageEndPoint);
@@ -526,18 +526,18 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 {
                     // if joints collection is empty then we have not computed the trusses' engineered results.
                     if ((trussObj.DesignDataBuilder != null) && (trussObj.AnalysisModel.joints.Count == 0))
-                        return SaveTrussDesignResultMode.doNotSaveDesignResults;
+                        return SaveTrussDesignResultMode.None;
                 }
 
                 // Designed trusses are always saved in the damaged-gusset-adjustment mode. A truss
                 // that is not a Truss.Truss is never saved.
                 if (trussObj.DesignDataBuilder.bTrussDesigned == false)     // if trussdesigned is false
-                    return SaveTrussDesignResultMode.doNotSaveDesignResults;
+                    return SaveTrussDesignResultMode.None;
                 else
                     return SaveTrussDesignResultMode.saveDesignResultsDamagedGussetAdjustment;
             }
 
-            return SaveTrussDesignResultMode.doNotSaveDesignResults;
+            return SaveTrussDesignResultMode.None;
         }
 
         public override bool IsBearingBlock(ITrussMember member)

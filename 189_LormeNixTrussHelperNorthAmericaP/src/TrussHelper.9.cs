@@ -47,7 +47,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             
             switch (trussType)
             {
-                case TrussTypeEnum.Valley:
+                case TrussTypeEnum.TT_VALLEY:
                     trussTypeData.BasicTrussTypeData.TrussClass.IsValley = true;
                     break;
 
@@ -398,7 +398,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     }
                     else
                     {
-                        trussTypeExtraData.EntitySetType = EntitySetType.NotInEntitySet;
+                        trussTypeExtraData.EntitySetType = EntitySetType.None;
                     }
 
                     trussTypeExtraData.ContainsStrappedGableStuds = false;

@@ -158,8 +158,8 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
       returnVal.NumberOfSetupJoints = t.Information.NumberOfSetupJoints;
       // Roof and floor trusses take the roof setup count, and WallRows takes the floor setup
       // count. Other application types leave NumberOfSetupQuantity at its default.
-      if (t.Defaults.GeneralSettings.TrussApplicationType == LormeNix.Defaults.TrussApplicationType.RoofTruss ||
-          t.Defaults.GeneralSettings.TrussApplicationType == LormeNix.Defaults.TrussApplicationType.FloorTruss)
+      if (t.Defaults.GeneralSettings.TrussApplicationType == LormeNix.Defaults.TrussApplicationType.Roof ||
+          t.Defaults.GeneralSettings.TrussApplicationType == LormeNix.Defaults.TrussApplicationType.Floor)
       {
         returnVal.NumberOfSetupQuantity = t.Defaults.Basics.NumberOfRoofSetupTrusses;
       }

@@ -371,7 +371,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             bool isFirst = true;
             // dont really need an OfType filter but has to be there to get out of the selectMany way
             foreach (IWoodMember woodMember in truss.Pieces.Members.AllPieces().OfType<Pieces.Member>()
-                .Where(mp => mp.Exist && (mp.InfiniteEnd == MemberEnds.NONE) && mp.Polygon.Count > 2 && (mp as IWoodMember) != null)
+                .Where(mp => mp.Exist && (mp.InfiniteEnd == MemberEnds.None) && mp.Polygon.Count > 2 && (mp as IWoodMember) != null)
                 .Select(mp => (IWoodMember)mp))
             {
                 // When not folded up, fold members are skipped, and foldable members are measured
@@ -447,7 +447,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             Point2D? result = null;
             for (Pieces.Member mp = pTrussObj.Pieces.FirstTrussMember; mp != null; mp = mp.NextMember)
             {
-                if (mp.Polygon.Count > 2 && mp.Exist && mp.InfiniteEnd == MemberEnds.NONE && mp.MemberType == MemberType.MTYPE_BOTTOM_CHORD)
+                if (mp.Polygon.Count > 2 && mp.Exist && mp.InfiniteEnd == MemberEnds.None && mp.MemberType == MemberType.MTYPE_BOTTOM_CHORD)
                 {
                     for (int ii = 0; ii < mp.Polygon.Count; ii++)
                     {
@@ -476,7 +476,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             Point2D? result = null;
             for (Pieces.Member mp = pTrussObj.Pieces.FirstTrussMember; mp != null; mp = mp.NextMember)
             {
-                if (mp.Polygon.Count > 2 && mp.Exist && mp.InfiniteEnd == MemberEnds.NONE && mp.MemberType == MemberType.MTYPE_TOP_CHORD)
+                if (mp.Polygon.Count > 2 && mp.Exist && mp.InfiniteEnd == MemberEnds.None && mp.MemberType == MemberType.MTYPE_TOP_CHORD)
                 {
                     for (int ii = 0; ii < mp.Polygon.Count; ii++)
                     {
@@ -567,7 +567,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         /// <returns></returns>
         public static float GetMemberLengthAndExtremePts(Pieces.Member member, out int indexStartPt, out int indexEndPt)
         {
-            if (member != null && member.InfiniteEnd == MemberEnds.NONE)
+            if (member != null && member.InfiniteEnd == MemberEnds.None)
             {
                 Polygon2D poly = member.Polygon;
                 if (poly.Count > 2)
@@ -941,7 +941,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         {
             // Requires the normal positioning style in addition to existence, and at least three
             // polygon points.
-            return ((mp != null) && mp.Exist && mp.PosiStyle == PosiStyle.PS_NORMAL && mp.Polygon.Count>2);
+            return ((mp != null) && mp.Exist && mp.PosiStyle == PosiStyle.NO_POSI && mp.Polygon.Count>2);
 
         }
 

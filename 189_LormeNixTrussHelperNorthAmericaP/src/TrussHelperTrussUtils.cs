@@ -181,7 +181,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 			var mpArray = new List<Member>();
 			fTopAngle = fBotAngle = 0.0f;
 
-			var sortMethod = iSide == WhichSide.LEFT ? SortMethod.LEFTMOST : SortMethod.RIGHTMOST;
+			var sortMethod = iSide == WhichSide.LEFT ? SortMethod.SORT_LEFTRIGHT : SortMethod.SORT_RIGHTLEFT;
 			GetMembers(truss, ref mpArray, MemberType.TC);
 			SortMembers(ref mpArray, sortMethod);
 
@@ -223,20 +223,20 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
                     // Members on layer 0 count once per ply and every other layer counts once.
                     var lTimes = m.Layer == 0 ? truss.Defaults.Basics.Plies : 1;
 
-                    if (bevelLType == BevelType.SINGLE) {
+                    if (bevelLType == BevelType.Single) {
                         nSingleBevels += lTimes;
 					}
 
-					if (bevelLType == BevelType.DOUBLE) {
+					if (bevelLType == BevelType.Double) {
 						nDoubleBevels += lTimes;
 					}
 
 					var bevelRType = GetBevelTypeLR(truss, mp, WhichSide.RIGHT);
-					if (bevelRType == BevelType.SINGLE) {
+					if (bevelRType == BevelType.Single) {
 						nSingleBevels += lTimes;
 					}
 
-					if (bevelRType == BevelType.DOUBLE) {
+					if (bevelRType == BevelType.Double) {
 						nDoubleBevels += lTimes;
 					}
 				}
@@ -275,7 +275,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 		}
 
 		public static BevelType GetBevelType(Member mp, int iEnd) {
-			var type = BevelType.NONE;
+			var type = BevelType.None;
 
 			var wm = (WoodMember)mp;
 			if (wm != null) {
@@ -290,17 +290,17 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 					// is single or double bevel?
 					if (!bvl.a.AreSame(bvl.b)) // are bevel endlines same?
 					{
-						type = BevelType.DOUBLE;
+						type = BevelType.Double;
                     }
                     else {
-						type = BevelType.SINGLE;
+						type = BevelType.Single;
 					}
 				} else if (!Tolerance.IsNearEqual(bvl.a.A, 0.0f, 0.001f) &&
 						   Tolerance.IsNearEqual(bvl.b.A, 0.0f, 0.001f)) {
-					type = BevelType.SINGLE;
+					type = BevelType.Single;
 				} else if (Tolerance.IsNearEqual(bvl.a.A, 0.0f, 0.001f) &&
 						   !Tolerance.IsNearEqual(bvl.b.A, 0.0f, 0.001f)) {
-					type = BevelType.SINGLE;
+					type = BevelType.Single;
 				}
 			}
 
@@ -311,16 +311,16 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 			// A missing or empty polygon returns 0, the same as a real coordinate of 0.
 			if (mp.Polygon != null && mp.Polygon.Count != 0) {
 				switch (iWhichExtreme) {
-					case Extreme.XMAX:
+					case Extreme.RIGHTMOST:
 						return mp.Polygon.Max(pt => pt.x);
 
-					case Extreme.YMAX:
+					case Extreme.HIGHEST:
 						return mp.Polygon.Max(pt => pt.y);
 
-					case Extreme.YMIN:
+					case Extreme.LOWEST:
 						return mp.Polygon.Min(pt => pt.y);
 
-					case Extreme.XMIN:
+					case Extreme.LEFTMOST:
 						return mp.Polygon.Min(pt => pt.x);
 					default:
 						break;
@@ -520,7 +520,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 
         private static bool IsFlatCutEndTopChord(Truss.Truss truss, Member tcMember, bool leftEnd, out LineSeg2D flatCut, out bool isPiggybackCondition) {
             bool IsPiggybackTruss() {
-                return truss.DesignDataBuilder.TrussType == TrussTypeEnum.Piggyback;
+                return truss.DesignDataBuilder.TrussType == TrussTypeEnum.TT_PIGGYBACK;
             }
             // Check for a truss with a flat cut end on the top chord.
             var tcMemberEnd = GetLeftmostOrRightmostWoodMember(truss, MemberType.TC, leftEnd);
@@ -606,7 +606,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 		#region Span Utilities
 		public static WoodMember GetLeftmostOrRightmostWoodMember(Truss.Truss truss, MemberType memberType, bool leftmost) {
 			WoodMember retMember = null;
-			var sortMethod = leftmost ? SortMethod.LEFTMOST : SortMethod.RIGHTMOST;
+			var sortMethod = leftmost ? SortMethod.SORT_LEFTRIGHT : SortMethod.SORT_RIGHTLEFT;
 
 			for (var m = truss.Pieces.FirstTrussMember; m != null; m = m.NextMember) {
 				// Vertical top chords, bearing blocks, scab repairs and non-structural GA bottom
@@ -646,7 +646,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 		public static Member GetLeftmostOrRightmostMetalWebMember(Truss.Truss truss, bool leftmost) {
 			Member retMember = null;
 			// The sort method is chosen opposite to the wood member search for the same side.
-			var sortMethod = leftmost ? SortMethod.RIGHTMOST : SortMethod.LEFTMOST;
+			var sortMethod = leftmost ? SortMethod.SORT_RIGHTLEFT : SortMethod.SORT_LEFTRIGHT;
 			for (var m = truss.Pieces.FirstTrussMember; m != null; m = m.NextMember) {
 				if (m.MemberType == MemberType.POSI && m.Exist && m.Polygon.Count > 0) {
 					if (!m.IsPosiMember) continue;

@@ -81,7 +81,7 @@ namespace Daldaren.EntityManager.Concrete
         }
 
         //********************* HitTest  ******************************//
-        public HitTestConstraintType HitTestConstraint { get { return HitTestConstraintType.NoConstraints; } }
+        public HitTestConstraintType HitTestConstraint { get { return HitTestConstraintType.None; } }
 
         public float HitTest(ref HitTestDetail detail)
         {
@@ -1117,7 +1117,7 @@ namespace Daldaren.EntityManager.Concrete
                 return true;
             }
 
-            DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Moderate, ConcreteStrings.ConcreteWarning_Attention.ToString(), ConcreteStrings.ConcreteWarning_AreaInvalid.ToString(), MessageSettings.MessageButtons.OK, ConcreteStrings.ConcreteWarning_Attention.ToString());
+            DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Medium, ConcreteStrings.ConcreteWarning_Attention.ToString(), ConcreteStrings.ConcreteWarning_AreaInvalid.ToString(), MessageSettings.MessageButtons.OK, ConcreteStrings.ConcreteWarning_Attention.ToString());
             return false;
         }
 

@@ -873,7 +873,7 @@ namespace Daldaren.Entity
          if (this.format == DimensionFormat.Decimal)
          {
             //Set enfPoints
-            dimenSeg.SetDirection(LineSeg.Direction.Outward);
+            dimenSeg.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
          }
          // SetDirection can swap the ends, so the local ends are read back from the segment.
          dimStart = dimenSeg[0];
@@ -1038,7 +1038,7 @@ namespace Daldaren.Entity
          LineSeg tempLine = new LineSeg(startPt, endPt);
          if (tempLine != null)
          {
-            tempLine.SetDirection(LineSeg.Direction.Outward);
+            tempLine.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
             startPt = tempLine[0];
             endPt = tempLine[1];
          }
@@ -1722,7 +1722,7 @@ namespace Daldaren.Entity
             FPoint edge0 = DimensionSegment.ConstrainPoint(constrainLabelSeg.StartPoint, true);
             FPoint edge1 = DimensionSegment.ConstrainPoint(constrainLabelSeg.EndPoint, true);
             LineSeg newLineForDimensionLine = new LineSeg(edge0, edge1);
-            newLineForDimensionLine.SetDirection(LineSeg.Direction.Outward);
+            newLineForDimensionLine.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
             if (newLineForDimensionLine != constrainLabelSeg)
             {
                constrainLabelSeg = newLineForDimensionLine;

@@ -810,7 +810,7 @@ namespace Daldaren.Entity
         /// <summary>
         /// From IHitTest. Generally the constraint for hit testing this entity.
         /// </summary>
-        public HitTestConstraintType HitTestConstraint { get { return HitTestConstraintType.HitTestNoConstraints; } }
+        public HitTestConstraintType HitTestConstraint { get { return HitTestConstraintType.None; } }
 
 
         /// <summary>
@@ -1633,7 +1633,7 @@ namespace Daldaren.Entity
             else
                 yield return ModelDataGroup.CONNECTOR;
                 
-            yield return ModelDataGroup.MATERIAL;
+            yield return ModelDataGroup.Material;
         }
         /// <summary>
         /// Updates the modelData associated with the <see cref="entity"/>.
@@ -1642,7 +1642,7 @@ namespace Daldaren.Entity
         /// <param name="data">The <see cref="ModelData"/> belonging to the given <see cref="ModelDataGroup"/>.</param>
         void IModelDataProvider.UpdateData(ModelDataGroup groupType, IEnumerable<ModelData> data)
         {
-            if (groupType == ModelDataGroup.MATERIAL)
+            if (groupType == ModelDataGroup.Material)
             {
                 // Single() throws unless exactly one item of that type is passed in.
                 ModelDataMaterial mat = data.Cast<ModelDataMaterial>().Single();

@@ -711,7 +711,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                return Properties.ShapeStatus == ShapeClass.DetailTruss;
+                return Properties.ShapeStatus == ShapeClass.Detail;
             }
         }
 

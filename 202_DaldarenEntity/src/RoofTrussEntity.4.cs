@@ -54,7 +54,7 @@ namespace Daldaren.Entity
                 bool IsMitredCut(TrussProperties.TrussEndCut endCut) =>
                     endCut != TrussProperties.TrussEndCut.Square &&
                     (int)endCut != -1 &&
-                    endCut != TrussProperties.TrussEndCut.Plumb;
+                    endCut != TrussProperties.TrussEndCut.Vertical;
 
                 GetLeftTopEndShape(out TrussEnd leftTopEnd, out TrussEnd altLeftTopEnd);
                 GetRightTopEndShape(out TrussEnd rightTopEnd, out TrussEnd altRightTopEnd);
@@ -92,29 +92,29 @@ namespace Daldaren.Entity
                 // entry is told apart by its key, not by its position.
                 if (leftMitred)
                 {
-                    TryToAddMitreLine(leftTopEnd, "Bevel TCL", mitres, leftTopSegment, LormeNix.ModeledTruss.ChordEnd.Left);
-                    TryToAddMitreLine(leftBottomEnd, "Bevel BCL", mitres, leftBottomSegment, LormeNix.ModeledTruss.ChordEnd.Left);
+                    TryToAddMitreLine(leftTopEnd, "Bevel TCL", mitres, leftTopSegment, LormeNix.ModeledTruss.ChordEnd.Start);
+                    TryToAddMitreLine(leftBottomEnd, "Bevel BCL", mitres, leftBottomSegment, LormeNix.ModeledTruss.ChordEnd.Start);
                 }
                 if (rightMitred)
                 {
-                    TryToAddMitreLine(rightTopEnd, "Bevel TCR", mitres, rightTopSegment, LormeNix.ModeledTruss.ChordEnd.Right);
-                    TryToAddMitreLine(rightBottomEnd, "Bevel BCR", mitres, rightBottomSegment, LormeNix.ModeledTruss.ChordEnd.Right);
+                    TryToAddMitreLine(rightTopEnd, "Bevel TCR", mitres, rightTopSegment, LormeNix.ModeledTruss.ChordEnd.End);
+                    TryToAddMitreLine(rightBottomEnd, "Bevel BCR", mitres, rightBottomSegment, LormeNix.ModeledTruss.ChordEnd.End);
                 }
                 if (leftMitred)
                 {
-                    TryToAddMitreLine(altLeftTopEnd, "Bevel ALT_TCL", mitres, leftTopSegment, LormeNix.ModeledTruss.ChordEnd.Left);
-                    TryToAddMitreLine(altLeftBottomEnd, "Bevel ALT_BCL", mitres, leftBottomSegment, LormeNix.ModeledTruss.ChordEnd.Left);
+                    TryToAddMitreLine(altLeftTopEnd, "Bevel ALT_TCL", mitres, leftTopSegment, LormeNix.ModeledTruss.ChordEnd.Start);
+                    TryToAddMitreLine(altLeftBottomEnd, "Bevel ALT_BCL", mitres, leftBottomSegment, LormeNix.ModeledTruss.ChordEnd.Start);
                 }
                 if (rightMitred)
                 {
-                    TryToAddMitreLine(altRightTopEnd, "Bevel ALT_TCR", mitres, rightTopSegment, LormeNix.ModeledTruss.ChordEnd.Right);
-                    TryToAddMitreLine(altRightBottomEnd, "Bevel ALT_BCR", mitres, rightBottomSegment, LormeNix.ModeledTruss.ChordEnd.Right);
+                    TryToAddMitreLine(altRightTopEnd, "Bevel ALT_TCR", mitres, rightTopSegment, LormeNix.ModeledTruss.ChordEnd.End);
+                    TryToAddMitreLine(altRightBottomEnd, "Bevel ALT_BCR", mitres, rightBottomSegment, LormeNix.ModeledTruss.ChordEnd.End);
                 }
 
                 if (topPlaneCount > 0)
                 {
                     // The left extension bevel sits on the inner (right) end of the first top
-                    // chord plane, so it is tagged ChordEnd.Right. The right extension mirrors
+                    // chord plane, so it is tagged ChordEnd.End. The right extension mirrors
                     // this.
                     if (MemberProblemTruss.LeftExtension > 0f)
                     {
@@ -123,7 +123,7 @@ namespace Daldaren.Entity
                         // adds no bevel.
                         if (leftExtensionEnd.IsValidEquation && !leftExtensionEnd.GetLineEq().IsPerpendicular(new LineEq(tLineA)))
                         {
-                            mitres.Add(new MitreLine("Bevel KJL", new LineEq(leftExtensionEnd.MitreEq(this)), leftTopSegment, LormeNix.ModeledTruss.ChordEnd.Right));
+                            mitres.Add(new MitreLine("Bevel KJL", new LineEq(leftExtensionEnd.MitreEq(this)), leftTopSegment, LormeNix.ModeledTruss.ChordEnd.End));
                         }
                     }
                     if (MemberProblemTruss.RightExtension > 0f)
@@ -131,7 +131,7 @@ namespace Daldaren.Entity
                         TrussEnd rightExtensionEnd = ((TrussPlane)TCPlanes[TCPlanes.Count - 1]).LeftEnd();
                         if (rightExtensionEnd.IsValidEquation && !rightExtensionEnd.GetLineEq().IsPerpendicular(new LineEq(tLineA)))
                         {
-                            mitres.Add(new MitreLine("Bevel KJR", new LineEq(rightExtensionEnd.MitreEq(this)), rightTopSegment, LormeNix.ModeledTruss.ChordEnd.Left));
+                            mitres.Add(new MitreLine("Bevel KJR", new LineEq(rightExtensionEnd.MitreEq(this)), rightTopSegment, LormeNix.ModeledTruss.ChordEnd.Start));
                         }
                     }
                     // Each top plane can add up to two lines per chord end. A double bevel adds a
@@ -139,8 +139,8 @@ namespace Daldaren.Entity
                     foreach (TrussPlane topPlane in TopChordPlanes)
                     {
                         var chordSegment = GetSuiteChordSegmentFromPlane(topPlane);
-                        HandleTopChordExtensionBevels(topPlane.LeftChord, mitres, "LeftChord_TOP", chordSegment, LormeNix.ModeledTruss.ChordEnd.Left);
-                        HandleTopChordExtensionBevels(topPlane.RightChord, mitres, "RightChord_TOP", chordSegment, LormeNix.ModeledTruss.ChordEnd.Right);
+                        HandleTopChordExtensionBevels(topPlane.LeftChord, mitres, "LeftChord_TOP", chordSegment, LormeNix.ModeledTruss.ChordEnd.Start);
+                        HandleTopChordExtensionBevels(topPlane.RightChord, mitres, "RightChord_TOP", chordSegment, LormeNix.ModeledTruss.ChordEnd.End);
                     }
                 }
                 return mitres;

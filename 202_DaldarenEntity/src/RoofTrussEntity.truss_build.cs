@@ -204,7 +204,7 @@ namespace Daldaren.Entity
                                 intrSetdn = line_setDown.ShortestDistanceBetween(line_setUp, out ok);
                             }
 
-                            var pitchAngle = setTopPlane.PlaneEqn.CalculatePitch(AngleUnits.Radian);
+                            var pitchAngle = setTopPlane.PlaneEqn.CalculatePitch(AngleUnits.Radians);
                             // This is the rise across half the member width at the roof pitch. A
                             // bottom-chord edge needs none, and a centre edge doubles it. For
                             // example, a width of 3.5 at 45° gives 1.75, or 3.5 at the centre.
@@ -231,7 +231,7 @@ namespace Daldaren.Entity
                             // final setdown is 6.75. A stacked rafter counts its depth twice.
                             var setDownHeightFinnal = intrSetdn - (depth + TCWidthLift);
 
-                            setDown.SetValues(0.0f, SetdownInfo.SetdownMethod.Perpendicular, SetdownInfo.SetdownChord.TopChord, setDownHeightFinnal, Properties.HipInfillOverframeType);
+                            setDown.SetValues(0.0f, SetdownInfo.SetdownMethod.PerpendicularSDM, SetdownInfo.SetdownChord.TopChord, setDownHeightFinnal, Properties.HipInfillOverframeType);
                             setTopPlane.SetDownInfo = setDown;
                         }
                     }
@@ -318,7 +318,7 @@ namespace Daldaren.Entity
                 {
                     setDownValue += (float)setDownTC.SetDownInfo.GetDistance;
                 }
-                setDownTC.SetDownInfo.SetValues(setDownValue + topBtmChrdsMatDepth, SetdownInfo.SetdownMethod.Vertical, SetdownInfo.SetdownChord.BottomChord, 0.0, Properties.HipInfillOverframeType);
+                setDownTC.SetDownInfo.SetValues(setDownValue + topBtmChrdsMatDepth, SetdownInfo.SetdownMethod.RealVerticalSDM, SetdownInfo.SetdownChord.BottomChord, 0.0, Properties.HipInfillOverframeType);
                 this.BCPlanes.Add(setDownTC);
                 return true;
             }
@@ -341,7 +341,7 @@ namespace Daldaren.Entity
 
                 // The negative value raises the top plane above the bottom chord by the combined
                 // material depth.
-                setupBC.SetDownInfo.SetValues(-topBtmChrdsMatDepth, SetdownInfo.SetdownMethod.Vertical, SetdownInfo.SetdownChord.TopChord, 0.0, Properties.HipInfillOverframeType);
+                setupBC.SetDownInfo.SetValues(-topBtmChrdsMatDepth, SetdownInfo.SetdownMethod.RealVerticalSDM, SetdownInfo.SetdownChord.TopChord, 0.0, Properties.HipInfillOverframeType);
                 this.TCPlanes.Add(setupBC);
                 return true;
             }

@@ -2354,7 +2354,7 @@ namespace Daldaren.Entity
 		private void AdjustRegionForStudsExtendedToBeam(BeamPocketTemplate bpProps)
 		{
 			// only extend the pocket when it is not directly supporting a floor beam
-            if (ConnectionObjects.FirstOrDefault(connObject => connObject.Supported.StructureType == StructuralType.FloorBeam) == null && bpProps.ExtendPocketToBeam)
+            if (ConnectionObjects.FirstOrDefault(connObject => connObject.Supported.StructureType == StructuralType.Beam) == null && bpProps.ExtendPocketToBeam)
             {
                 var planViewTransformer = ((IElevationViewCommonWall)ParentWall).PlanViewTransformer;
                 PointF beamPocketTopLeft = GetPlanViewPt(beamRegion.XStart, ParentWall, true);
@@ -2406,7 +2406,7 @@ namespace Daldaren.Entity
         /// </summary>
         private bool IsBeamAboveAndOverlappingBeamPocket(IStructural beam, float aboveThisHeight, PolygonN beamPocketPlanPoly)
         {
-            if (beam.StructureType == StructuralType.FloorBeam)
+            if (beam.StructureType == StructuralType.Beam)
             {
                 float topOffsetDist = beam.TopHeight - aboveThisHeight;
                 if (topOffsetDist.IsLessThanOrEqual(0, Units.ToleranceDistance))
@@ -2543,7 +2543,7 @@ namespace Daldaren.Entity
 				dispProps.ConcealProperties = this.parentWall.Properties.ConcealProperties;
 				dispProps.ParentWoodWallProperties = this.parentWall.Properties;
 				dispProps.IsEditingBeamPocket = true;
-			    dispProps.AllowExtendPocketToBeam = !ConnectionObjects.Any(connObject => connObject.Supported.StructureType == StructuralType.FloorBeam);
+			    dispProps.AllowExtendPocketToBeam = !ConnectionObjects.Any(connObject => connObject.Supported.StructureType == StructuralType.Beam);
 				return dispProps;
 			}
 			set

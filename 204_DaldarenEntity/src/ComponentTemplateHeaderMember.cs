@@ -472,7 +472,7 @@ namespace Daldaren.Entity
 				// top. Only a break at the top or at both applies in that case.
 				bool rightEdgesOnPitchLinesCauseByDirectDefinition = (Math.Abs(Links[ComponentTemplateLink.DefinitionLink].Offset) < Units.ToleranceDistance &&
 					Links[ComponentTemplateLink.DefinitionLink].LinkType is CustomComponentCoreLinks &&
-					((((CustomComponentCoreLinks)Links[ComponentTemplateLink.DefinitionLink].LinkType == CustomComponentCoreLinks.InsideTopOfBottomPlate) ||
+					((((CustomComponentCoreLinks)Links[ComponentTemplateLink.DefinitionLink].LinkType == CustomComponentCoreLinks.TopOfBottomPlate) ||
 					((CustomComponentCoreLinks)Links[ComponentTemplateLink.DefinitionLink].LinkType == CustomComponentCoreLinks.AbsoluteTop))));
 				bool rightEdgesOnPitchLinesCausedByHeaderLinks = false;
 				boundingLines.Add(leftLimitingPlane); 

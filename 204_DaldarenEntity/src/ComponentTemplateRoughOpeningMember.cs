@@ -93,10 +93,10 @@ namespace Daldaren.Entity
                         case Daldaren.Shared.DisplayProperties.ComponentJustification.Center:
                             defLine = GetVerticalSeg(RoughOpeningLinkLines.Vertical_Center);
                             break;
-                        case Daldaren.Shared.DisplayProperties.ComponentJustification.Left:
+                        case Daldaren.Shared.DisplayProperties.ComponentJustification.Inner:
                             defLine = GetVerticalSeg(RoughOpeningLinkLines.Vertical_Left);
                             break;
-                        case Daldaren.Shared.DisplayProperties.ComponentJustification.Right:
+                        case Daldaren.Shared.DisplayProperties.ComponentJustification.Outer:
                         // An unknown justification is treated as Right.
                         default:
                             defLine = GetVerticalSeg(RoughOpeningLinkLines.Vertical_Right);
@@ -508,11 +508,11 @@ namespace Daldaren.Entity
             // Centre is left as it is.
             switch (properties.Justification)
             {
-                case Daldaren.Shared.DisplayProperties.ComponentJustification.Left:
-                    properties.Justification = Daldaren.Shared.DisplayProperties.ComponentJustification.Right;
+                case Daldaren.Shared.DisplayProperties.ComponentJustification.Inner:
+                    properties.Justification = Daldaren.Shared.DisplayProperties.ComponentJustification.Outer;
                     break;
-                case Daldaren.Shared.DisplayProperties.ComponentJustification.Right:
-                    properties.Justification = Daldaren.Shared.DisplayProperties.ComponentJustification.Left;
+                case Daldaren.Shared.DisplayProperties.ComponentJustification.Outer:
+                    properties.Justification = Daldaren.Shared.DisplayProperties.ComponentJustification.Inner;
                     break;
             }
         }
@@ -598,13 +598,13 @@ namespace Daldaren.Entity
 			// left and right stay null.
 			switch(justification)
 			{
-			    case Daldaren.Shared.DisplayProperties.ComponentJustification.Left:
+			    case Daldaren.Shared.DisplayProperties.ComponentJustification.Inner:
 			    {
 					left = new LineEq(Links[ComponentTemplateLink.DefinitionLink].GetLinkLines()[0]);
 					right = left.ParallelDis(printWidth);
 			        break;
 			    }
-				case Daldaren.Shared.DisplayProperties.ComponentJustification.Right:
+				case Daldaren.Shared.DisplayProperties.ComponentJustification.Outer:
 				{
 					right = new LineEq(Links[ComponentTemplateLink.DefinitionLink].GetLinkLines()[0]);
 					left = right.ParallelDis(-printWidth);
@@ -789,7 +789,7 @@ namespace Daldaren.Entity
                 float printWidth = properties.RoughOpeningWidth;
                 switch (properties.Justification)
                 {
-                    case Daldaren.Shared.DisplayProperties.ComponentJustification.Left:
+                    case Daldaren.Shared.DisplayProperties.ComponentJustification.Inner:
                         {
                             // This repeats the side-line construction in
                             // FabricateOpening(List<LineSeg>). Keep the two in step, or the stored
@@ -798,7 +798,7 @@ namespace Daldaren.Entity
                             right = left.ParallelDis(printWidth);
                             break;
                         }
-                    case Daldaren.Shared.DisplayProperties.ComponentJustification.Right:
+                    case Daldaren.Shared.DisplayProperties.ComponentJustification.Outer:
                         {
                             right = new LineEq(Links[ComponentTemplateLink.DefinitionLink].GetLinkLines()[0]);
                             left = right.ParallelDis(-printWidth);

@@ -65,11 +65,11 @@ namespace Daldaren.Entity
                 // Side A of the polygon lines up with justification A in FabricateSingleMember,
                 // where the definition line is one edge and the other edge is offset by the full
                 // width.
-                if (properties.Justification == SingleMemberJustification.A)
+                if (properties.Justification == SingleMemberJustification.Left)
                 {
                     instanceMaterialEdge = fabricatedShape.GetSideSegment(Polygon4.SideType.Left);
                 }
-                else if (properties.Justification == SingleMemberJustification.B)
+                else if (properties.Justification == SingleMemberJustification.Right)
                 {
                     instanceMaterialEdge = fabricatedShape.GetSideSegment(Polygon4.SideType.Right);
                 }
@@ -505,15 +505,15 @@ namespace Daldaren.Entity
                 // edges null.
                 switch (properties.Justification)
                 {
-                    case SingleMemberJustification.A:
+                    case SingleMemberJustification.Left:
                         leftLine = definitionLine;
                         rightLine = definitionLine.ParallelDis(properties.Material.SelectedInstanceMaterial.ActualWidth);
                         break;
-                    case SingleMemberJustification.B:
+                    case SingleMemberJustification.Right:
                         leftLine = definitionLine.ParallelDis(-properties.Material.SelectedInstanceMaterial.ActualWidth);
                         rightLine = definitionLine;
                         break;
-                    case SingleMemberJustification.Center:
+                    case SingleMemberJustification.Centered:
                         leftLine = definitionLine.ParallelDis(-(properties.Material.SelectedInstanceMaterial.ActualWidth / 2f));
                         rightLine = definitionLine.ParallelDis(properties.Material.SelectedInstanceMaterial.ActualWidth / 2f);
                         break;
@@ -553,7 +553,7 @@ namespace Daldaren.Entity
             LineSeg referenceLine = Links[ComponentTemplateLink.DefinitionLink].GetLinkLines()[0];
             // The reference segment is set to a fixed direction before the line equation is built,
             // so the sign of any parallel offset taken from refLine is consistent.
-            referenceLine.SetDirection(LineSeg.Direction.LeftBottom);
+            referenceLine.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
             refLine = new LineEq(referenceLine);
 
             // Extract the start and end lines for the member

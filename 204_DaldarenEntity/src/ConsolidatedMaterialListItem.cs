@@ -552,7 +552,7 @@ namespace Daldaren.Entity {
 
 		public MaterialProductType ProductType {
 			get {
-				return MaterialProductType.Generic;
+				return MaterialProductType.Item;
 			}
 		}
 

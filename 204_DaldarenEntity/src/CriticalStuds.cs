@@ -358,7 +358,7 @@ namespace Daldaren.Entity
 								}
 								// Default placement centres the stud on the intersection range. A
 								// range from 10 to 13 gives location 11.5.
-								justification = ObjectJustification.LateralPosition.Centered;
+								justification = ObjectJustification.LateralPosition.Center;
 								location = (start + end) / 2.0f;
 
 								IStructural supported = SupportedEntity;
@@ -431,7 +431,7 @@ namespace Daldaren.Entity
 					case ObjectJustification.LateralPosition.Right:
 						middle = middle - Properties.Plies * studWidth / 2f;
 						break;
-					case ObjectJustification.LateralPosition.Centered:
+					case ObjectJustification.LateralPosition.Center:
 						//Nothing to do here.  Proceed to return middle.
 						break;
 					default:
@@ -475,7 +475,7 @@ namespace Daldaren.Entity
 			}
 		}
 		private string _changedInOption = null;
-		private OptionChangeType _changeTypeInOption = OptionChangeType.None;
+		private OptionChangeType _changeTypeInOption = OptionChangeType.Unchanged;
 
 		public ThinDepthFixedSideType ThinDepthFixedSide
 		{
@@ -705,7 +705,7 @@ namespace Daldaren.Entity
 				case ObjectJustification.LateralPosition.Right:
 					csStart = loc - csProps.Plies * width;
 					break;
-				case ObjectJustification.LateralPosition.Centered:
+				case ObjectJustification.LateralPosition.Center:
 					csStart = loc - csProps.Plies * width / 2;
 					break;
 				default:
@@ -1461,7 +1461,7 @@ namespace Daldaren.Entity
 			{
 				//If we don't have user modified props, or the stud got connected, use the
 				//the provided material instead.  Otherwise, we want to prefer user modifications.
-				if (!UserEditedProperties || connection.Status != ConnectionStatus.Defined)
+				if (!UserEditedProperties || connection.Status != ConnectionStatus.Confirmed)
 				{
 					IStructural structural = SupportedEntity;
 					IMaterial studMaterial = props.GetStudMaterial(CreatedFrom, structural).SelectedInstanceMaterial;
@@ -2234,7 +2234,7 @@ namespace Daldaren.Entity
 				case ObjectJustification.LateralPosition.Right:
 					min -= studSpan;
 					break;
-				case ObjectJustification.LateralPosition.Centered:
+				case ObjectJustification.LateralPosition.Center:
 					min -= studSpan / 2;
 					break;
 				default:

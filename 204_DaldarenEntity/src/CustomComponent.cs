@@ -136,9 +136,9 @@ namespace Daldaren.Entity
 					bottomPlateViewLabel = Label.CreateCopy(this);
 					EntityAdded(bottomPlateViewLabel);
 				}
-				if (bottomPlateViewLabel != null && bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlate && parentWall != null)
+				if (bottomPlateViewLabel != null && bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlateView && parentWall != null)
 				{
-					((IWall)parentWall).InitElevationLabel(bottomPlateViewLabel, SubViewType.BottomPlate);
+					((IWall)parentWall).InitElevationLabel(bottomPlateViewLabel, SubViewType.BottomPlateView);
 				}
 				return bottomPlateViewLabel;
 			}
@@ -423,7 +423,7 @@ namespace Daldaren.Entity
 
 		public WallMemberProductionStyle GetWallMemberProductionStyle(MemberType memberType)
 		{
-			WallMemberProductionStyle result = WallMemberProductionStyle.WallProductionStyle;
+			WallMemberProductionStyle result = WallMemberProductionStyle.None;
 			WallMemberProductionScheme memberProductionScheme = ParentWall.MemberProductionScheme;
 			if (properties.MemberProductionScheme != null)
 			{
@@ -692,7 +692,7 @@ namespace Daldaren.Entity
 			{
 				return SecondarySideLineSegment;
 			}
-			if (label.ViewTypeCreatedIn == ViewType.BottomPlateView && label.SubViewCreatedIn == SubViewType.BottomPlate)
+			if (label.ViewTypeCreatedIn == ViewType.BottomPlateView && label.SubViewCreatedIn == SubViewType.BottomPlateView)
 			{
 				// The bottom plate label slides along a horizontal line at its anchor height
 				// across the component's extents. The line is mirrored for walls that start at the
@@ -1205,7 +1205,7 @@ namespace Daldaren.Entity
 			return null;
 		}
 
-		Personality IStructural.GetMyPersonality => Personality.NONE;
+		Personality IStructural.GetMyPersonality => Personality.Null;
 
 		Personality IStructural.GetMyPersonalityWithRefernceToEntity(IEntity otherEntity)
 		{
@@ -1520,7 +1520,7 @@ namespace Daldaren.Entity
 					}
 					// Spacing follows the wall's stud spacing unless the layout is not single and
 					// the spacing is user-defined.
-					if (customComponentCrippleProperties.Layout == CrippleLayout.Single || customComponentCrippleProperties.CrippleSpacingMethod != CrippleSpacingMethod.UserDefined)
+					if (customComponentCrippleProperties.Layout == CrippleLayout.Single || customComponentCrippleProperties.CrippleSpacingMethod != CrippleSpacingMethod.CrippleSpacing)
 					{
 						customComponentCrippleProperties.CrippleSpacing = parentWall.Properties.CommonStudProps.StudSpacing;
 					}

@@ -137,7 +137,7 @@ namespace Daldaren.Entity
                     PolygonN polyN = new PolygonN(poly);
                     PolyLine shapePolyLine = new PolyLine(Types.MaskDetail(FamilyType.CustomComponentHeader, BuilderLineID.ElevationBlobs), polyN);
                     shapePolyLine.ColorMask = shapePolyLine.FillMask = Types.MaskDetail(FamilyType.CustomComponentHeader, this.TemplateBeingBuilt.ColorLineID);
-                    shapePolyLine.DrawOrderHint = Primitive.DrawingOrderHint.Auto;
+                    shapePolyLine.DrawOrderHint = Primitive.DrawingOrderHint.Normal;
 
                     gp.Primitives.Add(shapePolyLine);
                 }
@@ -580,7 +580,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                return UsageCategory.Undefined;
+                return UsageCategory.DefaultCategory;
             }
         }
 
@@ -776,7 +776,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                return PreferredManufacturer.Unspecified;
+                return PreferredManufacturer.MATCH;
             }
         }
 

@@ -1071,9 +1071,9 @@ namespace Daldaren.Entity
 					this.EntityAdded(bottomPlateViewLabel);
 				}
 
-				if (this.bottomPlateViewLabel != null && this.bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlate && this.parentWall != null)
+				if (this.bottomPlateViewLabel != null && this.bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlateView && this.parentWall != null)
 				{
-					parentWall.InitElevationLabel(this.bottomPlateViewLabel, SubViewType.BottomPlate);
+					parentWall.InitElevationLabel(this.bottomPlateViewLabel, SubViewType.BottomPlateView);
 				}
 
 				return this.bottomPlateViewLabel;

@@ -101,7 +101,7 @@ namespace Daldaren.Entity
 					{
 						PolyLine line = new PolyLine(Types.MaskDetail(FamilyType.CustomComponent, BuilderLineID.ElevationBlobs), new PolygonN(poly));
 						line.ColorMask = line.FillMask = Types.MaskDetail(FamilyType.CustomComponent, member.ColorLineID);
-						line.DrawOrderHint = Primitive.DrawingOrderHint.Default;
+						line.DrawOrderHint = Primitive.DrawingOrderHint.Normal;
 						group.Primitives.Add(line);
 					}
 				}
@@ -136,7 +136,7 @@ namespace Daldaren.Entity
 			return distThisEntity;
 		}
 
-		public HitTestConstraintType HitTestConstraint => HitTestConstraintType.NoConstraint;
+		public HitTestConstraintType HitTestConstraint => HitTestConstraintType.None;
 
 		public bool HitTestLine(ref HitTestDetail detail, LineSeg lineSegment)
 		{

@@ -138,7 +138,7 @@ namespace Daldaren.Entity
          return distanceSq;
 
       }
-      public ServiceInterfaces.HitTestConstraintType HitTestConstraint { get { return ServiceInterfaces.HitTestConstraintType.HitTestAny; } }
+      public ServiceInterfaces.HitTestConstraintType HitTestConstraint { get { return ServiceInterfaces.HitTestConstraintType.None; } }
 
       public bool HitTestLine(ref ServiceInterfaces.HitTestDetail detail, LineSeg lineSegment)
       {

@@ -268,13 +268,13 @@ namespace Daldaren.Entity
                     // Always draw a partial sheathing, current explosion not valid for secondary sheathing.
                     item.fullSheet = false;
                     // Any setting other than NOT_ATTACHED is listed as ATTACHED.
-                    if (this.buttingCornerWall.Properties.SheathingProps.SheetZoneProps.AttachmentSecondary == Attachment.NOT_ATTACHED)
+                    if (this.buttingCornerWall.Properties.SheathingProps.SheetZoneProps.AttachmentSecondary == Attachment.Loose)
                     {
-                        item.attachment = Daldaren.Shared.DisplayProperties.Attachment.NOT_ATTACHED;
+                        item.attachment = Daldaren.Shared.DisplayProperties.Attachment.Loose;
                     }
                     else
                     {
-                        item.attachment = Daldaren.Shared.DisplayProperties.Attachment.ATTACHED;
+                        item.attachment = Daldaren.Shared.DisplayProperties.Attachment.Attached;
                     }
 
                     // Draw the label on the cutlist.
@@ -333,8 +333,8 @@ namespace Daldaren.Entity
                 label.ColorMask = label.Mask = DrawingMaskCache.WoodWallMaterialListSheathingLabel;
                 label.SetLocation(GetLabelLocation());
                 label.LeaderStartPt = (FPoint)GetLabelOrigin();
-                label.VJust = LabelProperties.VJustification.BOTTOM;
-                label.HJust = LabelProperties.HJustification.RIGHT;
+                label.VJust = LabelProperties.VJustification.Bottom;
+                label.HJust = LabelProperties.HJustification.Right;
                 // The label is registered with the job's entities only when the factory returned
                 // one.
                 EntityAdded(label);
@@ -509,7 +509,7 @@ namespace Daldaren.Entity
             line.FillMask = line.ColorMask = colorMask;
 
             line.DrawOrderHint = Primitive.DrawingOrderHint.SHEATHING;
-            line.SnapTypes = Primitive.SnapType.NONE;
+            line.SnapTypes = Primitive.SnapType.None;
             gp.Primitives.Add(line);
         }
 
@@ -819,7 +819,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                return StructuralType.WALL_EDGE_SHEATHING;
+                return StructuralType.Sheathing;
             }
         }
 

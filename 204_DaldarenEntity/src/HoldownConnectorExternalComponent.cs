@@ -135,12 +135,12 @@ namespace Daldaren.Entity
         {
             // An explicit plate association has neither a top nor a bottom holdown, so the result
             // is null.
-            if(associatedHoldownConnectorPlate == AssociatedHoldownConnectorPlate.Explicit)
+            if(associatedHoldownConnectorPlate == AssociatedHoldownConnectorPlate.BothTopAndBottom)
             {
                 return null;
             }
 
-            var inverted = (associatedHoldownConnectorPlate == AssociatedHoldownConnectorPlate.InvertedPlate);
+            var inverted = (associatedHoldownConnectorPlate == AssociatedHoldownConnectorPlate.TopPlate);
             var holdowns = new List<IHoldownConnector>();
             holdowns.AddRange(HoldownMembers.Filter<IHoldownConnector>(false).Where(h => h.Properties.Inverted == inverted).ToList());
             // Only the first holdown matching the orientation is used. The result is null when
@@ -270,8 +270,8 @@ namespace Daldaren.Entity
             {
                 // Top properties come from inverted holdowns and bottom properties from the cut
                 // plate. Either can be null when no holdown has that orientation.
-                var holdownTopProps = GetTopOrBottomHoldownProperties(AssociatedHoldownConnectorPlate.InvertedPlate);
-                var holdownBottomProps = GetTopOrBottomHoldownProperties(AssociatedHoldownConnectorPlate.CutPlate);
+                var holdownTopProps = GetTopOrBottomHoldownProperties(AssociatedHoldownConnectorPlate.TopPlate);
+                var holdownBottomProps = GetTopOrBottomHoldownProperties(AssociatedHoldownConnectorPlate.BottomPlate);
                 return new DisplayHoldownConnectorComponentProperties
                            (
                                _holdownConnectorComponentProperties, false

@@ -355,12 +355,12 @@ namespace Daldaren.Entity
                 {
                     // Adjacent studs go on the side opposite the hold-down's facing, starting
                     // right at its location with no clearance.
-                    PlaceStuds(holdownX, -holdownSign, AdjacentStudPly, studMaterial, HoldownAssemblyStudType.AdjacentStud);
+                    PlaceStuds(holdownX, -holdownSign, AdjacentStudPly, studMaterial, HoldownAssemblyStudType.Adjacent);
                 }
                 if (PlaceOppositeStuds)
                 {
                     // Opposite studs go on the facing side, pushed out by the minimum clearance.
-                    PlaceStuds(holdownX, holdownSign, OppositeStudPly, studMaterial, HoldownAssemblyStudType.OppositeStud, MinimumClearance);
+                    PlaceStuds(holdownX, holdownSign, OppositeStudPly, studMaterial, HoldownAssemblyStudType.Opposite, MinimumClearance);
                 }
             }
         }
@@ -540,7 +540,7 @@ namespace Daldaren.Entity
             set { _changedInOption = value; }
         }
 
-        OptionChangeType _changeTypeInOption = OptionChangeType.None;
+        OptionChangeType _changeTypeInOption = OptionChangeType.Unchanged;
         public OptionChangeType ChangeTypeInOption
         {
             get { return _changeTypeInOption; }

@@ -1145,7 +1145,7 @@ namespace Daldaren.Entity
                 float refLocation = .5f * (startLoc + endLoc);
                 // A vertical reference line x = refLocation.
                 LineEq refLineEq = new LineEq(1f, 0f, -refLocation);
-                WallMemberProperties wmProps = WallMemberProperties.NewInstance(properties.CommonStudMaterial, MemberType.CommonStud, MemberReduction.None, BuildOnPrimary, OrientationModification.DefaultOrLostControl, WallMemberProductionStyle.Unknown);
+                WallMemberProperties wmProps = WallMemberProperties.NewInstance(properties.CommonStudMaterial, MemberType.CommonStud, MemberReduction.None, BuildOnPrimary, OrientationModification.DefaultOrLostControl, WallMemberProductionStyle.None);
                 IWoodWallMember newStud = WoodWallMemberFactory.NewIMemberInstance(this, refLineEq, new LineEq(slideByReg.BtmSeg), new LineEq(slideByReg.TopSeg), wmProps);
                 if (newStud != null)
                 {
@@ -1282,7 +1282,7 @@ namespace Daldaren.Entity
                     float ladderMemEnd1Loc = secondAdjacentStartMbr1.SmallestX + shiftOffset;
                     float ladderMemStart1Loc = ladderMemEnd1.SmallestX + shiftOffset;
                     Region2D regionCopy = AvailableRegions.GetItem(AvailableRegions.Count - 1);
-                    WallMemberProperties wmProps = WallMemberProperties.NewInstance(properties.CommonStudMaterial, MemberType.CommonStud, MemberReduction.None, BuildOnPrimary, OrientationModification.DefaultOrLostControl, WallMemberProductionStyle.Unknown);
+                    WallMemberProperties wmProps = WallMemberProperties.NewInstance(properties.CommonStudMaterial, MemberType.CommonStud, MemberReduction.None, BuildOnPrimary, OrientationModification.DefaultOrLostControl, WallMemberProductionStyle.None);
                     float refLocation = ladderMemEnd1Loc + .5f * StudWidth;
                     LineEq refLineEq = new LineEq(1f, 0f, -refLocation);
                     IWoodWallMember end1Stud = WoodWallMemberFactory.NewIMemberInstance(this, refLineEq, new LineEq(regionCopy.BtmSeg), new LineEq(regionCopy.TopSeg), wmProps);
@@ -2219,7 +2219,7 @@ namespace Daldaren.Entity
             fabTemplate.PsuedoFabricate();
             foreach (JunctionFabricationMember member in fabTemplate.FabricationMembers)
             {
-                if (member.MemberType == JunctionTemplateMemberType.Stud && member.IsFlat)
+                if (member.MemberType == JunctionTemplateMemberType.Standard && member.IsFlat)
                 {
                     Region2D availRegion = member.WallSide == JunctionTemplateMemberWallSide.Primary ?
                                             FabricationPrimaryRegion : FabricationSecondaryRegion;
@@ -2441,7 +2441,7 @@ namespace Daldaren.Entity
                         fabricatedJunkMembers.Add(fabricationMember);
                         switch (fabricationMember.MemberType)
                         {
-                            case JunctionTemplateMemberType.Stud:
+                            case JunctionTemplateMemberType.Standard:
                                 FabricateStudMember(fabricationMember, xLeft, wallEnd, notify);
                                 break;
                             case JunctionTemplateMemberType.Block:
@@ -2530,7 +2530,7 @@ namespace Daldaren.Entity
                                                     isPrimary,
                                                     fabMbr.TemplateProperties.OffsetFromWallSide,
                                                     orientationModification, 
-                                                    WallMemberProductionStyle.Unknown,
+                                                    WallMemberProductionStyle.None,
                                                     atdm_BaseWidth,
                                                     atdm_StopWidth,
                                                     thinningA,
@@ -4463,7 +4463,7 @@ namespace Daldaren.Entity
             base.OnDeserialization(sender);
             SetTemplateOwner();
             // Loaded ladder templates always get the flat stud ladder interference type.
-            if (Template != null && Template.JunctionProperties.JunctionType == JunctionFabricationType.Ladder)
+            if (Template != null && Template.JunctionProperties.JunctionType == JunctionFabricationType.LadderLocation)
             {
                 Template.JunctionProperties.AutoInterferenceCompType = AutoInterferenceComponentType.FlatStudLadder;
             }

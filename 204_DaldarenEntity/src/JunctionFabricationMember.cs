@@ -158,7 +158,7 @@ namespace Daldaren.Entity
           case JunctionTemplateMemberType.SpanClipHorizontal:
             totalCoverage = Material.SelectedInstanceMaterial.ActualWidth;
             break;
-          case JunctionTemplateMemberType.LadderRung:
+          case JunctionTemplateMemberType.Rung:
             totalCoverage = templateMember.GetRungLength();
             break;
           default:

@@ -86,13 +86,13 @@ namespace Daldaren.Entity
                                 {
                                     memberName = Strings.Text(Strings.ID.Wall_JunctionOppositeButtingFlatMemPrepend) + memberName;
                                 }
-                                wallSide = JunctionTemplateMemberWallSide.Adjacent;
+                                wallSide = JunctionTemplateMemberWallSide.Primary;
                                 break;
                             case FlatFacingEnum.AdjacentButting:
-                                wallSide = JunctionTemplateMemberWallSide.Adjacent;
+                                wallSide = JunctionTemplateMemberWallSide.Primary;
                                 break;
                             case FlatFacingEnum.OppositeFacing:
-                                wallSide = JunctionTemplateMemberWallSide.Opposite;
+                                wallSide = JunctionTemplateMemberWallSide.Secondary;
                                 break;
                         }
                     }
@@ -117,7 +117,7 @@ namespace Daldaren.Entity
                     //checking to see if any flat members exist off the opposite side face
                     if (simMem.Properties.WallSide == JunctionTemplateMemberWallSide.Both && simMem.IsFlat && buttingSide == FlatFacingEnum.OppositeButting)
                     {
-                        wallSide = JunctionTemplateMemberWallSide.Opposite;
+                        wallSide = JunctionTemplateMemberWallSide.Secondary;
                         memberName = Strings.Text(Strings.ID.Wall_JunctionAdjFacingOppBackerDepthFlatMemPrepend) + simMem.Properties.MemberName;
                         material = junctionProps.GetMemberMaterial(memberName);
 
@@ -517,7 +517,7 @@ namespace Daldaren.Entity
                 // the key used to read and write member ply and material.
                 if (mem.IsFlat && junctionProps.FlatFacingType == FlatFacingEnum.OppositeButting && mem.TemplateProperties.WallSide == JunctionTemplateMemberWallSide.Both)
                 {
-                    if(mem.WallSide == JunctionTemplateMemberWallSide.Adjacent)
+                    if(mem.WallSide == JunctionTemplateMemberWallSide.Primary)
                     {
                         memberName = Strings.Text(Strings.ID.Wall_JunctionOppositeButtingFlatMemPrepend) + memberName;
                     }
@@ -717,7 +717,7 @@ namespace Daldaren.Entity
                             width = template.TotalHorizontalCoverage();
                             if (handleSidesIndividually && mem.IsFlat)
                             {
-                                if (mem.WallSide == JunctionTemplateMemberWallSide.Adjacent)
+                                if (mem.WallSide == JunctionTemplateMemberWallSide.Primary)
                                 {
                                     float start, end;
                                     primaryWidth = template.HorizontalCoverage(true, out start, out end);
@@ -892,7 +892,7 @@ namespace Daldaren.Entity
                 {
                     switch (justification)
                     {
-                        case (InputJustificationEnum.Center):
+                        case (InputJustificationEnum.Middle):
                             float dist = template.TotalHorizontalCoverage() / 2;
                             float leftMostVal = Math.Min(template.Start, template.End) + dist;
                             float shift1 = totalWidth - leftMostVal;

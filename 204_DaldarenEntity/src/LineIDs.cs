@@ -124,7 +124,6 @@ namespace Daldaren.Entity
         // A link to no line (a member whose top is not linked), and the inside (top) of the bottom
         // plate under another name.
         Off,
-        InsideTopOfBottomPlate = TopOfBottomPlate
     }
 	public enum ComponentTemplateLink
 	{

@@ -302,8 +302,8 @@ namespace Daldaren.Entity
 
             // Both edges are set to the same direction so the vertices can be added as ref0, ref1,
             // par1, par0. That order walks round the ring without crossing itself.
-            referenceEdge.SetDirection(LineSeg.Direction.INCREASING);
-            parallelEdge.SetDirection(LineSeg.Direction.INCREASING);
+            referenceEdge.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
+            parallelEdge.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
             combinedNailingSupportRegion = new PolygonN();
             combinedNailingSupportRegion.AddPoint(referenceEdge[0]);
             combinedNailingSupportRegion.AddPoint(referenceEdge[1]);
@@ -354,8 +354,8 @@ namespace Daldaren.Entity
             // Both centre lines are first set to the same direction. That way a shared end point
             // means the lines meet end to end, with one line's start on the other's end, rather
             // than overlapping.
-            nailingLine.CenterLine.SetDirection(LineSeg.Direction.INCREASING);
-            otherNailingLine.CenterLine.SetDirection(LineSeg.Direction.INCREASING);
+            nailingLine.CenterLine.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
+            otherNailingLine.CenterLine.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
             // Lines must be parallel within the angle tolerance. Collinear lines that do not
             // touch, or that only overlap, are not combined.
             if (nailingLine.CenterLine.IsParallel(otherNailingLine.CenterLine, Units.ToleranceAngle))

@@ -255,7 +255,7 @@ namespace Daldaren.Entity
                 float sharedHeaderPosition;
                 OpeningAssembly hdrOpening = OpeningContainingSharedHeader as OpeningAssembly; // should never be anything but Opening
 
-                if (hdrOpening.Properties.HeaderLocation == MemberWallFacingSide.Bottom)
+                if (hdrOpening.Properties.HeaderLocation == MemberWallFacingSide.Exterior)
                 {
                     sharedHeaderPosition = hdrOpening.HeaderBottom;
                 }

@@ -530,7 +530,7 @@ namespace Daldaren.Entity
                 return roughOpening.GetLabelPositionConstraintSegment(vt, parentWall as CommonWall);
             }
             else if (label.ViewTypeCreatedIn == ViewType.Elevation &&
-                label.SubViewCreatedIn == SubViewType.WoodWallBottomPlateView)
+                label.SubViewCreatedIn == SubViewType.BottomPlateView)
             {
                 float minValue, maxValue;
                 GetOpeningExtents(out minValue, out maxValue);
@@ -586,7 +586,7 @@ namespace Daldaren.Entity
 
             foreach (ILabel label in GetLabelsForView(ViewType.AllViews, false))
             {
-                if (label.SubViewCreatedIn == SubViewType.WoodWallBottomPlateView)
+                if (label.SubViewCreatedIn == SubViewType.BottomPlateView)
                 {
                     label.Mask = DrawingMaskCache.BottomPlateViewLabels;
                 }
@@ -929,7 +929,7 @@ namespace Daldaren.Entity
                 data.HeaderLabel = ((IContainHeaderInfo)this.openingContainingSharedHeader).Header.EntityName + "*";
                 data.HeaderMaterial = ((IContainHeaderInfo)this.openingContainingSharedHeader).Header.LabelProductName;
                 data.FabricationType = (this.Properties.FabricationType == FabricatedType.Fabricated) ? FabricationType.Fabricated : FabricationType.FactoryFabricated;
-                data.IsHeaderInUpPosition = this.Properties.HeaderLocation == MemberWallFacingSide.Up;
+                data.IsHeaderInUpPosition = this.Properties.HeaderLocation == MemberWallFacingSide.Interior;
             }
             else if (this.Properties.IncludeHeader && this.Header != null)
             {
@@ -937,7 +937,7 @@ namespace Daldaren.Entity
                 data.HeaderMaterial = this.Header.LabelProductName;
                 data.HeaderPlies = this.Header.LabelPly;
                 data.FabricationType = (this.Properties.FabricationType == FabricatedType.Fabricated) ? FabricationType.Fabricated : FabricationType.FactoryFabricated;
-                data.IsHeaderInUpPosition = this.Properties.HeaderLocation == MemberWallFacingSide.Up;
+                data.IsHeaderInUpPosition = this.Properties.HeaderLocation == MemberWallFacingSide.Interior;
             }
             else
             {
@@ -958,7 +958,7 @@ namespace Daldaren.Entity
             // An opening of RoughOpeningType is reported as a window and any other type as a door.
             // A swing direction is filled in only for horizontal barn and on-swing types;
             // otherwise it stays an empty string.
-            if (this.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.RoughOpeningType)
+            if (this.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.Window)
             {
                 data.OpeningType = OpeningMemberCategory.Window;
                 if (this.ContainedRoughOpening.Properties.DoorSwing == RoughOpeningProperties.DoorSwingType.HorizontalBarnSwing ||

@@ -359,10 +359,10 @@ namespace Daldaren.Entity
 				// Handles the case of already created bottomplate labels being added
 				//  to the bottomplate view collection sent to the walls.
 				if (bottomPlateViewLabel != null &&
-					bottomPlateViewLabel.SubViewCreatedIn != SubViewType.ElevationBottomPlate &&
+					bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlateView &&
 					parentWall != null)
 				{
-					parentWall.InitElevationLabel(bottomPlateViewLabel, SubViewType.ElevationBottomPlate);
+					parentWall.InitElevationLabel(bottomPlateViewLabel, SubViewType.BottomPlateView);
 				}
 
 				return bottomPlateViewLabel;
@@ -605,7 +605,7 @@ namespace Daldaren.Entity
 				structppData.RightKingStudPly = parentWall.StartsAtRightEnd ?
 					properties.KingStudPly.StartPly.ToString() : properties.KingStudPly.EndPly.ToString();
 
-				if (_changeTypeInOption != OptionChangeType.None)
+				if (_changeTypeInOption != OptionChangeType.Unchanged)
 				{
 					// Format "option:change type"; the value is null when the opening was not
 					// changed in an option.
@@ -666,7 +666,7 @@ namespace Daldaren.Entity
 			{
 				// Girder truss openings keep their label text unscaled; all others scale with
 				// height.
-				return StructureType == StructuralType.GirderTruss ? ScaleTextTypes.None : ScaleTextTypes.Height;
+				return StructureType == StructuralType.Girder ? ScaleTextTypes.neverScale : ScaleTextTypes.Uniform;
 			}
 		}
 

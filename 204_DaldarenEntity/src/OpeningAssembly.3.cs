@@ -92,7 +92,7 @@ namespace Daldaren.Entity
                     NonDesignMaterialSelection mat = props.LowerFillerStudMaterial;
                     float fillerStudWidth = CommonWallUtilities.GetMaterialWidth(mat.SelectedInstanceMaterial);
 
-                    if (props.LowerFillerStudLocation == FillerStudLocation.All || props.LowerFillerStudLocation == FillerStudLocation.BottomLeft)
+                    if (props.LowerFillerStudLocation == FillerStudLocation.Both || props.LowerFillerStudLocation == FillerStudLocation.Left)
                     {
                         fillerStudBtmLeftFabricationInfo.createFillerStud = true;
                         fillerStudBtmLeftFabricationInfo.mat = mat;
@@ -105,7 +105,7 @@ namespace Daldaren.Entity
                         fillerStudBtmLeftFabricationInfo.ply = 1;
                     }
 
-                    if (props.LowerFillerStudLocation == FillerStudLocation.All || props.LowerFillerStudLocation == FillerStudLocation.BottomRight)
+                    if (props.LowerFillerStudLocation == FillerStudLocation.Both || props.LowerFillerStudLocation == FillerStudLocation.Right)
                     {
                         fillerStudBtmRightFabricationInfo.createFillerStud = true;
                         fillerStudBtmRightFabricationInfo.mat = mat;
@@ -275,7 +275,7 @@ namespace Daldaren.Entity
                     ArcSeg leftArch = null, rightArch = null;
                     // Jack-stud arches split at the midpoint into two halves. King-stud arches
                     // break at 1.0, the whole arch, and only the left member is added below.
-                    double breakAt = (archedOpeningPackerInfo.shape == RoughOpeningProperties.OpeningShape.ArchedJackStudRequired) ? 0.5 : 1.0;
+                    double breakAt = (archedOpeningPackerInfo.shape == RoughOpeningProperties.OpeningShape.Arch1) ? 0.5 : 1.0;
 
                     openingArch.Break(breakAt, out leftArch, out rightArch);
 
@@ -294,7 +294,7 @@ namespace Daldaren.Entity
                         LineEq leftLine;
                         // A half arch justified right puts its single pad's side line on the right
                         // edge of the opening.
-                        if (archedOpeningPackerInfo.shape == RoughOpeningProperties.OpeningShape.ArchedKingStudRequired)
+                        if (archedOpeningPackerInfo.shape == RoughOpeningProperties.OpeningShape.Arch2)
                         {
                             if (archedOpeningPackerInfo.HalfArchJustification == RoughOpeningProperties.HalfArchJustifications.Left)
                             {
@@ -348,7 +348,7 @@ namespace Daldaren.Entity
                         }
                         // The right pad is added only for jack-stud arches, matching the split at
                         // 0.5. A king-stud arch gets a single pad.
-                        if (woodWallMember2 != null && archedOpeningPackerInfo.shape == RoughOpeningProperties.OpeningShape.ArchedJackStudRequired)
+                        if (woodWallMember2 != null && archedOpeningPackerInfo.shape == RoughOpeningProperties.OpeningShape.Arch1)
                         {
                             AddEntity(woodWallMember2);
                         }

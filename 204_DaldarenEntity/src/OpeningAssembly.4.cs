@@ -257,7 +257,7 @@ namespace Daldaren.Entity
                 // only when the rough opening top plus the header thickness stays below that top.
                 // The check allows a tolerance. Any other case builds the header up from the
                 // region bottom instead.
-                if (props.HeaderLocation == Daldaren.Shared.DisplayProperties.MemberWallFacingSide.Primary &&
+                if (props.HeaderLocation == Daldaren.Shared.DisplayProperties.MemberWallFacingSide.Interior &&
                     (((IWall)this.parentWall).BottomHeightLocal() + roughOpening.Properties.RoughOpeningTopHeight + headerThickness) < (aboveOpeningRegionsTopLimit + Daldaren.Shared.Units.ToleranceDistance))
                 {
                     // Primary, fits below

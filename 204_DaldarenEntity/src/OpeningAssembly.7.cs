@@ -389,7 +389,7 @@ namespace Daldaren.Entity
             if (lfscpp > 0 && intCrippleLeftMost + lfscpw <= intCrippleRightMost - rfscpw)
             // if we are greater than zero and there will be width left after LF cripple
             {
-                if (props.LeftFlushSillCrippleType == FlushSillCrippleType.Direct
+                if (props.LeftFlushSillCrippleType == FlushSillCrippleType.LongFlush
                     && props.LeftFlushSillCrippleLength > Units.ToleranceDistance)
                 {
 
@@ -426,7 +426,7 @@ namespace Daldaren.Entity
             if (rfscpp > 0 && intCrippleRightMost - rfscpw >= intCrippleLeftMost + rfscpw)
             // if we are greater than zero and there will be width left after RF cripple
             {
-                if (props.RightFlushSillCrippleType == FlushSillCrippleType.Direct
+                if (props.RightFlushSillCrippleType == FlushSillCrippleType.LongFlush
                     && props.RightFlushSillCrippleLength > Units.ToleranceDistance)
                 {
 

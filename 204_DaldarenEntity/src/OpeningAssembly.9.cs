@@ -417,7 +417,7 @@ namespace Daldaren.Entity
 
                     case MemberType.HeaderCap:
                         Properties.HeaderCapMaterial = NonDesignMaterialSelection.NewInstance(Properties.HeaderCapMaterial, replacementMaterial.SelectedInstanceMaterial);
-                        parentWall.Properties.MaterialProperties = WoodWallMaterialProperties.NewInstance(parentWall.Properties.MaterialProperties, WoodWallMaterialProperties.WoodWallMaterialSelectionType.HeaderCapMaterial, NonDesignMaterialSelection.NewInstance(parentWall.Properties.MaterialProperties.HeaderCapMaterialPicker, replacementMaterial.SelectedInstanceMaterial));
+                        parentWall.Properties.MaterialProperties = WoodWallMaterialProperties.NewInstance(parentWall.Properties.MaterialProperties, WoodWallMaterialProperties.WoodWallMaterialSelectionType.TypeHeaderCapMaterialPicker, NonDesignMaterialSelection.NewInstance(parentWall.Properties.MaterialProperties.HeaderCapMaterialPicker, replacementMaterial.SelectedInstanceMaterial));
                         break;
 
                     // A bottom plate changes only the wall's nailer picker and nothing on the
@@ -463,7 +463,7 @@ namespace Daldaren.Entity
 
                     case MemberType.HeaderSill:
                         Properties.HeaderSillMaterial = NonDesignMaterialSelection.NewInstance(Properties.HeaderSillMaterial, replacementMaterial.SelectedInstanceMaterial);
-                        parentWall.Properties.MaterialProperties = WoodWallMaterialProperties.NewInstance(parentWall.Properties.MaterialProperties, WoodWallMaterialProperties.WoodWallMaterialSelectionType.HeaderHeaderSillMaterial, NonDesignMaterialSelection.NewInstance(parentWall.Properties.MaterialProperties.HeaderSillMaterialPicker, replacementMaterial.SelectedInstanceMaterial));
+                        parentWall.Properties.MaterialProperties = WoodWallMaterialProperties.NewInstance(parentWall.Properties.MaterialProperties, WoodWallMaterialProperties.WoodWallMaterialSelectionType.TypeHeaderSillMaterialPicker, NonDesignMaterialSelection.NewInstance(parentWall.Properties.MaterialProperties.HeaderSillMaterialPicker, replacementMaterial.SelectedInstanceMaterial));
                         break;
 
                     case MemberType.HeaderCrippleTopNailer:

@@ -795,7 +795,7 @@ namespace Daldaren.Entity
                         {
                             foreach (ILabel checkPinnedOpLabel in opening.GetLabelsForView(ViewType.Model))
                             {
-                                if (checkPinnedOpLabel.SubViewCreatedIn == SubViewType.BottomPlate && checkPinnedOpLabel.IsPinned)
+                                if (checkPinnedOpLabel.SubViewCreatedIn == SubViewType.BottomPlateView && checkPinnedOpLabel.IsPinned)
                                 {
                                     stackedBelowPinnedOpening = true;
                                     break;

@@ -2272,7 +2272,7 @@ namespace Daldaren.Entity
 
       public MemberProblemType HeaderProblemType
       {
-          get { return Daldaren.Engineering.MemberProblemType.CombinedHeader; }
+          get { return Daldaren.Engineering.MemberProblemType.MultipleMembers; }
       }
 
       #endregion
@@ -2281,17 +2281,17 @@ namespace Daldaren.Entity
 
       public virtual Lormenix.Design.UsageCategory UsageCategory
       {
-        get { return Lormenix.Design.UsageCategory.Unknown; }
+        get { return Lormenix.Design.UsageCategory.DefaultCategory; }
       }
 
       public virtual Lormenix.Design.PreferredFastener Fastener
       {
-        get { return Lormenix.Design.PreferredFastener.Unknown; }
+        get { return Lormenix.Design.PreferredFastener.Default; }
       }
 
       public virtual Lormenix.Design.PreferredManufacturer FastenerManufacturer
       {
-        get { return Lormenix.Design.PreferredManufacturer.Unknown; }
+        get { return Lormenix.Design.PreferredManufacturer.MATCH; }
       }
 
       #endregion

@@ -726,7 +726,7 @@ namespace Daldaren.Entity
       (Vector3D vector3D, Vector3D vector3D1) = this.GetDepthOffset();
       // Members go on the primary face only when the portal is justified to the left side of the
       // wall.
-      this.BuildOnPrimary = this.Properties.WallSide == MemberJustification.Left;
+      this.BuildOnPrimary = this.Properties.WallSide == MemberJustification.Primary;
       float a = this.OpeningSegment[0].X;
       float entireCompWidth1 = this.GetEntireCompWidth(PortalSide.Left);
       float entireCompWidth2 = this.GetEntireCompWidth(PortalSide.Right);

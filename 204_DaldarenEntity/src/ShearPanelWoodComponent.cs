@@ -43,7 +43,7 @@ namespace Daldaren.Entity {
             set {
                 // This records whether the current settings call for a sheet zone before they are
                 // replaced, so the setter can tell which way the zone requirement changed.
-                bool shouldMakeSheetZoneBefore = Properties.PanelType != ShearAssemblyType.FrameShearPanel &&
+                bool shouldMakeSheetZoneBefore = Properties.PanelType != ShearAssemblyType.Shear &&
                     !Properties.FramedShearAssemblyProperties.Primary_SheathingMaterialNone &&
                     (Properties.PanelType != ShearAssemblyType.MetalPanel ||
                     Properties.FramedShearAssemblyProperties.BracingMethod != BracingMethods.Standard);
@@ -58,7 +58,7 @@ namespace Daldaren.Entity {
 
                 // The zone was not needed before but is needed now, so it is built and registered
                 // with the wall.
-                if (!shouldMakeSheetZoneBefore && Properties.PanelType != ShearAssemblyType.FrameShearPanel &&
+                if (!shouldMakeSheetZoneBefore && Properties.PanelType != ShearAssemblyType.Shear &&
                     !Properties.FramedShearAssemblyProperties.Primary_SheathingMaterialNone &&
                     (Properties.PanelType != ShearAssemblyType.MetalPanel ||
                     Properties.FramedShearAssemblyProperties.BracingMethod != BracingMethods.Standard)) {
@@ -67,7 +67,7 @@ namespace Daldaren.Entity {
                         ParentWall.AddEntity(containedPrimaryZone);
                     }
                 }
-                else if ((Properties.PanelType == ShearAssemblyType.FrameShearPanel ||
+                else if ((Properties.PanelType == ShearAssemblyType.Shear ||
                     Properties.FramedShearAssemblyProperties.Primary_SheathingMaterialNone ||
                     (Properties.PanelType == ShearAssemblyType.MetalPanel &&
                     Properties.FramedShearAssemblyProperties.BracingMethod == BracingMethods.Standard)) &&
@@ -95,13 +95,13 @@ namespace Daldaren.Entity {
                 List<IEntityLabel> labels = new List<IEntityLabel>();
                 // The zone is reported as a label only when the panel is sheathed and a zone
                 // actually exists, so a frame panel never exposes one.
-                if (Properties.PanelType != ShearAssemblyType.FrameShearPanel && !Properties.FramedShearAssemblyProperties.Primary_SheathingMaterialNone && containedPrimaryZone != null) {
+                if (Properties.PanelType != ShearAssemblyType.Shear && !Properties.FramedShearAssemblyProperties.Primary_SheathingMaterialNone && containedPrimaryZone != null) {
                     labels.Add(containedPrimaryZone);
                 }
                 return labels;
             }
             set {
-                if (Properties.PanelType != ShearAssemblyType.FrameShearPanel && !Properties.FramedShearAssemblyProperties.Primary_SheathingMaterialNone) {
+                if (Properties.PanelType != ShearAssemblyType.Shear && !Properties.FramedShearAssemblyProperties.Primary_SheathingMaterialNone) {
                     // Only a list holding exactly one sheet zone is accepted. Any other value is
                     // ignored and the current zone is kept.
                     if (value.Count == 1 && value[0] is Entity.SheetZones.ISheetZone) {
@@ -127,7 +127,7 @@ namespace Daldaren.Entity {
             get {
                 // Only frame shear panels are listed for cutting. Every other panel type returns
                 // null.
-                if (Properties.PanelType == ShearAssemblyType.FrameShearPanel) {
+                if (Properties.PanelType == ShearAssemblyType.Shear) {
                     NonDesignMaterialSelection panelMaterialSelection = Properties.PanelSelection;
                     IShearPanel panelMaterial = panelMaterialSelection.SelectedInstanceMaterial as IShearPanel;
 
@@ -162,7 +162,7 @@ namespace Daldaren.Entity {
 
                     // The panel is attached to the wall only for a scab panel in a panelized wall.
                     // In every other case it is attached to the plank.
-                    if (((IWoodWall)ParentWall).Properties.FabricationStyle == FabricationStyle.Panelized &&
+                    if (((IWoodWall)ParentWall).Properties.FabricationStyle == FabricationStyle.PANELIZED &&
                         Properties.PanelMaterialFabricationType == PanelMaterialFabricationType.Scab) {
                         mli.attachment = Attachment.Wall;
                     }
@@ -281,7 +281,7 @@ namespace Daldaren.Entity {
         private Region2DCollection PanelRegion {
             get {
                 Region2DCollection ret = new Region2DCollection();
-                if (Properties.PanelType == ShearAssemblyType.FrameShearPanel) {
+                if (Properties.PanelType == ShearAssemblyType.Shear) {
                     Point3D[] points = ShearPanel.MemberPoints;
                     float primaryTop;
                     float secondaryTop;
@@ -325,7 +325,7 @@ namespace Daldaren.Entity {
             IWoodWall parentWall = Parent as IWoodWall;
 
             DrawingBuffer pb = new DrawingBuffer();
-            if (Properties.PanelType == ShearAssemblyType.FrameShearPanel) {
+            if (Properties.PanelType == ShearAssemblyType.Shear) {
                 GroupPrimitive panelGroup = new GroupPrimitive(ID, Primitive.VisibilityCheckType.Mask);
                 Mask SLMask = Types.MaskDetail(FamilyType.Elevation, ShearLineID.ShearPanel);
                 ShearPanel.AddPlanPrimitives(panelGroup, SLMask, SLMask, parentWall.StartsAtRightEnd, args);
@@ -495,21 +495,21 @@ namespace Daldaren.Entity {
 
             // The horizontal offset comes from the reference location and justification. For
             // example, a center-justified 48-wide panel at reference 100 starts at 100 - 24 = 76.
-            if (Properties.PanelType == ShearAssemblyType.FrameShearPanel || Properties.FramedShearAssemblyProperties.InputMethod != ShearInputMethod.Panel) {
+            if (Properties.PanelType == ShearAssemblyType.Shear || Properties.FramedShearAssemblyProperties.InputMethod != ShearInputMethod.Panel) {
                 switch (Properties.Justification) {
-                    case (ComponentJustification.Left):
+                    case (ComponentJustification.Inner):
                         shiftVector.A = Properties.ReferenceLocation;
                         break;
                     case (ComponentJustification.Center):
                         shiftVector.A = Properties.ReferenceLocation - panelWidth * 0.5f;
                         break;
-                    case (ComponentJustification.Right):
+                    case (ComponentJustification.Outer):
                         shiftVector.A = Properties.ReferenceLocation - panelWidth;
                         break;
                 }
             }
 
-            if (Properties.PanelType == ShearAssemblyType.FrameShearPanel) {
+            if (Properties.PanelType == ShearAssemblyType.Shear) {
                 BuildOnPrimary = Properties.WallJustification == MemberJustification.Primary;
                 // For a frame panel the wall justification decides the depth offset: flush to the
                 // far face, centered, or zero.
@@ -523,7 +523,7 @@ namespace Daldaren.Entity {
                         if (parentWall.PrimarySide == WallPrimarySide.Back)
                             shiftVector.B = parentWall.Thickness - panelThickness;
                         break;
-                    case (MemberJustification.Middle):
+                    case (MemberJustification.Centerline):
                         shiftVector.B = (parentWall.Thickness - panelThickness) / 2.0f;
                         break;
                 }
@@ -539,7 +539,7 @@ namespace Daldaren.Entity {
             // adjustment.
             shiftVector.C = ParentWall.WallProperties.BottomHeight;
 
-            if (Properties.PanelType == ShearAssemblyType.FrameShearPanel && Properties.PanelManufacturer == Manufacturer.Lormenix) {
+            if (Properties.PanelType == ShearAssemblyType.Shear && Properties.PanelManufacturer == Manufacturer.Lormenix) {
                 switch (Properties.Placement) {
                     case PlacementType.BelowExteriorBottomTrimOnDeadLevel:
                         if (parentWall.GetPlateComponent(false) != null)
@@ -551,7 +551,7 @@ namespace Daldaren.Entity {
                         break;
                 }
             }
-            else if (Properties.PanelType == ShearAssemblyType.FrameShearPanel && Properties.PanelManufacturer == Manufacturer.Simpson) {
+            else if (Properties.PanelType == ShearAssemblyType.Shear && Properties.PanelManufacturer == Manufacturer.Simpson) {
                 if (Properties.Placement == PlacementType.HangingDown)
                     shiftVector.C -= Properties.ElevationOffset;
             }
@@ -628,7 +628,7 @@ namespace Daldaren.Entity {
                 }
             }
 
-            if (Properties.PlaceOuterStuds != StudPlacement.None || Properties.PanelType != ShearAssemblyType.FrameShearPanel) {
+            if (Properties.PlaceOuterStuds != StudPlacement.None || Properties.PanelType != ShearAssemblyType.Shear) {
                 MaterialSelectionBase leftStudMaterial = null;
                 float leftStart = 0.0f;
                 float leftEnd = 0.0f;
@@ -638,7 +638,7 @@ namespace Daldaren.Entity {
                 int studPloy = 1;
                 // Frame panel studs are placed outside the panel edges. Each ply steps further
                 // outward.
-                if (Properties.PanelType == ShearAssemblyType.FrameShearPanel) {
+                if (Properties.PanelType == ShearAssemblyType.Shear) {
                     memberTypeToCreate = MemberType.Stud;
                     leftStudMaterial = Properties.StudMaterial.Startmost;
                     leftStart = panelLeft - CommonWallUtilities.GetMaterialWidth(leftStudMaterial.SelectedInstanceMaterial);
@@ -686,7 +686,7 @@ namespace Daldaren.Entity {
                 }
             }
 
-            if (Properties.PanelType == ShearAssemblyType.FrameShearPanel) {
+            if (Properties.PanelType == ShearAssemblyType.Shear) {
                 bool adjustForCeilingPlates = false;
                 float plateHeight = 0.0f;
                 switch (Properties.PanelManufacturer) {
@@ -785,7 +785,7 @@ namespace Daldaren.Entity {
         public Entity.SheetZones.ISheetZone CreateSheetZone() {
             // A zone is built only for sheathed, non-frame panels, and only while
             // forceSheetFabrication allows it. This prevents a second zone for the same settings.
-            if(Properties.PanelType != ShearAssemblyType.FrameShearPanel &&
+            if(Properties.PanelType != ShearAssemblyType.Shear &&
                 !Properties.FramedShearAssemblyProperties.Primary_SheathingMaterialNone &&
                 forceSheetFabrication == true) {
                 if (Properties.PanelType != ShearAssemblyType.MetalPanel ||
@@ -1016,19 +1016,19 @@ namespace Daldaren.Entity {
                     foreach (var loadCase in jobPortalEx.Job.EngineeringSetup.LoadingStandard.LoadCaseAssembler
                         .AssembleLoadCases(memberLoads.Cast<ILoadCaseComponent>(), false, true)) {
                         switch (loadCase.LoadCaseType) {
-                            case LoadCaseType.DEAD:
+                            case LoadCaseType.Dead:
                                 // The downward values are taken as magnitudes and turned into load
                                 // per length. For example, 1200 over a length of 4 gives 300. Each
                                 // intersecting support adds to the total.
                                 dead += System.Math.Abs(loadCase.DownwardValue) / panelLength;
                                 break;
-                            case LoadCaseType.LIVE:
+                            case LoadCaseType.Live:
                                 live += System.Math.Abs(loadCase.DownwardValue) / panelLength;
                                 break;
-                            case LoadCaseType.ROOF_LIVE:
+                            case LoadCaseType.RoofLive:
                                 roofLive += System.Math.Abs(loadCase.DownwardValue) / panelLength;
                                 break;
-                            case LoadCaseType.SNOW:
+                            case LoadCaseType.Snow_S:
                                 snow += System.Math.Abs(loadCase.DownwardValue) / panelLength;
                                 break;
                         }

@@ -325,17 +325,17 @@ namespace Daldaren.Entity
                 // Need to check the style of thd header...with Multi-Ply it needs to be the ply count, else it is just the solid case
                 if (HeaderProperties.HeaderStyleProps.IsSolidHeaderStyle)
                 {
-                    return MemberProblemType.HEADER_SOLID;
+                    return MemberProblemType.SolidHeader;
                 }
 
                 // Default
-                return MemberProblemType.HEADER_MULTIPLY;
+                return MemberProblemType.MultipleMembers;
             }
         }
 
         UsageCategory IContainHeaderInfo.UsageCategory
         {
-            get { return UsageCategory.MultipleMemberHeader; }
+            get { return UsageCategory.Wall; }
         }
 
         public PreferredFastener Fastener 
@@ -345,7 +345,7 @@ namespace Daldaren.Entity
 
         public PreferredManufacturer FastenerManufacturer
         {
-            get { return (PreferredManufacturer.Lormenix); }
+            get { return (PreferredManufacturer.LormeNix); }
         }
 
         void IContainHeaderInfo.SetHeaderLabelMask(ILabel label)
@@ -496,7 +496,7 @@ namespace Daldaren.Entity
                 // Set up the member props 
                 WallMemberProperties props = WallMemberProperties.NewInstance(mat, memProps.HeaderMemberType,
                     MemberReduction.None, BuildOnPrimary, 
-                    curPosX, orient, thickness, width, WallMemberProductionStyle.Normal);
+                    curPosX, orient, thickness, width, WallMemberProductionStyle.Standard);
 
                 IWoodWallMember mem = WoodWallMemberFactory.NewIMemberInstance(this, refLine, 
                     CommonWallProperties.WallReferenceLine.StartToEnd, startLine, endLine, props);

@@ -131,11 +131,11 @@ namespace Daldaren.Entity
 
                 if (this.bottomPlateViewLabel != null)
                 {
-                    if (this.bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlate)
+                    if (this.bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlateView)
                     {
                         if (this.ParentWall != null)
                         {
-                            this.ParentWall.InitElevationLabel(this.bottomPlateViewLabel, SubViewType.BottomPlate);
+                            this.ParentWall.InitElevationLabel(this.bottomPlateViewLabel, SubViewType.BottomPlateView);
                         }
                     }
                 }
@@ -364,7 +364,7 @@ namespace Daldaren.Entity
                         }
                     }
 
-                    var pop = new EntityInfo.EntityInfoPopUp(retValString, PointF.Empty, EntityInfo.PopUpAlignment.BottomCenter);
+                    var pop = new EntityInfo.EntityInfoPopUp(retValString, PointF.Empty, EntityInfo.PopUpAlignment.Bottom);
                     pop.LayoutFlags |= EntityInfo.PopUpLayoutFlags.OutOfBandOK;
                     entityInfo.PopUps.Add(pop);
                 }

@@ -381,7 +381,7 @@ namespace Daldaren.Entity
                 case ComponentJustification.Center:
                     startX -= 0.5f * templateWidth;
                     break;
-                case ComponentJustification.Right:
+                case ComponentJustification.Outer:
                     startX -= templateWidth;
                     break;
                 default:
@@ -1251,7 +1251,7 @@ namespace Daldaren.Entity
 
             // In elevation the constraint is horizontal at the label's height and spans from the
             // leftmost member start to the rightmost member end. Only the x-range matters.
-            if (label.ViewTypeCreatedIn == ViewType.ElevationView && label.SubViewCreatedIn == SubViewType.MainElevation)
+            if (label.ViewTypeCreatedIn == ViewType.ElevationView && label.SubViewCreatedIn == SubViewType.None)
             {
                 //The labels for subasemblies are all added to the top level which means it will get this dummy highest top and bottom
                 //Code should only run on main elevation as we only want a x-value from this line.
@@ -1826,9 +1826,9 @@ namespace Daldaren.Entity
                 {
                     BottomPlateViewLabel = Label.CreateCopy(this);
                 }//50.147.9883.350 - Fix subassemblies being moved after open is done
-                if (bottomPlateViewLabel != null && bottomPlateViewLabel.SubViewCreatedIn != SubViewType.MainElevation && parentWall != null)
+                if (bottomPlateViewLabel != null && bottomPlateViewLabel.SubViewCreatedIn != SubViewType.None && parentWall != null)
                 {
-                    parentWall.InitElevationLabel(bottomPlateViewLabel, SubViewType.MainElevation);
+                    parentWall.InitElevationLabel(bottomPlateViewLabel, SubViewType.None);
                 }
 
                 return bottomPlateViewLabel;

@@ -149,7 +149,7 @@ namespace Daldaren.Entity
                 // The cast yields null if Members is not a List, and First throws on an empty
                 // group.
                 if (groupMembers.Contains(member) ||
-                    (grouping.GroupingType == DesignGroupingType.Junctions &&
+                    (grouping.GroupingType == DesignGroupingType.Junction &&
                     ((groupMembers.First() as IWoodWallMember).ParentComponent == (member as IWoodWallMember).ParentComponent)))
                 {
                     if (groupingsContainingMember == null)
@@ -158,7 +158,7 @@ namespace Daldaren.Entity
                     }
                     groupingsContainingMember.Add(grouping);
 
-                    if (grouping.GroupingType != DesignGroupingType.Junctions)
+                    if (grouping.GroupingType != DesignGroupingType.Junction)
                     {
                         break;
                     }
@@ -217,7 +217,7 @@ namespace Daldaren.Entity
             {
                 List<LormeNix.ModeledWall.IModeledWallMember> groupMembers = grouping.Members as List<LormeNix.ModeledWall.IModeledWallMember>;
                 if (groupMembers.Contains(member) ||
-                    (grouping.GroupingType == DesignGroupingType.Junctions &&
+                    (grouping.GroupingType == DesignGroupingType.Junction &&
                     ((groupMembers.First() as IWoodWallMember).ParentComponent == (member as IWoodWallMember).ParentComponent)))
                 {
                     if (groupingsContainingMember == null)
@@ -226,7 +226,7 @@ namespace Daldaren.Entity
                     }
                     groupingsContainingMember.Add(grouping);
 
-                    if (grouping.GroupingType != DesignGroupingType.Junctions)
+                    if (grouping.GroupingType != DesignGroupingType.Junction)
                     {
                         break;
                     }
@@ -331,7 +331,7 @@ namespace Daldaren.Entity
                 // reuse a designed member.
                 List<LormeNix.ModeledWall.IModeledWallMember> membersAlreadyGrouped = memberProblemWall.GetMembersFromDesignGroupings();
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Lintels,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Header,
                                                             LintelGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                             memberContactAreas,
@@ -353,28 +353,28 @@ namespace Daldaren.Entity
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.BeamPocketStuds,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.BeamPocket,
                                                             BeamPocketStudsGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.BeamPocket,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.OpeningStuds,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.OpeningShoulder,
                                                             OpeningStudsGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.TopPlates,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.TopPlate,
                                                             TopPlateGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlates,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.BottomPlates,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.BottomPlate,
                                                             BottomPlateGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlates,
                                                             memberContactAreas,
@@ -397,14 +397,14 @@ namespace Daldaren.Entity
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.LintelTrimmers,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Trimmer,
                                                             LintelTrimmersGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.SillTrimmers,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Sill,
                                                             SillTrimmersGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                             memberContactAreas,
@@ -418,7 +418,7 @@ namespace Daldaren.Entity
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Junctions,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Junction,
                                                             JunctionsGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.Cap,
                                                             memberContactAreas,
@@ -432,28 +432,28 @@ namespace Daldaren.Entity
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Lintels,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Header,
                                                             LintelGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.Post,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.OpeningStuds,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.OpeningShoulder,
                                                             OpeningStudsGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.Post,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.LintelTrimmers,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Trimmer,
                                                             LintelTrimmersGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.Post,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.SillTrimmers,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Sill,
                                                             SillTrimmersGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.Post,
                                                             memberContactAreas,
@@ -800,7 +800,7 @@ namespace Daldaren.Entity
                 {
                     if (designMembersProperties.DesignWallLintels)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.Lintels,
+                        PopulateWallDesignGroup(DesignGroupingType.Header,
                                                 LintelGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                 memberContactAreas,
@@ -821,7 +821,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallBeamPocketStuds)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.BeamPocketStuds,
+                        PopulateWallDesignGroup(DesignGroupingType.BeamPocket,
                                                 BeamPocketStudsGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.BeamPocket,
                                                 memberContactAreas,
@@ -830,7 +830,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallOpeningStuds)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.OpeningStuds,
+                        PopulateWallDesignGroup(DesignGroupingType.OpeningShoulder,
                                                 OpeningStudsGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                 memberContactAreas,
@@ -839,7 +839,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallTopPlates)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.TopPlates,
+                        PopulateWallDesignGroup(DesignGroupingType.TopPlate,
                                                 TopPlateGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlates,
                                                 memberContactAreas,
@@ -848,7 +848,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallBottomPlates)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.BottomPlates,
+                        PopulateWallDesignGroup(DesignGroupingType.BottomPlate,
                                                 BottomPlateGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlates,
                                                 memberContactAreas,
@@ -872,7 +872,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallLintelTrimmers)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.LintelTrimmers,
+                        PopulateWallDesignGroup(DesignGroupingType.Trimmer,
                                                 LintelTrimmersGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                 memberContactAreas,
@@ -881,7 +881,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallSillTrimmers)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.SillTrimmers,
+                        PopulateWallDesignGroup(DesignGroupingType.Sill,
                                                 SillTrimmersGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                 memberContactAreas,
@@ -899,7 +899,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallJunctions)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.Junctions,
+                        PopulateWallDesignGroup(DesignGroupingType.Junction,
                                                 JunctionsGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.Cap,
                                                 memberContactAreas,
@@ -1158,7 +1158,7 @@ namespace Daldaren.Entity
         {
             switch (groupType)
             {
-                case DesignGroupingType.OpeningStuds:
+                case DesignGroupingType.OpeningShoulder:
                     if(OpeningStudsGroupMemberTypes.Contains(LormeNix.EntityTypes.EntityTypeMember.BlockingMemberStud) && 
                        !members.Any(e => e.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.BlockingMemberStud))
                     {

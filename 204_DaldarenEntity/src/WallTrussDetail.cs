@@ -80,12 +80,12 @@ namespace Daldaren.Entity
 												WebbingDetailProperties.New_WebPatternType(
 													WebbingDetailProperties.New(),
 													WoodWebPatternEnum.XX_Pattern),
-											WebStartLocationEnum.TrussChord),
-										WebStartLocationEnum.TrussChord),
+											WebStartLocationEnum.CommonChord),
+										WebStartLocationEnum.CommonChord),
 									WebbingDirectionEnum.Vertical),
 								UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, Daldaren.Shared.Units.LengthUnits.Inches)),
-							IncludeStrongbackEnum.NotUsed),
-						IncludeStrongbackEnum.NotUsed),
+							IncludeStrongbackEnum.None),
+						IncludeStrongbackEnum.None),
 						0);
 			}
 		}

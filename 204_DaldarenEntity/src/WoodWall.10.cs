@@ -37,7 +37,7 @@ namespace Daldaren.Entity
 		private float GetRestudAfterTrimStudPosition(IOpeningAssembly openingAssembly, CommonStudProperties.StudLayoutDirection studdingDir)
 		{
 			Daldaren.Geometry.Polygon4 polygon = openingAssembly.ContainedRoughOpening.CalcAbsoluteOpeningHoleExtents(this);
-			float holeSide = ((studdingDir == CommonStudProperties.StudLayoutDirection.left) ? polygon.Right() : polygon.Left());
+			float holeSide = ((studdingDir == CommonStudProperties.StudLayoutDirection.Left) ? polygon.Right() : polygon.Left());
 			float result = holeSide;
 			List<IWoodWallMember> list = openingAssembly.GetAllEntitiesOfType(typeof(IWoodWallMember), false).Cast<IWoodWallMember>().ToList();
 			IEnumerable<IWoodWallMember> kingStuds = from m in list
@@ -48,7 +48,7 @@ namespace Daldaren.Entity
 				where m.Type == MemberType.Header
 				orderby m.LeftSegment.StartPoint.X
 				select m;
-			if (studdingDir == CommonStudProperties.StudLayoutDirection.left)
+			if (studdingDir == CommonStudProperties.StudLayoutDirection.Left)
 			{
 				// For left layout, the first king stud (ordered by X) reaching beyond the hole's
 				// right edge is used, and its left face is where studding resumes.
@@ -304,8 +304,8 @@ namespace Daldaren.Entity
 			iLabel.Mask = DrawingMaskCache.WoodWallMemberDesignTag;
 			iLabel.SetLocation(entityLabelStartPt);
 			iLabel.TextAngle = 0f;
-			iLabel.HJust = LabelProperties.HJustification.left;
-			iLabel.VJust = LabelProperties.VJustification.center;
+			iLabel.HJust = LabelProperties.HJustification.Left;
+			iLabel.VJust = LabelProperties.VJustification.Center;
 			iLabel.CreateLeader(entityLabelStartPt, entityLabelStartPt);
 			member.DesignTagLabel = iLabel;
 			item.RepeatingCalloutLabels.Add(iLabel);
@@ -416,7 +416,7 @@ namespace Daldaren.Entity
 				mli.labelLineSegment = item.LabelLineSegmentOfMember;
 				// Non-factory-fitted external items are always loose; factory-fitted items are
 				// shop built or field built according to their flag.
-				mli.attachment = ((!(item is IFactoryFitted)) ? Attachment.loose : ((item as IFactoryFitted).IsFactoryFitted ? Attachment.shopBuilt : Attachment.fieldBuilt));
+				mli.attachment = ((!(item is IFactoryFitted)) ? Attachment.Loose : ((item as IFactoryFitted).IsFactoryFitted ? Attachment.shopBuilt : Attachment.fieldBuilt));
 				AddMaterialListItemToConsolidatedList(mli, currentConsolidatedMaterialList);
 			}
 		}

@@ -25,7 +25,7 @@ namespace Daldaren.Entity
           ConsolidatedMaterialListItem oldCmli, MemberTypeLabelProperties labelProps)
         {
             // repeat the label
-            if (labelProps.RepeatingCalloutLabel == RepeatingCalloutLabelType.NoRepeats)
+            if (labelProps.RepeatingCalloutLabel == RepeatingCalloutLabelType.NoRepeat)
                 return;
 
             List<float> locationOccupied = new List<float>();

@@ -300,7 +300,7 @@ namespace Daldaren.Entity
                         Properties.AutoStudProps.MatUnderUDL
                     );
 
-                    CriticalStuds cs = new CriticalStuds(GetWallRegionsMinusPlates(), csProps, location, ObjectJustification.LateralPosition.LocationAtCenter, CriticalStudsCreationType.AutoCalcInt);
+                    CriticalStuds cs = new CriticalStuds(GetWallRegionsMinusPlates(), csProps, location, ObjectJustification.LateralPosition.Center, CriticalStudsCreationType.AutoCalcInt);
                     cs.UserLoadAbove = load;
                     cs.Parent = this;
 

@@ -206,7 +206,7 @@ namespace Daldaren.Entity
 			}
 			// Fail is returned when wall design is unavailable and also when no grouping still
 			// needing design contains the component's members.
-			return LormeNix.Defaults.DesignStatus.Fail;
+			return LormeNix.Defaults.DesignStatus.Failed;
 		}
 
 		/// <summary>
@@ -325,7 +325,7 @@ namespace Daldaren.Entity
 				Location location = Location.Left;
 				switch (item.View)
 				{
-				case ServiceInterfaces.WallNotching.NotchData.NotchView.Elevation:
+				case ServiceInterfaces.WallNotching.NotchData.NotchView.WallFront:
 				{
 					FPoint fPoint4 = polygonN.Centre();
 					FPoint fPoint5 = lineEq.Project(fPoint4);

@@ -147,8 +147,8 @@ namespace Daldaren.Entity
                 // labelY starts at the plate's mid-height; end labels stay there.
                 float labelX, labelY = btmPlateViewStart + WallThickness / 2;
                 float labelAX = 0, labelAY = 0;
-                LabelProperties.VJustification labelVJust = LabelProperties.VJustification.Centered;
-                LabelProperties.HJustification labelHJust = LabelProperties.HJustification.Centered;
+                LabelProperties.VJustification labelVJust = LabelProperties.VJustification.Center;
+                LabelProperties.HJustification labelHJust = LabelProperties.HJustification.Center;
 
                 float startDist = RefPrp.Distance(wallLabel.DefiningPoint);
                 float endDist = revRefPrp.Distance(wallLabel.DefiningPoint);
@@ -159,13 +159,13 @@ namespace Daldaren.Entity
                     if (startDist < endDist)
                     {
                         labelX = bpvLeft - sidePadding;
-                        labelHJust = LabelProperties.HJustification.LeftEdge;
+                        labelHJust = LabelProperties.HJustification.Left;
                         junctionLeft = Math.Min(labelX - labelWidth, junctionLeft);
                     }
                     else
                     {
                         labelX = bpvRight + sidePadding;
-                        labelHJust = LabelProperties.HJustification.RightEdge;
+                        labelHJust = LabelProperties.HJustification.Right;
                         junctionRight = Math.Max(labelX + labelWidth, junctionRight);
                     }
                     labelAX = labelX;
@@ -183,13 +183,13 @@ namespace Daldaren.Entity
                         if (startDist < endDist)
                         {
                             labelX = bpvLeft - sidePadding;
-                            labelHJust = LabelProperties.HJustification.LeftEdge;
+                            labelHJust = LabelProperties.HJustification.Left;
                             junctionLeft = Math.Min(labelX - labelWidth, junctionLeft);
                         }
                         else
                         {
                             labelX = bpvRight + sidePadding;
-                            labelHJust = LabelProperties.HJustification.RightEdge;
+                            labelHJust = LabelProperties.HJustification.Right;
                             junctionRight = Math.Max(labelX + labelWidth, junctionRight);
                         }
                     }
@@ -225,12 +225,12 @@ namespace Daldaren.Entity
                         if (System.Math.Abs(clipTop - connWallTop) <= fTol)
                         {
                             labelY = btmPlateViewStart - topPadding;
-                            labelVJust = LabelProperties.VJustification.LowerCenter;
+                            labelVJust = LabelProperties.VJustification.Bottom;
                         }
                         else
                         {
                             labelY = btmPlateViewStart + WallThickness + topPadding;
-                            labelVJust = LabelProperties.VJustification.UpperCenter;
+                            labelVJust = LabelProperties.VJustification.Top;
                         }
                     }
                     labelAX = labelX;
@@ -472,16 +472,16 @@ namespace Daldaren.Entity
                         float connTop = pnConnWall.Top();
                         float labelX = connLeft + (pnConnWall.Right() - connLeft) * 0.5f;
                         float labelY = pnConnWall.Bottom();
-                        LabelProperties.VJustification vJust = LabelProperties.VJustification.LowerCenter;
+                        LabelProperties.VJustification vJust = LabelProperties.VJustification.Bottom;
                         // A connecting wall whose top lies on the clip line (within fTol) was cut
                         // off above, so its label goes at that top edge and hangs down from it;
                         // otherwise it sits under the wall's bottom edge.
                         if (System.Math.Abs(clipTop - connTop) <= fTol)
                         {
                             labelY = connTop;
-                            vJust = LabelProperties.VJustification.UpperCenter;
+                            vJust = LabelProperties.VJustification.Top;
                         }
-                        foreach (Primitive labelPrim in GetLabelBottomPlateViewDrawingBuffer(connectingWall.Label, labelX, labelY, vJust, LabelProperties.HJustification.Centered, args))
+                        foreach (Primitive labelPrim in GetLabelBottomPlateViewDrawingBuffer(connectingWall.Label, labelX, labelY, vJust, LabelProperties.HJustification.Center, args))
                         {
                             foreach (Primitive prim in ((GroupPrimitive)labelPrim).Primitives)
                             {

@@ -152,8 +152,8 @@ namespace Daldaren.Entity
             }
 
             var label = new TextString(maskDim, font.Size, new PointF(location, y), holdbackLabel);
-            label.UnitsType = TextString.OutputUnits.Dynamic;
-            label.DrawOrderHint = Primitive.DrawingOrderHint.ElevationLabels;
+            label.UnitsType = TextString.OutputUnits.system;
+            label.DrawOrderHint = Primitive.DrawingOrderHint.Label;
             label.FontFamily = font.Name;
             label.ColorMask = maskDimLines;
             label.AutoOrient = true;
@@ -475,8 +475,8 @@ namespace Daldaren.Entity
                                                     270,
                                                     FontStyle.Regular,
                                                     TJS.LeftAlign);
-                markerText.UnitsType = TextString.OutputUnits.Dynamic;
-                markerText.DrawOrderHint = Primitive.DrawingOrderHint.ElevationLabels;
+                markerText.UnitsType = TextString.OutputUnits.system;
+                markerText.DrawOrderHint = Primitive.DrawingOrderHint.Label;
                 markerText.FontFamily = font.Name;
                 markerText.ColorMask = textColour;
                 // Shift by half the text height to move the rotated text clear of the marker.

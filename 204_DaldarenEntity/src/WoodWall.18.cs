@@ -380,18 +380,18 @@ namespace Daldaren.Entity {
 
 						Primitive prim = new Daldaren.Shared.DrawingPrimitives.Line(mask, ctrClrPoints[0], ctrClrPoints[2]);
 						prim.ColorMask = DrawingMaskCache.HeaderLabelsColor;
-						prim.DrawOrderHint = Primitive.DrawingOrderHint.Six;
+						prim.DrawOrderHint = Primitive.DrawingOrderHint.Sixth;
 						groupPrimitive.Primitives.Add(prim);
 
 						prim = new Daldaren.Shared.DrawingPrimitives.Line(mask, ctrClrPoints[1], ctrClrPoints[3]);
 						prim.ColorMask = DrawingMaskCache.HeaderLabelsColor;
-						prim.DrawOrderHint = Primitive.DrawingOrderHint.Six;
+						prim.DrawOrderHint = Primitive.DrawingOrderHint.Sixth;
 						groupPrimitive.Primitives.Add(prim);
 
 
 						prim = new Daldaren.Shared.DrawingPrimitives.Circle(mask, (PointF)measureFromPoint, radius);
 						prim.ColorMask = DrawingMaskCache.HeaderLabelsColor;
-						prim.DrawOrderHint = Primitive.DrawingOrderHint.Six;
+						prim.DrawOrderHint = Primitive.DrawingOrderHint.Sixth;
 						groupPrimitive.Primitives.Add(prim);
 
 						// sort left to right

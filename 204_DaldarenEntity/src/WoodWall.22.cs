@@ -317,7 +317,7 @@ namespace Daldaren.Entity
     {
       for (int index = 0; index < openingProps.HeaderStyleProps.Count; ++index)
       {
-        if (openingProps.HeaderStyleProps[index] is HeaderStyleMemberProperties headerStyleProps && headerStyleProps.MaterialMethod == HeaderStyleMemberMaterialMethod.Specify && headerStyleProps.HeaderMemberType == MemberType.Backer)
+        if (openingProps.HeaderStyleProps[index] is HeaderStyleMemberProperties headerStyleProps && headerStyleProps.MaterialMethod == HeaderStyleMemberMaterialMethod.Fixed && headerStyleProps.HeaderMemberType == MemberType.Backer)
           headerStyleProps.Material = (NonDesignMaterialSelection) NonDesignMaterialSelection.NewInstance(openingProps.WallHeaderProperties.WallHeaderBackerMaterial);
       }
     }

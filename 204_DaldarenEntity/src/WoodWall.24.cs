@@ -403,7 +403,7 @@ namespace Daldaren.Entity {
 
         public override bool InitElevationLabel(ILabel templateLabel)
         {
-            return InitElevationLabel(templateLabel, SubViewType.Standard);
+            return InitElevationLabel(templateLabel, SubViewType.None);
         }
 
 

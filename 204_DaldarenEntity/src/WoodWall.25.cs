@@ -102,15 +102,15 @@ namespace Daldaren.Entity
             // When neither side was flagged, this branch picks SecondarySide.
             if (!primary)
             {
-                props.FlatFacingType = FlatFacingEnum.SecondarySide;
+                props.FlatFacingType = FlatFacingEnum.Secondary;
             }
             else if (!secondary)
             {
-                props.FlatFacingType = FlatFacingEnum.PrimarySide;
+                props.FlatFacingType = FlatFacingEnum.Primary;
             }
             else
             {
-                props.FlatFacingType = FlatFacingEnum.BothSides;
+                props.FlatFacingType = FlatFacingEnum.Any;
             }
             // With a single connection the width is that connection's own extent, for example 120
             // - 30 = 90.

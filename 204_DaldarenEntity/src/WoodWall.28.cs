@@ -318,11 +318,11 @@ namespace Daldaren.Entity
 					case CommonStudProperties.StudLayoutDirection.AwayFromFirstStud:
 						if (this.StartsAtRightEnd)
 						{
-							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingToRight : WoodWallLabel.ArrowDirection.PointingToLeft;
+							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingRight : WoodWallLabel.ArrowDirection.PointingLeft;
 						}
 						else
 						{
-							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingToLeft : WoodWallLabel.ArrowDirection.PointingToRight;
+							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingLeft : WoodWallLabel.ArrowDirection.PointingRight;
 						}
 					case CommonStudProperties.StudLayoutDirection.Centers:
 					case CommonStudProperties.StudLayoutDirection.EvenStudCount:
@@ -330,11 +330,11 @@ namespace Daldaren.Entity
 					case CommonStudProperties.StudLayoutDirection.TowardsFirstStud:
 						if (this.StartsAtRightEnd)
 						{
-							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingToLeft : WoodWallLabel.ArrowDirection.PointingToRight;
+							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingLeft : WoodWallLabel.ArrowDirection.PointingRight;
 						}
 						else
 						{
-							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingToRight : WoodWallLabel.ArrowDirection.PointingToLeft;
+							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingRight : WoodWallLabel.ArrowDirection.PointingLeft;
 						}
 					case CommonStudProperties.StudLayoutDirection.BothEnds:
 					default:

@@ -129,7 +129,7 @@ namespace Daldaren.Entity
                 if (changedUL.GetPointLoadLocation(out Point3D p1))
                 {
                     //If the action is create we will proceed to create critical studs without any further checks. 
-                    if (changedToken.ActionChanged == EntityAction.Created)
+                    if (changedToken.ActionChanged == EntityAction.Added)
                     {
                         // The Contains guard keeps a repeated Created event from registering the
                         // load twice or adding a second stud.
@@ -347,7 +347,7 @@ namespace Daldaren.Entity
             var critStuds = new CriticalStuds(
                 GetWallRegionsMinusPlates(),
                 criticalstudChosenProperties, criticalStudCenterLocation,
-                DisplayProperties.ObjectJustification.LateralPosition.CENTER,
+                DisplayProperties.ObjectJustification.LateralPosition.Center,
                 DisplayProperties.CriticalStudsCreationType.CREATE_FROM_COMMON_STUDS)
                 {
                     Parent = this,
@@ -625,7 +625,7 @@ namespace Daldaren.Entity
                     GetWallRegionsMinusPlates(),
                     chosenProperties,
                     x,
-                    DisplayProperties.ObjectJustification.LateralPosition.CENTER,
+                    DisplayProperties.ObjectJustification.LateralPosition.Center,
                     DisplayProperties.CriticalStudsCreationType.AUTOMATIC_LOAD_TRANSFER_STUDS)
                     {
                         Parent = this

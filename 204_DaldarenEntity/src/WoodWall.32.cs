@@ -454,17 +454,17 @@ namespace Daldaren.Entity
                 if (mySheetMaterial != null)
                 {
                     cuts.Thickness = AddDashesToFIS(UnitsFactory.DefaultInstance.InternalDistanceToDisplayString(
-                        mySheetMaterial.Thickness, Units.LengthUnits.Inches, Units.Display.General));
+                        mySheetMaterial.Thickness, Units.LengthUnits.Inches, Units.Display.Decimal));
                 }
                 else if (myUserDefinedMaterial != null)
                 {
                     cuts.Thickness = AddDashesToFIS(UnitsFactory.DefaultInstance.InternalDistanceToDisplayString(
-                        myUserDefinedMaterial.Thickness, Units.LengthUnits.Inches, Units.Display.General));
+                        myUserDefinedMaterial.Thickness, Units.LengthUnits.Inches, Units.Display.Decimal));
                 }
                 cuts.Length= AddDashesToFIS(UnitsFactory.DefaultInstance.InternalDistanceToDisplayString(length,
-                                                                            Units.LengthUnits.Inches, Units.Display.General));
+                                                                            Units.LengthUnits.Inches, Units.Display.Decimal));
                 cuts.Width= AddDashesToFIS(UnitsFactory.DefaultInstance.InternalDistanceToDisplayString(width,
-                                                                            Units.LengthUnits.Inches, Units.Display.General));
+                                                                            Units.LengthUnits.Inches, Units.Display.Decimal));
                 
                 cuts.JobName = ContainingJob.Name;
                 cuts.WallLabel = Label.Text;

@@ -190,7 +190,7 @@ namespace Daldaren.Entity
             if (FileSerializedVersion < 13)
             {
                 if (Properties.CommonStudProps.Alignment != CommonStudProperties.StudAlignment.StartAtLeftRightEnd)
-                    Properties.CommonStudProps = CommonStudProperties.New(Properties.CommonStudProps, CommonStudProperties.Property.StudAlignment, CommonStudProperties.StudAlignment.StartAtLeftRightEnd);
+                    Properties.CommonStudProps = CommonStudProperties.New(Properties.CommonStudProps, CommonStudProperties.Property.Alignment, CommonStudProperties.StudAlignment.StartAtLeftRightEnd);
             }
 
             if (FileSerializedVersion < 14)

@@ -61,7 +61,7 @@ namespace Daldaren.Entity
 				//if it is the left edge, we will scale by the right edge, which will be right end.
 				//if it is the right edge, we will scale by the left edge, which will be left end.
 
-				int refEdgeIndex = (info.Edge == ExtendableEdge.RightEdge ? 0 : 1);
+				int refEdgeIndex = (info.Edge == ExtendableEdge.EdgeEnd ? 0 : 1);
 
 				FPoint referencePoint = RefSegment[refEdgeIndex];
 				FPoint actionPoint = RefSegment[1 - refEdgeIndex];

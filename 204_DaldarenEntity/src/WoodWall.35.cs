@@ -301,9 +301,9 @@ namespace Daldaren.Entity
                 var dict = new Dictionary<LinkLocation, float>();
                 var topHeight = TopHeight;
                 var bottomHeight = BottomHeight;
-                dict.Add(LinkLocation.TopOfMember, topHeight);
-                dict.Add(LinkLocation.BottomOfMember, bottomHeight);
-                dict.Add(LinkLocation.MidSpanMember, (topHeight + bottomHeight) / 2);
+                dict.Add(LinkLocation.Top, topHeight);
+                dict.Add(LinkLocation.Bottom, bottomHeight);
+                dict.Add(LinkLocation.Middle, (topHeight + bottomHeight) / 2);
                 return dict;
             }
         }

@@ -524,7 +524,7 @@ namespace Daldaren.Entity
                         max -= ((WoodWallMaterialProperties)MaterialsBase).VeryTopPlateMaterialPicker.SelectedInstanceMaterial.ActualWidth;
                     }
 
-                    if (dimProps.AutodimHeaderHeightType != AutoDimHeaderHeight.none)
+                    if (dimProps.AutodimHeaderHeightType != AutoDimHeaderHeight.None)
                     {
 	                    var opdoic = opContainer as IContainHeaderInfo;
 	                    // A top-of-header dimension needs the container to expose header info, and

@@ -510,7 +510,7 @@ namespace Daldaren.Entity
             var retVal = false;
             switch (updateArgs.WindowType)
             {
-				case ToolWindowTypes.FramingDisplay:
+				case ToolWindowTypes.Profile:
 
 					{
 						GroupPrimitive groupPrim = new GroupPrimitive(ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
@@ -522,7 +522,7 @@ namespace Daldaren.Entity
 						retVal = true;
 						break;
 					}
-				case ToolWindowTypes.PlanDisplayEntityProperties:
+				case ToolWindowTypes.Plan:
 					{
 						GroupPrimitive planSelectablePrims = new GroupPrimitive(ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
 
@@ -641,7 +641,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                return Daldaren.ServiceInterfaces.ExportObjectType.WoodWall;
+                return Daldaren.ServiceInterfaces.ExportObjectType.WALL;
             }
         }
         public override Daldaren.ServiceInterfaces.ExportArgs GetExportArgs()
@@ -717,11 +717,11 @@ namespace Daldaren.Entity
 				//only if the bundle is active, to make inactive bundles not highlight
 				if (IsStacked && this.ContainingJob.CurrentInputMode.ContainsModeBits(LormeNix.Settings.StructureInputMode.Panel_Stacking) && this.AssociatedStackedPanel.ParentBundleEx.IsActive)
 				{
-					return OptionHighlightMode.SelectAndHover;
+					return OptionHighlightMode.Default;
 				}
 				else
 				{
-					return OptionHighlightMode.None;
+					return OptionHighlightMode.Exclude;
 				}
 			}
 		}

@@ -54,7 +54,7 @@ namespace Daldaren.Entity
         {
             if (viewType.HasFlag(ViewType.Elevation) && ID == viewedEntityID)
             {
-                yield return ModelDataGroup.WoodWallMaterials;
+                yield return ModelDataGroup.Material;
             }
             yield break;
         }
@@ -69,7 +69,7 @@ namespace Daldaren.Entity
                 return ids;
             }
 
-            if (group == ModelDataGroup.WoodWallMaterials)
+            if (group == ModelDataGroup.Material)
             {
                 // Identifiers are regenerated first so the material list reflects the current
                 // members before its IDs are collected.
@@ -115,7 +115,7 @@ namespace Daldaren.Entity
 
                 if (viewType.HasFlag(ViewType.Elevation) && ID == viewedEntityID)
                 {
-                    yield return ModelDataGroup.WoodWallMaterials;
+                    yield return ModelDataGroup.Material;
                     yield return ModelDataGroup.WallDesignGroup;
                 }
             }
@@ -175,7 +175,7 @@ namespace Daldaren.Entity
                     {
                         // A DOE status is shown with the same passed icon. Every other status gets
                         // the failed icon.
-                        designGroup.Status = solution.DesignStatus == LormeNix.Defaults.DesignStatus.Passed || solution.DesignStatus == LormeNix.Defaults.DesignStatus.DOE ?
+                        designGroup.Status = solution.DesignStatus == LormeNix.Defaults.DesignStatus.Designed || solution.DesignStatus == LormeNix.Defaults.DesignStatus.DOE ?
                             ImageArchiveCustom.GetCommonImage("jobTree.designStatusPassed_overlay.ico") :
                             ImageArchiveCustom.GetCommonImage("jobTree.designStatusStructureCheckFailed_overlay.ico");
                         designGroup.DesignGrouping = wallGroup.GroupingType.ExtractDisplayName();
@@ -241,7 +241,7 @@ namespace Daldaren.Entity
                     }
                 }
             }
-            else if (groupType == ModelDataGroup.WoodWallMaterials)
+            else if (groupType == ModelDataGroup.Material)
             {
                 foreach (var modData in data.Cast<ModelDataWallMaterials>())
                 {

@@ -196,7 +196,7 @@ namespace Daldaren.Entity
                 }
                 catch
                 {
-                    wallExportArgs.AddError(EntityTypeName, EntityName, ((IEntity)component).EntityTypeName, ((IEntity)component).EntityName, IFCExceptionTypeEnum.MinorIssue);
+                    wallExportArgs.AddError(EntityTypeName, EntityName, ((IEntity)component).EntityTypeName, ((IEntity)component).EntityName, IFCExceptionTypeEnum.WARNING);
                 }
             }
         }
@@ -225,7 +225,7 @@ namespace Daldaren.Entity
                     }
                     catch
                     {
-                        wallExportArgs.AddError(EntityTypeName, EntityName, ((IEntity)panelObstruction).EntityTypeName, String.Empty, IFCExceptionTypeEnum.MinorIssue);
+                        wallExportArgs.AddError(EntityTypeName, EntityName, ((IEntity)panelObstruction).EntityTypeName, String.Empty, IFCExceptionTypeEnum.WARNING);
                     }
                 }
                 wallExportArgs.Add(componentArgs);
@@ -246,7 +246,7 @@ namespace Daldaren.Entity
                 }
                 catch
                 {
-                    wallExportArgs.AddError(EntityTypeName, EntityName, ((IEntity)liftingPoint).EntityTypeName, String.Empty, IFCExceptionTypeEnum.MinorIssue);
+                    wallExportArgs.AddError(EntityTypeName, EntityName, ((IEntity)liftingPoint).EntityTypeName, String.Empty, IFCExceptionTypeEnum.WARNING);
                 }
             }
         }

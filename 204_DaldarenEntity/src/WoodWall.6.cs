@@ -669,7 +669,7 @@ namespace Daldaren.Entity
 			if( autoStudArr.Count > 0 ) {  old = autoStudArr[ 0 ]; RemoveCriticalStudsBelowComponent( beamPocket ); }
 			
 			bool created = false;
-			if( Properties.LoadBearing ) { created = CreateIndirectLoadTransferStud( beamPocket.StartMostX, beamPocket.EndMostX, Shared.DisplayProperties.CriticalStudsCreationType.BeamPocket, beamPocket, old ); }
+			if( Properties.LoadBearing ) { created = CreateIndirectLoadTransferStud( beamPocket.StartMostX, beamPocket.EndMostX, Shared.DisplayProperties.CriticalStudsCreationType.Beampocket, beamPocket, old ); }
 			return created;
 		}
 

@@ -78,7 +78,7 @@ namespace Daldaren.Entity
             if (this.CheckDistanceToExistingCriticalStuds(studCenter, requiredPlyCount, maxStudDistance, out studAtDesiredLocation))
             {
                 var studNewProps = CriticalStudProperties.New(requiredPlyCount, MemberType.Dot10Ga, StudMaterial);
-                var studDesignSettings = new CriticalStuds(studNewProps, studCenter, ObjectJustification.LateralPosition.BeginningOfListedItems,
+                var studDesignSettings = new CriticalStuds(studNewProps, studCenter, ObjectJustification.LateralPosition.Left,
                                                            componentAbove, this.Properties.AutoStudProps);
                 if (existingStud != null)
                 {
@@ -323,7 +323,7 @@ namespace Daldaren.Entity
             IWoodWallComponent componentToResolve = GetComponentByConnectionObject(connObj);
             // A Created connection whose component already exists is downgraded to Updated, so the
             // component is not added twice.
-            if (connObj.Status == ConnectionStatus.Created && componentToResolve != null)
+            if (connObj.Status == ConnectionStatus.New && componentToResolve != null)
             {
                 // Child Has attempted to associate themselves with us more than once, treat this as an update.
                 connObj.Status = ConnectionStatus.Updated;
@@ -342,8 +342,8 @@ namespace Daldaren.Entity
                                             removeEntities, structType, ref newBeamPockets, job);
                     // An update falls through into the Created handling, so the component is
                     // rebuilt after the old one has been released.
-                    goto case ConnectionStatus.Created;
-                case ConnectionStatus.Created:
+                    goto case ConnectionStatus.New;
+                case ConnectionStatus.New:
                     if (this.HandleNewBeamConnection(connObj, structType,
                                                      componentToResolve,
                                                      ref wallsNeedingRefabrication, ref newBeamPockets,
@@ -431,7 +431,7 @@ namespace Daldaren.Entity
             bool handled = false;
             switch (connectionObject.Status)
             {
-                case ConnectionStatus.Created:
+                case ConnectionStatus.New:
                     handled = this.ExternalInterferences.TryAddInterference(connectionObject);
                     break;
                 case ConnectionStatus.Deleted:
@@ -521,7 +521,7 @@ namespace Daldaren.Entity
                 bool moreThanOneConnection;
                 switch (connObj.Status)
                 {
-                    case ConnectionStatus.Created:
+                    case ConnectionStatus.New:
                         {
                             if (componentAtLocation == null)
                             {

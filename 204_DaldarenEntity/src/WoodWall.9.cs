@@ -390,7 +390,7 @@ namespace Daldaren.Entity
                     // connection range.
                     if (justPosition == LateralPosition.Left)
                         loc = xEnd;
-                    else if (justPosition == LateralPosition.Centre)
+                    else if (justPosition == LateralPosition.Center)
                         loc = (xStart + xEnd) / 2;
                     else
                         loc = xStart;
@@ -434,7 +434,7 @@ namespace Daldaren.Entity
                 }
                 else if (plyFinder > 0)
                 {
-                    LateralPosition crpos = LateralPosition.Centre;
+                    LateralPosition crpos = LateralPosition.Center;
                     float critcenter = (xStart + xEnd) / 2.0f;
                     float newstudcenter = critcenter;
 
@@ -557,10 +557,10 @@ namespace Daldaren.Entity
             {
                 // A modified connection is removed and then added again, so the component holds
                 // the updated object.
-                case ConnectionStatus.Newly:
+                case ConnectionStatus.New:
                     comp.AddConnectionObject(connObj);
                     return;
-                case ConnectionStatus.Modified:
+                case ConnectionStatus.Updated:
                     comp.RemoveConnectionObject(connObj);
                     comp.AddConnectionObject(connObj);
                     return;

@@ -561,13 +561,13 @@ namespace Daldaren.Entity
             // right uses -1.5, and any other justification uses the full 3.
             switch (autoProps.RowProps.ReferenceSide)
             {
-                case BlockingJustification.BlockingJustificationCenter:
+                case BlockingJustification.Middle:
                     refDist = blockingPlyWidth / 2;
                     break;
-                case BlockingJustification.BlockingJustificationLeft:
+                case BlockingJustification.Left:
                     refDist = 0;
                     break;
-                case BlockingJustification.BlockingJustificationRight:
+                case BlockingJustification.Right:
                     refDist = -blockingPlyWidth / 2;
                     break;
             }
@@ -604,7 +604,7 @@ namespace Daldaren.Entity
 
             // The And visibility check draws the group only when all of its masks are visible.
             Shared.DrawingPrimitives.GroupPrimitive groupPrim = new Shared.DrawingPrimitives.GroupPrimitive(ID, Shared.DrawingPrimitives.Primitive.VisibilityCheckType.Mask);
-            groupPrim.DrawOrderHint = Shared.DrawingPrimitives.Primitive.DrawingOrderHint.HintTop;
+            groupPrim.DrawOrderHint = Shared.DrawingPrimitives.Primitive.DrawingOrderHint.Top;
             groupPrim.VisibleWhenTiny = true;
 
             Mask mask = this.SwitchMask;

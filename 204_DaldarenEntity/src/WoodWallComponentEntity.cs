@@ -1177,7 +1177,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
         LineEq brRefLn = new LineEq(memberPoly[3], memberPoly[0]);
         LineSeg roughLine = new LineSeg(memberPoly[2], memberPoly[3]);
         LineEq centerLine = new LineEq(roughLine);
-        CommonWallProperties.WallReferenceLine refPos = ((centerLine.Evaluate(memberPoly[1]) < 0f) ? CommonWallProperties.WallReferenceLine.BottomTopLeft : CommonWallProperties.WallReferenceLine.BottomTopRight);
+        CommonWallProperties.WallReferenceLine refPos = ((centerLine.Evaluate(memberPoly[1]) < 0f) ? CommonWallProperties.WallReferenceLine.BottomTopLeft : CommonWallProperties.WallReferenceLine.Right);
 
         Plane3DArray equalPlanes;
         Plane3DArray notEqualPlanes;
@@ -1607,7 +1607,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
                     else if (idraw is WoodWallMember asWoodWallMember)
                     {
                         Mask memberColorMask;
-                        if ((asWoodWallMember.Properties.MaterialPicker.SelectedInventoryMaterial ).MaterialType == MaterialType.MetalMembers)
+                        if ((asWoodWallMember.Properties.MaterialPicker.SelectedInventoryMaterial ).MaterialType == MaterialType.SteelMaterial)
                         {
                             AddMemberPrimitive(idraw, ref gp, viewType, args, DrawingMaskCache.SteelMemberColor);
                         }

@@ -616,7 +616,7 @@ namespace Daldaren.Entity
         LineSeg IAllowLoadInElevation.GetElevationViewLocation(ILineLoadEx lineLoad, out bool above)
         {
             ILineLoadSupport selfSupport = lineLoad.LoadSupports.FirstOrDefault(spt => spt.SupportingEntity == this);
-            above = selfSupport != null && selfSupport.ApplicationLocation == ChordTypes.Top;
+            above = selfSupport != null && selfSupport.ApplicationLocation == ChordTypes.top;
 
             LineSeg ls = PlanViewTransformer.Reverse(lineLoad.LineLoadLineSeg);
             float height;
@@ -660,7 +660,7 @@ namespace Daldaren.Entity
         FPoint IAllowLoadInElevation.GetElevationViewLocation(IPointLoadEx pointLoad, out bool above, out LineEq supportLineEq)
         {
             IPointLoadSupport selfSupport = pointLoad.LoadSupports.FirstOrDefault(spt => spt.SupportingEntity == this);
-            above = selfSupport != null && selfSupport.ApplicationLocation == ChordTypes.Top;
+            above = selfSupport != null && selfSupport.ApplicationLocation == ChordTypes.top;
 
             FPoint pt = (FPoint)PlanViewTransformer.Reverse(pointLoad.Location.Point2D());
 
@@ -960,7 +960,7 @@ namespace Daldaren.Entity
 
         public override System.Collections.Generic.IEnumerable<ModelDataGroup> GetSupportedGroups(Shared.ViewType viewType, Guid viewedEntityID)
         {
-            yield return ModelDataGroup.Materials;
+            yield return ModelDataGroup.Material;
             yield return ModelDataGroup.GeometricProperties; // Length
         }
 
@@ -1768,11 +1768,11 @@ namespace Daldaren.Entity
 
         public EndCutCondition StartEndCutCondition
         {
-            get { return EndCutCondition.NoEndCut; }
+            get { return EndCutCondition.None; }
         }
         public EndCutCondition EndEndCutCondition
         {
-            get { return EndCutCondition.NoEndCut; }
+            get { return EndCutCondition.None; }
         }
         public EndCutDetail StartEndCutDetail
         {
@@ -1805,7 +1805,7 @@ namespace Daldaren.Entity
 
         DesignEngineMemberType IExposesMemberProblemSolid.DesignEngineMemberType
         {
-            get { return Lormenix.Design.DesignEngineMemberType.SolidHeader; }
+            get { return Lormenix.Design.DesignEngineMemberType.WallHeader; }
         }
 
         public PreferredFastener PreferredFastener
@@ -1820,7 +1820,7 @@ namespace Daldaren.Entity
 
         public ServiceLevel ServiceLevel
         {
-            get { return ServiceLevel.Normal; }
+            get { return ServiceLevel.DryUse; }
         }
 
         public UsageCategory UsageCategory

@@ -24,9 +24,6 @@ namespace Daldaren.Entity
 			PointingLeft,
 			PointingInwards,
 			PointingOutwards,
-			// Part 204's other names for the arrows to the left and right.
-			PointingToLeft = PointingLeft,
-			PointingToRight = PointingRight
 		}
 
     public override LormeNix.Persistence.Utilities.UndoRedoMemento GetData()

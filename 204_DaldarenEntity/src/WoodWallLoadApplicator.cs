@@ -225,7 +225,7 @@ namespace Daldaren.Entity
             get
             {
                // Loads applied in any direction other than linear carry no vertical component.
-               if (this.direction > LoadApplicationDirection.Linear && this.direction <= LoadApplicationDirection.Surface)
+               if (this.direction > LoadApplicationDirection.Vertical && this.direction <= LoadApplicationDirection.Surface)
                {
                   return 0;
                }
@@ -382,7 +382,7 @@ namespace Daldaren.Entity
             get
             {
                // Loads applied in any direction other than linear carry no vertical component.
-               if (this.direction > LoadApplicationDirection.Linear && this.direction <= LoadApplicationDirection.Surface)
+               if (this.direction > LoadApplicationDirection.Vertical && this.direction <= LoadApplicationDirection.Surface)
                {
                   return 0;
                }
@@ -427,7 +427,7 @@ namespace Daldaren.Entity
       /// This is a 1 lb/in threshold in internal units. Overhang pieces whose mean intensity is
       /// below it count as negligible.
       /// </summary>
-      private static float allowableLoad = UnitsFactory.DefaultInstance.ForcePerUnitLengthToInternal(1.0f, Shared.Units.ForcePerUnitLengthUnits.PoundsPerInch);
+      private static float allowableLoad = UnitsFactory.DefaultInstance.ForcePerUnitLengthToInternal(1.0f, Shared.Units.ForcePerUnitLengthUnits.lb_in);
       [NonSerialized]
       private static Dictionary<Guid, IEntity> _loadSourceCache = null;
       private WoodWall wall;
@@ -908,7 +908,7 @@ namespace Daldaren.Entity
       {
          get
          {
-            return UnitsFactory.DefaultInstance.ConcentratedLoadToSuite(UnitsFactory.DefaultInstance.ForceToInternal(0.0001f, Shared.Units.ForceUnits.PoundsForce));
+            return UnitsFactory.DefaultInstance.ConcentratedLoadToSuite(UnitsFactory.DefaultInstance.ForceToInternal(0.0001f, Shared.Units.ForceUnits.lb));
          }
       }
 
@@ -916,7 +916,7 @@ namespace Daldaren.Entity
       {
          get
          {
-            return UnitsFactory.DefaultInstance.PressureToSuite(UnitsFactory.DefaultInstance.PressureToInternal(1e-6f, Shared.Units.PressureUnits.PoundsPerSquareInch));
+            return UnitsFactory.DefaultInstance.PressureToSuite(UnitsFactory.DefaultInstance.PressureToInternal(1e-6f, Shared.Units.PressureUnits.lb_in2));
          }
       }
 
@@ -1141,7 +1141,7 @@ namespace Daldaren.Entity
 
                LormeNix.Geometry.Point2D end = PointToSuite(seg.EndPoint);
 
-               var load = new DistributedWallLoad(finalLoadWeightSuite, finalLoadWeightSuite, start, end, LoadOrigin.Standard, "Material", Guid.Empty, LoadCaseComponent.None, LoadApplicationDirection.Linear, string.Empty, Guid.Empty, string.Empty);
+               var load = new DistributedWallLoad(finalLoadWeightSuite, finalLoadWeightSuite, start, end, LoadOrigin.Standard, "Material", Guid.Empty, LoadCaseComponent.lcNone, LoadApplicationDirection.Vertical, string.Empty, Guid.Empty, string.Empty);
                loadMapping.Add(new KeyValuePair<IModeledLoad, IModeledWallMember>(load, (IModeledWallMember)cell.Member));
             }
          } // Cycle over all member load cells
@@ -1156,7 +1156,7 @@ namespace Daldaren.Entity
                polyLoadIntensities.Add(dWeightToSuite);
             }
 
-            ApplyPolyLoadToCell(wall, cell, cellPoly, polyLoadIntensities, "Material", Guid.Empty, LoadApplicationDirection.Linear, LoadOrigin.Standard, LoadCaseComponent.None, systemLoadIgnoranceAllowance, loadMapping, string.Empty, Guid.Empty, string.Empty);
+            ApplyPolyLoadToCell(wall, cell, cellPoly, polyLoadIntensities, "Material", Guid.Empty, LoadApplicationDirection.Vertical, LoadOrigin.Standard, LoadCaseComponent.lcNone, systemLoadIgnoranceAllowance, loadMapping, string.Empty, Guid.Empty, string.Empty);
          }
 
          return loadMapping;
@@ -1432,7 +1432,7 @@ namespace Daldaren.Entity
 
                }
 
-               var memberLoad = new ConcentratedWallLoad(loadValue, suiteSpacePt, load.LoadOrigin, load.LoadSource, load.LoadSourceID, load.TypeLoad, LoadApplicationDirection.Linear, load.UserLoadName, load.UserLoadID, load.UserLoadNote);
+               var memberLoad = new ConcentratedWallLoad(loadValue, suiteSpacePt, load.LoadOrigin, load.LoadSource, load.LoadSourceID, load.TypeLoad, LoadApplicationDirection.Vertical, load.UserLoadName, load.UserLoadID, load.UserLoadNote);
                loadMapping.Add(new KeyValuePair<IModeledLoad, IModeledWallMember>(memberLoad, (IModeledWallMember)cell.Member));
 
                return true;
@@ -1462,7 +1462,7 @@ namespace Daldaren.Entity
                   cellIntensities.Add(cellLoadingPressure);
                }
 
-               return ApplyPolyLoadToCell(wall, cell, polygonForLoading, cellIntensities, load.LoadSource, load.LoadSourceID, LoadApplicationDirection.Linear, load.LoadOrigin, load.TypeLoad, systemLoadIgnoranceAllowance, loadMapping, load.UserLoadName, load.UserLoadID, load.UserLoadNote);
+               return ApplyPolyLoadToCell(wall, cell, polygonForLoading, cellIntensities, load.LoadSource, load.LoadSourceID, LoadApplicationDirection.Vertical, load.LoadOrigin, load.TypeLoad, systemLoadIgnoranceAllowance, loadMapping, load.UserLoadName, load.UserLoadID, load.UserLoadNote);
             }
          }
 
@@ -1541,7 +1541,7 @@ namespace Daldaren.Entity
                LormeNix.Geometry.Point2D startSuite = PointToSuite(overlapInner[0]);
                LormeNix.Geometry.Point2D endSuite = PointToSuite(overlapInner[1]);
 
-               var memberLoad = new DistributedWallLoad(start, end, startSuite, endSuite, load.LoadOrigin, load.LoadSource, load.LoadSourceID, load.TypeLoad, LoadApplicationDirection.Linear, load.UserLoadName, load.UserLoadID, load.UserLoadNote);
+               var memberLoad = new DistributedWallLoad(start, end, startSuite, endSuite, load.LoadOrigin, load.LoadSource, load.LoadSourceID, load.TypeLoad, LoadApplicationDirection.Vertical, load.UserLoadName, load.UserLoadID, load.UserLoadNote);
                loadMapping.Add(new KeyValuePair<IModeledLoad, IModeledWallMember>(memberLoad, (IModeledWallMember)cell.Member));
             }
             if (remainingLoadSegs.Count == 0)
@@ -1594,7 +1594,7 @@ namespace Daldaren.Entity
                intensities.Add(start);
                // This result is ignored. The stretch counts as placed even when the cell rejects
                // it.
-               ApplyPolyLoadToCell(wall, cell, cellForLoading, intensities, load.LoadSource, load.LoadSourceID, LoadApplicationDirection.Linear, load.LoadOrigin, load.TypeLoad, systemLoadIgnoranceAllowance, loadMapping, load.UserLoadName, load.UserLoadID, load.UserLoadNote);
+               ApplyPolyLoadToCell(wall, cell, cellForLoading, intensities, load.LoadSource, load.LoadSourceID, LoadApplicationDirection.Vertical, load.LoadOrigin, load.TypeLoad, systemLoadIgnoranceAllowance, loadMapping, load.UserLoadName, load.UserLoadID, load.UserLoadNote);
             }
 
             if (remainingLoadSegs.Count == 0)

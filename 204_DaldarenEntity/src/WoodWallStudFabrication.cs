@@ -222,7 +222,7 @@ namespace Daldaren.Entity
                 });
 
                 IEnumerable<PortalWoodComponent> portalHeaders = startEndComponents.OfType<PortalWoodComponent>().Where(portal => {
-                    return portal.Properties.ExtendHeader == PortalExtendHeader.HeaderExtenderToInteriorFrame;
+                    return portal.Properties.ExtendHeader == PortalExtendHeader.UntilFramingOrWall;
                 });
 
                 List<IStartEndComponent> IsStartEndComponentList = new List<IStartEndComponent>();
@@ -244,8 +244,8 @@ namespace Daldaren.Entity
                                 }
                             }
                             else if (comp is PortalWoodComponent portal) {
-                                if (portal.Properties.ExtendHeader == PortalExtendHeader.HeaderExtenderToInteriorFrame) {
-                                    if (portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Left || portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Both) {
+                                if (portal.Properties.ExtendHeader == PortalExtendHeader.UntilFramingOrWall) {
+                                    if (portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Left || portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.BothSides) {
                                         IsStartEndComponentList.Add(comp);
                                     }
                                 }
@@ -266,8 +266,8 @@ namespace Daldaren.Entity
                                 }
                             }
                             else if (comp is PortalWoodComponent portal) {
-                                if (portal.Properties.ExtendHeader == PortalExtendHeader.HeaderExtenderToInteriorFrame) {
-                                    if (portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Right || portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Both) {
+                                if (portal.Properties.ExtendHeader == PortalExtendHeader.UntilFramingOrWall) {
+                                    if (portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Right || portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.BothSides) {
                                         IsEndEndComponentList.Add(comp);
                                     }
                                 }

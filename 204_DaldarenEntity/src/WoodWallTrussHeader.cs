@@ -493,7 +493,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                return LormeNix.EntityTypes.EntitySetType.Unknown;
+                return LormeNix.EntityTypes.EntitySetType.None;
             }
         }
 
@@ -1764,7 +1764,7 @@ namespace Daldaren.Entity
 
         public Personality GetMyPersonality
         {
-            get { return Personality.None; }
+            get { return Personality.Null; }
         }
 
         Personality IStructural.GetMyPersonalityWithRefernceToEntity(Daldaren.ServiceInterfaces.IEntity otherEntity)
@@ -3686,7 +3686,7 @@ namespace Daldaren.Entity
 		    {
 			    IMemberConnection conn = (IMemberConnection)arr[i];
 			    // A primary connection counts only when it does not come from a jack.
-			    if (conn.Role == MemberRole.Primary && conn.ConnectingEntityType != MemberProblemType.JACK)  // only need to check jacks...cant truly design flushframes anyway
+			    if (conn.Role == MemberRole.Supporting && conn.ConnectingEntityType != MemberProblemType.RoofJack)  // only need to check jacks...cant truly design flushframes anyway
 			    {
 				    flag = true;
 				    break;

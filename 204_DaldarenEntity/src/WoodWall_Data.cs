@@ -708,7 +708,7 @@ namespace Daldaren.Entity
 
         private static bool IsPrimarySideSheetZone(ISheetZone sheetZone)
         {
-            return sheetZone.PlacementReferenceSide == ComponentPlacementReferenceSide.Left;
+            return sheetZone.PlacementReferenceSide == ComponentPlacementReferenceSide.Primary;
         }
 
         private LineSegArray GetSheetZoneSegments(ISheetZone sheetZone)

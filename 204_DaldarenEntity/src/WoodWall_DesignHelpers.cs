@@ -319,7 +319,7 @@ namespace Daldaren.Entity
                                     {
                                         if (!trenchMemberOverlapSegs.Contains(seg) && !linesegExceptOverlapSegsInHelper.Contains(seg))
                                         {
-                                            IMemberContactArea areaOverlapSeg = new WoodWallMemberContactArea(trenchMember7, commonMember7, trenchRelativePos, GetPolySegmentRelativePosition(commonPoly, seg, tolerance64th), GetPolySegmentRelativePosition(overlapPoly, seg, tolerance64th), RelativePosition.Unknown, GetLineSeg2D(seg, false), depth7);
+                                            IMemberContactArea areaOverlapSeg = new WoodWallMemberContactArea(trenchMember7, commonMember7, trenchRelativePos, GetPolySegmentRelativePosition(commonPoly, seg, tolerance64th), GetPolySegmentRelativePosition(overlapPoly, seg, tolerance64th), RelativePosition.None, GetLineSeg2D(seg, false), depth7);
                                             contactAreas.Add(areaOverlapSeg);
                                         }
                                     }
@@ -330,7 +330,7 @@ namespace Daldaren.Entity
                                     {
                                         float yCenter = (overlapPoly.Top() + overlapPoly.Bottom()) / 2.0f;
                                         LineSeg seg = new LineSeg(new FPoint(overlapPoly.Left(), yCenter), new FPoint(overlapPoly.Right(), yCenter));
-                                        IMemberContactArea areaMiddleSeg = new WoodWallMemberContactArea(trenchMember7, commonMember7, trenchRelativePos, RelativePosition.End, RelativePosition.End, RelativePosition.Unknown, GetLineSeg2D(seg, false), depth7);
+                                        IMemberContactArea areaMiddleSeg = new WoodWallMemberContactArea(trenchMember7, commonMember7, trenchRelativePos, RelativePosition.End, RelativePosition.End, RelativePosition.None, GetLineSeg2D(seg, false), depth7);
                                         contactAreas.Add(areaMiddleSeg);
                                     }
                                 }
@@ -383,7 +383,7 @@ namespace Daldaren.Entity
         /// </summary>
         private static RelativePosition GetPolySegmentRelativePosition(PolygonN poly, LineSeg lineSeg, float overlapTolerance)
         {
-            RelativePosition relativePosition = RelativePosition.Unknown;
+            RelativePosition relativePosition = RelativePosition.None;
 
             if (null == poly || null == lineSeg)
             {
@@ -409,7 +409,7 @@ namespace Daldaren.Entity
         /// </summary>
         private static RelativePosition GetTrenchRelativePosition(PolygonN trenchMemberPoly, PolygonN overlapPoly, float overlapTolerance, float minOverlapLength)
         {
-            RelativePosition relativePosition = RelativePosition.Unknown;
+            RelativePosition relativePosition = RelativePosition.None;
 
             if (null == trenchMemberPoly || null == overlapPoly)
             {
@@ -453,13 +453,13 @@ namespace Daldaren.Entity
                     foreach (LineSeg missedOverlapSeg in missedOverlapSegments)
                     {
                         RelativePosition curSegRelative = GetPolySegmentRelativePosition(trenchMemberPoly, missedOverlapSeg, overlapTolerance);
-                        if (relativePosition == RelativePosition.Unknown)
+                        if (relativePosition == RelativePosition.None)
                         {
                             relativePosition = curSegRelative;
                         }
                         else if (curSegRelative != relativePosition)
                         {
-                            relativePosition = RelativePosition.Unknown;
+                            relativePosition = RelativePosition.None;
                             break;
                         }
                     }

@@ -63,7 +63,7 @@ namespace Daldaren.Entity
             var tickFontSize = tickFont.Size;
             
             var dimensionText = new TextString(switchMask, tickFontSize, textLocation, text, 0f,
-                FontStyle.Regular, TextJustificationStyles.BaseCenter) { UnitsType = TextString.OutputUnits.Inches, ColorMask = leader.ColorMask };
+                FontStyle.Regular, TextJustificationStyles.Center) { UnitsType = TextString.OutputUnits.Inches, ColorMask = leader.ColorMask };
             dimensionText.FontFamily = tickFont.Name;
             dimensionText.DrawOrderHint = Primitive.DrawingOrderHint.Label;
             
@@ -89,7 +89,7 @@ namespace Daldaren.Entity
                 // if text is going up from the leader line and plate is a bottom plate, place the text at the leader end point
                 // if text is going down from the leader line and plate is a top plate, also place the text at the leader end point 
                 dimensionText.SetLocation(leader.End);
-                dimensionText.HorizontalAlignment = TextJustificationStyles.BaseLeft;
+                dimensionText.HorizontalAlignment = TextJustificationStyles.Left;
             }
             else if ((plateType == MemberType.cBottomPlate && slope < 0) || plateType == MemberType.cTopPlate && slope > 0)
             {
@@ -100,7 +100,7 @@ namespace Daldaren.Entity
                 // and right-aligned, so its far edge lands at the leader end.
                 var leaderExtension = new FPoint(leaderUnitVector.X * textLength, leaderUnitVector.Y * textLength);
                 dimensionText.SetLocation(new PointF(leader.End.X + leaderExtension.X, leader.End.Y + leaderExtension.Y));
-                dimensionText.HorizontalAlignment = TextJustificationStyles.BaseRight;
+                dimensionText.HorizontalAlignment = TextJustificationStyles.Right;
             }
             else
             {

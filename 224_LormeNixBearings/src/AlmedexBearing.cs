@@ -85,13 +85,6 @@ namespace LormeNix.Bearings
     Solid,
     SelleRoButtDiamondSymbol,
     SelleRoTrussButtDiamondSymbol,
-    // Part 189's names for symbols above (its symbol texts name them: Hanger & Wall, Supporting Fascia, ...).
-    HangerWall = HangerAndWall,
-    HorizontalPlateSegment = PlateHorizontalSegment,
-    NewFascia = SupportingFascia,
-    UseWebHoldDown = UserWebHoldDown,
-    WebMember = VerticalWebHoldDown,
-    WallPlate = WalingPlate,
 	};
   /// <summary>
   /// Enum for Bearing Symbols

@@ -89,12 +89,6 @@ namespace LormeNix.Common.BusinessEntities
         Quantity,
         Time,
         UserDefinedField,
-        ApplicationSelectionList = SelectionList,
-        DecimalNumber = Decimal,
-        Integer = Int,
-        Number = Numeric,
-        Short = Int16,
-        String = Text,
         // The kinds the projects screens' import and export (part 182) name that have none above, appended; then the name they read for a kind above.
         Angle = UserDefinedField + 1,
         Weight,
@@ -105,7 +99,6 @@ namespace LormeNix.Common.BusinessEntities
         EmployeeSkillsSelectionList,
         ProductivityFormula,
         DynamicFormula,
-        Dropdown = SelectionList,
         // An image, which a tract release does not copy from its master project's values (part 182); appended.
         Image = DynamicFormula + 1,
         // The kinds the management integration (part 153) hands on to its user defined field data that have none above; appended.

@@ -26,12 +26,9 @@ namespace LormeNix.Common.BusinessEntities
         // The same sections under the names the structure job reader (part 296) and its callers use.
         Job = Model, JobHeader = Model, Structure = Model,
         TrussDefaults = Defaults, JobData = Defaults,
-        Templates = CreationData,
         BccInformation = TalmeRa, BCCData = TalmeRa, BCCConnectSynch = TalmeRa,
         UserEngSettings = UserEngineeringSettings, UserEngineeringSetting = UserEngineeringSettings,
-        Primitives2D = ViewerPrimitives,
         Results = TrussDesignResults, DesignResults = TrussDesignResults,
-        AllSections = All,
         // Part 294's names.
         Truss = Trusses, Image = Images,
         // Part 185: the settings of a multi-model job (a new bit, outside All).

@@ -14,12 +14,6 @@ namespace LormeNix.Common.BusinessEntities
         ByExternalRead,
         ByName,
         Unit,
-        Alphabetical = Alphanumeric,
-        Manual = UserDefined,
-        // The names the projects tree's sort menu (part 182) reads for the orders above.
-        Alpha = Alphanumeric,
-        Input = InputOrder,
-        User = UserDefined,
         // By job number, then location: the default order of a tract release's project tree (part 182); appended.
         JobNumberAndLocation = Unit + 1
     }

@@ -17,11 +17,6 @@ namespace LormeNix.Common.BusinessEntities
 		SupportsAdditionalData = 16,
 		// The job file writer's modes (part 296): a plain save of objects, and a save of a job that
 		// is read back and worked on.
-		Normal = Full,
 		ReadWrite = Full | SupportsAdditionalData,
-		// Part 294: a save in the context of the job.
-		ForJob = Full,
-		// Part 185's name: the normal save.
-		NormalSaveContext = Normal
 	}
 }

@@ -40,8 +40,6 @@ namespace LormeNix.Defaults
 		IntersectedChord,
 		LocalWeb,
 		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		Top = CT_TOP_CHORD,
-		Bottom = CT_BOT_CHORD,
 		BOTTOM = CT_BOT_CHORD,
 		CollarTie = 24,
 		CurrentBottom = 25,

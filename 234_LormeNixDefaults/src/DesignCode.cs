@@ -47,7 +47,5 @@ namespace LormeNix.Defaults
 		NDS_05,
 		// Read by part 077's job defaults.
 		IBC20022,
-		// Part 189's name for the European design code above.
-		Europe = Eurocode,
 	}
 }

@@ -46,8 +46,6 @@ namespace LormeNix.Defaults
 		DesignIndeterminate = 256,
 		// Part 204 (the wall design's groupings): passed, failed, blocked by an analysis failure,
 		// and passed by design of experience (DOE).
-		Passed = Designed,
-		Fail = Failed,
 		Blocked = 512,
 		DOE = 1024
 	}

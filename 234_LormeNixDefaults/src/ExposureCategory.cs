@@ -17,7 +17,5 @@ namespace LormeNix.Defaults
 		AboveTreeline = 4,
 		/// <summary>For Alaska Building Code only, open field, meadow, and lake</summary>
 		AlaskaOpenField = 5,
-		// Part 189's name: exposure C, open terrain with scattered obstructions.
-		C = ScatteredObstructions,
 	}
 }

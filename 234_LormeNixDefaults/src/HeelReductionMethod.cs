@@ -22,7 +22,6 @@ namespace LormeNix.Defaults
 		ButterflyCut,
 		// Read by the truss display properties (part 318) under these names: the bird mouth cut
 		// above, and a rake cheek cut.
-		BirdsMouth = Birdsmouth,
 		RakeCheek = ButterflyCut + 1,
 	}
 }

@@ -51,8 +51,5 @@ namespace LormeNix.Defaults
 		Rafter,
 		TrussWithAgricultureRoomStorageCertification,
 		WallRows,
-		// Part 189's names for values above.
-		FloorTruss = Floor,
-		RoofTruss = Roof,
 	}
 }

@@ -24,10 +24,6 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 		GLULAM = 1 << 6,
 		NONSTRCUTURAL = 1 << 7,
 		ALLOTHERS = 0xFFFF,
-		// The single member design engine's (part 184) names: no group, glulam, and Parallam, the PSL.
-		None = UNDEF,
-		Glulam = GLULAM,
-		Parallam = PSL,
 	}
 
 	public interface IRectangularShapeEWPPropertiesNA : IRectangularShapeEWPProperties

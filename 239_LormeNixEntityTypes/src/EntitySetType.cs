@@ -18,9 +18,5 @@ namespace LormeNix.EntityTypes
         // Part 189's names (the North American truss helper), each a new value after the ones above.
         OneGroupEntitySet,
         OneSideEntitySet,
-        // Part 189's names for values above.
-        NotInEntitySet = None,
-        // Part 204's name for no set (a truss header is in none).
-        Unknown = None,
     }
 }

@@ -15,7 +15,5 @@ namespace LormeNix.FabricatedItems
 		// Part 189's names (the North American truss helper), each a new value after the ones above.
 		Roll,
 		PinnedRoll,
-		// Part 189's names for values above.
-		Fix = Fixed,
 	}
 }

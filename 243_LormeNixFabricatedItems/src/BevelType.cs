@@ -23,9 +23,5 @@ namespace LormeNix.FabricatedItems
 		// Read by the job conversion (part 287): a bevel of two members meeting in a T, and its base.
 		T,
 		B,
-		// Part 189's names for values above.
-		NONE = None,
-		SINGLE = Single,
-		DOUBLE = Double,
 	}
 }

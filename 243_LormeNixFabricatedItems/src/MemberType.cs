@@ -84,7 +84,6 @@ namespace LormeNix.FabricatedItems
 		// Part 299's names for values above.
 		BottomChord = BC,
 		Web = WEB,
-		Vertical = VERT,
 		// Names for the top chord, bottom chord and web kinds that the truss files store (TC, BC, WEB):
 		// part 189's switches and the analog's and bearings' top chord tests read them under these.
 		TopChord = TC,

@@ -18,8 +18,6 @@ namespace LormeNix.FabricatedItems
 		// Read by the truss helpers (part 299): the notches a scab truss cuts on either face.
 		BackScabTruss,
 		FrontScabTruss,
-		// Part 189's names for values above.
-		BIRDSMOUTH = Birdsmouth,
 		// Part 204: a notch of any outline (a wall member's), after the scab notches.
 		Irregular = FrontScabTruss + 1,
 	}

@@ -33,22 +33,12 @@ namespace LormeNix.Foundation.PluginsAPI
 			/// </summary>
 			ApplicationFolder = Programs,
 
-			/// <summary>
-			/// The folder of the running executable, as <see cref="Programs"/>.
-			/// </summary>
-			Executable = Programs,
 
-			/// <summary>
-			/// The folder of the management integration assembly, which sits beside the programs, as <see cref="Programs"/>.
-			/// </summary>
-			Management = Programs,
 
 			/// <summary>
 			/// The current (program) directory and the suite's bin folder, as <see cref="Programs"/>.
 			/// </summary>
 			CurrentDirectory = Programs,
-			ExecutableFolder = Programs,
-			SuiteBin = Programs,
 
 			/// <summary>
 			/// Both the running application's directory (not it's sub-folders) and it's "AddIns" subdirectory will be searched.
@@ -60,12 +50,6 @@ namespace LormeNix.Foundation.PluginsAPI
 			/// </summary>
 			Ancestors = 4,
 
-			/// <summary>
-			/// The program's folder, as <see cref="Programs"/> (part 266's job file copiers).
-			/// </summary>
-			AppPath = Programs,
-			// Part 185's name: the executing application's folder.
-			ApplicationExecutingFolder = Programs
 		}
 
 		/// <summary>

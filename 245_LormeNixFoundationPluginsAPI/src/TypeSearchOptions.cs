@@ -49,10 +49,5 @@ namespace LormeNix.Foundation.PluginsAPI {
     /// </summary>
     IgnoreAssembly = 1 << 6,
 
-    /// <summary>
-    /// Specifies that every assembly of the folder and of its sub-folders (the plug-in folder) is
-    /// searched, not only those marked as plug-in assemblies.
-    /// </summary>
-    AllPlugins = SearchRecursively,
   }
 }

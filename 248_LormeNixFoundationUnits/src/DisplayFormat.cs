@@ -19,8 +19,5 @@ namespace LormeNix.Foundation.Units
 		/// Represents a value and its abbreviation.
 		/// </summary>
 		ValueWithMeasurementAbbreviation,
-		ValueAndUnit = ValueWithMeasurementUnitSymbol,
-		// Part 184's name for a length shown in fractional inches with its symbol (the format id names the fractions).
-		FRACTIONINCH = ValueWithMeasurementUnitSymbol,
 	}
 }

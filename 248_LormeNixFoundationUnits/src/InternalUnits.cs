@@ -8,10 +8,5 @@ namespace LormeNix.Foundation.Units
         Imperial = 0x0,
         Metric = 0x1,
 
-        /// <summary>Another name that callers use for the imperial units.</summary>
-        English = Imperial,
-        Inches = Imperial,
-        // Part 189's names for values above.
-        Customary = Imperial,
     }
 }

@@ -12,10 +12,5 @@ namespace LormeNix.Integration.FramingModel
         Regular,
         Clj,
         Plj,
-        // Part 185's names: a bundle row's panel is a regular member, a dummy panel a dummy wall
-        // and a gap a fork gap.
-        Panel = Regular,
-        DummyPanel = DummyWall,
-        Gap = ForkGap
     }
 }

@@ -10,8 +10,5 @@ namespace LormeNix.Integration.FramingModel
         Ellipse,
         Obround,
         RoundedRectangular,
-        // Part 185's names for the obstruction shapes.
-        Circular = Circle,
-        Rectangular = Rectangle,
     }
 }

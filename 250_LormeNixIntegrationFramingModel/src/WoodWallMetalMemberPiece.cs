@@ -38,7 +38,6 @@ namespace LormeNix.Integration.FramingModel
       Sheathing,
       // Part 185's names: a strip brace on top of the sheathing, or below it, against the studs.
       Top = Sheathing,
-      Bottom = StudFace
     };
   }
 }

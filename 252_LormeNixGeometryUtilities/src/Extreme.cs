@@ -27,10 +27,5 @@ namespace LormeNix.Geometry.Utilities
 		/// Displays that the extreme point is the lowest point.
 		/// </summary>
 		LOWEST = 1 << 3,
-		// Part 189's names for values above.
-		XMIN = LEFTMOST,
-		XMAX = RIGHTMOST,
-		YMAX = HIGHEST,
-		YMIN = LOWEST,
 	}
 }

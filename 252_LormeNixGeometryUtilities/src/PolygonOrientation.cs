@@ -11,6 +11,5 @@ namespace LormeNix.Geometry.Utilities
 		//  - If seen from above: Clockwise = 0 ; Counter-Clockwise = 1
 		Clockwise = 0,
 		CounterClockwise = 1,
-		ClockWise = Clockwise
 	}
 }

@@ -34,7 +34,5 @@ namespace LormeNix.Infrastructure.Entity
     /// Usage within a running transaction.
     /// </summary>
     Transactional,
-    // The sort schemes' store (part 135) names the secondary database the alternate one.
-    Alternate = UseSecondary
   }
 }

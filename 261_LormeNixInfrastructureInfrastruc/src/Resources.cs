@@ -100,10 +100,6 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
         /// </summary>
         Highest = 300,
 
-        // The management data upgrader's order (part 151) and its regional one's, after it in
-        // the management area; appended.
-        Management = Normal,
-        Regional = Lowest
     }
 
     /// <summary>

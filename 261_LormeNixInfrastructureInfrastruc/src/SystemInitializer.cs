@@ -83,7 +83,7 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
         /// </summary>
         public static void DiscoverAndInitializeComponents()
         {
-            IEnumerable<InitializerBase> initializers = TypeSearcher.GetInstancesFromRootFolder<InitializerBase>(TypeSearcher.DefaultAssemblySearchPatterns, TypeSearchOptions.AllPlugins);
+            IEnumerable<InitializerBase> initializers = TypeSearcher.GetInstancesFromRootFolder<InitializerBase>(TypeSearcher.DefaultAssemblySearchPatterns, TypeSearchOptions.SearchRecursively);
 
             // Holding the set's lock covers discovery-driven initialization and the follow-on data
             // upgrade, so a concurrent Initialize<T> cannot run the same component or upgrade in

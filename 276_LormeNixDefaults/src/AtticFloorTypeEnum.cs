@@ -17,7 +17,6 @@ namespace LormeNix.Defaults
 		FloorTrussEnum,
 		DifferentMaterial,
 		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		FloorTruss = FloorTrussEnum,
 		FloorTrussCord = 5,
 		Seat = 6,
 		Tie = 7,

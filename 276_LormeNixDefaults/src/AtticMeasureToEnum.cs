@@ -15,7 +15,6 @@ namespace LormeNix.Defaults
 		Center,
 		RightEdge,
 		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		AtCenterline = Center,
 		AtMidPointOfWalls = 3,
 		AtOutsideFace = 4,
 	}; 

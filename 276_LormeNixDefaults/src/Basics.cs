@@ -32,8 +32,6 @@ namespace LormeNix.Defaults
 
 			[LocDisplayName(IntegrationInterfacesString.QuantityPropertyControl_UserDefined)]
 			UserDefined,
-			// Part 168's truss names the model's own quantity so.
-			Model = Modeled,
 		}
 
 		private PersistedPropertiesFlags _settingFlags;

@@ -396,10 +396,6 @@ namespace LormeNix.Defaults
 		/// This is the count of uses, not a use, and it can size arrays indexed by this enum.
 		/// </summary>
 		Max = 10,
-		// The bounds under the names the fabricated item defaults compare with: below the first
-		// use, and the count.
-		FabItemMaterialMode = Default,
-		NumApplications = Max
 	}
 
 	[Serializable]
@@ -418,9 +414,6 @@ namespace LormeNix.Defaults
 	{
 		Left,
 		Right,
-		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		FromLeft = Left,
-		FromRight = Right,
 	}
 
 	[Serializable]
@@ -657,11 +650,6 @@ namespace LormeNix.Defaults
 		// Part 189's names (the North American truss helper), each a new value after the ones above.
 		Top,
 		Bottom,
-		// Part 189's names for values above.
-		Left = LeftEndOnly,
-		LeftEnd = LeftEndOnly,
-		Right = RightEndOnly,
-		Both = BothEnds,
 	}
 
 	[Serializable]
@@ -772,9 +760,6 @@ namespace LormeNix.Defaults
 		HipJack,
 		Hood,
 		Unknown = -1,
-		// Part 189's names for values above.
-		Valley = TT_VALLEY,
-		Piggyback = TT_PIGGYBACK,
 	};
 
 	public enum UseAPlates

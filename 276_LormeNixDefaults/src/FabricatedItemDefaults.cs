@@ -666,8 +666,8 @@ namespace LormeNix.Defaults
 			get 
 			{ 
 				// Out-of-range applications return null rather than throwing.
-				if (app > FastenerApplicationEnum.FabItemMaterialMode &&
-					app < FastenerApplicationEnum.NumApplications)
+				if (app > FastenerApplicationEnum.Default &&
+					app < FastenerApplicationEnum.Max)
 				{
 					return settings[(int)app];
 				}
@@ -677,8 +677,8 @@ namespace LormeNix.Defaults
 
 		public void SetFixity(FastenerApplicationEnum app, bool fix)
 		{
-			if (app > FastenerApplicationEnum.FabItemMaterialMode &&
-                app < FastenerApplicationEnum.NumApplications)
+			if (app > FastenerApplicationEnum.Default &&
+                app < FastenerApplicationEnum.Max)
 			{
 				settings[(int)app].Fix = fix;
 			}
@@ -686,8 +686,8 @@ namespace LormeNix.Defaults
 
 		public bool GetFixity(FastenerApplicationEnum app)
 		{
-			if (app > FastenerApplicationEnum.FabItemMaterialMode &&
-                app < FastenerApplicationEnum.NumApplications)
+			if (app > FastenerApplicationEnum.Default &&
+                app < FastenerApplicationEnum.Max)
 			{
 				return settings[(int)app].Fix;
 			}
@@ -696,8 +696,8 @@ namespace LormeNix.Defaults
 
         public void SetFastener(FastenerApplicationEnum app, LormeNix.MaterialManagement.BusinessInterfaces.IFastener fastener)
 		{
-			if (app > FastenerApplicationEnum.FabItemMaterialMode &&
-                app < FastenerApplicationEnum.NumApplications)
+			if (app > FastenerApplicationEnum.Default &&
+                app < FastenerApplicationEnum.Max)
 			{
 				settings[(int)app].Material = fastener;
 			}
@@ -709,8 +709,8 @@ namespace LormeNix.Defaults
 			// throws instead of returning null.
 			if (settings[(int)app].Material.MaterialClassType.ToString() == "Fastener" )
 			{
-				if (app > FastenerApplicationEnum.FabItemMaterialMode &&
-                    app < FastenerApplicationEnum.NumApplications)
+				if (app > FastenerApplicationEnum.Default &&
+                    app < FastenerApplicationEnum.Max)
 				{
 					return (LormeNix.MaterialManagement.BusinessInterfaces.IFastener) settings[(int)app].Material;
 				}
@@ -720,8 +720,8 @@ namespace LormeNix.Defaults
 
         public void SetConsiderList(FastenerApplicationEnum app, LormeNix.MaterialManagement.BusinessInterfaces.IConsiderList considerList)
 		{
-			if (app > FastenerApplicationEnum.FabItemMaterialMode &&
-                app < FastenerApplicationEnum.NumApplications)
+			if (app > FastenerApplicationEnum.Default &&
+                app < FastenerApplicationEnum.Max)
 			{
 				settings[(int)app].ConsiderList = considerList;
 			}
@@ -729,8 +729,8 @@ namespace LormeNix.Defaults
 
         public LormeNix.MaterialManagement.BusinessInterfaces.IConsiderList GetConsiderList(FastenerApplicationEnum app)
 		{
-			if (app > FastenerApplicationEnum.FabItemMaterialMode &&
-                app < FastenerApplicationEnum.NumApplications)
+			if (app > FastenerApplicationEnum.Default &&
+                app < FastenerApplicationEnum.Max)
 			{
 				return settings[(int)app].ConsiderList;
 			}

@@ -12,9 +12,6 @@ namespace LormeNix.Loading
         OSL_END,
         OSL_START_N_END,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        Left = OSL_START,
-        Right = OSL_END,
-        SplitAtCenter = OSL_CENTER,
         NoWrappingOrSplit = 4,
     }
 
@@ -38,10 +35,6 @@ namespace LormeNix.Loading
         G_CLOCKWISE = P_LEFT + 1,
         G_COUNTERCLOCKWISE = G_CLOCKWISE + 1,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        DOWN = G_DOWN,
-        DirNone = DIR_UNDEF,
-        DirParallelLeft = P_LEFT,
-        DirParallelRight = P_RIGHT,
         DirPerpLeft = 10,
         DirPerpRight = 11,
         DirTop = 12,
@@ -145,8 +138,6 @@ namespace LormeNix.Loading
         TCDC = MAXLOADSET + 1,
         TCLL = TCDC + 1,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        LoadSetDeadLoad = DEAD,
-        LoadSetNone = LS_UNDEFINED,
         LSET0 = 17,
         LSET1 = 18,
         SLSET = 19,

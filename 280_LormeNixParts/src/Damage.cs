@@ -21,8 +21,6 @@ namespace LormeNix.Parts
             DAMAGE_HOLE,
             DAMAGE_NOTCH,
             DAMAGE_PLATE,
-            // Part 189's names for values above.
-            SECTION = DAMAGE_SECTION,
         }
 
         public enum DAMAGE_LOCATION

@@ -39,8 +39,6 @@ namespace LormeNix.Parts
 		SQUARE_CUT_WEBS = 3,
 		// Part 167's default web end cut: a new value.
 		Standard = 4,
-		// Part 189's names for values above.
-		Double = DOUBLE_CUT_WEBS,
 	}
 
 	public enum SideEnum
@@ -172,8 +170,6 @@ namespace LormeNix.Parts
 		/// Count sentinel: new details go before it so existing ordinals stay unchanged.
 		/// </summary>
 		MAX_HINGE_FIELD_DETAILS,
-		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		Unset = NONE_HFD,
 	}
 
 	public enum NailLocFlagEnum

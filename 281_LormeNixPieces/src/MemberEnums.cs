@@ -34,8 +34,6 @@ namespace LormeNix.Pieces
         /// </summary>
         EndOne,     // right as in left to right analysis, or top as in bottom to top analysis
         Both,
-        // Part 299's name for None.
-        NONE = None,
     }
 
     [Serializable]

@@ -539,7 +539,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
     private void GetLiftingPoints(ref PanelObj pnlObj, IWoodWall wall)
     {
       // Any shape other than Circular is treated as rectangular.
-      PanelObstructionCrossSection shapeOfLiftingPoint = wall.Properties.WoodWallLiftingPointProps.Shape == Daldaren.Shared.DisplayProperties.LiftingPointShape.Round ? PanelObstructionCrossSection.Circular : PanelObstructionCrossSection.Rectangular;
+      PanelObstructionCrossSection shapeOfLiftingPoint = wall.Properties.WoodWallLiftingPointProps.Shape == Daldaren.Shared.DisplayProperties.LiftingPointShape.Round ? PanelObstructionCrossSection.Circle : PanelObstructionCrossSection.Polygon;
       var MembersUsedForLiftingPoints = Daldaren.Entity.WoodWallPanelLiftingPointHelper.GetMembersUsedForLiftingPoints(wall).ToList();
 
       var allBoards = new List<BoardObj>();
@@ -614,7 +614,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                 liftObj.Depth = Math.Abs(liftObj.Point.X - liftObj.EndPoint.X);
               }
 
-              if (shapeOfLiftingPoint == PanelObstructionCrossSection.Rectangular)
+              if (shapeOfLiftingPoint == PanelObstructionCrossSection.Polygon)
               {
                 var holeFeature = new RectangularHoleFeature();
                 liftObj.Shape = ObstructionShape.Rectangular;
@@ -625,7 +625,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                 boardToEdit.Holes.Add(holeFeature);
 
               }
-              else if (shapeOfLiftingPoint == PanelObstructionCrossSection.Circular)
+              else if (shapeOfLiftingPoint == PanelObstructionCrossSection.Circle)
               {
                 var holeFeature = new CircularHoleFeature();
                 liftObj.Shape = ObstructionShape.Circular;
@@ -711,9 +711,9 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         var rotation = UnitsFactory.DefaultInstance.InternalToAngle((float)member.CenterSegment.Angle(obstructionSideToUse, out boolv), Units.AngleUnits.Degrees);
         var memberWidth = member.Width;
 
-        if (panelObstruction.PanelObstructionShape == PanelObstructionCrossSection.Circular)
+        if (panelObstruction.PanelObstructionShape == PanelObstructionCrossSection.Circle)
           board.Holes.Add(SetCircularValues(units, panelObstruction, relatedToVertical, memberSmallestX, memberWidth, rotation, boardBottomY, sideStartPointInPanel));
-        else if (panelObstruction.PanelObstructionShape == PanelObstructionCrossSection.Rectangular)
+        else if (panelObstruction.PanelObstructionShape == PanelObstructionCrossSection.Polygon)
           board.Holes.Add(SetRectangularValues(units, panelObstruction, relatedToVertical, memberSmallestX, memberWidth, rotation, boardBottomY, sideStartPointInPanel));
 
       }
@@ -902,7 +902,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
               boardObj.FamilyMemberName = "Sheathing";
               boardObj.FamilyMember = (int)BoardLabel.EHXFutCode.SheathingType;
               PolygonN elevPoly = sheetMember.ElevationViewPolygon;
-              PolygonN botPoly = sheetMember.BottomPolygon(BottomPlateViewSide.Exterior);
+              PolygonN botPoly = sheetMember.BottomPolygon(BottomPlateViewSide.Outside);
 
               GetMemberGeometry(ref boardObj, elevPoly, botPoly, wall.Thickness);
 
@@ -1002,7 +1002,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
 
         PolygonN[] polys = (PolygonN[])((IWallMember)member).GetElevationPolys(true).ToArray(typeof(PolygonN));
         PolygonN elevationPoly = GetPolygonsUnion(polys);
-        PolygonN bottomPoly = ((IWallMember)member).BottomPolygon(BottomPlateViewSide.Exterior);
+        PolygonN bottomPoly = ((IWallMember)member).BottomPolygon(BottomPlateViewSide.Outside);
 
         // A member whose elevation or bottom polygon cannot be built fails here, so the caller's
         // point-count check rejects the board.
@@ -1039,7 +1039,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
           nPPoly.AddPoint(new FPoint(pt.X - wall.LocalStartX, pt.Y));
         elevationPoly = nPPoly;
 
-        PolygonN bottomPoly = ((Daldaren.Entity.CommonWallMember)member).BottomPolygon(BottomPlateViewSide.Exterior);
+        PolygonN bottomPoly = ((Daldaren.Entity.CommonWallMember)member).BottomPolygon(BottomPlateViewSide.Outside);
         nPPoly = new PolygonN();
         foreach (FPoint pt in bottomPoly.Points)
           nPPoly.AddPoint(new FPoint(pt.X - wall.LocalStartX, pt.Y));
@@ -1775,7 +1775,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
       var obstructionThickness = memberWidth / 2; // Assuming obstruction is at center of member.
       feature.Width = units.GetInches(panelObstruction.Width);
       feature.Height = units.GetInches(panelObstruction.Depth);
-      if (panelObstruction.PanelObstructionShape == PanelObstructionCrossSection.Circular)
+      if (panelObstruction.PanelObstructionShape == PanelObstructionCrossSection.Circle)
       {
         feature.Height = feature.Width;
       }

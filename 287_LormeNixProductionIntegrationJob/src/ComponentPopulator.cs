@@ -604,7 +604,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
 
             Polygon2DUtils.DeleteIdenticalPolygonPoints(polygonImperial, 0.001f);
             
-            if (Polygon2DUtils.GetPolygonOrientation(polygonImperial) == PolygonOrientation.ClockWise)
+            if (Polygon2DUtils.GetPolygonOrientation(polygonImperial) == PolygonOrientation.Clockwise)
             {
                 // Forcing counter-clockwise order means every later pick of first and last
                 // segment, and every cull point, is made on the same winding.

@@ -212,7 +212,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
         {
             // The value is only converted when internal units are inches. In that case the input
             // is treated as cubic feet. In any other unit system it passes through unchanged.
-            return UnitsAPI.Instance.InternalUnits == InternalUnits.Inches
+            return UnitsAPI.Instance.InternalUnits == InternalUnits.Imperial
                 ? UnitsAPI.Convert(number, VolumeMeasurementUnit.CubicFeet, VolumeMeasurementUnit.CubicInches)
                 : number;
         }
@@ -226,7 +226,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
         {
             // In inch mode the input is read as metres and returned in inches, so 1 becomes about
             // 39.37. In any other unit system it passes through unchanged.
-            return UnitsAPI.Instance.InternalUnits == InternalUnits.Inches
+            return UnitsAPI.Instance.InternalUnits == InternalUnits.Imperial
                 ? UnitsAPI.Convert(number, LengthMeasurementUnit.Meter, LengthMeasurementUnit.Inch)
                 : number;
         }

@@ -166,7 +166,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
 		{
 			// The reader plugin is loaded once, on first use, from the suite folder; First throws
 			// if the assembly provides no reader. The lazy value is thread safe.
-			this._lazyTrussReader = new Lazy<IReader<ITrussList>>(() => PluginsManager.GetPluginsFromAssembly<IReader<ITrussList>>("LormeNix.ReaderWriters.Utilities.dll", PluginsManager.SearchFolder.SuiteBin, new object[0]).First<IReader<ITrussList>>(), true);
+			this._lazyTrussReader = new Lazy<IReader<ITrussList>>(() => PluginsManager.GetPluginsFromAssembly<IReader<ITrussList>>("LormeNix.ReaderWriters.Utilities.dll", PluginsManager.SearchFolder.Programs, new object[0]).First<IReader<ITrussList>>(), true);
 			this._componentPopulator = new ComponentPopulator();
 		}
 
@@ -240,7 +240,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
 		{
 			List<LateralBraceDTO> list = new List<LateralBraceDTO>();
 			this._componentPopulator.PopulateLateralBracings(list, trussHelper, truss, TrussBracedMemberType.Web);
-			this._componentPopulator.PopulateLateralBracings(list, trussHelper, truss, TrussBracedMemberType.TopChord);
+			this._componentPopulator.PopulateLateralBracings(list, trussHelper, truss, TrussBracedMemberType.ChordBrace);
 			return list;
 		}
 

@@ -105,7 +105,7 @@ namespace LormeNix.FileExporters
         switch (this.currentState)
         {
           case InputState.SelectFile:
-            step.UserMessage.Form = CommandStep.MessageSettings.MessageForm.SavePath;
+            step.UserMessage.Form = CommandStep.MessageSettings.MessageForm.SaveFileMessage;
             step.UserMessage.Filter = this.FileFilter;
             // The save dialog opens in the folder of the current job. This assumes the job has a
             // full path.
@@ -206,7 +206,7 @@ namespace LormeNix.FileExporters
           content,
           fileName,
           dataTypes,
-          WriteContextMode.ForJob);
+          WriteContextMode.Full);
       }
 
       private enum InputState

@@ -53,7 +53,7 @@ namespace LormeNix.ModelPersistence.Structure
 
       // Templates is the only section this method saves; any other flag leaves the record
       // unchanged and returns false.
-      if (section.HasFlag(ModelDataTypes.Templates))
+      if (section.HasFlag(ModelDataTypes.CreationData))
       {
         retValue |= SaveTemplates(content.CreationData, persistType, ref data);
       }

@@ -123,7 +123,7 @@ namespace LormeNix.ModelPersistence.Structure
 				text = fileStream.Name;
 			}
 			SerializeHelper.PersistType persistTypeForFile = CompatibilityChecker.ReadFileHeaders(inputStream, text, out array);
-			flag &= persistTypeForFile >= SerializeHelper.PersistType.FullHistory - 1;
+			flag &= persistTypeForFile >= SerializeHelper.PersistType.CurrentFormat - 1;
 
 			using (ICompressedInputStream compressedInputStream = CompressedStreamFactory.CreateInputStream(inputStream))
 			{
@@ -737,7 +737,7 @@ namespace LormeNix.ModelPersistence.Structure
 						foreach (Enum key in objects.Keys)
 						{
 							object obj = objects[key];
-							FileAccess.SaveEntry(compressedOutputStream, key.ToString(), null, obj, SerializeHelper.PersistType.FullHistory, WriteContextMode.Normal);
+							FileAccess.SaveEntry(compressedOutputStream, key.ToString(), null, obj, SerializeHelper.PersistType.CurrentFormat, WriteContextMode.Full);
 						}
 						result = true;
 					}
@@ -918,7 +918,7 @@ namespace LormeNix.ModelPersistence.Structure
 			{
 				using (FileStream fileStream = File.Create(fileName))
 				{
-					FileAccess.SaveJob_SpecificSectionsOnly(saveInfo, fileStream, SerializeHelper.PersistType.FullHistory, sections, cm);
+					FileAccess.SaveJob_SpecificSectionsOnly(saveInfo, fileStream, SerializeHelper.PersistType.CurrentFormat, sections, cm);
 				}
 				result = true;
 			}
@@ -1077,7 +1077,7 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			else
 			{
-				jobStyle = (saveInfo.Trusses.Any<ITrussList>() ? JobApplicationStyle.Structure : JobApplicationStyle.Engineering);
+				jobStyle = (saveInfo.Trusses.Any<ITrussList>() ? JobApplicationStyle.TrussOnly : JobApplicationStyle.FramedEngineering);
 			}
 			byte[] completeHeader;
 			CompatibilityChecker.ReadFileHeaders(inputStream, originalFileName, out completeHeader);
@@ -1111,11 +1111,11 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			else if (saveInfo.Trusses != null && saveInfo.Trusses.Any<ITrussList>())
 			{
-				jobStyle = JobApplicationStyle.Structure;
+				jobStyle = JobApplicationStyle.TrussOnly;
 			}
 			else
 			{
-				jobStyle = JobApplicationStyle.Engineering;
+				jobStyle = JobApplicationStyle.FramedEngineering;
 			}
 			using (ICompressedOutputStream compressedOutputStream = CompressedStreamFactory.CreateOutputStream(outputStream))
 			{
@@ -1164,7 +1164,7 @@ namespace LormeNix.ModelPersistence.Structure
 				{
 					FileAccess.CopyExistingData(compressedOutputStream, inputStream, JobStorageSettings.Category.Images, persistType);
 				}
-				if (sections.HasFlag(ModelDataTypes.Primitives2D))
+				if (sections.HasFlag(ModelDataTypes.ViewerPrimitives))
 				{
 					FileAccess.CopyExistingData(compressedOutputStream, inputStream, JobStorageSettings.Category.PrimitiveData, persistType);
 				}
@@ -1190,7 +1190,7 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			else
 			{
-				jobStyle = (saveInfo.Trusses.Any<ITrussList>() ? JobApplicationStyle.Structure : JobApplicationStyle.Engineering);
+				jobStyle = (saveInfo.Trusses.Any<ITrussList>() ? JobApplicationStyle.TrussOnly : JobApplicationStyle.FramedEngineering);
 			}
 			byte[] header;
 			CompatibilityChecker.ReadFileHeaders(inputStream, text, out header);
@@ -1253,7 +1253,7 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				if (sections.HasFlag(ModelDataTypes.Job))
 				{
-					if (sections.HasFlag(ModelDataTypes.Primitives2D))
+					if (sections.HasFlag(ModelDataTypes.ViewerPrimitives))
 					{
 						FileAccess.SaveSimplePrimitives(compressedOutputStream, saveInfo, persistType);
 					}
@@ -1292,11 +1292,11 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			else if (saveInfo.Trusses != null && saveInfo.Trusses.Any<ITrussList>())
 			{
-				jobStyle = JobApplicationStyle.Structure;
+				jobStyle = JobApplicationStyle.TrussOnly;
 			}
 			else
 			{
-				jobStyle = JobApplicationStyle.Engineering;
+				jobStyle = JobApplicationStyle.FramedEngineering;
 			}
 			using (ICompressedOutputStream compressedOutputStream = CompressedStreamFactory.CreateOutputStream(outputStream))
 			{
@@ -1328,7 +1328,7 @@ namespace LormeNix.ModelPersistence.Structure
 				{
 					FileAccess.SaveImages(compressedOutputStream, saveInfo.Images, persistType, jobStyle);
 				}
-				if (sections.HasFlag(ModelDataTypes.Primitives2D))
+				if (sections.HasFlag(ModelDataTypes.ViewerPrimitives))
 				{
 					FileAccess.SaveSimplePrimitives(compressedOutputStream, saveInfo, persistType);
 				}
@@ -1407,7 +1407,7 @@ namespace LormeNix.ModelPersistence.Structure
 			if (userEngineeringSettings != null)
 			{
 				string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(JobStorageSettings.Category.UserEngineeringSettings);
-				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), userEngineeringSettings, persistType, WriteContextMode.Normal);
+				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), userEngineeringSettings, persistType, WriteContextMode.Full);
 			}
 		}
 
@@ -1416,7 +1416,7 @@ namespace LormeNix.ModelPersistence.Structure
 			if (userEngineeringSettings != null)
 			{
 				string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(JobStorageSettings.Category.UserEngineeringSettings);
-				FileAccess.SaveEntry(stream, categoryIdentifier, fileHeader, userEngineeringSettings, persistType, WriteContextMode.Normal);
+				FileAccess.SaveEntry(stream, categoryIdentifier, fileHeader, userEngineeringSettings, persistType, WriteContextMode.Full);
 			}
 		}
 
@@ -1425,7 +1425,7 @@ namespace LormeNix.ModelPersistence.Structure
 			if (trussDesignResults != null)
 			{
 				string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(JobStorageSettings.Category.TrussDesignsResults);
-				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), trussDesignResults, persistType, WriteContextMode.Normal);
+				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), trussDesignResults, persistType, WriteContextMode.Full);
 			}
 		}
 
@@ -1434,7 +1434,7 @@ namespace LormeNix.ModelPersistence.Structure
 			if (jobProperties != null)
 			{
 				string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(JobStorageSettings.Category.JobDefaults);
-				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), jobProperties, persistType, WriteContextMode.Normal);
+				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), jobProperties, persistType, WriteContextMode.Full);
 			}
 		}
 
@@ -1445,7 +1445,7 @@ namespace LormeNix.ModelPersistence.Structure
 				foreach (IModelImage modelImage in images)
 				{
 					string name = FileAccess.ImagePrefix + modelImage.Label;
-					FileAccess.SaveEntry(stream, name, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), modelImage.Image, persistType, WriteContextMode.Normal);
+					FileAccess.SaveEntry(stream, name, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), modelImage.Image, persistType, WriteContextMode.Full);
 				}
 			}
 			catch (Exception)
@@ -1590,7 +1590,7 @@ namespace LormeNix.ModelPersistence.Structure
 			{
 				2
 			};
-			return CompatibilityChecker.JobStyleZipStreamHeaderVersion(JobApplicationStyle.Structure).Concat(first).ToArray<byte>();
+			return CompatibilityChecker.JobStyleZipStreamHeaderVersion(JobApplicationStyle.TrussOnly).Concat(first).ToArray<byte>();
 		}
 
 		private static ITrussList ReadTrusses(Stream stream, bool bundledTrusses, PersistenceProgressCallback progressCallback, byte[] header)
@@ -1682,13 +1682,13 @@ namespace LormeNix.ModelPersistence.Structure
 				byte value2 = 0;
 				switch (ProgramConfiguration.Settings.InternalUnits)
 				{
-				case UnitSet.ImperialInchPoundUnitSet:
+				case UnitSet.Imperial_Internal:
 					value2 = 1;
 					break;
-				case UnitSet.MetricMillimeterCentimeterUnitSet:
+				case UnitSet.Metric2_Internal:
 					value2 = 2;
 					break;
-				case UnitSet.MetricMillimeterMeterUnitSet:
+				case UnitSet.Metric3_Internal:
 					value2 = 3;
 					break;
 				default:
@@ -2142,7 +2142,7 @@ namespace LormeNix.ModelPersistence.Structure
 						{
 							category = JobStorageSettings.Category.Images;
 						}
-						else if (sections.HasFlag(ModelDataTypes.Primitives2D))
+						else if (sections.HasFlag(ModelDataTypes.ViewerPrimitives))
 						{
 							category = JobStorageSettings.Category.PrimitiveData;
 						}
@@ -2171,7 +2171,7 @@ namespace LormeNix.ModelPersistence.Structure
 			byte[] result;
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				FileAccess.SaveJob_Complete(saveInfo, memoryStream, saveInfo.PersistType, WriteContextMode.Normal);
+				FileAccess.SaveJob_Complete(saveInfo, memoryStream, saveInfo.PersistType, WriteContextMode.Full);
 				result = memoryStream.ToArray();
 			}
 			return result;
@@ -2182,7 +2182,7 @@ namespace LormeNix.ModelPersistence.Structure
 			byte[] result;
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				FileAccess.SaveJob_SpecificSectionsOnly(saveInfo, memoryStream, saveInfo.PersistType, sections, WriteContextMode.Normal);
+				FileAccess.SaveJob_SpecificSectionsOnly(saveInfo, memoryStream, saveInfo.PersistType, sections, WriteContextMode.Full);
 				result = memoryStream.ToArray();
 			}
 			return result;

@@ -33,7 +33,7 @@ namespace LormeNix.ModelPersistence.Structure
         #region IJobReaderWriter implementation
 
         /// <inheritdoc/>
-        public LormeNix.Persistence.Utilities.IJobContent Read(string fileName, LormeNix.Common.BusinessEntities.ModelDataTypes sectionsToRead = LormeNix.Common.BusinessEntities.ModelDataTypes.AllSections, LormeNix.Persistence.Utilities.PersistenceProgressCallback progressCallback = null)
+        public LormeNix.Persistence.Utilities.IJobContent Read(string fileName, LormeNix.Common.BusinessEntities.ModelDataTypes sectionsToRead = LormeNix.Common.BusinessEntities.ModelDataTypes.All, LormeNix.Persistence.Utilities.PersistenceProgressCallback progressCallback = null)
         {
             // Reading is done by the content object, which calls back into this reader. Only the
             // sections named in sectionsToRead are loaded; all sections are loaded by default.
@@ -41,7 +41,7 @@ namespace LormeNix.ModelPersistence.Structure
         }
 
         /// <inheritdoc/>
-        public LormeNix.Persistence.Utilities.IJobContentAsync ReadAsync(string fileName, LormeNix.Common.BusinessEntities.ModelDataTypes sectionsToRead = LormeNix.Common.BusinessEntities.ModelDataTypes.AllSections, LormeNix.Persistence.Utilities.PersistenceProgressCallback progressCallback = null)
+        public LormeNix.Persistence.Utilities.IJobContentAsync ReadAsync(string fileName, LormeNix.Common.BusinessEntities.ModelDataTypes sectionsToRead = LormeNix.Common.BusinessEntities.ModelDataTypes.All, LormeNix.Persistence.Utilities.PersistenceProgressCallback progressCallback = null)
         {
             // This is the asynchronous counterpart of Read. It is built from the same arguments,
             // and this reader does the section loading.
@@ -162,7 +162,7 @@ namespace LormeNix.ModelPersistence.Structure
         }
 
         /// <inheritdoc/>
-        public LormeNix.Persistence.Utilities.IJobContent Read(byte[] data, LormeNix.Common.BusinessEntities.ModelDataTypes sectionsToRead = LormeNix.Common.BusinessEntities.ModelDataTypes.AllSections, LormeNix.Persistence.Utilities.PersistenceProgressCallback progressCallback = null)
+        public LormeNix.Persistence.Utilities.IJobContent Read(byte[] data, LormeNix.Common.BusinessEntities.ModelDataTypes sectionsToRead = LormeNix.Common.BusinessEntities.ModelDataTypes.All, LormeNix.Persistence.Utilities.PersistenceProgressCallback progressCallback = null)
         {
             // This byte-array overload mirrors the file-based Read, with the sections loaded from
             // memory.
@@ -170,7 +170,7 @@ namespace LormeNix.ModelPersistence.Structure
         }
 
         /// <inheritdoc/>
-        public LormeNix.Persistence.Utilities.IJobContentAsync ReadAsync(byte[] data, LormeNix.Common.BusinessEntities.ModelDataTypes sectionsToRead = LormeNix.Common.BusinessEntities.ModelDataTypes.AllSections, LormeNix.Persistence.Utilities.PersistenceProgressCallback progressCallback = null)
+        public LormeNix.Persistence.Utilities.IJobContentAsync ReadAsync(byte[] data, LormeNix.Common.BusinessEntities.ModelDataTypes sectionsToRead = LormeNix.Common.BusinessEntities.ModelDataTypes.All, LormeNix.Persistence.Utilities.PersistenceProgressCallback progressCallback = null)
         {
             return new AsyncJobLoadContent( data, this, sectionsToRead, progressCallback );
         }

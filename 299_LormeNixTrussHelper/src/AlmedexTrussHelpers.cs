@@ -257,7 +257,7 @@ namespace LormeNix.TrussHelper
                     // A member other than a chord or web counts as a vertical only when it is
                     // typed Vertical and its first and last points share the same x.
                     if (Tolerance.IsNearEqual(mem.Polygon[0].x, mem.Polygon[mem.Polygon.Count() - 1].x)
-                        && mem.MemberType == MemberType.Vertical)
+                        && mem.MemberType == MemberType.VERT)
                     {
                         hasVertWeb = true;
                     }
@@ -400,12 +400,12 @@ namespace LormeNix.TrussHelper
                 foreach (IInfill info in infillAreas)
                 {
                     Polygon2D zonePoints = GetSheathingPointsWithTrussProfileOffset(truss, info.Boundary);
-                    if (info.SheathArea == SheathArea.FrontOnly || info.SheathArea == SheathArea.FrontAndBack)
+                    if (info.SheathArea == SheathArea.FrontFace || info.SheathArea == SheathArea.Both)
                     {
                         sheathZones.Add(new SheathingZone(zoneId, true, zonePoints, info.SheathPlys, info.SheathingMaterial));
                     }
 
-                    if (info.SheathArea == SheathArea.BackOnly || info.SheathArea == SheathArea.FrontAndBack)
+                    if (info.SheathArea == SheathArea.BackFace || info.SheathArea == SheathArea.Both)
                     {
                         sheathZones.Add(new SheathingZone(zoneId, false, zonePoints, info.SheathPlys, info.SheathingMaterial));
                     }
@@ -1852,7 +1852,7 @@ namespace LormeNix.TrussHelper
             float[] xCoord = new float[10];
 
             // Members with two or fewer points, or with an infinite end, give a length of zero.
-            if (mp != null && mp.Polygon.Count() > 2 && mp.InfiniteEnd == MemberEnds.NONE)
+            if (mp != null && mp.Polygon.Count() > 2 && mp.InfiniteEnd == MemberEnds.None)
             {
                 if (mp.IsTurbowebCut)
                 {

@@ -357,7 +357,7 @@ namespace LormeNix.Utilities.Analogs
             {
                 result = AnalogFixity.EndConnection.PINNED;
             }
-            else if (boundaryCondition == BoundaryCondition.RELEASED)
+            else if (boundaryCondition == BoundaryCondition.Free)
             {
                 result = AnalogFixity.EndConnection.CABLE;
             }
@@ -379,7 +379,7 @@ namespace LormeNix.Utilities.Analogs
             }
             else if (endConnection == AnalogFixity.EndConnection.CABLE)
             {
-                result = BoundaryCondition.RELEASED;
+                result = BoundaryCondition.Free;
             }
 
             return result;

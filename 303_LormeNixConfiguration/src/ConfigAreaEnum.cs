@@ -14,11 +14,6 @@ namespace LormeNix.Configuration
         CONFIGAREA_DBTRAN,
         CONFIGAREA_DBREP,
 
-        /// <summary>
-        /// The programs folder under the names its callers use.
-        /// </summary>
-        Programs = CONFIGAREA_PROGRAMS,
-        ProgramPath = CONFIGAREA_PROGRAMS,
 
         /// <summary>
         /// Areas the configuration API has no key for: their path comes back empty.

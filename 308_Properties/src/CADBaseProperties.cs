@@ -52,7 +52,7 @@ namespace Properties
 			: base()
 		{
 			_lormenixManaged = false;
-			_referenceSide = CadElevationReferenceSide.PrimarySide;
+			_referenceSide = CadElevationReferenceSide.Primary;
 			// Default style is a solid black line with a transparent fill at scale 1 and weight 0.
 			_colorLineStyle = new ColorLineStyle
 			{					

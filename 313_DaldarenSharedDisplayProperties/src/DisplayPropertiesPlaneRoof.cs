@@ -154,10 +154,10 @@ namespace Daldaren.Shared.DisplayProperties
                 buffer.Add(overhangLine);
 
                 // Vertical dimension from the base to the heel height.
-                buffer.Add(DrawingPrimitiveUtility.CreateDimensions(drawingMask, overhangSymbolDim, TextString.DefaultHeight / 3, TextJustificationStyles.Center, TextVerticalJustificationStyles.Middle, new PointF[] { new PointF(overhangSymbolDim / 2, 0), new PointF(overhangSymbolDim / 2, heelHeight) }));
+                buffer.Add(DrawingPrimitiveUtility.CreateDimensions(drawingMask, overhangSymbolDim, TextString.DefaultHeight / 3, TextJustificationStyles.Center, TextVerticalJustificationStyles.Center, new PointF[] { new PointF(overhangSymbolDim / 2, 0), new PointF(overhangSymbolDim / 2, heelHeight) }));
 
                 // Horizontal dimension of the overhang, drawn just above the heel.
-                buffer.Add(DrawingPrimitiveUtility.CreateDimensions(drawingMask, TextJustificationStyles.Center, TextVerticalJustificationStyles.Middle, new PointF[] { new PointF(-properties.Overhang, heelHeight + overhangSymbolDim / 2), new PointF(0, heelHeight + overhangSymbolDim / 2) }));
+                buffer.Add(DrawingPrimitiveUtility.CreateDimensions(drawingMask, TextJustificationStyles.Center, TextVerticalJustificationStyles.Center, new PointF[] { new PointF(-properties.Overhang, heelHeight + overhangSymbolDim / 2), new PointF(0, heelHeight + overhangSymbolDim / 2) }));
             }
 
             return buffer;
@@ -196,7 +196,7 @@ namespace Daldaren.Shared.DisplayProperties
                 group.Primitives.Add(slopeLine);
 
                 TextString text = new TextString(mask, fontHeight, new PointF(p2.X - bottomLength - Units.TolHalfInchToInternal, p2.Y - sideLength / 2), splitSlope[0], 0f, FontStyle.Regular, TextJustificationStyles.Right, true);
-                text.VerticalAlignment = TextVerticalJustificationStyles.Middle;
+                text.VerticalAlignment = TextVerticalJustificationStyles.Center;
                 group.Primitives.Add(text);
 
                 text = new TextString(mask, fontHeight, new PointF(p2.X - bottomLength / 2, p2.Y), splitSlope[1], 0f, FontStyle.Regular, TextJustificationStyles.Center, true);

@@ -147,8 +147,8 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                return new Mass(ContainedProperties.AdditionalWeight, UnitsFactory.DefaultInstance.MassToInternal(0.0f, MassUnits.Pound), 
-                                                                      UnitsFactory.DefaultInstance.MassToInternal(10000f, MassUnits.Pound));
+                return new Mass(ContainedProperties.AdditionalWeight, UnitsFactory.DefaultInstance.MassToInternal(0.0f, MassUnits.lb), 
+                                                                      UnitsFactory.DefaultInstance.MassToInternal(10000f, MassUnits.lb));
             }
             set { ContainedProperties.AdditionalWeight = value.Value; }
         }

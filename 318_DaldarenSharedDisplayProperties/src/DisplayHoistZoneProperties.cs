@@ -173,8 +173,8 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// The picker limits capacity to 100 to 500 kg, converted to internal units. The
 				// setter stores the value without checking this range.
-				float lower = UnitsFactory.DefaultInstance.MassToInternal(100.0f, MassUnits.Kilograms);
-				float upper = UnitsFactory.DefaultInstance.MassToInternal(500.0f, MassUnits.Kilograms);
+				float lower = UnitsFactory.DefaultInstance.MassToInternal(100.0f, MassUnits.kg);
+				float upper = UnitsFactory.DefaultInstance.MassToInternal(500.0f, MassUnits.kg);
 				return new Mass(ContainedProperties.HoistCapacity, lower, upper);
 			}
 			set

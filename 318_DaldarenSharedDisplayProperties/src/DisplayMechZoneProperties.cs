@@ -217,7 +217,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return UnitsFactory.DefaultInstance.AreaLoadToInternal(500, Units.PressureUnits.LBSQFT);
+				return UnitsFactory.DefaultInstance.AreaLoadToInternal(500, Units.PressureUnits.lb_ft2);
 			}
 		}
 
@@ -781,8 +781,8 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// The user AC load is limited to 0 through 9999 lb.
-				float minDistance = UnitsFactory.DefaultInstance.ForceToInternal(0, Units.ForceUnits.POUNDS);
-				float maxDistance = UnitsFactory.DefaultInstance.ForceToInternal(9999, Units.ForceUnits.POUNDS);
+				float minDistance = UnitsFactory.DefaultInstance.ForceToInternal(0, Units.ForceUnits.lb);
+				float maxDistance = UnitsFactory.DefaultInstance.ForceToInternal(9999, Units.ForceUnits.lb);
 				
 				return new ConcentratedLoad(ContainedProperties.AC_UserLoad, minDistance, maxDistance);
 			}
@@ -828,8 +828,8 @@ namespace Daldaren.Shared.DisplayProperties
 				// together with support method, chord and runners, show only under
 				// Digit38GableDesign. Most other style and load fields are hidden under both gable
 				// configurations.
-				float minDistance = UnitsFactory.DefaultInstance.MassToInternal(0, Units.MassUnits.KILOGRAMS);
-				float maxDistance = UnitsFactory.DefaultInstance.MassToInternal(9999, Units.MassUnits.KILOGRAMS);
+				float minDistance = UnitsFactory.DefaultInstance.MassToInternal(0, Units.MassUnits.kg);
+				float maxDistance = UnitsFactory.DefaultInstance.MassToInternal(9999, Units.MassUnits.kg);
 
 				return new Mass(ContainedProperties.UnitMass, minDistance, maxDistance);
 			}
@@ -849,8 +849,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.MassToInternal(0, Units.MassUnits.KILOGRAMS);
-				float maxDistance = UnitsFactory.DefaultInstance.MassToInternal(9999, Units.MassUnits.KILOGRAMS);
+				float minDistance = UnitsFactory.DefaultInstance.MassToInternal(0, Units.MassUnits.kg);
+				float maxDistance = UnitsFactory.DefaultInstance.MassToInternal(9999, Units.MassUnits.kg);
 
 				return new Mass(ContainedProperties.UnitCapacity, minDistance, maxDistance);
 			}
@@ -982,7 +982,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// The angle may be anywhere from -360 to 360 degrees, so the same direction can be
 				// entered with either sign.
-				return new Angle(ContainedProperties.Angle, UnitsFactory.DefaultInstance.AngleToInternal(-360.0f, Units.AngleUnits.DEGREES), UnitsFactory.DefaultInstance.AngleToInternal(360.0f, Units.AngleUnits.DEGREES));
+				return new Angle(ContainedProperties.Angle, UnitsFactory.DefaultInstance.AngleToInternal(-360.0f, Units.AngleUnits.Degrees), UnitsFactory.DefaultInstance.AngleToInternal(360.0f, Units.AngleUnits.Degrees));
 			}
 			set
 			{

@@ -304,7 +304,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// Angle is limited to the range 0 to 90 degrees from vertical, converted to
 				// internal angle units.
-				return new Angle(ContainedProperties.KickerWebAngle, 0, UnitsFactory.DefaultInstance.AngleToInternal(90, Units.AngleUnits.Degree));
+				return new Angle(ContainedProperties.KickerWebAngle, 0, UnitsFactory.DefaultInstance.AngleToInternal(90, Units.AngleUnits.Degrees));
 			}
 			set
 			{

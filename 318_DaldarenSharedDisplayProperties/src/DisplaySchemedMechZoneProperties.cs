@@ -64,7 +64,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     private bool ShowBCLength
     {
-      get { return IsNorthAmerica && ContainedProperties.StackedBCType != MechZoneStackedBCType.None_ && ContainedProperties.StackedBCType != MechZoneStackedBCType.NoBC; }
+      get { return IsNorthAmerica && ContainedProperties.StackedBCType != MechZoneStackedBCType.No_StackedBC && ContainedProperties.StackedBCType != MechZoneStackedBCType.No_StackedBC; }
     }
     
     private float AreaLoadMin { get { return 0; } }
@@ -72,7 +72,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// The upper bound for both floor loads, converted from 500 psf to internal units on every
     /// read. The range is 0 to 500 psf.
     /// </summary>
-    private float AreaLoadMax { get { return UnitsFactory.DefaultInstance.AreaLoadToInternal( 500, Units.PressureUnits.PSF ); } }
+    private float AreaLoadMax { get { return UnitsFactory.DefaultInstance.AreaLoadToInternal( 500, Units.PressureUnits.lb_ft2 ); } }
 
     /// <summary>
     /// Looked up by name from DynamicBrowsable on the user load and user width fields, so keep the
@@ -88,7 +88,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// </summary>
     private bool ShowACFields
     {
-      get { return IsNorthAmerica && ContainedProperties.ACLoadingType != MechZoneACLoadType.None_; }
+      get { return IsNorthAmerica && ContainedProperties.ACLoadingType != MechZoneACLoadType.None; }
     }
 
     /// <summary>
@@ -393,8 +393,8 @@ namespace Daldaren.Shared.DisplayProperties
       {
         // The AC user load ranges from 0 to 9999 pounds, converted to internal force units.
         const float bigValue = 9999f;
-        float smallValue = UnitsFactory.DefaultInstance.ForceToInternal( 0, Units.ForceUnits.Pounds );
-        return new ConcentratedLoad(ContainedProperties.AC_UserLoad, smallValue, UnitsFactory.DefaultInstance.ForceToInternal( bigValue, Units.ForceUnits.Pounds ));
+        float smallValue = UnitsFactory.DefaultInstance.ForceToInternal( 0, Units.ForceUnits.lb );
+        return new ConcentratedLoad(ContainedProperties.AC_UserLoad, smallValue, UnitsFactory.DefaultInstance.ForceToInternal( bigValue, Units.ForceUnits.lb ));
       }
       set
       {

@@ -620,7 +620,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// The outlooker material needs both the drop-top conditions above and the DropTopBoth
 			// state; distance and heel offset build on this.
-			get { return IsDropTopPropsBrowsable && properties.DropTopState == DropTopOptions.DropTopBoth ? true : false; }
+			get { return IsDropTopPropsBrowsable && properties.DropTopState == DropTopOptions.BothSides ? true : false; }
 		}
 
 		[Browsable(false)]

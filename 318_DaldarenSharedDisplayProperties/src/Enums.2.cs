@@ -80,12 +80,9 @@ namespace Daldaren.Shared.DisplayProperties
         // Part 088: a multi-ply material (a lay-in gable truss takes the one most like it), and its
         // name of the lay-in gable.
         Multiply,
-        LayinGableTruss = LayinGable,
         // Part 088's names of the outlooker framing's (verge sprocket) materials, whose overhang and
         // span members the outlooker and gable framing sets take, and the geometric lines' material
         // set (a parapet's members).
-        kApplication = VergeSprocket,
-        OutlookerFraming = VergeSprocket,
         kGeometricLines = Multiply + 1
     }
 
@@ -192,11 +189,5 @@ namespace Daldaren.Shared.DisplayProperties
         [LocDisplayName((int)Strings.ID.trussmembertypes_PosiStrut)]
         PosiStrut = (1 << 26),
 
-        // Part 088's names of the verge members: the outlooker's overhang, and its span (the
-        // sprocket).
-        kOutlookerOverhangMat = VergeSprocketOverhang,
-        VergeOverhangOutlooker = VergeSprocketOverhang,
-        kOutlookerSprocket = VergeSprocketSpan,
-        VergeSpanOutlooker = VergeSprocketSpan,
     }
 }

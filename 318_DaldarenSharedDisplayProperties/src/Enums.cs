@@ -78,11 +78,6 @@ namespace Daldaren.Shared.DisplayProperties
 		// job's own profile method; its name for the standard profile (along the ceiling planes).
 		UsePlanes = 4,
 		JobProfileMethod = 5,
-		Standard = FollowCeilingPlanes,
-		// Part 088's outlooker and gable framing: a flat (horizontal) bottom chord, as from the left
-		// bearing.
-		Horizontal = FlatFromLeftBearing,
-		FlatOutLookerProfile = FlatFromLeftBearing,
 	}
 	#endregion
 
@@ -137,10 +132,8 @@ namespace Daldaren.Shared.DisplayProperties
 		UsePlanesAsGiven = 5,
 		JobProfileMethod = 6,
 		SetDown = 7,
-		ProfileFromPlanes = FillRoofSpace,
 		// Part 088's gable framing: no top chord profile (the sprockets take theirs from their ends);
 		// its outlooker set's gable truss: the top chord kept to the vertical its ends give.
-		NoTC = Disabled,
 		Vertical = 8,
 	}
 	#endregion
@@ -266,10 +259,6 @@ namespace Daldaren.Shared.DisplayProperties
 		/// </summary>
 		[LocDisplayName( Strings.ID.STRInfillMethods_LayInGable )]
 		LayInGable = 1,
-		// Part 088's names: the set-down of the trusses under the infill, and the lay-in gable end.
-		SET_HEIGHT = GenericSetdown,
-		Create = GenericSetdown,
-		LayInGableEnd = LayInGable
 	};
 	#endregion
 
@@ -611,10 +600,6 @@ namespace Daldaren.Shared.DisplayProperties
 		ParapetAttachment						= 61,
 		// A shape the truss keeps as it was entered (part 202 does not rebuild it from its planes).
 		StaticShape								= 63,
-		// Read by part 202 under this name.
-		DetailTruss								= Detail,
-		// Part 088's name for the standard (common) truss shape.
-		Common									= Standard,
 		// Part 088: no desired shape (a fill-gap decides), a verge's gable truss, a flat roof truss.
 		NonTruss								= 64,
 		Gable									= 65,

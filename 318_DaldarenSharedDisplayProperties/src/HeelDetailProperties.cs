@@ -597,7 +597,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			//Check for a heel type
 			NonEndVerticalHeelType = NonEndVerticalHeelTypes.Standard;
-			if (heelType == HeelReductionMethod.BirdsMouth)
+			if (heelType == HeelReductionMethod.Birdsmouth)
 			{
 				NonEndVerticalHeelType = NonEndVerticalHeelTypes.Birdsmouth;
 			}

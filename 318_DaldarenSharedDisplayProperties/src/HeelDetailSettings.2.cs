@@ -340,7 +340,7 @@ namespace Daldaren.Shared.DisplayProperties
       get
       {
         // Range 0 to 90 degrees, converted to internal angle units.
-        return new Angle(ContainedProperties.KickerWebAngle, 0, UnitsFactory.DefaultInstance.AngleToInternal(90, AngleUnits.degrees));
+        return new Angle(ContainedProperties.KickerWebAngle, 0, UnitsFactory.DefaultInstance.AngleToInternal(90, AngleUnits.Degrees));
       }
       set
       {

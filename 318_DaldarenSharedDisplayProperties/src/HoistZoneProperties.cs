@@ -170,7 +170,7 @@ namespace Daldaren.Shared.DisplayProperties
 				same &= _trussPlanLineSeg.EquivalentSegment(other._trussPlanLineSeg, Units.ToleranceDistance);
 				// Mass and capacity are compared with a tolerance of one pound in internal units,
 				// so smaller differences count as equal.
-				float unitsFactor = UnitsFactory.DefaultInstance.MassToInternal(1.0f, MassUnits.Pounds);
+				float unitsFactor = UnitsFactory.DefaultInstance.MassToInternal(1.0f, MassUnits.lb);
 				same &= Tolerance.IsNearEqual(_hoistMass, other._hoistMass, unitsFactor);
 				same &= Tolerance.IsNearEqual(_hoistCapacity, other._hoistCapacity, unitsFactor);
 				// Bottom height uses the default tolerance, and the angle uses the small-angle
@@ -196,7 +196,7 @@ namespace Daldaren.Shared.DisplayProperties
 			_hoistMass = 0f;
 			// The default capacity is 250 kg, which lies inside the 100 to 500 kg range the
 			// property grids offer.
-			_hoistCapacity = UnitsFactory.DefaultInstance.MassToInternal(250, MassUnits.Kilograms);
+			_hoistCapacity = UnitsFactory.DefaultInstance.MassToInternal(250, MassUnits.kg);
 			_schemeUsed = Strings.Text(Strings.ID.DefaultHoistZoneSchemeName);
 			_bottomHeight = 0.0f;
 			_labelBreakoutOption = LabelGroupBreakoutOption.All;

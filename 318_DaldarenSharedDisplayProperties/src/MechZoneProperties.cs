@@ -442,13 +442,13 @@ namespace Daldaren.Shared.DisplayProperties
             isSame &= Tolerance.IsNearEqual(_thresholdHeight, other.LowerThresholdHeight, Tolerance.SixteenthInch);
             isSame &= Tolerance.IsNearEqual(_thresholdOffset, other.LowerThresholdOffset, Tolerance.SixteenthInch);
 
-            var toleranceLoad = UnitsFactory.DefaultInstance.PressureToInternal(0.1f, PressureUnits.poundsPerSquareFoot);
-            var toleranceWeight = UnitsFactory.DefaultInstance.ForceToInternal(0.1f, ForceUnits.pound);
+            var toleranceLoad = UnitsFactory.DefaultInstance.PressureToInternal(0.1f, PressureUnits.lb_ft2);
+            var toleranceWeight = UnitsFactory.DefaultInstance.ForceToInternal(0.1f, ForceUnits.lb);
             isSame &= Tolerance.IsNearEqual(_floorDeadLoad, other.FloorDeadLoad, toleranceLoad);
             isSame &= Tolerance.IsNearEqual(_floorLiveLoad, other.FloorLiveLoad, toleranceLoad);
             isSame &= Tolerance.IsNearEqual(_acUserLoad, other.AC_UserLoad, toleranceWeight);
 
-            var toleranceMass = UnitsFactory.DefaultInstance.MassToInternal(1, MassUnits.poundMass);
+            var toleranceMass = UnitsFactory.DefaultInstance.MassToInternal(1, MassUnits.lb);
             isSame &= Tolerance.IsNearEqual(_unitMass, other.UnitMass, toleranceMass);
             isSame &= Tolerance.IsNearEqual( _unitCapacity, other.UnitCapacity, toleranceMass );
 
@@ -490,10 +490,10 @@ namespace Daldaren.Shared.DisplayProperties
 
          _schemeUsed = Strings.Text(Strings.ID.ROOT_MECHZONE_NO_SCHEME_USED);
 
-         _floorDeadLoad = UnitsFactory.DefaultInstance.AreaLoadToInternal(5, PressureUnits.poundsPerSquareFoot);
-         _floorLiveLoad = UnitsFactory.DefaultInstance.AreaLoadToInternal(10, PressureUnits.poundsPerSquareFoot);
-         _acLoadType = MechZoneACLoadType.NoAC;
-         _acUserLoad = UnitsFactory.DefaultInstance.ForceToInternal(100, ForceUnits.pound);
+         _floorDeadLoad = UnitsFactory.DefaultInstance.AreaLoadToInternal(5, PressureUnits.lb_ft2);
+         _floorLiveLoad = UnitsFactory.DefaultInstance.AreaLoadToInternal(10, PressureUnits.lb_ft2);
+         _acLoadType = MechZoneACLoadType.None;
+         _acUserLoad = UnitsFactory.DefaultInstance.ForceToInternal(100, ForceUnits.lb);
          _acUserWidth = UnitsFactory.DefaultInstance.DistanceToInternal(5, LengthUnits.Feet);
          _acCenterlineLocation = UnitsFactory.DefaultInstance.DistanceToInternal(2.5f, LengthUnits.Feet);
          _medialPosition = ObjectJustification.MedialPosition.Center;

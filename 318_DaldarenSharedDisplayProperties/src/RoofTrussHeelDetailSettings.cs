@@ -240,7 +240,7 @@ namespace Daldaren.Shared.DisplayProperties
 		public void UpdateRoofDetailProperties(LormeNix.Defaults.OverhangTypes overhangType, float verticalOffset, LormeNix.Defaults.HeelReductionMethod heelType)
 		{
 			NonEndVerticalHeelTypes nonEndVerticalHeelType = NonEndVerticalHeelTypes.Standard;
-			if (HeelReductionMethod.BirdsMouth == heelType)
+			if (HeelReductionMethod.Birdsmouth == heelType)
 			{
 				nonEndVerticalHeelType = NonEndVerticalHeelTypes.Birdsmouth;
 			}

@@ -98,7 +98,7 @@ namespace Daldaren.Shared.DisplayProperties
 
 		public override void InitializeDefaultValues()
 		{
-			this.dropTopState = DropTopOptions.None;
+			this.dropTopState = DropTopOptions.No;
 			// Set through the internal-units setter so the stored suite value is the converted
 			// standard zero.
 			this.DropTopDistanceInInternalUnits = UnitsFactory.DefaultInstance.StandardZero;

@@ -57,7 +57,7 @@ namespace Daldaren.Shared.DisplayProperties
 			_hoistMass = 0.0f;
 			// This default of 250 kg must match the one in HoistZoneProperties, because scheme and
 			// entity defaults are expected to agree.
-			_hoistCapacity = UnitsFactory.DefaultInstance.MassToInternal(250, MassUnits.Kilograms);
+			_hoistCapacity = UnitsFactory.DefaultInstance.MassToInternal(250, MassUnits.kg);
 			_labelBreakoutOption = LabelGroupBreakoutOption.All;
 		}
 
@@ -185,8 +185,8 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// The range is the same 100 to 500 kg as the per-zone grid, and it is not enforced
 				// on set.
-				float lower = UnitsFactory.DefaultInstance.MassToInternal(100.0f, MassUnits.Kilograms);
-				float upper = UnitsFactory.DefaultInstance.MassToInternal(500.0f, MassUnits.Kilograms);
+				float lower = UnitsFactory.DefaultInstance.MassToInternal(100.0f, MassUnits.kg);
+				float upper = UnitsFactory.DefaultInstance.MassToInternal(500.0f, MassUnits.kg);
 				return new Mass(ContainedProperties.HoistCapacity, lower, upper);
 			}
 			set

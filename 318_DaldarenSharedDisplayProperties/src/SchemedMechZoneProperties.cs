@@ -90,11 +90,11 @@ namespace Daldaren.Shared.DisplayProperties
             // the zone width of 5 ft.
             _stackedBCLength = this.Width;
 
-            _floorDeadLoad = Daldaren.Shared.UnitsFactory.DefaultInstance.AreaLoadToInternal(5.0f, Daldaren.Shared.Units.PressureUnits.PoundsPerSquareFoot);
-            _floorLiveLoad = Daldaren.Shared.UnitsFactory.DefaultInstance.AreaLoadToInternal(10.0f, Daldaren.Shared.Units.PressureUnits.PoundsPerSquareFoot);
+            _floorDeadLoad = Daldaren.Shared.UnitsFactory.DefaultInstance.AreaLoadToInternal(5.0f, Daldaren.Shared.Units.PressureUnits.lb_ft2);
+            _floorLiveLoad = Daldaren.Shared.UnitsFactory.DefaultInstance.AreaLoadToInternal(10.0f, Daldaren.Shared.Units.PressureUnits.lb_ft2);
 
             _acLoadType = MechZoneACLoadType.None;
-            _acUserLoad = Daldaren.Shared.UnitsFactory.DefaultInstance.ForceToInternal(100.0f, Daldaren.Shared.Units.ForceUnits.Pounds);
+            _acUserLoad = Daldaren.Shared.UnitsFactory.DefaultInstance.ForceToInternal(100.0f, Daldaren.Shared.Units.ForceUnits.lb);
             _acUserWidth = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(5.0f, Daldaren.Shared.Units.LengthUnits.Feet);
             // The AC centerline starts in the middle of the zone width: half of 5 ft, which is 2.5
             // ft in internal units.

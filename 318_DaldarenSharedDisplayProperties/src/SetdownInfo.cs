@@ -28,13 +28,6 @@ namespace Daldaren.Shared.DisplayProperties
 			FakeVerticalSDM,
 			RealVerticalSDM,
 			NonFixHeelSDM,
-			// Read by part 202 under these names.
-			Perpendicular = PerpendicularSDM,
-			Vertical = RealVerticalSDM,
-			// Part 088's template set-downs: measured square to the chord at the bearing, or
-			// plumb (upright) at the cut.
-			Bearing = PerpendicularSDM,
-			PlumbCut = RealVerticalSDM
 		};
 
 		/// <summary>
@@ -45,9 +38,6 @@ namespace Daldaren.Shared.DisplayProperties
 			ChordUndefined = -1,
 			TopChord,
 			BottomChord,
-			// Part 088's name for the chord a template set-down lowers: the top chord, measured
-			// from its left end.
-			Left = TopChord
 		};
 
 		/// <summary>

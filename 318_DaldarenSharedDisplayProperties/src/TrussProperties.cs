@@ -60,12 +60,6 @@ namespace Daldaren.Shared.DisplayProperties
 			SplicedRafter = 1,
 			[LocDisplayName( ID.STR_STACKED_RAFTER )]
 			StackedRafter = 2,
-			// Part 088's name of the spliced rafter.
-			Spliced = SplicedRafter,
-			// Part 088's names: a truss that is no rafter keeps the default (single piece) kind, and
-			// the common rafter is a single piece one.
-			None = SingleRafter,
-			Common = SingleRafter
 		};
 
 		#region FieldsPrivate
@@ -173,13 +167,7 @@ namespace Daldaren.Shared.DisplayProperties
 			CutAt45 = 6,
 			CutAt50 = 7,
 			// Read by part 202 under these names.
-			NA = Undefined,
 			Bevel = SingleBevel,
-			Plumb = Vertical,
-			// Part 088's name for no cut given (the gable framing's members).
-			None = Undefined,
-			// Part 088's name for a set-down's cut left to the truss (the job's extension end type).
-			TrussDefault = Undefined
 		}
 
 		private TrussEndCut leftExtensionEndType;
@@ -702,7 +690,7 @@ namespace Daldaren.Shared.DisplayProperties
 
 				if( value == true )
 				{
-					DropTopState = DropTopOptions.Standard;
+					DropTopState = DropTopOptions.No;
 				}
 			}
 		}
@@ -2323,7 +2311,7 @@ namespace Daldaren.Shared.DisplayProperties
 				if( info.Contains( "isTopDropped" ) )
 				{
 					bool isDropped = ( bool )info.GetValue( "isTopDropped", typeof( bool ) );
-					this.DropTopState = isDropped ? DropTopOptions.Basic : DropTopOptions.Standard;
+					this.DropTopState = isDropped ? DropTopOptions.Basic : DropTopOptions.No;
 				}
 			}
 		}
@@ -2435,7 +2423,7 @@ namespace Daldaren.Shared.DisplayProperties
 			DesignByOthers = false;
 
 			lastDisplayedAdvancedDropTopProperties = null;
-			DropTopState = DropTopOptions.Standard;
+			DropTopState = DropTopOptions.No;
 			DropTopDistance = UnitsFactory.DefaultInstance.StandardZero;
 			// Assigning null still passes through the setter, which reads the default outlooker
 			// material. If that material is not a custom node, DropTopDistance is overwritten with
@@ -2614,17 +2602,17 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					case DisplayTrussProperties.EndConditionType.Closed:
 					{
-						typeDescription.BuildTypeModifier |= TrussBuildTypeModifier.Closed;
+						typeDescription.BuildTypeModifier |= TrussBuildTypeModifier.ClosureClosed;
 						break;
 					}
 					case DisplayTrussProperties.EndConditionType.Open:
 					{
-						typeDescription.BuildTypeModifier |= TrussBuildTypeModifier.Open;
+						typeDescription.BuildTypeModifier |= TrussBuildTypeModifier.ClosureOpen;
 						break;
 					}
 					case DisplayTrussProperties.EndConditionType.Partial:
 					{
-						typeDescription.BuildTypeModifier |= TrussBuildTypeModifier.Partial;
+						typeDescription.BuildTypeModifier |= TrussBuildTypeModifier.ClosurePartial;
 						break;
 					}
 				}

@@ -335,7 +335,7 @@ namespace Daldaren.Shared.DisplayProperties
 			LeftEndCutType = TrussProperties.TrussEndCut.SingleBevel;
 			RightEndCutType = TrussProperties.TrussEndCut.SingleBevel;
 			// The default end slope is 6 in 12 pitch, converted to the internal slope unit.
-			EndSlope = UnitsFactory.DefaultInstance.SlopeToInternal(6, Units.AngleUnits.PitchPerTwelveInches);
+			EndSlope = UnitsFactory.DefaultInstance.SlopeToInternal(6, Units.AngleUnits.Rise12);
 			_isUsedForStandaloneTrussSetdown = false;
 			overframe = OverframeType.None;
 		}

@@ -127,10 +127,10 @@ public class WoodWallPropertiesFactory : IWallPropertiesFactory
 
 		// End and ripped stud selectors are set in opposite order for the two variants. Each call
 		// replaces a different property, so both variants end with the same result.
-		woodWallPropsLoadBearing.OuterStudProps = OuterStudProperties.New(woodWallPropsLoadBearing.OuterStudProps, OuterStudProperties.Property.EndStudMaterialSelector, ocmProps.StudMaterial);
-		woodWallPropsLoadBearing.OuterStudProps = OuterStudProperties.New(woodWallPropsLoadBearing.OuterStudProps, OuterStudProperties.Property.RippedStudMaterialSelector, ocmProps.StudMaterial);
-		woodWallPropsNonLoadBearing.OuterStudProps = OuterStudProperties.New(woodWallPropsNonLoadBearing.OuterStudProps, OuterStudProperties.Property.RippedStudMaterialSelector, ocmProps.StudMaterial);
-		woodWallPropsNonLoadBearing.OuterStudProps = OuterStudProperties.New(woodWallPropsNonLoadBearing.OuterStudProps, OuterStudProperties.Property.EndStudMaterialSelector, ocmProps.StudMaterial);
+		woodWallPropsLoadBearing.OuterStudProps = OuterStudProperties.New(woodWallPropsLoadBearing.OuterStudProps, OuterStudProperties.Property.EndStudMaterial, ocmProps.StudMaterial);
+		woodWallPropsLoadBearing.OuterStudProps = OuterStudProperties.New(woodWallPropsLoadBearing.OuterStudProps, OuterStudProperties.Property.RippedStudMaterial, ocmProps.StudMaterial);
+		woodWallPropsNonLoadBearing.OuterStudProps = OuterStudProperties.New(woodWallPropsNonLoadBearing.OuterStudProps, OuterStudProperties.Property.RippedStudMaterial, ocmProps.StudMaterial);
+		woodWallPropsNonLoadBearing.OuterStudProps = OuterStudProperties.New(woodWallPropsNonLoadBearing.OuterStudProps, OuterStudProperties.Property.EndStudMaterial, ocmProps.StudMaterial);
 
 		// Seam blocking is rebuilt from the stud material, keeping only the SelectedPlyIsZero flag
 		// from the existing settings.

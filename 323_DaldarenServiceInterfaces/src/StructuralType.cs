@@ -83,10 +83,6 @@ namespace Daldaren.ServiceInterfaces
         TopRoofMember,
         Sheathing,
         SlabOnGrade,
-        // Part 204's other names: a floor beam, a girder truss, a wall's edge sheathing.
-        FloorBeam = Beam,
-        GirderTruss = Girder,
-        WALL_EDGE_SHEATHING = Sheathing,
         // Part 088: a rafter, which a fill-gap may bear on.
         Rafter = SlabOnGrade + 1
     }

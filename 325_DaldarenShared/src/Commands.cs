@@ -312,10 +312,6 @@ namespace Daldaren.Shared
         GeometricProperties,
         CONNECTOR,
         CONNECTOR_ASSEMBLY,
-        // Part 204's (and 197's) names for the materials.
-        MATERIAL = Material,
-        Materials = Material,
-        WoodWallMaterials = Material
     }
 
     /// <summary>

@@ -45,12 +45,6 @@ namespace Daldaren.Security
         // The IFC export and import options (part 062): the truss and wall levels of detail under
         // the names part 062 gives them, the drawing and analysis options that also offer the
         // export, and the walls' and hybrid BIM exports of the production and preview plants.
-        IFCExportTrussLOD1 = IFCTrussLOD2,
-        IFCExportTrussLOD2 = IFCTrussLOD3,
-        IFCExportTrussLOD3 = IFCTrussLOD4,
-        IFCExportWallLOD1 = IFCWallLOD2,
-        IFCExportWallLOD2 = IFCWallLOD3,
-        IFCExportWallLOD3 = IFCWallLOD4,
         AcadSpecialPrinting = Trace3D + 1,
         AdvancedCAD,
         Advanced3D,

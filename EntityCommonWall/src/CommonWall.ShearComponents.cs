@@ -34,7 +34,7 @@ namespace Daldaren.Entity
                 case ComponentJustification.Center:
                     start -= props.OpeningWidth / 2f;
                     break;
-                case ComponentJustification.Right:
+                case ComponentJustification.Outer:
                     start -= props.OpeningWidth;
                     break;
             }

@@ -21,10 +21,6 @@ namespace LormeNix.Reporting.Utilities.MathHelper
             Quad2,
             Quad3,
             Quad4,
-            UpRight = Quad1,
-            UpLeft = Quad2,
-            DownLeft = Quad3,
-            DownRight = Quad4
         }
 
         /// <summary>An affine transformation that mirrors and rotates frame geometry, starting as the identity.</summary>

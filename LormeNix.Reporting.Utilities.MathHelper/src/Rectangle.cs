@@ -17,7 +17,6 @@ namespace LormeNix.Reporting.Utilities.MathHelper
         Right,
         Above,
         Below,
-        InArea = Inside
     }
 
     /// <summary>

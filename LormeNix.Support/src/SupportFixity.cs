@@ -15,7 +15,5 @@ namespace LormeNix.Support
         EndFixed,
         // A support fixed against rotation, which the member design engine (part 071) does not design.
         Fixed,
-        // The single member design engine's (part 184) name of a node held by nothing.
-        Released = Free,
     }
 }

@@ -13,7 +13,5 @@ namespace LormeNix.TrussBase
 		FAILED_SAVED_NO_DESIGN_ERRORS,
 		// Part 189's names (the North American truss helper), each a new value after the ones above.
 		saveDesignResultsDamagedGussetAdjustment,
-		// Part 189's names for values above.
-		doNotSaveDesignResults = None,
 	}
 }

@@ -466,7 +466,6 @@ namespace Lormenix.Design
         OnSpanningOnly,
         DROPPINGEAVE,
         DROPPINGROOF,
-        NONE = None,
     }
 
     /// <summary>

@@ -24,10 +24,6 @@ namespace Lormenix.Design
         Details,
         MaterialError,
         Trace,
-        Information = Info,
-        INFORMATION = Info,
-        WARNING = Warning,
-        ERROR = Error,
     }
 
     /// <summary>
@@ -61,8 +57,6 @@ namespace Lormenix.Design
         Undesigned,
         Pass,
         Fail,
-        NotDesigned = Undesigned,
-        Unknow = Undesigned,
     }
 
     public enum FastenerPattern
@@ -70,9 +64,6 @@ namespace Lormenix.Design
         NoPattern,
         Aligned,
         Staggered,
-        // The names the single member design engine (part 184) uses.
-        NONE = NoPattern,
-        Regular = Aligned,
     }
 
     /// <summary>
@@ -261,9 +252,6 @@ namespace Lormenix.Design
         BARELL,
         ELASTICLOCATION,
         LLOCATION,
-        LIVE = LLOCATION,
-        ELASTIC = ELASTICLOCATION,
-        BARE_JOIST = BARELL,
     }
 
     /// <summary>

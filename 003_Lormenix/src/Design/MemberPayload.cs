@@ -400,8 +400,6 @@ namespace Lormenix.Design
         RoofChannel,
         // Part 004: an outlooker designed as a member of a truss.
         TrussMember,
-        // Part 204's solid header (a wall header).
-        SolidHeader = WallHeader
     }
 
     /// <summary>
@@ -480,8 +478,6 @@ namespace Lormenix.Design
         LowOverSides,
         // Part 087: an end with no cut.
         None,
-        // Part 204's name for an end with no cut.
-        NoEndCut = None
     }
 
     public enum HoleShape
@@ -514,15 +510,10 @@ namespace Lormenix.Design
         // Read by the roof solid properties (part 065): none chosen, and the design's own choice.
         None,
         Default,
-        NAIL = Nail,
-        // Part 004's name for the design's own choice.
-        DeterminedByEngine = Default,
         // Part 204: a header's fastener (whose maker the wall's header settings choose), and a
         // full round head nail.
         HeaderFastener = Default + 1,
         FullRound,
-        // Part 204's name for no fastener known (the design's own choice).
-        Unknown = Default,
         // Part 186: a two inch fastener (its reports mark it 2F).
         TwoInch = 14
     }
@@ -547,12 +538,6 @@ namespace Lormenix.Design
         BCSI,
         // Read by the beam properties (part 307): no limit of use.
         Unlimited,
-        // Read by part 054 under the EC5 names of the service classes 1, 2 and 3.
-        Internal = DryUse,
-        External_Protecteed = MoistUse,
-        External_notProtecteed = WetUse,
-        // Part 004's name for the normal (dry) use.
-        Normal = DryUse,
     }
 
     /// <summary>
@@ -580,10 +565,6 @@ namespace Lormenix.Design
         MiscellaneousRoofing,
         // Part 204: the category of a wall's headers (over openings and shear components).
         Wall,
-        // Part 204's names: a header of several members (a wall's header), and no category chosen.
-        MultipleMemberHeader = Wall,
-        Undefined = DefaultCategory,
-        Unknown = DefaultCategory
     }
 
     /// <summary>

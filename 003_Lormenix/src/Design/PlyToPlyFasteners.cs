@@ -19,17 +19,10 @@ namespace Lormenix.Design
         USP,
         // Part 087.
         LormeNix,
-        // Part 004's name for the engine's own choice.
-        Default = MATCH,
         // Part 204: the header fastener makers a wall's header settings offer (after LormeNix).
         PechMan = LormeNix + 1,
         Agro,
         Elco,
-        // Part 204's names: the company's own fasteners; no maker given or known (the engine's
-        // own choice).
-        Lormenix = LormeNix,
-        Unspecified = MATCH,
-        Unknown = MATCH
     }
 
     /// <summary>

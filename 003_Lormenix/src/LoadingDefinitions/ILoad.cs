@@ -46,10 +46,6 @@ namespace LormeNix.LoadingDefinitions
         OnTopChord,
         Floating,
         Hanging,
-        FrontFace = FrontSide,
-        BackFace = BackSide,
-        TOP = Top,
-        BOT = Bottom,
     }
 
     /// <summary>

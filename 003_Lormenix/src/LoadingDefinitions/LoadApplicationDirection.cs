@@ -9,12 +9,8 @@ namespace LormeNix.LoadingDefinitions
     {
         Vertical,
         Normal,
-        GLOBAL_Y = Vertical,
-        LOCAL_Y = Normal,
         // The single member design engine's (part 184) names: straight down, and at right angles
         // to the member (as its analog takes it).
         Downward = Vertical,
-        RIGHT = Normal,
-        Analogous = Normal,
     }
 }

@@ -24,11 +24,6 @@ namespace LormeNix.LoadingDefinitions
         LateralWithoutZ = 3,
         Connection = 4,
         None = 4,
-        DEAD = Dead,
-        LIVE = Live,
-        ROOFLIVE = LiveRoof,
-        SNOW = Snow,
-        WIND = Wind,
         // Part 186's names: the floor live load is the live load, the roof live load the roof's.
         FloorLive = Live,
         RoofLive = LiveRoof

@@ -561,7 +561,7 @@ namespace Daldaren.Entity
                             }
                             break;
                         }
-                        case EndDetailProperties.EndDetailType.Fire:
+                        case EndDetailProperties.EndDetailType.FireCut:
                         {
                             if (detailProperties.TopChordExtension < Units.ToleranceDistance)
                             {

@@ -358,7 +358,7 @@ namespace Daldaren.Entity
                                 // other distance type reaches its full width. The old hold back is
                                 // then subtracted. For example, a width of 6 with chord flush and
                                 // a hold back of 0.5 gives 2.5.
-                                topChordExtension = oldProperties.TopChordDistanceType == LormeNix.ModeledTruss.Details.TrussExtensionDistanceType.ChordFlush ? supporter.SupportingWidth / 2 : supporter.SupportingWidth;
+                                topChordExtension = oldProperties.TopChordDistanceType == LormeNix.ModeledTruss.Details.TrussExtensionDistanceType.Half ? supporter.SupportingWidth / 2 : supporter.SupportingWidth;
                                 topChordExtension = topChordExtension - oldProperties.TopChordHoldBack;
                                 newDetail.Properties = EndDetailProperties.New_TopChordExtension(oldProperties, topChordExtension);
                                 newTrussDetails[i] = newDetail;

@@ -118,12 +118,6 @@ namespace QualaRio.Connections
             /// Set to 10 so that it stays apart from the position statuses.
             /// </summary>
             another_fastener = 10,
-            // The names the member design engine (part 071) reads these statuses by.
-            VALID = valid,
-            CONCENTRATED_LOAD_EXCEEDS_ALLOWANCE = load_too_large,
-            NOT_EVALUATABLE_CLOSERTHAN18FROMENDOFMEMBERANDORMEMBERLDOL = invalid_position_end,
-            NOT_EVALUATABLE_INTERFERENCEWITHLEFTCUTSANDOROTHERMEMBERSANDORMEMBERLDOL = invalid_position_notch_left,
-            NOT_EVALUATABLE_INTERFERENCEWITHRIGHTCUTSANDOROTHERMEMBERSANDORMEMBERLDOL = invalid_position_notch_right,
         }
     }
 }

@@ -13,8 +13,6 @@ namespace LormeNix.Infrastructure.Resources.Strings
     {
         Screen = 0,
         Output,
-        // The report provider's name (part 329) for the output strings.
-        Mfc = Output
     }
 
     public class Strings

@@ -684,7 +684,7 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataResults
             string dispUnit = "";
 			// Hints are produced only for English internal units. Otherwise the hint is always an
 			// empty string.
-			if ( UnitsAPI.Instance.InternalUnits == InternalUnits.English )
+			if ( UnitsAPI.Instance.InternalUnits == InternalUnits.Imperial )
 			{
 				switch (materialCostUnit)
 				{
@@ -719,7 +719,7 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataResults
             float properUnitCost = costInternal;
             // Values are converted only under English internal units. With other units,
             // costInternal is returned untouched.
-            if (UnitsAPI.Instance.InternalUnits == InternalUnits.English)
+            if (UnitsAPI.Instance.InternalUnits == InternalUnits.Imperial)
 			{
 				switch (materialCostUnit)
 				{

@@ -351,7 +351,7 @@ namespace LormeNix.Dashboard.UI.Dialogs
                 // RealizeWorkAssignmentNotificationWrappers sets AssociatedObjectId to null when
                 // AssociatedObjectDbId is null. A HasValue check here therefore also means a
                 // database id was present when the wrapper was realized.
-                retVal = assignment.AssociatedObjectId.HasValue && assignment.WorkAssignmentNotification.WorkAssignment.AssociatedObjectType != WorkAssignmentAssociatedObjectType.Undefined;
+                retVal = assignment.AssociatedObjectId.HasValue && assignment.WorkAssignmentNotification.WorkAssignment.AssociatedObjectType != WorkAssignmentAssociatedObjectType.None;
             }
 
             return retVal;
@@ -379,7 +379,7 @@ namespace LormeNix.Dashboard.UI.Dialogs
             {
                 var type = assignment.WorkAssignmentNotification.WorkAssignment.AssociatedObjectType;
 
-                if (type != WorkAssignmentAssociatedObjectType.Undefined)
+                if (type != WorkAssignmentAssociatedObjectType.None)
                 {
                     associatedObjectId = assignment.AssociatedObjectId;
                     databaseId = assignment.WorkAssignmentNotification.WorkAssignment.AssociatedObjectDbId.Value;
@@ -526,7 +526,7 @@ namespace LormeNix.Dashboard.UI.Dialogs
 
                 // Both a defined type and a database id are needed before the reference lookup
                 // below. Otherwise every display field is blanked and the id is null.
-                if (type == WorkAssignmentAssociatedObjectType.Undefined || wrapper.WorkAssignmentNotification.WorkAssignment.AssociatedObjectDbId == null)
+                if (type == WorkAssignmentAssociatedObjectType.None || wrapper.WorkAssignmentNotification.WorkAssignment.AssociatedObjectDbId == null)
                 {
                     wrapper.AssociatedObjectId = null;
                     wrapper.AssociatedObjectReference = string.Empty;

@@ -50,16 +50,5 @@ namespace LormeNix.ModeledWall
         [LocDisplayName(IntegrationInterfacesString.WDE_DesignGrouping_Stud)]
         CriticalStuds,
 
-        // The names part 204's wall design groups use for the kinds above: the opening's studs are
-        // its shoulders, lintels its headers, the lintel and sill trimmers its trimmers and sills,
-        // beam pocket studs the beam pocket's.
-        OpeningStuds = OpeningShoulder,
-        Lintels = Header,
-        TopPlates = TopPlate,
-        BottomPlates = BottomPlate,
-        LintelTrimmers = Trimmer,
-        SillTrimmers = Sill,
-        Junctions = Junction,
-        BeamPocketStuds = BeamPocket,
     }
 }

@@ -23,7 +23,5 @@ namespace LormeNix.ModeledWall
         Back,
         End,
         Left,
-        // Part 204's name for a position not found (no contact).
-        Unknown = None
     }
 }

@@ -76,7 +76,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.ProcessingC
                               ResourceHelper.GetResourceString("CheckForIndeterminateConnectorDesignsCommand_IndeterminateDesignsTitle"),
                               null,
                               null,
-                              MessageBoxExButton.Ok,
+                              MessageBoxExButton.OK,
                               SystemIcons.Error,
                               null,
                               null,

@@ -141,7 +141,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
                     break;
 
                 case InputState.Done:
-                    step.CommandCurrentStatus = CommandStep.CommandStatus.CommandFinished;
+                    step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                     break;
             }
 
@@ -264,7 +264,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             if (ClosingJob && (_salesItem == null || _client == null))
             {
                 _currentState = InputState.Done;
-                step.CommandCurrentStatus = CommandStep.CommandStatus.CommandFinished;
+                step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                 return false;
             }
 
@@ -374,7 +374,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             }
 
             _currentState = InputState.Done;
-            step.CommandCurrentStatus = CommandStep.CommandStatus.CommandFinished;
+            step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
         }
 
         private void UpdateProgress(NimbusStrings msgId, params string[] msgParams)

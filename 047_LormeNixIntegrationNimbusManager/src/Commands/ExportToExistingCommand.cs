@@ -64,7 +64,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             {
                 case InputState.Done:
                     {
-                        step.CommandCurrentStatus = CommandStep.CommandStatus.Done;
+                        step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
                     }
                     break;
                 case InputState.ValidateExport:
@@ -211,14 +211,14 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
                         var router = JobPortal.CurrentView as IViewRouterEx;
                         if (router != null)
                         {
-                            step.ViewChange = new ViewUpdate(router, ViewUpdate.ActionType.DeleteRequestedView, ViewType.SimpleTextView);
+                            step.ViewChange = new ViewUpdate(router, ViewUpdate.ActionType.CloseView, ViewType.SimpleTextView);
                         }
                     }
                 }
             }
 
             _currentState = InputState.Done;
-            step.CommandCurrentStatus = CommandStep.CommandStatus.Done;
+            step.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
         }
 
         private void UpdateProgress(NimbusStrings msgId, params string[] msgParams)

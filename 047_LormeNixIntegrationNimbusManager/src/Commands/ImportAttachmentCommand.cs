@@ -72,7 +72,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
                     {
                         var router = JobPortal.NewViewRouter();
                         router.RequestedViewAttributes = ViewOptions.Dock;
-                        step.ViewChange = new ViewUpdate(router, ViewUpdate.ActionType.SwitchToView, ViewType.PlanView);
+                        step.ViewChange = new ViewUpdate(router, ViewUpdate.ActionType.InsertNewView, ViewType.PlanView);
                         _currentState = InputState.DoImport;
                     }
                     break;

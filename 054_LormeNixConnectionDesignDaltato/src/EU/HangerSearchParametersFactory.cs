@@ -184,7 +184,7 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
         /// <returns>The worse condition between the supporter and supported serviceLevel.</returns>
         private static string DetermineSeviceLevel(IConnectorGeom connectorGeom)
         {
-            Lormenix.Design.ServiceLevel seviceLevel = Lormenix.Design.ServiceLevel.Internal;
+            Lormenix.Design.ServiceLevel seviceLevel = Lormenix.Design.ServiceLevel.DryUse;
             IStructural supporter = connectorGeom.MyBearings[0].ISupporter;
             IExposesMemberProblemSolid supportingMember = supporter as IExposesMemberProblemSolid;
             IExposesMemberProblemSolid supportedMember = connectorGeom.MyBearings[0].ISupported as IExposesMemberProblemSolid;
@@ -206,11 +206,11 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
             // trace then prints "EC5-" with nothing after it.
             switch (seviceLevel)
             {
-                case Lormenix.Design.ServiceLevel.Internal:
+                case Lormenix.Design.ServiceLevel.DryUse:
                     return "1";
-                case Lormenix.Design.ServiceLevel.External_Protecteed:
+                case Lormenix.Design.ServiceLevel.MoistUse:
                     return "2";
-                case Lormenix.Design.ServiceLevel.External_notProtecteed:
+                case Lormenix.Design.ServiceLevel.WetUse:
                     return "3";
                 default:
                     break;
@@ -309,12 +309,12 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
             // F1 is sent as a positive magnitude. For example, -2500 becomes 2500 and any positive
             // value becomes 0, before conversion from internal units to newtons.
             f1 = System.Math.Abs(System.Math.Min(f1, 0.0f)); //upwards reactions only
-            searchParams.F1 = UnitsFactory.DefaultInstance.InternalToForce(f1, Units.ForceUnits.N);
+            searchParams.F1 = UnitsFactory.DefaultInstance.InternalToForce(f1, Units.ForceUnits.n);
 
             // This clamps F2 to zero or above, so a negative value is sent as 0 N.
             f2 = System.Math.Max(f2, 0.0f);
-            searchParams.F2 = UnitsFactory.DefaultInstance.InternalToForce(f2, Units.ForceUnits.N);
-            searchParams.F3 = UnitsFactory.DefaultInstance.InternalToForce(f3, Units.ForceUnits.N);
+            searchParams.F2 = UnitsFactory.DefaultInstance.InternalToForce(f2, Units.ForceUnits.n);
+            searchParams.F3 = UnitsFactory.DefaultInstance.InternalToForce(f3, Units.ForceUnits.n);
 
             searchParams.LoadDur = loaddur;
 
@@ -422,11 +422,11 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
                 // Lower bounds are inclusive. For example, 2.0 MPa gives Mpa35, exactly 3.5 MPa
                 // gives Mpa70, and 7.0 MPa or more gives Mpa140. The limits are converted to
                 // internal pressure units before comparing.
-                if (stress < UnitsFactory.DefaultInstance.PressureToInternal(3.5f, Units.PressureUnits.MPa)) //0 to 3.5
+                if (stress < UnitsFactory.DefaultInstance.PressureToInternal(3.5f, Units.PressureUnits.N_mm2)) //0 to 3.5
                 {
                     masonry = EUCSConnectorSchema.SpecMasonry.Mpa35;
                 }
-                else if (stress < UnitsFactory.DefaultInstance.PressureToInternal(7.0f, Units.PressureUnits.MPa))//3.5 to 7
+                else if (stress < UnitsFactory.DefaultInstance.PressureToInternal(7.0f, Units.PressureUnits.N_mm2))//3.5 to 7
                 {
                     masonry = EUCSConnectorSchema.SpecMasonry.Mpa70;
                 }

@@ -27,7 +27,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 
         protected override ConnectorDesignMethod ConnectorDesignMethod
         {
-            get { return ConnectorDesignMethod.ConMsCan; }
+            get { return ConnectorDesignMethod.LsdCan; }
         }
 
         public override string ToString()

@@ -150,7 +150,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 			MethodInfo selectMethod = inputData.GetType().GetMethod("Select");
 			System.Collections.IEnumerable daltatoOutputList = (System.Collections.IList)selectMethod.Invoke(inputData, null);
 			// Concealed results are tagged as FaceMount, since only "TopFlange" maps to TopFlange.
-			ConnectorType connectorType = ((connectorTypeString == "TopFlange") ? ConnectorType.TopFlange : ConnectorType.FaceMount);
+			ConnectorType connectorType = ((connectorTypeString == "TopFlange") ? ConnectorType.TopMount : ConnectorType.FaceMount);
 			foreach (object outputData in daltatoOutputList)
 			{
 				yield return CreateOutputDataValues(outputData, connectorType);

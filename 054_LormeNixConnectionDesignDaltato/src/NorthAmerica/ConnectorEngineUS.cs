@@ -33,7 +33,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 
         protected override ConnectorDesignMethod ConnectorDesignMethod
         {
-            get { return ConnectorDesignMethod.ConMsUs; }
+            get { return ConnectorDesignMethod.LsdUs; }
         }
     }
 }

@@ -90,7 +90,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 
         private static float ForceInLbsToInternal(int loadCapacity)
         {
-            return UnitsFactory.DefaultInstance.ForceToInternal(loadCapacity, ForceUnits.Lbs);
+            return UnitsFactory.DefaultInstance.ForceToInternal(loadCapacity, ForceUnits.lb);
         }
 
         public int WebStiffenerCount

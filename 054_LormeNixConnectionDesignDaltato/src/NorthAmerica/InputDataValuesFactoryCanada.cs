@@ -9,7 +9,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 		#region INHERITED
 		protected override ConnectorDesignMethod ConnectorDesignMethod
 		{
-			get { return ConnectorDesignMethod.Canada; }
+			get { return ConnectorDesignMethod.LsdCan; }
 		}
 
 		protected override Enum DefaultRectangularHeaderType

@@ -47,7 +47,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
             if (supporterSlope > Units.ToleranceSlope)
             {
                 inputDataValues.TFSlope = new TFSlopeValues(TFSlopeType.Left,
-                    UnitsFactory.DefaultInstance.InternalToAngle(supporterSlope, AngleUnits.Degree));
+                    UnitsFactory.DefaultInstance.InternalToAngle(supporterSlope, AngleUnits.Degrees));
             }
             return inputDataValues;
         }
@@ -236,10 +236,10 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
             float[] upwardHseLoadCmb = bearing.CalcHSELoadCombination(loadingStandard, ConnectorDesignMethod, -1, false);
             // Downward load is truncated to whole pounds and clamped at zero, so a net upward
             // value sends 0.
-            supported.Load = Math.Max((int)UnitsFactory.DefaultInstance.InternalToForce(downwardHseLoadCmb[0], ForceUnits.Pound), 0);
+            supported.Load = Math.Max((int)UnitsFactory.DefaultInstance.InternalToForce(downwardHseLoadCmb[0], ForceUnits.lb), 0);
             // Uplift is reported as a positive pound value taken from the negative part only; e.g.
             // -350 lb becomes 350, +200 lb becomes 0.
-            supported.Uplift = Math.Abs(Math.Min((int)UnitsFactory.DefaultInstance.InternalToForce(upwardHseLoadCmb[0], ForceUnits.Pound), 0));
+            supported.Uplift = Math.Abs(Math.Min((int)UnitsFactory.DefaultInstance.InternalToForce(upwardHseLoadCmb[0], ForceUnits.lb), 0));
             // A zero duration falls back to 1.0 for downward load and 1.6 for uplift.
             downwardLoadDur = downwardHseLoadCmb[1].IsZero(Units.ToleranceForcePerUnitLength) ? 1.0f : downwardHseLoadCmb[1];
             upwardLoadDur = upwardHseLoadCmb[1].IsZero(Units.ToleranceForcePerUnitLength) ? 1.6f : upwardHseLoadCmb[1];
@@ -301,7 +301,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 
         private SlopeValues GetSupportedSlope(IBearing bearing)
         {
-            float slopeAngle = UnitsFactory.DefaultInstance.InternalToAngle(bearing.SupportedSlope, AngleUnits.Degree);
+            float slopeAngle = UnitsFactory.DefaultInstance.InternalToAngle(bearing.SupportedSlope, AngleUnits.Degrees);
             Enum slopeType;
             // Slopes within angle tolerance are sent as flat with angle exactly 0.
             if (Math.Abs(slopeAngle) < Units.ToleranceAngle)
@@ -329,7 +329,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
         private SkewValues GetSupportedSkew(IBearing bearing)
         {
             Enum skewType;
-            float skewAngle = UnitsFactory.DefaultInstance.InternalToAngle(bearing.SkewAngle, AngleUnits.Degree);
+            float skewAngle = UnitsFactory.DefaultInstance.InternalToAngle(bearing.SkewAngle, AngleUnits.Degrees);
             // Unlike slope, skew uses an exact zero test with no tolerance, so a tiny skew is sent
             // as skewed.
             if (Math.Abs(skewAngle) == 0.0f)

@@ -228,7 +228,7 @@ namespace IFCImportExport.Dialogs
             this.WallPanelLODSelect.SelectedIndex = this.GetValueIndex(AvalibleWallLODSelections, displayProperties.WallLOD);
 
             var schemaData = new object[] {
-                new SelectionValue<IFCVersion>(IFCVersion.IFC4RV, AddInStrings.Text(IFCStrings.IFCVersion_IFC4RV))
+                new SelectionValue<IFCVersion>(IFCVersion.IFC4, AddInStrings.Text(IFCStrings.IFCVersion_IFC4RV))
                     };
             this.SchemaSelect.Items.AddRange(schemaData);
             this.SchemaSelect.SelectedIndex = this.GetValueIndex(schemaData, displayProperties.SchemaVersion);

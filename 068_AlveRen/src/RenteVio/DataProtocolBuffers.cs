@@ -649,12 +649,6 @@ namespace RenteVio
             USER = 4,
             [global::ProtoBuf.ProtoEnum(Name=@"DESIGN_NOTE_MESSAGE_TYPE_NONE", Value=5)]
             DESIGN_NOTE_MESSAGE_TYPE_NONE = 5,
-            // The member design engine (part 071) reads the error and informational levels under
-            // these names.
-            [global::ProtoBuf.ProtoEnum(Name=@"ERROR_LEVEL", Value=0)]
-            DESIGN_NOTE_MESSAGE_TYPE_ERROR = ERROR_LEVEL,
-            [global::ProtoBuf.ProtoEnum(Name=@"INFORMATIONAL_LEVEL", Value=1)]
-            DESIGN_NOTE_MESSAGE_TYPE_INFORMATION = INFORMATIONAL_LEVEL,
         }
 
     }

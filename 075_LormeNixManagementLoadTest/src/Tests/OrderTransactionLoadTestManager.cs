@@ -119,7 +119,7 @@ namespace LormeNix.Management.LoadTest.Tests
             // The cast yields null if the custom function returns anything other than a List of
             // CompanyProfile, which the null check below covers.
             var customerProfileList = TransactionManager.DefaultInstance.ExecuteCustomFunction(
-                CompanyProfileBC.CustomFunction.CompanyProfilesByConfigurationBlockRelation, typeof (CompanyProfile),
+                CompanyProfileBC.CustomFunction.GetCompanyProfilesByBlockId, typeof (CompanyProfile),
                 block.Id) as List<CompanyProfile>;
             if (customerProfileList != null)
             {
@@ -143,7 +143,7 @@ namespace LormeNix.Management.LoadTest.Tests
             foreach (var facilityScheme in facilitySchemeList.Where(fs => fs.IsDefault))
             {
                 var mgmtScheme = project.Facility.MgmtSchemes.FirstOrDefault(ms =>
-                    ms.SchemeType == LormeNix.Administration.BusinessEntities.Integration.SchemeType.Cap &&
+                    ms.SchemeType == LormeNix.Administration.BusinessEntities.Integration.SchemeType.RequestedProducts &&
                     ms.Id == facilityScheme.MgmtSchemesId);
                 if (mgmtScheme != null)
                 {

@@ -153,7 +153,7 @@ namespace LormeNix.Management.LoadTest.Tests
         {
             MgmtScheme importPattern = null;
             var mgmtSchemes = new List<MgmtScheme>();
-            foreach (var scheme in ManagerBCMapper.Instance.GetManagerBC<MgmtSchemeManagerBC, MgmtScheme>().GetActiveMgmtSchemesWithBlankItem(project.Facility, SchemeType.Import))
+            foreach (var scheme in ManagerBCMapper.Instance.GetManagerBC<MgmtSchemeManagerBC, MgmtScheme>().GetActiveMgmtSchemesWithBlankItem(project.Facility, SchemeType.ImportPattern))
             {
                 mgmtSchemes.Add(scheme);
             }

@@ -155,7 +155,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
                 DACHelper.AddCommandParameter(dbCommand, @"@OutputSchemesId", DbType.Guid,
                                               entity.ReportAction.OutputSchemesId);
             }
-            else if (entity.EventType == EventType.Clear)
+            else if (entity.EventType == EventType.ClearValues)
             {
                 DACHelper.AddCommandParameter(dbCommand, @"@ConfigureTrackingPointsId", DbType.Guid,
                                               entity.ClearAction.TrackingPointDefinitionId);
@@ -224,7 +224,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
 
             // The event type picks the insert procedure. Clear and Report are the only types that
             // can be inserted, and any other type throws.
-            if (scheduledEvent.EventType == EventType.Clear)
+            if (scheduledEvent.EventType == EventType.ClearValues)
             {
                 returnString = InsertWithClearTrackingPointActionStoredProcedure;
             }
@@ -254,7 +254,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
 
             // The choice of update procedure follows the same rule as the choice of insert
             // procedure.
-            if (scheduledEvent.EventType == EventType.Clear)
+            if (scheduledEvent.EventType == EventType.ClearValues)
             {
                 returnString = UpdateWithClearTrackingPointActionStoredProcedure;
             }

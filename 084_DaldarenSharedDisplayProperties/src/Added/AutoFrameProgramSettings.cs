@@ -30,8 +30,6 @@ namespace Daldaren.Shared.DisplayProperties
             Interactive,
             InteractiveButOutlookerAll,
             All,
-            // Part 088's fill-gap command's name.
-            INTERACTIVE = Interactive
         }
 
         public InteractionType AutoframeInteraction { get; set; }

@@ -50,8 +50,6 @@ namespace Daldaren.Shared.DisplayProperties
             End,
             Center,
             StartAndEnd,
-            AT_CENTER = Center,
-            EVEN_SPLIT = StartAndEnd
         }
 
         /// <summary>
@@ -62,7 +60,6 @@ namespace Daldaren.Shared.DisplayProperties
             FixedSpacing,
             EqualSpacingRoundDown,
             EqualSpacingRoundUp,
-            U_TRUSS_DISTANCE = FixedSpacing
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace LormeNix.Integration.Nimbus.UI.Messages
             var messageDisplay = messageArgs.Any() ? string.Format(message.Text(), messageArgs) : message.Text();
             var step = new CommandStep();
             // The message enum name is passed as the message identifier.
-            step.UserMessage.SetMessage(Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.HighRed, messageDisplay, caption.Text(),
+            step.UserMessage.SetMessage(Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.High, messageDisplay, caption.Text(),
                 CommandStep.MessageSettings.MessageButtons.OK, message.ToString());
             _control.ShowUserMessage(step);
         }

@@ -24,8 +24,8 @@ namespace LormeNix.Infrastructure.UI.Converters
             // When obtaining, only an exact EntityLockAcquired value counts. Any extra flag
             // combined with it fails the equality check.
             if (isObtainingLock)
-                return result == LockResult.EntityLockAcquired;
-            else if (result.HasFlag(LockResult.EntityLockAcquired) || result.HasFlag(LockResult.Locked) ||
+                return result == LockResult.EditLock;
+            else if (result.HasFlag(LockResult.EditLock) || result.HasFlag(LockResult.FailToGetLock) ||
                         result.HasFlag(LockResult.SingleUserMode))
                 return true;
 

@@ -15,8 +15,6 @@ namespace LormeNix.Common.BusinessLogic.FilterConfiguration
         {
             GetInUsePublicGadget,
             GetAllGadgetsByUserId,
-            // The name the admin screens (part 135) use for a user's gadgets.
-            GetUserSelectedGadgetEntities = GetAllGadgetsByUserId
         }
 
         public override object ExecuteCustomFunction(Enum customFunction, object[] parameters)

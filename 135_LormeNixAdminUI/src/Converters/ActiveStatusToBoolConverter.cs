@@ -16,7 +16,7 @@ namespace LormeNix.Admin.UI.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return ((bool)value) ? ActiveStatus.Active : ActiveStatus.Inactive;
+            return ((bool)value) ? ActiveStatus.Active : ActiveStatus.ManuallyInActive;
         }
 
         #endregion

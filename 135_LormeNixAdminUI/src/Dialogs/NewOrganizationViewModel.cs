@@ -654,7 +654,7 @@ namespace LormeNix.Admin.UI.Dialogs
         {
             // Any active facility this lookup returns triggers the warning; with none, the
             // facility is saved active without asking.
-            List<Facility> business = FacilityManagerBC.GetFacilitiesByOrganization(null, facility, new List<Facility>(), ActiveStatus.True);
+            List<Facility> business = FacilityManagerBC.GetFacilitiesByOrganization(null, facility, new List<Facility>(), ActiveStatus.Active);
             if (business.Count > 0)
             {
                 List<string> firstEntities = new List<string>();
@@ -682,7 +682,7 @@ namespace LormeNix.Admin.UI.Dialogs
                 // returns false.
                 if (_adminDialogService.ShowInvalidFacilityDialog(Fusion.Resources.Resource.Application_Title, Resource.Message_AutomaticallyInActive_New_Facility, firstEntities, Administration.Resources.Resource.List_Of_ConfigurationBlock_Needed, secondEntities, Resource.Message_Confirm) == MessageBoxResult.OK)
                 {
-                    facility.Active = ActiveStatus.False;   // we need set new facility to inactive     
+                    facility.Active = ActiveStatus.ManuallyInActive;   // we need set new facility to inactive     
                 }
                 else
                 {
@@ -756,7 +756,7 @@ namespace LormeNix.Admin.UI.Dialogs
                     // the parent's active status, so under an inactive parent it starts inactive.
                     if (parentValue.IsOperatingCompany)
                     {
-                        newValue.Active = ActiveStatus.True;
+                        newValue.Active = ActiveStatus.Active;
                     }
                     else
                     {

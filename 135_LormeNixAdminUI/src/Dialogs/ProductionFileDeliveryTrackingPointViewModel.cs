@@ -166,7 +166,7 @@ namespace LormeNix.Admin.UI.Dialogs
                     case BusinessObjectType.ProductionFileDeliveryGroup:
                     case BusinessObjectType.ProductionFileDeliveryPoint:
                     case BusinessObjectType.PlantProductionSchedulePlanning:
-                    case BusinessObjectType.NotSet:
+                    case BusinessObjectType.None:
                         continue;
                 }
 

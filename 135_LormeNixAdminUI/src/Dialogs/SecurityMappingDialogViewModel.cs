@@ -264,7 +264,7 @@ namespace LormeNix.Admin.UI.Dialogs
 
                     // Going to Active Directory only, users start unlinked from a domain and get
                     // the chosen password-change flag.
-                    if(_convertingToSecurityMode == LormeNix.Infrastructure.SecurityFramework.Entity.SecurityMode.ActiveDirectoryOnly)
+                    if(_convertingToSecurityMode == LormeNix.Infrastructure.SecurityFramework.Entity.SecurityMode.Windows)
                     {
                         tuple.ModifiedUser.IsAssociatedWithDomain = false;
                         tuple.ModifiedUser.RequiresPasswordChange = _requirePasswordChange;
@@ -275,7 +275,7 @@ namespace LormeNix.Admin.UI.Dialogs
 
                 // set mapping mode
                 if(_convertingToSecurityMode == LormeNix.Infrastructure.SecurityFramework.Entity.SecurityMode.Mixed ||
-                   _convertingToSecurityMode == LormeNix.Infrastructure.SecurityFramework.Entity.SecurityMode.LormenixOnly)
+                   _convertingToSecurityMode == LormeNix.Infrastructure.SecurityFramework.Entity.SecurityMode.Classic)
                 {
                     // Mixed and LormenixOnly start a background reset to empty domain names; this
                     // works only if the previous mode was not None, since an unchanged mode starts
@@ -331,7 +331,7 @@ namespace LormeNix.Admin.UI.Dialogs
             {
                 // Active Directory only has no fallback sign-in, so an empty user name cannot be
                 // accepted.
-                if (ConvertingToSecurityMode == LormeNix.Infrastructure.SecurityFramework.Entity.SecurityMode.ActiveDirectoryOnly)
+                if (ConvertingToSecurityMode == LormeNix.Infrastructure.SecurityFramework.Entity.SecurityMode.Windows)
                 {
                     // just re-show the message - there's no way this can continue!
                     MessageBoxEx.ShowErrorMessage(Resource.SecurityMappingDialog_UsersLackUserNamesError);
@@ -626,7 +626,7 @@ namespace LormeNix.Admin.UI.Dialogs
                             key = userName;
 
                             // only when domain filtering is relevant!
-                            if (ConvertingToSecurityMode != LormeNix.Infrastructure.SecurityFramework.Entity.SecurityMode.ActiveDirectoryOnly)
+                            if (ConvertingToSecurityMode != LormeNix.Infrastructure.SecurityFramework.Entity.SecurityMode.Windows)
                             {
                                 string domainName = user.DomainName;
                                 domainName = domainName != null ? domainName.Trim() : string.Empty;

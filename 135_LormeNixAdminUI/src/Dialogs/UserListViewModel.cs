@@ -207,7 +207,7 @@ namespace LormeNix.Admin.UI.Dialogs
 
       // AllUsers passes both checks, so application users come first, followed by directory
       // accounts.
-      if ((tmpUserType == UserTypes.LormeNixUsers) || (tmpUserType == UserTypes.AllUsers))
+      if ((tmpUserType == UserTypes.RegisteredUsers) || (tmpUserType == UserTypes.AllUsers))
         {
         IEnumerable<User> lormeNixUsers = ManagerBCMapper.Instance.GetManagerBC<UserManagerBC, User>().GetAllUsersInSystem();
 
@@ -223,7 +223,7 @@ namespace LormeNix.Admin.UI.Dialogs
         // are listed, even for AllUsers.
         if (!String.IsNullOrWhiteSpace(ActiveDirectoryHelper.CurrentDomainName))
           {
-          foreach (ADEntry adUser in ActiveDirectoryHelper.GetADEntries(ActiveDirectoryHelper.CurrentDomainName, EObjectCategories.OBJECT_CATEGORY_PERSON, null))
+          foreach (ADEntry adUser in ActiveDirectoryHelper.GetADEntries(ActiveDirectoryHelper.CurrentDomainName, EObjectCategories.User, null))
             {
             // Directory accounts carry no active flag here, so they are always shown as active.
             result.Add(new UserEntry(adUser.LoginName, adUser.DisplayName, adUser.Description, true, adUser));

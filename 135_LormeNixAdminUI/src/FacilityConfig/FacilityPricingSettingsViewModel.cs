@@ -92,11 +92,11 @@ namespace LormeNix.Admin.UI.FacilityConfig
 			// Each drop-down refreshes its scheme list when opened, using the currently selected
 			// Id (which may be null) and the facility as the scheme-aware model.
 			_lengthRoundingWastageDropDownOpenedCommand = new DelegateCommand<Guid?>(x => _materialService.RefreshRoundingWastageSchemes(x,
-				GetModel() as IRoundingAndWastageSchemeAware, _facility, _lengthRoundingWastageSchemes, SchemeType.Length));
+				GetModel() as IRoundingAndWastageSchemeAware, _facility, _lengthRoundingWastageSchemes, SchemeType.LengthWastage));
 			_quantityRoundingWastageDropDownOpenedCommand = new DelegateCommand<Guid?>(x => _materialService.RefreshRoundingWastageSchemes(x,
-				GetModel() as IRoundingAndWastageSchemeAware, _facility, _quantityRoundingWastageSchemes, SchemeType.Quantity));
+				GetModel() as IRoundingAndWastageSchemeAware, _facility, _quantityRoundingWastageSchemes, SchemeType.QuantityWastage));
 			_costWastageDropDownOpenedCommand = new DelegateCommand<Guid?>(x => _materialService.RefreshRoundingWastageSchemes(x,
-				GetModel() as IRoundingAndWastageSchemeAware, _facility, _costWastageSchemes, SchemeType.Cost));
+				GetModel() as IRoundingAndWastageSchemeAware, _facility, _costWastageSchemes, SchemeType.CostWastage));
 
 			_addLaborCostSchemeCommand = new DelegateCommand(AddLaborCostScheme);
 			_addMaterialCostSchemeCommand = new DelegateCommand(AddMaterialCostScheme);

@@ -442,7 +442,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
                 if (_isActualsByTrussExportSelected)
                 {
-                    _selectedTriggerConfiguration.ExternalAction.ExportDataType = ExportDataType.ActualsByMemberId;
+                    _selectedTriggerConfiguration.ExternalAction.ExportDataType = ExportDataType.ActualsByTruss;
                     IsDesignExportSelected = false;
                 }
             }
@@ -832,7 +832,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                         // MessageOptions = DesignChildLevel alone makes it valid; None makes it
                         // invalid.
                         IsMappedCalendarsOnlyOptionValid =
-                            selectedMessageOptions.HasFlag(ProductionMessageOptions.MappedCalendarsOnly) ||
+                            selectedMessageOptions.HasFlag(ProductionMessageOptions.OnlyProcessMappedCalendars) ||
                             selectedMessageOptions.HasFlag(ProductionMessageOptions.DesignChildLevel) ||
                             selectedMessageOptions.HasFlag(ProductionMessageOptions.ActualsChildLevel) ||
                             selectedMessageOptions.HasFlag(ProductionMessageOptions.SalesAgreementChildLevel);
@@ -1081,7 +1081,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                     _selectedTriggerConfiguration.ExternalAction.ExportDataType = ExportDataType.Design;
                 }
                 IsDesignExportSupported = _supportedExportTypes.Contains(ExportDataType.Design);
-                IsActualsByTrussExportSupported = _supportedExportTypes.Contains(ExportDataType.ActualsByMemberId);
+                IsActualsByTrussExportSupported = _supportedExportTypes.Contains(ExportDataType.ActualsByTruss);
 
                 // update the radio buttons
                 UpdateExportDataTypeRadioButtons(_selectedTriggerConfiguration.ExternalAction.ExportDataType);
@@ -1438,7 +1438,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                 {
                     switch (trigger.Value)
                     {
-                        case ProductionTriggerType.TrackingPoint:
+                        case ProductionTriggerType.TrackingPointTrigger:
                             {
                                 switch (SelectedActionType)
                                 {
@@ -1468,14 +1468,14 @@ namespace LormeNix.Admin.UI.FacilityConfig
                                 SelectedTrigger = _triggers.LastOrDefault();
                                 break;
                             }
-                        case ProductionTriggerType.SchedulingUnit:
+                        case ProductionTriggerType.SchedulingUnitsTrigger:
                             {
                                 DisplaySchedulingUnitsTrigger trigg = new DisplaySchedulingUnitsTrigger(_calendarUnits);
                                 _triggers.Add(trigg);
                                 SelectedTrigger = trigg;
                                 break;
                             }
-                        case ProductionTriggerType.OrderStatus:
+                        case ProductionTriggerType.OrderTransactionStatusTrigger:
                             {
                                 // Order-status rows are told whether the action is
                                 // CommunicateWithProduction.
@@ -1484,7 +1484,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                                 SelectedTrigger = trigg;
                                 break;
                             }
-                        case ProductionTriggerType.GroupType:
+                        case ProductionTriggerType.GroupTypeTrigger:
                             {
                                 DisplayGroupTypeTrigger trigg = new DisplayGroupTypeTrigger(_groupTypes);
 
@@ -1492,7 +1492,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                                 SelectedTrigger = trigg;
                                 break;
                             }
-                        case ProductionTriggerType.StructureCategory:
+                        case ProductionTriggerType.StructureCategoryTrigger:
                             {
                                 DisplayStructureCategoryTrigger trigg = new DisplayStructureCategoryTrigger(_structureCategories);
 
@@ -1500,7 +1500,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                                 SelectedTrigger = trigg;
                                 break;
                             }
-                        case ProductionTriggerType.Data:
+                        case ProductionTriggerType.DataTrigger:
                             {
                                 DisplayDataTrigger trigg = new DisplayDataTrigger();
 
@@ -1511,7 +1511,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
 
                                 break;
                             }
-                        case ProductionTriggerType.Audit:
+                        case ProductionTriggerType.AuditTrigger:
                             {
                                 // Audit properties come from a dialog. A property already present
                                 // as a row is not added again. If the dialog returns nothing,
@@ -1869,7 +1869,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
                     opts.HasFlag(ProductionMessageOptions.SalesAgreementChildLevel);
             }
 
-            if (opts.HasFlag(ProductionMessageOptions.MappedCalendarsOnly))
+            if (opts.HasFlag(ProductionMessageOptions.OnlyProcessMappedCalendars))
             {
                 IsMappedCalendarsOnlyOptionValid = true;
             }
@@ -1929,7 +1929,7 @@ namespace LormeNix.Admin.UI.FacilityConfig
             // it starts at false each time the view is rebuilt.
             IsChildTypeAvailable = false;
 
-            IsMappedCalendarsOnlyOptionValid = opts.HasFlag(ProductionMessageOptions.MappedCalendarsOnly);
+            IsMappedCalendarsOnlyOptionValid = opts.HasFlag(ProductionMessageOptions.OnlyProcessMappedCalendars);
             _levelChildTypeTemplate.Filter = new Predicate<object>(IsChildTemplateShown);
         }
 
@@ -1996,11 +1996,11 @@ namespace LormeNix.Admin.UI.FacilityConfig
         private void UpdateExportDataTypeRadioButtons(ExportDataType selectedExportDataType)
         {
             // None is shown as Design, because Design is the fallback export type.
-            if (selectedExportDataType == ExportDataType.Design || selectedExportDataType == ExportDataType.None)
+            if (selectedExportDataType == ExportDataType.Design || selectedExportDataType == ExportDataType.Undefined)
             {
                 IsDesignExportSelected = true;
             }
-            else if (selectedExportDataType == ExportDataType.ActualsByMemberId)
+            else if (selectedExportDataType == ExportDataType.ActualsByTruss)
             {
                 IsActualsByTrussExportSelected = true;
             }

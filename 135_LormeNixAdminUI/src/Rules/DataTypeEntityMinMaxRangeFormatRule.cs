@@ -45,7 +45,7 @@ namespace LormeNix.Admin.UI.Rules
                 // non-blank input, so the two outcomes never both apply.
                 if (!string.IsNullOrWhiteSpace(strValue))
                 {
-                    if (entity.DataType == DataType.DecimalNumber)
+                    if (entity.DataType == DataType.Decimal)
                     {
                         result = DoValidateDecimal(strValue, entity);
                     }

@@ -18,7 +18,7 @@ namespace LormeNix.Admin.UI.Rules
 			var overViewViewModel = Context.DataSource as FacilityOverviewViewModel;
 
 			// Active facilities pass without the server call.
-			if (overViewViewModel.Facility.Active == Administration.BusinessEntities.ActiveStatus.ActiveString)
+			if (overViewViewModel.Facility.Active == Administration.BusinessEntities.ActiveStatus.Active)
 			{
 				return ValidationResult.ValidResult;
 			}

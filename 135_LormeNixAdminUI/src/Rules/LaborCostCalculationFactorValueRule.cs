@@ -25,7 +25,7 @@ namespace LormeNix.Admin.UI.Rules
                 decimal constantValue;
                 // Parsing uses the current thread culture, not the culture passed in.
                 if (!Decimal.TryParse(value.ToString(), out constantValue) ||
-                    calculation.FactorOperator == OperatorType.Division && constantValue == decimal.Zero)
+                    calculation.FactorOperator == OperatorType.Divide && constantValue == decimal.Zero)
                 {
                     return new ValidationResult(false, Message);
                 }

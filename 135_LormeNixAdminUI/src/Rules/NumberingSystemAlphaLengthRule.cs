@@ -15,7 +15,7 @@ namespace LormeNix.Admin.UI.Rules
         public override ValidationResult DoValidate(object value, CultureInfo cultureInfo)
         {
             var dataSource = Context.DataSource as NumberingSystemWindowViewModel;
-            if (dataSource != null && dataSource.SequenceNumberOptionsGroupDataContext.NumeringSystemSequenceType == NumberingSystemSequenceType.Alpha)
+            if (dataSource != null && dataSource.SequenceNumberOptionsGroupDataContext.NumeringSystemSequenceType == NumberingSystemSequenceType.NonNumeric)
             {
                 // Min and Max are set per call because the range depends on the sequence type at
                 // validation time.

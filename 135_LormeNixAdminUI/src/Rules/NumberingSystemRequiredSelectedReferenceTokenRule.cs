@@ -41,7 +41,7 @@ namespace LormeNix.Admin.UI.Rules
                     (int)selectedReferenceItem.ReferenceItem.Name.ApplicationSelectionListItemType == (int)ApplicationSelectionListItemType.SequenceNumber);
 
                 // KeepSequence needs the sequence number token in its own list.
-                if (detailVM.NumberingSystem.SchemeType == NumberingScheme.KeepSequence && !isReferenceValueInSelectedReferenceItems)
+                if (detailVM.NumberingSystem.SchemeType == NumberingScheme.KeepSequenceNumberOnly && !isReferenceValueInSelectedReferenceItems)
                 {
                     return new ValidationResult(false, Message);
                 }
@@ -98,7 +98,7 @@ namespace LormeNix.Admin.UI.Rules
                 {
                     nextNumberingSystemWithChangeIDCharOnlyScheme = transactionNumberingSystem;
                 }
-                else if (nextNumberingSystemWithKeepSequenceNumberOnlyScheme == null && NumberingSystemBC.IsScheme(transactionNumberingSystem, NumberingScheme.KeepSequence))
+                else if (nextNumberingSystemWithKeepSequenceNumberOnlyScheme == null && NumberingSystemBC.IsScheme(transactionNumberingSystem, NumberingScheme.KeepSequenceNumberOnly))
                 {
                     nextNumberingSystemWithKeepSequenceNumberOnlyScheme = transactionNumberingSystem;
                     // A KeepSequence ends the search.

@@ -17,7 +17,7 @@ namespace LormeNix.Admin.UI.Rules
             var dataSource = Context.DataSource as NumberingSystemWindowViewModel;
             if (dataSource != null)
             {
-                if (dataSource.SequenceNumberOptionsGroupDataContext.NumeringSystemSequenceType == NumberingSystemSequenceType.Alpha)
+                if (dataSource.SequenceNumberOptionsGroupDataContext.NumeringSystemSequenceType == NumberingSystemSequenceType.NonNumeric)
                 {
                     Min = "0";
                     Max = "10";

@@ -48,7 +48,7 @@ namespace LormeNix.Admin.UI.Rules
 
             var startFrumChars = startFrom.ToCharArray();
 
-            if (numberingSystem.NumeringSystemSequenceType != NumberingSystemSequenceType.Alpha)
+            if (numberingSystem.NumeringSystemSequenceType != NumberingSystemSequenceType.NonNumeric)
             {
                 // Non-alpha: no letters, at most 20 chars, above 0 and not above MaxNumber; other
                 // non-digits make Convert.ToDecimal throw.

@@ -52,7 +52,7 @@ namespace LormeNix.Admin.UI.Rules
               MessageId = nameof(Resource.Matrix_UniqueAxisValueValidationError);
             }
           }
-          else if (axisDefinition.DataType == AxisDataType.Alpha && value.ToString().Length > 255)
+          else if (axisDefinition.DataType == AxisDataType.String && value.ToString().Length > 255)
           {
             result = new ValidationResult(false, Resource.Matrix_AxisValueOutOfLengthValidationError);
             MessageId = nameof(Resource.Matrix_AxisValueOutOfLengthValidationError);

@@ -679,7 +679,7 @@ namespace LormeNix.Admin.UI.Security
             }
             else
             {
-              MessageBoxEx.ShowWarningMessage(Resource.Permission_MaintenanceMode_CanNotRemove, string.Empty, MessageBoxEx.MessageBoxExButton.Ok);
+              MessageBoxEx.ShowWarningMessage(Resource.Permission_MaintenanceMode_CanNotRemove, string.Empty, MessageBoxEx.MessageBoxExButton.OK);
               return;
             }
           }

@@ -428,9 +428,9 @@ namespace LormeNix.Admin.UI.Security
                     var currentSecuritySetting = SecuritySettings;
 
                     //Original Security setting is AD/AD+PW, and new security setting is PW
-                    if ((this.OriginalSecurityMode == SecurityMode.ActiveDirectory ||
+                    if ((this.OriginalSecurityMode == SecurityMode.Windows ||
                         this.OriginalSecurityMode == SecurityMode.ActiveDirectoryGroup)
-                        && currentSecuritySetting.SecurityMode == SecurityMode.UserNameAndPassword)
+                        && currentSecuritySetting.SecurityMode == SecurityMode.Classic)
                     {
                         bool displayUserMap;
                         bool isPasswordUserName;
@@ -448,7 +448,7 @@ namespace LormeNix.Admin.UI.Security
                             var allUserEmployee = UserEmployeeManagerBC.GetAllUserEmployeesByUserId();
 
                             showSave = this._systemConfigurationService.ShowSecurityMappingDialog(displayUserMap,
-                                                                                                  SecurityMode.UserNameAndPassword, allUserEmployee, out updatedUsers);
+                                                                                                  SecurityMode.Classic, allUserEmployee, out updatedUsers);
 
                             if (showSave.HasValue && showSave.Value)
                             {
@@ -468,8 +468,8 @@ namespace LormeNix.Admin.UI.Security
                     }
 
                     //Original Security setting is PW, and new security setting is AD/AD+PW
-                    else if (OriginalSecurityMode == SecurityMode.UserNameAndPassword
-                        && (currentSecuritySetting.SecurityMode == SecurityMode.ActiveDirectory ||
+                    else if (OriginalSecurityMode == SecurityMode.Classic
+                        && (currentSecuritySetting.SecurityMode == SecurityMode.Windows ||
                             currentSecuritySetting.SecurityMode == SecurityMode.ActiveDirectoryGroup))
                     {
                         // Show the security user mapping dialog that allow Users to Users mapping.
@@ -487,7 +487,7 @@ namespace LormeNix.Admin.UI.Security
                             changesWereMade = true;
                         }
                     }
-                    else if (OriginalSecurityMode == SecurityMode.ActiveDirectory
+                    else if (OriginalSecurityMode == SecurityMode.Windows
                         && currentSecuritySetting.SecurityMode == SecurityMode.ActiveDirectoryGroup)
                     {
                         // A clone is taken so the permission change stays off the cached user

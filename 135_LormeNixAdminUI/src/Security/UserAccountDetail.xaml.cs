@@ -133,7 +133,7 @@ namespace LormeNix.Admin.UI.Security
 
             // The Windows User column stays only in UsernamePassword mode or when no security
             // settings are loaded.
-            if (_onlineUsersDxGrid != null && _windowsUserColumn != null && ApplicationModel.SecuritySettings != null && ApplicationModel.SecuritySettings.SecurityMode != SecurityMode.UsernamePassword)
+            if (_onlineUsersDxGrid != null && _windowsUserColumn != null && ApplicationModel.SecuritySettings != null && ApplicationModel.SecuritySettings.SecurityMode != SecurityMode.Classic)
             {
                 _onlineUsersDxGrid.Columns.Remove(_windowsUserColumn);
             }

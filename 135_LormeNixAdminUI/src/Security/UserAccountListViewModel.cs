@@ -492,7 +492,7 @@ namespace LormeNix.Admin.UI.Security
                 {
                     // Asks the store whether an employee now has a login, because one may have
                     // been created or removed since the list was built.
-                    userId = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, UserEmployeeBC>(UserEmployeeBC.CustomFunction.GetExistingUserIdForPersonnelById, person.Employee.Id);
+                    userId = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, UserEmployeeBC>(UserEmployeeBC.CustomFunction.GetUserIdByEmployeeId, person.Employee.Id);
                 }
 
                 if (userId != null)

@@ -147,13 +147,13 @@ namespace LormeNix.Admin.UI.Security
         }
         public bool DashboardGadgetsChecked
         {
-            get => _selectionCategories.HasFlag(UserSettingOptions.WidgetSettings);
+            get => _selectionCategories.HasFlag(UserSettingOptions.DashboardGadgets);
             set
             {
-                if (_selectionCategories.HasFlag(UserSettingOptions.WidgetSettings))
-                    _selectionCategories &= ~UserSettingOptions.WidgetSettings;
+                if (_selectionCategories.HasFlag(UserSettingOptions.DashboardGadgets))
+                    _selectionCategories &= ~UserSettingOptions.DashboardGadgets;
                 else
-                    _selectionCategories |= UserSettingOptions.WidgetSettings;
+                    _selectionCategories |= UserSettingOptions.DashboardGadgets;
                 // Recomputed here so that clearing the last category disables saving.
                 HasChanges = AssignedUsers.Any() && _selectionCategories > UserSettingOptions.None;
                 OnPropertyChanged("DashboardGadgetsChecked");
@@ -161,26 +161,26 @@ namespace LormeNix.Admin.UI.Security
         }
         public bool UserShortcutsChecked
         {
-            get => _selectionCategories.HasFlag(UserSettingOptions.ShortCutSettings);
+            get => _selectionCategories.HasFlag(UserSettingOptions.UserShortcuts);
             set
             {
-                if (_selectionCategories.HasFlag(UserSettingOptions.ShortCutSettings))
-                    _selectionCategories &= ~UserSettingOptions.ShortCutSettings;
+                if (_selectionCategories.HasFlag(UserSettingOptions.UserShortcuts))
+                    _selectionCategories &= ~UserSettingOptions.UserShortcuts;
                 else
-                    _selectionCategories |= UserSettingOptions.ShortCutSettings;
+                    _selectionCategories |= UserSettingOptions.UserShortcuts;
                 HasChanges = AssignedUsers.Any() && _selectionCategories > UserSettingOptions.None;
                 OnPropertyChanged("UserShortcutsChecked");
             }
         }
         public bool DefaultMaterialFieldsChecked
         {
-            get => _selectionCategories.HasFlag(UserSettingOptions.MaterialPanelSettings);
+            get => _selectionCategories.HasFlag(UserSettingOptions.DefaultMaterialFields);
             set
             {
-                if (_selectionCategories.HasFlag(UserSettingOptions.MaterialPanelSettings))
-                    _selectionCategories &= ~UserSettingOptions.MaterialPanelSettings;
+                if (_selectionCategories.HasFlag(UserSettingOptions.DefaultMaterialFields))
+                    _selectionCategories &= ~UserSettingOptions.DefaultMaterialFields;
                 else
-                    _selectionCategories |= UserSettingOptions.MaterialPanelSettings;
+                    _selectionCategories |= UserSettingOptions.DefaultMaterialFields;
                 HasChanges = AssignedUsers.Any() && _selectionCategories > UserSettingOptions.None;
                 OnPropertyChanged("DefaultMaterialFieldsChecked");
             }

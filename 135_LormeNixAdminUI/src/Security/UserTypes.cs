@@ -8,7 +8,5 @@ namespace LormeNix.Admin.UI.Security
         RegisteredUsers = 0,
         ActiveDirectoryUsers = 1,
         AllUsers = 2,
-        // The name the user list reads for the registered (application) users.
-        LormeNixUsers = RegisteredUsers
     }
 }

@@ -320,7 +320,7 @@ namespace LormeNix.Admin.UI.Services
             switch (dataType)
             {
                 case AxisDataType.Measurement:
-                case AxisDataType.Number:
+                case AxisDataType.Numeric:
                     axisValue.Value = value;
                     break;
                 case AxisDataType.Selection:

@@ -130,7 +130,7 @@ namespace LormeNix.Admin.UI.Services
             FacilityManagerBC.InitFacilityProductList(facility);
 
             facility.DefaultFixedCost = ApplicationModel.SystemSetting.FixedCost;
-            facility.ProjectDefaultProjectTreeSortType = SortType.Alphabetical;
+            facility.ProjectDefaultProjectTreeSortType = SortType.Alphanumeric;
 
             // The top work day schedule is used as the default schedule for every tracking point
             // facility created for the definition groups.

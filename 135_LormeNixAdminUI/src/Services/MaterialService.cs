@@ -297,13 +297,13 @@ namespace LormeNix.Admin.UI.Services
             {
                 switch (roundingWastageSchemeType)
                 {
-                    case SchemeType.Quantity:
+                    case SchemeType.QuantityWastage:
                         roundingAndWastageSchemeAware.QuantityRoundingWastageSchemeId = null;
                         break;
-                    case SchemeType.Length:
+                    case SchemeType.LengthWastage:
                         roundingAndWastageSchemeAware.LengthRoundingWastageSchemeId = null;
                         break;
-                    case SchemeType.Cost:
+                    case SchemeType.CostWastage:
                         roundingAndWastageSchemeAware.CostWastageSchemeId = null;
                         break;
                 }

@@ -109,7 +109,7 @@ namespace LormeNix.Admin.UI.Services
         {
             Dictionary<string, string> selectionValues = null;
 
-            if (axisDefinition != null && axisDefinition.DataType == AxisDataType.SelectionList)
+            if (axisDefinition != null && axisDefinition.DataType == AxisDataType.Selection)
                 selectionValues = GetSelectionValuesKeyedByDisplayValue(axisDefinition);
             else if (axisDefinition != null && axisDefinition.DataType == AxisDataType.EntityTypeEntries)
                 selectionValues = GetEntityValuesKeyedByDisplayValue(axisDefinition);
@@ -221,7 +221,7 @@ namespace LormeNix.Admin.UI.Services
                 case AxisDataType.Ratio:
                     axisValue.Value = value;
                     break;
-                case AxisDataType.SelectionList:
+                case AxisDataType.Selection:
                 case AxisDataType.EntityTypeEntries:
                     // Display text is matched upper-cased. A header missing from the lookup throws
                     // KeyNotFoundException, so the earlier validation has to ensure every header

@@ -295,22 +295,22 @@ namespace LormeNix.Admin.UI.Services
 
       // Each flag is tested on its own, so any combination of categories can be copied in one
       // call; passing no flags copies nothing.
-      if (selectionCategoriesEnum.HasFlag(UserSettingOptions.AddMaterialDialog))
+      if (selectionCategoriesEnum.HasFlag(UserSettingOptions.DefaultMaterialFields))
       { CopyManagementUserSettings(fromUserId, assignedUserIds); }
 
-      if (selectionCategoriesEnum.HasFlag(UserSettingOptions.ReportTaskGallery))
+      if (selectionCategoriesEnum.HasFlag(UserSettingOptions.ReportPublicTaskGalleries))
       { CopyPublicTaskGalleries(fromUserId, assignedUserIds); }
 
       if (selectionCategoriesEnum.HasFlag(UserSettingOptions.DefaultTheme))
       {
-        TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, UserEmployeeBC>(UserEmployeeBC.CustomFunction.CopyUserSettings,
+        TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, UserEmployeeBC>(UserEmployeeBC.CustomFunction.CopyCategorySettings,
           UserSettingOptions.DefaultTheme, fromUserId, assignedUserIds);
       }
 
-      if (selectionCategoriesEnum.HasFlag(UserSettingOptions.DashboardLayout))
+      if (selectionCategoriesEnum.HasFlag(UserSettingOptions.DashboardGadgets))
       {
         TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, UserEmployeeBC>(
-          UserEmployeeBC.CustomFunction.CopyUserSettings, UserSettingOptions.DashboardLayout, fromUserId, assignedUserIds);
+          UserEmployeeBC.CustomFunction.CopyCategorySettings, UserSettingOptions.DashboardGadgets, fromUserId, assignedUserIds);
 
         // The dashboard layout text names gadgets by user-specific identifiers, so it is rewritten
         // per target after the server-side copy.
@@ -320,7 +320,7 @@ namespace LormeNix.Admin.UI.Services
       if (selectionCategoriesEnum.HasFlag(UserSettingOptions.FavoriteConnectionGroups))
       {
         TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, UserEmployeeBC>(
-        UserEmployeeBC.CustomFunction.CopyUserSettings, UserSettingOptions.FavoriteConnectionGroups, fromUserId, assignedUserIds);
+        UserEmployeeBC.CustomFunction.CopyCategorySettings, UserSettingOptions.FavoriteConnectionGroups, fromUserId, assignedUserIds);
       }
     }
 
@@ -430,7 +430,7 @@ namespace LormeNix.Admin.UI.Services
       // The source gadgets are read once and sorted by QueryModelId outside the loop, since they
       // are the same for every target user.
       var fromUserSelectedGadgets = ((IEnumerable<UserSelectedGadget>)TransactionManager.DefaultInstance.ExecuteCustomFunction(
-        UserSelectedGadgetBC.CustomFunction.GetUserSelectedGadgetEntities, typeof(UserSelectedGadget), fromUserId)).OrderBy(g => g.QueryModelId).ToList();
+        UserSelectedGadgetBC.CustomFunction.GetAllGadgetsByUserId, typeof(UserSelectedGadget), fromUserId)).OrderBy(g => g.QueryModelId).ToList();
 
       foreach (var userId in assignedUserIds)
       {
@@ -438,7 +438,7 @@ namespace LormeNix.Admin.UI.Services
         // for an earlier user would carry into the next one.
         toUserDashboardSettings.Layout = fromUserDashboardSettings.Layout;
         var toUserSelectedGadgets = ((IEnumerable<UserSelectedGadget>)TransactionManager.DefaultInstance.ExecuteCustomFunction(
-          UserSelectedGadgetBC.CustomFunction.GetUserSelectedGadgetEntities, typeof(UserSelectedGadget),userId)).OrderBy(g => g.QueryModelId).ToList();
+          UserSelectedGadgetBC.CustomFunction.GetAllGadgetsByUserId, typeof(UserSelectedGadget),userId)).OrderBy(g => g.QueryModelId).ToList();
 
         // Gadgets are paired by QueryModelId, not position, so a target with fewer or differently
         // ordered gadgets still maps correctly; with duplicate query models the first match always

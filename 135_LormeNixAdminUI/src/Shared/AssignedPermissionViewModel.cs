@@ -583,7 +583,7 @@ namespace LormeNix.Admin.UI.Shared
 							else
 							{
 								MessageBoxEx.ShowWarningMessage(Resource.Permission_MaintenanceMode_CanNotRemove, String.Empty,
-									MessageBoxEx.MessageBoxExButton.Ok);
+									MessageBoxEx.MessageBoxExButton.OK);
 								return;
 							}
 						}

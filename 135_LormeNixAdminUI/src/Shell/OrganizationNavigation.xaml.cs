@@ -40,7 +40,7 @@ namespace LormeNix.Admin.UI.Shell
             {
                 LormeNix.Common.UI.Navigation.NavigationItem navItem = element.DataContext as LormeNix.Common.UI.Navigation.NavigationItem;
                 if (null != navItem &&
-                    TierLevel.Level_1 == navItem.TheTierLevel)
+                    TierLevel.Tier1 == navItem.TheTierLevel)
                 {
                     // The tree's own generator only yields containers for root items, which is why
                     // this runs only for Level_1 entries.

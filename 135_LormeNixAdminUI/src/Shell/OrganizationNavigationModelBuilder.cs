@@ -162,7 +162,7 @@ namespace LormeNix.Admin.UI.Shell
         _navigationItems.Add(navigationItem);
       }
 
-      if (CheckSecurity(AdministrationPermission.PersonnelWrite))
+      if (CheckSecurity(AdministrationPermission.Personnel))
       {
         _navigationItems.Add(CreatePersonnelNode());
       }
@@ -170,12 +170,12 @@ namespace LormeNix.Admin.UI.Shell
       // The companies section is added without any permission check.
       _navigationItems.Add(CreateCompaniesNode());
 
-      if (CheckSecurity(AdministrationPermission.LaborWrite))
+      if (CheckSecurity(AdministrationPermission.Labor))
       {
         _navigationItems.Add(CreateLaborNode());
       }
 
-      if (CheckSecurity(AdministrationPermission.RuleBookWrite) &&
+      if (CheckSecurity(AdministrationPermission.RuleBook) &&
           !ManagementLiteHelper.IsHidden("RuleBook"))
       {
         _navigationItems.Add(CreateRuleBookNode());

@@ -62,7 +62,7 @@ namespace LormeNix.Admin.UI.Shell
             // the commands; later changes are not seen until a new view model is built.
             Facility homeFacility = _facilityManagerBC.GetHomeFacility();
             // True only when the current user holds the Create privilege for work assignments.
-            bool hasAssignmentsPermission = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementFunctionalArea.WorkAssignments).HasFlag(Privilege.Create);
+            bool hasAssignmentsPermission = SecurityLogicAPI.GetCurrentUserPrivilege(ProjectManagementFunctionalArea.Assignments).HasFlag(Privilege.Create);
 
             // This command can execute only with the Create privilege; its CanExecute value is
             // fixed for the view model's lifetime.

@@ -255,7 +255,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                         // Each employee may or may not be linked to a user. A null id means there
                         // is no user to refresh.
                         var userId = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, UserEmployeeBC>(
-                                UserEmployeeBC.CustomFunction.FetchUserIdForEmployee,
+                                UserEmployeeBC.CustomFunction.GetUserIdByEmployeeId,
                                 emp.Id);
                         if (userId != null)
                         {

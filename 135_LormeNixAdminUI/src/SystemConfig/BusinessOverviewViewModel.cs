@@ -167,7 +167,7 @@ namespace LormeNix.Admin.UI.SystemConfig
             _lockingInfo = new AdminLockingInfo(AdminLockingInfo.BusinessOverviewLockingId, _business);
             // None is always offered. Market and Region are added only when the business
             // qualifies, so the list has between one and three entries.
-            AvailableBusinessTypes = new List<BusinessType> { BusinessType.None };
+            AvailableBusinessTypes = new List<BusinessType> { BusinessType.Standard };
             if (_business.ValidToBeMarket())
             {
                 AvailableBusinessTypes.Add(BusinessType.Market);

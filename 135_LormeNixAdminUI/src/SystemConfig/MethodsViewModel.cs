@@ -407,7 +407,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                 {
                     case MethodProductCategories.CustomerService: category = EntityTypeUsageCategory.Service; break;
                     case MethodProductCategories.Piece: category = EntityTypeUsageCategory.Piece; break;
-                    case MethodProductCategories.Item: category = EntityTypeUsageCategory.Item; break;
+                    case MethodProductCategories.Items: category = EntityTypeUsageCategory.Item; break;
                     default: category = EntityTypeUsageCategory.None; break;
                 }
 
@@ -514,7 +514,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                 Mode = Mode.AddNew;
                 Method method = new()
                 {
-                    ProductCategory = MethodProductCategories.Item,
+                    ProductCategory = MethodProductCategories.Items,
                     IncludePly = false
                 };
 
@@ -578,10 +578,10 @@ namespace LormeNix.Admin.UI.SystemConfig
             {
                 case DataType.Double:
                 case DataType.Float:
-                case DataType.Integer:
+                case DataType.Int:
                 case DataType.Long:
                 case DataType.MaterialThickness:
-                case DataType.Short:
+                case DataType.Int16:
                     return true;
 
                 case DataType.UserDefinedField:

@@ -208,7 +208,7 @@ namespace LormeNix.Admin.UI.SystemConfig
             switch (_sortType)
             {
                 // Manual order is kept by the caller, so every pair compares as equal here.
-                case SortType.Manual:
+                case SortType.UserDefined:
                     return 0;
                 
                 case SortType.ByCreatedTime:
@@ -239,7 +239,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                     return CompareTreeLabelData(lhs, rhs, boType);
                 
                 case SortType.ByExternalRead:
-                case SortType.Manual:
+                case SortType.UserDefined:
                     return 0;
             }
 

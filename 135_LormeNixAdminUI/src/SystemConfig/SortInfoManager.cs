@@ -299,7 +299,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                     // with all of its children.
                     if (ot.ProjectDbId == projectDbId)
                     {
-                        sortInfoCollection.Add(SortInfoFactory.CreateSortInfo(ot, SortOwnerType.Transaction, projectId, projectDbId));
+                        sortInfoCollection.Add(SortInfoFactory.CreateSortInfo(ot, SortOwnerType.OrderTransaction, projectId, projectDbId));
                         sortInfoCollection.AddRange(CreateSortInfoForEntityAndChildren(projectId, ot.Structures.ToArray(),
                                                                                        sortType,
                                                                                        typeof(Structure), projectDbId));
@@ -458,7 +458,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                     type = SortOwnerType.DeliveryGroup;
                     break;
                 case GroupType.StructureBandingPack:
-                    type = SortOwnerType.StructureBandingPack;
+                    type = SortOwnerType.BandingPack;
                     break;
                 case GroupType.Production:
                     type = SortOwnerType.ProductionGroup;
@@ -604,7 +604,7 @@ namespace LormeNix.Admin.UI.SystemConfig
             {
                 foreach (var ot in entities.Cast<OrderTransaction>())
                 {
-                    sortHash.Add(SortInfoFactory.CreateSortInfo(ot, SortOwnerType.Transaction, projectId, projectDbId));
+                    sortHash.Add(SortInfoFactory.CreateSortInfo(ot, SortOwnerType.OrderTransaction, projectId, projectDbId));
 
                     CreateMissingSortInfoForEntityAndChildren(projectId, ot.Structures.ToArray(), sortType, typeof(Structure),
                                                               projectDbId, sortHash);

@@ -8,7 +8,5 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		Standard,
 		Market,
 		Region,
-		// The business overview's name (part 135) for a plain business.
-		None = Standard
 	}
 }

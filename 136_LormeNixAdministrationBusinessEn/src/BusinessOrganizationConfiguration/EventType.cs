@@ -10,9 +10,5 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		/// </summary>
 		ClearValues,
 		Report,
-		/// <summary>
-		/// ClearValues, under the name the scheduled event and its DAC read.
-		/// </summary>
-		Clear = ClearValues
 	}
 }

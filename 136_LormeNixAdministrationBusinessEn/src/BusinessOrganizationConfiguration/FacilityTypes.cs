@@ -18,7 +18,6 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
         // The kinds the facility screens (part 135) name: none, manufacturing under its other name, and
         // truss and panel facilities (an appended bit).
         None = 0,
-        ManufacturingFacility = Manufacturing,
         TrussAndPanel = 0x10,
         LormeNix = 32,
         Manufacture = 64,

@@ -54,7 +54,6 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
         // The options the production trigger screens (part 135) name: none, the mapped calendars under
         // their name, and the child levels with none above (appended bits).
         None = 0,
-        MappedCalendarsOnly = OnlyProcessMappedCalendars,
         ProjectChildLevel = 0x1 << 9,
         OrderChildLevel = 0x1 << 10,
         SalesAgreementChildLevel = 0x1 << 11,

@@ -35,13 +35,5 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
 		/// The structure category trigger type.
 		/// </summary>
 		StructureCategoryTrigger,
-		// The names the admin screens (part 135) read for the values above.
-		TrackingPoint = TrackingPointTrigger,
-		OrderStatus = OrderTransactionStatusTrigger,
-		SchedulingUnit = SchedulingUnitsTrigger,
-		GroupType = GroupTypeTrigger,
-		Data = DataTrigger,
-		Audit = AuditTrigger,
-		StructureCategory = StructureCategoryTrigger
 	}
 }

@@ -95,7 +95,7 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
                     // ActionConfiguration.
                     switch (_eventType)
                     {
-                        case EventType.Clear:
+                        case EventType.ClearValues:
                             OnPropertyChanged(() => ClearAction);
                             break;
                         case EventType.Report:
@@ -171,7 +171,7 @@ namespace LormeNix.Administration.BusinessEntities.BusinessOrganizationConfigura
             // Event types other than Clear and Report leave the existing configuration unchanged.
             switch (_eventType)
             {
-                case EventType.Clear:
+                case EventType.ClearValues:
                     {
                         ActionConfiguration = new ClearAction();
                     }

@@ -42,8 +42,5 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 		NumericRange,
 		Ratio,
 		SpecificValues,
-		Alpha = String,
-		Number = Numeric,
-		SelectionList = Selection
 	}
 }

@@ -23,8 +23,5 @@ namespace LormeNix.Administration.BusinessEntities.Calculations
 		/// Column Axis Type
 		/// </summary>
 		Column,
-		// The names the matrix screens (part 135) read for the axes above.
-		Columns = Column,
-		Rows = Row
 	}
 }

@@ -10,11 +10,6 @@ namespace LormeNix.Administration.BusinessEntities.Integration
 		/// </summary>
 		All,
 		/// <summary>
-		/// All the children, with no selection among them: the name the import pattern's settings
-		/// (part 150) read.
-		/// </summary>
-		NoChildrenSelection = All,
-		/// <summary>
 		/// Exclude the selected children.
 		/// </summary>
 		ExcludeSelected,

@@ -29,8 +29,5 @@ namespace LormeNix.Administration.BusinessEntities.MaterialsLaborCostingConfigur
 		/// Divide
 		/// </summary>
 		Divide,
-		// The names the admin screens (part 135) read for the values above.
-		Multiplication = Multiply,
-		Division = Divide
 	}
 }

@@ -15,11 +15,6 @@ namespace LormeNix.Administration.BusinessEntities.ProductServices
 		// The unit systems a service's import and export (part 182) maps, as the exchange enum has them; appended.
 		English,
 		Metric,
-		// The names the export (part 182) reads for a service counted by quantity and one counted by the hour.
-		Quantity = PerOccurrence,
-		Hours = PerHour,
-		// The name the service screens (part 182) read; only the case differs.
-		HOURS = Hours
 	}
 
 	/// <summary>

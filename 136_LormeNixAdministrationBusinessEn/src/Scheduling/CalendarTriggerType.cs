@@ -22,12 +22,6 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
 		/// </summary>
 		Estimated = 3,
 		// The names the admin screens (part 135) read for the values above (the to-do list, schedule, completion and planned triggers).
-		AppearsOnToDoList = AvailableForSchedulingTrigger,
-		ToDoList = AvailableForSchedulingTrigger,
-		AppearsOnSchedule = ScheduleTrigger,
-		ScheduledWorkOrder = ScheduleTrigger,
-		CompletedWorkOrder = CompletedTrigger,
-		PlannedSchedule = Estimated,
 		SequenceId
 	}
 }

@@ -72,8 +72,5 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
 		PricingTypes,
 		WIPStockDetail,
 		WorkStationWithFormula,
-		BoardFeet = BoardFoot,
-		LinearFeet = LinearFoot,
-		Pieces = LumberPieces
 	}
 }

@@ -17,7 +17,5 @@ namespace LormeNix.Administration.BusinessEntities.SecurityLogic
 		OTStatuses,
 		TrackingPoints,
 		UserDefinedFields,
-		// The name the admin module (part 135) reads for the system admin area.
-		Admin = SystemAdmin
 	}
 }

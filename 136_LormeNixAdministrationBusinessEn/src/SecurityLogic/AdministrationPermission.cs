@@ -42,9 +42,6 @@ namespace LormeNix.Administration.BusinessEntities.SecurityLogic
 		StandardNotes = 49,
 		SystemConfiguration_AttachmentTask_Customer = 50,
 		SystemConfiguration_Attachment_Customer = 51,
-		PersonnelWrite = Personnel,
-		LaborWrite = Labor,
-		RuleBookWrite = RuleBook,
 		FusionSecurityPermission
 	}
 }

@@ -34,6 +34,5 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 		RefValueOnly,
 		// A project quote's scheme: its reference is built from the numbering of the status that last created a new reference (the tract screens, part 182); appended.
 		ProjectQuote,
-		KeepSequence = KeepSequenceNumberOnly
 	}
 }

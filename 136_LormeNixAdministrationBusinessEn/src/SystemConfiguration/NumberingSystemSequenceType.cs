@@ -20,7 +20,5 @@ namespace LormeNix.Administration.BusinessEntities.SystemConfiguration
 
 		// An alpha part then a numeric one, as a default numbering system (part 137) has; appended.
 		Sequence,
-		// The name the numbering system rules (part 135) give the non-numeric sequence.
-		Alpha = NonNumeric
 	}
 }

@@ -24,9 +24,5 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		/// the parent is still marked incomplete.
 		/// </summary>
 		ChildIncompleteParentIncomplete = 2,
-		// The tracking points screen's names (part 135) for its three choices.
-		NoChildOnCompleteParent = ChildCompleteParentComplete,
-		AddChildToCompleteParent = ChildIncompleteParentComplete,
-		AddChildToIncompleteParentAndCompleteParent = ChildIncompleteParentIncomplete		
 	}
 }

@@ -86,7 +86,6 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		[LocalizableDescription("EnumDescription_BusinessObjectType_None", typeof(Resource))]
 		None = 31,
 		// The levels the admin screens (part 135) name; appended. NotSet is no level.
-		NotSet = None,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_ActualsTransaction", typeof(Resource))]
 		ActualsTransaction = 32,
 		[LocalizableDescription("EnumDescription_BusinessObjectType_Assembly", typeof(Resource))]

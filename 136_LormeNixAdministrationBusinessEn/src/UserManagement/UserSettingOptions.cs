@@ -17,12 +17,6 @@ namespace LormeNix.Administration.BusinessEntities.UserManagement
         // The names the user settings screens (part 135) read: no category, the same categories under
         // their names, the two categories with none above (appended bits), and every category.
         None = 0,
-        WidgetSettings = DashboardGadgets,
-        DashboardLayout = DashboardGadgets,
-        ShortCutSettings = UserShortcuts,
-        MaterialPanelSettings = DefaultMaterialFields,
-        AddMaterialDialog = DefaultMaterialFields,
-        ReportTaskGallery = ReportPublicTaskGalleries,
         DefaultTheme = 64,
         FavoriteConnectionGroups = 128,
         UserSettings = AllSettings | DefaultTheme | FavoriteConnectionGroups

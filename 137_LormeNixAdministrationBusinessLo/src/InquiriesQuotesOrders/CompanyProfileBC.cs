@@ -173,8 +173,6 @@ namespace LormeNix.Administration.BusinessLogic.InquiriesQuotesOrders
             CheckCompanyProfileNameUnique,
             GetDefaultImportPatternInfo,
             GetCompanyProfilesByBlockId,
-            // The Management load test's (part 075) name for the same function.
-            CompanyProfilesByConfigurationBlockRelation = GetCompanyProfilesByBlockId
         }
         #endregion
 

@@ -24,10 +24,6 @@ namespace LormeNix.Administration.BusinessLogic.UserManagement
       GetUserIdByEmployeeId,
       GetDefaultUsersId,
       CopyCategorySettings,
-      // The names the admin screens (part 135) call these functions by.
-      CopyUserSettings = CopyCategorySettings,
-      FetchUserIdForEmployee = GetUserIdByEmployeeId,
-      GetExistingUserIdForPersonnelById = GetUserIdByEmployeeId,
     }
 
     #region Private attributes

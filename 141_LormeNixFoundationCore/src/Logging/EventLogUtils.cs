@@ -46,7 +46,6 @@ namespace LormeNix.Foundation.Core.Logging
         {
             General = 0,
             // The name the management integration writes its entries under: the general id.
-            LormeNixGenericEventID = General,
             LicenseClient = 1,
             MessengerService = 2
         }
@@ -54,8 +53,6 @@ namespace LormeNix.Foundation.Core.Logging
         public enum LormeNixEventCategory : short
         {
             General = 0,
-            // No category of its own: category 0, as General.
-            None = General
         }
     }
 }

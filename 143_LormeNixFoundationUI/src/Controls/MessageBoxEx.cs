@@ -94,13 +94,6 @@ namespace LormeNix.Foundation.UI.Controls
 			YesNoCancel = 14,
 			YesNo = 12,
 			RetryCancel = 18,
-			// The names the admin screens (part 135) read: OK under its other spelling, and the save
-			// question's three buttons (Yes to save, No to discard, Cancel).
-			Ok = OK,
-			OkCancel = OKCancel,
-			CancelDiscardSave = YesNoCancel,
-			// The name the model sync's save question (part 182) reads: Yes, No and Cancel.
-			TripleButton_YesNoCancel = YesNoCancel,
 			// A button that copies the messages (the gadgets' note errors, part 144); appended.
 			CopyToClipboard = 32,
 			OKCopyToClipboard = 33

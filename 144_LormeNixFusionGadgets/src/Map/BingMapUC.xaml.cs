@@ -644,7 +644,7 @@ namespace LormeNix.Fusion.Gadgets.Map
                     }.Converter.Convert(row.Field<double?>(column), null, "Medium", CultureInfo.InvariantCulture) as string;
                     break;
 
-                case DataType.Number:
+                case DataType.Numeric:
                     propertyValue = Convert.ToString(row.Field<object>(column));
                     break;
 

@@ -53,7 +53,7 @@ namespace LormeNix.Infrastructure.LogonComponent.Mi2000Password
 
       private static bool ExecutePluginMethod(string methodName, params object[] arguments)
       {
-         return PluginSurrogate.ExecutePluginMethod<bool, IUserTablePassword>(methodName, arguments, _assemblyFileName, PluginsManager.SearchFolder.Executable);
+         return PluginSurrogate.ExecutePluginMethod<bool, IUserTablePassword>(methodName, arguments, _assemblyFileName, PluginsManager.SearchFolder.Programs);
       }
 
       private static bool UseUserTableForValidationTask()

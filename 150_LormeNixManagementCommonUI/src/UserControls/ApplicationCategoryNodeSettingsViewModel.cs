@@ -604,7 +604,7 @@ namespace LormeNix.Management.Common.UI.UserControls
                 }
 
                 // Special dynamic entity types node setting.
-                this.CanChangeNodeSelection = _entityTypeSettingsNode.ChildrenSelectionType != ChildrenSelectionType.NoChildrenSelection;
+                this.CanChangeNodeSelection = _entityTypeSettingsNode.ChildrenSelectionType != ChildrenSelectionType.All;
 
                 // These two commands are created only for entity type and wall member nodes. For
                 // every other node type, ApplicationCategorySelectionOptionChangedCommand and
@@ -681,7 +681,7 @@ namespace LormeNix.Management.Common.UI.UserControls
                 SelectAll(true);
 
                 // Kept in step with the new selection type, as at construction.
-                CanChangeNodeSelection = _entityTypeSettingsNode.ChildrenSelectionType != ChildrenSelectionType.NoChildrenSelection;
+                CanChangeNodeSelection = _entityTypeSettingsNode.ChildrenSelectionType != ChildrenSelectionType.All;
             }
         }
         
@@ -715,7 +715,7 @@ namespace LormeNix.Management.Common.UI.UserControls
                 // other type saves a full rebuild, never the old entries merged with new ones.
                 _entityTypeSettingsNode.SelectedEntityTypeIds.Clear();
 
-                if (_entityTypeSettingsNode.ChildrenSelectionType != ChildrenSelectionType.NoChildrenSelection)
+                if (_entityTypeSettingsNode.ChildrenSelectionType != ChildrenSelectionType.All)
                 {
                     // Stored selections are read from each child's ImportTemplateNode.IsSelected,
                     // not from the display IsTicked flag that SelectAll sets. Ids are stored as

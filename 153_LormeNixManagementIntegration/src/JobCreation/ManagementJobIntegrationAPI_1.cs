@@ -292,7 +292,7 @@ namespace LormeNix.Management.Integration.JobCreation
                         case DataType.Boolean:
                             userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Boolean;
                             break;
-                        case DataType.Integer:
+                        case DataType.Int:
                             userDefined.UserDefinedFieldDataType = UserDefinedFieldDataType.Numeric;
                             break;
                         case DataType.PositiveInteger:

@@ -901,7 +901,7 @@ namespace LormeNix.Management.Integration.Metadata
                     case DataType.Percentage:
                         displayType = SearchDataFieldDisplayType.Percentage;
                         break;
-                    case DataType.Number:
+                    case DataType.Numeric:
                         displayType = SearchDataFieldDisplayType.Numeric;
                         break;
                     case DataType.Time:
@@ -1003,7 +1003,7 @@ namespace LormeNix.Management.Integration.Metadata
                 case DataType.Percentage:
                     displayType = SearchDataFieldDisplayType.Percentage;
                     break;
-                case DataType.Number:
+                case DataType.Numeric:
                     displayType = SearchDataFieldDisplayType.Numeric;
                     break;
                 case DataType.Text:

@@ -471,7 +471,7 @@ namespace LormeNix.Management.Integration.Production
 		public bool SetThirdPartyReference( long structureId, string referenceValue )
 		{
 			return TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<bool, ProductionBC>(
-				ProductionBC.CustomFunction.SetThirdPartyReference, structureId, referenceValue );
+				ProductionBC.CustomFunction.InsertThirdPartyReference, structureId, referenceValue );
 		}
 
 		public string GetThirdPartyCredentialsPath( Guid facilityId )
@@ -694,7 +694,7 @@ namespace LormeNix.Management.Integration.Production
 					{
 						foreach ( BrokenRule brokenRule in brokenRules )
 						{
-							EventLogUtils.WriteLormeNixEntry( brokenRule.ErrorMessage, EventLogEntryType.Error, EventLogUtils.LormeNixEventId.LormeNixGenericEventID, EventLogUtils.LormeNixEventCategory.None, null );
+							EventLogUtils.WriteLormeNixEntry( brokenRule.ErrorMessage, EventLogEntryType.Error, EventLogUtils.LormeNixEventId.General, EventLogUtils.LormeNixEventCategory.General, null );
 							clientErrors.Add( brokenRule.ErrorMessage );
 						}
 
@@ -706,7 +706,7 @@ namespace LormeNix.Management.Integration.Production
 			}
 			catch ( Exception ex )
 			{
-				EventLogUtils.WriteLormeNixEntry( ex.ToString( ), EventLogEntryType.Error, EventLogUtils.LormeNixEventId.LormeNixGenericEventID, EventLogUtils.LormeNixEventCategory.None, null );
+				EventLogUtils.WriteLormeNixEntry( ex.ToString( ), EventLogEntryType.Error, EventLogUtils.LormeNixEventId.General, EventLogUtils.LormeNixEventCategory.General, null );
 				clientErrors.Add( ex.ToString( ) );
 				setCalendarUnitsSucceeded = false;
 			}
@@ -1071,7 +1071,7 @@ namespace LormeNix.Management.Integration.Production
 			}
 			catch ( Exception ex )
 			{
-				EventLogUtils.WriteLormeNixEntry( ex.ToString( ), EventLogEntryType.Error, EventLogUtils.LormeNixEventId.LormeNixGenericEventID, EventLogUtils.LormeNixEventCategory.None, null );
+				EventLogUtils.WriteLormeNixEntry( ex.ToString( ), EventLogEntryType.Error, EventLogUtils.LormeNixEventId.General, EventLogUtils.LormeNixEventCategory.General, null );
 			}
 			finally
 			{
@@ -1262,7 +1262,7 @@ namespace LormeNix.Management.Integration.Production
 			}
 			catch ( Exception ex )
 			{
-				EventLogUtils.WriteLormeNixEntry( ex.ToString( ), EventLogEntryType.Error, EventLogUtils.LormeNixEventId.LormeNixGenericEventID, EventLogUtils.LormeNixEventCategory.None, null );
+				EventLogUtils.WriteLormeNixEntry( ex.ToString( ), EventLogEntryType.Error, EventLogUtils.LormeNixEventId.General, EventLogUtils.LormeNixEventCategory.General, null );
 				processSucceeded = false;
 			}
 

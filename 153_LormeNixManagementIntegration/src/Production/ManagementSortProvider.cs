@@ -1078,7 +1078,7 @@ namespace LormeNix.Management.Integration.Production
                 // Stop grouping when autoGroup Sequence numbers reach the permutaionValueOfLastSequenceNumber value.  
                 if ((NumberingSystemBC.GetPermutationOfAlphaNumericSequence(sequenceNumber) == permutaionValueOfLastSequenceNumber))
                 {
-                    LormeNix.Foundation.UI.Controls.MessageBoxEx.ShowWarningMessage(Resource.AutoGroup_MaxSequenceReached, LormeNix.Foundation.UI.Controls.MessageBoxEx.MessageBoxExButton.Ok);
+                    LormeNix.Foundation.UI.Controls.MessageBoxEx.ShowWarningMessage(Resource.AutoGroup_MaxSequenceReached, LormeNix.Foundation.UI.Controls.MessageBoxEx.MessageBoxExButton.OK);
                     break;
                 }                
             }

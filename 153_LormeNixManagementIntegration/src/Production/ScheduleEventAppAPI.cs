@@ -97,7 +97,7 @@ namespace LormeNix.Management.Integration.Production
                         RunReport(scheduleEventInfo.ReportAction.OutputSchemesId, scheduleEventInfo.FacilitiesId.Value);
                     }
                 }
-                else if(eventType == EventType.Clear)
+                else if(eventType == EventType.ClearValues)
                 {
                     foreach (ScheduledEvent scheduleEventInfo in scheduleEventInfoList)
                     {

@@ -12,9 +12,6 @@ namespace LormeNix.ManagementApp.Interfaces.Production
         [EnumMember] Design,
         [EnumMember] ActualsByBatch,
         [EnumMember] ActualsByTruss,
-        // The trigger screen's names (part 135): actuals by truss (member ids), and no type chosen.
-        ActualsByMemberId = ActualsByTruss,
-        None = Undefined,
         // The production job details handler (part 031) asks for the full export; appended (its own
         // value: after the aliases above it would take Design's).
         [EnumMember] Full = ActualsByTruss + 1

@@ -640,7 +640,7 @@ namespace LormeNix.Materials.API.Substitution
                 newIndex = materialList.MaterialList.IndexOf(nextSizeMaterial.Id);
                 if (newIndex < 0)
                 {
-                    fixity = new Fixity(FixityTypes.WidthMin, depth, width, depth, width + incrementValue);
+                    fixity = new Fixity(FixityTypes.MinWidth, depth, width, depth, width + incrementValue);
                     nextSizeMaterial = considerMaterialCollection.GetNextSize(considerMaterial, fixity, ConstantTable.SizeTolerance);
                     newIndex = materialList.MaterialList.IndexOf(nextSizeMaterial.Id);
                 }
@@ -701,7 +701,7 @@ namespace LormeNix.Materials.API.Substitution
                 ProductCostHandle productCost = validDate.ProductCostCollection[material.MaterialCategoryID][material.Id];
                 // Only materials costed by the Base method are considered. Others are skipped even
                 // if stocked.
-                if (productCost != null && productCost.CostingMethod == CostingMethod.Base)
+                if (productCost != null && productCost.CostingMethod == CostingMethod.Normal)
                 {
                     float baseConstraint;
                     LengthCostHandle appropriateLengthCost = MaterialCostLogic.GetMaterialLengthCostBaseMethod(length, usage, true, productCost.LengthCostCollection, false, out baseConstraint);

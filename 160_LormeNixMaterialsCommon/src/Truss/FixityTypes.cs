@@ -80,6 +80,5 @@ namespace LormeNix.Materials.Common.Truss
         FixOrient = FixFlatwise | FixEdgewise,
         // The combinations the materials API (part 159) matches substitutions by.
         WidthMaxDepthMax = MaxWidth | MaxDepth,
-        WidthMin = MinWidth,
 	}
 }

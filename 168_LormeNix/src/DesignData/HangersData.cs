@@ -185,17 +185,17 @@ namespace LormeNix.DesignData
 						// Any spacing setting other than End1, End2 or AllNonBearing falls back to
 						// NoWrappingOrSplit.
 						point.OddSpaceLoc = OddSpaceLocation.NoWrappingOrSplit;
-						if (connectionInfo.TrussSpacingSetting == OddSpacingEnum.End1)
+						if (connectionInfo.TrussSpacingSetting == OddSpacingEnum.Start)
 						{
-							point.OddSpaceLoc = OddSpaceLocation.Left;
+							point.OddSpaceLoc = OddSpaceLocation.OSL_START;
 						}
-						else if (connectionInfo.TrussSpacingSetting == OddSpacingEnum.End2)
+						else if (connectionInfo.TrussSpacingSetting == OddSpacingEnum.End)
 						{
-							point.OddSpaceLoc = OddSpaceLocation.Right;
+							point.OddSpaceLoc = OddSpaceLocation.OSL_END;
 						}
 						else if (connectionInfo.TrussSpacingSetting == OddSpacingEnum.AllNonBearing)
 						{
-							point.OddSpaceLoc = OddSpaceLocation.SplitAtCenter;
+							point.OddSpaceLoc = OddSpaceLocation.OSL_CENTER;
 						}
 						point.Spacing = connectionInfo.TrussSpacing;
 						// The counts are reset first, so a group with no load extents keeps zero

@@ -10,7 +10,5 @@ namespace LormeNix.Modifications
     {
         OnFlat,
         OnEdge,
-        // Part 167's name for an outlooker standing on edge.
-        VERTICAL = OnEdge
     }
 }

@@ -31,8 +31,8 @@ namespace LormeNix.Modifications
 
         private ProfAtticPointsList atticProfSegPoints;
 
-        private LormeNix.Defaults.FromDirectionEnum fromDirection = Defaults.FromDirectionEnum.FromLeft;
-        private LormeNix.Defaults.AtticMeasureToEnum measureTo = Defaults.AtticMeasureToEnum.AtCenterline;
+        private LormeNix.Defaults.FromDirectionEnum fromDirection = Defaults.FromDirectionEnum.Left;
+        private LormeNix.Defaults.AtticMeasureToEnum measureTo = Defaults.AtticMeasureToEnum.Center;
         private float fLocation = 0;
         private float collarTieButtCut = 0;
         private LormeNix.Defaults.AtticFloorTypeEnum floorType;
@@ -321,9 +321,9 @@ namespace LormeNix.Modifications
         {
             float offset = 0;
             // Any other direction or measure leaves offset at 0.
-            if (FromDirection == Defaults.FromDirectionEnum.FromLeft)
+            if (FromDirection == Defaults.FromDirectionEnum.Left)
             {
-                if (MeasureTo == Defaults.AtticMeasureToEnum.AtCenterline)
+                if (MeasureTo == Defaults.AtticMeasureToEnum.Center)
                 {
                     offset = (fLocation);
                 }
@@ -336,9 +336,9 @@ namespace LormeNix.Modifications
                     offset = (fLocation - fRoomWidth);
                 }
             }
-            else if (FromDirection == Defaults.FromDirectionEnum.FromRight)
+            else if (FromDirection == Defaults.FromDirectionEnum.Right)
             {
-                if (MeasureTo == Defaults.AtticMeasureToEnum.AtCenterline)
+                if (MeasureTo == Defaults.AtticMeasureToEnum.Center)
                 {
                     offset = (fSpan - fLocation);
                 }
@@ -368,9 +368,9 @@ namespace LormeNix.Modifications
         public void set_attic_rect(float fSpan, float fDefWallWidth, float fBottomWidth, float fCollarWidth)
         {
             float offset = 0;
-            if (FromDirection == Defaults.FromDirectionEnum.FromLeft)
+            if (FromDirection == Defaults.FromDirectionEnum.Left)
             {
-                if (MeasureTo == Defaults.AtticMeasureToEnum.AtCenterline)
+                if (MeasureTo == Defaults.AtticMeasureToEnum.Center)
                 {
                     offset = (fLocation);
                 }
@@ -383,9 +383,9 @@ namespace LormeNix.Modifications
                     offset = (fLocation - fRoomWidth);
                 }
             }
-            else if (FromDirection == Defaults.FromDirectionEnum.FromRight)
+            else if (FromDirection == Defaults.FromDirectionEnum.Right)
             {
-                if (MeasureTo == Defaults.AtticMeasureToEnum.AtCenterline)
+                if (MeasureTo == Defaults.AtticMeasureToEnum.Center)
                 {
                     offset = (fSpan - fLocation);
                 }
@@ -455,7 +455,7 @@ namespace LormeNix.Modifications
         public float GetCollarTieHeight(float fBottomWidth)
         {
             float height = 0;
-            if (FloorType == Defaults.AtticFloorTypeEnum.FloorTruss)
+            if (FloorType == Defaults.AtticFloorTypeEnum.FloorTrussEnum)
             {
                 height = FRoomHeight + FFloorTrussDepth;
             }

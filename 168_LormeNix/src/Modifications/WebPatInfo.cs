@@ -104,7 +104,7 @@ namespace LormeNix.Modifications
 
 		private int fixedDiagonalCount;
 
-		private FixedEndEnum fixedEnd = FixedEndEnum.UseRightSide;
+		private FixedEndEnum fixedEnd = FixedEndEnum.Right;
 
 		/// <summary>
 		/// Chase webs shorter than the min chase value are cut to squares at top and bottom of chase.
@@ -499,11 +499,11 @@ namespace LormeNix.Modifications
 		{
 			switch (pattern)
 			{
-				case WebPatternTypeEnum.Kweb:
+				case WebPatternTypeEnum.KWeb:
 				{
 					return FloorWebPattern.Kweb;					
 				}
-				case WebPatternTypeEnum.Posi:
+				case WebPatternTypeEnum.PosiStrut:
 				{
 					return FloorWebPattern.Posi;					
 				}
@@ -552,7 +552,7 @@ namespace LormeNix.Modifications
 		{
 			// When strongbacks are excluded, only UseStrongbacks is cleared; the spacing, block
 			// size and SBVertFromBC keep whatever values they already had.
-			if (properties.IncludeStrongback != IncludeStrongbackEnum.Exclude)
+			if (properties.IncludeStrongback != IncludeStrongbackEnum.None)
 			{
 				this.UseStrongbacks = true;
 				this.SBVertFromBC = (properties.IncludeStrongback == IncludeStrongbackEnum.FromBearingConditionAtEnd);
@@ -571,17 +571,17 @@ namespace LormeNix.Modifications
 		/// <param name="properties">IWoodWebbingZoneProperties object</param>
 		private void InitalizeStrongbacksAtChase(IWoodWebbingZoneProperties properties)
 		{
-			if (properties.IncludeStrongbackAtChase != IncludeStrongbackEnum.Exclude)
+			if (properties.IncludeStrongbackAtChase != IncludeStrongbackEnum.None)
 			{
 				// CenterChaseLineFromBegin counts as the left side but not as inside. RightOutside
 				// counts as inside but not as the left side.
 				this.LeftSideOfChase = 
-					(properties.StrongbackVerticalLocation == StrongbackVerticalLocationEnum.LeftOutside || 
+					(properties.StrongbackVerticalLocation == StrongbackVerticalLocationEnum.LeftAndOutside || 
 					properties.StrongbackVerticalLocation == StrongbackVerticalLocationEnum.CenterChaseLineFromBegin);
 
 				this.InsideOfChase = 
-					(properties.StrongbackVerticalLocation == StrongbackVerticalLocationEnum.LeftOutside || 
-					properties.StrongbackVerticalLocation == StrongbackVerticalLocationEnum.RightOutside);
+					(properties.StrongbackVerticalLocation == StrongbackVerticalLocationEnum.LeftAndOutside || 
+					properties.StrongbackVerticalLocation == StrongbackVerticalLocationEnum.RightAndOutside);
 			}
 		}
 
@@ -658,9 +658,9 @@ namespace LormeNix.Modifications
 			}
 			// The only valid values are UseRightSide and UseLeftSide; anything else becomes
 			// UseRightSide, the same as the field's own default.
-			if (this.fixedEnd != FixedEndEnum.UseRightSide && this.fixedEnd != FixedEndEnum.UseLeftSide)
+			if (this.fixedEnd != FixedEndEnum.Right && this.fixedEnd != FixedEndEnum.Left)
 			{
-				this.fixedEnd = FixedEndEnum.UseRightSide;
+				this.fixedEnd = FixedEndEnum.Right;
 			}
 		}
 		
@@ -696,7 +696,7 @@ namespace LormeNix.Modifications
 			if (this.Direction == FloorWebDirection.Right || this.Direction == FloorWebDirection.ChaseCentered || this.Direction == default(FloorWebDirection))
 				w.StartRight = this.StartLeft;
 			// FixedEnd always flips. Any value other than UseRightSide becomes UseRightSide.
-			w.FixedEnd				= this.FixedEnd == FixedEndEnum.UseRightSide ? FixedEndEnum.UseLeftSide : FixedEndEnum.UseRightSide;
+			w.FixedEnd				= this.FixedEnd == FixedEndEnum.Right ? FixedEndEnum.Left : FixedEndEnum.Right;
 			return w;
 		}
 

@@ -83,7 +83,7 @@ namespace LormeNix.Truss
 
 			// A general drop with no raking chord on either side switches on top chord point
 			// adjustment. Every other combination leaves it false.
-			if (DropTopState == DropTopOptions.DropTopAllGeneral
+			if (DropTopState == DropTopOptions.Yes
 				&& _leftRakingTopChordType == RakingTopChordTypes.None
 				&& _rightRakingTopChordType == RakingTopChordTypes.None)
 			{
@@ -118,8 +118,8 @@ namespace LormeNix.Truss
 					// The older boolean form is mapped onto the enum: true becomes
 					// DropTopAllGeneral and false becomes NotDropTop.
 					_dropTopState = dropTop
-						? DropTopOptions.DropTopAllGeneral
-						: DropTopOptions.NotDropTop;
+						? DropTopOptions.Yes
+						: DropTopOptions.No;
 				}
       }
 
@@ -312,7 +312,7 @@ namespace LormeNix.Truss
 
       // When neither object is a dropped chord, all the remaining values are ignored, and two
       // non-drop settings count as the same. AdjustTCPoints is never compared.
-      if (this.DropTopState != DropTopOptions.NotDropTop)
+      if (this.DropTopState != DropTopOptions.No)
 			{
 				// Float values are compared by testing whether their difference is near zero, so
 				// small rounding differences are tolerated.
@@ -367,7 +367,7 @@ namespace LormeNix.Truss
     {
       this._currentVersion = (byte)SerializedVersion.Current;
 
-      this._dropTopState = DropTopOptions.NotDropTop;
+      this._dropTopState = DropTopOptions.No;
 			// These are the defaults. Drop distance and outlooker depth are both 3.5, and each
 			// heel offset is 24 measured from the outside.
 			this._dropTopDistance = 3.5f;

@@ -51,12 +51,12 @@ namespace LormeNix.Truss {
             startLoc = 0;
             endLoc = 0;
             trussSpacing = 0.0f;
-            trussSpacingSetting = OddSpacingEnum.Left;
+            trussSpacingSetting = OddSpacingEnum.Start;
             trussSkewSetting = SkewEnum.Right;
             trussSkew = 0.0f;
             trussSlopeSetting = SlopeEnum.Horizontal;
             trussSlope = 0.0f;
-            trussSlopeUnits = SlopeUnitsEnum.RiseOver12;
+            trussSlopeUnits = SlopeUnitsEnum.Pitch;
             inventoryID = Guid.Empty;
             numPlies = 1;
             materialID = Guid.Empty;

@@ -510,7 +510,7 @@ namespace LormeNix.Truss
         /// </summary>
         public virtual void Initialize()
         {
-            this.HingeID = HingeFieldDetail.Unset;
+            this.HingeID = HingeFieldDetail.NONE_HFD;
             this.PrimaryMember = null;
             this.SecondaryMember = null;
             this.GapMember = null;

@@ -364,7 +364,7 @@ namespace LormeNix.Truss
 		/// </summary>
 		private void initialize()
 		{
-			_hingePlatedType = HingePlatedType.Standard;
+			_hingePlatedType = HingePlatedType.Symmetric;
 			_providedHeight = 0.0f;
 			_heightRepresentsTopStub = false;
 		  // A new hinge includes the overall height difference by default, which agrees with the

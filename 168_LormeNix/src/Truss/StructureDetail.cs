@@ -1294,7 +1294,7 @@ namespace LormeNix.Truss
 			}
 			// The additional bottom chord length and the firecut settings only count for a firecut
 			// end. The add-chord flag itself is compared for every end kind except a cut end.
-			if (data1.EndDetail == FloorEndDetailType.Firecut)
+			if (data1.EndDetail == FloorEndDetailType.FireCut)
 			{
 				if (data1.AddAdditionalBottomChord && !Tolerance.IsNearEqual(data1.AdditionalBottomChordLength, data2.AdditionalBottomChordLength))
 				{

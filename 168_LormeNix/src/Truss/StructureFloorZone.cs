@@ -52,7 +52,7 @@ namespace LormeNix.Truss
 
             fixedChaseWebbingDirection = FixedChaseWebbingDirectionEnum.Vertical;
             fixedDiagonalCount = 0;
-            fixedEnd = FixedEndEnum.LeftEnd;
+            fixedEnd = FixedEndEnum.Left;
             hybridWebbing = HybridWebbingOption.NearestPanel;
             addVertAtKwebDiagonal = false;
             squareCutShorterThan = 0.0f;
@@ -444,7 +444,7 @@ namespace LormeNix.Truss
 
             // Any value other than LeftEnd becomes LeftEnd. The loading constructor only ever
             // leaves LeftEnd or RightEnd, so this is an exact swap.
-            newZone.FixedEnd = (FixedEnd == FixedEndEnum.LeftEnd) ? FixedEndEnum.RightEnd : FixedEndEnum.LeftEnd;
+            newZone.FixedEnd = (FixedEnd == FixedEndEnum.Left) ? FixedEndEnum.Right : FixedEndEnum.Left;
 
             return newZone;
         }
@@ -484,10 +484,10 @@ namespace LormeNix.Truss
 
 
             // versioning...
-            if (fixedEnd != FixedEndEnum.LeftEnd &&
-                fixedEnd != FixedEndEnum.RightEnd)
+            if (fixedEnd != FixedEndEnum.Left &&
+                fixedEnd != FixedEndEnum.Right)
             {
-                fixedEnd = FixedEndEnum.LeftEnd;
+                fixedEnd = FixedEndEnum.Left;
             }
         }
 

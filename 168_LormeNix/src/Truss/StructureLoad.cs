@@ -124,34 +124,34 @@ namespace LormeNix.Truss
             // back to vertical.
             switch (loadAttribute.Dir)
             {
-                case DirectionEnum.DirNone:
+                case DirectionEnum.DIR_UNDEF:
                 case DirectionEnum.DirTop:
-                    this.loadDirection = LoadApplicationDirection.LoadApplicationDirection_Vertical;
+                    this.loadDirection = LoadApplicationDirection.Vertical;
                     break;
                 case DirectionEnum.DirTransLeft:
                 case DirectionEnum.DirTransRight:
-                    this.loadDirection = LoadApplicationDirection.LoadApplicationDirection_Horizontal;
+                    this.loadDirection = LoadApplicationDirection.Horizontal;
                     break;
                 case DirectionEnum.DirPerpLeft:
                 case DirectionEnum.DirPerpRight:
-                    this.loadDirection = LoadApplicationDirection.LoadApplicationDirection_Perpendicular_To_Chord;
+                    this.loadDirection = LoadApplicationDirection.Normal;
                     break;
-                case DirectionEnum.DirParallelLeft:
-                case DirectionEnum.DirParallelRight:
-                    this.loadDirection = LoadApplicationDirection.LoadApplicationDirection_Parallel_To_Chord;
+                case DirectionEnum.P_LEFT:
+                case DirectionEnum.P_RIGHT:
+                    this.loadDirection = LoadApplicationDirection.Tractor;
                     break;
                 default:
-                    this.loadDirection = LoadApplicationDirection.LoadApplicationDirection_Vertical;
+                    this.loadDirection = LoadApplicationDirection.Vertical;
                     break;
             }
             // An unlisted chord name gives the enum's default chord.
             switch(loadAttribute.ChordName)
             {
                 case ChordType.CurrentTop:
-                    this.LoadedChord = ChordTypes.Top_Chord;
+                    this.LoadedChord = ChordTypes.TopChord;
                     break;
                 case ChordType.CurrentBottom:
-                    this.LoadedChord = ChordTypes.Bottom_Chord;
+                    this.LoadedChord = ChordTypes.BottomChord;
                     break;
                 case ChordType.CurrentWeb:
                     this.LoadedChord = ChordTypes.Web;
@@ -201,10 +201,10 @@ namespace LormeNix.Truss
             // fall back to Snow, CustomVertical1Top or CustomHorizontal1Top.
             switch(loadAttribute.LoadSet)
             {
-                case LoadSetEnum.LoadSetNone:
+                case LoadSetEnum.LS_UNDEFINED:
                     typeLoad = LoadCaseComponent.lcNone;
                     break;
-                case LoadSetEnum.LoadSetDeadLoad:
+                case LoadSetEnum.DEAD:
                     typeLoad = LoadCaseComponent.DeadLoad;
                     break;
                 case LoadSetEnum.LoadSetInsuranceOrQualityControl:
@@ -226,7 +226,7 @@ namespace LormeNix.Truss
                             typeLoad = LoadCaseComponent.SnowOther;
                             break;
                         case LoadSubSetEnum.LoadSubSetSnowDrift:
-                            typeLoad = LoadCaseComponent.SnowDrift;
+                            typeLoad = LoadCaseComponent.Snow_Drift;
                             break;
                         case LoadSubSetEnum.LoadSubSetSnowSlippery:
                             typeLoad = LoadCaseComponent.SnowSlipperyUnbalanced;
@@ -873,15 +873,15 @@ namespace LormeNix.Truss
             {
                 case LoadSetEnum.LoadSetCustomOnly:
                 case LoadSetEnum.LoadSetCustomMemberAxial:
-                    return (userLoadTypeContextInfo.LoadDirection == LoadApplicationDirection.LoadApplicationDirection_Vertical);
+                    return (userLoadTypeContextInfo.LoadDirection == LoadApplicationDirection.Vertical);
 
                 case LoadSetEnum.LoadSetCustomHorizontalOnly:
                 case LoadSetEnum.LoadSetCustomVerticalOnly:
                     // Uniformly distributed custom horizontal or vertical loads are valid only
                     // with a vertical direction. Other distributions are valid in any direction.
-                    if (userLoadTypeContextInfo.LoadDistributionType == LoadDistributionType.UniformlyDistributed)
+                    if (userLoadTypeContextInfo.LoadDistributionType == LoadDistributionType.LineLoad)
                     {
-                        return (userLoadTypeContextInfo.LoadDirection == LoadApplicationDirection.LoadApplicationDirection_Vertical);
+                        return (userLoadTypeContextInfo.LoadDirection == LoadApplicationDirection.Vertical);
                     }
                     return true;
                 default:
@@ -1035,7 +1035,7 @@ namespace LormeNix.Truss
             foreach (StructureLoad load in loads)
             {
                 if (load.TypeLoad == LoadCaseComponent.Snow ||
-                    load.TypeLoad == LoadCaseComponent.SnowDrift ||
+                    load.TypeLoad == LoadCaseComponent.Snow_Drift ||
                     load.TypeLoad == LoadCaseComponent.SnowUnbalanced ||
                     load.TypeLoad == LoadCaseComponent.SnowSlipperyUnbalanced ||
                     load.TypeLoad == LoadCaseComponent.SnowDrought)

@@ -309,7 +309,7 @@ namespace LormeNix.Truss
         return false;
       // Stacked bottom chord length and material only matter when a stacked type is set; with
       // NONE, differences in them are ignored.
-      if (stackedBCType != MechZoneStackedBCType.NONE)
+      if (stackedBCType != MechZoneStackedBCType.No_StackedBC)
       {
         if (!Tolerance.IsNearEqual(stackedBCLength, compare.StackedBCLength))
           return false;
@@ -343,7 +343,7 @@ namespace LormeNix.Truss
       float centerline = AdjCenterLineLocation(offset);
 
       // Create AC Loading
-      if (acLoadingType != MechZoneACLoadType.NONE)
+      if (acLoadingType != MechZoneACLoadType.None)
       {
         // The AC centerline is measured from the zone's left edge. For example, centerline 120,
         // width 48 and AC_CenterlineLocation 24 give 120 - 24 + 24 = 120, so with the 5 inch
@@ -351,7 +351,7 @@ namespace LormeNix.Truss
         float acCenterline = centerline - (width / 2.0f) + ac_CenterLineLocation;
         // With no user width, the two AC points are spaced 5 inches apart, converted to internal
         // length units.
-        float adjacentDistance = ACLoadingType == MechZoneACLoadType.USERDEFINED ? ac_Userwidth : (float)5.0.ConvertToInternal(LengthMeasurementUnit.Inch);
+        float adjacentDistance = ACLoadingType == MechZoneACLoadType.UserDefined ? ac_Userwidth : (float)5.0.ConvertToInternal(LengthMeasurementUnit.Inch);
         loads.AddLoad(GetACLoad(acCenterline - adjacentDistance / 2));
         loads.AddLoad(GetACLoad(acCenterline + adjacentDistance / 2));
       }
@@ -406,7 +406,7 @@ namespace LormeNix.Truss
         stackedBCType != compare.StackedBCType)
         return true;
 
-      if (stackedBCType != MechZoneStackedBCType.NONE)
+      if (stackedBCType != MechZoneStackedBCType.No_StackedBC)
       {
         if (!stackedBCMaterial.AreSame(compare.StackedBCMaterial as StructureTrussMemberMaterial))
           return true;
@@ -423,11 +423,11 @@ namespace LormeNix.Truss
     {
       if (acLoadingType != compare.ACLoadingType)
         return false;
-      if (acLoadingType != MechZoneACLoadType.NONE)
+      if (acLoadingType != MechZoneACLoadType.None)
       {
         if (!Tolerance.IsNearEqual(ac_CenterLineLocation, compare.AC_CenterlineLocation))
           return false;
-        if (acLoadingType == MechZoneACLoadType.USERDEFINED)
+        if (acLoadingType == MechZoneACLoadType.UserDefined)
         {
           if (!Tolerance.IsNearEqual(ac_UserLoad, compare.AC_UserLoad) ||
               !Tolerance.IsNearEqual(ac_Userwidth, compare.AC_UserWidth))
@@ -512,7 +512,7 @@ namespace LormeNix.Truss
         // Any enum value not listed falls through to NONE and produces a zero load instead of
         // throwing.
         default:
-        case MechZoneACLoadType.NONE:
+        case MechZoneACLoadType.None:
           definition.Val1 = 0;
           break;
         case MechZoneACLoadType.TN:
@@ -524,7 +524,7 @@ namespace LormeNix.Truss
         case MechZoneACLoadType.COPPERMAX:
           definition.Val1 = -100;
           break;
-        case MechZoneACLoadType.USERDEFINED:
+        case MechZoneACLoadType.UserDefined:
           // The user load is split across the two point loads so their sum equals AC_UserLoad;
           // each fixed type puts its full value on each point, so TN totals -120 over the pair.
           definition.Val1 = -ac_UserLoad / 2;
@@ -554,7 +554,7 @@ namespace LormeNix.Truss
 
       return new StructureLoad(definition)
       {
-        TypeLoad = LoadCaseComponent.LIVE,
+        TypeLoad = LoadCaseComponent.Live,
         LoadOrigin = LoadOrigin.MZONE_ENGINE,
         WebLoadSupportSegment = CreateWebLoadSupportSegment(),
         TrussUserLoadInfo = CreateUserLoadInfo(),
@@ -601,7 +601,7 @@ namespace LormeNix.Truss
         Origin = LoadAttribOriginEnum.INCHES,
         Projected = false,
         Distrib = LoadDistribEnum.UDL,
-        Dir = DirectionEnum.DOWN,
+        Dir = DirectionEnum.G_DOWN,
         PosDir = PosDirecEnum.DEF_POS,
         LoadSet = LoadSetEnum.SLSET,
         LoadSubSet = LoadSubSetEnum.DEAD,
@@ -623,8 +623,8 @@ namespace LormeNix.Truss
       // connection.
       return new StructureTrussUserLoadInfo 
         { 
-          LoadFace = LoadFaces.TOPCHORD, 
-          AppliedLoadCase = AppliedLoadCases.ALL_CASES, 
+          LoadFace = LoadFaces.TopEdge, 
+          AppliedLoadCase = AppliedLoadCases.AllLoadCases, 
           LoadSourceId = Guid.Empty, 
           ConnectionInfo = null 
         };
@@ -636,14 +636,14 @@ namespace LormeNix.Truss
     /// </summary>
     public ChordType GetChordType()
     {
-      if (ac_AppliedLocation == MechZoneACAppliedLocation.TOP_CHORD)
-        return ChordType.Top;
-      else if (ac_AppliedLocation == MechZoneACAppliedLocation.BOTTOM_CHORD)
-        return ChordType.Bottom;
+      if (ac_AppliedLocation == MechZoneACAppliedLocation.TopChord)
+        return ChordType.CT_TOP_CHORD;
+      else if (ac_AppliedLocation == MechZoneACAppliedLocation.BottomChord)
+        return ChordType.CT_BOT_CHORD;
       else if ((collarTieSegment != null) && (collarTieSegment.Length > Tolerance.Inch))
         return ChordType.CollarTie;
 
-      return ChordType.Top;
+      return ChordType.CT_TOP_CHORD;
     }
 
     void Initialize()
@@ -653,24 +653,24 @@ namespace LormeNix.Truss
       height = 0.0f;
       // By default a collar tie is added, the zone is uninhabitable and AC loads go to the bottom
       // chord.
-      collarTieOption = MechZoneCollarTieOption.ADD;
+      collarTieOption = MechZoneCollarTieOption.Yes;
       collarTieButtCutt = 0.0f;
       collarTieSegment = null;
-      stackedBCType = MechZoneStackedBCType.NONE;
+      stackedBCType = MechZoneStackedBCType.No_StackedBC;
       stackedBCLength = 0.0f;
       stackedBCMaterial = null;
       maintainWebs = false;
       uninhabitable = true;
       floorLiveLoad = 0.0f;
       floorDeadLoad = 0.0f;
-      acLoadingType = MechZoneACLoadType.NONE;
+      acLoadingType = MechZoneACLoadType.None;
       ac_CenterLineLocation = 0.0f;
       ac_UserLoad = 0.0f;
       ac_Userwidth = 0.0f;
       designMethod = MechZoneDesignMethod.Pitch;
       centerLineLocation = 0.0f;
       deckingThickness = 0.0f;
-      ac_AppliedLocation = MechZoneACAppliedLocation.BOTTOM_CHORD;
+      ac_AppliedLocation = MechZoneACAppliedLocation.BottomChord;
       id = System.Guid.Empty;
       lowerThresholdHeight = 0.0f;
       lowerThresholdOffset = 0.0f;

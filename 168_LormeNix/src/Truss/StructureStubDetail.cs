@@ -157,7 +157,7 @@ namespace LormeNix.Truss
 		/// </summary>
 		public StructureStubDetail(bool useFlatLength, float distance,Point2D replacePoint0,Point2D replacePoint1,Point2D interPoint)
 		{
-			stubType = StubTypeEnum.TrussTopTC;
+			stubType = StubTypeEnum.Top;
 			stubDistance = distance;
 			maintainOverhangs = false;
 			maintainSeatCut = false;
@@ -194,7 +194,7 @@ namespace LormeNix.Truss
 		{
 			get
 			{
-				return StubEndMethodEnum.Distance;
+				return StubEndMethodEnum.StubDistance;
 			}
 		}
 
@@ -308,7 +308,7 @@ namespace LormeNix.Truss
 		{
 			get
 			{
-				if ( stubType == StubTypeEnum.TrussTopTC )
+				if ( stubType == StubTypeEnum.Top )
 				{
 					return 0.0f;
 				}
@@ -382,7 +382,7 @@ namespace LormeNix.Truss
 		{
 			get
 			{
-				return stubType == StubTypeEnum.TrussLeftEnd;
+				return stubType == StubTypeEnum.LeftEnd;
 			}
 		}
 
@@ -390,7 +390,7 @@ namespace LormeNix.Truss
 		{
 			get
 			{
-				return stubType == StubTypeEnum.TrussRightEnd;
+				return stubType == StubTypeEnum.RightEnd;
 			}
 		}
 
@@ -436,7 +436,7 @@ namespace LormeNix.Truss
 		{
 			get
 			{
-				return stubType == StubTypeEnum.TrussTopTC;
+				return stubType == StubTypeEnum.Top;
 			}
 		}
 
@@ -492,18 +492,18 @@ namespace LormeNix.Truss
 
 		public void ReverseLeftRight()
 		{
-			if ( stubType == StubTypeEnum.TrussLeftEnd )
+			if ( stubType == StubTypeEnum.LeftEnd )
 			{
 
-				stubType = StubTypeEnum.TrussRightEnd;
+				stubType = StubTypeEnum.RightEnd;
 			}
-			else if ( stubType == StubTypeEnum.TrussRightEnd)
+			else if ( stubType == StubTypeEnum.RightEnd)
 			{
-				stubType = StubTypeEnum.TrussLeftEnd;
+				stubType = StubTypeEnum.LeftEnd;
 			}
 			// Checked after the type swap. Top-chord stubs keep their offsets, and end stubs have
 			// the X of every offset point negated to mirror them about the vertical axis.
-			if ( stubType != StubTypeEnum.TrussTopTC )
+			if ( stubType != StubTypeEnum.Top )
 			{
 				this.offsetTCPoint.X = -this.offsetTCPoint.X;
 				this.offsetBCPoint.X = -this.offsetBCPoint.X;

@@ -69,8 +69,8 @@ namespace LormeNix.Truss
             // they expect it to be set on both areas being compared.
             this.fakeOutlooker = new StructureFakeOutlooker(truss);
             this.louverType = LouverType.None;
-            this.louverTriangularMethod = LouverTriangularDefinition.SpecifyHorizontalLength;
-            this.louverJustification = LouverJustification.Centered;
+            this.louverTriangularMethod = LouverTriangularDefinition.Width;
+            this.louverJustification = LouverJustification.Center;
             this.louverHorizontalOffset = 0;
             this.louverWidth = (float)Constants.Length.Inch * 48.0f;
             this.louverTriangularHeight = (float)Constants.Length.Inch * 12.0f;
@@ -131,8 +131,8 @@ namespace LormeNix.Truss
             // be assigned first.
             this.fakeOutlooker = null;
             this.louverType = LouverType.None;
-            this.louverTriangularMethod = LouverTriangularDefinition.SpecifyHorizontalLength;
-            this.louverJustification = LouverJustification.Centered;
+            this.louverTriangularMethod = LouverTriangularDefinition.Width;
+            this.louverJustification = LouverJustification.Center;
             this.louverHorizontalOffset = 0.0f;
             this.louverWidth = 0.0f;
             this.louverTriangularHeight = 0.0f;
@@ -1987,7 +1987,7 @@ namespace LormeNix.Truss
                     return false;
                 }
             }
-            else if (this.SpacingMethod == SpacingMethod.SpecifyStart)
+            else if (this.SpacingMethod == SpacingMethod.SpecifiedStartLocation)
             {
                 if (Tolerance.Compare(this.SpecifiedStart, checkInfillarea.SpecifiedStart, Tolerance.Distance) != 0)
                 {

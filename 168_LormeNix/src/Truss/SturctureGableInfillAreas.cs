@@ -391,13 +391,13 @@ namespace LormeNix.Truss
                 fia.FillerLeftExtension = fia.FillerRightExtension;
                 fia.FillerRightExtension = tmp;
 
-                if (fia.SpacingMethod == SpacingMethod.Left)
+                if (fia.SpacingMethod == SpacingMethod.LeftToRight)
                 {
-                    fia.SpacingMethod = SpacingMethod.Right;
+                    fia.SpacingMethod = SpacingMethod.RightToLeft;
                 }
-                else if (fia.SpacingMethod == SpacingMethod.Right)
+                else if (fia.SpacingMethod == SpacingMethod.RightToLeft)
                 {
-                    fia.SpacingMethod = SpacingMethod.Left;
+                    fia.SpacingMethod = SpacingMethod.LeftToRight;
                 }
 
                 if (fia.SheathArea == SheathArea.Left)

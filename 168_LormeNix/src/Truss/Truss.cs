@@ -640,7 +640,7 @@ namespace LormeNix.Truss
 				// Pieces.ExternalConnections has been replaced by the condition's connections.
 				designCondition.ConditionResults.ReconnectMembers(Pieces.Members);
 				designCondition.ConditionResults.LoadBracingData(Pieces.Members, Information);
-				Defaults.HeelOptions.SolveHeels = HeelSolveOption.Full;
+				Defaults.HeelOptions.SolveHeels = HeelSolveOption.SolveBoth;
 				_currentlyAppliedConditionIndex = FindConditionIndex(designCondition);
 			}
 
@@ -828,9 +828,9 @@ namespace LormeNix.Truss
 			// A descriptive truss must have its quantity controlled by the model. The model
 			// quantity is then taken from StructureInformation.
 			if (structureInformation.DescriptiveTruss &&
-					Defaults.Basics.QuantityControl != Basics.QuantityCalculation.Model)
+					Defaults.Basics.QuantityControl != Basics.QuantityCalculation.Modeled)
 			{
-				Defaults.Basics.QuantityControl = Basics.QuantityCalculation.Model;
+				Defaults.Basics.QuantityControl = Basics.QuantityCalculation.Modeled;
 				Defaults.Basics.ModelQuantity = StructureInformation.Quantity;
 			}
 		}

@@ -2066,7 +2066,7 @@ namespace LormeNix.Production.Output.XML
                         if (side.IsHorizontal(Tolerance.Distance) && memberPolygon.IsLineIntersectingOrInsideButNotOn(side, Tolerance.Distance))
                         {
                             // Set the reference segment pointing from left to right
-                            side.SetDirection(LineSeg.Direction.LeftToRight);
+                            side.SetDirection(LineSeg.Direction.RightAboveToLeftBelow);
                             var topOfAssemblyMemberPolygon = memberPolygon.Points.Min(p => p.Y);
                             var topOfPanelPolygon = polyRib.Points.Min(p => p.Y);
                             bool viewReversed = false;
@@ -2089,7 +2089,7 @@ namespace LormeNix.Production.Output.XML
                             }
                             var segmentOutput = polyRib.Side(segmentIndex);
                             // Set the reference segment pointing from left to right
-                            segmentOutput.SetDirection(LineSeg.Direction.LeftToRight);
+                            segmentOutput.SetDirection(LineSeg.Direction.RightAboveToLeftBelow);
                             return (segmentOutput, viewReversed);
                         }
                     }

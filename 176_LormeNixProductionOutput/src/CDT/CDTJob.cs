@@ -55,7 +55,7 @@ namespace LormeNix.Production.Output.CDT
 
             // When the conversion fails, the header, panel, stacking data and framing stations
             // stay unset. Only the plate lists may be filled.
-            if (validator.ConvertResult != ConvertResult.SUCCESS)
+            if (validator.ConvertResult != ConvertResult.Success)
                 return;
 
             // The highest top plate edge among all top plates is handed to the file header.
@@ -105,7 +105,7 @@ namespace LormeNix.Production.Output.CDT
                 panelRecord = CDTHelper.ConvertFloorToCDTDirection(panelRecord as OutputFloorPanelRecord);
             }
 
-            if (validator.ConvertResult != ConvertResult.SUCCESS)
+            if (validator.ConvertResult != ConvertResult.Success)
                 return;
 
             _fileHeader = new CDTFileHeader(panelRecord, designSoftware, _scheme);

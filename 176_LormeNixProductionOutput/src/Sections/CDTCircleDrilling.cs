@@ -25,7 +25,7 @@ namespace LormeNix.Production.Output.Sections
 		{
 			// The segment direction is fixed first so that start and end keep the same order for
 			// every hole.
-			memberIntersectSeg.SetDirection(LineSeg.Direction.StartThenEnd);
+			memberIntersectSeg.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
 			// The spacing offset shifts only X; Y and Z are not offset.
 			_startX = CDTHelper.CreateValue(memberIntersectSeg.StartPoint.X, scheme) + spacingValue;
 			_startY = CDTHelper.CreateValue(memberIntersectSeg.StartPoint.Y, scheme);

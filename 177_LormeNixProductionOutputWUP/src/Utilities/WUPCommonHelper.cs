@@ -423,7 +423,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             {
                 side = platePolygon.Side(platePolygon.iIndexStartOfSideOppLongest());
             }
-            side.SetDirection(LineSeg.Direction.LeftToRight);
+            side.SetDirection(LineSeg.Direction.RightAboveToLeftBelow);
             return side;
         }
 
@@ -440,7 +440,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
             {
                 side = platePolygon.Side(platePolygon.iIndexStartOfSideOppLongest());
             }
-            side.SetDirection(LineSeg.Direction.LeftToRight);
+            side.SetDirection(LineSeg.Direction.RightAboveToLeftBelow);
             return side;
         }
 

@@ -1184,7 +1184,7 @@ namespace LormeNix.Production.Output.WUP.Utilities
                     }
 
                     break;
-                case LineSeg.Direction.LeftToRight:
+                case LineSeg.Direction.RightAboveToLeftBelow:
                     if (lineSeg.EndPoint.X - lineSeg.StartPoint.X > Tolerance.Distance)
                     {
                         lineSeg.SwapEnds();

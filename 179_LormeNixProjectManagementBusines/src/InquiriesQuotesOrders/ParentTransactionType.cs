@@ -17,7 +17,5 @@ namespace LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders
         TractQuote,
         UnitPrice,
         Version,
-        // The name the projects controller (part 182) reads for a version of a transaction.
-        VersionTransaction = Version
     }
 }

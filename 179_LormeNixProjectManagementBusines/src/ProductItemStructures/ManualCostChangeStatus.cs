@@ -25,6 +25,5 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         Measures = 256,
         None = 0,
         TransactionLaborCostChange = 1024,
-        Unchanged = None
     }
 }

@@ -22,13 +22,5 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         /// from the transaction's).
         /// 
         Structure = 3,
-        /// 
-        /// The win/loss dialog's name for a structure not yet decided (as None).
-        /// 
-        Undecided = None,
-        /// 
-        /// The win/loss dialog's name for a structure the customer accepted (as Won).
-        /// 
-        PositiveWin = Won
     }
 }

@@ -145,7 +145,5 @@ namespace LormeNix.ProjectManagement.BusinessEntities.SecurityLogic
     {
         Assignments = 0,
         Projects = 1,
-        // The name the system administration tab (part 135) reads.
-        WorkAssignments = Assignments
     }
 }

@@ -31,7 +31,5 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Sorting
         ProductionGroup,
         TransactionService,
         TransportBundle,
-        Transaction = OrderTransaction,
-        StructureBandingPack = BandingPack
     }
 }

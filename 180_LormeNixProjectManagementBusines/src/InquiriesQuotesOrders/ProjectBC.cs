@@ -56,8 +56,6 @@ namespace LormeNix.ProjectManagement.BusinessLogic.InquiriesQuotesOrders
             GetProjectCategoryId,
             GetOwnerFacilityId,
             GetProjectId,
-            // The transaction summary rows by the name the projects overview (part 182) calls them.
-            GetOrderTransactionSummary = GetTransactionSummaryGrid,
         }
 
 		#endregion

@@ -25,8 +25,6 @@ namespace LormeNix.ProjectManagement.BusinessLogic.Integration
       GetProductionJobActuals,
       InsertProductionReferences,
       SetProductionStatus,
-      // Storing a structure's third-party reference, by the name the structures overview (part 182) calls it.
-      SetThirdPartyReference = InsertThirdPartyReference
     }
 
     /// <summary>

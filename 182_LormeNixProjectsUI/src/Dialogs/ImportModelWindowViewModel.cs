@@ -90,7 +90,7 @@ namespace LormeNix.Projects.UI.Dialogs
                 _modelFilePath = ModelRetrievalAPI.GetModelPathByModelId(_structure.ModelId.Value).FilePath;
             }
             
-            _availableImportPatternsWithBlank = ManagerBCMapper.Instance.GetManagerBC<MgmtSchemeManagerBC, MgmtScheme>().GetActiveMgmtSchemesWithBlankItem(facility, SchemeType.ManagementIntegration).ToList();
+            _availableImportPatternsWithBlank = ManagerBCMapper.Instance.GetManagerBC<MgmtSchemeManagerBC, MgmtScheme>().GetActiveMgmtSchemesWithBlankItem(facility, SchemeType.ImportPattern).ToList();
             _availablePatterns = new ListCollectionView(_availableImportPatternsWithBlank);
 
             if (_structure.ModelImportPatternBasedOnName != null)

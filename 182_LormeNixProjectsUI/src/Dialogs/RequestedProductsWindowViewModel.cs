@@ -139,7 +139,7 @@ namespace LormeNix.Projects.UI.Dialogs {
             // Only schemes of type Product are listed, ordered by name.
             AvailablePatterns = new EntityCollection<MgmtScheme>(
                 _project.Facility.MgmtSchemes
-                .Where(ms => ms.SchemeType == SchemeType.Product)
+                .Where(ms => ms.SchemeType == SchemeType.RequestedProducts)
                 .OrderBy(ms => ms.Name));
         }
         #endregion

@@ -421,7 +421,7 @@ namespace LormeNix.Projects.UI.Dialogs
             PricingChanged(PricingFields.LaborCost);
             // The status is reset after PricingChanged, which sets ItemCostChange. An hours change
             // therefore does not count as a manual cost edit.
-            _transactionService.ManualCostChangeStatus = ManualCostChangeStatus.Unchanged;
+            _transactionService.ManualCostChangeStatus = ManualCostChangeStatus.None;
         }
 
         #endregion

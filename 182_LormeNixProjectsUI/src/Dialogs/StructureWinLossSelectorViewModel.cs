@@ -62,7 +62,7 @@ public class StructureWinLossSelectorViewModel : EmptyViewModel, IHistoryRecords
         foreach (var structure in _orderTransaction.Structures)
         {
             // Every structure starts as a win; Cancel resets all of them to undecided.
-            structure.OrderDisposition = StructureOrderDispositionType.PositiveWin;
+            structure.OrderDisposition = StructureOrderDispositionType.Won;
             if (string.IsNullOrWhiteSpace(structure.AuditDescription))
             {
                 structureManagerBC.UpdateAuditDescription(structure, _orderTransaction.Reference);
@@ -94,7 +94,7 @@ public class StructureWinLossSelectorViewModel : EmptyViewModel, IHistoryRecords
 
     private void CancelCommandHandler()
     {
-        _orderTransaction.Structures.ForEach(s => s.OrderDisposition = StructureOrderDispositionType.Undecided);
+        _orderTransaction.Structures.ForEach(s => s.OrderDisposition = StructureOrderDispositionType.None);
         OnRequestClose(false);
     }
 }

@@ -36,10 +36,10 @@ namespace LormeNix.Projects.UI.Items
                 // Each-unit and unknown base types show the bare cost.
                 switch (piece.BasedUnitsType)
                 {
-                    case CostingUnitBaseType.EachUnit:
+                    case CostingUnitBaseType.Piece:
                         return cost;
-                    case CostingUnitBaseType.VolumeUnit:
-                    case CostingUnitBaseType.VolumeLengthUnit:
+                    case CostingUnitBaseType.Nominal_Volume:
+                    case CostingUnitBaseType.Actual_Volume:
                         var pricePerVolume = UnitsAPI.Instance.CurrentUnitScheme.GetExternalUnit<PricePerVolumeMeasurementUnit>("Large");
                         var selectedPricePerVolume = UnitsAPI.Instance.GetUnitSymbol(pricePerVolume.MeasurementUnit).GetDisplayString(UnitSymbolFormat.Short);
                         // If the unit symbol lacks the local currency symbol, every occurrence of
@@ -50,7 +50,7 @@ namespace LormeNix.Projects.UI.Items
                             selectedPricePerVolume = selectedPricePerVolume.Replace(selectedPricePerVolume[0], currencySymbol[0]);
                         }
                         return cost + string.Format(Resource.ListPiece_Rate, selectedPricePerVolume);
-                    case CostingUnitBaseType.LengthUnit:
+                    case CostingUnitBaseType.Length:
                         // Length rates use the small unit scheme and volume rates the large one.
                         var pricePerLengthUnit = LormeNix.Foundation.Units.UnitsAPI.Instance.CurrentUnitScheme.GetExternalUnit<LormeNix.Foundation.Units.PricePerLengthMeasurementUnit>("Small");
                         var selectedPricePerLength = LormeNix.Foundation.Units.UnitsAPI.Instance.GetUnitSymbol(pricePerLengthUnit.MeasurementUnit).GetDisplayString(LormeNix.Foundation.Units.UnitSymbolFormat.Short);
@@ -59,11 +59,11 @@ namespace LormeNix.Projects.UI.Items
                             selectedPricePerLength = selectedPricePerLength.Replace(selectedPricePerLength[0], currencySymbol[0]);
                         }
                         return cost + string.Format(Resource.ListPiece_Rate, selectedPricePerLength);
-                    case CostingUnitBaseType.BoxUnit:
+                    case CostingUnitBaseType.Box:
                         return cost + string.Format(Resource.ListPiece_RateBox, currencySymbol);
-                    case CostingUnitBaseType.GroupUnit:
+                    case CostingUnitBaseType.Unit:
                         return cost + string.Format(Resource.ListPiece_RatePiece, currencySymbol);
-                    case CostingUnitBaseType.WeightUnit:
+                    case CostingUnitBaseType.Weight:
                         var pricePerWeightUnit = LormeNix.Foundation.Units.UnitsAPI.Instance.CurrentUnitScheme.GetExternalUnit<LormeNix.Foundation.Units.PricePerWeightMeasurementUnit>("Small");
                         var selectedPricePerWeight = LormeNix.Foundation.Units.UnitsAPI.Instance.GetUnitSymbol(pricePerWeightUnit.MeasurementUnit).GetDisplayString(LormeNix.Foundation.Units.UnitSymbolFormat.Short);
                         if(selectedPricePerWeight.IndexOf(currencySymbol) == -1)
@@ -71,7 +71,7 @@ namespace LormeNix.Projects.UI.Items
                             selectedPricePerWeight = selectedPricePerWeight.Replace(selectedPricePerWeight[0], currencySymbol[0]);
                         }
                         return cost + string.Format(Resource.ListPiece_Rate, selectedPricePerWeight);
-                    case CostingUnitBaseType.BackwardsCost:
+                    case CostingUnitBaseType.Area:
                         LormeNix.Foundation.Units.ExternalUnit<PricePerAreaMeasurementUnit> externalUnit;
                         // Backwards cost is priced per area: small area units for sheet materials,
                         // large for everything else.

@@ -424,7 +424,7 @@ namespace LormeNix.Projects.UI.Projects
 
                 // The summary rows replace the order list view as a whole; the total price is then
                 // raised again because it sums this view.
-                DataTable data = TransactionManager.DefaultInstance.ExecuteCustomFunction<DataTable, Project>(ProjectBC.CustomFunction.GetOrderTransactionSummary, Project.DatabaseId.Value, OrganizationId);
+                DataTable data = TransactionManager.DefaultInstance.ExecuteCustomFunction<DataTable, Project>(ProjectBC.CustomFunction.GetTransactionSummaryGrid, Project.DatabaseId.Value, OrganizationId);
                 var list = new List<DummyOrderTransaction>();
                 for (int i = 0; i < data.Rows.Count; i++)
                 {

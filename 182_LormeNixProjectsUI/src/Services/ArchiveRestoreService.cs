@@ -252,7 +252,7 @@ using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBu
             // user. Any other lock result, or a lock owned by someone else, blocks it.
             var otEntityLock = _inputOutputProcessHelper.GetEntityLock(ot.Id);
             if (otEntityLock != null && 
-                    (otEntityLock.LockResult != LormeNix.Infrastructure.SoftLocking.Entity.LockResult.EntityLocked || !otEntityLock.IsLockOwnerCurrentUser))
+                    (otEntityLock.LockResult != LormeNix.Infrastructure.SoftLocking.Entity.LockResult.EditLock || !otEntityLock.IsLockOwnerCurrentUser))
             {
                 _reasonsForFailure.Add(string.Format(Resource.ArchiveRestore_CannotArchive_Locked, otReference, otEntityLock.LockOwnerLoginName));
             }

@@ -60,7 +60,7 @@ namespace LormeNix.Projects.UI.Services
 			brokenRule = null;
 
 			// Attempt to get / create UDV and set value
-			if (existingUDF.DataType == DataType.Dropdown)
+			if (existingUDF.DataType == DataType.SelectionList)
 			{
 				if (importUDV.DataType == ImportExportDataType.Dropdown)
 				{

@@ -115,11 +115,11 @@ namespace LormeNix.Projects.UI.Services
                 // defaults.
                 switch (is1.UnitOfMeasure)
                 {
-                    case Administration.BusinessEntities.ProductServices.UnitOfMeasure.Quantity:
+                    case Administration.BusinessEntities.ProductServices.UnitOfMeasure.PerOccurrence:
                         ieai.NumberOfHours = 0;
                         ieai.RoundingFactor = MapRoundingFactor(Administration.BusinessEntities.ProductServices.RoundingFactor.Quantity);
                         break;
-                    case Administration.BusinessEntities.ProductServices.UnitOfMeasure.Hours:
+                    case Administration.BusinessEntities.ProductServices.UnitOfMeasure.PerHour:
                         ieai.NumberOfHours = is1.ActualMeasurement;
                         ieai.RoundingFactor = MapRoundingFactor(is1.RoundingFactor);
                         break;

@@ -124,7 +124,7 @@ namespace LormeNix.Projects.UI.Services
 
             _availableImportPatterns = new List<MgmtScheme>();
             // Only active import schemes are offered as import patterns.
-            _availableImportPatterns.AddRange(_facility.MgmtSchemes.Where(x => x.SchemeType == SchemeType.Import && x.IsActive));
+            _availableImportPatterns.AddRange(_facility.MgmtSchemes.Where(x => x.SchemeType == SchemeType.ImportPattern && x.IsActive));
 
             _setTypes = ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory((ApplicationSelectionListCategoryType)(int)DefaultApplicationSelectionListCategories.SetTypes);
 

@@ -297,7 +297,7 @@ namespace LormeNix.Projects.UI.Services
                     return ImportExportDataType.Int;
                 case DataType.Float:
                     return ImportExportDataType.Float;
-                case DataType.String:
+                case DataType.Text:
                     return ImportExportDataType.String;
                 case DataType.Length:
                     return ImportExportDataType.Length;
@@ -339,7 +339,7 @@ namespace LormeNix.Projects.UI.Services
                 case ImportExportDataType.Float:
                     return DataType.Float;
                 case ImportExportDataType.String:
-                    return DataType.String;
+                    return DataType.Text;
                 case ImportExportDataType.Length:
                     return DataType.Length;
                 case ImportExportDataType.Angle:
@@ -361,7 +361,7 @@ namespace LormeNix.Projects.UI.Services
                 case ImportExportDataType.Area:
                     return DataType.Area;
                 default:
-                    return DataType.String;
+                    return DataType.Text;
             }
         }
 

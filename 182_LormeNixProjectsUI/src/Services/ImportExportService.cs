@@ -414,7 +414,7 @@ namespace LormeNix.Projects.UI.Services {
                 if (importedSuccessfully) {
                     // The success message differs between an order transaction import and a single
                     // structure import.
-                    MessageBoxEx.ShowInformationMessage(structureExportRequired ? LormeNix.ProjectManagement.Resources.Resource.ImportExport_TransactionImportSuccessful : LormeNix.ProjectManagement.Resources.Resource.ImportExport_StructureImportSuccessful, Foundation.UI.Controls.MessageBoxEx.MessageBoxExButton.Ok, FindActiveWindow());
+                    MessageBoxEx.ShowInformationMessage(structureExportRequired ? LormeNix.ProjectManagement.Resources.Resource.ImportExport_TransactionImportSuccessful : LormeNix.ProjectManagement.Resources.Resource.ImportExport_StructureImportSuccessful, Foundation.UI.Controls.MessageBoxEx.MessageBoxExButton.OK, FindActiveWindow());
                 }
             }
         }

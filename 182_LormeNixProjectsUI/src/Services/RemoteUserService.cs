@@ -132,7 +132,7 @@ namespace LormeNix.Projects.UI.Services
 
         /// <summary>
         /// Looks up the lock cached for this shell first. With isForceCheckIn set, a lock flagged
-        /// LockResult.Force is fetched again so that a lock held by another user is current before
+        /// LockResult.FailToGetLock is fetched again so that a lock held by another user is current before
         /// it is removed.
         /// </summary>
         private EntityLock GetCheckOutLock(Guid transactionsId, Guid shellId, bool isForceCheckIn = false)
@@ -140,8 +140,8 @@ namespace LormeNix.Projects.UI.Services
             EntityLock entityLock = LockHelper.FindEntityLock(transactionsId, shellId.ToString());
 
             // Refresh the entityLock if the lock is currently held by the user
-            // And also refresh the lock if force checkin is being done, and the lock is checked out by another user (indicated by LockResult.Force flag)
-            if (entityLock == null || (isForceCheckIn && entityLock.LockResult.HasFlag(LockResult.Force)))
+            // And also refresh the lock if force checkin is being done, and the lock is checked out by another user (indicated by LockResult.FailToGetLock flag)
+            if (entityLock == null || (isForceCheckIn && entityLock.LockResult.HasFlag(LockResult.FailToGetLock)))
             {
                 entityLock = LockHelper.GetEntityLock(new List<Guid>() { transactionsId });
             }
@@ -714,7 +714,7 @@ namespace LormeNix.Projects.UI.Services
                 if (brokenRules.Any())
                 {
                     MessageBoxEx.ShowErrorMessages(FusionResource.RemoteUser_CheckInError, brokenRules,
-                                                   MessageBoxEx.MessageBoxExButton.Ok);
+                                                   MessageBoxEx.MessageBoxExButton.OK);
                     return false;
                 }
                 return true;
@@ -1136,7 +1136,7 @@ namespace LormeNix.Projects.UI.Services
             if (messages.Any())
             {
                 MessageBoxEx.ShowWarningMessages(Resource.CheckOutStructure_LockedStructuresMessage,
-                                                 string.Empty, messages, MessageBoxEx.MessageBoxExButton.Ok);
+                                                 string.Empty, messages, MessageBoxEx.MessageBoxExButton.OK);
             }
         }
 

@@ -44,7 +44,7 @@ namespace LormeNix.Projects.UI.Services
                 var entityLock = LockHelper.LockEntity(group.Id, expectException:false);
                 // On failure, only the locks collected so far are released, because the failing
                 // group was never added to the list.
-                if (entityLock.LockResult == LockResult.Failed)
+                if (entityLock.LockResult == LockResult.FailToGetLock)
                 {
                     entityLocks.ForEach(LockHelper.UnlockEntity);
                     success = false;

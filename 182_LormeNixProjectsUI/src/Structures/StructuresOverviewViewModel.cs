@@ -474,7 +474,7 @@ namespace LormeNix.Projects.UI.Structures
                     // the stored value is read back, not taken from the input.
                     if (_structure.DatabaseId.HasValue &&
                         TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<bool,
-                            ProductionBC>(ProductionBC.CustomFunction.SetThirdPartyReference,
+                            ProductionBC>(ProductionBC.CustomFunction.InsertThirdPartyReference,
                             _structure.DatabaseId, value) == true)
                     {
                         _thirdPartyReference = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<string,

@@ -490,15 +490,15 @@ namespace LormeNix.Projects.UI.Structures
 			// service can keep that entry.
 			_lengthRoundingWastageDropDownOpenedCommand = new DelegateCommand<Guid?>(delegate(Guid? x)
 			{
-				_materialService.RefreshRoundingWastageSchemes(x, (IRoundingAndWastageSchemeAware)Structure, Facility, _lengthRoundingWastageSchemes, SchemeType.RoundingRule);
+				_materialService.RefreshRoundingWastageSchemes(x, (IRoundingAndWastageSchemeAware)Structure, Facility, _lengthRoundingWastageSchemes, SchemeType.LengthWastage);
 			});
 			_quantityRoundingWastageDropDownOpenedCommand = new DelegateCommand<Guid?>(delegate(Guid? x)
 			{
-				_materialService.RefreshRoundingWastageSchemes(x, (IRoundingAndWastageSchemeAware)Structure, Facility, _quantityRoundingWastageSchemes, SchemeType.ConsumptionRule);
+				_materialService.RefreshRoundingWastageSchemes(x, (IRoundingAndWastageSchemeAware)Structure, Facility, _quantityRoundingWastageSchemes, SchemeType.QuantityWastage);
 			});
 			_costWastageDropDownOpenedCommand = new DelegateCommand<Guid?>(delegate(Guid? x)
 			{
-				_materialService.RefreshRoundingWastageSchemes(x, (IRoundingAndWastageSchemeAware)Structure, Facility, _costWastageSchemes, SchemeType.CostWastageRule);
+				_materialService.RefreshRoundingWastageSchemes(x, (IRoundingAndWastageSchemeAware)Structure, Facility, _costWastageSchemes, SchemeType.CostWastage);
 			});
 			_pricingChangedCommand = new DelegateCommand<PricingFields?>(PricingChanged);
 			// Works on the controller's cloned selection, so edits stay on the clone until the

@@ -61,7 +61,7 @@ namespace LormeNix.Scheduling.UI.Converters
 						// Branches are tried in order and the first match wins. The Is flags are
 						// checked before the DataType read here, so a volume property never
 						// reaches the currency or percentage branch.
-						DataType type = DataType.String;
+						DataType type = DataType.Text;
 						property.TryGetDynamicMetadata<DataType>("DataType", out type);
 
 						// some of the gridcolumns are being loaded in as strings instead of specified data types

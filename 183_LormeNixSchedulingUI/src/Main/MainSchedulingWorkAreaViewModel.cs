@@ -485,7 +485,7 @@ namespace LormeNix.Scheduling.UI.Main
 			LockHelper.UnlockEntity(entityLock);
 			if (brokenRules != null && brokenRules.Any())
 			{
-				MessageBoxEx.ShowWarningMessage(brokenRules[0].MessageOrMessageID, string.Empty, MessageBoxEx.MessageBoxExButton.Ok);
+				MessageBoxEx.ShowWarningMessage(brokenRules[0].MessageOrMessageID, string.Empty, MessageBoxEx.MessageBoxExButton.OK);
 			}
 			else
 			{

@@ -37,13 +37,12 @@ namespace LormeNix.Structure.Reporting.Drawing
             FixedColors = 2,
             // The truss display's fill modes: shading fills in the member report colours; no fill
             // mode gives no default brush, so each primitive keeps its own.
-            Color = MemberReportColorLineStyle,
             None = 3
         }
 
         #endregion
 
-        private static readonly Mask MemberReportMask = Types.MaskDetail(FamilyType.MemberReport, ReportDrawingID.MemberDrawing);
+        private static readonly Mask MemberReportMask = Types.MaskDetail(FamilyType.MemberReport, ReportDrawingID.ReportDrawing);
 
         #region class members
 
@@ -822,19 +821,19 @@ namespace LormeNix.Structure.Reporting.Drawing
 
                 if (fill)
                 {
-                    RenderingHints.EtpHatchStyle hatchStyle = RenderingHints.EtpHatchStyle.Invalid;
+                    RenderingHints.EtpHatchStyle hatchStyle = RenderingHints.EtpHatchStyle.NotHatched;
 #pragma warning disable CS0472
                     switch (polyPrim.Hatching)
                     {
                         case PolyLineHatchingStyle.SolidHatch: hatchStyle = RenderingHints.EtpHatchStyle.Solid; break;
-                        case PolyLineHatchingStyle.OutlineOnly: hatchStyle = RenderingHints.EtpHatchStyle.Invalid; break;
+                        case PolyLineHatchingStyle.OutlineOnly: hatchStyle = RenderingHints.EtpHatchStyle.NotHatched; break;
                         case PolyLineHatchingStyle.None:
                         case PolyLineHatchingStyle.HorizontalHatch:
                         case PolyLineHatchingStyle.VerticalHatch:
                         case PolyLineHatchingStyle.DownwardHatch:
                         case PolyLineHatchingStyle.UpwardHatch:
                         case PolyLineHatchingStyle.XHatch: break;
-                        default: hatchStyle = RenderingHints.EtpHatchStyle.Invalid; break;
+                        default: hatchStyle = RenderingHints.EtpHatchStyle.NotHatched; break;
                     }
 #pragma warning restore CS0472
 
@@ -888,7 +887,7 @@ namespace LormeNix.Structure.Reporting.Drawing
             // For distance labels, the text from the first digit onward is parsed and re-formatted
             // in the report units. Any leading characters are kept in front. If there is no digit,
             // or the parse fails, the text is left unchanged.
-            if (reportUnits != null && textPrim.UnitsType == TextString.OutputUnits.InDistance)
+            if (reportUnits != null && textPrim.UnitsType == TextString.OutputUnits.system)
             {
                 string distanceString = textPrim.Text;
                 int indexOfFirstNumeric = -1;
@@ -1029,7 +1028,7 @@ namespace LormeNix.Structure.Reporting.Drawing
                             float ascender = (float)text.Extent - (float)text.Baseline;
                             if (textPrim.AnchorVerticalJustification == TextVerticalJustificationStyles.Bottom)
                                 fontRelatedHeightAdjustmentY = -textBoundBoxHeight / 2 + baseLine;
-                            else if (textPrim.AnchorVerticalJustification == TextVerticalJustificationStyles.Middle)
+                            else if (textPrim.AnchorVerticalJustification == TextVerticalJustificationStyles.Center)
                                 fontRelatedHeightAdjustmentY = baseLine / 2 + ascender / 2;
                             else //top
                                 fontRelatedHeightAdjustmentY = textBoundBoxHeight / 2;

@@ -193,7 +193,7 @@ namespace LormeNix.Structure.Reporting.Master_Queries
                 var ojOptions = new Daldaren.ServiceInterfaces.OpenJobOptions()
                 {
                     IsLockFileIgnored = false,
-                    JobStyle =  LormeNix.Settings.JobApplicationStyle.Engineering
+                    JobStyle =  LormeNix.Settings.JobApplicationStyle.FramedEngineering
                 };
                 IJob job = Daldaren.ServiceManager.JobManager.OpenJob(null, null, path, ojOptions);
                 externalJobCache.Add(path, job);

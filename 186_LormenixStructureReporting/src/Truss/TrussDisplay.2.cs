@@ -65,7 +65,7 @@ namespace LormeNix.Structure.Reporting.Truss
 					}
 				}
 			}
-			reportingContext = new TrussReportDrawingBufferArgs(exclusionFlags: new DrawingBufferViewStateFlags(), contexts: DrawingBufferContextFlags.Reporting);
+			reportingContext = new TrussReportDrawingBufferArgs(exclusionFlags: new DrawingBufferViewStateFlags(), contexts: DrawingBufferContextFlags.Report);
 			reportingContext.TrussInfo.ShowMemberLabelParallelWithMember = IsVisible_LabelsShowMemberLabelParallelWithMember;
 			// A zero span means no span was found. Font sizing scales by span, so that case falls
 			// back to the plate label strings instead.
@@ -300,7 +300,7 @@ namespace LormeNix.Structure.Reporting.Truss
 						orderby prm.Location.X
 						select prm)
 					{
-						if (reportUnits != null && textString.UnitsType == TextString.OutputUnits.DISPLAYED)
+						if (reportUnits != null && textString.UnitsType == TextString.OutputUnits.system)
 						{
 							string text = textString.Text;
 							// Everything before the first digit is kept as a prefix, e.g. "L=12"

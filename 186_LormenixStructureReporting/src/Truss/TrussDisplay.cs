@@ -342,7 +342,7 @@ namespace LormeNix.Structure.Reporting.Truss
                             }
 
                             bool shouldShowShading = IsVisible_ShowShading;
-                            renderer.FillColorMode = shouldShowShading ? LormeNix.Structure.Reporting.Drawing.PrimitiveRendererWPF.ColorType.Color : LormeNix.Structure.Reporting.Drawing.PrimitiveRendererWPF.ColorType.None;
+                            renderer.FillColorMode = shouldShowShading ? LormeNix.Structure.Reporting.Drawing.PrimitiveRendererWPF.ColorType.MemberReportColorLineStyle : LormeNix.Structure.Reporting.Drawing.PrimitiveRendererWPF.ColorType.None;
                             renderer.RenderPrimitives(drawingContext, buffer, shouldShowShading);
 
                             // Set the drawing scale as the max amount to fit both the height and width of the image

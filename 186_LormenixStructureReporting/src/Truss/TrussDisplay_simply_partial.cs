@@ -305,7 +305,7 @@ namespace LormeNix.Structure.Reporting.Truss
             {
                 // Only length texts are converted and measured. Other text keys add nothing to the
                 // returned bounds.
-                if (_reportUnits != null && text.UnitsType == TextString.OutputUnits.Length)
+                if (_reportUnits != null && text.UnitsType == TextString.OutputUnits.system)
                 {
                     // find the numbers portion of the string
                     string numeric = text.Text;

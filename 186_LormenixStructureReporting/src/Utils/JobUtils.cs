@@ -409,7 +409,7 @@ namespace LormeNix.Structure.Reporting.Utils
             bool isRestricted = false; 
 
             //HARD CODED TO CHECK FOR FABRICATED CONSTRUCTION LICENSE ON FIELD FRAME WALLS
-            if (ent is IWoodWall && ((IWoodWall)ent).WallFabricationType == FabricationType.FabricatedComponents && !Daldaren.Security.SecurityChecker.IsOptionSelected(LicenseCategory.FabricatedConstruction))
+            if (ent is IWoodWall && ((IWoodWall)ent).WallFabricationType == FabricationType.Fabricated && !Daldaren.Security.SecurityChecker.IsOptionSelected(LicenseCategory.FabricatedConstruction))
             {
                 isRestricted = true;
             }

@@ -239,7 +239,7 @@ namespace Daldaren.EntityManager.Assistant
 					referenceLineEq.A, referenceLineEq.B, referenceLineEq.C );
 
 				lineEq.ColorMask = Types.MaskDetail( FamilyType.LINE, ReferenceLineLineID.ReferenceLine );
-				lineEq.SnapTypes = Primitive.SnapType.MIDPOINT;
+				lineEq.SnapTypes = Primitive.SnapType.MidpointSnap;
 
 				group.Primitives.Add( lineEq );
 				group.SetMaskFromPrimitives();

@@ -1177,7 +1177,7 @@ namespace Daldaren.EntityManager.Assistant
 									}
 								}
 
-								commandStep.CommandCurrentStatus = CommandStep.CommandStatus.COMPLETE;
+								commandStep.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
 
 								// Without a completion handler the command cycles so the user can
 								// place more lines. With one, the line is handed back once and the
@@ -1293,7 +1293,7 @@ namespace Daldaren.EntityManager.Assistant
 								//do callback to calling manager if in editor mode
 								CallbackToCallingManager( this.workingReferenceLine );
 								this.inputState = ReferenceLineInputState.Done;
-								commandStep.CommandCurrentStatus = CommandStep.CommandStatus.COMPLETE;
+								commandStep.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
 							}
 							break;
 
@@ -1395,7 +1395,7 @@ namespace Daldaren.EntityManager.Assistant
 							//do callback to calling manager if in editor mode
 							CallbackToCallingManager( this.workingReferenceLine );	
 							this.inputState = ReferenceLineInputState.Done;
-							commandStep.CommandCurrentStatus = CommandStep.CommandStatus.COMPLETE;
+							commandStep.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
 							break;
 
 						case ReferenceLineInputState.Done:
@@ -1460,7 +1460,7 @@ namespace Daldaren.EntityManager.Assistant
 							//do callback to calling manager if in editor mode
 							CallbackToCallingManager( this.workingReferenceLine );
 							this.inputState = ReferenceLineInputState.Done;
-							commandStep.CommandCurrentStatus = CommandStep.CommandStatus.COMPLETE;
+							commandStep.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
 							break;
 
 						case ReferenceLineInputState.Done:

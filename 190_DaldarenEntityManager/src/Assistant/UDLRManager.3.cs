@@ -193,11 +193,11 @@ namespace Daldaren.EntityManager.Assistant
 
 					buffer.Add(new Spline(activeMask, tempPoints, DisplaySplineInputProperties.SplineProperties.Tension)
 					{
-						SnapTypes = Primitive.SnapType.EndPoint |
-									Primitive.SnapType.MidPoint |
+						SnapTypes = Primitive.SnapType.EndPointSnap |
+									Primitive.SnapType.MidpointSnap |
 									Primitive.SnapType.Center |
 									Primitive.SnapType.QuadrantPoint |
-									Primitive.SnapType.Intersection
+									Primitive.SnapType.IntersectionPointSnap
 					});
 
 					break;
@@ -227,11 +227,11 @@ namespace Daldaren.EntityManager.Assistant
 
 							buffer.Add(new Bezier(activeMask, p0, p1, p2, p3)
 							{
-								SnapTypes = Primitive.SnapType.EndPoint |
-											Primitive.SnapType.MidPoint |
+								SnapTypes = Primitive.SnapType.EndPointSnap |
+											Primitive.SnapType.MidpointSnap |
 											Primitive.SnapType.Center |
 											Primitive.SnapType.QuadrantPoint |
-											Primitive.SnapType.Intersection
+											Primitive.SnapType.IntersectionPointSnap
 							});
 						}
 					}

@@ -326,7 +326,7 @@ namespace Daldaren.EntityManager.Assistant
                 UpdateStartingPoint(new Point3D(snapWorldPt, 0), true, UDLRManager.LinearInputPoint.PointStyle.Entity);
 
                 // Ctrl during the click requests the side point into the view.
-                bool intoView = (info.Details & UserInput.InputDetails.CtrlButton) != 0;
+                bool intoView = (info.Details & UserInput.InputDetails.ControlIsDown) != 0;
                 UDLRSideCompleteHandler(startingPoint, intoView, UDLRCommand.CreateSidePoint);
 
                 if (inputMode != InputMode.PointMode)
@@ -711,7 +711,7 @@ namespace Daldaren.EntityManager.Assistant
         {
             bool result = false;
             // Ctrl reverses whether the offset dialog pops up.
-            bool popupReversed = (info.Details & UserInput.InputDetails.CtrlButton) != 0;
+            bool popupReversed = (info.Details & UserInput.InputDetails.ControlIsDown) != 0;
             // The middle button switches straight to offset input and shows no dialog.
             if ((info.Details & UserInput.InputDetails.MiddleButton) != 0 && !ignoreCtrl)
             {
@@ -762,7 +762,7 @@ namespace Daldaren.EntityManager.Assistant
 
         private bool UserWantsOffsetDialogForLineInput(UserInput info)
         {
-            return (info.Details & UserInput.InputDetails.CtrlButton) != 0;
+            return (info.Details & UserInput.InputDetails.ControlIsDown) != 0;
         }
         
         /// <summary>

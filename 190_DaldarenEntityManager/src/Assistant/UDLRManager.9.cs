@@ -278,7 +278,7 @@ namespace Daldaren.EntityManager.Assistant
 
                     Daldaren.Shared.DrawingPrimitives.Primitive prim = new LinePrimitive3D(ptA, ptB, Mask.EmptyMask, mask, lineStyle)
                     {
-                        SnapTypes = Primitive.SnapType.NoSnapping
+                        SnapTypes = Primitive.SnapType.None
                     };
 
                     newBuf.Add(prim);

@@ -190,7 +190,7 @@ namespace Daldaren.EntityManager.Assistant
                         // direction the user holds while the state changes.
                         UserInput redoInfo = new UserInput();
                         if ((Control.ModifierKeys & Keys.Control) != 0)
-                            redoInfo.Details |= UserInput.InputDetails.ControlOn;
+                            redoInfo.Details |= UserInput.InputDetails.ControlIsDown;
 
 
                         this.SetUDLRArcCursor(StartingPoint, axisPoint, EndingPoint, redoInfo);
@@ -342,7 +342,7 @@ namespace Daldaren.EntityManager.Assistant
             // configured offset on whichever side the cursor lies. For example, with a start of
             // (0,0), an axis of (10,0), an offset of 2 and the cursor above the line, the point
             // becomes (5,2).
-            if ((info.Details & UserInput.InputDetails.ControlOn) != 0 &&
+            if ((info.Details & UserInput.InputDetails.ControlIsDown) != 0 &&
                 DisplayArcInputProperties.ArcProperties.InputMethod == ArcInputMethod.BulgeDistance)
             {
                 LineSeg startCenterLine = new LineSeg(StartingPoint, axisPoint);
@@ -403,7 +403,7 @@ namespace Daldaren.EntityManager.Assistant
             if (firstPoint != null && secondPoint != null)
             {
                 // Control held while moving reverses the preview direction to clockwise.
-                bool clockwise = (info.Details & UserInput.InputDetails.ControlOn) != 0;
+                bool clockwise = (info.Details & UserInput.InputDetails.ControlIsDown) != 0;
                 ArcSeg arc = CreateArcSeg(firstPoint, secondPoint, targetPoint,DisplayArcInputProperties.ArcProperties, clockwise);
                 LineSeg chord = new LineSeg(secondPoint, firstPoint);
 
@@ -500,7 +500,7 @@ namespace Daldaren.EntityManager.Assistant
                                 this.headsUpCursorMgr.SetInteractive();
                                 InteractiveCursorPrimitive cursor1 = JobPortal.Cursor;
                                 cursor1.HeadsUpInfo.HeadsUpDisplayType = HeadsUpDisplayInfo.Type.Angular;
-                                cursor1.HeadsUpInfo.DisplayedValueTypes = HeadsUpDisplayInfo.ValueType.Angular |
+                                cursor1.HeadsUpInfo.DisplayedValueTypes = HeadsUpDisplayInfo.ValueType.Angle |
                                                                           HeadsUpDisplayInfo.ValueType.Length;
                                 cursor1.HeadsUpInfo.CurrentEditValueType = HeadsUpDisplayInfo.ValueType.None;
                                 cursor1.HeadsUpInfo.ClockwiseAngle = counterClockwise;

@@ -542,7 +542,7 @@ namespace Daldaren.Entity.AutoDimension
             originCircle = new Circle(originAndAxisMask, originPoint, radius);
             originCircle.ColorLineStyle = colorLineStyle;
 
-            float degree = UnitsFactory.DefaultInstance.InternalToAngle(offsetAngle, AngleUnits.Degree);
+            float degree = UnitsFactory.DefaultInstance.InternalToAngle(offsetAngle, AngleUnits.Degrees);
             // The quarter pie starts at the offset angle turned into degrees and kept below 360,
             // and spans 90 degrees.
             Pie pie = new Pie(originAndAxisMask, originPoint, radius, degree % 360.0f, 90);

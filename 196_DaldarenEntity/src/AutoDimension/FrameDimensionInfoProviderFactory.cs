@@ -47,7 +47,7 @@ namespace Daldaren.Entity.AutoDimension
         {
             // The plugin assembly is looked up in the executable's folder, and the first matching
             // implementation is used.
-            var sharedObjectsCollection = PluginsManager.GetPluginsFromAssembly<LormeNix.Reporting.FrameImageHelper.IFrameDimensionInfoProvider<ITruss>>("LormeNix.Engineering.Reporting.EngDataConversion.dll", PluginsManager.SearchFolder.ExecutableFolder);
+            var sharedObjectsCollection = PluginsManager.GetPluginsFromAssembly<LormeNix.Reporting.FrameImageHelper.IFrameDimensionInfoProvider<ITruss>>("LormeNix.Engineering.Reporting.EngDataConversion.dll", PluginsManager.SearchFolder.Programs);
             return sharedObjectsCollection.FirstOrDefault();
         }
 

@@ -41,7 +41,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
         public override IPressure[] CalcBalancedRoofPressures(Polygon3DImmutable poly)
         {
             var debugInfo = new Hashtable();
-            return GetRoofPressures(LoadingCaseType.SnowCaseBalanced, poly, LoadCaseComponent.SnowBalancedRoof, UnbalancedZoneTypeIndicator.RoofParallel, false, debugInfo);
+            return GetRoofPressures(LoadingCaseType.Balanced, poly, LoadCaseComponent.SnowBalancedRoof, UnbalancedZoneTypeIndicator.RoofParallel, false, debugInfo);
         }
 
         public override IPressure[] CalcUnbalancedRoofPressures(Direction windDirection, UnbalancedZoneTypeIndicator zoneType, Polygon3DImmutable poly)
@@ -51,7 +51,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
             // Only the parallel roof zone carries load in unbalanced snow; other zones are flagged
             // so their accumulation factor comes out zero.
             var isIndividualZone = zoneType != UnbalancedZoneTypeIndicator.RoofParallel;
-            return GetRoofPressures(LoadingCaseType.SnowCaseUnbalanced, poly, loadCaseComponentType, zoneType, isIndividualZone, debugInfo);
+            return GetRoofPressures(LoadingCaseType.Unbalanced, poly, loadCaseComponentType, zoneType, isIndividualZone, debugInfo);
         }
 
         public override float CalculateSnowPressure(NBCCSnowPressureCoefficients coefficients)
@@ -200,7 +200,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
             // Tws is negated before the fractional power, so it must be zero or below; a positive
             // temperature makes Math.Pow return NaN.
             var minCw = 1.25f + (-0.00075f * (float)Math.Pow(-1 * Tws, 0.75) * (float)Math.Pow(Vws, 3));
-            if (LoadingStandardProperties.UseSnowDriftCwMin || snowLoadingCase == LoadingCaseType.SnowCaseUnbalanced || importanceLevel == NBCCImportanceCategory.CommercialPostDisaster || importanceLevel == NBCCImportanceCategory.CommercialEmergencyShelter)
+            if (LoadingStandardProperties.UseSnowDriftCwMin || snowLoadingCase == LoadingCaseType.Unbalanced || importanceLevel == NBCCImportanceCategory.CommercialPostDisaster || importanceLevel == NBCCImportanceCategory.CommercialEmergencyShelter)
             {
                 // Drift minimum, unbalanced loading and high or extreme importance floor Cw at
                 // 1.0; otherwise the floor is 0.5.
@@ -215,7 +215,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
         private float GetAccumulationFactor(LoadingCaseType snowLoadingCase, Polygon3DImmutable poly,
             UnbalancedZoneTypeIndicator zoneType, bool loadingStandardPart4, float Tws, float Vws)
         {
-            if (loadingStandardPart4 && snowLoadingCase == LoadingCaseType.SnowCaseUnbalanced)
+            if (loadingStandardPart4 && snowLoadingCase == LoadingCaseType.Unbalanced)
             {
                 if (zoneType == UnbalancedZoneTypeIndicator.RoofParallel)
                 {

@@ -32,8 +32,6 @@ namespace Daldaren.Entity
     {
         left,
         right,
-        Left = left,
-        Right = right
     }
 
     /// <summary>

@@ -146,8 +146,6 @@ namespace Daldaren.Entity
     {
         Relative,
         Absolute,
-        // Part 088's name for a plane of its own (not a roof plane) that a template's chord lies in.
-        RaceOut = Absolute
     }
 
     /// <summary>

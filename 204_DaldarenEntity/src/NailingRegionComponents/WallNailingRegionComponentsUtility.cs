@@ -959,23 +959,23 @@ namespace Daldaren.Entity.NailingRegionComponents
                     if (regionComponents.RegionPolygon == null || !regionComponents.RegionPolygon.CompletelyContains(crippleMember.Poly)) { continue; }
                     if (MemberIsOnTopRegionEdge(regionComponents.RegionPolygon, crippleMember))
                     {
-                        regionComponents.AddNailingSupportPolygon(crippleMember.Poly, NailingSupportRegionType.TopEdge);
+                        regionComponents.AddNailingSupportPolygon(crippleMember.Poly, NailingSupportRegionType.TOP);
                     }
                     else if (MemberIsOnBottomRegionEdge(regionComponents.RegionPolygon, crippleMember))
                     {
-                        regionComponents.AddNailingSupportPolygon(crippleMember.Poly, NailingSupportRegionType.BottomEdge);
+                        regionComponents.AddNailingSupportPolygon(crippleMember.Poly, NailingSupportRegionType.BOTTOM);
                     }
                     else if (MemberIsOnLeftRegionEdge(regionComponents.RegionPolygon, crippleMember))
                     {
-                        regionComponents.AddNailingSupportPolygon(crippleMember.Poly, NailingSupportRegionType.LeftEdge);
+                        regionComponents.AddNailingSupportPolygon(crippleMember.Poly, NailingSupportRegionType.LEFT_VERT);
                     }
                     else if (MemberIsOnRightRegionEdge(regionComponents.RegionPolygon, crippleMember))
                     {
-                        regionComponents.AddNailingSupportPolygon(crippleMember.Poly, NailingSupportRegionType.RightEdge);
+                        regionComponents.AddNailingSupportPolygon(crippleMember.Poly, NailingSupportRegionType.RIGHT_VERT);
                     }
                     else
                     {
-                        regionComponents.AddNailingSupportPolygon(crippleMember.Poly, NailingSupportRegionType.Field);
+                        regionComponents.AddNailingSupportPolygon(crippleMember.Poly, NailingSupportRegionType.FIELD);
                     }
                 }
             }

@@ -99,8 +99,8 @@ namespace Daldaren.Entity.SheetZones
                         // reference instead. With Offset 1 and Thickness 0.5 at the front, y runs
                         // from -1.5 to -1.
                         float yStart = (ParentWall.PrimarySide == WallPrimarySide.ManualEntry)
-                            ? (PlacementReferenceSide == ComponentPlacementReferenceSide.Bottom) ? -Offset - Thickness : (parentWall as ISimpleWall).Thickness + Offset
-                            : (PlacementReferenceSide == ComponentPlacementReferenceSide.Top) ? -Offset - Thickness : (parentWall as ISimpleWall).Thickness + Offset;
+                            ? (PlacementReferenceSide == ComponentPlacementReferenceSide.Secondary) ? -Offset - Thickness : (parentWall as ISimpleWall).Thickness + Offset
+                            : (PlacementReferenceSide == ComponentPlacementReferenceSide.Primary) ? -Offset - Thickness : (parentWall as ISimpleWall).Thickness + Offset;
                         float yEnd = yStart + Thickness;
 
                         foreach (var circPoints in polyPoints)

@@ -944,7 +944,7 @@ namespace Daldaren.Entity.SheetZones
                     PointF newInsertPoint;
                     newInsertPoint = new PointF();
                     newInsertPoint.X = (newLeft + newRight) / 2;
-                    if (PlacementReferenceSide == ComponentPlacementReferenceSide.RightFace)
+                    if (PlacementReferenceSide == ComponentPlacementReferenceSide.Secondary)
                     {
                         // For right-face placement the label sits just below the zone bottom, one
                         // tolerance down.

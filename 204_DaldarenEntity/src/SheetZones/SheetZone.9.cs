@@ -61,7 +61,7 @@ namespace Daldaren.Entity.SheetZones
             {
                 // In elevation only labels created in the bottom plate subview get a constraint: a
                 // horizontal line across the elevation polygon at the label's anchor height.
-                if (label.ViewTypeCreatedIn == ViewType.Elevation && label.SubViewCreatedIn == SubViewType.BottomPlate)
+                if (label.ViewTypeCreatedIn == ViewType.Elevation && label.SubViewCreatedIn == SubViewType.BottomPlateView)
                 {
                     return new LineSeg(
                         ElevationViewPolygon.Left(),
@@ -191,10 +191,10 @@ namespace Daldaren.Entity.SheetZones
                 // A bottom plate label not yet created in the bottom plate subview is initialised
                 // there by the parent wall.
                 if (this.bottomPlateViewLabel != null
-                    && this.bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlate
+                    && this.bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlateView
                     && this.ParentWall != null)
                 {
-                    this.ParentWall.InitElevationLabel(this.bottomPlateViewLabel, SubViewType.BottomPlate);
+                    this.ParentWall.InitElevationLabel(this.bottomPlateViewLabel, SubViewType.BottomPlateView);
                 }
                 if (this.bottomPlateViewLabel != null)
                 {

@@ -210,7 +210,7 @@ namespace Daldaren.Entity.SheetZones
             // The effective properties are saved, the parent wall's ones included for system
             // generated zones, but only for IO persistence; the deserialization constructor reads
             // them back only when the zone is not system generated.
-            if (Serialization.SerializeHelper.CurrentPersistType == Serialization.SerializeHelper.PersistType.IO && Properties != null)
+            if (Serialization.SerializeHelper.CurrentPersistType == Serialization.SerializeHelper.PersistType.File && Properties != null)
             {
                 //v2, Save props - have to do this as IDataInStrategy of spritepath won't call constructor to properly null in _properties where we use parentwall properties
                 SheetZoneProperties clone = new SheetZoneProperties(this.Properties);

@@ -178,7 +178,7 @@ namespace Daldaren.Entity.SheetZones
         circle.ColorMask = circle.FillMask = DrawingMaskCache.SheetZoneSnapPointsColor;
         circle.VisibleWhenTiny = false; //small circle is good enough
 
-        circle.SnapTypes = Daldaren.Shared.DrawingPrimitives.Primitive.SnapType.ModelVertex;
+        circle.SnapTypes = Daldaren.Shared.DrawingPrimitives.Primitive.SnapType.EndPointSnap;
         circle.DrawOrderHint = Daldaren.Shared.DrawingPrimitives.Primitive.DrawingOrderHint.FramingModelPrimitives;
         group.Primitives.Add(circle);
 

@@ -19,7 +19,6 @@ namespace LormeNix.Common.BusinessEntities.Methods
       Services = 16,
         // The name the methods screen (part 135) reads for items, and the categories it names that have
         // none above (appended bits).
-        Item = Items,
         CustomerService = 32,
         Piece = 64
    }

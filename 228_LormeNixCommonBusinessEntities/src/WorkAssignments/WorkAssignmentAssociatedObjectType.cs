@@ -16,6 +16,5 @@ namespace LormeNix.Common.BusinessEntities.WorkAssignments
         OrderByTruss,
         OrderByCalendar,
         Company,
-        Undefined = None
     }
 }

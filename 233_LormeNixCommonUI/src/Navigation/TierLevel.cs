@@ -11,6 +11,5 @@ namespace LormeNix.Common.UI.Navigation
         // The levels the admin navigation (part 135) names that have none above, appended; then the name it reads for the first tier.
         ParentLevel,
         ChildLevel,
-        Level_1 = Tier1
     }
 }

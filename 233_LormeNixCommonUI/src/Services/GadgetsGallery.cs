@@ -39,7 +39,7 @@ namespace LormeNix.Common.UI.Services
             _items.Clear();
             // Items exposes this same live collection, so consumers observe the reload as it
             // happens.
-            foreach (PluginInfo pi in PluginsManager.GetPluginInfo<IGadget>("*.dll", TypeSearchOptions.AllPlugins))
+            foreach (PluginInfo pi in PluginsManager.GetPluginInfo<IGadget>("*.dll", TypeSearchOptions.SearchRecursively))
             {
                 _items.Add(pi);
             }

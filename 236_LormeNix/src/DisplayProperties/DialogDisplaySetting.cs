@@ -9,7 +9,5 @@ namespace Daldaren.Shared.DisplayProperties
     {
         CenterOnFrame = 0,
         CenterOnParent = 1,
-        kStartAtMouse = CenterOnParent,
-        DisplayAsParentForm = CenterOnParent,
     }
 }

@@ -344,9 +344,6 @@ namespace LormeNix.Settings
         // The desktop program's jobs, and the jobs it publishes to the web (lite) client.
         DesktopApplication = 64,
         WebLitePublish = 128,
-        // The job file writer's names (part 296) for a job of trusses and a framed job.
-        Structure = TrussOnly,
-        Engineering = FramedEngineering,
         // Read by part 318: a job of the modeling program's own model (a new bit; no start sets it).
         LormeNixModel = 256,
         // Part 332's macro steps: a new job of the engineering package, and a truss library opened

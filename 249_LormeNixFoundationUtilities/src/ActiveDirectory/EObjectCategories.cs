@@ -15,7 +15,5 @@ namespace LormeNix.Foundation.Utilities.ActiveDirectory
     /// matter, not their spacing.
     /// </summary>
     User = 0x00000010,
-    // The user list's name (part 135) for the directory's person entries.
-    OBJECT_CATEGORY_PERSON = User
   }
 }

@@ -29,7 +29,7 @@ namespace LormeNix.Integration.Nimbus.Utilities
     /// Copier plugins are found on first use only, so the DLL scan runs at most once per process.
     /// </summary>
     private static Lazy<IJobFileCopierServiceEx[]> _fileCopiers = new Lazy<IJobFileCopierServiceEx[]>(() => 
-      PluginsManager.GetPluginsFromAssembly<IJobFileCopierServiceEx>("JobFileCopier*.dll", PluginsManager.SearchFolder.AppPath));
+      PluginsManager.GetPluginsFromAssembly<IJobFileCopierServiceEx>("JobFileCopier*.dll", PluginsManager.SearchFolder.Programs));
 
     public static string ProjectDirectory = _path.Combine(
       Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LormeNix", "Projects");

@@ -416,8 +416,6 @@ namespace LormeNix.Loading
         Unassigned,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         DeadLoad = Dead,
-        LIVE = Live,
-        SnowDrift = Snow_Drift,
         lcNone = 228,
         SnowUnbalanced = 229,
         SnowSlipperyUnbalanced = 230,
@@ -459,7 +457,5 @@ namespace LormeNix.Loading
         CustomVertical8Top = 266,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         Unspecified = 267,
-        // Part 204's name for a load of no load case (a material's weight).
-        None = lcNone,
     }
 }

@@ -12,7 +12,5 @@ namespace LormeNix.ModeledTruss
 		IfMemberContainsLoadType,
 		IfMemberContainsLiveLoad,
 		AllLoadCasesMaxLoad,
-		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		ALL_CASES = AllLoadCases,
 	}
 }

@@ -7,8 +7,5 @@ namespace LormeNix.ModeledTruss
 	{
 		Start,
 		End,
-		// Read by part 202's mitre lines under these names: a chord's left end is its start.
-		Left = Start,
-		Right = End
 	}
 }

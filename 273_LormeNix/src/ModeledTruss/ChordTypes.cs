@@ -14,8 +14,5 @@ namespace LormeNix.ModeledTruss
 		AtticCeiling,
 		InteriorChord,
 		EndVertical,
-		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		Top_Chord = TopChord,
-		Bottom_Chord = BottomChord,
 	}
 }

@@ -12,10 +12,5 @@ namespace LormeNix.ModeledTruss
 		Left = 10,
 		[LocDisplayName(IntegrationInterfacesString.FloorZoneProps_FixedDiagonalCountEnd_Right)]
 		Right = 20,
-		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		LeftEnd = Left,
-		RightEnd = Right,
-		UseLeftSide = Left,
-		UseRightSide = Right,
 	}
 }

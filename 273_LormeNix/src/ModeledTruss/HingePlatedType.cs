@@ -13,7 +13,6 @@ namespace LormeNix.ModeledTruss
 		[LocDisplayName(IntegrationInterfacesString.HingePlatedType_Offset)]
 		Offset,
 		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		Standard = Symmetric,
 		Folded = 2,
 	}
 }

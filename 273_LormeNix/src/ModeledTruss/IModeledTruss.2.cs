@@ -881,13 +881,10 @@ namespace LormeNix.ModeledTruss
         FromBottom,
         None,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        Exclude = None,
         FromBearingConditionAtEnd = 3,
         IncludeStrongbacks = 4,
         // Read by the truss display properties (part 318) under these names.
         Omit,
-        // Part 204's name for no strongback.
-        NotUsed = None,
     }
 
     /// <summary>
@@ -1014,8 +1011,6 @@ namespace LormeNix.ModeledTruss
         BackSide,
         BothSides,
         TopEdge,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        TOPCHORD = TopEdge,
     }
 
     /// <summary>
@@ -1029,8 +1024,6 @@ namespace LormeNix.ModeledTruss
         Left,
         Center,
         Right,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        Centered = Center,
     }
 
     /// <summary>
@@ -1043,8 +1036,6 @@ namespace LormeNix.ModeledTruss
 		/// </summary>
 		Width,
 		Height,
-		// Part 168's names: where it means a value above, the same value; else a new one after them.
-		SpecifyHorizontalLength = Width,
 	}
 
     /// <summary>
@@ -1085,8 +1076,6 @@ namespace LormeNix.ModeledTruss
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACAppliedLocation_InternalChord) ]
         InternalChord,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        TOP_CHORD = TopChord,
-        BOTTOM_CHORD = BottomChord,
         WEBS = 3,
         // Read by the truss display properties (part 318) under these names.
         OnDeck,
@@ -1114,14 +1103,9 @@ namespace LormeNix.ModeledTruss
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneACLoadType_UserDefined) ]
         UserDefined,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        NONE = None,
-        USERDEFINED = UserDefined,
         COPPERMAX = 5,
         CZ = 6,
         TN = 7,
-        // Read by the truss display properties (part 318) under these names: no AC load.
-        NoAC = None,
-        None_ = None,
     }
 
     /// <summary>
@@ -1138,8 +1122,6 @@ namespace LormeNix.ModeledTruss
 
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneCollarTieOptions_BestFit) ]
         BestFit,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        ADD = Yes,
         // Read by the truss display properties (part 318) under these names.
         CutBelow = 3,
         Inhibited,
@@ -1195,12 +1177,8 @@ namespace LormeNix.ModeledTruss
 
         [ LormeNix.DisplayProperties.LocDisplayName(LormeNix.IntegrationInterfaces.Resources.IntegrationInterfacesString.MechZoneStackedBCType_NonStructural) ]
         NonStructural_StackedBC,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        NONE = No_StackedBC,
         // Read by the truss display properties (part 318) under these names: no stacked chord is
         // the value above; the eave and positive slope chords are new.
-        NoBC = No_StackedBC,
-        None_ = No_StackedBC,
         Eave = 4,
         PositiveSlope,
     }
@@ -1247,8 +1225,6 @@ namespace LormeNix.ModeledTruss
         // Part 202: the truss's profile (its outline) changed.
         TrussProfile    = 0x1000,
 
-        // Part 004's name for the same change.
-        Profile         = TrussProfile,
 
         // Part 006: the truss's design setup must be worked out again (its details changed).
         RecalculateRequiredDesignSetup = 0x2000,
@@ -1270,9 +1246,6 @@ namespace LormeNix.ModeledTruss
         End,
         StartAndEnd,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        Left = Start,
-        End1 = Start,
-        End2 = End,
         AllNonBearing = 4,
     }
 
@@ -1439,10 +1412,6 @@ namespace LormeNix.ModeledTruss
         Right = 5,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
         Area4x8 = 6,
-        // Part 299's names for values above.
-        FrontOnly = FrontFace,
-        BackOnly = BackFace,
-        FrontAndBack = Both,
     }
 
     /// <summary>
@@ -1488,8 +1457,6 @@ namespace LormeNix.ModeledTruss
     {
         Degrees,
         Pitch,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        RiseOver12 = Pitch,
     }
 
     /// <summary>
@@ -1521,12 +1488,9 @@ namespace LormeNix.ModeledTruss
 		PeakToPeak,
         SpecifiedStartLocation,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        Left = LeftToRight,
-        Right = RightToLeft,
         Standard = 8,
         UserDefinedAverage = 9,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        SpecifyStart = SpecifiedStartLocation,
         AutoWebSpacing = 10,
         DesignToEdgeDistance = 11,
         Percentage = 12,
@@ -1565,8 +1529,6 @@ namespace LormeNix.ModeledTruss
         RightAndOutside = 2,
         RightAndInside = 3,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        LeftOutside = LeftAndOutside,
-        RightOutside = RightAndOutside,
         BeforeVertFirst = 4,
         CenterChaseLineFromBegin = 5,
         // Read by the truss display properties (part 318) under these names.
@@ -1587,8 +1549,6 @@ namespace LormeNix.ModeledTruss
         /// The Distance parameter represents the length parallel to the chord from a web that describes the remaining length of the stub.
         /// </summary>
         RemainingSpan = 10,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        Distance = StubDistance,
     }
 
     /// <summary>
@@ -1638,10 +1598,6 @@ namespace LormeNix.ModeledTruss
         /// Create a stub on the top of the truss.
         /// </summary>
         Top,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        TrussLeftEnd = LeftEnd,
-        TrussRightEnd = RightEnd,
-        TrussTopTC = Top,
     }
 
     /// <summary>
@@ -1927,9 +1883,6 @@ namespace LormeNix.ModeledTruss
         SupporterTruss = 0x200,
         // The closures under the names part 318's truss type description uses; a rafter and the
         // gable ends with outriggers on one side take bits of their own.
-        Open = ClosureOpen,
-        Partial = ClosurePartial,
-        Closed = ClosureClosed,
         Rafter = 0x400,
         LeftGable = 0x800,
         RightGable = 0x1000,
@@ -2030,8 +1983,6 @@ namespace LormeNix.ModeledTruss
         PosiStrut = 30,
         Howe = 40,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        Kweb = KWeb,
-        Posi = PosiStrut,
         HybridWarren = 41,
         // Read by the truss display properties (part 318) under these names.
         NVees,
@@ -2058,8 +2009,6 @@ namespace LormeNix.ModeledTruss
         // Read by the truss display properties (part 318) under these names.
         CommonChord,
         USE_DEFAULT,
-        // Part 204's name for webs starting at the truss chord (the common chord).
-        TrussChord = CommonChord,
     }
 
     /// <summary>

@@ -659,7 +659,6 @@ namespace LormeNix.Reporting.ReportEngine.CustomReportItems
 			DIAGCROSS = 5,
 			// Part 186's names: an outline without a hatch (an invalid hatch) is not hatched; a
 			// solid fill is a style of its own.
-			Invalid = NotHatched,
 			Solid = 6
 		}
 

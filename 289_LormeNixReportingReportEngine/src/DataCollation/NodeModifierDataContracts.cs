@@ -6,8 +6,6 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
     Or,
     // The structure provider's filters (part 329): an exclusive filter narrows as And, an
     // inclusive one adds as Or; its duplicate filters are their own kind.
-    Exclusive = And,
-    Inclusive = Or,
     Duplicate = 2
   }
 

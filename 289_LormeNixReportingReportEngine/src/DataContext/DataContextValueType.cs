@@ -15,11 +15,5 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         Property,
         // The root part the structure provider (part 329) makes for a context it finds itself.
         Root,
-        /// <summary>One entity's id, as the production sort adapter (part 154) names it.</summary>
-        Single = Id,
-        UniqueId = Id,
-        IsSingleEntityID = Id,
-        /// <summary>Part 186's spelling of <see cref="Id"/>.</summary>
-        ID = Id
     }
 }

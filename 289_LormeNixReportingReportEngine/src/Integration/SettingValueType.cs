@@ -34,18 +34,8 @@ namespace LormeNix.Reporting.ReportEngine.Integration
         /// </summary>
         Setting,
 
-        /// <summary>
-        /// The other names of Boolean that part 186's report settings give: a check box, a yes/no
-        /// choice and a bit are each a Boolean setting.
-        /// </summary>
-        Bool = Boolean,
-        YesNoBoolean = Boolean,
-        YesNo = Boolean,
-        Check = Boolean,
-        bit = Boolean,
         // Part 186's report settings: BOOL is Boolean; a choice of an enumeration's values, a list
         // of integers, a list, and a setting of several values are value types of their own.
-        BOOL = Boolean,
         Enumeration = 12,
         IntegerList = 13,
         List = 14,

@@ -12,7 +12,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
         private const TrussBuildTypeModifier Planes = TrussBuildTypeModifier.Rafter | TrussBuildTypeModifier.RoofPlane | TrussBuildTypeModifier.CeilingPlane;
         private const TrussBuildTypeModifier Gables = TrussBuildTypeModifier.LeftGable | TrussBuildTypeModifier.RightGable;
-        private const TrussBuildTypeModifier Closures = TrussBuildTypeModifier.Open | TrussBuildTypeModifier.Partial | TrussBuildTypeModifier.Closed;
+        private const TrussBuildTypeModifier Closures = TrussBuildTypeModifier.ClosureOpen | TrussBuildTypeModifier.ClosurePartial | TrussBuildTypeModifier.ClosureClosed;
 
         public TrussTypeDescription()
         {

@@ -22,7 +22,6 @@ namespace Daldaren.Shared.DisplayProperties
             AlignmentEntityID,
             StudPly,
             FirstStudLocation,
-            StudAlignment = Alignment
         }
 
         public enum StudLayout
@@ -51,8 +50,6 @@ namespace Daldaren.Shared.DisplayProperties
             TowardsFirstStud,
             AwayFromFirstStud,
             LongEdgeDown,
-            // Part 204's name for the left.
-            left = Left
         }
 
         public enum StudAlignment

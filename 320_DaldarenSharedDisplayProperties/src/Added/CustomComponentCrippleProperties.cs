@@ -36,7 +36,6 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Stud,
         CrippleSpacing,
-        UserDefined = CrippleSpacing
     }
 
     /// <summary>

@@ -14,9 +14,6 @@ namespace Daldaren.Shared.DisplayProperties
         Left,
         Right,
         Centered,
-        A = Left,
-        B = Right,
-        Center = Centered
     }
 
     /// <summary>

@@ -84,9 +84,6 @@ namespace Daldaren.Shared.DisplayProperties
         AdjacentButting,
         OppositeFacing,
         FlatFacingRotate,
-        PrimarySide = Primary,
-        SecondarySide = Secondary,
-        BothSides = Any
     }
 
     /// <summary>
@@ -99,7 +96,6 @@ namespace Daldaren.Shared.DisplayProperties
         Left,
         Right,
         PreserveProportion,
-        Center = Middle
     }
 
     /// <summary>
@@ -279,8 +275,6 @@ namespace Daldaren.Shared.DisplayProperties
         Rung,
         SideCutter,
         SpanClipHorizontal,
-        Stud = Standard,
-        LadderRung = Rung
     }
 
     /// <summary>
@@ -294,8 +288,6 @@ namespace Daldaren.Shared.DisplayProperties
         Primary,
         Secondary,
         SecondaryOnly,
-        Adjacent = Primary,
-        Opposite = Secondary
     }
 
     /// <summary>Where a junction template's member sits across its height.</summary>

@@ -12,7 +12,6 @@ namespace Daldaren.Shared.DisplayProperties
         Floating,
         LadderLocation,
         FixedLadder,
-        Ladder = LadderLocation
     }
 
     /// <summary>

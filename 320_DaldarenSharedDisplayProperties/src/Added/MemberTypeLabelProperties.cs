@@ -16,8 +16,6 @@ namespace Daldaren.Shared.DisplayProperties
         RepeatingAlways,
         RepeatingEachLocation,
         RepeatingEachComponent,
-        // Part 204's name for no repeats.
-        NoRepeats = NoRepeat
     }
 
     /// <summary>

@@ -55,7 +55,6 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Flush,
         LongFlush,
-        Direct = LongFlush
     }
 
     /// <summary>
@@ -68,9 +67,6 @@ namespace Daldaren.Shared.DisplayProperties
         Left,
         Right,
         Both,
-        BottomLeft = Left,
-        BottomRight = Right,
-        All = Both
     }
 
     /// <summary>
@@ -85,9 +81,6 @@ namespace Daldaren.Shared.DisplayProperties
         Interior,
         Exterior,
         Inboard,
-        Primary = Interior,
-        Up = Interior,
-        Bottom = Exterior
     }
 
     /// <summary>
@@ -233,10 +226,6 @@ namespace Daldaren.Shared.DisplayProperties.Wall.Blocking
         Right,
         InteriorSide,
         ExteriorSide,
-        Center = Middle,
-        BlockingJustificationCenter = Middle,
-        BlockingJustificationLeft = Left,
-        BlockingJustificationRight = Right
     }
 
     /// <summary>

@@ -57,10 +57,6 @@ namespace Daldaren.Shared.DisplayProperties
             None,
             Attached,
             Loose,
-            // Part 186's names: the default outer plate, and an outer plate included in the wall,
-            // are attached to it (the reports add its width to the sheet holdbacks).
-            Default = Attached,
-            Include = Attached
         }
 
         public OuterPlateProperties(OPType type, float minLength, float maxLength)

@@ -26,8 +26,6 @@ namespace Daldaren.Shared.DisplayProperties
             Arched,
             Framed,
             PRO,
-            // Part 204's name for the rough opening that is reported as a window.
-            RoughOpeningType = Window
         }
 
         /// <summary>
@@ -40,8 +38,6 @@ namespace Daldaren.Shared.DisplayProperties
             Rectangle,
             Arch1,
             Arch2,
-            ArchedJackStudRequired = Arch1,
-            ArchedKingStudRequired = Arch2
         }
 
         /// <summary>The side a half arch's high end stands on.</summary>

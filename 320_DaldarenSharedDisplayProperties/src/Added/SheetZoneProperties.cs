@@ -30,10 +30,6 @@ namespace Daldaren.Shared.DisplayProperties
         SecondarySide = Secondary,
         Face = Primary,
         Back = Secondary,
-        Top = Primary,
-        Bottom = Secondary,
-        Left = Primary,
-        RightFace = Secondary
     }
 
     /// <summary>What a strip brace is applied against.</summary>

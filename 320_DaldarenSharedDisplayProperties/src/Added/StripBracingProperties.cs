@@ -18,9 +18,6 @@ namespace Daldaren.Shared.DisplayProperties
             // Part 186's names: a structural (lumber) brace and a brace of truss material are
             // timber, a strip brace is metal; a sheet brace, a brace of a specified material and a
             // brace of no material are classes of their own.
-            Structural = Timber,
-            TrussMaterial = Timber,
-            Strip = Metal,
             Sheet,
             SPECIFIED,
             NONE

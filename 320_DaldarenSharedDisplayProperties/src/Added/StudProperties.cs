@@ -47,7 +47,6 @@ namespace Daldaren.Shared.DisplayProperties
         CreateFrom3PlyAnyWall,
         RoofCutParam,
         FoundationCutParam,
-        BeamPocket = Beampocket
     }
 
     /// <summary>Where the studs that join two sheets stand: between the sheets' edges, or
@@ -407,8 +406,6 @@ namespace Daldaren.Shared.DisplayProperties
             FreeEndSubComponentSelection,
             AngleEndSubComponentSelection,
             SquareEndSubComponentSelection,
-            EndStudMaterialSelector = EndStudMaterial,
-            RippedStudMaterialSelector = RippedStudMaterial
         }
 
         /// <summary>How the end of a wall that meets another on a mitre is framed.</summary>

@@ -14,13 +14,6 @@ namespace Daldaren.Shared.DisplayProperties
             Top,
             Lintel,
             BottomOfStud,
-            // Part 186's names: the wall's (or top plate's) top is the top; the wall's bottom, the
-            // bottom plate and the bottom are the bottom of the stud.
-            WallTop = Top,
-            TopPlate = Top,
-            Bottom = BottomOfStud,
-            WallBottom = BottomOfStud,
-            BottomPlate = BottomOfStud
         }
 
         public enum TwistDirection
@@ -115,8 +108,6 @@ namespace Daldaren.Shared.DisplayProperties
             EveryOtherSpace,
             EveryThirdSpace,
             SpacingAlongWall,
-            // Part 186's name: ties placed by hand have no automatic location.
-            Manual = None
         }
 
         public Location PlacementLocation { get; set; }

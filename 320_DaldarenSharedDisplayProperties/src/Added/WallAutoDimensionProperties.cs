@@ -21,7 +21,6 @@ namespace Daldaren.Shared.DisplayProperties
     {
         None,
         topOfHeader,
-        none = None
     }
 
     /// <summary>What an opening's dimensions measure.</summary>

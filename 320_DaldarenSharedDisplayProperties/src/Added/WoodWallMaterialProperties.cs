@@ -47,8 +47,6 @@ namespace Daldaren.Shared.DisplayProperties
             FillerBottomPlateMaterialPicker3,
             FillerBottomPlateMaterialPicker4,
             FillerBottomPlateMaterialPicker5,
-            HeaderCapMaterial = TypeHeaderCapMaterialPicker,
-            HeaderHeaderSillMaterial = TypeHeaderSillMaterialPicker,
             PadMaterialPicker = FillerBottomPlateMaterialPicker5 + 1,
             SillCrippleMaterialPicker = FillerBottomPlateMaterialPicker5 + 2,
             OuterStudMaterialPicker = FillerBottomPlateMaterialPicker5 + 3,

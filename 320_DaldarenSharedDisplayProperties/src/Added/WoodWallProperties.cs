@@ -305,6 +305,5 @@ namespace Daldaren.Shared.DisplayProperties
         FIELD_FRAMED,
         PANELIZED,
         WholeWall,
-        Panelized = PANELIZED
     }
 }

@@ -83,12 +83,6 @@ namespace Daldaren.ServiceInterfaces
         Invalid,
         Tentative,
         Remember,
-        // Part 204's names: a connection just created (new), one modified (brought up to date), one
-        // defined (confirmed).
-        Created = New,
-        Newly = New,
-        Modified = Updated,
-        Defined = Confirmed
     }
 
     /// <summary>

@@ -96,8 +96,6 @@ namespace Daldaren.ServiceInterfaces
         FILLER_WALL,
         // Part 006's floor truss: one linear member, its box.
         FloorTruss,
-        // Part 204's name for a wall.
-        WoodWall = WALL
     }
 
     /// <summary>

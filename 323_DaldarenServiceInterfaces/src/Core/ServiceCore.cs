@@ -55,9 +55,6 @@ namespace Daldaren.ServiceInterfaces
         Adjacent,
         Opposite,
         Member,
-        // Part 204's other names for the adjacent and opposite studs.
-        AdjacentStud = Adjacent,
-        OppositeStud = Opposite
     }
 
     /// <summary>
@@ -537,8 +534,6 @@ namespace Daldaren.ServiceInterfaces
         // How an opening's header is made, in the opening material lists (part 204), beside Fabricated.
         FactoryFabricated,
         NA,
-        // Part 186's name: fabricated components are fabricated.
-        FabricatedComponents = Fabricated
     }
 
     /// <summary>

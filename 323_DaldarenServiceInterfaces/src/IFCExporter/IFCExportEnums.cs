@@ -22,7 +22,6 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Enums
     {
         IFC4,
         // Part 062: the IFC4 reference view its dialog offers, and the IFC2x3 schema.
-        IFC4RV = IFC4,
         IFC2X3
     }
 
@@ -30,8 +29,6 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Enums
     {
         Imperial,
         Metric,
-        // Part 062's name.
-        USUnits = Imperial
     }
 
     /// <summary>
@@ -42,8 +39,6 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Enums
         Unknown,
         INFORMATION,
         WARNING,
-        // Part 204's name for a minor issue of a component (a warning).
-        MinorIssue = WARNING
     }
 
     public enum BeamType
@@ -79,7 +74,6 @@ namespace Daldaren.ServiceInterfaces.IFCExporter.Enums
         Decking,
         RidgeDecking,
         FloorReplacementDecking,
-        FloorReplacement = FloorReplacementDecking
     }
 
     public enum ColumnTypeEnum

@@ -70,7 +70,6 @@ namespace Daldaren.Engineering
         MemberProblemTypeWallerLedger,
         // Part 004: an outlooker member's problem.
         OutlookerOld,
-        MemberProblemTypeHeader = Header,
         // Part 204: a wall's problem (after the alias, with a value of its own).
         Wall = OutlookerOld + 1,
         // Part 204: a solid header, a header of several members (plies), a header on a header, a
@@ -82,19 +81,12 @@ namespace Daldaren.Engineering
         TRUSS,
         Mixed_Lumber,
         NotSet,
-        // Part 204's other names: the solid and multi-ply headers, a combined header (of several
-        // members), and a jack (a roof jack).
-        HEADER_SOLID = SolidHeader,
-        HEADER_MULTIPLY = MultipleMembers,
-        CombinedHeader = MultipleMembers,
-        JACK = RoofJack,
         // Part 185's kinds: a common wall, a floor bearing wall, a floor rim, a room polygon and a
         // wood wall, after NotSet (64); a truss is TRUSS.
         CommonWall = 65,
         FloorBearingWall = 66,
         FloorRim = 67,
         RoomPolygon = 68,
-        Truss = TRUSS,
         WoodWall = 69
     }
 
@@ -127,8 +119,6 @@ namespace Daldaren.Engineering
     {
         Supported,
         Supporting,
-        // Part 204's name for the primary (carrying) member of a connection.
-        Primary = Supporting,
         // Part 185: a truss's child member (a truss set's child).
         TrussChild = 2
     }
@@ -167,7 +157,6 @@ namespace Daldaren.Engineering
         Outlooker = None + 1,
         // Part 204: a load on a chord parallel to the member (after Outlooker); its name for the top.
         ParallelChord = Outlooker + 1,
-        Top = top,
         // Part 204: the bottom chord by its full name (a wall truss header's loads).
         BottomChord = bottom
     }

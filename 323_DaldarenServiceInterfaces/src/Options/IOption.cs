@@ -24,8 +24,6 @@ namespace Daldaren.ServiceInterfaces.Options
         Added,
         Modified,
         Replaced,
-        // Part 204's name for no change.
-        None = Unchanged,
     }
 
     /// <summary>
@@ -595,10 +593,6 @@ namespace Daldaren.ServiceInterfaces.Options
         /// </summary>
         Default = 0,
         Exclude,
-        // Part 204's names: highlighted on selection and hover (the default), and not highlighted
-        // (excluded).
-        SelectAndHover = Default,
-        None = Exclude
     }
 
     /// <summary>

@@ -8,8 +8,5 @@ namespace Daldaren.ServiceInterfaces
     {
         Balanced,
         Unbalanced,
-        General = Balanced,
-        SnowCaseBalanced = Balanced,
-        SnowCaseUnbalanced = Unbalanced,
     }
 }

@@ -394,7 +394,7 @@ namespace Daldaren.EntityManager
                 switch (memberType)
                 {
                     case MemberType.WebMember:
-                    case MemberType.Vertical:
+                    case MemberType.VERT:
                     case MemberType.Brace:
                         // Web members, verticals and braces check every chord with dado cuts in
                         // the truss, whatever joints they share.

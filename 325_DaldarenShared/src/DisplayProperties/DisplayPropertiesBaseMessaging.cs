@@ -20,19 +20,10 @@ namespace Daldaren.Shared.DisplayProperties
             Critical,
             // A warning (parts 020, 113).
             Warning,
-            // Part 195/210's names for the medium and high weights.
-            Moderate = Medium,
-            Consequential = High,
-            // Part 092's name for the high weight.
-            HighRed = High,
-            // Part 047's weight of a yes/no/cancel question.
-            Priority2_YesNoCancel_DefaultYes = YesNo,
             // Part 332's weight of a plain message.
             Message = Warning + 1,
             // Part 204's weight between medium and high (a question about a collision).
             MediumHigh = Message + 1,
-            // Part 088's name for the high weight.
-            Priority_High = High
         }
     }
 

@@ -16,12 +16,6 @@ namespace Daldaren.Shared.DisplayProperties
         TopPlate,
         [LocDisplayName(Strings.ID.HoldownPlateLocationBoth)] //"Both Top & Bottom Plates" 
         BothTopAndBottom,
-        // Part 204's holdown connector assembly names the plates by its connectors: an inverted
-        // connector hangs from the top plate, the others sit on the (cut) bottom plate, and an
-        // explicit association names neither.
-        InvertedPlate = TopPlate,
-        CutPlate = BottomPlate,
-        Explicit = BothTopAndBottom
     }
 
     /// <summary>

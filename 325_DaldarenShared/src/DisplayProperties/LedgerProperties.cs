@@ -23,10 +23,6 @@ namespace Daldaren.Shared.DisplayProperties
         Loose,
         Nail,
         LedgerBoard,
-        Internal = Interior,
-        External = Exterior,
-        ATTACHED = Attached,
-        NOT_ATTACHED = Loose,
         // A wall member's attachment (part 204's member settings): none, or fixed to the wall.
         None = 6,
         Wall = 7,
@@ -46,12 +42,9 @@ namespace Daldaren.Shared.DisplayProperties
         StudsAndSheathing,
         shopBuilt,
         fieldBuilt,
-        // Part 204's name for a loose item.
-        loose = Loose,
         // Part 185's and part 186's names: a tensioner fitted in the wall factory is attached; a
         // receptacle attached to a member or free, and a loose member with a toe kick, are
         // attachments of their own (the reports show the first two by name).
-        WallFactoryFit = Attached,
         Member = 20,
         Free = 21,
         WithToekick = 22

@@ -10,11 +10,9 @@ namespace Daldaren.ServiceInterfaces
     public enum DrawingBufferContextFlags
     {
         None = 0,
-        Normal = None,
         Include2DDataOnly = 1,
         ContentView = 2,
         Report = 4,
-        Reporting = Report,
         ContextReportable = 8,
         RubberBandBuffering = 16,
         Trim = 32,

@@ -86,7 +86,6 @@ namespace Daldaren.ServiceInterfaces
     {
         None,
         Min,
-        NoConstraints = None,
         // Part 204's constraints (after Min): a hit that can select, a line select, a point, the
         // top, the wall's clockwise natural order, and the XY plane.
         CanSelect = Min + 1,
@@ -95,10 +94,6 @@ namespace Daldaren.ServiceInterfaces
         Top,
         WallClockwiseNaturalOrder,
         XY,
-        // Part 204's (and 197's) names for no constraint.
-        HitTestNoConstraints = None,
-        NoConstraint = None,
-        HitTestAny = None
     }
 
     /// <summary>

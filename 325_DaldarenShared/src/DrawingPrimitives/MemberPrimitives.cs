@@ -131,12 +131,6 @@ namespace Daldaren.Shared.DrawingPrimitives
             // Part 215's floor truss webbing zones in elevation.
             FloorZones,
             Last,
-            // Part 204's other names for the layers above.
-            Six = Sixth,
-            Default = Normal,
-            Auto = Normal,
-            HintTop = Top,
-            ElevationLabels = Label
         }
 
         public DrawingOrderHint DrawOrderHint { get; set; }

@@ -26,17 +26,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             PerpendicularSnap = 4,
             MidpointSnap = 8,
             // The names part 190 gives the snaps.
-            NoSnapping = None,
-            EndPoint = EndPointSnap,
-            Intersection = IntersectionPointSnap,
-            MidPoint = MidpointSnap,
-            MIDPOINT = MidpointSnap,
             Center = 16,
             QuadrantPoint = 32,
             All = EndPointSnap | IntersectionPointSnap | PerpendicularSnap | MidpointSnap | Center | QuadrantPoint,
-            // Part 204's names: a model vertex (an end point), and no snap.
-            ModelVertex = EndPointSnap,
-            NONE = None
         }
 
         /// <summary>

@@ -15,14 +15,6 @@ namespace Daldaren.Shared.DisplayProperties
         Left,
         Center,
         Right,
-        // Part 204's names: left and right aligned, and the sides of text set on its base line.
-        LeftAlign = Left,
-        RightAlign = Right,
-        BaseLeft = Left,
-        BaseCenter = Center,
-        BaseRight = Right,
-        // Part 215's name for left aligned text.
-        AlignLeft = Left
     }
 
     /// <summary>
@@ -33,8 +25,6 @@ namespace Daldaren.Shared.DisplayProperties
         Top,
         Center,
         Bottom,
-        // Read by the plane's slope preview (part 313) under this name.
-        Middle = Center
     }
 
     /// <summary>
@@ -49,9 +39,6 @@ namespace Daldaren.Shared.DisplayProperties
         HorizontalOnly,
         VerticalOnly,
         Uniform,
-        // Part 204's names: a text that never scales, and one scaled by its height (uniformly).
-        None = neverScale,
-        Height = Uniform,
         // The kinds part 186's report renderer sizes and places apart: numeric (dimension) texts,
         // horizontal texts kept at a fixed, unscaled or overstruck size, texts always scaled, and
         // CAD output text drawn where it stands.

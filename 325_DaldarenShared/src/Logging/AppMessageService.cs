@@ -10,8 +10,6 @@ namespace Daldaren.Shared.Logging
         MinorError,
         Warning,
         Error,
-        // Named so by part 082.
-        ERROR = Error,
         // Part 332's macro runs (and part 013's order runs) report and sort by these.
         Fatal,
         InternalError,

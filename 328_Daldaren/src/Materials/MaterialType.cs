@@ -62,14 +62,9 @@ namespace Daldaren.Materials
 		DiaphragmAssembly,
 		MomentFrame,
 		ShearWallWood,
-		/// <summary>
-		/// Part 204's name for the steel (metal) members of a wall: the steel material's.
-		/// </summary>
-		MetalMembers = SteelMaterial,
 		// Part 186's names: steel is the steel material and a strap an angle and strap; a rebar is
 		// a material of its own.
 		Steel = SteelMaterial,
-		Strap = AngleAndStrap,
 		rebaringtype = 44
 	}
 }

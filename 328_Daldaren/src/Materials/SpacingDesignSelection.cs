@@ -961,15 +961,15 @@ namespace Daldaren.Materials
                 {
                     var plies = new List<PlyStatusPair>();
                     if ((SelectedPlies & PlyFlag.One) == PlyFlag.One || this.SelectedPly == 1)
-                        plies.Add(new PlyStatusPair(1, MaterialDesignStatus.NotDesigned));
+                        plies.Add(new PlyStatusPair(1, MaterialDesignStatus.Undesigned));
                     if ((SelectedPlies & PlyFlag.Two) == PlyFlag.Two || this.SelectedPly == 2)
-                        plies.Add(new PlyStatusPair(2, MaterialDesignStatus.NotDesigned));
+                        plies.Add(new PlyStatusPair(2, MaterialDesignStatus.Undesigned));
                     if ((SelectedPlies & PlyFlag.Three) == PlyFlag.Three || this.SelectedPly == 3)
-                        plies.Add(new PlyStatusPair(3, MaterialDesignStatus.NotDesigned));
+                        plies.Add(new PlyStatusPair(3, MaterialDesignStatus.Undesigned));
                     if ((SelectedPlies & PlyFlag.Four) == PlyFlag.Four || this.SelectedPly == 4)
-                        plies.Add(new PlyStatusPair(4, MaterialDesignStatus.NotDesigned));
+                        plies.Add(new PlyStatusPair(4, MaterialDesignStatus.Undesigned));
                     if ((SelectedPlies & PlyFlag.Five) == PlyFlag.Five || this.SelectedPly == 5)
-                        plies.Add(new PlyStatusPair(5, MaterialDesignStatus.NotDesigned));
+                        plies.Add(new PlyStatusPair(5, MaterialDesignStatus.Undesigned));
                     spacingsGroups.Add(new SpacingStatusGroup(spacing, plies.ToArray()));
                 }
                 var isFlat = FlatMaterials.Any(m => m.ID == material.ID);

@@ -48,7 +48,7 @@ namespace Daldaren.Materials
         if (_plyStatusPairs[i].Ply == ply) return _plyStatusPairs[i].Status;
       }
       // An absent ply reports Unknow rather than throwing.
-      return Lormenix.Design.MaterialDesignStatus.Unknow;
+      return Lormenix.Design.MaterialDesignStatus.Undesigned;
     }
 
     public bool SameContents(SpacingStatusGroup group)
@@ -210,7 +210,7 @@ namespace Daldaren.Materials
         }
       }
 
-      return Lormenix.Design.MaterialDesignStatus.Unknow;
+      return Lormenix.Design.MaterialDesignStatus.Undesigned;
     }
 
     public PlyStatusPair[] GetPlyStatusPairs(float spacing)
@@ -335,7 +335,7 @@ namespace Daldaren.Materials
     /// </summary>
     public Lormenix.Design.MaterialDesignStatus Status(IInventoryMaterial material, byte ply, float spacing)
     {
-      Lormenix.Design.MaterialDesignStatus status = Lormenix.Design.MaterialDesignStatus.Unknow;
+      Lormenix.Design.MaterialDesignStatus status = Lormenix.Design.MaterialDesignStatus.Undesigned;
       foreach (SpacingDesignState state in _states)
       {
         if (state.Material.ID == material.ID)

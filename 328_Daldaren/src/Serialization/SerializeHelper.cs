@@ -44,15 +44,11 @@ namespace Daldaren.Serialization
 			File = 0x00010,
 			// The job file writer's names (part 296): a job written with its full history is the
 			// current format; a template kept in a database record (a set project).
-			FullHistory = CurrentFormat,
 			SetProject = 0x00020,
 			// Part 294's truss file: written as JSON.
 			Json = 0x00040,
-			// Part 204's name for persisting to a file (file input and output).
-			IO = File,
 			// Part 185's names: a job saved as a file (save as) is a file; the job settings of a
 			// whole structure saved on their own take a bit of their own.
-			SaveAs = File,
 			AllStructureJobSettings = 0x00080
 		}
 
@@ -95,7 +91,7 @@ namespace Daldaren.Serialization
         {
             #region Serialization Methods
 
-            public static void Serialize(Stream stream, object job, PersistType persistType, WriteContextMode cm = WriteContextMode.Normal)
+            public static void Serialize(Stream stream, object job, PersistType persistType, WriteContextMode cm = WriteContextMode.Full)
             {
                 PersistType oldPersistType;
 

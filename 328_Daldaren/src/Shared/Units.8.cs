@@ -197,8 +197,6 @@ namespace Daldaren.Shared
       /// Values are displayed fractionally, e.g. 4' 3 1/8"
       /// </summary>
       Fractional,
-      // Part 204's name for the general (decimal) display.
-      General = Decimal
     };
 
     /// <summary>
@@ -239,12 +237,6 @@ namespace Daldaren.Shared
       Imperial5_Output,
       [LocDisplayName(ID.Units_Unitset_Imperial6_Output)]
       Imperial6_Output,
-      // The internal sets under the names the job file's viewer primitives name them (part 296).
-      ImperialInchPoundUnitSet = Imperial_Internal,
-      MetricMillimeterCentimeterUnitSet = Metric2_Internal,
-      MetricMillimeterMeterUnitSet = Metric3_Internal,
-      // Read by part 186 under this name: the metric output set in millimetres.
-      Millimeters = Metric1_Output
     };
 
     /// <summary>
@@ -297,13 +289,6 @@ namespace Daldaren.Shared
       Grad,
       Rise12,
       Rise10,
-      // Read by part 318 under these names.
-      DEGREES = Degrees,
-      Degree = Degrees,
-      degrees = Degrees,
-      PitchPerTwelveInches = Rise12,
-      // Read by part 202 under this name.
-      Radian = Radians
     };
 
     /// <summary>
@@ -316,9 +301,6 @@ namespace Daldaren.Shared
       m2,
       in2,
       ft2,
-      // Read by parts 185 and 186 under these names: square inches.
-      In2 = in2,
-      Squareinch = in2
     };
 
     /// <summary>
@@ -345,15 +327,6 @@ namespace Daldaren.Shared
       ounce,
       lb,
       shortTon,
-      // Read by part 316 under this name.
-      Pound = lb,
-      // Read by part 318 under these names.
-      KILOGRAMS = kg,
-      Kilograms = kg,
-      Pounds = lb,
-      poundMass = lb,
-      // Read by part 186 under this name: pounds mass.
-      lbm = lb
     };
 
     /// <summary>
@@ -377,19 +350,6 @@ namespace Daldaren.Shared
       kn,
       kg,
       lb,
-      // Read by part 107 under this name.
-      pound = lb,
-      // Read by part 318 under these names.
-      POUNDS = lb,
-      Pounds = lb,
-      // Read by part 054 under these names.
-      N = n,
-      Lbs = lb,
-      Pound = lb,
-      // Read by part 204 under this name.
-      PoundsForce = lb,
-      // Read by part 186 under this name: pounds force.
-      lbf = lb
     };
 
     /// <summary>
@@ -404,8 +364,6 @@ namespace Daldaren.Shared
       kgcm,
       lbin,
       lbft,
-      // Read by part 186 under this name: foot pounds.
-      ftlb = lbft
     };
 
     /// <summary>
@@ -423,17 +381,6 @@ namespace Daldaren.Shared
       lb_in2,
       lb_ft2,
       N_mm2,
-      // Read by part 318 under these names: pounds per square foot.
-      LBSQFT = lb_ft2,
-      PSF = lb_ft2,
-      PoundsPerSquareFoot = lb_ft2,
-      poundsPerSquareFoot = lb_ft2,
-      // Read by part 054 under this name (a megapascal is a newton per square millimetre).
-      MPa = N_mm2,
-      // Read by part 204 under this name.
-      PoundsPerSquareInch = lb_in2,
-      // Read by part 186 under this name: pounds per square inch.
-      lbind2 = lb_in2
     };
 
     /// <summary>
@@ -469,10 +416,6 @@ namespace Daldaren.Shared
       lb_ft,
       kN_mm,
       kip_in,
-      // Read by part 107 under this name.
-      poundPerFoot = lb_ft,
-      // Read by part 204 under this name.
-      PoundsPerInch = lb_in
     };
 
     /// <summary>
@@ -498,8 +441,6 @@ namespace Daldaren.Shared
       ft_s,
       mph,
       in_s,
-      // Read by part 186 under this name: feet per second.
-      fts = ft_s
     }
 
     /// <summary>

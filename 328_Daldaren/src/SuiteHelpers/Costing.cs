@@ -445,8 +445,6 @@ namespace Daldaren.SuiteHelpers
 			Equipment,
 			// Floor trusses of part 006 (joists), costed as items.
 			Joist,
-			// Part 204's consolidated material list items of no other kind, costed as items.
-			Generic = Item,
 			// Part 186's per-item materials: wood (lumber), and sheets (with fasteners and angles
 			// or straps under a material management costing scheme).
 			Wood = 6,

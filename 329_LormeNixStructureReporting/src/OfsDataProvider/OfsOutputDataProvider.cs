@@ -590,7 +590,7 @@ public class OfsOutputDataProvider : BaseOutputDataProvider, IReportSettingsHelp
       _lastUsedReportingFlattenedData = new Dictionary<string, List<IMacroReportingFieldInfo>>();
       loggingService = ReportLoggingService;
       // Sets the string alias type before any query produces text for this scheme.
-      Strings.SetAliasType(LormeNix.Infrastructure.Resources.Strings.AliasType.Mfc);
+      Strings.SetAliasType(LormeNix.Infrastructure.Resources.Strings.AliasType.Output);
 
       // If we have a portal, let the client know we're busy gathering data to output for reporting.
       // This effects how membership errors handle a missing master data item.

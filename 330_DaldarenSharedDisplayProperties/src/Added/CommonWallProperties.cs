@@ -39,7 +39,6 @@ namespace Daldaren.Shared.DisplayProperties
             Center = 1,
             Right = 2,
             BottomTopLeft = Left, PrimarySide = Left,
-            BottomTopRight = Right,
             Centerline = Center, AtCenterLine = Center, WallCenter = Center, Middle = Center,
             BottomLine = Center, StartToEnd = Center
         }

@@ -17,8 +17,6 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Fixed,
         Shared,
-        // Part 204's name for a material the user specifies (fixed in the style).
-        Specify = Fixed
     }
 
     /// <summary>

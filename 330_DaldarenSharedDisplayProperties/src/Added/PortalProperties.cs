@@ -24,8 +24,6 @@ namespace Daldaren.Shared.DisplayProperties
         UntilStudOrPost,
         UntilFramingOrWall,
         WholeWall,
-        // Part 204's name for a header extended to the interior framing.
-        HeaderExtenderToInteriorFrame = UntilFramingOrWall
     }
 
     /// <summary>The ends of a portal's header that are extended.</summary>
@@ -34,8 +32,6 @@ namespace Daldaren.Shared.DisplayProperties
         BothSides,
         Left,
         Right,
-        // Part 204's name for both sides.
-        Both = BothSides
     }
 
     /// <summary>Whether the space under a portal's opening is framed with cripples.</summary>

@@ -16,7 +16,6 @@ namespace Daldaren.Shared.DisplayProperties
         // manufactured panel (Shear), which it sizes from the panel material.
         MetalPanel,
         Intermittent,
-        FrameShearPanel = Shear,
         // Part 204: no shear assembly, and a rigid panel (after Intermittent).
         None = Intermittent + 1,
         Rigid
@@ -91,12 +90,6 @@ namespace Daldaren.Shared.DisplayProperties
         Primary,
         Secondary,
         Centerline,
-        // The names part 204's shear panels and portals give the same sides.
-        Left = Primary,
-        Right = Secondary,
-        Middle = Centerline,
-        // Part 204's blocking: centred on the wall's centre line.
-        Centered = Centerline
     }
 
     /// <summary>

@@ -564,7 +564,7 @@ namespace MacroHelpers.UserTest
             switch (modifier)
             {
                 case "Shift":
-                    this.inputModifiers |= UserInput.InputDetails.ShiftKeyDown;
+                    this.inputModifiers |= UserInput.InputDetails.ShiftIsDown;
                     break;
                 case "DoubleClick":
                     this.inputModifiers |= UserInput.InputDetails.DoubleClick;

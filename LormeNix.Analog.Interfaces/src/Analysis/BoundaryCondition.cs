@@ -9,7 +9,6 @@ namespace LormeNix.Analogs.Analysis
 		Constrained,
 		// Part 302's names for a rotational end: rigid is constrained, released is free; pinned is its own.
 		RIGID = Constrained,
-		RELEASED = Free,
 		PINNED = 2,
 	}
 }

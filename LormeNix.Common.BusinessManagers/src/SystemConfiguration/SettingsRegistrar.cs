@@ -12,7 +12,6 @@ namespace LormeNix.Common.BusinessManagers.SystemConfiguration
         SystemSettings,
         OrganizationSetting,
         UserSetting,
-        UserSettingsType = UserSetting
     }
 
     /// <summary>

@@ -72,8 +72,8 @@ namespace LormeNix.Management.Settings.Methods
                 case TypeCode.String: return DataType.Text;
                 case TypeCode.Boolean: return DataType.Boolean;
                 case TypeCode.DateTime: return DataType.Date;
-                case TypeCode.Int16: return DataType.Short;
-                case TypeCode.Int32: return DataType.Integer;
+                case TypeCode.Int16: return DataType.Int16;
+                case TypeCode.Int32: return DataType.Int;
                 case TypeCode.Int64: return DataType.Long;
                 case TypeCode.Single: return DataType.Float;
                 case TypeCode.Decimal: return DataType.Decimal;

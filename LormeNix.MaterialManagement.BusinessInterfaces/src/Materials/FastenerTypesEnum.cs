@@ -18,8 +18,5 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         Tensioner = 256,
         Epoxy = 512,
         Misc = 1024,
-        Unknown = Undefined,
-        Others = Misc,
-        nail = Nail
     }
 }

@@ -20,9 +20,5 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         MoistureBarrierPlate = 0x200,
         // Part 189's names (the North American truss helper), each a new value after the ones above.
         PleienL = 0x400,
-        Hinge = HingePlate,
-        FieldHinge = FieldHingePlate,
-        DoubleHinge = DoubleHingePlate,
-        SideStep = SideStepHingePlate,
     }
 }

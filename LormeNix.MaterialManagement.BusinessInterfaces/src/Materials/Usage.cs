@@ -10,17 +10,8 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         None = 0x0,
         Regular = 0x2,
         TurboWeb = 0x4,
-        // The materials API (part 159) asks for a length cost with no usage given.
-        NotSpecified = None,
         // The pre-cut usage the materials data provider (part 019) shows, as the stock length usages have it.
         Precut = 0x1,
-        /// <summary>
-        /// The older materials API (part 079) names the unset usage NoUsage, and its defaults of
-        /// part codes and costs Bty ("Default is 0") and Linear; all three are the empty usage.
-        /// </summary>
-        NoUsage = None,
-        Bty = None,
-        Linear = None,
         /// <summary>
         /// The costing bits of a stock length's usage, which order equal lengths: exact first,
         /// then over and random together, then over alone (part 079's CostsAPI).
@@ -31,6 +22,5 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         // Part 189's names (the North American truss helper), each a new value after the ones above.
         PrimaryUse = 0x40,
         SecondaryUse = 0x80,
-        Unassigned = None
     }
 }

@@ -11,9 +11,5 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces.RoundingWastage
         UseOverLength,
         UseRandomLength,
         MaterialLength,
-        // The names the older materials API (part 079) gives the same lengths.
-        Exact = UseForCosting,
-        Over = UseOverLength,
-        Random = UseRandomLength
     }
 }

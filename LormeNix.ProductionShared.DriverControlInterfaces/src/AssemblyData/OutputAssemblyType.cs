@@ -65,7 +65,5 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.AssemblyData
         WallBaseSection,
         WallMultiStudAssembly,
         WallTopSection,
-        /// <summary>Another spelling of Beampocket that the CDT writer uses.</summary>
-        BeamPocket = Beampocket,
     }
 }

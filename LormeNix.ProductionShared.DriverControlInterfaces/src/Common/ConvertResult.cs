@@ -25,10 +25,6 @@ namespace LormeNix.ProductionShared.DriverControlInterfaces.Common
         Failure_CreatingGeometricElement,
         Failure_MachineIdNotFound,
 
-        /// <summary>Another spelling of Success that callers use.</summary>
-        SUCCESS = Success,
 
-        /// <summary>Another spelling of Success that the CDT writer uses.</summary>
-        Okay = Success,
     }
 }

@@ -12,9 +12,5 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Standard = 0x01,
         OverHeelWebTieDown = 0x02,
         VerticalWebTieDown = 0x04,
-        ConnectionOriented = Standard,
-        GirderTruss = Standard,
-        TimberToTimber = Standard,
-        IndependentConnection = Standard
     }
 }

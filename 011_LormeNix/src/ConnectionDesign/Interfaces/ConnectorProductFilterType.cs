@@ -17,7 +17,6 @@ namespace LormeNix.ConnectionDesign.Interfaces
         HoldDowns = 0x20,
         ConcreteAndMasonry = 0x40,
         CapsAndBases = 0x80,
-        Hanger = Hangers,
         Plate = 0x100,
         CrossingPlateLocal = 0x200,
         CrossingPlateQuad = 0x400,
@@ -25,9 +24,6 @@ namespace LormeNix.ConnectionDesign.Interfaces
         BlockingRequired = 0x1000,
         HUCK = 0x2000,
         SkewedToeNail = 0x4000,
-        Strap = Straps,
-        Column = CapsAndBases,
-        Hold = HoldDowns,
         Joists = 0x8000,
         Clips = 0x10000,
         // Read by part 108 (connection design of a truss's hangers).

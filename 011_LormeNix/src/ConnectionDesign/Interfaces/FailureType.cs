@@ -9,7 +9,6 @@ namespace LormeNix.ConnectionDesign.Interfaces
         Category2,
         Category3,
         PassedEngineeringTest = -1,
-        None = PassedEngineeringTest,
         Hook = 3,
         Interaction = 4,
         // Read by part 108 (connection design of a truss's hangers).

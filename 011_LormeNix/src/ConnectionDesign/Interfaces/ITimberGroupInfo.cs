@@ -10,11 +10,6 @@ namespace LormeNix.ConnectionDesign.Interfaces
         None,
         Wood,
         HangerWood,
-        Normal = Wood,
-        WoodGroup = Wood,
-        HangerWoodGroup = HangerWood,
-        Supporting = Wood,
-        Supported = HangerWood
     }
 
     public interface ITimberGroupInfo : ICloneable

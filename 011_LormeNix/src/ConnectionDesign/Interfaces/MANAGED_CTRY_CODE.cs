@@ -23,13 +23,7 @@ namespace LormeNix.ConnectionDesign.Interfaces
         MANAGED_CTRY_CODE_CANADA = 14,
         CTRY_AUS = 15,
         CTRY_NZL = 16,
-        UNKNOWN_CTRY = CTRY_UNKNOWN,
-        UNKNOWN_CTRY_CODE = CTRY_UNKNOWN,
-        UnknownCountry = CTRY_UNKNOWN,
-        Undetermined = CTRY_UNKNOWN,
-        NotSet = CTRY_UNKNOWN,
         UnitedKingdom = CTRY_UK,
-        Germany = CTRY_GER,
         Mexico = 17,
         Brazil = 18,
         China_SI = 19

@@ -8,12 +8,8 @@ namespace LormeNix.ConnectionDesign.Interfaces
         None,
         Face,
         Top,
-        TopMounted = Top,
-        SideMounted = Face,
         EndMounted = 3,
         Girder,
-        Straight = Top,
-        Slope = Face,
         // Read by part 108 (connection design of a truss's hangers).
         Rafter = Girder + 1,
     }

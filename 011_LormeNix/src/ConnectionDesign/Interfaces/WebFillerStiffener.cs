@@ -13,8 +13,6 @@ namespace LormeNix.ConnectionDesign.Interfaces
 		Filler			=	0x02,
         BackerBlock1      =	0x04,
         BackerBlock2      = (1 << 3),
-        Stiffener = Stiffeners,
-        SpacerBlock = BackerBlock1,
         SupportedItemWebFiller = (1 << 4),
         SupportingItemBottomFiller = (1 << 5),
         SupportingItemWebStiffener = (1 << 6),

@@ -12,7 +12,5 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
         Even = 0x01,
         Odd = 0x02,
         All = 0x03,
-        Top = Even,
-        Side = Odd
     }
 }

@@ -7,7 +7,5 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
     {
         UnitedStates = 0,
         Canada = 1,
-        US = UnitedStates,
-        CA = Canada
     }
 }

@@ -14,9 +14,5 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
         PSL = 6,
         LSL = 7,
         Glulam = 8,
-        Timber = SPF,
-        DFL = DF,
-        SP = SYP,
-        EWP = LVL
     }
 }

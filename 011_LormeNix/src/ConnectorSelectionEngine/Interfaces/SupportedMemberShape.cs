@@ -4,6 +4,5 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
     {
         Rectangular = 0,
         IShape = 1,
-        Rounded = IShape
     }
 }

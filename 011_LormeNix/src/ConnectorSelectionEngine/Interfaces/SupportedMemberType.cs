@@ -8,7 +8,6 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
         RafterOrJoist = 3,
         StackingTruss = 4,
         StackingTrussWithUplift = 5,
-        Stud = RafterOrJoist,
         Compression = 6,
         Tension = 7
     }

@@ -4,7 +4,6 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
     {
 		Rectangular		=	0,
         IShape			= 1,
-        Rounded = IShape,
         Beam = 2
     }
 }

@@ -11,10 +11,8 @@ namespace LormeNix.ConnectorSelectionEngine.Interfaces
 		GirderOrBeam		= 6,
 		CantileverTruss		= 7,
 		StackingTrussWithUplift	= 8,
-		Header = GirderOrBeam,
 		CompressionStud = 9,
 		TensionStud = 10,
-		PlatanusWall = Wall,
 		Truss = 11
     }
 }

@@ -50,35 +50,35 @@ namespace LanvaNor.Tables.EngineeringTables
           MemberReportData.Solution.engineeringReportSolution.verticalEngineeringData;
         bool isMetric = ReportGeneralInformation.IsMetric;
 
-        // The moduli are always passed Tens.Millions, whatever the unit system. The F values below
+        // The moduli are always passed Tens.Mega, whatever the unit system. The F values below
         // switch scale with IsMetric.
         Paragraph E1 = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>()
         {
           new ScriptElement("E", ScriptElement.FormattedTextType.SUBSCRIPT, "x"),
           new ScriptElement(" = " +
                             UnitUtils.ConvertFromPascalToPSI(verticalEngineeringData.mE, isMetric, 2, true,
-                              BCUnits.BCUnitTool.Tens.Millions), ScriptElement.FormattedTextType.DEFAULT, "")
+                              BCUnits.BCUnitTool.Tens.Mega), ScriptElement.FormattedTextType.DEFAULT, "")
         });
         Paragraph E2 = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>()
         {
           new ScriptElement("E", ScriptElement.FormattedTextType.SUBSCRIPT, "minx"),
           new ScriptElement(" = " +
                             UnitUtils.ConvertFromPascalToPSI(verticalEngineeringData.Exx05, isMetric, 2, true,
-                              BCUnits.BCUnitTool.Tens.Millions), ScriptElement.FormattedTextType.DEFAULT, "")
+                              BCUnits.BCUnitTool.Tens.Mega), ScriptElement.FormattedTextType.DEFAULT, "")
         });
         Paragraph E3 = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>()
         {
           new ScriptElement("E", ScriptElement.FormattedTextType.SUBSCRIPT, "y"),
           new ScriptElement(" = " +
                             UnitUtils.ConvertFromPascalToPSI(verticalEngineeringData.mEyy, isMetric, 2, true,
-                              BCUnits.BCUnitTool.Tens.Millions), ScriptElement.FormattedTextType.DEFAULT, "")
+                              BCUnits.BCUnitTool.Tens.Mega), ScriptElement.FormattedTextType.DEFAULT, "")
         });
         Paragraph E4 = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>()
         {
           new ScriptElement("E", ScriptElement.FormattedTextType.SUBSCRIPT, "miny"),
           new ScriptElement(" = " +
                             UnitUtils.ConvertFromPascalToPSI(verticalEngineeringData.Eyy05, isMetric, 2, true,
-                              BCUnits.BCUnitTool.Tens.Millions), ScriptElement.FormattedTextType.DEFAULT, "")
+                              BCUnits.BCUnitTool.Tens.Mega), ScriptElement.FormattedTextType.DEFAULT, "")
         });
 
         Paragraph I1 = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>()
@@ -99,11 +99,11 @@ namespace LanvaNor.Tables.EngineeringTables
         // The F values use Millions in metric and Ones in imperial. They are formatted even when
         // they are not displayed.
         string Fcex = UnitUtils.ConvertFromPascalToPSI(verticalEngineeringData.Fcex, isMetric, 2, true,
-          (isMetric ? BCUnits.BCUnitTool.Tens.Millions : BCUnits.BCUnitTool.Tens.Ones));
+          (isMetric ? BCUnits.BCUnitTool.Tens.Mega : BCUnits.BCUnitTool.Tens.Zero));
         string Fcey = UnitUtils.ConvertFromPascalToPSI(verticalEngineeringData.Fcey, isMetric, 2, true,
-          (isMetric ? BCUnits.BCUnitTool.Tens.Millions : BCUnits.BCUnitTool.Tens.Ones));
+          (isMetric ? BCUnits.BCUnitTool.Tens.Mega : BCUnits.BCUnitTool.Tens.Zero));
         string Fbe = UnitUtils.ConvertFromPascalToPSI(verticalEngineeringData.Fbe, isMetric, 2, true,
-          (isMetric ? BCUnits.BCUnitTool.Tens.Millions : BCUnits.BCUnitTool.Tens.Ones));
+          (isMetric ? BCUnits.BCUnitTool.Tens.Mega : BCUnits.BCUnitTool.Tens.Zero));
 
         // Row 2 holds the x-axis values and row 3 the y-axis minimums. The cells are filled by
         // position, so the column order must match the order of the header columns.

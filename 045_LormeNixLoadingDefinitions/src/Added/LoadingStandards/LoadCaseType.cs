@@ -73,10 +73,5 @@ namespace LormeNix.LoadingDefinitions
         Wind_Secondary_LT_Envelope_ExtPos_IntNeg,
         Wind_Secondary_LT_Envelope_ExtNeg_IntPos,
         Wind_Secondary_LT_Envelope_ExtNeg_IntNeg,
-        // Part 204's names (a shear panel's gravity loads): dead, live, roof live and snow.
-        DEAD = Dead,
-        LIVE = Live,
-        ROOF_LIVE = RoofLive,
-        SNOW = Snow_S,
     }
 }

@@ -6,7 +6,6 @@ namespace LormeNix.ConnectionDesign
 	enum MaterialClassification
 	{
 		DimensionalLumber,
-		RectSawn = DimensionalLumber,
 		RectEwp,
 		IShape,
 	}

@@ -61,14 +61,14 @@ namespace LormeNix.ConnectionDesign
 
         internal static bool IsSpeciesDF(string species, MaterialClassification matClassification)
         {
-            return matClassification == MaterialClassification.RectSawn
+            return matClassification == MaterialClassification.DimensionalLumber
                 && species != null
                 && species.IndexOf("DF", StringComparison.InvariantCultureIgnoreCase) != -1;
         }
 
         internal static bool IsSpeciesHF(string species, MaterialClassification matClassification)
         {
-            return matClassification == MaterialClassification.RectSawn
+            return matClassification == MaterialClassification.DimensionalLumber
                 && species != null
                 && species.IndexOf("HF", StringComparison.InvariantCultureIgnoreCase) != -1;
         }
@@ -78,7 +78,7 @@ namespace LormeNix.ConnectionDesign
         /// </summary>
         internal static bool IsSpeciesSPF(string species, MaterialClassification matClassification)
         {
-            if (matClassification == MaterialClassification.RectSawn || matClassification == MaterialClassification.IShape)
+            if (matClassification == MaterialClassification.DimensionalLumber || matClassification == MaterialClassification.IShape)
             {
                 if (species != null)
                 {
@@ -93,7 +93,7 @@ namespace LormeNix.ConnectionDesign
         /// </summary>
         internal static bool IsSpeciesSP(string species, MaterialClassification matClassification)
         {
-            return matClassification == MaterialClassification.RectSawn
+            return matClassification == MaterialClassification.DimensionalLumber
                 && species != null
                 && !IsSpeciesSPF(species, matClassification)
                 && species.IndexOf("SP", StringComparison.InvariantCultureIgnoreCase) != -1;

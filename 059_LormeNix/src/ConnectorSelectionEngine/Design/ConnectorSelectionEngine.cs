@@ -195,7 +195,7 @@ namespace LormeNix.ConnectorSelectionEngine.Design
 			, ConnectorOption connectorOptionFilter
 			, Boolean reportFailedSolutions = false)
 		{
-			if (hangerDesignRecord.ProductType == ConnectorProductFilterType.Hanger)
+			if (hangerDesignRecord.ProductType == ConnectorProductFilterType.Hangers)
 			{
 				if (fixing.PassedDesign == false && reportFailedSolutions == false && TraceModeActive == false)
 				return false;
@@ -212,9 +212,9 @@ namespace LormeNix.ConnectorSelectionEngine.Design
 				return true;
 			}
 
-			if (hangerDesignRecord.ProductType == ConnectorProductFilterType.Strap
-				|| hangerDesignRecord.ProductType == ConnectorProductFilterType.Column
-				|| hangerDesignRecord.ProductType == ConnectorProductFilterType.Hold
+			if (hangerDesignRecord.ProductType == ConnectorProductFilterType.Straps
+				|| hangerDesignRecord.ProductType == ConnectorProductFilterType.CapsAndBases
+				|| hangerDesignRecord.ProductType == ConnectorProductFilterType.HoldDowns
 				)
 			{
 				if (fixing.PassedDesign == false && reportFailedSolutions == false && TraceModeActive == false)
@@ -260,7 +260,7 @@ namespace LormeNix.ConnectorSelectionEngine.Design
 			{
 				switch (input.SupportingMember.Type)
 				{
-					case SupportingMemberType.PlatanusWall:
+					case SupportingMemberType.Wall:
 					case SupportingMemberType.Truss:
 						break;
 					default:

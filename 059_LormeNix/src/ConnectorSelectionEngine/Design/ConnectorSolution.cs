@@ -147,7 +147,7 @@ namespace LormeNix.ConnectorSelectionEngine.Design
 			if (connectorRecord.IntoSupportingMember)
 			{
 				result += "Supporting";
-				if (connectorRecord.HangerConnectionSide != HangerConnectionSide.Undefined)
+				if (connectorRecord.HangerConnectionSide != HangerConnectionSide.Unknown)
 				{
 					result += String.Format(" {0}", connectorRecord.HangerConnectionSide.ToString());
 				}

@@ -12,10 +12,10 @@ namespace LormeNix.ConnectorSelectionEngine.Design
         {
             switch (mount)
             {
-                case Mount.Straight:
-                    return ConnectorGroup.Top;
-                case Mount.Slope:
-                    return ConnectorGroup.Side;
+                case Mount.Top:
+                    return ConnectorGroup.Even;
+                case Mount.Face:
+                    return ConnectorGroup.Odd;
                 default:
                     return ConnectorGroup.None;
             }

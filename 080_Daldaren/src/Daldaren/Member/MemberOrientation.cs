@@ -10,7 +10,5 @@ namespace Daldaren.Member
         Vertical,
         Horizontal,
         Flat,
-        FlatWise = Flat,
-        HorizontalMember = Horizontal
     }
 }

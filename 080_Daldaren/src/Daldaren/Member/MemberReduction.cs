@@ -29,7 +29,5 @@ namespace Daldaren.Member
         Both = 2048,
         // Part 185's framing model export: a member whose long edge is bevelled on its side 1.
         LongEdgeSide1Bevel = 4096,
-        // Part 186's name: a member thinned at its end.
-        ThinnedEnd = Thinned
     }    
 }

@@ -13,10 +13,5 @@ namespace Daldaren.Member
         Center,
         Back,
         Front,
-        // Part 088's names (the outlooker infill's justification): none is centred, left lies on
-        // the reference line's left (+Y, back), right on its right (-Y, front).
-        None = Center,
-        Left = Back,
-        Right = Front
     }
 }

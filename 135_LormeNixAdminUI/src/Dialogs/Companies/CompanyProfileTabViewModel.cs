@@ -355,7 +355,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
 		{
 			ImportPatterns =
 				new ObservableCollection<MgmtScheme>(
-					ManagerBCMapper.Instance.GetManagerBC<MgmtSchemeManagerBC, MgmtScheme>().GetAllSchemesByType(SchemeType.Import).Where(
+					ManagerBCMapper.Instance.GetManagerBC<MgmtSchemeManagerBC, MgmtScheme>().GetAllSchemesByType(SchemeType.ImportPattern).Where(
 						scheme => scheme.IsActive)
 						.OrderBy(scheme => scheme.Name));
 			// An entry with Guid.Empty goes first, ahead of the active schemes sorted by name, so

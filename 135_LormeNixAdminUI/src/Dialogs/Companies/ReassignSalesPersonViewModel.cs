@@ -320,7 +320,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
                 return;
             }
 
-            MessageBoxEx.ResultValue messageBoxResult = MessageBoxEx.ShowQuestionMessage(Infrastructure.Resources.Resource.System_Question_Cancel_Msg, MessageBoxEx.MessageBoxExButton.CancelDiscardSave);
+            MessageBoxEx.ResultValue messageBoxResult = MessageBoxEx.ShowQuestionMessage(Infrastructure.Resources.Resource.System_Question_Cancel_Msg, MessageBoxEx.MessageBoxExButton.YesNoCancel);
 
             switch (messageBoxResult)
             {

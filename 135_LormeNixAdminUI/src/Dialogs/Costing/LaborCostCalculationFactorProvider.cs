@@ -63,7 +63,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
             var formulas = formulaManager.GetAllItems().Cast<Formula>();
             // Only formulas declared as Number are offered, since a factor must evaluate to a
             // number.
-            var result = formulas.Where(f => f.DeclaredDataType == DataType.Number);
+            var result = formulas.Where(f => f.DeclaredDataType == DataType.Numeric);
             return result.ToArray();
         }
 
@@ -72,7 +72,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
             var matrixManager = ManagerBCMapper.Instance.GetManagerBC<MatrixManagerBC, Matrix>();
             var matrices = matrixManager.GetAllItems().Cast<Matrix>();
             // A matrix qualifies by its result type, not its key types.
-            var result = matrices.Where(m => m.ResultType == DataType.Number);
+            var result = matrices.Where(m => m.ResultType == DataType.Numeric);
             return result.ToArray();
         }
     }

@@ -157,7 +157,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
                 }
             }
 
-            _conditionEqualOrNotEqualCriteriasView = new ListCollectionView(new List<CriteriaType> { CriteriaType.Equal, CriteriaType.NotEqual });
+            _conditionEqualOrNotEqualCriteriasView = new ListCollectionView(new List<CriteriaType> { CriteriaType.EqualTo, CriteriaType.NotEqualTo });
             _conditionAllCriteriasView = new ListCollectionView(Enum.GetValues(typeof(CriteriaType)));
 
             _availableCalculationsView.Filter = GetAvailableCalculations;
@@ -767,7 +767,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
             else if (e.PropertyName == LaborCostCalculation.CalculationLevelPropertyName && _calculation.CalculationLevel == CalculationLevel.CostCategory)
             {
                 _calculation.ComponentDataType = ComponentDataType.ProductItemAttribute;
-                _calculation.FactorOperator = OperatorType.Multiplication;
+                _calculation.FactorOperator = OperatorType.Multiply;
                 var componentDataList = new List<ComponentDetailMapping>(ApplicationModel.ComponentDetails);
                 _calculation.ComponentData = componentDataList.First(x => x.Id == _uniquePiecesGuid);
                 _calculation.Distribution = componentDataList.First(x => x.Id == _nominalVolumeGuid);

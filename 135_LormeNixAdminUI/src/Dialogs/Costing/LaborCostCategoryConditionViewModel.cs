@@ -117,8 +117,8 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
 		private void InitializeCriteriasViews()
 		{
 			var eqCriterias = new List<CriteriaType>();
-			eqCriterias.Add(CriteriaType.eqCriteria);
-			eqCriterias.Add(CriteriaType.neCriteria);
+			eqCriterias.Add(CriteriaType.EqualTo);
+			eqCriterias.Add(CriteriaType.NotEqualTo);
 			// This narrower list holds only equal and not-equal, for conditions where ordering
 			// comparisons do not apply.
 			_conditionEqualOrNotEqualCriteriasView = new ListCollectionView(eqCriterias);

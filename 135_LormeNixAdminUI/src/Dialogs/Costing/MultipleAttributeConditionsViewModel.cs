@@ -186,7 +186,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
                 // use the number of current conditions plus 1 as the item order
                 cond.ItemOrder = CurrentCalculation.ConditionsCollection.Count + 1;
 
-                cond.Criteria = CriteriaType.Equal;
+                cond.Criteria = CriteriaType.EqualTo;
                 cond.LaborCostCalculationsID = CurrentCalculation.Id;
                 cond.VariableLeftType = ComponentDataType.Material;
                 cond.VariableLeft = _materialMapping;
@@ -213,7 +213,7 @@ namespace LormeNix.Admin.UI.Dialogs.Costing
                 for (int i = 0; i < CurrentCalculation.AttributeConditionsCollection.Count - 1; i++)
                 {
                     var laborCalc = CurrentCalculation.AttributeConditionsCollection[i];
-                    if (laborCalc.Operand == OperandType.NoOperand)
+                    if (laborCalc.Operand == OperandType.None)
                     {
                         laborCalc.Operand = OperandType.Or;
                     }

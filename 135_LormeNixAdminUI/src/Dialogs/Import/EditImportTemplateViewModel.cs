@@ -511,7 +511,7 @@ namespace LormeNix.Admin.UI.Dialogs.Import
             // parents.
             if (MTMgmtImportMgrBC.IsBillOfMaterials(setType.Id) && MTMgmtUCVM.ImportPatternUCViewModel.HasLevelInParents(this._importPatternUCViewModel.SelectedNode))
             {
-                MessageBoxEx.ShowWarningMessage(LormeNix.Administration.Resources.Resource.ImportPattern_BillOfMaterialsWarning, string.Empty, MessageBoxEx.MessageBoxExButton.Ok);
+                MessageBoxEx.ShowWarningMessage(LormeNix.Administration.Resources.Resource.ImportPattern_BillOfMaterialsWarning, string.Empty, MessageBoxEx.MessageBoxExButton.OK);
                 return false;
             }
 
@@ -528,7 +528,7 @@ namespace LormeNix.Admin.UI.Dialogs.Import
             // materials.
             if (MTMgmtImportMgrBC.IsManualComponent(cat.Id) && MTMgmtUCVM.ImportPatternUCViewModel.HasLevelInParents(this._importPatternUCViewModel.SelectedNode))
             {
-                MessageBoxEx.ShowWarningMessage(LormeNix.Administration.Resources.Resource.ImportPattern_ManualTrussesWarning, string.Empty, MessageBoxEx.MessageBoxExButton.Ok);
+                MessageBoxEx.ShowWarningMessage(LormeNix.Administration.Resources.Resource.ImportPattern_ManualTrussesWarning, string.Empty, MessageBoxEx.MessageBoxExButton.OK);
                 return false;
             }
 

@@ -93,7 +93,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 			// alter the facility this screen was opened for.
 			_currentFacility = _controller.CurrentOrganization.Clone() as Facility;
 
-			_newSchemeCommand = new DelegateCommand(() => CreateDisplayScheme(MgmtSchemeBC.CreateMgmtScheme(SchemeType.AccumulationGroupScheme)));
+			_newSchemeCommand = new DelegateCommand(() => CreateDisplayScheme(MgmtSchemeBC.CreateMgmtScheme(SchemeType.AccumulationGroup)));
 
 			_copySchemeCommand = new DelegateCommand(() => CreateDisplayScheme(MgmtSchemeBC.CopyMgmtScheme(_selectedScheme.Template)));
 
@@ -271,7 +271,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 		public void Refresh()
 		{
 			_originalAccumulationGroupSchemes.Clear();
-			_originalAccumulationGroupSchemes.AddRange(_mgmtSchemeManagerBC.GetAllSchemesByType(SchemeType.AccumulationGroupScheme).OrderBy(x => x.Name));
+			_originalAccumulationGroupSchemes.AddRange(_mgmtSchemeManagerBC.GetAllSchemesByType(SchemeType.AccumulationGroup).OrderBy(x => x.Name));
 
 			_allFacilities.Clear();
 			foreach (var facility in ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>().GetActiveFacilities(includeHome: true))
@@ -282,7 +282,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Products
 			foreach (var facility in _allFacilities)
 			{
 				var schemeIds = new List<Guid>();
-				foreach (var scheme in facility.MgmtSchemes.Where(ms => ms.SchemeType == SchemeType.AccumulationGroupScheme))
+				foreach (var scheme in facility.MgmtSchemes.Where(ms => ms.SchemeType == SchemeType.AccumulationGroup))
 				{
 					schemeIds.Add(scheme.Id);
 				}

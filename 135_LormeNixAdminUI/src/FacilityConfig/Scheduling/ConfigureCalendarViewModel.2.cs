@@ -174,7 +174,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                 // The flag is true only for a Facility-level calendar with the manufacturing type;
                 // any other level reads as false whatever FacilityType holds.
                 return _selectedCloneCalendar?.SchedulingLevel == BusinessObjectType.Facility &&
-                       _selectedCloneCalendar.FacilityType == FacilityTypes.ManufacturingFacility;
+                       _selectedCloneCalendar.FacilityType == FacilityTypes.Manufacturing;
             }
             set
             {
@@ -182,7 +182,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                 if (!UseManufacturingFacilityEnabled) return;
 
                 //Build the new value depending on whether the value is checked or not, as passed to the setter.
-                FacilityTypes? newValue = value ? FacilityTypes.ManufacturingFacility: (FacilityTypes?)null;
+                FacilityTypes? newValue = value ? FacilityTypes.Manufacturing: (FacilityTypes?)null;
 
                 //If they're not the same...
                 if (newValue != _selectedCloneCalendar.FacilityType)
@@ -695,7 +695,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             {
                 if(SetObject(ref _selectedAppearsOnToDoListTrigger, value))
                 {
-                    RefreshTriggerCollection(_selectedAppearsOnToDoListTrigger, CalendarTriggerType.ToDoList);
+                    RefreshTriggerCollection(_selectedAppearsOnToDoListTrigger, CalendarTriggerType.AvailableForSchedulingTrigger);
                 }
             }
         }
@@ -718,7 +718,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             {
                 if(SetObject(ref _selectedAppearsOnScheduleTrigger, value))
                 {
-                    RefreshTriggerCollection(_selectedAppearsOnScheduleTrigger, CalendarTriggerType.PlannedSchedule);
+                    RefreshTriggerCollection(_selectedAppearsOnScheduleTrigger, CalendarTriggerType.Estimated);
                 }
             }
         }
@@ -741,7 +741,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             {
                 if(SetObject(ref _selectedCompletedWorkOrderTrigger, value))
                 {
-                    RefreshTriggerCollection(_selectedCompletedWorkOrderTrigger, CalendarTriggerType.ScheduledWorkOrder);
+                    RefreshTriggerCollection(_selectedCompletedWorkOrderTrigger, CalendarTriggerType.ScheduleTrigger);
                 }
             }
         }

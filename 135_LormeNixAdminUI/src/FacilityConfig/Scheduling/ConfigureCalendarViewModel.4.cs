@@ -300,15 +300,15 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                     {
                         switch (ctp.TriggerType)
                         {
-                            case CalendarTriggerType.AppearsOnToDoList:
+                            case CalendarTriggerType.AvailableForSchedulingTrigger:
                                 // If the id is not among the available triggers, the selection is
                                 // set to null.
                                 SelectedAppearsOnToDoListTrigger = _appearsOnToDoListTriggers.FirstOrDefault(x => x.Id == ctp.ConfigureTrackingPointId);
                                 break;
-                            case CalendarTriggerType.AppearsOnSchedule:
+                            case CalendarTriggerType.ScheduleTrigger:
                                 SelectedAppearsOnScheduleTrigger = _appearsOnScheduleTriggers.FirstOrDefault(x => x.Id == ctp.ConfigureTrackingPointId);
                                 break;
-                            case CalendarTriggerType.CompletedWorkOrder:
+                            case CalendarTriggerType.CompletedTrigger:
                                 SelectedCompletedWorkOrderTrigger = _completedWorkOrderTriggers.FirstOrDefault(x => x.Id == ctp.ConfigureTrackingPointId);
                                 break;
                         }

@@ -316,10 +316,10 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
         {
             bool isPricingUnit = false;
 
-            if (schedulingUnitType == SchedulingUnitType.BoardFeet
+            if (schedulingUnitType == SchedulingUnitType.BoardFoot
                 || schedulingUnitType == SchedulingUnitType.Plates
-                || schedulingUnitType == SchedulingUnitType.Pieces
-                || schedulingUnitType == SchedulingUnitType.LinearFeet)
+                || schedulingUnitType == SchedulingUnitType.LumberPieces
+                || schedulingUnitType == SchedulingUnitType.LinearFoot)
             {
                 isPricingUnit = true;
             }

@@ -171,11 +171,11 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
 
                 // Exactly one of the three radio flags is set from the loaded type;
                 // CheckMultipleChildren may then override it.
-                if (AddChildToCompleteParentType == AddChildToCompleteParentType.AddChildToCompleteParent)
+                if (AddChildToCompleteParentType == AddChildToCompleteParentType.ChildIncompleteParentComplete)
                 {
                     IsChildIncompleteParentComplete = true;
                 }
-                else if (AddChildToCompleteParentType == AddChildToCompleteParentType.AddChildToIncompleteParentAndCompleteParent)
+                else if (AddChildToCompleteParentType == AddChildToCompleteParentType.ChildIncompleteParentIncomplete)
                 {
                     IsChildIncompleteParentIncomplete = true;
                 }
@@ -203,7 +203,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             // relationship is added.
             ParentCompleteType = relationship == null ? ParentCompleteType.OnAllChildrenSet : relationship.ParentCompleteType;
             ParentDateType = relationship == null ? ParentDateType.EarliestDateOfChildren : relationship.ParentDateType;
-            AddChildToCompleteParentType = relationship == null ? AddChildToCompleteParentType.NoChildOnCompleteParent : relationship.AddChildToCompleteParentType;
+            AddChildToCompleteParentType = relationship == null ? AddChildToCompleteParentType.ChildCompleteParentComplete : relationship.AddChildToCompleteParentType;
             _parentChildRelationship = Tuple.Create(parent, child);
         }
 
@@ -232,15 +232,15 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
         {
             if (IsChildIncompleteParentComplete)
             {
-                AddChildToCompleteParentType = AddChildToCompleteParentType.AddChildToCompleteParent;
+                AddChildToCompleteParentType = AddChildToCompleteParentType.ChildIncompleteParentComplete;
             }
             else if (IsChildIncompleteParentIncomplete)
             {
-                AddChildToCompleteParentType = AddChildToCompleteParentType.AddChildToIncompleteParentAndCompleteParent;
+                AddChildToCompleteParentType = AddChildToCompleteParentType.ChildIncompleteParentIncomplete;
             }
             else
             {
-                AddChildToCompleteParentType = AddChildToCompleteParentType.NoChildOnCompleteParent;
+                AddChildToCompleteParentType = AddChildToCompleteParentType.ChildCompleteParentComplete;
             }
         }
 
@@ -255,7 +255,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                 // the type is forced to NoChildOnCompleteParent.
                 if (CountChildrenWithoutBandingPack(_parentChildRelationship.Item1) > 1)
                 {
-                    AddChildToCompleteParentType = AddChildToCompleteParentType.NoChildOnCompleteParent;
+                    AddChildToCompleteParentType = AddChildToCompleteParentType.ChildCompleteParentComplete;
                     IsChildCompleteParentComplete = true;
                     HasMultipleChildren = true;
                 }
@@ -268,7 +268,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
             {
                 if (CountChildrenWithoutBandingPack(SelectedTrackingPointDefinition) > 1)
                 {
-                    AddChildToCompleteParentType = AddChildToCompleteParentType.NoChildOnCompleteParent;
+                    AddChildToCompleteParentType = AddChildToCompleteParentType.ChildCompleteParentComplete;
                     IsChildCompleteParentComplete = true;
                     HasMultipleChildren = true;
                 }
@@ -385,7 +385,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                 // The add branch changes _parentChildRelationships itself and returns that same
                 // list, unlike the other branches which return a new one.
                 _parentChildRelationships.Add(new TrackingPointRelationships(parent.Id, child.Id, ParentCompleteType.OnAllChildrenSet,
-                    ParentDateType.EarliestDateOfChildren, AddChildToCompleteParentType.NoChildOnCompleteParent)); // default on saving new parent child relationship
+                    ParentDateType.EarliestDateOfChildren, AddChildToCompleteParentType.ChildCompleteParentComplete)); // default on saving new parent child relationship
                 newAddedList = _parentChildRelationships;
             }
             else

@@ -91,7 +91,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                     bool delete = true;
                     if (trackingPointDefinition.IsPreDefined)
                     {
-                        MessageBoxEx.ShowErrorMessage(string.Format(Resource.TrackingPointDefinition_CanNotDeletePreDefinedTPMsg, trackingPointDefinition.Name), MessageBoxEx.MessageBoxExButton.Ok, null);
+                        MessageBoxEx.ShowErrorMessage(string.Format(Resource.TrackingPointDefinition_CanNotDeletePreDefinedTPMsg, trackingPointDefinition.Name), MessageBoxEx.MessageBoxExButton.OK, null);
                         delete = false;
                     }
                     else if ((!isTrackingPointGroup && trackingPointDefinition.Children.Count > 0) || (isTrackingPointGroup && trackingPointDefinition.Children.Count > 1))
@@ -525,7 +525,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                 // save of a point edited in edit mode.
                 if (SelectedDefinition is TrackingPointDefinition && Mode == Mode.Edit && !_isRequireSyncMsgDisplayed)
                 {
-                    MessageBoxEx.ShowInformationMessage(Resource.ConfigureTrackingPoints_RequireSyncMsg, MessageBoxEx.MessageBoxExButton.Ok);
+                    MessageBoxEx.ShowInformationMessage(Resource.ConfigureTrackingPoints_RequireSyncMsg, MessageBoxEx.MessageBoxExButton.OK);
                     _isRequireSyncMsgDisplayed = true;
                 }
             }

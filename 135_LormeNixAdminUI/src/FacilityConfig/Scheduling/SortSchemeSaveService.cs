@@ -43,7 +43,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
 
             _sortProviders = sortProviders;
 
-			var mode = DataContextMode.Alternate;
+			var mode = DataContextMode.UseSecondary;
 			DatabaseFactoryWrapper.GetConnectionString(mode, out this._connectionString);
 			// Lazy loading of child sorts and facility links runs while other queries are still
 			// open, which needs MARS on the connection.

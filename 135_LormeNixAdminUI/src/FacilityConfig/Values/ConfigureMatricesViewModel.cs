@@ -71,8 +71,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 
     private readonly List<DataType> _matrixDataTypes = new List<DataType>(new[]
                                                                             {
-                                                                              DataType.String,
-                                                                              DataType.DecimalNumber
+                                                                              DataType.Text,
+                                                                              DataType.Decimal
                                                                             });
 
     #endregion
@@ -1107,7 +1107,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
     private bool AcceptDefaults()
     {
       string msg = string.Format(Resource.Matrix_UseSystemDefaultsWarning, _facility.Name, ApplicationModel.OperatingCompany.Name);
-      bool answer = (MessageBoxEx.ShowQuestionMessage(msg, MessageBoxEx.MessageBoxExButton.OkCancel) == MessageBoxEx.ResultValue.Yes);
+      bool answer = (MessageBoxEx.ShowQuestionMessage(msg, MessageBoxEx.MessageBoxExButton.OKCancel) == MessageBoxEx.ResultValue.Yes);
       return answer;
     }
 
@@ -1483,7 +1483,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
         return;
       }
 
-      var selected = MessageBoxEx.ShowQuestionMessage(Resource.Matrix_AccomodateEntityTypesChanges, MessageBoxEx.MessageBoxExButton.OkCancel);
+      var selected = MessageBoxEx.ShowQuestionMessage(Resource.Matrix_AccomodateEntityTypesChanges, MessageBoxEx.MessageBoxExButton.OKCancel);
 
       if (selected != MessageBoxEx.ResultValue.Yes)
       {
@@ -1528,7 +1528,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 
     private bool AcceptMatrixCellValuesReset()
     {
-      return MessageBoxEx.ShowQuestionMessage(Resource.Matrix_ResetMatrixCellValues, MessageBoxEx.MessageBoxExButton.OkCancel) == MessageBoxEx.ResultValue.Yes;
+      return MessageBoxEx.ShowQuestionMessage(Resource.Matrix_ResetMatrixCellValues, MessageBoxEx.MessageBoxExButton.OKCancel) == MessageBoxEx.ResultValue.Yes;
     }
 
     /// <summary>
@@ -1575,7 +1575,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 
       if (reset)
       {
-        MessageBoxEx.ShowWarningMessage(Resource.Matrix_DetectedObsoleteEntityGroups, string.Empty, MessageBoxEx.MessageBoxExButton.Ok);
+        MessageBoxEx.ShowWarningMessage(Resource.Matrix_DetectedObsoleteEntityGroups, string.Empty, MessageBoxEx.MessageBoxExButton.OK);
 
         MatricesService.ResetMatrix(SelectedMatrix, true);
 

@@ -886,7 +886,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
                 category = this.Categories.CurrentItem as ApplicationSelectionListItem;
             }
 
-            Constant constant = ConstantBC.CreateNewConstant(category, DataType.Number);
+            Constant constant = ConstantBC.CreateNewConstant(category, DataType.Numeric);
 
             // The entry is added and selected before the mode switch, so the Constant setter runs
             // in the previous mode.

@@ -308,7 +308,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
                 _configMatrixVM.IsConfiguringMatrix = true;
                 // The new row starts with an empty name; the service adds it to both the selected
                 // matrix and the facility matrix.
-                AxisValue newRow = Admin.UI.Services.MatricesService.AddAxisValueIntoMatrix(string.Empty, _configMatrixVM.SelectedMatrix, AxisType.Rows, _configMatrixVM.SelectedFacilityMatrix);
+                AxisValue newRow = Admin.UI.Services.MatricesService.AddAxisValueIntoMatrix(string.Empty, _configMatrixVM.SelectedMatrix, AxisType.Row, _configMatrixVM.SelectedFacilityMatrix);
                 this.OnLayerGridDimensionChanged(newRow, true, NotifyCollectionChangedAction.Add);
                 // Focus moves only after the row containers have been rebuilt, so the last row is
                 // the one just added.
@@ -325,7 +325,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
             if (rowContainer != null && RowContainers.Contains(rowContainer))
             {
                 // This path reads _configMatrixVM without a null check, unlike the add paths.
-                Admin.UI.Services.MatricesService.RemoveAxisValueFromMatrix(rowContainer.RowValue, _configMatrixVM.SelectedMatrix, AxisType.Rows, _configMatrixVM.SelectedFacilityMatrix);
+                Admin.UI.Services.MatricesService.RemoveAxisValueFromMatrix(rowContainer.RowValue, _configMatrixVM.SelectedMatrix, AxisType.Row, _configMatrixVM.SelectedFacilityMatrix);
                 this.OnLayerGridDimensionChanged(rowContainer.RowValue, true, NotifyCollectionChangedAction.Remove);
                 // The removed row is registered with the validator so its pending data is treated
                 // as obsolete.
@@ -342,7 +342,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
             if (_configMatrixVM != null)
             {
                 _configMatrixVM.IsConfiguringMatrix = true;
-                AxisValue newColumn = Admin.UI.Services.MatricesService.AddAxisValueIntoMatrix(string.Empty, _configMatrixVM.SelectedMatrix, AxisType.Columns, _configMatrixVM.SelectedFacilityMatrix);                
+                AxisValue newColumn = Admin.UI.Services.MatricesService.AddAxisValueIntoMatrix(string.Empty, _configMatrixVM.SelectedMatrix, AxisType.Column, _configMatrixVM.SelectedFacilityMatrix);                
                 // Columns are added to the grid directly and not through
                 // OnLayerGridDimensionChanged, which only rebuilds row containers.
                 this.View.AddColumnToDataGrid(newColumn);
@@ -360,7 +360,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
             AxisValue removedColumn = this.View.RemoveColumnFromDataGrid(parameter);
             if (removedColumn != null)
             {
-                Admin.UI.Services.MatricesService.RemoveAxisValueFromMatrix(removedColumn, _configMatrixVM.SelectedMatrix, AxisType.Columns, _configMatrixVM.SelectedFacilityMatrix);                
+                Admin.UI.Services.MatricesService.RemoveAxisValueFromMatrix(removedColumn, _configMatrixVM.SelectedMatrix, AxisType.Column, _configMatrixVM.SelectedFacilityMatrix);                
                 this.View.ContainerDataContext.Validator.AddObsoleteDataItem(removedColumn);                
                 _configMatrixVM.HasChanges = true;
             }

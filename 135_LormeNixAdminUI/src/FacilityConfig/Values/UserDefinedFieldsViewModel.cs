@@ -291,7 +291,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 			{
 				if (_selectedDisplayUDF != null)
 				{
-					return _selectedDisplayUDF.UserDefinedField.DataType == DataType.ApplicationSelectionList;
+					return _selectedDisplayUDF.UserDefinedField.DataType == DataType.SelectionList;
 				}
 				return false;
 			}
@@ -774,7 +774,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 				_selectionListCategoryView.MoveCurrentTo(null);
 				OnPropertyChanged("SelectionListCategoryView");
 			}
-			if (udf.UserDefinedField.DataType != DataType.ApplicationSelectionList)
+			if (udf.UserDefinedField.DataType != DataType.SelectionList)
 			{
 				return;
 			}
@@ -967,7 +967,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 				HookUpUDFPropertyChangedHandler(_selectedDisplayUDF);
 				if (SelectedDisplayUDF != null)
 				{
-					if (SelectedDisplayUDF.UserDefinedField.DataType == DataType.ApplicationSelectionList)
+					if (SelectedDisplayUDF.UserDefinedField.DataType == DataType.SelectionList)
 					{
 						InitializeAndSetDataForSelectionListDataType(SelectedDisplayUDF);
 					}
@@ -996,7 +996,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 		/// </summary>
 		private void OnDataTypeChanged(DataType newDataType)
 		{
-			if (newDataType.Equals(DataType.ApplicationSelectionList))
+			if (newDataType.Equals(DataType.SelectionList))
 			{
 				InitializeAndSetDataForSelectionListDataType(EditUserDefinedField);
 			}

@@ -11,10 +11,5 @@ namespace LormeNix.Production.Output.CDT.Enums
         BottomLeft = 3,
         BottomRight = 4,
 
-        // Other spellings: forward is the left (start) end, backward the right (end) end.
-        TopForward = TopLeft,
-        TopBackward = TopRight,
-        BottomForward = BottomLeft,
-        BottomBackward = BottomRight
     }
 }

@@ -80,7 +80,7 @@ namespace LormeNix.Production.Output.CDT.Panels
             // Header, sizes and all lists unset, so Write must not be called on such a panel.
             if (validator.IsIOutputFloorPanelRecordValid(panelRecord))
                 panelRecord = CDTHelper.ConvertFloorToCDTDirection(((object) panelRecord) as OutputFloorPanelRecord, validator);
-            if (validator.ConvertResult != ConvertResult.Okay)
+            if (validator.ConvertResult != ConvertResult.Success)
                 return;
             this.Header = new CDTFileHeader(panelRecord, designSoftware, this.Scheme);
             // Version V3 gets generated top and bottom plates. They are in WoodMembers, so

@@ -1001,8 +1001,8 @@ namespace LormeNix.Production.Output.CDT.Panels
       {
         switch (panelCut.CutPosition)
         {
-          case CDTPanelCutPosition.TopForward:
-          case CDTPanelCutPosition.TopBackward:
+          case CDTPanelCutPosition.TopLeft:
+          case CDTPanelCutPosition.TopRight:
             // A top cut is tied to the top plate whose maximum Y matches it, and a bottom cut to
             // the bottom plate whose minimum Y matches it, so both share the same value object. A
             // cut that matches no plate keeps its own value.
@@ -1013,8 +1013,8 @@ namespace LormeNix.Production.Output.CDT.Panels
               continue;
             }
             continue;
-          case CDTPanelCutPosition.BottomForward:
-          case CDTPanelCutPosition.BottomBackward:
+          case CDTPanelCutPosition.BottomLeft:
+          case CDTPanelCutPosition.BottomRight:
             CDTValue cdtValue2 = this.FramingLayer.BottomPlates.Select<CDTPlate, CDTValue>((Func<CDTPlate, CDTValue>) (p => p.MinYValue)).FirstOrDefault<CDTValue>((Func<CDTValue, bool>) (v => v.Value.IsEqual(panelCut.YPosition.Value, Tolerance.Distance)));
             if (cdtValue2 != null)
             {

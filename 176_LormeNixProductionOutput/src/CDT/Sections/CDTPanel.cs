@@ -69,7 +69,7 @@ namespace LormeNix.Production.Output.CDT.Sections
                 else if (isBuildingSingleFlatStud || IsSubAssembly(assemblyRecord))
                 {
                     CDTSubassembly component = new CDTSubassembly(assemblyRecord, panelRecord, scheme, validator);
-                    if (assemblyRecord.AssemblyType == OutputAssemblyType.BeamPocket)
+                    if (assemblyRecord.AssemblyType == OutputAssemblyType.Beampocket)
                     {
                         if (IsEndBeam(assemblyRecord, panelMinX, panelMaxX))
                         {
@@ -472,7 +472,7 @@ namespace LormeNix.Production.Output.CDT.Sections
                 return false;
             }
             if (assemblyRecord.AssemblyType == OutputAssemblyType.CriticalStud
-                || assemblyRecord.AssemblyType == OutputAssemblyType.BeamPocket
+                || assemblyRecord.AssemblyType == OutputAssemblyType.Beampocket
                 || assemblyRecord.AssemblyType == OutputAssemblyType.SpliceBoard
                 || assemblyRecord.AssemblyType == OutputAssemblyType.HeaderAssembly
                 || assemblyRecord.AssemblyType == OutputAssemblyType.RimHeader

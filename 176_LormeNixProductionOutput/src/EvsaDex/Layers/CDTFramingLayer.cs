@@ -91,7 +91,7 @@ namespace LormeNix.Production.Output.EvsaDex.Layers
 					CDTHelper.GetMinX(memberList);
 					CDTHelper.GetMaxX(memberList);
 
-					if (assemblyRecord.AssemblyType == OutputAssemblyType.BeamPocket && TopPlate != null && BottomPlate != null)
+					if (assemblyRecord.AssemblyType == OutputAssemblyType.Beampocket && TopPlate != null && BottomPlate != null)
 					{
 						cdtSubassembly.Name = $"Beampocket#{wallPanel.NameExternal}";
 					}
@@ -109,7 +109,7 @@ namespace LormeNix.Production.Output.EvsaDex.Layers
 			// handled from left to right.
 			_components = Components.OrderBy(c => c.MinX).ToList();
 
-			List<CDTSubassembly> cdtSubassemblies = Components.Where(c => c.ComponentType == OutputAssemblyType.BeamPocket).OfType<CDTSubassembly>().ToList();
+			List<CDTSubassembly> cdtSubassemblies = Components.Where(c => c.ComponentType == OutputAssemblyType.Beampocket).OfType<CDTSubassembly>().ToList();
 			foreach (CDTSubassembly cdtBeamPocket in cdtSubassemblies)
 			{
 				// Trimming applies only when the pocket hole reaches the top plate, a cover

@@ -87,7 +87,7 @@ namespace LormeNix.Production.Output.Sections.Panels
           double x = CDTHelper.GetMaxX(outputMemberRecords, true, true);
           // The "Beampocket" name prefix is what HandleFramingStations later tests with
           // StartsWith. It is only set when both main plates exist.
-          if (assemblyRecord.AssemblyType == OutputAssemblyType.BeamPocket && this._topPlate != null && this._bottomPlate != null)
+          if (assemblyRecord.AssemblyType == OutputAssemblyType.Beampocket && this._topPlate != null && this._bottomPlate != null)
             cdtSubassembly.Name = "Beampocket#" + this.NameExternal;
           this._members.AddRange((IEnumerable<ICDTMember>) cdtSubassembly.ExcludedMembers);
           this._components.Add((CDTComponent) cdtSubassembly);
@@ -98,7 +98,7 @@ namespace LormeNix.Production.Output.Sections.Panels
       // Components are ordered left to right by MinX before beam pockets are processed and before
       // they are written.
       this._components = this._components.OrderBy<CDTComponent, double>((Func<CDTComponent, double>) (c => c.MinX)).ToList<CDTComponent>();
-      foreach (CDTSubassembly cdtSubassembly in this.Components.Where<CDTComponent>((Func<CDTComponent, bool>) (c => c.ComponentType == OutputAssemblyType.BeamPocket)).OfType<CDTSubassembly>().ToList<CDTSubassembly>())
+      foreach (CDTSubassembly cdtSubassembly in this.Components.Where<CDTComponent>((Func<CDTComponent, bool>) (c => c.ComponentType == OutputAssemblyType.Beampocket)).OfType<CDTSubassembly>().ToList<CDTSubassembly>())
       {
         // The top plate is trimmed only for a hole at the top, when the scheme asks for it and no
         // vertical member stands in the hole.

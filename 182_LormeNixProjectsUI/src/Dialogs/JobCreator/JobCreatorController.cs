@@ -475,7 +475,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             // wins.
             foreach (var facilityScheme in facilitySchemes.Where(fs => fs.IsDefault == true))
             {
-                MgmtScheme mgmtScheme = _project.Facility.MgmtSchemes.FirstOrDefault(ms => ms.SchemeType == SchemeType.Product && ms.Id == facilityScheme.MgmtSchemesId);
+                MgmtScheme mgmtScheme = _project.Facility.MgmtSchemes.FirstOrDefault(ms => ms.SchemeType == SchemeType.RequestedProducts && ms.Id == facilityScheme.MgmtSchemesId);
                 if (mgmtScheme != null)
                 {
                     return new MgmtScheme

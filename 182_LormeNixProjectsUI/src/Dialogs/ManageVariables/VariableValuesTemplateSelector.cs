@@ -38,7 +38,7 @@ namespace LormeNix.Projects.UI.Dialogs.ManageVariables
 				case DataType.Length:
 					templateName = "LengthCellTemplate";
 					break;
-				case DataType.Number:
+				case DataType.Numeric:
 					templateName = "NumericCellTemplate";
 					break;
 				case DataType.Percentage:

@@ -15,7 +15,7 @@ namespace LormeNix.Projects.UI.Items.Service
             // a UnitOfMeasure.
             var unitOfMeasure = (UnitOfMeasure)value;
 
-            if (unitOfMeasure == UnitOfMeasure.HOURS)
+            if (unitOfMeasure == UnitOfMeasure.PerHour)
             {
                 return Visibility.Visible;
             }

@@ -320,7 +320,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 Name = wallModelItem.MemberPieces.First().Material.Name,
                 PieceType = ItemAndPieceType.MaterialItem,
                 Quantity = component.Quantity,
-                Usage = Usage.Unassigned.ToString()
+                Usage = Usage.None.ToString()
             };
             // Volume and weight are computed after Quantity is set, since the piece quantity is
             // copied from the component.

@@ -130,7 +130,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                     // would read stale file contents.
                     if (modelApp.CheckForUnsavedModelChanges(structure.ModelId.Value))
                     {
-                        MessageBoxEx.ResultValue messageResult = MessageBoxEx.ShowQuestionMessage(Resource.SyncingModel_SaveModel, MessageBoxEx.MessageBoxExButton.TripleButton_YesNoCancel);
+                        MessageBoxEx.ResultValue messageResult = MessageBoxEx.ShowQuestionMessage(Resource.SyncingModel_SaveModel, MessageBoxEx.MessageBoxExButton.YesNoCancel);
 
                         if (messageResult == MessageBoxEx.ResultValue.Yes)
                         {

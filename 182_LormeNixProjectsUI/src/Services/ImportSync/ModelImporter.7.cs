@@ -272,7 +272,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                             }
                             else
                             {
-                                var accumulationGroupScheme = _mgmtSchemeManagerBC.GetActiveMgmtSchemesWithBlankItem(facility, SchemeType.Accumulation).FirstOrDefault(s => s.Id == consolidationEntity.Item2.AccumulationGroupSchemeId);
+                                var accumulationGroupScheme = _mgmtSchemeManagerBC.GetActiveMgmtSchemesWithBlankItem(facility, SchemeType.AccumulationGroup).FirstOrDefault(s => s.Id == consolidationEntity.Item2.AccumulationGroupSchemeId);
                                 if (accumulationGroupScheme != null && (accumulationGroupScheme.Id != Guid.Empty))
                                 {
                                     if (MgmtSchemeManagerBC.GetImportPatternNodesFromString(accumulationGroupScheme.XML).FirstOrDefault() is AccumulationGroupSchemeNode node)

@@ -350,7 +350,7 @@ namespace LormeNix.Projects.UI.Services.MultiFamily
 			var releases = project.OrderTransactions.Where(ot =>
 				ot.Structures.Where(s => s.MultiFamilyLevelId == levelNode.AssociatedEntity.DatabaseId) != null).ToList();
 			var mgmtSchemes = _mgmtSchemeManagerBC.GetActiveMgmtSchemesWithBlankItem(project.Facility,
-				integratedProgramType: SchemeType.ModelImport);
+				integratedProgramType: SchemeType.ImportPattern);
 			foreach (var re in releases)
 			{
 				foreach (

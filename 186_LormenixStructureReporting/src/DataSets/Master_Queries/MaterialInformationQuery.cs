@@ -496,9 +496,9 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
             {
                 case MaterialTypeCategory.DimensionLumber:
                     return (inclusionData[materialEntityType] & MaterialTypeInclusionFlag.DimensionLumber) != 0;
-                case MaterialTypeCategory.EWP:
+                case MaterialTypeCategory.EngineeredWoodProduct:
                     return (inclusionData[materialEntityType] & MaterialTypeInclusionFlag.EWP) != 0;
-                case MaterialTypeCategory.UDM:
+                case MaterialTypeCategory.UniversalDesignMember:
                     return (inclusionData[materialEntityType] & MaterialTypeInclusionFlag.UDM) != 0;
                 case MaterialTypeCategory.Steel:
                     return (inclusionData[materialEntityType] & MaterialTypeInclusionFlag.Steel) != 0;

@@ -118,7 +118,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 				case NotchData.NotchSide.Secondary:
 					retVal = "Secondary";
 					break;
-				case NotchData.NotchSide.Top:
+				case NotchData.NotchSide.Middle:
 					retVal = "Top";
 					break;
 			}

@@ -105,7 +105,7 @@ namespace LormeNix.Structure.Reporting.Panel.Bundle
           string xrefJobID;
           IJob jobInfo;
           JobUtils.GetJobInfo(out jobInfo, out xrefJobID);
-          DataContextPart dataContextPart = new DataContextPart(DataContextType.Job, xrefJobID, DataContextValueType.ID)
+          DataContextPart dataContextPart = new DataContextPart(DataContextType.Job, xrefJobID, DataContextValueType.Id)
           {
             ApplicationData = (object) jobInfo
           };

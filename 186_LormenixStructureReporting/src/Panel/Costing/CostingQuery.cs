@@ -379,7 +379,7 @@ namespace LormeNix.Structure.Reporting.Panel.Costing
 						if (bottomCount > 0)
 						{
 							var newRow = GetPanelCostingRow(wood, jobName, bundleName, bundleId, mfBaseUnit, mfRefUnit);
-							WallUtils.AddAutoStudTieInfo(wood.Properties.AutoStudTieProps, bottomCount, StudTieProperties.ZLocationReference.Bottom, newRow, wood.ContainingJob, CostType, topLabel);
+							WallUtils.AddAutoStudTieInfo(wood.Properties.AutoStudTieProps, bottomCount, StudTieProperties.ZLocationReference.BottomOfStud, newRow, wood.ContainingJob, CostType, topLabel);
 							costingTable.Add(newRow);
 						}
 					}
@@ -460,7 +460,7 @@ namespace LormeNix.Structure.Reporting.Panel.Costing
 
 				// Strap-material and steel beams get no main member row, though their compound
 				// members above are still listed.
-				if (beam.Properties.Material.SelectedInventoryMaterial.MaterialType != MaterialType.Strap && beam.Properties.MaterialType != BeamBuildType.Steel)
+				if (beam.Properties.Material.SelectedInventoryMaterial.MaterialType != MaterialType.AngleAndStrap && beam.Properties.MaterialType != BeamBuildType.Steel)
 				{
 					var newRow = new DataSet.CostingRow();
 					newRow.JobName = jobName;

@@ -15,7 +15,7 @@ namespace LormeNix.Structure.Reporting.Panel.Cutting
 
             var brace = entity as IStripBraceMember;
             if (brace != null)
-                return (brace.Properties.MaterialClass == StripBracingProperties.BraceMaterialClass.Structural);
+                return (brace.Properties.MaterialClass == StripBracingProperties.BraceMaterialClass.Timber);
 
             return entity is IWoodWallMember || entity is IWoodWall;
         }

@@ -32,7 +32,7 @@ namespace LormeNix.Structure.Reporting.Panel.Cutting
                 if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Light))
                     return settings.ContainsKey(brace.MemberType) && settings[brace.MemberType].Include;
 
-                return settings.ContainsKey(brace.MemberType) && settings[brace.MemberType].Include && brace.Properties.MaterialClass == StripBracingProperties.BraceMaterialClass.Structural;
+                return settings.ContainsKey(brace.MemberType) && settings[brace.MemberType].Include && brace.Properties.MaterialClass == StripBracingProperties.BraceMaterialClass.Timber;
             }
 
             var customLinearMember = entity as ICustomLinearMember;

@@ -363,7 +363,7 @@ namespace LormeNix.Structure.Reporting.Panel.Cutting
                                         FillStripBraceMemberData(row, wall, stripMbr, job);
 
                                         //Right now only MF 8.0 strip braces get printed, so the check here is so 9.1 ones don't print when we share all assemblies
-                                        if (ProgramConfiguration.IsCurrentConfiguration(Configuration.MFTablet) || stripMbr.Properties.MaterialClass == StripBracingProperties.BraceMaterialClass.TrussMaterial)
+                                        if (ProgramConfiguration.IsCurrentConfiguration(Configuration.MFTablet) || stripMbr.Properties.MaterialClass == StripBracingProperties.BraceMaterialClass.Timber)
                                         {
                                             materialSelection = stripMbr.Properties.StripMaterialSelector;
                                             actualLength = stripMbr.GetStripLength();
@@ -688,7 +688,7 @@ namespace LormeNix.Structure.Reporting.Panel.Cutting
 
             // Flat-wise members swap width and depth, so the actual material columns show the
             // board as laid; the part width and depth stay as in the list entry.
-            if (matItem.orientation == MemberOrientation.FlatWise)
+            if (matItem.orientation == MemberOrientation.Flat)
             {
                 row.MaterialActualWidth = row.PartDepth;
                 row.MaterialActualDepth = row.PartWidth;
@@ -699,7 +699,7 @@ namespace LormeNix.Structure.Reporting.Panel.Cutting
                 row.MaterialActualDepth = row.PartDepth;
             }
 
-            row.IsThinned = (matItem.reductions & Daldaren.Member.MemberReduction.ThinnedEnd) != 0;
+            row.IsThinned = (matItem.reductions & Daldaren.Member.MemberReduction.Thinned) != 0;
             row.PartMaterial = matItem.DisplayName;
             // A literal "EmptyString" value in the cut data means no cut, and it is shown as
             // blank. Any other value is copied as it is.

@@ -283,12 +283,12 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 
 				// With the default outer plate type, the very top plate's width is added to the
 				// top holdback, so sheet holdbacks are measured from the wall's outer edge.
-				if (wall.Properties.TopPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Default)
+				if (wall.Properties.TopPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Attached)
 				{
 					panelRow.WallTopEdgeHoldback += ConvertUtils.ConvertDistanceToReportInternal(units, wall.Properties.MaterialProperties.VeryTopPlateMaterialPicker.SelectedInstanceMaterial.ActualWidth);
 				}
 
-				if (wall.Properties.BottomPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Default)
+				if (wall.Properties.BottomPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Attached)
 				{
 					panelRow.WallBotEdgeHoldback += ConvertUtils.ConvertDistanceToReportInternal(units, wall.Properties.MaterialProperties.VeryBottomPlateMaterialPicker.SelectedInstanceMaterial.ActualWidth);
 				}
@@ -558,7 +558,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 			foreach (ILedgerEx ledger in mLedgers)
 			{
 				// Only externally attached ledgers get a row; internal ones are skipped.
-				if (ledger.AttachmentType == Attachment.External)
+				if (ledger.AttachmentType == Attachment.Exterior)
 				{
 					ElevationRow subRow = CreateRow(table, wallRow);
 
@@ -718,7 +718,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 					// The bottom tie name is passed with the top count, and the top tie name with
 					// the bottom count.
 					AddTopOrBottomAutoStudTies(table, wallRow, wall, stComponent, StudTieProperties.ZLocationReference.Top, topWallCount, bottomStudTieName);
-					AddTopOrBottomAutoStudTies(table, wallRow, wall, stComponent, StudTieProperties.ZLocationReference.Bottom, bottomWallCount, topStudTieName);
+					AddTopOrBottomAutoStudTies(table, wallRow, wall, stComponent, StudTieProperties.ZLocationReference.BottomOfStud, bottomWallCount, topStudTieName);
 				}
 			}
 		}

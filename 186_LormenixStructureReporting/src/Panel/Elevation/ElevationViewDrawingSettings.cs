@@ -175,9 +175,9 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
         {
             TextString.OutputUnits outputUnitType;
             if (dimensionPurpose == DimensionPurpose.InchesOnlyDimension)
-                outputUnitType = TextString.OutputUnits.English;
+                outputUnitType = TextString.OutputUnits.Inches;
             else
-                outputUnitType = TextString.OutputUnits.Default;
+                outputUnitType = TextString.OutputUnits.system;
 
             foreach (Primitive prim in buffer.GetAllPrimitivesOfType(typeof(TextString), true))
             {

@@ -875,7 +875,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
           if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Resale))
           {
             /// The resale project has use millimeter
-            if (UnitsFactory.DefaultInstance.DisplayUnits == Units.UnitSet.Millimeters)
+            if (UnitsFactory.DefaultInstance.DisplayUnits == Units.UnitSet.Metric1_Output)
             {
               // The "#####.0" format always keeps one decimal. For example, 1234.56 gives
               // "1234.6".

@@ -165,67 +165,67 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Draw Part Labels",
 				   "If checked on, the Part Labels will be drawn on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Draw Part Labels"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Draw Panel Shading",
 				   "If checked on, the Pieces within the Panel will be drawn shaded. If checked, off, only the outline of the members will be drawn.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Draw Panel Shading"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Draw Sheet Members",
 				   "If checked on, the system will draw the Sheathing members on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Draw Sheet Members"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Draw CAD objects",
 				   "If checked on, the system will draw the CAD Object members on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Draw CAD objects"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Draw Worklines",
 				   "If checked on, the system will draw the Work Lines members on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Draw Worklines"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   ReportStrings.Text(ReportStrings.ID.DrawMaterialsStrappingMaterialLayers),
 				   ReportStrings.Text(ReportStrings.ID.DrawMaterialsStrappingMaterialLayersDesc),
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings[ReportStrings.Text(ReportStrings.ID.DrawMaterialsStrappingMaterialLayers)].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   ReportStrings.Text(ReportStrings.ID.DrawMaterialsSheathingMaterialLayers),
 				   ReportStrings.Text(ReportStrings.ID.DrawMaterialsSheathingMaterialLayersDesc),
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings[ReportStrings.Text(ReportStrings.ID.DrawMaterialsSheathingMaterialLayers)].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Display Dimension Labels",
 				   "If checked on, the system will create the Dimension Labels on the end of the Autodimensions on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Display Dimension Labels"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   GetCrippleString,
 				   GetCrippleDescString,
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings[GetCrippleString].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   ReportStrings.Text(ReportStrings.ID.ShowIntersectingPanels),
 				   ReportStrings.Text(ReportStrings.ID.ShowIntersectingPanelsDesc),
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings[ReportStrings.Text(ReportStrings.ID.ShowIntersectingPanels)].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   ReportStrings.Text(ReportStrings.ID.ShowHoldownExcludedFramingRegion),
 				   ReportStrings.Text(ReportStrings.ID.ShowHoldownExcludedFramingRegionDesc),
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings[ReportStrings.Text(ReportStrings.ID.ShowHoldownExcludedFramingRegion)].ToString()));
 			// These are rotation angles in degrees. Any value above zero rotates the graphic in
@@ -250,7 +250,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 			settingDefns.Add(new CriSettingDefinition(category,
 				   ReportStrings.Text(ReportStrings.ID.ShowStripBracingLabels),
 				   ReportStrings.Text(ReportStrings.ID.ShowStripBracingLabelsDesc),
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings[ReportStrings.Text(ReportStrings.ID.ShowStripBracingLabels)].ToString()));
 
@@ -271,172 +271,172 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 			settingDefns.Add(new CriSettingDefinition(category,
 									   ReportStrings.Text(ReportStrings.ID.ShowSheetBracingLabels),
 									   ReportStrings.Text(ReportStrings.ID.ShowSheetBracingLabelsDesc),
-									   SettingValueType.Check,
+									   SettingValueType.Boolean,
 									   null,
 									   DefaultSettings[ReportStrings.Text(ReportStrings.ID.ShowSheetBracingLabels)].ToString()));
 			category = "Elevation Graphic Dimensions";
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Blocking",
 				   "If checked on, Blocking autodimensions will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Blocking"].ToString()));
 			// The trailing space is part of the name and of its DefaultSettings key.
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Bracing ",
 				   "If checked on, Bracing Autodimensions will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Bracing "].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Chain Stud Dimension",
 				   "Indicates which side of the studs the autodimension will measure to. None will generate no Stud Chain Dimension.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Chain Stud Dimension"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Header Height ",
 				   "If checked on, Header Height Autodimensions will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Header Height "].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Header Extension",
 				   "If checked on, Header Extension Autodimensions will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Header Extension"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Opening Drop Off Height",
 				   "If checked on, Opening Drop Off Height Autodimensions will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Opening Drop Off Height"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Window Sill Height",
 				   "If checked on, Window Sill Height Height Autodimensions will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Window Sill Height"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Internal Room",
 				   "If checked on, Internal Room Autodimensions will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Internal Room"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Left Wall Height",
 				   "If checked on, the Left Wall Height Autodimension will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Left Wall Height"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Major Components ",
 				   "If checked on, the Major Components Autodimension will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Major Components "].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Opening Chain Dimension",
 				   "If checked on, the Opening Chain Autodimension will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Opening Chain Dimension"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Overall Length",
 				   "If checked on, the Overall Length Autodimension will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Overall Length"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Overall Wall Height",
 				   "If checked on, the Overall Wall Height Autodimension will be displayed on the Elevation Graphic. This dimension is only created if the Overall wall height is different than the Left Wall Height.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Overall Wall Height"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Right Wall Height",
 				   "If checked on, the Right Wall Height Autodimension will be displayed on the Elevation Graphic. This dimension is only created if the Overall wall height is different than the Left Wall Height.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Right Wall Height"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Rough Opening Height",
 				   "If checked on, the Rough Opening Height Autodimension will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Rough Opening Height"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Rough Opening Width",
 				   "If checked on, the Rough Opening Width Autodimension will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Rough Opening Width"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Sheathing Dimensions",
 				   "If checked on, Sheathing Autodimensions will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Sheathing Dimensions"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Square Dimension",
 				   "If checked on, the Square Autodimension will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Square Dimension"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "VTP Offsets",
 				   "If checked on, the VTP Offsets will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["VTP Offsets"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Stud Locations ",
 				   "If checked on, the Stud Locations Autodimension will be displayed on the Bottom Plate View of the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Stud Locations "].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   GetCrippleDimensionsString,
 				   GetCrippleDimensionsDescString,
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings[GetCrippleDimensionsString].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   ReportStrings.Text(ReportStrings.ID.AutoDimensionJunctionBlocks),
 				   ReportStrings.Text(ReportStrings.ID.AutoDimensionJunctionBlocksDesc),
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings[ReportStrings.Text(ReportStrings.ID.AutoDimensionJunctionBlocks)].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Lifting Point\\Obstruction Dimensions",
 				   "If checked on, Lifting Point\\Obstruction autodimensions will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Lifting Point\\Obstruction Dimensions"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Opening Size Dimensions",
 				   "If checked on, Opening Size autodimensions will be displayed on the Elevation Graphic.",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Opening Size Dimensions"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				 "Header Cripple Chain Dimensions", 
 				 "If checked on, Header Cripple Chain autodimensions will be displayed on the Elevation Graphic.", 
-                 SettingValueType.Check, 
+                 SettingValueType.Boolean, 
 				 null, 
 				 DefaultSettings["Header Cripple Chain Dimensions"].ToString()));
 			settingDefns.Add(new CriSettingDefinition(category,
 				"Sill Cripple Chain Dimensions", 
 				"If checked on, Sill Cripple Chain autodimensions will be displayed on the Elevation Graphic.", 
-				SettingValueType.Check, 
+				SettingValueType.Boolean, 
 				null, 
 				DefaultSettings["Sill Cripple Chain Dimensions"].ToString()));
 			category = "Nailing Region Options";
 			settingDefns.Add(new CriSettingDefinition(category,
 				   "Show Manual Nailing Regions",
 				   "Show the panel's manual nailing regions (if existing).",
-				   SettingValueType.Check,
+				   SettingValueType.Boolean,
 				   null,
 				   DefaultSettings["Show Manual Nailing Regions"].ToString()));
 		}
@@ -996,35 +996,35 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
 				if (settingObject == null || ((string)settingObject).Equals(ReportStrings.Text(ReportStrings.ID.ShowStudTieOneSide)))
 				{
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudTieSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.Internal), true);
+						Daldaren.Shared.DisplayProperties.Attachment.Interior), true);
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudTieSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.External), true);
+						Daldaren.Shared.DisplayProperties.Attachment.Exterior), true);
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudLokSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.Internal), true);
+						Daldaren.Shared.DisplayProperties.Attachment.Interior), true);
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudLokSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.External), true);
+						Daldaren.Shared.DisplayProperties.Attachment.Exterior), true);
 				}
 				else if (((string)settingObject).Equals(ReportStrings.Text(ReportStrings.ID.ShowStudTieNone)))
 				{
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudTieSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.Internal), false);
+						Daldaren.Shared.DisplayProperties.Attachment.Interior), false);
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudTieSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.External), false);
+						Daldaren.Shared.DisplayProperties.Attachment.Exterior), false);
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudLokSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.Internal), false);
+						Daldaren.Shared.DisplayProperties.Attachment.Interior), false);
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudLokSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.External), false);
+						Daldaren.Shared.DisplayProperties.Attachment.Exterior), false);
 				}
 				else if (((string)settingObject).Equals(ReportStrings.Text(ReportStrings.ID.ShowStudTieBothSides)))
 				{
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudTieSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.Internal), true);
+						Daldaren.Shared.DisplayProperties.Attachment.Interior), true);
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudTieSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.External), false);
+						Daldaren.Shared.DisplayProperties.Attachment.Exterior), false);
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudLokSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.Internal), true);
+						Daldaren.Shared.DisplayProperties.Attachment.Interior), true);
 					primitiveRenderer.SetVisibility(Utilities.DrawingMaskCache.StudLokSwitchByAttachamentType(
-						Daldaren.Shared.DisplayProperties.Attachment.External), false);
+						Daldaren.Shared.DisplayProperties.Attachment.Exterior), false);
 				}
 			}
 		}

@@ -290,13 +290,13 @@ namespace LormeNix.Structure.Reporting.Panel.Material
 							if (topCnt > 0)
 							{
 								MaterialRow dataRow = GetPanelMaterialRow(curWall, jobName, bundleName, bundleId);
-								WallUtils.AddAutoStudTieInfo(curWall.Properties.AutoStudTieProps, topCnt, StudTieProperties.ZLocationReference.WallTop, dataRow, curWall.ContainingJob, CostType, overrideTopName);
+								WallUtils.AddAutoStudTieInfo(curWall.Properties.AutoStudTieProps, topCnt, StudTieProperties.ZLocationReference.Top, dataRow, curWall.ContainingJob, CostType, overrideTopName);
 								materialTable.Add(dataRow);
 							}
 							if (botCnt > 0) //handle bottom stud ties for all studtypes
 							{
 								MaterialRow dataRow = GetPanelMaterialRow(curWall, jobName, bundleName, bundleId);
-								WallUtils.AddAutoStudTieInfo(curWall.Properties.AutoStudTieProps, botCnt, StudTieProperties.ZLocationReference.WallBottom, dataRow, curWall.ContainingJob, CostType, overrideBottomName);
+								WallUtils.AddAutoStudTieInfo(curWall.Properties.AutoStudTieProps, botCnt, StudTieProperties.ZLocationReference.BottomOfStud, dataRow, curWall.ContainingJob, CostType, overrideBottomName);
 								materialTable.Add(dataRow);
 							}
 						}

@@ -72,13 +72,13 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
                     // detail layer toggled from them.
                     if (Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Ofs))
                     {
-                        renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingLoadID.Amount), ShowLoadDiagram);
-                        renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.OverallHeight), ShowOverallHeight);
-                        renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.OverallLength), ShowOverallLength);
-                        renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.Bearing), ShowBearingToBearing);
+                        renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingLoadID.ReportDrawingLoad), ShowLoadDiagram);
+                        renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.DimensionHeight), ShowOverallHeight);
+                        renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.DimensionLength), ShowOverallLength);
+                        renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.DimensionBearingToBearing), ShowBearingToBearing);
                         // The bearing-to-end dimension is read through the setting whose key is
                         // the Stud label.
-                        renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.Stud), ShowBearingToEnd);
+                        renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.DimensionBearingToEnd), ShowBearingToEnd);
                     }
                     else
                     {
@@ -136,7 +136,7 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
                 settingDefns.Add(new CriSettingDefinition(IdealContainerName,
                                                     ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigLoadDiagramLabel),
                                                     ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigLoadDiagramDesc),
-                                                    SettingValueType.bit,
+                                                    SettingValueType.Boolean,
                                                     null,
                                                     DefaultSettings[ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigLoadDiagramLabel)].ToString(),
                                                     null));
@@ -144,28 +144,28 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
                 settingDefns.Add(new CriSettingDefinition(IdealContainerName,
                                                     ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigMemberHeightLabel),
                                                     ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigMemberHeightDesc),
-                                                    SettingValueType.bit,
+                                                    SettingValueType.Boolean,
                                                     null,
                                                     DefaultSettings[ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigMemberHeightLabel)].ToString(),
                                                     null));
                 settingDefns.Add(new CriSettingDefinition(IdealContainerName,
                                                     ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigMemberLengthLabel),
                                                     ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigMemberLengthDesc),
-                                                    SettingValueType.bit,
+                                                    SettingValueType.Boolean,
                                                     null,
                                                     DefaultSettings[ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigMemberLengthLabel)].ToString(),
                                                     null));
                 settingDefns.Add(new CriSettingDefinition(IdealContainerName,
                                                     ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigBearingLabel),
                                                     ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigBearingDesc),
-                                                    SettingValueType.bit,
+                                                    SettingValueType.Boolean,
                                                     null,
                                                     DefaultSettings[ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigBearingLabel)].ToString(),
                                                     null));
                 settingDefns.Add(new CriSettingDefinition(IdealContainerName,
                                                     ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigStudLabel),
                                                     ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigStudDesc),
-                                                    SettingValueType.bit,
+                                                    SettingValueType.Boolean,
                                                     null,
                                                     DefaultSettings[ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigStudLabel)].ToString(),
                                                     null));

@@ -67,8 +67,8 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 
                     // Uses the MemberProblems family masks, so the layer ids match those of
                     // ShowMemberProblem.
-                    renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.OverallHeight), ShowOverallHeight);
-                    renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.OverallLength), ShowOverallLength);
+                    renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.DimensionHeight), ShowOverallHeight);
+                    renderer.SetVisibility(Types.MaskDetail(FamilyType.MemberProblems, ReportDrawingDimensionsID.DimensionLength), ShowOverallLength);
                     renderer.Render(drawingContext, false);
                 }
             }
@@ -100,14 +100,14 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
             settingDefns.Add(new CriSettingDefinition(IdealContainerName,
                                                 ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigMemberHeightLabel),
                                                 ReportStrings.Text(ReportStrings.ID.InternalWallEngineMemberReportConfigMemberHeightDesc),
-                                                SettingValueType.bit,
+                                                SettingValueType.Boolean,
                                                 null,
                                                 DefaultSettings[ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigMemberHeightLabel)].ToString(),
                                                 null));
             settingDefns.Add(new CriSettingDefinition(IdealContainerName,
                                                 ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigMemberLengthLabel),
                                                 ReportStrings.Text(ReportStrings.ID.InternalWallEngineMemberReportConfigMemberLengthDesc),
-                                                SettingValueType.bit,
+                                                SettingValueType.Boolean,
                                                 null,
                                                 DefaultSettings[ReportStrings.Text(ReportStrings.ID.InternalMemberReportConfigMemberLengthLabel)].ToString(),
                                                 null));

@@ -520,7 +520,7 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
                     {
                         IStripBraceMember strip = (IStripBraceMember)memberAdding;
                         // Brace classes other than Strip and Metal leave material null.
-                        if (strip.Properties.MaterialClass == StripBracingProperties.BraceMaterialClass.Strip)
+                        if (strip.Properties.MaterialClass == StripBracingProperties.BraceMaterialClass.Metal)
                         {
                             material = strip.Properties.StripMaterialSelector;
                         }
@@ -3539,7 +3539,7 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
                                         sheathingRow.WasteFactorType = "Sheets";
                                         break;
 
-                                    case WasteFactorTypes.Percentage:
+                                    case WasteFactorTypes.Percent:
 
                                         sheathingRow.WasteFactor = roundingSettings.WallSheathingWasteFactorPercent * 100;
                                         sheathingRow.WasteFactorType = "Percentage";

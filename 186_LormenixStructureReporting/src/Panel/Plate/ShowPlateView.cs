@@ -109,22 +109,22 @@ namespace LormeNix.Structure.Reporting.Panel.Plate
             string categoryForObjects = "Objects";
             string cripples, cripplesDesc, studIndicators, studIndicatorsDesc;
             GetCrippleSettingStrings(out cripples, out cripplesDesc, out studIndicators, out studIndicatorsDesc);
-            settingDefns.Add(new CriSettingDefinition(categoryForObjects, cripples, cripplesDesc, SettingValueType.Bool, null, "True"));
-            settingDefns.Add(new CriSettingDefinition(categoryForObjects, studIndicators, studIndicatorsDesc, SettingValueType.Bool, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(categoryForObjects, cripples, cripplesDesc, SettingValueType.Boolean, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(categoryForObjects, studIndicators, studIndicatorsDesc, SettingValueType.Boolean, null, "True"));
 
             string category = "Labels";
-            settingDefns.Add(new CriSettingDefinition(category, "Opening Label", "Show opening labels in bottom plate view.", SettingValueType.Bool, null, "True"));
-            settingDefns.Add(new CriSettingDefinition(category, "Opening Size", "Show opening sizes in bottom plate view.", SettingValueType.Bool, null, "True"));
-            settingDefns.Add(new CriSettingDefinition(category, "Header Name", "Show header names in bottom plate view.", SettingValueType.Bool, null, "True"));
-            settingDefns.Add(new CriSettingDefinition(category, "Header Height", "Show header heights in bottom plate view.", SettingValueType.Bool, null, "True"));
-            settingDefns.Add(new CriSettingDefinition(category, "Bracing", "Show bracing labels in bottom plate view.", SettingValueType.Bool, null, "True"));
-            settingDefns.Add(new CriSettingDefinition(category, "Subcomponent Name", "Show subcomponent names in bottom plate view.", SettingValueType.Bool, null, "True"));
-            settingDefns.Add(new CriSettingDefinition(category, "Junction Label", "Show junction labels in bottom plate view.", SettingValueType.Bool, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(category, "Opening Label", "Show opening labels in bottom plate view.", SettingValueType.Boolean, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(category, "Opening Size", "Show opening sizes in bottom plate view.", SettingValueType.Boolean, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(category, "Header Name", "Show header names in bottom plate view.", SettingValueType.Boolean, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(category, "Header Height", "Show header heights in bottom plate view.", SettingValueType.Boolean, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(category, "Bracing", "Show bracing labels in bottom plate view.", SettingValueType.Boolean, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(category, "Subcomponent Name", "Show subcomponent names in bottom plate view.", SettingValueType.Boolean, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(category, "Junction Label", "Show junction labels in bottom plate view.", SettingValueType.Boolean, null, "True"));
 
             category = "Dimensions";
-            settingDefns.Add(new CriSettingDefinition(category, "Stud Locations", "Show stud locations in bottom plate view.", SettingValueType.Bool, null, "True"));
-            settingDefns.Add(new CriSettingDefinition(category, "Sheathing Hold and Extend Values", "Show sheathing hold and extend values in bottom plate view.", SettingValueType.Bool, null, "True"));
-            settingDefns.Add(new CriSettingDefinition(category, "Major Components", "Show major component dimensions in bottom plate view.", SettingValueType.Bool, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(category, "Stud Locations", "Show stud locations in bottom plate view.", SettingValueType.Boolean, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(category, "Sheathing Hold and Extend Values", "Show sheathing hold and extend values in bottom plate view.", SettingValueType.Boolean, null, "True"));
+            settingDefns.Add(new CriSettingDefinition(category, "Major Components", "Show major component dimensions in bottom plate view.", SettingValueType.Boolean, null, "True"));
         }
 
         #endregion

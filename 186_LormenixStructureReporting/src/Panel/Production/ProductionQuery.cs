@@ -841,7 +841,7 @@ namespace LormeNix.Structure.Reporting.Panel.Production
                         if (botCount > 0)
                         {
                             ProductionRow botRow = table.GetNewCopiedRow(row) as ProductionRow;
-                            WallUtils.AddAutoStudTieInfo(panel.Properties.AutoStudTieProps, botCount, StudTieProperties.ZLocationReference.Bottom, botRow, null, null, botName);
+                            WallUtils.AddAutoStudTieInfo(panel.Properties.AutoStudTieProps, botCount, StudTieProperties.ZLocationReference.BottomOfStud, botRow, null, null, botName);
                         }
                     }
                     else

@@ -216,14 +216,14 @@ namespace LormeNix.Structure.Reporting.Panel.Takeoff
                                         // from the other location.
                                         TakeOffRow compRow = CreateRow(table, jobName, levelName, bundleName, truss, wallIsRaked, wallIsStepped, wallThickness, bundleID);
                                         // Need to add the Autostudtie info twice - top and bottom plate separately
-                                        WallUtils.AddAutoStudTieInfo(truss.Properties.AutoStudTieProps, topStudTieCnt, StudTieProperties.ZLocationReference.TopPlate, compRow, truss.ContainingJob, CostType, bottomStudTies);
+                                        WallUtils.AddAutoStudTieInfo(truss.Properties.AutoStudTieProps, topStudTieCnt, StudTieProperties.ZLocationReference.Top, compRow, truss.ContainingJob, CostType, bottomStudTies);
                                         FillComponentData(compRow, studTie);
 
                                     }
                                     if (bottomStudTieCnt > 0)
                                     {
                                         TakeOffRow compRow = CreateRow(table, jobName, levelName, bundleName, truss, wallIsRaked, wallIsStepped, wallThickness, bundleID);
-                                        WallUtils.AddAutoStudTieInfo(truss.Properties.AutoStudTieProps, bottomStudTieCnt, StudTieProperties.ZLocationReference.BottomPlate, compRow, truss.ContainingJob, CostType, topStudTies);
+                                        WallUtils.AddAutoStudTieInfo(truss.Properties.AutoStudTieProps, bottomStudTieCnt, StudTieProperties.ZLocationReference.BottomOfStud, compRow, truss.ContainingJob, CostType, topStudTies);
                                         FillComponentData(compRow, studTie);
                                     }
                                 }

@@ -35,7 +35,7 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
 		public static float ConvertAreaToReportInternal(Units units, float area)
 		{
 			// Goes through square inches, then into reporting units from the gsi2 unit.
-			return UnitsAPI.ConvertToInternal<AreaMeasurementUnit, float>(units.InternalToArea(area, Units.AreaUnits.In2), AreaMeasurementUnit.gsi2);
+			return UnitsAPI.ConvertToInternal<AreaMeasurementUnit, float>(units.InternalToArea(area, Units.AreaUnits.in2), AreaMeasurementUnit.gsi2);
 		}
 		/// <summary>
 		/// Convert distance from standard Daldaren internal units to use within the reporting methods
@@ -54,25 +54,25 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
 		}
 		public static float ConvertPressureToReportInternal(Units units, float pressure)
 		{
-			return UnitsAPI.ConvertToInternal(units.InternalToPressure(pressure, Units.PressureUnits.lbind2), PressureMeasurementUnit.pounds_per_square_inch);
+			return UnitsAPI.ConvertToInternal(units.InternalToPressure(pressure, Units.PressureUnits.lb_in2), PressureMeasurementUnit.pounds_per_square_inch);
 		}
 		public static float ConvertMassToReportInternal(Units units, float mass)
 		{
-			return UnitsAPI.ConvertToInternal(units.InternalToMass(mass, Units.MassUnits.lbm), MassMeasurementUnit.Pound);
+			return UnitsAPI.ConvertToInternal(units.InternalToMass(mass, Units.MassUnits.lb), MassMeasurementUnit.Pound);
 		}
 		public static float ConvertForceToReportInternal(Units units, float force)
 		{
-			return UnitsAPI.ConvertToInternal(units.InternalToForce(force, Units.ForceUnits.lbf), ForceMeasurementUnit.Pounds_Force);
+			return UnitsAPI.ConvertToInternal(units.InternalToForce(force, Units.ForceUnits.lb), ForceMeasurementUnit.Pounds_Force);
 		}
 		public static float ConvertMomentToReportInternal(Units units, float moment)
 		{
-			return UnitsAPI.ConvertToInternal(units.InternalToMoment(moment, Units.MomentUnits.ftlb), MomentMeasurementUnit.foot_pound);
+			return UnitsAPI.ConvertToInternal(units.InternalToMoment(moment, Units.MomentUnits.lbft), MomentMeasurementUnit.foot_pound);
 		}
 		public static float ConvertSpeedToReportInternal(Units units, float speed)
 		{
 			// Input is read as feet per second but handed on as miles per hour, so the two steps
 			// use different speed units.
-			return UnitsAPI.ConvertToInternal(units.InternalToSpeed(speed, Units.SpeedUnits.fts), SpeedMeasurementUnit.miles_per_hour);
+			return UnitsAPI.ConvertToInternal(units.InternalToSpeed(speed, Units.SpeedUnits.ft_s), SpeedMeasurementUnit.miles_per_hour);
 		}
 		/// <summary>
 		/// Convert Polygon points to System.Windows.Points, translating points from Daldaren.Geometry.PolygonN

@@ -59,7 +59,7 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
 					bool containsDown = false;
 					foreach (IWoodWallMember member in entities)
 					{
-						if (member.Properties.ActualOrientation == MemberOrientation.HorizontalMember)
+						if (member.Properties.ActualOrientation == MemberOrientation.Horizontal)
 						{
 							containsUp |= member.Properties.FabricateFromPrimarySide;
 							containsDown |= !member.Properties.FabricateFromPrimarySide;

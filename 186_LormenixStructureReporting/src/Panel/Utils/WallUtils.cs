@@ -1527,11 +1527,11 @@ public static class WallUtils
 			rightHoldback = wall.Properties.SheathingProps.RightEdgePanelHoldback;
 			topHoldback = wall.Properties.SheathingProps.TopEdgePanelHoldback;
 			bottomHoldback = wall.Properties.SheathingProps.BottomEdgePanelHoldback;
-			if (wall.Properties.TopPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Include)
+			if (wall.Properties.TopPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Attached)
 			{
 				topHoldback += wall.Properties.MaterialProperties.VeryTopPlateMaterialPicker.SelectedInstanceMaterial.ActualWidth;
 			}
-			if (wall.Properties.BottomPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Include)
+			if (wall.Properties.BottomPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Attached)
 			{
 				bottomHoldback += wall.Properties.MaterialProperties.VeryBottomPlateMaterialPicker.SelectedInstanceMaterial.ActualWidth;
 			}
@@ -1823,7 +1823,7 @@ public static class WallUtils
 			case WallNotching.NotchData.NotchView.Exterior:
 				notchSide = "Secondary";
 				break;
-			case WallNotching.NotchData.NotchView.Top:
+			case WallNotching.NotchData.NotchView.Plan:
 				notchSide = "Top";
 				break;
 			}
@@ -2699,7 +2699,7 @@ public static class WallUtils
 	public static void GetTopBottomStudTieCounts(IEnumerable<IEntity> allMembers, out int topCount, out int bottomCount)
 	{
 		topCount = allMembers.Count((IEntity x) => x is IStudTieMember studTieMember && studTieMember.Properties.ElevationLocation == StudTieProperties.ZLocationReference.Top);
-		bottomCount = allMembers.Count((IEntity x) => x is IStudTieMember studTieMember && studTieMember.Properties.ElevationLocation == StudTieProperties.ZLocationReference.Bottom);
+		bottomCount = allMembers.Count((IEntity x) => x is IStudTieMember studTieMember && studTieMember.Properties.ElevationLocation == StudTieProperties.ZLocationReference.BottomOfStud);
 	}
 
 	public static void GetTopBottomStudTieCountsByName(IEnumerable<IEntity> allMembers, out int topCount, out int bottomCount, out string bottomStudTieMaterialName, out string topStudTieMaterialName)
@@ -2774,7 +2774,7 @@ public static class WallUtils
 	public static void AddManualStudTieInfo(StudTieProperties studTieMemberProps, IReportOnStudTieInfo row, IJob currentJob, CostingType? costType, PolygonN elevPoly = null)
 	{
 		row.IsStudTie = true;
-		row.StudTieGenerateAutomatic = EnumDataExtractor.ExtractDisplayName(StudTieAutomaticPlacementProperties.Location.Manual);
+		row.StudTieGenerateAutomatic = EnumDataExtractor.ExtractDisplayName(StudTieAutomaticPlacementProperties.Location.None);
 		if (row is IReportOnStudTieInstallDimensionInfo reportOnStudTieInstallDimensionInfo && elevPoly != null)
 		{
 			reportOnStudTieInstallDimensionInfo.StudTieInstallDimension = ConvertUtils.ConvertDistanceToReportInternal(units, elevPoly.Centre().X);

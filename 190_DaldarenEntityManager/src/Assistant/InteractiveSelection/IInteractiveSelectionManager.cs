@@ -19,8 +19,6 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 		ClosestLine,
 		SelectedEntities,
 		Assistant,
-		// Part 088's name: the entities selected are highlighted.
-		Highlight = SelectedEntities
 	}
 
 	/// <summary>
@@ -81,8 +79,6 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 		Region = 0x20000,
 		[NoSwitch]
 		PointerSelection = 0x40000,
-		[NoSwitch]
-		Blue = BlueLine
 	}
 
 	/// <summary>
@@ -192,12 +188,6 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 			Mod_IgnoreEntities | Mod_SingleClickBoth | Mod_SingleClickFirstToFront | Mod_PanZoomEnabled,
 		// Part 088's names: a window is the rectangle, a single select the point, and a selection
 		// that is returned although nothing valid was recognized.
-		Window = Style_Rectangle,
-		SingleSelect = Style_Point,
-		NotRecognizedAllowed = Mod_ReturnSelectionsEvenWhenNoneValid,
-		IgnoreEntities = Mod_IgnoreEntities,
 		SINGLE_CLICK_BOTH = Style_Point | Mod_SingleClickBoth,
-		SINGLE_CLICK_FIRST_TO_FRONT = Mod_SingleClickFirstToFront,
-		PAN_ZOOM_ENABLED = Mod_PanZoomEnabled
 	}
 }

@@ -38,7 +38,7 @@ internal sealed class NBCCBalancedSnowZoneEntity : NBCCSnowZoneEntity, INBCCBala
             Polygon3DImmutable polygon = pressureCase.Polygon;
             PressureZoneType zoneType = pressureCase.NBCCBalancedSnowZoneType;
 
-            return GetDisplayProperties(LoadingCaseType.General, polygon, zoneType);
+            return GetDisplayProperties(LoadingCaseType.Balanced, polygon, zoneType);
         }
         else
         {
@@ -70,7 +70,7 @@ internal sealed class NBCCBalancedSnowZoneEntity : NBCCSnowZoneEntity, INBCCBala
             var calculator = NBCC2025SnowPressureCalculator.Create(LoadingStandardProperties);
             // The 2025 path passes the roof-parallel indicator even though this is a balanced
             // load. The legacy path takes the Part 4 Commercial 2015 flag instead.
-            snowPressureCoefficients = calculator.CalculatePressureCoefficients(LoadingCaseType.General, Unbalanced.UnbalancedZoneTypeIndicator.RoofParallel, isPart4, polygon);
+            snowPressureCoefficients = calculator.CalculatePressureCoefficients(LoadingCaseType.Balanced, Unbalanced.UnbalancedZoneTypeIndicator.RoofParallel, isPart4, polygon);
             calculatedSnowPressure = calculator.CalculateSnowPressure(snowPressureCoefficients);
             adjustedSnowPressure = calculator.AdjustSnowPressure(calculatedSnowPressure);
         }
@@ -79,7 +79,7 @@ internal sealed class NBCCBalancedSnowZoneEntity : NBCCSnowZoneEntity, INBCCBala
             // Use legacy NBCC calculator
             bool isPart4Commercial2015 = LoadingStandardProperties.IsPart4Commercial2015;
             var calculator = NBCCSnowPressureCalculator.Create(LoadingStandardProperties);
-            snowPressureCoefficients = calculator.CalculatePressureCoefficients(LoadingCaseType.General, isPart4, isPart4Commercial2015, polygon);
+            snowPressureCoefficients = calculator.CalculatePressureCoefficients(LoadingCaseType.Balanced, isPart4, isPart4Commercial2015, polygon);
             calculatedSnowPressure = calculator.CalculateSnowPressure(snowPressureCoefficients);
             adjustedSnowPressure = calculator.AdjustSnowPressure(calculatedSnowPressure);
         }

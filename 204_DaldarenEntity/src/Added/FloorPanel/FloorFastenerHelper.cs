@@ -123,7 +123,7 @@ namespace Daldaren.Entity
             float layoutAngle = LineAngle(layoutSegment);
             if (!gapPolygon.Sides.Cast<LineSeg>().Any(edge => edge.Length() > Units.ToleranceDistance && SameDirection(LineAngle(edge), layoutAngle)))
             {
-                errors |= TransformationErrors.WidthLengthErrors;
+                errors |= TransformationErrors.NoParallelTruss;
             }
             // Inside: seen from above the decking, so the layout line is the X axis as it runs.
             return FrameAtLowestCorner(LayoutDirection(layoutSegment), new[] { gapPolygon });

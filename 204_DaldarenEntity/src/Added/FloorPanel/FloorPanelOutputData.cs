@@ -173,8 +173,5 @@ namespace Daldaren.Entity
         /// <summary>The frame from the decking could not be made.</summary>
         InvalidDeckingTransformation = 8,
 
-        // The names parts 058 and 171 give the same finding (their message is NoParallelTruss's).
-        WidthLengthErrors = NoParallelTruss,
-        PanelHasNormalEdges = NoParallelTruss
     }
 }

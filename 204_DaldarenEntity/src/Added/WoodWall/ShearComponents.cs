@@ -471,7 +471,7 @@ namespace Daldaren.Entity
                 float start = Properties.ReferenceLocation;
                 if (Properties.Justification == ComponentJustification.Center)
                     start -= Properties.OpeningWidth / 2f;
-                else if (Properties.Justification == ComponentJustification.Right)
+                else if (Properties.Justification == ComponentJustification.Outer)
                     start -= Properties.OpeningWidth;
                 float bottom = WallBottom;
                 return new LineSeg(new FPoint(start, bottom), new FPoint(start + Properties.OpeningWidth, bottom));

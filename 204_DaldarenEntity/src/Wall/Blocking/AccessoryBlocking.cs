@@ -184,7 +184,7 @@ namespace Daldaren.Entity.Wall.Blocking
                 case BlockingJustification.Bottom:
                     bottom = y;
                     break;
-                case BlockingJustification.Center:
+                case BlockingJustification.Middle:
                     bottom = y - width / 2f;
                     break;
                 default:

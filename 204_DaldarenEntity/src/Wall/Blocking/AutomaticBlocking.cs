@@ -203,7 +203,7 @@ namespace Daldaren.Entity.Wall.Blocking
             {
                 case BlockingJustification.Bottom:
                     return ReferenceSegment.ParallelDis(width);
-                case BlockingJustification.Center:
+                case BlockingJustification.Middle:
                     return ReferenceSegment.ParallelDis(width / 2);
                 default:
                     return ReferenceSegment;
@@ -223,7 +223,7 @@ namespace Daldaren.Entity.Wall.Blocking
             {
                 case BlockingJustification.Bottom:
                     return ReferenceSegment;
-                case BlockingJustification.Center:
+                case BlockingJustification.Middle:
                     return ReferenceSegment.ParallelDis(-width / 2);
                 default:
                     return ReferenceSegment.ParallelDis(-width);

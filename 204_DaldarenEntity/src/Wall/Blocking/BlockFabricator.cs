@@ -197,7 +197,7 @@ namespace Daldaren.Entity.Wall.Blocking
             float distanceFromWallSce = blockingProps.DistanceFromWallSide;
             // Centering overrides the side distance. Example: a 5.5 wall with 3.5 deep material
             // gives a 1.0 offset.
-            if (MemberJustification.Centered == blockingProps.Justification)
+            if (MemberJustification.Centerline == blockingProps.Justification)
             {
                 distanceFromWallSce = (((ISimpleWall)wall).Thickness
                     - blockingProps.BlockingMaterialSelector.SelectedInstanceMaterial.ActualDepth) / 2;

@@ -51,8 +51,6 @@ namespace Daldaren.Engineering
     /// </summary>
     [NoSwitch]
     DesignHoleDrawing,
-    // Part 186's report renderer: the member report's drawing.
-    MemberDrawing = ReportDrawing
   }
 
   /// <summary>
@@ -86,12 +84,6 @@ namespace Daldaren.Engineering
     DimensionBearingToBearing,
     [NoSwitch]
     DimensionBearingToEnd,
-    // Part 186's member problem reports name the same dimensions by what they measure: the
-    // overall height and length, bearing to bearing, and bearing to the end (the stud).
-    OverallHeight = DimensionHeight,
-    OverallLength = DimensionLength,
-    Bearing = DimensionBearingToBearing,
-    Stud = DimensionBearingToEnd
   }
 
   /// <summary>
@@ -148,8 +140,6 @@ namespace Daldaren.Engineering
     [NoSwitch]
     ReportDrawingLoad,
     #endregion
-    // Part 186's member problem report: the load amounts, which are the load drawing's line.
-    Amount = ReportDrawingLoad
   }
 
 #endregion

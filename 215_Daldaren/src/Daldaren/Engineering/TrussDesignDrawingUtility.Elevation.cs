@@ -57,7 +57,7 @@ namespace Daldaren.Engineering
             foreach (string line in lines)
             {
                 TextString text = new TextString(mask, font.Size, new PointF(extents.Right, y), line, 0f,
-                    System.Drawing.FontStyle.Regular, TextJustificationStyles.AlignLeft, true, font.Name);
+                    System.Drawing.FontStyle.Regular, TextJustificationStyles.Left, true, font.Name);
                 text.SnapTypes = Primitive.SnapType.None;
                 gp.Primitives.Add(text);
                 y -= font.Size;

@@ -291,7 +291,7 @@ namespace Daldaren.Engineering
                     }
                     // Each block starts at the current y, to the right of the extents.
                     var mlt = new MultiLineTextString(mask, settings.Font.Size, new PointF(extents.Right + maxHeightOffset, y), lines, 0,
-                            System.Drawing.FontStyle.Regular, TextJustificationStyles.AlignLeft, settings.Font.Name, textMask);
+                            System.Drawing.FontStyle.Regular, TextJustificationStyles.Left, settings.Font.Name, textMask);
 
                     // Blocks with no text are neither added nor allowed to move y, so empty lines
                     // leave no gap.
@@ -322,7 +322,7 @@ namespace Daldaren.Engineering
                 {
                     var lines = DesignInfoUtility.BreakIntoMultipleLines(line.Text).ToList();
                     var mlt = new MultiLineTextString(mask, settings.Font.Size, new PointF(extents.Right + maxHeightOffset, y), lines, 0,
-                            System.Drawing.FontStyle.Regular, TextJustificationStyles.AlignLeft, settings.Font.Name, textMask);
+                            System.Drawing.FontStyle.Regular, TextJustificationStyles.Left, settings.Font.Name, textMask);
 
                     List<string> materialsWithDifferentThickness;
                     // The thickness check runs once per regular line. Every regular line whose
@@ -359,7 +359,7 @@ namespace Daldaren.Engineering
                     float yOffset = 2.8f;
 
                     var mlt = new MultiLineTextString(mask, settings.Font.Size, new PointF(extents.Left + xOffset, extents.Top - yOffset), bevelNotesLines, 0,
-                        System.Drawing.FontStyle.Regular, TextJustificationStyles.AlignLeft, settings.Font.Name, textMask);
+                        System.Drawing.FontStyle.Regular, TextJustificationStyles.Left, settings.Font.Name, textMask);
 
                     gp.Primitives.Add(mlt);
                     mlt.SnapTypes = Primitive.SnapType.None;

@@ -861,7 +861,7 @@ namespace Daldaren.Entity
             labelGroupPrimitive = DrawLabel(gp, Types.MaskDetail(FamilyType.RepairScab, RepairTrussLineID.RepairLabel), Types.MaskDetail(FamilyType.RepairScab, RepairTrussLineID.RepairLabel), labelLocation, angle, horizontalJustificationInProjectView, verticalJustificationInProjectView);
         }
 
-        protected override GroupPrimitive DrawLabel(GroupPrimitive gp, Mask switchMask, Mask colorMask, PointF location, float angle = 0, LabelProperties.HJustification horizontalJustification = LabelProperties.HJustification.Centered, LabelProperties.VJustification verticalJustification = LabelProperties.VJustification.Centered)
+        protected override GroupPrimitive DrawLabel(GroupPrimitive gp, Mask switchMask, Mask colorMask, PointF location, float angle = 0, LabelProperties.HJustification horizontalJustification = LabelProperties.HJustification.Center, LabelProperties.VJustification verticalJustification = LabelProperties.VJustification.Center)
         {
             // The label text is the member label with "Scab" added directly after it, with no
             // separator.

@@ -246,8 +246,6 @@ namespace LormeNix.BuildingCode.NorthAmerica
         ANGLE_90 = 0,
         ANGLE_45 = 1,
         ANGLE_0 = 2,
-        // Part 189's names for values above.
-        WALL_ANGLE_0_TO_29_DEG = ANGLE_0,
     }
 
     /// <summary>

@@ -14,7 +14,6 @@ namespace LormeNix.ModeledTruss.Details
     RafterCut = 6,
     BCHoldback = 7,
     // Part 168's names: where it means a value above, the same value; else a new one after them.
-    Firecut = FireCut,
     CutEnd = 8,
     RipFCEnd = 9,
   }

@@ -157,7 +157,5 @@ namespace LormeNix.ModeledTruss.Details
     {
         Full,
         Half,
-        // Part 006: a chord extended flush with the middle of its supporter, half its width.
-        ChordFlush = Half
     }
 }

@@ -17,15 +17,10 @@ namespace LormeNix.ModeledTruss.RakingTopChordData
         [LocDisplayName(IntegrationInterfacesString.DropTopPropertyOption_Advanced)]
         Advanced,
         // Part 168's names: where it means a value above, the same value; else a new one after them.
-        NotDropTop = No,
-        DropTopAllGeneral = Yes,
         Basic = 3,
         BothSides = 4,
         // Read by the truss display properties (part 318) under these names: no drop top (none,
         // standard) is No, both sides BothSides; dropped, left and double are new.
-        None = No,
-        Standard = No,
-        DropTopBoth = BothSides,
         Dropped = 5,
         Left,
         Double,

@@ -32,8 +32,6 @@ namespace LormeNix.TrussDesignEngine.DisplayPropertiesProviders
         Concentrated,
         LineLoad,
         AreaLoad,
-        // Part 168's names: where it means a value above, the same value; else a new one after them.
-        UniformlyDistributed = LineLoad,
     }
 
     /// <summary>

@@ -15,8 +15,6 @@ namespace LormeNix.Pieces
 		// Part 189's names (the North American truss helper), each a new value after the ones above.
 		IncludeMitre,
 		ExcludeMitre,
-		// Part 189's names for values above.
-		None = UNMODIFIED,
 	}
 
 }

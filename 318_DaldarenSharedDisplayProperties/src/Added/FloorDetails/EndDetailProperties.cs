@@ -40,7 +40,6 @@ namespace Daldaren.Shared.DisplayProperties
             FullOverLap,
             Cantilever,
             Normal,
-            Fire = FireCut,
             // Part 204: a wall truss header's composite shim swing for an eave heel (after Normal).
             CompositeShimSwingForEveHeel = Normal + 1,
         }

@@ -10,13 +10,6 @@ namespace Daldaren.ServiceInterfaces
     {
         Polygon,
         Circle,
-        // Part 021's name for the circle (MPOHelpers.GetPanelObstructionHoles).
-        Circular = Circle,
-        // The names parts 103, 185 and 283 give the two: a round hole, and one of a width and a
-        // depth (a square or rectangle, the prism's polygon).
-        Round = Circle,
-        Square = Polygon,
-        Rectangular = Polygon,
     }
 
     /// <summary>

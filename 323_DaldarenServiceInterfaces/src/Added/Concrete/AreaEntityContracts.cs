@@ -129,10 +129,6 @@ namespace Daldaren.ServiceInterfaces
         Top,
         Bottom,
         Middle,
-        // Part 204's names: a member's top, bottom and mid span.
-        TopOfMember = Top,
-        BottomOfMember = Bottom,
-        MidSpanMember = Middle
     }
 
     /// <summary>

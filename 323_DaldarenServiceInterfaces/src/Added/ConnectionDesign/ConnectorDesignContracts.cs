@@ -16,9 +16,6 @@ namespace Daldaren.ServiceInterfaces
         LSD,
         LsdUs,
         LsdCan,
-        ConMsUs = LsdUs,
-        ConMsCan = LsdCan,
-        Canada = LsdCan,
     }
 
     /// <summary>

@@ -20,13 +20,6 @@ namespace Daldaren.ServiceInterfaces
         Add = Added,
         Change = Changed,
         Delete = Deleted,
-        // The names part 004's auto-frame and fill-gap entities read.
-        ENTITY_DELETED = Deleted,
-        EntityRemoved = Deleted,
-        // Part 204's name for an entity added.
-        Created = Added,
-        // Part 088's name for an entity taken out.
-        Remove = Deleted
     }
 
     /// <summary>

@@ -11,13 +11,6 @@ namespace Daldaren.ServiceInterfaces
     {
         EdgeStart,
         EdgeEnd,
-        // The names part 004's sets give the edges.
-        Begin = EdgeStart,
-        End = EdgeEnd,
-        Left = EdgeStart,
-        Right = EdgeEnd,
-        // Part 204's name for the end (right) edge.
-        RightEdge = EdgeEnd
     }
 
     /// <summary>

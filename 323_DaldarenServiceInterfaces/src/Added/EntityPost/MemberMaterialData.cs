@@ -135,7 +135,5 @@ namespace Daldaren.ServiceInterfaces
         EngineeredWoodProduct,
         UniversalDesignMember,
         Steel,
-        EWP = EngineeredWoodProduct,
-        UDM = UniversalDesignMember
     }
 }

@@ -17,7 +17,6 @@ namespace Daldaren.Interfaces
         TrussReport = 2,
         File_PanelPlant = 4,
         kSHOP_DRAWINGS = 8,
-        kNONE = None,
         // Part 283's ShopNet output, in the truss assembly and plan menus.
         TrusAssemblyMenu = 16,
         TrusPlanMenu = 32,

@@ -20,9 +20,6 @@ namespace Daldaren.ServiceInterfaces
         Rotator,
         SemiRigid,
         Topologic,
-        // Part 204's names for none.
-        None = Null,
-        NONE = Null
     }
 
     public partial interface IStructural

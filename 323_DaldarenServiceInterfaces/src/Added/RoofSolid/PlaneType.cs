@@ -28,7 +28,5 @@ namespace Daldaren.ServiceInterfaces
 		Sloped,
 		// Part 202: a plane that holds the trusses it takes in; their chords need no set-down in it.
 		Captivator,
-		// Part 088's name for a plain roof plane (not a ceiling, floor or set plane), whose level lines it reads.
-		Normal = Roof
 	}
 }

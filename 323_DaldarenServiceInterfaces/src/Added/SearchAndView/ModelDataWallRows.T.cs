@@ -68,7 +68,7 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
                     continue;
                 }
                 designed = true;
-                if (solution.DesignStatus != LormeNix.Defaults.DesignStatus.Passed && solution.DesignStatus != LormeNix.Defaults.DesignStatus.DOE)
+                if (solution.DesignStatus != LormeNix.Defaults.DesignStatus.Designed && solution.DesignStatus != LormeNix.Defaults.DesignStatus.DOE)
                 {
                     passed = false;
                 }

@@ -22,7 +22,7 @@ namespace Daldaren.ServiceInterfaces
             }
 
             var solutions = groupings.Select(grouping => grouping?.DesignGroupingSolution).ToList();
-            if (solutions.Any(solution => solution != null && solution.DesignStatus != DesignStatus.Passed && solution.DesignStatus != DesignStatus.DOE))
+            if (solutions.Any(solution => solution != null && solution.DesignStatus != DesignStatus.Designed && solution.DesignStatus != DesignStatus.DOE))
             {
                 return DesignStatus.Failed;
             }

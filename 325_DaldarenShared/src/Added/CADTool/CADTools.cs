@@ -37,7 +37,6 @@ namespace Daldaren.Shared.DisplayProperties
     public enum CadElevationReferenceSide
     {
         Primary,
-        PrimarySide = Primary,
     }
 }
 

@@ -10,7 +10,5 @@ namespace Daldaren.Shared
     {
         UseConstruction,
         Outside,
-        Exterior = Outside,
-        Outer = Outside
     }
 }

@@ -13,9 +13,5 @@ namespace Daldaren.Shared.DisplayProperties
         InsideFace = Inner,
         Centerline = Center,
         OutsideFace = Outer,
-        // The names part 204's shear panels, portals and rough openings give the same sides in the
-        // wall's elevation (the transformer swaps them when the wall is seen from its other end).
-        Left = Inner,
-        Right = Outer
     }
 }

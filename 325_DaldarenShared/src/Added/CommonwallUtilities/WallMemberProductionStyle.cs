@@ -20,8 +20,5 @@ namespace Daldaren.Member
         AccomodateForPosition,
         IReplaced,
         Default = None,
-        Unknown = None,
-        WallProductionStyle = None,
-        Normal = Standard
     }
 }

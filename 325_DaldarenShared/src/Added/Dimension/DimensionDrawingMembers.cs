@@ -184,15 +184,6 @@ namespace Daldaren.Shared.DrawingPrimitives
             Model,
             // Part 204: a text always in inches; its name for the system's units (changing with them).
             Inches,
-            Dynamic = system,
-            // Part 186's names: a text of a length shown in the displayed units (the default, a
-            // distance, a length) is in the system's units, which the reports convert; an English
-            // text is in inches.
-            Default = system,
-            InDistance = system,
-            DISPLAYED = system,
-            Length = system,
-            English = Inches
         }
 
         public OutputUnits UnitsType { get; set; }

@@ -10,12 +10,6 @@ namespace Daldaren.Shared.DisplayProperties
             Left,
             Center,
             Right,
-            // Part 204's names for the sides.
-            Centered = Center,
-            LeftEdge = Left,
-            left = Left,
-            RightEdge = Right,
-            RIGHT = Right
         }
 
         /// <summary>
@@ -29,12 +23,6 @@ namespace Daldaren.Shared.DisplayProperties
             Center,
             Baseline,
             Bottom,
-            // Part 204's names: centred, the bottom, and the lower and upper sides of the centre.
-            Centered = Center,
-            center = Center,
-            BOTTOM = Bottom,
-            LowerCenter = Bottom,
-            UpperCenter = Top
         }
     }
 

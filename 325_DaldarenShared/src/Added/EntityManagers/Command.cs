@@ -97,7 +97,6 @@ namespace Daldaren.Shared
         HomeModify,
         CopyPaste,
         // Part 088's auto-frame toolbars.
-        AllBars = All,
         RoofLayingBar = CopyPaste + 1,
         TabGroup2,
         TrussAssembly,

@@ -152,7 +152,6 @@ namespace Daldaren.Interfaces
             TopRight = Top | Right,
             BottomLeft = Bottom | Left,
             BottomRight = Bottom | Right,
-            BottomCenter = Bottom,
             BelowRight = Below | Right
         }
 

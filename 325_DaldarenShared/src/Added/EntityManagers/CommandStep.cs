@@ -14,15 +14,11 @@ namespace Daldaren.Shared
         {
             StayOnCurrentCommand,
             // Part 210: the step waits for the user's input.
-            COMMAND_WAIT_FOR_USER_INPUT = StayOnCurrentCommand,
             StayOnCurrentCommandPromptForSelection,
             Complete,
-            COMPLETE = Complete,
             CommandComplete = Complete,
             Completed = Complete,
             // Part 047's names.
-            CommandFinished = Complete,
-            Done = Complete,
             CommandCompletedByCommand,
             ExecutionDone,
             Cancelled,
@@ -31,8 +27,6 @@ namespace Daldaren.Shared
             NotProcessed,
         // Part 088's names: the step finished, or completed the command; the next step; the command
         // cycles; data was entered; the command stalled; not known.
-        COMPLETED = Complete,
-        Finished = Complete,
         StepComplete = NotProcessed + 1,
         NextStep,
         Cycle,
@@ -125,10 +119,6 @@ namespace Daldaren.Shared
                 MessageBox,
                 OpenFileMessage,
                 SaveFileMessage,
-                // Part 062: the dialog that picks a file to open.
-                FileDialog = OpenFileMessage,
-                // Part 294: the dialog that picks the path to save to.
-                SavePath = SaveFileMessage
             }
 
             /// <summary>

@@ -33,7 +33,6 @@ namespace Daldaren.Shared.DrawingPrimitives
             Length = 0x01,
             Distance = 0x02,
             Angle = 0x04,
-            Angular = Angle,
             Radius = 0x08
         }
 

@@ -13,10 +13,6 @@ namespace Daldaren.Shared
         Profile,
         ElementSelectionInformation,
         PropertyGrid,
-        // Part 204's names: the framing display (the profile, an elevation) and the plan display of
-        // an entity's properties.
-        FramingDisplay = Profile,
-        PlanDisplayEntityProperties = Plan
     }
 
     /// <summary>

@@ -23,19 +23,13 @@ namespace Daldaren.Shared
             MouseLeftDownOffset = 0x08,
             ShiftIsDown = 0x10,
             ControlIsDown = 0x20,
-            ControlOn = ControlIsDown,
-            CtrlButton = ControlIsDown,
             AltIsDown = 0x40,
             DoubleClick = 0x80,
             MessageAfter = 0x100,
             // Part 024: the right button, and a button released.
             RightButton = 0x200,
             ButtonUp = 0x400,
-            // Part 134's names.
-            Control = ControlIsDown,
-            Shift = ShiftIsDown,
             // Part 332's macro replay: a button of the mouse (the left one) held, the wheel turned.
-            ShiftKeyDown = ShiftIsDown,
             MouseDown = 0x800,
             LeftButton = 0x1000,
             WheelForward = 0x2000,
@@ -81,8 +75,6 @@ namespace Daldaren.Shared
             RightMouseButton,
             // Part 024: the interactive selection is finished.
             Finish,
-            // Part 134's name for the escape key.
-            KeyPress_Esc = Escape,
             // Part 332's macro replay: the delete key, a visual shortcut hit, the left button.
             Delete = Finish + 1,
             VisualShortcut = Finish + 2,
@@ -90,12 +82,6 @@ namespace Daldaren.Shared
             // Part 088's auto-frame input: the enter key (a line entered by hand is taken back), and
             // its names of the abort, backspace and finish events.
             Enter = Finish + 4,
-            ABORT = Abort,
-            kBackspace = Backspace,
-            BACKUP = Backspace,
-            END_INPUT = Finish,
-            // Part 088's fill-gap command: the pending input is cancelled (the escape key).
-            CANCEL_PENDING_INPUT = Escape,
             // Part 088's outlooker framing manager: a function key, and a parameter switched on.
             FunctionKey = Finish + 5,
             ParameterOn = Finish + 6

@@ -11,10 +11,5 @@ namespace Daldaren.Shared
         None,
         Plan,
         BottomPlateView,
-        Standard = None,
-        MainElevation = None,
-        BottomPlate = BottomPlateView,
-        ElevationBottomPlate = BottomPlateView,
-        WoodWallBottomPlateView = BottomPlateView
     }
 }

@@ -9,6 +9,5 @@ namespace Daldaren.Shared.DisplayProperties
     {
         Quantity,
         Percent,
-        Percentage = Percent
     }
 }

@@ -94,9 +94,6 @@ namespace Daldaren.Shared
             Close,
             /// <summary>Shows the router's view anew (part 047: a job reopened from the cloud).</summary>
             Refresh,
-            // Part 047's names: a new view of the type, the router's view closed.
-            SwitchToView = InsertNewView,
-            DeleteRequestedView = CloseView
         }
 
         public ViewUpdate(IViewRouter router, ActionType action, ViewType viewType)

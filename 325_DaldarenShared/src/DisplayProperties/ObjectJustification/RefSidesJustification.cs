@@ -42,15 +42,6 @@ namespace Daldaren.Shared.DisplayProperties.ObjectJustification
         Custom,
         // Part 088's framing sets: the justification left as the member has it.
         NoChange,
-        // Part 204's names for the centre.
-        CENTER = Center,
-        Centered = Center,
-        Centre = Center,
-        // Part 204's names: a critical stud placed by its centre (LocationAtCenter) or from the
-        // start of its plies (BeginningOfListedItems), a sheet seam left where it is.
-        LocationAtCenter = Center,
-        BeginningOfListedItems = Left,
-        DoNotModify_LeaveWhereIsAndDoNotAdjust = NoChange
     }
 
     /// <summary>

@@ -90,7 +90,6 @@ namespace Daldaren.Shared.DisplayProperties
         TopMount,
         // Read by part 054 under these names: a face-fixed hanger, a top-flange hanger.
         Hanger = FaceMount,
-        TopFlange = TopMount,
         // Part 185: a metal connector (a kind of its own).
         Metal = 2,
         // Part 185: a hanger tie hole (its connector is made a generic attachable).

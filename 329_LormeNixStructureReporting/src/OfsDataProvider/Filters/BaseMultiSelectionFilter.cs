@@ -20,7 +20,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
   public abstract class BaseMultiSelectionFilter : DataFilter
   {
     public BaseMultiSelectionFilter(System.Guid ID, string filterName, DataContextType typeUsing)
-      : base(ID, filterName, typeUsing, DataFilterRelationship.Exclusive, true)
+      : base(ID, filterName, typeUsing, DataFilterRelationship.And, true)
     {
       ;
     }

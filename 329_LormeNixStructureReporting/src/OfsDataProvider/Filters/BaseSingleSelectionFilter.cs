@@ -20,7 +20,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
   public abstract class BaseSingleSelectionFilter : DataFilter
   {
     public BaseSingleSelectionFilter(System.Guid ID, string filterName, DataContextType typeUsing)
-      : base(ID, filterName, typeUsing, DataFilterRelationship.Exclusive, true)
+      : base(ID, filterName, typeUsing, DataFilterRelationship.And, true)
     {
       ;
     }

@@ -19,7 +19,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
   public abstract class BaseTextFilter : DataFilter
   {
     protected BaseTextFilter(System.Guid ID, string filterName, DataContextType typeUsing)
-      : base(ID, filterName, typeUsing, DataFilterRelationship.Exclusive, true)
+      : base(ID, filterName, typeUsing, DataFilterRelationship.And, true)
     {
       ;
     }

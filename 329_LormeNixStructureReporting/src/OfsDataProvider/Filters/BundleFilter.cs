@@ -45,7 +45,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
       base(new Guid("4182e939-6133-4e33-8e8d-833799808686"),
         ReportingStrings.Text(ReportingStrings.ID.Reports_BundleFilter_Command_Name),
         DataContextType.Stacking,
-        DataFilterRelationship.Inclusive,
+        DataFilterRelationship.Or,
         true)
     {
       ;

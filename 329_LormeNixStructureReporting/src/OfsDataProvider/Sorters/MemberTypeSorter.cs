@@ -86,7 +86,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Sorters
             result = beamType;
             break;
 
-          case Daldaren.Engineering.MemberProblemType.MemberProblemTypeHeader:
+          case Daldaren.Engineering.MemberProblemType.Header:
             result = headerType;
             break;
 

@@ -23,11 +23,6 @@ namespace Daldaren.ServiceInterfaces
         BOTTOM,
         LEFT_VERT,
         RIGHT_VERT,
-        Field = FIELD,
-        TopEdge = TOP,
-        BottomEdge = BOTTOM,
-        LeftEdge = LEFT_VERT,
-        RightEdge = RIGHT_VERT
     }
 
     /// <summary>

@@ -145,13 +145,13 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
 
     private void CreateSubmenuItems(bool allowUserDefined)
     {
-      var sortByAlphanumeric = new ContextMenuViewModel(Resource.ProjectTree_SortItemsAlphanumerically, _changeSortTypeCommand, SortType.Alpha, false);
+      var sortByAlphanumeric = new ContextMenuViewModel(Resource.ProjectTree_SortItemsAlphanumerically, _changeSortTypeCommand, SortType.Alphanumeric, false);
       SubmenuItems.Add(sortByAlphanumeric);
 
-      var sortByInputOrder = new ContextMenuViewModel(Resource.ProjectTree_SortItemsInputOrder, _changeSortTypeCommand, SortType.Input, false);
+      var sortByInputOrder = new ContextMenuViewModel(Resource.ProjectTree_SortItemsInputOrder, _changeSortTypeCommand, SortType.InputOrder, false);
       SubmenuItems.Add(sortByInputOrder);
 
-      var sortByUserDefined = new ContextMenuViewModel(Resource.ProjectTree_SortItemsUserDefined, _changeSortTypeCommand, SortType.User, false);
+      var sortByUserDefined = new ContextMenuViewModel(Resource.ProjectTree_SortItemsUserDefined, _changeSortTypeCommand, SortType.UserDefined, false);
       // The 'User' item is always listed but can only be clicked when user-defined sorting is
       // allowed.
       sortByUserDefined.IsEnabled = allowUserDefined;
@@ -161,8 +161,8 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
     private SortType GetSafeSortType(SortType sortType)
     {
       // Example: User with _allowUserDefined false gives Alpha; Input stays Input either way.
-      return sortType == SortType.User && _allowUserDefined == false
-                 ? SortType.Alpha
+      return sortType == SortType.UserDefined && _allowUserDefined == false
+                 ? SortType.Alphanumeric
                  : sortType;
     }
 

@@ -83,11 +83,11 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries.Drawing
             string intraPanelSheetsKey = ReportStrings.Text(ReportStrings.ID.FloorDeckingSheetDisplay_Help_IntraPanelSheets);
 
             CriSettingDefinition cSettingDefn = new CriSettingDefinition(decksheetEdgesKey, ReportStrings.Text(ReportStrings.ID.FloorDeckingSheetDisplay_Header_DecksheetEdges), ReportStrings.Text(ReportStrings.ID.FloorDeckingSheetDisplay_Desc_DecksheetEdges), // What to display in the dropdown.
-            LormeNix.Reporting.ReportEngine.Integration.SettingValueType.Bool, null, DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorDeckingSheetDisplay_Header_DecksheetEdges)].ToString(), null, null);
+            LormeNix.Reporting.ReportEngine.Integration.SettingValueType.Boolean, null, DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorDeckingSheetDisplay_Header_DecksheetEdges)].ToString(), null, null);
             settingDefns.Add(cSettingDefn);
 
             cSettingDefn = new CriSettingDefinition(intraPanelSheetsKey, ReportStrings.Text(ReportStrings.ID.FloorDeckingSheetDisplay_Header_IntraPanelSheets), ReportStrings.Text(ReportStrings.ID.FloorDeckingSheetDisplay_Desc_IntraPanelSheets), // What to display in the dropdown.
-            LormeNix.Reporting.ReportEngine.Integration.SettingValueType.Bool, null, DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorDeckingSheetDisplay_Header_IntraPanelSheets)].ToString(), null, null);
+            LormeNix.Reporting.ReportEngine.Integration.SettingValueType.Boolean, null, DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorDeckingSheetDisplay_Header_IntraPanelSheets)].ToString(), null, null);
             settingDefns.Add(cSettingDefn);
 
             List<string> scaleValues = new List<string> { "9", "10", "11", "12", "13", "14", "15", "16", "17", "18" };

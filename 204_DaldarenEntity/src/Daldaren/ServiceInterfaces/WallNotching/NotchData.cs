@@ -137,8 +137,6 @@ namespace Daldaren.ServiceInterfaces.WallNotching
 			Primary,
 			Secondary,
 			Middle,
-			// Part 186's name: the top of a member (a notch seen in plan) is its middle.
-			Top = Middle
 		}
 
 		public enum NotchView
@@ -146,12 +144,9 @@ namespace Daldaren.ServiceInterfaces.WallNotching
 			WallFront,
 			WallEnd,
 			Plan,
-			// The name of the wall's front view (its elevation).
-			Elevation = WallFront,
 			// Part 186's names: the top view is the plan; the views of the wall's interior and
 			// exterior faces are views of their own (the notching reports call them the primary and
 			// secondary sides).
-			Top = Plan,
 			Interior = 3,
 			Exterior = 4
 		}

@@ -64,11 +64,5 @@ namespace LormeNix.BuildingCode.NorthAmerica.NAEngineeringInterfaces
         Interior = 2,
         // Part 189's names (the North American truss helper), each a new value after the ones above.
         Intersection,
-        // Part 189's names for values above.
-        LeftEnd = LeftEndZone,
-        Left = LeftEndZone,
-        RightEnd = RightEndZone,
-        Right = RightEndZone,
-        Internal = Interior,
     }
 }

@@ -224,7 +224,7 @@ namespace LormeNix.Structure.InfrastructureAdapters.PlugIns
                 }
 
                 RegisteredSchemesetBuilder itemBuilder = new RegisteredSchemesetBuilder();
-                itemBuilder.RegType = RegisteredSchemesetTypes.UserSettingsType;
+                itemBuilder.RegType = RegisteredSchemesetTypes.UserSetting;
                 foreach (SettingTypeInfo settingType in Settings)
                 {
                     itemBuilder.DisplayName = settingType.Name;

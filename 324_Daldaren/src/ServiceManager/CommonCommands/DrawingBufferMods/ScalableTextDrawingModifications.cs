@@ -139,7 +139,7 @@ namespace Daldaren.ServiceManager.CommonCommands.DrawingBufferMods
         return;
       }
 
-      if (args.DrawingFlags != DrawingBufferContextFlags.Normal)
+      if (args.DrawingFlags != DrawingBufferContextFlags.None)
       {
         // this not going to be actual for drawing because this function calls twice:
         // at DXBuffer conversion flow and at specific purposes code like mask calc, bounds calc, etc.

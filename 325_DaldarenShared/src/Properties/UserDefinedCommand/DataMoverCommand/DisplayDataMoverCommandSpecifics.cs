@@ -124,7 +124,7 @@ namespace Daldaren.Shared.Properties.UserDefinedCommand.DataMoverCommand
         private String GetRelativePathToPrograms(String path)
         {
             ConfigLibrary configLibrary = ConfigLibrary.Instance;
-            ConfigAreaEnum configArea = ConfigAreaEnum.Programs;
+            ConfigAreaEnum configArea = ConfigAreaEnum.CONFIGAREA_PROGRAMS;
             string folder = configLibrary.GetConfigurationPath(configArea, null);
             return PathHelper.ConvertAbsoluteToRelative(path, folder);
         }

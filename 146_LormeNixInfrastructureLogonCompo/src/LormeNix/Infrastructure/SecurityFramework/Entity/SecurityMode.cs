@@ -15,11 +15,6 @@ namespace LormeNix.Infrastructure.SecurityFramework.Entity
         ActiveDirectoryGroup,
         Mixed,
         Secured,
-        ActiveDirectory = Windows,
-        ActiveDirectoryOnly = Windows,
-        LormenixOnly = Classic,
-        UserNameAndPassword = Classic,
-        UsernamePassword = Classic
     }
 
     /// <summary>

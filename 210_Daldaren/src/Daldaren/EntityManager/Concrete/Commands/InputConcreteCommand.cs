@@ -104,7 +104,7 @@ namespace Daldaren.EntityManager.Concrete.Commands
 				case InputState.DoAreaInputLoop: //loop back to this when we do a complete shape
 					// Handlers are already wired from the earlier pass, so this step only waits
 					// for user input while refreshing the prompt and grid.
-					retStep.CommandCurrentStatus = CommandStep.CommandStatus.COMMAND_WAIT_FOR_USER_INPUT;
+					retStep.CommandCurrentStatus = CommandStep.CommandStatus.StayOnCurrentCommand;
 					DoAreaInput(ref retStep);
 					break;
 			}
@@ -350,7 +350,7 @@ namespace Daldaren.EntityManager.Concrete.Commands
 			// Invalid polygons only raise a warning and create nothing.
 			if (!polygon.ValidateArea())
 			{
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Consequential, AddInStrings.Text(ConcreteStrings.ConcreteWarning_Attention), AddInStrings.Text(ConcreteStrings.ConcreteWarning_AreaInvalid), CommandStep.MessageSettings.MessageButtons.OK, ConcreteStrings.ConcreteWarning_Attention.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.High, AddInStrings.Text(ConcreteStrings.ConcreteWarning_Attention), AddInStrings.Text(ConcreteStrings.ConcreteWarning_AreaInvalid), CommandStep.MessageSettings.MessageButtons.OK, ConcreteStrings.ConcreteWarning_Attention.ToString());
 			}
 			else
 			{
