@@ -507,7 +507,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
 										StandardConnectionCheckStatus
-											.SupportingMaterialMismatch);
+											.FailSupportingDataMaterialType);
 								else
 									return false;
 							}
@@ -520,7 +520,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
 										StandardConnectionCheckStatus
-											.SupportingEntityTypeMismatch);
+											.FailSupportingEntityType);
 								else
 									return false;
 							}
@@ -546,7 +546,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
 										StandardConnectionCheckStatus
-											.SupportingEntityTypeMemberMismatch);
+											.FailSupportingEntityTypeMember);
 								else
 									return false;
 							}

@@ -370,7 +370,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 // Without the database, supportsWall stays false, and the non-NA layout then
                 // treats the connection as not supporting a wall.
                 if (database != null) //24666 - hangers may be missing from kernel db
-                    supportsWall = (database.GetHangerApplicationType(designRecord.HangerId) & HangerDesignApplicationType.SupportsWall) == HangerDesignApplicationType.SupportsWall;
+                    supportsWall = (database.GetHangerApplicationType(designRecord.HangerId) & HangerDesignApplicationType.Wall) == HangerDesignApplicationType.Wall;
                 str += GetReactionSummary(fixingRecord, connection, options, supportsWall, country);
             }
 

@@ -26,16 +26,16 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         public LoadCombinationIdentifier Shear { get; set; }
 
         /// <summary>
-        /// Any consideration other than ELASTIC, LIVE or BARE_JOIST reads the total-deflection
+        /// Any consideration other than ELASTICLOCATION, LLOCATION or BARELL reads the total-deflection
         /// slot, so unknown values share TOTAL's result.
         /// </summary>
         public LoadCombinationIdentifier GetDeflection(Lormenix.Design.DeflectionConsideration consideration)
         {
             switch (consideration)
             {
-                case ELASTIC: return this.ElasticDeflection;
-                case LIVE: return this.LiveDeflection;
-                case BARE_JOIST: return this.BareJoistDeflection;
+                case ELASTICLOCATION: return this.ElasticDeflection;
+                case LLOCATION: return this.LiveDeflection;
+                case BARELL: return this.BareJoistDeflection;
                 default: return this.TotalDeflection;
             }
         }
@@ -48,11 +48,11 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         {
             switch (consideration)
             {
-                case ELASTIC: this.ElasticDeflection = identifier;
+                case ELASTICLOCATION: this.ElasticDeflection = identifier;
                     break;
-                case LIVE: this.LiveDeflection = identifier;
+                case LLOCATION: this.LiveDeflection = identifier;
                     break;
-                case BARE_JOIST: this.BareJoistDeflection = identifier;
+                case BARELL: this.BareJoistDeflection = identifier;
                     break;
                 default: this.TotalDeflection = identifier;
                     break;

@@ -162,12 +162,12 @@ namespace Daldaren.Entity
                 // The left label is right-aligned and shifted by its full width so its right edge
                 // ends at the location. Both labels are centred vertically on y.
                 label.AdjustLocation(new FPoint(-label.TextSize.Width, -0.5f * label.TextSize.Height));
-                label.HorizontalAlignment = TJS.RightAlign;
+                label.HorizontalAlignment = TJS.Right;
             }
             else
             {
                 label.AdjustLocation(new FPoint(0, -0.5f * label.TextSize.Height));
-                label.HorizontalAlignment = TJS.LeftAlign;
+                label.HorizontalAlignment = TJS.Left;
             }
             gp.Primitives.Add(label);
         }
@@ -474,7 +474,7 @@ namespace Daldaren.Entity
                                                     dimStr,
                                                     270,
                                                     FontStyle.Regular,
-                                                    TJS.LeftAlign);
+                                                    TJS.Left);
                 markerText.UnitsType = TextString.OutputUnits.system;
                 markerText.DrawOrderHint = Primitive.DrawingOrderHint.Label;
                 markerText.FontFamily = font.Name;

@@ -47,7 +47,7 @@ namespace Daldaren.Shared.DisplayProperties
             // Cleared first so repeated setup calls never stack duplicate nested editors or
             // duplicate change subscriptions.
             CompositeProperties.Clear();
-            if (ProgramConfiguration.IsCurrentConfiguration(Config.Config_SteelFabrication2017))
+            if (ProgramConfiguration.IsCurrentConfiguration(Config.SteelFabrication2017))
             {
                 // This is just for the end right now
                 DisplayTopChordEndDetailProperties endDetailProperties = new DisplayTopChordEndDetailProperties(containedProperties.EndDetailProps);
@@ -301,7 +301,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 // Outside steel fabrication mode the end detail props are never read, and the type
                 // is always None.
-                if (ProgramConfiguration.IsCurrentConfiguration(Config.Config_SteelFabrication2017))
+                if (ProgramConfiguration.IsCurrentConfiguration(Config.SteelFabrication2017))
                 {
                     switch (containedProperties.EndDetailProps.TopChordEndDetail)
                     {
@@ -343,7 +343,7 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 // Steel fabrication mode takes the block flag from the nested end detail; other
                 // modes use this detail's own IncludeBlock setting.
-                if (ProgramConfiguration.IsCurrentConfiguration(Config.Config_SteelFabrication2017))
+                if (ProgramConfiguration.IsCurrentConfiguration(Config.SteelFabrication2017))
                 {
                     return containedProperties.EndDetailProps.IncludeBlock;
                 }

@@ -589,12 +589,12 @@ namespace LormeNix.Management.Integration.Production
                 {
                     if (activityInformation.ActivityId == _productionGroupActivityId)
                     {
-                        Array.ForEach(CreateStructureGroup(sortedGroups, sortContext, orderTransaction, structure, StructureGroupType.ProductionGroup).ToArray(),
+                        Array.ForEach(CreateStructureGroup(sortedGroups, sortContext, orderTransaction, structure, StructureGroupType.Production).ToArray(),
                             s => results.Add(new SortableGroup((s as StructureProductionGroup))));
                     }
                     else if (activityInformation.ActivityId == _deliveryGroupActivityId)
                     {
-                        Array.ForEach(CreateStructureGroup(sortedGroups, sortContext, orderTransaction, structure, StructureGroupType.DeliveryGroup).ToArray(),
+                        Array.ForEach(CreateStructureGroup(sortedGroups, sortContext, orderTransaction, structure, StructureGroupType.Delivery).ToArray(),
                             s => results.Add(new SortableGroup((s as StructureDeliveryGroup))));
                     }
                 }

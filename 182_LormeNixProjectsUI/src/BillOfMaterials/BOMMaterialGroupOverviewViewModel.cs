@@ -36,7 +36,7 @@ namespace LormeNix.Projects.UI.BillOfMaterials
 			var currentUserPrivileges = ProjectsController.GetCurrentUserPrivilege(ProjectManagement.BusinessEntities.SecurityLogic.ProjectManagementPermission.ViewDetailsAndPricingDetailsOfTransaction, facility);
 			// Pricing fields stay collapsed unless the user holds the View bit for transaction
 			// pricing details at the project's facility.
-			if (((int)currentUserPrivileges & (int)PrivilegeOperationType.View) == (int)PrivilegeOperationType.View)
+			if (((int)currentUserPrivileges & (int)PrivilegeOperationType.Read) == (int)PrivilegeOperationType.Read)
 				_pricingFieldsVisibility = Visibility.Visible;			
 			SetOldPricing(BOMMaterialGroup);
 		}

@@ -107,7 +107,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
                     addControlsList.Remove(AddMaterialControlsVisibilityEnum.IsSpecialOrder);
 
                     HasCostEditPermission =
-                        FacilityPermission.Edit == (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Costing, _facility) & FacilityPermission.Edit);
+                        FacilityPermission.Update == (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Costing, _facility) & FacilityPermission.Update);
 
                     // The cost category column goes first, and only for users with Costing edit
                     // rights.
@@ -130,7 +130,7 @@ namespace LormeNix.Projects.UI.Dialogs.AddMaterials
                     // Price visibility follows the Read bit and price editing follows the View bit
                     // of the PricingInformation privilege.
                     IsPriceVisible = FacilityPermission.Read == (pricingPermissions & FacilityPermission.Read);
-                    IsPriceEditable = FacilityPermission.View == (pricingPermissions & FacilityPermission.View);
+                    IsPriceEditable = FacilityPermission.Read == (pricingPermissions & FacilityPermission.Read);
 
                     // Hidden price columns are cleared from the saved user setting as well as from
                     // the list, so they stay off even if the user had turned them on before.

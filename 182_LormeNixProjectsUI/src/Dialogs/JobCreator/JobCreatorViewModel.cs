@@ -522,7 +522,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             // user chose not to copy structures, in a mode other than a project copy. In that case
             // the model data of each structure is removed after the save, below.
             var shouldUpdateIndividualEntities = !hasCopyCustomization ||
-                                                 currentUser.CopyOptions.HasFlag(UserCopyOption.Structure) 
+                                                 currentUser.CopyOptions.HasFlag(UserCopyOption.JobFiles) 
                                                  || this._controller.Mode == CommonJobDialogMode.CopyProjectFromExistingProject
                                                  || this._controller.Mode == CommonJobDialogMode.CopyTractProjectFromExistingTractProject;
 
@@ -608,7 +608,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             }
 
             //perform an extra update, so costs are calculated, as we're updating individual structures.
-            if (hasCopyCustomization && !currentUser.CopyOptions.HasFlag(UserCopyOption.PricingInfo))
+            if (hasCopyCustomization && !currentUser.CopyOptions.HasFlag(UserCopyOption.CompanyFinancialFields))
             {
                 var foundError = false;
                 foreach (var orderTransaction in _controller.OrderTransactions)

@@ -184,7 +184,7 @@ namespace LormeNix.Projects.UI.Services.MultiFamily
             foreach (Facility facility in businessOrganizationConfigurationService.GetFacilities(ApplicationModel.OperatingCompany))
             {
                 syncManager.AdminRefreshEntityEx(facility, true, new[] { typeof(Facility) });
-                if (facility.Active == ActiveStatus.Active && facility.ProductType.HasFlag(FacilityTypes.Manufacturing) && (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ViewMultiFamilyOrders, facility) & AaccessRight.VIEW) == AaccessRight.VIEW)
+                if (facility.Active == ActiveStatus.Active && facility.ProductType.HasFlag(FacilityTypes.Manufacturing) && (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.ViewMultiFamilyOrders, facility) & AaccessRight.Read) == AaccessRight.Read)
                 {
                     _activeAccessibleFacilities.Add(facility);
                 }

@@ -479,7 +479,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
             else if (Controller.ClonedSelectedEntity is OrderTransaction)
             {
                 _auditCopyOperationWrapper = new OrderTransactionWrapper();
-                _auditCopyOperationWrapper.OwnerType = (byte)AuditWrapperOwnerType.Transaction;
+                _auditCopyOperationWrapper.OwnerType = (byte)AuditWrapperOwnerType.OrderTransaction;
                 isSet = true;
             }
             else if (Controller.ClonedSelectedEntity is Structure)
