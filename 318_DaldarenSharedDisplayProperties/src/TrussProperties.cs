@@ -166,7 +166,7 @@ namespace Daldaren.Shared.DisplayProperties
 			Level = 5,
 			CutAt45 = 6,
 			CutAt50 = 7,
-			// Read by part 202 under these names.
+			// Read by part 202 under this name.
 			Bevel = SingleBevel,
 		}
 

@@ -132,7 +132,7 @@ namespace Daldaren.Shared
         Bottom = None,
         // The graphics window of part 062's commands: every graphic view.
         GraphicsWindow = ALL_2D_3D_BOTH,
-        // The names part 196's dimensions give views: the 2D view, and the 3D views.
+        // The name part 196's dimensions give the 3D views.
         Visible3d = All3DViews,
         // The views part 004's outlooker truss is drawn in: the truss engine's production drawing
         // and its analysis (elevation) view, and the truck drawing, the one bit left (the sign bit,

@@ -21,7 +21,6 @@ namespace LormeNix.Administration.BusinessEntities.Scheduling
 		/// The estimated trigger that the project management DACs (part 117) read, optional on a calendar; appended.
 		/// </summary>
 		Estimated = 3,
-		// The names the admin screens (part 135) read for the values above (the to-do list, schedule, completion and planned triggers).
 		SequenceId
 	}
 }

@@ -45,7 +45,6 @@ namespace LormeNix.Foundation.Core.Logging
         public enum LormeNixEventId : ushort
         {
             General = 0,
-            // The name the management integration writes its entries under: the general id.
             LicenseClient = 1,
             MessengerService = 2
         }

@@ -25,7 +25,6 @@ namespace Daldaren.Shared.DrawingPrimitives
             IntersectionPointSnap = 2,
             PerpendicularSnap = 4,
             MidpointSnap = 8,
-            // The names part 190 gives the snaps.
             Center = 16,
             QuadrantPoint = 32,
             All = EndPointSnap | IntersectionPointSnap | PerpendicularSnap | MidpointSnap | Center | QuadrantPoint,

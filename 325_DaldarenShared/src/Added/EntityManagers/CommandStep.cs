@@ -13,12 +13,10 @@ namespace Daldaren.Shared
         public enum CommandStatus
         {
             StayOnCurrentCommand,
-            // Part 210: the step waits for the user's input.
             StayOnCurrentCommandPromptForSelection,
             Complete,
             CommandComplete = Complete,
             Completed = Complete,
-            // Part 047's names.
             CommandCompletedByCommand,
             ExecutionDone,
             Cancelled,
