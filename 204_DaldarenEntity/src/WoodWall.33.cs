@@ -383,7 +383,7 @@ namespace Daldaren.Entity
                         verticalSheetSeams.Add(new SheetSeam.SheetSeam(ls,
                                                                        ObjectJustification.
                                                                            LateralPosition.
-                                                                           DoNotModify_LeaveWhereIsAndDoNotAdjust, false, true));
+                                                                           NoChange, false, true));
                     }
                     verticalSeams = null;
                 }
