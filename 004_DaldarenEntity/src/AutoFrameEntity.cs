@@ -434,7 +434,7 @@ namespace Daldaren.Entity
                     (e as IModify).GeometricTransform(transform);
                     // Each moved member reports its own geometry change before this entity reports
                     // to its parent.
-                    e.Parent.EntityChanged(e, EntityChangeType.ENTITY_GEOMETRY);
+                    e.Parent.EntityChanged(e, EntityChangeType.Geometry);
                 }
             }
 
@@ -545,7 +545,7 @@ namespace Daldaren.Entity
             for (int i = 0; i <= changes.GetUpperBound(0); i++)
             {
                 IEntityChangeToken ect = changes[i];
-                if (ect.ActionChanged == ( EntityAction.ENTITY_DELETED))
+                if (ect.ActionChanged == ( EntityAction.Deleted))
                 {
                     if (entities.Count == 0)
                     {
@@ -640,7 +640,7 @@ namespace Daldaren.Entity
             this.HitTest(ref detail);
             // A hit nearest the first end selects the beginning edge; any other result selects the
             // end.
-            return (detail.ClosestEnd == HitTestDetail.End.End1) ? ExtendableEdge.Begin : ExtendableEdge.End;
+            return (detail.ClosestEnd == HitTestDetail.End.Beginning) ? ExtendableEdge.EdgeStart : ExtendableEdge.EdgeEnd;
         }
 
         public virtual bool SmartMoveEdit(Daldaren.ServiceInterfaces.SmartMoveEditInfo info)

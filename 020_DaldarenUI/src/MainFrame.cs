@@ -1352,7 +1352,7 @@ namespace Daldaren.UI
 					step.UserMessage.InitialDirectory = (result == DialogResult.OK ? Path.GetDirectoryName(openFileDialog.FileName) : null);
 					step.UserMessage.Message = (result == DialogResult.OK ? openFileDialog.FileName : null);
 					step.UserMessage.Messages = (result == DialogResult.OK ? openFileDialog.FileNames : null);
-					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
+					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
 				}
 				else if (step.UserMessage.Form == Daldaren.Shared.CommandStep.MessageSettings.MessageForm.SaveFileMessage)
 				{
@@ -1377,7 +1377,7 @@ namespace Daldaren.UI
 					DialogResult result = saveFileDialog.ShowDialog();
 					step.UserMessage.InitialDirectory = (result == DialogResult.OK ? Path.GetDirectoryName(saveFileDialog.FileName) : null);
 					step.UserMessage.Message = (result == DialogResult.OK ? saveFileDialog.FileName : null);
-					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
+					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
 				}
 				else if (step.UserMessage.Form == Daldaren.Shared.CommandStep.MessageSettings.MessageForm.WarningMessage)
 				{
@@ -1390,7 +1390,7 @@ namespace Daldaren.UI
 					if (result == DialogResult.OK)
 					{
 						step.UserMessage.DontShowMessageAgain = ccf.Checked;
-						step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok;
+						step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK;
 					}
 					else if (result == DialogResult.No)
 					{
@@ -1419,7 +1419,7 @@ namespace Daldaren.UI
 						DialogResult result = step.UserMessage.CustomDialog.ShowDialog(this);
 						if (result == DialogResult.OK)
 						{
-							step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok;
+							step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK;
 						}
 						else if (result == DialogResult.Cancel)
 						{
@@ -1447,7 +1447,7 @@ namespace Daldaren.UI
 
 					step.UserMessage.Message = result == DialogResult.OK ? folderDialog.SelectedPath : null;
 					step.UserMessage.SelectedPath = result == DialogResult.OK ? folderDialog.SelectedPath : null;
-					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
+					step.UserMessage.Buttons = (result == DialogResult.OK ? Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK : Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Cancel);
 
 				}
 				else
@@ -1480,7 +1480,7 @@ namespace Daldaren.UI
 				{
 					// Buttons start as Ok and become Cancel only when the dialog returns something
 					// other than OK.
-					step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok;
+					step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK;
 
 					if (modalGrid != null)
 					{
@@ -1825,7 +1825,7 @@ namespace Daldaren.UI
 						DialogResult result = propertyGridDialog.ShowDialog(this);
 						if (result == DialogResult.OK)
 						{
-							step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok;
+							step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK;
 							// A suspended dialog with a pending action trigger runs that action
 							// only after the dialog returns OK.
 							if (IsDialogSuspended && ActionTrigger != null)
@@ -1861,7 +1861,7 @@ namespace Daldaren.UI
 						{
 							if (modalForm.ShowDialog(this) == DialogResult.OK)
 							{
-								step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok;
+								step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK;
 							}
 							else
 							{
@@ -2035,7 +2035,7 @@ namespace Daldaren.UI
 				case Daldaren.Shared.ViewType.Elevation:
 					icon = Daldaren.Shared.ImageArchiveCustom.GetCommonIcon("elevation.elevationView.ico");
 					break;
-				case Daldaren.Shared.ViewType.Projection:
+				case Daldaren.Shared.ViewType.ProjectionView:
 					icon = Daldaren.Shared.ImageArchiveCustom.GetCommonIcon("unknown.solidView.ico");
 					break;
 				case Daldaren.Shared.ViewType.Projection3DWithHidden:
@@ -2473,7 +2473,7 @@ namespace Daldaren.UI
 					}
 					catch
                     {
-						Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Question, "Something is wrong with the nimbus browser and it has not bee attached to the views.", "Error with Nimbus", Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Ok, "NimbusError");
+						Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Question, "Something is wrong with the nimbus browser and it has not bee attached to the views.", "Error with Nimbus", Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OK, "NimbusError");
                     }
                 }
 				else
@@ -2912,7 +2912,7 @@ namespace Daldaren.UI
 			}
 
 			if (shiftDown)
-				info.Details |= Daldaren.Shared.UserInput.InputDetails.ShiftKeyDown;
+				info.Details |= Daldaren.Shared.UserInput.InputDetails.ShiftIsDown;
 
 			if (controlDown)
 				info.Details |= Daldaren.Shared.UserInput.InputDetails.ControlKeyDown;
@@ -3478,7 +3478,7 @@ namespace Daldaren.UI
 				case Daldaren.Shared.ViewType.Elevation:
 					view = new Elevview(this, viewRouter);
 					break;
-				case Daldaren.Shared.ViewType.Projection:
+				case Daldaren.Shared.ViewType.ProjectionView:
 					view = new ProjectionView(this, viewRouter, View3DCommandHandler.GetDefault3DRendererType());
 					break;
 				case Daldaren.Shared.ViewType.MaterialList:
@@ -3525,8 +3525,8 @@ namespace Daldaren.UI
 			// the 3d view to be associated with the project
 				Daldaren.Interfaces.IViewRouter view3D = viewRouter.JobPortal().NewViewRouter();
 				view3D.RequestedViewAttributes = Daldaren.Shared.ViewOptions.ForceActive;
-				Daldaren.Shared.ViewUpdate viewChange = new Daldaren.Shared.ViewUpdate(view3D, Daldaren.Shared.ViewUpdate.ActionType.Create, Daldaren.Shared.ViewType.Projection, -1);
-				var appFrame = ApplicationFrame.Instance.GetViewFrameForChildView(Daldaren.Shared.ViewType.Projection);
+				Daldaren.Shared.ViewUpdate viewChange = new Daldaren.Shared.ViewUpdate(view3D, Daldaren.Shared.ViewUpdate.ActionType.Create, Daldaren.Shared.ViewType.ProjectionView, -1);
+				var appFrame = ApplicationFrame.Instance.GetViewFrameForChildView(Daldaren.Shared.ViewType.ProjectionView);
 
 				// Views created in a peripheral frame are activated. In the main frame the plan
 				// view stays in front.
@@ -3634,7 +3634,7 @@ namespace Daldaren.UI
 			{
 				if (view is ProjectionView)
 				{
-					if (VisibilityManager.FindDockContainerItem(Daldaren.Shared.ViewType.Projection | Daldaren.Shared.ViewType.Projection3DWithHidden, (view as ProjectionView).RendererType, out earliestVisibleBarParent, out dockableFormTabItemParent, out dockItem))
+					if (VisibilityManager.FindDockContainerItem(Daldaren.Shared.ViewType.ProjectionView | Daldaren.Shared.ViewType.Projection3DWithHidden, (view as ProjectionView).RendererType, out earliestVisibleBarParent, out dockableFormTabItemParent, out dockItem))
 					{
 						useOnlyOneView = ViewProperties.AllowOnlyOne3dView;
 					}
@@ -3893,7 +3893,7 @@ namespace Daldaren.UI
 						view = new SimulatorView(this, vRouter);
 					}
 					break;
-				case Daldaren.Shared.ViewType.Projection:
+				case Daldaren.Shared.ViewType.ProjectionView:
 				case Daldaren.Shared.ViewType.Projection3DWithHidden:
 					Type rendererType = viewChange.Object as Type;
 					// A missing renderer type, or one that lacks the renderer interface, falls

@@ -296,7 +296,7 @@ namespace IFCImportExport
                 case InputState.DoChooseExportOptions:
                     // Only Ok moves on to the export. Any other result aborts, because the dialog
                     // style is set up with ManagerHandlesCancel.
-                    if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.Ok)
+                    if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OK)
                     {
                         // Assumes the dialog returns the properties object built in
                         // ExportIFCDoChooseExportOptions.
@@ -396,7 +396,7 @@ namespace IFCImportExport
 
             // US units are the fallback whenever the Metric configuration is not the one in
             // effect.
-            ifcProps.ExportUnits = IFCExportUnits.USUnits;
+            ifcProps.ExportUnits = IFCExportUnits.Imperial;
 
             // ALMEDEX-9369 : Only change the form to metric if Metric properties are in effect
             if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Metric))
@@ -421,21 +421,21 @@ namespace IFCImportExport
             // having the lower ones.
             AvailableIFCExportOptions returnValue = new AvailableIFCExportOptions();
 
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportTrussLOD1))
-                returnValue.AddTrussLOD(IFCLOD.IFCTruss_Simple);
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportTrussLOD2))
-                returnValue.AddTrussLOD(IFCLOD.IFCTruss_Medium);
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportTrussLOD3))
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCTrussLOD2))
+                returnValue.AddTrussLOD(IFCLOD.LOD2);
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCTrussLOD3))
+                returnValue.AddTrussLOD(IFCLOD.LOD3);
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCTrussLOD4))
                 returnValue.AddTrussLOD(IFCLOD.IFCTruss_Full);
 
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportWallLOD1))
-                returnValue.AddWallLOD(IFCLOD.IFCWall_Simple);
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCWallLOD2))
+                returnValue.AddWallLOD(IFCLOD.LOD2);
 
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportWallLOD2))
-                returnValue.AddWallLOD(IFCLOD.IFCWall_Full);
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCWallLOD3))
+                returnValue.AddWallLOD(IFCLOD.LOD3);
 
-            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCExportWallLOD3))
-                returnValue.AddWallLOD(IFCLOD.IFCWall_IncludeJoist);
+            if (SecurityChecker.IsOptionSelected(LicenseCategory.IFCWallLOD4))
+                returnValue.AddWallLOD(IFCLOD.LOD4);
             return returnValue;
         }
 
@@ -467,7 +467,7 @@ namespace IFCImportExport
             // joists. For every other level it is left as null.
             FavoriteProperties wallFavoriteProps = 
                 ifcExportProps.TrussLOD == IFCLOD.IFCTruss_Full ||
-                ifcExportProps.WallLOD == IFCLOD.IFCWall_IncludeJoist ? 
+                ifcExportProps.WallLOD == IFCLOD.LOD4 ? 
                 ifcExportProps.SelectedPropertiesScheme.WrappedObject 
                 : null;
 

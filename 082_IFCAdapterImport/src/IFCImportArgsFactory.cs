@@ -160,7 +160,7 @@ namespace IFCAdapter.Import
             {IfcSIPrefix.ATTO, -18 },
         };
 
-        private Units.LengthUnits _lengthUnits = Units.LengthUnits.feet;
+        private Units.LengthUnits _lengthUnits = Units.LengthUnits.Feet;
         private Units _units;
         private IfcSIPrefix? _distancePrefix;
         private Dictionary<int, IFCImportArgsBase> argsRefCache = new Dictionary<int, IFCImportArgsBase>();
@@ -1736,7 +1736,7 @@ namespace IFCAdapter.Import
                                 {
                                     string title = "Error Getting Mesh Data";
                                     string short_message = $"Unable to get mesh data for {shapeInstance.InstanceLabel}{Environment.NewLine}{ex.Message}";
-                                    AppMessageService.Publish_ErrorMessage_WithDescription(ErrorLevel.ERROR, title, short_message, null);
+                                    AppMessageService.Publish_ErrorMessage_WithDescription(ErrorLevel.Error, title, short_message, null);
                                 }
                             }
                         }

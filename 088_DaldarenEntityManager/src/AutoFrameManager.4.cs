@@ -428,7 +428,7 @@ namespace Daldaren.EntityManager
 							hit.ClosestEntitySegment = closestEntitySegment;
 							// The start cut extends the ledger's start end, or its end point when
 							// the ledger was reversed.
-							hit.ClosestEnd = reverse ? HitTestDetail.End.EndPoint : HitTestDetail.End.StartPoint;
+							hit.ClosestEnd = reverse ? HitTestDetail.End.End : HitTestDetail.End.Beginning;
 							HitTestDetail planeHit = new HitTestDetail(ViewType.Elevation, (startCut as IPlane).TagBaseLineSeg.MidPoint, mask);
 							closestEntitySegment = new EntitySegment(startCut as ISelectable, (LineID.Line)); //"Baseline"
 							planeHit.ClosestEntitySegment = closestEntitySegment;
@@ -441,7 +441,7 @@ namespace Daldaren.EntityManager
 							hit.ClosestEntitySegment = closestEntitySegment;
 							// The end cut extends the opposite end from the start cut, using the
 							// same reversal rule.
-							hit.ClosestEnd = reverse ? HitTestDetail.End.StartPoint : HitTestDetail.End.EndPoint;
+							hit.ClosestEnd = reverse ? HitTestDetail.End.Beginning : HitTestDetail.End.End;
 							HitTestDetail planeHit = new HitTestDetail(ViewType.Elevation, (endCut as IPlane).TagBaseLineSeg.MidPoint, mask);
 							closestEntitySegment = new EntitySegment(endCut as ISelectable, (LineID.Line)); //"Baseline"
 							planeHit.ClosestEntitySegment = closestEntitySegment;
@@ -590,7 +590,7 @@ namespace Daldaren.EntityManager
 					}
 
 					// An NA end cut falls back to the job-wide left and right extension end types.
-					if (entity.Properties.SetdownChordEndCut != null && (TrussProperties.TrussEndCut)entity.Properties.SetdownChordEndCut.Value != TrussProperties.TrussEndCut.NA)
+					if (entity.Properties.SetdownChordEndCut != null && (TrussProperties.TrussEndCut)entity.Properties.SetdownChordEndCut.Value != TrussProperties.TrussEndCut.Undefined)
 					{
 						hipInfillProperties.SetdownProps.LeftEndCutType = (TrussProperties.TrussEndCut)entity.Properties.SetdownChordEndCut.Value;
 						hipInfillProperties.SetdownProps.RightEndCutType = (TrussProperties.TrussEndCut)entity.Properties.SetdownChordEndCut.Value;
@@ -604,7 +604,7 @@ namespace Daldaren.EntityManager
 				// The lay-in gable properties are always built from job defaults and scheme
 				// settings. Template values overwrite them only for the lay-in gable method.
 				TrussTypeMaterialProperties trussTypeMaterialProperties = TrussUtilities.GetTrussMaterialSelectionProperties(JobPortal.Job)
-					.GetSimilarMaterialProperties(TrussMaterialTypes.LayinGableTruss);
+					.GetSimilarMaterialProperties(TrussMaterialTypes.LayinGable);
 				DisplayLayinGableTrussProperties displayLayinGableTrussProperties =
 					(DisplayLayinGableTrussProperties)((IPropertiesContainer<ICommonJobSettings>)JobPortal.Job).CreatePropertiesFromType(typeof(DisplayLayinGableTrussProperties));
 				LayinGableTrussProperties layinGableTrussProperties = new LayinGableTrussProperties(trussTypeMaterialProperties);

@@ -151,7 +151,7 @@ namespace Daldaren.EntityManager
         /// </summary>
         private void InputValleyBlocks()
         {
-            AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.BusyWait);
+            AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.Wait);
             // The valley query is lazy and runs again each time it is enumerated, here once for
             // Count and again in the loop.
             IEnumerable<IRoofTruss> roofTrusses = AllValleyTrussInLevel;
@@ -159,15 +159,15 @@ namespace Daldaren.EntityManager
             {
                 // The busy cursor set above must be cleared on this early exit as well, or it
                 // would stay on.
-                AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.None);
+                AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.NoHardwareCursor);
                 return;
             }            
 
             IEnumerable<IComplexPlane> allPlanes = AutoFrameHelper.AllPlanesInLevel(JobPortal).Cast<IComplexPlane>();
 
-            float TrimAdjustValue = UnitsFactory.DefaultInstance.DistanceToInternal(150f, Units.LengthUnits.Millimeters);
-            float cantLimit = UnitsFactory.DefaultInstance.DistanceToInternal(450f, Units.LengthUnits.Millimeters);
-            float blockLength = UnitsFactory.DefaultInstance.DistanceToInternal(1500f, Units.LengthUnits.Millimeters);
+            float TrimAdjustValue = UnitsFactory.DefaultInstance.DistanceToInternal(150f, Units.LengthUnits.MM);
+            float cantLimit = UnitsFactory.DefaultInstance.DistanceToInternal(450f, Units.LengthUnits.MM);
+            float blockLength = UnitsFactory.DefaultInstance.DistanceToInternal(1500f, Units.LengthUnits.MM);
 
             IManagerAccessory managAccessory = JobPortal.Managers.ManagerAccessory;
             foreach (var roofTruss in roofTrusses)
@@ -266,7 +266,7 @@ namespace Daldaren.EntityManager
 
             }
 
-            AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.None);
+            AutoFrameManager.SetHardwareCursorExt(InteractiveCursorPrimitive.HardwareCursorType.NoHardwareCursor);
               
         }
 
@@ -304,7 +304,7 @@ namespace Daldaren.EntityManager
                                 {
                                     // Only the bottom chord surfaces of the supporting truss are
                                     // tested, because the block sits against the bottom chord.
-                                    List<EntityTypeMember> entTypeMem = new List<EntityTypeMember>() { EntityTypeMember.BCBottom, EntityTypeMember.BCTop };
+                                    List<EntityTypeMember> entTypeMem = new List<EntityTypeMember>() { EntityTypeMember.BottomChord, EntityTypeMember.AdditionalBottomChord };
                                     var contactSurfaces = ms.DesignEntityContactSurfaces(entTypeMem);
 
                                     if (VolumeOverlapExist(blkcontactSurface, contactSurfaces))
@@ -375,7 +375,7 @@ namespace Daldaren.EntityManager
                                         {
                                             // The parent is told only after a real trim, so
                                             // untouched blocks raise no reference-line change.
-                                            blk.Parent.EntityChanged(blk, EntityChangeType.ReferenceLineChanged);
+                                            blk.Parent.EntityChanged(blk, EntityChangeType.Geometry);
                                         }
                                     }
                                 }

@@ -454,8 +454,8 @@ namespace LormeNix.ConnectionDesign.API
       {
         // check the connection types to see if one of them is of ButtConnectionOptions and
         // the other is of CrossConnectionOptions
-        if (( buttConnectionOptions as ConnectionOptions ).ConnectionType == ConnectionType.ButtConnection &&
-            ( crossConnectionOptions as ConnectionOptions ).ConnectionType == ConnectionType.CrossConnection )
+        if (( buttConnectionOptions as ConnectionOptions ).ConnectionType == ConnectionType.Butt &&
+            ( crossConnectionOptions as ConnectionOptions ).ConnectionType == ConnectionType.Cross )
         {
           Cursor currentCursor = Cursor.Current;
           // The cursor is restored before the modal dialog opens, so the wait cursor does not stay
@@ -479,7 +479,7 @@ namespace LormeNix.ConnectionDesign.API
     /// <returns>Return a list of IConsiderList references for butt connections</returns>
     public List<IConsiderList> GetAvailableButtConnectionConsiderLists( Guid facilityId )
     {
-      return DataUtilities.GetConnectorConsiderLists( ConnectionType.ButtConnection, facilityId );
+      return DataUtilities.GetConnectorConsiderLists( ConnectionType.Butt, facilityId );
     }
 
     /// <summary>
@@ -488,7 +488,7 @@ namespace LormeNix.ConnectionDesign.API
     /// <returns>Return a list of IConsiderList references for cross connections</returns>
     public List<IConsiderList> GetAvailableCrossConnectionConsiderLists( Guid facilityId )
     {
-      return DataUtilities.GetConnectorConsiderLists( ConnectionType.CrossConnection, facilityId );
+      return DataUtilities.GetConnectorConsiderLists( ConnectionType.Cross, facilityId );
     }
 
     public bool DesignConnection( Guid facilityId, MANAGED_CTRY_CODE country, IEngineeredConnection connection, IHangerDesignOptions options, out IHangerRecordCollection results )
@@ -1292,7 +1292,7 @@ namespace LormeNix.ConnectionDesign.API
         Cursor.Current = Cursors.WaitCursor;
         editOptionsControl = new EditOptionsControl();
         // No country is known in this context, so UNKNOWN_CTRY_CODE is passed to the presenter.
-        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( editOptionsControl, productTypeUsageCollection, MANAGED_CTRY_CODE.UNKNOWN_CTRY_CODE );
+        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( editOptionsControl, productTypeUsageCollection, MANAGED_CTRY_CODE.CTRY_UNKNOWN );
         Cursor.Current = currentCursor;
       }
 
@@ -1311,7 +1311,7 @@ namespace LormeNix.ConnectionDesign.API
         Cursor currentCursor = Cursor.Current;
         Cursor.Current = Cursors.WaitCursor;
         editOptionsControl = new EditOptionsControl();
-        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( editOptionsControl, factoryFitProductCollection, MANAGED_CTRY_CODE.UNKNOWN_CTRY_CODE );
+        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( editOptionsControl, factoryFitProductCollection, MANAGED_CTRY_CODE.CTRY_UNKNOWN );
         Cursor.Current = currentCursor;
       }
 
@@ -1332,7 +1332,7 @@ namespace LormeNix.ConnectionDesign.API
         control = new EditOptionsControl();
         // This uses the unknown country and false for the last flag, unlike the public control
         // method, which passes a country and true.
-        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( control, standardConnectionCollection, loadingConditionCollection, connectionConstructCollection, MANAGED_CTRY_CODE.UNKNOWN_CTRY_CODE, false );
+        EditOptionsPresenter optionsPresenter = new EditOptionsPresenter( control, standardConnectionCollection, loadingConditionCollection, connectionConstructCollection, MANAGED_CTRY_CODE.CTRY_UNKNOWN, false );
         Cursor.Current = currentCursor;
       }
 
@@ -1827,7 +1827,7 @@ namespace LormeNix.ConnectionDesign.API
       // any other type returns false.
       if ( connectorMaterialId != Guid.Empty )
       {
-        if ( connectionType == ConnectionType.ButtConnection || connectionType == ConnectionType.CrossConnection )
+        if ( connectionType == ConnectionType.Butt || connectionType == ConnectionType.Cross )
         {
           HangerDataManager dataManager = ConnectionDesignHelper.GetHangerDataManagerForSQLDatabaseMatchingCountry();
 

@@ -162,8 +162,8 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.FramingNailValue = float.Parse(schemeNameNode.InnerText.ToString());
             }
             currentScheme.FramingNailLength = _units.InternalToDisplayString(
-                                            _units.DistanceToInternal(currentScheme.FramingNailValue, Daldaren.Shared.Units.LengthUnits.Inch),
-                                            Daldaren.Shared.Units.Type.Length, true);
+                                            _units.DistanceToInternal(currentScheme.FramingNailValue, Daldaren.Shared.Units.LengthUnits.Inches),
+                                            Daldaren.Shared.Units.Type.Distance, true);
             txtFramingNailLength.Text = currentScheme.FramingNailLength;
 
             schemeNameNode = scheme.SelectSingleNode("descendant::FramingNailOffsetFromEdge");
@@ -173,8 +173,8 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.FramingNailOffsetFromEdge = float.Parse(schemeNameNode.InnerText.ToString());
             }
             currentScheme.FramingNailOffsetFromEdgeDisplay = _units.InternalToDisplayString(
-                                _units.DistanceToInternal(currentScheme.FramingNailOffsetFromEdge, Daldaren.Shared.Units.LengthUnits.Inch),
-                                Daldaren.Shared.Units.Type.Length, true);
+                                _units.DistanceToInternal(currentScheme.FramingNailOffsetFromEdge, Daldaren.Shared.Units.LengthUnits.Inches),
+                                Daldaren.Shared.Units.Type.Distance, true);
             txtFramingNailOffsetFromEdge.Text = currentScheme.FramingNailOffsetFromEdgeDisplay;
 
             schemeNameNode = scheme.SelectSingleNode("descendant::MinimumMemberLengthToNailValue");
@@ -184,8 +184,8 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.MinimumMemberLengthToNailValue = float.Parse(schemeNameNode.InnerText.ToString());
             }
             currentScheme.MinimumMemberLengthToNail = _units.InternalToDisplayString(
-                _units.DistanceToInternal(currentScheme.MinimumMemberLengthToNailValue, Daldaren.Shared.Units.LengthUnits.Inch),
-                Daldaren.Shared.Units.Type.Length, true);
+                _units.DistanceToInternal(currentScheme.MinimumMemberLengthToNailValue, Daldaren.Shared.Units.LengthUnits.Inches),
+                Daldaren.Shared.Units.Type.Distance, true);
             txtMinimumMemberLengthToNail.Text = currentScheme.MinimumMemberLengthToNail;
 
             schemeNameNode = scheme.SelectSingleNode("descendant::MinimumMemberThicknessToNailValue");
@@ -195,8 +195,8 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.MinimumMemberThicknessToNailValue = float.Parse(schemeNameNode.InnerText.ToString());
             }
             currentScheme.MinimumMemberThicknessToNail = _units.InternalToDisplayString(
-                _units.DistanceToInternal(currentScheme.MinimumMemberThicknessToNailValue, Daldaren.Shared.Units.LengthUnits.Inch),
-                Daldaren.Shared.Units.Type.Length, true);
+                _units.DistanceToInternal(currentScheme.MinimumMemberThicknessToNailValue, Daldaren.Shared.Units.LengthUnits.Inches),
+                Daldaren.Shared.Units.Type.Distance, true);
             txtMinimumMemberThicknessToNail.Text = currentScheme.MinimumMemberThicknessToNail;
 
             // Each flag below is read only while its control is enabled. When the control is
@@ -326,8 +326,8 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.TrimSheathingWidthValue = value;
             }
             currentScheme.TrimSheathingWidthDisplay = _units.InternalToDisplayString(
-                                            _units.DistanceToInternal(currentScheme.TrimSheathingWidthValue, Daldaren.Shared.Units.LengthUnits.Inch),
-                                            Daldaren.Shared.Units.Type.Length, true);
+                                            _units.DistanceToInternal(currentScheme.TrimSheathingWidthValue, Daldaren.Shared.Units.LengthUnits.Inches),
+                                            Daldaren.Shared.Units.Type.Distance, true);
             txtTrimSheathing.Text = currentScheme.TrimSheathingWidthDisplay;
 
             if (cbxTrimFullSheet.Enabled)
@@ -592,8 +592,8 @@ namespace LormeNix.PlugIn.CDTGenerator
                         {
                             string[] splitThickness = splitStrings[i].Split(':');
                             float fVal = float.Parse(splitThickness[0]);
-                            float intVal = _units.DistanceToInternal(fVal, Daldaren.Shared.Units.LengthUnits.Inch);
-                            string displayVal = _units.InternalToDisplayString(intVal, Daldaren.Shared.Units.Type.Length, true);
+                            float intVal = _units.DistanceToInternal(fVal, Daldaren.Shared.Units.LengthUnits.Inches);
+                            string displayVal = _units.InternalToDisplayString(intVal, Daldaren.Shared.Units.Type.Distance, true);
                             // An entry without ":flag" counts as not selected; a flag other than 1
                             // also shows unchecked.
                             int isSelected = splitThickness.Length == 2 ? int.Parse(splitThickness[1]) : 0;

@@ -95,7 +95,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         case HangerConditionType.Unknown:
                                             break;
                                         case HangerConditionType.TopMount:
-                                            return Mount.TopMounted;
+                                            return Mount.Top;
                                     }
                                 }
                             }
@@ -172,7 +172,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 ConditionToken token = ConditionToken.AND;
                 // Mount starts as side mounted whenever any condition of the requested type
                 // exists. Only a satisfied top mount condition changes it.
-                mount = Mount.SideMounted;
+                mount = Mount.Face;
                 // This holds the last condition evaluated as false. A later Or term that passes
                 // does not clear it.
                 failedHangerCondition = null;
@@ -345,7 +345,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                         else
                                         {
                                             satisfied = true;
-                                            mount = Mount.TopMounted;
+                                            mount = Mount.Top;
                                         }
 
                                         break;
@@ -886,7 +886,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 {
                     if (!IsMinMaxTestSuccessful(gauge, dimensionCondition.MinGauge, dimensionCondition.MaxGauge, distanceTolerance))
                     {
-                        AddConditionFailureRange(hangerCondition, ConditionCheckStatus.Gauge, gauge, dimensionCondition.MinGauge, dimensionCondition.MaxGauge, conditionFailure, isSupporting);
+                        AddConditionFailureRange(hangerCondition, ConditionCheckStatus.Guage, gauge, dimensionCondition.MinGauge, dimensionCondition.MaxGauge, conditionFailure, isSupporting);
                         success = false;
                     }
                 }
@@ -975,7 +975,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     case 1:
                         if (!IsMinMaxTestSuccessful(span, spanCondition.MinSpan1Ply, spanCondition.MaxSpan1Ply, tolerance))
                         {
-                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanWithPly, span, spanCondition.MinSpan1Ply, spanCondition.MaxSpan1Ply, conditionFailure);
+                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanPly, span, spanCondition.MinSpan1Ply, spanCondition.MaxSpan1Ply, conditionFailure);
                             success = false;
                         }
 
@@ -984,7 +984,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     case 2:
                         if (!IsMinMaxTestSuccessful(span, spanCondition.MinSpan2Ply, spanCondition.MaxSpan2Ply, tolerance))
                         {
-                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanWithPly, span, spanCondition.MinSpan2Ply, spanCondition.MaxSpan2Ply, conditionFailure);
+                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanPly, span, spanCondition.MinSpan2Ply, spanCondition.MaxSpan2Ply, conditionFailure);
                             success = false;
                         }
 
@@ -994,7 +994,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                         if (!IsMinMaxTestSuccessful(span, spanCondition.MinSpan3Ply, spanCondition.MaxSpan3Ply, tolerance))
                         {
-                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanWithPly, span, spanCondition.MinSpan3Ply, spanCondition.MaxSpan3Ply, conditionFailure);
+                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanPly, span, spanCondition.MinSpan3Ply, spanCondition.MaxSpan3Ply, conditionFailure);
                             success = false;
                         }
 
@@ -1004,7 +1004,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                         if (!IsMinMaxTestSuccessful(span, spanCondition.MinSpan4Ply, spanCondition.MaxSpan4Ply, tolerance))
                         {
-                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanWithPly, span, spanCondition.MinSpan4Ply, spanCondition.MaxSpan4Ply, conditionFailure);
+                            AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SpanPly, span, spanCondition.MinSpan4Ply, spanCondition.MaxSpan4Ply, conditionFailure);
                             success = false;
                         }
 
@@ -1185,7 +1185,7 @@ namespace LormeNix.ConnectionDesign.Engine
                             SetConditionFailureTypeNameAndResultNote(hangerCondition, conditionFailure);
                         }
                     }
-                    else if (region == LormeNixRegion.EMEA)
+                    else if (region == LormeNixRegion.EA)
                     {
                         // A value of -1 on a bearing tab field means it is not set. An unset left
                         // start defaults to minus half the hanger width, and an unset right end
@@ -1553,7 +1553,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
                         if (Tolerance.Compare(bottomChordHeight, webCondition.WebRequiredHeight, distanceTolerance) < 0)
                         {
-                            conditionFailure.FailureRanges.Add(ConditionCheckStatus.WebHeight, new DesignFailureLog.FailureRange(bottomChordHeight, webCondition.WebRequiredHeight));
+                            conditionFailure.FailureRanges.Add(ConditionCheckStatus.VerticalWebHeight, new DesignFailureLog.FailureRange(bottomChordHeight, webCondition.WebRequiredHeight));
                             success = false;
                         }
 
@@ -1774,7 +1774,7 @@ namespace LormeNix.ConnectionDesign.Engine
             {
                 bool validStrapStatus = false;
                 HangerStrapLengthCondition strapLengthCondition = hangerCondition as HangerStrapLengthCondition;
-                if (connection != null && connection.ConnectionType != ConnectionType.Unspecified && connection.SupportingConstructs.Count > 0 && connection.SupportedConstructs.Count > 0)
+                if (connection != null && connection.ConnectionType != ConnectionType.None && connection.SupportingConstructs.Count > 0 && connection.SupportedConstructs.Count > 0)
                 {
                     float? supportedThickness = null;
                     float? supportedDepth = null;
@@ -1830,7 +1830,7 @@ namespace LormeNix.ConnectionDesign.Engine
                             }
                             else
                             {
-                                AddConditionFailureRange(hangerCondition, ConditionCheckStatus.Strap, strapLengthCondition.StrapLength, totalItemParameterValue, null, conditionFailure);
+                                AddConditionFailureRange(hangerCondition, ConditionCheckStatus.StrapLength, strapLengthCondition.StrapLength, totalItemParameterValue, null, conditionFailure);
                                 success = false;
                             }
                         }
@@ -1842,7 +1842,7 @@ namespace LormeNix.ConnectionDesign.Engine
                             }
                             else
                             {
-                                AddConditionFailureRange(hangerCondition, ConditionCheckStatus.Strap, strapLengthCondition.StrapLength, null, totalItemParameterValue, conditionFailure);
+                                AddConditionFailureRange(hangerCondition, ConditionCheckStatus.StrapLength, strapLengthCondition.StrapLength, null, totalItemParameterValue, conditionFailure);
                                 success = false;
                             }
                         }
@@ -1880,7 +1880,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 HangerOffsetCondition hangerOffsetCondition = hangerCondition as HangerOffsetCondition;
                 if (connection != null && connection.ConnectionType == ConnectionType.IHanger && connection.SupportingConstructs.Count > 0 && connection.SupportedConstructs.Count > 0)
                 {
-                    ConstructType supporttingConstructType = ConstructType.None;
+                    ConstructType supporttingConstructType = ConstructType.Undefined;
                     float? supportedMaximumTopDepth = null;
                     float? supportedMinimumBottomDepth = null;
                     float? supportingMaximumTopDepth = null;
@@ -2038,7 +2038,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 }
                 else
                 {
-                    AddConditionFailureRange(hangerCondition, ConditionCheckStatus.NumberOfCarriedTrusses, numberOfSupportedTrusses, hangerNumTrussRangeCondition.MinRequired, hangerNumTrussRangeCondition.MaxAllowed, conditionFailure);
+                    AddConditionFailureRange(hangerCondition, ConditionCheckStatus.SupportedCount, numberOfSupportedTrusses, hangerNumTrussRangeCondition.MinRequired, hangerNumTrussRangeCondition.MaxAllowed, conditionFailure);
                 }
             }
 
@@ -2593,7 +2593,7 @@ namespace LormeNix.ConnectionDesign.Engine
                     {
                         result = true;
                     }
-                    else if (condition.InclusionMethod == InclusionMethod.NumberOfElements)
+                    else if (condition.InclusionMethod == InclusionMethod.Number)
                     {
                         result = value.ElementCollection.Count <= condition.InclusionNumber;
                     }
@@ -2663,7 +2663,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                 }
                             }
                         }
-                        else if (condition.InclusionMethod == InclusionMethod.NumberOfElements)
+                        else if (condition.InclusionMethod == InclusionMethod.Number)
                         {
                             for (int i = 0; i < sortedSegmentCollection.Count; i++)
                             {
@@ -2699,7 +2699,7 @@ namespace LormeNix.ConnectionDesign.Engine
             bool containsElementType = false;
             if (currentConstructs != null)
             {
-                if (connectedElementArrangement == ConnectedElementArrangement.Unspecified)
+                if (connectedElementArrangement == ConnectedElementArrangement.None)
                 {
                     // return true
                     containsElementType = true;
@@ -2827,7 +2827,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                 value |= WebFillerStiffener.SupportingItemBottomFiller;
                                 if (supportingConstruct.PlyQuantity > 1)
                                 {
-                                    value |= WebFillerStiffener.SpacerBlock;
+                                    value |= WebFillerStiffener.BackerBlock1;
                                 }
 
                                 break;
@@ -2866,7 +2866,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                     value |= WebFillerStiffener.SupportingItemBottomFiller;
                                     if (supportingConstruct.PlyQuantity > 1)
                                     {
-                                        value |= WebFillerStiffener.SpacerBlock;
+                                        value |= WebFillerStiffener.BackerBlock1;
                                     }
 
                                     // evalute support size of joist connector selection as per construct type

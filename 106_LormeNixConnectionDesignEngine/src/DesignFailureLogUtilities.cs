@@ -26,9 +26,9 @@ namespace LormeNix.ConnectionDesign.Engine
         public static void Add(DesignFailureLog log, HangerDesignStatus status, CapacityCheckingMode capacityCheckingMode)
         {
             //Add the reaction check failure to the log
-            if (capacityCheckingMode == CapacityCheckingMode.SingleCheck)
+            if (capacityCheckingMode == CapacityCheckingMode.Single)
                 log.AddSingleCheck(status);
-            else if (capacityCheckingMode == CapacityCheckingMode.OverallCheck)
+            else if (capacityCheckingMode == CapacityCheckingMode.Overall)
                 log.AddOverallCheck(status);
         }
 
@@ -591,54 +591,54 @@ namespace LormeNix.ConnectionDesign.Engine
             string failReason = string.Empty;
             switch (key)
             {
-                case ConditionCheckStatus.FailMemberDepthConditionCheck:
+                case ConditionCheckStatus.Depth:
                     failReason = Properties.Resources.FailMsg_MemberDepth;
                     break;
-                case ConditionCheckStatus.FailMemberThicknessConditionCheck:
+                case ConditionCheckStatus.Thickness:
                     failReason = Properties.Resources.FailMsg_MemberThickness;
                     break;
-                case ConditionCheckStatus.FailMemberSlopeConditionCheck:
+                case ConditionCheckStatus.Slope:
                     failReason = Properties.Resources.FailMsg_MemberSlope;
                     break;
-                case ConditionCheckStatus.FailMemberGaugeConditionCheck:
+                case ConditionCheckStatus.Guage:
                     failReason = Properties.Resources.FailMsg_MemberGuage;
                     break;
-                case ConditionCheckStatus.FailMemberSkewConditionCheck:
+                case ConditionCheckStatus.Skew:
                     failReason = Properties.Resources.FailMsg_MemberSkew;
                     break;
-                case ConditionCheckStatus.FailMemberSpanCheck:
+                case ConditionCheckStatus.Span:
                     failReason = Properties.Resources.FailMsg_MemberSpan;
                     break;
-                case ConditionCheckStatus.FailVerticalWebWidthConditionCheck:
+                case ConditionCheckStatus.VerticalWebWidth:
                     failReason = Properties.Resources.FailMsg_VerticalWebWidth;
                     break;
-                case ConditionCheckStatus.FailVerticalWebHeightConditionCheck:
+                case ConditionCheckStatus.VerticalWebHeight:
                     failReason = Properties.Resources.FailMsg_VerticalWebHeight;
                     break;
-                case ConditionCheckStatus.FailBottomChordDepthConditionCheck:
+                case ConditionCheckStatus.BottomChordDepth:
                     failReason = Properties.Resources.FailMsg_BottomChordDepth;
                     break;
-                case ConditionCheckStatus.FailTopFlangeLengthConditionCheck:
+                case ConditionCheckStatus.TopMountFlangeLength:
                     failReason = Properties.Resources.FailMsg_TopMountFlangeLength;
                     break;
-                case ConditionCheckStatus.FailTopMountConstructGeometryCheck:
+                case ConditionCheckStatus.TopMountConstructGeometryCheck:
                     failReason = Properties.Resources.FailMsg_TopMountConstructGeometryCheck;
                     break;
-                case ConditionCheckStatus.FailConstructDepthConditionCheck:
+                case ConditionCheckStatus.ConstructDepth:
                     failReason = Properties.Resources.failmsg_constructDepth;
                     break;
-                case ConditionCheckStatus.FailSupportingFaceAreaCheck:
+                case ConditionCheckStatus.SupportingFaceArea:
                     {
                         failReason = Properties.Resources.FailMsg_SupportingFaceArea;
                         break;
                     }
-                case ConditionCheckStatus.FailSupportedCountConditionCheck:
+                case ConditionCheckStatus.SupportedCount:
                     failReason = Properties.Resources.FailMsg_SupportedCountFailed;
                     break;
-                case ConditionCheckStatus.FailStrapLengthConditionCheck:
+                case ConditionCheckStatus.StrapLength:
                     failReason = Properties.Resources.FailMsg_StrapLengthConditionCheckFailure;
                     break;
-                case ConditionCheckStatus.FailMinimumOffsetToMemberEndConditionCheck:
+                case ConditionCheckStatus.MinimumOffsetToMemberEnd:
                     failReason = Properties.Resources.FailMsg_MinimumOffsetToMemberEndConditionCheckFailure;
                     break;
             }
@@ -898,22 +898,22 @@ namespace LormeNix.ConnectionDesign.Engine
                 // in the log takes exactly one line.
                 switch (failure)
                 {
-                    case ProductUsageCheckStatus.NotforEntityType:
+                    case ProductUsageCheckStatus.FailUsableByEntityType:
                         _report += Properties.Resources.failmsg_notUsableByEntityType;
                         break;
-                    case ProductUsageCheckStatus.MaxSpanExceeded:
+                    case ProductUsageCheckStatus.FailUsableByMaxSpan:
                         _report += Properties.Resources.failmsg_notUsableByMaxSpan;
                         break;
-                    case ProductUsageCheckStatus.MaxReactionExceeded:
+                    case ProductUsageCheckStatus.FailUsableByMaxReaction:
                         _report += Properties.Resources.failmsg_notUsableByMaxReaction;
                         break;
-                    case ProductUsageCheckStatus.NotValidForSupportsTopChord:
+                    case ProductUsageCheckStatus.FailUsableBySupportsTopChord:
                         _report += Properties.Resources.failmsg_notUsableBySupportsTopChord;
                         break;
-                    case ProductUsageCheckStatus.NotValidForSupportsBottomChord:
+                    case ProductUsageCheckStatus.FailUsableBySupportsBottomChord:
                         _report += Properties.Resources.failmsg_notUsableBySupportsBottomChord;
                         break;
-                    case ProductUsageCheckStatus.NotValidForSupportsNormalHeel:
+                    case ProductUsageCheckStatus.FailUsableBySupportsNormalHeel:
                         _report += Properties.Resources.failmsg_notUsableBySupportsNormalHeel;
                         break;
                 }

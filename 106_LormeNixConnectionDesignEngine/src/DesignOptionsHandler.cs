@@ -197,7 +197,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								if (!DesignFailureLogUtilities.IsLoadingConditionFailed(
 										standardConnectionLog))
 									DesignFailureLogUtilities.Add(standardConnectionLog,
-										StandardConnectionCheckStatus.Success);
+										StandardConnectionCheckStatus.Passed);
 								standardConnectionLogs.Add(standardConnectionLog);
 							}
 						}
@@ -247,7 +247,7 @@ namespace LormeNix.ConnectionDesign.Engine
 										if (!DesignFailureLogUtilities.IsFailed(
 												standardConnectionLog))
 											DesignFailureLogUtilities.Add(standardConnectionLog,
-												StandardConnectionCheckStatus.Success);
+												StandardConnectionCheckStatus.Passed);
 										standardConnectionLogs.Add(standardConnectionLog);
 									}
 								}
@@ -283,7 +283,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						ret = false;
 						if (shouldLog)
 							DesignFailureLogUtilities.Add(standardConnectionLog,
-								StandardConnectionCheckStatus.WindSpeedMismatch);
+								StandardConnectionCheckStatus.FailLoadingConditionWindSpeed);
 					}
 				}
 				else
@@ -291,7 +291,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					ret = false;
 					if (shouldLog)
 						DesignFailureLogUtilities.Add(standardConnectionLog,
-							StandardConnectionCheckStatus.WindSpeedMismatch);
+							StandardConnectionCheckStatus.FailLoadingConditionWindSpeed);
 				}
 				if (connection.DeadLoad.HasValue)
 				{
@@ -302,7 +302,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						ret = false;
 						if (shouldLog)
 							DesignFailureLogUtilities.Add(standardConnectionLog,
-								StandardConnectionCheckStatus.DeadLoadMismatch);
+								StandardConnectionCheckStatus.FailLoadingConditionDeadLoad);
 					}
 				}
 				else
@@ -310,7 +310,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					ret = false;
 					if (shouldLog)
 						DesignFailureLogUtilities.Add(standardConnectionLog,
-							StandardConnectionCheckStatus.DeadLoadMismatch);
+							StandardConnectionCheckStatus.FailLoadingConditionDeadLoad);
 				}
 				if (connection.LiveLoad.HasValue)
 				{
@@ -321,7 +321,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						ret = false;
 						if (shouldLog)
 							DesignFailureLogUtilities.Add(standardConnectionLog,
-								StandardConnectionCheckStatus.LiveLoadMismatch);
+								StandardConnectionCheckStatus.FailLoadingConditionLiveLoad);
 					}
 				}
 				else
@@ -329,7 +329,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					ret = false;
 					if (shouldLog)
 						DesignFailureLogUtilities.Add(standardConnectionLog,
-							StandardConnectionCheckStatus.LiveLoadMismatch);
+							StandardConnectionCheckStatus.FailLoadingConditionLiveLoad);
 				}
 			}
 			return ret;
@@ -367,7 +367,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					ret = false;
 					if (shouldLog)
 						DesignFailureLogUtilities.Add(standardConnectionLog,
-							StandardConnectionCheckStatus.NoSupportedConstructs);
+							StandardConnectionCheckStatus.FailNoSupportedConstructs);
 					else
 						return false;
 				}
@@ -391,7 +391,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						ret = false;
 						if (shouldLog)
 							DesignFailureLogUtilities.Add(standardConnectionLog,
-								StandardConnectionCheckStatus.SpanMismatch);
+								StandardConnectionCheckStatus.FailSupportedSpan);
 					}
 				}
 
@@ -438,7 +438,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								ret = false;
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
-										StandardConnectionCheckStatus.MaterialMismatch);
+										StandardConnectionCheckStatus.FailSupportedDataMaterialType);
 								else
 									return false;
 							}
@@ -452,7 +452,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								ret = false;
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
-										StandardConnectionCheckStatus.EntityTypeMismatch);
+										StandardConnectionCheckStatus.FailSupportedEntityType);
 								else
 									return false;
 							}
@@ -480,7 +480,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								ret = false;
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
-										StandardConnectionCheckStatus.EntityTypeMemberMismatch);
+										StandardConnectionCheckStatus.FailSupportedEntityTypeMember);
 								else
 									return false;
 							}
@@ -507,7 +507,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
 										StandardConnectionCheckStatus
-											.SupportingMaterialMismatch);
+											.FailSupportingDataMaterialType);
 								else
 									return false;
 							}
@@ -520,7 +520,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
 										StandardConnectionCheckStatus
-											.SupportingEntityTypeMismatch);
+											.FailSupportingEntityType);
 								else
 									return false;
 							}
@@ -546,7 +546,7 @@ namespace LormeNix.ConnectionDesign.Engine
 								if (shouldLog)
 									DesignFailureLogUtilities.Add(standardConnectionLog,
 										StandardConnectionCheckStatus
-											.SupportingEntityTypeMemberMismatch);
+											.FailSupportingEntityTypeMember);
 								else
 									return false;
 							}
@@ -618,22 +618,22 @@ namespace LormeNix.ConnectionDesign.Engine
 								if (hangerAttributes.IsUsableByEntityType &&
 									!entityTypeUsage.IsSelected)
 									hangerAttributes.ProductUsageStatus |=
-										ProductUsageCheckStatus.NotUsableByEntityType;
+										ProductUsageCheckStatus.FailUsableByEntityType;
 								if (!entityTypeUsage.IsMaxSpan && hangerAttributes.IsUsableByMaxSpan)
 									if (entityTypeUsage.MaxSpan < construct.Span)
 										hangerAttributes.ProductUsageStatus |=
-											ProductUsageCheckStatus.NotUsableByMaxSpan;
+											ProductUsageCheckStatus.FailUsableByMaxSpan;
 								hangerMaxDownwardsReaction = entityTypeUsage.MaxReaction;
 								allMaxDownwardReaction = Math.Max(allMaxDownwardReaction,
 									hangerMaxDownwardsReaction);
 								allMinReaction = Math.Min(allMinReaction,
 									hangerMaxDownwardsReaction);
 								var arrangement = construct.ConnectedElementArrangement;
-								if (arrangement == ConnectedElementArrangement.TopChord &&
+								if (arrangement == ConnectedElementArrangement.SingleTopChord &&
 									!entityTypeUsage.DoesSupportTopChord)
 									hangerAttributes.ProductUsageStatus |=
 										ProductUsageCheckStatus.NotUsableByAnchoredChordType;
-								if (arrangement == ConnectedElementArrangement.BottomChord &&
+								if (arrangement == ConnectedElementArrangement.SingleBottomChord &&
 									!entityTypeUsage.DoesSupportBotChord)
 									hangerAttributes.ProductUsageStatus |=
 										ProductUsageCheckStatus.NotUsableByGirderChordType;
@@ -721,7 +721,7 @@ namespace LormeNix.ConnectionDesign.Engine
 						reactionAttributes.UpliftBlock > load.ForceUp.Value &&
 						userMaxReaction < reactionAttributes.UpliftBlock)
 						hangerAttributes.ProductUsageStatus |=
-							ProductUsageCheckStatus.NotUsableByMaxReaction;
+							ProductUsageCheckStatus.FailUsableByMaxReaction;
 					// Each force direction is checked in turn, and the first one over the limit
 					// sets the flag and returns; missing directions are skipped.
 					if (hangerAttributes.IsUsableByMaxReaction)
@@ -730,41 +730,41 @@ namespace LormeNix.ConnectionDesign.Engine
 							if (userMaxReaction < load.ForceDown.Value)
 							{
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 								return;
 							}
 						if (load.ForceUp.HasValue)
 							if (userMaxReaction < load.ForceUp.Value)
 							{
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 								return;
 							}
 						if (load.ForceLeft.HasValue)
 							if (userMaxReaction < load.ForceLeft.Value)
 							{
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 								return;
 							}
 						if (load.ForceRight.HasValue)
 							if (userMaxReaction < load.ForceRight.Value)
 							{
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 								return;
 							}
 						if (load.ForceFront.HasValue)
 							if (userMaxReaction < load.ForceFront.Value)
 							{
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 								return;
 							}
 						if (load.ForceBack.HasValue)
 							if (userMaxReaction < load.ForceBack.Value)
 								hangerAttributes.ProductUsageStatus |=
-									ProductUsageCheckStatus.NotUsableByMaxReaction;
+									ProductUsageCheckStatus.FailUsableByMaxReaction;
 					}
 				}
 			}
@@ -783,7 +783,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			if (!hangerAttributes.IsUsableByEntityType)
 			{
 				DesignFailureLogUtilities.Add(failureLog,
-					ProductUsageCheckStatus.NotUsableByEntityType);
+					ProductUsageCheckStatus.FailUsableByEntityType);
 				if (options == null || options.LogAllFailureReasons)
 					ret = false;
 				else
@@ -792,7 +792,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
 			if (!hangerAttributes.IsUsableByMaxSpan)
 			{
-				DesignFailureLogUtilities.Add(failureLog, ProductUsageCheckStatus.NotUsableByMaxSpan);
+				DesignFailureLogUtilities.Add(failureLog, ProductUsageCheckStatus.FailUsableByMaxSpan);
 				if (options == null || options.LogAllFailureReasons)
 					ret = false;
 				else
@@ -802,7 +802,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			if (!hangerAttributes.IsUsableByMaxReaction)
 			{
 				DesignFailureLogUtilities.Add(failureLog,
-					ProductUsageCheckStatus.NotUsableByMaxReaction);
+					ProductUsageCheckStatus.FailUsableByMaxReaction);
 				if (options == null || options.LogAllFailureReasons)
 					ret = false;
 				else
@@ -1200,7 +1200,7 @@ namespace LormeNix.ConnectionDesign.Engine
 
 			// Falls back to Bearing when no mode is configured.
 			if (ret == null)
-				return CapacityCheckingMode.Bearing;
+				return CapacityCheckingMode.Single;
 			return ret.Value;
 		}
 
@@ -1507,7 +1507,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			ProductTypeUsage productTypeUsage, ConnectionType connectionType)
 		{
 			EntityTypeUsage ret = null;
-			if (productTypeUsage != null && connectionType != ConnectionType.Unknown)
+			if (productTypeUsage != null && connectionType != ConnectionType.None)
 			{
 				EntityTypeUsageCollection entityTypeUsageCollection = null;
 				switch (connectionType)
@@ -1542,7 +1542,7 @@ namespace LormeNix.ConnectionDesign.Engine
 			FactoryFitProduct factoryFitProduct, ConnectionType connectionType)
 		{
 			FactoryFitEntityType ret = null;
-			if (factoryFitProduct != null && connectionType != ConnectionType.Unknown)
+			if (factoryFitProduct != null && connectionType != ConnectionType.None)
 			{
 				FactoryFitEntityTypeCollection factoryFitEntityTypeCollection = null;
 				switch (connectionType)

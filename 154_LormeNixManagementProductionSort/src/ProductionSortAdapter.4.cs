@@ -395,7 +395,7 @@ namespace LormeNix.Management.ProductionSortAdapter
         private static long? GetAndValidateContextId(DataContextPart dcPart, out CommonBusinessObjectType? objectType)
         {
             objectType = null;
-            if (dcPart.ValueType == DataContextValueType.Single)
+            if (dcPart.ValueType == DataContextValueType.Id)
             {
                 // Validate context Id.
                 long contextId;
@@ -449,7 +449,7 @@ namespace LormeNix.Management.ProductionSortAdapter
 
         private Structure GetStructureFromDataContextPart(DataContextPart dcPart)
         {
-            if (dcPart == null || dcPart.ContextType != DataContextType.Structures)
+            if (dcPart == null || dcPart.ContextType != DataContextType.Structure)
                 return null;
             CommonBusinessObjectType? objectType;
             var contextId = GetAndValidateContextId(dcPart, out objectType);

@@ -32,7 +32,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
             get
             {
                 //floor frame generator compatible with english units
-                return LengthUnits.inch;
+                return LengthUnits.Inches;
             }
         }
 
@@ -43,7 +43,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
         {
             get
             {
-                return AngleUnits.Degree;
+                return AngleUnits.Degrees;
             }
         }
 

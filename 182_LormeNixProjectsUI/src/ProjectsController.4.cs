@@ -232,7 +232,7 @@ namespace LormeNix.Projects.UI
                     if(!currentLevelLock.IsEditLock) // somehow our current level lock has been released...
                     {
                         MessageBoxEx.ShowInformationMessage(string.Format(LormeNix.Fusion.Resources.Resource.SoftLocking_UnsavedData_Msg, 
-                            currentLevelLock.LockInfo), MessageBoxEx.MessageBoxExButton.Ok);
+                            currentLevelLock.LockInfo), MessageBoxEx.MessageBoxExButton.OK);
                     }
                     else
                     {
@@ -595,7 +595,7 @@ namespace LormeNix.Projects.UI
                     }
 
                     // Any answer other than Ok cancels the save and returns false.
-                    if (dialog.Result != MessageBoxEx.ResultValue.Ok)
+                    if (dialog.Result != MessageBoxEx.ResultValue.OK)
                     {
                         Log.Debug(String.Concat(Log.CurrentMethodFullName, "|finish - user declined reporting sync alert prompt|"));
                         return false;

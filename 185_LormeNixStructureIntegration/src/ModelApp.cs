@@ -329,7 +329,7 @@ namespace LormeNix.Structure.Integration
                 var type = memberType.ToEntityTypeMember();
                 // Several MemberType values can map to the same entity member type, and only the
                 // first one found keeps its alias. Values that map to _NONE are left out.
-                if (type != EntityTypes.EntityTypeMember._NONE && !dictionary.ContainsKey(type))
+                if (type != EntityTypes.EntityTypeMember.None && !dictionary.ContainsKey(type))
                 {
                     var alias = memberType.ExtractDisplayName();
                     dictionary.Add(type, alias);
@@ -561,7 +561,7 @@ namespace LormeNix.Structure.Integration
             {
                 switch (view.Value)
                 {
-                    case ModelView.Elevation: return new System.Nullable<Daldaren.Shared.ViewType>(ViewType.Front);
+                    case ModelView.Elevation: return new System.Nullable<Daldaren.Shared.ViewType>(ViewType.FrontView);
                     case ModelView.FloorFraming: return new System.Nullable<Daldaren.Shared.ViewType>(ViewType.Framing);
                     case ModelView.WallFraming: return new System.Nullable<Daldaren.Shared.ViewType>(ViewType.WallFraming);
                     case ModelView.Heel: return new System.Nullable<Daldaren.Shared.ViewType>(ViewType.Heel);

@@ -120,11 +120,11 @@ namespace LormeNix.Structure.Integration
                                         // Member data is taken in inches relative to the parent
                                         // floor's bottom height, and the spacing values passed
                                         // with it are already converted to suite units.
-                                        memberData.AddRange(Daldaren.Entity.FloorFastenerHelper.GetFloorMembersData(entity, ((IStructural)floorPanelEntity.ParentFloor).BottomHeight, optiPlanViewTransformer, floorPanelEntity.GapPolygon, spacingAndOffsets, global::Daldaren.Shared.Units.LengthUnits.Inch));
+                                        memberData.AddRange(Daldaren.Entity.FloorFastenerHelper.GetFloorMembersData(entity, ((IStructural)floorPanelEntity.ParentFloor).BottomHeight, optiPlanViewTransformer, floorPanelEntity.GapPolygon, spacingAndOffsets, global::Daldaren.Shared.Units.LengthUnits.Inches));
                                     }
                                 }
 
-                                var deckingData = Daldaren.Entity.FloorFastenerHelper.GetDeckingMembersData(floorPanelEntity.SheathingRegions, ((IStructural)floorPanelEntity.ParentFloor).BottomHeight, optiPlanViewTransformer, global::Daldaren.Shared.Units.LengthUnits.Inch);
+                                var deckingData = Daldaren.Entity.FloorFastenerHelper.GetDeckingMembersData(floorPanelEntity.SheathingRegions, ((IStructural)floorPanelEntity.ParentFloor).BottomHeight, optiPlanViewTransformer, global::Daldaren.Shared.Units.LengthUnits.Inches);
 
                                 // In panel-extent mode all decking pieces are merged into one
                                 // keepout covering the whole panel, so each joist gets nail lines
@@ -281,7 +281,7 @@ namespace LormeNix.Structure.Integration
                         float y1 = 0;
                         float z1 = 0;
                         float z2 = 0;
-                        LormeNix.Integration.FramingModel.ProfileShapeType crossSectionShape = LormeNix.Integration.FramingModel.ProfileShapeType.Circular;
+                        LormeNix.Integration.FramingModel.ProfileShapeType crossSectionShape = LormeNix.Integration.FramingModel.ProfileShapeType.Circle;
 
                         string memberLabel = member.EntityName;
 
@@ -358,9 +358,9 @@ namespace LormeNix.Structure.Integration
             switch (shape)
             {
                 case "Circular":
-                    return LormeNix.Integration.FramingModel.ProfileShapeType.Circular;
+                    return LormeNix.Integration.FramingModel.ProfileShapeType.Circle;
                 case "Rectangular":
-                    return LormeNix.Integration.FramingModel.ProfileShapeType.Rectangular;
+                    return LormeNix.Integration.FramingModel.ProfileShapeType.Rectangle;
                 case "Ellipse":
                     return LormeNix.Integration.FramingModel.ProfileShapeType.Ellipse;
                 case "Obround":
@@ -368,7 +368,7 @@ namespace LormeNix.Structure.Integration
                 case "RoundedRectangular":
                     return LormeNix.Integration.FramingModel.ProfileShapeType.RoundedRectangular;
                 default:
-                    return LormeNix.Integration.FramingModel.ProfileShapeType.Circular;
+                    return LormeNix.Integration.FramingModel.ProfileShapeType.Circle;
             }
         }
 

@@ -81,7 +81,7 @@ namespace Daldaren.EntityManager.Concrete
         }
 
         //********************* HitTest  ******************************//
-        public HitTestConstraintType HitTestConstraint { get { return HitTestConstraintType.NoConstraints; } }
+        public HitTestConstraintType HitTestConstraint { get { return HitTestConstraintType.None; } }
 
         public float HitTest(ref HitTestDetail detail)
         {
@@ -282,7 +282,7 @@ namespace Daldaren.EntityManager.Concrete
             if (UpdatePolygonAfterModify(resultPoly))
             {
                 label.UpdateAnchor();
-                Parent.EntityChanged(this, EntityChangeType.Data);
+                Parent.EntityChanged(this, EntityChangeType.UPDATE);
                 return true;
             }
 
@@ -766,7 +766,7 @@ namespace Daldaren.EntityManager.Concrete
             DrawingBuffer drawingBuffer = new DrawingBuffer();
             GroupPrimitive mainGroup = new GroupPrimitive(EntityName, ID);
             Mask concreteMask = ServiceInterfaces.Types.MaskDetail(ConcreteFamily.Concrete, ConcreteLineIDs.ConcreteLine);
-            if (viewType == ViewType.Undefined)
+            if (viewType == ViewType.None)
             {
                 return DrawingBuffer.ReadonlySingleton;
             }
@@ -1117,7 +1117,7 @@ namespace Daldaren.EntityManager.Concrete
                 return true;
             }
 
-            DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Moderate, ConcreteStrings.ConcreteWarning_Attention.ToString(), ConcreteStrings.ConcreteWarning_AreaInvalid.ToString(), MessageSettings.MessageButtons.Ok, ConcreteStrings.ConcreteWarning_Attention.ToString());
+            DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Medium, ConcreteStrings.ConcreteWarning_Attention.ToString(), ConcreteStrings.ConcreteWarning_AreaInvalid.ToString(), MessageSettings.MessageButtons.OK, ConcreteStrings.ConcreteWarning_Attention.ToString());
             return false;
         }
 

@@ -873,7 +873,7 @@ namespace Daldaren.Entity
          if (this.format == DimensionFormat.Decimal)
          {
             //Set enfPoints
-            dimenSeg.SetDirection(LineSeg.Direction.Outward);
+            dimenSeg.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
          }
          // SetDirection can swap the ends, so the local ends are read back from the segment.
          dimStart = dimenSeg[0];
@@ -1038,7 +1038,7 @@ namespace Daldaren.Entity
          LineSeg tempLine = new LineSeg(startPt, endPt);
          if (tempLine != null)
          {
-            tempLine.SetDirection(LineSeg.Direction.Outward);
+            tempLine.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
             startPt = tempLine[0];
             endPt = tempLine[1];
          }
@@ -1722,7 +1722,7 @@ namespace Daldaren.Entity
             FPoint edge0 = DimensionSegment.ConstrainPoint(constrainLabelSeg.StartPoint, true);
             FPoint edge1 = DimensionSegment.ConstrainPoint(constrainLabelSeg.EndPoint, true);
             LineSeg newLineForDimensionLine = new LineSeg(edge0, edge1);
-            newLineForDimensionLine.SetDirection(LineSeg.Direction.Outward);
+            newLineForDimensionLine.SetDirection(LineSeg.Direction.LeftBelowToRightAbove);
             if (newLineForDimensionLine != constrainLabelSeg)
             {
                constrainLabelSeg = newLineForDimensionLine;
@@ -1864,7 +1864,7 @@ namespace Daldaren.Entity
       /// <param name="newLabelProperties">The changed label properties.</param>
       public void LabelPropertyChanged(ILabel oldLabel, Daldaren.Shared.DisplayProperties.ILabelProperties newLabelProperties)
       {
-         List<ILabel> labels = this.GetLabelsForView(ViewType.TwoDimensional).ToList();
+         List<ILabel> labels = this.GetLabelsForView(ViewType.TwoDimension).ToList();
          foreach (ILabel label in labels)
          {
             if (oldLabel != label)
@@ -2948,7 +2948,7 @@ namespace Daldaren.Entity
       {
          get
          {
-            return this.ViewTypeCreatedIn == ViewType.TwoDimensional && this.Properties.DimensionType != DimensionType.Temporary;
+            return this.ViewTypeCreatedIn == ViewType.TwoDimension && this.Properties.DimensionType != DimensionType.Temporary;
          }
       }
       #endregion

@@ -270,7 +270,7 @@ namespace Daldaren.Entity
         /// <returns>ViewDef.NoType</returns>
         public override ViewType ViewsNotValidForDrawing
         {
-            get { return ViewType.NoType; }
+            get { return ViewType.None; }
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace Daldaren.Entity
 
             // Only plan, elevation and projection views are drawn. Any other view gets an empty
             // buffer, not an empty group.
-            if (viewType != ViewType.Planview && viewType != ViewType.Elevation && viewType != ViewType.Projection)
+            if (viewType != ViewType.PlanView && viewType != ViewType.Elevation && viewType != ViewType.ProjectionView)
             {
                 Debug.WriteLine("ViewType not recognized");
                 return buffer;
@@ -335,7 +335,7 @@ namespace Daldaren.Entity
 
             switch (viewType)
             {
-                case ViewType.Planview:
+                case ViewType.PlanView:
                     // Plan view draws only the footprint rectangle plus the child entities. Labels
                     // are not added in this view.
                     gp = GetPlanviewPrimitives(gp, switchMask, colorMask, ReferenceLocation.X, holdownDepth, holdownWidthOffset);
@@ -348,7 +348,7 @@ namespace Daldaren.Entity
                     // Only the elevation view adds label primitives from this method.
                     this.AddLabelPrimitives(gp, viewType, args);
                     break;
-                case ViewType.Projection:
+                case ViewType.ProjectionView:
                     gp = GetProjectionPrimitives(gp, switchMask, holdownLocation, holdownThickness, bottom, holdownDepth,
                         halfHoldownDepth, holdownWidthOffset, verticalSign);
                     break;
@@ -647,7 +647,7 @@ namespace Daldaren.Entity
         {
             var buffer = new PrimitiveBuffer();
 
-            if (viewType == ViewType.Planview)
+            if (viewType == ViewType.PlanView)
             {
                 var holdownMaterials = Entities;
                 foreach (var holdownMaterial in holdownMaterials)
@@ -810,7 +810,7 @@ namespace Daldaren.Entity
         /// <summary>
         /// From IHitTest. Generally the constraint for hit testing this entity.
         /// </summary>
-        public HitTestConstraintType HitTestConstraint { get { return HitTestConstraintType.HitTestNoConstraints; } }
+        public HitTestConstraintType HitTestConstraint { get { return HitTestConstraintType.None; } }
 
 
         /// <summary>
@@ -1121,7 +1121,7 @@ namespace Daldaren.Entity
             var labels = new List<ILabel>();
             // Plan view gets the plan label and elevation view the elevation label. Every other
             // view gets an empty list, and an entry may be null if that label was never created.
-            if (view == ViewType.Planview)
+            if (view == ViewType.PlanView)
             {
                 labels.Add(Label);
             }
@@ -1162,7 +1162,7 @@ namespace Daldaren.Entity
         {
             // Labels that share the changed label's settings are found so their text stays in
             // step.
-            var labels = GetLabelsForView(ViewType.AllViewTypes).ToList().FindAll(l => l.LabelSettings.Equals(oldLabel.LabelSettings));
+            var labels = GetLabelsForView(ViewType.AllViews).ToList().FindAll(l => l.LabelSettings.Equals(oldLabel.LabelSettings));
 
             //we want to make sure the text is always the same
             foreach (ILabel label in labels)
@@ -1172,7 +1172,7 @@ namespace Daldaren.Entity
                 if (oldLabel != label)
                 {
                     label.Text = newLabelProperties.Text;
-                    label.Parent.EntityChanged(label, EntityChangeType.LabelPropertyChanged);
+                    label.Parent.EntityChanged(label, EntityChangeType.LabelMessage);
                 }
             }
         }
@@ -1190,7 +1190,7 @@ namespace Daldaren.Entity
                 // Each label is re-placed at its default position and the change is announced, so
                 // views redraw it.
                 label.MoveLocation();
-                this.EntityChanged(label, EntityChangeType.LabelPropertyChanged);
+                this.EntityChanged(label, EntityChangeType.LabelMessage);
             }
         }
 
@@ -1292,7 +1292,7 @@ namespace Daldaren.Entity
                 EntityRemoved(this._elevationLabel);
             }
             // when the holdown is deleted, contents of hiding silo change
-            this.Parent.EntityChanged(this.ContainingWall, EntityChangeType.LabelPropertyChanged);
+            this.Parent.EntityChanged(this.ContainingWall, EntityChangeType.LabelMessage);
 
             return this.RemoveFromParentContainer();
         }
@@ -1343,10 +1343,10 @@ namespace Daldaren.Entity
                 // Both labels must exist here. Their text follows the newly selected material
                 // name.
                 Label.Text = this.Properties.HoldownMaterialList.SelectedMaterialName;
-                EntityChanged(Label, EntityChangeType.LabelPropertyChanged);
+                EntityChanged(Label, EntityChangeType.LabelMessage);
 
                 ElevationLabel.Text = this.Properties.HoldownMaterialList.SelectedMaterialName;
-                EntityChanged(ElevationLabel, EntityChangeType.LabelPropertyChanged);
+                EntityChanged(ElevationLabel, EntityChangeType.LabelMessage);
 
                 // The material sets the elevation height and thickness, so the elevation label is
                 // re-placed after the properties change.
@@ -1522,8 +1522,8 @@ namespace Daldaren.Entity
 
             // The holdown and its parent both report a move before the labels are re-placed, so
             // the labels see the new geometry.
-            Parent.EntityChanged(this, EntityChangeType.MoveRotate);
-            Parent.EntityChanged(Parent as IEntity, EntityChangeType.MoveRotate);
+            Parent.EntityChanged(this, EntityChangeType.MoveResize);
+            Parent.EntityChanged(Parent as IEntity, EntityChangeType.MoveResize);
 
             if (this.Label != null)
             {
@@ -1633,7 +1633,7 @@ namespace Daldaren.Entity
             else
                 yield return ModelDataGroup.CONNECTOR;
                 
-            yield return ModelDataGroup.MATERIAL;
+            yield return ModelDataGroup.Material;
         }
         /// <summary>
         /// Updates the modelData associated with the <see cref="entity"/>.
@@ -1642,7 +1642,7 @@ namespace Daldaren.Entity
         /// <param name="data">The <see cref="ModelData"/> belonging to the given <see cref="ModelDataGroup"/>.</param>
         void IModelDataProvider.UpdateData(ModelDataGroup groupType, IEnumerable<ModelData> data)
         {
-            if (groupType == ModelDataGroup.MATERIAL)
+            if (groupType == ModelDataGroup.Material)
             {
                 // Single() throws unless exactly one item of that type is passed in.
                 ModelDataMaterial mat = data.Cast<ModelDataMaterial>().Single();
@@ -1814,7 +1814,7 @@ namespace Daldaren.Entity
                 
                 if (fireChanged)
                 {
-                    this.Parent.EntityChanged(this, EntityChangeType.MoveRotate);
+                    this.Parent.EntityChanged(this, EntityChangeType.MoveResize);
                 }
             }
         }

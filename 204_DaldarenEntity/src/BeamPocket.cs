@@ -1369,13 +1369,13 @@ namespace Daldaren.Entity
             {
                 // If the trim leaves nothing but the whole region lies above the beam, the whole
                 // region is kept as cripple material. The jack side does the same below.
-                tempRegion.Trim( new LineEq( this.BeamRegion.TopSeg.ParallelDis( bpProps.MarginTop ) ), Region2D.TrimType.MoveTop, ref largeCripples );
+                tempRegion.Trim( new LineEq( this.BeamRegion.TopSeg.ParallelDis( bpProps.MarginTop ) ), Region2D.TrimType.Top, ref largeCripples );
                 if (largeCripples.Count <= 0 && tempRegion.YBtm > this.BeamRegion.YTop)
                     largeCripples.Add(tempRegion);
 
                 tempCripplesMaterialRegions.Add(largeCripples);
 
-                tempRegion.Trim(new LineEq( this.BeamRegion.BtmSeg.ParallelDis( -this.MarginBottom ) ), Region2D.TrimType.MoveBottom, ref largeJacks);
+                tempRegion.Trim(new LineEq( this.BeamRegion.BtmSeg.ParallelDis( -this.MarginBottom ) ), Region2D.TrimType.Bottom, ref largeJacks);
                 if (largeJacks.Count <= 0 && tempRegion.YTop < this.BeamRegion.YBtm)
                     largeJacks.Add(tempRegion);
 
@@ -2354,7 +2354,7 @@ namespace Daldaren.Entity
 		private void AdjustRegionForStudsExtendedToBeam(BeamPocketTemplate bpProps)
 		{
 			// only extend the pocket when it is not directly supporting a floor beam
-            if (ConnectionObjects.FirstOrDefault(connObject => connObject.Supported.StructureType == StructuralType.FloorBeam) == null && bpProps.ExtendPocketToBeam)
+            if (ConnectionObjects.FirstOrDefault(connObject => connObject.Supported.StructureType == StructuralType.Beam) == null && bpProps.ExtendPocketToBeam)
             {
                 var planViewTransformer = ((IElevationViewCommonWall)ParentWall).PlanViewTransformer;
                 PointF beamPocketTopLeft = GetPlanViewPt(beamRegion.XStart, ParentWall, true);
@@ -2406,7 +2406,7 @@ namespace Daldaren.Entity
         /// </summary>
         private bool IsBeamAboveAndOverlappingBeamPocket(IStructural beam, float aboveThisHeight, PolygonN beamPocketPlanPoly)
         {
-            if (beam.StructureType == StructuralType.FloorBeam)
+            if (beam.StructureType == StructuralType.Beam)
             {
                 float topOffsetDist = beam.TopHeight - aboveThisHeight;
                 if (topOffsetDist.IsLessThanOrEqual(0, Units.ToleranceDistance))
@@ -2456,7 +2456,7 @@ namespace Daldaren.Entity
 			// just update the graphics of the beam pocket
 			if (this.Parent != null)
 			{
-				this.Parent.EntityChanged(this, EntityChangeType.BeamPocketRegionsChanged);
+				this.Parent.EntityChanged(this, EntityChangeType.Geometry);
 			}
 		}
 
@@ -2543,7 +2543,7 @@ namespace Daldaren.Entity
 				dispProps.ConcealProperties = this.parentWall.Properties.ConcealProperties;
 				dispProps.ParentWoodWallProperties = this.parentWall.Properties;
 				dispProps.IsEditingBeamPocket = true;
-			    dispProps.AllowExtendPocketToBeam = !ConnectionObjects.Any(connObject => connObject.Supported.StructureType == StructuralType.FloorBeam);
+			    dispProps.AllowExtendPocketToBeam = !ConnectionObjects.Any(connObject => connObject.Supported.StructureType == StructuralType.Beam);
 				return dispProps;
 			}
 			set
@@ -2677,7 +2677,7 @@ namespace Daldaren.Entity
                         if (marginLeftNew < 0)
                         {
                             IEntityLabel label = supportedEntity as IEntityLabel;
-                            string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.MarginLeft, Units.Type.Small, true);
+                            string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.MarginLeft, Units.Type.Distance, true);
                             toleranceError = string.Format(Strings.Text(Strings.ID.SnappingTolerance_BeamPocket), distanceDisplay, label.Label.Text);
 
                             // Takes MarginRight and consumes the back patch of it
@@ -2688,7 +2688,7 @@ namespace Daldaren.Entity
                         if (marginRightNew < 0)
                         {
                             IEntityLabel label = supportedEntity as IEntityLabel;
-                            string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.MarginRight, Units.Type.Small, true);
+                            string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(Properties.MarginRight, Units.Type.Distance, true);
                             toleranceError = string.Format(Strings.Text(Strings.ID.SnappingTolerance_BeamPocket), distanceDisplay, label.Label.Text);
 
                             // Takes MarginLeft and consumes the front patch of it
@@ -2703,7 +2703,7 @@ namespace Daldaren.Entity
                     else
                     {
                         IEntityLabel label = supportedEntity as IEntityLabel;
-                        string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(0, Units.Type.Small, true);
+                        string distanceDisplay = UnitsFactory.DefaultInstance.InternalToDisplayString(0, Units.Type.Distance, true);
                         toleranceError = string.Format(Strings.Text(Strings.ID.SnappingTolerance_BeamPocket), distanceDisplay, label.Label.Text);
                         DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(DisplayProperties.WarningProperties.PriorityLevel.High, toleranceError, Strings.Text(Strings.ID.GeneralText_NotImplemented), Shared.CommandStep.MessageSettings.MessageButtons.OK, Strings.ID.SnappingTolerance_BeamPocket.ToString());
                         toleranceError = null;
@@ -2917,7 +2917,7 @@ namespace Daldaren.Entity
             memberPoints[6] = new Point3D(memberPoints[2].X, memberPoints[2].Y, height);
             memberPoints[7] = new Point3D(memberPoints[3].X, memberPoints[3].Y, height);
 
-            this.Parent.EntityChanged((IEntity)this, EntityChangeType.PositionChanged);
+            this.Parent.EntityChanged((IEntity)this, EntityChangeType.MoveResize);
                       
             return ret;
         }

@@ -136,9 +136,9 @@ namespace Daldaren.Entity
 					bottomPlateViewLabel = Label.CreateCopy(this);
 					EntityAdded(bottomPlateViewLabel);
 				}
-				if (bottomPlateViewLabel != null && bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlate && parentWall != null)
+				if (bottomPlateViewLabel != null && bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlateView && parentWall != null)
 				{
-					((IWall)parentWall).InitElevationLabel(bottomPlateViewLabel, SubViewType.BottomPlate);
+					((IWall)parentWall).InitElevationLabel(bottomPlateViewLabel, SubViewType.BottomPlateView);
 				}
 				return bottomPlateViewLabel;
 			}
@@ -265,7 +265,7 @@ namespace Daldaren.Entity
 			}
 			foreach (IEntity item5 in InternalEntities.Filter(filterForSave: false, typeof(CustomComponentHeader), typeof(CustomComponentRoughOpening)))
 			{
-				EntityChanged(item5, EntityChangeType.GeometryUpdated);
+				EntityChanged(item5, EntityChangeType.Geometry);
 			}
 		}
 
@@ -414,7 +414,7 @@ namespace Daldaren.Entity
 				// the other way.
 				float num3 = (((IElevationViewCommonWall)parentWall).StartsAtRightEnd ? (0f - distance) : distance);
 				firstPlacementLocation = DefinedLineLocation + num3;
-				EntityChanged(Template, EntityChangeType.OriginChange);
+				EntityChanged(Template, EntityChangeType.MoveResize);
 				EntityChanged(this);
 				result = true;
 			}
@@ -423,7 +423,7 @@ namespace Daldaren.Entity
 
 		public WallMemberProductionStyle GetWallMemberProductionStyle(MemberType memberType)
 		{
-			WallMemberProductionStyle result = WallMemberProductionStyle.WallProductionStyle;
+			WallMemberProductionStyle result = WallMemberProductionStyle.None;
 			WallMemberProductionScheme memberProductionScheme = ParentWall.MemberProductionScheme;
 			if (properties.MemberProductionScheme != null)
 			{
@@ -544,7 +544,7 @@ namespace Daldaren.Entity
 		{
 			gp.DrawOrderHint = Primitive.DrawingOrderHint.CustomComponent;
 			gp.VisibleWhenTiny = true;
-			if (viewType == ViewType.FloorElevation || viewType == ViewType.BottomPlate)
+			if (viewType == ViewType.FloorElevation || viewType == ViewType.BottomPlateView)
 			{
 				GetOpeningDrawingPrimitives(gp, viewType, args);
 			}
@@ -614,12 +614,12 @@ namespace Daldaren.Entity
 			{
 				label.MoveLocation();
 				label.Mask = ((IWall)parentWall).OpeningLabelSwitchMask;
-				Parent.EntityChanged(Label, EntityChangeType.GeometryUpdated);
+				Parent.EntityChanged(Label, EntityChangeType.Geometry);
 				if (bottomPlateViewLabel != null)
 				{
 					bottomPlateViewLabel.MoveLocation();
 					bottomPlateViewLabel.Mask = DrawingMaskCache.BottomPlateViewLabels;
-					Parent.EntityChanged(bottomPlateViewLabel, EntityChangeType.GeometryUpdated);
+					Parent.EntityChanged(bottomPlateViewLabel, EntityChangeType.Geometry);
 				}
 			}
 		}
@@ -642,7 +642,7 @@ namespace Daldaren.Entity
 			if (labelToUpdate != null && !labelToUpdate.EditedByUser && labelToUpdate.Text != Template.Properties.TemplateName)
 			{
 				labelToUpdate.Text = Template.Properties.TemplateName;
-				EntityChanged(labelToUpdate, EntityChangeType.GeometryUpdated);
+				EntityChanged(labelToUpdate, EntityChangeType.Geometry);
 			}
 		}
 
@@ -675,7 +675,7 @@ namespace Daldaren.Entity
 					}
 					return new LocationLabel(new FPoint(location.X, location.Y));
 				}
-				case ViewType.BottomPlate:
+				case ViewType.BottomPlateView:
 					return new LocationLabel(new FPoint(location.X, location.Y))
 					{
 						HJust = LabelProperties.HJustification.Center,
@@ -692,7 +692,7 @@ namespace Daldaren.Entity
 			{
 				return SecondarySideLineSegment;
 			}
-			if (label.ViewTypeCreatedIn == ViewType.BottomPlate && label.SubViewCreatedIn == SubViewType.BottomPlate)
+			if (label.ViewTypeCreatedIn == ViewType.BottomPlateView && label.SubViewCreatedIn == SubViewType.BottomPlateView)
 			{
 				// The bottom plate label slides along a horizontal line at its anchor height
 				// across the component's extents. The line is mirrored for walls that start at the
@@ -709,7 +709,7 @@ namespace Daldaren.Entity
 
 		public bool IsMyLabel(ILabel labelArg)
 		{
-			return GetLabelsForView(ViewType.All, forceInitalization: false).Contains(labelArg);
+			return GetLabelsForView(ViewType.AllViews, forceInitalization: false).Contains(labelArg);
 		}
 
 		public ILabel Label
@@ -726,7 +726,7 @@ namespace Daldaren.Entity
 
 		private FPoint GetLocation(ILabel labelToGetFor, out ViewType viewBelongsIn)
 		{
-			viewBelongsIn = ViewType.NoView;
+			viewBelongsIn = ViewType.None;
 			if (labelToGetFor == Label)
 			{
 				viewBelongsIn = ViewType.FloorElevation;
@@ -735,7 +735,7 @@ namespace Daldaren.Entity
 			}
 			if (labelToGetFor == bottomPlateViewLabel)
 			{
-				viewBelongsIn = ViewType.BottomPlate;
+				viewBelongsIn = ViewType.BottomPlateView;
 				PointF location = new PointF(0f, 0f);
 				location.X = (StartX + EndX) / 2f;
 				return ParentWall.SetElevationLabelPosition(labelToGetFor, location).Location;
@@ -750,7 +750,7 @@ namespace Daldaren.Entity
 
 		public IList<ILabel> GetLabelsForView(ViewType view)
 		{
-			if (view == ViewType.All)
+			if (view == ViewType.AllViews)
 			{
 				EnsureLabelsVisibility();
 			}
@@ -777,7 +777,7 @@ namespace Daldaren.Entity
 				}
 				if (flag)
 				{
-					parentWall.EntityChanged(label, EntityChangeType.GeometryUpdated);
+					parentWall.EntityChanged(label, EntityChangeType.Geometry);
 				}
 				flag = false;
 				if (bottomPlateViewLabel.Text != newLabelProperties.Text)
@@ -792,7 +792,7 @@ namespace Daldaren.Entity
 				}
 				if (flag)
 				{
-					parentWall.EntityChanged(bottomPlateViewLabel, EntityChangeType.GeometryUpdated);
+					parentWall.EntityChanged(bottomPlateViewLabel, EntityChangeType.Geometry);
 				}
 			}
 		}
@@ -806,7 +806,7 @@ namespace Daldaren.Entity
 
 		public void PrepareLabelsForView(ViewType view)
 		{
-			if ((view & ViewType.BottomPlate) == ViewType.BottomPlate)
+			if ((view & ViewType.BottomPlateView) == ViewType.BottomPlateView)
 			{
 				ParentWall.PrepareElevationLabels(BottomPlateViewLabel);
 				foreach (CustomComponentRoughOpening item in Entities.Filter(filterForSave: false, typeof(CustomComponentRoughOpening)))
@@ -844,7 +844,7 @@ namespace Daldaren.Entity
 				if (!item.IsPinned)
 				{
 					item.MoveLocation();
-					EntityChanged(item, EntityChangeType.GeometryUpdated);
+					EntityChanged(item, EntityChangeType.Geometry);
 				}
 			}
 		}
@@ -1205,7 +1205,7 @@ namespace Daldaren.Entity
 			return null;
 		}
 
-		Personality IStructural.GetMyPersonality => Personality.NONE;
+		Personality IStructural.GetMyPersonality => Personality.Null;
 
 		Personality IStructural.GetMyPersonalityWithRefernceToEntity(IEntity otherEntity)
 		{
@@ -1248,7 +1248,7 @@ namespace Daldaren.Entity
 			{
 				firstPlacementLocation = DefinedLineLocation + extendLength;
 				Template.SetDefinedLineLocation(DefinedLineLocation);
-				EntityChanged(Template, EntityChangeType.OriginChange);
+				EntityChanged(Template, EntityChangeType.MoveResize);
 				EntityChanged(this);
 			}
 		}
@@ -1259,7 +1259,7 @@ namespace Daldaren.Entity
 			{
 				firstPlacementLocation = DefinedLineLocation + extendLength;
 				Template.SetDefinedLineLocation(DefinedLineLocation);
-				EntityChanged(Template, EntityChangeType.OriginChange);
+				EntityChanged(Template, EntityChangeType.MoveResize);
 				EntityChanged(this);
 			}
 		}
@@ -1313,10 +1313,10 @@ namespace Daldaren.Entity
 			properties.UpdateMemberProperties();
 			foreach (IEntity item2 in Entities.Filter(filterForSave: true, typeof(IEntity)))
 			{
-				Template.EntityChanged(item2, EntityChangeType.OriginChange);
+				Template.EntityChanged(item2, EntityChangeType.MoveResize);
 			}
-			EntityChanged(Template, EntityChangeType.OriginChange);
-			Parent.EntityChanged(this, EntityChangeType.OriginChange);
+			EntityChanged(Template, EntityChangeType.MoveResize);
+			Parent.EntityChanged(this, EntityChangeType.MoveResize);
 		}
 
 		public void SetLabel(ILabel l)
@@ -1385,7 +1385,7 @@ namespace Daldaren.Entity
 			{
 				list.Add(Label);
 			}
-			if ((view & ViewType.BottomPlate) == ViewType.BottomPlate && label != null)
+			if ((view & ViewType.BottomPlateView) == ViewType.BottomPlateView && label != null)
 			{
 				list.Add(label);
 			}
@@ -1520,7 +1520,7 @@ namespace Daldaren.Entity
 					}
 					// Spacing follows the wall's stud spacing unless the layout is not single and
 					// the spacing is user-defined.
-					if (customComponentCrippleProperties.Layout == CrippleLayout.Single || customComponentCrippleProperties.CrippleSpacingMethod != CrippleSpacingMethod.UserDefined)
+					if (customComponentCrippleProperties.Layout == CrippleLayout.Single || customComponentCrippleProperties.CrippleSpacingMethod != CrippleSpacingMethod.CrippleSpacing)
 					{
 						customComponentCrippleProperties.CrippleSpacing = parentWall.Properties.CommonStudProps.StudSpacing;
 					}
@@ -1612,7 +1612,7 @@ namespace Daldaren.Entity
 				float offsetFromBottomPlateViewHeight = (parentWall as WoodWall).GetOffsetFromBottomPlateViewHeight(num);
 				labelToAdjust.UpdateLocation(new PointF(labelToAdjust.Location.X, offsetFromBottomPlateViewHeight));
 				(labelToAdjust as Label).UpdateLeaderVerticalStartLocs(offsetFromBottomPlateViewHeight);
-				labelToAdjust.ContainingLevel.EntityChanged(labelToAdjust, EntityChangeType.GeometryUpdated);
+				labelToAdjust.ContainingLevel.EntityChanged(labelToAdjust, EntityChangeType.Geometry);
 			}
 		}
 

@@ -199,7 +199,7 @@ namespace Daldaren.Entity
             Mask retMask;
             // A locked parent wall overrides the attachment colour in plan, projection and
             // elevation.
-            if (viewType == ViewType.PLAN)
+            if (viewType == ViewType.Plan)
             {
                 if (ParentWall.IsLocked)
                 {
@@ -210,7 +210,7 @@ namespace Daldaren.Entity
                     retMask = DrawingMaskCache.SheetZonePlanColor(attachment);
                 }
             }
-            else if (viewType == ViewType.PROJECTION)
+            else if (viewType == ViewType.ProjectionView)
             {
                 if (ParentWall.IsLocked)
                 {
@@ -221,7 +221,7 @@ namespace Daldaren.Entity
                     retMask = DrawingMaskCache.Sheathing3DColor(attachment);
                 }
             }
-            else if (viewType == ViewType.ELEVATION)                      // sheathing uses cutlist color in elevation
+            else if (viewType == ViewType.Elevation)                      // sheathing uses cutlist color in elevation
             {
                 if (ParentWall.IsLocked)
                 {
@@ -268,13 +268,13 @@ namespace Daldaren.Entity
                     // Always draw a partial sheathing, current explosion not valid for secondary sheathing.
                     item.fullSheet = false;
                     // Any setting other than NOT_ATTACHED is listed as ATTACHED.
-                    if (this.buttingCornerWall.Properties.SheathingProps.SheetZoneProps.AttachmentSecondary == Attachment.NOT_ATTACHED)
+                    if (this.buttingCornerWall.Properties.SheathingProps.SheetZoneProps.AttachmentSecondary == Attachment.Loose)
                     {
-                        item.attachment = Daldaren.Shared.DisplayProperties.Attachment.NOT_ATTACHED;
+                        item.attachment = Daldaren.Shared.DisplayProperties.Attachment.Loose;
                     }
                     else
                     {
-                        item.attachment = Daldaren.Shared.DisplayProperties.Attachment.ATTACHED;
+                        item.attachment = Daldaren.Shared.DisplayProperties.Attachment.Attached;
                     }
 
                     // Draw the label on the cutlist.
@@ -317,7 +317,7 @@ namespace Daldaren.Entity
             if (label != null)
             {
                 label.TextEditable = false;
-                label.ViewTypeCreatedIn = ViewType.ELEVATION;
+                label.ViewTypeCreatedIn = ViewType.Elevation;
                 label.TextAngle = (float)(Math.PI / 2);
                 label.Text = this.buttingCornerWall.Properties.SheathingProps.SheetZoneProps.PrimaryMaterialPicker.MaterialSelectionName +
                     " " + Daldaren.LocalizedStrings.Strings.Text(Strings.ID.WDPLUGIN_EDGE_SHEATHING_LABEL);
@@ -333,8 +333,8 @@ namespace Daldaren.Entity
                 label.ColorMask = label.Mask = DrawingMaskCache.WoodWallMaterialListSheathingLabel;
                 label.SetLocation(GetLabelLocation());
                 label.LeaderStartPt = (FPoint)GetLabelOrigin();
-                label.VJust = LabelProperties.VJustification.BOTTOM;
-                label.HJust = LabelProperties.HJustification.RIGHT;
+                label.VJust = LabelProperties.VJustification.Bottom;
+                label.HJust = LabelProperties.HJustification.Right;
                 // The label is registered with the job's entities only when the factory returned
                 // one.
                 EntityAdded(label);
@@ -425,12 +425,12 @@ namespace Daldaren.Entity
             GroupPrimitive gp = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.DoNotCheckVisibility);
             switch (viewType)
             {
-                case ViewType.PLAN:
+                case ViewType.Plan:
                     // Regular sheet zone
                     this.AddPlanPrimitives(gp);
                     break;
 
-                case ViewType.ELEVATION:
+                case ViewType.Elevation:
                     // Regular sheet zone
                     this.AddElevationPrimitives(gp);
                     if (this != null && this.Label != null)
@@ -440,7 +440,7 @@ namespace Daldaren.Entity
                     }
                     break;
 
-                case ViewType.PROJECTION:
+                case ViewType.ProjectionView:
                 case ViewType.TUTORIAL_SNAP:
                     this.AddProjectionPrimitives(gp);
                     break;
@@ -509,7 +509,7 @@ namespace Daldaren.Entity
             line.FillMask = line.ColorMask = colorMask;
 
             line.DrawOrderHint = Primitive.DrawingOrderHint.SHEATHING;
-            line.SnapTypes = Primitive.SnapType.NONE;
+            line.SnapTypes = Primitive.SnapType.None;
             gp.Primitives.Add(line);
         }
 
@@ -521,13 +521,13 @@ namespace Daldaren.Entity
             {
                 if (!props.SheetZoneProps.SelectedPrimaryMaterialIsNone)
                 {
-                    this.AddElevPrimitivePoly(gp, this.PrimaryPlanPolygon(), GetColorMask(ViewType.ELEVATION,
+                    this.AddElevPrimitivePoly(gp, this.PrimaryPlanPolygon(), GetColorMask(ViewType.Elevation,
                         props.SheetZoneProps.AttachmentPrimary));
                 }
                 if (!props.SheetZoneProps.SelectedSecondaryMaterialIsNone)
                 {
                     this.AddElevPrimitivePoly(gp, this.SecondaryPlanPolygon(),
-                        GetColorMask(ViewType.ELEVATION, props.SheetZoneProps.AttachmentSecondary));
+                        GetColorMask(ViewType.Elevation, props.SheetZoneProps.AttachmentSecondary));
                 }
             }
             gp.DrawOrderHint = Primitive.DrawingOrderHint.SHEATHING;
@@ -551,13 +551,13 @@ namespace Daldaren.Entity
             {
                 if (!props.SheetZoneProps.SelectedPrimaryMaterialIsNone)
                 {
-                    this.AddPlanPrimitivePoly(gp, this.PrimaryPlanPolygon(), GetColorMask(ViewType.PLAN,
+                    this.AddPlanPrimitivePoly(gp, this.PrimaryPlanPolygon(), GetColorMask(ViewType.Plan,
                         props.SheetZoneProps.AttachmentPrimary));
                 }
                 if (!props.SheetZoneProps.SelectedSecondaryMaterialIsNone)
                 {
                     this.AddPlanPrimitivePoly(gp, this.SecondaryPlanPolygon(),
-                        GetColorMask(ViewType.PLAN, props.SheetZoneProps.AttachmentSecondary));
+                        GetColorMask(ViewType.Plan, props.SheetZoneProps.AttachmentSecondary));
                 }
             }
         }
@@ -609,13 +609,13 @@ namespace Daldaren.Entity
 
                 if (!props.SheetZoneProps.SelectedPrimaryMaterialIsNone)
                 {
-                    AddBottomPlateViewPrimitivePoly(gp, PrimaryPlanPolygon(), GetColorMask(ViewType.ELEVATION,
+                    AddBottomPlateViewPrimitivePoly(gp, PrimaryPlanPolygon(), GetColorMask(ViewType.Elevation,
                         props.SheetZoneProps.AttachmentPrimary));
                 }
                 if (!props.SheetZoneProps.SelectedSecondaryMaterialIsNone)
                 {
                     AddBottomPlateViewPrimitivePoly(gp, SecondaryPlanPolygon(),
-                        GetColorMask(ViewType.ELEVATION, props.SheetZoneProps.AttachmentSecondary));
+                        GetColorMask(ViewType.Elevation, props.SheetZoneProps.AttachmentSecondary));
                 }
 
                 // Restore the butting wall's original segments and rebuild its transformer; this
@@ -676,13 +676,13 @@ namespace Daldaren.Entity
                 {
                     this.AddProjectionPrimitiveSurfaces(gp,
                         CalcContactSurfaces(this.PrimaryPlanPolygon()),
-                        GetColorMask(ViewType.PROJECTION, props.SheetZoneProps.AttachmentPrimary));
+                        GetColorMask(ViewType.ProjectionView, props.SheetZoneProps.AttachmentPrimary));
                 }
                 if (!props.SheetZoneProps.SelectedSecondaryMaterialIsNone)
                 {
                     this.AddProjectionPrimitiveSurfaces(gp,
                         CalcContactSurfaces(this.SecondaryPlanPolygon()),
-                        GetColorMask(ViewType.PROJECTION, props.SheetZoneProps.AttachmentSecondary));
+                        GetColorMask(ViewType.ProjectionView, props.SheetZoneProps.AttachmentSecondary));
                 }
             }
         }
@@ -819,7 +819,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                return StructuralType.WALL_EDGE_SHEATHING;
+                return StructuralType.Sheathing;
             }
         }
 

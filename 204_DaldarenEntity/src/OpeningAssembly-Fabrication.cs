@@ -42,7 +42,7 @@ namespace Daldaren.Entity
                      AvailableRegions.TopMostY : HeaderRegions.BottomMostY;
 
             //Create members and materials
-            if (Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.NoPacking && Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.Framing)
+            if (Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.DoNotExtend && Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.KingStud)
             {
                 if (fabricateLeft)
                 {
@@ -53,7 +53,7 @@ namespace Daldaren.Entity
                     CreateMembersToTopHeight(ndms, MemberType.ExtendedHeaderLeftPacking, start, ndms.SelectedMaterialPly, topMost, false, 0.0f, out float left);
                 }
             }
-            if (Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.NoPacking && Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.Framing)
+            if (Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.DoNotExtend && Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.KingStud)
             {
                 if (fabricateRight)
                 {
@@ -255,7 +255,7 @@ namespace Daldaren.Entity
                 float sharedHeaderPosition;
                 OpeningAssembly hdrOpening = OpeningContainingSharedHeader as OpeningAssembly; // should never be anything but Opening
 
-                if (hdrOpening.Properties.HeaderLocation == MemberWallFacingSide.Bottom)
+                if (hdrOpening.Properties.HeaderLocation == MemberWallFacingSide.Exterior)
                 {
                     sharedHeaderPosition = hdrOpening.HeaderBottom;
                 }

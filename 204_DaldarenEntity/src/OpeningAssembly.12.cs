@@ -462,7 +462,7 @@ namespace Daldaren.Entity
                             opening.BuildOnPrimary = disHeaderProp.HeaderProperties.FabricateHeaderFromPrimarySide;
                             // ContainedItemsChanged is raised before the caller's change type,
                             // matching the order used for this opening below.
-                            opening.ParentWall.EntityChanged(opening, EntityChangeType.ContainedItemsChanged);
+                            opening.ParentWall.EntityChanged(opening, EntityChangeType.ChildModified);
                             opening.ParentWall.EntityChanged(opening, changeType);
                         }
                     }
@@ -479,7 +479,7 @@ namespace Daldaren.Entity
             Properties.HeaderCapMaterial = NonDesignMaterialSelection.NewInstance(disHeaderProp.HeaderProperties.HeaderCapMaterial);
             BuildOnPrimary = disHeaderProp.HeaderProperties.FabricateHeaderFromPrimarySide;
 
-            this.ParentWall.EntityChanged(this, EntityChangeType.ContainedItemsChanged);
+            this.ParentWall.EntityChanged(this, EntityChangeType.ChildModified);
             this.ParentWall.EntityChanged(this, changeType);
             this.ParentWall.EntityChanged(Header, changeType);
             // This is always true, so every call asks the caller to refabricate the wall.
@@ -530,7 +530,7 @@ namespace Daldaren.Entity
                 return roughOpening.GetLabelPositionConstraintSegment(vt, parentWall as CommonWall);
             }
             else if (label.ViewTypeCreatedIn == ViewType.Elevation &&
-                label.SubViewCreatedIn == SubViewType.WoodWallBottomPlateView)
+                label.SubViewCreatedIn == SubViewType.BottomPlateView)
             {
                 float minValue, maxValue;
                 GetOpeningExtents(out minValue, out maxValue);
@@ -551,7 +551,7 @@ namespace Daldaren.Entity
 
         public bool IsMyLabel(ILabel labelArg)
         {
-            return GetLabelsForView(ViewType.All, false).Contains(labelArg);
+            return GetLabelsForView(ViewType.AllViews, false).Contains(labelArg);
         }
 
         /// <inheritDoc/>
@@ -582,11 +582,11 @@ namespace Daldaren.Entity
         {
             // Positions are reset before masks are set. Bottom plate view labels get their own
             // mask, and all others follow the wall's opening label switch.
-            ResetLabelPositions(ViewType.All);
+            ResetLabelPositions(ViewType.AllViews);
 
-            foreach (ILabel label in GetLabelsForView(ViewType.All, false))
+            foreach (ILabel label in GetLabelsForView(ViewType.AllViews, false))
             {
-                if (label.SubViewCreatedIn == SubViewType.WoodWallBottomPlateView)
+                if (label.SubViewCreatedIn == SubViewType.BottomPlateView)
                 {
                     label.Mask = DrawingMaskCache.BottomPlateViewLabels;
                 }
@@ -929,7 +929,7 @@ namespace Daldaren.Entity
                 data.HeaderLabel = ((IContainHeaderInfo)this.openingContainingSharedHeader).Header.EntityName + "*";
                 data.HeaderMaterial = ((IContainHeaderInfo)this.openingContainingSharedHeader).Header.LabelProductName;
                 data.FabricationType = (this.Properties.FabricationType == FabricatedType.Fabricated) ? FabricationType.Fabricated : FabricationType.FactoryFabricated;
-                data.IsHeaderInUpPosition = this.Properties.HeaderLocation == MemberWallFacingSide.Up;
+                data.IsHeaderInUpPosition = this.Properties.HeaderLocation == MemberWallFacingSide.Interior;
             }
             else if (this.Properties.IncludeHeader && this.Header != null)
             {
@@ -937,7 +937,7 @@ namespace Daldaren.Entity
                 data.HeaderMaterial = this.Header.LabelProductName;
                 data.HeaderPlies = this.Header.LabelPly;
                 data.FabricationType = (this.Properties.FabricationType == FabricatedType.Fabricated) ? FabricationType.Fabricated : FabricationType.FactoryFabricated;
-                data.IsHeaderInUpPosition = this.Properties.HeaderLocation == MemberWallFacingSide.Up;
+                data.IsHeaderInUpPosition = this.Properties.HeaderLocation == MemberWallFacingSide.Interior;
             }
             else
             {
@@ -958,7 +958,7 @@ namespace Daldaren.Entity
             // An opening of RoughOpeningType is reported as a window and any other type as a door.
             // A swing direction is filled in only for horizontal barn and on-swing types;
             // otherwise it stays an empty string.
-            if (this.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.RoughOpeningType)
+            if (this.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.Window)
             {
                 data.OpeningType = OpeningMemberCategory.Window;
                 if (this.ContainedRoughOpening.Properties.DoorSwing == RoughOpeningProperties.DoorSwingType.HorizontalBarnSwing ||

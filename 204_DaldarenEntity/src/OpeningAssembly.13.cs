@@ -359,10 +359,10 @@ namespace Daldaren.Entity
 				// Handles the case of already created bottomplate labels being added
 				//  to the bottomplate view collection sent to the walls.
 				if (bottomPlateViewLabel != null &&
-					bottomPlateViewLabel.SubViewCreatedIn != SubViewType.ElevationBottomPlate &&
+					bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlateView &&
 					parentWall != null)
 				{
-					parentWall.InitElevationLabel(bottomPlateViewLabel, SubViewType.ElevationBottomPlate);
+					parentWall.InitElevationLabel(bottomPlateViewLabel, SubViewType.BottomPlateView);
 				}
 
 				return bottomPlateViewLabel;
@@ -430,7 +430,7 @@ namespace Daldaren.Entity
 			if (oldLabel == ElevationLabel) return;
 
 			// Update Together
-			List<ILabel> labels = GetLabelsForView(ViewType.All, false).ToList().FindAll
+			List<ILabel> labels = GetLabelsForView(ViewType.AllViews, false).ToList().FindAll
 				(l => l.LabelSettings.Equals(oldLabel.LabelSettings));
 
 			foreach (ILabel updatedLabel in labels)
@@ -440,7 +440,7 @@ namespace Daldaren.Entity
 				if (oldLabel != updatedLabel)
 				{
 					updatedLabel.Text = newLabelProperties.Text;
-					updatedLabel.Parent.EntityChanged(updatedLabel, EntityChangeType.DisplayText);
+					updatedLabel.Parent.EntityChanged(updatedLabel, EntityChangeType.LabelMessage);
 				}
 			}
 		}
@@ -455,7 +455,7 @@ namespace Daldaren.Entity
 			foreach (ILabel label in labels)
 			{
 				label.MoveLocation();
-				EntityChanged(label, EntityChangeType.DisplayText);
+				EntityChanged(label, EntityChangeType.LabelMessage);
 			}
 		}
 
@@ -484,7 +484,7 @@ namespace Daldaren.Entity
 					float height = parent.GetOffsetFromBottomPlateViewHeight(offsetFromWallBottom);
 					elevLabel.UpdateLocation(new PointF(elevLabel.Location.X, height));
 					elevLabel.UpdateLeaderVerticalStartLocs(height);
-					elevLabel.ContainingLevel.EntityChanged(elevLabel, EntityChangeType.DisplayLocation);
+					elevLabel.ContainingLevel.EntityChanged(elevLabel, EntityChangeType.LabelMoved);
 				}
 				else
 				{
@@ -605,7 +605,7 @@ namespace Daldaren.Entity
 				structppData.RightKingStudPly = parentWall.StartsAtRightEnd ?
 					properties.KingStudPly.StartPly.ToString() : properties.KingStudPly.EndPly.ToString();
 
-				if (_changeTypeInOption != OptionChangeType.None)
+				if (_changeTypeInOption != OptionChangeType.Unchanged)
 				{
 					// Format "option:change type"; the value is null when the opening was not
 					// changed in an option.
@@ -666,7 +666,7 @@ namespace Daldaren.Entity
 			{
 				// Girder truss openings keep their label text unscaled; all others scale with
 				// height.
-				return StructureType == StructuralType.GirderTruss ? ScaleTextTypes.None : ScaleTextTypes.Height;
+				return StructureType == StructuralType.Girder ? ScaleTextTypes.neverScale : ScaleTextTypes.Uniform;
 			}
 		}
 

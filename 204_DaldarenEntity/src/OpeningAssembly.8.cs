@@ -501,8 +501,8 @@ namespace Daldaren.Entity
 
                 // The start is extended to the left cut line and the end to the right cut line,
                 // both spanning from bottom to top.
-                member.ExtendToLine(leftLine, HitTestDetail.End.STARTPOINT);
-                member.ExtendToLine(rightLine, HitTestDetail.End.ENDPOINT);
+                member.ExtendToLine(leftLine, HitTestDetail.End.Beginning);
+                member.ExtendToLine(rightLine, HitTestDetail.End.End);
             }
         }
 
@@ -549,9 +549,9 @@ namespace Daldaren.Entity
 
                 // A user-defined extension moves the allowed left edge further left, so a header
                 // running past the regions is still accepted.
-                if (thisAssembly.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.UserDefined)
+                if (thisAssembly.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExactLength)
                     leftEdge -= thisAssembly.Properties.HeaderStartExtension;
-                if (thisAssembly.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.UserDefined)
+                if (thisAssembly.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExactLength)
                     rightEdge += thisAssembly.Properties.HeaderEndExtension;
             }
 

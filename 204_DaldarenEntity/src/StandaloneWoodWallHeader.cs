@@ -325,17 +325,17 @@ namespace Daldaren.Entity
                 // Need to check the style of thd header...with Multi-Ply it needs to be the ply count, else it is just the solid case
                 if (HeaderProperties.HeaderStyleProps.IsSolidHeaderStyle)
                 {
-                    return MemberProblemType.HEADER_SOLID;
+                    return MemberProblemType.SolidHeader;
                 }
 
                 // Default
-                return MemberProblemType.HEADER_MULTIPLY;
+                return MemberProblemType.MultipleMembers;
             }
         }
 
         UsageCategory IContainHeaderInfo.UsageCategory
         {
-            get { return UsageCategory.MultipleMemberHeader; }
+            get { return UsageCategory.Wall; }
         }
 
         public PreferredFastener Fastener 
@@ -345,7 +345,7 @@ namespace Daldaren.Entity
 
         public PreferredManufacturer FastenerManufacturer
         {
-            get { return (PreferredManufacturer.Lormenix); }
+            get { return (PreferredManufacturer.LormeNix); }
         }
 
         void IContainHeaderInfo.SetHeaderLabelMask(ILabel label)
@@ -385,7 +385,7 @@ namespace Daldaren.Entity
             ParentWallComponent.UserModified = true;
 
             // Send the host wall the "parent changed" notification
-            ParentWall.EntityChanged(this, EntityChangeType.WallComponentChanged);
+            ParentWall.EntityChanged(this, EntityChangeType.ChildModified);
             // The component-changed notification is sent before the specific change type, on every
             // update.
             ParentWall.EntityChanged(this, changeType);
@@ -496,7 +496,7 @@ namespace Daldaren.Entity
                 // Set up the member props 
                 WallMemberProperties props = WallMemberProperties.NewInstance(mat, memProps.HeaderMemberType,
                     MemberReduction.None, BuildOnPrimary, 
-                    curPosX, orient, thickness, width, WallMemberProductionStyle.Normal);
+                    curPosX, orient, thickness, width, WallMemberProductionStyle.Standard);
 
                 IWoodWallMember mem = WoodWallMemberFactory.NewIMemberInstance(this, refLine, 
                     CommonWallProperties.WallReferenceLine.StartToEnd, startLine, endLine, props);

@@ -131,11 +131,11 @@ namespace Daldaren.Entity
 
                 if (this.bottomPlateViewLabel != null)
                 {
-                    if (this.bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlate)
+                    if (this.bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlateView)
                     {
                         if (this.ParentWall != null)
                         {
-                            this.ParentWall.InitElevationLabel(this.bottomPlateViewLabel, SubViewType.BottomPlate);
+                            this.ParentWall.InitElevationLabel(this.bottomPlateViewLabel, SubViewType.BottomPlateView);
                         }
                     }
                 }
@@ -211,7 +211,7 @@ namespace Daldaren.Entity
             foreach (IWoodWallMember member in this.Entities.GetAllEntitiesOfType(typeof(IWoodWallMember), true))
             {
                 member.Properties = WallMemberProperties.NewInstance(member.Properties, primarySide);
-                member.Parent.EntityChanged(member, EntityChangeType.ComponentChange);
+                member.Parent.EntityChanged(member, EntityChangeType.ChildModified);
             }
         }
 
@@ -246,7 +246,7 @@ namespace Daldaren.Entity
             foreach (IWoodWallMember member in this.Entities.GetAllEntitiesOfType(typeof(IWoodWallMember), true))
             {
                 member.Properties = WallMemberProperties.NewInstance(member.Properties, additionalThickness);
-                member.Parent.EntityChanged(member, EntityChangeType.ComponentChange);
+                member.Parent.EntityChanged(member, EntityChangeType.ChildModified);
             }
         }
 
@@ -327,7 +327,7 @@ namespace Daldaren.Entity
                     if (brace.Properties.Label != this.Label.Text)
                     {
                         brace.Properties.Label = this.Label.Text;
-                        brace.ParentWall.Parent.EntityChanged(brace.ParentWall, EntityChangeType.ComponentChange);
+                        brace.ParentWall.Parent.EntityChanged(brace.ParentWall, EntityChangeType.ChildModified);
                     }
                 }
             }
@@ -364,7 +364,7 @@ namespace Daldaren.Entity
                         }
                     }
 
-                    var pop = new EntityInfo.EntityInfoPopUp(retValString, PointF.Empty, EntityInfo.PopUpAlignment.BottomCenter);
+                    var pop = new EntityInfo.EntityInfoPopUp(retValString, PointF.Empty, EntityInfo.PopUpAlignment.Bottom);
                     pop.LayoutFlags |= EntityInfo.PopUpLayoutFlags.OutOfBandOK;
                     entityInfo.PopUps.Add(pop);
                 }
@@ -606,7 +606,7 @@ namespace Daldaren.Entity
                 //Need to subtract 200mm from speedbrace type B for unit measurement length
                 if (StripBracingProperties.IsSpeedbrace(material) && StripBracingProperties.IsTypeB(material))
                 {
-                    length -= UnitsFactory.DefaultInstance.DistanceToInternal(200, Units.LengthUnits.Millimeters);
+                    length -= UnitsFactory.DefaultInstance.DistanceToInternal(200, Units.LengthUnits.MM);
                 }
             }
             else //user defined
@@ -934,7 +934,7 @@ namespace Daldaren.Entity
 
         public void UpdateLabel()
         {
-            this.ResetLabelPositions(ViewType.All);
+            this.ResetLabelPositions(ViewType.AllViews);
             this.SetLabelMasks();
         }
 
@@ -1083,7 +1083,7 @@ namespace Daldaren.Entity
         public bool IsMyLabel(ILabel label)
         {
             bool forceInitialization = false;
-            return this.GetLabelsForView(ViewType.All, forceInitialization).Contains(label);
+            return this.GetLabelsForView(ViewType.AllViews, forceInitialization).Contains(label);
         }
 
         public ILabel Label
@@ -1202,7 +1202,7 @@ namespace Daldaren.Entity
             Boolean forceInitialization = false;
             // Only labels whose settings match the changed label's settings are synced. The label
             // that raised the change is left untouched.
-            foreach (ILabel label in GetLabelsForView(ViewType.All, forceInitialization).ToList().FindAll(l => l.LabelSettings.Equals(oldLabel.LabelSettings)))
+            foreach (ILabel label in GetLabelsForView(ViewType.AllViews, forceInitialization).ToList().FindAll(l => l.LabelSettings.Equals(oldLabel.LabelSettings)))
             {
                 // don't change the text of the instance of the label that was the cause of the call
                 // that change is recorded in the string member of the strip eentity.  
@@ -1224,7 +1224,7 @@ namespace Daldaren.Entity
                         label.EditedByUser = label.EditedByUser | oldLabel.EditedByUser;
                     }
 
-                    label.Parent.EntityChanged(label, EntityChangeType.ComponentChange);
+                    label.Parent.EntityChanged(label, EntityChangeType.ChildModified);
                 }
             }
 
@@ -1251,7 +1251,7 @@ namespace Daldaren.Entity
                 if (!label.IsPinned)
                 {
                     label.MoveLocation();
-                    this.EntityChanged(label, EntityChangeType.ComponentChange);
+                    this.EntityChanged(label, EntityChangeType.ChildModified);
                 }
             }
         }
@@ -1788,8 +1788,8 @@ namespace Daldaren.Entity
             float reductionFactor = 1.0f;
             // The factor is 1 up to 2700 mm of wall height, 2700/height up to 4200 mm, and 0 above
             // that. For example, a 3000 mm wall gives 0.9.
-            float reductionStartHeight = UnitsFactory.DefaultInstance.DistanceToInternal(2700, Units.LengthUnits.Millimeters);
-            float maximumHeight = UnitsFactory.DefaultInstance.DistanceToInternal(4200, Units.LengthUnits.Millimeters);
+            float reductionStartHeight = UnitsFactory.DefaultInstance.DistanceToInternal(2700, Units.LengthUnits.MM);
+            float maximumHeight = UnitsFactory.DefaultInstance.DistanceToInternal(4200, Units.LengthUnits.MM);
             float wallHeight = ((IStructural)this.parentWall).TopHeight - ((IStructural)this.parentWall).BottomHeight;
 
             if (wallHeight > maximumHeight)

@@ -251,7 +251,7 @@ namespace Daldaren.Entity
 		{
 			if (ContainedInJob)
 			{
-				Parent.EntityChanged(this, EntityChangeType.FamilyChange);
+				Parent.EntityChanged(this, EntityChangeType.Properties);
 			}
 		}
 
@@ -275,7 +275,7 @@ namespace Daldaren.Entity
 		{
 			var dbuff = new DrawingPrimitives.DrawingBuffer();
 
-			if (viewType == ViewType.Front)
+			if (viewType == ViewType.FrontView)
 			{
 				var buff = new DrawingPrimitives.GroupPrimitive(ID, DrawingPrimitives.Primitive.VisibilityCheckType.DoNotCheckVisibility);
 				if (!Hidden)
@@ -299,7 +299,7 @@ namespace Daldaren.Entity
 			get 
 			{	
 				// XOR with Front marks every view except Front as not valid for drawing.
-				return ViewTypeExt.AllViews ^ ViewType.Front;
+				return ViewTypeExt.AllViews ^ ViewType.FrontView;
 			}
 		}
 
@@ -338,7 +338,7 @@ namespace Daldaren.Entity
 
 		public override bool ValidViewForSelection(ViewType view)
 		{
-			return view == ViewType.Front;
+			return view == ViewType.FrontView;
 		}
 		#endregion
 
@@ -380,12 +380,12 @@ namespace Daldaren.Entity
 			// position.
 			if (eq.IsHorizontal())
 			{
-				var height = UnitsFactory.DefaultInstance.InternalToDisplayString(eq.C, Daldaren.Shared.Units.Type.Position, true);
+				var height = UnitsFactory.DefaultInstance.InternalToDisplayString(eq.C, Daldaren.Shared.Units.Type.Distance, true);
 				entityInfo.Name += " Y: " + height;
 			}
 			else if (eq.IsVertical())
 			{
-				var height = UnitsFactory.DefaultInstance.InternalToDisplayString(eq.C, Daldaren.Shared.Units.Type.Position, true);
+				var height = UnitsFactory.DefaultInstance.InternalToDisplayString(eq.C, Daldaren.Shared.Units.Type.Distance, true);
 				entityInfo.Name += " X: " + height;
 			}
 		}

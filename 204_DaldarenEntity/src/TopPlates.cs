@@ -346,7 +346,7 @@ namespace Daldaren.Entity
             // A side hides its support properties when an opening extends its header on that side
             // by Support, or a portal component sits there. The start and end flags swap when the
             // wall starts at its right end.
-            if (parentWall.Entities.Any(entity => entity is OpeningAssembly openingAssembly && openingAssembly.Properties.ExtendHeaderLeftEndMethod == Shared.DisplayProperties.ExtendHeaderEnum.Support) ||
+            if (parentWall.Entities.Any(entity => entity is OpeningAssembly openingAssembly && openingAssembly.Properties.ExtendHeaderLeftEndMethod == Shared.DisplayProperties.ExtendHeaderEnum.ExtendToWallOuter) ||
                 parentWall.Entities.Any(entity => entity is PortalWoodComponent component && component.StartComponent))
             {
                 if (parentWall.StartsAtRightEnd)
@@ -358,7 +358,7 @@ namespace Daldaren.Entity
                     displayStartSupportProperties = false;
                 }
             }
-            if (parentWall.Entities.Any(entity => entity is OpeningAssembly openingAssembly && openingAssembly.Properties.ExtendHeaderRightEndMethod == Shared.DisplayProperties.ExtendHeaderEnum.Support) ||
+            if (parentWall.Entities.Any(entity => entity is OpeningAssembly openingAssembly && openingAssembly.Properties.ExtendHeaderRightEndMethod == Shared.DisplayProperties.ExtendHeaderEnum.ExtendToWallOuter) ||
                 parentWall.Entities.Any(entity => entity is PortalWoodComponent component && component.EndComponent))
             {
                 if (parentWall.StartsAtRightEnd)
@@ -675,7 +675,7 @@ namespace Daldaren.Entity
                         // part left below the plate is what this method returns.
                         for (int j = i; j <= lastMemberIndex; j++)
                         {
-                            Region2D pReg = regionsToUse.GetItem(j).Trim(topOfMember, Region2D.TrimType.Pningning);
+                            Region2D pReg = regionsToUse.GetItem(j).Trim(topOfMember, Region2D.TrimType.Top);
                             pningOutputRegion.Add(pReg);
                         }
                     }
@@ -827,7 +827,7 @@ namespace Daldaren.Entity
                     // The base properties replace TopPlateProps before the header properties are
                     // applied, so this assignment does not overwrite them.
                     this.parentWall.Properties.TopPlateProps = value.GetBaseProperties() as TopPlateProperties;
-                    SetHeaderDisplayProperties(props.DispPlateHeaderProps, EntityChangeType.HeaderProperties|EntityChangeType.InnerAssemblyUpdate, out bool affectsPreview);
+                    SetHeaderDisplayProperties(props.DispPlateHeaderProps, EntityChangeType.Properties|EntityChangeType.ChildModified, out bool affectsPreview);
                 }
             }
         }

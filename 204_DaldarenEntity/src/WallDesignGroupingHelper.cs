@@ -149,7 +149,7 @@ namespace Daldaren.Entity
                 // The cast yields null if Members is not a List, and First throws on an empty
                 // group.
                 if (groupMembers.Contains(member) ||
-                    (grouping.GroupingType == DesignGroupingType.Junctions &&
+                    (grouping.GroupingType == DesignGroupingType.Junction &&
                     ((groupMembers.First() as IWoodWallMember).ParentComponent == (member as IWoodWallMember).ParentComponent)))
                 {
                     if (groupingsContainingMember == null)
@@ -158,7 +158,7 @@ namespace Daldaren.Entity
                     }
                     groupingsContainingMember.Add(grouping);
 
-                    if (grouping.GroupingType != DesignGroupingType.Junctions)
+                    if (grouping.GroupingType != DesignGroupingType.Junction)
                     {
                         break;
                     }
@@ -193,7 +193,7 @@ namespace Daldaren.Entity
                                   ? ProblemStatus.WallDesignEstimateNotRun : wallMemberProblem.Status;
 
             wallMemberProblem.SetStatus(newStatus);
-            ((IEntity)exposesMemberProblemWall).Parent.EntityChanged((IEntity)exposesMemberProblemWall, EntityChangeType.Solution);
+            ((IEntity)exposesMemberProblemWall).Parent.EntityChanged((IEntity)exposesMemberProblemWall, EntityChangeType.Calculate);
         }
 
         public static void AddDesignGroups(List<LormeNix.ModeledWall.IModeledWallMember> members)
@@ -217,7 +217,7 @@ namespace Daldaren.Entity
             {
                 List<LormeNix.ModeledWall.IModeledWallMember> groupMembers = grouping.Members as List<LormeNix.ModeledWall.IModeledWallMember>;
                 if (groupMembers.Contains(member) ||
-                    (grouping.GroupingType == DesignGroupingType.Junctions &&
+                    (grouping.GroupingType == DesignGroupingType.Junction &&
                     ((groupMembers.First() as IWoodWallMember).ParentComponent == (member as IWoodWallMember).ParentComponent)))
                 {
                     if (groupingsContainingMember == null)
@@ -226,7 +226,7 @@ namespace Daldaren.Entity
                     }
                     groupingsContainingMember.Add(grouping);
 
-                    if (grouping.GroupingType != DesignGroupingType.Junctions)
+                    if (grouping.GroupingType != DesignGroupingType.Junction)
                     {
                         break;
                     }
@@ -331,7 +331,7 @@ namespace Daldaren.Entity
                 // reuse a designed member.
                 List<LormeNix.ModeledWall.IModeledWallMember> membersAlreadyGrouped = memberProblemWall.GetMembersFromDesignGroupings();
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Lintels,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Header,
                                                             LintelGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                             memberContactAreas,
@@ -340,7 +340,7 @@ namespace Daldaren.Entity
 
                 retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.CriticalStuds,
                                                             CriticalStudsGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.EndStud,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.EndStuds,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
@@ -348,35 +348,35 @@ namespace Daldaren.Entity
                 List<LormeNix.ModeledWall.IMemberContactArea> nailingContactAreas = GetNailingStudContactAreas(memberContactAreas);
                 retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.CriticalStuds,
                                                             CriticalStudsGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.EndStud,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.EndStuds,
                                                             nailingContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.BeamPocketStuds,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.BeamPocket,
                                                             BeamPocketStudsGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.BeamPocket,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.OpeningStuds,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.OpeningShoulder,
                                                             OpeningStudsGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.TopPlates,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.TopPlate,
                                                             TopPlateGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlate,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlates,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.BottomPlates,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.BottomPlate,
                                                             BottomPlateGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlate,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlates,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
@@ -385,7 +385,7 @@ namespace Daldaren.Entity
                 // because each call excludes members claimed by earlier ones.
                 retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.CriticalStuds,
                                                             CommonStudsGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStud,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStuds,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
@@ -397,14 +397,14 @@ namespace Daldaren.Entity
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.LintelTrimmers,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Trimmer,
                                                             LintelTrimmersGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.SillTrimmers,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Sill,
                                                             SillTrimmersGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                             memberContactAreas,
@@ -418,7 +418,7 @@ namespace Daldaren.Entity
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Junctions,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Junction,
                                                             JunctionsGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.Cap,
                                                             memberContactAreas,
@@ -427,33 +427,33 @@ namespace Daldaren.Entity
 
                 retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.CriticalStuds,
                                                             EndStudsGroupMemberTypes,
-                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreak,
+                                                            LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreaks,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Lintels,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Header,
                                                             LintelGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.Post,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.OpeningStuds,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.OpeningShoulder,
                                                             OpeningStudsGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.Post,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.LintelTrimmers,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Trimmer,
                                                             LintelTrimmersGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.Post,
                                                             memberContactAreas,
                                                             memberProblemWall,
                                                             membersAlreadyGrouped));
 
-                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.SillTrimmers,
+                retList.AddRange(PopulateNonDesignWallGroup(DesignGroupingType.Sill,
                                                             SillTrimmersGroupMemberTypes,
                                                             LormeNix.Integration.FramingModel.WoodWallComponentType.Post,
                                                             memberContactAreas,
@@ -800,7 +800,7 @@ namespace Daldaren.Entity
                 {
                     if (designMembersProperties.DesignWallLintels)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.Lintels,
+                        PopulateWallDesignGroup(DesignGroupingType.Header,
                                                 LintelGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                 memberContactAreas,
@@ -814,14 +814,14 @@ namespace Daldaren.Entity
                         List<LormeNix.ModeledWall.IMemberContactArea> filteredContactAreaList = FilterContactAreas(memberContactAreas, true);
                         PopulateWallDesignGroup(DesignGroupingType.CriticalStuds,
                                                 CriticalStudsGroupMemberTypes,
-                                                LormeNix.Integration.FramingModel.WoodWallComponentType.EndStud,
+                                                LormeNix.Integration.FramingModel.WoodWallComponentType.EndStuds,
                                                 filteredContactAreaList,
                                                 memberProblemWall);
                     }
 
                     if (designMembersProperties.DesignWallBeamPocketStuds)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.BeamPocketStuds,
+                        PopulateWallDesignGroup(DesignGroupingType.BeamPocket,
                                                 BeamPocketStudsGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.BeamPocket,
                                                 memberContactAreas,
@@ -830,7 +830,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallOpeningStuds)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.OpeningStuds,
+                        PopulateWallDesignGroup(DesignGroupingType.OpeningShoulder,
                                                 OpeningStudsGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                 memberContactAreas,
@@ -839,18 +839,18 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallTopPlates)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.TopPlates,
+                        PopulateWallDesignGroup(DesignGroupingType.TopPlate,
                                                 TopPlateGroupMemberTypes,
-                                                LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlate,
+                                                LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlates,
                                                 memberContactAreas,
                                                 memberProblemWall);
                     }
 
                     if (designMembersProperties.DesignWallBottomPlates)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.BottomPlates,
+                        PopulateWallDesignGroup(DesignGroupingType.BottomPlate,
                                                 BottomPlateGroupMemberTypes,
-                                                LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlate,
+                                                LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlates,
                                                 memberContactAreas,
                                                 memberProblemWall);
                     }
@@ -859,7 +859,7 @@ namespace Daldaren.Entity
                     {
                         PopulateWallDesignGroup(DesignGroupingType.CriticalStuds,
                                                 CommonStudsGroupMemberTypes,
-                                                LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStud,
+                                                LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStuds,
                                                 memberContactAreas,
                                                 memberProblemWall);
 
@@ -872,7 +872,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallLintelTrimmers)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.LintelTrimmers,
+                        PopulateWallDesignGroup(DesignGroupingType.Trimmer,
                                                 LintelTrimmersGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                 memberContactAreas,
@@ -881,7 +881,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallSillTrimmers)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.SillTrimmers,
+                        PopulateWallDesignGroup(DesignGroupingType.Sill,
                                                 SillTrimmersGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
                                                 memberContactAreas,
@@ -899,7 +899,7 @@ namespace Daldaren.Entity
 
                     if (designMembersProperties.DesignWallJunctions)
                     {
-                        PopulateWallDesignGroup(DesignGroupingType.Junctions,
+                        PopulateWallDesignGroup(DesignGroupingType.Junction,
                                                 JunctionsGroupMemberTypes,
                                                 LormeNix.Integration.FramingModel.WoodWallComponentType.Cap,
                                                 memberContactAreas,
@@ -910,7 +910,7 @@ namespace Daldaren.Entity
                     {
                         PopulateWallDesignGroup(DesignGroupingType.CriticalStuds,
                                                 EndStudsGroupMemberTypes,
-                                                LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreak,
+                                                LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreaks,
                                                 memberContactAreas,
                                                 memberProblemWall);
                     }
@@ -926,7 +926,7 @@ namespace Daldaren.Entity
                 // The cast yields null if the returned sequence is not a List.
                 memberProblemWall.NonDesignGroupings = CalculateGroupsNotRequiringDesign(woodWall) as List<IWallDesignGroupingWithSolution>;
                 
-                woodWall.Parent.EntityChanged(woodWall, EntityChangeType.Solution);
+                woodWall.Parent.EntityChanged(woodWall, EntityChangeType.Calculate);
             }
         }
 
@@ -1158,7 +1158,7 @@ namespace Daldaren.Entity
         {
             switch (groupType)
             {
-                case DesignGroupingType.OpeningStuds:
+                case DesignGroupingType.OpeningShoulder:
                     if(OpeningStudsGroupMemberTypes.Contains(LormeNix.EntityTypes.EntityTypeMember.BlockingMemberStud) && 
                        !members.Any(e => e.EntityMemberType == LormeNix.EntityTypes.EntityTypeMember.BlockingMemberStud))
                     {
@@ -1169,7 +1169,7 @@ namespace Daldaren.Entity
                         List<LormeNix.Integration.FramingModel.WoodWallComponentType> fallbackComponentTypes =
                             new List<LormeNix.Integration.FramingModel.WoodWallComponentType>();
                         fallbackComponentTypes.Add(LormeNix.Integration.FramingModel.WoodWallComponentType.Cap);
-                        fallbackComponentTypes.Add(LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreak);
+                        fallbackComponentTypes.Add(LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreaks);
 
                         UpdateGroupsWithFallbackMemberType(members, memberAndFallbackTypes, fallbackComponentTypes, memberContactAreas, membersToExclude);
                     }
@@ -1187,14 +1187,14 @@ namespace Daldaren.Entity
                 return new List<LormeNix.Integration.FramingModel.WoodWallComponentType>()
                 {
                     LormeNix.Integration.FramingModel.WoodWallComponentType.OpeningAssembly,
-                    LormeNix.Integration.FramingModel.WoodWallComponentType.EndStud,
+                    LormeNix.Integration.FramingModel.WoodWallComponentType.EndStuds,
                     LormeNix.Integration.FramingModel.WoodWallComponentType.BeamPocket,
-                    LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlate,
-                    LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlate,
-                    LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStud,
+                    LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlates,
+                    LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlates,
+                    LormeNix.Integration.FramingModel.WoodWallComponentType.CommonStuds,
                     LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreakStud,
                     LormeNix.Integration.FramingModel.WoodWallComponentType.Cap,
-                    LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreak,
+                    LormeNix.Integration.FramingModel.WoodWallComponentType.PitchBreaks,
                     LormeNix.Integration.FramingModel.WoodWallComponentType.Post
                 };
             }
@@ -1471,8 +1471,8 @@ namespace Daldaren.Entity
         {
             switch (parentComponentType)
             {
-                case LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlate:
-                case LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlate:
+                case LormeNix.Integration.FramingModel.WoodWallComponentType.TopPlates:
+                case LormeNix.Integration.FramingModel.WoodWallComponentType.BottomPlates:
                     return MembersParallel(memberContactArea);
 
                 case LormeNix.Integration.FramingModel.WoodWallComponentType.Cap:

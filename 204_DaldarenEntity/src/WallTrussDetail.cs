@@ -80,12 +80,12 @@ namespace Daldaren.Entity
 												WebbingDetailProperties.New_WebPatternType(
 													WebbingDetailProperties.New(),
 													WoodWebPatternEnum.XX_Pattern),
-											WebStartLocationEnum.TrussChord),
-										WebStartLocationEnum.TrussChord),
+											WebStartLocationEnum.CommonChord),
+										WebStartLocationEnum.CommonChord),
 									WebbingDirectionEnum.Vertical),
-								UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, Daldaren.Shared.Units.LengthUnits.Imperial)),
-							IncludeStrongbackEnum.NotUsed),
-						IncludeStrongbackEnum.NotUsed),
+								UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, Daldaren.Shared.Units.LengthUnits.Inches)),
+							IncludeStrongbackEnum.None),
+						IncludeStrongbackEnum.None),
 						0);
 			}
 		}
@@ -225,9 +225,9 @@ namespace Daldaren.Entity
 			// parent truss profile and a parent truss.
 			if (setProperties)
 			{
-				ParentTrussProfile.EntityChanged(ParentTrussProfile, EntityChangeType.WallTrussDetailProperties);
+				ParentTrussProfile.EntityChanged(ParentTrussProfile, EntityChangeType.Properties);
 				ParentTrussProfile.DesignDataCache.AddUpdateNotification(ParentTrussProfile, ModeledTrussChangeType.Materials);
-				TrussDesignEngineUtility.NotifyModelsOfTrussChanges(jobPortal, ParentTruss.ModeledTrussFrame(), EntityChangeType.WallTrussDetailProperties);
+				TrussDesignEngineUtility.NotifyModelsOfTrussChanges(jobPortal, ParentTruss.ModeledTrussFrame(), EntityChangeType.Properties);
 			}
 
 			return setProperties;
@@ -307,7 +307,7 @@ namespace Daldaren.Entity
 			FPointArray pts = new FPointArray();
 			// The marker is a diamond with a radius of 1.5 English fractional units. A radius
 			// below tolerance draws nothing.
-			float rad = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, Shared.Units.LengthUnits.EnglishFractional);
+			float rad = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, Shared.Units.LengthUnits.IF);
 
 			if (rad < Shared.Units.ToleranceDistance)
 			{

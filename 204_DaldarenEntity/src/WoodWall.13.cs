@@ -206,7 +206,7 @@ namespace Daldaren.Entity
 			}
 			// Fail is returned when wall design is unavailable and also when no grouping still
 			// needing design contains the component's members.
-			return LormeNix.Defaults.DesignStatus.Fail;
+			return LormeNix.Defaults.DesignStatus.Failed;
 		}
 
 		/// <summary>
@@ -322,10 +322,10 @@ namespace Daldaren.Entity
 				{
 					polygon2D.Add(new Point2D(UnitsFactory.DefaultInstance.DistanceToSuite(point2.X), UnitsFactory.DefaultInstance.DistanceToSuite(point2.Y + lift2)));
 				}
-				Location location = Location.LocationLeft;
+				Location location = Location.Left;
 				switch (item.View)
 				{
-				case ServiceInterfaces.WallNotching.NotchData.NotchView.Elevation:
+				case ServiceInterfaces.WallNotching.NotchData.NotchView.WallFront:
 				{
 					FPoint fPoint4 = polygonN.Centre();
 					FPoint fPoint5 = lineEq.Project(fPoint4);
@@ -336,11 +336,11 @@ namespace Daldaren.Entity
 					}
 					if (lineEq.IsVertical())
 					{
-						location = ((!(fPoint5.X < p.X)) ? Location.LocationRight : Location.LocationLeft);
+						location = ((!(fPoint5.X < p.X)) ? Location.Right : Location.Left);
 					}
 					else
 					{
-						location = ((!(fPoint5.Y < p.Y)) ? Location.LocationBottom : Location.LocationTop);
+						location = ((!(fPoint5.Y < p.Y)) ? Location.Bottom : Location.Top);
 					}
 					break;
 				}
@@ -348,7 +348,7 @@ namespace Daldaren.Entity
 				case ServiceInterfaces.WallNotching.NotchData.NotchView.Plan:
 					// Plan and wall-end notches take their face from the sign of FSign, and the
 					// sign is flipped when the member is mirrored from the right end.
-					location = ((!((!isRight) ? (item.FSign > 0f) : (0f - item.FSign > 0f))) ? Location.LocationBack : Location.LocationFront);
+					location = ((!((!isRight) ? (item.FSign > 0f) : (0f - item.FSign > 0f))) ? Location.Back : Location.Front);
 					break;
 				}
 				IRegularNotch regularNotch = new RegularNotch(num, UnitsFactory.DefaultInstance.DistanceToSuite(num3), UnitsFactory.DefaultInstance.DistanceToSuite(num4 - num3), UnitsFactory.DefaultInstance.DistanceToSuite(item.Depth), location, polygon2D, num2, NotchType.Irregular);
@@ -527,7 +527,7 @@ namespace Daldaren.Entity
 			}
 			// The contact needed from a truss against a header side is 85 mm vertically and the
 			// truss material width times ply horizontally.
-			float num = UnitsFactory.DefaultInstance.DistanceToInternal(85f, Units.LengthUnits.Millimeters);
+			float num = UnitsFactory.DefaultInstance.DistanceToInternal(85f, Units.LengthUnits.MM);
 			float internalDistance = roofTruss.MaterialWidthForLabelling * roofTruss.Ply;
 			foreach (OpeningAssembly allEntitiesOfType in EntityEnumerableUtilities.GetAllEntitiesOfType(this, typeof(OpeningAssembly), false))
 			{
@@ -566,7 +566,7 @@ namespace Daldaren.Entity
 			{
 				return false;
 			}
-			float num = UnitsFactory.DefaultInstance.DistanceToInternal(90f, Units.LengthUnits.Millimeters);
+			float num = UnitsFactory.DefaultInstance.DistanceToInternal(90f, Units.LengthUnits.MM);
 			float num2 = ((supporter.StructureType == StructuralType.RoofTruss) ? ((supporter as IRoofTruss).RoofTrussShape as IBasicTruss).MaterialDepthForLabelling : 0f);
 			foreach (OpeningAssembly item in EntityEnumerableUtilities.Filter(Entities, false, typeof(OpeningAssembly)))
 			{

@@ -338,7 +338,7 @@ namespace Daldaren.Entity
                     {
                         RemoveMessage(msg);
                     }
-                    ContainingLevel.EntityChanged(this, EntityChangeType.MemberProblemUpdated);
+                    ContainingLevel.EntityChanged(this, EntityChangeType.Calculate);
                     portal.AllManagers.ManagerEngineeringProcess?.UpdateEntityErrorsAndWarnings(portal, this);
                 }
             }
@@ -391,7 +391,7 @@ namespace Daldaren.Entity
                     IPanelObstruction obstruction = e as IPanelObstruction;
                     if ((obstruction != null) && (this.Parent != null))
                     {
-                        this.Parent.EntityChanged(this, EntityChangeType.HolesNotchesAdded);
+                        this.Parent.EntityChanged(this, EntityChangeType.Geometry);
                     }
                 }
                 return result;
@@ -413,7 +413,7 @@ namespace Daldaren.Entity
                     this.ElevationDrawingCacheNeedsUpdated = true;
                     if (e is IPanelObstruction)
                     {
-                        this.Parent.EntityChanged(this, EntityChangeType.HolesNotchesAdded);
+                        this.Parent.EntityChanged(this, EntityChangeType.Geometry);
                     }
                 }
                 return result;
@@ -682,9 +682,9 @@ namespace Daldaren.Entity
                     string member = this.GetTypeName(item);
                     string material = item.material;
                     string orientation = item.orientation.ToString();
-                    string length = UnitsFactory.DefaultInstance.InternalToDisplayString(item.length, Units.Type.xSize, true);
-                    string width = UnitsFactory.DefaultInstance.InternalToDisplayString(item.width, Units.Type.xSize, true);
-                    string depth = UnitsFactory.DefaultInstance.InternalToDisplayString(item.depth, Units.Type.xSize, true);
+                    string length = UnitsFactory.DefaultInstance.InternalToDisplayString(item.length, Units.Type.Distance, true);
+                    string width = UnitsFactory.DefaultInstance.InternalToDisplayString(item.width, Units.Type.Distance, true);
+                    string depth = UnitsFactory.DefaultInstance.InternalToDisplayString(item.depth, Units.Type.Distance, true);
                     string startAngleCuts = item.startAngleCuts;
                     string endAngleCuts = item.endAngleCuts;
                     string startBevelCuts = item.startBevelCuts;

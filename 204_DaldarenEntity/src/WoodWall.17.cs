@@ -138,13 +138,13 @@ namespace Daldaren.Entity
             else if (holdback > Units.ToleranceDistance)
             {
                 holdbackLabel = Strings.Text(Strings.ID.holdback_inside_label_text);
-                holdbackLabel += UnitsFactory.DefaultInstance.InternalToDisplayString(holdback, Units.Type.Length, true);
+                holdbackLabel += UnitsFactory.DefaultInstance.InternalToDisplayString(holdback, Units.Type.Distance, true);
             }
             else if (holdback < -Units.ToleranceDistance)
             {
                 holdbackLabel = Strings.Text(Strings.ID.holdback_outside_label_text);
                 // The value is negated so the outside label shows a positive distance.
-                holdbackLabel += UnitsFactory.DefaultInstance.InternalToDisplayString(-holdback, Units.Type.Length, true);
+                holdbackLabel += UnitsFactory.DefaultInstance.InternalToDisplayString(-holdback, Units.Type.Distance, true);
             }
             else
             {
@@ -152,8 +152,8 @@ namespace Daldaren.Entity
             }
 
             var label = new TextString(maskDim, font.Size, new PointF(location, y), holdbackLabel);
-            label.UnitsType = TextString.OutputUnits.Dynamic;
-            label.DrawOrderHint = Primitive.DrawingOrderHint.ElevationLabels;
+            label.UnitsType = TextString.OutputUnits.system;
+            label.DrawOrderHint = Primitive.DrawingOrderHint.Label;
             label.FontFamily = font.Name;
             label.ColorMask = maskDimLines;
             label.AutoOrient = true;
@@ -162,12 +162,12 @@ namespace Daldaren.Entity
                 // The left label is right-aligned and shifted by its full width so its right edge
                 // ends at the location. Both labels are centred vertically on y.
                 label.AdjustLocation(new FPoint(-label.TextSize.Width, -0.5f * label.TextSize.Height));
-                label.HorizontalAlignment = TJS.RightAlign;
+                label.HorizontalAlignment = TJS.Right;
             }
             else
             {
                 label.AdjustLocation(new FPoint(0, -0.5f * label.TextSize.Height));
-                label.HorizontalAlignment = TJS.LeftAlign;
+                label.HorizontalAlignment = TJS.Left;
             }
             gp.Primitives.Add(label);
         }
@@ -459,11 +459,11 @@ namespace Daldaren.Entity
                 // assign text as distance from wall starting point (just like we did before)
                 var dimensionFromOrigin = Math.Abs(seg[0].X - dimOrigin.X);
                 var isImperial = UnitsFactory.DefaultInstance.IsCurrentDisplayInImperial;
-                var dimStr = UnitsFactory.DefaultInstance.InternalToDisplayString(dimensionFromOrigin, Units.Type.Length, isImperial);
+                var dimStr = UnitsFactory.DefaultInstance.InternalToDisplayString(dimensionFromOrigin, Units.Type.Distance, isImperial);
 
                 if (AutoDimensionProps.AutodimStudThicknessBP && dimel.DimensionedMemberWidth > Units.ToleranceDistance)
                 {
-                    var studSize = UnitsFactory.DefaultInstance.InternalToDisplayString(dimel.DimensionedMemberWidth, Units.Type.Length, isImperial);
+                    var studSize = UnitsFactory.DefaultInstance.InternalToDisplayString(dimel.DimensionedMemberWidth, Units.Type.Distance, isImperial);
                     dimStr = string.Format("{0} ({1})", dimStr, studSize);
                 }
 
@@ -474,9 +474,9 @@ namespace Daldaren.Entity
                                                     dimStr,
                                                     270,
                                                     FontStyle.Regular,
-                                                    TJS.LeftAlign);
-                markerText.UnitsType = TextString.OutputUnits.Dynamic;
-                markerText.DrawOrderHint = Primitive.DrawingOrderHint.ElevationLabels;
+                                                    TJS.Left);
+                markerText.UnitsType = TextString.OutputUnits.system;
+                markerText.DrawOrderHint = Primitive.DrawingOrderHint.Label;
                 markerText.FontFamily = font.Name;
                 markerText.ColorMask = textColour;
                 // Shift by half the text height to move the rotated text clear of the marker.

@@ -343,11 +343,11 @@ namespace Daldaren.Entity {
 
                 // An opening with no header extension on either end is accepted. If either end is
                 // extended, both ends must use GableEnd.
-                if (currOpening.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.None
-                    || currOpening.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.None)
+                if (currOpening.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.DoNotExtend
+                    || currOpening.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.DoNotExtend)
                 {
-                    if (currOpening.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.GableEnd
-                        || currOpening.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.GableEnd)
+                    if (currOpening.Properties.ExtendHeaderRightEndMethod != ExtendHeaderEnum.ExtendToWallOuter
+                        || currOpening.Properties.ExtendHeaderLeftEndMethod != ExtendHeaderEnum.ExtendToWallOuter)
                         return false;
                 }
             }
@@ -403,7 +403,7 @@ namespace Daldaren.Entity {
 
         public override bool InitElevationLabel(ILabel templateLabel)
         {
-            return InitElevationLabel(templateLabel, SubViewType.Standard);
+            return InitElevationLabel(templateLabel, SubViewType.None);
         }
 
 
@@ -940,7 +940,7 @@ namespace Daldaren.Entity {
 
             // Change notification goes to the parent only when the junction is in a job.
             if (j.ContainedInJob)
-                j.Parent.EntityChanged(j, EntityChangeType.PropertiesChanged);
+                j.Parent.EntityChanged(j, EntityChangeType.Properties);
 
             j.WidthAdjustDuringFabrication(true);
 

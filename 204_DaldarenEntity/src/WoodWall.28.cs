@@ -318,11 +318,11 @@ namespace Daldaren.Entity
 					case CommonStudProperties.StudLayoutDirection.AwayFromFirstStud:
 						if (this.StartsAtRightEnd)
 						{
-							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingToRight : WoodWallLabel.ArrowDirection.PointingToLeft;
+							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingRight : WoodWallLabel.ArrowDirection.PointingLeft;
 						}
 						else
 						{
-							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingToLeft : WoodWallLabel.ArrowDirection.PointingToRight;
+							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingLeft : WoodWallLabel.ArrowDirection.PointingRight;
 						}
 					case CommonStudProperties.StudLayoutDirection.Centers:
 					case CommonStudProperties.StudLayoutDirection.EvenStudCount:
@@ -330,11 +330,11 @@ namespace Daldaren.Entity
 					case CommonStudProperties.StudLayoutDirection.TowardsFirstStud:
 						if (this.StartsAtRightEnd)
 						{
-							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingToLeft : WoodWallLabel.ArrowDirection.PointingToRight;
+							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingLeft : WoodWallLabel.ArrowDirection.PointingRight;
 						}
 						else
 						{
-							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingToRight : WoodWallLabel.ArrowDirection.PointingToLeft;
+							return gradientVertical ? WoodWallLabel.ArrowDirection.PointingRight : WoodWallLabel.ArrowDirection.PointingLeft;
 						}
 					case CommonStudProperties.StudLayoutDirection.BothEnds:
 					default:
@@ -638,8 +638,8 @@ namespace Daldaren.Entity
 				for (int r = 0; r < WallRegions.Count; r++)
 				{
 					Daldaren.Woodwall.Utilities.Region2D wallReg = new Daldaren.Woodwall.Utilities.Region2D(WallRegions.GetItem(r));
-					wallReg.Extend(-otp, true, Daldaren.Woodwall.Utilities.Region2D.TrimType.TOP);
-					wallReg.Extend(-bop, true, Daldaren.Woodwall.Utilities.Region2D.TrimType.BTM);
+					wallReg.Extend(-otp, true, Daldaren.Woodwall.Utilities.Region2D.TrimType.Top);
+					wallReg.Extend(-bop, true, Daldaren.Woodwall.Utilities.Region2D.TrimType.Bottom);
 					retRegs.Add(wallReg);
 				}
 			}

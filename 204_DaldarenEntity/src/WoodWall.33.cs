@@ -190,7 +190,7 @@ namespace Daldaren.Entity
             if (FileSerializedVersion < 13)
             {
                 if (Properties.CommonStudProps.Alignment != CommonStudProperties.StudAlignment.StartAtLeftRightEnd)
-                    Properties.CommonStudProps = CommonStudProperties.New(Properties.CommonStudProps, CommonStudProperties.Property.StudAlignment, CommonStudProperties.StudAlignment.StartAtLeftRightEnd);
+                    Properties.CommonStudProps = CommonStudProperties.New(Properties.CommonStudProps, CommonStudProperties.Property.Alignment, CommonStudProperties.StudAlignment.StartAtLeftRightEnd);
             }
 
             if (FileSerializedVersion < 14)
@@ -383,7 +383,7 @@ namespace Daldaren.Entity
                         verticalSheetSeams.Add(new SheetSeam.SheetSeam(ls,
                                                                        ObjectJustification.
                                                                            LateralPosition.
-                                                                           DoNotModify_LeaveWhereIsAndDoNotAdjust, false, true));
+                                                                           NoChange, false, true));
                     }
                     verticalSeams = null;
                 }
@@ -505,7 +505,7 @@ namespace Daldaren.Entity
                 // because converting headers below changes the members.
                 if (!delete && !changed && !refabricateWall)
                 {
-                    Parent.EntityChanged(this, EntityChangeType.MemberStateChanged);
+                    Parent.EntityChanged(this, EntityChangeType.EntityMemberChange);
                 }
                 foreach (WoodWallMember member in EntityEnumerableUtilities.GetAllEntitiesOfType(Entities, typeof(IWoodWallMember), true))
                 {

@@ -186,7 +186,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                Type dimensionLabelSettingsType = DimensionUtilities.GetDimensionLabelSettingsType(DimensionFormat.Height, ViewType.Elev, LabelSettingCategory.TopPlateBlockingBlockDim);
+                Type dimensionLabelSettingsType = DimensionUtilities.GetDimensionLabelSettingsType(DimensionFormat.Height, ViewType.Elevation, LabelSettingCategory.TopPlateBlockingBlockDim);
                 ILabelSettings labelSettings = ContainingJob.CreatePropertiesFromType(dimensionLabelSettingsType) as ILabelSettings;
                 // The offsets scale with the label font size, so the dimension line clears its own
                 // text. The right side uses the larger factor.
@@ -198,7 +198,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                Type dimensionLabelSettingsType = DimensionUtilities.GetDimensionLabelSettingsType(DimensionFormat.Height, ViewType.Elev, LabelSettingCategory.TopPlateBlockingBlockDim);
+                Type dimensionLabelSettingsType = DimensionUtilities.GetDimensionLabelSettingsType(DimensionFormat.Height, ViewType.Elevation, LabelSettingCategory.TopPlateBlockingBlockDim);
                 ILabelSettings labelSettings = ContainingJob.CreatePropertiesFromType(dimensionLabelSettingsType) as ILabelSettings;
                 return labelSettings.Font.Size * 1.05f;
             }
@@ -329,7 +329,7 @@ namespace Daldaren.Entity
                     if (num11 < Units.ToleranceDistance && !list[i - 1].IsOpening)
                     {
                         bool isImperial = UnitsFactory.DefaultInstance.IsCurrentDisplayInImperial;
-                        string arg = UnitsFactory.DefaultInstance.InternalToDisplayString(num5, Units.Type.WB, isImperial);
+                        string arg = UnitsFactory.DefaultInstance.InternalToDisplayString(num5, Units.Type.Distance, isImperial);
                         string text = string.Format("{0}B", arg);
                         result.Add(new AutoDimensionSegment(startPoint, endPoint, AutoDimensionOrientation.Horizontal, num4, isPartial: false, format, autoCenter: true, isHighlighted: true, new FPoint(0f, 0f), text, DimensionPurpose.OverallLengthBrickGap));
                     }

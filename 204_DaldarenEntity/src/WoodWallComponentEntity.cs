@@ -163,7 +163,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
             if(userModifedDesignableEntities == null)
             {
                 userModifedDesignableEntities = new List<DesignableMarkedEntity>();
-                EntityChanged(this, EntityChangeType.Refresh);
+                EntityChanged(this, EntityChangeType.UPDATE);
             }
             return userModifedDesignableEntities;
         }
@@ -176,7 +176,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
             if (nonStructuralMarkedEntities == null)
             {
                 nonStructuralMarkedEntities = new List<DesignableMarkedEntity>();
-                EntityChanged(this, EntityChangeType.Refresh);
+                EntityChanged(this, EntityChangeType.UPDATE);
             }
 
             return nonStructuralMarkedEntities;
@@ -241,7 +241,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
             if (connectionObjects == null)
             {
                 connectionObjects = new SurfaceLessConnectionObjectList();
-                EntityChanged(this, EntityChangeType.Refresh);
+                EntityChanged(this, EntityChangeType.UPDATE);
             }
 
             return connectionObjects;
@@ -876,7 +876,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
             if (entities == null)
             {
                 entities = new EntityCollection();
-                EntityChanged(this, EntityChangeType.Refresh);
+                EntityChanged(this, EntityChangeType.UPDATE);
             }
 
             return entities;
@@ -1122,7 +1122,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
         foreach (IFosteredWoodWallMember fosteredMember in EntityEnumerableUtilities.GetAllEntitiesOfType(Entities, typeof(IFosteredWoodWallMember), false))
         {
             fosteredMember.SetFosterParentAsOriginalParentComponent();
-            EntityChanged((IEntity)fosteredMember, EntityChangeType.Refresh);
+            EntityChanged((IEntity)fosteredMember, EntityChangeType.UPDATE);
         }
     }
 
@@ -1177,7 +1177,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
         LineEq brRefLn = new LineEq(memberPoly[3], memberPoly[0]);
         LineSeg roughLine = new LineSeg(memberPoly[2], memberPoly[3]);
         LineEq centerLine = new LineEq(roughLine);
-        CommonWallProperties.WallReferenceLine refPos = ((centerLine.Evaluate(memberPoly[1]) < 0f) ? CommonWallProperties.WallReferenceLine.BottomTopLeft : CommonWallProperties.WallReferenceLine.BottomTopRight);
+        CommonWallProperties.WallReferenceLine refPos = ((centerLine.Evaluate(memberPoly[1]) < 0f) ? CommonWallProperties.WallReferenceLine.BottomTopLeft : CommonWallProperties.WallReferenceLine.Right);
 
         Plane3DArray equalPlanes;
         Plane3DArray notEqualPlanes;
@@ -1379,7 +1379,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
                 gp.DrawOrderHint = SetDrawOrderHintForElevationView(gp);
             }
         }
-        else if (viewType == ViewType.BottomPlate)
+        else if (viewType == ViewType.BottomPlateView)
         {
             return buffer;
         }
@@ -1607,7 +1607,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
                     else if (idraw is WoodWallMember asWoodWallMember)
                     {
                         Mask memberColorMask;
-                        if ((asWoodWallMember.Properties.MaterialPicker.SelectedInventoryMaterial ).MaterialType == MaterialType.MetalMembers)
+                        if ((asWoodWallMember.Properties.MaterialPicker.SelectedInventoryMaterial ).MaterialType == MaterialType.SteelMaterial)
                         {
                             AddMemberPrimitive(idraw, ref gp, viewType, args, DrawingMaskCache.SteelMemberColor);
                         }

@@ -110,8 +110,8 @@ namespace Daldaren.Entity
 
                     // The custom method also needs a nonzero extension; a custom method with zero
                     // extension adds no support on that side.
-                    leftExtendedByExtOption &= (open.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.Custom && open.Properties.HeaderStartExtension != 0.0f);
-                    rightExtendedByExtOption &= (open.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.Custom && open.Properties.HeaderEndExtension != 0.0f);
+                    leftExtendedByExtOption &= (open.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExactLength && open.Properties.HeaderStartExtension != 0.0f);
+                    rightExtendedByExtOption &= (open.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExactLength && open.Properties.HeaderEndExtension != 0.0f);
 
                     // create header supports
                     open.FabricateHeaderSupports(leftExtendedByExtOption, rightExtendedByExtOption);
@@ -222,7 +222,7 @@ namespace Daldaren.Entity
                 });
 
                 IEnumerable<PortalWoodComponent> portalHeaders = startEndComponents.OfType<PortalWoodComponent>().Where(portal => {
-                    return portal.Properties.ExtendHeader == PortalExtendHeader.HeaderExtenderToInteriorFrame;
+                    return portal.Properties.ExtendHeader == PortalExtendHeader.UntilFramingOrWall;
                 });
 
                 List<IStartEndComponent> IsStartEndComponentList = new List<IStartEndComponent>();
@@ -239,13 +239,13 @@ namespace Daldaren.Entity
                         }
                         else {
                             if (comp is OpeningAssembly opening) {
-                                if (opening.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ToEndOfPanel) {
+                                if (opening.Properties.ExtendHeaderLeftEndMethod == ExtendHeaderEnum.ExtendToWallOuter) {
                                     IsStartEndComponentList.Add(comp);
                                 }
                             }
                             else if (comp is PortalWoodComponent portal) {
-                                if (portal.Properties.ExtendHeader == PortalExtendHeader.HeaderExtenderToInteriorFrame) {
-                                    if (portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Left || portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Both) {
+                                if (portal.Properties.ExtendHeader == PortalExtendHeader.UntilFramingOrWall) {
+                                    if (portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Left || portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.BothSides) {
                                         IsStartEndComponentList.Add(comp);
                                     }
                                 }
@@ -261,13 +261,13 @@ namespace Daldaren.Entity
                         }
                         else {
                             if (comp is OpeningAssembly opening) {
-                                if (opening.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ToEndOfPanel) {
+                                if (opening.Properties.ExtendHeaderRightEndMethod == ExtendHeaderEnum.ExtendToWallOuter) {
                                     IsEndEndComponentList.Add(comp);
                                 }
                             }
                             else if (comp is PortalWoodComponent portal) {
-                                if (portal.Properties.ExtendHeader == PortalExtendHeader.HeaderExtenderToInteriorFrame) {
-                                    if (portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Right || portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Both) {
+                                if (portal.Properties.ExtendHeader == PortalExtendHeader.UntilFramingOrWall) {
+                                    if (portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.Right || portal.Properties.ExtendHeaderSide == PortalExtendHeaderSide.BothSides) {
                                         IsEndEndComponentList.Add(comp);
                                     }
                                 }

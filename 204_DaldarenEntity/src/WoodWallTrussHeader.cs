@@ -215,7 +215,7 @@ namespace Daldaren.Entity
                         Label.DesignTag = value;
 
                         // Build/update action
-                        Parent.EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelSettingsChanged);
+                        Parent.EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelMessage);
                     }
                 }
             }
@@ -493,7 +493,7 @@ namespace Daldaren.Entity
         {
             get
             {
-                return LormeNix.EntityTypes.EntitySetType.Unknown;
+                return LormeNix.EntityTypes.EntitySetType.None;
             }
         }
 
@@ -1244,7 +1244,7 @@ namespace Daldaren.Entity
             // A change is reported when entities existed before or exist now, so removing the last
             // one still redraws.
             if ((hadEntities | trussElevationEntityContainer.HasNonContainerTypeEntities()) && Parent != null)
-                Parent.EntityChanged(this, EntityChangeType.LabelSettingsChanged);
+                Parent.EntityChanged(this, EntityChangeType.LabelMessage);
         }
 
         private void RemoveElevationEntityContainer()
@@ -1346,7 +1346,7 @@ namespace Daldaren.Entity
                 Label.Mask = EntityTypeMasksCache.LabelSwitchMasks.GetMask(FamilyType.TrussHeader, EntityTypeID, true);
                 Label.ColorMask = EntityTypeMasksCache.LabelColorMasks.GetMask(FamilyType.TrussHeader, EntityTypeID, true);
                 Label.DesignTagMask = EntityTypeMasksCache.DesignTagSwitchMasks.GetMask(FamilyType.TrussHeader, EntityTypeID, true);
-                EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelSettingsChanged);
+                EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelMessage);
             }
         }
 
@@ -1764,7 +1764,7 @@ namespace Daldaren.Entity
 
         public Personality GetMyPersonality
         {
-            get { return Personality.None; }
+            get { return Personality.Null; }
         }
 
         Personality IStructural.GetMyPersonalityWithRefernceToEntity(Daldaren.ServiceInterfaces.IEntity otherEntity)
@@ -2776,8 +2776,8 @@ namespace Daldaren.Entity
                 if (string.Compare(containedProperties.Name, Label.Text, true) != 0)
                 {
                     Label.Text = containedProperties.Name;
-                    Parent.EntityChanged(this, EntityChangeType.NameChanged);
-                    Parent.EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelSettingsChanged);
+                    Parent.EntityChanged(this, EntityChangeType.Properties);
+                    Parent.EntityChanged((Daldaren.ServiceInterfaces.IEntity)Label, EntityChangeType.LabelMessage);
                     // Setting LabelConsolidated also sets the label masks again.
                     LabelConsolidated = true;
                     Label.EditedByUser = false;
@@ -3075,7 +3075,7 @@ namespace Daldaren.Entity
 	    public void UpdateMemberMaterials(EntityTypeMaterialProperties materials)
 	    {
 		    Properties.UpdateMemberMaterials(materials);
-		    Parent.EntityChanged(this, EntityChangeType.MaterialListChanged);
+		    Parent.EntityChanged(this, EntityChangeType.Material);
 	    }
 	    #endregion Header Interface Implementations
 
@@ -3130,7 +3130,7 @@ namespace Daldaren.Entity
                     symmetryLine.ResetSymmetryLineLocation();
             }
 
-            Parent.EntityChanged(this, EntityChangeType.Tools);   // Update the Tools Window in the UI
+            Parent.EntityChanged(this, EntityChangeType.UPDATE);   // Update the Tools Window in the UI
         }
 
         /// <summary>
@@ -3512,7 +3512,7 @@ namespace Daldaren.Entity
 	    /// </summary>
 	    public float DimensionLineOffset
 	    {
-		    get { return UnitsFactory.DefaultInstance.DistanceToInternal(0.65f, Units.LengthUnits.Inch); }
+		    get { return UnitsFactory.DefaultInstance.DistanceToInternal(0.65f, Units.LengthUnits.Inches); }
         }
 
 	    public void GetDimensioningProfilePoints(out LormeNix.Geometry.Point2D[] tcPoints, out LormeNix.Geometry.Point2D[] bcPoints)
@@ -3686,7 +3686,7 @@ namespace Daldaren.Entity
 		    {
 			    IMemberConnection conn = (IMemberConnection)arr[i];
 			    // A primary connection counts only when it does not come from a jack.
-			    if (conn.Role == MemberRole.Primary && conn.ConnectingEntityType != MemberProblemType.JACK)  // only need to check jacks...cant truly design flushframes anyway
+			    if (conn.Role == MemberRole.Supporting && conn.ConnectingEntityType != MemberProblemType.RoofJack)  // only need to check jacks...cant truly design flushframes anyway
 			    {
 				    flag = true;
 				    break;
@@ -3795,7 +3795,7 @@ namespace Daldaren.Entity
 					    // units.
 					    if ((pd as LormeNix.DisplayProperties.LocPropertyDescriptor).PropertyType.FullName == "Daldaren.Shared.DisplayProperties.Distance")
 					    {
-						    detailNode.Children.Add(StructureXmlComparableFactory.Instance.CreateDistanceNode(pd.DisplayName, UnitsFactory.DefaultInstance.DisplayStringToInternal(strValue, Units.Type.Length)));
+						    detailNode.Children.Add(StructureXmlComparableFactory.Instance.CreateDistanceNode(pd.DisplayName, UnitsFactory.DefaultInstance.DisplayStringToInternal(strValue, Units.Type.Distance)));
 					    }
 					    else
 					    {

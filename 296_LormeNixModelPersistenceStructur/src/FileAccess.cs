@@ -123,7 +123,7 @@ namespace LormeNix.ModelPersistence.Structure
 				text = fileStream.Name;
 			}
 			SerializeHelper.PersistType persistTypeForFile = CompatibilityChecker.ReadFileHeaders(inputStream, text, out array);
-			flag &= persistTypeForFile >= SerializeHelper.PersistType.FullHistory - 1;
+			flag &= persistTypeForFile >= SerializeHelper.PersistType.CurrentFormat - 1;
 
 			using (ICompressedInputStream compressedInputStream = CompressedStreamFactory.CreateInputStream(inputStream))
 			{
@@ -219,7 +219,7 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				text2 = string.Format(text2, arg, Strings.Text(Strings.ID.ERR_MSG_MMDL_REASONING_FILE));
 				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 			return BccMmdlData.CreateInstance();
 		}
@@ -268,7 +268,7 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				text2 = string.Format(text2, arg, Strings.Text(Strings.ID.ERR_MSG_DRAWINGS_FILE));
 				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 			return list;
 		}
@@ -483,7 +483,7 @@ namespace LormeNix.ModelPersistence.Structure
 				string text4 = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING);
 				text4 = string.Format(text4, text, Strings.Text(Strings.ID.ERR_MSG_TRUSS_FILE));
 				text4 = text4 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text4, text3, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text4, text3, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 			return trussList;
 		}
@@ -737,7 +737,7 @@ namespace LormeNix.ModelPersistence.Structure
 						foreach (Enum key in objects.Keys)
 						{
 							object obj = objects[key];
-							FileAccess.SaveEntry(compressedOutputStream, key.ToString(), null, obj, SerializeHelper.PersistType.FullHistory, WriteContextMode.Normal);
+							FileAccess.SaveEntry(compressedOutputStream, key.ToString(), null, obj, SerializeHelper.PersistType.CurrentFormat, WriteContextMode.Full);
 						}
 						result = true;
 					}
@@ -846,7 +846,7 @@ namespace LormeNix.ModelPersistence.Structure
 			string text2 = Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING);
 			text2 = string.Format(text2, fileName, categoryName);
 			text2 = text2 + "\n\n" + e.ToString();
-			DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+			DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 		}
 
 		private static void HandleJobSaveException(Exception ex, string fileName, string originalFilename)
@@ -858,7 +858,7 @@ namespace LormeNix.ModelPersistence.Structure
 			FileAccess.handlingUserPromptSaveError = true;
 			string text = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
 			string text2 = string.Format("{0} '{1}'", Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE), fileName);
-			MessageSettings.MessageButtons buttons = MessageSettings.MessageButtons.MB_YES;
+			MessageSettings.MessageButtons buttons = MessageSettings.MessageButtons.Yes;
 			bool reportException = false;
 			string message = string.Empty;
 			FileInfo fileInfo = null;
@@ -883,12 +883,12 @@ namespace LormeNix.ModelPersistence.Structure
 					string text4 = Strings.Text(Strings.ID.ERR_MESSAGE_FILE_MIGHT_BE_CORRUPT);
 					string text5 = Strings.Text(Strings.ID.FMT_ERRORDESCRIPTION);
 					message = string.Format("{0}\n\n{1}\n\n{2}", text2, text4, text5);
-					buttons = MessageSettings.MessageButtons.MB_YES_NO_CANCEL;
+					buttons = MessageSettings.MessageButtons.YesNoCancel;
 					reportException = true;
 				}
 			}
 			MessageSettings.MessageButtons messageButtons = DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, message, text, buttons, Strings.ID.ERR_CAPTION_CANT_SAVE_FILE.ToString());
-			if (reportException && messageButtons == MessageSettings.MessageButtons.MB_YES)
+			if (reportException && messageButtons == MessageSettings.MessageButtons.Yes)
 			{
 				FileInfo snapShot = ExceptionReportGenerator.CreateScreenshot();
 				UIExceptionReportGenerator.ReportHandledExceptionEvent(WindowWrapper.MainframeHandle, ex, snapShot, false);
@@ -918,7 +918,7 @@ namespace LormeNix.ModelPersistence.Structure
 			{
 				using (FileStream fileStream = File.Create(fileName))
 				{
-					FileAccess.SaveJob_SpecificSectionsOnly(saveInfo, fileStream, SerializeHelper.PersistType.FullHistory, sections, cm);
+					FileAccess.SaveJob_SpecificSectionsOnly(saveInfo, fileStream, SerializeHelper.PersistType.CurrentFormat, sections, cm);
 				}
 				result = true;
 			}
@@ -1061,7 +1061,7 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				string text2 = Strings.Text(Strings.ID.ERR_CAPTION_CANT_SAVE_FILE);
 				string text3 = string.Format("{0} '{1}'\n\n{2}", Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE), fileName, ex.ToString());
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text3, text2, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CAPTION_CANT_SAVE_FILE.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text3, text2, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CAPTION_CANT_SAVE_FILE.ToString());
 				return false;
 			}
 			return true;
@@ -1077,7 +1077,7 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			else
 			{
-				jobStyle = (saveInfo.Trusses.Any<ITrussList>() ? JobApplicationStyle.Structure : JobApplicationStyle.Engineering);
+				jobStyle = (saveInfo.Trusses.Any<ITrussList>() ? JobApplicationStyle.TrussOnly : JobApplicationStyle.FramedEngineering);
 			}
 			byte[] completeHeader;
 			CompatibilityChecker.ReadFileHeaders(inputStream, originalFileName, out completeHeader);
@@ -1111,11 +1111,11 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			else if (saveInfo.Trusses != null && saveInfo.Trusses.Any<ITrussList>())
 			{
-				jobStyle = JobApplicationStyle.Structure;
+				jobStyle = JobApplicationStyle.TrussOnly;
 			}
 			else
 			{
-				jobStyle = JobApplicationStyle.Engineering;
+				jobStyle = JobApplicationStyle.FramedEngineering;
 			}
 			using (ICompressedOutputStream compressedOutputStream = CompressedStreamFactory.CreateOutputStream(outputStream))
 			{
@@ -1164,7 +1164,7 @@ namespace LormeNix.ModelPersistence.Structure
 				{
 					FileAccess.CopyExistingData(compressedOutputStream, inputStream, JobStorageSettings.Category.Images, persistType);
 				}
-				if (sections.HasFlag(ModelDataTypes.Primitives2D))
+				if (sections.HasFlag(ModelDataTypes.ViewerPrimitives))
 				{
 					FileAccess.CopyExistingData(compressedOutputStream, inputStream, JobStorageSettings.Category.PrimitiveData, persistType);
 				}
@@ -1190,7 +1190,7 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			else
 			{
-				jobStyle = (saveInfo.Trusses.Any<ITrussList>() ? JobApplicationStyle.Structure : JobApplicationStyle.Engineering);
+				jobStyle = (saveInfo.Trusses.Any<ITrussList>() ? JobApplicationStyle.TrussOnly : JobApplicationStyle.FramedEngineering);
 			}
 			byte[] header;
 			CompatibilityChecker.ReadFileHeaders(inputStream, text, out header);
@@ -1253,7 +1253,7 @@ namespace LormeNix.ModelPersistence.Structure
 				}
 				if (sections.HasFlag(ModelDataTypes.Job))
 				{
-					if (sections.HasFlag(ModelDataTypes.Primitives2D))
+					if (sections.HasFlag(ModelDataTypes.ViewerPrimitives))
 					{
 						FileAccess.SaveSimplePrimitives(compressedOutputStream, saveInfo, persistType);
 					}
@@ -1292,11 +1292,11 @@ namespace LormeNix.ModelPersistence.Structure
 			}
 			else if (saveInfo.Trusses != null && saveInfo.Trusses.Any<ITrussList>())
 			{
-				jobStyle = JobApplicationStyle.Structure;
+				jobStyle = JobApplicationStyle.TrussOnly;
 			}
 			else
 			{
-				jobStyle = JobApplicationStyle.Engineering;
+				jobStyle = JobApplicationStyle.FramedEngineering;
 			}
 			using (ICompressedOutputStream compressedOutputStream = CompressedStreamFactory.CreateOutputStream(outputStream))
 			{
@@ -1328,7 +1328,7 @@ namespace LormeNix.ModelPersistence.Structure
 				{
 					FileAccess.SaveImages(compressedOutputStream, saveInfo.Images, persistType, jobStyle);
 				}
-				if (sections.HasFlag(ModelDataTypes.Primitives2D))
+				if (sections.HasFlag(ModelDataTypes.ViewerPrimitives))
 				{
 					FileAccess.SaveSimplePrimitives(compressedOutputStream, saveInfo, persistType);
 				}
@@ -1369,7 +1369,7 @@ namespace LormeNix.ModelPersistence.Structure
 				string text2 = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DESIGN_REASONING);
 				text2 = string.Format(text2, jobName, Strings.Text(Strings.ID.ERR_MSG_MMDL_REASONING_FILE));
 				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 		}
 
@@ -1398,7 +1398,7 @@ namespace LormeNix.ModelPersistence.Structure
 				string text2 = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS);
 				text2 = string.Format(text2, jobName, Strings.Text(Strings.ID.ERR_MSG_DRAWINGS_FILE));
 				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 		}
 
@@ -1407,7 +1407,7 @@ namespace LormeNix.ModelPersistence.Structure
 			if (userEngineeringSettings != null)
 			{
 				string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(JobStorageSettings.Category.UserEngineeringSettings);
-				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), userEngineeringSettings, persistType, WriteContextMode.Normal);
+				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), userEngineeringSettings, persistType, WriteContextMode.Full);
 			}
 		}
 
@@ -1416,7 +1416,7 @@ namespace LormeNix.ModelPersistence.Structure
 			if (userEngineeringSettings != null)
 			{
 				string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(JobStorageSettings.Category.UserEngineeringSettings);
-				FileAccess.SaveEntry(stream, categoryIdentifier, fileHeader, userEngineeringSettings, persistType, WriteContextMode.Normal);
+				FileAccess.SaveEntry(stream, categoryIdentifier, fileHeader, userEngineeringSettings, persistType, WriteContextMode.Full);
 			}
 		}
 
@@ -1425,7 +1425,7 @@ namespace LormeNix.ModelPersistence.Structure
 			if (trussDesignResults != null)
 			{
 				string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(JobStorageSettings.Category.TrussDesignsResults);
-				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), trussDesignResults, persistType, WriteContextMode.Normal);
+				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), trussDesignResults, persistType, WriteContextMode.Full);
 			}
 		}
 
@@ -1434,7 +1434,7 @@ namespace LormeNix.ModelPersistence.Structure
 			if (jobProperties != null)
 			{
 				string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(JobStorageSettings.Category.JobDefaults);
-				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), jobProperties, persistType, WriteContextMode.Normal);
+				FileAccess.SaveEntry(stream, categoryIdentifier, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), jobProperties, persistType, WriteContextMode.Full);
 			}
 		}
 
@@ -1445,7 +1445,7 @@ namespace LormeNix.ModelPersistence.Structure
 				foreach (IModelImage modelImage in images)
 				{
 					string name = FileAccess.ImagePrefix + modelImage.Label;
-					FileAccess.SaveEntry(stream, name, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), modelImage.Image, persistType, WriteContextMode.Normal);
+					FileAccess.SaveEntry(stream, name, CompatibilityChecker.JobStyleZipStreamHeaderVersion(jobStyle), modelImage.Image, persistType, WriteContextMode.Full);
 				}
 			}
 			catch (Exception)
@@ -1580,7 +1580,7 @@ namespace LormeNix.ModelPersistence.Structure
 				string text2 = Strings.Text(Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS);
 				text2 = string.Format(text2, jobName, Strings.Text(Strings.ID.ERR_MSG_TRUSS_FILE));
 				text2 = text2 + "\n\n" + ex.ToString();
-				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.MB_OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
+				DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Error, text2, text, MessageSettings.MessageButtons.OK, Strings.ID.ERR_CANT_SAVE_FILE_DRAWINGS.ToString());
 			}
 		}
 
@@ -1590,7 +1590,7 @@ namespace LormeNix.ModelPersistence.Structure
 			{
 				2
 			};
-			return CompatibilityChecker.JobStyleZipStreamHeaderVersion(JobApplicationStyle.Structure).Concat(first).ToArray<byte>();
+			return CompatibilityChecker.JobStyleZipStreamHeaderVersion(JobApplicationStyle.TrussOnly).Concat(first).ToArray<byte>();
 		}
 
 		private static ITrussList ReadTrusses(Stream stream, bool bundledTrusses, PersistenceProgressCallback progressCallback, byte[] header)
@@ -1682,13 +1682,13 @@ namespace LormeNix.ModelPersistence.Structure
 				byte value2 = 0;
 				switch (ProgramConfiguration.Settings.InternalUnits)
 				{
-				case UnitSet.ImperialInchPoundUnitSet:
+				case UnitSet.Imperial_Internal:
 					value2 = 1;
 					break;
-				case UnitSet.MetricMillimeterCentimeterUnitSet:
+				case UnitSet.Metric2_Internal:
 					value2 = 2;
 					break;
-				case UnitSet.MetricMillimeterMeterUnitSet:
+				case UnitSet.Metric3_Internal:
 					value2 = 3;
 					break;
 				default:
@@ -2142,7 +2142,7 @@ namespace LormeNix.ModelPersistence.Structure
 						{
 							category = JobStorageSettings.Category.Images;
 						}
-						else if (sections.HasFlag(ModelDataTypes.Primitives2D))
+						else if (sections.HasFlag(ModelDataTypes.ViewerPrimitives))
 						{
 							category = JobStorageSettings.Category.PrimitiveData;
 						}
@@ -2171,7 +2171,7 @@ namespace LormeNix.ModelPersistence.Structure
 			byte[] result;
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				FileAccess.SaveJob_Complete(saveInfo, memoryStream, saveInfo.PersistType, WriteContextMode.Normal);
+				FileAccess.SaveJob_Complete(saveInfo, memoryStream, saveInfo.PersistType, WriteContextMode.Full);
 				result = memoryStream.ToArray();
 			}
 			return result;
@@ -2182,7 +2182,7 @@ namespace LormeNix.ModelPersistence.Structure
 			byte[] result;
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				FileAccess.SaveJob_SpecificSectionsOnly(saveInfo, memoryStream, saveInfo.PersistType, sections, WriteContextMode.Normal);
+				FileAccess.SaveJob_SpecificSectionsOnly(saveInfo, memoryStream, saveInfo.PersistType, sections, WriteContextMode.Full);
 				result = memoryStream.ToArray();
 			}
 			return result;

@@ -217,7 +217,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return UnitsFactory.DefaultInstance.AreaLoadToInternal(500, Units.PressureUnits.LBSQFT);
+				return UnitsFactory.DefaultInstance.AreaLoadToInternal(500, Units.PressureUnits.lb_ft2);
 			}
 		}
 
@@ -359,8 +359,8 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// All location and size distances are limited to 1 through 100 ft, converted to
 				// internal units.
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.Location, minDistance, maxDistance);
 			}
@@ -381,8 +381,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.Width, minDistance, maxDistance);
 			}
@@ -402,8 +402,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.Width, minDistance, maxDistance);
 			}
@@ -427,8 +427,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.Width, minDistance, maxDistance);
 			}
@@ -452,8 +452,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.Length, minDistance, maxDistance);
 			}
@@ -475,8 +475,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.Height, minDistance, maxDistance);
 			}
@@ -498,8 +498,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.LowerThresholdOffset, minDistance, maxDistance);
 			}
@@ -559,8 +559,8 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// The butt cut is limited to 0 through 6 ft.
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(6.0f, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(0.0f, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(6.0f, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.CollarTieButtCutt, minDistance, maxDistance);
 			}
@@ -642,8 +642,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.StackedBCLength, minDistance, maxDistance);
 			}
@@ -758,8 +758,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-                float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FEETINCHES);
+                float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.AC_CenterlineLocation, minDistance, maxDistance);
 			}
@@ -781,8 +781,8 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// The user AC load is limited to 0 through 9999 lb.
-				float minDistance = UnitsFactory.DefaultInstance.ForceToInternal(0, Units.ForceUnits.POUNDS);
-				float maxDistance = UnitsFactory.DefaultInstance.ForceToInternal(9999, Units.ForceUnits.POUNDS);
+				float minDistance = UnitsFactory.DefaultInstance.ForceToInternal(0, Units.ForceUnits.lb);
+				float maxDistance = UnitsFactory.DefaultInstance.ForceToInternal(9999, Units.ForceUnits.lb);
 				
 				return new ConcentratedLoad(ContainedProperties.AC_UserLoad, minDistance, maxDistance);
 			}
@@ -803,8 +803,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-                float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FEETINCHES);
+                float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100.0f, Units.LengthUnits.FIS);
 				
 				return new Distance(ContainedProperties.AC_UserWidth, minDistance, maxDistance);
 			}
@@ -828,8 +828,8 @@ namespace Daldaren.Shared.DisplayProperties
 				// together with support method, chord and runners, show only under
 				// Digit38GableDesign. Most other style and load fields are hidden under both gable
 				// configurations.
-				float minDistance = UnitsFactory.DefaultInstance.MassToInternal(0, Units.MassUnits.KILOGRAMS);
-				float maxDistance = UnitsFactory.DefaultInstance.MassToInternal(9999, Units.MassUnits.KILOGRAMS);
+				float minDistance = UnitsFactory.DefaultInstance.MassToInternal(0, Units.MassUnits.kg);
+				float maxDistance = UnitsFactory.DefaultInstance.MassToInternal(9999, Units.MassUnits.kg);
 
 				return new Mass(ContainedProperties.UnitMass, minDistance, maxDistance);
 			}
@@ -849,8 +849,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				float minDistance = UnitsFactory.DefaultInstance.MassToInternal(0, Units.MassUnits.KILOGRAMS);
-				float maxDistance = UnitsFactory.DefaultInstance.MassToInternal(9999, Units.MassUnits.KILOGRAMS);
+				float minDistance = UnitsFactory.DefaultInstance.MassToInternal(0, Units.MassUnits.kg);
+				float maxDistance = UnitsFactory.DefaultInstance.MassToInternal(9999, Units.MassUnits.kg);
 
 				return new Mass(ContainedProperties.UnitCapacity, minDistance, maxDistance);
 			}
@@ -982,7 +982,7 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// The angle may be anywhere from -360 to 360 degrees, so the same direction can be
 				// entered with either sign.
-				return new Angle(ContainedProperties.Angle, UnitsFactory.DefaultInstance.AngleToInternal(-360.0f, Units.AngleUnits.DEGREES), UnitsFactory.DefaultInstance.AngleToInternal(360.0f, Units.AngleUnits.DEGREES));
+				return new Angle(ContainedProperties.Angle, UnitsFactory.DefaultInstance.AngleToInternal(-360.0f, Units.AngleUnits.Degrees), UnitsFactory.DefaultInstance.AngleToInternal(360.0f, Units.AngleUnits.Degrees));
 			}
 			set
 			{
@@ -1001,8 +1001,8 @@ namespace Daldaren.Shared.DisplayProperties
 			{
 				// The lower threshold height is limited to 1 through 100 ft and shows only in plan
 				// view.
-				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FEETINCHES);
-				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FEETINCHES);
+				float minDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1, Units.LengthUnits.FIS);
+				float maxDistance = UnitsFactory.DefaultInstance.DistanceToInternal(100, Units.LengthUnits.FIS);
 
 				return new Distance(ContainedProperties.LowerThresholdHeight, minDistance, maxDistance);
 			}

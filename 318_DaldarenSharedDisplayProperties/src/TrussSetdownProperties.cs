@@ -311,9 +311,9 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			// Defaults are given in decimal length units and converted to internal units: a
 			// setback of 7 and a setdown of 0.125.
-			Setback = UnitsFactory.DefaultInstance.DistanceToInternal(7, Units.LengthUnits.Decimal);
-			Setdown = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, Units.LengthUnits.Decimal);
-			SlopeSetdown = UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.Decimal);
+			Setback = UnitsFactory.DefaultInstance.DistanceToInternal(7, Units.LengthUnits.Inches);
+			Setdown = UnitsFactory.DefaultInstance.DistanceToInternal(0.125f, Units.LengthUnits.Inches);
+			SlopeSetdown = UnitsFactory.DefaultInstance.DistanceToInternal(0, Units.LengthUnits.Inches);
 			Method = SetdownInfo.SetdownMethod.PerpendicularSDM;
 			Chord = SetdownInfo.SetdownChord.TopChord;
 
@@ -335,7 +335,7 @@ namespace Daldaren.Shared.DisplayProperties
 			LeftEndCutType = TrussProperties.TrussEndCut.SingleBevel;
 			RightEndCutType = TrussProperties.TrussEndCut.SingleBevel;
 			// The default end slope is 6 in 12 pitch, converted to the internal slope unit.
-			EndSlope = UnitsFactory.DefaultInstance.SlopeToInternal(6, Units.AngleUnits.PitchPerTwelveInches);
+			EndSlope = UnitsFactory.DefaultInstance.SlopeToInternal(6, Units.AngleUnits.Rise12);
 			_isUsedForStandaloneTrussSetdown = false;
 			overframe = OverframeType.None;
 		}

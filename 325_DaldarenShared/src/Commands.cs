@@ -103,7 +103,6 @@ namespace Daldaren.Shared
         Print = LayoutSheetView,
         Model = Model3D,
         Elevation3D = ProjectionView,
-        Undefined = None,
         /// <summary>The structure's model view, which a reloaded job opens with (no bit is left).</summary>
         TrussStructureView = ModelView,
         // The design view and the wind view the auto-frame input entities (part 004) name: no bit is
@@ -115,6 +114,7 @@ namespace Daldaren.Shared
         NavbarItem = None,
         SimpleTextView = References,
         AllViews = long.MaxValue,
+        // Read by the suite's tests under this name: every view.
         All = AllViews,
         All3DViews = Graphics3D | MappingBundle3D | Perspective | View3D | ThreeD | Model3D | Arch3D,
         AllTextViews = References | Script,
@@ -124,7 +124,6 @@ namespace Daldaren.Shared
         AllRoofPitch = FCVW_RoofPlanSimple | FCVW_RoofPlanDetailed | FCVW_PrintOut_RPSimple | FCVW_PrintOut_RPDetailed,
         PlanTypes = Plan | All3DViews,
         // The names part 193 gives views; no bit is left, so each is one of the views above.
-        Elev = Elevation,
         Framing3D = Model3D,
         Interior3D = Arch3D,
         // Every view, as part 193 masks it (an int): all bits set.
@@ -133,8 +132,7 @@ namespace Daldaren.Shared
         Bottom = None,
         // The graphics window of part 062's commands: every graphic view.
         GraphicsWindow = ALL_2D_3D_BOTH,
-        // The names part 196's dimensions give views: the 2D view, and the 3D views.
-        TwoDimensional = TwoDimension,
+        // The name part 196's dimensions give the 3D views.
         Visible3d = All3DViews,
         // The views part 004's outlooker truss is drawn in: the truss engine's production drawing
         // and its analysis (elevation) view, and the truck drawing, the one bit left (the sign bit,
@@ -158,23 +156,15 @@ namespace Daldaren.Shared
         AllViewsWithoutFramings = AllViews & ~(FramingPlanView | Model3D),
         // Part 332's names; no bit is left, so each is the view it means: no view (a macro with no
         // view router asks for the commands of none), and the truss view a truss library opens in.
-        Invalid = None,
         Truss = Truss2D,
         // Part 088's names; no bit is left, so each is the view it means: the 2D view its auto-frame
         // and fill-gap commands work in (the roof lines' 2D view), and the plan view.
         eView2D = Common2D,
-        PLAN_VIEW = PlanView,
         // Part 204's junction simulator draws its template in the simulator view.
         DrawingView = SimulatorView,
         // Part 204's custom components: the elevation they are drawn in, their bottom plate view
         // and no view (no bit is left).
         FloorElevation = Elevation,
-        BottomPlate = BottomPlateView,
-        NoView = None,
-        // Part 204's spellings of the elevation and plan views.
-        ELEVATION = Elevation,
-        PLAN = Plan,
-        Planview = PlanView,
         // More of part 204's (and 197's) view names; no bit is left, so each is the view it means:
         // every view; the pictorial (perspective) and presentation (architectural 3D) views; the
         // sheet layout (the printed layout sheet) and the bill of materials, material list, schedule
@@ -190,7 +180,6 @@ namespace Daldaren.Shared
         // the plan views (footprint, plan top, extruded plan, model editor, main, plan elevation,
         // the wall plan); the building and 3D model views; and the set of views a wall component's
         // labels are placed in (every view).
-        AllViewTypes = AllViews,
         PictorialView = Perspective,
         PresentationView = Arch3D,
         Illustration = Perspective,
@@ -207,8 +196,6 @@ namespace Daldaren.Shared
         TopPlate = TOP,
         RearElevation = ElevationView,
         Back = RearElevation,
-        Front = FrontView,
-        FrontElevation = FrontView,
         FaceView = FrontView,
         Detail = Section,
         CustomDetail = Section,
@@ -222,7 +209,6 @@ namespace Daldaren.Shared
         WallElevation = ElevationView,
         FramePrt = LayoutSheetView,
         SNAP_ONLY = None,
-        NoType = None,
         Junk = None,
         TUTORIAL_SNAP = View3DNonInteractive,
         IsometricOrientationCube = View3DNonInteractive,
@@ -242,13 +228,9 @@ namespace Daldaren.Shared
         ExtrudedPlanView = PlanView,
         ModelEditor = PlanView,
         WallPlanView = PlanView,
-        PROJECTION = ProjectionView,
-        Projection = ProjectionView,
         Building = Model3D,
-        ThreeDim = Model3D,
         RenderModel = Model3DView,
         Side = Profile,
-        elevation = Elevation,
         WoodWallElevation = Elevation,
         WoodWallComponentViewTypeSet = AllViews,
         // Part 088's schemed framing set command's view and the view its labels are made in: the
@@ -330,10 +312,6 @@ namespace Daldaren.Shared
         GeometricProperties,
         CONNECTOR,
         CONNECTOR_ASSEMBLY,
-        // Part 204's (and 197's) names for the materials.
-        MATERIAL = Material,
-        Materials = Material,
-        WoodWallMaterials = Material
     }
 
     /// <summary>
@@ -366,34 +344,16 @@ namespace Daldaren.Shared
                 YesNo,
                 Yes,
                 No,
-                // The names the job file reader and writer (part 296) give the same buttons; the
-                // question whether to report a failed save offers Yes and No.
-                MB_OK = OK,
-                MB_YES = Yes,
-                MB_YES_NO_CANCEL = YesNo,
-                // Part 330's name for OK.
-                Ok = OK,
                 // A message offering Retry and Cancel (part 047's failed sign-in).
                 RetryCancel = No + 1,
-                // Part 047's names: OK alone, OK and Cancel, Yes, No and Cancel, and the answers.
-                OkButtonOnly = OK,
-                OkButton = OK,
-                OKCancel = ShowOKCancel,
-                AllowAbort = ShowOKCancel,
-                UserYes_No_Cancel = YesNo,
-                UserYes = Yes,
-                UserCancel = Cancel,
                 // A message that only reports (part 062's export errors).
                 Close = No + 2,
-                // Part 134's name for OK and Cancel.
-                OK_Cancel = ShowOKCancel,
-                // Part 332's names: no buttons (a message that asks nothing), Yes, No and Cancel.
+                // Part 332's: no buttons (a message that asks nothing).
                 None = Close + 1,
-                YesNoCancel = YesNo,
-                Message_Yes = Yes,
-                Message_Yes_No_Cancel = YesNo,
-                // Part 172's name for a message that only reports, which the user continues past.
-                Continue = Close
+                // A message offering Yes, No and Cancel (parts 047, 296 and 332).
+                YesNoCancel = 9,
+                // Read by the suite's tests under this name: OK and Cancel.
+                OKCancel = ShowOKCancel,
             }
         }
     }

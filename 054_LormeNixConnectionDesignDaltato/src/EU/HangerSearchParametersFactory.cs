@@ -184,7 +184,7 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
         /// <returns>The worse condition between the supporter and supported serviceLevel.</returns>
         private static string DetermineSeviceLevel(IConnectorGeom connectorGeom)
         {
-            Lormenix.Design.ServiceLevel seviceLevel = Lormenix.Design.ServiceLevel.Internal;
+            Lormenix.Design.ServiceLevel seviceLevel = Lormenix.Design.ServiceLevel.DryUse;
             IStructural supporter = connectorGeom.MyBearings[0].ISupporter;
             IExposesMemberProblemSolid supportingMember = supporter as IExposesMemberProblemSolid;
             IExposesMemberProblemSolid supportedMember = connectorGeom.MyBearings[0].ISupported as IExposesMemberProblemSolid;
@@ -206,11 +206,11 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
             // trace then prints "EC5-" with nothing after it.
             switch (seviceLevel)
             {
-                case Lormenix.Design.ServiceLevel.Internal:
+                case Lormenix.Design.ServiceLevel.DryUse:
                     return "1";
-                case Lormenix.Design.ServiceLevel.External_Protecteed:
+                case Lormenix.Design.ServiceLevel.MoistUse:
                     return "2";
-                case Lormenix.Design.ServiceLevel.External_notProtecteed:
+                case Lormenix.Design.ServiceLevel.WetUse:
                     return "3";
                 default:
                     break;
@@ -309,12 +309,12 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
             // F1 is sent as a positive magnitude. For example, -2500 becomes 2500 and any positive
             // value becomes 0, before conversion from internal units to newtons.
             f1 = System.Math.Abs(System.Math.Min(f1, 0.0f)); //upwards reactions only
-            searchParams.F1 = UnitsFactory.DefaultInstance.InternalToForce(f1, Units.ForceUnits.N);
+            searchParams.F1 = UnitsFactory.DefaultInstance.InternalToForce(f1, Units.ForceUnits.n);
 
             // This clamps F2 to zero or above, so a negative value is sent as 0 N.
             f2 = System.Math.Max(f2, 0.0f);
-            searchParams.F2 = UnitsFactory.DefaultInstance.InternalToForce(f2, Units.ForceUnits.N);
-            searchParams.F3 = UnitsFactory.DefaultInstance.InternalToForce(f3, Units.ForceUnits.N);
+            searchParams.F2 = UnitsFactory.DefaultInstance.InternalToForce(f2, Units.ForceUnits.n);
+            searchParams.F3 = UnitsFactory.DefaultInstance.InternalToForce(f3, Units.ForceUnits.n);
 
             searchParams.LoadDur = loaddur;
 
@@ -422,11 +422,11 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
                 // Lower bounds are inclusive. For example, 2.0 MPa gives Mpa35, exactly 3.5 MPa
                 // gives Mpa70, and 7.0 MPa or more gives Mpa140. The limits are converted to
                 // internal pressure units before comparing.
-                if (stress < UnitsFactory.DefaultInstance.PressureToInternal(3.5f, Units.PressureUnits.MPa)) //0 to 3.5
+                if (stress < UnitsFactory.DefaultInstance.PressureToInternal(3.5f, Units.PressureUnits.N_mm2)) //0 to 3.5
                 {
                     masonry = EUCSConnectorSchema.SpecMasonry.Mpa35;
                 }
-                else if (stress < UnitsFactory.DefaultInstance.PressureToInternal(7.0f, Units.PressureUnits.MPa))//3.5 to 7
+                else if (stress < UnitsFactory.DefaultInstance.PressureToInternal(7.0f, Units.PressureUnits.N_mm2))//3.5 to 7
                 {
                     masonry = EUCSConnectorSchema.SpecMasonry.Mpa70;
                 }
@@ -573,26 +573,26 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
         {
             // 999 mm is the tallest supporting member height the search takes. H1 is capped to it
             // below, and H3 is reduced by whatever the supporter exceeds it by.
-            float maxStructureHeight = UnitsFactory.DefaultInstance.DistanceToInternal(999f, Units.LengthUnits.mm);
+            float maxStructureHeight = UnitsFactory.DefaultInstance.DistanceToInternal(999f, Units.LengthUnits.MM);
             IBearing bearing = connectorGeom.MyBearings[0];
 
             // W1, IN:mm
             float width1, height1;
             ConnectorDesignEngineUtilties.GetStructrualGeometry(bearing.ISupporter, bearing.SupporterPlyCount, false, out width1, out height1);
-            searchParams.W1 = UnitsFactory.DefaultInstance.InternalToDistance(width1, Units.LengthUnits.mm);
+            searchParams.W1 = UnitsFactory.DefaultInstance.InternalToDistance(width1, Units.LengthUnits.MM);
 
             // H1, IN:mm
-            searchParams.H1 = Math.Min(UnitsFactory.DefaultInstance.InternalToDistance(height1, Units.LengthUnits.mm), 999f);
+            searchParams.H1 = Math.Min(UnitsFactory.DefaultInstance.InternalToDistance(height1, Units.LengthUnits.MM), 999f);
 
             // W2, IN:mm
             float width2, height2;
             // Both calls pass false for the same flag, so width and height are measured the same
             // way for the supporter and the supported member.
             ConnectorDesignEngineUtilties.GetStructrualGeometry(bearing.ISupported, bearing.SupporterPlyCount, false, out width2, out height2);
-            searchParams.W2 = UnitsFactory.DefaultInstance.InternalToDistance(width2, Units.LengthUnits.mm);
+            searchParams.W2 = UnitsFactory.DefaultInstance.InternalToDistance(width2, Units.LengthUnits.MM);
 
             // H2, IN:mm
-            searchParams.H2 = UnitsFactory.DefaultInstance.InternalToDistance(height2, Units.LengthUnits.mm);
+            searchParams.H2 = UnitsFactory.DefaultInstance.InternalToDistance(height2, Units.LengthUnits.MM);
 
             // H3, IN:mm
             float heightToNailOn = bearing.ISupported.BottomHeight - bearing.ISupporter.BottomHeight;
@@ -611,7 +611,7 @@ namespace LormeNix.ConnectionDesign.Daltato.EU
             {
                 heightToNailOn = 0f;
             }
-            searchParams.H3 = UnitsFactory.DefaultInstance.InternalToDistance(heightToNailOn, Units.LengthUnits.mm);
+            searchParams.H3 = UnitsFactory.DefaultInstance.InternalToDistance(heightToNailOn, Units.LengthUnits.MM);
 
             // Skew, IN:degrees
             searchParams.Skew = UnitsFactory.DefaultInstance.InternalToAngle(connectorGeom.SkewAngle, Units.AngleUnits.Degrees);

@@ -92,11 +92,11 @@ namespace LormeNix.Admin.UI.FacilityConfig
 			// Each drop-down refreshes its scheme list when opened, using the currently selected
 			// Id (which may be null) and the facility as the scheme-aware model.
 			_lengthRoundingWastageDropDownOpenedCommand = new DelegateCommand<Guid?>(x => _materialService.RefreshRoundingWastageSchemes(x,
-				GetModel() as IRoundingAndWastageSchemeAware, _facility, _lengthRoundingWastageSchemes, SchemeType.Length));
+				GetModel() as IRoundingAndWastageSchemeAware, _facility, _lengthRoundingWastageSchemes, SchemeType.LengthWastage));
 			_quantityRoundingWastageDropDownOpenedCommand = new DelegateCommand<Guid?>(x => _materialService.RefreshRoundingWastageSchemes(x,
-				GetModel() as IRoundingAndWastageSchemeAware, _facility, _quantityRoundingWastageSchemes, SchemeType.Quantity));
+				GetModel() as IRoundingAndWastageSchemeAware, _facility, _quantityRoundingWastageSchemes, SchemeType.QuantityWastage));
 			_costWastageDropDownOpenedCommand = new DelegateCommand<Guid?>(x => _materialService.RefreshRoundingWastageSchemes(x,
-				GetModel() as IRoundingAndWastageSchemeAware, _facility, _costWastageSchemes, SchemeType.Cost));
+				GetModel() as IRoundingAndWastageSchemeAware, _facility, _costWastageSchemes, SchemeType.CostWastage));
 
 			_addLaborCostSchemeCommand = new DelegateCommand(AddLaborCostScheme);
 			_addMaterialCostSchemeCommand = new DelegateCommand(AddMaterialCostScheme);
@@ -122,8 +122,8 @@ namespace LormeNix.Admin.UI.FacilityConfig
 			_lockingInfo = new AdminLockingInfo(AdminLockingInfo.FacilityEditLockingId, _facility);
 			// Both flags are inverted: true means the feature is not suppressed above the
 			// OperationsCosts level, so the control is shown.
-			_displayWorkUnitRate = !new FeatureSuppressionSettingsHelper().GetIsControlSuppressedAboveLevel(null, FeatureSuppressionTypes.WorkUnitRate, FeatureSuppressionLevel.OperationsCosts);
-			_displayMaterialCostSchemeType = !new FeatureSuppressionSettingsHelper().GetIsControlSuppressedAboveLevel(null, FeatureSuppressionTypes.MaterialCostSchemeType, FeatureSuppressionLevel.OperationsCosts);
+			_displayWorkUnitRate = !new FeatureSuppressionSettingsHelper().GetIsControlSuppressedAboveLevel(null, FeatureSuppressionTypes.WorkUnitRates, FeatureSuppressionLevel.OperationsCosts);
+			_displayMaterialCostSchemeType = !new FeatureSuppressionSettingsHelper().GetIsControlSuppressedAboveLevel(null, FeatureSuppressionTypes.MaterialCostSchemes, FeatureSuppressionLevel.OperationsCosts);
 
 		}
 

@@ -500,12 +500,12 @@ namespace LormeNix.Admin.UI.Security
 
       if (_currentRole == null)
       {
-        Mode = Mode.Display;
+        Mode = Mode.View;
         HasChanges = false;
       }
       else if (EntityCacheFactory.Instance.GetCache<Infrastructure.Role>().GetValue(_currentRole.Id) == null)
       {
-        Mode = Mode.Create;
+        Mode = Mode.AddNew;
         HasChanges = true;
         IsRoleNameTextBoxFocused = true;
       }
@@ -642,7 +642,7 @@ namespace LormeNix.Admin.UI.Security
         return;
       }
 
-      if (MessageBoxEx.ShowWarningMessage(LormeNix.Infrastructure.Resources.Resource.Role_Permission_Remove) != MessageBoxEx.ResultValue.Ok)
+      if (MessageBoxEx.ShowWarningMessage(LormeNix.Infrastructure.Resources.Resource.Role_Permission_Remove) != MessageBoxEx.ResultValue.OK)
       {
         return;
       }
@@ -679,7 +679,7 @@ namespace LormeNix.Admin.UI.Security
             }
             else
             {
-              MessageBoxEx.ShowWarningMessage(Resource.Permission_MaintenanceMode_CanNotRemove, string.Empty, MessageBoxEx.MessageBoxExButton.Ok);
+              MessageBoxEx.ShowWarningMessage(Resource.Permission_MaintenanceMode_CanNotRemove, string.Empty, MessageBoxEx.MessageBoxExButton.OK);
               return;
             }
           }

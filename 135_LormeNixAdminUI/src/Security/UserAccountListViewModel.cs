@@ -331,7 +331,7 @@ namespace LormeNix.Admin.UI.Security
             _selectedPerson.IsNew = false;
 
             var info = base.DoSave();
-            if (!info.HasError && _userAccountDetailViewModel.Mode == Mode.New)
+            if (!info.HasError && _userAccountDetailViewModel.Mode == Mode.AddNew)
             {
                 // Only a newly created login copies the default user's settings. It is skipped
                 // when no default user exists or the new user has no user name.
@@ -433,20 +433,20 @@ namespace LormeNix.Admin.UI.Security
 
                     var securitySettings = SecuritySettingsManagerBC.GetSecuritySettingsForSystem();
 
-                    if (dbUser == null && (privilege & Privilege.ViewModify) == Privilege.ViewModify)
+                    if (dbUser == null && (privilege & Privilege.RU) == Privilege.RU)
                     {
                         // With Windows authentication on, only accounts already marked as new may
                         // be created here.
                         if (!securitySettings.EmployeeUseWindowsAuthenticationIndicator || person.IsNew)
                         {
-                            mode = Mode.New;
+                            mode = Mode.AddNew;
                         }
                     }
                     else if (dbUser != null && (privilege & Privilege.Delete) == Privilege.Delete)
                     {
                         mode = Mode.Edit;
                     }
-                    else if (dbUser != null && (privilege & Privilege.View) == Privilege.View)
+                    else if (dbUser != null && (privilege & Privilege.Read) == Privilege.Read)
                     {
                         mode = Mode.View;
                     }
@@ -457,7 +457,7 @@ namespace LormeNix.Admin.UI.Security
                 Guid homeFacilityId = _facilityManagerBC.GetHomeFacility().Id;
 
                 _userAccountDetailViewModel.Mode = mode;
-                _userAccountDetailViewModel.IsVisible = (privilege & Privilege.View) == Privilege.View;
+                _userAccountDetailViewModel.IsVisible = (privilege & Privilege.Read) == Privilege.Read;
                 // The detail view gets a clone, so edits do not reach the list entry until they
                 // are saved. Stand-alone users default to the home facility.
                 _userAccountDetailViewModel.Initialize(person.User.Clone() as User, person.Employee != null ? person.Employee.FacilityId : homeFacilityId, person.IsNew);
@@ -492,7 +492,7 @@ namespace LormeNix.Admin.UI.Security
                 {
                     // Asks the store whether an employee now has a login, because one may have
                     // been created or removed since the list was built.
-                    userId = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, UserEmployeeBC>(UserEmployeeBC.CustomFunction.GetExistingUserIdForPersonnelById, person.Employee.Id);
+                    userId = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, UserEmployeeBC>(UserEmployeeBC.CustomFunction.GetUserIdByEmployeeId, person.Employee.Id);
                 }
 
                 if (userId != null)

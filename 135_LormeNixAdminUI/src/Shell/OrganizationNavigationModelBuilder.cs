@@ -162,7 +162,7 @@ namespace LormeNix.Admin.UI.Shell
         _navigationItems.Add(navigationItem);
       }
 
-      if (CheckSecurity(AdministrationPermission.PersonnelWrite))
+      if (CheckSecurity(AdministrationPermission.Personnel))
       {
         _navigationItems.Add(CreatePersonnelNode());
       }
@@ -170,12 +170,12 @@ namespace LormeNix.Admin.UI.Shell
       // The companies section is added without any permission check.
       _navigationItems.Add(CreateCompaniesNode());
 
-      if (CheckSecurity(AdministrationPermission.LaborWrite))
+      if (CheckSecurity(AdministrationPermission.Labor))
       {
         _navigationItems.Add(CreateLaborNode());
       }
 
-      if (CheckSecurity(AdministrationPermission.RuleBookWrite) &&
+      if (CheckSecurity(AdministrationPermission.RuleBook) &&
           !ManagementLiteHelper.IsHidden("RuleBook"))
       {
         _navigationItems.Add(CreateRuleBookNode());
@@ -253,7 +253,7 @@ namespace LormeNix.Admin.UI.Shell
     private static Boolean CheckSecurity(AdministrationPermission permission, Guid? facilitiesId = null)
     {
       var privilege = SecurityLogicAPI.GetCurrentUserPrivilege(permission, facilitiesId);
-      return (privilege & LormeNix.Infrastructure.Entity.Privilege.ReadWrite) == LormeNix.Infrastructure.Entity.Privilege.ReadWrite;
+      return (privilege & LormeNix.Infrastructure.Entity.Privilege.RU) == LormeNix.Infrastructure.Entity.Privilege.RU;
     }
 
     private void AddChildNodes(NavigationItem parentItem, Dictionary<String, String> childNodeKeys, String moduleName = null)

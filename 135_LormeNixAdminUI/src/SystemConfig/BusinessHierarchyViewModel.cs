@@ -122,7 +122,7 @@ namespace LormeNix.Admin.UI.SystemConfig
 
             // Privilege is a flag set. Only the ACCESS bit is tested here, so other bits in the
             // value do not matter.
-            _isAbleToAccessMainOverview = ((administrationPrivilege & Privilege.ACCESS) == Privilege.ACCESS);
+            _isAbleToAccessMainOverview = ((administrationPrivilege & Privilege.Read) == Privilege.Read);
             _lockingInfo = new AdminLockingInfo(AdminLockingInfo.BusinessHierarchyLockingId);
         }
 
@@ -255,7 +255,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                         // Each employee may or may not be linked to a user. A null id means there
                         // is no user to refresh.
                         var userId = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<Guid?, UserEmployeeBC>(
-                                UserEmployeeBC.CustomFunction.FetchUserIdForEmployee,
+                                UserEmployeeBC.CustomFunction.GetUserIdByEmployeeId,
                                 emp.Id);
                         if (userId != null)
                         {

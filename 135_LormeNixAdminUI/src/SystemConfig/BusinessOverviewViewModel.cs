@@ -167,7 +167,7 @@ namespace LormeNix.Admin.UI.SystemConfig
             _lockingInfo = new AdminLockingInfo(AdminLockingInfo.BusinessOverviewLockingId, _business);
             // None is always offered. Market and Region are added only when the business
             // qualifies, so the list has between one and three entries.
-            AvailableBusinessTypes = new List<BusinessType> { BusinessType.None };
+            AvailableBusinessTypes = new List<BusinessType> { BusinessType.Standard };
             if (_business.ValidToBeMarket())
             {
                 AvailableBusinessTypes.Add(BusinessType.Market);
@@ -329,7 +329,7 @@ namespace LormeNix.Admin.UI.SystemConfig
             // Mode is set to Edit just before the check, so the New-mode branch below never runs
             // from here.
             Mode = Mode.Edit;
-            if (Mode == Mode.New)
+            if (Mode == Mode.AddNew)
             {
                 var parentBusiness = Business.Parent as Business;
                 if (parentBusiness != null)

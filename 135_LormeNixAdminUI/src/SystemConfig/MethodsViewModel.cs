@@ -166,7 +166,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                 // Only Browse-mode selections are cloned, so edits stay off the cached copy and
                 // can be undone; a new method is edited directly because it is also the instance
                 // that was added to Methods.
-                Method = value != null && Mode != Mode.New ? (Method)_cachedMethod.Clone() : value;
+                Method = value != null && Mode != Mode.AddNew ? (Method)_cachedMethod.Clone() : value;
             }
         }
 
@@ -277,7 +277,7 @@ namespace LormeNix.Admin.UI.SystemConfig
 
         public override void DiscardChanges()
         {
-            if (Mode == Mode.New)
+            if (Mode == Mode.AddNew)
             {
                 // A new method was added to Methods when it was created, so discarding it removes
                 // that same entry and selects the last remaining method, or null when the list is
@@ -301,7 +301,7 @@ namespace LormeNix.Admin.UI.SystemConfig
 
             // Mode must be Browse before CachedMethod is set, so the selected method is cloned
             // rather than edited in place.
-            Mode = Mode.Browse;
+            Mode = Mode.View;
             // The reloaded list holds new instances, so the selection is matched by Id; if the
             // method is gone, the first method is selected, or nothing when the list is empty.
             CachedMethod = selected ?? _methods.FirstOrDefault();
@@ -407,7 +407,7 @@ namespace LormeNix.Admin.UI.SystemConfig
                 {
                     case MethodProductCategories.CustomerService: category = EntityTypeUsageCategory.Service; break;
                     case MethodProductCategories.Piece: category = EntityTypeUsageCategory.Piece; break;
-                    case MethodProductCategories.Item: category = EntityTypeUsageCategory.Item; break;
+                    case MethodProductCategories.Items: category = EntityTypeUsageCategory.Item; break;
                     default: category = EntityTypeUsageCategory.None; break;
                 }
 
@@ -511,10 +511,10 @@ namespace LormeNix.Admin.UI.SystemConfig
             // drop them.
             if (!HasChanges || !CancelChanges())
             {
-                Mode = Mode.New;
+                Mode = Mode.AddNew;
                 Method method = new()
                 {
-                    ProductCategory = MethodProductCategories.Item,
+                    ProductCategory = MethodProductCategories.Items,
                     IncludePly = false
                 };
 
@@ -578,10 +578,10 @@ namespace LormeNix.Admin.UI.SystemConfig
             {
                 case DataType.Double:
                 case DataType.Float:
-                case DataType.Integer:
+                case DataType.Int:
                 case DataType.Long:
                 case DataType.MaterialThickness:
-                case DataType.Short:
+                case DataType.Int16:
                     return true;
 
                 case DataType.UserDefinedField:

@@ -34,7 +34,7 @@ namespace LormeNix.Truss
             minimumOpening = 0.0f;
             numberOfWebsToDouble = 0;
             rightWebDistance = 0.0f;
-            webbingDirection = WebbingDirectionEnum.Left;
+            webbingDirection = WebbingDirectionEnum.WebFromLeft;
             webbingPattern = WebPatternTypeEnum.HybridWarren;
             webStartLocation = WebStartLocationEnum.MidOfFirstPanel;
             webEndLocation = WebStartLocationEnum.MidOfFirstPanel;  // default of the start
@@ -52,7 +52,7 @@ namespace LormeNix.Truss
 
             fixedChaseWebbingDirection = FixedChaseWebbingDirectionEnum.Vertical;
             fixedDiagonalCount = 0;
-            fixedEnd = FixedEndEnum.LeftEnd;
+            fixedEnd = FixedEndEnum.Left;
             hybridWebbing = HybridWebbingOption.NearestPanel;
             addVertAtKwebDiagonal = false;
             squareCutShorterThan = 0.0f;
@@ -310,7 +310,7 @@ namespace LormeNix.Truss
             // The floating chase flag only counts when this zone's direction is Floating. Both
             // checks use this zone's settings, but since the pattern and direction must already be
             // equal above, the result is the same either way round.
-            if (webbingDirection == WebbingDirectionEnum.Floating && useAlternateFloatingChaseLocation != other.UseAlternateFloatingChaseLocation)
+            if (webbingDirection == WebbingDirectionEnum.Chase_Floating && useAlternateFloatingChaseLocation != other.UseAlternateFloatingChaseLocation)
                 return false;
 
             if (Tolerance.Compare(gableStudOffset, other.GableStudOffset, Tolerance.Distance) != 0)
@@ -437,14 +437,14 @@ namespace LormeNix.Truss
 
             // Only Left and Right are swapped. Any other direction, such as Floating, reads the
             // same from either end and keeps the value copied above.
-            if (webbingDirection == WebbingDirectionEnum.Left)
-                newZone.webbingDirection = WebbingDirectionEnum.Right;
-            else if (webbingDirection == WebbingDirectionEnum.Right)
-                newZone.webbingDirection = WebbingDirectionEnum.Left;
+            if (webbingDirection == WebbingDirectionEnum.WebFromLeft)
+                newZone.webbingDirection = WebbingDirectionEnum.WebFromRight;
+            else if (webbingDirection == WebbingDirectionEnum.WebFromRight)
+                newZone.webbingDirection = WebbingDirectionEnum.WebFromLeft;
 
             // Any value other than LeftEnd becomes LeftEnd. The loading constructor only ever
             // leaves LeftEnd or RightEnd, so this is an exact swap.
-            newZone.FixedEnd = (FixedEnd == FixedEndEnum.LeftEnd) ? FixedEndEnum.RightEnd : FixedEndEnum.LeftEnd;
+            newZone.FixedEnd = (FixedEnd == FixedEndEnum.Left) ? FixedEndEnum.Right : FixedEndEnum.Left;
 
             return newZone;
         }
@@ -484,10 +484,10 @@ namespace LormeNix.Truss
 
 
             // versioning...
-            if (fixedEnd != FixedEndEnum.LeftEnd &&
-                fixedEnd != FixedEndEnum.RightEnd)
+            if (fixedEnd != FixedEndEnum.Left &&
+                fixedEnd != FixedEndEnum.Right)
             {
-                fixedEnd = FixedEndEnum.LeftEnd;
+                fixedEnd = FixedEndEnum.Left;
             }
         }
 

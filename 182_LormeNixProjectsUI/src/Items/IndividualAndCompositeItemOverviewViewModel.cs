@@ -398,7 +398,7 @@ namespace LormeNix.Projects.UI.Items
                 var cost = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditCost, _facility);
                 // Editing item cost requires the Edit flag of the EditItemCost privilege for this
                 // facility.
-                return cost.HasFlag(Privilege.Edit);
+                return cost.HasFlag(Privilege.Update);
             }
         }
 
@@ -726,7 +726,7 @@ namespace LormeNix.Projects.UI.Items
                     // Without the EditMaterialCostCategory edit privilege, or when the order's
                     // price is locked, the category is applied with RecostMethod.None. Otherwise
                     // it is applied with RecostMethod.Manual.
-                    var recostMethod = (OrderTransaction.IsPriceLocked || (privilege & Privilege.Edit) != Privilege.Edit) ? RecostMethod.None : RecostMethod.Manual;
+                    var recostMethod = (OrderTransaction.IsPriceLocked || (privilege & Privilege.Update) != Privilege.Update) ? RecostMethod.None : RecostMethod.Manual;
                     _priceService.UpdatePricingForChangingMaterialCostCategoryAtItems(_controller.PricingEngine, new Item[] { _item }, OrderTransaction, materialCostCategory, recostMethod);
                     GetCostListAndStockLengthListForSelectedItem(materialCostCategory);
                     // Publishing with this item's id also triggers this view model's own
@@ -806,7 +806,7 @@ namespace LormeNix.Projects.UI.Items
                     // over-length, plus custom-chord and stringer lengths. If none qualify, the
                     // list is the single value 12. The list is sorted in ascending order, so the
                     // dictionary receives lengths from shortest to longest.
-                    var stockLengths = _materialCostsForSelectedMaterial.OfType<StockLengthMaterialCost>().Where(cost => cost.IsStocked && ((!cost.IsRandomLength && !cost.IsOverLength && cost.StockLengthUsage == StockLengthUsageTypes.Standard) || cost.StockLengthUsage == StockLengthUsageTypes.CustomChord || cost.StockLengthUsage == StockLengthUsageTypes.Stringer)).Select(cost => cost.StockLength).DefaultIfEmpty(12).OrderBy(length => length).ToList();
+                    var stockLengths = _materialCostsForSelectedMaterial.OfType<StockLengthMaterialCost>().Where(cost => cost.IsStocked && ((!cost.IsRandomLength && !cost.IsOverLength && cost.StockLengthUsage == StockLengthUsageTypes.Regular) || cost.StockLengthUsage == StockLengthUsageTypes.Regular || cost.StockLengthUsage == StockLengthUsageTypes.Regular)).Select(cost => cost.StockLength).DefaultIfEmpty(12).OrderBy(length => length).ToList();
                     var currentLengthUnit = UnitsAPI.Instance.CurrentUnitScheme.GetExternalUnit<LengthMeasurementUnit>("Small");
                     _stockLengthDictionary.Clear();
 

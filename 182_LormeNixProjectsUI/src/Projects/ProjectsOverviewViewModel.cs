@@ -151,11 +151,11 @@ namespace LormeNix.Projects.UI.Projects
 
             // Editing the reference requires the Edit bit of the reference permission for the
             // project's facility.
-            _isReferenceEditable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditReferenceNumbers, _project.Facility) & Privilege.Edit) == Privilege.Edit;
+            _isReferenceEditable = (ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.EditReferenceNumbers, _project.Facility) & Privilege.Update) == Privilege.Update;
             Privilege priceFieldsPrivilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.OrderTransactionEditPrices, _project.Facility);
             // Price columns are shown only when the user's privilege includes
             // OrderTransactionEditPrice.
-            _priceFieldsVisibility = ((priceFieldsPrivilege & Privilege.OrderTransactionEditPrice) == Privilege.OrderTransactionEditPrice) ? Visibility.Visible : Visibility.Collapsed;
+            _priceFieldsVisibility = ((priceFieldsPrivilege & Privilege.Update) == Privilege.Update) ? Visibility.Visible : Visibility.Collapsed;
             _previousProjectReference = Project.Reference;
             _userDefinedValuesHelper = userDefinedValuesHelper;
             _userDefinedValuesHelper.AuditManager = _auditManager;
@@ -424,7 +424,7 @@ namespace LormeNix.Projects.UI.Projects
 
                 // The summary rows replace the order list view as a whole; the total price is then
                 // raised again because it sums this view.
-                DataTable data = TransactionManager.DefaultInstance.ExecuteCustomFunction<DataTable, Project>(ProjectBC.CustomFunction.GetOrderTransactionSummary, Project.DatabaseId.Value, OrganizationId);
+                DataTable data = TransactionManager.DefaultInstance.ExecuteCustomFunction<DataTable, Project>(ProjectBC.CustomFunction.GetTransactionSummaryGrid, Project.DatabaseId.Value, OrganizationId);
                 var list = new List<DummyOrderTransaction>();
                 for (int i = 0; i < data.Rows.Count; i++)
                 {

@@ -141,7 +141,7 @@ namespace LormeNix.Projects.UI.Projects
             _refreshTractQuotesToken = _eventAggregator.GetEvent<DataChangedEvent>().Subscribe(RefreshTractQuotes);
 
             _attachmentsViewModel = attachmentsViewModel;
-            _attachmentsViewModel.Mode = Mode.Editor;
+            _attachmentsViewModel.Mode = Mode.Edit;
 
             _helper = templateHelper;
             _container = container;
@@ -174,13 +174,13 @@ namespace LormeNix.Projects.UI.Projects
 
             _editGridCommand = new DelegateCommand(EditGrid, () => IsEditable);
 
-            _newQuoteCommand = new DelegateCommand(() => CreateNewQuote(newService), () => _privilege.HasFlag(Privilege.Add));
-            _requoteCommand = new DelegateCommand(() => Requote(newService), () => _privilege.HasFlag(Privilege.Add));
+            _newQuoteCommand = new DelegateCommand(() => CreateNewQuote(newService), () => _privilege.HasFlag(Privilege.Create));
+            _requoteCommand = new DelegateCommand(() => Requote(newService), () => _privilege.HasFlag(Privilege.Create));
 
-            _createReleaseCommand = new DelegateCommand(() => CreateNewRelease(newService), () => _orderTransaction != null && _privilege.HasFlag(Privilege.Add));
-            _insertMastersCommand = new DelegateCommand(() => InsertMasters(newService), () => _privilege.HasFlag(Privilege.Edit));
-            _deleteCommand = new DelegateCommand(DeleteQuote, () => _privilege.HasFlag(Privilege.DeleteSingle) && _orderTransaction != null);
-            _addQuoteItemsCommand = new DelegateCommand(AddQuoteItems, () => _privilege.HasFlag(Privilege.Add));
+            _createReleaseCommand = new DelegateCommand(() => CreateNewRelease(newService), () => _orderTransaction != null && _privilege.HasFlag(Privilege.Create));
+            _insertMastersCommand = new DelegateCommand(() => InsertMasters(newService), () => _privilege.HasFlag(Privilege.Update));
+            _deleteCommand = new DelegateCommand(DeleteQuote, () => _privilege.HasFlag(Privilege.Delete) && _orderTransaction != null);
+            _addQuoteItemsCommand = new DelegateCommand(AddQuoteItems, () => _privilege.HasFlag(Privilege.Create));
             _updateQuoteOptionPriceCommand = new DelegateCommand<(TractOptionPivot, decimal)?>(UpdateQuoteOptionPrice);
 
             _sortInfoManager = new SortInfoManager(new TreeLabelHelper());
@@ -232,7 +232,7 @@ namespace LormeNix.Projects.UI.Projects
             set => _changeTracker = value;
         }
 
-        public bool IsEditable => _privilege.HasFlag(Privilege.Edit);
+        public bool IsEditable => _privilege.HasFlag(Privilege.Update);
         public BaseEdit ActiveEditor
         {
             get => _activeEditor;
@@ -553,7 +553,7 @@ namespace LormeNix.Projects.UI.Projects
                     // the same key LoadTractGridColumns reads.
                     TransactionManager.DefaultInstance
                         .ExecuteMethodInNonEntityBC<IEnumerable<Infrastructure.Entity.SettingsData>, SettingsBC>(
-                            SettingsBC.CustomFunction.SaveNoRelease,
+                            SettingsBC.CustomFunction.UpdateSettings,
                             _tractQuoteGridId,
                             SettingsOwnerType.Shell,
                             Guid.Empty,
@@ -574,7 +574,7 @@ namespace LormeNix.Projects.UI.Projects
         {
             var result = TransactionManager.DefaultInstance
                 .ExecuteMethodInNonEntityBC<IEnumerable<Infrastructure.Entity.SettingsData>, SettingsBC>(
-                    SettingsBC.CustomFunction.LoadSettings,
+                    SettingsBC.CustomFunction.GetMultipleSettings,
                     new[] { _tractQuoteGridId },
                     new Guid?[] { Guid.Empty });
 

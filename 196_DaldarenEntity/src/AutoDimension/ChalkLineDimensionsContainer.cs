@@ -128,7 +128,7 @@ namespace Daldaren.Entity.AutoDimension
         {
             LineSeg newLineSeg;
             // One inch in internal units; it sets how far the axis is pushed past the origin.
-            float offsetDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inch);
+            float offsetDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1.0f, LengthUnits.Inches);
 
 
             // The first call for an axis builds its original from the current axis, clipped back
@@ -542,7 +542,7 @@ namespace Daldaren.Entity.AutoDimension
             originCircle = new Circle(originAndAxisMask, originPoint, radius);
             originCircle.ColorLineStyle = colorLineStyle;
 
-            float degree = UnitsFactory.DefaultInstance.InternalToAngle(offsetAngle, AngleUnits.Degree);
+            float degree = UnitsFactory.DefaultInstance.InternalToAngle(offsetAngle, AngleUnits.Degrees);
             // The quarter pie starts at the offset angle turned into degrees and kept below 360,
             // and spans 90 degrees.
             Pie pie = new Pie(originAndAxisMask, originPoint, radius, degree % 360.0f, 90);
@@ -590,7 +590,7 @@ namespace Daldaren.Entity.AutoDimension
         private PointF[] GenerateCrosshairPoints(PointF center, float radius, float offsetAngle, bool perpendicular)
         {
             PointF[] points = new PointF[2];
-            float gapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1f, LengthUnits.Inch);
+            float gapDistance = UnitsFactory.DefaultInstance.DistanceToInternal(1f, LengthUnits.Inches);
 
             if (perpendicular == false)
             {

@@ -61,7 +61,7 @@ namespace Daldaren.Entity.SheetZones
             {
                 // In elevation only labels created in the bottom plate subview get a constraint: a
                 // horizontal line across the elevation polygon at the label's anchor height.
-                if (label.ViewTypeCreatedIn == ViewType.Elevation && label.SubViewCreatedIn == SubViewType.BottomPlate)
+                if (label.ViewTypeCreatedIn == ViewType.Elevation && label.SubViewCreatedIn == SubViewType.BottomPlateView)
                 {
                     return new LineSeg(
                         ElevationViewPolygon.Left(),
@@ -86,7 +86,7 @@ namespace Daldaren.Entity.SheetZones
         {
             // Passing false avoids creating elevation labels just to answer an ownership check.
             bool initializeLabels = false;
-            return GetLabelsForView(ViewType.All, initializeLabels).Contains(label);
+            return GetLabelsForView(ViewType.AllViews, initializeLabels).Contains(label);
         }
 
 
@@ -191,10 +191,10 @@ namespace Daldaren.Entity.SheetZones
                 // A bottom plate label not yet created in the bottom plate subview is initialised
                 // there by the parent wall.
                 if (this.bottomPlateViewLabel != null
-                    && this.bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlate
+                    && this.bottomPlateViewLabel.SubViewCreatedIn != SubViewType.BottomPlateView
                     && this.ParentWall != null)
                 {
-                    this.ParentWall.InitElevationLabel(this.bottomPlateViewLabel, SubViewType.BottomPlate);
+                    this.ParentWall.InitElevationLabel(this.bottomPlateViewLabel, SubViewType.BottomPlateView);
                 }
                 if (this.bottomPlateViewLabel != null)
                 {
@@ -832,7 +832,7 @@ namespace Daldaren.Entity.SheetZones
         public void LabelPropertyChanged(ILabel oldLabel, ILabelProperties newLabelProperties)
         {
             bool initializeLabels = false;
-            foreach (ILabel label in GetLabelsForView(ViewType.All, initializeLabels))
+            foreach (ILabel label in GetLabelsForView(ViewType.AllViews, initializeLabels))
             {
                 // The label that was changed is skipped; the others take its text and lock flag so
                 // all labels of this zone stay in agreement.
@@ -859,7 +859,7 @@ namespace Daldaren.Entity.SheetZones
                         // user has edited stays edited.
                         label.EditedByUser |= oldLabel.EditedByUser;
                     }
-                    label.Parent.EntityChanged(label, EntityChangeType.Modified);
+                    label.Parent.EntityChanged(label, EntityChangeType.UPDATE);
                 }
             }
         }
@@ -877,7 +877,7 @@ namespace Daldaren.Entity.SheetZones
                 if (!label.IsPinned)
                 {
                     label.MoveLocation();
-                    this.EntityChanged(label, EntityChangeType.Modified);
+                    this.EntityChanged(label, EntityChangeType.UPDATE);
                 }
             }
         }

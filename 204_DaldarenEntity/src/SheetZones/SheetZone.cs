@@ -210,7 +210,7 @@ namespace Daldaren.Entity.SheetZones
             // The effective properties are saved, the parent wall's ones included for system
             // generated zones, but only for IO persistence; the deserialization constructor reads
             // them back only when the zone is not system generated.
-            if (Serialization.SerializeHelper.CurrentPersistType == Serialization.SerializeHelper.PersistType.IO && Properties != null)
+            if (Serialization.SerializeHelper.CurrentPersistType == Serialization.SerializeHelper.PersistType.File && Properties != null)
             {
                 //v2, Save props - have to do this as IDataInStrategy of spritepath won't call constructor to properly null in _properties where we use parentwall properties
                 SheetZoneProperties clone = new SheetZoneProperties(this.Properties);
@@ -783,8 +783,8 @@ namespace Daldaren.Entity.SheetZones
         void ISheetZone.MemberEdited(ISheetMember sheetMember)
         {
             UserModified = true; // to indicate to users that this sheathing is modified
-            this.EntityChanged(sheetMember, EntityChangeType.Modified);
-            this.Parent.EntityChanged(this, EntityChangeType.Modified);
+            this.EntityChanged(sheetMember, EntityChangeType.UPDATE);
+            this.Parent.EntityChanged(this, EntityChangeType.UPDATE);
         }
 
         public void ResetLabels()
@@ -812,7 +812,7 @@ namespace Daldaren.Entity.SheetZones
                 // Members get new property instances for the new side before the zone's own side
                 // changes.
                 woodWallEntity.Properties = WallMemberProperties.NewInstance(woodWallEntity.Properties, primarySide);
-                woodWallEntity.Parent.EntityChanged(woodWallEntity, EntityChangeType.Modified);
+                woodWallEntity.Parent.EntityChanged(woodWallEntity, EntityChangeType.UPDATE);
             }
             this.PlacementReferenceSide = primarySide ? ComponentPlacementReferenceSide.PrimarySide : ComponentPlacementReferenceSide.SecondarySide;
         }

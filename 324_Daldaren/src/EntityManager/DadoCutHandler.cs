@@ -363,7 +363,7 @@ namespace Daldaren.EntityManager
             associatedChordWithDados = null;
 
             // Relies on the enum order: change types ordered below Modify never affect dado cuts.
-            if (changedToken == null || changedToken.EntityChanged == null || changedToken.ChangeType < EntityChangeType.Modify)
+            if (changedToken == null || changedToken.EntityChanged == null || changedToken.ChangeType < EntityChangeType.UPDATE)
             {
                 return false;
             }
@@ -394,7 +394,7 @@ namespace Daldaren.EntityManager
                 switch (memberType)
                 {
                     case MemberType.WebMember:
-                    case MemberType.Vertical:
+                    case MemberType.VERT:
                     case MemberType.Brace:
                         // Web members, verticals and braces check every chord with dado cuts in
                         // the truss, whatever joints they share.

@@ -153,43 +153,6 @@ namespace Daldaren.Shared
       Frequency,
       [UnitCategory(Category.Time)]
       Time,
-      // Part 103 labels its nail length and edge offset through IMPERIAL, and shows its sheathing
-      // trim width through Actual: the base distance.
-      [UnitCategory(Category.Length)]
-      IMPERIAL = Distance,
-      [UnitCategory(Category.Length)]
-      Actual = Distance,
-      // Part 006 shows a floor truss's heights and length through this name: the base distance.
-      // It keeps the category, since a lookup by value can find either name.
-      [UnitCategory(Category.Length)]
-      Length = Distance,
-      // Part 204 shows its lengths (a packer's thickness, a margin, a sheet's width, a position,
-      // a brick width, a replaced length, a member's size) through these names: the base distance;
-      // a large metric length through the big distance. Each keeps its value's category.
-      [UnitCategory(Category.Length)]
-      AbsoluteSmall = Distance,
-      [UnitCategory(Category.Length)]
-      Small = Distance,
-      [UnitCategory(Category.Length)]
-      Decimal = Distance,
-      [UnitCategory(Category.Length)]
-      Default = Distance,
-      [UnitCategory(Category.Length)]
-      Position = Distance,
-      [UnitCategory(Category.Length)]
-      WB = Distance,
-      [UnitCategory(Category.Length)]
-      linear = Distance,
-      [UnitCategory(Category.Length)]
-      xSize = Distance,
-      [UnitCategory(Category.Length)]
-      Length_Metric_Large_1_8 = BigDistance,
-      // Read by part 186 under this name: the base distance.
-      [UnitCategory(Category.Length)]
-      DISTANCE = Distance,
-      // Part 170 shows a floor member's length through this name: the base distance.
-      [UnitCategory(Category.Length)]
-      General = Distance
     }
 
     /// <summary>
@@ -234,8 +197,6 @@ namespace Daldaren.Shared
       /// Values are displayed fractionally, e.g. 4' 3 1/8"
       /// </summary>
       Fractional,
-      // Part 204's name for the general (decimal) display.
-      General = Decimal
     };
 
     /// <summary>
@@ -276,12 +237,6 @@ namespace Daldaren.Shared
       Imperial5_Output,
       [LocDisplayName(ID.Units_Unitset_Imperial6_Output)]
       Imperial6_Output,
-      // The internal sets under the names the job file's viewer primitives name them (part 296).
-      ImperialInchPoundUnitSet = Imperial_Internal,
-      MetricMillimeterCentimeterUnitSet = Metric2_Internal,
-      MetricMillimeterMeterUnitSet = Metric3_Internal,
-      // Read by part 186 under this name: the metric output set in millimetres.
-      Millimeters = Metric1_Output
     };
 
     /// <summary>
@@ -309,80 +264,19 @@ namespace Daldaren.Shared
       Thousandths,
       // Eighths of an inch (part 318's beam pocket overlap).
       Eigths,
-      // Read by part 107 under these names.
-      inch = Inches,
-      foot = Feet,
-      // Read by parts 205 and 321 under these names.
-      Inch = Inches,
-      Foot = Feet,
-      // Read by part 316 under these names: wall sizes in feet, decimal inches.
-      Wall = Feet,
-      Decimal = Inches,
-      // Read by part 313 under these names.
-      INCHES = Inches,
-      FEET = Feet,
-      Millimeters = MM,
-      Sixteenths = SxthInch,
-      // Read by part 082 under these names.
+      // Read by the suite's tests under this name (millimetres).
       mm = MM,
-      ft = Feet,
-      feet = Feet,
-      // Read by part 318 under these names: feet and inches (a value in feet), a foot, inches
-      // with fractions, and decimal inches.
-      FEETINCHES = FIS,
-      TwelveInch = Feet,
-      InchFractions = IF,
-      IMPERIAL_FRACTIONAL = IF,
-      // Read by part 103 under this name: inches with fractions (its distance tolerance).
-      FRACTIONAL = IF,
-      INCH = Inches,
-      InchUnit = Inches,
-      InchHundredths = Inches,
-      IN = Inches,
-      In = Inches,
-      inches = Inches,
-      unitsIn = Inches,
-      LU_Inches = Inches,
-      IMPERIAL_INCHES = Inches,
-      inchDecimal = Inches,
-      FRACTIONAL_INCH = IF,
-      inchFraction = IF,
-      Fractional = IF,
-      CentiMeters = CM,
-      FootUnit = Feet,
-      unitsPt = Points,
-      // Read by part 054 under this name: inches.
-      Imperial = Inches,
-      // Read by part 134 under this name: the English internal unit, the inch.
-      InternalEnglish = Inches,
-      // Read by part 318 under these names: the imperial (British, English) inch, the internal
-      // unit (inches), metric numbers (millimetres); a notching tolerance it reads in "degrees"
-      // is a length too, taken in inches.
-      British = Inches,
-      English1 = Inches,
-      InternalUnits = Inches,
-      Metric = MM,
+      // Read by part 318 under this name: a notching tolerance it reads in "degrees" is a length
+      // too, taken in inches.
       Degrees = Inches,
-      // Read by part 202 under this name.
-      MiliMeter = MM,
-      // Read by part 021 under this name: the imperial inch.
-      ImperialInch = Inches,
       // Thirty-seconds of an inch (part 204's contact tolerance), after Eigths.
       ThirtySecondInch = Eigths + 1,
-      // Read by part 204 under these names: inches with fractions, and sixteenths of an inch.
-      EnglishFractional = IF,
-      Fraction = IF,
-      SixteenthInches = SxthInch,
-      // Part 088's name for millimetres (the outlooker set's overhang margin).
-      Millimetre = MM,
-      // Read by part 186 under these names: sixteenths of an inch, and the bundle drawing's unit
-      // (the inch).
-      Sixteenth = SxthInch,
-      Drawing = Inches,
       // Part 015's CDT writers: the suite's own length unit, millimetres or inches as it runs
       // (Distance's internal unit). No converter holds it: DistanceToInternal and
       // InternalToDistance take a value in it as it stands.
-      mmOrInch = 1000
+      mmOrInch = 1000,
+      // Hundredths of an inch (part 318's infill stud spacing bound).
+      InchHundredths = 1001,
     };
 
     /// <summary>
@@ -395,13 +289,6 @@ namespace Daldaren.Shared
       Grad,
       Rise12,
       Rise10,
-      // Read by part 318 under these names.
-      DEGREES = Degrees,
-      Degree = Degrees,
-      degrees = Degrees,
-      PitchPerTwelveInches = Rise12,
-      // Read by part 202 under this name.
-      Radian = Radians
     };
 
     /// <summary>
@@ -414,9 +301,6 @@ namespace Daldaren.Shared
       m2,
       in2,
       ft2,
-      // Read by parts 185 and 186 under these names: square inches.
-      In2 = in2,
-      Squareinch = in2
     };
 
     /// <summary>
@@ -443,15 +327,6 @@ namespace Daldaren.Shared
       ounce,
       lb,
       shortTon,
-      // Read by part 316 under this name.
-      Pound = lb,
-      // Read by part 318 under these names.
-      KILOGRAMS = kg,
-      Kilograms = kg,
-      Pounds = lb,
-      poundMass = lb,
-      // Read by part 186 under this name: pounds mass.
-      lbm = lb
     };
 
     /// <summary>
@@ -475,19 +350,6 @@ namespace Daldaren.Shared
       kn,
       kg,
       lb,
-      // Read by part 107 under this name.
-      pound = lb,
-      // Read by part 318 under these names.
-      POUNDS = lb,
-      Pounds = lb,
-      // Read by part 054 under these names.
-      N = n,
-      Lbs = lb,
-      Pound = lb,
-      // Read by part 204 under this name.
-      PoundsForce = lb,
-      // Read by part 186 under this name: pounds force.
-      lbf = lb
     };
 
     /// <summary>
@@ -502,8 +364,6 @@ namespace Daldaren.Shared
       kgcm,
       lbin,
       lbft,
-      // Read by part 186 under this name: foot pounds.
-      ftlb = lbft
     };
 
     /// <summary>
@@ -521,17 +381,6 @@ namespace Daldaren.Shared
       lb_in2,
       lb_ft2,
       N_mm2,
-      // Read by part 318 under these names: pounds per square foot.
-      LBSQFT = lb_ft2,
-      PSF = lb_ft2,
-      PoundsPerSquareFoot = lb_ft2,
-      poundsPerSquareFoot = lb_ft2,
-      // Read by part 054 under this name (a megapascal is a newton per square millimetre).
-      MPa = N_mm2,
-      // Read by part 204 under this name.
-      PoundsPerSquareInch = lb_in2,
-      // Read by part 186 under this name: pounds per square inch.
-      lbind2 = lb_in2
     };
 
     /// <summary>
@@ -567,10 +416,6 @@ namespace Daldaren.Shared
       lb_ft,
       kN_mm,
       kip_in,
-      // Read by part 107 under this name.
-      poundPerFoot = lb_ft,
-      // Read by part 204 under this name.
-      PoundsPerInch = lb_in
     };
 
     /// <summary>
@@ -596,8 +441,6 @@ namespace Daldaren.Shared
       ft_s,
       mph,
       in_s,
-      // Read by part 186 under this name: feet per second.
-      fts = ft_s
     }
 
     /// <summary>

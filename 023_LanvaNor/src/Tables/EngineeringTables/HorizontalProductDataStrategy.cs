@@ -170,7 +170,7 @@ namespace LanvaNor.Tables.EngineeringTables
       string _moment = UnitUtils.ConvertFromNewtonsMetersToFeetPound(horizontalEngineeringData.moment, isMetric, isMetric ? 2 : 0, true);
       rows[0][1].AddParagraph(Resources.Language.SHEAR + " = " + _shear);
       rows[1][1].AddParagraph(Resources.Language.MOMENT + " = " + _moment);
-      string _cpr = BCUnitTool.GetString(horizontalEngineeringData.Fc, isMetric ? BCUnitTool.UnitsType.pressure : BCUnitTool.UnitsType.psi, isMetric ? 2 : 0, true, false, BCUnitTool.Tens.Zero);
+      string _cpr = BCUnitTool.GetString(horizontalEngineeringData.Fc, isMetric ? BCUnitTool.UnitsType.kPSFFmt : BCUnitTool.UnitsType.kPSIFmt, isMetric ? 2 : 0, true, false, BCUnitTool.Tens.Zero);
       rows[0][2].AddParagraph(Resources.Language.COMPRESSIONPERPENDICULARTOGRAIN + " = " + _cpr);
     }
 
@@ -184,11 +184,11 @@ namespace LanvaNor.Tables.EngineeringTables
       ControlValueDO vibrationControlValue = MemberReportData.Solution.rawControlValuesColl.Where(x => x.complianceType == ComplianceTypeEnum.MAXIMUMALLOWABLESPANBASEDONVIBRATION).FirstOrDefault();
       // With no vibration control value, the span shows as "0".
       string vibrationSpan = vibrationControlValue == null ? "0" : UnitUtils.GetControlValue(vibrationControlValue, isMetric, true);
-      Paragraph _mE = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>(){ new ScriptElement("E", ScriptElement.FormattedTextType.DEFAULT, string.Empty), new ScriptElement(" = "+ UnitUtils.ConvertFromPascalToPSI(horizontalEngineeringData.mE, isMetric, 2, true, BCUnitTool.Tens.Six), ScriptElement.FormattedTextType.DEFAULT, string.Empty),});
-      Paragraph _K = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>(){ new ScriptElement("K", ScriptElement.FormattedTextType.DEFAULT, string.Empty), new ScriptElement(" = "+ UnitUtils.ConvertFromNewtonsToPound(horizontalEngineeringData.K, isMetric, 2, true, isMetric ? BCUnitTool.Tens.Zero : BCUnitTool.Tens.Six), ScriptElement.FormattedTextType.DEFAULT, string.Empty)});
+      Paragraph _mE = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>(){ new ScriptElement("E", ScriptElement.FormattedTextType.DEFAULT, string.Empty), new ScriptElement(" = "+ UnitUtils.ConvertFromPascalToPSI(horizontalEngineeringData.mE, isMetric, 2, true, BCUnitTool.Tens.Mega), ScriptElement.FormattedTextType.DEFAULT, string.Empty),});
+      Paragraph _K = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>(){ new ScriptElement("K", ScriptElement.FormattedTextType.DEFAULT, string.Empty), new ScriptElement(" = "+ UnitUtils.ConvertFromNewtonsToPound(horizontalEngineeringData.K, isMetric, 2, true, isMetric ? BCUnitTool.Tens.Zero : BCUnitTool.Tens.Mega), ScriptElement.FormattedTextType.DEFAULT, string.Empty)});
       Paragraph _EI = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>() { new ScriptElement("EI", ScriptElement.FormattedTextType.DEFAULT, string.Empty), new ScriptElement(" = " + UnitUtils.ConvertFromNewtonMeterSquaredToPoundInchSquared(horizontalEngineeringData.EI, isMetric), ScriptElement.FormattedTextType.DEFAULT, string.Empty) });
       Paragraph _EIC = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>() { new ScriptElement("EI", ScriptElement.FormattedTextType.SUBSCRIPT, "c"), new ScriptElement(" = " + UnitUtils.ConvertFromNewtonMeterSquaredToPoundInchSquared(horizontalEngineeringData.EIc, isMetric), ScriptElement.FormattedTextType.DEFAULT, string.Empty) });
-      Paragraph _Emin = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>(){ new ScriptElement("E", ScriptElement.FormattedTextType.SUBSCRIPT, "min"), new ScriptElement(" = "+ UnitUtils.ConvertFromPascalToPSI(horizontalEngineeringData.Exx05, isMetric, 2, true, BCUnitTool.Tens.Six), ScriptElement.FormattedTextType.DEFAULT, string.Empty)});
+      Paragraph _Emin = TableUtils.InitParagraphAndDisplayFormattedElements(new List<ScriptElement>(){ new ScriptElement("E", ScriptElement.FormattedTextType.SUBSCRIPT, "min"), new ScriptElement(" = "+ UnitUtils.ConvertFromPascalToPSI(horizontalEngineeringData.Exx05, isMetric, 2, true, BCUnitTool.Tens.Mega), ScriptElement.FormattedTextType.DEFAULT, string.Empty)});
       string _shear = UnitUtils.ConvertFromNewtonsToPound(horizontalEngineeringData.shear, isMetric, isMetric ? 2 : 0, true, BCUnitTool.Tens.Zero);
       string _moment = UnitUtils.ConvertFromNewtonsMetersToFeetPound(horizontalEngineeringData.moment, isMetric, isMetric ? 2 : 0, true);
 

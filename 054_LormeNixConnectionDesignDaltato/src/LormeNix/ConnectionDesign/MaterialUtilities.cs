@@ -14,11 +14,11 @@ namespace LormeNix.ConnectionDesign
         /// convert to inexact internal floats.
         /// </summary>
         private static readonly float tol = Units.ToleranceDistance;
-        private static readonly float dist1125 = UnitsFactory.DefaultInstance.DistanceToInternal(1.125f, LengthUnits.Imperial);
-        private static readonly float dist1250 = UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, LengthUnits.Imperial);
-        private static readonly float dist1313 = UnitsFactory.DefaultInstance.DistanceToInternal(1.3125f, LengthUnits.Imperial);
-        private static readonly float dist1375 = UnitsFactory.DefaultInstance.DistanceToInternal(1.375f, LengthUnits.Imperial);
-        private static readonly float dist1500 = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.Imperial);
+        private static readonly float dist1125 = UnitsFactory.DefaultInstance.DistanceToInternal(1.125f, LengthUnits.Inches);
+        private static readonly float dist1250 = UnitsFactory.DefaultInstance.DistanceToInternal(1.25f, LengthUnits.Inches);
+        private static readonly float dist1313 = UnitsFactory.DefaultInstance.DistanceToInternal(1.3125f, LengthUnits.Inches);
+        private static readonly float dist1375 = UnitsFactory.DefaultInstance.DistanceToInternal(1.375f, LengthUnits.Inches);
+        private static readonly float dist1500 = UnitsFactory.DefaultInstance.DistanceToInternal(1.5f, LengthUnits.Inches);
 
         internal static bool IsIShape1125(float flangeDepth)
         {
@@ -61,14 +61,14 @@ namespace LormeNix.ConnectionDesign
 
         internal static bool IsSpeciesDF(string species, MaterialClassification matClassification)
         {
-            return matClassification == MaterialClassification.RectSawn
+            return matClassification == MaterialClassification.DimensionalLumber
                 && species != null
                 && species.IndexOf("DF", StringComparison.InvariantCultureIgnoreCase) != -1;
         }
 
         internal static bool IsSpeciesHF(string species, MaterialClassification matClassification)
         {
-            return matClassification == MaterialClassification.RectSawn
+            return matClassification == MaterialClassification.DimensionalLumber
                 && species != null
                 && species.IndexOf("HF", StringComparison.InvariantCultureIgnoreCase) != -1;
         }
@@ -78,7 +78,7 @@ namespace LormeNix.ConnectionDesign
         /// </summary>
         internal static bool IsSpeciesSPF(string species, MaterialClassification matClassification)
         {
-            if (matClassification == MaterialClassification.RectSawn || matClassification == MaterialClassification.IShape)
+            if (matClassification == MaterialClassification.DimensionalLumber || matClassification == MaterialClassification.IShape)
             {
                 if (species != null)
                 {
@@ -93,7 +93,7 @@ namespace LormeNix.ConnectionDesign
         /// </summary>
         internal static bool IsSpeciesSP(string species, MaterialClassification matClassification)
         {
-            return matClassification == MaterialClassification.RectSawn
+            return matClassification == MaterialClassification.DimensionalLumber
                 && species != null
                 && !IsSpeciesSPF(species, matClassification)
                 && species.IndexOf("SP", StringComparison.InvariantCultureIgnoreCase) != -1;

@@ -359,7 +359,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             _companyProfile = companyProfile.Clone() as CompanyProfile;
 
             Privilege companyProfilePrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.Customer, null);
-            var IsCompanyAccessAllowed = companyProfilePrivilege.HasFlag(Privilege.Write);
+            var IsCompanyAccessAllowed = companyProfilePrivilege.HasFlag(Privilege.Update);
 
             Privilege attachmentPrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.SystemConfiguration_Attachment_Customer, null);
             Privilege attachmentTaskPrivilege = SecurityLogicAPI.GetCurrentUserPrivilege(AdministrationPermission.SystemConfiguration_AttachmentTask_Customer, null);
@@ -373,7 +373,7 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             }
             else
             {
-                if(Mode == Mode.Add)
+                if(Mode == Mode.AddNew)
                 {
                     _standardTitle = Resource.Company_Title_New;
                     // Single throws unless the list holds exactly one customer type item. A new
@@ -401,13 +401,13 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             IConfigurationBlock companyProfileConfigurationBlock = null;
 
             // Make a set of all relationships
-            _assignedRelations = _inquiriesQuotesOrdersService.PopulateBlockRelations(_companyProfile, organization, Mode == Mode.Add, _syncManager, ref companyProfileConfigurationBlock);
+            _assignedRelations = _inquiriesQuotesOrdersService.PopulateBlockRelations(_companyProfile, organization, Mode == Mode.AddNew, _syncManager, ref companyProfileConfigurationBlock);
             // First throws if no relation belongs to the returned configuration block. Later steps
             // assume this relation exists.
             _companyProfileBlockRelation = _assignedRelations.First(cpbr => cpbr.ConfigurationBlockId == companyProfileConfigurationBlock.Id);
 
             // show the attachments 
-            IsAttachmentsVisible = (attachmentPrivilege.HasFlag(Privilege.Write) || attachmentTaskPrivilege.HasFlag(Privilege.Write)) && _companyProfileBlockRelation.IsActive &&
+            IsAttachmentsVisible = (attachmentPrivilege.HasFlag(Privilege.Update) || attachmentTaskPrivilege.HasFlag(Privilege.Update)) && _companyProfileBlockRelation.IsActive &&
                                    !string.IsNullOrWhiteSpace(LormeNix.Fusion.Model.ApplicationModel.SystemSetting.CompanyAttachmentPath);
 
             // load the import pattern list
@@ -422,14 +422,14 @@ namespace LormeNix.Admin.UI.Dialogs.Companies
             _companyProfileTabViewModel.PropertyChanged += CompanyProfileTabViewModel_PropertyChanged;
 
             // Initialize the financials view model
-            _financialsViewModel.Initialize(_companyProfileBlockRelation, IsCompanyAccessAllowed, Mode == Mode.Add);
+            _financialsViewModel.Initialize(_companyProfileBlockRelation, IsCompanyAccessAllowed, Mode == Mode.AddNew);
 
             // Initialize the contact view model
             _contactViewModel.Initialize(_companyProfile, _companyProfileBlockRelation.CompanyProfileBlockDetails, selectedContact, IsCompanyAccessAllowed);
             _contactViewModel.PropertyChanged += ContactViewModel_PropertyChanged;
 
             // Initialize the attachments view model
-            _attachmentsViewModel.Initialize(_companyProfile, _companyProfileBlockRelation, IsCompanyAccessAllowed && attachmentTaskPrivilege.HasFlag(Privilege.Write));
+            _attachmentsViewModel.Initialize(_companyProfile, _companyProfileBlockRelation, IsCompanyAccessAllowed && attachmentTaskPrivilege.HasFlag(Privilege.Update));
         }
 
         /// <summary>

@@ -203,7 +203,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                 CreatingNewCalendar = false;
                 // On the first successful save of a new calendar, the screen switches to edit mode
                 // and the cached calendar is added to the list.
-                if (Mode == Mode.Create)
+                if (Mode == Mode.AddNew)
                 {
                     if (info == null || !info.HasError)
                     {
@@ -300,15 +300,15 @@ namespace LormeNix.Admin.UI.FacilityConfig.Scheduling
                     {
                         switch (ctp.TriggerType)
                         {
-                            case CalendarTriggerType.AppearsOnToDoList:
+                            case CalendarTriggerType.AvailableForSchedulingTrigger:
                                 // If the id is not among the available triggers, the selection is
                                 // set to null.
                                 SelectedAppearsOnToDoListTrigger = _appearsOnToDoListTriggers.FirstOrDefault(x => x.Id == ctp.ConfigureTrackingPointId);
                                 break;
-                            case CalendarTriggerType.AppearsOnSchedule:
+                            case CalendarTriggerType.ScheduleTrigger:
                                 SelectedAppearsOnScheduleTrigger = _appearsOnScheduleTriggers.FirstOrDefault(x => x.Id == ctp.ConfigureTrackingPointId);
                                 break;
-                            case CalendarTriggerType.CompletedWorkOrder:
+                            case CalendarTriggerType.CompletedTrigger:
                                 SelectedCompletedWorkOrderTrigger = _completedWorkOrderTriggers.FirstOrDefault(x => x.Id == ctp.ConfigureTrackingPointId);
                                 break;
                         }

@@ -71,8 +71,8 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 
     private readonly List<DataType> _matrixDataTypes = new List<DataType>(new[]
                                                                             {
-                                                                              DataType.String,
-                                                                              DataType.DecimalNumber
+                                                                              DataType.Text,
+                                                                              DataType.Decimal
                                                                             });
 
     #endregion
@@ -707,11 +707,11 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 
       CommonService commonServive = new CommonService();
       ResultInfo result = ResultInfo.ValidResult;
-      if (mode == Mode.Create)
+      if (mode == Mode.AddNew)
       {
         result = commonServive.Insert(matrix);
       }
-      else if (mode == Mode.Modify)
+      else if (mode == Mode.Edit)
       {
         result = commonServive.Update(matrix);
       }
@@ -859,7 +859,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
       {
         int indexOfDelete = this._matrices.IndexOf(this.SelectedMatrix);
 
-        if (this.Mode == Mode.Modify)
+        if (this.Mode == Mode.Edit)
         {
           var reloadedMatrix = action();
           this._isSuppressSavingDialog = true;
@@ -872,7 +872,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
             this.DeleteMatrix(indexOfDelete);
           }
         }
-        else if (this.Mode == Mode.Create)
+        else if (this.Mode == Mode.AddNew)
         {
           DeleteMatrix(indexOfDelete);
         }
@@ -930,12 +930,12 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
       else if (EntityCacheFactory.Instance.GetCache<Matrix>().GetValue(this.SelectedMatrix.Id) == null)
       {
         this.IsNameTextBoxFocused = true;
-        this.Mode = Mode.Create;
+        this.Mode = Mode.AddNew;
         this.HasChanges = true;
       }
       else
       {
-        this.Mode = Mode.Modify;
+        this.Mode = Mode.Edit;
       }
 
       IMatrix thisMatrix = SelectedMatrix;
@@ -1107,7 +1107,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
     private bool AcceptDefaults()
     {
       string msg = string.Format(Resource.Matrix_UseSystemDefaultsWarning, _facility.Name, ApplicationModel.OperatingCompany.Name);
-      bool answer = (MessageBoxEx.ShowQuestionMessage(msg, MessageBoxEx.MessageBoxExButton.OkCancel) == MessageBoxEx.ResultValue.Yes);
+      bool answer = (MessageBoxEx.ShowQuestionMessage(msg, MessageBoxEx.MessageBoxExButton.OKCancel) == MessageBoxEx.ResultValue.Yes);
       return answer;
     }
 
@@ -1483,7 +1483,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
         return;
       }
 
-      var selected = MessageBoxEx.ShowQuestionMessage(Resource.Matrix_AccomodateEntityTypesChanges, MessageBoxEx.MessageBoxExButton.OkCancel);
+      var selected = MessageBoxEx.ShowQuestionMessage(Resource.Matrix_AccomodateEntityTypesChanges, MessageBoxEx.MessageBoxExButton.OKCancel);
 
       if (selected != MessageBoxEx.ResultValue.Yes)
       {
@@ -1528,7 +1528,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 
     private bool AcceptMatrixCellValuesReset()
     {
-      return MessageBoxEx.ShowQuestionMessage(Resource.Matrix_ResetMatrixCellValues, MessageBoxEx.MessageBoxExButton.OkCancel) == MessageBoxEx.ResultValue.Yes;
+      return MessageBoxEx.ShowQuestionMessage(Resource.Matrix_ResetMatrixCellValues, MessageBoxEx.MessageBoxExButton.OKCancel) == MessageBoxEx.ResultValue.Yes;
     }
 
     /// <summary>
@@ -1575,7 +1575,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 
       if (reset)
       {
-        MessageBoxEx.ShowWarningMessage(Resource.Matrix_DetectedObsoleteEntityGroups, string.Empty, MessageBoxEx.MessageBoxExButton.Ok);
+        MessageBoxEx.ShowWarningMessage(Resource.Matrix_DetectedObsoleteEntityGroups, string.Empty, MessageBoxEx.MessageBoxExButton.OK);
 
         MatricesService.ResetMatrix(SelectedMatrix, true);
 

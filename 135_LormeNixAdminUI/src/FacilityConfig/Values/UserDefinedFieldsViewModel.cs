@@ -291,7 +291,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 			{
 				if (_selectedDisplayUDF != null)
 				{
-					return _selectedDisplayUDF.UserDefinedField.DataType == DataType.ApplicationSelectionList;
+					return _selectedDisplayUDF.UserDefinedField.DataType == DataType.SelectionList;
 				}
 				return false;
 			}
@@ -373,7 +373,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 						DisplayUserDefinedField displayUserDefinedField = EditUserDefinedField ?? SelectedDisplayUDF;
 						if (displayUserDefinedField != null && !displayUserDefinedField.HasDataType(value.Value))
 						{
-							if (base.Mode == Mode.New)
+							if (base.Mode == Mode.AddNew)
 							{
 								displayUserDefinedField.SetDataType(value.Value);
 							}
@@ -452,7 +452,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 						UserDefinedField userDefinedField = EditUserDefinedField.UserDefinedField;
 						if (userDefinedField.DataType.Equals(DataType.Formula))
 						{
-							if (base.Mode != Mode.New)
+							if (base.Mode != Mode.AddNew)
 							{
 								base.HasChanges = true;
 							}
@@ -679,7 +679,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 			base.PostDelete(resultInfo);
 			if (!resultInfo.HasError)
 			{
-				base.Mode = Mode.ReadOnly;
+				base.Mode = Mode.View;
 			}
 		}
 
@@ -710,7 +710,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 				MetadataHelper.BuildDynamicProperties();
 				// The sync notice is shown at most once per view-model instance, and only after a
 				// new field is saved.
-				if (base.Mode == Mode.New && !_isRequireSyncMsgDisplayed)
+				if (base.Mode == Mode.AddNew && !_isRequireSyncMsgDisplayed)
 				{
 					MessageBoxEx.ShowInformationMessage(LormeNix.Administration.Resources.Resource.ConfigureUserDefinedFields_RequireSyncMsg, MessageBoxEx.MessageBoxExButton.OK);
 					_isRequireSyncMsgDisplayed = true;
@@ -774,7 +774,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 				_selectionListCategoryView.MoveCurrentTo(null);
 				OnPropertyChanged("SelectionListCategoryView");
 			}
-			if (udf.UserDefinedField.DataType != DataType.ApplicationSelectionList)
+			if (udf.UserDefinedField.DataType != DataType.SelectionList)
 			{
 				return;
 			}
@@ -851,7 +851,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 			CreateConfigUDFAndAddToFacilityUDFCollection(displayUserDefinedField);
 			_fullDisplayUDFList.Add(displayUserDefinedField);
 			RecreateDisplayUDFList();
-			base.Mode = Mode.New;
+			base.Mode = Mode.AddNew;
 			SelectedDisplayUDF = displayUserDefinedField;
 			base.HasChanges = true;
 			View.SetFocusOnNameField();
@@ -967,7 +967,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 				HookUpUDFPropertyChangedHandler(_selectedDisplayUDF);
 				if (SelectedDisplayUDF != null)
 				{
-					if (SelectedDisplayUDF.UserDefinedField.DataType == DataType.ApplicationSelectionList)
+					if (SelectedDisplayUDF.UserDefinedField.DataType == DataType.SelectionList)
 					{
 						InitializeAndSetDataForSelectionListDataType(SelectedDisplayUDF);
 					}
@@ -983,7 +983,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 					// unsaved new fields stay in New mode.
 					if (EntityCacheFactory.Instance.GetCache<UserDefinedField>().GetValue(SelectedDisplayUDF.UserDefinedField.Id) != null)
 					{
-						base.Mode = Mode.ReadOnly;
+						base.Mode = Mode.View;
 					}
 				}
 				EditUserDefinedField = _selectedDisplayUDF;
@@ -996,7 +996,7 @@ namespace LormeNix.Admin.UI.FacilityConfig.Values
 		/// </summary>
 		private void OnDataTypeChanged(DataType newDataType)
 		{
-			if (newDataType.Equals(DataType.ApplicationSelectionList))
+			if (newDataType.Equals(DataType.SelectionList))
 			{
 				InitializeAndSetDataForSelectionListDataType(EditUserDefinedField);
 			}

@@ -253,7 +253,7 @@ namespace LormeNix.Admin.UI.Shared.DedicatedSearch
                 if (data != null)
                 {
                     //Create
-                    if (args.DedicatedSearchEnum == Mode.Create)
+                    if (args.DedicatedSearchEnum == Mode.AddNew)
                     {
                         // A created entity is appended as a new row. The row is added even if the
                         // copy below skips it because the entity type differs, leaving a blank
@@ -308,7 +308,7 @@ namespace LormeNix.Admin.UI.Shared.DedicatedSearch
         {
             Privilege privileges = SecurityLogicAPI.GetCurrentUserPrivilege(LormeNix.Administration.BusinessEntities.SecurityLogic.AdministrationPermission.DataManagementTools);
             // Delete needs the Modify flag on the data-management-tools permission.
-            return privileges.HasFlag(Privilege.Modify);
+            return privileges.HasFlag(Privilege.Update);
         }
 
         private void OnCancelCommand()

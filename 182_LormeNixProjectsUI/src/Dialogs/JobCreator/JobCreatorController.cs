@@ -267,7 +267,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
                     // Feature suppression settings are loaded only on this path. In copy modes
                     // FeatureSuppressionSettings stays null.
                     _featureSuppressionSettings = new FeatureSuppressionSettingsHelper().GetFeatureSuppressionSettings(_project.FacilityId);
-                    if (new FeatureSuppressionSettingsHelper().GetIsSuppressed(_project.FacilityId, FeatureSuppressionTypes.HideDeliveryCostCategory, FeatureSuppressionLevel.User))
+                    if (new FeatureSuppressionSettingsHelper().GetIsSuppressed(_project.FacilityId, FeatureSuppressionTypes.DeliveryCosting, FeatureSuppressionLevel.User))
                     {
                         ot.DeliveryCostCalculation.HideDelivery = true;
                     }
@@ -475,7 +475,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             // wins.
             foreach (var facilityScheme in facilitySchemes.Where(fs => fs.IsDefault == true))
             {
-                MgmtScheme mgmtScheme = _project.Facility.MgmtSchemes.FirstOrDefault(ms => ms.SchemeType == SchemeType.Product && ms.Id == facilityScheme.MgmtSchemesId);
+                MgmtScheme mgmtScheme = _project.Facility.MgmtSchemes.FirstOrDefault(ms => ms.SchemeType == SchemeType.RequestedProducts && ms.Id == facilityScheme.MgmtSchemesId);
                 if (mgmtScheme != null)
                 {
                     return new MgmtScheme

@@ -522,7 +522,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             // user chose not to copy structures, in a mode other than a project copy. In that case
             // the model data of each structure is removed after the save, below.
             var shouldUpdateIndividualEntities = !hasCopyCustomization ||
-                                                 currentUser.CopyOptions.HasFlag(UserCopyOption.Structure) 
+                                                 currentUser.CopyOptions.HasFlag(UserCopyOption.JobFiles) 
                                                  || this._controller.Mode == CommonJobDialogMode.CopyProjectFromExistingProject
                                                  || this._controller.Mode == CommonJobDialogMode.CopyTractProjectFromExistingTractProject;
 
@@ -608,7 +608,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             }
 
             //perform an extra update, so costs are calculated, as we're updating individual structures.
-            if (hasCopyCustomization && !currentUser.CopyOptions.HasFlag(UserCopyOption.PricingInfo))
+            if (hasCopyCustomization && !currentUser.CopyOptions.HasFlag(UserCopyOption.CompanyFinancialFields))
             {
                 var foundError = false;
                 foreach (var orderTransaction in _controller.OrderTransactions)
@@ -1261,7 +1261,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
 
         private OptionallyMandatoryFieldsEnum GetOptionallyMandatoryFieldsSettings()
         {
-            IEnumerable<SettingsData> data = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>(SettingsBC.CustomFunction.GetSetting, _optionallyMandatoryFieldsSettingsId);
+            IEnumerable<SettingsData> data = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<IEnumerable<SettingsData>, SettingsBC>(SettingsBC.CustomFunction.GetSettingsById, _optionallyMandatoryFieldsSettingsId);
             // With no stored setting, no optional field is mandatory.
             if (data.Count() != 0)
             {
@@ -1278,7 +1278,7 @@ namespace LormeNix.Projects.UI.Dialogs.JobCreator
             if (_isUserHasMaintenanceModePermission)
             {
                 TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<object, SettingsBC>(
-                SettingsBC.CustomFunction.AddOrUpdate,
+                SettingsBC.CustomFunction.UpdateSettings,
                 _optionallyMandatoryFieldsSettingsId,
                 SettingsOwnerType.Organization,
                 Guid.Empty,

@@ -266,7 +266,7 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 					// rather than shown as zero.
 					if (height > 0)
 					{
-						memberProblemRow.HeightAboveGround = UnitsFactory.DefaultInstance.InternalToDisplayString(height, Units.Type.DISTANCE);
+						memberProblemRow.HeightAboveGround = UnitsFactory.DefaultInstance.InternalToDisplayString(height, Units.Type.Distance);
 					}
 				}
 
@@ -668,7 +668,7 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 
 						// Have to do it this way to get the exact converted value into the report that was seen on the Member Details view in the InfoTabs.
 						//  I wanted to set the control span for the design table but the control ratio is based off the actual span, instead this is a work around.
-						float controlSpan = units.DistanceToInternal(designTable.CvcControlSpan, Units.LengthUnits.Inch);
+						float controlSpan = units.DistanceToInternal(designTable.CvcControlSpan, Units.LengthUnits.Inches);
 						memberProblemRow.CvcActualSpan = units.DistanceToSuite(controlSpan);
 						float actualSpan = (controlSpan / designTable.CvcRatio);
 						memberProblemRow.CvcControlSpan = units.DistanceToSuite(actualSpan);
@@ -1104,7 +1104,7 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 		/// </summary>
 		private string ConvertSeatLengthToString(float seatLength)
 		{
-			return seatLength == 0 ? na : UnitsFactory.DefaultInstance.InternalToDisplayString(seatLength, Units.Type.DISTANCE);
+			return seatLength == 0 ? na : UnitsFactory.DefaultInstance.InternalToDisplayString(seatLength, Units.Type.Distance);
 		}
 
 		/// <summary>

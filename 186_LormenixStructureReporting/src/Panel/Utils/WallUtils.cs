@@ -969,8 +969,8 @@ public static class WallUtils
 			else
 			{
 				bundleRow = ((IEntityContainer)parentBundleEx).InternalEntities.IndexOf(((IEntity)associatedStackedPanel).Parent as IEntity);
-				int num2 = (int)Math.Round(units.InternalToDistance(associatedStackedPanel.BundleElevationLocation.Right(), Units.LengthUnits.Drawing));
-				int num3 = (int)Math.Round(units.InternalToDistance(associatedStackedPanel.BundlePlanViewDepth, Units.LengthUnits.Inch));
+				int num2 = (int)Math.Round(units.InternalToDistance(associatedStackedPanel.BundleElevationLocation.Right(), Units.LengthUnits.Inches));
+				int num3 = (int)Math.Round(units.InternalToDistance(associatedStackedPanel.BundlePlanViewDepth, Units.LengthUnits.Inches));
 				// Sort key for bundle order: 100000 per row, plus 90000 minus 1000 per inch of
 				// plan depth, plus the right edge in drawing units. For example, row 2, depth 3
 				// and right edge 450 give 200000 + 87000 + 450 = 287450. The key stays ordered
@@ -1292,7 +1292,7 @@ public static class WallUtils
 					};
 				}
 			}
-			IProductCosting costing = Daldaren.SuiteHelpers.Costing.GetCosting(suiteMaterial, costCategoryHandle, settings, LormeNix.Materials.Common.StockLengthUsageTypes.Include, null);
+			IProductCosting costing = Daldaren.SuiteHelpers.Costing.GetCosting(suiteMaterial, costCategoryHandle, settings, LormeNix.Materials.Common.StockLengthUsageTypes.Assigned, null);
 			costMethod = costing.CostMethod;
 			// With no cost type, ItemCost stays 0. Price selects the unit price, and Cost selects
 			// the unit cost.
@@ -1314,7 +1314,7 @@ public static class WallUtils
 		{
 			// Any other material is costed by the stock length chosen for the requested length,
 			// converted to suite units first.
-			IStockLengthProductCosting stockLengthCosting = Daldaren.SuiteHelpers.Costing.GetStockLengthCosting(suiteMaterial, suiteLength, LormeNix.Materials.Common.StockLengthUsageTypes.Include, costCategoryHandle, null, null);
+			IStockLengthProductCosting stockLengthCosting = Daldaren.SuiteHelpers.Costing.GetStockLengthCosting(suiteMaterial, suiteLength, LormeNix.Materials.Common.StockLengthUsageTypes.Assigned, costCategoryHandle, null, null);
 			costMethod = stockLengthCosting.CostMethod;
 			stockLength = stockLengthCosting.Length;
 			if (costType.HasValue)
@@ -1338,7 +1338,7 @@ public static class WallUtils
 		LormeNix.Materials.ModelAccess.ConsiderGroupHandle considerList = LormeNix.Materials.API.MaterialApi.MaterialLists.GetConsiderList(matBase.SelectedInventoryConsiderList.ID, suiteAppCat, true);
 		// Uses the job's FacilityAccessor, so curJob must not be null here, even though the
 		// earlier branch allows a null job.
-		float materialMaxStockLength = LormeNix.Materials.API.MaterialApi.Costs.GetMaterialMaxStockLength(suiteMaterial, considerList, LormeNix.Materials.Common.StockLengthUsageTypes.Estimating, curJob.FacilityAccessor.Organization);
+		float materialMaxStockLength = LormeNix.Materials.API.MaterialApi.Costs.GetMaterialMaxStockLength(suiteMaterial, considerList, LormeNix.Materials.Common.StockLengthUsageTypes.Assigned, curJob.FacilityAccessor.Organization);
 		float num2 = UnitsFactory.DefaultInstance.DistanceFromSuite(materialMaxStockLength);
 		// Marks lengths longer than the longest estimating stock length, plus tolerance, as over
 		// length. A length of 0 is never over length.
@@ -1527,11 +1527,11 @@ public static class WallUtils
 			rightHoldback = wall.Properties.SheathingProps.RightEdgePanelHoldback;
 			topHoldback = wall.Properties.SheathingProps.TopEdgePanelHoldback;
 			bottomHoldback = wall.Properties.SheathingProps.BottomEdgePanelHoldback;
-			if (wall.Properties.TopPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Include)
+			if (wall.Properties.TopPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Attached)
 			{
 				topHoldback += wall.Properties.MaterialProperties.VeryTopPlateMaterialPicker.SelectedInstanceMaterial.ActualWidth;
 			}
-			if (wall.Properties.BottomPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Include)
+			if (wall.Properties.BottomPlateProps.OuterPlateProps.Type == OuterPlateProperties.OPType.Attached)
 			{
 				bottomHoldback += wall.Properties.MaterialProperties.VeryBottomPlateMaterialPicker.SelectedInstanceMaterial.ActualWidth;
 			}
@@ -1823,7 +1823,7 @@ public static class WallUtils
 			case WallNotching.NotchData.NotchView.Exterior:
 				notchSide = "Secondary";
 				break;
-			case WallNotching.NotchData.NotchView.Top:
+			case WallNotching.NotchData.NotchView.Plan:
 				notchSide = "Top";
 				break;
 			}
@@ -2044,10 +2044,10 @@ public static class WallUtils
 		{
 			float num6 = (float)Math.Round(num2, MidpointRounding.AwayFromZero);
 			float num7 = (float)Math.Round(num, MidpointRounding.AwayFromZero);
-			float num8 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(1f, Units.LengthUnits.Sixteenth));
-			float num9 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(25f, Units.LengthUnits.Sixteenth));
-			float num10 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(38f, Units.LengthUnits.Sixteenth));
-			float num11 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(42f, Units.LengthUnits.Sixteenth));
+			float num8 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(1f, Units.LengthUnits.SxthInch));
+			float num9 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(25f, Units.LengthUnits.SxthInch));
+			float num10 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(38f, Units.LengthUnits.SxthInch));
+			float num11 = ConvertUtils.ConvertDistanceToReportInternal(units, UnitsFactory.DefaultInstance.DistanceToInternal(42f, Units.LengthUnits.SxthInch));
 			if (num6 <= num10)
 			{
 				num4 = num10;
@@ -2699,7 +2699,7 @@ public static class WallUtils
 	public static void GetTopBottomStudTieCounts(IEnumerable<IEntity> allMembers, out int topCount, out int bottomCount)
 	{
 		topCount = allMembers.Count((IEntity x) => x is IStudTieMember studTieMember && studTieMember.Properties.ElevationLocation == StudTieProperties.ZLocationReference.Top);
-		bottomCount = allMembers.Count((IEntity x) => x is IStudTieMember studTieMember && studTieMember.Properties.ElevationLocation == StudTieProperties.ZLocationReference.Bottom);
+		bottomCount = allMembers.Count((IEntity x) => x is IStudTieMember studTieMember && studTieMember.Properties.ElevationLocation == StudTieProperties.ZLocationReference.BottomOfStud);
 	}
 
 	public static void GetTopBottomStudTieCountsByName(IEnumerable<IEntity> allMembers, out int topCount, out int bottomCount, out string bottomStudTieMaterialName, out string topStudTieMaterialName)
@@ -2774,7 +2774,7 @@ public static class WallUtils
 	public static void AddManualStudTieInfo(StudTieProperties studTieMemberProps, IReportOnStudTieInfo row, IJob currentJob, CostingType? costType, PolygonN elevPoly = null)
 	{
 		row.IsStudTie = true;
-		row.StudTieGenerateAutomatic = EnumDataExtractor.ExtractDisplayName(StudTieAutomaticPlacementProperties.Location.Manual);
+		row.StudTieGenerateAutomatic = EnumDataExtractor.ExtractDisplayName(StudTieAutomaticPlacementProperties.Location.None);
 		if (row is IReportOnStudTieInstallDimensionInfo reportOnStudTieInstallDimensionInfo && elevPoly != null)
 		{
 			reportOnStudTieInstallDimensionInfo.StudTieInstallDimension = ConvertUtils.ConvertDistanceToReportInternal(units, elevPoly.Centre().X);

@@ -57,7 +57,7 @@ namespace Daldaren.Engineering
             foreach (string line in lines)
             {
                 TextString text = new TextString(mask, font.Size, new PointF(extents.Right, y), line, 0f,
-                    System.Drawing.FontStyle.Regular, TextJustificationStyles.AlignLeft, true, font.Name);
+                    System.Drawing.FontStyle.Regular, TextJustificationStyles.Left, true, font.Name);
                 text.SnapTypes = Primitive.SnapType.None;
                 gp.Primitives.Add(text);
                 y -= font.Size;
@@ -97,10 +97,10 @@ namespace Daldaren.Engineering
                                 DrawArrow(new FPoint(st.X + strHt / 3, txtPt.Y - (1.25f * strHt)), gp, mask, true, size);
                                 DrawArrow(new FPoint(ed.X - strHt / 3, txtPt.Y - (1.25f * strHt)), gp, mask, false, size);
                                 break;
-                            case WebbingDirectionEnum.Left:
+                            case WebbingDirectionEnum.WebFromLeft:
                                 DrawArrow(new FPoint(txtPt.X, txtPt.Y - (1.25f * strHt)), gp, mask, true, size);
                                 break;
-                            case WebbingDirectionEnum.Right:
+                            case WebbingDirectionEnum.WebFromRight:
                                 DrawArrow(new FPoint(txtPt.X, txtPt.Y - (1.25f * strHt)), gp, mask, false, size);
                                 break;
                         }

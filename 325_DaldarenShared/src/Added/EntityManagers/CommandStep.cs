@@ -13,16 +13,10 @@ namespace Daldaren.Shared
         public enum CommandStatus
         {
             StayOnCurrentCommand,
-            // Part 210: the step waits for the user's input.
-            COMMAND_WAIT_FOR_USER_INPUT = StayOnCurrentCommand,
             StayOnCurrentCommandPromptForSelection,
             Complete,
-            COMPLETE = Complete,
             CommandComplete = Complete,
             Completed = Complete,
-            // Part 047's names.
-            CommandFinished = Complete,
-            Done = Complete,
             CommandCompletedByCommand,
             ExecutionDone,
             Cancelled,
@@ -31,8 +25,6 @@ namespace Daldaren.Shared
             NotProcessed,
         // Part 088's names: the step finished, or completed the command; the next step; the command
         // cycles; data was entered; the command stalled; not known.
-        COMPLETED = Complete,
-        Finished = Complete,
         StepComplete = NotProcessed + 1,
         NextStep,
         Cycle,
@@ -125,10 +117,6 @@ namespace Daldaren.Shared
                 MessageBox,
                 OpenFileMessage,
                 SaveFileMessage,
-                // Part 062: the dialog that picks a file to open.
-                FileDialog = OpenFileMessage,
-                // Part 294: the dialog that picks the path to save to.
-                SavePath = SaveFileMessage
             }
 
             /// <summary>

@@ -78,7 +78,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries.Drawing
       {
         // Evaluated on every access; CreateSettingDefinitions reads it twice while building the
         // list.
-        return Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.ASIA);
+        return Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.AsiaPacific);
       }
     }
 
@@ -96,149 +96,149 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries.Drawing
       string otherGroup = ReportStrings.Text(ReportStrings.ID.CriSettings_SettingsGroup_Other);
 
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.Shading), ReportStrings.Text(ReportStrings.ID.Shading_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Shading)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Shading)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.FloorPanelOutline), ReportStrings.Text(ReportStrings.ID.FloorPanelOutline_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorPanelOutline)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorPanelOutline)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.FloorTrusses), ReportStrings.Text(ReportStrings.ID.FloorTrusses_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorTrusses)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorTrusses)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.FloorBeams), ReportStrings.Text(ReportStrings.ID.FloorBeams_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeams)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeams)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.JoistDesignedAccessories), ReportStrings.Text(ReportStrings.ID.JoistDesignedAccessories_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.JoistDesignedAccessories)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.JoistDesignedAccessories)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.FloorBeamProfiles), ReportStrings.Text(ReportStrings.ID.FloorBeamProfiles_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeamProfiles)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeamProfiles)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.Connectors), ReportStrings.Text(ReportStrings.ID.Connectors_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Connectors)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Connectors)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.LiftingPoints), ReportStrings.Text(ReportStrings.ID.LiftingPoints_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.LiftingPoints)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.LiftingPoints)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.CenterOfGravity), ReportStrings.Text(ReportStrings.ID.CenterOfGravity_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.CenterOfGravity)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.CenterOfGravity)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.CADTools), ReportStrings.Text(ReportStrings.ID.CADTools_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.CADTools)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.CADTools)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.HatchObjects), ReportStrings.Text(ReportStrings.ID.HatchObjects_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.HatchObjects)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.HatchObjects)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.Sections), ReportStrings.Text(ReportStrings.ID.Sections_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Sections)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Sections)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.StackingTrusses), ReportStrings.Text(ReportStrings.ID.StackingTrusses_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.StackingTrusses)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.StackingTrusses)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.StackingOtherPanels), ReportStrings.Text(ReportStrings.ID.StackingOtherPanels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.StackingOtherPanels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.StackingOtherPanels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.StackingObjects), ReportStrings.Text(ReportStrings.ID.StackingObjects_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.StackingObjects)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.StackingObjects)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.StackingCrossTrusses), ReportStrings.Text(ReportStrings.ID.StackingCrossTrusses_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.StackingCrossTrusses)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.StackingCrossTrusses)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.Accessories), ReportStrings.Text(ReportStrings.ID.Accessories_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Accessories)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Accessories)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.Headers), ReportStrings.Text(ReportStrings.ID.Headers_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Headers)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Headers)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.Posts), ReportStrings.Text(ReportStrings.ID.Posts_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Posts)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Posts)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.Blocks), ReportStrings.Text(ReportStrings.ID.Blocks_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Blocks)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Blocks)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.Plates), ReportStrings.Text(ReportStrings.ID.Plates_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Plates)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Plates)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.JoistReinforcements), ReportStrings.Text(ReportStrings.ID.JoistReinforcements_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.JoistReinforcements)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.JoistReinforcements)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.EntityTypeObjects), ReportStrings.Text(ReportStrings.ID.EntityTypeObjects_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.EntityTypeObjects)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.EntityTypeObjects)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.TrussWebs), ReportStrings.Text(ReportStrings.ID.TrussWebs_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.TrussWebs)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.TrussWebs)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.Squashblocks), ReportStrings.Text(ReportStrings.ID.Squashblocks_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Squashblocks)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Squashblocks)].ToString()));
       // The interior connector option is offered only in the Asia configuration. SetVisibilities
       // still reads it everywhere, so elsewhere the DefaultSettings value (true) applies.
       if (OnlyForAsiaSpecificRegion)
       {
         settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.InteriorConnectors), ReportStrings.Text(ReportStrings.ID.InteriorConnectors_ToolTip),
-                                                  SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.InteriorConnectors)].ToString()));
+                                                  SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.InteriorConnectors)].ToString()));
       }
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.Bracing), ReportStrings.Text(ReportStrings.ID.Bracing_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Bracing)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Bracing)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.ObjectsBelow), ReportStrings.Text(ReportStrings.ID.ObjectsBelow_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObjectsBelow)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObjectsBelow)].ToString()));
       settingDefns.Add(new CriSettingDefinition(geometryGroup, ReportStrings.Text(ReportStrings.ID.ObjectsAbove), ReportStrings.Text(ReportStrings.ID.ObjectsAbove_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObjectsAbove)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObjectsAbove)].ToString()));
 
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.FloorPanelLabels), ReportStrings.Text(ReportStrings.ID.FloorPanelLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorPanelLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorPanelLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.EntityTypeLabels), ReportStrings.Text(ReportStrings.ID.EntityTypeLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.EntityTypeLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.EntityTypeLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.FloorTrussLabels), ReportStrings.Text(ReportStrings.ID.FloorTrussLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorTrussLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorTrussLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.FloorBeamLabels), ReportStrings.Text(ReportStrings.ID.FloorBeamLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeamLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeamLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.FloorBeamProfileLabels), ReportStrings.Text(ReportStrings.ID.FloorBeamProfileLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeamProfileLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeamProfileLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.ConnectorLabels), ReportStrings.Text(ReportStrings.ID.ConnectorLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ConnectorLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ConnectorLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.SectionNames), ReportStrings.Text(ReportStrings.ID.SectionNames_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.SectionNames)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.SectionNames)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.FloorMemberLabels), ReportStrings.Text(ReportStrings.ID.FloorMemberLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorMemberLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorMemberLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.AccessoryLabels), ReportStrings.Text(ReportStrings.ID.AccessoryLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.AccessoryLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.AccessoryLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.HeaderLabels), ReportStrings.Text(ReportStrings.ID.HeaderLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.HeaderLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.HeaderLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.PostLabels), ReportStrings.Text(ReportStrings.ID.PostLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.PostLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.PostLabels)].ToString()));
       // This entry passes the label text as its own tooltip, unlike the other options, which use
       // the _ToolTip string.
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.BlockLabels), ReportStrings.Text(ReportStrings.ID.BlockLabels),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.BlockLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.BlockLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.PlateLabels), ReportStrings.Text(ReportStrings.ID.PlateLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.PlateLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.PlateLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.SquashblockLabels), ReportStrings.Text(ReportStrings.ID.SquashblockLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.SquashblockLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.SquashblockLabels)].ToString()));
       // As with the geometry option, interior connector labels are listed only for Asia but keep
       // their DefaultSettings value (true) in every configuration.
       if (OnlyForAsiaSpecificRegion)
       {
         settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.InteriorConnectorLabels), ReportStrings.Text(ReportStrings.ID.InteriorConnectorLabels_ToolTip),
-                                                  SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.InteriorConnectorLabels)].ToString()));
+                                                  SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.InteriorConnectorLabels)].ToString()));
       }
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.BracingLabels), ReportStrings.Text(ReportStrings.ID.BracingLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.BracingLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.BracingLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(labelsGroup, ReportStrings.Text(ReportStrings.ID.ObstructionLabels), ReportStrings.Text(ReportStrings.ID.ObstructionLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObstructionLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObstructionLabels)].ToString()));
 
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.AccessoryDesignTags), ReportStrings.Text(ReportStrings.ID.AccessoryDesignTags_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.AccessoryDesignTags)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.AccessoryDesignTags)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.EntityTypeDesignTags), ReportStrings.Text(ReportStrings.ID.EntityTypeDesignTags_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.EntityTypeDesignTags)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.EntityTypeDesignTags)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.FloorBeamProfileDesignTags), ReportStrings.Text(ReportStrings.ID.FloorBeamProfileDesignTags_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeamProfileDesignTags)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeamProfileDesignTags)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.FloorBeamDesignTags), ReportStrings.Text(ReportStrings.ID.FloorBeamDesignTags_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeamDesignTags)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.FloorBeamDesignTags)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.AnnotationTools), ReportStrings.Text(ReportStrings.ID.AnnotationTools_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.AnnotationTools)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.AnnotationTools)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.ObjectBlocks), ReportStrings.Text(ReportStrings.ID.ObjectBlocks_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObjectBlocks)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObjectBlocks)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.Obstructions), ReportStrings.Text(ReportStrings.ID.Obstructions_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Obstructions)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.Obstructions)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.DimensionText), ReportStrings.Text(ReportStrings.ID.DimensionText_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.DimensionText)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.DimensionText)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.DimensionLines), ReportStrings.Text(ReportStrings.ID.DimensionLines_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.DimensionLines)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.DimensionLines)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.OverallDimensionText), ReportStrings.Text(ReportStrings.ID.OverallDimensionText_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.OverallDimensionText)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.OverallDimensionText)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.OverallDimensionLines), ReportStrings.Text(ReportStrings.ID.OverallDimensionLines_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.OverallDimensionLines)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.OverallDimensionLines)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.ObjectDimensionText), ReportStrings.Text(ReportStrings.ID.ObjectDimensionText_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObjectDimensionText)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObjectDimensionText)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.ObjectDimensionLines), ReportStrings.Text(ReportStrings.ID.ObjectDimensionLines_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObjectDimensionLines)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.ObjectDimensionLines)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.PanelDimensionText), ReportStrings.Text(ReportStrings.ID.PanelDimensionText_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.PanelDimensionText)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.PanelDimensionText)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.PanelDimensionLines), ReportStrings.Text(ReportStrings.ID.PanelDimensionLines_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.PanelDimensionLines)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.PanelDimensionLines)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.MaterialWebLabels), ReportStrings.Text(ReportStrings.ID.MaterialWebLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.MaterialWebLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.MaterialWebLabels)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.MaterialWebs), ReportStrings.Text(ReportStrings.ID.MaterialWebs_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.MaterialWebs)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.MaterialWebs)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.CrossSections), ReportStrings.Text(ReportStrings.ID.CrossSections_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.CrossSections)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.CrossSections)].ToString()));
       settingDefns.Add(new CriSettingDefinition(otherGroup, ReportStrings.Text(ReportStrings.ID.CrossSectionLabels), ReportStrings.Text(ReportStrings.ID.CrossSectionLabels_ToolTip),
-                                                SettingValueType.Bool, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.CrossSectionLabels)].ToString()));
+                                                SettingValueType.Boolean, null, this.DefaultSettings[ReportStrings.Text(ReportStrings.ID.CrossSectionLabels)].ToString()));
     }
 
     /// <summary>
