@@ -1746,12 +1746,12 @@ namespace Daldaren.UI
             SwitchTreeData treeData = new SwitchTreeData();
 
             ViewType validViewType = viewType;
-            bool is3DViewer = (viewType & ViewType.Viewer_3D) == ViewType.Viewer_3D;
+            bool is3DViewer = (viewType & ViewType.View3D) == ViewType.View3D;
 
             //3D viewer pseudo plan view should use Plan set of visibility switches and visibility switches applied to Switch-tree.
-            if (is3DViewer && viewType != ViewType.Viewer_3D)
+            if (is3DViewer && viewType != ViewType.View3D)
             {
-                validViewType = validViewType & ViewType.AllPlans;
+                validViewType = validViewType & (ViewType.Plan | ViewType.PlanView | ViewType.FramingPlanView);
             }
 
             if (is3DViewer && SecurityChecker.IsViewerApplication)
@@ -1759,7 +1759,7 @@ namespace Daldaren.UI
                 viewType = validViewType;
             }
 
-            if (validViewType != ViewType.GridSettings)
+            if (validViewType != ViewType.None)
             {
                 VisibilitySwitchesCollection runtimeData = RuntimeDrawingDataManager.SwitchRuntimeDrawingData;
 
@@ -3378,7 +3378,7 @@ namespace Daldaren.UI
         {
             bool result = false;
 
-            if (cmd.Invariant.IndexOf("<name>ContextSelection") != -1 && cmd.CommandView != ViewType.GridSettings)
+            if (cmd.Invariant.IndexOf("<name>ContextSelection") != -1 && cmd.CommandView != ViewType.None)
             {
                 result = true;
             }
@@ -3842,7 +3842,7 @@ namespace Daldaren.UI
 
             // The expensive entity lookup runs only for plan, elevation and 3D views, and only
             // when no shortcut icon was hovered.
-            if (ViewType == ViewType.Plan || ViewType == ViewType.Elevation || ViewType == ViewType.Viewer_3D)
+            if (ViewType == ViewType.Plan || ViewType == ViewType.Elevation || ViewType == ViewType.View3D)
             {
                 if (!this.VisualShortcutHandler.HoverOver(info, screenMousePos))
                 {

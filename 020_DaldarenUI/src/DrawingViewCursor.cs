@@ -763,16 +763,16 @@ namespace Daldaren.UI
         {
             switch (drawType)
             {
-                case DrawType.dtNone:
+                case DrawType.None:
                 case DrawType.dtHalo:
-                case DrawType.dtLine:
+                case DrawType.Line:
                 case DrawType.dtAnchoredLine:
                 case DrawType.dtopAnchoredLines:
                 case DrawType.dtRectangle:
                 case DrawType.dtCustomStretchLines:
                 case DrawType.dtEllipse:
-                case DrawType.dtCircle:
-                case DrawType.dtOrthogonalLine:
+                case DrawType.Circle:
+                case DrawType.OrthogonalLine:
                 case DrawType.dtStretchLinesFromAnchoredPoint:
                 case DrawType.dtAnchoredFixedAngle:
                     return true;
@@ -963,12 +963,12 @@ namespace Daldaren.UI
                 // before drawing. dtOrthogonalLine, dtopAnchoredLines, dtCustomStretchLines (which
                 // constrains its own points), dtAnchoredFixedAngle and
                 // dtStretchLinesFromAnchoredPoint use the end point as passed.
-                case InteractiveCursorPrimitive.DrawType.dtLine:
+                case InteractiveCursorPrimitive.DrawType.Line:
                     ConstrainEndPoint(ref endPoint);
                     DrawLine(grfx, startPoint, endPoint);
                     DrawHeadsUpDisplay_Line(grfx, startPoint, endPoint);
                     break;
-                case InteractiveCursorPrimitive.DrawType.dtOrthogonalLine:
+                case InteractiveCursorPrimitive.DrawType.OrthogonalLine:
                     DrawOrthogonalLine(grfx, startPoint, endPoint);
                     break;
                 case InteractiveCursorPrimitive.DrawType.dtAnchoredLine:
@@ -1010,7 +1010,7 @@ namespace Daldaren.UI
                         }
                     }
                     break;
-                case DrawType.dtCircle:
+                case DrawType.Circle:
                     ConstrainEndPoint(ref endPoint);
                     DrawCircle(grfx, startPoint, endPoint);
                     break;
@@ -1040,7 +1040,7 @@ namespace Daldaren.UI
 
             if (HeadsUpInfo != null && HeadsUpInfo.HeadsUpDisplayLines != null)
             {
-                if (HeadsUpInfo.HeadsUpDisplayType == HeadsUpDisplayInfo.Type.Angle)
+                if (HeadsUpInfo.HeadsUpDisplayType == HeadsUpDisplayInfo.Type.Angular)
                 {
                     // Angle mode measures each consecutive pair of lines. The vertex is
                     // prevLine.StartPoint, one arm runs to prevLine.EndPoint and the other to
@@ -1064,23 +1064,23 @@ namespace Daldaren.UI
             }
         }
 
-        private void InternalDrawSnapType(Graphics grfx, InteractiveCursorPrimitive.SnapType st, Point startPoint, Point endPoint)
+        private void InternalDrawSnapType(Graphics grfx, Primitive.SnapType st, Point startPoint, Point endPoint)
         {
             switch (st)
             {
-                case InteractiveCursorPrimitive.SnapType.stEndPoint:
+                case Primitive.SnapType.EndPointSnap:
                     DrawEndPointSnap(grfx, endPoint);
                     break;
-                case InteractiveCursorPrimitive.SnapType.stIntersectionPoint:
+                case Primitive.SnapType.IntersectionPointSnap:
                     DrawIntersectionPointSnap(grfx, endPoint);
                     break;
-                case InteractiveCursorPrimitive.SnapType.stPerpPoint:
+                case Primitive.SnapType.PerpendicularSnap:
                     DrawPerpPointSnap(grfx, endPoint);
                     break;
-                case InteractiveCursorPrimitive.SnapType.stMidPoint:
+                case Primitive.SnapType.MidpointSnap:
                     DrawMidPointSnap(grfx, endPoint);
                     break;
-                case InteractiveCursorPrimitive.SnapType.stCenterPoint:
+                case Primitive.SnapType.Center:
                     DrawCenterPointSnap(grfx, endPoint);
                     break;
             }

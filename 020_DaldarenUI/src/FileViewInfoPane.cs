@@ -207,7 +207,7 @@ namespace Daldaren.UI
 			FileViewWidget ctrl3D = this.CreateOpenViewWidget(ViewType.SolidView);
 			this.layoutPanel.Controls.Add(ctrl3D);
 
-			FileViewWidget ctrlSheets = this.CreateOpenViewWidget(ViewType.Sheet);
+			FileViewWidget ctrlSheets = this.CreateOpenViewWidget(ViewType.LayoutSheetView);
 			this.layoutPanel.Controls.Add(ctrlSheets);
 		}
 
@@ -228,7 +228,7 @@ namespace Daldaren.UI
 					icon = ImageArchiveCustom.GetCommonImage("3D.solidView.ico") as Bitmap;
 					break;
 
-				case ViewType.Sheet:
+				case ViewType.LayoutSheetView:
 					icon = ImageArchiveCustom.GetCommonImage("sheets.sheet.ico") as Bitmap;
 					break;
 

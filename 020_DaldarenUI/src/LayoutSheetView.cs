@@ -43,7 +43,7 @@ namespace Daldaren.UI
         private bool enable3d = true;
 
         public LayoutSheetView(MainFrame parent, IViewRouter viewRouter, int relativeTabOrder)
-            : base(parent, viewRouter, ViewType.Sheet, DefaultTabOrder + relativeTabOrder)
+            : base(parent, viewRouter, ViewType.LayoutSheetView, DefaultTabOrder + relativeTabOrder)
         {
             InitializeComponent();
             InitializeScrollBars();
@@ -76,7 +76,7 @@ namespace Daldaren.UI
                 if (selectedViewPort != null)
                     return selectedViewPort.viewType;
                 else
-                    return ViewType.Sheet;
+                    return ViewType.LayoutSheetView;
             }
         }
 
@@ -733,7 +733,7 @@ namespace Daldaren.UI
                                     // New switch data merges the sheet's view type with the
                                     // embedded view's type, and the first scheme is selected.
                                     detail.VisibilitySwitchData = GenerateJobSwitchTreeData(ViewType | embeddedViewPrim.SwitchSettings.ViewType);
-                                    List<string> viewTypeSchemeNames = mainFrame.ActiveViewRouter.GetVisibilitySwitchSchemeNames(ViewType.Sheet | embeddedViewPrim.SwitchSettings.ViewType);
+                                    List<string> viewTypeSchemeNames = mainFrame.ActiveViewRouter.GetVisibilitySwitchSchemeNames(ViewType.LayoutSheetView | embeddedViewPrim.SwitchSettings.ViewType);
                                     detail.VisibilitySwitchData.SchemeList.AddRange(viewTypeSchemeNames);
                                     detail.VisibilitySwitchData.SelectedIndex = 0;
                                 }

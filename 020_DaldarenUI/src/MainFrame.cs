@@ -3883,7 +3883,7 @@ namespace Daldaren.UI
 						view = new SubassemblyEditorView(this, vRouter);
 					}
 					break;
-				case Daldaren.Shared.ViewType.Simulator:
+				case Daldaren.Shared.ViewType.SimulatorView:
 					if (viewChange.ViewRouter.RequestedViewAttributes.HasFlag(Daldaren.Shared.ViewOptions.ForceActive))
 					{
 						view = FindViewToReuse(viewChange, typeof(SimulatorView), false);

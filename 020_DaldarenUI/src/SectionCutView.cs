@@ -42,7 +42,7 @@ namespace Daldaren.UI
         }
 
         public SectionCutView(MainFrame parent, IViewRouter viewRouter, I3DRendererType rendererViewType)
-            : base(parent, viewRouter, TabOrder, rendererViewType, ViewType.PROJECTION_SECTION_CUT_VIEW)
+            : base(parent, viewRouter, TabOrder, rendererViewType, ViewType.Section)
         {
             // For system spy
             this.Name = "SectionCutView";  // set your own name here to identify this derived view

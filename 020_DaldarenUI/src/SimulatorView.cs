@@ -19,7 +19,7 @@ namespace Daldaren.UI
     public class SimulatorView : Elevview
     {
         public SimulatorView(MainFrame parent, IViewRouter viewRouter) :
-            base(parent, viewRouter, ViewType.Simulator)
+            base(parent, viewRouter, ViewType.SimulatorView)
         {
             InitializeComponent();
 

@@ -20,7 +20,7 @@ namespace Daldaren.UI
         /// <param name="parent"></param>
         /// <param name="viewRouter"></param>
         public SubassemblyEditorView(MainFrame parent, IViewRouter viewRouter) : 
-            base(parent, viewRouter, ViewType.SubassemblyEditor)
+            base(parent, viewRouter, ViewType.ModelEditor)
         {
             // The constructor initializes components before turning on
             // OverrideDefaultListBehavior.

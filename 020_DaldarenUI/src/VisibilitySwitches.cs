@@ -634,7 +634,7 @@ namespace Daldaren.UI {
                                 if (firstProps != null) {
                                     ViewType vt = firstProps.View;
                                     if (firstProps.IsViewPortSetting)
-                                        vt |= ViewType.ViewPortLayer;
+                                        vt |= ViewType.LayoutSheetView;
                                     schemeListChangedTable[vt] = false;
                                     switchSchemeValueChangedTable[vt] = false;
                                     bool affectsView = false;
@@ -727,7 +727,7 @@ namespace Daldaren.UI {
                                         // A layout sheet counts as the current view only while its
                                         // active viewport type is ViewPortLayer.
                                         if (currentView && dv is LayoutSheetView) {
-                                            currentView = (dv as LayoutSheetView).ActiveViewPortType == ViewType.ViewPortLayer;
+                                            currentView = (dv as LayoutSheetView).ActiveViewPortType == ViewType.LayoutSheetView;
                                         }
                                     } else if (IsViewPort(vt) && dv is LayoutSheetView) {
                                         // if a viewport was not found, then check whether, vt needs to be a viewport
@@ -786,7 +786,7 @@ namespace Daldaren.UI {
             private bool IsViewPort(ViewType viewType) {
                 // True only when the ViewPortLayer flag is combined with at least one other view
                 // flag. ViewPortLayer on its own is not a viewport here.
-                return (viewType & ViewType.ViewPortLayer) == ViewType.ViewPortLayer && viewType != ViewType.ViewPortLayer ;
+                return (viewType & ViewType.LayoutSheetView) == ViewType.LayoutSheetView && viewType != ViewType.LayoutSheetView ;
             }
             private bool SwitchSchemeAffectsView(DrawingView view, DisplaySwitchViewPropertiesBase dispSwitchProps) {
                 bool result = false;
@@ -795,7 +795,7 @@ namespace Daldaren.UI {
                     // Every other view accepts only non-viewport schemes of exactly its own view
                     // type.
                     if (view is LayoutSheetView) {
-                        if (dispSwitchProps.View == ViewType.ViewPortLayer || dispSwitchProps.IsViewPortSetting) {
+                        if (dispSwitchProps.View == ViewType.LayoutSheetView || dispSwitchProps.IsViewPortSetting) {
                             result = true;
                         }
                     } else if (!dispSwitchProps.IsViewPortSetting && dispSwitchProps.View == view.ViewType) {
@@ -825,7 +825,7 @@ namespace Daldaren.UI {
                     DisplaySwitchViewPropertiesBase firstProps = ((component as CompositeDisplayProperties).CompositeProperties as DisplayPropertiesCollection)[1] as DisplaySwitchViewPropertiesBase;
                     ViewType vt = firstProps.View;
                     if (firstProps.IsViewPortSetting)
-                        vt |= ViewType.ViewPortLayer;
+                        vt |= ViewType.LayoutSheetView;
 
                     switchSchemeValueChangedTable[vt] = true;
                 }
@@ -835,7 +835,7 @@ namespace Daldaren.UI {
                 DisplaySwitchViewPropertiesBase firstProps = ((schemeProps as CompositeDisplayProperties).CompositeProperties as DisplayPropertiesCollection)[1] as DisplaySwitchViewPropertiesBase;
                 ViewType vt = firstProps.View;
                 if (firstProps.IsViewPortSetting)
-                    vt |= ViewType.ViewPortLayer;
+                    vt |= ViewType.LayoutSheetView;
 
                 schemeListChangedTable[vt] = true;
                 if (schemeProps is IDisplayPropertiesTree)
@@ -852,7 +852,7 @@ namespace Daldaren.UI {
                 DisplaySwitchViewPropertiesBase firstProps = ((schemeProps as CompositeDisplayProperties).CompositeProperties as DisplayPropertiesCollection)[1] as DisplaySwitchViewPropertiesBase;
                 ViewType vt = firstProps.View;
                 if (firstProps.IsViewPortSetting)
-                    vt |= ViewType.ViewPortLayer;
+                    vt |= ViewType.LayoutSheetView;
 
                 schemeListChangedTable[vt] = true;
                 if ((schemeNamesTable[vt] as List<string>).Contains(schemeProps.DisplayPropertyName)) {
@@ -877,23 +877,23 @@ namespace Daldaren.UI {
                     case ViewType.ProjectionView:
                         result = new NameChangedDelegate(DisplaySwitchScheme_NameChanged_Projection);
                         break;
-                    case ViewType.VectorBased:
+                    case ViewType.DrawingDisplay:
                         result = new NameChangedDelegate(DisplaySwitchScheme_NameChanged_VectorBased);
                         break;
-                    case ViewType.LayoutSheet:
+                    case ViewType.LayoutSheetView:
                         result = new NameChangedDelegate(DisplaySwitchScheme_NameChanged_LayoutSheet);
                         break;
-                    case ViewType.ViewPortLayer | ViewType.PlanView:
+                    case ViewType.LayoutSheetView | ViewType.PlanView:
                         result = new NameChangedDelegate(DisplaySwitchScheme_NameChanged_ViewPortPlan);
                         break;
-                    case ViewType.ViewPortLayer | ViewType.Elevation:
+                    case ViewType.LayoutSheetView | ViewType.Elevation:
                         result = new NameChangedDelegate(DisplaySwitchScheme_NameChanged_ViewPortElevation);
                         break;
-                    case ViewType.ViewPortLayer | ViewType.ProjectionView:
+                    case ViewType.LayoutSheetView | ViewType.ProjectionView:
                         result = new NameChangedDelegate(DisplaySwitchScheme_NameChanged_ViewPortProjection);
                         break;
                     case ViewType.BOM:
-                    case ViewType.Reports:
+                    case ViewType.Script:
                     default:
                         break;
                 }
@@ -907,22 +907,22 @@ namespace Daldaren.UI {
                 DisplaySwitchScheme_NameChanged(ViewType.Elevation, newName, oldName);
             }
             private void DisplaySwitchScheme_NameChanged_LayoutSheet(string newName, string oldName) {
-                DisplaySwitchScheme_NameChanged(ViewType.LayoutSheet, newName, oldName);
+                DisplaySwitchScheme_NameChanged(ViewType.LayoutSheetView, newName, oldName);
             }
             private void DisplaySwitchScheme_NameChanged_Projection(string newName, string oldName) {
                 DisplaySwitchScheme_NameChanged(ViewType.ProjectionView, newName, oldName);
             }
             private void DisplaySwitchScheme_NameChanged_VectorBased(string newName, string oldName) {
-                DisplaySwitchScheme_NameChanged(ViewType.VectorBased, newName, oldName);
+                DisplaySwitchScheme_NameChanged(ViewType.DrawingDisplay, newName, oldName);
             }
             private void DisplaySwitchScheme_NameChanged_ViewPortPlan(string newName, string oldName) {
-                DisplaySwitchScheme_NameChanged(ViewType.ViewPortLayer | ViewType.PlanView, newName, oldName);
+                DisplaySwitchScheme_NameChanged(ViewType.LayoutSheetView | ViewType.PlanView, newName, oldName);
             }
             private void DisplaySwitchScheme_NameChanged_ViewPortElevation(string newName, string oldName) {
-                DisplaySwitchScheme_NameChanged(ViewType.ViewPortLayer | ViewType.Elevation, newName, oldName);
+                DisplaySwitchScheme_NameChanged(ViewType.LayoutSheetView | ViewType.Elevation, newName, oldName);
             }
             private void DisplaySwitchScheme_NameChanged_ViewPortProjection(string newName, string oldName) {
-                DisplaySwitchScheme_NameChanged(ViewType.ViewPortLayer | ViewType.ProjectionView, newName, oldName);
+                DisplaySwitchScheme_NameChanged(ViewType.LayoutSheetView | ViewType.ProjectionView, newName, oldName);
             }
         }
         public bool HasVisibilitySwitchFavorites {
@@ -1338,9 +1338,9 @@ namespace Daldaren.UI {
                                                            new Guid("FF50E491-56C6-4B04-92A7-AFAA02F66CCC"),
                                                            Strings.ID.ID_Switches,
                                                            ""),
-                                                           ViewType.HasModel,
+                                                           ViewType.ALL_2D_3D_BOTH,
                                                            MenuCategories.VisibilitySwitches,
-                                                           BarCategories.AllCategories,
+                                                           BarCategories.All,
                                                            0,
                                                            0);
                 ca.Add(cmd);
@@ -1393,7 +1393,7 @@ namespace Daldaren.UI {
                                 ViewType vt = drawingView.ViewType;
                                 // On a layout sheet the scheme is applied to the active viewport's
                                 // view type combined with the sheet type.
-                                if (vt == ViewType.LayoutSheet) {
+                                if (vt == ViewType.LayoutSheetView) {
                                     vt |= (drawingView as LayoutSheetView).ActiveViewPortType;
                                 }
                                 bool oldState = mainFrame.JobTree.UseActiveMdiChildViewType;
@@ -1410,8 +1410,8 @@ namespace Daldaren.UI {
                             drawingView.UpdateSwitchTreeImmediately = true;
                             viewRouter.RemoveCustomLevelVisibility();
                             drawingView.UpdateSwitchesTree(false);
-                            if (viewRouter.ViewType == ViewType.LayoutSheet) {
-                                if ((mainFrame.ActiveView as LayoutSheetView).ActiveViewPortType != ViewType.LayoutSheet) {
+                            if (viewRouter.ViewType == ViewType.LayoutSheetView) {
+                                if ((mainFrame.ActiveView as LayoutSheetView).ActiveViewPortType != ViewType.LayoutSheetView) {
                                     (drawingView as LayoutSheetView).UpdateViewPortSwitchInfo();
                                 }
                             }

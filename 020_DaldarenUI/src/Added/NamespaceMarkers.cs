@@ -688,13 +688,6 @@ namespace Daldaren.Shared.Gadget
     }
 }
 
-namespace Daldaren.Shared.Graphics3D.RendererManager
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldaren.Shared.Graphics3D.Texturing
 {
     internal static class NamespaceMarker

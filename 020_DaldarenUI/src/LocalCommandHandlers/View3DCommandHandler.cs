@@ -132,7 +132,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         // just above and offsets from Create3DView0; with three renderers the IDs are
         // Create3DView0, Create3DView0 + 1 and Create3DView0 + 2.
         int rID = cmds.Count;
-        Command command = new Command(new CommandDefinition((int) LocalCommands.Create3DView0 + rID, userRendererNames[rID], cmdGuids[i], Strings.ID.Text_Unknown, iconResourceName), ViewType.DrawingView3D, MenuCategories.Views, BarCategories.AllCategories, 0, rID);
+        Command command = new Command(new CommandDefinition((int) LocalCommands.Create3DView0 + rID, userRendererNames[rID], cmdGuids[i], Strings.ID.Text_Unknown, iconResourceName), ViewType.View3D, MenuCategories.Views, BarCategories.All, 0, rID);
         command.AddShortcut(shortcut);
         command.DisplayName = userRendererNames[rID];
         command.SupportedInputModes = StructureInputMode.PlateEditor | InputMode.Standard;
@@ -667,10 +667,10 @@ namespace Daldaren.UI.LocalCommandHandlers
     {
       // The menu entries here are hidden as commands in their own right and act only as containers
       // for their sub-commands.
-      Command viewMenu = new Command(new CommandDefinition((int) LocalCommands.ViewMenu, LocalCommands.ViewMenu.ToString(), new Guid("5C26D49A-C943-4C11-88F4-A2F8A46BE00E"), Strings.ID.ViewMenu, ""), ViewType.DrawingView3D, MenuCategories.Views, BarCategories.AllCategories, 0, 0) { SupportedInputModes = InputMode.AllInputModesSupported, AllowCommandToBeDisplayed = false };
+      Command viewMenu = new Command(new CommandDefinition((int) LocalCommands.ViewMenu, LocalCommands.ViewMenu.ToString(), new Guid("5C26D49A-C943-4C11-88F4-A2F8A46BE00E"), Strings.ID.ViewMenu, ""), ViewType.View3D, MenuCategories.Views, BarCategories.All, 0, 0) { SupportedInputModes = InputMode.AllInputModesSupported, AllowCommandToBeDisplayed = false };
       this.AllValidCommands.Add(viewMenu);
 
-      Command viewWindowMenu = new Command(new CommandDefinition((int) LocalCommands.ViewWindowMenu, LocalCommands.ViewWindowMenu.ToString(), new Guid("3697710C-C558-473B-B166-1E74789B9ACB"), Strings.ID.ViewWindowMenu, "general.views.ico"), ViewType.DrawingView3D, MenuCategories.Views, BarCategories.AllCategories, 0, 0) { SupportedInputModes = InputMode.AllInputModesSupported, AllowCommandToBeDisplayed = false };
+      Command viewWindowMenu = new Command(new CommandDefinition((int) LocalCommands.ViewWindowMenu, LocalCommands.ViewWindowMenu.ToString(), new Guid("3697710C-C558-473B-B166-1E74789B9ACB"), Strings.ID.ViewWindowMenu, "general.views.ico"), ViewType.View3D, MenuCategories.Views, BarCategories.All, 0, 0) { SupportedInputModes = InputMode.AllInputModesSupported, AllowCommandToBeDisplayed = false };
       viewMenu.SubCommands.Add(viewWindowMenu);
       // The per-renderer commands were built in the constructor, so AddCommands must run after it.
       foreach(Command view3DCommand in this.view3DCommands)
@@ -680,13 +680,13 @@ namespace Daldaren.UI.LocalCommandHandlers
       }
 
       Command bookmarkCommands = new Command(new CommandDefinition((int) LocalCommands.BookmarkNav, LocalCommands.BookmarkNav.ToString(), new Guid("8C9FEDD5-5C54-4DC5-8A3A-0E0FC4E8B0E2"), Strings.ID.ViewOptionsToolStepBookmark, "3D.Bookmark.ico"), ViewType.Projection, MenuCategories.Views, BarCategories.ToolsViewOptionsTools, 0, 2) { AllowCommandToBeDisplayed = false };
-      bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.BookmarkQuickAdd, LocalCommands.BookmarkQuickAdd.ToString(), new Guid("AA31B3B0-A047-43D2-BD85-9975D8D6809A"), Strings.ID.ViewOptionsToolStepBookmarkCreate, ""), ViewType.Projection2, MenuCategories.ViewOptionsCreate, BarCategories.AllCategories, 0, 0));
-      bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.BookmarkEditor, LocalCommands.BookmarkEditor.ToString(), new Guid("DE2DEC71-4EB6-4C9C-B9B3-CF9F6F0699B8"), Strings.ID.ViewOptionsToolStepBookmarkEdit, "3D.Bookmark.ico"), ViewType.Projection2, MenuCategories.ViewOptionsCreate, BarCategories.AllCategories, 2, 0));
+      bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.BookmarkQuickAdd, LocalCommands.BookmarkQuickAdd.ToString(), new Guid("AA31B3B0-A047-43D2-BD85-9975D8D6809A"), Strings.ID.ViewOptionsToolStepBookmarkCreate, ""), ViewType.ProjectionView, MenuCategories.ViewOptionsCreate, BarCategories.All, 0, 0));
+      bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.BookmarkEditor, LocalCommands.BookmarkEditor.ToString(), new Guid("DE2DEC71-4EB6-4C9C-B9B3-CF9F6F0699B8"), Strings.ID.ViewOptionsToolStepBookmarkEdit, "3D.Bookmark.ico"), ViewType.ProjectionView, MenuCategories.ViewOptionsCreate, BarCategories.All, 2, 0));
       for(int i=0; i<bookmarkCommandCount; ++i)
         {
         // Bookmark slots are given a new GUID on every run, unlike the other commands, and their
         // text comes from the bookmark names set in UpdateUIClues.
-        bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.Bookmark0 + i, LocalCommands.Bookmark0.ToString() + i.ToString(), Guid.NewGuid(), Strings.ID.Text_Unknown , "3D.Bookmark.ico"), ViewType.Projection2, MenuCategories.ViewOptionsCreate, BarCategories.AllCategories, 1, i) { AllowCommandToBeDisplayed = false });
+        bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.Bookmark0 + i, LocalCommands.Bookmark0.ToString() + i.ToString(), Guid.NewGuid(), Strings.ID.Text_Unknown , "3D.Bookmark.ico"), ViewType.ProjectionView, MenuCategories.ViewOptionsCreate, BarCategories.All, 1, i) { AllowCommandToBeDisplayed = false });
         }
 
       // This entry uses the same command ID as bookmarkCommands but a different GUID, and it wraps

@@ -554,7 +554,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     loadedResource = true;
                 }
             }
-            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.LayoutSheet)
+            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.LayoutSheetView)
             {
                 if (DockedWindowLayoutSettings.LayoutSheetViewLayout == null
                     && DefaultDockedWindowLayoutSettings != null
@@ -661,7 +661,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     DockedWindowLayoutSettings.ElevationLayout = GetFactoryDefaultDockedWindowLayout();
                 }
             }
-            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.LayoutSheet)
+            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.LayoutSheetView)
             {
                 if (useDefaultSettings && DefaultDockedWindowLayoutSettings.StackingLayout != null)
                 {
@@ -987,7 +987,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             {
                 DockedWindowLayoutSettings.ElevationLayout = new string(xmlDoc.InnerXml.ToCharArray());
             }
-            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.LayoutSheet)
+            else if (mainFrame.ViewFrameOptions.InitialViewType == ViewType.LayoutSheetView)
             {
                 DockedWindowLayoutSettings.LayoutSheetViewLayout = new string(xmlDoc.InnerXml.ToCharArray());
             }
@@ -1935,7 +1935,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 if (view is LayoutSheetView)
                 {
                     ViewType activeViewPortView = ((LayoutSheetView)view).ActiveViewPortType;
-                    if (activeViewPortView != ViewType.LayoutSheet)
+                    if (activeViewPortView != ViewType.LayoutSheetView)
                         viewType = activeViewPortView;
                 }
 

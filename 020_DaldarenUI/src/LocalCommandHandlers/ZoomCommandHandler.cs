@@ -584,7 +584,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 						ViewType.NailFootprint |
 						ViewType.PlanView |
 						ViewType.ProjectionView |
-						ViewType.ProjectionViewSet |
+						ViewType.ProjectionView |
 						ViewType.PITO,
 						MenuCategories.MainBar, 
 						BarCategories.CommonItems, 3, 0);
@@ -625,7 +625,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				ViewType.NailFootprint |
 				ViewType.PlanView |
 				ViewType.ProjectionView |
-				ViewType.ProjectionViewSet |
+				ViewType.ProjectionView |
 				ViewType.PITO,
 				MenuCategories.MainBar, BarCategories.CommonItems, 3, 0);
 			command.AddShortcut(ShortcutPicker.ValidShortcuts.None);
@@ -707,7 +707,7 @@ if (Daldaren.Security.SecurityChecker.HideFeaturesUnderConsideration)
 				ViewType.NailFootprint |
 				ViewType.PlanView |
 				ViewType.ProjectionView |
-				ViewType.ProjectionViewSet |
+				ViewType.ProjectionView |
 				ViewType.PITO,
 				MenuCategories.Context, BarCategories.All, 3, 7);
 			command.AddShortcut(ShortcutPicker.ValidShortcuts.None);

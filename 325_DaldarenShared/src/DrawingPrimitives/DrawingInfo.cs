@@ -29,7 +29,7 @@ namespace Daldaren.Shared.DrawingPrimitives
             DefaultColorLineStyle = new ColorLineStyleInfo(Color.Black, Color.Black, 1f, 0f, null);
         }
 
-        public Graphics Grfx { get; }
+        public Graphics Grfx { get; set; }
 
         public GraphicsCache Cache { get; }
 
@@ -53,6 +53,9 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// </summary>
         public bool IsVisible(Primitive primitive)
         {
+            // A view's own check (its switches and filters) decides where one is given.
+            if (VisibilityCheckCallback != null)
+                return VisibilityCheckCallback(primitive, CheckVisibilityArgs.Default);
             return !UseVisibilitySettings || primitive.Mask.Intersects(VisibleMask);
         }
     }

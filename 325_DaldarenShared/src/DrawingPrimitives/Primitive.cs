@@ -184,7 +184,7 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// </summary>
         public GraphicsCache.CachedPen GetPrimaryPen(Mask colorMask, DrawingInfo drawInfo)
         {
-            ColorLineStyleInfo style = ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
+            ColorLineStyleInfo style = drawInfo.OverrideColorLineStyleWith ?? ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
             return drawInfo.Cache.GetPen(style.LineColor, style.LineWeight, style.DashPattern);
         }
     }

@@ -77,7 +77,7 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             if (!drawInfo.IsVisible(this))
                 return;
-            ColorLineStyleInfo style = ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
+            ColorLineStyleInfo style = drawInfo.OverrideColorLineStyleWith ?? ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
             Brush brush = drawInfo.Cache.GetBrush(style.FillColor);
             Pen pen = GetPrimaryPen(ColorMask, drawInfo);
             foreach (Mesh.Face face in _mesh.Faces)

@@ -218,7 +218,7 @@ namespace Daldaren.Shared.DrawingPrimitives
             if (!drawInfo.IsVisible(this) || Text.Length == 0 || Height <= 0)
                 return;
             Graphics g = drawInfo.Grfx;
-            ColorLineStyleInfo style = ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
+            ColorLineStyleInfo style = drawInfo.OverrideColorLineStyleWith ?? ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
             float height = Height * WorldUnitScale;
             PointF origin = Origin;
             GraphicsState state = g.Save();

@@ -56,7 +56,14 @@ namespace Daldaren.Shared
     public enum InteractiveLineID
     {
         OFF_ON = 0x01,
-        OFF_OFF = 0x02
+        OFF_OFF = 0x02,
+        // The lines of part 020's drawing view cursor: its plain strokes, the snap mark, the
+        // crossing and inclusive selection boxes, and the lines stretched with the cursor.
+        CursorDefault = 0x04,
+        CursorSnap = 0x08,
+        CursorCrossingBox = 0x10,
+        CursorInclusiveBox = 0x20,
+        CursorStretchy = 0x40
     }
 }
 

@@ -6,6 +6,10 @@ namespace Daldaren.Shared.DrawingPrimitives
     public enum GripPointDrawType
     {
         MoveInside,
+        // The marks part 020's 3D views draw a grip with.
+        Rectangle,
+        Diamond,
+        Triangle,
     }
 
     /// <summary>
@@ -15,11 +19,11 @@ namespace Daldaren.Shared.DrawingPrimitives
     {
         public GripPoint(Vector3DStruct location, GripPointDrawType drawType)
         {
-            Location = location;
+            Coordinate = location;
             DrawType = drawType;
         }
 
-        public Vector3DStruct Location { get; }
+        public Vector3DStruct Coordinate { get; }
 
         public GripPointDrawType DrawType { get; }
     }

@@ -12,5 +12,10 @@ namespace Daldaren.Shared.DrawingPrimitives
     public class CheckVisibilityArgs
     {
         public static readonly CheckVisibilityArgs Default = new CheckVisibilityArgs();
+
+        /// <summary>
+        /// What the check leaves aside (part 020's views hand it on to their visibility checker).
+        /// </summary>
+        public DrawingInfo.VisibilityModifiers VisibilityModifier { get; set; }
     }
 }

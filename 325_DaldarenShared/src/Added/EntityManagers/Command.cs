@@ -79,7 +79,34 @@ namespace Daldaren.Shared
         Roofscape,
         RoofscapeContextMenu,
         Truss,
-        tabGroup2
+        tabGroup2,
+        // Part 020's menus: the file, window, help, tools, arrange, views, settings, panels,
+        // output and result menus, the main bar's menu, the 3D view's menu and its view option
+        // commands, the visibility switches' menu, the customize menu and the quick input tools;
+        // the context menus (of a view, its toolbar, the job tree and the tiled windows) and the
+        // window tiling commands.
+        File,
+        FileMenu,
+        Window,
+        HelpMenu,
+        Tools,
+        Arrange,
+        Views,
+        Settings,
+        Panels,
+        Output,
+        Result,
+        MainBar,
+        View3D,
+        ViewOptionsCreate,
+        VisibilitySwitches,
+        CustomizeMenu,
+        ToolsQuickInput,
+        Context,
+        ContextToolbar,
+        JobTreeContext,
+        TileContext,
+        Tile
     }
 
     /// <summary>
@@ -101,7 +128,24 @@ namespace Daldaren.Shared
         RoofLayingBar = CopyPaste + 1,
         TabGroup2,
         TrussAssembly,
-        TrussFraming
+        TrussFraming,
+        // Part 020's toolbars: the default bar, the main, file, standard and common items bars,
+        // the 3D drawing tools and the view option tools, the truss view and truss member query
+        // bars, the flyout buttons, the universal panels bar; and a command shown on every bar's
+        // customize list (Visible) or on none (Invisible).
+        Default,
+        Main,
+        FileBar,
+        StandardToolbar,
+        CommonItems,
+        ToolsDrawing3D,
+        ToolsViewOptionsTools,
+        TrussViewToolbar,
+        TrussMemberQueryBarCategory,
+        FlyoutButtonsBarCategory,
+        Panels_Universal,
+        Visible,
+        Invisible
     }
 
     public partial class Command

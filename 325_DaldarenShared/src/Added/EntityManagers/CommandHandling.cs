@@ -153,7 +153,12 @@ namespace Daldaren.Interfaces
             BottomLeft = Bottom | Left,
             BottomRight = Bottom | Right,
             BottomCenter = Bottom,
-            BelowRight = Below | Right
+            BelowRight = Below | Right,
+            // Every side: the pop-up is moved off its point by its LocationAngle and LocationRadius
+            // (part 020's pop-up helper).
+            Any = Top | Bottom | Left | Right,
+            // Centred on its point, the view keeping it within its bounds (part 020's cursor values).
+            UseBoundsSmart = 1 << 6
         }
 
         /// <summary>
@@ -195,7 +200,18 @@ namespace Daldaren.Interfaces
 
             public TextFlags TextFlag { get; }
 
-            public PointF Location { get; }
+            public PointF Location { get; set; }
+
+            /// <summary>
+            /// How far the pop-up is moved off its point, in pop-up diagonals, when its alignment is
+            /// Any (0: not moved).
+            /// </summary>
+            public float LocationRadius { get; set; }
+
+            /// <summary>
+            /// The direction it is moved in, in radians counterclockwise from the X axis.
+            /// </summary>
+            public double LocationAngle { get; set; }
 
             public PopUpAlignment Alignment { get; }
 

@@ -34,7 +34,10 @@ namespace Daldaren.Shared.DrawingPrimitives
             Distance = 0x02,
             Angle = 0x04,
             Angular = Angle,
-            Radius = 0x08
+            Radius = 0x08,
+            // A box's width and height (part 020's drawing view cursor dimensions a rectangle by them).
+            Width = 0x10,
+            Height = 0x20
         }
 
         private readonly System.Collections.Generic.Dictionary<ValueType, string> typedValues = new System.Collections.Generic.Dictionary<ValueType, string>();
@@ -46,7 +49,50 @@ namespace Daldaren.Shared.DrawingPrimitives
             DisplayedValueTypes = editValueType;
         }
 
+        /// <summary>
+        /// A copy of another display: its settings and the values typed into it.
+        /// </summary>
+        public HeadsUpDisplayInfo(HeadsUpDisplayInfo source)
+        {
+            IsOn = source.IsOn;
+            HeadsUpDisplayType = source.HeadsUpDisplayType;
+            DisplayedValueTypes = source.DisplayedValueTypes;
+            CurrentEditValueType = source.CurrentEditValueType;
+            ClockwiseAngle = source.ClockwiseAngle;
+            DrawDimensionDetails = source.DrawDimensionDetails;
+            ShowAngleAsASlope = source.ShowAngleAsASlope;
+            HeadsUpDisplayLines = source.HeadsUpDisplayLines == null ? null : (LineSeg[])source.HeadsUpDisplayLines.Clone();
+            foreach (System.Collections.Generic.KeyValuePair<ValueType, string> pair in source.typedValues)
+                typedValues[pair.Key] = pair.Value;
+        }
+
         public bool IsOn { get; set; }
+
+        /// <summary>
+        /// The distance typed (as a length or a distance), or an empty string.
+        /// </summary>
+        public string DistanceText
+        {
+            get
+            {
+                string text;
+                if (typedValues.TryGetValue(ValueType.Distance, out text) || typedValues.TryGetValue(ValueType.Length, out text))
+                    return text;
+                return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// The angle typed, or an empty string.
+        /// </summary>
+        public string AngleText
+        {
+            get
+            {
+                string text;
+                return typedValues.TryGetValue(ValueType.Angle, out text) ? text : string.Empty;
+            }
+        }
 
         public Type HeadsUpDisplayType { get; set; }
 

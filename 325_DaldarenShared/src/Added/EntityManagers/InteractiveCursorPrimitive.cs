@@ -84,6 +84,19 @@ namespace Daldaren.Shared.DrawingPrimitives
             OpponentStartPoint,
             Box,
             Circle,
+            // Part 020's drawing view cursor: a cross with rings round it, lines from the anchor
+            // points, a rectangle (plain, held to positive sizes, or from anchor points), the
+            // command's stretch lines, an ellipse and an arc of fixed angle.
+            dtHalo,
+            dtAnchoredLine,
+            dtopAnchoredLines,
+            dtRectangle,
+            dtDiagonalRectangle,
+            dtAnchoredRectangle,
+            dtCustomStretchLines,
+            dtStretchLinesFromAnchoredPoint,
+            dtEllipse,
+            dtAnchoredFixedAngle,
             // A line stretched from the first point to the cursor, with the full-view cross hair (part 212).
             STRETCH_FULL_CURSOR,
             // Part 134: the command's own primitives alone, and a box round the cursor's axes.
@@ -121,7 +134,14 @@ namespace Daldaren.Shared.DrawingPrimitives
             None,
             NoConstraint,
             // Part 196: a dimension's cursor moves along the X axis only.
-            Horizontal
+            Horizontal,
+            // Part 020's drawing view: the end is held to the line through ConstraintStartPoint and
+            // ConstraintEndPoint (AxialSnap and SnappedAxis also snap along it; Midpoint holds it
+            // only while Shift is down).
+            Axis,
+            AxialSnap,
+            SnappedAxis,
+            Midpoint
         }
 
         /// <summary>
@@ -135,25 +155,164 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         private readonly Dictionary<CustomPrimitiveSection, PrimitiveBuffer> customSections = new Dictionary<CustomPrimitiveSection, PrimitiveBuffer>();
 
-        public FPoint WorldPointStart { get; set; }
+        // The cursor's state; part 020's drawing view cursor (a subclass) copies it field by field.
+        protected DrawType type;
+        protected bool isVisible;
+        protected bool isSnapped;
+        protected bool doSnapToGrid = true;
+        protected Primitive.SnapType snapTypeCursor;
+        protected List<GripPoint> gripPoints = new List<GripPoint>();
+        protected Vector3DStruct wpStart;
+        protected Vector3DStruct wpEnd;
+        protected FPoint wpMid = new FPoint();
+        protected FPoint wpSnapOrig = new FPoint();
+        protected int pointIndexMember = -1;
+        protected int haloCount;
+        protected float haloRadius;
+
+        /// <summary>
+        /// The start in plan (the X and Y of WorldPointStart3D; setting it keeps the Z).
+        /// </summary>
+        public FPoint WorldPointStart
+        {
+            get { return new FPoint(wpStart.X, wpStart.Y); }
+            set { wpStart = value == null ? Vector3DStruct.Empty : new Vector3DStruct(value.X, value.Y, wpStart.Z); }
+        }
 
         /// <summary>
         /// The windows cursor the view shows with it (part 020's view maps it; part 088's managers set it).
         /// </summary>
         public HardwareCursorType WindowsCursor { get; set; }
 
-        public FPoint WorldPointEnd { get; set; }
+        /// <summary>
+        /// The end in plan (the X and Y of WorldPointEnd3D; setting it keeps the Z).
+        /// </summary>
+        public FPoint WorldPointEnd
+        {
+            get { return new FPoint(wpEnd.X, wpEnd.Y); }
+            set { wpEnd = value == null ? Vector3DStruct.Empty : new Vector3DStruct(value.X, value.Y, wpEnd.Z); }
+        }
 
-        public Vector3DStruct WorldPointStart3D { get; set; }
+        public Vector3DStruct WorldPointStart3D
+        {
+            get { return wpStart; }
+            set { wpStart = value; }
+        }
 
-        public Vector3DStruct WorldPointEnd3D { get; set; }
+        public Vector3DStruct WorldPointEnd3D
+        {
+            get { return wpEnd; }
+            set { wpEnd = value; }
+        }
+
+        /// <summary>
+        /// The middle point of a three-point input (an arc's or an ellipse's first axis end).
+        /// </summary>
+        public FPoint WorldPointMid
+        {
+            get { return wpMid; }
+            set { wpMid = value ?? new FPoint(); }
+        }
 
         /// <summary>
         /// The point the cursor snapped to.
         /// </summary>
-        public FPoint WorldSnapOrig { get; set; }
+        public FPoint WorldSnapOrig
+        {
+            get { return wpSnapOrig; }
+            set { wpSnapOrig = value ?? new FPoint(); }
+        }
 
-        public bool Snapped { get; set; }
+        public bool Snapped
+        {
+            get { return isSnapped; }
+            set { isSnapped = value; }
+        }
+
+        /// <summary>
+        /// Whether the cursor snaps to the view's grid.
+        /// </summary>
+        public bool SnapToGrid
+        {
+            get { return doSnapToGrid; }
+            set { doSnapToGrid = value; }
+        }
+
+        /// <summary>
+        /// Which of the nine anchor points (corners, edge middles, centre) a rectangle is stretched
+        /// from; -1 for none.
+        /// </summary>
+        public int PointIndex
+        {
+            get { return pointIndexMember; }
+            set { pointIndexMember = value; }
+        }
+
+        /// <summary>
+        /// The line a constrained move is held to.
+        /// </summary>
+        public FPoint ConstraintStartPoint { get; set; } = new FPoint();
+
+        public FPoint ConstraintEndPoint { get; set; } = new FPoint();
+
+        /// <summary>
+        /// The fixed length the cursor's line is held to (0: none).
+        /// </summary>
+        public float ConstraintsLength { get; set; }
+
+        /// <summary>
+        /// Set by a command when its custom primitives changed and the view must repaint; the view
+        /// clears it once it took the change.
+        /// </summary>
+        public bool CustomChange { get; set; }
+
+        /// <summary>
+        /// Whether the custom primitives move with the cursor (else they are drawn where they are).
+        /// </summary>
+        public bool TransformCustomPrimitives { get; set; }
+
+        /// <summary>
+        /// The lines a command stretches with the cursor (each keeps its first point).
+        /// </summary>
+        public LineSeg[] CustomStretchLines { get; set; }
+
+        /// <summary>
+        /// The sections of primitives commands added to the cursor.
+        /// </summary>
+        public Dictionary<CustomPrimitiveSection, PrimitiveBuffer> CustomPrimitiveSections
+        {
+            get { return customSections; }
+        }
+
+        /// <summary>
+        /// Holds the end to the fixed length from the start, along the line to it. Returns false
+        /// (end unchanged) when no length is set or the end is on the start.
+        /// </summary>
+        public bool GetConstraintLength(FPoint startPoint, ref FPoint endPoint)
+        {
+            if (ConstraintsLength <= 0 || startPoint == null || endPoint == null)
+                return false;
+            float dx = endPoint.X - startPoint.X;
+            float dy = endPoint.Y - startPoint.Y;
+            double length = Math.Sqrt(dx * dx + dy * dy);
+            if (length == 0)
+                return false;
+            float factor = (float)(ConstraintsLength / length);
+            endPoint = new FPoint(startPoint.X + dx * factor, startPoint.Y + dy * factor);
+            return true;
+        }
+
+        /// <summary>
+        /// Takes the sections of another cursor (the same primitive buffers) in place of its own.
+        /// </summary>
+        protected void CopyCustomPrimitiveSections(Dictionary<CustomPrimitiveSection, PrimitiveBuffer> sections)
+        {
+            customSections.Clear();
+            if (sections == null)
+                return;
+            foreach (KeyValuePair<CustomPrimitiveSection, PrimitiveBuffer> pair in sections)
+                customSections[pair.Key] = pair.Value;
+        }
 
         public bool WantSnapping { get; set; }
 
@@ -162,26 +321,41 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// </summary>
         public bool ForceSnapping { get; set; }
 
-        public bool Visible { get; set; }
+        public bool Visible
+        {
+            get { return isVisible; }
+            set { isVisible = value; }
+        }
 
-        public DrawType CursorType { get; set; }
+        public DrawType CursorType
+        {
+            get { return type; }
+            set { type = value; }
+        }
 
         public ConstraintType MoveConstraint { get; set; }
 
         /// <summary>
         /// The kinds of points the cursor shows a snap for.
         /// </summary>
-        public Primitive.SnapType SnapTypeCursor { get; set; }
+        public Primitive.SnapType SnapTypeCursor
+        {
+            get { return snapTypeCursor; }
+            set { snapTypeCursor = value; }
+        }
 
         /// <summary>
         /// Points the cursor snaps to besides the model's, or null.
         /// </summary>
-        public List<FPoint> DefinedAnchorPoints { get; set; }
+        public FPoint[] DefinedAnchorPoints { get; set; }
 
         /// <summary>
         /// The grips shown on the entity being edited.
         /// </summary>
-        public List<FPoint> GripPoints { get; } = new List<FPoint>();
+        public List<GripPoint> GripPoints
+        {
+            get { return gripPoints; }
+        }
 
         /// <summary>
         /// The object being dragged, or null.
@@ -198,9 +372,17 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// <summary>
         /// The rings drawn round the cursor (none with 0) and their radius.
         /// </summary>
-        public int HaloCount { get; set; }
+        public int HaloCount
+        {
+            get { return haloCount; }
+            set { haloCount = value; }
+        }
 
-        public float HaloRadius { get; set; }
+        public float HaloRadius
+        {
+            get { return haloRadius; }
+            set { haloRadius = value; }
+        }
 
         /// <summary>
         /// Whether a command added primitives to the cursor.
@@ -242,19 +424,6 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             PrimitiveBuffer primitives;
             return customSections.TryGetValue(section, out primitives) ? primitives : null;
-        }
-
-        /// <summary>
-        /// The snap marks the cursor draws at its point (part 020's drawing view cursor): end,
-        /// intersection, perpendicular, mid and centre point.
-        /// </summary>
-        public enum SnapType
-        {
-            stEndPoint,
-            stIntersectionPoint,
-            stPerpPoint,
-            stMidPoint,
-            stCenterPoint
         }
     }
 
