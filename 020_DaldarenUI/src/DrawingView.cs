@@ -940,7 +940,7 @@ namespace Daldaren.UI
         {
             int result = 10;
 
-            ViewProperties vp = base.MainFrm.ViewProperties;
+            LormeNix.DisplayProperties.ViewProperties vp = base.MainFrm.ViewProperties;
             if (vp != null)
                 result = vp.ApertureSize;
 
@@ -3369,7 +3369,7 @@ namespace Daldaren.UI
         private void DebugOnly_SystemTimerWithDynamicMouseInfo(UserInput info, bool start)
         {
             string guiInputType = (info.Details & (UserInput.InputDetails.MonitorGUI_Up | UserInput.InputDetails.MonitorGUI_Down)).ToString();
-            string keyModifiers = (info.Details & (UserInput.InputDetails.CtrlKeyDown | UserInput.InputDetails.AltKeyDown)).ToString();
+            string keyModifiers = (info.Details & (UserInput.InputDetails.ControlIsDown | UserInput.InputDetails.AltIsDown)).ToString();
         }
 
         #endregion
@@ -3849,7 +3849,7 @@ namespace Daldaren.UI
                     UserInput   inputDetails = default(UserInput);
 
                     if ((ModifierKeys & Keys.Alt) != 0)
-                        inputDetails.Details = UserInput.InputDetails.AlternateKeyDown;
+                        inputDetails.Details = UserInput.InputDetails.AltIsDown;
 
                     inputDetails.MousePosition = this.DPtoWP(screenMousePos);
                     if (this.InteractiveCursor.Snapped && this.InteractiveCursor.Visible)
@@ -3908,7 +3908,7 @@ namespace Daldaren.UI
                     {
                         AddToDrawingBuffer(update);
                     }
-                    else if (update.ActionChanged == EntityAction.Updated)
+                    else if (update.ActionChanged == EntityAction.Changed)
                     {
                         ChangeInDrawingBuffer(update);
                     }
@@ -4190,7 +4190,7 @@ namespace Daldaren.UI
         {
             if (!handled)
             {
-                if (input.Details.HasFlag(UserInput.InputDetails.ZoomIn))
+                if (input.Details.HasFlag(UserInput.InputDetails.WheelForward))
                 {
                     // With the detail hotkey held, the wheel cycles the detail level instead of
                     // zooming. The cursor goes back to default one second after the last step.
@@ -4206,7 +4206,7 @@ namespace Daldaren.UI
                     }
                     ZoomIn(true);
                 }
-                else if (input.Details.HasFlag(UserInput.InputDetails.ZoomOut))
+                else if (input.Details.HasFlag(UserInput.InputDetails.WheelBack))
                 {
                     if (this._detailLevelHotkey != Keys.None && ModifierKeys == this._detailLevelHotkey)
                     {

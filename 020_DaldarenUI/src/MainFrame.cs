@@ -2918,7 +2918,7 @@ namespace Daldaren.UI
 				info.Details |= Daldaren.Shared.UserInput.InputDetails.ControlKeyDown;
 
 			if (altDown)
-				info.Details |= Daldaren.Shared.UserInput.InputDetails.AltKeyDown;
+				info.Details |= Daldaren.Shared.UserInput.InputDetails.AltIsDown;
 
 			// GetKeyState returns a negative value while the key is held down.
 			if ((Daldaren.Shared.UI.Win32Helper.GetKeyState((int)Keys.F2)) < 0)

@@ -433,7 +433,7 @@ namespace Daldaren.UI
             if (inputEditDraggingGrip)
             {
                 UserInput input = InputEdit_GetUserInput(e);
-                input.Details = UserInput.InputDetails.LmbMouseUp | UserInput.InputDetails.LmbMouseDragFinish | UserInput.InputDetails.Absolute;
+                input.Details = UserInput.InputDetails.LeftButtonUp | UserInput.InputDetails.LmbMouseDragFinish | UserInput.InputDetails.Absolute;
                 input.ViewType = this.ViewType;
 
                 AppPortal.ProcessMouseButton(ref input, this.viewRouter);
@@ -726,8 +726,8 @@ namespace Daldaren.UI
             userInput.ViewType = this.ViewType;
             // Selection is reported as a button press, so the release flag from the mouse details
             // is swapped for the press flag.
-            userInput.Details &= ~UserInput.InputDetails.LmbMouseUp; //clear button up flag
-            userInput.Details |= UserInput.InputDetails.LmbMouseDown; //signal button down
+            userInput.Details &= ~UserInput.InputDetails.LeftButtonUp; //clear button up flag
+            userInput.Details |= UserInput.InputDetails.LeftButtonDown; //signal button down
 
             AppPortal.ProcessMouseButton(ref userInput, this.viewRouter);
             return (true);

@@ -335,7 +335,7 @@ namespace Daldaren.UI
 			{
 				//dervied for our dynamic input
 				inputEditDisplayLine = (InteractiveCursor.CursorType == InteractiveCursorPrimitive.DrawType.Drag);
-				inputEditDisplayDimensions = InteractiveCursor.HeadsUpDisplay;
+				inputEditDisplayDimensions = InteractiveCursor.HeadsUpInfo.IsOn;
 				inputEditDisplayPlaneSurface = !InteractiveCursor.ConstraintSurface.IsHidden;
 				if (surfChanged)
 				{
@@ -359,7 +359,7 @@ namespace Daldaren.UI
 							surfaces.Add(new InputSurfaceDef(Vector3DStruct.UnitZ, CursorContraintSetType.PlanarXY));
 							break;
 						}
-						case CursorContraintSetType.InputPoints:
+						case CursorContraintSetType.FollowInputPoints:
 						{
 							if (newCursor.ConstraintSurface.ConstraintPlaneCount > 0)
 							{
@@ -367,7 +367,7 @@ namespace Daldaren.UI
 								{
 									surfaces.Add(new InputSurfaceDef(
 										newCursor.ConstraintSurface.ConstraintPlanes[i].Normal, 
-										CursorContraintSetType.InputPoints));
+										CursorContraintSetType.FollowInputPoints));
 								}//endfor i
 							}//endif existing points
 							break;
@@ -416,7 +416,7 @@ namespace Daldaren.UI
 			{
 				return (InteractiveCursor.ConstraintSurface.RestrictSurfaceToInputPoints &&
 					InteractiveCursor.ConstraintSurface.InputPoints.Count > 2) ||
-					InteractiveCursor.ConstraintSurface.ContraintSetType == CursorContraintSetType.InputPoints;
+					InteractiveCursor.ConstraintSurface.ContraintSetType == CursorContraintSetType.FollowInputPoints;
 			}
 		}
 

@@ -217,7 +217,7 @@ namespace Daldaren.UI
             Primitive3D primitive = primitiveDetail.Primitive;
             IPolygonalFace polyFace = primitiveDetail.ClosestFace;
 
-            if (snapSettings.CenterPointSnap && primitive.SnapTypes.HasFlag(Primitive.SnapType.Centroid))
+            if (snapSettings.CenterPointSnap && primitive.SnapTypes.HasFlag(Primitive.SnapType.Center))
             {
                 AddPolyCentroidSnapPoint(primitive, polyFace, snapPoints);
             }
@@ -259,7 +259,7 @@ namespace Daldaren.UI
             // irregular polygons; dividing by zero would follow from a face with no indices.
             totalPt /= faceIndxCount;
 
-            snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(totalPt), totalPt, Primitive.SnapType.Centroid));
+            snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(totalPt), totalPt, Primitive.SnapType.Center));
         }
 
         private void AddPolyEndSnapPoints(Primitive3D primitive, IPolygonalFace polyFace, List<SnapPointInfo> snapPoints)

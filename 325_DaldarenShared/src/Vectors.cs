@@ -26,12 +26,12 @@ namespace Daldaren.Shared
             return dx * dx + dy * dy;
         }
 
-        public static explicit operator Vector2DStruct(PointF p)
+        public static implicit operator Vector2DStruct(PointF p)
         {
             return new Vector2DStruct(p.X, p.Y);
         }
 
-        public static explicit operator PointF(Vector2DStruct v)
+        public static implicit operator PointF(Vector2DStruct v)
         {
             return new PointF(v.X, v.Y);
         }

@@ -829,7 +829,7 @@ if (Daldaren.Security.SecurityChecker.HideFeaturesUnderConsideration)
 								draw.InteractiveCursor.Visible = true;
 								draw.InteractiveCursor.ShowOnlyInclusiveBoxes = true;
 								draw.InteractiveCursor.CursorType =
-									Daldaren.Shared.DrawingPrimitives.InteractiveCursorPrimitive.DrawType.Selectionbox;
+									Daldaren.Shared.DrawingPrimitives.InteractiveCursorPrimitive.DrawType.dtRectangle;
 								draw.InteractiveCursor.WorldPointStart = startPoint = draw.DPtoWP(new Point((int)info.Point.X, (int)info.Point.Y));
 								inputState = ZoomCommandInputState.DoingDragRectangle;
 								bReturn = true;

@@ -216,10 +216,15 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// The part of a change record that the user interface reads.
+    /// The part of a change record that the user interface reads (part 020's views: the entity,
+    /// how it changed, its primitives, and the entity whose group holds them).
     /// </summary>
-    public interface IEntityChangeTokenUI
+    public interface IEntityChangeTokenUI : IEntityChangeToken
     {
+        /// <summary>
+        /// The entity whose group holds the changed entity's primitives (Guid.Empty at the top).
+        /// </summary>
+        System.Guid ParentID { get; }
     }
 
 }

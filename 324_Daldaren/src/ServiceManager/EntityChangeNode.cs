@@ -31,6 +31,11 @@ namespace Daldaren.ServiceManager
 
 		public GroupPrimitive PrimitiveBuffer { get; set; }
 
+		/// <summary>
+		/// The entity whose group holds this entity's primitives (Guid.Empty for a top-level entity).
+		/// </summary>
+		public Guid ParentID { get; set; }
+
 		public override bool Equals(object obj)
 		{
 			return obj is EntityChangeNode other && ReferenceEquals(EntityChanged, other.EntityChanged)

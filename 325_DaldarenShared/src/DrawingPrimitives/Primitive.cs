@@ -36,7 +36,11 @@ namespace Daldaren.Shared.DrawingPrimitives
             All = EndPointSnap | IntersectionPointSnap | PerpendicularSnap | MidpointSnap | Center | QuadrantPoint,
             // Part 204's names: a model vertex (an end point), and no snap.
             ModelVertex = EndPointSnap,
-            NONE = None
+            NONE = None,
+            // Part 020's 3D views: the point of the primitive closest to the cursor, and a point
+            // typed or picked as input.
+            ClosestPoint = 64,
+            Input = 128
         }
 
         /// <summary>
@@ -69,6 +73,8 @@ namespace Daldaren.Shared.DrawingPrimitives
             DoNotTranslateCoords,
             Pixel,
             LowDetail,
+            // Part 020's switch tree: a group shown by its entity's own visibility switch.
+            Entity,
         }
 
         protected Primitive()

@@ -266,6 +266,21 @@ namespace Daldaren.ServiceInterfaces
         public bool HasAdditionalLength { get; set; }
 
         public float AdditionalLength { get; set; }
+
+        /// <summary>
+        /// Whether ortho mode holds 3D input to the axes (part 020's 3D view snapping).
+        /// </summary>
+        public bool Ortho { get; set; }
+
+        /// <summary>
+        /// Whether the cursor snaps to mid points, intersections and centre points (part 020's 3D
+        /// view snapping).
+        /// </summary>
+        public bool MidPointSnap { get; set; }
+
+        public bool IntersectionSnap { get; set; }
+
+        public bool CenterPointSnap { get; set; }
     }
 
     /// <summary>

@@ -172,7 +172,7 @@ namespace Daldaren.Shared
             : this()
         {
             Definition = definition;
-            ValidViews = validViews;
+            CommandView = validViews;
             MenuCategory = menuCategory;
             BarCategory = barCategory;
             Group = group;
@@ -204,7 +204,7 @@ namespace Daldaren.Shared
         /// </summary>
         public Enum DisplayNameID => Definition == null ? null : Definition.TextKey ?? (Enum)Definition.TextID;
 
-        public ViewType ValidViews { get; set; }
+        public ViewType CommandView { get; set; }
 
         public MenuCategories MenuCategory { get; set; }
 

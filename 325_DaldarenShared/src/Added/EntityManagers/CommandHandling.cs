@@ -98,6 +98,52 @@ namespace Daldaren.Interfaces
         /// <summary>The id of the entity the information is about.</summary>
         public System.Guid EntityID { get; set; }
 
+        /// <summary>
+        /// No entity (what a view holds while nothing is under the cursor).
+        /// </summary>
+        public static readonly EntityInfo Empty = new EntityInfo();
+
+        /// <summary>
+        /// Whether the information is about no entity.
+        /// </summary>
+        public bool IsEmpty
+        {
+            get { return EntityID == System.Guid.Empty && string.IsNullOrEmpty(Name) && (Primitives == null || Primitives.Count == 0) && PopUps.Count == 0; }
+        }
+
+        /// <summary>
+        /// The primitives highlighted for the entity while it is hovered (part 020's views), or null.
+        /// </summary>
+        public Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer Primitives { get; set; }
+
+        /// <summary>
+        /// Whether the entity has pop-ups to show.
+        /// </summary>
+        public bool HasPopUps
+        {
+            get { return PopUps.Count > 0; }
+        }
+
+        /// <summary>
+        /// Whether the entity is of a kind being edited by the running input (its hover information
+        /// shows while editing).
+        /// </summary>
+        public bool IsActiveInputEditType { get; set; }
+
+        /// <summary>
+        /// The level the entity is on, and that level's height (part 020's pick list sorts by it).
+        /// </summary>
+        public string LevelName { get; set; }
+
+        public float LevelHeight { get; set; }
+
+        /// <summary>
+        /// The name of the entity's kind, and its icon (an image archive name).
+        /// </summary>
+        public string EntityTypeName { get; set; }
+
+        public string IconName { get; set; }
+
         public string Name { get; set; }
 
         public string ShortInfo { get; set; }

@@ -18,7 +18,27 @@ namespace Daldaren.Shared.DrawingPrimitives
         // Held to the current level (part 134).
         Level,
         // Held to a surface of fixed normal (part 020's input surfaces).
-        Fixed
+        Fixed,
+        // Part 020's 3D views: no surface shown, the XY plane, any surface under the cursor (the
+        // view picks it), the candidate surfaces (the first input locks one), a fixed plane
+        // (ActiveConstraintPlane), and a face of the model.
+        DynamicNone,
+        PlanarXY,
+        DynamicAll,
+        SurfaceConstraint,
+        SurfaceLockFirstInput,
+        PlaneConstraint,
+        Face
+    }
+
+    /// <summary>
+    /// How a 3D view picks among the candidate surfaces: in the order given, or the one that faces
+    /// the camera most squarely.
+    /// </summary>
+    public enum ConstraintSurfaceSelectionType
+    {
+        InputOrder,
+        ClosestToView
     }
 
     /// <summary>
@@ -49,6 +69,57 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// Whether the view leaves the surface undrawn (part 134).
         /// </summary>
         public bool IsHidden { get; set; }
+
+        /// <summary>
+        /// The number of constraint planes.
+        /// </summary>
+        public int ConstraintPlaneCount
+        {
+            get { return ConstraintPlanes == null ? 0 : ConstraintPlanes.Length; }
+        }
+
+        /// <summary>
+        /// The plane the cursor is held to: the active one of the constraint planes (Empty with none).
+        /// </summary>
+        public Daldaren.Shared.Graphics3D.Plane3DStruct ActiveConstraintPlane
+        {
+            get
+            {
+                if (ConstraintPlanes == null || ActiveConstraintPlaneIndex < 0 || ActiveConstraintPlaneIndex >= ConstraintPlanes.Length)
+                    return Daldaren.Shared.Graphics3D.Plane3DStruct.Empty;
+                return ConstraintPlanes[ActiveConstraintPlaneIndex];
+            }
+        }
+
+        /// <summary>
+        /// Whether the planes of the world axes are offered besides the surface's own.
+        /// </summary>
+        public bool AllowCardinalAxes { get; set; }
+
+        /// <summary>
+        /// How the view picks among the candidate surfaces.
+        /// </summary>
+        public ConstraintSurfaceSelectionType SurfaceSelectionType { get; set; }
+
+        /// <summary>
+        /// Takes the settings, input points and planes of another surface (the view's copy of a
+        /// command's surface).
+        /// </summary>
+        public void UpdateFromContraintSurface(CursorConstraintSurface source)
+        {
+            if (source == null || ReferenceEquals(source, this))
+                return;
+            InputPoints.Clear();
+            InputPoints.AddRange(source.InputPoints);
+            RestrictSurfaceToInputPoints = source.RestrictSurfaceToInputPoints;
+            ContraintSetType = source.ContraintSetType;
+            ConstraintPlanes = source.ConstraintPlanes == null ? null : (Daldaren.Shared.Graphics3D.Plane3DStruct[])source.ConstraintPlanes.Clone();
+            ActiveConstraintPlaneIndex = source.ActiveConstraintPlaneIndex;
+            IsChanged = source.IsChanged;
+            IsHidden = source.IsHidden;
+            AllowCardinalAxes = source.AllowCardinalAxes;
+            SurfaceSelectionType = source.SurfaceSelectionType;
+        }
     }
 
     /// <summary>
@@ -97,6 +168,10 @@ namespace Daldaren.Shared.DrawingPrimitives
             dtStretchLinesFromAnchoredPoint,
             dtEllipse,
             dtAnchoredFixedAngle,
+            // Part 020's 3D views: a grip being dragged (a cross on both the cursor and the grip),
+            // and a line dragged from the start (drawn with its dimensions).
+            CrossBoth,
+            Drag,
             // A line stretched from the first point to the cursor, with the full-view cross hair (part 212).
             STRETCH_FULL_CURSOR,
             // Part 134: the command's own primitives alone, and a box round the cursor's axes.

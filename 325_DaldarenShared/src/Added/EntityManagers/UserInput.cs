@@ -42,7 +42,16 @@ namespace Daldaren.Shared
             WheelBack = 0x4000,
             // Part 332's macro replay: a recorded click, and a click that hit nothing.
             Click = 0x8000,
-            Miss = 0x10000
+            Miss = 0x10000,
+            // Part 020's views: a click with the selection modifier held (it opens the selection
+            // commands), the two GUI monitor events, the end of a left-button drag, a pick at the
+            // elevation of the input surface (3D views), and a point given in absolute coordinates.
+            SelectionModifier = 0x20000,
+            MonitorGUI_Up = 0x40000,
+            MonitorGUI_Down = 0x80000,
+            LmbMouseDragFinish = 0x100000,
+            SelectAtElevation = 0x200000,
+            Absolute = 0x400000
         }
 
         /// <summary>

@@ -24,6 +24,14 @@ namespace Daldaren.ServiceInterfaces
         Elevations,
         SetLocks,
         LabelsCategory,
-        CutBacksCategory
+        CutBacksCategory,
+        // The nodes of part 020's switch tree: the switch schemes, the levels, the groups, the
+        // framing primitives and entities, and the assemblies.
+        Schemes,
+        Level,
+        Groups,
+        FramingPrimitives,
+        FramingEntities,
+        Assemblies
     }
 }

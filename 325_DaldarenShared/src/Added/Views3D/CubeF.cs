@@ -92,6 +92,18 @@ namespace Daldaren.Shared
             back += z;
         }
 
+        /// <summary>
+        /// Whether the two boxes overlap (touching counts); an empty box overlaps none.
+        /// </summary>
+        public bool Intersects(CubeF other)
+        {
+            if (IsEmpty || other.IsEmpty)
+                return false;
+            return left <= other.right && other.left <= right
+                && top <= other.bottom && other.top <= bottom
+                && front <= other.back && other.front <= back;
+        }
+
         public bool Contains(Vector3DStruct p)
         {
             return isSet && p.X >= left && p.X <= right && p.Y >= top && p.Y <= bottom && p.Z >= front && p.Z <= back;
