@@ -1310,9 +1310,9 @@ namespace Daldaren.UI
             // The cached-bitmap zoom mode is set on the first tick. The full redraw runs only once
             // no wheel step has arrived within the delay.
             zoomRestoreTimer.StartAndUpdate(ProgramSettings.PanZoomProperties.ZoomRedrawDelay,
-                onFirstTick: () => zoomingImage = true,
-                onUpdateTick: () => DoRefresh(),
-                onNoMoreTicks: () => {
+                onStart: () => zoomingImage = true,
+                onUpdate: () => DoRefresh(),
+                onComplete: () => {
                     zoomingImage = false;
                     DoRefresh();
                 }
@@ -4198,9 +4198,9 @@ namespace Daldaren.UI
                     {
                         _zoomPropertiesChangeActionTimer.StartAndUpdate(
                             interval             : this._zoomPropertiesChangeActionTimerInterval, 
-                            onFirstTick          : () => ChangeFastPanZoomPropertiesToNext(),
-                            onUpdateTick         : () => ChangeFastPanZoomPropertiesToNext(),
-                            onNoMoreTicks        : () => RestoreDefaultCursor()
+                            onStart          : () => ChangeFastPanZoomPropertiesToNext(),
+                            onUpdate         : () => ChangeFastPanZoomPropertiesToNext(),
+                            onComplete        : () => RestoreDefaultCursor()
                         );
                         return;
                     }
@@ -4212,9 +4212,9 @@ namespace Daldaren.UI
                     {
                         _zoomPropertiesChangeActionTimer.StartAndUpdate(
                             interval             : this._zoomPropertiesChangeActionTimerInterval, 
-                            onFirstTick          : () => ChangeFastPanZoomPropertiesToPrev(),
-                            onUpdateTick         : () => ChangeFastPanZoomPropertiesToPrev(),
-                            onNoMoreTicks        : () => RestoreDefaultCursor()
+                            onStart          : () => ChangeFastPanZoomPropertiesToPrev(),
+                            onUpdate         : () => ChangeFastPanZoomPropertiesToPrev(),
+                            onComplete        : () => RestoreDefaultCursor()
                         );
                         return;
                     }

@@ -909,7 +909,7 @@ namespace Daldaren.UI
                         // a hanging resource, and the color remapper doesn't know to remap this 
                         // resource.  so, flush all resources for target here.
                         if (viewportDetail.embeddedViewPrimitive.SwitchSettings.ViewType == ViewType.RasterImage)
-                            viewportDetail.viewPortGroupPrimitive.FlushPenBrushCache(GraphicsCache.GraphicsTarget.Invalid);
+                            viewportDetail.viewPortGroupPrimitive.FlushPenBrushCache(Daldaren.Shared.GraphicsCache.GraphicsTarget.Invalid);
                     }
                 }
                 visibilityChecker = new VisibilityChecker(LayoutSwitchData.OverallMask, layoutEntityVisibilitySettings);

@@ -466,6 +466,20 @@ namespace Daldaren.UI
 		}
 		#endregion
 
+		/// <summary>
+		/// A new pen and brush of a mask's color and line style, for the views' own strokes (the
+		/// caller disposes of them).
+		/// </summary>
+		internal System.Drawing.Pen GetPen(Daldaren.Shared.Mask mask, Daldaren.Shared.DrawingPrimitives.DrawingInfo drawInfo)
+		{
+			return Daldaren.Shared.RuntimeDrawingDataManager.GetPen(mask, drawInfo);
+		}
+
+		internal System.Drawing.Brush GetBrush(Daldaren.Shared.Mask mask, Daldaren.Shared.DrawingPrimitives.DrawingInfo drawInfo)
+		{
+			return Daldaren.Shared.RuntimeDrawingDataManager.GetBrush(mask, drawInfo);
+		}
+
 		int newViewCount = 0;
 
 		ViewFrameParameters viewFrameCreationParams;

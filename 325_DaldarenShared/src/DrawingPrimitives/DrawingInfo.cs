@@ -128,7 +128,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// <summary>
     /// Geometry helpers of the primitives.
     /// </summary>
-    public static class DrawingUtilities
+    public static partial class DrawingUtilities
     {
         /// <summary>
         /// The smallest rectangle holding the points.

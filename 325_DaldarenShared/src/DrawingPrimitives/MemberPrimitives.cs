@@ -68,6 +68,8 @@ namespace Daldaren.Shared.DrawingPrimitives
         public enum DrawingOrderHint
         {
             Normal,
+            // Part 020's layout sheet: a viewport's group, drawn in the sheet's viewport layer.
+            LayoutViewPort,
             Symbol,
             // The input and assistant layers (part 190).
             Foreground,

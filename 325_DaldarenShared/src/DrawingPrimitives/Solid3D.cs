@@ -161,7 +161,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A view's drawing placed on a layout sheet, pictured at the sheet's render quality.
     /// </summary>
     [Serializable]
-    public class EmbeddedView : RasterBufferedPrimitive
+    public partial class EmbeddedView : RasterBufferedPrimitive
     {
         private RectangleF _placement;
 

@@ -6,6 +6,8 @@ using Daldaren.Shared;
 // implement it; written from part 020's callers, no part declares these members).
 namespace Daldaren.Interfaces
 {
+    using Units = Daldaren.Shared.Units; // a namespace Daldaren.Units would hide the class here
+
     public partial interface IViewRouter
     {
         /// <summary>

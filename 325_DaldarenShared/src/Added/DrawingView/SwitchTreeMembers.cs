@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Daldaren.ServiceInterfaces;
 
 // What part 020's switch tree and views read of the program's drawing data, the model's groups,
 // hit tests and commands (written from part 020's callers; no part declares these members).

@@ -24,10 +24,12 @@ namespace Daldaren.Shared.DrawingPrimitives
         public bool NeverFaded { get; set; }
     }
 
-    public partial class Circle
+    public abstract partial class Primitive
     {
         /// <summary>
-        /// Whether the radius is in screen pixels (the circle keeps its size as the view zooms).
+        /// Whether the primitive's size is in screen pixels (it keeps its size as the view zooms:
+        /// a circle's radius, part 190; part 020's views leave such primitives out of a selection
+        /// preview).
         /// </summary>
         public bool SizeInPixels { get; set; }
     }

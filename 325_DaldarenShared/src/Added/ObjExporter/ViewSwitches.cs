@@ -83,5 +83,13 @@ namespace Daldaren.Shared
         {
             return !_hidden.Contains(entityID);
         }
+
+        /// <summary>
+        /// Whether the entity has a setting of its own here (it is hidden one by one).
+        /// </summary>
+        public bool Contains(Guid entityID)
+        {
+            return _hidden.Contains(entityID);
+        }
     }
 }

@@ -28,7 +28,8 @@ namespace Daldaren.Shared
         public bool IsVisible(Primitive primitive, DrawingInfo.VisibilityModifiers modifiers)
         {
             if (primitive is GroupPrimitive group
-                && (HiddenEntities.Contains(group.ID) || EntityVisibilitySwitches?.IsVisible(group.ID) == false))
+                && (HiddenEntities.Contains(group.ID) || EntityVisibilitySwitches?.IsVisible(group.ID) == false
+                    || UserDefinedEntityVisibilityOverrides.GetVisibility(group.ID) == false))
                 return false;
             return IsVisible(primitive.Mask);
         }

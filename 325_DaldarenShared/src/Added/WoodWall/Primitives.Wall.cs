@@ -5,12 +5,19 @@ namespace Daldaren.Shared.DrawingPrimitives
     // What part 204's wall reads and sets on the primitives it draws.
     public partial class GroupPrimitive
     {
-        private Dictionary<string, object> primitiveInfo;
+        private System.Collections.Hashtable primitiveInfo;
 
-        /// <summary>Data the group carries for whoever shows it (the job tree's parent of a header, ...), by name.</summary>
-        public Dictionary<string, object> PrimitiveInfo
+        /// <summary>Data the group carries for whoever shows it (the job tree's parent of a header, ...), by name
+        /// (callers ask Contains(name) and read [name], null for a name it lacks).</summary>
+        public System.Collections.Hashtable PrimitiveInfo
         {
-            get { return primitiveInfo ?? (primitiveInfo = new Dictionary<string, object>()); }
+            get { return primitiveInfo ?? (primitiveInfo = new System.Collections.Hashtable()); }
+        }
+
+        /// <summary>Whether the group carries any such data (read before PrimitiveInfo, which makes the table).</summary>
+        public bool ContainsPrimitiveInfo
+        {
+            get { return primitiveInfo != null && primitiveInfo.Count > 0; }
         }
 
         /// <summary>How the group's visibility is checked (its VisibilityMode).</summary>
