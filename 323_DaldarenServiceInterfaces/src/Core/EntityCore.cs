@@ -561,7 +561,9 @@ namespace Daldaren.ServiceInterfaces
         // Balanced zones are the snow zones' family; last, so that no family follows the alias.
         SnowZoneEntity = SnowZone,
         // Part 088's name of the line family.
-        Line = LINE
+        Line = LINE,
+        // No family (part 020's section cut handles belong to none).
+        Invalid = -1
     }
 
     /// <summary>

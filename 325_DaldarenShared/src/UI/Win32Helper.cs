@@ -8,7 +8,7 @@ namespace Daldaren.Shared.UI
     /// Windows calls that the suite's controls make; where Windows' theme library is missing
     /// (another platform) the controls keep their plain look.
     /// </summary>
-    public static class Win32Helper
+    public static partial class Win32Helper
     {
         [DllImport("uxtheme.dll", CharSet = CharSet.Unicode)]
         private static extern int SetWindowTheme(IntPtr hWnd, string pszSubAppName, string pszSubIdList);
