@@ -129,7 +129,7 @@ namespace Daldaren.UI
                     {
                         // The mouse point is moved onto the snap point so the plane ray below
                         // passes through the snapped location.
-                        mousePt = snapPt.ScreenPoint;
+                        mousePt = (PointF)snapPt.ScreenPoint;
                         snapWorldPoint = snapPt.WorldPoint;
                         snapped = true;
                         parentView.InteractiveCursor.SnapTypeCursor = snapPt.SnapType;
@@ -154,7 +154,7 @@ namespace Daldaren.UI
                 // for the angle lock.
                 if (constraintStartPoint != tempEndPoint)
                 {
-                    snapWorldPoint = inputTransformer.GetWorldPoint(GetOrthoPoint(constraintStartPoint, tempEndPoint));
+                    snapWorldPoint = inputTransformer.GetWorldPoint((PointF)GetOrthoPoint(constraintStartPoint, tempEndPoint));
                 }
             }
             return snapWorldPoint;

@@ -1,3 +1,4 @@
+using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.UI;
 using System;

@@ -31,7 +31,7 @@ namespace Daldaren.Shared
             return new Vector2DStruct(p.X, p.Y);
         }
 
-        public static implicit operator PointF(Vector2DStruct v)
+        public static explicit operator PointF(Vector2DStruct v)
         {
             return new PointF(v.X, v.Y);
         }

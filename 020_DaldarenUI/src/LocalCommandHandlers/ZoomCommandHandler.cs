@@ -127,7 +127,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 		public override bool CommandInteruptsOthers(int commandID)
 		{
 			bool interrupt = true;
-			LocalCommands localCommand = (Daldaren.LocalCommands)commandID;
+			LocalCommands localCommand = (Daldaren.UI.LocalCommands)commandID;
 			switch (localCommand)
 			{
 				case LocalCommands.ZoomIn:
@@ -347,9 +347,9 @@ namespace Daldaren.UI.LocalCommandHandlers
 		{
 			get
 			{
-				if (Daldaren.ApplicationFrame.HasInstance)
+				if (Daldaren.UI.ApplicationFrame.HasInstance)
 				{
-					return Daldaren.ApplicationFrame.Instance.ActiveViewFrame ?? this.mainFrame;
+					return Daldaren.UI.ApplicationFrame.Instance.ActiveViewFrame ?? this.mainFrame;
 				}
 				return this.mainFrame;
 			}

@@ -776,28 +776,6 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// The subcategories of display switches.
-    /// </summary>
-    public enum SwitchSubCategory
-    {
-        BundleTag,
-        SubcategoryNone,
-        RoofBeam,
-        // The auto-frame entities (part 004).
-        AutoFrame,
-        // The truss design engine's repair items, sheeting shortcuts and connection forces (part 215).
-        RepairItems,
-        SheetingShortCuts,
-        ConnectionForces,
-        // The concrete add-in's label line (part 195).
-        TrusServices,
-        // The wood wall's bottom plate view, gang box and design tag switches (part 204).
-        Other,
-        GangBox,
-        DesignTag
-    }
-
-    /// <summary>
     /// The category and subcategory a line's display switch is listed under.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field)]

@@ -29,6 +29,7 @@ namespace Daldaren.Shared
             SlaveMask = source.SlaveMask;
             Name = source.Name;
             Category = source.Category;
+            SubCategory = source.SubCategory;
             NoSwitchMask = source.NoSwitchMask;
             PseudoLeafNode = source.PseudoLeafNode;
             HelpText = source.HelpText;
@@ -48,6 +49,11 @@ namespace Daldaren.Shared
         /// The switch tree category the entry is shown under.
         /// </summary>
         public SwitchCategory Category { get; set; }
+
+        /// <summary>
+        /// The subcategory of the switch within its category.
+        /// </summary>
+        public SwitchSubCategory SubCategory { get; set; }
 
         /// <summary>
         /// The lines the switch's node does not switch (shown with it, whatever its state).

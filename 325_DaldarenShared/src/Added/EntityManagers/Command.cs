@@ -202,7 +202,15 @@ namespace Daldaren.Shared
         /// <summary>
         /// The key of the command's text: an add-in's own key, else the suite's.
         /// </summary>
-        public Enum DisplayNameID => Definition == null ? null : Definition.TextKey ?? (Enum)Definition.TextID;
+        public Enum DisplayNameID
+        {
+            // A name set on the command (part 020: the pan command's label in a 3D view) goes
+            // before its definition's.
+            get { return displayNameID ?? (Definition == null ? null : Definition.TextKey ?? (Enum)Definition.TextID); }
+            set { displayNameID = value; }
+        }
+
+        private Enum displayNameID;
 
         public ViewType CommandView { get; set; }
 
@@ -320,7 +328,11 @@ namespace Daldaren.Shared.DisplayProperties
             Shift_Ctrl_K,
             Shift_Ctrl_M,
             Shift_Ctrl_U,
-            Shift_Ctrl_Y
+            Shift_Ctrl_Y,
+            // Part 020's zoom commands: the pan menu item's key, and the Control key as a modifier bit
+            // combined with a key (Ctrl | Pan_MenuItem).
+            Pan_MenuItem,
+            Ctrl = 0x10000
         }
     }
 }

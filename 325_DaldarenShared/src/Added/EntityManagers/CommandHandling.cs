@@ -297,7 +297,7 @@ namespace Daldaren.Shared
     /// The base of the program's command handlers: by default a handler owns no command, takes no
     /// input and lets every command run.
     /// </summary>
-    public abstract class LocalCommandHandlerBase : Daldaren.Interfaces.ICommandHandler, Daldaren.Interfaces.IUserInput, IReflectionIdentity
+    public abstract partial class LocalCommandHandlerBase : Daldaren.Interfaces.ICommandHandler, Daldaren.Interfaces.IUserInput, IReflectionIdentity
     {
         /// <summary>
         /// The command the program is about to start (set by the program before it routes it).

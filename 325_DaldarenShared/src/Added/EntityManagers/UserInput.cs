@@ -107,7 +107,9 @@ namespace Daldaren.Shared
             CANCEL_PENDING_INPUT = Escape,
             // Part 088's outlooker framing manager: a function key, and a parameter switched on.
             FunctionKey = Finish + 5,
-            ParameterOn = Finish + 6
+            ParameterOn = Finish + 6,
+            // Part 020's views: the view lost the input focus (a running zoom command ends).
+            LostInputFocus = Finish + 7
         }
 
         /// <summary>

@@ -32,6 +32,43 @@ namespace Daldaren.ServiceInterfaces
         Groups,
         FramingPrimitives,
         FramingEntities,
-        Assemblies
+        Assemblies,
+        // The switch tree's own categories, in its default order (part 020's TriStateSwitchTreeNode).
+        Length,
+        Size,
+        Other,
+        BasicOptions,
+        Sizes,
+        Selection,
+        Camber,
+        Layout,
+        Framing,
+        LeftBearing,
+        RightBearing,
+        Advanced
+    }
+
+    // Beside SwitchCategory (moved here from part 323) so that the drawing data (RuntimeDrawingData,
+    // Shared.dll) can carry its switch's subcategory for part 020's switch tree.
+    /// <summary>
+    /// The subcategories of display switches.
+    /// </summary>
+    public enum SwitchSubCategory
+    {
+        BundleTag,
+        SubcategoryNone,
+        RoofBeam,
+        // The auto-frame entities (part 004).
+        AutoFrame,
+        // The truss design engine's repair items, sheeting shortcuts and connection forces (part 215).
+        RepairItems,
+        SheetingShortCuts,
+        ConnectionForces,
+        // The concrete add-in's label line (part 195).
+        TrusServices,
+        // The wood wall's bottom plate view, gang box and design tag switches (part 204).
+        Other,
+        GangBox,
+        DesignTag
     }
 }

@@ -20,7 +20,11 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The view opens docked in the main window (part 047).
         /// </summary>
-        Dock = 2
+        Dock = 2,
+        /// <summary>
+        /// The view opens at the camera position of the view it is made from (part 020's 3D views).
+        /// </summary>
+        CameraPosition = 4
     }
 }
 
@@ -94,6 +98,8 @@ namespace Daldaren.Shared
             Close,
             /// <summary>Shows the router's view anew (part 047: a job reopened from the cloud).</summary>
             Refresh,
+            /// <summary>Opens the router's view in a new view frame (part 020's 3D view commands).</summary>
+            NewViewFrame,
             // Part 047's names: a new view of the type, the router's view closed.
             SwitchToView = InsertNewView,
             DeleteRequestedView = CloseView
@@ -105,6 +111,27 @@ namespace Daldaren.Shared
             Action = action;
             Type = viewType;
         }
+
+        /// <summary>
+        /// A view change that opens the view in a frame (-1 for a new frame) drawn by a renderer of
+        /// the type (part 020's 3D view commands).
+        /// </summary>
+        public ViewUpdate(IViewRouter router, ActionType action, ViewType viewType, int frameIndex, Type rendererType)
+            : this(router, action, viewType)
+        {
+            FrameIndex = frameIndex;
+            RendererType = rendererType;
+        }
+
+        /// <summary>
+        /// The frame the view opens in (-1 for a new one).
+        /// </summary>
+        public int FrameIndex { get; } = -1;
+
+        /// <summary>
+        /// The renderer type of a 3D view, or null.
+        /// </summary>
+        public Type RendererType { get; }
 
         public IViewRouter ViewRouter { get; }
 
