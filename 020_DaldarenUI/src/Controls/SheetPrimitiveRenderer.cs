@@ -170,7 +170,7 @@ namespace Daldaren.UI.Controls
             case ContentMouseMode.ZoomWindow:
               MouseNavigationButton = MouseButtons.Left;
               ChangeCursorOnlyWhenMouseDown = false;
-              NavigationMode = (value == ContentMouseMode.Pan) ? NavigationType.Pan : NavigationType.ZoomWindow;
+              NavigationMode = (value == ContentMouseMode.Pan) ? NavigationType.Pan : NavigationType.Window;
               ContentMouseEditEnable = false;
               break;
           }

@@ -22,9 +22,15 @@ namespace Daldaren.Shared.DisplayProperties
         /// </summary>
         public bool ConsolidateLevels { get; set; }
 
+        /// <summary>
+        /// The drawing units per world unit (1: the drawing is in the program's units).
+        /// </summary>
+        public float ScaleFactor { get; set; } = 1f;
+
         public override void InitializeDefaultValues()
         {
             ConsolidateLevels = false;
+            ScaleFactor = 1f;
         }
     }
 }
