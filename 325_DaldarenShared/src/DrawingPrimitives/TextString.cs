@@ -363,7 +363,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A row of a drawn table.
     /// </summary>
     [Serializable]
-    public class TableRow
+    public partial class TableRow
     {
         /// <summary>A row of the cells' values, in the table's column order.</summary>
         public TableRow(object[] values)

@@ -8,13 +8,13 @@ namespace Daldaren.Shared.DrawingPrimitives
     {
         public HeaderItem(string text, bool editable)
         {
-            Text = text;
-            Editable = editable;
+            HeaderName = text;
+            IsEditable = editable;
         }
 
-        public string Text { get; }
+        public string HeaderName { get; }
 
-        public bool Editable { get; }
+        public bool IsEditable { get; }
 
         /// <summary>One header for each text, in order, all editable or none.</summary>
         public static List<HeaderItem> CreateHeaderItems(IEnumerable<string> texts, bool editable)

@@ -6,7 +6,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A table of an entity's data that a view shows under the entity's switch (the wood wall's
     /// cutting list): its name, column headers and rows.
     /// </summary>
-    public class Table
+    public partial class Table
     {
         public Table(Mask mask)
         {
@@ -18,7 +18,7 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         public string Name { get; set; }
 
-        public List<HeaderItem> Headers { get; } = new List<HeaderItem>();
+        public HeaderItemList Headers { get; } = new HeaderItemList();
 
         public List<TableRow> Rows { get; } = new List<TableRow>();
     }
