@@ -1658,7 +1658,7 @@ namespace Daldaren.UI
 
             // The view takes over activation on focus only when the router requests
             // ActivateOnFocus.
-            bool canChangeToView = (ViewRouter != null) && (((int)ViewRouter.RequestedViewAttributes & (int)ViewRouterAttributes.ActivateOnFocus) > 0);
+            bool canChangeToView = (ViewRouter != null) && (((int)ViewRouter.RequestedViewAttributes & (int)ViewOptions.ActivateOnFocus) > 0);
             if ((MainFrm.ActiveView != this) && canChangeToView)
                 ChangeActiveView();
 
@@ -2392,7 +2392,7 @@ namespace Daldaren.UI
             if (switchData != null)
             {
                 switchData.OverallMask = overallMask;
-                switchData.SetSwitchTreeNodeCheckState(overallMask, Mask.Zero, Mask.Zero); // Set up visibilitySwitchData.masterSwictchData correctly. 
+                switchData.SetSwitchTreeNodeCheckState(overallMask, Mask.Zero, Mask.Zero, false); // Set up visibilitySwitchData.masterSwictchData correctly. 
 
                 UpdateSwitchTreeData();
             }
@@ -3305,7 +3305,7 @@ namespace Daldaren.UI
                 
                 foreach (Command commandItem in GetViewCommands(true))
                 {
-                    if (commandItem.MenuCategory == CommandsEnum.CategoryName.Selections)
+                    if (commandItem.MenuCategory == MenuCategories.Selections)
                     {
                         if (commandItem.ContextCommands.Count == 0)
                         {

@@ -106,7 +106,9 @@ namespace Daldaren.Shared
         ContextToolbar,
         JobTreeContext,
         TileContext,
-        Tile
+        Tile,
+        // The selection commands a view's selection modifier click offers (part 020).
+        Selections
     }
 
     /// <summary>

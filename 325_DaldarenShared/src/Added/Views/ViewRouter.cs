@@ -24,7 +24,11 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The view opens at the camera position of the view it is made from (part 020's 3D views).
         /// </summary>
-        CameraPosition = 4
+        CameraPosition = 4,
+        /// <summary>
+        /// The view becomes the active one when it takes the focus (part 020's drawing views).
+        /// </summary>
+        ActivateOnFocus = 8
     }
 }
 
