@@ -3724,7 +3724,7 @@ namespace Daldaren.UI
                         else
                         {
                             bool isClosed = false;
-                            PointF[] pnts = prm.ConvertToPoints(ref isClosed);
+                            PointF[] pnts = prm.ConvertToPoints(out isClosed);
                             if (pnts != null && pnts.Length > 0)
                             {
                                 PointF[] viewPts = new PointF[pnts.Length];

@@ -1247,7 +1247,7 @@ namespace Daldaren.UI
                         // its meeting point with the reference line becomes the new corner. If the
                         // two lines are parallel, the reference segment's own end is used.
                         trackingLine = trackingLine.ParallelPoint((FPoint)WpEnd);
-                        if (!refLine.Intersect(trackingLine, ref startPoint))
+                        if (!refLine.Intersect(trackingLine, out startPoint))
                         {
                             startPoint = CustomStretchLines[j].EndPoint;
                         }

@@ -21,6 +21,7 @@ using static Daldaren.Utilities.WindowSaver;
 #else
 using Strobe;
 #endif
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 
 namespace Daldaren.UI

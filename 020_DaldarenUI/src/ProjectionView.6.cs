@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using Daldaren.Utilities;
 using static Daldaren.Utilities.WindowSaver;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.Graphics3D.RendererManager;
 
 namespace Daldaren.UI
 {

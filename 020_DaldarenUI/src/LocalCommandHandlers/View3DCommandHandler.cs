@@ -1046,7 +1046,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
       // Every command ends in this one step. BookmarkEditor alone keeps currentCommand set, so
       // CommandStepUserResults can save the property grid it opened.
-      commandStep.CommandCurrentStatus = CommandStep.CommandStatus.CommandCompleted;
+      commandStep.CommandCurrentStatus = CommandStep.CommandStatus.Complete;
       if(this.currentCommand != LocalCommands.BookmarkEditor)
         {
         this.currentCommand = LocalCommands.NoCommand;

@@ -16,6 +16,12 @@ namespace Daldaren.ServiceInterfaces
         IJobPortalEx JobPortal { get; }
 
         /// <summary>
+        /// Drops the primitives the view last drew, so that its next drawing takes the visibility
+        /// data anew (part 020's 3D view when it subscribes).
+        /// </summary>
+        void ClearLastDrawnPrimitives();
+
+        /// <summary>
         /// The lines the view shows (the router's and the view's are one).
         /// </summary>
         new Mask VisibiltyMask { get; set; }

@@ -55,7 +55,7 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             // A view's own check (its switches and filters) decides where one is given.
             if (VisibilityCheckCallback != null)
-                return VisibilityCheckCallback(primitive, CheckVisibilityArgs.Default);
+                return VisibilityCheckCallback(primitive, new CheckVisibilityArgs { VisibleBounds = VisibleBounds });
             return !UseVisibilitySettings || primitive.Mask.Intersects(VisibleMask);
         }
     }

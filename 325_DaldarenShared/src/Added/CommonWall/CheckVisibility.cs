@@ -17,5 +17,11 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// What the check leaves aside (part 020's views hand it on to their visibility checker).
         /// </summary>
         public DrawingInfo.VisibilityModifiers VisibilityModifier { get; set; }
+
+        /// <summary>
+        /// The part of the world the drawing shows (part 020's plan view leaves groups wholly
+        /// outside it undrawn); empty when not known.
+        /// </summary>
+        public System.Drawing.RectangleF VisibleBounds { get; set; }
     }
 }

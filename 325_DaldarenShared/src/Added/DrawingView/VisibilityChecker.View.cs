@@ -29,11 +29,26 @@ namespace Daldaren.Shared
     /// counts).
     /// </summary>
     [Serializable]
-    public class UserDefinedEntityVisibilityOverrideCollection : CollectionBase
+    public class UserDefinedEntityVisibilityOverrideCollection : IEnumerable
     {
+        /// <summary>
+        /// The settings, oldest first (part 020's view clears them when its switches are reset).
+        /// </summary>
+        public ArrayList InnerList { get; } = new ArrayList();
+
+        public int Count
+        {
+            get { return InnerList.Count; }
+        }
+
         public void Add(UserDefinedEntityVisibilityOverride entry)
         {
             InnerList.Add(entry);
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return InnerList.GetEnumerator();
         }
 
         /// <summary>

@@ -91,6 +91,15 @@ namespace Daldaren.Interfaces
     }
 
     /// <summary>
+    /// An entity that gives the view it is shown in a bookmark to open at (part 020's section cut
+    /// view opens at its cut).
+    /// </summary>
+    public interface IExposesBookmark
+    {
+        Daldaren.ServiceInterfaces.ViewBookmark Bookmark { get; }
+    }
+
+    /// <summary>
     /// What the program shows about an entity: its name, a short line and its properties.
     /// </summary>
     public class EntityInfo

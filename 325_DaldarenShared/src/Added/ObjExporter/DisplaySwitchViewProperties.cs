@@ -29,6 +29,11 @@ namespace Daldaren.Shared.DisplayProperties
         public abstract ViewType View { get; }
 
         /// <summary>
+        /// Whether the scheme is a layout sheet viewport's (part 020's switch schemes).
+        /// </summary>
+        public bool IsViewPortSetting { get; set; }
+
+        /// <summary>
         /// The display properties type of the view kind's scheme; null when it has none (only the
         /// projection view's scheme is held here).
         /// </summary>
