@@ -1471,7 +1471,7 @@ namespace Daldaren.UI
                 user = new UserInput();
                 user.Point = gridViewPoint;
                 user.ViewType = parentForm.ViewType;
-                user.Details = UserInput.InputDetails.Select | UserInput.InputDetails.MouseUp;
+                user.Details = UserInput.InputDetails.Select | UserInput.InputDetails.ButtonUp;
                 parentForm.MouseButton(user);
             }
 
@@ -2684,7 +2684,7 @@ namespace Daldaren.UI
         {
             // This default is used when the main frame's properties are not ViewProperties.
             int viewAperatureSize = 10;
-            if (MainFrm.ViewProperties is ViewProperties viewProperties)
+            if (MainFrm.ViewProperties is LormeNix.DisplayProperties.ViewProperties viewProperties)
             {
                 viewAperatureSize = viewProperties.ElevationApertureSize;
             }

@@ -108,7 +108,9 @@ namespace Daldaren.Shared
         TileContext,
         Tile,
         // The selection commands a view's selection modifier click offers (part 020).
-        Selections
+        Selections,
+        // The navigation menu (part 020's backstage and file views).
+        Navigate
     }
 
     /// <summary>

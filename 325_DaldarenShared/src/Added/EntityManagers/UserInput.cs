@@ -51,7 +51,9 @@ namespace Daldaren.Shared
             MonitorGUI_Down = 0x80000,
             LmbMouseDragFinish = 0x100000,
             SelectAtElevation = 0x200000,
-            Absolute = 0x400000
+            Absolute = 0x400000,
+            // Part 020's elevation view: a row picked in its grid selects the row's entities.
+            Select = 0x800000
         }
 
         /// <summary>
@@ -109,7 +111,11 @@ namespace Daldaren.Shared
             FunctionKey = Finish + 5,
             ParameterOn = Finish + 6,
             // Part 020's views: the view lost the input focus (a running zoom command ends).
-            LostInputFocus = Finish + 7
+            LostInputFocus = Finish + 7,
+            // Part 020's elevation view: the grid's selection changed (only the selection is
+            // updated), and a cell of the grid was edited (CommandModelUpdateInfo holds the edit).
+            UpdateObjectSelectionOnly = Finish + 8,
+            DataGridUpdated = Finish + 9
         }
 
         /// <summary>
@@ -151,6 +157,12 @@ namespace Daldaren.Shared
         /// The event that raised the input (a 3D interaction's, for instance).
         /// </summary>
         public object EventArgs { get; set; }
+
+        /// <summary>
+        /// What a grid edit changed (the edited cell's editor, or the grid's filtered rows), handed to
+        /// the viewed entity's manager (part 020's elevation view).
+        /// </summary>
+        public object CommandModelUpdateInfo { get; set; }
 
         public bool LeftButtonDown { get; set; }
 
