@@ -940,7 +940,7 @@ namespace Daldaren.UI
         {
             int result = 10;
 
-            ViewProperties vp = base.MainFrm.ViewProperties;
+            LormeNix.DisplayProperties.ViewProperties vp = base.MainFrm.ViewProperties;
             if (vp != null)
                 result = vp.ApertureSize;
 
@@ -1310,9 +1310,9 @@ namespace Daldaren.UI
             // The cached-bitmap zoom mode is set on the first tick. The full redraw runs only once
             // no wheel step has arrived within the delay.
             zoomRestoreTimer.StartAndUpdate(ProgramSettings.PanZoomProperties.ZoomRedrawDelay,
-                onFirstTick: () => zoomingImage = true,
-                onUpdateTick: () => DoRefresh(),
-                onNoMoreTicks: () => {
+                onStart: () => zoomingImage = true,
+                onUpdate: () => DoRefresh(),
+                onComplete: () => {
                     zoomingImage = false;
                     DoRefresh();
                 }
@@ -1658,7 +1658,7 @@ namespace Daldaren.UI
 
             // The view takes over activation on focus only when the router requests
             // ActivateOnFocus.
-            bool canChangeToView = (ViewRouter != null) && (((int)ViewRouter.RequestedViewAttributes & (int)ViewRouterAttributes.ActivateOnFocus) > 0);
+            bool canChangeToView = (ViewRouter != null) && (((int)ViewRouter.RequestedViewAttributes & (int)ViewOptions.ActivateOnFocus) > 0);
             if ((MainFrm.ActiveView != this) && canChangeToView)
                 ChangeActiveView();
 
@@ -1746,12 +1746,12 @@ namespace Daldaren.UI
             SwitchTreeData treeData = new SwitchTreeData();
 
             ViewType validViewType = viewType;
-            bool is3DViewer = (viewType & ViewType.Viewer_3D) == ViewType.Viewer_3D;
+            bool is3DViewer = (viewType & ViewType.View3D) == ViewType.View3D;
 
             //3D viewer pseudo plan view should use Plan set of visibility switches and visibility switches applied to Switch-tree.
-            if (is3DViewer && viewType != ViewType.Viewer_3D)
+            if (is3DViewer && viewType != ViewType.View3D)
             {
-                validViewType = validViewType & ViewType.AllPlans;
+                validViewType = validViewType & (ViewType.Plan | ViewType.PlanView | ViewType.FramingPlanView);
             }
 
             if (is3DViewer && SecurityChecker.IsViewerApplication)
@@ -1759,7 +1759,7 @@ namespace Daldaren.UI
                 viewType = validViewType;
             }
 
-            if (validViewType != ViewType.GridSettings)
+            if (validViewType != ViewType.None)
             {
                 VisibilitySwitchesCollection runtimeData = RuntimeDrawingDataManager.SwitchRuntimeDrawingData;
 
@@ -2392,7 +2392,7 @@ namespace Daldaren.UI
             if (switchData != null)
             {
                 switchData.OverallMask = overallMask;
-                switchData.SetSwitchTreeNodeCheckState(overallMask, Mask.Zero, Mask.Zero); // Set up visibilitySwitchData.masterSwictchData correctly. 
+                switchData.SetSwitchTreeNodeCheckState(overallMask, Mask.Zero, Mask.Zero, false); // Set up visibilitySwitchData.masterSwictchData correctly. 
 
                 UpdateSwitchTreeData();
             }
@@ -3305,7 +3305,7 @@ namespace Daldaren.UI
                 
                 foreach (Command commandItem in GetViewCommands(true))
                 {
-                    if (commandItem.MenuCategory == CommandsEnum.CategoryName.Selections)
+                    if (commandItem.MenuCategory == MenuCategories.Selections)
                     {
                         if (commandItem.ContextCommands.Count == 0)
                         {
@@ -3369,7 +3369,7 @@ namespace Daldaren.UI
         private void DebugOnly_SystemTimerWithDynamicMouseInfo(UserInput info, bool start)
         {
             string guiInputType = (info.Details & (UserInput.InputDetails.MonitorGUI_Up | UserInput.InputDetails.MonitorGUI_Down)).ToString();
-            string keyModifiers = (info.Details & (UserInput.InputDetails.CtrlKeyDown | UserInput.InputDetails.AltKeyDown)).ToString();
+            string keyModifiers = (info.Details & (UserInput.InputDetails.ControlIsDown | UserInput.InputDetails.AltIsDown)).ToString();
         }
 
         #endregion
@@ -3378,7 +3378,7 @@ namespace Daldaren.UI
         {
             bool result = false;
 
-            if (cmd.Invariant.IndexOf("<name>ContextSelection") != -1 && cmd.CommandView != ViewType.GridSettings)
+            if (cmd.Invariant.IndexOf("<name>ContextSelection") != -1 && cmd.CommandView != ViewType.None)
             {
                 result = true;
             }
@@ -3724,7 +3724,7 @@ namespace Daldaren.UI
                         else
                         {
                             bool isClosed = false;
-                            PointF[] pnts = prm.ConvertToPoints(ref isClosed);
+                            PointF[] pnts = prm.ConvertToPoints(out isClosed);
                             if (pnts != null && pnts.Length > 0)
                             {
                                 PointF[] viewPts = new PointF[pnts.Length];
@@ -3842,14 +3842,14 @@ namespace Daldaren.UI
 
             // The expensive entity lookup runs only for plan, elevation and 3D views, and only
             // when no shortcut icon was hovered.
-            if (ViewType == ViewType.Plan || ViewType == ViewType.Elevation || ViewType == ViewType.Viewer_3D)
+            if (ViewType == ViewType.Plan || ViewType == ViewType.Elevation || ViewType == ViewType.View3D)
             {
                 if (!this.VisualShortcutHandler.HoverOver(info, screenMousePos))
                 {
                     UserInput   inputDetails = default(UserInput);
 
                     if ((ModifierKeys & Keys.Alt) != 0)
-                        inputDetails.Details = UserInput.InputDetails.AlternateKeyDown;
+                        inputDetails.Details = UserInput.InputDetails.AltIsDown;
 
                     inputDetails.MousePosition = this.DPtoWP(screenMousePos);
                     if (this.InteractiveCursor.Snapped && this.InteractiveCursor.Visible)
@@ -3908,7 +3908,7 @@ namespace Daldaren.UI
                     {
                         AddToDrawingBuffer(update);
                     }
-                    else if (update.ActionChanged == EntityAction.Updated)
+                    else if (update.ActionChanged == EntityAction.Changed)
                     {
                         ChangeInDrawingBuffer(update);
                     }
@@ -4190,7 +4190,7 @@ namespace Daldaren.UI
         {
             if (!handled)
             {
-                if (input.Details.HasFlag(UserInput.InputDetails.ZoomIn))
+                if (input.Details.HasFlag(UserInput.InputDetails.WheelForward))
                 {
                     // With the detail hotkey held, the wheel cycles the detail level instead of
                     // zooming. The cursor goes back to default one second after the last step.
@@ -4198,23 +4198,23 @@ namespace Daldaren.UI
                     {
                         _zoomPropertiesChangeActionTimer.StartAndUpdate(
                             interval             : this._zoomPropertiesChangeActionTimerInterval, 
-                            onFirstTick          : () => ChangeFastPanZoomPropertiesToNext(),
-                            onUpdateTick         : () => ChangeFastPanZoomPropertiesToNext(),
-                            onNoMoreTicks        : () => RestoreDefaultCursor()
+                            onStart          : () => ChangeFastPanZoomPropertiesToNext(),
+                            onUpdate         : () => ChangeFastPanZoomPropertiesToNext(),
+                            onComplete        : () => RestoreDefaultCursor()
                         );
                         return;
                     }
                     ZoomIn(true);
                 }
-                else if (input.Details.HasFlag(UserInput.InputDetails.ZoomOut))
+                else if (input.Details.HasFlag(UserInput.InputDetails.WheelBack))
                 {
                     if (this._detailLevelHotkey != Keys.None && ModifierKeys == this._detailLevelHotkey)
                     {
                         _zoomPropertiesChangeActionTimer.StartAndUpdate(
                             interval             : this._zoomPropertiesChangeActionTimerInterval, 
-                            onFirstTick          : () => ChangeFastPanZoomPropertiesToPrev(),
-                            onUpdateTick         : () => ChangeFastPanZoomPropertiesToPrev(),
-                            onNoMoreTicks        : () => RestoreDefaultCursor()
+                            onStart          : () => ChangeFastPanZoomPropertiesToPrev(),
+                            onUpdate         : () => ChangeFastPanZoomPropertiesToPrev(),
+                            onComplete        : () => RestoreDefaultCursor()
                         );
                         return;
                     }

@@ -466,6 +466,20 @@ namespace Daldaren.UI
 		}
 		#endregion
 
+		/// <summary>
+		/// A new pen and brush of a mask's color and line style, for the views' own strokes (the
+		/// caller disposes of them).
+		/// </summary>
+		internal System.Drawing.Pen GetPen(Daldaren.Shared.Mask mask, Daldaren.Shared.DrawingPrimitives.DrawingInfo drawInfo)
+		{
+			return Daldaren.Shared.RuntimeDrawingDataManager.GetPen(mask, drawInfo);
+		}
+
+		internal System.Drawing.Brush GetBrush(Daldaren.Shared.Mask mask, Daldaren.Shared.DrawingPrimitives.DrawingInfo drawInfo)
+		{
+			return Daldaren.Shared.RuntimeDrawingDataManager.GetBrush(mask, drawInfo);
+		}
+
 		int newViewCount = 0;
 
 		ViewFrameParameters viewFrameCreationParams;
@@ -2918,7 +2932,7 @@ namespace Daldaren.UI
 				info.Details |= Daldaren.Shared.UserInput.InputDetails.ControlKeyDown;
 
 			if (altDown)
-				info.Details |= Daldaren.Shared.UserInput.InputDetails.AltKeyDown;
+				info.Details |= Daldaren.Shared.UserInput.InputDetails.AltIsDown;
 
 			// GetKeyState returns a negative value while the key is held down.
 			if ((Daldaren.Shared.UI.Win32Helper.GetKeyState((int)Keys.F2)) < 0)
@@ -3883,7 +3897,7 @@ namespace Daldaren.UI
 						view = new SubassemblyEditorView(this, vRouter);
 					}
 					break;
-				case Daldaren.Shared.ViewType.Simulator:
+				case Daldaren.Shared.ViewType.SimulatorView:
 					if (viewChange.ViewRouter.RequestedViewAttributes.HasFlag(Daldaren.Shared.ViewOptions.ForceActive))
 					{
 						view = FindViewToReuse(viewChange, typeof(SimulatorView), false);

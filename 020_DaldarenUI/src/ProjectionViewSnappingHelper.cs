@@ -129,7 +129,7 @@ namespace Daldaren.UI
                     {
                         // The mouse point is moved onto the snap point so the plane ray below
                         // passes through the snapped location.
-                        mousePt = snapPt.ScreenPoint;
+                        mousePt = (PointF)snapPt.ScreenPoint;
                         snapWorldPoint = snapPt.WorldPoint;
                         snapped = true;
                         parentView.InteractiveCursor.SnapTypeCursor = snapPt.SnapType;
@@ -154,7 +154,7 @@ namespace Daldaren.UI
                 // for the angle lock.
                 if (constraintStartPoint != tempEndPoint)
                 {
-                    snapWorldPoint = inputTransformer.GetWorldPoint(GetOrthoPoint(constraintStartPoint, tempEndPoint));
+                    snapWorldPoint = inputTransformer.GetWorldPoint((PointF)GetOrthoPoint(constraintStartPoint, tempEndPoint));
                 }
             }
             return snapWorldPoint;
@@ -217,7 +217,7 @@ namespace Daldaren.UI
             Primitive3D primitive = primitiveDetail.Primitive;
             IPolygonalFace polyFace = primitiveDetail.ClosestFace;
 
-            if (snapSettings.CenterPointSnap && primitive.SnapTypes.HasFlag(Primitive.SnapType.Centroid))
+            if (snapSettings.CenterPointSnap && primitive.SnapTypes.HasFlag(Primitive.SnapType.Center))
             {
                 AddPolyCentroidSnapPoint(primitive, polyFace, snapPoints);
             }
@@ -259,7 +259,7 @@ namespace Daldaren.UI
             // irregular polygons; dividing by zero would follow from a face with no indices.
             totalPt /= faceIndxCount;
 
-            snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(totalPt), totalPt, Primitive.SnapType.Centroid));
+            snapPoints.Add(new SnapPointInfo(parentView.RendererTypeEx.Project(totalPt), totalPt, Primitive.SnapType.Center));
         }
 
         private void AddPolyEndSnapPoints(Primitive3D primitive, IPolygonalFace polyFace, List<SnapPointInfo> snapPoints)

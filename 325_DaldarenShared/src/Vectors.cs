@@ -26,7 +26,7 @@ namespace Daldaren.Shared
             return dx * dx + dy * dy;
         }
 
-        public static explicit operator Vector2DStruct(PointF p)
+        public static implicit operator Vector2DStruct(PointF p)
         {
             return new Vector2DStruct(p.X, p.Y);
         }

@@ -127,7 +127,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 		public override bool CommandInteruptsOthers(int commandID)
 		{
 			bool interrupt = true;
-			LocalCommands localCommand = (Daldaren.LocalCommands)commandID;
+			LocalCommands localCommand = (Daldaren.UI.LocalCommands)commandID;
 			switch (localCommand)
 			{
 				case LocalCommands.ZoomIn:
@@ -347,9 +347,9 @@ namespace Daldaren.UI.LocalCommandHandlers
 		{
 			get
 			{
-				if (Daldaren.ApplicationFrame.HasInstance)
+				if (Daldaren.UI.ApplicationFrame.HasInstance)
 				{
-					return Daldaren.ApplicationFrame.Instance.ActiveViewFrame ?? this.mainFrame;
+					return Daldaren.UI.ApplicationFrame.Instance.ActiveViewFrame ?? this.mainFrame;
 				}
 				return this.mainFrame;
 			}
@@ -584,7 +584,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 						ViewType.NailFootprint |
 						ViewType.PlanView |
 						ViewType.ProjectionView |
-						ViewType.ProjectionViewSet |
+						ViewType.ProjectionView |
 						ViewType.PITO,
 						MenuCategories.MainBar, 
 						BarCategories.CommonItems, 3, 0);
@@ -625,7 +625,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				ViewType.NailFootprint |
 				ViewType.PlanView |
 				ViewType.ProjectionView |
-				ViewType.ProjectionViewSet |
+				ViewType.ProjectionView |
 				ViewType.PITO,
 				MenuCategories.MainBar, BarCategories.CommonItems, 3, 0);
 			command.AddShortcut(ShortcutPicker.ValidShortcuts.None);
@@ -707,7 +707,7 @@ if (Daldaren.Security.SecurityChecker.HideFeaturesUnderConsideration)
 				ViewType.NailFootprint |
 				ViewType.PlanView |
 				ViewType.ProjectionView |
-				ViewType.ProjectionViewSet |
+				ViewType.ProjectionView |
 				ViewType.PITO,
 				MenuCategories.Context, BarCategories.All, 3, 7);
 			command.AddShortcut(ShortcutPicker.ValidShortcuts.None);
@@ -829,7 +829,7 @@ if (Daldaren.Security.SecurityChecker.HideFeaturesUnderConsideration)
 								draw.InteractiveCursor.Visible = true;
 								draw.InteractiveCursor.ShowOnlyInclusiveBoxes = true;
 								draw.InteractiveCursor.CursorType =
-									Daldaren.Shared.DrawingPrimitives.InteractiveCursorPrimitive.DrawType.Selectionbox;
+									Daldaren.Shared.DrawingPrimitives.InteractiveCursorPrimitive.DrawType.dtRectangle;
 								draw.InteractiveCursor.WorldPointStart = startPoint = draw.DPtoWP(new Point((int)info.Point.X, (int)info.Point.Y));
 								inputState = ZoomCommandInputState.DoingDragRectangle;
 								bReturn = true;

@@ -216,10 +216,15 @@ namespace Daldaren.ServiceInterfaces
     }
 
     /// <summary>
-    /// The part of a change record that the user interface reads.
+    /// The part of a change record that the user interface reads (part 020's views: the entity,
+    /// how it changed, its primitives, and the entity whose group holds them).
     /// </summary>
-    public interface IEntityChangeTokenUI
+    public interface IEntityChangeTokenUI : IEntityChangeToken
     {
+        /// <summary>
+        /// The entity whose group holds the changed entity's primitives (Guid.Empty at the top).
+        /// </summary>
+        System.Guid ParentID { get; }
     }
 
 }
@@ -448,6 +453,8 @@ namespace Daldaren.ServiceInterfaces
         CrossSection,
         WorkLinesFamily,
         MemberReport,
+        // No family (part 020's section cut handles belong to none).
+        Invalid = -1
     }
 
     /// <summary>
@@ -657,28 +664,6 @@ namespace Daldaren.ServiceInterfaces
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SwitchOffByDefaultAttribute : Attribute
     {
-    }
-
-    /// <summary>
-    /// The subcategories of display switches.
-    /// </summary>
-    public enum SwitchSubCategory
-    {
-        BundleTag,
-        SubcategoryNone,
-        RoofBeam,
-        // The auto-frame entities (part 004).
-        AutoFrame,
-        // The truss design engine's repair items, sheeting shortcuts and connection forces (part 215).
-        RepairItems,
-        SheetingShortCuts,
-        ConnectionForces,
-        // The concrete add-in's label line (part 195).
-        TrusServices,
-        // The wood wall's bottom plate view, gang box and design tag switches (part 204).
-        Other,
-        GangBox,
-        DesignTag
     }
 
     /// <summary>

@@ -28,6 +28,10 @@ namespace Daldaren.Shared.DrawingPrimitives
             Center = 16,
             QuadrantPoint = 32,
             All = EndPointSnap | IntersectionPointSnap | PerpendicularSnap | MidpointSnap | Center | QuadrantPoint,
+            // Part 020's 3D views: the point of the primitive closest to the cursor, and a point
+            // typed or picked as input.
+            ClosestPoint = 64,
+            Input = 128
         }
 
         /// <summary>
@@ -60,6 +64,8 @@ namespace Daldaren.Shared.DrawingPrimitives
             DoNotTranslateCoords,
             Pixel,
             LowDetail,
+            // Part 020's switch tree: a group shown by its entity's own visibility switch.
+            Entity,
         }
 
         protected Primitive()
@@ -175,7 +181,7 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// </summary>
         public GraphicsCache.CachedPen GetPrimaryPen(Mask colorMask, DrawingInfo drawInfo)
         {
-            ColorLineStyleInfo style = ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
+            ColorLineStyleInfo style = drawInfo.OverrideColorLineStyleWith ?? ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
             return drawInfo.Cache.GetPen(style.LineColor, style.LineWeight, style.DashPattern);
         }
     }

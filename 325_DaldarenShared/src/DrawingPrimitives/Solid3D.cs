@@ -77,7 +77,7 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             if (!drawInfo.IsVisible(this))
                 return;
-            ColorLineStyleInfo style = ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
+            ColorLineStyleInfo style = drawInfo.OverrideColorLineStyleWith ?? ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
             Brush brush = drawInfo.Cache.GetBrush(style.FillColor);
             Pen pen = GetPrimaryPen(ColorMask, drawInfo);
             foreach (Mesh.Face face in _mesh.Faces)
@@ -161,7 +161,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A view's drawing placed on a layout sheet, pictured at the sheet's render quality.
     /// </summary>
     [Serializable]
-    public class EmbeddedView : RasterBufferedPrimitive
+    public partial class EmbeddedView : RasterBufferedPrimitive
     {
         private RectangleF _placement;
 

@@ -205,7 +205,7 @@ namespace Daldaren.Shared.DrawingPrimitives
             if (!drawInfo.IsVisible(this) || Text.Length == 0 || Height <= 0)
                 return;
             Graphics g = drawInfo.Grfx;
-            ColorLineStyleInfo style = ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
+            ColorLineStyleInfo style = drawInfo.OverrideColorLineStyleWith ?? ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
             float height = Height * WorldUnitScale;
             PointF origin = Origin;
             GraphicsState state = g.Save();
@@ -350,7 +350,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A row of a drawn table.
     /// </summary>
     [Serializable]
-    public class TableRow
+    public partial class TableRow
     {
         /// <summary>A row of the cells' values, in the table's column order.</summary>
         public TableRow(object[] values)

@@ -79,7 +79,38 @@ namespace Daldaren.Shared
         Roofscape,
         RoofscapeContextMenu,
         Truss,
-        tabGroup2
+        tabGroup2,
+        // Part 020's menus: the file, window, help, tools, arrange, views, settings, panels,
+        // output and result menus, the main bar's menu, the 3D view's menu and its view option
+        // commands, the visibility switches' menu, the customize menu and the quick input tools;
+        // the context menus (of a view, its toolbar, the job tree and the tiled windows) and the
+        // window tiling commands.
+        File,
+        FileMenu,
+        Window,
+        HelpMenu,
+        Tools,
+        Arrange,
+        Views,
+        Settings,
+        Panels,
+        Output,
+        Result,
+        MainBar,
+        View3D,
+        ViewOptionsCreate,
+        VisibilitySwitches,
+        CustomizeMenu,
+        ToolsQuickInput,
+        Context,
+        ContextToolbar,
+        JobTreeContext,
+        TileContext,
+        Tile,
+        // The selection commands a view's selection modifier click offers (part 020).
+        Selections,
+        // The navigation menu (part 020's backstage and file views).
+        Navigate
     }
 
     /// <summary>
@@ -100,7 +131,24 @@ namespace Daldaren.Shared
         RoofLayingBar = CopyPaste + 1,
         TabGroup2,
         TrussAssembly,
-        TrussFraming
+        TrussFraming,
+        // Part 020's toolbars: the default bar, the main, file, standard and common items bars,
+        // the 3D drawing tools and the view option tools, the truss view and truss member query
+        // bars, the flyout buttons, the universal panels bar; and a command shown on every bar's
+        // customize list (Visible) or on none (Invisible).
+        Default,
+        Main,
+        FileBar,
+        StandardToolbar,
+        CommonItems,
+        ToolsDrawing3D,
+        ToolsViewOptionsTools,
+        TrussViewToolbar,
+        TrussMemberQueryBarCategory,
+        FlyoutButtonsBarCategory,
+        Panels_Universal,
+        Visible,
+        Invisible
     }
 
     public partial class Command
@@ -127,7 +175,7 @@ namespace Daldaren.Shared
             : this()
         {
             Definition = definition;
-            ValidViews = validViews;
+            CommandView = validViews;
             MenuCategory = menuCategory;
             BarCategory = barCategory;
             Group = group;
@@ -157,9 +205,17 @@ namespace Daldaren.Shared
         /// <summary>
         /// The key of the command's text: an add-in's own key, else the suite's.
         /// </summary>
-        public Enum DisplayNameID => Definition == null ? null : Definition.TextKey ?? (Enum)Definition.TextID;
+        public Enum DisplayNameID
+        {
+            // A name set on the command (part 020: the pan command's label in a 3D view) goes
+            // before its definition's.
+            get { return displayNameID ?? (Definition == null ? null : Definition.TextKey ?? (Enum)Definition.TextID); }
+            set { displayNameID = value; }
+        }
 
-        public ViewType ValidViews { get; set; }
+        private Enum displayNameID;
+
+        public ViewType CommandView { get; set; }
 
         public MenuCategories MenuCategory { get; set; }
 
@@ -275,7 +331,11 @@ namespace Daldaren.Shared.DisplayProperties
             Shift_Ctrl_K,
             Shift_Ctrl_M,
             Shift_Ctrl_U,
-            Shift_Ctrl_Y
+            Shift_Ctrl_Y,
+            // Part 020's zoom commands: the pan menu item's key, and the Control key as a modifier bit
+            // combined with a key (Ctrl | Pan_MenuItem).
+            Pan_MenuItem,
+            Ctrl = 0x10000
         }
     }
 }

@@ -91,12 +91,67 @@ namespace Daldaren.Interfaces
     }
 
     /// <summary>
+    /// An entity that gives the view it is shown in a bookmark to open at (part 020's section cut
+    /// view opens at its cut).
+    /// </summary>
+    public interface IExposesBookmark
+    {
+        Daldaren.ServiceInterfaces.ViewBookmark Bookmark { get; }
+    }
+
+    /// <summary>
     /// What the program shows about an entity: its name, a short line and its properties.
     /// </summary>
     public class EntityInfo
     {
         /// <summary>The id of the entity the information is about.</summary>
         public System.Guid EntityID { get; set; }
+
+        /// <summary>
+        /// No entity (what a view holds while nothing is under the cursor).
+        /// </summary>
+        public static readonly EntityInfo Empty = new EntityInfo();
+
+        /// <summary>
+        /// Whether the information is about no entity.
+        /// </summary>
+        public bool IsEmpty
+        {
+            get { return EntityID == System.Guid.Empty && string.IsNullOrEmpty(Name) && (Primitives == null || Primitives.Count == 0) && PopUps.Count == 0; }
+        }
+
+        /// <summary>
+        /// The primitives highlighted for the entity while it is hovered (part 020's views), or null.
+        /// </summary>
+        public Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer Primitives { get; set; }
+
+        /// <summary>
+        /// Whether the entity has pop-ups to show.
+        /// </summary>
+        public bool HasPopUps
+        {
+            get { return PopUps.Count > 0; }
+        }
+
+        /// <summary>
+        /// Whether the entity is of a kind being edited by the running input (its hover information
+        /// shows while editing).
+        /// </summary>
+        public bool IsActiveInputEditType { get; set; }
+
+        /// <summary>
+        /// The level the entity is on, and that level's height (part 020's pick list sorts by it).
+        /// </summary>
+        public string LevelName { get; set; }
+
+        public float LevelHeight { get; set; }
+
+        /// <summary>
+        /// The name of the entity's kind, and its icon (an image archive name).
+        /// </summary>
+        public string EntityTypeName { get; set; }
+
+        public string IconName { get; set; }
 
         public string Name { get; set; }
 
@@ -152,7 +207,12 @@ namespace Daldaren.Interfaces
             TopRight = Top | Right,
             BottomLeft = Bottom | Left,
             BottomRight = Bottom | Right,
-            BelowRight = Below | Right
+            BelowRight = Below | Right,
+            // Every side: the pop-up is moved off its point by its LocationAngle and LocationRadius
+            // (part 020's pop-up helper).
+            Any = Top | Bottom | Left | Right,
+            // Centred on its point, the view keeping it within its bounds (part 020's cursor values).
+            UseBoundsSmart = 1 << 6
         }
 
         /// <summary>
@@ -194,7 +254,18 @@ namespace Daldaren.Interfaces
 
             public TextFlags TextFlag { get; }
 
-            public PointF Location { get; }
+            public PointF Location { get; set; }
+
+            /// <summary>
+            /// How far the pop-up is moved off its point, in pop-up diagonals, when its alignment is
+            /// Any (0: not moved).
+            /// </summary>
+            public float LocationRadius { get; set; }
+
+            /// <summary>
+            /// The direction it is moved in, in radians counterclockwise from the X axis.
+            /// </summary>
+            public double LocationAngle { get; set; }
 
             public PopUpAlignment Alignment { get; }
 
@@ -234,7 +305,7 @@ namespace Daldaren.Shared
     /// The base of the program's command handlers: by default a handler owns no command, takes no
     /// input and lets every command run.
     /// </summary>
-    public abstract class LocalCommandHandlerBase : Daldaren.Interfaces.ICommandHandler, Daldaren.Interfaces.IUserInput, IReflectionIdentity
+    public abstract partial class LocalCommandHandlerBase : Daldaren.Interfaces.ICommandHandler, Daldaren.Interfaces.IUserInput, IReflectionIdentity
     {
         /// <summary>
         /// The command the program is about to start (set by the program before it routes it).

@@ -36,7 +36,18 @@ namespace Daldaren.Shared
             WheelBack = 0x4000,
             // Part 332's macro replay: a recorded click, and a click that hit nothing.
             Click = 0x8000,
-            Miss = 0x10000
+            Miss = 0x10000,
+            // Part 020's views: a click with the selection modifier held (it opens the selection
+            // commands), the two GUI monitor events, the end of a left-button drag, a pick at the
+            // elevation of the input surface (3D views), and a point given in absolute coordinates.
+            SelectionModifier = 0x20000,
+            MonitorGUI_Up = 0x40000,
+            MonitorGUI_Down = 0x80000,
+            LmbMouseDragFinish = 0x100000,
+            SelectAtElevation = 0x200000,
+            Absolute = 0x400000,
+            // Part 020's elevation view: a row picked in its grid selects the row's entities.
+            Select = 0x800000
         }
 
         /// <summary>
@@ -84,7 +95,13 @@ namespace Daldaren.Shared
             Enter = Finish + 4,
             // Part 088's outlooker framing manager: a function key, and a parameter switched on.
             FunctionKey = Finish + 5,
-            ParameterOn = Finish + 6
+            ParameterOn = Finish + 6,
+            // Part 020's views: the view lost the input focus (a running zoom command ends).
+            LostInputFocus = Finish + 7,
+            // Part 020's elevation view: the grid's selection changed (only the selection is
+            // updated), and a cell of the grid was edited (CommandModelUpdateInfo holds the edit).
+            UpdateObjectSelectionOnly = Finish + 8,
+            DataGridUpdated = Finish + 9
         }
 
         /// <summary>
@@ -126,6 +143,12 @@ namespace Daldaren.Shared
         /// The event that raised the input (a 3D interaction's, for instance).
         /// </summary>
         public object EventArgs { get; set; }
+
+        /// <summary>
+        /// What a grid edit changed (the edited cell's editor, or the grid's filtered rows), handed to
+        /// the viewed entity's manager (part 020's elevation view).
+        /// </summary>
+        public object CommandModelUpdateInfo { get; set; }
 
         public bool LeftButtonDown { get; set; }
 
