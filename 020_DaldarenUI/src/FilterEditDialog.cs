@@ -121,7 +121,7 @@ namespace Daldaren.UI
             this.labelFilterName.Text = labelFilterName;
             this.labelFilters.Text = labelFilters;
             buttonOk.Text = Strings.Text(Strings.ID.Common_Ok);
-            buttonCancel.Text = Strings.Text(Strings.ID.Common_Cancel);
+            buttonCancel.Text = Strings.Text(Strings.ID.Cancel);
             buttonDelete.Image = ImageArchiveCustom.GetCommonImage("general.delete.ico");
 
             listBoxFilters.SelectedIndexChanged += ListBoxFilters_SelectedIndexChanged;

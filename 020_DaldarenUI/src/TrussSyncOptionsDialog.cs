@@ -45,7 +45,7 @@ namespace Daldaren.UI
 
 			checkAllButton.Text = Strings.Text( Strings.ID.TrussSyncOptions_CheckAll );
 			uncheckAllButton.Text = Strings.Text( Strings.ID.TrussSyncOptions_UncheckAll );
-			cancelButton.Text = Strings.Text( Strings.ID.Button_Cancel );
+			cancelButton.Text = Strings.Text( Strings.ID.BUTTON_CANCEL );
 			okButton.Text = Strings.Text( Strings.ID.Button_OK );
 			columnsGroup.Text = Strings.Text(Strings.ID.TrussSyncOptions_ColumnOrderAndVisibilityGroupHeader);
 			upButton.Text = Strings.Text(Strings.ID.TrussSyncOptions_MoveUp);

@@ -132,7 +132,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         // just above and offsets from Create3DView0; with three renderers the IDs are
         // Create3DView0, Create3DView0 + 1 and Create3DView0 + 2.
         int rID = cmds.Count;
-        Command command = new Command(new CommandDefinition((int) LocalCommands.Create3DView0 + rID, userRendererNames[rID], cmdGuids[i], Strings.ID.Text_Unknown, iconResourceName), ViewType.DrawingView3D, MenuCategories.Views, BarCategories.AllCategories, 0, rID);
+        Command command = new Command(new CommandDefinition((int) LocalCommands.Create3DView0 + rID, userRendererNames[rID], cmdGuids[i], Strings.ID.unknown, iconResourceName), ViewType.DrawingView3D, MenuCategories.Views, BarCategories.AllCategories, 0, rID);
         command.AddShortcut(shortcut);
         command.DisplayName = userRendererNames[rID];
         command.SupportedInputModes = StructureInputMode.PlateEditor | InputMode.Standard;
@@ -686,7 +686,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         {
         // Bookmark slots are given a new GUID on every run, unlike the other commands, and their
         // text comes from the bookmark names set in UpdateUIClues.
-        bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.Bookmark0 + i, LocalCommands.Bookmark0.ToString() + i.ToString(), Guid.NewGuid(), Strings.ID.Text_Unknown , "3D.Bookmark.ico"), ViewType.Projection2, MenuCategories.ViewOptionsCreate, BarCategories.AllCategories, 1, i) { AllowCommandToBeDisplayed = false });
+        bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.Bookmark0 + i, LocalCommands.Bookmark0.ToString() + i.ToString(), Guid.NewGuid(), Strings.ID.unknown , "3D.Bookmark.ico"), ViewType.Projection2, MenuCategories.ViewOptionsCreate, BarCategories.AllCategories, 1, i) { AllowCommandToBeDisplayed = false });
         }
 
       // This entry uses the same command ID as bookmarkCommands but a different GUID, and it wraps
