@@ -3,6 +3,7 @@ using LormeNix.ModelApp.Interfaces.TalmeRaInterfaces;
 using LormeNix.Persistence.Utilities;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
+using ID = Daldaren.LocalizedStrings.Strings.ID;
 using Daldaren.Reporting.BC.Connect;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;

@@ -5673,7 +5673,31 @@ namespace Daldaren.LocalizedStrings
 			idtString_4410,
 			idtString_4411,
 			idtString_4418,
-			idtString_4419
+			idtString_4419,
+			BCC_INTEGRATION_ASK_TO_REMOVE_LOCAL_COPY,
+			BCC_INTEGRATION_BRAVERIA_ATTACHED_TO_REMOVED_COMPANY,
+			BCC_INTEGRATION_DELETE_LOCAL_COPY_TITLE,
+			BCC_INTEGRATION_ERROR,
+			BCC_INTEGRATION_REMOVED_COMPANY_ERROR_TITLE,
+			BCC_INTEGRATION_UNABLE_TO_ESTABLISH_CONNECTION2,
+			DSGN_ID_ERROR_JOB,
+			MENU_ID_JOB_JOBPROP01,
+			SapphireSupplies,
+			SapphireSuppliesProductDisplayName,
+			SapphireViewer,
+			SapphireViewerProductDisplayName,
+			SearchAndView_GridColumnSum_Sum,
+			SearchAndView_GridColumnSum_Total,
+			SearchAndView_GridFooter_SummaryItemText_None,
+			SearchAndView_GridFooter_SummaryItemText_Sum,
+			SearchAndView_TabPage_Title_Core,
+			UICommon_MenuItemText_AutoExpandAllGroups,
+			UICommon_MenuItemText_CollapseAllGroups,
+			UICommon_MenuItemText_ExpandAllGroups,
+			UICommon_MenuItemText_UngroupAllColumns,
+			UICommon_MenuItemText_UngroupColumn,
+			UpdatingToLatestPackageAndCatalog,
+			BOM_window_title
 		}
 	}
 }
