@@ -40,5 +40,22 @@ namespace Daldaren.Shared
         {
             return ImageArchiveCustom.GetCommonImage(imageName);
         }
+
+        /// <summary>
+        /// A common icon by its file name, with all its sizes (part 020's backstage, ribbon icons
+        /// and runtime resources).
+        /// </summary>
+        public static Icon GetIcon(string iconName)
+        {
+            return ImageArchiveCustom.GetMultiSizeIcon(iconName);
+        }
+
+        /// <summary>
+        /// Every common icon by its file name (part 020's ribbon icon picker).
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, Icon>> GetAllIcons()
+        {
+            return ImageArchiveCustom.GetAllCommonIcons();
+        }
     }
 }
