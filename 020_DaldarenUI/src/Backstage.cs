@@ -857,7 +857,7 @@ namespace Daldaren.UI
         private Image AddImageBufferElement(BaseItem item, string filePath)
         {
             Image returnImage = null;
-            IModelImage selectedImage = ((IImageReader)ModelPersistence.PersistenceAPI).ReadImages(filePath, ImageUsages.CatalogImage).FirstOrDefault();
+            IModelImage selectedImage = ((IImageReader)ModelPersistence.PersistenceAPI).ReadImages(filePath, ImageUsages.Snapshot).FirstOrDefault();
             if (selectedImage != null)
             {
                 PanelEx previewPanel = FindPreviewPanel();

@@ -26,6 +26,7 @@ using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Strings = Daldaren.LocalizedStrings.Strings;
 using Command = Daldaren.Shared.Command;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.UI
 {
@@ -595,12 +596,12 @@ namespace Daldaren.UI
                         found = new OfsMenuItem(newCommand);
                         // Tools and File items are shown only when recently used, so they take
                         // part in personalised menus.
-                        if ((cmd.MenuCategory == eMenuCategory.Tools) )
+                        if ((cmd.MenuCategory == MenuCategories.Tools) )
                         {
                             found.MenuVisibility = eMenuVisibility.VisibleIfRecentlyUsed;
                             found.PersonalizedMenus = ePersonalizedMenus.Both;
                         }
-                        else if (cmd.MenuCategory == eMenuCategory.File)
+                        else if (cmd.MenuCategory == MenuCategories.File)
                         {
                             found.MenuVisibility = eMenuVisibility.VisibleIfRecentlyUsed;
                         }
@@ -916,8 +917,8 @@ namespace Daldaren.UI
                     }
                     if (cmd.ContextCommands.Count == 0)
                     {
-                        if ((cmd.MenuCategory == eMenuCategory.ContextFile ||
-                            cmd.MenuCategory == eMenuCategory.ContextAssist) &&
+                        if ((cmd.MenuCategory == MenuCategories.ContextFile ||
+                            cmd.MenuCategory == MenuCategories.ContextAssist) &&
                             cmd.Enabled)
                         {
                             PopupItem item = LoadMenuItem(items, cmd);
@@ -940,11 +941,11 @@ namespace Daldaren.UI
                                 {
                                     if (subCmd.Enabled || foundInProperties)
                                     {
-                                        if (subCmd.MenuCategory == eMenuCategory.ContextFile)
+                                        if (subCmd.MenuCategory == MenuCategories.ContextFile)
                                         {
                                             place = subItems;
                                         }
-                                        else if (subCmd.MenuCategory == eMenuCategory.ContextAssist)
+                                        else if (subCmd.MenuCategory == MenuCategories.ContextAssist)
                                         {
                                             // Assist entries are added straight to the top level,
                                             // and only when enabled. Their presence makes the flat
@@ -1007,8 +1008,8 @@ namespace Daldaren.UI
                                 #region Add menu (explode the options)
                                 foreach (Command subCmd in cmd.ContextCommands)
                                 {
-                                    if (subCmd.MenuCategory == eMenuCategory.ContextFile ||
-                                        subCmd.MenuCategory == eMenuCategory.ContextAssist)
+                                    if (subCmd.MenuCategory == MenuCategories.ContextFile ||
+                                        subCmd.MenuCategory == MenuCategories.ContextAssist)
                                     {
                                         if (subCmd.Enabled)
                                         {
@@ -1024,8 +1025,8 @@ namespace Daldaren.UI
                         {
                             foreach (Command subCmd in cmd.ContextCommands)
                             {
-                                if (subCmd.MenuCategory == eMenuCategory.ContextFile ||
-                                    subCmd.MenuCategory == eMenuCategory.ContextAssist)
+                                if (subCmd.MenuCategory == MenuCategories.ContextFile ||
+                                    subCmd.MenuCategory == MenuCategories.ContextAssist)
                                 {
                                     if (subCmd.Enabled)
                                     {
@@ -2981,7 +2982,7 @@ namespace Daldaren.UI
                     {
                         include = false;
                     }
-                    if (command.MenuCategory == eMenuCategory.ContextFile && command.MenuCategory == eMenuCategory.ContextAssist)
+                    if (command.MenuCategory == MenuCategories.ContextFile && command.MenuCategory == MenuCategories.ContextAssist)
                     {
                         include = false;
                     }

@@ -8,6 +8,7 @@ using LormeNix.Infrastructure.ProductInfo;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DisplayProperties.ViewProperties;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.UI
 {

@@ -677,7 +677,7 @@ namespace Daldaren.UI
             // This can block in a modal progress dialog until uploads finish, and it runs even
             // when the close was cancelled earlier.
             if (FileCommandHandler.BCCServices != null
-                    && Daldaren.Shared.DisplayProperties.ProgramSettings.TalmeRaProperties.UseAsyncUpload)
+                    && LormeNix.DisplayProperties.ProgramSettings.TalmeRaProperties.UseAsyncUpload)
 				DordatixOnClosingCleanUp();
 
 			base.OnClosing(e);
@@ -708,7 +708,7 @@ namespace Daldaren.UI
 			ruuf.ShowDialog(this);
 
 			//Check the TalmeRaActive flag before cleaning up the directory.
-			if (Daldaren.Shared.DisplayProperties.ProgramSettings.TalmeRaProperties.TalmeRaActive)
+			if (LormeNix.DisplayProperties.ProgramSettings.TalmeRaProperties.TalmeRaActive)
 			{
 				FileCommandHandler.BCCServices.CleanTempDirectory();
 			}
@@ -1403,7 +1403,7 @@ namespace Daldaren.UI
 					}
 					else
 					{
-						step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Unknown;
+						step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.None;
 					}
 					ccf.Dispose();
 				}
@@ -1427,7 +1427,7 @@ namespace Daldaren.UI
 						}
 						else
 						{
-							step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.Unknown;
+							step.UserMessage.Buttons = Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.None;
 						}
 					}
 				}
@@ -1459,7 +1459,7 @@ namespace Daldaren.UI
 						step.UserMessage.AdditionalOptions,
 						step.UserMessage.DefaultMessageResult,
 						step.UserMessage.IconName, step.UserMessage.NestedMessageCollection,
-						step.UserMessage.MessageID, ref messageWasSuppressed);
+						step.UserMessage.MessageId, ref messageWasSuppressed);
 					// The message text is consumed here, so HandleCommandStep does not show it
 					// again.
 					step.UserMessage.Message = string.Empty;
@@ -3351,7 +3351,7 @@ namespace Daldaren.UI
 					Daldaren.Shared.DisplayProperties.WarningProperties.PriorityLevel.Question,
 					string.Format(Daldaren.LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.Site_Specific_SaveAs_File_Warning_Question), portal.Name),
 					Daldaren.LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.Site_Specific_SaveAs_File_Warning_Title),
-					Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.OkCancel,
+					Daldaren.Shared.CommandStep.MessageSettings.MessageButtons.ShowOKCancel,
 					false,
 					LocalizedStrings.Strings.ID.Job_Conclusion_Save_File_Warning_Question.ToString());
 		}
@@ -3419,7 +3419,7 @@ namespace Daldaren.UI
 				var bccData = jobPortal.Job.TemplateInstance.BCCData;
 				// Jobs linked to a material list attachment defer to the BC Connect handler for
 				// the close decision.
-				if (Daldaren.Shared.DisplayProperties.ProgramSettings.TalmeRaProperties.TalmeRaActive && bccData != null 
+				if (LormeNix.DisplayProperties.ProgramSettings.TalmeRaProperties.TalmeRaActive && bccData != null 
 					&& !string.IsNullOrWhiteSpace(bccData.MaterialListAttachmentID))
 				{
 					allowClose = TalmeRaCommandHandler.JobAllowedToClose(view, this, jobPortal);
@@ -4075,7 +4075,7 @@ namespace Daldaren.UI
 
 		internal LormeNix.DisplayProperties.ViewProperties ViewProperties
 		{
-			get { return Daldaren.Shared.DisplayProperties.ProgramSettings.ViewProperties; }
+			get { return LormeNix.DisplayProperties.ProgramSettings.ViewProperties; }
 		}
 
 		internal bool GetShowDialogFlag(LormeNix.DisplayProperties.DisplayPropertiesBase props)

@@ -20,6 +20,7 @@ using static Daldaren.Utilities.WindowSaver;
 #if DEBUG
 #else
 using Strobe;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 #endif
 
 

@@ -15,6 +15,7 @@ using Daldaren.ServiceManager;
 using Daldaren.Geometry;
 using Daldaren.Utilities;
 using Daldaren.ServiceInterfaces;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.UI
 {

@@ -626,18 +626,18 @@ namespace Daldaren.UI
 					WarningProperties.PriorityLevel.Error,
 					strMsg,
 					LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.Str_DialogBoxPropertiesCancelTitle),
-					MessageButtons.mbOk | MessageButtons.mbCancel | MessageButtons.mbApplyNo,
-					MessageForm.ParentForm,
-					LocalizedStrings.Strings.ID.Str_DialogBoxPropertiesCancelMessage.ToString(), MessageButtons.mbOk | MessageButtons.mbApplyNo);
+					MessageButtons.YesNoCancel,
+					MessageForm.MessageBox,
+					LocalizedStrings.Strings.ID.Str_DialogBoxPropertiesCancelMessage.ToString(), MessageButtons.Yes);
 
 				// the property tree was updated somewhere. Let the user decide whether to allow the form to commit or not.
-				if (mesgButton == MessageButtons.mbOk)
+				if (mesgButton == MessageButtons.Yes)
 				{
 					// Changing DialogResult inside FormClosing changes the value ShowDialog
 					// returns.
 					this.DialogResult = DialogResult.OK;
 				}
-				else if (mesgButton == MessageButtons.mbApplyNo)
+				else if (mesgButton == MessageButtons.No)
 				{
 					// allow the closure to continue, but revert the props..
 					UpdateDisplayPropertiesCancel(this.PropertyGridStyle.Properties);

@@ -8,6 +8,8 @@ using LormeNix.UI;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Logging;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
+using LormeNixUIStyle = LormeNix.DisplayProperties.LormeNixUIStyle;
 
 namespace Daldaren.UI
 {

@@ -65,6 +65,7 @@ using static Daldaren.SuiteApplicationsComponents.DataPersistence.JobDataPersist
 using static Daldaren.SuiteApplicationsComponents.MainContainerComponents.MainFrame;
 using static Daldaren.SuiteApplicationsComponents.PanelDisplay.FormattedPageSetupViewModel;
 using static System.Net.Mime.MediaTypeNames;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.UI.LocalCommandHandlers
 {
@@ -713,7 +714,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     {
                         DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.High, Strings.Text(Strings.ID.UnableToSaveJobAtRootDirectory),
                             Strings.Text(Strings.ID.SaveAs), CommandStep.MessageSettings.MessageButtons.OK,
-                            CommandStep.MessageSettings.MessageForm.BCForm, Strings.ID.UnableToSaveJobAtRootDirectory.ToString());
+                            CommandStep.MessageSettings.MessageForm.MessageBox, Strings.ID.UnableToSaveJobAtRootDirectory.ToString());
 
                         return;
                     }

@@ -533,7 +533,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             {
                 DisplayPropertiesBaseMessaging.ShowMessage(WarningProperties.PriorityLevel.Warning,
                     string.Format(Strings.Text(Strings.ID.Message_File_SaveFileLocked), newName), Strings.Text(Strings.ID.Caption_File_SaveFileLocked),
-                    CommandStep.MessageSettings.MessageButtons.OK, CommandStep.MessageSettings.MessageForm.Default,
+                    CommandStep.MessageSettings.MessageButtons.OK, CommandStep.MessageSettings.MessageForm.MessageBox,
                     Strings.ID.Message_File_SaveFileLocked.ToString());
             }
             else

@@ -494,7 +494,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			step = new CommandStep();
 			if (Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Reinforcing) && !StructureMaskedFeaturesLender.DoesCommandLineOverrideNewJobStyle())
 			{
-				MaskedFeaturesCollectionSettings programSetting = global::Daldaren.Shared.DisplayProperties.ProgramSettings.GetProgramSetting<MaskedFeaturesCollectionSettings>();
+				MaskedFeaturesCollectionSettings programSetting = global::LormeNix.DisplayProperties.ProgramSettings.GetProgramSetting<MaskedFeaturesCollectionSettings>();
 				if (programSetting != null && ApplicationSettings.ApplicationSupportsTrussIntegration)
 				{
 					// The current program setting says new jobs use integration unless that

@@ -118,7 +118,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			FileMenuNavigationCommand.SupportedInputModes = InputMode.AllInputModesSupported;
 
 			// If TalmeRa is installed, do not show the New File or SaveJobAs buttons, BC Connect is the "File" menu!!!!
-			if ( !DisplayProperties.ProgramSettings.TalmeRaProperties.TalmeRaActive )
+			if ( !LormeNix.DisplayProperties.ProgramSettings.TalmeRaProperties.TalmeRaActive )
 			{
                 // These three prebuilt commands are added only when BC Connect is inactive,
                 // matching the save-as check further down.
@@ -503,7 +503,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             // copy depends on this.
             CommandDefinition saveAsDefinition = null;
 			// Do not add the SaveJobAs button if BC Connect active.  BC Connect has its own Save as mechanism!!!
-			if ( !DisplayProperties.ProgramSettings.TalmeRaProperties.TalmeRaActive )
+			if ( !LormeNix.DisplayProperties.ProgramSettings.TalmeRaProperties.TalmeRaActive )
 			{
 				saveAsDefinition =
 				new CommandDefinition(

@@ -92,7 +92,7 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 			if (SecurityChecker.DisableHomePageFeature)
 			{
 				inputState = InputState.DoTemplateSelectorResults;
-				if (DisplayProperties.ProgramSettings.GeneralProperties.ShowTemplateSelectorOnNewJobStart)
+				if (LormeNix.DisplayProperties.ProgramSettings.GeneralProperties.ShowTemplateSelectorOnNewJobStart)
 				{
 					Program.Services.TemplateSelectorPropertyGrid(commandStep, displayOnly: false, _facilityID);
 				}
@@ -180,7 +180,7 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 						Program.Services.InitializeJobTemplate(mainFrame.ActiveViewRouter.JobPortal(), null);
 					}
 					// Clearing the buttons marks the selector result as handled.
-					step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.Zero;
+					step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.None;
 				}
 				else
 				{
@@ -209,7 +209,7 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 						CreateNewJob(step, mainFrame, modelID, structureId, _jobName);
 					}
 					mainFrame.Cursor = Cursors.Default;
-					step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.Zero;
+					step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.None;
 				}
 			}
 			break;
@@ -253,7 +253,7 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 			newJobOptions.UseSchemeTemplate = step.UserMessage.Buttons != CommandStep.MessageSettings.MessageButtons.OKCancel;
 		}
 		NewJob(newJobOptions, mainFrame, structureId);
-		if (DisplayProperties.ProgramSettings.GeneralProperties.ShowJobPropertiesOnNewJobStart)
+		if (LormeNix.DisplayProperties.ProgramSettings.GeneralProperties.ShowJobPropertiesOnNewJobStart)
 		{
 			// Fixed GUID of the command that opens job properties; it runs only if the command can
 			// be found for the active view.
@@ -271,10 +271,10 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 		Cursor cursor = mainFrame.Cursor;
 		mainFrame.Cursor = Cursors.WaitCursor;
 		StatusListener.UpdateStatus("Importing File");
-		bool autoSave = DisplayProperties.ProgramSettings.SaveProperties.AutoSave;
+		bool autoSave = LormeNix.DisplayProperties.ProgramSettings.SaveProperties.AutoSave;
 		// AutoSave is switched off while the import runs and restored at the end, so nothing saves
 		// a half-imported job; an exception thrown before the restore would leave it off.
-		DisplayProperties.ProgramSettings.SaveProperties.AutoSave = false;
+		LormeNix.DisplayProperties.ProgramSettings.SaveProperties.AutoSave = false;
 		BaseView baseView = ((Form)mainFrame).ActiveMdiChild as BaseView;
 		if (importInfo.fileImporter != null)
 		{
@@ -303,7 +303,7 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 				MessageBox.Show(text, Strings.Text(Strings.ID.IdsImportFailed), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
-		DisplayProperties.ProgramSettings.SaveProperties.AutoSave = autoSave;
+		LormeNix.DisplayProperties.ProgramSettings.SaveProperties.AutoSave = autoSave;
 		importingJob = false;
 		mainFrame.Cursor = cursor;
 	}

@@ -49,6 +49,7 @@ using LormeNix.Persistence.Utilities;
 using LormeNix.TalmeRa.WebIntegration;
 using Daldaren.LocalizedStrings;
 using Application = System.Windows.Forms.Application;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 #endregion
 
 namespace Daldaren.UI.LocalCommandHandlers
@@ -294,7 +295,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
     internal IBCCIntegrationService BCCServices
     {
-      get { return ProgramSettings.TalmeRaProperties.BCCIntegrationService; }
+      get { return ProgramSettings.TalmeRaProperties.BCCIntegrationService as IBCCIntegrationService; }
     }
     /// <summary>
     /// Static cache shared by all handlers. If the type fails to load it stays null and the lookup

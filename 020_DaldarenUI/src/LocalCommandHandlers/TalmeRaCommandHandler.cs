@@ -17,6 +17,7 @@ using Daldaren.Security;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.UI.LocalCommandHandlers
 {
@@ -74,7 +75,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 		/// <summary>
 		/// BCC integration service.
 		/// </summary>
-		internal IBCCIntegrationService? BCCServices => ProgramSettings.TalmeRaProperties.BCCIntegrationService;
+		internal IBCCIntegrationService? BCCServices => ProgramSettings.TalmeRaProperties.BCCIntegrationService as IBCCIntegrationService;
 
 		#endregion
 
@@ -766,7 +767,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
 				if (projDialog.NewBuilderCreated)
 				{
-					IBuilderData? builder = ProgramSettings.TalmeRaProperties.BCCIntegrationService.PostBuilder(displayJobProps.ContainedProperties.Builder);
+					IBuilderData? builder = BCCServices.PostBuilder(displayJobProps.ContainedProperties.Builder);
 					if (builder is not null)
 					{
 						displayJobProps.ContainedProperties.Builder = builder;
@@ -782,7 +783,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				// set as well.
 				if (displayJobProps.ContainedProperties.Builder is null)
 				{
-					IBuilderData builder = ProgramSettings.TalmeRaProperties.BCCIntegrationService.NewBuilder();
+					IBuilderData builder = BCCServices.NewBuilder();
 
 					builder.Name = Strings.Text(Strings.ID.BCC_Unknown);
 					builder.BuilderId = TalmeRaHelper.BCCDefaultID.UnknownId;
@@ -794,7 +795,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
 				if (displayJobProps.ContainedProperties.Dealer is null)
 				{
-					IDealerData dealer = ProgramSettings.TalmeRaProperties.BCCIntegrationService.NewDealer();
+					IDealerData dealer = BCCServices.NewDealer();
 
 					dealer.Name = Strings.Text(Strings.ID.BCC_Unknown);
 					dealer.OrganizationId = TalmeRaHelper.BCCDefaultID.UnknownId;
@@ -812,7 +813,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 					// the project is posted.
 					if (displayJobProps.ContainedProperties.Builder.Name.Contains(Strings.Text(Strings.ID.BCC_Unknown)))
 						displayJobProps.ContainedProperties.Project.PlanName = string.Empty;
-					IProjectData? newProject = ProgramSettings.TalmeRaProperties.BCCIntegrationService.PostProject(displayJobProps.ContainedProperties.Project);
+					IProjectData? newProject = BCCServices.PostProject(displayJobProps.ContainedProperties.Project);
 					if (newProject is not null)
 					{
 						displayJobProps.ContainedProperties.Project = newProject;
@@ -840,7 +841,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				}
 				else if (displayJobProps.ContainedProperties.DesignServiceTicket is null && salesStatusDefinition is not null)
 				{
-					newDST = ProgramSettings.TalmeRaProperties.BCCIntegrationService.NewDefaultDesignServiceTicket(
+					newDST = BCCServices.NewDefaultDesignServiceTicket(
 						displayJobProps.ContainedProperties.LocationId,
 						displayJobProps.ContainedProperties.BuilderNumber,
 						displayJobProps.ContainedProperties.Project.ProjectId);
@@ -858,7 +859,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 					}
 
 					newDST.DisplayId = Constants.EmptyString;
-					newDST = ProgramSettings.TalmeRaProperties.BCCIntegrationService.PostDesignServiceTicket(newDST);
+					newDST = BCCServices.PostDesignServiceTicket(newDST);
 					// If the post fails, the unposted ticket stays on the properties.
 					if (newDST is not null)
 					{
@@ -1149,7 +1150,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
 				if (ProgramSettings.TalmeRaProperties.BCCIntegrationService is not null)
 				{
-					statusTypes = new List<string>(ProgramSettings.TalmeRaProperties.BCCIntegrationService.DesignServiceStatusTypes);
+					statusTypes = new List<string>(BCCServices.DesignServiceStatusTypes);
 				}
 
 				System.Windows.Forms.Form unsavedChangesDialog = new Daldaren.UI.Controls.CustomUnsavedChangesDialog(jobPortal.Job.BCCJobInfoProperties, ((IJobInformationProvider)jobPortal).Name, statusTypes, metaDataChanged, originalName);

@@ -12,6 +12,7 @@ using Daldaren.UI.Properties;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.UI.LocalCommandHandlers
 {

@@ -45,7 +45,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 if(dialogTypesToShow == null)
                 {
                     dialogTypesToShow =
-                        Daldaren.Shared.DisplayProperties.ProgramSettings.WarningProperties.DialogVisibilityPreferences;
+                        WarningProperties.GetCurrentWarningSettings.DialogVisibilityPreferences;
                 }
                 return dialogTypesToShow;
             }
@@ -55,9 +55,9 @@ namespace Daldaren.UI.LocalCommandHandlers
         {
             if (dialogTypesToShow != null)
             {
-                Daldaren.Shared.DisplayProperties.ProgramSettings.WarningProperties.DialogVisibilityPreferences =
+                WarningProperties.GetCurrentWarningSettings.DialogVisibilityPreferences =
                     dialogTypesToShow;
-                Daldaren.Shared.DisplayProperties.ProgramSettings.MarkSaveOnClose(
+                LormeNix.DisplayProperties.ProgramSettings.MarkSaveOnClose(
                     typeof(WarningProperties));
             }
         }
@@ -1173,7 +1173,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         bar.Text = view.Text;
 
                         command = new Command(new CommandDefinition(oldCommand.CommandID, visbilityMenuCommandPrefix + view.Text,
-                    oldCommand.Definition.UniqueID, null, String.Empty),
+                    oldCommand.Definition.CommandGuid, null, String.Empty),
                         ViewType.Recommend, MenuCategories.Window, BarCategories.Default, oldCommand.OrderMajor, oldCommand.OrderMinor);
                         command.SupportedUserModes = oldCommand.SupportedUserModes;
                         command.SupportedInputModes = oldCommand.SupportedInputModes;

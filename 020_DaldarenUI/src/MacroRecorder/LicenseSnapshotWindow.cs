@@ -83,7 +83,7 @@ namespace MacroRecorder
                     WarningProperties.PriorityLevel.Critical,
                     "You have selected licenses that are already on/off by default. Continuing will have unnecessary performance implications. Do you want to continue?",
                     "Default Licenses Selected",
-                    MessageButtons.OkCancel,
+                    MessageButtons.ShowOKCancel,
                     "Auto Tester Default License Warning"
                 );
             if (val == MessageButtons.Cancel)

@@ -320,13 +320,13 @@ namespace Daldaren.UI.ScreenLayouts
             get
             {
                 ArrayList allNames = new ArrayList();
-                allNames.Add(Commands.TabMode.View2D);
-                allNames.Add(Commands.TabMode.View3D);
-                allNames.Add(Commands.TabMode.Settings);
+                allNames.Add(TabMode.View2D);
+                allNames.Add(TabMode.View3D);
+                allNames.Add(TabMode.Settings);
                 ArrayList selectedTabModes = new ArrayList();
                 // Each flag set on the tab's Mode is listed as checked. A zero-valued enum member
                 // would always count as set, because HasFlag of zero is true.
-                foreach (Commands.TabMode mode in Enum.GetValues(typeof(Commands.TabMode)))
+                foreach (TabMode mode in Enum.GetValues(typeof(TabMode)))
                 {
                     if (((FormCustomizeRibbon.TagTabPage)SelectedNode.Tag).Mode.HasFlag(mode))
                     {
@@ -338,12 +338,12 @@ namespace Daldaren.UI.ScreenLayouts
             set
             {
                 // Starts from no modes, so unchecking everything stores zero.
-                Commands.TabMode selectedTabModes = (Commands.TabMode) 0;
-                foreach (Commands.TabMode selectedMode in value.SelectedStrings)
+                TabMode selectedTabModes = (TabMode) 0;
+                foreach (TabMode selectedMode in value.SelectedStrings)
                 {
                     // The inner loop only ORs in values that exist in TabMode, so a selected entry
                     // that is not a defined mode is dropped.
-                    foreach (Commands.TabMode mode in Enum.GetValues(typeof(Commands.TabMode)))
+                    foreach (TabMode mode in Enum.GetValues(typeof(TabMode)))
                     {
                         if (mode == selectedMode)
                         {

@@ -15,7 +15,7 @@ namespace LormeNix.DisplayProperties
     /// <summary>
     /// How drawings are saved: the DWG/DXF format (part 113).
     /// </summary>
-    public class SaveProperties : PropertiesBase
+    public partial class SaveProperties : PropertiesBase
     {
         public DXFDWGFileFormatEnum DXFDWGFileFormat { get; set; }
 

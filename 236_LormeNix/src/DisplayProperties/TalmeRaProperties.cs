@@ -5,7 +5,7 @@ namespace LormeNix.DisplayProperties
     /// left out of recommendations, and the service that uploads (an IBCCIntegrationService, which
     /// this assembly is below; the program hands it in, none by default) (parts 020, 066).
     /// </summary>
-    public class TalmeRaProperties : PropertiesBase
+    public partial class TalmeRaProperties : PropertiesBase
     {
         public bool TalmeRaActive { get; set; }
 

@@ -69,6 +69,9 @@ namespace Daldaren.Shared
         // The tools and edit menus (part 047).
         ToolsContainer,
         Edit,
+        // Part 020: the file and the assist commands a ribbon button's drop-down (context) menu lists.
+        ContextFile,
+        ContextAssist,
         // The job portal's navigation and text views (part 062).
         JobPortalNavView = 1 << 8,
         JobPortalTxtView = 1 << 9,

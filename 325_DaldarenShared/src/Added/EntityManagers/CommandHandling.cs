@@ -427,6 +427,12 @@ namespace Daldaren.Shared
         public virtual void RequestSystemDialog(SystemDialogType type)
         {
         }
+
+        /// <summary>
+        /// The commands the handler owns (its menu and ribbon entries, with their sub-commands),
+        /// which it fills in AddCommands (part 020's handlers).
+        /// </summary>
+        public CommandArray AllValidCommands { get; } = new CommandArray();
     }
 }
 

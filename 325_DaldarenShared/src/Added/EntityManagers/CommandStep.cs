@@ -128,7 +128,12 @@ namespace Daldaren.Shared
                 // Part 062: the dialog that picks a file to open.
                 FileDialog = OpenFileMessage,
                 // Part 294: the dialog that picks the path to save to.
-                SavePath = SaveFileMessage
+                SavePath = SaveFileMessage,
+                // Part 020: the warning shown in CustomWarningForm (with its "don't show again" box),
+                // a dialog the step brings (CustomDialog) and the dialog that picks a folder.
+                WarningMessage,
+                CustomDialog,
+                FolderBrowserDialog
             }
 
             /// <summary>

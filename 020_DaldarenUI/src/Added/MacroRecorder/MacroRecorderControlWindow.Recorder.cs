@@ -1,0 +1,31 @@
+using System;
+using Daldaren.Macros;
+
+namespace MacroRecorder
+{
+  public partial class MacroRecorderControlWindow
+  {
+    /// <summary>
+    /// The macro recorder (MacroRecorder.Recorder in the MacroRecorder assembly, found by name as
+    /// RecorderPresent looks for it), made on first use and kept; looked for once only, so null when
+    /// the assembly is not there or its type is not an IMacroRecorder.
+    /// </summary>
+    private IMacroRecorder RecorderInstance
+    {
+      get
+      {
+        if (_macroRecorder == null && !_tryDiscovery)
+        {
+          _tryDiscovery = true;
+          Type recorderType = Type.GetType(_recorderTypeName, false);
+          if (recorderType != null && typeof(IMacroRecorder).IsAssignableFrom(recorderType))
+          {
+            _macroRecorder = (IMacroRecorder)Activator.CreateInstance(recorderType);
+          }
+        }
+
+        return _macroRecorder;
+      }
+    }
+  }
+}
