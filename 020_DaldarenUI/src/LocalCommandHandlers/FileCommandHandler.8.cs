@@ -452,7 +452,7 @@ namespace Daldaren.UI.LocalCommandHandlers
           _jobName = portalSelector.SelectedDocumentName;
           // The save dialog overwrites _jobName through out; the value set on the previous line
           // only lasts until that call.
-          if (FileCommandHandler.ShowSaveJobDialog(LocalCommands.NewFile, mainFrame, ref FileCommandHandler.lastFolderViewed, out _jobName))
+          if (FileCommandHandler.ShowSaveJobDialog(LocalCommands.NewFile, mainFrame, ref lastFolderViewed, out _jobName))
           {
             using (FileStream dest = System.IO.File.Create(_jobName))
             {

@@ -433,6 +433,42 @@ namespace Daldaren.Shared
         /// which it fills in AddCommands (part 020's handlers).
         /// </summary>
         public CommandArray AllValidCommands { get; } = new CommandArray();
+
+        /// <summary>
+        /// The folder the handler's last job dialog was left in (the dialogs take it by ref and
+        /// write the chosen folder back); null until one was shown.
+        /// </summary>
+        protected string lastFolderViewed;
+
+        /// <summary>
+        /// The folder a job dialog opens in: the last one viewed while it still exists, else the
+        /// configured default job folder.
+        /// </summary>
+        protected string LastFolderViewed
+        {
+            get
+            {
+                if (!string.IsNullOrWhiteSpace(lastFolderViewed) && System.IO.Directory.Exists(lastFolderViewed))
+                    return lastFolderViewed;
+                return DefaultOpenJobLocation;
+            }
+        }
+
+        /// <summary>
+        /// The default job folder of the program's configuration (Daldaren paths,
+        /// DefaultOpenJobLocation); the user's documents folder when none is configured.
+        /// </summary>
+        protected string DefaultOpenJobLocation
+        {
+            get
+            {
+                global::Daldaren.Configuration.IConfigurationInfo config = global::Daldaren.Configuration.ConfigurationInfoFactory.NewInstance();
+                string location = config?.Daldaren?.Paths?.DefaultOpenJobLocation;
+                return string.IsNullOrWhiteSpace(location)
+                    ? System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)
+                    : location;
+            }
+        }
     }
 }
 
