@@ -25,11 +25,5 @@ namespace LormeNix.DisplayProperties
         /// The look of the main program (part 020).
         /// </summary>
         public LormeNixUIStyle UIStyle { get; set; } = LormeNixUIStyle.Standard;
-
-        /// <summary>
-        /// The pick radius in pixels around the cursor within which an object is hit (part 020's
-        /// views and member profile).
-        /// </summary>
-        public int ApertureSize { get; set; } = 5;
     }
 }

@@ -429,12 +429,6 @@ namespace Daldaren.Shared
         }
 
         /// <summary>
-        /// The commands the handler owns (its menu and ribbon entries, with their sub-commands),
-        /// which it fills in AddCommands (part 020's handlers).
-        /// </summary>
-        public CommandArray AllValidCommands { get; } = new CommandArray();
-
-        /// <summary>
         /// The folder the handler's last job dialog was left in (the dialogs take it by ref and
         /// write the chosen folder back); null until one was shown.
         /// </summary>
