@@ -20,7 +20,6 @@ using static Daldaren.Utilities.WindowSaver;
 #if DEBUG
 #else
 using Strobe;
-using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 #endif
 
 

@@ -15,7 +15,6 @@ using Daldaren.ServiceManager;
 using Daldaren.Geometry;
 using Daldaren.Utilities;
 using Daldaren.ServiceInterfaces;
-using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.UI
 {
