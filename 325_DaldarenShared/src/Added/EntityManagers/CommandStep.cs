@@ -38,7 +38,9 @@ namespace Daldaren.Shared
         Cycle,
         DataEntered,
         STALLED,
-        Unknown
+        Unknown,
+        // Part 020: the command was aborted because it failed (a TalmeRa save or upload).
+        Error
         }
 
         /// <summary>
