@@ -330,6 +330,8 @@ namespace Daldaren.Shared
         GeometricProperties,
         CONNECTOR,
         CONNECTOR_ASSEMBLY,
+        // Part 020: the concrete items (left out of its group chooser).
+        Concrete,
         // Part 204's (and 197's) names for the materials.
         MATERIAL = Material,
         Materials = Material,
