@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 
 namespace Daldaren.Shared
 {
@@ -61,7 +60,7 @@ namespace Daldaren.Shared
             /// <summary>
             /// The dialog shown for MessageForm.CustomDialog.
             /// </summary>
-            public Form CustomDialog { get; set; }
+            public System.Windows.Forms.Form CustomDialog { get; set; }
 
             /// <summary>
             /// Further messages shown under the main one (e.g. one line per item a check failed on).
