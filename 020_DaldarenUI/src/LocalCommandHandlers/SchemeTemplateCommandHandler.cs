@@ -27,6 +27,8 @@ namespace Daldaren.UI.LocalCommandHandlers
   using LormeNix.Common.SecurityLogic;
   using LormeNix.Foundation.Utilities;
   using LormeNix.Infrastructure.LogonComponent;
+  // The command views are read as ControllersFactory.ViewType: ViewType is in Daldaren.Shared.
+  using ControllersFactory = Daldaren.Shared;
 
   public class SchemeTemplateCommandHandler : LocalCommandHandlerBase, ICommandHandler
   {
