@@ -1,0 +1,11 @@
+namespace Daldaren.UI
+{
+    /// <summary>
+    /// The bits of DragEventArgs.KeyState (the Win32 MK_ flags) the ribbon customisation dialog
+    /// tests while a command is dragged: SHIFT held nests the dropped command.
+    /// </summary>
+    internal enum MODIFIERKEY
+    {
+        SHIFT = 4
+    }
+}
