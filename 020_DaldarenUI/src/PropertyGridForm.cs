@@ -626,7 +626,7 @@ namespace Daldaren.UI
 					WarningProperties.PriorityLevel.Error,
 					strMsg,
 					LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.Str_DialogBoxPropertiesCancelTitle),
-					MessageButtons.YesNoCancel,
+					MessageButtons.YesNo,
 					MessageForm.MessageBox,
 					LocalizedStrings.Strings.ID.Str_DialogBoxPropertiesCancelMessage.ToString(), MessageButtons.Yes);
 
