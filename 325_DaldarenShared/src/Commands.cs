@@ -312,6 +312,8 @@ namespace Daldaren.Shared
         GeometricProperties,
         CONNECTOR,
         CONNECTOR_ASSEMBLY,
+        // Part 020: the concrete items (left out of its group chooser).
+        Concrete
     }
 
     /// <summary>

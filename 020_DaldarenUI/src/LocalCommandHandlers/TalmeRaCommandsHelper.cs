@@ -3,6 +3,7 @@ using LormeNix.ModelApp.Interfaces.TalmeRaInterfaces;
 using LormeNix.Persistence.Utilities;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
+using ID = Daldaren.LocalizedStrings.Strings.ID;
 using Daldaren.Reporting.BC.Connect;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared.DisplayProperties;
@@ -11,6 +12,7 @@ using Daldaren.UI.Properties;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.UI.LocalCommandHandlers
 {

@@ -30,7 +30,9 @@ namespace Daldaren.Shared
         Cycle,
         DataEntered,
         STALLED,
-        Unknown
+        Unknown,
+        // Part 020: the command was aborted because it failed (a TalmeRa save or upload).
+        Error
         }
 
         /// <summary>
@@ -117,6 +119,11 @@ namespace Daldaren.Shared
                 MessageBox,
                 OpenFileMessage,
                 SaveFileMessage,
+                // Part 020: the warning shown in CustomWarningForm (with its "don't show again" box),
+                // a dialog the step brings (CustomDialog) and the dialog that picks a folder.
+                WarningMessage,
+                CustomDialog,
+                FolderBrowserDialog
             }
 
             /// <summary>
