@@ -7,7 +7,7 @@ namespace LormeNix.DevEx.Structure
     /// This class offers access to the DevExpress class GridView in the general LormeNix
     /// namespace: the rows of the grid control's data source in the view's columns.
     /// </summary>
-    public sealed class LormeNixDevExGridView
+    public sealed partial class LormeNixDevExGridView
     {
         /// <summary>
         /// The view keeps its wrapper, so a view reached through the grid control finds it again.
@@ -30,6 +30,14 @@ namespace LormeNix.DevEx.Structure
             {
                 LormeNixColumns = new LormeNixDevExGridColumnCollection(this);
                 return LormeNixColumns.WrappedColumns;
+            }
+
+            /// <summary>
+            /// A master row's detail view is wrapped too, so the detail a caller opens is found again.
+            /// </summary>
+            protected override GridView CreateDetailInstance()
+            {
+                return new LormeNixDevExGridView().WrappedGridView;
             }
         }
 

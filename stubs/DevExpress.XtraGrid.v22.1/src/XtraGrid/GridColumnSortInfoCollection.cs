@@ -78,11 +78,13 @@ namespace DevExpress.XtraGrid
         {
             if (_view == null)
                 return;
+            (_view as GridView)?.RaiseStartSorting();
             for (int i = 0; i < Count; i++)
             {
                 this[i].Column.SortOrder = this[i].SortOrder;
                 this[i].Column.SortIndex = i;
             }
+            (_view as GridView)?.RaiseEndSorting();
         }
     }
 }

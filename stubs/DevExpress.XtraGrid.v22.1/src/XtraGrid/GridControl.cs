@@ -27,7 +27,7 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
 namespace DevExpress.XtraGrid
 {
-    public class GridControl : DataGridView
+    public partial class GridControl : DataGridView
     {
         private BaseView _mainView;
         private BaseView _focusedView;

@@ -44,7 +44,22 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public bool ActiveFilterEnabled { get; set; } = true;
 
-        public string ActiveFilterString { get; set; } = string.Empty;
+        /// <summary>Setting another filter raises ColumnFilterChanged.</summary>
+        public string ActiveFilterString
+        {
+            get => _activeFilterString;
+            set
+            {
+                if (_activeFilterString == (value ?? string.Empty))
+                    return;
+                _activeFilterString = value ?? string.Empty;
+                ColumnFilterChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        private string _activeFilterString = string.Empty;
+
+        public event EventHandler ColumnFilterChanged;
 
         /// <summary>The in-place editor open on the focused cell, or null.</summary>
         public BaseEdit ActiveEditor { get; protected set; }
@@ -106,7 +121,13 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         /// <summary>The rows the view shows: the grid control's data source list.</summary>
-        protected IList Rows => GridControl?.DataRows ?? new object[0];
+        protected IList Rows => DetailDataSource ?? GridControl?.DataRows ?? new object[0];
+
+        /// <summary>The rows of a detail view: the master row's related list; null for a view showing the grid control's data source.</summary>
+        internal IList DetailDataSource { get; set; }
+
+        /// <summary>The list the view shows.</summary>
+        public object DataSource => (object)DetailDataSource ?? GridControl?.DataSource;
 
         public int DataRowCount => Rows.Count;
 

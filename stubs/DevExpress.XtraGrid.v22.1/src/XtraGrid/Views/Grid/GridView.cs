@@ -24,7 +24,7 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public class GridView : ColumnView
+    public partial class GridView : ColumnView
     {
         private readonly HashSet<int> _selected = new HashSet<int>();
 
@@ -90,7 +90,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 return;
             if (GridControl != null && rowHandle < GridControl.Rows.Count)
                 GridControl.Rows[rowHandle].Selected = true;
-            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Add, rowHandle));
+            OnSelectionChanged(new SelectionChangedEventArgs(CollectionChangeAction.Add, rowHandle));
         }
 
         public void UnselectRow(int rowHandle)
@@ -99,7 +99,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 return;
             if (GridControl != null && rowHandle >= 0 && rowHandle < GridControl.Rows.Count)
                 GridControl.Rows[rowHandle].Selected = false;
-            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Remove, rowHandle));
+            OnSelectionChanged(new SelectionChangedEventArgs(CollectionChangeAction.Remove, rowHandle));
         }
 
         public bool IsRowSelected(int rowHandle) => _selected.Contains(rowHandle);
@@ -114,7 +114,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         internal override AppearanceObject GetRowCellAppearance(int rowHandle, GridColumn column)
         {
-            var appearance = new AppearanceObject();
+            var appearance = GetRowAppearance(rowHandle);
             RowCellStyle?.Invoke(this, new RowCellStyleEventArgs(rowHandle, column, appearance));
             return appearance;
         }
