@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.XtraGrid.GridControl (DevExpress.XtraGrid.v22.1), continued: the mouse and key events and
-// the column moves of the grid control reach its focused grid view, as the real control hands them to its views.
+// the column moves of the grid control reach its focused grid view, as the real control hands them to its views
+// (mouse events as DXMouseEventArgs, whose Handled a view's handlers may set).
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
@@ -13,25 +14,25 @@ namespace DevExpress.XtraGrid
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            EventView?.RaiseMouseDown(e);
+            EventView?.RaiseMouseDown(DevExpress.Utils.DXMouseEventArgs.GetMouseArgs(e));
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            EventView?.RaiseMouseUp(e);
+            EventView?.RaiseMouseUp(DevExpress.Utils.DXMouseEventArgs.GetMouseArgs(e));
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            EventView?.RaiseMouseMove(e);
+            EventView?.RaiseMouseMove(DevExpress.Utils.DXMouseEventArgs.GetMouseArgs(e));
         }
 
         protected override void OnMouseWheel(MouseEventArgs e)
         {
             base.OnMouseWheel(e);
-            EventView?.RaiseMouseWheel(e);
+            EventView?.RaiseMouseWheel(DevExpress.Utils.DXMouseEventArgs.GetMouseArgs(e));
         }
 
         protected override void OnKeyUp(KeyEventArgs e)
