@@ -340,7 +340,7 @@ namespace Daldaren.UI
 			LormeNixDevExDXMouseEventArgs dxMouseEventArgs = new LormeNixDevExDXMouseEventArgs(e);
 			LormeNixDevExGridHitInfo hi = GridView.CalcHitInfo(e.Location);
 
-			if (hi.HitTest == LormeNixDevExGridHitTest.Grid) // Background of grid
+			if (hi.HitTest == LormeNixDevExGridHitTest.EmptyRow) // Background of grid
 			{
 				LormeNixDevExGridViewMenu menu = new LormeNixDevExGridViewMenu(GridView);
 				// The lambda captures the hit from the mouse down. For a background hit InRow is

@@ -94,5 +94,8 @@ namespace Daldaren.UI
             _label.SetAppearance(foreColor, backColor);
             _button.SetAppearance(foreColor, backColor);
         }
+
+        /// <summary>The strip's thickness: what a collapsed panel keeps of the header.</summary>
+        public int DefaultThickness => HeaderThickness;
     }
 }

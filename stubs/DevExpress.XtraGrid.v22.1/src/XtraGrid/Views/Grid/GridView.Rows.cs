@@ -164,6 +164,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             List<int> dataRows = Enumerable.Range(0, rows.Count).Where(PassesFindFilter).ToList();
             if (grouped.Count > 0)
                 BuildGroups(_groupRoots, null, dataRows, grouped, 0);
+            // New groups open expanded when the behaviour options ask for it.
+            if (OptionsBehavior.AutoExpandAllGroups)
+                _expandedGroups.UnionWith(_groupsByHandle.Keys);
             _visibleRows = null;
         }
 
@@ -465,7 +468,9 @@ namespace DevExpress.XtraGrid.Views.Grid
                 CustomSummaryCalculate?.Invoke(this, calculate);
                 total = calculate.TotalValue;
             }
-            var finalize = new CustomSummaryEventArgs(CustomSummaryProcess.Finalize, item, GridControl.InvalidRowHandle, null, null, rowHandle, group.Level) { TotalValue = total };
+            // The finalize step carries the group's last row, which handlers read to reach the group's data.
+            int last = rows.Count > 0 ? rows[rows.Count - 1] : GridControl.InvalidRowHandle;
+            var finalize = new CustomSummaryEventArgs(CustomSummaryProcess.Finalize, item, last, GetRow(last), GetRowCellValue(last, item.FieldName), rowHandle, group.Level) { TotalValue = total };
             CustomSummaryCalculate?.Invoke(this, finalize);
             return finalize.TotalValue;
         }
