@@ -12,7 +12,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
     /// The name and id of a group of the bill of materials, and whether it is left out.
     /// </summary>
     [Serializable]
-    public class BomGroupProperties
+    public partial class BomGroupProperties
     {
         public string Name { get; set; }
 
@@ -36,7 +36,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
     /// A material group: its consolidation groups (the consolidated parts) in order.
     /// </summary>
     [Serializable]
-    public class MaterialGroup : List<ConsolidationGroup>
+    public partial class MaterialGroup : List<ConsolidationGroup>
     {
         public BomGroupProperties Props { get; } = new BomGroupProperties();
 

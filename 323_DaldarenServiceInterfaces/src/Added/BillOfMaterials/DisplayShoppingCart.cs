@@ -13,7 +13,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
     /// A shopping cart: its groups in order.
     /// </summary>
     [Serializable]
-    public class ShoppingCart : List<ShoppingCartGroup>
+    public partial class ShoppingCart : List<ShoppingCartGroup>
     {
         public BomGroupProperties Props { get; } = new BomGroupProperties();
 
@@ -23,7 +23,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
     /// <summary>
     /// A shopping cart as shown: a display row for each of its groups.
     /// </summary>
-    public class DisplayShoppingCart : List<DisplayShoppingCartGroup>
+    public partial class DisplayShoppingCart : List<DisplayShoppingCartGroup>
     {
         public DisplayShoppingCart(ShoppingCart cart)
         {
@@ -37,7 +37,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
     /// <summary>
     /// A shopping cart group as shown: a display row for each of its material groups.
     /// </summary>
-    public class DisplayShoppingCartGroup : List<DisplayMaterialGroup>
+    public partial class DisplayShoppingCartGroup : List<DisplayMaterialGroup>
     {
         public DisplayShoppingCartGroup(ShoppingCartGroup group)
         {
@@ -51,12 +51,12 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
     /// <summary>
     /// A material group as shown: a display row for each of its consolidation groups.
     /// </summary>
-    public class DisplayMaterialGroup : List<DisplayConsolidationGroup>
+    public partial class DisplayMaterialGroup : List<DisplayConsolidationGroup>
     {
         public DisplayMaterialGroup(MaterialGroup group)
         {
             ContainedGroup = group;
-            AddRange(group.Select(consolidationGroup => new DisplayConsolidationGroup(consolidationGroup)));
+            AddRange(group.Select(consolidationGroup => new DisplayConsolidationGroup(consolidationGroup, group)));
         }
 
         public MaterialGroup ContainedGroup { get; }
@@ -66,7 +66,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
     /// A consolidation group as shown: its own key (the group's Id names the material it
     /// consolidates), the group and its note.
     /// </summary>
-    public class DisplayConsolidationGroup
+    public partial class DisplayConsolidationGroup
     {
         public DisplayConsolidationGroup(ConsolidationGroup group)
         {

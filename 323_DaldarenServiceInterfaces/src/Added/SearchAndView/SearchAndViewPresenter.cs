@@ -103,8 +103,16 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         {
             Type dataType;
             if (!_groupDataTypes.TryGetValue(groupType, out dataType))
-                yield break;
+                return Enumerable.Empty<ColumnSetting>();
+            return GenerateGridColumns(dataType);
+        }
 
+        /// <summary>
+        /// The columns of rows of a type, as for a group's model data type (the bill of materials'
+        /// grids take them for their own rows).
+        /// </summary>
+        public static IEnumerable<ColumnSetting> GenerateGridColumns(Type dataType)
+        {
             int order = 0;
             PropertyDescriptorCollection descriptors = TypeDescriptor.GetProperties(dataType);
             foreach (PropertyInfo property in dataType.GetProperties(BindingFlags.Public | BindingFlags.Instance))

@@ -22,3 +22,38 @@ namespace Daldaren.Interfaces
         event JobOpenedHandler JobOpened;
     }
 }
+
+// The main program's asks of the service manager about its open jobs, their autosave copies and
+// its idle time (part 020's file commands, main frame and autosave window call them).
+namespace Daldaren.Interfaces
+{
+    public partial interface IServices
+    {
+        /// <summary>The autosave copy of a job file.</summary>
+        string GetAutoSaveJobPath(string jobName);
+
+        /// <summary>The folder holding a job's autosave backups.</summary>
+        string AutoSaveBackupFolders(Daldaren.ServiceInterfaces.IJobPortal jobPortal);
+
+        /// <summary>Whether a job of that file is open.</summary>
+        bool JobExists(string jobPath);
+
+        /// <summary>The number of jobs open.</summary>
+        int NumberOfOpenedJobs { get; }
+
+        /// <summary>The files of the jobs the program of appID has open.</summary>
+        string[] GetOpenedJobPaths(string appID);
+
+        /// <summary>Whether a job file can be written there: its folder exists (made when asked).</summary>
+        bool CheckPath(string path, bool createDirectory);
+
+        /// <summary>The program tells whether it is idle.</summary>
+        void SetIdle(bool isIdle);
+
+        /// <summary>The whole seconds the program has been idle; 0 while it is busy.</summary>
+        int GetIdleTime();
+
+        /// <summary>The user mode the program runs in.</summary>
+        LormeNix.Settings.UserMode CurrentUserMode { get; set; }
+    }
+}

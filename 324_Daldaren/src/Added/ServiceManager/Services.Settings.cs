@@ -1,3 +1,8 @@
+using Daldaren.ServiceInterfaces;
+using System.Linq;
+using System.IO;
+using System.Diagnostics;
+using System.Collections.Generic;
 using System;
 using Daldaren.Interfaces;
 using Daldaren.Shared;
@@ -38,6 +43,127 @@ namespace Daldaren.ServiceManager
         protected void OnJobOpened(IViewRouter viewRouter)
         {
             JobOpened?.Invoke(viewRouter);
+        }
+    }
+}
+
+namespace Daldaren.ServiceManager
+{
+    /// <summary>
+    /// The jobs the services opened or made (by file, with the program that has each), the jobs'
+    /// autosave folders, and the program's idle time.
+    /// </summary>
+    public partial class Services
+    {
+        private readonly List<(string AppID, string FileName, IViewRouter ViewRouter)> openedJobs = new List<(string, string, IViewRouter)>();
+        private readonly Stopwatch idleClock = new Stopwatch();
+
+        /// <summary>A job the program opened or made is counted open until it is closed.</summary>
+        private void AddOpenedJob(string appID, string fileName, IViewRouter viewRouter)
+        {
+            if (viewRouter == null || string.IsNullOrEmpty(fileName))
+                return;
+            openedJobs.RemoveAll(job => SameFile(job.FileName, fileName));
+            openedJobs.Add((appID, fileName, viewRouter));
+        }
+
+        private void RemoveOpenedJob(string fileName)
+        {
+            openedJobs.RemoveAll(job => SameFile(job.FileName, fileName));
+        }
+
+        private static bool SameFile(string first, string second)
+        {
+            if (string.IsNullOrEmpty(first) || string.IsNullOrEmpty(second))
+                return false;
+            return string.Equals(FullPath(first), FullPath(second), StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static string FullPath(string fileName)
+        {
+            try
+            {
+                return Path.GetFullPath(fileName);
+            }
+            catch (Exception ex) when (ex is ArgumentException || ex is NotSupportedException || ex is PathTooLongException)
+            {
+                return fileName;
+            }
+        }
+
+        /// <summary>The folder of a job's autosave backups: the job file's name in the autosave folder.</summary>
+        public string AutoSaveBackupFolders(IJobPortal jobPortal)
+        {
+            string name = jobPortal?.FullName;
+            return Path.Combine(autoSaveFolder, string.IsNullOrEmpty(name) ? string.Empty : Path.GetFileNameWithoutExtension(name));
+        }
+
+        public bool JobExists(string jobPath)
+        {
+            return openedJobs.Any(job => SameFile(job.FileName, jobPath));
+        }
+
+        public int NumberOfOpenedJobs => openedJobs.Count;
+
+        /// <summary>The files of the jobs the program of appID has open (all programs' for a null id).</summary>
+        public string[] GetOpenedJobPaths(string appID)
+        {
+            return openedJobs.Where(job => appID == null || job.AppID == appID).Select(job => job.FileName).ToArray();
+        }
+
+        /// <summary>
+        /// A job file can be written where its folder exists; with createDirectory the folder is made
+        /// when it is missing. False for a path with no folder or one that cannot be made.
+        /// </summary>
+        public bool CheckPath(string path, bool createDirectory)
+        {
+            if (string.IsNullOrWhiteSpace(path))
+                return false;
+            string folder;
+            try
+            {
+                folder = Path.GetDirectoryName(FullPath(path));
+            }
+            catch (Exception ex) when (ex is ArgumentException || ex is PathTooLongException)
+            {
+                return false;
+            }
+            if (string.IsNullOrEmpty(folder))
+                return false;
+            if (Directory.Exists(folder))
+                return true;
+            if (!createDirectory)
+                return false;
+            try
+            {
+                Directory.CreateDirectory(folder);
+                return true;
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is ArgumentException || ex is NotSupportedException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>The idle clock runs while the program is idle and starts again from 0 when it becomes idle.</summary>
+        public void SetIdle(bool isIdle)
+        {
+            if (!isIdle)
+                idleClock.Reset();
+            else if (!idleClock.IsRunning)
+                idleClock.Start();
+        }
+
+        public int GetIdleTime()
+        {
+            return (int)(idleClock.ElapsedMilliseconds / 1000);
+        }
+
+        /// <summary>The application's user mode (the application settings hold it).</summary>
+        public LormeNix.Settings.UserMode CurrentUserMode
+        {
+            get { return LormeNix.Settings.ApplicationModeSettings.CurrentUserMode; }
+            set { LormeNix.Settings.ApplicationSettings.SetCurrentUserMode(value); }
         }
     }
 }

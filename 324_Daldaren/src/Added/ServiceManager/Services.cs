@@ -55,7 +55,10 @@ namespace Daldaren.ServiceManager
             IViewRouter viewRouter = openJob(appID, fileName, options);
             // Those waiting for the open (the main program's file commands) hear of the job's first view.
             if (viewRouter != null)
+            {
+                AddOpenedJob(appID, fileName, viewRouter);
                 OnJobOpened(viewRouter);
+            }
             return viewRouter;
         }
 
@@ -72,12 +75,15 @@ namespace Daldaren.ServiceManager
         /// </summary>
         public IViewRouter NewJob(NewJobOptions options)
         {
-            return newJob?.Invoke(options);
+            IViewRouter viewRouter = newJob?.Invoke(options);
+            AddOpenedJob(null, (viewRouter as IViewRouterEx)?.JobPortal?.FullName, viewRouter);
+            return viewRouter;
         }
 
         public void CloseJob(string appID, string fileName, CloseJobOptions options)
         {
             closeJob?.Invoke(appID, fileName, options);
+            RemoveOpenedJob(fileName);
         }
 
         public void SaveJobAs(IJobPortalEx jobPortal, string fileName, SaveJobOptions options = null)
