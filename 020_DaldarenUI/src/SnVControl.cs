@@ -130,7 +130,7 @@ namespace Daldaren.UI
             // applied.
             _filterButton.Caption = SelectedFilterName;
             _filterButton.Kind = LormeNixDevExButtonPredefines.DropDown;
-            _filterButton.ImageLocation = LormeNixDevExImageLocation.AfterContent;
+            _filterButton.ImageLocation = LormeNixDevExImageLocation.MiddleRight;
 
             _tabControl.CustomHeaderButtons.Add(_filterButton);
             _tabControl.CustomHeaderButtons.Add(_searchButton);

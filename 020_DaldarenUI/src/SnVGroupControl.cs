@@ -554,7 +554,7 @@ namespace Daldaren.UI
             {
                 if ( hi.InRow && _gridView.IsGroupRow( hi.RowHandle ) )
                 {
-                    if ( hi.HitTest == LormeNixDevExGridHitTest.RowCaption )
+                    if ( hi.HitTest == LormeNixDevExGridHitTest.RowGroupCell )
                     {
                         RowSelect( hi.RowHandle );
                     }
@@ -570,7 +570,7 @@ namespace Daldaren.UI
                         SuppressLayoutChanges( false );
                     }
                 }
-                else if ( hi.HitTest == LormeNixDevExGridHitTest.GridViewRowAreaBelowRows )
+                else if ( hi.HitTest == LormeNixDevExGridHitTest.EmptyRow )
                 {
                     _gridView.ClearSelection( );
                     _gridView.Focus( );
@@ -1382,7 +1382,7 @@ namespace Daldaren.UI
                 return;
             }
 
-            if ( e.MenuType == LormeNixDevExGridMenuType.Footer )
+            if ( e.MenuType == LormeNixDevExGridMenuType.Summary )
             {
                 LormeNixDevExGridColumn column = e.MenuAsGridViewFooterMenu?.Column;
 

@@ -14,5 +14,13 @@ namespace LormeNix.DevEx.Structure
         }
 
         internal AppearanceObjectEx WrappedAppearanceObjectEx => (AppearanceObjectEx)WrappedAppearanceObject;
+
+        /// <summary>
+        /// The font the cells are drawn with: the appearance's own, else the default font.
+        /// </summary>
+        public System.Drawing.Font GetFont()
+        {
+            return WrappedAppearanceObjectEx.Font;
+        }
     }
 }

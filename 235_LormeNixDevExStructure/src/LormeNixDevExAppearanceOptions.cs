@@ -21,5 +21,14 @@ namespace LormeNix.DevEx.Structure
             get { return _wrappedAppearanceOptions.UseForeColor; }
             set { _wrappedAppearanceOptions.UseForeColor = value; }
         }
+
+        /// <summary>
+        /// Whether the appearance's text options (alignment, wrapping, trimming) are used.
+        /// </summary>
+        public bool UseTextOptions
+        {
+            get { return _wrappedAppearanceOptions.UseTextOptions; }
+            set { _wrappedAppearanceOptions.UseTextOptions = value; }
+        }
     }
 }

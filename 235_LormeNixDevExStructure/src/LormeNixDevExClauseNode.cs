@@ -15,5 +15,10 @@ namespace LormeNix.DevEx.Structure
         }
 
         internal ClauseNode WrappedClauseNode => _wrappedClauseNode;
+
+        /// <summary>
+        /// The property the condition tests (its first operand).
+        /// </summary>
+        public LormeNixDevExOperandProperty FirstOperand => new LormeNixDevExOperandProperty(_wrappedClauseNode.FirstOperand);
     }
 }

@@ -15,5 +15,10 @@ namespace LormeNix.DevEx.Structure
         }
 
         internal ColumnFilterInfo WrappedColumnFilterInfo => _wrappedColumnFilterInfo;
+
+        /// <summary>
+        /// The filter as text; empty for a column with no filter.
+        /// </summary>
+        public string FilterString => _wrappedColumnFilterInfo.FilterString;
     }
 }

@@ -39,6 +39,9 @@ namespace LormeNix.DevEx.Structure.Enums
 				case FilterPopupMode.List:
 					converted = LormeNixDevExFilterPopupMode.List;
 					break;
+				case FilterPopupMode.Excel:
+					converted = LormeNixDevExFilterPopupMode.Excel;
+					break;
 				// Any unnamed value, such as an out-of-range integer cast to the enum, becomes
 				// CheckedList. CheckedList is also a real member, so the caller cannot tell a
 				// fallback from a genuine CheckedList.
@@ -59,7 +62,7 @@ namespace LormeNix.DevEx.Structure.Enums
 		{
 			FilterPopupMode converted;
 
-			// This mirrors ConvertFromDevExpress case for case, so each of the six named members
+			// This mirrors ConvertFromDevExpress case for case, so each of the seven named members
 			// comes back unchanged after a round trip.
 			switch (toConvert)
 			{
@@ -80,6 +83,9 @@ namespace LormeNix.DevEx.Structure.Enums
 					break;
 				case LormeNixDevExFilterPopupMode.List:
 					converted = FilterPopupMode.List;
+					break;
+				case LormeNixDevExFilterPopupMode.Excel:
+					converted = FilterPopupMode.Excel;
 					break;
 				// An unmatched value becomes CheckedList, which is the same fallback used in the
 				// other direction.

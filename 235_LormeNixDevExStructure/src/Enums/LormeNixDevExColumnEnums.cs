@@ -407,7 +407,8 @@ namespace LormeNix.DevEx.Structure.Enums
         CheckedList,
         Date,
         DateSmart,
-        DateAlt
+        DateAlt,
+        Excel
     }
 
     public enum LormeNixDevExColumnFilterMode

@@ -130,7 +130,7 @@ namespace Daldaren.UI.Controls.Error_Logging
 			{
 				col.OptionsFilter.AllowAutoFilter = false;
 				col.OptionsFilter.ImmediateUpdateAutoFilter = false;
-				col.FilterMode = LormeNixDevExColumnFilterMode.Display;
+				col.FilterMode = LormeNixDevExColumnFilterMode.DisplayText;
 				col.OptionsFilter.FilterPopupMode = LormeNixDevExFilterPopupMode.Excel;
 				col.SortMode = LormeNixDevExColumnSortMode.Custom;
 				col.OptionsColumn.AllowEdit = false;

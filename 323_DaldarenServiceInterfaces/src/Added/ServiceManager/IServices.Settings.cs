@@ -35,6 +35,9 @@ namespace Daldaren.Interfaces
         /// <summary>The folder holding a job's autosave backups.</summary>
         string AutoSaveBackupFolders(Daldaren.ServiceInterfaces.IJobPortal jobPortal);
 
+        /// <summary>Writes the job's autosave copy; false when it could not be written.</summary>
+        bool SaveJobBackup(Daldaren.ServiceInterfaces.IJobPortalEx jobPortal);
+
         /// <summary>Whether a job of that file is open.</summary>
         bool JobExists(string jobPath);
 
@@ -55,5 +58,8 @@ namespace Daldaren.Interfaces
 
         /// <summary>The user mode the program runs in.</summary>
         LormeNix.Settings.UserMode CurrentUserMode { get; set; }
+
+        /// <summary>Whether the program runs as the viewer application.</summary>
+        bool IsViewerApplication { get; }
     }
 }

@@ -91,11 +91,33 @@ namespace Daldaren.ServiceManager
             }
         }
 
-        /// <summary>The folder of a job's autosave backups: the job file's name in the autosave folder.</summary>
+        /// <summary>
+        /// The folder of the jobs' autosave backups: the autosave folder, where each job's backups are
+        /// the ".sav" files named after it (part 020's restore window lists them by the job's name).
+        /// </summary>
         public string AutoSaveBackupFolders(IJobPortal jobPortal)
         {
-            string name = jobPortal?.FullName;
-            return Path.Combine(autoSaveFolder, string.IsNullOrEmpty(name) ? string.Empty : Path.GetFileNameWithoutExtension(name));
+            return autoSaveFolder;
+        }
+
+        /// <summary>
+        /// Writes the job, as saved for a backup, to its autosave copy (GetAutoSaveJobPath); false when
+        /// the job has no file name or the copy cannot be written.
+        /// </summary>
+        public bool SaveJobBackup(IJobPortalEx jobPortal)
+        {
+            if (string.IsNullOrEmpty(jobPortal?.FullName))
+                return false;
+            try
+            {
+                Directory.CreateDirectory(autoSaveFolder);
+                File.WriteAllBytes(GetAutoSaveJobPath(jobPortal.FullName), jobPortal.CreateJobByteArray(JobSaveType.Backup));
+                return true;
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                return false;
+            }
         }
 
         public bool JobExists(string jobPath)
@@ -165,5 +187,8 @@ namespace Daldaren.ServiceManager
             get { return LormeNix.Settings.ApplicationModeSettings.CurrentUserMode; }
             set { LormeNix.Settings.ApplicationSettings.SetCurrentUserMode(value); }
         }
+
+        /// <summary>Whether the program runs as the viewer application (the application settings say so).</summary>
+        public bool IsViewerApplication => LormeNix.Settings.ApplicationSettings.IsViewerApplication;
     }
 }

@@ -32,5 +32,6 @@ namespace DevExpress.XtraGrid.Columns
         Date,
         DateSmart,
         DateAlt,
+        Excel,
     }
 }
