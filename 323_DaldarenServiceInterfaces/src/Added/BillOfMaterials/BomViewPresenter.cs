@@ -343,7 +343,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
         /// </summary>
         public void DragDrop(IDragDrop target, ModelDataMaterial[] materials)
         {
-            MaterialGroup targetGroup = target?.TargetMaterialGroup;
+            MaterialGroup targetGroup = target?.TargetMaterialGroup?.ContainedGroup;
             if (targetGroup == null || materials == null || materials.Length == 0)
                 return;
             HashSet<Guid> ids = new HashSet<Guid>(materials.Select(m => m.ID));
@@ -518,7 +518,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
     /// </summary>
     public partial class DisplayConsolidationGroup : List<ModelDataMaterial>, IDragDrop
     {
-        public DisplayConsolidationGroup(ConsolidationGroup group, MaterialGroup materialGroup)
+        public DisplayConsolidationGroup(ConsolidationGroup group, DisplayMaterialGroup materialGroup)
             : this(group)
         {
             ContainingMaterialGroup = materialGroup;
@@ -526,13 +526,13 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
 
         /// <summary>The material group the consolidation group stands in.</summary>
         [Browsable(false)]
-        public MaterialGroup ContainingMaterialGroup { get; }
+        public DisplayMaterialGroup ContainingMaterialGroup { get; }
 
         [DisplayName("Material")]
         public string MaterialName => ContainedGroup.DisplayedMaterialName;
 
         [DisplayName("Material Group")]
-        public string MaterialGroupName => ContainingMaterialGroup?.Props.Name;
+        public string MaterialGroupName => ContainingMaterialGroup?.Name;
 
         /// <summary>The quantity: the user's, else the accumulated one; setting it keeps the user's.</summary>
         [DisplayName("Quantity")]
@@ -570,7 +570,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
         /// <summary>Materials can be dragged out of a group that holds any.</summary>
         bool IDragDrop.CanDrag => Count > 0;
 
-        MaterialGroup IDragDrop.TargetMaterialGroup => ContainingMaterialGroup;
+        DisplayMaterialGroup IDragDrop.TargetMaterialGroup => ContainingMaterialGroup;
 
         IEnumerable<object> IDragDrop.ContainedModelData()
         {
@@ -580,6 +580,36 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
 
     public partial class DisplayMaterialGroup
     {
+        /// <summary>The material group's name.</summary>
+        public string Name => ContainedGroup.Props.Name;
+
+        /// <summary>Whether the material group is left out of the cart.</summary>
+        public bool IsExcluded
+        {
+            get { return ContainedGroup.IsExcluded; }
+            set { ContainedGroup.IsExcluded = value; }
+        }
+
+        /// <summary>The material group's place in the cart's sorted order.</summary>
+        public int SortedIndex
+        {
+            get { return ContainedGroup.SortedIndex; }
+            set { ContainedGroup.SortedIndex = value; }
+        }
+
+        /// <summary>The material group's place in the user's order of the cart.</summary>
+        public int MyShoppingCartSortIndex
+        {
+            get { return ContainedGroup.MyShoppingCartSortIndex; }
+            set { ContainedGroup.MyShoppingCartSortIndex = value; }
+        }
+
+        /// <summary>The cost of the material group: its consolidation groups' costs.</summary>
+        public float TotalCost => ContainedGroup.Sum(group => group.DisplayedTotalCost);
+
+        /// <summary>The price of the material group: its consolidation groups' prices.</summary>
+        public float TotalPrice => ContainedGroup.Sum(group => group.DisplayedTotalPrice);
+
         /// <summary>The material of that id among the group's consolidation groups, and the consolidation group holding it; null when none holds it.</summary>
         public ModelDataMaterial GetMaterial(Guid materialId, ref DisplayConsolidationGroup consolidationGroup)
         {

@@ -56,7 +56,7 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
         public DisplayMaterialGroup(MaterialGroup group)
         {
             ContainedGroup = group;
-            AddRange(group.Select(consolidationGroup => new DisplayConsolidationGroup(consolidationGroup, group)));
+            AddRange(group.Select(consolidationGroup => new DisplayConsolidationGroup(consolidationGroup, this)));
         }
 
         public MaterialGroup ContainedGroup { get; }
