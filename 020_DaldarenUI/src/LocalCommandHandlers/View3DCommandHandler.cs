@@ -686,11 +686,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         {
         // Bookmark slots are given a new GUID on every run, unlike the other commands, and their
         // text comes from the bookmark names set in UpdateUIClues.
-<<<<<<< HEAD
-        bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.Bookmark0 + i, LocalCommands.Bookmark0.ToString() + i.ToString(), Guid.NewGuid(), Strings.ID.Text_Unknown , "3D.Bookmark.ico"), ViewType.ProjectionView, MenuCategories.ViewOptionsCreate, BarCategories.All, 1, i) { AllowCommandToBeDisplayed = false });
-=======
-        bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.Bookmark0 + i, LocalCommands.Bookmark0.ToString() + i.ToString(), Guid.NewGuid(), Strings.ID.unknown , "3D.Bookmark.ico"), ViewType.Projection2, MenuCategories.ViewOptionsCreate, BarCategories.AllCategories, 1, i) { AllowCommandToBeDisplayed = false });
->>>>>>> w-020A
+        bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.Bookmark0 + i, LocalCommands.Bookmark0.ToString() + i.ToString(), Guid.NewGuid(), Strings.ID.unknown , "3D.Bookmark.ico"), ViewType.ProjectionView, MenuCategories.ViewOptionsCreate, BarCategories.All, 1, i) { AllowCommandToBeDisplayed = false });
         }
 
       // This entry uses the same command ID as bookmarkCommands but a different GUID, and it wraps
