@@ -1,4 +1,6 @@
+using System;
 using System.Globalization;
+using LormeNix.Admin.UI;
 using LormeNix.Admin.UI.Rules;
 using Xunit;
 
@@ -6,6 +8,22 @@ namespace Suite.Tests
 {
     public class AdminUITests
     {
+        [Fact]
+        public void AdminModule_StartsOnlyWithAContainer()
+        {
+            Assert.Throws<ArgumentNullException>(() => new AdminModule().OnInitialized(null));
+        }
+
+        // With the licensing stand-in refusing, the modules that need the full licence are hidden;
+        // a name on none of the lists never is.
+        [Fact]
+        public void ManagementLite_HidesTheDashboardModule_NotAnUnlistedName()
+        {
+            Assert.True(ManagementLiteHelper.IsHidden("DashboardModule"));
+            Assert.False(ManagementLiteHelper.IsHidden("NoSuchModule"));
+        }
+
+
         [Fact]
         public void AdminNamesTakeLettersDigitsUnderscoresDashesAndSpacesOnly()
         {

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Threading;
 using LormeNix.Scheduling.UI;
 using LormeNix.Scheduling.UI.Converters;
+using Unity;
 using Xunit;
 
 namespace Suite.Tests
@@ -14,7 +15,7 @@ namespace Suite.Tests
         [Fact]
         public void SchedulingModule_StartsOnlyWithAContainer()
         {
-            Assert.Throws<ArgumentNullException>(() => new SchedulingModule().OnInitialized(null));
+            Assert.Throws<ArgumentNullException>(() => new SchedulingModule(new UnityContainer()).OnInitialized(null));
         }
 
         [Fact]
