@@ -23,7 +23,6 @@ namespace Suite.Tests
             Assert.False(ManagementLiteHelper.IsHidden("NoSuchModule"));
         }
 
-
         [Fact]
         public void AdminNamesTakeLettersDigitsUnderscoresDashesAndSpacesOnly()
         {

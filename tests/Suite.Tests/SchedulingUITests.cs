@@ -1,8 +1,10 @@
 using System;
 using System.Globalization;
 using System.Threading;
+using LormeNix.Foundation.UI;
 using LormeNix.Scheduling.UI;
 using LormeNix.Scheduling.UI.Converters;
+using Prism.Unity;
 using Unity;
 using Xunit;
 
@@ -16,6 +18,18 @@ namespace Suite.Tests
         public void SchedulingModule_StartsOnlyWithAContainer()
         {
             Assert.Throws<ArgumentNullException>(() => new SchedulingModule(new UnityContainer()).OnInitialized(null));
+        }
+
+        // With a container, its start loads its rules, then asks the user's scheduling privilege,
+        // which is read on SQL Server: the start stops there, with no launcher added.
+        [Fact]
+        public void SchedulingModule_StopsAtThePrivilegeReadOnTheServer()
+        {
+            int before = ShellManager.ShellLaunchers.Count;
+            Exception error = Record.Exception(() => new SchedulingModule(new UnityContainer()).OnInitialized(new UnityContainerExtension(new UnityContainer())));
+            Assert.NotNull(error);
+            Assert.Contains("GetCurrentUserPrivilege", error.StackTrace + error.InnerException?.StackTrace);
+            Assert.Equal(before, ShellManager.ShellLaunchers.Count);
         }
 
         [Fact]
