@@ -354,7 +354,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                                 // The structure's job number becomes a Structure context. For job
                                 // 57 the value is "(57, Structure)".
                                 long job = (long)TransactionManager.DefaultInstance.ExecuteCustomFunction(
-                                    StructureBC.CustomFunction.GetJobStructureByStructureId, typeof(Structure),
+                                    StructureBC.CustomFunction.GetJobStructureByStructureId, typeof(ProjectManagement.BusinessEntities.ProductItemStructures.Structure),
                                     new object[]
                                     {
                                         structureId

@@ -22,7 +22,6 @@ using LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessManagers.ProductItemStructures;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.DataProvider;
-using EntityType = LormeNix.Common.BusinessEntities.Reflection.EntityType;
 
 // ReSharper disable PossibleMultipleEnumeration
 
@@ -283,7 +282,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             // unchanged to the labor cost lookup.
             var laborRateId = 
                  (long?)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.CalculateLaborRateId,
-                     typeof(Structure), structureID);
+                     typeof(ProjectManagement.BusinessEntities.ProductItemStructures.Structure), structureID);
 
             var laborCostEntries =
                 (IList<LaborCostData>)TransactionManager.DefaultInstance

@@ -321,7 +321,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 // When the secondary type is the same as the primary type, only the ids are
                 // collected. Because contextIdsBOTypes stays null, this branch returns null unless
                 // an earlier step has already filled finalContexts.
-                ContextHelper.GetContextIdsInfo(primaryParts, currentPrimaryContext.ContextType, ref contextIds);
+                ContextHelper.GetContextIdsInfo(primaryParts, currentPrimaryContext.ContextType, out contextIds);
             }
             else
             {
@@ -436,7 +436,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                                 }
                                 if (structureCuttingId == 0)
                                 {
-                                    structureCuttingId = (long)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetStructureCuttingIdByStructureId, typeof(Structure), structureId);
+                                    structureCuttingId = (long)TransactionManager.DefaultInstance.ExecuteCustomFunction(StructureBC.CustomFunction.GetStructureCuttingIdByStructureId, typeof(ProjectManagement.BusinessEntities.ProductItemStructures.Structure), structureId);
                                 }
                                 if (structureCuttingId != 0)
                                 {
@@ -583,7 +583,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 list.Add(CreateTraversalPath(types));
                 if (addReversePath)
                 {
-                    list.Add(CreateTraversalPath(types.Reverse().ToArray()));
+                    list.Add(CreateTraversalPath(Enumerable.Reverse(types).ToArray()));
                 }
             }
         }
@@ -900,7 +900,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                         {
                             cuttingId = (long?)TransactionManager.DefaultInstance.ExecuteCustomFunction(
                             StructureBC.CustomFunction.GetStructureCuttingIdByStructureId,
-                            typeof(Structure), mapping.StructureID.Value);
+                            typeof(ProjectManagement.BusinessEntities.ProductItemStructures.Structure), mapping.StructureID.Value);
                             if (cuttingId != null)
                             {
                                 cuttingIds.Add(cuttingId.Value);

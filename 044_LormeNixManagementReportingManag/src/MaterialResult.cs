@@ -86,13 +86,13 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
         if (this.FieldNames.IndexOf(fieldName) < 0)
         {
           errorMessage = string.Format(ResourceHelper.GetResourceString("ExternalFilter_Validation_FieldNotFoundFormat"), (object) fieldName);
-          return ExternalFilterValidationResult.Fail;
+          return ExternalFilterValidationResult.FieldNotSupported;
         }
       }
       else
       {
         errorMessage = string.Format(ResourceHelper.GetResourceString("ExternalFilter_Validation_CantExtractFieldFormat"), (object) filterExpression);
-        return ExternalFilterValidationResult.Fail;
+        return ExternalFilterValidationResult.FieldNotSupported;
       }
       // Only order, structure and material category filters are honoured by ProcessCommand; any
       // other field known to the schema is rejected here rather than silently ignored at load
@@ -100,9 +100,9 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
       if (!string.Equals(this._OrderTransactionId, fieldName, StringComparison.OrdinalIgnoreCase) && !string.Equals(this._structureId, fieldName, StringComparison.OrdinalIgnoreCase) && !string.Equals(this._materialCategory, fieldName, StringComparison.OrdinalIgnoreCase))
       {
         errorMessage = string.Format(ResourceHelper.GetResourceString("ExternalFilter_Validation_NotSupportMessage"), (object) fieldName);
-        return ExternalFilterValidationResult.Fail;
+        return ExternalFilterValidationResult.FieldNotSupported;
       }
-      return ExternalFilterValidationResult.Good;
+      return ExternalFilterValidationResult.FilterOk;
     }
 
     private void DefineFields(LormeNixOutputCommand command)

@@ -43,7 +43,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             EntityToken entityToken = null;
             // Asks for the OrderTransaction object type, so the token describes the order
             // transaction reached from the selection rather than the structure itself.
-            entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection,  Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.OrderTransaction );
+            entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection,  LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.OrderTransaction );
             if (entityToken != null)
             {
                 // AttachmentPath is returned as stored; no directory is created or checked here.

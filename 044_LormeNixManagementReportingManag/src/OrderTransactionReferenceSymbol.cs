@@ -43,7 +43,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             EntityToken entityToken = null;
             // Uses the OrderTransaction object type, so Reference here is the order transaction
             // reference, not the structure or project one.
-            entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection, Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.OrderTransaction);
+            entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.OrderTransaction);
             if (entityToken != null)
             {
                 // Reference is shared with other symbols; the object type passed above decides

@@ -347,7 +347,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                         otIds = DataProviderManagerBC.Instance.GetTPFilteredTransactionIds(currentDataSelection, tpClauses, _trackingPointsNameIdDictionary);
                         foreach (long id in otIds)
                         {
-                            DataContextPart dataPart = new DataContextPart(DataContextType.Id, id.ToString());
+                            DataContextPart dataPart = new DataContextPart(DataContextType.Id, id.ToString(), DataContextValueType.Id);
                             dataSelection.Add(dataPart);                            
                         }
                         // The flag is set even when the tracking point query returns no ids. In
@@ -381,7 +381,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                         dataSelection.Clear();
                         foreach (long id in otIds)
                         {
-                            DataContextPart dataPart = new DataContextPart(DataContextType.Id, id.ToString());
+                            DataContextPart dataPart = new DataContextPart(DataContextType.Id, id.ToString(), DataContextValueType.Id);
                             dataSelection.Add(dataPart);
                         }                       
 
@@ -408,7 +408,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                         dataSelection.Clear();
                         foreach (long id in otIds)
                         {
-                            DataContextPart dataPart = new DataContextPart(DataContextType.Id, id.ToString());
+                            DataContextPart dataPart = new DataContextPart(DataContextType.Id, id.ToString(), DataContextValueType.Id);
                             dataSelection.Add(dataPart);
                         }
 
@@ -436,7 +436,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                         dataSelection.Clear();
                         foreach (long id in otIds)
                         {
-                            DataContextPart dataPart = new DataContextPart(DataContextType.Id, id.ToString());
+                            DataContextPart dataPart = new DataContextPart(DataContextType.Id, id.ToString(), DataContextValueType.Id);
                             dataSelection.Add(dataPart);
                         }
                     }
@@ -476,13 +476,13 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 if(this.FieldNames.IndexOf(fieldName) < 0)
                 {
                     errorMessage = string.Format(ResourceHelper.GetResourceString("ExternalFilter_Validation_FieldNotFoundFormat"), fieldName);
-                    return ExternalFilterValidationResult.FilterFieldNotSupported;
+                    return ExternalFilterValidationResult.FieldNotSupported;
                 }
             }
             else
             {
                 errorMessage = string.Format(ResourceHelper.GetResourceString("ExternalFilter_Validation_CantExtractFieldFormat"), filterExpression);
-                return ExternalFilterValidationResult.FilterFieldNotSupported;
+                return ExternalFilterValidationResult.FieldNotSupported;
             }
 
             // Check if the filterExpression is in tracking point
@@ -495,9 +495,9 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 && !string.Equals(_shippingFacilityFilterField, fieldName, StringComparison.OrdinalIgnoreCase))
             {
                 errorMessage = string.Format(ResourceHelper.GetResourceString("ExternalFilter_Validation_NotSupportMessage"), fieldName);
-                return ExternalFilterValidationResult.FilterFieldNotSupported;
+                return ExternalFilterValidationResult.FieldNotSupported;
             }
-            return ExternalFilterValidationResult.FilterValidationSuccess;
+            return ExternalFilterValidationResult.FilterOk;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 
             // The out value needs assigning on every path. Empty remains if the token is null.
             value = string.Empty;
-            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
+            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
             if (entityToken != null)
             {
                 // The key says Line1, but the token property read is SiteAddressStreet. Line2

@@ -56,7 +56,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             // The out parameter must be assigned before any return. Empty is kept when the token
             // is null.
             value = string.Empty;
-            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
+            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
             if (entityToken != null)
             {
                 // The property is SiteAddressStreet2. The Order line 2 symbol reads the same

@@ -57,7 +57,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             value = string.Empty;
             // The Project object type is requested. The Order state symbol makes the same call
             // with the Order type and reads the same property.
-            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
+            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
             if (entityToken != null)
             {
                 value = entityToken.SiteAddressState;

@@ -56,7 +56,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             // The out parameter must be assigned on every path. Empty stays when the token is
             // null.
             value = string.Empty;
-            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
+            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
             if (entityToken != null)
             {
                 // A null site name makes value null. The check below then reports false.

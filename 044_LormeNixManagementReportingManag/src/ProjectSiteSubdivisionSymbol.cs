@@ -55,7 +55,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 
             // The out value must be set on every path. Empty is kept when no token comes back.
             value = string.Empty;
-            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
+            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
             if (entityToken != null)
             {
                 // The property is Subdivision. The Order subdivision symbol reads it too, using

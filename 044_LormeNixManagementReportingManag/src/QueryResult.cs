@@ -188,7 +188,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 
 		    // ParseXML fills _allData by ref; when it stays null no SQL or fields are kept, and
 		    // ProcessCommand then runs with a null _sql.
-		    var sql = MetadataParser.ParseXML(packet.BuildXML(false), queryModel.BusinessObjectMetadata, true, ref _allData,
+		    var sql = MetadataParser.ParseXML(packet.BuildXML(false), queryModel.BusinessObjectMetadata, true, out _allData,
 				true,
 				null,
 				false,
@@ -299,7 +299,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 			}
 			if (Metadata.Instance.LookAheadBusinessPropertyInfo.ContainsKey(property.Id))
 			{
-				var temp = BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(property);
+				var temp = BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(property) as DataTable;
 				if (temp != null)
 				{
 					// Only rows of a table with a "Value" column contribute, and blank values are

@@ -56,7 +56,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             value = string.Empty;
             // The Structure object type is requested, so CategoryName is the structure's. The
             // Project category symbol reads the same property with the Project type.
-            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Structure);
+            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Structure);
             if (entityToken != null)
             {
                 value = entityToken.CategoryName;

@@ -42,7 +42,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             EntityToken entityToken = null;
             // The structure details are fetched for the Job object type, so the token carries job
             // fields; a null token leaves the value empty.
-            entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection, Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Job);
+            entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Job);
             if (entityToken != null)
             {
                 // JobNumber may itself be null or blank; the return check below treats that the

@@ -43,7 +43,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             EntityToken entityToken = null;
             // Uses the Job object type; Name here is the job's name as delivered by the structure
             // lookup.
-            entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection,  Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Job);
+            entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection,  LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Job);
             if (entityToken != null)
             {
                 // Name may be blank; the check below then reports the symbol as unresolved.

@@ -619,7 +619,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 {
                     errorMessage = string.Format(ResourceHelper.GetResourceString("ExternalFilter_Validation_FieldNotFoundFormat"),
                         fieldName);
-                    return ExternalFilterValidationResult.NotValid;
+                    return ExternalFilterValidationResult.FieldNotSupported;
                 }
             }
             else
@@ -627,7 +627,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 // A filter expression whose field name cannot be extracted is refused outright.
                 errorMessage = string.Format(ResourceHelper.GetResourceString("ExternalFilter_Validation_CantExtractFieldFormat"),
                     fieldName);
-                return ExternalFilterValidationResult.NotValid;
+                return ExternalFilterValidationResult.FieldNotSupported;
             }
 
             // Only the five filter fields read in ProcessCommand are accepted, compared here
@@ -641,12 +641,12 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             {
                 // The field fails validation
                 errorMessage = string.Format(ResourceHelper.GetResourceString("ExternalFilter_Validation_NotSupportMessage"), fieldName);
-                return ExternalFilterValidationResult.NotValid;
+                return ExternalFilterValidationResult.FieldNotSupported;
             }
 
             // Reaching here means the field exists in the schema and is one of the supported
             // filter fields. The operator and values are not checked.
-            return ExternalFilterValidationResult.Valid;
+            return ExternalFilterValidationResult.FilterOk;
         }
         #endregion
     }

@@ -504,7 +504,14 @@ namespace LormeNix.Management.Reporting.Entities.Enums
     {
         ShipTo,
         Postal,
-        Customer
+        Customer,
+        // Read by the Management report data provider (part 044), appended.
+        Shipping,
+        Additional,
+        Billing,
+        Delivery,
+        Primary,
+        Ship
     }
 }
 

@@ -91,6 +91,9 @@ namespace LormeNix.EntityTypes
 		[NameTag("UC_None")]
 		None = 28,
 		[NameTag("UC_Unspecified")]
-		Unspecified = 29
+		Unspecified = 29,
+		// Read by the Management report data provider (part 044), appended.
+		Associative = 30,
+		MultiAssociative = 31
 	}
 }

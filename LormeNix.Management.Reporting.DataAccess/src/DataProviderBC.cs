@@ -318,6 +318,15 @@ namespace LormeNix.Management.Reporting.DataAccess
             return DataTableConverter.Convert(table, typeof(List<>).MakeGenericType(rowType));
         }
 
+        /// <summary>
+        /// The items the context parts stand for (an item context gives itself, a structure or a
+        /// transaction the items under it), read from the reporting database.
+        /// </summary>
+        public List<ItemInfo> ResolveContextAndGetItems(IEnumerable<LormeNix.Reporting.ReportEngine.DataContext.DataContextPart> contextParts)
+        {
+            return (List<ItemInfo>)DataTableConverter.Convert(_dac.Read("ResolveContextAndGetItems", new object[] { contextParts }), typeof(List<ItemInfo>));
+        }
+
         private static object Clear<T>(List<T> table)
         {
             lock (_tablesLock)

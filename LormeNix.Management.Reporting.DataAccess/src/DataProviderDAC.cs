@@ -37,6 +37,23 @@ namespace LormeNix.Management.Reporting.DataAccess
             _context = context;
         }
 
+        /// <summary>
+        /// A person's name as reports show it: title, first and last name, the blank parts left out.
+        /// </summary>
+        public static string GetDisplayName(string title, string firstName, string lastName)
+        {
+            return string.Join(" ", new[] { title, firstName, lastName }.Where(part => !string.IsNullOrWhiteSpace(part)).Select(part => part.Trim()));
+        }
+
+        /// <summary>
+        /// The part of a tracking point value's key that names the kind of value it holds (the
+        /// keys read by GetTrackingPointInstanceValues end in it, e.g. "..._User").
+        /// </summary>
+        public static string GetTrackingPointTypeString(LormeNix.Management.Reporting.Entities.Enums.TrackingPointType trackingPointType)
+        {
+            return "_" + trackingPointType;
+        }
+
         internal DataTable Read(string function, object[] parameters)
         {
             var table = new DataTable(function);

@@ -714,3 +714,10 @@ namespace Management.Common.BusinessEntities
     {
     }
 }
+
+namespace LormeNix.Infrastructure.LogonComponent.Services
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -483,7 +483,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
                                             _openFileTitle = XmlHelper.ReadElementAsText(reader);
                                             break;
                                         case AbortOnCancelTag:
-                                            XmlHelper.TryReadBool(reader, ref _abortOnCancel);
+                                            XmlHelper.TryReadBool(reader, out _abortOnCancel);
                                             break;
                                         case ConfigurableTypeTag:
                                             if (!Enum.TryParse(

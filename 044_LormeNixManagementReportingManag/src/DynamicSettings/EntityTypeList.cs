@@ -105,7 +105,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
 			DisplayEntityType item = new DisplayEntityType(Guid.Empty, EntityTypeManager.GetUsageCategoryName(entityTypeUsageCategory), entityTypeUsageCategory, true);
 			// Children are sorted by name, which also fixes the order of the saved and displayed
 			// text.
-			foreach (EntityType entType in _etMgr.GetDefinedEntityTypes(entityTypeUsageCategory).OrderBy( et => et.Name ) )
+			foreach (EntityTypes.EntityType entType in _etMgr.GetDefinedEntityTypes(entityTypeUsageCategory).OrderBy( et => et.Name ) )
 			{
 				item.Children.Add(new DisplayEntityType(entType.ID, entType.Name, entityTypeUsageCategory, false));
 			}

@@ -197,7 +197,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
             // Look ahead properties
             if (Metadata.Instance.LookAheadBusinessPropertyInfo.ContainsKey(property.Id))
             {
-                var managerValues = BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(property);
+                var managerValues = BusinessPropertyLookupValuesProvider.Instance.GetBusinessPropertyValues(property) as DataTable;
 
                 if (managerValues != null)
                 {

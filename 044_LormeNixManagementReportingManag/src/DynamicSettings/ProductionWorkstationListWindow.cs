@@ -12,7 +12,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
       {
          InitializeComponent();
 
-         Reporting.Helper.WindowHelper.MakeDialogWindow(this);
+         LormeNix.Reporting.Helper.WindowHelper.MakeDialogWindow(this);
       }
    }
 }

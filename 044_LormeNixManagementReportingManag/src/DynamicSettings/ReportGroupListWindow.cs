@@ -10,7 +10,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
          InitializeComponent();
 
          // Applied after InitializeComponent so the loaded window is the one made a dialog.
-         Reporting.Helper.WindowHelper.MakeDialogWindow(this);
+         LormeNix.Reporting.Helper.WindowHelper.MakeDialogWindow(this);
       }
    }
 }

@@ -429,7 +429,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
             featureSuppressionTypes.Add(BusinessObjectType.TransactionGroup.ToString(), FeatureSuppressionTypes.OrderTransactionGroups);
             featureSuppressionTypes.Add(BusinessObjectType.LineItemGroup.ToString(), FeatureSuppressionTypes.LineItemGroups);
             featureSuppressionTypes.Add(BusinessObjectType.StructureMetaData.ToString(), FeatureSuppressionTypes.LineItemGroups);
-            featureSuppressionTypes.Add(BusinessObjectType.TransactionLineItemGroup.ToString(), FeatureSuppressionTypes.AssemblyReporting);
+            featureSuppressionTypes.Add(BusinessObjectType.TransactionLineItemGroup.ToString(), FeatureSuppressionTypes.LineItemGroups);
 
             // Suppression is checked against the home facility; with none, Guid.Empty is passed.
             Guid homeFacilityId = ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>().GetHomeFacility()?.Id ?? Guid.Empty;

@@ -94,7 +94,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Filters
       List<FilterItem> setTypes = new List<FilterItem>();
       // Only active set types are offered.
       foreach (var ids in
-          new Collection<IdValuePair>(ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>().GetActiveApplicationSelectionListItemNamesByCategory(ApplicationSelectionListCategoryType.SetType)))
+          new Collection<IdValuePair>(ManagerBCMapper.Instance.GetManagerBC<ApplicationSelectionListItemManagerBC, ApplicationSelectionListItem>().GetActiveApplicationSelectionListItemNamesByCategory(ApplicationSelectionListCategoryType.SetType).ToList()))
       {
         FilterItem sinfo = new FilterItem(ids.Value, false);
         setTypes.Add(sinfo);

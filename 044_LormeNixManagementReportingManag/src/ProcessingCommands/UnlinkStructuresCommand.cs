@@ -68,7 +68,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.ProcessingC
         // afterwards.
         var project = projectManager.Get(Guid.Empty, structureData.ProjectsId, false);
         var orderTransaction=orderManager.GetClonedOrderTransaction(structureData.OrderTransactionId,
-                                                                    ref cloneFlag, Guid.Empty, true, true, true);
+                                                                    out cloneFlag, Guid.Empty, true, true, true);
 
         // First throws if the cloned order has no structure with this database id, which ends
         // Execute with an exception.

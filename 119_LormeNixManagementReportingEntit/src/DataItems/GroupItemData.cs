@@ -61,6 +61,10 @@ namespace LormeNix.Management.Reporting.Entities.DataItems
     {
         Ancillary,
         Truss,
-        Wall
+        Wall,
+        // Read by the Management report data provider (part 044), appended.
+        Items,
+        Work,
+        Parts
     }
 }

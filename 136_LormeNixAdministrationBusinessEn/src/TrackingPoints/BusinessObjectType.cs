@@ -232,6 +232,13 @@ namespace LormeNix.Administration.BusinessEntities.TrackingPoints
 		StructureInformation,
 		DeliveryGroupProductionSequence,
 		// The design input groups whose tracking points the management integration (part 153) updates; appended.
-		DesignInputGroup
+		DesignInputGroup,
+		// Read by the Management report data provider (part 044), appended.
+		Unknown,
+		StructureMetaData,
+		TransactionGroup,
+		TransactionLineItemGroup,
+		StructureSubGroup,
+		LineItemGroup
 	}
 }

@@ -87,7 +87,11 @@ namespace LormeNix.ProjectManagement.BusinessEntities.Groups
         DesignInputPackingGroup,
         // The production sequence of a delivery group, a scheduling level whose owner the
         // scheduling screens (part 183) read as a group; appended.
-        DeliveryGroupProductionSequence
+        DeliveryGroupProductionSequence,
+        // Read by the Management report data provider (part 044), appended.
+        StructureMetaData,
+        OrderTransactionGroup,
+        TransactionLineItemGroup
     }
 
     /// <summary>

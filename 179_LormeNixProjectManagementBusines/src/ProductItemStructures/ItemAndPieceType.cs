@@ -87,6 +87,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         // prices from their first piece (single members); appended.
         Clip,
         Jig,
-        Member
+        Member,
+        // Read by the Management report data provider (part 044), appended.
+        ProgramedService
     }
 }

@@ -20,6 +20,8 @@ namespace LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures
         ReiterationToQuote,
         ReleaseToMaster,
         TractQuoteToMaster,
-        Transaction
+        Transaction,
+        // Read by the Management report data provider (part 044), appended.
+        MasterShared
     }
 }

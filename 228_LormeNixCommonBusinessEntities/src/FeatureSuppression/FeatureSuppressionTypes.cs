@@ -75,6 +75,10 @@ namespace LormeNix.Common.BusinessEntities.FeatureSuppression
         Inventory_PullNewerVersion = 1L << 57,
         DefaultImportPattern = 1L << 58,
         CreateDelivery = 1L << 59,
-        Quote = 1L << 60
+        Quote = 1L << 60,
+        // Read by the Management report data provider (part 044), appended.
+        StructureGroups = 1L << 61,
+        OrderTransactionGroups = 1L << 62,
+        LineItemGroups = 1L << 63
 	}
 }

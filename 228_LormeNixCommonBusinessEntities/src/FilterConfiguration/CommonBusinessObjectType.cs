@@ -53,6 +53,18 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         // The object types that the production sort adapter (part 154) tests; appended.
         Unknown = 26,
         Taping = 27,
-        None
+        None,
+        // Read by the Management report data provider (part 044), appended.
+        DeliveryItemBase = 29,
+        Library = 30,
+        StructureGroup = 31,
+        StructureMetadata = 32,
+        TransactionGroup = 33,
+        TransactionLineItemGroup = 34,
+        InvoicingItemBase = 35,
+        ProductionItemBase = 36,
+        Bundle = 37,
+        OrderTransactionItemBase = 38,
+        Entity = 39
     }
 }

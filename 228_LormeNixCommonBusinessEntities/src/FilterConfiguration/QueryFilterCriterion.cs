@@ -28,6 +28,8 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         EQ,
         EqualTo,
         LTE,
-        None
+        None,
+        // Read by the Management report data provider (part 044), appended.
+        InclusiveList
     }
 }

@@ -23,6 +23,10 @@ namespace LormeNix.Common.BusinessEntities.OperationsCostsManagement
       RoofTruss,
       Software,
       Truss,
-      TrussComponent
+      TrussComponent,
+      // Read by the Management report data provider (part 044), appended.
+      GenericTruss,
+      HipJack,
+      Wall
    }
 }

@@ -313,6 +313,8 @@ namespace LormeNix.Common.BusinessEntities.SystemConfiguration
       ShopStatus,
       ClassList,
       SizeList,
-      JobsiteList
+      JobsiteList,
+      // Read by the Management report data provider (part 044), appended.
+      TemplateCategory
    }
 }

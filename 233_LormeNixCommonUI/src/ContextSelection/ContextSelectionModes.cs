@@ -16,7 +16,10 @@ namespace LormeNix.Common.UI.ContextSelection
         CopyStructure,
         CopyTransaction,
         FullModel,
-        SelectAContext
+        SelectAContext,
+        // Read by the Management report data provider (part 044), appended.
+        RestrictedToSecondaryContextPart,
+        PrimarySelection
     }
 
     /// <summary>

@@ -34,7 +34,9 @@ namespace LormeNix.Common.UI.FeatureSuppression
         Project,
         ViewOnly,
         Web,
-        WithWarning
+        WithWarning,
+        // Read by the Management report data provider (part 044), appended.
+        ManagementAndRouter
     }
 
     /// <summary>

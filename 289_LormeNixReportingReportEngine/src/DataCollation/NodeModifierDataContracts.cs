@@ -6,7 +6,9 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
     Or,
     // The structure provider's filters (part 329): an exclusive filter narrows as And, an
     // inclusive one adds as Or; its duplicate filters are their own kind.
-    Duplicate = 2
+    Duplicate = 2,
+    // Read by the Management report data provider (part 044), appended.
+    All = 3
   }
 
   public enum DataSortOrder

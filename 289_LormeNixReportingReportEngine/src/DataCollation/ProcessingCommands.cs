@@ -41,7 +41,10 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
     /// Processing requires creation of a temporary context to allow for e.g. dynamic parameter selection in the design
     /// context, but the same command will then be executed again in the final processing context
     /// </summary>
-    PreviewAndProcess = 2
+    PreviewAndProcess = 2,
+    // Read by the Management report data provider (part 044), appended.
+    StaticPerRun = 3,
+    Serial = 4
   }
 
   /// <summary>
@@ -55,6 +58,8 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
     /// </summary>
     Undefined = 0,
     Previewing,   // Occurs by design during design-time
-    Processing    // Occurs by design during run-time
+    Processing,    // Occurs by design during run-time
+    // Read by the Management report data provider (part 044), appended.
+    Preview
   }
 }

@@ -15,5 +15,11 @@ namespace LormeNix.Reporting.ReportEngine.DataContext {
         Property,
         // The root part the structure provider (part 329) makes for a context it finds itself.
         Root,
+        // Read by the Management report data provider (part 044), appended.
+        Int,
+        ModelObjectId,
+        Name,
+        Object,
+        DatabasePrimaryKey
     }
 }

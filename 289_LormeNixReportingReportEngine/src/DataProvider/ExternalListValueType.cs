@@ -23,6 +23,8 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
         /// <summary>
         /// No list chosen yet.
         /// </summary>
-        NoneSelected
+        NoneSelected,
+        // Read by the Management report data provider (part 044), appended.
+        Long
     }
 }
