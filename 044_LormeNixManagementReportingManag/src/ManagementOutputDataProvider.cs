@@ -11,7 +11,6 @@ using LormeNix.Management.Integration;
 using LormeNix.Administration.BusinessEntities.SystemConfiguration;
 using LormeNix.Administration.BusinessManagers.SystemConfiguration;
 using LormeNix.Common.BusinessEntities;
-using LormeNix.Common.BusinessEntities.Metadata;
 using LormeNix.Common.BusinessManagers.FilterConfiguration;
 using LormeNix.Common.UI.Services;
 using LormeNix.Foundation.PluginsAPI;

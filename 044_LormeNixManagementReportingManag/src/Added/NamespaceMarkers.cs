@@ -29,13 +29,6 @@ namespace LormeNix.Common.BusinessEntities.EntityType
     }
 }
 
-namespace LormeNix.Common.BusinessEntities.Metadata
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace LormeNix.Common.BusinessEntities.Reflection
 {
     internal static class NamespaceMarker
@@ -498,12 +491,6 @@ namespace LormeNix.Reporting.Controls.FilterControls
     }
 }
 
-namespace LormeNix.Reporting.Controls.HelpProvider
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
 
 namespace LormeNix.Reporting.Controls.Interfaces.Filter
 {

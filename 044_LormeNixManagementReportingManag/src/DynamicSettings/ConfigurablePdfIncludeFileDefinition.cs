@@ -10,7 +10,7 @@ using LormeNix.Management.Reporting.Entities;
 using LormeNix.Management.Reporting.Entities.DataItems;
 using LormeNix.Management.Reporting.ManagementOutputDataProvider.Utility;
 using LormeNix.Reporting.BusinessManagers.Output;
-using LormeNix.Reporting.Controls.HelpProvider;
+using static LormeNix.Reporting.Controls.HelpProvider;
 using LormeNix.Reporting.ReportEngine;
 using LormeNix.Reporting.ReportEngine.DataCollation;
 using LormeNix.Reporting.ReportEngine.DataContext;
