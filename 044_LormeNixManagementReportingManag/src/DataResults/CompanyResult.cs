@@ -75,7 +75,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DataResults
             DataProviderManagerBC.Instance.AddCustomerFields(command, _queryParameters, FieldNames, FieldTypes, FieldDescriptions, FieldDisplayNames, _additionalPhoneNumbers, _additionalPostalAddresses, _additionalBillingAddresses, _additionalEmailAddresses, ReportingDataSetsEnum.Clients);
             // The company type filter is registered into _queryParameters, which
             // GetReportingDataSet receives in ProcessCommand.
-            DataProviderManagerBC.Instance.AddQueryParameterFields(command, QueryParameterObjectEnum.CompanyType, null, _queryParameters);
+            DataProviderManagerBC.Instance.AddQueryParameterFields(command, QueryParameterObjectEnum.CompanyType, null, _queryParameters, FieldNames, FieldTypes, FieldDescriptions, FieldDisplayNames);
         }
 
         /// <summary>

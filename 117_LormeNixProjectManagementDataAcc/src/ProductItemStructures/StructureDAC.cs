@@ -1375,6 +1375,40 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
          return structureLaborCostSchemeId;
       }
 
+      /// <summary>The labor rate the structure's work is costed at; null when it has none or no id is given.</summary>
+      internal long? GetLaborRateId(long? structureDbId)
+      {
+         return GetNullableLongByStructureDbId(structureDbId, GetLaborRateIdByStructureId);
+      }
+
+      /// <summary>The structure's cutting (its production cutting record); null when it has none or no id is given.</summary>
+      internal long? GetStructureCuttingId(long? structureDbId)
+      {
+         return GetNullableLongByStructureDbId(structureDbId, GetStructureCuttingIdByStructureId);
+      }
+
+      private long? GetNullableLongByStructureDbId(long? structureDbId, string sql)
+      {
+         if (!structureDbId.HasValue)
+            return null;
+
+         try
+         {
+            Database db = CreateDatabase();
+            using (var dbCommand = DACHelper.CreateCommand(db, sql, true, CommandTimeout.Default))
+            {
+               dbCommand.AddCommandParameter("@Structures_Id", DbType.Int64, structureDbId.Value);
+               var value = ExecuteScalar(db, dbCommand);
+               return value == null || value is DBNull ? (long?)null : Convert.ToInt64(value);
+            }
+         }
+         catch (Exception ex)
+         {
+            ExceptionHelper.Instance.ProcessException(ex);
+            throw;
+         }
+      }
+
       private Guid? GetNullableGuidByStructureDbId(long? structureDbId, string sql, bool secondParameter = false, SchemeType schemeType = SchemeType.LengthWastage)
       {
          if (!structureDbId.HasValue)
@@ -1484,6 +1518,8 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
       private const string GetRoundingWastageSchemeIdByStructureId = "[LormeNix].[Get_RoundingWastageSchemesIdByStructuresId]";
       private const string GetMaterialCostEffectiveDateIdByStructureId = "[LormeNix].[Get_MaterialCostEffectiveDateIdByStructuresId]";
       private const string GetLaborCostSchemeIdByStructureId = "[LormeNix].[Get_LaborCostSchemeIdByStructuresId]";
+      private const string GetLaborRateIdByStructureId = "[LormeNix].[Get_LaborRatesIdByStructuresId]";
+      private const string GetStructureCuttingIdByStructureId = "[LormeNix].[Get_StructuresCuttingIdByStructuresId]";
       private const string GetStructuresLinksByStructureIDSql = "[LormeNix].[Get_StructuresLinksByStructureID]";
       private const string GetStructuresLinkStatusByStructureIDSql = "[LormeNix].[Get_StructuresLinkStatusByStructureID]";
       private const string GetStructureLinkStatusForManyStructuresSQL = "[LormeNix].[Get_StructureLinkStatusForManyStructures]";

@@ -414,7 +414,11 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
             GetStructureItemSummaries,
             GetManyContractPrices,
             GetStructureIdsByModelPath,
-            GetStructuresSyncVersions
+            GetStructuresSyncVersions,
+            // Read by the Management report data provider (part 044), appended.
+            GetJobStructureByStructureId,
+            CalculateLaborRateId,
+            GetStructureCuttingIdByStructureId
         }
 
         public override object ExecuteCustomFunction(Enum customFunction, object[] parameters)
@@ -502,6 +506,21 @@ namespace LormeNix.ProjectManagement.BusinessLogic.ProductItemStructures
                 case CustomFunction.GetStructureDbId:
                     VerifyParameters<Guid>(customFunction, parameters);
                     results = GetStructureDbId((Guid)parameters[0]);
+                    break;
+                case CustomFunction.GetJobStructureByStructureId:
+                    // The structure's database id, the id of its Structure report context; 0 when
+                    // no structure has the id.
+                    VerifyParameters<Guid>(customFunction, parameters);
+                    results = GetStructureDbId((Guid)parameters[0]) ?? 0L;
+                    break;
+                case CustomFunction.CalculateLaborRateId:
+                    VerifyParameters<Guid>(customFunction, parameters);
+                    results = MyDAC.GetLaborRateId(GetStructureDbId((Guid)parameters[0]));
+                    break;
+                case CustomFunction.GetStructureCuttingIdByStructureId:
+                    // 0 when the structure has no cutting.
+                    VerifyParameters<Guid>(customFunction, parameters);
+                    results = MyDAC.GetStructureCuttingId(GetStructureDbId((Guid)parameters[0])) ?? 0L;
                     break;
                 case CustomFunction.GetMaterialCostSchemeId:
                     VerifyParameters<long>(customFunction, parameters);
