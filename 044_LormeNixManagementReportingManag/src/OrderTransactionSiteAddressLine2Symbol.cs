@@ -55,7 +55,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             // An out parameter must be set on every path. Starting at empty keeps value non-null
             // when no token comes back.
             value = string.Empty;
-            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Order);
+            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.OrderTransaction);
             if (entityToken != null)
             {
                 value = entityToken.SiteAddressStreet2;

@@ -55,7 +55,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             // The out parameter must be set before returning. This default stays when the token is
             // null.
             value = string.Empty;
-            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection,LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Order);
+            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection,LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.OrderTransaction);
             if (entityToken != null)
             {
                 // The token property is named LotNumber, not SiteLotNumber.

@@ -56,7 +56,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             value = string.Empty;
             // The lookup asks for the Order object type. All Order symbols make this same call and
             // differ only in the property they read.
-            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Order);
+            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.OrderTransaction);
             if (entityToken != null)
             {
                 value = entityToken.SiteName;

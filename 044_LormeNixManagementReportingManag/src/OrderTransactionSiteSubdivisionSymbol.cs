@@ -54,7 +54,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 
             // The out parameter needs a value on every path. Empty stays when the token is null.
             value = string.Empty;
-            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Order);
+            EntityToken entityToken = TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(DataProviderBC.CustomFunction.GetDataContextSymbol, currentDataSelection, LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.OrderTransaction);
             if (entityToken != null)
             {
                 // The token property is Subdivision, shared with the Project subdivision symbol.

@@ -46,7 +46,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             value = string.Empty;
             // The Property object type makes the token describe the project, so AttachmentPath is
             // the project's attachment folder.
-            EntityToken entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection,  LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Property);
+            EntityToken entityToken = Infrastructure.ManagerBC.TransactionManager.DefaultInstance.ExecuteMethodInNonEntityBC<EntityToken, DataProviderBC>(Management.Reporting.DataAccess.DataProviderBC.CustomFunction.GetStructureDetails_ByPath, currentDataSelection,  LormeNix.Common.BusinessEntities.FilterConfiguration.CommonBusinessObjectType.Project);
             if (entityToken != null)
             {
                 // The path is returned as stored; nothing here creates or checks the folder.
