@@ -503,7 +503,7 @@ namespace Daldaren.UI
 		internal bool IsPeripheralViewFrame => ! (this is ApplicationFrame);
 		internal bool IsActiveViewFrame => this == ApplicationFrame.Instance.ActiveViewFrame;
 
-        JobComparisonData lastJobData = null;
+        JobComparisonData lastJobData = JobComparisonData.Empty;
 		Daldaren.Shared.ViewDetails lastViewedObjectInfo;
 		#endregion
 
@@ -912,7 +912,7 @@ namespace Daldaren.UI
 			{
 				Daldaren.Shared.UserInput input = new Daldaren.Shared.UserInput();
 				input.Details = Daldaren.Shared.UserInput.InputDetails.LeftButtonDown;
-				input.EventDetails |= Daldaren.Shared.UserInput.InputEvent.MouseClick | Daldaren.Shared.UserInput.InputEvent.LeftButton;
+				input.EventDetails |= Daldaren.Shared.UserInput.InputEvent.MouseClick | Daldaren.Shared.UserInput.InputEvent.LButton;
 				input.ViewType = ActiveView.ViewType;
 				Program.AppPortal.ProcessMouseButton(ref input, ActiveViewRouter);
 			}
@@ -1191,7 +1191,7 @@ namespace Daldaren.UI
 				// only.
 				if (e.Button == MouseButtons.Middle && this.mouseInitPos == e.Location)
 				{
-					info.EventDetails = Daldaren.Shared.UserInput.InputEvent.EscapeKey;
+					info.EventDetails = Daldaren.Shared.UserInput.InputEvent.Escape;
 					this.RuntimeTimerReset();
 					NotifyAllOfInputEvent(info);
 				}
@@ -1236,7 +1236,7 @@ namespace Daldaren.UI
 				info.ViewType = ActiveView.ViewType;
 				if (e.KeyCode == Keys.Escape)
 				{
-					info.EventDetails = Daldaren.Shared.UserInput.InputEvent.EscapeKey;
+					info.EventDetails = Daldaren.Shared.UserInput.InputEvent.Escape;
 					// Escape starts timing again, so the next runtime report measures from the
 					// abort.
 					this.RuntimeTimerReset();
@@ -1257,7 +1257,7 @@ namespace Daldaren.UI
 					}
 					else
 					{
-						info.EventDetails = Daldaren.Shared.UserInput.InputEvent.BackspaceKey;
+						info.EventDetails = Daldaren.Shared.UserInput.InputEvent.Backspace;
 					}
 				}
 				else
@@ -1656,13 +1656,13 @@ namespace Daldaren.UI
 
 			switch (viewChange.Action)
 			{
-				case Daldaren.Shared.ViewUpdate.ActionType.Create:
+				case Daldaren.Shared.ViewUpdate.ActionType.InsertNewView:
 					r = CreateChildView(viewChange, true);
 					break;
 				case Daldaren.Shared.ViewUpdate.ActionType.Close:
 					RemoveChildView(viewChange.ViewRouter);
 					break;
-				case Daldaren.Shared.ViewUpdate.ActionType.Show:
+				case Daldaren.Shared.ViewUpdate.ActionType.Open:
 					r = ShowChildView(viewChange);
 					break;
 			}
@@ -1776,7 +1776,7 @@ namespace Daldaren.UI
 				Daldaren.ServiceInterfaces.IEditableLibrarySettings programSettings = ActionTrigger.ParentDisplayProperties as Daldaren.ServiceInterfaces.IEditableLibrarySettings; 
 				if(programSettings != null)
 				{
-					Daldaren.Interfaces.NewJobOptions settingsContainer = new Daldaren.Interfaces.NewJobOptions(programSettings.JobNameForLibraryEdit, UniqueAppID, LormeNix.Settings.JobApplicationStyle.Plan);
+					Daldaren.Interfaces.NewJobOptions settingsContainer = new Daldaren.Interfaces.NewJobOptions(programSettings.JobNameForLibraryEdit, UniqueAppID, LormeNix.Settings.JobApplicationStyle.Modeling);
 					// The library-edit job is opened without a file lock and with saving disabled.
 					settingsContainer.LockFile = false;
 					settingsContainer.SavingIsAllowed = false;
@@ -2055,7 +2055,7 @@ namespace Daldaren.UI
 				case Daldaren.Shared.ViewType.Projection3DWithHidden:
 					icon = Daldaren.Shared.ImageArchiveCustom.GetCommonIcon("3D.plottableHiddenLine.ico");
 					break;
-				case Daldaren.Shared.ViewType.MaterialList:
+				case Daldaren.Shared.ViewType.LayoutSheetView:
 					icon = Daldaren.Shared.ImageArchiveCustom.GetCommonIcon("sheets.createNewSheet.ico");
 					break;
 				case Daldaren.Shared.ViewType.Plan:
@@ -2145,7 +2145,7 @@ namespace Daldaren.UI
 			{
 				var newRouter = view.ViewRouter.JobPortal().NewViewRouter(view.ViewRouter.ViewedEntity);
 				newRouter.RequestedViewAttributes = Daldaren.Shared.ViewOptions.ForceNewWindow;
-				Daldaren.Shared.ViewUpdate nvu = new Daldaren.Shared.ViewUpdate(newRouter, Daldaren.Shared.ViewUpdate.ActionType.Create, view.ViewType);
+				Daldaren.Shared.ViewUpdate nvu = new Daldaren.Shared.ViewUpdate(newRouter, Daldaren.Shared.ViewUpdate.ActionType.InsertNewView, view.ViewType);
 				int count = 0;
 				foreach(Daldaren.ServiceInterfaces.IViewRouterEx subview in view.ViewRouter.JobPortalEx().SubscribedViews)
 				{
@@ -2208,7 +2208,7 @@ namespace Daldaren.UI
 					continue;
 				if (view.ViewType == viewFrameType && CanViewFrame(view))
 				{
-					viewUpdate = new Daldaren.Shared.ViewUpdate(view.ViewRouter.JobPortal().NewViewRouter(view.ViewRouter.ViewedEntity), Daldaren.Shared.ViewUpdate.ActionType.Create, view.ViewType)
+					viewUpdate = new Daldaren.Shared.ViewUpdate(view.ViewRouter.JobPortal().NewViewRouter(view.ViewRouter.ViewedEntity), Daldaren.Shared.ViewUpdate.ActionType.InsertNewView, view.ViewType)
 					{
 						Object = view.GetAdditionalViewUpdateData(),
 						OtherView = viewUpdate
@@ -2442,7 +2442,7 @@ namespace Daldaren.UI
 			if (!Daldaren.Security.SecurityChecker.IsMiveLor)
 			{
 				if (Daldaren.Security.SecurityChecker.IsOptionSelected(Daldaren.Security.LicenseCategory.LormeNixConnect) &&
-						!Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TrussViewer))
+						!Daldaren.Utilities.ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TrussView))
 				{
 					trussSyncCtrl = new TrussSyncControl(this);
 					VisibilityManager.Register(trussSyncCtrl);
@@ -2723,10 +2723,10 @@ namespace Daldaren.UI
 		{
 			// OrderBy is stable, so material list views move to the end and the other views keep
 			// their order. Sheets therefore update after the views they depend on.
-			if (!views.Any(e => e.ViewType == Daldaren.Shared.ViewType.MaterialList))
+			if (!views.Any(e => e.ViewType == Daldaren.Shared.ViewType.LayoutSheetView))
 				return;
 
-			var schematicViewList = views.OrderBy(v => v.ViewType == Daldaren.Shared.ViewType.MaterialList).ToList();
+			var schematicViewList = views.OrderBy(v => v.ViewType == Daldaren.Shared.ViewType.LayoutSheetView).ToList();
 			
 			views.Clear();
 			views.AddRange(schematicViewList);
@@ -2918,18 +2918,18 @@ namespace Daldaren.UI
 			}
 			else if (e.Button == MouseButtons.Right)
 			{
-				info.Details = Daldaren.Shared.UserInput.InputDetails.RightButtonDown;
+				info.Details = Daldaren.Shared.UserInput.InputDetails.RightButton;
 			}
 			else if (e.Button == MouseButtons.Middle)
 			{
-				info.Details = Daldaren.Shared.UserInput.InputDetails.MiddleButtonDown;
+				info.Details = Daldaren.Shared.UserInput.InputDetails.MiddleButton;
 			}
 
 			if (shiftDown)
 				info.Details |= Daldaren.Shared.UserInput.InputDetails.ShiftIsDown;
 
 			if (controlDown)
-				info.Details |= Daldaren.Shared.UserInput.InputDetails.ControlKeyDown;
+				info.Details |= Daldaren.Shared.UserInput.InputDetails.ControlIsDown;
 
 			if (altDown)
 				info.Details |= Daldaren.Shared.UserInput.InputDetails.AltIsDown;
@@ -2939,9 +2939,9 @@ namespace Daldaren.UI
 				info.Details |= Daldaren.Shared.UserInput.InputDetails.ForceAllSelection;
 
 			if (e.Delta > 0)
-				info.Details |= Daldaren.Shared.UserInput.InputDetails.MouseWheelUp;
+				info.Details |= Daldaren.Shared.UserInput.InputDetails.WheelForward;
 			else if (e.Delta < 0)
-				info.Details |= Daldaren.Shared.UserInput.InputDetails.MouseWheelDown;
+				info.Details |= Daldaren.Shared.UserInput.InputDetails.WheelBack;
 
 			return info;
 		}
@@ -3246,7 +3246,7 @@ namespace Daldaren.UI
 		{
 			Daldaren.Shared.UserInput info = new Daldaren.Shared.UserInput();
 			info.ViewType = ActiveView.ViewType;
-			info.EventDetails = Daldaren.Shared.UserInput.InputEvent.EscapeKey;
+			info.EventDetails = Daldaren.Shared.UserInput.InputEvent.Escape;
 			this.NotifyAllOfInputEvent(info);
 		}
 
@@ -3495,7 +3495,7 @@ namespace Daldaren.UI
 				case Daldaren.Shared.ViewType.ProjectionView:
 					view = new ProjectionView(this, viewRouter, View3DCommandHandler.GetDefault3DRendererType());
 					break;
-				case Daldaren.Shared.ViewType.MaterialList:
+				case Daldaren.Shared.ViewType.LayoutSheetView:
 					view = new LayoutSheetView(this, viewRouter, 0);
 					break;
 				case Daldaren.Shared.ViewType.File:
@@ -3539,7 +3539,7 @@ namespace Daldaren.UI
 			// the 3d view to be associated with the project
 				Daldaren.Interfaces.IViewRouter view3D = viewRouter.JobPortal().NewViewRouter();
 				view3D.RequestedViewAttributes = Daldaren.Shared.ViewOptions.ForceActive;
-				Daldaren.Shared.ViewUpdate viewChange = new Daldaren.Shared.ViewUpdate(view3D, Daldaren.Shared.ViewUpdate.ActionType.Create, Daldaren.Shared.ViewType.ProjectionView, -1);
+				Daldaren.Shared.ViewUpdate viewChange = new Daldaren.Shared.ViewUpdate(view3D, Daldaren.Shared.ViewUpdate.ActionType.InsertNewView, Daldaren.Shared.ViewType.ProjectionView, -1);
 				var appFrame = ApplicationFrame.Instance.GetViewFrameForChildView(Daldaren.Shared.ViewType.ProjectionView);
 
 				// Views created in a peripheral frame are activated. In the main frame the plan
@@ -3549,7 +3549,7 @@ namespace Daldaren.UI
 
 				if (Daldaren.Security.SecurityChecker.IsMiveLor)
 				{
-					var blueprintFrame = ApplicationFrame.Instance.GetViewFrameForChildView(Daldaren.Shared.ViewType.MaterialList);
+					var blueprintFrame = ApplicationFrame.Instance.GetViewFrameForChildView(Daldaren.Shared.ViewType.LayoutSheetView);
 					activateViewOnSuccess = blueprintFrame.IsPeripheralViewFrame;
 					foreach (Daldaren.Shared.ViewUpdate layoutSheetSubview in viewRouter.JobPortalEx().GetLayoutSheetViews())
 					{
@@ -3663,7 +3663,7 @@ namespace Daldaren.UI
 				}
 				else if (view is LayoutSheetView)
 				{
-					VisibilityManager.FindDockContainerItem(Daldaren.Shared.ViewType.MaterialList, null, out earliestVisibleBarParent, out dockableFormTabItemParent, out dockItem);
+					VisibilityManager.FindDockContainerItem(Daldaren.Shared.ViewType.LayoutSheetView, null, out earliestVisibleBarParent, out dockableFormTabItemParent, out dockItem);
                     Utilities.WindowSaver.RegisterWindow(view, (view as Daldaren.Utilities.WindowSaver.IRegisterWindow).RegisterWindowID, false, true);
                 }
 			}
@@ -3876,7 +3876,7 @@ namespace Daldaren.UI
 						view = new Elevview(this, vRouter);
 					}
 					break;
-				case Daldaren.Shared.ViewType.MaterialList:
+				case Daldaren.Shared.ViewType.LayoutSheetView:
 					if (viewChange.ViewRouter.RequestedViewAttributes.HasFlag(Daldaren.Shared.ViewOptions.ForceNewWindow)
 						|| viewChange.ViewRouter.RequestedViewAttributes.HasFlag(Daldaren.Shared.ViewOptions.ForceActive))
 					{
@@ -3887,7 +3887,7 @@ namespace Daldaren.UI
 						view = new LayoutSheetView(this, vRouter, viewChange.TabOrder);
 					}
 					break;
-				case Daldaren.Shared.ViewType.Subassembly:
+				case Daldaren.Shared.ViewType.ModelEditor:
 					if (viewChange.ViewRouter.RequestedViewAttributes.HasFlag(Daldaren.Shared.ViewOptions.ForceActive))
 					{
 						view = FindViewToReuse(viewChange, typeof(SubassemblyEditorView), false);
@@ -3939,7 +3939,7 @@ namespace Daldaren.UI
                         }
                     }
 					break;
-				case Daldaren.Shared.ViewType.SectionCut3D:
+				case Daldaren.Shared.ViewType.Section:
 					Type section3DRendererType = viewChange.Object as Type;
 					// For section cuts the first known renderer always replaces the type that was
 					// passed in.
@@ -3972,7 +3972,7 @@ namespace Daldaren.UI
 			if (view != null)
 			{
 				// A ForceNewWindow create must not start maximized, because it is about to float.
-				if (viewChange.Action == Daldaren.Shared.ViewUpdate.ActionType.Create
+				if (viewChange.Action == Daldaren.Shared.ViewUpdate.ActionType.InsertNewView
 							&& viewChange.ViewRouter.RequestedViewAttributes.HasFlag(Daldaren.Shared.ViewOptions.ForceNewWindow)
 							&& view.WindowState == FormWindowState.Maximized)
 				{

@@ -360,6 +360,10 @@ namespace LormeNix.Settings
         // estimation and the feedback loop); new bits.
         Reinforcing = 8192,
         MaterialEstimation = 16384,
-        FeedbackLoop = 32768
+        FeedbackLoop = 32768,
+        // Part 020's job made to edit a library setting of connectors: with the trusses
+        // integrated, and with the connector plates modified (new bits).
+        Connector = 65536,
+        ConnectorPlateMod = 131072
     }
 }

@@ -8,7 +8,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// Shows a warning's texts with OK and Cancel, and, when the message asks for it, the box that
     /// hides it from now on (Checked). Closing the form otherwise answers Cancel.
     /// </summary>
-    public class CustomWarningForm : Form
+    public partial class CustomWarningForm : Form
     {
         private readonly CheckBox _hide;
 

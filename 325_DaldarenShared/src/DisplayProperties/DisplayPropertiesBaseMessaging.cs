@@ -24,13 +24,15 @@ namespace Daldaren.Shared.DisplayProperties
             Message = Warning + 1,
             // Part 204's weight between medium and high (a question about a collision).
             MediumHigh = Message + 1,
+            // Part 020's weight of a message that asks the user (closing a job, a failed view).
+            Question = MediumHigh + 1,
         }
     }
 
     /// <summary>
     /// Messages that display properties show the user.
     /// </summary>
-    public static class DisplayPropertiesBaseMessaging
+    public static partial class DisplayPropertiesBaseMessaging
     {
         /// <summary>
         /// Shows the message with the buttons asked for and returns the one chosen (OK when the

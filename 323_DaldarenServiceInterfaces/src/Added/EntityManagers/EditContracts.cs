@@ -169,7 +169,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// A manager that changes the view on its entities' property changes.
     /// </summary>
-    public interface IManagePropertyActionViewChange
+    public partial interface IManagePropertyActionViewChange
     {
     }
 

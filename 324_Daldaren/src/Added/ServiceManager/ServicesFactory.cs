@@ -7,7 +7,7 @@ namespace Daldaren
     /// ServiceManager.dll; parts 013, 020, 047 and 185 call it): the services of this process, the
     /// service manager's Services once the program has made them (null before).
     /// </summary>
-    public class ServicesFactory
+    public partial class ServicesFactory
     {
         internal static IServices Current { get; set; }
 

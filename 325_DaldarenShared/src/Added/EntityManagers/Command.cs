@@ -291,7 +291,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// A grid style that shows its properties in a designed form (a dialog made for them).
     /// </summary>
     [Serializable]
-    public class PropertyGridDesignedFormStyle : LormeNix.DisplayProperties.PropertyGridSingleObjectStyle
+    public partial class PropertyGridDesignedFormStyle : LormeNix.DisplayProperties.PropertyGridSingleObjectStyle
     {
         public PropertyGridDesignedFormStyle(string captionText, LormeNix.DisplayProperties.DisplayPropertiesBase properties, Type formType)
             : base(captionText, properties)

@@ -15,7 +15,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// A step's tool window updates.
     /// </summary>
-    public class ToolWindowUpdateCollection : List<ToolWindowUpdate>
+    public partial class ToolWindowUpdateCollection : List<ToolWindowUpdate>
     {
         /// <summary>
         /// The one update the step hands on, in place of any before it.

@@ -32,7 +32,11 @@ namespace Daldaren.Shared
         STALLED,
         Unknown,
         // Part 020: the command was aborted because it failed (a TalmeRa save or upload).
-        Error
+        Error,
+        // Part 020's main frame: the command is ready for input (its prompts are shown), or not
+        // yet (a step whose values are not set; the status bar is cleared unless it prompts).
+        Ready,
+        NotReady
         }
 
         /// <summary>

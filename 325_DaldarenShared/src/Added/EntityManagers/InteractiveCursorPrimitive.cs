@@ -176,7 +176,18 @@ namespace Daldaren.Shared.DrawingPrimitives
             STRETCH_FULL_CURSOR,
             // Part 134: the command's own primitives alone, and a box round the cursor's axes.
             CustomPrimitives,
-            AxisBox
+            AxisBox,
+            // Part 020's main frame: the cursors that carry a start point (the status bar shows the
+            // position relative to it): a special point with the window panning, the command's
+            // interactive points, a range of the mouse, a point, a point with a slope, a point held
+            // orthogonal, and a point with an angle.
+            SpecialPointWithWindowPan,
+            UseInteractivePoints,
+            AllowRngMouse,
+            HasPoint,
+            HasPointSlope,
+            HasPointOrthoMode,
+            HasPointAndAngle
         }
 
         /// <summary>

@@ -47,7 +47,11 @@ namespace Daldaren.Shared
             SelectAtElevation = 0x200000,
             Absolute = 0x400000,
             // Part 020's elevation view: a row picked in its grid selects the row's entities.
-            Select = 0x800000
+            Select = 0x800000,
+            // Part 020's main frame: the input carries a point (a mouse press, release or move),
+            // and the selection key (F2) is held, which asks to select everything under the point.
+            HasPoint = 0x1000000,
+            ForceAllSelection = 0x2000000
         }
 
         /// <summary>
@@ -101,7 +105,16 @@ namespace Daldaren.Shared
             // Part 020's elevation view: the grid's selection changed (only the selection is
             // updated), and a cell of the grid was edited (CommandModelUpdateInfo holds the edit).
             UpdateObjectSelectionOnly = Finish + 8,
-            DataGridUpdated = Finish + 9
+            DataGridUpdated = Finish + 9,
+            // Part 020's main frame: the mouse wheel turned, a click (sent with LButton from the
+            // property grid), backspace with the control, alt or shift key held, and a file dropped
+            // on the view (EventArgs holds a UserInputFileDragDropEventArgs).
+            MouseWheelMove = Finish + 10,
+            MouseClick = Finish + 11,
+            ControlKey = Finish + 12,
+            AltKey = Finish + 13,
+            ShiftKey = Finish + 14,
+            FileDragDrop = Finish + 15
         }
 
         /// <summary>

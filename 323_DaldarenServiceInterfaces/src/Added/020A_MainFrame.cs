@@ -1,0 +1,75 @@
+using LormeNix.DisplayProperties;
+using Daldaren.Shared;
+
+// What part 020's main frame asks of the service contracts: a library setting edited in a job of
+// its own, a manager's view change for that edit, a job's readiness for autosave, and the
+// services' idle work, autosave time and plain close (written from its callers; no part declares
+// them).
+namespace Daldaren.ServiceInterfaces
+{
+    /// <summary>
+    /// A library setting that is edited in a job made for it (the main frame opens one when a
+    /// grid action asks to edit the setting).
+    /// </summary>
+    public interface IEditableLibrarySettings
+    {
+        /// <summary>
+        /// The name of the job made to edit the setting.
+        /// </summary>
+        string JobNameForLibraryEdit { get; }
+    }
+
+    public partial interface IManagePropertyActionViewChange
+    {
+        /// <summary>
+        /// The view to open in the job made to edit the selected objects of a library setting for
+        /// the grid's action, or null when the manager edits none of them; isLocked tells whether
+        /// the manager locked the item for editing (an undo step is then saved).
+        /// </summary>
+        ViewUpdate GetViewChangeForEdit(IViewRouterEx viewRouter, ObjectAction action, object[] selectedObjects, object parentDisplayProperties, ref bool isLocked);
+    }
+
+    public partial interface IJobPortalEx
+    {
+        /// <summary>
+        /// Whether the job changed since its last autosave copy (the main frame sets it when its
+        /// views were updated while the program is idle; the services' autosave clears it).
+        /// </summary>
+        bool AutoSaveReady { get; set; }
+    }
+}
+
+namespace Daldaren.Interfaces
+{
+    using Daldaren.ServiceInterfaces;
+
+    /// <summary>
+    /// Services that keep the library settings' editing job (the main frame hands them its portal
+    /// and asks them to save an undo step after a manager locked an item).
+    /// </summary>
+    public interface IServices_LibraryManager
+    {
+        void LibraryManagerSetJobPortal(IJobPortalEx jobPortal);
+
+        void LibraryManagerSaveUndoStep();
+    }
+
+    public partial interface IServices
+    {
+        /// <summary>
+        /// The services' work while the program is idle (the autosave of changed jobs when due).
+        /// </summary>
+        void OnIdleProcessing();
+
+        /// <summary>
+        /// The seconds until the next autosave (negative: overdue), or int.MaxValue when none is
+        /// pending; isAutosaveImportant tells that an overdue autosave is held up.
+        /// </summary>
+        int GetAutoSaveTime(out bool isAutosaveImportant);
+
+        /// <summary>
+        /// Closes the job file the program of appID has open, with the usual options.
+        /// </summary>
+        void CloseJob(string appID, string fileName);
+    }
+}
