@@ -51,7 +51,10 @@ namespace Daldaren.Shared
             // Part 020's main frame: the input carries a point (a mouse press, release or move),
             // and the selection key (F2) is held, which asks to select everything under the point.
             HasPoint = 0x1000000,
-            ForceAllSelection = 0x2000000
+            ForceAllSelection = 0x2000000,
+            // Part 020's explorer: the input carries several selected entities (every selected row
+            // of the solids list).
+            SelectedMultipleEntities = 0x4000000
         }
 
         /// <summary>
@@ -114,7 +117,17 @@ namespace Daldaren.Shared
             ControlKey = Finish + 12,
             AltKey = Finish + 13,
             ShiftKey = Finish + 14,
-            FileDragDrop = Finish + 15
+            FileDragDrop = Finish + 15,
+            // Part 020's lists and trees: an input from a window that draws no model (a grid of the
+            // search-and-view), and a pick that first clears the selection (the tree's plain click).
+            NonRenderWindowInput = Finish + 16,
+            DESELECT_ALL = Finish + 17,
+            // Part 020's tool windows and lists: a button pressed, released, a click and a double
+            // click, as bits of their own (a tool window reports down, up and click together).
+            DownEvent = 0x100,
+            UpEvent = 0x200,
+            ClickEvent = 0x400,
+            DoubleClick = 0x800
         }
 
         /// <summary>
