@@ -2202,7 +2202,7 @@ namespace Daldaren.UI
 			var viewsToClose = new System.Collections.Generic.List<BaseView>();
 			// The walk goes in reverse so the chained updates, each holding the previous one as
 			// OtherView, end up in the original ChildViews order.
-			foreach (BaseView view in ChildViews.ToArray().Reverse())
+			foreach (BaseView view in Enumerable.Reverse(ChildViews.ToArray()))
 			{
 				if (view is Planview) //Planview can only exist on main frame, so exclude this type here regardless of the new view type.
 					continue;

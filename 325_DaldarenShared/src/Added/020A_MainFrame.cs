@@ -50,7 +50,7 @@ namespace Daldaren.Shared.UI
     /// </summary>
     public enum UCSSymbolLineID
     {
-        NormalLine = SystemDrawID.DrawingPanel + 1
+        NormalLine = (int)SystemDrawID.DrawingPanel + 1
     }
 }
 
@@ -250,8 +250,6 @@ namespace Daldaren.Interfaces
 
 namespace Daldaren.Shared.DisplayProperties
 {
-    using System.ComponentModel;
-
     public partial class CustomWarningForm
     {
         /// <summary>
