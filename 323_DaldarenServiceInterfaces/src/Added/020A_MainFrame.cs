@@ -36,6 +36,41 @@ namespace Daldaren.ServiceInterfaces
         /// views were updated while the program is idle; the services' autosave clears it).
         /// </summary>
         bool AutoSaveReady { get; set; }
+
+        /// <summary>
+        /// Whether the job is open to be looked at before it is saved under a name of the site's
+        /// (closing it with changes asks for a site-specific Save As).
+        /// </summary>
+        bool PreviewMode { get; }
+
+        /// <summary>
+        /// Whether the job (a truss library's job) changed since its trusses were last written
+        /// back to the library.
+        /// </summary>
+        bool HasUnexportedChanges { get; }
+
+        /// <summary>
+        /// The view changes that open the job's layout sheets (one for each sheet).
+        /// </summary>
+        System.Collections.Generic.IEnumerable<ViewUpdate> GetLayoutSheetViews();
+    }
+
+    public partial interface IJobPortal
+    {
+        /// <summary>
+        /// A router for a new view of the entity a view shows (the job's own view for the job).
+        /// </summary>
+        Daldaren.Interfaces.IViewRouter NewViewRouter(object viewedEntity);
+
+        /// <summary>
+        /// What makes the job's view routers (the main frame's job views take it).
+        /// </summary>
+        IViewRouterFactory ViewRouterFactory { get; }
+
+        /// <summary>
+        /// Whether the job may be written to its file (false for a job opened only to be looked at).
+        /// </summary>
+        bool SavingIsAllowed { get; }
     }
 }
 
