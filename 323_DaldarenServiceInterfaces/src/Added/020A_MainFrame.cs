@@ -55,6 +55,15 @@ namespace Daldaren.ServiceInterfaces
         System.Collections.Generic.IEnumerable<ViewUpdate> GetLayoutSheetViews();
     }
 
+    public partial interface IJob
+    {
+        /// <summary>
+        /// Whether the job's contents may be written to its file now (the job tells the user why
+        /// not when they may not).
+        /// </summary>
+        bool IsContentsOkToSave();
+    }
+
     public partial interface IJobPortal
     {
         /// <summary>
