@@ -215,37 +215,6 @@ namespace Daldaren.Interfaces
         /// </summary>
         IViewRouter CurrentView { get; }
     }
-
-    public partial interface IAppPortal
-    {
-        /// <summary>
-        /// The active view changed (its type, entity or job): the portal tells the job's managers.
-        /// </summary>
-        void OnCurrentViewChange(ViewChangedEventArgs args, IViewRouter viewRouter);
-
-        /// <summary>
-        /// Whether a command runs in any view.
-        /// </summary>
-        bool HasCurrentCommand { get; }
-
-        /// <summary>
-        /// A view is being made for the router; ProcessNewViewEnd follows once it is made or not.
-        /// </summary>
-        void ProcessNewViewStart(IViewRouter viewRouter);
-
-        void ProcessNewViewEnd(IViewRouter viewRouter);
-
-        /// <summary>
-        /// The command of the int id (its handler's command id, as the ribbon and the views name it)
-        /// that the router's view offers; false when there is none.
-        /// </summary>
-        bool TryGetCommandFromMangledID(int commandID, IViewRouter viewRouter, out Command command);
-
-        /// <summary>
-        /// Hands an input directed at no particular view to the running command.
-        /// </summary>
-        void ProcessInputEvent(ref UserInput input);
-    }
 }
 
 namespace Daldaren.Shared.DisplayProperties
