@@ -47,7 +47,7 @@ namespace Daldaren.ServiceInterfaces
         /// Whether the job (a truss library's job) changed since its trusses were last written
         /// back to the library.
         /// </summary>
-        bool HasUnexportedChanges { get; }
+        bool HasUnexportedChanges { get; set; }
 
         /// <summary>
         /// The view changes that open the job's layout sheets (one for each sheet).
@@ -79,7 +79,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// Whether the job may be written to its file (false for a job opened only to be looked at).
         /// </summary>
-        bool SavingIsAllowed { get; }
+        bool SavingIsAllowed { get; set; }
     }
 }
 
