@@ -25,6 +25,9 @@ namespace Daldaren.Shared
             ControlIsDown = 0x20,
             AltIsDown = 0x40,
             DoubleClick = 0x80,
+            // Part 020's thumbnail view: a pick that toggles its entity's highlight (as a
+            // shift-click does).
+            ToggleHighlighting = 0x40000000,
             MessageAfter = 0x100,
             // Part 024: the right button, and a button released.
             RightButton = 0x200,
@@ -47,7 +50,14 @@ namespace Daldaren.Shared
             SelectAtElevation = 0x200000,
             Absolute = 0x400000,
             // Part 020's elevation view: a row picked in its grid selects the row's entities.
-            Select = 0x800000
+            Select = 0x800000,
+            // Part 020's main frame: the input carries a point (a mouse press, release or move),
+            // and the selection key (F2) is held, which asks to select everything under the point.
+            HasPoint = 0x1000000,
+            ForceAllSelection = 0x2000000,
+            // Part 020's explorer: the input carries several selected entities (every selected row
+            // of the solids list).
+            SelectedMultipleEntities = 0x4000000
         }
 
         /// <summary>
@@ -86,6 +96,12 @@ namespace Daldaren.Shared
             RightMouseButton,
             // Part 024: the interactive selection is finished.
             Finish,
+            // Part 020's bill of materials and thumbnail views: items picked in a list (their ids
+            // are the input's SelectedEntityIDs), and a button pressed with the shift key held, as
+            // flags above the other events so that they can be combined (ShiftPressed | ButtonDown).
+            ItemSelected = 1 << 8,
+            ShiftPressed = 1 << 9,
+            ButtonDown = 1 << 10,
             // Part 332's macro replay: the delete key, a visual shortcut hit, the left button.
             Delete = Finish + 1,
             VisualShortcut = Finish + 2,
@@ -101,7 +117,25 @@ namespace Daldaren.Shared
             // Part 020's elevation view: the grid's selection changed (only the selection is
             // updated), and a cell of the grid was edited (CommandModelUpdateInfo holds the edit).
             UpdateObjectSelectionOnly = Finish + 8,
-            DataGridUpdated = Finish + 9
+            DataGridUpdated = Finish + 9,
+            // Part 020's main frame: the mouse wheel turned, a click (sent with LButton from the
+            // property grid), backspace with the control, alt or shift key held, and a file dropped
+            // on the view (EventArgs holds a UserInputFileDragDropEventArgs).
+            MouseWheelMove = Finish + 10,
+            MouseClick = Finish + 11,
+            ControlKey = Finish + 12,
+            AltKey = Finish + 13,
+            ShiftKey = Finish + 14,
+            FileDragDrop = Finish + 15,
+            // Part 020's lists and trees: an input from a window that draws no model (a grid of the
+            // search-and-view), and a pick that first clears the selection (the tree's plain click).
+            NonRenderWindowInput = Finish + 16,
+            DESELECT_ALL = Finish + 17,
+            // Part 020's tool windows and lists: a button released, a click and a double click, as
+            // flags beside ButtonDown (a tool window reports down, up and click together).
+            UpEvent = 1 << 11,
+            ClickEvent = 1 << 12,
+            DoubleClick = 1 << 13
         }
 
         /// <summary>
