@@ -40,6 +40,8 @@ using Daldaren.Security;
 
 namespace Daldaren.UI
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
+    using Settings = LormeNix.DisplayProperties.ProgramSettings; // the namespace Daldaren.Settings would hide the alias above here
     /// <summary>
     /// Base class of the document views hosted by the main frame.
     /// </summary>
@@ -309,7 +311,7 @@ namespace Daldaren.UI
 
             // The cancel key counts as handled only when a modeless dialog was open to abort, or
             // nothing refused the abort.
-            if (info.EventDetails == UserInput.InputEvent.CancelKey && this.AbortModelessDialog())
+            if (info.EventDetails == UserInput.InputEvent.Escape && this.AbortModelessDialog())
             {
                 handled = true;
             }

@@ -444,7 +444,7 @@ namespace Daldaren.UI
                         {
                             popUp = info.PopUps[0];
                             popUp.Location = new PointF(hoverNode.Bounds.Left, hoverNode.Bounds.Top);
-                            popUp.Alignment = EntityInfo.PopUpAlignment.RIGHT;
+                            popUp.Alignment = EntityInfo.PopUpAlignment.Right;
                         }
                     }
 
@@ -1598,7 +1598,7 @@ namespace Daldaren.UI
                          {
                              UserInput input = new UserInput();
                              input.ViewType = MainFrm.ActiveView.ViewType;
-                             input.EventDetails = UserInput.InputEvent.CLEAR_SELECTION;
+                             input.EventDetails = UserInput.InputEvent.DESELECT_ALL;
                              MainFrm.ActiveView.InputEvent(input); // Deselect all in the drawing editor
                          }
                      }
@@ -1616,7 +1616,7 @@ namespace Daldaren.UI
                ForceJobTreeViewType(true);
 
                mouseInfo = MainFrm.CompleteMouseDetails(e, bShift, bControl, bAlt);
-               mouseInfo.Details |= UserInput.InputDetails.CTRL_SELECT_PRIMED;
+               mouseInfo.Details |= UserInput.InputDetails.Select;
                mouseInfo.SelectedEntityIDs = new List<Guid>();
                mouseInfo.ViewType = ViewType;
 
@@ -1654,7 +1654,7 @@ namespace Daldaren.UI
                      {
                         // A right-click does not select; only the node's ID is passed on for the
                         // context menu.
-                        mouseInfo.Details &= (~UserInput.InputDetails.SELECT_PRIMED);
+                        mouseInfo.Details &= (~UserInput.InputDetails.Select);
                      }
                      else if (!bControl)
                      {
@@ -1663,7 +1663,7 @@ namespace Daldaren.UI
                            if (e.Clicks > 1)
                            {
                               doubleClick = true;
-                              mouseInfo.Details |= UserInput.InputDetails.ALLOW_DOUBLE_CLICK;
+                              mouseInfo.Details |= UserInput.InputDetails.DoubleClick;
                               // A double-click sends the whole tree selection, but asks for only
                               // the first entity to be used.
                               mouseInfo.SelectedEntityIDs = selectionList; // Use the selection list in the JobTreeView for Double-click
@@ -1722,9 +1722,9 @@ namespace Daldaren.UI
       internal void SelectEntities(IEnumerable<Guid> entityIDs, bool dbClick)
       {
          mouseInfo = MainFrm.CompleteMouseDetails(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0), false, false, false);
-         mouseInfo.Details |= Daldaren.Shared.UserInput.InputDetails.CTRL_SELECT_PRIMED;
+         mouseInfo.Details |= Daldaren.Shared.UserInput.InputDetails.Select;
          if (dbClick)
-            mouseInfo.Details |= Daldaren.Shared.UserInput.InputDetails.ALLOW_DOUBLE_CLICK;
+            mouseInfo.Details |= Daldaren.Shared.UserInput.InputDetails.DoubleClick;
          mouseInfo.SelectedEntityIDs = new List<Guid>();
 
          ForceJobTreeViewType(true);
@@ -1747,7 +1747,7 @@ namespace Daldaren.UI
       {
           bool bInput = false;
 
-          if (info != null && ViewRouter != null)
+          if (ViewRouter != null)
           {
               ForceJobTreeViewType(true);
 
@@ -1768,7 +1768,7 @@ namespace Daldaren.UI
       {
           bool bInput = false;
 
-          if (info != null && ViewRouter != null)
+          if (ViewRouter != null)
           {
               ForceJobTreeViewType(true);
 

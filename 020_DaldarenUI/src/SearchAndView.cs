@@ -337,7 +337,7 @@ namespace Daldaren.UI
 			{
 				Boolean eventHandled = false;
 
-				if ( ( info != null ) && ( ViewRouter != null ) )
+				if ( ViewRouter != null )
 				{
 					// The router is given this view's reported type, which is the active tab's
 					// type when another view is active.
@@ -576,17 +576,17 @@ namespace Daldaren.UI
 				};
 
 				// These two flags always need to be provided to ensure edit dialogs get shown.
-				mouseInfo.Details |= UserInput.InputDetails.DblClick;
+				mouseInfo.Details |= UserInput.InputDetails.DoubleClick;
 				// Only the double-clicked element is used, even when more rows are selected.
 				mouseInfo.UseFirstEntityOnly = true;
 
 				// Carefully apply modifier keys just like the system does normally.
 				if ( ( Control.ModifierKeys & Keys.Shift ) != 0 )
-					mouseInfo.Details |= UserInput.InputDetails.ShiftKey;
+					mouseInfo.Details |= UserInput.InputDetails.ShiftIsDown;
 				if ( ( Control.ModifierKeys & Keys.Control ) != 0 )
-					mouseInfo.Details |= UserInput.InputDetails.ControlKey;
+					mouseInfo.Details |= UserInput.InputDetails.ControlIsDown;
 				if ( ( Control.ModifierKeys & Keys.Alt ) != 0 )
-					mouseInfo.Details |= UserInput.InputDetails.AltKey;
+					mouseInfo.Details |= UserInput.InputDetails.AltIsDown;
 
 				// Send it off!
 				MouseButton( mouseInfo );

@@ -1278,7 +1278,7 @@ namespace Daldaren.UI
                         SetSelectedTrusses(prodTrussGuid, ref input);
                     }
                 }
-                input.EventDetails = UserInput.InputEvent.MouseUp;
+                input.EventDetails = UserInput.InputEvent.UpEvent;
                 this.MainFrame.JobTree.MouseButton(input);
             }
 
@@ -1319,7 +1319,7 @@ namespace Daldaren.UI
                     }
                 }
 
-                input.EventDetails = UserInput.InputEvent.MouseUp;
+                input.EventDetails = UserInput.InputEvent.UpEvent;
                 this.MainFrame.JobTree.InputEvent(input);
             }
         }

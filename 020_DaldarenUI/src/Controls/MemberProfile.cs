@@ -327,10 +327,10 @@ namespace Daldaren.UI.Controls
             if ((currentDisplayOptions & ToolWindowFlags.MouseInputEnabled) > 0 && e.Button == MouseButtons.Left)
             {
                 UserInput ui = new UserInput();
-                ui.Details = UserInput.InputDetails.Selection;
+                ui.Details = UserInput.InputDetails.Select;
                 if (e.Clicks > 1)
                 {
-                    ui.Details |= UserInput.InputDetails.DbClick;
+                    ui.Details |= UserInput.InputDetails.DoubleClick;
                 }
                 ui.Point = drawArea.DPtoWP(e.Location);
                 // One synthetic event reports down, up and click together.
@@ -340,7 +340,7 @@ namespace Daldaren.UI.Controls
 
                 if ((Control.ModifierKeys & Keys.Control) > 0) // add this item to current selection
                 {
-                    ui.Details |= UserInput.InputDetails.Alternate;
+                    ui.Details |= UserInput.InputDetails.ControlIsDown;
                 }
 
                 // ui is passed by ref, so the processor may change it.

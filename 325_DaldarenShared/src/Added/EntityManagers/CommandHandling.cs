@@ -267,7 +267,7 @@ namespace Daldaren.Interfaces
             /// </summary>
             public double LocationAngle { get; set; }
 
-            public PopUpAlignment Alignment { get; }
+            public PopUpAlignment Alignment { get; set; }
 
             /// <summary>How the pop-up is laid out (none: as its alignment says).</summary>
             public PopUpLayoutFlags LayoutFlags { get; set; }

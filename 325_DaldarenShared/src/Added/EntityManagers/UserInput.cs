@@ -47,7 +47,14 @@ namespace Daldaren.Shared
             SelectAtElevation = 0x200000,
             Absolute = 0x400000,
             // Part 020's elevation view: a row picked in its grid selects the row's entities.
-            Select = 0x800000
+            Select = 0x800000,
+            // Part 020's main frame: the input carries a point (a mouse press, release or move),
+            // and the selection key (F2) is held, which asks to select everything under the point.
+            HasPoint = 0x1000000,
+            ForceAllSelection = 0x2000000,
+            // Part 020's explorer: the input carries several selected entities (every selected row
+            // of the solids list).
+            SelectedMultipleEntities = 0x4000000
         }
 
         /// <summary>
@@ -101,7 +108,26 @@ namespace Daldaren.Shared
             // Part 020's elevation view: the grid's selection changed (only the selection is
             // updated), and a cell of the grid was edited (CommandModelUpdateInfo holds the edit).
             UpdateObjectSelectionOnly = Finish + 8,
-            DataGridUpdated = Finish + 9
+            DataGridUpdated = Finish + 9,
+            // Part 020's main frame: the mouse wheel turned, a click (sent with LButton from the
+            // property grid), backspace with the control, alt or shift key held, and a file dropped
+            // on the view (EventArgs holds a UserInputFileDragDropEventArgs).
+            MouseWheelMove = Finish + 10,
+            MouseClick = Finish + 11,
+            ControlKey = Finish + 12,
+            AltKey = Finish + 13,
+            ShiftKey = Finish + 14,
+            FileDragDrop = Finish + 15,
+            // Part 020's lists and trees: an input from a window that draws no model (a grid of the
+            // search-and-view), and a pick that first clears the selection (the tree's plain click).
+            NonRenderWindowInput = Finish + 16,
+            DESELECT_ALL = Finish + 17,
+            // Part 020's tool windows and lists: a button pressed, released, a click and a double
+            // click, as bits of their own (a tool window reports down, up and click together).
+            DownEvent = 0x100,
+            UpEvent = 0x200,
+            ClickEvent = 0x400,
+            DoubleClick = 0x800
         }
 
         /// <summary>
