@@ -83,7 +83,7 @@ namespace Daldaren.UI
             DisplaySnVCustomGroupContainer container2 = container as DisplaySnVCustomGroupContainer;
             // The state is set before removal and notification, so listeners see the group as
             // Removed.
-            displayCustomGroup.PropertyState = DisplayPropertiesState.Removed;
+            displayCustomGroup.PropertyState = DisplayPropertiesState.Deleted;
             container2.Remove(displayCustomGroup);
             container2.TriggerItemDeleted(displayCustomGroup);
         }
@@ -91,9 +91,9 @@ namespace Daldaren.UI
         private void Initialize()
         {
             // These three action instances are shared by every item in the container.
-            _newCustomGroup = new ObjectAction(Strings.Text(Strings.ID.SearchAndViewProvider_NewCustomGroup), ActionType.Command, ActionHandler_NewCustomGroup);
-            _copyCustomGroup = new ObjectAction(Strings.Text(Strings.ID.SearchAndViewProvider_CopyCustomGroup), ActionType.Command, ActionHandler_CopyCustomGroup);
-            _deleteCustomGroup = new ObjectAction(Strings.Text(Strings.ID.SearchAndViewProvider_DeleteCustomGroup), ActionType.Command, ActionHandler_DeleteCustomGroup);
+            _newCustomGroup = new ObjectAction(Strings.Text(Strings.ID.SearchAndViewProvider_NewCustomGroup), ActionType.ExecuteCommand, ActionHandler_NewCustomGroup);
+            _copyCustomGroup = new ObjectAction(Strings.Text(Strings.ID.SearchAndViewProvider_CopyCustomGroup), ActionType.ExecuteCommand, ActionHandler_CopyCustomGroup);
+            _deleteCustomGroup = new ObjectAction(Strings.Text(Strings.ID.SearchAndViewProvider_DeleteCustomGroup), ActionType.ExecuteCommand, ActionHandler_DeleteCustomGroup);
             Actions.Add(_newCustomGroup);
             _customParentActions = new List<ObjectAction>();
         }
@@ -106,7 +106,7 @@ namespace Daldaren.UI
             ArrayList res = new ArrayList();
             foreach (DisplayPropertiesBase s in this)
             {
-                if (s.PropertyState != DisplayPropertiesState.Removed)
+                if (s.PropertyState != DisplayPropertiesState.Deleted)
                 {
                     res.Add(s.DisplayPropertyName);
                 }

@@ -646,15 +646,15 @@ namespace Daldaren.UI
                          InsertNode(update, nodesToSort);
                      }
                  }
-                 else if(update.ActionChanged == EntityAction.CHANGED)
+                 else if(update.ActionChanged == EntityAction.Changed)
                  {
                      ProcessChange(update, nodesToSort);
                  }
-                 else if (update.ActionChanged == EntityAction.ADDED)
+                 else if (update.ActionChanged == EntityAction.Added)
                  {
                      InsertNode(update, nodesToSort);
                  }
-                 else if (update.ActionChanged == EntityAction.DELETED)
+                 else if (update.ActionChanged == EntityAction.Deleted)
                  {
                      RemoveNode(update, nodesToSort);
                  }
@@ -1747,7 +1747,7 @@ namespace Daldaren.UI
       {
           bool bInput = false;
 
-          if (ViewRouter != null)
+          if (info != null && ViewRouter != null)
           {
               ForceJobTreeViewType(true);
 
@@ -1768,7 +1768,7 @@ namespace Daldaren.UI
       {
           bool bInput = false;
 
-          if (ViewRouter != null)
+          if (info != null && ViewRouter != null)
           {
               ForceJobTreeViewType(true);
 

@@ -337,7 +337,7 @@ namespace Daldaren.UI
 			{
 				Boolean eventHandled = false;
 
-				if ( ViewRouter != null )
+				if ( ( info != null ) && ( ViewRouter != null ) )
 				{
 					// The router is given this view's reported type, which is the active tab's
 					// type when another view is active.

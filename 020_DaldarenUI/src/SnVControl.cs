@@ -1438,7 +1438,7 @@ namespace Daldaren.UI
 
             var settingsCustomGroups = new List<SearchAndViewGroupDefinition>();
 
-            foreach (var cgetProps in customGroupContainer)
+            foreach (DisplaySnVCustomGroupProperties cgetProps in customGroupContainer)
             {
                 if (cgetProps.PropertyState != DisplayPropertiesState.Deleted)
                 {
@@ -1468,7 +1468,7 @@ namespace Daldaren.UI
                 {
                     if (filter.Groups[g].GroupDefinition.IsCustomGroup)
                     {
-                        foreach (var cgetProps in customGroupContainer)
+                        foreach (DisplaySnVCustomGroupProperties cgetProps in customGroupContainer)
                         {
                             // Matches the stored filter entries by the group's old name, so
                             // renamed groups keep their place, visibility and store-all setting.

@@ -783,7 +783,7 @@ namespace Daldaren.UI
             if (containsValidationInfo || idLookupTable.ContainsKey(gp.EntityID))
             {
                 string previousLabel = String.Empty;
-                if (containsValidationInfo && (action == EntityAction.Create || action == EntityAction.Update))
+                if (containsValidationInfo && (action == EntityAction.Added || action == EntityAction.Changed))
                 {
                     TextFieldCollection validationInfo = gp.PrimitiveInfo[TrussSynchronizationKey] as TextFieldCollection;
                     // previousLabel holds the new label at this point; for an update whose label

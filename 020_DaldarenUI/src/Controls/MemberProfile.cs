@@ -110,7 +110,7 @@ namespace Daldaren.UI.Controls
         /// </summary>
         public override ToolWindowTypes WindowType
         {
-            get { return ToolWindowTypes.MemberProfile; }
+            get { return ToolWindowTypes.Profile; }
         }
 
         /// <summary>
@@ -334,7 +334,7 @@ namespace Daldaren.UI.Controls
                 }
                 ui.Point = drawArea.DPtoWP(e.Location);
                 // One synthetic event reports down, up and click together.
-                ui.EventDetails |= UserInput.InputEvent.DownEvent | UserInput.InputEvent.UpEvent | UserInput.InputEvent.ClickEvent ;
+                ui.EventDetails |= UserInput.InputEvent.ButtonDown | UserInput.InputEvent.UpEvent | UserInput.InputEvent.ClickEvent ;
                 ui.ViewType = currentDisplayType;
                 ui.Tolerance = GetViewSelectionTolerance();
 

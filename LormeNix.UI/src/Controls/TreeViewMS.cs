@@ -16,6 +16,12 @@ namespace LormeNix.UI
         private ArrayList selectedNodes = new ArrayList();
         private TreeNode lastNode;
 
+        /// <summary>
+        /// The node a Shift+click range starts from: the last node clicked without Shift, or the
+        /// node a derived tree put into the selection itself (the job tree, from the model).
+        /// </summary>
+        protected TreeNode m_firstNode;
+
         public ArrayList SelectedNodes
         {
             get { return selectedNodes; }
@@ -77,10 +83,10 @@ namespace LormeNix.UI
                 if (!selectedNodes.Contains(e.Node))
                     selectedNodes.Add(e.Node);
             }
-            else if (shift && lastNode != null && lastNode.Parent == e.Node.Parent)
+            else if (shift && (m_firstNode ?? lastNode) != null && (m_firstNode ?? lastNode).Parent == e.Node.Parent)
             {
                 TreeNodeCollection siblings = e.Node.Parent != null ? e.Node.Parent.Nodes : Nodes;
-                int from = siblings.IndexOf(lastNode);
+                int from = siblings.IndexOf(m_firstNode ?? lastNode);
                 int to = siblings.IndexOf(e.Node);
                 if (from > to)
                 {
@@ -98,6 +104,8 @@ namespace LormeNix.UI
                 selectedNodes.Add(e.Node);
             }
             lastNode = e.Node;
+            if (!shift)
+                m_firstNode = e.Node;
             PaintSelected();
         }
 

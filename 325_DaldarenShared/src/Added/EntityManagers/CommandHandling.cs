@@ -32,7 +32,7 @@ namespace Daldaren.Interfaces
     /// Takes the user's mouse and key input while a command runs (a command handler: part 210 aborts
     /// a sub-manager's command through it).
     /// </summary>
-    public interface IUserInput : ICommandHandler
+    public partial interface IUserInput : ICommandHandler
     {
         bool MouseMove(UserInput info);
 

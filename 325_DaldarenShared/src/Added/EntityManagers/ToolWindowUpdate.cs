@@ -13,6 +13,9 @@ namespace Daldaren.Shared
         Profile,
         ElementSelectionInformation,
         PropertyGrid,
+        // Part 020's tool windows: an update every 2D tool window takes (they show the active
+        // view's entity, highlighted and masked as the job's design view).
+        SyncViewWindows,
     }
 
     /// <summary>
@@ -21,7 +24,12 @@ namespace Daldaren.Shared
     public enum ToolWindowFlags
     {
         None,
-        DisplayOnly
+        DisplayOnly,
+        // Part 020's member profile window (bits, tested with &): clear what it shows, fit its
+        // drawing to the window, and take mouse clicks as selections.
+        Reset = 2,
+        BestFit = 4,
+        MouseInputEnabled = 8
     }
 
     /// <summary>

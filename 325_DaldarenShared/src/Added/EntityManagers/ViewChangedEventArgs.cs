@@ -6,7 +6,7 @@ namespace Daldaren.Shared
     /// What a view shows: its type and the entity viewed (the job itself or one of its entities);
     /// no view shows nothing (an empty object id).
     /// </summary>
-    public class ViewDetails
+    public partial class ViewDetails
     {
         public ViewType ViewType { get; set; }
 
@@ -27,7 +27,7 @@ namespace Daldaren.Shared
     /// A change of the active view (part 020's main frame hands it to the managers and views): what
     /// was shown before and what is shown now.
     /// </summary>
-    public class ViewChangedEventArgs : EventArgs
+    public partial class ViewChangedEventArgs : EventArgs
     {
         public ViewChangedEventArgs(ViewDetails prevDetails, ViewDetails currDetails)
         {

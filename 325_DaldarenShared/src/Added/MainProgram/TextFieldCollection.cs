@@ -10,7 +10,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// and an icon drawn beside the text.
     /// </summary>
     [Serializable]
-    public class TextField
+    public partial class TextField
     {
         public TextField(string header, string text)
         {

@@ -45,7 +45,10 @@ namespace Daldaren.ServiceInterfaces
         Framing,
         LeftBearing,
         RightBearing,
-        Advanced
+        Advanced,
+        // Part 020's job tree: a primitive that is a display switch of its own (its node sits at
+        // the top of the tree, not under its parent's node).
+        SWITCH
     }
 
     // Beside SwitchCategory (moved here from part 323) so that the drawing data (RuntimeDrawingData,
