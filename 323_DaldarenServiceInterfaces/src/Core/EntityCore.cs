@@ -219,7 +219,7 @@ namespace Daldaren.ServiceInterfaces
     /// The part of a change record that the user interface reads (part 020's views: the entity,
     /// how it changed, its primitives, and the entity whose group holds them).
     /// </summary>
-    public interface IEntityChangeTokenUI : IEntityChangeToken
+    public partial interface IEntityChangeTokenUI : IEntityChangeToken
     {
         /// <summary>
         /// The entity whose group holds the changed entity's primitives (Guid.Empty at the top).

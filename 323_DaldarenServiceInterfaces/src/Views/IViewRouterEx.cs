@@ -8,7 +8,7 @@ namespace Daldaren.ServiceInterfaces
     /// A view router of the program: the view it routes, and what that view shows (parts 020,
     /// 047, 266 read them).
     /// </summary>
-    public interface IViewRouterEx : IViewRouter, IView
+    public partial interface IViewRouterEx : IViewRouter, IView
     {
         /// <summary>
         /// The portal of the job the view shows.

@@ -146,30 +146,6 @@ namespace Daldaren.Interfaces
         /// </summary>
         string HelpTopicName { get; }
     }
-
-    public partial interface IAppPortal
-    {
-        /// <summary>
-        /// Asks the running command of the router's view for its next step now.
-        /// </summary>
-        void ForceNextCommandStep(IViewRouter viewRouter);
-
-        /// <summary>
-        /// Aborts the running command of the router's view.
-        /// </summary>
-        void AbortCommand(IViewRouter viewRouter);
-
-        /// <summary>
-        /// The active view is about to change from the router's: the portal asks the job's managers,
-        /// and any of them may refuse (args.Cancel).
-        /// </summary>
-        void BeforeCurrentViewChange(ViewChangingEventArgs args, IViewRouter viewRouter);
-
-        /// <summary>
-        /// The command whose shortcut is the key in the router's view; false when none is.
-        /// </summary>
-        bool TryGetShortcutKeyCommand(UserKeyInput keyInput, IViewRouter viewRouter, out Command command);
-    }
 }
 
 namespace Daldaren.Shared.DrawingPrimitives

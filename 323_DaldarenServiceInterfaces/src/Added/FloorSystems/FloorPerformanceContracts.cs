@@ -16,7 +16,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// The manager of the engineering process (part 134), as the floor performance tools use it.
     /// </summary>
-    public interface IEngineeringProcessManager : IEntityManager
+    public partial interface IEngineeringProcessManager : IEntityManager
     {
         /// <summary>
         /// The floor performance settings the report is made from.

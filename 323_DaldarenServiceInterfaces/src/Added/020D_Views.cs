@@ -1,0 +1,136 @@
+    public partial interface IAppPortal
+    {
+        /// <summary>
+        /// Asks the running command of the router's view for its next step now.
+        /// </summary>
+        void ForceNextCommandStep(IViewRouter viewRouter);
+
+        /// <summary>
+        /// Aborts the running command of the router's view.
+        /// </summary>
+        void AbortCommand(IViewRouter viewRouter);
+
+        /// <summary>
+        /// The active view is about to change from the router's: the portal asks the job's managers,
+        /// and any of them may refuse (args.Cancel).
+        /// </summary>
+        void BeforeCurrentViewChange(ViewChangingEventArgs args, IViewRouter viewRouter);
+
+        /// <summary>
+        /// The command whose shortcut is the key in the router's view; false when none is.
+        /// </summary>
+        bool TryGetShortcutKeyCommand(UserKeyInput keyInput, IViewRouter viewRouter, out Command command);
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IJobInformationProvider
+    {
+        /// <summary>
+        /// The identity of the router's job (the main window keeps the last one viewed).
+        /// </summary>
+        Guid JobId { get; }
+    }
+
+    public partial interface IJobPortal
+    {
+        /// <summary>
+        /// The identity of the portal's job (the truss synchronization list keeps its layout by it).
+        /// </summary>
+        Guid JobId { get; }
+    }
+
+    public partial interface IJobPortalEx
+    {
+        /// <summary>
+        /// How many entities of the job are selected now.
+        /// </summary>
+        int SelectedItemCount { get; }
+
+        /// <summary>
+        /// Runs the command of the id in the job's active view, as if the user started it there.
+        /// </summary>
+        void RouteExternalCommand(int commandID);
+
+        /// <summary>
+        /// Shows the member report of the selected members (the Dordatix report).
+        /// </summary>
+        void ShowMemberReportDordatix();
+
+        /// <summary>
+        /// Shows the member report of the selected members (the Sapphire report).
+        /// </summary>
+        void ShowMemberReportSapphire();
+    }
+
+    public partial interface IJob
+    {
+        /// <summary>
+        /// The pictures saved with the job (its preview first); empty when it has none.
+        /// </summary>
+        IEnumerable<LormeNix.Common.BusinessEntities.IModelImage> LoadImages();
+    }
+
+    public partial interface IMaterialListManager
+    {
+        /// <summary>
+        /// Makes the job's material lists anew from the current design.
+        /// </summary>
+        void RefreshMaterialLists();
+    }
+
+    public partial interface IEngineeringProcessManager
+    {
+        /// <summary>
+        /// The command that designs the alternate members of the selected member; null when the
+        /// manager offers none.
+        /// </summary>
+        Command DesignAlternateMembersCommand();
+    }
+
+    public partial interface IViewRouterEx
+    {
+        /// <summary>
+        /// The alternate members of the viewed entity (the profile window highlights them beside it).
+        /// </summary>
+        Guid[] AlternateEntityIDs { get; }
+    }
+
+    public partial interface IEntityChangeTokenUI
+    {
+        /// <summary>
+        /// Whether the change needs the views (and the job tree) drawn anew.
+        /// </summary>
+        bool RequiresRedraw { get; }
+
+        /// <summary>
+        /// The changed entity's name (its label).
+        /// </summary>
+        string EntityName { get; }
+    }
+
+    public partial interface IMemberProblemSolid
+    {
+        /// <summary>
+        /// The member's design results: whether it passed, its moments, shear, deflections,
+        /// reactions, combined value, hole checks, notes and unbraced lengths. False when the member
+        /// has no design results (the outputs are then empty).
+        /// </summary>
+        bool GetDesignItems(out bool passed,
+            out DesignSummaryProperties.DesignSummaryItem posMoment,
+            out DesignSummaryProperties.DesignSummaryItem negMoment,
+            out DesignSummaryProperties.DesignSummaryItem shear,
+            out DesignSummaryProperties.DesignSummaryItem llDeflection,
+            out DesignSummaryProperties.DesignSummaryItem tlDeflection,
+            out DesignSummaryProperties.DesignSummaryItem posCriticalReact,
+            out DesignSummaryProperties.DesignSummaryItem negCriticalReact,
+            out DesignSummaryProperties.DesignSummaryItem brgCriticalReact,
+            out DesignSummaryProperties.DesignSummaryItem cvc,
+            out DesignSummaryProperties.DesignSummaryItem holeShear,
+            out DesignSummaryProperties.DesignSummaryItem holeGeo,
+            out Lormenix.Design.Note[] notes,
+            out float topUnbracedLength,
+            out float bottomUnbracedLength);
+    }
+}
