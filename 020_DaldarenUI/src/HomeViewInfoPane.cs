@@ -97,7 +97,7 @@ namespace Daldaren.UI
             newJobLayout.WrapContents = true;
             newJobLayout.Size = newFilePanel.Size;
 
-            Shared.DefaultCommandParameter param;
+            Shared.CommandParameterDefinition param;
             // The template buttons come from the standard values of the TemplateName parameter of
             // this command; if the command has no such parameter, no panel is added and the
             // template area stays empty.

@@ -902,7 +902,7 @@ namespace Daldaren.UI
                 {
                     // refilter is false here; the per-group refilter is left to ApplySearch and
                     // UpdateGroupData.
-                    groupControl.EndUpdate(refilter: false);
+                    groupControl.EndUpdate(refreshSelections: false);
                 }
 
                 // The tab selection chosen while updating is applied only after the tab control
@@ -1157,7 +1157,7 @@ namespace Daldaren.UI
             {
                 groupControl.LoadPresenter(ViewPresenter);
             }
-            groupControl.EndUpdate(refilter: ViewPresenter != null);
+            groupControl.EndUpdate(refreshSelections: ViewPresenter != null);
             return groupControl;
         }
 

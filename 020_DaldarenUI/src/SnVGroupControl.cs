@@ -13,6 +13,7 @@ namespace Daldaren.UI
     using LormeNix.DevEx.Structure;
     using LormeNix.DevEx.Structure.EventArgs;
     using LormeNix.DevEx.Structure.Enums;
+    using LormeNix.DisplayProperties.UnitDisplayTypes;
 
     using Daldaren.Interfaces;
     using Daldaren.Shared;

@@ -176,3 +176,103 @@ namespace Daldaren.Shared
         public bool Emphasized { get; set; }
     }
 }
+
+namespace Daldaren.Shared.DrawingPrimitives
+{
+    using System.Drawing.Drawing2D;
+
+    public static partial class DrawingUtilities
+    {
+        /// <summary>
+        /// A copy of the bitmap drawn to the size (high quality), for the buttons and widgets of
+        /// part 020's home and file views; null for no bitmap.
+        /// </summary>
+        public static Bitmap ScaleBitmap(Bitmap bitmap, Size size)
+        {
+            if (bitmap == null)
+                return null;
+            var scaled = new Bitmap(size.Width, size.Height);
+            using (Graphics graphics = Graphics.FromImage(scaled))
+            {
+                graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                graphics.SmoothingMode = SmoothingMode.HighQuality;
+                graphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
+                graphics.DrawImage(bitmap, new Rectangle(Point.Empty, size));
+            }
+            return scaled;
+        }
+    }
+}
+
+namespace Daldaren.Shared
+{
+    using System.Collections.Generic;
+
+    public static class CommandParameterLookups
+    {
+        /// <summary>
+        /// The parameter the command offers under the name, whatever its case; false when it offers
+        /// none of that name.
+        /// </summary>
+        public static bool TryGetParam(this Dictionary<string, CommandParameterDefinition> definitions, string name, out CommandParameterDefinition parameter)
+        {
+            parameter = null;
+            if (definitions == null || name == null)
+                return false;
+            if (definitions.TryGetValue(name, out parameter))
+                return true;
+            foreach (KeyValuePair<string, CommandParameterDefinition> pair in definitions)
+            {
+                if (string.Equals(pair.Key, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    parameter = pair.Value;
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Gives the command the value under the parameter's name (taken after those given before).
+        /// </summary>
+        public static void Push(this UserCommandParameters parameters, string name, object value)
+        {
+            parameters.Push(new UserCommandParameter(name, value));
+        }
+    }
+
+    public static class ModelDataGroupNames
+    {
+        /// <summary>
+        /// The group's name as the search-and-view shows it: the words of its name, each capitalised
+        /// ("LinearFraming" is "Linear Framing", "CONNECTOR_ASSEMBLY" is "Connector Assembly").
+        /// </summary>
+        public static string GetDisplayName(this ModelDataGroup group)
+        {
+            string name = group.ToString();
+            var words = new List<string>();
+            var word = new System.Text.StringBuilder();
+            bool allCaps = name.ToUpperInvariant() == name;
+            for (int i = 0; i < name.Length; i++)
+            {
+                char c = name[i];
+                bool boundary = c == '_' || (!allCaps && char.IsUpper(c) && word.Length > 0 && (char.IsLower(name[i - 1]) || (i + 1 < name.Length && char.IsLower(name[i + 1]))));
+                if (boundary && word.Length > 0)
+                {
+                    words.Add(word.ToString());
+                    word.Clear();
+                }
+                if (c != '_')
+                    word.Append(c);
+            }
+            if (word.Length > 0)
+                words.Add(word.ToString());
+            for (int i = 0; i < words.Count; i++)
+            {
+                string w = words[i];
+                words[i] = w.ToUpperInvariant() == w && w.Length > 1 ? char.ToUpperInvariant(w[0]) + w.Substring(1).ToLowerInvariant() : w;
+            }
+            return string.Join(" ", words);
+        }
+    }
+}

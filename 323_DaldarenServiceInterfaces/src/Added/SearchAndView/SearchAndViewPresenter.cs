@@ -25,13 +25,16 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         public ModelDataGroup GroupType { get; }
     }
 
-    public class SearchAndViewPresenter : IViewPresenter
+    public partial class SearchAndViewPresenter : IViewPresenter
     {
         /// <summary>What the window shows, as it hands it to the presenter.</summary>
         public enum ViewableData
         {
             SelectedData,
-            UnSelectedData
+            UnSelectedData,
+            // Part 020's search-and-view: the settings of the column the user picked (the column's
+            // tag), when one is picked.
+            ColumnSettings
         }
 
         // The model data type whose properties make a group's columns.
