@@ -413,7 +413,7 @@ namespace Daldaren.UI
                     {
                         // The command is given no member. It acts on whatever selection the
                         // earlier single click pushed to the job tree.
-                        _mainFrame.DoCommand((int)CommandType.CommandZoomToMember);
+                        _mainFrame.DoCommand((int)LocalCommands.ZoomToSelection);
                     }
                 }
             }
@@ -739,7 +739,7 @@ namespace Daldaren.UI
 
             foreach (HitTestDetail detail in _jobPortal.Job.SelectedItems)
             {
-                BuildSelectionList(detail.Entity, selectedMembers);
+                BuildSelectionList(detail.Entity as IEntity, selectedMembers);
             }
 
             int failedCount = 0;
@@ -824,12 +824,12 @@ namespace Daldaren.UI
                         {
                             // A member that is not designed gets an icon only if its problem has
                             // design messages, and an error takes precedence over a warning.
-                            if (AnalysisIssueIcon.HasMessages(exposesMemberProblem.MemberProblem, Severity.DesignError) == true)
+                            if (AnalysisIssueIcon.HasMessages(exposesMemberProblem.MemberProblem, Severity.Error) == true)
                             {
                                 iconColor = Color.Red;
                                 iconIndex = 1;
                             }
-                            else if (AnalysisIssueIcon.HasMessages(exposesMemberProblem.MemberProblem, Severity.DesignWarning) == true)
+                            else if (AnalysisIssueIcon.HasMessages(exposesMemberProblem.MemberProblem, Severity.Warning) == true)
                             {
                                 iconColor = Color.DarkGoldenrod;
                                 iconIndex = 0;

@@ -305,7 +305,7 @@ namespace Daldaren.UI
 
 				default:
 					newRouter.RequestedViewAttributes = Shared.ViewOptions.Visible;
-					ViewUpdate update = new ViewUpdate(newRouter, ViewUpdate.ActionType.OpenView, newViewType, entity: viewEntity);
+					ViewUpdate update = new ViewUpdate(newRouter, ViewUpdate.ActionType.Open, newViewType, entity: viewEntity);
 					this.parentView.MainFrm.ProcessViewChange(update);
 					break;
 			}

@@ -1,15 +1,17 @@
+using System;
+using System.Collections.Generic;
+using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
+
+// What part 020's views, explorer and tree ask of ServiceInterfaces.dll: the portal's shortcut and
+// view change members (the application portal is built here), the job's identity and images, the
+// selection count and reports of a job portal, a router's alternate members, a change token's
+// name and redraw, a solid member's label and design items. Written from their callers; no part
+// declares them.
+namespace Daldaren.Interfaces
+{
     public partial interface IAppPortal
     {
-        /// <summary>
-        /// Asks the running command of the router's view for its next step now.
-        /// </summary>
-        void ForceNextCommandStep(IViewRouter viewRouter);
-
-        /// <summary>
-        /// Aborts the running command of the router's view.
-        /// </summary>
-        void AbortCommand(IViewRouter viewRouter);
-
         /// <summary>
         /// The active view is about to change from the router's: the portal asks the job's managers,
         /// and any of them may refuse (args.Cancel).
@@ -132,5 +134,27 @@ namespace Daldaren.ServiceInterfaces
             out Lormenix.Design.Note[] notes,
             out float topUnbracedLength,
             out float bottomUnbracedLength);
+    }
+}
+
+namespace Daldaren.ServiceInterfaces
+{
+    public static class MemberProblemSolidLabels
+    {
+        extension(IExposesMemberProblemSolid member)
+        {
+            /// <summary>
+            /// The member's label as its design problem names it: the reportable member's own,
+            /// else the entity's name.
+            /// </summary>
+            public string MemberProblemLabel
+            {
+                get
+                {
+                    var reportable = member as IMemberReportable;
+                    return reportable != null ? reportable.MemberProblemLabel : (member as IEntity)?.EntityName;
+                }
+            }
+        }
     }
 }

@@ -276,3 +276,59 @@ namespace Daldaren.Shared
         }
     }
 }
+
+namespace Daldaren.Shared
+{
+    using Daldaren.Interfaces;
+
+    public partial class ViewUpdate
+    {
+        /// <summary>
+        /// A view change for the router's view of the entity (part 020's file view opens the first
+        /// entity of a view type).
+        /// </summary>
+        public ViewUpdate(IViewRouter router, ActionType action, ViewType viewType, object entity)
+            : this(router, action, viewType)
+        {
+            Entity = entity;
+        }
+
+        /// <summary>
+        /// The entity the view shows (null: the router's viewed entity).
+        /// </summary>
+        public object Entity { get; }
+    }
+}
+
+namespace Daldaren.UI
+{
+    using System.Windows.Forms;
+
+    public partial class EntityListOptions
+    {
+        public EntityListOptions()
+        {
+        }
+
+        /// <summary>
+        /// The layout the list view shows now: each of its columns, in its display order, with its
+        /// header, width and whether it is shown (a column of no width is hidden).
+        /// </summary>
+        public EntityListOptions(ListView listView)
+        {
+            if (listView == null)
+                return;
+            foreach (ColumnHeader header in listView.Columns)
+            {
+                ColumnsData.Add(new EntityListColumn
+                {
+                    ColumnIndex = header.Index,
+                    ColumnOrder = header.DisplayIndex,
+                    ColumnHeader = header.Text,
+                    ColumnWidth = header.Width,
+                    ColumnVisibility = header.Width > 0
+                });
+            }
+        }
+    }
+}

@@ -29,6 +29,8 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
         {
             ContainedCart = cart;
             AddRange(cart.Select(group => new DisplayShoppingCartGroup(group)));
+            foreach (DisplayShoppingCartGroup group in this)
+                group.ParentShoppingCart = this;
         }
 
         public ShoppingCart ContainedCart { get; }
@@ -43,6 +45,8 @@ namespace Daldaren.ServiceInterfaces.BillOfMaterials
         {
             ContainedGroup = group;
             AddRange(group.Select(materialGroup => new DisplayMaterialGroup(materialGroup)));
+            foreach (DisplayMaterialGroup materialGroup in this)
+                materialGroup.ShoppingCartGroup = this;
         }
 
         public ShoppingCartGroup ContainedGroup { get; }

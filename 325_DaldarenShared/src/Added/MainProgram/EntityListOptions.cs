@@ -9,7 +9,7 @@ namespace Daldaren.UI
     /// EntityListColumn per column of the list view, with its order, visibility, width and header.
     /// </summary>
     [Serializable]
-    public class EntityListOptions
+    public partial class EntityListOptions
     {
         public List<EntityListColumn> ColumnsData { get; set; } = new List<EntityListColumn>();
 

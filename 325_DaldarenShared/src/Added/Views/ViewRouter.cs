@@ -122,7 +122,12 @@ namespace Daldaren.Shared
             /// <summary>Shows the router's view anew (part 047: a job reopened from the cloud).</summary>
             Refresh,
             /// <summary>Opens the router's view in a new view frame (part 020's 3D view commands).</summary>
-            NewViewFrame
+            NewViewFrame,
+            /// <summary>
+            /// Brings the router's view forward when it is open, else opens it (part 020's file view
+            /// activates the plan view).
+            /// </summary>
+            ActivateView
         }
 
         public ViewUpdate(IViewRouter router, ActionType action, ViewType viewType)
