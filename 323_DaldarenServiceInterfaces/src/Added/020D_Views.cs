@@ -158,3 +158,55 @@ namespace Daldaren.ServiceInterfaces
         }
     }
 }
+
+namespace Daldaren.ServiceInterfaces
+{
+    public partial class OpenJobOptions
+    {
+        /// <summary>
+        /// The options of a job opened only to print or export it (the print session): it opens
+        /// whatever program holds its lock, from the cache where it was read before, and a failure
+        /// to open is reported by the caller, not in a dialog.
+        /// </summary>
+        public static OpenJobOptions CreateJobExportOptions()
+        {
+            return new OpenJobOptions
+            {
+                IsLockFileIgnored = true,
+                UseCacheForJobOpening = true,
+                IsFailureDialogEnabled = false
+            };
+        }
+    }
+
+    public static class JobPortalPrinting
+    {
+        /// <summary>
+        /// The job's layout sheets as they were last drawn for printing; null for a portal that
+        /// draws none.
+        /// </summary>
+        public static Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer(this IJobPortal portal)
+        {
+            return (portal as IJobPortalEx)?.GetPrintingBuffer();
+        }
+    }
+}
+
+namespace Daldaren.Interfaces
+{
+    public partial class CloseJobOptions
+    {
+        /// <summary>
+        /// The options of closing a job opened only to print or export it: it closes whatever
+        /// program holds its lock, and the design engine is not told (it never opened the job).
+        /// </summary>
+        public static CloseJobOptions CreateJobExportOptions()
+        {
+            return new CloseJobOptions
+            {
+                IsLockFileIgnored = true,
+                SuppressEngineNotifications = true
+            };
+        }
+    }
+}

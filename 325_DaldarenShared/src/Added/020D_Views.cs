@@ -332,3 +332,19 @@ namespace Daldaren.UI
         }
     }
 }
+
+namespace Daldaren.Interfaces
+{
+    public partial class ProgressBarIncrementor
+    {
+        /// <summary>
+        /// The progress of a task of maximum steps, stepped step at a time, shown by the tool (a
+        /// window with a progress bar).
+        /// </summary>
+        public ProgressBarIncrementor(int maximum, int step, Daldaren.Shared.IProgressBarTool tool)
+            : this(maximum, step)
+        {
+            Owner = tool;
+        }
+    }
+}

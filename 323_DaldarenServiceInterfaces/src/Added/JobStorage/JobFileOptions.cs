@@ -3,7 +3,7 @@ namespace Daldaren.Interfaces
     /// <summary>
     /// How a job file is closed (parts 185, 329 and 332 set them).
     /// </summary>
-    public class CloseJobOptions
+    public partial class CloseJobOptions
     {
         /// <summary>Close even where the job's lock file says another program holds it.</summary>
         public bool IsLockFileIgnored { get; set; }

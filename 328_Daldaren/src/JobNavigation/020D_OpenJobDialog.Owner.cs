@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+
+// The open-job dialog shown with no owner window (part 020's print session tab strip opens it so;
+// written from that caller, no part declares it).
+namespace Daldaren.JobNavigation
+{
+    public static class OpenJobDialogShow
+    {
+        /// <summary>
+        /// Shows the dialog over the active window (no owner given) and gives the button chosen.
+        /// </summary>
+        public static DialogResult ShowDialog(this OpenJobDialog dialog)
+        {
+            return dialog.ShowDialog(null);
+        }
+    }
+}
