@@ -735,12 +735,12 @@ namespace Daldaren.UI
                     : "";
                 // When the name resolves to nothing, filter is null here and setting
                 // CurrentTabName throws.
-                this._selectedViewTypeFilters[prevViewType] = filter;
+                _selectedViewTypeFilters[prevViewType] = filter;
             }
 
             SearchAndViewFilter newFilter;
             // A view type with no stored filter keeps whatever filter is currently shown.
-            if (!string.IsNullOrEmpty(currViewType) && this._selectedViewTypeFilters.TryGetValue(currViewType, out newFilter))
+            if (!string.IsNullOrEmpty(currViewType) && _selectedViewTypeFilters.TryGetValue(currViewType, out newFilter))
             {
                 this.ApplyFilter(newFilter);
             }
