@@ -8,6 +8,7 @@ using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Interfaces.ShowInfo;
 using LormeNix.Common.BusinessEntities;
+using LormeNix.Utilities;
 
 using System;
 using System.Linq;
@@ -204,7 +205,7 @@ namespace Daldaren.UI
 			FileViewWidget ctrlSide = this.CreateOpenViewWidget(ViewType.ElevationView);
 			this.layoutPanel.Controls.Add(ctrlSide);
 
-			FileViewWidget ctrl3D = this.CreateOpenViewWidget(ViewType.SolidView);
+			FileViewWidget ctrl3D = this.CreateOpenViewWidget(ViewType.Model3DView);
 			this.layoutPanel.Controls.Add(ctrl3D);
 
 			FileViewWidget ctrlSheets = this.CreateOpenViewWidget(ViewType.LayoutSheetView);
@@ -224,7 +225,7 @@ namespace Daldaren.UI
 					icon = ImageArchiveCustom.GetCommonImage("elevation.elevationView.ico") as Bitmap;
 					break;
 
-				case ViewType.SolidView:
+				case ViewType.Model3DView:
 					icon = ImageArchiveCustom.GetCommonImage("3D.solidView.ico") as Bitmap;
 					break;
 
