@@ -360,6 +360,9 @@ namespace LormeNix.Settings
         // estimation and the feedback loop); new bits.
         Reinforcing = 8192,
         MaterialEstimation = 16384,
-        FeedbackLoop = 32768
+        FeedbackLoop = 32768,
+        // Part 020's search-and-view: a job of the production entry program (the one job style it
+        // does not show); a new bit, above those other parts of 020 take.
+        ProductionEntry = 1 << 24
     }
 }

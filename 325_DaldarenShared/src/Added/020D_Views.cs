@@ -348,3 +348,28 @@ namespace Daldaren.Interfaces
         }
     }
 }
+
+namespace Daldaren.Shared
+{
+    /// <summary>
+    /// A command started from a cell of a model data grid that opens with the properties grid on a
+    /// property of its own (the cell's column names it).
+    /// </summary>
+    [Serializable]
+    public class PropertyGridHintCommand : Command
+    {
+        public PropertyGridHintCommand()
+        {
+        }
+
+        public PropertyGridHintCommand(CommandDefinition definition, ViewType validViews, MenuCategories menuCategory, BarCategories barCategory)
+            : base(definition, validViews, menuCategory, barCategory)
+        {
+        }
+
+        /// <summary>
+        /// The property the command's properties grid shows first (null: the grid's usual first).
+        /// </summary>
+        public string PropertyGridHint { get; set; }
+    }
+}

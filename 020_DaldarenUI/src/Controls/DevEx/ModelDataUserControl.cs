@@ -160,7 +160,7 @@ namespace Daldaren.UI.Controls.DevEx
                     var categories = LormeNix.Common.BusinessManagers.SystemConfiguration.ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategoryType.NoteCategory, false);
                     var categoryCV = new System.Windows.Data.ListCollectionView(categories);
                     categoryCV.SortDescriptions.Add(new System.ComponentModel.SortDescription("Value", System.ComponentModel.ListSortDirection.Ascending));
-                    var trueFalse = LormeNix.Common.BusinessManagers.SystemConfiguration.ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategoryType.TrueFalseValue, false);
+                    var trueFalse = LormeNix.Common.BusinessManagers.SystemConfiguration.ApplicationSelectionListItemManagerBC.GetApplicationSelectionListItemsByCategory(LormeNix.Common.BusinessEntities.SystemConfiguration.ApplicationSelectionListCategoryType.TrueFalse, false);
                     var trueFalseCV = new System.Windows.Data.ListCollectionView(trueFalse);
                     trueFalseCV.SortDescriptions.Add(new System.ComponentModel.SortDescription("ItemOrder", System.ComponentModel.ListSortDirection.Ascending));
                     // Create a new dialog and let standard notes handle the rest of the events

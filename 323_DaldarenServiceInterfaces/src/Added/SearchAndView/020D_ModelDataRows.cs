@@ -108,3 +108,35 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         }
     }
 }
+
+namespace Daldaren.ServiceInterfaces.SearchAndView
+{
+    /// <summary>
+    /// A column's command trigger that also tells the command which property its properties grid
+    /// shows first: the property given, else the column's own.
+    /// </summary>
+    public class PropertyGridHintAttribute : ColumnSetting.Trigger
+    {
+        public PropertyGridHintAttribute(int commandID)
+            : this(commandID, null)
+        {
+        }
+
+        public PropertyGridHintAttribute(int commandID, string hintedPropertyName)
+            : base(commandID)
+        {
+            HintedPropertyName = hintedPropertyName;
+        }
+
+        /// <summary>The property the grid shows first; null for the column's own.</summary>
+        public string HintedPropertyName { get; }
+
+        /// <summary>
+        /// The property the command's grid shows first when started from the column of the property.
+        /// </summary>
+        public string GetPropertyGridHint(string propertyName)
+        {
+            return string.IsNullOrEmpty(HintedPropertyName) ? propertyName : HintedPropertyName;
+        }
+    }
+}
