@@ -45,7 +45,7 @@ namespace Daldaren.UI
     /// <summary>
     /// Base class of the document views hosted by the main frame.
     /// </summary>
-    public abstract class BaseView : System.Windows.Forms.Form, IView, IMacroParent, IBaseView
+    public abstract partial class BaseView : System.Windows.Forms.Form, IView, IMacroParent, IBaseView
     {
 
         #region -- field definitions --
@@ -805,7 +805,7 @@ namespace Daldaren.UI
         {
             // A router that is not its job's current view is activated first so the command runs
             // against this view.
-            IViewRouter activeViewRouter = ((IJobInformationProvider)ViewRouter).CurrentView;
+            IViewRouter activeViewRouter = (IViewRouter)((IJobInformationProvider)ViewRouter).CurrentView;
             if (ViewRouter != activeViewRouter)
             {
                 ViewRouter.Activate();

@@ -373,3 +373,35 @@ namespace Daldaren.Shared
         public string PropertyGridHint { get; set; }
     }
 }
+
+namespace Daldaren.Shared.DrawingPrimitives
+{
+    public static partial class DrawingUtilities
+    {
+        /// <summary>
+        /// The rectangle grown about its centre by the factor, then by the margins (part 020's
+        /// bubble form zooms to a selection so). An empty rectangle stays empty.
+        /// </summary>
+        public static RectangleF ScaleBounds(RectangleF bounds, float factor, SizeF margins)
+        {
+            if (bounds.IsEmpty)
+                return bounds;
+            float width = Math.Abs(bounds.Width) * factor + margins.Width;
+            float height = Math.Abs(bounds.Height) * factor + margins.Height;
+            float centerX = bounds.X + bounds.Width / 2;
+            float centerY = bounds.Y + bounds.Height / 2;
+            return new RectangleF(centerX - width / 2, centerY - height / 2, width, height);
+        }
+    }
+
+    public static class CubeFRectangles
+    {
+        /// <summary>
+        /// The box seen from above: its plan rectangle (empty for an empty box).
+        /// </summary>
+        public static RectangleF Get2DRectangle(this CubeF bounds)
+        {
+            return bounds.IsEmpty ? RectangleF.Empty : bounds.ToRectangle();
+        }
+    }
+}
