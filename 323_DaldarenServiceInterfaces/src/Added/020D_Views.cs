@@ -33,6 +33,7 @@ namespace Daldaren.ServiceInterfaces
         /// The identity of the router's job (the main window keeps the last one viewed).
         /// </summary>
         Guid JobId { get; }
+
         /// <summary>
         /// The bounds of the job's selected entities in the view type (empty for no selection).
         /// </summary>
