@@ -405,3 +405,36 @@ namespace Daldaren.Shared.DrawingPrimitives
         }
     }
 }
+
+namespace Daldaren.Interfaces
+{
+    using Daldaren.Shared;
+
+    public static class UserInputCommands
+    {
+        /// <summary>
+        /// The command the handler runs now, found among its own commands by its current command
+        /// id; null when it runs none or does not list its commands (a local command handler lists
+        /// them).
+        /// </summary>
+        public static Command GetCurrentCommand(this IUserInput handler)
+        {
+            if (handler == null || !handler.HasActiveCommand())
+                return null;
+            var localHandler = handler as LocalCommandHandlerBase;
+            return localHandler == null ? null : localHandler.AllValidCommands.FindID(handler.GetCurrentCommandID());
+        }
+    }
+}
+
+namespace Daldaren.Shared
+{
+    public partial class ViewDetails
+    {
+        /// <summary>
+        /// The type name of the entity the view shows (the search-and-view keeps a filter per view
+        /// type and type of entity).
+        /// </summary>
+        public string ObjectTypeName { get; set; }
+    }
+}
