@@ -23,6 +23,14 @@ namespace Daldaren.Interfaces
         /// </summary>
         bool TryGetShortcutKeyCommand(UserKeyInput keyInput, IViewRouter viewRouter, out Command command);
     }
+
+    public partial interface IServices
+    {
+        /// <summary>
+        /// Draws every view of the open jobs anew (a display setting they all show changed).
+        /// </summary>
+        void RedrawJobs();
+    }
 }
 
 namespace Daldaren.ServiceInterfaces
