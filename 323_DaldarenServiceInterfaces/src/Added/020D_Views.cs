@@ -87,14 +87,6 @@ namespace Daldaren.ServiceInterfaces
         IEnumerable<LormeNix.Common.BusinessEntities.IModelImage> LoadImages();
     }
 
-    public partial interface IMaterialListManager
-    {
-        /// <summary>
-        /// Makes the job's material lists anew from the current design.
-        /// </summary>
-        void RefreshMaterialLists();
-    }
-
     public partial interface IEngineeringProcessManager
     {
         /// <summary>
