@@ -6,7 +6,7 @@ namespace Daldaren.Interfaces
     /// <summary>
     /// The services of a program's windows (parts 020 and 324 take its portal). Built in part 323.
     /// </summary>
-    public interface IUIServices
+    public partial interface IUIServices
     {
         IAppPortal AppPortal { get; }
     }
