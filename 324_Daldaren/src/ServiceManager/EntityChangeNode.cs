@@ -10,7 +10,7 @@ namespace Daldaren.ServiceManager
 	/// the primitives drawn for it. Two nodes are equal when they name the same entity, action and
 	/// change type (UniqueEntityChangeCollection merges a repeat change only when they differ).
 	/// </summary>
-	public class EntityChangeNode : IEntityChange
+	public partial class EntityChangeNode : IEntityChange
 	{
 		public EntityChangeNode(IEntity entity, EntityAction action, EntityChangeType changeType)
 		{
