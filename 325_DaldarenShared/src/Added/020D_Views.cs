@@ -166,7 +166,7 @@ namespace Daldaren.Shared.DrawingPrimitives
     }
 }
 
-namespace Daldaren.Shared
+namespace Daldaren.Shared.DrawingPrimitives
 {
     public partial class TextField
     {
