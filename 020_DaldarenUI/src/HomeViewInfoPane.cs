@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Daldaren.Shared;
 using Daldaren.Security;
 using Daldaren.UI.LocalCommandHandlers;
 using Daldaren.Utilities;

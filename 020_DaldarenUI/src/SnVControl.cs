@@ -1616,7 +1616,7 @@ namespace Daldaren.UI
             var snvSettings = Program.Services.GetProgramSetting<SearchAndViewSettings>();
             var oldFilters = new List<SearchAndViewFilter>(snvSettings.Filters);
             List<SearchAndViewFilter> newFilterList = new List<SearchAndViewFilter>();
-            foreach (var filProps in filterContainer)
+            foreach (DisplaySnVFilterProperties filProps in filterContainer)
             {
                 // Filters are matched by their old name and renamed in place. The container's
                 // order becomes the new order, and filters the container leaves out are dropped.

@@ -4,14 +4,14 @@ using System.Windows.Forms;
 // written from that caller, no part declares it).
 namespace Daldaren.JobNavigation
 {
-    public static class OpenJobDialogShow
+    public partial class OpenJobDialog
     {
         /// <summary>
         /// Shows the dialog over the active window (no owner given) and gives the button chosen.
         /// </summary>
-        public static DialogResult ShowDialog(this OpenJobDialog dialog)
+        public DialogResult ShowDialog()
         {
-            return dialog.ShowDialog(null);
+            return ShowDialog(null);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Daldaren.JobNavigation
 	/// <summary>
 	/// Dialog for opening one or more jobs.
 	/// </summary>
-	public class OpenJobDialog: System.IDisposable
+	public partial class OpenJobDialog: System.IDisposable
 	{
 		/// <summary>
 		/// Wraps an OpenFileDialog for picking one or more job files.
