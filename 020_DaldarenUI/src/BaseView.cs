@@ -40,10 +40,12 @@ using Daldaren.Security;
 
 namespace Daldaren.UI
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
+    using Settings = LormeNix.DisplayProperties.ProgramSettings; // the namespace Daldaren.Settings would hide the alias above here
     /// <summary>
     /// Base class of the document views hosted by the main frame.
     /// </summary>
-    public abstract class BaseView : System.Windows.Forms.Form, IView, IMacroParent, IBaseView
+    public abstract partial class BaseView : System.Windows.Forms.Form, IView, IMacroParent, IBaseView
     {
 
         #region -- field definitions --
@@ -309,7 +311,7 @@ namespace Daldaren.UI
 
             // The cancel key counts as handled only when a modeless dialog was open to abort, or
             // nothing refused the abort.
-            if (info.EventDetails == UserInput.InputEvent.CancelKey && this.AbortModelessDialog())
+            if (info.EventDetails == UserInput.InputEvent.Escape && this.AbortModelessDialog())
             {
                 handled = true;
             }
@@ -803,7 +805,7 @@ namespace Daldaren.UI
         {
             // A router that is not its job's current view is activated first so the command runs
             // against this view.
-            IViewRouter activeViewRouter = ((IJobInformationProvider)ViewRouter).CurrentView;
+            IViewRouter activeViewRouter = (IViewRouter)((IJobInformationProvider)ViewRouter).CurrentView;
             if (ViewRouter != activeViewRouter)
             {
                 ViewRouter.Activate();

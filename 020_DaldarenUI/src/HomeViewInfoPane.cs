@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Daldaren.Shared;
 using Daldaren.Security;
 using Daldaren.UI.LocalCommandHandlers;
 using Daldaren.Utilities;
@@ -97,7 +98,7 @@ namespace Daldaren.UI
             newJobLayout.WrapContents = true;
             newJobLayout.Size = newFilePanel.Size;
 
-            Shared.DefaultCommandParameter param;
+            Shared.CommandParameterDefinition param;
             // The template buttons come from the standard values of the TemplateName parameter of
             // this command; if the command has no such parameter, no panel is added and the
             // template area stays empty.

@@ -735,12 +735,12 @@ namespace Daldaren.UI
                     : "";
                 // When the name resolves to nothing, filter is null here and setting
                 // CurrentTabName throws.
-                this._selectedViewTypeFilters[prevViewType] = filter;
+                _selectedViewTypeFilters[prevViewType] = filter;
             }
 
             SearchAndViewFilter newFilter;
             // A view type with no stored filter keeps whatever filter is currently shown.
-            if (!string.IsNullOrEmpty(currViewType) && this._selectedViewTypeFilters.TryGetValue(currViewType, out newFilter))
+            if (!string.IsNullOrEmpty(currViewType) && _selectedViewTypeFilters.TryGetValue(currViewType, out newFilter))
             {
                 this.ApplyFilter(newFilter);
             }
@@ -902,7 +902,7 @@ namespace Daldaren.UI
                 {
                     // refilter is false here; the per-group refilter is left to ApplySearch and
                     // UpdateGroupData.
-                    groupControl.EndUpdate(refilter: false);
+                    groupControl.EndUpdate(refreshSelections: false);
                 }
 
                 // The tab selection chosen while updating is applied only after the tab control
@@ -1157,7 +1157,7 @@ namespace Daldaren.UI
             {
                 groupControl.LoadPresenter(ViewPresenter);
             }
-            groupControl.EndUpdate(refilter: ViewPresenter != null);
+            groupControl.EndUpdate(refreshSelections: ViewPresenter != null);
             return groupControl;
         }
 
@@ -1438,7 +1438,7 @@ namespace Daldaren.UI
 
             var settingsCustomGroups = new List<SearchAndViewGroupDefinition>();
 
-            foreach (var cgetProps in customGroupContainer)
+            foreach (DisplaySnVCustomGroupProperties cgetProps in customGroupContainer)
             {
                 if (cgetProps.PropertyState != DisplayPropertiesState.Deleted)
                 {
@@ -1468,7 +1468,7 @@ namespace Daldaren.UI
                 {
                     if (filter.Groups[g].GroupDefinition.IsCustomGroup)
                     {
-                        foreach (var cgetProps in customGroupContainer)
+                        foreach (DisplaySnVCustomGroupProperties cgetProps in customGroupContainer)
                         {
                             // Matches the stored filter entries by the group's old name, so
                             // renamed groups keep their place, visibility and store-all setting.
@@ -1616,7 +1616,7 @@ namespace Daldaren.UI
             var snvSettings = Program.Services.GetProgramSetting<SearchAndViewSettings>();
             var oldFilters = new List<SearchAndViewFilter>(snvSettings.Filters);
             List<SearchAndViewFilter> newFilterList = new List<SearchAndViewFilter>();
-            foreach (var filProps in filterContainer)
+            foreach (DisplaySnVFilterProperties filProps in filterContainer)
             {
                 // Filters are matched by their old name and renamed in place. The container's
                 // order becomes the new order, and filters the container leaves out are dropped.

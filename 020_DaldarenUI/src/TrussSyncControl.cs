@@ -783,7 +783,7 @@ namespace Daldaren.UI
             if (containsValidationInfo || idLookupTable.ContainsKey(gp.EntityID))
             {
                 string previousLabel = String.Empty;
-                if (containsValidationInfo && (action == EntityAction.Create || action == EntityAction.Update))
+                if (containsValidationInfo && (action == EntityAction.Added || action == EntityAction.Changed))
                 {
                     TextFieldCollection validationInfo = gp.PrimitiveInfo[TrussSynchronizationKey] as TextFieldCollection;
                     // previousLabel holds the new label at this point; for an update whose label
@@ -1278,7 +1278,7 @@ namespace Daldaren.UI
                         SetSelectedTrusses(prodTrussGuid, ref input);
                     }
                 }
-                input.EventDetails = UserInput.InputEvent.MouseUp;
+                input.EventDetails = UserInput.InputEvent.UpEvent;
                 this.MainFrame.JobTree.MouseButton(input);
             }
 
@@ -1319,7 +1319,7 @@ namespace Daldaren.UI
                     }
                 }
 
-                input.EventDetails = UserInput.InputEvent.MouseUp;
+                input.EventDetails = UserInput.InputEvent.UpEvent;
                 this.MainFrame.JobTree.InputEvent(input);
             }
         }

@@ -110,7 +110,7 @@ namespace Daldaren.UI.Controls
         /// </summary>
         public override ToolWindowTypes WindowType
         {
-            get { return ToolWindowTypes.MemberProfile; }
+            get { return ToolWindowTypes.Profile; }
         }
 
         /// <summary>
@@ -327,20 +327,20 @@ namespace Daldaren.UI.Controls
             if ((currentDisplayOptions & ToolWindowFlags.MouseInputEnabled) > 0 && e.Button == MouseButtons.Left)
             {
                 UserInput ui = new UserInput();
-                ui.Details = UserInput.InputDetails.Selection;
+                ui.Details = UserInput.InputDetails.Select;
                 if (e.Clicks > 1)
                 {
-                    ui.Details |= UserInput.InputDetails.DbClick;
+                    ui.Details |= UserInput.InputDetails.DoubleClick;
                 }
                 ui.Point = drawArea.DPtoWP(e.Location);
                 // One synthetic event reports down, up and click together.
-                ui.EventDetails |= UserInput.InputEvent.DownEvent | UserInput.InputEvent.UpEvent | UserInput.InputEvent.ClickEvent ;
+                ui.EventDetails |= UserInput.InputEvent.ButtonDown | UserInput.InputEvent.UpEvent | UserInput.InputEvent.ClickEvent ;
                 ui.ViewType = currentDisplayType;
                 ui.Tolerance = GetViewSelectionTolerance();
 
                 if ((Control.ModifierKeys & Keys.Control) > 0) // add this item to current selection
                 {
-                    ui.Details |= UserInput.InputDetails.Alternate;
+                    ui.Details |= UserInput.InputDetails.ControlIsDown;
                 }
 
                 // ui is passed by ref, so the processor may change it.

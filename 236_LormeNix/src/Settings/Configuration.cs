@@ -363,7 +363,10 @@ namespace LormeNix.Settings
         FeedbackLoop = 32768,
         // Part 020's job made to edit a library setting of connectors: with the trusses
         // integrated, and with the connector plates modified (new bits).
-        Connector = 65536,
-        ConnectorPlateMod = 131072
+        Connector = 1 << 26,
+        ConnectorPlateMod = 1 << 27,
+        // Part 020's search-and-view: a job of the production entry program (the one job style it
+        // does not show); a new bit, above those other parts of 020 take.
+        ProductionEntry = 1 << 24,
     }
 }

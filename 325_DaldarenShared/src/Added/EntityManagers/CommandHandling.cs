@@ -32,7 +32,7 @@ namespace Daldaren.Interfaces
     /// Takes the user's mouse and key input while a command runs (a command handler: part 210 aborts
     /// a sub-manager's command through it).
     /// </summary>
-    public interface IUserInput : ICommandHandler
+    public partial interface IUserInput : ICommandHandler
     {
         bool MouseMove(UserInput info);
 
@@ -267,7 +267,7 @@ namespace Daldaren.Interfaces
             /// </summary>
             public double LocationAngle { get; set; }
 
-            public PopUpAlignment Alignment { get; }
+            public PopUpAlignment Alignment { get; set; }
 
             /// <summary>How the pop-up is laid out (none: as its alignment says).</summary>
             public PopUpLayoutFlags LayoutFlags { get; set; }
