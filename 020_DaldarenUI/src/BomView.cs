@@ -398,11 +398,11 @@ namespace Daldaren.UI
             }
             if ((Control.ModifierKeys & Keys.Control) != 0)
             {
-              info.Details |= UserInput.InputDetails.Ctrl;
+              info.Details |= UserInput.InputDetails.ControlIsDown;
             }
             if ((Control.ModifierKeys & Keys.Alt) != 0)
             {
-              info.Details |= UserInput.InputDetails.Alt;
+              info.Details |= UserInput.InputDetails.AltIsDown;
             }
             MouseButton(info);
           }

@@ -21,7 +21,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// The images of enum values, by their <see cref="ImageArchiveAttribute"/>.
     /// </summary>
-    public static class ImageArchive
+    public static partial class ImageArchive
     {
         /// <summary>
         /// The image that the value's ImageArchive attribute names; null for a value without one.

@@ -17,6 +17,7 @@ using Daldaren.Shared.Printing;
 
 namespace Daldaren.UI.Controls
 {
+    using Units = Daldaren.Shared.Units; // part 318's namespace Daldaren.Units would hide the class here
     public class PrintSessionForm : System.Windows.Forms.Form, IProgressBarTool
     {
         private enum PrintSessionCommands
@@ -390,7 +391,7 @@ namespace Daldaren.UI.Controls
                     {
                         // Bitwise test: the view is skipped if its ViewType carries either the
                         // Cutting or the Elevation flag.
-                        if ((((EmbeddedView)item).Bookmark.ViewType & (ViewType.Cutting | ViewType.Elevation)) > 0)
+                        if ((((EmbeddedView)item).Bookmark.ViewType & (ViewType.Cutting2D | ViewType.Elevation)) > 0)
                         {
                             //Cutting Layout or Elevation Layout
                             continue;//Leave these non-buffered to avoid the artifact problem.
@@ -441,7 +442,7 @@ namespace Daldaren.UI.Controls
                         SetCommandCheckedState(PrintSessionCommands.ZoomWindow, checkState);
                         SetCommandCheckedState(PrintSessionCommands.Pan, false);
                         sheetRenderer.UserMouseMode = checkState
-                            ? SheetPrimitiveRenderer.ContentMouseMode.Zoom
+                            ? SheetPrimitiveRenderer.ContentMouseMode.ZoomWindow
                             : SheetPrimitiveRenderer.ContentMouseMode.Edit;
                         break;
                     }
@@ -485,7 +486,7 @@ namespace Daldaren.UI.Controls
                         checkState = !checkState;
                         SetCommandCheckedState(PrintSessionCommands.ScaleAboutCenter, checkState);
                         sheetRenderer.ContentScalingMode = checkState
-                            ? SheetPrimitiveRenderer.UserScalingModes.Center
+                            ? SheetPrimitiveRenderer.UserScalingModes.ContentCenter
                             : SheetPrimitiveRenderer.UserScalingModes.AdjacentCorner;
                         break;
                     }

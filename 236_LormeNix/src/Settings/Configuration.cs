@@ -360,6 +360,10 @@ namespace LormeNix.Settings
         // estimation and the feedback loop); new bits.
         Reinforcing = 8192,
         MaterialEstimation = 16384,
-        FeedbackLoop = 32768
+        FeedbackLoop = 32768,
+        // Part 020's views that refuse some jobs: the bill of materials refuses a scalable
+        // flooring job, the thumbnail view an input job (new bits).
+        ScalableFlooring = 65536,
+        Input = 131072
     }
 }

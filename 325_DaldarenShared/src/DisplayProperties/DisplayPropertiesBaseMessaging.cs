@@ -24,6 +24,9 @@ namespace Daldaren.Shared.DisplayProperties
             Message = Warning + 1,
             // Part 204's weight between medium and high (a question about a collision).
             MediumHigh = Message + 1,
+            // Part 020's weight of a notice: a question the user should read before going on
+            // (resetting the bill of materials' groups).
+            Notice = MediumHigh + 1,
         }
     }
 

@@ -137,6 +137,24 @@ namespace Daldaren.Shared.DrawingPrimitives
             }
         }
 
+        /// <summary>
+        /// Whether the content is drawn from its kept picture (the default); when off it is drawn
+        /// straight into the view each time, at the view's own resolution (the print session's
+        /// detail view), and no picture is kept.
+        /// </summary>
+        public bool EnableBuffering
+        {
+            get { return !_bufferingDisabled; }
+            set
+            {
+                _bufferingDisabled = !value;
+                if (!value)
+                    InvalidateCacheBuffer();
+            }
+        }
+
+        private bool _bufferingDisabled;
+
         public override void Draw(DrawingInfo drawInfo)
         {
             if (!drawInfo.IsVisible(this))
@@ -144,6 +162,19 @@ namespace Daldaren.Shared.DrawingPrimitives
             RectangleF bounds = WorldBounds();
             if (bounds.Width <= 0 || bounds.Height <= 0)
                 return;
+            if (_bufferingDisabled)
+            {
+                // The picture's pixels are mapped onto the bounds as the kept picture would be,
+                // so the content lands at the same place at the view's resolution.
+                Size pixels = new Size(Math.Max(1, (int)Math.Ceiling(bounds.Width * PixelsPerUnit)), Math.Max(1, (int)Math.Ceiling(bounds.Height * PixelsPerUnit)));
+                System.Drawing.Drawing2D.GraphicsState state = drawInfo.Grfx.Save();
+                drawInfo.Grfx.TranslateTransform(bounds.X, bounds.Y);
+                drawInfo.Grfx.ScaleTransform(bounds.Width / pixels.Width, bounds.Height / pixels.Height);
+                drawInfo.Grfx.IntersectClip(new Rectangle(Point.Empty, pixels));
+                RenderBuffer(drawInfo.Grfx, pixels);
+                drawInfo.Grfx.Restore(state);
+                return;
+            }
             if (_cacheBuffer == null)
             {
                 Size size = new Size(Math.Max(1, (int)Math.Ceiling(bounds.Width * PixelsPerUnit)), Math.Max(1, (int)Math.Ceiling(bounds.Height * PixelsPerUnit)));

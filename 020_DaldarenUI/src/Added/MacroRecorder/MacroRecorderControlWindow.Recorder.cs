@@ -1,5 +1,5 @@
 using System;
-using Daldaren.Macros;
+using Daldaren.Interfaces;
 
 namespace MacroRecorder
 {
@@ -8,9 +8,10 @@ namespace MacroRecorder
     /// <summary>
     /// The macro recorder (MacroRecorder.Recorder in the MacroRecorder assembly, found by name as
     /// RecorderPresent looks for it), made on first use and kept; looked for once only, so null when
-    /// the assembly is not there or its type is not an IMacroRecorder.
+    /// the assembly is not there or its type is not the window's kind of recorder (IUIMacroRecorder,
+    /// part 323).
     /// </summary>
-    private IMacroRecorder RecorderInstance
+    private IUIMacroRecorder RecorderInstance
     {
       get
       {
@@ -18,13 +19,13 @@ namespace MacroRecorder
         {
           _tryDiscovery = true;
           Type recorderType = Type.GetType(_recorderTypeName, false);
-          if (recorderType != null && typeof(IMacroRecorder).IsAssignableFrom(recorderType))
+          if (recorderType != null && typeof(IUIMacroRecorder).IsAssignableFrom(recorderType))
           {
-            _macroRecorder = (IMacroRecorder)Activator.CreateInstance(recorderType);
+            _macroRecorder = (IUIMacroRecorder)Activator.CreateInstance(recorderType);
           }
         }
 
-        return _macroRecorder;
+        return _macroRecorder as IUIMacroRecorder;
       }
     }
   }

@@ -24,6 +24,12 @@ namespace Daldaren.Interfaces
         object ValidationData { get; }
 
         /// <summary>
+        /// The key that links this data node to nodes of the same data elsewhere in the tree
+        /// (checking one checks them all, part 020's validation window); null or blank for none.
+        /// </summary>
+        string LinkedNodeIdentifier { get; }
+
+        /// <summary>
         /// What is loaded under the node once the user selects it.
         /// </summary>
         LoadAfterSelection PostSelectionLoad { get; }

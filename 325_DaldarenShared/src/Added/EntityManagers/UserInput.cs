@@ -25,6 +25,9 @@ namespace Daldaren.Shared
             ControlIsDown = 0x20,
             AltIsDown = 0x40,
             DoubleClick = 0x80,
+            // Part 020's thumbnail view: a pick that toggles its entity's highlight (as a
+            // shift-click does).
+            ToggleHighlighting = 0x40000000,
             MessageAfter = 0x100,
             // Part 024: the right button, and a button released.
             RightButton = 0x200,
@@ -86,6 +89,12 @@ namespace Daldaren.Shared
             RightMouseButton,
             // Part 024: the interactive selection is finished.
             Finish,
+            // Part 020's bill of materials and thumbnail views: items picked in a list (their ids
+            // are the input's SelectedEntityIDs), and a button pressed with the shift key held, as
+            // flags above the other events so that they can be combined (ShiftPressed | ButtonDown).
+            ItemSelected = 1 << 8,
+            ShiftPressed = 1 << 9,
+            ButtonDown = 1 << 10,
             // Part 332's macro replay: the delete key, a visual shortcut hit, the left button.
             Delete = Finish + 1,
             VisualShortcut = Finish + 2,

@@ -27,7 +27,7 @@ namespace Daldaren.Shared
     /// A change of the active view (part 020's main frame hands it to the managers and views): what
     /// was shown before and what is shown now.
     /// </summary>
-    public class ViewChangedEventArgs : EventArgs
+    public partial class ViewChangedEventArgs : EventArgs
     {
         public ViewChangedEventArgs(ViewDetails prevDetails, ViewDetails currDetails)
         {

@@ -14,6 +14,13 @@ namespace Daldaren.Shared.UI.PopUps
         {
         }
 
+        /// <summary>
+        /// A node with the children under it (part 020's macro validation trees).
+        /// </summary>
+        public LormeNixTreeNode(string text, LormeNixTreeNode[] children) : base(text, children)
+        {
+        }
+
         public CheckState CheckStatus
         {
             get { return checkStatus; }
