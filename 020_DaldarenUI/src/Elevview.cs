@@ -35,6 +35,8 @@ using Daldaren.Materials;
 
 namespace Daldaren.UI
 {
+    using Keys = System.Windows.Forms.Keys; // part 303's LormeNix.Configuration.Keys (the ini keys) would make Keys ambiguous here
+
     /// <summary>
     /// Move Distance properties and methods have been moved to ListView class. 
     /// </summary>
@@ -1469,7 +1471,7 @@ namespace Daldaren.UI
                 Point gridViewPoint = view.GridControl.Control.PointToClient(clientPoint);
                 UserInput user;
                 user = new UserInput();
-                user.Point = gridViewPoint;
+                user.Point = (PointF)gridViewPoint;
                 user.ViewType = parentForm.ViewType;
                 user.Details = UserInput.InputDetails.Select | UserInput.InputDetails.ButtonUp;
                 parentForm.MouseButton(user);
@@ -1595,7 +1597,7 @@ namespace Daldaren.UI
                                 {
                                     AddEntityIDsFromRow(user, detailsRow);
                                 }
-                                user.Point = gridViewPoint;
+                                user.Point = (PointF)gridViewPoint;
                                 parentForm.MouseButton(user);
                             }
                         }

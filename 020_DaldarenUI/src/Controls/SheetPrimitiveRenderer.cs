@@ -574,14 +574,11 @@ namespace Daldaren.UI.Controls
     private void DrawPageScaleRulers(Graphics grfx)
     {
       float inchSize = 1 / 12.0f;
-      if (UnitsFactory.DefaultInstance.DisplayUnits == UnitSet.Metric_Base_Meters ||
-        UnitsFactory.DefaultInstance.DisplayUnits == UnitSet.Metric_Base_Centimeters ||
-        UnitsFactory.DefaultInstance.DisplayUnits == UnitSet.Metric_Base_DecimeterMM ||
-        UnitsFactory.DefaultInstance.DisplayUnits == UnitSet.Metric_Base_Millimeters)
+      if (!IsUnitSetImperial(UnitsFactory.DefaultInstance.DisplayUnits))
       {
         // For metric unit sets, the major spacing is rescaled by the internal-to-meter conversion
         // so the ticks follow the metric units instead of inches.
-        float inchToMeters = UnitsFactory.DefaultInstance.InternalToDistance(inchSize, LengthUnits.meter);
+        float inchToMeters = UnitsFactory.DefaultInstance.InternalToDistance(inchSize, LengthUnits.Meters);
         inchSize = inchSize / inchToMeters;     // apply scale (based on current unit set)
       }
 

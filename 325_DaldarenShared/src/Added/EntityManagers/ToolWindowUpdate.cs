@@ -9,6 +9,8 @@ namespace Daldaren.Shared
     /// </summary>
     public enum ToolWindowTypes
     {
+        // Part 020's tool window base: a tool window of none of the kinds below.
+        None = -1,
         Plan,
         Profile,
         ElementSelectionInformation,

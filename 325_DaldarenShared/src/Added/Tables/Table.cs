@@ -6,15 +6,13 @@ namespace Daldaren.Shared.DrawingPrimitives
     /// A table of an entity's data that a view shows under the entity's switch (the wood wall's
     /// cutting list): its name, column headers and rows.
     /// </summary>
-    public partial class Table
+    public partial class Table : Primitive
     {
+        /// <summary>A table shown under the switch (its Mask).</summary>
         public Table(Mask mask)
         {
             Mask = mask;
         }
-
-        /// <summary>The switch the table is shown under.</summary>
-        public Mask Mask { get; set; }
 
         public string Name { get; set; }
 

@@ -35,9 +35,13 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         /// <summary>
         /// Whether the table is drawn with the view's primitives (the elevation view shows it in a
-        /// grid instead).
+        /// grid instead); a table not drawn takes no room in the drawing's bounds.
         /// </summary>
-        public bool ShouldDrawTable { get; set; } = true;
+        public bool ShouldDrawTable
+        {
+            get { return HasBounds; }
+            set { HasBounds = value; }
+        }
 
         /// <summary>
         /// Whether the table's tab is the one selected.
@@ -72,6 +76,15 @@ namespace Daldaren.Shared.DrawingPrimitives
 
     public partial class TableRow : IEnumerable
     {
+        /// <summary>
+        /// The value of the cell in the column of the index (part 020's elevation view reads a
+        /// row's cells so).
+        /// </summary>
+        public object this[int index]
+        {
+            get { return Values[index]; }
+        }
+
         /// <summary>
         /// The number of cells.
         /// </summary>

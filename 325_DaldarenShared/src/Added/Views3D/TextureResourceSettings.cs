@@ -9,7 +9,7 @@ namespace Daldaren.Shared.Graphics3D.Texturing
     /// A texture: its ID, its image resource and its scale and offset (inches).
     /// </summary>
     [Serializable]
-    public class TextureDefinition
+    public partial class TextureDefinition
     {
         public string TextureID { get; set; }
 
