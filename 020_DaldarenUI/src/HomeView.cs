@@ -16,7 +16,7 @@ namespace Daldaren.UI
 		private HomeViewInfoPane infoPane;
 
 		public HomeView(MainFrame parent)
-			: base(parent, ViewType.Home, -1, true)
+			: base(parent, ViewType.HomeView, -1, true)
 		{
 			// The title is set here and replaced by DisplayTitlebar when the base class calls it.
 			this.Text = Strings.Text(Strings.ID.ST_HomeScreen); ;

@@ -24,9 +24,11 @@ namespace Daldaren.Shared.DisplayProperties
             Message = Warning + 1,
             // Part 204's weight between medium and high (a question about a collision).
             MediumHigh = Message + 1,
+            // Part 020's weight of a message that asks the user (closing a job, a failed view).
+            Question = MediumHigh + 1,
             // Part 020's weight of a notice: a question the user should read before going on
             // (resetting the bill of materials' groups).
-            Notice = MediumHigh + 1,
+            Notice = Question + 1,
         }
     }
 

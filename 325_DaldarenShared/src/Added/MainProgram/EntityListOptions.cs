@@ -49,10 +49,11 @@ namespace Daldaren.UI
     }
 
     /// <summary>
-    /// A program setting that holds an entity list's layout (an entity list applies it on start).
+    /// A program setting that holds an entity list's layout (an entity list applies it on start,
+    /// and puts its current layout back into it when it saves).
     /// </summary>
     public interface IOptionsProperties
     {
-        EntityListOptions Options { get; }
+        EntityListOptions Options { get; set; }
     }
 }
