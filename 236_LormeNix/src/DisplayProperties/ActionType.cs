@@ -35,6 +35,16 @@ namespace LormeNix.DisplayProperties
 		Model = 1 << 4,
 		Edit = 1 << 5,
 		/// <summary>
+		/// The second action of an edited list (part 020's shopping cart dialog: add the cart
+		/// to the scheme library beside editing it); no look of its own.
+		/// </summary>
+		Action2 = 1 << 20,
+		/// <summary>
+		/// An action applied to all the settings a dialog shows at once (part 020's custom
+		/// button that applies the job's settings as program settings); no look of its own.
+		/// </summary>
+		SelectAll = 1 << 21,
+		/// <summary>
 		/// Asked for by the model fixture template actions (part 312); no look of its own.
 		/// </summary>
 		View = 1 << 14,
@@ -64,15 +74,5 @@ namespace LormeNix.DisplayProperties
 		SelectionList = 1 << 11,
 		Grouping = 1 << 12,
 		DrawingSet = 1 << 13,
-		/// <summary>
-		/// The second action of an edited list (part 020's shopping cart dialog: add the cart
-		/// to the scheme library beside editing it); no look of its own.
-		/// </summary>
-		Action2 = 1 << 15,
-		/// <summary>
-		/// An action applied to all the settings a dialog shows at once (part 020's custom
-		/// button that applies the job's settings as program settings); no look of its own.
-		/// </summary>
-		SelectAll = 1 << 16,
 	}
 }

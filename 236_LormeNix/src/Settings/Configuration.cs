@@ -350,6 +350,11 @@ namespace LormeNix.Settings
         // as a job.
         EngineeringPackageJob = 512,
         TrussLibrary = 1024,
+        // Part 020's views that refuse some jobs: the bill of materials refuses a scalable
+        // flooring job, the thumbnail view an input job (new bits, above those other parts of
+        // 020 take).
+        ScalableFlooring = 1 << 22,
+        Input = 1 << 23,
         // Part 185's names: the jobs the structure integration opens and creates through the
         // services, and a job of roof trusses (new bits; a roof truss job keeps its unlinked
         // trusses).
@@ -360,10 +365,6 @@ namespace LormeNix.Settings
         // estimation and the feedback loop); new bits.
         Reinforcing = 8192,
         MaterialEstimation = 16384,
-        FeedbackLoop = 32768,
-        // Part 020's views that refuse some jobs: the bill of materials refuses a scalable
-        // flooring job, the thumbnail view an input job (new bits).
-        ScalableFlooring = 65536,
-        Input = 131072
+        FeedbackLoop = 32768
     }
 }
