@@ -1,6 +1,7 @@
 using System;
 using Daldaren.Shared;
 using Daldaren.Shared.UI;
+using Daldaren.ServiceInterfaces;
 
 // The view's refresh of the level nodes of the switch tree when only the entities' visibility
 // changed (the switches are stale but the tree needs no rebuild): written from the view's call.
