@@ -26,6 +26,9 @@ namespace Daldaren.Shared.DisplayProperties
             MediumHigh = Message + 1,
             // Part 020's weight of a message that asks the user (closing a job, a failed view).
             Question = MediumHigh + 1,
+            // Part 020's weight of a notice: a question the user should read before going on
+            // (resetting the bill of materials' groups).
+            Notice = Question + 1,
         }
     }
 
