@@ -216,9 +216,9 @@ namespace Daldaren.UI
             {
                // Run the logon component's initializer before the logon view model is created.
                SystemInitializer.Initialize<LormeNix.Infrastructure.LogonComponent.Initializer>();
-               // The handler marks every later dual-mode settings check as coming from BCC2015.
+               // The handler marks every later dual-mode settings check as coming from the structure application.
                DatabaseFactoryWrapper.CheckingDualModeSettings += (sender, args) =>
-                  args.CallingApplication = DualModeApplication.BCC2015;
+                  args.CallingApplication = DualModeApplication.Structure;
 
                _splashVM = LogonWindowViewModel.Create<LogonWindow>();
             }
@@ -558,7 +558,7 @@ namespace Daldaren.UI
             {
                // The viewer is parented to the process main window handle, because seals runs have
                // no frame of their own.
-               reporting = WinFormsHost.CreateModelessReportingRoot(Process.GetCurrentProcess().MainWindowHandle);
+               reporting = WinFormsHost.CreateModelessReportingRoot(Process.GetCurrentProcess().MainWindowHandle, null, false);
             }
             var job = jpw.JobPortal.Job;
             DataContextPart jobContext = OfsDataProviderHelper.CreateContextPart(DataContextType.Job, job, job.FullPath);

@@ -33,12 +33,15 @@ namespace Daldaren.Security
         }
 
         /// <summary>
-        /// The licensed product: the first whose licence the library grants, else Basic.
+        /// The licensed product: the one the command line forced (ForceVPApplication), else the
+        /// first whose licence the library grants, else Basic.
         /// </summary>
         public static LicensedProduct ProductID
         {
             get
             {
+                if (_forcedProduct.HasValue)
+                    return _forcedProduct.Value;
                 foreach (LicensedProduct product in Enum.GetValues(typeof(LicensedProduct)))
                 {
                     if (product != LicensedProduct.Basic && IsLicensed((int)product, product.ToString()))

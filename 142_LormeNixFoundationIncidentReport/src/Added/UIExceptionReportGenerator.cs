@@ -7,7 +7,7 @@ namespace LormeNix.Foundation.IncidentReportClient
     /// The exception report of the suite's program: the screenshot taken when the exception was
     /// caught goes with the report.
     /// </summary>
-    public class UIExceptionReportGenerator : ExceptionReportGenerator
+    public partial class UIExceptionReportGenerator : ExceptionReportGenerator
     {
         private UIExceptionReportGenerator(FileInfo screenshot, bool isTrussIntegrationJob)
         {

@@ -6,7 +6,7 @@ namespace Daldaren.Utilities
     /// Writes diagnostic files into the folder of their kind (trace files, and the chronological
     /// dumps the geometry writes, under TraceFileHelper.GetTraceFilePath).
     /// </summary>
-    public static class FileWriter
+    public static partial class FileWriter
     {
         public enum ContentType
         {
