@@ -524,7 +524,7 @@ namespace Daldaren.UI
 
 		private static bool IsTrussOnlyElevationViewChangeRequested(ViewUpdate viewChange)
 		{
-			return viewChange.Action == ViewUpdate.ActionType.Add &&
+			return viewChange.Action == ViewUpdate.ActionType.InsertNewView &&
 				viewChange.Type == ViewType.Elevation &&
 				viewChange.ViewRouter?.JobPortalEx()?.Job.IsOpenedAsTrussOnlyJob == true;
 		}

@@ -17,10 +17,10 @@ namespace Daldaren.UI
 			bool whyDoIHaveToStoreItForLaterBecauseICantJustToggleItBackAtTheEndWhy =
 				Daldaren.Shared.DisplayProperties.WarningProperties.SuppressAllWarnings;
 
-			if (LormeNix.MainWindow.ApplicationFrame.HasInstance && !LormeNix.MainWindow.ApplicationFrame.Instance.PauseAppIdle)
+			if (ApplicationFrame.HasInstance && !ApplicationFrame.Instance.PauseAppIdle)
 			{
-				LormeNix.MainWindow.ApplicationFrame.Instance.PauseAppIdle = true;
-				LormeNix.MainWindow.ApplicationFrame.Instance.CommandUI.StatusBar.Enabled = false;
+				ApplicationFrame.Instance.PauseAppIdle = true;
+				ApplicationFrame.Instance.CommandUI.StatusBar.Enabled = false;
 				Daldaren.Shared.DisplayProperties.WarningProperties.SuppressAllWarnings = true;
 			}
 
@@ -38,10 +38,10 @@ namespace Daldaren.UI
 			{
 				// Runs even when the dialog throws. If PauseAppIdle was already true on entry,
 				// this still clears it and re-enables the status bar.
-				if (LormeNix.MainWindow.ApplicationFrame.HasInstance && LormeNix.MainWindow.ApplicationFrame.Instance.PauseAppIdle)
+				if (ApplicationFrame.HasInstance && ApplicationFrame.Instance.PauseAppIdle)
 				{
-					LormeNix.MainWindow.ApplicationFrame.Instance.PauseAppIdle = false;
-					LormeNix.MainWindow.ApplicationFrame.Instance.CommandUI.StatusBar.Enabled = true;
+					ApplicationFrame.Instance.PauseAppIdle = false;
+					ApplicationFrame.Instance.CommandUI.StatusBar.Enabled = true;
 					Daldaren.Shared.DisplayProperties.WarningProperties.SuppressAllWarnings = whyDoIHaveToStoreItForLaterBecauseICantJustToggleItBackAtTheEndWhy;
 				}
 			}

@@ -103,7 +103,13 @@ namespace Daldaren.Shared
             /// <summary>Shows the router's view anew (part 047: a job reopened from the cloud).</summary>
             Refresh,
             /// <summary>Opens the router's view in a new view frame (part 020's 3D view commands).</summary>
-            NewViewFrame
+            NewViewFrame,
+            /// <summary>Registers the router's view with the program without showing it (part 020's
+            /// main frame keeps a registration in the frame that asked for it).</summary>
+            Register = 100,
+            /// <summary>Has the program's windows take up the router as its requested view
+            /// attributes say (part 020's new plan view command: in a window of its own).</summary>
+            UpdateUI = 101
         }
 
         public ViewUpdate(IViewRouter router, ActionType action, ViewType viewType)
