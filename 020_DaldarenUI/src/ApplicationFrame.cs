@@ -12,6 +12,7 @@ using Daldaren.ServiceInterfaces.ExternalFile;
 using Daldaren.Shared;
 using Daldaren.Shared.DebugTools;
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.UI;
 using Daldaren.UI.LocalCommandHandlers;
 using System;
 using System.Collections.Generic;

@@ -3198,7 +3198,7 @@ namespace Daldaren.UI
             {
                 if (page.mode != TabMode.Standard)
                 {
-                    var view = (mainFrm.ActiveView == null) ? ViewType.Unknown : mainFrm.ActiveView.ViewType;
+                    var view = (mainFrm.ActiveView == null) ? ViewType.None : mainFrm.ActiveView.ViewType;
                     if (page.Views.HasFlag(view))
                     {
                         command.Visible = true;

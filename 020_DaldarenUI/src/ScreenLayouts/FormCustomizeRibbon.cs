@@ -1873,7 +1873,7 @@ namespace Daldaren.UI.ScreenLayouts
         {
             Guid guid = Guid.NewGuid();
             TagTabPage tag = new TagTabPage(Strings.Text(Strings.ID.CustomizeRibbonTabNewText), guid, CommandTree.TabStyle.Standard);
-            tag.Views = ViewType.Global;
+            tag.Views = ViewType.AllViews;
             TreeNode newNode = new TreeNode(tag.Label);
             newNode.Tag = tag;
             newNode.ImageKey = newNode.SelectedImageKey = TabImageName;

@@ -166,8 +166,8 @@ namespace Daldaren.UI.Views.CloudIntegrationView
         /// <returns></returns>
         protected override bool ProcessCmdKey(ref Message msg, Keys keys)
         {
-            // With no active view the shortcut is looked up as ViewType.Unknown.
-            var viewType = MainFrm.ActiveView?.ViewType ?? ViewType.Unknown;
+            // With no active view the shortcut is looked up as ViewType.None.
+            var viewType = MainFrm.ActiveView?.ViewType ?? ViewType.None;
             var command = RuntimeDrawingDataManager.CommandsAndShortcuts.Find(keys, viewType);
             // Only shortcuts whose command invariant name contains the Nimbus command handler
             // identifier are sent on; any missing link in that chain counts as false.
@@ -179,7 +179,7 @@ namespace Daldaren.UI.Views.CloudIntegrationView
                 var charCode = (int) msg.WParam;
                 var asciiCharacter = Win32Helper.GetAsciiCharacter(charCode);
                 var userInput = new UserKeyInput((Keys) charCode, keys, asciiCharacter, viewType);
-                Program.AppPortal.ProcessKeyInput(userInput, MainFrm.ActiveViewRouter);
+                Program.AppPortal.ProcessKeyInput(ref userInput, MainFrm.ActiveViewRouter);
                 // Returning true marks the key handled, so the browser control never sees it.
                 return true;
             }

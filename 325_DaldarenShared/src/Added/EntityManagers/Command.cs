@@ -338,6 +338,14 @@ namespace Daldaren.Shared.DisplayProperties
             // Part 020's zoom commands: the pan menu item's key, and the Control key as a modifier bit
             // combined with a key (Ctrl | Pan_MenuItem).
             Pan_MenuItem,
+            // Part 020's cloud browser view (back, forward, refresh: the browser keys) and its
+            // junction simulator (next, previous, pause or play).
+            Alt_Left,
+            Alt_Right,
+            Ctrl_F5,
+            SimulatorNext,
+            SimulatorPrevious,
+            SimulatorPausePlay,
             Ctrl = 0x10000
         }
     }
