@@ -732,7 +732,7 @@ namespace Daldaren.UI
 
             bool autoExpand = false;
 
-            foreach (DefaultCommandParameter parameter in parentCommand.Definition.Parameters)
+            foreach (CommandParameterDefinition parameter in parentCommand.Definition.Parameters.Values)
             {
                 if (parameter.StandardValues != null && parameter.StandardValues.Any())
                 {

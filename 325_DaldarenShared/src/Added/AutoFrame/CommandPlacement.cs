@@ -36,17 +36,23 @@ namespace Daldaren.Shared
         /// </summary>
         public LormeNix.Settings.UserMode SupportedUserModes { get; set; } = LormeNix.Settings.UserMode.AllUserModesSupported;
 
+        private string displayName;
+
         /// <summary>
-        /// The command's text where it is given one of its own (a library favourite's name); null shows
-        /// the text of its key.
+        /// The command's text where it is given one of its own (a library favourite's name), else its
+        /// definition's own text; null shows the text of its key.
         /// </summary>
-        public string DisplayName { get; set; }
+        public string DisplayName
+        {
+            get { return displayName ?? Definition?.DisplayName; }
+            set { displayName = value; }
+        }
 
         /// <summary>
         /// A copy of the command to list in another menu, placed there anew: it shares the definition,
         /// shortcuts, parameters and sub-commands.
         /// </summary>
-        public object Copy()
+        public Command Copy()
         {
             return MemberwiseClone();
         }
