@@ -14,7 +14,10 @@ namespace Daldaren.Interfaces
             return (viewRouter as IViewRouterEx)?.JobPortal;
         }
 
-        public static IJobPortal JobPortal(this IViewRouter viewRouter)
+        /// <summary>
+        /// The job's full portal (the program saves the job and asks its save state through it).
+        /// </summary>
+        public static IJobPortalEx JobPortal(this IViewRouter viewRouter)
         {
             return viewRouter.JobPortalEx();
         }
