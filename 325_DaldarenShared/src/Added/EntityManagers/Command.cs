@@ -259,7 +259,11 @@ namespace Daldaren.Shared
 
     public partial class CommandArray
     {
-        public Command this[int index] => (Command)List[index];
+        public Command this[int index]
+        {
+            get { return (Command)List[index]; }
+            set { List[index] = value; }
+        }
 
         /// <summary>
         /// The commands of the array and, under each, its sub-commands, that have an identity (the
