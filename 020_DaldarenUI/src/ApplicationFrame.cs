@@ -431,7 +431,7 @@ namespace Daldaren.UI
 				commandLineArgsFound.Add("-trussLib", "");
 
 			NewJobOptions newJobProps = importer.NewJobOptions;
-			newJobProps.FullJobName = name;
+			newJobProps.FileName = name;
 			viewRouter = Program.Services.NewJob(newJobProps);
 			viewRouter.ViewType = ViewType.Elevation;
 

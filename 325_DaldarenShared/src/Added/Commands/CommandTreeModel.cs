@@ -438,7 +438,10 @@ namespace Daldaren.Shared
 
         public CommandGroup QATGroup { get; }
 
-        public bool OnBottom { get; }
+        /// <summary>
+        /// Whether the toolbar sits below the ribbon (the user moves it; the ribbon layout keeps it).
+        /// </summary>
+        public bool OnBottom { get; set; }
 
         /// <summary>
         /// Points the toolbar's items at the program's current commands (by command identity); an
