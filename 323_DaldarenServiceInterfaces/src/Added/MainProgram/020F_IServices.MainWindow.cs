@@ -1,0 +1,27 @@
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+
+// What the main program's window asks of the service manager beside its jobs: the program's units
+// for its status bar, a job's saved views for its 3D view commands, and the redrawing of the open
+// jobs once the materials' defaults are read again (part 020's StatusBar, View3DCommandHandler and
+// ApplicationFrame; written from those callers, no part declares them).
+namespace Daldaren.Interfaces
+{
+    public partial interface IServices
+    {
+        /// <summary>
+        /// The program's units: how lengths and angles are shown and read.
+        /// </summary>
+        Units Units { get; }
+
+        /// <summary>
+        /// The job's saved views (bookmarks); bookmarks added to it are the job's.
+        /// </summary>
+        BookmarkCollection GetJobBookmarkCollection(IJobPortal jobPortal);
+
+        /// <summary>
+        /// Has the views of every open job present their job's model anew.
+        /// </summary>
+        void RedrawJobs();
+    }
+}

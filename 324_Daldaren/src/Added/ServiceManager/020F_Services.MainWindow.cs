@@ -1,0 +1,48 @@
+using System.Runtime.CompilerServices;
+using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+
+namespace Daldaren.ServiceManager
+{
+    public partial class Services
+    {
+        private readonly ConditionalWeakTable<IJob, BookmarkCollection> jobBookmarks = new ConditionalWeakTable<IJob, BookmarkCollection>();
+
+        /// <summary>
+        /// The program's units (the suite's default units, which its unit settings configure).
+        /// </summary>
+        public Units Units => UnitsFactory.DefaultInstance;
+
+        /// <summary>
+        /// The job's saved views: the job's own list where it is a bookmark collection, else one
+        /// collection kept for the job while it is open, begun from the job's saved views. Null for
+        /// no job.
+        /// </summary>
+        public BookmarkCollection GetJobBookmarkCollection(IJobPortal jobPortal)
+        {
+            IJob job = jobPortal?.Job;
+            if (job == null)
+                return null;
+            if (job.Bookmarks is BookmarkCollection own)
+                return own;
+            return jobBookmarks.GetValue(job, j => j.Bookmarks == null ? new BookmarkCollection() : new BookmarkCollection(j.Bookmarks));
+        }
+
+        /// <summary>
+        /// Has each open job's view drop what it presents and read its job's model again (a
+        /// drawing view, which has no presenter, draws from the model each time).
+        /// </summary>
+        public void RedrawJobs()
+        {
+            foreach (var job in openedJobs)
+            {
+                IViewPresenter presenter = job.ViewRouter?.ViewPresenter;
+                if (presenter == null)
+                    continue;
+                presenter.Flush();
+                presenter.Update();
+            }
+        }
+    }
+}
