@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.Linq;
 using Daldaren.Interfaces;
 using Daldaren.Shared;
+using Daldaren.ServiceInterfaces;
 
 namespace Daldaren.UI
 {

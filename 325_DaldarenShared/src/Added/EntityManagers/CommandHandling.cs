@@ -541,7 +541,7 @@ namespace Daldaren.Shared
     /// <summary>
     /// The resources (images, strings) a manager registers for its commands at run time.
     /// </summary>
-    public class RuntimeResourceBuffer : System.Collections.Generic.Dictionary<string, object>
+    public partial class RuntimeResourceBuffer : System.Collections.Generic.Dictionary<string, object>
     {
     }
 }
