@@ -494,7 +494,7 @@ namespace Daldaren.UI
 
             #region Suite Configuration Section
 
-            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Truss))
+            if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Truss))
             {
                 LabelItem configurationLabelItem = SetDefaultLabelItemSettings(suiteConfigurationID);
                 suiteConfigurationItems.Add(configurationLabelItem);
@@ -857,7 +857,7 @@ namespace Daldaren.UI
         private Image AddImageBufferElement(BaseItem item, string filePath)
         {
             Image returnImage = null;
-            IModelImage selectedImage = ((IImageReader)ModelPersistence.PersistenceAPI).ReadImages(filePath, ImageUsages.Snapshot).FirstOrDefault();
+            IModelImage selectedImage = ((IImageReader)SuiteHelpers.ModelPersistence.PersistenceAPI).ReadImages(filePath, ImageUsages.Snapshot).FirstOrDefault();
             if (selectedImage != null)
             {
                 PanelEx previewPanel = FindPreviewPanel();

@@ -141,7 +141,7 @@ namespace Daldaren.UI
                 {
                     imageBuffer.Add(
                         backstageItem.FileLocation,
-                        ((IImageReader)ModelPersistence.PersistenceAPI).ReadImages(backstageItem.FileLocation, ImageUsages.Thumbnail).FirstOrDefault());
+                        ((IImageReader)SuiteHelpers.ModelPersistence.PersistenceAPI).ReadImages(backstageItem.FileLocation, ImageUsages.Thumbnail).FirstOrDefault());
                 }
             }
         }

@@ -862,11 +862,11 @@ namespace Daldaren.UI.LocalCommandHandlers
                     string assemblyFolder;
                     // Regional layouts are looked up in the AU or NZ resource subfolder only when
                     // regional is requested. Any other configuration uses the shared folder.
-                    if (regional && ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.AU)
+                    if (regional && ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.Australia)
                     {
                         assemblyFolder = "Daldaren.UI.ScreenLayouts.AU";
                     }
-                    else if (regional && ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.NZ)
+                    else if (regional && ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.NewZealand)
                     {
                         assemblyFolder = "Daldaren.UI.ScreenLayouts.NZ";
                     }

@@ -368,7 +368,7 @@ namespace Daldaren.UI.ScreenLayouts
             }
             set
             {
-                ((FormCustomizeRibbon.TagTabPage)SelectedNode.Tag).ViewEntity = (Daldaren.Interfaces.Commands.ViewTypeEntity)((StringPicker)value).CurrentData;
+                ((FormCustomizeRibbon.TagTabPage)SelectedNode.Tag).ViewEntity = (ViewTypeEntity)((StringPicker)value).CurrentData;
             }
         }
 
@@ -421,7 +421,7 @@ namespace Daldaren.UI.ScreenLayouts
             }
             set
             {
-                ((FormCustomizeRibbon.TagTabPage)SelectedNode.Tag).Visibility = value.GetSelectedValueFlags<Commands.JobModeFlags>();
+                ((FormCustomizeRibbon.TagTabPage)SelectedNode.Tag).Visibility = value.GetSelectedValueFlags<JobModeFlags>();
             }
         }
         #endregion
@@ -459,7 +459,7 @@ namespace Daldaren.UI.ScreenLayouts
             }
             set
             {
-                ((FormCustomizeRibbon.TagGroup)SelectedNode.Tag).Visibility = value.GetSelectedValueFlags<Commands.JobModeFlags>();
+                ((FormCustomizeRibbon.TagGroup)SelectedNode.Tag).Visibility = value.GetSelectedValueFlags<JobModeFlags>();
             }
         }
 
@@ -547,7 +547,7 @@ namespace Daldaren.UI.ScreenLayouts
             }
             set
             {
-                ((FormCustomizeRibbon.TagItem)SelectedNode.Tag).Visibility = value.GetSelectedValueFlags<Commands.JobModeFlags>();
+                ((FormCustomizeRibbon.TagItem)SelectedNode.Tag).Visibility = value.GetSelectedValueFlags<JobModeFlags>();
             }
         }
 
