@@ -1177,7 +1177,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         ViewType.Recommend, MenuCategories.Window, BarCategories.Default, oldCommand.OrderMajor, oldCommand.OrderMinor);
                         command.SupportedUserModes = oldCommand.SupportedUserModes;
                         command.SupportedInputModes = oldCommand.SupportedInputModes;
-                        foreach (ShortcutKey sc in oldCommand.Shortcuts)
+                        foreach (ShortcutPicker.ValidShortcuts sc in oldCommand.Shortcuts)
                             command.Shortcuts.Add(sc);
                         command.DisplayName = view.Text;
 
@@ -1831,7 +1831,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
                 case LocalCommands.RestoreDefaultWindowState:
                     CommandStep.MessageSettings.MessageButtons progressResult = Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(
-                        WarningProperties.PriorityLevel.Standard,
+                        WarningProperties.PriorityLevel.Message,
                         Strings.Text(Strings.ID.WINDOWSMGR_LAYOUT_RESET_RESULT),
                         Strings.Text(Strings.ID.WINDOWSMGR_LAYOUT_RESET_WARN),
                         CommandStep.MessageSettings.MessageButtons.YesNoCancel,
@@ -1946,7 +1946,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 if (!saveAsScheme)
                 {
                     process = Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(
-                        WarningProperties.PriorityLevel.Standard,
+                        WarningProperties.PriorityLevel.Message,
                         string.Format(Strings.Text(Strings.ID.SWITCH_SAVE2), viewTypeName),
                         Strings.Text(Strings.ID.SWITCH_SAVE_DEFAULT),
                         CommandStep.MessageSettings.MessageButtons.YesNo,

@@ -8,7 +8,7 @@ namespace Daldaren.Configuration
     /// DefaultLormenixJobsPath is the current configuration's jobs folder, where the output
     /// plug-ins (parts 171, 103, 058) write when a scheme names no destination.
     /// </summary>
-    public static class ConfigPathInfo
+    public static partial class ConfigPathInfo
     {
         public static string ProgramPath
         {
