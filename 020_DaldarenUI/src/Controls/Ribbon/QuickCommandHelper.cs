@@ -1,4 +1,5 @@
 using DevComponents.DotNetBar;
+using LormeNix.DevEx.Structure;
 using LormeNix.DevEx.Structure.Accordion;
 using LormeNix.DevEx.Structure.Accordion.Enums;
 using Daldaren.LocalizedStrings;
