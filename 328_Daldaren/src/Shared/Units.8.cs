@@ -277,6 +277,8 @@ namespace Daldaren.Shared
       mmOrInch = 1000,
       // Hundredths of an inch (part 318's infill stud spacing bound).
       InchHundredths = 1001,
+      // Half inches (part 020's smallest zoom window).
+      HalfInch = 1002,
     };
 
     /// <summary>

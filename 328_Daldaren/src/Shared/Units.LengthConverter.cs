@@ -42,6 +42,8 @@ namespace Daldaren.Shared
                         return LengthConversions[(int)LengthUnits.Inches] * 32f;
                     case LengthUnits.InchHundredths:
                         return LengthConversions[(int)LengthUnits.Inches] * 100f;
+                    case LengthUnits.HalfInch:
+                        return LengthConversions[(int)LengthUnits.Inches] * 2f;
                     default:
                         return LengthConversions[index];
                 }
