@@ -989,9 +989,9 @@ namespace Daldaren.UI.LocalCommandHandlers
           BookmarkCollection bmCol = this.GetCurrentBookmarkReference();
           // The slot may be past the end of the list if bookmarks changed since the menu was
           // built, so the count is checked again before indexing.
-          if(null != bmCol && bmCol.Count > bmID && this.mainFrame.ActiveView is IGraphicalView)
+          if(null != bmCol && bmCol.Count > bmID && this.mainFrame.ActiveView is DrawingView)
             {
-            ((IGraphicalView) this.mainFrame.ActiveView).Bookmark = bmCol[bmID];
+            ((DrawingView) this.mainFrame.ActiveView).Bookmark = bmCol[bmID];
             }
           }
           break;
