@@ -10,6 +10,11 @@ namespace Daldaren.Interfaces
     public partial interface IServices
     {
         /// <summary>
+        /// Starts the services the program was given (the counterpart of ShutDown).
+        /// </summary>
+        void StartUp();
+
+        /// <summary>
         /// The program's units: how lengths and angles are shown and read.
         /// </summary>
         Units Units { get; }

@@ -10,6 +10,16 @@ namespace Daldaren.ServiceManager
         private readonly ConditionalWeakTable<IJob, BookmarkCollection> jobBookmarks = new ConditionalWeakTable<IJob, BookmarkCollection>();
 
         /// <summary>
+        /// Starts the services: they are the process's (ServicesFactory gives them, as until
+        /// ShutDown), and the program's idle time counts from its start.
+        /// </summary>
+        public void StartUp()
+        {
+            Daldaren.ServicesFactory.Current = this;
+            idleClock.Restart();
+        }
+
+        /// <summary>
         /// The program's units (the suite's default units, which its unit settings configure).
         /// </summary>
         public Units Units => UnitsFactory.DefaultInstance;
