@@ -54,7 +54,7 @@ namespace Daldaren.Shared
         /// </summary>
         public Command Copy()
         {
-            return MemberwiseClone();
+            return (Command)MemberwiseClone();
         }
     }
 }
