@@ -28,7 +28,12 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// The view becomes the active one when it takes the focus (part 020's drawing views).
         /// </summary>
-        ActivateOnFocus = 8
+        ActivateOnFocus = 8,
+        /// <summary>
+        /// The view opens in a window of its own, not in a window of its kind already open (part
+        /// 020's new plan view command).
+        /// </summary>
+        ForceNewWindow = 16
     }
 }
 
