@@ -360,6 +360,9 @@ namespace LormeNix.Settings
         // estimation and the feedback loop); new bits.
         Reinforcing = 8192,
         MaterialEstimation = 16384,
-        FeedbackLoop = 32768
+        FeedbackLoop = 32768,
+        // Part 020: a job opened from the cloud integration (no new plan view is made for it; a
+        // new bit).
+        Nimbus = 65536
     }
 }
