@@ -22,7 +22,7 @@ using Daldaren.Shared.DisplayProperties.Favorites;
 
 namespace Daldaren.UI
 {
-    public class ModelessPropertyGrid : PropertyGridSingleList
+    public partial class ModelessPropertyGrid : PropertyGridSingleList
     {
         #region Private Variables
         private MainFrame mainFrame;
