@@ -1,10 +1,9 @@
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 
-// What the main program's window asks of the service manager beside its jobs: the program's units
-// for its status bar, a job's saved views for its 3D view commands, and the redrawing of the open
-// jobs once the materials' defaults are read again (part 020's StatusBar, View3DCommandHandler and
-// ApplicationFrame; written from those callers, no part declares them).
+// What the main program asks of the service manager beside its jobs: their start, the program's
+// units for its status bar and a job's saved views for its 3D view commands (part 020's Program,
+// StatusBar and View3DCommandHandler; written from those callers, no part declares them).
 namespace Daldaren.Interfaces
 {
     public partial interface IServices
@@ -24,9 +23,5 @@ namespace Daldaren.Interfaces
         /// </summary>
         BookmarkCollection GetJobBookmarkCollection(IJobPortal jobPortal);
 
-        /// <summary>
-        /// Has the views of every open job present their job's model anew.
-        /// </summary>
-        void RedrawJobs();
     }
 }

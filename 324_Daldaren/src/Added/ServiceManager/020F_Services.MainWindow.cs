@@ -38,21 +38,5 @@ namespace Daldaren.ServiceManager
                 return own;
             return jobBookmarks.GetValue(job, j => j.Bookmarks == null ? new BookmarkCollection() : new BookmarkCollection(j.Bookmarks));
         }
-
-        /// <summary>
-        /// Has each open job's view drop what it presents and read its job's model again (a
-        /// drawing view, which has no presenter, draws from the model each time).
-        /// </summary>
-        public void RedrawJobs()
-        {
-            foreach (var job in openedJobs)
-            {
-                IViewPresenter presenter = job.ViewRouter?.ViewPresenter;
-                if (presenter == null)
-                    continue;
-                presenter.Flush();
-                presenter.Update();
-            }
-        }
     }
 }
