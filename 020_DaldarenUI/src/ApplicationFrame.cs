@@ -1000,7 +1000,7 @@ namespace Daldaren.UI
 				{
 					// When checkForUnsavedChanges is true, the result is true only if the first
 					// matching view's job has unsaved changes.
-					return checkForUnsavedChanges == false || bv.ViewRouter.JobPortal().HasUnsavedChanges;
+					return checkForUnsavedChanges == false || bv.ViewRouter.JobPortalEx().HasUnsavedChanges;
 				}
 			}
 
@@ -1012,12 +1012,12 @@ namespace Daldaren.UI
 			foreach (BaseView bv in this.ChildViews)
 			{
 				if (bv.ViewRouter.FullName.Equals(jobFilePath, StringComparison.InvariantCultureIgnoreCase) &&
-					bv.ViewRouter.JobPortal().HasUnsavedChanges &&
+					bv.ViewRouter.JobPortalEx().HasUnsavedChanges &&
 					bv.ViewRouter.JobPortal().SavingIsAllowed)
 				{
 					// NOTE: add a save dispatcher if necessary... for now just abort the current command 
 					Program.AppPortal.AbortCommand(bv.ViewRouter);
-					return Program.Services.SaveJob(bv.ViewRouter.JobPortal());
+					return Program.Services.SaveJob(bv.ViewRouter.JobPortalEx());
 				}
 			}
 			return false;

@@ -881,7 +881,7 @@ namespace Daldaren.UI
         /// </summary>
         internal void CreatePopupMenuFromCommands(Point screenPoint, Control cntrl, CommandArray viewCommands)
         {
-            ArrayList selectedTypes = ViewRouterPortal.JobPortal(mainFrm.ActiveViewRouter).SelectedItemManagerTypes;
+            ArrayList selectedTypes = ViewRouterExtensions.JobPortal(mainFrm.ActiveViewRouter).SelectedItemManagerTypes;
             ArrayList list;
             if (viewCommands == null || cntrl == null)
                 return;

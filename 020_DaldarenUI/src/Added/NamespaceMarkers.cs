@@ -1790,13 +1790,6 @@ namespace Daldaren.SuiteApplicationsComponents.PanelDisplay
     }
 }
 
-namespace Daldaren.ServiceInterfaces
-{
-    internal static class ViewRouterExtensions
-    {
-    }
-}
-
 namespace LormeNix.Foundation.Utilities.LormenixLogging
 {
     internal static class NamespaceMarker

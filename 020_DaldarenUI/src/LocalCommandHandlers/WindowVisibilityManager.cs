@@ -2787,7 +2787,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 IViewRouter route = mainFrame.ActiveViewRouter.JobPortal().NewViewRouter();
 				// ForceNewWindow makes the request open a separate plan view window rather than
 				// reuse an existing one.
-				route.RequestedViewAttributes = Daldaren.ServiceInterfaces.ViewOptions.ForceNewWindow;
+				route.RequestedViewAttributes = Daldaren.Shared.ViewOptions.ForceNewWindow;
 				commandStep.Prompt = "";
                 commandStep.ViewChange = new ViewUpdate(route, ViewUpdate.ActionType.UpdateUI, ViewType.PlanView);
             }

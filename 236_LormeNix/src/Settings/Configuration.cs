@@ -355,14 +355,14 @@ namespace LormeNix.Settings
         // trusses).
         DECADENCE = 2048,
         RoofTruss = 4096,
+        // Part 020's window manager: a job opened from the cloud integration (no new plan view is
+        // made for it); a new bit, above those other parts of 020 take.
+        Nimbus = 1 << 25,
         // Part 020's job open under the Reinforcing configuration: the style a plain open asks
         // for (no conversion), and the two job kinds that configuration opens (material
         // estimation and the feedback loop); new bits.
         Reinforcing = 8192,
         MaterialEstimation = 16384,
-        FeedbackLoop = 32768,
-        // Part 020: a job opened from the cloud integration (no new plan view is made for it; a
-        // new bit).
-        Nimbus = 65536
+        FeedbackLoop = 32768
     }
 }

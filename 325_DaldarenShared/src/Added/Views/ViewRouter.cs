@@ -3,8 +3,9 @@ using System;
 // The view router contract and the view change a command step asks for (Shared.dll: part 325's
 // CommandStep.ViewChange and part 020 name Daldaren.Shared.ViewUpdate). Written from their
 // callers; no part declares them. The router's job portal is read through part 323's
-// ViewRouterPortal, where the portal contracts are.
-namespace Daldaren.ServiceInterfaces
+// ViewRouterExtensions, where the portal contracts are. ViewOptions is in Daldaren.Shared, where
+// part 020 names it (Daldaren.Shared.ViewOptions).
+namespace Daldaren.Shared
 {
     /// <summary>
     /// What a view opened for a router may do beyond the usual.
@@ -30,10 +31,23 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         ActivateOnFocus = 8,
         /// <summary>
-        /// The view opens in a window of its own, not in a window of its kind already open (part
-        /// 020's new plan view command).
+        /// The view opens in a window of its own (part 020's main frame floats it in a dock
+        /// container), not in place of a view of the same kind.
         /// </summary>
-        ForceNewWindow = 16
+        ForceNewWindow = 16,
+        /// <summary>
+        /// The view is made the active one: an open view of the same kind and entity is brought
+        /// forward and reused (part 020's main frame).
+        /// </summary>
+        ForceActive = 32,
+        /// <summary>
+        /// The view opens shown (part 020's file view info pane).
+        /// </summary>
+        Visible = 64,
+        /// <summary>
+        /// The view stays registered with the window manager until it is purged (part 020's views).
+        /// </summary>
+        Persistent = 128
     }
 }
 
@@ -95,7 +109,7 @@ namespace Daldaren.Shared
     /// A change of views that a command step asks of the program: a view for the router, of the
     /// given type.
     /// </summary>
-    public class ViewUpdate
+    public partial class ViewUpdate
     {
         public enum ActionType
         {
