@@ -549,7 +549,7 @@ namespace Daldaren.UI
         /// </summary>
         private bool GetDatabaseLabelText(out string databaseLabelText,out string SQLServerLabelText)
         {
-            LormeNix.Infrastructure.DAC.DatabaseFactoryWrapper.GetConnectionString(LormeNix.Infrastructure.Entity.DataContextMode.Shared, out string connectionString);
+            LormeNix.Infrastructure.DAC.DatabaseFactoryWrapper.GetConnectionString(LormeNix.Infrastructure.Entity.DataContextMode.UseDefault, out string connectionString);
             if (String.IsNullOrEmpty(connectionString))
             {
                 databaseLabelText = SQLServerLabelText = "";
