@@ -520,7 +520,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// shipped layout is the defaults' copy of it).
     /// </summary>
     [Serializable]
-    public class RibbonsLayoutDetailSettings : LormeNix.DisplayProperties.PropertiesBase
+    public partial class RibbonsLayoutDetailSettings : LormeNix.DisplayProperties.PropertiesBase
     {
         /// <summary>
         /// The layout XML; null where no layout is saved.
