@@ -1,4 +1,3 @@
-using System;
 
 namespace Daldaren.Shared.DisplayProperties
 {
