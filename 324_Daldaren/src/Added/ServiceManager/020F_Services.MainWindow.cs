@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
@@ -37,6 +38,19 @@ namespace Daldaren.ServiceManager
             if (job.Bookmarks is BookmarkCollection own)
                 return own;
             return jobBookmarks.GetValue(job, j => j.Bookmarks == null ? new BookmarkCollection() : new BookmarkCollection(j.Bookmarks));
+        }
+
+        /// <summary>
+        /// Has the material list manager of every job the services opened build the job's
+        /// material lists anew.
+        /// </summary>
+        public void UpdateJobMaterialLists()
+        {
+            foreach (var job in openedJobs.ToList())
+            {
+                IJobPortalEx jobPortal = (job.ViewRouter as IViewRouterEx)?.JobPortal;
+                jobPortal?.Managers?.ManagerMaterialList?.RefreshMaterialLists();
+            }
         }
     }
 }
