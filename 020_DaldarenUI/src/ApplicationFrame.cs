@@ -12,6 +12,7 @@ using Daldaren.ServiceInterfaces.ExternalFile;
 using Daldaren.Shared;
 using Daldaren.Shared.DebugTools;
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.UI;
 using Daldaren.UI.LocalCommandHandlers;
 using System;
 using System.Collections.Generic;
@@ -430,7 +431,7 @@ namespace Daldaren.UI
 				commandLineArgsFound.Add("-trussLib", "");
 
 			NewJobOptions newJobProps = importer.NewJobOptions;
-			newJobProps.FullJobName = name;
+			newJobProps.FileName = name;
 			viewRouter = Program.Services.NewJob(newJobProps);
 			viewRouter.ViewType = ViewType.Elevation;
 
@@ -524,7 +525,7 @@ namespace Daldaren.UI
 
 		private static bool IsTrussOnlyElevationViewChangeRequested(ViewUpdate viewChange)
 		{
-			return viewChange.Action == ViewUpdate.ActionType.Add &&
+			return viewChange.Action == ViewUpdate.ActionType.InsertNewView &&
 				viewChange.Type == ViewType.Elevation &&
 				viewChange.ViewRouter?.JobPortalEx()?.Job.IsOpenedAsTrussOnlyJob == true;
 		}
@@ -999,7 +1000,7 @@ namespace Daldaren.UI
 				{
 					// When checkForUnsavedChanges is true, the result is true only if the first
 					// matching view's job has unsaved changes.
-					return checkForUnsavedChanges == false || bv.ViewRouter.JobPortal().HasUnsavedChanges;
+					return checkForUnsavedChanges == false || bv.ViewRouter.JobPortalEx().HasUnsavedChanges;
 				}
 			}
 
@@ -1011,12 +1012,12 @@ namespace Daldaren.UI
 			foreach (BaseView bv in this.ChildViews)
 			{
 				if (bv.ViewRouter.FullName.Equals(jobFilePath, StringComparison.InvariantCultureIgnoreCase) &&
-					bv.ViewRouter.JobPortal().HasUnsavedChanges &&
+					bv.ViewRouter.JobPortalEx().HasUnsavedChanges &&
 					bv.ViewRouter.JobPortal().SavingIsAllowed)
 				{
 					// NOTE: add a save dispatcher if necessary... for now just abort the current command 
 					Program.AppPortal.AbortCommand(bv.ViewRouter);
-					return Program.Services.SaveJob(bv.ViewRouter.JobPortal());
+					return Program.Services.SaveJob(bv.ViewRouter.JobPortalEx());
 				}
 			}
 			return false;

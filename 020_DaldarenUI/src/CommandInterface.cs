@@ -732,7 +732,7 @@ namespace Daldaren.UI
 
             bool autoExpand = false;
 
-            foreach (DefaultCommandParameter parameter in parentCommand.Definition.Parameters)
+            foreach (CommandParameterDefinition parameter in parentCommand.Definition.Parameters.Values)
             {
                 if (parameter.StandardValues != null && parameter.StandardValues.Any())
                 {
@@ -3198,7 +3198,7 @@ namespace Daldaren.UI
             {
                 if (page.mode != TabMode.Standard)
                 {
-                    var view = (mainFrm.ActiveView == null) ? ViewType.Unknown : mainFrm.ActiveView.ViewType;
+                    var view = (mainFrm.ActiveView == null) ? ViewType.None : mainFrm.ActiveView.ViewType;
                     if (page.Views.HasFlag(view))
                     {
                         command.Visible = true;

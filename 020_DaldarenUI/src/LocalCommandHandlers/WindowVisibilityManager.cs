@@ -862,11 +862,11 @@ namespace Daldaren.UI.LocalCommandHandlers
                     string assemblyFolder;
                     // Regional layouts are looked up in the AU or NZ resource subfolder only when
                     // regional is requested. Any other configuration uses the shared folder.
-                    if (regional && ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.AU)
+                    if (regional && ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.Australia)
                     {
                         assemblyFolder = "Daldaren.UI.ScreenLayouts.AU";
                     }
-                    else if (regional && ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.NZ)
+                    else if (regional && ProgramConfiguration.Settings.Configuration == LormeNix.Settings.Configuration.NewZealand)
                     {
                         assemblyFolder = "Daldaren.UI.ScreenLayouts.NZ";
                     }
@@ -1177,7 +1177,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         ViewType.Recommend, MenuCategories.Window, BarCategories.Default, oldCommand.OrderMajor, oldCommand.OrderMinor);
                         command.SupportedUserModes = oldCommand.SupportedUserModes;
                         command.SupportedInputModes = oldCommand.SupportedInputModes;
-                        foreach (ShortcutKey sc in oldCommand.Shortcuts)
+                        foreach (ShortcutPicker.ValidShortcuts sc in oldCommand.Shortcuts)
                             command.Shortcuts.Add(sc);
                         command.DisplayName = view.Text;
 
@@ -1831,7 +1831,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
                 case LocalCommands.RestoreDefaultWindowState:
                     CommandStep.MessageSettings.MessageButtons progressResult = Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(
-                        WarningProperties.PriorityLevel.Standard,
+                        WarningProperties.PriorityLevel.Message,
                         Strings.Text(Strings.ID.WINDOWSMGR_LAYOUT_RESET_RESULT),
                         Strings.Text(Strings.ID.WINDOWSMGR_LAYOUT_RESET_WARN),
                         CommandStep.MessageSettings.MessageButtons.YesNoCancel,
@@ -1946,7 +1946,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 if (!saveAsScheme)
                 {
                     process = Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowMessage(
-                        WarningProperties.PriorityLevel.Standard,
+                        WarningProperties.PriorityLevel.Message,
                         string.Format(Strings.Text(Strings.ID.SWITCH_SAVE2), viewTypeName),
                         Strings.Text(Strings.ID.SWITCH_SAVE_DEFAULT),
                         CommandStep.MessageSettings.MessageButtons.YesNo,

@@ -127,7 +127,13 @@ namespace Daldaren.Shared
             /// Brings the router's view forward when it is open, else opens it (part 020's file view
             /// activates the plan view).
             /// </summary>
-            ActivateView
+            ActivateView,
+            /// <summary>Registers the router's view with the program without showing it (part 020's
+            /// main frame keeps a registration in the frame that asked for it).</summary>
+            Register = 100,
+            /// <summary>Has the program's windows take up the router as its requested view
+            /// attributes say (part 020's new plan view command: in a window of its own).</summary>
+            UpdateUI = 101,
         }
 
         public ViewUpdate(IViewRouter router, ActionType action, ViewType viewType)
