@@ -81,6 +81,9 @@ using LormeNix.WebAPIAccess;
 
 namespace Daldaren.UI.LocalCommandHandlers
 {
+	// Daldaren.Configuration (a namespace) hides the configuration enum here.
+	using Configuration = LormeNix.Settings.Configuration;
+
 	public partial class FileCommandHandler : LocalCommandHandlerBase, IFileCommandHandler
 	{
 		/// <summary>
@@ -100,12 +103,11 @@ namespace Daldaren.UI.LocalCommandHandlers
 					Strings.ID.JOBTREE_LIVE_VIEW_DOC,
 					"jobTree.designDesignOverride_overlay.ico" );
 
-			// CommandArray with the Menu flag masked off, so the live-view entry can appear in
-			// every view type except the menu itself.
+			// Every view, so the live-view entry can appear in any view type (the menu is no view).
 			command = new
 				Command(
 					definition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.JobTreeContext,
 					BarCategories.None );
 			// Goes on the file navigation command but is categorized for the job tree context
@@ -138,7 +140,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.Menu,
+					ViewType.None,
 					MenuCategories.FileMenu,
 					BarCategories.FileBar,
 					0,
@@ -164,13 +166,13 @@ namespace Daldaren.UI.LocalCommandHandlers
 			 // supplied.
 			 definition.Parameters.Add(
 				 ParamTemplateName,
-				 ParameterValueType.Text,
+				 ParameterValueType.String,
 				 ParameterUsageFlags.Mandatory);
 
 			 command =
 				 new Command(
 					 definition,
-					 ViewType.Menu,
+					 ViewType.None,
 					 MenuCategories.FileMenu,
 					 BarCategories.FileBar,
 					 0,
@@ -196,7 +198,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.Menu,
+					ViewType.None,
 					MenuCategories.FileMenu,
 					BarCategories.FileBar,
 					0,
@@ -215,7 +217,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.Menu,
+					ViewType.None,
 					MenuCategories.FileMenu,
 					BarCategories.FileBar,
 					0,
@@ -233,11 +235,11 @@ namespace Daldaren.UI.LocalCommandHandlers
                     "standard.open.ico");
             // The file name parameter is added without usage flags, unlike the mandatory template
             // name above.
-            definition.Parameters.Add(ParamFileName, ParameterValueType.Text);
+            definition.Parameters.Add(ParamFileName, ParameterValueType.String);
 			command =
                 new Command(
                     definition,
-                    ViewType.CommandArray & ~ViewType.Menu,
+                    ViewType.AllViews,
                     MenuCategories.FileMenu,
                     BarCategories.FileBar,
                     0,
@@ -260,7 +262,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu,
 						BarCategories.FileBar,
 						0,
@@ -296,7 +298,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu,
 						BarCategories.None,
 						1,
@@ -319,7 +321,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu,
 						BarCategories.None,
 						1,
@@ -339,7 +341,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu,
 						BarCategories.None,
 						1,
@@ -366,7 +368,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				Command parentCommand =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu,
 						BarCategories.None,
 						0,
@@ -387,7 +389,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				parentCommand.SubCommands.Add(
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu,
 						BarCategories.None,
 						0,
@@ -403,7 +405,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				parentCommand.SubCommands.Add(
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu,
 						BarCategories.None,
 						0,
@@ -420,7 +422,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				parentCommand.SubCommands.Add(
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu,
 						BarCategories.None,
 						0,
@@ -437,7 +439,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				parentCommand.SubCommands.Add(
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu,
 						BarCategories.None,
 						0,
@@ -456,7 +458,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					saveJobDefinition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.FileMenu, 
 					BarCategories.FileBar,
 					1,
@@ -476,7 +478,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 						new Guid("82808517-F47F-43C7-8F69-44884F664F28"),
 						Strings.ID.JOB_FILE_AUTO_SAVE_LABEL,
 						"standard.save.ico"),
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.FileMenu,
 					BarCategories.FileBar,
 					1,
@@ -491,7 +493,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 						new Guid("4CAFA5CE-1A16-499E-9A41-6BA81F819C4F"),
 						Strings.ID.JOB_FILE_AUTO_SAVE_OPEN_LABEL,
 						"standard.open.ico"),
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.FileMenu,
 					BarCategories.FileBar,
 					1,
@@ -517,7 +519,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					saveAsDefinition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.FileMenu, 
 					BarCategories.None,
 					1,
@@ -536,7 +538,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
  				new Command(
  					definition,
- 					ViewType.CommandArray & ~ViewType.Menu,
+ 					ViewType.AllViews,
  					MenuCategories.FileMenu, 
  					BarCategories.None,
  					1,
@@ -556,7 +558,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.Toolbar,
+					ViewType.None,
 					MenuCategories.TileContext,
 					BarCategories.None,
 					2,
@@ -584,7 +586,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					saveJobDefinition,
-					ViewType.Toolbar,
+					ViewType.None,
 					MenuCategories.TileContext,
 					BarCategories.None,
 					2,
@@ -597,7 +599,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					SaveJobAsCommand.Definition,
-					ViewType.Toolbar,
+					ViewType.None,
 					MenuCategories.TileContext,
 					BarCategories.None,
 					2,
@@ -614,7 +616,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						saveAsDefinition,
-						ViewType.Toolbar,
+						ViewType.None,
 						MenuCategories.TileContext,
 						BarCategories.None, 
 						2,
@@ -638,7 +640,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu, 
 						BarCategories.None,
 						1,
@@ -656,7 +658,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.FileMenu, 
 						BarCategories.None,
 						1,
@@ -675,13 +677,13 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.FileMenu, 
 					BarCategories.FileBar,
 					2,
 					0 );
 			// Ctrl+P with ALT only; unlike open and save, it has no AUTO flag.
-			command.AddShortcut( ValidShortcuts.ALT | ValidShortcuts.CtrlP );
+			command.AddShortcut( ValidShortcuts.ALT | ValidShortcuts.Ctrl_P );
 			command.SupportedInputModes = InputMode.AllInputModesSupported;
 			FileMenuNavigationCommand.SubCommands.Add( command );
 
@@ -695,7 +697,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.FileMenu, 
 					BarCategories.None,
 					5,
@@ -705,7 +707,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
 			// The file navigation command is registered only after all of its children are
 			// attached.
-			allValidCommands.Add( FileMenuNavigationCommand );
+			AllValidCommands.Add( FileMenuNavigationCommand );
 
 			// The caption comes from GetProductName() instead of a string ID.
 			definition =
@@ -718,7 +720,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.HelpMenu,
 					BarCategories.FileBar,
 					0, 
@@ -738,7 +740,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.HelpMenu,
 					BarCategories.FileBar,
 					0, 
@@ -765,7 +767,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.HelpMenu,
 						BarCategories.FileBar,
 						0, 
@@ -785,7 +787,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.HelpMenu,
 					BarCategories.FileBar,
 					0,
@@ -808,7 +810,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.HelpMenu,
 						BarCategories.FileBar,
 						1,
@@ -831,7 +833,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.HelpMenu,
 						BarCategories.FileBar,
 						1,
@@ -854,7 +856,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.HelpMenu,
 						BarCategories.FileBar,
 						1,
@@ -884,7 +886,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 					command =
 						new Command(
 							definition,
-							ViewType.CommandArray & ~ViewType.Menu,
+							ViewType.AllViews,
 							MenuCategories.HelpMenu,
 							BarCategories.FileBar,
 							1,
@@ -902,7 +904,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 					command =
 						new Command(
 							definition,
-							ViewType.CommandArray & ~ViewType.Menu,
+							ViewType.AllViews,
 							MenuCategories.HelpMenu,
 							BarCategories.FileBar,
 							1,
@@ -929,7 +931,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.HelpMenu,
 						BarCategories.None,
 						1,
@@ -958,7 +960,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.HelpMenu,
 						BarCategories.None,
 						2,
@@ -980,7 +982,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.HelpMenu,
 					BarCategories.None,
 					2,
@@ -1004,7 +1006,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				command =
 					new Command(
 						definition,
-						ViewType.CommandArray & ~ViewType.Menu,
+						ViewType.AllViews,
 						MenuCategories.HelpMenu,
 						BarCategories.None,
 						3,
@@ -1025,7 +1027,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			command =
 				new Command(
 					definition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.HelpMenu,
 					BarCategories.None,
 					2,
@@ -1047,7 +1049,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			Command customizeCommand =
 				new Command(
 					definition,
-					ViewType.CommandArray & ~ViewType.Menu,
+					ViewType.AllViews,
 					MenuCategories.CustomizeMenu,
 					BarCategories.None,
 					0, 

@@ -54,6 +54,9 @@ using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.UI.LocalCommandHandlers
 {
+	// Daldaren.Configuration (a namespace) hides the configuration enum here.
+	using Configuration = LormeNix.Settings.Configuration;
+
   public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandler, IUserInput, IReflectionIdentity, Daldaren.ServiceInterfaces.ApplicationUI.IFileCommandHandler
   {
     #region Members
@@ -346,7 +349,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
       // Unsaved changes go through command 5 first, because the upload reads the saved file from
       // disk, not the in-memory job.
-      if (vwr.JobPortal().HasUnsavedChanges)
+      if (vwr.JobPortalEx().HasUnsavedChanges)
       {
         RouteCommand(AllValidCommands.FindID(5), mainFrame.ActiveView.ViewType);
       }
@@ -587,7 +590,7 @@ namespace Daldaren.UI.LocalCommandHandlers
       // it.
       mainFrame.CommandUI.CloseBackstage();
       
-      Command command = AllValidCommands.FindID((int)LocalCommands.OpenFile);
+      Command command = AllValidCommands.FindID((int)LocalCommands.OpenJob);
       
       switch(openMode)
       {
@@ -662,7 +665,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         // cached list is not rebuilt here, since MRUJobNamesChanged is not set.
         if (ApplicationFrame.UISettings.MRUJobNames.Contains(mruItem.MRUObject))
         {
-          ApplicationFrame.UISettings.MRUJobNames = RemoveFromArrayAt<MruObject>(ApplicationFrame.UISettings.MRUJobNames,
+          ApplicationFrame.UISettings.MRUJobNames = RemoveFromArrayAt(ApplicationFrame.UISettings.MRUJobNames,
           Array.IndexOf(ApplicationFrame.UISettings.MRUJobNames, mruItem.MRUObject));
         }
       }

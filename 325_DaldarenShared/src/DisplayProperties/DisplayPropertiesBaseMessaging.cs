@@ -30,7 +30,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// Messages that display properties show the user.
     /// </summary>
-    public static class DisplayPropertiesBaseMessaging
+    public static partial class DisplayPropertiesBaseMessaging
     {
         /// <summary>
         /// Shows the message with the buttons asked for and returns the one chosen (OK when the

@@ -338,7 +338,14 @@ namespace Daldaren.Shared.DisplayProperties
             // Part 020's zoom commands: the pan menu item's key, and the Control key as a modifier bit
             // combined with a key (Ctrl | Pan_MenuItem).
             Pan_MenuItem,
-            Ctrl = 0x10000
+            // Part 020's file commands: Ctrl+O (open) and Ctrl+S (save).
+            CtrlO,
+            CtrlS,
+            Ctrl = 0x10000,
+            // Part 020's file commands: the Alt key as a modifier bit, and the bit of a shortcut the
+            // program assigns itself (not the user), both combined with a key.
+            ALT = 0x20000,
+            AUTO = 0x40000
         }
     }
 }

@@ -119,7 +119,9 @@ namespace Daldaren.Shared
     {
         None = 0,
         InteractivelyChanged = 1,
-        IsDefinitionData = 2
+        IsDefinitionData = 2,
+        // Part 020's new job from a template: a parameter the command must be given.
+        Mandatory = 4
     }
 
     public static class CommandParameterDefinitions
