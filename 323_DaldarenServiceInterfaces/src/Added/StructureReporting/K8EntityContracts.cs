@@ -136,7 +136,7 @@ namespace Daldaren.ServiceInterfaces
     /// The job's material list manager: it merges a report's material list settings with the
     /// job's and makes the material list tables of the given entities.
     /// </summary>
-    public interface IMaterialListManager
+    public partial interface IMaterialListManager
     {
         /// <summary>The report's settings merged with the job's material list settings.</summary>
         IMaterialInclusionProperties MergeProperties(IMaterialInclusionProperties properties);
