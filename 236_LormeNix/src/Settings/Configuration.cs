@@ -360,6 +360,10 @@ namespace LormeNix.Settings
         // estimation and the feedback loop); new bits.
         Reinforcing = 8192,
         MaterialEstimation = 16384,
-        FeedbackLoop = 32768
+        FeedbackLoop = 32768,
+        // Part 020's file commands: a job opened from its file by a standalone importer, and a new
+        // structure job made with its structure portal; new bits.
+        OpenJob = 65536,
+        StructureWithStructurePortal = 131072
     }
 }

@@ -92,7 +92,7 @@ namespace Daldaren.Interfaces
     /// <summary>
     /// How a new job is made.
     /// </summary>
-    public class NewJobOptions
+    public partial class NewJobOptions
     {
         public NewJobOptions()
         {

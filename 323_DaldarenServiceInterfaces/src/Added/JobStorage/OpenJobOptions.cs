@@ -12,7 +12,8 @@ namespace Daldaren.ServiceInterfaces
 
         public Guid? StructureId { get; set; }
 
-        public Guid ModelID { get; set; }
+        /// <summary>The model the job belongs to (none when not set).</summary>
+        public Guid? ModelID { get; set; }
 
         public LormeNix.Settings.JobApplicationStyle JobStyle { get; set; }
 
