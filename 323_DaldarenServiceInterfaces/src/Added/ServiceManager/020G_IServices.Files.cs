@@ -1,0 +1,48 @@
+using System;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+
+// The service manager's job services that part 020's file commands call: a job made from a job
+// description file, the close of an import, a save in an exchange format, and an open that shows
+// its progress (written from their callers; no part declares them).
+namespace Daldaren.Interfaces
+{
+    public partial interface IServices
+    {
+        /// <summary>
+        /// Makes a new job for the program of appID from the job description file (an .xml file):
+        /// the first view on it, or null when it was not made.
+        /// </summary>
+        IViewRouter CreateJob(string appID, string fileName);
+
+        /// <summary>
+        /// Closes an import into the job: the job counts as changed, to be saved.
+        /// </summary>
+        void FinalizeFileImport(IJobPortal jobPortal);
+
+        /// <summary>
+        /// Writes the job to the file in the exchange format its extension names (through the file
+        /// exporter of that extension); false when no exporter writes it or the export failed.
+        /// </summary>
+        bool SaveJobAsInteropFormat(IJobPortal jobPortal, string fileName);
+    }
+
+    /// <summary>
+    /// An open of a job that steps the given progress as it goes (part 020's file commands).
+    /// </summary>
+    public static class ServicesOpenJobProgress
+    {
+        public static IViewRouter OpenJob(this IServices services, ProgressBarIncrementor progress, string appID, string fileName, OpenJobOptions options)
+        {
+            progress?.Start(fileName);
+            try
+            {
+                return services.OpenJob(appID, fileName, options);
+            }
+            finally
+            {
+                progress?.Finished();
+            }
+        }
+    }
+}
