@@ -42,6 +42,7 @@ using Daldaren.Truss;
 using IImporter = Daldaren.Interfaces.IImporter;
 using ProgressBarIncrementor = Daldaren.Interfaces.ProgressBarIncrementor;
 using Strings = Daldaren.LocalizedStrings.Strings;
+using IBCCJobInfoProperties = Daldaren.Shared.DisplayProperties.IBCCJobInfoProperties;
 
 namespace Daldaren.UI.LocalCommandHandlers;
 

@@ -516,7 +516,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         }
         if (jobPortal.Job.TemplateInstance != null)
         {
-          jobPortal.Job.TemplateInstance.SavePropertiesType(jobPortal.Job.BCCJobInfoProperties);
+          jobPortal.Job.TemplateInstance.SavePropertiesType(jobPortal.Job.BCCJobInfoProperties as LormeNix.DisplayProperties.DisplayPropertiesBase);
         }
       }
     }
