@@ -8,7 +8,7 @@ namespace Daldaren.ServiceInterfaces.Truss
     /// The job's manager of designed trusses, as the importers and the program find it among the
     /// job's managers (parts 020, 295, 332; the program's TrussDesignManager, part 324).
     /// </summary>
-    public interface ITrussDesignManager
+    public partial interface ITrussDesignManager
     {
         /// <summary>
         /// The truss library's truss the job edits.
