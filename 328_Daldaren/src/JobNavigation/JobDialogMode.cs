@@ -11,5 +11,8 @@ namespace Daldaren.JobNavigation
 		Open,
 		Save,
 		SaveAsNewJob,
+		// Part 020's save of a job in an exchange format: a file of another kind is written, the
+		// job keeps its own.
+		ExportTemplate,
 	}
 }

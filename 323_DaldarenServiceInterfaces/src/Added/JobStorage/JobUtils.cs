@@ -11,7 +11,7 @@ namespace Daldaren.ServiceInterfaces.JobStorage
     /// <summary>
     /// The job storage helpers the program and the importers call (parts 020, 185, 295).
     /// </summary>
-    public static class JobUtils
+    public static partial class JobUtils
     {
         /// <summary>
         /// The job style a job file was saved as, which the open options carry (parts 020, 185, 329,
