@@ -46,3 +46,14 @@ namespace Daldaren.Interfaces
         }
     }
 }
+
+namespace Daldaren.Interfaces
+{
+    public partial interface IServices
+    {
+        /// <summary>
+        /// The jobs database the job dialogs browse (part 020's open and save dialogs take it).
+        /// </summary>
+        Daldaren.JobNavigation.IDBEnvironment DBEnvironment { get; }
+    }
+}

@@ -27,6 +27,16 @@ namespace Daldaren.ServiceManager
             return viewRouter;
         }
 
+        private Daldaren.JobNavigation.IDBEnvironment dbEnvironment;
+
+        /// <summary>
+        /// The jobs database of the suite's configuration (made on first use).
+        /// </summary>
+        public Daldaren.JobNavigation.IDBEnvironment DBEnvironment
+        {
+            get { return dbEnvironment ?? (dbEnvironment = new Daldaren.JobNavigation.JobsDBEnvironment()); }
+        }
+
         public void FinalizeFileImport(IJobPortal jobPortal)
         {
             (jobPortal as IJobPortalEx)?.Job?.SetJobChanged();
