@@ -1,8 +1,7 @@
 using Daldaren.Shared;
 
 // The program portal's member part 020's file commands read (built in part 323 with IAppPortal;
-// written from their callers; no part
-// declares it).
+// written from their callers; no part declares it).
 namespace Daldaren.Interfaces
 {
     public partial interface IAppPortal
