@@ -57,3 +57,22 @@ namespace Daldaren.Interfaces
         Daldaren.JobNavigation.IDBEnvironment DBEnvironment { get; }
     }
 }
+
+namespace Daldaren.Interfaces
+{
+    /// <summary>
+    /// The save of a job as part 020's file commands ask for it, with the job portal a view router
+    /// gives (its program portal does the work, as ServicesJobExtensions.SaveJob).
+    /// </summary>
+    public static class ServicesSaveJobPortal
+    {
+        /// <summary>
+        /// Writes the job to its file; false when it could not (or the portal is no program portal).
+        /// </summary>
+        public static bool SaveJob(this IServices services, IJobPortal jobPortal)
+        {
+            IJobPortalEx jobPortalEx = jobPortal as IJobPortalEx;
+            return jobPortalEx != null && services.SaveJob(jobPortalEx);
+        }
+    }
+}
