@@ -14,6 +14,18 @@ namespace Daldaren.Shared
         public bool AllowCommandToHaveShortcut { get; set; } = true;
     }
 
+    public static class CommandParameterDefinitionsWithoutUsage
+    {
+        /// <summary>
+        /// Offers a parameter of the kind, with no usage flags (neither changed as the command runs
+        /// nor stored with its definition).
+        /// </summary>
+        public static void Add(this System.Collections.Generic.Dictionary<string, CommandParameterDefinition> definitions, string name, ParameterValueType valueType)
+        {
+            definitions.Add(name, valueType, ParameterUsageFlags.None);
+        }
+    }
+
     public static class UserCommandParametersPush
     {
         /// <summary>
