@@ -2,7 +2,7 @@ using System;
 
 // What part 020's new job command sets on a new job's options (written from its callers; no part
 // declares them).
-namespace Daldaren.ServiceInterfaces
+namespace Daldaren.Interfaces
 {
     public partial class NewJobOptions
     {
