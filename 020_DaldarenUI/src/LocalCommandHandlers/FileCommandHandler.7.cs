@@ -42,6 +42,7 @@ using Daldaren.Truss;
 using IImporter = Daldaren.Interfaces.IImporter;
 using ProgressBarIncrementor = Daldaren.Interfaces.ProgressBarIncrementor;
 using Strings = Daldaren.LocalizedStrings.Strings;
+using IBCCJobInfoProperties = Daldaren.Shared.DisplayProperties.IBCCJobInfoProperties;
 
 namespace Daldaren.UI.LocalCommandHandlers;
 
@@ -620,7 +621,7 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 			}
 			if (value.IsFileMenuNavCommand)
 			{
-				Command command = new Command(new CommandDefinition(curCommandNumber, value.CommandName.ToString(), value.FileHandlerID, value.CommandName, value.IconName), ViewType.Custom, MenuCategories.MnuFileNavigation, BarCategories.BarMainFileNavigation, 0, 0);
+				Command command = new Command(new CommandDefinition(curCommandNumber, value.CommandName.ToString(), value.FileHandlerID, value.CommandName, value.IconName), ViewType.Custom, MenuCategories.FileMenu, BarCategories.FileBar, 0, 0);
 				FileMenuNavigationCommand.SubCommands.Add(command);
 			}
 			standaloneImporters.Add(curCommandNumber, value);

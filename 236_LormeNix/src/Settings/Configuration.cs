@@ -376,5 +376,9 @@ namespace LormeNix.Settings
         // Part 020's search-and-view: a job of the production entry program (the one job style it
         // does not show); a new bit, above those other parts of 020 take.
         ProductionEntry = 1 << 24,
+        // Part 020's file commands: a job opened from its file by a standalone importer, and a new
+        // structure job made with its structure portal; new bits.
+        OpenJob = 65536,
+        StructureWithStructurePortal = 131072,
     }
 }

@@ -350,7 +350,14 @@ namespace Daldaren.Shared.DisplayProperties
             SimulatorNext,
             SimulatorPrevious,
             SimulatorPausePlay,
-            Ctrl = 0x10000
+            // Part 020's file commands: Ctrl+O (open) and Ctrl+S (save).
+            CtrlO,
+            CtrlS,
+            Ctrl = 0x10000,
+            // Part 020's file commands: the Alt key as a modifier bit, and the bit of a shortcut the
+            // program assigns itself (not the user), both combined with a key.
+            ALT = 0x20000,
+            AUTO = 0x40000
         }
     }
 }
