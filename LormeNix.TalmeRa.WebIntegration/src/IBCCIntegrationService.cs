@@ -7,7 +7,7 @@ namespace LormeNix.TalmeRa.WebIntegration
     /// The program's access to TalmeRa (BC CONNECT): the folders and files of one project of an
     /// organization.
     /// </summary>
-    public interface IBCCIntegrationService
+    public partial interface IBCCIntegrationService
     {
         /// <summary>
         /// The sub-folders of the project's attachments.
@@ -114,8 +114,8 @@ namespace LormeNix.TalmeRa.WebIntegration
     /// </summary>
     public interface IDealerData
     {
-        int OrganizationId { get; }
-        string Name { get; }
+        int OrganizationId { get; set; }
+        string Name { get; set; }
     }
 
     /// <summary>
@@ -123,8 +123,8 @@ namespace LormeNix.TalmeRa.WebIntegration
     /// </summary>
     public interface IBuilderData
     {
-        int BuilderId { get; }
-        string Name { get; }
+        int BuilderId { get; set; }
+        string Name { get; set; }
     }
 
     /// <summary>

@@ -394,7 +394,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 							filter.Add(coreString, extension);
 
 							BCCFileOpenV5 fileOpenDialog =
-								new BCCFileOpenV5(BCCServices, filter, coreString, BCCLocationAttachmentType.MMDLFile, Strings.Text(Strings.ID.OpenDlg_Title), "Open");
+								new BCCFileOpenV5(BCCServices, filter, coreString, BCCLocationAttachmentType.MmdlAttachment, Strings.Text(Strings.ID.OpenDlg_Title), "Open");
 
 							if (fileOpenDialog.ShowDialog() == DialogResult.OK)
 							{
@@ -484,7 +484,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 					// created if it is missing. This must happen before the dialog's file name is
 					// appended to form the local job path.
 					directoryPath = BCCServices.CreateBRAVERIATempDirectoryPath(
-						_bCCJobInfoProps.ContainedProperties.LocationId, _bCCJobInfoProps.ContainedProperties.ProjectID);
+						_bCCJobInfoProps.ContainedProperties.LocationId, _bCCJobInfoProps.ContainedProperties.ProjectId);
 					if (!Directory.Exists(directoryPath))
 					{
 						Directory.CreateDirectory(directoryPath);
@@ -495,7 +495,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 						BCCFileSave fileSaveDialog;
 						fileSaveDialog = new BCCFileSave(BCCServices, _bCCJobInfoProps.ContainedProperties.LocationId,
 							_bCCJobInfoProps.ContainedProperties.DealerOrganizationID, _bCCJobInfoProps.ContainedProperties.BuilderNumber,
-							_bCCJobInfoProps.ContainedProperties.Project.ProjectId, string.Empty, BCCAttachmentType.MMDLFile, _mmdl, true);
+							_bCCJobInfoProps.ContainedProperties.Project.ProjectId, string.Empty, BCCAttachmentType.MiveLor, _mmdl, true);
 
 						DialogResult DialogResult = fileSaveDialog.ShowDialog();
 						if (DialogResult == DialogResult.OK)
@@ -522,7 +522,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
 							FileCommandHandler.AddToRecentlyOpenedJobNames(_mainFrame, activeMDIChild.ViewRouter);
 
-							_bccAttachmentType = BCCAttachmentType.MMDLFile;
+							_bccAttachmentType = BCCAttachmentType.MiveLor;
 							return true;
 						}
 						else if (DialogResult == DialogResult.Retry)
@@ -543,7 +543,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 						string fileName = _mainFrame.ActiveView.Text;
 						BCCFileSave fileSaveDialog = new BCCFileSave(BCCServices, _bCCJobInfoProps.ContainedProperties.LocationId,
 							_bCCJobInfoProps.ContainedProperties.DealerOrganizationID, _bCCJobInfoProps.ContainedProperties.BuilderNumber,
-							_bCCJobInfoProps.ContainedProperties.Project.ProjectId, fileName, BCCAttachmentType.MMDLFile, _mmdl, true);
+							_bCCJobInfoProps.ContainedProperties.Project.ProjectId, fileName, BCCAttachmentType.MiveLor, _mmdl, true);
 
 						DialogResult DialogResult = fileSaveDialog.ShowDialog();
 						if (DialogResult == DialogResult.OK)
@@ -584,7 +584,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 							DeleteOldFile();
 
 							_oldFileName = string.Empty;
-							_bccAttachmentType = BCCAttachmentType.MMDLFile;
+							_bccAttachmentType = BCCAttachmentType.MiveLor;
 							return true;
 						}
 						else if (DialogResult == DialogResult.Retry)
@@ -638,14 +638,14 @@ namespace Daldaren.UI.LocalCommandHandlers
 
 						DeleteOldFile();
 
-						_bccAttachmentType = BCCAttachmentType.File;
+						_bccAttachmentType = BCCAttachmentType.Misc;
 					}
 					else if (_currentCommand == LocalCommands.NewFile || _currentCommand == LocalCommands.NewJob)
 					{
 						if (FileCommandHandler.ShowSaveJobDialog(_currentCommand, _mainFrame, ref lastFolderViewed, out _newFileName))
 						{
 							_mainFrame.FileCommandHandler.CreateNewJob(commandStep, _mainFrame, null, null, _newFileName);
-							_bccAttachmentType = BCCAttachmentType.File;
+							_bccAttachmentType = BCCAttachmentType.Misc;
 						}
 						else
 						{

@@ -43,7 +43,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 // method still returns true.
                 if (BCCService.GetLocationID(folders[1], projectID, out locationID))
                 {
-                    List<IFileData> files = BCCService.ListFiles(locationID, projectID, BCCAttachmentType.DESIGNTICKET);
+                    List<IFileData> files = BCCService.ListFiles(locationID, projectID, BCCAttachmentType.MiveLor);
                     int fileID = -1;
                     // If several files share the name, the last one wins. If none match, -1 is
                     // passed to FileDownload. int.Parse throws when an Id is not numeric.
@@ -77,7 +77,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             {
                 //File is already located on the upload path.
                 BCCServices.CreateMaterialList(view.ViewRouter.JobPortal());
-                BCCServices.PostToUploader(view.ViewRouter.JobPortal(), BCCAttachmentType.DESIGNTICKET, null, null, false);
+                BCCServices.PostToUploader(view.ViewRouter.JobPortal(), BCCAttachmentType.MiveLor, null, null, false);
                 result = true;
                 // The material list is associated only once. The flag is set only when the
                 // association succeeds, so a failed attempt is retried on the next upload.
@@ -160,7 +160,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         BCCServices.CreateMaterialList(view.ViewRouter.JobPortal());
                         // A job that already had an attachment is posted as a design ticket.
                         // Otherwise only the material list is posted.
-                        BCCAttachmentType postResult = (BCCAttachmentType)(hasOldJobAttachmentID ? BCCAttachmentType.DESIGNTICKET : BCCAttachmentType.MATERIALLIST);
+                        BCCAttachmentType postResult = (BCCAttachmentType)(hasOldJobAttachmentID ? BCCAttachmentType.MiveLor : BCCAttachmentType.MaterialList);
                         BCCServices.PostToUploader(view.ViewRouter.JobPortal(), postResult, null, null, false);
                         if (!job.BCCJobInfoProperties.ContainedProperties.DesignTicketAttatchmentStatus)
                         {

@@ -20,7 +20,7 @@ namespace LormeNix.TalmeRa.WebIntegration
     /// <see cref="PrepopulatedProjectAttachments"/>), downloads and uploads, and design service
     /// tickets. Each call signs in through the client.
     /// </summary>
-    public class BCCIntegration : IBCCIntegrationService
+    public partial class BCCIntegration : IBCCIntegrationService
     {
         /// <summary>
         /// The folder of every attachment that sits in a project's own attachments (the open and
@@ -103,11 +103,12 @@ namespace LormeNix.TalmeRa.WebIntegration
 
         /// <summary>
         /// The temporary folder that a project's downloads go to (made if missing):
-        /// %TEMP%\BRAVERIA\location\project.
+        /// %TEMP%\BRAVERIA\location\project\, under the upload root and ending with a separator
+        /// (part 020 adds a file name to it as it is).
         /// </summary>
         public string CreateBRAVERIATempDirectoryPath(int locationId, int projectId)
         {
-            string path = Path.Combine(Path.GetTempPath(), "BRAVERIA", locationId.ToString(CultureInfo.InvariantCulture), projectId.ToString(CultureInfo.InvariantCulture));
+            string path = Path.Combine(UploadRoot, locationId.ToString(CultureInfo.InvariantCulture), projectId.ToString(CultureInfo.InvariantCulture)) + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(path);
             return path;
         }

@@ -47,6 +47,8 @@ namespace LormeNix.ModelApp.Interfaces.TalmeRaInterfaces
         Shared,
         // Part 066 uploads its floor analysis exports as this.
         CreativeData,
+        // Part 020 uploads a view of a job printed to PDF as this.
+        PDFFile,
     }
 
     /// <summary>

@@ -34,6 +34,7 @@ namespace Daldaren.Shared.DisplayProperties
             DesignTicketAttatchmentStatus = src.DesignTicketAttatchmentStatus;
             DesignServiceTicketCreationInJobInfo = src.DesignServiceTicketCreationInJobInfo;
             CopyContactDetails(src);
+            CopyServiceObjects(src);
         }
 
         /// <summary>
@@ -95,6 +96,7 @@ namespace Daldaren.Shared.DisplayProperties
             DesignTicketAttatchmentStatus = false;
             DesignServiceTicketCreationInJobInfo = false;
             ClearContactDetails();
+            ClearServiceObjects();
         }
 
         /// <summary>
@@ -132,11 +134,15 @@ namespace Daldaren.Shared.DisplayProperties
     /// <summary>
     /// A job's TalmeRa properties as the program hands them round (the job's, part 323's IJob).
     /// </summary>
-    public interface IBCCJobInfoProperties
+    public partial interface IBCCJobInfoProperties
     {
         BCCJobInformationProperties ContainedProperties { get; }
 
-        BCCJobInformationPicker DesignServiceTicket { get; }
+        /// <summary>
+        /// The job's design service ticket, or null (part 020 reads its status and clears it for a
+        /// job saved under a new name).
+        /// </summary>
+        IDesignServiceTicketData DesignServiceTicket { get; set; }
     }
 
     /// <summary>
@@ -163,7 +169,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// dialog (part 020): location, project, builder, dealer and the design service ticket.
     /// </summary>
     [Serializable]
-    public class DisplayBCCJobInformationProperties : DisplayPropertiesBase, IBCCJobInfoProperties, ICommonJobSettings
+    public partial class DisplayBCCJobInformationProperties : DisplayPropertiesBase, IBCCJobInfoProperties, ICommonJobSettings
     {
         private readonly BCCJobInformationProperties _properties;
         private readonly bool _inJobInformationPane;
