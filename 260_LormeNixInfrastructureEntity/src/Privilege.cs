@@ -64,6 +64,11 @@ namespace LormeNix.Infrastructure.Entity
 
 		// The grant of a module container that lets its shell be offered (the scheduling module,
 		// part 183): the bit between Execute and Active that no grant above uses; appended.
-		Assign = 0x04
+		Assign = 0x04,
+
+		// The user administers the permission (the main program's settings screens, part 020, let
+		// an administrator edit what a user with Update alone may only read): a bit no grant above
+		// uses; appended.
+		Administrator = 0x200000
 	}
 }

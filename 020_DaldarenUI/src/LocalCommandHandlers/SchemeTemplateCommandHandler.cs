@@ -256,7 +256,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         case LocalCommands.Truss_Mode:
         case LocalCommands.WoodWall_Mode:
         case LocalCommands.WallPanelization_Mode:
-          Command menuCommand = allValidCommands.FindID(command.CommandID);
+          Command menuCommand = AllValidCommands.FindID(command.CommandID);
 
           if (menuCommand != null)
           {
@@ -330,7 +330,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         {
           CommandDefinition definition = new CommandDefinition((int)LocalCommands.SettingsMenu, LocalCommands.SettingsMenu.ToString(),
                                                               new Guid("41903757-BCC7-4575-A7C2-D2E351D268A1"), LocalizedStrings.Strings.ID.MENU_SETTINGS, string.Empty);
-          this.setupMenuNavigationCommand = new Command(definition, ControllersFactory.ViewType.Global, MenuCategories.Tools, BarCategories.Visible, 0, 0);
+          this.setupMenuNavigationCommand = new Command(definition, ControllersFactory.ViewType.AllViews, MenuCategories.Tools, BarCategories.Visible, 0, 0);
           this.setupMenuNavigationCommand.AllowCommandToBeDisplayed = false;
         }
 
@@ -345,28 +345,28 @@ namespace Daldaren.UI.LocalCommandHandlers
     {
       // In the viewer application every settings entry is added whatever the permission. Otherwise
       // an entry needs Write or Administrator on its own permission.
-      bool hasPermission = SecurityChecker.IsViewerApplication || CheckPermissions(StructurePermission.SettingsJobManager);
+      bool hasPermission = SecurityChecker.IsViewerApplication || CheckPermissions(StructurePermission.ManageJobDefaults);
       if (hasPermission)
       {
-        Command manageJobSettingsCommand = new Command(new CommandDefinition((int)LocalCommands.ManageJobSettings, LocalCommands.ManageJobSettings.ToString(), ManageJobSettingsID, LocalizedStrings.Strings.ID.SETTINGS_MANAGE_JOB_SETTINGS, "general.buildingStyleManager.ico"), ControllersFactory.ViewType.Global, MenuCategories.Tools, BarCategories.Visible, 0, 5);
+        Command manageJobSettingsCommand = new Command(new CommandDefinition((int)LocalCommands.ManageJobSettings, LocalCommands.ManageJobSettings.ToString(), ManageJobSettingsID, LocalizedStrings.Strings.ID.SETTINGS_MANAGE_JOB_SETTINGS, "general.buildingStyleManager.ico"), ControllersFactory.ViewType.AllViews, MenuCategories.Tools, BarCategories.Visible, 0, 5);
         SetupMenuNavigationCommand.SubCommands.Add(manageJobSettingsCommand);
       }
 
-      hasPermission = SecurityChecker.IsViewerApplication || CheckPermissions(StructurePermission.SettingsLibraryManager);
+      hasPermission = SecurityChecker.IsViewerApplication || CheckPermissions(StructurePermission.Libraries);
       if (hasPermission)
       {
-        Command libraryManagerCommand = new Command(new CommandDefinition((int)LocalCommands.LibraryManager, LocalCommands.LibraryManager.ToString(), LibraryManagerID, LocalizedStrings.Strings.ID.SETTINGS_LIBRARY_MANAGER, "ui.viewMenu.ico"), ControllersFactory.ViewType.Global, MenuCategories.Tools, BarCategories.Visible, 1, 0);
+        Command libraryManagerCommand = new Command(new CommandDefinition((int)LocalCommands.LibraryManager, LocalCommands.LibraryManager.ToString(), LibraryManagerID, LocalizedStrings.Strings.ID.SETTINGS_LIBRARY_MANAGER, "ui.viewMenu.ico"), ControllersFactory.ViewType.AllViews, MenuCategories.Tools, BarCategories.Visible, 1, 0);
         SetupMenuNavigationCommand.SubCommands.Add(libraryManagerCommand);
       }
 
-      hasPermission = SecurityChecker.IsViewerApplication || CheckPermissions(StructurePermission.SettingsProgramSettings);
+      hasPermission = SecurityChecker.IsViewerApplication || CheckPermissions(StructurePermission.ProgramSettings);
       if (hasPermission)
       {
-        Command programSettingsCommand = new Command(new CommandDefinition((int)LocalCommands.ProgramSettings, LocalCommands.ProgramSettings.ToString(), ProgramSettingsID, LocalizedStrings.Strings.ID.SETTINGS_PROGRAM_SETTINGS, "general.programSettings.ico"), ControllersFactory.ViewType.Global, MenuCategories.Tools, BarCategories.Visible, 2, 0);
+        Command programSettingsCommand = new Command(new CommandDefinition((int)LocalCommands.ProgramSettings, LocalCommands.ProgramSettings.ToString(), ProgramSettingsID, LocalizedStrings.Strings.ID.SETTINGS_PROGRAM_SETTINGS, "general.programSettings.ico"), ControllersFactory.ViewType.AllViews, MenuCategories.Tools, BarCategories.Visible, 2, 0);
         SetupMenuNavigationCommand.SubCommands.Add(programSettingsCommand);
       }
 
-      hasPermission = SecurityChecker.IsViewerApplication || CheckPermissions(StructurePermission.SettingsFacility);
+      hasPermission = SecurityChecker.IsViewerApplication || CheckPermissions(StructurePermission.FabricationSettings);
       // Facility settings are offered only when SecurityChecker.IsStructure is true, even when the
       // permission check passes.
       if (SecurityChecker.IsStructure && hasPermission)
@@ -375,7 +375,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             LocalCommands.FacilitySettings.ToString(),
             new Guid("A04E6C58-D8DE-4E0F-8C48-FFE9DC53314E"),
             ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.OptiGable) ? LocalizedStrings.Strings.ID.SETTINGS_FACILITY_SETTINGS_PFM : LocalizedStrings.Strings.ID.SETTINGS_FACILITY_SETTINGS,
-             "General.FacilitySettings.ico"), ControllersFactory.ViewType.Global, MenuCategories.Tools, BarCategories.Visible, 3, 0);
+             "General.FacilitySettings.ico"), ControllersFactory.ViewType.AllViews, MenuCategories.Tools, BarCategories.Visible, 3, 0);
 
         SetupMenuNavigationCommand.SubCommands.Add(facilitySettingsCommand);
       }
@@ -383,19 +383,19 @@ namespace Daldaren.UI.LocalCommandHandlers
       // AllSettings, MaterialsManagement, ResetActivation and CustomizeQuickInput are added with
       // no permission check. AllSettings is made read-only one category at a time later, in
       // GetNextCommandStep.
-      Command allSettingsCommand = new Command(new CommandDefinition((int)LocalCommands.AllSettings, LocalCommands.AllSettings.ToString(), new Guid("C175D539-88BD-4ABC-A279-0530CB79AE8C"), LocalizedStrings.Strings.ID.PREFERENCE_AND_OPTION_PANEL, "manageAllSettings.ico"), ControllersFactory.ViewType.Global, MenuCategories.Tools, BarCategories.Visible, 3, 0);
+      Command allSettingsCommand = new Command(new CommandDefinition((int)LocalCommands.AllSettings, LocalCommands.AllSettings.ToString(), new Guid("C175D539-88BD-4ABC-A279-0530CB79AE8C"), LocalizedStrings.Strings.ID.PREFERENCE_AND_OPTION_PANEL, "manageAllSettings.ico"), ControllersFactory.ViewType.AllViews, MenuCategories.Tools, BarCategories.Visible, 3, 0);
       SetupMenuNavigationCommand.SubCommands.Add(allSettingsCommand);
 
-      Command materialsManagementCommand = new Command(new CommandDefinition((int)LocalCommands.MaterialsManagement, LocalCommands.MaterialsManagement.ToString(), MaterialsManagementID, LocalizedStrings.Strings.ID.FILE_MATERIALS_MANAGER, "application.materialManagement.ico"), ControllersFactory.ViewType.Global, MenuCategories.Tools, BarCategories.Visible, 4, 0);
+      Command materialsManagementCommand = new Command(new CommandDefinition((int)LocalCommands.MaterialsManagement, LocalCommands.MaterialsManagement.ToString(), MaterialsManagementID, LocalizedStrings.Strings.ID.FILE_MATERIALS_MANAGER, "application.materialManagement.ico"), ControllersFactory.ViewType.AllViews, MenuCategories.Tools, BarCategories.Visible, 4, 0);
         SetupMenuNavigationCommand.SubCommands.Add(materialsManagementCommand);
 
-        Command resetActivation = new Command(new CommandDefinition((int)LocalCommands.ResetActivation, LocalCommands.ResetActivation.ToString(), ResetActivationID, LocalizedStrings.Strings.ID.MENU_RESET_ACTIVATION, "activationKeys.ico"), ControllersFactory.ViewType.Global, MenuCategories.Tools, BarCategories.Visible, 5, 0);
+        Command resetActivation = new Command(new CommandDefinition((int)LocalCommands.ResetActivation, LocalCommands.ResetActivation.ToString(), ResetActivationID, LocalizedStrings.Strings.ID.MENU_RESET_ACTIVATION, "activationKeys.ico"), ControllersFactory.ViewType.AllViews, MenuCategories.Tools, BarCategories.Visible, 5, 0);
         SetupMenuNavigationCommand.SubCommands.Add(resetActivation);
 
-        Command customizeQuickInputCommand = new Command(new CommandDefinition((int)LocalCommands.CustomizeQuickInput, LocalCommands.CustomizeQuickInput.ToString(), new Guid("B7B95632-08B1-4D6B-B05C-FEF1C68E5F33"), LocalizedStrings.Strings.ID.SETTINGS_CUSTOMIZE_QUICK_INPUT, "general.settings.ico"), ControllersFactory.ViewType.Global, MenuCategories.ToolsQuickInput, BarCategories.Visible, 0, 0);
+        Command customizeQuickInputCommand = new Command(new CommandDefinition((int)LocalCommands.CustomizeQuickInput, LocalCommands.CustomizeQuickInput.ToString(), new Guid("B7B95632-08B1-4D6B-B05C-FEF1C68E5F33"), LocalizedStrings.Strings.ID.SETTINGS_CUSTOMIZE_QUICK_INPUT, "general.settings.ico"), ControllersFactory.ViewType.AllViews, MenuCategories.ToolsQuickInput, BarCategories.Visible, 0, 0);
         SetupMenuNavigationCommand.SubCommands.Add(customizeQuickInputCommand);
 
-      allValidCommands.Add(SetupMenuNavigationCommand);
+      AllValidCommands.Add(SetupMenuNavigationCommand);
     }
 
     private static bool CheckPermissions(StructurePermission perm)
@@ -445,7 +445,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             DisplayPropertiesBase displayPropertiesCollection = commandStep.ModalGridStyle.Properties;
             // CheckReadOnlyPermissions is true for Write without Administrator. Such users can
             // open the grid but cannot edit it.
-            if (CheckReadOnlyPermissions(StructurePermission.SettingsJobManager))
+            if (CheckReadOnlyPermissions(StructurePermission.ManageJobDefaults))
             {
               DisplayPropertiesBaseUtilities.SetPropertyReadOnly(displayPropertiesCollection, true, true);
             }
@@ -460,7 +460,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
         case LocalCommands.FacilitySettings:
           Program.Services.ManageFacilitySettingsPropertyGrid(commandStep, false);
-          if (CheckReadOnlyPermissions(StructurePermission.SettingsFacility))
+          if (CheckReadOnlyPermissions(StructurePermission.FabricationSettings))
           {
             DisplayPropertiesBaseUtilities.SetPropertyReadOnly(commandStep.ModalGridStyle.Properties, true, true);
           }
@@ -474,22 +474,22 @@ namespace Daldaren.UI.LocalCommandHandlers
             string containerName = category.ContainerName;
             // Categories are matched by their localized display names. Facility settings can
             // appear under either the standard name or the PFM name, so both are checked.
-            if (CheckReadOnlyPermissions(StructurePermission.SettingsFacility) && (containerName.Equals(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.SETTINGS_FACILITY_SETTINGS))
+            if (CheckReadOnlyPermissions(StructurePermission.FabricationSettings) && (containerName.Equals(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.SETTINGS_FACILITY_SETTINGS))
               || containerName.Equals(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.SETTINGS_FACILITY_SETTINGS_PFM))))
             {
               DisplayPropertiesBaseUtilities.SetPropertyReadOnly(category, true, true);
             }
-            else if (CheckReadOnlyPermissions(StructurePermission.SettingsJobManager) && containerName.Equals(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.SETTINGS_JOB_SETTINGS)))
+            else if (CheckReadOnlyPermissions(StructurePermission.ManageJobDefaults) && containerName.Equals(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.SETTINGS_JOB_SETTINGS)))
             {
               DisplayPropertiesBaseUtilities.SetPropertyReadOnly(category, true, true);
             }
-            else if (CheckReadOnlyPermissions(StructurePermission.SettingsLibraryManager) && containerName.Equals(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.SETTINGS_LIBRARY_MANAGER)))
+            else if (CheckReadOnlyPermissions(StructurePermission.Libraries) && containerName.Equals(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.SETTINGS_LIBRARY_MANAGER)))
             {
               DisplayPropertiesBaseUtilities.SetPropertyReadOnly(category, true, true);
             }
             else if (containerName.Equals(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.SETTINGS_PROGRAM_SETTINGS)))
             {
-              if (CheckReadOnlyPermissions(StructurePermission.SettingsProgramSettings))
+              if (CheckReadOnlyPermissions(StructurePermission.ProgramSettings))
               {
                 DisplayPropertiesBaseUtilities.SetPropertyReadOnly(category, true, true);
               }
@@ -573,7 +573,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
       // The read-only flag is set after the colour and shortcut items are added, so it covers them
       // too.
-      if (CheckReadOnlyPermissions(StructurePermission.SettingsProgramSettings))
+      if (CheckReadOnlyPermissions(StructurePermission.ProgramSettings))
       {
         DisplayPropertiesBaseUtilities.SetPropertyReadOnly(commandStep.ModalGridStyle.Properties, true, true);
       }
@@ -721,7 +721,7 @@ namespace Daldaren.UI.LocalCommandHandlers
       try
       {
         Program.Services.LibraryManagerPropertyGrid(step, false, jobPortal);
-        if (CheckReadOnlyPermissions(StructurePermission.SettingsLibraryManager))
+        if (CheckReadOnlyPermissions(StructurePermission.Libraries))
         {
           DisplayPropertiesBaseUtilities.SetPropertyReadOnly(step.ModalGridStyle.Properties, true, true);
         }

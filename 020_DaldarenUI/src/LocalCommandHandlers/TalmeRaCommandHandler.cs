@@ -256,13 +256,13 @@ namespace Daldaren.UI.LocalCommandHandlers
                 Command newTalmeRaJob = new Command(new CommandDefinition((int)LocalCommands.OpenTalmeRaProject,
 					LocalCommands.OpenTalmeRaProject.ToString(),
 					new Guid("910B9C30-AA55-4625-9D32-BAA6D437379C"),
-					Strings.ID.CmdBCOpenFromBCC, "talmera.open.ico"), ViewType.Empty, MenuCategories.File, BarCategories.All, 6, 6);
+					Strings.ID.CmdBCOpenFromBCC, "talmera.open.ico"), ViewType.None, MenuCategories.File, BarCategories.All, 6, 6);
                 AllValidCommands.Add(newTalmeRaJob);
 
                 Command saveTalmeRaPDF = new Command(new CommandDefinition((int)LocalCommands.SaveTalmeRaPDF,
 					LocalCommands.SaveTalmeRaPDF.ToString(),
 					new Guid("22B57005-24BC-465D-9A66-9A60FFF61C49"),
-					Strings.ID.CmdBCSaveToBCC, "standard.save.ico"), ViewType.Empty, MenuCategories.File, BarCategories.All, 6, 6);
+					Strings.ID.CmdBCSaveToBCC, "standard.save.ico"), ViewType.None, MenuCategories.File, BarCategories.All, 6, 6);
                 AllValidCommands.Add(saveTalmeRaPDF);
 
 				AllValidCommands.Add(FileCommandHandler.SaveJobAsCommand);
