@@ -21,7 +21,7 @@ namespace Daldaren.Interfaces
     /// changes to the running command, and raises each command step that ends (a crash recovery
     /// swapping the views of a reloaded job, a scheme dialog's step, a macro answering prompts).
     /// </summary>
-    public interface IAppPortal
+    public partial interface IAppPortal
     {
         void RaiseCommandStepComplete(CommandStep step, object sender = null);
 
