@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using LormeNix.Common.TalmeRaAPIAccess;
 using LormeNix.ModelApp.Interfaces.TalmeRaInterfaces;
 
 namespace LormeNix.TalmeRa.WebIntegration
