@@ -421,7 +421,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 						break;
 
 						case TalmeRaCommandInputState.OpenFile:
-							_mainFrame.FileCommandHandler.OpenJob(_newFileName, JobApplicationStyle.Default, null);
+							_mainFrame.FileCommandHandler.OpenJob(_newFileName, JobApplicationStyle.Undefined, null);
 							break;
 					}
 
@@ -964,7 +964,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			string jobFolder = ((IJobInformationProvider)job).FullName;
 
 			SaveJobDialog saveJobDialog = new SaveJobDialog(Program.Services.DBEnvironment, ((IJobInformationProvider)job).Name, Program.Services.GetOpenedJobPaths(_mainFrame.UniqueAppID));
-			saveJobDialog.Mode = JobDialogMode.Default;
+			saveJobDialog.Mode = JobDialogMode.Save;
 			saveJobDialog.Title = "Save Local Copy";
 			saveJobDialog.Filter = Strings.Text(Strings.ID.SaveDlg_Filter);
 			saveJobDialog.CurrentFolder = defaultPath;
@@ -1128,7 +1128,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 		/// <param name="liveConnectionAndDST">Live connection and status here.</param>
 		/// <param name="unsavedChanges">Unsaved changes status.</param>
 		/// <returns>CommandStep.MessageSettings.MessageButtons.Yes, .No, or .Cancel</returns>
-		private static CommandStep.MessageSettings.MessageButtons TalmeRaJobAllowedToClose(IJobPortalEx jobPortal, MainFrame mainFrame, bool liveConnectionAndDST, bool unsavedChanges)
+		private CommandStep.MessageSettings.MessageButtons TalmeRaJobAllowedToClose(IJobPortalEx jobPortal, MainFrame mainFrame, bool liveConnectionAndDST, bool unsavedChanges)
 		{
 			CommandStep.MessageSettings.MessageButtons result;
 
