@@ -6,7 +6,7 @@ using LormeNix.TalmeRa.WebIntegration;
 namespace Daldaren.Shared.DisplayProperties
 {
     // The job's TalmeRa project, builder and dealer as the service's objects (part 020's job
-    // property dialog makes and posts them), and the ids of the job's uploaded attachments.
+    // property dialog makes and posts them).
     public partial class BCCJobInformationProperties
     {
         [NonSerialized]
@@ -93,23 +93,11 @@ namespace Daldaren.Shared.DisplayProperties
             }
         }
 
-        /// <summary>
-        /// The service's id of the job file's upload; empty before it is uploaded.
-        /// </summary>
-        public string JobAttachmentID { get; set; }
-
-        /// <summary>
-        /// The service's id of the job's material list upload; empty before it is uploaded.
-        /// </summary>
-        public string MaterialListAttachmentID { get; set; }
-
         private void CopyServiceObjects(BCCJobInformationProperties src)
         {
             _project = src._project;
             _builder = src._builder;
             _dealer = src._dealer;
-            JobAttachmentID = src.JobAttachmentID;
-            MaterialListAttachmentID = src.MaterialListAttachmentID;
         }
 
         private void ClearServiceObjects()
@@ -117,8 +105,6 @@ namespace Daldaren.Shared.DisplayProperties
             _project = null;
             _builder = null;
             _dealer = null;
-            JobAttachmentID = string.Empty;
-            MaterialListAttachmentID = string.Empty;
         }
     }
 
@@ -201,30 +187,12 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         public bool BCCJobInfoDisplayedInDialog { get; set; }
 
-        [Category("TalmeRa")]
-        [DisplayName("Job Attachment")]
-        [ReadOnly(true)]
-        public string JobAttachmentID
-        {
-            get { return _properties.JobAttachmentID; }
-        }
-
-        [Category("TalmeRa")]
-        [DisplayName("Material List Attachment")]
-        [ReadOnly(true)]
-        public string MaterialListAttachmentID
-        {
-            get { return _properties.MaterialListAttachmentID; }
-        }
-
         public void SetupSchemedInfo()
         {
             _properties.Project = null;
             _properties.DesignServiceTicket = null;
             _properties.DesignTicketAttatchmentStatus = false;
             _properties.DesignServiceTicketCreationInJobInfo = false;
-            _properties.JobAttachmentID = string.Empty;
-            _properties.MaterialListAttachmentID = string.Empty;
             _designServiceTicket = null;
         }
 
@@ -251,16 +219,6 @@ namespace Daldaren.Shared.DisplayProperties
                 _properties.LocationName = location.Name;
                 _properties.LocationType = location.Type;
             }
-        }
-
-        /// <summary>
-        /// Keeps the ids of the job's uploads (after an upload); the job's file now sits on the
-        /// service.
-        /// </summary>
-        public void UpdateStatus(string jobAttachmentID, string materialListAttachmentID)
-        {
-            _properties.JobAttachmentID = jobAttachmentID ?? string.Empty;
-            _properties.MaterialListAttachmentID = materialListAttachmentID ?? string.Empty;
         }
     }
 }
