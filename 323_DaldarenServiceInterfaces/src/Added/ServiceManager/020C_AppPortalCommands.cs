@@ -1,5 +1,7 @@
 using Daldaren.Shared;
 
+// Part 325's IUIServices.cs (the portal) is compiled here, in ServiceInterfaces.dll.
+
 namespace Daldaren.Interfaces
 {
     // What part 020's command handlers and views ask of the program's portal besides: running a
