@@ -20,10 +20,12 @@ namespace LormeNix.TalmeRa.WebIntegration
         List<IFileData> ListFiles(int organizationId, int projectId, BCCAttachmentType attachmentType);
 
         /// <summary>
-        /// Uploads a file of the job (its job portal) as an attachment of the kind, under the display
-        /// name (parts 020, 066).
+        /// Uploads a file of the job (its job portal) as an attachment of the kind into the
+        /// project's folder destinationLocation (empty: the project's own); with no file given, the
+        /// job's own file (its material list file for a material list). forceOpenFileFromTimer
+        /// marks an upload that a timer started (parts 020, 066).
         /// </summary>
-        void PostToUploader(object job, BCCAttachmentType attachmentType, string localFile, string displayName, bool silent);
+        void PostToUploader(object job, BCCAttachmentType attachmentType, string locationToValidate, string destinationLocation, bool forceOpenFileFromTimer);
 
         /// <summary>
         /// The user's locations (organizations) on TalmeRa (part 033's open dialog).

@@ -60,7 +60,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
         public static bool UploadBCCFile(BaseView view, IBCCModelData metadata, IBCCIntegrationService BCCServices, MainFrame mainFrame, HashSet<string> WarnedFiles, string fullName)
         {
-            IJob job = view.ViewRouter.JobPortalEx.Job;
+            IJob job = view.ViewRouter.JobPortalEx().Job;
             int BCC_org_id = metadata.BCC_Organization;
             int BCC_builder_id = metadata.BCC_Builder;
             int BCC_project_id = metadata.BCC_Project;
@@ -121,7 +121,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         {
                             metadata.MaterialListAttachmentID = string.Empty;
                             metadata.AttachmentID = string.Empty;
-                            view.ViewRouter.JobPortalEx.Job.TemplateInstance.BCCData = metadata;
+                            view.ViewRouter.JobPortalEx().Job.TemplateInstance.BCCData = metadata;
                             Program.Services.SaveJob(view.ViewRouter.JobPortal());
                         }
                         BCCServices.LocalCopyResult("Delete Local Copy Dialog:", isDeletedDialog.ToString(), ProgramSettings.TalmeRaProperties.UseAsyncUpload, view.ViewRouter.FullName);
@@ -150,7 +150,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                             }
                             else
                             {
-                                IBCCModelData newMetadata = view.ViewRouter.JobPortalEx.Job.TemplateInstance.BCCData;
+                                IBCCModelData newMetadata = view.ViewRouter.JobPortalEx().Job.TemplateInstance.BCCData;
                                 newMetadata.MaterialListAttachmentID = oldMaterialListAttachmentID;
                                 newMetadata.AttachmentID = oldJobAttachmentID;
                                 Program.Services.SaveJob(view.ViewRouter.JobPortal());

@@ -164,17 +164,30 @@ namespace LormeNix.TalmeRa.WebIntegration
 
         /// <summary>
         /// Uploads the file as a new attachment of the job's project (the job portal's TalmeRa
-        /// properties) under the display name; nothing for a job of no location or project.
+        /// properties) into the project's folder destinationLocation, under the file's name; with no
+        /// file given, the job's own file (its material list file for a material list). Nothing for
+        /// a job of no location or project, or with no file.
         /// </summary>
-        public void PostToUploader(object job, BCCAttachmentType attachmentType, string localFile, string displayName, bool silent)
+        public void PostToUploader(object job, BCCAttachmentType attachmentType, string locationToValidate, string destinationLocation, bool forceOpenFileFromTimer)
         {
-            var info = (job as IJobPortalEx)?.Job?.BCCJobInfoProperties?.ContainedProperties;
+            IJobPortalEx jobPortal = job as IJobPortalEx;
+            var info = jobPortal?.Job?.BCCJobInfoProperties?.ContainedProperties;
             if (info == null || info.LocationId < 0 || info.ProjectId < 0)
             {
                 return;
             }
+            string localFile = locationToValidate;
+            if (string.IsNullOrEmpty(localFile) && !string.IsNullOrEmpty(jobPortal.FullName))
+            {
+                localFile = attachmentType == BCCAttachmentType.MaterialList ? MaterialListFile(jobPortal.FullName) : jobPortal.FullName;
+            }
+            if (string.IsNullOrEmpty(localFile))
+            {
+                return;
+            }
+            string fileName = Path.GetFileName(localFile);
             IFileRequestDTO request = _requester.PostNewAttachment(_serviceLocation, info.LocationId, info.ProjectId,
-                TalmeRaHelper.GetAttachmentString(LocationAttachmentType(attachmentType)), displayName, string.Empty, displayName, _log);
+                TalmeRaHelper.GetAttachmentString(LocationAttachmentType(attachmentType)), fileName, destinationLocation ?? string.Empty, fileName, _log);
             if (request != null)
             {
                 _requester.InitiateUpload(request, localFile);

@@ -20,7 +20,7 @@ namespace Daldaren.ServiceManager
                 PropertyGridComplexListStyle style = new PropertyGridComplexListStyle(ProgramSettingsListName, settings, ProgramSettingsListName);
                 // Each setting of the list offers to go back to its defaults.
                 DefaultAction defaults = new DefaultAction(typeof(DisplayPropertiesBase));
-                defaults.Actions.Add(new ObjectAction("Restore Defaults", ActionType.Button, RestoreDefaults));
+                defaults.Actions.Add(new ObjectAction("Restore Defaults", ActionType.Button, new ObjectActionTriggeredEventHandler(RestoreDefaults)));
                 style.DefaultActions.Add(defaults);
                 step.ModalGridStyle = style;
                 step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.ShowOKCancel;
