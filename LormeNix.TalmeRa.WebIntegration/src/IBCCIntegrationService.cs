@@ -7,7 +7,7 @@ namespace LormeNix.TalmeRa.WebIntegration
     /// The program's access to TalmeRa (BC CONNECT): the folders and files of one project of an
     /// organization.
     /// </summary>
-    public interface IBCCIntegrationService
+    public partial interface IBCCIntegrationService
     {
         /// <summary>
         /// The sub-folders of the project's attachments.
@@ -20,10 +20,12 @@ namespace LormeNix.TalmeRa.WebIntegration
         List<IFileData> ListFiles(int organizationId, int projectId, BCCAttachmentType attachmentType);
 
         /// <summary>
-        /// Uploads a file of the job (its job portal) as an attachment of the kind, under the display
-        /// name (parts 020, 066).
+        /// Uploads a file of the job (its job portal) as an attachment of the kind into the
+        /// project's folder destinationLocation (empty: the project's own); with no file given, the
+        /// job's own file (its material list file for a material list). forceOpenFileFromTimer
+        /// marks an upload that a timer started (parts 020, 066).
         /// </summary>
-        void PostToUploader(object job, BCCAttachmentType attachmentType, string localFile, string displayName, bool silent);
+        void PostToUploader(object job, BCCAttachmentType attachmentType, string locationToValidate, string destinationLocation, bool forceOpenFileFromTimer);
 
         /// <summary>
         /// The user's locations (organizations) on TalmeRa (part 033's open dialog).
@@ -114,8 +116,8 @@ namespace LormeNix.TalmeRa.WebIntegration
     /// </summary>
     public interface IDealerData
     {
-        int OrganizationId { get; }
-        string Name { get; }
+        int OrganizationId { get; set; }
+        string Name { get; set; }
     }
 
     /// <summary>
@@ -123,8 +125,8 @@ namespace LormeNix.TalmeRa.WebIntegration
     /// </summary>
     public interface IBuilderData
     {
-        int BuilderId { get; }
-        string Name { get; }
+        int BuilderId { get; set; }
+        string Name { get; set; }
     }
 
     /// <summary>

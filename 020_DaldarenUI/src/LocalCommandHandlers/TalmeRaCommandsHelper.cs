@@ -43,7 +43,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 // method still returns true.
                 if (BCCService.GetLocationID(folders[1], projectID, out locationID))
                 {
-                    List<IFileData> files = BCCService.ListFiles(locationID, projectID, BCCAttachmentType.DESIGNTICKET);
+                    List<IFileData> files = BCCService.ListFiles(locationID, projectID, BCCAttachmentType.MiveLor);
                     int fileID = -1;
                     // If several files share the name, the last one wins. If none match, -1 is
                     // passed to FileDownload. int.Parse throws when an Id is not numeric.
@@ -60,7 +60,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
         public static bool UploadBCCFile(BaseView view, IBCCModelData metadata, IBCCIntegrationService BCCServices, MainFrame mainFrame, HashSet<string> WarnedFiles, string fullName)
         {
-            IJob job = view.ViewRouter.JobPortalEx.Job;
+            IJob job = view.ViewRouter.JobPortalEx().Job;
             int BCC_org_id = metadata.BCC_Organization;
             int BCC_builder_id = metadata.BCC_Builder;
             int BCC_project_id = metadata.BCC_Project;
@@ -77,7 +77,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             {
                 //File is already located on the upload path.
                 BCCServices.CreateMaterialList(view.ViewRouter.JobPortal());
-                BCCServices.PostToUploader(view.ViewRouter.JobPortal(), BCCAttachmentType.DESIGNTICKET, null, null, false);
+                BCCServices.PostToUploader(view.ViewRouter.JobPortal(), BCCAttachmentType.MiveLor, null, null, false);
                 result = true;
                 // The material list is associated only once. The flag is set only when the
                 // association succeeds, so a failed attempt is retried on the next upload.
@@ -121,7 +121,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         {
                             metadata.MaterialListAttachmentID = string.Empty;
                             metadata.AttachmentID = string.Empty;
-                            view.ViewRouter.JobPortalEx.Job.TemplateInstance.BCCData = metadata;
+                            view.ViewRouter.JobPortalEx().Job.TemplateInstance.BCCData = metadata;
                             Program.Services.SaveJob(view.ViewRouter.JobPortal());
                         }
                         BCCServices.LocalCopyResult("Delete Local Copy Dialog:", isDeletedDialog.ToString(), ProgramSettings.TalmeRaProperties.UseAsyncUpload, view.ViewRouter.FullName);
@@ -150,7 +150,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                             }
                             else
                             {
-                                IBCCModelData newMetadata = view.ViewRouter.JobPortalEx.Job.TemplateInstance.BCCData;
+                                IBCCModelData newMetadata = view.ViewRouter.JobPortalEx().Job.TemplateInstance.BCCData;
                                 newMetadata.MaterialListAttachmentID = oldMaterialListAttachmentID;
                                 newMetadata.AttachmentID = oldJobAttachmentID;
                                 Program.Services.SaveJob(view.ViewRouter.JobPortal());
@@ -160,7 +160,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         BCCServices.CreateMaterialList(view.ViewRouter.JobPortal());
                         // A job that already had an attachment is posted as a design ticket.
                         // Otherwise only the material list is posted.
-                        BCCAttachmentType postResult = (BCCAttachmentType)(hasOldJobAttachmentID ? BCCAttachmentType.DESIGNTICKET : BCCAttachmentType.MATERIALLIST);
+                        BCCAttachmentType postResult = (BCCAttachmentType)(hasOldJobAttachmentID ? BCCAttachmentType.MiveLor : BCCAttachmentType.MaterialList);
                         BCCServices.PostToUploader(view.ViewRouter.JobPortal(), postResult, null, null, false);
                         if (!job.BCCJobInfoProperties.ContainedProperties.DesignTicketAttatchmentStatus)
                         {
