@@ -19,7 +19,7 @@ namespace LormeNix.Common.BusinessManagers
     /// <summary>
     /// Where the stored model files are, read through the model controller's functions.
     /// </summary>
-    public class ModelRetrievalAPI : IModelRetrievalAPI
+    public partial class ModelRetrievalAPI : IModelRetrievalAPI
     {
         public DirectoryPath GetModelPath(long ownerId) => GetModelPathByOwnerId(ownerId);
 

@@ -226,7 +226,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         {
             // A command is active while the handler waits for input or while a dynamic command is
             // still running.
-            return ((inputState != InputState.None) || currentDynamicCommand != null);
+            return ((inputState != InputState.Done) || currentDynamicCommand != null);
         }
 
         /// <summary>
@@ -745,7 +745,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     {
                         if (File.Exists(jobName))
                         {
-                            OpenJob(jobName,JobApplicationStyle.Default);
+                            OpenJob(jobName,JobApplicationStyle.Reinforcing);
                         }
                     }
                 }
@@ -884,7 +884,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
         private void OpenJobAndUpdateFileName(string jobName)
         {
-            OpenJob(jobName,JobApplicationStyle.Default);
+            OpenJob(jobName,JobApplicationStyle.Reinforcing);
             lastHandledFileName = jobName;
         }
 

@@ -307,7 +307,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				{
 					Daldaren.Shared.DebugTools.StatusListener.UpdateStatus("Creating View");
 					this.mainFrame.OpenViewsIntoJob(result2);
-					this.AddToRecentlyOpenedJobNames(this.mainFrame, result2);
+					AddToRecentlyOpenedJobNames(this.mainFrame, result2);
 					// idOfEntToView is optional. The entity is searched for recursively, and
 					// nothing happens if it is missing.
 					if (this.idOfEntToView.HasValue)
@@ -359,7 +359,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				{
 					Daldaren.Shared.DebugTools.StatusListener.UpdateStatus("Creating View");
 					this.mainFrame.OpenViewsIntoJob(viewRouter);
-					this.AddToRecentlyOpenedJobNames(this.mainFrame, viewRouter);
+					AddToRecentlyOpenedJobNames(this.mainFrame, viewRouter);
 					System.Windows.Forms.Cursor.Current = null;
 				}
 				Program.Services.JobOpened -= value;
@@ -385,7 +385,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 					// After a new job loads, the handler moves to the template selector step.
 					this.inputState = FileCommandHandler.InputState.DoTemplateSelector;
 					BaseView baseView = this.mainFrame.OpenViewsIntoJob(viewRouter);
-					this.AddToRecentlyOpenedJobNames(this.mainFrame, baseView.ViewRouter);
+					AddToRecentlyOpenedJobNames(this.mainFrame, baseView.ViewRouter);
 					// The opened view is activated if it did not become active on its own.
 					if (this.mainFrame.ActiveView != baseView)
 					{
@@ -453,7 +453,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				this.mainFrame.NewJobLoaded(viewRouter);
 				this.inputState = FileCommandHandler.InputState.DoTemplateSelector;
 				BaseView baseView = this.mainFrame.OpenViewsIntoJob(viewRouter);
-				this.AddToRecentlyOpenedJobNames(this.mainFrame, baseView.ViewRouter);
+				AddToRecentlyOpenedJobNames(this.mainFrame, baseView.ViewRouter);
 			}
 			else
 			{
@@ -476,7 +476,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 				// when BCCServices is null.
 				if (mainFrame.FileCommandHandler.BCCServices == null)
 				{
-					this.AddToRecentlyOpenedJobNames(mainFrame, baseView.ViewRouter);
+					AddToRecentlyOpenedJobNames(mainFrame, baseView.ViewRouter);
 				}
 			}
 			else

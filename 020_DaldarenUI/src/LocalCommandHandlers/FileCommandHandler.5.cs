@@ -122,7 +122,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 Program.Services.JobOpened += jobOpenedHandler;
                 OpenJobOptions options = new OpenJobOptions()
                 {
-                    StructureId = structureId, EngineeringJobFile = string.Empty, TrussLibraryName = libraryName, ExternalTrussLibraryPath = externalLibPath,  OpenTrussesOnly = true, IsLockFileIgnored = true, JobStyle = Settings.JobApplicationStyle.TrussDesign, LibraryFacilityId = facilityID
+                    StructureId = structureId, EngineeringJobFile = string.Empty, TrussLibraryName = libraryName, ExternalTrussLibraryPath = externalLibPath,  OpenTrussesOnly = true, IsLockFileIgnored = true, JobStyle = Settings.JobApplicationStyle.TrussLibrary, LibraryFacilityId = facilityID
                 };
                 // Progress is simulated with fixed values, 100 and 10, rather than tracking real
                 // work.
@@ -176,7 +176,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     // The GUID identifies the command and must stay fixed for it to be recognised
                     // later.
                     CommandDefinition commandDef = new CommandDefinition((int)Commands.FileMenuNavigation, LocalCommands.FileMenu.ToString(), new Guid("603FE512-8347-4833-B43E-9382278F5ED4"), Strings.ID.IDS_815010_CMD_OPEN, "");
-                    fileMenuNavigationCommand = new Command(commandDef, ViewType.TrussDesignerViews, MenuCategories.File, BarCategories.None);
+                    fileMenuNavigationCommand = new Command(commandDef, ViewType.AllViews, MenuCategories.File, BarCategories.None);
                     fileMenuNavigationCommand.AllowCommandToBeDisplayed = false;
                 }
 
@@ -191,7 +191,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 if (helpMenuNavigationCommand == null)
                 {
                     CommandDefinition commandDef = new CommandDefinition((int)Commands.HelpMenuNavigation, LocalCommands.HelpMenu.ToString(), new Guid("365EA175-136D-4471-8E9C-9AC8161FAE81"), Strings.ID.IDS_RESOURCES, "");
-                    helpMenuNavigationCommand = new Command(commandDef, ViewType.TrussDesignerViews, MenuCategories.Result, BarCategories.Invisible);
+                    helpMenuNavigationCommand = new Command(commandDef, ViewType.AllViews, MenuCategories.Result, BarCategories.Invisible);
                     helpMenuNavigationCommand.AllowCommandToBeDisplayed = false;
                 }
 
@@ -206,7 +206,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 if (additionalResourcesMenuNavigationCommand == null)
                 {
                     CommandDefinition commandDef = new CommandDefinition((int)Commands.HelpAdditionalResourcesMenu, LocalCommands.HelpAdditionalResourcesMenu.ToString(), new Guid("29023A84-5822-417F-8A3C-F5A81273F463"), Strings.ID.IDS_ADDITIONALRESOURCESMENU_ITEM, "");
-                    additionalResourcesMenuNavigationCommand = new Command(commandDef, ViewType.TrussDesignerViews, MenuCategories.Result, BarCategories.Invisible, 1);
+                    additionalResourcesMenuNavigationCommand = new Command(commandDef, ViewType.AllViews, MenuCategories.Result, BarCategories.Invisible, 1);
                     additionalResourcesMenuNavigationCommand.AllowCommandToBeDisplayed = false;
                 }
 
@@ -221,7 +221,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 if (licenseMenuNavigationCommand == null)
                 {
                     CommandDefinition commandDef = new CommandDefinition((int)Commands.HelpLicenseMenu, LocalCommands.HelpLicenseMenu.ToString(), new Guid("D7E78B23-AB68-4C96-A227-99B4330BAAB2"), Strings.ID.IDS_INFO_OPENLIC, "");
-                    licenseMenuNavigationCommand = new Command(commandDef, ViewType.TrussDesignerViews, MenuCategories.Result, BarCategories.Invisible, 1, 2);
+                    licenseMenuNavigationCommand = new Command(commandDef, ViewType.AllViews, MenuCategories.Result, BarCategories.Invisible, 1, 2);
                     licenseMenuNavigationCommand.AllowCommandToBeDisplayed = false;
                 }
 
@@ -237,8 +237,8 @@ namespace Daldaren.UI.LocalCommandHandlers
         {
             get
             {
-                var ncmd = new Command(new CommandDefinition((int)Commands.NewJob, LocalCommands.NewJob.ToString(), new Guid("6925AF06-C883-4e73-8993-FCD1AC329766"), Strings.ID.IDS_NEWJOB, @"standard.newJob.ico"), ViewType.TrussDesignerViews, MenuCategories.File, BarCategories.None, 0, 1);
-                ncmd.AddShortcut(ShortcutPicker.ValidShortcuts.MD_N_COMMAND_DOWN);
+                var ncmd = new Command(new CommandDefinition((int)Commands.NewJob, LocalCommands.NewJob.ToString(), new Guid("6925AF06-C883-4e73-8993-FCD1AC329766"), Strings.ID.IDS_NEWJOB, @"standard.newJob.ico"), ViewType.AllViews, MenuCategories.File, BarCategories.None, 0, 1);
+                ncmd.AddShortcut(ShortcutPicker.ValidShortcuts.CtrlN);
                 return ncmd;
             }
         }
@@ -249,7 +249,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             {
                 // Marked usable in every input mode, so Save As is not disabled by the current
                 // input mode.
-                return new Command(new CommandDefinition((int)Commands.SaveJobAs, LocalCommands.SaveJobAs.ToString(), new Guid("56DBC229-5924-4a26-987D-4F037CB129DF"), Strings.ID.IDS_SAVEAS, @"standard.save.ico"), ViewType.TrussDesignerViews, MenuCategories.File, BarCategories.Invisible, 1, 1) { SupportedInputModes = Settings.InputMode.AllInputModesSupported };
+                return new Command(new CommandDefinition((int)Commands.SaveJobAs, LocalCommands.SaveJobAs.ToString(), new Guid("56DBC229-5924-4a26-987D-4F037CB129DF"), Strings.ID.IDS_SAVEAS, @"standard.save.ico"), ViewType.AllViews, MenuCategories.File, BarCategories.Invisible, 1, 1) { SupportedInputModes = Settings.InputMode.AllInputModesSupported };
             }
         }
 
@@ -257,8 +257,8 @@ namespace Daldaren.UI.LocalCommandHandlers
         {
             get
             {
-                var ncmd = new Command(new CommandDefinition((int)Commands.NewFile, LocalCommands.NewFile.ToString(), new Guid("3F4AF5BD-63B6-4a04-AF56-78299BAC22CB"), Strings.ID.IDS_NEWFILE, @"standard.newfile.ico"), ViewType.TrussDesignerViews, MenuCategories.File, BarCategories.None);
-                ncmd.AddShortcut(ShortcutPicker.ValidShortcuts.MD_O_COMMAND_DOWN);
+                var ncmd = new Command(new CommandDefinition((int)Commands.NewFile, LocalCommands.NewFile.ToString(), new Guid("3F4AF5BD-63B6-4a04-AF56-78299BAC22CB"), Strings.ID.IDS_NEWFILE, @"standard.newfile.ico"), ViewType.AllViews, MenuCategories.File, BarCategories.None);
+                ncmd.AddShortcut(ShortcutPicker.ValidShortcuts.CtrlO);
                 return ncmd;
             }
         }

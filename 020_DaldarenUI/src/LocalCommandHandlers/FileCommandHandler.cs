@@ -495,7 +495,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         // JobPortal() on ActiveViewRouter without a null check whenever there is an active view.
         bool viewingDrawingView =
             this.mainFrame.ActiveView != null &&
-            ((ViewType)((int)this.mainFrame.ActiveView.ViewType & (int)cmd.CommandView) == this.mainFrame.ActiveView.ViewType) &&
+            ((ViewType)((long)this.mainFrame.ActiveView.ViewType & (long)cmd.CommandView) == this.mainFrame.ActiveView.ViewType) &&
             this.mainFrame.ActiveViewRouter.JobPortal().SelectedHasValidViewForDrawing(this.mainFrame.ActiveView.ViewType);
 
         switch ((LocalCommands)cmd.CommandID)
@@ -593,7 +593,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                   // The view type must share at least one bit with ViewType.AllViews, or Print Layout
                   // is hidden.
                   if ((this.mainFrame.ActiveView != null) &&
-                    (((int)this.mainFrame.ActiveView.ViewType & (int)(ViewType.AllViews)) > 0))
+                    (((long)this.mainFrame.ActiveView.ViewType & (long)(ViewType.AllViews)) > 0))
                   {
                      // For a supplier in an Elevation view, Print Layout is hidden when there is
                      // no router or the current container is a wall.
@@ -786,12 +786,12 @@ namespace Daldaren.UI.LocalCommandHandlers
 
             // A job is shown only the conversion away from its own style. Any other style shows
             // neither convert command.
-            if (jobPortal.Job.JobStyle == JobApplicationStyle.AP && cmd.CommandID == (int)LocalCommands.Convert2020ToSE)
+            if (jobPortal.Job.JobStyle == JobApplicationStyle.NonComposite && cmd.CommandID == (int)LocalCommands.Convert2020ToSE)
             {
                // AP to SE
                cmd.Visible = cmd.Enabled = true;
             }
-            else if (jobPortal.Job.JobStyle == JobApplicationStyle.SE && cmd.CommandID == (int)LocalCommands.ConvertSETo2020)
+            else if (jobPortal.Job.JobStyle == JobApplicationStyle.Composite && cmd.CommandID == (int)LocalCommands.ConvertSETo2020)
             {
                // SE to AP
                cmd.Visible = cmd.Enabled = true;
@@ -854,7 +854,7 @@ namespace Daldaren.UI.LocalCommandHandlers
       /// <returns></returns>
       public override bool InputEvent(UserInput info)
       {
-         if (info.EventDetails == UserInput.InputEvent.FileDrag)
+         if (info.EventDetails == UserInput.InputEvent.FileDragDrop)
          {
             string file = ((UserInputFileDragDropEventArgs)info.EventArgs).FileName;
 
@@ -862,7 +862,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             // OpenJob returns a result that is not null.
             if (IsSupportedFileDragExtension(file))
             {
-               return this.OpenJob(file, JobApplicationStyle.NotDefined) != null;
+               return this.OpenJob(file, JobApplicationStyle.Undefined) != null;
             }
             else if (this.mainFrame.ActiveViewRouter != null)
             {

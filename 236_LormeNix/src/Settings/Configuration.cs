@@ -364,6 +364,10 @@ namespace LormeNix.Settings
         // Part 020's file commands: a job opened from its file by a standalone importer, and a new
         // structure job made with its structure portal; new bits.
         OpenJob = 65536,
-        StructureWithStructurePortal = 131072
+        StructureWithStructurePortal = 131072,
+        // Part 020's job style conversion: the composite (SE) and the non-composite (2020) kinds
+        // of a material estimation job, each the material estimation bit with a new bit of its own.
+        Composite = MaterialEstimation | (1 << 20),
+        NonComposite = MaterialEstimation | (1 << 21)
     }
 }

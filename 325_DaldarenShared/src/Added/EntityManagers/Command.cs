@@ -341,6 +341,8 @@ namespace Daldaren.Shared.DisplayProperties
             // Part 020's file commands: Ctrl+O (open) and Ctrl+S (save).
             CtrlO,
             CtrlS,
+            // Part 020's new job command: Ctrl+N.
+            CtrlN,
             Ctrl = 0x10000,
             // Part 020's file commands: the Alt key as a modifier bit, and the bit of a shortcut the
             // program assigns itself (not the user), both combined with a key.

@@ -6,7 +6,7 @@ namespace Daldaren.Shared.FileUtilities
     /// Whether a job file is held by another program (part 185's model app asks before it opens a
     /// job; part 020 asks when it recovers a job after a crash).
     /// </summary>
-    public static class FileLockUtil
+    public static partial class FileLockUtil
     {
         /// <summary>
         /// True when the file exists and cannot be opened for reading and writing without sharing,

@@ -1,0 +1,35 @@
+// Members of the job portal that part 020's file and TalmeRa commands read and set (written from
+// their callers; no part declares them).
+namespace Daldaren.ServiceInterfaces
+{
+    public partial interface IJobPortal
+    {
+        /// <summary>
+        /// Whether the job is a TalmeRa (BC CONNECT) job handed over for optimization, or whose
+        /// optimization was cancelled: it is no longer saved, autosaved or sent to a portal from
+        /// here, and it closes without asking.
+        /// </summary>
+        bool TalmeRaJobReadyForOptimizationOrCancelled { get; }
+    }
+
+    public partial interface IJobPortalEx
+    {
+        /// <summary>
+        /// Whether the job may be written to its file; the program turns it off for a job it may
+        /// not save (a truss library opened in the trial designer).
+        /// </summary>
+        new bool SavingIsAllowed { get; set; }
+
+        /// <summary>
+        /// Whether the job is handed over for optimization (or its optimization was cancelled); the
+        /// TalmeRa commands clear it when the job is saved as a new upload.
+        /// </summary>
+        new bool TalmeRaJobReadyForOptimizationOrCancelled { get; set; }
+
+        /// <summary>
+        /// Keeps the layout sheets of a print session with the job (its sheets, their plot
+        /// settings and the colour and line styles), so the next print session starts from them.
+        /// </summary>
+        void SavePrintLayoutProperties(Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection layoutSheets);
+    }
+}
