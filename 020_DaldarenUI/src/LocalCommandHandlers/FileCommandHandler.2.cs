@@ -168,7 +168,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         // Read the template data associated with this model from the database
                         if (modelID != null)
                         {
-                            modelTemplate = ModelPersistence.PersistenceAPI.ReadCreationData(modelID.Value);
+                            modelTemplate = Daldaren.SuiteHelpers.ModelPersistence.PersistenceAPI.ReadCreationData(modelID.Value);
                         }
 
                         // Start a new job

@@ -7,7 +7,7 @@ namespace Daldaren.EntityManager
     /// <summary>
     /// The schemes saved for each settings type (by its full type name) and facility.
     /// </summary>
-    public static class SchemeTemplateManager
+    public static partial class SchemeTemplateManager
     {
         private static readonly Dictionary<Tuple<string, Guid>, List<Scheme>> schemes = new Dictionary<Tuple<string, Guid>, List<Scheme>>();
 

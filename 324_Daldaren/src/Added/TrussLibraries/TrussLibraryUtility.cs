@@ -16,7 +16,7 @@ namespace Daldaren.ServiceManager.TrussLibraries
     /// of libraries kept in a file outside the store (an external library is named by its file).
     /// The store is the library manager's (SQL Server through part 034's TrussLibraryManagerBC).
     /// </summary>
-    public class TrussLibraryUtility
+    public partial class TrussLibraryUtility
     {
         private const string ExternalLibraryPrefix = "External:";
 
@@ -40,7 +40,7 @@ namespace Daldaren.ServiceManager.TrussLibraries
             FacilityId = facilityID;
         }
 
-        public Guid FacilityId { get; }
+        public Guid FacilityId { get; private set; }
 
         public static bool IsExternalTrussLibraryName(string libraryName)
         {
