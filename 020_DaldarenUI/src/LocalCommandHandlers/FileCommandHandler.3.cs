@@ -55,6 +55,7 @@ using Daldaren.UI.Controls;
 using Daldaren.UI.LocalCommandHandlers.Dynamic;
 using Daldaren.UI.SpecialDataTypes;
 using Daldaren.UI.SpecialDataTypes.DaldarenEvents;
+using ProgramConfiguration = Daldaren.Utilities.ProgramConfiguration;
 using DaldarenControls.BasicControls;
 
 namespace Daldaren.UI.LocalCommandHandlers
@@ -674,7 +675,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
             // The custom warning form is set on every path, including a successful open, where the
             // title and text stay empty.
-            step.UserMessage.SetCustomWarningForm(warningText, title, "OK", string.Empty, WarningProperties.PriorityLevel.Information,
+            step.UserMessage.SetCustomWarningForm(warningText, title, "OK", string.Empty, WarningProperties.PriorityLevel.Message,
                 "dont' show");
         }
 

@@ -16,6 +16,9 @@ namespace Daldaren.RegData
 		// affiliate's.
 		Proprietary,
 		Partner,
-		Affiliate
+		Affiliate,
+		// Part 020's Help menu: the truss framer program's own brand, whose licence agreement it
+		// shows.
+		TrussFramer
 	}
 }

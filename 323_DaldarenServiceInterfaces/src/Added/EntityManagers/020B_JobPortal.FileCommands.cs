@@ -15,12 +15,6 @@ namespace Daldaren.ServiceInterfaces
     public partial interface IJobPortalEx
     {
         /// <summary>
-        /// Whether the job may be written to its file; the program turns it off for a job it may
-        /// not save (a truss library opened in the trial designer).
-        /// </summary>
-        new bool SavingIsAllowed { get; set; }
-
-        /// <summary>
         /// Whether the job is handed over for optimization (or its optimization was cancelled); the
         /// TalmeRa commands clear it when the job is saved as a new upload.
         /// </summary>
@@ -31,5 +25,14 @@ namespace Daldaren.ServiceInterfaces
         /// settings and the colour and line styles), so the next print session starts from them.
         /// </summary>
         void SavePrintLayoutProperties(Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection layoutSheets);
+    }
+
+    public partial interface IJob
+    {
+        /// <summary>
+        /// The engineering job file kept beside the job (its truss integration's engineering job);
+        /// empty when it has none. A conversion of the job to another style reopens it with it.
+        /// </summary>
+        string EngineeringJobFile { get; }
     }
 }

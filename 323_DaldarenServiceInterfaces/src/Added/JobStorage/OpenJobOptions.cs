@@ -5,7 +5,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// How a job file is opened (the crash recovery's reload, parts 020, 185, 329, 332 set them).
     /// </summary>
-    public class OpenJobOptions
+    public partial class OpenJobOptions
     {
         /// <summary>Open even where the job's lock file says another program holds it.</summary>
         public bool IsLockFileIgnored { get; set; }
@@ -44,7 +44,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>The facility whose libraries the library is among.</summary>
         public Guid LibraryFacilityId { get; set; }
 
-        /// <summary>The view the job opens in.</summary>
-        public Daldaren.Shared.ViewType ViewToOpen { get; set; }
+        /// <summary>The view the job opens in; none: the job's own first view.</summary>
+        public Daldaren.Shared.ViewType? ViewToOpen { get; set; }
     }
 }
