@@ -566,7 +566,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                                 {
                                     // CanHandleJob may set diffFolderPath, which is then passed to
                                     // ExportFile as its target.
-                                    if (expSaveOverride.CanHandleJob(gridView.ViewRouter.JobPortal(), ref diffFolderPath))
+                                    if (expSaveOverride.CanHandleJob(gridView.ViewRouter.JobPortal(), out diffFolderPath))
                                     {
                                         alternateExporter = true;
                                         IJobPortalEx jobPortal = gridView.ViewRouter.JobPortalEx();
@@ -663,7 +663,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     jobPortal.Job.TemplateInstance.BCCData = bcclocal;
                     // When SaveAs fails or is cancelled, the link is put back and the properties
                     // are saved again, so the open job stays as it was.
-                    jobPortal.Job.TemplateInstance.SavePropertiesType(jobPortal.Job.BCCJobInfoProperties);
+                    jobPortal.Job.TemplateInstance.SavePropertiesType(jobPortal.Job.BCCJobInfoProperties as LormeNix.DisplayProperties.DisplayPropertiesBase);
                 }
 
                 // This runs even after the restore above, so the old-file removal does not depend
