@@ -22,6 +22,7 @@ namespace Daldaren.ServiceManager.TrussLibraries
     /// How the truss library picker is shown, and what the user chose in it: a library of the
     /// facility by name, or an external library's file.
     /// </summary>
+    [Serializable]
     public struct TrussLibraryDialogDisplayArgs
     {
         /// <summary>
