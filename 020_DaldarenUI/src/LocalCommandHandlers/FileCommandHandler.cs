@@ -577,7 +577,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     cmd.Enabled =
                        (this.mainFrame.ActiveView != null) &&
                        !jobTreeEdit &&
-                       ((cmd.MenuCategory != (int)LocalCategories.JobTreeContextMenu) ||
+                       (((int)cmd.MenuCategory != (int)LocalCategories.JobTreeContextMenu) ||
                        viewingDrawingView);
                     break;
             }
