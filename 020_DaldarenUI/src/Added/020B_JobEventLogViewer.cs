@@ -44,7 +44,7 @@ namespace Daldaren.UI.Controls
 			if (jobPortal != null)
 			{
 				Text = "Event Log - " + jobPortal.Name;
-				FillEvents(jobPortal.JobLog);
+				FillEvents(jobPortal.Job?.JobLog);
 			}
 		}
 
