@@ -377,8 +377,7 @@ namespace Daldaren.ServiceManager.TrussLibraries
             args.ExternalLibraryPath = externalPath;
             args.FacilityID = facilityID == Guid.Empty ? FacilityId : facilityID;
             args.UseLibraries = properties.UseLibraries;
-            // A scheme is saved from a job's settings, so without a job there is none to save.
-            args.SaveAsScheme = properties.SaveAsScheme && (jobPortal != null || args.ShowExtendedCreationPanel);
+            args.SaveAsScheme = properties.SaveAsScheme;
             return true;
         }
 
