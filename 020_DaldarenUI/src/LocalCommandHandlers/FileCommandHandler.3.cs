@@ -746,7 +746,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     {
                         if (File.Exists(jobName))
                         {
-                            OpenJob(jobName,JobApplicationStyle.Reinforcing);
+                            OpenJob(jobName,JobApplicationStyle.Undefined);
                         }
                     }
                 }
@@ -885,7 +885,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
         private void OpenJobAndUpdateFileName(string jobName)
         {
-            OpenJob(jobName,JobApplicationStyle.Reinforcing);
+            OpenJob(jobName,JobApplicationStyle.Undefined);
             lastHandledFileName = jobName;
         }
 
