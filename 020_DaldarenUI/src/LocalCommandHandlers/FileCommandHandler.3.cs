@@ -55,6 +55,7 @@ using Daldaren.UI.Controls;
 using Daldaren.UI.LocalCommandHandlers.Dynamic;
 using Daldaren.UI.SpecialDataTypes;
 using Daldaren.UI.SpecialDataTypes.DaldarenEvents;
+using ProgramConfiguration = Daldaren.Utilities.ProgramConfiguration;
 using DaldarenControls.BasicControls;
 
 namespace Daldaren.UI.LocalCommandHandlers
@@ -226,7 +227,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         {
             // A command is active while the handler waits for input or while a dynamic command is
             // still running.
-            return ((inputState != InputState.None) || currentDynamicCommand != null);
+            return ((inputState != InputState.Done) || currentDynamicCommand != null);
         }
 
         /// <summary>
@@ -674,7 +675,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
             // The custom warning form is set on every path, including a successful open, where the
             // title and text stay empty.
-            step.UserMessage.SetCustomWarningForm(warningText, title, "OK", string.Empty, WarningProperties.PriorityLevel.Information,
+            step.UserMessage.SetCustomWarningForm(warningText, title, "OK", string.Empty, WarningProperties.PriorityLevel.Message,
                 "dont' show");
         }
 
@@ -745,7 +746,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     {
                         if (File.Exists(jobName))
                         {
-                            OpenJob(jobName,JobApplicationStyle.Default);
+                            OpenJob(jobName,JobApplicationStyle.Undefined);
                         }
                     }
                 }
@@ -884,7 +885,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
         private void OpenJobAndUpdateFileName(string jobName)
         {
-            OpenJob(jobName,JobApplicationStyle.Default);
+            OpenJob(jobName,JobApplicationStyle.Undefined);
             lastHandledFileName = jobName;
         }
 

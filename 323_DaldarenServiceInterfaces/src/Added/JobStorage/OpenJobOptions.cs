@@ -44,7 +44,7 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>The facility whose libraries the library is among.</summary>
         public Guid LibraryFacilityId { get; set; }
 
-        /// <summary>The view the job opens in.</summary>
-        public Daldaren.Shared.ViewType ViewToOpen { get; set; }
+        /// <summary>The view the job opens in; none: the job's own first view.</summary>
+        public Daldaren.Shared.ViewType? ViewToOpen { get; set; }
     }
 }
