@@ -114,5 +114,20 @@ namespace Daldaren.Security
         Wood_Level,
         // The CDT output (part 103) shows its job menu entry and runs only under this option.
         CloudXLServer2,
+        // Part 020's main program: the truss level of its file menu's commands, the base product its
+        // file commands need, the menus, the extra and 3D views, the chat bar, branding, CADD and the
+        // materials module (the export of a job's file), customization (schemes and templates) and
+        // the link to the suite's cloud.
+        TrussLevel1,
+        Base,
+        Menu,
+        AdditionalViews,
+        Enable3DViews,
+        OptiChat,
+        BRANDING,
+        CADD,
+        MATERIALS_MODULE,
+        Customization,
+        LormeNixConnect,
     }
 }

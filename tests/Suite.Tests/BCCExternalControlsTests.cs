@@ -46,6 +46,22 @@ namespace Suite.Tests
             public IDesignServiceTicketData NewDefaultDesignServiceTicket(int locationId, int builderId, int projectId) => null;
             public IDesignServiceTicketData PostDesignServiceTicket(IDesignServiceTicketData ticket) => null;
             public IDesignServiceTicketData GetDesignServiceTicket(int locationId, int designServiceTicketId) => null;
+
+            // The job members the file dialogs don't call.
+            public string UploadRoot => throw new NotSupportedException();
+            public string CreateBRAVERIATempDirectoryPath(int locationId, int projectId) => throw new NotSupportedException();
+            public bool GetLocationID(string locationName, int projectId, out int locationId) => throw new NotSupportedException();
+            public string FileDownload(int locationId, int projectId, int attachmentId, string attachmentName, string workspaceFolder) => throw new NotSupportedException();
+            public void CreateMaterialList(object job) => throw new NotSupportedException();
+            public bool AssociateMaterialList(object job) => throw new NotSupportedException();
+            public bool HaveAccessTo(int organizationId, int builderId, int projectId) => throw new NotSupportedException();
+            public void LocalCopyResult(string dialogName, string result, bool asyncUpload, string jobLocation) => throw new NotSupportedException();
+            public IBuilderData NewBuilder() => throw new NotSupportedException();
+            public IDealerData NewDealer() => throw new NotSupportedException();
+            public IBuilderData PostBuilder(IBuilderData builder) => throw new NotSupportedException();
+            public IProjectData PostProject(IProjectData project) => throw new NotSupportedException();
+            public IDesignServiceTicketData PostDesignServiceTicketAdditionalPropsUpdate(int locationId, int designServiceTicketId, IDesignServiceTicketData ticket) => throw new NotSupportedException();
+            public IEnumerable<string> DesignServiceStatusTypes => throw new NotSupportedException();
         }
 
         // The program's integration service with the server calls answered here: two locations,

@@ -17,6 +17,14 @@ namespace LormeNixLicensing
             return null;
         }
 
+        /// <summary>
+        /// Drops the installed licence, so that the next start asks for an activation. None is
+        /// installed here, so there is nothing to drop.
+        /// </summary>
+        public static void RemoveLicense()
+        {
+        }
+
         /// <summary>Checks a feature's licence, warning the user on failure. Refuses: 0.</summary>
         public static long CheckLormeNixSecurity(LicenseArgs args, string name, ref int hash)
         {
