@@ -1,6 +1,15 @@
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
+using LormeNix.Foundation.Core.Exceptions.DatabaseExceptions;
+using LormeNix.Fusion.Model;
+using LormeNix.Infrastructure.BaseClasses;
+using LormeNix.Infrastructure.SecurityFramework.Entity;
 using LormeNix.Management.Reporting.Entities;
+using LormeNix.Management.Reporting.ManagementOutputDataProvider;
+using LormeNix.Reporting.ReportEngine.DataContext;
+using LormeNix.Reporting.ReportEngine.DataProvider;
 using Xunit;
 
 namespace Suite.Tests
@@ -34,6 +43,51 @@ namespace Suite.Tests
             Assert.Equal("NoSuchKey", ResourceHelper.GetResourceString("NoSuchKey"));
             Assert.Equal("a-b", ResourceHelper.RemoveCharacters("a-b", "-x"));
             Assert.Equal("ab", ResourceHelper.RemoveCharacters("a-b", "-"));
+        }
+    }
+
+    // Issue 78: the report engine's Management data provider (part 044).
+    public sealed class ManagementOutputDataProviderTests
+    {
+        private const string ProviderFile = "LormeNix.Management.Reporting.ManagementOutputDataProvider.dll";
+
+        [Fact]
+        public void TheEngineFindsTheProviderBesideItUnderTheRegionManagement()
+        {
+            Assert.Contains(DataProviderHelper.RegionMappings, m => m.AssemblyName == ProviderFile && m.RegionKey == "management");
+            Assert.Equal(ProviderFile, DataProviderHelper.GetAssemblyName(DataProviderHelper.GetRegionFromConnectionString("Region=Management")));
+        }
+
+        [Fact]
+        public void CurrentUserIsTheSignedInUsersNameAndABlankNameGivesNoValue()
+        {
+            User before = ApplicationModel.CurrentUser;
+            try
+            {
+                string value;
+                ApplicationModel.CurrentUser = new User { UserName = "ann" };
+                Assert.True(new CurrentUserSymbol().Evaluate(new ReadOnlyCollection<DataContextPart>(new List<DataContextPart>()), out value));
+                Assert.Equal("ann", value);
+
+                ApplicationModel.CurrentUser = new User { UserName = " " };
+                Assert.False(new CurrentUserSymbol().Evaluate(new ReadOnlyCollection<DataContextPart>(new List<DataContextPart>()), out value));
+            }
+            finally
+            {
+                ApplicationModel.CurrentUser = before;
+            }
+        }
+
+        [Fact]
+        public void AReportDataSetGoesToTheServerAndNeedsItsSelection()
+        {
+            var selection = new List<DataContextPart> { new DataContextPart(DataContextType.Project, "5", DataContextValueType.Id) };
+
+            // The transaction manager asks for the database connection: no server is set up here.
+            Exception stopped = Assert.Throws<ServiceException>(() => DataProviderManagerBC.Instance.GetReportingDataSet(ReportingDataSetsEnum.Projects, selection));
+            Assert.IsType<DatabaseNotFoundException>(stopped.InnerException);
+            Exception unset = Assert.Throws<Exception>(() => DataProviderManagerBC.Instance.GetReportingDataSet(ReportingDataSetsEnum.Projects, null));
+            Assert.Equal("Context type is not set", unset.Message);
         }
     }
 }
