@@ -168,7 +168,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 
             // Math.Round with no mode argument uses banker's rounding, so an exact midpoint goes
             // to the even digit.
-            return Math.Round(UnitsAPI.ConvertToExternal(pressure, UnitsAPI.Instance.InternalUnits == InternalUnits.Imperial ? PressureMeasurementUnit.PoundPerSquareFoot : PressureMeasurementUnit.KilogramPerSquareMeter), 3);
+            return Math.Round(UnitsAPI.ConvertToExternal(pressure, UnitsAPI.Instance.InternalUnits == InternalUnits.Imperial ? PressureMeasurementUnit.PoundsPerSquareFeet : PressureMeasurementUnit.KilogramPerMeterSquare), 3);
         }
 
         /// <summary>

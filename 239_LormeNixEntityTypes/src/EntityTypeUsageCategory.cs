@@ -93,7 +93,9 @@ namespace LormeNix.EntityTypes
 		[NameTag("UC_Unspecified")]
 		Unspecified = 29,
 		// Read by the Management report data provider (part 044), appended.
+		[NameTag("UC_Associative")]
 		Associative = 30,
+		[NameTag("UC_MultiAssociative")]
 		MultiAssociative = 31
 	}
 }

@@ -94,9 +94,6 @@ namespace LormeNix.Foundation.Units
         // Spelling of part 186, with the factor and symbol of its unit.
         [UnitSymbol("lb/in²")]
         [ConversionFactor(0.000145037737871551199511422)]
-        pounds_per_square_inch,
-        // Read by the Management report data provider (part 044), appended.
-        PoundPerSquareFoot,
-        KilogramPerSquareMeter
+        pounds_per_square_inch
     }
 }
