@@ -69,7 +69,7 @@ namespace Daldaren.UI
             get
             {
                 return ApplicationSettings.ApplicationSupportsTrussIntegration &&
-                       ProgramConfiguration.IsCurrentConfiguration(Configuration.TrussExportLormeNix);
+                       ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.TrussExportLormeNix);
             }
         }
 

@@ -356,7 +356,7 @@ namespace Daldaren.UI
                 {
                     toBeSelected.Tooltip = Strings.Text(Strings.ID.ADD_NEW_VIEWFRAME_TO_OPEN_A_NEW_VIEW_FOR_THIS_DRAWING);
                 }
-                if (ProgramConfiguration.IsCurrentConfiguration(Configuration.BCC_TOP_DECK) && target.ViewType == ViewType.Elevation)
+                if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.BCC_TOP_DECK) && target.ViewType == ViewType.Elevation)
                 {
                     if (target.ViewRouter.ModelStyle == ModelingStyle.TopDecking)
                         toBeSelected.Tooltip = Strings.Text(Strings.ID.TOP_DECK_TAB_TOOLTIP);
@@ -621,7 +621,7 @@ namespace Daldaren.UI
         {
             scheme = null;
 
-            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.BCC_TOP_DECK))
+            if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.BCC_TOP_DECK))
             {
                 if (ApplicationSettings.ApplicationSupportsTrussIntegration || ApplicationSettings.IsViewerApplication)
                 {

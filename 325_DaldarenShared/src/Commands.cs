@@ -249,7 +249,60 @@ namespace Daldaren.Shared
         // framing (the wall panels), a heel (a detail, the section view), and the elevation.
         WallFraming = WallPanels,
         Heel = Section,
-        eViewElevation = Elevation
+        eViewElevation = Elevation,
+        // Part 020's views and windows; no bit is left, so each is the view it means: the
+        // projection view drawn with hidden lines (a 3D view of its own, beside ProjectionView)
+        // and the mask of both projection views; the rendered entity view and the entity plan
+        // view (the 3D render model and the plan); the job overview (a plan of the whole job);
+        // the roof input, roof viewer, roof geometry, spreadsheet and takeoff view frames (the
+        // plan, the 3D view, the roof template view, a script text view and the material list);
+        // a truss chord's elevation, a diagram (a drawing), the projected 3D view's standard
+        // bookmarks (a 3D view, below bit 32 for the int sub-id); the vector based (2D viewer)
+        // frame; the macro recorder (a script); the explorer's model tree, the job tree, its
+        // truss sync and the search-and-view table (text views); the thumbnail (a 2D viewer);
+        // the truss library's trial designer and its write and assign views (the truss view);
+        // and the file page, the cloud browser, a job with no view, a raster image in a layout
+        // viewport and the open seat, which are no view of a job.
+        Projection3DWithHidden = View3D,
+        ProjectionAny = ProjectionView | Projection3DWithHidden,
+        Rendering = RenderModel,
+        ColumnView = Plan,
+        Overview = Plan,
+        Input = Plan,
+        DesignerView = View3D,
+        RoofGeometry = RoofTemplateView,
+        SpreadSheet = Script,
+        Takeoff = MATERIALLIST,
+        ChordView = ElevationView,
+        Diagram = Drawing,
+        Projected3DPLVConnections = ThreeD,
+        VectorBasedView = Viewer2D,
+        Macro = Script,
+        ModelTreeSolidsView = References,
+        ExplorerViewType = ModelTreeSolidsView,
+        PANORAMA_TREE = References,
+        JobTree = PANORAMA_TREE,
+        JobTreeTrussSync = PANORAMA_TREE,
+        SearchNView = References,
+        MainTableView = SearchNView,
+        Thumbnail = Viewer2D,
+        TrialDesigner = Truss,
+        Write = Truss,
+        Assign = Truss,
+        File = None,
+        CloudIntegration = None,
+        Job = None,
+        RasterImage = None,
+        OpenSeat = None,
+        // Views of the truss plant programs that part 020's zoom commands list (erection, load
+        // member list, member packager and its spreadsheet, nail footprint, PITO): none is a view
+        // of the suite, so each adds no view to a mask and matches no drawing view.
+        Erection = None,
+        LoadViewMemberList = None,
+        MemberPackager = None,
+        MemberPackagerSpreadSheet = None,
+        NailFootprint = None,
+        PITO = None
     }
 
     /// <summary>

@@ -867,8 +867,8 @@ namespace Daldaren.UI.LocalCommandHandlers
 
 			// The video and technical resource entries apply only to the GeniusSapphire or
 			// BuildingComponents configurations, and the user checks below narrow them further.
-			if ( ProgramConfiguration.IsCurrentConfiguration( Configuration.GeniusSapphire ) ||
-				 ProgramConfiguration.IsCurrentConfiguration( Configuration.BuildingComponents ) )
+			if ( ProgramConfiguration.IsCurrentConfiguration( Configuration.Sapphire ) ||
+				 ProgramConfiguration.IsCurrentConfiguration( Configuration.BuildingComponentDesigner ) )
 			{
 				if ( !SecurityChecker.IsMiveLor &&
 					 !SecurityChecker.IsViewerApplication &&

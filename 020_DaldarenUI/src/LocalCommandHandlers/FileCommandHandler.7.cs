@@ -621,7 +621,7 @@ public partial class FileCommandHandler : LocalCommandHandlerBase, ICommandHandl
 			}
 			if (value.IsFileMenuNavCommand)
 			{
-				Command command = new Command(new CommandDefinition(curCommandNumber, value.CommandName.ToString(), value.FileHandlerID, value.CommandName, value.IconName), ViewType.Custom, MenuCategories.FileMenu, BarCategories.FileBar, 0, 0);
+				Command command = new Command(new CommandDefinition(curCommandNumber, value.CommandName.ToString(), value.FileHandlerID, value.CommandName, value.IconName), ViewType.AllViews, MenuCategories.FileMenu, BarCategories.FileBar, 0, 0);
 				FileMenuNavigationCommand.SubCommands.Add(command);
 			}
 			standaloneImporters.Add(curCommandNumber, value);

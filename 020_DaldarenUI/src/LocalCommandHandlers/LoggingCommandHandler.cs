@@ -69,7 +69,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 {
                     CommandDefinition cmdDef = new CommandDefinition((int)LocalCommands.SettingsMenu, LocalCommands.SettingsMenu.ToString(), new Guid("{A7CECB40-04CE-4C88-B2BD-A7368C261453}"), Strings.ID.Toolbar_SettingsBtn_Tooltip);
                     loggingMenuNavigationCommand = new Command(cmdDef,
-                                                ViewType.NormalViewReportInBottomWindow,
+                                                ViewType.AllViews,
                                                 MenuCategories.Settings,
                                                 BarCategories.None);
 
@@ -102,7 +102,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 };
 
                 commandRule = new Command(cmdDef,
-                                          ViewType.NormalViewReportInBottomWindow,
+                                          ViewType.AllViews,
                                           MenuCategories.Settings,
                                           BarCategories.None,
                                           0, 5

@@ -140,7 +140,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 new Guid("{9798D216-D26B-4B11-A901-5578CC40B592}"),
                 Strings.ID.Back,
                                               "general.previous.ico"),
-                                             ViewType.NormalViewReportInBottomWindow,
+                                             ViewType.AllViews,
                                              MenuCategories.Navigate,
                                              BarCategories.None);
             // Alt+Left and Alt+Right match the usual browser back and forward keys.
@@ -153,7 +153,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 new Guid("{F3DCF883-5F27-4414-BBBD-A2229803710B}"),
                 Strings.ID.Forward,
                                               "general.next.ico"),
-                                             ViewType.NormalViewReportInBottomWindow,
+                                             ViewType.AllViews,
                                              MenuCategories.Navigate,
                                              BarCategories.None);
             cmd.AddShortcut(ShortcutPicker.ValidShortcuts.Alt_Right);
@@ -165,7 +165,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                 new Guid("{97A3BB69-C659-4DB4-8FAE-9C5AA8573F8F}"),
                 Strings.ID.Refresh,
                                               "ui.refresh.ico"),
-                                             ViewType.NormalViewReportInBottomWindow,
+                                             ViewType.AllViews,
                                              MenuCategories.Navigate,
                                              BarCategories.None);
             // Ctrl+F5 is used for refresh rather than plain F5.

@@ -1174,7 +1174,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 
                         command = new Command(new CommandDefinition(oldCommand.CommandID, visbilityMenuCommandPrefix + view.Text,
                     oldCommand.Definition.CommandGuid, null, String.Empty),
-                        ViewType.Recommend, MenuCategories.Window, BarCategories.Default, oldCommand.OrderMajor, oldCommand.OrderMinor);
+                        ViewType.AllViews, MenuCategories.Window, BarCategories.Default, oldCommand.OrderMajor, oldCommand.OrderMinor);
                         command.SupportedUserModes = oldCommand.SupportedUserModes;
                         command.SupportedInputModes = oldCommand.SupportedInputModes;
                         foreach (ShortcutPicker.ValidShortcuts sc in oldCommand.Shortcuts)
@@ -1459,7 +1459,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                                         // satisfied only when it equals ProjectionAny and the
                                         // existing projection view uses the same renderer. Any
                                         // other request skips the renderer check.
-                                        if ((((int)viewType & (int)ViewType.ProjectionAny) != (int)ViewType.ProjectionAny)
+                                        if ((((long)viewType & (long)ViewType.ProjectionAny) != (long)ViewType.ProjectionAny)
                                             || viewType == ViewType.ProjectionAny && (((curItem.Control as ProjectionView).RendererType == rendererType)))
                                         {
                                             dcItem = curItem;
@@ -1477,7 +1477,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         DockContainerItem containerItem = curBar.SelectedDockContainerItem;
                         if (containerItem != null && containerItem.Control is BaseView && ((containerItem.Control as BaseView).IsValidDockableView) && ((int)viewType & (int)(containerItem.Control as BaseView).ViewType) == (int)((containerItem.Control as BaseView).ViewType))
                         {
-                            if ((((int)viewType & (int)ViewType.ProjectionAny) != (int)ViewType.ProjectionAny)
+                            if ((((long)viewType & (long)ViewType.ProjectionAny) != (long)ViewType.ProjectionAny)
                                 || viewType == ViewType.ProjectionAny && (((containerItem.Control as ProjectionView).RendererType == rendererType)))
                             {
                                 dcItem = containerItem;
@@ -2170,7 +2170,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         {
                             DisplayName = favorite.Name,
                         },
-                            ViewType.Recommend, MenuCategories.VisibilitySwitches, BarCategories.Default, 0, index);
+                            ViewType.AllViews, MenuCategories.VisibilitySwitches, BarCategories.Default, 0, index);
 
                         viewWindowMenuCommand.SubCommands.Add(subCommand);
                         index++;
@@ -2510,7 +2510,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     CommandDefinition definition = new CommandDefinition(66, LocalCommands.ViewMenu.ToString(),
                         new Guid("7E529F5D-2A2F-4BED-96EC-CCC7E4A6C1FA"), Strings.ID.COMMANDNAME_VIEW, string.Empty);
 
-                    this.viewMenuNavigationCommand = new Command(definition, ViewType.Recommend, MenuCategories.Window,
+                    this.viewMenuNavigationCommand = new Command(definition, ViewType.AllViews, MenuCategories.Window,
                         BarCategories.Default, 0, 0);
                     this.viewMenuNavigationCommand.AllowCommandToBeDisplayed = false;
                 }
@@ -2546,7 +2546,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     CommandDefinition definition = new CommandDefinition(67, LocalCommands.ViewWindowMenu.ToString(),
                         new Guid("8EE40A5E-C7BC-41fa-807A-04080320643C"), Strings.ID.COMMANDNAME_VIEW_WINDOWS, @"general.views.ico");
 
-                    this.viewWindowMenuNavigationCommand = new Command(definition, ViewType.Recommend, MenuCategories.Window,
+                    this.viewWindowMenuNavigationCommand = new Command(definition, ViewType.AllViews, MenuCategories.Window,
                         BarCategories.Main, 0, 0);
                 }
                 return viewWindowMenuNavigationCommand;
@@ -2563,7 +2563,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     CommandDefinition definition = new CommandDefinition(44, LocalCommands.VisibilitySwitches_SubMenu.ToString(),
                         new Guid("5E787CE9-90FB-4D92-8A5D-D639F0881A63"), Strings.ID.SWITCH_TITLE, string.Empty);
 
-                    this.visibilitySwitchMenuNavigationCommand = new Command(definition, ViewType.Recommend, MenuCategories.Window,
+                    this.visibilitySwitchMenuNavigationCommand = new Command(definition, ViewType.AllViews, MenuCategories.Window,
                         BarCategories.Default, 0, 1);
                     this.visibilitySwitchMenuNavigationCommand.AllowCommandToBeDisplayed = false;
                 }
@@ -2591,7 +2591,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     CommandDefinition definition = new CommandDefinition(68, LocalCommands.PlanViewNorthOverviewOnOff.ToString(),
                         new Guid("7CAE9F63-D804-4471-B487-0E4EC267770E"), Strings.ID.PLUGINT0I_PLANVIEWNORTH, string.Empty);
 
-                    this.planViewNorthCommand = new Command(definition, ViewType.Recommend, MenuCategories.Window,
+                    this.planViewNorthCommand = new Command(definition, ViewType.AllViews, MenuCategories.Window,
                         BarCategories.Default, 2, 2);
                     this.planViewNorthCommand.AllowCommandToBeDisplayed = false;
                 }
@@ -2624,7 +2624,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             int n = 60;
             Command showAll = new Command(new CommandDefinition(n++, LocalCommands.ShowAll.ToString(),
                 new Guid("8CBAF494-3363-4533-8F04-9352A654D875"), Strings.ID.GENERAL_BUTTONTEXT_SHOWALL, string.Empty),
-                ViewType.Recommend, MenuCategories.Window,
+                ViewType.AllViews, MenuCategories.Window,
                 BarCategories.Default, 3, 0);
             // An empty shortcut is registered so the command can be tracked by the shortcut system
             // even though it has no default key.
@@ -2636,7 +2636,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             n = 61;
             Command hideAll = new Command(new CommandDefinition(n++, LocalCommands.HideAll.ToString(),
                 new Guid("70B653DD-C1F4-4f8d-A551-D932AF9FFBD2"), Strings.ID.GENERAL_BUTTONTEXT_HIDEALL, string.Empty),
-                    ViewType.Recommend, MenuCategories.Window,
+                    ViewType.AllViews, MenuCategories.Window,
                     BarCategories.Default, 3, 1);
             hideAll.AddShortcut(ShortcutPicker.ValidShortcuts.None);                // Percolated from submenu - HACK
             hideAll.SupportedInputModes = SupportedInputModes;
@@ -2646,7 +2646,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             n = 69;
             Command restoreOptions = new Command(new CommandDefinition(n++, LocalCommands.RestoreDefaultWindowState.ToString(),
                 new Guid("260BB700-7B5D-49da-B727-CB4C0ED93AEB"), Strings.ID.RESTORE_DEFAULTS, @"ui.viewMenu.ico"),
-                    ViewType.Recommend, MenuCategories.Window,
+                    ViewType.AllViews, MenuCategories.Window,
                     BarCategories.Default, 4, 0);
             restoreOptions.AddShortcut(ShortcutPicker.ValidShortcuts.None);         // Percolated from submenu - HACK
             restoreOptions.SupportedInputModes = SupportedInputModes;
@@ -2657,35 +2657,35 @@ namespace Daldaren.UI.LocalCommandHandlers
             n = 45;
             Command saveSwitches = new Command(new CommandDefinition(n++, LocalCommands.VisibilitySwitches_SaveJobProperties.ToString(),
                 new Guid("34044233-CEAF-42B1-AE40-E604520A0BAB"), Strings.ID.SWITCH_SAVE, @"savesettings.ico"),
-                ViewType.Recommend, MenuCategories.Window,
+                ViewType.AllViews, MenuCategories.Window,
                 BarCategories.Default, 1, 1);
             VisibilitySwitchMenuNavigationCommand.SubCommands.Add(saveSwitches);
 
             n = 46;
             Command savePreferences = new Command(new CommandDefinition(n++, LocalCommands.VisibilitySwitches_SaveScheme.ToString(),
                 new Guid("E1C3B00F-A0CC-4E0B-83AE-969DB8B76D77"), Strings.ID.SWITCH_SCHEME_NAME, @"savesettings.ico"),
-                ViewType.Recommend, MenuCategories.Window,
+                ViewType.AllViews, MenuCategories.Window,
                 BarCategories.Default, 1, 2);
             VisibilitySwitchMenuNavigationCommand.SubCommands.Add(savePreferences);
 
             n = 47;
             Command editOrder = new Command(new CommandDefinition(n++, LocalCommands.VisibilitySwitches_EditOrder.ToString(),
                 new Guid("7FE8EF63-D07B-4DD7-814F-30C0CC744849"), Strings.ID.SWITCH_ORDER, @"general.dialogBox.ico"),
-                ViewType.Recommend, MenuCategories.Window,
+                ViewType.AllViews, MenuCategories.Window,
                 BarCategories.Default, 2, 3);
             VisibilitySwitchMenuNavigationCommand.SubCommands.Add(editOrder);
 
             n = 48;
             Command addToFavorite = new Command(new CommandDefinition(n++, LocalCommands.VisibilitySwitches_AddToFavorite.ToString(),
                 new Guid("14CEB3EB-634C-42BC-B01C-BF416E81F3E7"), Strings.ID.SWITCH_FAV_ADD, string.Empty),
-                    ViewType.Recommend, MenuCategories.Window,
+                    ViewType.AllViews, MenuCategories.Window,
                     BarCategories.Default, 3, 1);
             VisibilitySwitchMenuNavigationCommand.SubCommands.Add(addToFavorite);
 
             n = 53;
             Command createFavorite = new Command(new CommandDefinition(n++, LocalCommands.VisibilitySwitches_NewFavorite.ToString(),
                 new Guid("B6C197E8-AE6E-41AD-BD26-F2A5503BD378"), Strings.ID.SWITCH_FAV_CLEAR, @"general.plus.large.ico"),												// Bit of a cop out, but toolbar icon for easiest fuzzy file name match...
-                ViewType.Recommend, MenuCategories.Window,
+                ViewType.AllViews, MenuCategories.Window,
                 BarCategories.Default, 1, 0);
             // The "new favourite" command is the first sub-command of "add to favourite".
             // UpdateDynamicVisibilityFavoriteCommands keeps index 0 for that reason.
@@ -2694,7 +2694,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             n = 54;
             Command editFavorites = new Command(new CommandDefinition(n++, LocalCommands.VisibilitySwitches_EditFavorites.ToString(),
                 new Guid("EB0587A2-A36A-4F3C-8A1D-474DB1D483D8"), Strings.ID.SWITCH_FAV_EDIT, "UI.TreeViewEdit.ico"),
-                ViewType.Recommend, MenuCategories.Window,
+                ViewType.AllViews, MenuCategories.Window,
                 BarCategories.Default, 3, 2);
             VisibilitySwitchMenuNavigationCommand.SubCommands.Add(editFavorites);
 
@@ -2703,33 +2703,33 @@ namespace Daldaren.UI.LocalCommandHandlers
             n = 57;
             Command cascadeCmd = new Command(new CommandDefinition(n++, LocalCommands.Cascade.ToString(),
                 new Guid("6373E8FC-30C4-4255-9640-AD74000C9BD2"), Strings.ID.COMMANDNAME_CASCADE, string.Empty),
-                ViewType.Recommend, MenuCategories.Arrange, BarCategories.Default, 0, 0);
+                ViewType.AllViews, MenuCategories.Arrange, BarCategories.Default, 0, 0);
             WindowMenuNavigationCommand.SubCommands.Add(cascadeCmd);
 
             n = 59;
             Command tileHorz = new Command(new CommandDefinition(n++, LocalCommands.TileHorz.ToString(),
                 new Guid("4709D6A8-0803-4597-BFE7-DB8040287A37"), Strings.ID.COMMANDNAME_TILE_HORIZ, string.Empty),
-                ViewType.Recommend, MenuCategories.Arrange, BarCategories.Default, 0, 0);
+                ViewType.AllViews, MenuCategories.Arrange, BarCategories.Default, 0, 0);
             WindowMenuNavigationCommand.SubCommands.Add(tileHorz);
 
             n = 58;
             Command tileVert = new Command(new CommandDefinition(n++, LocalCommands.TileVert.ToString(),
                 new Guid("DC175376-6907-4bf8-BF57-DA9B4F2AD0F6"), Strings.ID.COMMANDNAME_TILE_VERT, string.Empty),
-                ViewType.Recommend, MenuCategories.Arrange, BarCategories.Default, 0, 0);
+                ViewType.AllViews, MenuCategories.Arrange, BarCategories.Default, 0, 0);
             WindowMenuNavigationCommand.SubCommands.Add(tileVert);
 
             n = 62;
             Command createDockableView = new Command(new CommandDefinition(n++, LocalCommands.CreateDockableView.ToString(),
                 new Guid("F642C197-2594-4E80-8A8A-FE66211AACF9"), Strings.ID.COMMANDNAME_CREATEDOCKABLEVIEW,
                 @"dockableView.ico"),
-                ViewType.Recommend, MenuCategories.Arrange, BarCategories.Default, 0, 0);
+                ViewType.AllViews, MenuCategories.Arrange, BarCategories.Default, 0, 0);
             WindowMenuNavigationCommand.SubCommands.Add(createDockableView);
 
             n = 63;
             Command splitView = new Command(new CommandDefinition(n++, LocalCommands.CreateViewFrame.ToString(),
                 new Guid("5C72B064-D363-49E4-8040-7FA4AE2FA0BB"), Strings.ID.COMMANDNAME_VIEWFRAME,
                 @"viewFrame.ico"),
-                ViewType.Recommend, MenuCategories.Arrange, BarCategories.Default, 0, 0);
+                ViewType.AllViews, MenuCategories.Arrange, BarCategories.Default, 0, 0);
             WindowMenuNavigationCommand.SubCommands.Add(splitView);
 
             n = 64;
@@ -2748,7 +2748,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             n = 55;
             Command radialEditor = new Command(new CommandDefinition(n++, LocalCommands.RadialPropertiesEditor.ToString(),
                 new Guid("A33D9F0E-3ECF-4F04-870E-E4CBF0ABD43E"), Strings.ID.TOOLBAR_BUTTONTEXT_EDIT_PROPERTIES, string.Empty),
-                ViewType.Recommend, MenuCategories.Window,
+                ViewType.AllViews, MenuCategories.Window,
                 BarCategories.Default, 0, 0);
             radialEditor.AddShortcut(ShortcutPicker.ValidShortcuts.SimulatorNext |
                 ShortcutPicker.ValidShortcuts.SimulatorPrevious | ShortcutPicker.ValidShortcuts.SimulatorPausePlay);
@@ -2890,7 +2890,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         sealed class WindowToggleCommand : Command, IEquatable<WindowToggleCommand>
         {
             public WindowToggleCommand(CommandDefinition definition, string displayName) :
-                base(definition, ViewType.Recommend, MenuCategories.VisibilitySwitches, BarCategories.Default, 0, 0)
+                base(definition, ViewType.AllViews, MenuCategories.VisibilitySwitches, BarCategories.Default, 0, 0)
             {
                 DisplayName = displayName;
                 // The order is read when the toggle is created, so it reflects the input mode at

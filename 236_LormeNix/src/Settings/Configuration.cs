@@ -315,6 +315,21 @@ namespace LormeNix.Settings
     // no bit is left and it is no configuration of the suite (as LormeNixFloor and WoodFloor), so a
     // check of it answers as outside it.
     Floor = None,
+    // Part 020's names: the editions, programs and switches its file commands, views and grids
+    // check (the development, product engineer, plan engineer, optimised gable, viewer-shader,
+    // crash-recovery (Fusion), reinforcing, truss software integration, truss export and top
+    // deck configurations): no bit is left and none is a configuration of the suite, so each
+    // check of one of them answers as outside it.
+    DevWorks = None,
+    ProductEngineerEdition = None,
+    PlanEngineer = None,
+    OptiGable = None,
+    ConnectViewShadeer = None,
+    Fusion = None,
+    Reinforcing = None,
+    TrussSoftwareIntegration = None,
+    TrussExportLormeNix = None,
+    BCC_TOP_DECK = None,
   }
 
     /// <summary>
@@ -384,5 +399,8 @@ namespace LormeNix.Settings
         // of a material estimation job, each the material estimation bit with a new bit of its own.
         Composite = MaterialEstimation | (1 << 20),
         NonComposite = MaterialEstimation | (1 << 21),
+        // Part 020's start: a job named on the command line, opened as it is stored (no
+        // material estimation conversion); a new bit, above those other parts of 020 take.
+        Standard = 1 << 28,
     }
 }

@@ -80,8 +80,8 @@ namespace Daldaren.UI.Controls.Texturing {
 				string programSuffix = string.Empty;
 				// Both listed configurations load the resource variant with the "_AP" suffix; all
 				// others use the plain name.
-				if (mode == LormeNix.Settings.Configuration.LormeNix_AP ||
-				    mode == LormeNix.Settings.Configuration.CET_AP) {
+				if (mode == LormeNix.Settings.Configuration.Australia ||
+				    mode == LormeNix.Settings.Configuration.NewZealand) {
 					programSuffix = "_AP";
 				}
 				string fileName = EmbeddedDefaultTextureSettingsNameBase + programSuffix + EmbeddedDefaultTextureSettingsNameExtension;
