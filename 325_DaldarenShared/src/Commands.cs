@@ -251,8 +251,8 @@ namespace Daldaren.Shared
         Heel = Section,
         eViewElevation = Elevation,
         // Part 020's views and windows; no bit is left, so each is the view it means: the
-        // projection view drawn with hidden lines (a 3D view of its own, beside ProjectionView)
-        // and the mask of both projection views; the rendered entity view and the entity plan
+        // projection view drawn with hidden lines (the perspective 3D view, beside ProjectionView)
+        // and the mask of both projection views (read as a long, in the dock finder); the rendered entity view and the entity plan
         // view (the 3D render model and the plan); the job overview (a plan of the whole job);
         // the roof input, roof viewer, roof geometry, spreadsheet and takeoff view frames (the
         // plan, the 3D view, the roof template view, a script text view and the material list);
@@ -263,7 +263,7 @@ namespace Daldaren.Shared
         // the truss library's trial designer and its write and assign views (the truss view);
         // and the file page, the cloud browser, a job with no view, a raster image in a layout
         // viewport and the open seat, which are no view of a job.
-        Projection3DWithHidden = View3D,
+        Projection3DWithHidden = Perspective,
         ProjectionAny = ProjectionView | Projection3DWithHidden,
         Rendering = RenderModel,
         ColumnView = Plan,

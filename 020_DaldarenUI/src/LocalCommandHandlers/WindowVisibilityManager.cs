@@ -1453,7 +1453,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                                 if (curItem != null && curItem.Name.StartsWith(dockContainerNamePrefix) && curItem.ContextName == curTab.Text && curItem.Control is BaseView)
                                 {
                                     //if the new view and the control are the same "viewtype" and there is no view collision, then retrun control
-                                    if (((curItem.Control as BaseView).IsValidDockableView) && (((int)viewType & (int)(curItem.Control as BaseView).ViewType) == (int)((curItem.Control as BaseView).ViewType)))
+                                    if (((curItem.Control as BaseView).IsValidDockableView) && (((long)viewType & (long)(curItem.Control as BaseView).ViewType) == (long)((curItem.Control as BaseView).ViewType)))
                                     {
                                         // A request that includes all the ProjectionAny bits is
                                         // satisfied only when it equals ProjectionAny and the
@@ -1475,7 +1475,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                     else
                     {
                         DockContainerItem containerItem = curBar.SelectedDockContainerItem;
-                        if (containerItem != null && containerItem.Control is BaseView && ((containerItem.Control as BaseView).IsValidDockableView) && ((int)viewType & (int)(containerItem.Control as BaseView).ViewType) == (int)((containerItem.Control as BaseView).ViewType))
+                        if (containerItem != null && containerItem.Control is BaseView && ((containerItem.Control as BaseView).IsValidDockableView) && ((long)viewType & (long)(containerItem.Control as BaseView).ViewType) == (long)((containerItem.Control as BaseView).ViewType))
                         {
                             if ((((long)viewType & (long)ViewType.ProjectionAny) != (long)ViewType.ProjectionAny)
                                 || viewType == ViewType.ProjectionAny && (((containerItem.Control as ProjectionView).RendererType == rendererType)))
