@@ -334,7 +334,7 @@ namespace Daldaren.UI
 				OneTimeCommandsDone = true;
 
 				if (ProgramSettings.TalmeRaProperties.TalmeRaActive && ProgramSettings.TalmeRaProperties.UseAsyncUpload)
-					ProgramSettings.TalmeRaProperties.BCCIntegrationService.StartAsyncUploader();
+					((LormeNix.TalmeRa.WebIntegration.IBCCIntegrationService)ProgramSettings.TalmeRaProperties.BCCIntegrationService).StartAsyncUploader();
 
 				// before we initialize message listenter
 				// single instance app so messages can be received from outside

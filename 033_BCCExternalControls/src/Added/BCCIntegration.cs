@@ -168,7 +168,7 @@ namespace LormeNix.TalmeRa.WebIntegration
         /// file given, the job's own file (its material list file for a material list). Nothing for
         /// a job of no location or project, or with no file.
         /// </summary>
-        public void PostToUploader(object job, BCCAttachmentType attachmentType, string locationToValidate, string destinationLocation, bool forceOpenFileFromTimer)
+        private void UploadNow(object job, BCCAttachmentType attachmentType, string locationToValidate, string destinationLocation, bool forceOpenFileFromTimer)
         {
             IJobPortalEx jobPortal = job as IJobPortalEx;
             var info = jobPortal?.Job?.BCCJobInfoProperties?.ContainedProperties;

@@ -74,5 +74,49 @@ namespace Daldaren.Interfaces
             IJobPortalEx jobPortalEx = jobPortal as IJobPortalEx;
             return jobPortalEx != null && services.SaveJob(jobPortalEx);
         }
+
+        /// <summary>
+        /// Writes the job's backup copy (the autosave); false when it could not (or the portal is no
+        /// program portal).
+        /// </summary>
+        public static bool SaveJobBackup(this IServices services, IJobPortal jobPortal)
+        {
+            IJobPortalEx jobPortalEx = jobPortal as IJobPortalEx;
+            return jobPortalEx != null && services.SaveJobBackup(jobPortalEx);
+        }
+
+        /// <summary>
+        /// Reads the file dropped on the main window into the job of the portal; false when it could
+        /// not (or the portal is no program portal).
+        /// </summary>
+        public static bool ImportFile(this IServices services, string fileName, IJobPortal jobPortal)
+        {
+            IJobPortalEx jobPortalEx = jobPortal as IJobPortalEx;
+            return jobPortalEx != null && services.ImportFile(fileName, jobPortalEx);
+        }
+    }
+}
+
+namespace Daldaren.Interfaces
+{
+    public partial interface IServices
+    {
+        /// <summary>
+        /// The template selector of a new job of the facility of the id (part 020's new-job
+        /// command): displayOnly false shows the choice of that facility's job templates in the
+        /// step's grid, displayOnly true makes the one the user chose there the one new jobs take.
+        /// </summary>
+        void TemplateSelectorPropertyGrid(Daldaren.Shared.CommandStep step, bool displayOnly, System.Guid facilityID);
+    }
+
+    /// <summary>
+    /// The template selector as part 020's new-job command asks for it, for the current facility.
+    /// </summary>
+    public static class ServicesTemplateSelectorDisplay
+    {
+        public static void TemplateSelectorPropertyGrid(this IServices services, Daldaren.Shared.CommandStep step, bool displayOnly)
+        {
+            services.TemplateSelectorPropertyGrid(step, displayOnly, services.CurrentFacilityID);
+        }
     }
 }

@@ -26,16 +26,6 @@ namespace Daldaren.Shared
         }
     }
 
-    public static class UserCommandParametersPush
-    {
-        /// <summary>
-        /// Gives the command the value under the parameter's name (as the user would).
-        /// </summary>
-        public static void Push(this UserCommandParameters parameters, string name, object value)
-        {
-            parameters.Push(new UserCommandParameter(name, value));
-        }
-    }
 }
 
 namespace Daldaren.Shared.DisplayProperties
