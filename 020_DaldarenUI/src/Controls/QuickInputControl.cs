@@ -91,7 +91,7 @@ namespace Daldaren.UI.Controls
         private void OnEditQuickInput_Click(object sender, EventArgs e)
         {
             // The edit itself is left to the main frame's command.
-            _mainFrame.StartCommand(CommandType.EditQuickInputs);
+            _mainFrame.StartCommand((int)LocalCommands.CustomizeQuickInput);
         }
     }
 }
