@@ -58,8 +58,10 @@ namespace Daldaren.Interfaces
     }
 }
 
-namespace Daldaren.Interfaces
+namespace Daldaren.ServiceInterfaces
 {
+    using Daldaren.Interfaces;
+
     /// <summary>
     /// The save of a job as part 020's file commands ask for it, with the job portal a view router
     /// gives (its program portal does the work, as ServicesJobExtensions.SaveJob).

@@ -84,6 +84,18 @@ namespace Daldaren.EntityManager
         }
 
         /// <summary>
+        /// Writes the setting as this storage's (binary-serialized, to its file); what LoadData
+        /// reads back.
+        /// </summary>
+        public void SaveData(PropertiesBase setting)
+        {
+            Directory.CreateDirectory(Folder);
+            using (FileStream stream = File.Create(FilePath))
+                new BinaryFormatter().Serialize(stream, setting);
+            loaded = setting;
+        }
+
+        /// <summary>
         /// The loaded settings of this storage and all its items, in one flat list, each as a
         /// scheme named after its type and carrying the display settings type it is for.
         /// </summary>
