@@ -1,4 +1,5 @@
 using Daldaren.Shared;
+using Daldaren.Shared.DrawingPrimitives;
 
 namespace Daldaren.ServiceInterfaces
 {
