@@ -62,6 +62,10 @@ namespace Suite.Tests
             public IProjectData PostProject(IProjectData project) => throw new NotSupportedException();
             public IDesignServiceTicketData PostDesignServiceTicketAdditionalPropsUpdate(int locationId, int designServiceTicketId, IDesignServiceTicketData ticket) => throw new NotSupportedException();
             public IEnumerable<string> DesignServiceStatusTypes => throw new NotSupportedException();
+            public void StartAsyncUploader() => throw new NotSupportedException();
+            public int PendingUploads => throw new NotSupportedException();
+            public void CleanTempDirectory() => throw new NotSupportedException();
+            public bool GetProjectIdentifiers(string jobFile) => throw new NotSupportedException();
         }
 
         // The program's integration service with the server calls answered here: two locations,
