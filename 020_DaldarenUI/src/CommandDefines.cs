@@ -203,5 +203,6 @@ namespace Daldaren.UI
 		NimbusRefresh = 167,
 		PlaceHolder = 168,
 		RenreRioNoCommand = 169,
+		RedrawView = 170,
 	}
 }

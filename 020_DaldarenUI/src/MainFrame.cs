@@ -3136,6 +3136,7 @@ namespace Daldaren.UI
 					localCommandHandlers.Add(WindowCommandHandler);
 					localCommandHandlers.Add(TalmeRaCommandHandler);
 					localCommandHandlers.Add(LoggingCommandHandler);
+					localCommandHandlers.Add(new RedrawViewCommandHandler(this));
 					if (Daldaren.Security.SecurityChecker.IsLicensedForNimbusIntegration)
 					{
 						localCommandHandlers.Add(new NimbusCommandHandler(this));

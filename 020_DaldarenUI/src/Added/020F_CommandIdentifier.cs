@@ -21,5 +21,10 @@ namespace Daldaren.UI
         /// Closes the active view (the main window has made the job's view active).
         /// </summary>
         public const int Close = (int)LocalCommands.CloseView;
+
+        /// <summary>
+        /// Draws the active view again (RedrawViewCommandHandler).
+        /// </summary>
+        public const int RedrawView = (int)LocalCommands.RedrawView;
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using LormeNix.Integration.Nimbus.DisplayProperties;
 using LormeNix.Integration.Nimbus.UI.Messages;
@@ -128,6 +129,29 @@ namespace LormeNix.Integration.Nimbus.UI.WebBrowser
         {
             var url = _opticsBrowserControl.GetProjectDetailsUrl(Settings, salesItemId);
             _opticsBrowserControl.Navigate(url);
+        }
+
+        /// <summary>
+        /// The portal's page of a work item, in the form of its project page (Projects/Details?id=):
+        /// WorkItems/Details?id=, under the portal address of the settings (as a return address
+        /// after signing in where the address has a path).
+        /// </summary>
+        public const string WorkItemDetailsUrlExtension = "WorkItems/Details?id=";
+        public const string WorkItemDetailsReturnUrlExtension = "?ReturnUrl=%2FWorkItems%2FDetails%3Fid%3D";
+
+        public void NavigateToWorkItemDetails(long workItemId)
+        {
+            var baseUrl = Settings.Url.AbsoluteUri;
+            if (!baseUrl.EndsWith("/"))
+            {
+                baseUrl = $"{baseUrl}/";
+            }
+
+            var workItemDetailsUrlExtension = baseUrl.Trim().Split('/').Where(s => !string.IsNullOrEmpty(s)).Count() <= 2
+                ? WorkItemDetailsUrlExtension
+                : WorkItemDetailsReturnUrlExtension;
+
+            _opticsBrowserControl.Navigate(new Uri($"{baseUrl}{workItemDetailsUrlExtension}{workItemId}"));
         }
         #endregion
 

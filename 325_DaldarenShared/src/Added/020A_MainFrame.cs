@@ -162,6 +162,7 @@ namespace Daldaren.Shared
         {
             AllValidCommands.Clear();
             AddCommands();
+            CommandShortcutLookup.Register(this, AllValidCommands);
         }
     }
 

@@ -279,6 +279,9 @@ namespace Daldaren.Shared
       InchHundredths = 1001,
       // Half inches (part 020's smallest zoom window).
       HalfInch = 1002,
+      // Screen pixels at the logical 96 to the inch (part 020's margin around a zoom to the
+      // selected entity).
+      pixel = 1003,
     };
 
     /// <summary>

@@ -44,6 +44,8 @@ namespace Daldaren.Shared
                         return LengthConversions[(int)LengthUnits.Inches] * 100f;
                     case LengthUnits.HalfInch:
                         return LengthConversions[(int)LengthUnits.Inches] * 2f;
+                    case LengthUnits.pixel:
+                        return LengthConversions[(int)LengthUnits.Inches] * 96f;
                     default:
                         return LengthConversions[index];
                 }

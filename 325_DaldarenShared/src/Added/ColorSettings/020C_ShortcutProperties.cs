@@ -58,7 +58,7 @@ namespace Daldaren.Shared.DisplayProperties
     /// A command and the keyboard shortcut the user gave it.
     /// </summary>
     [Serializable]
-    public class CommandShortcut
+    public partial class CommandShortcut
     {
         public Guid CommandID { get; set; }
 
