@@ -203,6 +203,8 @@ namespace Daldaren.UI
 		NimbusRefresh = 167,
 		PlaceHolder = 168,
 		RenreRioNoCommand = 169,
-		RedrawView = 170,
+		// Draws the active view again (RedrawViewCommandHandler); clear of the ids the model mirror
+		// commands take, numbered upward from RenreRioNoCommand + 1.
+		RedrawView = 1000,
 	}
 }
