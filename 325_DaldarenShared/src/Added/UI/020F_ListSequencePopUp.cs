@@ -103,31 +103,7 @@ namespace Daldaren.Shared.UI.PopUps
         /// </summary>
         public static string GetString(string caption, string prompt, string defaultText)
         {
-            using (Form form = new Form())
-            {
-                form.Text = caption;
-                form.StartPosition = FormStartPosition.CenterParent;
-                form.FormBorderStyle = FormBorderStyle.FixedDialog;
-                form.MinimizeBox = false;
-                form.MaximizeBox = false;
-                form.ShowInTaskbar = false;
-                form.ClientSize = new Size(320, 100);
-
-                var label = new Label { Text = prompt, Dock = DockStyle.Top, AutoSize = false, Height = 24, TextAlign = ContentAlignment.MiddleLeft };
-                var textBox = new TextBox { Text = defaultText ?? string.Empty, Dock = DockStyle.Top };
-                var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
-                var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-                var ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
-                buttons.Controls.Add(cancel);
-                buttons.Controls.Add(ok);
-                form.AcceptButton = ok;
-                form.CancelButton = cancel;
-                form.Controls.Add(buttons);
-                form.Controls.Add(textBox);
-                form.Controls.Add(label);
-
-                return form.ShowDialog() == DialogResult.OK ? textBox.Text : null;
-            }
+            return Daldaren.Shared.DisplayProperties.DisplayPropertiesBaseMessaging.ShowInputBox(caption, prompt, defaultText, 0);
         }
     }
 }
