@@ -14,8 +14,9 @@ using LormeNix.Materials.View.UserDefined;
 namespace LormeNix.Materials.MainWindow
 {
     /// <summary>
-    /// The materials manager's dialogs for other programs: choosing a material of a consider
-    /// list, and setting up the truss lumber defaults. Each is modal over the caller's window.
+    /// The materials manager's dialogs for other programs: the manager itself, choosing a material
+    /// of a consider list, and setting up the truss lumber defaults. Each is modal over the
+    /// caller's window.
     /// </summary>
     public sealed class MaterialUI
     {
@@ -53,6 +54,17 @@ namespace LormeNix.Materials.MainWindow
                 return false;
             material = viewModel.SelectedMaterialCategory.SelectedMaterial.Handle;
             return material != null;
+        }
+
+        /// <summary>
+        /// Opens the materials manager in its own window, modal over the caller's window, and
+        /// returns when the user closes it.
+        /// </summary>
+        public void OpenStandaloneDialog(IntPtr owner)
+        {
+            MaterialsBootstrapper bootstrapper = new MaterialsBootstrapper(owner);
+            bootstrapper.Run();
+            bootstrapper.ShellWindow.ShowDialog();
         }
 
         /// <summary>

@@ -1109,10 +1109,13 @@ namespace LormeNix.UI.Grids
         {
             DropDownStyle = ComboBoxStyle.DropDownList;
             Items.Add(NoFilterText);
+            SelectedIndex = 0;
         }
 
         /// <summary>
         /// Lists the settings (keeping the chosen one when it is still offered, else "no filter").
+        /// The "no filter" entry stays, so the choice changes (and the grid hears of it) only when
+        /// the chosen setting is no longer offered.
         /// </summary>
         public void UpdateDropDownItems(List<IDisplayPropertyModifierSetting> settings)
         {
@@ -1120,8 +1123,10 @@ namespace LormeNix.UI.Grids
             BeginUpdate();
             try
             {
-                Items.Clear();
-                Items.Add(NoFilterText);
+                while (Items.Count > 1)
+                {
+                    Items.RemoveAt(Items.Count - 1);
+                }
                 int chosenIndex = 0;
                 if (settings != null)
                 {
@@ -1138,7 +1143,10 @@ namespace LormeNix.UI.Grids
                         }
                     }
                 }
-                SelectedIndex = chosenIndex;
+                if (SelectedIndex != chosenIndex)
+                {
+                    SelectedIndex = chosenIndex;
+                }
             }
             finally
             {

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace DevComponents.DotNetBar
@@ -230,7 +231,7 @@ namespace DevComponents.DotNetBar
             if (sender is DockContainerItem dock)
             {
                 if (dock.Control != null && dock.Control.Parent != this)
-                    Controls.Add(dock.Control);
+                    HostControl(dock.Control);
                 if (selectedDockItem == null && dock.Visible)
                     SelectedDockContainerItem = dock;
                 else
@@ -264,13 +265,39 @@ namespace DevComponents.DotNetBar
             }
         }
 
+        /// <summary>
+        /// Puts a dock item's control on the bar; a form shown as a window of the main form's MDI area leaves that
+        /// area first (Mono refuses an MDI child in another control's collection). Mono keeps its MDI window
+        /// manager's handlers on the form's move, size, text and visibility events after that, and they fail once the
+        /// form has no MDI parent, so they are taken off.
+        /// </summary>
+        private void HostControl(Control control)
+        {
+            if (control is Form form && form.MdiParent != null)
+            {
+                form.MdiParent = null;
+                form.TopLevel = false;
+                EventHandlerList events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                foreach (Type type in new[] { typeof(Control), typeof(Form) })
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                    {
+                        object key = field.FieldType == typeof(object) ? field.GetValue(null) : null;
+                        Delegate handlers = key == null ? null : events[key];
+                        foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
+                            if (handler.Target != null && handler.Target.GetType().Name == "MdiWindowManager")
+                                events.RemoveHandler(key, handler);
+                    }
+            }
+            Controls.Add(control);
+        }
+
         internal void OnDockContainerControlChanged(DockContainerItem item, Control oldControl)
         {
             if (oldControl != null && oldControl.Parent == this)
                 Controls.Remove(oldControl);
             if (item.Control != null)
             {
-                Controls.Add(item.Control);
+                HostControl(item.Control);
                 item.Control.Visible = item == selectedDockItem && item.Visible;
             }
             RecalcLayout();

@@ -378,7 +378,7 @@ namespace DevComponents.DotNetBar
         }
 
         /// <summary>
-        /// Writes the layout of the bars: each bar (name, text, side, state, size, float location, selected tab) and its
+        /// Writes the layout of the bars: each bar (name, text, side, layout, state, size, float location, selected tab) and its
         /// dock items (name, text, visible, size), raising SerializeItem for each item so the caller can add attributes.
         /// </summary>
         public XmlDocument SetupDefinition()
@@ -396,6 +396,7 @@ namespace DevComponents.DotNetBar
                 barElement.SetAttribute("name", bar.Name);
                 barElement.SetAttribute("text", bar.Text);
                 barElement.SetAttribute("dockside", bar.DockSide.ToString());
+                barElement.SetAttribute("layout", ((int)bar.LayoutType).ToString(CultureInfo.InvariantCulture));
                 barElement.SetAttribute("visible", bar.Visible.ToString());
                 barElement.SetAttribute("autohide", bar.AutoHide.ToString());
                 barElement.SetAttribute("width", bar.Width.ToString(CultureInfo.InvariantCulture));

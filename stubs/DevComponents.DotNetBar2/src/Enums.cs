@@ -19,7 +19,8 @@ namespace DevComponents.DotNetBar
     public enum eHotTrackingStyle { Default, None, Color, Image }
     public enum eImagePosition { Left, Right, Top, Bottom }
     public enum eItemAlignment { Near, Center, Far }
-    public enum eLayoutType { Toolbar, DockContainer, TaskList }
+    /// <summary>A bar's layout; a layout definition keeps it as its number (a dock window is 2).</summary>
+    public enum eLayoutType { Toolbar = 0, TaskList = 1, DockContainer = 2 }
     public enum eMenuVisibility { VisibleAlways, VisibleIfRecentlyUsed }
     public enum eOrientation { Horizontal, Vertical }
     public enum ePersonalizedMenus { Disabled, DisplayOnHover, DisplayOnClick, Both }

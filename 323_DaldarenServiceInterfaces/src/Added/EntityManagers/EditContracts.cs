@@ -164,6 +164,11 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IManagePropertyActions
     {
+        /// <summary>
+        /// Carries out a grid's action on the selected settings of the parent settings; false when
+        /// the manager does not take the action (the next manager may).
+        /// </summary>
+        bool ExecuteAction(LormeNix.DisplayProperties.ObjectAction action, object[] selectedPropsArray, LormeNix.DisplayProperties.IDisplayProperties parentProps);
     }
 
     /// <summary>

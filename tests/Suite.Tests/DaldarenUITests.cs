@@ -1,0 +1,113 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using Daldaren.Security;
+using Daldaren.UI;
+using DevComponents.DotNetBar;
+using Xunit;
+
+namespace Suite.Tests
+{
+    // UI.exe (part 020), the suite's main program: its start, its command line, its main window on
+    // the DotNetBar stand-in, and the drawing views' fast pan cursors.
+    public sealed class DaldarenUITests
+    {
+        private const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
+
+        [Fact]
+        public void TheStartEndsWithNoWindowWhenTheLicenceRefuses()
+        {
+            // Program.Main asks the licence first; the licensing stand-in refuses, so the program
+            // ends with 0 before it reads its command line.
+            Assert.False(SecurityChecker.IsProductLicensed);
+            string folder = Path.GetDirectoryName(typeof(MainFrame).Assembly.Location);
+            var start = new ProcessStartInfo("mono", "UI.exe -j\"House A\"")
+            {
+                WorkingDirectory = folder,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            using (var program = Process.Start(start))
+            {
+                program.StandardOutput.ReadToEnd();
+                program.StandardError.ReadToEnd();
+                Assert.True(program.WaitForExit(60000));
+                Assert.Equal(0, program.ExitCode);
+            }
+        }
+
+        private static CommandLineArgs CommandLine(params string[] args)
+        {
+            var commandLine = (CommandLineArgs)Activator.CreateInstance(typeof(CommandLineArgs), true);
+            string[] exact = new[] { "UI.exe" }.Concat(args).ToArray();
+            typeof(CommandLineArgs).GetField("_argsExact", Hidden).SetValue(commandLine, exact);
+            typeof(CommandLineArgs).GetField("_argsLower", Hidden).SetValue(commandLine, exact.Select(arg => arg.ToLower()).ToArray());
+            return commandLine;
+        }
+
+        [Fact]
+        public void TheCommandLineGivesAValueWithItsCaseKeptAndMatchesSwitchesWhole()
+        {
+            Assert.True(CommandLine("-help", "-J=C:\\Jobs\\House A.job").CheckForArgument("-j=", out string job));
+            Assert.Equal("C:\\Jobs\\House A.job", job);
+
+            // A bare prefix gives no value; -help is not -h, which turns the splash off in any case.
+            Assert.False(CommandLine("-j=").CheckForArgument("-j=", out job));
+            Assert.Equal(string.Empty, job);
+            Assert.False(CommandLine("-help").CheckForSplashToggleOff());
+            Assert.True(CommandLine("/H").CheckForSplashToggleOff());
+        }
+
+        [Fact]
+        public void TheMainWindowOpensWithItsRibbonAndDockSitesAndCloses()
+        {
+            // The window asks the program's services for its settings; the test makes them as the
+            // macro helpers' tests do, since ServiceManager gives none until a program makes them.
+            var services = new Daldaren.ServiceManager.Services(null, Path.GetTempPath(), (appID, fileName, options) => null);
+            typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetField("services", Hidden).SetValue(null, services);
+            try
+            {
+                var frame = (MainFrame)Activator.CreateInstance(typeof(MainFrame), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
+                frame.Show();
+                Application.DoEvents();
+
+                object commandUI = typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
+                Control Field(string name) => (Control)commandUI.GetType().GetField(name, Hidden).GetValue(commandUI);
+                Assert.Same(frame, Field("ribbonControlMain").Parent);
+                Assert.Equal(
+                    new[] { DockStyle.Left, DockStyle.Right, DockStyle.Top, DockStyle.Bottom },
+                    new[] { "barLeftDockSite", "barRightDockSite", "barTopDockSite", "barBottomDockSite" }.Select(name => Field(name)).Where(site => site.Parent == frame).Select(site => site.Dock).ToArray());
+
+                // The factory layout docks no window, so each window the frame registers (the job
+                // tree among them) gets a dock window of its own.
+                var bars = ((DotNetBarManager)commandUI.GetType().GetField("dotNetBarManager", Hidden).GetValue(commandUI)).Bars.Cast<Bar>().ToList();
+                Control jobTree = (Control)typeof(MainFrame).GetField("jobTree", Hidden).GetValue(frame);
+                Assert.Contains(bars, bar => bar.LayoutType == eLayoutType.DockContainer && bar.Contains(jobTree));
+
+                frame.Close();
+                Assert.True(frame.IsDisposed);
+            }
+            finally
+            {
+                services.ShutDown();
+                typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetField("services", Hidden).SetValue(null, null);
+            }
+        }
+
+        [Fact]
+        public void TheDrawingViewsBuildTheFiveFastPanCursorsFromTheResourceBytes()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(DrawingViewCursor).TypeHandle);
+            Cursor[] cursors = new[] { "Off", "Low", "Medium", "High", "UltraHigh" }
+                .Select(level => (Cursor)typeof(DrawingViewCursor).GetField("cursorFastPanZoom" + level, Hidden).GetValue(null))
+                .ToArray();
+            Assert.All(cursors, Assert.NotNull);
+            Assert.Equal(5, cursors.Distinct().Count());
+        }
+    }
+}
