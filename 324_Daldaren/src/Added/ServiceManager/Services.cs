@@ -48,11 +48,12 @@ namespace Daldaren.ServiceManager
         }
 
         /// <summary>
-        /// Opens a job file for the program of appID, giving the first view on the job.
+        /// Opens a job file for the program of appID, giving the first view on the job; null when it
+        /// did not open (as when the program gave no job reader).
         /// </summary>
         public IViewRouter OpenJob(string appID, string fileName, OpenJobOptions options)
         {
-            IViewRouter viewRouter = openJob(appID, fileName, options);
+            IViewRouter viewRouter = openJob?.Invoke(appID, fileName, options);
             // Those waiting for the open (the main program's file commands) hear of the job's first view.
             if (viewRouter != null)
             {

@@ -26,11 +26,15 @@ namespace Daldaren
         }
 
         /// <summary>
-        /// The process's services; the status callback reports the start-up steps (none are left to
-        /// run once the services are made).
+        /// The process's services, made on the first call: the program's window services and its
+        /// autosave folder (AutoSaveFolder). The program's job reader is not among them, so a job
+        /// file does not open through them (OpenJob gives null). The status callback is for the
+        /// start-up steps; making the services reports none.
         /// </summary>
         public static IServices Services(Daldaren.Shared.Remoting.StatusDelegate status = null)
         {
+            if (Current == null)
+                new Daldaren.ServiceManager.Services(new Daldaren.ServiceManager.UIServices(), AutoSaveFolder, null);
             return Current;
         }
 
