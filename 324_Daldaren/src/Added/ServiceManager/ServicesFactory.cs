@@ -11,6 +11,8 @@ namespace Daldaren
     {
         internal static IServices Current { get; set; }
 
+        private static readonly object servicesLock = new object();
+
         private static Daldaren.ServiceManager.InteropServices interopServices;
 
         /// <summary>
@@ -33,9 +35,13 @@ namespace Daldaren
         /// </summary>
         public static IServices Services(Daldaren.Shared.Remoting.StatusDelegate status = null)
         {
-            if (Current == null)
-                new Daldaren.ServiceManager.Services(new Daldaren.ServiceManager.UIServices(), AutoSaveFolder, null);
-            return Current;
+            // Part 329 starts them on a background task while the program may ask for them too.
+            lock (servicesLock)
+            {
+                if (Current == null)
+                    new Daldaren.ServiceManager.Services(new Daldaren.ServiceManager.UIServices(), AutoSaveFolder, null);
+                return Current;
+            }
         }
 
         /// <summary>
