@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Daldaren.Interfaces;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.GeometryLibrary;
 using Daldaren.Shared.Graphics3D.Formats;
@@ -69,11 +70,14 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void WithoutTheServiceManagerThereAreNoServices()
+        public void TheServiceManagerMakesTheProcessServicesOnceAndNoUpgradeServices()
         {
-            // The services come from Daldaren.ServicesFactory in ServiceManager.dll (part 324), which has
-            // none until the program makes them, and no upgrade services.
-            Assert.Null(ClientHelper.GetServices("localhost", "Services", 8085, false, RemotingConnectionType.Local));
+            // The services come from Daldaren.ServicesFactory in ServiceManager.dll (part 324): made on
+            // the first call with the program's window services, the same ones after; none for an upgrade.
+            ClientHelper.GetServices("localhost", "Services", 8085, false, RemotingConnectionType.Local).ShutDown();
+            IServices services = ClientHelper.GetServices("localhost", "Services", 8085, false, RemotingConnectionType.Local);
+            Assert.NotNull(services.UIServices.AppPortal);
+            Assert.Same(services, ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local));
             Assert.Null(ClientHelper.GetServices(new Guid("04C1A6A1-3F3B-4D8B-80C1-4917F83545F5")));
         }
     }

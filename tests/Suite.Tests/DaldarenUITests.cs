@@ -5,7 +5,10 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using Daldaren.Interfaces;
 using Daldaren.Security;
+using Daldaren.Shared;
+using Daldaren.Shared.Remoting;
 using Daldaren.UI;
 using DevComponents.DotNetBar;
 using Xunit;
@@ -66,15 +69,22 @@ namespace Suite.Tests
         [Fact]
         public void TheMainWindowOpensWithItsRibbonAndDockSitesAndCloses()
         {
-            // The window asks the program's services for its settings; the test makes them as the
-            // macro helpers' tests do, since ServiceManager gives none until a program makes them.
-            var services = new Daldaren.ServiceManager.Services(null, Path.GetTempPath(), (appID, fileName, options) => null);
+            // The program's services as the start gets them from ServiceManager.dll (fresh ones: another
+            // test may have made services without windows), and the frame's handlers given to them.
+            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
+            IServices services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
             typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetField("services", Hidden).SetValue(null, services);
             try
             {
                 var frame = (MainFrame)Activator.CreateInstance(typeof(MainFrame), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
+                services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
                 frame.Show();
                 Application.DoEvents();
+
+                // The window's own commands reach the portal: the ribbon's list, and the "show all
+                // windows" command (under the window menu) by its id.
+                Assert.NotEmpty(services.UIServices.GetAllCommands());
+                Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(new Guid("8CBAF494-3363-4533-8F04-9352A654D875"), null, out Command _));
 
                 object commandUI = typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
                 Control Field(string name) => (Control)commandUI.GetType().GetField(name, Hidden).GetValue(commandUI);

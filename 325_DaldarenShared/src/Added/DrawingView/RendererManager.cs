@@ -107,8 +107,8 @@ namespace Daldaren.Shared.Graphics3D.RendererManager
                 designator.RemoveTexture(group);
         }
 
-        // Looks once through the loaded assemblies and the renderer assemblies in the program's
-        // folder for public classes with a parameterless constructor that are renderers or
+        // Looks once through the renderer assemblies (loaded or in the program's folder) for
+        // public classes with a parameterless constructor that are renderers or
         // texture designators. A renderer is made once to read its name and icon, then disposed.
         private static void Discover()
         {
@@ -131,10 +131,13 @@ namespace Daldaren.Shared.Graphics3D.RendererManager
                     }
                     foreach (Type type in types.OrderBy(t => t.FullName, StringComparer.Ordinal))
                     {
-                        if (!type.IsClass || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+                        if (!type.IsClass || type.IsAbstract)
                             continue;
                         try
                         {
+                            // A type whose members name a library that is not there does not load.
+                            if (type.GetConstructor(Type.EmptyTypes) == null)
+                                continue;
                             if (typeof(I3DRendererType).IsAssignableFrom(type))
                             {
                                 using (I3DRendererType renderer = (I3DRendererType)Activator.CreateInstance(type))
@@ -159,9 +162,16 @@ namespace Daldaren.Shared.Graphics3D.RendererManager
             }
         }
 
+        /// <summary>
+        /// The renderer plug-ins: the assemblies named for a renderer, loaded or beside the program.
+        /// Other assemblies are not looked into (a type of one could name a library that is not there,
+        /// and looking into it would fail it for its own assembly's callers too).
+        /// </summary>
         private static IEnumerable<Assembly> CandidateAssemblies()
         {
-            List<Assembly> assemblies = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).ToList();
+            List<Assembly> assemblies = AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => !a.IsDynamic && a.GetName().Name.IndexOf("Renderer", StringComparison.OrdinalIgnoreCase) >= 0)
+                .ToList();
             HashSet<string> loaded = new HashSet<string>(assemblies.Select(a => a.GetName().Name), StringComparer.OrdinalIgnoreCase);
             string folder = AppDomain.CurrentDomain.BaseDirectory;
             if (!string.IsNullOrEmpty(folder) && Directory.Exists(folder))
