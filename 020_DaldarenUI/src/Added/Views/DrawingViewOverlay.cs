@@ -15,6 +15,7 @@ namespace Daldaren.UI
     /// <summary>
     /// Where an overlay sits and how big it is, and the per-overlay settings the view keeps.
     /// </summary>
+    [Serializable]
     public class OverlaySettings
     {
         public enum OverlayPosition
@@ -58,6 +59,7 @@ namespace Daldaren.UI
     /// <summary>
     /// The settings of the overlays by name, shared by all drawing views.
     /// </summary>
+    [Serializable]
     public class OverlaySettingsCollection
     {
         private readonly Dictionary<string, OverlaySettings> settings = new Dictionary<string, OverlaySettings>(StringComparer.Ordinal);
