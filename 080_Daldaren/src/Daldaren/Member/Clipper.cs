@@ -49,8 +49,8 @@ namespace Daldaren.Member
 			public float alpha;
 
 			/// <summary>
-			/// Marks the source polygon as 's' or 'c'; nodes built while clipping leave it unset
-			/// unless the walk copies it.
+			/// Marks the source polygon as 's' or 'c' (for a crossing, that of the list it is on); the
+			/// walk copies it into each result vertex.
 			/// </summary>
 			public char poly;
 
@@ -183,7 +183,7 @@ namespace Daldaren.Member
 			}
 			float fractionP = ((q1.x - p1.x) * (q2.y - q1.y) - (q1.y - p1.y) * (q2.x - q1.x)) / denominator;
 			float fractionQ = ((p2.y - p1.y) * (q1.x - p1.x) - (p2.x - p1.x) * (q1.y - p1.y)) / denominator;
-			if (fractionP < 0f || fractionP > 1f || fractionQ < 0f || fractionQ > 1f)
+			if (!(fractionP >= 0f && fractionP <= 1f && fractionQ >= 0f && fractionQ <= 1f))
 			{
 				return false;
 			}
@@ -236,8 +236,8 @@ namespace Daldaren.Member
 		}
 
 		/// <summary>
-		/// Casts a horizontal ray in from the far left and returns 1 when the point is inside (odd
-		/// crossings). A shared vertex counts as inside.
+		/// Casts a horizontal ray in from left of the polygon and returns 1 when the point is inside
+		/// (odd crossings). A shared vertex counts as inside.
 		/// </summary>
 		private int InteriorTest(Node point, Node p)
 		{
@@ -247,9 +247,11 @@ namespace Daldaren.Member
 			}
 			int crossings = 0;
 			Node hit = new Node();
-			// The ray starts at float.MinValue x, so every edge to the left of the point can be
-			// hit.
-			Node ray = create(-3.40282347E+38f, point.y, null, null, null, null, intersect: false, 0, visited: false, 0f);
+			// The ray starts left of every vertex, so every edge to the left of the point can be
+			// hit; a finite start keeps the products in Intersect finite.
+			float left = point.x;
+			for (Node node = p; node != null; node = node.next) left = Math.Min(left, node.x);
+			Node ray = create(left - 1f, point.y, null, null, null, null, intersect: false, 0, visited: false, 0f);
 			for (Node node = p; node.next != null; node = node.next)
 			{
 				if (Intersect(ray, point, node, node.next, ref hit.alpha, ref hit.alpha, ref hit.x, ref hit.y))
@@ -351,6 +353,8 @@ namespace Daldaren.Member
 							{
 								Node subjectIntersection = create(xInt, yInt, null, null, null, null, intersect: true, 0, visited: false, alphaSubject);
 								Node clippingIntersection = create(xInt, yInt, null, null, null, null, intersect: true, 0, visited: false, alphaClipping);
+								subjectIntersection.poly = 's';
+								clippingIntersection.poly = 'c';
 								subjectIntersection.neighbor = clippingIntersection;
 								clippingIntersection.neighbor = subjectIntersection;
 								insert(subjectIntersection, node, nextVertex);
@@ -372,8 +376,8 @@ namespace Daldaren.Member
 				if (node.intersect)
 				{
 					// Crossings alternate between entering and leaving, so the flag toggles at
-					// each one in list order.
-					node.entry = inside;
+					// each one in list order: one met from outside enters the other polygon.
+					node.entry = 1 - inside;
 					inside = 1 - inside;
 				}
 			}
@@ -386,13 +390,12 @@ namespace Daldaren.Member
 			{
 				if (node.intersect)
 				{
-					node.entry = inside;
+					node.entry = 1 - inside;
 					inside = 1 - inside;
 				}
 			}
 			circle(subjectPolygon);
 			circle(clippingPolygon);
-			Node following = null;
 			// Each loop builds one output polygon, switching to the neighbor list at every
 			// crossing until it returns to a visited one.
 			while ((node = NextUnvisitedIntersection(subjectPolygon)) != subjectPolygon)
@@ -408,16 +411,7 @@ namespace Daldaren.Member
 						Node vertex = create(node.x, node.y, polygon, null, null, null, intersect: false, 0, visited: false, 0f);
 						polygon = vertex;
 						node.visited = true;
-						following = node.next;
-						if (node.Equals(node.next))
-						{
-							following = node.next;
-							following = ((entry == 0) ? following.prev : following.next);
-						}
-						if (!following.intersect)
-						{
-							vertex.poly = node.poly;
-						}
+						vertex.poly = node.poly;
 						node = ((entry == 0) ? node.prev : node.next);
 					}
 					while (!node.intersect);
