@@ -225,21 +225,22 @@ namespace LormeNix.Plugin.IFCExporter
 
         private void IntializeUnitConverterValues(IfcUnitsExportConverterBase unitConverter, IFCExportUnits exportUnits)
         {
-            // Any other units value leaves the converter's own defaults in place.
+            // Any other units value leaves the converter's own defaults in place. Areas and volumes
+            // are in the units the converter declares: square and cubic inches, or metres.
             switch (exportUnits)
             {
                 case IFCExportUnits.Metric:
                     unitConverter.DistanceExportUnit = LormeNixFoundation.LengthMeasurementUnit.Millimeter;
-                    unitConverter.AreaExportUnit = LormeNixFoundation.AreaMeasurementUnit.SquareMillimeter;
-                    unitConverter.VolumeExportUnit = LormeNixFoundation.VolumeMeasurementUnit.CubicMillimeter;
+                    unitConverter.AreaExportUnit = LormeNixFoundation.AreaMeasurementUnit.MeterSquare;
+                    unitConverter.VolumeExportUnit = LormeNixFoundation.VolumeMeasurementUnit.MeterCube;
                     unitConverter.AngleExportUnit = LormeNixFoundation.AngleMeasurementUnit.Degree;
                     unitConverter.MassExportUnit = LormeNixFoundation.MassMeasurementUnit.Kilogram;
                     break;
                 // Imperial exports angles in radians, while metric exports them in degrees.
                 case IFCExportUnits.Imperial:
                     unitConverter.DistanceExportUnit = LormeNixFoundation.LengthMeasurementUnit.Inch;
-                    unitConverter.AreaExportUnit = LormeNixFoundation.AreaMeasurementUnit.SquareFoot;
-                    unitConverter.VolumeExportUnit = LormeNixFoundation.VolumeMeasurementUnit.CubicFeet;
+                    unitConverter.AreaExportUnit = LormeNixFoundation.AreaMeasurementUnit.SquareInch;
+                    unitConverter.VolumeExportUnit = LormeNixFoundation.VolumeMeasurementUnit.CubicInch;
                     unitConverter.AngleExportUnit = LormeNixFoundation.AngleMeasurementUnit.Radian;
                     unitConverter.MassExportUnit = LormeNixFoundation.MassMeasurementUnit.Pound;
                     break;
