@@ -10,11 +10,12 @@ namespace Daldaren.Utilities
 	{
 		/// <summary>
 		/// The value rounded half away from zero to the given number of decimals, then written with
-		/// the numeric format (such as "N2") in the invariant culture: 12.345 with "N2" and 2 gives "12.35".
+		/// the numeric format (such as "N2") with a dot and no group separator, as the production
+		/// formatter writes numbers: 3657.6 with "N2" and 2 gives "3657.60".
 		/// </summary>
 		public static string RoundAndTruncate(double value, string format, int decimals)
 		{
-			return Math.Round(value, decimals, MidpointRounding.AwayFromZero).ToString(format, CultureInfo.InvariantCulture);
+			return Math.Round(value, decimals, MidpointRounding.AwayFromZero).ToString(format, new NumberFormatInfo { NumberGroupSeparator = "" });
 		}
 
 		/// <summary>
