@@ -7,6 +7,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessLogic;
 using LormeNix.Foundation.Utilities;
+using LormeNix.Foundation.PluginsAPI;
 using LormeNix.Foundation.Validation;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
@@ -92,16 +93,13 @@ namespace LormeNix.Integration.Utilities
         }
 
         /// <summary>
-        /// Creates the truss file reader-writer from the first loaded assembly that implements it;
-        /// null when none is loaded.
+        /// Creates the truss file reader-writer of the suite's truss reader plug-in
+        /// (LormeNix.ReaderWriters.Utilities.dll beside the program, as parts 185 and 287 load it);
+        /// null when it is not there.
         /// </summary>
         public ITrussReaderWriter CreateTrussReaderWriter()
         {
-            Type readerType = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(assembly => !assembly.IsDynamic)
-                .SelectMany(assembly => assembly.GetExportedTypes())
-                .FirstOrDefault(type => !type.IsAbstract && typeof(ITrussReaderWriter).IsAssignableFrom(type));
-            return readerType == null ? null : (ITrussReaderWriter)Activator.CreateInstance(readerType);
+            return PluginsManager.GetPluginsFromAssembly<ITrussReaderWriter>("LormeNix.ReaderWriters.Utilities.dll", PluginsManager.SearchFolder.Programs).FirstOrDefault();
         }
 
         private static IList<BrokenRule> Execute(TrussDataBC.CustomFunction function, object parameter)

@@ -26,20 +26,20 @@ namespace Suite.Tests
         }
 
         // The database the provider imports into; it counts the reads of its connection string.
-        sealed class Context : IDataContext
+        internal sealed class Context : IDataContext
         {
             public int Reads;
             public DataContextMode Mode => DataContextBuilder.Create(Unreachable).Mode;
             public string ConnectionString { get { Reads++; return Unreachable; } }
         }
 
-        sealed class Selected : ISelectedItem<string>
+        internal sealed class Selected : ISelectedItem<string>
         {
             public string Item { get; set; }
             public bool IsExplicit => true;
         }
 
-        static MemoryBlob Exported(Guid settingId)
+        internal static MemoryBlob Exported(Guid settingId)
         {
             Type data = typeof(FacilitySettingsDataTransferProvider).GetNestedType("PersistedFacilitySettingsTransportData", BindingFlags.NonPublic);
             Array items = Array.CreateInstance(data, 1);

@@ -50,7 +50,7 @@ namespace Suite.Tests
             }
         }
 
-        static IJobPortalEx Portal(PrimitiveBuffer drawing, ViewType viewType, object viewedEntity = null)
+        internal static IJobPortalEx Portal(PrimitiveBuffer drawing, ViewType viewType, object viewedEntity = null)
         {
             IJob job = Host.Make<IJob>(call =>
             {
@@ -80,7 +80,7 @@ namespace Suite.Tests
             return values;
         }
 
-        static int Int(byte[] data, int index) => System.BitConverter.ToInt32(data, 4 * index);
+        internal static int Int(byte[] data, int index) => System.BitConverter.ToInt32(data, 4 * index);
 
         [Fact]
         public void TheModelIsWrittenAtAQuarterInchAFootBetweenHeaderAndEndOfFile()
