@@ -35,6 +35,7 @@ namespace Daldaren.Shared
         FCVW_PrintOut_RPDetailed = 4096,
         // The views the entity managers' input and assistants name (part 190).
         None = 0,
+        NONE = None,
         Plan = 1L << 13,
         Profile = 1L << 14,
         Section = 1L << 15,
@@ -285,6 +286,8 @@ namespace Daldaren.Shared
         JobTreeTrussSync = PANORAMA_TREE,
         SearchNView = References,
         MainTableView = SearchNView,
+        // The table views (part 324's option review grid line is shown in them).
+        TABLE = MainTableView,
         Thumbnail = Viewer2D,
         TrialDesigner = Truss,
         Write = Truss,

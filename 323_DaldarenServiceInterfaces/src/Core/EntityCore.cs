@@ -309,6 +309,8 @@ namespace Daldaren.Shared
         Selected = UPDATE,
         // Read by the suite's tests under this name: an update.
         Changed = UPDATE,
+        // Part 324's option review grid: what the entity draws changed (its grid was filled or cleared).
+        BufferChanged = UPDATE,
     }
 }
 
@@ -453,6 +455,10 @@ namespace Daldaren.ServiceInterfaces
         CrossSection,
         WorkLinesFamily,
         MemberReport,
+        // A truss design's elevation lines (part 215's dado cuts), and the short name of the
+        // miscellaneous family (part 324's option review grid).
+        TrussElevation,
+        Misc = Miscellaneous,
         // No family (part 020's section cut handles belong to none).
         Invalid = -1
     }

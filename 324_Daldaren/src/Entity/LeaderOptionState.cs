@@ -3,10 +3,7 @@ using System.Runtime.Serialization;
 using Daldaren.Serialization;
 using Daldaren.ServiceInterfaces.Options;
 using Daldaren.ServiceInterfaces;
-using OptionModifyTransaction = Daldaren.Integration.DAC.OptionModifyTransaction;
-using Daldaren.ServiceInterfaces.Transactions;
 using Daldaren.EntityManager;
-using OptionID = Daldaren.ServiceInterfaces.Options.OptionLeaderID;
 
 namespace Daldaren.Entity
 {

@@ -94,6 +94,8 @@ namespace Daldaren.ServiceInterfaces
         Top,
         WallClockwiseNaturalOrder,
         XY,
+        // Part 215's dado cut: selected only while a command places or edits design entities.
+        Insert,
     }
 
     /// <summary>

@@ -84,8 +84,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             Structural2,
             SelectionOutline,
             CommonAlways,
-            // Part 193's prisms: drawn among the members.
+            // Part 193's prisms: drawn among the members (part 215's dado cut: among the wood and metal members).
             Member,
+            WoodAndMetalMembers = Member,
             // Part 004: the interactive regions' shading, under the 3D lines.
             Before3dLines,
             // Part 196's dimensions and chalk lines.

@@ -31,7 +31,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             // Part 020's 3D views: the point of the primitive closest to the cursor, and a point
             // typed or picked as input.
             ClosestPoint = 64,
-            Input = 128
+            Input = 128,
+            // Part 215's dado cut: snaps to the primitive's own points (its corners and ends).
+            SelfPoints = EndPointSnap
         }
 
         /// <summary>
@@ -66,6 +68,8 @@ namespace Daldaren.Shared.DrawingPrimitives
             LowDetail,
             // Part 020's switch tree: a group shown by its entity's own visibility switch.
             Entity,
+            // Part 324's option review grid: a group shown where the view's switches hold all its masks.
+            AllOverallMasksMustBeContainedInRestrictingMask,
         }
 
         protected Primitive()

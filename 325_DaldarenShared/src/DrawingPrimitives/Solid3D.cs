@@ -217,13 +217,38 @@ namespace Daldaren.Shared.DrawingPrimitives
 
         protected override void RenderBuffer(Graphics graphics, Size pixelSize)
         {
-            PrimitivesPainter painter = new PrimitivesPainter(Color.White, pixelSize, false, Mask.MinusOne, View);
-            painter.Draw(painter.CreateDefaultDrawInfo(graphics), true);
+            PrimitivesPainter painter = new PrimitivesPainter(Color.White, pixelSize, visibilityChecker != null, visibilityChecker?.OverallMask ?? Mask.MinusOne, View);
+            if (viewScale <= 0)
+            {
+                painter.Draw(painter.CreateDefaultDrawInfo(graphics), true);
+                return;
+            }
+            // A view shown at its own scale: its center point at the picture's center, world Y up.
+            graphics.Clear(Color.White);
+            DrawingInfo drawInfo = painter.CreateDefaultDrawInfo(graphics);
+            float pixelsPerWorld = pixelSize.Width / Math.Abs(_placement.Width) * viewScale;
+            System.Drawing.Drawing2D.GraphicsState state = graphics.Save();
+            graphics.TranslateTransform(pixelSize.Width / 2f, pixelSize.Height / 2f);
+            graphics.ScaleTransform(pixelsPerWorld, -pixelsPerWorld);
+            graphics.TranslateTransform(-viewCenter.X, -viewCenter.Y);
+            foreach (Primitive primitive in View.Primitives)
+                primitive.Draw(drawInfo);
+            graphics.Restore(state);
         }
 
         public override Primitive CreateCopy()
         {
-            return new EmbeddedView(View, _placement, RenderQuality) { Mask = Mask, ColorMask = ColorMask };
+            return new EmbeddedView(View, _placement, RenderQuality)
+            {
+                Mask = Mask,
+                ColorMask = ColorMask,
+                viewScale = viewScale,
+                viewCenter = viewCenter,
+                AdjustPenSizeForDrawing = AdjustPenSizeForDrawing,
+                NonCurrentLevelAppearance = NonCurrentLevelAppearance,
+                CurrentLevel = CurrentLevel,
+                visibilityChecker = visibilityChecker,
+            };
         }
 
         public override RectangleF WorldBounds()

@@ -15,6 +15,9 @@ namespace Daldaren.Shared.DisplayProperties
         Left,
         Center,
         Right,
+        // Part 324's option review grid: centered on its anchor, above it (the vertical justification
+        // is Bottom unless given).
+        LowerCenter = Center,
     }
 
     /// <summary>

@@ -39,6 +39,16 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
+        /// The switch bit of the line whose value (0 to 62) is given as a number (part 215's dado cut).
+        /// </summary>
+        public static Mask MaskDetail(this Enum family, int lineID)
+        {
+            if (lineID < 0 || lineID > 62)
+                throw new ArgumentOutOfRangeException("lineID", lineID, "A line id must lie in 0 to 62.");
+            return new Mask(1L << lineID);
+        }
+
+        /// <summary>
         /// The whole mask of an entity family: every line of it. A Mask holds only the lines'
         /// switch bits, so it is every switch.
         /// </summary>

@@ -5697,7 +5697,11 @@ namespace Daldaren.LocalizedStrings
 			UICommon_MenuItemText_UngroupAllColumns,
 			UICommon_MenuItemText_UngroupColumn,
 			UpdatingToLatestPackageAndCatalog,
-			BOM_window_title
+			BOM_window_title,
+			Truss,
+			DADO_CUT,
+			DADO_CUT_NAME,
+			LocPrintSetupCtrl_LocTabDrawingsSortGrp
 		}
 	}
 }

@@ -2,6 +2,7 @@ namespace Daldaren.Entity
 {
     using Geometry;
     using LormeNix.Geometry.Utilities;
+    using LormeNix.Persistence.Utilities;
     using LormeNix.Pieces;
     using LormeNix.Pieces.Interfaces;
     using LormeNix.Settings;
@@ -12,8 +13,8 @@ namespace Daldaren.Entity
     using Daldaren.Shared;
     using Daldaren.Shared.DrawingPrimitives;
     using static Daldaren.ServiceInterfaces.Types;
-    using static PrimitiveBuffer;
-    using static Strings;
+    using static Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer;
+    using static Daldaren.LocalizedStrings.Strings;
 
     /** <summary>
         Top-level container for TrussDesignDadoCut.

@@ -13,3 +13,16 @@ namespace Daldaren.Entity
         WebbingZone = 2
     }
 }
+
+namespace Daldaren.Entity
+{
+    /// <summary>
+    /// The lines of a truss design's elevation that its design entities draw (part 215's dado cut:
+    /// the cut's outline and the edge it is cut from).
+    /// </summary>
+    public enum TrussElevationLineIdExt2
+    {
+        DadoCuts,
+        DadoCutOutSideEdge
+    }
+}

@@ -1,14 +1,10 @@
 using Daldaren.ServiceInterfaces;
 using DaldarenInterfaces = Daldaren.Interfaces;
-using Daldaren.Integration.DAC;
 using Daldaren.Serialization;
 using Daldaren.Shared;
-using Daldaren.ServiceInterfaces.Transactions;
 using Daldaren.LocalizedStrings;
 using Daldaren.Interfaces;
 using LormeNix.DisplayProperties;
-using LormeNix.DisplayProperties.ColumnAttributes;
-using Daldaren.Integration.Utilities;
 
 namespace Daldaren.ServiceManager.Options
 {

@@ -32,6 +32,12 @@ namespace Daldaren.Shared.DrawingPrimitives
         /// preview).
         /// </summary>
         public bool SizeInPixels { get; set; }
+
+        /// <summary>
+        /// Whether the primitive keeps its own color where the view would switch automatic colors
+        /// to suit its background (part 215's dado cut).
+        /// </summary>
+        public bool OverrideAutomaticColorSwitch { get; set; }
     }
 
     public partial class ColorLineStyleInfo
