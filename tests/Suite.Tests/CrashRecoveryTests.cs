@@ -67,7 +67,10 @@ namespace Suite.Tests
         [Fact]
         public void AJobStateExceptionOffersAReloadOnlyWhenNothingForcesAClose()
         {
-            var job = new Job { Name = "House" };
+            // A job open in a portal and read from its file (a job no portal holds is not reloaded).
+            var job = new Job { Name = "House", FullPath = typeof(Job).Assembly.Location };
+            Assert.True(Handler().GetRecoveryResult(new InvalidObjectStateException(new InvalidOperationException(), job), false).CloseApplication);
+            job.JobPortals.Add(new JobPortal("UI"));
             var reload = Handler().GetRecoveryResult(new InvalidObjectStateException(new InvalidOperationException(), job), false);
 
             Assert.False(reload.CloseApplication);

@@ -119,7 +119,11 @@ namespace Daldaren.ServiceInterfaces
 
     public abstract partial class EntityBase
     {
-        public LastDrawnPrimitiveBuffers LastDrawnPrimitives { get; } = new LastDrawnPrimitiveBuffers();
+        // What a view last drew is not saved with the entity (a job file holds entities).
+        [NonSerialized]
+        private LastDrawnPrimitiveBuffers lastDrawnPrimitives;
+
+        public LastDrawnPrimitiveBuffers LastDrawnPrimitives => lastDrawnPrimitives ?? (lastDrawnPrimitives = new LastDrawnPrimitiveBuffers());
     }
 
     public partial interface IDisplayInSimulatorContainer : IEntityContainer

@@ -27,6 +27,17 @@ namespace Daldaren.ServiceManager
             public IViewRouter ViewRouter;
         }
 
+        /// <summary>
+        /// What the program offers after a crash in place of closing (a job's reload, the program's
+        /// relaunch): the service manager's recovery handler, set up when the services start.
+        /// </summary>
+        public Daldaren.Exceptions.IExceptionRecoveryHandler CrashRecoveryHandler { get; private set; }
+
+        internal void SetupCrashManagement(Services services)
+        {
+            CrashRecoveryHandler = new Daldaren.Exceptions.ExceptionRecoveryHandler(services);
+        }
+
         private readonly List<ICommandHandler> localHandlers = new List<ICommandHandler>();
         private readonly Stack<RunningCommand> interruptedCommands = new Stack<RunningCommand>();
         private IAsyncStepExecutor asyncStepExecutor;

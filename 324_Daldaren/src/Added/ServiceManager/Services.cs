@@ -30,6 +30,7 @@ namespace Daldaren.ServiceManager
             this.newJob = newJob;
             this.closeJob = closeJob;
             this.setCurrentTemplate = setCurrentTemplate;
+            (uiServices?.AppPortal as AppPortal)?.SetupCrashManagement(this);
             // The services of the process, as the plug-ins take them (ServicesFactory.Services).
             Daldaren.ServicesFactory.Current = this;
         }

@@ -28,10 +28,10 @@ namespace Daldaren
         }
 
         /// <summary>
-        /// The process's services, made on the first call: the program's window services and its
-        /// autosave folder (AutoSaveFolder). The program's job reader is not among them, so a job
-        /// file does not open through them (OpenJob gives null). The status callback is for the
-        /// start-up steps; making the services reports none.
+        /// The process's services, made on the first call: the program's window services, its
+        /// autosave folder (AutoSaveFolder), and the job portal's job reader, maker and closer (a
+        /// job file opens through part 296 into a portal of the program that asked). The status
+        /// callback is for the start-up steps; making the services reports none.
         /// </summary>
         public static IServices Services(Daldaren.Shared.Remoting.StatusDelegate status = null)
         {
@@ -39,7 +39,8 @@ namespace Daldaren
             lock (servicesLock)
             {
                 if (Current == null)
-                    new Daldaren.ServiceManager.Services(new Daldaren.ServiceManager.UIServices(), AutoSaveFolder, null);
+                    new Daldaren.ServiceManager.Services(new Daldaren.ServiceManager.UIServices(), AutoSaveFolder, Daldaren.ServiceManager.JobPortal.OpenJob,
+                        Daldaren.ServiceManager.JobPortal.NewJob, Daldaren.ServiceManager.JobPortal.CloseJob);
                 return Current;
             }
         }

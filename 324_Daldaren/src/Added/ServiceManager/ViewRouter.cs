@@ -1,0 +1,258 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+using Daldaren.Shared.DrawingPrimitives;
+using LormeNix.Settings;
+
+namespace Daldaren.ServiceManager
+{
+    /// <summary>
+    /// One view on a job (a job portal's): the entity it shows and its view type, the window that
+    /// subscribed to it, the changes of the job's entities it has yet to draw, and which entities
+    /// it hides. Members that a caller only hands in and reads back are held as given.
+    /// </summary>
+    public partial class ViewRouter : IViewRouterEx
+    {
+        private readonly JobPortal jobPortal;
+
+        private readonly List<IEntityChangeToken> changes = new List<IEntityChangeToken>();
+
+        private readonly HashSet<Guid> hiddenEntities = new HashSet<Guid>();
+
+        private bool drawnOnce;
+
+        public ViewRouter(JobPortal jobPortal, object viewedEntity)
+        {
+            this.jobPortal = jobPortal;
+            ViewedEntity = viewedEntity;
+        }
+
+        public IJobPortalEx JobPortal => jobPortal;
+
+        public object ViewedEntity { get; private set; }
+
+        public Guid ViewedEntityID => (ViewedEntity as IEntity)?.ID ?? Guid.Empty;
+
+        public string EntityName => (ViewedEntity as IEntity)?.EntityName;
+
+        public ViewType ViewType { get; set; } = ViewType.Plan;
+
+        public Mask VisibiltyMask { get; set; }
+
+        public ViewOptions RequestedViewAttributes { get; set; }
+
+        /// <summary>The window that subscribed to the router (null: none, or a run without windows).</summary>
+        public object View { get; private set; }
+
+        IGraphicalView IView.View => View as IGraphicalView;
+
+        public bool IsSubscribed { get; private set; }
+
+        /// <summary>The entity that holds what the view shows: the viewed entity where it holds entities, else the current level.</summary>
+        public IEntityParent CurrentContainer => ViewedEntity as IEntityParent ?? jobPortal.Job?.CurrentLevel;
+
+        object IViewRouter.CurrentContainer => CurrentContainer;
+
+        public IViewRouter CurrentView => jobPortal.CurrentView as IViewRouter;
+
+        public InputMode CurrentInputMode => jobPortal.CurrentInputMode;
+
+        public bool InDraftMode => jobPortal.Job?.InDraftMode ?? false;
+
+        public Units Units => jobPortal.Units;
+
+        public int SelectedItemCount => jobPortal.SelectedItemCount;
+
+        public string FullName => jobPortal.FullName;
+
+        public string Name => jobPortal.Name;
+
+        public Guid JobId => jobPortal.JobId;
+
+        public void UpdateViewedEntity(object entity)
+        {
+            ViewedEntity = entity;
+            drawnOnce = false;
+        }
+
+        /// <summary>
+        /// The window subscribes: it shows the router's view type, and the job's portal counts the router among its views.
+        /// </summary>
+        public void Subscribe(object subscriber, ViewType viewType)
+        {
+            View = subscriber;
+            ViewType = viewType;
+            IsSubscribed = true;
+            jobPortal.Subscribe(this);
+        }
+
+        public void Unsubscribe(object subscriber)
+        {
+            View = null;
+            IsSubscribed = false;
+            jobPortal.Unsubscribe(this);
+        }
+
+        /// <summary>The view becomes the job's current one.</summary>
+        public void Activate()
+        {
+            jobPortal.ActivateView(this);
+            Daldaren.ServicesFactory.Current?.UIServices?.AppPortal?.ProcessNewViewEnd(this);
+        }
+
+        public void Deactivate()
+        {
+        }
+
+        public void ForceNextCommandStep()
+        {
+            Daldaren.ServicesFactory.Current?.UIServices?.AppPortal?.ForceNextCommandStep(this);
+        }
+
+        /// <summary>
+        /// Starts the command in this view through the program's command routing; false when no
+        /// handler takes it.
+        /// </summary>
+        public bool RouteCommand(Command command, ViewType viewType)
+        {
+            IAppPortal appPortal = Daldaren.ServicesFactory.Current?.UIServices?.AppPortal;
+            if (appPortal == null || command == null)
+                return false;
+            appPortal.DoCommand(command, this);
+            return true;
+        }
+
+        public bool CommandCanBeAborted()
+        {
+            return jobPortal.CurrentEntityManager is LocalCommandHandlerBase handler && handler.CommandCanBeAborted(handler.GetCurrentCommandID());
+        }
+
+        public bool JobAllowedToClose()
+        {
+            return jobPortal.JobAllowedToClose();
+        }
+
+        public bool HasSameUnderlyingJob(IViewRouter other)
+        {
+            return (other as IViewRouterEx)?.JobPortal?.Job == jobPortal.Job;
+        }
+
+        public bool IsRelatedViewRouter(IViewRouter other)
+        {
+            return HasSameUnderlyingJob(other);
+        }
+
+        public bool HasSameJobStyle(IViewRouter other)
+        {
+            return (other as IViewRouterEx)?.JobPortal?.Job?.JobStyle == jobPortal.Job?.JobStyle;
+        }
+
+        public bool IsEntitySelected(Guid entityID)
+        {
+            return jobPortal.Job?.SelectedItems.Any(detail => (detail.Entity as IEntity)?.ID == entityID) ?? false;
+        }
+
+        #region Drawing
+
+        internal void AddChange(IEntityChangeToken change)
+        {
+            changes.Add(change);
+        }
+
+        /// <summary>
+        /// The changes to draw since the last pull: on the first pull, each entity the view shows,
+        /// as added; after it, the changes of the job's entities.
+        /// </summary>
+        public IEnumerable<IEntityChangeToken> PullEntityChanges(bool all)
+        {
+            List<IEntityChangeToken> pulled;
+            if (all || !drawnOnce)
+            {
+                pulled = (CurrentContainer?.Entities ?? Enumerable.Empty<IEntity>())
+                    .Where(entity => GetEntityVisibility(entity.ID))
+                    .Select(entity => (IEntityChangeToken)new EntityChangeNode(entity, EntityAction.Added, EntityChangeType.Properties) { ViewType = ViewType })
+                    .ToList();
+                drawnOnce = true;
+            }
+            else
+            {
+                pulled = changes.ToList();
+            }
+            changes.Clear();
+            return pulled;
+        }
+
+        public PrimitiveChangeBuffer GetDrawingBuffer()
+        {
+            var buffer = new PrimitiveChangeBuffer();
+            foreach (IEntityChangeToken change in PullEntityChanges(false))
+                buffer.Add(change);
+            return buffer;
+        }
+
+        public void ClearLastDrawnPrimitives()
+        {
+            drawnOnce = false;
+            changes.Clear();
+        }
+
+        public bool GetEntityVisibility(Guid entityID)
+        {
+            return !hiddenEntities.Contains(entityID);
+        }
+
+        public void SetEntityVisibility(Guid entityID, bool visible)
+        {
+            if (visible)
+                hiddenEntities.Remove(entityID);
+            else
+                hiddenEntities.Add(entityID);
+        }
+
+        public void SetEntityVisibility(IEntityID entity, bool visible)
+        {
+            SetEntityVisibility(entity.ID, visible);
+        }
+
+        #endregion
+
+        #region Held as given
+        public Guid[] AlternateEntityIDs { get; set; }
+        public VisibilityChecker ViewVisibilityChecker { get; set; }
+        public RuntimeDrawingData[] GetLookupData(VisibilitySwitchesCollection switches, ViewType viewType) => default;
+        public ModelingStyle ModelStyle { get; set; }
+        public string EntityExtraName { get; set; }
+        public float GridSnapSize { get; set; }
+        public bool IsSubViewRouter { get; set; }
+        public string SelectedHelpTopicName { get; set; }
+        public IViewPresenter ViewPresenter { get; set; }
+        public JobInfo JobInfo { get; set; }
+        public ViewDetails CreateViewDetails() => default;
+        public EntityInfo GetEntityInfo(Guid entityID) => default;
+        public CubeF GetSelectedEntityBounds(ViewType viewType) => default;
+        public bool RespectCollaborationRules(ViewType viewType) => default;
+        public int CompareLevelIDs(Guid levelID1, Guid levelID2) => default;
+        public SwitchInfoCollection GetJobVisibilitySwitches(ViewType viewType) => default;
+        public void ApplyJobVisibilitySwitches(SwitchInfoCollection switches, ref RuntimeDrawingData[] lookupData) { }
+        public void RestoreVisibilitySwitches(bool savedOnly) { }
+        public void RemoveCustomLevelVisibility() { }
+        public void UpdateSwitchesToMatchScheme(ViewType viewType, string schemeName) { }
+        public List<string> GetVisibilitySwitchSchemeNames(ViewType viewType) => default;
+        public void UpdateEntityVisibility(Guid viewportID, SwitchInfoCollection switches, EntityVisibilitySwitches entityVisibility) { }
+        public IList<Daldaren.Shared.DesignedDialogs.BaseEditorForm> UIEditorForms(ViewType viewType) => default;
+        public EntityInfo GetEntityInfo(UserInput input) => default;
+        public void HandleInputEventForViewedEntity(UserInput input) { }
+        public void CopyVisibilityFrom(IViewRouter other) { }
+        public void CreateAllSchemedCommands() { }
+        public void SaveJobVisibilitySwitches(ViewType viewType, SwitchInfoCollection switches, string filterName) { }
+        public Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer() => default;
+        public bool DoesJobSupportJobMode(JobModeFlags jobModes) => default;
+        public ViewTypeEntity GetViewTypeEntity(object entity) => default;
+
+        #endregion
+    }
+}

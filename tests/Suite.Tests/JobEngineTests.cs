@@ -1,0 +1,210 @@
+extern alias concrete;
+
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using concrete::Daldaren.EntityManager.Concrete;
+using Daldaren.Geometry;
+using Daldaren.Exceptions;
+using Daldaren.Interfaces;
+using Daldaren.ServiceManager;
+using Daldaren.Shared;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.Remoting;
+using LormeNix.DisplayProperties.LormeNixRecoverableException;
+using LormeNix.Settings;
+using MacroHelpers.MacroSteps;
+using MacroHelpers.UserTest;
+using Xunit;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// Part 324's job engine (issue 115): jobs made, saved, opened and closed through the services
+    /// that UI.exe gets from ServiceManager.dll, their portals, managers and views.
+    /// </summary>
+    public class JobEngineTests : IDisposable
+    {
+        private const string AppID = "UI";
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "JobEngineTests", Guid.NewGuid().ToString("N"));
+
+        // The program's services as the start gets them (fresh ones: another test may have made some).
+        private readonly IServices services;
+
+        // The job file's reader and writer read their settings from the suite's database, which
+        // can't be had here; a standalone engineering run keeps them local, as the job file tests do.
+        private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
+
+        public JobEngineTests()
+        {
+            ApplicationSettings.IsStandaloneEngineering = true;
+            Directory.CreateDirectory(folder);
+            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
+            services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
+        }
+
+        public void Dispose()
+        {
+            services.ShutDown();
+            ApplicationSettings.IsStandaloneEngineering = standalone;
+            Directory.Delete(folder, true);
+        }
+
+        private string JobFile(string name)
+        {
+            return Path.Combine(folder, name);
+        }
+
+        private IJobPortalEx NewJob(string name)
+        {
+            var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(JobFile(name), AppID, JobApplicationStyle.FramedEngineering));
+            return viewRouter.JobPortal;
+        }
+
+        // A concrete pad on the job's current level, as the concrete manager's input makes one.
+        private static ConcreteEntity AddPad(IJobPortalEx portal, float width, float length, float elevation)
+        {
+            var pad = new ConcreteEntity
+            {
+                PlanPolygon = new PolygonN(new FPoint(0, 0), new FPoint(width, 0), new FPoint(width, length), new FPoint(0, length)),
+                Properties = new ConcreteProperties { Depth = 4f, Elevation = elevation }
+            };
+            portal.Job.CurrentLevel.AddEntity(pad);
+            portal.Job.EntityChanged(pad);
+            return pad;
+        }
+
+        [Fact]
+        public void ANewJobWithAPadSavedAsClosedAndOpenedAgainHoldsThePad()
+        {
+            IJobPortalEx portal = NewJob("House A.job");
+            Assert.Equal("House A.job", portal.Name);
+            Assert.Equal(JobApplicationStyle.FramedEngineering, portal.Job.JobStyle);
+            AddPad(portal, 48, 30, -6);
+
+            string file = JobFile("House A.job");
+            services.SaveJobAs(portal, file);
+            Assert.True(File.Exists(file));
+            services.CloseJob(AppID, file);
+
+            var opened = (IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions());
+            Assert.NotSame(portal, opened.JobPortal);
+            Assert.Equal(file, opened.FullName);
+            ConcreteEntity pad = opened.JobPortal.Job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true).Cast<ConcreteEntity>().Single();
+            Assert.Equal(-6f, pad.Properties.Elevation);
+            Assert.Equal(new[] { 0f, 48f }, new[] { pad.PlanPolygon.Points.Min(p => p.X), pad.PlanPolygon.Points.Max(p => p.X) });
+            Assert.Equal(new[] { 0f, 30f }, new[] { pad.PlanPolygon.Points.Min(p => p.Y), pad.PlanPolygon.Points.Max(p => p.Y) });
+            // The first view shows the level that holds the pad.
+            Assert.Same(pad.ContainingLevel, opened.ViewedEntity);
+        }
+
+        [Fact]
+        public void AFileThatIsNoJobOpensToNothingAfterTheMessage()
+        {
+            string file = JobFile("notes.job");
+            File.WriteAllText(file, "not a job");
+            Assert.Null(services.OpenJob(AppID, file, new OpenJobOptions { IsFailureDialogEnabled = false }));
+
+            string shown = null;
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        shown = form.Text;
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                Assert.Null(services.OpenJob(AppID, file, new OpenJobOptions()));
+            }
+            Assert.Equal(Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.ERR_TITLE), shown);
+        }
+
+        [Fact]
+        public void AnEditLeavesUnsavedChangesAndASaveClearsThem()
+        {
+            IJobPortalEx portal = NewJob("House B.job");
+            Assert.False(portal.HasUnsavedChanges);
+
+            AddPad(portal, 10, 10, 0);
+            Assert.True(portal.HasUnsavedChanges);
+            Assert.True(portal.HasUnexportedChanges);
+
+            Assert.True(portal.SaveJobAs(JobFile("House B.job"), new SaveJobOptions()));
+            Assert.False(portal.HasUnsavedChanges);
+            Assert.True(portal.HasUnexportedChanges);
+        }
+
+        [Fact]
+        public void AJobsManagersAreOneOfEachInstalledManagerMadeWithItsPortal()
+        {
+            IJobPortalEx portal = NewJob("House C.job");
+            var managers = portal.Managers.ToList();
+
+            Assert.Contains(managers, manager => manager.GetType().FullName == "EntityManagers.ConcreteManager");
+            Assert.Equal(managers.Count, managers.Select(manager => manager.GetType().FullName).Distinct().Count());
+            Assert.All(managers.OfType<EntityManagerBase>(), manager => Assert.Same(portal, manager.JobPortal));
+            Assert.Same(portal.Managers.Registered, portal.AllManagers);
+        }
+
+        [Fact]
+        public void AnIntegrationOpensTheJobOfAFileTheEngineSaved()
+        {
+            IJobPortalEx portal = NewJob("House D.job");
+            AddPad(portal, 48, 30, -6);
+            Assert.True(portal.SaveJobAs(JobFile("House D.job"), new SaveJobOptions()));
+
+            IJob job = JobManager.IntegrationOpenJob(JobFile("House D.job"), new OpenJobOptions());
+            Assert.Equal(portal.Job.ID, job.ID);
+            Assert.Single(job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true));
+        }
+
+        [Fact]
+        public void TheMacrosNewFileStepGetsASubscribedViewOfASavedJob()
+        {
+            string file = JobFile("Macro.job");
+            IViewRouter viewRouter = null;
+            TestStep newFile = TestStepFactory.CreateStep_TestStep("New File", Guid.NewGuid());
+            newFile.FileName = file;
+            var step = new NewFileCommand(newFile, services);
+
+            Assert.True(step.RunTestStep(ref viewRouter));
+            Assert.True(viewRouter.IsSubscribed);
+            Assert.Equal(JobApplicationStyle.EngineeringPackageJob, viewRouter.JobPortalEx().Job.JobStyle);
+            Assert.True(File.Exists(file));
+        }
+
+        [Fact]
+        public void ACrashInAnOpenJobOffersItsReloadWhichOpensTheAutosaveCopy()
+        {
+            IJobPortalEx portal = NewJob("House E.job");
+            string file = JobFile("House E.job");
+            Assert.True(portal.SaveJobAs(file, new SaveJobOptions()));
+            var view = (IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions());
+            view.Subscribe(null, ViewType.Plan);
+            AddPad(view.JobPortal, 10, 10, 0);
+            Assert.True(services.SaveJobBackup(view.JobPortal));
+
+            // The handler the services set up from the start.
+            IExceptionRecoveryHandler handler = ((AppPortal)services.UIServices.AppPortal).CrashRecoveryHandler;
+            ExceptionRecoveryResult result = handler.GetRecoveryResult(new InvalidObjectStateException(new InvalidOperationException(), view.JobPortal.Job), false);
+            Assert.False(result.CloseApplication);
+            Assert.Equal(string.Format(Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.Format_JobReload), "House E.job"), result.IRSendButtonText);
+
+            CommandStep raised = null;
+            services.UIServices.AppPortal.CommandStepComplete += (sender, step) => raised = step;
+            result.RecoveryAction();
+
+            // The view of the job closes, and a view of its autosave copy (holding the pad) opens.
+            Assert.Same(view, raised.ViewChange.ViewRouter);
+            var reloaded = (IViewRouterEx)raised.ViewChange.OtherView.ViewRouter;
+            Assert.Equal(services.GetAutoSaveJobPath("House E.job"), reloaded.FullName);
+            Assert.Single(reloaded.JobPortal.Job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true));
+        }
+    }
+}
