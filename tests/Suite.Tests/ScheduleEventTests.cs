@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Suite.Tests
@@ -11,7 +12,7 @@ namespace Suite.Tests
     /// </summary>
     public class ScheduleEventTests
     {
-        private static int Run(string arguments)
+        private static int Run(string arguments, string eventLog = null)
         {
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ScheduleEvent.exe");
             var start = new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments)
@@ -20,6 +21,9 @@ namespace Suite.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
+            // The program's log goes to the event log, which Mono keeps in files under this folder.
+            if (eventLog != null)
+                start.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + eventLog;
             using (Process process = Process.Start(start))
             {
                 process.StandardOutput.ReadToEnd();
@@ -39,10 +43,23 @@ namespace Suite.Tests
         [Fact]
         public void AnOperationRunsThroughTheIntegrationPluginUpToTheServerAndEndsQuietly()
         {
-            // Part 153's ScheduleEventAppAPI is the plug-in beside it; its model initialization goes
-            // to SQL Server, which can't be had: the error is logged as info and the program ends.
-            Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LormeNix.Management.Integration.dll")));
-            Assert.Equal(0, Run("Daily Run"));
+            // Part 153's ScheduleEventAppAPI is the plug-in beside it (found although the assembly
+            // holds a WPF view). Its start checks the database (DBVersionChecker.TestDbConnection),
+            // the first server call: the transaction finds no connection, which the transaction
+            // manager logs as an error, and the plug-in's failed start is logged as info.
+            string logs = Path.Combine(Path.GetTempPath(), "scheduleevent-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                Assert.Equal(0, Run("Daily Run", logs));
+                string[] entries = Directory.GetFiles(Path.Combine(logs, "Application")).Select(File.ReadAllText).ToArray();
+                Assert.Contains(entries, entry => entry.Contains("EntryType: 1") && entry.Contains("DatabaseNotFoundException") && entry.Contains("TransactionManager.ExecuteCustomFunction"));
+                Assert.Contains(entries, entry => entry.Contains("EntryType: 4") && entry.Contains("Exception has been thrown by the target of an invocation."));
+            }
+            finally
+            {
+                if (Directory.Exists(logs))
+                    Directory.Delete(logs, true);
+            }
         }
     }
 }
