@@ -338,7 +338,7 @@ namespace Daldaren.Serialization
             // kept letter for letter as saved data spells it.
             names.Add("Lormenix.Design.Product", "MemberProblem");
             names.Add("Daldaren.Entity.TrussDimensionLineID", "ServiceInterfaces");
-            names.Add("Daldaren.Entity.IDimensionEntity", "ServiceInterfaces");
+            names.Add("Daldaren.Entity.IDimensionEntity", "EntityDimension");
             names.Add("Daldaren.Entity.TrussLineID", "MemberProblem");
             //Custom flow
             names.Add("LormeNix.Utilities.Trusses.CustomDetailInformation", "LormeNix.Objects.Truss");
