@@ -577,8 +577,19 @@ namespace DevComponents.DotNetBar
         public ApplicationButton(string sName) : base(sName) { }
         public ApplicationButton(string sName, string itemText) : base(sName, itemText) { }
 
-        /// <summary>The backstage shown when the button is clicked.</summary>
-        public SuperTabControl BackstageTab { get; set; }
+        private SuperTabControl backstageTab;
+
+        /// <summary>The backstage shown when the button is clicked: hidden until the button opens it.</summary>
+        public SuperTabControl BackstageTab
+        {
+            get { return backstageTab; }
+            set
+            {
+                backstageTab = value;
+                if (value != null)
+                    value.Visible = false;
+            }
+        }
         public bool BackstageTabEnabled { get; set; } = true;
 
         /// <summary>Opens or closes the backstage.</summary>

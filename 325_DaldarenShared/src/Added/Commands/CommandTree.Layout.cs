@@ -523,13 +523,22 @@ namespace Daldaren.Shared.DisplayProperties
     public partial class RibbonsLayoutDetailSettings : LormeNix.DisplayProperties.PropertiesBase
     {
         /// <summary>
+        /// The shipped layout's file, beside the program (part 020 ships it).
+        /// </summary>
+        public const string DefaultLayoutFileName = "RibbonsLayout.xml";
+
+        /// <summary>
         /// The layout XML; null where no layout is saved.
         /// </summary>
         public byte[] Stream { get; set; }
 
+        /// <summary>
+        /// The shipped layout; null where the program has no layout file.
+        /// </summary>
         public override void InitializeDefaultValues()
         {
-            Stream = null;
+            string file = Path.Combine(Path.GetDirectoryName(typeof(RibbonsLayoutDetailSettings).Assembly.Location), DefaultLayoutFileName);
+            Stream = File.Exists(file) ? File.ReadAllBytes(file) : null;
         }
     }
 
