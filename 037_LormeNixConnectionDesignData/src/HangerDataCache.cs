@@ -1502,9 +1502,10 @@ namespace LormeNix.ConnectionDesign.Data
                 if (!System.IO.File.Exists(assemblyPath))
                 {
                     assemblyPath = Assembly.GetExecutingAssembly().CodeBase;
+                    // The path after the scheme is absolute: on Windows it starts at the drive, elsewhere at "/".
                     if (assemblyPath.StartsWith("file:///"))
                     {
-                        assemblyPath = assemblyPath.Substring("file:///".Length);
+                        assemblyPath = assemblyPath.Substring("file:///".Length - (System.IO.Path.DirectorySeparatorChar == '/' ? 1 : 0));
                     }
 
                     assemblyPath = System.IO.Path.GetDirectoryName(assemblyPath);
@@ -1537,7 +1538,7 @@ namespace LormeNix.ConnectionDesign.Data
                         if (assembly != null)
                         {
                             // The module name is removed from the location to leave the directory
-                            // with its trailing separator. The path is stored lower-case.
+                            // with its trailing separator.
                             programsPath = assembly.Location.Replace(assembly.ManifestModule.Name, string.Empty);
                         }
                         else
@@ -1548,7 +1549,7 @@ namespace LormeNix.ConnectionDesign.Data
                         if(!string.IsNullOrEmpty(programsPath))
                         {
                             // An empty path is not cached, so the next call tries again.
-                            _programsPathLookup = programsPath.ToLower();
+                            _programsPathLookup = programsPath;
                         }
                     }
                 }

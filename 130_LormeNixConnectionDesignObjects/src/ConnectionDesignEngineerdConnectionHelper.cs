@@ -469,9 +469,9 @@ namespace LormeNix.ConnectionDesign.Objects
             }
 
             UpdateConstructElementProperties(constructElement, supportingDimensions, supporting.WidthSinglePly, supporting.Depth, supporting.Slope);
-            // These overwrite the single-ply thickness and member depth that
-            // UpdateConstructElementProperties just set, using the ring dimensions.
-            constructElement.Thickness = supportingDimensions.TotalWidth;
+            // These overwrite the thickness and member depth that UpdateConstructElementProperties
+            // just set, using the ring dimensions; the element is one ply (TotalThickness counts the plies).
+            constructElement.Thickness = supportingDimensions.TotalWidth / construct.PlyQuantity;
             constructElement.Depth = supportingDimensions.TotalHeight;
             // A fixing height is only set when the fixing depth is not the full height; otherwise
             // FixingHeight keeps its current value.

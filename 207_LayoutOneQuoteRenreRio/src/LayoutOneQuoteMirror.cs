@@ -170,11 +170,10 @@ namespace LayoutOneQuoteRenreRio
             DialogResult result = saveFileDialog.ShowDialog();
             if (result == DialogResult.OK)
             {
-                int lastIndex = saveFileDialog.FileName.LastIndexOf('\\');
-                // Keeps the chosen folder with its trailing backslash; being static, it is shared
+                // Keeps the chosen folder with its trailing separator; being static, it is shared
                 // by every instance and persists for the rest of the session, so later saves open
                 // there.
-                lastJobSaveLocation = saveFileDialog.FileName.Substring(0, lastIndex) + "\\";
+                lastJobSaveLocation = Path.GetDirectoryName(saveFileDialog.FileName) + Path.DirectorySeparatorChar;
 
                 FileStream outputDATFileStream = null;
                 try
@@ -412,12 +411,12 @@ namespace LayoutOneQuoteRenreRio
                 tmp += formattedLength.PadLeft(7) + ",";
 
                 // roof pitch
-                double pitch = Convert.ToDouble(jobUnits.InternalToDisplayString(tcPitch, Units.Type.Angle, true).Split('/')[0]);
+                double pitch = jobUnits.InternalToAngle(tcPitch, Units.AngleUnits.Rise12);
                 string formattedPitch = string.Format("{0:F3}", pitch);
                 tmp += formattedPitch.PadLeft(7) + ",";
 
                 // floor pitch
-                pitch = Convert.ToDouble(jobUnits.InternalToDisplayString(bcPitch, Units.Type.Angle, true).Split('/')[0]);
+                pitch = jobUnits.InternalToAngle(bcPitch, Units.AngleUnits.Rise12);
                 formattedPitch = string.Format("{0:F3}", pitch);
                 tmp += formattedPitch.PadLeft(7) + ",";
 

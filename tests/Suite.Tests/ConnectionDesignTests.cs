@@ -30,7 +30,7 @@ namespace Suite.Tests
 
         // A made-up one-hanger document: hanger LUS26 with fixing 10d, its member ranges and one overall
         // reaction of 600 connector load plus 400 bearing, at most 1000 down.
-        private static XmlDocument OneHangerDocument(out Guid hangerId)
+        internal static XmlDocument OneHangerDocument(out Guid hangerId)
         {
             XmlDocument doc = new XmlDocument();
             doc.AppendChild(doc.CreateElement("Database"));
@@ -66,7 +66,7 @@ namespace Suite.Tests
         }
 
         // One 2-ply girder carrying one joist with a downward load, as the connector selection builds it.
-        private static EngineeredConnection GirderAndJoist(float downwardLoad)
+        internal static EngineeredConnection GirderAndJoist(float downwardLoad)
         {
             IInputDesignProblem problem = ConnectionSelectionEngineFactory.NewInputDesignProblem(DesignMethodology.ASD, Region.UnitedStates, ConnectorType.Hanger);
             problem.SupportingMember = ConnectionSelectionEngineFactory.NewSupportingMember(SupportingMemberType.GirderOrBeam, SupportingMemberShape.Rectangular, SupportingMaterialType.SPF, 1.5f, 9.25f);

@@ -17,7 +17,7 @@ namespace Suite.Tests
     {
         // The truss manager that places a truss (its plan lines, 1 apart, along x) is in no part; this
         // places it as that manager does before the truss is built.
-        private sealed class PlacedRoofTruss : RoofTrussEntity
+        internal sealed class PlacedRoofTruss : RoofTrussEntity
         {
             public PlacedRoofTruss(float length)
             {

@@ -24,7 +24,7 @@ namespace Suite.Tests
     public class LayoutOneQuoteRenreRioTests
     {
         // An object of the job as the program hands it in: the named values, cast to each listed type.
-        sealed class Fake : RealProxy, IRemotingTypeInfo
+        internal sealed class Fake : RealProxy, IRemotingTypeInfo
         {
             readonly Dictionary<string, object> values;
             readonly Type[] types;
