@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Daldaren.Interfaces;
+using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.Remoting;
+using Daldaren.UI;
+using DevComponents.DotNetBar;
+using Xunit;
+
+namespace Suite.Tests
+{
+    // UI.exe's ribbon (part 020) built from the shipped layout that the ribbon layout setting's
+    // defaults read (RibbonsLayout.xml), and its File button's backstage on the DotNetBar stand-in.
+    public sealed class MainWindowRibbonTabsTests
+    {
+        private const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
+
+        private static void WithMainWindow(Action<MainFrame, IServices, RibbonControl> use)
+        {
+            // As the start makes them (behind the licence): ServiceManager.dll's services, the
+            // frame, and the frame's handlers given to the services.
+            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
+            IServices services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
+            FieldInfo programServices = typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetField("services", Hidden);
+            programServices.SetValue(null, services);
+            try
+            {
+                var frame = (MainFrame)Activator.CreateInstance(typeof(MainFrame), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
+                services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
+                frame.Show();
+                Application.DoEvents();
+                // The first idle pass of the message loop builds the ribbon.
+                Application.RaiseIdle(EventArgs.Empty);
+                Application.DoEvents();
+                object commandUI = typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
+                use(frame, services, (RibbonControl)commandUI.GetType().GetField("ribbonControlMain", Hidden).GetValue(commandUI));
+                frame.Close();
+            }
+            finally
+            {
+                services.ShutDown();
+                programServices.SetValue(null, null);
+            }
+        }
+
+        private static IEnumerable<ButtonItem> Buttons(IEnumerable<BaseItem> items)
+        {
+            foreach (BaseItem item in items)
+            {
+                if (item is ButtonItem button)
+                    yield return button;
+                foreach (ButtonItem subItem in Buttons(item.SubItems.Cast<BaseItem>()))
+                    yield return subItem;
+            }
+        }
+
+        [Fact]
+        public void TheMainWindowShowsItsTabsNoBackstageUntilFileAndACommandFromATabReachesThePortal()
+        {
+            WithMainWindow((frame, services, ribbon) =>
+            {
+                List<RibbonTabItem> tabs = ribbon.Items.OfType<RibbonTabItem>().ToList();
+                Assert.Contains(tabs, tab => tab.Text == "Window" && tab.Visible);
+
+                // Every command the window offers (one that may be shown and has its text) is on a tab,
+                // but the windows' show/hide toggles: they get a new identity each run
+                // (WindowVisibilityManager), so no shipped layout can name them.
+                object commandUI = typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
+                var tree = (CommandTree)commandUI.GetType().GetProperty("CommandTree", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(commandUI);
+                var offered = new Dictionary<Guid, Command>();
+                CommandInterface.BuildRibbonLookupTable(services.UIServices.GetAllCommands(), offered, true);
+                foreach (Command toggle in offered.Values.Where(command => command.CommandName.StartsWith("WinVisibility_")).ToList())
+                    offered.Remove(toggle.UniqueID);
+                IEnumerable<Guid> onTabs = tabs.SelectMany(tab => Buttons(tab.Panel.Controls.OfType<RibbonBar>().SelectMany(bar => bar.Items.Cast<BaseItem>())))
+                    .Select(button => ((ICommandTag)button.Tag).UniqueID);
+                Assert.NotEmpty(offered);
+                Assert.Empty(offered.Keys.Except(tree.TabSet.Select(page => page.CommandID)).Except(onTabs));
+
+                ApplicationButton file = ribbon.Items.OfType<ApplicationButton>().Single();
+                Assert.False(file.Expanded);
+                Assert.False(file.BackstageTab.Visible);
+                file.RaiseClick();
+                Assert.True(file.BackstageTab.Visible);
+                file.RaiseClick();
+                Assert.False(file.BackstageTab.Visible);
+
+                // The first command of the Window tab that runs with no job open.
+                RibbonTabItem window = tabs.Single(tab => tab.Text == "Window");
+                window.Checked = true;
+                Application.RaiseIdle(EventArgs.Empty);
+                ButtonItem first = Buttons(window.Panel.Controls.OfType<RibbonBar>().SelectMany(bar => bar.Items.Cast<BaseItem>())).First(button => button.Enabled);
+                var routed = new List<Command>();
+                services.UIServices.AppPortal.CommandRoutingBegin += (command, viewRouter, input) => routed.Add(command);
+                first.RaiseClick();
+                Assert.Equal(MenuCategories.Window, Assert.Single(routed).MenuCategory);
+            });
+        }
+    }
+}
