@@ -34,7 +34,7 @@ namespace Suite.Tests
         [Fact]
         public void OldJobTypesMapToTheirComponent()
         {
-            Assert.Equal("ServiceInterfaces", TypeAssemblyNameSubstitutions.TypeNames["Daldaren.Entity.IDimensionEntity"]);
+            Assert.Equal("EntityDimension", TypeAssemblyNameSubstitutions.TypeNames["Daldaren.Entity.IDimensionEntity"]);
         }
     }
 }
