@@ -41,7 +41,10 @@ namespace Suite.Tests
             var handler = (ExceptionRecoveryHandler)Activator.CreateInstance(typeof(ExceptionRecoveryHandler),
                 BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
 
-            var offer = handler.GetRecoveryResult(new InvalidObjectStateException(new InvalidOperationException(), new Job { Name = "Barn 12" }), false);
+            // A job open in a portal and read from its file (a job no portal holds is not reloaded).
+            var job = new Job { Name = "Barn 12", FullPath = typeof(Job).Assembly.Location };
+            job.JobPortals.Add(new JobPortal("UI"));
+            var offer = handler.GetRecoveryResult(new InvalidObjectStateException(new InvalidOperationException(), job), false);
 
             Assert.Equal("Reload job \"Barn 12\"", offer.IRSendButtonText);
         }
