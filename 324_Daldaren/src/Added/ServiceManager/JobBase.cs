@@ -435,7 +435,10 @@ namespace Daldaren.ServiceManager
         public ILibrarySettingsAccessor LibrarySettingsAccessor { get; set; }
         [field: NonSerialized]
         public IEngineeringSetup EngineeringSetup { get; set; }
-        public IEnumerable<LormeNix.Common.BusinessEntities.IModelImage> LoadImages() => default;
+        /// <summary>The images saved in the job's file (part 296 reads its images section); none before the first save.</summary>
+        public IEnumerable<LormeNix.Common.BusinessEntities.IModelImage> LoadImages() => File.Exists(FullPath)
+            ? new LormeNix.ModelPersistence.Structure.ModelReaderWriter().Read(FullPath, LormeNix.Common.BusinessEntities.ModelDataTypes.Images)?.Images ?? Enumerable.Empty<LormeNix.Common.BusinessEntities.IModelImage>()
+            : Enumerable.Empty<LormeNix.Common.BusinessEntities.IModelImage>();
         public Daldaren.ServiceInterfaces.BillOfMaterials.DisplayShoppingCart BuildShoppingCart() => default;
         public bool SealsExtraInfoFileExists(out string sealsExtraInfoFile) { sealsExtraInfoFile = default(string); return default(bool); }
         public void GetDrawablePrimitiveData(ArrayList buffer) { }
