@@ -38,7 +38,7 @@ namespace Daldaren.Interfaces
         /// <summary>Writes the job's autosave copy; false when it could not be written.</summary>
         bool SaveJobBackup(Daldaren.ServiceInterfaces.IJobPortalEx jobPortal);
 
-        /// <summary>Whether a job of that file is open.</summary>
+        /// <summary>Whether the job's file exists or a job of that file is open.</summary>
         bool JobExists(string jobPath);
 
         /// <summary>The number of jobs open.</summary>

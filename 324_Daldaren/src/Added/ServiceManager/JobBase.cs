@@ -143,6 +143,12 @@ namespace Daldaren.ServiceManager
 
         public ISettingsContainer<ICommonJobSettings> TemplateInstance => settings;
 
+        private Daldaren.ServiceInterfaces.ThumbnailView.ThumbnailContainer thumbnailContainer;
+
+        /// <summary>The job's thumbnail groups, kept with the job (the thumbnail view's presenter reads them).</summary>
+        public Daldaren.ServiceInterfaces.ThumbnailView.ThumbnailContainer ThumbnailContainer
+            => thumbnailContainer ?? (thumbnailContainer = new Daldaren.ServiceInterfaces.ThumbnailView.ThumbnailContainer());
+
         #region Entities
 
         public void AddEntity(IEntity entity)
@@ -419,8 +425,6 @@ namespace Daldaren.ServiceManager
         public ITrussGroupingContainer TrussGroupingContainer { get; set; }
         [field: NonSerialized]
         public Daldaren.Shared.DisplayProperties.IBCCJobInfoProperties BCCJobInfoProperties { get; set; }
-        [field: NonSerialized]
-        public Daldaren.ServiceInterfaces.ThumbnailView.ThumbnailContainer ThumbnailContainer { get; set; }
         public bool HasOptions { get; set; }
         public bool InDraftMode { get; set; }
         [field: NonSerialized]

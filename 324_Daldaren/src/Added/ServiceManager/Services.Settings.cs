@@ -120,9 +120,13 @@ namespace Daldaren.ServiceManager
             }
         }
 
+        /// <summary>
+        /// Whether the job's file exists or a job of that file is open (the program's start, print
+        /// session and seals run ask it of a file before they open it; a new job asks it before it is made).
+        /// </summary>
         public bool JobExists(string jobPath)
         {
-            return openedJobs.Any(job => SameFile(job.FileName, jobPath));
+            return (!string.IsNullOrEmpty(jobPath) && File.Exists(jobPath)) || openedJobs.Any(job => SameFile(job.FileName, jobPath));
         }
 
         public int NumberOfOpenedJobs => openedJobs.Count;

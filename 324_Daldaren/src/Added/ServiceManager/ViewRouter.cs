@@ -15,7 +15,7 @@ namespace Daldaren.ServiceManager
     /// subscribed to it, the changes of the job's entities it has yet to draw, and which entities
     /// it hides. Members that a caller only hands in and reads back are held as given.
     /// </summary>
-    public partial class ViewRouter : IViewRouterEx
+    public partial class ViewRouter : IViewRouterEx, IJobInformationProvider
     {
         private readonly JobPortal jobPortal;
 
@@ -59,6 +59,21 @@ namespace Daldaren.ServiceManager
 
         public IViewRouter CurrentView => jobPortal.CurrentView as IViewRouter;
 
+        IView IJobInformationProvider.CurrentView => jobPortal.CurrentView;
+
+        /// <summary>The resources the job's managers register for their commands, together.</summary>
+        public RuntimeResourceBuffer GetAllRuntimeResources()
+        {
+            var resources = new RuntimeResourceBuffer();
+            foreach (EntityManagerBase manager in jobPortal.Managers?.OfType<EntityManagerBase>() ?? Enumerable.Empty<EntityManagerBase>())
+            {
+                RuntimeResourceBuffer registered = manager.RegisterResources();
+                if (registered != null)
+                    resources.AddRange(registered);
+            }
+            return resources;
+        }
+
         public InputMode CurrentInputMode => jobPortal.CurrentInputMode;
 
         public bool InDraftMode => jobPortal.Job?.InDraftMode ?? false;
@@ -72,6 +87,34 @@ namespace Daldaren.ServiceManager
         public string Name => jobPortal.Name;
 
         public Guid JobId => jobPortal.JobId;
+
+        private IViewPresenter viewPresenter;
+
+        /// <summary>The presenter of the view routed (null for a drawing view); setting it gives the presenter this router.</summary>
+        public IViewPresenter ViewPresenter
+        {
+            get { return viewPresenter; }
+            set
+            {
+                viewPresenter = value;
+                if (value != null)
+                    value.ViewRouter = this;
+            }
+        }
+
+        /// <summary>
+        /// The job's name, its facility's name (none when the job has no facility; the facility is
+        /// read from the suite's database) and its protection status, as the windows' titles show them.
+        /// </summary>
+        public JobInfo JobInfo
+        {
+            get
+            {
+                IJob job = jobPortal.Job;
+                string facility = job == null || job.FacilityID == Guid.Empty ? null : job.FacilityAccessor.FacilityName;
+                return new JobInfo(jobPortal.Name, facility, job?.ProtectionStatus);
+            }
+        }
 
         public void UpdateViewedEntity(object entity)
         {
@@ -229,8 +272,6 @@ namespace Daldaren.ServiceManager
         public float GridSnapSize { get; set; }
         public bool IsSubViewRouter { get; set; }
         public string SelectedHelpTopicName { get; set; }
-        public IViewPresenter ViewPresenter { get; set; }
-        public JobInfo JobInfo { get; set; }
         public ViewDetails CreateViewDetails() => default;
         public EntityInfo GetEntityInfo(Guid entityID) => default;
         public CubeF GetSelectedEntityBounds(ViewType viewType) => default;
