@@ -3,6 +3,7 @@ extern alias concrete;
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using concrete::Daldaren.EntityManager.Concrete;
 using Daldaren.Geometry;
@@ -11,6 +12,9 @@ using Daldaren.Interfaces;
 using Daldaren.ServiceManager;
 using Daldaren.Shared;
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Truss;
+using Daldaren.UI;
+using Daldaren.Utilities;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Remoting;
 using LormeNix.DisplayProperties.LormeNixRecoverableException;
@@ -99,6 +103,70 @@ namespace Suite.Tests
             Assert.Equal(new[] { 0f, 30f }, new[] { pad.PlanPolygon.Points.Min(p => p.Y), pad.PlanPolygon.Points.Max(p => p.Y) });
             // The first view shows the level that holds the pad.
             Assert.Same(pad.ContainingLevel, opened.ViewedEntity);
+        }
+
+        [Fact]
+        public void ASavedJobOpenedAgainIsShownInThePlanViewTheMainWindowOpensForIt()
+        {
+            IJobPortalEx portal = NewJob("House F.job");
+            IEntity pad = AddPad(portal, 48, 30, -6);
+            string file = JobFile("House F.job");
+            Assert.True(portal.SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob(AppID, file);
+
+            // The main window as the start makes it (behind the licence), then the file command's open.
+            const BindingFlags hidden = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
+            FieldInfo programServices = typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetField("services", hidden);
+            FieldInfo mainWindow = typeof(ApplicationFrame).GetField("_singleton", hidden);
+            mainWindow.SetValue(null, null);
+            programServices.SetValue(null, services);
+            ApplicationFrame frame = ApplicationFrame.Instance;
+            try
+            {
+                services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
+                frame.SubscribeToAppPortal();
+                frame.Show();
+                Application.DoEvents();
+                var opened = (IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions());
+                BaseView view = frame.OpenViewsIntoJob(opened);
+
+                Assert.IsType<Planview>(view);
+                Assert.Same(opened, view.ViewRouter);
+                Assert.True(opened.IsSubscribed);
+                IEntity shown = opened.JobPortal.Job.FindChildEntity(pad.ID, true);
+                Assert.Same(shown.ContainingLevel, view.ViewRouter.ViewedEntity);
+            }
+            finally
+            {
+                frame.Close();
+                mainWindow.SetValue(null, null);
+                programServices.SetValue(null, null);
+            }
+        }
+
+        [Fact]
+        public void TheSealsRunOpensTheJobAndItsTrussDesignManagerSealsItsTrussesUnderTheFilesPNumber()
+        {
+            IJobPortalEx portal = NewJob("House S.job");
+            AddPad(portal, 48, 30, -6);
+            string file = JobFile("House S.job");
+            Assert.True(portal.SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob(AppID, file);
+            string pnumberFile = JobFile("pnum.xml");
+            File.WriteAllText(pnumberFile, "<Seal><PNumber>P-1234</PNumber><Country>US</Country></Seal>");
+            string log = JobFile("seals.log");
+
+            // Program.RunSeals past its database check and its truss integration licence check.
+            Assert.True(services.JobExists(file));
+            string userToken = Guid.NewGuid().ToString();
+            IViewRouter viewRouter = services.OpenJob(userToken, file, new OpenJobOptions { OpenTrussesOnly = true, IsFailureDialogEnabled = false });
+            IJobPortalEx jobPortal = viewRouter.JobPortalEx();
+            var trussDesignManager = jobPortal.Managers.FindManager(typeof(ITrussDesignManager)) as ITrussDesignManager;
+            Assert.NotNull(trussDesignManager);
+            Assert.True(trussDesignManager.RunSeals(jobPortal, pnumberFile, log));
+            Assert.Equal("Sealing 0 trusses under PNumber P-1234.", File.ReadAllText(FileWriter.GetPath(FileWriter.ContentType.Log, log)));
+            services.CloseJob(userToken, file);
+            Assert.Empty(((JobBase)jobPortal.Job).JobPortals);
         }
 
         [Fact]

@@ -61,6 +61,21 @@ namespace Daldaren.ServiceManager
 
         IView IJobInformationProvider.CurrentView => jobPortal.CurrentView;
 
+        /// <summary>What the view shows: its type, the job and the entity viewed (the job itself where it is viewed).</summary>
+        public ViewDetails CreateViewDetails()
+        {
+            IJob job = jobPortal.Job;
+            return new ViewDetails
+            {
+                ViewType = ViewType,
+                ObjectID = (ViewedEntity as IEntity)?.ID ?? Guid.Empty,
+                ObjectTypeName = ViewedEntity?.GetType().Name,
+                IsJob = job != null && ReferenceEquals(ViewedEntity, job),
+                JobID = job?.ID ?? Guid.Empty,
+                ModelStyle = ModelStyle
+            };
+        }
+
         /// <summary>The resources the job's managers register for their commands, together.</summary>
         public RuntimeResourceBuffer GetAllRuntimeResources()
         {
@@ -272,7 +287,6 @@ namespace Daldaren.ServiceManager
         public float GridSnapSize { get; set; }
         public bool IsSubViewRouter { get; set; }
         public string SelectedHelpTopicName { get; set; }
-        public ViewDetails CreateViewDetails() => default;
         public EntityInfo GetEntityInfo(Guid entityID) => default;
         public CubeF GetSelectedEntityBounds(ViewType viewType) => default;
         public bool RespectCollaborationRules(ViewType viewType) => default;
