@@ -37,7 +37,7 @@ namespace Daldaren.Entity
 	                                        IEntityID, IEntityContainer, IEntityParent, IDraw, ISelectable, IElevationViewDisplayer,
 	                                        IAllowManualSupports, IElevationViewEntity, IAllowLoadInElevation, IAllowLoad,
 	                                        IParticipateInEngineering, IOptionsEntity, INonModeledSolid,
-	                                        IExposesMemberProblemSolid, IExposesMemberProblem, IDesignTag, IEngErrorsAndWarnings,
+	                                        IExposesMemberProblemSolid, IExposesMemberProblem, ILoadedStructure, IDesignTag, IEngErrorsAndWarnings,
 	                                        IExposesMemberProblemHorizontalSolid, IExposeAdditionalProducts,
 	                                        IModelDataProvider, IMaterialEntity, IAutoDimensionable, ISimpleModify,
 	                                        IGeometricModifyBase, IMemberReportable, IEngineeringTraceOutputEntity,

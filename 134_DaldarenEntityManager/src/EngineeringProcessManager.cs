@@ -6,7 +6,7 @@ using LormeNix.Defaults;
 using LormeNix.Foundation.Utilities.Collections;
 using LormeNix.Settings;
 using Daldaren.Engineering;
-using Daldaren.Engineering.MemberProblemFactory;
+using static Daldaren.Engineering.MemberProblemFactory;
 using Daldaren.Entity;
 using Daldaren.Geometry;
 using Daldaren.Interfaces;
@@ -16,6 +16,7 @@ using Daldaren.ServiceInterfaces.Messages;
 using Daldaren.Shared;
 using Daldaren.Utilities;
 using Daldaren.ServiceInterfaces.Importing;
+using Daldaren.ServiceInterfaces.SettingsUpdate;
 using MemberProblemStatus = Daldaren.Engineering.ProblemStatus;
 
 namespace Daldaren.EntityManager
@@ -130,7 +131,7 @@ namespace Daldaren.EntityManager
 							}
 						}
 
-						bool isRoof = (iPlane.Properties.Type == PlaneType.RoofPlane) || (iPlane.Properties.Type == PlaneType.CeilingPlane && ProgramConfiguration.IsCurrentConfiguration(Configuration.Layout | Configuration.Build));
+						bool isRoof = (iPlane.Properties.Type == PlaneType.RoofPlane) || (iPlane.Properties.Type == PlaneType.CeilingPlane && ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Layout | LormeNix.Settings.Configuration.Build));
 						bool hasBearingCoveringPlane = this.endsVerticalBearing != null && this.endsVerticalBearing.Any();
 						// Non-vertical planes always get cells. Gable cladding verticals get cells
 						// only in Layout. Other vertical roof planes get cells only when truss-end
@@ -140,7 +141,7 @@ namespace Daldaren.EntityManager
 						{
 							LoadCellHelper.GetCellBoundaries(iPlane, holesInPlane, jobPortal, out problemsToBeAddedOrEdited, structureCheckSettings, allBearings);
 						}
-						else if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Layout) && iPlane.IsGableCladdingPlane(allBearings))
+						else if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Layout) && iPlane.IsGableCladdingPlane(allBearings))
 						{
 							LoadCellHelper.GetCellBoundaries(iPlane, holesInPlane, jobPortal, out problemsToBeAddedOrEdited, structureCheckSettings, allBearings);
 						}
@@ -487,7 +488,7 @@ namespace Daldaren.EntityManager
 			}
 
 			// The calc result history is cleared only in the Layout or Build configuration.
-			entity.MemberProblem.SetStatus(MemberProblemStatus.AnalysisStarted, false, false, clearCalcResultHistory: ProgramConfiguration.IsCurrentConfiguration(Configuration.Layout | Configuration.Build));
+			entity.MemberProblem.SetStatus(MemberProblemStatus.AnalysisStarted, false, false, clearCalcResultHistory: ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Layout | LormeNix.Settings.Configuration.Build));
 			
 			if (!bearingMap.ContainsKey(entity))
 				return;
@@ -556,7 +557,7 @@ namespace Daldaren.EntityManager
 						// Related trusses are always added to a non-empty selection. Other trusses
 						// that need design are added as well, but only in Layout or Build.
 						AddRelatedTrusses(truss);
-						if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Layout | Configuration.Build))
+						if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Layout | LormeNix.Settings.Configuration.Build))
 						{
 							AddOtherTrussesToBeDesigned(truss);
 						}

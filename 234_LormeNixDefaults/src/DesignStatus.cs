@@ -47,6 +47,16 @@ namespace LormeNix.Defaults
 		// Part 204 (the wall design's groupings): passed, failed, blocked by an analysis failure,
 		// and passed by design of experience (DOE).
 		Blocked = 512,
-		DOE = 1024
+		DOE = 1024,
+		// Part 134 (the engineering review of a designed truss): designed with warnings or with
+		// errors issued, and the reviewer's verdicts (rejected, locked, approved, satisfactory,
+		// reviewed), which its review status is kept over.
+		WarningsIssued = Warnings,
+		ErrorsIssued = 2048,
+		Rejected = 4096,
+		Locked = 8192,
+		Approved = 16384,
+		Satisfactory = 32768,
+		Reviewed = 65536
 	}
 }

@@ -38,6 +38,8 @@ namespace Daldaren.Shared
         NONE = None,
         Plan = 1L << 13,
         Profile = 1L << 14,
+        // Part 134: the standard view of one truss (its profile), where a design takes the viewed truss.
+        StandardView = Profile,
         Section = 1L << 15,
         TwoDimension = 1L << 16,
         LengthHeight = 1L << 17,

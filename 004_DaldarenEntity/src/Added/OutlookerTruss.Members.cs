@@ -15,6 +15,11 @@ namespace Daldaren.Entity
     internal partial class OutlookerTruss
     {
         /// <summary>
+        /// Whether the outlooker takes no part in the engineering (IParticipateInEngineering).
+        /// </summary>
+        public bool Passive { get; set; }
+
+        /// <summary>
         /// Set when the truss comes back from a saved job: its first rebuild is then a recreation,
         /// which asks for no profile update.
         /// </summary>

@@ -14,6 +14,11 @@ namespace Daldaren.Entity
         /// </summary>
         private readonly EntityCollection entities = new EntityCollection();
 
+        /// <summary>
+        /// Where the truss stands in the engineering review (IReviewable).
+        /// </summary>
+        public EntityReviewStatus ReviewStatus { get; set; }
+
         public IEntity FindClosestOfType(ref HitTestDetail detail)
         {
             return EntityEnumerableUtilities.FindClosestOfType(entities, ref detail);

@@ -264,6 +264,11 @@ namespace LormeNix.Settings
     // The edition whose walls always take the capping plate off their top heights (part 204's
     // opening dimensions): no bit is left and it is no configuration of the suite (as above).
     PRESIDIO = None,
+    // The layout and build editions whose runs part 134's engineering process tells apart (the
+    // ceiling planes they load as roofs, the trusses they add to a design): no bit is left and
+    // they are no configuration of the suite (as above).
+    Layout = None,
+    Build = None,
     // Part 088's outlooker and gable framing: the Asia Pacific environment (its outlooker
     // profiles), the roof program (the Daldaren program, as Wall), and the customer set-ups that
     // fabricate outlookers straight away, follow them with valley blocking and gable end bracing,

@@ -298,6 +298,8 @@ namespace Daldaren.Shared
         Calculate = 1L << 31,
         // Part 204's other names for these kinds.
         AnyGeometric = Geometry | MoveResize,
+        // Part 134: a member whose engineering data (its loading standard data) was settled.
+        MADE_FIRM = 1L << 33,
         // A change of the settings or more (any kind from Properties up) makes a header work out
         // its size again.
         MinRecalculateHeaderRequiredChangeType = Properties,

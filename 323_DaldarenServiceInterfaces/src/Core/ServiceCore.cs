@@ -10,6 +10,11 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IFEMSystemsAssembler
     {
+        /// <summary>
+        /// The floor performance report's rows, one per level, from the manager's floor
+        /// performance settings (part 134's engineering process manager gives them as its LevelList).
+        /// </summary>
+        List<Daldaren.Shared.FloorPerformanceReportPropertiesData> CreateFloorPerformanceReportPropertiesLevelList(IEngineeringProcessManager mgr);
     }
 
     /// <summary>

@@ -109,7 +109,13 @@ namespace Daldaren.Engineering
         // or design estimate has not run.
         Supports = DOE + 1,
         WallProblemEstimateNotRun,
-        WallDesignEstimateNotRun
+        WallDesignEstimateNotRun,
+        // Part 134's engineering process: the member's analysis and its load calculations have
+        // started, it is designed, and its load-dependent structure checks (LDSC) have started.
+        AnalysisStarted,
+        LoadCalculationsStarted,
+        Designed,
+        LDSCGeneratorStarted
     }
 
     /// <summary>
@@ -140,7 +146,11 @@ namespace Daldaren.Engineering
         // Part 204's wall loads: carried from an opening, through a strap, through a welded transfer.
         OpeningLoad,
         Strap,
-        WeldedTransfer
+        WeldedTransfer,
+        // Part 134: loads put on a member by the load cells of the surfaces it carries, and the
+        // reactions of members resting on it.
+        CellGeometry,
+        GenericReaction
     }
 
     /// <summary>

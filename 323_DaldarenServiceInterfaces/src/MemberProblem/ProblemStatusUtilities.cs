@@ -3,15 +3,17 @@ namespace Daldaren.Engineering
     /// <summary>
     /// The order a member problem's status takes in the design flow, so that a status can be moved
     /// back (never forward) when what it rests on changes: nothing run yet, the wall's design
-    /// estimate not run, the wall problem's estimate not run, supports set, and last the results
-    /// (solved, passed, failed, blocked, passed by experience), which stand level with each other.
+    /// estimate not run, the wall problem's estimate not run, supports set, analysis started, load
+    /// calculations started, the results (solved, passed, failed, blocked, passed by experience),
+    /// which stand level with each other, designed, and last the structure checks started.
     /// Read from its callers (part 204's wall design grouping, which resets a wall at or past its
-    /// problem estimate to its design estimate, and moves only later statuses back to it).
+    /// problem estimate to its design estimate, and moves only later statuses back to it; part
+    /// 134's engineering process, which resets members past analysis started to it).
     /// </summary>
     public static class ProblemStatusUtilities
     {
         /// <summary>The status's step in the design flow (0 first).</summary>
-        public static int PositionInFlow(ProblemStatus status)
+        public static int PositionInFlow(this ProblemStatus status)
         {
             switch (status)
             {
@@ -23,9 +25,17 @@ namespace Daldaren.Engineering
                     return 2;
                 case ProblemStatus.Supports:
                     return 3;
-                default:
-                    // Solved, Passed, Fail, Blocked, DOE: a result of the design.
+                case ProblemStatus.AnalysisStarted:
                     return 4;
+                case ProblemStatus.LoadCalculationsStarted:
+                    return 5;
+                case ProblemStatus.Designed:
+                    return 7;
+                case ProblemStatus.LDSCGeneratorStarted:
+                    return 8;
+                default:
+                    // Solved, Passed, Fail, Blocked, DOE: a result of the analysis and design.
+                    return 6;
             }
         }
 

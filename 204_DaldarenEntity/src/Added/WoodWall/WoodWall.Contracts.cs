@@ -18,6 +18,12 @@ namespace Daldaren.Entity
     /// </summary>
     internal partial class WoodWall
     {
+        /// <summary>
+        /// Whether the wall takes no part in the engineering (IParticipateInEngineering): the
+        /// engineering process leaves a passive wall out of its loads and analysis.
+        /// </summary>
+        public bool Passive { get; set; }
+
         #region IStructural, ILinearStructural
 
         /// <summary>The wall's top: the higher of its two ends' tops (a raked wall rises to one end).</summary>

@@ -100,6 +100,16 @@ namespace Daldaren.ServiceInterfaces
             IStructural other = structuralIsSupporter ? bearing.ISupported : bearing.ISupporter;
             return self == structural && other is Daldaren.ServiceInterfaces.Truss.IRoofTrussBase;
         }
+
+        /// <summary>
+        /// A bearing the structural carries (it is the parent, the bearing's supported member the
+        /// child) of a member that meets it across its axis, not laid along it: an end jack on a hip
+        /// or girder (part 134 builds the loading standard data of a member from these).
+        /// </summary>
+        public static bool BearingsForIStructParentIBearingChildInMemberAxis(IBearing bearing, IStructural structural)
+        {
+            return bearing.ISupporter == structural && bearing.ISupported != null && !bearing.Parallel;
+        }
     }
 
     public partial class BearingsCollection
@@ -108,6 +118,13 @@ namespace Daldaren.ServiceInterfaces
         {
             BearingsCollection found = new BearingsCollection();
             found.AddRange(this.Where(bearing => filter(bearing, structural, structuralIsSupporter)));
+            return found;
+        }
+
+        public BearingsCollection Filter(System.Func<IBearing, IStructural, bool> filter, IStructural structural)
+        {
+            BearingsCollection found = new BearingsCollection();
+            found.AddRange(this.Where(bearing => filter(bearing, structural)));
             return found;
         }
     }

@@ -70,6 +70,12 @@ namespace Daldaren.ServiceInterfaces
         /// The loads the bearing passes from the supported to the supporter.
         /// </summary>
         IEnumerable<IBearingLoad> GetBearingLoads();
+
+        /// <summary>
+        /// Drops the loads the bearing passes on (part 134 clears them when the member it carries
+        /// is to be analysed again).
+        /// </summary>
+        void ClearBearingLoads();
     }
 
     public partial interface IPlane : IEntity

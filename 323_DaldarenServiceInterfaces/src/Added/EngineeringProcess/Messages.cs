@@ -41,7 +41,9 @@ namespace Daldaren.ServiceInterfaces.Messages
         HeadersOverlap,
         // Part 204: a wall whose studs are spaced further apart than its settings allow (the
         // wall's own check; part 204 reads the ids as InternalMessageID).
-        WallStudSpacingOverspanMessageTypeID
+        WallStudSpacingOverspanMessageTypeID,
+        // Part 134: a member whose analysis did not solve (the analyzer refused it).
+        AnalysisNotSolved
     }
 
     /// <summary>

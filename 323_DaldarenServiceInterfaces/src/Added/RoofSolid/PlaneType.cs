@@ -28,5 +28,7 @@ namespace Daldaren.ServiceInterfaces
 		Sloped,
 		// Part 202: a plane that holds the trusses it takes in; their chords need no set-down in it.
 		Captivator,
+		// Part 134: the foundation plane, which the engineering process no longer models.
+		FoundationPlane,
 	}
 }

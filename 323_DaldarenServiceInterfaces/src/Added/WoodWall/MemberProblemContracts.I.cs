@@ -104,7 +104,7 @@ namespace Daldaren.ServiceInterfaces
         int Ply { get; }
     }
 
-    public partial interface IExposesMemberProblemTruss
+    public partial interface IExposesMemberProblemTruss : ITrussProfile
     {
         IMemberProblem MemberProblem { get; }
 
@@ -116,6 +116,12 @@ namespace Daldaren.ServiceInterfaces
 
     public partial interface IExposesMemberProblemWall
     {
+        /// <summary>
+        /// Takes the wall's loading standard data (part 134 hands it to the wall, which shares it
+        /// among its member problems, where other members take it on their own problem).
+        /// </summary>
+        void SetWallLoadingStandard(IMembersLoadingStandardData data);
+
         /// <summary>
         /// The wall's groupings of members that need no design (lintels, cripples, ...).
         /// </summary>

@@ -105,6 +105,11 @@ namespace Daldaren.ServiceInterfaces
     public interface IParticipateInEngineering
     {
         bool HasEngineeringResults();
+
+        /// <summary>
+        /// Whether the entity takes no part in the engineering (part 134 leaves it out).
+        /// </summary>
+        bool Passive { get; }
     }
 
     /// <summary>

@@ -37,6 +37,11 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>An entity the engineering review goes through (parts 006, 134 and 204).</summary>
     public interface IReviewable
     {
+        /// <summary>
+        /// Where the entity stands in the engineering review (part 134 keeps it over an analysis
+        /// that leaves the design status as it was).
+        /// </summary>
+        EntityReviewStatus ReviewStatus { get; set; }
     }
 
     /// <summary>A wall that writes its automation XML (parts 204 and 332).</summary>

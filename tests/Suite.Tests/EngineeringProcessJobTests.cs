@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
+using Daldaren.Engineering;
+using Daldaren.Entity;
+using Daldaren.EntityManager;
+using Daldaren.Geometry;
+using Daldaren.Interfaces;
+using Daldaren.Materials;
+using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Messages;
+using Daldaren.ServiceManager;
+using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.Remoting;
+using LormeNix.Foundation.Units;
+using LormeNix.Settings;
+using Xunit;
+using IMessage = Daldaren.ServiceInterfaces.Messages.IMessage;
+using RemotingMessage = System.Runtime.Remoting.Messaging.IMessage;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// Part 134's engineering process manager in a job made by the program's job engine: its
+    /// analysis of a floor joist on three bearings under a point load.
+    /// </summary>
+    public class EngineeringProcessJobTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "EngineeringProcessJobTests", Guid.NewGuid().ToString("N"));
+        private readonly IServices services;
+        private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
+
+        public EngineeringProcessJobTests()
+        {
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            GC.KeepAlive(UnitsFactory.DefaultInstance);
+            ApplicationSettings.IsStandaloneEngineering = true;
+            Directory.CreateDirectory(folder);
+            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
+            services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
+        }
+
+        public void Dispose()
+        {
+            services.ShutDown();
+            ApplicationSettings.IsStandaloneEngineering = standalone;
+            Directory.Delete(folder, true);
+        }
+
+        // The job's connection manager, engineering setup and the check settings as the program
+        // hands them to the job (no part holds those classes): the named values, and the names of
+        // the members read.
+        sealed class Given<T> : RealProxy
+        {
+            readonly Dictionary<string, object> values;
+            readonly List<string> read;
+            Given(Dictionary<string, object> values, List<string> read) : base(typeof(T)) { this.values = values; this.read = read; }
+
+            public static T Of(Dictionary<string, object> values, List<string> read = null) => (T)new Given<T>(values, read).GetTransparentProxy();
+
+            public override RemotingMessage Invoke(RemotingMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var method = (MethodInfo)call.MethodBase;
+                string name = method.Name.Replace("get_", "");
+                object result = method.Name == "Equals" ? ReferenceEquals(call.Args[0], GetTransparentProxy())
+                    : method.DeclaringType == typeof(object) ? method.Invoke(this, call.Args)
+                    : values[name];
+                if (method.DeclaringType != typeof(object) && method.Name != "Equals") read?.Add(name);
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        static DesignMaterialSelection Material(float width, float depth)
+        {
+            var material = (InventoryMaterial)FormatterServices.GetUninitializedObject(typeof(InventoryMaterial));
+            Set(material, "actualWidth", width);
+            Set(material, "actualDepth", depth);
+            var spacing = (SpacingDesignSelection)FormatterServices.GetUninitializedObject(typeof(SpacingDesignSelection));
+            Set(spacing, "_material", material);
+            var selection = (DesignMaterialSelection)FormatterServices.GetUninitializedObject(typeof(DesignMaterialSelection));
+            Set(selection, "_spacingDesignSelection", spacing);
+            return selection;
+        }
+
+        static void Set(object target, string field, object value)
+            => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
+        // A wall on the ground.
+        static IStructural Wall(string name, List<string> read = null) => Given<IStructural>.Of(new Dictionary<string, object> { ["Earthed"] = true, ["EntityName"] = name }, read);
+
+        // A bearing of the member on its supporter, over the member's length from begin to end
+        // (inches along it), as the job's connection manager hands it out.
+        static IBearing Bearing(IStructural member, IStructural supporter, float begin, float end, List<string> read = null)
+            => Given<IBearing>.Of(new Dictionary<string, object>
+            {
+                ["SupportedEntity"] = member,
+                ["SupporterEntity"] = supporter,
+                ["ISupported"] = member,
+                ["ISupporter"] = supporter,
+                ["Parallel"] = false,
+                ["PolyThing"] = new[] { new Point3D(begin, 0, 0), new Point3D(end, 0, 0) },
+                ["GetBearingLoads"] = new List<IBearingLoad>(),
+                ["ClearBearingLoads"] = null,
+            }, read);
+
+        static readonly Dictionary<string, object> CheckLimits = new Dictionary<string, object>
+        {
+            ["LoadTransferCheckByElementEnabled"] = false,
+            ["LoadTransferCheckByTestLoadEnabled"] = true,
+            ["LoadTransferCheckByTestLoadUnderloadLimitRatio"] = 0.05f,
+            ["LoadTransferCheckByTestLoadOverloadLimitRatio"] = 0.05f,
+            ["LoadTransferCheckByTestLoadMaxDifferenceAbsolute"] = 10.0,
+        };
+
+        // A new job of the program's job engine, given its bearings, and the check settings whose
+        // reads are recorded.
+        private IJobPortalEx NewJob(string name, List<string> checksRead, params Func<IJobPortalEx, IBearing>[] bearings)
+        {
+            var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(Path.Combine(folder, name), "UI", JobApplicationStyle.FramedEngineering));
+            IJobPortalEx portal = viewRouter.JobPortal;
+            var job = (JobBase)portal.Job;
+            var all = new BearingsCollection();
+            job.ConnectionManager = Given<IConnectionManager>.Of(new Dictionary<string, object> { ["GetAllBearings"] = all });
+            job.EngineeringSetup = Given<IEngineeringSetup>.Of(new Dictionary<string, object>
+            {
+                ["StructureCheckSettings"] = Given<IStructureCheckSettings>.Of(CheckLimits, checksRead),
+                ["LoadingStandard"] = Given<ILoadingStandard>.Of(new Dictionary<string, object> { ["MembersLoadingStandardDataCalculator"] = null, ["IsWindLoadingEnabled"] = false }),
+            });
+            return portal;
+        }
+
+        static NonModeledFloorJoist Joist(IJobPortalEx portal, string label)
+        {
+            var joist = new NonModeledFloorJoist(new NonModeledFloorJoistProperties
+            {
+                Label = label, HorizontalLength = 240, MemberLength = 240, Plies = 1, Spacing = 16,
+                FloorLiveLoad = 2, FloorDeadLoad = 1, MaterialSelection = Material(1.5f, 9.25f),
+            });
+            portal.Job.CurrentLevel.AddEntity(joist);
+            return joist;
+        }
+
+        static EngineeringProcessManager Manager(IJobPortalEx portal)
+            => (EngineeringProcessManager)portal.Managers.FindManager(typeof(IEngineeringProcessManager));
+
+        static BearingsCollection Bearings(IJobPortalEx portal) => portal.Job.ConnectionManager.GetAllBearings(portal.Job);
+
+        static MessageCollection Errors(IEngErrorsAndWarnings entity) => entity.GetMessages(Severity.Error);
+
+        // The suite's floor joist (part 087's non-modelled joist) is passive: the run leaves it out
+        // of its loads and analysis, and goes on to the load transfer check over the job's bearings.
+        [Fact]
+        public void A_passive_floor_joist_is_left_out_of_the_analysis_whose_load_transfer_check_reads_the_jobs_bearings()
+        {
+            var checksRead = new List<string>();
+            var wallReads = new List<string>();
+            IJobPortalEx portal = NewJob("Joist", checksRead);
+            NonModeledFloorJoist joist = Joist(portal, "EPM1");
+            var pointLoad = new DistLoad(-800, -800, new Point3D(60, 0, 0), new Point3D(60, 0, 0), LoadCaseComponent.Dead, LoadOrigin.ExternalInput);
+            joist.MPHorizontal.AddLoad(pointLoad);
+            Bearings(portal).AddRange(new[]
+            {
+                Bearing(joist, Wall("W1", wallReads), 0, 3.5f), Bearing(joist, Wall("W2", wallReads), 118.25f, 121.75f),
+                Bearing(joist, Wall("W3", wallReads), 236.5f, 240),
+            });
+
+            Manager(portal).AnalyzeJob(EngineeringCommand.Ribbon_DesignJob);
+
+            // Not put on its bearings, not analysed (no error of the run), its point load kept.
+            Assert.Empty(joist.MPHorizontal.GetSupports());
+            Assert.Empty(Errors(joist));
+            Assert.Same(pointLoad, Assert.Single(joist.MPHorizontal.GetLoads()));
+            // The load transfer check by test load ran: it read its limits and asked each bearing's
+            // wall whether it stands on the ground (their loads out count; no load in, no report).
+            Assert.Contains("LoadTransferCheckByTestLoadUnderloadLimitRatio", checksRead);
+            Assert.Equal(new[] { "Earthed", "Earthed", "Earthed" }, wallReads);
+        }
+    }
+}
