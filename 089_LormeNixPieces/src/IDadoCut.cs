@@ -16,6 +16,31 @@ namespace LormeNix.Pieces
 
 		/// <summary>The side of the chord the cut is made from.</summary>
 		DadoCutEdgePlacement CutEdgePlacement { get; set; }
+
+		/// <summary>The cut's centre on its chord's centre line (suite units, relative to the truss).</summary>
+		Point2D CutCenter { get; set; }
+
+		/// <summary>The cut's length along its chord and its depth into it (inches).</summary>
+		float CutLength { get; set; }
+
+		float CutDepth { get; set; }
+
+		/// <summary>
+		/// How far the cut's near end lies from the end of its edge that the direction names (suite units).
+		/// </summary>
+		float CutOffsetDistance { get; set; }
+
+		DadoCutOffsetDirection CutOffsetDirection { get; set; }
+	}
+
+	/// <summary>
+	/// The end of its edge that a dado cut's offset is measured from: the upstream end (the left
+	/// end, or the top of a vertical edge) or the downstream one.
+	/// </summary>
+	public enum DadoCutOffsetDirection
+	{
+		UpStream,
+		DownStream
 	}
 
 	/// <summary>

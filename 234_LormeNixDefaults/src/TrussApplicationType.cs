@@ -51,5 +51,7 @@ namespace LormeNix.Defaults
 		Rafter,
 		TrussWithAgricultureRoomStorageCertification,
 		WallRows,
+		// Part 324's dado cuts command (offered on gable and hip trusses): a hip truss.
+		Hip,
 	}
 }

@@ -81,6 +81,8 @@ namespace LormeNix.FabricatedItems
 		Sub, SubChord, TCDL, TCDLRepair, TCLL, TCLLRepair, TCSL, TOPPURLIN, TOP_PANEL, TopChordExtension,
 		Unknown, VerticalBrace, WebRepair, Wedge, eMemberTypeBlock, eMemberTypeTopChordExtension,
 		eNoMemberType,
+		// Part 324's dado cut handler: a hip member (checked against the chords it meets).
+		Hip,
 		// Part 299's names for values above.
 		BottomChord = BC,
 		Web = WEB,

@@ -166,6 +166,8 @@ namespace Daldaren.Shared
         // Part 204's custom components: the elevation they are drawn in, their bottom plate view
         // and no view (no bit is left).
         FloorElevation = Elevation,
+        // Part 324's truss elevation commands: a truss's elevation, the elevation view.
+        TrussElevation = Elevation,
         // More of part 204's (and 197's) view names; no bit is left, so each is the view it means:
         // every view; the pictorial (perspective) and presentation (architectural 3D) views; the
         // sheet layout (the printed layout sheet) and the bill of materials, material list, schedule

@@ -1,17 +1,27 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using Daldaren.Engineering;
 using Daldaren.Entity;
+using Daldaren.EntityManager;
 using Daldaren.Geometry;
+using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Options;
+using Daldaren.ServiceManager;
 using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
+using Daldaren.Shared.Remoting;
 using LormeNix.FabricatedItems;
 using LormeNix.Geometry;
 using LormeNix.Pieces;
+using LormeNix.Settings;
+using LormeNix.TrussDesignEngine;
+using LormeNix.TrussDesignEngine.Commands;
 using Xunit;
 
 namespace Suite.Tests
@@ -107,6 +117,16 @@ namespace Suite.Tests
             public IList<Point2D> Polygon { get; } = new List<Point2D> { new Point2D(2, 0), new Point2D(2, 1), new Point2D(6, 1), new Point2D(6, 0) };
 
             public DadoCutEdgePlacement CutEdgePlacement { get; set; }
+
+            public Point2D CutCenter { get; set; }
+
+            public float CutLength { get; set; }
+
+            public float CutDepth { get; set; }
+
+            public float CutOffsetDistance { get; set; }
+
+            public DadoCutOffsetDirection CutOffsetDirection { get; set; }
         }
 
         static TrussDesignDadoCut DadoCut(float memberAngle, DadoCutEdgePlacement placement, bool inJob = true)
@@ -148,6 +168,126 @@ namespace Suite.Tests
             Assert.Equal(new[] { outline[0], outline[3] }, Elevation(cut)[1].Points);
 
             Assert.Empty(Elevation(DadoCut(0, DadoCutEdgePlacement.Top, inJob: false)));
+        }
+    }
+
+    /// <summary>
+    /// Part 324's dado cuts command on a designed truss of a job (issue 116): a click on a chord's
+    /// outline adds a cut through the design engine's command, and the truss design manager adds
+    /// its entity to the truss, drawn in the truss's elevation.
+    /// </summary>
+    public class DadoCutsCommandTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "DadoCutsCommandTests", Guid.NewGuid().ToString("N"));
+
+        private readonly IServices services;
+
+        private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
+
+        public DadoCutsCommandTests()
+        {
+            ApplicationSettings.IsStandaloneEngineering = true;
+            Directory.CreateDirectory(folder);
+            LormeNix.Foundation.Units.UnitsAPI.Instance.SetInternalUnits(LormeNix.Foundation.Units.InternalUnits.Imperial);
+            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
+            services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
+        }
+
+        public void Dispose()
+        {
+            services.ShutDown();
+            ApplicationSettings.IsStandaloneEngineering = standalone;
+            Directory.Delete(folder, true);
+        }
+
+        // A 2x4 top chord, level, 120 in long and 3.5 in deep (suite units, relative to the truss).
+        static ITrussMember TopChord()
+        {
+            var centre = EngineeringProcessTests.Fake<IMLine>.Of(new Dictionary<string, object>
+            {
+                ["Where"] = LineLocn.Center,
+                ["Line"] = new LormeNix.Geometry.Line(new Point2D(0, 1.75f), new Point2D(120, 1.75f)),
+            });
+            return EngineeringProcessTests.Fake<ITrussMember>.Of(new Dictionary<string, object>
+            {
+                ["MemberType"] = MemberType.TC,
+                ["Angle"] = 0f,
+                ["IsOnFlat"] = false,
+                ["Polygon"] = new Polygon2D(new Point2D(0, 0), new Point2D(0, 3.5f), new Point2D(120, 3.5f), new Point2D(120, 0)),
+                ["MLine"] = new[] { centre },
+                ["Material"] = EngineeringProcessTests.Fake<LormeNix.MaterialManagement.BusinessInterfaces.IMaterial>.Of(new Dictionary<string, object> { ["Name"] = "2x4 SPF #2" }),
+                ["Label"] = "T1",
+            });
+        }
+
+        [Fact]
+        public void A_click_on_a_chord_adds_a_cut_drawn_in_the_elevation_and_a_cut_past_the_chords_end_is_refused()
+        {
+            var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(Path.Combine(folder, "Gable.job"), "UI", JobApplicationStyle.FramedEngineering));
+            IJobPortalEx portal = viewRouter.JobPortal;
+            var truss = new TrussDesignITruss(null) { MessyOffset = new FPoint(100, 50) };
+            var component = new TrussDesignComponent { Parent = truss };
+            component.AddMember(new TrussDesignChordMember(truss, TopChord()));
+            truss.TrussDesignEntities.Add(component);
+            portal.Job.CurrentLevel.AddEntity(truss);
+            var elevation = (IViewRouterEx)portal.NewViewRouter(truss);
+            elevation.Subscribe(null, ViewType.Elevation);
+            elevation.Activate();
+
+            var manager = new TrussDesignManager(portal);
+            manager.InitializeManagerDefaults();
+            var commands = new Dictionary<TrussDesignEngineCommandIdentifier, TrussDesignEngineCommand>
+            {
+                [TrussDesignEngineCommandIdentifier.AddDadoCut] = new ChordAddDadoCutCommand(),
+                [TrussDesignEngineCommandIdentifier.EditDadoCut] = new ChordEditDadoCutCommand(),
+                [TrussDesignEngineCommandIdentifier.DeleteDadoCut] = new ChordDeleteDadoCutCommand(),
+            };
+            ITrussDesignEngine engine = TrussOnlyImporterTests.Stub<ITrussDesignEngine>.Of(new Dictionary<string, object>
+            {
+                ["GetCommand"] = (Func<object[], object>)(args => commands[(TrussDesignEngineCommandIdentifier)args[0]]),
+            });
+            var drawing = new TemporaryDrawingManager(portal);
+            Type type = typeof(JobPortal).Assembly.GetType("Daldaren.EntityManager.DadoCutsCommand", true);
+            var command = (BaseCommand)Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { 1, portal, engine, drawing, manager }, null);
+
+            // The chord's outline is drawn to click on (the elevation: the truss's offset and internal units).
+            Units units = UnitsFactory.DefaultInstance;
+            Func<float, float, FPoint> at = (x, y) => new FPoint(units.DistanceFromSuite(x) + 100, units.DistanceFromSuite(y) + 50);
+            CommandStep step = StartAndClick(command, drawing, at(30, 1));
+
+            Assert.True(step.CycleCommand);
+            TrussDesignDadoCut cut = Assert.Single(truss.TrussDesignEntities.OfType<TrussDesignDadoCut>());
+            Assert.Equal(new PointF(30, 1.75f), new PointF(cut.InternalDadoCut.CutCenter.X, cut.InternalDadoCut.CutCenter.Y));
+            Assert.Equal(28.25f, cut.InternalDadoCut.CutOffsetDistance, 3);
+            PolyLine outline = Elevation(cut)[0];
+            Assert.Equal(new[] { at(28.25f, 2.75f), at(28.25f, 3.5f), at(31.75f, 3.5f), at(31.75f, 2.75f) }.Select(p => new PointF(p.X, p.Y)), outline.Points);
+
+            // Mistake: a cut centred 1 in from the chord's end would run 0.75 in past it.
+            step = StartAndClick(command, drawing, at(119, 1));
+
+            Assert.Equal("The dado cut extends past the end of the chord.", step.UserMessage.Message);
+            Assert.Equal("Invalid Input", step.UserMessage.MessageTitle);
+            Assert.Single(truss.TrussDesignEntities.OfType<TrussDesignDadoCut>());
+        }
+
+        // The command starts in the elevation and shows the new cut's values in its grid: the user
+        // gives it a length and a depth from the chord's top, then clicks the chord's outline.
+        static CommandStep StartAndClick(BaseCommand command, TemporaryDrawingManager drawing, FPoint click)
+        {
+            Assert.True(command.StartCommand(ViewType.Elevation));
+            CommandStep step = command.GetNextCommandStep();
+            var cutValues = ((DisplayDadoCutProperties)step.ModelessGridStyle.Properties).ContainedProperties;
+            cutValues.CutLength = 3.5f;
+            cutValues.CutDepth = 0.75f;
+            cutValues.CutEdgePlacement = DadoCutEdgePlacement.Top;
+            Assert.True(drawing.Click(click));
+            return command.GetNextCommandStep();
+        }
+
+        static List<PolyLine> Elevation(TrussDesignDadoCut cut)
+        {
+            DrawingBuffer buffer = cut.GetDrawingBuffer(ViewType.Elevation, DrawingBufferArgs.Default);
+            return Assert.IsType<GroupPrimitive>(Assert.Single(buffer.Primitives)).Primitives.OfType<PolyLine>().ToList();
         }
     }
 }

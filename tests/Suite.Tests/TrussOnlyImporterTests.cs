@@ -40,7 +40,7 @@ namespace Suite.Tests
         /// An object of the interfaces T and any other it is cast to, whose members answer from the
         /// given values (a Func is called with the arguments).
         /// </summary>
-        sealed class Stub<T> : RealProxy, IRemotingTypeInfo
+        internal sealed class Stub<T> : RealProxy, IRemotingTypeInfo
         {
             readonly Dictionary<string, object> values;
             Stub(Dictionary<string, object> values) : base(typeof(T)) { this.values = values; }

@@ -19,6 +19,14 @@ namespace Daldaren.Entity
         public LineSeg3D OriginalRightTopChord { get; set; }
 
         /// <summary>
+        /// The entities drawn from the truss's design: those its design data cache holds.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<IEntity> TrussDesignEntities
+        {
+            get { return DesignDataCache?.DesignEntities ?? Enumerable.Empty<IEntity>(); }
+        }
+
+        /// <summary>
         /// The truss's gable, as its properties hold it.
         /// </summary>
         public GableType GableStatus

@@ -16,7 +16,7 @@ namespace Daldaren.Entity
     /// the design (its members and details) and its place in the structure.
     /// </summary>
     [Serializable]
-    public class TrussDesignITruss : EntityBase, ITrussProfile, IModeledTrussFrame
+    public class TrussDesignITruss : EntityBase, ITrussProfile, IModeledTrussFrame, IEntityParent
     {
         private readonly TrussDesignDataCache designDataCache = new TrussDesignDataCache();
 
@@ -35,6 +35,8 @@ namespace Daldaren.Entity
         /// The entities drawn from the design: members and details.
         /// </summary>
         public EntityCollection TrussDesignEntities { get; } = new EntityCollection();
+
+        IEnumerable<IEntity> ITrussProfile.TrussDesignEntities => TrussDesignEntities;
 
         /// <summary>
         /// The truss's offset from its profile's origin, in structure coordinates.

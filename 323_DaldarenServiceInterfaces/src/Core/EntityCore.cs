@@ -311,6 +311,11 @@ namespace Daldaren.Shared
         Changed = UPDATE,
         // Part 324's option review grid: what the entity draws changed (its grid was filled or cleared).
         BufferChanged = UPDATE,
+        // Part 324's dado cuts: a cut's shape changed (its geometry), it moved, the inside of its
+        // truss changed (its members and cuts).
+        Shape = Geometry,
+        Move = MoveResize,
+        TrussInterior = EntityMemberChange,
     }
 }
 
@@ -458,6 +463,8 @@ namespace Daldaren.ServiceInterfaces
         // A truss design's elevation lines (part 215's dado cuts), and the short name of the
         // miscellaneous family (part 324's option review grid).
         TrussElevation,
+        // The temporary lines a truss elevation command draws to click on (part 324's dado cuts).
+        TrussElevationLine,
         Misc = Miscellaneous,
         // No family (part 020's section cut handles belong to none).
         Invalid = -1

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Daldaren.Engineering;
 using Daldaren.Entity;
 using Daldaren.Interfaces;
 using Daldaren.Shared;

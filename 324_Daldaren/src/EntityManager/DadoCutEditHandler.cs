@@ -16,6 +16,7 @@ using LormeNix.Geometry;
 using LormeNix.Geometry.Utilities;
 
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.Engineering;
 using Daldaren.Entity;
 using LormeNix.EntityType.BusinessEntities;
 
@@ -296,10 +297,10 @@ namespace Daldaren.EntityManager
                 : targetLineSeg.StartPoint.X > targetLineSeg.EndPoint.X; // Is right-to-left
             Boolean getUpstreamPoint = offsetDirection == DadoCutOffsetDirection.UpStream;
             Boolean getRightHandPoint = getUpstreamPoint ? isUpRightHandOriented : isDownRightHandOriented;
-            referencePoint = targetLineSeg.FindPointDistFromEnd(units.DistanceToInternal(upStreamDistance, Units.LengthUnits.Inches), !getRightHandPoint);
+            referencePoint = targetLineSeg.FindPointDistFromEnd(units.DistanceToInternal(upStreamDistance, Units.LengthUnits.Inches), !getRightHandPoint ? StartVertex.End : StartVertex.Start);
 
             // CutCenter in modeled truss coordinate system
-            referencePoint = new LineEq(member.MLine.First(m => m.Where == LineLocn.CENTER).ToStructureLineEq(profileOffset)).Project(referencePoint);
+            referencePoint = new LineEq(member.MLine.First(m => m.Where == LineLocn.Center).ToStructureLineEq(profileOffset)).Project(referencePoint);
 
             // Convert to internal Suite
             return DadoCutHandlerHelpers.ConvertElevationPointToInternalPoint(referencePoint, profileOffset);

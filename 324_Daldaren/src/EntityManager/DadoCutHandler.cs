@@ -173,7 +173,7 @@ namespace Daldaren.EntityManager
                         // accepts any part of the cut, so a selectable segment can be found for
                         // the edited shape.
                         HitTestDetail ht = new HitTestDetail(
-                            dadoCut.ViewTypeCreatedIn, dadoCut.DisplayPolygon.Centre(), new Mask[] { Mask.AllBits });
+                            dadoCut.ViewTypeCreatedIn, dadoCut.DisplayPolygon.Centre(), new Mask[] { Mask.ALL });
 
                         dadoCut.HitTest(ref ht);
 
@@ -188,7 +188,7 @@ namespace Daldaren.EntityManager
 
                         // The truss is notified before the models so they read the updated cut
                         // when they refresh.
-                        truss.EntityChanged(dadoCut, EntityChangeType.Update);
+                        truss.EntityChanged(dadoCut, EntityChangeType.UPDATE);
                         TrussDesignEngineUtility.NotifyModelsOfTrussChanges(ParentManager.JobPortal,
                             truss.ModeledTrussFrame(), EntityChangeType.TrussInterior);
 
@@ -198,7 +198,7 @@ namespace Daldaren.EntityManager
                     {
                         // The update is raised even on failure so listeners see the current state
                         // before the revert flag is set.
-                        truss.EntityChanged(dadoCut, EntityChangeType.Update);
+                        truss.EntityChanged(dadoCut, EntityChangeType.UPDATE);
                         RevertInvalidDadoCutChange(truss, errors);
                     }
                 }

@@ -88,8 +88,8 @@ namespace Daldaren.EntityManager
             // selects the top. For other members, MemberTop selects the top line and anything else
             // selects the bottom.
             return isAngleVertical
-                ? placement == DadoCutEdgePlacement.MemberLeft ? bottomLineSeg : topLineSeg
-                : placement == DadoCutEdgePlacement.MemberTop ? topLineSeg : bottomLineSeg;
+                ? placement == DadoCutEdgePlacement.Left ? bottomLineSeg : topLineSeg
+                : placement == DadoCutEdgePlacement.Top ? topLineSeg : bottomLineSeg;
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Daldaren.Shared;
 using Daldaren.Shared.UndoRedo;
+using Daldaren.Engineering;
 using Daldaren.Entity;
 using Daldaren.Geometry;
 using Daldaren.Shared.DisplayProperties;
@@ -79,7 +80,7 @@ namespace Daldaren.EntityManager
             FPoint adjustedPoint = new LineEq(targetLineSeg).Project(clickedElevationPoint);
 
             // Adjust Point and update display properties from edge cursor
-            clickedElevationPoint = new LineEq(_member.Member.MLine.First(m => m.Where == LineLocn.CENTER).ToStructureLineEq(elevationProfileOffset)).Project(clickedElevationPoint);
+            clickedElevationPoint = new LineEq(_member.Member.MLine.First(m => m.Where == LineLocn.Center).ToStructureLineEq(elevationProfileOffset)).Project(clickedElevationPoint);
             Point2D internalPoint = DadoCutHandlerHelpers.ConvertElevationPointToInternalPoint(clickedElevationPoint, elevationProfileOffset);
 
             _displayProperties.ContainedProperties.CutCenter = internalPoint;

@@ -227,10 +227,10 @@ namespace Daldaren.EntityManager
                         HitTestDetail temp = new HitTestDetail(
                             ViewType.TrussElevation,
                             clickedPoint,
-                            new Mask[] { Mask.All });
+                            new Mask[] { Mask.ALL });
                         // Segment index 0 with an all-types mask selects the whole cut entity, so
                         // the property grid and highlight cover the entire cut.
-                        temp.ClosestEntitySegment = new EntitySegment(dc, Types.LocalMask(Mask.All), 0, ViewType.TrussElevation);
+                        temp.ClosestEntitySegment = new EntitySegment(dc, Types.LocalMask(Mask.ALL), 0, ViewType.TrussElevation);
                         base.JobPortal.Job.SelectedItems.Add(temp);
                         dc.Parent.EntityChanged(dc, EntityChangeType.Selected);
                     }
@@ -263,7 +263,7 @@ namespace Daldaren.EntityManager
                                 // units for the message.
                                 float maxDepthInInches = DisplayDadoCutProperties.GetMaxDadoDepthBasedOnMember(((TrussDesignMember)inputHandler.Member).Member.Material.Name);
                                 float convertedDepth = UnitsFactory.DefaultInstance.DistanceFromSuite(maxDepthInInches);
-                                string depthString = UnitsFactory.DefaultInstance.InternalToDisplayString(convertedDepth, Daldaren.Shared.Units.Type.DisplayUnits, true);
+                                string depthString = UnitsFactory.DefaultInstance.InternalToDisplayString(convertedDepth, Daldaren.Shared.Units.Type.Distance, true);
                                 _errorMessages.Add("The dado cut depth was too large for the selected chord. The max allowable depth is " + (depthString) + ".");
                             }
                             else if (_dadoCutsCommandState == DadoCutsCommandState.EditingProperties)
@@ -382,8 +382,8 @@ namespace Daldaren.EntityManager
                     HitTestDetail temp = new HitTestDetail(
                         ViewType.TrussElevation,
                         editHandler.DadoCutEntity.DisplayPolygon.Centre(),
-                        new Mask[] { Mask.All });
-                    temp.ClosestEntitySegment = new EntitySegment(editHandler.DadoCutEntity, Types.LocalMask(Mask.All), 0, ViewType.TrussElevation);
+                        new Mask[] { Mask.ALL });
+                    temp.ClosestEntitySegment = new EntitySegment(editHandler.DadoCutEntity, Types.LocalMask(Mask.ALL), 0, ViewType.TrussElevation);
                     base.JobPortal.Job.SelectedItems.Clear();
                     base.JobPortal.Job.SelectedItems.Add(temp);
                     editHandler.DadoCutEntity.Parent.EntityChanged(editHandler.DadoCutEntity, EntityChangeType.Selected);

@@ -29,6 +29,8 @@ namespace Daldaren.Shared.DisplayProperties
             // Part 020's weight of a notice: a question the user should read before going on
             // (resetting the bill of materials' groups).
             Notice = Question + 1,
+            // Part 324's dado cut handler: a routine warning (an edit undone).
+            WarningRoutine = Warning,
         }
     }
 

@@ -5701,7 +5701,9 @@ namespace Daldaren.LocalizedStrings
 			Truss,
 			DADO_CUT,
 			DADO_CUT_NAME,
-			LocPrintSetupCtrl_LocTabDrawingsSortGrp
+			LocPrintSetupCtrl_LocTabDrawingsSortGrp,
+			PromptSelectDadoStep1,
+			PromptSelectDadoStep2
 		}
 	}
 }

@@ -31,5 +31,27 @@ namespace Daldaren.Engineering
             Units units = UnitsFactory.DefaultInstance;
             return construct(units.DistanceFromSuite(point.X) + offset.X, units.DistanceFromSuite(point.Y) + offset.Y);
         }
+
+        /// <summary>
+        /// The points of a design outline (a member's polygon) as points of the kind in the elevation
+        /// (part 324's dado cut input draws a chord's outline).
+        /// </summary>
+        public static T[] ToStructurePoints<T>(System.Collections.Generic.IEnumerable<LormeNix.Geometry.Point2D> points, PointConstructionDelegate<T> construct, FPoint offset)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(points, point => point.ToStructurePoint(construct, offset)));
+        }
+
+        /// <summary>
+        /// A member's line of the design (suite units) as a line of the elevation (internal units),
+        /// moved by the offset: the line through two of its points (its foot from the origin and one
+        /// unit further along it).
+        /// </summary>
+        public static LineEq ToStructureLineEq(this LormeNix.FabricatedItems.IMLine memberLine, FPoint offset)
+        {
+            LormeNix.Geometry.Line line = memberLine.Line;
+            var foot = new LormeNix.Geometry.Point2D(-line.A * line.C, -line.B * line.C);
+            var along = new LormeNix.Geometry.Point2D(foot.X + line.B, foot.Y - line.A);
+            return new LineEq(foot.ToStructurePoint(FPoint.NewInstance, offset), along.ToStructurePoint(FPoint.NewInstance, offset));
+        }
     }
 }

@@ -35,7 +35,7 @@ namespace LormeNix.TrussDesignEngine.Commands
 		/// </summary>
 		/// <param name="parentChord">The upper or lower chord to which the Dado cut is to be associated.</param>
 		/// <param name="targetDadoCut">The target Dado Cut</param>
-		public abstract bool IsValidAgainstParentChord(IModeledTrussFrame modeledTruss, ITrussMember parentChord, IDadoCut targetDadoCut, out List<string> errors);
+		public abstract bool IsValidAgainstParentChord(IModeledTrussFrame modeledTruss, ITrussMember parentChord, IDadoCut targetDadoCut, ref List<string> errors);
  
 		/// <summary>
 		/// Determines whether the Dado Cut is valid against if it overlaps with the auxiliary members.
@@ -43,7 +43,7 @@ namespace LormeNix.TrussDesignEngine.Commands
 		/// <param name="dadoCutChordMember">Chord In Question</param>
 		/// <param name="auxiliaryMember">Aux Member In Question</param>
 		/// <param name="dadoCutProps">Proposed Dado Cut Properties</param>
-		public abstract bool IsValidAgainstAuxiliaryMember(IModeledTrussFrame modeledTruss, ITrussMember dadoCutChordMember, ITrussMember auxiliaryMember, IDadoCut dadoCutProps, out List<string> errors);
+		public abstract bool IsValidAgainstAuxiliaryMember(IModeledTrussFrame modeledTruss, ITrussMember dadoCutChordMember, ITrussMember auxiliaryMember, IDadoCut dadoCutProps, ref List<string> errors);
  
 		/// <summary>
 		/// Determines whether the Dado cut is regular 

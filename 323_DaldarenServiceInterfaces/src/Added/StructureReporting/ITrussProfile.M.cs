@@ -6,5 +6,24 @@ namespace Daldaren.ServiceInterfaces
     {
         /// <summary>Tells the truss that it, or an entity it holds, changed in the given way.</summary>
         void EntityChanged(IEntity entity, Daldaren.Shared.EntityChangeType changeType);
+
+        /// <summary>
+        /// The entities drawn from the truss's design: its members, details, dado cuts (part 324's
+        /// dado cut commands and handlers read them).
+        /// </summary>
+        System.Collections.Generic.IEnumerable<IEntity> TrussDesignEntities { get; }
+
+        /// <summary>The entities the truss holds (the entity base's, as its parent's).</summary>
+        System.Collections.Generic.IEnumerable<IEntity> Entities { get; }
+    }
+
+    public partial interface IJobPortalEx
+    {
+        /// <summary>
+        /// Set where a change was refused after it was made (part 324's dado cut handler, when a
+        /// member change leaves a cut invalid): the change is to be undone, and the handlers that
+        /// hear of the undo's changes leave them be.
+        /// </summary>
+        bool UndoPreviousAction { get; set; }
     }
 }

@@ -23,6 +23,8 @@ namespace Daldaren.Entity
     public enum TrussElevationLineIdExt2
     {
         DadoCuts,
-        DadoCutOutSideEdge
+        DadoCutOutSideEdge,
+        // The temporary lines part 324's dado cuts command draws to click on.
+        TrussTemporary
     }
 }

@@ -466,6 +466,15 @@ namespace Daldaren.Shared
         {
             return entity != null && Exists(detail => ReferenceEquals(detail.Entity, entity));
         }
+
+        /// <summary>
+        /// Takes the entity's details out of the collection (part 324's dado cut handler, before it
+        /// selects an edited cut again); false when it had none.
+        /// </summary>
+        public bool Remove(Daldaren.ServiceInterfaces.ISelectable entity)
+        {
+            return entity != null && RemoveAll(detail => ReferenceEquals(detail.Entity, entity)) > 0;
+        }
     }
 }
 

@@ -127,7 +127,9 @@ namespace Daldaren.Shared
                 // a dialog the step brings (CustomDialog) and the dialog that picks a folder.
                 WarningMessage,
                 CustomDialog,
-                FolderBrowserDialog
+                FolderBrowserDialog,
+                // Part 324's dado cuts command: its refusal, a message box (its priority gives the weight).
+                Critical = MessageBox
             }
 
             /// <summary>

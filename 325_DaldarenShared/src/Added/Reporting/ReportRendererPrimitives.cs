@@ -199,7 +199,19 @@ namespace Daldaren.Shared.DrawingPrimitives
             this.placement = placement;
         }
 
+        /// <summary>
+        /// The picture filling the box of two opposite corners (part 324's dado cut delete icon);
+        /// keepAspectRatio is kept as given.
+        /// </summary>
+        public FileImage(Mask mask, FPoint corner1, FPoint corner2, Bitmap imageFile, bool keepAspectRatio)
+            : this(mask, imageFile, RectangleF.FromLTRB(Math.Min(corner1.X, corner2.X), Math.Min(corner1.Y, corner2.Y), Math.Max(corner1.X, corner2.X), Math.Max(corner1.Y, corner2.Y)))
+        {
+            KeepAspectRatio = keepAspectRatio;
+        }
+
         public Bitmap ImageFile { get; set; }
+
+        public bool KeepAspectRatio { get; }
 
         public override Primitive CreateCopy()
         {
