@@ -13,7 +13,7 @@ namespace Suite.Tests
     {
         // The structure integration plug-in (part 185) that reads the model stops at the database at
         // its start-up (StructureIntegrationTests), so this conversion runs without it.
-        private sealed class JobConversionWithoutModelApp : JobConversionAPI
+        internal sealed class JobConversionWithoutModelApp : JobConversionAPI
         {
             protected override IModelApp CreateModelApp() => null;
         }

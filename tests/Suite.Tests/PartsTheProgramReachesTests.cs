@@ -12,7 +12,9 @@ using LormeNix.Common.DataTransferLib;
 using LormeNix.Infrastructure.Helpers;
 using LormeNix.Integration.Utilities;
 using LormeNix.Persistence.Utilities;
+using LormeNix.ManagementApp.Interfaces.Production;
 using LormeNix.ProductionIntegration.JobConversionAPI;
+using LormeNix.ProductionShared.DataTransferObjects;
 using LormeNix.Settings;
 using LormeNix.Truss;
 using LormeNix.TrussBase;
@@ -94,28 +96,24 @@ namespace Suite.Tests
             Assert.NotEqual(0, context.Reads);
         }
 
-        // The job conversion's roof truss step as JobConversionAPI makes it (its reader from the
-        // program's folder); the step's read of an item's .tre file.
-        sealed class RoofTrussStep : RoofTrussTransformer
-        {
-            public ITruss Read(string trePath) => ReadTruss(trePath);
-        }
-
         [Fact]
-        public void TheJobConversionsRoofTrussStepReadsTheItemsTreAsAUsableTruss()
+        public void AJobConversionOfAJobHoldingARoofTrussItemReadsItsTreAndKeepsTheItem()
         {
             string tre = TempFile(".tre");
             try
             {
-                ITrussList written = Trusses("T01");
-                TrussAPI.Instance.CreateTrussReaderWriter().Write(written, tre);
+                TrussAPI.Instance.CreateTrussReaderWriter().Write(Trusses("T01"), tre);
+                // The production item as the conversion is given it: its .tre file and its pieces.
+                var item = new ItemData { Id = 5, Name = "T01", ItemType = ItemType.RoofTruss, FilePath = tre, Quantity = 2, Pieces = new PieceData[0] };
+                var groups = new[] { new GroupData { Id = 11, Reference = "G1", Packs = new[] { new PackData { Items = new[] { item } } } } };
 
-                var truss = (Truss)AsViewer(() => new RoofTrussStep().Read(tre));
+                GroupDTO group = Assert.Single(AsViewer(() => new JobConversionTests.JobConversionWithoutModelApp()
+                    .EnhanceProductionMetaDataWithModelInfo(groups, Path.ChangeExtension(tre, ".mmdl"), SenderApplication.ManagementApp).ToList()));
 
-                Assert.Equal("T01", truss.Name);
-                Assert.Equal(written[0].ID, truss.ID);
-                // Its design data and analysis model are made again, as the step's bracing reads them.
-                Assert.NotNull(truss.AnalysisModel);
+                var truss = Assert.IsType<RoofTrussDTO>(Assert.Single(group.Items));
+                Assert.Equal("T01", truss.Label);
+                Assert.Equal(5, truss.ManagementItemId);
+                Assert.Equal(new[] { "T1", "T2", "B1", "W1" }, truss.Members.Take(4).Select(m => m.Label));
             }
             finally
             {

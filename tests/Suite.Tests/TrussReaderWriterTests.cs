@@ -4,7 +4,9 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using LormeNix.EntityTypes;
+using LormeNix.FabricatedItems;
 using LormeNix.Foundation.Units;
+using LormeNix.Geometry;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Parts;
 using LormeNix.Settings;
@@ -33,11 +35,33 @@ namespace Suite.Tests
                 EntityTypeCollection.ToXML(new EntityTypeCollection(), false, true), EntityTypeGroupCollection.ToXML(new EntityTypeGroupCollection()), null, null);
         }
 
+        /// <summary>
+        /// A king post truss of 20 ft span and 4/12 pitch in 2x4s, as the design engine leaves one:
+        /// two top chords, the bottom chord and the post, each an existing member with its outline
+        /// (inches, one long side first) and its lines (lower, upper and centre) solved from it.
+        /// </summary>
         internal static Truss NewTruss(string name)
         {
             var truss = new Truss { Name = name, ID = Guid.NewGuid() };
-            truss.Pieces.Members.Add(new TrussMember { InternalLabel = "T1" });
+            truss.Defaults.Basics.Span = 240;
+            truss.Defaults.Basics.TopSlope = 4;
+            truss.Pieces.Members.Add(Member("T1", MemberType.TOP_CHORD, 0, 0, 120, 40, 120, 43.7f, 0, 3.7f));
+            truss.Pieces.Members.Add(Member("T2", MemberType.TOP_CHORD, 120, 40, 240, 0, 240, 3.7f, 120, 43.7f));
+            truss.Pieces.Members.Add(Member("B1", MemberType.BOTTOM_CHORD, 0, 0, 240, 0, 240, 3.5f, 0, 3.5f));
+            truss.Pieces.Members.Add(Member("W1", MemberType.WEB, 118.25f, 3.5f, 118.25f, 40, 121.75f, 40, 121.75f, 3.5f));
             return truss;
+        }
+
+        private static TrussMember Member(string label, MemberType type, params float[] xy)
+        {
+            var member = new TrussMember { InternalLabel = label, ExternalLabel = label, MemberType = type, Exist = true };
+            for (int i = 0; i < xy.Length; i += 2)
+                member.Polygon.Add(new Point2D(xy[i], xy[i + 1]));
+            Point2D[] p = member.Polygon.ToArray();
+            member.ln[LineLocn.Bottom] = new Line(p[0], p[1]);
+            member.ln[LineLocn.Top] = new Line(p[3], p[2]);
+            member.ln[LineLocn.Center] = new Line(new Point2D((p[0].X + p[3].X) / 2, (p[0].Y + p[3].Y) / 2), new Point2D((p[1].X + p[2].X) / 2, (p[1].Y + p[2].Y) / 2));
+            return member;
         }
 
         private static void AsViewer(Action job)
