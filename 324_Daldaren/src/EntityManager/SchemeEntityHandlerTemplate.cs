@@ -12,6 +12,7 @@ using Daldaren.LicenseSecurityManager;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using PropertiesComparer = LormeNix.Utilities.GeneralPropertiesComparer;
 
 namespace Daldaren.EntityManager
 {

@@ -5701,7 +5701,8 @@ namespace Daldaren.LocalizedStrings
 			Truss,
 			DADO_CUT,
 			DADO_CUT_NAME,
-			LocPrintSetupCtrl_LocTabDrawingsSortGrp
+			LocPrintSetupCtrl_LocTabDrawingsSortGrp,
+			STRING_DISPLAY_DEFAULT_PROPERTIES
 		}
 	}
 }

@@ -1,6 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using LormeNix.DisplayProperties;
+using LormeNix.Utilities;
 
 namespace Daldaren.EntityManager
 {
@@ -42,6 +45,30 @@ namespace Daldaren.EntityManager
             {
                 yield return scheme;
             }
+        }
+
+        /// <summary>
+        /// The display settings a scheme holds, made for the facility: its settings type showing a
+        /// copy of its properties (part 324's scheme comparison cache casts them to that type), or
+        /// null when the scheme names no type that takes its properties.
+        /// </summary>
+        public static DisplayPropertiesBase PropertiesFactory(Scheme scheme, IFacilityAccessor facility)
+        {
+            DisplayPropertiesBase setting = CreateDisplaySetting(scheme?.SchemeType, scheme?.Properties);
+            setting?.RecursivelySetFacilityAccessor(facility);
+            return setting;
+        }
+
+        /// <summary>
+        /// Display settings of the type showing a copy of the properties (the type takes them in
+        /// its constructor), or null when the type takes no such properties.
+        /// </summary>
+        public static DisplayPropertiesBase CreateDisplaySetting(Type displayType, PropertiesBase properties)
+        {
+            if (displayType == null || properties == null)
+                return null;
+            ConstructorInfo constructor = displayType.GetConstructor(new[] { properties.GetType() });
+            return constructor?.Invoke(new object[] { properties.Clone() }) as DisplayPropertiesBase;
         }
     }
 }

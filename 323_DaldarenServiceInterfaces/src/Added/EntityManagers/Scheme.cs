@@ -14,6 +14,16 @@ namespace Daldaren.EntityManager
             Properties = properties;
         }
 
+        /// <summary>
+        /// A scheme of the display settings' own properties, for their type (part 324's scheme
+        /// comparison cache puts the job's current settings first so).
+        /// </summary>
+        public Scheme(string name, DisplayPropertiesBase displayProperties)
+            : this(name, displayProperties?.GetBaseProperties())
+        {
+            SchemeType = displayProperties?.GetType();
+        }
+
         public string Name { get; }
 
         /// <summary>The scheme's name, as part 062 reads it.</summary>

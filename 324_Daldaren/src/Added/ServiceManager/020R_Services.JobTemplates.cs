@@ -17,7 +17,7 @@ namespace Daldaren.ServiceManager
                 PropertyGridListContainer settings = new PropertyGridListContainer(currentTemplateName ?? string.Empty);
                 foreach (Scheme scheme in SchemeTemplateManager.GetTemplateSchemes(currentTemplateName, new TemplateFacility(CurrentFacility).FacilityID))
                 {
-                    DisplayPropertiesBase setting = CreateDisplaySetting(scheme.SchemeType, scheme.Properties);
+                    DisplayPropertiesBase setting = SchemeTemplateManager.CreateDisplaySetting(scheme.SchemeType, scheme.Properties);
                     if (setting != null)
                         settings.Add(setting);
                 }
@@ -39,7 +39,7 @@ namespace Daldaren.ServiceManager
             foreach (Scheme scheme in SchemeTemplateManager.GetTemplateSchemes(currentTemplateName, new TemplateFacility(CurrentFacility).FacilityID))
             {
                 if (scheme.SchemeType == displayPropertiesType)
-                    return CreateDisplaySetting(displayPropertiesType, scheme.Properties);
+                    return SchemeTemplateManager.CreateDisplaySetting(displayPropertiesType, scheme.Properties);
             }
             return null;
         }
@@ -55,7 +55,7 @@ namespace Daldaren.ServiceManager
             {
                 if (scheme.SchemeType == null || !typeof(ICommonJobSettings).IsAssignableFrom(scheme.SchemeType))
                     continue;
-                DisplayPropertiesBase setting = CreateDisplaySetting(scheme.SchemeType, scheme.Properties);
+                DisplayPropertiesBase setting = SchemeTemplateManager.CreateDisplaySetting(scheme.SchemeType, scheme.Properties);
                 if (setting != null)
                     setSettings.MakeGenericMethod(scheme.SchemeType).Invoke(template, new object[] { setting });
             }
@@ -76,18 +76,6 @@ namespace Daldaren.ServiceManager
             public string FacilityName => Organization?.Name;
 
             public LormeNix.Common.IOrganization Organization { get; }
-        }
-
-        /// <summary>
-        /// Display settings of the type showing a copy of the properties (the type takes them in
-        /// its constructor), or null when the type takes no such properties.
-        /// </summary>
-        private static DisplayPropertiesBase CreateDisplaySetting(Type displayType, PropertiesBase properties)
-        {
-            if (displayType == null || properties == null)
-                return null;
-            ConstructorInfo constructor = displayType.GetConstructor(new[] { properties.GetType() });
-            return constructor?.Invoke(new object[] { properties.Clone() }) as DisplayPropertiesBase;
         }
     }
 }
