@@ -84,6 +84,11 @@ namespace Daldaren.ServiceInterfaces
         Sheathing,
         SlabOnGrade,
         // Part 088: a rafter, which a fill-gap may bear on.
-        Rafter = SlabOnGrade + 1
+        Rafter = SlabOnGrade + 1,
+        // The wall and post kinds the error resolve commands enable their solutions for
+        // (ErrorResolveUtility).
+        WoodWall,
+        BaseWall,
+        Post
     }
 }

@@ -40,5 +40,16 @@ namespace Daldaren.Shared
             details.AddRange(this.Where(detail => type.IsInstanceOfType(detail.Entity)));
             return details;
         }
+
+        /// <summary>
+        /// The details whose entity is of any of the given types, in order (part 323's error
+        /// resolve commands count the messages and interferences selected).
+        /// </summary>
+        public HitTestDetailCollection GetAllOfTypes(params System.Type[] types)
+        {
+            var details = new HitTestDetailCollection();
+            details.AddRange(this.Where(detail => types.Any(type => type.IsInstanceOfType(detail.Entity))));
+            return details;
+        }
     }
 }
