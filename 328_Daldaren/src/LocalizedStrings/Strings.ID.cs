@@ -5703,7 +5703,8 @@ namespace Daldaren.LocalizedStrings
 			DADO_CUT_NAME,
 			LocPrintSetupCtrl_LocTabDrawingsSortGrp,
 			PromptSelectDadoStep1,
-			PromptSelectDadoStep2
+			PromptSelectDadoStep2,
+			STRING_DISPLAY_DEFAULT_PROPERTIES
 		}
 	}
 }
