@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
-using System.Runtime.Serialization;
 using Daldaren.Engineering;
 using Daldaren.Entity;
 using Daldaren.EntityManager;
@@ -77,21 +76,6 @@ namespace Suite.Tests
             }
         }
 
-        static DesignMaterialSelection Material(float width, float depth)
-        {
-            var material = (InventoryMaterial)FormatterServices.GetUninitializedObject(typeof(InventoryMaterial));
-            Set(material, "actualWidth", width);
-            Set(material, "actualDepth", depth);
-            var spacing = (SpacingDesignSelection)FormatterServices.GetUninitializedObject(typeof(SpacingDesignSelection));
-            Set(spacing, "_material", material);
-            var selection = (DesignMaterialSelection)FormatterServices.GetUninitializedObject(typeof(DesignMaterialSelection));
-            Set(selection, "_spacingDesignSelection", spacing);
-            return selection;
-        }
-
-        static void Set(object target, string field, object value)
-            => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-
         // A wall on the ground.
         static IStructural Wall(string name, List<string> read = null) => Given<IStructural>.Of(new Dictionary<string, object> { ["Earthed"] = true, ["EntityName"] = name }, read);
 
@@ -141,7 +125,7 @@ namespace Suite.Tests
             var joist = new NonModeledFloorJoist(new NonModeledFloorJoistProperties
             {
                 Label = label, HorizontalLength = 240, MemberLength = 240, Plies = 1, Spacing = 16,
-                FloorLiveLoad = 2, FloorDeadLoad = 1, MaterialSelection = Material(1.5f, 9.25f),
+                FloorLiveLoad = 2, FloorDeadLoad = 1, MaterialSelection = NonModeledSolidTests.Material(1.5f, 9.25f),
             });
             portal.Job.CurrentLevel.AddEntity(joist);
             return joist;

@@ -31,7 +31,7 @@ namespace Suite.Tests
         // A selection of one inventory material of that size. The material database (its consider
         // lists, keyed by ids from the suite's string table) is not here, so the selection is put
         // together from its parts.
-        static DesignMaterialSelection Material(float width, float depth)
+        internal static DesignMaterialSelection Material(float width, float depth)
         {
             var material = (InventoryMaterial)FormatterServices.GetUninitializedObject(typeof(InventoryMaterial));
             Set(material, "actualWidth", width);
