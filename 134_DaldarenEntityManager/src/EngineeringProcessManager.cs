@@ -21,6 +21,9 @@ using MemberProblemStatus = Daldaren.Engineering.ProblemStatus;
 
 namespace Daldaren.EntityManager
 {
+	// Part 328's namespace Daldaren.Configuration would hide the settings' configuration here.
+	using Configuration = LormeNix.Settings.Configuration;
+
 	/// <summary>
 	/// The <see cref="EngineeringProcessManager"/> is a <see cref="IEntityManager"/> that handles all entity updates relating to job analysis and design.
 	/// </summary>
@@ -131,7 +134,7 @@ namespace Daldaren.EntityManager
 							}
 						}
 
-						bool isRoof = (iPlane.Properties.Type == PlaneType.RoofPlane) || (iPlane.Properties.Type == PlaneType.CeilingPlane && ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Layout | LormeNix.Settings.Configuration.Build));
+						bool isRoof = (iPlane.Properties.Type == PlaneType.RoofPlane) || (iPlane.Properties.Type == PlaneType.CeilingPlane && ProgramConfiguration.IsCurrentConfiguration(Configuration.Layout | Configuration.Build));
 						bool hasBearingCoveringPlane = this.endsVerticalBearing != null && this.endsVerticalBearing.Any();
 						// Non-vertical planes always get cells. Gable cladding verticals get cells
 						// only in Layout. Other vertical roof planes get cells only when truss-end
@@ -141,7 +144,7 @@ namespace Daldaren.EntityManager
 						{
 							LoadCellHelper.GetCellBoundaries(iPlane, holesInPlane, jobPortal, out problemsToBeAddedOrEdited, structureCheckSettings, allBearings);
 						}
-						else if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Layout) && iPlane.IsGableCladdingPlane(allBearings))
+						else if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Layout) && iPlane.IsGableCladdingPlane(allBearings))
 						{
 							LoadCellHelper.GetCellBoundaries(iPlane, holesInPlane, jobPortal, out problemsToBeAddedOrEdited, structureCheckSettings, allBearings);
 						}
@@ -488,7 +491,7 @@ namespace Daldaren.EntityManager
 			}
 
 			// The calc result history is cleared only in the Layout or Build configuration.
-			entity.MemberProblem.SetStatus(MemberProblemStatus.AnalysisStarted, false, false, clearCalcResultHistory: ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Layout | LormeNix.Settings.Configuration.Build));
+			entity.MemberProblem.SetStatus(MemberProblemStatus.AnalysisStarted, false, false, clearCalcResultHistory: ProgramConfiguration.IsCurrentConfiguration(Configuration.Layout | Configuration.Build));
 			
 			if (!bearingMap.ContainsKey(entity))
 				return;
@@ -557,7 +560,7 @@ namespace Daldaren.EntityManager
 						// Related trusses are always added to a non-empty selection. Other trusses
 						// that need design are added as well, but only in Layout or Build.
 						AddRelatedTrusses(truss);
-						if (ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.Layout | LormeNix.Settings.Configuration.Build))
+						if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Layout | Configuration.Build))
 						{
 							AddOtherTrussesToBeDesigned(truss);
 						}
