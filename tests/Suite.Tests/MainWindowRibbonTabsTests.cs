@@ -66,15 +66,14 @@ namespace Suite.Tests
                 List<RibbonTabItem> tabs = ribbon.Items.OfType<RibbonTabItem>().ToList();
                 Assert.Contains(tabs, tab => tab.Text == "Window" && tab.Visible);
 
-                // Every command the window offers (one that may be shown and has its text) is on a tab,
-                // but the windows' show/hide toggles: they get a new identity each run
-                // (WindowVisibilityManager), so no shipped layout can name them.
+                // Every command the window offers (one that may be shown and has its text) is on a tab;
+                // the windows' show/hide toggles, which get a new identity each run
+                // (WindowVisibilityManager), as the split button of the views command that holds them.
                 object commandUI = typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
                 var tree = (CommandTree)commandUI.GetType().GetProperty("CommandTree", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(commandUI);
                 var offered = new Dictionary<Guid, Command>();
                 CommandInterface.BuildRibbonLookupTable(services.UIServices.GetAllCommands(), offered, true);
-                foreach (Command toggle in offered.Values.Where(command => command.CommandName.StartsWith("WinVisibility_")).ToList())
-                    offered.Remove(toggle.UniqueID);
+                Assert.Contains(offered.Values, command => command.CommandName.StartsWith("WinVisibility_"));
                 IEnumerable<Guid> onTabs = tabs.SelectMany(tab => Buttons(tab.Panel.Controls.OfType<RibbonBar>().SelectMany(bar => bar.Items.Cast<BaseItem>())))
                     .Select(button => ((ICommandTag)button.Tag).UniqueID);
                 Assert.NotEmpty(offered);
