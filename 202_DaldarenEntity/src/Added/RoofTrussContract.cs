@@ -29,5 +29,10 @@ namespace Daldaren.ServiceInterfaces
         /// framing template's entities are made again), and rebuilds the truss if any was dropped.
         /// </summary>
         void CheckTrussEnds();
+
+        /// <summary>
+        /// The entities the truss holds, as both its truss profile and its container give them.
+        /// </summary>
+        new System.Collections.Generic.IEnumerable<IEntity> Entities { get; }
     }
 }

@@ -76,16 +76,11 @@ namespace Daldaren.Entity
 namespace Daldaren.EntityManager
 {
     /// <summary>
-    /// The job's manager of truss designs, made with the job's portal: it keeps the dado cut
+    /// What the job's manager of truss designs does for the dado cuts: it keeps the dado cut
     /// entities of each truss in step with the engine's cuts on its chords.
     /// </summary>
-    public partial class TrussDesignManager : EntityManagerBase
+    public partial class TrussDesignManager
     {
-        public TrussDesignManager(IJobPortalEx jobPortal)
-            : base(jobPortal)
-        {
-        }
-
         public override void InitializeManagerDefaults()
         {
             JobPortal.AddEntityChangedHandler(TrussChanged);
