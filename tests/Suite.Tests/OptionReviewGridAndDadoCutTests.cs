@@ -18,6 +18,7 @@ using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.Remoting;
 using LormeNix.FabricatedItems;
 using LormeNix.Geometry;
+using LormeNix.ModeledTruss;
 using LormeNix.Pieces;
 using LormeNix.Settings;
 using LormeNix.TrussDesignEngine;
@@ -288,6 +289,30 @@ namespace Suite.Tests
         {
             DrawingBuffer buffer = cut.GetDrawingBuffer(ViewType.Elevation, DrawingBufferArgs.Default);
             return Assert.IsType<GroupPrimitive>(Assert.Single(buffer.Primitives)).Primitives.OfType<PolyLine>().ToList();
+        }
+
+        [Fact]
+        public void The_engine_refuses_a_cut_over_another_from_the_same_edge_or_as_deep_as_the_chord_and_a_deleted_cut_frees_its_place()
+        {
+            IModeledTrussFrame frame = TrussOnlyImporterTests.Stub<IModeledTrussFrame>.Of(new Dictionary<string, object>());
+            ITrussMember chord = TopChord();
+            var add = new ChordAddDadoCutCommand();
+            Func<float, float, DadoCutEdgePlacement, DadoCutProperties> cutAt = (x, depth, edge) => new DadoCutProperties
+            {
+                CutCenter = new Point2D(x, 1.75f), CutLength = 3.5f, CutDepth = depth, CutEdgePlacement = edge,
+            };
+            IDadoCut first = add.Execute(frame, chord, cutAt(30, 0.75f, DadoCutEdgePlacement.Top));
+            Assert.Equal(new[] { new Point2D(28.25f, 0), new Point2D(28.25f, 0.75f), new Point2D(31.75f, 0.75f), new Point2D(31.75f, 0) },
+                add.Execute(frame, chord, cutAt(30, 0.75f, DadoCutEdgePlacement.Bottom)).Polygon);
+
+            Assert.False(add.CanExecute(frame, chord, cutAt(32, 0.75f, DadoCutEdgePlacement.Top), out List<string> errors));
+            Assert.Equal(new[] { "The dado cut overlaps another dado cut on the chord." }, errors);
+            Assert.False(add.CanExecute(frame, chord, cutAt(60, 3.5f, DadoCutEdgePlacement.Top), out errors));
+            Assert.Equal(new[] { "The dado cut depth must be less than the chord's depth." }, errors);
+
+            Assert.True(new ChordDeleteDadoCutCommand().Execute(frame, chord, first));
+            Assert.True(add.CanExecute(frame, chord, cutAt(32, 0.75f, DadoCutEdgePlacement.Top), out errors));
+            Assert.Single(ChordDadoCuts.Of(frame));
         }
     }
 }
