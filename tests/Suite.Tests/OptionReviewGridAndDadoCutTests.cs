@@ -235,8 +235,8 @@ namespace Suite.Tests
             elevation.Subscribe(null, ViewType.Elevation);
             elevation.Activate();
 
-            var manager = new TrussDesignManager(portal);
-            manager.InitializeManagerDefaults();
+            // The job's truss design manager, as the portal made it.
+            var manager = (TrussDesignManager)portal.Managers.FindManager(typeof(Daldaren.ServiceInterfaces.Truss.ITrussDesignManager));
             var commands = new Dictionary<TrussDesignEngineCommandIdentifier, TrussDesignEngineCommand>
             {
                 [TrussDesignEngineCommandIdentifier.AddDadoCut] = new ChordAddDadoCutCommand(),
