@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using Daldaren.Engineering;
 using Daldaren.Entity;
 using Daldaren.EntityManager;
@@ -21,7 +19,6 @@ using LormeNix.Foundation.Units;
 using LormeNix.Settings;
 using Xunit;
 using IMessage = Daldaren.ServiceInterfaces.Messages.IMessage;
-using RemotingMessage = System.Runtime.Remoting.Messaging.IMessage;
 
 namespace Suite.Tests
 {
@@ -52,37 +49,15 @@ namespace Suite.Tests
             Directory.Delete(folder, true);
         }
 
-        // The job's connection manager, engineering setup and the check settings as the program
-        // hands them to the job (no part holds those classes): the named values, and the names of
-        // the members read.
-        sealed class Given<T> : RealProxy
-        {
-            readonly Dictionary<string, object> values;
-            readonly List<string> read;
-            Given(Dictionary<string, object> values, List<string> read) : base(typeof(T)) { this.values = values; this.read = read; }
-
-            public static T Of(Dictionary<string, object> values, List<string> read = null) => (T)new Given<T>(values, read).GetTransparentProxy();
-
-            public override RemotingMessage Invoke(RemotingMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var method = (MethodInfo)call.MethodBase;
-                string name = method.Name.Replace("get_", "");
-                object result = method.Name == "Equals" ? ReferenceEquals(call.Args[0], GetTransparentProxy())
-                    : method.DeclaringType == typeof(object) ? method.Invoke(this, call.Args)
-                    : values[name];
-                if (method.DeclaringType != typeof(object) && method.Name != "Equals") read?.Add(name);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
+        // The job's connection manager, engineering setup and the check settings, which no part
+        // holds: the named values, and the names of the members read.
         // A wall on the ground.
-        static IStructural Wall(string name, List<string> read = null) => Given<IStructural>.Of(new Dictionary<string, object> { ["Earthed"] = true, ["EntityName"] = name }, read);
+        static IStructural Wall(string name, List<string> read = null) => EngineeringProcessTests.Fake<IStructural>.Of(new Dictionary<string, object> { ["Earthed"] = true, ["EntityName"] = name }, read);
 
         // A bearing of the member on its supporter, over the member's length from begin to end
         // (inches along it), as the job's connection manager hands it out.
         static IBearing Bearing(IStructural member, IStructural supporter, float begin, float end, List<string> read = null)
-            => Given<IBearing>.Of(new Dictionary<string, object>
+            => EngineeringProcessTests.Fake<IBearing>.Of(new Dictionary<string, object>
             {
                 ["SupportedEntity"] = member,
                 ["SupporterEntity"] = supporter,
@@ -111,11 +86,11 @@ namespace Suite.Tests
             IJobPortalEx portal = viewRouter.JobPortal;
             var job = (JobBase)portal.Job;
             var all = new BearingsCollection();
-            job.ConnectionManager = Given<IConnectionManager>.Of(new Dictionary<string, object> { ["GetAllBearings"] = all });
-            job.EngineeringSetup = Given<IEngineeringSetup>.Of(new Dictionary<string, object>
+            job.ConnectionManager = EngineeringProcessTests.Fake<IConnectionManager>.Of(new Dictionary<string, object> { ["GetAllBearings"] = all });
+            job.EngineeringSetup = EngineeringProcessTests.Fake<IEngineeringSetup>.Of(new Dictionary<string, object>
             {
-                ["StructureCheckSettings"] = Given<IStructureCheckSettings>.Of(CheckLimits, checksRead),
-                ["LoadingStandard"] = Given<ILoadingStandard>.Of(new Dictionary<string, object> { ["MembersLoadingStandardDataCalculator"] = null, ["IsWindLoadingEnabled"] = false }),
+                ["StructureCheckSettings"] = EngineeringProcessTests.Fake<IStructureCheckSettings>.Of(CheckLimits, checksRead),
+                ["LoadingStandard"] = EngineeringProcessTests.Fake<ILoadingStandard>.Of(new Dictionary<string, object> { ["MembersLoadingStandardDataCalculator"] = null, ["IsWindLoadingEnabled"] = false }),
             });
             return portal;
         }

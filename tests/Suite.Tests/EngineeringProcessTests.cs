@@ -34,17 +34,21 @@ namespace Suite.Tests
         internal sealed class Fake<T> : RealProxy
         {
             readonly Dictionary<string, object> values;
-            Fake(Dictionary<string, object> values) : base(typeof(T)) { this.values = values; }
+            readonly List<string> read;
+            Fake(Dictionary<string, object> values, List<string> read) : base(typeof(T)) { this.values = values; this.read = read; }
 
-            public static T Of(Dictionary<string, object> values) => (T)new Fake<T>(values).GetTransparentProxy();
+            // The named values; the names of the members read are added to the list, where one is given.
+            public static T Of(Dictionary<string, object> values, List<string> read = null) => (T)new Fake<T>(values, read).GetTransparentProxy();
 
             public override IMessage Invoke(IMessage msg)
             {
                 var call = (IMethodCallMessage)msg;
                 var method = (MethodInfo)call.MethodBase;
+                string name = method.Name.Replace("get_", "");
                 object result = method.Name == "Equals" ? ReferenceEquals(call.Args[0], GetTransparentProxy())
                     : method.DeclaringType == typeof(object) ? method.Invoke(this, call.Args)
-                    : values[method.Name.Replace("get_", "")];
+                    : values[name];
+                if (method.DeclaringType != typeof(object) && method.Name != "Equals") read?.Add(name);
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
