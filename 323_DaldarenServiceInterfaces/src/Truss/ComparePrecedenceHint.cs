@@ -12,5 +12,7 @@ namespace Daldaren.ServiceInterfaces.Truss
         Low = 20,
         Middle = 50,
         High = 90,
+        // Part 324's hoist zone labelling comparer (its number is not given by the code).
+        HoistZone = 55,
     }
 }

@@ -47,7 +47,7 @@ namespace Daldaren.ServiceManager
 		{
 			if (truss is IExposesHoistZoneTrussData exposesHoistZoneTrussData)
 			{
-				return exposesHoistZoneTrussData.HoistZones.Any((IHoistZoneTrussData e) => e.LabelBreakoutOption == LabelGroupBreakoutOption.IsolatedGroup);
+				return exposesHoistZoneTrussData.HoistZones.Any((IHoistZoneTrussData e) => e.LabelBreakoutOption == LabelGroupBreakoutOption.DifferentLabellingGroup);
 			}
 			return false;
 		}
@@ -63,11 +63,11 @@ namespace Daldaren.ServiceManager
 			int num2 = 0;
 			if (truss1 is IExposesHoistZoneTrussData exposesHoistZoneTrussData)
 			{
-				num = exposesHoistZoneTrussData.HoistZones.Count((IHoistZoneTrussData e) => e.LabelBreakoutOption == LabelGroupBreakoutOption.IsolatedGroup);
+				num = exposesHoistZoneTrussData.HoistZones.Count((IHoistZoneTrussData e) => e.LabelBreakoutOption == LabelGroupBreakoutOption.DifferentLabellingGroup);
 			}
 			if (truss2 is IExposesHoistZoneTrussData exposesHoistZoneTrussData2)
 			{
-				num2 = exposesHoistZoneTrussData2.HoistZones.Count((IHoistZoneTrussData e) => e.LabelBreakoutOption == LabelGroupBreakoutOption.IsolatedGroup);
+				num2 = exposesHoistZoneTrussData2.HoistZones.Count((IHoistZoneTrussData e) => e.LabelBreakoutOption == LabelGroupBreakoutOption.DifferentLabellingGroup);
 			}
 			int num3 = num.CompareTo(num2);
 			if (num3 != 0)
