@@ -32,6 +32,8 @@ namespace Suite.Tests
             public Vector3DStruct GetWorldPoint(PointF surfacePoint) => new Vector3DStruct(surfacePoint.X, 0, surfacePoint.Y);
 
             public Daldaren.ServiceInterfaces.ViewBookmark Bookmark => null;
+
+            public ViewNavigationInfo GetViewInformation() => null;
         }
 
         // The part's point offset strategy, made by its factory as its UDLR manager makes it (both are

@@ -20,6 +20,7 @@ namespace Suite.Tests
             public EntityAction ActionChanged => EntityAction.Add;
             public GroupPrimitive PrimitiveBuffer => null;
             public EntityChangeType ChangeType => EntityChangeType.Changed;
+            public ViewType ViewType => ViewType.Plan;
         }
 
         // Change log: one entry per entity and table, a repeat change merged into it, a delete moving

@@ -27,6 +27,10 @@ namespace Daldaren.Shared.DrawingPrimitives
 				return _scalableType; 
 			}
 		}
+		/// <summary>
+		/// How the text is scaled when drawn (part 324's best fit sets it with the world unit scale).
+		/// </summary>
+		public ScaleDisplayType ScaleDisplayType { get; set; }
 		public TextVerticalJustificationStyles AnchorVerticalJustification
 		{
 			get 

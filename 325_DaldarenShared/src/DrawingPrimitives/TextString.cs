@@ -55,7 +55,9 @@ namespace Daldaren.Shared.DisplayProperties
         ScalingRotationValid,
         ScalingNumericRotationAllowed,
         ScalingHorizontal,
-        CADOutputText
+        CADOutputText,
+        // Text within a note, which part 324's scalable text best fit leaves at its size.
+        EmbeddedString
     }
 }
 

@@ -70,6 +70,7 @@ namespace Daldaren.ServiceManager
                 ViewType = ViewType,
                 ObjectID = (ViewedEntity as IEntity)?.ID ?? Guid.Empty,
                 ObjectTypeName = ViewedEntity?.GetType().Name,
+                ObjectName = (ViewedEntity as IEntity)?.EntityName,
                 IsJob = job != null && ReferenceEquals(ViewedEntity, job),
                 JobID = job?.ID ?? Guid.Empty,
                 ModelStyle = ModelStyle

@@ -115,7 +115,7 @@ namespace Daldaren.Shared.DrawingPrimitives
             CalculateWorldBounds(_primitives, visibilityChecker, modifiers, recursive, ref bounds);
         }
 
-        private static void CalculateWorldBounds(PrimitiveBuffer primitives, VisibilityChecker visibilityChecker, DrawingInfo.VisibilityModifiers modifiers, bool recursive, ref RectangleF bounds)
+        internal static void CalculateWorldBounds(PrimitiveBuffer primitives, VisibilityChecker visibilityChecker, DrawingInfo.VisibilityModifiers modifiers, bool recursive, ref RectangleF bounds)
         {
             foreach (Primitive primitive in primitives)
             {

@@ -85,6 +85,11 @@ namespace Daldaren.Interfaces
         System.Collections.Generic.IEnumerable<Daldaren.Shared.DrawingPrimitives.Primitive> GetActiveDrawingPrimitives();
 
         /// <summary>
+        /// The view's world bounds on its client area (part 324's scalable text best fit).
+        /// </summary>
+        Daldaren.Shared.ViewNavigationInfo GetViewInformation();
+
+        /// <summary>
         /// What the view shows now (its type, entity, zoom and camera), to reopen it later.
         /// </summary>
         Daldaren.ServiceInterfaces.ViewBookmark Bookmark { get; }

@@ -62,7 +62,7 @@ namespace Daldaren.ServiceManager.CommonCommands.DrawingBufferMods
     {
       get
       {
-        return ( Shared.DisplayProperties.ProgramSettings.ViewProperties.ElevationAutoSizeTextForBestFit );
+        return ( LormeNix.DisplayProperties.ProgramSettings.ViewProperties.ElevationAutoSizeTextForBestFit );
       }
     }
 
@@ -192,7 +192,7 @@ namespace Daldaren.ServiceManager.CommonCommands.DrawingBufferMods
 
         BoundsUtilities.MasterViewWorldBounds(viewPrimitives, visibilityChecker, out var bounds);
 
-        var bestFitScale = CalculateViewBestFitScale(currentView.View, bounds);
+        var bestFitScale = CalculateViewBestFitScale(currentView.View as IView, bounds);
 
         // Zero means the view is not graphical or the fit failed; nothing is stored or scaled
         // then.
@@ -263,7 +263,7 @@ namespace Daldaren.ServiceManager.CommonCommands.DrawingBufferMods
     /// <param name="enableWorldScaling">Flag indicating whether to scale up/down based on view scale, or else reset.</param>
     private void AdjustBufferScalablePrimitives( PrimitiveBuffer primitiveBuffer, float viewBestFitScale, bool enableWorldScaling )
     {
-      var targetTextSize = ProgramSettings.ViewProperties.ElevationAutoSizeTextTargetPointSize;
+      var targetTextSize = LormeNix.DisplayProperties.ProgramSettings.ViewProperties.ElevationAutoSizeTextTargetPointSize;
 
       foreach ( var primitive in primitiveBuffer.GetAllPrimitivesOfType<Primitive>( true ) )
       {
@@ -333,13 +333,13 @@ namespace Daldaren.ServiceManager.CommonCommands.DrawingBufferMods
 
         var worldScale = CalculateAdjustedTextScale( sourceTextSize, targetTextSize );
 
-        scalableTextString.ScaleDisplayType = ScaleDisplayType.LabelWithWorldScale;
+        scalableTextString.ScaleDisplayType = ScaleDisplayType.WorldUnit;
         scalableTextString.WorldUnitScale = worldScale;
       }
       else
       {
         // Resetting restores the default display so a later pass starts from unscaled text.
-        scalableTextString.ScaleDisplayType = ScaleDisplayType.LabelOnly;
+        scalableTextString.ScaleDisplayType = ScaleDisplayType.Default;
         scalableTextString.WorldUnitScale = 1.0f;
       }
     }
