@@ -373,7 +373,11 @@ namespace Daldaren.Shared
         CONNECTOR,
         CONNECTOR_ASSEMBLY,
         // Part 020: the concrete items (left out of its group chooser).
-        Concrete
+        Concrete,
+        // Part 323's search-and-view rows: a connector assembly's (ModelDataAssembly) and an
+        // additional product's, grouped with the connectors (ModelDataFastener).
+        Assembly = CONNECTOR_ASSEMBLY,
+        Connector = CONNECTOR
     }
 
     /// <summary>

@@ -9,6 +9,10 @@ using static Daldaren.ServiceInterfaces.SearchAndView.ModelData;
 
 namespace Daldaren.ServiceInterfaces.SearchAndView
 {
+    // The row's attachment kind (part 197's holdown sets ModelData.Attachment), not the sheet and
+    // strapping attachments of Daldaren.Shared.DisplayProperties, which the using lines also name.
+    using Attachment = Daldaren.ServiceInterfaces.SearchAndView.ModelData.Attachment;
+
     /// <summary>
     /// This is a search-and-view grid row for a connector assembly. Its columns come from the
     /// LocDisplayName and ColumnOrderHint attributes, and its setters raise change notification

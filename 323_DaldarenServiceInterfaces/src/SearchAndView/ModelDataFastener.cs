@@ -9,6 +9,10 @@ using static Daldaren.ServiceInterfaces.SearchAndView.ModelData;
 
 namespace Daldaren.ServiceInterfaces.SearchAndView
 {
+    // The row's attachment kind (part 197's holdown sets ModelData.Attachment), not the sheet and
+    // strapping attachments of Daldaren.Shared.DisplayProperties, which the using lines also name.
+    using Attachment = Daldaren.ServiceInterfaces.SearchAndView.ModelData.Attachment;
+
     /// <summary>
     /// This is a grid row for an additional product such as a fastener, and it is grouped under
     /// Connector. Its price, cost and model state come from the connector that owns it.

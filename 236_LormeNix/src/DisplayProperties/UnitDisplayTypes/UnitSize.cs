@@ -7,6 +7,9 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
   {
     Normal,
     Big,
-    Huge
+    Huge,
+    // The second display format, which the search-and-view connector rows (part 323) give a
+    // stiffness; shown at the normal size.
+    Format2
   }
 }

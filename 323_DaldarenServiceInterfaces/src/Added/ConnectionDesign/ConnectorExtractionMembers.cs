@@ -19,6 +19,17 @@ namespace Daldaren.ServiceInterfaces
 
         /// <summary>The connector's name, as a broken rule reports it.</summary>
         string EntityName { get; }
+
+        /// <summary>The price and cost of one connector (the search-and-view rows show them).</summary>
+        float UnitPrice { get; }
+
+        float UnitCost { get; }
+
+        /// <summary>The ID of the connector's material (its part code is read by it).</summary>
+        System.Guid ConnectorID { get; }
+
+        /// <summary>The state the connector is shown in.</summary>
+        Daldaren.ServiceInterfaces.SearchAndView.ModelData.ModelState ModelState { get; }
     }
 
     public partial interface IConnectorGeomProperties

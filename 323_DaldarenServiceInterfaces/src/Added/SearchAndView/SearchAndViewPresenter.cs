@@ -49,6 +49,7 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
             { ModelDataGroup.Component, typeof(ModelDataComponent) },
             { ModelDataGroup.Opening, typeof(ModelDataOpening) },
             { ModelDataGroup.CONNECTOR, typeof(ModelDataConnector) },
+            { ModelDataGroup.CONNECTOR_ASSEMBLY, typeof(ModelDataAssembly) },
         };
 
         private readonly Func<Dictionary<ViewableData, object>> _getDisplayedData;
@@ -99,8 +100,10 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
 
         /// <summary>
         /// The columns of a group: one per public readable property of its model data type (none for
-        /// a group whose type is not known), in declaration order, headed by the property's display
-        /// name, edited as its ColumnEditAttribute says; properties marked not browsable are left out.
+        /// a group whose type is not known), in declaration order or at the place its ColumnOrderHint
+        /// gives, headed by the property's display name (LocDisplayName or DisplayName), edited as its
+        /// ColumnEditAttribute says; properties marked not browsable, and those whose licence option
+        /// (ModelDataLicense) is not held, are left out.
         /// </summary>
         public static IEnumerable<ColumnSetting> GenerateGridColumns(ModelDataGroup groupType)
         {
@@ -126,15 +129,23 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
                 if (browsable != null && !browsable.Browsable)
                     continue;
 
+                ModelDataLicenseAttribute license = property.GetCustomAttribute<ModelDataLicenseAttribute>(true);
+                if (license != null && !license.IsLicensed)
+                    continue;
+
                 DisplayNameAttribute displayName = property.GetCustomAttribute<DisplayNameAttribute>(true);
+                LormeNix.DisplayProperties.LocDisplayNameAttribute locDisplayName = property.GetCustomAttribute<LormeNix.DisplayProperties.LocDisplayNameAttribute>(true);
+                ColumnOrderHintAttribute orderHint = property.GetCustomAttribute<ColumnOrderHintAttribute>(true);
                 DescriptionAttribute description = property.GetCustomAttribute<DescriptionAttribute>(true);
                 ColumnEditAttribute edit = property.GetCustomAttribute<ColumnEditAttribute>(true);
 
+                string header = locDisplayName != null ? locDisplayName.Name : displayName?.DisplayName;
                 ColumnSetting setting = new ColumnSetting(property.Name,
-                    displayName != null && !string.IsNullOrEmpty(displayName.DisplayName) ? displayName.DisplayName : property.Name,
+                    !string.IsNullOrEmpty(header) ? header : property.Name,
                     property.PropertyType);
                 setting.Tooltip = description != null ? description.Description : string.Empty;
-                setting.ColumnOrderHint = order++;
+                setting.ColumnOrderHint = orderHint != null ? orderHint.Hint : order;
+                order++;
                 setting.PropertyDescriptor = descriptors[property.Name];
                 if (edit != null && property.CanWrite)
                 {

@@ -27,6 +27,16 @@ namespace Daldaren.ServiceManager
         /// <summary>Whether the connector is suppressed (left out of the exports); set by its owner.</summary>
         public bool IsSuppressed { get; set; }
 
+        /// <summary>The price and cost of one connector, the ID of its material and the state it is
+        /// shown in (the search-and-view rows read them); set by its owner.</summary>
+        public float UnitPrice { get; set; }
+
+        public float UnitCost { get; set; }
+
+        public System.Guid ConnectorID { get; set; }
+
+        public Daldaren.ServiceInterfaces.SearchAndView.ModelData.ModelState ModelState { get; set; }
+
         public IConnectorGeomProperties Properties { get; }
 
         public ConnectorProductType ProductType
