@@ -14,7 +14,7 @@ namespace Daldaren.Entity
     /// <summary>
     /// A block of text: its cells (TextBlockCell entities) are its Entities, in reading order.
     /// </summary>
-    public interface ITextBlock : IEntityParent
+    public partial interface ITextBlock : IEntityParent
     {
     }
 
@@ -23,7 +23,7 @@ namespace Daldaren.Entity
     /// its font), a token whose text is Environment.NewLine ending a line.
     /// </summary>
     [Serializable]
-    public class TextBlockCell : EntityBase
+    public partial class TextBlockCell : EntityBase
     {
         private readonly ArrayList textTokens = new ArrayList();
 
