@@ -173,6 +173,9 @@ namespace LormeNix.Settings
     // read alone: no bit is left for them and none is a configuration of the suite, so each
     // check of one of them answers as outside it.
     APC = None,
+    // The scanning program, in which the external hanger connector's settings (part 325) leave out
+    // their symbol settings: no bit is left and it is no configuration of the suite.
+    SCAN = None,
     // The local display program part 088's gap fill asks for; no bit is left and none of the
     // suite's configurations is it.
     LormeNixLocalDisplay = None,

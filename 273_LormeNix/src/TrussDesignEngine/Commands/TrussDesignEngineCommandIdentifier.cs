@@ -220,6 +220,9 @@ namespace LormeNix.TrussDesignEngine.Commands
 		EditDadoCut,
 		DeleteDadoCut,
 		PlateAnalysisReport,
+		// The connector edit command (EditConnectorsCommand) as the external hanger connector's settings
+		// (part 325) ask for it: it edits the connectors applied to a truss from outside it.
+		EditExternalConnectors = EditConnectors,
 	}
 
 	/// <summary>
