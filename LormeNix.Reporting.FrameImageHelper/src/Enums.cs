@@ -28,6 +28,8 @@ namespace LormeNix.Reporting.FrameImageHelper
         EntireFrame,
         // The structure's frame dimensions (part 196): the panel.
         Panel,
+        // No part singled out: the whole frame (the frame view report item, part 123).
+        None,
     }
 
     public enum MeasurementType

@@ -49,6 +49,7 @@ namespace LormeNix.Reporting.FrameImageHelper
             public IList<IAnalogMember> AnalogMembers => _frame.AnalogMembers;
             public IList<IAnnotation> Annotations => _frame.Annotations;
             public Vector2 Apex => _frame.Apex;
+            public string FileName => _frame.FileName;
             public IAtticRoomAnnotation AtticRoomAnnotation => _frame.AtticRoomAnnotation;
             public IList<IAnalogBearing> Bearings => _frame.Bearings;
             public IList<IBracing> Braces => _frame.Braces;

@@ -33,6 +33,8 @@ namespace LormeNix.Reporting.FrameImageHelper
         IList<IOutline> Outlines { get; }
         IList<IPWAnalogMember> PWAnalogMembers { get; }
         IList<IPWAnalogNode> PWAnalogNodes { get; }
+        /// <summary>The file the frame was read from or is written to.</summary>
+        string FileName { get; }
         IList<IPanelItem> PanelItems { get; }
         string PathWmfDirectory { get; }
         IList<IPhysicalBearing> PhysicalBearings { get; }

@@ -52,6 +52,7 @@ namespace LormeNix.Reporting.Utilities.MathHelper
         public double ExtremeX => X + Width;
         public double ExtremeY => Y + Height;
         public Vector2 Origin => new Vector2(X, Y);
+        public Size Size => new Size(Width, Height);
         public Vector2 Extreme => new Vector2(ExtremeX, ExtremeY);
         /// <summary>The corner at the extreme X and the origin's Y.</summary>
         public Vector2 XExtremeY => new Vector2(ExtremeX, Y);

@@ -51,6 +51,8 @@ namespace LormeNix.Reporting.ReportEngine.CustomReportItems
     /// </summary>
     OutputLanguage = 3,
     CriReport,
+    // State kept for the current run of the report only (the interactive frame image, part 123).
+    ExecutionSessionOnly = 8,
 }
 
   /// <summary>

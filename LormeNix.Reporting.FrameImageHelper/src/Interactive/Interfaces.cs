@@ -10,6 +10,9 @@ namespace LormeNix.Reporting.FrameImageHelper.Interactive
     /// </summary>
     public interface IDiagram
     {
+        /// <summary>The selection (frame and focus) the diagram was drawn from.</summary>
+        DiagramSelection SourceSelection { get; }
+
         IList<IBaseInteractive> QueryArtefacts(ArtefactType type);
 
         string SerializeEditState();
