@@ -740,6 +740,8 @@ namespace Daldaren.Entity
             get { return TrussBuildType.ProductionHeader; }
         }
 
+        Daldaren.Shared.DisplayProperties.Truss.TrussBuildType IExposesMemberProblemTruss.BuildType => Daldaren.Shared.DisplayProperties.Truss.TrussBuildType.ProductionHeader;
+
         /// <summary>
         /// Gets the build type modifier for the truss.
         /// </summary>

@@ -562,5 +562,13 @@ namespace LormeNix.EntityTypes
         // The nailing of a wall as the model lists it (the projects' model import, part 182, adds
         // a wall's nailing where the model has it); appended, a new value after the ones above.
         WallNailing,
+        // The top chord and web plank kinds of a floor truss that part 215's plan view indicators
+        // look for; appended, new values after the ones above.
+        TopChordUnit,
+        TopChordUnitHorizontalTail,
+        TopChordUnitHorizontalTailStudAligned,
+        WebPlank,
+        WebPlankHorizontal,
+        WebPlankHorizontalPlankVertical,
     }
 }

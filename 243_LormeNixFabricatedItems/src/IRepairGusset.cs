@@ -23,6 +23,16 @@ namespace LormeNix.FabricatedItems
 
 		RepairLineType RepairLineDefinition { get; }
 
+		/// <summary>
+		/// The gusset's outline in the truss's elevation (part 215's entity creator dimensions it).
+		/// </summary>
+		LormeNix.Geometry.Polygon2D Polygon { get; }
+
+		/// <summary>
+		/// The point the gusset is placed and turned about, from which its offsets are measured.
+		/// </summary>
+		LormeNix.Geometry.Point2D Origin { get; }
+
 		LormeNix.Geometry.Point2D RefPoint1 { get; }
 
 		LormeNix.Geometry.Point2D RefPoint2 { get; }

@@ -106,6 +106,9 @@ namespace LormeNix.Settings
     // The program's runs that part 107 tells apart: the desktop program and the windows services.
     WindowsServices = (1L << 47),
     Desktop = (1L << 48),
+    // The desktop program under the name part 215's truss design entities read (its elevation's
+    // brace drawings and gusset dimensions).
+    Application = Desktop,
     // The editions the roof lines (part 127) leave without display switch and colour.
     MDF = (1L << 49),
     MDF_OL = (1L << 50),

@@ -171,6 +171,12 @@ namespace Daldaren.ServiceInterfaces
     public partial interface IExposesMemberProblemTruss
     {
         /// <summary>
+        /// How the program built the truss (part 215's plan view indicators are drawn for a floor
+        /// truss only).
+        /// </summary>
+        TrussBuildType BuildType { get; }
+
+        /// <summary>
         /// The truss's span.
         /// </summary>
         float Span { get; }

@@ -38,5 +38,9 @@ namespace Daldaren.Shared.DisplayProperties.Truss
         ModeledRoofTruss,
         // Part 006: a floor truss built as a deep beam (before version 4 of its file).
         FloorDeapBeam,
+        // Part 215: a floor truss (its plan view indicators); part 204: the truss header of a wall
+        // opening.
+        Floor,
+        ProductionHeader,
     }
 }

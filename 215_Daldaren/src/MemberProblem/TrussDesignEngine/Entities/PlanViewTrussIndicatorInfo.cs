@@ -10,6 +10,7 @@ namespace MemberProblem.TrussDesignEngine.Entities
     using Daldaren.Shared.DisplayProperties;
     using Daldaren.Shared.DisplayProperties.Truss;
     using Daldaren.Utilities;
+    using LormeNix.DisplayProperties;
     using static Daldaren.Shared.Vector2DStruct;
 
     /// <summary>
