@@ -37,7 +37,7 @@ namespace Daldaren.Entity
     /// finds the chords a hip member meets through it).
     /// </summary>
     [Serializable]
-    public class TrussDesignJoint : EntityBase
+    public partial class TrussDesignJoint : EntityBase
     {
         public TrussDesignJoint(LormeNix.Analogs.IJoint2 joint)
         {

@@ -74,6 +74,27 @@ namespace Daldaren.ServiceInterfaces
             }
         }
 
+        /// <summary>
+        /// The truss's design entities the elevation shows (part 215's entity creator makes them
+        /// again as the design changes): set, they take the place of those shown before.
+        /// </summary>
+        public List<IEntity> TrussDesignEntities
+        {
+            get { return designEntities; }
+            set
+            {
+                List<IEntity> entities = value == null ? new List<IEntity>() : value.ToList();
+                foreach (IEntity entity in designEntities)
+                    AllEntities.Remove(entity);
+                designEntities.Clear();
+                foreach (IEntity entity in entities)
+                {
+                    designEntities.Add(entity);
+                    AllEntities.Add(entity);
+                }
+            }
+        }
+
         /// <summary>Drops everything the elevation shows.</summary>
         public void ClearEntities(IEntityParent owner)
         {
