@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Daldaren.Engineering;
 using Daldaren.Entity;
 using Daldaren.EntityManager;
@@ -197,6 +196,7 @@ namespace Suite.Tests
         public void Dispose()
         {
             services.ShutDown();
+            TrussDesignEngineUtility.Engine = null;
             ApplicationSettings.IsStandaloneEngineering = standalone;
             Directory.Delete(folder, true);
         }
@@ -224,6 +224,17 @@ namespace Suite.Tests
         [Fact]
         public void A_click_on_a_chord_adds_a_cut_drawn_in_the_elevation_and_a_cut_past_the_chords_end_is_refused()
         {
+            // The program's loaded design engine, with its dado cut commands.
+            var commands = new Dictionary<TrussDesignEngineCommandIdentifier, TrussDesignEngineCommand>
+            {
+                [TrussDesignEngineCommandIdentifier.AddDadoCut] = new ChordAddDadoCutCommand(),
+                [TrussDesignEngineCommandIdentifier.EditDadoCut] = new ChordEditDadoCutCommand(),
+                [TrussDesignEngineCommandIdentifier.DeleteDadoCut] = new ChordDeleteDadoCutCommand(),
+            };
+            TrussDesignEngineUtility.Engine = TrussOnlyImporterTests.Stub<ITrussDesignEngine>.Of(new Dictionary<string, object>
+            {
+                ["GetCommand"] = (Func<object[], object>)(args => commands[(TrussDesignEngineCommandIdentifier)args[0]]),
+            });
             var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(Path.Combine(folder, "Gable.job"), "UI", JobApplicationStyle.FramedEngineering));
             IJobPortalEx portal = viewRouter.JobPortal;
             var truss = new TrussDesignITruss(null) { MessyOffset = new FPoint(100, 50) };
@@ -235,54 +246,59 @@ namespace Suite.Tests
             elevation.Subscribe(null, ViewType.Elevation);
             elevation.Activate();
 
-            // The job's truss design manager, as the portal made it.
-            var manager = (TrussDesignManager)portal.Managers.FindManager(typeof(Daldaren.ServiceInterfaces.Truss.ITrussDesignManager));
-            var commands = new Dictionary<TrussDesignEngineCommandIdentifier, TrussDesignEngineCommand>
+            // The truss design manager's command, as the program offers it in the elevation.
+            IAppPortal app = services.UIServices.AppPortal;
+            Assert.True(app.TryGetCommandFromGuid(new Guid("26C16D4D-33D4-4DFE-9D29-99CF9FF51180"), elevation, out Command dadoCuts));
+            var steps = new List<CommandStep>();
+            CommandStepCompleteDelegate shown = (router, step) =>
             {
-                [TrussDesignEngineCommandIdentifier.AddDadoCut] = new ChordAddDadoCutCommand(),
-                [TrussDesignEngineCommandIdentifier.EditDadoCut] = new ChordEditDadoCutCommand(),
-                [TrussDesignEngineCommandIdentifier.DeleteDadoCut] = new ChordDeleteDadoCutCommand(),
+                steps.Add(step);
+                // The user gives the new cut a length and a depth from the chord's top in its grid.
+                if (step.ModelessGridStyle?.Properties is DisplayDadoCutProperties grid)
+                {
+                    grid.ContainedProperties.CutLength = 3.5f;
+                    grid.ContainedProperties.CutDepth = 0.75f;
+                    grid.ContainedProperties.CutEdgePlacement = DadoCutEdgePlacement.Top;
+                }
             };
-            ITrussDesignEngine engine = TrussOnlyImporterTests.Stub<ITrussDesignEngine>.Of(new Dictionary<string, object>
+            app.CommandStepComplete += shown;
+            try
             {
-                ["GetCommand"] = (Func<object[], object>)(args => commands[(TrussDesignEngineCommandIdentifier)args[0]]),
-            });
-            var drawing = new TemporaryDrawingManager(portal);
-            Type type = typeof(JobPortal).Assembly.GetType("Daldaren.EntityManager.DadoCutsCommand", true);
-            var command = (BaseCommand)Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { 1, portal, engine, drawing, manager }, null);
+                // The chord's outline is drawn to click on (the elevation: the truss's offset and internal units).
+                Units units = UnitsFactory.DefaultInstance;
+                Func<float, float, FPoint> at = (x, y) => new FPoint(units.DistanceFromSuite(x) + 100, units.DistanceFromSuite(y) + 50);
+                CommandStep step = RunAndClick(app, dadoCuts, elevation, at(30, 1), steps);
 
-            // The chord's outline is drawn to click on (the elevation: the truss's offset and internal units).
-            Units units = UnitsFactory.DefaultInstance;
-            Func<float, float, FPoint> at = (x, y) => new FPoint(units.DistanceFromSuite(x) + 100, units.DistanceFromSuite(y) + 50);
-            CommandStep step = StartAndClick(command, drawing, at(30, 1));
+                Assert.True(step.CycleCommand);
+                TrussDesignDadoCut cut = Assert.Single(truss.TrussDesignEntities.OfType<TrussDesignDadoCut>());
+                Assert.Equal(new PointF(30, 1.75f), new PointF(cut.InternalDadoCut.CutCenter.X, cut.InternalDadoCut.CutCenter.Y));
+                Assert.Equal(28.25f, cut.InternalDadoCut.CutOffsetDistance, 3);
+                PolyLine outline = Elevation(cut)[0];
+                Assert.Equal(new[] { at(28.25f, 2.75f), at(28.25f, 3.5f), at(31.75f, 3.5f), at(31.75f, 2.75f) }.Select(p => new PointF(p.X, p.Y)), outline.Points);
 
-            Assert.True(step.CycleCommand);
-            TrussDesignDadoCut cut = Assert.Single(truss.TrussDesignEntities.OfType<TrussDesignDadoCut>());
-            Assert.Equal(new PointF(30, 1.75f), new PointF(cut.InternalDadoCut.CutCenter.X, cut.InternalDadoCut.CutCenter.Y));
-            Assert.Equal(28.25f, cut.InternalDadoCut.CutOffsetDistance, 3);
-            PolyLine outline = Elevation(cut)[0];
-            Assert.Equal(new[] { at(28.25f, 2.75f), at(28.25f, 3.5f), at(31.75f, 3.5f), at(31.75f, 2.75f) }.Select(p => new PointF(p.X, p.Y)), outline.Points);
+                // Mistake: a cut centred 1 in from the chord's end would run 0.75 in past it.
+                step = RunAndClick(app, dadoCuts, elevation, at(119, 1), steps);
 
-            // Mistake: a cut centred 1 in from the chord's end would run 0.75 in past it.
-            step = StartAndClick(command, drawing, at(119, 1));
-
-            Assert.Equal("The dado cut extends past the end of the chord.", step.UserMessage.Message);
-            Assert.Equal("Invalid Input", step.UserMessage.MessageTitle);
-            Assert.Single(truss.TrussDesignEntities.OfType<TrussDesignDadoCut>());
+                Assert.Equal("The dado cut extends past the end of the chord.", step.UserMessage.Message);
+                Assert.Equal("Invalid Input", step.UserMessage.MessageTitle);
+                Assert.Single(truss.TrussDesignEntities.OfType<TrussDesignDadoCut>());
+            }
+            finally
+            {
+                app.CommandStepComplete -= shown;
+            }
         }
 
-        // The command starts in the elevation and shows the new cut's values in its grid: the user
-        // gives it a length and a depth from the chord's top, then clicks the chord's outline.
-        static CommandStep StartAndClick(BaseCommand command, TemporaryDrawingManager drawing, FPoint click)
+        // The program runs the command in the elevation (its first step shows the new cut's grid),
+        // then hands it the user's click; the step that follows is returned.
+        static CommandStep RunAndClick(IAppPortal app, Command command, IViewRouterEx elevation, FPoint click, List<CommandStep> steps)
         {
-            Assert.True(command.StartCommand(ViewType.Elevation));
-            CommandStep step = command.GetNextCommandStep();
-            var cutValues = ((DisplayDadoCutProperties)step.ModelessGridStyle.Properties).ContainedProperties;
-            cutValues.CutLength = 3.5f;
-            cutValues.CutDepth = 0.75f;
-            cutValues.CutEdgePlacement = DadoCutEdgePlacement.Top;
-            Assert.True(drawing.Click(click));
-            return command.GetNextCommandStep();
+            steps.Clear();
+            app.DoCommand(command, elevation);
+            Assert.IsType<DisplayDadoCutProperties>(Assert.Single(steps).ModelessGridStyle.Properties);
+            var input = new UserInput { LeftButtonDown = true, Point = click };
+            app.ProcessMouseButton(ref input, elevation);
+            return steps.Last();
         }
 
         static List<PolyLine> Elevation(TrussDesignDadoCut cut)

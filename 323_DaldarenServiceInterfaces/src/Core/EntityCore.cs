@@ -585,9 +585,10 @@ namespace Daldaren.ServiceInterfaces
         public IJobPortalEx JobPortal { get; set; }
 
         /// <summary>
-        /// The commands the manager offers (those the licence allows).
+        /// The commands the manager offers (those the licence allows): the command handler's own
+        /// list, which the program reads.
         /// </summary>
-        public CommandArray AllValidCommands { get; } = new CommandArray();
+        public new CommandArray AllValidCommands => base.AllValidCommands;
     }
 
     /// <summary>

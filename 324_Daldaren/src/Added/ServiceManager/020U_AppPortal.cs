@@ -200,7 +200,10 @@ namespace Daldaren.ServiceManager
             if (command == null)
                 return;
             viewRouter = viewRouter ?? activeViewRouter;
-            ICommandHandler handler = HandlersOf(viewRouter).FirstOrDefault(h => h.IsMyCommand(command.CommandID));
+            // Managers number their commands each from 1: the handler that offers this very command
+            // runs it, else the first that owns its number.
+            ICommandHandler handler = HandlersOf(viewRouter).OfType<LocalCommandHandlerBase>().FirstOrDefault(h => h.AllValidCommands.FindID(command.CommandID) == command)
+                ?? HandlersOf(viewRouter).FirstOrDefault(h => h.IsMyCommand(command.CommandID));
             if (handler == null)
                 return;
 

@@ -7,8 +7,7 @@ using LormeNix.TrussDesignEngine.Commands;
 namespace Daldaren.EntityManager
 {
     /// <summary>
-    /// The job's manager of truss designs (the program's TrussDesignManager; its commands, part 324,
-    /// are not yet in the build). Here only what part 088's auto-frame calls: bringing the designs
+    /// The job's manager of truss designs: what part 088's auto-frame calls, bringing the designs
     /// of trusses up to date after a change to their profiles.
     /// </summary>
     public partial class TrussDesignManager

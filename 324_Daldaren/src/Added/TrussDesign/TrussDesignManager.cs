@@ -17,7 +17,7 @@ namespace Daldaren.EntityManager
 {
     /// <summary>
     /// The job's manager of truss designs, one for each job portal (the job portal finds it in
-    /// MemberProblem.dll): what the program, its importers and macros ask of ITrussDesignManager
+    /// ServiceManager.dll, beside its commands): what the program, its importers and macros ask of ITrussDesignManager
     /// (part 020's seals run and reviewing engineer's open, part 295's truss importer, part 332's
     /// truss file step), handed on to the loaded truss design engine (TrussDesignEngineUtility).
     /// </summary>
