@@ -6,6 +6,11 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public enum RepairLateralJustification
 	{
+		// The three by the names part 324's repair ghost geometry reads: from the second lump to
+		// the first (the patch left of its point), centred on it, from the first to the second.
+		Lump1ToLump2 = -1,
+		Centered = 0,
+		Lump2ToLump1 = 1,
 		UNDEFINED = 2
 	}
 }

@@ -6,6 +6,11 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public enum RepairMedialJustification
 	{
+		// The three by the names part 324's repair ghost geometry reads: flush against the face
+		// (the patch above its point), centred on it, from the face toward the centre (below).
+		FaceToCenter = -1,
+		Centered = 0,
+		FaceFlush = 1,
 		UNDEFINED = 2
 	}
 }

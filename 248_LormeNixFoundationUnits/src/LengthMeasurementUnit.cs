@@ -117,6 +117,10 @@ namespace LormeNix.Foundation.Units
         [UnitSymbol("in", "\"")]
         [ConversionFactor(39.37007874015748)]
         ImperialInch,
+        // Part 324's repair ghost geometry's spelling of the inch.
+        [UnitSymbol("in", "\"")]
+        [ConversionFactor(39.37007874015748)]
+        InchesDecimal,
         [UnitSymbol("m")]
         [ConversionFactor(1)]
         MetricMeter

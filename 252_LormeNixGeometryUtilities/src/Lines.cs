@@ -185,7 +185,7 @@ namespace LormeNix.Geometry.Utilities
             return Tolerance.IsNearZero(line.A, tolerance);
         }
 
-        public static float GetAngle(Line line)
+        public static float GetAngle(this Line line)
         {
             return GetAngle(line, Tolerance.SmallAngle);
         }

@@ -7,3 +7,35 @@ namespace Daldaren.LicenseSecurityManager
     {
     }
 }
+
+// The repair ghost geometry helper (TrussDesignEngine/Commands/CommandHelpers) imports these too.
+namespace Daldaren.Entity.Truss
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+namespace Daldaren.Utilities.Signals
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+namespace LormeNix.Engine
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+namespace LormeNix.ModeledTruss.FabricatedItems.Unity
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+namespace StructureInterfaces
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

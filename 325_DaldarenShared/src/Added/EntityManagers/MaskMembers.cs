@@ -12,6 +12,11 @@ namespace Daldaren.Shared
         public static readonly Mask eAll = MinusOne;
 
         /// <summary>
+        /// Every switch (part 324's repair ghost geometry hit tests with it).
+        /// </summary>
+        public static readonly Mask Everything = MinusOne;
+
+        /// <summary>
         /// The switches of every entity.
         /// </summary>
         public static readonly Mask ALL_ENTITIES = MinusOne;

@@ -12,6 +12,7 @@ using LormeNix.Pieces.Interfaces;
 using LormeNix.Settings;
 using Daldaren.Entity;
 using Daldaren.Entity.Truss;
+using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Utilities.Signals;
