@@ -18,7 +18,7 @@ namespace Suite.Tests
         private static DisplayOptionsJobData JobData()
         {
             Guid containerID = Guid.NewGuid();
-            var container = new DisplayOptionContainerProperties(new OptionContainerProperties { ID = containerID, PrimaryElevationName = "Plan", Abbreviation = "P" });
+            var container = new DisplayOptionContainerProperties(new OptionContainerProperties { ID = containerID, PrimaryElevationName = "Plan", PrimaryElevationAbbreviation = "P" });
             var elevation = new DisplayOptionProperties(new OptionProperties(OptionType.Elevation, containerID) { Name = "Elevation A", Abbreviation = "A" }) { ID = Guid.NewGuid() };
             return new DisplayOptionsJobData(container, new[] { elevation }, new List<OptionNameItem>(), Guid.Empty);
         }

@@ -583,11 +583,6 @@ namespace Daldaren.ServiceInterfaces
         /// The program's access to the jobs, handed to the manager when the program starts it.
         /// </summary>
         public IJobPortalEx JobPortal { get; set; }
-
-        /// <summary>
-        /// The commands the manager offers (those the licence allows).
-        /// </summary>
-        public CommandArray AllValidCommands { get; } = new CommandArray();
     }
 
     /// <summary>
@@ -631,9 +626,13 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
-        /// The next step of the command (what it asks or shows).
+        /// The next step of the command (what it asks or shows); a new, empty step unless the
+        /// command says more (part 324's option review grid command starts from it).
         /// </summary>
-        public abstract CommandStep GetNextCommandStep();
+        public virtual CommandStep GetNextCommandStep()
+        {
+            return new CommandStep();
+        }
 
         /// <summary>
         /// Sets the command's menu item and button state.

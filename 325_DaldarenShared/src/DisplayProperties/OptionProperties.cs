@@ -78,7 +78,8 @@ namespace Daldaren.Shared.DisplayProperties.Options
 
         public string PrimaryElevationName { get; set; }
 
-        public string Abbreviation { get; set; }
+        /// <summary>The primary elevation's abbreviation (a combo's name begins with it).</summary>
+        public string PrimaryElevationAbbreviation { get; set; }
 
         public OptionState OptionState { get; set; }
     }
@@ -198,8 +199,8 @@ namespace Daldaren.Shared.DisplayProperties.Options
         [Browsable(false)]
         public string Abbreviation
         {
-            get { return ContainedProperties.Abbreviation; }
-            set { ContainedProperties.Abbreviation = value; }
+            get { return ContainedProperties.PrimaryElevationAbbreviation; }
+            set { ContainedProperties.PrimaryElevationAbbreviation = value; }
         }
 
         [Browsable(false)]

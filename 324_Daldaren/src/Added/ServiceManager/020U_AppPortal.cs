@@ -191,7 +191,7 @@ namespace Daldaren.ServiceManager
         }
 
         /// <summary>
-        /// Runs the command in the router's view (the active view's when none is given): the first
+        /// Runs the command in the router's view (the active view's when none is given): the
         /// handler that owns it routes it, and the command's steps follow while it runs. The running
         /// command is aborted first, unless the new one does not interrupt others.
         /// </summary>
@@ -200,7 +200,10 @@ namespace Daldaren.ServiceManager
             if (command == null)
                 return;
             viewRouter = viewRouter ?? activeViewRouter;
-            ICommandHandler handler = HandlersOf(viewRouter).FirstOrDefault(h => h.IsMyCommand(command.CommandID));
+            // A command number is a handler's own (several managers number theirs from 1): the
+            // handler that lists the command routes it, else the first that takes its number.
+            ICommandHandler handler = HandlersOf(viewRouter).FirstOrDefault(h => h is LocalCommandHandlerBase local && local.AllValidCommands.Contains(command))
+                ?? HandlersOf(viewRouter).FirstOrDefault(h => h.IsMyCommand(command.CommandID));
             if (handler == null)
                 return;
 

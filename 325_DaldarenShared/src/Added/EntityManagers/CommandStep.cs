@@ -20,6 +20,8 @@ namespace Daldaren.Shared
             CommandCompletedByCommand,
             ExecutionDone,
             Cancelled,
+            // Part 324's option review grid command's name.
+            Canceled = Cancelled,
             EXIT,
             // Part 295: the step did nothing (its work ran when it was asked for).
             NotProcessed,

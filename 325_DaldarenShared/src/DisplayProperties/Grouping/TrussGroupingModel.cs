@@ -20,7 +20,9 @@ namespace Daldaren.Shared.DisplayProperties.Options
         Option,
         // Part 185's kinds: the base (root) option of a job, and an option of no kind.
         BaseRoot,
-        Undefined
+        Undefined,
+        // Part 324's option review grid command: an option that is neither an elevation nor a combo.
+        Single = Option
     }
 }
 

@@ -1,0 +1,135 @@
+extern alias concrete;
+
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using concrete::Daldaren.EntityManager.Concrete;
+using Daldaren.Geometry;
+using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Options;
+using Daldaren.ServiceManager;
+using Daldaren.ServiceManager.Options;
+using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.DisplayProperties.Options;
+using Daldaren.Shared.DrawingPrimitives;
+using Daldaren.Shared.Remoting;
+using Daldaren.Utilities;
+using LormeNix.DisplayProperties;
+using LormeNix.Settings;
+using Xunit;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// Part 324's option review grid command (issue 116), run from the commands the job's portal
+    /// gives the main window: the options the user picks are each made active in turn and laid out
+    /// in the job's review grid, each drawn as the job is with it; the active option stays active.
+    /// </summary>
+    public class OptionReviewGridCommandTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "OptionReviewGridCommandTests", Guid.NewGuid().ToString("N"));
+
+        private readonly IServices services;
+
+        private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
+
+        public OptionReviewGridCommandTests()
+        {
+            ApplicationSettings.IsStandaloneEngineering = true;
+            Directory.CreateDirectory(folder);
+            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
+            services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
+        }
+
+        public void Dispose()
+        {
+            services.ShutDown();
+            ApplicationSettings.IsStandaloneEngineering = standalone;
+            Directory.Delete(folder, true);
+        }
+
+        // An option of the primary elevation that adds a concrete pad to the job when it is active.
+        private static Option NewOption(IJobPortalEx portal, OptionContainer container, string name, string abbreviation, ConcreteEntity pad)
+        {
+            var option = new Option(new OptionProperties(OptionType.Option, container.ID) { Name = name, Abbreviation = abbreviation });
+            container.AddEntity(option);
+            Assert.True(option.AddRemoveInstruction(pad, portal));
+            return option;
+        }
+
+        private static ConcreteEntity Pad(float width, float length)
+        {
+            return new ConcreteEntity
+            {
+                PlanPolygon = new PolygonN(new FPoint(0, 0), new FPoint(width, 0), new FPoint(width, length), new FPoint(0, length)),
+                Properties = new ConcreteProperties { Depth = 4f, Elevation = 0f }
+            };
+        }
+
+        [Fact]
+        public void The_picked_options_are_laid_out_each_drawn_with_it_active_and_the_active_option_stays_active()
+        {
+            var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(Path.Combine(folder, "Plan 1.job"), "UI", JobApplicationStyle.FramedEngineering));
+            IJobPortalEx portal = viewRouter.JobPortal;
+            viewRouter.Subscribe(null, ViewType.Plan);
+            viewRouter.Activate();
+            BribeLio level = portal.Job.CurrentLevel;
+            var container = new OptionContainer(new OptionContainerProperties { PrimaryElevationName = "Elevation A", PrimaryElevationAbbreviation = "A" });
+            portal.Job.CurrentLevel.AddEntity(container);
+            ((JobBase)portal.Job).OptionContainer = container;
+            ConcreteEntity garagePad = Pad(48, 30), porchPad = Pad(24, 12);
+            Option garage = NewOption(portal, container, "3-Car Garage", "G", garagePad);
+            Option porch = NewOption(portal, container, "Porch", "P", porchPad);
+
+            // The job's options manager, as the portal made it, makes the garage the active option.
+            var manager = (OptionsManager)portal.Managers.FindManager(typeof(OptionsManager));
+            manager.RequestOptionActivation(garage);
+            Assert.Same(garage, container.ActiveOption);
+            Assert.Equal(new[] { true, false }, new[] { level.Entities.Contains(garagePad), level.Entities.Contains(porchPad) });
+
+            // The main window shows the command's dialog; the user ticks both options and presses OK.
+            IAppPortal appPortal = services.UIServices.AppPortal;
+            appPortal.CommandStepComplete += (router, step) =>
+            {
+                if (step.ModalGridStyle is PropertyGridDesignedFormStyle form && form.Properties is DisplayExportOptionProperties choice)
+                {
+                    Assert.Equal(typeof(SelectOptionsDlg), form.FormType);
+                    Assert.Equal(new[] { "3-Car Garage", "Porch" }, choice.OptionContainer.Children.Select(item => item.Name));
+                    Assert.Equal(new[] { true, false }, choice.OptionContainer.Children.Select(item => item.Selected));
+                    choice.OptionContainer.Children.ForEach(item => item.Selected = true);
+                    step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.OK;
+                }
+            };
+            Command command = manager.AllValidCommands.Cast<Command>().Single(c => c.Definition.CommandName == "OptionReviewGrid");
+            Assert.True(appPortal.TryGetCommandFromGuid(command.Definition.CommandGuid, viewRouter, out Command found));
+            appPortal.DoCommand(found, viewRouter);
+
+            // One row each (by abbreviation), in the primary elevation's column: each picture is the
+            // plan of the job with that option active.
+            IOptionReviewGridContainer grid = portal.Job.OptionReviewContainer;
+            Assert.True(grid.OptionReviewGridActive);
+            GroupPrimitive plan = Assert.IsType<GroupPrimitive>(Assert.Single(((EntityBase)grid).GetDrawingBuffer(ViewType.Plan, DrawingBufferArgs.Default).Primitives));
+            Assert.Equal(new[] { "3-Car Garage", "Porch" }, plan.Primitives.OfType<GroupPrimitive>().SelectMany(cell => cell.Primitives.OfType<TextString>()).Select(text => text.Text));
+            RectangleF[] pictures = plan.Primitives.OfType<EmbeddedView>().Select(picture => picture.View.WorldBounds).ToArray();
+            Assert.Equal(new[] { Drawn(garagePad), Drawn(porchPad) }, pictures);
+            Assert.NotEqual(pictures[0], pictures[1]);
+
+            // The garage is the active option again, as it was before the command.
+            Assert.Same(garage, container.ActiveOption);
+            Assert.Equal(new[] { true, false }, new[] { level.Entities.Contains(garagePad), level.Entities.Contains(porchPad) });
+            Assert.False(manager.HasActiveCommand());
+
+            // Run again while the grid shows: the command clears it.
+            appPortal.DoCommand(found, viewRouter);
+            Assert.False(grid.OptionReviewGridActive);
+        }
+
+        private static RectangleF Drawn(ConcreteEntity pad)
+        {
+            return pad.GetDrawingBuffer(ViewType.Plan, DrawingBufferArgs.Default).WorldBounds;
+        }
+    }
+}
