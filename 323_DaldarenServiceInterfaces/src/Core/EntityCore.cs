@@ -583,12 +583,6 @@ namespace Daldaren.ServiceInterfaces
         /// The program's access to the jobs, handed to the manager when the program starts it.
         /// </summary>
         public IJobPortalEx JobPortal { get; set; }
-
-        /// <summary>
-        /// The commands the manager offers (those the licence allows): the command handler's own
-        /// list, which the program reads.
-        /// </summary>
-        public new CommandArray AllValidCommands => base.AllValidCommands;
     }
 
     /// <summary>
@@ -632,9 +626,13 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
-        /// The next step of the command (what it asks or shows).
+        /// The next step of the command (what it asks or shows); a new, empty step unless the
+        /// command says more (part 324's option review grid command starts from it).
         /// </summary>
-        public abstract CommandStep GetNextCommandStep();
+        public virtual CommandStep GetNextCommandStep()
+        {
+            return new CommandStep();
+        }
 
         /// <summary>
         /// Sets the command's menu item and button state.

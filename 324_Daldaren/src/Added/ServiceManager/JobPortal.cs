@@ -60,7 +60,7 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// The entity managers the suite installs: those of the managers' assemblies beside the
-        /// program (and the truss design manager of ServiceManager.dll) and of its add-ins (Addins),
+        /// program (and the truss design manager and the options manager of ServiceManager.dll) and of its add-ins (Addins),
         /// public and made with a job portal, in their [Entity] order; found once.
         /// </summary>
         internal static Type[] ManagerTypes
