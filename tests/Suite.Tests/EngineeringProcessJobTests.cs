@@ -49,8 +49,8 @@ namespace Suite.Tests
             Directory.Delete(folder, true);
         }
 
-        // The job's connection manager, engineering setup and the check settings, which no part
-        // holds: the named values, and the names of the members read.
+        // The job's connection manager, which no part holds: the named values, and the names of the
+        // members read.
         // A wall on the ground.
         static IStructural Wall(string name, List<string> read = null) => EngineeringProcessTests.Fake<IStructural>.Of(new Dictionary<string, object> { ["Earthed"] = true, ["EntityName"] = name }, read);
 
@@ -69,29 +69,20 @@ namespace Suite.Tests
                 ["ClearBearingLoads"] = null,
             }, read);
 
-        static readonly Dictionary<string, object> CheckLimits = new Dictionary<string, object>
-        {
-            ["LoadTransferCheckByElementEnabled"] = false,
-            ["LoadTransferCheckByTestLoadEnabled"] = true,
-            ["LoadTransferCheckByTestLoadUnderloadLimitRatio"] = 0.05f,
-            ["LoadTransferCheckByTestLoadOverloadLimitRatio"] = 0.05f,
-            ["LoadTransferCheckByTestLoadMaxDifferenceAbsolute"] = 10.0,
-        };
-
-        // A new job of the program's job engine, given its bearings, and the check settings whose
-        // reads are recorded.
-        private IJobPortalEx NewJob(string name, List<string> checksRead, params Func<IJobPortalEx, IBearing>[] bearings)
+        // A new job of the program's job engine, with its connection manager, and the load transfer
+        // check by test load switched on in the job's structure check settings, as their grid keeps an edit.
+        private IJobPortalEx NewJob(string name)
         {
             var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(Path.Combine(folder, name), "UI", JobApplicationStyle.FramedEngineering));
             IJobPortalEx portal = viewRouter.JobPortal;
             var job = (JobBase)portal.Job;
             var all = new BearingsCollection();
             job.ConnectionManager = EngineeringProcessTests.Fake<IConnectionManager>.Of(new Dictionary<string, object> { ["GetAllBearings"] = all });
-            job.EngineeringSetup = EngineeringProcessTests.Fake<IEngineeringSetup>.Of(new Dictionary<string, object>
-            {
-                ["StructureCheckSettings"] = EngineeringProcessTests.Fake<IStructureCheckSettings>.Of(CheckLimits, checksRead),
-                ["LoadingStandard"] = EngineeringProcessTests.Fake<ILoadingStandard>.Of(new Dictionary<string, object> { ["MembersLoadingStandardDataCalculator"] = null, ["IsWindLoadingEnabled"] = false }),
-            });
+            var checks = job.CreatePropertiesType<DisplayStructureCheckSettingsProperties>();
+            var limits = (IStructureCheckSettings)checks.GetBaseProperties();
+            limits.LoadTransferCheckByTestLoadEnabled = true;
+            limits.LoadTransferCheckByTestLoadUnderloadLimitRatio = limits.LoadTransferCheckByTestLoadOverloadLimitRatio = 0.05f;
+            job.SavePropertiesType(checks);
             return portal;
         }
 
@@ -118,9 +109,8 @@ namespace Suite.Tests
         [Fact]
         public void A_passive_floor_joist_is_left_out_of_the_analysis_whose_load_transfer_check_reads_the_jobs_bearings()
         {
-            var checksRead = new List<string>();
             var wallReads = new List<string>();
-            IJobPortalEx portal = NewJob("Joist", checksRead);
+            IJobPortalEx portal = NewJob("Joist");
             NonModeledFloorJoist joist = Joist(portal, "EPM1");
             var pointLoad = new DistLoad(-800, -800, new Point3D(60, 0, 0), new Point3D(60, 0, 0), LoadCaseComponent.Dead, LoadOrigin.ExternalInput);
             joist.MPHorizontal.AddLoad(pointLoad);
@@ -136,9 +126,9 @@ namespace Suite.Tests
             Assert.Empty(joist.MPHorizontal.GetSupports());
             Assert.Empty(Errors(joist));
             Assert.Same(pointLoad, Assert.Single(joist.MPHorizontal.GetLoads()));
-            // The load transfer check by test load ran: it read its limits and asked each bearing's
-            // wall whether it stands on the ground (their loads out count; no load in, no report).
-            Assert.Contains("LoadTransferCheckByTestLoadUnderloadLimitRatio", checksRead);
+            // The load transfer check by test load, switched on in the job's engineering setup, ran: it
+            // asked each bearing's wall whether it stands on the ground (their loads out count; no load
+            // in, no report).
             Assert.Equal(new[] { "Earthed", "Earthed", "Earthed" }, wallReads);
         }
     }

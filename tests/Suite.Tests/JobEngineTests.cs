@@ -17,7 +17,10 @@ using Daldaren.UI;
 using Daldaren.Utilities;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Remoting;
+using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.LormeNixRecoverableException;
+using LormeNix.Engineering.BuildingCode;
+using LormeNix.Engineering.BuildingCode.Display;
 using LormeNix.Settings;
 using MacroHelpers.MacroSteps;
 using MacroHelpers.UserTest;
@@ -206,6 +209,31 @@ namespace Suite.Tests
             Assert.True(portal.SaveJobAs(JobFile("House B.job"), new SaveJobOptions()));
             Assert.False(portal.HasUnsavedChanges);
             Assert.True(portal.HasUnexportedChanges);
+        }
+
+        // A new job's engineering setup gives the building code the job keeps and the loading standard
+        // that the installed standards make for the code's loading standard properties; after the job
+        // keeps another code (as its settings grid does) both follow, and they are saved with the job.
+        [Fact]
+        public void AJobsEngineeringSetupFollowsTheBuildingCodeTheJobKeepsAndIsSavedWithIt()
+        {
+            IJobPortalEx portal = NewJob("House G.job");
+            IEngineeringSetup setup = portal.Job.EngineeringSetup;
+            Assert.Equal(LoadingStandardType.ASCE722, setup.BuildingCode.LoadingStandardProperties.LoadingStandard);
+            Assert.Equal("ASCELoadingStandard", setup.LoadingStandard.GetType().Name);
+
+            var codes = portal.Job.CreatePropertiesType<DisplayBuildingCodeJobSettings>();
+            codes.BuildingCodePicker = new EnumPicker(BuildingCodeType.NBCC2015);
+            portal.Job.SavePropertiesType(codes);
+            Assert.Equal(BuildingCodeType.NBCC2015, setup.BuildingCode.Code);
+            Assert.Equal("NBCCLoadingStandard", setup.LoadingStandard.GetType().Name);
+
+            string file = JobFile("House G.job");
+            Assert.True(portal.SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob(AppID, file);
+            IJob opened = ((IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions())).JobPortal.Job;
+            Assert.Equal(BuildingCodeType.NBCC2015, opened.EngineeringSetup.BuildingCode.Code);
+            Assert.Equal("NBCCLoadingStandard", opened.EngineeringSetup.LoadingStandard.GetType().Name);
         }
 
         [Fact]

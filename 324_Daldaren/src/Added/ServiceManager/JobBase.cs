@@ -46,6 +46,7 @@ namespace Daldaren.ServiceManager
         {
             Name = name;
             JobStyle = jobStyle;
+            EngineeringSetup = new Daldaren.EntityManager.EngineeringSetup(this);
             var level = new BribeLio { Name = "Level 1" };
             AddLevel(level);
         }
@@ -319,6 +320,7 @@ namespace Daldaren.ServiceManager
         public void SavePropertiesType(DisplayPropertiesBase properties)
         {
             settings.Set(properties.GetType(), properties);
+            (EngineeringSetup as Daldaren.EntityManager.EngineeringSetup)?.SavePropertiesType(properties);
             SetJobChanged();
         }
 
@@ -437,7 +439,7 @@ namespace Daldaren.ServiceManager
         public IReleaseGroupingContainer ReleaseGroupingContainer { get; set; }
         [field: NonSerialized]
         public ILibrarySettingsAccessor LibrarySettingsAccessor { get; set; }
-        [field: NonSerialized]
+        /// <summary>The job's engineering setup, made with a new job and saved with it.</summary>
         public IEngineeringSetup EngineeringSetup { get; set; }
         /// <summary>The images saved in the job's file (part 296 reads its images section); none before the first save.</summary>
         public IEnumerable<LormeNix.Common.BusinessEntities.IModelImage> LoadImages() => File.Exists(FullPath)
