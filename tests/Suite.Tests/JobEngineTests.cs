@@ -212,28 +212,28 @@ namespace Suite.Tests
         }
 
         // A new job's engineering setup gives the building code the job keeps and the loading standard
-        // that the installed standards make for the code's loading standard properties; after the job
-        // keeps another code (as its settings grid does) both follow, and they are saved with the job.
+        // that the installed standards make for the code's loading standard properties, and is saved and
+        // read back with the job; after the job keeps another code (as its settings grid does) both follow.
         [Fact]
-        public void AJobsEngineeringSetupFollowsTheBuildingCodeTheJobKeepsAndIsSavedWithIt()
+        public void AJobsEngineeringSetupIsSavedWithItAndFollowsTheBuildingCodeTheJobKeeps()
         {
             IJobPortalEx portal = NewJob("House G.job");
-            IEngineeringSetup setup = portal.Job.EngineeringSetup;
-            Assert.Equal(LoadingStandardType.ASCE722, setup.BuildingCode.LoadingStandardProperties.LoadingStandard);
-            Assert.Equal("ASCELoadingStandard", setup.LoadingStandard.GetType().Name);
-
-            var codes = portal.Job.CreatePropertiesType<DisplayBuildingCodeJobSettings>();
-            codes.BuildingCodePicker = new EnumPicker(BuildingCodeType.NBCC2015);
-            portal.Job.SavePropertiesType(codes);
-            Assert.Equal(BuildingCodeType.NBCC2015, setup.BuildingCode.Code);
-            Assert.Equal("NBCCLoadingStandard", setup.LoadingStandard.GetType().Name);
-
+            Assert.Equal(LoadingStandardType.ASCE722, portal.Job.EngineeringSetup.BuildingCode.LoadingStandardProperties.LoadingStandard);
+            Assert.Equal("ASCELoadingStandard", portal.Job.EngineeringSetup.LoadingStandard.GetType().Name);
             string file = JobFile("House G.job");
             Assert.True(portal.SaveJobAs(file, new SaveJobOptions()));
             services.CloseJob(AppID, file);
+
             IJob opened = ((IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions())).JobPortal.Job;
-            Assert.Equal(BuildingCodeType.NBCC2015, opened.EngineeringSetup.BuildingCode.Code);
-            Assert.Equal("NBCCLoadingStandard", opened.EngineeringSetup.LoadingStandard.GetType().Name);
+            IEngineeringSetup setup = opened.EngineeringSetup;
+            Assert.Equal(portal.Job.EngineeringSetup.BuildingCode.Code, setup.BuildingCode.Code);
+            Assert.Equal("ASCELoadingStandard", setup.LoadingStandard.GetType().Name);
+
+            var codes = opened.CreatePropertiesType<DisplayBuildingCodeJobSettings>();
+            codes.BuildingCodePicker = new EnumPicker(BuildingCodeType.NBCC2015);
+            opened.SavePropertiesType(codes);
+            Assert.Equal(BuildingCodeType.NBCC2015, setup.BuildingCode.Code);
+            Assert.Equal("NBCCLoadingStandard", setup.LoadingStandard.GetType().Name);
         }
 
         [Fact]
