@@ -17,7 +17,10 @@ using Daldaren.UI;
 using Daldaren.Utilities;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Remoting;
+using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.LormeNixRecoverableException;
+using LormeNix.Engineering.BuildingCode;
+using LormeNix.Engineering.BuildingCode.Display;
 using LormeNix.Settings;
 using MacroHelpers.MacroSteps;
 using MacroHelpers.UserTest;
@@ -206,6 +209,31 @@ namespace Suite.Tests
             Assert.True(portal.SaveJobAs(JobFile("House B.job"), new SaveJobOptions()));
             Assert.False(portal.HasUnsavedChanges);
             Assert.True(portal.HasUnexportedChanges);
+        }
+
+        // A new job's engineering setup gives the building code the job keeps and the loading standard
+        // that the installed standards make for the code's loading standard properties, and is saved and
+        // read back with the job; after the job keeps another code (as its settings grid does) both follow.
+        [Fact]
+        public void AJobsEngineeringSetupIsSavedWithItAndFollowsTheBuildingCodeTheJobKeeps()
+        {
+            IJobPortalEx portal = NewJob("House G.job");
+            Assert.Equal(LoadingStandardType.ASCE722, portal.Job.EngineeringSetup.BuildingCode.LoadingStandardProperties.LoadingStandard);
+            Assert.Equal("ASCELoadingStandard", portal.Job.EngineeringSetup.LoadingStandard.GetType().Name);
+            string file = JobFile("House G.job");
+            Assert.True(portal.SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob(AppID, file);
+
+            IJob opened = ((IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions())).JobPortal.Job;
+            IEngineeringSetup setup = opened.EngineeringSetup;
+            Assert.Equal(portal.Job.EngineeringSetup.BuildingCode.Code, setup.BuildingCode.Code);
+            Assert.Equal("ASCELoadingStandard", setup.LoadingStandard.GetType().Name);
+
+            var codes = opened.CreatePropertiesType<DisplayBuildingCodeJobSettings>();
+            codes.BuildingCodePicker = new EnumPicker(BuildingCodeType.NBCC2015);
+            opened.SavePropertiesType(codes);
+            Assert.Equal(BuildingCodeType.NBCC2015, setup.BuildingCode.Code);
+            Assert.Equal("NBCCLoadingStandard", setup.LoadingStandard.GetType().Name);
         }
 
         [Fact]
