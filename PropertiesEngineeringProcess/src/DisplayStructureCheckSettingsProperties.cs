@@ -53,6 +53,12 @@ namespace Daldaren.Shared.DisplayProperties
             containedProperties.InitializeDefaultValues();
         }
 
+        /// <summary>The settings a job keeps, shown again.</summary>
+        public DisplayStructureCheckSettingsProperties(StructureCheckSettings properties)
+        {
+            containedProperties = properties;
+        }
+
         public override PropertiesBase GetBaseProperties() => containedProperties;
 
         [Browsable(false)]

@@ -213,7 +213,8 @@ namespace Suite.Tests
 
         // A new job's engineering setup gives the building code the job keeps and the loading standard
         // that the installed standards make for the code's loading standard properties, and is saved and
-        // read back with the job; after the job keeps another code (as its settings grid does) both follow.
+        // read back with the job; after the job keeps another code (as its settings grid does) both follow,
+        // and are saved and read back with it too.
         [Fact]
         public void AJobsEngineeringSetupIsSavedWithItAndFollowsTheBuildingCodeTheJobKeeps()
         {
@@ -224,7 +225,8 @@ namespace Suite.Tests
             Assert.True(portal.SaveJobAs(file, new SaveJobOptions()));
             services.CloseJob(AppID, file);
 
-            IJob opened = ((IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions())).JobPortal.Job;
+            IJobPortalEx openedPortal = ((IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions())).JobPortal;
+            IJob opened = openedPortal.Job;
             IEngineeringSetup setup = opened.EngineeringSetup;
             Assert.Equal(portal.Job.EngineeringSetup.BuildingCode.Code, setup.BuildingCode.Code);
             Assert.Equal("ASCELoadingStandard", setup.LoadingStandard.GetType().Name);
@@ -234,6 +236,14 @@ namespace Suite.Tests
             opened.SavePropertiesType(codes);
             Assert.Equal(BuildingCodeType.NBCC2015, setup.BuildingCode.Code);
             Assert.Equal("NBCCLoadingStandard", setup.LoadingStandard.GetType().Name);
+
+            // The job keeping the NBCC 2015 code's display settings is saved and read back with them.
+            Assert.True(openedPortal.SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob(AppID, file);
+            IJob reopened = ((IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions())).JobPortal.Job;
+            Assert.Equal(BuildingCodeType.NBCC2015, reopened.EngineeringSetup.BuildingCode.Code);
+            Assert.Equal("NBCCLoadingStandard", reopened.EngineeringSetup.LoadingStandard.GetType().Name);
+            Assert.Equal(BuildingCodeType.NBCC2015, reopened.CreatePropertiesType<DisplayBuildingCodeJobSettings>().ContainedProperties.BuildingCodeType);
         }
 
         [Fact]

@@ -338,12 +338,20 @@ namespace Daldaren.ServiceManager
 
             public object Get(Type type)
             {
-                return byType.TryGetValue(type.FullName, out object value) ? value : null;
+                if (!byType.TryGetValue(type.FullName, out object value))
+                    return null;
+                return type.IsInstanceOfType(value) ? value : Daldaren.EntityManager.SchemeTemplateManager.CreateDisplaySetting(type, (PropertiesBase)value);
             }
 
+            /// <summary>
+            /// Display settings are kept as their base properties, the settings' serializable instance
+            /// (the property grid's tree of displays over them is not), where the display can be made
+            /// from them again.
+            /// </summary>
             public void Set(Type type, object value)
             {
-                byType[type.FullName] = value;
+                PropertiesBase properties = (value as DisplayPropertiesBase)?.GetBaseProperties();
+                byType[type.FullName] = properties != null && type.GetConstructor(new[] { properties.GetType() }) != null ? properties : value;
             }
 
             public T GetSettings<T>() where T : class, IDisplayProperties, ICommonJobSettings
