@@ -312,5 +312,74 @@ namespace Suite.Tests
             Assert.Equal(services.GetAutoSaveJobPath("House E.job"), reloaded.FullName);
             Assert.Single(reloaded.JobPortal.Job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true));
         }
+
+        // A pad poured on a footing bears on it: the wall utilities' connection query (194) gets the
+        // contact from the job's connection manager, which keeps it, and the job saved and opened
+        // again still holds it.
+        [Fact]
+        public void APadOnAFootingIsConnectedToItByTheJobsConnectionManagerAndTheConnectionIsSavedWithTheJob()
+        {
+            IJobPortalEx portal = NewJob("House J.job");
+            ConcreteEntity footing = AddPad(portal, 48, 30, -6);
+            ConcreteEntity pad = AddPad(portal, 24, 12, -2);
+
+            Assert.True(Daldaren.Commonwall.Utilities.CommonWallUtilities.EntitiesConnectedWithSameContact(pad, footing, false, portal.Job, ContactGeometry.Surface));
+            IConnection connection = Assert.Single(portal.Job.ConnectionManager.GetAllConnectionInvolvingIStructural(pad));
+            Assert.Same(footing, connection.Supporter);
+            Assert.Same(pad, connection.Supported);
+            Point3DArray contact = connection.WorldIntersectionObject();
+            Assert.Equal(new[] { 0f, 24f, 0f, 12f, -2f }, new[] { contact.Min(p => p.X), contact.Max(p => p.X), contact.Min(p => p.Y), contact.Max(p => p.Y), contact.Max(p => p.Z) });
+
+            string file = JobFile("House J.job");
+            Assert.True(portal.SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob(AppID, file);
+            IJob opened = ((IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions())).JobPortal.Job;
+            IConnection kept = Assert.Single(opened.ConnectionManager.GetAllConnections().Cast<IConnection>());
+            Assert.Equal(-6f, ((ConcreteEntity)kept.Supporter).Properties.Elevation);
+            Assert.Same(kept, Assert.Single(opened.ConnectionManager.GetAllConnectionInvolvingSupported(kept.Supported)));
+        }
+
+        // Structurals that no longer touch lose their connection: a pad raised off the footing, and
+        // a pad taken out of the job when the job's connections are worked out again (as 088's
+        // outlooker input asks).
+        [Fact]
+        public void AConnectionGoesWhenItsStructuralsNoLongerTouchOrOneLeavesTheJob()
+        {
+            IJobPortalEx portal = NewJob("House K.job");
+            ConcreteEntity footing = AddPad(portal, 48, 30, -6);
+            ConcreteEntity pad = AddPad(portal, 24, 12, -2);
+            IConnectionManager connections = portal.Job.ConnectionManager;
+            Assert.NotNull(connections.LocallyUpdateConnectionObject(footing, pad));
+
+            pad.Properties.Elevation = 0;
+            Assert.Null(connections.LocallyUpdateConnectionObject(footing, pad));
+            Assert.Equal(0, connections.GetAllConnections().Count);
+
+            pad.Properties.Elevation = -2;
+            connections.RecalculateAllConnections(portal);
+            Assert.Equal(1, connections.GetAllConnections().Count);
+            portal.Job.InitiateEntityDelete(pad);
+            connections.RecalculateAllConnections(portal);
+            Assert.Equal(0, connections.GetAllConnections().Count);
+        }
+
+        // The envelope generator's cut of a structural by a plane: the points where the plane
+        // crosses the edges of its solid; a plane that misses it leaves the points as they were.
+        [Fact]
+        public void APlaneCutsAStructuralAtTheEdgesOfItsSolid()
+        {
+            IJobPortalEx portal = NewJob("House L.job");
+            ConcreteEntity footing = AddPad(portal, 48, 30, -6);
+            var cut = new Point3DArray();
+            Assert.True(portal.Job.ConnectionManager.FindIntersectionBetweenAPlaneAndAnIStructural(
+                new Plane3D(new Point3D(10, 0, 0), new Point3D(10, 1, 0), new Point3D(10, 0, 1)), footing, ref cut));
+            Assert.Equal(4, cut.Count);
+            Assert.All(cut, p => Assert.Equal(10f, p.X, 3));
+            Assert.Equal(new[] { 0f, 30f, -6f, -2f }, new[] { cut.Min(p => p.Y), cut.Max(p => p.Y), cut.Min(p => p.Z), cut.Max(p => p.Z) });
+
+            Assert.False(portal.Job.ConnectionManager.FindIntersectionBetweenAPlaneAndAnIStructural(
+                new Plane3D(new Point3D(100, 0, 0), new Point3D(100, 1, 0), new Point3D(100, 0, 1)), footing, ref cut));
+            Assert.Equal(4, cut.Count);
+        }
     }
 }

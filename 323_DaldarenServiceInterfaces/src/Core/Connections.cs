@@ -89,6 +89,7 @@ namespace Daldaren.ServiceInterfaces
     /// A contact between a supported and a supporting structural: where they touch (in world
     /// coordinates) and how.
     /// </summary>
+    [System.Serializable]
     public partial class ConnectionObject : IConnection
     {
         private Point3D[] worldIntersection;

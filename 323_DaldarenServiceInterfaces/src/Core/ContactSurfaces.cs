@@ -54,6 +54,7 @@ namespace Daldaren.ServiceInterfaces
     /// <summary>
     /// One flat face of a structural: its corner points in order, and which face it is.
     /// </summary>
+    [System.Serializable]
     public partial class ContactSurface
     {
         private readonly Point3D[] points;

@@ -437,8 +437,13 @@ namespace Daldaren.ServiceManager
         public Daldaren.Shared.DisplayProperties.IBCCJobInfoProperties BCCJobInfoProperties { get; set; }
         public bool HasOptions { get; set; }
         public bool InDraftMode { get; set; }
-        [field: NonSerialized]
-        public IConnectionManager ConnectionManager { get; set; }
+        private IConnectionManager connectionManager;
+        /// <summary>The job's connections, saved with it (a job read back without them gets an empty manager).</summary>
+        public IConnectionManager ConnectionManager
+        {
+            get { return connectionManager ?? (connectionManager = new JobConnectionManager()); }
+            set { connectionManager = value; }
+        }
         [field: NonSerialized]
         public IJobCoster JobCoster { get; set; }
         [field: NonSerialized]
