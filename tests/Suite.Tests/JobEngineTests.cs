@@ -336,6 +336,7 @@ namespace Suite.Tests
             IJob opened = ((IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions())).JobPortal.Job;
             IConnection kept = Assert.Single(opened.ConnectionManager.GetAllConnections().Cast<IConnection>());
             Assert.Equal(-6f, ((ConcreteEntity)kept.Supporter).Properties.Elevation);
+            Assert.Contains(kept.Supported, opened.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true).Cast<IEntity>());
             Assert.Same(kept, Assert.Single(opened.ConnectionManager.GetAllConnectionInvolvingSupported(kept.Supported)));
         }
 
