@@ -13,7 +13,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
     /// within the dialog.
     /// </summary>
     [Serializable]
-    public class DisplayOptionGroupCollection : DisplayPropertiesBase, IOptionGroupedObject
+    public partial class DisplayOptionGroupCollection : DisplayGroupingContainer, IOptionGroupedObject
     {
         [Browsable(false)] private DisplayOptionGroupCollectionParent _dialogParent;
 

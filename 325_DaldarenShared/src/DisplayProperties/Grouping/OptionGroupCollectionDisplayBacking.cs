@@ -39,7 +39,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
             return new DisplayOptionGroupCollection(this);
         }
 
-        public override LormeNix.Material.Model.GroupingContainer CreateCopy()
+        public override GroupingContainer CreateCopy()
         {
             return new OptionGroupCollectionDisplayBacking(this);
         }

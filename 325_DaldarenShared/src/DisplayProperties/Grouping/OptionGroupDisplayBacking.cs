@@ -8,7 +8,7 @@ using System.Linq;
 namespace Daldaren.Shared.DisplayProperties.Grouping
 {
     [Serializable]
-    public class OptionGroupDisplayBacking : LormeNix.Material.Model.Grouping
+    public class OptionGroupDisplayBacking : Grouping
     {
         private OptionGroupCollectionParentDisplayBacking _optionGroupCollectionParentDisplayBacking;
 
@@ -79,7 +79,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
             }
         }
 
-        public override LormeNix.Material.Model.Grouping CreateCopy()
+        public override Grouping CreateCopy()
         {
             return new OptionGroupDisplayBacking(this);
         }
@@ -115,7 +115,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
                 // Every child must be an OptionTrussGroupCollectionDisplayBacking; any other type
                 // gives null here and throws on the next line.
                 OptionTrussGroupCollectionDisplayBacking childCollection = this[i] as OptionTrussGroupCollectionDisplayBacking;
-                if (childCollection.Remove(entityId))
+                if (childCollection.Remove(entityId, removeEmptyCollections))
                 {
                     removed = true;
                     // A collection is dropped only when this call emptied it; collections that

@@ -8,7 +8,7 @@ using LormeNix.Material.Model;
 namespace Daldaren.Shared.DisplayProperties.Grouping
 {
     [Serializable]
-    public class OptionTrussGroupCollectionDisplayBacking : LormeNix.Material.Model.Grouping
+    public class OptionTrussGroupCollectionDisplayBacking : Grouping
     {
         private OptionGroupCollectionParentDisplayBacking _optionGroupCollectionParentDisplayBacking;
         private SystemTrussGroupingType _groupType;
@@ -91,7 +91,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
             throw new ArgumentException("System truss group name is invalid.");
         }
 
-        public override LormeNix.Material.Model.Grouping CreateCopy()
+        public override Grouping CreateCopy()
         {
             return new OptionTrussGroupCollectionDisplayBacking(this);
         }

@@ -40,7 +40,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
             return new DisplayOptionTrussGroup(this, null);
         }
 
-        public override LormeNix.Material.Model.Group CreateCopy()
+        public override Group CreateCopy()
         {
             return new OptionTrussGroupDisplayBacking(this);
         }

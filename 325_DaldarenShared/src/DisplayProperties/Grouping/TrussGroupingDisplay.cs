@@ -216,13 +216,23 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
     /// A truss group of an option group's production or delivery grouping: its trusses.
     /// </summary>
     [Serializable]
-    public class DisplayOptionTrussGroup : DisplayPropertiesBase, IOptionGroupedObject
+    public class DisplayOptionTrussGroup : DisplayGroup, IOptionGroupedObject
     {
         private DisplayOptionGroupCollectionParent _dialogParent;
 
         public DisplayOptionTrussGroup()
         {
             Name = string.Empty;
+        }
+
+        /// <summary>
+        /// The truss group of the option grouping's model (its backing), with its trusses.
+        /// </summary>
+        public DisplayOptionTrussGroup(OptionTrussGroupDisplayBacking group, DisplayOptionGroupCollectionParent dialogParent)
+            : base(group)
+        {
+            Name = group.Name;
+            _dialogParent = dialogParent;
         }
 
         public string Name { get; set; }
