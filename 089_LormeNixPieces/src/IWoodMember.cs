@@ -22,5 +22,7 @@ namespace LormeNix.Pieces
 		MemberType MemberType { get; }
 		LormeNix.Geometry.Polygon2D Polygon { get; }
 		System.Collections.Generic.IEnumerable<LormeNix.FabricatedItems.Interfaces.IMemberDamage> Damages { get; }
+		// The piece the member is (part 215's bevel notes read its material).
+		IPiece Piece { get; }
 	}
 }

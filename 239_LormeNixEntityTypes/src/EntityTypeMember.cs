@@ -570,5 +570,12 @@ namespace LormeNix.EntityTypes
         WebPlank,
         WebPlankHorizontal,
         WebPlankHorizontalPlankVertical,
+        // The member kinds whose duplicate labels part 215's truss elevation shows once; appended,
+        // new values after the ones above.
+        HipRafter,
+        Kingpost,
+        King,
+        NailerVariable,
+        GableNailer,
     }
 }

@@ -6,6 +6,8 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public enum BevelAngleDisplayMethod
 	{
-		NotDependtOnAngle = 2
+		NotDependtOnAngle = 2,
+		// No method yet (part 215's bevel notes start from it before a bevel gives its own).
+		Undefined = -1
 	}
 }

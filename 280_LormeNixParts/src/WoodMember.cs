@@ -243,6 +243,9 @@ namespace LormeNix.Parts
 		{
             get { return this.IsFoldableMember; }
 		}
+
+		// The piece the wood member is (part 215's bevel notes read its material).
+		IPiece IWoodMember.Piece => this;
 		#endregion
 
         public DamageList DamageList

@@ -121,7 +121,7 @@ namespace Daldaren.Entity
 
     /// <summary>A load of the design (a row of the engine's loading table).</summary>
     [Serializable]
-    public class TrussDesignLoad : EntityBase
+    public class TrussDesignLoad : EntityBase, ITrussDesignLoad
     {
         public TrussDesignLoad(ILoadDesignResultItem loadDesignResultItem)
         {

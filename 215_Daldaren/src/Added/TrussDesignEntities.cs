@@ -16,7 +16,7 @@ namespace Daldaren.Entity
     /// the design (its members and details) and its place in the structure.
     /// </summary>
     [Serializable]
-    public class TrussDesignITruss : EntityBase, ITrussProfile, IModeledTrussFrame, IEntityParent
+    public partial class TrussDesignITruss : EntityBase, ITrussProfile, IModeledTrussFrame, IEntityParent
     {
         private readonly TrussDesignDataCache designDataCache = new TrussDesignDataCache();
 
@@ -170,7 +170,7 @@ namespace Daldaren.Entity
     /// A wood member of a truss design.
     /// </summary>
     [Serializable]
-    public class TrussDesignWoodMember : TrussDesignMember
+    public partial class TrussDesignWoodMember : TrussDesignMember
     {
         public TrussDesignWoodMember(ITrussProfile parentTrussProfile, ITrussMember member)
             : base(parentTrussProfile, member)

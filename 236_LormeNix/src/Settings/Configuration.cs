@@ -109,6 +109,8 @@ namespace LormeNix.Settings
     // The desktop program under the name part 215's truss design entities read (its elevation's
     // brace drawings and gusset dimensions).
     Application = Desktop,
+    // The same under the name part 215's truss design drawing reads (analog joints, node fixity).
+    WindowsDesktop = Desktop,
     // The editions the roof lines (part 127) leave without display switch and colour.
     MDF = (1L << 49),
     MDF_OL = (1L << 50),

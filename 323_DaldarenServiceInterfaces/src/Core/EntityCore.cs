@@ -467,6 +467,10 @@ namespace Daldaren.ServiceInterfaces
         TrussElevation,
         // The temporary lines a truss elevation command draws to click on (part 324's dado cuts).
         TrussElevationLine,
+        // Part 215's truss design drawing: the design information texts beside a truss's elevation,
+        // and the truss-to-truss point load arrows.
+        DesignInformation,
+        LocalLoadPtLocation,
         Misc = Miscellaneous,
         // No family (part 020's section cut handles belong to none).
         Invalid = -1

@@ -133,6 +133,10 @@ namespace Daldaren.Shared.DrawingPrimitives
             WallPlanSubassemblyOutline,
             // Part 215's floor truss webbing zones in elevation.
             FloorZones,
+            // Part 215's truss design elevation: the analog's bearing and fixity symbols and load
+            // arrows, and the max height lines.
+            ExtendedBinaryOp,
+            ExtendedBase,
             Last,
         }
 
@@ -161,6 +165,16 @@ namespace Daldaren.Shared.DrawingPrimitives
         public Line(Mask mask, Mask colorMask, PointF start, PointF end) : this(mask, start, end)
         {
             ColorMask = colorMask;
+        }
+
+        /// <summary>
+        /// A line that takes a line's snaps only where it is snappable (part 215's jigging origin:
+        /// in a plain drawing buffer only).
+        /// </summary>
+        public Line(Mask mask, PointF start, PointF end, bool snappable) : this(mask, start, end)
+        {
+            if (!snappable)
+                SnapTypes = SnapType.None;
         }
     }
 

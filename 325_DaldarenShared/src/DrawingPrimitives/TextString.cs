@@ -259,6 +259,36 @@ namespace Daldaren.Shared.DrawingPrimitives
             Justification = textJustification;
         }
 
+        /// <summary>
+        /// The lines given, one below the other from the first location down, a font size apart, each
+        /// coloured by the colour mask (part 215's design information beside a truss's elevation).
+        /// </summary>
+        public MultiLineTextString(Mask switchMask, float fontSize, FPoint firstLocation, List<string> textList, float angle,
+            FontStyle fontStyle, TextJustificationStyles textJustification, string fontName, Mask colorMask)
+        {
+            Mask = switchMask;
+            FirstLocation = new PointF(firstLocation.X, firstLocation.Y);
+            Justification = textJustification;
+            Initialize(switchMask, fontSize, firstLocation, textList, angle, fontStyle, textJustification, fontName, colorMask);
+        }
+
+        /// <summary>
+        /// Adds a line a font size below the last (at the first location when there is none), with
+        /// its own colour mask (part 215's thickness warning under the truss information).
+        /// </summary>
+        public void AddNewLine(string text, float fontSize, FontStyle fontStyle, string fontName, Mask colorMask)
+        {
+            float angle = _textStrings.Count > 0 ? _textStrings[_textStrings.Count - 1].Angle : 0f;
+            FPoint location = _textStrings.Count > 0
+                ? new FPoint(FirstLocation.X, _textStrings[_textStrings.Count - 1].Location.Y - fontSize)
+                : new FPoint(FirstLocation.X, FirstLocation.Y);
+            TextString textString = CreateNewTextString(Mask, fontSize, location, text, angle, fontStyle, Justification, fontName);
+            textString.ColorMask = colorMask;
+            _textStrings.Add(textString);
+            convertedLines = null;
+            convertedPoints = null;
+        }
+
         public MultiLineTextString(MultiLineTextString copy) : base(copy)
         {
             FirstLocation = copy.FirstLocation;

@@ -5704,7 +5704,13 @@ namespace Daldaren.LocalizedStrings
 			LocPrintSetupCtrl_LocTabDrawingsSortGrp,
 			PromptSelectDadoStep1,
 			PromptSelectDadoStep2,
-			STRING_DISPLAY_DEFAULT_PROPERTIES
+			STRING_DISPLAY_DEFAULT_PROPERTIES,
+			BevelNotesBottomChordLeftEnd,
+			BevelNotesBottomChordRightEnd,
+			BevelNotesTopChord,
+			MaxTrussHeightLineExt,
+			MaxShippingHeightLineExt,
+			InconsistentMemberThicknesses
 		}
 	}
 }

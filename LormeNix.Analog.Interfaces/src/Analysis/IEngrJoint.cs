@@ -12,5 +12,13 @@ namespace LormeNix.Analogs.Analysis
 		IList<IJntForce> JntForcesLC { get; }
 		IList<IJntForces> JntForcesOP { get; }
 		IList<IJntForces> JntDeflnsOP { get; }
+		// The joint's fixity, its bearing's kind and the analog joints it follows (part 215's
+		// analog drawing: bearing and fixity symbols).
+		bool IsFixedX { get; }
+		bool IsFixedY { get; }
+		bool IsFixedZ { get; }
+		bool IsGravityBearing { get; }
+		IEngrJoint LeadAnalogJoint { get; }
+		IEngrJoint MasterJoint { get; }
 	}
 }

@@ -36,7 +36,7 @@ namespace Daldaren.Engineering
         /// The points of a design outline (a member's polygon) as points of the kind in the elevation
         /// (part 324's dado cut input draws a chord's outline).
         /// </summary>
-        public static T[] ToStructurePoints<T>(System.Collections.Generic.IEnumerable<LormeNix.Geometry.Point2D> points, PointConstructionDelegate<T> construct, FPoint offset)
+        public static T[] ToStructurePoints<T>(this System.Collections.Generic.IEnumerable<LormeNix.Geometry.Point2D> points, PointConstructionDelegate<T> construct, FPoint offset)
         {
             return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(points, point => point.ToStructurePoint(construct, offset)));
         }

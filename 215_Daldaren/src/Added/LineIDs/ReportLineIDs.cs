@@ -150,6 +150,14 @@ namespace Daldaren.Entity
   /// <summary>The lines of a truss elevation that part 186's truss display draws: the engineering callouts' dead zones.</summary>
   public enum TrussElevationLineID
   {
-    ENGINEERING_CALLOUT
+    ENGINEERING_CALLOUT,
+    // The truss design drawing's jigging origin mark and the analog's fixed joints.
+    JiggingOrigin,
+    JointsFixed,
+    // The analog's joints and members, and the joints' numbers.
+    AnalogJoints,
+    AnalogMembers,
+    JointLabels,
+    MemberLabels
   }
 }

@@ -26,7 +26,8 @@ using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Utilities;
-using Distance = Daldaren.Shared.DisplayProperties.Distance;
+using Distance = LormeNix.DisplayProperties.UnitDisplayTypes.Distance; // the length display type
+using Line = Daldaren.Shared.DrawingPrimitives.Line; // LormeNix.Geometry has a Line too
 
 namespace Daldaren.Engineering
 {
@@ -94,7 +95,7 @@ namespace Daldaren.Engineering
                 // Any other configuration, or a missing analog joint list, falls back to the
                 // analysis model's joints. If neither list exists, no joint labels are drawn.
                 if (trussDesign.AnalogModel != null && trussDesign.AnalogModel.Joints != null &&
-                    ProgramConfiguration.IsCurrentConfiguration(Configuration.WindowsDesktop))
+                    ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.WindowsDesktop))
                 {
                     jointLabelDrawer.DrawJointLabels(buffer, trussDesign.AnalogModel.Joints, args);
                 }
@@ -381,7 +382,7 @@ namespace Daldaren.Engineering
             ///used to track member labels with bevel angles & what type they are
             Dictionary<string, List<string>> memLabels = new Dictionary<string, List<string>>();
 
-            // These flags are fixed values passed as arguments to HasSpecifiedBevel. The ref
+            // These flags are fixed values passed as arguments to HasSpecifiedBevel. The out
             // values are overwritten by each call and never read afterwards.
             bool applyBevel = true;
             //Chords only
@@ -412,7 +413,7 @@ namespace Daldaren.Engineering
                             string memberLabel = member.EntityName;
                             
                             //Bottom Chord - Left End External
-                            if (mitreLong.HasSpecifiedBevel(applyBevel, bottomChord, ref bevelAngle, ref bevelDepth, ref bevelAngleDisplayMethod))
+                            if (mitreLong.HasSpecifiedBevel(applyBevel, bottomChord, out bevelAngle, out bevelDepth, out bevelAngleDisplayMethod))
                             {
                                 // The dictionary key is the localized heading text, which is also
                                 // the text that gets displayed.
@@ -422,7 +423,7 @@ namespace Daldaren.Engineering
                             }
 
                             //Bottom Chord - Right End External
-                            if (mitreLong.HasSpecifiedBevel(applyBevel, isRightEnd, ref bevelDepth, ref bevelAngle, ref bevelAngleDisplayMethod))
+                            if (mitreLong.HasSpecifiedBevel(applyBevel, isRightEnd, out bevelDepth, out bevelAngle, out bevelAngleDisplayMethod))
                             {
                                 if (!memLabels.ContainsKey(Strings.Text(Strings.ID.BevelNotesBottomChordRightEnd)))
                                     memLabels[Strings.Text(Strings.ID.BevelNotesBottomChordRightEnd)] = new List<string>();
@@ -430,7 +431,7 @@ namespace Daldaren.Engineering
                             }
                             
                             //Top Chord - Left End External
-                            if (mitreLong.HasSpecifiedBevel(topChord, bottomChord, ref bevelDepth, ref bevelAngle, ref bevelAngleDisplayMethod))
+                            if (mitreLong.HasSpecifiedBevel(topChord, bottomChord, out bevelDepth, out bevelAngle, out bevelAngleDisplayMethod))
                             {
                                 if (!memLabels.ContainsKey(Strings.Text(Strings.ID.BevelNotesTopChord)))
                                     memLabels[Strings.Text(Strings.ID.BevelNotesTopChord)] = new List<string>();
@@ -438,7 +439,7 @@ namespace Daldaren.Engineering
                             }
                                 
                             //Top Chord - Right End External
-                            if (mitreLong.HasSpecifiedBevel(topChord, isRightEnd, ref bevelDepth, ref bevelAngle, ref bevelAngleDisplayMethod))
+                            if (mitreLong.HasSpecifiedBevel(topChord, isRightEnd, out bevelDepth, out bevelAngle, out bevelAngleDisplayMethod))
                             {
                                 // Both top chord ends add to the same heading. A member found by
                                 // both calls is therefore listed twice under it.

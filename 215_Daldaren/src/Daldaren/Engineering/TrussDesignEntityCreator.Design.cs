@@ -104,6 +104,15 @@ namespace Daldaren.Engineering
         }
 
         /// <summary>
+        /// The design's loads under the truss profile (part 215's drawing utility, while a load is
+        /// rubber banded): a truss profile is its design entities' parent.
+        /// </summary>
+        public TrussDesignLoadContainer CreateTrussDesignLoadEntities(IDesignTruss trussDesign, IEnumerable<IEntity> cachedEntities, ITrussProfile trussProfile)
+        {
+            return CreateTrussDesignLoadEntities(trussDesign, cachedEntities, trussProfile as IEntityParent);
+        }
+
+        /// <summary>
         /// Gives each design member of the truss (and of the new design entities) the members of the
         /// design's analysis model that stand for it.
         /// </summary>

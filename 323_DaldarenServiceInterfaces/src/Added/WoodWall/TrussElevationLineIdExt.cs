@@ -10,7 +10,10 @@ namespace Daldaren.Entity
         Special = 1,
 
         /// <summary>The marks of a floor truss's webbing zones (part 215's elevation drawing).</summary>
-        WebbingZone = 2
+        WebbingZone = 2,
+
+        /// <summary>The warning of members of one material with different thicknesses (part 215's design information).</summary>
+        InconsistentThicknessMembers = 4
     }
 }
 
@@ -25,6 +28,9 @@ namespace Daldaren.Entity
         DadoCuts,
         DadoCutOutSideEdge,
         // The temporary lines part 324's dado cuts command draws to click on.
-        TrussTemporary
+        TrussTemporary,
+        // The max truss and shipping height lines part 215's truss design drawing draws.
+        MaxTrussHeight,
+        MaxShippingHeight
     }
 }
