@@ -5,6 +5,7 @@ using System.Linq;
 using Daldaren.Engineering;
 using Daldaren.Geometry;
 using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DrawingPrimitives;
 using LormeNix.FabricatedItems;
 using LormeNix.MaterialManagement.BusinessInterfaces;
