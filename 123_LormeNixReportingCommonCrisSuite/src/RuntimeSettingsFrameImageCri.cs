@@ -16,7 +16,7 @@ namespace LormeNix.Reporting.CommonCris.Suite
     using ReportEngine.ExportFormat;
     using ReportEngine.Integration;
     using ReportEngine.Units;
-    using Resources;
+    using Reporting.Resources;
     using SystemHelper;
     using System;
     using System.Collections.Generic;

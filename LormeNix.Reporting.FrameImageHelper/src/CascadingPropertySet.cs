@@ -39,6 +39,29 @@ namespace LormeNix.Reporting.FrameImageHelper.PropertyManagement
             SetPropertyValue(name, Convert.ToString(value, CultureInfo.InvariantCulture));
         }
 
+        /// <summary>Sets the value of the given type (an enumeration member by its name), kept as invariant text.</summary>
+        public void SetPropertyValue<T>(string name, T value)
+        {
+            SetPropertyValue(name, (object)value);
+        }
+
+        /// <summary>
+        /// Sets the property from its text, unless a definition of it (here or in a parent set) is
+        /// of an enumeration that names no such value: then the set is left as it was and false is
+        /// returned.
+        /// </summary>
+        public bool TrySetPropertyValue(string name, string value)
+        {
+            PropertyDefinition definition = null;
+            if (TryFindPropertyDefinition(name, ref definition) && definition is EnumPropertyDefinition enumDefinition
+                && !Enum.GetNames(enumDefinition.EnumerationType).Contains(value, StringComparer.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+            SetPropertyValue(name, value);
+            return true;
+        }
+
         /// <summary>Sets the property as the grid edited it.</summary>
         public void SetPropertyValue(BaseProperty property)
         {

@@ -39,6 +39,19 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
         public DimensionStyleOverrides StyleOverrides { get; set; }
         public CascadingPropertySet StyleProperties { get; private set; }
 
+        // Style properties, read with the defaults the renderer reads them with (the names are the
+        // properties' names).
+        public ShowMemberFilter ShowMemberText => StyleProperties.GetEnumPropertyValue(nameof(ShowMemberText), default(ShowMemberFilter));
+
+        public PlateLabelLayoutMode PlateLabelLayoutMode => StyleProperties.GetEnumPropertyValue<PlateLabelLayoutMode>(nameof(PlateLabelLayoutMode));
+
+        public PlateReferenceSymbol BlowupNodeSymbol => StyleProperties.GetEnumPropertyValue(nameof(BlowupNodeSymbol), PlateReferenceSymbol.Star);
+
+        public PlateReferenceSymbol OffsetJointRefSymbol => StyleProperties.GetEnumPropertyValue(nameof(OffsetJointRefSymbol), default(PlateReferenceSymbol));
+
+        /// <summary>The id of the member text style the style draws member text in.</summary>
+        public Guid? MemberTextStyle => StyleProperties.GetEntityPropertyValue(nameof(MemberTextStyle));
+
         /// <summary>The id of the supplier's default diagram style, which every other style derives from.</summary>
         public static readonly Guid DefaultId = new Guid("6A3C1F0E-2B6D-4C5E-9E0A-7D3B2F1C4A10");
 

@@ -31,6 +31,24 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
         public CascadingPropertySet Properties { get; set; } = new CascadingPropertySet();
         public DimensionStyleOverride StyleOverride { get; set; }
 
+        // The dimension's own style, read from its properties with the defaults the renderer reads
+        // them with (the names are the properties' names).
+        public DimensionOrientation Orientation => Properties.GetEnumPropertyValue(nameof(Orientation), DimensionOrientation.Free);
+
+        public EndStyle EndStyle => Properties.GetEnumPropertyValue(nameof(EndStyle), EndStyle.OpenArrow);
+
+        public int Priority => Properties.GetIntegerPropertyValue(nameof(Priority));
+
+        /// <summary>In metres.</summary>
+        public double TextDistance => Properties.GetSizePropertyValue(nameof(TextDistance));
+
+        /// <summary>In metres.</summary>
+        public double InternalShiftY => Properties.GetSizePropertyValue(nameof(InternalShiftY));
+
+        public DistanceStyle DistanceStyle => Properties.GetEnumPropertyValue(nameof(DistanceStyle), DistanceStyle.MeasurePoints);
+
+        public bool SurpressOffset => Properties.GetBoolPropertyValue(nameof(SurpressOffset));
+
         public override SettingEntity Clone()
         {
             var clone = (DimensionInstance)base.Clone();

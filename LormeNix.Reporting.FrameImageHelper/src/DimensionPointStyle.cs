@@ -22,6 +22,12 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
 
         public void UpdatePosition(FramePoint pointId) => PointId = pointId;
 
+        /// <summary>Sets one of the point's options (its text, distance and position options are among them).</summary>
+        public void SetPropertyValue<T>(string name, T value) => PointOptions.SetPropertyValue(name, value);
+
+        /// <summary>Sets one of the point's options from its text, as <see cref="CascadingPropertySet.TrySetPropertyValue"/> does.</summary>
+        public bool TrySetPropertyValue(string name, string value) => PointOptions.TrySetPropertyValue(name, value);
+
         /// <summary>A copy of the point style, for other settings.</summary>
         public DimensionPointStyle Clone(ISettingsDatabase owner)
         {

@@ -30,6 +30,7 @@ namespace LormeNix.Reporting.FrameImageHelper
         Panel,
         // No part singled out: the whole frame (the frame view report item, part 123).
         None,
+        Frames
     }
 
     public enum MeasurementType

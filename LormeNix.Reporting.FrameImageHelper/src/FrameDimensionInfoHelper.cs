@@ -62,6 +62,7 @@ namespace LormeNix.Reporting.FrameImageHelper
             public string JobReference => _frame.JobReference;
             public IEnumerable<IJoint> Joints => _joints;
             public LineEquation2 LeftStub => _frame.LeftStub;
+            public bool HasLeftStub => _frame.HasLeftStub;
             public IList<IMember> Members => _members;
             public IList<IMomentConnection> MomentConnections => _frame.MomentConnections;
             public IList<INailCluster> NailClusters => _frame.NailClusters;
@@ -77,6 +78,7 @@ namespace LormeNix.Reporting.FrameImageHelper
             public IList<IPosiMember> PosiMembers => _frame.PosiMembers;
             public IList<IPurlinSpacing> PurlinSpacings => _frame.PurlinSpacings;
             public LineEquation2 RightStub => _frame.RightStub;
+            public bool HasRightStub => _frame.HasRightStub;
             public IList<IScabConnection> ScabConnections => _frame.ScabConnections;
             public IList<IScrew> Screws => _frame.Screws;
             public TrussApplicationType TrussApplication => _frame.TrussApplication;

@@ -68,6 +68,26 @@ namespace LormeNix.Reporting.FrameImageHelper
         /// <summary>The dimension whose values a dimension falls back to.</summary>
         public DimensionInstance DefaultDimensionInstance { get; set; } = new DimensionInstance { Id = DimensionInstance.DefaultInstanceId };
 
+        /// <summary>
+        /// The style every dimension point the renderer makes starts from: the symmetrical offset
+        /// tick point of the default dimension (the renderer's point style defaults), added to it
+        /// where it holds none.
+        /// </summary>
+        public DimensionPointStyle DefaultPointStyle
+        {
+            get
+            {
+                IList<DimensionPointStyle> points = DefaultDimensionInstance.Definition.Points;
+                DimensionPointStyle pointStyle = points.FirstOrDefault(point => point.PointId == FramePoint.SymmetricalOffsetTick);
+                if (pointStyle == null)
+                {
+                    pointStyle = DimensionPointStyle.Create(FramePoint.SymmetricalOffsetTick);
+                    points.Add(pointStyle);
+                }
+                return pointStyle;
+            }
+        }
+
         /// <summary>The default style of each kind of dimension point.</summary>
         public IDictionary<FramePoint, DimensionPointStyle> DefaultDimensionPointStyles => _defaultPointStyles;
 
@@ -107,6 +127,7 @@ namespace LormeNix.Reporting.FrameImageHelper
             clone._namedColours = new List<NamedColour>(_namedColours);
             clone._defaultPointStyles = _defaultPointStyles.ToDictionary(pair => pair.Key, pair => pair.Value.Clone(clone));
             clone.DefaultDimensionInstance = (DimensionInstance)DefaultDimensionInstance.Clone(clone);
+            clone.DefaultDimensionInstance.Definition = (DimensionDefinition)DefaultDimensionInstance.Definition.Clone(clone);
             clone.DiagnosticOutput = DiagnosticOutput.Clone();
             return clone;
         }

@@ -27,6 +27,8 @@ namespace LormeNix.Reporting.FrameImageHelper
         string JobReference { get; }
         IEnumerable<IJoint> Joints { get; }
         LineEquation2 LeftStub { get; }
+        /// <summary>Whether the frame is cut off on the left (its left stub line is set).</summary>
+        bool HasLeftStub { get; }
         IList<IMember> Members { get; }
         IList<IMomentConnection> MomentConnections { get; }
         IList<INailCluster> NailClusters { get; }
@@ -44,6 +46,8 @@ namespace LormeNix.Reporting.FrameImageHelper
         IList<IPosiMember> PosiMembers { get; }
         IList<IPurlinSpacing> PurlinSpacings { get; }
         LineEquation2 RightStub { get; }
+        /// <summary>Whether the frame is cut off on the right (its right stub line is set).</summary>
+        bool HasRightStub { get; }
         IList<IScabConnection> ScabConnections { get; }
         IList<IScrew> Screws { get; }
         TrussApplicationType TrussApplication { get; }

@@ -8,5 +8,8 @@ namespace LormeNix.Reporting.Utilities.GraphicsHelper
         Wpf,
         Pdf,
         Standard,
+        // The runtime settings frame image item's name for its output: the whole frame drawn as a
+        // WPF drawing, which is what the renderer draws for Wpf.
+        Full = Wpf
     }
 }

@@ -39,6 +39,7 @@ namespace LormeNix.Reporting.ReportEngine.Integration
         Enumeration = 12,
         IntegerList = 13,
         List = 14,
-        Multiple = 15
+        Multiple = 15,
+        Text
     }
 }

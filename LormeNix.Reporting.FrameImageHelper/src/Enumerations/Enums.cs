@@ -207,7 +207,12 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         Forty_Five,
         Nor_East,
         North_West,
-        South_East
+        South_East,
+        ApexAngled,
+        AtPointAngled,
+        LeftAngled,
+        LeftBottom,
+        RightBottom
     }
 
     public enum DimensionOrientationType
@@ -223,7 +228,8 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         Part,
         TrussApplication,
         TrussType,
-        Universal
+        Universal,
+        CrossBrace
     }
 
     public enum DistanceLocation
@@ -240,7 +246,17 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         OnLine,
         Outside,
         Start,
-        TopToBottom
+        TopToBottom,
+        RightOrAboveTick
+    }
+
+    /// <summary>
+    /// Where a point's distance text stands against its tick, as the report items name it; the
+    /// renderer reads the option as a <see cref="DistanceLocation"/>, which holds the same name.
+    /// </summary>
+    public enum DistanceTextLocation
+    {
+        RightOrAboveTick
     }
 
     public enum DistanceStyle
@@ -269,7 +285,11 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         Previous,
         SetBackAll,
         TwoArrows,
-        Undefined
+        Undefined,
+        Absolute,
+        CamberPLine,
+        Height,
+        MeasuredFromReferenceAlongGrade
     }
 
     public enum DistanceValue
@@ -313,7 +333,10 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         RightDot,
         T,
         Ticks,
-        Variable
+        Variable,
+        ArchitecturalStroke,
+        ArrowForTitleBlock,
+        ArrowForTitleBlockCamberLine
     }
 
 
@@ -322,7 +345,10 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         All,
         Both,
         LeftFace,
-        RightFace
+        RightFace,
+        // The report items' names of the faces: the renderer takes the left face for the back face.
+        Back = LeftFace,
+        Front = RightFace
     }
 
     public enum HangerType
@@ -402,7 +428,8 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
     {
         Compact,
         MultiRow,
-        OffsetPlateLabel
+        OffsetPlateLabel,
+        Default
     }
 
     public enum PlateOrientationStyle
@@ -427,12 +454,19 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         kAsterisk,
         kBlowupNode,
         kCross,
-        kNone
+        kNone,
+        // The report items' names for the symbols the plate draws: none, the cross and the
+        // (filled) circle of the blowup node.
+        NoSymbol = kNone,
+        Cross = kCross,
+        Circle = kBlowupNode
     }
 
     public enum PointPosition
     {
-        Left
+        Left,
+        Primary,
+        Secondary
     }
 
     public enum PosiBlockPoint
@@ -506,7 +540,8 @@ namespace LormeNix.Reporting.FrameImageHelper.Enumerations
         Below,
         Hidden,
         OutsideTop,
-        Top
+        Top,
+        Outside
     }
 
     public enum TextStyle

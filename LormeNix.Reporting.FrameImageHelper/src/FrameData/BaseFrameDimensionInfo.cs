@@ -50,6 +50,8 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
 
         public virtual LineEquation2 LeftStub => default(LineEquation2);
 
+        public bool HasLeftStub => LeftStub.IsInitialised;
+
         public virtual IEnumerable<IMember> Members => Enumerable.Empty<IMember>();
 
         IList<IMember> IFrameDimensionInfo.Members => Members.ToList();
@@ -85,6 +87,8 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         public virtual IList<IPurlinSpacing> PurlinSpacings => new List<IPurlinSpacing>();
 
         public virtual LineEquation2 RightStub => default(LineEquation2);
+
+        public bool HasRightStub => RightStub.IsInitialised;
 
         public virtual IList<IScabConnection> ScabConnections => new List<IScabConnection>();
 

@@ -90,7 +90,8 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         BearingOnTopChordNearApex,
         BearingSupportsOnly,
         Primary,
-        Secondary
+        Secondary,
+        ExcludeOutriggers
     }
 
     public enum BearingType
@@ -350,7 +351,10 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         Minimum,
         NodeTopCentreNodeTopCentre,
         RightMostExtremeBearing,
-        TopCentreNodeBottomCentreNode
+        TopCentreNodeBottomCentreNode,
+        LeftTrussBearingEndToBottomChord,
+        RightTrussBearingEndToBearing,
+        RightTrussBearingEndToBottomChord
     }
 
     public enum JigRailPosition
@@ -421,6 +425,7 @@ namespace LormeNix.Reporting.FrameImageHelper.FrameData
         Piggyback,
         ProfilePlanView,
         Undefined,
+        Floor
     }
 
     public enum WallMaterialType

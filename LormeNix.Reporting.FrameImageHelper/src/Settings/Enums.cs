@@ -229,7 +229,11 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
         TopLeftMost,
         TopLeftPanelPoint,
         TopOutsideApex,
-        TopRightMost
+        TopRightMost,
+        Bearing,
+        LeftMostCorner,
+        LeftMostSoleCorner,
+        LeftMostSoleVertex
     }
 
     public enum ObjectPoint
@@ -573,5 +577,17 @@ namespace LormeNix.Reporting.FrameImageHelper.Settings
         WebToWeb,
         DimensionLine,
         None,
+        BeamPocketWidth,
+        BottomChord,
+        HoldDowns,
+        NoggingMember,
+        PlateAndVerticalJigPoints,
+        Plates,
+        RafterApex,
+        RakedJoints,
+        RakedOverhangs,
+        Soles,
+        SolesStackingOffset,
+        Tabs
     }
 }

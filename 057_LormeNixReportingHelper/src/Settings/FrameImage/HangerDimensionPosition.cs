@@ -35,7 +35,15 @@ namespace LormeNix.Reporting.Helper.Settings.FrameImage
             /// <summary>
             /// The hanger is positioned centrally within the member region.
             /// </summary>
-            Internal
+            Internal,
+            /// <summary>
+            /// The hanger is positioned left of the member region.
+            /// </summary>
+            Left,
+            /// <summary>
+            /// The hanger is positioned right of the member region.
+            /// </summary>
+            Right
         }
 
         private const string _dimensionNameElementName = "DimensionName";
