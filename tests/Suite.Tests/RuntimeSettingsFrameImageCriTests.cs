@@ -79,8 +79,11 @@ namespace Suite.Tests
             DiagramStyle style = drawn.DiagramStyles.Single(s => s.Id == StyleId);
             Assert.Equal(ShowMemberFilter.All, style.ShowMemberText);
             Assert.Equal(new[] { "Overall Truss Length" }, style.DimensionSets[0].Dimensions.Select(d => d.Definition.DisplayName));
+            // The report's font (the default, Arial) goes to the points the renderer makes.
+            Assert.Equal("Arial", drawn.DefaultPointStyle.PointOptions.GetStringPropertyValue("FontName"));
             // The held settings are not changed by a report's options.
             Assert.Equal(5, held.DiagramStyles.Single().DimensionSets[0].Dimensions.Count);
+            Assert.Empty(held.DefaultDimensionInstance.Definition.Points);
             Assert.NotSame(held, drawn);
         }
 
