@@ -126,6 +126,9 @@ namespace Daldaren.Geometry
             Normalise();
         }
 
+        /// <summary>The plane through the origin with that normal (323's fabrication view).</summary>
+        public Plane3D(Vector3D vectNormPlane) : this(vectNormPlane, new Point3D()) { }
+
         /// <summary>
         /// Constructs a plane from a point on it and a line that is either normal or parallel <paramref name="bWantPerpPlane"/>
         /// </summary>

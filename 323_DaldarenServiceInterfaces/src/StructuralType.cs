@@ -89,6 +89,8 @@ namespace Daldaren.ServiceInterfaces
         // (ErrorResolveUtility).
         WoodWall,
         BaseWall,
-        Post
+        Post,
+        // An obstruction (a non-modelled wall when NonModelled; the fabrication view helper).
+        Obstruction
     }
 }

@@ -127,12 +127,16 @@ namespace Daldaren.ServiceInterfaces
     /// </summary>
     public interface IDrawOrthogonalConnections
     {
+        /// <summary>
+        /// The side from which the entity's connections are seen (a wall's: along its reference edge).
+        /// </summary>
+        Daldaren.Shared.Graphics3D.ViewOrientation GetOrthogonalViewOrientation();
     }
 
     /// <summary>
     /// An entity that makes its orthogonal connections.
     /// </summary>
-    public interface ICreateOrthogonalConnections
+    public interface ICreateOrthogonalConnections : IEntity
     {
     }
 

@@ -238,8 +238,12 @@ namespace Daldaren.ServiceInterfaces.FabricationView
     /// <summary>
     /// An entity that draws itself in a fabrication view.
     /// </summary>
-    public interface IDrawFabricationView
+    public interface IDrawFabricationView : IEntity
     {
+        /// <summary>
+        /// The side from which the entity's fabrication view looks.
+        /// </summary>
+        Daldaren.Shared.Graphics3D.ViewOrientation GetOrthogonalViewOrientation();
     }
 
 }

@@ -275,6 +275,8 @@ namespace Daldaren.Shared
       // (Distance's internal unit). No converter holds it: DistanceToInternal and
       // InternalToDistance take a value in it as it stands.
       mmOrInch = 1000,
+      // The system length unit (323's hole diameter table): the suite's own, as mmOrInch.
+      System = mmOrInch,
       // Hundredths of an inch (part 318's infill stud spacing bound).
       InchHundredths = 1001,
       // Half inches (part 020's smallest zoom window).

@@ -127,7 +127,9 @@ namespace Daldaren.ServiceInterfaces
         RoofTrussRafter = 32768,
         // Part 204: a structural that stands on the wall's top (it bears on the wall; it does not
         // run into its framing, so the wall takes no interference from it).
-        Top = 65536
+        Top = 65536,
+        // An entity that is not modelled (the fabrication view helper's non-modelled walls).
+        NonModelled = 131072
     }
 
     /// <summary>
