@@ -7,6 +7,8 @@ namespace LormeNix.FabricatedItems
 	public enum RepairOffsetDir
 	{
 		Orthogonal,
-		Polar
+		Polar,
+		// The name part 215's repair gusset display properties read it by.
+		Parallel = Polar
 	}
 }

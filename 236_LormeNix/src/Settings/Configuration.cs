@@ -71,6 +71,9 @@ namespace LormeNix.Settings
     // The edition part 202's roof truss checks for (its planes may keep their set-downs): no bit
     // is left (41 is Daldaren's), so it never matches (as Siding).
     Lumberpro = None,
+    // The layout edition under which part 215's repair gusset display offers placement sheathing: no
+    // bit is left, so it never matches (as Siding).
+    LayoutTruss = None,
 
   /// <summary>
   /// NorthAmerica is 1 | 2 | 4 = 7, and AsiaPacific is 32 | 64 = 96.

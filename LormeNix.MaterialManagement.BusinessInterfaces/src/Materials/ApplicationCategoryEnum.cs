@@ -41,5 +41,7 @@ namespace LormeNix.MaterialManagement.BusinessInterfaces
         ConsiderLists,
         // Read by the truss repair gusset's properties (part 215) under the repairs configuration.
         RepairSheathing,
+        // Read by the repair gusset's display properties (part 215) under the layout configuration.
+        PlacementSheathing,
     }
 }

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.Interfaces;
+using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.Geometry;
 using LormeNix.Geometry.Objects;
 using LormeNix.FabricatedItems;
@@ -374,7 +375,7 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
         [DynamicBrowsable("ShowSlope")]
         [DisplayProperties.SortHint(20)]
         [DisplayProperties.CategorySortHint(Strings.ID.FID_TDMEMBERPROBREPAIR_CATEGORY_GEOMETRY, 3)]
-        public Daldaren.Shared.DisplayProperties.Slope DisplaySlope
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Slope DisplaySlope
         {
             get
             {
@@ -382,7 +383,7 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
 
                 // The stored angle in radians is turned into a slope for display. The bounds stay
                 // just short of ±90 degrees, where a slope would be unbounded.
-                return new Daldaren.Shared.DisplayProperties.Slope(
+                return new LormeNix.DisplayProperties.UnitDisplayTypes.Slope(
                     uf.SlopeToInternal(ContainedProps.GstInfo.Angle, Daldaren.Shared.Units.AngleUnits.Radians),
                     uf.AngleToInternal(-89.99f, Daldaren.Shared.Units.AngleUnits.Degrees),
                     uf.AngleToInternal(89.99f, Daldaren.Shared.Units.AngleUnits.Degrees));
@@ -403,13 +404,13 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
         [DynamicBrowsable("ShowAngle")]
         [DisplayProperties.SortHint(30)]
         [DisplayProperties.CategorySortHint(Strings.ID.FID_TDMEMBERPROBREPAIR_CATEGORY_GEOMETRY, 3)]
-        public Daldaren.Shared.DisplayProperties.Angle DisplayAngle
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Angle DisplayAngle
         {
             get
             {
                 // The angle is held internally and shown unconverted. It has the same ±89.99
                 // degree bounds as the slope.
-                return new Daldaren.Shared.DisplayProperties.Angle(
+                return new LormeNix.DisplayProperties.UnitDisplayTypes.Angle(
                     ContainedProps.GstInfo.Angle,
                     UnitsFactory.DefaultInstance.AngleToInternal(-89.99f, Daldaren.Shared.Units.AngleUnits.Degrees),
                     UnitsFactory.DefaultInstance.AngleToInternal(89.99f, Daldaren.Shared.Units.AngleUnits.Degrees));
