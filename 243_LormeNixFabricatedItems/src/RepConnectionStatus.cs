@@ -6,6 +6,10 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public enum RepConnectionStatus
 	{
+		// A connection left out of the repair (as the truss serialization's), and one that must stay
+		// (part 215's repair connection grid locks its status).
+		Inactive = 0,
+		Mandatory = 5,
 		FullyProcessed = 4
 	}
 }

@@ -7,6 +7,8 @@ namespace LormeNix.FabricatedItems
 	public enum RepairApplicationFace
 	{
 		Front = 1,
-		MemberA = 3
+		MemberA = 3,
+		// Both faces of the member (a repair scab's default, part 215).
+		Both
 	}
 }

@@ -11,6 +11,8 @@ namespace LormeNix.FabricatedItems
 		Lump1ToLump2 = -1,
 		Centered = 0,
 		Lump2ToLump1 = 1,
-		UNDEFINED = 2
+		UNDEFINED = 2,
+		// The centred position under the name part 215's repair scab properties read.
+		Center = Centered
 	}
 }

@@ -11,6 +11,8 @@ namespace LormeNix.FabricatedItems
 		FaceToCenter = -1,
 		Centered = 0,
 		FaceFlush = 1,
-		UNDEFINED = 2
+		UNDEFINED = 2,
+		// The centred position under the name part 215's repair scab properties read.
+		Midpoint = Centered
 	}
 }

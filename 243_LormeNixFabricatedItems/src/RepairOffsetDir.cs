@@ -9,6 +9,11 @@ namespace LormeNix.FabricatedItems
 		Orthogonal,
 		Polar,
 		// The name part 215's repair gusset display properties read it by.
-		Parallel = Polar
+		Parallel = Polar,
+		// A repair scab's offsets (part 215's scab properties and entity): along its member, from its
+		// reference line, or to the negative side.
+		ParallelToMember,
+		FromReferenceLine,
+		Negative
 	}
 }

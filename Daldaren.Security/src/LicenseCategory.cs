@@ -129,5 +129,7 @@ namespace Daldaren.Security
         MATERIALS_MODULE,
         Customization,
         LormeNixConnect,
+        // The truss repairs' cluster nailing and lumber schedule (part 215's repair connection grid).
+        TDRepairsClusterNailingAndLumberSchedule,
     }
 }

@@ -28,3 +28,10 @@ namespace Daldaren.Utilities.Extensions
     {
     }
 }
+
+namespace LormeNix.Engineering.Materials
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

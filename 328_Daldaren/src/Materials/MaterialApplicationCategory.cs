@@ -1025,6 +1025,9 @@ namespace Daldaren.Materials
         // A roof truss and a floor truss (the framing model's kinds of a truss profile; the
         // categories of those names above are obsolete).
         RoofTruss = 182,
-        FloorTruss = 183
+        FloorTruss = 183,
+        // The truss repairs' fasteners and scab lumber (part 215's repair connection and scab grids).
+        RepairsFasteners = 184,
+        RepairsTruss = 185
     }
 }

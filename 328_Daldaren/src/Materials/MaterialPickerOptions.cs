@@ -34,5 +34,9 @@ namespace Daldaren.Materials
 		// Part 318's gable bracing ledgers: offer the material's orientation, or show it read-only.
 		Orientation = 1024,
 		ReadOnlyOrientation = 2048,
+		// Part 215's repair pickers: the connection's fastener with its origin, the scab's lumber
+		// with its options read-only.
+		Origin = 4096,
+		ReadOnly_Options = 8192,
 	}
 }

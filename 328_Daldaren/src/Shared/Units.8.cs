@@ -282,6 +282,9 @@ namespace Daldaren.Shared
       // Screen pixels at the logical 96 to the inch (part 020's margin around a zoom to the
       // selected entity).
       pixel = 1003,
+      // Part 215's repair connection grid: fastener distances held in inches, shown as fractions of
+      // an inch; the number is in inches.
+      English_Fractional_Stringent = Inches,
     };
 
     /// <summary>

@@ -11,7 +11,9 @@ using Daldaren.LocalizedStrings;
 using Daldaren.Materials;
 using Daldaren.Security;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.Units;
+using static Daldaren.Shared.Units;
+using IFastener = LormeNix.MaterialManagement.BusinessInterfaces.IFastener;
+using IMaterial = LormeNix.MaterialManagement.BusinessInterfaces.IMaterial;
 using Daldaren.SuiteHelpers;
 
 namespace MemberProblem.TrussDesignEngine.Properties.Repairs
@@ -309,7 +311,7 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
         /// Gets or sets the endDistance for this member
         /// </summary>
         [Browsable(true), DynamicReadOnly("IsInactive"), SortHint(80), CategorySortHint(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_CATEGORY_LAYOUT, 3), LocDescription(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_PROPS_LINE_END_DIST_DESC), LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_PROPS_LINE_END_DIST)]
-        public Daldaren.Shared.DisplayProperties.Distance DisplayEndDistance
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Distance DisplayEndDistance
         {
             get
             {
@@ -319,7 +321,7 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
                 // a fixed 99999 in display units. These bound what the Distance editor will
                 // accept.
                 float min = Daldaren.Shared.UnitsFactory.DefaultInstance.ConvertUnit(0.5f, LengthUnits.Inches, LengthUnits.English_Fractional_Stringent);
-                return new Daldaren.Shared.DisplayProperties.Distance(ret, min, 99999f);
+                return new LormeNix.DisplayProperties.UnitDisplayTypes.Distance(ret, min, 99999f);
             }
 
             set
@@ -327,8 +329,8 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
                 // Both end distances are compared with the single shown value, so a differing
                 // EndDistance2 still triggers the write even when EndDistance1 already matches.
                 // Writing both keeps the two ends equal after any edit from the grid.
-                if ((Daldaren.Shared.DisplayProperties.Distance)ContainedProps.Info.EndDistance1 != value
-                    || (Daldaren.Shared.DisplayProperties.Distance)ContainedProps.Info.EndDistance2 != value)
+                if ((LormeNix.DisplayProperties.UnitDisplayTypes.Distance)ContainedProps.Info.EndDistance1 != value
+                    || (LormeNix.DisplayProperties.UnitDisplayTypes.Distance)ContainedProps.Info.EndDistance2 != value)
                 {
                     ConnectionInfo info = ContainedProps.Info;
                     // Info stores lengths in inches, and the grid shows them in
@@ -364,21 +366,21 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
         /// Gets or sets the edgeDistance for this member
         /// </summary>
         [Browsable(true), DynamicReadOnly("IsInactive"), SortHint(90), CategorySortHint(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_CATEGORY_LAYOUT, 3), LocDescription(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_PROPS_EDGE_DIST_DESC), LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_PROPS_EDGE_DIST)]
-        public Daldaren.Shared.DisplayProperties.Distance DisplayEdgeDistance
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Distance DisplayEdgeDistance
         {
             get
             {
                 float ret = ContainedProps.Info.EdgeDistance;
                 ret = Daldaren.Shared.UnitsFactory.DefaultInstance.ConvertUnit(ret, LengthUnits.Inches, LengthUnits.English_Fractional_Stringent);
                 float min = Daldaren.Shared.UnitsFactory.DefaultInstance.ConvertUnit(0.5f, LengthUnits.Inches, LengthUnits.English_Fractional_Stringent);
-                return new Daldaren.Shared.DisplayProperties.Distance(ret, min, 99999f);
+                return new LormeNix.DisplayProperties.UnitDisplayTypes.Distance(ret, min, 99999f);
             }
 
             set
             {
                 // The value is written only when the converted stored value differs from the
                 // edited one.
-                if ((Daldaren.Shared.DisplayProperties.Distance)ContainedProps.Info.EdgeDistance != value)
+                if ((LormeNix.DisplayProperties.UnitDisplayTypes.Distance)ContainedProps.Info.EdgeDistance != value)
                 {
                     ConnectionInfo info = ContainedProps.Info;
                     float newVal = Daldaren.Shared.UnitsFactory.DefaultInstance.ConvertUnit(value, LengthUnits.English_Fractional_Stringent, LengthUnits.Inches);
@@ -412,20 +414,20 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
         /// Gets or sets the columns min spacing for this member
         /// </summary>
         [Browsable(true), DynamicReadOnly("IsInactive"), SortHint(120), CategorySortHint(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_CATEGORY_NAILING, 2), LocDescription(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_PROPS_COLUMN_SPACING_DESC), LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_PROPS_COLUMN_SPACING)]
-        public Daldaren.Shared.DisplayProperties.Distance DisplayColumnSpacing
+        public LormeNix.DisplayProperties.UnitDisplayTypes.Distance DisplayColumnSpacing
         {
             get
             {
                 float ret = ContainedProps.Info.ColumnSpacing;
                 ret = Daldaren.Shared.UnitsFactory.DefaultInstance.ConvertUnit(ret, LengthUnits.Inches, LengthUnits.English_Fractional_Stringent);
                 float min = Daldaren.Shared.UnitsFactory.DefaultInstance.ConvertUnit(0.5f, LengthUnits.Inches, LengthUnits.English_Fractional_Stringent);
-                return new Daldaren.Shared.DisplayProperties.Distance(ret, min, 99999f);
+                return new LormeNix.DisplayProperties.UnitDisplayTypes.Distance(ret, min, 99999f);
             }
 
             set
             {
                 // Column spacing is stored in inches, like the other distances in this class.
-                if ((Daldaren.Shared.DisplayProperties.Distance)ContainedProps.Info.ColumnSpacing != value)
+                if ((LormeNix.DisplayProperties.UnitDisplayTypes.Distance)ContainedProps.Info.ColumnSpacing != value)
                 {
                     ConnectionInfo info = ContainedProps.Info;
                     float newVal = Daldaren.Shared.UnitsFactory.DefaultInstance.ConvertUnit(value, LengthUnits.English_Fractional_Stringent, LengthUnits.Inches);

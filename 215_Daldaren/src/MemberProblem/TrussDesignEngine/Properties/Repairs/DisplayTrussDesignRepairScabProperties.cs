@@ -4,6 +4,7 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
   using LormeNix.Common;
   using LormeNix.DisplayProperties;
   using LormeNix.DisplayProperties.Interfaces;
+  using LormeNix.DisplayProperties.UnitDisplayTypes;
   using LormeNix.Engineering.Materials;
   using LormeNix.FabricatedItems;
   using LormeNix.Foundation.Units;
