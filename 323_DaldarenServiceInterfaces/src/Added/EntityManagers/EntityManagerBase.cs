@@ -269,9 +269,14 @@ namespace Daldaren.ServiceInterfaces
             return false;
         }
 
+        /// <summary>
+        /// A click goes to the input assistants (UDLR, selection, …) that the command's manager
+        /// holds, the first that takes it (part 210's concrete input leaves its rectangle to the UDLR
+        /// manager); false when none does.
+        /// </summary>
         public virtual bool MouseButton(UserInput info)
         {
-            return false;
+            return EntityManager is EntityManagerBase manager && System.Linq.Enumerable.Any(System.Linq.Enumerable.OfType<Daldaren.Interfaces.IUserInput>(manager.AssistantManagers), assistant => assistant.MouseButton(info));
         }
     }
 }

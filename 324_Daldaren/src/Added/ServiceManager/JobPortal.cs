@@ -60,7 +60,7 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// The entity managers the suite installs: those of the managers' assemblies beside the
-        /// program (and the truss design manager and the options manager of ServiceManager.dll) and of its add-ins (Addins),
+        /// program (and the truss design manager and the options manager of ServiceManager.dll, the label manager of Daldaren.LabelingServices.dll) and of its add-ins (Addins),
         /// public and made with a job portal, in their [Entity] order; found once.
         /// </summary>
         internal static Type[] ManagerTypes
@@ -76,6 +76,7 @@ namespace Daldaren.ServiceManager
                         components.AddComponents(Daldaren.Reflection.ReflectionHelper.FindComponents(programs, "*EntityManager*.dll"));
                         components.AddComponents(Daldaren.Reflection.ReflectionHelper.FindComponents(programs, "*.Manager.dll"));
                         components.AddComponents(Daldaren.Reflection.ReflectionHelper.FindComponents(programs, "ServiceManager.dll"));
+                        components.AddComponents(Daldaren.Reflection.ReflectionHelper.FindComponents(programs, "Daldaren.LabelingServices.dll"));
                         components.AddComponents(Daldaren.Reflection.ReflectionHelper.FindComponents(Path.Combine(programs, "Addins"), "*.dll"));
                         managerTypes = components.DiscoverAll(typeof(IEntityManager))
                             .Where(type => type.IsPublic && type.GetConstructor(new[] { typeof(IJobPortalEx) }) != null)
