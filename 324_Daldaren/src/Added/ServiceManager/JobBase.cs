@@ -287,7 +287,8 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// The display properties of the type: the job's own settings of the type where it keeps
-        /// them, else new ones with their defaults.
+        /// them, else new ones with their defaults; captioned with the name of the scheme they are,
+        /// the default properties (210's concrete input names its scheme after the caption).
         /// </summary>
         public TProperties CreatePropertiesType<TProperties>()
         {
@@ -296,7 +297,10 @@ namespace Daldaren.ServiceManager
 
         public object CreatePropertiesFromType(Type propertiesType)
         {
-            return settings.Get(propertiesType) ?? (propertiesType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(propertiesType) : null);
+            object properties = settings.Get(propertiesType) ?? (propertiesType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(propertiesType) : null);
+            if (properties is DisplayPropertiesBase display && display.CaptionText == null)
+                display.CaptionText = Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.STRING_DISPLAY_DEFAULT_PROPERTIES);
+            return properties;
         }
 
         /// <summary>The display properties of the type as a library would give them: the job's.</summary>
