@@ -10,7 +10,9 @@ namespace Daldaren.EntityManager.Assistant
 {
     /// <summary>
     /// The assistant managers a job portal holds: one of each per portal, made through the
-    /// factories' CreateInstance when first asked for.
+    /// factories' CreateInstance when first asked for and started as the portal starts its managers
+    /// (their commands, then their own assistants: the UDLR manager's abort ends its heads-up
+    /// cursor's command).
     /// </summary>
     public static class JobPortalAssistantInstances
     {
@@ -27,19 +29,26 @@ namespace Daldaren.EntityManager.Assistant
         public static object GetAssistantManagerInstance(this IJobPortalEx jobPortal)
         {
             Instances instances = held.GetOrCreateValue(jobPortal);
-            return instances.Assistant ?? (instances.Assistant = new AssistantManagerFactory().CreateInstance(jobPortal));
+            return instances.Assistant ?? Start(instances.Assistant = new AssistantManagerFactory().CreateInstance(jobPortal));
         }
 
         public static IReferenceLineManager GetReferenceLineManagerInstance(this IJobPortalEx jobPortal)
         {
             Instances instances = held.GetOrCreateValue(jobPortal);
-            return (IReferenceLineManager)(instances.ReferenceLine ?? (instances.ReferenceLine = new ReferenceLineManagerFactory().CreateInstance(jobPortal)));
+            return (IReferenceLineManager)(instances.ReferenceLine ?? Start(instances.ReferenceLine = new ReferenceLineManagerFactory().CreateInstance(jobPortal)));
         }
 
         public static object GetUDLRManagerInstance(this IJobPortalEx jobPortal)
         {
             Instances instances = held.GetOrCreateValue(jobPortal);
-            return instances.UDLR ?? (instances.UDLR = new UDLRManagerFactory().CreateInstance(jobPortal));
+            return instances.UDLR ?? Start(instances.UDLR = new UDLRManagerFactory().CreateInstance(jobPortal));
+        }
+
+        private static object Start(object manager)
+        {
+            (manager as LocalCommandHandlerBase)?.AddCommands();
+            (manager as EntityManagerBase)?.AddSubEntityManagers();
+            return manager;
         }
 #pragma warning restore 618
     }
