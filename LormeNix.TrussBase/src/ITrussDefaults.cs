@@ -8,5 +8,10 @@ namespace LormeNix.TrussBase
 	public interface ITrussDefaults : IGeneralDefaults
 	{
 		IBasics Basics { get; }
+
+		/// <summary>
+		/// The truss's vibration options and their strongbacks (part 324's strongback input).
+		/// </summary>
+		LormeNix.Defaults.Interfaces.Desinfo.IVibrationOptions VibrationOptions { get; }
 	}
 }

@@ -176,29 +176,10 @@ namespace Suite.Tests
     /// outline adds a cut through the design engine's command, and the truss design manager adds
     /// its entity to the truss, drawn in the truss's elevation.
     /// </summary>
-    public class DadoCutsCommandTests : IDisposable
+    public class DadoCutsCommandTests : TrussElevationCommandTestBase
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "DadoCutsCommandTests", Guid.NewGuid().ToString("N"));
-
-        private readonly IServices services;
-
-        private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
-
-        public DadoCutsCommandTests()
+        public DadoCutsCommandTests() : base(nameof(DadoCutsCommandTests))
         {
-            ApplicationSettings.IsStandaloneEngineering = true;
-            Directory.CreateDirectory(folder);
-            LormeNix.Foundation.Units.UnitsAPI.Instance.SetInternalUnits(LormeNix.Foundation.Units.InternalUnits.Imperial);
-            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
-            services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
-        }
-
-        public void Dispose()
-        {
-            services.ShutDown();
-            TrussDesignEngineUtility.Engine = null;
-            ApplicationSettings.IsStandaloneEngineering = standalone;
-            Directory.Delete(folder, true);
         }
 
         // A 2x4 top chord, level, 120 in long and 3.5 in deep (suite units, relative to the truss).
@@ -233,7 +214,7 @@ namespace Suite.Tests
             };
             TrussDesignEngineUtility.Engine = TrussOnlyImporterTests.Stub<ITrussDesignEngine>.Of(new Dictionary<string, object>
             {
-                ["GetCommand"] = (Func<object[], object>)(args => commands[(TrussDesignEngineCommandIdentifier)args[0]]),
+                ["GetCommand"] = (Func<object[], object>)(args => commands.TryGetValue((TrussDesignEngineCommandIdentifier)args[0], out TrussDesignEngineCommand command) ? command : null),
             });
             var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(Path.Combine(folder, "Gable.job"), "UI", JobApplicationStyle.FramedEngineering));
             IJobPortalEx portal = viewRouter.JobPortal;

@@ -341,6 +341,9 @@ namespace LormeNix.Settings
     TrussSoftwareIntegration = None,
     TrussExportLormeNix = None,
     BCC_TOP_DECK = None,
+    // Part 324's strongback input is offered under the HSM configuration: no bit is left and it is
+    // no configuration of the suite, so a check of it answers as outside it.
+    HSM = None,
   }
 
     /// <summary>

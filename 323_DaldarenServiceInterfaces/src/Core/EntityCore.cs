@@ -318,6 +318,8 @@ namespace Daldaren.Shared
         Shape = Geometry,
         Move = MoveResize,
         TrussInterior = EntityMemberChange,
+        // Part 324's strongback input: the design engine changed the modeled truss (its members).
+        ModeledTruss = EntityMemberChange,
     }
 }
 

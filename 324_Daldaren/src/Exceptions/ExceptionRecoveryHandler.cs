@@ -22,6 +22,7 @@ using System.Data.SqlClient;
 
 namespace Daldaren.Exceptions
 {
+    using Job = Daldaren.ServiceManager.Job;
     /// <summary>
     /// This class handles application crashes by providing alternative actions to quit/crash.
     /// </summary>

@@ -5704,7 +5704,12 @@ namespace Daldaren.LocalizedStrings
 			LocPrintSetupCtrl_LocTabDrawingsSortGrp,
 			PromptSelectDadoStep1,
 			PromptSelectDadoStep2,
-			STRING_DISPLAY_DEFAULT_PROPERTIES
+			STRING_DISPLAY_DEFAULT_PROPERTIES,
+			OPHRSM_INSERT_STRONGBACK_SPACE,
+			INTMSG_SelRedefineLineType,
+			INTMSG_SelSegmentRedefineLineType,
+			INTMSG_NoGussetSolution,
+			INTMSG_WindowTitleFailure
 		}
 	}
 }

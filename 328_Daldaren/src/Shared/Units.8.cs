@@ -282,6 +282,8 @@ namespace Daldaren.Shared
       // Screen pixels at the logical 96 to the inch (part 020's margin around a zoom to the
       // selected entity).
       pixel = 1003,
+      // Part 324's strongback input: a length in yards, feet and inches, held in inches (as IF).
+      YardsFeetInches = IF,
     };
 
     /// <summary>

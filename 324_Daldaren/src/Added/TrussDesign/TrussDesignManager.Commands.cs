@@ -43,7 +43,8 @@ namespace Daldaren.EntityManager
         }
 
         /// <summary>
-        /// The dado cuts command of the truss elevation, run through the loaded design engine.
+        /// The dado cuts and strongback input commands of the truss elevation, run through the loaded
+        /// design engine.
         /// </summary>
         public override void AddCommands()
         {
@@ -54,6 +55,7 @@ namespace Daldaren.EntityManager
                 new Guid("26C16D4D-33D4-4DFE-9D29-99CF9FF51180"), Daldaren.LocalizedStrings.Strings.ID.DADO_CUT, string.Empty);
             AllValidCommands.Add(new Command(definition, ViewType.TrussElevation, MenuCategories.Truss, BarCategories.TrussViewToolbar));
             managerCommands.Add(new DadoCutsCommand((int)TrussDesignCommand.DadoCuts, JobPortal, TrussDesignEngineUtility.Engine, TemporaryDrawingManager, this));
+            AddStrongbackCommand();
         }
 
         public override bool IsMyCommand(int commandID)
@@ -124,13 +126,18 @@ namespace Daldaren.EntityManager
         }
 
         /// <summary>
-        /// The dado cuts command is enabled where its command says (a gable or hip truss's elevation).
+        /// The dado cuts command is enabled where its command says (a gable or hip truss's elevation),
+        /// the others as each command says.
         /// </summary>
         public override void UpdateUIClues(Command cmd, IUICommandArgs args)
         {
             if (managerCommands.GetCommand(cmd.CommandID) is DadoCutsCommand dadoCuts)
             {
                 cmd.Enabled = dadoCuts.ShouldEnable();
+            }
+            else
+            {
+                managerCommands.GetCommand(cmd.CommandID)?.UpdateUIClues(cmd, args);
             }
         }
 

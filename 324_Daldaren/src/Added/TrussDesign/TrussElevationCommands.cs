@@ -21,7 +21,14 @@ namespace Daldaren.EntityManager
         protected TrussElevationCommand(int cmdID, IJobPortalEx theJobPortal, TrussDesignManager manager)
             : base(cmdID, theJobPortal, manager)
         {
+            Manager = manager;
         }
+
+        /// <summary>
+        /// The truss design manager that runs the command (the gusset line type command aborts
+        /// through it).
+        /// </summary>
+        public TrussDesignManager Manager { get; }
 
         /// <summary>
         /// Whether the job's current view is an elevation of a truss: the truss it shows and its

@@ -38,7 +38,9 @@ namespace Daldaren.Shared
         // Part 020's main frame: the command is ready for input (its prompts are shown), or not
         // yet (a step whose values are not set; the status bar is cleared unless it prompts).
         Ready,
-        NotReady
+        NotReady,
+        // Part 324's strongback input: the command waits for the user's click (it stays on).
+        NeedsUserInput = StayOnCurrentCommand
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+extern alias assistant;
 using LormeNix.ConnectionDesign.Objects;
 using LormeNix.Foundation.Units;
 using LormeNix.Libraries.BusinessLogic.DataManagement;
@@ -87,13 +88,13 @@ namespace Daldaren.ServiceManager.TrussDesignEngine.Commands
         private readonly CreateFloorStrongBackCommand _engineStrongBackCommand = null;
 
 
-        public InputStrongbackCommand(int cmdID, IJobPortalEx theJobPortal, ITrussDesignEngine designEngine, TrussDesignManager trussDesignManager, Daldaren.ServiceInterfaces.IReferenceLineManager referenceLineManager, Daldaren.EntityManager.Assistant.InteractiveSelection.IInteractiveSelectionManager interactiveSelectionManager, TemporaryWebInputDrawingManager temporaryWebInputDrawingManager, SnappingHelper snappingHelper)
+        public InputStrongbackCommand(int cmdID, IJobPortalEx theJobPortal, ITrussDesignEngine designEngine, TrussDesignManager trussDesignManager, assistant::Daldaren.EntityManager.IReferenceLineManager referenceLineManager, assistant::Daldaren.EntityManager.Assistant.InteractiveSelection.IInteractiveSelectionManager interactiveSelectionManager, TemporaryWebInputDrawingManager temporaryWebInputDrawingManager, SnappingHelper snappingHelper)
             : base(cmdID, theJobPortal, trussDesignManager)
         {
             if (designEngine != null)
             {
                 this._trussDesignEngine = designEngine;
-                this._engineStrongBackCommand = designEngine.GetCommand<CreateFloorStrongBackCommand>(TrussDesignEngineCommandIdentifier.CreateFloorStrongback);
+                this._engineStrongBackCommand = designEngine.GetCommand<CreateFloorStrongBackCommand>(TrussDesignEngineCommandIdentifier.CreateFloorStrongBack);
             }
 
             strongbackDetailProperties = StrongbackDetailProperties.New();
@@ -159,7 +160,7 @@ namespace Daldaren.ServiceManager.TrussDesignEngine.Commands
         {
             // The command is shown and enabled only under the HSM configuration, whatever state
             // the buttons are in.
-            cmd.Enabled  = cmd.Visible = ProgramConfiguration.IsCurrentConfiguration(Configuration.HSM); 
+            cmd.Enabled  = cmd.Visible = ProgramConfiguration.IsCurrentConfiguration(LormeNix.Settings.Configuration.HSM); 
 
         }
 
@@ -222,7 +223,7 @@ namespace Daldaren.ServiceManager.TrussDesignEngine.Commands
             modeledTrussFrame.TrussDesign.Defaults.VibrationOptions.Unique = true;
 
             modeledTrussFrame.TrussDesign.Defaults.VibrationOptions.IStrongBack.CommonStrongBackLocation
-                = LormeNix.Defaults.Interfaces.Desinfo.CommonStrongbackLocEnum.User;
+                = LormeNix.Defaults.Interfaces.Desinfo.CommonStrongbackLocEnum.STBK_AT_USER_LOCATIONS;
             modeledTrussFrame.TrussDesign.Defaults.VibrationOptions.IStrongBack.Location = "User Locations";
 
             // The seeds make the first chord joint replace both bounds; with no chords they stay
@@ -247,7 +248,7 @@ namespace Daldaren.ServiceManager.TrussDesignEngine.Commands
             // Ties go to Bottom, because the test is strictly less than. For example, with chords
             // spanning 0 to 48 and a click at 30, the top distance is 18 and the bottom distance
             // is 30, so Top is chosen.
-            location = yDistTop < yDistBottom ? LormeNix.Defaults.Interfaces.Desinfo.CommonStrongBackLocation.Top : LormeNix.Defaults.Interfaces.Desinfo.CommonStrongBackLocation.Bottom;
+            location = yDistTop < yDistBottom ? LormeNix.Defaults.Interfaces.Desinfo.CommonStrongBackLocation.TopChord : LormeNix.Defaults.Interfaces.Desinfo.CommonStrongBackLocation.BottomChord;
 
 
 
