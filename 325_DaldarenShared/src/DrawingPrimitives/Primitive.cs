@@ -33,7 +33,9 @@ namespace Daldaren.Shared.DrawingPrimitives
             ClosestPoint = 64,
             Input = 128,
             // Part 215's dado cut: snaps to the primitive's own points (its corners and ends).
-            SelfPoints = EndPointSnap
+            SelfPoints = EndPointSnap,
+            // Part 324's gusset line type: a truss's catch points (its members' ends and crossings).
+            TrussCatchPoints = EndPointSnap | IntersectionPointSnap
         }
 
         /// <summary>

@@ -22,6 +22,15 @@ namespace Daldaren.Engineering
         }
 
         /// <summary>
+        /// A point of the elevation (internal units) as a point of the kind in the design (suite
+        /// units): taken back by the offset (a truss's cap origin; part 324's gusset line type).
+        /// </summary>
+        public static T ToSuitePoint<T>(this FPoint point, PointConstructionDelegate<T> construct, FPoint offset)
+        {
+            return ToSuitePoint(new FPoint(point.X - offset.X, point.Y - offset.Y), construct);
+        }
+
+        /// <summary>
         /// A point of the design (suite units) as a point of the kind in the elevation (internal
         /// units), moved by the offset (a truss's place in the structure; part 215's elevation
         /// drawing).
