@@ -5,5 +5,8 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public enum GussetSolutionResult
 	{
+		// Read by part 324's gusset line type command: a gusset was fitted, or none could be.
+		SolutionFound,
+		NoSolutionFound,
 	}
 }

@@ -7,6 +7,9 @@ namespace LormeNix.FabricatedItems
 	{
 		float Angle { get; }
 
+		/// <summary>The gusset's label (part 324's gusset line type command shows it).</summary>
+		string Label { get; }
+
 		bool SingleLayer { get; }
 
 		float Width { get; }

@@ -9,6 +9,14 @@ namespace Daldaren.ServiceInterfaces
     public static class EntityCollectionHitTests
     {
         /// <summary>
+        /// The closest entity under the point among all kinds (part 324's gusset line type command).
+        /// </summary>
+        public static HitTestDetail HitTestForClosest(this EntityCollection entities, IJobPortalEx jobPortal, FPoint point)
+        {
+            return HitTestForClosest(entities, jobPortal, point, Mask.All);
+        }
+
+        /// <summary>
         /// The selectable entity's drawn line (of the filter's switches) nearest the point, or null
         /// when no entity drew one.
         /// </summary>

@@ -40,7 +40,9 @@ namespace Daldaren.Shared
         Ready,
         NotReady,
         // Part 324's strongback input: the command waits for the user's click (it stays on).
-        NeedsUserInput = StayOnCurrentCommand
+        NeedsUserInput = StayOnCurrentCommand,
+        // Part 324's gusset line type command: the command goes on to its next step.
+        Continue = NextStep
         }
 
         /// <summary>

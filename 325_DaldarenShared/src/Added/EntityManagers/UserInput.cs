@@ -171,6 +171,11 @@ namespace Daldaren.Shared
 
         public InputDetails Details { get; set; }
 
+        /// <summary>
+        /// Whether the press is the second of a double click (part 324's gusset line type command).
+        /// </summary>
+        public bool DoubleClick => (Details & InputDetails.DoubleClick) != 0;
+
         public InputEvent EventDetails { get; set; }
 
         /// <summary>
