@@ -155,10 +155,6 @@ namespace Daldaren.Shared.DrawingPrimitives
             OpponentStartPoint,
             Box,
             Circle,
-            // Part 324's gusset line type command: the pick box (a box round the cursor) and the
-            // plain arrow.
-            PickBox = Box,
-            Arrow = Normal,
             // Part 020's drawing view cursor: a cross with rings round it, lines from the anchor
             // points, a rectangle (plain, held to positive sizes, or from anchor points), the
             // command's stretch lines, an ellipse and an arc of fixed angle.
@@ -191,7 +187,11 @@ namespace Daldaren.Shared.DrawingPrimitives
             HasPoint,
             HasPointSlope,
             HasPointOrthoMode,
-            HasPointAndAngle
+            HasPointAndAngle,
+            // Part 324's gusset line type command: the pick box (a box round the cursor) and the
+            // plain arrow.
+            PickBox = Box,
+            Arrow = Normal,
         }
 
         /// <summary>
