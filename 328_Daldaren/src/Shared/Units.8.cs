@@ -287,6 +287,8 @@ namespace Daldaren.Shared
       // Part 215's repair connection grid: fastener distances held in inches, shown as fractions of
       // an inch; the number is in inches.
       English_Fractional_Stringent = Inches,
+      // Part 324's strongback input: a length in yards, feet and inches, held in inches (as IF).
+      YardsFeetInches = IF,
     };
 
     /// <summary>

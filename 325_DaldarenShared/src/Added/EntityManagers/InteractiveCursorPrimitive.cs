@@ -187,7 +187,11 @@ namespace Daldaren.Shared.DrawingPrimitives
             HasPoint,
             HasPointSlope,
             HasPointOrthoMode,
-            HasPointAndAngle
+            HasPointAndAngle,
+            // Part 324's gusset line type command: the pick box (a box round the cursor) and the
+            // plain arrow.
+            PickBox = Box,
+            Arrow = Normal,
         }
 
         /// <summary>
