@@ -1,3 +1,4 @@
+extern alias assistant;
 using System;
 using System.Drawing;
 using System.Linq;
@@ -12,7 +13,7 @@ using LormeNix.Settings;
 using LormeNix.TrussDesignEngine.Commands;
 using Daldaren.Engineering;
 using Daldaren.Entity;
-using Daldaren.EntityManager.Assistant.InteractiveSelection;
+using assistant::Daldaren.EntityManager.Assistant.InteractiveSelection;
 using Daldaren.Geometry;
 using Daldaren.Interfaces;
 using Daldaren.LocalizedStrings;
@@ -107,7 +108,7 @@ namespace Daldaren.EntityManager
                         RefPoint1 = gusset.RefPoint1,
                         RefPoint2 = gusset.RefPoint2,
                         LineType = gusset.RepairLineDefinition,
-                        OffsetDirection = gusset.UseOrthogonalOffset ? RepairOffsetDir.Orthogonal : RepairOffsetDir.Orientation,
+                        OffsetDirection = gusset.UseOrthogonalOffset ? RepairOffsetDir.Orthogonal : RepairOffsetDir.Polar,
                         Length = gusset.Length,
                         Width = gusset.Width,
                         RepairSizeDetermination = gusset.RepairSizeDetermination,
@@ -116,7 +117,7 @@ namespace Daldaren.EntityManager
                         ApplicationFace = gusset.ApplicationFace,
                         MaterialName = gusset.Sheathing != null ? gusset.Sheathing.Name : "Unspecified",
                         Sheathing = gusset.Sheathing,
-                        NumLayers = gusset.SingleLayer ? RepairLayerCount.Single : RepairLayerCount.Double,
+                        NumLayers = gusset.SingleLayer ? RepairLayerCount.Single : RepairLayerCount.Dual,
                         MinPercentSharedLoad = gusset.MinPercentSharedLoad,
                         PercentSharedLoad = gusset.PercentSharedLoad,
                         AllowedPartNum = (AllowedPart)gusset.AllowedPartNumber,

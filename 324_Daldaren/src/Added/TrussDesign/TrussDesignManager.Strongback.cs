@@ -19,6 +19,8 @@ namespace Daldaren.EntityManager
     {
         private const int InputStrongbackCommandID = 2;
 
+        private const int RedefineGussetLineTypeCommandID = 3;
+
         private void AddStrongbackCommand()
         {
             var interactiveSelection = AssistantNs.InteractiveSelection.InteractiveSelectionFactory.NewInstance(JobPortal);
@@ -31,6 +33,13 @@ namespace Daldaren.EntityManager
             AllValidCommands.Add(new Command(definition, ViewType.TrussElevation, MenuCategories.Truss, BarCategories.TrussViewToolbar));
             managerCommands.Add(new InputStrongbackCommand(InputStrongbackCommandID, JobPortal, TrussDesignEngineUtility.Engine, this,
                 referenceLines, interactiveSelection, new TemporaryWebInputDrawingManager(JobPortal), new SnappingHelper(this)));
+
+            // The gusset line type command of the truss elevation (a selected repair gusset's line
+            // redefined through the loaded engine), with the same interactive selection.
+            var gussetLineType = new CommandDefinition(RedefineGussetLineTypeCommandID, "RedefineGussetLineType",
+                new Guid("C3B1E9A4-7D52-4F0B-8A61-5E2F94D0B7C3"), Daldaren.LocalizedStrings.Strings.ID.INTMSG_SelRedefineLineType, string.Empty);
+            AllValidCommands.Add(new Command(gussetLineType, ViewType.TrussElevation, MenuCategories.Truss, BarCategories.TrussViewToolbar));
+            managerCommands.Add(new RedefineGussetLineTypeCommand(RedefineGussetLineTypeCommandID, this, interactiveSelection, TrussDesignEngineUtility.Engine, new SnappingHelper(this)));
         }
     }
 }
