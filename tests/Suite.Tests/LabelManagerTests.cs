@@ -92,7 +92,7 @@ namespace Suite.Tests
             return pads.Last();
         }
 
-        [Fact(Skip = "Issue 115: the concrete input's rectangle corners make no pad yet (the clicks reach the UDLR manager, no rectangle completes)")]
+        [Fact]
         public void A_pad_drawn_with_the_concrete_input_is_labelled_saved_and_opened_again_in_the_plan()
         {
             IViewRouterEx plan = NewPlan("House A.job");
@@ -101,6 +101,7 @@ namespace Suite.Tests
             ConcreteEntity pad = DrawPad(app, plan, -6, new FPoint(0, 0), new FPoint(48, 30));
             Assert.Equal(-6f, pad.Properties.Elevation);
             Assert.Equal("Conc1", pad.Label.Text);
+            Assert.True(plan.JobPortal.HasUnsavedChanges);
 
             string file = Path.Combine(folder, "House A.job");
             services.SaveJobAs(plan.JobPortal, file);

@@ -270,6 +270,8 @@ namespace Daldaren.ServiceInterfaces
             Entities.Add(entity);
             if (entity is EntityBase held)
                 held.Parent = this;
+            // Told to the level's job, as a container tells its parent (EntityParentBase.AddEntity).
+            Parent?.EntityAdded(entity);
             return true;
         }
 
@@ -286,9 +288,14 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         public event System.Action<IEntity, EntityChangeType> EntityChangedInLevel;
 
+        /// <summary>
+        /// One of the level's entities changed (part 210's concrete edits tell its parent so): the
+        /// level's handlers and its job hear of it.
+        /// </summary>
         public void EntityChanged(IEntity entity, EntityChangeType changeType)
         {
             EntityChangedInLevel?.Invoke(entity, changeType);
+            Parent?.EntityChanged(entity, changeType);
         }
     }
 

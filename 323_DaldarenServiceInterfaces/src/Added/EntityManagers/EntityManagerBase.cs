@@ -46,6 +46,12 @@ namespace Daldaren.ServiceInterfaces
         public System.Collections.Generic.List<IEntityManager> AssistantManagers { get; } = new System.Collections.Generic.List<IEntityManager>();
 
         /// <summary>
+        /// The assistant that took the last click of this manager's command, or null (its steps come
+        /// next: see BaseCommand.MouseButton).
+        /// </summary>
+        public Daldaren.Interfaces.ICommandHandler InputAssistant { get; set; }
+
+        /// <summary>
         /// The command the manager's commands hang under in the menus (set by the manager that has one).
         /// </summary>
         public Command NavigationCommand { get; protected set; }
@@ -272,11 +278,15 @@ namespace Daldaren.ServiceInterfaces
         /// <summary>
         /// A click goes to the input assistants (UDLR, selection, …) that the command's manager
         /// holds, the first that takes it (part 210's concrete input leaves its rectangle to the UDLR
-        /// manager); false when none does.
+        /// manager), which the manager keeps as its input assistant; false when none does.
         /// </summary>
         public virtual bool MouseButton(UserInput info)
         {
-            return EntityManager is EntityManagerBase manager && System.Linq.Enumerable.Any(System.Linq.Enumerable.OfType<Daldaren.Interfaces.IUserInput>(manager.AssistantManagers), assistant => assistant.MouseButton(info));
+            var manager = EntityManager as EntityManagerBase;
+            if (manager == null)
+                return false;
+            manager.InputAssistant = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<Daldaren.Interfaces.IUserInput>(manager.AssistantManagers), assistant => assistant.MouseButton(info));
+            return manager.InputAssistant != null;
         }
     }
 }

@@ -296,15 +296,18 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// Hands a press or release of a mouse button to the running command; a command that took it
-        /// goes on to its next step.
+        /// goes on to its next step (its manager's assistant's, where one took it).
         /// </summary>
         public void ProcessMouseButton(ref UserInput input, IViewRouter viewRouter)
         {
             var userInput = current?.Handler as IUserInput;
+            var manager = current?.Handler as EntityManagerBase;
+            if (manager != null)
+                manager.InputAssistant = null;
             bool handled = userInput != null && userInput.MouseButton(input);
             IViewRouter router = viewRouter ?? current?.ViewRouter ?? activeViewRouter;
             if (handled)
-                StepCommand();
+                StepCommand(manager?.InputAssistant);
             UserInputProcessingComplete?.Invoke(router, InputType.MouseButton, handled, ref input, null);
         }
 
@@ -495,19 +498,22 @@ namespace Daldaren.ServiceManager
         /// back to the command (CommandStepUserResults), which asks for its next step at once or waits
         /// for the user's input. A command whose step ends it, or that is no longer active, is over.
         /// </summary>
-        private void StepCommand()
+        private void StepCommand(ICommandHandler assistant = null)
         {
             while (current != null)
             {
                 RunningCommand running = current;
-                CommandStep step = running.Handler.GetNextCommandStep() ?? new CommandStep();
+                // The assistant that took the click (the UDLR manager's rectangle) steps while its
+                // input runs; the command steps once it is done.
+                ICommandHandler stepped = assistant != null && assistant.HasActiveCommand() ? assistant : running.Handler;
+                CommandStep step = stepped.GetNextCommandStep() ?? new CommandStep();
                 if (step.AsynchronousStep != null && asyncStepExecutor != null)
                     asyncStepExecutor.Execute(step.AsynchronousStep);
                 RaiseCommandStepComplete(step, running.ViewRouter);
                 if (current != running)
                     return;
 
-                bool goesOn = running.Handler.CommandStepUserResults(step);
+                bool goesOn = stepped.CommandStepUserResults(step);
                 if (current != running)
                     return;
                 if (IsEndOfCommand(step.CommandCurrentStatus) || !running.Handler.HasActiveCommand())
