@@ -14,7 +14,6 @@ using Daldaren.ServiceInterfaces.Messages;
 using Daldaren.ServiceManager;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.Remoting;
 using LormeNix.Foundation.Units;
 using LormeNix.Settings;
 using Xunit;
@@ -26,27 +25,12 @@ namespace Suite.Tests
     /// Part 134's engineering process manager in a job made by the program's job engine: its
     /// analysis of a floor joist on three bearings under a point load.
     /// </summary>
-    public class EngineeringProcessJobTests : IDisposable
+    public class EngineeringProcessJobTests : JobServicesTests
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "EngineeringProcessJobTests", Guid.NewGuid().ToString("N"));
-        private readonly IServices services;
-        private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
-
         public EngineeringProcessJobTests()
         {
             UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
             GC.KeepAlive(UnitsFactory.DefaultInstance);
-            ApplicationSettings.IsStandaloneEngineering = true;
-            Directory.CreateDirectory(folder);
-            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
-            services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
-        }
-
-        public void Dispose()
-        {
-            services.ShutDown();
-            ApplicationSettings.IsStandaloneEngineering = standalone;
-            Directory.Delete(folder, true);
         }
 
         // The job's connection manager, which no part holds: the named values, and the names of the

@@ -16,7 +16,6 @@ using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.UI;
 using Daldaren.Utilities;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.Remoting;
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.LormeNixRecoverableException;
 using LormeNix.Engineering.BuildingCode;
@@ -32,33 +31,9 @@ namespace Suite.Tests
     /// Part 324's job engine (issue 115): jobs made, saved, opened and closed through the services
     /// that UI.exe gets from ServiceManager.dll, their portals, managers and views.
     /// </summary>
-    public class JobEngineTests : IDisposable
+    public class JobEngineTests : JobServicesTests
     {
         private const string AppID = "UI";
-
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "JobEngineTests", Guid.NewGuid().ToString("N"));
-
-        // The program's services as the start gets them (fresh ones: another test may have made some).
-        private readonly IServices services;
-
-        // The job file's reader and writer read their settings from the suite's database, which
-        // can't be had here; a standalone engineering run keeps them local, as the job file tests do.
-        private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
-
-        public JobEngineTests()
-        {
-            ApplicationSettings.IsStandaloneEngineering = true;
-            Directory.CreateDirectory(folder);
-            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
-            services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
-        }
-
-        public void Dispose()
-        {
-            services.ShutDown();
-            ApplicationSettings.IsStandaloneEngineering = standalone;
-            Directory.Delete(folder, true);
-        }
 
         private string JobFile(string name)
         {

@@ -11,7 +11,6 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceManager;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
-using Daldaren.Shared.Remoting;
 using Daldaren.Utilities;
 using LormeNix.Settings;
 using Xunit;
@@ -23,32 +22,11 @@ namespace Suite.Tests
     /// drawn with the concrete manager's input command in a new job is labelled through it, saved
     /// with the job and opened again; and the label rules the pad rests on.
     /// </summary>
-    public class LabelManagerTests : IDisposable
+    public class LabelManagerTests : JobServicesTests
     {
         private const string AppID = "UI";
 
         private static readonly Guid InputConcrete = new Guid("F7EB7EFF-40A9-455B-B237-8116C06B977A");
-
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "LabelManagerTests", Guid.NewGuid().ToString("N"));
-
-        private readonly IServices services;
-
-        private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
-
-        public LabelManagerTests()
-        {
-            ApplicationSettings.IsStandaloneEngineering = true;
-            Directory.CreateDirectory(folder);
-            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
-            services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
-        }
-
-        public void Dispose()
-        {
-            services.ShutDown();
-            ApplicationSettings.IsStandaloneEngineering = standalone;
-            Directory.Delete(folder, true);
-        }
 
         private IViewRouterEx NewPlan(string name)
         {

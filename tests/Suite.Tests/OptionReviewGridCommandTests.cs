@@ -15,7 +15,6 @@ using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DisplayProperties.Options;
 using Daldaren.Shared.DrawingPrimitives;
-using Daldaren.Shared.Remoting;
 using Daldaren.Utilities;
 using LormeNix.DisplayProperties;
 using LormeNix.Settings;
@@ -28,29 +27,8 @@ namespace Suite.Tests
     /// gives the main window: the options the user picks are each made active in turn and laid out
     /// in the job's review grid, each drawn as the job is with it; the active option stays active.
     /// </summary>
-    public class OptionReviewGridCommandTests : IDisposable
+    public class OptionReviewGridCommandTests : JobServicesTests
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "OptionReviewGridCommandTests", Guid.NewGuid().ToString("N"));
-
-        private readonly IServices services;
-
-        private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
-
-        public OptionReviewGridCommandTests()
-        {
-            ApplicationSettings.IsStandaloneEngineering = true;
-            Directory.CreateDirectory(folder);
-            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
-            services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
-        }
-
-        public void Dispose()
-        {
-            services.ShutDown();
-            ApplicationSettings.IsStandaloneEngineering = standalone;
-            Directory.Delete(folder, true);
-        }
-
         // An option of the primary elevation that adds a concrete pad to the job when it is active.
         private static Option NewOption(IJobPortalEx portal, OptionContainer container, string name, string abbreviation, ConcreteEntity pad)
         {
