@@ -177,13 +177,18 @@ namespace Suite.Tests
             IJobPortalEx portal = NewJob("House B.job");
             Assert.False(portal.HasUnsavedChanges);
 
-            AddPad(portal, 10, 10, 0);
+            ConcreteEntity pad = AddPad(portal, 10, 10, 0);
             Assert.True(portal.HasUnsavedChanges);
             Assert.True(portal.HasUnexportedChanges);
 
             Assert.True(portal.SaveJobAs(JobFile("House B.job"), new SaveJobOptions()));
             Assert.False(portal.HasUnsavedChanges);
             Assert.True(portal.HasUnexportedChanges);
+
+            // A pad taken off its level leaves it, and the job has unsaved changes again.
+            Assert.True(portal.Job.CurrentLevel.RemoveEntity(pad));
+            Assert.Null(pad.Parent);
+            Assert.True(portal.HasUnsavedChanges);
         }
 
         // A new job's engineering setup gives the building code the job keeps and the loading standard

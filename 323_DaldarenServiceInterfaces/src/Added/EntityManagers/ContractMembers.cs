@@ -280,6 +280,11 @@ namespace Daldaren.ServiceInterfaces
             if (!Entities.Contains(entity))
                 return false;
             Entities.Remove(entity);
+            // Told to the level's job while the entity still names the level, which it then leaves
+            // (EntityParentBase.RemoveEntity).
+            Parent?.EntityRemoved(entity);
+            if (entity is EntityBase held && held.Parent == this)
+                held.Parent = null;
             return true;
         }
 
