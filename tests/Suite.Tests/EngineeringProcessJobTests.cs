@@ -1,8 +1,11 @@
+extern alias concrete;
+
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using concrete::Daldaren.EntityManager.Concrete;
 using Daldaren.Engineering;
 using Daldaren.Entity;
 using Daldaren.EntityManager;
@@ -33,35 +36,26 @@ namespace Suite.Tests
             GC.KeepAlive(UnitsFactory.DefaultInstance);
         }
 
-        // The job's connection manager, which no part holds: the named values, and the names of the
-        // members read.
-        // A wall on the ground.
-        static IStructural Wall(string name, List<string> read = null) => EngineeringProcessTests.Fake<IStructural>.Of(new Dictionary<string, object> { ["Earthed"] = true, ["EntityName"] = name }, read);
-
-        // A bearing of the member on its supporter, over the member's length from begin to end
-        // (inches along it), as the job's connection manager hands it out.
-        static IBearing Bearing(IStructural member, IStructural supporter, float begin, float end, List<string> read = null)
-            => EngineeringProcessTests.Fake<IBearing>.Of(new Dictionary<string, object>
+        // A block of concrete (a beam, a pier) in the job: its plan from (x0, y0) to (x1, y1), its
+        // bottom at the elevation, its depth above it.
+        static ConcreteEntity Concrete(IJobPortalEx portal, float x0, float y0, float x1, float y1, float elevation, float depth)
+        {
+            var concrete = new ConcreteEntity
             {
-                ["SupportedEntity"] = member,
-                ["SupporterEntity"] = supporter,
-                ["ISupported"] = member,
-                ["ISupporter"] = supporter,
-                ["Parallel"] = false,
-                ["PolyThing"] = new[] { new Point3D(begin, 0, 0), new Point3D(end, 0, 0) },
-                ["GetBearingLoads"] = new List<IBearingLoad>(),
-                ["ClearBearingLoads"] = null,
-            }, read);
+                PlanPolygon = new PolygonN(new FPoint(x0, y0), new FPoint(x1, y0), new FPoint(x1, y1), new FPoint(x0, y1)),
+                Properties = new ConcreteProperties { Depth = depth, Elevation = elevation },
+            };
+            portal.Job.CurrentLevel.AddEntity(concrete);
+            return concrete;
+        }
 
-        // A new job of the program's job engine, with its connection manager, and the load transfer
+        // A new job of the program's job engine, and the load transfer
         // check by test load switched on in the job's structure check settings, as their grid keeps an edit.
         private IJobPortalEx NewJob(string name)
         {
             var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(Path.Combine(folder, name), "UI", JobApplicationStyle.FramedEngineering));
             IJobPortalEx portal = viewRouter.JobPortal;
             var job = (JobBase)portal.Job;
-            var all = new BearingsCollection();
-            job.ConnectionManager = EngineeringProcessTests.Fake<IConnectionManager>.Of(new Dictionary<string, object> { ["GetAllBearings"] = all });
             var checks = job.CreatePropertiesType<DisplayStructureCheckSettingsProperties>();
             var limits = (IStructureCheckSettings)checks.GetBaseProperties();
             limits.LoadTransferCheckByTestLoadEnabled = true;
@@ -89,31 +83,57 @@ namespace Suite.Tests
         static MessageCollection Errors(IEngErrorsAndWarnings entity) => entity.GetMessages(Severity.Error);
 
         // The suite's floor joist (part 087's non-modelled joist) is passive: the run leaves it out
-        // of its loads and analysis, and goes on to the load transfer check over the job's bearings.
+        // of its loads and analysis, and goes on to the load transfer checks over the job's bearings.
+        // The non-modelled joist has no plan outline, so nothing bears it: the job's bearings are
+        // those its connection manager finds between modelled structurals, a concrete beam on three
+        // piers, worked out as the program does after an input (part 088's outlookers).
         [Fact]
-        public void A_passive_floor_joist_is_left_out_of_the_analysis_whose_load_transfer_check_reads_the_jobs_bearings()
+        public void A_passive_floor_joist_is_left_out_of_the_analysis_whose_load_transfer_checks_read_the_bearings_of_the_jobs_connection_manager()
         {
-            var wallReads = new List<string>();
             IJobPortalEx portal = NewJob("Joist");
             NonModeledFloorJoist joist = Joist(portal, "EPM1");
             var pointLoad = new DistLoad(-800, -800, new Point3D(60, 0, 0), new Point3D(60, 0, 0), LoadCaseComponent.Dead, LoadOrigin.ExternalInput);
             joist.MPHorizontal.AddLoad(pointLoad);
-            Bearings(portal).AddRange(new[]
+            ConcreteEntity beam = Concrete(portal, 0, 0, 240, 12, 0, 9.25f);
+            ConcreteEntity[] piers =
             {
-                Bearing(joist, Wall("W1", wallReads), 0, 3.5f), Bearing(joist, Wall("W2", wallReads), 118.25f, 121.75f),
-                Bearing(joist, Wall("W3", wallReads), 236.5f, 240),
-            });
+                Concrete(portal, 0, -2, 3.5f, 14, -8, 8), Concrete(portal, 118.25f, -2, 121.75f, 14, -8, 8), Concrete(portal, 236.5f, -2, 240, 14, -8, 8),
+            };
+            portal.Job.ConnectionManager.RecalculateAllConnections(portal);
 
             Manager(portal).AnalyzeJob(EngineeringCommand.Ribbon_DesignJob);
 
-            // Not put on its bearings, not analysed (no error of the run), its point load kept.
+            // Not put on bearings, not analysed (no error of the run), its point load kept.
             Assert.Empty(joist.MPHorizontal.GetSupports());
             Assert.Empty(Errors(joist));
             Assert.Same(pointLoad, Assert.Single(joist.MPHorizontal.GetLoads()));
-            // The load transfer check by test load, switched on in the job's engineering setup, ran: it
-            // asked each bearing's wall whether it stands on the ground (their loads out count; no load
-            // in, no report).
-            Assert.Equal(new[] { "Earthed", "Earthed", "Earthed" }, wallReads);
+            // The beam's three bearings, one on each pier over the beam's width, which the run's
+            // checks read (no loads through them: nothing of the job is analysed).
+            List<IBearing> bearings = Bearings(portal).OrderBy(b => b.Location.X).ToList();
+            Assert.Equal(piers, bearings.Select(b => b.SupporterEntity));
+            Assert.All(bearings, b => Assert.Same(beam, b.SupportedEntity));
+            Assert.Equal(new[] { 0f, 3.5f, 118.25f, 121.75f, 236.5f, 240f }, bearings.SelectMany(b => new[] { b.PolyThing.Min(p => p.X), b.PolyThing.Max(p => p.X) }).Select(x => (float)Math.Round(x, 3)));
+            Assert.All(bearings, b => Assert.Equal(new[] { 0f, 12f, 0f }, new[] { b.PolyThing.Min(p => p.Y), b.PolyThing.Max(p => p.Y), b.WorldCentroid.Z }));
+            Assert.All(bearings, b => Assert.Empty(b.GetBearingLoads()));
+        }
+
+        // A bearing is in its supporter's member axis where the member it carries lies across it,
+        // not along it: the loading standard data of a member is made from those (part 134).
+        [Fact]
+        public void A_member_across_its_support_bears_in_the_supports_member_axis_one_along_it_does_not()
+        {
+            IJobPortalEx portal = NewJob("Axis");
+            ConcreteEntity wall = Concrete(portal, 0, 0, 240, 8, -8, 8);
+            ConcreteEntity across = Concrete(portal, 100, -20, 112, 40, 0, 6);
+            ConcreteEntity along = Concrete(portal, 10, 2, 60, 6, 0, 6);
+            portal.Job.ConnectionManager.RecalculateAllConnections(portal);
+
+            BearingsCollection bearings = Bearings(portal);
+            Assert.Equal(2, bearings.Count);
+            IBearing inAxis = Assert.Single(bearings.Filter(BearingFilter.BearingsForIStructParentIBearingChildInMemberAxis, wall));
+            Assert.Same(across, inAxis.ISupported);
+            Assert.True(bearings.Single(b => b.ISupported == along).Parallel);
+            Assert.Equal(new[] { 106f, 4f }, new[] { inAxis.Location.X, inAxis.Location.Y }.Select(x => (float)Math.Round(x, 3)));
         }
     }
 }

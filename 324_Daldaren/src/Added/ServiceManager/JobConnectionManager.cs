@@ -126,8 +126,8 @@ namespace Daldaren.ServiceManager
             if (shared == null || shared.NumPoints < 3 || shared.Area() <= Units.ToleranceDistance)
                 return null;
             Point3D[] contact = shared.Points.Select(p => new Point3D(p, supporter.TopHeight)).ToArray();
-            return new ConnectionObject(supported, supporter, contact, ConnectionStatus.New, true,
-                new ContactSurface(shared, supporter.TopHeight, ContactFaceType.Top), new ContactSurface(shared, supported.BottomHeight, ContactFaceType.Bottom), ContactGeometry.Surface);
+            return new ContactBearing(supported, supporter, contact,
+                new ContactSurface(shared, supporter.TopHeight, ContactFaceType.Top), new ContactSurface(shared, supported.BottomHeight, ContactFaceType.Bottom));
         }
     }
 }
