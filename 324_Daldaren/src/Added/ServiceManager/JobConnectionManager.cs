@@ -12,7 +12,7 @@ namespace Daldaren.ServiceManager
     /// the contacts between the job's structurals, worked out from their solids (each structural's
     /// plan outline from its bottom to its top height). One structural bears on another where its
     /// bottom lies on the other's top over an area their plans share: the lower one is the
-    /// supporter, the contact a surface on its top face.
+    /// supporter, the contact a surface on its top face, and a bearing (ContactBearing).
     /// </summary>
     [Serializable]
     public class JobConnectionManager : IConnectionManager
