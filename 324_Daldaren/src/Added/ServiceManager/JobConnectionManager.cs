@@ -12,7 +12,7 @@ namespace Daldaren.ServiceManager
     /// the contacts between the job's structurals, worked out from their solids (each structural's
     /// plan outline from its bottom to its top height). One structural bears on another where its
     /// bottom lies on the other's top over an area their plans share: the lower one is the
-    /// supporter, the contact a surface on its top face.
+    /// supporter, the contact a surface on its top face, and a bearing (ContactBearing).
     /// </summary>
     [Serializable]
     public class JobConnectionManager : IConnectionManager
@@ -126,8 +126,8 @@ namespace Daldaren.ServiceManager
             if (shared == null || shared.NumPoints < 3 || shared.Area() <= Units.ToleranceDistance)
                 return null;
             Point3D[] contact = shared.Points.Select(p => new Point3D(p, supporter.TopHeight)).ToArray();
-            return new ConnectionObject(supported, supporter, contact, ConnectionStatus.New, true,
-                new ContactSurface(shared, supporter.TopHeight, ContactFaceType.Top), new ContactSurface(shared, supported.BottomHeight, ContactFaceType.Bottom), ContactGeometry.Surface);
+            return new ContactBearing(supported, supporter, contact,
+                new ContactSurface(shared, supporter.TopHeight, ContactFaceType.Top), new ContactSurface(shared, supported.BottomHeight, ContactFaceType.Bottom));
         }
     }
 }
