@@ -27,7 +27,7 @@ namespace Daldaren.EntityManager
 	/// GableFramingManager is the entity manager that adds and manages Roof Framing in the environment.
 	/// An Daldaren.Entity.GableFraming is the unit of framing that is managed.
 	/// </summary>
-	internal class GableFramingManager : EntityManagerBase, IManageSimpleModify, ICanOverrideCommandState, IManageModify, IManageDependOnOthers, IManageAdjustRoofMember, IManageLevelHeightChanges, IManageSelectionFilters, IManageLabels
+	public class GableFramingManager : EntityManagerBase, IManageSimpleModify, ICanOverrideCommandState, IManageModify, IManageDependOnOthers, IManageAdjustRoofMember, IManageLevelHeightChanges, IManageSelectionFilters, IManageLabels
 	{
 		private enum GableFramingCommand
 		{

@@ -26,9 +26,10 @@ namespace Daldaren.LabelingServices
         public LabelManager(IJobPortalEx jobPortal)
             : base(jobPortal)
         {
+            labelers.Add(new BasicTrussLabeler(this));
         }
 
-        /// <summary>The labelling services this manager holds (none is installed with it).</summary>
+        /// <summary>The labelling services this manager holds: the basic truss labeler.</summary>
         public IEnumerable<Labeler> Labelers => labelers;
 
         public override bool IsMyEntity(IEntity entity)
