@@ -1,9 +1,10 @@
 namespace LormeNix.FabricatedItems
 {
 	/// <summary>
-	/// A scab repair of a damaged member.
+	/// A scab repair of a damaged member: a truss member of its own (part 215's scab entity is a
+	/// design member made with it).
 	/// </summary>
-	public interface IRepairScab : IRepairPart
+	public interface IRepairScab : IRepairPart, ITrussMember
 	{
 		string Label { get; }
 
@@ -32,5 +33,19 @@ namespace LormeNix.FabricatedItems
 		RepairMedialJustification ScabMedialPosition { get; }
 
 		LormeNix.MaterialManagement.BusinessInterfaces.IMaterial Material { get; }
+
+		// The design's verdict on the scab, as part 215's scab entity draws and shows it (280's
+		// RepairScab holds them).
+		RepairStatus RepairStatus { get; }
+
+		float MaxCSI { get; }
+
+		/// <summary>The load case of the largest combined stress index, counted from 0.</summary>
+		int MaxCSILC { get; }
+
+		System.Collections.Generic.List<string> FailureNotes { get; }
+
+		/// <summary>Whether the scab repairs a bottom chord (its label hangs below it).</summary>
+		bool IsOnBottomChord { get; }
 	}
 }

@@ -55,6 +55,12 @@ namespace LormeNix.FabricatedItems
 
 		bool IsOnFlat { get; }
 
+		/// <summary>
+		/// Whether the member is cut as a turbo web (part 215's repair scab entity shades its solid
+		/// smooth); part 281's members hold it.
+		/// </summary>
+		bool IsTurbowebCut { get; }
+
 		// Read by part 139's costing.
 		LormeNix.Materials.Common.MaterialKey MaterialKey { get; }
 	}

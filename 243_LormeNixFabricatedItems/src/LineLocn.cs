@@ -22,5 +22,10 @@ namespace LormeNix.FabricatedItems
 		Right,
 		Span,
 		TOP_NODAL,
+		// Part 215's repair scab entity names a scab's lines (those of the member it copies) so:
+		// its top and bottom edges and its offset (reference) line, the centre line.
+		TopLine = Top,
+		BottomLine = Bottom,
+		OffsetLine = Center,
 	}
 }

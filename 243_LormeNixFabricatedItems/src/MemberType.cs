@@ -83,6 +83,9 @@ namespace LormeNix.FabricatedItems
 		eNoMemberType,
 		// Part 324's dado cut handler: a hip member (checked against the chords it meets).
 		Hip,
+		// Part 215's repair scab entity: an I-web header (no 3D scab is drawn on one) and the scabs
+		// of chords and webs.
+		IWHeader, ScabChord, ScabWeb,
 		// Part 299's names for values above.
 		BottomChord = BC,
 		Web = WEB,

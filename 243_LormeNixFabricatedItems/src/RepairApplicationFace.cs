@@ -9,6 +9,10 @@ namespace LormeNix.FabricatedItems
 		Front = 1,
 		MemberA = 3,
 		// Both faces of the member (a repair scab's default, part 215).
-		Both
+		Both,
+		// Part 215's repair scab entity hatches and shows a scab by its top (front) face, its
+		// bottom (back, the truss files' 2) face, or both.
+		Top = Front,
+		Bottom = 2
 	}
 }

@@ -5,6 +5,11 @@ namespace LormeNix.FabricatedItems
 	/// </summary>
 	public enum RepairStatus
 	{
-		NotMarked
+		NotMarked,
+		// Part 215's repair scab entity draws a scab by these: one not (yet) repaired is the new,
+		// unmarked one; then a designed scab and a failed one.
+		NotRepaired = NotMarked,
+		Scab = 1,
+		FailedScab = 2
 	}
 }

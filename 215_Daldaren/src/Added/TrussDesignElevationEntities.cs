@@ -69,6 +69,14 @@ namespace Daldaren.Entity
     /// </summary>
     public static class TrussDesignJointUtility
     {
+        /// <summary>The angle (radians) brought into [0, 2π) (the repair scab's label reads it).</summary>
+        public static float StandardizeAngle(float angle)
+        {
+            double full = 2 * Math.PI;
+            double standard = angle % full;
+            return (float)(standard < 0 ? standard + full : standard);
+        }
+
         // The compare info: the cached joints by the analog joint number, kept while one set of
         // joints is matched.
         private static Dictionary<int, TrussDesignJoint> byNumber;

@@ -150,7 +150,7 @@ namespace Daldaren.Entity
     {
         public TrussDesignMember(ITrussProfile parentTrussProfile, ITrussMember member)
         {
-            ParentTrussProfile = parentTrussProfile;
+            this.parentTrussProfile = parentTrussProfile;
             Member = member;
         }
 
@@ -158,7 +158,10 @@ namespace Daldaren.Entity
 
         public override string EntityTypeName => GetType().Name;
 
-        public ITrussProfile ParentTrussProfile { get; }
+        private readonly ITrussProfile parentTrussProfile;
+
+        /// <summary>The truss it was made for, else the truss it stands under.</summary>
+        public ITrussProfile ParentTrussProfile => parentTrussProfile ?? FindParent<ITrussProfile>();
 
         /// <summary>
         /// The design's member.

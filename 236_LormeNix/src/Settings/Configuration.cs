@@ -349,6 +349,10 @@ namespace LormeNix.Settings
     // Part 324's strongback input is offered under the HSM configuration: no bit is left and it is
     // no configuration of the suite, so a check of it answers as outside it.
     HSM = None,
+    // Part 215's repair scab entity takes a scab as a field gap member in the rule-based
+    // configuration: no bit is left and it is no configuration of the suite, so a check of it
+    // answers as outside it.
+    RuleBased = None,
   }
 
     /// <summary>

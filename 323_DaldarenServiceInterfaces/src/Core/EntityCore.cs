@@ -477,6 +477,9 @@ namespace Daldaren.ServiceInterfaces
         // and the truss-to-truss point load arrows.
         DesignInformation,
         LocalLoadPtLocation,
+        // Part 215's repair scabs, and the member labels of a truss's elevation project.
+        RepairScab,
+        TrussElevationProject,
         Misc = Miscellaneous,
         // No family (part 020's section cut handles belong to none).
         Invalid = -1

@@ -137,6 +137,8 @@ namespace Daldaren.Shared.DrawingPrimitives
             // arrows, and the max height lines.
             ExtendedBinaryOp,
             ExtendedBase,
+            // Part 215's repair scabs on their chords in the truss design elevation.
+            RepairsScabChord,
             Last,
         }
 

@@ -158,6 +158,8 @@ namespace Daldaren.Entity
     AnalogJoints,
     AnalogMembers,
     JointLabels,
-    MemberLabels
+    MemberLabels,
+    // The repair scab entity's name for the member labels.
+    MembersLabel = MemberLabels
   }
 }

@@ -14,7 +14,7 @@ using Daldaren.DataAccess;
 using Daldaren.Geometry;
 using Daldaren.Geometry.Utilities;
 using Daldaren.Interfaces;
-using Daldaren.Interfaces.EntityInfo;
+using static Daldaren.Interfaces.EntityInfo;
 using Daldaren.Interfaces.ModelData;
 using Daldaren.LocalizedStrings;
 using Daldaren.ServiceInterfaces;
@@ -49,6 +49,8 @@ using LormeNix.TrussBase.DataAccess;
 using Point2D = LormeNix.Geometry.Point2D;
 using Math = System.Math;
 using Vector2D = LormeNix.Geometry.Vector2D;
+using ElevationTransformUtility = Daldaren.Engineering.ElevationTransformUtility;
+using ProgramSettings = LormeNix.DisplayProperties.ProgramSettings;
 
 namespace Daldaren.Entity
 {

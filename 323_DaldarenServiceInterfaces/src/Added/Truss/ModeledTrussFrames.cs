@@ -6,7 +6,7 @@ namespace Daldaren.ServiceInterfaces
     /// A truss profile's modeled truss and back (in the namespace of the profile contracts, which
     /// its callers in parts 107, 185, 186, 204, 215, 318, 324 and 332 all import).
     /// </summary>
-    public static class ModeledTrussFrames
+    public static class TrussDesignExtensions
     {
         public static ITrussProfile TrussProfile(this IModeledTrussFrame modeledTrussFrame)
         {
