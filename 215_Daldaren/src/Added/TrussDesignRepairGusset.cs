@@ -12,7 +12,7 @@ namespace Daldaren.Entity
     /// A gusset repair of a truss design, as an entity of its truss.
     /// </summary>
     [Serializable]
-    public class TrussDesignRepairGusset : EntityBase
+    public partial class TrussDesignRepairGusset : EntityBase
     {
         public TrussDesignRepairGusset(ITrussProfile parentTrussProfile, IRepairGusset repairGusset)
         {
@@ -20,7 +20,7 @@ namespace Daldaren.Entity
             RepairGusset = repairGusset;
         }
 
-        public override string EntityName => nameof(TrussDesignRepairGusset);
+        public override string EntityName => RepairGusset?.Label ?? string.Empty;
 
         public override string EntityTypeName => nameof(TrussDesignRepairGusset);
 

@@ -29,41 +29,11 @@ using Daldaren.Utilities;
 using Line = Daldaren.Shared.DrawingPrimitives.Line; // LormeNix.Geometry has a Line too
 
 // The elevation drawing of part 204's truss header: the webbing zones (moved unchanged from
-// TrussDesignDrawingUtility.cs, which stays out of the build until the truss design entities it
-// draws are written) and the design overlay, written here from its caller.
+// TrussDesignDrawingUtility.cs, which holds the rest of the class).
 namespace Daldaren.Engineering
 {
     public partial class TrussDesignDrawingUtility
     {
-        /// <summary>
-        /// Draws the notes of the truss's design as text to the right of the truss's profile, from
-        /// its top down, one line a note (the engine's note table); nothing without a design or
-        /// notes. Stands for the fuller overlay of TrussDesignDrawingUtility.cs (design values,
-        /// truss information, bevel notes), which replaces it when that file is built.
-        /// </summary>
-        public static void DrawElevationDesignOverlays(GroupPrimitive gp, ITrussProfile trussProfile, IDesignTruss trussDesign)
-        {
-            if (gp == null || trussProfile == null || trussDesign == null)
-                return;
-
-            List<string> lines = TrussDesignEngineUtility.TrussDesignNotes(trussDesign).ToList();
-            if (!lines.Any())
-                return;
-
-            FRect extents = trussProfile.ProfileExtents;
-            OptiFont font = OptiFont.DefaultFont;
-            Mask mask = TrussElevationDesignInformation.TrussDesignMaxDesignValues.MaskDetail();
-            float y = extents.Top;
-            foreach (string line in lines)
-            {
-                TextString text = new TextString(mask, font.Size, new PointF(extents.Right, y), line, 0f,
-                    System.Drawing.FontStyle.Regular, TextJustificationStyles.Left, true, font.Name);
-                text.SnapTypes = Primitive.SnapType.None;
-                gp.Primitives.Add(text);
-                y -= font.Size;
-            }
-        }
-
         public static void DrawZonesInElevation(GroupPrimitive gp, IEnumerable<IFloorZone> floorZones, FPoint offset, float yOffset)
         {
             foreach (IFloorZone fz in floorZones)
