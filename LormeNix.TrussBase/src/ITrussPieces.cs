@@ -33,6 +33,12 @@ namespace LormeNix.TrussBase
 		/// without fastenings. The model import (part 182) and the model extractor (part 185) read them.
 		/// </summary>
 		IEnumerable<IPlyToPlyFastening> PlyToPlyFasteners { get; }
+
+		/// <summary>
+		/// The scabs that repair the truss's damaged members (part 300's pieces hold them; part 324's
+		/// truss design manager makes their entities).
+		/// </summary>
+		IEnumerable<IRepairScab> RepairScabs { get; }
 	}
 
 	/// <summary>

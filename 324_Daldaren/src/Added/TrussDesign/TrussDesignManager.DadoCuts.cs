@@ -32,6 +32,7 @@ namespace Daldaren.EntityManager
             if (change?.EntityChanged is ITrussProfile truss)
             {
                 UpdateDadoCutEntities(truss);
+                UpdateRepairScabEntities(truss);
             }
         }
 
