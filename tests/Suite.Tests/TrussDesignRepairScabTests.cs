@@ -30,29 +30,8 @@ namespace Suite.Tests
     /// truss's design (280's RepairScab), drawn in the truss's elevation by its repair status, its
     /// label hung under a bottom chord's scab.
     /// </summary>
-    public class TrussDesignRepairScabTests : IDisposable
+    public class TrussDesignRepairScabTests : JobServicesTests
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "TrussDesignRepairScabTests", Guid.NewGuid().ToString("N"));
-
-        private readonly IServices services;
-
-        private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
-
-        public TrussDesignRepairScabTests()
-        {
-            ApplicationSettings.IsStandaloneEngineering = true;
-            Directory.CreateDirectory(folder);
-            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
-            services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
-        }
-
-        public void Dispose()
-        {
-            services.ShutDown();
-            ApplicationSettings.IsStandaloneEngineering = standalone;
-            Directory.Delete(folder, true);
-        }
-
         // A 48 long, 3.5 deep scab on a bottom chord, from x 10, with its centre, top and bottom lines.
         static RepairScab Scab(RepairStatus status)
         {
