@@ -1,13 +1,16 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Threading.Tasks;
 using Daldaren.Geometry;
 using Daldaren.Member;
+using Daldaren.ServiceInterfaces;
 using Xunit;
 
 namespace Suite.Tests
 {
-    // Part 080 (Daldaren.Member.dll): clipping two outlines, and the saw's cuts of two members.
+    // Part 080 (Daldaren.Member.dll): clipping two outlines, the saw's cuts of two members, and a
+    // member's contact surfaces.
     public sealed class DaldarenMemberTests
     {
         [Fact]
@@ -31,12 +34,31 @@ namespace Suite.Tests
                 points.Take(4).Select(p => p.X + "," + p.Y).OrderBy(x => x));
         }
 
-        private static IMember Board(float endX, float endY)
+        private static IMember Board(float endX, float endY, int plies = 1)
         {
             // A 3.5 x 1.5 board on its edge from the origin, centered on its axis.
             Point3D origin = new Point3D(0, 0, 0);
             return MemberFactory.NewInstance(origin, new Point3D(endX, endY, 0), 3.5f, 1.5f, origin, new Point3D(endX / 100, endY / 100, 0),
-                new Point3D(0, 0, 1), InPlaneRefAxis.Center, OoPlaneRefAxis.Center, 1);
+                new Point3D(0, 0, 1), InPlaneRefAxis.Center, OoPlaneRefAxis.Center, plies);
+        }
+
+        [Fact]
+        public void ATwoPlyBoardsContactSurfacesAreItsOuterFacesWithThePliesContactResolved()
+        {
+            Assert.NotNull(Daldaren.Shared.UnitsFactory.DefaultInstance);
+            IMember board = Board(100, 0, plies: 2);
+
+            // On a worker with a time limit, so that a merge of the plies' faces that never ends fails.
+            Task<ContactSurfaceCollection> contact = Task.Run(() => board.ContactSurfaces(SurfaceTypes.All));
+            Assert.True(contact.Wait(TimeSpan.FromSeconds(30)), "the contact surfaces did not return");
+
+            // Each side is one surface over both plies (-3.5..3.5 across); the plies' touching faces
+            // at y = 0 met in CorrectAdjacentFaces and were taken out.
+            ContactSurface[] surfaces = contact.Result.ToArray();
+            Assert.Equal(6, surfaces.Length);
+            Assert.DoesNotContain(surfaces, s => Enumerable.Range(0, s.Length).All(i => Math.Abs(s[i].Y) < 0.01f));
+            ContactSurface top = Assert.Single(surfaces, s => s.Face == ContactFaceType.Top);
+            Assert.Equal(new[] { -3.5f, 3.5f }, Enumerable.Range(0, top.Length).Select(i => top[i].Y).Distinct().OrderBy(y => y));
         }
 
         [Fact]

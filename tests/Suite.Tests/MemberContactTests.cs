@@ -34,5 +34,18 @@ namespace Suite.Tests
             Assert.Equal(new[] { "19,10 19,12 20,10 20,12" }, Contact(Box(0, 0, 20, 20), Box(19, 10, 21, 12)));
             Assert.Empty(Contact(Box(0, 0, 20, 20), Box(30, 0, 50, 20)));
         }
+
+        [Fact]
+        public void PliesOffsetAlongTheirLengthGiveTheirOverlapAndNoSlivers()
+        {
+            // Both faces on the same edge lines, as the touching faces of two plies 0..40 and 10..50.
+            Assert.Equal(new[] { "10,0 10,10 40,0 40,10" }, Contact(Box(0, 0, 40, 10), Box(10, 0, 50, 10)));
+        }
+
+        [Fact]
+        public void AFaceWhollyInsideTheOtherIsTheirContact()
+        {
+            Assert.Equal(new[] { "10,2 10,8 30,2 30,8" }, Contact(Box(0, 0, 40, 10), Box(10, 2, 30, 8)));
+        }
     }
 }

@@ -837,9 +837,9 @@ namespace Daldaren.Member
             CFacet facet = FindFace(facetList, point, null);
             bool firstTime = true;
             point2 = point3 = point;
-            // The loop ends when the walk returns to the start point. firstTime lets the first
-            // pass run, since point equals point2 at the start.
-            while (point.Equal(point2, TOLERANCE) == false | firstTime)  //this condition determines if we have completed the loop or not
+            // The loop ends when the walk returns to the start point (point3). firstTime lets the
+            // first pass run, since point equals point3 at the start.
+            while (point.Equal(point3, TOLERANCE) == false | firstTime)  //this condition determines if we have completed the loop or not
             {
                 firstTime = false;
                 if (IsElementOf(firstPoints, point) == true && !IsElementOf(onEdgePoints, point))

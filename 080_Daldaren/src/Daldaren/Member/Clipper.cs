@@ -172,9 +172,12 @@ namespace Daldaren.Member
 
 		/// <summary>
 		/// Intersects closed segments p1-p2 and q1-q2. The parallel test is an absolute check on
-		/// the cross product, so its scale depends on edge lengths.
+		/// the cross product, so its scale depends on edge lengths. A contact at an end of either
+		/// segment (edges on one line, a vertex on the other's edge) is taken as if q1-q2 lay a
+		/// hair to the right and a smaller hair up (shift 1; shift -1 moves p1-p2 so), so that each
+		/// is a crossing or none, as the walk needs.
 		/// </summary>
-		private bool Intersect(Node p1, Node p2, Node q1, Node q2, ref float alpha_p, ref float alpha_q, ref float xint, ref float yint)
+		private bool Intersect(Node p1, Node p2, Node q1, Node q2, ref float alpha_p, ref float alpha_q, ref float xint, ref float yint, int shift)
 		{
 			float denominator = (p2.x - p1.x) * (q2.y - q1.y) - (p2.y - p1.y) * (q2.x - q1.x);
 			if (Math.Abs(denominator) <= Units.ToleranceDistance)
@@ -183,7 +186,8 @@ namespace Daldaren.Member
 			}
 			float fractionP = ((q1.x - p1.x) * (q2.y - q1.y) - (q1.y - p1.y) * (q2.x - q1.x)) / denominator;
 			float fractionQ = ((p2.y - p1.y) * (q1.x - p1.x) - (p2.x - p1.x) * (q1.y - p1.y)) / denominator;
-			if (!(fractionP >= 0f && fractionP <= 1f && fractionQ >= 0f && fractionQ <= 1f))
+			if (!(OnSegment(fractionP, denominator / dist(q1.x, q1.y, q2.x, q2.y), shift * (q2.y != q1.y ? q2.y - q1.y : q1.x - q2.x) / denominator)
+				&& OnSegment(fractionQ, denominator / dist(p1.x, p1.y, p2.x, p2.y), shift * (p2.y != p1.y ? p2.y - p1.y : p1.x - p2.x) / denominator)))
 			{
 				return false;
 			}
@@ -197,54 +201,27 @@ namespace Daldaren.Member
 		}
 
 		/// <summary>
-		/// True only when the point is an original vertex of both polygons. Those shared corners
-		/// are not added as crossings.
+		/// Whether a fraction lies on its segment; at an end that lies on the other segment's line
+		/// (its distance, fraction times reach, within the tolerance) the hair's move decides, and a
+		/// segment with both ends on that line lies along it and does not cross it.
 		/// </summary>
-		private bool IsCSVertex(float xi, float yi)
+		private bool OnSegment(float fraction, float reach, float moved)
 		{
-			Node node = subjectPolygon;
-			bool onSubject = false;
-			bool onClipping = false;
-			if (node != null)
+			bool atStart = Math.Abs(fraction * reach) <= Units.ToleranceDistance;
+			bool atEnd = Math.Abs((1f - fraction) * reach) <= Units.ToleranceDistance;
+			if (atStart || atEnd)
 			{
-				do
-				{
-					if (!node.intersect && Math.Abs(node.x - xi) < Units.ToleranceDistance && Math.Abs(node.y - yi) < Units.ToleranceDistance)
-					{
-						onSubject = true;
-						break;
-					}
-					node = node.next;
-				}
-				while (node != null && node != subjectPolygon);
+				return atStart != atEnd && (atStart ? moved > 0f : moved < 0f);
 			}
-			node = clippingPolygon;
-			if (node != null)
-			{
-				do
-				{
-					if (!node.intersect && Math.Abs(node.x - xi) < Units.ToleranceDistance && Math.Abs(node.y - yi) < Units.ToleranceDistance)
-					{
-						onClipping = true;
-						break;
-					}
-					node = node.next;
-				}
-				while (node != null && node != clippingPolygon);
-			}
-			return onClipping & onSubject;
+			return fraction > 0f && fraction < 1f;
 		}
 
 		/// <summary>
 		/// Casts a horizontal ray in from left of the polygon and returns 1 when the point is inside
-		/// (odd crossings). A shared vertex counts as inside.
+		/// (odd crossings). A point on the other's outline is decided by the clipping polygon's hair.
 		/// </summary>
 		private int InteriorTest(Node point, Node p)
 		{
-			if (IsCSVertex(point.x, point.y))
-			{
-				return 1;
-			}
 			int crossings = 0;
 			Node hit = new Node();
 			// The ray starts left of every vertex, so every edge to the left of the point can be
@@ -254,7 +231,7 @@ namespace Daldaren.Member
 			Node ray = create(left - 1f, point.y, null, null, null, null, intersect: false, 0, visited: false, 0f);
 			for (Node node = p; node.next != null; node = node.next)
 			{
-				if (Intersect(ray, point, node, node.next, ref hit.alpha, ref hit.alpha, ref hit.x, ref hit.y))
+				if (Intersect(ray, point, node, node.next, ref hit.alpha, ref hit.alpha, ref hit.x, ref hit.y, (p == clippingPolygon) ? 1 : -1))
 				{
 					crossings++;
 				}
@@ -282,7 +259,7 @@ namespace Daldaren.Member
 
 		/// <summary>
 		/// Each closed result repeats its first point at the end. Consecutive coincident nodes are
-		/// skipped, and a two-node result yields an empty point list.
+		/// skipped, and a result of no area (outlines that only touch) is left out.
 		/// </summary>
 		public ArrayList clipped()
 		{
@@ -317,7 +294,10 @@ namespace Daldaren.Member
 						}
 						clippedPolygon.points.Add(new FPoint(node.x, node.y));
 					}
-					arrayList.Add(clippedPolygon);
+					if (Math.Abs(GlobalGeometry.AreaSigned((FPoint[])clippedPolygon.points.ToArray(typeof(FPoint)))) > Units.ToleranceArea)
+					{
+						arrayList.Add(clippedPolygon);
+					}
 				}
 			}
 			return arrayList;
@@ -349,7 +329,7 @@ namespace Daldaren.Member
 							// original edge and not a split piece.
 							Node nextVertex = next_vertex(node.next);
 							Node nextClipVertex = next_vertex(clipNode.next);
-							if (Intersect(node, nextVertex, clipNode, nextClipVertex, ref alphaSubject, ref alphaClipping, ref xInt, ref yInt) && !IsCSVertex(xInt, yInt))
+							if (Intersect(node, nextVertex, clipNode, nextClipVertex, ref alphaSubject, ref alphaClipping, ref xInt, ref yInt, 1))
 							{
 								Node subjectIntersection = create(xInt, yInt, null, null, null, null, intersect: true, 0, visited: false, alphaSubject);
 								Node clippingIntersection = create(xInt, yInt, null, null, null, null, intersect: true, 0, visited: false, alphaClipping);
@@ -365,6 +345,7 @@ namespace Daldaren.Member
 				}
 			}
 			int inside = InteriorTest(subjectPolygon, clippingPolygon);
+			Node whole = (inside == 1) ? subjectPolygon : null;
 			// pS and pC flip the inside start state, which switches the operation between
 			// intersection, union and difference.
 			if (pS != 0)
@@ -382,6 +363,7 @@ namespace Daldaren.Member
 				}
 			}
 			inside = InteriorTest(clippingPolygon, subjectPolygon);
+			whole = (whole == null && inside == 1) ? clippingPolygon : whole;
 			if (pC != 0)
 			{
 				inside = 1 - inside;
@@ -396,6 +378,12 @@ namespace Daldaren.Member
 			}
 			circle(subjectPolygon);
 			circle(clippingPolygon);
+			// With no crossing, a polygon inside the other is all of their overlap.
+			for (node = (NextUnvisitedIntersection(subjectPolygon) == subjectPolygon) ? whole : null; node != null; node = (node.next == whole) ? null : node.next)
+			{
+				clipedPolygons = create(node.x, node.y, clipedPolygons, null, null, null, intersect: false, 0, visited: false, 0f);
+				clipedPolygons.poly = node.poly;
+			}
 			// Each loop builds one output polygon, switching to the neighbor list at every
 			// crossing until it returns to a visited one.
 			while ((node = NextUnvisitedIntersection(subjectPolygon)) != subjectPolygon)
