@@ -4,11 +4,12 @@ namespace Daldaren.LocalizedStrings
 	{
 		/// <summary>
 		/// Keys of the suite's string table (resource "Daldaren.StringID" of this assembly): the
-		/// keys that the code names, one per text.
+		/// keys that the code names, one per text. The code also casts bare numbers up to 25096 to
+		/// this type (their keys are those numbers), so the named keys start above them.
 		/// </summary>
 		public enum ID
 		{
-			AboveRight,
+			AboveRight = 25097,
 			ACT_ACTIVATE_OPTION,
 			Accessory_DimensionLumber,
 			Accessory_SquashBlocks,
