@@ -470,8 +470,9 @@ namespace LormeNix.ConnectionDesign.Objects
 
             UpdateConstructElementProperties(constructElement, supportingDimensions, supporting.WidthSinglePly, supporting.Depth, supporting.Slope);
             // These overwrite the thickness and member depth that UpdateConstructElementProperties
-            // just set, using the ring dimensions; the element is one ply (TotalThickness counts the plies).
-            constructElement.Thickness = supportingDimensions.TotalWidth / construct.PlyQuantity;
+            // just set, using the ring dimensions; a member of plies (a girder, a stud) keeps its one-ply
+            // width, as TotalThickness counts the plies (none for 0 plies).
+            constructElement.Thickness = construct.PlyQuantity == 1 ? supportingDimensions.TotalWidth : supporting.WidthSinglePly;
             constructElement.Depth = supportingDimensions.TotalHeight;
             // A fixing height is only set when the fixing depth is not the full height; otherwise
             // FixingHeight keeps its current value.

@@ -65,12 +65,12 @@ namespace Suite.Tests
             return doc;
         }
 
-        // One 2-ply girder carrying one joist with a downward load, as the connector selection builds it.
-        internal static EngineeredConnection GirderAndJoist(float downwardLoad)
+        // One girder (of 2 plies unless given) carrying one joist with a downward load, as the connector selection builds it.
+        internal static EngineeredConnection GirderAndJoist(float downwardLoad, int plies = 2)
         {
             IInputDesignProblem problem = ConnectionSelectionEngineFactory.NewInputDesignProblem(DesignMethodology.ASD, Region.UnitedStates, ConnectorType.Hanger);
             problem.SupportingMember = ConnectionSelectionEngineFactory.NewSupportingMember(SupportingMemberType.GirderOrBeam, SupportingMemberShape.Rectangular, SupportingMaterialType.SPF, 1.5f, 9.25f);
-            problem.SupportingMember.Plies = 2;
+            problem.SupportingMember.Plies = plies;
             ISupportedMember joist = ConnectionSelectionEngineFactory.NewSupportedMember(SupportedMemberType.RafterOrJoist, SupportedMemberShape.Rectangular, SupportedMaterialType.SPF, 1.5f, 5.5f);
             joist.DownwardLoad = downwardLoad;
             joist.DownwardLdf = LoadDurationFactor._100;

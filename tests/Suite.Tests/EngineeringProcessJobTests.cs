@@ -135,5 +135,21 @@ namespace Suite.Tests
             Assert.True(bearings.Single(b => b.ISupported == along).Parallel);
             Assert.Equal(new[] { 106f, 4f }, new[] { inAxis.Location.X, inAxis.Location.Y }.Select(x => (float)Math.Round(x, 3)));
         }
+
+        // Issue 127: a member without its material (its heights can't be read) stops none of the
+        // job's other connections: the concrete beam still bears on its pier.
+        [Fact]
+        public void A_member_without_a_material_leaves_the_jobs_other_connections_to_be_found()
+        {
+            IJobPortalEx portal = NewJob("NoMaterial");
+            portal.Job.CurrentLevel.AddEntity(new NonModeledFloorJoist(new NonModeledFloorJoistProperties { Label = "EPM2", HorizontalLength = 240, MemberLength = 240, Plies = 1 }));
+            ConcreteEntity beam = Concrete(portal, 0, 0, 240, 12, 0, 9.25f);
+            ConcreteEntity pier = Concrete(portal, 0, -2, 3.5f, 14, -8, 8);
+            portal.Job.ConnectionManager.RecalculateAllConnections(portal);
+
+            IBearing bearing = Assert.Single(Bearings(portal));
+            Assert.Same(beam, bearing.SupportedEntity);
+            Assert.Same(pier, bearing.SupporterEntity);
+        }
     }
 }

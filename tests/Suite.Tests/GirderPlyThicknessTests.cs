@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml;
 using LormeNix.ConnectionDesign.API;
 using LormeNix.ConnectionDesign.Data;
@@ -33,6 +34,20 @@ namespace Suite.Tests
             Assert.True(ConnectionDesignAPI.Instance.DesignHanger(new HangerDataManager(LormeNixRegion.NA, new XmlDatabaseCore(doc)), "LUS26",
                 connection, new HangerDesignOptions { ReportFailures = true }, record));
             Assert.True(record.AnyFixingPassedDesign);
+        }
+
+        // Issue 127: a girder of no plies has no thickness, and the hanger's carrier refuses it.
+        [Fact]
+        public void AGirderOfNoPliesIsRefusedByTheCarriersThicknessCheck()
+        {
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            Guid hangerId;
+            XmlDocument doc = ConnectionDesignTests.OneHangerDocument(out hangerId);
+            HangerDesignRecord record = new HangerDesignRecord();
+
+            Assert.False(ConnectionDesignAPI.Instance.DesignHanger(new HangerDataManager(LormeNixRegion.NA, new XmlDatabaseCore(doc)), "LUS26",
+                ConnectionDesignTests.GirderAndJoist(800f, 0), new HangerDesignOptions { ReportFailures = true }, record));
+            Assert.Contains(HangerDesignStatus.FailSupportingThickness, record.FixingList.Cast<FixingDesignRecord>().Single().FailureLog.DesignFailures);
         }
     }
 }

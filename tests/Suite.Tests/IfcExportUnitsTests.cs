@@ -30,6 +30,27 @@ namespace Suite.Tests
         [InlineData(IFCExportUnits.Metric, new[] { "'degree'" })]
         public void A_job_with_a_truss_and_a_wall_is_written_with_its_units_names(IFCExportUnits units, string[] names)
         {
+            string text = Exported(units);
+
+            Assert.Contains("IFCBUILDINGSTOREY(", text);
+            Assert.All(names, name => Assert.Contains(name, text));
+        }
+
+        // Issue 127: square and cubic inches are converted from square and cubic millimetres, not
+        // from millimetres of length.
+        [Fact]
+        public void The_imperial_area_and_volume_units_are_measured_in_square_and_cubic_millimetres()
+        {
+            string[] siUnits = Exported(IFCExportUnits.Imperial).Split('\n').Where(line => line.Contains("=IFCSIUNIT(")).ToArray();
+
+            Assert.Contains(siUnits, line => line.Contains(".AREAUNIT.") && line.Contains(".MILLI.") && line.Contains(".SQUARE_METRE."));
+            Assert.Contains(siUnits, line => line.Contains(".VOLUMEUNIT.") && line.Contains(".MILLI.") && line.Contains(".CUBIC_METRE."));
+        }
+
+        // The IFC file of a job with a truss and a wall, exported in the units once the user agrees
+        // to the notice.
+        private static string Exported(IFCExportUnits units)
+        {
             var level = new BribeLio { Name = "Level 1" };
             level.Entities.Add(Fake<IIfcExportedEntity>.Of(new Dictionary<string, object> { ["GetIFCExportArgs"] = new ComplexIfcExportArgs { Type = ComplexType.Truss, Name = "T1" } }));
             level.Entities.Add(Fake<IIfcExportedEntity>.Of(new Dictionary<string, object> { ["GetIFCExportArgs"] = new WallCollectionIFCExportArgs { Name = "W1" } }));
@@ -54,9 +75,8 @@ namespace Suite.Tests
             Assert.True(exported);
             Assert.Empty(exporter.ErrorMessages);
             string text = File.ReadAllText(path);
-            Assert.Contains("IFCBUILDINGSTOREY(", text);
-            Assert.All(names, name => Assert.Contains(name, text));
             File.Delete(path);
+            return text;
         }
     }
 }

@@ -1,11 +1,11 @@
+using Daldaren.Materials;
 using Daldaren.Shared.DisplayProperties;
 using Xunit;
 
 namespace Suite.Tests
 {
-    // Part 065 (PropertiesRoofSolid.dll). No K5 job reaches it; this is the rule its material
-    // helper rests on. Its materials can't be made here: the consider lists read the makers' ids
-    // from the suite's string table, which does not ship.
+    // Part 065 (PropertiesRoofSolid.dll): the rule its material helper rests on, and a generic
+    // fascia sized in its display properties.
     public class RoofSolidPropertiesTests
     {
         [Fact]
@@ -17,6 +17,24 @@ namespace Suite.Tests
                 Assert.False(member.IsMemberAnalysisInfoApplicable);
                 Assert.Null(member.AnalysisInfo);
             }
+        }
+
+        // Issue 127: the width of a generic fascia set twice, as its property grid sets it: each new
+        // generic material keeps the depth and the weight of the one it replaces.
+        [Fact]
+        public void AGenericFasciasWidthSetTwiceKeepsItsDepthAndWeight()
+        {
+            var fascia = new RoofFasciaProperties
+            {
+                IsGenericMaterial = true, Material = DesignMaterialSelection.NewGenericInstance(MaterialApplicationCategory.Fascia, 1.5f, 7.25f, 12f, 1),
+            };
+            var display = new DisplayRoofFasciaProperties(fascia);
+
+            display.Width = GenericEntityPropertiesHelper.GetGenericPropertyWidth(0.75f);
+            display.Width = GenericEntityPropertiesHelper.GetGenericPropertyWidth(1f);
+
+            var material = (IUserDefinedMaterial)display.ContainedProperties.Material.SelectedInstanceMaterial;
+            Assert.Equal(new[] { 1f, 7.25f, 12f }, new[] { material.ActualWidth, material.ActualDepth, material.ProductWeight });
         }
     }
 }

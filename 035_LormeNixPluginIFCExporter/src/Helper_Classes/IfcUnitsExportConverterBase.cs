@@ -141,10 +141,10 @@ namespace LormeNix.Plugin.IFCExporter.Helper_Classes
             switch (strUnit)
             {
                 case AreaMeasurementUnit.SquareInch:
-                    // 25.4² = 645.16, so 1 square inch = 645.16 mm². The factor is paired with
-                    // METRE and the MILLI prefix, so it reads as millimetre-based.
+                    // 25.4² = 645.16, so 1 square inch = 645.16 mm²: the factor is in square
+                    // metres with the MILLI prefix.
                     convertedUnit = CreateCustomConversionUnits(model, "square inch", 645.16, IfcUnitEnum.AREAUNIT,
-                        IfcSIUnitName.METRE, IfcSIPrefix.MILLI);
+                        IfcSIUnitName.SQUARE_METRE, IfcSIPrefix.MILLI);
                     break;
 
                 case AreaMeasurementUnit.MeterSquare:
@@ -163,10 +163,10 @@ namespace LormeNix.Plugin.IFCExporter.Helper_Classes
             switch (strUnit)
             {
                 case VolumeMeasurementUnit.CubicInch:
-                    // 25.4³ = 16387.064, so 1 cubic inch = 16387.064 mm³. As with area, it is
-                    // paired with METRE and MILLI.
+                    // 25.4³ = 16387.064, so 1 cubic inch = 16387.064 mm³: the factor is in cubic
+                    // metres with the MILLI prefix.
                     convertedUnit = CreateCustomConversionUnits(model, "cubic inch", 16387.064, IfcUnitEnum.VOLUMEUNIT,
-                        IfcSIUnitName.METRE, IfcSIPrefix.MILLI);
+                        IfcSIUnitName.CUBIC_METRE, IfcSIPrefix.MILLI);
                     break;
 
                 case VolumeMeasurementUnit.MeterCube:

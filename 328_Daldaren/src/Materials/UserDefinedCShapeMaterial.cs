@@ -9,7 +9,7 @@ namespace Daldaren.Materials
     /// A placed C-shaped user defined material, made by InstanceMaterial's factory; its sizes are those of its inventory material.
     /// </summary>
     [Serializable]
-    class UserDefinedCShapeMaterial : InstanceMaterial
+    class UserDefinedCShapeMaterial : UserDefinedInstanceMaterial
     {
         internal UserDefinedCShapeMaterial(IInventoryMaterial mat, bool isRotated)
             : base(mat, isRotated)

@@ -9,7 +9,7 @@ namespace Daldaren.Materials
     /// A placed I-shaped user defined material, made by InstanceMaterial's factory; its sizes are those of its inventory material.
     /// </summary>
     [Serializable]
-    class UserDefinedIShapeMaterial : InstanceMaterial
+    class UserDefinedIShapeMaterial : UserDefinedInstanceMaterial
     {
         internal UserDefinedIShapeMaterial(IInventoryMaterial mat, bool isRotated)
             : base(mat, isRotated)

@@ -119,7 +119,10 @@ namespace Daldaren.ServiceManager
         // an area of their plans (the supporter's outline taken as convex).
         private static ConnectionObject Bearing(IStructural supported, IStructural supporter)
         {
+            // A structural whose plan has no area (a non-modelled one, one without its material) has
+            // no solid to bear or be borne, and its heights are not read.
             if (supported == supporter || supported.PlanPolygon == null || supporter.PlanPolygon == null
+                || supported.PlanPolygon.NumPoints < 3 || supporter.PlanPolygon.NumPoints < 3
                 || Math.Abs(supported.BottomHeight - supporter.TopHeight) > Units.ToleranceDistance)
                 return null;
             PolygonN shared = supported.PlanPolygon.ClipConvexToConvex(supporter.PlanPolygon);
