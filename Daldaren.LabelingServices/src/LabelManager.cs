@@ -16,8 +16,9 @@ namespace Daldaren.LabelingServices
 {
     /// <summary>
     /// Makes the labels of a job's entities (204's Label) and their texts from the label templates:
-    /// the sequence token takes the lowest number that no other label of the same kind and template
-    /// shows, the entity's manager puts in its own tokens.
+    /// the sequence token (and the consolidated sequence token, since nothing is consolidated) takes the
+    /// lowest number that no other label of the same kind and template shows, the entity's manager puts
+    /// in its own tokens.
     /// </summary>
     public class LabelManager : EntityManagerBase, ILabelManager
     {
@@ -70,6 +71,8 @@ namespace Daldaren.LabelingServices
             if (text != null)
             {
                 text = text.Replace(InternalLabelingConstants.EntityLabel, entity.EntityLabelType);
+                // With no consolidation each entity is its own group: its number is its sequence.
+                text = text.Replace(InternalLabelingConstants.ConsolidatedSequence, InternalLabelingConstants.IncrementalSequence);
                 if (text.Contains(InternalLabelingConstants.IncrementalSequence))
                 {
                     index = NextSequence(entity, text);

@@ -74,19 +74,29 @@ namespace Suite.Tests
             Assert.True(portal.HasUnsavedChanges);
         }
 
+        // The labels 088's gable framing manager asks for the trusses, in turn.
+        private static string[] NewLabels(IJobPortalEx portal, params RoofTrussEntity[] trusses)
+        {
+            var gables = (GableFramingManager)portal.Managers.FindManager(typeof(GableFramingManager));
+            foreach (RoofTrussEntity truss in trusses)
+                gables.NewLabelRequested(truss, new ArrayList());
+            return Array.ConvertAll(trusses, truss => truss.Label.Text);
+        }
+
         [Fact]
         public void Each_truss_takes_the_template_of_its_own_type()
         {
             IJobPortalEx portal = NewJob("Types.job",
                 Tuple.Create(CommonType, "T" + InternalLabelingConstants.IncrementalSequence),
                 Tuple.Create(GirderType, "G" + InternalLabelingConstants.IncrementalSequence));
-            RoofTrussEntity common = PlacedTruss(portal, CommonType);
-            RoofTrussEntity girder = PlacedTruss(portal, GirderType);
-            var gables = (GableFramingManager)portal.Managers.FindManager(typeof(GableFramingManager));
-            gables.NewLabelRequested(common, new ArrayList());
-            gables.NewLabelRequested(girder, new ArrayList());
+            Assert.Equal(new[] { "T1", "G1" }, NewLabels(portal, PlacedTruss(portal, CommonType), PlacedTruss(portal, GirderType)));
+        }
 
-            Assert.Equal(new[] { "T1", "G1" }, new[] { common.Label.Text, girder.Label.Text });
+        [Fact]
+        public void With_no_consolidation_the_default_template_gives_each_truss_its_sequence_number()
+        {
+            IJobPortalEx portal = NewJob("Defaults.job");
+            Assert.Equal(new[] { "1", "2" }, NewLabels(portal, PlacedTruss(portal, CommonType), PlacedTruss(portal, CommonType)));
         }
     }
 }

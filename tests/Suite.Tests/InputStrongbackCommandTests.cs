@@ -26,12 +26,12 @@ namespace Suite.Tests
     /// <summary>
     /// Part 324's strongback input (InputStrongbackCommand), run as the program runs the truss design
     /// manager's command in a truss elevation: a click adds a user strongback to the truss's
-    /// vibration options, on the chord whose height is nearer, and the loaded engine's floor
-    /// strongback command is run on the truss.
+    /// vibration options, on the chord whose height is nearer, through the design engine the program
+    /// handed over (which has no floor strongback design to run).
     /// </summary>
     public class InputStrongbackCommandTests : TrussElevationCommandTestBase
     {
-        private static readonly Guid InputStrongback = new Guid("6A0F3E52-4C1B-4C7E-9E3B-2B6D8F1C7A40");
+        internal static readonly Guid InputStrongback = new Guid("6A0F3E52-4C1B-4C7E-9E3B-2B6D8F1C7A40");
 
         // The user strongbacks the truss's vibration options were given, and their mode.
         private readonly List<Tuple<float, CommonStrongBackLocation>> added = new List<Tuple<float, CommonStrongBackLocation>>();
@@ -40,15 +40,6 @@ namespace Suite.Tests
 
         public InputStrongbackCommandTests() : base(nameof(InputStrongbackCommandTests))
         {
-        }
-
-        // The engine's floor strongback command (the engine is the host's): it runs where it may.
-        sealed class FloorStrongBack : CreateFloorStrongBackCommand
-        {
-            public bool Allowed = true;
-            public readonly List<IModeledTrussFrame> Ran = new List<IModeledTrussFrame>();
-            public override bool CanExecute(IModeledTrussFrame trussFrame) => Allowed;
-            public override bool Execute(IModeledTrussFrame trussFrame) { Ran.Add(trussFrame); return true; }
         }
 
         static IChord2 Chord(float y0, float y1) => TrussOnlyImporterTests.Stub<IChord2>.Of(new Dictionary<string, object>
@@ -77,12 +68,8 @@ namespace Suite.Tests
             });
         }
 
-        IViewRouterEx Elevation(FloorStrongBack engineCommand, out TrussDesignITruss truss)
+        IViewRouterEx Elevation(out TrussDesignITruss truss)
         {
-            TrussDesignEngineUtility.Engine = TrussOnlyImporterTests.Stub<ITrussDesignEngine>.Of(new Dictionary<string, object>
-            {
-                ["GetCommand"] = (Func<object[], object>)(args => (TrussDesignEngineCommandIdentifier)args[0] == TrussDesignEngineCommandIdentifier.CreateFloorStrongBack ? engineCommand : null),
-            });
             var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(Path.Combine(folder, "Floor.job"), "UI", JobApplicationStyle.FramedEngineering));
             IJobPortalEx portal = viewRouter.JobPortal;
             truss = new TrussDesignITruss(Design());
@@ -116,10 +103,9 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void A_click_adds_a_user_strongback_on_the_nearer_chord_and_the_engine_runs_on_the_truss()
+        public void A_click_adds_a_user_strongback_on_the_nearer_chord_through_the_programs_engine_and_a_right_click_ends_the_command()
         {
-            var engineCommand = new FloorStrongBack();
-            IViewRouterEx elevation = Elevation(engineCommand, out TrussDesignITruss truss);
+            IViewRouterEx elevation = Elevation(out _);
             IAppPortal app = services.UIServices.AppPortal;
 
             List<CommandStep> steps = RunAndClick(app, elevation, 48, 12);
@@ -131,38 +117,24 @@ namespace Suite.Tests
             Assert.Equal(48f, Assert.Single(added).Item1, 3);
             Assert.Equal(CommonStrongBackLocation.TopChord, added[0].Item2);
             Assert.Equal(new object[] { CommonStrongbackLocEnum.STBK_AT_USER_LOCATIONS }, modes);
-            Assert.Same(truss, Assert.Single(engineCommand.Ran));
+            // The program's engine (the design engine's stand-in) has no floor strongback design to run.
+            Assert.Null(TrussDesignEngineUtility.Engine.GetCommand<CreateFloorStrongBackCommand>(TrussDesignEngineCommandIdentifier.CreateFloorStrongBack));
 
             // The next one, 3 in above the bottom chord, goes on the bottom chord.
             RunAndClick(app, elevation, 100, 3);
             Assert.Equal(100f, added.Last().Item1, 3);
             Assert.Equal(CommonStrongBackLocation.BottomChord, added.Last().Item2);
-            Assert.Equal(2, engineCommand.Ran.Count);
-        }
 
-        [Fact]
-        public void A_strongback_the_engine_cannot_make_is_kept_unmade_a_click_halfway_goes_on_the_bottom_chord_and_a_right_click_ends_the_command()
-        {
-            var engineCommand = new FloorStrongBack { Allowed = false };
-            IViewRouterEx elevation = Elevation(engineCommand, out _);
-            IAppPortal app = services.UIServices.AppPortal;
-
-            RunAndClick(app, elevation, 60, 8);
-
-            Assert.Equal(60f, Assert.Single(added).Item1, 3);
-            Assert.Equal(CommonStrongBackLocation.BottomChord, added[0].Item2);
-            Assert.Empty(engineCommand.Ran);
-
-            List<CommandStep> steps = RunAndClick(app, elevation, 90, 12, right: true);
+            steps = RunAndClick(app, elevation, 90, 12, right: true);
             Assert.Equal(CommandStep.CommandStatus.Completed, steps.Last().CommandCurrentStatus);
             Assert.False(steps.Last().CycleCommand);
-            Assert.Single(added);
+            Assert.Equal(2, added.Count);
         }
     }
 
     /// <summary>
     /// A test of a truss design manager's command, run in a job of the program's services (standalone
-    /// engineering: no server); the loaded engine is cleared after it.
+    /// engineering: no server), with the design engine the program handed over when it made them.
     /// </summary>
     public abstract class TrussElevationCommandTestBase : IDisposable
     {
@@ -172,8 +144,12 @@ namespace Suite.Tests
 
         private readonly bool standalone = ApplicationSettings.IsStandaloneEngineering;
 
-        protected TrussElevationCommandTestBase(string name)
+        private readonly bool viewerApplication = ApplicationSettings.IsViewerApplication;
+
+        // The services made as the program's start makes them, as the viewer when asked.
+        protected TrussElevationCommandTestBase(string name, bool viewer = false)
         {
+            ApplicationSettings.IsViewerApplication = viewer;
             folder = Path.Combine(Path.GetTempPath(), name, Guid.NewGuid().ToString("N"));
             ApplicationSettings.IsStandaloneEngineering = true;
             Directory.CreateDirectory(folder);
@@ -185,7 +161,7 @@ namespace Suite.Tests
         public void Dispose()
         {
             services.ShutDown();
-            TrussDesignEngineUtility.Engine = null;
+            ApplicationSettings.IsViewerApplication = viewerApplication;
             ApplicationSettings.IsStandaloneEngineering = standalone;
             Directory.Delete(folder, true);
         }

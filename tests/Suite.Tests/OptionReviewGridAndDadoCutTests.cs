@@ -202,23 +202,19 @@ namespace Suite.Tests
             });
         }
 
-        [Fact]
-        public void A_click_on_a_chord_adds_a_cut_drawn_in_the_elevation_and_a_cut_past_the_chords_end_is_refused()
+        // A gable truss's design (the dado cuts command is offered on gable and hip trusses) in a new
+        // job, its elevation open; the dado cuts command of the truss design manager there.
+        internal static IViewRouterEx GableElevation(IServices services, string file, out TrussDesignITruss truss, out Command dadoCuts)
         {
-            // The program's loaded design engine, with its dado cut commands.
-            var commands = new Dictionary<TrussDesignEngineCommandIdentifier, TrussDesignEngineCommand>
-            {
-                [TrussDesignEngineCommandIdentifier.AddDadoCut] = new ChordAddDadoCutCommand(),
-                [TrussDesignEngineCommandIdentifier.EditDadoCut] = new ChordEditDadoCutCommand(),
-                [TrussDesignEngineCommandIdentifier.DeleteDadoCut] = new ChordDeleteDadoCutCommand(),
-            };
-            TrussDesignEngineUtility.Engine = TrussOnlyImporterTests.Stub<ITrussDesignEngine>.Of(new Dictionary<string, object>
-            {
-                ["GetCommand"] = (Func<object[], object>)(args => commands.TryGetValue((TrussDesignEngineCommandIdentifier)args[0], out TrussDesignEngineCommand command) ? command : null),
-            });
-            var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(Path.Combine(folder, "Gable.job"), "UI", JobApplicationStyle.FramedEngineering));
+            var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(file, "UI", JobApplicationStyle.FramedEngineering));
             IJobPortalEx portal = viewRouter.JobPortal;
-            var truss = new TrussDesignITruss(null) { MessyOffset = new FPoint(100, 50) };
+            IDesignTruss design = TrussOnlyImporterTests.Stub<IDesignTruss>.Of(new Dictionary<string, object>
+            {
+                ["Name"] = "G1",
+                ["ID"] = Guid.NewGuid(),
+                ["Defaults"] = TrussOnlyImporterTests.Stub<LormeNix.TrussBase.ITrussDefaults>.Of(new Dictionary<string, object> { ["TrussApplicationType"] = LormeNix.Defaults.TrussApplicationType.Gable }),
+            });
+            truss = new TrussDesignITruss(design) { MessyOffset = new FPoint(100, 50) };
             var component = new TrussDesignComponent { Parent = truss };
             component.AddMember(new TrussDesignChordMember(truss, TopChord()));
             truss.TrussDesignEntities.Add(component);
@@ -226,10 +222,26 @@ namespace Suite.Tests
             var elevation = (IViewRouterEx)portal.NewViewRouter(truss);
             elevation.Subscribe(null, ViewType.Elevation);
             elevation.Activate();
+            Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(new Guid("26C16D4D-33D4-4DFE-9D29-99CF9FF51180"), elevation, out dadoCuts));
+            return elevation;
+        }
 
-            // The truss design manager's command, as the program offers it in the elevation.
+        // Whether the program offers the command in the view, as the window asks before it shows its buttons.
+        internal static bool Offered(IServices services, IViewRouterEx view, Command command)
+        {
+            var args = new UICommandArgs(ViewType.TrussElevation);
+            services.UIServices.AppPortal.UICommands(args, view);
+            return args.AllCommands.Contains(command) && command.Enabled;
+        }
+
+        [Fact]
+        public void A_click_on_a_chord_adds_a_cut_drawn_in_the_elevation_and_a_cut_past_the_chords_end_is_refused()
+        {
+            // The program's own design engine, handed over when it made its services.
+            IViewRouterEx elevation = GableElevation(services, Path.Combine(folder, "Gable.job"), out TrussDesignITruss truss, out Command dadoCuts);
+            Assert.True(Offered(services, elevation, dadoCuts));
+
             IAppPortal app = services.UIServices.AppPortal;
-            Assert.True(app.TryGetCommandFromGuid(new Guid("26C16D4D-33D4-4DFE-9D29-99CF9FF51180"), elevation, out Command dadoCuts));
             var steps = new List<CommandStep>();
             CommandStepCompleteDelegate shown = (router, step) =>
             {
@@ -310,6 +322,27 @@ namespace Suite.Tests
             Assert.True(new ChordDeleteDadoCutCommand().Execute(frame, chord, first));
             Assert.True(add.CanExecute(frame, chord, cutAt(32, 0.75f, DadoCutEdgePlacement.Top), out errors));
             Assert.Single(ChordDadoCuts.Of(frame));
+        }
+    }
+
+    /// <summary>
+    /// The program run as the viewer: its design engine is the viewer's own, which gives no command,
+    /// so a truss's elevation opens with the truss design manager's engine commands not offered.
+    /// </summary>
+    public class ViewerTrussElevationTests : TrussElevationCommandTestBase
+    {
+        public ViewerTrussElevationTests() : base(nameof(ViewerTrussElevationTests), viewer: true)
+        {
+        }
+
+        [Fact]
+        public void As_the_viewer_a_gable_trusss_elevation_opens_with_the_dado_cut_and_strongback_commands_not_offered()
+        {
+            IViewRouterEx elevation = DadoCutsCommandTests.GableElevation(services, Path.Combine(folder, "Gable.job"), out _, out Command dadoCuts);
+            Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(InputStrongbackCommandTests.InputStrongback, elevation, out Command strongback));
+
+            Assert.False(DadoCutsCommandTests.Offered(services, elevation, dadoCuts));
+            Assert.False(DadoCutsCommandTests.Offered(services, elevation, strongback));
         }
     }
 }

@@ -148,7 +148,7 @@ namespace Daldaren.EntityManager
                 && !ProgramConfiguration.IsCurrentConfiguration(TrussDesignConfigurations.RsaEngineering)) // Only enable for existing Gussets
             {
                 var edit = (TrussDesignRepairGusset)JobPortal.Job.SelectedItems.GetAt(0).Entity;
-                cmd.Enabled = (edit != null);
+                cmd.Enabled = (edit != null && _redefinitionCommand != null);
             }
         }
 

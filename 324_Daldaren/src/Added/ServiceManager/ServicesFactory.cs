@@ -30,8 +30,9 @@ namespace Daldaren
         /// <summary>
         /// The process's services, made on the first call: the program's window services, its
         /// autosave folder (AutoSaveFolder), and the job portal's job reader, maker and closer (a
-        /// job file opens through part 296 into a portal of the program that asked). The status
-        /// callback is for the start-up steps; making the services reports none.
+        /// job file opens through part 296 into a portal of the program that asked), and the truss
+        /// design engine handed to part 107 (the viewer's when the program runs as the viewer). The
+        /// status callback is for the start-up steps; making the services reports none.
         /// </summary>
         public static IServices Services(Daldaren.Shared.Remoting.StatusDelegate status = null)
         {
@@ -39,8 +40,14 @@ namespace Daldaren
             lock (servicesLock)
             {
                 if (Current == null)
+                {
                     new Daldaren.ServiceManager.Services(new Daldaren.ServiceManager.UIServices(), AutoSaveFolder, Daldaren.ServiceManager.JobPortal.OpenJob,
                         Daldaren.ServiceManager.JobPortal.NewJob, Daldaren.ServiceManager.JobPortal.CloseJob);
+                    // The truss design engine of the run: the viewer's own, else the design engine's stand-in.
+                    var viewerEngine = new LormeNix.TrussDesignEngine.TrussSerialization.ViewerDesignEngine();
+                    Daldaren.Engineering.TrussDesignEngineUtility.Engine = Daldaren.Security.SecurityChecker.IsViewerApplication
+                        ? viewerEngine : (LormeNix.TrussDesignEngine.ITrussDesignEngine)new LormeNix.TrussDesignEngine.StandIn.StandInTrussDesignEngine(viewerEngine);
+                }
                 return Current;
             }
         }

@@ -126,14 +126,15 @@ namespace Daldaren.EntityManager
         }
 
         /// <summary>
-        /// The dado cuts command is enabled where its command says (a gable or hip truss's elevation),
-        /// the others as each command says.
+        /// The dado cuts command is enabled where the loaded engine gives its command to add a cut and
+        /// its command says (a gable or hip truss's elevation), the others as each command says.
         /// </summary>
         public override void UpdateUIClues(Command cmd, IUICommandArgs args)
         {
             if (managerCommands.GetCommand(cmd.CommandID) is DadoCutsCommand dadoCuts)
             {
-                cmd.Enabled = dadoCuts.ShouldEnable();
+                cmd.Enabled = TrussDesignEngineUtility.Engine?.GetCommand<LormeNix.TrussDesignEngine.Commands.AddDadoCutCommand>(
+                    LormeNix.TrussDesignEngine.Commands.TrussDesignEngineCommandIdentifier.AddDadoCut) != null && dadoCuts.ShouldEnable();
             }
             else
             {
