@@ -93,18 +93,8 @@ namespace Suite.Tests
             services.CloseJob(AppID, file);
 
             // The main window as the start makes it (behind the licence), then the file command's open.
-            const BindingFlags hidden = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
-            FieldInfo programServices = typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetField("services", hidden);
-            FieldInfo mainWindow = typeof(ApplicationFrame).GetField("_singleton", hidden);
-            mainWindow.SetValue(null, null);
-            programServices.SetValue(null, services);
-            ApplicationFrame frame = ApplicationFrame.Instance;
-            try
+            WithMainWindow(frame =>
             {
-                services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
-                frame.SubscribeToAppPortal();
-                frame.Show();
-                Application.DoEvents();
                 var opened = (IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions());
                 BaseView view = frame.OpenViewsIntoJob(opened);
 
@@ -113,13 +103,7 @@ namespace Suite.Tests
                 Assert.True(opened.IsSubscribed);
                 IEntity shown = opened.JobPortal.Job.FindChildEntity(pad.ID, true);
                 Assert.Same(shown.ContainingLevel, view.ViewRouter.ViewedEntity);
-            }
-            finally
-            {
-                frame.Close();
-                mainWindow.SetValue(null, null);
-                programServices.SetValue(null, null);
-            }
+            });
         }
 
         [Fact]

@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.Remoting;
+using Daldaren.UI;
 using LormeNix.Settings;
 
 namespace Suite.Tests
@@ -29,6 +34,52 @@ namespace Suite.Tests
             Directory.CreateDirectory(folder);
             ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
             services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
+        }
+
+        // The main window as the start makes it (behind the licence), its handlers given to the services.
+        protected void WithMainWindow(Action<ApplicationFrame> use)
+        {
+            const BindingFlags hidden = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
+            FieldInfo programServices = typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetField("services", hidden);
+            FieldInfo mainWindow = typeof(ApplicationFrame).GetField("_singleton", hidden);
+            mainWindow.SetValue(null, null);
+            programServices.SetValue(null, services);
+            ApplicationFrame frame = ApplicationFrame.Instance;
+            try
+            {
+                services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
+                frame.SubscribeToAppPortal();
+                frame.Show();
+                Application.DoEvents();
+                use(frame);
+            }
+            finally
+            {
+                // A job left unsaved by a failed step is not saved.
+                ClosingDialogs(frame.Close, DialogResult.No);
+                mainWindow.SetValue(null, null);
+                programServices.SetValue(null, null);
+            }
+        }
+
+        // Runs the action, answering each dialog it shows; gives the dialogs' titles.
+        protected static List<string> ClosingDialogs(Action action, DialogResult answer)
+        {
+            var shown = new List<string>();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToList())
+                    {
+                        shown.Add(form.Text);
+                        form.DialogResult = answer;
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return shown;
         }
 
         public void Dispose()

@@ -38,7 +38,7 @@ namespace Suite.Tests
 
         // The user runs the concrete input in the plan, picks the rectangle input and the elevation
         // in its grid, then control-clicks the rectangle's two corners.
-        private static ConcreteEntity DrawPad(IAppPortal app, IViewRouterEx plan, float elevation, FPoint corner1, FPoint corner2)
+        internal static ConcreteEntity DrawPad(IAppPortal app, IViewRouterEx plan, float elevation, FPoint corner1, FPoint corner2)
         {
             IJob job = plan.JobPortal.Job;
             int before = job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true).Count;

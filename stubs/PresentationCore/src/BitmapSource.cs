@@ -3,7 +3,7 @@
 // of part 114) loads and its other members run. No bitmap is made under Mono.
 namespace System.Windows.Media.Imaging
 {
-	public abstract class BitmapSource
+	public abstract class BitmapSource : ImageSource
 	{
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Daldaren.Compression;
 using Daldaren.Serialization;
+using ICSharpCode.SharpZipLib.Zip;
 using LormeNix.Settings;
 using LormeNix.TrussBase;
 
@@ -31,10 +32,17 @@ namespace Daldaren.ServiceInterfaces.JobStorage
             {
                 byte[] fileHeader;
                 CompatibilityChecker.ReadFileHeaders(stream, fileName, out fileHeader);
-                List<string> entryNames;
+                List<string> entryNames = new List<string>();
                 using (ICompressedInputStream names = CompressedStreamFactory.CreateInputStream(stream))
                 {
-                    entryNames = names.GetZipEntryNames();
+                    try
+                    {
+                        entryNames = names.GetZipEntryNames();
+                    }
+                    catch (ZipException)
+                    {
+                        // A file that is no zip holds no entry.
+                    }
                 }
                 byte[] entryHeader = null;
                 if (entryNames.Count > 0)

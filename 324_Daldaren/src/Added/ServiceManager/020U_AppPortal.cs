@@ -235,6 +235,8 @@ namespace Daldaren.ServiceManager
 
             var running = new RunningCommand { Handler = handler, Command = command, ViewRouter = viewRouter };
             ViewType viewType = viewRouter != null ? viewRouter.ViewType : ViewType.None;
+            // The command is the current one while it routes: its handler reads the view it runs in.
+            current = running;
             bool started = handler.RouteCommand(command, viewType);
             if (!started && !handler.HasActiveCommand())
             {
@@ -243,7 +245,6 @@ namespace Daldaren.ServiceManager
                 return;
             }
 
-            current = running;
             SetCurrentEntityManager(running, handler as IEntityManager);
             StepCommand();
         }

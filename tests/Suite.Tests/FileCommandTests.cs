@@ -1,0 +1,85 @@
+extern alias concrete;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using concrete::Daldaren.EntityManager.Concrete;
+using Daldaren.Geometry;
+using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+using Daldaren.UI;
+using LormeNix.Settings;
+using Xunit;
+using Strings = Daldaren.LocalizedStrings.Strings;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// The main program's file commands (020's FileCommandHandler) as its main window starts them:
+    /// through the app portal's DoCommand, in the active view's job (issue 127).
+    /// </summary>
+    public class FileCommandTests : JobServicesTests
+    {
+        private static readonly Guid SaveJobAs = new Guid("56DBC229-5924-4a26-987D-4F037CB129DF");
+
+        private static readonly Guid OpenJob = new Guid("54D3C7EB-BBD3-4b86-8DDF-40C0719F2BAF");
+
+        // A new job, in the views the window opens for a job.
+        private IViewRouterEx NewJobInWindow(ApplicationFrame frame, string name)
+        {
+            IViewRouter viewRouter = services.NewJob(new NewJobOptions(Path.Combine(folder, name), frame.UniqueAppID, JobApplicationStyle.FramedEngineering));
+            frame.NewJobLoaded(viewRouter);
+            return (IViewRouterEx)frame.OpenViewsIntoJob(viewRouter).ViewRouter;
+        }
+
+        // The file command of the id, started by the window with the file name a dialog would give.
+        private void StartFileCommand(ApplicationFrame frame, Guid id, string fileName)
+        {
+            Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(id, frame.ActiveViewRouter, out Command command));
+            command.Parameters.Push("FileName", fileName);
+            frame.StartCommand(command);
+        }
+
+        [Fact]
+        public void A_new_job_with_two_pads_saved_as_through_the_file_command_opens_again_with_both()
+        {
+            WithMainWindow(frame =>
+            {
+                IViewRouterEx plan = NewJobInWindow(frame, "Barn.mmdl");
+                LabelManagerTests.DrawPad(services.UIServices.AppPortal, plan, 0, new FPoint(0, 0), new FPoint(48, 30));
+                LabelManagerTests.DrawPad(services.UIServices.AppPortal, plan, -6, new FPoint(60, 0), new FPoint(100, 20));
+
+                string file = Path.Combine(folder, "Barn Pads.job");
+                // The model mirror that answers a save asks where to write its file: no file.
+                ClosingDialogs(() => StartFileCommand(frame, SaveJobAs, file), DialogResult.Cancel);
+                Assert.Equal(file, plan.FullName);
+                services.CloseJob(frame.UniqueAppID, file);
+
+                StartFileCommand(frame, OpenJob, file);
+                IViewRouter opened = frame.ActiveViewRouter;
+                Assert.Equal(file, opened.FullName);
+                Assert.Equal(new[] { 0f, -6f }, opened.JobPortalEx().Job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true)
+                    .Cast<ConcreteEntity>().Select(pad => pad.Properties.Elevation).OrderByDescending(e => e));
+            });
+        }
+
+        [Fact]
+        public void Opening_a_file_that_is_no_job_tells_the_user_and_opens_nothing()
+        {
+            string file = Path.Combine(folder, "Notes.mmdl");
+            File.WriteAllText(file, "not a job");
+            WithMainWindow(frame =>
+            {
+                NewJobInWindow(frame, "Shed.mmdl");
+                // As the open command, a file dropped on the window and the start's job argument open it.
+                IViewRouter opened = null;
+                List<string> shown = ClosingDialogs(() => opened = frame.FileCommandHandler.OpenJob(file, JobApplicationStyle.Undefined), DialogResult.OK);
+                Assert.Null(opened);
+                Assert.Equal(new[] { Strings.Text(Strings.ID.ERR_TITLE) }, shown);
+            });
+        }
+    }
+}
