@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Daldaren.Interfaces;
 using Daldaren.Shared.Remoting;
 using Daldaren.UI;
+using DevComponents.DotNetBar;
 using LormeNix.Common.UI.Services;
 using LormeNix.Configuration;
 using LormeNix.Infrastructure.Entity;
@@ -89,7 +91,7 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void TheMainWindowOpenedAsTheStartOpensItClosesAndItsLayoutIsSaved()
+        public void TheMainWindowOpenedAsTheStartOpensItRunsItsIdleUpdatesWithItsTabsClosesAndItsLayoutIsSaved()
         {
             const BindingFlags Hidden = BindingFlags.Static | BindingFlags.NonPublic;
             Type program = typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program");
@@ -110,13 +112,24 @@ namespace Suite.Tests
                 services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
                 frame.SubscribeToAppPortal();
                 services.UIServices.UIClientInitializationIsComplete();
-                frame.Shown += (sender, e) => frame.BeginInvoke(new Action(frame.Close));
+                // The window runs its idle updates (the ribbon's among them) for a few seconds, then closes.
+                var close = new System.Windows.Forms.Timer { Interval = 3000 };
+                string[] tabs = null;
+                close.Tick += (sender, e) =>
+                {
+                    close.Stop();
+                    var ribbon = (RibbonControl)typeof(CommandInterface).GetField("ribbonControlMain", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frame.CommandUI);
+                    tabs = ribbon.Items.OfType<RibbonTabItem>().Where(tab => tab.Visible).Select(tab => tab.Text).ToArray();
+                    frame.Close();
+                };
+                frame.Shown += (sender, e) => close.Start();
                 // An error in the close ends the loop here, so that the test fails instead of waiting.
                 Application.ThreadException += onError;
                 // Application.Run returns once the window has closed; then the start shuts down.
                 program.GetMethod("RunMainApplicationForm", Hidden).Invoke(null, new object[] { frame });
                 Assert.Null(failure);
                 Assert.True(frame.IsDisposed);
+                Assert.Contains("Window", tabs);
                 Assert.True(File.Exists(layout));
             }
             finally

@@ -317,7 +317,6 @@ namespace DevComponents.DotNetBar
                 foreach (BaseItem item in subItems.ToArray())
                     item.Dispose();
                 subItems.Clear();
-                Parent?.SubItems.Remove(this);
             }
             base.Dispose(disposing);
         }
