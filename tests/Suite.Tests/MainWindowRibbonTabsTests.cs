@@ -98,5 +98,24 @@ namespace Suite.Tests
                 Assert.Equal(MenuCategories.Window, Assert.Single(routed).MenuCategory);
             });
         }
+
+        [Fact]
+        public void EachButtonTheTabsShowWithNoJobHasItsText()
+        {
+            WithMainWindow((frame, services, ribbon) =>
+            {
+                // Each tab's buttons as the window shows them once the tab is chosen.
+                var shown = new List<ButtonItem>();
+                foreach (RibbonTabItem tab in ribbon.Items.OfType<RibbonTabItem>())
+                {
+                    tab.Checked = true;
+                    Application.RaiseIdle(EventArgs.Empty);
+                    shown.AddRange(Buttons(tab.Panel.Controls.OfType<RibbonBar>().SelectMany(bar => bar.Items.Cast<BaseItem>())).Where(button => button.Visible));
+                }
+                Assert.Contains(shown, button => button.Text == "All Settings");
+                Assert.Contains(shown, button => button.Text == "Customize Ribbons");
+                Assert.DoesNotContain(shown, button => string.IsNullOrEmpty(button.Text));
+            });
+        }
     }
 }

@@ -40,11 +40,11 @@ namespace Daldaren.Shared
 
         /// <summary>
         /// The command's text where it is given one of its own (a library favourite's name), else its
-        /// definition's own text; null shows the text of its key.
+        /// definition's own text, else the text of its key (null without one).
         /// </summary>
         public string DisplayName
         {
-            get { return displayName ?? Definition?.DisplayName; }
+            get { return displayName ?? Definition?.DisplayName ?? (DisplayNameID == null ? null : Daldaren.LocalizedStrings.Strings.Text(DisplayNameID)); }
             set { displayName = value; }
         }
 
