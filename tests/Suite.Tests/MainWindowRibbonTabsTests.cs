@@ -8,13 +8,16 @@ using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Remoting;
 using Daldaren.UI;
+using Daldaren.UI.LocalCommandHandlers;
 using DevComponents.DotNetBar;
+using LormeNix.DisplayProperties;
 using Xunit;
 
 namespace Suite.Tests
 {
     // UI.exe's ribbon (part 020) built from the shipped layout that the ribbon layout setting's
-    // defaults read (RibbonsLayout.xml), and its File button's backstage on the DotNetBar stand-in.
+    // defaults read (RibbonsLayout.xml), and its File button's backstage on the DotNetBar stand-in;
+    // the buttons' texts, and the grid of Tools > All Settings.
     public sealed class MainWindowRibbonTabsTests
     {
         private const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
@@ -115,6 +118,22 @@ namespace Suite.Tests
                 Assert.Contains(shown, button => button.Text == "All Settings");
                 Assert.Contains(shown, button => button.Text == "Customize Ribbons");
                 Assert.DoesNotContain(shown, button => string.IsNullOrEmpty(button.Text));
+            });
+        }
+
+        [Fact]
+        public void ToolsAllSettingsGivesItsGridOfProgramLibraryAndFacilitySettings()
+        {
+            WithMainWindow((frame, services, ribbon) =>
+            {
+                // As the window routes Tools > All Settings to its handler and asks it for its grid; the
+                // facility settings are looked up among the loaded types, some of which Mono can't load.
+                var handler = frame.Handlers.OfType<SchemeTemplateCommandHandler>().Single();
+                Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(new Guid("C175D539-88BD-4ABC-A279-0530CB79AE8C"), null, out Command allSettings));
+                handler.RouteCommand(allSettings, ViewType.All);
+                CommandStep step = handler.GetNextCommandStep();
+                Assert.Equal(new[] { "Program Settings", "Library Manager", "Facility Settings" },
+                    step.ModalGridStyle.Properties.OfType<PropertyGridListContainer>().Select(category => category.ContainerName));
             });
         }
     }

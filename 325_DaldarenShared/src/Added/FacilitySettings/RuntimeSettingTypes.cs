@@ -21,7 +21,7 @@ namespace Daldaren.Shared
             get
             {
                 return AppDomain.CurrentDomain.GetAssemblies().SelectMany(LoadableTypes)
-                    .Where(type => type.IsClass && !type.IsAbstract && typeof(ICommonFacilitySettings).IsAssignableFrom(type));
+                    .Where(type => type.IsClass && !type.IsAbstract && IsOfKind(type, typeof(ICommonFacilitySettings)));
             }
         }
 
@@ -33,6 +33,22 @@ namespace Daldaren.Shared
         {
             var setting = FormatterServices.GetUninitializedObject(type) as ISettingStorageIdentification;
             return setting == null ? Guid.Empty : setting.SettingsID;
+        }
+
+        /// <summary>
+        /// Whether the type is of the kind; a type that can't be loaded (a field of a type the runtime
+        /// lacks, as WPF's under Mono) is skipped as none.
+        /// </summary>
+        private static bool IsOfKind(Type type, Type kind)
+        {
+            try
+            {
+                return kind.IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         private static IEnumerable<Type> LoadableTypes(Assembly assembly)
