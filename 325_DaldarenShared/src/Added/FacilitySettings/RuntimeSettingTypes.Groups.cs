@@ -52,7 +52,7 @@ namespace Daldaren.Shared
             get
             {
                 return AppDomain.CurrentDomain.GetAssemblies().SelectMany(LoadableTypes)
-                    .Where(type => type.IsClass && !type.IsAbstract && typeof(ISettingStorageIdentification).IsAssignableFrom(type));
+                    .Where(type => type.IsClass && !type.IsAbstract && IsOfKind(type, typeof(ISettingStorageIdentification)));
             }
         }
 
