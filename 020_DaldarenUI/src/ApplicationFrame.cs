@@ -1078,7 +1078,7 @@ namespace Daldaren.UI
 			{
 				// Loaded once on first access and cached for the rest of the session.
 				if (_uiAppState == null)
-					_uiAppState = (UISettings)ProgramSettings.GetProgramSetting(typeof(UISettings));
+					_uiAppState = Program.Services.GetProgramSetting<UISettings>();
 
 				return _uiAppState;
 			}

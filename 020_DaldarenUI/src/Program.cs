@@ -412,21 +412,30 @@ namespace Daldaren.UI
          // The crash can happen before the frame or a job exists. Every step is null-conditional
          // and gives null in that case.
          bool? isTrussIntegrationJob = ApplicationFrame.HasInstance ? ApplicationFrame.Instance.ActiveViewRouter?.JobPortalEx()?.Job?.IsTrussIntegrationJob : null;
+         // The service manager's crash recovery handler says what follows (a job's reload, the
+         // program's relaunch, the report's send button naming it); without one the report is
+         // shown and the program closes.
+         IExceptionRecoveryHandler recoveryHandler = (services?.UIServices?.AppPortal as Daldaren.ServiceManager.AppPortal)?.CrashRecoveryHandler;
+         ExceptionRecoveryResult recovery = recoveryHandler != null && recoveryHandler.IsMyException(e.ExceptionObject as Exception, e.IsTerminating)
+            ? recoveryHandler.GetRecoveryResult(e.ExceptionObject as Exception, e.IsTerminating) : ExceptionRecoveryResult.Default;
          // During seals there is no screenshot and both extra flags are true. Otherwise a
          // screenshot is attached to the report.
-         if (ApplicationSettings.IsRunningSeals)
+         if (recovery.ShowIncidentReport && ApplicationSettings.IsRunningSeals)
          {
             if (e.ExceptionObject is Exception && !string.IsNullOrWhiteSpace(_sealsLogFile))
             {
                FileWriter.Append(FileWriter.ContentType.Log, _sealsLogFile, "Exception occurred running seals=" + ((Exception)e.ExceptionObject).Message.ToString());
             }
-            UIExceptionReportGenerator.HandleUnhandledExceptionEvent(WindowWrapper.MainframeHandle, e.ExceptionObject as Exception, null, isTrussIntegrationJob, true, true);
+            UIExceptionReportGenerator.HandleUnhandledExceptionEvent(WindowWrapper.MainframeHandle, e.ExceptionObject as Exception, null, isTrussIntegrationJob, true, true, recovery.IRSendButtonText);
          }
-         else
+         else if (recovery.ShowIncidentReport)
          {
             FileInfo screenshot = ExceptionReportGenerator.CreateScreenshot();
-            UIExceptionReportGenerator.HandleUnhandledExceptionEvent(WindowWrapper.MainframeHandle, e.ExceptionObject as Exception, screenshot, isTrussIntegrationJob);
+            UIExceptionReportGenerator.HandleUnhandledExceptionEvent(WindowWrapper.MainframeHandle, e.ExceptionObject as Exception, screenshot, isTrussIntegrationJob, sendButtonText: recovery.IRSendButtonText);
          }
+         recovery.RecoveryAction?.Invoke();
+         if (!recovery.CloseApplication)
+            return;
 
          // Both routes shut down and exit with 0. A crash during seals therefore gives the caller
          // the same code as a failed run.

@@ -45,6 +45,9 @@ namespace LormeNix.Foundation.IncidentReportClient
             set { Set(ref _ccdContacts, value?.Trim() ?? string.Empty); }
         }
 
+        /// <summary>The send button's text (null: "Send").</summary>
+        public string SendButtonText { get; set; }
+
         public bool ShowTechSupport
         {
             get { return _showTechSupport; }

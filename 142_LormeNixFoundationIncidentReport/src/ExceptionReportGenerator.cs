@@ -86,6 +86,11 @@ namespace LormeNix.Foundation.IncidentReportClient
         }
 
         /// <summary>
+        /// Gets or sets the text of the report's send button (null: "Send"), as a crash recovery names it.
+        /// </summary>
+        public string SendButtonText { get; set; }
+
+        /// <summary>
         /// Gets or sets the contact email of the user. The default value is an empty string.
         /// </summary>
         public string ContactEmail
@@ -364,6 +369,7 @@ namespace LormeNix.Foundation.IncidentReportClient
                 {
                     Title = Title,
                     ErrorMessage = ErrorMessage,
+                    SendButtonText = SendButtonText,
                     ShowTechSupport = _showTechSupport
                 };
                 var window = new CrashLogWindow(ownerWindowHandle, viewModel);

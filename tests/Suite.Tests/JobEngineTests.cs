@@ -20,7 +20,9 @@ using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.LormeNixRecoverableException;
 using LormeNix.Engineering.BuildingCode;
 using LormeNix.Engineering.BuildingCode.Display;
+using LormeNix.Reporting.ReportEngine.DataProvider;
 using LormeNix.Settings;
+using LormeNix.Structure.Reporting.OfsDataProvider;
 using MacroHelpers.MacroSteps;
 using MacroHelpers.UserTest;
 using Xunit;
@@ -147,6 +149,21 @@ namespace Suite.Tests
             Assert.Empty(((JobBase)jobPortal.Job).JobPortals);
         }
 
+        // The seals run's output (Program.LaunchSealOutput) gives the report engine a model service
+        // of the sealed job's portal, which watches the job's file, before it starts the viewer.
+        [Fact]
+        public void TheSealsOutputGivesTheReportEngineTheSealedJob()
+        {
+            IJobPortalEx portal = NewJob("House O.job");
+            Assert.True(portal.SaveJobAs(JobFile("House O.job"), new SaveJobOptions()));
+            typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetMethod("LaunchSealOutput", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { portal, null, "ETP Report", JobFile("seals.log") });
+
+            Assert.True(OutputServiceBroker.TryFindService(out OfsModelService model));
+            Assert.Same(portal, model.JobPortal);
+            OutputServiceBroker.UnregisterService(typeof(OfsModelService));
+        }
+
         [Fact]
         public void AFileThatIsNoJobOpensToNothingAfterTheMessage()
         {
@@ -265,6 +282,32 @@ namespace Suite.Tests
             Assert.True(File.Exists(file));
         }
 
+        // The main window's dock layout (all its dock windows shown) is saved as the program closes,
+        // and the services of the next start read it back when the window asks for it.
+        [Fact]
+        public void TheDockLayoutSavedOnCloseIsReadBackByTheServicesOfTheNextStart()
+        {
+            const string allShown = "<dotnetbarlayout><docksite dockside=\"Right\"><bar name=\"Properties\" visible=\"true\" /><bar name=\"Explorer\" visible=\"true\" /></docksite></dotnetbarlayout>";
+            services.GetProgramSetting<DockedWindowLayoutSettings>().MainWindowLayout = allShown;
+            services.SaveCachedProgramSettings();
+            services.ShutDown();
+            // The next start holds no setting until one is asked for.
+            ProgramSettings.Clear();
+            try
+            {
+                IServices next = Daldaren.Shared.Remoting.ClientHelper.GetServices("", "", 0, false, Daldaren.Shared.Remoting.RemotingConnectionType.Local);
+                Assert.Equal(allShown, next.GetProgramSetting<DockedWindowLayoutSettings>().MainWindowLayout);
+                next.ShutDown();
+            }
+            finally
+            {
+                // Later windows start from the layout of the program's own defaults.
+                ProgramSettings.Clear();
+                File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LormeNix", "ProgramSettings",
+                    typeof(DockedWindowLayoutSettings).FullName + "_" + Guid.Empty + ".setting"));
+            }
+        }
+
         [Fact]
         public void ACrashInAnOpenJobOffersItsReloadWhichOpensTheAutosaveCopy()
         {
@@ -284,7 +327,21 @@ namespace Suite.Tests
 
             CommandStep raised = null;
             services.UIServices.AppPortal.CommandStepComplete += (sender, step) => raised = step;
-            result.RecoveryAction();
+            // The crash reaches the main program's unhandled exception path (from the window's
+            // thread), which asks the handler and reloads the job instead of closing.
+            const BindingFlags hidden = BindingFlags.Static | BindingFlags.NonPublic;
+            Type program = typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program");
+            FieldInfo programServices = program.GetField("services", hidden);
+            programServices.SetValue(null, services);
+            try
+            {
+                var crash = new InvalidObjectStateException(new InvalidOperationException(), view.JobPortal.Job);
+                program.GetMethod("UnhandledUIThreadException", hidden).Invoke(null, new object[] { null, new System.Threading.ThreadExceptionEventArgs(crash) });
+            }
+            finally
+            {
+                programServices.SetValue(null, null);
+            }
 
             // The view of the job closes, and a view of its autosave copy (holding the pad) opens.
             Assert.Same(view, raised.ViewChange.ViewRouter);

@@ -25,11 +25,12 @@ namespace LormeNix.Foundation.IncidentReportClient
         /// <summary>
         /// Reports an exception the program did not handle: asks the user first unless
         /// sendWithoutPrompt (no one is there to answer), and attaches the screenshot taken when
-        /// it was caught (a new one when none was given) unless withoutScreenshot.
+        /// it was caught (a new one when none was given) unless withoutScreenshot. The send button
+        /// reads sendButtonText where one is given (the recovery that follows the report).
         /// </summary>
-        public static void HandleUnhandledExceptionEvent(IntPtr ownerWindowHandle, Exception exception, FileInfo screenshot, bool? isTrussIntegrationJob, bool sendWithoutPrompt = false, bool withoutScreenshot = false)
+        public static void HandleUnhandledExceptionEvent(IntPtr ownerWindowHandle, Exception exception, FileInfo screenshot, bool? isTrussIntegrationJob, bool sendWithoutPrompt = false, bool withoutScreenshot = false, string sendButtonText = null)
         {
-            new UIExceptionReportGenerator(screenshot, isTrussIntegrationJob, sendWithoutPrompt, withoutScreenshot).PromptToCreateExceptionReport(ownerWindowHandle, exception);
+            new UIExceptionReportGenerator(screenshot, isTrussIntegrationJob, sendWithoutPrompt, withoutScreenshot) { SendButtonText = sendButtonText }.PromptToCreateExceptionReport(ownerWindowHandle, exception);
         }
 
         protected override bool PromptUser(IntPtr ownerWindowHandle, CrashLogModel reportData)

@@ -23,7 +23,7 @@ namespace Daldaren.ServiceManager
     /// manager, the cursor, snapping and input mode, and whether the job has unsaved or unexported
     /// changes. The job is written to its file through part 296's ModelReaderWriter.
     /// </summary>
-    public partial class JobPortal : IJobPortalEx, IFrameworkInvoke, IViewRouterFactory
+    public partial class JobPortal : IJobPortalEx, IFrameworkInvoke, IViewRouterFactory, IJobInformationProvider
     {
         private static readonly object managerTypesLock = new object();
 
@@ -140,6 +140,23 @@ namespace Daldaren.ServiceManager
         public int SelectedItemCount => Job?.SelectedItems.Count ?? 0;
 
         public IViewRouterFactory ViewRouterFactory => this;
+
+        /// <summary>The resources the job's managers register for their commands, together.</summary>
+        public RuntimeResourceBuffer GetAllRuntimeResources()
+        {
+            var resources = new RuntimeResourceBuffer();
+            foreach (EntityManagerBase manager in Managers?.OfType<EntityManagerBase>() ?? Enumerable.Empty<EntityManagerBase>())
+            {
+                RuntimeResourceBuffer registered = manager.RegisterResources();
+                if (registered != null)
+                    resources.AddRange(registered);
+            }
+            return resources;
+        }
+
+        // As the job's view routers give them.
+        public EntityInfo GetEntityInfo(Guid entityID) => default;
+        public CubeF GetSelectedEntityBounds(ViewType viewType) => default;
 
         /// <summary>
         /// The job changed: it has unsaved and unexported changes, and an autosave copy is due.

@@ -12,9 +12,20 @@ namespace Daldaren.ServiceManager
 {
     public partial class Services
     {
+        /// <summary>
+        /// The program setting of the type: the one held, else the one stored when the program last
+        /// closed (SaveCachedProgramSettings), else the defaults; one not yet held is kept from then
+        /// on, to be saved on close.
+        /// </summary>
         public T GetProgramSetting<T>() where T : PropertiesBase
         {
-            return ProgramSettings.GetProgramSetting<T>();
+            if (ProgramSettings.GetProperties().Any(held => held.GetType() == typeof(T)))
+                return ProgramSettings.GetProgramSetting<T>();
+            var stored = new Daldaren.EntityManager.LormenixSuiteUserSettingStorage(typeof(T).FullName, Guid.Empty, DataCategory.ProgramSettings);
+            stored.LoadData();
+            T setting = stored.GetCollapsedDataList().Select(loaded => loaded.Properties).OfType<T>().FirstOrDefault() ?? ProgramSettings.GetProgramSetting<T>();
+            SetProgramSetting(setting);
+            return setting;
         }
 
         public void SetProgramSetting<T>(T setting) where T : PropertiesBase

@@ -78,17 +78,7 @@ namespace Daldaren.ServiceManager
         }
 
         /// <summary>The resources the job's managers register for their commands, together.</summary>
-        public RuntimeResourceBuffer GetAllRuntimeResources()
-        {
-            var resources = new RuntimeResourceBuffer();
-            foreach (EntityManagerBase manager in jobPortal.Managers?.OfType<EntityManagerBase>() ?? Enumerable.Empty<EntityManagerBase>())
-            {
-                RuntimeResourceBuffer registered = manager.RegisterResources();
-                if (registered != null)
-                    resources.AddRange(registered);
-            }
-            return resources;
-        }
+        public RuntimeResourceBuffer GetAllRuntimeResources() => jobPortal.GetAllRuntimeResources();
 
         public InputMode CurrentInputMode => jobPortal.CurrentInputMode;
 
