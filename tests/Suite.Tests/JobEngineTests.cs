@@ -150,17 +150,22 @@ namespace Suite.Tests
         }
 
         // The seals run's output (Program.LaunchSealOutput) gives the report engine a model service
-        // of the sealed job's portal, which watches the job's file, before it starts the viewer.
+        // of the sealed job's portal, which watches the job's file: a save of it under way lets the portal go.
         [Fact]
-        public void TheSealsOutputGivesTheReportEngineTheSealedJob()
+        public void TheSealsOutputGivesTheReportEngineTheSealedJobWhileItsFileStands()
         {
             IJobPortalEx portal = NewJob("House O.job");
             Assert.True(portal.SaveJobAs(JobFile("House O.job"), new SaveJobOptions()));
+            File.WriteAllText(JobFile("~House O.job.tmp"), "");
             typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetMethod("LaunchSealOutput", BindingFlags.Static | BindingFlags.NonPublic)
                 .Invoke(null, new object[] { portal, null, "ETP Report", JobFile("seals.log") });
-
             Assert.True(OutputServiceBroker.TryFindService(out OfsModelService model));
             Assert.Same(portal, model.JobPortal);
+
+            File.AppendAllText(JobFile("~House O.job.tmp"), "saving");
+            for (int wait = 0; wait < 50 && model.JobPortal != null; wait++)
+                System.Threading.Thread.Sleep(100);
+            Assert.Null(model.JobPortal);
             OutputServiceBroker.UnregisterService(typeof(OfsModelService));
         }
 
