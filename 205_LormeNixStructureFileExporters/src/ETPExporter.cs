@@ -292,6 +292,7 @@ namespace LormeNix.Structure.FileExporters
                 Write(horzDrawScale);
 
                 stream.Close();
+                stream = null;
             }
         }
 

@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using concrete::Daldaren.EntityManager.Concrete;
 using Daldaren.Geometry;
@@ -92,7 +93,23 @@ namespace Suite.Tests
             Assert.True(portal.SaveJobAs(file, new SaveJobOptions()));
             services.CloseJob(AppID, file);
 
-            // The main window as the start makes it (behind the licence), then the file command's open.
+            // The file command's open in the main window.
+            InMainWindow(frame =>
+            {
+                var opened = (IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions());
+                BaseView view = frame.OpenViewsIntoJob(opened);
+
+                Assert.IsType<Planview>(view);
+                Assert.Same(opened, view.ViewRouter);
+                Assert.True(opened.IsSubscribed);
+                IEntity shown = opened.JobPortal.Job.FindChildEntity(pad.ID, true);
+                Assert.Same(shown.ContainingLevel, view.ViewRouter.ViewedEntity);
+            });
+        }
+
+        // The main window as the start makes it (behind the licence), with the program's services.
+        private void InMainWindow(Action<ApplicationFrame> job)
+        {
             const BindingFlags hidden = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
             FieldInfo programServices = typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetField("services", hidden);
             FieldInfo mainWindow = typeof(ApplicationFrame).GetField("_singleton", hidden);
@@ -105,14 +122,7 @@ namespace Suite.Tests
                 frame.SubscribeToAppPortal();
                 frame.Show();
                 Application.DoEvents();
-                var opened = (IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions());
-                BaseView view = frame.OpenViewsIntoJob(opened);
-
-                Assert.IsType<Planview>(view);
-                Assert.Same(opened, view.ViewRouter);
-                Assert.True(opened.IsSubscribed);
-                IEntity shown = opened.JobPortal.Job.FindChildEntity(pad.ID, true);
-                Assert.Same(shown.ContainingLevel, view.ViewRouter.ViewedEntity);
+                job(frame);
             }
             finally
             {
@@ -120,6 +130,73 @@ namespace Suite.Tests
                 mainWindow.SetValue(null, null);
                 programServices.SetValue(null, null);
             }
+        }
+
+        // File > Save As with the ETP type, through the services' exporters: a new job with two pads,
+        // shown in its plan view in the main window, is written as the job's model (part 205), a page
+        // between the header and the trailer.
+        [Fact]
+        public void AnEtpExportOfTheNewJobsPlanViewWritesThePadsPage()
+        {
+            var plan = (IViewRouterEx)services.NewJob(new NewJobOptions(JobFile("House P.job"), AppID, JobApplicationStyle.FramedEngineering));
+            AddPad(plan.JobPortal, 48, 30, -6);
+            AddPad(plan.JobPortal, 24, 12, -2);
+            // Saved, so that the window closes without asking.
+            Assert.True(plan.JobPortal.SaveJobAs(JobFile("House P.job"), new SaveJobOptions()));
+            string file = JobFile("House P.etp");
+            InMainWindow(frame =>
+            {
+                frame.OpenViewsIntoJob(plan);
+                plan.Activate();
+                Assert.True(services.SaveJobAsInteropFormat(plan.JobPortal, file));
+            });
+
+            byte[] data = File.ReadAllBytes(file);
+            Assert.Equal(new[] { 1100, 5, 850, 1100, 500 }, new[] { 0, 1, 2, 3, 12 }.Select(i => StructureFileExportersTests.Int(data, i)));
+            Assert.Equal(new[] { 501, 0, 1810 }, new[] { 5, 4, 3 }.Select(i => StructureFileExportersTests.Int(data, data.Length / 4 - i)));
+        }
+
+        // The services keep one ETP exporter: an export that can't make its file, after one that
+        // wrote its own, gives false.
+        [Fact]
+        public void AnEtpExportThatCannotMakeItsFileAfterOneThatDidGivesFalse()
+        {
+            IJobPortalEx portal = NewJob("House Q.job");
+            services.SaveJobAsInteropFormat(portal, JobFile("House Q.etp"));
+            Assert.True(File.Exists(JobFile("House Q.etp")));
+
+            Assert.False(services.SaveJobAsInteropFormat(portal, Path.Combine(folder, "gone", "House Q.etp")));
+        }
+
+        // A pad of a kind the program no longer has, as an older program saved it.
+        [Serializable]
+        private sealed class PadOfARemovedKind : ConcreteEntity, ISerializable
+        {
+            void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
+            {
+                GetObjectData(info, context);
+                info.AssemblyName = "Entity, Version=10.0.0.0";
+                info.FullTypeName = "Daldaren.Entity.OldCornerEntity";
+            }
+        }
+
+        [Fact]
+        public void AJobHoldingAnEntityOfARemovedKindOpensWithItsOtherEntities()
+        {
+            IJobPortalEx portal = NewJob("House R.job");
+            AddPad(portal, 48, 30, -6);
+            portal.Job.CurrentLevel.AddEntity(new PadOfARemovedKind
+            {
+                PlanPolygon = new PolygonN(new FPoint(0, 0), new FPoint(8, 0), new FPoint(8, 8), new FPoint(0, 8)),
+                Properties = new ConcreteProperties { Depth = 4f, Elevation = 0f }
+            });
+            string file = JobFile("House R.job");
+            Assert.True(portal.SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob(AppID, file);
+
+            IJob opened = ((IViewRouterEx)services.OpenJob(AppID, file, new OpenJobOptions())).JobPortal.Job;
+            var pad = (ConcreteEntity)Assert.Single(opened.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true));
+            Assert.Equal(-6f, pad.Properties.Elevation);
         }
 
         [Fact]

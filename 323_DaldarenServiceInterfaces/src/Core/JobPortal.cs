@@ -109,6 +109,20 @@ namespace Daldaren.ServiceInterfaces
         {
             return InnerList.Cast<IEntity>().GetEnumerator();
         }
+
+        /// <summary>
+        /// An entity of a type the program no longer has is read as the binder's proxy, which is no
+        /// entity: it is dropped, so the collection holds the other entities.
+        /// </summary>
+        [System.Runtime.Serialization.OnDeserialized]
+        private void DropUnknownEntities(System.Runtime.Serialization.StreamingContext context)
+        {
+            for (int i = InnerList.Count - 1; i >= 0; i--)
+            {
+                if (InnerList[i] is UnknownEntityProxy)
+                    InnerList.RemoveAt(i);
+            }
+        }
     }
 
     /// <summary>

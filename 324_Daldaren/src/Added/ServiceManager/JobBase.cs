@@ -17,7 +17,7 @@ namespace Daldaren.ServiceManager
     /// Members that a caller only hands in and reads back are held as given.
     /// </summary>
     [Serializable]
-    public partial class JobBase : IJob
+    public partial class JobBase : IJob, IDraw
     {
         [NonSerialized]
         private List<JobPortal> jobPortals;
@@ -408,6 +408,40 @@ namespace Daldaren.ServiceManager
 
         #endregion
 
+        #region The job drawn
+
+        public Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetDrawingBuffer(ViewType viewType, DrawingBufferArgs args)
+        {
+            return ((IDraw)this).GetDrawingBuffer(viewType, args);
+        }
+
+        /// <summary>
+        /// The job drawn for a kind of view: what the entities on its levels draw in it, each one
+        /// that draws in that view.
+        /// </summary>
+        Daldaren.Shared.DrawingPrimitives.DrawingBuffer IDraw.GetDrawingBuffer(ViewType viewType, DrawingBufferArgs args)
+        {
+            var buffer = new Daldaren.Shared.DrawingPrimitives.DrawingBuffer();
+            foreach (BribeLio level in GetLevels)
+            {
+                foreach (IDraw entity in level.Entities.OfType<IDraw>())
+                {
+                    if ((entity.ViewsNotValidForDrawing & viewType) == ViewType.None)
+                        buffer.AddRange(entity.GetDrawingBuffer(viewType, args));
+                }
+            }
+            return buffer;
+        }
+
+        public ViewType ViewsNotValidForDrawing => ViewType.None;
+
+        [NonSerialized]
+        private LastDrawnPrimitiveBuffers lastDrawnPrimitives;
+
+        public LastDrawnPrimitiveBuffers LastDrawnPrimitives => lastDrawnPrimitives ?? (lastDrawnPrimitives = new LastDrawnPrimitiveBuffers());
+
+        #endregion
+
         #region Held as given
         public bool IsTrussIntegrationJob { get; set; }
         public bool IsOpenedAsTrussOnlyJob { get; set; }
@@ -470,7 +504,6 @@ namespace Daldaren.ServiceManager
         public IList<IConnectorGeom> FilterConnectorsToBeDesigned() => default;
         public List<LormeNix.ConnectionDesign.Interfaces.ConnectionData> GetConnectionInformation(IList<IConnectorGeom> connectors) => default;
         public void SaveToLibrary(LormeNix.DisplayProperties.DisplayPropertiesBase library) { }
-        public Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetDrawingBuffer(ViewType viewType, DrawingBufferArgs args) => default;
         public void EntityReplaced(IEntity entityBeingReplaced, IEntity entityToReplaceWith) { }
         public void EntityCopied(IEntity entityBeingCopied, IEntity copyOfEntity) { }
         public IEntity FindClosestOfType(ref HitTestDetail detail) => default;

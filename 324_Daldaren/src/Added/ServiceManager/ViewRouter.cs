@@ -52,6 +52,9 @@ namespace Daldaren.ServiceManager
 
         public bool IsSubscribed { get; private set; }
 
+        /// <summary>What the subscribed view shows and hides (null: no view, or one that draws nothing).</summary>
+        public VisibilityChecker ViewVisibilityChecker => (View as IGraphicalView)?.ViewVisibilityChecker;
+
         /// <summary>The entity that holds what the view shows: the viewed entity where it holds entities, else the current level.</summary>
         public IEntityParent CurrentContainer => ViewedEntity as IEntityParent ?? jobPortal.Job?.CurrentLevel;
 
@@ -281,7 +284,6 @@ namespace Daldaren.ServiceManager
 
         #region Held as given
         public Guid[] AlternateEntityIDs { get; set; }
-        public VisibilityChecker ViewVisibilityChecker { get; set; }
         public RuntimeDrawingData[] GetLookupData(VisibilitySwitchesCollection switches, ViewType viewType) => default;
         public ModelingStyle ModelStyle { get; set; }
         public string EntityExtraName { get; set; }
