@@ -2154,7 +2154,8 @@ namespace LormeNix.ModelPersistence.Structure
 						{
 							category = JobStorageSettings.Category.UserEngineeringSettings;
 						}
-						compressedInputStream.SeekToZipEntry(JobStorageSettings.GetCategoryIdentifier(category), out data2);
+						string categoryIdentifier = JobStorageSettings.GetCategoryIdentifier(category);
+						compressedInputStream.SeekToZipEntry(FileAccess.GetZipEntryNames(fileStream).FirstOrDefault((string name) => FileAccess.IsZipEntry(name, categoryIdentifier)), out data2);
 						length = compressedInputStream.ZipStream.Length;
 					}
 					catch (Exception)

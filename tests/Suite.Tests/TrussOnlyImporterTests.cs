@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
-using System.Runtime.Serialization;
 using Daldaren;
 using Daldaren.Engineering;
 using Daldaren.Entity;
@@ -14,14 +13,13 @@ using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.ExternalFile;
 using Daldaren.Shared;
+using Daldaren.Shared.Remoting;
 using Daldaren.SuiteHelpers;
 using ICSharpCode.SharpZipLib.Zip;
 using LormeNix.ModeledTruss;
 using LormeNix.Persistence.Utilities;
 using LormeNix.Settings;
 using LormeNix.TrussBase;
-using LormeNix.TrussDesignEngine;
-using LormeNix.TrussDesignEngine.TrussSerialization;
 using ITruss = LormeNix.TrussBase.ITruss;
 using Xunit;
 
@@ -72,38 +70,15 @@ namespace Suite.Tests
         static TrussDesignITruss Truss(string name)
             => new TrussDesignITruss(Stub<IDesignTruss>.Of(new Dictionary<string, object> { ["Name"] = name, ["ID"] = Guid.NewGuid() }));
 
-        /// <summary>
-        /// A call of the truss reader-writer (part 301) as the viewer makes it: the trusses'
-        /// materials then don't come from the server's catalogue.
-        /// </summary>
-        static Func<object[], object> AsViewer(Func<object[], object> call) => args =>
-        {
-            ApplicationSettings.IsViewerApplication = true;
-            try
-            {
-                return call(args);
-            }
-            finally
-            {
-                ApplicationSettings.IsViewerApplication = false;
-            }
-        };
-
         [Fact]
         public void ATrussExportedToATmdlFileIsImportedBackWithTheSameTruss()
         {
-            // The program hands both parts its loaded design engine, which reads and writes the
-            // trusses: here part 301's truss reader-writer, and the unpacked trusses are kept.
+            // The program's start makes its services and hands over its design engine, which reads
+            // and writes no truss file: the trusses go through the job file reader-writer's own.
             ModelPersistenceStructureTests.CreateReaderWriter();
-            var readerWriter = new TrussReaderWriter();
-            var unpacked = new List<ITruss>();
+            ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
+            IServices services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
             var loaded = new List<ITrussList>();
-            TrussDesignEngineUtility.Engine = Stub<ITrussDesignEngine>.Of(new Dictionary<string, object>
-            {
-                ["Write"] = AsViewer(args => { readerWriter.Write((ITrussList)args[0], (Stream)args[1], (IFormatter)args[2]); return null; }),
-                ["Read"] = AsViewer(args => readerWriter.Read((Stream)args[0], (IFormatter)args[1])),
-                ["UnpackTrusses"] = (Func<object[], object>)(args => { unpacked.AddRange((ITrussList)args[0]); args[4] = new List<(ITruss, Exception)>(); return null; }),
-            });
             var trusses = new TrussList();
             IJobPortalEx source = Stub<IJobPortalEx>.Of(new Dictionary<string, object>
             {
@@ -116,7 +91,11 @@ namespace Suite.Tests
             {
                 ["LoadTrussesIntoModel"] = (Func<object[], object>)(args => { loaded.Add((ITrussList)args[0]); return null; }),
             }));
-            IJobPortalEx target = Stub<IJobPortalEx>.Of(new Dictionary<string, object> { ["Job"] = Job(new Dictionary<string, object>()), ["Managers"] = managers });
+            IJobPortalEx target = Stub<IJobPortalEx>.Of(new Dictionary<string, object>
+            {
+                ["Job"] = Job(new Dictionary<string, object> { ["ContainerId"] = Guid.NewGuid(), ["AllModeledTrusses"] = Enumerable.Empty<IModeledTruss>() }),
+                ["Managers"] = managers,
+            });
             IFileExporter exporter = ServicesFactory.InteropServices.FileExporters.FindExporterForFile("x.tmdl");
             string fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tmdl");
             try
@@ -125,18 +104,22 @@ namespace Suite.Tests
                 foreach (string name in new[] { "G01", "T02" })
                 {
                     trusses.Clear();
-                    trusses.Add((ITruss)AsViewer(_ => TrussReaderWriterTests.NewTruss(name))(null));
+                    // Made as the viewer makes it: its materials then don't come from the server's catalogue.
+                    ApplicationSettings.IsViewerApplication = true;
+                    trusses.Add(TrussReaderWriterTests.NewTruss(name));
+                    ApplicationSettings.IsViewerApplication = false;
                     Assert.True(exporter.ExportFile(fileName, source));
                 }
 
                 Assert.True(Importer().ImportFile(fileName, target, null));
 
-                Assert.Equal(new[] { "T02" }, unpacked.Select(t => t.Name));
-                Assert.Equal(trusses[0].ID, Assert.Single(Assert.Single(loaded)).ID);
+                ITruss imported = Assert.Single(Assert.Single(loaded));
+                Assert.Equal(new object[] { trusses[0].ID, "T02" }, new object[] { imported.ID, imported.Name });
             }
             finally
             {
-                TrussDesignEngineUtility.Engine = null;
+                ApplicationSettings.IsViewerApplication = false;
+                services.ShutDown();
                 File.Delete(fileName);
             }
         }
