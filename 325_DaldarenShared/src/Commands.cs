@@ -72,9 +72,10 @@ namespace Daldaren.Shared
         FOUND12 = 1L << 43,
         FOUND13 = 1L << 44,
         FOUND14 = 1L << 45,
-        // The layout sheet and 3D model views part 205's ETP export tells apart.
+        // The layout sheet view part 205's ETP export tells apart from the 3D model view, which it
+        // (and 020's open view widgets) name Model3DView: the model view the entities draw in (Model3D).
         LayoutSheetView = 1L << 46,
-        Model3DView = 1L << 47,
+        Model3DView = Model3D,
         // The top view the entity kinds (parts 192, 199) draw in.
         TOP = 1L << 48,
         // The plane views and the non-interactive 3D view the trays (part 007) show in.

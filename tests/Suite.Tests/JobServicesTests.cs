@@ -44,6 +44,8 @@ namespace Suite.Tests
             FieldInfo mainWindow = typeof(ApplicationFrame).GetField("_singleton", hidden);
             mainWindow.SetValue(null, null);
             programServices.SetValue(null, services);
+            // The recent jobs list is built anew for this window's file commands (a flag the windows share).
+            typeof(Daldaren.UI.LocalCommandHandlers.FileCommandHandler).GetField("MRUJobNamesChanged", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
             ApplicationFrame frame = ApplicationFrame.Instance;
             try
             {

@@ -98,6 +98,9 @@ namespace Suite.Tests
             ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
             IServices services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
             program.GetField("services", Hidden).SetValue(null, services);
+            // The file commands' recent jobs list is built anew for this window (its flag is shared by
+            // the windows an earlier test made in this process; the program makes one).
+            typeof(Daldaren.UI.LocalCommandHandlers.FileCommandHandler).GetField("MRUJobNamesChanged", Hidden).SetValue(null, true);
             string layout = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LormeNix", "ProgramSettings",
                 "Daldaren.Shared.DisplayProperties.DockedWindowLayoutSettings_00000000-0000-0000-0000-000000000000.setting");
             if (File.Exists(layout))
