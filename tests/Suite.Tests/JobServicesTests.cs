@@ -44,9 +44,10 @@ namespace Suite.Tests
             FieldInfo mainWindow = typeof(ApplicationFrame).GetField("_singleton", hidden);
             mainWindow.SetValue(null, null);
             programServices.SetValue(null, services);
-            // The recent jobs list is built anew for this window's file commands (a flag the windows share).
-            typeof(Daldaren.UI.LocalCommandHandlers.FileCommandHandler).GetField("MRUJobNamesChanged", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
             ApplicationFrame frame = ApplicationFrame.Instance;
+            // Its one-time start-up steps are taken as done: they start the process's message listener,
+            // which lives as long as the process and would rob the one the integration tests keep.
+            typeof(ApplicationFrame).GetField("_oneTimeCommandsDone", hidden).SetValue(frame, true);
             try
             {
                 services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());

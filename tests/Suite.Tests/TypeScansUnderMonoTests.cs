@@ -98,9 +98,6 @@ namespace Suite.Tests
             ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local).ShutDown();
             IServices services = ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local);
             program.GetField("services", Hidden).SetValue(null, services);
-            // The file commands' recent jobs list is built anew for this window (its flag is shared by
-            // the windows an earlier test made in this process; the program makes one).
-            typeof(Daldaren.UI.LocalCommandHandlers.FileCommandHandler).GetField("MRUJobNamesChanged", Hidden).SetValue(null, true);
             string layout = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LormeNix", "ProgramSettings",
                 "Daldaren.Shared.DisplayProperties.DockedWindowLayoutSettings_00000000-0000-0000-0000-000000000000.setting");
             if (File.Exists(layout))
@@ -112,6 +109,10 @@ namespace Suite.Tests
                 // Program.Main's steps after the licence, which the licensing stand-in refuses.
                 services.StartUp();
                 ApplicationFrame frame = ApplicationFrame.Instance;
+                // Its one-time start-up steps are taken as done: they start the process's message listener,
+                // which lives as long as the process, and the test process keeps one of its own
+                // (InfrastructureIntegrationTests), which a second one on the same pipe would rob.
+                typeof(ApplicationFrame).GetField("_oneTimeCommandsDone", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(frame, true);
                 services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
                 frame.SubscribeToAppPortal();
                 services.UIServices.UIClientInitializationIsComplete();
