@@ -125,11 +125,18 @@ namespace Suite.Tests
             {
                 frame.OpenViewsIntoJob(plan);
                 plan.Activate();
+                // The window idles: the plan view takes its switches, and its checker their mask.
+                typeof(MainFrame).GetMethod("ApplicationIdle", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(frame, null);
                 Assert.True(services.SaveJobAsInteropFormat(plan.JobPortal, file));
             });
 
             byte[] data = File.ReadAllBytes(file);
             Assert.Equal(new[] { 1100, 5, 850, 1100, 500 }, new[] { 0, 1, 2, 3, 12 }.Select(i => StructureFileExportersTests.Int(data, i)));
+            // The page opens with a face's pen and its first line, and holds both pads' corners
+            // (48 x 30 and 24 x 12, at 250 to the unit).
+            Assert.Equal(new[] { 7, 1 }, new[] { 13, 15 }.Select(i => StructureFileExportersTests.Int(data, i)));
+            float[] page = Enumerable.Range(13, data.Length / 4 - 18).Select(i => BitConverter.ToSingle(data, 4 * i)).ToArray();
+            Assert.All(new[] { 12000f, 7500f, 6000f, 3000f }, corner => Assert.Contains(corner, page));
             Assert.Equal(new[] { 501, 0, 1810 }, new[] { 5, 4, 3 }.Select(i => StructureFileExportersTests.Int(data, data.Length / 4 - i)));
         }
 

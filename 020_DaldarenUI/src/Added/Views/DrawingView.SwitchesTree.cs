@@ -13,9 +13,17 @@ namespace Daldaren.UI
         /// <summary>
         /// Adds and removes the tree's switch nodes and entity nodes to match the view's switch
         /// data and the entities of its drawing; forceRepopulate rebuilds the tree's root list.
+        /// A view without switch data yet takes its job's switches for its view type, and its
+        /// visibility checker their mask (all switches, less those off), as a layout sheet's detail does.
         /// </summary>
         internal virtual void UpdateSwitchesTree(bool forceRepopulate)
         {
+            if (switchData == null && ViewRouter != null)
+            {
+                switchData = GenerateJobSwitchTreeData(ViewType);
+                switchData.OverallMask = GenerateVisibilityMask(switchData.ToRuntimeDrawingData(ViewType));
+                UpdateVisibilityMask(switchData.OverallMask);
+            }
             if (MainFrm == null || MainFrm.SwitchTree == null || VisibilitySwitchData == null || ViewRouter == null)
                 return;
 

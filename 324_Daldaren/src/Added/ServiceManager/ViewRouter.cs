@@ -272,9 +272,16 @@ namespace Daldaren.ServiceManager
 
         #endregion
 
+        /// <summary>
+        /// The view's own copies of the switches of its kind of view.
+        /// </summary>
+        public RuntimeDrawingData[] GetLookupData(VisibilitySwitchesCollection switches, ViewType viewType)
+        {
+            return switches.Lookup(viewType).Select(data => new RuntimeDrawingData(data)).ToArray();
+        }
+
         #region Held as given
         public Guid[] AlternateEntityIDs { get; set; }
-        public RuntimeDrawingData[] GetLookupData(VisibilitySwitchesCollection switches, ViewType viewType) => default;
         public ModelingStyle ModelStyle { get; set; }
         public string EntityExtraName { get; set; }
         public float GridSnapSize { get; set; }
