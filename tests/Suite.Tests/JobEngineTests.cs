@@ -140,6 +140,20 @@ namespace Suite.Tests
             Assert.Equal(new[] { 501, 0, 1810 }, new[] { 5, 4, 3 }.Select(i => StructureFileExportersTests.Int(data, data.Length / 4 - i)));
         }
 
+        // The job tree's hover info, as the tree asks the view router: the pad's own name and
+        // properties.
+        [Fact]
+        public void TheHoverInfoOfAPadGivesItsNameAndProperties()
+        {
+            var plan = (IViewRouterEx)services.NewJob(new NewJobOptions(JobFile("House S.job"), AppID, JobApplicationStyle.FramedEngineering));
+            ConcreteEntity pad = AddPad(plan.JobPortal, 48, 30, -6);
+
+            EntityInfo info = plan.GetEntityInfo(pad.ID);
+            Assert.Equal(pad.ID, info.EntityID);
+            Assert.Equal(pad.EntityName, info.Name);
+            Assert.False(string.IsNullOrEmpty(info.Properties));
+        }
+
         // The services keep one ETP exporter: an export that can't make its file, after one that
         // wrote its own, gives false.
         [Fact]

@@ -154,8 +154,18 @@ namespace Daldaren.ServiceManager
             return resources;
         }
 
+        /// <summary>
+        /// What the program shows about the job's entity (the job tree's and the 3D view's hover
+        /// info): what the entity fills in; none but its id when the job has no such entity.
+        /// </summary>
+        public EntityInfo GetEntityInfo(Guid entityID)
+        {
+            var info = new EntityInfo { EntityID = entityID };
+            (Job?.FindChildEntity(entityID, true) as EntityBase)?.UpdateEntityInfo(info);
+            return info;
+        }
+
         // As the job's view routers give them.
-        public EntityInfo GetEntityInfo(Guid entityID) => default;
         public CubeF GetSelectedEntityBounds(ViewType viewType) => default;
 
         /// <summary>

@@ -83,6 +83,9 @@ namespace Daldaren.ServiceManager
         /// <summary>The resources the job's managers register for their commands, together.</summary>
         public RuntimeResourceBuffer GetAllRuntimeResources() => jobPortal.GetAllRuntimeResources();
 
+        /// <summary>What the program shows about the job's entity.</summary>
+        public EntityInfo GetEntityInfo(Guid entityID) => jobPortal.GetEntityInfo(entityID);
+
         public InputMode CurrentInputMode => jobPortal.CurrentInputMode;
 
         public bool InDraftMode => jobPortal.Job?.InDraftMode ?? false;
@@ -287,7 +290,6 @@ namespace Daldaren.ServiceManager
         public float GridSnapSize { get; set; }
         public bool IsSubViewRouter { get; set; }
         public string SelectedHelpTopicName { get; set; }
-        public EntityInfo GetEntityInfo(Guid entityID) => default;
         public CubeF GetSelectedEntityBounds(ViewType viewType) => default;
         public bool RespectCollaborationRules(ViewType viewType) => default;
         public int CompareLevelIDs(Guid levelID1, Guid levelID2) => default;
