@@ -107,8 +107,8 @@ namespace Daldaren.Shared
         Print = LayoutSheetView,
         Model = Model3D,
         Elevation3D = ProjectionView,
-        /// <summary>The structure's model view, which a reloaded job opens with (no bit is left).</summary>
-        TrussStructureView = ModelView,
+        /// <summary>The structure's view a reloaded job opens with: the plan view the main window opens for a job (no bit is left).</summary>
+        TrussStructureView = Plan,
         // The design view and the wind view the auto-frame input entities (part 004) name: no bit is
         // left, so they are the plan view and the loading zones' plan view.
         Design = Plan,

@@ -428,6 +428,34 @@ namespace Suite.Tests
             Assert.Single(reloaded.JobPortal.Job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true));
         }
 
+        // The reload in the main window: every view of the job closes (the window's job tree and
+        // its other job views subscribe before the plan view), and the autosave copy is shown in
+        // the plan view the window opens for a job.
+        [Fact]
+        public void ACrashReloadInTheMainWindowClosesTheJobsPlanViewAndShowsTheAutosaveCopy()
+        {
+            string file = JobFile("House G.job");
+            Assert.True(NewJob("House G.job").SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob(AppID, file);
+            WithMainWindow(frame =>
+            {
+                IViewRouter opened = services.OpenJob(frame.UniqueAppID, file, new OpenJobOptions());
+                frame.NewJobLoaded(opened);
+                BaseView old = frame.OpenViewsIntoJob(opened);
+                AddPad(opened.JobPortalEx(), 10, 10, 0);
+                Assert.True(services.SaveJobBackup(opened.JobPortalEx()));
+
+                var crash = new System.Threading.ThreadExceptionEventArgs(new InvalidObjectStateException(new InvalidOperationException(), opened.JobPortalEx().Job));
+                MethodInfo unhandled = typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program").GetMethod("UnhandledUIThreadException", BindingFlags.Static | BindingFlags.NonPublic);
+                ClosingDialogs(() => unhandled.Invoke(null, new object[] { null, crash }), DialogResult.OK);
+                Application.DoEvents();
+
+                Assert.DoesNotContain(old, frame.MdiChildren);
+                var shown = Assert.Single(frame.MdiChildren.OfType<Planview>());
+                Assert.Equal(services.GetAutoSaveJobPath("House G.job"), shown.ViewRouter.FullName);
+            });
+        }
+
         // A pad poured on a footing bears on it: the wall utilities' connection query (194) gets the
         // contact from the job's connection manager, which keeps it, and the job saved and opened
         // again still holds it.

@@ -253,7 +253,10 @@ namespace Daldaren.Exceptions
 
 			    // The opened views are chained after the last close. This closeJobUpdate can be
 			    // null when no views were subscribed.
-			    closeJobUpdate.OtherView = openJobUpdates;
+			    var lastCloseUpdate = closeJobUpdate;
+			    while (lastCloseUpdate.OtherView != null)
+				    lastCloseUpdate = lastCloseUpdate.OtherView;
+			    lastCloseUpdate.OtherView = openJobUpdates;
 
 			    var changedViews = new CommandStep
 			    {
