@@ -27,6 +27,8 @@ namespace Suite.Tests
 
         private static readonly Guid OpenJob = new Guid("54D3C7EB-BBD3-4b86-8DDF-40C0719F2BAF");
 
+        private static readonly Guid PrintLayout = new Guid("D58A242A-B946-414C-BA27-16399EBE9C9B");
+
         // A new job, in the views the window opens for a job.
         private IViewRouterEx NewJobInWindow(ApplicationFrame frame, string name)
         {
@@ -63,6 +65,20 @@ namespace Suite.Tests
                 Assert.Equal(file, opened.FullName);
                 Assert.Equal(new[] { 0f, -6f }, opened.JobPortalEx().Job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true)
                     .Cast<ConcreteEntity>().Select(pad => pad.Properties.Elevation).OrderByDescending(e => e));
+            });
+        }
+
+        [Fact]
+        public void File_print_of_a_job_opens_the_print_session()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobInWindow(frame, "Porch.mmdl");
+                // The desktop activates the window the user clicks in (Xvfb has no window manager to).
+                var activate = new object[] { Message.Create(frame.Handle, 0x0006, (IntPtr)1, IntPtr.Zero) };
+                typeof(Form).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(frame, activate);
+                List<string> shown = ClosingDialogs(() => StartFileCommand(frame, PrintLayout, null), DialogResult.Cancel);
+                Assert.Equal(new[] { Strings.Text(Strings.ID.PRINTSESSION_TITLE) }, shown);
             });
         }
 

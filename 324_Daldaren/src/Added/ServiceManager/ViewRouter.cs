@@ -249,6 +249,18 @@ namespace Daldaren.ServiceManager
             return buffer;
         }
 
+        /// <summary>
+        /// The job's layout sheets as they are printed, each drawn for the layout sheet view (none
+        /// when the job holds no sheet).
+        /// </summary>
+        public Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer()
+        {
+            var sheets = new Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection();
+            foreach (Daldaren.Entity.Layout.ILayoutSheet sheet in jobPortal.Job?.GetAllEntitiesOfType(typeof(Daldaren.Entity.Layout.ILayoutSheet), true) ?? new EntityCollection())
+                sheets.Add(new Daldaren.Shared.Printing.LayoutSheetPrimitive(sheet.Properties, (sheet as IDraw)?.GetDrawingBuffer(ViewType.LayoutSheetView, DrawingBufferArgs.Default)) { EntityID = ((IEntity)sheet).ID, JobName = jobPortal.Name });
+            return sheets;
+        }
+
         public void ClearLastDrawnPrimitives()
         {
             drawnOnce = false;
@@ -306,7 +318,6 @@ namespace Daldaren.ServiceManager
         public void CopyVisibilityFrom(IViewRouter other) { }
         public void CreateAllSchemedCommands() { }
         public void SaveJobVisibilitySwitches(ViewType viewType, SwitchInfoCollection switches, string filterName) { }
-        public Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer() => default;
         public bool DoesJobSupportJobMode(JobModeFlags jobModes) => default;
         public ViewTypeEntity GetViewTypeEntity(object entity) => default;
 
