@@ -1,3 +1,4 @@
+using Daldaren.LocalizedStrings;
 using Xbim.IO;
 
 namespace LormeNix.Plugin.IFCExporter
@@ -8,5 +9,9 @@ namespace LormeNix.Plugin.IFCExporter
     public class IfcXmlExporter : IFCExporter
     {
         protected override StorageType IfcFileType => StorageType.IfcXml;
+
+        public override string SupportedFileExtension => Strings.Text(Strings.ID.IFCXmlExten);
+
+        public override string FileTypeDescription => Strings.Text(Strings.ID.IFCXmlSName);
     }
 }

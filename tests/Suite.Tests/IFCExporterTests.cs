@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Daldaren;
 using LormeNix.Plugin.IFCExporter;
 using Xunit;
 
@@ -33,6 +34,18 @@ namespace Suite.Tests
             Assert.Single(shown);
             Assert.Equal("CustomWarningForm", shown[0].GetType().Name);
             Assert.False(exporter.IsLicensed);
+        }
+
+        [Fact]
+        public void TheExportListOffersIfcAndIfcXmlEachOnceUnderTheFileTypeItWrites()
+        {
+            // As FileCommandHandler.SaveAs lists the services' exporters, then finds the one for the name chosen.
+            var exporters = ServicesFactory.InteropServices.FileExporters;
+            Assert.Equal(new[] { "IFC File (*.ifc)", "IFC XML File (*.ifcxml)" }, exporters
+                .Where(e => e.GetType().Namespace == "LormeNix.Plugin.IFCExporter")
+                .Select(e => string.Format("{0} (*.{1})", e.FileTypeDescription, e.SupportedFileExtension)).OrderBy(s => s));
+            Assert.Equal("IFCExporter", exporters.FindExporterForFile("x.ifc").GetType().Name);
+            Assert.Equal("IfcXmlExporter", exporters.FindExporterForFile("x.IFCXML").GetType().Name);
         }
     }
 }

@@ -1048,6 +1048,8 @@ namespace Daldaren.LocalizedStrings
 			IFC_ROOT_LORMENIX,
 			IFCExten,
 			IFCSName,
+			IFCXmlExten,
+			IFCXmlSName,
 			IJoist,
 			IJoistAccessoryFlange,
 			IJoistAccessoryWeb,
