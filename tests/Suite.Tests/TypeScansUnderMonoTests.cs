@@ -12,6 +12,7 @@ using LormeNix.Common.UI.Services;
 using LormeNix.Configuration;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.InfrastructureAPI;
+using LormeNix.Reporting.ReportEngine.DataProvider;
 using LormeNix.Scheduling.UI;
 using Prism.Unity;
 using Unity;
@@ -88,6 +89,16 @@ namespace Suite.Tests
             Assert.Contains("PermissionManagerBC.GetAllPermissionEntities", error);
             Assert.Contains("SqlException", error);
             Assert.DoesNotContain("TypeLoadException", error);
+        }
+
+        [Fact]
+        public void TheStructureReportsContextManagerMadeByNameScansTheProviderAssembliesForLentInProviders()
+        {
+            // As the report engine makes a region's context manager from its data provider assembly
+            // (OfsOutputDataProvider.dll, which holds view models built on WPF types); the manager
+            // takes the lent-in providers' sorts and filters of the *Provider*.dll files.
+            IContextManager manager = DataProviderHelper.LoadContextManager(DataProviderHelper.StructureDataProviderConnectionString);
+            Assert.Equal("LormeNix.Structure.Reporting.OfsDataProvider.OfsContextManager", manager.GetType().FullName);
         }
 
         [Fact]

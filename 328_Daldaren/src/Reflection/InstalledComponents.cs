@@ -98,9 +98,25 @@ namespace Daldaren.Reflection
                 {
                     types = e.Types.Where(t => t != null).ToArray();
                 }
-                found.AddRange(types.Where(t => t.IsClass && !t.IsAbstract && baseType.IsAssignableFrom(t)));
+                found.AddRange(types.Where(t => t.IsClass && !t.IsAbstract && IsOfKind(t, baseType)));
             }
             return found.ToArray();
+        }
+
+        /// <summary>
+        /// Whether the type is, implements or derives from baseType; a type that can't be loaded (a
+        /// field of a type the runtime lacks, as WPF's under Mono) is skipped as none.
+        /// </summary>
+        private static bool IsOfKind(Type type, Type baseType)
+        {
+            try
+            {
+                return baseType.IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
     }
 }
