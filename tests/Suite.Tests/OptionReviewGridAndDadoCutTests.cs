@@ -282,6 +282,43 @@ namespace Suite.Tests
             }
         }
 
+        [Fact]
+        public void A_cut_too_deep_after_one_past_the_chords_end_is_refused_with_the_depth_message_alone()
+        {
+            IViewRouterEx elevation = GableElevation(services, Path.Combine(folder, "Gable.job"), out TrussDesignITruss truss, out Command dadoCuts);
+            IAppPortal app = services.UIServices.AppPortal;
+            var steps = new List<CommandStep>();
+            float depth = 0.75f;
+            CommandStepCompleteDelegate shown = (router, step) =>
+            {
+                steps.Add(step);
+                if (step.ModelessGridStyle?.Properties is DisplayDadoCutProperties grid)
+                {
+                    grid.ContainedProperties.CutLength = 3.5f;
+                    grid.ContainedProperties.CutDepth = depth;
+                }
+            };
+            app.CommandStepComplete += shown;
+            try
+            {
+                Units units = UnitsFactory.DefaultInstance;
+                Func<float, FPoint> at = x => new FPoint(units.DistanceFromSuite(x) + 100, units.DistanceFromSuite(1) + 50);
+                Assert.Equal("The dado cut extends past the end of the chord.", RunAndClick(app, dadoCuts, elevation, at(119), steps).UserMessage.Message);
+
+                // A 2x4's cut may be 1.75 in deep at most.
+                depth = 2;
+                string message = RunAndClick(app, dadoCuts, elevation, at(30), steps).UserMessage.Message;
+
+                Assert.StartsWith("The dado cut depth was too large for the selected chord. The max allowable depth is ", message);
+                Assert.DoesNotContain("\n", message);
+                Assert.Empty(truss.TrussDesignEntities.OfType<TrussDesignDadoCut>());
+            }
+            finally
+            {
+                app.CommandStepComplete -= shown;
+            }
+        }
+
         // The program runs the command in the elevation (its first step shows the new cut's grid),
         // then hands it the user's click; the step that follows is returned.
         static CommandStep RunAndClick(IAppPortal app, Command command, IViewRouterEx elevation, FPoint click, List<CommandStep> steps)

@@ -264,7 +264,7 @@ namespace Daldaren.EntityManager
                                 float maxDepthInInches = DisplayDadoCutProperties.GetMaxDadoDepthBasedOnMember(((TrussDesignMember)inputHandler.Member).Member.Material.Name);
                                 float convertedDepth = UnitsFactory.DefaultInstance.DistanceFromSuite(maxDepthInInches);
                                 string depthString = UnitsFactory.DefaultInstance.InternalToDisplayString(convertedDepth, Daldaren.Shared.Units.Type.Distance, true);
-                                _errorMessages.Add("The dado cut depth was too large for the selected chord. The max allowable depth is " + (depthString) + ".");
+                                _errorMessages = new List<string> { "The dado cut depth was too large for the selected chord. The max allowable depth is " + (depthString) + "." };
                             }
                             else if (_dadoCutsCommandState == DadoCutsCommandState.EditingProperties)
                             {
