@@ -328,8 +328,8 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// Hands an input event (a drop, a pick in a list) to the running command, which goes on to
-        /// its next step when it took it; with no command running, to the manager of the entity the
-        /// router's view shows.
+        /// its next step when it took it; with no command running, to the program's own handlers,
+        /// and when none takes it to the manager of the entity the router's view shows.
         /// </summary>
         public void ProcessInputEvent(ref UserInput input, IViewRouter viewRouter)
         {
@@ -342,9 +342,13 @@ namespace Daldaren.ServiceManager
                 if (handled)
                     StepCommand();
             }
-            else if (router != null)
+            else
             {
-                router.HandleInputEventForViewedEntity(input);
+                // The program's own handlers first (a file dropped on the window), then the viewed entity's manager.
+                UserInput given = input;
+                handled = localHandlers.OfType<IUserInput>().Any(handler => handler.InputEvent(given));
+                if (!handled && router != null)
+                    router.HandleInputEventForViewedEntity(input);
             }
             UserInputProcessingComplete?.Invoke(router, InputType.Event, handled, ref input, null);
         }

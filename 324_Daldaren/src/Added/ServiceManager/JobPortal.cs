@@ -165,8 +165,32 @@ namespace Daldaren.ServiceManager
             return info;
         }
 
-        // As the job's view routers give them.
-        public CubeF GetSelectedEntityBounds(ViewType viewType) => default;
+        /// <summary>
+        /// The bounds of the job's selected entities in the view type: the union of what each that
+        /// draws there draws (its 3D faces' box, else its lines' rectangle); empty with none.
+        /// </summary>
+        public CubeF GetSelectedEntityBounds(ViewType viewType)
+        {
+            CubeF bounds = CubeF.Empty;
+            foreach (IDraw entity in SelectedDrawnIn(viewType))
+            {
+                DrawingBuffer drawn = entity.GetDrawingBuffer(viewType, DrawingBufferArgs.Default);
+                CubeF faces = drawn.Primitives.WorldBounds3D;
+                bounds = CubeF.Union(bounds, !faces.IsEmpty || drawn.WorldBounds.IsEmpty ? faces : CubeF.FromRectangle(drawn.WorldBounds));
+            }
+            return bounds;
+        }
+
+        /// <summary>
+        /// Whether one of the job's selected entities draws in the view type (part 020's zoom to the selection).
+        /// </summary>
+        public bool SelectedHasValidViewForDrawing(ViewType viewType) => SelectedDrawnIn(viewType).Any();
+
+        private IEnumerable<IDraw> SelectedDrawnIn(ViewType viewType)
+        {
+            return (Job?.SelectedItems ?? new HitTestDetailCollection()).Select(detail => detail.Entity).OfType<IDraw>()
+                .Where(entity => (entity.ViewsNotValidForDrawing & viewType) == ViewType.None);
+        }
 
         /// <summary>
         /// The job changed: it has unsaved and unexported changes, and an autosave copy is due.
@@ -468,7 +492,6 @@ namespace Daldaren.ServiceManager
         public JobOriginatingPortal OriginatingPortal { get; set; }
         public ArrayList SelectedItemManagerTypes { get; set; }
         public Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetSelectedEntityBuffer(ViewType viewType) => default;
-        public bool SelectedHasValidViewForDrawing(ViewType viewType) => default;
 
         #endregion
     }

@@ -86,6 +86,29 @@ namespace Daldaren.ServiceManager
         /// <summary>What the program shows about the job's entity.</summary>
         public EntityInfo GetEntityInfo(Guid entityID) => jobPortal.GetEntityInfo(entityID);
 
+        /// <summary>
+        /// What is under the cursor (the view's hover info): the info of the entity the view shows
+        /// nearest the input's point within its tolerance, as the job's portal gives it; else none.
+        /// </summary>
+        public EntityInfo GetEntityInfo(UserInput input)
+        {
+            IEntity closest = null;
+            float closestDistance = input.Tolerance;
+            foreach (IEntity entity in CurrentContainer?.Entities ?? Enumerable.Empty<IEntity>())
+            {
+                if (!(entity is ISelectable selectable) || !(entity is IDraw drawn) || (drawn.ViewsNotValidForDrawing & input.ViewType) != ViewType.None || !GetEntityVisibility(entity.ID))
+                    continue;
+                var detail = new HitTestDetail(input.ViewType, input.Point, new[] { Mask.All });
+                float distance = selectable.HitTest(ref detail);
+                if (distance <= closestDistance)
+                {
+                    closest = entity;
+                    closestDistance = distance;
+                }
+            }
+            return closest == null ? EntityInfo.Empty : jobPortal.GetEntityInfo(closest.ID);
+        }
+
         public InputMode CurrentInputMode => jobPortal.CurrentInputMode;
 
         public bool InDraftMode => jobPortal.Job?.InDraftMode ?? false;
@@ -211,6 +234,12 @@ namespace Daldaren.ServiceManager
             return jobPortal.Job?.SelectedItems.Any(detail => (detail.Entity as IEntity)?.ID == entityID) ?? false;
         }
 
+        /// <summary>The bounds of the job's selected entities in the view type (empty with none selected).</summary>
+        public CubeF GetSelectedEntityBounds(ViewType viewType) => jobPortal.GetSelectedEntityBounds(viewType);
+
+        /// <summary>Whether the job's mode is among those asked: every job here is an ordinary one (Standard).</summary>
+        public bool DoesJobSupportJobMode(JobModeFlags jobModes) => (jobModes & JobModeFlags.Standard) != JobModeFlags.None;
+
         #region Drawing
 
         internal void AddChange(IEntityChangeToken change)
@@ -290,7 +319,6 @@ namespace Daldaren.ServiceManager
         public float GridSnapSize { get; set; }
         public bool IsSubViewRouter { get; set; }
         public string SelectedHelpTopicName { get; set; }
-        public CubeF GetSelectedEntityBounds(ViewType viewType) => default;
         public bool RespectCollaborationRules(ViewType viewType) => default;
         public int CompareLevelIDs(Guid levelID1, Guid levelID2) => default;
         public SwitchInfoCollection GetJobVisibilitySwitches(ViewType viewType) => default;
@@ -301,13 +329,11 @@ namespace Daldaren.ServiceManager
         public List<string> GetVisibilitySwitchSchemeNames(ViewType viewType) => default;
         public void UpdateEntityVisibility(Guid viewportID, SwitchInfoCollection switches, EntityVisibilitySwitches entityVisibility) { }
         public IList<Daldaren.Shared.DesignedDialogs.BaseEditorForm> UIEditorForms(ViewType viewType) => default;
-        public EntityInfo GetEntityInfo(UserInput input) => default;
         public void HandleInputEventForViewedEntity(UserInput input) { }
         public void CopyVisibilityFrom(IViewRouter other) { }
         public void CreateAllSchemedCommands() { }
         public void SaveJobVisibilitySwitches(ViewType viewType, SwitchInfoCollection switches, string filterName) { }
         public Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer() => default;
-        public bool DoesJobSupportJobMode(JobModeFlags jobModes) => default;
         public ViewTypeEntity GetViewTypeEntity(object entity) => default;
 
         #endregion
