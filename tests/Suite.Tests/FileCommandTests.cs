@@ -4,13 +4,19 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using concrete::Daldaren.EntityManager.Concrete;
+using Daldaren.Entity;
 using Daldaren.Geometry;
 using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.ExternalFile;
+using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.Shared;
+using Daldaren.SuiteHelpers;
 using Daldaren.UI;
+using Daldaren.UI.LocalCommandHandlers;
 using LormeNix.Settings;
 using Xunit;
 using Strings = Daldaren.LocalizedStrings.Strings;
@@ -19,7 +25,8 @@ namespace Suite.Tests
 {
     /// <summary>
     /// The main program's file commands (020's FileCommandHandler) as its main window starts them:
-    /// through the app portal's DoCommand, in the active view's job (issue 127).
+    /// through the app portal's DoCommand, in the active view's job (issue 127), and a job's trusses in and
+    /// out of truss model files (issue 134).
     /// </summary>
     public class FileCommandTests : JobServicesTests
     {
@@ -41,6 +48,69 @@ namespace Suite.Tests
             Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(id, frame.ActiveViewRouter, out Command command));
             command.Parameters.Push("FileName", fileName);
             frame.StartCommand(command);
+        }
+
+        // A new job in the window holding trusses T01 and G02, as its truss design manager takes a truss
+        // file's (made as the viewer makes them: their materials then don't come from the server's
+        // catalogue), saved as a truss model file (File > Save As); the titles of the dialogs it shows.
+        private List<string> SaveNewJobsTrusses(ApplicationFrame frame, string file)
+        {
+            IJobPortalEx portal = NewJobInWindow(frame, "Roof.mmdl").JobPortal;
+            var trusses = new TrussList();
+            ApplicationSettings.IsViewerApplication = true;
+            trusses.AddRange(new[] { "T01", "G02" }.Select(TrussReaderWriterTests.NewTruss));
+            ApplicationSettings.IsViewerApplication = false;
+            ((ITrussDesignManager)portal.Managers.FindManager(typeof(ITrussDesignManager))).LoadTrussesIntoModel(trusses);
+            return ClosingDialogs(() => StartFileCommand(frame, SaveJobAs, file), DialogResult.OK);
+        }
+
+        private static IEnumerable<string> TrussNames(IJob job)
+        {
+            return job.Entities.OfType<DescriptiveContainer>().Single().EngineeredTrusses.Select(truss => truss.EntityName).OrderBy(name => name);
+        }
+
+        [Fact]
+        public void A_job_saved_as_a_truss_model_file_writes_its_trusses()
+        {
+            WithMainWindow(frame =>
+            {
+                string file = Path.Combine(folder, "Roof.tmdl");
+                Assert.Empty(SaveNewJobsTrusses(frame, file));
+                Assert.Equal(new[] { "G02", "T01" }, ModelPersistence.PersistenceAPI.ReadTrusses(file).Select(truss => truss.Name).OrderBy(name => name));
+            });
+        }
+
+        [Fact]
+        public void A_truss_model_file_imported_into_a_job_gives_the_job_its_trusses()
+        {
+            WithMainWindow(frame =>
+            {
+                string file = Path.Combine(folder, "Roof.tmdl");
+                SaveNewJobsTrusses(frame, file);
+                IJobPortalEx portal = NewJobInWindow(frame, "House.mmdl").JobPortal;
+
+                Assert.True(services.InteropServices.FileImporters.FindImporterForFile(file).ImportFile(file, portal, null));
+                Assert.Equal(new[] { "G02", "T01" }, TrussNames(portal.Job));
+            });
+        }
+
+        [Fact]
+        public void A_truss_model_file_opens_as_a_truss_only_job_of_its_trusses()
+        {
+            WithMainWindow(frame =>
+            {
+                string file = Path.Combine(folder, "Roof.tmdl");
+                SaveNewJobsTrusses(frame, file);
+
+                // File > Open of a truss model file, behind the licence check that lists its importer.
+                var importer = (IStandaloneFileImporter)services.InteropServices.FileImporters.FindImporterForFile(file);
+                Assert.Empty(ClosingDialogs(() => typeof(FileCommandHandler).GetMethod("OpenStandaloneFile", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(frame.FileCommandHandler, new object[] { file, importer }), DialogResult.OK));
+                IJob opened = frame.ActiveViewRouter.JobPortalEx().Job;
+                Assert.Equal(file, opened.FullPath);
+                Assert.True(opened.IsOpenedAsTrussOnlyJob);
+                Assert.Equal(new[] { "G02", "T01" }, TrussNames(opened));
+            });
         }
 
         [Fact]

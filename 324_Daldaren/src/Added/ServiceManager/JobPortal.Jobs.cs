@@ -25,18 +25,28 @@ namespace Daldaren.ServiceManager
         /// <summary>
         /// Reads the job file (part 296's ModelReaderWriter) and gives the first view on it in a new
         /// portal of the program of appID; null when the file holds no job (the failure is told to
-        /// the user unless the options turn that off).
+        /// the user unless the options turn that off). A truss file opened for its trusses only holds
+        /// no job: a truss-only job gets its trusses, unpacked as the file's importer unpacks them.
         /// </summary>
         internal static IViewRouter OpenJob(string appID, string fileName, OpenJobOptions options)
         {
             options = options ?? new OpenJobOptions();
             JobBase job;
+            JobPortal portal = null;
             try
             {
-                job = (new ModelReaderWriter().Read(fileName, ModelDataTypes.Job) as IStructureJobLoadContent)?.Job as JobBase;
+                if (options.OpenTrussesOnly && JobUtils.GetJobStyle(fileName) == LormeNix.Settings.JobApplicationStyle.TrussOnly)
+                {
+                    job = new Job(Path.GetFileName(fileName), LormeNix.Settings.JobApplicationStyle.TrussOnly) { IsOpenedAsTrussOnlyJob = true };
+                    portal = new JobPortal(appID, job);
+                    Daldaren.ServicesFactory.InteropServices.FileImporters.FindImporterForFile(fileName).ImportFile(fileName, portal, null);
+                }
+                else
+                    job = (new ModelReaderWriter().Read(fileName, ModelDataTypes.Job) as IStructureJobLoadContent)?.Job as JobBase;
             }
             catch (Exception e) when (!(e is OutOfMemoryException))
             {
+                portal?.Close();
                 if (options.IsFailureDialogEnabled)
                 {
                     string message = string.Format(Strings.Text(Strings.ID.ERR_MESSAGE_FAILED_OPENING), fileName, "Job") + "\n\n" + e.Message;
@@ -52,7 +62,7 @@ namespace Daldaren.ServiceManager
                 job.StructureId = options.StructureId;
             if (options.EngineeringJobFile != null)
                 job.EngineeringJobFile = options.EngineeringJobFile;
-            JobPortal portal = Open(appID, job);
+            portal = Open(appID, job, portal);
             foreach (EntityManagerBase manager in portal.Managers.OfType<EntityManagerBase>())
                 manager.CleanUpAfterJobLoad();
             portal.HasUnsavedChanges = options.HasUnsavedChanges ?? false;
@@ -97,9 +107,9 @@ namespace Daldaren.ServiceManager
                 portal.Close();
         }
 
-        private static JobPortal Open(string appID, JobBase job)
+        private static JobPortal Open(string appID, JobBase job, JobPortal portal = null)
         {
-            var portal = new JobPortal(appID, job);
+            portal = portal ?? new JobPortal(appID, job);
             lock (openPortals)
                 openPortals.Add(portal);
             return portal;

@@ -454,9 +454,6 @@ namespace Daldaren.ServiceManager
         public void SetCustomSnappingAndSelectionStatus(bool customStatus) { }
         public void ShowUserMessage(CommandStep step) { }
         public bool ImportFile(string fileName) => default;
-        public TrussList GetTrussData(bool considerSelection) => default;
-        public LormeNix.TrussBase.ITrussDesignsResults GetTrussDesignData(bool considerSelection) => default;
-        public LormeNix.Persistence.Utilities.IBCCModelData GetBCCSectionData() => default;
         public void ActivateOption(Guid optionID) { }
         public void ActivateOption(Daldaren.ServiceInterfaces.Options.OptionDetail option) { }
         public IList<Daldaren.ServiceInterfaces.Options.OptionDetail> GetOptionDetails() => default;

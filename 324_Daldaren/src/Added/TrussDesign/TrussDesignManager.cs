@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Daldaren.Engineering;
+using Daldaren.Entity;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.Utilities;
@@ -57,13 +58,33 @@ namespace Daldaren.EntityManager
         }
 
         /// <summary>
-        /// The unpacked trusses are part of the job: it has changed and its views are drawn anew.
+        /// The unpacked trusses are part of the job: each is held, designed on its own, in the job's
+        /// descriptive container (made when the job has none; a truss of the same id takes the new
+        /// design); the job has changed and its views are drawn anew.
         /// </summary>
         public void LoadTrussesIntoModel(ITrussList trusses)
         {
             if (trusses == null || trusses.Count == 0)
             {
                 return;
+            }
+            DescriptiveContainer container = TrussDesignEngineUtility.GetDescriptiveContainer(JobPortal.Job);
+            if (container == null)
+            {
+                container = new DescriptiveContainer();
+                JobPortal.Job.AddEntity(container);
+            }
+            foreach (IDesignTruss design in trusses.OfType<IDesignTruss>())
+            {
+                TrussDesignITruss held = container.EngineeredTrusses.FirstOrDefault(truss => truss.ID == design.ID);
+                if (held != null)
+                {
+                    held.TrussDesign = design;
+                }
+                else
+                {
+                    container.EngineeredTrusses.Add(new TrussDesignITruss(design) { ID = design.ID, Parent = container });
+                }
             }
             JobPortal.Job.SetJobChanged();
             JobPortal.UpdateAllViewRouters();
