@@ -11,6 +11,7 @@ using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.UI;
+using DevComponents.DotNetBar;
 using LormeNix.Settings;
 using Xunit;
 using Strings = Daldaren.LocalizedStrings.Strings;
@@ -18,14 +19,19 @@ using Strings = Daldaren.LocalizedStrings.Strings;
 namespace Suite.Tests
 {
     /// <summary>
-    /// The main program's file commands (020's FileCommandHandler) as its main window starts them:
-    /// through the app portal's DoCommand, in the active view's job (issue 127).
+    /// The main program's file commands (020's FileCommandHandler), and its window's Show All and
+    /// Hide All (WindowVisibilityManager), as its main window starts them: through the app portal's
+    /// DoCommand, in the active view's job (issues 127, 133).
     /// </summary>
     public class FileCommandTests : JobServicesTests
     {
         private static readonly Guid SaveJobAs = new Guid("56DBC229-5924-4a26-987D-4F037CB129DF");
 
         private static readonly Guid OpenJob = new Guid("54D3C7EB-BBD3-4b86-8DDF-40C0719F2BAF");
+
+        private static readonly Guid ShowAll = new Guid("8CBAF494-3363-4533-8F04-9352A654D875");
+
+        private static readonly Guid HideAll = new Guid("70B653DD-C1F4-4f8d-A551-D932AF9FFBD2");
 
         // A new job, in the views the window opens for a job.
         private IViewRouterEx NewJobInWindow(ApplicationFrame frame, string name)
@@ -35,12 +41,22 @@ namespace Suite.Tests
             return (IViewRouterEx)frame.OpenViewsIntoJob(viewRouter).ViewRouter;
         }
 
-        // The file command of the id, started by the window with the file name a dialog would give.
-        private void StartFileCommand(ApplicationFrame frame, Guid id, string fileName)
+        // The file command of the id, started by the window with the file name a dialog would give
+        // (none for a window command).
+        private void StartFileCommand(ApplicationFrame frame, Guid id, string fileName = null)
         {
             Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(id, frame.ActiveViewRouter, out Command command));
-            command.Parameters.Push("FileName", fileName);
+            if (fileName != null)
+                command.Parameters.Push("FileName", fileName);
             frame.StartCommand(command);
+        }
+
+        // The window's dock windows (its bar manager's dock container bars); none is left hidden.
+        private static void AssertEveryDockWindowShown(ApplicationFrame frame)
+        {
+            List<Bar> windows = frame.CommandUI.BarManager.Bars.Cast<Bar>().Where(bar => bar.LayoutType == eLayoutType.DockContainer).ToList();
+            Assert.NotEmpty(windows);
+            Assert.All(windows, bar => Assert.True(bar.Visible, bar.Text));
         }
 
         [Fact]
@@ -79,6 +95,19 @@ namespace Suite.Tests
                 List<string> shown = ClosingDialogs(() => opened = frame.FileCommandHandler.OpenJob(file, JobApplicationStyle.Undefined), DialogResult.OK);
                 Assert.Null(opened);
                 Assert.Equal(new[] { Strings.Text(Strings.ID.ERR_TITLE) }, shown);
+            });
+        }
+
+        // Window > Show All with a job open: the search and view window among them lists its groups.
+        [Fact]
+        public void ShowAllWithAJobOpenShowsEveryDockWindow()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobInWindow(frame, "Shed.mmdl");
+                StartFileCommand(frame, ShowAll);
+                AssertEveryDockWindowShown(frame);
+                StartFileCommand(frame, HideAll);
             });
         }
     }

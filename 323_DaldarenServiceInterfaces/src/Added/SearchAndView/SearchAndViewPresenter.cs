@@ -92,10 +92,10 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         /// <summary>Whether colours are asked for even while none are set (they follow the filters).</summary>
         public bool UtilzingGridColors { get; set; }
 
-        /// <summary>Every model data group (each once, whatever names it has).</summary>
+        /// <summary>Every model data group that has a known data type, and so its columns (each once, whatever names it has).</summary>
         public static IEnumerable<ModelDataGroup> AvailableGroups
         {
-            get { return Enum.GetValues(typeof(ModelDataGroup)).Cast<ModelDataGroup>().Distinct().ToList(); }
+            get { return Enum.GetValues(typeof(ModelDataGroup)).Cast<ModelDataGroup>().Distinct().Where(_groupDataTypes.ContainsKey).ToList(); }
         }
 
         /// <summary>

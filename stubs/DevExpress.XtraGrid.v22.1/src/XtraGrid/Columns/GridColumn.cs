@@ -62,9 +62,10 @@ namespace DevExpress.XtraGrid.Columns
             }
         }
 
+        /// <summary>The column's place among the view's visible columns, counted from 0 in the order of the indexes they were given (-1 when hidden).</summary>
         public int VisibleIndex
         {
-            get => _visibleIndex;
+            get => _visible && View != null ? View.Columns.Where(c => c._visible).OrderBy(c => c._visibleIndex).ToList().IndexOf(this) : _visibleIndex;
             set
             {
                 _visibleIndex = value;
