@@ -110,5 +110,23 @@ namespace Suite.Tests
                 StartFileCommand(frame, HideAll);
             });
         }
+
+        // Dock windows shown when the window closes are shown when it starts again (its saved layout).
+        [Fact]
+        public void DockWindowsShownOnCloseAreShownOnTheNextStart()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobInWindow(frame, "Shed.mmdl");
+                StartFileCommand(frame, ShowAll);
+            });
+            WithMainWindow(frame =>
+            {
+                AssertEveryDockWindowShown(frame);
+                // Hidden again for the windows that follow.
+                NewJobInWindow(frame, "Shed.mmdl");
+                StartFileCommand(frame, HideAll);
+            });
+        }
     }
 }

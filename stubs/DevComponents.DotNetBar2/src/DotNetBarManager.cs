@@ -254,13 +254,17 @@ namespace DevComponents.DotNetBar
             bar.SetDockSide(eDockSide.None);
             if (parentForm == null)
                 return;
+            // The bar's own visibility, before a new tool window (still hidden) holds it.
+            bool visible = bar.Visible;
             if (!(bar.Parent is FloatingBarForm floating))
             {
                 Size size = bar.Size.IsEmpty ? new Size(256, 196) : bar.Size;
                 Point location = bar.InitalFloatLocation.IsEmpty ? bar.Location : bar.InitalFloatLocation;
                 floating = new FloatingBarForm(bar) { Location = location, ClientSize = size, Owner = parentForm };
+                // The framework closes a form with its owner; Mono leaves it open.
+                parentForm.FormClosed += (sender, e) => floating.Dispose();
             }
-            floating.Visible = bar.Visible;
+            floating.Visible = visible;
             BarTearOff?.Invoke(bar, EventArgs.Empty);
         }
 
