@@ -128,5 +128,25 @@ namespace Suite.Tests
                 StartFileCommand(frame, HideAll);
             });
         }
+
+        // A job opened, saved as another file and closed with its view: the services list it under
+        // its new name, then no more.
+        [Fact]
+        public void AJobSavedAsAnotherFileIsListedOpenUnderItsNewNameUntilItsViewCloses()
+        {
+            string file = Path.Combine(folder, "Barn.mmdl");
+            var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(file, "UI", JobApplicationStyle.FramedEngineering));
+            Assert.True(viewRouter.JobPortal.SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob("UI", file);
+            WithMainWindow(frame =>
+            {
+                StartFileCommand(frame, OpenJob, file);
+                string newFile = Path.Combine(folder, "Barn Loft.mmdl");
+                ClosingDialogs(() => StartFileCommand(frame, SaveJobAs, newFile), DialogResult.Cancel);
+                Assert.Equal(new[] { newFile }, services.GetOpenedJobPaths(frame.UniqueAppID));
+                frame.ActiveView.Close();
+                Assert.Empty(services.GetOpenedJobPaths(frame.UniqueAppID));
+            });
+        }
     }
 }

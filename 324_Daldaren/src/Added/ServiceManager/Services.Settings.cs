@@ -66,21 +66,24 @@ namespace Daldaren.ServiceManager
     /// </summary>
     public partial class Services
     {
-        private readonly List<(string AppID, string FileName, IViewRouter ViewRouter)> openedJobs = new List<(string, string, IViewRouter)>();
+        private readonly List<(string AppID, IViewRouter ViewRouter)> openedJobs = new List<(string, IViewRouter)>();
         private readonly Stopwatch idleClock = new Stopwatch();
 
-        /// <summary>A job the program opened or made is counted open until it is closed.</summary>
-        private void AddOpenedJob(string appID, string fileName, IViewRouter viewRouter)
+        /// <summary>
+        /// A job the program opened or made is counted open until it is closed, under its portal's
+        /// file name (the view router's FullName, which a Save As changes).
+        /// </summary>
+        private void AddOpenedJob(string appID, IViewRouter viewRouter)
         {
-            if (viewRouter == null || string.IsNullOrEmpty(fileName))
+            if (string.IsNullOrEmpty(viewRouter?.FullName))
                 return;
-            openedJobs.RemoveAll(job => SameFile(job.FileName, fileName));
-            openedJobs.Add((appID, fileName, viewRouter));
+            RemoveOpenedJob(viewRouter.FullName);
+            openedJobs.Add((appID, viewRouter));
         }
 
         private void RemoveOpenedJob(string fileName)
         {
-            openedJobs.RemoveAll(job => SameFile(job.FileName, fileName));
+            openedJobs.RemoveAll(job => SameFile(job.ViewRouter.FullName, fileName));
         }
 
         private static bool SameFile(string first, string second)
@@ -137,7 +140,7 @@ namespace Daldaren.ServiceManager
         /// </summary>
         public bool JobExists(string jobPath)
         {
-            return (!string.IsNullOrEmpty(jobPath) && File.Exists(jobPath)) || openedJobs.Any(job => SameFile(job.FileName, jobPath));
+            return (!string.IsNullOrEmpty(jobPath) && File.Exists(jobPath)) || openedJobs.Any(job => SameFile(job.ViewRouter.FullName, jobPath));
         }
 
         public int NumberOfOpenedJobs => openedJobs.Count;
@@ -145,7 +148,7 @@ namespace Daldaren.ServiceManager
         /// <summary>The files of the jobs the program of appID has open (all programs' for a null id).</summary>
         public string[] GetOpenedJobPaths(string appID)
         {
-            return openedJobs.Where(job => appID == null || job.AppID == appID).Select(job => job.FileName).ToArray();
+            return openedJobs.Where(job => appID == null || job.AppID == appID).Select(job => job.ViewRouter.FullName).ToArray();
         }
 
         /// <summary>

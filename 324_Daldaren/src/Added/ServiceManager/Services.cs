@@ -58,7 +58,7 @@ namespace Daldaren.ServiceManager
             // Those waiting for the open (the main program's file commands) hear of the job's first view.
             if (viewRouter != null)
             {
-                AddOpenedJob(appID, fileName, viewRouter);
+                AddOpenedJob(appID, viewRouter);
                 OnJobOpened(viewRouter);
             }
             return viewRouter;
@@ -78,7 +78,7 @@ namespace Daldaren.ServiceManager
         public IViewRouter NewJob(NewJobOptions options)
         {
             IViewRouter viewRouter = newJob?.Invoke(options);
-            AddOpenedJob(null, (viewRouter as IViewRouterEx)?.JobPortal?.FullName, viewRouter);
+            AddOpenedJob(options.AppID, viewRouter);
             return viewRouter;
         }
 
