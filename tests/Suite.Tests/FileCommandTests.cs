@@ -17,6 +17,7 @@ using Daldaren.Shared;
 using Daldaren.SuiteHelpers;
 using Daldaren.UI;
 using Daldaren.UI.LocalCommandHandlers;
+using DevComponents.DotNetBar;
 using LormeNix.Settings;
 using Xunit;
 using Strings = Daldaren.LocalizedStrings.Strings;
@@ -24,9 +25,10 @@ using Strings = Daldaren.LocalizedStrings.Strings;
 namespace Suite.Tests
 {
     /// <summary>
-    /// The main program's file commands (020's FileCommandHandler) as its main window starts them:
-    /// through the app portal's DoCommand, in the active view's job (issue 127), and a job's trusses in and
-    /// out of truss model files (issue 134).
+    /// The main program's file commands (020's FileCommandHandler), and its window's Show All and
+    /// Hide All (WindowVisibilityManager), as its main window starts them: through the app portal's
+    /// DoCommand, in the active view's job (issues 127, 133), and a job's trusses in and out of truss
+    /// model files (issue 134).
     /// </summary>
     public class FileCommandTests : JobServicesTests
     {
@@ -36,6 +38,10 @@ namespace Suite.Tests
 
         private static readonly Guid PrintLayout = new Guid("D58A242A-B946-414C-BA27-16399EBE9C9B");
 
+        private static readonly Guid ShowAll = new Guid("8CBAF494-3363-4533-8F04-9352A654D875");
+
+        private static readonly Guid HideAll = new Guid("70B653DD-C1F4-4f8d-A551-D932AF9FFBD2");
+
         // A new job, in the views the window opens for a job.
         private IViewRouterEx NewJobInWindow(ApplicationFrame frame, string name)
         {
@@ -44,11 +50,13 @@ namespace Suite.Tests
             return (IViewRouterEx)frame.OpenViewsIntoJob(viewRouter).ViewRouter;
         }
 
-        // The file command of the id, started by the window with the file name a dialog would give.
-        private void StartFileCommand(ApplicationFrame frame, Guid id, string fileName)
+        // The file command of the id, started by the window with the file name a dialog would give
+        // (none for a window command).
+        private void StartFileCommand(ApplicationFrame frame, Guid id, string fileName = null)
         {
             Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(id, frame.ActiveViewRouter, out Command command));
-            command.Parameters.Push("FileName", fileName);
+            if (fileName != null)
+                command.Parameters.Push("FileName", fileName);
             frame.StartCommand(command);
         }
 
@@ -115,6 +123,14 @@ namespace Suite.Tests
             });
         }
 
+        // The window's dock windows (its bar manager's dock container bars); none is left hidden.
+        private static void AssertEveryDockWindowShown(ApplicationFrame frame)
+        {
+            List<Bar> windows = frame.CommandUI.BarManager.Bars.Cast<Bar>().Where(bar => bar.LayoutType == eLayoutType.DockContainer).ToList();
+            Assert.NotEmpty(windows);
+            Assert.All(windows, bar => Assert.True(bar.Visible, bar.Text));
+        }
+
         [Fact]
         public void A_new_job_with_two_pads_saved_as_through_the_file_command_opens_again_with_both()
         {
@@ -165,6 +181,57 @@ namespace Suite.Tests
                 List<string> shown = ClosingDialogs(() => opened = frame.FileCommandHandler.OpenJob(file, JobApplicationStyle.Undefined), DialogResult.OK);
                 Assert.Null(opened);
                 Assert.Equal(new[] { Strings.Text(Strings.ID.ERR_TITLE) }, shown);
+            });
+        }
+
+        // Window > Show All with a job open: the search and view window among them lists its groups.
+        [Fact]
+        public void ShowAllWithAJobOpenShowsEveryDockWindow()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobInWindow(frame, "Shed.mmdl");
+                StartFileCommand(frame, ShowAll);
+                AssertEveryDockWindowShown(frame);
+                StartFileCommand(frame, HideAll);
+            });
+        }
+
+        // Dock windows shown when the window closes are shown when it starts again (its saved layout).
+        [Fact]
+        public void DockWindowsShownOnCloseAreShownOnTheNextStart()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobInWindow(frame, "Shed.mmdl");
+                StartFileCommand(frame, ShowAll);
+            });
+            WithMainWindow(frame =>
+            {
+                AssertEveryDockWindowShown(frame);
+                // Hidden again for the windows that follow.
+                NewJobInWindow(frame, "Shed.mmdl");
+                StartFileCommand(frame, HideAll);
+            });
+        }
+
+        // A job opened, saved as another file and closed with its view: the services list it under
+        // its new name, then no more.
+        [Fact]
+        public void AJobSavedAsAnotherFileIsListedOpenUnderItsNewNameUntilItsViewCloses()
+        {
+            string file = Path.Combine(folder, "Barn.mmdl");
+            var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(file, "UI", JobApplicationStyle.FramedEngineering));
+            Assert.True(viewRouter.JobPortal.SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob("UI", file);
+            WithMainWindow(frame =>
+            {
+                StartFileCommand(frame, OpenJob, file);
+                string newFile = Path.Combine(folder, "Barn Loft.mmdl");
+                ClosingDialogs(() => StartFileCommand(frame, SaveJobAs, newFile), DialogResult.Cancel);
+                Assert.Equal(new[] { newFile }, services.GetOpenedJobPaths(frame.UniqueAppID));
+                frame.ActiveView.Close();
+                Assert.Empty(services.GetOpenedJobPaths(frame.UniqueAppID));
             });
         }
     }
