@@ -8,7 +8,7 @@ using Daldaren.Shared.DrawingPrimitives;
 // else calls).
 namespace Daldaren.UI
 {
-    public abstract partial class DrawingView
+    public abstract partial class DrawingView : Daldaren.Interfaces.ISwitchesListener
     {
         /// <summary>
         /// Adds and removes the tree's switch nodes and entity nodes to match the view's switch

@@ -293,19 +293,14 @@ namespace Daldaren.ServiceManager
         public CubeF GetSelectedEntityBounds(ViewType viewType) => default;
         public bool RespectCollaborationRules(ViewType viewType) => default;
         public int CompareLevelIDs(Guid levelID1, Guid levelID2) => default;
-        public SwitchInfoCollection GetJobVisibilitySwitches(ViewType viewType) => default;
-        public void ApplyJobVisibilitySwitches(SwitchInfoCollection switches, ref RuntimeDrawingData[] lookupData) { }
         public void RestoreVisibilitySwitches(bool savedOnly) { }
         public void RemoveCustomLevelVisibility() { }
-        public void UpdateSwitchesToMatchScheme(ViewType viewType, string schemeName) { }
-        public List<string> GetVisibilitySwitchSchemeNames(ViewType viewType) => default;
         public void UpdateEntityVisibility(Guid viewportID, SwitchInfoCollection switches, EntityVisibilitySwitches entityVisibility) { }
         public IList<Daldaren.Shared.DesignedDialogs.BaseEditorForm> UIEditorForms(ViewType viewType) => default;
         public EntityInfo GetEntityInfo(UserInput input) => default;
         public void HandleInputEventForViewedEntity(UserInput input) { }
         public void CopyVisibilityFrom(IViewRouter other) { }
         public void CreateAllSchemedCommands() { }
-        public void SaveJobVisibilitySwitches(ViewType viewType, SwitchInfoCollection switches, string filterName) { }
         public Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer() => default;
         public bool DoesJobSupportJobMode(JobModeFlags jobModes) => default;
         public ViewTypeEntity GetViewTypeEntity(object entity) => default;

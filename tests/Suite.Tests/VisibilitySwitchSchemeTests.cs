@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Daldaren.Interfaces;
+using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+using Daldaren.Shared.UI;
+using Daldaren.UI;
+using LormeNix.Settings;
+using Xunit;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// Window > Visibility switches of the main window (020's WindowVisibilityManager and switch
+    /// panel) on a job's plan view: the switches its job keeps as schemes (issue 134, item 4).
+    /// </summary>
+    public class VisibilitySwitchSchemeTests : JobServicesTests
+    {
+        private static readonly Guid SaveAsScheme = new Guid("E1C3B00F-A0CC-4E0B-83AE-969DB8B76D77");
+
+        private static readonly Guid SaveJobAs = new Guid("56DBC229-5924-4a26-987D-4F037CB129DF");
+
+        private static readonly Guid OpenJob = new Guid("54D3C7EB-BBD3-4b86-8DDF-40C0719F2BAF");
+
+        private void StartCommand(ApplicationFrame frame, Guid id, string fileName = null)
+        {
+            Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(id, frame.ActiveViewRouter, out Command command));
+            if (fileName != null)
+                command.Parameters.Push("FileName", fileName);
+            frame.StartCommand(command);
+        }
+
+        // Save as scheme: its dialog is given the name (none: cancelled); the names it listed.
+        private List<string> SaveSchemeAs(ApplicationFrame frame, string name)
+        {
+            var listed = new List<string>();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (FilterEditDialog dialog in Application.OpenForms.OfType<FilterEditDialog>().Where(form => form.Modal).ToList())
+                    {
+                        listed.AddRange(dialog.FilterListItems.Select(item => item.DisplayText));
+                        dialog.Controls.Find("textBoxFilterName", true).Single().Text = name;
+                        dialog.DialogResult = name == null ? DialogResult.Cancel : DialogResult.OK;
+                    }
+                };
+                timer.Start();
+                StartCommand(frame, SaveAsScheme);
+            }
+            return listed;
+        }
+
+        [Fact]
+        public void A_category_switched_off_and_saved_as_a_scheme_is_off_again_when_the_scheme_is_picked_and_the_reopened_job_lists_the_scheme()
+        {
+            // The plan view's switches as the settings would give them (no part loads any): one category.
+            var piers = new RuntimeDrawingData { InvariantName = "Piers", Name = "Piers", Category = SwitchCategory.Lines, Mask = new Mask(1L << 5) };
+            RuntimeDrawingDataManager.SwitchRuntimeDrawingData.Set(ViewType.PlanView, new[] { piers });
+            try
+            {
+                WithMainWindow(frame =>
+                {
+                    IViewRouter viewRouter = services.NewJob(new NewJobOptions(Path.Combine(folder, "Piers.mmdl"), frame.UniqueAppID, JobApplicationStyle.FramedEngineering));
+                    frame.NewJobLoaded(viewRouter);
+                    var plan = (DrawingView)frame.OpenViewsIntoJob(viewRouter);
+                    // The window idles: the plan view takes its switches.
+                    typeof(MainFrame).GetMethod("ApplicationIdle", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(frame, null);
+                    // The category switched off and on as a click on its box in the switch tree sets the
+                    // view's switch (the tree lists a category once the view draws something of it).
+                    var category = (TriStateSwitchTreeNode)plan.VisibilitySwitchData.MaskedNodes[SwitchCategory.Lines];
+                    category.Status = MultiStateTreeNode.CheckStatus.Unchecked;
+                    Assert.Empty(SaveSchemeAs(frame, "Piers only"));
+                    category.Status = MultiStateTreeNode.CheckStatus.Checked;
+                    // A check in the tree sets the scheme drop-down to Miscellaneous.
+                    frame.VisibilitySwitches.SetDropdownToCustom();
+
+                    frame.VisibilitySwitches.SchemeComboBox.SelectedItem = "Piers only";
+                    Assert.Equal(MultiStateTreeNode.CheckStatus.Unchecked, category.Status);
+                    Assert.True((plan.ViewVisibilityChecker.OverallMask & piers.Mask).IsZero);
+
+                    string file = Path.Combine(folder, "Piers.job");
+                    // The model mirror that answers a save asks where to write its file: no file.
+                    ClosingDialogs(() => StartCommand(frame, SaveJobAs, file), DialogResult.Cancel);
+                    services.CloseJob(frame.UniqueAppID, file);
+                    StartCommand(frame, OpenJob, file);
+                    Assert.Equal(file, frame.ActiveViewRouter.FullName);
+                    Assert.Equal(new[] { "Piers only" }, SaveSchemeAs(frame, null));
+                });
+            }
+            finally
+            {
+                RuntimeDrawingDataManager.SwitchRuntimeDrawingData.Set(ViewType.PlanView, new RuntimeDrawingData[0]);
+            }
+        }
+    }
+}
