@@ -32,9 +32,9 @@ namespace Suite.Tests
     /// </summary>
     public class FileCommandTests : JobServicesTests
     {
-        private static readonly Guid SaveJobAs = new Guid("56DBC229-5924-4a26-987D-4F037CB129DF");
+        internal static readonly Guid SaveJobAs = new Guid("56DBC229-5924-4a26-987D-4F037CB129DF");
 
-        private static readonly Guid OpenJob = new Guid("54D3C7EB-BBD3-4b86-8DDF-40C0719F2BAF");
+        internal static readonly Guid OpenJob = new Guid("54D3C7EB-BBD3-4b86-8DDF-40C0719F2BAF");
 
         private static readonly Guid PrintLayout = new Guid("D58A242A-B946-414C-BA27-16399EBE9C9B");
 
@@ -48,16 +48,6 @@ namespace Suite.Tests
             IViewRouter viewRouter = services.NewJob(new NewJobOptions(Path.Combine(folder, name), frame.UniqueAppID, JobApplicationStyle.FramedEngineering));
             frame.NewJobLoaded(viewRouter);
             return (IViewRouterEx)frame.OpenViewsIntoJob(viewRouter).ViewRouter;
-        }
-
-        // The file command of the id, started by the window with the file name a dialog would give
-        // (none for a window command).
-        private void StartFileCommand(ApplicationFrame frame, Guid id, string fileName = null)
-        {
-            Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(id, frame.ActiveViewRouter, out Command command));
-            if (fileName != null)
-                command.Parameters.Push("FileName", fileName);
-            frame.StartCommand(command);
         }
 
         // A new job in the window holding trusses T01 and G02, as its truss design manager takes a truss

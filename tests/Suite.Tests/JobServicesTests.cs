@@ -10,6 +10,7 @@ using Daldaren.Shared;
 using Daldaren.Shared.Remoting;
 using Daldaren.UI;
 using LormeNix.Settings;
+using Xunit;
 
 namespace Suite.Tests
 {
@@ -63,6 +64,16 @@ namespace Suite.Tests
                 mainWindow.SetValue(null, null);
                 programServices.SetValue(null, null);
             }
+        }
+
+        // The file command of the id, started by the window with the file name a dialog would give
+        // (none for a window command).
+        protected void StartFileCommand(ApplicationFrame frame, Guid id, string fileName = null)
+        {
+            Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(id, frame.ActiveViewRouter, out Command command));
+            if (fileName != null)
+                command.Parameters.Push("FileName", fileName);
+            frame.StartCommand(command);
         }
 
         // Runs the action, answering each dialog it shows; gives the dialogs' titles.

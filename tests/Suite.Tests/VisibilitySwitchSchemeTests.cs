@@ -22,18 +22,6 @@ namespace Suite.Tests
     {
         private static readonly Guid SaveAsScheme = new Guid("E1C3B00F-A0CC-4E0B-83AE-969DB8B76D77");
 
-        private static readonly Guid SaveJobAs = new Guid("56DBC229-5924-4a26-987D-4F037CB129DF");
-
-        private static readonly Guid OpenJob = new Guid("54D3C7EB-BBD3-4b86-8DDF-40C0719F2BAF");
-
-        private void StartCommand(ApplicationFrame frame, Guid id, string fileName = null)
-        {
-            Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(id, frame.ActiveViewRouter, out Command command));
-            if (fileName != null)
-                command.Parameters.Push("FileName", fileName);
-            frame.StartCommand(command);
-        }
-
         // Save as scheme: its dialog is given the name (none: cancelled); the names it listed.
         private List<string> SaveSchemeAs(ApplicationFrame frame, string name)
         {
@@ -50,7 +38,7 @@ namespace Suite.Tests
                     }
                 };
                 timer.Start();
-                StartCommand(frame, SaveAsScheme);
+                StartFileCommand(frame, SaveAsScheme);
             }
             return listed;
         }
@@ -85,9 +73,9 @@ namespace Suite.Tests
 
                     string file = Path.Combine(folder, "Piers.job");
                     // The model mirror that answers a save asks where to write its file: no file.
-                    ClosingDialogs(() => StartCommand(frame, SaveJobAs, file), DialogResult.Cancel);
+                    ClosingDialogs(() => StartFileCommand(frame, FileCommandTests.SaveJobAs, file), DialogResult.Cancel);
                     services.CloseJob(frame.UniqueAppID, file);
-                    StartCommand(frame, OpenJob, file);
+                    StartFileCommand(frame, FileCommandTests.OpenJob, file);
                     Assert.Equal(file, frame.ActiveViewRouter.FullName);
                     Assert.Equal(new[] { "Piers only" }, SaveSchemeAs(frame, null));
                 });
