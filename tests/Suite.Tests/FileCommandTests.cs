@@ -28,7 +28,7 @@ namespace Suite.Tests
     /// The main program's file commands (020's FileCommandHandler), and its window's Show All and
     /// Hide All (WindowVisibilityManager), as its main window starts them: through the app portal's
     /// DoCommand, in the active view's job (issues 127, 133), and a job's trusses in and out of truss
-    /// model files (issue 134).
+    /// model files, saved, imported, opened and dropped on the window (issues 134, 139).
     /// </summary>
     public class FileCommandTests : JobServicesTests
     {
@@ -91,6 +91,25 @@ namespace Suite.Tests
 
                 Assert.True(services.InteropServices.FileImporters.FindImporterForFile(file).ImportFile(file, portal, null));
                 Assert.Equal(new[] { "G02", "T01" }, TrussNames(portal.Job));
+            });
+        }
+
+        // Dropped on a job's view: a text file changes nothing, a truss model file gives the job its trusses.
+        [Fact]
+        public void A_truss_model_file_dropped_on_a_jobs_view_gives_the_job_its_trusses()
+        {
+            WithMainWindow(frame =>
+            {
+                string file = Path.Combine(folder, "Roof.tmdl"), notes = Path.Combine(folder, "Notes.txt");
+                SaveNewJobsTrusses(frame, file);
+                File.WriteAllText(notes, "T03");
+                IJob job = NewJobInWindow(frame, "House.mmdl").JobPortal.Job;
+                List<IEntity> held = job.Entities.ToList();
+
+                JobViewTests.DropOnWindow(frame, notes);
+                Assert.Equal(held, job.Entities);
+                JobViewTests.DropOnWindow(frame, file);
+                Assert.Equal(new[] { "G02", "T01" }, TrussNames(job));
             });
         }
 

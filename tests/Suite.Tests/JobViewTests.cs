@@ -111,9 +111,15 @@ namespace Suite.Tests
             services.CloseJob("UI", file);
             WithMainWindow(frame =>
             {
-                typeof(MainFrame).GetMethod("HandleFileDragDrop", Hidden).Invoke(frame, new object[] { file, Point.Empty });
+                DropOnWindow(frame, file);
                 Assert.Equal(file, frame.ActiveViewRouter?.FullName);
             });
+        }
+
+        // The file dropped on the main window, as its views' drop handler hands it on.
+        internal static void DropOnWindow(ApplicationFrame frame, string file)
+        {
+            typeof(MainFrame).GetMethod("HandleFileDragDrop", Hidden).Invoke(frame, new object[] { file, Point.Empty });
         }
     }
 }

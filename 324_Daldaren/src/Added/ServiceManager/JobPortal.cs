@@ -412,6 +412,16 @@ namespace Daldaren.ServiceManager
             return new ModelReaderWriter().ConvertToByteArray(new JobSaveContent((JobBase)Job, FullName, savedTypes == JobSaveType.Backup));
         }
 
+        /// <summary>
+        /// Reads the file into the job through the importer the services list for its extension (as
+        /// File > Import finds it); false when none reads it.
+        /// </summary>
+        public bool ImportFile(string fileName)
+        {
+            Daldaren.Interfaces.IFileImporter importer = Daldaren.ServicesFactory.InteropServices.FileImporters.FindImporterForFile(fileName);
+            return importer != null && importer.ImportFile(fileName, this, null);
+        }
+
         public ISettingsContainer<ICommonJobSettings> GetJobProperties()
         {
             return Job?.TemplateInstance;
@@ -477,7 +487,6 @@ namespace Daldaren.ServiceManager
         public void SavePrintLayoutProperties(Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection layoutSheets) { }
         public void SetCustomSnappingAndSelectionStatus(bool customStatus) { }
         public void ShowUserMessage(CommandStep step) { }
-        public bool ImportFile(string fileName) => default;
         public void ActivateOption(Guid optionID) { }
         public void ActivateOption(Daldaren.ServiceInterfaces.Options.OptionDetail option) { }
         public IList<Daldaren.ServiceInterfaces.Options.OptionDetail> GetOptionDetails() => default;
