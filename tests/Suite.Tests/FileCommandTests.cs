@@ -12,6 +12,7 @@ using Daldaren.Geometry;
 using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.ExternalFile;
+using Daldaren.ServiceInterfaces.JobStorage;
 using Daldaren.ServiceInterfaces.Truss;
 using Daldaren.Shared;
 using Daldaren.SuiteHelpers;
@@ -34,6 +35,8 @@ namespace Suite.Tests
     {
         internal static readonly Guid SaveJobAs = new Guid("56DBC229-5924-4a26-987D-4F037CB129DF");
 
+        private static readonly Guid SaveJob = new Guid("02E2F29F-F113-49c2-A474-FF2310DD4DF3");
+
         internal static readonly Guid OpenJob = new Guid("54D3C7EB-BBD3-4b86-8DDF-40C0719F2BAF");
 
         private static readonly Guid PrintLayout = new Guid("D58A242A-B946-414C-BA27-16399EBE9C9B");
@@ -52,8 +55,9 @@ namespace Suite.Tests
 
         // A new job in the window holding trusses T01 and G02, as its truss design manager takes a truss
         // file's (made as the viewer makes them: their materials then don't come from the server's
-        // catalogue), saved as a truss model file (File > Save As); the titles of the dialogs it shows.
-        private List<string> SaveNewJobsTrusses(ApplicationFrame frame, string file)
+        // catalogue), saved first where asked (File > Save), then as a truss model file (File > Save As);
+        // the titles of the dialogs the Save As shows.
+        private List<string> SaveNewJobsTrusses(ApplicationFrame frame, string file, bool savedFirst = false)
         {
             IJobPortalEx portal = NewJobInWindow(frame, "Roof.mmdl").JobPortal;
             var trusses = new TrussList();
@@ -61,6 +65,8 @@ namespace Suite.Tests
             trusses.AddRange(new[] { "T01", "G02" }.Select(TrussReaderWriterTests.NewTruss));
             ApplicationSettings.IsViewerApplication = false;
             ((ITrussDesignManager)portal.Managers.FindManager(typeof(ITrussDesignManager))).LoadTrussesIntoModel(trusses);
+            if (savedFirst)
+                ClosingDialogs(() => StartFileCommand(frame, SaveJob), DialogResult.Cancel);
             return ClosingDialogs(() => StartFileCommand(frame, SaveJobAs, file), DialogResult.OK);
         }
 
@@ -94,13 +100,15 @@ namespace Suite.Tests
             });
         }
 
+        // A job saved before its Save As gives the truss model file its own Job entry, of its own style.
         [Fact]
         public void A_truss_model_file_opens_as_a_truss_only_job_of_its_trusses()
         {
             WithMainWindow(frame =>
             {
                 string file = Path.Combine(folder, "Roof.tmdl");
-                SaveNewJobsTrusses(frame, file);
+                SaveNewJobsTrusses(frame, file, true);
+                Assert.Equal(JobApplicationStyle.FramedEngineering, JobUtils.GetJobStyle(file));
 
                 // File > Open of a truss model file, behind the licence check that lists its importer.
                 var importer = (IStandaloneFileImporter)services.InteropServices.FileImporters.FindImporterForFile(file);

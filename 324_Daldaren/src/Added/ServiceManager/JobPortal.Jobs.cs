@@ -25,8 +25,9 @@ namespace Daldaren.ServiceManager
         /// <summary>
         /// Reads the job file (part 296's ModelReaderWriter) and gives the first view on it in a new
         /// portal of the program of appID; null when the file holds no job (the failure is told to
-        /// the user unless the options turn that off). A truss file opened for its trusses only holds
-        /// no job: a truss-only job gets its trusses, unpacked as the file's importer unpacks them.
+        /// the user unless the options turn that off). A truss model file (.tmdl) opened for its trusses
+        /// only holds no job, whatever job style the Job entry copied from its job has: a truss-only
+        /// job gets its trusses, unpacked as the file's importer unpacks them.
         /// </summary>
         internal static IViewRouter OpenJob(string appID, string fileName, OpenJobOptions options)
         {
@@ -35,7 +36,7 @@ namespace Daldaren.ServiceManager
             JobPortal portal = null;
             try
             {
-                if (options.OpenTrussesOnly && JobUtils.GetJobStyle(fileName) == LormeNix.Settings.JobApplicationStyle.TrussOnly)
+                if (options.OpenTrussesOnly && string.Equals(Path.GetExtension(fileName).TrimStart('.'), Strings.Text(Strings.ID.IDS_TEXT_FLATFILE_EXTENSION), StringComparison.OrdinalIgnoreCase))
                 {
                     job = new Job(Path.GetFileName(fileName), LormeNix.Settings.JobApplicationStyle.TrussOnly) { IsOpenedAsTrussOnlyJob = true };
                     portal = new JobPortal(appID, job);
