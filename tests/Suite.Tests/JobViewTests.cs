@@ -20,7 +20,8 @@ namespace Suite.Tests
 {
     /// <summary>
     /// A job's views in the main window as the start makes it (issue 134): the ribbon, the hover
-    /// info and the zoom to the selection of a new job's plan view, and a job file dropped on the window.
+    /// info, a click's selection and the zoom to the selection of a new job's plan view, and a job
+    /// file dropped on the window.
     /// </summary>
     public class JobViewTests : JobServicesTests
     {
@@ -98,6 +99,28 @@ namespace Suite.Tests
                 Assert.True(args.AllCommands.Cast<Command>().Single(command => command.UniqueID == ZoomToSelection).Enabled);
                 frame.DoCommand((int)LocalCommands.ZoomToSelection);
                 Assert.Equal(new[] { 24f, 15f }, new[] { elevation.Bookmark.LookatX, elevation.Bookmark.LookatY });
+            });
+        }
+
+        // With no command running, the user clicks one pad's edge in the plan, then the other's, then
+        // empty ground (issue 139, item 2): the pad clicked alone is selected, then none is.
+        [Fact]
+        public void AClickInThePlanSelectsThePadItIsOnAlone()
+        {
+            WithMainWindow(frame =>
+            {
+                ConcreteEntity first = NewJobWithAPad(frame, "Yard.mmdl");
+                var plan = (DrawingView)frame.ActiveView;
+                ConcreteEntity second = LabelManagerTests.DrawPad(services.UIServices.AppPortal, (IViewRouterEx)plan.ViewRouter, 0, new FPoint(100, 0), new FPoint(148, 30));
+                // The window takes clicks in a view that has painted, which it does once the pads draw (issue 138).
+                plan.Initialized = true;
+                MethodInfo press = typeof(DrawingView).GetMethod("OnMouseDown", Hidden);
+                foreach (var (point, pad) in new[] { (new PointF(48, 15), first), (new PointF(148, 15), second), (new PointF(74, 90), null) })
+                {
+                    Point device = plan.WPtoDP(point);
+                    press.Invoke(plan, new object[] { new MouseEventArgs(MouseButtons.Left, 1, device.X, device.Y, 0) });
+                    Assert.Equal(pad == null ? new ISelectable[0] : new ISelectable[] { pad }, plan.ViewRouter.JobPortalEx().Job.SelectedItems.Select(detail => detail.Entity));
+                }
             });
         }
 

@@ -295,9 +295,13 @@ namespace Daldaren.ServiceManager
             EndCommand(aborted, true);
         }
 
+        private const UserInput.InputDetails PressAtPoint = UserInput.InputDetails.LeftButtonDown | UserInput.InputDetails.HasPoint;
+
         /// <summary>
         /// Hands a press or release of a mouse button to the running command; a command that took it
-        /// goes on to its next step (its manager's assistant's, where one took it).
+        /// goes on to its next step (its manager's assistant's, where one took it). With none running,
+        /// a left press at a point of a view (the window's carries both in its details, a macro's
+        /// replay is LeftButtonDown) selects what it is on; a tree's or list's names its entities.
         /// </summary>
         public void ProcessMouseButton(ref UserInput input, IViewRouter viewRouter)
         {
@@ -309,6 +313,8 @@ namespace Daldaren.ServiceManager
             IViewRouter router = viewRouter ?? current?.ViewRouter ?? activeViewRouter;
             if (handled)
                 StepCommand(manager?.InputAssistant);
+            else if (current == null && input.SelectedEntityIDs == null && (input.LeftButtonDown || (input.Details & PressAtPoint) == PressAtPoint))
+                (router as ViewRouter)?.SelectAt(input);
             UserInputProcessingComplete?.Invoke(router, InputType.MouseButton, handled, ref input, null);
         }
 

@@ -92,7 +92,34 @@ namespace Daldaren.ServiceManager
         /// </summary>
         public EntityInfo GetEntityInfo(UserInput input)
         {
-            IEntity closest = null;
+            IEntity closest = HitTestShown(input)?.Entity as IEntity;
+            return closest == null ? EntityInfo.Empty : jobPortal.GetEntityInfo(closest.ID);
+        }
+
+        /// <summary>
+        /// A left click with no command running: the entity the hover finds under it becomes the
+        /// job's selection in place of what was selected; a click on empty ground clears it.
+        /// </summary>
+        internal void SelectAt(UserInput input)
+        {
+            IJob job = jobPortal.Job;
+            if (job == null)
+                return;
+            HitTestDetail hit = HitTestShown(input);
+            job.SelectedItems.ClearWithEntityDeselected(jobPortal);
+            if (hit == null)
+                return;
+            job.SelectedItems.Add(hit);
+            job.EntitySelected((IEntity)hit.Entity);
+        }
+
+        /// <summary>
+        /// The hit test of the entity the view shows nearest the input's point within its
+        /// tolerance (its segment, as a selection holds it); null where none is.
+        /// </summary>
+        private HitTestDetail HitTestShown(UserInput input)
+        {
+            HitTestDetail closest = null;
             float closestDistance = input.Tolerance;
             foreach (IEntity entity in CurrentContainer?.Entities ?? Enumerable.Empty<IEntity>())
             {
@@ -102,11 +129,12 @@ namespace Daldaren.ServiceManager
                 float distance = selectable.HitTest(ref detail);
                 if (distance <= closestDistance)
                 {
-                    closest = entity;
+                    detail.ClosestEntitySegment = detail.ClosestEntitySegment ?? new EntitySegment(selectable, Types.LocalMask(detail.ClosestTypeMask));
+                    closest = detail;
                     closestDistance = distance;
                 }
             }
-            return closest == null ? EntityInfo.Empty : jobPortal.GetEntityInfo(closest.ID);
+            return closest;
         }
 
         public InputMode CurrentInputMode => jobPortal.CurrentInputMode;
