@@ -1021,8 +1021,10 @@ namespace Daldaren.UI
             PointF[] latpnts = new PointF[] { currentPanPosition };
 
             // The pan position is mapped through the transforms so far, giving the page point that
-            // must be moved to the view centre.
-            grfx.TransformPoints(CoordinateSpace.Page, CoordinateSpace.World, latpnts);
+            // must be moved to the view centre (through the world transform's matrix: Mono's
+            // Graphics maps no point to page space).
+            using (System.Drawing.Drawing2D.Matrix worldToPage = grfx.Transform)
+                worldToPage.TransformPoints(latpnts);
 
             float lookAtX = latpnts[0].X;
             float lookAtY = latpnts[0].Y;
@@ -1908,9 +1910,11 @@ namespace Daldaren.UI
                             this.InteractiveCursor.Draw(ForeBufferGraphics.Graphics, this.PointToClient(Control.MousePosition));
                             this.VisualShortcutHandler.DrawImages(ForeBufferGraphics.Graphics);
 
-                            Screen_SetupAllTransforms(e.Graphics);
-
+                            // The buffer is copied before the view's transforms are set on the
+                            // screen: Mono's copy is drawn through them, the framework's is not.
                             ForeBufferGraphics.Render(e.Graphics);
+
+                            Screen_SetupAllTransforms(e.Graphics);
                         }
                         else
                         {

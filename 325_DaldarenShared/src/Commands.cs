@@ -97,11 +97,12 @@ namespace Daldaren.Shared
         ThreeDView = 1L << 61,
         RepairElevationView = 1L << 62,
         // Names part 195/210's concrete add-in (and 020, 204) use for views above; no bit is left, so
-        // each takes the existing view it means: the plan the entities are drawn and input in, its
-        // member layout (framing plan), the loading view (TopNorth, where the loading zones show),
-        // the printed layout sheet, the 3D model, the projection view's 3D elevation, and no view.
-        DesignSpace = Plan,
-        CompositePlan = Plan,
+        // each takes the existing view it means: the plan the entities are drawn and input in (the
+        // main window's plan view, 020's Planview), its member layout (framing plan), the loading
+        // view (TopNorth, where the loading zones show), the printed layout sheet, the 3D model, the
+        // projection view's 3D elevation, and no view.
+        DesignSpace = PlanView,
+        CompositePlan = PlanView,
         MemberLayout = FramingPlanView,
         Load = TopNorth,
         Print = LayoutSheetView,

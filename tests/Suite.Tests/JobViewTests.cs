@@ -1,6 +1,7 @@
 extern alias concrete;
 
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -11,6 +12,7 @@ using Daldaren.Geometry;
 using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
+using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.UI;
 using DevComponents.DotNetBar;
 using LormeNix.Settings;
@@ -48,6 +50,37 @@ namespace Suite.Tests
                 Application.RaiseIdle(EventArgs.Empty);
                 var ribbon = (RibbonControl)typeof(CommandInterface).GetField("ribbonControlMain", Hidden).GetValue(frame.CommandUI);
                 Assert.Contains(ribbon.Items.OfType<RibbonTabItem>(), tab => tab.Text == "Window" && tab.Visible);
+            });
+        }
+
+        // Three pads drawn in a new job's plan, the window idling (and painting) between the presses,
+        // each of which first asks for the active view's update, as a press in the view does: its plan
+        // view draws each pad's outline where it was drawn, and shows it within the view.
+        [Fact]
+        public void PadsDrawnInANewJobShowInItsPlanView()
+        {
+            WithMainWindow(frame =>
+            {
+                MethodInfo idle = typeof(MainFrame).GetMethod("ApplicationIdle", Hidden, null, Type.EmptyTypes, null);
+                var pads = new List<ConcreteEntity> { NewJobWithAPad(frame, "Yard.mmdl") };
+                foreach (float x in new[] { 60f, 120f })
+                {
+                    idle.Invoke(frame, null);
+                    Application.DoEvents();
+                    frame.ResetIdle();
+                    pads.Add(LabelManagerTests.DrawPad(services.UIServices.AppPortal, (IViewRouterEx)frame.ActiveViewRouter, 0, new FPoint(x, 0), new FPoint(x + 24, 12)));
+                }
+                idle.Invoke(frame, null);
+                var plan = (DrawingView)frame.ActiveView;
+                Assert.Equal(ViewType.PlanView, plan.ViewType);
+                foreach (ConcreteEntity pad in pads)
+                {
+                    var group = plan.DrawingBuffer.OfType<GroupPrimitive>().Single(drawn => drawn.ID == pad.ID);
+                    PolyLine outline = group.Primitives.OfType<PolyLine>().First();
+                    Assert.Equal(pad.PlanPolygon.Points.Select(point => new PointF(point.X, point.Y)), outline.Points.Take(4));
+                    Assert.True(plan.ViewVisibilityChecker.IsVisible(outline));
+                    Assert.All(outline.Points, corner => Assert.True(plan.ClientRectangle.Contains(plan.WPtoDP(corner))));
+                }
             });
         }
 

@@ -107,7 +107,7 @@ namespace Suite.Tests
 
         private static RectangleF Drawn(ConcreteEntity pad)
         {
-            return pad.GetDrawingBuffer(ViewType.Plan, DrawingBufferArgs.Default).WorldBounds;
+            return pad.GetDrawingBuffer(ViewType.PlanView, DrawingBufferArgs.Default).WorldBounds;
         }
     }
 }

@@ -249,13 +249,14 @@ namespace Daldaren.ServiceManager
         }
 
         /// <summary>
-        /// An entity changed: the job changed, and the portals' entity change handlers hear of it.
+        /// An entity changed (was added, for Add): the job changed, and the portals' entity change
+        /// handlers hear of it.
         /// </summary>
         public void EntityChanged(IEntity entity, EntityChangeType changeType)
         {
             SetJobChanged();
             foreach (JobPortal portal in JobPortals)
-                portal.RaiseEntityChanged(entity, changeType, EntityAction.Changed);
+                portal.RaiseEntityChanged(entity, changeType, changeType == EntityChangeType.Add ? EntityAction.Added : EntityAction.Changed);
         }
 
         /// <summary>

@@ -248,8 +248,8 @@ namespace Daldaren.ServiceManager
         }
 
         /// <summary>
-        /// The changes to draw since the last pull: on the first pull, each entity the view shows,
-        /// as added; after it, the changes of the job's entities.
+        /// The changes to draw since the last pull, each drawn for the view's type: on the first
+        /// pull, each entity the view shows, as added; after it, the changes of the job's entities.
         /// </summary>
         public IEnumerable<IEntityChangeToken> PullEntityChanges(bool all)
         {
@@ -258,16 +258,28 @@ namespace Daldaren.ServiceManager
             {
                 pulled = (CurrentContainer?.Entities ?? Enumerable.Empty<IEntity>())
                     .Where(entity => GetEntityVisibility(entity.ID))
-                    .Select(entity => (IEntityChangeToken)new EntityChangeNode(entity, EntityAction.Added, EntityChangeType.Properties) { ViewType = ViewType })
+                    .Select(entity => Drawn(entity, EntityAction.Added, EntityChangeType.Properties))
                     .ToList();
                 drawnOnce = true;
             }
             else
             {
-                pulled = changes.ToList();
+                pulled = changes.Cast<EntityChangeNode>().Select(change => Drawn(change.EntityChanged, change.ActionChanged, change.ChangeType)).ToList();
             }
             changes.Clear();
             return pulled;
+        }
+
+        /// <summary>
+        /// The change as the view draws it: the entity's group in the view's type (none where the
+        /// entity draws nothing there), as the job draws it, under its parent's id.
+        /// </summary>
+        private IEntityChangeToken Drawn(IEntity entity, EntityAction action, EntityChangeType changeType)
+        {
+            var change = new EntityChangeNode(entity, action, changeType) { ViewType = ViewType, ParentID = (entity?.Parent as IEntity)?.ID ?? Guid.Empty };
+            if (entity is IDraw drawn && (drawn.ViewsNotValidForDrawing & ViewType) == ViewType.None)
+                change.PrimitiveBuffer = drawn.GetDrawingBuffer(ViewType, DrawingBufferArgs.Default).OfType<GroupPrimitive>().FirstOrDefault(group => group.ID == entity.ID);
+            return change;
         }
 
         public PrimitiveChangeBuffer GetDrawingBuffer()

@@ -148,7 +148,7 @@ namespace Daldaren.ServiceManager.Options
                 return;
             var buffer = new DrawingBuffer();
             foreach (IDraw entity in JobPortal.Job.CurrentLevel.Entities.OfType<IDraw>().Where(entity => !(entity is IOptionContainer)))
-                buffer.AddRange(entity.GetDrawingBuffer(ViewType.Plan, DrawingBufferArgs.Default));
+                buffer.AddRange(entity.GetDrawingBuffer(ViewType.PlanView, DrawingBufferArgs.Default));
             holder.OptionDrawingBuffer = buffer;
         }
 
