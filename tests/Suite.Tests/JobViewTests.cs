@@ -145,8 +145,9 @@ namespace Suite.Tests
                 ConcreteEntity first = NewJobWithAPad(frame, "Yard.mmdl");
                 var plan = (DrawingView)frame.ActiveView;
                 ConcreteEntity second = LabelManagerTests.DrawPad(services.UIServices.AppPortal, (IViewRouterEx)plan.ViewRouter, 0, new FPoint(100, 0), new FPoint(148, 30));
-                // The window takes clicks in a view that has painted, which it does once the pads draw (issue 138).
-                plan.Initialized = true;
+                // The window idles and the plan paints the pads: it takes clicks in a view that has painted.
+                typeof(MainFrame).GetMethod("ApplicationIdle", Hidden, null, Type.EmptyTypes, null).Invoke(frame, null);
+                Application.DoEvents();
                 MethodInfo press = typeof(DrawingView).GetMethod("OnMouseDown", Hidden);
                 foreach (var (point, pad) in new[] { (new PointF(48, 15), first), (new PointF(148, 15), second), (new PointF(74, 90), null) })
                 {
