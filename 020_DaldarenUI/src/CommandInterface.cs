@@ -1914,6 +1914,7 @@ namespace Daldaren.UI
             // The container item is named by the visibility manager. The control's caption becomes
             // the item text, and restored layouts are matched against that text.
             DockContainerItem item = MakeDefaultDockContainer(width, height, mainFrm.VisibilityManager.CreateDockContainerItemName(ctl), ctl.Text);
+            item.Control = ctl;
             bar.Items.Add(item);
 
             dotNetBarManager.Bars.Add(bar);

@@ -1656,6 +1656,7 @@ namespace Daldaren.UI
 
 			switch (viewChange.Action)
 			{
+				case Daldaren.Shared.ViewUpdate.ActionType.UpdateUI:
 				case Daldaren.Shared.ViewUpdate.ActionType.InsertNewView:
 					r = CreateChildView(viewChange, true);
 					break;

@@ -28,6 +28,8 @@ namespace Suite.Tests
 
         private static readonly Guid ZoomToSelection = new Guid("FA8728DD-084D-4D89-91BD-D902BDECC411");
 
+        private static readonly Guid CreatePlanView = new Guid("5A0CFFA2-CF3C-4FE5-AA47-B3B0835BFB01");
+
         // A new job, in the views the window opens for a job, with a 48 x 30 pad drawn in its plan.
         private ConcreteEntity NewJobWithAPad(ApplicationFrame frame, string name)
         {
@@ -98,6 +100,33 @@ namespace Suite.Tests
                 Assert.True(args.AllCommands.Cast<Command>().Single(command => command.UniqueID == ZoomToSelection).Enabled);
                 frame.DoCommand((int)LocalCommands.ZoomToSelection);
                 Assert.Equal(new[] { 24f, 15f }, new[] { elevation.Bookmark.LookatX, elevation.Bookmark.LookatY });
+            });
+        }
+
+        // Arrange > Create Plan View from the job's plan view, then again: each ends at once (a command
+        // still asking for steps at its 100th, which hung the window, is aborted) and shows one more plan
+        // view of the job in a floating window of its own (the second's, which the third takes over).
+        [Fact]
+        public void CreatePlanViewOpensAnotherPlanViewOfTheJobInAWindowOfItsOwnAndEnds()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobWithAPad(frame, "Deck.mmdl");
+                IAppPortal portal = services.UIServices.AppPortal;
+                int steps = 0;
+                portal.CommandStepComplete += (sender, step) => { if (++steps == 100) portal.AbortCommand(null); };
+                foreach (int planViews in new[] { 2, 3 })
+                {
+                    StartFileCommand(frame, CreatePlanView);
+                    Assert.False(portal.HasCurrentCommand);
+                    Assert.True(steps < 100);
+                    BaseView[] plans = frame.ChildViews.Where(view => view.ViewType == ViewType.PlanView).ToArray();
+                    Assert.Equal(planViews, plans.Length);
+                    Assert.Equal(plans[0].ViewRouter.FullName, plans.Last().ViewRouter.FullName);
+                    Form window = Daldaren.Utilities.WindowSaver.TopMostForm(plans.Last());
+                    Assert.DoesNotContain(window, new Form[] { frame, plans.Last() });
+                    Assert.True(window.Visible && plans.Last().Visible);
+                }
             });
         }
 

@@ -2789,7 +2789,8 @@ namespace Daldaren.UI.LocalCommandHandlers
 				// reuse an existing one.
 				route.RequestedViewAttributes = Daldaren.Shared.ViewOptions.ForceNewWindow;
 				commandStep.Prompt = "";
-                commandStep.ViewChange = new ViewUpdate(route, ViewUpdate.ActionType.UpdateUI, ViewType.PlanView);
+                commandStep.ViewChange = new ViewUpdate(route, ViewUpdate.ActionType.UpdateUI, ViewType.Plan);
+                currentCommand = LocalCommands.NoCommand;
             }
 
             return commandStep;

@@ -62,15 +62,15 @@ namespace DevComponents.DotNetBar
         public object Owner { get; internal set; }
         public eBarType BarType { get; set; } = eBarType.Toolbar;
         /// <summary>
-        /// The side the bar is docked on. Set on a bar its manager owns, it docks the bar there (None floats it);
-        /// on a bar without a manager it is only recorded.
+        /// The side the bar is docked on. Set on a bar its manager owns, it docks the bar there (None floats it), a new
+        /// bar too, which reads None before it is placed; on a bar without a manager it is only recorded.
         /// </summary>
         public eDockSide DockSide
         {
             get { return dockSide; }
             set
             {
-                if (dockSide == value)
+                if (dockSide == value && Parent != null)
                     return;
                 if (Owner is DotNetBarManager manager)
                     manager.Dock(this, value);
@@ -177,11 +177,11 @@ namespace DevComponents.DotNetBar
             }
         }
 
-        /// <summary>Index of the selected dock item among the bar's items.</summary>
+        /// <summary>Index of the selected dock item among the bar's items; set to an index that holds no item (-1), it keeps the selection.</summary>
         public int SelectedDockTab
         {
             get { return selectedDockItem == null ? -1 : Items.IndexOf(selectedDockItem); }
-            set { SelectedDockContainerItem = value >= 0 && value < Items.Count ? Items[value] as DockContainerItem : null; }
+            set { SelectedDockContainerItem = value >= 0 && value < Items.Count ? Items[value] as DockContainerItem : selectedDockItem; }
         }
 
         /// <summary>Area left for the docked control: below the caption and above the tabs.</summary>
@@ -268,14 +268,15 @@ namespace DevComponents.DotNetBar
         /// <summary>
         /// Puts a dock item's control on the bar; a form shown as a window of the main form's MDI area leaves that
         /// area first (Mono refuses an MDI child in another control's collection). Mono keeps its MDI window
-        /// manager's handlers on the form's move, size, text and visibility events after that, and they fail once the
-        /// form has no MDI parent, so they are taken off.
+        /// manager's handlers on the form's move, size, text and visibility events after that (also where the caller
+        /// took it out), and they fail once the form has no MDI parent, so they are taken off.
         /// </summary>
         private void HostControl(Control control)
         {
-            if (control is Form form && form.MdiParent != null)
+            if (control is Form form)
             {
-                form.MdiParent = null;
+                if (form.MdiParent != null)
+                    form.MdiParent = null;
                 form.TopLevel = false;
                 EventHandlerList events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
                 foreach (Type type in new[] { typeof(Control), typeof(Form) })
