@@ -47,10 +47,11 @@ namespace Suite.Tests
 
             using (var timer = new Timer { Interval = 50 })
             {
-                // The user types the chosen folder before the suggested name, and saves.
+                // The user types the chosen folder before the suggested name in the save dialog (another
+                // test's window may still be open), and saves.
                 timer.Tick += (sender, e) =>
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(form => Controls(form).Any(c => c.Text == "Lot9.dat")).ToList())
                     {
                         Control name = Controls(form).First(c => c.Text == "Lot9.dat");
                         name.Text = Path.Combine(chosen, name.Text);
