@@ -57,7 +57,8 @@ namespace Suite.Tests
                     frame.NewJobLoaded(viewRouter);
                     var plan = (DrawingView)frame.OpenViewsIntoJob(viewRouter);
                     // The window idles: the plan view takes its switches.
-                    typeof(MainFrame).GetMethod("ApplicationIdle", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(frame, null);
+                    MethodInfo idle = typeof(MainFrame).GetMethod("ApplicationIdle", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    idle.Invoke(frame, null);
                     // The category switched off and on as a click on its box in the switch tree sets the
                     // view's switch (the tree lists a category once the view draws something of it).
                     var category = (TriStateSwitchTreeNode)plan.VisibilitySwitchData.MaskedNodes[SwitchCategory.Lines];
@@ -74,10 +75,19 @@ namespace Suite.Tests
                     string file = Path.Combine(folder, "Piers.job");
                     // The model mirror that answers a save asks where to write its file: no file.
                     ClosingDialogs(() => StartFileCommand(frame, FileCommandTests.SaveJobAs, file), DialogResult.Cancel);
-                    services.CloseJob(frame.UniqueAppID, file);
+                    // The job closes as its view is closed.
+                    ClosingDialogs(plan.Close, DialogResult.No);
                     StartFileCommand(frame, FileCommandTests.OpenJob, file);
                     Assert.Equal(file, frame.ActiveViewRouter.FullName);
                     Assert.Equal(new[] { "Piers only" }, SaveSchemeAs(frame, null));
+                    // The reopened plan view, once the window idles, lists the job's scheme in the drop-down; picking it applies it.
+                    idle.Invoke(frame, null);
+                    var reopened = (DrawingView)frame.ActiveView;
+                    Assert.True(frame.VisibilitySwitches.SchemeComboBox.Enabled);
+                    frame.VisibilitySwitches.SchemeComboBox.SelectedItem = "Piers only";
+                    Assert.Equal("Piers only", frame.VisibilitySwitches.SchemeComboBox.SelectedItem);
+                    Assert.Equal(MultiStateTreeNode.CheckStatus.Unchecked, ((TriStateSwitchTreeNode)reopened.VisibilitySwitchData.MaskedNodes[SwitchCategory.Lines]).Status);
+                    Assert.True((reopened.ViewVisibilityChecker.OverallMask & piers.Mask).IsZero);
                 });
             }
             finally

@@ -13,20 +13,24 @@ namespace Daldaren.UI
         /// <summary>
         /// Adds and removes the tree's switch nodes and entity nodes to match the view's switch
         /// data and the entities of its drawing; forceRepopulate rebuilds the tree's root list.
-        /// A view without switch data yet takes its job's switches for its view type, and its
-        /// visibility checker their mask (all switches, less those off), as a layout sheet's detail does.
+        /// A view without switch data yet takes its job's switches and scheme names for its view
+        /// type, and its visibility checker their mask (all switches, less those off), as a layout
+        /// sheet's detail does. The active view fills the scheme drop-down, as a save as scheme does.
         /// </summary>
         internal virtual void UpdateSwitchesTree(bool forceRepopulate)
         {
             if (switchData == null && ViewRouter != null)
             {
                 switchData = GenerateJobSwitchTreeData(ViewType);
+                switchData.SchemeList.AddRange(ViewRouter.GetVisibilitySwitchSchemeNames(ViewType));
                 switchData.OverallMask = GenerateVisibilityMask(switchData.ToRuntimeDrawingData(ViewType));
                 UpdateVisibilityMask(switchData.OverallMask);
             }
             if (MainFrm == null || MainFrm.SwitchTree == null || VisibilitySwitchData == null || ViewRouter == null)
                 return;
 
+            if (MainFrm.ActiveView == this)
+                MainFrm.VisibilitySwitches.InitializeVisibilitySwitchDropdown(VisibilitySwitchData.SchemeList, VisibilitySwitchData.SelectedIndex);
             VisibilitySwitches.SwitchTree tree = MainFrm.SwitchTree;
             tree.BeginUpdate();
             try
