@@ -1,12 +1,17 @@
+extern alias concrete;
+
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using concrete::Daldaren.EntityManager.Concrete;
+using Daldaren.Geometry;
 using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
+using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.UI;
 using Daldaren.UI;
 using LormeNix.Settings;
@@ -16,7 +21,8 @@ namespace Suite.Tests
 {
     /// <summary>
     /// Window > Visibility switches of the main window (020's WindowVisibilityManager and switch
-    /// panel) on a job's plan view: the switches its job keeps as schemes (issue 134, item 4).
+    /// panel) on a job's plan view: the switches of its pads' lines, which its job keeps as schemes
+    /// (issue 134, item 4; issue 138, item 2).
     /// </summary>
     public class VisibilitySwitchSchemeTests : JobServicesTests
     {
@@ -43,57 +49,60 @@ namespace Suite.Tests
             return listed;
         }
 
-        [Fact]
-        public void A_category_switched_off_and_saved_as_a_scheme_is_off_again_when_the_scheme_is_picked_and_the_reopened_job_lists_the_scheme()
+        // The window's switch tree node of the name, under the category's.
+        private static TriStateSwitchTreeNode Listed(ApplicationFrame frame, string name)
         {
-            // The plan view's switches as the settings would give them (no part loads any): one category.
-            var piers = new RuntimeDrawingData { InvariantName = "Piers", Name = "Piers", Category = SwitchCategory.Lines, Mask = new Mask(1L << 5) };
-            RuntimeDrawingDataManager.SwitchRuntimeDrawingData.Set(ViewType.PlanView, new[] { piers });
-            try
-            {
-                WithMainWindow(frame =>
-                {
-                    IViewRouter viewRouter = services.NewJob(new NewJobOptions(Path.Combine(folder, "Piers.mmdl"), frame.UniqueAppID, JobApplicationStyle.FramedEngineering));
-                    frame.NewJobLoaded(viewRouter);
-                    var plan = (DrawingView)frame.OpenViewsIntoJob(viewRouter);
-                    // The window idles: the plan view takes its switches.
-                    MethodInfo idle = typeof(MainFrame).GetMethod("ApplicationIdle", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                    idle.Invoke(frame, null);
-                    // The category switched off and on as a click on its box in the switch tree sets the
-                    // view's switch (the tree lists a category once the view draws something of it).
-                    var category = (TriStateSwitchTreeNode)plan.VisibilitySwitchData.MaskedNodes[SwitchCategory.Lines];
-                    category.Status = MultiStateTreeNode.CheckStatus.Unchecked;
-                    Assert.Empty(SaveSchemeAs(frame, "Piers only"));
-                    category.Status = MultiStateTreeNode.CheckStatus.Checked;
-                    // A check in the tree sets the scheme drop-down to Miscellaneous.
-                    frame.VisibilitySwitches.SetDropdownToCustom();
+            var lines = (TriStateSwitchTreeNode)frame.SwitchTree.TopLevelMaskNodes[SwitchCategory.Lines];
+            return lines.Nodes.Cast<TriStateSwitchTreeNode>().Single(node => node.Text == name);
+        }
 
-                    frame.VisibilitySwitches.SchemeComboBox.SelectedItem = "Piers only";
-                    Assert.Equal(MultiStateTreeNode.CheckStatus.Unchecked, category.Status);
-                    Assert.True((plan.ViewVisibilityChecker.OverallMask & piers.Mask).IsZero);
+        // The first outline the plan view draws of the pad.
+        private static PolyLine Outline(DrawingView plan, ConcreteEntity pad)
+        {
+            return plan.DrawingBuffer.OfType<GroupPrimitive>().Single(group => group.ID == pad.ID).Primitives.OfType<PolyLine>().First();
+        }
 
-                    string file = Path.Combine(folder, "Piers.job");
-                    // The model mirror that answers a save asks where to write its file: no file.
-                    ClosingDialogs(() => StartFileCommand(frame, FileCommandTests.SaveJobAs, file), DialogResult.Cancel);
-                    // The job closes as its view is closed.
-                    ClosingDialogs(plan.Close, DialogResult.No);
-                    StartFileCommand(frame, FileCommandTests.OpenJob, file);
-                    Assert.Equal(file, frame.ActiveViewRouter.FullName);
-                    Assert.Equal(new[] { "Piers only" }, SaveSchemeAs(frame, null));
-                    // The reopened plan view, once the window idles, lists the job's scheme in the drop-down; picking it applies it.
-                    idle.Invoke(frame, null);
-                    var reopened = (DrawingView)frame.ActiveView;
-                    Assert.True(frame.VisibilitySwitches.SchemeComboBox.Enabled);
-                    frame.VisibilitySwitches.SchemeComboBox.SelectedItem = "Piers only";
-                    Assert.Equal("Piers only", frame.VisibilitySwitches.SchemeComboBox.SelectedItem);
-                    Assert.Equal(MultiStateTreeNode.CheckStatus.Unchecked, ((TriStateSwitchTreeNode)reopened.VisibilitySwitchData.MaskedNodes[SwitchCategory.Lines]).Status);
-                    Assert.True((reopened.ViewVisibilityChecker.OverallMask & piers.Mask).IsZero);
-                });
-            }
-            finally
+        [Fact]
+        public void A_pads_outline_switched_off_and_saved_as_a_scheme_is_hidden_again_when_the_scheme_is_picked_and_the_reopened_job_lists_and_applies_the_scheme()
+        {
+            WithMainWindow(frame =>
             {
-                RuntimeDrawingDataManager.SwitchRuntimeDrawingData.Set(ViewType.PlanView, new RuntimeDrawingData[0]);
-            }
+                IViewRouter viewRouter = services.NewJob(new NewJobOptions(Path.Combine(folder, "Piers.mmdl"), frame.UniqueAppID, JobApplicationStyle.FramedEngineering));
+                frame.NewJobLoaded(viewRouter);
+                var plan = (DrawingView)frame.OpenViewsIntoJob(viewRouter);
+                ConcreteEntity pad = LabelManagerTests.DrawPad(services.UIServices.AppPortal, (IViewRouterEx)plan.ViewRouter, 0, new FPoint(0, 0), new FPoint(48, 30));
+                // The window idles: the plan view draws the pad and takes its switches, the concrete lines.
+                MethodInfo idle = typeof(MainFrame).GetMethod("ApplicationIdle", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                idle.Invoke(frame, null);
+                PolyLine outline = Outline(plan, pad);
+                // A click on the box of the concrete lines in the switch tree switches them off, then on.
+                frame.SwitchTree.ToggleNode(Listed(frame, "Concrete lines"), TreeViewAction.ByMouse);
+                Assert.False(plan.ViewVisibilityChecker.IsVisible(outline));
+                Assert.Empty(SaveSchemeAs(frame, "Pads hidden"));
+                frame.SwitchTree.ToggleNode(Listed(frame, "Concrete lines"), TreeViewAction.ByMouse);
+                Assert.True(plan.ViewVisibilityChecker.IsVisible(outline));
+
+                frame.VisibilitySwitches.SchemeComboBox.SelectedItem = "Pads hidden";
+                Assert.Equal(MultiStateTreeNode.CheckStatus.Unchecked, Listed(frame, "Concrete lines").Status);
+                Assert.False(plan.ViewVisibilityChecker.IsVisible(outline));
+
+                string file = Path.Combine(folder, "Piers.job");
+                // The model mirror that answers a save asks where to write its file: no file.
+                ClosingDialogs(() => StartFileCommand(frame, FileCommandTests.SaveJobAs, file), DialogResult.Cancel);
+                // The job closes as its view is closed.
+                ClosingDialogs(plan.Close, DialogResult.No);
+                StartFileCommand(frame, FileCommandTests.OpenJob, file);
+                Assert.Equal(file, frame.ActiveViewRouter.FullName);
+                Assert.Equal(new[] { "Pads hidden" }, SaveSchemeAs(frame, null));
+                // The reopened plan view, once the window idles, lists the job's scheme in the drop-down; picking it applies it.
+                idle.Invoke(frame, null);
+                var reopened = (DrawingView)frame.ActiveView;
+                Assert.True(frame.VisibilitySwitches.SchemeComboBox.Enabled);
+                frame.VisibilitySwitches.SchemeComboBox.SelectedItem = "Pads hidden";
+                Assert.Equal("Pads hidden", frame.VisibilitySwitches.SchemeComboBox.SelectedItem);
+                Assert.Equal(MultiStateTreeNode.CheckStatus.Unchecked, Listed(frame, "Concrete lines").Status);
+                Assert.False(reopened.ViewVisibilityChecker.IsVisible(Outline(reopened, pad)));
+            });
         }
     }
 }

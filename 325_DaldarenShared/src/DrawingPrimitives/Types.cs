@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using System.Reflection;
 using Daldaren.Shared;
+using LormeNix.Utilities;
 
 namespace Daldaren.ServiceInterfaces
 {
@@ -106,6 +109,53 @@ namespace Daldaren.ServiceInterfaces
                     data.Add(new RuntimeDrawingData { Mask = MaskDetail(style.Key), InvariantName = style.Key.ToString(), Color = style.Value.Item1, FillColor = style.Value.Item2 });
                 return data.ToArray();
             }
+        }
+
+        /// <summary>
+        /// The visibility switches of a kind of view: each registered line shown in it (its
+        /// ValidViewType, or the views SetValidViewType gave it) and not NoSwitch is a switch of its
+        /// name (LocDisplayName), category (SwitchCategory; else Lines), slave lines and default
+        /// colour, off where SwitchOffByDefault, under one switch for each category (partly on
+        /// where its lines differ).
+        /// </summary>
+        public static RuntimeDrawingData[] SwitchRuntimeDrawingData(ViewType viewType)
+        {
+            var lines = new List<RuntimeDrawingData>();
+            lock (entityEnums)
+            {
+                foreach (FieldInfo field in entityEnums.Values.SelectMany(types => types).Distinct().SelectMany(type => type.GetFields(BindingFlags.Public | BindingFlags.Static)))
+                {
+                    var lineID = (Enum)field.GetValue(null);
+                    if (!validViewTypes.TryGetValue(lineID, out ViewType shownIn))
+                        shownIn = field.GetCustomAttribute<ValidViewTypeAttribute>()?.ViewType ?? ViewType.None;
+                    if ((shownIn & viewType) == ViewType.None || field.IsDefined(typeof(NoSwitchAttribute)))
+                        continue;
+                    SwitchCategoryAttribute category = field.GetCustomAttribute<SwitchCategoryAttribute>();
+                    defaultColorStyles.TryGetValue(lineID, out Tuple<Color, Color, object> colors);
+                    lines.Add(new RuntimeDrawingData
+                    {
+                        InvariantName = field.DeclaringType.Name + "." + field.Name,
+                        Name = lineID.ExtractDisplayName(),
+                        Category = category?.Category ?? SwitchCategory.Lines,
+                        SubCategory = category?.SubCategory ?? SwitchSubCategory.SubcategoryNone,
+                        Mask = MaskDetail(lineID),
+                        SlaveMask = field.GetCustomAttributes<SlaveLineIDs>().SelectMany(slaves => slaves.LineIDs.Select(id => MaskDetail((Enum)Enum.Parse(slaves.LineIDType, id)))).Aggregate(global::Daldaren.Shared.Mask.Zero, (mask, slave) => mask | slave),
+                        Color = colors?.Item1 ?? Color.Black,
+                        FillColor = colors?.Item2 ?? Color.Transparent,
+                        CheckedStatus = field.IsDefined(typeof(SwitchOffByDefaultAttribute)) ? SwitchInfo.OFF : SwitchInfo.ON
+                    });
+                }
+            }
+            return lines.GroupBy(line => line.Category).Select(category => new RuntimeDrawingData
+            {
+                InvariantName = category.Key.ToString(),
+                Name = category.Key.ExtractDisplayName(),
+                Category = category.Key,
+                Mask = category.Aggregate(global::Daldaren.Shared.Mask.Zero, (mask, line) => mask | line.Mask),
+                SlaveMask = category.Aggregate(global::Daldaren.Shared.Mask.Zero, (mask, line) => mask | line.SlaveMask),
+                CheckedStatus = category.Select(line => line.CheckedStatus).Distinct().Count() == 1 ? category.First().CheckedStatus : SwitchInfo.INDET,
+                SubTypes = category.ToArray()
+            }).ToArray();
         }
 
         /// <summary>

@@ -61,7 +61,8 @@ namespace Daldaren.ServiceManager
         /// <summary>
         /// The entity managers the suite installs: those of the managers' assemblies beside the
         /// program (and the truss design manager and the options manager of ServiceManager.dll, the label manager of Daldaren.LabelingServices.dll) and of its add-ins (Addins),
-        /// public and made with a job portal, in their [Entity] order; found once.
+        /// public and made with a job portal, in their [Entity] order; found once, when the kinds
+        /// they manage register their lines.
         /// </summary>
         internal static Type[] ManagerTypes
         {
@@ -83,6 +84,10 @@ namespace Daldaren.ServiceManager
                             .GroupBy(type => type.FullName).Select(same => same.First())
                             .OrderBy(type => type.GetCustomAttribute<EntityAttribute>()?.Order ?? int.MaxValue).ThenBy(type => type.FullName)
                             .ToArray();
+                        // The kinds the managers manage register their lines, before any of their
+                        // entities is drawn: the views' switches are made of them.
+                        foreach (Type kind in managerTypes.Select(type => type.GetCustomAttribute<EntityAttribute>()?.EntityType).Where(kind => kind != null))
+                            ((EntityBase)Activator.CreateInstance(kind)).RegisterLocalMaskEnums();
                     }
                     return managerTypes;
                 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 // The tree node with a three-state check box (checked, unchecked, partly checked), and the tree
@@ -119,7 +121,9 @@ namespace Daldaren.Shared.UI
         }
 
         /// <summary>
-        /// Sets the node's state as a click does and raises AfterCheck.
+        /// Sets the node's state as a click does, and each box above it to that of the boxes under
+        /// it (partly checked where they differ), then raises AfterCheck with the node and with each
+        /// box above that changed.
         /// </summary>
         public void ToggleNode(MultiStateTreeNode node, TreeViewAction action)
         {
@@ -130,7 +134,18 @@ namespace Daldaren.Shared.UI
             if (before.Cancel)
                 return;
             node.Status = node.NextStatus();
-            OnAfterCheck(new TreeViewEventArgs(node, action));
+            var changed = new List<MultiStateTreeNode> { node };
+            for (var parent = node.Parent as MultiStateTreeNode; parent != null; parent = parent.Parent as MultiStateTreeNode)
+            {
+                MultiStateTreeNode.CheckStatus[] under = parent.Nodes.OfType<MultiStateTreeNode>().Select(child => child.Status).Distinct().ToArray();
+                MultiStateTreeNode.CheckStatus status = under.Length == 1 ? under[0] : MultiStateTreeNode.CheckStatus.Indeterminate;
+                if (status == parent.Status)
+                    break;
+                parent.Status = status;
+                changed.Add(parent);
+            }
+            foreach (MultiStateTreeNode checkedNode in changed)
+                OnAfterCheck(new TreeViewEventArgs(checkedNode, action));
         }
 
         protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)

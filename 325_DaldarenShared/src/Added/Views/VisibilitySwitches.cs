@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 // The visibility switches of the program's views as their drawing reads them (parts 020, 186 and
 // 332's macro step that changes visibility); written from their callers, no part declares them.
 namespace Daldaren.Shared
@@ -45,23 +43,16 @@ namespace Daldaren.Shared
     }
 
     /// <summary>
-    /// The visibility switches of each kind of view, as the program loads them.
+    /// The visibility switches of each kind of view: those of the lines the entity kinds registered.
     /// </summary>
     public class VisibilitySwitchesCollection
     {
-        private readonly Dictionary<ViewType, RuntimeDrawingData[]> switches = new Dictionary<ViewType, RuntimeDrawingData[]>();
-
         /// <summary>
-        /// The switches of the kind of view (none when it has none).
+        /// The switches of the kind of view (none when no registered line shows in it).
         /// </summary>
         public RuntimeDrawingData[] Lookup(ViewType viewType)
         {
-            return switches.TryGetValue(viewType, out RuntimeDrawingData[] data) ? data : new RuntimeDrawingData[0];
-        }
-
-        public void Set(ViewType viewType, RuntimeDrawingData[] data)
-        {
-            switches[viewType] = data;
+            return Daldaren.ServiceInterfaces.Types.SwitchRuntimeDrawingData(viewType);
         }
     }
 
