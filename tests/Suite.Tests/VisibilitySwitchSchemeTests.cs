@@ -62,18 +62,51 @@ namespace Suite.Tests
             return plan.DrawingBuffer.OfType<GroupPrimitive>().Single(group => group.ID == pad.ID).Primitives.OfType<PolyLine>().First();
         }
 
+        // A new job's plan view in the window, with a pad drawn through the concrete input, once the window has idled.
+        private DrawingView PlanWithPad(ApplicationFrame frame, out ConcreteEntity pad)
+        {
+            IViewRouter viewRouter = services.NewJob(new NewJobOptions(Path.Combine(folder, "Piers.mmdl"), frame.UniqueAppID, JobApplicationStyle.FramedEngineering));
+            frame.NewJobLoaded(viewRouter);
+            var plan = (DrawingView)frame.OpenViewsIntoJob(viewRouter);
+            pad = LabelManagerTests.DrawPad(services.UIServices.AppPortal, (IViewRouterEx)plan.ViewRouter, 0, new FPoint(0, 0), new FPoint(48, 30));
+            // The window idles: the plan view draws the pad and takes its switches, the concrete lines.
+            Idle(frame);
+            return plan;
+        }
+
+        private static void Idle(ApplicationFrame frame)
+        {
+            typeof(MainFrame).GetMethod("ApplicationIdle", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(frame, null);
+        }
+
+        [Fact]
+        public void The_pads_label_switched_off_hides_the_labels_only_and_its_concrete_lines_switched_off_hide_both()
+        {
+            WithMainWindow(frame =>
+            {
+                DrawingView plan = PlanWithPad(frame, out ConcreteEntity pad);
+                PolyLine outline = Outline(plan, pad);
+                // The pad's label: its text, in the label's group in the pad's.
+                Primitive label = plan.DrawingBuffer.OfType<GroupPrimitive>().Single(group => group.ID == pad.ID).Primitives.OfType<GroupPrimitive>().Single(group => group.ID == pad.Label.ID).Primitives.First();
+                // "Concrete" (the label's line) off hides the label alone; "Concrete lines" off hides both.
+                frame.SwitchTree.ToggleNode(Listed(frame, "Concrete"), TreeViewAction.ByMouse);
+                Assert.Equal(MultiStateTreeNode.CheckStatus.Checked, Listed(frame, "Concrete lines").Status);
+                Assert.True(plan.ViewVisibilityChecker.IsVisible(outline));
+                Assert.False(plan.ViewVisibilityChecker.IsVisible(label));
+                frame.SwitchTree.ToggleNode(Listed(frame, "Concrete"), TreeViewAction.ByMouse);
+                frame.SwitchTree.ToggleNode(Listed(frame, "Concrete lines"), TreeViewAction.ByMouse);
+                Assert.Equal(MultiStateTreeNode.CheckStatus.Checked, Listed(frame, "Concrete").Status);
+                Assert.False(plan.ViewVisibilityChecker.IsVisible(outline));
+                Assert.False(plan.ViewVisibilityChecker.IsVisible(label));
+            });
+        }
+
         [Fact]
         public void A_pads_outline_switched_off_and_saved_as_a_scheme_is_hidden_again_when_the_scheme_is_picked_and_the_reopened_job_lists_and_applies_the_scheme()
         {
             WithMainWindow(frame =>
             {
-                IViewRouter viewRouter = services.NewJob(new NewJobOptions(Path.Combine(folder, "Piers.mmdl"), frame.UniqueAppID, JobApplicationStyle.FramedEngineering));
-                frame.NewJobLoaded(viewRouter);
-                var plan = (DrawingView)frame.OpenViewsIntoJob(viewRouter);
-                ConcreteEntity pad = LabelManagerTests.DrawPad(services.UIServices.AppPortal, (IViewRouterEx)plan.ViewRouter, 0, new FPoint(0, 0), new FPoint(48, 30));
-                // The window idles: the plan view draws the pad and takes its switches, the concrete lines.
-                MethodInfo idle = typeof(MainFrame).GetMethod("ApplicationIdle", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                idle.Invoke(frame, null);
+                DrawingView plan = PlanWithPad(frame, out ConcreteEntity pad);
                 PolyLine outline = Outline(plan, pad);
                 // A click on the box of the concrete lines in the switch tree switches them off, then on.
                 frame.SwitchTree.ToggleNode(Listed(frame, "Concrete lines"), TreeViewAction.ByMouse);
@@ -95,7 +128,7 @@ namespace Suite.Tests
                 Assert.Equal(file, frame.ActiveViewRouter.FullName);
                 Assert.Equal(new[] { "Pads hidden" }, SaveSchemeAs(frame, null));
                 // The reopened plan view, once the window idles, lists the job's scheme in the drop-down; picking it applies it.
-                idle.Invoke(frame, null);
+                Idle(frame);
                 var reopened = (DrawingView)frame.ActiveView;
                 Assert.True(frame.VisibilitySwitches.SchemeComboBox.Enabled);
                 frame.VisibilitySwitches.SchemeComboBox.SelectedItem = "Pads hidden";

@@ -13,8 +13,8 @@ namespace Daldaren.Entity
         /// </summary>
         public Mask GetSelectableTrussLines()
         {
-            return new Mask((long)(FloorTrussLineID.LibraryFloorTruss | FloorTrussLineID.ProductionFloorTruss |
-                FloorTrussLineID.UserFloorTruss | FloorTrussLineID.Webs));
+            return Types.MaskDetail(FamilyType.FloorTruss, FloorTrussLineID.LibraryFloorTruss | FloorTrussLineID.ProductionFloorTruss |
+                FloorTrussLineID.UserFloorTruss | FloorTrussLineID.Webs);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Daldaren.Shared
         /// </summary>
         public static Mask operator |(Mask a, Mask b)
         {
-            return new Mask(a._bits | b._bits);
+            return Combine(a, b, (x, y) => x | y);
         }
     }
 

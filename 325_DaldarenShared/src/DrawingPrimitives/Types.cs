@@ -18,8 +18,11 @@ namespace Daldaren.ServiceInterfaces
         private static readonly Dictionary<Enum, Tuple<Color, Color, object>> defaultColorStyles = new Dictionary<Enum, Tuple<Color, Color, object>>();
         private static readonly Dictionary<Enum, ViewType> validViewTypes = new Dictionary<Enum, ViewType>();
 
+        private static readonly Dictionary<object, Mask> lineMasks = new Dictionary<object, Mask>();
+        private static readonly Dictionary<Enum, Mask> familyMasks = new Dictionary<Enum, Mask>();
+
         /// <summary>
-        /// The part of a mask that names the entity's own lines; a Mask holds only those switch bits,
+        /// The part of a mask that names the entity's own lines; each line has a switch of its own,
         /// so it is the whole mask.
         /// </summary>
         public static Mask LocalMask(Mask mask)
@@ -28,45 +31,64 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
-        /// The switch bit of one line of an entity family: bit n for the line whose value is n
-        /// (0 to 62); a line of a [Flags] enumeration is its own bit.
+        /// The switch of one line of an entity family: each line (of each enumeration) has its own,
+        /// given as the family registers its lines or as the line is first asked for; a value of a
+        /// [Flags] enumeration has the switches of its flags.
         /// </summary>
         public static Mask MaskDetail(this Enum family, Enum lineID)
         {
-            if (lineID.GetType().IsDefined(typeof(FlagsAttribute), false))
-                return new Mask(Convert.ToInt64(lineID));
-            int bit = Convert.ToInt32(lineID);
-            if (bit < 0 || bit > 62)
-                throw new ArgumentOutOfRangeException("lineID", lineID, "A line id must lie in 0 to 62.");
-            return new Mask(1L << bit);
+            Type lineType = lineID.GetType();
+            if (!lineType.IsDefined(typeof(FlagsAttribute), false))
+                return LineMask(family, lineID);
+            long value = Convert.ToInt64(lineID);
+            Mask mask = global::Daldaren.Shared.Mask.Zero;
+            for (int bit = 0; bit < System.Runtime.InteropServices.Marshal.SizeOf(Enum.GetUnderlyingType(lineType)) * 8; bit++)
+            {
+                if ((value & (1L << bit)) != 0)
+                    mask = mask | LineMask(family, (Enum)Enum.ToObject(lineType, 1L << bit));
+            }
+            return mask;
         }
 
         /// <summary>
-        /// The switch bit of the line whose value (0 to 62) is given as a number (part 215's dado cut).
+        /// The switch of the family's line whose value is given as a number (part 215's dado cut).
         /// </summary>
         public static Mask MaskDetail(this Enum family, int lineID)
         {
-            if (lineID < 0 || lineID > 62)
-                throw new ArgumentOutOfRangeException("lineID", lineID, "A line id must lie in 0 to 62.");
-            return new Mask(1L << lineID);
+            return LineMask(family, Tuple.Create(family, lineID));
         }
 
         /// <summary>
-        /// The whole mask of an entity family: every line of it. A Mask holds only the lines'
-        /// switch bits, so it is every switch.
-        /// </summary>
-        /// <summary>
         /// The mask of a line id on its own (part 204's custom component pieces ask so): the same
-        /// mask as under any family, since a line's mask is its id's bit.
+        /// mask as under any family, since a line's switch is its own.
         /// </summary>
         public static Mask MaskDetail(this Enum lineID)
         {
             return MaskDetail(null, lineID);
         }
 
+        /// <summary>
+        /// The whole mask of an entity family: every line it registered or was asked for under it.
+        /// </summary>
         public static Mask Mask(Enum family)
         {
-            return global::Daldaren.Shared.Mask.MinusOne;
+            lock (lineMasks)
+            {
+                return familyMasks.TryGetValue(family, out Mask mask) ? mask : global::Daldaren.Shared.Mask.Zero;
+            }
+        }
+
+        // The line's switch (the next one free for a line not seen before), kept among the family's.
+        private static Mask LineMask(Enum family, object line)
+        {
+            lock (lineMasks)
+            {
+                if (!lineMasks.TryGetValue(line, out Mask mask))
+                    lineMasks.Add(line, mask = global::Daldaren.Shared.Mask.Switch(lineMasks.Count));
+                if (family != null && !(familyMasks.TryGetValue(family, out Mask lines) && mask.IsWithin(lines)))
+                    familyMasks[family] = lines | mask;
+                return mask;
+            }
         }
 
         /// <summary>
@@ -82,6 +104,8 @@ namespace Daldaren.ServiceInterfaces
                 if (!types.Contains(lineEnum))
                     types.Add(lineEnum);
             }
+            foreach (Enum lineID in Enum.GetValues(lineEnum))
+                MaskDetail(family, lineID);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Daldaren.Entity
     /// and turned by the text angle, with a leader from its anchor on the entity to the text.
     /// </summary>
     [Serializable]
-    public partial class Label : EntityBase, ILabel, ISerializable
+    public partial class Label : EntityBase, ILabel, ISerializable, IDraw
     {
         #region Fields
 

@@ -1,3 +1,4 @@
+using System;
 using Daldaren.Shared;
 
 namespace Daldaren.ServiceInterfaces
@@ -33,11 +34,20 @@ namespace Daldaren.Shared
     public partial struct Mask
     {
         /// <summary>
-        /// Orders masks by their switch bits (part 020's switch tree sorts its nodes so).
+        /// Orders masks by their switch bits, as numbers (part 020's switch tree sorts its nodes so).
         /// </summary>
         public int CompareTo(Mask other)
         {
-            return _bits.CompareTo(other._bits);
+            int count = Math.Max(WordCount, other.WordCount);
+            long sign = Word(count), otherSign = other.Word(count);
+            if (sign != otherSign)
+                return sign.CompareTo(otherSign);
+            for (int i = count - 1; i >= 0; i--)
+            {
+                if (Word(i) != other.Word(i))
+                    return ((ulong)Word(i)).CompareTo((ulong)other.Word(i));
+            }
+            return 0;
         }
     }
 }

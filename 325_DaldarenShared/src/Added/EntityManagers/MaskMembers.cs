@@ -35,7 +35,7 @@ namespace Daldaren.Shared
 
         public bool IsZero
         {
-            get { return _bits == 0; }
+            get { return _bits == 0 && _more == null; }
         }
 
         public static explicit operator Mask(long bits)

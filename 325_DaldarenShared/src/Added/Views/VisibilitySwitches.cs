@@ -9,7 +9,7 @@ namespace Daldaren.Shared
         /// </summary>
         public static Mask operator ~(Mask a)
         {
-            return new Mask(~a._bits);
+            return Combine(a, a, (x, y) => ~x);
         }
     }
 
