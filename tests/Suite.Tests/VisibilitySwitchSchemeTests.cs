@@ -28,7 +28,8 @@ namespace Suite.Tests
     {
         private static readonly Guid SaveAsScheme = new Guid("E1C3B00F-A0CC-4E0B-83AE-969DB8B76D77");
 
-        // Save as scheme: its dialog is given the name (none: cancelled); the names it listed.
+        // Save as scheme: its dialog is given the name (none: cancelled; "" keeps the name it offers);
+        // the names it listed, then its title and the name it offered.
         private List<string> SaveSchemeAs(ApplicationFrame frame, string name)
         {
             var listed = new List<string>();
@@ -39,7 +40,11 @@ namespace Suite.Tests
                     foreach (FilterEditDialog dialog in Application.OpenForms.OfType<FilterEditDialog>().Where(form => form.Modal).ToList())
                     {
                         listed.AddRange(dialog.FilterListItems.Select(item => item.DisplayText));
-                        dialog.Controls.Find("textBoxFilterName", true).Single().Text = name;
+                        Control offered = dialog.Controls.Find("textBoxFilterName", true).Single();
+                        if (name == "")
+                            listed.AddRange(new[] { dialog.Controls.Find("labelFilters", true).Single().Text, offered.Text });
+                        else
+                            offered.Text = name;
                         dialog.DialogResult = name == null ? DialogResult.Cancel : DialogResult.OK;
                     }
                 };
@@ -98,6 +103,18 @@ namespace Suite.Tests
                 Assert.Equal(MultiStateTreeNode.CheckStatus.Checked, Listed(frame, "Concrete").Status);
                 Assert.False(plan.ViewVisibilityChecker.IsVisible(outline));
                 Assert.False(plan.ViewVisibilityChecker.IsVisible(label));
+            });
+        }
+
+        [Fact]
+        public void Save_as_scheme_on_a_plan_view_offers_the_view_types_name_and_saves_the_scheme_under_it()
+        {
+            WithMainWindow(frame =>
+            {
+                DrawingView plan = PlanWithPad(frame, out _);
+                Assert.Equal(new[] { "Switches - PlanView", "PlanView" }, SaveSchemeAs(frame, ""));
+                Assert.Equal(new[] { "PlanView" }, plan.ViewRouter.GetVisibilitySwitchSchemeNames(plan.ViewType));
+                Assert.Equal("PlanView", frame.VisibilitySwitches.SchemeComboBox.SelectedItem);
             });
         }
 

@@ -21,12 +21,15 @@ namespace LormeNix.Utilities
             // Set default of Enum.ToString
             string displayName = enumValue.ToString();
 
-            // Find the DisplayNameAttribute on the Enum
-            FieldInfo fi = enumValue.GetType().GetField(enumValue.ToString());
-            // GetField returns null when the value is not a single named member, such as a
-            // combined flags value or an undefined number, so the plain ToString text is kept.
+            // Find the DisplayNameAttribute on the Enum; a flags value whose ToString lists names
+            // (every other member of value 0 with it) is the first member declared with the value.
+            FieldInfo fi = enumValue.GetType().GetField(displayName)
+                ?? Array.Find(enumValue.GetType().GetFields(BindingFlags.Public | BindingFlags.Static), field => field.GetValue(null).Equals(enumValue));
+            // With no member of the value, such as a combined flags value or an undefined number,
+            // the plain ToString text is kept.
             if (fi != null)
             {
+                displayName = fi.Name;
                 // Only the first LocDisplayNameAttribute is used; the attribute allows one per
                 // field anyway.
                 object[] attArray = fi.GetCustomAttributes(typeof(LocDisplayNameAttribute), false);
