@@ -917,7 +917,7 @@ namespace Daldaren.UI
             {
                 PointF[] points = new PointF[] { new PointF(0, 0), new PointF(DrawingSurface.Width, DrawingSurface.Height) };
 
-                grfx.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, points);
+                TransformPoints(grfx, CoordinateSpace.World, points);
 
                 topLeft = new PointF(points[0].X, points[0].Y);
                 bottomRight = new PointF(points[1].X, points[1].Y);
@@ -1021,10 +1021,8 @@ namespace Daldaren.UI
             PointF[] latpnts = new PointF[] { currentPanPosition };
 
             // The pan position is mapped through the transforms so far, giving the page point that
-            // must be moved to the view centre (through the world transform's matrix: Mono's
-            // Graphics maps no point to page space).
-            using (System.Drawing.Drawing2D.Matrix worldToPage = grfx.Transform)
-                worldToPage.TransformPoints(latpnts);
+            // must be moved to the view centre.
+            TransformPoints(grfx, CoordinateSpace.Page, latpnts);
 
             float lookAtX = latpnts[0].X;
             float lookAtY = latpnts[0].Y;
@@ -1231,17 +1229,32 @@ namespace Daldaren.UI
 
             // Device to world is the inverse of the current transform, so the transform must be
             // set up before this is called.
-            grfx.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, points);
+            TransformPoints(grfx, CoordinateSpace.World, points);
 
             return points[0];
         } // End of DPtoWP(Graphics grfx, Point devicePt)
+
+        /// <summary>
+        /// Maps points from world space to device or page space, or back to world space (destSpace
+        /// World), as Graphics.TransformPoints does, through the world transform's matrix: a view's
+        /// page unit is the pixel (its buffer's ModelUnits), and Mono's Graphics maps no point.
+        /// </summary>
+        internal static void TransformPoints(Graphics grfx, CoordinateSpace destSpace, PointF[] points)
+        {
+            using (System.Drawing.Drawing2D.Matrix worldToDevice = grfx.Transform)
+            {
+                if (destSpace == CoordinateSpace.World)
+                    worldToDevice.Invert();
+                worldToDevice.TransformPoints(points);
+            }
+        }
 
         public virtual Point /*device*/ WPtoDP(PointF /*world*/worldPt)
         {
             Graphics grfx = DrawingSurface.CreateGraphics();
             Screen_SetupAllTransforms(grfx);
             PointF[] points = new PointF[1] { worldPt };
-            grfx.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, points);
+            TransformPoints(grfx, CoordinateSpace.Device, points);
             grfx.Dispose();
             return new Point((int)points[0].X, (int)points[0].Y);
         }// End of WPtoDP(PointF worldPt)
@@ -2883,7 +2896,7 @@ namespace Daldaren.UI
             
             PointF[] points = new PointF[] { new PointF(devicePt.X, devicePt.Y) };
 
-            grfx.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, points);
+            TransformPoints(grfx, CoordinateSpace.World, points);
             grfx.Dispose();
 
             return points[0];
@@ -2893,7 +2906,7 @@ namespace Daldaren.UI
         {
             Graphics grfx = DrawingSurface.CreateGraphics();
             SetupOverlayTransforms(grfx, overlay, false);
-            grfx.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, devicePts);
+            TransformPoints(grfx, CoordinateSpace.World, devicePts);
             grfx.Dispose();
 
             return devicePts;
@@ -2904,7 +2917,7 @@ namespace Daldaren.UI
             Graphics grfx = DrawingSurface.CreateGraphics();
             SetupOverlayTransforms(grfx, overlay, false);
             PointF[] points = new PointF[1] { worldPt };
-            grfx.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, points);
+            TransformPoints(grfx, CoordinateSpace.Device, points);
             grfx.Dispose();
             return new Point((int)points[0].X, (int)points[0].Y);
         }
@@ -2913,7 +2926,7 @@ namespace Daldaren.UI
         {
             Graphics grfx = DrawingSurface.CreateGraphics();
             SetupOverlayTransforms(grfx, overlay, false);
-            grfx.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, devicePts);
+            TransformPoints(grfx, CoordinateSpace.Device, devicePts);
             grfx.Dispose();
 
             return devicePts;

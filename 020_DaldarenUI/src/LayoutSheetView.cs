@@ -183,7 +183,7 @@ namespace Daldaren.UI
                 // Maps one world unit to device pixels. The difference between the mapped (0,0)
                 // and (1,1) gives pixels per world unit on each axis, which turns the view bounds
                 // into a pixel size for the image.
-                grfx.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, testpts);
+                TransformPoints(grfx, CoordinateSpace.Device, testpts);
 
                 SizeF widthplot = new SizeF(testpts[1].X - testpts[0].X, testpts[1].Y - testpts[0].Y);
                 //SIZE IN PIXELS SO We cannot see the differences because it scales
@@ -315,7 +315,7 @@ namespace Daldaren.UI
             PointF[] ptArray = new PointF[] { currentPanPosition };
             // Finds where the pan point lands under the transform built so far, then appends a
             // shift that brings it to the center of the clip.
-            grfx.TransformPoints(System.Drawing.Drawing2D.CoordinateSpace.Page, CoordinateSpace.World, ptArray);
+            TransformPoints(grfx, CoordinateSpace.Page, ptArray);
             float dX = ptArray[0].X;
             float dY = ptArray[0].Y;
             grfx.TranslateTransform(-dX + clientCenterX, -dY + clientCenterY, System.Drawing.Drawing2D.MatrixOrder.Append);
@@ -856,7 +856,7 @@ namespace Daldaren.UI
                 new PointF(worldBounds.X, worldBounds.Y),
                 new PointF(worldBounds.X + worldBounds.Width, worldBounds.Y + worldBounds.Height)
             };
-                grfx.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, ptArray);
+                TransformPoints(grfx, CoordinateSpace.Device, ptArray);
                 // Zoom is the width of the sheet on the device in inches (pixels divided by DPI),
                 // per world width times 12.
                 float zoom = System.Math.Abs(ptArray[1].X - ptArray[0].X) / grfx.DpiX / dWorldWidth;

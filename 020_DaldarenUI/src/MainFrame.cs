@@ -932,6 +932,8 @@ namespace Daldaren.UI
 				ActiveViewRouter.Activate();
 				Daldaren.Shared.UserInput info = CompleteMouseDetails(e, shiftDown, controlDown, altDown);
 				info.Details |= Daldaren.Shared.UserInput.InputDetails.HasPoint;
+				// A left press, as the commands read it (the details name the button on a release too).
+				info.LeftButtonDown = e.Button == MouseButtons.Left;
 
 				if (e.Clicks > 1)
 				{
@@ -1184,6 +1186,7 @@ namespace Daldaren.UI
 				DrawingView drawingView = ActiveView as DrawingView;
 				Daldaren.Shared.UserInput info = CompleteMouseDetails(e, shiftDown, controlDown, altDown);
 				info.Details |= Daldaren.Shared.UserInput.InputDetails.HasPoint;
+				info.LeftButtonUp = e.Button == MouseButtons.Left;
 				info.ViewType = ActiveView.ViewType;
 
 				// A middle release at the press location counts as a click and is sent as Escape,

@@ -3,6 +3,7 @@ extern alias concrete;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -33,13 +34,90 @@ namespace Suite.Tests
 
         private static readonly Guid CreatePlanView = new Guid("5A0CFFA2-CF3C-4FE5-AA47-B3B0835BFB01");
 
-        // A new job, in the views the window opens for a job, with a 48 x 30 pad drawn in its plan.
-        private ConcreteEntity NewJobWithAPad(ApplicationFrame frame, string name)
+        // A new job, in the views the window opens for a job: its plan view.
+        private DrawingView NewJobsPlan(ApplicationFrame frame, string name)
         {
             IViewRouter viewRouter = services.NewJob(new NewJobOptions(Path.Combine(folder, name), frame.UniqueAppID, JobApplicationStyle.FramedEngineering));
             frame.NewJobLoaded(viewRouter);
-            var plan = (IViewRouterEx)frame.OpenViewsIntoJob(viewRouter).ViewRouter;
+            return (DrawingView)frame.OpenViewsIntoJob(viewRouter);
+        }
+
+        // A new job, in the views the window opens for a job, with a 48 x 30 pad drawn in its plan.
+        private ConcreteEntity NewJobWithAPad(ApplicationFrame frame, string name)
+        {
+            var plan = (IViewRouterEx)NewJobsPlan(frame, name).ViewRouter;
             return LabelManagerTests.DrawPad(services.UIServices.AppPortal, plan, 0, new FPoint(0, 0), new FPoint(48, 30));
+        }
+
+        // The window idles, and paints what the idle changed.
+        private static void Idle(ApplicationFrame frame)
+        {
+            typeof(MainFrame).GetMethod("ApplicationIdle", Hidden, null, Type.EmptyTypes, null).Invoke(frame, null);
+            Application.DoEvents();
+        }
+
+        // A left click at the view's pixel: its own mouse-down and mouse-up events.
+        private static void Click(DrawingView view, Point pixel)
+        {
+            var click = new MouseEventArgs(MouseButtons.Left, 1, pixel.X, pixel.Y, 0);
+            typeof(DrawingView).GetMethod("OnMouseDown", Hidden).Invoke(view, new object[] { click });
+            typeof(DrawingView).GetMethod("OnMouseUp", Hidden).Invoke(view, new object[] { click });
+        }
+
+        // The window idles over a new job's plan view, which holds nothing (issue 143): the view paints
+        // its origin point, a marker OriginPointSize about the origin, and takes the window's presses
+        // and keys: a click reaches the concrete input started in it, and Escape pressed in it ends it.
+        [Fact]
+        public void ANewJobsEmptyPlanViewPaintsItsOriginPointAndTakesClicksAndKeys()
+        {
+            WithMainWindow(frame =>
+            {
+                DrawingView plan = NewJobsPlan(frame, "Lot.mmdl");
+                Idle(frame);
+                Assert.True(plan.Initialized);
+                float size = DefaultConstants.Infrastructure.OriginPointSize;
+                Assert.Equal(new RectangleF(-size, -size, 2 * size, 2 * size), plan.DrawingBuffer.WorldBounds);
+                IAppPortal portal = services.UIServices.AppPortal;
+                int steps = 0;
+                portal.CommandStepComplete += (router, step) => steps++;
+                StartFileCommand(frame, LabelManagerTests.InputConcrete);
+                int started = steps;
+                Click(plan, new Point(plan.ClientSize.Width / 2, plan.ClientSize.Height / 3));
+                Assert.Equal(started + 1, steps);
+                Message escape = Message.Create(plan.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero);
+                plan.PreProcessMessage(ref escape);
+                Assert.False(portal.HasCurrentCommand);
+            });
+        }
+
+        // The concrete input in a new job's plan view, set to the rectangle input, takes two clicks
+        // in the view (issue 143): the pad's corners are the world points that the view's transforms
+        // draw at the pixels clicked (Mono's graphics map no point themselves).
+        [Fact]
+        public void ClicksInThePlanViewLandWhereTheViewDrawsThem()
+        {
+            WithMainWindow(frame =>
+            {
+                DrawingView plan = NewJobsPlan(frame, "Court.mmdl");
+                Idle(frame);
+                LabelManagerTests.StartRectangleInput(services.UIServices.AppPortal, plan.ViewRouter, 0, () => StartFileCommand(frame, LabelManagerTests.InputConcrete));
+                var clicked = new[] { new Point(plan.ClientSize.Width / 4, plan.ClientSize.Height / 4), new Point(plan.ClientSize.Width * 3 / 4, plan.ClientSize.Height * 2 / 3) };
+                foreach (Point pixel in clicked)
+                    Click(plan, pixel);
+                ConcreteEntity pad = plan.ViewRouter.JobPortalEx().Job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true).Cast<ConcreteEntity>().Single();
+                PointF[] corners = pad.PlanPolygon.Points.Select(point => new PointF(point.X, point.Y)).ToArray();
+                using (Graphics grfx = plan.CreateGraphics())
+                {
+                    plan.Screen_SetupAllTransforms(grfx);
+                    using (Matrix worldToDevice = grfx.Transform)
+                        worldToDevice.TransformPoints(corners);
+                }
+                foreach (var (pixel, corner) in new[] { (clicked[0], corners[0]), (clicked[1], corners[2]) })
+                {
+                    Assert.InRange(corner.X, pixel.X - 1, pixel.X + 1);
+                    Assert.InRange(corner.Y, pixel.Y - 1, pixel.Y + 1);
+                }
+            });
         }
 
         // The window idles once started (its first idle builds the ribbon), then a new job opens.
@@ -74,6 +152,7 @@ namespace Suite.Tests
                     pads.Add(LabelManagerTests.DrawPad(services.UIServices.AppPortal, (IViewRouterEx)frame.ActiveViewRouter, 0, new FPoint(x, 0), new FPoint(x + 24, 12)));
                 }
                 idle.Invoke(frame, null);
+                Application.DoEvents();
                 var plan = (DrawingView)frame.ActiveView;
                 Assert.Equal(ViewType.PlanView, plan.ViewType);
                 foreach (ConcreteEntity pad in pads)

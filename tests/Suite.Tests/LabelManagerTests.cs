@@ -26,7 +26,7 @@ namespace Suite.Tests
     {
         private const string AppID = "UI";
 
-        private static readonly Guid InputConcrete = new Guid("F7EB7EFF-40A9-455B-B237-8116C06B977A");
+        internal static readonly Guid InputConcrete = new Guid("F7EB7EFF-40A9-455B-B237-8116C06B977A");
 
         private IViewRouterEx NewPlan(string name)
         {
@@ -36,35 +36,42 @@ namespace Suite.Tests
             return plan;
         }
 
+        // The concrete input, as start starts it, set in its grid to the rectangle input at the
+        // elevation (the grid hands its edit on to the command).
+        internal static void StartRectangleInput(IAppPortal app, IViewRouter plan, float elevation, Action start)
+        {
+            CommandStep shown = null;
+            CommandStepCompleteDelegate grid = (router, step) => shown = step;
+            app.CommandStepComplete += grid;
+            try
+            {
+                start();
+                var properties = Assert.IsType<DisplayConcreteProperties>(shown.ModelessGridStyle.Properties);
+                properties.ContainedProperties.ConcreteInputMethod = ConcreteProperties.InputMethod.Rectangle;
+                properties.ContainedProperties.Elevation = elevation;
+                app.ProcessPropertyValueChange(shown, plan);
+            }
+            finally
+            {
+                app.CommandStepComplete -= grid;
+            }
+        }
+
         // The user runs the concrete input in the plan, picks the rectangle input and the elevation
         // in its grid, then control-clicks the rectangle's two corners.
         internal static ConcreteEntity DrawPad(IAppPortal app, IViewRouterEx plan, float elevation, FPoint corner1, FPoint corner2)
         {
             IJob job = plan.JobPortal.Job;
             int before = job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true).Count;
-            CommandStep shown = null;
-            CommandStepCompleteDelegate grid = (router, step) => shown = step;
-            app.CommandStepComplete += grid;
-            try
+            Assert.True(app.TryGetCommandFromGuid(InputConcrete, plan, out Command input));
+            StartRectangleInput(app, plan, elevation, () => app.DoCommand(input, plan));
+            foreach (FPoint corner in new[] { corner1, corner2 })
             {
-                Assert.True(app.TryGetCommandFromGuid(InputConcrete, plan, out Command input));
-                app.DoCommand(input, plan);
-                var properties = Assert.IsType<DisplayConcreteProperties>(shown.ModelessGridStyle.Properties);
-                properties.ContainedProperties.ConcreteInputMethod = ConcreteProperties.InputMethod.Rectangle;
-                properties.ContainedProperties.Elevation = elevation;
-                app.ProcessPropertyValueChange(shown, plan);
-                foreach (FPoint corner in new[] { corner1, corner2 })
-                {
-                    // Control held: the corner goes where clicked, with no offset dialog.
-                    var click = new UserInput { LeftButtonDown = true, Point = corner, ViewType = ViewType.Plan, Details = UserInput.InputDetails.ControlIsDown };
-                    app.ProcessMouseButton(ref click, plan);
-                }
-                app.AbortCommand(plan);
+                // Control held: the corner goes where clicked, with no offset dialog.
+                var click = new UserInput { LeftButtonDown = true, Point = corner, ViewType = ViewType.Plan, Details = UserInput.InputDetails.ControlIsDown };
+                app.ProcessMouseButton(ref click, plan);
             }
-            finally
-            {
-                app.CommandStepComplete -= grid;
-            }
+            app.AbortCommand(plan);
             var pads = job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true).Cast<ConcreteEntity>().ToList();
             Assert.Equal(before + 1, pads.Count);
             return pads.Last();

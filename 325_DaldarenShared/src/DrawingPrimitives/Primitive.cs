@@ -183,12 +183,21 @@ namespace Daldaren.Shared.DrawingPrimitives
         }
 
         /// <summary>
-        /// The pen for the primitive: its own color and line style, else the drawing's default.
+        /// The pen for the primitive: its own color and line style, else the drawing's default. Its
+        /// line weight is in device pixels, each the drawing's PixelSize where set (1 at 1:1), else,
+        /// on a page of pixels (a view's), as wide as the world transform makes one.
         /// </summary>
         public GraphicsCache.CachedPen GetPrimaryPen(Mask colorMask, DrawingInfo drawInfo)
         {
             ColorLineStyleInfo style = drawInfo.OverrideColorLineStyleWith ?? ColorLineStyle ?? drawInfo.DefaultColorLineStyle;
-            return drawInfo.Cache.GetPen(style.LineColor, style.LineWeight, style.DashPattern);
+            float pixel = drawInfo.PixelSize > 0 ? drawInfo.PixelSize : 1;
+            if (drawInfo.PixelSize <= 0 && drawInfo.Grfx?.PageUnit == GraphicsUnit.Pixel)
+                using (System.Drawing.Drawing2D.Matrix worldToDevice = drawInfo.Grfx.Transform)
+                {
+                    float[] m = worldToDevice.Elements;
+                    pixel = 1 / (float)Math.Sqrt(Math.Abs(m[0] * m[3] - m[1] * m[2]));
+                }
+            return drawInfo.Cache.GetPen(style.LineColor, style.LineWeight * pixel, style.DashPattern);
         }
     }
 

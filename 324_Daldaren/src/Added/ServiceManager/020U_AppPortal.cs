@@ -369,7 +369,8 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// Hands a key to the running command; a key it does not take (pressed, not released) starts
-        /// the command whose shortcut it is in the router's view.
+        /// the command whose shortcut it is in the router's view, and Escape ends the running command
+        /// (the window hands every key pressed in a view here).
         /// </summary>
         public void ProcessKeyInput(ref UserKeyInput input, IViewRouter viewRouter)
         {
@@ -386,6 +387,11 @@ namespace Daldaren.ServiceManager
             if (!handled && input != null && !input.IsKeyUp && TryGetShortcutKeyCommand(input, router, out shortcut))
             {
                 DoCommand(shortcut, router);
+                handled = true;
+            }
+            else if (!handled && input != null && !input.IsKeyUp && input.KeyCode == System.Windows.Forms.Keys.Escape && current != null)
+            {
+                AbortCommand(router);
                 handled = true;
             }
             KeyInputProcessingComplete?.Invoke(router, InputType.OtherInput, handled, ref input, handled ? shortcut : null);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using Daldaren.Interfaces;
 using Daldaren.ServiceInterfaces;
@@ -277,7 +278,8 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// The changes to draw since the last pull, each drawn for the view's type: on the first
-        /// pull, each entity the view shows, as added; after it, the changes of the job's entities.
+        /// pull, a plan view's origin point and each entity the view shows, as added; after it, the
+        /// changes of the job's entities.
         /// </summary>
         public IEnumerable<IEntityChangeToken> PullEntityChanges(bool all)
         {
@@ -288,6 +290,8 @@ namespace Daldaren.ServiceManager
                     .Where(entity => GetEntityVisibility(entity.ID))
                     .Select(entity => Drawn(entity, EntityAction.Added, EntityChangeType.Properties))
                     .ToList();
+                if ((ViewType & ViewType.PlanView) != ViewType.None)
+                    pulled.Insert(0, OriginPoint());
                 drawnOnce = true;
             }
             else
@@ -308,6 +312,21 @@ namespace Daldaren.ServiceManager
             if (entity is IDraw drawn && (drawn.ViewsNotValidForDrawing & ViewType) == ViewType.None)
                 change.PrimitiveBuffer = drawn.GetDrawingBuffer(ViewType, DrawingBufferArgs.Default).OfType<GroupPrimitive>().FirstOrDefault(group => group.ID == entity.ID);
             return change;
+        }
+
+        /// <summary>
+        /// The origin point marker, of no entity: a circle of radius OriginPointSize about the
+        /// origin, crossed by the axes, which alone bounds an empty plan view (as the plan view's
+        /// bounds expect).
+        /// </summary>
+        private static IEntityChangeToken OriginPoint()
+        {
+            float size = DefaultConstants.Infrastructure.OriginPointSize;
+            var marker = new GroupPrimitive("Origin", Guid.Empty, Primitive.VisibilityCheckType.SimpleTest);
+            marker.Primitives.Add(new Circle(Mask.MinusOne, PointF.Empty, size));
+            marker.Primitives.Add(new Line(Mask.MinusOne, new PointF(-size, 0), new PointF(size, 0)));
+            marker.Primitives.Add(new Line(Mask.MinusOne, new PointF(0, -size), new PointF(0, size)));
+            return new EntityChangeNode(null, EntityAction.Added, EntityChangeType.Properties) { PrimitiveBuffer = marker };
         }
 
         public PrimitiveChangeBuffer GetDrawingBuffer()
