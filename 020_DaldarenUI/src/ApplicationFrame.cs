@@ -502,6 +502,12 @@ namespace Daldaren.UI
 
 		public bool ProcessViewChange(ViewUpdate viewChange, MainFrame initiatingFrame)
 		{
+			// A view asked for in a new view frame (a 3D view command's) opens in the view frame of
+			// its type, else in a view frame made for it: a window of its own.
+			if (viewChange.Action == ViewUpdate.ActionType.NewViewFrame && !GetViewFrameForChildView(viewChange.Type).IsPeripheralViewFrame)
+			{
+				return CreateAndLoadViewFrame(viewChange).ChildViews.Any();
+			}
 			MainFrame viewFrame = initiatingFrame;
 			// The change is sent to a peripheral frame only when such frames exist, the change is
 			// not a registration, no other view is named, and it is not an Elevation add for a job
@@ -550,6 +556,8 @@ namespace Daldaren.UI
 			// The frame is shown before the change is processed, so the new view is loaded into a
 			// visible window.
 			secondaryFrame.Show();
+			// Shown, it is the active frame (under Mono with no window manager no activation comes).
+			ActivateViewFrame(secondaryFrame);
 
 			secondaryFrame.ProcessViewChange(update);
 

@@ -156,6 +156,14 @@ namespace Daldaren.UI
                 if (this._ribbonsLayoutSettings == null)
                 {
                     this._ribbonsLayoutSettings = Program.Services.GetProgramSetting<RibbonsLayoutDetailSettings>();
+                    // A layout saved with another default layout than the program's (the one kept
+                    // with it as the main window closed) gives way to the program's, whose
+                    // commands it may not place.
+                    byte[] defaultLayout = DefaultRibbonsLayoutSettings?.Stream;
+                    if (defaultLayout != null && !defaultLayout.SequenceEqual(this._ribbonsLayoutSettings.LormeNixDefaultStream ?? new byte[0]))
+                    {
+                        this._ribbonsLayoutSettings.Stream = defaultLayout.ToArray();
+                    }
                 }
                 return this._ribbonsLayoutSettings;
             }

@@ -1658,6 +1658,7 @@ namespace Daldaren.UI
 			{
 				case Daldaren.Shared.ViewUpdate.ActionType.UpdateUI:
 				case Daldaren.Shared.ViewUpdate.ActionType.InsertNewView:
+				case Daldaren.Shared.ViewUpdate.ActionType.NewViewFrame:
 					r = CreateChildView(viewChange, true);
 					break;
 				case Daldaren.Shared.ViewUpdate.ActionType.Close:

@@ -272,6 +272,12 @@ namespace Daldaren.Shared
         // viewport and the open seat, which are no view of a job.
         Projection3DWithHidden = Perspective,
         ProjectionAny = ProjectionView | Projection3DWithHidden,
+        // Part 020's 3D view commands and the View menu that holds them: offered in the drawing views
+        // a 3D view of the job is made from (the plan and elevation views) and in the 3D views; its
+        // camera and bookmark commands: in the 3D views (both projection views).
+        DrawingView3D = PlanView | Plan | Elevation | ProjectionAny,
+        Projection = ProjectionAny,
+        Projection2 = ProjectionAny,
         Rendering = RenderModel,
         ColumnView = Plan,
         Overview = Plan,

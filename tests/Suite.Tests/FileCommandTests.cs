@@ -232,8 +232,8 @@ namespace Suite.Tests
             });
         }
 
-        // A job opened, saved as another file and closed with its view: the services list it under
-        // its new name, then no more.
+        // A job opened, saved as another file and closed with its views (its plan and the 3D view
+        // beside it): the services list it under its new name, then no more.
         [Fact]
         public void AJobSavedAsAnotherFileIsListedOpenUnderItsNewNameUntilItsViewCloses()
         {
@@ -247,7 +247,8 @@ namespace Suite.Tests
                 string newFile = Path.Combine(folder, "Barn Loft.mmdl");
                 ClosingDialogs(() => StartFileCommand(frame, SaveJobAs, newFile), DialogResult.Cancel);
                 Assert.Equal(new[] { newFile }, services.GetOpenedJobPaths(frame.UniqueAppID));
-                frame.ActiveView.Close();
+                foreach (BaseView view in frame.ChildViews.Where(view => view.ViewRouter?.FullName == newFile).ToList())
+                    view.Close();
                 Assert.Empty(services.GetOpenedJobPaths(frame.UniqueAppID));
             });
         }

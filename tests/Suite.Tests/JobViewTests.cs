@@ -187,6 +187,56 @@ namespace Suite.Tests
             });
         }
 
+        // The button of the command on the window's tab of the label, as the window shows it once it
+        // idles, the tab is chosen, and it idles again.
+        private static ButtonItem RibbonButton(MainFrame window, string tabLabel, string command)
+        {
+            Application.RaiseIdle(EventArgs.Empty);
+            var ribbon = (RibbonControl)typeof(CommandInterface).GetField("ribbonControlMain", Hidden).GetValue(window.CommandUI);
+            RibbonTabItem tab = ribbon.Items.OfType<RibbonTabItem>().Single(item => item.Text == tabLabel && item.Visible);
+            tab.Checked = true;
+            Application.RaiseIdle(EventArgs.Empty);
+            IEnumerable<BaseItem> WithSubItems(IEnumerable<BaseItem> items) =>
+                items.SelectMany(item => new[] { item }.Concat(WithSubItems(item.SubItems.Cast<BaseItem>())));
+            return WithSubItems(tab.Panel.Controls.OfType<RibbonBar>().SelectMany(bar => bar.Items.Cast<BaseItem>()))
+                .OfType<ButtonItem>().Single(button => button.Text == command && button.Visible);
+        }
+
+        // With the job's plan view active, the Views tab's 3D View button (the View menu's command of
+        // the renderer beside the program, issue 144, item 1): its click opens a 3D view of the job in
+        // a window of its own and ends; that window's View3D tab has the camera buttons enabled, and
+        // Rotate Camera Up turns the view's camera.
+        [Fact]
+        public void The3DViewButtonOpensTheJobIn3DInAWindowOfItsOwnWhoseCameraButtonsTurnIt()
+        {
+            WithMainWindow(frame =>
+            {
+                Application.RaiseIdle(EventArgs.Empty);
+                NewJobWithAPad(frame, "Loft.mmdl");
+                Assert.Equal(ViewType.PlanView, frame.ActiveView.ViewType);
+                RibbonButton(frame, "Views", "3D View").RaiseClick();
+                Assert.False(services.UIServices.AppPortal.HasCurrentCommand);
+                MainFrame window = Assert.Single(frame.AllViewFrames, viewFrame => viewFrame != frame);
+                try
+                {
+                    var view = Assert.IsType<ProjectionView>(window.ActiveView);
+                    Assert.Equal(frame.ActiveViewRouter.FullName, view.ViewRouter.FullName);
+                    Assert.True(window.Visible && view.Visible);
+                    ButtonItem turn = RibbonButton(window, "View3D", "Rotate Camera Up");
+                    Assert.True(turn.Enabled);
+                    ViewBookmark before = view.Bookmark;
+                    turn.RaiseClick();
+                    Assert.NotEqual(before.LookatY, view.Bookmark.LookatY);
+                    Assert.Equal(before.CameraY, view.Bookmark.CameraY);
+                }
+                finally
+                {
+                    // Closed by the user, the window is not made again at the next start.
+                    window.Close();
+                }
+            });
+        }
+
         // A saved job's file dropped on the window with no job open opens it.
         [Fact]
         public void AJobFileDroppedOnTheWindowOpensTheJob()

@@ -132,7 +132,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         // just above and offsets from Create3DView0; with three renderers the IDs are
         // Create3DView0, Create3DView0 + 1 and Create3DView0 + 2.
         int rID = cmds.Count;
-        Command command = new Command(new CommandDefinition((int) LocalCommands.Create3DView0 + rID, userRendererNames[rID], cmdGuids[i], Strings.ID.unknown, iconResourceName), ViewType.View3D, MenuCategories.Views, BarCategories.All, 0, rID);
+        Command command = new Command(new CommandDefinition((int) LocalCommands.Create3DView0 + rID, userRendererNames[rID], cmdGuids[i], Strings.ID.unknown, iconResourceName), ViewType.DrawingView3D, MenuCategories.Views, BarCategories.All, 0, rID);
         command.AddShortcut(shortcut);
         command.DisplayName = userRendererNames[rID];
         command.SupportedInputModes = StructureInputMode.PlateEditor | InputMode.Standard;
@@ -378,6 +378,8 @@ namespace Daldaren.UI.LocalCommandHandlers
         case LocalCommands.Rotate90Left:
         case LocalCommands.Rotate90Right:
         case LocalCommands.BookmarkEditorVB:
+          // Shown again once a view is active (with none they are hidden above).
+          cmd.Visible = true;
           cmd.Enabled = isPView;
           break;
         case LocalCommands.BookmarkEditor:
@@ -667,10 +669,10 @@ namespace Daldaren.UI.LocalCommandHandlers
     {
       // The menu entries here are hidden as commands in their own right and act only as containers
       // for their sub-commands.
-      Command viewMenu = new Command(new CommandDefinition((int) LocalCommands.ViewMenu, LocalCommands.ViewMenu.ToString(), new Guid("5C26D49A-C943-4C11-88F4-A2F8A46BE00E"), Strings.ID.ViewMenu, ""), ViewType.View3D, MenuCategories.Views, BarCategories.All, 0, 0) { SupportedInputModes = InputMode.AllInputModesSupported, AllowCommandToBeDisplayed = false };
+      Command viewMenu = new Command(new CommandDefinition((int) LocalCommands.ViewMenu, LocalCommands.ViewMenu.ToString(), new Guid("5C26D49A-C943-4C11-88F4-A2F8A46BE00E"), Strings.ID.ViewMenu, ""), ViewType.DrawingView3D, MenuCategories.Views, BarCategories.All, 0, 0) { SupportedInputModes = InputMode.AllInputModesSupported, AllowCommandToBeDisplayed = false };
       this.AllValidCommands.Add(viewMenu);
 
-      Command viewWindowMenu = new Command(new CommandDefinition((int) LocalCommands.ViewWindowMenu, LocalCommands.ViewWindowMenu.ToString(), new Guid("3697710C-C558-473B-B166-1E74789B9ACB"), Strings.ID.ViewWindowMenu, "general.views.ico"), ViewType.View3D, MenuCategories.Views, BarCategories.All, 0, 0) { SupportedInputModes = InputMode.AllInputModesSupported, AllowCommandToBeDisplayed = false };
+      Command viewWindowMenu = new Command(new CommandDefinition((int) LocalCommands.ViewWindowMenu, LocalCommands.ViewWindowMenu.ToString(), new Guid("3697710C-C558-473B-B166-1E74789B9ACB"), Strings.ID.ViewWindowMenu, "general.views.ico"), ViewType.DrawingView3D, MenuCategories.Views, BarCategories.All, 0, 0) { SupportedInputModes = InputMode.AllInputModesSupported, AllowCommandToBeDisplayed = false };
       viewMenu.SubCommands.Add(viewWindowMenu);
       // The per-renderer commands were built in the constructor, so AddCommands must run after it.
       foreach(Command view3DCommand in this.view3DCommands)
@@ -679,95 +681,95 @@ namespace Daldaren.UI.LocalCommandHandlers
           viewWindowMenu.SubCommands.Add(view3DCommand);
       }
 
-      Command bookmarkCommands = new Command(new CommandDefinition((int) LocalCommands.BookmarkNav, LocalCommands.BookmarkNav.ToString(), new Guid("8C9FEDD5-5C54-4DC5-8A3A-0E0FC4E8B0E2"), Strings.ID.ViewOptionsToolStepBookmark, "3D.Bookmark.ico"), ViewType.ProjectionView, MenuCategories.Views, BarCategories.ToolsViewOptionsTools, 0, 2) { AllowCommandToBeDisplayed = false };
-      bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.BookmarkQuickAdd, LocalCommands.BookmarkQuickAdd.ToString(), new Guid("AA31B3B0-A047-43D2-BD85-9975D8D6809A"), Strings.ID.ViewOptionsToolStepBookmarkCreate, ""), ViewType.ProjectionView, MenuCategories.ViewOptionsCreate, BarCategories.All, 0, 0));
-      bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.BookmarkEditor, LocalCommands.BookmarkEditor.ToString(), new Guid("DE2DEC71-4EB6-4C9C-B9B3-CF9F6F0699B8"), Strings.ID.ViewOptionsToolStepBookmarkEdit, "3D.Bookmark.ico"), ViewType.ProjectionView, MenuCategories.ViewOptionsCreate, BarCategories.All, 2, 0));
+      Command bookmarkCommands = new Command(new CommandDefinition((int) LocalCommands.BookmarkNav, LocalCommands.BookmarkNav.ToString(), new Guid("8C9FEDD5-5C54-4DC5-8A3A-0E0FC4E8B0E2"), Strings.ID.ViewOptionsToolStepBookmark, "3D.Bookmark.ico"), ViewType.Projection, MenuCategories.Views, BarCategories.ToolsViewOptionsTools, 0, 2) { AllowCommandToBeDisplayed = false };
+      bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.BookmarkQuickAdd, LocalCommands.BookmarkQuickAdd.ToString(), new Guid("AA31B3B0-A047-43D2-BD85-9975D8D6809A"), Strings.ID.ViewOptionsToolStepBookmarkCreate, ""), ViewType.Projection2, MenuCategories.ViewOptionsCreate, BarCategories.All, 0, 0));
+      bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.BookmarkEditor, LocalCommands.BookmarkEditor.ToString(), new Guid("DE2DEC71-4EB6-4C9C-B9B3-CF9F6F0699B8"), Strings.ID.ViewOptionsToolStepBookmarkEdit, "3D.Bookmark.ico"), ViewType.Projection2, MenuCategories.ViewOptionsCreate, BarCategories.All, 2, 0));
       for(int i=0; i<bookmarkCommandCount; ++i)
         {
         // Bookmark slots are given a new GUID on every run, unlike the other commands, and their
         // text comes from the bookmark names set in UpdateUIClues.
-        bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.Bookmark0 + i, LocalCommands.Bookmark0.ToString() + i.ToString(), Guid.NewGuid(), Strings.ID.unknown , "3D.Bookmark.ico"), ViewType.ProjectionView, MenuCategories.ViewOptionsCreate, BarCategories.All, 1, i) { AllowCommandToBeDisplayed = false });
+        bookmarkCommands.SubCommands.Add(new Command(new CommandDefinition((int) LocalCommands.Bookmark0 + i, LocalCommands.Bookmark0.ToString() + i.ToString(), Guid.NewGuid(), Strings.ID.unknown , "3D.Bookmark.ico"), ViewType.Projection2, MenuCategories.ViewOptionsCreate, BarCategories.All, 1, i) { AllowCommandToBeDisplayed = false });
         }
 
       // This entry uses the same command ID as bookmarkCommands but a different GUID, and it wraps
       // that menu so only the outer entry is added to AllValidCommands.
-      Command bookmarkNav = new Command(new CommandDefinition((int) LocalCommands.BookmarkNav, LocalCommands.BookmarkNav.ToString(), new Guid("838D1D90-2170-4EC4-B7D0-A3397BFBC2C1"), Strings.ID.ViewOptionsToolStepBookmark, "3D.Bookmark.ico"), ViewType.ProjectionView, MenuCategories.Views, BarCategories.ToolsViewOptionsTools, 0, 2) { AllowCommandToBeDisplayed = false };
+      Command bookmarkNav = new Command(new CommandDefinition((int) LocalCommands.BookmarkNav, LocalCommands.BookmarkNav.ToString(), new Guid("838D1D90-2170-4EC4-B7D0-A3397BFBC2C1"), Strings.ID.ViewOptionsToolStepBookmark, "3D.Bookmark.ico"), ViewType.Projection, MenuCategories.Views, BarCategories.ToolsViewOptionsTools, 0, 2) { AllowCommandToBeDisplayed = false };
       bookmarkNav.SubCommands.Add(bookmarkCommands);
 
       Command commandsNavigation = new
-        Command(new CommandDefinition((int) LocalCommands.Navigation3D, LocalCommands.Navigation3D.ToString(), new Guid("796712E4-1EB6-497F-B9F6-AAE8F57FBFC5"), Strings.ID.View3DOptions, "3D.navigate3d.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, 105, 5) { AllowCommandToBeDisplayed = false };
+        Command(new CommandDefinition((int) LocalCommands.Navigation3D, LocalCommands.Navigation3D.ToString(), new Guid("796712E4-1EB6-497F-B9F6-AAE8F57FBFC5"), Strings.ID.View3DOptions, "3D.navigate3d.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, 105, 5) { AllowCommandToBeDisplayed = false };
 
       const int navigationRow1 = 0;
-      Command commandsPerspectiveUp = new Command(new CommandDefinition((int) LocalCommands.RotateCameraUp, LocalCommands.RotateCameraUp.ToString(), new Guid("0A288C53-39F7-420e-80FA-1BCC775EF256"), Strings.ID.View3DOptionsIRotateCameraUp, "3D.rotateCameraUp.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow1, 0);
+      Command commandsPerspectiveUp = new Command(new CommandDefinition((int) LocalCommands.RotateCameraUp, LocalCommands.RotateCameraUp.ToString(), new Guid("0A288C53-39F7-420e-80FA-1BCC775EF256"), Strings.ID.View3DOptionsIRotateCameraUp, "3D.rotateCameraUp.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow1, 0);
       commandsNavigation.SubCommands.Add(commandsPerspectiveUp);
 
-      Command commandsPerspectiveDown = new Command(new CommandDefinition((int) LocalCommands.RotateCameraDown, LocalCommands.RotateCameraDown.ToString(), new Guid("4FBF9B45-3714-4747-8264-CA4F2031FC79"), Strings.ID.View3DOptionsIRotateCameraDown, "3D.rotateCameraDown.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow1, 1);
+      Command commandsPerspectiveDown = new Command(new CommandDefinition((int) LocalCommands.RotateCameraDown, LocalCommands.RotateCameraDown.ToString(), new Guid("4FBF9B45-3714-4747-8264-CA4F2031FC79"), Strings.ID.View3DOptionsIRotateCameraDown, "3D.rotateCameraDown.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow1, 1);
       commandsNavigation.SubCommands.Add(commandsPerspectiveDown);
 
-      Command commandsPerspectiveLeft = new Command(new CommandDefinition((int) LocalCommands.RotateCameraLeft, LocalCommands.RotateCameraLeft.ToString(), new Guid("7A693538-9993-451d-B4D1-AEDE62A0C2ED"), Strings.ID.View3DOptionsIRotateCameraLeft, "3D.rotateCameraLeft.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow1, 2);
+      Command commandsPerspectiveLeft = new Command(new CommandDefinition((int) LocalCommands.RotateCameraLeft, LocalCommands.RotateCameraLeft.ToString(), new Guid("7A693538-9993-451d-B4D1-AEDE62A0C2ED"), Strings.ID.View3DOptionsIRotateCameraLeft, "3D.rotateCameraLeft.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow1, 2);
       commandsNavigation.SubCommands.Add(commandsPerspectiveLeft);
 
-      Command commandsPerspectiveRight = new Command(new CommandDefinition((int) LocalCommands.RotateCameraRight, LocalCommands.RotateCameraRight.ToString(), new Guid("6F1CAC55-2E53-4a38-AE00-EDCAC5722D9F"), Strings.ID.View3DOptionsIRotateCameraRight, "3D.rotateCameraRight.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow1, 3);
+      Command commandsPerspectiveRight = new Command(new CommandDefinition((int) LocalCommands.RotateCameraRight, LocalCommands.RotateCameraRight.ToString(), new Guid("6F1CAC55-2E53-4a38-AE00-EDCAC5722D9F"), Strings.ID.View3DOptionsIRotateCameraRight, "3D.rotateCameraRight.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow1, 3);
       commandsNavigation.SubCommands.Add(commandsPerspectiveRight);
 
       const int navigationRow2 = 1;
-      Command commandsRotationUp = new Command(new CommandDefinition((int) LocalCommands.RotateWorldUp, LocalCommands.RotateWorldUp.ToString(), new Guid("B330D8B1-3E49-4cab-B16C-BFFDFD3C9E9F"), Strings.ID.View3DOptionsIRotateWorldUp, "3D.RotateWorldUp.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow2, 0);
+      Command commandsRotationUp = new Command(new CommandDefinition((int) LocalCommands.RotateWorldUp, LocalCommands.RotateWorldUp.ToString(), new Guid("B330D8B1-3E49-4cab-B16C-BFFDFD3C9E9F"), Strings.ID.View3DOptionsIRotateWorldUp, "3D.RotateWorldUp.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow2, 0);
       commandsNavigation.SubCommands.Add(commandsRotationUp);
 
-      Command commandsRotationDown = new Command(new CommandDefinition((int) LocalCommands.RotateWorldDown, LocalCommands.RotateWorldDown.ToString(), new Guid("21152D72-C150-448b-A163-5D28F44DE2C9"), Strings.ID.View3DOptionsIRotateWorldDown, "3D.RotateWorldDown.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow2, 1);
+      Command commandsRotationDown = new Command(new CommandDefinition((int) LocalCommands.RotateWorldDown, LocalCommands.RotateWorldDown.ToString(), new Guid("21152D72-C150-448b-A163-5D28F44DE2C9"), Strings.ID.View3DOptionsIRotateWorldDown, "3D.RotateWorldDown.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow2, 1);
       commandsNavigation.SubCommands.Add(commandsRotationDown);
 
-      Command commandsRotationLeft = new Command(new CommandDefinition((int) LocalCommands.RotateWorldLeft, LocalCommands.RotateWorldLeft.ToString(), new Guid("8369200D-73B3-4d92-B223-F3B33595FED1"), Strings.ID.View3DOptionsIRotateWorldLeft, "3D.RotateWorldLeft.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow2, 2);
+      Command commandsRotationLeft = new Command(new CommandDefinition((int) LocalCommands.RotateWorldLeft, LocalCommands.RotateWorldLeft.ToString(), new Guid("8369200D-73B3-4d92-B223-F3B33595FED1"), Strings.ID.View3DOptionsIRotateWorldLeft, "3D.RotateWorldLeft.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow2, 2);
       commandsNavigation.SubCommands.Add(commandsRotationLeft);
 
-      Command commandsRotationRight = new Command(new CommandDefinition((int) LocalCommands.RotateWorldRight, LocalCommands.RotateWorldRight.ToString(), new Guid("32038914-7923-488c-83FC-8E3FF040F4DF"), Strings.ID.View3DOptionsIRotateWorldRight, "3D.RotateWorldRight.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow2, 3);
+      Command commandsRotationRight = new Command(new CommandDefinition((int) LocalCommands.RotateWorldRight, LocalCommands.RotateWorldRight.ToString(), new Guid("32038914-7923-488c-83FC-8E3FF040F4DF"), Strings.ID.View3DOptionsIRotateWorldRight, "3D.RotateWorldRight.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow2, 3);
       commandsNavigation.SubCommands.Add(commandsRotationRight);
 
       const int navigationRow3 = 2;
-      Command commandsRotation90Left = new Command(new CommandDefinition((int) LocalCommands.Rotate90Left, LocalCommands.Rotate90Left.ToString(), new Guid("53E9B056-6230-473a-BAA8-1D13F19A7A21"), Strings.ID.View3DOptionsIRotate90Left, "3D.rotate90Left.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow3, 0);
+      Command commandsRotation90Left = new Command(new CommandDefinition((int) LocalCommands.Rotate90Left, LocalCommands.Rotate90Left.ToString(), new Guid("53E9B056-6230-473a-BAA8-1D13F19A7A21"), Strings.ID.View3DOptionsIRotate90Left, "3D.rotate90Left.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow3, 0);
       commandsNavigation.SubCommands.Add(commandsRotation90Left);
 
-      Command commandsRotation90Right = new Command(new CommandDefinition((int) LocalCommands.Rotate90Right, LocalCommands.Rotate90Right.ToString(), new Guid("79E4CEBE-5B92-4fc8-8F78-83C4A64E94D3"), Strings.ID.View3DOptionsIRotate90Right, "3D.rotate90Right.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow3, 1);
+      Command commandsRotation90Right = new Command(new CommandDefinition((int) LocalCommands.Rotate90Right, LocalCommands.Rotate90Right.ToString(), new Guid("79E4CEBE-5B92-4fc8-8F78-83C4A64E94D3"), Strings.ID.View3DOptionsIRotate90Right, "3D.rotate90Right.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow3, 1);
       commandsNavigation.SubCommands.Add(commandsRotation90Right);
 
       const int navigationRow4 = 3;
-      Command commandsToggleProjection = new Command(new CommandDefinition((int) LocalCommands.ToggleProjection, LocalCommands.ToggleProjection.ToString(), new Guid("E8FAB8AA-5396-4171-9DB1-6A3F33946679"), Strings.ID.View3DOptionsIToggleProjection, "3D.toggleProjection.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow4, 0);
+      Command commandsToggleProjection = new Command(new CommandDefinition((int) LocalCommands.ToggleProjection, LocalCommands.ToggleProjection.ToString(), new Guid("E8FAB8AA-5396-4171-9DB1-6A3F33946679"), Strings.ID.View3DOptionsIToggleProjection, "3D.toggleProjection.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow4, 0);
       commandsNavigation.SubCommands.Add(commandsToggleProjection);
 
-      Command commandsToggleOutlines = new Command(new CommandDefinition((int) LocalCommands.ToggleOutlines, LocalCommands.ToggleOutlines.ToString(), new Guid("761BC917-F1F6-4678-B7CE-8E7AEADBA6C7"), Strings.ID.View3DOptionsIToggleOutlines, "3D.ToggleOutlines.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow4, 1);
+      Command commandsToggleOutlines = new Command(new CommandDefinition((int) LocalCommands.ToggleOutlines, LocalCommands.ToggleOutlines.ToString(), new Guid("761BC917-F1F6-4678-B7CE-8E7AEADBA6C7"), Strings.ID.View3DOptionsIToggleOutlines, "3D.ToggleOutlines.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow4, 1);
       commandsNavigation.SubCommands.Add(commandsToggleOutlines);
 
-      Command cmdBookMarkVBEditor = new Command(new CommandDefinition((int) LocalCommands.BookmarkEditorVB, LocalCommands.BookmarkEditorVB.ToString(), new Guid("A85593AD-68F2-414c-A583-7A9769E35CAE"), Strings.ID.View3DOptionsIBookMarkEditor, "3D.Bookmark.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, 4, 0) { AllowCommandToBeDisplayed = false };
+      Command cmdBookMarkVBEditor = new Command(new CommandDefinition((int) LocalCommands.BookmarkEditorVB, LocalCommands.BookmarkEditorVB.ToString(), new Guid("A85593AD-68F2-414c-A583-7A9769E35CAE"), Strings.ID.View3DOptionsIBookMarkEditor, "3D.Bookmark.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, 4, 0) { AllowCommandToBeDisplayed = false };
       commandsNavigation.SubCommands.Add(cmdBookMarkVBEditor);
 
       // Row 4 holds the bookmark editor, so the standard views start at row 5.
       const int navigationRow5 = 5;
-      Command commandsStandardViewFront = new Command(new CommandDefinition((int) LocalCommands.StandardViewFront, LocalCommands.StandardViewFront.ToString(), new Guid("746DF083-A386-45d7-BA49-6013EECD62D1"), Strings.ID.View3DOptionsIStandardViewFront, "3D.elevation.front.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow5, 0);
+      Command commandsStandardViewFront = new Command(new CommandDefinition((int) LocalCommands.StandardViewFront, LocalCommands.StandardViewFront.ToString(), new Guid("746DF083-A386-45d7-BA49-6013EECD62D1"), Strings.ID.View3DOptionsIStandardViewFront, "3D.elevation.front.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow5, 0);
       commandsNavigation.SubCommands.Add(commandsStandardViewFront);
 
-      Command commandsStandardViewBack = new Command(new CommandDefinition((int) LocalCommands.StandardViewBack, LocalCommands.StandardViewBack.ToString(), new Guid("16594019-D3E7-4602-81EE-EBDD7872C681"), Strings.ID.View3DOptionsIStandardViewBack, "3D.elevation.rear.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow5, 1);
+      Command commandsStandardViewBack = new Command(new CommandDefinition((int) LocalCommands.StandardViewBack, LocalCommands.StandardViewBack.ToString(), new Guid("16594019-D3E7-4602-81EE-EBDD7872C681"), Strings.ID.View3DOptionsIStandardViewBack, "3D.elevation.rear.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow5, 1);
       commandsNavigation.SubCommands.Add(commandsStandardViewBack);
 
-      Command commandsStandardViewLeft = new Command(new CommandDefinition((int) LocalCommands.StandardViewLeft, LocalCommands.StandardViewLeft.ToString(), new Guid("8AF84670-58D1-4aff-92B7-1C6EC3E477D4"), Strings.ID.View3DOptionsIStandardViewLeft, "3D.elevation.left.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow5, 2);
+      Command commandsStandardViewLeft = new Command(new CommandDefinition((int) LocalCommands.StandardViewLeft, LocalCommands.StandardViewLeft.ToString(), new Guid("8AF84670-58D1-4aff-92B7-1C6EC3E477D4"), Strings.ID.View3DOptionsIStandardViewLeft, "3D.elevation.left.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow5, 2);
       commandsNavigation.SubCommands.Add(commandsStandardViewLeft);
 
-      Command commandsStandardViewRight = new Command(new CommandDefinition((int) LocalCommands.StandardViewRight, LocalCommands.StandardViewRight.ToString(), new Guid("62EE11C4-75CF-47d4-8564-9642FEC11223"), Strings.ID.View3DOptionsIStandardViewRight, "3D.elevation.right.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow5, 3);
+      Command commandsStandardViewRight = new Command(new CommandDefinition((int) LocalCommands.StandardViewRight, LocalCommands.StandardViewRight.ToString(), new Guid("62EE11C4-75CF-47d4-8564-9642FEC11223"), Strings.ID.View3DOptionsIStandardViewRight, "3D.elevation.right.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, navigationRow5, 3);
       commandsNavigation.SubCommands.Add(commandsStandardViewRight);
 
       const int rendererOptionsRow = 6;
-      Command commandRendererOptionSectionView = new Command(new CommandDefinition((int) LocalCommands.RendererOptionSectionView, LocalCommands.RendererOptionSectionView.ToString(), new Guid("6AD64EA4-8A16-449A-9F60-4B20644F8827"), Strings.ID.View3DOptionsIRendererOptionSectionView, "3D.ToggleSectionView.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, rendererOptionsRow, 1);
+      Command commandRendererOptionSectionView = new Command(new CommandDefinition((int) LocalCommands.RendererOptionSectionView, LocalCommands.RendererOptionSectionView.ToString(), new Guid("6AD64EA4-8A16-449A-9F60-4B20644F8827"), Strings.ID.View3DOptionsIRendererOptionSectionView, "3D.ToggleSectionView.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, rendererOptionsRow, 1);
       commandsNavigation.SubCommands.Add(commandRendererOptionSectionView);
 
-      Command commandRendererOptionAnimate = new Command(new CommandDefinition((int) LocalCommands.RendererOptionAnimate, LocalCommands.RendererOptionAnimate.ToString(), new Guid("224275EE-83C2-42a4-92D7-F322BF8BFE50"), Strings.ID.View3DOptionsIRendererOptionAnimate, "3D.toggleAnimation.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, rendererOptionsRow, 2);
+      Command commandRendererOptionAnimate = new Command(new CommandDefinition((int) LocalCommands.RendererOptionAnimate, LocalCommands.RendererOptionAnimate.ToString(), new Guid("224275EE-83C2-42a4-92D7-F322BF8BFE50"), Strings.ID.View3DOptionsIRendererOptionAnimate, "3D.toggleAnimation.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, rendererOptionsRow, 2);
       commandsNavigation.SubCommands.Add(commandRendererOptionAnimate);
 
-      Command commandRendererOptionStereoscopic = new Command(new CommandDefinition((int) LocalCommands.RendererOptionStereoView, LocalCommands.RendererOptionStereoView.ToString(), new Guid("C53C27B9-BB91-424e-9650-3F122E5F62BE"), Strings.ID.View3DOptionsIRendererOptionStereoscopicView, "3D.toggleStereoscopicView.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, rendererOptionsRow, 3);
+      Command commandRendererOptionStereoscopic = new Command(new CommandDefinition((int) LocalCommands.RendererOptionStereoView, LocalCommands.RendererOptionStereoView.ToString(), new Guid("C53C27B9-BB91-424e-9650-3F122E5F62BE"), Strings.ID.View3DOptionsIRendererOptionStereoscopicView, "3D.toggleStereoscopicView.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, rendererOptionsRow, 3);
       commandsNavigation.SubCommands.Add(commandRendererOptionStereoscopic);
 
-      Command commandRendererOptionCameraTarget = new Command(new CommandDefinition((int) LocalCommands.RendererOptionCameraTarget, LocalCommands.RendererOptionCameraTarget.ToString(), new Guid("3A998E9B-ABBE-49DF-A641-2DC5A48D0852"), Strings.ID.View3DOptionsIRendererOptionCameraTarget, "3D.navigate3d.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, rendererOptionsRow, 4);
+      Command commandRendererOptionCameraTarget = new Command(new CommandDefinition((int) LocalCommands.RendererOptionCameraTarget, LocalCommands.RendererOptionCameraTarget.ToString(), new Guid("3A998E9B-ABBE-49DF-A641-2DC5A48D0852"), Strings.ID.View3DOptionsIRendererOptionCameraTarget, "3D.navigate3d.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, rendererOptionsRow, 4);
       commandsNavigation.SubCommands.Add(commandRendererOptionCameraTarget);
 
-      Command commandRendererOptionTextureView = new Command(new CommandDefinition((int) LocalCommands.RendererOptionTextureView, LocalCommands.RendererOptionTextureView.ToString(), new Guid("49C6F594-8008-4EBC-86FC-48DF962CAEED"), Strings.ID.View3DOptionsIToggleTexture, "3D.ToggleTexture.ico"), ViewType.ProjectionView, MenuCategories.View3D, BarCategories.ToolsDrawing3D, rendererOptionsRow, 5);
+      Command commandRendererOptionTextureView = new Command(new CommandDefinition((int) LocalCommands.RendererOptionTextureView, LocalCommands.RendererOptionTextureView.ToString(), new Guid("49C6F594-8008-4EBC-86FC-48DF962CAEED"), Strings.ID.View3DOptionsIToggleTexture, "3D.ToggleTexture.ico"), ViewType.Projection, MenuCategories.View3D, BarCategories.ToolsDrawing3D, rendererOptionsRow, 5);
       commandsNavigation.SubCommands.Add(commandRendererOptionTextureView);
 
       // Input modes are set after all sub-commands are added, so any command added below this

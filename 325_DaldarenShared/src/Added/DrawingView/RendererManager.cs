@@ -143,7 +143,7 @@ namespace Daldaren.Shared.Graphics3D.RendererManager
                                 using (I3DRendererType renderer = (I3DRendererType)Activator.CreateInstance(type))
                                 {
                                     string name = string.IsNullOrEmpty(renderer.ViewName) ? type.Name : renderer.ViewName;
-                                    foundRenderers.Add(new RendererTypeInfo(type, name, renderer.RendererTypeIconName, ViewType.View3D, ShortcutPicker.ValidShortcuts.None));
+                                    foundRenderers.Add(new RendererTypeInfo(type, name, renderer.RendererTypeIconName, renderer.ViewType, ShortcutPicker.ValidShortcuts.None));
                                 }
                             }
                             else if (typeof(ITextureDesignator).IsAssignableFrom(type))
