@@ -2460,6 +2460,14 @@ namespace Daldaren.UI
                             containers.Add(itemConainer);
                         }
 
+                        // A group none of whose commands is offered here (a job's, before its
+                        // views open) gets no bar: a panel left without one is built when its
+                        // tab next shows.
+                        if (containers.Count == 0)
+                        {
+                            continue;
+                        }
+
                         // Create bar
                         RibbonBar bar = new RibbonBar();
                         bar.Dock = DockStyle.Left;

@@ -187,6 +187,56 @@ namespace Suite.Tests
             });
         }
 
+        // The window's tab of the label once the window has idled, and the buttons made on it.
+        private static RibbonTabItem Tab(ApplicationFrame frame, string label, out List<ButtonItem> buttons)
+        {
+            frame.UpdateUICommands();
+            Application.RaiseIdle(EventArgs.Empty);
+            var ribbon = (RibbonControl)typeof(CommandInterface).GetField("ribbonControlMain", Hidden).GetValue(frame.CommandUI);
+            RibbonTabItem tab = ribbon.Items.OfType<RibbonTabItem>().Single(item => item.Text == label);
+            buttons = tab.Panel.Controls.OfType<RibbonBar>().SelectMany(bar => bar.Items.Cast<BaseItem>())
+                .SelectMany(container => container.SubItems.Cast<BaseItem>()).OfType<ButtonItem>().ToList();
+            return tab;
+        }
+
+        // The window made its ribbon as it started, before any job (issue 144, item 2). In a new job's
+        // plan, the trace tab has its button, shown only while a 3D trace is selected, and the truss
+        // tab is hidden; in a gable truss's elevation, the truss tab has its three buttons, of which
+        // the dado cuts' is enabled (the strongback's shows under the HSM configuration, the gusset
+        // line type's is enabled with a repair gusset selected) and starts the command; the concrete
+        // input is placed for the projection views it is made for, which the window doesn't open yet.
+        [Fact]
+        public void TheJobsCommandsAreButtonsOfTheirCategoriesTabsEnabledWhereOfferedAndAClickStartsOne()
+        {
+            WithMainWindow(frame =>
+            {
+                Application.RaiseIdle(EventArgs.Empty);
+                IViewRouter viewRouter = services.NewJob(new NewJobOptions(Path.Combine(folder, "Loft.mmdl"), frame.UniqueAppID, JobApplicationStyle.FramedEngineering));
+                frame.NewJobLoaded(viewRouter);
+                frame.OpenViewsIntoJob(viewRouter);
+                Assert.False(Tab(frame, "DetailTrace3DMenu", out List<ButtonItem> trace).Visible);
+                Assert.False(Assert.Single(trace).Visible);
+                Assert.False(Tab(frame, "Truss", out _).Visible);
+
+                IJobPortalEx portal = ((IViewRouterEx)viewRouter).JobPortal;
+                IViewRouter elevation = portal.NewViewRouter(DadoCutsCommandTests.AddGableTruss(portal));
+                Assert.True(frame.ProcessViewChange(new ViewUpdate(elevation, ViewUpdate.ActionType.InsertNewView, ViewType.Elevation, -1)));
+                Assert.True(Tab(frame, "Truss", out List<ButtonItem> truss).Visible);
+                Assert.Equal(3, truss.Count);
+                ButtonItem dadoCuts = Assert.Single(truss, button => button.Visible && button.Enabled);
+                var routed = new List<Command>();
+                services.UIServices.AppPortal.CommandRoutingBegin += (command, router, input) => routed.Add(command);
+                dadoCuts.RaiseClick();
+                Assert.Equal("DadoCuts", Assert.Single(routed).CommandName);
+                Assert.True(services.UIServices.AppPortal.HasCurrentCommand);
+
+                CommandTabPage concrete = frame.CommandUI.CommandTree.TabSet.Single(page => page.Label == "Concrete");
+                Command input = services.UIServices.GetAllCommands().Cast<Command>().Single(command => command.MenuCategory == MenuCategories.Concrete);
+                Assert.Equal(input.UniqueID, concrete.Single().Single().CommandID);
+                Assert.Equal(input.CommandView, concrete.Views);
+            });
+        }
+
         // A saved job's file dropped on the window with no job open opens it.
         [Fact]
         public void AJobFileDroppedOnTheWindowOpensTheJob()

@@ -75,7 +75,7 @@ namespace Suite.Tests
                 object commandUI = typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
                 var tree = (CommandTree)commandUI.GetType().GetProperty("CommandTree", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(commandUI);
                 var offered = new Dictionary<Guid, Command>();
-                CommandInterface.BuildRibbonLookupTable(services.UIServices.GetAllCommands(), offered, true);
+                CommandInterface.BuildRibbonLookupTable(frame.UICommands().AllCommands, offered, true);
                 Assert.Contains(offered.Values, command => command.CommandName.StartsWith("WinVisibility_"));
                 IEnumerable<Guid> onTabs = tabs.SelectMany(tab => Buttons(tab.Panel.Controls.OfType<RibbonBar>().SelectMany(bar => bar.Items.Cast<BaseItem>())))
                     .Select(button => ((ICommandTag)button.Tag).UniqueID);

@@ -208,22 +208,29 @@ namespace Suite.Tests
         {
             var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(file, "UI", JobApplicationStyle.FramedEngineering));
             IJobPortalEx portal = viewRouter.JobPortal;
+            truss = AddGableTruss(portal);
+            var elevation = (IViewRouterEx)portal.NewViewRouter(truss);
+            elevation.Subscribe(null, ViewType.Elevation);
+            elevation.Activate();
+            Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(new Guid("26C16D4D-33D4-4DFE-9D29-99CF9FF51180"), elevation, out dadoCuts));
+            return elevation;
+        }
+
+        // A gable truss with its 120 in top chord, added to the job's level.
+        internal static TrussDesignITruss AddGableTruss(IJobPortalEx portal)
+        {
             IDesignTruss design = TrussOnlyImporterTests.Stub<IDesignTruss>.Of(new Dictionary<string, object>
             {
                 ["Name"] = "G1",
                 ["ID"] = Guid.NewGuid(),
                 ["Defaults"] = TrussOnlyImporterTests.Stub<LormeNix.TrussBase.ITrussDefaults>.Of(new Dictionary<string, object> { ["TrussApplicationType"] = LormeNix.Defaults.TrussApplicationType.Gable }),
             });
-            truss = new TrussDesignITruss(design) { MessyOffset = new FPoint(100, 50) };
+            var truss = new TrussDesignITruss(design) { MessyOffset = new FPoint(100, 50) };
             var component = new TrussDesignComponent { Parent = truss };
             component.AddMember(new TrussDesignChordMember(truss, TopChord()));
             truss.TrussDesignEntities.Add(component);
             portal.Job.CurrentLevel.AddEntity(truss);
-            var elevation = (IViewRouterEx)portal.NewViewRouter(truss);
-            elevation.Subscribe(null, ViewType.Elevation);
-            elevation.Activate();
-            Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(new Guid("26C16D4D-33D4-4DFE-9D29-99CF9FF51180"), elevation, out dadoCuts));
-            return elevation;
+            return truss;
         }
 
         // Whether the program offers the command in the view, as the window asks before it shows its buttons.

@@ -77,13 +77,33 @@ namespace Daldaren.ServiceManager
         }
 
         /// <summary>
-        /// Every command of the local handlers and of the active view's job, each once.
+        /// The managers the suite installs, made on a portal of no job, with their commands.
+        /// </summary>
+        private List<LocalCommandHandlerBase> managersOfNoJob;
+
+        /// <summary>
+        /// Every command of the local handlers and of the active view's job, each once; with no job
+        /// open, the managers' commands are those of the managers the suite installs, as they make
+        /// them on no job (the window makes its ribbon of them as it starts).
         /// </summary>
         internal CommandArray GetAllCommands()
         {
             var commands = new CommandArray();
             var added = new HashSet<Command>();
-            foreach (LocalCommandHandlerBase handler in HandlersOf(activeViewRouter).OfType<LocalCommandHandlerBase>())
+            IEnumerable<ICommandHandler> handlers = HandlersOf(activeViewRouter);
+            if ((activeViewRouter as IViewRouterEx)?.JobPortal?.Managers == null)
+            {
+                if (managersOfNoJob == null)
+                {
+                    var portal = new JobPortal(string.Empty);
+                    managersOfNoJob = JobPortal.ManagerTypes.Select(type => Activator.CreateInstance(type, (IJobPortalEx)portal))
+                        .OfType<LocalCommandHandlerBase>().ToList();
+                    foreach (LocalCommandHandlerBase manager in managersOfNoJob)
+                        manager.AddCommands();
+                }
+                handlers = handlers.Concat(managersOfNoJob);
+            }
+            foreach (LocalCommandHandlerBase handler in handlers.OfType<LocalCommandHandlerBase>())
             {
                 foreach (Command command in handler.AllValidCommands)
                 {

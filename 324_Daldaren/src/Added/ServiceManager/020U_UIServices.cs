@@ -39,7 +39,7 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// Every command of the program: the local handlers' and the managers' of the active view's
-        /// job.
+        /// job (with no job open, those of the managers the suite installs).
         /// </summary>
         public CommandArray GetAllCommands()
         {
