@@ -728,6 +728,8 @@ namespace Daldaren.UI
             // is swapped for the press flag.
             userInput.Details &= ~UserInput.InputDetails.LeftButtonUp; //clear button up flag
             userInput.Details |= UserInput.InputDetails.LeftButtonDown; //signal button down
+            // A left press, as the commands read it (the details name the left button for a right one too).
+            userInput.LeftButtonDown = (userInput.Details & UserInput.InputDetails.RightButton) == 0;
 
             AppPortal.ProcessMouseButton(ref userInput, this.viewRouter);
             return (true);

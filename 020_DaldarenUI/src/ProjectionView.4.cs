@@ -150,7 +150,7 @@ namespace Daldaren.UI
 			// surfaces; PlaneConstraint takes a fixed plane; NoConstraint clears it.
 			switch (InteractiveCursor.ConstraintSurface.ContraintSetType)
 			{
-				case CursorContraintSetType.None:
+				case CursorContraintSetType.NoConstraint:
 					inputEditPlane = Plane3DStruct.Empty;
 					updateSurfaceList = false;
 					break;

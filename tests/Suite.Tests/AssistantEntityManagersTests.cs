@@ -34,6 +34,8 @@ namespace Suite.Tests
             public Daldaren.ServiceInterfaces.ViewBookmark Bookmark => null;
 
             public ViewNavigationInfo GetViewInformation() => null;
+
+            public void InteractiveCursorChanged(InteractiveCursorPrimitive newCursor) { }
         }
 
         // The part's point offset strategy, made by its factory as its UDLR manager makes it (both are

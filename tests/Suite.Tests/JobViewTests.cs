@@ -316,6 +316,51 @@ namespace Suite.Tests
             });
         }
 
+        // In the job's 3D view, opened by its button (issue 144, item 3), the Concrete tab's button
+        // starts the concrete input; set to the rectangle input, it takes two presses through the
+        // view's own mouse events: the pad's corners are the world points that the view's camera
+        // shows at the pixels pressed, and the plan view draws the pad at its next idle.
+        [Fact]
+        public void TheConcreteInputDrawsAPadUnderThePressesInThe3DView()
+        {
+            WithMainWindow(frame =>
+            {
+                Application.RaiseIdle(EventArgs.Empty);
+                DrawingView plan = NewJobsPlan(frame, "Yard.mmdl");
+                RibbonButton(frame, "Views", "3D View").RaiseClick();
+                MainFrame window = Assert.Single(frame.AllViewFrames, viewFrame => viewFrame != frame);
+                try
+                {
+                    var view = Assert.IsType<ProjectionView>(window.ActiveView);
+                    ButtonItem input = RibbonButton(window, "Concrete", "Input concrete");
+                    Assert.True(input.Enabled);
+                    LabelManagerTests.StartRectangleInput(services.UIServices.AppPortal, view.ViewRouter, 0, input.RaiseClick);
+                    var pressed = new[] { new Point(view.ClientSize.Width / 4, view.ClientSize.Height / 4), new Point(view.ClientSize.Width * 3 / 4, view.ClientSize.Height * 2 / 3) };
+                    foreach (Point pixel in pressed)
+                    {
+                        // The pointer moves there, then the left button goes down and up.
+                        var move = new MouseEventArgs(MouseButtons.None, 0, pixel.X, pixel.Y, 0);
+                        var press = new MouseEventArgs(MouseButtons.Left, 1, pixel.X, pixel.Y, 0);
+                        foreach (var (handler, mouse) in new[] { ("OnMouseMove", move), ("OnMouseDown", press), ("OnMouseUp", press) })
+                            typeof(ProjectionView).GetMethod(handler, Hidden).Invoke(view, new object[] { mouse });
+                    }
+                    ConcreteEntity pad = view.ViewRouter.JobPortalEx().Job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true).Cast<ConcreteEntity>().Single();
+                    foreach (var (pixel, corner) in new[] { (pressed[0], pad.PlanPolygon.Points[0]), (pressed[1], pad.PlanPolygon.Points[2]) })
+                    {
+                        PointF shown = view.RendererTypeEx.Project(new Vector3DStruct(corner.X, corner.Y, 0));
+                        Assert.InRange(shown.X, pixel.X - 1, pixel.X + 1);
+                        Assert.InRange(shown.Y, pixel.Y - 1, pixel.Y + 1);
+                    }
+                    Idle(frame);
+                    Assert.Contains(plan.DrawingBuffer.OfType<GroupPrimitive>(), group => group.ID == pad.ID);
+                }
+                finally
+                {
+                    window.Close();
+                }
+            });
+        }
+
         // The window's tab of the label once the window has idled, and the buttons made on it.
         private static RibbonTabItem Tab(ApplicationFrame frame, string label, out List<ButtonItem> buttons)
         {
@@ -333,7 +378,7 @@ namespace Suite.Tests
         // tab is hidden; in a gable truss's elevation, the truss tab has its three buttons, of which
         // the dado cuts' is enabled (the strongback's shows under the HSM configuration, the gusset
         // line type's is enabled with a repair gusset selected) and starts the command; the concrete
-        // input is placed for the projection views it is made for, which the window doesn't open yet.
+        // input is placed for the projection views it is made for.
         [Fact]
         public void TheJobsCommandsAreButtonsOfTheirCategoriesTabsEnabledWhereOfferedAndAClickStartsOne()
         {

@@ -190,6 +190,11 @@ namespace Daldaren.ServiceInterfaces
         IGraphicalView View { get; }
 
         /// <summary>
+        /// The view's job changed: the view takes it anew (part 020's views, at the next idle).
+        /// </summary>
+        void JobChanged();
+
+        /// <summary>
         /// Asks the running command for its next step now, without waiting for the next input (part
         /// 088's commands ask the job's current view; part 020's views hand it to the program).
         /// </summary>

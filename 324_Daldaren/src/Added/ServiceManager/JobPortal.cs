@@ -225,6 +225,7 @@ namespace Daldaren.ServiceManager
         public void SetCursorChanged()
         {
             CursorChanged = true;
+            CurrentView?.View?.InteractiveCursorChanged(Cursor);
         }
 
         #region Views

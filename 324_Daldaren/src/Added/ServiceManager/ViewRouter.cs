@@ -274,7 +274,15 @@ namespace Daldaren.ServiceManager
         internal void AddChange(IEntityChangeToken change)
         {
             changes.Add(change);
+            // A view that draws the model takes the change at its next update.
+            if (View is IGraphicalView)
+                JobChanged();
         }
+
+        /// <summary>
+        /// The job changed: the router's view takes it anew.
+        /// </summary>
+        public void JobChanged() => (View as IView)?.JobChanged();
 
         /// <summary>
         /// The changes to draw since the last pull, each drawn for the view's type: on the first

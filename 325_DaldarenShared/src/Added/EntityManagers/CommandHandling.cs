@@ -93,6 +93,12 @@ namespace Daldaren.Interfaces
         /// What the view shows now (its type, entity, zoom and camera), to reopen it later.
         /// </summary>
         Daldaren.ServiceInterfaces.ViewBookmark Bookmark { get; }
+
+        /// <summary>
+        /// The job's cursor changed: the view draws it as it now is (a projection view takes its
+        /// presses on the cursor's surface once it shows).
+        /// </summary>
+        void InteractiveCursorChanged(Daldaren.Shared.DrawingPrimitives.InteractiveCursorPrimitive newCursor);
     }
 
     /// <summary>

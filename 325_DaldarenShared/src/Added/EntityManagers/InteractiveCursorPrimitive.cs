@@ -19,9 +19,10 @@ namespace Daldaren.Shared.DrawingPrimitives
         Level,
         // Held to a surface of fixed normal (part 020's input surfaces).
         Fixed,
-        // Part 020's 3D views: no surface shown, the XY plane, any surface under the cursor (the
-        // view picks it), the candidate surfaces (the first input locks one), a fixed plane
-        // (ActiveConstraintPlane), and a face of the model.
+        // Part 020's 3D views: no plane at all (input on no surface), no surface shown, the XY
+        // plane, any surface under the cursor (the view picks it), the candidate surfaces (the
+        // first input locks one), a fixed plane (ActiveConstraintPlane), and a face of the model.
+        NoConstraint,
         DynamicNone,
         PlanarXY,
         DynamicAll,

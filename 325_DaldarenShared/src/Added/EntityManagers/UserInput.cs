@@ -153,9 +153,16 @@ namespace Daldaren.Shared
         }
 
         /// <summary>
-        /// The point picked in a 3D view.
+        /// The point picked in a 3D view; its X and Y are the point picked (Point), as the managers
+        /// read a 3D view's press.
         /// </summary>
-        public Vector3DStruct Pt3D { get; set; }
+        public Vector3DStruct Pt3D
+        {
+            get { return pt3D; }
+            set { pt3D = value; Point = new FPoint(value.X, value.Y); }
+        }
+
+        private Vector3DStruct pt3D;
 
         /// <summary>
         /// The mouse position.
