@@ -9,9 +9,13 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using concrete::Daldaren.EntityManager.Concrete;
+using Daldaren.Entity;
+using ManagerTrace3D = Daldaren.EntityManager.ManagerTrace3D;
 using Daldaren.Geometry;
 using Daldaren.Interfaces;
+using Daldaren.MxfUtilities;
 using Daldaren.ServiceInterfaces;
+using Daldaren.ServiceInterfaces.Importing.Wall;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.UI;
@@ -237,6 +241,79 @@ namespace Suite.Tests
                     Assert.Equal(pad == null ? new ISelectable[0] : new ISelectable[] { pad }, plan.ViewRouter.JobPortalEx().Job.SelectedItems.Select(detail => detail.Entity));
                 }
             });
+        }
+
+        // A press on the node through the job tree's own mouse events, as a click on it gives them.
+        private static void Click(JobTreeView tree, TreeNode node)
+        {
+            var press = new MouseEventArgs(MouseButtons.Left, 1, node.Bounds.X + 4, node.Bounds.Y + node.Bounds.Height / 2, 0);
+            typeof(JobTreeView.JobTree).GetMethod("OnMouseDown", Hidden).Invoke(tree.jobTree, new object[] { press });
+        }
+
+        // A job of two pads, the window idling (issue 149): the job tree lists the job's level and,
+        // under it, the pads by their names; with no command running, a click on a pad's node
+        // selects that pad alone, and Zoom to Selection is enabled.
+        [Fact]
+        public void TheJobTreeListsTheLevelsPadsAndAClickOnAPadsNodeSelectsItAlone()
+        {
+            WithMainWindow(frame =>
+            {
+                ConcreteEntity first = NewJobWithAPad(frame, "Barn Pads.mmdl");
+                var plan = (IViewRouterEx)frame.ActiveViewRouter;
+                ConcreteEntity second = LabelManagerTests.DrawPad(services.UIServices.AppPortal, plan, 0, new FPoint(100, 10), new FPoint(136, 46));
+                Idle(frame);
+                TreeNode level = Assert.Single(frame.JobTree.jobTree.Nodes.Cast<TreeNode>());
+                Assert.Equal(plan.JobPortal.Job.CurrentLevel.Name, level.Text);
+                Assert.Equal(new[] { first.EntityName, second.EntityName }, level.Nodes.Cast<TreeNode>().Select(node => node.Text));
+                level.Expand();
+                foreach (ConcreteEntity pad in new[] { first, second })
+                {
+                    Click(frame.JobTree, level.Nodes.Cast<JobTreeView.JobTreeNode>().Single(node => node.EntityID == pad.ID));
+                    Assert.Equal(new ISelectable[] { pad }, plan.JobPortal.Job.SelectedItems.Select(detail => detail.Entity));
+                }
+                var args = new UICommandArgs(ViewType.None);
+                services.UIServices.AppPortal.UICommands(args, plan);
+                Assert.True(args.AllCommands.Cast<Command>().Single(command => command.UniqueID == ZoomToSelection).Enabled);
+            });
+        }
+
+        // An MXF file's wall imported into a new job behind the licence (issue 149), by the job's 3D
+        // trace manager as the program runs its import once the licence allows it, the file dialog
+        // answered with the file: the job tree lists the trace by its name; a click on its node
+        // selects it, and Convert trace objects is enabled.
+        [Fact]
+        public void AnImportedTraceIsListedInTheJobTreeAndAClickOnItsNodeEnablesItsConversion()
+        {
+            string file = ManagerTrace3DTests.WriteMxf("1.0", new MxfEntityData { Name = "W1", ObjectType = TraceObjectType.Wall, EntityInformation = new WallImportArgs { WallThickness = 5.5f } });
+            try
+            {
+                WithMainWindow(frame =>
+                {
+                    var plan = (IViewRouterEx)NewJobsPlan(frame, "Shed.mmdl").ViewRouter;
+                    ManagerTrace3D manager = plan.JobPortal.Managers.OfType<ManagerTrace3D>().Single();
+                    Assert.True(manager.RouteCommand(manager.AllValidCommands[0].SubCommands[0], ViewType.Plan));
+                    CommandStep step = manager.GetNextCommandStep();
+                    step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.OKCancel;
+                    step.UserMessage.Message = file;
+                    Assert.True(manager.CommandStepUserResults(step));
+                    manager.GetNextCommandStep();
+                    ITraceEntity3D trace = plan.JobPortal.Job.CurrentLevel.Entities.OfType<ITraceEntity3D>().Single();
+                    Idle(frame);
+                    TreeNode level = Assert.Single(frame.JobTree.jobTree.Nodes.Cast<TreeNode>());
+                    level.Expand();
+                    JobTreeView.JobTreeNode node = level.Nodes.Cast<JobTreeView.JobTreeNode>().Single(listed => listed.EntityID == trace.ID);
+                    Assert.Equal("W1", node.Text);
+                    Click(frame.JobTree, node);
+                    Assert.Same(trace, Assert.Single(plan.JobPortal.Job.SelectedItems.Cast<HitTestDetail>()).Entity);
+                    var args = new UICommandArgs(ViewType.None);
+                    services.UIServices.AppPortal.UICommands(args, plan);
+                    Assert.True(args.AllCommands.Cast<Command>().Single(command => command.CommandName == "ConvertTraceObjects").Enabled);
+                });
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         // Arrange > Create Plan View from the job's plan view, then again: each ends at once (a command

@@ -23,7 +23,7 @@ namespace Suite.Tests
     /// </summary>
     public class ManagerTrace3DTests
     {
-        static string WriteMxf(string version, params MxfEntityData[] entities)
+        internal static string WriteMxf(string version, params MxfEntityData[] entities)
         {
             string fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mxf");
             var file = new MxfFile { Version = version };

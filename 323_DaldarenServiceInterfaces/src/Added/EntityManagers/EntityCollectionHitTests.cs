@@ -2,8 +2,9 @@ using Daldaren.Geometry;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 
-// Hit tests of a collection of entities through the lines the view last drew for them (written from
-// part 190's selection and input callers; no part declares them).
+// Hit tests of a collection of entities: at a point through each entity's own hit test, along a
+// segment through the lines the view last drew for them (written from part 190's selection and
+// input callers; no part declares them).
 namespace Daldaren.ServiceInterfaces
 {
     public static class EntityCollectionHitTests
@@ -17,8 +18,8 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
-        /// The selectable entity's drawn line (of the filter's switches) nearest the point, or null
-        /// when no entity drew one.
+        /// The selectable entity nearest the point (the filter's lines asked for), or null when none
+        /// is hit.
         /// </summary>
         public static HitTestDetail HitTestForClosest(this EntityCollection entities, IJobPortalEx jobPortal, FPoint point, Mask filter)
         {
@@ -33,8 +34,8 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
-        /// Every selectable entity with a drawn line within the preferences' halo of the point, each
-        /// with its nearest line.
+        /// Every selectable entity within the preferences' halo of the point, each with its nearest
+        /// line.
         /// </summary>
         public static HitTestDetailCollection HitTestForAll(this EntityCollection entities, IJobPortalEx jobPortal, FPoint point, HitTestPreferences preferences)
         {
@@ -101,25 +102,23 @@ namespace Daldaren.ServiceInterfaces
             return hits;
         }
 
+        /// <summary>
+        /// Each selectable entity's own hit test of the point (one that has none of its own tests
+        /// the lines the view last drew for it), each hit within the tolerance with its segment.
+        /// </summary>
         internal static System.Collections.Generic.IEnumerable<HitTestDetail> HitTest(System.Collections.Generic.IEnumerable<IEntity> entities, ViewType viewType, FPoint point, Mask filter, float tolerance)
         {
             foreach (IEntity entity in entities)
             {
-                EntityBase drawn = entity as EntityBase;
                 ISelectable selectable = entity as ISelectable;
-                if (drawn == null || selectable == null)
+                if (selectable == null)
                     continue;
                 var detail = new HitTestDetail(viewType, point, new[] { filter });
-                int index = 0;
-                foreach (Line line in drawn.GetLastDrawnLines())
+                if (selectable.HitTest(ref detail) < float.MaxValue && detail.ClosestDistance <= tolerance)
                 {
-                    float closestBefore = detail.ClosestDistance;
-                    if (filter.ContainsMaskBits(line.Mask) && detail.CheckSeg(new LineSeg(line.Start, line.End), line.Mask) < closestBefore)
-                        detail.ClosestEntitySegment = new EntitySegment(selectable, line.Mask, index, viewType);
-                    index++;
-                }
-                if (detail.ClosestEntitySegment != null && detail.ClosestDistance <= tolerance)
+                    detail.ClosestEntitySegment = detail.ClosestEntitySegment ?? new EntitySegment(selectable, detail.ClosestTypeMask, 0, viewType);
                     yield return detail;
+                }
             }
         }
     }
@@ -127,8 +126,8 @@ namespace Daldaren.ServiceInterfaces
     public static partial class EntityEnumerableUtilities
     {
         /// <summary>
-        /// The entity whose drawn line (of the detail's requested lines) is nearest the detail's
-        /// point, the detail then telling that line; null, the detail as it was, when none drew one.
+        /// The entity nearest the detail's point (of the detail's requested lines), the detail then
+        /// telling its line; null, the detail as it was, when none is hit.
         /// </summary>
         public static IEntity FindClosestOfType(this System.Collections.Generic.IEnumerable<IEntity> entities, ref HitTestDetail detail)
         {

@@ -221,8 +221,9 @@ namespace Daldaren.ServiceManager
                 return;
             viewRouter = viewRouter ?? activeViewRouter;
             // A command number is a handler's own (several managers number theirs from 1): the
-            // handler that lists the command routes it, else the first that takes its number.
-            ICommandHandler handler = HandlersOf(viewRouter).FirstOrDefault(h => h is LocalCommandHandlerBase local && local.AllValidCommands.Contains(command))
+            // handler that lists the command (or a command it is a sub-command of) routes it, else
+            // the first that takes its number.
+            ICommandHandler handler = HandlersOf(viewRouter).FirstOrDefault(h => h is LocalCommandHandlerBase local && local.AllValidCommands.FindID(command.UniqueID) == command)
                 ?? HandlersOf(viewRouter).FirstOrDefault(h => h.IsMyCommand(command.CommandID));
             if (handler == null)
                 return;
@@ -321,7 +322,8 @@ namespace Daldaren.ServiceManager
         /// Hands a press or release of a mouse button to the running command; a command that took it
         /// goes on to its next step (its manager's assistant's, where one took it). With none running,
         /// a left press at a point of a view (the window's carries both in its details, a macro's
-        /// replay is LeftButtonDown) selects what it is on; a tree's or list's names its entities.
+        /// replay is LeftButtonDown) selects what it is on; a press that names entities (a tree's
+        /// node, a 3D view's pick; not a right one) selects them.
         /// </summary>
         public void ProcessMouseButton(ref UserInput input, IViewRouter viewRouter)
         {
@@ -335,6 +337,8 @@ namespace Daldaren.ServiceManager
                 StepCommand(manager?.InputAssistant);
             else if (current == null && input.SelectedEntityIDs == null && (input.LeftButtonDown || (input.Details & PressAtPoint) == PressAtPoint))
                 (router as ViewRouter)?.SelectAt(input);
+            else if (current == null && input.SelectedEntityIDs != null && (input.Details & UserInput.InputDetails.RightButton) == 0)
+                (router as ViewRouter)?.SelectNamed(input);
             UserInputProcessingComplete?.Invoke(router, InputType.MouseButton, handled, ref input, null);
         }
 

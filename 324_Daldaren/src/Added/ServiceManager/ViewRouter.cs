@@ -1,3 +1,5 @@
+extern alias assistant;
+
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,6 +10,7 @@ using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DrawingPrimitives;
 using LormeNix.Settings;
+using assistant::Daldaren.EntityManager.Assistant.InteractiveSelection;
 
 namespace Daldaren.ServiceManager
 {
@@ -114,6 +117,21 @@ namespace Daldaren.ServiceManager
             job.EntitySelected((IEntity)hit.Entity);
         }
 
+        private IInteractiveSelectionManager pressSelection;
+
+        /// <summary>
+        /// A press that names entities (a job tree's node, a 3D view's pick) with no command running:
+        /// what it names becomes the job's selection in place of what was selected, as the interactive
+        /// selection manager selects the entities a press names; a press that names none clears it.
+        /// </summary>
+        internal void SelectNamed(UserInput input)
+        {
+            jobPortal.Job.SelectedItems.ClearWithEntityDeselected(jobPortal);
+            pressSelection = pressSelection ?? InteractiveSelectionFactory.NewInstance(jobPortal);
+            pressSelection.StartInteractiveSelection(new SelectionArgs(SelectionStyle.Mod_MouseButtonAddsUserInfoSelectedEntityIDs, null, Mask.All));
+            pressSelection.MouseButton(input);
+        }
+
         /// <summary>
         /// The hit test of the entity the view shows nearest the input's point within its
         /// tolerance (its segment, as a selection holds it); null where none is.
@@ -195,6 +213,10 @@ namespace Daldaren.ServiceManager
             ViewType = viewType;
             IsSubscribed = true;
             jobPortal.Subscribe(this);
+            // A view that draws the model draws the job as it first paints; another (the job tree)
+            // takes it at its next update.
+            if (!(subscriber is IGraphicalView))
+                JobChanged();
         }
 
         public void Unsubscribe(object subscriber)
@@ -274,9 +296,8 @@ namespace Daldaren.ServiceManager
         internal void AddChange(IEntityChangeToken change)
         {
             changes.Add(change);
-            // A view that draws the model takes the change at its next update.
-            if (View is IGraphicalView)
-                JobChanged();
+            // The view takes the change at its next update.
+            JobChanged();
         }
 
         /// <summary>
@@ -286,8 +307,8 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// The changes to draw since the last pull, each drawn for the view's type: on the first
-        /// pull, a plan view's origin point and each entity the view shows, as added; after it, the
-        /// changes of the job's entities.
+        /// pull, a plan view's origin point, the job tree's level (it lists the entities under it)
+        /// and each entity the view shows, as added; after it, the changes of the job's entities.
         /// </summary>
         public IEnumerable<IEntityChangeToken> PullEntityChanges(bool all)
         {
@@ -300,6 +321,8 @@ namespace Daldaren.ServiceManager
                     .ToList();
                 if ((ViewType & ViewType.PlanView) != ViewType.None)
                     pulled.Insert(0, OriginPoint());
+                if (ViewType == ViewType.PANORAMA_TREE && ViewedEntity is BribeLio level)
+                    pulled.Insert(0, Listed(level));
                 drawnOnce = true;
             }
             else
@@ -312,13 +335,16 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// The change as the view draws it: the entity's group in the view's type (none where the
-        /// entity draws nothing there), as the job draws it, under its parent's id.
+        /// entity draws nothing there), as the job draws it, selected where the job's selection
+        /// holds the entity, under its parent's id.
         /// </summary>
         private IEntityChangeToken Drawn(IEntity entity, EntityAction action, EntityChangeType changeType)
         {
             var change = new EntityChangeNode(entity, action, changeType) { ViewType = ViewType, ParentID = (entity?.Parent as IEntity)?.ID ?? Guid.Empty };
             if (entity is IDraw drawn && (drawn.ViewsNotValidForDrawing & ViewType) == ViewType.None)
                 change.PrimitiveBuffer = drawn.GetDrawingBuffer(ViewType, DrawingBufferArgs.Default).OfType<GroupPrimitive>().FirstOrDefault(group => group.ID == entity.ID);
+            if (change.PrimitiveBuffer != null)
+                change.PrimitiveBuffer.Selected = IsEntitySelected(entity.ID);
             return change;
         }
 
@@ -337,11 +363,28 @@ namespace Daldaren.ServiceManager
             return new EntityChangeNode(null, EntityAction.Added, EntityChangeType.Properties) { PrimitiveBuffer = marker };
         }
 
+        /// <summary>
+        /// The level as the job tree lists it: a level's group named after it, at the top.
+        /// </summary>
+        private static IEntityChangeToken Listed(BribeLio level)
+        {
+            var group = new GroupPrimitive(level.EntityName, level.ID);
+            group.MarkAsLevelPrimitive();
+            return new EntityChangeNode(level, EntityAction.Added, EntityChangeType.Properties) { ViewType = ViewType.PANORAMA_TREE, PrimitiveBuffer = group };
+        }
+
+        /// <summary>
+        /// The changes since the last pull that draw something in the view (its views read each
+        /// change's primitives).
+        /// </summary>
         public PrimitiveChangeBuffer GetDrawingBuffer()
         {
             var buffer = new PrimitiveChangeBuffer();
-            foreach (IEntityChangeToken change in PullEntityChanges(false))
-                buffer.Add(change);
+            foreach (EntityChangeNode change in PullEntityChanges(false))
+            {
+                if (change.PrimitiveBuffer != null)
+                    buffer.Add(change);
+            }
             return buffer;
         }
 
