@@ -77,29 +77,30 @@ namespace Suite.Tests
             try
             {
                 var frame = (MainFrame)Activator.CreateInstance(typeof(MainFrame), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
-                services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
-                frame.Show();
-                Application.DoEvents();
+                JobServicesTests.ReportingItsThreadsExceptions(() =>
+                {
+                    services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
+                    frame.Show();
+                    Application.DoEvents();
 
-                // The window's own commands reach the portal: the ribbon's list, and the "show all
-                // windows" command (under the window menu) by its id.
-                Assert.NotEmpty(services.UIServices.GetAllCommands());
-                Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(new Guid("8CBAF494-3363-4533-8F04-9352A654D875"), null, out Command _));
+                    // The window's own commands reach the portal: the ribbon's list, and the "show all
+                    // windows" command (under the window menu) by its id.
+                    Assert.NotEmpty(services.UIServices.GetAllCommands());
+                    Assert.True(services.UIServices.AppPortal.TryGetCommandFromGuid(new Guid("8CBAF494-3363-4533-8F04-9352A654D875"), null, out Command _));
 
-                object commandUI = typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
-                Control Field(string name) => (Control)commandUI.GetType().GetField(name, Hidden).GetValue(commandUI);
-                Assert.Same(frame, Field("ribbonControlMain").Parent);
-                Assert.Equal(
-                    new[] { DockStyle.Left, DockStyle.Right, DockStyle.Top, DockStyle.Bottom },
-                    new[] { "barLeftDockSite", "barRightDockSite", "barTopDockSite", "barBottomDockSite" }.Select(name => Field(name)).Where(site => site.Parent == frame).Select(site => site.Dock).ToArray());
+                    object commandUI = typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
+                    Control Field(string name) => (Control)commandUI.GetType().GetField(name, Hidden).GetValue(commandUI);
+                    Assert.Same(frame, Field("ribbonControlMain").Parent);
+                    Assert.Equal(
+                        new[] { DockStyle.Left, DockStyle.Right, DockStyle.Top, DockStyle.Bottom },
+                        new[] { "barLeftDockSite", "barRightDockSite", "barTopDockSite", "barBottomDockSite" }.Select(name => Field(name)).Where(site => site.Parent == frame).Select(site => site.Dock).ToArray());
 
-                // The factory layout docks no window, so each window the frame registers (the job
-                // tree among them) gets a dock window of its own.
-                var bars = ((DotNetBarManager)commandUI.GetType().GetField("dotNetBarManager", Hidden).GetValue(commandUI)).Bars.Cast<Bar>().ToList();
-                Control jobTree = (Control)typeof(MainFrame).GetField("jobTree", Hidden).GetValue(frame);
-                Assert.Contains(bars, bar => bar.LayoutType == eLayoutType.DockContainer && bar.Contains(jobTree));
-
-                frame.Close();
+                    // The factory layout docks no window, so each window the frame registers (the job
+                    // tree among them) gets a dock window of its own.
+                    var bars = ((DotNetBarManager)commandUI.GetType().GetField("dotNetBarManager", Hidden).GetValue(commandUI)).Bars.Cast<Bar>().ToList();
+                    Control jobTree = (Control)typeof(MainFrame).GetField("jobTree", Hidden).GetValue(frame);
+                    Assert.Contains(bars, bar => bar.LayoutType == eLayoutType.DockContainer && bar.Contains(jobTree));
+                }, frame.Close);
                 Assert.True(frame.IsDisposed);
             }
             finally

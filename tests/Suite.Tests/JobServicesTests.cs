@@ -49,21 +49,54 @@ namespace Suite.Tests
             // Its one-time start-up steps are taken as done: they start the process's message listener,
             // which lives as long as the process and would rob the one the integration tests keep.
             typeof(ApplicationFrame).GetField("_oneTimeCommandsDone", hidden).SetValue(frame, true);
-            try
+            ReportingItsThreadsExceptions(() =>
             {
                 services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
                 frame.SubscribeToAppPortal();
                 frame.Show();
                 Application.DoEvents();
                 use(frame);
-            }
-            finally
+            }, () =>
             {
                 // A job left unsaved by a failed step is not saved.
                 ClosingDialogs(frame.Close, DialogResult.No);
                 mainWindow.SetValue(null, null);
                 programServices.SetValue(null, null);
+            });
+        }
+
+        // Runs a window's steps, then closes it. An exception on the window's thread fails the test at
+        // once, naming it: the start's handler would close the program, and Mono's own calls
+        // Application.Exit, whose closing of the window asks in a modal box (Save Job) that nothing
+        // answers. One raised while the window closes fails the test once it is closed.
+        internal static void ReportingItsThreadsExceptions(Action use, Action close)
+        {
+            Exception raised = null;
+            bool closing = false;
+            System.Threading.ThreadExceptionEventHandler fail = (sender, e) =>
+            {
+                raised = raised ?? e.Exception;
+                if (!closing)
+                    throw new Xunit.Sdk.XunitException("The window's thread raised " + e.Exception);
+            };
+            Application.ThreadException += fail;
+            try
+            {
+                use();
             }
+            finally
+            {
+                closing = true;
+                try
+                {
+                    close();
+                }
+                finally
+                {
+                    Application.ThreadException -= fail;
+                }
+            }
+            Assert.True(raised == null, "The window's thread raised " + raised);
         }
 
         // The file command of the id, started by the window with the file name a dialog would give

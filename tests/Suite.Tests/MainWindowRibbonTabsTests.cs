@@ -33,15 +33,17 @@ namespace Suite.Tests
             try
             {
                 var frame = (MainFrame)Activator.CreateInstance(typeof(MainFrame), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null }, null);
-                services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
-                frame.Show();
-                Application.DoEvents();
-                // The first idle pass of the message loop builds the ribbon.
-                Application.RaiseIdle(EventArgs.Empty);
-                Application.DoEvents();
-                object commandUI = typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
-                use(frame, services, (RibbonControl)commandUI.GetType().GetField("ribbonControlMain", Hidden).GetValue(commandUI));
-                frame.Close();
+                JobServicesTests.ReportingItsThreadsExceptions(() =>
+                {
+                    services.UIServices.AddLocalCommandHandlers(frame.Handlers, new AsyncExecutor());
+                    frame.Show();
+                    Application.DoEvents();
+                    // The first idle pass of the message loop builds the ribbon.
+                    Application.RaiseIdle(EventArgs.Empty);
+                    Application.DoEvents();
+                    object commandUI = typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
+                    use(frame, services, (RibbonControl)commandUI.GetType().GetField("ribbonControlMain", Hidden).GetValue(commandUI));
+                }, frame.Close);
             }
             finally
             {
