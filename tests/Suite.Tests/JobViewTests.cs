@@ -166,6 +166,25 @@ namespace Suite.Tests
             });
         }
 
+        // Issue 148's job: a new job's pads (0,0)-(20,10) and (30,0)-(50,10), then the window idles 2 s.
+        // Its plan's pan/zoom picture draws the pads' 6 ft labels at 160 pixels a foot, a font Mono's
+        // graphics had asked too large of FreeType, after which every paint failed. The plan draws
+        // both labels, and the window's thread raises nothing.
+        [Fact]
+        public void TwoPadsDrawnInANewJobAreLabelledAndTheWindowGoesOnPainting()
+        {
+            WithMainWindow(frame =>
+            {
+                DrawingView plan = NewJobsPlan(frame, "Tree Barn.mmdl");
+                foreach (float x in new[] { 0f, 30f })
+                    LabelManagerTests.DrawPad(services.UIServices.AppPortal, (IViewRouterEx)plan.ViewRouter, 0, new FPoint(x, 0), new FPoint(x + 20, 10));
+                for (var idle = System.Diagnostics.Stopwatch.StartNew(); idle.ElapsedMilliseconds < 2000; )
+                    Idle(frame);
+                var labels = PrimitiveBuffer.FlattenPrimitives(plan.DrawingBuffer, false).OfType<TextString>();
+                Assert.Equal(new[] { "Conc1", "Conc2" }, labels.Select(label => label.Text));
+            });
+        }
+
         // An elevation of the job opened as a command's view change opens one (the main window's plan
         // is a PlanView, which asks for no hover info).
         private DrawingView OpenElevation(ApplicationFrame frame)

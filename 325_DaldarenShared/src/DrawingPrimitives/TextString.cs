@@ -222,9 +222,18 @@ namespace Daldaren.Shared.DrawingPrimitives
             g.TranslateTransform(origin.X - Location.X, sign * (origin.Y - Location.Y));
             if (!IsContainedByTextStringGroup)
                 g.ScaleTransform(1, -1);
-            using (Font font = new Font(FontName, height, FontStyle, GraphicsUnit.World))
+            // The text is drawn at its height on the device through a transform of unit scale, as
+            // the framework draws it through the view's scale: Mono's graphics size the font by the
+            // height times the square of the transform's scale, which FreeType refuses past 65,535
+            // pixels (a 6 ft label drawn at 105 pixels a foot), after which text of that face draws
+            // nothing and paints fail.
+            float scale;
+            using (Matrix transform = g.Transform)
+                scale = (float)Math.Sqrt(Math.Abs(transform.Elements[0] * transform.Elements[3] - transform.Elements[1] * transform.Elements[2]));
+            g.ScaleTransform(1 / scale, 1 / scale);
+            using (Font font = new Font(FontName, height * scale, FontStyle, GraphicsUnit.World))
             {
-                g.DrawString(Text, font, drawInfo.Cache.GetBrush(style.LineColor), 0, -height);
+                g.DrawString(Text, font, drawInfo.Cache.GetBrush(style.LineColor), 0, -height * scale);
             }
             g.Restore(state);
         }
