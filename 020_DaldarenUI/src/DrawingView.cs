@@ -3898,7 +3898,9 @@ namespace Daldaren.UI
         public override bool InputEvent(UserInput info)
         {
             base.InputEvent(info);
-            info.Point = DPtoWP(new Point((int)info.Point.X, (int)info.Point.Y));
+            // A key's input carries no point (MainFrame.KeyDownHandler gives it none).
+            if (info.Point != null)
+                info.Point = DPtoWP(new Point((int)info.Point.X, (int)info.Point.Y));
             AppPortal.ProcessInputEvent(ref info, this.viewRouter);
             return true;
         }

@@ -380,6 +380,40 @@ namespace Suite.Tests
             });
         }
 
+        // Issue 148: in a new job's 3D view, opened beside its plan and brought to the front by its tab,
+        // the Concrete tab's button starts the concrete input, set to the rectangle input. Two presses
+        // through the view's own mouse events give a pad, and Escape through the view's own key event
+        // (whose input has no point) ends the command. Escape again, with no command running, in the
+        // 3D view and then in the plan, raises nothing.
+        [Fact]
+        public void EscapeInANewJobs3DViewEndsTheConcreteInputItsPressesGaveAPad()
+        {
+            WithMainWindow(frame =>
+            {
+                Application.RaiseIdle(EventArgs.Empty);
+                DrawingView plan = NewJobsPlan(frame, "Hog Barn.mmdl");
+                ProjectionView view = frame.ChildViews.OfType<ProjectionView>().Single();
+                view.Activate();
+                LabelManagerTests.StartRectangleInput(services.UIServices.AppPortal, view.ViewRouter, 0, RibbonButton(frame, "Concrete", "Input concrete").RaiseClick);
+                foreach (Point pixel in new[] { new Point(view.ClientSize.Width / 4, view.ClientSize.Height / 4), new Point(view.ClientSize.Width * 3 / 4, view.ClientSize.Height * 2 / 3) })
+                {
+                    var move = new MouseEventArgs(MouseButtons.None, 0, pixel.X, pixel.Y, 0);
+                    var press = new MouseEventArgs(MouseButtons.Left, 1, pixel.X, pixel.Y, 0);
+                    foreach (var (handler, mouse) in new[] { ("OnMouseMove", move), ("OnMouseDown", press), ("OnMouseUp", press) })
+                        typeof(ProjectionView).GetMethod(handler, Hidden).Invoke(view, new object[] { mouse });
+                }
+                MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", Hidden);
+                foreach (DrawingView escaped in new[] { view, view, plan })
+                {
+                    escaped.Activate();
+                    Assert.Same(escaped, frame.ActiveView);
+                    keyDown.Invoke(escaped, new object[] { new KeyEventArgs(Keys.Escape) });
+                    Assert.False(services.UIServices.AppPortal.HasCurrentCommand);
+                }
+                Assert.Single(plan.ViewRouter.JobPortalEx().Job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true).Cast<ConcreteEntity>());
+            });
+        }
+
         // The window's tab of the label once the window has idled, and the buttons made on it.
         private static RibbonTabItem Tab(ApplicationFrame frame, string label, out List<ButtonItem> buttons)
         {

@@ -354,8 +354,9 @@ namespace Daldaren.ServiceManager
 
         /// <summary>
         /// Hands an input event (a drop, a pick in a list) to the running command, which goes on to
-        /// its next step when it took it; with no command running, to the program's own handlers,
-        /// and when none takes it to the manager of the entity the router's view shows.
+        /// its next step when it took it and ends at an Escape it did not take; with no command
+        /// running, to the program's own handlers, and when none takes it to the manager of the
+        /// entity the router's view shows.
         /// </summary>
         public void ProcessInputEvent(ref UserInput input, IViewRouter viewRouter)
         {
@@ -367,6 +368,13 @@ namespace Daldaren.ServiceManager
                 handled = userInput != null && userInput.InputEvent(input);
                 if (handled)
                     StepCommand();
+                else if (input.EventDetails == UserInput.InputEvent.Escape)
+                {
+                    // The window sends Escape to abort the command (MainFrame.AbortCurrentCommand,
+                    // the Escape key, a middle click).
+                    AbortCommand(router);
+                    handled = true;
+                }
             }
             else
             {
