@@ -426,6 +426,41 @@ namespace Suite.Tests
             });
         }
 
+        // A saved job with two pads opened in the window, its plan idled (issue 150): the plan's own
+        // wheel event, three steps forward with the mouse on a pad's corner, zooms in about it (the
+        // corner stays under the mouse), and three steps back zoom out again.
+        [Fact]
+        public void TheWheelZoomsThePlanInAndOutAboutTheMouse()
+        {
+            string file = Path.Combine(folder, "Barn Pads.mmdl");
+            var saved = (IViewRouterEx)services.NewJob(new NewJobOptions(file, "UI", JobApplicationStyle.FramedEngineering));
+            saved.Subscribe(null, ViewType.Plan);
+            saved.Activate();
+            LabelManagerTests.DrawPad(services.UIServices.AppPortal, saved, 0, new FPoint(0, 0), new FPoint(48, 30));
+            LabelManagerTests.DrawPad(services.UIServices.AppPortal, saved, -6, new FPoint(60, 0), new FPoint(100, 20));
+            Assert.True(saved.JobPortal.SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob("UI", file);
+            WithMainWindow(frame =>
+            {
+                DropOnWindow(frame, file);
+                Idle(frame);
+                var plan = (DrawingView)frame.ActiveView;
+                var corner = new PointF(48, 30);
+                Point pixel = plan.WPtoDP(corner);
+                Cursor.Position = plan.PointToScreen(pixel);
+                float fitted = plan.Bookmark.ZoomScale;
+                foreach (int delta in new[] { 120, -120 })
+                {
+                    for (int step = 0; step < 3; step++)
+                        typeof(Control).GetMethod("OnMouseWheel", Hidden).Invoke(plan, new object[] { new MouseEventArgs(MouseButtons.None, 0, pixel.X, pixel.Y, delta) });
+                    Assert.Equal(delta > 0 ? fitted * Math.Pow(2, 0.6) : fitted, plan.Bookmark.ZoomScale, 1e-3);
+                    Point shown = plan.WPtoDP(corner);
+                    Assert.InRange(shown.X, pixel.X - 1, pixel.X + 1);
+                    Assert.InRange(shown.Y, pixel.Y - 1, pixel.Y + 1);
+                }
+            });
+        }
+
         // The file dropped on the main window, as its views' drop handler hands it on.
         internal static void DropOnWindow(ApplicationFrame frame, string file)
         {

@@ -376,7 +376,7 @@ namespace Daldaren.ServiceManager
                 if (!handled && router != null)
                     router.HandleInputEventForViewedEntity(input);
             }
-            UserInputProcessingComplete?.Invoke(router, InputType.Event, handled, ref input, null);
+            UserInputProcessingComplete?.Invoke(router, InputType.OtherInput, handled, ref input, null);
         }
 
         /// <summary>
