@@ -393,7 +393,10 @@ namespace Daldaren.EntityManager.Concrete
         {
             get
             {
-                return AddInStrings.Text(ConcreteStrings.Concrete_EntityType);
+                // a labelled pad goes by its label (Conc1), as the job tree lists it
+                if (label == null)
+                    return AddInStrings.Text(ConcreteStrings.Concrete_EntityType);
+                return label.Text;
             }
         }
 

@@ -103,7 +103,7 @@ namespace Daldaren.EntityManager
                     {
                         string result = step.UserMessage.Message;
                         if (
-                            (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.ShowOKCancel) &&
+                            (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OK) &&
                             (result != null))
                         {
                             importFileName = result;

@@ -426,8 +426,6 @@ namespace Daldaren.Shared
                 None = Close + 1,
                 // A message offering Yes, No and Cancel (parts 047, 296 and 332).
                 YesNoCancel = 9,
-                // Read by the suite's tests under this name: OK and Cancel.
-                OKCancel = ShowOKCancel,
             }
         }
     }

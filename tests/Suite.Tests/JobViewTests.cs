@@ -269,37 +269,72 @@ namespace Suite.Tests
             typeof(JobTreeView.JobTree).GetMethod("OnMouseDown", Hidden).Invoke(tree.jobTree, new object[] { press });
         }
 
+        // Where the plan draws in the selection color in its own image of the drawing (as it saves
+        // its image): each such pixel's x over the image's width.
+        private static List<float> SelectionColored(DrawingView plan)
+        {
+            using (var stream = new MemoryStream())
+            {
+                Assert.True(plan.SaveImageToStream(stream, System.Drawing.Imaging.ImageFormat.Png, ImageSize.Normal));
+                using (var image = new Bitmap(stream))
+                {
+                    var columns = new List<float>();
+                    for (int x = 0; x < image.Width; x++)
+                        for (int y = 0; y < image.Height; y++)
+                            if (image.GetPixel(x, y).ToArgb() == SystemColors.Highlight.ToArgb())
+                                columns.Add((float)x / image.Width);
+                    return columns;
+                }
+            }
+        }
+
         // A job of two pads, the window idling (issue 149): the job tree lists the job's level and,
         // under it, the pads by their names; with no command running, a click on a pad's node
-        // selects that pad alone, and Zoom to Selection is enabled.
+        // selects that pad alone, the tree highlights its node alone and the plan draws it (its
+        // half of the plan) in the selection color; Zoom to Selection is enabled. A press on empty
+        // ground in the plan then clears the selection, and the tree's highlight with it.
         [Fact]
         public void TheJobTreeListsTheLevelsPadsAndAClickOnAPadsNodeSelectsItAlone()
         {
             WithMainWindow(frame =>
             {
                 ConcreteEntity first = NewJobWithAPad(frame, "Barn Pads.mmdl");
-                var plan = (IViewRouterEx)frame.ActiveViewRouter;
+                var planView = (DrawingView)frame.ActiveView;
+                var plan = (IViewRouterEx)planView.ViewRouter;
                 ConcreteEntity second = LabelManagerTests.DrawPad(services.UIServices.AppPortal, plan, 0, new FPoint(100, 10), new FPoint(136, 46));
                 Idle(frame);
+                Assert.Empty(SelectionColored(planView));
                 TreeNode level = Assert.Single(frame.JobTree.jobTree.Nodes.Cast<TreeNode>());
                 Assert.Equal(plan.JobPortal.Job.CurrentLevel.Name, level.Text);
-                Assert.Equal(new[] { first.EntityName, second.EntityName }, level.Nodes.Cast<TreeNode>().Select(node => node.Text));
+                Assert.Equal(new[] { "Conc1", "Conc2" }, level.Nodes.Cast<TreeNode>().Select(node => node.Text));
                 level.Expand();
                 foreach (ConcreteEntity pad in new[] { first, second })
                 {
-                    Click(frame.JobTree, level.Nodes.Cast<JobTreeView.JobTreeNode>().Single(node => node.EntityID == pad.ID));
+                    JobTreeView.JobTreeNode node = level.Nodes.Cast<JobTreeView.JobTreeNode>().Single(listed => listed.EntityID == pad.ID);
+                    Click(frame.JobTree, node);
+                    Idle(frame);
                     Assert.Equal(new ISelectable[] { pad }, plan.JobPortal.Job.SelectedItems.Select(detail => detail.Entity));
+                    Assert.Same(node, Assert.Single(level.Nodes.Cast<TreeNode>(), listed => listed.BackColor == SystemColors.Highlight));
+                    List<float> selected = SelectionColored(planView);
+                    Assert.NotEmpty(selected);
+                    Assert.All(selected, x => Assert.Equal(pad == first, x < 0.5f));
                 }
                 var args = new UICommandArgs(ViewType.None);
                 services.UIServices.AppPortal.UICommands(args, plan);
                 Assert.True(args.AllCommands.Cast<Command>().Single(command => command.UniqueID == ZoomToSelection).Enabled);
+                // a press on empty ground in the plan clears the selection: the tree highlights no node
+                Point ground = planView.WPtoDP(new PointF(60, 60));
+                typeof(DrawingView).GetMethod("OnMouseDown", Hidden).Invoke(planView, new object[] { new MouseEventArgs(MouseButtons.Left, 1, ground.X, ground.Y, 0) });
+                Idle(frame);
+                Assert.Empty(plan.JobPortal.Job.SelectedItems);
+                Assert.DoesNotContain(level.Nodes.Cast<TreeNode>(), listed => listed.BackColor == SystemColors.Highlight);
             });
         }
 
         // An MXF file's wall imported into a new job behind the licence (issue 149), by the job's 3D
         // trace manager as the program runs its import once the licence allows it, the file dialog
         // answered with the file: the job tree lists the trace by its name; a click on its node
-        // selects it, and Convert trace objects is enabled.
+        // selects it, and the trace tab shows Convert trace objects enabled.
         [Fact]
         public void AnImportedTraceIsListedInTheJobTreeAndAClickOnItsNodeEnablesItsConversion()
         {
@@ -312,7 +347,8 @@ namespace Suite.Tests
                     ManagerTrace3D manager = plan.JobPortal.Managers.OfType<ManagerTrace3D>().Single();
                     Assert.True(manager.RouteCommand(manager.AllValidCommands[0].SubCommands[0], ViewType.Plan));
                     CommandStep step = manager.GetNextCommandStep();
-                    step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.OKCancel;
+                    // the window's open file dialog answers a chosen file so (MainFrame.ShowUserMessage)
+                    step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.OK;
                     step.UserMessage.Message = file;
                     Assert.True(manager.CommandStepUserResults(step));
                     manager.GetNextCommandStep();
@@ -324,9 +360,7 @@ namespace Suite.Tests
                     Assert.Equal("W1", node.Text);
                     Click(frame.JobTree, node);
                     Assert.Same(trace, Assert.Single(plan.JobPortal.Job.SelectedItems.Cast<HitTestDetail>()).Entity);
-                    var args = new UICommandArgs(ViewType.None);
-                    services.UIServices.AppPortal.UICommands(args, plan);
-                    Assert.True(args.AllCommands.Cast<Command>().Single(command => command.CommandName == "ConvertTraceObjects").Enabled);
+                    Assert.True(RibbonButton(frame, "DetailTrace3DMenu", "Make Complete Trace").Enabled);
                 });
             }
             finally

@@ -55,7 +55,7 @@ namespace Suite.Tests
 
             CommandStep step = manager.GetNextCommandStep();
             Assert.Equal(CommandStep.MessageSettings.MessageForm.OpenFileMessage, step.UserMessage.Form);
-            step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.OKCancel;
+            step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.OK;
             step.UserMessage.Message = fileName;
             Assert.True(manager.CommandStepUserResults(step));
             Assert.Equal(CommandStep.CommandStatus.Completed, manager.GetNextCommandStep().CommandCurrentStatus);

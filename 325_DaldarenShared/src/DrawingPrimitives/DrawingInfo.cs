@@ -38,9 +38,15 @@ namespace Daldaren.Shared.DrawingPrimitives
         public Mask VisibleMask { get; }
 
         /// <summary>
-        /// Whether selected primitives are drawn in the selection color instead of their own.
+        /// Whether selected primitives are drawn in the selection color instead of their own (so
+        /// unless a drawing turns it off, as highlights and diagnostic images do).
         /// </summary>
-        public bool OverrideSelectedWith { get; set; }
+        public bool OverrideSelectedWith { get; set; } = true;
+
+        /// <summary>
+        /// The selection color: the system's highlight, its lines twice as wide.
+        /// </summary>
+        public static readonly ColorLineStyleInfo SelectedColorLineStyle = new ColorLineStyleInfo(SystemColors.Highlight, SystemColors.Highlight, 2f, 0f, null);
 
         /// <summary>
         /// The color and line style of primitives that have none of their own.

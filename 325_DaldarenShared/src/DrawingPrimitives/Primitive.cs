@@ -319,8 +319,13 @@ namespace Daldaren.Shared.DrawingPrimitives
         {
             if (!drawInfo.IsVisible(this))
                 return;
+            // A selected group (its entity is in the job's selection) is drawn in the selection color.
+            ColorLineStyleInfo own = drawInfo.OverrideColorLineStyleWith;
+            if (Selected && drawInfo.OverrideSelectedWith)
+                drawInfo.OverrideColorLineStyleWith = DrawingInfo.SelectedColorLineStyle;
             foreach (Primitive primitive in _primitives)
                 primitive.Draw(drawInfo);
+            drawInfo.OverrideColorLineStyleWith = own;
         }
 
         public override void DrawTopMost(DrawingInfo drawInfo)

@@ -13,8 +13,46 @@ namespace LormeNix.UI
     /// </summary>
     public class TreeViewMS : TreeView
     {
-        private ArrayList selectedNodes = new ArrayList();
+        private ArrayList selectedNodes;
         private TreeNode lastNode;
+
+        public TreeViewMS()
+        {
+            selectedNodes = new Selection(this);
+        }
+
+        /// <summary>
+        /// The selected nodes, drawn highlighted again at each change (the job tree adds and removes
+        /// nodes itself as the job's selection changes).
+        /// </summary>
+        private sealed class Selection : ArrayList
+        {
+            private readonly TreeViewMS tree;
+
+            internal Selection(TreeViewMS tree)
+            {
+                this.tree = tree;
+            }
+
+            public override int Add(object value)
+            {
+                int index = base.Add(value);
+                tree.Repaint();
+                return index;
+            }
+
+            public override void Remove(object obj)
+            {
+                base.Remove(obj);
+                tree.Repaint();
+            }
+
+            public override void Clear()
+            {
+                base.Clear();
+                tree.Repaint();
+            }
+        }
 
         /// <summary>
         /// The node a Shift+click range starts from: the last node clicked without Shift, or the
@@ -25,12 +63,6 @@ namespace LormeNix.UI
         public ArrayList SelectedNodes
         {
             get { return selectedNodes; }
-            set
-            {
-                RemovePaint();
-                selectedNodes = value ?? new ArrayList();
-                PaintSelected();
-            }
         }
 
         /// <summary>
@@ -38,14 +70,12 @@ namespace LormeNix.UI
         /// </summary>
         public void SelectNode(TreeNode node)
         {
-            RemovePaintFromALLNodes(Nodes);
             selectedNodes.Clear();
             if (node != null)
             {
                 selectedNodes.Add(node);
                 lastNode = node;
             }
-            PaintSelected();
         }
 
         /// <summary>
@@ -66,9 +96,7 @@ namespace LormeNix.UI
             if (ctrl && selectedNodes.Contains(e.Node))
             {
                 e.Cancel = true;
-                RemovePaint();
                 selectedNodes.Remove(e.Node);
-                PaintSelected();
             }
         }
 
@@ -77,7 +105,6 @@ namespace LormeNix.UI
             base.OnAfterSelect(e);
             bool ctrl = (ModifierKeys & Keys.Control) == Keys.Control;
             bool shift = (ModifierKeys & Keys.Shift) == Keys.Shift;
-            RemovePaint();
             if (ctrl)
             {
                 if (!selectedNodes.Contains(e.Node))
@@ -106,7 +133,6 @@ namespace LormeNix.UI
             lastNode = e.Node;
             if (!shift)
                 m_firstNode = e.Node;
-            PaintSelected();
         }
 
         /// <summary>
@@ -122,21 +148,16 @@ namespace LormeNix.UI
             }
         }
 
-        private void PaintSelected()
+        /// <summary>
+        /// Draws every node unselected, then the selected ones highlighted.
+        /// </summary>
+        private void Repaint()
         {
+            RemovePaintFromALLNodes(Nodes);
             foreach (TreeNode node in selectedNodes)
             {
                 node.BackColor = SystemColors.Highlight;
                 node.ForeColor = SystemColors.HighlightText;
-            }
-        }
-
-        private void RemovePaint()
-        {
-            foreach (TreeNode node in selectedNodes)
-            {
-                node.BackColor = BackColor;
-                node.ForeColor = ForeColor;
             }
         }
     }

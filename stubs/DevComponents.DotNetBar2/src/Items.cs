@@ -197,14 +197,32 @@ namespace DevComponents.DotNetBar
         {
             base.RecalcSize();
             Size imageSize = ImageFixedSize.IsEmpty ? (GetPaintImage()?.Size ?? Size.Empty) : ImageFixedSize;
-            if (imageSize.IsEmpty || ButtonStyle == eButtonStyle.TextOnlyAlways)
-                return;
             Size size = m_Rect.Size;
-            if (ImagePosition == eImagePosition.Top || ImagePosition == eImagePosition.Bottom)
-                size = new Size(Math.Max(size.Width, imageSize.Width + ImagePaddingHorizontal), size.Height + imageSize.Height + ImagePaddingVertical);
-            else
-                size = new Size(size.Width + imageSize.Width + ImagePaddingHorizontal, Math.Max(size.Height, imageSize.Height + ImagePaddingVertical));
+            if (!imageSize.IsEmpty && ButtonStyle != eButtonStyle.TextOnlyAlways)
+            {
+                if (ImagePosition == eImagePosition.Top || ImagePosition == eImagePosition.Bottom)
+                    size = new Size(Math.Max(size.Width, imageSize.Width + ImagePaddingHorizontal), size.Height + imageSize.Height + ImagePaddingVertical);
+                else
+                    size = new Size(size.Width + imageSize.Width + ImagePaddingHorizontal, Math.Max(size.Height, imageSize.Height + ImagePaddingVertical));
+            }
+            // a split button's part that opens its sub-items
+            if (SplitButton)
+                size = ImagePosition == eImagePosition.Top ? new Size(size.Width, size.Height + SubItemsExpandWidth) : new Size(size.Width + SubItemsExpandWidth, size.Height);
             m_Rect.Size = size;
+        }
+
+        /// <summary>
+        /// A split button's part that opens its sub-items (the rest acts as the button): a strip
+        /// SubItemsExpandWidth wide along its bottom (image on top) or its right side.
+        /// </summary>
+        private Rectangle ExpandPart
+        {
+            get
+            {
+                return ImagePosition == eImagePosition.Top
+                    ? new Rectangle(m_Rect.X, m_Rect.Bottom - SubItemsExpandWidth, m_Rect.Width, SubItemsExpandWidth)
+                    : new Rectangle(m_Rect.Right - SubItemsExpandWidth, m_Rect.Y, SubItemsExpandWidth, m_Rect.Height);
+            }
         }
 
         public override void Paint(ItemPaintArgs p)
@@ -213,6 +231,15 @@ namespace DevComponents.DotNetBar
             if (isChecked)
                 using (SolidBrush brush = new SolidBrush(p.Colors.ItemCheckedBackground))
                     p.Graphics.FillRectangle(brush, r);
+            if (SplitButton)
+            {
+                // its expand part shows a small arrow down; the rest holds the image and text
+                Rectangle expand = ExpandPart;
+                Point middle = new Point(expand.X + expand.Width / 2, expand.Y + expand.Height / 2);
+                using (SolidBrush brush = new SolidBrush(Enabled ? p.Colors.ItemText : p.Colors.ItemDisabledText))
+                    p.Graphics.FillPolygon(brush, new[] { new Point(middle.X - 3, middle.Y - 1), new Point(middle.X + 3, middle.Y - 1), new Point(middle.X, middle.Y + 2) });
+                r = ImagePosition == eImagePosition.Top ? new Rectangle(r.X, r.Y, r.Width, r.Height - expand.Height) : new Rectangle(r.X, r.Y, r.Width - expand.Width, r.Height);
+            }
             Image paintImage = ButtonStyle == eButtonStyle.TextOnlyAlways ? null : GetPaintImage();
             if (paintImage != null)
             {
@@ -247,20 +274,36 @@ namespace DevComponents.DotNetBar
             }
         }
 
+        /// <summary>A click on a split button's expand part opens its sub-items instead of acting.</summary>
+        public override void RaiseClick(eEventSource source)
+        {
+            Control host = ContainerControl as Control;
+            if (source == eEventSource.Mouse && SplitButton && Enabled && host != null && ExpandPart.Contains(host.PointToClient(Control.MousePosition)))
+                ExpandSubItems();
+            else
+                base.RaiseClick(source);
+        }
+
         /// <summary>A click on a button with sub-items opens them (when AutoExpandOnClick) instead of acting.</summary>
         protected override void OnClick()
         {
-            if (SubItems.Count > 0 && ShowSubItems && AutoExpandOnClick && !SplitButton)
+            if (SubItems.Count > 0 && ShowSubItems && AutoExpandOnClick)
             {
-                Control host = ContainerControl as Control;
-                if (host != null && !host.IsDisposed)
-                {
-                    Point screen = host.PointToScreen(new Point(m_Rect.Left, m_Rect.Bottom));
-                    PopupMenu(screen.X, screen.Y, true);
-                }
+                ExpandSubItems();
                 return;
             }
             base.OnClick();
+        }
+
+        /// <summary>Opens the sub-items as a menu below the button.</summary>
+        private void ExpandSubItems()
+        {
+            Control host = ContainerControl as Control;
+            if (SubItems.Count > 0 && ShowSubItems && host != null && !host.IsDisposed)
+            {
+                Point screen = host.PointToScreen(new Point(m_Rect.Left, m_Rect.Bottom));
+                PopupMenu(screen.X, screen.Y, true);
+            }
         }
     }
 

@@ -323,7 +323,8 @@ namespace Daldaren.ServiceManager
         /// goes on to its next step (its manager's assistant's, where one took it). With none running,
         /// a left press at a point of a view (the window's carries both in its details, a macro's
         /// replay is LeftButtonDown) selects what it is on; a press that names entities (a tree's
-        /// node, a 3D view's pick; not a right one) selects them.
+        /// node, a 3D view's pick; not a right one) selects them. A selection is a click complete at
+        /// once: the windows hear of it (SingleClickCommandComplete) and bring their commands up to date.
         /// </summary>
         public void ProcessMouseButton(ref UserInput input, IViewRouter viewRouter)
         {
@@ -336,9 +337,15 @@ namespace Daldaren.ServiceManager
             if (handled)
                 StepCommand(manager?.InputAssistant);
             else if (current == null && input.SelectedEntityIDs == null && (input.LeftButtonDown || (input.Details & PressAtPoint) == PressAtPoint))
+            {
                 (router as ViewRouter)?.SelectAt(input);
+                SingleClickCommandComplete?.Invoke(router);
+            }
             else if (current == null && input.SelectedEntityIDs != null && (input.Details & UserInput.InputDetails.RightButton) == 0)
+            {
                 (router as ViewRouter)?.SelectNamed(input);
+                SingleClickCommandComplete?.Invoke(router);
+            }
             UserInputProcessingComplete?.Invoke(router, InputType.MouseButton, handled, ref input, null);
         }
 

@@ -192,7 +192,8 @@ namespace Daldaren.Shared
                 CommandTabPage page = new CommandTabPage((string)element.Attribute("Label") ?? string.Empty,
                     ReadEnum(element, "Style", TabStyle.Standard), ReadTip(element), commandID, Find(commandID),
                     (string)element.Attribute("Image"), index, groups, system || ReadBool(element, "System", false),
-                    ReadEnum(element, "Views", ViewType.None), ReadEnum(element, "Mode", TabMode.Standard),
+                    // a tab page that names no views shows in all (as the ribbon's customizing makes a new one)
+                    ReadEnum(element, "Views", ViewType.AllViews), ReadEnum(element, "Mode", TabMode.Standard),
                     ReadEnum(element, "ViewEntity", ViewTypeEntity.NotSet), licenses);
                 page.VisibilityStyle = ReadEnum(element, "Visibility", JobModeFlags.All);
                 return page;
