@@ -1616,6 +1616,8 @@ namespace Daldaren.UI
                ForceJobTreeViewType(true);
 
                mouseInfo = MainFrm.CompleteMouseDetails(e, bShift, bControl, bAlt);
+               // A right press, as the tree's menu reads it (OnMouseButtonComplete).
+               mouseInfo.RightButtonDown = e.Button == MouseButtons.Right;
                mouseInfo.Details |= UserInput.InputDetails.Select;
                mouseInfo.SelectedEntityIDs = new List<Guid>();
                mouseInfo.ViewType = ViewType;

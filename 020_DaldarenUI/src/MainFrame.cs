@@ -932,8 +932,9 @@ namespace Daldaren.UI
 				ActiveViewRouter.Activate();
 				Daldaren.Shared.UserInput info = CompleteMouseDetails(e, shiftDown, controlDown, altDown);
 				info.Details |= Daldaren.Shared.UserInput.InputDetails.HasPoint;
-				// A left press, as the commands read it (the details name the button on a release too).
+				// A left or right press, as the commands and views read it (the details name the button on a release too).
 				info.LeftButtonDown = e.Button == MouseButtons.Left;
+				info.RightButtonDown = e.Button == MouseButtons.Right;
 
 				if (e.Clicks > 1)
 				{

@@ -166,6 +166,37 @@ namespace Suite.Tests
             });
         }
 
+        // The plan zoomed in, a right press in it through the view's own mouse events (issue 151):
+        // the view's menu opens once, listing its View menu's zoom commands that can be used now, and
+        // its Best Fit fits the plan to the pad again.
+        [Fact]
+        public void ARightPressInThePlanOpensItsMenuWhoseBestFitFitsThePlan()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobWithAPad(frame, "Barn.mmdl");
+                var plan = (DrawingView)frame.ActiveView;
+                Idle(frame);
+                Point fitted = plan.WPtoDP(new PointF(48, 30));
+                plan.ZoomIn(false);
+                Assert.NotEqual(fitted, plan.WPtoDP(new PointF(48, 30)));
+                var menus = new List<ButtonItem>();
+                frame.CommandUI.BarManager.PopupOpen += (sender, e) => menus.Add((ButtonItem)sender);
+                var press = new MouseEventArgs(MouseButtons.Right, 1, plan.ClientSize.Width / 2, plan.ClientSize.Height / 2, 0);
+                foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(DrawingView).GetMethod(handler, Hidden).Invoke(plan, new object[] { press });
+                ButtonItem menu = Assert.Single(menus);
+                Assert.True(menu.Expanded);
+                BaseItem bestFit = menu.SubItems.Cast<BaseItem>().Single(item => item.Text == "Zoom Best Fit");
+                Assert.Contains(menu.SubItems.Cast<BaseItem>(), item => item.Text == "Zoom Window");
+                // Nothing to go forward to: Zoom Next is not listed.
+                Assert.DoesNotContain(menu.SubItems.Cast<BaseItem>(), item => item.Text == "Zoom Next");
+                bestFit.RaiseClick();
+                menu.ClosePopup();
+                Assert.Equal(fitted, plan.WPtoDP(new PointF(48, 30)));
+            });
+        }
+
         // An elevation of the job opened as a command's view change opens one (the main window's plan
         // is a PlanView, which asks for no hover info).
         private DrawingView OpenElevation(ApplicationFrame frame)

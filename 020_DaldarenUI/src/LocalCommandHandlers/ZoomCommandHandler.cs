@@ -264,6 +264,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 							}
 						}
 						break;
+					case LocalCommands.ZoomNavigation:
 					case LocalCommands.RotateViewPos:
 					case LocalCommands.RotateViewNeg:
 					case LocalCommands.MirrorView:

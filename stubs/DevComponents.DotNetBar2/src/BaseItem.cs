@@ -381,9 +381,10 @@ namespace DevComponents.DotNetBar
                 Add(item);
         }
 
+        /// <summary>Inserts the item; an index outside the list (the menus' -1 of an empty list) adds it at the end.</summary>
         public void Insert(int index, BaseItem item)
         {
-            List.Insert(index, item);
+            Add(item, index);
         }
 
         public void Remove(BaseItem item)

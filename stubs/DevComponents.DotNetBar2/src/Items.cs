@@ -19,7 +19,7 @@ namespace DevComponents.DotNetBar
     /// <summary>An item whose sub-items open as a popup menu.</summary>
     public class PopupItem : ImageItem
     {
-        private ToolStripDropDown dropDown;
+        private PopupDropDown dropDown;
         private MenuPanel menuPanel;
 
         public PopupItem() { }
@@ -59,7 +59,7 @@ namespace DevComponents.DotNetBar
 
             menuPanel = new MenuPanel(this);
             menuPanel.RecalcLayout();
-            dropDown = new ToolStripDropDown { AutoSize = false, Padding = Padding.Empty, Margin = Padding.Empty };
+            dropDown = new PopupDropDown { AutoSize = false, Padding = Padding.Empty, Margin = Padding.Empty };
             ToolStripControlHost host = new ToolStripControlHost(menuPanel) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty, Size = menuPanel.Size };
             dropDown.Items.Add(host);
             dropDown.Size = menuPanel.Size;
@@ -79,7 +79,21 @@ namespace DevComponents.DotNetBar
         public void ClosePopup()
         {
             if (dropDown != null)
-                dropDown.Close();
+                dropDown.CloseAndRelease();
+        }
+
+        /// <summary>
+        /// The drop-down that shows the popup. Under Mono, Close leaves the keyboard captured by the
+        /// closed drop-down (only its own Escape and an outside click release it), so the window's
+        /// next key or press went to it; it is closed as its Escape closes it, then closed.
+        /// </summary>
+        private sealed class PopupDropDown : ToolStripDropDown
+        {
+            internal void CloseAndRelease()
+            {
+                ProcessDialogKey(Keys.Escape);
+                Close();
+            }
         }
 
         private void OnPopupClosed()

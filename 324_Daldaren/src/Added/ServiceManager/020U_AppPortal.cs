@@ -511,8 +511,9 @@ namespace Daldaren.ServiceManager
         }
 
         /// <summary>
-        /// Has the handler bring the state of the command and its sub-commands up to date; a command
-        /// whose state changed is added to the changed commands.
+        /// Has the handler bring the state of the command and its sub-commands up to date (and, for a
+        /// context menu, of its context commands, which the menu lists); a command whose state changed
+        /// is added to the changed commands.
         /// </summary>
         private static void UpdateCommandState(LocalCommandHandlerBase handler, Command command, UICommandArgs args)
         {
@@ -526,6 +527,11 @@ namespace Daldaren.ServiceManager
             {
                 if (subCommand != null)
                     UpdateCommandState(handler, subCommand, args);
+            }
+            if (args.ForContextUse)
+            {
+                foreach (Command contextCommand in command.ContextCommands)
+                    UpdateCommandState(handler, contextCommand, args);
             }
         }
 

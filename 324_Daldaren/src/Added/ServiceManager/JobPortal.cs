@@ -502,7 +502,12 @@ namespace Daldaren.ServiceManager
         public Daldaren.Shared.Printing.LayoutSheetPrimitiveCollection GetPrintingBuffer() => default;
         public Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetEntityDrawingBuffer(IDraw entity, ViewType viewType, DrawingBufferArgs args) => default;
         public JobOriginatingPortal OriginatingPortal { get; set; }
-        public ArrayList SelectedItemManagerTypes { get; set; }
+        /// <summary>
+        /// The types of the managers of the job's selected items (part 020's context menu lists a
+        /// context command of one of them even while it is disabled).
+        /// </summary>
+        public ArrayList SelectedItemManagerTypes => new ArrayList((Job?.SelectedItems ?? new HitTestDetailCollection()).Select(detail => detail.Entity)
+            .OfType<IEntity>().SelectMany(Managers.GetManagersForEntity).Select(manager => manager.GetType()).Distinct().ToList());
         public Daldaren.Shared.DrawingPrimitives.PrimitiveBuffer GetSelectedEntityBuffer(ViewType viewType) => default;
 
         #endregion

@@ -69,9 +69,10 @@ namespace Daldaren.Shared
         // The tools and edit menus (part 047).
         ToolsContainer,
         Edit,
-        // Part 020: the file and the assist commands a ribbon button's drop-down (context) menu lists.
-        ContextFile,
+        // Part 020: the assist commands a view's context menu lists at its top, and its file commands,
+        // which are the context commands (Context: the zoom handler's View menu).
         ContextAssist,
+        ContextFile = Context,
         // The job portal's navigation and text views (part 062).
         JobPortalNavView = 1 << 8,
         JobPortalTxtView = 1 << 9,
