@@ -197,6 +197,21 @@ namespace Suite.Tests
             });
         }
 
+        // Escape pressed in a job's plan with no command running, through the view's own key event
+        // (issue 151): nothing is raised on the window's thread.
+        [Fact]
+        public void EscapeInThePlanWithNoCommandRunningRaisesNothing()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobWithAPad(frame, "Shed.mmdl");
+                var plan = (DrawingView)frame.ActiveView;
+                Idle(frame);
+                typeof(DrawingView).GetMethod("OnKeyDown", Hidden).Invoke(plan, new object[] { new KeyEventArgs(Keys.Escape) });
+                Assert.False(services.UIServices.AppPortal.HasCurrentCommand);
+            });
+        }
+
         // An elevation of the job opened as a command's view change opens one (the main window's plan
         // is a PlanView, which asks for no hover info).
         private DrawingView OpenElevation(ApplicationFrame frame)
