@@ -202,7 +202,8 @@ namespace Suite.Tests
         }
 
         // Escape pressed in a job's plan with no command running, through the view's own key event
-        // (issue 151): nothing is raised on the window's thread.
+        // (issue 151), then the window idles: nothing is raised on the window's thread (which fails
+        // the test through WithMainWindow), and no command runs.
         [Fact]
         public void EscapeInThePlanWithNoCommandRunningRaisesNothing()
         {
@@ -212,6 +213,7 @@ namespace Suite.Tests
                 var plan = (DrawingView)frame.ActiveView;
                 Idle(frame);
                 typeof(DrawingView).GetMethod("OnKeyDown", Hidden).Invoke(plan, new object[] { new KeyEventArgs(Keys.Escape) });
+                Idle(frame);
                 Assert.False(services.UIServices.AppPortal.HasCurrentCommand);
             });
         }

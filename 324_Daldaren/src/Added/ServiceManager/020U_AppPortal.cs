@@ -339,6 +339,8 @@ namespace Daldaren.ServiceManager
                 (router as ViewRouter)?.SelectAt(input);
             else if (current == null && input.SelectedEntityIDs != null && (input.Details & UserInput.InputDetails.RightButton) == 0)
                 (router as ViewRouter)?.SelectNamed(input);
+            else if (current == null && input.SelectedEntityIDs != null)
+                handled = true; // A right press on what it names (a job tree's node) is for its menu.
             UserInputProcessingComplete?.Invoke(router, InputType.MouseButton, handled, ref input, null);
         }
 
