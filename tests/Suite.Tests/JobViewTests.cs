@@ -170,6 +170,54 @@ namespace Suite.Tests
             });
         }
 
+        // The plan zoomed in, a right press in it through the view's own mouse events (issue 151):
+        // the view's menu opens once, listing its View menu's zoom commands that can be used now, and
+        // its Best Fit fits the plan to the pad again.
+        [Fact]
+        public void ARightPressInThePlanOpensItsMenuWhoseBestFitFitsThePlan()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobWithAPad(frame, "Barn.mmdl");
+                var plan = (DrawingView)frame.ActiveView;
+                Idle(frame);
+                Point fitted = plan.WPtoDP(new PointF(48, 30));
+                plan.ZoomIn(false);
+                Assert.NotEqual(fitted, plan.WPtoDP(new PointF(48, 30)));
+                var menus = new List<ButtonItem>();
+                frame.CommandUI.BarManager.PopupOpen += (sender, e) => menus.Add((ButtonItem)sender);
+                var press = new MouseEventArgs(MouseButtons.Right, 1, plan.ClientSize.Width / 2, plan.ClientSize.Height / 2, 0);
+                foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(DrawingView).GetMethod(handler, Hidden).Invoke(plan, new object[] { press });
+                ButtonItem menu = Assert.Single(menus);
+                Assert.True(menu.Expanded);
+                BaseItem bestFit = menu.SubItems.Cast<BaseItem>().Single(item => item.Text == "Zoom Best Fit");
+                Assert.Contains(menu.SubItems.Cast<BaseItem>(), item => item.Text == "Zoom Window");
+                // Nothing to go forward to: Zoom Next is not listed.
+                Assert.DoesNotContain(menu.SubItems.Cast<BaseItem>(), item => item.Text == "Zoom Next");
+                bestFit.RaiseClick();
+                menu.ClosePopup();
+                Assert.Equal(fitted, plan.WPtoDP(new PointF(48, 30)));
+            });
+        }
+
+        // Escape pressed in a job's plan with no command running, through the view's own key event
+        // (issue 151), then the window idles: nothing is raised on the window's thread (which fails
+        // the test through WithMainWindow), and no command runs.
+        [Fact]
+        public void EscapeInThePlanWithNoCommandRunningRaisesNothing()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobWithAPad(frame, "Shed.mmdl");
+                var plan = (DrawingView)frame.ActiveView;
+                Idle(frame);
+                typeof(DrawingView).GetMethod("OnKeyDown", Hidden).Invoke(plan, new object[] { new KeyEventArgs(Keys.Escape) });
+                Idle(frame);
+                Assert.False(services.UIServices.AppPortal.HasCurrentCommand);
+            });
+        }
+
         // Issue 148's job: a new job's pads (0,0)-(20,10) and (30,0)-(50,10), then the window idles 2 s.
         // Its plan's pan/zoom picture draws the pads' 6 ft labels at 160 pixels a foot, a font Mono's
         // graphics had asked too large of FreeType, after which every paint failed. The plan draws

@@ -323,8 +323,9 @@ namespace Daldaren.ServiceManager
         /// goes on to its next step (its manager's assistant's, where one took it). With none running,
         /// a left press at a point of a view (the window's carries both in its details, a macro's
         /// replay is LeftButtonDown) selects what it is on; a press that names entities (a tree's
-        /// node, a 3D view's pick; not a right one) selects them. A selection is a click complete at
-        /// once: the windows hear of it (SingleClickCommandComplete) and bring their commands up to date.
+        /// node, a 3D view's pick; not a right one) selects them, and a right one is taken (for the
+        /// tree's menu). A selection is a click complete at once: the windows hear of it
+        /// (SingleClickCommandComplete) and bring their commands up to date.
         /// </summary>
         public void ProcessMouseButton(ref UserInput input, IViewRouter viewRouter)
         {
@@ -346,6 +347,8 @@ namespace Daldaren.ServiceManager
                 (router as ViewRouter)?.SelectNamed(input);
                 SingleClickCommandComplete?.Invoke(router);
             }
+            else if (current == null && input.SelectedEntityIDs != null)
+                handled = true; // A right press on what it names (a job tree's node) is for its menu.
             UserInputProcessingComplete?.Invoke(router, InputType.MouseButton, handled, ref input, null);
         }
 
@@ -530,8 +533,9 @@ namespace Daldaren.ServiceManager
         }
 
         /// <summary>
-        /// Has the handler bring the state of the command and its sub-commands up to date; a command
-        /// whose state changed is added to the changed commands.
+        /// Has the handler bring the state of the command and its sub-commands up to date (and, for a
+        /// context menu, of its context commands, which the menu lists); a command whose state changed
+        /// is added to the changed commands.
         /// </summary>
         private static void UpdateCommandState(LocalCommandHandlerBase handler, Command command, UICommandArgs args)
         {
@@ -545,6 +549,11 @@ namespace Daldaren.ServiceManager
             {
                 if (subCommand != null)
                     UpdateCommandState(handler, subCommand, args);
+            }
+            if (args.ForContextUse)
+            {
+                foreach (Command contextCommand in command.ContextCommands)
+                    UpdateCommandState(handler, contextCommand, args);
             }
         }
 
