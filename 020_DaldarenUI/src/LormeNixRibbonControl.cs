@@ -18,16 +18,6 @@ namespace Daldaren.UI
     /// </summary>
     internal sealed class LormeNixRibbonControl : RibbonControl
     {
-        /// <summary>
-        /// The two imports are used by BelongsToActiveProcess, so the ribbon only pops up while
-        /// this process owns the foreground window.
-        /// </summary>
-        [DllImport("user32.dll")]
-        private static extern IntPtr GetForegroundWindow();
-
-        [DllImport("user32.dll", SetLastError = true)]
-        private static extern int GetWindowThreadProcessId(IntPtr handle, out int processId);
-
         private int maxRibbonBarHeight;
         private bool expandedWhenTabsAreVisible;
         private bool enableHoverExpand;
@@ -577,15 +567,11 @@ namespace Daldaren.UI
         {
             get
             {
-                int foregroundProcessId;
-                // Compares owning processes, not windows, so a dialog of this application in the
-                // foreground still counts as active.
-                GetWindowThreadProcessId(GetForegroundWindow(), out foregroundProcessId);
-
-                int thisProcessId;
-                GetWindowThreadProcessId(Handle, out thisProcessId);
-
-                return foregroundProcessId == thisProcessId;
+                // The ribbon only pops up while this program's window is in front: one of its forms
+                // is active (a dialog of this application in the foreground still counts). The
+                // framework's active form is null while another program's window is; it serves
+                // under Mono too, which has no user32 to ask for the foreground window's process.
+                return Form.ActiveForm != null;
             }
         }
 

@@ -138,5 +138,27 @@ namespace Suite.Tests
                     step.ModalGridStyle.Properties.OfType<PropertyGridListContainer>().Select(category => category.ContainerName));
             });
         }
+
+        // The mouse resting on the Window tab (its Views button holds Show All) past the ribbon's
+        // hover time: the window asked Windows for the foreground window's process, which Mono
+        // lacks, and the program ended; the window's thread now raises nothing.
+        [Fact]
+        public void TheMouseRestingOnATabRaisesNothing()
+        {
+            WithMainWindow((frame, services, ribbon) =>
+            {
+                RibbonTabItem window = ribbon.Items.OfType<RibbonTabItem>().Single(tab => tab.Text == "Window");
+                var strip = (Control)window.ContainerControl;
+                var at = new System.Drawing.Point(window.DisplayRectangle.X + window.DisplayRectangle.Width / 2, window.DisplayRectangle.Y + window.DisplayRectangle.Height / 2);
+                Cursor.Position = strip.PointToScreen(at);
+                typeof(Control).GetMethod("OnMouseMove", Hidden).Invoke(strip, new object[] { new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0) });
+                DateTime rested = DateTime.Now.AddMilliseconds((int)ribbon.GetType().GetProperty("AutoShowTimeout").GetValue(ribbon) + 1000);
+                while (DateTime.Now < rested)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+            });
+        }
     }
 }
