@@ -201,23 +201,6 @@ namespace Suite.Tests
             });
         }
 
-        // Escape pressed in a job's plan with no command running, through the view's own key event
-        // (issue 151), then the window idles: nothing is raised on the window's thread (which fails
-        // the test through WithMainWindow), and no command runs.
-        [Fact]
-        public void EscapeInThePlanWithNoCommandRunningRaisesNothing()
-        {
-            WithMainWindow(frame =>
-            {
-                NewJobWithAPad(frame, "Shed.mmdl");
-                var plan = (DrawingView)frame.ActiveView;
-                Idle(frame);
-                typeof(DrawingView).GetMethod("OnKeyDown", Hidden).Invoke(plan, new object[] { new KeyEventArgs(Keys.Escape) });
-                Idle(frame);
-                Assert.False(services.UIServices.AppPortal.HasCurrentCommand);
-            });
-        }
-
         // Issue 148's job: a new job's pads (0,0)-(20,10) and (30,0)-(50,10), then the window idles 2 s.
         // Its plan's pan/zoom picture draws the pads' 6 ft labels at 160 pixels a foot, a font Mono's
         // graphics had asked too large of FreeType, after which every paint failed. The plan draws
@@ -543,7 +526,8 @@ namespace Suite.Tests
         // the Concrete tab's button starts the concrete input, set to the rectangle input. Two presses
         // through the view's own mouse events give a pad, and Escape through the view's own key event
         // (whose input has no point) ends the command. Escape again, with no command running, in the
-        // 3D view and then in the plan, raises nothing.
+        // 3D view and then in the plan, raises nothing, nor does the window's idle after it (issue
+        // 151, item 4).
         [Fact]
         public void EscapeInANewJobs3DViewEndsTheConcreteInputItsPressesGaveAPad()
         {
@@ -569,6 +553,7 @@ namespace Suite.Tests
                     keyDown.Invoke(escaped, new object[] { new KeyEventArgs(Keys.Escape) });
                     Assert.False(services.UIServices.AppPortal.HasCurrentCommand);
                 }
+                Idle(frame);
                 Assert.Single(plan.ViewRouter.JobPortalEx().Job.Entities.GetAllEntitiesOfType(typeof(ConcreteEntity), true).Cast<ConcreteEntity>());
             });
         }
