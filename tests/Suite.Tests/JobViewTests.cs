@@ -54,14 +54,14 @@ namespace Suite.Tests
         }
 
         // The window idles, and paints what the idle changed.
-        private static void Idle(ApplicationFrame frame)
+        internal static void Idle(ApplicationFrame frame)
         {
             typeof(MainFrame).GetMethod("ApplicationIdle", Hidden, null, Type.EmptyTypes, null).Invoke(frame, null);
             Application.DoEvents();
         }
 
         // A left click at the view's pixel: its own mouse-down and mouse-up events.
-        private static void Click(DrawingView view, Point pixel)
+        internal static void Click(DrawingView view, Point pixel)
         {
             var click = new MouseEventArgs(MouseButtons.Left, 1, pixel.X, pixel.Y, 0);
             typeof(DrawingView).GetMethod("OnMouseDown", Hidden).Invoke(view, new object[] { click });

@@ -2,6 +2,7 @@ extern alias concrete;
 
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -103,6 +104,28 @@ namespace Suite.Tests
                 Assert.Equal(MultiStateTreeNode.CheckStatus.Checked, Listed(frame, "Concrete").Status);
                 Assert.False(plan.ViewVisibilityChecker.IsVisible(outline));
                 Assert.False(plan.ViewVisibilityChecker.IsVisible(label));
+            });
+        }
+
+        // Issue 155: the window activated, a new job's pad drawn through the concrete input with the
+        // plan's own presses, the window idling: the switch tree lists the pad's lines (the 3D view
+        // beside the plan, updating at the same idle, took them out of the plan's tree).
+        [Fact]
+        public void A_pad_pressed_in_a_new_jobs_plan_lists_its_lines_in_the_switch_tree()
+        {
+            WithMainWindow(frame =>
+            {
+                typeof(Form).GetMethod("OnActivated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frame, new object[] { EventArgs.Empty });
+                IViewRouter viewRouter = services.NewJob(new NewJobOptions(Path.Combine(folder, "Corn Crib.mmdl"), frame.UniqueAppID, JobApplicationStyle.FramedEngineering));
+                frame.NewJobLoaded(viewRouter);
+                var plan = (DrawingView)frame.OpenViewsIntoJob(viewRouter);
+                JobViewTests.Idle(frame);
+                LabelManagerTests.StartRectangleInput(services.UIServices.AppPortal, plan.ViewRouter, 0, () => StartFileCommand(frame, LabelManagerTests.InputConcrete));
+                foreach (Point pixel in new[] { new Point(plan.ClientSize.Width / 4, plan.ClientSize.Height / 4), new Point(plan.ClientSize.Width * 3 / 4, plan.ClientSize.Height * 2 / 3) })
+                    JobViewTests.Click(plan, pixel);
+                JobViewTests.Idle(frame);
+                TreeNode lines = Assert.Single(frame.SwitchTree.Nodes.Cast<TreeNode>());
+                Assert.Equal(new[] { "Lines", "Concrete lines", "Concrete" }, new[] { lines }.Concat(lines.Nodes.Cast<TreeNode>()).Select(node => node.Text));
             });
         }
 

@@ -15,7 +15,9 @@ namespace Daldaren.UI
         /// data and the entities of its drawing; forceRepopulate rebuilds the tree's root list.
         /// A view without switch data yet takes its job's switches and scheme names for its view
         /// type, and its visibility checker their mask (all switches, less those off), as a layout
-        /// sheet's detail does. The active view fills the scheme drop-down, as a save as scheme does.
+        /// sheet's detail does. The tree and the scheme drop-down are the active view's (the tree keeps
+        /// its nodes by the active view's type, the drop-down is filled as a save as scheme fills it),
+        /// so only the active view brings them in line.
         /// </summary>
         internal virtual void UpdateSwitchesTree(bool forceRepopulate)
         {
@@ -26,11 +28,10 @@ namespace Daldaren.UI
                 switchData.OverallMask = GenerateVisibilityMask(switchData.ToRuntimeDrawingData(ViewType));
                 UpdateVisibilityMask(switchData.OverallMask);
             }
-            if (MainFrm == null || MainFrm.SwitchTree == null || VisibilitySwitchData == null || ViewRouter == null)
+            if (MainFrm == null || MainFrm.SwitchTree == null || VisibilitySwitchData == null || ViewRouter == null || MainFrm.ActiveView != this)
                 return;
 
-            if (MainFrm.ActiveView == this)
-                MainFrm.VisibilitySwitches.InitializeVisibilitySwitchDropdown(VisibilitySwitchData.SchemeList, VisibilitySwitchData.SelectedIndex);
+            MainFrm.VisibilitySwitches.InitializeVisibilitySwitchDropdown(VisibilitySwitchData.SchemeList, VisibilitySwitchData.SelectedIndex);
             VisibilitySwitches.SwitchTree tree = MainFrm.SwitchTree;
             tree.BeginUpdate();
             try
