@@ -197,7 +197,7 @@ namespace Daldaren.UI {
                         // The view's switch data is updated before the mask is rebuilt, so the new
                         // mask reflects the click. Listeners are told only when the overall mask
                         // actually changed.
-                        dv.UpdateSwitchNode(node);
+                        UpdateSwitchNodes(dv, node);
                         Mask oldMask = switches.OverallMask;
                         switches.OverallMask = GenerateVisibilityMask();
                         if (oldMask != switches.OverallMask) {
@@ -208,6 +208,20 @@ namespace Daldaren.UI {
                 }
                 if (raiseEvent && this.switchesUpdated != null)
                     this.switchesUpdated( entityVisibilityNodes, rootGroupingNode, node );
+            }
+            /// <summary>
+            /// Copies the node into the view's switch data. A checked or cleared node sets each
+            /// node under it to its state, as an entity category sets its entities
+            /// (DrawingView.SwitchesUpdated), and copies them too; a partly checked one leaves them.
+            /// </summary>
+            private static void UpdateSwitchNodes(DrawingView dv, TriStateSwitchTreeNode node) {
+                dv.UpdateSwitchNode(node);
+                if (node.Status != CheckStatus.Indeterminate) {
+                    foreach (TriStateSwitchTreeNode childNode in node.Nodes) {
+                        childNode.Status = node.Status;
+                        UpdateSwitchNodes(dv, childNode);
+                    }
+                }
             }
             #endregion
             #region Public Methods

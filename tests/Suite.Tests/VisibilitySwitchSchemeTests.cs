@@ -68,6 +68,22 @@ namespace Suite.Tests
             return plan.DrawingBuffer.OfType<GroupPrimitive>().Single(group => group.ID == pad.ID).Primitives.OfType<PolyLine>().First();
         }
 
+        // The pad's label: its text, in the label's group in the pad's.
+        private static Primitive Label(DrawingView plan, ConcreteEntity pad)
+        {
+            return plan.DrawingBuffer.OfType<GroupPrimitive>().Single(group => group.ID == pad.ID).Primitives.OfType<GroupPrimitive>().Single(group => group.ID == pad.Label.ID).Primitives.First();
+        }
+
+        // A left click at the node's part (its box, its plus) in the window's switch tree: the tree's own
+        // mouse-down and mouse-up there.
+        private static void Click(TreeView tree, TreeNode node, TreeViewHitTestLocations part)
+        {
+            int y = node.Bounds.Y + node.Bounds.Height / 2;
+            var click = new MouseEventArgs(MouseButtons.Left, 1, Enumerable.Range(0, node.Bounds.X).First(x => tree.HitTest(x, y).Location == part), y, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { click });
+        }
+
         // A new job's plan view in the window, with a pad drawn through the concrete input, once the window has idled.
         private DrawingView PlanWithPad(ApplicationFrame frame, out ConcreteEntity pad)
         {
@@ -92,8 +108,7 @@ namespace Suite.Tests
             {
                 DrawingView plan = PlanWithPad(frame, out ConcreteEntity pad);
                 PolyLine outline = Outline(plan, pad);
-                // The pad's label: its text, in the label's group in the pad's.
-                Primitive label = plan.DrawingBuffer.OfType<GroupPrimitive>().Single(group => group.ID == pad.ID).Primitives.OfType<GroupPrimitive>().Single(group => group.ID == pad.Label.ID).Primitives.First();
+                Primitive label = Label(plan, pad);
                 // "Concrete" (the label's line) off hides the label alone; "Concrete lines" off hides both.
                 frame.SwitchTree.ToggleNode(Listed(frame, "Concrete"), TreeViewAction.ByMouse);
                 Assert.Equal(MultiStateTreeNode.CheckStatus.Checked, Listed(frame, "Concrete lines").Status);
@@ -104,6 +119,26 @@ namespace Suite.Tests
                 Assert.Equal(MultiStateTreeNode.CheckStatus.Checked, Listed(frame, "Concrete").Status);
                 Assert.False(plan.ViewVisibilityChecker.IsVisible(outline));
                 Assert.False(plan.ViewVisibilityChecker.IsVisible(label));
+            });
+        }
+
+        // Issue 158: the pad's lines switched off by their boxes clear Lines; a click on Lines' box
+        // checks them with it, in the tree and in the view's switch data, so a click on Concrete's box
+        // (the label's line) then hides the labels alone (before, the lines under Lines stayed off,
+        // and Concrete lines, off, took the label with it).
+        [Fact]
+        public void A_click_on_Lines_box_sets_the_lines_under_it_and_a_click_on_Concrete_then_hides_the_labels_alone()
+        {
+            WithMainWindow(frame =>
+            {
+                DrawingView plan = PlanWithPad(frame, out ConcreteEntity pad);
+                var lines = (TreeNode)frame.SwitchTree.TopLevelMaskNodes[SwitchCategory.Lines];
+                Click(frame.SwitchTree, lines, TreeViewHitTestLocations.PlusMinus);
+                foreach (TreeNode node in new[] { Listed(frame, "Concrete lines"), Listed(frame, "Concrete"), lines, Listed(frame, "Concrete") })
+                    Click(frame.SwitchTree, node, TreeViewHitTestLocations.StateImage);
+                Assert.True(plan.ViewVisibilityChecker.IsVisible(Outline(plan, pad)));
+                Assert.False(plan.ViewVisibilityChecker.IsVisible(Label(plan, pad)));
+                Assert.Equal(MultiStateTreeNode.CheckStatus.Checked, ((TreeNode)plan.VisibilitySwitchData.MaskedNodes[SwitchCategory.Lines]).Nodes.Cast<MultiStateTreeNode>().Single(node => node.Text == "Concrete lines").Status);
             });
         }
 
