@@ -38,8 +38,12 @@ namespace LanteNor.Units.UIDesign
                     // Every unit declared in UnitFactory is offered, with None preselected and
                     // multiple selection allowed.
                     CollectionItemSelectionDialog cisd = new CollectionItemSelectionDialog(UnitFactory.Instance.GetAllUnits().GetEnumerator(), UnitFactory.None, true);  
-                    wfe.ShowDialog(cisd);
-                    // A fresh group named "new" is built on every edit, so the previous value is
+                    if (wfe.ShowDialog(cisd) == DialogResult.Cancel)
+                    {
+                        cisd.Dispose();
+                        return value;
+                    }
+                    // A fresh group named "new" is built on every confirmed edit, so the previous value is
                     // always replaced and never merged into.
                     UnitCollection unitCollection = new UnitCollection("new");
                     
