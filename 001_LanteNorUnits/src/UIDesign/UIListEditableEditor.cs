@@ -45,10 +45,9 @@ namespace LanteNor.Units.UIDesign
                     // preselected, in single selection mode.
                     CollectionItemSelectionDialog cisd = new CollectionItemSelectionDialog(item.ParentCollection, value, false);  
         
-                    // The dialog result is not checked, so whatever SelectedItem holds after
-                    // closing becomes the new value, even on cancel.
-                    wfe.ShowDialog(cisd);
-                    value = cisd.SelectedItem;
+                    // The selection becomes the new value only when the dialog is accepted.
+                    if (wfe.ShowDialog(cisd) == DialogResult.OK)
+                        value = cisd.SelectedItem;
 
                     cisd.Dispose();
                 }
