@@ -59,7 +59,7 @@ namespace LanteNor.Units
         private static UnitContainer _singleton = null;
         /// <summary>
         /// The search key handed to FindWithDescription, because List.Find takes a predicate
-        /// without arguments; this makes lookups unsafe across threads.
+        /// without arguments; lookups hold a lock on the group list while it is in use.
         /// </summary>
         private string _stringCriteria;
         /// <summary>
@@ -275,8 +275,11 @@ namespace LanteNor.Units
         /// <returns></returns>
         public UnitCollection GetUnitGroup(string groupName)
         {
-            this._stringCriteria = groupName;
-            return _unitGroups.Find(FindWithDescription); 
+            lock (_unitGroups)
+            {
+                this._stringCriteria = groupName;
+                return _unitGroups.Find(FindWithDescription);
+            }
         }
         #endregion
         #region predicates

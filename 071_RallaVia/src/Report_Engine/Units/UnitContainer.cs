@@ -321,10 +321,13 @@ namespace RallaVia.Report_Engine.Units
         /// <returns></returns>
         public UnitCollection GetUnitGroup(string groupName)
         {
-            // The search predicate reads the name through this instance field, so concurrent
-            // lookups on one container can overwrite each other's criterion.
-            _stringCriteria = groupName;
-            return _unitGroups.Find(FindWithDescription);
+            // The search predicate reads the name through this instance field, so lookups hold a
+            // lock on the group list while it is in use.
+            lock (_unitGroups)
+            {
+                _stringCriteria = groupName;
+                return _unitGroups.Find(FindWithDescription);
+            }
         }
 
         private bool FindWithDescription(UnitCollection groupeunite)
