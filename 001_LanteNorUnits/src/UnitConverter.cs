@@ -77,7 +77,7 @@ namespace LanteNor.Units
             UnitAttribute ua = context.PropertyDescriptor.Attributes[typeof(UnitAttribute)] as UnitAttribute;
             // The property's own type decides the numeric type returned, such as float or double?.
             object res = this.ConvertFrom(ua.UnitName, value, context.PropertyDescriptor.PropertyType);
-            if (res == null)
+            if (res == null && !(value is string && UnitContainer.Instance.GetUnitGroup(ua.UnitName) != null))
             {
                 return base.ConvertFrom(context, culture, value);
             }

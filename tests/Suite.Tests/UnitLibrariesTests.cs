@@ -95,6 +95,14 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void UnitConverterReadsBlankTextAsNullForANullableProperty()
+        {
+            // Clearing the text of a nullable value empties it, where a plain value refuses it.
+            Assert.Null(ConvertFrom("Offset", ""));
+            Assert.Null(ConvertFrom("Offset", " "));
+        }
+
+        [Fact]
         public void SetUnitSelectsByNameAndIgnoresUnknownUnits()
         {
             UnitContainer container = new UnitContainer();

@@ -74,7 +74,7 @@ namespace RallaVia.Report_Engine.Units
 		{			
 			UnitAttribute att = context.PropertyDescriptor.Attributes[typeof(UnitAttribute)] as UnitAttribute;
 			object convertFromResult = ConvertFrom(att.UnitName, value,context.PropertyDescriptor.PropertyType);			
-			if (convertFromResult == null)
+			if (convertFromResult == null && !(value is string && UnitContainer.Instance.GetUnitGroup(att.UnitName) != null))
 			{
 				return base.ConvertFrom(context, culture, value);
 			}
