@@ -26,10 +26,10 @@ namespace LormeNix.DataManager
             if (DialogResult.OK == dirBrowser.ShowDialog())
             {
                 var path = dirBrowser.SelectedPath;
-                var driveInfo = new DriveInfo(path);
+                var driveInfo = path.StartsWith(@"\\") ? null : new DriveInfo(path);
                 // Mapped network drives are turned into the share's UNC path, so the path still
                 // works where the letter is not mapped.
-                if (driveInfo.DriveType == System.IO.DriveType.Network)
+                if (driveInfo != null && driveInfo.DriveType == System.IO.DriveType.Network)
                 {
                     // The buffer size in characters; the call may change it.
                     var maxLength = 2000;
