@@ -269,7 +269,8 @@ namespace LormeNix.DataManager
                 // Backup files are only listed for a local server, because the folder path is read
                 // through this machine's file system. A remote or empty data source yields an
                 // empty list.
-                if (SqlHelper.IsSQLServerInstanceLocal(_databasePropertyInfo.DatabaseConnectionBuilder.DataSource))
+                if (SqlHelper.IsSQLServerInstanceLocal(_databasePropertyInfo.DatabaseConnectionBuilder.DataSource) &&
+                    Directory.Exists(_databasePropertyInfo.BackupFilePath))
                 {
                     return Directory.EnumerateFiles(_databasePropertyInfo.BackupFilePath, "*.bak").Select(name => Path.GetFileName(name));
                 }
