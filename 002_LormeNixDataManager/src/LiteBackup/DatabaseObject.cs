@@ -32,7 +32,7 @@ namespace LormeNix.DataManager.LiteBackup
     public override int GetHashCode()
     {
       // Hashes the same four properties that Equals compares, so equal options hash alike.
-      return Feature.GetHashCode() ^ UserDescription.GetHashCode() ^ StoredProcedure.GetHashCode() ^ DependencyTypes.GetHashCode();
+      return (Feature?.GetHashCode() ?? 0) ^ (UserDescription?.GetHashCode() ?? 0) ^ (StoredProcedure?.GetHashCode() ?? 0) ^ DependencyTypes.GetHashCode();
     }
 
     public bool Equals(LiteBackupOption other)
