@@ -116,7 +116,7 @@ namespace LormeNix.DataManager.LiteBackup
         {
             // A missing option is reported as a null dbpi. LiteBackupUser is dereferenced without
             // a check.
-            if (dbpi?.LiteBackupOption == null)
+            if (dbpi?.LiteBackupOption is null)
             {
                 throw new ArgumentNullException(nameof(dbpi));
             }
@@ -132,7 +132,7 @@ namespace LormeNix.DataManager.LiteBackup
             IEnumerable<LiteBackupOption> flushOptions = GetLiteBackupOptions();
             // Features are matched with an exact, case-sensitive string comparison.
             var flushType = flushOptions.FirstOrDefault(x => x.Feature.Equals(backup.SelectedBackupFeature));
-            if (flushType == null)
+            if (flushType is null)
             {
                 // A feature that has been removed counts as success with an empty message, so the
                 // scheduled run continues.
