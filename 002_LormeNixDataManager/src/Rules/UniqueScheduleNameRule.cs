@@ -15,8 +15,8 @@ namespace LormeNix.DataManager.Rules
         public override ValidationResult DoValidate(object value, CultureInfo cultureInfo)
         {
             // Any existing name fails, including the task's own name when it is edited; an empty
-            // string throws in ContainsSchedule.
-            if (value is not null && ScheduledTasksManager.Instance.ContainsSchedule(value.ToString()))
+            // string throws in ContainsSchedule, so it is not looked up.
+            if (value is not null && !string.IsNullOrEmpty(value.ToString()) && ScheduledTasksManager.Instance.ContainsSchedule(value.ToString()))
             {
                 return new ValidationResult(false, this.Message);
             }
