@@ -16,12 +16,18 @@ namespace LormeNix.DataManager.Rules
             if (Context.DataSource is PasswordPromptViewModel viewModel && !string.IsNullOrWhiteSpace(viewModel.UserId))
             {
                 // Creating a domain context can throw when the machine has no domain.
-                using (var domainContext = new PrincipalContext(ContextType.Domain))
+                try
                 {
-                    if (domainContext.ValidateCredentials(viewModel.UserId, viewModel.Password))
+                    using (var domainContext = new PrincipalContext(ContextType.Domain))
                     {
-                        return ValidationResult.ValidResult;
+                        if (domainContext.ValidateCredentials(viewModel.UserId, viewModel.Password))
+                        {
+                            return ValidationResult.ValidResult;
+                        }
                     }
+                }
+                catch (PrincipalException)
+                {
                 }
 
                 using (var localContext = new PrincipalContext(ContextType.Machine))
