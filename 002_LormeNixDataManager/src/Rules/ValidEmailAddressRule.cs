@@ -36,7 +36,7 @@ namespace LormeNix.DataManager.Rules
                 {
                     //  Problem with one of the email addresses
 
-                    DataManagerBC.Instance.HandleException(ex, showMessageBox:true);
+                    DataManagerBC.Instance.HandleException(ex, showMessageBox:false);
                     return new ValidationResult(false, Message);
                 }
             }
