@@ -133,6 +133,20 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void AMonthlyScheduleOnTheLastDayIsNotOneOnTheFirstDay()
+        {
+            var monthly = new MonthlyTriggerInfo { StartDate = new DateTime(2025, 1, 6), ExecuteTime = new TimeSpan(2, 0, 0), RunOnLastDay = true };
+            var firstDay = new MonthlyTrigger(1, MonthsOfTheYear.AllMonths) { StartBoundary = new DateTime(2025, 1, 6, 2, 0, 0) };
+
+            // The scheduler's day-1 trigger does not stand for the last-day schedule, so it is replaced.
+            Assert.False(monthly.IsEquivalentTo(firstDay));
+            // Choosing day 1 leaves last-day mode.
+            monthly.DayOfMonth = 1;
+            Assert.False(monthly.RunOnLastDay);
+            Assert.True(monthly.IsEquivalentTo(firstDay));
+        }
+
+        [Fact]
         public void ADailyScheduleWithTwoTimesGivesATriggerForEach()
         {
             var daily = new DailyTriggerInfo { StartDate = new DateTime(2025, 1, 6), ExecuteTime = new TimeSpan(2, 0, 0) };

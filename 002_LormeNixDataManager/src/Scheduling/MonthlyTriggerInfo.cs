@@ -33,8 +33,8 @@ namespace LormeNix.DataManager.Scheduling
 			set
 			{
 				// Choosing a specific day turns off last-day mode.
-				if( Set( ref _dayOfMonth, value ) )
-					RunOnLastDay = false;
+				Set( ref _dayOfMonth, value );
+				RunOnLastDay = false;
 			}
 		}
 
@@ -61,11 +61,11 @@ namespace LormeNix.DataManager.Scheduling
 		{
 			MonthlyTrigger mt = trigger as MonthlyTrigger;
 			Boolean equals = false;
-			// A last-day trigger must list no days; otherwise exactly one day equal to DayOfMonth
-			// must be listed.
+			// A last-day trigger must list no days; otherwise last-day mode must be off and exactly
+			// one day equal to DayOfMonth must be listed.
 			if( mt != null )
 				equals = mt.RunOnLastDayOfMonth ? _runOnLastDay && mt.DaysOfMonth.Length == 0
-												: mt.DaysOfMonth.Length == 1 && mt.DaysOfMonth[ 0 ] == _dayOfMonth;
+												: !_runOnLastDay && mt.DaysOfMonth.Length == 1 && mt.DaysOfMonth[ 0 ] == _dayOfMonth;
 			if( equals )
 				equals = base.IsEquivalentTo( trigger );
 			return equals;
