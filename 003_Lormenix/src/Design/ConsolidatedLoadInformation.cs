@@ -233,7 +233,7 @@ namespace Lormenix.Design
             float spacing,
             string loadLocation)
         {
-            // Converts lengths and spacing to internal units once at creation, so the stored
+            // Converts lengths and any non-negative spacing to internal units once at creation, so the stored
             // values stay unit-free and each getter converts to whatever unit it is asked for.
             return new ConsolidatedLoadInformation(
                 loadType,
@@ -243,7 +243,7 @@ namespace Lormenix.Design
                 isLineLoad,
                 loads,
                 isPSF,
-                spacing.ConvertToInternal(lengthUnits),
+                spacing >= 0 ? spacing.ConvertToInternal(lengthUnits) : spacing,
                 loadLocation);
         }
 
