@@ -318,15 +318,14 @@ namespace Daldaren.Entity
                 {
                     foreach (FPoint p in this.GetEntityPlanPolyPoints(e))
                     {
-                        // The first plan point only fixes a perpendicular through its projection
-                        // onto the perspective line. It is never measured itself, so front and
-                        // back distances come from the later points.
+                        // The first plan point also fixes a perpendicular through its projection
+                        // onto the perspective line. Every point, the first included, is measured
+                        // for front and back distances.
                         if (perpLine == null)
                         {
                             FPoint t = lineSeg.Project(p);
                             perpLine = lineSeg.Perpendicular(t);
                         }
-                        else
                         {
                             float dist = perpLine.fVecOffset(p);
                             if (dist > frontDist)
@@ -465,7 +464,7 @@ namespace Daldaren.Entity
                 IEntityLabel componentLabel = e as IEntityLabel;
 
                 if (componentLabel != null && componentLabel.Label != null && componentLabel.Label.Parent != null)
-                    ((e as IEntityLabel).Label as IEntity).Parent.EntityRemoved(this.Label);
+                    ((e as IEntityLabel).Label as IEntity).Parent.EntityRemoved(componentLabel.Label);
                 
                 this.EntityRemoved(e);
             }
