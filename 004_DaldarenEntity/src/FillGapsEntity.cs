@@ -203,7 +203,7 @@ namespace Daldaren.Entity {
         public bool Cut() {
             foreach (IEntity ent in Entities) {
                 if (ent is IEntityLabel ele && ele.Label != null && ele.Label.Parent != null) {
-                    (ent as IEntityLabel).Label.Parent.EntityRemoved(Label);
+                    (ent as IEntityLabel).Label.Parent.EntityRemoved(ele.Label);
                 }
                 EntityRemoved(ent);
             }
@@ -702,6 +702,12 @@ namespace Daldaren.Entity {
             }
             if (this.EntityInsideEdgeLine != null) {
                 this.EntityInsideEdgeLine = transform.TransformLine(EntityInsideEdgeLine);
+            }
+            if (this.EntityBrickEdgeLine != null) {
+                this.EntityBrickEdgeLine = transform.TransformLine(EntityBrickEdgeLine);
+            }
+            if (this.GablePlaneLine != null) {
+                this.GablePlaneLine = transform.TransformLine(GablePlaneLine);
             }
         }
 
