@@ -145,12 +145,12 @@ namespace Daldaren.Entity
                         }
                     }
 
-                    // The overhang-free count only decides which branch runs; the hull here is
-                    // still built from all roof lines, overhangs included.
+                    // The overhang-free count decides which branch runs; the hull here is
+                    // built from the overhang-free lines only.
                     if (setLinesWithoutOverHang.Count > 1)
                     {
                         FPointArray linePointArray = new FPointArray();
-                        foreach (TrussSetGeometricLine tsgl in RoofLines)
+                        foreach (TrussSetGeometricLine tsgl in setLinesWithoutOverHang)
                         {
                             linePointArray.Add(tsgl.Segment.StartPoint.Point2D());
                             linePointArray.Add(tsgl.Segment.EndPoint.Point2D());
