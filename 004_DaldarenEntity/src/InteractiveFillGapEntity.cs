@@ -66,8 +66,9 @@ namespace Daldaren.Entity
             float arrowWidthInternal = unitConverter.DistanceToInternal(1, Units.LengthUnits.Inches);
             float arrowWingsInternal = unitConverter.DistanceToInternal(2, Units.LengthUnits.Inches);
             float arrowLengthInternal = unitConverter.DistanceToInternal(2, Units.LengthUnits.Inches);
-            // Goes negative for gaps shorter than the head length, which flips the shaft points
-            // behind the start.
+            // Heads are shortened to fit short gaps, so the shaft never runs behind the start or
+            // into the start head.
+            arrowLengthInternal = Math.Min(arrowLengthInternal, drawDoubleArrow ? gapLength * 0.5f : gapLength);
             float shaftLengthInternal = gapLength - arrowLengthInternal;
 
             // Get the line direction and rotation of the line segment (lineSeg)
