@@ -1040,9 +1040,10 @@ public IMemberProblemTrussEx MemberProblemTruss
        public float GetCarbonStoreMass()
         {
             // GetProductionTruss returns null when the member problem is not a modeled truss, and
-            // reading TrussDesign from null would throw. Only a missing design truss is guarded
-            // here.
-            LormeNix.ModeledTruss.IDesignTruss designTruss = this.GetProductionTruss().TrussDesign;
+            // reading TrussDesign from null would throw. A missing production truss is treated
+            // like a missing design truss.
+            LormeNix.ModeledTruss.IModeledTruss productionTruss = this.GetProductionTruss();
+            LormeNix.ModeledTruss.IDesignTruss designTruss = productionTruss != null ? productionTruss.TrussDesign : null;
             if (designTruss != null)
             {
                 float weight = LormeNix.TrussHelper.TrussHelperFactory.CreateTrussHelper(true).GetTrussCarbonStoreWeight(designTruss);
