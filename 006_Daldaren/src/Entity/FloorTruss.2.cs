@@ -177,7 +177,7 @@ namespace Daldaren.Entity
                     //See comments in WebbingDetailProperties.New_WebbingMethod
                     if (this is IFloorTrussBlockingPanel && props.WebbingMethod == WebbingMethodEnum.VerticalOnEdge)
                     {
-                        webDetail.Properties = WebbingDetailProperties.New_WebbingMethod(props, WebbingMethodEnum.VerticalBottomEdge);
+                        webDetail.Properties = WebbingDetailProperties.New_WebbingMethod((WebbingDetailProperties)webDetail.Properties, WebbingMethodEnum.VerticalBottomEdge);
                     }
 
                     webbingDetails.Add(webDetail);
