@@ -234,9 +234,8 @@ namespace Daldaren.Entity
 			detail.Location = location;
 			detail.Height = stepFloor.Properties.StepDropDistance;
 			float webHeight = this.ParentFloor.Properties.TrussFramingProps.FloorTrussProps.WebSelection.SelectedInstanceMaterial.ActualDepth;
-			// The ternary binds before the addition, so FullVerticals is added only on the
-			// right-hand branch; a left detail's width uses RightVerticals alone.
-			int verticals = isLeftDetail ? stepFloor.Properties.RightVerticals : stepFloor.Properties.LeftVerticals + props.FullVerticals;
+			// FullVerticals is added to the side's verticals for both left and right details.
+			int verticals = (isLeftDetail ? stepFloor.Properties.RightVerticals : stepFloor.Properties.LeftVerticals) + props.FullVerticals;
 			detail.Width = webHeight * verticals;
 
 			return detail;
