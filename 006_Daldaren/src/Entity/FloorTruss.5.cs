@@ -316,7 +316,7 @@ namespace Daldaren.Entity
             if (leftDetail != null)
             {
                 //top chord attached to previous full overlap step
-                if ((leftDetail.Location.Distance(startEndDetail.Location)).IsLessThanOrEqual(0f, StepDetailEndTolerance))
+                if (startEndDetail != null && (leftDetail.Location.Distance(startEndDetail.Location)).IsLessThanOrEqual(0f, StepDetailEndTolerance))
                 {
                     List<FabricationMember> endDetail = new List<FabricationMember>();
 
@@ -344,7 +344,7 @@ namespace Daldaren.Entity
             if (rightDetail != null)
             {
                 //top chord attached to previous full overlap step
-                if ((rightDetail.Location.Distance(endEndDetail.Location)).IsLessThanOrEqual(0f, StepDetailEndTolerance))
+                if (endEndDetail != null && (rightDetail.Location.Distance(endEndDetail.Location)).IsLessThanOrEqual(0f, StepDetailEndTolerance))
                 {
                     List<FabricationMember> endDetail = new List<FabricationMember>(); 
 
@@ -389,8 +389,8 @@ namespace Daldaren.Entity
                 };
 
                 Plane3D topChordPlane = deckBottom.ParallelPlane(Properties.TotalTopChordDepth);
-                pts.Add(topChordPlane.ProjectPointVertically(bottLeft));
                 pts.Add(topChordPlane.ProjectPointVertically(bottRight));
+                pts.Add(topChordPlane.ProjectPointVertically(bottLeft));
 
                 previousModifyDetail = leftDetail ?? rightDetail;
                 FloorTrussMember fm = new FloorTrussMember(FloorTrussMember.FloorTrussMemberType.AdditionalTopChord, pts);
