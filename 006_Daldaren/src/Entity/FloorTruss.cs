@@ -297,7 +297,7 @@ namespace Daldaren.Entity
                             oldDetail.Location == newDetail.Location &&
                             newDetail.Width.IsEqual(oldDetail.Width, Units.ToleranceDistance)) // user would need to move the webbing detail to ever get here
                         {
-                            newDetail.Properties = WebbingDetailProperties.New_DisableWebbingDesignCycling(oldProperties, true);
+                            newDetail.Properties = WebbingDetailProperties.New_DisableWebbingDesignCycling(transferSettings ? oldProperties : (WebbingDetailProperties)newDetail.Properties, true);
 
                             transferSettings = false;       // don't want to bring over old design cycling settings, defeats the purpose
                         }
