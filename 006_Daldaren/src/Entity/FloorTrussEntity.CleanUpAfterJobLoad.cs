@@ -486,11 +486,11 @@ namespace Daldaren.Entity {
             TopChordStepFloorDetailProperties stepDetailProperties = stepDetail.Properties as TopChordStepFloorDetailProperties;
             if ( stepDetailProperties != null ) {
                 TopChordStepFloorDetailProperties otherStepProp = otherStepDetail.Properties as TopChordStepFloorDetailProperties;
-                // Two step details count as one step only when they face the same way, lie exactly
-                // one step floor length apart and have a drop within tolerance; the distance test
-                // uses exact float equality, not a tolerance.
+                // Two step details count as one step only when they face the same way, lie one
+                // step floor length apart and have a drop within tolerance; the distance test
+                // also uses a tolerance.
                 if ( otherStepProp != null && stepDetailProperties.LeftDetail == otherStepProp.LeftDetail &&
-                     stepDetail.Location.Distance(otherStepDetail.Location) == stepDetailProperties.StepFloorLength &&
+                     LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(stepDetail.Location.Distance(otherStepDetail.Location), stepDetailProperties.StepFloorLength) &&
                      LormeNix.Geometry.Utilities.Tolerance.IsNearEqual(stepDetailProperties.StepDropDistance, otherStepProp.StepDropDistance) ) {
                     return true;
                 }
