@@ -10,7 +10,8 @@ namespace Suite.Tests
 {
     // Part 006 (in EntityFloorContainer.dll): issue 62 names no job of the floor truss's own; these
     // test the rules its floor's jobs rest on: which truss of a key is extended, and the end details
-    // of a truss (two top chord end details at one end become one covering both).
+    // of a truss (two top chord end details at one end become one covering both), and the short
+    // end verticals a key's overlap gives both its halves.
     public sealed class FloorTrussTests
     {
         private static FloorTruss Truss(float length)
@@ -56,6 +57,23 @@ namespace Suite.Tests
             Assert.Equal(120, second.Width, 3);
             Assert.Equal(40, second.Location.X, 3);
             Assert.Equal(80, second.Height, 3);
+        }
+
+        [Fact]
+        public void AKeyThatExtendsNeitherTrussTakesItsShortVerticalsFromTheOverlap()
+        {
+            FloorTruss top = Truss(3000), bottom = Truss(3000);
+            bottom.Properties = new Daldaren.Shared.DisplayProperties.FloorTrussProperties { WebDepth = 300 };
+            var bottomKey = new KeyFloorTrussDetail(FloorTrussDetail.FloorTrussDetailType.BottomKeyDetail) { Parent = bottom, Width = 600, Properties = Daldaren.Shared.DisplayProperties.KeyDetailProperties.New() };
+            var topKey = new KeyFloorTrussDetail(FloorTrussDetail.FloorTrussDetailType.TopKeyDetail) { Parent = top, Location = new FPoint(0, 0), Width = 600, Properties = bottomKey.Properties };
+            float overlap = 600, min = 0, max = 600;
+
+            // The helper's key holds a third truss, so neither of these two is extended: an
+            // overlap of two web depths gives both halves two short end verticals.
+            new KeyDetailHelper(Truss(3000)).HandleOverlapChangesAtKeyDetail(top, topKey, bottomKey, bottom, ref overlap, ref min, ref max);
+
+            Assert.Equal(2, topKey.Properties.BottomChordEndDetailProps.FirstNotchShortEndVerticals);
+            Assert.Equal(2, bottomKey.Properties.BottomChordEndDetailProps.FirstNotchShortEndVerticals);
         }
     }
 }

@@ -517,7 +517,11 @@ namespace Daldaren.Entity
                 }
                 else
                 {
-                    CalculateKeyDetailPropertiesBasedOnExtensionDistance(detail.Properties, connectedTrussExistingKeyDetail.Properties, bottomKeyFloorTrussWebDepth, currentExtensionDistance);
+                    KeyDetailProperties currentDetailProperties = detail.Properties;
+                    KeyDetailProperties otherDetailProperties = connectedTrussExistingKeyDetail.Properties;
+                    CalculateKeyDetailPropertiesBasedOnExtensionDistance(ref currentDetailProperties, ref otherDetailProperties, bottomKeyFloorTrussWebDepth, currentExtensionDistance);
+                    detail.Properties = currentDetailProperties;
+                    connectedTrussExistingKeyDetail.Properties = otherDetailProperties;
                 }
 
                 detail.CalculateShortEndVerticalsAndGap = false;
@@ -608,7 +612,7 @@ namespace Daldaren.Entity
         /// <param name="otherDetailProperties">The other detail properties.</param>
         /// <param name="bottomKeyFloorTrussWebDepth">The bottom key floor truss web depth.</param>
         /// <param name="totalShortVerticalDistance">The total short vertical distance.</param>
-        private static void CalculateKeyDetailPropertiesBasedOnExtensionDistance(KeyDetailProperties currentDetailProperties, KeyDetailProperties otherDetailProperties, float bottomKeyFloorTrussWebDepth, 
+        private static void CalculateKeyDetailPropertiesBasedOnExtensionDistance(ref KeyDetailProperties currentDetailProperties, ref KeyDetailProperties otherDetailProperties, float bottomKeyFloorTrussWebDepth, 
             float totalShortVerticalDistance)
         {
             // The distance is rounded up to a whole number of web depths, and the remainder

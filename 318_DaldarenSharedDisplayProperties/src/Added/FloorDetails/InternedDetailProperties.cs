@@ -66,7 +66,8 @@ namespace Daldaren.Shared.DisplayProperties
             object[] mine = Values, theirs = other.Values;
             for (int i = 0; i < mine.Length; i++)
             {
-                if (mine[i] is IEnumerable a && !(mine[i] is string) && theirs[i] is IEnumerable b)
+                // Nested detail settings are lists too (PropertiesBase), but compare by their values.
+                if (mine[i] is IEnumerable a && !(mine[i] is string) && !(mine[i] is IDetailTrussDetailProperty) && theirs[i] is IEnumerable b)
                 {
                     if (!a.Cast<object>().SequenceEqual(b.Cast<object>()))
                         return false;
