@@ -461,6 +461,10 @@ namespace QualaRio.Connections
             points = points.Distinct().ToList();
             foreach (double point in points)
             {
+                if (start != -1 && (point < start || point > end))
+                {
+                    continue;
+                }
                 ConnectionLoad sum = new ConnectionLoad();
                 sum.loadType = AlveRen.GenericLoadType.LT_LinearLoad;
                 foreach (SideLoadRow loadrow in loads)
