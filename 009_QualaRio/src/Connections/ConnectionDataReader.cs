@@ -47,10 +47,11 @@ namespace QualaRio.Connections
                 if (FullLengthPatterns.Any()) { return FullLengthPatterns; }
                 var file = Properties.Resources.Connections;
                 // Beam and column patterns go into one list, so IDs run on from one to the other.
-                ReadFullLengthConnections(FullLengthPatterns, file, ConnectionHelperBase.TypeOfMember.FloorBeam);
-                ReadFullLengthConnections(FullLengthPatterns, file, ConnectionHelperBase.TypeOfMember.Column);
+                var list = new List<FullLengthConnectionPattern>();
+                ReadFullLengthConnections(list, file, ConnectionHelperBase.TypeOfMember.FloorBeam);
+                ReadFullLengthConnections(list, file, ConnectionHelperBase.TypeOfMember.Column);
 
-                return FullLengthPatterns;
+                return FullLengthPatterns = list;
             }
         }
 
