@@ -63,6 +63,7 @@ namespace QualaRio.Connections
             double member = this.memberLength;
             double start = load.Start(member);
             double end = load.End(member);
+            if (start > end) { double swap = start; start = end; end = swap; }
             // With plf the clearances fall to zero less the margin. Otherwise 18 in becomes 0.4572
             // - 0.0005 = 0.4567 m from each end and 24 in becomes 0.6096 - 0.0005 = 0.6091 m
             // beyond a notch.
