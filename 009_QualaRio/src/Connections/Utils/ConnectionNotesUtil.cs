@@ -383,8 +383,11 @@ namespace QualaRio.Connections.Utils
 
         private static double RowSpacing(FullLengthConnectionPattern con, double memberDepth, bool sideLoaded)
         {
-            // Rows() - 1 is the divisor, so a single row divides by zero, and IEEE division gives
-            // Infinity or NaN rather than throwing.
+            // Rows() - 1 is the divisor, so a single row has no spacing and returns 0.
+            if (con.Rows() < 2)
+            {
+                return 0;
+            }
             double c = (memberDepth - (2 * TopEdgeDistance(con, memberDepth))) / (con.Rows() - 1);
 
             // modifications for bolts
