@@ -40,11 +40,11 @@ namespace QualaRio.Connections.Utils
             filtered.fullLength.fullLengthConnections = results.fullLength.fullLengthConnections.Where( x => x.IsPreferredConnection( fastenerPreference ) ).ToList();
             foreach ( ConcentratedConnectionsPossibilities concentrated in filtered.concentratedConnections )
             {
+                bool wasFilled = concentrated.connections.Any();
                 concentrated.connections.RemoveAll( x => !x.IsPreferredConnection( fastenerPreference ) );
-                // Tests the original collection of points, not this point's own earlier
-                // candidates, so a point that started empty is also marked when other points
-                // exist.
-                if ( results.concentratedConnections.Any() && !concentrated.connections.Any() ) // There ARE concentrated connections but not with the preferred fastener
+                // Tests this point's own earlier candidates, so a point that started empty
+                // keeps its status.
+                if ( wasFilled && !concentrated.connections.Any() ) // There ARE concentrated connections but not with the preferred fastener
                 {
                     concentrated.status = ConcentratedConnectionsPossibilities.ConnectionStatus.another_fastener;
                 }
