@@ -617,7 +617,7 @@ namespace QualaRio.Holes {
                 }
                 if (hasRight) {
                     double memberLength = member.horizontalMemberPayload.length;
-                    if (centerLine > (right - memberLength) && centerLine + width / 2.0 >= (memberLength - limit)) {
+                    if (centerLine > (memberLength - right) && centerLine + width / 2.0 >= (memberLength - limit)) {
                         isPassed = false;
                     }
                 }
