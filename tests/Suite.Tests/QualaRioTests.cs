@@ -69,5 +69,27 @@ namespace Suite.Tests
             Assert.Equal(ConnectionTypeEnum.NOCONNECTION, result.connectionType);
             Assert.True(result.sideLoading > 0);
         }
+
+        [Fact]
+        public void CoincidentSnowAndWindLoadsMergeKeepingTheirNegativeTerms()
+        {
+            var payload = new MemberPayload { horizontalMemberPayload = new HorizontalMemberPayloadDTO { length = 4.0 } };
+            var parent = new GenericLoad { loadType = GenericLoadType.LT_LinearLoad, category = GenericLoadCategory.LC_Analysis, load = new Load() };
+            var snow = new GenericLoad { loadType = GenericLoadType.LT_LinearLoad, load = new Load { start = 1.0, end = 2.0, loadID = 1 } };
+            snow.load.loadComponentColl.Add(new LoadComponent { loadComponentTypeEnum = LoadComponentTypeEnum.SNOW_UNB_O, startValue = 100, endValue = 100 });
+            // One load holding a pressure and a suction term of the same wind direction.
+            var wind = new GenericLoad { loadType = GenericLoadType.LT_LinearLoad, load = new Load { start = 1.0, end = 2.0, loadID = 2 } };
+            wind.load.loadComponentColl.Add(new LoadComponent { loadComponentTypeEnum = LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTH_POS, startValue = 50, endValue = 50 });
+            wind.load.loadComponentColl.Add(new LoadComponent { loadComponentTypeEnum = LoadComponentTypeEnum.WIND_PRIMARY_PLANNORTH_NEG, startValue = -30, endValue = -30 });
+            parent.loadColl.Add(snow);
+            parent.loadColl.Add(wind);
+            payload.loadColl.Add(parent);
+
+            var loads = (System.Collections.Generic.List<QualaRio.Interfaces.IConnectionLoad>)typeof(MemberModel)
+                .GetMethod("GetLoads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(new MemberModel(payload), null);
+
+            // One positive load and one negative load, every term kept once.
+            Assert.Equal(new[] { 150.0, -30.0 }, loads.Select(l => l.Components().Sum(c => c.StartValue())));
+        }
     }
 }

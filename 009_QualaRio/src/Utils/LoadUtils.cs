@@ -166,9 +166,10 @@ namespace QualaRio.Utils
             //otherwise, remove the target load from the master list and move the positive terms from the other loads onto that load
             similar.Remove(target);
             (target as Connections.ConnectionLoad).components.AddRange(similar.SelectMany(x => (x as Connections.ConnectionLoad).components.Where(y => IsLoadComponentSigned(y, positive)))); 
-            // A load with mixed-sign terms is removed here even though its opposite-sign terms
-            // have not yet been moved. The later call for the other sign will no longer see it.
-            similar.RemoveAll(x => SignedComponents(x, positive).Count > 0);
+            // A load is removed here once all its terms have been moved. A load with opposite-sign
+            // terms stays, without the terms already moved, for the later call for the other sign.
+            similar.RemoveAll(x => SignedComponents(x, positive).Count > 0 && SignedComponents(x, !positive).Count == 0);
+            similar.ForEach(x => (x as Connections.ConnectionLoad).components.RemoveAll(y => IsLoadComponentSigned(y, positive) && !IsLoadComponentSigned(y, !positive)));
             //after the additions to the target load, it is possible that while the positive loads have all been moved there are negative terms 
             //that would exist on that load alone, so don't remove that until complete
             return target; 
