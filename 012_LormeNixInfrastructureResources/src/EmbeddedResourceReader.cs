@@ -19,7 +19,8 @@ public static class EmbeddedResourceReader
     
     public static Image GetImage(string imagePath)
     {
-        using var stream = GetStream(path: imagePath, argumentName: nameof(imagePath));
+        // The image reads from the stream for its whole lifetime, so the stream stays open.
+        var stream = GetStream(path: imagePath, argumentName: nameof(imagePath));
         return Image.FromStream(stream);
     }
 
