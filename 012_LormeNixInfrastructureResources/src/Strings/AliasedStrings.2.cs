@@ -54,30 +54,27 @@ namespace LormeNix.Infrastructure.Resources.Strings
 		internal override string Text(Enum id)
 		{
 			TEnum typedId = (TEnum)(object)id;
-			// Double-checked lookup: the cache is read without the lock, and the check is repeated
-			// inside it so two threads don't both build the same entry.
-			if (!this.stringCollection.ContainsKey(typedId))
+			// The cache is read and filled under the lock, so two threads don't both build the same
+			// entry and a concurrent clear cannot interleave with a lookup.
+			lock (this.stringCollection)
 			{
-				lock (this.stringCollection)
+				if (!this.stringCollection.ContainsKey(typedId))
 				{
-					if (!this.stringCollection.ContainsKey(typedId))
+					try
 					{
-						try
-						{
-							// look it up in the resource file.
-                            this.stringCollection[typedId] = GetAliasedText(typedId, this.resourceManager, this._aliasTable, this._sortedAliasList, this._applicationSettings, this._culture);
-						}
-						catch (Exception exp)
-						{
-							Debug.WriteLine(exp.ToString());
-                            
-                            // Upon Failure add a fail "!!!" mark.  
-							this.stringCollection[typedId] = "!!!";
-						}
+						// look it up in the resource file.
+                        this.stringCollection[typedId] = GetAliasedText(typedId, this.resourceManager, this._aliasTable, this._sortedAliasList, this._applicationSettings, this._culture);
+					}
+					catch (Exception exp)
+					{
+						Debug.WriteLine(exp.ToString());
+                        
+                        // Upon Failure add a fail "!!!" mark.  
+						this.stringCollection[typedId] = "!!!";
 					}
 				}
+				return this.stringCollection[typedId];
 			}
-			return this.stringCollection[typedId];
 		}
         CultureInfo _culture = null;
         Hashtable _aliasTable = null;
@@ -97,11 +94,14 @@ namespace LormeNix.Infrastructure.Resources.Strings
         {
             // The cache is cleared before the new settings are stored, so later texts use the new
             // alias table.
-            stringCollection.Clear();
-            this._culture = culture;
-            this._aliasTable = aliasTable;
-            this._sortedAliasList = sortedAliasList;
-            this._applicationSettings = applicationSettings;
+            lock (this.stringCollection)
+            {
+                stringCollection.Clear();
+                this._culture = culture;
+                this._aliasTable = aliasTable;
+                this._sortedAliasList = sortedAliasList;
+                this._applicationSettings = applicationSettings;
+            }
         }
 		private ResourceManager GetResourceManager()
 		{
@@ -120,9 +120,9 @@ namespace LormeNix.Infrastructure.Resources.Strings
 		/// </summary>
 		private string GetAliasedText(TEnum id, ResourceManager resourceMgr, Hashtable aliasTable, List<string> sortedAliasList, ApplicationNameSettings applicationSettings, CultureInfo culture)
 		{
-            // The resource is read with the thread's current culture, not the culture passed to
-            // InitializeAliasedStrings.
-            string text = AliasedStrings<TEnum>.TextFromResourceFile(resourceMgr, id, Thread.CurrentThread.CurrentCulture);
+            // The resource is read with the culture passed to InitializeAliasedStrings, or the
+            // thread's current culture when none was given.
+            string text = AliasedStrings<TEnum>.TextFromResourceFile(resourceMgr, id, culture ?? Thread.CurrentThread.CurrentCulture);
 
             // Brand tokens are replaced before aliasing, so the inserted names can themselves be
             // aliased unless the id is in doNotAliasTable.
@@ -184,6 +184,8 @@ namespace LormeNix.Infrastructure.Resources.Strings
 			}
 			catch (Exception exp)
 			{
+				if (exp.InnerException == null)
+					throw;
 				throw exp.InnerException;
 			}
 
@@ -214,8 +216,11 @@ namespace LormeNix.Infrastructure.Resources.Strings
                         // close.
                         int close = noBracketString.IndexOf(AliasingUtility.CloseBracket, open + 2);
                         if (close > -1)
+                        {
                             noBracketString = noBracketString.Remove(open, close + 2 - open);
-                        if (open + 2 < noBracketString.Length)
+                            open = noBracketString.IndexOf(AliasingUtility.OpenBracket, open);
+                        }
+                        else if (open + 2 < noBracketString.Length)
                         {
                             open = noBracketString.IndexOf(AliasingUtility.OpenBracket, open + 2);
                         }
@@ -261,6 +266,8 @@ namespace LormeNix.Infrastructure.Resources.Strings
                 }
                 catch (Exception exp)
                 {
+                    if (exp.InnerException == null)
+                        throw;
                     throw exp.InnerException;
                 }
 			}
