@@ -206,10 +206,10 @@ namespace LormeNix.Infrastructure.Resources.Strings
 						if (isPreAlpha || isPostAlpha)
 						{
 							int start = result;
-							int end = result + alias.Length;
+							int end = result + alias.Length - 1;
 							// These loops widen the match to the whole word, so the message quotes
 							// e.g. "Block" in "Blocking".
-							while (start - 1 > 0 && Char.IsLetterOrDigit(str[start - 1]))
+							while (start - 1 >= 0 && Char.IsLetterOrDigit(str[start - 1]))
 								start--;
 
 							while (end + 1 < str.Length && Char.IsLetterOrDigit(str[end + 1]))
@@ -231,9 +231,9 @@ namespace LormeNix.Infrastructure.Resources.Strings
 					}
 				}
 			}
-			catch (Exception exp)
+			catch (Exception)
 			{
-				throw exp.InnerException;
+				throw;
 			}
 
 			shortAliases = (string[])shortAliasesList.ToArray(typeof(string));
