@@ -57,9 +57,8 @@ namespace LormeNix.PlugIn.BVXExporter
 				itemObjectXml.Add(itemObjectCollection.ToXml(_units, "Items", "Item", "N2", 2));//Convert the item object document to XML since IO objects is not inherited from XML base class
 
 				var settings = new XmlWriterSettings { OmitXmlDeclaration = true, Indent = true };
-				// The trace file sits next to the BVX file; Replace swaps every ".bvx" in the
-				// path, not only the extension.
-				using (var writer = XmlWriter.Create(fileOutput.Replace(".bvx", ".ioxml"), settings))
+				// The trace file sits next to the BVX file; only the extension is changed.
+				using (var writer = XmlWriter.Create(Path.ChangeExtension(fileOutput, ".ioxml"), settings))
 				{
 					itemObjectXml.WriteTo(writer);
 				}
