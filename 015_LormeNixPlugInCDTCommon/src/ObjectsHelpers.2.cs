@@ -125,11 +125,11 @@ namespace LormeNix.PlugIn.CDTCommon
             yStop = yStart;
 
             //Create the node along the horizontal middle of the plate or the blocking
-            if (hasRoughOpening || (!partIsEligibleForMultipleLines && !sheetAndPartCenterYMatch))
+            if (hasRoughOpening || !partIsEligibleForMultipleLines || !sheetAndPartCenterYMatch)
             {
-                // With an opening, or with a shallow member not centred under the sheet, the
-                // single horizontal line is always added. Deep, centred members rely on the
-                // vertical lines instead.
+                // With an opening, or with a member that is shallow or not centred under the
+                // sheet, the single horizontal line is always added. Deep, centred members rely
+                // on the vertical lines instead.
                 AddNLNodeToList(ref tempNLList, xStart, xStop, yStart, yStop, zStart, zStop, lineSpacing, false, panel, part, sheet);
             }
 
@@ -150,7 +150,7 @@ namespace LormeNix.PlugIn.CDTCommon
                     }
 
                     AddNLNodeToList(ref tempNLList, overlapXStart + marginToSet, overlapXStart + marginToSet, overlapYStart + 0.75f, overlapYStop,
-                    sheet.CoordZStop, sheet.CoordZStop, sheet.FieldSpacing, true, panel, part, sheet);
+                    sheet.CoordZStop, sheet.CoordZStop, sheet.EdgeSpacing, true, panel, part, sheet);
                 }
                 else
                 {
@@ -512,8 +512,8 @@ namespace LormeNix.PlugIn.CDTCommon
 
         /// <summary>
         /// Splits the nailing area around the removed piece and adds the remainder to
-        /// nailingBoundary. When the removed piece spans the area's full X range, two sections are
-        /// added: left of it and right of it.
+        /// nailingBoundary. The area itself is cut to what is left; when the removed piece lies
+        /// inside its X range, a copy left of the piece is added and the area keeps the right part.
         /// </summary>
         private static void RemoveRoughOpeningOverlap(BoardObj ro, BoardObj nailingOverlap, List<BoardObj> nailingBoundary)
         {
@@ -532,6 +532,8 @@ namespace LormeNix.PlugIn.CDTCommon
             if (ro.CoordXStart.IsLessThanOrEqual(nailingOverlap.CoordXStart, distanceTolerance)
                 && ro.CoordXStop.IsGreaterThanOrEqual(nailingOverlap.CoordXStop, distanceTolerance))
             {
+                newSectionToAdd = MPOHelpers.CloneBoardObj(ro);
+
                 newSectionToAdd.CoordXStop = nailingOverlap.CoordXStart;
 
                 nailingBoundary.Add(newSectionToAdd);
@@ -617,9 +619,9 @@ namespace LormeNix.PlugIn.CDTCommon
 
                                 if (xDistOverlap.IsLessThan(0.5f, distanceTolerance))
                                 {
-                                    // This return leaves the whole method, so the remaining
-                                    // optional plates and the fallback below are not processed.
-                                    return;
+                                    // This plate is skipped, and the remaining optional plates
+                                    // and the fallback below are still processed.
+                                    continue;
                                 }
 
                                 var sheetAndPartCenterXMatch = overlapCenterX.IsEqual(partCenterX, distanceTolerance);
