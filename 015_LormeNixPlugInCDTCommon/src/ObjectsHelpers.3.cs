@@ -324,8 +324,8 @@ namespace LormeNix.PlugIn.CDTCommon
         /// <summary>
         /// Returns false with no further checks when there is no opening. Otherwise it is true only
         /// when the opening overlap has positive width and height and the opening crosses the
-        /// bottom or top edge of the sheet overlap. An opening whose edge only meets the sheet edge
-        /// does not count.
+        /// bottom or top edge of the sheet overlap, or its Y range matches the sheet overlap exactly.
+        /// Otherwise an opening whose edge only meets the sheet edge does not count.
         /// </summary>
         private static bool CheckSheetRoughOpeningOverlap(bool hasRoughOpening, float overlapMinX, float overlapMaxX, float overlapMinY, float overlapMaxY,
                                                     float roOverlapMinX, float roOverlapMaxX, float roOverlapMinY, float roOverlapMaxY,
@@ -345,7 +345,7 @@ namespace LormeNix.PlugIn.CDTCommon
                 ((roYStart.IsLessThan(overlapMinY, distanceTolerance) && roYEnd.IsGreaterThan(overlapMinY, distanceTolerance)) ||
                 //if rough opening passes through upper part
                 (roYStart.IsLessThan(overlapMaxY, distanceTolerance) && roYEnd.IsGreaterThan(overlapMaxY, distanceTolerance)) ||
-                (roYStart.IsEqual(overlapMinY, distanceTolerance) && roYStart.IsEqual(overlapMaxY, distanceTolerance))))
+                (roYStart.IsEqual(overlapMinY, distanceTolerance) && roYEnd.IsEqual(overlapMaxY, distanceTolerance))))
             {
                 isInsideRoughOpening = true;
 
