@@ -413,18 +413,22 @@ namespace LormeNix.PlugIn.CDTCommon
             List<LormeNix.PlugIn.PanelObjects.PanelObj> layerPanels = layer.Panels.OrderBy(pnl => pnl.CoordXStart).ToList();
             var furthestLeftPanel = layerPanels.First();
             var furthestRightPanel = layerPanels.Last();
+            bool leftFound = false;
+            bool rightFound = false;
 
             foreach (var panel in job.Panels)
             {
-                if (panel.PanelID.Contains(furthestLeftPanel.PanelID))
+                if (!leftFound && panel.PanelID.Contains(furthestLeftPanel.PanelID))
                 {
                     furthestLeftPanel.LeftEdgeHoldBack = panel.LeftEdgeHoldBack;
+                    leftFound = true;
                 }
 
-                if (panel.PanelID.Contains(furthestRightPanel.PanelID))
+                if (!rightFound && panel.PanelID.Contains(furthestRightPanel.PanelID))
                 {
                     furthestRightPanel.PanelLength = panel.PanelLength;
                     furthestRightPanel.LeftEdgeHoldBack = panel.LeftEdgeHoldBack;
+                    rightFound = true;
                 }
             }
 
