@@ -55,7 +55,7 @@ namespace LormeNix.PlugIn.CDTCommon
 							if (plateLocation == 0)
 								multiPly = maxYBoard.CoordXStart.IsLessThanOrEqual(bmSubassm.CoordXStart,
 										distanceTolerance)
-									? maxYBoard.CoordXStart - minYBoard.CoordXStart
+									? minYBoard.CoordXStart - maxYBoard.CoordXStart
 									: minYBoard.CoordXStart - bmSubassm.CoordXStart;
 							if (plateLocation == 1)
 								multiPly = minYBoard.CoordXStart.IsLessThanOrEqual(bmSubassm.CoordXStart,
