@@ -370,7 +370,7 @@ namespace LormeNix.PlugIn.CDTCommon
                     {
                         label_x = label_x + 12;
                         //adjust where we are writing in horizontal plane.
-                        if (y.IsBetweenOrEqual(minPanelY, edgeTolerance, Daldaren.Shared.Units.ToleranceDistance)) // outside the panel, looking in from the bottom.
+                        if (y.IsBetweenOrEqual(minPanelY, minPanelY + edgeTolerance, Daldaren.Shared.Units.ToleranceDistance)) // outside the panel, looking in from the bottom.
                         {
                             // Y is reassigned together with label_y so the INKT start and end stay
                             // on the same shifted line and differ only by the +12 offset.
@@ -384,7 +384,7 @@ namespace LormeNix.PlugIn.CDTCommon
                     else //dealing with the Y axis.
                     {
                         label_y = label_y + 12;
-                        if (x.IsBetweenOrEqual(minPanelX, edgeTolerance, Daldaren.Shared.Units.ToleranceDistance))
+                        if (x.IsBetweenOrEqual(minPanelX, minPanelX + edgeTolerance, Daldaren.Shared.Units.ToleranceDistance))
                         {
                             label_x = x = leftPanelX;
                         }
@@ -473,7 +473,7 @@ namespace LormeNix.PlugIn.CDTCommon
                             {
                                 j = int.Parse(s) - 1;
                             }
-                            if (j < npa.ZNailOffsets.Length)
+                            if (j >= 0 && j < npa.ZNailOffsets.Length)
                             {
                                 // X is shifted by half the nailing part thickness so the nail runs
                                 // along the centre of that part. Start and stop share the same X
