@@ -234,7 +234,8 @@ namespace LormeNix.PlugIn.CDTCommon
                 {
                     //if studs are all of exact length until cut thru nogs, check if the first on spacing is < the default spacing
                     // If so, start from the lowest ON spacing, otherwise start from Panel zone coordStart
-                    retVal = thispanel.onSpacing.Count == 0 ? ts.CoordXStart : thispanel.onSpacing.Min();
+                    var zoneSpacing = thispanel.onSpacing.Where(s => s.IsGreaterThanOrEqual(ts.CoordXStart, _tolerance)).ToList();
+                    retVal = zoneSpacing.Count == 0 ? ts.CoordXStart : zoneSpacing.Min();
 
                     // Walks back from the lowest on-spacing by the first stock width that does not
                     // overshoot the zone start. Example: widths {24, 48}, spacing min 40, zone
@@ -402,7 +403,7 @@ namespace LormeNix.PlugIn.CDTCommon
         }
 
         /// <summary>
-        /// True only when every primary sheet has a width found in the configured height list and
+        /// True only when every primary sheet has a width found in the configured width list and
         /// all sheets share one height; the loops stop at the first failure.
         /// </summary>
         private Boolean HasValidPredefinedSizes()
@@ -417,9 +418,9 @@ namespace LormeNix.PlugIn.CDTCommon
                 {
                     var width = t1.CoordXStop - t1.CoordXStart;
                     var sheetHt = t1.CoordYStop - t1.CoordYStart;
-                    // Sheet widths are checked against the height list here, not the width list; a
+                    // Sheet widths are checked against the width list here; a
                     // change to either list changes which panels keep their sheets.
-                    hasValidWidth = hasValidWidth && _options.SheathingHeightValues().Any(sh => sh.IsEqual(width, _tolerance));
+                    hasValidWidth = hasValidWidth && _options.SheathingWidthValues().Any(sh => sh.IsEqual(width, _tolerance));
                     // The first sheet sets the reference height and every later sheet must match
                     // it within tolerance; a zero-height first sheet leaves the reference unset.
                     if(height == 0F)
@@ -466,31 +467,33 @@ namespace LormeNix.PlugIn.CDTCommon
                 {
                     var pdsizes = _options.SheathingWidthValues();
                     var tsTemp = new SheetZoneObj();
+                    var hasRun = false;
+                    BoardObj sheetTemplate = new BoardObj();
 
                     for (var i = 0; i < thispanel.SheetZones.Count; i++)
                     {
                         bool jointZone;
                         var newStartX = 0f;
-                        BoardObj sheetTemplate = new BoardObj();
                         // A zone without primary sheets closes the zone being built, if any, so it
                         // is still emitted before skipping.
                         if (!thispanel.SheetZones[i].PrimarySheets.Any())
                         {
-                            if (i > 0)
+                            if (hasRun)
                             {
                                 _zones.Add(tsTemp);
+                                hasRun = false;
                             }
                             continue;
                         }
 
                         // Determine if we are doing joint staggering
                         jointZone = true; // default to true in case there has not be a primary zone
-                        if(i > 0)
+                        if(hasRun)
                         {
                             // Adjacent zones of the same material (case-insensitive) merge into
                             // one run so sheets continue from the previous stop instead of
                             // restarting.
-                            if (thispanel.SheetZones[i].PrimarySheets.First().MaterialCode.Equals(tsTemp.PrimarySheets.First().MaterialCode, StringComparison.InvariantCultureIgnoreCase))
+                            if (thispanel.SheetZones[i].PrimarySheets.First().MaterialCode.Equals(sheetTemplate.MaterialCode, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 jointZone = false;
                                 //Update end position start position for secondary zone processing
@@ -508,6 +511,7 @@ namespace LormeNix.PlugIn.CDTCommon
                             // tsTemp refers to the panel's own zone object, so the edits below
                             // also change thispanel.SheetZones.
                             tsTemp = thispanel.SheetZones[i];
+                            hasRun = true;
 
                             // must be  forced to 0.5" as this is the standard value assumed by CDT when staggering primary sheets at the bottom
                             tsTemp.CoordZStop = tsTemp.CoordZStart + 0.5F;
@@ -701,18 +705,25 @@ namespace LormeNix.PlugIn.CDTCommon
             if (_sheetsLayer.Count > 0)
             {
                 _sheetsLayer.Sort((b1, b2) => b1.CoordYStart.CompareTo(b2.CoordYStart));
-                // Two stable-looking sorts are not enough here: List.Sort is unstable, so the Y
-                // order set by the previous line is not guaranteed to survive as a tie-breaker
-                // within equal X starts.
-                _sheetsLayer.Sort((b1, b2) => b1.CoordXStart.CompareTo(b2.CoordXStart));
+                // List.Sort is unstable, so this sort breaks ties within equal X starts on Y start
+                // itself rather than relying on the order set by the previous line.
+                _sheetsLayer.Sort((b1, b2) =>
+                {
+                    var c = b1.CoordXStart.CompareTo(b2.CoordXStart);
+                    return c != 0 ? c : b1.CoordYStart.CompareTo(b2.CoordYStart);
+                });
             }
 
             if (_filteredSheetsLayer.Count > 0)
             {
                 _filteredSheetsLayer.Sort((b1, b2) => b1.CoordYStart.CompareTo(b2.CoordYStart));
-                // List.Sort is unstable, so sheets sharing an X start are not guaranteed to stay
-                // in Y order after this second sort.
-                _filteredSheetsLayer.Sort((b1, b2) => b1.CoordXStart.CompareTo(b2.CoordXStart));
+                // List.Sort is unstable, so sheets sharing an X start are ordered by Y start
+                // within this second sort itself.
+                _filteredSheetsLayer.Sort((b1, b2) =>
+                {
+                    var c = b1.CoordXStart.CompareTo(b2.CoordXStart);
+                    return c != 0 ? c : b1.CoordYStart.CompareTo(b2.CoordYStart);
+                });
             }
         }
 

@@ -33,6 +33,26 @@ namespace Suite.Tests
             Assert.Empty(NailLines(Write(0)));
         }
 
+        [Fact]
+        public void StockSheetsOfMergedWallZonesKeepTheSheetHeightAndMaterial()
+        {
+            // Two adjacent OSB zones of a 96 in wall, their 24 in sheets no stock size: rebuilt from
+            // 48 in stock as one run, each new sheet a copy of the run's first sheet.
+            var panel = new PanelObj { PanelLabel = "W1" };
+            for (int x = 0; x < 96; x += 48)
+            {
+                var zone = new SheetZoneObj { CoordXStart = x, CoordXStop = x + 48, CoordYStop = 96, CoordZStart = 3.5f, CoordZStop = 4 };
+                zone.PrimarySheets.Add(new BoardObj { CoordXStart = x, CoordXStop = x + 24, CoordYStop = 96, CoordZStart = 3.5f, CoordZStop = 4, MaterialCode = "OSB" });
+                panel.SheetZones.Add(zone);
+            }
+            var options = new SchemeDef { SheathingOptions = 2, SheathingWidthList = "48", SheathingHeightList = "96" };
+
+            var sheathing = new cdtCommon::LormeNix.PlugIn.CDTCommon.PanelSheathing(panel, options, 0, 94.5f, 1.5f, 0.01f);
+
+            Assert.Equal("0-48 96 OSB | 48-96 96 OSB",
+                string.Join(" | ", sheathing.SheetsLayer.Select(s => $"{s.CoordXStart}-{s.CoordXStop} {s.CoordYStop - s.CoordYStart} {s.MaterialCode}")));
+        }
+
         private static string[] Write(int deckingFastenerToolIndex)
         {
             var panel = new FloorPanelObj
