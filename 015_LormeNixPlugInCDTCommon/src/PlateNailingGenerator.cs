@@ -152,8 +152,8 @@ namespace LormeNix.PlugIn.CDTCommon
                         float halfPartThickness = part.ActualThickness / 2;
                         string sequence = thisNPANailing.ZPositionIndex.ToString();
 
-                        // The list is scanned from the end, so when more than one entry falls in
-                        // the window the earliest match sets IsSameAbsXPosFound.
+                        // The list is scanned from the end, and an exact match anywhere in the
+                        // window sets IsSameAbsXPosFound.
                         for (int i = npaList.Count - 1; i >= 0; i--)
                         {
                             bool posYEqualsZero = FloatingPointExtensions.IsEqual(npaList[i].YAbsolutePosition, YAbsolutePosition, _tolerance);
@@ -166,7 +166,7 @@ namespace LormeNix.PlugIn.CDTCommon
                             {
                                 // Only an exact X match stops a new entry from being added, while
                                 // any match in the window still has its Z indices merged.
-                                IsSameAbsXPosFound = FloatingPointExtensions.IsEqual(npaList[i].XAbsolutePosition, thisNPANailing.XAbsolutePosition, _tolerance);
+                                IsSameAbsXPosFound = IsSameAbsXPosFound || FloatingPointExtensions.IsEqual(npaList[i].XAbsolutePosition, thisNPANailing.XAbsolutePosition, _tolerance);
 
                                 if (npaList[i].ZPositionIndex != thisNPANailing.ZPositionIndex)
                                     NPAUpdateFastenerOffsets(npaList[i], flatMemberNailOffsets, sequence);
@@ -227,7 +227,7 @@ namespace LormeNix.PlugIn.CDTCommon
                                 bool IsSimilarPosXFoundFed_ = options.FileVersion == "3.0" && IsSimilarPosYFound;
                                 if ((IsSimilarPosYFoundFed || IsSimilarPosXFoundFed_) && posYEqualsZero && thisNPANailing.ZPositionIndex > 0 && npaList[i].ZPositionIndex > 0)
                                 {
-                                    IsSameAbsXPosFound = FloatingPointExtensions.IsEqual(npaList[i].XAbsolutePosition, thisNPANailing.XAbsolutePosition, _tolerance);
+                                    IsSameAbsXPosFound = IsSameAbsXPosFound || FloatingPointExtensions.IsEqual(npaList[i].XAbsolutePosition, thisNPANailing.XAbsolutePosition, _tolerance);
 
                                     // Verify if nail offsets (1,2,3,4) are the same.  If not update them and set a new ZPosition
                                     if (npaList[i].ZPositionIndex != thisNPANailing.ZPositionIndex)
@@ -276,8 +276,7 @@ namespace LormeNix.PlugIn.CDTCommon
                         for (int i = 0; i < npaList.Count; i++)
                         {
                             // After the loop indexPos points at the last list entry, not at a
-                            // match, so a new entry takes that entry's thickness whenever the list
-                            // is not empty.
+                            // match.
                             indexPos = i;
                             if (FloatingPointExtensions.IsEqual(npaList[i].YAbsolutePosition, YAbsolutePosition, _tolerance) && FloatingPointExtensions.IsEqual(npaList[i].XAbsolutePosition, virtualStud.Value, _tolerance)
                                 && idx > 0 && npaList[i].ZPositionIndex > 0)
@@ -300,7 +299,7 @@ namespace LormeNix.PlugIn.CDTCommon
                             newNPA.YAbsolutePosition = YAbsolutePosition;
                             newNPA.ZPositionIndex = idx;
                             newNPA.IsForBottomPlate = IsBottomPlate;
-                            newNPA.NailingPartThickness = indexPos >= 0 ? npaList[indexPos].NailingPartThickness : part.ActualThickness;
+                            newNPA.NailingPartThickness = part.ActualThickness;
                             newNPA.ZNailOffsets = nailOffsets;
 
                             if (newNPA.ZPositionIndex > 0)
@@ -372,15 +371,16 @@ namespace LormeNix.PlugIn.CDTCommon
             {
                 nPANailing.ZPositionIndex = int.Parse(newZPos);
 
-                // Keep the lowest first offset and the new last offset.
+                // Keep the lowest first offset and the highest last offset.
 
                 int hold = nPANailing.ZNailOffsets.Length;
                 float value = nPANailing.ZNailOffsets.First();
+                float lastValue = nPANailing.ZNailOffsets.Last();
                 // The merged entry keeps two offsets: the smaller of the two first offsets, and
-                // the last offset of the new set.
+                // the larger of the two last offsets.
                 nPANailing.ZNailOffsets = new float[2];
                 nPANailing.ZNailOffsets[0] = Math.Min(value, flatMemberNailOffsets.First());
-                nPANailing.ZNailOffsets[1] = flatMemberNailOffsets.Last();
+                nPANailing.ZNailOffsets[1] = Math.Max(lastValue, flatMemberNailOffsets.Last());
             }
         }
 
