@@ -90,6 +90,16 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void SortByHeaderNailsRanksTheHangersByTheirHeaderNailCount()
+        {
+            var input = Joist2x10OnHeader(DALTATO_BUILDING_CODE.DALTATO_IBC_2018, 300);
+            input.sort = SSTHGR_SORT.SSTHGR_SORT_HNAIL;
+
+            Assert.Equal("LUS28 6 | LUS210 8 | HU210 18",
+                string.Join(" | ", Select(input).outputs.Select(o => $"{o.model} {o.hNailQty[0]}")));
+        }
+
+        [Fact]
         public void RequestsOutsideTheRulesAreRefused()
         {
             List<DaltatoHgrResults6> results;

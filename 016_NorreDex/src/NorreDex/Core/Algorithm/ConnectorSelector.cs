@@ -394,7 +394,7 @@ namespace NorreDex.Core.Algorithm
 
         private DALTATOConnectorError ValidateMultiSeat(DaltatoHgrIn6 input)
         {
-            if (jl + jc + jr > 0)
+            if ((jl >= 0 ? 1 : 0) + (jc >= 0 ? 1 : 0) + (jr >= 0 ? 1 : 0) > 1)
             {
                 // REVIEW: Might be doubly defensive.
                 if (input.tfocType != SSTHGR_TFOC.SSTHGR_TFOC_NONE)
@@ -1170,7 +1170,7 @@ namespace NorreDex.Core.Algorithm
         /// <summary>
         /// Replaces the catalog minimum header height for one case only: a BA model with 10 header
         /// nails, variable height, and the stored value 777000. In that case the minimum is the
-        /// first joist's height less 2000, so 11875 gives 9875. Any other hanger returns the stored
+        /// joist's height less 2000, so 11875 gives 9875. Any other hanger returns the stored
         /// value unchanged.
         /// </summary>
         private uint GetHdrYMin(DaltatoHgrIn6 input, DaltatoHgrJoistIn joist, Models.Load load, Hanger hanger)
@@ -1195,7 +1195,7 @@ namespace NorreDex.Core.Algorithm
                 return load.hdrymin;
             }
 
-            return (uint)input.joist.FirstOrDefault().height1000 - 2000;
+            return (uint)joist.height1000 - 2000;
         }
 
         private WhyNotReason CompatibleSkew(DaltatoHgrIn6 input, DaltatoHgrJoistIn joist, Hanger hanger)
@@ -3200,29 +3200,29 @@ namespace NorreDex.Core.Algorithm
                 dimfmt(hanger, output, "SKR", input.joist[jr].angle.skew, (truss.flag & 2));
             }
 
-            if (jc > 0 && input.joist[jc].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_DOWN)
+            if (jc >= 0 && input.joist[jc].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_DOWN)
             {
                 dimfmt(hanger, output, "SLD", input.joist[jc].angle.slope, (truss.flag & 4));
             }
             // Do we care jack and hip with down and up slopes?
-            if (jl > 0 && input.joist[jl].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_DOWN)
+            if (jl >= 0 && input.joist[jl].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_DOWN)
             {
                 dimfmt(hanger, output, "SLDL", input.joist[jl].angle.slope, 0);
             }
-            if (jr > 0 && input.joist[jr].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_DOWN)
+            if (jr >= 0 && input.joist[jr].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_DOWN)
             {
                 dimfmt(hanger, output, "SLDR", input.joist[jr].angle.slope, 0);
             }
 
-            if (jc > 0 && input.joist[jc].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_UP)
+            if (jc >= 0 && input.joist[jc].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_UP)
             {
                 dimfmt(hanger, output, "SLU", input.joist[jc].angle.slope, (truss.flag & 4));
             }
-            if (jl > 0 && input.joist[jl].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_UP)
+            if (jl >= 0 && input.joist[jl].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_UP)
             {
                 dimfmt(hanger, output, "SLUL", input.joist[jl].angle.slope, 0);
             }
-            if (jr > 0 && input.joist[jr].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_UP)
+            if (jr >= 0 && input.joist[jr].angle.slopeType == SSTHGR_SLOPE.SSTHGR_SLOPE_UP)
             {
                 dimfmt(hanger, output, "SLUR", input.joist[jr].angle.slope, 0);
             }
@@ -3545,7 +3545,7 @@ namespace NorreDex.Core.Algorithm
                     outputs = outputs.OrderBy(x => x.tfSize).ThenBy(x => x.model).ToList();
                     break;
                 case SSTHGR_SORT.SSTHGR_SORT_HNAIL:
-                    outputs = outputs.OrderBy(x => x.hNailQty).ThenBy(x => x.model).ToList();
+                    outputs = outputs.OrderBy(x => x.GetHeaderNailQty()).ThenBy(x => x.model).ToList();
                     break;
                 case SSTHGR_SORT.SSTHGR_SORT_TFNAIL:
                     outputs = outputs.OrderBy(x => x.tfNailQty).ThenBy(x => x.model).ToList();
@@ -3897,8 +3897,12 @@ namespace NorreDex.Core.Algorithm
             input.joist[1].loads.uplift = input.joist[1].loads.uplift / 2;
             input.joist[2].loads.uplift = input.joist[2].loads.uplift / 2;
 
+            double savedUplift = inUplift;
+            inUplift = input.joist.Where(x => x.type != SSTHGR_MATL.SSTHGR_MATL_NONE).Sum(x => (double)x.loads.uplift);
             List<DaltatoHgrOut6> outputs = new List<DaltatoHgrOut6>();
-            return Calculate(input, ref outputs) != 0;
+            bool found = Calculate(input, ref outputs) != 0;
+            inUplift = savedUplift;
+            return found;
         }
 
         private bool TestAlternativeJoistLoad(DaltatoHgrIn6 originalinput)
@@ -3915,8 +3919,12 @@ namespace NorreDex.Core.Algorithm
             input.joist[1].loads.load = input.joist[1].loads.load / 2;
             input.joist[2].loads.load = input.joist[2].loads.load / 2;
 
+            double savedLoad = inLoad;
+            inLoad = input.joist.Where(x => x.type != SSTHGR_MATL.SSTHGR_MATL_NONE).Sum(x => (double)x.loads.load);
             List<DaltatoHgrOut6> outputs = new List<DaltatoHgrOut6>();
-            return Calculate(input, ref outputs) != 0;
+            bool found = Calculate(input, ref outputs) != 0;
+            inLoad = savedLoad;
+            return found;
         }
 
         // SD9 and SD 10 are for RC/LSL and wood only.  They won't work in block.
