@@ -127,8 +127,8 @@ namespace NorreDex.Core.Algorithm
 
             nailWood = 0.0;
             if ((hanger.Model.Flag & 0x8) != 0)
-                nailWood = NailCalc.getNailWood(load.jNailType, hanger.Model.Stirrup.getStirrup_E(), joist.type, hanger.Model.jPen, input.header.size.wMin, (ushort)(load.flag & 0x8)) * 0.83;
-            nailSteel = NailCalc.getNailSteel(load.jNailType, hanger.Model.Stirrup, joist.type, hanger.Model.jPen, xUpliftType, (ushort)(load.flag & 0x8));
+                nailWood = NailCalc.getNailWood(load.jNailType, hanger.Model.Stirrup.getStirrup_E(), joist.type, hanger.Model.jPen, joist.size.wMin, (ushort)(load.flag & 0x8)) * 0.83;
+            nailSteel = NailCalc.getNailSteel(load.jNailType, hanger.Model.Stirrup, joist.type, hanger.Model.jPen, xUpliftType, (ushort)(load.flag & 0x200));
             double c = eb * (nailSteel + nailWood) * xUpliftType;
             // Uplift comes only from fasteners. The up100 value set just above is overwritten
             // here, so it has no effect on the result.
