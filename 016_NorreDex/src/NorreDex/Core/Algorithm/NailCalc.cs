@@ -321,8 +321,8 @@ namespace NorreDex.Core.Algorithm
             {
                 x = Math.Min(hdrx, nl - ls);
             }
-            // When the length is 6 diameters or less, the capacity is zero. The 0.00001 tolerance
-            // lets exactly 6 * nd count as too short despite rounding.
+            // When the length is under 6 diameters, the capacity is zero. The 0.00001 tolerance
+            // lets exactly 6 * nd pass despite rounding.
             if (x <= 6.0 * nd - 0.00001)
                 return 0.0;
             var rem = fem / fes;
