@@ -121,6 +121,8 @@ namespace NorreDex.Core.Models
                     return 0.2405;
                 case Stirrup_E.MODEL_STIRRUP_3GA52:
                     return 0.2405;
+                case Stirrup_E.MODEL_STIRRUP_3GA58:
+                    return 0.2405;
                 case Stirrup_E.MODEL_STIRRUP_7GA45:
                     return 0.1805;
                 case Stirrup_E.MODEL_STIRRUP_7GA52:
@@ -254,6 +256,8 @@ namespace NorreDex.Core.Models
                     return 45000.0;
                 case Stirrup_E.MODEL_STIRRUP_3GA52:
                     return 52000.0;
+                case Stirrup_E.MODEL_STIRRUP_3GA58:
+                    return 58000.0;
                 case Stirrup_E.MODEL_STIRRUP_7GA52:
                     return 52000.0;
                 case Stirrup_E.MODEL_STIRRUP_10GA52:
@@ -350,6 +354,8 @@ namespace NorreDex.Core.Models
                 case Stirrup_E.MODEL_STIRRUP_22GA45:
                     return 22;
                 case Stirrup_E.MODEL_STIRRUP_3GA52:
+                    return 3;
+                case Stirrup_E.MODEL_STIRRUP_3GA58:
                     return 3;
                 case Stirrup_E.MODEL_STIRRUP_7GA52:
                     return 7;
