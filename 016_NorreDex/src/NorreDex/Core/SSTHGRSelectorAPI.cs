@@ -165,7 +165,7 @@ namespace NorreDex.Core
                     connectorSelector = new ConnectorSelectorCA();
 
                 // Make sure the view did constraint the problems to only one hanger model
-                if (input.filters.model == "")
+                if (string.IsNullOrEmpty(input.filters.model))
                     return new DALTATOConnectorStatus(DALTATOConnectorError.DALTATO_ERROR_BUILDING, WhyNotReason.WN_ModelNotSpecified.ToString());
 
                 // Validate Input
