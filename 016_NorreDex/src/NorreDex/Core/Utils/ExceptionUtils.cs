@@ -47,7 +47,8 @@ namespace NorreDex.Core.Utils
             }
             
             // Memory-related issues
-            if (lowerCaseMessage.Contains("memory") || lowerCaseMessage.Contains("outofmemory"))
+            if ((lowerCaseMessage.Contains("memory") || lowerCaseMessage.Contains("outofmemory")) &&
+                !lowerCaseMessage.Contains("attempted to read or write protected memory"))
             {
                 exception.AddErrorDetail("system_resources", "Insufficient system resources for calculation");
                 return;
@@ -68,7 +69,7 @@ namespace NorreDex.Core.Utils
             }
             
             // Null reference exceptions
-            if ((lowerCaseMessage.Contains("object reference not set") && lowerCaseMessage.Contains("null")) || 
+            if (lowerCaseMessage.Contains("object reference not set") || 
                 lowerCaseMessage.Contains("nullreferenceexception") ||
                 lowerCaseMessage.Contains("attempted to read or write protected memory"))
             {
