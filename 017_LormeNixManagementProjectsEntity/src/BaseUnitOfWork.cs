@@ -43,6 +43,11 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess
 
         public IEnumerable<DbEntityValidationResult> GetValidationErrors() 
         {
+            if (this.DataContext == null)
+            {
+                return new DbEntityValidationResult[0];
+            }
+
             // Marks entities whose relationships changed as Modified first, so that validation
             // also covers them.
             this.DataContext.AddRelationalChanges();
