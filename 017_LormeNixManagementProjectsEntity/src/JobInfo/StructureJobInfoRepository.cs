@@ -15,15 +15,16 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.JobInfo
     }
     /// <summary>
     /// Returns the structure's job info with its category, assigned contacts and purchase order
-    /// number loaded. The result is always the tracked entity found by Id.
+    /// number loaded. The result is the tracked entity found by Id, or null when none matches.
     /// </summary>
     public Models.JobSiteInfo.IStructureJobInfo GetJobInfo(System.Guid structureId)
     {
         var jobInfo = DataContext.StructureJobInfo.Include(x => x.Category).FirstOrDefault(x => x.Id == structureId);
+      if (jobInfo is null)
+        return null;
 
 
-      // jobInfo is dereferenced here, so an unknown structureId fails with a null reference rather
-      // than returning null.
+      // An unknown structureId has already returned null above, so jobInfo is set here.
       var contacts = DataContext.AssignedContacts
         .Include(x => x.Contact)
         .Include(x => x.Contact.Personnel)
