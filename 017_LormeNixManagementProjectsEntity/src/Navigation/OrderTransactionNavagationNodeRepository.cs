@@ -36,9 +36,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Navigation
         }
 
         /// <summary>
-        /// Marks a transaction as history when an earlier transaction in the sequence links to its
-        /// id. Only links seen so far count, so a transaction linked solely by a later one stays
-        /// active; the result depends on enumeration order.
+        /// Marks a transaction as history when any transaction in the sequence links to its id.
         /// </summary>
         internal static void SetIsHistory(IEnumerable<OrderTransactionModel> orderTransactions)
         {
@@ -53,7 +51,10 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Navigation
                         hashSet.Add(linkedOrderTransaction.TransactionsDatabaseId);
                     }
                 }
+            }
 
+            foreach (OrderTransactionModel orderTransaction in orderTransactions)
+            {
                 orderTransaction.IsHistory = hashSet.Contains(orderTransaction.DatabaseId);
             }
         }
