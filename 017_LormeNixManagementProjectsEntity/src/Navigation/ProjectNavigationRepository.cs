@@ -127,6 +127,10 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Navigation
             // The item is read in its own query first, and only its ParentDbId is used below. That
             // value matches a structure's DatabaseId, not its Guid Id.
             var item = DataContext.ItemNavigationNodes.FirstOrDefault(x => x.Id == itemId);
+            if (item == null)
+            {
+                return null;
+            }
             return SetIsHistory(DataContext.ProjectNavigationNodes
                 .Include(x => x.Facility)
                 .Include(x => x.OrderTransactions.Select(y => y.LinkedOrderTransactions))
