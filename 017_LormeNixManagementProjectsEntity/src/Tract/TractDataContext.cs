@@ -39,8 +39,7 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Tract
     public Guid? GetLinkedModelId(long structureId)
     {
       Guid? linkedModelId = null;
-      // The reader is not disposed; it is released only when the connection is closed below, and
-      // an exception before that leaves the connection open.
+      // The reader is disposed and the connection is closed below, also when an exception occurs.
       using var command = Database.Connection.CreateCommand();
       command.CommandText = "[LormeNix].[Get_StructureLinkToDataByStructureId]";
       command.CommandType = CommandType.StoredProcedure;
@@ -48,17 +47,23 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Tract
       DACHelper.AddCommandParameter(command, "@Structure_Id", DbType.Int64, structureId);
 
       Database.Connection.Open();
-      var reader = command.ExecuteReader();
-      if (reader.Read())
+      try
       {
-        var colOrdinal = reader.GetOrdinal("LinkedModelFilesId");
-        // A row with a null LinkedModelFilesId returns null, the same as no row at all.
-        if (!reader.IsDBNull(colOrdinal))
+        using var reader = command.ExecuteReader();
+        if (reader.Read())
         {
-          linkedModelId = reader.GetGuid(colOrdinal);
+          var colOrdinal = reader.GetOrdinal("LinkedModelFilesId");
+          // A row with a null LinkedModelFilesId returns null, the same as no row at all.
+          if (!reader.IsDBNull(colOrdinal))
+          {
+            linkedModelId = reader.GetGuid(colOrdinal);
+          }
         }
       }
-      Database.Connection.Close();
+      finally
+      {
+        Database.Connection.Close();
+      }
 
       return linkedModelId;
     }
@@ -83,9 +88,8 @@ namespace LormeNix.Management.Projects.EntityFramework.DataAccess.Tract
       if (result.Entry.Entity is TractOptionModel optionModel)
       {
         // Name clashes are checked both among options added in this save and against stored
-        // options of the same project. Pending additions are compared by name only, without the
-        // project.
-        if (ChangeTracker.Entries<TractOptionModel>().Any(x => x.State == EntityState.Added && x.Entity != optionModel && x.Entity.Name == optionModel.Name) ||
+        // options of the same project. Pending additions are compared by name and project.
+        if (ChangeTracker.Entries<TractOptionModel>().Any(x => x.State == EntityState.Added && x.Entity != optionModel && x.Entity.Name == optionModel.Name && x.Entity.ProjectsId == optionModel.ProjectsId) ||
           TractOptions.Any(x => x.Name == optionModel.Name && x.ProjectsId == optionModel.ProjectsId && x.DatabaseId != optionModel.DatabaseId))
         {
           result.ValidationErrors.Add(new DbValidationError("Name:", optionModel.Name + " already exists"));
