@@ -83,8 +83,8 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataResults
             // Categories are not filtered by organization; the command is not read here.
             foreach (var model in MaterialApi.Definitions.GetMaterialCategoryModels())
             {
-                // Every row gets Guid.Empty as its Id, so rows can be told apart only by Name.
-                MaterialCategoryData sourceObject = new MaterialCategoryData(Guid.Empty, model.Name);
+                // Every row gets the category's own Id and Name.
+                MaterialCategoryData sourceObject = new MaterialCategoryData(model.Id, model.Name);
 
                 _materialCategories.Add(sourceObject);
             }
