@@ -436,8 +436,8 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataResults
                     Id = platePart.Id,
                     Name = materialCost.Material.Name,
                     Description = ((string.IsNullOrWhiteSpace(materialCost.Material.Description) ? platePart.Type : materialCost.Material.Description)),
-                    Cost = SetCost(materialCost.Cost, materialCost.CostingBasedUnit),
-                    Price = SetCost(materialCost.Price, materialCost.CostingBasedUnit),
+                    Cost = materialCost.CostingBasedUnit == CostingUnitBaseType.Area ? materialCost.Cost : SetCost(materialCost.Cost, materialCost.CostingBasedUnit),
+                    Price = materialCost.CostingBasedUnit == CostingUnitBaseType.Area ? materialCost.Price : SetCost(materialCost.Price, materialCost.CostingBasedUnit),
                     CostPer = materialCost.CostingBasedUnit.ToString(),
                     InStock = materialCost.IsStocked,
                     IsStockLength = matCat.IsStockLength,
@@ -729,8 +729,8 @@ namespace LormeNix.Reporting.MaterialsDataProvider.DataResults
 						properUnitCost = UnitsAPI.Convert<LengthMeasurementUnit, float>(costInternal, LengthMeasurementUnit.Inch, LengthMeasurementUnit.Foot);
 						break;
 					case CostingUnitBaseType.Area:
-						// The same applies for area: square inch to square foot. This happens for
-						// every area-costed material, plates included.
+						// The same applies for area: square inch to square foot. The plate builder
+						// does not call this for area costs, so plates stay per square inch.
 						properUnitCost = UnitsAPI.Convert<AreaMeasurementUnit, float>(costInternal, AreaMeasurementUnit.SquareInch, AreaMeasurementUnit.SquareFoot);
 						break;
 					case CostingUnitBaseType.Nominal_Volume:
