@@ -799,10 +799,12 @@ namespace Daldaren.UI
 				else if (Program.Services.JobExists(jobName))
 				{
 					// Closes one job per pass, saving unsaved changes first where saving is
-					// allowed, until no jobs remain open. The loop does not end if no child view
-					// has a job portal while jobs are still counted as open.
+					// allowed, until no jobs remain open. The loop stops early if a pass closes
+					// neither a job nor a view.
 					while (Program.Services.NumberOfOpenedJobs > 0)
 					{
+						int openedJobsBeforePass = Program.Services.NumberOfOpenedJobs;
+						int childViewsBeforePass = this.ChildViews.Count;
 						foreach (BaseView bv in this.ChildViews)
 						{
 							IJobPortalEx viewJobPortal = bv.ViewRouter.JobPortalEx();
@@ -820,6 +822,9 @@ namespace Daldaren.UI
 								break;
 							}
 						}
+
+						if (Program.Services.NumberOfOpenedJobs >= openedJobsBeforePass && this.ChildViews.Count >= childViewsBeforePass)
+							break;
 					}
 
 					Daldaren.Materials.DataMap.ReInitializeDefaults(false);
