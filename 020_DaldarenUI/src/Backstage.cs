@@ -33,6 +33,7 @@ namespace Daldaren.UI
         private readonly SuperTabControl _superTabControl;
         
         private readonly object _imageBufferLock = new object();
+        private BackgroundWorker _pendingWorker;
 
         private ConcurrentDictionary<string, (int width, int height, Image image)> ImageBuffer => _imageBuffer;
         private IModelImage CurrentImage => _currentImage;
@@ -156,7 +157,7 @@ namespace Daldaren.UI
         {
             SuspendLayout();
 
-            ImageBuffer.Clear();
+            ClearImageBuffer();
 
             SuperTabItem mruTab = null;
             CommandArray allCommands = ParentFrame.UICommands().AllCommands;
@@ -291,8 +292,7 @@ namespace Daldaren.UI
                     string previewLabel = Strings.Text(Strings.ID.BackstageMRU_PreviewBoxHeader);
                     CreatePanelLabel(previewLabel, groupID, previewLabelX);
                     // This panel's Text is the localized preview header. FindPreviewPanel looks
-                    // for a child whose Text is "Preview", so thumbnails appear only when that
-                    // header text is "Preview".
+                    // for a child whose Text is that same header.
                     CreatePanelEx(previewLabel, previewLabel, previewLabelX, previewPanel);
                     superTabControlPanel.Controls.Add(previewPanel);
 
@@ -372,7 +372,10 @@ namespace Daldaren.UI
             }
 
             string copyrightStatement = LormeNix.Foundation.UI.Copyright.GetCopyrightStatement(beginCopyrightOnYear);
-            aboutItem.Image = ResizeImage(applicationIcon.ToBitmap(),new System.Drawing.Size(32,32));
+            using (Bitmap iconBitmap = applicationIcon.ToBitmap())
+            {
+                aboutItem.Image = ResizeImage(iconBitmap,new System.Drawing.Size(32,32));
+            }
             aboutItem.ImagePosition = eImagePosition.Right;
             aboutItem.PaddingRight = 900;
             aboutItem.Size = new System.Drawing.Size(50, 23);
@@ -813,10 +816,12 @@ namespace Daldaren.UI
                     workerThread.DoWork += DoWork;
                     workerThread.RunWorkerCompleted += WorkFinished;
 
+                    _pendingWorker = workerThread;
                     workerThread.RunWorkerAsync(eventItem);
                 }
                 else
                 {
+                    _pendingWorker = null;
                     DisplayImage(imageTuple.image);
                 }
             }
@@ -835,6 +840,7 @@ namespace Daldaren.UI
         
         private void OnMouseLeave(object sender, EventArgs e)
         {
+            _pendingWorker = null;
             var previewPanel = FindPreviewPanel();
             if (previewPanel != null)
             {
@@ -851,7 +857,7 @@ namespace Daldaren.UI
         }
 
         /// <summary>
-        /// Runs on the worker thread, yet it reads the preview panel's size there. It returns null,
+        /// Runs on the worker thread and reads the preview panel's size on the UI thread. It returns null,
         /// and caches nothing, when the file has no catalog image or no preview panel exists.
         /// </summary>
         private Image AddImageBufferElement(BaseItem item, string filePath)
@@ -860,12 +866,20 @@ namespace Daldaren.UI
             IModelImage selectedImage = ((IImageReader)SuiteHelpers.ModelPersistence.PersistenceAPI).ReadImages(filePath, ImageUsages.Snapshot).FirstOrDefault();
             if (selectedImage != null)
             {
-                PanelEx previewPanel = FindPreviewPanel();
+                PanelEx previewPanel = null;
+                (int width, int height) panelSize = (0, 0);
+                _superTabControl.Invoke(new Action(() =>
+                {
+                    previewPanel = FindPreviewPanel();
+                    if (previewPanel != null)
+                    {
+                        panelSize = PreviewPanelWithoutBuffer(previewPanel);
+                    }
+                }));
                 if (previewPanel != null)
                 {
                     using (Image img = BackstageUtilities.ByteArrayToImage(selectedImage.Image))
                     {
-                        var panelSize = PreviewPanelWithoutBuffer(previewPanel);
                         returnImage = BackstageUtilities.ScaleImg(img, panelSize.width, panelSize.height);
                         var element = (width: panelSize.width, height: panelSize.height, image: returnImage);
 
@@ -882,7 +896,12 @@ namespace Daldaren.UI
         private void WorkFinished(object sender, RunWorkerCompletedEventArgs e)
         {
             // Runs on the thread that started the worker, so the panel can be updated here. A null
-            // result clears the preview.
+            // result clears the preview. Only the worker of the current hover shows its result.
+            if (sender != _pendingWorker)
+            {
+                return;
+            }
+            _pendingWorker = null;
             DisplayImage(e.Result as Image);
         }
 
@@ -910,7 +929,7 @@ namespace Daldaren.UI
                 {
                     foreach (Control panelControl in panel.Controls)
                     {
-                        if (panelControl.Text == "Preview")
+                        if (panelControl.Text == Strings.Text(Strings.ID.BackstageMRU_PreviewBoxHeader))
                         {
                             return panelControl as PanelEx;
                         }
@@ -932,10 +951,12 @@ namespace Daldaren.UI
             // Walks backwards because RemoveAt shifts later indices down; a forward loop would
             // skip the control after each removal. The control named "sys_backstage_panel" is
             // always kept, as is the tab named "sys_backstage_back_button" below.
+            List<Control> removedControls = new List<Control>();
             for (int i = _superTabControl.Controls.Count - 1; i >= 0; i--)
             {
                 if (_superTabControl.Controls[i].Name != backStagePanel)
                 {
+                    removedControls.Add(_superTabControl.Controls[i]);
                     _superTabControl.Controls.RemoveAt(i);
                 }
             }
@@ -948,11 +969,29 @@ namespace Daldaren.UI
                 }
             }
 
+            foreach (Control removedControl in removedControls)
+            {
+                if (removedControl != stripToRetain)
+                {
+                    removedControl.Dispose();
+                }
+            }
+
             // The thumbnails are cached per rebuild only, so they are dropped together with the
             // panels that showed them.
-            ImageBuffer.Clear();
+            ClearImageBuffer();
+            _pendingWorker = null;
             _currentImage = null;
             _superTabControl.Controls.Add(stripToRetain);
+        }
+
+        private void ClearImageBuffer()
+        {
+            foreach (var entry in ImageBuffer.Values)
+            {
+                entry.image?.Dispose();
+            }
+            ImageBuffer.Clear();
         }
     }
 }
