@@ -86,7 +86,7 @@ namespace Daldaren.UI
                 // 1.0, the image is drawn 200x100 at x = -50 and half of it is cut off.
                 widthScale = (((float)panelWidth) / ((float)img.Width));
                 heightScale = (((float)panelHeight) / ((float)img.Height));
-                if (heightScale < widthScale)
+                if (heightScale > widthScale)
                 {
                     panelScale = heightScale;
                     // The offset is negative here so the overflow is cropped evenly on both sides.
@@ -119,11 +119,9 @@ namespace Daldaren.UI
 
         internal static Image ByteArrayToImage(byte[] byteArrayIn)
         {
-            // The stream is disposed as soon as FromStream returns.
-            using (var ms = new System.IO.MemoryStream(byteArrayIn))
-            {
-                return Image.FromStream(ms);
-            }
+            // The stream stays open for the lifetime of the returned image, as GDI+ requires.
+            var ms = new System.IO.MemoryStream(byteArrayIn);
+            return Image.FromStream(ms);
         }
 
         /// <summary>
