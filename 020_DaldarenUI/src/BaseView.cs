@@ -1106,6 +1106,7 @@ namespace Daldaren.UI
 
             var bubbleForm = new BubbleForm(borderColor, backgroundColor, userControl, screenTetherPoint, tethered);
             var dialogResult = bubbleForm.ShowDialog(this);
+            bubbleForm.Dispose();
 
             // Any result other than OK, including closing the bubble with the close box, is
             // reported as Cancel.
@@ -1296,9 +1297,9 @@ namespace Daldaren.UI
                 {
                     MainFrm.PropertiesPaneGrid.DisplayDesignedDialog();
                 }
-                // Clearing the flag makes the next step without a modeless style leave the pane as
-                // it is instead of clearing it.
-                step.ModelessGridWasSet = false;
+                // Setting the flag makes the next step without a modeless style clear the pane
+                // instead of leaving it as it is.
+                step.ModelessGridWasSet = true;
             }
             else if (step.ModelessPopupStyle != null)
             {
