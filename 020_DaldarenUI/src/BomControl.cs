@@ -245,6 +245,7 @@ namespace Daldaren.UI
                 DisplayShoppingCartPropertiesContainer displayScheme = new DisplayShoppingCartPropertiesContainer(existingSchemes);
                 Presenter.SaveShoppingCartProgramSettings(displayScheme);
             }
+            dialog.Dispose();
         }
 
         /// <summary>
@@ -351,6 +352,7 @@ namespace Daldaren.UI
                         grid.Dispose();
                     }
                 }
+                form.Dispose();
             }
         }
 
@@ -378,9 +380,10 @@ namespace Daldaren.UI
             Form outForm;
             ParentView.MainFrm.PrepareDialog(step, true, out grid, out outForm);
 
+            PropertyGridForm form = null;
             if (grid != null)
             {
-                PropertyGridForm form = new PropertyGridForm(grid);
+                form = new PropertyGridForm(grid);
                 form.Initialize(step.ModalGridStyle);
                 form.Visible = false;
                 if (form.ShowDialogEx(ParentView) == DialogResult.OK)
@@ -398,6 +401,7 @@ namespace Daldaren.UI
                     grid.Dispose();
                 }
             }
+            form?.Dispose();
         }
 
         private void RefreshBOMGrid(DisplayShoppingCartProperties updatedProps)
@@ -719,7 +723,7 @@ namespace Daldaren.UI
             {
                 // The outer loop does not use x. The search over all tabs stops at the first grid
                 // that holds the row.
-                for (int x = _mainPanel.Controls.Count - 1; x >= 0; --x)
+                for (int x = Math.Max(_mainPanel.Controls.Count - 1, 0); x >= 0; --x)
                 {
                     int row;
                     LormeNix.DevEx.Structure.LormeNixDevExGridView grid;
