@@ -586,7 +586,7 @@ namespace Daldaren.UI
 							// Saving leaves the stream at its end, and the same stream may be
 							// restored more than once, so it is rewound first.
 							gridLayout.Value.Seek(0, SeekOrigin.Begin);
-							GridView.RestoreLayoutFromStream(gridLayout.Value, new LormeNixDevExOptionsLayoutGrid());
+							gridView.RestoreLayoutFromStream(gridLayout.Value, new LormeNixDevExOptionsLayoutGrid());
 						}
 						catch
 						{
