@@ -152,9 +152,9 @@ namespace Daldaren.UI
 
       // Material details panel layout settings
       layoutSettings.MaterialDetailsCollapsed = _materialDetailsCollapsed;
-      // Saves the cached distance, which is the last expanded position taken at collapse time, not
-      // necessarily the current splitter distance.
-      layoutSettings.SplitterDistance = _cachedDefaultSplitterDistance;
+      // Saves the current splitter distance when expanded; when collapsed, saves the cached distance,
+      // which is the last expanded position taken at collapse time.
+      layoutSettings.SplitterDistance = _materialDetailsCollapsed ? _cachedDefaultSplitterDistance : SplitterDistance;
     }
 
 
