@@ -657,7 +657,7 @@ namespace Daldaren.UI
                         insert = true;
                         found.ShortcutsText = cmd.ShortcutText;
                         found.Text = cmd.DisplayName;
-                        if (found.ShortcutsText.Length > 0)
+                        if (!string.IsNullOrEmpty(found.ShortcutsText))
                         {
                             found.Text += " \t(" + found.ShortcutsText + " )";
                         }
@@ -930,7 +930,10 @@ namespace Daldaren.UI
                             cmd.Enabled)
                         {
                             PopupItem item = LoadMenuItem(items, cmd);
-                            item.PopupType = ePopupType.Menu;
+                            if (item != null)
+                            {
+                                item.PopupType = ePopupType.Menu;
+                            }
                         }
                     }
                     else
@@ -2306,6 +2309,11 @@ namespace Daldaren.UI
 
             if (_commandTree.Backstage != null)
             {
+                if (_backstage != null)
+                {
+                    mainFrm.Controls.Remove(_backstage.SuperTab);
+                    _backstage.SuperTab.Dispose();
+                }
                 _backstage = new Backstage();
                 _backstage.MakeSuperTab(this);
                 ribbonControlMain.Items.Add(_backstage.StartButton);
@@ -3319,7 +3327,7 @@ namespace Daldaren.UI
         /// </summary>
         private static void OnBarSizeChanged(object sender, EventArgs e)
         {
-            Bitmap img = new Bitmap(1, 1);
+            using (Bitmap img = new Bitmap(1, 1))
             using (Graphics gfx = Graphics.FromImage(img))
             {
                 RibbonBar bar = sender as RibbonBar;
@@ -3689,8 +3697,12 @@ namespace Daldaren.UI
                     CmdTag cmdTag = new CmdTag(commandItem);
                     cmdTag.BeginGroup = commandItem.BeginGroup;
                     // CreateAndAddQATButton returns null when the command is missing from the
-                    // lookup, and that null is added as is.
-                    ribbonControlMain.QuickToolbarItems.Add(CreateAndAddQATButton(lookupCommands, cmdTag));
+                    // lookup, and such a command is skipped.
+                    ButtonItem qatButton = CreateAndAddQATButton(lookupCommands, cmdTag);
+                    if (qatButton != null)
+                    {
+                        ribbonControlMain.QuickToolbarItems.Add(qatButton);
+                    }
                     if (cmdTag.UniqueID.ToString().ToUpper() == "A4DD5234-36B1-470E-BDCE-73EC38236AF8")
                         CustomizeCommandIsUsed = true;
                 }
@@ -3750,7 +3762,11 @@ namespace Daldaren.UI
                 newButton.BeginGroup = cmdTag.BeginGroup;
                 foreach (CmdTag itemtag in cmdTag.CommandTagSubItems)
                 {
-                    newButton.SubItems.Add(CreateAndAddQATButton(lookupCommands, itemtag));
+                    ButtonItem subButton = CreateAndAddQATButton(lookupCommands, itemtag);
+                    if (subButton != null)
+                    {
+                        newButton.SubItems.Add(subButton);
+                    }
                 }
                 return newButton;
             }
