@@ -179,7 +179,8 @@ namespace Daldaren.UI{
                 {
                     // Relative seal paths are resolved against the current directory. The pnum and
                     // reference values are optional and stay null when absent or empty.
-                    jobFileName = System.IO.Path.GetFullPath(job);
+                    try { jobFileName = System.IO.Path.GetFullPath(job); }
+                    catch { jobFileName = job; }
                     //now check for pnumber 
                     string pnum = string.Empty;
                     if (CheckForArgument(@"-pnum=", out pnum) ||
