@@ -312,8 +312,8 @@ namespace Daldaren.UI.Controls {
 
 			protected override void OnPaint(PaintEventArgs e) {
 				Rectangle splitRect = ClientRectangle;
-				LinearGradientBrush gradientBrush = new LinearGradientBrush(splitRect, SystemColors.ControlLightLight, SystemColors.ControlDark, (splitter.BladeSplitVertical ? LinearGradientMode.Horizontal : LinearGradientMode.Vertical));
-				e.Graphics.FillRectangle(gradientBrush, splitRect);
+				using (LinearGradientBrush gradientBrush = new LinearGradientBrush(splitRect, SystemColors.ControlLightLight, SystemColors.ControlDark, (splitter.BladeSplitVertical ? LinearGradientMode.Horizontal : LinearGradientMode.Vertical)))
+					e.Graphics.FillRectangle(gradientBrush, splitRect);
 
 				//Draw Arrow
 				const int triLength = 7;	//Length of triangle side
