@@ -79,7 +79,7 @@ namespace Daldaren.UI.Controls {
 				if (this.IsBestFitted)
 					this.BestFitView();
 				this.UpdateScrollBars();
-				if (this.HasHighlightPrimitives)
+				if (this.HasHighlightPrimitives || this.HasSecondaryHighlightPrimitives)
 					UpdateHightlightState();
 				this.Invalidate();
 			}
@@ -297,7 +297,7 @@ namespace Daldaren.UI.Controls {
 					//make sure controls are up-to-date
 					if (this.horzScroll != null && this.horzScroll.Height != this.scrollBarSize)
 						this.horzScroll.Height = this.scrollBarSize;
-					if (this.vertScroll != null && this.vertScroll.Height != this.scrollBarSize)
+					if (this.vertScroll != null && this.vertScroll.Width != this.scrollBarSize)
 						this.vertScroll.Width = this.scrollBarSize;
 				}
 			}
@@ -470,8 +470,9 @@ namespace Daldaren.UI.Controls {
 						Rectangle newArea = Rectangle.FromLTRB(this.startPt.X, this.startPt.Y, e.X, e.Y);
 						// Reversible frames are XOR-drawn, so drawing the previous rectangle again
 						// erases it before the new one is drawn.
-						if (this.EmptyRectangleSize(area) == false && area != newArea) {
-							this.DrawSelectionBorder(area);
+						if (area != newArea) {
+							if (this.EmptyRectangleSize(area) == false)
+								this.DrawSelectionBorder(area);
 							this.DrawSelectionBorder(newArea);
 						}
 						break;
@@ -644,7 +645,7 @@ namespace Daldaren.UI.Controls {
 
 		protected virtual void DrawDisplayInfo(System.Drawing.Graphics grfx){
 
-			if (highlightPrimitives.Count > 0) {
+			if (highlightPrimitives.Count > 0 || secondaryHighlightPrimitives.Count > 0) {
 				DrawingInfo dk = new DrawingInfo();
 				dk.DrawFlags = DrawingInfo.DrawModifiers.Enhanced | DrawingInfo.DrawModifiers.TextMode;
 				dk.Grfx = grfx;
@@ -736,6 +737,16 @@ namespace Daldaren.UI.Controls {
 				highlightTimer.Enabled = enabled;
 		}
 
+		protected override void Dispose(bool disposing) {
+			if (disposing && highlightTimer != null) {
+				highlightTimer.Stop();
+				highlightTimer.Tick -= new EventHandler(this.HighlightTimer_Tick);
+				highlightTimer.Dispose();
+				highlightTimer = null;
+			}
+			base.Dispose(disposing);
+		}
+
 		void HighlightTimer_Tick(object sender, EventArgs e) {
 			this.highlightPolarity = !this.highlightPolarity;
 
@@ -779,11 +790,11 @@ namespace Daldaren.UI.Controls {
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs e) {
-			LinearGradientBrush brush = new LinearGradientBrush(
+			using (LinearGradientBrush brush = new LinearGradientBrush(
 				this.ClientRectangle,
 				SystemColors.ControlLightLight,
 				SystemColors.Control,
-				LinearGradientMode.ForwardDiagonal);
+				LinearGradientMode.ForwardDiagonal))
 			e.Graphics.FillRectangle(brush, this.ClientRectangle);
 		}
 		#endregion
