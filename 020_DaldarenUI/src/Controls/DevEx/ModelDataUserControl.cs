@@ -22,6 +22,7 @@ namespace Daldaren.UI.Controls.DevEx
         #region Properties
 
         internal BOMTabGroups _bomTabType;
+        private readonly Dictionary<Tuple<System.Drawing.Font, System.Drawing.FontStyle>, System.Drawing.Font> _rowFonts = new Dictionary<Tuple<System.Drawing.Font, System.Drawing.FontStyle>, System.Drawing.Font>();
         internal abstract MainFrame ParentFrame { get; }
         internal abstract LormeNixDevExGridView GridView { get; }
         internal abstract LormeNixDevExGridControl Grid { get; }
@@ -167,7 +168,7 @@ namespace Daldaren.UI.Controls.DevEx
                     var service = new LormeNix.Common.UI.Services.SuiteDialogService();
                     // The dialog gets the current item of each sorted view as its first category
                     // and true/false choice.
-                    service.ShowNewStandardNoteDialog(categoryCV, trueFalseCV, categoryCV.CurrentItem.ToString(), trueFalseCV.CurrentItem.ToString());
+                    service.ShowNewStandardNoteDialog(categoryCV, trueFalseCV, Convert.ToString(categoryCV.CurrentItem), Convert.ToString(trueFalseCV.CurrentItem));
                     // Clear the DevEx edit
                     comboBox.EditValue = string.Empty;
                 }
@@ -199,8 +200,9 @@ namespace Daldaren.UI.Controls.DevEx
                 var comboEdit = comboBox.Properties as LormeNixDevExRepositoryItemComboBox;
                 comboEdit.Items.Clear();
                 comboEdit.Items.AddRange(GetComboBoxItems());
-                // The handler is added again on each handled pick without removing it first, so
-                // each later pick can run it more than once.
+                // The handler is removed before it is added again, so each later pick runs it
+                // once.
+                comboEdit.SelectedValueChanged -= OnClick;
                 comboEdit.SelectedValueChanged += OnClick;
             }
         }
@@ -400,6 +402,11 @@ namespace Daldaren.UI.Controls.DevEx
         private void GridView_Disposed(object sender, EventArgs e)
         {
             DetachHandlers();
+            foreach (System.Drawing.Font rowFont in _rowFonts.Values)
+            {
+                rowFont.Dispose();
+            }
+            _rowFonts.Clear();
         }
         private void GridView_CustomColumnDisplayText(object sender, Structure.EventArgs.LormeNixDevExCustomColumnDisplayTextEventArgs e)
         {
@@ -556,9 +563,21 @@ namespace Daldaren.UI.Controls.DevEx
             {
                 e.Appearance.BackColor = data.CustomRowAppearance.BackgroundColor;
                 e.Appearance.ForeColor = data.CustomRowAppearance.TextColor;
-                // A new Font is created for every styled row on each style pass.
-                e.Appearance.Font = new System.Drawing.Font(e.Appearance.Font, data.CustomRowAppearance.FontStyleModifier);
+                // The Font for each base font and style is created once and reused.
+                e.Appearance.Font = GetRowFont(e.Appearance.Font, data.CustomRowAppearance.FontStyleModifier);
             }
+        }
+
+        private System.Drawing.Font GetRowFont(System.Drawing.Font baseFont, System.Drawing.FontStyle style)
+        {
+            var key = Tuple.Create(baseFont, style);
+            System.Drawing.Font font;
+            if (!_rowFonts.TryGetValue(key, out font))
+            {
+                font = new System.Drawing.Font(baseFont, style);
+                _rowFonts[key] = font;
+            }
+            return font;
         }
 
         protected static Structure.LormeNixDevExDXSubMenuItem BuildSubMenuFreezeColumn(Structure.LormeNixDevExGridViewColumnMenu menu)
@@ -793,6 +812,7 @@ namespace Daldaren.UI.Controls.DevEx
                 var textBrush = new System.Drawing.SolidBrush(matGroup.ColorLineStyle.LineColor.Color);
                 // Add  custom text
                 UpdateTextColor(args, matGroup.Name, matGroup.TotalCost, matGroup.TotalPrice, textareaRectangle, costareaRectangle, priceareaRectangle, textBrush);
+                textBrush.Dispose();
             }
             else
             {
@@ -871,6 +891,7 @@ namespace Daldaren.UI.Controls.DevEx
                 var textBrush = new System.Drawing.SolidBrush(matGroup.MyShoppingCartGroupColorLineStyle.LineColor.Color);
                 // Add  custom text
                 UpdateTextColor(args, matGroup.MyShoppingCartGroupName, matGroup.MyShoppingCartCost, matGroup.MyShoppingCartPrice, textareaRectangle, costareaRectangle, priceareaRectangle, textBrush);
+                textBrush.Dispose();
             }
             else
             {
@@ -1153,6 +1174,7 @@ namespace Daldaren.UI.Controls.DevEx
                 }
             }
 
+            defaultStringFormat.Dispose();
             // we handled painting...stop windows from doing anymore!!
             args.Handled = true;
         }
