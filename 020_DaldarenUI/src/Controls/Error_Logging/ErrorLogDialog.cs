@@ -176,12 +176,14 @@ namespace Daldaren.UI.Controls.Error_Logging
 
 		private void buttonExport_Click(object sender, System.EventArgs e)
 		{
-			SaveFileDialog saveFileDialog = new SaveFileDialog();
-			saveFileDialog.Filter = "CSV | *.csv";
-
-			if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
+			using (SaveFileDialog saveFileDialog = new SaveFileDialog())
 			{
-				ExportCSV(saveFileDialog.FileName);
+				saveFileDialog.Filter = "CSV | *.csv";
+
+				if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
+				{
+					ExportCSV(saveFileDialog.FileName);
+				}
 			}
 		}
 
