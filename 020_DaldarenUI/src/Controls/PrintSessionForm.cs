@@ -798,6 +798,7 @@ namespace Daldaren.UI.Controls
                         (float)e.PageBounds.Width / 100.0f, (float)e.PageBounds.Height / 100.0f);
                     printRenderer.SetupGraphicsTransform_Printer(e.Graphics, printerResolution);
                     printRenderer.DrawToDevice_Printer(e.Graphics);
+                    printRenderer.Dispose();
                 }
             }
         }
