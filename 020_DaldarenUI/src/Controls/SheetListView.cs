@@ -232,7 +232,6 @@ namespace Daldaren.UI.Controls
       // SetSelectedSheetIndex, whose own selection changes would otherwise fire this handler
       // again.
       updatingItems = true;
-      if (SheetSelectionChanged != null)
       {
         LayoutSheetPrimitiveCollection selectedSheets = GetCurrentSheetSelection();
 
@@ -242,7 +241,10 @@ namespace Daldaren.UI.Controls
         {
           lastSheetSelection.Clear();
           lastSheetSelection.AddRange(selectedSheets);
-          SheetSelectionChanged(selectedSheets);
+          if (SheetSelectionChanged != null)
+          {
+            SheetSelectionChanged(selectedSheets);
+          }
         }
       }
       updatingItems = false;
