@@ -708,6 +708,7 @@ namespace Daldaren.UI.Controls
               RectangleF textBounds = new RectangleF(0, y, sz.Width, sz.Height);
               StringFormat sf = new StringFormat(StringFormatFlags.DirectionVertical);
               grfx.DrawString(text, rulerNumberFont, Brushes.Black, textBounds.Location, sf);
+              sf.Dispose();
               grfx.Restore(grfxState);
             }
           }
