@@ -23,6 +23,8 @@ namespace Daldaren.UI {
 					0, 0, theImage.Width, theImage.Height ), 
 					0, 0, theImage.Width, theImage.Height, 
 					GraphicsUnit.Pixel, imageAttributes );
+				imageAttributes.Dispose();
+				theImage.Dispose();
 			}
 			else {
 				base.OnPaint(args);
