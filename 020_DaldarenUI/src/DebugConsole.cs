@@ -377,7 +377,7 @@ namespace Daldaren.UI
 							{
 								string command = possibleCommands[i].ToString();
 
-								if (commonCommand == string.Empty)
+								if (i == 0)
 								{
 									commonCommand = command;
 								}
@@ -610,6 +610,12 @@ namespace Daldaren.UI
 										parseValue = (command == ConsoleCommands.INC)
 														? (float)varValue + (float)parseValue
 														: (float)varValue - (float)parseValue;
+									}
+									else if (type == typeof(System.Double))
+									{
+										parseValue = (command == ConsoleCommands.INC)
+														? (double)varValue + Convert.ToDouble(parseValue)
+														: (double)varValue - Convert.ToDouble(parseValue);
 									}
 									else if (type == typeof(System.Boolean))
 									{
@@ -927,8 +933,8 @@ namespace Daldaren.UI
 
 				foreach (string i in argsBreakdown)
 				{
-					// Skip empty arguments
-					if (i != string.Empty)
+					// Skip empty arguments and the parameter name itself
+					if (i != string.Empty && i != GetParameterName(args))
 					{
 						// Skip arguments with a dash inside them (a leading minus sign is allowed)
 						if (i.IndexOf('-') < 1)
