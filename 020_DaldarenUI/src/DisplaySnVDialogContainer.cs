@@ -98,7 +98,14 @@ namespace Daldaren.UI
         }
         else
         {
-          newProps = new DisplaySnVDockableViewProperties(new ModelDataGroupKey(customGroup.GroupKey.GroupTypes, newName), dockableViewContainer);
+          if (customGroup.SelectedGroups.Any())
+          {
+            newProps = new DisplaySnVDockableViewProperties(new ModelDataGroupKey(customGroup.SelectedGroups.ToArray(), newName), dockableViewContainer);
+          }
+          else
+          {
+            newProps = new DisplaySnVDockableViewProperties(new ModelDataGroupKey(customGroup.GroupKey.GroupTypes, newName), dockableViewContainer);
+          }
         }
         
         // Only a custom group passes its auto-expand flag on. A view made from a core group keeps
