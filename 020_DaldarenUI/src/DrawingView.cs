@@ -713,28 +713,32 @@ namespace Daldaren.UI
 
             surfaceGraphics.Dispose();
 
-            Graphics grfx = Graphics.FromImage(image);
-            grfx.PageUnit = GraphicsUnit.Pixel;
+            using (image)
+            {
+                using (Graphics grfx = Graphics.FromImage(image))
+                {
+                    grfx.PageUnit = GraphicsUnit.Pixel;
 
-            grfx.SetClip(clipBounds);
+                    grfx.SetClip(clipBounds);
 
-            float currentScaleLocal = 1f;
-            float currentZoomValueLocal = 0f;
-            PointF currentLookAtLocal = new PointF(0,0), currentPanPositionLocal = new PointF(0,0);
+                    float currentScaleLocal = 1f;
+                    float currentZoomValueLocal = 0f;
+                    PointF currentLookAtLocal = new PointF(0,0), currentPanPositionLocal = new PointF(0,0);
 
-            // Local scale and pan variables are used so that exporting leaves the on-screen view
-            // untouched. SetScaleForBestfit still overwrites the shared worldBounds field.
-            SetScaleForBestfit(grfx, ref currentScaleLocal, ref currentZoomValueLocal, ref currentLookAtLocal, ref currentPanPositionLocal);
+                    // Local scale and pan variables are used so that exporting leaves the on-screen view
+                    // untouched. SetScaleForBestfit still overwrites the shared worldBounds field.
+                    SetScaleForBestfit(grfx, ref currentScaleLocal, ref currentZoomValueLocal, ref currentLookAtLocal, ref currentPanPositionLocal);
 
-            SetupAllTransforms(grfx, ref currentScaleLocal, ref currentZoomValueLocal, ref currentLookAtLocal, ref currentPanPositionLocal);
+                    SetupAllTransforms(grfx, ref currentScaleLocal, ref currentZoomValueLocal, ref currentLookAtLocal, ref currentPanPositionLocal);
 
-            grfx.FillRectangle(Brushes.White, grfx.VisibleClipBounds);
+                    grfx.FillRectangle(Brushes.White, grfx.VisibleClipBounds);
 
-            DrawBuffer(grfx);
-            grfx.Dispose();
+                    DrawBuffer(grfx);
+                }
 
-            if (frmt != ImageFormat.Emf)
-                image.Save(stream, frmt);
+                if (frmt != ImageFormat.Emf)
+                    image.Save(stream, frmt);
+            }
             return true;
         }
 
@@ -759,8 +763,8 @@ namespace Daldaren.UI
             catch (ObjectDisposedException) { }
             catch (AggregateException ae)
             {
-                if (ae.InnerExceptions.Where(ie => ie.GetType().Equals(typeof(TaskCanceledException))).Any())
-                    throw;
+                foreach (Exception ie in ae.InnerExceptions.Where(ie => !(ie is TaskCanceledException)))
+                    Trace.TraceError(ie.ToString());
             }
         }
 
@@ -884,8 +888,8 @@ namespace Daldaren.UI
                 var previousTasks = _previousTasks.ToArray();
                 _previousTasks.Clear();
                 Action<CancellationTokenSource, System.Threading.Tasks.Task[]> generateImageAction = (cSource, pTasks) => {
-                    // WaitForTasks lets only a TaskCanceledException escape. An escape ends this
-                    // task before it draws.
+                    // WaitForTasks does not throw for cancelled or failed earlier tasks, so this
+                    // task still draws.
                     WaitForTasks(pTasks.ToArray());
                     try {
                         var cancellationToken = cSource.Token;
@@ -3118,9 +3122,11 @@ namespace Daldaren.UI
                     grfx.FillPolygon(brush, points); // Color arrow with black or white.
                     grfx.DrawPolygon(pen, points); // Draw arrow.
 
-                    Font f = new Font("Verdana", 0.2f, GraphicsUnit.Inch);
-                    grfx.DrawString("Y", f, pen.Brush, new PointF(points[11].X + 0.05f, points[11].Y), StringFormat.GenericTypographic); // Draw Y axis.
-                    grfx.DrawString("X", f, pen.Brush, new PointF(points[5].X - 0.15f, points[5].Y - 0.03f), StringFormat.GenericTypographic); // Draw X axis.
+                    using (Font f = new Font("Verdana", 0.2f, GraphicsUnit.Inch))
+                    {
+                        grfx.DrawString("Y", f, pen.Brush, new PointF(points[11].X + 0.05f, points[11].Y), StringFormat.GenericTypographic); // Draw Y axis.
+                        grfx.DrawString("X", f, pen.Brush, new PointF(points[5].X - 0.15f, points[5].Y - 0.03f), StringFormat.GenericTypographic); // Draw X axis.
+                    }
 
                     // restore the pen size so we don't have to tag it as StrokeUnit = 1 every time we draw.
                     pen.Width *= grfx.DpiX;
@@ -3176,7 +3182,7 @@ namespace Daldaren.UI
             if (CustomViewDescription != null && CustomViewDescription != string.Empty)
             {
                 // Check if formating for entity name {0} is required
-                if (CustomViewDescription.IndexOf("{0}") > 0)
+                if (CustomViewDescription.IndexOf("{0}") >= 0)
                     name = string.Format(CustomViewDescription, ViewRouter.EntityName);
                 else
                     name = CustomViewDescription;
