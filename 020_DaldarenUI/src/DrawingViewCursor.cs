@@ -623,7 +623,7 @@ namespace Daldaren.UI
             FPoint endPoint = (FPoint)parentView.DPtoWP(end);
             if (base.GetConstraintLength(startPoint, ref endPoint))
             {
-                DrawLine(grfx, start, end);
+                DrawLine(grfx, start, parentView.WPtoDP((PointF)endPoint));
                 DrawHeadsUpDisplay_Line(grfx, startPoint, endPoint);
                 return true;
             }
