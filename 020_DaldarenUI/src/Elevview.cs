@@ -1167,7 +1167,9 @@ namespace Daldaren.UI
                 if (table.StatusIcon != null)
                 {
                     // A copy of the status icon is made for the tab image.
+                    var oldImage = tabPage.Image;
                     tabPage.Image = new Bitmap(table.StatusIcon);
+                    (oldImage as IDisposable)?.Dispose();
                 }
 
                 tabPage.Text = table.Name;
@@ -1672,14 +1674,12 @@ namespace Daldaren.UI
                 if (sender as LormeNixDevExComboBoxEdit != null)
                 {
                     LormeNixDevExComboBoxEdit selectedComboBox = sender as LormeNixDevExComboBoxEdit;
-                    // All editors that share a name are kept on the same selection. The loop stops
-                    // after the first match.
+                    // All editors that share a name are kept on the same selection.
                     foreach (LormeNixDevExComboBoxEdit combo in editorLookup.Values)
                     {
-                        if (combo.Name == selectedComboBox.Properties.Name)
+                        if (combo != selectedComboBox && combo.Name == selectedComboBox.Properties.Name)
                         {
                             combo.SelectedIndex = selectedComboBox.SelectedIndex;
-                            break;
                         }
                     }
 
