@@ -40,7 +40,7 @@ namespace Daldaren.UI
             Message message = new Message();
 
             message.HWnd = Handle;
-            message.Msg = LVM_GETEXTENDEDLISTVIEWSTYLE;
+            message.Msg = LVM_SETEXTENDEDLISTVIEWSTYLE;
             message.LParam = (IntPtr)( LVS_EX_SUBITEMIMAGES | LVS_EX_TRACKSELECT | LVS_EX_FULLROWSELECT );
             message.WParam = (IntPtr) 0;
 			
@@ -169,6 +169,7 @@ namespace Daldaren.UI
 
         private const int LVW_FIRST = 0x1000;
         private const int LVM_GETEXTENDEDLISTVIEWSTYLE = (LVW_FIRST + 55);
+        private const int LVM_SETEXTENDEDLISTVIEWSTYLE = (LVW_FIRST + 54);
 
         private const int LVS_EX_GRIDLINES = 0x00000001;
         private const int LVS_EX_SUBITEMIMAGES = 0x00000002;
