@@ -529,6 +529,7 @@ namespace Daldaren.UI
                             form.Location = new Point(x, y);
                             // Modal, so the list stays inactive until the notes form closes.
                             form.ShowDialog(this);
+                            form.Dispose();
                         }
                     }
                 }
@@ -680,6 +681,7 @@ namespace Daldaren.UI
 
         public void Clear()
         {
+            _memberItems.Clear();
             _listView.Items.Clear();
 
             _buttonFailed.Text = Strings.Text(Strings.ID.ID_49427);
