@@ -225,7 +225,10 @@ namespace Daldaren.UI
             switch (e.KeyChar)
             {
                 case '\r':
-                    Button_Click(buttonNew, new EventArgs());
+                    if (buttonNew.Enabled)
+                    {
+                        Button_Click(buttonNew, new EventArgs());
+                    }
                     e.Handled = true;
                     break;
                 case '<':
@@ -325,10 +328,17 @@ namespace Daldaren.UI
                         {
                             itemState = UI.FilterEditDialog.FilterItemState.Replaced;
                             item.State = itemState;
+                            if (!listBoxFilters.Items.Contains(item))
+                            {
+                                selItem = item;
+                            }
                             break;
                         }
                     }
-                    selItem = new FilterListItem(newName, itemState, null);
+                    if (selItem == null)
+                    {
+                        selItem = new FilterListItem(newName, itemState, null);
+                    }
                     listBoxFilters.Items.Add(selItem);
                     // Selecting the item raises SelectedIndexChanged, which writes the stripped
                     // name back to the box.
