@@ -144,16 +144,30 @@ namespace Daldaren.UI
             _imageBuffer = new Dictionary<string, IModelImage>();
             var items = parentView.MainFrm.FileCommandHandler.GetMRUBackstageItems();
             //Async background image loader for MRU buffering
+            var buffer = ImageBuffer;
             Task.Run(() =>
             {
-                BackstageUtilities.LoadMRUJobPreviews(items, ImageBuffer);
+                var loaded = new Dictionary<string, IModelImage>();
+                BackstageUtilities.LoadMRUJobPreviews(items, loaded);
+                lock (_imageBufferLock)
+                {
+                    foreach (var entry in loaded)
+                    {
+                        buffer[entry.Key] = entry.Value;
+                    }
+                }
             });
             AddMRUWidgetControls(items);
         }
 
         private void AddMRUWidgetControls(List<MRUBackstageItem> mruBackstageItems)
         {
+            var oldWidgets = mruFlowLayout.Controls.Cast<Control>().ToList();
             mruFlowLayout.Controls.Clear();
+            foreach (var oldWidget in oldWidgets)
+            {
+                oldWidget.Dispose();
+            }
 
             // At most ten recent items are shown; with fewer, the loop stops at the list's end,
             // and an empty list leaves the panel empty.
@@ -240,7 +254,12 @@ namespace Daldaren.UI
                 // TryGetValue writes straight into _currentImage, so a miss leaves it at default
                 // (null) and the picture set by an earlier hover stays until the leave handler
                 // clears it.
-                if (ImageBuffer.TryGetValue(fileLocation, out _currentImage))
+                bool found;
+                lock (_imageBufferLock)
+                {
+                    found = ImageBuffer.TryGetValue(fileLocation, out _currentImage);
+                }
+                if (found)
                 {
                     DisplayImage();
                 }
