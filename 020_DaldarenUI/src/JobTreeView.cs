@@ -314,6 +314,10 @@ namespace Daldaren.UI
                   if (!changeNameOnly)
                      Clear();
               }
+              else if (changeNameOnly)
+              {
+                  JobData = newJobData;
+              }
 
               if (!changeNameOnly)
               {
@@ -620,8 +624,8 @@ namespace Daldaren.UI
          #region ProcessChanges
 
          /// <summary>
-         /// A "HideInJobTree" flag wins over the change action: true removes the node, false
-         /// inserts it, even when the token reports CHANGED. Nodes whose children need re-sorting
+         /// Except for deletions, a "HideInJobTree" flag wins over the change action: true removes
+         /// the node, false inserts it, even when the token reports CHANGED. Nodes whose children need re-sorting
          /// are gathered and sorted once at the end of the batch.
          /// </summary>
          private void ProcessChanges(PrimitiveChangeBuffer changedEntities)
@@ -635,7 +639,7 @@ namespace Daldaren.UI
 
                  var primitive = update.PrimitiveBuffer;
 
-                 if (primitive.PrimitiveInfo.Contains("HideInJobTree"))
+                 if (primitive.PrimitiveInfo.Contains("HideInJobTree") && update.ActionChanged != EntityAction.Deleted)
                  {
                      if ((bool)primitive.PrimitiveInfo["HideInJobTree"])
                      {
@@ -1845,6 +1849,9 @@ namespace Daldaren.UI
       /// </summary>
       public override void OnAppIdleBufferUpdate()
       {
+          if (processingUpdate)
+              return;
+
           try
           {
               if (!processingUpdate)
