@@ -419,6 +419,7 @@ namespace Daldaren.UI
                             int numIndex = dispString.LastIndexOf(@".");
                             dispString = dispString.Substring(0, numIndex) + snapShotCount.ToString() + @".bmp";
                             storeImage.Save(dispString, ImageFormat.Bmp);
+                            storeImage.Dispose();
                         }
                         else
                         {
@@ -754,9 +755,9 @@ namespace Daldaren.UI
                                     ViewPortCount++;
                                     selectedViewPort = detail;
                                 }
-                                // The viewport mask holds only the mask of the last viewport group
-                                // seen, not a union of all of them.
-                                viewportMask = primGroup.Mask;
+                                // The viewport mask is the union of the masks of all viewport
+                                // groups seen.
+                                viewportMask |= primGroup.Mask;
 
                             }
                             else
