@@ -34,7 +34,7 @@ namespace Daldaren.UI
             public IntPtr hbm;
             public int cchTextMax;
             public int fmt;
-            public int lParam;
+            public IntPtr lParam;
             public int iImage;
             public int iOrder;
             public uint type;
