@@ -280,11 +280,13 @@ namespace Daldaren.UI.LocalCommandHandlers
         /// <param name="frmt">ImageFormat: Format that the file should be saved in</param>
         private void OutputImageFile(string fileName, DrawingView drawView, ImageFormat frmt)
         {
-            // FileMode.Create truncates an existing file. The stream is not wrapped in using, so
-            // if SaveImageToStream throws, the handle stays open until finalization.
-            FileStream fileStream = new FileStream(fileName, FileMode.Create);
-            drawView.SaveImageToStream(fileStream, frmt, ImageSize.Normal);
-            fileStream.Close();
+            // FileMode.Create truncates an existing file. The stream is wrapped in using, so the
+            // handle is released even if SaveImageToStream throws.
+            using (FileStream fileStream = new FileStream(fileName, FileMode.Create))
+            {
+                drawView.SaveImageToStream(fileStream, frmt, ImageSize.Normal);
+                fileStream.Close();
+            }
         }
 
         internal bool SaveAs(MainFrame mainFrame, ref string lastFolderViewed, bool useLastFolderViewedIfValid, bool triggerRenreRio,
@@ -322,7 +324,7 @@ namespace Daldaren.UI.LocalCommandHandlers
             // the current file extension of the current file being saved as
             string currentExtension = Path.GetExtension(fullOldPath).ToLower();
 
-            if (currentExtension.Substring(0, 1) == ".")
+            if (currentExtension.StartsWith("."))
             {
                 currentExtension = currentExtension.Substring(1);
             }
