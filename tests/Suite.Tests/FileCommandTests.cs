@@ -214,6 +214,24 @@ namespace Suite.Tests
             });
         }
 
+        // A job saved as a file with no extension: the recent jobs (the home view's and the
+        // backstage's list) list it, and its entry there opens it again.
+        [Fact]
+        public void A_job_saved_with_no_extension_is_listed_in_the_recent_jobs_and_opens_from_them()
+        {
+            WithMainWindow(frame =>
+            {
+                NewJobInWindow(frame, "Shed.mmdl");
+                string file = Path.Combine(folder, "Shed");
+                ClosingDialogs(() => StartFileCommand(frame, SaveJobAs, file), DialogResult.Cancel);
+                services.CloseJob(frame.UniqueAppID, file);
+
+                var listed = frame.FileCommandHandler.GetMRUBackstageItems().Single(item => item.FileLocation == file);
+                listed.Events.Single(open => open.ToolTip == file).Handler(new ButtonItem { Tag = listed }, EventArgs.Empty);
+                Assert.Equal(file, frame.ActiveViewRouter.FullName);
+            });
+        }
+
         // Dock windows shown when the window closes are shown when it starts again (its saved layout).
         [Fact]
         public void DockWindowsShownOnCloseAreShownOnTheNextStart()

@@ -183,7 +183,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 		internal IStandaloneFileImporter FindValidFileImporter(string name)
 		{
 			string text = System.IO.Path.GetExtension(name);
-			text = text.Substring(1);
+			text = text.Length > 0 ? text.Substring(1) : text;
 			foreach (IStandaloneFileImporter current in this.standaloneImporters.Values)
 			{
 				if (current.OwnedExtensions.Contains(text))
@@ -261,7 +261,7 @@ namespace Daldaren.UI.LocalCommandHandlers
 			// Files owned by a standalone importer bypass job opening, even after the style checks
 			// above. GetExtension includes the leading dot, and Substring(1) removes it.
 			string text = System.IO.Path.GetExtension(name);
-			text = text.Substring(1);
+			text = text.Length > 0 ? text.Substring(1) : text;
 			foreach (IStandaloneFileImporter current in this.standaloneImporters.Values)
 			{
 				if (current.OwnedExtensions.Contains(text))

@@ -326,19 +326,21 @@ namespace Daldaren.UI.LocalCommandHandlers
 
     private void PortalLogin(string url)
     {
-      UI.Controls.PortalLoginForm loginForm = new UI.Controls.PortalLoginForm(mainFrame, url);
-      // The progress message and reset only happen when the dialog is confirmed; cancelling does
-      // nothing.
-      if (loginForm.ShowDialog() == DialogResult.OK)
+      using (UI.Controls.PortalLoginForm loginForm = new UI.Controls.PortalLoginForm(mainFrame, url))
       {
-        AppMessageService.Publish_ProgressUpdate(100, Strings.Text((Strings.ID)21824));
-        bool success = PortalServices.Login(loginForm.PortalAddress, loginForm.UserName, loginForm.Password);
-        if (!success)
+        // The progress message and reset only happen when the dialog is confirmed; cancelling does
+        // nothing.
+        if (loginForm.ShowDialog() == DialogResult.OK)
         {
-          MessageBox.Show(string.Format(Strings.Text((Strings.ID)21823), loginForm.UserName), Strings.Text((Strings.ID)21822), MessageBoxButtons.OK, MessageBoxIcon.Error);
+          AppMessageService.Publish_ProgressUpdate(100, Strings.Text((Strings.ID)21824));
+          bool success = PortalServices.Login(loginForm.PortalAddress, loginForm.UserName, loginForm.Password);
+          if (!success)
+          {
+            MessageBox.Show(string.Format(Strings.Text((Strings.ID)21823), loginForm.UserName), Strings.Text((Strings.ID)21822), MessageBoxButtons.OK, MessageBoxIcon.Error);
+          }
+          AppMessageService.Publish_ProgressUpdate(-1, "");
+          mainFrame.CommandUI.StatusBar.ResetCommandPromptToReady();
         }
-        AppMessageService.Publish_ProgressUpdate(-1, "");
-        mainFrame.CommandUI.StatusBar.ResetCommandPromptToReady();
       }
     }
 
@@ -729,9 +731,9 @@ namespace Daldaren.UI.LocalCommandHandlers
             else
             {
               string ext = System.IO.Path.GetExtension(mruObject.JobLocation);
-              // Throws for a path with no extension, since the empty extension has no leading
+              // A path with no extension keeps the empty string, since there is no leading
               // character to remove.
-              ext = ext.Substring(1); // Remove the leading (.)
+              ext = ext.Length > 0 ? ext.Substring(1) : ext; // Remove the leading (.)
               foreach (KeyValuePair<int, IStandaloneFileImporter> standaloneImporterPair in standaloneImporters)
               {
                 IStandaloneFileImporter standalone = standaloneImporterPair.Value;
