@@ -492,9 +492,9 @@ namespace Daldaren.UI.LocalCommandHandlers
         // ANDing the active view type with the command's view mask gives the view type back only
         // when that type is in the mask. For example, a view type of 4 and a mask of 6 give 4,
         // which matches, while a mask of 2 gives 0, which does not. This expression calls
-        // JobPortal() on ActiveViewRouter without a null check whenever there is an active view.
+        // JobPortal() on ActiveViewRouter only when a job is being viewed.
         bool viewingDrawingView =
-            this.mainFrame.ActiveView != null &&
+            viewingJob &&
             ((ViewType)((long)this.mainFrame.ActiveView.ViewType & (long)cmd.CommandView) == this.mainFrame.ActiveView.ViewType) &&
             this.mainFrame.ActiveViewRouter.JobPortal().SelectedHasValidViewForDrawing(this.mainFrame.ActiveView.ViewType);
 
@@ -514,6 +514,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                   // A TalmeRa job that is ready for optimization or has been cancelled never
                   // enables save, auto-save or open auto-save, whatever view is active.
                   if (this.mainFrame.ActiveViewRouter != null &&
+                      this.mainFrame.ActiveViewRouter.JobPortal() != null &&
                       this.mainFrame.ActiveViewRouter.JobPortal().TalmeRaJobReadyForOptimizationOrCancelled)
                   {
                      cmd.Enabled = false;
@@ -809,9 +810,9 @@ namespace Daldaren.UI.LocalCommandHandlers
             bool isOptionGroupingOn = false;
 
             // When there is no router or the portal is not an IJobPortalEx, option grouping is
-            // treated as off. Job is used without a null check.
+            // treated as off. A null Job is also treated as off.
             var jobPortal = this.mainFrame.ActiveViewRouter?.JobPortal() as IJobPortalEx;
-            if (jobPortal != null)
+            if (jobPortal != null && jobPortal.Job != null)
             {
                var container = jobPortal.Job.CreatePropertiesType<Daldaren.Shared.DisplayProperties.Grouping.DisplayTrussGroupingPropertiesContainer>().GetBaseProperties() as Daldaren.Shared.DisplayProperties.Grouping.TrussGroupingPropertiesContainer;
                if (container != null)
