@@ -162,6 +162,7 @@ namespace Daldaren.UI.LocalCommandHandlers
                         // Otherwise only the material list is posted.
                         BCCAttachmentType postResult = (BCCAttachmentType)(hasOldJobAttachmentID ? BCCAttachmentType.MiveLor : BCCAttachmentType.MaterialList);
                         BCCServices.PostToUploader(view.ViewRouter.JobPortal(), postResult, null, null, false);
+                        job = view.ViewRouter.JobPortalEx().Job;
                         if (!job.BCCJobInfoProperties.ContainedProperties.DesignTicketAttatchmentStatus)
                         {
                             if (BCCServices.AssociateMaterialList(view.ViewRouter.JobPortal()))
