@@ -1091,6 +1091,7 @@ namespace Daldaren.UI.LocalCommandHandlers
         ProjectionBookmarkEditor.SavePropertyGridStyle(step);
         ProjectionBookmarkEditor.CurrentProjectionView = null;
         bookmarkCommandRef = null;
+        this.currentCommand = LocalCommands.NoCommand;
         }
 
       return false;
