@@ -367,8 +367,12 @@ namespace Daldaren.UI.LocalCommandHandlers
 			DrawingView draw = mainFrame.ActiveView as DrawingView;
 			if (draw != null)
 			{
-				RemoveZoomOverlays(draw.ViewOverlays);
 				LocalCommands localCommand = (LocalCommands) command.CommandID;
+				if (currentCommand != LocalCommands.ZoomAdvanced ||
+					(localCommand != LocalCommands.ZoomInAboutMouse && localCommand != LocalCommands.ZoomOutAboutMouse))
+				{
+					RemoveZoomOverlays(draw.ViewOverlays);
+				}
 				switch(localCommand)
 				{
 					case LocalCommands.ZoomPan:
@@ -976,11 +980,14 @@ if (Daldaren.Security.SecurityChecker.HideFeaturesUnderConsideration)
 				{
 					RemoveZoomOverlays(draw.ViewOverlays);
 				}
-				// The pan is ended here only when it is mid-drag. Otherwise the view has no pan in
-				// progress to finish.
-				if (currentCommand == LocalCommands.ZoomPan && inputState == ZoomCommandInputState.DoingWindowPan)
+				// A drag in progress is ended first. The window pan started on the view is always
+				// cleaned up.
+				if (currentCommand == LocalCommands.ZoomPan)
 				{
-					draw.EndWindowPan();
+					if (inputState == ZoomCommandInputState.DoingWindowPan)
+					{
+						draw.EndWindowPan();
+					}
 					draw.CleanupWindowPan();
 				}
 				if (currentCommand == LocalCommands.ZoomRectangle)
