@@ -117,7 +117,13 @@ namespace Daldaren.UI
                 Task<ToolTip> getToolTipTask = Task.Run(() => client.GetToolTip(parameters));
                 // Blocks the caller for up to 2000 ms. On timeout or fault, the result is null and
                 // the task is left running on its own.
-                getToolTipTask.Wait(2000);
+                try
+                {
+                    getToolTipTask.Wait(2000);
+                }
+                catch (AggregateException)
+                {
+                }
                 if (getToolTipTask.Status == TaskStatus.RanToCompletion)
                 {
                     onlineToolTip = getToolTipTask.Result;
