@@ -93,13 +93,13 @@ namespace Daldaren.UI
             // and down, and reduce the size a bit to make more room for the menu not to look
             // squashed
             int headerHeight = 24;
-            // Built from Location rather than the client origin. With Location (0,0) and width 20
+            // Built from the client origin. With width 20
             // the rectangle starts as (0,-2,20,24), and after Inflate(-2,-6) it is (2,4,16,12).
             // The height 24 is already even, so the check below does not change it.
             Rectangle rBounds = new Rectangle
             (
-                Location.X, 
-                Location.Y - 2,
+                0, 
+                -2,
                 DisplayRectangle.Width,
                 headerHeight
             );
