@@ -69,12 +69,23 @@ namespace Daldaren.UI
             {
                 e.Graphics.DrawString(this.Text, fontUsed, brush, zeroPoint_X, zeroPoint_Y, stringformat);
             }
+            stringformat.Dispose();
         }
 
         public void SetAppearance(Color foreColor, Color backColor)
         {
             this.ForeColor = foreColor;
             this.BackColor = backColor;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _minimumSizeVertFont != null)
+            {
+                _minimumSizeVertFont.Dispose();
+                _minimumSizeVertFont = null;
+            }
+            base.Dispose(disposing);
         }
     }
     
