@@ -119,13 +119,14 @@ namespace Daldaren.UI
         {
             if (disposing)
             {
-                // Tick is unhooked only when the timer is running; a stopped timer keeps its
-                // handler.
+                // A running timer is stopped; Tick is then unhooked and the timer released.
                 if (timer.Enabled)
                 {
                     StopTimer();
-                    timer.Tick -= TimerTick;
                 }
+
+                timer.Tick -= TimerTick;
+                timer.Dispose();
 
                 ExpandedChanged -= RibbonControl_ExpandedChanged;
                 buttonExpand.Click -= ButtonExpand_Click;
