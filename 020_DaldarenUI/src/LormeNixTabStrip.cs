@@ -327,7 +327,7 @@ namespace Daldaren.UI
                         this.Tabs.RemoveAt(targetIndex);
 
                         // else insert the clicked tabpage at swap page
-                        if (choiceIndex >= this.Tabs.Count)
+                        if (choiceIndex - (choiceIndex > targetIndex ? 1 : 0) >= this.Tabs.Count)
                         {
                             this.Tabs.Add(toBeSelected);
                         }
