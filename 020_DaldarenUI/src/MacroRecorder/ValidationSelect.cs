@@ -101,6 +101,9 @@ namespace MacroRecorder
 						}
 
 						this.settingOtherNodes = false;
+					}
+					else if (this.settingOtherNodes)
+					{
 						// A change made through a link skips the on-demand child load below.
 						return;
 					}
