@@ -505,6 +505,7 @@ namespace Daldaren.UI
 
         JobComparisonData lastJobData = JobComparisonData.Empty;
 		Daldaren.Shared.ViewDetails lastViewedObjectInfo;
+		UIMessageFilter messageFilter;
 		#endregion
 
 		#region Constructor/Destructor
@@ -524,9 +525,9 @@ namespace Daldaren.UI
 				this.viewFrameCreationParams = new ViewFrameParameters(viewFrameCreationArgs);
 			}
 
-			// The filter is added once per frame and is never removed here, so every frame created
-			// adds its own filter for the rest of the process.
-			Application.AddMessageFilter(new UIMessageFilter(this));
+			// The filter is added once per frame and is removed when the frame is disposed.
+			messageFilter = new UIMessageFilter(this);
+			Application.AddMessageFilter(messageFilter);
 
 			InitializeComponent();
 			InitializeForm();
@@ -585,6 +586,7 @@ namespace Daldaren.UI
 				}
 
 				if (propertiesPaneDialog != null) propertiesPaneDialog.Dispose();
+				Application.RemoveMessageFilter(messageFilter);
 			}
 			base.Dispose(disposing);
 		}
@@ -688,9 +690,9 @@ namespace Daldaren.UI
 				}
 			}
 
-            // This can block in a modal progress dialog until uploads finish, and it runs even
-            // when the close was cancelled earlier.
-            if (FileCommandHandler.BCCServices != null
+            // This can block in a modal progress dialog until uploads finish. It runs only
+            // when the close was not cancelled earlier.
+            if (!e.Cancel && FileCommandHandler.BCCServices != null
                     && LormeNix.DisplayProperties.ProgramSettings.TalmeRaProperties.UseAsyncUpload)
 				DordatixOnClosingCleanUp();
 
@@ -1103,7 +1105,7 @@ namespace Daldaren.UI
 			bool handledByFrame = false;
 			// The Ctrl and Ctrl+Shift combinations with this key move focus forward or backward
 			// within the properties pane.
-			bool nextCtrl = keyTag == 9 && (Control.ModifierKeys & Keys.Control) == Keys.Control;
+			bool nextCtrl = keyTag == 9 && (Control.ModifierKeys & (Keys.Shift | Keys.Control)) == Keys.Control;
 			bool prevCtrl = keyTag == 9 && (Control.ModifierKeys & (Keys.Shift | Keys.Control)) == (Keys.Shift | Keys.Control);
 			bool bTab = nextCtrl || prevCtrl;
 			if (PropertiesPaneDialog != null
@@ -1126,13 +1128,13 @@ namespace Daldaren.UI
 				}
 				else if (ActiveView != null && ActiveView.ContainsFocus)
 				{
-					// The arrow checks use bit masks. The arrow key codes share bits with other
-					// key codes, so some non-arrow keys also pass through to the view here.
+					// The arrow checks compare the key code without modifiers, so only the
+					// arrow keys pass through to the view here.
 					if (activeView.IsHandlingArrowKeys
-						&& ((keyData & Keys.Left) == Keys.Left
-							|| (keyData & Keys.Right) == Keys.Right
-							|| (keyData & Keys.Up) == Keys.Up
-							|| (keyData & Keys.Down) == Keys.Down))
+						&& ((keyData & Keys.KeyCode) == Keys.Left
+							|| (keyData & Keys.KeyCode) == Keys.Right
+							|| (keyData & Keys.KeyCode) == Keys.Up
+							|| (keyData & Keys.KeyCode) == Keys.Down))
 					{
 						handledByFrame = false;
 					}
@@ -1493,6 +1495,7 @@ namespace Daldaren.UI
 			{
 				LormeNix.UI.Grids.PropertyGridControl modalGrid = null;
 				System.Windows.Forms.Form modalForm = null;
+				PropertyGridForm modalGridForm = null;
 				PrepareDialog(step, true, out modalGrid, out modalForm);
 				if (modalGrid != null || modalForm != null)
 				{
@@ -1502,7 +1505,7 @@ namespace Daldaren.UI
 
 					if (modalGrid != null)
 					{
-						PropertyGridForm modalGridForm = new PropertyGridForm(modalGrid);
+						modalGridForm = new PropertyGridForm(modalGrid);
 						modalGridForm.Initialize(step.ModalGridStyle);
 						// The grid form stays hidden only until ShowDialogEx shows it. This
 						// creates its toolbar first.
@@ -1535,7 +1538,7 @@ namespace Daldaren.UI
 					if (modalGrid != null)//use null to detect grid dialog.
 					{
 						// Only complex-list grids are detached and disposed here. Other grid types
-						// are left as they are.
+						// are released with their form.
 						if (step.ModalGridStyle.GetType() == typeof(LormeNix.DisplayProperties.PropertyGridComplexListStyle))
 						{
 							modalGrid.SetSelectedGridObject(null);
@@ -1544,6 +1547,7 @@ namespace Daldaren.UI
 								modalGrid.Dispose();
 							}
 						}
+						modalGridForm.Dispose();
 					}
 					else if (modalForm != null)//use null to detect created dialog.
 					{
