@@ -77,6 +77,7 @@ namespace Daldaren.UI
         public ModelDataGroupKey(ModelDataGroupKey toCopy)
             : this(toCopy.groupTypes, toCopy.groupName)
         {
+            autoExpandGroupRows = toCopy.autoExpandGroupRows;
         }
 
         /// <summary>
