@@ -562,6 +562,7 @@ namespace Daldaren.UI
                 // The dialog's internal change events are routed through
                 // DesignedDialogChangeHandler while it is open, so merged siblings receive the
                 // same edits.
+                rootProps.DisplayPropertiesChangedInternal -= DisplayPropertiesChangedInternalHandler;
                 rootProps.DisplayPropertiesChangedInternal += DisplayPropertiesChangedInternalHandler;
                 mainFrame.SetViewedAsDesignedDialog(rootProps, true);
 
@@ -592,6 +593,7 @@ namespace Daldaren.UI
                     // dialog if the selection changes to another type. That is why dialog is
                     // checked again below.
                     DialogResult dr = dialog.ShowDialog(this.mainFrame);
+                    rootProps.DisplayPropertiesChangedInternal -= DisplayPropertiesChangedInternalHandler;
 
                     if (dialog != null)
                     {
@@ -923,6 +925,11 @@ namespace Daldaren.UI
                 // Filtering is on - run this way to populate all entity types in
                 // the dropdown and its respective drop list.  This is how modeless
                 // works when it populates.
+                masterComboBoxItems = new List<DisplayPropertiesBase>();
+                foreach (object item in container)
+                {
+                    masterComboBoxItems.Add(item as DisplayPropertiesBase);
+                }
                 PopulateDropdownListFiltered(container);
             }
             else
@@ -957,6 +964,9 @@ namespace Daldaren.UI
                     SetSelectedGridObject(null);
                 }
                 GridStyle.Properties = container;
+                // Taken from the full selection, so filter switching and clearing the search
+                // later start from it.
+                UpdateMasterDropDownList();
 
                 PopulateDropList();
 
@@ -979,9 +989,6 @@ namespace Daldaren.UI
                 UpdateCustomToolbar(hasDlgButton);
             }
 
-            // Taken on every path, so filter switching and clearing the search later start from
-            // this full selection.
-            UpdateMasterDropDownList();
             // update the radial if it's been popped up
             if (radialEditor != null && radialEditor.Visible)
                 radialEditor.DisplayProperties = GetRadialProperties();
@@ -1423,17 +1430,20 @@ namespace Daldaren.UI
             if (!thread.CancellationPending)
             {
                 PropertyGridListContainer container = new PropertyGridListContainer();
-                // Reads the combo items from the worker thread. The tree is walked depth-first,
+                // Copies the combo items on the UI thread. The tree is walked depth-first,
                 // cancellation is checked at each node, and a merged container's children are not
                 // visited.
-                foreach (object obj in cbxObjectList.Items)
+                this.Invoke(new Action(() =>
                 {
-                    DisplayPropertiesBase dp = obj as DisplayPropertiesBase;
-                    if (dp != null)
+                    foreach (object obj in cbxObjectList.Items)
                     {
-                        container.Add(dp);
+                        DisplayPropertiesBase dp = obj as DisplayPropertiesBase;
+                        if (dp != null)
+                        {
+                            container.Add(dp);
+                        }
                     }
-                }
+                }));
                 this.FilterTreeNodesAsync(filteredList, container, options, thread);
 
             }
