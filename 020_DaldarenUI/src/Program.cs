@@ -300,6 +300,7 @@ namespace Daldaren.UI
          LormeNixTelemetry.Instance.BeginTelemetry(SecurityChecker.LicensedSecondaryName, true);
          if (!DbEnvironment.ValidateDBCompatibility())
          {
+            ShutDown();
             return 0;
          }
 
@@ -344,7 +345,7 @@ namespace Daldaren.UI
          // while telemetry finishes.
          CloseSplashWindow();
          LormeNixTelemetry.Instance.EndTelemetry(); // be sure to close this out.
-         Services.ShutDown();
+         Services?.ShutDown();
       }
       private static void CloseSplashWindow()
       {
@@ -605,13 +606,20 @@ namespace Daldaren.UI
          // Otherwise all three values fall back to defaults.
          if (File.Exists(extraInfoFile) && Path.GetExtension(extraInfoFile).ToLower() == ".xml")
          {
-            XDocument doc = XDocument.Load(extraInfoFile);
+            try
+            {
+               XDocument doc = XDocument.Load(extraInfoFile);
 
-            // Each value is taken from the first element with that name at any depth. The match is
-            // on a name with no namespace, so namespaced elements are ignored.
-            countryStr = doc.Descendants().Where<XElement>(e => e.Name == "Country").Select<XElement, string>(e => e.Value).FirstOrDefault<string>();
-            languageStr = doc.Descendants().Where<XElement>(e => e.Name == "Language").Select<XElement, string>(e => e.Value).FirstOrDefault<string>();
-            unitStr = doc.Descendants().Where<XElement>(e => e.Name == "Units").Select<XElement, string>(e => e.Value).FirstOrDefault<string>();
+               // Each value is taken from the first element with that name at any depth. The match is
+               // on a name with no namespace, so namespaced elements are ignored.
+               countryStr = doc.Descendants().Where<XElement>(e => e.Name == "Country").Select<XElement, string>(e => e.Value).FirstOrDefault<string>();
+               languageStr = doc.Descendants().Where<XElement>(e => e.Name == "Language").Select<XElement, string>(e => e.Value).FirstOrDefault<string>();
+               unitStr = doc.Descendants().Where<XElement>(e => e.Name == "Units").Select<XElement, string>(e => e.Value).FirstOrDefault<string>();
+            }
+            catch (System.Xml.XmlException)
+            {
+               // An unreadable file leaves the values empty, so the defaults below apply.
+            }
          }
          // A missing or incomplete file becomes US, English and Imperial, which gives "ETP
          // Report".

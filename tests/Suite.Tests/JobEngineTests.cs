@@ -222,6 +222,27 @@ namespace Suite.Tests
             Assert.Empty(((JobBase)jobPortal.Job).JobPortals);
         }
 
+        // A seals run whose mapping file is cut short (issue 161): its trusses are sealed under no
+        // PNumber and its output takes the default scheme, so the run goes on and closes the job.
+        [Fact]
+        public void ASealsRunWhoseMappingFileIsCutShortSealsAndOutputsUnderTheDefaultScheme()
+        {
+            string file = JobFile("House T.job");
+            Assert.True(NewJob("House T.job").SaveJobAs(file, new SaveJobOptions()));
+            services.CloseJob(AppID, file);
+            string pnumberFile = JobFile("pnum.xml");
+            File.WriteAllText(pnumberFile, "<Seal><PNumber>P-12");
+
+            // Program.RunSeals past its database check and its truss integration licence check.
+            string userToken = Guid.NewGuid().ToString();
+            IJobPortalEx jobPortal = services.OpenJob(userToken, file, new OpenJobOptions { OpenTrussesOnly = true, IsFailureDialogEnabled = false }).JobPortalEx();
+            var trussDesignManager = (ITrussDesignManager)jobPortal.Managers.FindManager(typeof(ITrussDesignManager));
+            Assert.True(trussDesignManager.RunSeals(jobPortal, pnumberFile, JobFile("seals.log")));
+            Assert.Equal("ETP Report", typeof(MainFrame).Assembly.GetType("Daldaren.UI.Program")
+                .GetMethod("ParseXMLFileForReportScheme", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { pnumberFile }));
+            services.CloseJob(userToken, file);
+        }
+
         // The seals run's output (Program.LaunchSealOutput) gives the report engine a model service
         // of the sealed job's portal, which watches the job's file: a save of it under way lets the portal go.
         [Fact]

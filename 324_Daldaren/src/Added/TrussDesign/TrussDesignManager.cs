@@ -116,7 +116,7 @@ namespace Daldaren.EntityManager
         /// <summary>
         /// Reads the PNumber of the file (its PNumber element when it is XML, else its first line)
         /// and has each truss's design entities made afresh, so the reviewer sees the sealed designs.
-        /// Nothing happens when the file is missing.
+        /// Nothing happens when the file is missing or is XML that can't be read.
         /// </summary>
         public void UpdatesForReviewingEngineer(IJobPortalEx jobPortal, string pnumberFile)
         {
@@ -124,9 +124,17 @@ namespace Daldaren.EntityManager
             {
                 return;
             }
-            PNumber = Path.GetExtension(pnumberFile).ToLower() == ".xml"
-                ? XDocument.Load(pnumberFile).Descendants().Where(e => e.Name == "PNumber").Select(e => e.Value).FirstOrDefault()
-                : File.ReadLines(pnumberFile).FirstOrDefault();
+            try
+            {
+                PNumber = Path.GetExtension(pnumberFile).ToLower() == ".xml"
+                    ? XDocument.Load(pnumberFile).Descendants().Where(e => e.Name == "PNumber").Select(e => e.Value).FirstOrDefault()
+                    : File.ReadLines(pnumberFile).FirstOrDefault();
+            }
+            catch (System.Xml.XmlException)
+            {
+                // An unreadable XML file is taken as a missing one.
+                return;
+            }
             foreach (ITrussProfile truss in Trusses(jobPortal))
             {
                 TrussDesignManager.AlterPlateLabelStringsForReporting(truss);
