@@ -354,9 +354,10 @@ namespace Daldaren.UI
         protected override void OnDoubleClick(EventArgs e)
         {
             // A double click is replayed as a left release with Clicks of 2, which the selection
-            // path flags as a double click; the position comes from screen coordinates, not client
-            // ones.
-            OnMouseUp(new MouseEventArgs(MouseButtons.Left, 2, Control.MousePosition.X, Control.MousePosition.Y, 0));
+            // path flags as a double click; the screen position is converted to client
+            // coordinates.
+            Point clientPoint = PointToClient(Control.MousePosition);
+            OnMouseUp(new MouseEventArgs(MouseButtons.Left, 2, clientPoint.X, clientPoint.Y, 0));
 
             base.OnDoubleClick(e);
         }
