@@ -189,9 +189,9 @@ namespace Daldaren.UI
 							}
 						}
 					}
-					// Stays -1 when every face is exactly edge-on or there are no constraints;
-					// that case is handled below.
-					inputEditSurfaceIndex = maxLookAtFactorIndex;
+					// Falls back to the first face when every face is exactly edge-on; the case
+					// with no constraints is handled below.
+					inputEditSurfaceIndex = Math.Max(maxLookAtFactorIndex, 0);
 				}
 
 				if (inputEditSurfaceConstraints != null && inputEditSurfaceConstraints.Length > 0)
