@@ -373,6 +373,7 @@ namespace Daldaren.UI
 					// flags on the batch can rely on.
 					grfx.Clear(this.BackColor);
 					grfx.DrawString(text, TextFont, pen.Brush, new PointF(0, 0));
+					grfx.Dispose();
 
 					// draw 2D text in alignment position
 					var textPrimBatch = new RendererPrimitiveBatch(RendererPrimitiveTypes.TriangleList, RendererPrimitiveBatchFlags.AlphaTestPrimaryColor | RendererPrimitiveBatchFlags.AlphaTestTexture, 2);
