@@ -118,6 +118,7 @@ namespace Daldaren.UI
 				graphics.Dispose();
 
 				if (frmt != System.Drawing.Imaging.ImageFormat.Emf) image.Save(stream, frmt);
+				image.Dispose();
 
 				return true;
 
