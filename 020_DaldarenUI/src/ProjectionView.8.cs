@@ -142,10 +142,9 @@ namespace Daldaren.UI
                 // Suppresses ValueChanged while the slider is synced from the clip volume, so
                 // syncing does not write ClipActive back and trigger a render.
                 disableValueChanged = true;
-                // A zero span (minimum equal to maximum) makes this division non-finite before the
-                // int cast. Example: minimum 0, maximum 100, ClipActive 25 gives 25 / 100 * 255 =
-                // 63.
-                trackBar.Value = (int)((clipActive - activeClippingMinimum) / num * 255f);
+                // A zero span (minimum equal to maximum) places the slider at 0. Example: minimum
+                // 0, maximum 100, ClipActive 25 gives 25 / 100 * 255 = 63.
+                trackBar.Value = (num != 0f) ? (int)((clipActive - activeClippingMinimum) / num * 255f) : 0;
                 disableValueChanged = false;
             }
 
