@@ -444,7 +444,8 @@ namespace Daldaren.UI
 						// Update the camera to use the new direction & distance
 						camera.Target = position + Vector3DStruct.Scale(direction, distance);
 						camera.Up = up;
-						rendererEx.SetCamera(camera.Position, camera.Target, camera.Up);
+						if (rendererEx != null)
+							rendererEx.SetCamera(camera.Position, camera.Target, camera.Up);
 						Render();
 						break;
 					}
