@@ -350,10 +350,11 @@ namespace Daldaren.UI
 
 							fullPath += fileExt;
 							
-							Image image = rendererEx.RenderImageTile(imageSize, tileParams);
-							((Bitmap)image).SetResolution(dpi, dpi);
-							image.Save(fullPath, imageFmt);
-							image.Dispose();
+							using (Image image = rendererEx.RenderImageTile(imageSize, tileParams))
+							{
+								((Bitmap)image).SetResolution(dpi, dpi);
+								image.Save(fullPath, imageFmt);
+							}
 						}
 						break;
 					}

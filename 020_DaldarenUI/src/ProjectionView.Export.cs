@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
 using System.Linq;
@@ -48,6 +49,8 @@ namespace Daldaren.UI
 			Vector3DStruct mapDirection = Vector3DStruct.Empty;
 			Vector3DStruct mapCameraUp = Vector3DStruct.Empty;
 			string faceName = string.Empty;
+			try
+			{
 			for (int i = 0; i < cubeMapFaces; i++)
 			{
 				switch (i)
@@ -73,17 +76,26 @@ namespace Daldaren.UI
 
 				// A 90 degree field of view (pi * 0.5) lets six faces cover the full sphere; it is
 				// passed to the renderer here and camera.FieldOfView is restored after the loop.
-				rendererEx.SetPerspective((float)Math.PI * 0.5f, camera.AspectRatio, camera.Near, camera.Far);
+				rendererEx.SetPerspective((float)Math.PI * 0.5f, (float)imageSize.Width / imageSize.Height, camera.Near, camera.Far);
 				rendererEx.SetCamera(camera.Position, camera.Target, camera.Up);
 				Image image = rendererEx.RenderImageTile(imageSize, tileParams);
-				((Bitmap)image).SetResolution(dpi, dpi);
-				image.Save(fullPath, imageFmt);
-				image.Dispose();
+				try
+				{
+					((Bitmap)image).SetResolution(dpi, dpi);
+					image.Save(fullPath, imageFmt);
+				}
+				finally
+				{
+					image.Dispose();
+				}
 			}
-			
+			}
+			finally
+			{
 			// Undoes the per-face Target and Up changes made in the loop.
 			camera.SetViewParameters(cameraPosition, cameraTarget, cameraUpVector);
 			camera.FieldOfView = fieldOfView;
+			}
 		}
 			
 		/// <summary>
@@ -317,7 +329,7 @@ namespace Daldaren.UI
 		{
 			// Y is negated on output, so (1, 2, 3) is written as "1, -2, 3"; values are rounded to
 			// three decimals.
-			return string.Format("{0}, {1}, {2}", RoundFloat(vector.X), -RoundFloat(vector.Y), RoundFloat(vector.Z));
+			return string.Format(CultureInfo.InvariantCulture, "{0}, {1}, {2}", RoundFloat(vector.X), -RoundFloat(vector.Y), RoundFloat(vector.Z));
 		}
 
 		private static float RoundFloat(float value)
