@@ -274,6 +274,11 @@ namespace Daldaren.UI
 			{
 				return true;
 			}
+
+			if (actualType == typeof(LormeNix.DisplayProperties.GridStyles.PropertyGridComparePropertiesStyle))
+			{
+				return true;
+			}
 			return false;
 		}
 
