@@ -161,6 +161,7 @@ namespace Daldaren.UI
             // The first name that resolves becomes the base image. Later names are drawn over it
             // in order, and names that are null or do not resolve are skipped.
             Image image = null;
+            bool isComposite = false;
             foreach (string imageName in imageNames)
             {
                 if (imageName == null)
@@ -177,7 +178,11 @@ namespace Daldaren.UI
                     {
                         // A new bitmap is created for each overlay step, and the result is not
                         // cached. Repeated calls rebuild the composite every time.
-                        image = CreateOverlayImage(image, overlay);
+                        Image composed = CreateOverlayImage(image, overlay);
+                        if (isComposite)
+                            image.Dispose();
+                        image = composed;
+                        isComposite = true;
                     }
                 }
             }
