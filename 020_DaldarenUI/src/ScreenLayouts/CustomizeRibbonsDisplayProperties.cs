@@ -742,11 +742,16 @@ namespace Daldaren.UI.ScreenLayouts
                 // depends only on the list selection and the clear flag.
                 editorService.ShowDialog(iconPicker);
 
+                bool hasSelection = thumbnails.SelectedItems.Count > 0;
+                string selectedIcon = hasSelection ? thumbnails.SelectedItems[0].Tag as string : null;
+                iconPicker.Dispose();
+                icons.Dispose();
+
                 // A selection takes precedence over the clear flag. If Clear Icon was pressed and
                 // an icon was then chosen, the chosen icon is returned.
-                if (thumbnails.SelectedItems.Count > 0)
+                if (hasSelection)
                 {
-                    return new IconPicker() { IconName = thumbnails.SelectedItems[0].Tag as string };
+                    return new IconPicker() { IconName = selectedIcon };
                 }
                 else if (clearIcons)
                 {
