@@ -110,7 +110,7 @@ namespace Suite.Tests
         }
 
         // Runs the action, answering each dialog it shows; gives the dialogs' titles.
-        protected static List<string> ClosingDialogs(Action action, DialogResult answer)
+        internal static List<string> ClosingDialogs(Action action, DialogResult answer)
         {
             var shown = new List<string>();
             using (var timer = new Timer { Interval = 50 })

@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Daldaren.Interfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.Remoting;
 using Daldaren.UI;
 using Daldaren.UI.LocalCommandHandlers;
+using Daldaren.UI.ScreenLayouts;
 using DevComponents.DotNetBar;
 using LormeNix.DisplayProperties;
 using Xunit;
@@ -136,6 +138,40 @@ namespace Suite.Tests
                 CommandStep step = handler.GetNextCommandStep();
                 Assert.Equal(new[] { "Program Settings", "Library Manager", "Facility Settings" },
                     step.ModalGridStyle.Properties.OfType<PropertyGridListContainer>().Select(category => category.ContainerName));
+            });
+        }
+
+        // Tools > Customize Ribbons, its dialog made as CommandInterface.OnCustomizeRibbon makes it, on
+        // a layout whose Window tab has a tip (issue 161): a button removed after the custom ribbon was
+        // searched and the search cleared is gone from the ribbon the dialog saves, and the tip stays.
+        [Fact]
+        public void TheCustomizedRibbonKeepsAnEditMadeAfterASearchAndATabsTip()
+        {
+            WithMainWindow((frame, services, ribbon) =>
+            {
+                var commandUI = (CommandInterface)typeof(MainFrame).GetField("commandUI", Hidden).GetValue(frame);
+                var lookupCommands = new Dictionary<Guid, Command>();
+                CommandInterface.BuildRibbonLookupTable(services.UIServices.GetAllCommands(), lookupCommands, true);
+                XElement layout = CommandTree.GetXML(commandUI.RibbonsLayoutSettings);
+                layout.Descendants("TabPage").Single(tab => (string)tab.Attribute("Label") == "Window").SetAttributeValue("Tip", "The windows");
+                CommandTree systemTree = CommandTree.BuildSystemTreeFromXml(lookupCommands, CommandTree.GetXML(commandUI.DefaultRibbonsLayoutSettings), false);
+                CommandTree tree = CommandTree.BuildFromXml(lookupCommands, layout, false);
+                List<Guid> fileItems = tree.TabSet.Single(tab => tab.Label == "File").Single().Select(item => item.CommandID).ToList();
+                using (var dialog = new FormCustomizeRibbon(lookupCommands, tree, systemTree, false, frame, false))
+                {
+                    dialog.Show();
+                    T Field<T>(string name) => (T)typeof(FormCustomizeRibbon).GetField(name, Hidden).GetValue(dialog);
+                    TextBox search = Field<TextBox>("_searchCommandsRight");
+                    search.Text = "w";
+                    search.Text = string.Empty;
+                    TreeView custom = Field<TreeView>("_rightSideTreeViewCustomRibbon");
+                    custom.SelectedNode = custom.Nodes[0].Nodes.Cast<TreeNode>().Single(tab => tab.Text == "File").Nodes[0].Nodes[0];
+                    JobServicesTests.ClosingDialogs(Field<ToolStripMenuItem>("_menuItemCustomRemove").PerformClick, DialogResult.Yes);
+                    Field<Button>("_buttonSave").PerformClick();
+                    Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                    Assert.Equal(fileItems.Skip(1), dialog.CommandTree.TabSet.Single(tab => tab.Label == "File").Single().Select(item => item.CommandID));
+                    Assert.Equal("The windows", dialog.CommandTree.TabSet.Single(tab => tab.Label == "Window").Tip.Text);
+                }
             });
         }
 

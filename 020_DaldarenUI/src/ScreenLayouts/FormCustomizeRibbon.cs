@@ -35,6 +35,7 @@ namespace Daldaren.UI.ScreenLayouts
         private Dictionary<Guid, CommandTag> _lookupAttributes;
         private SortedDictionary<string, List<TreeNode>> _commandList;
         private List<TreeNode> _TreeViewBackUp = new List<TreeNode>();
+        private List<TreeNode> _TreeViewBackUpLeft = new List<TreeNode>();
         private CommandTree _commandTree;
         private CommandTree _systemCommandTree;
         private bool _system;
@@ -140,10 +141,11 @@ namespace Daldaren.UI.ScreenLayouts
             // Selection events on the left are ignored until loading is done.
             _initialized = true;
 
-            // Right side Defaults
+            // Right side Defaults. The grid is made first: Mono raises AfterSelect for a node
+            // selected before the tree has its handle, and that handler fills the grid.
+            _grid = new DaldarenPropertyGrid();
             _rightSideTreeViewCustomRibbon.SelectedNode = _rightSideTreeViewCustomRibbon.Nodes[0];
             CustomizeRibbonsDisplayProperties displayProperties = new CustomizeRibbonsDisplayProperties(_rightSideTreeViewCustomRibbon.SelectedNode);
-            _grid = new DaldarenPropertyGrid();
             _grid.Dock = DockStyle.Fill;
             _grid.SelectedObject = displayProperties;
             _grid.PropertyValueChanged += OngridPropertyValueChanged;
@@ -269,9 +271,9 @@ namespace Daldaren.UI.ScreenLayouts
                         }
                         else if (command.EmbeddedImage != null)
                         {
-                            // Embedded images are keyed by display name plus the image's string
-                            // form, so two commands with the same name and image share one entry.
-                            string shortImageName = command.DisplayName + "_" + command.EmbeddedImage;
+                            // Embedded images are keyed by display name plus the command's ID, so
+                            // each command keeps its own entry.
+                            string shortImageName = command.DisplayName + "_" + command.UniqueID;
                             if (!_imageNames.Contains(shortImageName))
                             {
                                 _imageNames.Add(shortImageName);
@@ -514,7 +516,7 @@ namespace Daldaren.UI.ScreenLayouts
             {
                 displayName = item.DisplayName;
                 displayImage = item.DisplayImage;
-                if ((Command.MenuToken)item.Command.MenuCategory == Command.MenuToken.Context)
+                if (item.Command != null && (Command.MenuToken)item.Command.MenuCategory == Command.MenuToken.Context)
                 {
                     if (IsSystem)
                     {
@@ -574,13 +576,13 @@ namespace Daldaren.UI.ScreenLayouts
                 expandCollapseAllCustomSearchCommands.Image = ImageArchiveCustom.GetCommonImage("general.collapse All.ico");
                 ToolTipRight.SetToolTip(expandCollapseAllCustomSearchCommands, "Collapse All");
             }
-            // The backup is taken once, on the first search keystroke, and both search boxes share
-            // it. Later edits are not in it until it is refilled.
+            // The backup holds the live root nodes, taken on the first search keystroke. It is
+            // emptied again once the search box is cleared and the roots are shown again.
             if (_TreeViewBackUp.Count == 0)
             {
                 foreach (TreeNode nodeItem in _rightSideTreeViewCustomRibbon.Nodes)
                 {
-                    _TreeViewBackUp.Add((TreeNode)nodeItem.Clone());
+                    _TreeViewBackUp.Add(nodeItem);
                 }
             }
             UpdateTreeViewRibbon(text, _rightSideTreeViewCustomRibbon);
@@ -603,11 +605,11 @@ namespace Daldaren.UI.ScreenLayouts
             }
             else
             {
-                if (_TreeViewBackUp.Count == 0)
+                if (_TreeViewBackUpLeft.Count == 0)
                 {
                     foreach (TreeNode nodeItem in _leftSideTreeViewDefaultRibbon.Nodes)
                     {
-                        _TreeViewBackUp.Add((TreeNode)nodeItem.Clone());
+                        _TreeViewBackUpLeft.Add((TreeNode)nodeItem.Clone());
                     }
                 }
                 UpdateTreeViewRibbon(text, _leftSideTreeViewDefaultRibbon);
@@ -618,12 +620,17 @@ namespace Daldaren.UI.ScreenLayouts
         {
             view.BeginUpdate();
             // Each search rebuilds the view from clones of the backup, so filtering never loses
-            // nodes permanently.
+            // nodes permanently. An empty right-side search shows the backed-up roots themselves.
             view.Nodes.Clear();
             filter = filter.ToLower();
-            foreach (TreeNode nodeItem in _TreeViewBackUp)
+            bool rightView = view == _rightSideTreeViewCustomRibbon;
+            foreach (TreeNode nodeItem in rightView ? _TreeViewBackUp : _TreeViewBackUpLeft)
             {
-                view.Nodes.Add((TreeNode)nodeItem.Clone());
+                view.Nodes.Add(rightView && filter == string.Empty ? nodeItem : (TreeNode)nodeItem.Clone());
+            }
+            if (rightView && filter == string.Empty)
+            {
+                _TreeViewBackUp.Clear();
             }
             if (filter != string.Empty)
             {
@@ -1092,7 +1099,7 @@ namespace Daldaren.UI.ScreenLayouts
         {
             bool bResult = false;
             // Copy and Paste commands to a new group
-            if (dragNode.Tag == null && dragNode.Nodes.Count > 0)
+            if (dragNode.Tag == null && dragNode.Nodes.Count > 0 && dragNode.Nodes[0].Tag is CommandTag)
             {
                 int indexOffset = 0;
                 TreeNode parent = null;
@@ -1566,12 +1573,9 @@ namespace Daldaren.UI.ScreenLayouts
                 }
                 if (dropNode.Parent == null)
                 {
-                    // Top-level nodes with index 0 and 1 refuse tab drops. The standard root sits
-                    // at index 1 in system mode, where Backstage is inserted at index 0.
-                    if (_rightSideTreeViewCustomRibbon.Nodes.IndexOf(dropNode) > 1)
-                    {
-                        e.Effect = DragDropEffects.Move;
-                    }
+                    // Top-level nodes refuse tab drops, because a tab is placed after a sibling
+                    // tab and a root has no parent to insert into.
+                    e.Effect = DragDropEffects.None;
                 }
                 else
                 {
@@ -1921,6 +1925,10 @@ namespace Daldaren.UI.ScreenLayouts
             {
                 node = _rightSideTreeViewCustomRibbon.SelectedNode;
             }
+            if (node == null)
+            {
+                return;
+            }
             // Untagged roots offer only "New Group" for the palette and "New Tab" for the standard
             // root.
             if (node.Tag == null)
@@ -2184,6 +2192,13 @@ namespace Daldaren.UI.ScreenLayouts
                     // A deep copy is made with fresh ribbon ids, so later edits on the right never
                     // reach the default tree.
                     defaultNodeCopy = CopyTabPageNode(defaultNode);
+                }
+                else if (defaultNode.Tag is TagQAT)
+                {
+                    // The toolbar group keeps its own tag, and only its items are replaced by
+                    // copies of the default items.
+                    selectedNode.Nodes.Clear();
+                    CopyNodesInGroup(defaultNode, selectedNode);
                 }
                 else if (defaultNode.Tag as TagGroup != null)
                 {
@@ -3233,7 +3248,7 @@ namespace Daldaren.UI.ScreenLayouts
             private bool _autoCollapse = true;
             public TagItem(CommandItem item, string displayName, string displayImage)
             {
-                _isContextItem = (Command.MenuToken)item.Command.MenuCategory == Command.MenuToken.Context;
+                _isContextItem = item.Command != null && (Command.MenuToken)item.Command.MenuCategory == Command.MenuToken.Context;
 
                 _beginGroup = item.BeginGroup;
                 _autoCollapse = item.AutoCollapse;
@@ -3243,8 +3258,8 @@ namespace Daldaren.UI.ScreenLayouts
                 _style = item.Style;
                 _visibility = item.VisibilityStyle;
                 _enabledModes = item.EnabledModes;
-                // The tip is copied only when its text is empty. Otherwise the tag has no tip.
-                _tip = item.Tip != null && String.IsNullOrEmpty(item.Tip.Text) ? new Tip(item.Tip) : null;
+                // The tip is copied only when it has text. Otherwise the tag has no tip.
+                _tip = item.Tip != null && !String.IsNullOrEmpty(item.Tip.Text) ? new Tip(item.Tip) : null;
                 _commandID = item.CommandID;
             }
             public TagItem(CommandTag commandTag, CommandTree.ItemStyle initialStyle)
@@ -3276,7 +3291,7 @@ namespace Daldaren.UI.ScreenLayouts
                 _style = tagItem._style;
                 _visibility = tagItem._visibility;
                 _enabledModes = tagItem._enabledModes;
-                _tip = tagItem._tip != null && String.IsNullOrEmpty(tagItem._tip.Text) ? new Tip(tagItem._tip) : null;
+                _tip = tagItem._tip != null && !String.IsNullOrEmpty(tagItem._tip.Text) ? new Tip(tagItem._tip) : null;
                 _commandID = tagItem._commandID;
             }
         }
@@ -3334,7 +3349,7 @@ namespace Daldaren.UI.ScreenLayouts
                 _label = group.Label;
                 _style = group.Style;
                 _visibility = group.VisibilityStyle;
-                _tip = group.Tip != null && String.IsNullOrEmpty(group.Tip.Text) ? new Tip(group.Tip) : null;
+                _tip = group.Tip != null && !String.IsNullOrEmpty(group.Tip.Text) ? new Tip(group.Tip) : null;
                 _groupID = group.GroupID;
             }
             public TagGroup(TagGroup tagGroup)
@@ -3345,7 +3360,7 @@ namespace Daldaren.UI.ScreenLayouts
                 _label = tagGroup._label;
                 _style = tagGroup._style;
                 _visibility = tagGroup._visibility;
-                _tip = tagGroup._tip != null && String.IsNullOrEmpty(tagGroup._tip.Text) ? new Tip(tagGroup._tip) : null;
+                _tip = tagGroup._tip != null && !String.IsNullOrEmpty(tagGroup._tip.Text) ? new Tip(tagGroup._tip) : null;
                 _groupID = tagGroup._groupID;
             }
         }
@@ -3466,7 +3481,7 @@ namespace Daldaren.UI.ScreenLayouts
                 _style = tabPage.Style;
                 _visibility = tabPage.VisibilityStyle;
                 _system = tabPage.System;
-                _tip = tabPage.Tip != null && String.IsNullOrEmpty(tabPage.Tip.Text) ? new Tip(tabPage.Tip) : null;
+                _tip = tabPage.Tip != null && !String.IsNullOrEmpty(tabPage.Tip.Text) ? new Tip(tabPage.Tip) : null;
                 _commandID = tabPage.CommandID;
                 _command = tabPage.Command;
                 _image = tabPage.DisplayImage;
@@ -3483,7 +3498,7 @@ namespace Daldaren.UI.ScreenLayouts
                 _style = tagTabPage._style;
                 _visibility = tagTabPage._visibility;
                 _system = tagTabPage._system;
-                _tip = tagTabPage._tip != null && String.IsNullOrEmpty(tagTabPage._tip.Text) ? new Tip(tagTabPage._tip) : null;
+                _tip = tagTabPage._tip != null && !String.IsNullOrEmpty(tagTabPage._tip.Text) ? new Tip(tagTabPage._tip) : null;
                 _commandID = tagTabPage._commandID;
                 _command = tagTabPage.Command;
                 _image = tagTabPage._image;
