@@ -103,6 +103,7 @@ namespace Daldaren.UI
                 // A copy is stored, not the reference, so later edits to the live bookmark show up
                 // as differences.
                 lastDefaultBookmark = new ViewBookmark(viewBookmark);
+                viewBookmark = new ViewBookmark(viewBookmark);
                 Navigator.ZoomToBounds(viewBookmark, bounds);
                 viewBookmark.BestFit = true;
                 Bookmark = viewBookmark;
