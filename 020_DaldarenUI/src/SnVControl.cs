@@ -212,13 +212,13 @@ namespace Daldaren.UI
             // Check to see if the caller is the Search Button.
             if (e.Button == _searchButton)
             {
-                int y = Bounds.Bottom;
+                int y = ClientRectangle.Bottom;
                 
                 // When the tab control raises the click, the popup is placed just under its header
                 // buttons; otherwise it is placed at the bottom of this control. It is
                 // right-aligned to this control either way.
                 if(sender is LormeNixDevExXtraTabControl) { y = (sender as LormeNixDevExXtraTabControl).ButtonsBounds.Bottom; }
-                var location_pt = new Point(Bounds.Right - _searchPopupPanel.Size.Width, y);
+                var location_pt = new Point(ClientRectangle.Right - _searchPopupPanel.Size.Width, y);
 
                 _searchPopupPanel.Location = location_pt;
                 _searchPopupPanel.Visible = true;
@@ -523,11 +523,14 @@ namespace Daldaren.UI
                         if (ViewPresenter != null) groupControl.UnloadPresenter();
                         if (_groupVisibilityMap != null) _groupVisibilityMap.Remove(currKey);
 
-                        // This path uses _systemViewFilter without a null check, unlike the add
-                        // and update paths above.
-                        int index = _systemViewFilter.Groups.FindIndex(groupSettings =>
-                                currKey.Equals(new ModelDataGroupKey(groupSettings.GroupDefinition)));
-                        _systemViewFilter.Groups.RemoveAt(index);
+                        // Like the add and update paths above, the snapshot is only kept in step
+                        // once it exists.
+                        if (_systemViewFilter != null)
+                        {
+                            int index = _systemViewFilter.Groups.FindIndex(groupSettings =>
+                                    currKey.Equals(new ModelDataGroupKey(groupSettings.GroupDefinition)));
+                            _systemViewFilter.Groups.RemoveAt(index);
+                        }
                     }
                 }
             }
@@ -597,9 +600,8 @@ namespace Daldaren.UI
             {
                 SelectedFilterName = filter.FilterName;
 
-                // This needs GroupVisibilityMap to have been built already; the raw field is read
-                // here, so a null map throws.
-                HashSet<ModelDataGroupKey> missingClassesFromSettings = new HashSet<ModelDataGroupKey>(_groupVisibilityMap.Keys);
+                // The lazy GroupVisibilityMap is read here, so it is built on first use.
+                HashSet<ModelDataGroupKey> missingClassesFromSettings = new HashSet<ModelDataGroupKey>(GroupVisibilityMap.Keys);
 
                 // Walks the settings backwards and moves each found page to index 0. The first
                 // group in the settings therefore ends up first. Example: groups A,B,C are moved
@@ -953,9 +955,8 @@ namespace Daldaren.UI
                 if (GroupVisibilityMap[groupKey])
                 {
                     var page = GetTabPageForGroup(groupKey);
-                    // ViewPresenter is used without a null check, so searching needs a loaded
-                    // presenter unless the early return above applies.
-                    ViewPresenter.UpdateGroupData(groupKey.GroupTypes);
+                    // Group data is refreshed only when a presenter is loaded.
+                    if (ViewPresenter != null) ViewPresenter.UpdateGroupData(groupKey.GroupTypes);
                     var cntrl = _groupCntrlMap[groupKey];
                     var numMatches = cntrl.ApplySearchCriteria(SearchText);
                     if (EmptySearchCriteria)
@@ -1556,6 +1557,7 @@ namespace Daldaren.UI
                 groupKey.AutoExpandGroupRows = dsp.AutoExpandGroups;
                 SnVGroupControl groupControl;
                 _groupCntrlMap.TryGetValue(groupKey, out groupControl);
+                bool createdGroupControl = groupControl == null;
                 if (groupControl == null)
                 {
                     groupControl = new SnVGroupControl(groupKey, ParentView, false);
@@ -1580,6 +1582,12 @@ namespace Daldaren.UI
                     {
                         dockableContainer.Control = cntrl;
                     }
+                }
+                if (createdGroupControl)
+                {
+                    _groupCntrlMap.Remove(groupKey);
+                    if (ViewPresenter != null) groupControl.UnloadPresenter();
+                    groupControl.Dispose();
                 }
                 if (dockableContainer != null)
                 {
@@ -1644,10 +1652,10 @@ namespace Daldaren.UI
             if (string.IsNullOrWhiteSpace(SelectedFilterName))
             {
                 var firstFilter = snvSettings.Filters.FirstOrDefault(f => f.Active);
-                // With no current selection this throws unless some filter is marked active.
-                ApplyFilter(firstFilter.FilterName);
+                // With no current selection and no filter marked active, the system filter is used.
+                ApplyFilter(firstFilter != null ? firstFilter.FilterName : FilterName_System);
             }
-            else
+            else if (!IsCustomFilterActive)
             {
                 ApplyFilter(SelectedFilterName);
             }
