@@ -1101,7 +1101,7 @@ namespace Daldaren.UI
                 {
                     if ( item.Selected )
                     {
-                        _selectedEntityIds.Add( item.AltID );
+                        _selectedEntityIds.Add( item.ID );
                     }
                 }
             }
