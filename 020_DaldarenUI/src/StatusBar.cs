@@ -523,7 +523,10 @@ namespace Daldaren.UI
                 m_Text = string.Empty;
                 base.Paint(p);
                 m_Text = text;
-                p.Graphics.DrawString(m_Text, p.Font, new SolidBrush(p.Colors.ItemText), m_Rect, StringFormat);
+                using (SolidBrush brush = new SolidBrush(p.Colors.ItemText))
+                {
+                    p.Graphics.DrawString(m_Text, p.Font, brush, m_Rect, StringFormat);
+                }
             }
 
             StringFormat sf;
