@@ -790,10 +790,10 @@ namespace Daldaren.UI
                     // changed, UpdateTruss marks the old group and this value marks the new group,
                     // so both get recounted in UpdateBuffer.
                     previousLabel = validationInfo[textFieldLabelIndex].Text;
-                    // Columns are rebuilt only when the incoming field count is larger than the
-                    // current column count; the extra 1 is the status column at index 0, so N
-                    // fields need N+1 columns.
-                    if (ListViewCtrl.Columns.Count < validationInfo.Count)
+                    // Columns are rebuilt only when the current column count is smaller than the
+                    // incoming field count plus one; the extra 1 is the status column at index 0,
+                    // so N fields need N+1 columns.
+                    if (ListViewCtrl.Columns.Count < validationInfo.Count + 1)
                     {
                         InitializeColumns(validationInfo);   
                     }
@@ -1253,9 +1253,9 @@ namespace Daldaren.UI
                         SetSelectedTrusses(prodTrussGuid, ref input);
                     }
                 }
-                // The double-click input is built here but nothing is sent to the job tree from
-                // this handler.
+                // The double-click input is built here and sent to the job tree.
                 input.ViewType = this.MainFrame.JobTree.ViewType;
+                this.MainFrame.JobTree.MouseButton(input);
             }
         }
 
