@@ -604,7 +604,7 @@ namespace Daldaren.UI.Views
 				// becomes the entries "Status:", "A" and "B". Only the part after the first colon
 				// is split on commas. A line without a colon is added unchanged.
 				string[] strLicense = Daldaren.Security.SecurityChecker.ActivationDescription.Split('\n');
-				System.Windows.Forms.ToolTip tt = new System.Windows.Forms.ToolTip();
+				System.Windows.Forms.ToolTip tt = hoverTip;
 				// The tooltip shows the whole description before it is split apart.
 				tt.SetToolTip(lstActivation, Daldaren.Security.SecurityChecker.ActivationDescription);
 				lstActivation.Items.Clear();
