@@ -92,7 +92,7 @@ namespace LormeNix.PlugIn.PanelObjects
 
       floorPanelObj.CenterOfGravity = new Point3DObj( units.InternalToDistance( centerOfGravityNoRotation.X, distanceUnitType ),
                                                       units.InternalToDistance( centerOfGravityNoRotation.Y, distanceUnitType ),
-                                                      locationOfCenterOfGravity.Z );
+                                                      units.InternalToDistance( locationOfCenterOfGravity.Z, distanceUnitType ) );
     }
 
     public static void CreateFloorSawLineObjs( FloorPanelObj panel, IFloorContainer container, PlanViewTransformer transformer, Units.LengthUnits distanceUnitType, FloorPanelEntity floorPanel, SchemeDef options )
@@ -211,9 +211,9 @@ namespace LormeNix.PlugIn.PanelObjects
 
           if( intersectingPoly.NumberOfSides == 0 )
           {
-            // This return ends the whole loop, not just this opening, so any later openings in the
-            // collection get no router line.
-            return;
+            // An empty clip skips only this opening; later openings in the collection are still
+            // processed.
+            continue;
           }
 
           Point3DObj start = new Point3DObj(units.InternalToDistance(intersectingPoly.Points.First().X, distanceUnitType), units.InternalToDistance(intersectingPoly.Points.First().Y, distanceUnitType), ZStart);
@@ -244,8 +244,8 @@ namespace LormeNix.PlugIn.PanelObjects
 
           if( intersectingPoly.NumberOfSides == 0 )
           {
-            // Same as for openings, an empty clip stops processing of every remaining step floor.
-            return;
+            // Same as for openings, an empty clip skips only this step floor.
+            continue;
           }
 
           Point3DObj start = new Point3DObj(units.InternalToDistance(intersectingPoly.Points.First().X, distanceUnitType), units.InternalToDistance(intersectingPoly.Points.First().Y, distanceUnitType), ZStart);
