@@ -82,6 +82,7 @@ namespace LormeNix.PlugIn.PanelObjects
             StructureNailLines = panel.StructureNailLines;
             // Starts empty rather than inheriting anything from the source panel.
             ContainedPanels = new Dictionary<string, PanelObj>();
+            InternalPanels = new List<PanelObj>();
             OverallPanelLength = panel.OverallPanelLength;
             LeftPlateOverhang = panel.LeftPlateOverhang;
             RightPlateOverhang = panel.RightPlateOverhang;
