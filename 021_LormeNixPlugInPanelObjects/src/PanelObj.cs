@@ -170,10 +170,12 @@ namespace LormeNix.PlugIn.PanelObjects
 
         public List<LiftingPointObj> LiftingPoints { get; set; }
 
+        [XmlIgnore]
         public List<INailLine> StructureNailLines { get; set; }
 
         public List<ObstructionPrismsObj> ObstructionPrisms { get; set; }
 
+        [XmlIgnore]
         public IEnumerable<IAssemblyGroup> AssemblyGroups { get; set; }
 
         public float TemporarySheathingNailerSpacing { get; set; }
@@ -224,8 +226,7 @@ namespace LormeNix.PlugIn.PanelObjects
             StructureNailLines = null;
             ObstructionPrisms = new List<ObstructionPrismsObj>();
 
-            // Exposed as IEnumerable but backed by a List. XmlSerializer needs a concrete type
-            // before it can read this property back.
+            // Exposed as IEnumerable but backed by a List; not serialised to XML.
             AssemblyGroups = new List<IAssemblyGroup>();
 
             TopBlockXEnd = new List<float>();
