@@ -13,7 +13,7 @@ namespace LormeNix.Reporting.Controls.Behaviors
     {
         /// <summary>
         /// Shared by every attached grid; it holds the dispatcher of the grid whose command was set
-        /// last, and all queued commands run through it.
+        /// last. Queued commands run through the dispatcher of the grid that raised the event.
         /// </summary>
         private static Dispatcher _dispatcher;
 
@@ -110,7 +110,7 @@ namespace LormeNix.Reporting.Controls.Behaviors
                 
                 // Queued so the command runs after CellEditEnding returns and the grid has
                 // committed or cancelled the edit.
-                _dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
+                grid.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
             }
         }
 

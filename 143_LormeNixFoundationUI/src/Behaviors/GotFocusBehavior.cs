@@ -54,7 +54,7 @@ namespace LormeNix.Foundation.UI.Behaviors
                     // Call BeginInvoke on the Dispatcher to delay execution
                     // of the action until after the ICommand 
                     // binding is evaluated.
-                    _dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
+                    element.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
                 };
             }
                 // Else if removing the handler

@@ -94,7 +94,7 @@ namespace LormeNix.Foundation.UI.Behaviors
             // Call BeginInvoke on the Dispatcher to delay execution
             // of the action until after the ICommand 
             // binding is evaluated.
-            _dispatcher.BeginInvoke(DispatcherPriority.Input, new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
+            uie.Dispatcher.BeginInvoke(DispatcherPriority.Input, new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
         }
 
         /// <summary>

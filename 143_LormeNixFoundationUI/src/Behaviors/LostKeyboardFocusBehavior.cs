@@ -29,8 +29,8 @@ namespace LormeNix.Foundation.UI.Behaviors
 
 		private static void OnLostKeyboardFocusChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
 		{
-			// Stored for every element that sets the command, so the last one to set it supplies
-			// the dispatcher used by all handlers.
+			// Stored for every element that sets the command; each handler queues its command on
+			// its own element's dispatcher.
 			_dispatcher = target.Dispatcher;
 
 			var element = target as UIElement;
@@ -60,7 +60,7 @@ namespace LormeNix.Foundation.UI.Behaviors
 
 					// Queued rather than run inline, so the command executes after the focus
 					// change and any pending binding updates have finished.
-					_dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
+					element.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
 				};
 			}
 			else if ((e.NewValue == null) && (e.OldValue != null))
