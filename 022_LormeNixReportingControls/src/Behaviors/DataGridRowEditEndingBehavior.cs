@@ -13,7 +13,7 @@ namespace LormeNix.Reporting.Controls.Behaviors
     {
         /// <summary>
         /// Shared by every attached grid; it holds the dispatcher of the grid whose command was set
-        /// last, and all queued commands run through it.
+        /// last. Queued commands run through the dispatcher of the grid that raised the event.
         /// </summary>
         private static Dispatcher _dispatcher;
 
@@ -97,7 +97,7 @@ namespace LormeNix.Reporting.Controls.Behaviors
                 var parameter = grid.GetValue(DataGridRowEditEndingCommandParameterProperty);
                 // Queued so the command runs after RowEditEnding returns; the event arguments,
                 // including the row and edit action, are not passed on.
-                _dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
+                grid.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
             }
         }
 
