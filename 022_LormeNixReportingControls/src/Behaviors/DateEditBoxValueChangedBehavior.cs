@@ -14,7 +14,7 @@ namespace LormeNix.Reporting.Controls.Behaviors
     {
         /// <summary>
         /// Shared by every attached DateEditBox; it holds the dispatcher of whichever element most
-        /// recently had its command set, and all queued commands run through it.
+        /// recently had its command set.
         /// </summary>
         private static Dispatcher _dispatcher;
 
@@ -101,7 +101,7 @@ namespace LormeNix.Reporting.Controls.Behaviors
                 var parameter = dateEditBox.GetValue(ValueChangedCommandParameterProperty);
                 // Execution is queued rather than run inline, so the command runs after the
                 // DateEditBox has finished raising ValueChanged.
-                _dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
+                dateEditBox.Dispatcher.BeginInvoke(new ExecuteCommandDelegate(ExecuteCommand), command, parameter);
             }
         }
 
