@@ -34,10 +34,14 @@ namespace LormeNix.Reporting.Controls.Behaviors
 
         /// <summary>
         /// Despite the name, this sets the text-input command parameter. XAML resolves an attached
-        /// property only by its Set/Get name, so the "TextInputCommandParameter" property has no
-        /// matching public setter.
+        /// property only by its Set/Get name, so XAML uses SetTextInputCommandParameter instead.
         /// </summary>
         public static void SetKeyDownCommandParameter( DependencyObject target, object value )
+        {
+            _instance.SetCommandParameter( target, value );
+        }
+
+        public static void SetTextInputCommandParameter( DependencyObject target, object value )
         {
             _instance.SetCommandParameter( target, value );
         }
