@@ -48,6 +48,8 @@ namespace LormeNix.Reporting.Controls
         var index = Items.IndexOf (newSelectedItem);
         // Line of the item, e.g. index 7 with 3 columns is line 2.
         var selectedLine = index / (int) panel.GetValue (RibbonGalleryPanel.ColumnCountProperty);
+        if (panel.ActualHeight <= 0)
+          return;
         // Line currently at the top, taking the panel height as one line: offset 120 with height
         // 40 gives line 3.
         var selectedValue = (int) ((double) panel.GetValue (RibbonGalleryPanel.VerticalOffsetProperty) / panel.ActualHeight);
