@@ -407,8 +407,8 @@ namespace LormeNix.Reporting.Controls
                         }
                     }
 
-                    // A TreeViewItem with no logical parent is taken to be a root item.
-                    if (treeItem != null && treeItem.Parent == null) // Root item.
+                    // A TreeViewItem with no logical parent, or with the tree as its parent, is taken to be a root item.
+                    if (treeItem != null && (treeItem.Parent == null || treeItem.Parent == this)) // Root item.
                     {
                         treeItem.IsExpanded = true;
                     }
@@ -504,11 +504,13 @@ namespace LormeNix.Reporting.Controls
                 switch (Keyboard.Modifiers)
                 {
                     case ModifierKeys.Control:
-                    // Control with or without Shift toggles one item and keeps the rest; this
-                    // assumes SelectedItems is not null.
+                    // Control with or without Shift toggles one item and keeps the rest.
                     case ModifierKeys.Control | ModifierKeys.Shift:
 
-                        selected = SelectedItems.Cast<object>().ToList();
+                        if (this.SelectedItems != null)
+                        {
+                            selected = SelectedItems.Cast<object>().ToList();
+                        }
 
                         // ctrl + Click on a item, toggles selection - no range updating
                         int index = selected.IndexOf(item);
@@ -526,7 +528,7 @@ namespace LormeNix.Reporting.Controls
 
                     case ModifierKeys.Shift:
                         // Shift with nothing selected behaves like a plain click.
-                        if (this.SelectedItems.Count > 0)
+                        if (this.SelectedItems != null && this.SelectedItems.Count > 0)
                         {
                             selected = this.CreateShiftSelection(item);
                         }
@@ -593,7 +595,7 @@ namespace LormeNix.Reporting.Controls
                 {
                     isInserting = !isInserting;
 
-                    if (!isInserting)
+                    if (!isInserting || (data == anchor && data == final))
                     {
                         selection.Add(data);
                         return true;
