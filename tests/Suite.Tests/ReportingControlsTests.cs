@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Threading;
 using System.Windows;
 using System.Windows.Data;
 using LormeNix.Reporting.Controls.Converters;
@@ -38,6 +39,21 @@ namespace Suite.Tests
             // A length target gets a length; a target type it cannot give gets null.
             Assert.Equal(12.0, ((GridLength)converter.Convert(6, typeof(GridLength), "$0*2", CultureInfo.InvariantCulture)).Value);
             Assert.Null(converter.Convert(6, typeof(string), "$0*2", CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void DoubleExpConverter_ReadsDecimalWithFraction_UnderCommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(3.0, new DoubleExpConverter().Convert(1.5m, typeof(double), "$0*2", CultureInfo.InvariantCulture));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -301,7 +301,7 @@ namespace LormeNix.Reporting.Controls.Converters
                 }
                 else
                 {
-                    if (!double.TryParse(boundValue.ToString(), System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out realValue))
+                    if (!double.TryParse(System.Convert.ToString(boundValue, CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out realValue))
                     {
                         realValue = 0;
                         return false;
@@ -377,7 +377,11 @@ namespace LormeNix.Reporting.Controls.Converters
             }
             if (targetType == typeof(GridLength))
             {
-                // A GridLength result is in pixels. Negative or NaN results are not filtered here.
+                // A GridLength result is in pixels. Negative, NaN or infinite results give UnsetValue.
+                if (double.IsNaN(result) || double.IsInfinity(result) || result < 0)
+                {
+                    return DependencyProperty.UnsetValue;
+                }
                 return new GridLength(result);
             }
             if (targetType == typeof(CornerRadius))
@@ -387,6 +391,11 @@ namespace LormeNix.Reporting.Controls.Converters
 
             if (targetType == typeof(DataGridLength))
             {
+                // A DataGridLength takes no NaN or infinite value either.
+                if (double.IsNaN(result) || double.IsInfinity(result))
+                {
+                    return DependencyProperty.UnsetValue;
+                }
                 return new DataGridLength(result);
             }
 
