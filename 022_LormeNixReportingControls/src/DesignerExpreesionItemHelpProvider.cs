@@ -199,10 +199,15 @@ namespace LormeNix.Reporting.Controls
                      title = title.Substring(lnameEnd + "</a>".Length);
                   }
                }
+               else
+               {
+                  // A heading with no closing tag gives no title, and the page is rejected.
+                  return false;
+               }
             }
             else
             {
-               // Only a page with no <h1> at all is rejected.
+               // A page with no <h1> at all is rejected.
                return false;
             }
 
@@ -1002,8 +1007,7 @@ namespace LormeNix.Reporting.Controls
          /// </summary>
          public void Dispose()
          {
-            // Children are disposed first; this storage's own IStorage reference is not released
-            // here.
+            // Children are disposed first; this storage's own IStorage reference is released last.
             foreach (CompoundStorage storage in _storages)
             {
                storage.Dispose();
@@ -1017,6 +1021,12 @@ namespace LormeNix.Reporting.Controls
             }
 
             _streams.Clear();
+
+            if (_storage != null)
+            {
+               Marshal.ReleaseComObject(_storage);
+               _storage = null;
+            }
          }
          #endregion
       }
