@@ -255,8 +255,8 @@ namespace LormeNix.Reporting.Controls
 
                 // Determine all native coordinates
                 IntPtr previousWindowRegion = NativeMethods.CreateRectRgn(0, 0, 0, 0);
-                // GetWindowRgn returns 0 when the window had no region, and the old handle is
-                // deleted only when it holds one.
+                // GetWindowRgn returns 0 when the window had no region; the handle created above
+                // is deleted either way.
                 int result = NativeMethods.GetWindowRgn(_browser.Handle, previousWindowRegion);
                 IntPtr newWindowRegion = NativeMethods.CreateRectRgn(Convert.ToInt32(intersectRect.Left), Convert.ToInt32(intersectRect.Top),
                     Convert.ToInt32(intersectRect.Right), Convert.ToInt32(intersectRect.Bottom));
@@ -264,10 +264,7 @@ namespace LormeNix.Reporting.Controls
                 // Set the clip region
                 NativeMethods.SetWindowRgn(_browser.Handle, newWindowRegion, true);
 
-                if (result != 0)
-                {
-                    NativeMethods.DeleteObject(previousWindowRegion);
-                }
+                NativeMethods.DeleteObject(previousWindowRegion);
             }
         }
 
@@ -291,8 +288,8 @@ namespace LormeNix.Reporting.Controls
                 if (documentEle != null)
                 {
                     // The CSS zoom on the body scales the page without reloading it; the value
-                    // comes from the current culture's ToString.
-                    documentEle.body.style.setAttribute("zoom", this.ZoomRate.ToString(), 1);
+                    // is formatted with the invariant culture.
+                    documentEle.body.style.setAttribute("zoom", this.ZoomRate.ToString(System.Globalization.CultureInfo.InvariantCulture), 1);
                 }
             }
         }
@@ -319,9 +316,11 @@ namespace LormeNix.Reporting.Controls
                     RefreshBrowserClipRegion();
                     RefreshZoomTimer();
 
+                    _parentScrollViewer.ScrollChanged -= this.OnParentScrollViewerScrollChanged;
                     _parentScrollViewer.ScrollChanged += this.OnParentScrollViewerScrollChanged;
                     // The scroll subscription made here is undone when the control unloads, so
                     // each scroll keeps the clipping in line.
+                    Unloaded -= this.OnUnloaded;
                     Unloaded += this.OnUnloaded;
                 }
             }
