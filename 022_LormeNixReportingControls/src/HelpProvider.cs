@@ -27,6 +27,7 @@ namespace LormeNix.Reporting.Controls
 		private static string _lastTopic;
 		private static bool _traceEnabled;
 		private static Stack<bool> _ignoreOverrideStack;
+		private static List<Window> _ignoreOverrideWindows = new List<Window>();
 
 		public static readonly DependencyProperty HelpTopicProperty
 			= DependencyProperty.RegisterAttached("HelpTopic", typeof (string), typeof (HelpProvider));
@@ -253,6 +254,7 @@ namespace LormeNix.Reporting.Controls
 				topic = GetHelpTopic(element);
 				if (String.IsNullOrEmpty(topic))
 				{
+					topic = null;
 					FrameworkElement parent = VisualTreeHelper.GetParent(element) as FrameworkElement;
 					if (parent == null)
 					{
@@ -306,7 +308,7 @@ namespace LormeNix.Reporting.Controls
 
 		/// <summary>
 		/// Only Windows with a non-null value take part; each one pushes its flag, and its Closed
-		/// handler pops it, so the stack follows the nesting of open windows.
+		/// handler removes that flag wherever it stands, so windows may close in any order.
 		/// </summary>
 		private static void OnIgnoreOverrideChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
@@ -326,6 +328,7 @@ namespace LormeNix.Reporting.Controls
 				_ignoreOverrideStack = new Stack<bool>();
 
 			_ignoreOverrideStack.Push(ignore.Value);
+			_ignoreOverrideWindows.Add(window);
 		}
 
 		private static void OnIgnoreOverrideWindowClosed(object sender, EventArgs e)
@@ -333,7 +336,14 @@ namespace LormeNix.Reporting.Controls
 			Window window = sender as Window;
 			if (window != null)
 				window.Closed -= OnIgnoreOverrideWindowClosed;
-			_ignoreOverrideStack.Pop();
+			int index = _ignoreOverrideWindows.LastIndexOf(window);
+			if (index < 0)
+				return;
+			_ignoreOverrideWindows.RemoveAt(index);
+			List<bool> values = new List<bool>(_ignoreOverrideStack);
+			values.Reverse();
+			values.RemoveAt(index);
+			_ignoreOverrideStack = new Stack<bool>(values);
 		}
 
 		#endregion //Private Methods
