@@ -720,18 +720,19 @@ namespace LormeNix.Reporting.Controls
 		private void StartDragPan(System.Windows.Input.MouseButtonEventArgs e)
 		{
 			// Some nested scroll viewers might not be using this logic. We'll check for the null timer.
-			this._inDragPanMode = true;
 			// Panning is not started while another element holds capture or a pan timer already
-			// exists. _inDragPanMode is still set, so mouse moves keep updating the delta.
+			// exists.
 			if (Mouse.Captured == null && this._dragPanTimer == null)
 			{
 				this._dragPanAnchorPoint = e.MouseDevice.GetPosition(this);
+				this._dragPanDelta = new Vector();
 				this._canDragPanVertically = this.CanDragPan(this._verticalScrollBar);
 				this._canDragPanHorizontally = this.CanDragPan(this._horizontalScrollBar);
 				// Nothing starts when neither scroll bar is visible and enabled, since there is
 				// nothing to pan.
 				if (this._canDragPanVertically || this._canDragPanHorizontally)
 				{
+					this._inDragPanMode = true;
 					// Capture the mouse.
 					Mouse.Capture(this);
 
