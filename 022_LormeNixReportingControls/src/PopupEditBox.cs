@@ -357,11 +357,11 @@ namespace LormeNix.Reporting.Controls
 		private bool IsClickOnButton(MouseButtonEventArgs e)
 		{
 			// Is mouse down on drop down button?
-			if ( VisualTreeHelper.HitTest(_dropDownButton, e.MouseDevice.GetPosition(_dropDownButton)) != null )
+			if ( _dropDownButton != null && VisualTreeHelper.HitTest(_dropDownButton, e.MouseDevice.GetPosition(_dropDownButton)) != null )
 				return true;
 
 			// The side button is hit-tested only while HasButton is true.
-			if ( HasButton )
+			if ( HasButton && _expressionButton != null )
 				if ( VisualTreeHelper.HitTest(_expressionButton, e.MouseDevice.GetPosition(_expressionButton)) != null )
 					return true;
 
