@@ -63,6 +63,13 @@ namespace LormeNix.Reporting.Controls
         {
             //Need to find our parent cell here bc we can't get to our parents
             //data context yet because we don't know our container for sure.
+            if (_parentControl != null)
+            {
+                _parentControl.MouseLeave -= ParentCellMouseLeave;
+                _parentControl.PreviewMouseMove -= ParentCellPreviewMouseMove;
+                _parentControl.IsKeyboardFocusWithinChanged -= ParentCellIsKeyboardFocusWithinChanged;
+            }
+
             FindParentControl();
 
             // With no host found, the Loaded handler is removed, so later loads do not search
