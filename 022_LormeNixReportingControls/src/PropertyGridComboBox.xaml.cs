@@ -145,6 +145,7 @@ namespace LormeNix.Reporting.Controls
             _disabledCellBackgroundBrush = TryFindResource(AssetResourceKeys.EditBackgroundDisabledBrushKey) as Brush;
 
             this.Loaded += new RoutedEventHandler(PropertyGridComboBoxLoaded);
+            this.Unloaded += new RoutedEventHandler(PropertyGridComboBoxUnloaded);
             this.IsEnabledChanged += new DependencyPropertyChangedEventHandler(PropertyGridComboBoxIsEnabledChanged);
         }
         #endregion
@@ -162,11 +163,23 @@ namespace LormeNix.Reporting.Controls
 
             if (_parentCell != null)
             {
-                // The handlers are added on every Loaded event and never removed, so each reload
-                // attaches another copy of them.
+                // The handlers are added on every Loaded event and removed again on Unloaded.
                 _parentCell.MouseLeave += new MouseEventHandler(ParentCellMouseLeave);
                 _parentCell.PreviewMouseMove += new MouseEventHandler(ParentCellPreviewMouseMove);
                 _parentCell.IsKeyboardFocusWithinChanged += new DependencyPropertyChangedEventHandler(ParentCellIsKeyboardFocusWithinChanged);
+            }
+        }
+
+        /// <summary>
+        /// Called when the control is unloaded.
+        /// </summary>
+        private void PropertyGridComboBoxUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (_parentCell != null)
+            {
+                _parentCell.MouseLeave -= new MouseEventHandler(ParentCellMouseLeave);
+                _parentCell.PreviewMouseMove -= new MouseEventHandler(ParentCellPreviewMouseMove);
+                _parentCell.IsKeyboardFocusWithinChanged -= new DependencyPropertyChangedEventHandler(ParentCellIsKeyboardFocusWithinChanged);
             }
         }
 
