@@ -60,6 +60,7 @@ namespace LormeNix.Reporting.Controls
             AddArialNarrowToFontList(this);
 
             Loaded += PropertyGridButtonLoaded;
+            Unloaded += PropertyGridButtonUnloaded;
             IsEnabledChanged += PropertyGridComboBoxIsEnabledChanged;
         }
 
@@ -67,6 +68,7 @@ namespace LormeNix.Reporting.Controls
         {
             //Need to find our parent cell here bc we can't get to our parents
             //data context yet because we don't know our container for sure.
+            DetachParentCell();
             FindParentCell();
 
             if (_parentCell != null)
@@ -105,6 +107,22 @@ namespace LormeNix.Reporting.Controls
         {
             IsMouseOverParent = false;
             UpdateToggleButtonVisual();
+        }
+
+        void PropertyGridButtonUnloaded(object sender, RoutedEventArgs e)
+        {
+            DetachParentCell();
+        }
+
+        private void DetachParentCell()
+        {
+            if (_parentCell != null)
+            {
+                _parentCell.MouseLeave -= ParentCellMouseLeave;
+                _parentCell.PreviewMouseMove -= ParentCellPreviewMouseMove;
+                _parentCell.IsKeyboardFocusWithinChanged -= ParentCellIsKeyboardFocusWithinChanged;
+                _parentCell = null;
+            }
         }
 
 
