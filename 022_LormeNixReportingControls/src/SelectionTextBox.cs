@@ -123,8 +123,8 @@ namespace LormeNix.Reporting.Controls
         /// </summary>
         protected override void OnLostFocus(RoutedEventArgs e)
         {
-            // do nothing
-            e.Handled = true;
+            // let the base raise the event so lost-focus bindings update their source
+            base.OnLostFocus(e);
         }
 
         /// <summary>
