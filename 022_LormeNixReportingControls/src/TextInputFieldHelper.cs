@@ -143,6 +143,10 @@ namespace LormeNix.Reporting.Controls
                     // replaced. Example: "hello", start 1, length 2, insert "X" gives "hXlo" with
                     // the caret at 2.
                     int start2 = _selectionStart + _selectionLength;
+                    if (start2 > oldText.Length)
+                    {
+                        start2 = oldText.Length;
+                    }
 
                     newText.Append(oldText, 0, _selectionStart);
                     newText.Append(text);

@@ -2,12 +2,13 @@ using System.Globalization;
 using System.Threading;
 using System.Windows;
 using System.Windows.Data;
+using LormeNix.Reporting.Controls;
 using LormeNix.Reporting.Controls.Converters;
 using Xunit;
 
 namespace Suite.Tests
 {
-    /// <summary>The reporting controls (part 022): arithmetic in a binding's converter.</summary>
+    /// <summary>The reporting controls (part 022): arithmetic in a binding's converter, symbol insertion in a text field.</summary>
     public class ReportingControlsTests
     {
         [Fact]
@@ -54,6 +55,26 @@ namespace Suite.Tests
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
+        }
+
+        public class Attachment
+        {
+            public string Path { get; set; }
+        }
+
+        [Fact]
+        public void TextInputFieldHelper_InsertsSymbol_WhenStoredSelectionRunsPastShortenedField()
+        {
+            var attachment = new Attachment { Path = "report.pdf" };
+            var field = new TextInputFieldHelper(attachment, "Path", TextInsertionMode.InsertAtCursorAndAdvance);
+            field.SelectionStart = 2;
+            field.SelectionLength = 8;
+            attachment.Path = "re";
+
+            field.InsertSymbolCommand.Execute("{Date}");
+
+            Assert.Equal("re{Date}", attachment.Path);
+            Assert.Equal(8, field.SelectionStart);
         }
     }
 }
