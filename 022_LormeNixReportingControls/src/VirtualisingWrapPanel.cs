@@ -672,10 +672,11 @@ namespace LormeNix.Reporting.Controls
                     this._layoutItems[layoutItemIndex].Reset(layoutItemIndex == 0);
                 }
 
-                // changing size of temporary property doesn't trigger MeasureOverride as it's not registered with VirtualisingPanel
-                // so calling InvalidateMeasure below will cause us to recalculate the layout
-                if(invalidateMeasure) { this.InvalidateMeasure(); }
             }
+
+            // changing size of temporary property doesn't trigger MeasureOverride as it's not registered with VirtualisingPanel
+            // so calling InvalidateMeasure below will cause us to recalculate the layout
+            if(invalidateMeasure) { this.InvalidateMeasure(); }
         }
 
         /// <summary>
@@ -943,7 +944,7 @@ namespace LormeNix.Reporting.Controls
         /// </summary>
         private LayoutWrapper GetInitialFirstItemCandidate(IndexRange firstIndexRange)
         {
-            if(this._visibleIndices != null)
+            if((this._visibleIndices != null) && firstIndexRange.InRange(this._visibleIndices.Start))
             {
                 return this._layoutItems[this._visibleIndices.Start];
             }
