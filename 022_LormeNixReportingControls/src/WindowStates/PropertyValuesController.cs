@@ -315,7 +315,14 @@ namespace LormeNix.Reporting.Controls.WindowStates
 			}
 
 			// Create default value
-			object value = Activator.CreateInstance(dependencyProperty.PropertyType);
+			object value = null;
+			try
+			{
+				value = Activator.CreateInstance(dependencyProperty.PropertyType);
+			}
+			catch (MemberAccessException)
+			{
+			}
 
 			// nullable types return null from Activator.CreateInstance() so we need to create the underlying type instead
 			if (value == null && dependencyProperty.PropertyType.IsGenericType && dependencyProperty.PropertyType.GetGenericTypeDefinition() == typeof(Nullable<>))
