@@ -17,8 +17,8 @@ namespace LormeNix.Reporting.Controls.WindowStates
     public static class UISettings
     {
         /// <summary>
-        /// Setting Save on a Window or Page creates and attaches its controller. The change handler
-        /// ignores the new value, so setting Save to false also attaches one.
+        /// Setting Save on a Window or Page creates and attaches its controller. Setting Save to
+        /// false attaches none.
         /// </summary>
         public static readonly DependencyProperty SaveProperty = DependencyProperty.RegisterAttached("Save",
                                                                                 typeof(Boolean),
@@ -151,6 +151,8 @@ namespace LormeNix.Reporting.Controls.WindowStates
                 return;
             }
 
+            if (!ValueToBool(e.NewValue, false)) return;
+
             // gets the value
             string namePrefix = dependencyObject.GetValue(NamePrefixProperty) as string;
             Window window = dependencyObject as Window;
@@ -192,6 +194,8 @@ namespace LormeNix.Reporting.Controls.WindowStates
 
             if (string.IsNullOrEmpty(name)) return;
 
+
+            if (e.NewValue == null) return;
 
             // The split result is not trimmed, so "Width, Height" gives " Height" with a leading
             // space.
