@@ -82,9 +82,8 @@ namespace LormeNix.Reporting.Controls
         #region Static Methods
 
         /// <summary>
-        /// Rebuilds the whole tree whenever XmlFilePath changes. Only XmlException is caught and
-        /// shown as two text items; other load failures such as a missing file or a null path
-        /// propagate to the caller.
+        /// Rebuilds the whole tree whenever XmlFilePath changes. Load failures, including a missing
+        /// file or a null path, are caught and shown as two text items.
         /// </summary>
         private static void OnXmlViewerUcChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -116,7 +115,7 @@ namespace LormeNix.Reporting.Controls
                         }
                     }
                 }
-                catch (XmlException ex)
+                catch (Exception ex)
                 {
                     xmlViewerUC.XmlTreeView.Items.Add("Error accessing XML file");
                     xmlViewerUC.XmlTreeView.Items.Add(ex.Message);
