@@ -48,7 +48,7 @@ namespace LanvaNor.DrawUtils
                 }
 
                 if (insertRow >= 55)
-                    return; //stop adding loads there's not enought space
+                    continue; //skip this load there's not enought space
 
                 if(insertRow >= _DrawingLoads.Count)
                 {
