@@ -25,11 +25,11 @@ namespace LanvaNor.DrawUtils
 
         /// <summary>
         /// The inverse of the scaling in GetRelativeLocation, mapped onto a stage of stageLength
-        /// drawing units. It adds the start accessory width without scaling it by the stage.
+        /// drawing units. It subtracts the start accessory width without scaling it by the stage.
         /// </summary>
         public static double GetAbsoluteLocation(HorizontalMemberPayloadDTO payload, double stageLength, double dLocation)
         {
-            return dLocation / stageLength * GetRelativeSystemLength(payload) + GetStartAccessoryRelativeWidth(payload);
+            return dLocation / stageLength * GetRelativeSystemLength(payload) - GetStartAccessoryRelativeWidth(payload);
         }
 
         /// <summary>
@@ -561,7 +561,7 @@ namespace LanvaNor.DrawUtils
             gfx.Restore(state);
 
             string pointLabel = tag.ToString();
-            double pointLabelBaseX = anchorX - arrowLength - 7;
+            double pointLabelBaseX = (positive ? anchorX - arrowLength : anchorX) - 7;
             double pointLabelBaseY = pointY + arrowSize / 2 - 1;
             // 435 is the fixed x where the member and parameter labels start. Overlaps larger than
             // the room left before that point push the label downward instead.
