@@ -65,6 +65,18 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void ANotchRepairIsDrawnWhenTheSolutionHasNoCapacityControl()
+        {
+            // The stand-in engine gives no IRO_Capacity control, so the repair gets no
+            // reinforcement; the member's page is still drawn.
+            var rdh = Beam(Guid.NewGuid().ToByteArray());
+            rdh.payloadHeader.analysisProblem.folderColl[0].memberPayloadColl[0].horizontalMemberPayload.notchRepairColl
+                .Add(new HorizontalMemberPayloadDTO.NotchRepair { tag = 1, location = 1.8288, length = 0.1 });
+
+            Assert.Equal(1, PageCount(ReportGenerator.GenerateReport(rdh, Solve(rdh))));
+        }
+
+        [Fact]
         public void GenerateReportHeaderFillsThePdfIntoTheSerializedHeader()
         {
             var rdh = Beam(Guid.NewGuid().ToByteArray());

@@ -158,7 +158,8 @@ namespace LanvaNor.DrawUtils
                 {
                     // Dimension row goes above any loads or tags lying over the notch length (8%
                     // of the stage) at the member start.
-                    rowsForNotchBevel = 1 + DrawingRowsUnderComponent(stageX + startMemberLocation, stageX + startMemberLocation + notchPercentLength * stageLength);
+                    double startLocation = DrawingUtils.GetRelativeLocation(payload, 0) * stageLength;
+                    rowsForNotchBevel = 1 + DrawingRowsUnderComponent(stageX + startLocation, stageX + startLocation + notchPercentLength * stageLength);
                 }
                 if (notchedSupport.notchBevel == Support.NotchBevelEnum.HeelBevel && notchedSupport.isBevelSlopeIndicatorVisible)
                 {
@@ -174,7 +175,8 @@ namespace LanvaNor.DrawUtils
                 int rowsForNotchBevel = 0;
                 if (notchedSupportEnd.isNotchDimensionVisible)
                 {
-                    rowsForNotchBevel = 1 + DrawingRowsUnderComponent(stageX + endMemberLocation - notchPercentLength * stageLength, stageX + endMemberLocation);
+                    double endLocation = DrawingUtils.GetRelativeLocation(payload, payload.length) * stageLength;
+                    rowsForNotchBevel = 1 + DrawingRowsUnderComponent(stageX + endLocation - notchPercentLength * stageLength, stageX + endLocation);
                 }
                 if (notchedSupportEnd.notchBevel == Support.NotchBevelEnum.HeelBevel && notchedSupportEnd.isBevelSlopeIndicatorVisible)
                 {
@@ -370,9 +372,8 @@ namespace LanvaNor.DrawUtils
             }
             else
             {
-                // Start rectangle: epoint is in member units, not points, yet it is added as an x
-                // offset here.
-                double xOffset = epoint + stageX - 1;
+                // Start rectangle: it begins at the stage left edge, with 1 point of overhang.
+                double xOffset = stageX - 1;
                 double length2 = eposition;
                 gfx.DrawRectangle(brush, xOffset, dTopMember - 2, length2, 18);
                 if (tagVisibility == null || tagVisibility.cantileverReinforcementTagsVisible)
@@ -587,9 +588,9 @@ namespace LanvaNor.DrawUtils
         {
             foreach (HorizontalMemberPayloadDTO.NotchRepair notch in payload.notchRepairColl)
             {
-                // Every notch repair uses the first IRO_Capacity control value. The call needs
-                // Data.Solution and that control to exist, or control.percentAllowable throws.
-                DrawNotchRepair(notch, Data.Solution.rawControlValuesColl.FirstOrDefault(x => x.complianceType == ControlValueDO.ComplianceTypeEnum.IRO_Capacity));
+                // Every notch repair uses the first IRO_Capacity control value. With no solution
+                // or no such control, null is passed and no reinforcement is drawn.
+                DrawNotchRepair(notch, Data.Solution?.rawControlValuesColl.FirstOrDefault(x => x.complianceType == ControlValueDO.ComplianceTypeEnum.IRO_Capacity));
             }
 
             foreach (HorizontalMemberPayloadDTO.Hole hole in payload.holeRepairColl)
@@ -619,7 +620,7 @@ namespace LanvaNor.DrawUtils
             double markLength = markEnd - markStart;
             // At 10% allowable or more, a cyan reinforcement three times the mark length is drawn
             // and shifted to stay within the member ends. With no flange its height is 0.
-            if (control.percentAllowable >= 10)
+            if (control != null && control.percentAllowable >= 10)
             {
                 double reinforcementLength = markLength * 3;
                 double reinforcementStart = xx - reinforcementLength / 2;
@@ -755,10 +756,10 @@ namespace LanvaNor.DrawUtils
 
             for (int i = 0; i < supports.Count - 1; ++i)
             {
-                // Interior spans index payload.supportColl, not the filtered and sorted supports
-                // list used for the loop bound.
-                Support current = payload.supportColl[i];
-                Support next = payload.supportColl[i + 1];
+                // Interior spans index the filtered and sorted supports list used for the loop
+                // bound.
+                Support current = supports[i];
+                Support next = supports[i + 1];
                 double start = DrawingUtils.GetRelativeReferenceLocation(payload, current, true, Support.PositionReferenceEnum.RightSupportCenterLine) * payload.length;
                 double end = DrawingUtils.GetRelativeReferenceLocation(payload, next, false, Support.PositionReferenceEnum.LeftSupportCenterLine) * payload.length;
                 // RealLength is the clear distance between supports. It is used only to spread
@@ -1151,8 +1152,8 @@ namespace LanvaNor.DrawUtils
                     var block = loadBlocks[i];
                     if (block.Contains('+'))
                     {
-                        // If no tag in a '+' block matches, minStart stays at MaxValue and the box
-                        // is drawn with invalid bounds.
+                        // If no tag in a '+' block matches, minStart stays at MaxValue and no box
+                        // is drawn.
                         double minStart = double.MaxValue;
                         double maxStart = 0;
                         string[] tags = block.Split('+');
@@ -1168,7 +1169,10 @@ namespace LanvaNor.DrawUtils
                                 maxStart = Math.Max(maxStart, position);
                             }
                         }
-                        DrawConcentratedSideLoadConnection(sc.sideloadconnectionTag, minStart, maxStart);
+                        if (minStart != double.MaxValue)
+                        {
+                            DrawConcentratedSideLoadConnection(sc.sideloadconnectionTag, minStart, maxStart);
+                        }
                     }
                     else if (!string.IsNullOrEmpty(block))
                     {
@@ -1549,7 +1553,10 @@ namespace LanvaNor.DrawUtils
             // Inner_Raft selects the hip schema image. Every other input type uses the valley
             // image, loaded from the assembly folder.
             string schemaName = Data.Member.simpleHipInputTypeEnum == MemberPayload.SimpleHipInputTypeEnum.Inner_Raft ? @"\Images\SimpleHipSchemaRedesign.png" : @"\Images\SimpleValleySchema.png";
-            gfx.DrawImage(XImage.FromFile(DocumentUtils.GetAssemblyDirectory() + schemaName), stageX + 370, stageY + stageHeight + 17, 95, 55);
+            using (XImage schemaImage = XImage.FromFile(DocumentUtils.GetAssemblyDirectory() + schemaName))
+            {
+                gfx.DrawImage(schemaImage, stageX + 370, stageY + stageHeight + 17, 95, 55);
+            }
         }
 
         private void DrawTag(double xLocation, double yLocation, string text)
