@@ -492,7 +492,7 @@ namespace LanvaNor.DrawUtils
                     // The area load tag goes in the first gap between two tagged components wider
                     // than the tag text, taken as about 9 points per digit plus 2. A tag of 12
                     // needs a gap over 20.
-                    if (componentX1 - currentComponentWidth / 2 - previousComponentX1 + lastComponentWidth / 2 > (areaLoadTag.ToString().Length * 9 + 2)
+                    if (componentX1 - currentComponentWidth / 2 - (previousComponentX1 + lastComponentWidth / 2) > (areaLoadTag.ToString().Length * 9 + 2)
                         && hasAreaLoadTag)
                     {
                         // Area load tag
@@ -507,6 +507,14 @@ namespace LanvaNor.DrawUtils
                     lastVerticalComponent = member;
                 }
             }
+
+            if (lastVerticalComponent == null)
+            {
+                return;
+            }
+
+            componentX1 = info.wallDrawingX1 + lastVerticalComponent.position.X1 * info.scalingFactor;
+            lastYPosition = info.wallDrawingY1 - (lastVerticalComponent.position.Y1 + lastVerticalComponent.position.Y2) / 2 * info.scalingFactor;
 
             if (lastComponentWasTooLittleToBeShown)
             {
