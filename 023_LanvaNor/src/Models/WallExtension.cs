@@ -96,7 +96,7 @@ namespace LanvaNor.Models
             if (xOne < height)
             {
                 xOne = height;
-                xTwo = wall.topPlateColl[0].distance + wall.topPlateColl[0].length;
+                xTwo = new WallPlateExtension(wall.topPlateColl[0]).Distance(wall.width) + wall.topPlateColl[0].length;
             }
 
             if (wall.topPlateColl.Count > 1)
@@ -107,7 +107,7 @@ namespace LanvaNor.Models
                     if (xOne < newHeight)
                     {
                         xOne = newHeight;
-                        xTwo = wall.topPlateColl[i].distance + wall.topPlateColl[i].length;
+                        xTwo = new WallPlateExtension(wall.topPlateColl[i]).Distance(wall.width) + wall.topPlateColl[i].length;
                     }
                 }
             }

@@ -132,7 +132,7 @@ namespace LanvaNor.Utils
         {
             List<LanvaNor.Models.WallPlateExtension> topPlates = wallExt.topPlates;
             Double wallWidth = wallExt.wall.width;
-            if (x <= topPlates[0].plate.distance || x > wallWidth || wallExt.wall.slopeType == WallSlopeTypeEnum.NO_SLOPE || wallExt.wall.slopeType == WallSlopeTypeEnum.SINGLE_SLOPE)
+            if (x <= topPlates[0].Distance(wallWidth) || x > wallWidth || wallExt.wall.slopeType == WallSlopeTypeEnum.NO_SLOPE || wallExt.wall.slopeType == WallSlopeTypeEnum.SINGLE_SLOPE)
             {
                 return topPlates[0];
             }
@@ -140,8 +140,8 @@ namespace LanvaNor.Utils
             {
                 if (topPlates[i] != null)
                 {
-                    Double topPlateLeftDistance = topPlates[i].plate.distance;
-                    Double topPlateRightDistance = i == topPlates.Count - 1 ? wallExt.wall.width : topPlates[i + 1].plate.distance;
+                    Double topPlateLeftDistance = topPlates[i].Distance(wallWidth);
+                    Double topPlateRightDistance = i == topPlates.Count - 1 ? wallExt.wall.width : topPlates[i + 1].Distance(wallWidth);
                     // Spans are half-open [left, right) except the last one, which also includes
                     // the wall's right edge.
                     if (i == topPlates.Count - 1 && topPlateLeftDistance <= x && topPlateRightDistance >= x || topPlateLeftDistance <= x && x < topPlateRightDistance)
