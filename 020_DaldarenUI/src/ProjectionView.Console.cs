@@ -350,10 +350,11 @@ namespace Daldaren.UI
 
 							fullPath += fileExt;
 							
-							Image image = rendererEx.RenderImageTile(imageSize, tileParams);
-							((Bitmap)image).SetResolution(dpi, dpi);
-							image.Save(fullPath, imageFmt);
-							image.Dispose();
+							using (Image image = rendererEx.RenderImageTile(imageSize, tileParams))
+							{
+								((Bitmap)image).SetResolution(dpi, dpi);
+								image.Save(fullPath, imageFmt);
+							}
 						}
 						break;
 					}
@@ -444,7 +445,8 @@ namespace Daldaren.UI
 						// Update the camera to use the new direction & distance
 						camera.Target = position + Vector3DStruct.Scale(direction, distance);
 						camera.Up = up;
-						rendererEx.SetCamera(camera.Position, camera.Target, camera.Up);
+						if (rendererEx != null)
+							rendererEx.SetCamera(camera.Position, camera.Target, camera.Up);
 						Render();
 						break;
 					}

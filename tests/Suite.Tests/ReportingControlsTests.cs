@@ -1,12 +1,14 @@
 using System.Globalization;
+using System.Threading;
 using System.Windows;
 using System.Windows.Data;
+using LormeNix.Reporting.Controls;
 using LormeNix.Reporting.Controls.Converters;
 using Xunit;
 
 namespace Suite.Tests
 {
-    /// <summary>The reporting controls (part 022): arithmetic in a binding's converter.</summary>
+    /// <summary>The reporting controls (part 022): arithmetic in a binding's converter, symbol insertion in a text field.</summary>
     public class ReportingControlsTests
     {
         [Fact]
@@ -38,6 +40,41 @@ namespace Suite.Tests
             // A length target gets a length; a target type it cannot give gets null.
             Assert.Equal(12.0, ((GridLength)converter.Convert(6, typeof(GridLength), "$0*2", CultureInfo.InvariantCulture)).Value);
             Assert.Null(converter.Convert(6, typeof(string), "$0*2", CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void DoubleExpConverter_ReadsDecimalWithFraction_UnderCommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(3.0, new DoubleExpConverter().Convert(1.5m, typeof(double), "$0*2", CultureInfo.InvariantCulture));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        public class Attachment
+        {
+            public string Path { get; set; }
+        }
+
+        [Fact]
+        public void TextInputFieldHelper_InsertsSymbol_WhenStoredSelectionRunsPastShortenedField()
+        {
+            var attachment = new Attachment { Path = "report.pdf" };
+            var field = new TextInputFieldHelper(attachment, "Path", TextInsertionMode.InsertAtCursorAndAdvance);
+            field.SelectionStart = 2;
+            field.SelectionLength = 8;
+            attachment.Path = "re";
+
+            field.InsertSymbolCommand.Execute("{Date}");
+
+            Assert.Equal("re{Date}", attachment.Path);
+            Assert.Equal(8, field.SelectionStart);
         }
     }
 }
