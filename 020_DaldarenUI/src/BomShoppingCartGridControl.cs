@@ -280,12 +280,7 @@ namespace Daldaren.UI
 
             if (highlightCell)
             {
-                if (_boldFont == null || !e.Appearance.Font.Equals(_boldFontBase))
-                {
-                    _boldFontBase = e.Appearance.Font;
-                    _boldFont = new Font(e.Appearance.Font, FontStyle.Bold);
-                }
-                e.Appearance.Font = _boldFont;
+                e.Appearance.Font = GetRowFont(e.Appearance.Font, FontStyle.Bold);
                 e.Appearance.BackColor = Color.Yellow;
             }
         }
@@ -980,11 +975,6 @@ namespace Daldaren.UI
         }
 
         private bool _gridLayoutRestored;
-        /// <summary>
-        /// Bold font for highlighted cells, reused while the base font stays the same.
-        /// </summary>
-        private Font _boldFont;
-        private Font _boldFontBase;
         /// <summary>
         /// Blocks a nested sort setup while group summary sort info is being added.
         /// </summary>

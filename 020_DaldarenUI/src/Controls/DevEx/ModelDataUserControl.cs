@@ -568,7 +568,7 @@ namespace Daldaren.UI.Controls.DevEx
             }
         }
 
-        private System.Drawing.Font GetRowFont(System.Drawing.Font baseFont, System.Drawing.FontStyle style)
+        protected System.Drawing.Font GetRowFont(System.Drawing.Font baseFont, System.Drawing.FontStyle style)
         {
             var key = Tuple.Create(baseFont, style);
             System.Drawing.Font font;
