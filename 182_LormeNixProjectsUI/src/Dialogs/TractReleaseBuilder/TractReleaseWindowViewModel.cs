@@ -320,14 +320,14 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                         _projectModel.ChildModels.Count + 1));
                     // This update runs over all structure rows after each lot is added, so earlier
                     // lots are relinked again. Rows whose quote structure is not in the quote
-                    // transaction leave QuoteStructure null and fail at the price lookup.
+                    // transaction leave QuoteStructure null and get no displayed price.
                     _projectModel.UpdateChildModels<ReleaseStructureTractModel>(x =>
                     {
                         var structureDbId = ((Structure)x.Entity).QuoteStructureDbId ?? x.Entity.DatabaseId;
                         if (structureDbId != null)
                         {
                             x.QuoteStructure = quoteTransaction.Structures.FirstOrDefault(s => s.DatabaseId == structureDbId);
-                            if (x.QuoteStructure.Pricing != null)
+                            if (x.QuoteStructure?.Pricing != null)
                             {
                                 x.DisplayedContractPrice = x.QuoteStructure.Pricing.GetContractPrice(x.QuoteStructure);
                             }
@@ -793,13 +793,13 @@ namespace LormeNix.Projects.UI.Dialogs.TractReleaseBuilder
                         });
                     }
                 }
-                _udvmbc.AddNewUserDefinedValuesToParent(masterProject.Facility.UserDefinedFieldCollection,
-                    UserDefinedFieldLevel.Transaction,
-                    lotTractModel.OrderTransaction, null, null,
-                    new DynamicPropertyCalculatorProvider(null).GetCalculators(lotTractModel.OrderTransaction));
-
-                CopyUserDefinedValues(lotTractModel.OrderTransaction.UserDefinedValues, masterTransaction.UserDefinedValues);
             }
+            _udvmbc.AddNewUserDefinedValuesToParent(masterProject.Facility.UserDefinedFieldCollection,
+                UserDefinedFieldLevel.Transaction,
+                lotTractModel.OrderTransaction, null, null,
+                new DynamicPropertyCalculatorProvider(null).GetCalculators(lotTractModel.OrderTransaction));
+
+            CopyUserDefinedValues(lotTractModel.OrderTransaction.UserDefinedValues, masterTransaction.UserDefinedValues);
         }
 
         /// <summary>
