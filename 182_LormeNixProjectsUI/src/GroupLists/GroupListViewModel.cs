@@ -126,7 +126,8 @@ namespace LormeNix.Projects.UI.GroupLists
 
                 // Tax amounts on the invoice groups are recalculated each time this screen is
                 // built.
-                _transactionTaxCalculator.CalculateInvoiceGroupTaxAmount(orderTransaction.InvoiceGroups, orderTransaction, null);
+                if (orderTransaction != null)
+                    _transactionTaxCalculator.CalculateInvoiceGroupTaxAmount(orderTransaction.InvoiceGroups, orderTransaction, null);
 
                 var privilege = ProjectsController.GetCurrentUserPrivilege(ProjectManagementPermission.Order, _facility);
 
