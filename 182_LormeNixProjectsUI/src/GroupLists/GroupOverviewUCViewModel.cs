@@ -350,7 +350,7 @@ namespace LormeNix.Projects.UI.GroupLists
                   var status = response.Errors.Any() ? ProductionStatus.Rejected : ProductionStatus.SentToProduction;
                   if (response.Errors.Length > 0)
                   {
-                     _messageBoxService.ShowErrorMessage(String.Format(Fusion.Resources.Resource.SendToProductionApplication_ConfirmationMessage, response.Errors) ?? "");
+                     _messageBoxService.ShowErrorMessage(String.Format(Fusion.Resources.Resource.SendToProductionApplication_ConfirmationMessage, string.Join("\n", response.Errors)) ?? "");
                   }
                   foreach (var productionGroup in productionGroups.ToList())
                   {
@@ -448,11 +448,11 @@ namespace LormeNix.Projects.UI.GroupLists
         }
         /// <summary>
         /// Reloads each production group's status from the database; a group without a database id
-        /// throws.
+        /// is skipped.
         /// </summary>
         private void OnRefreshGroups()
         {
-            foreach (var group in GroupUCItemsSource.OfType<StructureProductionGroup>())
+            foreach (var group in GroupUCItemsSource.OfType<StructureProductionGroup>().Where(pg => pg.DatabaseId.HasValue))
             {
                 group.ProductionStatus = _groupManagerBC.GetProductionStatusByProductionGroupId(group.DatabaseId.Value);
             }
@@ -472,9 +472,9 @@ namespace LormeNix.Projects.UI.GroupLists
                     messageText = ProjectManagement.Resources.Resource.ProductionGroupsRecalledMessage;
                     foreach (var groupId in groupIds)
                     {
-                        // Every returned id must be in SelectedProductionGroups; an id from a
-                        // different selection makes First throw.
-                        messageText += SelectedProductionGroups.First(pg=>pg.DatabaseId == groupId).Reference + ", ";
+                        // An id not in SelectedProductionGroups is listed by its id instead of its
+                        // reference.
+                        messageText += (SelectedProductionGroups?.FirstOrDefault(pg=>pg.DatabaseId == groupId)?.Reference ?? groupId.ToString()) + ", ";
                     }
                     // Appends the production system's own message to the recall confirmation.
                     messageText += $"\nproduction stated \"{groupCancellationResponse.Message}\"";
@@ -485,7 +485,7 @@ namespace LormeNix.Projects.UI.GroupLists
                     messageText = ProjectManagement.Resources.Resource.ProductionGroupsNotRecalledMessage;
                     foreach (var groupId in groupIds)
                     {
-                        messageText += SelectedProductionGroups.First(pg=>pg.DatabaseId == groupId).Reference + ", ";
+                        messageText += (SelectedProductionGroups?.FirstOrDefault(pg=>pg.DatabaseId == groupId)?.Reference ?? groupId.ToString()) + ", ";
                     }
                     messageText += ProjectManagement.Resources.Resource.PleaseContactProductionFacilityMessage;
                     _messageBoxService.ShowInformationMessage(messageText);
