@@ -156,8 +156,8 @@ namespace LormeNix.Projects.UI.Groups
         }
 
         /// <summary>
-        /// Up/Down and within-list reordering act on the loose-items grid when one is supplied,
-        /// otherwise on the assigned grid.
+        /// Up/Down moves act on the loose-items grid when one is supplied, otherwise on the
+        /// assigned grid; a drag within the assigned grid clears that grid's sorting.
         /// </summary>
         public GridControl SortingGrid
         {
@@ -334,7 +334,7 @@ namespace LormeNix.Projects.UI.Groups
                     }
                 }
                 // Now that we've moved the items, clear the sorting on the grid.
-                _groupsUC.SortingGrid.ClearSorting();
+                _groupsUC.AssignedGroupItemsGrid.ClearSorting();
             }
         }
         #endregion
