@@ -75,12 +75,16 @@ namespace LormeNix.Projects.UI.Groups
             var group = groupWrapper.StructureGroup;
 
             // The item is inserted at the drop index before the existence check. If the group was
-            // deleted meanwhile, only the wrapper is taken out of AssignedGroups.
+            // deleted meanwhile, it leaves the group items and AssignedGroups and is reported.
             Group.GroupItems.Insert(groupAndIndex.Item2, group);
 
             if (!ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().ValidateExistenceForGroup(group))
             {
+                Group.GroupItems.Remove(group);
                 AssignedGroups.Remove(groupWrapper);
+                var brokenRuleCollection = new List<BrokenRule>();
+                brokenRuleCollection.Add(new GroupsValidationBrokenRule(string.Format(LormeNix.ProjectManagement.Resources.Resource.MultiUser_StructureDeliveryGroup_Deleted, group.Reference)));
+                MessageBoxEx.ShowErrorMessages(LormeNix.Infrastructure.Resources.Resource.System_Error_SavingData, brokenRuleCollection);
             }
         }
 
