@@ -183,9 +183,8 @@ namespace LormeNix.Projects.UI.Groups
                 // The cache is read only after a save without errors. Each clone then takes the
                 // saved TimeStamp and order values, so the next save does not carry stale stamps.
                 EntityCache<StructureGroup> cache = EntityCacheFactory.Instance.GetCache<StructureGroup>();
-                foreach (StructureGroupWrapper availableGroup in AvailableGroups)
+                foreach (StructureGroup cloneStructureGroup in Group.GroupItems.Cast<StructureGroup>())
                 {
-                    StructureGroup cloneStructureGroup = availableGroup.StructureGroup;
                     // Lookup is by the clone's Id. A group missing from the cache would give
                     // UpdateCloneGroupItems a cachedStructureGroup it then dereferences.
                     StructureGroup cachedStructureGroup = cache.GetValue(cloneStructureGroup.Id);
@@ -249,11 +248,14 @@ namespace LormeNix.Projects.UI.Groups
             RefreshProjectGroupItemOrder();
 
             // The items are added and the group is inserted before this existence check. When the
-            // check fails, only the wrapper leaves AssignedGroups. The clone stays in
-            // Group.GroupItems and its items stay in the list.
+            // check fails, the wrapper leaves AssignedGroups, and the clone and its items are
+            // taken back out of Group.GroupItems and the list.
             if (!groupManagerBC.ValidateExistenceForGroup(cloneStructureGroup))
             {
                 AssignedGroups.Remove(groupToAdd);
+                Group.GroupItems.Remove(cloneStructureGroup);
+                Array.ForEach(items.Value, v => _projectProductionGroupItems.Remove(v));
+                RefreshProjectGroupItemOrder();
                 return;
             }
 
