@@ -27,6 +27,8 @@ namespace LormeNix.Projects.UI.Groups
       private readonly Prism.Events.IEventAggregator _eventAggregator;
       private readonly Dictionary<string, decimal> _availableItemsSummaryValues = new Dictionary<string, decimal>();
       private readonly Dictionary<string, decimal> _assignedItemsSummaryValues = new Dictionary<string, decimal>();
+      private GridColumn _availableAssociatedGridColumn;
+      private EventHandler _associatedColumnVisibleChanged;
       /// <summary>
       /// Static, so it outlives this view: each group type key keeps the available grid's top row
       /// index and selected row handles, and a new view of the same key restores them.
@@ -70,6 +72,17 @@ namespace LormeNix.Projects.UI.Groups
          _deliveryGroupsUC.AssignedGroupItemsGrid.SelectionChanged += new GridSelectionChangedEventHandler(this.AssignedGroupItemsGrid_SelectionChanged);
 
          _eventAggregator.GetEvent<MultipleItemProfileDisplayWindowCreatedEvent>().Subscribe(this.HandleItemProfileWindowCreation);
+         this.SetAssociatedColumnVisibleHandler(true);
+      }
+      private void SetAssociatedColumnVisibleHandler(bool attach)
+      {
+         if (_availableAssociatedGridColumn == null || _associatedColumnVisibleChanged == null) return;
+         var descriptor = DependencyPropertyDescriptor.FromProperty(GridColumn.VisibleProperty, typeof(GridColumn));
+         descriptor.RemoveValueChanged(_availableAssociatedGridColumn, _associatedColumnVisibleChanged);
+         if (attach)
+         {
+            descriptor.AddValueChanged(_availableAssociatedGridColumn, _associatedColumnVisibleChanged);
+         }
       }
       private void StructureGroupView_Unloaded(object sender, RoutedEventArgs e)
       {
@@ -80,6 +93,7 @@ namespace LormeNix.Projects.UI.Groups
          _deliveryGroupsUC.AssignedGroupItemsGrid.SelectionChanged -= AssignedGroupItemsGrid_SelectionChanged;
 
          _eventAggregator.GetEvent<MultipleItemProfileDisplayWindowCreatedEvent>().Unsubscribe(this.HandleItemProfileWindowCreation);
+         this.SetAssociatedColumnVisibleHandler(false);
       }
 
       private void _deliveriesGroups_Loaded(object sender, RoutedEventArgs e)
@@ -112,9 +126,9 @@ namespace LormeNix.Projects.UI.Groups
             else
             {
                var availableAssociatedGridColumn = _deliveryGroupsUC.AvailableGroupItemsGrid.Columns.GetColumnByName("_associatedGroupColumn");
-               DependencyPropertyDescriptor.FromProperty(GridColumn.VisibleProperty, typeof(GridColumn))
-                                           .AddValueChanged(availableAssociatedGridColumn,
-                                                            (x, y) => ViewModel.IsAssociatedGroupColumnVisible = availableAssociatedGridColumn.Visible);
+               _availableAssociatedGridColumn = availableAssociatedGridColumn;
+               _associatedColumnVisibleChanged = (x, y) => ViewModel.IsAssociatedGroupColumnVisible = availableAssociatedGridColumn.Visible;
+               this.SetAssociatedColumnVisibleHandler(true);
             }
 
             if (ViewModel.Group.GroupType == GroupType.LaborGroup)
