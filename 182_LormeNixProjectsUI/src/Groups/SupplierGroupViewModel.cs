@@ -192,7 +192,7 @@ namespace LormeNix.Projects.UI.Groups
                     }
                 }
             }
-            Group.GroupItems.Cast<IOrderable>().OrderBy(g => g.ItemOrder);
+            ((IOrderedEntityCollection)Group.GroupItems).Sort();
             RefreshUserDefinedValues();
         }
 
@@ -210,9 +210,10 @@ namespace LormeNix.Projects.UI.Groups
 
         private void GetAvailableAndAssignedGroupPieces()
         {
-            // The cursor is reset only at the end of this method, so an exception in between
-            // leaves it as Wait.
+            // The cursor is reset when this method ends, whether or not an exception occurs.
             System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
+            try
+            {
 
             _assignedGroupPieces.Clear();
             GroupManagerBC managerBC = ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>();
@@ -244,8 +245,11 @@ namespace LormeNix.Projects.UI.Groups
             var specialOrderPartCodes = DataModel.Instance.FacilityPartCodeCache.GetAllFacilityPartCodes(Facility.Id).Where(fpc => fpc.PartCode.IsSpecialOrder.Value);
             SetSpecialOrderFlags(specialOrderPartCodes, _availableGroupPieces);
             SetSpecialOrderFlags(specialOrderPartCodes, _assignedGroupPieces);
-
-            System.Windows.Input.Mouse.OverrideCursor = null;
+            }
+            finally
+            {
+                System.Windows.Input.Mouse.OverrideCursor = null;
+            }
         }
 
         private void SetSpecialOrderFlags(IEnumerable<FacilityPartCodeModel> specialOrderPartCodes, IEnumerable<GroupPieceModel> groupPieces)
@@ -266,7 +270,7 @@ namespace LormeNix.Projects.UI.Groups
 
                     // A piece matches on material id. Stock length counts only when the part code
                     // defines one, and then the lengths must agree within tolerance.
-                    piece.IsSpecialOrder = specialOrderPartCodes.Any(y => y.MaterialKey.EntityID == piece.MaterialId.Value
+                    piece.IsSpecialOrder = specialOrderPartCodes.Any(y => y.MaterialKey.EntityID == piece.MaterialId
                                                                                 && (y.StockLength == null || !y.StockLength.IsDefinedLength || Tolerance.IsNearZero((double)(piece.StockLength - y.StockLength.Length))));
                 }
             }
