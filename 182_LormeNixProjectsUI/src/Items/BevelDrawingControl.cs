@@ -317,10 +317,10 @@ namespace LormeNix.Projects.UI.Items
             // The projection is the foot of the perpendicular from the point onto the direction
             // line. The point with the smaller resulting value becomes the center point and the
             // other becomes the under point.
-            double p1Distance = Math.Sqrt(Math.Abs(Math.Pow(projectionP1.X - p1.X, 2) - Math.Pow(projectionP1.Y - p1.Y, 2)));
+            double p1Distance = Math.Sqrt(Math.Abs(Math.Pow(projectionP1.X - p1.X, 2) + Math.Pow(projectionP1.Y - p1.Y, 2)));
 
             Point projectionP2 = StraightLine.GetIntersectionPoint(StraightLine.GeneratePerpendicularStraightLine(p2, _directionStraightLine), _directionStraightLine);
-            double p2Distance = Math.Sqrt(Math.Abs(Math.Pow(projectionP2.X - p2.X, 2) - Math.Pow(projectionP2.Y - p2.Y, 2)));
+            double p2Distance = Math.Sqrt(Math.Abs(Math.Pow(projectionP2.X - p2.X, 2) + Math.Pow(projectionP2.Y - p2.Y, 2)));
 
             if (p1Distance < p2Distance)
             {
@@ -385,7 +385,7 @@ namespace LormeNix.Projects.UI.Items
             // With the Y flip applied later, rotating by this angle lays the direction line
             // horizontal.
             double n = _directionStraightLine.GetX(0);
-            double rotateAngle = Math.Atan(m / n) * 180 / Math.PI;
+            double rotateAngle = Math.Atan((m == 0 && n == 0) ? _directionStraightLine.A : m / n) * 180 / Math.PI;
 
             // Helper
             Point pHelper1 = StraightLine.GetIntersectionPoint(_centerPerpendicularStraightLine, _directionStraightLine);
@@ -817,7 +817,7 @@ namespace LormeNix.Projects.UI.Items
             // With the Y flip applied later, rotating by this angle lays the direction line
             // horizontal.
             double n = _directionStraightLine.GetX(0);
-            double rotateAngle = Math.Atan(m / n) * 180 / Math.PI;
+            double rotateAngle = Math.Atan((m == 0 && n == 0) ? _directionStraightLine.A : m / n) * 180 / Math.PI;
 
             // Helper
             Point pointH1 = StraightLine.GetIntersectionPoint(_centerPerpendicularStraightLine, _directionStraightLine);
