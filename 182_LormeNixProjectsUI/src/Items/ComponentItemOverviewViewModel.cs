@@ -52,6 +52,7 @@ namespace LormeNix.Projects.UI.Items
         private readonly DelegateCommand<object> _linkSetupQtyToQtyChangedCommand;
         private readonly DelegateCommand _refreshUserDefinedValuesCommand;
         private readonly SubscriptionToken _tokenSchedulingDetailsChangeEvent;
+        private readonly SubscriptionToken _tokenItemDataChangedEvent;
         private readonly SubscriptionToken _modelSyncToken;
         private readonly ComponentItem _componentItem;
         private readonly ItemWrapper _auditItem;
@@ -80,8 +81,8 @@ namespace LormeNix.Projects.UI.Items
             _itemPricingDetailsUCViewModel = itemPricingDetailsUCViewModel;
             _schedulingDetailsGridUCViewModel = schedulingDetailsGridUCViewModel;
 
-            // This subscription keeps no token, so Cleanup cannot unsubscribe it by token.
-            _eventAggregator.GetEvent<DataChangedEvent>().Subscribe(HandleDataChanged, ThreadOption.UIThread, false, args => args.ShellId == ShellId && ComponentItem == args.Data);
+            // This subscription keeps a token, so Cleanup can unsubscribe it by token.
+            _tokenItemDataChangedEvent = _eventAggregator.GetEvent<DataChangedEvent>().Subscribe(HandleDataChanged, ThreadOption.UIThread, false, args => args.ShellId == ShellId && ComponentItem == args.Data);
             // Changes raised by the scheduling grid also mark this overview as changed.
             _tokenSchedulingDetailsChangeEvent = _eventAggregator.GetEvent<DataChangedEvent>().Subscribe(HandleDataChanged, ThreadOption.UIThread, false, args => args.ShellId == ShellId && _schedulingDetailsGridUCViewModel == args.Sender);
             _modelSyncToken = _eventAggregator.GetEvent<StructureSyncedWithModelEvent>().Subscribe(HandleModelSync, ThreadOption.UIThread, false, args => args.StructureId == ComponentItem.StructureId);
@@ -221,6 +222,7 @@ namespace LormeNix.Projects.UI.Items
         {
             base.Cleanup();
             // Only the tokened subscriptions are removed here.
+            _eventAggregator.GetEvent<DataChangedEvent>().Unsubscribe(_tokenItemDataChangedEvent);
             _eventAggregator.GetEvent<DataChangedEvent>().Unsubscribe(_tokenSchedulingDetailsChangeEvent);
             _eventAggregator.GetEvent<StructureSyncedWithModelEvent>().Unsubscribe(_modelSyncToken);
             _itemPricingDetailsUCViewModel.Cleanup();
