@@ -812,7 +812,11 @@ namespace LormeNix.Projects.UI.Items
 
                     foreach (var stockLength in stockLengths)
                     {
-                        _stockLengthDictionary.Add(UnitsAPI.ConvertToExternal(stockLength, currentLengthUnit), stockLength);
+                        var stockLengthText = UnitsAPI.ConvertToExternal(stockLength, currentLengthUnit);
+                        if (!_stockLengthDictionary.ContainsKey(stockLengthText))
+                        {
+                            _stockLengthDictionary.Add(stockLengthText, stockLength);
+                        }
                     }
 
                     StockLengthListView = new ListCollectionView(_stockLengthDictionary.Keys.ToList());
