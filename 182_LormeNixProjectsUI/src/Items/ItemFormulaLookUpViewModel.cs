@@ -81,7 +81,7 @@ namespace LormeNix.Projects.UI.Items
                 if (!ReferenceEquals(value, _formula))
                 {
                     // The audit wrapper receives the proposed name before the audit runs, and it
-                    // keeps that name even if the audit is refused.
+                    // gets the old name back if the audit is refused.
                     _auditItem.FormulaName = value == null ? null : value.Name;
 
                     if (_manualAudit.PerformManualAudit(_auditManager))
@@ -91,6 +91,7 @@ namespace LormeNix.Projects.UI.Items
                     }
                     else
                     {
+                        _auditItem.FormulaName = _formula == null ? null : _formula.Name;
                         // On refusal the field is unchanged; change notification is raised after
                         // the binding update has finished so the picker goes back to the old
                         // formula.
