@@ -361,7 +361,7 @@ namespace LormeNix.Projects.UI.Items
 
             // A category already assigned to the item must stay selectable even if its scheme is
             // not in the facility list, so its scheme is fetched with validation off and appended.
-            if (materialCostCategoryId.HasValue && !_materialCostCategoryList.Any(x=> x.Id == materialCostCategoryId.Value))
+            if (materialCostCategoryId.HasValue && !_materialCostCategoryList.Any(x=> x.MaterialCostCategoryId == materialCostCategoryId.Value))
             {
                 var disableValidation = true;
                 var scheme = 
