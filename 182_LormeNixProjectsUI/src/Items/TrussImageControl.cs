@@ -117,6 +117,7 @@ namespace LormeNix.Projects.UI.Items
         /// </summary>
         protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
         {
+            base.OnRenderSizeChanged(sizeInfo);
             _canvasTruss.Height = sizeInfo.NewSize.Height;
             _canvasTruss.Width = sizeInfo.NewSize.Width;
 
@@ -132,7 +133,7 @@ namespace LormeNix.Projects.UI.Items
                 foreach (var shape in shapes)
                 {
                     shape.RenderTransform = canvasTransformGroup;
-                    shape.StrokeThickness = scaleFactor;
+                    shape.StrokeThickness = shape.Fill == _trussImagePlateFillBrush ? 0.5 * scaleFactor : scaleFactor;
                 }
             }
         }
@@ -272,13 +273,13 @@ namespace LormeNix.Projects.UI.Items
 
             if (componentMember.TurboLeftFlag > 0)
             {
-                DrawTurboEnd(transform, scaleFactor, memberCanvas, polygon, edge1Line, edge2Line, centerLine, halfTurboCircleDiameter, 0, componentMember.NumPointsOnFirstEnd - 1, componentMember.NumPointsOnFirstEnd, ref pnt1Edge1, ref pnt1Edge2);
+                DrawTurboEnd(transform, scaleFactor, memberCanvas, polygon, edge1Line, edge2Line, centerLine, halfTurboCircleDiameter, 0, componentMember.NumPointsOnFirstEnd - 1, componentMember.NumPointsOnFirstEnd, ref pnt1Edge1, ref pnt2Edge1);
             }
 
             if (componentMember.TurboRightFlag > 0)
             {
                 // The right end's point count is whatever remains after the first end.
-                DrawTurboEnd(transform, scaleFactor, memberCanvas, polygon, edge1Line, edge2Line, centerLine, halfTurboCircleDiameter, componentMember.NumPointsOnFirstEnd, polygon.Count - 1, polygon.Count - componentMember.NumPointsOnFirstEnd, ref pnt2Edge1, ref pnt2Edge2);
+                DrawTurboEnd(transform, scaleFactor, memberCanvas, polygon, edge1Line, edge2Line, centerLine, halfTurboCircleDiameter, componentMember.NumPointsOnFirstEnd, polygon.Count - 1, polygon.Count - componentMember.NumPointsOnFirstEnd, ref pnt1Edge2, ref pnt2Edge2);
             }
 
             // The edge lines are drawn only after DrawTurboEnd has run, because it moves their end
