@@ -44,13 +44,13 @@ namespace LormeNix.Projects.UI.Items.UserControls
 
         public override int Compare(AddedItemModel x, AddedItemModel y)
         {
-            // These flags are true when the value is NOT null; items null on the same side reach
-            // the column branches.
+            // These flags are true when the value is NOT null; only two non-null items reach
+            // the column branches, and two null items compare equal.
             bool bXNull = x != null;
             bool bYNull = y != null;
             int nResult = 0;
 
-            if (bXNull == bYNull)
+            if (bXNull && bYNull)
             {
                 var xItem = x.Item;
                 var yItem = y.Item;
@@ -60,13 +60,11 @@ namespace LormeNix.Projects.UI.Items.UserControls
                     string sXHierarchy = string.Empty;
                     string sYHierarchy = string.Empty;
 
-                    // When either row has no hierarchy entry the rows compare equal, so unmapped
-                    // rows do not move relative to each other.
-                    if (_itemProjectTreeHierarchies.TryGetValue(xItem.Id, out sXHierarchy) &&
-                        _itemProjectTreeHierarchies.TryGetValue(yItem.Id, out sYHierarchy))
-                    {
-                        nResult = sXHierarchy.CompareTo(sYHierarchy);
-                    }
+                    // Rows with no hierarchy entry sort before mapped rows and compare equal to
+                    // each other, so unmapped rows do not move relative to each other.
+                    _itemProjectTreeHierarchies.TryGetValue(xItem.Id, out sXHierarchy);
+                    _itemProjectTreeHierarchies.TryGetValue(yItem.Id, out sYHierarchy);
+                    nResult = string.Compare(sXHierarchy, sYHierarchy);
 
                 }
                 else if (_columnToSort == _categoryTypeColumnName)
@@ -128,7 +126,7 @@ namespace LormeNix.Projects.UI.Items.UserControls
             {
                 nResult = 1;
             }
-            else
+            else if (!bXNull && bYNull)
             {
                 nResult = -1;
             }
