@@ -21,6 +21,7 @@ namespace LormeNix.Projects.UI.MultiQuote
 		private ObservableCollection<TransactionMultiQuoteWrapper> _transactionMultiQuotes;
 		private IProjectsController _controller;
 		private MultiQuote _multiQuote;
+		private readonly List<TransactionMultiQuote> _subscribedTransactionMultiQuotes = new List<TransactionMultiQuote>();
 
 		public MultiQuoteOverviewViewModel(IProjectsController controller)
 		{
@@ -38,9 +39,10 @@ namespace LormeNix.Projects.UI.MultiQuote
 			{
 				foreach (var orderTransaction in controller.CachedCurrentProject.OrderTransactions)
 				{
-					transactionMultiQuotes = transactionMultiQuoteManagerBC.GetTransactionMultiQuoteRelatedByTransactionId(orderTransaction.DatabaseId.Value);
-					if (transactionMultiQuotes.Any(tmq => tmq.MultiQuoteId == cachedSelectedMultiQuote.MultiQuoteId))
+					var orderMultiQuotes = transactionMultiQuoteManagerBC.GetTransactionMultiQuoteRelatedByTransactionId(orderTransaction.DatabaseId.Value);
+					if (orderMultiQuotes.Any(tmq => tmq.MultiQuoteId == cachedSelectedMultiQuote.MultiQuoteId))
 					{
+						transactionMultiQuotes = orderMultiQuotes;
 						// A clone is edited so that changes stay apart from the stored multi-quote
 						// until it is added to ActiveMultiQuotes.
 						_multiQuote = (MultiQuote)multiQuoteManagerBC.GetMultiQuoteByTransactionId(orderTransaction.DatabaseId.Value).Clone();
@@ -64,11 +66,13 @@ namespace LormeNix.Projects.UI.MultiQuote
 					var cachedValue = (TransactionMultiQuote)cache.Last<TransactionMultiQuote>(mq => mq.TransactionId == multiQuote.TransactionId).Clone();
 					multiQuoteOrders.Add(new TransactionMultiQuoteWrapper(cachedValue));
 					cachedValue.PropertyChanged += this.TransactionMultiQuote_PropertyChanged;
+					_subscribedTransactionMultiQuotes.Add(cachedValue);
 				}
 				else
 				{
 					multiQuoteOrders.Add(new TransactionMultiQuoteWrapper(multiQuote));
 					multiQuote.PropertyChanged += this.TransactionMultiQuote_PropertyChanged;
+					_subscribedTransactionMultiQuotes.Add(multiQuote);
 				}
 			}
 
@@ -120,10 +124,12 @@ namespace LormeNix.Projects.UI.MultiQuote
 
 		public void Cleanup()
 		{
-			foreach (var multiQuoteOrder in _transactionMultiQuotes)
+			foreach (var multiQuoteOrder in _subscribedTransactionMultiQuotes)
 			{
 				multiQuoteOrder.PropertyChanged -= this.TransactionMultiQuote_PropertyChanged;
 			}
+
+			_subscribedTransactionMultiQuotes.Clear();
 		}
 
 		/// <summary>
