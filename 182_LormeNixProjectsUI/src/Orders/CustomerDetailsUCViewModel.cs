@@ -227,7 +227,7 @@ namespace LormeNix.Projects.UI.Orders
 					{
 						// Contact notes are stripped before Clear, because afterwards the ids
 						// needed to find them are gone.
-						foreach (Contact assignedContact in _orderTransaction.AssignedContacts.Select(a => cmbc.Get(a.ContactsId)))
+						foreach (Contact assignedContact in _orderTransaction.AssignedContacts.Select(a => cmbc.Get(a.ContactsId)).Where(c => c != null))
 						{
 							SummaryNote.Note = FlowDocumentXmlHandler.RemoveBlocksFromFlowDocument(assignedContact.Note, SummaryNote.Note);
 						}
@@ -323,7 +323,7 @@ namespace LormeNix.Projects.UI.Orders
 
 				foreach (ContactModel contactModel in contactsToRemove)
 				{
-					AssignedContactWrapper assignedContactWrapper = _assignedContactWrappers.FirstOrDefault(x => x.ContactInfo == contactModel);
+					AssignedContactWrapper assignedContactWrapper = _assignedContactWrappers.FirstOrDefault(x => x.ContactInfo.ContactId == contactModel.ContactId);
 					if (assignedContactWrapper != null)
 					{
 						RemoveAssignedContactWrapper(assignedContactWrapper);
