@@ -84,8 +84,8 @@ namespace LormeNix.Projects.UI.Orders
         private void PART_GridControl_CustomRowFilter(object sender, RowFilterEventArgs e)
         {
             var gridControl = sender as GridControl;
-            // GetRow is given the list-source index from the event, not a visible row handle.
-            IdValuePair row = gridControl.GetRow(e.ListSourceRowIndex) as IdValuePair;
+            // GetRowByListIndex is given the list-source index from the event, not a visible row handle.
+            IdValuePair row = gridControl.GetRowByListIndex(e.ListSourceRowIndex) as IdValuePair;
 
             // _differsId is always Guid.Empty, so rows with an empty Id are hidden from the
             // facility popup grid, and Handled keeps the grid from applying its own filter to
