@@ -1035,6 +1035,7 @@ namespace LormeNix.Projects.UI.Orders
             _transactionStatusManagerBC.Get(OrderTransaction.TransactionStatusesId);
             NumberOfDaysUntilExpiration = _orderTransactionManagerBC.CalculateNumberOfDaysUntilExpiration(OrderTransaction,
                                                                                    OrderTransaction.TransactionStatusesId);
+            OnPropertyChanged("ExpirationDate");
         }
 
         /// <summary>
