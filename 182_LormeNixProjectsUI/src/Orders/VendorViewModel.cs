@@ -52,14 +52,15 @@ namespace LormeNix.Projects.UI.Orders
 			_contacts = contacts;
 			_refreshCompanyTypesCommand = new DelegateCommand(this.RefreshCompanyTypes);
 			// The three contact properties read the view's current item, so they are raised
-			// whenever the current item moves; the handler stays on the original view even if
-			// Contacts is later replaced.
-			_contacts.CurrentChanged += (a, b) =>
-			{
-				OnPropertyChanged(nameof(this.ContactPhoneNumber));
-				OnPropertyChanged(nameof(this.ContactEmailAddress));
-				OnPropertyChanged(nameof(this.ContactJobTitle));
-			};
+			// whenever the current item moves; the handler follows Contacts when it is replaced.
+			_contacts.CurrentChanged += this.OnContactsCurrentChanged;
+		}
+
+		private void OnContactsCurrentChanged(object sender, EventArgs e)
+		{
+			OnPropertyChanged(nameof(this.ContactPhoneNumber));
+			OnPropertyChanged(nameof(this.ContactEmailAddress));
+			OnPropertyChanged(nameof(this.ContactJobTitle));
 		}
 
 		public AssociatedCompany AssociatedCompany
@@ -102,7 +103,17 @@ namespace LormeNix.Projects.UI.Orders
 
 			set
 			{
+				if (_contacts != null)
+				{
+					_contacts.CurrentChanged -= this.OnContactsCurrentChanged;
+				}
+
 				SetObject(ref _contacts, value, nameof(this.Contacts));
+
+				if (_contacts != null)
+				{
+					_contacts.CurrentChanged += this.OnContactsCurrentChanged;
+				}
 			}
 		}
 
