@@ -122,6 +122,7 @@ namespace LormeNix.Projects.UI
             {
                 // Only the first error is shown.
                 _inputOutputProcessHelper.ShowErrorMessage(_inputOutputProcessHelper.GetFormattedErrorMessage(false, true, Resource.ImportExport_ImportProcessFailedError, resultInfo.Errors.First()));
+                _inputOutputProcessHelper.CleanUpAfterImportExport(importInfoDetails.ImportWorkingDirectoryPath);
                 return;
             }
 
