@@ -826,8 +826,12 @@ namespace LormeNix.Projects.UI.Projects
                 // Filters must be reset before the query, and columns must be generated after the
                 // new DataTable exists.
                 ResetReleaseFilters(_queryPacket);
+                DataTable previousTable = DataTable;
                 UpdateDataSource();
-                GenerateColumns();
+                if (!ReferenceEquals(previousTable, DataTable))
+                {
+                    GenerateColumns();
+                }
             }
         }
 
@@ -895,9 +899,10 @@ namespace LormeNix.Projects.UI.Projects
             // Navigation opens the row's order transaction in the current shell.
             if (ek != null)
             {
+                var orderTransactionInfo = OrderTransactionManagerBC.GetOrderTransactionIdByEntity(ek.Id, nameof(Structure));
                 _eventAggregator.GetEvent<LormeNix.Common.UI.Events.OpenEntityEvent>()
                     .Publish(new OpenEntityEventArgs(
-                        new KeyValuePair<Guid, long>(ek.UniqueId, ek.Id),
+                        orderTransactionInfo.Value,
                         LormeNix.Administration.BusinessEntities.TrackingPoints.BusinessObjectType.OrderTransaction.ToString(),
                         _controller.ShellId));
             }
