@@ -107,7 +107,7 @@ namespace LormeNix.Projects.UI.Projects.OTStatusUpdate
         /// </summary>
         public void ChangeOTStatuses()
         {
-            if (SelectedToStatus != null && SelectedFromStatus != SelectedToStatus && MessageBoxEx.ShowWarningMessage(string.Format(Resource.BulkTransactionStatusChange_DialogMessage, SelectedFromStatus.Value, SelectedToStatus.Value), "", MessageBoxEx.MessageBoxExButton.YesNo) == MessageBoxEx.ResultValue.Yes)
+            if (SelectedFromStatus != null && SelectedToStatus != null && SelectedFromStatus != SelectedToStatus && MessageBoxEx.ShowWarningMessage(string.Format(Resource.BulkTransactionStatusChange_DialogMessage, SelectedFromStatus.Value, SelectedToStatus.Value), "", MessageBoxEx.MessageBoxExButton.YesNo) == MessageBoxEx.ResultValue.Yes)
             {
                 // This is a deferred query over the wrappers; it is evaluated again by Any, by the
                 // loop and by the handler service.
