@@ -689,12 +689,13 @@ namespace LormeNix.Projects.UI.Projects
                 PricingEngine = PricingEngineFactory.Create(clonedOrderTransaction);
                 // Pricing.Version is compared before and after cloning; a mismatch means the
                 // clone's pricing differs from the stored entity, so the clone is saved and this
-                // method re-runs on it. The outer call then carries on with its own clone, so the
-                // pivots and pricing contexts are built twice.
+                // method re-runs on it. The outer call then stops, leaving the state set by the
+                // reload in place.
                 if (entity.Pricing.Version != clonedOrderTransaction.Pricing.Version)
                 {
                     _orderTransactionManagerBC.Update(clonedOrderTransaction);
                     SetOrderTransaction(clonedOrderTransaction.Id, clonedOrderTransaction.DatabaseId.Value);
+                    return;
                 }
 
                 var tractElevations = _tractService.GetTractElevationModelsByTransactionId(clonedOrderTransaction.DatabaseId.Value);
@@ -831,9 +832,9 @@ namespace LormeNix.Projects.UI.Projects
                 { 
                     if (_deleteService.CanDelete(orderTransaction, null, Guid.Empty, true) && _deleteService.Delete(orderTransaction, null, Guid.Empty, false))
                     {
-                        // The field is cleared directly, so the setter's view updates wait until
-                        // SelectedRow is cleared below.
-                        _orderTransaction = null;
+                        // The property is cleared, so the setter clears the pricing wrapper,
+                        // attachments and detail view models.
+                        OrderTransaction = null;
 
                         _tractQuotesService.LoadTractQuotesDetails(_quoteProject, _tractQuoteDetails);
                         SelectedRow = null;
