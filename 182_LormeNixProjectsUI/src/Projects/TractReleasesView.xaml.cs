@@ -47,6 +47,8 @@ namespace LormeNix.Projects.UI.Projects
 					DataContext = value;
 					value.RequestRefresh += ViewModel_RequestRefresh;
 				}
+				else if (value != null)
+					value.RequestRefresh += ViewModel_RequestRefresh;
 			}
 		}
 
