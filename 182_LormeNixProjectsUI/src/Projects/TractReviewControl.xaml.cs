@@ -16,7 +16,7 @@ namespace LormeNix.Projects.UI.Projects
         /// Editor requests for this row handle skip the checks below: the editor is not cancelled
         /// and IsEditingCell is left unchanged.
         /// </summary>
-        private const int ExcludedRowHandle = -2147483645;
+        private const int ExcludedRowHandle = DataControlBase.AutoFilterRowHandle;
 
         private bool _hasLoaded;
 
