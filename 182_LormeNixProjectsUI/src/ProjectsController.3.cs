@@ -285,7 +285,7 @@ public sealed partial class ProjectsController : IProjectsController, ICleanupab
                 {
                     case GroupType.Delivery:
                         parentStructureForGroup = GetStructure(_clonedCurrentOrderTransaction, cachedGroup.GroupContainerId);
-                        group = parentStructureForGroup.DeliveryGroups.FirstOrDefault(d => d.Id == entity.Id);
+                        group = parentStructureForGroup?.DeliveryGroups.FirstOrDefault(d => d.Id == entity.Id);
                         break;
                     case GroupType.BandingPack:
                         parentStructureForGroup = GetStructure(_clonedCurrentOrderTransaction, cachedGroup.ParentId);
@@ -303,7 +303,7 @@ public sealed partial class ProjectsController : IProjectsController, ICleanupab
                         break;
                     case GroupType.Production:
                         parentStructureForGroup = GetStructure(_clonedCurrentOrderTransaction, cachedGroup.GroupContainerId);
-                        group = parentStructureForGroup.ProductionGroups.FirstOrDefault(d => d.Id == entity.Id);
+                        group = parentStructureForGroup?.ProductionGroups.FirstOrDefault(d => d.Id == entity.Id);
                         break;
                     case GroupType.Invoice:
                         group = _clonedCurrentOrderTransaction.InvoiceGroups.FirstOrDefault(d => d.Id == entity.Id);
