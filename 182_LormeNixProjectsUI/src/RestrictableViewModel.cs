@@ -148,10 +148,12 @@ namespace LormeNix.Projects.UI
 
         private void EntityArchivedPurgedOrRestored(EntityArchivedPurgedOrRestoredEventArgs obj)
         {
-            // The event args are not inspected; any archive, purge or restore refreshes the same
-            // two lock properties.
+            // The event args are not inspected; any archive, purge or restore refreshes the lock
+            // and archived/purged properties.
             OnPropertyChanged(() => IsLockedOrRestricted);
             OnPropertyChanged(() => IsLocked);
+            OnPropertyChanged(() => IsArchivedOrPurged);
+            OnPropertyChanged(() => IsArchivedPurgedOrRestricted);
         }
 
         /// <summary>
@@ -159,12 +161,11 @@ namespace LormeNix.Projects.UI
         /// </summary>
         public virtual void Cleanup()
         {
-            // This must mirror the constructor's branch. If CheckForRestrictions later set or
-            // cleared _structure, the handler that gets removed may not be the one that was added.
+            // The selection handler is removed whether or not a structure was found later;
+            // removing a handler that was never added has no effect.
             if (_structure != null)
                 _structure.PropertyChanged -= StructureIsRestrictedChanged;
-            else
-                _controller.SelectedObjectChanged -= UpdateCommands;
+            _controller.SelectedObjectChanged -= UpdateCommands;
 
             _controller.SelectedObjectChanged -= ChangeCurrentLevelLock;
             _eventAggregator.GetEvent<EntityArchivedPurgedOrRestoredEvent>().Unsubscribe(_entityArchivedPurgedOrRestoredToken);
@@ -175,12 +176,14 @@ namespace LormeNix.Projects.UI
         /// </summary>
         public void CheckForRestrictions()
         {
-            // This can be called repeatedly. Each call that finds a structure adds another handler
-            // without removing an earlier one, so one notification can be raised several times.
+            // This can be called repeatedly. Each call that finds a structure removes the handler
+            // from the previous structure before adding one, so only one handler stays attached.
             Structure structure = StructuresService.GetExistingStructure();
 
             if (structure != null)
             {
+                if (_structure != null)
+                    _structure.PropertyChanged -= StructureIsRestrictedChanged;
                 _structure = structure;
                 _structure.PropertyChanged += StructureIsRestrictedChanged;
             }
