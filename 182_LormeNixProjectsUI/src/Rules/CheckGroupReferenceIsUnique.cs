@@ -133,8 +133,11 @@ namespace LormeNix.Projects.UI.Rules
 
               orderTransaction = StructureManagerBC.GetOrderTransaction(structure);
               project = projectManagerBC.GetProjectByOrderTransaction(orderTransaction);
-              // Unlike the other branches, the project here is used without a null check.
-              numberingSystem = numberingSystemManagerBC.GetNumberingSystemUsedForGeneratingReference(project.Facility, CategoryType.CutSheetReleaseNumber);
+              // As in the other branches, the numbering system is resolved only when a project is found.
+              if (project != null)
+              {
+                numberingSystem = numberingSystemManagerBC.GetNumberingSystemUsedForGeneratingReference(project.Facility, CategoryType.CutSheetReleaseNumber);
+              }
             }
             else if (group.GroupType == GroupType.PurchaseOrder)
             {
