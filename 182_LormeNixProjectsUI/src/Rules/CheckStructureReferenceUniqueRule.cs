@@ -137,6 +137,7 @@ namespace LormeNix.Projects.UI.Rules
                 (currentStructure != null)
                 && (orderTransaction != null)
                 && (numberingSystem != null)
+                && (project != null)
             )
             {
                 // An unchanged reference is not rechecked on the overview. On the other screens,
