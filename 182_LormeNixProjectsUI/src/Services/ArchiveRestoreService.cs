@@ -218,6 +218,7 @@ using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBu
         /// <returns>true if the entity can be archived, false otherwise</returns>
         private bool CanArchiveEntity(BaseEntity entityToArchive)
         {
+            int reasonCountBefore = _reasonsForFailure.Count;
             if (entityToArchive == null)
             {
                 _reasonsForFailure.Add(string.Format(Resource.ArchiveRestore_CannotArchive_NotAValidEntity, Guid.Empty));
@@ -233,9 +234,7 @@ using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBu
             }
 
             // The reference is worked out before any reasons are added. For a Version it reads
-            // _allTransactionStatuses, which is null until InitializeArchiveRestoreProcessData has
-            // run, so the public check on a Version needs an earlier archive or restore call on
-            // this service.
+            // _allTransactionStatuses, which is loaded on first use if it has not been loaded yet.
             var otReference = GetOrderTransactionReference(ot);
 
             if (!_userHasArchivePermission)
@@ -277,7 +276,7 @@ using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBu
                 }
             }
 
-            return (!_reasonsForFailure.Any());
+            return _reasonsForFailure.Count == reasonCountBefore;
         }
 
         /// <summary>
@@ -570,13 +569,14 @@ using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBu
                     // We need to figure out what kind of file we are working with
                     if (Path.GetExtension(archiveFilePathToRead) == Resource.ImportExport_ExportFileZipExtension)
                     {
-                        // A new temp directory is made on every try. Only the last one is passed
-                        // back to the caller, and the caller's finally clean-up covers only that
-                        // one.
+                        // A new temp directory is made on every try. One that fails to unzip is
+                        // cleaned up here, and the last one is passed back to the caller, whose
+                        // finally clean-up covers it.
                         restoreWorkingDirectoryPath = _filepathService.MakeTemporaryDirectoryPath();
 
                         if (!_inputOutputProcessHelper.UnzipZipFile(archiveFilePathToRead, restoreWorkingDirectoryPath, out BrokenRule brokenRule))
                         {
+                            _inputOutputProcessHelper.CleanUpAfterImportExport(restoreWorkingDirectoryPath);
                             _inputOutputProcessHelper.ShowErrorMessage(_inputOutputProcessHelper.GetFormattedErrorMessage(true, true, string.Empty, brokenRule));
                         }
                         else
@@ -851,6 +851,11 @@ using IBusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.IBu
             //       This makes it so that we can search for references based on orders and different statuses within Archivist UI Search.
             if (orderTransaction.ParentTransactionType == ParentTransactionType.Version)
             {
+                if (_allTransactionStatuses == null)
+                {
+                    _allTransactionStatuses = new List<TransactionStatus>(ManagerBCMapper.Instance.GetManagerBC<TransactionStatusManagerBC, TransactionStatus>().GetAllItems());
+                }
+
                 // An unknown status id does not throw. The suffix falls back to the invalid-status
                 // text instead.
                 var transactionStatus = _allTransactionStatuses.FirstOrDefault(ts => ts.Id == orderTransaction.TransactionStatusesId);
