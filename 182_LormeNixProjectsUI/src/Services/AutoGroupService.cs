@@ -373,7 +373,7 @@ namespace LormeNix.Projects.UI.Services
                     _gmbc.AddUserDefinedValues((group as SortableGroup).Group, facility);
                 }
 
-                // The project tree is notified only when at least one group was attempted and an
+                // The project tree is notified only when at least one group was added and an
                 // aggregator was supplied.
                 if (sortableGroups.Count > 0 && eventAggregator != null)
                 {
@@ -428,9 +428,8 @@ namespace LormeNix.Projects.UI.Services
 
             foreach (SortableGroup candidateGroup in groups)
             {
-                // Groups are reported to the tree even when their insert fails. brokenRules is
-                // collected but not reported from here.
-                sortableGroups.Add(candidateGroup.Group);
+                // Only groups that were inserted and added to the structure are reported to the
+                // tree. Any broken rules are reported once all groups have been processed.
                 var groupBrokenRules = _gmbc.Insert(candidateGroup.Group);
                 if (!groupBrokenRules.Any())
                 {
@@ -461,6 +460,7 @@ namespace LormeNix.Projects.UI.Services
                             }
                         }
                         _gmbc.AddGroupToParent(candidateGroup.Group, structure);
+                        sortableGroups.Add(candidateGroup.Group);
                     }
                     else
                     {
@@ -474,6 +474,11 @@ namespace LormeNix.Projects.UI.Services
                 {
                     brokenRules.AddRange(groupBrokenRules);
                 }
+            }
+
+            if (brokenRules.Any())
+            {
+                MessageBoxEx.ShowErrorMessages(LormeNix.Infrastructure.Resources.Resource.System_Error_SavingData, brokenRules);
             }
         }
 
