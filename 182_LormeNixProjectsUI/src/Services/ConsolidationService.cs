@@ -111,6 +111,7 @@ namespace LormeNix.Projects.UI.Services
                 var consolidationItems = itemsToConsolidate;
 
                 Guid? accumulationSchemeId = null;
+                bool hadAggregateSet = false;
                 List<AccumulationGroupSetting> accumulationGroupSettings = new List<AccumulationGroupSetting>();
                 // Slot 0 must always be the default setting, because CreateAccumulationSets reads
                 // index 0 as the catch-all and starts its per-category loop at index 1. The
@@ -121,10 +122,14 @@ namespace LormeNix.Projects.UI.Services
                 {
                     // When several accumulated sets share one parent, the scheme of the last one
                     // seen wins. If none of them is accumulated, the scheme stays null and only
-                    // aggregation runs again.
+                    // aggregation runs again; if all are, only accumulation runs again.
                     if (set.SetType == _accumulatedSetType)
                     {
                         accumulationSchemeId = set.AccumulationSchemesId;
+                    }
+                    else
+                    {
+                        hadAggregateSet = true;
                     }
 
                     AccumulationGroupSetting accumulationGroupSetting = new AccumulationGroupSetting();
@@ -156,10 +161,11 @@ namespace LormeNix.Projects.UI.Services
                     RemoveSets(new[] { set.Id }, parent, orderTransaction);
                 }
 
-                // Aggregation runs first and sums only the items left unassigned once the sets are
-                // removed. Accumulation then passes excludeAccumulatedItems as true, so it never
-                // takes an item that aggregation just assigned.
-                AggregateToEntity(parent, orderTransaction, false);
+                // Aggregation runs first, only when the parent held an aggregate set, and sums only
+                // the items left unassigned once the sets are removed. Accumulation then passes
+                // excludeAccumulatedItems as true, so it never takes an item that aggregation just assigned.
+                if (hadAggregateSet)
+                    AggregateToEntity(parent, orderTransaction, false);
 
                 if (accumulationSchemeId != null)
                     AccumulateToEntity(parent, orderTransaction, accumulationSchemeId.Value, accumulationGroupSettings, false, true);
@@ -784,12 +790,12 @@ namespace LormeNix.Projects.UI.Services
                 foreach (var item in itemsToAccumulate)
                 {
                     var propertyCalculators = new DynamicPropertyCalculatorProvider().GetCalculators(item);
-                    var qty = 0f;
+                    var qty = (float)item.TotalQuantity;
 
                     if (item.Piece.PlyCount != null)
                     {
                         // Input quantity is total quantity times ply count. For example, 4 items
-                        // at 2 plies give 8. An item with a null ply count goes in as zero.
+                        // at 2 plies give 8. An item with a null ply count goes in as its total quantity.
                         qty = (item.TotalQuantity * item.Piece.PlyCount.Value);
                     }
 
