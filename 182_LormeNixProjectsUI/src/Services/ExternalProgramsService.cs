@@ -299,10 +299,11 @@ namespace LormeNix.Projects.UI.Services
             }
 
             var dualModeSettingsService = _dualModeSettingsFactory.Invoke();
-            var facilityId = _businessOrganizationConfigurationService.GetFacility(transaction).Id;
+            var facility = _businessOrganizationConfigurationService.GetFacility(transaction);
             // The secondary database is synced only when this facility runs Projects against it
             // and the secondary context is unique; otherwise the model opens with no sync.
-            if (dualModeSettingsService.GetDualModeSettings(facilityId).ApplicationsRunningAgainstSecondary
+            if (facility != null &&
+                dualModeSettingsService.GetDualModeSettings(facility.Id).ApplicationsRunningAgainstSecondary
                     .Contains(DualModeApplication.Projects) &&
                 _dataContextService.IsSecondaryContextUnique())
             {
