@@ -565,10 +565,17 @@ namespace LormeNix.Projects.UI.Services
             var customer = _companyProfileManagerBC.Get(orderTransaction.CustomerId, null, false);
             var salesPerson = _employeeManagerBC.Get(orderTransaction.SalesPersonId, null, false);
             var ns = _numberingSystemManagerBC.GetNumberingSystemUsedForGeneratingReference(project.Facility, CategoryType.InvoiceReference);
-            _numberingSystemManagerBC.GenerateReferenceNumberForGroup(ns, project.Facility, customer, salesPerson, project.Id,
+            var brokenRule = _numberingSystemManagerBC.GenerateReferenceNumberForGroup(ns, project.Facility, customer, salesPerson, project.Id,
                                                     orderTransaction.Id, structId, project.Reference,
                                                     orderTransaction.Reference, structureReference, false, ref fullReferenceValue, ref value);
-            invoiceGroup.Reference = fullReferenceValue;
+            if (brokenRule != null)
+            {
+                NumberingSystemManagerBC.ShowErrorMessages(brokenRule, null);
+            }
+            if (brokenRule == null || fullReferenceValue != null)
+            {
+                invoiceGroup.Reference = fullReferenceValue;
+            }
         }
 
         #endregion Reference Methods
@@ -713,7 +720,7 @@ namespace LormeNix.Projects.UI.Services
                             var oldOwnerId = _numberingSystemManagerBC.GetOwnerOfCyclingFrequency(ns, oldOT.Facility.Business.Id, oldOT.Facility.Id, sourceOT.CustomerId, sourceOT.SalesPersonId, oldOT.Id, sourceOT.Id, sourceStructureId);
                             var newOwnerId = _numberingSystemManagerBC.GetOwnerOfCyclingFrequency(ns, project.Facility.Business.Id, project.Facility.Id, oldCustomerId, oldSalesPersonId, project.Id, orderTransaction.Id, structId);
                             if (oldOwnerId != newOwnerId) _numberingSystemManagerBC.CopyGeneratedSequenceCounter(ns.Id, oldOwnerId, newOwnerId);
-                            referenceCache.Add(new Tuple<Group, NumberingSystem, Guid?, string, string, Guid?>(group, ns, structId, null, oldGroupRef, newOwnerId));
+                            referenceCache.Add(new Tuple<Group, NumberingSystem, Guid?, string, string, Guid?>(group, ns, structId, null, oldGroupRef, oldOwnerId != newOwnerId ? (Guid?)newOwnerId : null));
                         }
                     }
 
