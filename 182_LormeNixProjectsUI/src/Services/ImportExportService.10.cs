@@ -291,8 +291,16 @@ namespace LormeNix.Projects.UI.Services
 					{
 						// Both parsing and the "d" short-date format use the current culture. A
 						// value written under another culture can misparse, and an unparseable
-						// value throws instead of returning a broken rule.
-						udvValue = DateTime.Parse(importUDV.Value).ToString("d");
+						// value returns a broken rule.
+						DateTime parsedDate;
+						if (!DateTime.TryParse(importUDV.Value, out parsedDate))
+						{
+							brokenRule = new BrokenRule(string.Format(Resource.ImportExport_UDVDataTypeDoesNotMatchError, importUDV.Name,
+								EnumToDisplayConverter.ToDisplayString(udfLevel), reference, EnumToDisplayConverter.ToDisplayString(MapDataType(importUDV.DataType)),
+								EnumToDisplayConverter.ToDisplayString(existingUDF.DataType)));
+							return false;
+						}
+						udvValue = parsedDate.ToString("d");
 					}
 				}
 
