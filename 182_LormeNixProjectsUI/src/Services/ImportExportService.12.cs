@@ -40,10 +40,9 @@ namespace LormeNix.Projects.UI.Services
             }
 
             //if it has a model
-            if (actualStructureWithModel != null)
+            if (actualStructureWithModel != null && actualStructureWithModel.ModelId.HasValue)
             {
-                // ModelId.Value requires the chosen structure to have a model id set; a null id
-                // throws here.
+                // ModelId.Value is read only when the chosen structure has a model id set.
                 var modelPath = ModelRetrievalAPI.GetModelPathByModelId(actualStructureWithModel.ModelId.Value);
                 // Only the file name of the stored relative path is kept. For example, reference
                 // "S/01" with stored path "x/y/frame.ifc" gives "S_01\frame.ifc" if the invalid
@@ -223,21 +222,21 @@ namespace LormeNix.Projects.UI.Services
         }
 
         /// <summary>
-        /// All invoice groups are written into a single ImportExportGroup object, and its reference
-        /// is taken from the first invoice group.
+        /// Each invoice group is written into its own ImportExportGroup object, with its own
+        /// reference.
         /// </summary>
         private IEnumerable<ImportExportGroup> PopulateInvoiceGroupsToExport(OrderTransaction orderTransaction)
         {
             var importExportGroupsArray = new ImportExportGroup[orderTransaction.InvoiceGroups.Count()];
             if (orderTransaction.InvoiceGroups.Any())
             {
-                var importExportGroup = new ImportExportGroup();
-                importExportGroup.ParentReference = orderTransaction.Reference;
-                importExportGroup.Type = ImportExportGroupType.Invoice;
-                importExportGroup.Reference = orderTransaction.InvoiceGroups.FirstOrDefault().Reference;
                 int i = 0;
                 foreach (var invoiceGroup in orderTransaction.InvoiceGroups)
                 {
+                    var importExportGroup = new ImportExportGroup();
+                    importExportGroup.ParentReference = orderTransaction.Reference;
+                    importExportGroup.Type = ImportExportGroupType.Invoice;
+                    importExportGroup.Reference = invoiceGroup.Reference;
                     // This tree is built from the invoice group itself rather than taken from
                     // _auditHistoryNodesToExport.
                     var auditHistoryNodes = Shared.AuditHistoryTreeBuilder.GetAuditHistoryTree(invoiceGroup, _auditConfigurations);
