@@ -51,9 +51,9 @@ namespace LormeNix.Projects.UI.Services
                 ieai.UserDefinedMaterial = ii.Piece.Material.IsUserdefined;
                 ieai.MaterialCategoryName = ProjectManagement.BusinessManagers.ProductItemStructures.ItemManagerBC.GetMaterialCategoryName(ii) ?? string.Empty;
                 ieai.ApplicationCategoryName = ProjectManagement.BusinessManagers.ProductItemStructures.ItemManagerBC.GetApplicationCategoryName(ii) ?? string.Empty;
-                // MaterialCostCategoryId.Value throws when the item has no material cost category;
-                // a category that is not in _materialCostCategoryList exports as an empty name.
-                var materialCostScheme = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == ii.MaterialCostCategoryId.Value);
+                // An item with no material cost category, or a category that is not in
+                // _materialCostCategoryList, exports as an empty name.
+                var materialCostScheme = ii.MaterialCostCategoryId.HasValue ? _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == ii.MaterialCostCategoryId.Value) : null;
                 ieai.MaterialCostCategoryName = materialCostScheme == null ? string.Empty : materialCostScheme.Name;
                 ieai.ActualLength = ii.Piece.ActualMeasurement;
                 ieai.CostLength = ii.Piece.StockLength;
