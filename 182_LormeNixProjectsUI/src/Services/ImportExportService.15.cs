@@ -224,19 +224,21 @@ namespace LormeNix.Projects.UI.Services
             try
             {
                 XmlSerializer writer = new XmlSerializer(typeof(ImportExportDetails));
-                TextWriter textWriter = new StreamWriter(exportDetailsFileFullPath);
-                var edf = new ImportExportDetails();
-                edf.GeneratedByProgramName = LormeNix.Fusion.Resources.Resource.Application_Title;
-                edf.GeneratedByProgramVersion = LormeNixProductInformation.Instance.SuiteVersion.ToString();
-                edf.Structures = PopulateStructuresToExport(structuresToExport, structureLinkStatusInfo);
-                // Invoice groups of the order come first, then the groups of the structures, all
-                // in a single array.
-                edf.Groups = PopulateInvoiceGroupsToExport(orderTransaction).Concat(PopulateStructureGroupsToExport(structuresToExport)).ToArray();
-                edf.OrderTransactionInfo = CreateImportExportOrderTransactionInfo(exportingOT, orderTransaction);
-                // The writer is closed only after serialization succeeds.
-                writer.Serialize(textWriter, edf);
-                textWriter.Close();
-                return true;
+                using (TextWriter textWriter = new StreamWriter(exportDetailsFileFullPath))
+                {
+                    var edf = new ImportExportDetails();
+                    edf.GeneratedByProgramName = LormeNix.Fusion.Resources.Resource.Application_Title;
+                    edf.GeneratedByProgramVersion = LormeNixProductInformation.Instance.SuiteVersion.ToString();
+                    edf.Structures = PopulateStructuresToExport(structuresToExport, structureLinkStatusInfo);
+                    // Invoice groups of the order come first, then the groups of the structures, all
+                    // in a single array.
+                    edf.Groups = PopulateInvoiceGroupsToExport(orderTransaction).Concat(PopulateStructureGroupsToExport(structuresToExport)).ToArray();
+                    edf.OrderTransactionInfo = CreateImportExportOrderTransactionInfo(exportingOT, orderTransaction);
+                    // The writer is closed whether or not serialization succeeds.
+                    writer.Serialize(textWriter, edf);
+                    textWriter.Close();
+                    return true;
+                }
             }
             catch (Exception ex)
             {
