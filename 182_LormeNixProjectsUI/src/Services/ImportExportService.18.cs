@@ -372,13 +372,13 @@ namespace LormeNix.Projects.UI.Services
         /// <returns></returns>
         private Guid? GetMaterialCostSchemeId(Structure structure)
         {
-            // The facility is loaded from the structure's own manufacturing facility. It is only
-            // used to pick the default scheme when the structure's scheme is rejected.
+            // The facility is loaded from the structure's own manufacturing facility. It is
+            // used to check the structure's scheme and to pick the default scheme when that is rejected.
             Facility facility = ManagerBCMapper.Instance.GetManagerBC<FacilityManagerBC, Facility>().Get(structure.ManufacturingFacilityId);
             Guid? structureMaterialCostSchemeId = structure.MaterialCostSchemeId;
 
             // If the MaterialCostSchemeId is not set on the Structure or if it is set, but not available in the Facility, use the Facility MaterialCostSchemeId
-            if (structureMaterialCostSchemeId == null || !_materialService.GetMaterialCostSchemes(_facility).Any(x => x.Id == structureMaterialCostSchemeId))
+            if (structureMaterialCostSchemeId == null || !_materialService.GetMaterialCostSchemes(facility).Any(x => x.Id == structureMaterialCostSchemeId))
                 structureMaterialCostSchemeId = _controller.PricingEngine.GetDefaultMaterialCostSchemeInFacility(facility).Id;
 
             // The value is either the structure's own scheme id or the facility default's id.
