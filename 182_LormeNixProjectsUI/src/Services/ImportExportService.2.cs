@@ -157,10 +157,11 @@ namespace LormeNix.Projects.UI.Services
                 // save fails, the refresh and the audit update are both skipped.
                 result = _controller.ExecuteShellSave(false);
 
-                foreach(Structure structure in structuresToImportTo)
-                {
-                    _eventAggregator.GetEvent<RefreshEntitiesNotIncludedInProductionGroupsAlertEvent>().Publish(new RefreshEntitiesNotIncludedInProductionGroupsAlertEventArgs(structure.Id));
-                }
+                if (result)
+                    foreach(Structure structure in structuresToImportTo)
+                    {
+                        _eventAggregator.GetEvent<RefreshEntitiesNotIncludedInProductionGroupsAlertEvent>().Publish(new RefreshEntitiesNotIncludedInProductionGroupsAlertEventArgs(structure.Id));
+                    }
             }
 
             if (result && _auditHistoryRecordsToImport.Any())
