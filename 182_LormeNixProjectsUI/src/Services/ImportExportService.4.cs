@@ -144,7 +144,7 @@ namespace LormeNix.Projects.UI.Services
             else
             {
                 // When no pattern matches, the structure keeps its own pattern XML. importPattern
-                // can still be null here, and the Child branch reads importPattern.Name.
+                // can still be null here, and the Child branch then keeps the structure's pattern name.
                 importPattern = _availableImportPatterns.FirstOrDefault(ip => ip.Name.Equals(structure.ModelImportPatternBasedOnName, StringComparison.InvariantCultureIgnoreCase));
                 importPatternXML = structure.ModelImportPatternXML;
             }
@@ -207,7 +207,7 @@ namespace LormeNix.Projects.UI.Services
             {
                 // The link uses the pattern resolved above. The structure is marked unchanged
                 // since the last sync because it is synced right after the link.
-                structure.ModelImportPatternBasedOnName = importPattern.Name;
+                structure.ModelImportPatternBasedOnName = importPattern?.Name ?? structure.ModelImportPatternBasedOnName;
                 structure.ModelImportPatternXML = importPatternXML;
                 structure.HasImportPatternChangedSinceLastSync = false;
 
