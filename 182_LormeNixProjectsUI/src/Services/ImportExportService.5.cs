@@ -57,7 +57,11 @@ namespace LormeNix.Projects.UI.Services
                             // Both lists are shared with every remover, so this undoes the
                             // transaction attachments and all earlier structures, not just the
                             // failing step.
-                            removedFileList.ForEach(f => FileSystemLogger.File.Copy(f.Item2, f.Item1, "RemoveAllExistingFiles"));
+                            removedFileList.ForEach(f =>
+                            {
+                                FileSystemLogger.Directory.CreateDirectory(Path.GetDirectoryName(f.Item1), "RemoveAllExistingFiles");
+                                FileSystemLogger.File.Copy(f.Item2, f.Item1, "RemoveAllExistingFiles");
+                            });
                             removedEmptyDirectoryList.ForEach(d => FileSystemLogger.Directory.CreateDirectory(d, "RemoveAllExistingFiles"));
                             // Cleanup is allowed only once the restore has finished; an exception
                             // above leaves it false so the backups survive.
@@ -81,7 +85,11 @@ namespace LormeNix.Projects.UI.Services
                     {
                         try
                         {
-                            removedFileList.ForEach(f => FileSystemLogger.File.Copy(f.Item2, f.Item1, "RemoveAllExistingFiles"));
+                            removedFileList.ForEach(f =>
+                            {
+                                FileSystemLogger.Directory.CreateDirectory(Path.GetDirectoryName(f.Item1), "RemoveAllExistingFiles");
+                                FileSystemLogger.File.Copy(f.Item2, f.Item1, "RemoveAllExistingFiles");
+                            });
                             removedEmptyDirectoryList.ForEach(d => FileSystemLogger.Directory.CreateDirectory(d, "RemoveAllExistingFiles"));
                             cleanUpTempPath = true;
                         }
@@ -156,9 +164,9 @@ namespace LormeNix.Projects.UI.Services
 
                     try
                     {
-                        // Backups are keyed by file name only, so two files with the same name
-                        // overwrite each other's backup in tempPath.
-                        var deletedFilePath = Path.Combine(tempPath, Path.GetFileName(file));
+                        // Backup names are prefixed with the current count of removed files, so
+                        // two files with the same name get separate backups in tempPath.
+                        var deletedFilePath = Path.Combine(tempPath, removedFileList.Count + "_" + Path.GetFileName(file));
 
                         // Copying before deleting means a failed delete leaves the original in
                         // place; the entry is recorded only after both succeed, so the restore
@@ -228,13 +236,13 @@ namespace LormeNix.Projects.UI.Services
                         return false;
                     }
 
-                    // Every file in the tree is flattened into tempPath by name, so equal names in
-                    // different subdirectories share one backup file.
+                    // Every file in the tree is flattened into tempPath with a count prefix, so equal
+                    // names in different subdirectories get separate backup files.
                     foreach (var file in FileSystemLogger.Directory.GetFiles(attachmentPath, "*", SearchOption.AllDirectories, "RemoveAttachments"))
                     {
                         try
                         {
-                            var deletedFilePath = Path.Combine(tempPath, Path.GetFileName(file));
+                            var deletedFilePath = Path.Combine(tempPath, removedFileList.Count + "_" + Path.GetFileName(file));
                             FileSystemLogger.File.Copy(file, deletedFilePath, true, "RemoveAttachments");
                             FileSystemLogger.File.Delete(file, "RemoveAttachments");
 
