@@ -396,9 +396,9 @@ namespace LormeNix.Projects.UI.Services
                     manualItem.ItemType = ItemAndPieceType.Manual;
                     manualItem.ApplicationCategoryId = applicationCatId;
 
-                    // Without an application category, the raw category name from the file is kept
+                    // Without an application or material category, the raw category name from the file is kept
                     // as the manual category, so the information is not lost.
-                    if (!applicationCatId.HasValue)
+                    if (!applicationCatId.HasValue || !materialCatId.HasValue)
                         manualItem.ManualCategory = importExportManualItem.MaterialCategoryName;
 
                     manualItem.Name = itemToImport.Name;
