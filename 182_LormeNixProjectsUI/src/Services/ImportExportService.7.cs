@@ -240,7 +240,9 @@ namespace LormeNix.Projects.UI.Services
 		private IEnumerable<BrokenRule> ReplacePricingAndOtherDataInContainer(LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders.OrderTransaction orderTransaction, ImportExportStructure importExportStructure, IItemContainer itemContainer, IImportExportItemContainer importExportItemContainer, string itemContainerHierarchy)
 		{
 			List<BrokenRule> brokenRules = new List<BrokenRule>();
-			IImportExportItemContainer matchingImportExportItemContainer = importExportItemContainer;
+			// A set searched against the whole imported structure takes no container-level data
+			// from it.
+			IImportExportItemContainer matchingImportExportItemContainer = itemContainer is Set && importExportItemContainer == importExportStructure ? null : importExportItemContainer;
 			// Only model-referenced or BOM items are matched. Other items keep their current
 			// pricing.
 			foreach (var item in itemContainer.GetItems().Where(i => i.FramingModelReferences.Any() || i.IsBOMItem))
