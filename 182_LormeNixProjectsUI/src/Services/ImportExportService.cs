@@ -318,6 +318,9 @@ namespace LormeNix.Projects.UI.Services {
                         // success message. No error message is shown either, because the return
                         // skips the failure branch.
                         importedSuccessfully = false;
+                        if (modelFilesLockedBeforeImport) {
+                            _remoteUserService.LockAllModelFilesInOT(orderTransactionToImportTo);
+                        }
                         return;               //The dialog was not successful - user cancelled or something went wrong. Can exit the import process.
                     }
                 }
@@ -326,6 +329,9 @@ namespace LormeNix.Projects.UI.Services {
                 // working directory once file details exist.
                 importedSuccessfully = PrepareForImport(selectedStructures, orderTransactionToImportTo, structureExportRequired, importExportFileDetails);
                 if (!importedSuccessfully) {
+                    if (modelFilesLockedBeforeImport) {
+                        _remoteUserService.LockAllModelFilesInOT(orderTransactionToImportTo);
+                    }
                     return;
                 }
 
@@ -333,6 +339,9 @@ namespace LormeNix.Projects.UI.Services {
                 //and after a import process completes the model files are also saved.
                 importedSuccessfully = _controller.ExecuteShellSave(false);
                 if (!importedSuccessfully) {
+                    if (modelFilesLockedBeforeImport) {
+                        _remoteUserService.LockAllModelFilesInOT(orderTransactionToImportTo);
+                    }
                     return;
                 }
 
@@ -402,6 +411,9 @@ namespace LormeNix.Projects.UI.Services {
                     //Display import broken rule
                     _inputOutputProcessHelper.ShowErrorMessage(_inputOutputProcessHelper.GetFormattedErrorMessage(false, true, LormeNix.ProjectManagement.Resources.Resource.ImportExport_ImportProcessFailedError, importBrokenRule));
                 }
+            } catch {
+                importedSuccessfully = false;
+                throw;
             } finally {
                 if (importExportFileDetails != null) {
                     // The working directory is removed on every exit path, including failures and
