@@ -322,7 +322,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 
             progressDialogWindowViewModel.BackgroundWorker.ProgressChanged += (x, y) =>
             {
-                ChangeProgressText(progressDialogWindowViewModel);
+                ChangeProgressText(progressDialogWindowViewModel, statusText);
             };
 
             ImportTrussArgs importTrussArgs = new ImportTrussArgs(
@@ -925,13 +925,13 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             removedFileList.ForEach(f => LormeNix.Management.Diagnostics.FileSystemLogger.File.Copy(f, Path.Combine(originalDirectory, Path.GetFileName(f))));
         }
 
-        private void ChangeProgressText(IProgressDialogWindowViewModel progressDialogWindowViewModel)
+        private void ChangeProgressText(IProgressDialogWindowViewModel progressDialogWindowViewModel, string statusText)
         {
             // Shows the next item as 1-based, for example "3 of 5" when CurrentProgress is 2. Once
             // progress reaches the maximum the text no longer changes.
             if (progressDialogWindowViewModel.CurrentProgress < progressDialogWindowViewModel.MaxProgress)
             {
-                progressDialogWindowViewModel.StatusText = string.Format(Resource.ImportTruss_ProgressDialogStatusText, progressDialogWindowViewModel.CurrentProgress + 1, progressDialogWindowViewModel.MaxProgress);
+                progressDialogWindowViewModel.StatusText = string.Format(statusText, progressDialogWindowViewModel.CurrentProgress + 1, progressDialogWindowViewModel.MaxProgress);
             }
         }
 
