@@ -381,7 +381,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                     // The branches below are checked in order and only the first match sets the
                     // result. A supported fastener placed into its hanger's parent item is not
                     // imported by itself.
-                    if (ancillaryItemSettings.PlaceSupportedFastenersWithHanger && PutSupportedFastenerIntoParentItem(attachable, enumerable, processedItems, structureModel))
+                    else if (ancillaryItemSettings.PlaceSupportedFastenersWithHanger && PutSupportedFastenerIntoParentItem(attachable, enumerable, processedItems, structureModel))
                     {
                         result = false;
                     }
