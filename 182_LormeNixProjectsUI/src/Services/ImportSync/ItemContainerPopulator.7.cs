@@ -161,7 +161,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 {
                     var newModelEntity = ConvertMemberPieceIntoEntityItem(piece, part);
                     CreateAncillaryItem(structure, itemContainer, newModelEntity, idToItem,
-                        containerItems, new AncillaryItemSettings(), structureModel, allModelItems, pricingEngine,
+                        containerItems, ancillaryItemSettings, structureModel, allModelItems, pricingEngine,
                         wallId, null, appCatNode, null, null, false);
                 }
                 else
