@@ -584,7 +584,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             bool shouldResolveImportPiecesForMasterTerm = importer.Item.BuildStatus == BuildState.Unbuilt || wasMerged;
 
             foreach (Piece importPiece in importer.Item.ImportBranch.Pieces.Where(p => p.MasterID == TrussApi.MemberType.TBot.Id ||
-                                                                                       importer.Item.ImportBranch.Pieces.Where(p2 => p != p2 && p.MasterID == TrussApi.MemberType.TBot.Id).Any()))
+                                                                                       p.MasterID == TrussApi.MemberType.TTop.Id))
             {
                 if (importPiece != null)
                 {
@@ -677,7 +677,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 IEnumerable<Piece> importSetPieces = GetImportSetPieces(set).Where(p => p.IsSelectedForImport);
 
                 // Check for empty pieces collection evaluates as true if the number of pieces having the same AssemblyId is 0
-                if (importer.Item.ImportBranch.Components.Where(c => c.AssemblyID == importer.Item.ImportBranch.Sets.Where(s => s.AssemblyId == set.AssemblyId).Single().AssemblyId).SelectMany(ass => ass.Pieces).Count() == 0)
+                if (importer.Item.ImportBranch.Components.Where(c => c.AssemblyID == set.AssemblyId).SelectMany(ass => ass.Pieces).Count() == 0)
                 {
                     // Sets with no component pieces for their assembly are skipped, except plywood
                     // and metal sheet sets, which are still mapped.
