@@ -300,7 +300,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 }
             }
             // beam capping plate
-            else if (modelItem.MemberPieces.Any(member => member.EntityMemberType == EntityMemberType.EntityConstruction))
+            else if (modelItem.MemberPieces != null && modelItem.MemberPieces.Any(member => member.EntityMemberType == EntityMemberType.EntityConstruction))
             {
                 importCategory = MgmtSchemeManagerBC.ApplicationCategoryId_BeamCappingPlate;
             }
@@ -329,7 +329,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             }
 
             // HardyFrame
-            else if (modelItem.MemberPieces.Any(member => member.EntityMemberType == EntityMemberType.HardyFramePunchedMetalPlate))
+            else if (modelItem.MemberPieces != null && modelItem.MemberPieces.Any(member => member.EntityMemberType == EntityMemberType.HardyFramePunchedMetalPlate))
             {
                 importCategory = MgmtSchemeManagerBC.ApplicationCategoryId_HardyFrameProducts;
             }
