@@ -141,9 +141,9 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 						break;
 					}
 					_trussImporter.ImportManualTruss(modelTruss.Truss, tlItem.Quantity, container, structure, pricingEngine, isUpdateDesign: false, null, errors, ref isPackageItemQuantityTrackingSuppressed, ref trussModelImportSuppressed, modelTrusses, importedItems);
-					// Matched by truss name, so if two imported items share a name the first one
-					// gets the reference and description.
-					ComponentItem importedItem = importedItems.First((ComponentItem componentItem) => componentItem.Name == modelTruss.Truss.Name);
+					// Matched by truss name, so if two imported items share a name the most
+					// recently imported one gets the reference and description.
+					ComponentItem importedItem = importedItems.Last((ComponentItem componentItem) => componentItem.Name == modelTruss.Truss.Name);
 					importedItem.FramingModelReferences.Add(new FramingModelReference(importedItem.Id, modelTruss.ID)
 					{
 						Quantity = tlItem.Quantity
