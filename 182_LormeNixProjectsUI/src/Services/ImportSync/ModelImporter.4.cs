@@ -413,7 +413,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                     ( identifyingPropertyIsUnconsolidatable ||
                       aggregatePropertyIsUnconsolidatable ) )
                 {
-                    ApplyConsolidation( consolidationNodesList, orderTransaction, project.Facility );
+                    ApplyConsolidation( consolidationNodesList, orderTransaction, project?.Facility );
                 }
                 else
                 {
