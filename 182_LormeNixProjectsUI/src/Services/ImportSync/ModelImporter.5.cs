@@ -260,7 +260,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             // The check applies only at the structure level and counts walls and trusses only. For
             // example, with a limit of 500 and a model of 620 walls plus trusses, the warning is
             // shown.
-            if (itemSyncLimit != 0 && parent is Structure && entitiesToProcess.EntityItems.Count<FabricatedItems.IEntityItem>((Func<FabricatedItems.IEntityItem, bool>)(item => item is IWall || item is IModelTruss)) > itemSyncLimit)
+            if (itemSyncLimit != 0 && parent is Structure && entitiesToProcess != null && entitiesToProcess.EntityItems.Count<FabricatedItems.IEntityItem>((Func<FabricatedItems.IEntityItem, bool>)(item => item is IWall || item is IModelTruss)) > itemSyncLimit)
             {
                 // Users with View privilege on the Fusion security permission may choose to
                 // continue. Everyone else is stopped with a rule.
