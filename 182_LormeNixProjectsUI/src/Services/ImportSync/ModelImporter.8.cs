@@ -277,12 +277,14 @@ namespace LormeNix.Projects.UI.Services.ImportSync
             OptionBC optionBc = new OptionBC();
             ITractOptionData itractOptionData = multiModelInfo.OptionList.Keys.FirstOrDefault(ol =>
               ol.Name == structure.Elevation);
-            // If no option list key matches the elevation, itractOptionData is null, and a null
-            // key makes TryGetValue on a Dictionary throw ArgumentNullException. When TryGetValue
-            // does return false, availableOptions stays null.
-            multiModelInfo.OptionList.TryGetValue(itractOptionData, out var availableOptions);
-            structure.Options.AddRange(CreateOptionsAndSubOptions(optionBc, availableOptions,
-              optionsModelArgs.OrderTransaction, structure));
+            // Options are added only when an option list key matches the elevation and has an
+            // entry in the option list.
+            if (itractOptionData != null &&
+                multiModelInfo.OptionList.TryGetValue(itractOptionData, out var availableOptions))
+            {
+              structure.Options.AddRange(CreateOptionsAndSubOptions(optionBc, availableOptions,
+                optionsModelArgs.OrderTransaction, structure));
+            }
 
             IEnumerable<ITractOption> clonedImportedOptions = new List<ITractOption>();
             if (framingModel.AssociatedOptions != null && framingModel.AssociatedOptions.Any())
