@@ -185,7 +185,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                 var records = new List<HistoryRecord>();
 
                 AuditSyncModelAction(structure, orderTransaction, facility.Id, ref auditResult, records, out var syncRecord);
-                if (!auditResult.IsSuccess)
+                if (auditResult != null && !auditResult.IsSuccess)
                 {
                     return;
                 }
@@ -234,7 +234,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                                 // A failed or declined audit returns before any Update call, so no
                                 // history for this batch is written. Pricing and update signals
                                 // are also skipped.
-                                if (!auditResult.IsSuccess)
+                                if (auditResult != null && !auditResult.IsSuccess)
                                 {
                                     return;
                                 }
@@ -263,7 +263,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
                     var structure = GetStructure();
                     var orderTransaction = GetOrderTransaction();
                     AuditSyncModelAction(structure, orderTransaction, _controller.CachedCurrentProject.FacilityId, ref auditResult, records, out var syncRecord);
-                    if (!auditResult.IsSuccess)
+                    if (auditResult != null && !auditResult.IsSuccess)
                     {
                         return;
                     }
