@@ -75,7 +75,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 		{
 			Log.Debug($"OptionsModelService.ReadElevationsFromOptionsModel|Reading Elevations|OrderTransaction={orderTransaction?.Reference}");
 			// The scale minimum and maximum are both zero, so the dialog opens without a
-			// measurable range. The message is updated through ProgressChanged.
+			// measurable range. The message is updated as each elevation is handled.
 			var progressDialogWindowViewModelInitArgs = new ProgressDialogWindowViewModelInitArgs(
 				string.Format(Resource.ReadOptionsModel_ProgressDialogWindowTitle),
 				Resource.ReadOptionsModel_ReadingElevations,
@@ -160,8 +160,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 				//////////////////////////////////////////////////////////////////////////
 				// update the wait for dialog feedback on progress changed
 				//////////////////////////////////////////////////////////////////////////
-				readOptionsModelArgs.ProgressDialogWindowViewModel.BackgroundWorker.ProgressChanged += (x, y) =>
-					readOptionsModelArgs.ProgressDialogWindowViewModel.StatusText = string.Format(Resource.ImportTractGroup_CreatingNewStructure, elevation);
+				readOptionsModelArgs.ProgressDialogWindowViewModel.StatusText = string.Format(Resource.ImportTractGroup_CreatingNewStructure, elevation);
 
 				//////////////////////////////////////////////////////////////////////////
 				// Each elevations can be pre-sorted into different types, using an import scheme
@@ -218,7 +217,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 					structure.HasOptionsModel = true;
 					// The pattern XML comes from the scheme matched to this category in the
 					// dictionary.
-					structure.ModelImportPatternXML = selectedCategoryAndImportPattern.Value.XML;
+					structure.ModelImportPatternXML = selectedCategoryAndImportPattern.Value?.XML;
 
 					// With no linked structure, the first structure handled becomes the one passed
 					// to the importer. That is the first category of the first elevation in key
