@@ -336,7 +336,7 @@ namespace LormeNix.Projects.UI.Services.ImportSync
       resultFramingModel.RetainSelectedOrder = framingModel.RetainSelectedOrder;
       // A new list, so changes to the result's carts do not touch the source list; the carts
       // themselves are shared.
-      resultFramingModel.ShoppingCarts = new List<IShoppingCart>(framingModel.ShoppingCarts);
+      resultFramingModel.ShoppingCarts = new List<IShoppingCart>(framingModel.ShoppingCarts ?? Enumerable.Empty<IShoppingCart>());
 
       return resultFramingModel;
     }
@@ -522,9 +522,9 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 
           foreach (var part in item.Parts.Where(i => i.Parts.Any(p => p is ModelTruss)).OfType<ModelEntityItem>())
           {
+            trusses.Clear();
             trusses.AddRange(part.SubitemList.Where(x => x is ModelTruss));
-            // Adds the list collected so far each time, so with several matching parts the earlier
-            // trusses are added again.
+            // Only this part's trusses are added each time.
             results.AddRange(trusses);
             trusses.ForEach(truss => part.SubitemList.Remove(truss));
           }
@@ -654,11 +654,12 @@ namespace LormeNix.Projects.UI.Services.ImportSync
     /// </summary>
     private void ConvertMemberPieceToEntityPiece(Attachable attachable, IEnumerable<IEntityItem> parts)
     {
-      // The remove and add inside the loop change the list being indexed. A replaced piece moves
-      // to the end, so the following index may point at a different piece.
-      for (int i = 0; i < attachable.MemberPieces.Count(); i++)
+      // The loop indexes a snapshot, so the remove and add inside it do not shift the pieces
+      // still to be visited.
+      List<IMemberPiece> originalPieces = attachable.MemberPieces.ToList();
+      for (int i = 0; i < originalPieces.Count; i++)
       {
-        IMemberPiece attachableItem = attachable.MemberPieces.ElementAt(i);
+        IMemberPiece attachableItem = originalPieces[i];
         IMemberPiece componentItem = parts.SelectMany(x => x.Parts.OfType<IModelEntityItem>())
           .SelectMany(memberPiece => memberPiece.MemberPieces)
           .FirstOrDefault(mp => mp.ID == attachableItem.ID);
