@@ -177,10 +177,10 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 
 			if (trussQuantity != null)
 			{
-				// SingleOrDefault throws if importedItems holds two items with this name, ignoring
-				// case. That can happen when an overwrite adds several component items with the
-				// same name.
-				var quantityItem = importedItems.SingleOrDefault(ci => string.Equals(ci.Name, truss.Name, StringComparison.OrdinalIgnoreCase));
+				// importedItems may hold several items with this name, ignoring case. That can
+				// happen when an overwrite adds several component items with the same name, and
+				// the last one added is then used.
+				var quantityItem = importedItems.LastOrDefault(ci => string.Equals(ci.Name, truss.Name, StringComparison.OrdinalIgnoreCase));
 				if (quantityItem != null)
 				{
 					quantityItem.TotalQuantity = trussQuantity.Value;
@@ -236,6 +236,10 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 						trussQuantity=quantity;
 					}
 					ImportManualTruss(truss, trussQuantity, parent, structure, pricingEngine, isUpdateDesign, readingTrussError, errors, ref suppressDuplicateWarnings, ref overwriteAllManualTrusses, modelTrusses, importedItems);
+				}
+				else if (readingTrussError != null)
+				{
+					errors.Add(readingTrussError);
 				}
 
 				trussIndex++;
@@ -618,11 +622,12 @@ namespace LormeNix.Projects.UI.Services.ImportSync
 
 					foreach (var trussName in trussesSettings.Select(s => s.TrussName))
 					{
-						// Remove truss item if found in order so that it will be replaced.
+						// Remove truss item if found in order and its file reads, so that it will be replaced.
 						Item existingItem = structure.Items.FirstOrDefault(x =>
 							string.Equals(x.Name, trussName, StringComparison.OrdinalIgnoreCase));
 
-						if (existingItem != null)
+						BrokenRule existingTrussReadError = null;
+						if (existingItem != null && _modelFileReader.ReadTruss(CombineFullTrussFileName(filePath, trussName), ref existingTrussReadError) != null && existingTrussReadError == null)
 						{
 							var itemBC = BCMapper.Instance.GetBC(DataContextBuilder.DefaultContext,
 								typeof(Item).Name) as ItemBC;
