@@ -49,6 +49,8 @@ namespace LormeNix.Projects.UI.Services
             // cancelling the dialog leaves without a result.
             do
             {
+                CleanUpAfterImportExport(importWorkingDirectoryPath);
+                importWorkingDirectoryPath = string.Empty;
                 if (_commonDialogService.ShowOpenFileDialog(fileFilter, out importExportFilePathname, lastExportStructureExportFilePath, null, Resource.ImportExport_ImportFileOpenDialogTitle) != true)
                 {
                     importWorkingDirectoryPath = string.Empty;
@@ -57,9 +59,9 @@ namespace LormeNix.Projects.UI.Services
                     return null;   //User Cancelled
                 }
 
-                // The extension comparison is exact, so a file whose extension differs only in
-                // letter case falls through to the unrecognised-type message.
-                if (Path.GetExtension(importExportFilePathname) == Resource.ImportExport_ExportFileZipExtension)
+                // The extension comparison ignores letter case; any other extension falls
+                // through to the unrecognised-type message.
+                if (string.Equals(Path.GetExtension(importExportFilePathname), Resource.ImportExport_ExportFileZipExtension, StringComparison.OrdinalIgnoreCase))
                 {
                     // A zip is unpacked into a new temporary folder; the details file is then
                     // expected at a fixed name inside it.
@@ -76,7 +78,7 @@ namespace LormeNix.Projects.UI.Services
                         importValid = true;
                     }
                 }
-                else if (Path.GetExtension(importExportFilePathname) == Resource.ImportExport_ExportFileXmlExtension)
+                else if (string.Equals(Path.GetExtension(importExportFilePathname), Resource.ImportExport_ExportFileXmlExtension, StringComparison.OrdinalIgnoreCase))
                 {
                     try
                     {
@@ -95,11 +97,16 @@ namespace LormeNix.Projects.UI.Services
                             // XML file, mirroring the layout inside a zip.
                             string sourcePath = Path.Combine(Path.GetDirectoryName(importExportFilePathname), Resource.ImportExport_AttachmentsRootFolder);
                             string destinationPath = Path.Combine(importWorkingDirectoryPath, Resource.ImportExport_AttachmentsRootFolder);
-                            // The copy result is not checked, so a missing or failing attachments
-                            // folder does not stop the import.
-                            CopyFilesInDirectory(sourcePath, destinationPath, true, null, out brokenRule);
-
-                            importValid = true;
+                            // A missing attachments folder does not stop the import, but a failing
+                            // copy is reported and the dialog is offered again.
+                            if (!CopyFilesInDirectory(sourcePath, destinationPath, true, null, out brokenRule))
+                            {
+                                ShowErrorMessage(GetFormattedErrorMessage(false, true, string.Empty, brokenRule));
+                            }
+                            else
+                            {
+                                importValid = true;
+                            }
                         }
                     }
                     catch (Exception e)
