@@ -175,6 +175,10 @@ namespace LormeNix.Projects.UI.Services
                 {
                     yield break;
                 }
+                if (_companyTypes == null)
+                {
+                    _companyTypes = GetCompanyTypes().ToList();
+                }
                 foreach (CompanyProfile company in selectedCompanies)
                 {
                     // Only the first type value that is not a company group becomes the vendor
