@@ -64,9 +64,9 @@ namespace LormeNix.Projects.UI.Services
 
             var oldExportPath = structure.ExportPath;
             var newExportFolderPath = structureManagerBC.GenerateStructureFolderPath(structure, FolderType.TemporaryReports);
-
-            var oldModelPath = ModelRetrievalAPI.GetModelPathByModelId(structure.ModelId.Value);
             var newModelPath = structureManagerBC.GenerateStructureFolderPath(structure, FolderType.ModelFiles);
+
+            var oldModelPath = structure.ModelId.HasValue ? ModelRetrievalAPI.GetModelPathByModelId(structure.ModelId.Value) : newModelPath;
            
             // A generated path without the expected folder name or model extension is reported,
             // and the error blocks the model copy below.
