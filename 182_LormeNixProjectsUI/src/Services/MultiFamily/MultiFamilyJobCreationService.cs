@@ -792,8 +792,11 @@ namespace LormeNix.Projects.UI.Services.MultiFamily
             ApplicationSelectionListItem deliveryDateTypeDecision = _applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.DeliveryDate_TY);
             ApplicationSelectionListItem productionDateTypeDecision = _applicationSelectionListItemManagerBC.GetApplicationSelectionListItem(ApplicationSelectionListItemType.ProductionDate_TY);
             // When several facility entries match the same scheduled-date type, the last one wins.
-            // If none match, the definition left from an earlier SetValues call stays, because the
-            // fields are static.
+            // If none match, the definition is left null and the matching flag false.
+            _deliveryTrackingPointDef = null;
+            _productionTrackingPointDef = null;
+            _isDeliveryTrackingPointEditable = false;
+            _isProductionTrackingPointEditable = false;
             foreach (TrackingPointFacility trackingPointFacility in _project.Facility.TrackingPointFacilities)
             {
                 if (deliveryDateTypeDecision != null && trackingPointFacility.ScheduledDateId == deliveryDateTypeDecision.Id)
