@@ -243,6 +243,7 @@ namespace LormeNix.Projects.UI.Services
                 if (result.HasError)
                 {
                     _inputOutputProcessHelper.ShowErrorMessage(_inputOutputProcessHelper.GetFormattedErrorMessage(false, true, Resource.ImportExport_ImportProcessFailedError, result.Errors.First()));
+                    _inputOutputProcessHelper.CleanUpAfterImportExport(importExportFileDetails.ImportWorkingDirectoryPath);
                     return;
                 }
 
@@ -306,6 +307,7 @@ namespace LormeNix.Projects.UI.Services
                 if (result.HasError)
                 {
                     _inputOutputProcessHelper.ShowErrorMessage(_inputOutputProcessHelper.GetFormattedErrorMessage(false, true, Resource.ImportExport_ImportProcessFailedError, result.Errors.First()));
+                    _inputOutputProcessHelper.CleanUpAfterImportExport(importExportFileDetails.ImportWorkingDirectoryPath);
                     return;
                 }
 
@@ -917,7 +919,7 @@ namespace LormeNix.Projects.UI.Services
                 return null;
             }
             structure = parent as Structure;
-            if (orderTransaction == null)
+            if (orderTransaction == null && _controller != null)
             {
                 orderTransaction = _controller.ClonedCurrentOrderTransaction;
             }
