@@ -724,7 +724,7 @@ namespace LormeNix.Projects.UI.Services
                 if (vStructures.Any())
                 {
                     var clone = (OrderTransaction)vot.Clone();
-                    foreach(var structure in vStructures)
+                    foreach(var structure in clone.Structures.Where(s => s.ParentStructureDbId == structureBeingDeleted.DatabaseId))
                     {
                         structure.ParentStructureDbId = null;
                         structure.ParentStructureId = null;
