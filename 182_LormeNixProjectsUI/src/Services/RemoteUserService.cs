@@ -826,9 +826,9 @@ namespace LormeNix.Projects.UI.Services
                 if (checkedOutStructure != null)
                 {
                     UnlockAllFilesInStructure(checkedOutStructure);
+                    UnlockLinkedStructures(checkedOutStructure, shellId, true);
                 }
                 UnlockAllModelFilesInOT(transaction);
-                UnlockLinkedStructures(checkedOutStructure, shellId, true);
             }
         }
 
@@ -844,8 +844,8 @@ namespace LormeNix.Projects.UI.Services
             {
                 string checkoutPath = entityLock.LockCheckoutPath;
 
-                // The audit runs against the checked-out structure, which may be null here.
-                if (AuditLogging(structure, Resource.Project_ForceCheckInPropertyName, _auditRemoteUserServiceWrapper, x => x.ForceCheckIn) != null)
+                // The audit runs against the checked-out structure and is skipped when it is null.
+                if (structure == null || AuditLogging(structure, Resource.Project_ForceCheckInPropertyName, _auditRemoteUserServiceWrapper, x => x.ForceCheckIn) != null)
                 {
                     LockHelper.RemoveCheckoutLock(entityLock);
                     try
