@@ -60,14 +60,20 @@ namespace LormeNix.Projects.UI.Services
             if (success)
             {
                 // With the top-level groups locked, process the groups to reverse.
-                foreach (var group in structure.Groups.Where(g => g is StructureDeliveryGroup || g is StructureProductionGroup))
+                try
                 {
-                    _groupReverser.ReverseStructureGroup(group);
-                    // Each group is saved right after it is reversed. A failure in a later group
-                    // leaves earlier groups saved and all locks still held.
-                    _groupManagerBC.SaveStructureGroup(group, null, group.ParentId, group.GroupContainerDbId, null, Enumerable.Empty<HistoryRecord>(), out _, out _);
+                    foreach (var group in structure.Groups.Where(g => g is StructureDeliveryGroup || g is StructureProductionGroup))
+                    {
+                        _groupReverser.ReverseStructureGroup(group);
+                        // Each group is saved right after it is reversed. A failure in a later group
+                        // leaves earlier groups saved; the locks are released in any case.
+                        _groupManagerBC.SaveStructureGroup(group, null, group.ParentId, group.GroupContainerDbId, null, Enumerable.Empty<HistoryRecord>(), out _, out _);
+                    }
                 }
-                entityLocks.ForEach(LockHelper.UnlockEntity);
+                finally
+                {
+                    entityLocks.ForEach(LockHelper.UnlockEntity);
+                }
                 // Toggle the IsReversed property.
                 structure.IsReversed = !structure.IsReversed;
             }
