@@ -218,9 +218,9 @@ namespace LormeNix.Projects.UI.Services
                     {
                         itemContainer = orderTransaction.Structures.Single();
                     }
-                    else if (orderTransaction.Structures.Any() && orderTransaction.Structures.All(str => str.IsRestricted))
+                    else if (orderTransaction.Structures.Count(str => !str.IsRestricted) == 1)
                     {
-                        itemContainer = orderTransaction.Structures.First();
+                        itemContainer = orderTransaction.Structures.Single(str => !str.IsRestricted);
                     }
                 }
             }
