@@ -150,9 +150,9 @@ namespace LormeNix.Projects.UI.Services
         public void UpdateTransactionChildReferences(OrderTransaction orderTransaction, string previousTransactionReference)
         {
             var project = EntityCacheFactory.Instance.GetCache<Project>().GetValue(orderTransaction.ProjectId);
-            // The previous reference is passed on as a regex pattern, not as literal text. A blank
+            // The previous reference is passed on as a regex pattern that matches it as literal text. A blank
             // or null value becomes null, and both managers receive null in that case.
-            var previousReference = string.IsNullOrWhiteSpace(previousTransactionReference) ? null : new Regex(previousTransactionReference);
+            var previousReference = string.IsNullOrWhiteSpace(previousTransactionReference) ? null : new Regex(Regex.Escape(previousTransactionReference));
             ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().UpdateReferencesForTransactionReferenceChange(project.Facility, previousReference, orderTransaction);
             ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().UpdateGroupReferencesForTransactionReferenceChange(project.Facility, previousReference, orderTransaction);
         }
