@@ -284,15 +284,19 @@ namespace LormeNix.Projects.UI.Services
 
             if (changeStatus && !transactionStatusBlockDetail.IsException)
             {
-                changeStatus = CheckIfStatusChangeEffectsModelPath(orderTransaction)
-                               && CheckEntityLocks(orderTransaction, shellId, out entityLocks)
-                               && SetOTReferenceNumber(project, orderTransaction, transactionStatusBlockDetail);
+                bool locksChecked = CheckIfStatusChangeEffectsModelPath(orderTransaction)
+                                    && CheckEntityLocks(orderTransaction, shellId, out entityLocks);
+                changeStatus = locksChecked && SetOTReferenceNumber(project, orderTransaction, transactionStatusBlockDetail);
 
                 if (changeStatus)
                 {
                     _transactionCommonService.UpdateTransactionChildReferences(orderTransaction, referenceNumber);
-                    // Locks are released only on success. On failure, any locks that were returned
-                    // stay held.
+                }
+
+                if (locksChecked)
+                {
+                    // Locks returned by a passing lock check are released whether or not the
+                    // reference numbering succeeds.
                     _policyHelper.ReleaseEntityLocks(entityLocks);
                 }
             }
@@ -302,8 +306,8 @@ namespace LormeNix.Projects.UI.Services
                 orderTransaction.TransactionStatusesId = previousTransactionStatusId;
             }
 
-            // The price lock applies even when the status change was refused or rolled back.
-            if (transactionStatusBlockDetail.IsLockedPrice)
+            // The price lock applies only when the status change succeeded.
+            if (changeStatus && transactionStatusBlockDetail.IsLockedPrice)
             {
                 orderTransaction.SetPriceLock(true);
             }
