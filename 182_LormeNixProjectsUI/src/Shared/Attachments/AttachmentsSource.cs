@@ -1,6 +1,7 @@
 using LormeNix.Common.BusinessEntities;
 using System.Collections.Generic;
 using System.Linq;
+using LormeNix.Foundation.UI.Controls;
 using LormeNix.Foundation.Validation;
 using LormeNix.Management.Diagnostics;
 using LormeNix.ProjectManagement.Resources;
@@ -30,10 +31,17 @@ namespace LormeNix.Projects.UI.Shared.Attachments
             // yields nothing, the directory call below still runs with the empty path.
             if (string.IsNullOrWhiteSpace(AttachmentPath.FullPath))
             {
+                DirectoryPath oldPath = AttachmentPath;
                 AttachmentPath = GenerateNewAttachmentPath();
                 if (!string.IsNullOrWhiteSpace(AttachmentPath.FullPath))
                 {
-                    UpdateAttachmentPath();
+                    IList<BrokenRule> brokenRules = UpdateAttachmentPath();
+                    if (brokenRules != null && brokenRules.Any())
+                    {
+                        AttachmentPath = oldPath;
+                        MessageBoxEx.ShowErrorMessages(Resource.Attachment_FolderPathInvalidTitle, brokenRules);
+                        return;
+                    }
                 }
             }
             PathUpdater.CreateRootDirectory(AttachmentPath.FullPath);
