@@ -125,8 +125,9 @@ namespace LormeNix.Projects.UI.Shared.Builders
 
         private void OnProjectChanged()
         {
-            // BuilderName is not reset when the new project has no builder or the company is not
-            // found, so the previous name stays shown.
+            // BuilderName is reset first, so it stays empty when the new project has no builder or
+            // the company is not found.
+            BuilderName = string.Empty;
             if (TryGetBuilderId(out var builderId))
             {
                 CompanyProfile builder = _companyProfileManagerBC.Get(builderId);
