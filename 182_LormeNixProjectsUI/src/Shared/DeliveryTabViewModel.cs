@@ -876,8 +876,8 @@ using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.Busi
 
             // Runs for both levels; the first block has already rebound _jobSiteInfo to the
             // structure's current site, so the area shown follows the incoming data. DeliveryAreas
-            // is assumed to be set, which happens only once the tab has been activated.
-            if (args.Data is JobSiteInfo jobSiteInfo && (DeliveryAreas.CurrentItem as IdValuePair)?.Id != jobSiteInfo.SalesDeliveryAreaId)
+            // is set only once the tab has been activated, so the area is synced only after that.
+            if (args.Data is JobSiteInfo jobSiteInfo && DeliveryAreas != null && (DeliveryAreas.CurrentItem as IdValuePair)?.Id != jobSiteInfo.SalesDeliveryAreaId)
             {
                 DeliveryAreas.MoveCurrentTo(DeliveryAreas.SourceCollection.Cast<IdValuePair>()
                     .FirstOrDefault(d => d.Id == jobSiteInfo.SalesDeliveryAreaId));
@@ -891,7 +891,7 @@ using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.Busi
                 {
                     this.SelectedDistributionLevel = orderTransaction.DeliveryCostCalculation.DistributionLevel;
 
-                    if ((DeliveryAreas.CurrentItem as IdValuePair)?.Id != orderTransaction.JobSiteInfo.SalesDeliveryAreaId)
+                    if (DeliveryAreas != null && (DeliveryAreas.CurrentItem as IdValuePair)?.Id != orderTransaction.JobSiteInfo.SalesDeliveryAreaId)
                     {
                         DeliveryAreas.MoveCurrentTo(DeliveryAreas.SourceCollection.Cast<IdValuePair>()
                             .FirstOrDefault(d => d.Id == orderTransaction.JobSiteInfo.SalesDeliveryAreaId));
