@@ -311,7 +311,7 @@ namespace LormeNix.Projects.UI.Shared.ItemList
                         // category are skipped, and laminates are never included. The query is
                         // deferred, so Any() and the pricing call each enumerate the current
                         // selection.
-                        var changedItems = _controller.UserSelectedEntities.Cast<Item>().Where(i => i.MaterialCostCategoryId != _materialCostCategoryId.Value
+                        var changedItems = _controller.UserSelectedEntities.Select(li => li.Item).Where(i => i.MaterialCostCategoryId != _materialCostCategoryId.Value
                             && i.ItemType != ItemAndPieceType.Laminate);
 
                         if (changedItems.Any())
@@ -1161,6 +1161,7 @@ namespace LormeNix.Projects.UI.Shared.ItemList
                 this.OnPropertyChanged(() => PlateTotalCost);
                 this.OnPropertyChanged(() => MetalWebTotalCost);
                 this.OnPropertyChanged(() => TotalWeight);
+                this.OnPropertyChanged(() => TotalWorkUnits);
             }
             else if (e.PropertyName == _itemMaterialCostCategoryIdPropertyName)
             {
