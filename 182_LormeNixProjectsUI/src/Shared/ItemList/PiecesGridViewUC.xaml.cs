@@ -157,10 +157,9 @@ namespace LormeNix.Projects.UI.Shared.ItemList
             switch (e.SummaryProcess)
             {
                 case CustomSummaryProcess.Start:
-                    // Only total summaries reset and keep a running value. Group summaries share
-                    // the same field-name key and are not reset here, so a group pass adds into
-                    // whatever the last total pass left.
-                    if (e.IsTotalSummary)
+                    // Total and group summaries share the same field-name key, so the running
+                    // value is reset at the start of every total or group pass.
+                    if (e.IsTotalSummary || e.IsGroupSummary)
                     {
                         // Resets the previous summary value
                         if (_summaryValues.ContainsKey(fieldName))
@@ -183,7 +182,7 @@ namespace LormeNix.Projects.UI.Shared.ItemList
                     if (_summaryValues.ContainsKey(fieldName))
                     {
                         // Finalize
-                        e.TotalValue = operation == "count" ? decimal.ToInt32(_summaryValues[fieldName]) : _summaryValues[fieldName];
+                        e.TotalValue = operation.ToLower() == "count" ? decimal.ToInt32(_summaryValues[fieldName]) : _summaryValues[fieldName];
                     }
                     break;
             }
