@@ -431,9 +431,8 @@ namespace LormeNix.Projects.UI.Shared
 
                 if (Item is TransactionService && _pricingModel.Pricing.LaborCost != _oldPricingModel.Pricing.LaborCost)
                 {
-                    // This assignment replaces every other manual change flag rather than adding
-                    // to them.
-                    Item.ManualCostChangeStatus = ManualCostChangeStatus.TransactionLaborCostChange;
+                    // Sets a flag bit and leaves other manual change flags in place.
+                    Item.ManualCostChangeStatus |= ManualCostChangeStatus.TransactionLaborCostChange;
                 }
             }
             // The wrapper is always rebuilt and the event is always published, even when nothing
