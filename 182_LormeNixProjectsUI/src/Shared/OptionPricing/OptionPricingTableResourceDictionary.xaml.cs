@@ -20,6 +20,7 @@ namespace LormeNix.Projects.UI.Shared.OptionPricing
 		/// release on the same template.
 		/// </summary>
 		private Action _checkEditCheckedAction;
+		private CheckEdit _pressedCheckEdit;
 
 		public OptionPricingTableResourceDictionary()
 		{
@@ -28,11 +29,15 @@ namespace LormeNix.Projects.UI.Shared.OptionPricing
 
 		private void CheckEdit_PreviewMouseLeftButtonUp(object sender, RoutedEventArgs e)
 		{
-			_checkEditCheckedAction?.Invoke();
+			if (ReferenceEquals(sender, _pressedCheckEdit))
+				_checkEditCheckedAction?.Invoke();
+			_checkEditCheckedAction = null;
+			_pressedCheckEdit = null;
 		}
 		private void CheckEdit_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
 			var checkEdit = sender as CheckEdit;
+			_pressedCheckEdit = checkEdit;
 			var pricingDetailsTable = checkEdit?.BindingGroup.Owner as OptionPricingDetailsTable;
 			var cellsAreaItem = checkEdit?.DataContext as CellsAreaItem;
 
