@@ -20,6 +20,11 @@ namespace LormeNix.Projects.UI.Shared
         /// </summary>
         private Action _checkEditCheckedAction;
 
+        /// <summary>
+        /// The check box that received the mouse down for the pending action.
+        /// </summary>
+        private CheckEdit _pressedCheckEdit;
+
         public PivotGridResourceDictionary()
         {
             InitializeComponent();
@@ -27,7 +32,12 @@ namespace LormeNix.Projects.UI.Shared
 
         private void CheckEdit_PreviewMouseLeftButtonUp(object sender, RoutedEventArgs e)
         {
-            _checkEditCheckedAction?.Invoke();
+            if (ReferenceEquals(sender, _pressedCheckEdit))
+            {
+                _checkEditCheckedAction?.Invoke();
+            }
+            _checkEditCheckedAction = null;
+            _pressedCheckEdit = null;
         }
 
         /// <summary>
@@ -38,6 +48,7 @@ namespace LormeNix.Projects.UI.Shared
             var checkEdit = sender as CheckEdit;
             var pricingDetailsTable = checkEdit.BindingGroup.Owner as PricingDetailsTable;
             var cellsAreaItem = checkEdit.DataContext as CellsAreaItem;
+            _pressedCheckEdit = checkEdit;
             // The action clears itself after running so one click runs the lock change only once.
             _checkEditCheckedAction = new Action(() =>
             {
