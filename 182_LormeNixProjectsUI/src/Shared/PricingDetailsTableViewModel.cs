@@ -826,7 +826,7 @@ public sealed class PricingDetailsTableViewModel : ValidatableViewModel, ICleanu
                 var roundingAmount = priceRoundingAmount;
                 // Contract price is rounded here and then passed on with no rounding amount. Other
                 // fields pass the amount on so the engine does the rounding.
-                if (roundingInformation.RoundingField == PricingFields.ContractPrice && priceRoundingAmount.HasValue)
+                if (roundingInformation.RoundingField == PricingFields.TotalQuotePrice && priceRoundingAmount.HasValue)
                 {
                     _pricingEngine.RoundPricingValue(ref value, priceRoundingAmount.Value);
                     roundingAmount = null;
