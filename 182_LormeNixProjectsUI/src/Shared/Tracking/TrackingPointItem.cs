@@ -53,9 +53,9 @@ namespace LormeNix.Projects.UI.Shared.Tracking
             }
             set
             {
-                // The setter compares the incoming value with the stored value as is, not with the
-                // local-time value the getter returns.
-                if (value != _trackingPoint.TrackingPointDate)
+                // The setter compares the incoming value with the local-time value the getter
+                // returns.
+                if (value != TrackingPointDate)
                 {
                     // When cancellable, the value is only written to the milestone and nothing is
                     // persisted or refreshed, so the change can still be held back.
@@ -71,10 +71,15 @@ namespace LormeNix.Projects.UI.Shared.Tracking
                     // Detached while the updater runs, so the changes it makes are not forwarded
                     // one by one; the fixed set of notifications below is raised once it finishes.
                     _trackingPoint.PropertyChanged -= TrackingPointPropertyChanged;
-                    _trackingPointUpdater.SetTrackingPointDate(_definition, _trackingPoint, _trackableEntity, this,
-                        value, _processDependentTrackingPoints, _personnelId.Value, resubmitting: _isResubmittal);
-
-                    _trackingPoint.PropertyChanged += TrackingPointPropertyChanged;
+                    try
+                    {
+                        _trackingPointUpdater.SetTrackingPointDate(_definition, _trackingPoint, _trackableEntity, this,
+                            value, _processDependentTrackingPoints, _personnelId.Value, resubmitting: _isResubmittal);
+                    }
+                    finally
+                    {
+                        _trackingPoint.PropertyChanged += TrackingPointPropertyChanged;
+                    }
                     OnPropertyChanged("TrackingPointDate");
                     // The date update can also change completion, assignee and percent, so their
                     // bindings are refreshed too.
@@ -276,7 +281,15 @@ namespace LormeNix.Projects.UI.Shared.Tracking
 
                 var oldDate = _trackingPoint.TrackingPointDate;
                 _trackingPoint.TrackingPointDate = null;
-                TrackingPointDate = oldDate;
+                try
+                {
+                    TrackingPointDate = oldDate;
+                }
+                catch
+                {
+                    _trackingPoint.TrackingPointDate = oldDate;
+                    throw;
+                }
             }
             finally
             {
