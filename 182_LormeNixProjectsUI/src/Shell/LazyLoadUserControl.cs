@@ -101,7 +101,7 @@ namespace LormeNix.Projects.UI.Shell
       DataContext = userControl.DataContext;
 
       IFusionInjectionViewModel fusionInjectionViewModel = userControl.DataContext as IFusionInjectionViewModel;
-      if (fusionInjectionViewModel != null)
+      if (fusionInjectionViewModel != null && ((ISelectionContainer)controller).CachedSelectedObject != null)
         fusionInjectionViewModel.FusionInjectionIdentity = ((ISelectionContainer)controller).CachedSelectedObject.GetType().FullName;
 
       // Privileges are applied before Refresh so the first load already runs with the right mode
