@@ -146,10 +146,10 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
                 // Assumes every IWorkAssignmentAware entity is also IReferenceable; otherwise this
                 // cast throws InvalidCastException.
                 string reference = ((ProjectManagement.BusinessEntities.IReferenceable)workAssignmentAwareEntity).Reference;
-                // DatabaseId is nullable; .Value below throws for an entity not yet saved.
+                // DatabaseId is nullable; it is null for an entity not yet saved.
                 long? databaseId = workAssignmentAwareEntity.DatabaseId;
 
-                dialogService.ShowNewWorkAssignmentDialog(reference, databaseId.Value, workAssignmentAwareEntity.WorkAssignmentAssociatedObjectType, this.IsEntityArchivedOrPurged(), currentlyLoggedInEmployeeOrganizationId, this._controller.ShellId, this._hasAssignmentsPermission);
+                dialogService.ShowNewWorkAssignmentDialog(reference, databaseId, workAssignmentAwareEntity.WorkAssignmentAssociatedObjectType, this.IsEntityArchivedOrPurged(), currentlyLoggedInEmployeeOrganizationId, this._controller.ShellId, this._hasAssignmentsPermission);
             }
         }
 
@@ -160,7 +160,8 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
             var currentlyLoggedInEmployeeOrganizationId = this._facilityManagerBC.GetHomeFacility().Id;
             if (workAssignmentAwareEntity != null)
             {
-                // Same cast and DatabaseId.Value assumptions as in CreateNewWorkAssignment.
+                // Same cast assumption as in CreateNewWorkAssignment; DatabaseId.Value throws for an
+                // entity not yet saved.
                 _commonDialogService.ShowWorkAssignmentsWindowByAssociatedObjectId(((ProjectManagement.BusinessEntities.IReferenceable)workAssignmentAwareEntity).Reference, workAssignmentAwareEntity.DatabaseId.Value, workAssignmentAwareEntity.WorkAssignmentAssociatedObjectType, this.IsEntityArchivedOrPurged(), currentlyLoggedInEmployeeOrganizationId, this._controller.ShellId, this._hasAssignmentsPermission, _hasOtherAssignmentsPermission);
             }
         }
