@@ -318,10 +318,10 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
             {
                 var project = Controller.CachedCurrentProject;
 
-                // Unlike IsRibbonGroupEnabled, this reads Category without a null check, so a
-                // project must have a category here.
+                // Like IsRibbonGroupEnabled, this reads Category with a null check, so a project
+                // without a category cannot set a tract model.
                 var canSet = project != null && 
-                             project.Category.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Shear;
+                             project.Category?.ApplicationSelectionListItemType == ApplicationSelectionListItemType.Shear;
 
                 return canSet;
             }
@@ -375,6 +375,9 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
         {
             _importStructureCommand.RaiseCanExecuteChanged();
             _importTractGroupsCommand.RaiseCanExecuteChanged();
+            _importOptionsModelCommand.RaiseCanExecuteChanged();
+            _linkModelCommand.RaiseCanExecuteChanged();
+            _unlinkModelCommand.RaiseCanExecuteChanged();
             _syncModelCommand.RaiseCanExecuteChanged();
             _updateDesignCommand.RaiseCanExecuteChanged();
             _importTrussCommand.RaiseCanExecuteChanged();
