@@ -276,10 +276,10 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
                 else if (!(_controller.CachedSelectedObject is BusinessEntities.InquiriesQuotesOrders.Project) && (_controller.CachedSelectedObject is BaseEntity) && !isNavigatingToTractQuote)
                 {
                     // GetStructureFromSelectedObject may return null for unsupported selections.
-                    // RetrieveMasterIdsFromRelease dereferences its argument, so a null structure
-                    // here throws.
+                    // RetrieveMasterIdsFromRelease dereferences its argument, so it is skipped for
+                    // a null structure.
                     var releaseStructure = this.GetStructureFromSelectedObject();
-                    var masterStructure = this.RetrieveMasterIdsFromRelease(releaseStructure);
+                    var masterStructure = releaseStructure == null ? null : this.RetrieveMasterIdsFromRelease(releaseStructure);
 
                     if (masterStructure != null)
                     {
@@ -301,11 +301,18 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
             var projectDbId = _controller.CachedCurrentProject.DatabaseId.Value;
 
             // For a tract master, the quote project is looked up by the master's database id and
-            // opened by database id only. The .Value throws if no tract quote project exists.
+            // opened by database id only. Navigation ends if no tract quote project exists.
             if ((int)_controller.CachedCurrentProject.Category.ApplicationSelectionListItemType == (int)TransactionType.TractMasterTransactionType)
             {
                 projectIdentifier = Guid.Empty;
-                projectDbId = _tqmbc.GetTractQuoteProjectByMasterProjectId(_controller.CachedCurrentProject.DatabaseId.Value).Value;
+                var tqProjectDbId = _tqmbc.GetTractQuoteProjectByMasterProjectId(_controller.CachedCurrentProject.DatabaseId.Value);
+
+                if (tqProjectDbId == null)
+                {
+                    return;
+                }
+
+                projectDbId = tqProjectDbId.Value;
             }
 
             // These category checks are independent ifs. A project that is neither a master nor a
@@ -335,7 +342,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
             {
                 var qProjectIdAndDbId = GetQuoteProjectIdAndDbIdFromRelease(_controller.CachedCurrentProject);
                 var releaseProject = _pmbc.Get(qProjectIdAndDbId.Key, qProjectIdAndDbId.Value);
-                qProject = _pmbc.Get(Guid.Empty, releaseProject.MasterProjectDBId);
+                qProject = releaseProject == null ? null : _pmbc.Get(Guid.Empty, releaseProject.MasterProjectDBId);
             }
 
             _newService.CreateNewTractQuote(qProject, _controller.ShellId);
@@ -376,9 +383,9 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
                 var qProjectIdAndDbId = GetQuoteProjectIdAndDbIdFromRelease(_controller.CachedCurrentProject);
                 masterProject = _pmbc.Get(qProjectIdAndDbId.Key, qProjectIdAndDbId.Value);
 
-                // The release path does not null-check masterProject, unlike the master path, so
-                // an unresolved quote project throws here.
-                var currentTQ = _tqmbc.GetTractQuotesByProject(masterProject.DatabaseId.Value).FirstOrDefault(x => x.IsCurrent);
+                // As in the master path, an unresolved quote project yields null rather than
+                // throwing.
+                var currentTQ = masterProject == null ? null : _tqmbc.GetTractQuotesByProject(masterProject.DatabaseId.Value).FirstOrDefault(x => x.IsCurrent);
 
                 if (currentTQ != null)
                 {
@@ -525,6 +532,11 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
             if (linkedQuoteStructureId != null)
             {
                 var masterStructureDbId = _tqmbc.GetLinkedStructureIdFromStructureId(linkedQuoteStructureId, StructureLinkType.ReiterationToQuote);
+
+                if (masterStructureDbId == null)
+                {
+                    return null;
+                }
                 var orderTransactionManagerBC = ManagerBCMapper.Instance.GetManagerBC<OrderTransactionManagerBC, OrderTransaction>();
 
                 // This static lookup returns a nullable pair whose inner .Value is unwrapped
