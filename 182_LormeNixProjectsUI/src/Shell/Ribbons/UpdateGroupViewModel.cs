@@ -400,8 +400,7 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
         #endregion
 
         /// <summary>
-        /// Detaches the handlers added in the constructor and disposes the audit manager. The
-        /// ProjectCategoryChangedEvent subscription is not removed here.
+        /// Detaches the handlers added in the constructor and disposes the audit manager.
         /// </summary>
         public override void Cleanup()
         {
@@ -411,6 +410,9 @@ namespace LormeNix.Projects.UI.Shell.Ribbons
 
             _eventAggregator.GetEvent<FeatureSuppressionSettingsChangedEvent>()
                 .Unsubscribe(OnFeatureSuppressionSettingChanged);
+
+            _eventAggregator.GetEvent<ProjectCategoryChangedEvent>()
+                .Unsubscribe(OnProjectCategoryChanged);
 
             Controller.SelectedObjectChanged -= UpdateCommands;
             _mainWorkingRegion.ActiveViews.CollectionChanged -= ActiveViewsCollectionChanged;
