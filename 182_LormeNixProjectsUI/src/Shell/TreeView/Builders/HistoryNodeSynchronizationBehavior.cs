@@ -58,6 +58,9 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
             TreeViewModelFactory childFactory,
             Guid parentOTId)
         {
+            if (_synchronizers.ContainsKey(parentOTId))
+                return;
+
             var viewModelSynchronizer = new ViewModelSynchronizer(
                 eventAggregator, new DefaultParentSelector(parent), childFactory);
 
@@ -68,11 +71,14 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
                                 keepSubscriberReferenceAlive: false,
                                 filter: eventargs =>
                                             eventargs.OrderTransaction.ParentTransactionId == parentOTId);
-            // The subscription is removed when the parent node is disposed; the stored
-            // synchronizer stays in the dictionary.
+            // The subscription and the stored synchronizer are removed when the parent node
+            // is disposed.
             parent.Disposed += (s, e) =>
             {
                 eventAggregator.GetEvent<VersionChangedEvent>().Unsubscribe(sToken);
+                ViewModelSynchronizer stored;
+                if (_synchronizers.TryGetValue(parentOTId, out stored) && stored == viewModelSynchronizer)
+                    _synchronizers.Remove(parentOTId);
             };
             // For a repeated parentOTId the first synchronizer is kept, so events go to the first
             // parent view model registered for that id.
