@@ -307,8 +307,9 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
 			{
 				foreach (var phase in _multiFamilyPhaseManagerBC.GetMultiFamilyPhasesByProjectId(project.DatabaseId.Value))
 				{
-					phase.ProjectGuidId = project.Id;
-					project.GetPhases().Add((MultiFamilyPhase)_multiFamilyPhaseManagerBC.Get(phase.Id, phase.DatabaseId));
+					var fullPhase = (MultiFamilyPhase)_multiFamilyPhaseManagerBC.Get(phase.Id, phase.DatabaseId);
+					fullPhase.ProjectGuidId = project.Id;
+					project.GetPhases().Add(fullPhase);
 				}
 				// Distinct returns a new sequence that is discarded here, so the phase list itself
 				// keeps any duplicates.
