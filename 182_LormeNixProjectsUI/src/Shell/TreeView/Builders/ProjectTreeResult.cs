@@ -36,10 +36,10 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
         /// </summary>
         public void Dispose()
         {
-            // A second call throws instead of disposing the same objects again.
+            // A second call returns instead of disposing the same objects again.
             if (_isDisposed)
             {
-                throw new ObjectDisposedException(GetType().FullName);
+                return;
             }
 
             foreach (var disposable in Disposables)
