@@ -331,9 +331,10 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
                                 var tempOvm = _parent.Children.OfType<OrderTransactionViewModel>().Single(ot => ((BusinessEntities.InquiriesQuotesOrders.OrderTransaction)ot.GetModel()).IsMultiQuote && ((BusinessEntities.InquiriesQuotesOrders.OrderTransaction)ot.GetModel()).TransactionMultiQuote != null && !((BusinessEntities.InquiriesQuotesOrders.OrderTransaction)ot.GetModel()).TransactionMultiQuote.IsSelected
                                                                                                  && ((BusinessEntities.InquiriesQuotesOrders.OrderTransaction)ot.GetModel()).TransactionMultiQuote.MultiQuoteId == transaction.TransactionMultiQuote.MultiQuoteId);
                                 _parent.Children.Remove(tempOvm);
-                                // Goes to the first multi-quote node under the project, which may
-                                // not carry this transaction's id.
-                                _parent.Children.OfType<MultiQuoteViewModel>().First().Children.Add(tempOvm);
+                                // Goes to the multi-quote node under the project that carries
+                                // this transaction's id.
+                                _parent.Children.OfType<MultiQuoteViewModel>().First(mqvm => ((BusinessEntities.InquiriesQuotesOrders.TransactionMultiQuote)mqvm.GetModel()).MultiQuoteId
+                                                                                               == transaction.TransactionMultiQuote.MultiQuoteId).Children.Add(tempOvm);
                             }
                             // Throws if no multi-quote node has this id, even when one matched by
                             // transaction id.
