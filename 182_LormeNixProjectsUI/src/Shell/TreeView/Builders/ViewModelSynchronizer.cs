@@ -60,11 +60,11 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
                 // project take the branch below so they are nested rather than listed flat.
                 if ((index > -1) && (transaction == null || !transaction.IsMultiQuote || project == null))
                 {
-                    var child = _createChild(parent, model);
-                    // A model already in the tree is not inserted again; it is recorded so the
-                    // matching Remove leaves the existing node in place.
+                    // A model already in the tree is not inserted again, and no node is made for
+                    // it; it is recorded so the matching Remove leaves the existing node in place.
                     if (!parent.Children.Any(c => c.GetModel() == model))
                     {
+                        var child = _createChild(parent, model);
                         parent.Children.Insert(index, child);
                         var parentMultiQuote = parent as MultiQuoteViewModel;
                         // When the parent multi-quote is the only one under its own parent, that
@@ -82,11 +82,10 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
                 }
                 else if (index > -1 && transaction.TransactionMultiQuote != null && !transaction.TransactionMultiQuote.IsSelected)
                 {
-                    var child = _createChild(parent, model);
                     var multiQuote = parent.Children.OfType<MultiQuoteViewModel>().FirstOrDefault(mqvm => ((TransactionMultiQuote)mqvm.GetModel()).MultiQuoteId == transaction.TransactionMultiQuote.MultiQuoteId);
                     if (multiQuote != null)
                     {
-                        multiQuote.Children.Add(child);
+                        multiQuote.Children.Add(_createChild(parent, model));
                         // Sibling transactions that share this multi-quote id are moved under the
                         // multi-quote; ToList takes a snapshot first because the loop removes from
                         // parent.Children.
@@ -118,14 +117,15 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
             ProjectViewModel project = parent as ProjectViewModel; 
             if (parent != null)
             {
-                var child = _createChild(parent, model);
+                // The child is made only where it is used, so no node is left behind unattached.
+                var child = new Lazy<TreeViewModel>(() => _createChild(parent, model));
                 // Transactions whose multi-quote is selected become the parent node, and the
                 // multi-quote node goes beneath them.
                 if (transaction == null || !transaction.IsMultiQuote || project == null || transaction.TransactionMultiQuote.IsSelected)
                 {
                     if (!parent.Children.Any(ch => ch.GetModel() == model))
                     {
-                        parent.Children.Add(child);
+                        parent.Children.Add(child.Value);
                     }
 
                     if (transaction != null && transaction.TransactionMultiQuote != null && transaction.TransactionMultiQuote.IsSelected)
@@ -136,7 +136,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
                         if (multiquote != null)
                         {
                             parent.Children.Remove(multiquote);
-                            child.Children.Add(multiquote);
+                            child.Value.Children.Add(multiquote);
                         }
                         else
                         {
@@ -144,18 +144,17 @@ namespace LormeNix.Projects.UI.Shell.TreeView.Builders
 
                             var multiQuoteViewModel = new MultiQuoteViewModel((Project)project.GetModel(), transaction.TransactionMultiQuote, project);
                             multiQuoteViewModel.EventManager = eventManager;
-                            child.Children.Add(multiQuoteViewModel);
+                            child.Value.Children.Add(multiQuoteViewModel);
                         }
                     }
                 }
                 else
                 {
-                    // If no multi-quote node with a matching id exists, the child is created but
-                    // never attached.
+                    // If no multi-quote node with a matching id exists, no child is made.
                     var multiquote = parent.Children.OfType<MultiQuoteViewModel>().FirstOrDefault(mqvm => ((TransactionMultiQuote)mqvm.GetModel()).MultiQuoteId == transaction.TransactionMultiQuote.MultiQuoteId);
                     if (multiquote != null)
                     {
-                        multiquote.Children.Add(child);
+                        multiquote.Children.Add(child.Value);
                     }
                 }
             }
