@@ -98,7 +98,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView
                 //It's one further down...
                 targetSortOrder++;
             }
-            else if (!isSourceBelow && dropInfo.IsInFirstHalf)
+            else if (!isSourceBelow && (sourceSortOrder != targetSortOrder) && dropInfo.IsInFirstHalf)
             {
                 //It's one further up...
                 targetSortOrder--;
