@@ -972,9 +972,9 @@ namespace LormeNix.Projects.UI.Shell.TreeView
         {
             var orderTransaction = parentObject as OrderTransaction;
 
-            // The project is removed only when the order transaction itself was still selected. If
-            // it was already gone, the project is left unchanged.
-            if (orderTransaction != null && selectedObjects.Contains(orderTransaction))
+            // The order transaction and its project are removed, whether or not the order
+            // transaction itself was still selected.
+            if (orderTransaction != null)
             {
                 selectedObjects.Remove(orderTransaction);
 
