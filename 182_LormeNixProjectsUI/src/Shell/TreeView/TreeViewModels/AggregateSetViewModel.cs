@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using LormeNix.Infrastructure.Entity;
@@ -12,6 +13,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
     public class AggregateSetViewModel : ReportGroupContainerViewModel
     {
         private readonly AggregateSet _set;
+        private readonly List<Item> _subscribedItems = new List<Item>();
 
         public AggregateSetViewModel(AggregateSet set, TreeViewModel parent)
             : base(set, parent)
@@ -37,12 +39,13 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             foreach (Item item in _set.GetItems())
             {
                 item.PropertyChanged += OnItemPropertyChanged;
+                _subscribedItems.Add(item);
             }
         }
 
         /// <summary>
-        /// Unsubscribes the same items that were subscribed, so the set's item list should match
-        /// the one seen at start.
+        /// Unsubscribes the same items that were subscribed, as recorded when they were
+        /// subscribed.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -50,10 +53,11 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             {
                 EventManager.RemoveListeners(_set);
 
-                foreach (Item item in _set.GetItems())
+                foreach (Item item in _subscribedItems)
                 {
                     item.PropertyChanged -= OnItemPropertyChanged;
                 }
+                _subscribedItems.Clear();
             }
 
             base.Dispose(disposing);
