@@ -560,7 +560,7 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             // Find the structure associated with the model
             bool status = false;
             // Every structure on the saved model is marked as needing a sync.
-            foreach (var structure in _orderTransaction.Structures.Where(x => x.ModelId == eventArgs.ModelId))
+            foreach (var structure in _orderTransaction.Structures.Where(x => x.ModelId == eventArgs.ModelId && x.DatabaseId.HasValue && !eventArgs.SmartSyncExcludedStructureIds.Contains(x.DatabaseId.Value)))
             {
                 _structuresRequiringSync.Add(structure.DatabaseId.Value);
                 status = true;
@@ -594,6 +594,13 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
         private void HandleSyncIsRequiredNotificationEvent(SyncIsRequiredNotificationEventArgs eventArgs)
         {
             SetSyncRequired(eventArgs.StructuresId, true);
+            if (eventArgs.ModelId.HasValue)
+            {
+                foreach (var structure in _orderTransaction.Structures.Where(s => s.Id != eventArgs.StructuresId && s.ModelId == eventArgs.ModelId && s.DatabaseId.HasValue))
+                {
+                    SetSyncRequired(structure.Id, true);
+                }
+            }
         }
 
         private void SetSyncRequired(Guid structureId, bool syncRequired)
