@@ -108,10 +108,16 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
             if (_projectsController.ExecuteShellSave())
             {
                 // IsBusy is a plain field with no change notification, so bindings do not see it
-                // flip; an exception from the service leaves it true.
+                // flip; it is reset even if the service throws.
                 _isBusy = true;
-                await _remoteUserService.CheckOut(structure, _shellId);
-                _isBusy = false;
+                try
+                {
+                    await _remoteUserService.CheckOut(structure, _shellId);
+                }
+                finally
+                {
+                    _isBusy = false;
+                }
             }
         }
 
@@ -119,8 +125,14 @@ namespace LormeNix.Projects.UI.Shell.TreeView.TreeViewModels
         {
             // Unlike check out, no save is attempted before checking in.
             _isBusy = true;
-            await _remoteUserService.CheckIn(structure, _shellId);
-            _isBusy = false;
+            try
+            {
+                await _remoteUserService.CheckIn(structure, _shellId);
+            }
+            finally
+            {
+                _isBusy = false;
+            }
         }
 
         /// <summary>
