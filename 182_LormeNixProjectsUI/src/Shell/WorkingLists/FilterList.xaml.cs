@@ -17,6 +17,9 @@ namespace LormeNix.Projects.UI.Shell.WorkingLists
     {
         private readonly QueryPropertiesTemplateHelper _helper;
 
+        // The filter whose layout the grid currently shows.
+        private UserSelectedNavigationalFilter _displayedFilter;
+
         public FilterList(QueryPropertiesTemplateHelper helper = null)
         {
             _helper = helper;
@@ -46,7 +49,7 @@ namespace LormeNix.Projects.UI.Shell.WorkingLists
             {
                 // The layout of the filter being replaced is cached before the columns are
                 // cleared, since clearing would lose column widths and order.
-                PersistCustomizationControlsByEntity(_cbxNavFilters.SelectedItem as UserSelectedNavigationalFilter);
+                PersistCustomizationControlsByEntity(_displayedFilter);
 
                 // Begin/EndDataUpdate groups the column rebuild into one refresh.
                 _resultGrid.BeginDataUpdate();
@@ -76,10 +79,10 @@ namespace LormeNix.Projects.UI.Shell.WorkingLists
 
                 _resultGrid.EndDataUpdate();
 
-                // Restores using the view model's selected filter, so a layout is cached and
-                // loaded under the same filter Id only when the combo box and the view model
-                // agree.
+                // Restores using the view model's selected filter, which is then recorded as the
+                // filter whose layout is cached on the next rebind.
                 RestoreCustomizationControlsByEntity();
+                _displayedFilter = ViewModel.SelectedNavigationalFilter;
             }
         }
 
