@@ -131,6 +131,7 @@ namespace LormeNix.Projects.UI.Shell.WorkingLists
                         DisplayPreviewImage(_selectedRow.Row.Field<long?>(idDataColumn));
                     }
                 }
+                _copyProjectCommand.RaiseCanExecuteChanged();
             }
         }
         #endregion
@@ -158,6 +159,7 @@ namespace LormeNix.Projects.UI.Shell.WorkingLists
 
             // Unhooking the timer and the controller event lets this instance stop reacting once
             // it is cleaned up.
+            _timer.Stop();
             _timer.Tick -= Timer_Tick;
             _controller.SelectedObjectChanged -= OnSelectedItemChanged;
         }
