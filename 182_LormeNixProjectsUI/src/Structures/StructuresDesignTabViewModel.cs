@@ -356,6 +356,7 @@ namespace LormeNix.Projects.UI.Structures
             SetSyncRequired();
 
             TemplateProviderDisplay = null;
+            ReleaseTemplateProvider();
             // The filters are read again from the model file only when pulling newer versions is
             // not suppressed. Otherwise the nodes are rebuilt from the XML already stored on the
             // structure.
@@ -379,6 +380,7 @@ namespace LormeNix.Projects.UI.Structures
             // ShowTemplateProviderDisplay only builds a new one while _modelTemplateProvider is
             // null.
             TemplateProviderDisplay = null;
+            ReleaseTemplateProvider();
 
             ReadReleaseGroupsLevelsAndPackages();
             SetReleaseGroupsNode();
@@ -424,6 +426,16 @@ namespace LormeNix.Projects.UI.Structures
         private void HandleStructureRemovedModelEvent(StructureRemovedModelEventArgs eventArgs)
         {
             ShowTemplateProviderDisplay();
+        }
+
+        private void ReleaseTemplateProvider()
+        {
+            if (_modelTemplateProvider != null)
+            {
+                _modelTemplateProvider.DataChanged -= ModelTemplateProviderPlugin_DataChanged;
+                _modelTemplateProvider.Dispose();
+                _modelTemplateProvider = null;
+            }
         }
 
         private void ReleaseGroupCheckBoxChanged()
