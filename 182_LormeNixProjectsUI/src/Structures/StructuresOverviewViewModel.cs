@@ -975,15 +975,17 @@ namespace LormeNix.Projects.UI.Structures
                 {
                     MessageBoxEx.ShowInformationMessage(Resource.StructureReferenceChange_GroupLockedMessage, MessageBoxEx.MessageBoxExButton.OK);
                 }
+                else
+                {
+                    var orderProject = EntityCacheFactory.Instance.GetCache<Project>().GetValue(OrderTransaction.ProjectId);
 
-                var orderProject = EntityCacheFactory.Instance.GetCache<Project>().GetValue(OrderTransaction.ProjectId);
+                    // The previous reference is passed to the group update as a regular expression
+                    // pattern. When no earlier reference exists, null is passed instead.
+                    Regex previousStructureReferenceRegex = string.IsNullOrWhiteSpace(_previousStructureReference) ? null : new Regex(Regex.Escape(_previousStructureReference));
+                    ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().UpdateGroupReferencesForStructureReferenceChange(orderProject.Facility, previousStructureReferenceRegex, Structure);
 
-                // The previous reference is passed to the group update as a regular expression
-                // pattern. When no earlier reference exists, null is passed instead.
-                Regex previousStructureReferenceRegex = string.IsNullOrWhiteSpace(_previousStructureReference) ? null : new Regex(_previousStructureReference);
-                ManagerBCMapper.Instance.GetManagerBC<GroupManagerBC, Group>().UpdateGroupReferencesForStructureReferenceChange(orderProject.Facility, previousStructureReferenceRegex, Structure);
-
-                PolicyHelper.ReleaseLocks(locks);
+                    PolicyHelper.ReleaseLocks(locks);
+                }
             }
 
             // The baseline is updated even when the new reference is blank, so the next change
