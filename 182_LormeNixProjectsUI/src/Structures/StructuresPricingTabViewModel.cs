@@ -526,6 +526,7 @@ namespace LormeNix.Projects.UI.Structures
 			base.Cleanup();
 			PricingDetailsTableViewModel.Cleanup();
 			_eventAggregator.GetEvent<ApplyPricingEvent>().Unsubscribe(_applyPricingToken);
+			_eventAggregator.GetEvent<PricingChangedEvent>().Unsubscribe(_pricingChangedToken);
 			_auditManager.Auditor.AssociateNameResolver.ResolveAssociateNameDelegate = null;
 			_auditManager.Dispose();
 		}
