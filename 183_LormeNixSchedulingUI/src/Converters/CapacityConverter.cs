@@ -90,8 +90,11 @@ namespace LormeNix.Scheduling.UI.Converters
 
                     // The same date is passed as both bounds. For example, 40 capacity minus 55
                     // scheduled gives -15, which the final Math.Max returns as 0.
-                    var totalUnitSize = TotalUnitSizeConverter.Convert(selectedDate, selectedDate, scheduledItems.OfType<IScheduledCalendarEntry>(), null, null, false, selectedWorkStations, true, null);
-                    totalCapacity = totalCapacity - (decimal)totalUnitSize;
+                    if (scheduledItems != null)
+                    {
+                        var totalUnitSize = TotalUnitSizeConverter.Convert(selectedDate, selectedDate, scheduledItems.OfType<IScheduledCalendarEntry>(), null, null, false, selectedWorkStations, true, null);
+                        totalCapacity = totalCapacity - (decimal)totalUnitSize;
+                    }
                 }
             }
 
