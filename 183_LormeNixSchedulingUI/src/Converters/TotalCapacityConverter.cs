@@ -97,11 +97,14 @@ namespace LormeNix.Scheduling.UI.Converters
                     }
 
                     // Removing ScheduledItems capacities to get to remaining capacities
-                    var scheduledUnitSize = TotalUnitSizeConverter.Convert(values[0], values[1], scheduledItems.OfType<IScheduledCalendarEntry>(), null, null, false, selectedWorkStations, true, null);
-                    // This subtraction only runs when capacities were found. scheduledItems must
-                    // not be null here, or OfType throws. Example: capacity 40 with 12 scheduled
-                    // gives 28, and capacity 10 with 15 scheduled is clamped to 0.
-                    result -= (decimal)scheduledUnitSize;
+                    if (scheduledItems != null)
+                    {
+                        var scheduledUnitSize = TotalUnitSizeConverter.Convert(values[0], values[1], scheduledItems.OfType<IScheduledCalendarEntry>(), null, null, false, selectedWorkStations, true, null);
+                        // This subtraction only runs when capacities were found and scheduled
+                        // items are given. Example: capacity 40 with 12 scheduled
+                        // gives 28, and capacity 10 with 15 scheduled is clamped to 0.
+                        result -= (decimal)scheduledUnitSize;
+                    }
                 }
             }
 
