@@ -1866,11 +1866,11 @@ namespace LormeNix.Scheduling.UI.Dialogs
                                                 _schedulingService.Schedule(unscheduledEntity, date, _controller.GetWorkStationForSchedulableEntity(unscheduledEntity).Id, null, _calendar, _facility.Id, existingScheduledItemsForNewDate, null);
                                         });
 
-                                        // Here, success is any status other than the enum's
-                                        // default value, or a default status with an empty
-                                        // message. Only in that case is owner data synced, and the
+                                        // Here, success is a Success status, or any other status
+                                        // with an empty message, as in the other branches.
+                                        // Only in that case is owner data synced, and the
                                         // sync's errors replace the list.
-                                        if (refreshStatus.RefreshStatus == default(SchedulingLockAndRefreshStatus) && !string.IsNullOrWhiteSpace(refreshStatus.Message))
+                                        if (refreshStatus.RefreshStatus != SchedulingLockAndRefreshStatus.Success && !string.IsNullOrWhiteSpace(refreshStatus.Message))
                                         {
                                             itemErrors.Add(new BrokenRule(refreshStatus.Message));
                                         }
