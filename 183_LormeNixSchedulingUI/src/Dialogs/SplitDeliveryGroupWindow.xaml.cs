@@ -320,10 +320,10 @@ namespace LormeNix.Scheduling.UI.Dialogs
 
             if (itemsToMove.Any())
             {
-                //sort by order of the collapsed grid
+                //sort by order of the new group's grid
                 itemsToMove.Sort((a,
-                    b) => (DxGridHelper.GetRowHandleFromRowObject(_availableItemsGridControl, a)
-                           - DxGridHelper.GetRowHandleFromRowObject(_availableItemsGridControl, b)));
+                    b) => (DxGridHelper.GetRowHandleFromRowObject(_assignedItemsGridControl, a)
+                           - DxGridHelper.GetRowHandleFromRowObject(_assignedItemsGridControl, b)));
                 // The handle in the new group's grid is saved before removal, so a row near the
                 // same position can be reselected.
                 int firstHandle = DxGridHelper.GetRowHandleFromRowObject(_assignedItemsGridControl, itemsToMove[0]);
