@@ -262,8 +262,8 @@ namespace LormeNix.Scheduling.UI.Dialogs
         /// </summary>
         private bool CanAddToNewGroup(Tuple<object, int> groupAndIndex)
         {
-            var item = (GroupItemModel)groupAndIndex.Item1;
-            return !item.IsBandingPack || LockBandingPackWhenAssignedToGroup(new BandingPack(item.GroupItemId));
+            var item = (GroupItemModel)groupAndIndex?.Item1;
+            return item != null && (!item.IsBandingPack || LockBandingPackWhenAssignedToGroup(new BandingPack(item.GroupItemId)));
         }
 
         private void Cancel()
@@ -277,6 +277,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
                 numberingSystemBusinessHandler.HandleUnusedSequenceNumber(_numberingSystem, _sequenceNumber, _newDeliveryGroup.Reference, _project.Facility.Business.Id, _project.Facility.Id, _orderTransaction?.CustomerId, _orderTransaction?.SalesPersonId, _project.Id, _orderTransaction?.Id, structureId, _newDeliveryGroup.DatabaseId, _orderTransaction?.TransactionStatusesId);
             }
 
+            ReleaseBandingPackLocks();
             OnRequestClose(false);
         }
 
@@ -317,10 +318,10 @@ namespace LormeNix.Scheduling.UI.Dialogs
 
         private void HandleUnusedReferenceNumber()
         {
-            // Does nothing when the original group has no reference. Otherwise the order,
+            // Does nothing when the new group has no reference. Otherwise the order,
             // structure and project must already be loaded by Initialize, because their ids are
             // read directly.
-            if (!string.IsNullOrEmpty(_originalDeliveryGroup.Reference))
+            if (!string.IsNullOrEmpty(_newDeliveryGroup.Reference))
             {
                 Guid? orderId = null;
                 Guid? structureId = null;
@@ -329,7 +330,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
                 structureId = _structure.Id;
 
                 var numberingSystemManagerBc = ManagerBCMapper.Instance.GetManagerBC<NumberingSystemManagerBC, NumberingSystem>();
-                numberingSystemManagerBc.HandleUnusedReferenceNumber(_originalDeliveryGroup.Reference, _numberingSystem, orderId, _project.Id, structureId);
+                numberingSystemManagerBc.HandleUnusedReferenceNumber(_newDeliveryGroup.Reference, _numberingSystem, orderId, _project.Id, structureId);
             }
         }
 
@@ -346,6 +347,16 @@ namespace LormeNix.Scheduling.UI.Dialogs
             }
 
             return true;
+        }
+
+        private void ReleaseBandingPackLocks()
+        {
+            foreach (var bandingPackLock in _bandingPackLocks)
+            {
+                LockHelper.UnlockEntity(bandingPackLock);
+            }
+
+            _bandingPackLocks.Clear();
         }
 
         /// <summary>
@@ -422,6 +433,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
                 SyncTrackingPoints();
                 SaveGroup(NewDeliveryGroup);
 
+                ReleaseBandingPackLocks();
                 OnRequestClose(true);
             }
         }
@@ -471,7 +483,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
                         var existingGroupItemModel = OriginalGroupItems.FirstOrDefault(a => a.ItemId == currentGroupItemModel.ItemId && a != currentGroupItemModel && a.AssociatedGroupItemDbId == currentGroupItemModel.AssociatedGroupItemDbId);
                         if (existingGroupItemModel != null)
                         {
-                            existingGroupItemModel.Quantity += currentGroupItemModel.Quantity;
+                            currentGroupItemModel.Quantity += existingGroupItemModel.Quantity;
                             OriginalGroupItems.Remove(existingGroupItemModel);
                         }
 
@@ -487,8 +499,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
                         bandingPack.GroupContainerId = OriginalDeliveryGroup.GroupContainerId;
                         bandingPack.GroupContainerDbId = OriginalDeliveryGroup.GroupContainerDbId;
 
-                        var existingLock = _bandingPackLocks.SingleOrDefault(x => x.LockedEntityId == bandingPack.Id);
-                        if (existingLock != null)
+                        foreach (var existingLock in _bandingPackLocks.Where(x => x.LockedEntityId == bandingPack.Id).ToList())
                         {
                             LockHelper.UnlockEntity(existingLock);
                             _bandingPackLocks.Remove(existingLock);
@@ -515,7 +526,7 @@ namespace LormeNix.Scheduling.UI.Dialogs
 
                     if (existingGroupItemModel != null)
                     {
-                        existingGroupItemModel.Quantity += currentGroupItemModel.Quantity;
+                        currentGroupItemModel.Quantity += existingGroupItemModel.Quantity;
                         OriginalGroupItems.Remove(existingGroupItemModel);
                     }
 
