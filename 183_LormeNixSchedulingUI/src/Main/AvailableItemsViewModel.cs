@@ -719,7 +719,7 @@ namespace LormeNix.Scheduling.UI.Main
                                 bool otLocked;
                                 long itemOtDatabaseId = OrderTransactionManagerBC.GetOrderTransactionIdByEntity(entityOwnerId, BusinessObjectType.Item.ToString()).Value.Value;
                                 OrderTransaction ot = otmbc.GetClonedOrderTransaction(itemOtDatabaseId, out otLocked, OrderTransactionManagerBC.GetOrderTransactionIdByEntity(itemOtDatabaseId, BusinessObjectType.OrderTransaction.ToString()).Value.Key, true, true, true);
-                                trackableEntity = ot.Structures.Select(s => s.Items.Single(i => i.DatabaseId == entityOwnerId)).Single();
+                                trackableEntity = ot.Structures.SelectMany(s => s.Items).Single(i => i.DatabaseId == entityOwnerId);
                                 // No auditTarget is made for an item, so the null from above
                                 // stays, and auditing is limited to the tracking point itself.
                                 auditOtherEntitiesToo = false;
@@ -745,6 +745,7 @@ namespace LormeNix.Scheduling.UI.Main
                                 if (string.IsNullOrWhiteSpace(info.Value))
                                 {
                                     trackingPoint.TrackingPointDate = null;
+                                    _affectedTrackingPoints.Clear();
                                 }
                                 else
                                 {
@@ -899,7 +900,7 @@ namespace LormeNix.Scheduling.UI.Main
                             case BusinessObjectType.Item:
                                 long itemEntityOtDatabaseId = OrderTransactionManagerBC.GetOrderTransactionIdByEntity(entityOwnerId, BusinessObjectType.Item.ToString()).Value.Value;
                                 ot = otmbc.GetClonedOrderTransaction(itemEntityOtDatabaseId, out _, OrderTransactionManagerBC.GetOrderTransactionIdByEntity(itemEntityOtDatabaseId, BusinessObjectType.OrderTransaction.ToString()).Value.Key, true, true, true);
-                                Item itm = ot.Structures.Select(s => s.Items.Single(i => i.DatabaseId == entityOwnerId)).Single();
+                                Item itm = ot.Structures.SelectMany(s => s.Items).Single(i => i.DatabaseId == entityOwnerId);
                                 entityLockGuid = itm.Id;
                                 userDefinedValuesAccessible = itm;
                                 break;
@@ -1192,9 +1193,9 @@ namespace LormeNix.Scheduling.UI.Main
             }
             else if (info.OwnerType == BusinessObjectType.StructureDeliveryGroup || info.OwnerType == BusinessObjectType.StructureProductionGroup)
             {
-                // Looks up by info.OwnerId as a structure production group whatever the actual
-                // owner type; only the parent id is used.
-                structureDBId = gmbc.GetGroupByIdAndType(info.OwnerId, BusinessObjectTypeToGroupType(BusinessObjectType.StructureProductionGroup)).ParentDbId;
+                // Looks up the group by its resolved owner id and owner type; only the parent id
+                // is used.
+                structureDBId = gmbc.GetGroupByIdAndType(entityOwnerId, BusinessObjectTypeToGroupType(info.OwnerType)).ParentDbId;
             }
             else
             {
@@ -1294,24 +1295,23 @@ namespace LormeNix.Scheduling.UI.Main
                             }
                         }
                     }
+                }
 
-                    // Servicing periods are only reached when at least one schedulable entity is
-                    // in the selection, and they skip the permission check.
-                    var servicingPeriods = schedulingUnits.OfType<ServicingPeriod>().ToList();
+                // Servicing periods skip the permission check.
+                var servicingPeriods = schedulingUnits.OfType<ServicingPeriod>().ToList();
 
-                    if (servicingPeriods.Any())
+                if (servicingPeriods.Any())
+                {
+                    WorkStation workStation = _controller.GetWorkStationSelection();
+                    foreach (var servicingPeriod in servicingPeriods)
                     {
-                        WorkStation workStation = _controller.GetWorkStationSelection();
-                        foreach (var servicingPeriod in servicingPeriods)
-                        {
-                            // Throws when the servicing period's workstation is missing from
-                            // AllWorkStations.
-                            _controller.Schedule(servicingPeriod, _controller.SelectedCalendarItem.Value.Date, workStation ?? _controller.AllWorkStations[servicingPeriod.WorkStationsID], null);
+                        // Throws when the servicing period's workstation is missing from
+                        // AllWorkStations.
+                        _controller.Schedule(servicingPeriod, _controller.SelectedCalendarItem.Value.Date, workStation ?? _controller.AllWorkStations[servicingPeriod.WorkStationsID], null);
 
-                            foreach (SchedulingAttributesInfo info in servicingPeriod.AttributesInfoList)
-                            {
-                                info.PropertyChanged -= OnSchedulableEntityPropertyChanged;
-                            }
+                        foreach (SchedulingAttributesInfo info in servicingPeriod.AttributesInfoList)
+                        {
+                            info.PropertyChanged -= OnSchedulableEntityPropertyChanged;
                         }
                     }
                 }
