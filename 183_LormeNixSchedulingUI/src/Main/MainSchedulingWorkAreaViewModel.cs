@@ -435,9 +435,10 @@ namespace LormeNix.Scheduling.UI.Main
 			// The lock is taken before the dialog opens, so two planners cannot set capacity on
 			// the same calendar at once. It is released after the update whether the save worked
 			// or not. When a lock exists and is held, brokenRules is non-empty, so the dialog is
-			// skipped and only the warning is shown.
+			// skipped, only the warning is shown, and the other owner's lock is left in place.
 			List<BrokenRule> brokenRules = new List<BrokenRule>();
 			var entityLock = LockHelper.GetEntityLock(new[] { Controller.Calendar.Id });
+			bool isLockHeldByOther = false;
 			if (entityLock == null)
 			{
 				entityLock = LockHelper.LockEntity(Controller.Calendar.Id,
@@ -449,8 +450,11 @@ namespace LormeNix.Scheduling.UI.Main
 			else if (entityLock.IsLocked)
 			{
 				brokenRules.Add(new BrokenRule(string.Format(Resource.Calendar_IsLocked, Controller.Calendar.CalendarName, entityLock.LockOwnerLoginName)));
+				isLockHeldByOther = true;
 			}
 
+			try
+			{
 			if (!brokenRules.Any() && _schedulingModuleDialogService.ShowSetCapacityDialog(_setCapacityArgs))
 			{
 				foreach (WorkStation ws in _setCapacityArgs.SelectedWorkStations)
@@ -482,7 +486,14 @@ namespace LormeNix.Scheduling.UI.Main
 				brokenRules = _facilityCalendarManagerBC.Update(Controller.FacilityCalendar);
 			}
 
-			LockHelper.UnlockEntity(entityLock);
+			}
+			finally
+			{
+				if (!isLockHeldByOther)
+				{
+					LockHelper.UnlockEntity(entityLock);
+				}
+			}
 			if (brokenRules != null && brokenRules.Any())
 			{
 				MessageBoxEx.ShowWarningMessage(brokenRules[0].MessageOrMessageID, string.Empty, MessageBoxEx.MessageBoxExButton.OK);
@@ -505,6 +516,7 @@ namespace LormeNix.Scheduling.UI.Main
 			OnPropertyChanged(() => FacilityCalendar);
 			OnPropertyChanged(() => WorkStationCapacities);
 			SetDisplayedAttributeCounts();
+			OnPropertyChanged(nameof(DisplayedAttributeCount));
 
 			Controller.GetProductionValues();
 			OnPropertyChanged(() => ScheduledEntities);
@@ -771,6 +783,8 @@ namespace LormeNix.Scheduling.UI.Main
 			else
 			{
 				SetScheduledEntitiesView();
+				OnPropertyChanged(nameof(ScheduledEntitiesListCollectionView));
+				OnPropertyChanged(nameof(TripsListCollectionView));
 				Controller.HideCompleted.PropertyChanged += HideCompleted_PropertyChanged;
 				((ObservableCollection<IScheduledCalendarEntry>)FilteredScheduledEntities).CollectionChanged += FilterScheduledEntities;
 			}
