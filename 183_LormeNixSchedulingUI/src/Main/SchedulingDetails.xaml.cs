@@ -278,8 +278,8 @@ namespace LormeNix.Scheduling.UI.Main
 
         private void DetailsTableView_ShowingEditor(object sender, ShowingEditorEventArgs e)
         {
-            // Rows with this handle skip the edit rules and keep the grid's default behaviour.
-            if (this.ViewModel != null && e.RowHandle != -2147483645)
+            // The auto-filter row skips the edit rules and keeps the grid's default behaviour.
+            if (this.ViewModel != null && e.RowHandle != DataControlBase.AutoFilterRowHandle)
             {
                 // Cancel by default. Rows that are not schedule items, and the five fixed columns
                 // (which have no column data in Tag), never open an editor.
@@ -329,15 +329,16 @@ namespace LormeNix.Scheduling.UI.Main
             // Applies only to editors tagged AcceptsAltReturn, with Alt as the only modifier.
             if (editor != null && editor.Tag as string == "AcceptsAltReturn" && e.KeyboardDevice.Modifiers == ModifierKeys.Alt)
             {
-                if (e.KeyboardDevice.IsKeyUp(Key.Enter) || e.KeyboardDevice.IsKeyUp(Key.Enter))
+                if (e.Key == Key.Enter || e.SystemKey == Key.Enter)
                 {
                     var caret = editor.CaretIndex;
                     var text = editor.Text;
                     if (editor.SelectionLength > 0)
                     {
                         text = text.Remove(editor.SelectionStart, editor.SelectionLength);
+                        caret = editor.SelectionStart;
                     }
-                    editor.Text = text.Insert(editor.CaretIndex, Environment.NewLine);
+                    editor.Text = text.Insert(caret, Environment.NewLine);
                     // Put the caret after the inserted line break. With "\r\n", a caret at 4 moves
                     // to 6.
                     editor.CaretIndex = caret + Environment.NewLine.Length;
