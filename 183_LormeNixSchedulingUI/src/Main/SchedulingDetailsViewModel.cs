@@ -503,9 +503,8 @@ namespace LormeNix.Scheduling.UI.Main
             else if (info.OwnerType == BusinessObjectType.Item)
             {
                 var itemOrderTransId = OrderTransactionManagerBC.GetOrderTransactionIdByEntity(entityOwnerId, BusinessObjectType.Item.ToString()).Value.Value;
-                // The item is searched in every structure. Single throws if a structure lacks the
-                // item, so this succeeds only when the transaction has one structure holding it.
-                var itemId = orderTransactionManagerBC.GetClonedOrderTransaction(itemOrderTransId, out entityIsLocked, Guid.Empty, false, true, true).Structures.Select(s => ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetItems(s).Single(i => i.DatabaseId == entityOwnerId)).Single();
+                // The item is searched across the items of every structure of the transaction.
+                var itemId = orderTransactionManagerBC.GetClonedOrderTransaction(itemOrderTransId, out entityIsLocked, Guid.Empty, false, true, true).Structures.SelectMany(s => ManagerBCMapper.Instance.GetManagerBC<StructureManagerBC, Structure>().GetItems(s)).Single(i => i.DatabaseId == entityOwnerId);
                 trackedEntity = itemId;
             }
             return trackedEntity;
@@ -1326,7 +1325,7 @@ namespace LormeNix.Scheduling.UI.Main
                                 // For structure-level groups, the order transaction is located
                                 // from the group before it is cloned. The group itself is loaded
                                 // separately by id and type.
-                                var orderTransactionIdOfGroup = grpMgr.GetOtDatabaseIdOfGroup(orderTransactionDbId, groupType);
+                                var orderTransactionIdOfGroup = grpMgr.GetOtDatabaseIdOfGroup(entityOwnerId, groupType);
 
                                 orderTransactionEntity = oTMgr.GetClonedOrderTransaction(orderTransactionIdOfGroup.Value, out entityIsLocked, orderTransactionIdOfGroup.Key, false, true, true);
                                 groupEntity = grpMgr.GetGroupByIdAndType(entityOwnerId, groupType).Clone() as Group;
@@ -1335,7 +1334,7 @@ namespace LormeNix.Scheduling.UI.Main
                             }
                             else if (info.OwnerType == BusinessObjectType.Item)
                             {
-                                var orderTransactionIdItem = OrderTransactionManagerBC.GetOrderTransactionIdByEntity(orderTransactionDbId, BusinessObjectType.Item.ToString()).Value;
+                                var orderTransactionIdItem = OrderTransactionManagerBC.GetOrderTransactionIdByEntity(entityOwnerId, BusinessObjectType.Item.ToString()).Value;
 
                                 orderTransactionEntity = oTMgr.GetClonedOrderTransaction(orderTransactionIdItem.Value, out entityIsLocked, orderTransactionIdItem.Key, true, true, true);
 
