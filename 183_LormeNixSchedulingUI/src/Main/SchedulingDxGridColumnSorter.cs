@@ -122,7 +122,8 @@ namespace LormeNix.Scheduling.UI.Main
             // strings.
             if (bindingBase != null && !String.IsNullOrEmpty(bindingBase.StringFormat))
             {
-                value = String.Format(bindingBase.StringFormat, value);
+                var format = bindingBase.StringFormat.IndexOf('{') < 0 ? "{0:" + bindingBase.StringFormat + "}" : bindingBase.StringFormat;
+                value = String.Format(format, value);
             }
 
             return value;
@@ -144,15 +145,18 @@ namespace LormeNix.Scheduling.UI.Main
             }
             else
             {
-                // If "Data" is not found the start index is -1, and Remove then throws for any
-                // path longer than five characters.
+                // If "Data" is not found the start index is -1, and the path is then used as it
+                // is.
                 removeStartIndex = propertyPath.IndexOf("Data", 0);
                 lengthToRemove = "Data".Length + 1; // +1 for remove starting dot
             }
 
             // A path no longer than the prefix, such as "Data", means the row object itself is the
             // value.
-            propertyPath = propertyPath.Length > lengthToRemove ? propertyPath.Remove(removeStartIndex, lengthToRemove) : string.Empty;
+            if (removeStartIndex >= 0)
+            {
+                propertyPath = propertyPath.Length > lengthToRemove ? propertyPath.Remove(removeStartIndex, lengthToRemove) : string.Empty;
+            }
             if (grid.ItemsSource is IEnumerable itemsSource)
             {
                 if (rowIndex >= 0)
