@@ -562,7 +562,8 @@ namespace LormeNix.Scheduling.UI.Main
             {
                 // StringFormat is applied to the final value, for example "{0:d}" turns a date
                 // into its short date text, so the result becomes a string.
-                returnObject = string.Format(bindingBase.StringFormat, returnObject);
+                var format = bindingBase.StringFormat.IndexOf('{') < 0 ? "{0:" + bindingBase.StringFormat + "}" : bindingBase.StringFormat;
+                returnObject = string.Format(format, returnObject);
             }
 
             return returnObject;
