@@ -396,9 +396,9 @@ namespace LormeNix.Scheduling.UI.Main
             }
             foreach (var trip in _controller.Trips)
             {
-                // AddRange appends, so calling this again (on a calendar change or refresh) adds
-                // the same entities to each trip's own list a second time unless that list was
-                // cleared elsewhere.
+                // Each trip's own list is cleared first, so calling this again (on a calendar change
+                // or refresh) replaces its entities instead of adding them a second time.
+                trip.AssignedScheduledEntities.Clear();
                 trip.AssignedScheduledEntities.AddRange(_allAssignedScheduledEntitiesDictionary[trip.Id]);
             }
         }
@@ -504,10 +504,10 @@ namespace LormeNix.Scheduling.UI.Main
 
         private void InitializeTripChildren()
         {
-            _availableDrivers = _skilledEmployeeService.GetSkilledEmployeesFromOrganization(CurrentFacility, SystemSelectionListItemIds.SkillsDriver).ToList();
+            AvailableDrivers = _skilledEmployeeService.GetSkilledEmployeesFromOrganization(CurrentFacility, SystemSelectionListItemIds.SkillsDriver).ToList();
             TripVehicleManagerBC tripVehicleManager = ManagerBCMapper.Instance.GetManagerBC<TripVehicleManagerBC, TripVehicle>();
-            _availableTrucks = tripVehicleManager.GetTripVehiclesByType(TripVehicleType.Truck).Where(x => x.IsActive).ToList();
-            _availableTrailers = tripVehicleManager.GetTripVehiclesByType(TripVehicleType.Trailer).Where(x => x.IsActive).ToList();
+            AvailableTrucks = tripVehicleManager.GetTripVehiclesByType(TripVehicleType.Truck).Where(x => x.IsActive).ToList();
+            AvailableTrailers = tripVehicleManager.GetTripVehiclesByType(TripVehicleType.Trailer).Where(x => x.IsActive).ToList();
         }
 
         private void SelectedDateChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
@@ -599,6 +599,7 @@ namespace LormeNix.Scheduling.UI.Main
           
             // Remaining jobs are renumbered from 1 without gaps; removing the 2nd of 3 jobs leaves
             // orders 1 and 2. Every assigned entity is saved, not only the removed ones.
+            var originalValues = AssignedScheduledEntities.Select(e => Tuple.Create(e, e.TripsId, e.TripsOrder)).ToList();
             byte order = 1;
             foreach (ScheduledEntity entity in AssignedScheduledEntities)
             {
@@ -612,7 +613,7 @@ namespace LormeNix.Scheduling.UI.Main
                 changedEntities.Add(new ChangedEntity(entity, ChangedStatus.Modified));
             }
             // Nothing is removed from the screen unless the save reports no broken rules; on
-            // failure the entities keep the cleared TripsId and order in memory.
+            // failure the entities get back their earlier TripsId and order in memory.
             var brokenRules = TransactionManager.DefaultInstance.Save(changedEntities.ToArray());
 
             if (!brokenRules.Any())
@@ -631,6 +632,11 @@ namespace LormeNix.Scheduling.UI.Main
             }
             else
             {
+                foreach (var original in originalValues)
+                {
+                    original.Item1.TripsId = original.Item2;
+                    original.Item1.TripsOrder = original.Item3;
+                }
                 MessageBoxEx.ShowErrorMessages(Resource.Trips_ErrorRemovingEntities, brokenRules);
             }
             UpdateCommands();
