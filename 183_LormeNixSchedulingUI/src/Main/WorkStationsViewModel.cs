@@ -408,6 +408,11 @@ namespace LormeNix.Scheduling.UI.Main
 			}
 
 			// Every dropped item lands on the day selected in the calendar, not on its own date.
+			if (_controller.SelectedCalendarItem.Value == null)
+			{
+				return;
+			}
+
 			var selectedDate = _controller.SelectedCalendarItem.Value.Date;
 
 			if (schedulableEntities.Any())
