@@ -294,6 +294,7 @@ namespace LormeNix.Scheduling.UI.Shell
             // a changeable lock is taken here. If another owner holds it, the dialog is skipped
             // and the owner's login name is reported instead.
             EntityLock entityLock = LockHelper.GetEntityLock(new Guid[] { Controller.Calendar.Id });
+            bool isLockHeldByOther = false;
 
             if (entityLock == null)
             {
@@ -302,6 +303,7 @@ namespace LormeNix.Scheduling.UI.Shell
             else if (entityLock.IsLocked)
             {
                 brokenRules.Add(new BrokenRule(string.Format(AdministrationResource.Calendar_IsLocked, Controller.Calendar.CalendarName, entityLock.LockOwnerLoginName)));
+                isLockHeldByOther = true;
             }
 
             if (!brokenRules.Any() && _schedulingModuleDialogService.ShowSetCapacityDialog(_setCapacityArgs))
@@ -356,9 +358,11 @@ namespace LormeNix.Scheduling.UI.Shell
             }
 
             // The lock is released on every path, including after a failed update or a cancelled
-            // dialog. This also releases a lock found already held, when the dialog was never
-            // shown.
-            LockHelper.UnlockEntity(entityLock);
+            // dialog. A lock found held by another owner is left in place.
+            if (!isLockHeldByOther)
+            {
+                LockHelper.UnlockEntity(entityLock);
+            }
 
             // Only the first broken rule is shown. The calendar view is refreshed only when the
             // save succeeded or the dialog was cancelled without errors.
@@ -576,15 +580,15 @@ namespace LormeNix.Scheduling.UI.Shell
         }
 
         /// <summary>
-        /// Re-evaluates the toggle buttons and the servicing-period command, which depends on
-        /// whether trips are showing, then switches the trips flag.
+        /// Switches the trips flag, then re-evaluates the toggle buttons and the servicing-period
+        /// command, which depends on whether trips are showing.
         /// </summary>
         private void SelectView(bool isTripsShowing)
         {
+            IsTripsShowing.Value = isTripsShowing;
             _selectTripsViewCommand.RaiseCanExecuteChanged();
             _selectCalendarViewCommand.RaiseCanExecuteChanged();
             _createNewServicingPeriodCommand.RaiseCanExecuteChanged();
-            IsTripsShowing.Value = isTripsShowing;
         }
 
         /// <summary>
