@@ -244,6 +244,7 @@ namespace LormeNix.Scheduling.UI.Shell
             // closed window alive through its handlers.
             _controller.ResetDockingLayout -= _controller_ResetDockingLayout;
             _controller.IsTripsShowing.PropertyChanged -= IsTripsShowing_PropertyChanged;
+            _controller.CalendarChanged -= ControllerCalendarChanged;
             CommandBindings.Remove(HelpProvider.CommandBinding);
             ShellManager.DisposeShellResources(this);
 
