@@ -47,10 +47,10 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			// supportStart and supportEnd bound the checked region of the current span, offset
 			// inward from each support face; startSupport is the face of the next support and
 			// endPreviousSupport the face of the last one.
-			float supportStart = startMemberSeg + supportOffset;
+			float supportStart = (startMemberSeg + supportOffset) / cosSlope;
 			float supportEnd = sortedSupports.Count > 0 ? (sortedSupports[0].Start(LengthMeasurementUnit.Feet) - supportOffset) / cosSlope : (endMemberSeg - supportOffset) / cosSlope;
 			int currentSupport = 0;
-			float endPreviousSupport = startMemberSeg;
+			float endPreviousSupport = startMemberSeg / cosSlope;
 			float startSupport = sortedSupports.Count > 0 ? sortedSupports[0].Start(LengthMeasurementUnit.Feet) / cosSlope : endMemberSeg / cosSlope;
 
 			float sumOfShearInD = 0;
@@ -509,7 +509,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 								usesEquation = false;
 								break;
 							}
-							else
+							else if (equationStart < end)
 							{
 								equationStart = end;
 							}
@@ -532,12 +532,12 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
 					// An extreme that lies over a support, within tol, is ignored. The next
 					// extreme from another equation then takes its place.
-					if (localMax > max && !IsMomentAboveSupport(supports, localMaxLoc, tol))
+					if (localMax > max && !IsMomentAboveSupport(supports, localMaxLoc * cosSlope, tol))
 					{
 						max = localMax;
 						maxLocation = localMaxLoc;
 					}
-					if (localMin < min && !IsMomentAboveSupport(supports, localMinLoc, tol))
+					if (localMin < min && !IsMomentAboveSupport(supports, localMinLoc * cosSlope, tol))
 					{
 						min = localMin;
 						minLocation = localMinLoc;
