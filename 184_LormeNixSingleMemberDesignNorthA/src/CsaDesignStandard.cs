@@ -236,7 +236,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         private double GetShearCapacityForGlulam(CsaProductProperties properties, float ldf, double netArea, AnalysisSolution combination)
         {
             double multipliedFv = properties.Fv * ldf * properties.RepetitiveMemberFactors.LongitudinalShearFactor * properties.ServiceConditionFactors.Ksv * properties.ServiceConditionFactors.Kto;
-            double glulamVolume = properties.A * this.memberLength;
+            double glulamVolume = properties.A * this.memberLength * 12 * 12 * 12;
             if (!this.usedAsBeam || glulamVolume < CsaDesignStandard.smallGlulamMaxVolume)
             {
                 // 2 × 1/3 gives the two-thirds factor on the net area.
@@ -903,10 +903,10 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                 traceData.Add("Number of Strapping rows = " + rowsStrapping.ToString());
                 traceData.Add("Number of Blocking rows = " + rowsBlocking.ToString());
                 traceData.Add("Ks = " + ShearStiffnessCoeffK.ToString());
-                traceData.Add("LV1 = " + lvc3.ToString());
-                traceData.Add("LV2 = " + lvc3.ToString());
+                traceData.Add("LV1 = " + lvc1.ToString());
+                traceData.Add("LV2 = " + lvc2.ToString());
                 traceData.Add("LV3 = " + lvc3.ToString());
-                traceData.Add("Lvcs = " + lvc3.ToString());
+                traceData.Add("Lvcs = " + lvcs.ToString());
 
                 DesignTraceBuilder.AddTraceElement("CalculateVibrationControlledSpan", traceData);
             }
@@ -1078,9 +1078,9 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             EAsp = inputEAsp[0];
             for (int i = 0; i < inputThickness.Length; i++)
             {
-                // Returns the last row, or the first row when the thickness is at or below the
-                // smallest entry.
-                if (i == inputThickness.Length - 1 || (i == 0 && sfThickness <= inputThickness[i]))
+                // Returns the last row when the thickness is above the largest entry, or the first
+                // row when the thickness is at or below the smallest entry.
+                if ((i == inputThickness.Length - 1 && sfThickness > inputThickness[i]) || (i == 0 && sfThickness <= inputThickness[i]))
                 {
                     EIs = inputEIs[i];
                     EIsp = inputEIsp[i];
@@ -2082,7 +2082,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         private ConnectionResults CreatePlyToPlyLagScrewsSolution(float maximumSideLoadDifference, ProductProperties productProperties, IHorizontalMemberPayload payload, IFastener fastener, float fastenerDiameterInMM, float memberWidthInMM, float Kt, float Ksf)
         {
             int numberRowsFasteners = DesignStandard.NumberRowsFasteners(productProperties.Depth);
-            double capacity = this.GetScrewCapacity(fastener, productProperties);
+            double capacity = UnitsAPI.Convert<ForceMeasurementUnit, double>(this.GetScrewCapacity(fastener, productProperties), ForceMeasurementUnit.PoundForce, ForceMeasurementUnit.Newton);
             double hi_fastener = maximumSideLoadDifference / capacity / numberRowsFasteners;
             // Same spacing rule as for bolts: the smaller of 2 ft or one over the per-row count,
             // truncated to inches.
