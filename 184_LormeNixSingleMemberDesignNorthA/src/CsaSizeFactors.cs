@@ -72,9 +72,10 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         internal static CsaSizeFactors GetGlulamFactors(double width, double depth, double length)
         {
             // 7.3.2.2
-            double kzv = LormeNix.Foundation.Units.UnitsAPI.Convert(width * depth * length, VolumeMeasurementUnit.CubicMillimeter, VolumeMeasurementUnit.CubicInch);
-            // Capped at 1.0, so the factor only ever reduces; for example 1000 cubic inches gives
-            // 0.68 × 1000^-0.13 ≈ 0.278.
+            // Width and depth come in feet and length in inches; the volume is taken in cubic
+            // metres. Capped at 1.0, so the factor only ever reduces; for example 0.1 cubic metres
+            // gives 0.68 × 0.1^-0.13 ≈ 0.917.
+            double kzv = LormeNix.Foundation.Units.UnitsAPI.Convert(width * depth * length / 12, VolumeMeasurementUnit.CubicFeet, VolumeMeasurementUnit.MeterCube);
             double KZc = Math.Min(0.68 * Math.Pow(kzv, -0.13), 1.0);
 
             // 7.3.3.5
@@ -127,8 +128,9 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
         private static double CalcDimensionalKZc(double memberWidth, double memberLength)
         {
-            // Area is converted to square inches and the result capped at 1.3.
-            double kZc_PointFour = Math.Min(6.3 * Math.Pow(UnitsAPI.Convert(memberWidth * memberLength, AreaMeasurementUnit.SquareMillimeter, AreaMeasurementUnit.SquareInch), -0.13), 1.3);
+            // The width comes in feet and the length in inches; the area is taken in square
+            // millimetres and the result capped at 1.3.
+            double kZc_PointFour = Math.Min(6.3 * Math.Pow(UnitsAPI.Convert(memberWidth * memberLength * 12, AreaMeasurementUnit.SquareInch, AreaMeasurementUnit.SquareMillimeter), -0.13), 1.3);
             return kZc_PointFour;
         }
 
