@@ -515,7 +515,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				magnitude = 0;
 			}
 
-			if (magnitude > 0)
+			if (magnitude >= 0)
 			{ //only consider loads directed toward support
 				xLocation = 0;
 				identifier = null;
@@ -980,11 +980,10 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				}
 				float loadStart = Math.Max(start, rowStart);
 				float loadEnd = Math.Min(rowEnd, end);
-				// The slope divides by the window length end - start, not by the region length
-				// rowEnd - rowStart, so the interpolated midpoint magnitude depends on the window
-				// size as well as on the region's own gradient.
-				float slope = (regionMagnitudes[row][1] - regionMagnitudes[row][0]) / (end - start);
-				float midMagnitude = regionMagnitudes[row][0] + slope * (0.5f * (loadStart + loadEnd) - start);
+				// The slope divides by the region length rowEnd - rowStart, so the interpolated
+				// midpoint magnitude follows the region's own gradient.
+				float slope = (regionMagnitudes[row][1] - regionMagnitudes[row][0]) / (rowEnd - rowStart);
+				float midMagnitude = regionMagnitudes[row][0] + slope * (0.5f * (loadStart + loadEnd) - rowStart);
 				magnitude += (midMagnitude * (loadEnd - loadStart));
 			}
 			// Returns the length-weighted average over the window; parts of the window before the
