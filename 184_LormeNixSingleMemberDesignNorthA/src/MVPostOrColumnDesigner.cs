@@ -66,7 +66,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             Support = payload.Supports.FirstOrDefault();
 
             // Bearing area is taken from the default product's strong-axis section, e.g. width 3.5
-            // by depth 5.5 gives 19.25, and it is reused for every alternative product.
+            // by depth 5.5 gives 19.25; each alternative product uses its own section.
             BearingArea = (float)(DefaultStrongAxisProperties.Width * DefaultStrongAxisProperties.Depth);
             TopArea = (float)payload.TopArea;
             BottomArea = (float)payload.BottomArea;
@@ -303,8 +303,8 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                 tensileDefaultProductLdfMap, out criticalAxis);
 
             var auxNotes = new List<DesignInterface.Note>();
-            var topNormalStress = CalculateCrushingResults(parameters, true, compressiveDefaultProductLdfMap, auxNotes);
-            var bottomNormalStress = CalculateCrushingResults(parameters, false, compressiveDefaultProductLdfMap, auxNotes);
+            var topNormalStress = CalculateCrushingResults(parameters, false, compressiveDefaultProductLdfMap, auxNotes);
+            var bottomNormalStress = CalculateCrushingResults(parameters, true, compressiveDefaultProductLdfMap, auxNotes);
 
             // INFO section 7.1.3.8 in manual, only worst condition needs to be checked.
             DesignInterface.CrushingResults auxCrushingResult = null;
@@ -351,15 +351,14 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         {
             parameters.LoadCapacityUtility.AddAxialCapacityInteractionEquation(weakAxisProductProperties, strongAxisProductProperties,
                     parameters.Bracing, parameters.ColumnSolutionBuilder, compressiveDefaultProductLdfMap, tensileDefaultProductLdfMap,
-                    parameters.Support, parameters.BearingArea, out criticalAxisProductProperties);
+                    parameters.Support, (float)(strongAxisProductProperties.Width * strongAxisProductProperties.Depth), out criticalAxisProductProperties);
         }
 
         private static DesignInterface.CrushingResults CalculateCrushingResults(VerticalDesignParameters parameters, bool bottomResults,
             Dictionary<LoadCombinationIdentifier, float> compressiveDefaultProductLdfMap,
             IList<DesignInterface.Note> notes)
         {
-            // The true flag from the caller picks the bottom product and area, even though the
-            // result is stored in a variable named for the top.
+            // A true flag from the caller picks the bottom product and area.
             ProductProperties prodProperties = bottomResults ? parameters.BottomProductProperties : parameters.TopProductProperties;
             if (prodProperties == null)
             {
