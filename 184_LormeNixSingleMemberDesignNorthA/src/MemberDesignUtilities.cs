@@ -285,9 +285,9 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
             PopulateWorstReactionCache(designParameters, identifiers, ldfMap);
 
-            // Side-load zoning needs a dead combination, since its name is passed on here.
+            // Side-load zoning gets the dead combination's name, or null when there is none.
             LoadLineList maxSideLoadForPlyToPlyPerSeg = ValidForPlyToPlyConnectionDesign(payload) ?
-                CalculateMaximumSideLoadDifferenceSections(payload, designParameters, loadDurationFactors, deadCombination.LoadIdentifier.Name, designParameters.CosSlope) :
+                CalculateMaximumSideLoadDifferenceSections(payload, designParameters, loadDurationFactors, deadCombination != null ? deadCombination.LoadIdentifier.Name : null, designParameters.CosSlope) :
                 null;
 
             var builder = SupportSolutionUtility.DevelopSupportSolutionUtility(designParameters, identifiers, deadCombination, deadLoad, loadDurationFactors, maxSideLoadForPlyToPlyPerSeg, deadLoadQPrimeR, payload, ldfMap);
@@ -328,8 +328,8 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                     float supportStart = support.Start(LengthMeasurementUnit.DecimalFeet);
                     float supportEnd = support.End(LengthMeasurementUnit.DecimalFeet);
                     // The supports must be sorted by start. The scan stops at the first support
-                    // that begins past the location.
-                    if (supportStart > xLocation)
+                    // that begins past the location plus the distance tolerance.
+                    if (supportStart > xLocation + FragmentUtility.ToleranceDistance_Feet)
                     {
                         break;
                     }
@@ -403,7 +403,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
             var analogLoadObjectBuilder = new AnalogLoadObjectBuilder();
 
-            var backAnalogLoadCombinations = new LoadCombinationAssembler<IEnumerable<IAnalogLoad>>(backSideAppliedLoadFragments, designParameters.Provider, analogLoadObjectBuilder, payload.MemberType == DesignEngineMemberType.RoofBeamVertical, false).GetLoadCombinations();
+            var backAnalogLoadCombinations = new LoadCombinationAssembler<IEnumerable<IAnalogLoad>>(backSideAppliedLoadFragments, designParameters.Provider, analogLoadObjectBuilder, IsRoofBeam(payload.MemberType), false).GetLoadCombinations();
 
             var frontAnalogLoadCombinations = new LoadCombinationAssembler<IEnumerable<IAnalogLoad>>(frontSideAppliedLoadFragments, designParameters.Provider, analogLoadObjectBuilder, IsRoofBeam(payload.MemberType), false).GetLoadCombinations();
 
