@@ -213,7 +213,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			double a = 1.2 * fbe / ree;
 			double fbstar = properties.FbNegative
 												* ldf
-												* ndsProductProperties.ServiceConditionFactors.CmE
+												* ndsProductProperties.ServiceConditionFactors.CmFb
 												* ndsProductProperties.ServiceConditionFactors.Ct
 												* ndsProductProperties.SizeFactor
 												* ndsProductProperties.ServiceConditionFactors.CiFb
@@ -740,7 +740,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 		internal override Lormenix.Design.ConnectionResults CreatePlyToPlySolution(float maximumSideLoadDifference, ProductProperties productProperties, Lormenix.Design.IHorizontalMemberPayload payload, IFastener fastener)
 		{
 			double groupActionFactor = CalculateGroupActionFactor(productProperties, fastener.Diameter(LengthMeasurementUnit.Inches));
-			double initialLateralDesignValue = CalculateInitialLateralDesignValue(productProperties, fastener, payload.Slope(AngleMeasurementUnit.Radians));
+			double initialLateralDesignValue = CalculateInitialLateralDesignValue(productProperties, fastener, payload.Slope(AngleMeasurementUnit.Degrees));
 
 			double faundCapacity = GetPlyToPlyFastenerCapacity(fastener, productProperties, payload, ForceMeasurementUnit.Pounds);
 			// This is the number of fasteners per foot needed to carry the side load difference.
@@ -799,7 +799,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			float Cdi = 1.0f;
 			float Cdo = 1.0f;
 
-			double initialLateralDesignValue = CalculateInitialLateralDesignValue(productProperties, fastener, payload.Slope(AngleMeasurementUnit.Radians));
+			double initialLateralDesignValue = CalculateInitialLateralDesignValue(productProperties, fastener, payload.Slope(AngleMeasurementUnit.Degrees));
 			return initialLateralDesignValue * CD * Ctn * Ctg * groupActionFactor * Ctd * Cm * Ceg * Cdi * Cdo;
 		}
 
@@ -1023,7 +1023,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
 		private static double CalculateInitialLateralDesignValueZ3(double Fb, double Fe, double L, float D, double Rd)
 		{
-			double sqrt = Math.Pow(4 + (6 * Fb * Math.Pow(D, 2)) / (3 * Math.Pow(L, 2)), 0.5);
+			double sqrt = Math.Pow(4 + (6 * Fb * Math.Pow(D, 2)) / (3 * Fe * Math.Pow(L, 2)), 0.5);
 			return ((-1 + sqrt) * D * L * Fe) / (3 * Rd);
 		}
 
