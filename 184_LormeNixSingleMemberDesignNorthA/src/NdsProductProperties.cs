@@ -44,8 +44,8 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
          }
          else if (Product.MaterialDetails is IDimensionalLumberInfo)
          {
-            // Only the treatment code "I" counts as treated and incised; that flag is passed on,
-            // but the dimensional factors ignore it, leaving Ci at 1.0.
+            // Only the treatment code "I" counts as treated and incised; that flag is passed on
+            // to the dimensional factors.
             var isTreatedAndIncised = ((IDimensionalLumberInfo) Product.MaterialDetails).Treatment == "I";
             // SizeFactor is still 1.0 when IsWeak reads it, so the weak-product test sees the
             // unadjusted Fc.
@@ -533,16 +533,18 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
       /// <returns>The service condition factors.</returns>
       internal static NdsServiceConditionFactors GetDimensionalFactors( bool isWet, bool isGreen, bool isTreatedAndIncised, bool isWeak )
       {
+         double ciE = isTreatedAndIncised ? 0.95 : 1.0;
+         double ci = isTreatedAndIncised ? 0.80 : 1.0;
          if (isWet || isGreen)
          {
             // A weak product keeps full Fc (1.0) when wet; the others take 0.8.
             double cmFcValueForWetWeakProducts = isWeak ? 1.0 : 0.8;
-            // The incising arguments are always 1.0 here, whatever isTreatedAndIncised is.
-            return new NdsServiceConditionFactors( 0.9, 0.97, 0.85, cmFcValueForWetWeakProducts, 1.0, 0.67, 1.0, 1.0 );
+            // The incising arguments follow isTreatedAndIncised.
+            return new NdsServiceConditionFactors( 0.9, 0.97, 0.85, cmFcValueForWetWeakProducts, 1.0, 0.67, ciE, ci );
          }
          else
          {
-            return new NdsServiceConditionFactors( 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0 );
+            return new NdsServiceConditionFactors( 1.0, 1.0, 1.0, 1.0, 1.0, 1.0, ciE, ci );
          }
       }
 
