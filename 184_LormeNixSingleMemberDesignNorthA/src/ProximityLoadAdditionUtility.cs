@@ -149,6 +149,9 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			foreach (LoadingResult<LoadCombinationIdentifier, List<OrientedConcentratedLoad>> pair in combinations)
 			{
 				float mag = 0;
+				string comboSource = string.Empty;
+				string comboSourceId = string.Empty;
+				string comboLoadSourceType = string.Empty;
 
 				foreach (OrientedConcentratedLoad conc in pair.LoadObject)
 				{
@@ -157,9 +160,9 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                     if (conc.Location >= start - tol && conc.Location <= end + tol)
 					{
 						mag += conc.Force;
-                        source = conc.Source;
-                        sourceId = conc.SourceId;
-                        loadSourceType = conc.LoadSourceType;
+                        comboSource = conc.Source;
+                        comboSourceId = conc.SourceId;
+                        comboLoadSourceType = conc.LoadSourceType;
 					}
 				}
 
@@ -180,6 +183,9 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 					max = dcr;
 					magnitude = mag;
 					identifier = pair.LoadIdentifier;
+					source = comboSource;
+					sourceId = comboSourceId;
+					loadSourceType = comboLoadSourceType;
 				}
 			}
 		}
