@@ -150,7 +150,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
 			List<int> removedSupportIndices = GetRemovedSupportIndices(parameters);
 
-			if (parameters.RemovedSupportNodes.Any())
+			if (removedSupportIndices.Any())
 			{
 				// The indices in the note are the 1-based positions of supports whose nodes are
 				// all removed.
@@ -303,8 +303,8 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			}
 
 			DeflectionResults locationSolution = CreateDeflectionSolution(parameters, productProperties, weightRatio, spacingRatio, eiRatio, identifiers, DeflectionConsideration.LOCATION, deadDeflectionDiagram, deadShearDiagram, deadMomentDiagram, out CantilieverNoteInformation locationNoteInformation, wfDead, loadDurationFactors, allowableCantileverDeflection, DeflectionType.Total);
-			DeflectionResults locationPositiveSolution = CreateDeflectionSolution(parameters, productProperties, weightRatio, spacingRatio, eiRatio, identifiers, DeflectionConsideration.LOCATION, deadDeflectionDiagram, deadShearDiagram, deadMomentDiagram, out locationNoteInformation, wfDead, loadDurationFactors, allowableCantileverDeflection, DeflectionType.Positive);
-			DeflectionResults locationNegativeSolution = CreateDeflectionSolution(parameters, productProperties, weightRatio, spacingRatio, eiRatio, identifiers, DeflectionConsideration.LOCATION, deadDeflectionDiagram, deadShearDiagram, deadMomentDiagram, out locationNoteInformation, wfDead, loadDurationFactors, allowableCantileverDeflection, DeflectionType.Negative);
+			DeflectionResults locationPositiveSolution = CreateDeflectionSolution(parameters, productProperties, weightRatio, spacingRatio, eiRatio, identifiers, DeflectionConsideration.LOCATION, deadDeflectionDiagram, deadShearDiagram, deadMomentDiagram, out CantilieverNoteInformation _, wfDead, loadDurationFactors, allowableCantileverDeflection, DeflectionType.Positive);
+			DeflectionResults locationNegativeSolution = CreateDeflectionSolution(parameters, productProperties, weightRatio, spacingRatio, eiRatio, identifiers, DeflectionConsideration.LOCATION, deadDeflectionDiagram, deadShearDiagram, deadMomentDiagram, out CantilieverNoteInformation _, wfDead, loadDurationFactors, allowableCantileverDeflection, DeflectionType.Negative);
 
 			if (locationSolution != null)
 			{
@@ -389,8 +389,8 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			#region Calculate Live Deflection
 
 			DeflectionResults locationLiveSolution = CreateDeflectionSolution(parameters, productProperties, weightRatio, spacingRatio, eiRatio, identifiers, DeflectionConsideration.LLOCATION, deadDeflectionDiagram, deadShearDiagram, deadMomentDiagram, out CantilieverNoteInformation locationLiveNoteInformation, wfDead, loadDurationFactors, allowableCantileverDeflection, DeflectionType.Total);
-			DeflectionResults locationLivePositiveSolution = CreateDeflectionSolution(parameters, productProperties, weightRatio, spacingRatio, eiRatio, identifiers, DeflectionConsideration.LLOCATION, deadDeflectionDiagram, deadShearDiagram, deadMomentDiagram, out locationLiveNoteInformation, wfDead, loadDurationFactors, allowableCantileverDeflection, DeflectionType.Positive);
-			DeflectionResults locationLiveNegativeSolution = CreateDeflectionSolution(parameters, productProperties, weightRatio, spacingRatio, eiRatio, identifiers, DeflectionConsideration.LLOCATION, deadDeflectionDiagram, deadShearDiagram, deadMomentDiagram, out locationLiveNoteInformation, wfDead, loadDurationFactors, allowableCantileverDeflection, DeflectionType.Negative);
+			DeflectionResults locationLivePositiveSolution = CreateDeflectionSolution(parameters, productProperties, weightRatio, spacingRatio, eiRatio, identifiers, DeflectionConsideration.LLOCATION, deadDeflectionDiagram, deadShearDiagram, deadMomentDiagram, out CantilieverNoteInformation _, wfDead, loadDurationFactors, allowableCantileverDeflection, DeflectionType.Positive);
+			DeflectionResults locationLiveNegativeSolution = CreateDeflectionSolution(parameters, productProperties, weightRatio, spacingRatio, eiRatio, identifiers, DeflectionConsideration.LLOCATION, deadDeflectionDiagram, deadShearDiagram, deadMomentDiagram, out CantilieverNoteInformation _, wfDead, loadDurationFactors, allowableCantileverDeflection, DeflectionType.Negative);
 
 
 			if (locationLiveSolution != null)
@@ -776,7 +776,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 				IList<IFastener> fastenerList = new List<IFastener>();
 				// Screws are forced when the zone load reaches the threshold (less a force
 				// tolerance) or when the member has three or more plies and that option is on.
-				var auto = (payload.AutomaticallyUseScrewsForLargerLoads && loadLineSeg.Load > (payload.ForLoadsGreaterThan(LineLoadMeasurementUnit.POUNDPERINCH) - FragmentUtility.ToleranceForce_Pounds)) || (payload.AutomaticallyUseScrewsForThreeOrMore && productProperties.Plies > 2);
+				var auto = (payload.AutomaticallyUseScrewsForLargerLoads && loadLineSeg.Load > (payload.ForLoadsGreaterThan(LineLoadMeasurementUnit.POUNDPERFOOT) - FragmentUtility.ToleranceForce_Pounds)) || (payload.AutomaticallyUseScrewsForThreeOrMore && productProperties.Plies > 2);
 
 				foreach (var fastener in payload.PlyToPlyFastenerConsiderList)
 				{
@@ -1950,7 +1950,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			{
 				identifierIsNull = true;
 				float maxDeflectionLengthInverseRatio = float.MinValue;
-				float maxDeflectionSpanInverseRatio = float.MinValue;
+				float maxDeflectionSpanInverseRatio = float.MaxValue;
 				float maxDeflectionInverseRatio = float.MinValue;
 
 				foreach (var loadResult in parameters.DesignStandard.CombinationsUsedForServicabilityChecks(parameters.Assembler))
@@ -1990,7 +1990,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 						
 						if ((minimum < -0.001) && (minimum < maxDeflectionSpanInverseRatio))
 						{
-							maxDeflectionSpanInverseRatio = maximum;
+							maxDeflectionSpanInverseRatio = minimum;
 							negativeMomentDiagram = tempMomentDiagram;
 							identifierFromDefaultProduct = finalLoadIdentifier;
 						}
