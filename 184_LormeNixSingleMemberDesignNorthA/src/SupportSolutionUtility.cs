@@ -778,8 +778,8 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                 float supportLength = GetSupportLength(support, nodeVForceList[nBrg++], totalVforce, isIJoist, isSupportAtEnd, productDepth, mimimumEndSupportLength, minimumIntermediateSupportLength, out Lmax);
                 var tolerance = FragmentUtility.ToleranceDistance_Feet;
                 var nodeLocation = node.Location(LengthMeasurementUnit.Feet);
-                // Reactions are added once per node for every load type, so a support with several
-                // nodes adds its summed reactions several times.
+                // Reactions are summed over the whole support for every load type, so they are
+                // added for the first node only.
                 foreach (var loadType in (LoadType[])Enum.GetValues(typeof(LoadType)))
                 {
                     float analogReactionMin = float.MaxValue;
@@ -871,6 +871,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                         solutionBuilder.AddReaction(reaction, support);
                     }
                 }
+                break;
             }
         }
 
@@ -885,7 +886,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                     foreach (var loadSolution in loadingResult.LoadObject.NodeSolutions)
                     {
                         // ReSharper disable once PossibleInvalidOperationException
-                        if ((Math.Abs(node.Location(LengthMeasurementUnit.Inches) - (loadSolution.Location * 12)) < (FragmentUtility.ToleranceDistance_Feet / 12)))
+                        if ((Math.Abs(node.Location(LengthMeasurementUnit.Inches) - (loadSolution.Location * 12)) < (FragmentUtility.ToleranceDistance_Feet * 12)))
                         {
                             nodeVforce = Math.Max(nodeVforce, Math.Abs(loadSolution.ForceY));
                             
@@ -1741,7 +1742,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
                 // The stiffener note is given when the length without stiffener does not fit, but
                 // the length with a stiffener does.
                 if ((isHangerCondition == true) && (minSupportLength > controlSupportLength)
-                    && (controlSupportLength < (requiredBearingLengthWithWebStiffener + FragmentUtility.ToleranceDistance_Feet)))
+                    && (requiredBearingLengthWithWebStiffener < (maxAllowedBearingLength + FragmentUtility.ToleranceDistance_Feet)))
                 {
                     //It would be possible to add a web stiffener
                     supportNotes.Add(SupportSolutionNotes.OnlyWebStiffenerSupportConsidered);
