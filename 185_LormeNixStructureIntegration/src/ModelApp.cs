@@ -342,8 +342,8 @@ namespace LormeNix.Structure.Integration
         public bool CopyModel(string sourceModelFile, string destinationModelFile, Guid modelId,
             bool copyEngineeringJobFiles, bool copyOnlyModel)
         {
-            // When the destination folder already exists, every file directly inside it is deleted
-            // before the copy. Subfolders are left as they are, and a file that cannot be deleted
+            // When the destination folder already exists, every file directly inside it, except the
+            // source model file, is deleted before the copy. Subfolders are left as they are, and a file that cannot be deleted
             // is silently skipped.
             var destDir = Path.GetDirectoryName(destinationModelFile);
             if (!Directory.Exists(destDir))
@@ -357,6 +357,8 @@ namespace LormeNix.Structure.Integration
                 {
                     try
                     {
+                        if (string.Equals(Path.GetFullPath(file), Path.GetFullPath(sourceModelFile), StringComparison.OrdinalIgnoreCase))
+                            continue;
                         File.Delete(file);
                     }
                     catch
