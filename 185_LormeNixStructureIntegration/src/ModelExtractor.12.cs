@@ -527,9 +527,9 @@ namespace LormeNix.Structure.Integration
             }
             else if (entity is ITrussProfile)
             {
-                // A truss profile counts as a roof truss only when it is a roof joist fabricated
-                // as Roof; every other truss profile is mapped to the floor truss category.
-                var isRoofTruss = entity is IRoofJoist && fabType == FabricatedType.Roof;
+                // A truss profile counts as a roof truss when it is a roof truss, or a roof joist
+                // fabricated as Roof; every other truss profile is mapped to the floor truss category.
+                var isRoofTruss = entity is IRoofTrussBase || (entity is IRoofJoist && fabType == FabricatedType.Roof);
 
                 cat = MatCatMapper.MapApplicationCategory(isRoofTruss ? MaterialApplicationCategory.RoofTruss : MaterialApplicationCategory.FloorTruss, null);
             }
