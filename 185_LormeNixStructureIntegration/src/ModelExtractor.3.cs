@@ -249,7 +249,7 @@ namespace LormeNix.Structure.Integration
                 // Only the first material child of a beam that is not itself a material entity
                 // receives the beam's attachables. This attaches them once, keyed by the beam ID
                 // and this material's ID.
-                if (entity.Parent is IBeam && !(entity.Parent is IMaterialEntity) && beam.Entities.FirstOrDefault(e => e is IMaterialEntity) == entity)
+                if (material != null && entity.Parent is IBeam && !(entity.Parent is IMaterialEntity) && beam.Entities.FirstOrDefault(e => e is IMaterialEntity) == entity)
                 {
                     AddAttachables((LormeNix.Integration.FramingModel.ModelEntityItem)material, beam.ID, attachableMap, createInfo, material.ID);
                 }
@@ -293,6 +293,10 @@ namespace LormeNix.Structure.Integration
                     else if (entity is IBaseWallComponent)
                     {
                         item = CreateBaseWallComponent((IBaseWallComponent)entity, createInfo) as LormeNix.Integration.FramingModel.ModelEntityItem;
+                        if (item == null)
+                        {
+                            return null;
+                        }
                     }
 
                     // ID and name are set here, after creation, so they overwrite anything the
