@@ -261,7 +261,7 @@ namespace LormeNix.Fusion.Gadgets.Grid
 			// move to the next row; it returns early so the Enter handling below does not run.
 			if (editor != null && editor.Tag as string == "AcceptsAltReturn" && e.KeyboardDevice.Modifiers == ModifierKeys.Alt)
 			{
-				if (e.KeyboardDevice.IsKeyUp(Key.Return) || e.KeyboardDevice.IsKeyUp(Key.Return))
+				if (e.Key == Key.Return || e.SystemKey == Key.Return)
 				{
 					var caretIndex = editor.CaretIndex;
 					var value = editor.Text;
@@ -271,9 +271,10 @@ namespace LormeNix.Fusion.Gadgets.Grid
 						// Selected text is removed first so the new line replaces it, as typed
 						// text would.
 						value = value.Remove(editor.SelectionStart, editor.SelectionLength);
+						caretIndex = editor.SelectionStart;
 					}
 
-					editor.Text = value.Insert(editor.CaretIndex, Environment.NewLine);
+					editor.Text = value.Insert(caretIndex, Environment.NewLine);
 					// The caret ends up just past the inserted line break, so it moves on by the
 					// length of Environment.NewLine (two characters on Windows).
 					editor.CaretIndex = caretIndex + Environment.NewLine.Length;

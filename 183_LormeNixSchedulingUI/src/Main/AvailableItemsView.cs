@@ -421,15 +421,16 @@ namespace LormeNix.Scheduling.UI.Main
 				// becomes "ab", new line, "cd", with the caret at 4 when the new line is two
 				// characters. The early return keeps the Enter handling below from moving to
 				// another row.
-				if (e.KeyboardDevice.IsKeyUp(Key.Return) || e.KeyboardDevice.IsKeyUp(Key.Return))
+				if (e.Key == Key.Return || e.SystemKey == Key.Return)
 				{
 					var position = textEdit.CaretIndex;
 					var text = textEdit.Text;
 					if (textEdit.SelectionLength > 0)
 					{
 						text = text.Remove(textEdit.SelectionStart, textEdit.SelectionLength);
+						position = textEdit.SelectionStart;
 					}
-					textEdit.Text = text.Insert(textEdit.CaretIndex, Environment.NewLine);
+					textEdit.Text = text.Insert(position, Environment.NewLine);
 					textEdit.CaretIndex = position + Environment.NewLine.Length;
 					return;
 				}

@@ -235,8 +235,8 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
                 (activeEditorAsTextEditor.Tag as string) == "AcceptsAltReturn" &&
                 e.KeyboardDevice.Modifiers == ModifierKeys.Alt)
             {
-                if (e.KeyboardDevice.IsKeyUp(Key.Return) ||
-                    e.KeyboardDevice.IsKeyUp(Key.Return))
+                if (e.Key == Key.Return ||
+                    e.SystemKey == Key.Return)
                 {
                     // The caret is saved before Text is replaced so it can be placed after the
                     // inserted line break. For example, a caret at 5 with a two-character newline
@@ -246,9 +246,10 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
                     if (activeEditorAsTextEditor.SelectionLength > 0)
                     {
                         text = text.Remove(activeEditorAsTextEditor.SelectionStart, activeEditorAsTextEditor.SelectionLength);
+                        caretIndex = activeEditorAsTextEditor.SelectionStart;
                     }
 
-                    activeEditorAsTextEditor.Text = text.Insert(activeEditorAsTextEditor.CaretIndex, Environment.NewLine);
+                    activeEditorAsTextEditor.Text = text.Insert(caretIndex, Environment.NewLine);
                     activeEditorAsTextEditor.CaretIndex = caretIndex + Environment.NewLine.Length;
                     // Returning here stops the Return handling below from closing the editor and
                     // moving to another row.
@@ -288,7 +289,7 @@ namespace LormeNix.Fusion.Gadgets.Grid.ProductionGrid
 
         private void TableView_ShowingEditor(object sender, ShowingEditorEventArgs e)
         {
-            if (this.ViewModel != null && e.RowHandle != -2147483645)
+            if (this.ViewModel != null && e.RowHandle != DataControlBase.AutoFilterRowHandle)
             {
                 // Editing is cancelled by default, so a column without
                 // BusinessPropertyGridColumnData in its Tag is never editable.
