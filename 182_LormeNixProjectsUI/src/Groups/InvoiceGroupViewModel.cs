@@ -514,7 +514,7 @@ namespace LormeNix.Projects.UI.Groups
                 }
             }
 
-            var ordered = Group.GroupItems.Cast<IOrderable>().OrderBy(g => g.ItemOrder);
+            ((IOrderedEntityCollection)Group.GroupItems).Sort();
 
             RefreshUserDefinedValues();
         }

@@ -456,10 +456,8 @@ using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.Busi
                     groupItem.Quantity = groupItemModel.Quantity;
                 }
             }
-            // Only the return value of OrderBy is ordered, and it is discarded here, so GroupItems
-            // keeps its existing order. Any change that relies on the collection being sorted by
-            // ItemOrder has to reorder the collection itself.
-            Group.GroupItems.Cast<IOrderable>().OrderBy(g => g.ItemOrder);
+            // The collection itself is put in ItemOrder.
+            ((IOrderedEntityCollection)Group.GroupItems).Sort();
 
             RefreshUserDefinedValues();
         }
@@ -662,8 +660,7 @@ using BusinessOrganizationConfigurationService = LormeNix.Admin.UI.Services.Busi
 
                         // To Remove only one node in the banding pack tree, we already have lock the banding pack with the LockMode.DoEditLock while it be assigned to banding pack.
                         // We need to unlock it(release the lock) manually after remvoing the node.
-                        var entityLock = _bandingPackLocks.SingleOrDefault(x => x.LockedEntityId == bandingPack.Id);
-                        if (entityLock != null)
+                        foreach (var entityLock in _bandingPackLocks.Where(x => x.LockedEntityId == bandingPack.Id).ToList())
                         {
                             LockHelper.UnlockEntity(entityLock);
                             _bandingPackLocks.Remove(entityLock);
