@@ -62,10 +62,9 @@ namespace LormeNix.Projects.UI.Services
                     objItem.LaborCostSchemeName = _laborCostSchemes.ContainsKey((objComponentItem.LaborCostSchemeId.Value)) ? _laborCostSchemes[objComponentItem.LaborCostSchemeId.Value] : string.Empty;
                 else
                     objItem.LaborCostSchemeName = string.Empty;
-                // MaterialCostCategoryId is read with .Value and no HasValue check, unlike
-                // LaborCostSchemeId above. A null id throws here instead of giving an empty name.
-                // A found id that is not in the list exports an empty name.
-                var materialCostSchemeHandle = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == objComponentItem.MaterialCostCategoryId.Value);
+                // A null MaterialCostCategoryId, like a found id that is not in the list, exports
+                // an empty name.
+                var materialCostSchemeHandle = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == objComponentItem.MaterialCostCategoryId);
                 objItem.MaterialCostCategoryName = materialCostSchemeHandle == null ? string.Empty : materialCostSchemeHandle.Name;
                 // Pricing, audit history and user-defined values are built last, from the base
                 // item, by shared helpers that every item kind uses.
@@ -123,7 +122,7 @@ namespace LormeNix.Projects.UI.Services
                 objItem.UserDefinedMaterial = objIndividualItem.Piece.Material.IsUserdefined;
                 objItem.MaterialCategoryName = ItemManagerBC.GetMaterialCategoryName(objIndividualItem) ?? string.Empty;
                 objItem.ApplicationCategoryName = ItemManagerBC.GetApplicationCategoryName(objIndividualItem) ?? string.Empty;
-                var materialCostSchemeHandle = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == objIndividualItem.MaterialCostCategoryId.Value);
+                var materialCostSchemeHandle = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == objIndividualItem.MaterialCostCategoryId);
                 objItem.MaterialCostCategoryName = materialCostSchemeHandle == null ? string.Empty : materialCostSchemeHandle.Name;
                 objItem.ActualLength = objIndividualItem.Piece.ActualMeasurement;
                 objItem.CostLength = objIndividualItem.Piece.StockLength;
@@ -185,7 +184,7 @@ namespace LormeNix.Projects.UI.Services
                 objImportExportCompItem.UserDefinedMaterial = objCompositeItem.CompositePiece.Pieces[0].Material.IsUserdefined;
                 objImportExportCompItem.MaterialCategoryName = ItemManagerBC.GetMaterialCategoryName(objCompositeItem) ?? string.Empty;
                 objImportExportCompItem.ApplicationCategoryName = ItemManagerBC.GetApplicationCategoryName(objCompositeItem) ?? string.Empty;
-                var materialCostSchemeHandle = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == objCompositeItem.MaterialCostCategoryId.Value);
+                var materialCostSchemeHandle = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == objCompositeItem.MaterialCostCategoryId);
                 objImportExportCompItem.MaterialCostCategoryName = materialCostSchemeHandle == null ? string.Empty : materialCostSchemeHandle.Name;
                 // Overall lengths come from item.Piece, while the per-piece values below come from
                 // CompositePiece.Pieces.
@@ -254,7 +253,7 @@ namespace LormeNix.Projects.UI.Services
                 objImportExportAggregateItem.UserDefinedMaterial = objAggregateItem.Piece.Material.IsUserdefined;
                 objImportExportAggregateItem.MaterialCategoryName = ItemManagerBC.GetMaterialCategoryName(objAggregateItem) ?? string.Empty;
                 objImportExportAggregateItem.ApplicationCategoryName = ItemManagerBC.GetApplicationCategoryName(objAggregateItem) ?? string.Empty;
-                var materialCostSchemeHandle = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == objAggregateItem.MaterialCostCategoryId.Value);
+                var materialCostSchemeHandle = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == objAggregateItem.MaterialCostCategoryId);
                 objImportExportAggregateItem.MaterialCostCategoryName = materialCostSchemeHandle == null ? string.Empty : materialCostSchemeHandle.Name;
                 objImportExportAggregateItem.ActualLength = objAggregateItem.Piece.ActualMeasurement;
                 objImportExportAggregateItem.CostLength = objAggregateItem.Piece.StockLength;
@@ -309,7 +308,7 @@ namespace LormeNix.Projects.UI.Services
                 objImportExportIndiItem.MaterialName = (objIndividualItem.Piece.Material == null) ? objIndividualItem.Description : objIndividualItem.Piece.Name;
                 objImportExportIndiItem.MaterialCategoryName = ItemManagerBC.GetMaterialCategoryName(objIndividualItem) ?? string.Empty;
                 objImportExportIndiItem.ApplicationCategoryName = ItemManagerBC.GetApplicationCategoryName(objIndividualItem) ?? string.Empty;
-                var materialCostSchemeHandle = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == objIndividualItem.MaterialCostCategoryId.Value);
+                var materialCostSchemeHandle = _materialCostCategoryList.FirstOrDefault(mcs => mcs.MaterialCostCategoryId == objIndividualItem.MaterialCostCategoryId);
                 objImportExportIndiItem.MaterialCostCategoryName = materialCostSchemeHandle == null ? string.Empty : materialCostSchemeHandle.Name;
                 objImportExportIndiItem.PricingDetails = CreateImportExportPricingDetails(item);
                 objImportExportIndiItem.AuditHistoryRecords = GetAuditHistoryRecordsToExport(item, auditHistoryNodes);
