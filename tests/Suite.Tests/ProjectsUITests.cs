@@ -9,7 +9,7 @@ namespace Suite.Tests
     // the sort provider plug-in and load the WPF stand-ins by path, after which Mono can't list
     // the report engine's types in this process, so the run with a container is followed in code
     // (the closing note says where it stops).
-    public class ProjectsUITests
+    public partial class ProjectsUITests
     {
         [Fact]
         public void ProjectsModule_StartsOnlyWithAContainer()

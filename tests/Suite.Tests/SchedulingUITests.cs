@@ -12,7 +12,7 @@ namespace Suite.Tests
 {
     // Part 183: the scheduling module as Management.exe's bootstrapper initializes it, and the
     // percentage its screens show.
-    public class SchedulingUITests
+    public partial class SchedulingUITests
     {
         [Fact]
         public void SchedulingModule_StartsOnlyWithAContainer()

@@ -63,10 +63,11 @@ namespace Suite.Tests
         private sealed class Wall : ISupport
         {
             private readonly float startFeet;
-            public Wall(float startFeet)
+            public Wall(float startFeet, bool split = false)
             {
                 this.startFeet = startFeet;
-                DefaultNodes = new[] { Node.NewInstance(startFeet + WallInches / 24f, SupportFixity.Pinned, false, LengthMeasurementUnit.Feet) };
+                float[] nodes = split ? new[] { startFeet + 0.5f / 12f, startFeet + (WallInches - 0.5f) / 12f } : new[] { startFeet + WallInches / 24f };
+                DefaultNodes = nodes.Select(x => (INode)Node.NewInstance(x, SupportFixity.Pinned, false, LengthMeasurementUnit.Feet)).ToArray();
             }
             public IEnumerable<INode> DefaultNodes { get; private set; }
             public float Start(LengthMeasurementUnit unit) => UnitsAPI.Convert(startFeet, LengthMeasurementUnit.Feet, unit);
@@ -316,6 +317,18 @@ namespace Suite.Tests
 
             Assert.Empty(design.ProductDesignSolutions);
             Assert.Equal("The member does not have adequate supports.", Assert.Single(design.Notes).Text);
+        }
+
+        // SupportSolutionUtility: a support with two bearing nodes reported its summed reactions
+        // once per node. Each load case's upward and downward reactions are summed over the whole
+        // wall and listed once, however many nodes the wall bears on.
+        [Fact]
+        public void ReactionsOfASupportWithTwoNodesAreReportedOnce()
+        {
+            var farWall = new Wall(SpanFeet - WallInches / 12f, split: true);
+            var beam = new Beam { Supports = new ISupport[] { new Wall(0f), farWall } };
+            var reactions = Design(beam).Reactions.Where(r => r.Key == farWall).Select(r => (LormeNix.Loading.IModeledReaction)r.Value).ToList();
+            Assert.Equal(reactions.Count, reactions.Select(r => new { r.TypeOfLoad, r.Origin, Up = r.Reaction > 0 }).Distinct().Count());
         }
     }
 }
