@@ -158,7 +158,7 @@ namespace LormeNix.Projects.UI.Services
             var structure = this.GetStructure();
             // Allowed only for a structure that is not itself a tract master, in a tract
             // lead-house project with at least one structure that has components.
-            return this.CanPerformStructureOperation(structure) && !structure.IsTractMaster && this._controller.CachedCurrentProject.OrderTransactions.SelectMany(ot => ot.Structures.Where(st => st.Components.Count > 0)).Any() && this._controller.CachedCurrentProject.Category.ApplicationSelectionListItemType == ApplicationSelectionListItemType.TractLeadHouseDevelopment;
+            return this.CanPerformStructureOperation(structure) && !structure.IsTractMaster && this._controller.CachedCurrentProject.OrderTransactions.SelectMany(ot => ot.Structures.Where(st => st.Components.Count > 0)).Any() && this._controller.CachedCurrentProject.Category?.ApplicationSelectionListItemType == ApplicationSelectionListItemType.TractLeadHouseDevelopment;
         }
 
         public bool CanUpdateDesign()
