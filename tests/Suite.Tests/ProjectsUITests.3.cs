@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
 using System.Runtime.Serialization;
 using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.UserDefinedFields;
-using System.Runtime.Remoting.Proxies;
 using LormeNix.Foundation.UI.Events;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures;
 using LormeNix.ProjectManagement.BusinessEntities.ProductItemStructures.ImportExport;
@@ -19,55 +17,27 @@ namespace Suite.Tests
     // Part 182: the restrictable view model and the import of dates.
     public partial class ProjectsUITests
     {
-        // The projects controller as a restrictable view model uses it: its selection event only.
-        private sealed class Controller : RealProxy
+        // The projects controller as a restrictable view model uses it (its selection event only,
+        // whose handlers go into the given list), and the structure service finding the given
+        // structure.
+        private static RestrictableViewModel Open(List<Delegate> selectionHandlers, Func<Structure> existing)
         {
-            public readonly List<Delegate> SelectionHandlers = new List<Delegate>();
-
-            public Controller() : base(typeof(IProjectsController)) { }
-
-            public void ChangeSelection()
+            var controller = Fake<IProjectsController>.Of((name, args) =>
             {
-                foreach (var handler in SelectionHandlers.ToArray())
-                    handler.DynamicInvoke(this, new SelectedItemChangedEventArgs(this, null, Guid.Empty, "Projects"));
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                if (call.MethodName == "add_SelectedObjectChanged")
-                    SelectionHandlers.Add((Delegate)call.Args[0]);
-                else if (call.MethodName == "remove_SelectedObjectChanged")
-                    SelectionHandlers.Remove((Delegate)call.Args[0]);
-                return new ReturnMessage(null, null, 0, call.LogicalCallContext, call);
-            }
+                if (name == "add_SelectedObjectChanged")
+                    selectionHandlers.Add((Delegate)args[0]);
+                else if (name == "remove_SelectedObjectChanged")
+                    selectionHandlers.Remove((Delegate)args[0]);
+                return null;
+            });
+            var structures = Fake<IStructureService>.Of((name, args) => name == "GetExistingStructure" ? existing() : null);
+            return new RestrictableViewModel(controller, structures, new EventAggregator());
         }
 
-        // The structure service: the structure it finds, and how often it was asked.
-        private sealed class StructureService : RealProxy
+        private static void ChangeSelection(List<Delegate> selectionHandlers)
         {
-            public Structure Existing;
-            public int Lookups;
-
-            public StructureService() : base(typeof(IStructureService)) { }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                object result = null;
-                if (call.MethodName == "GetExistingStructure")
-                {
-                    Lookups++;
-                    result = Existing;
-                }
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
-        private static RestrictableViewModel Open(Controller controller, StructureService structures)
-        {
-            return new RestrictableViewModel((IProjectsController)controller.GetTransparentProxy(),
-                (IStructureService)structures.GetTransparentProxy(), new EventAggregator());
+            foreach (var handler in selectionHandlers.ToArray())
+                handler.DynamicInvoke(null, new SelectedItemChangedEventArgs(null, null, Guid.Empty, "Projects"));
         }
 
         // RestrictableViewModel: each selection change that found the structure added one more
@@ -75,17 +45,17 @@ namespace Suite.Tests
         [Fact]
         public void RestrictableViewModel_RaisesARestrictionChangeOnceAfterSeveralSelections()
         {
-            var controller = new Controller();
-            var structures = new StructureService();
-            var viewModel = Open(controller, structures);
-            structures.Existing = new Structure();
-            controller.ChangeSelection();
-            controller.ChangeSelection();
-            controller.ChangeSelection();
+            var handlers = new List<Delegate>();
+            Structure existing = null;
+            var viewModel = Open(handlers, () => existing);
+            existing = new Structure();
+            ChangeSelection(handlers);
+            ChangeSelection(handlers);
+            ChangeSelection(handlers);
             var raised = 0;
             viewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "IsLockedOrRestricted") raised++; };
 
-            structures.Existing.IsRestricted = true;
+            existing.IsRestricted = true;
 
             Assert.Equal(1, raised);
         }
@@ -95,15 +65,15 @@ namespace Suite.Tests
         [Fact]
         public void RestrictableViewModel_CleanupLeavesNoSelectionHandlerOnTheController()
         {
-            var controller = new Controller();
-            var structures = new StructureService();
-            var viewModel = Open(controller, structures);
-            structures.Existing = new Structure();
-            controller.ChangeSelection();
+            var handlers = new List<Delegate>();
+            Structure existing = null;
+            var viewModel = Open(handlers, () => existing);
+            existing = new Structure();
+            ChangeSelection(handlers);
 
             viewModel.Cleanup();
 
-            Assert.Empty(controller.SelectionHandlers);
+            Assert.Empty(handlers);
         }
 
         // ImportExportService: a date field value the current culture can't read (here one

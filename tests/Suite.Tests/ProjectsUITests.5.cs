@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using LormeNix.Administration.BusinessEntities.InquiriesQuotesOrders;
 using LormeNix.Administration.BusinessManagers.InquiriesQuotesOrders;
 using LormeNix.ProjectManagement.BusinessEntities.InquiriesQuotesOrders;
@@ -18,38 +16,15 @@ namespace Suite.Tests
     // Part 182: the builder details and the item list service, as far as a run goes without WPF.
     public partial class ProjectsUITests
     {
-        // An interface as the code under test calls it: each call is recorded and answered by
-        // the given function (null, i.e. nothing, where it gives no answer).
-        private sealed class Stand<T> : RealProxy
-        {
-            private readonly Func<IMethodCallMessage, object> _answer;
-            public readonly List<IMethodCallMessage> Calls = new List<IMethodCallMessage>();
-
-            public Stand(Func<IMethodCallMessage, object> answer = null) : base(typeof(T))
-            {
-                _answer = answer;
-            }
-
-            public T Object => (T)GetTransparentProxy();
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                Calls.Add(call);
-                var result = _answer?.Invoke(call);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         // BuilderDetailsUCViewModel: a project without a builder, shown after one with a builder,
         // kept showing the previous project's builder name.
         [Fact]
         public void BuilderDetails_ProjectWithoutBuilderShowsNoBuilderName()
         {
             var builder = new CompanyProfile(Guid.NewGuid()) { Name = "Acme Homes" };
-            var companies = new Stand<ICompanyProfileManagerBC>(call =>
-                call.MethodName == "Get" && (Guid)call.Args[0] == builder.Id ? builder : null);
-            var viewModel = new BuilderDetailsUCViewModel(companies.Object, null, null, null);
+            var companies = Fake<ICompanyProfileManagerBC>.Of((name, args) =>
+                name == "Get" && (Guid)args[0] == builder.Id ? builder : null);
+            var viewModel = new BuilderDetailsUCViewModel(companies, null, null, null);
             viewModel.Project = new Project { BuilderId = builder.Id };
             Assert.Equal("Acme Homes", viewModel.BuilderName);
 
@@ -71,9 +46,9 @@ namespace Suite.Tests
             var open = new Structure(Guid.NewGuid());
             OrderTransactionBC.AddStructure(order, restricted);
             OrderTransactionBC.AddStructure(order, open);
-            var controller = new Stand<IProjectsController>(call =>
-                call.MethodName == "get_ClonedCurrentOrderTransaction" ? order : null);
-            var service = new ActiveFacilityItemListService(null, controller.Object, null, null);
+            var controller = Fake<IProjectsController>.Of((name, args) =>
+                name == "get_ClonedCurrentOrderTransaction" ? order : null);
+            var service = new ActiveFacilityItemListService(null, controller, null, null);
             var lookup = typeof(StructureServiceBase).GetMethod("GetSourceItemContainer", BindingFlags.Instance | BindingFlags.NonPublic);
 
             Assert.Same(open, lookup.Invoke(service, null));
