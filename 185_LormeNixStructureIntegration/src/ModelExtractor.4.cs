@@ -90,11 +90,10 @@ namespace LormeNix.Structure.Integration
                 if (floorPanelEntity != null)
                 {
                     global::Daldaren.Shared.DisplayProperties.FloorFastenerProperties floorFastenerProperties = ((Daldaren.Entity.IFloorContainerEntity)((Daldaren.ServiceInterfaces.EntityBase)floorPanel).Parent).Properties.FastenerProps;
-                    // The material is read through floorFastenerProperties before the null check
-                    // below, so a null FastenerProps throws here.
-                    global::Daldaren.Materials.IMaterial material = ((global::Daldaren.Materials.MaterialSelectionBase)floorFastenerProperties.Material).SelectedInstanceMaterial;
                     if (floorFastenerProperties != null)
                     {
+                        // The material is read only once FastenerProps is known to be set.
+                        global::Daldaren.Materials.IMaterial material = ((global::Daldaren.Materials.MaterialSelectionBase)floorFastenerProperties.Material).SelectedInstanceMaterial;
                         global::Daldaren.Materials.IFastener fastener = material as global::Daldaren.Materials.IFastener;
                         if (fastener != null)
                         {
@@ -193,10 +192,9 @@ namespace LormeNix.Structure.Integration
             var floorBoardEntity = floorPanel as Daldaren.Entity.FloorPanelEntity;
             if (floorBoardEntity != null && VerticalObstructions.Any())
             {
-                // The segment runs from the first plan-polygon point to itself, so it has zero
-                // length and the angle taken from it is whatever FindAngleToHorizontal gives for a
-                // degenerate segment.
-                LineSeg lineSeg = new Daldaren.Geometry.LineSeg(floorBoardEntity.PlanPolygon[0], floorBoardEntity.PlanPolygon[0]);
+                // The segment runs from the first plan-polygon point to the second; the points are
+                // turned back by its angle, so the panel's first edge runs along local X.
+                LineSeg lineSeg = new Daldaren.Geometry.LineSeg(floorBoardEntity.PlanPolygon[0], floorBoardEntity.PlanPolygon[1]);
                 foreach (var verticalObstruction in VerticalObstructions)
                 {
                     IStructural structural = verticalObstruction as IStructural;
@@ -214,7 +212,7 @@ namespace LormeNix.Structure.Integration
                         float depth = UnitsFactory.DefaultInstance.DistanceToSuite(verticalObstruction.Depth);
                         float width = UnitsFactory.DefaultInstance.DistanceToSuite(verticalObstruction.Width);
 
-                        float angle = lineSeg.FindAngleToHorizontal();
+                        float angle = -lineSeg.FindAngleToHorizontal();
                         float cosInSuite = (float)Math.Cos(angle);
                         float sinInSuite = (float)Math.Sin(angle);
 
@@ -315,8 +313,12 @@ namespace LormeNix.Structure.Integration
                                     }
 
                                     // This needs at least two clipped sides parallel to the
-                                    // member's reference edge. If fewer are found, indexing [1]
-                                    // throws.
+                                    // member's reference edge. If fewer are found, the hole is
+                                    // skipped.
+                                    if (projectedPoints.Count < 2)
+                                    {
+                                        continue;
+                                    }
                                     x1 = UnitsFactory.DefaultInstance.DistanceToSuite(projectedPoints[0].X);
                                     x2 = UnitsFactory.DefaultInstance.DistanceToSuite(projectedPoints[1].X);
                                     z1 = UnitsFactory.DefaultInstance.DistanceToSuite(projectedPoints[0].Z);
