@@ -258,7 +258,7 @@ namespace LormeNix.Structure.Integration
 					var attachableConnectorPiece = members[memberIndex];
 					// This overwrites the name given by the caller with the member's material
 					// name.
-					attachable.Name = attachableConnectorPiece.MemberMaterial.Name;
+					attachable.Name = attachableConnectorPiece.MemberMaterial?.Name ?? attachable.Name;
 					// One member piece per connector unit, so a quantity of 0 adds no member piece
 					// while fasteners below still get a minimum quantity of 1.
 					for (int s = 0; s < attachableConnectorPiece.ConnectorQuantity; s++)
@@ -266,7 +266,7 @@ namespace LormeNix.Structure.Integration
 						attachable.MemberPieceList.Add(new MemberPiece
 						{
 							ID = attachable.ID,
-							Label = attachableConnectorPiece.MemberMaterial.Name,
+							Label = attachableConnectorPiece.MemberMaterial?.Name,
 							EntityMemberType = EntityTypeMember.PostPlate,
 							Material = attachableConnectorPiece.MemberMaterial
 						});
