@@ -51,7 +51,7 @@ namespace LormeNix.Structure.Integration
                         // the structure member conversion, and if that fails it stays None.
                         if (mmd is Daldaren.ServiceInterfaces.AreaMemberMaterialData && mmd.memberType == Daldaren.Member.MemberType.Sweep)
                         {
-                            entityTypeMember = EntityTypeMember.Sweep;
+                            entityTypeMember = EntityTypeMember.SweepArea;
                         }
                         else
                         {
