@@ -105,7 +105,7 @@ namespace LormeNix.Structure.Integration
 
 			string directory = Path.GetDirectoryName(currentPath);
 			// Clears the target model folder before the job is read, so files left from an earlier
-			// import cannot mix with the new copy. Only paths listed in filesToKeep survive,
+			// import cannot mix with the new copy. Only the source file and paths listed in filesToKeep survive,
 			// compared without regard to case; a file that cannot be deleted is left in place and
 			// the import carries on.
 			if (!Directory.Exists(directory))
@@ -116,7 +116,8 @@ namespace LormeNix.Structure.Integration
 				for (int i = 0; i < filesInDirectory.Length; i++)
 				{
 					string file = filesInDirectory[i];
-					if (!filesToKeep.Any(t => t.ToLower() == file.ToLower()))							
+					if (!filesToKeep.Any(t => t.ToLower() == file.ToLower())
+						&& !string.Equals(Path.GetFullPath(file), Path.GetFullPath(fullFileName), StringComparison.OrdinalIgnoreCase))
 						try
 						{
 							File.Delete(file);
@@ -145,10 +146,10 @@ namespace LormeNix.Structure.Integration
 							jobTrusses.Add(truss.Name, 1);
 					}
 				}
-				// A Job.var file beside the source adds the extra entry "Job" with a count of one,
+				// A Job.var file beside the source adds one to the entry "Job",
 				// so that file is handed to the copiers along with the trusses.
 				if (File.Exists(Path.Combine(Path.GetDirectoryName(fullFileName), "Job.var")))
-					jobTrusses.Add("Job", 1);
+					jobTrusses["Job"] = jobTrusses.ContainsKey("Job") ? jobTrusses["Job"] + 1 : 1;
 			}
 
 			// Only a model-files-only import whose source and target share a parent folder skips
@@ -337,6 +338,7 @@ namespace LormeNix.Structure.Integration
 			{
 				// Only the first selected job is used, even when the dialog returned several.
 				jobName = openJobDialog.JobList[0];
+				openJobDialog.Dispose();
 
 				// Returns null if it's aborted (was cancelled or unsuccessful)
 				ModelExtractor modelExtractor = new ModelExtractor();
@@ -348,6 +350,7 @@ namespace LormeNix.Structure.Integration
 			}
 
 			// Abort if OpenJobDialog was cancelled
+			openJobDialog.Dispose();
 			return false;
 		}
 
@@ -607,7 +610,7 @@ namespace LormeNix.Structure.Integration
 			if (structureId.HasValue)
 				options.StructureId = structureId;
 			// A .tmdl file opens trusses only. Any other extension opens the full job.
-			if (fileName.EndsWith(".tmdl"))
+			if (fileName.EndsWith(".tmdl", StringComparison.OrdinalIgnoreCase))
 				options.OpenTrussesOnly = true;
 			IJob job = JobManager.IntegrationOpenJob(fileName, options);
 			trussLookup = GetTrussLookup(job, assignEngineeringTrusses);
