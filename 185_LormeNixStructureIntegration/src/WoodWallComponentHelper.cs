@@ -108,6 +108,9 @@ namespace LormeNix.Structure.Integration
                     }
                 }
 
+                if (minX > maxX || minY > maxY)
+                    return new Size(0, 0);
+
                 // For example, points spanning x 0 to 96 and y 0 to 48 give a 96 x 48 size before
                 // conversion to suite units.
                 var width  = UnitsFactory.DefaultInstance.DistanceToSuite(maxX - minX);
