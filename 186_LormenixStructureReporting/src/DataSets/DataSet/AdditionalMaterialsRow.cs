@@ -38,9 +38,9 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
 			containedFields.Add("LevelID", new DataSetInternalField("LevelID", ReportStrings.ID.AdditionalMat_LevelIDLabel, ReportStrings.ID.AdditionalMat_LevelIDDesc, typeof(Guid), Guid.Empty));
 			containedFields.Add("MaterialLabel", new DataSetInternalField("MaterialLabel", ReportStrings.ID.AdditionalMat_MaterialLabelLabel, ReportStrings.ID.AdditionalMat_MaterialLabelDesc, typeof(string), string.Empty));
 			containedFields.Add("MaterialID", new DataSetInternalField("MaterialID", ReportStrings.ID.AdditionalMat_MaterialIDLabel, ReportStrings.ID.AdditionalMat_MaterialIDDesc, typeof(Guid), Guid.Empty));
-			// The default is the boxed int 0, not 0f, so the float cast in the MaterialQuantity
-			// getter fails until a float has been assigned.
-			containedFields.Add("MaterialQuantity", new DataSetInternalField("MaterialQuantity", ReportStrings.ID.AdditionalMat_MaterialQuantityLabel, ReportStrings.ID.AdditionalMat_MaterialQuantityDesc, typeof(float), 0));
+			// The default is the boxed float 0f, so the float cast in the MaterialQuantity
+			// getter succeeds on a fresh row.
+			containedFields.Add("MaterialQuantity", new DataSetInternalField("MaterialQuantity", ReportStrings.ID.AdditionalMat_MaterialQuantityLabel, ReportStrings.ID.AdditionalMat_MaterialQuantityDesc, typeof(float), 0f));
 			containedFields.Add("MaterialUnits", new DataSetInternalField("MaterialUnits", ReportStrings.ID.AdditionalMat_MaterialUnitsLabel, ReportStrings.ID.AdditionalMat_MaterialUnitsDesc, typeof(string), string.Empty));
 		}
 
