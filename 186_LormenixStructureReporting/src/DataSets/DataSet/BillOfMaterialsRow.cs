@@ -148,8 +148,8 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
         /// </summary>
         public UInt16 ShoppingCartGroupSort
         {
-            // The default stored for this field is the literal 0, which is boxed as an int and not
-            // as a UInt16, so reading this property before it is set fails the unboxing cast.
+            // The default stored for this field is a 0 boxed as a UInt16, so reading this property
+            // before it is set passes the unboxing cast.
             get { return (UInt16)this.containedFields[@"ShoppingCartGroupSort"].Value; }
             set { this.containedFields[@"ShoppingCartGroupSort"].Value = value; }
         }
@@ -159,8 +159,8 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
         /// </summary>
         public UInt16 MaterialGroupSort
         {
-            // The same rule holds here: the default is a boxed int 0, so this getter only works
-            // after a UInt16 has been assigned.
+            // The same rule holds here: the default is a boxed UInt16 0, so this getter works
+            // before a value has been assigned.
             get { return (UInt16)this.containedFields[@"MaterialGroupSort"].Value; }
             set { this.containedFields[@"MaterialGroupSort"].Value = value; }
         }
@@ -385,7 +385,7 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
                     ReportStrings.ID.ID_1143_UI_REPORT_MATERIAL_TOTAL_GEOMETRIC_QUANTITY_HEADER,
                     typeof(float),
                     0f));
-            // The default value here is an int 0 and not a UInt16 0; see the getter above for why
+            // The default value here is a UInt16 0 and not an int 0; see the getter above for why
             // this matters.
             this.containedFields.Add(
                 @"ShoppingCartGroupSort",
@@ -394,7 +394,7 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
                     ReportStrings.ID.ID_1144_UI_REPORT_MATERIAL_SHOPPING_GROUP_SORT,
                     ReportStrings.ID.ID_1145_UI_REPORT_MATERIAL_SHOPPING_GROUP_SORT_HEADER,
                     typeof(UInt16),
-                    0));
+                    (UInt16)0));
             this.containedFields.Add(
                 @"MaterialGroupSort",
                 new DataSetInternalField(
@@ -402,7 +402,7 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
                     ReportStrings.ID.ID_1146_UI_REPORT_MATERIAL_GROUP_SORT,
                     ReportStrings.ID.ID_1147_UI_REPORT_MATERIAL_GROUP_SORT_HEADER,
                     typeof(UInt16),
-                    0));
+                    (UInt16)0));
             // The string IDs for this field are taken from the material type range, so they do not
             // follow on from the numbering of the fields around it.
             this.containedFields.Add(
