@@ -485,9 +485,9 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
          this.containedFields.Add("TypeName", new DataSetInternalField("TypeName", ReportStrings.ID.TypeName, ReportStrings.ID.TypeNameDescription, typeof(string), string.Empty));
          this.containedFields.Add("Category", new DataSetInternalField("Category", ReportStrings.ID.Category, ReportStrings.ID.CategoryDescription, typeof(string), string.Empty));
          this.containedFields.Add("Level", new DataSetInternalField("Level", ReportStrings.ID.Level, ReportStrings.ID.LevelDescription, typeof(string), string.Empty));
-         this.containedFields.Add("LevelSortNumber", new DataSetInternalField("LevelSortNumber", ReportStrings.ID.LevelSortNumber, ReportStrings.ID.LevelSortNumberDescription, typeof(string), 0));
-         this.containedFields.Add("CategorySortNumber", new DataSetInternalField("CategorySortNumber", ReportStrings.ID.CategorySortNumber, ReportStrings.ID.CategorySortNumberDescription, typeof(string), 0));
-         this.containedFields.Add("EntityTypeSortNumber", new DataSetInternalField("EntityTypeSortNumber", ReportStrings.ID.EntityTypeSortNumber, ReportStrings.ID.EntityTypeSortNumberDescription, typeof(string), 0));
+         this.containedFields.Add("LevelSortNumber", new DataSetInternalField("LevelSortNumber", ReportStrings.ID.LevelSortNumber, ReportStrings.ID.LevelSortNumberDescription, typeof(string), "0"));
+         this.containedFields.Add("CategorySortNumber", new DataSetInternalField("CategorySortNumber", ReportStrings.ID.CategorySortNumber, ReportStrings.ID.CategorySortNumberDescription, typeof(string), "0"));
+         this.containedFields.Add("EntityTypeSortNumber", new DataSetInternalField("EntityTypeSortNumber", ReportStrings.ID.EntityTypeSortNumber, ReportStrings.ID.EntityTypeSortNumberDescription, typeof(string), "0"));
          this.containedFields.Add("TaxOneName", new DataSetInternalField("TaxOneName", ReportStrings.ID.TaxOneName, ReportStrings.ID.TaxOneNameDescription, typeof(string), string.Empty));
          this.containedFields.Add("TaxOneValue", new DataSetInternalField("TaxOneValue", ReportStrings.ID.TaxOneValue, ReportStrings.ID.TaxOneValueDescription, typeof(float), 0.0f));
          this.containedFields.Add("TaxTwoName", new DataSetInternalField("TaxTwoName", ReportStrings.ID.TaxTwoName, ReportStrings.ID.TaxTwoNameDescription, typeof(string), string.Empty));
