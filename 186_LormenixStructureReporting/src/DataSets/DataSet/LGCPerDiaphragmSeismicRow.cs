@@ -183,7 +183,7 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet {
       // description string IDs, the declared type and the default. A new column needs an entry
       // here, a property above and a line in the copy constructor.
       containedFields.Add("LevelID", new DataSetInternalField("LevelID", ReportStrings.ID.IDS_LGC_PER_DIAPHRAGM_SEISMIC_LEVEL_ID_NAME,
-        ReportStrings.ID.IDS_LGC_PER_DIAPHRAGM_SEISMIC_LEVEL_ID_DESCRIPTION, typeof(System.String), Guid.Empty));
+        ReportStrings.ID.IDS_LGC_PER_DIAPHRAGM_SEISMIC_LEVEL_ID_DESCRIPTION, typeof(System.String), Guid.Empty.ToString()));
       // Level defaults to an empty string, so a new row reads "" rather than null.
       containedFields.Add("Level", new DataSetInternalField("Level", ReportStrings.ID.IDS_LGC_PER_DIAPHRAGM_SEISMIC_LEVEL_NAME,
         ReportStrings.ID.IDS_LGC_PER_DIAPHRAGM_SEISMIC_LEVEL_DESCRIPTION, typeof(System.String), ""));
