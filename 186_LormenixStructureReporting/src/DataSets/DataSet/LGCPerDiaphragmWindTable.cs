@@ -143,7 +143,7 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet {
     public LGCPerDiaphragmWindRow() {
       // The LevelID name and description use the IDS_LGC_WIND_LEVEL_ID string IDs rather than a
       // PER_DIAPHRAGM prefix. The field key is still "LevelID".
-      containedFields.Add("LevelID", new DataSetInternalField("LevelID", ReportStrings.ID.IDS_LGC_WIND_LEVEL_ID_NAME, ReportStrings.ID.IDS_LGC_WIND_LEVEL_ID_DESCRIPTION, typeof(System.String), Guid.Empty));
+      containedFields.Add("LevelID", new DataSetInternalField("LevelID", ReportStrings.ID.IDS_LGC_WIND_LEVEL_ID_NAME, ReportStrings.ID.IDS_LGC_WIND_LEVEL_ID_DESCRIPTION, typeof(System.String), Guid.Empty.ToString()));
       // Every numeric column defaults to 0f so that its boxed type is Single, which the float
       // casts in the getters require.
       containedFields.Add("CpLeewardX", new DataSetInternalField("CpLeewardX", ReportStrings.ID.IDS_LGC_PER_DIAPHRAGM_WIND_CPLEEWARDX_NAME, ReportStrings.ID.IDS_LGC_PER_DIAPHRAGM_WIND_CPLEEWARDX_DESCRIPTION, typeof(System.Single), 0f));
