@@ -147,7 +147,7 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet {
     public LGCSiteWideWindRow() {
       // Field layout of the site-wide row. The keys must match the getters, the setters and the
       // copy constructor exactly, including the lower-case qh and qp.
-      containedFields.Add("JobID", new DataSetInternalField("JobID", ReportStrings.ID.IDS_FIELD_NAME_JOB_ID_NAME, ReportStrings.ID.IDS_FIELD_NAME_JOB_ID_DESCRIPTION, typeof(System.String), Guid.Empty));
+      containedFields.Add("JobID", new DataSetInternalField("JobID", ReportStrings.ID.IDS_FIELD_NAME_JOB_ID_NAME, ReportStrings.ID.IDS_FIELD_NAME_JOB_ID_DESCRIPTION, typeof(System.String), Guid.Empty.ToString()));
       containedFields.Add("Alpha", new DataSetInternalField("Alpha", ReportStrings.ID.IDS_LGC_SITEWIDE_WIND_ALPHA_NAME, ReportStrings.ID.IDS_LGC_SITEWIDE_WIND_ALPHA_DESCRIPTION, typeof(System.Single), 0f));
       containedFields.Add("Ke", new DataSetInternalField("Ke", ReportStrings.ID.IDS_LGC_SITEWIDE_WIND_KE_NAME, ReportStrings.ID.IDS_LGC_SITEWIDE_WIND_KE_DESCRIPTION, typeof(System.Single), 0f));
       containedFields.Add("Kh", new DataSetInternalField("Kh", ReportStrings.ID.IDS_LGC_SITEWIDE_WIND_KH_NAME, ReportStrings.ID.IDS_LGC_SITEWIDE_WIND_KH_DESCRIPTION, typeof(System.Single), 0f));
