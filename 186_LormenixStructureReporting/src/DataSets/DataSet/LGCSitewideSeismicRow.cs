@@ -536,8 +536,8 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
         /// </summary>
         public LGCSiteWideSeismicRow() : base()
         {
-            // This field is declared as typeof(string), but its default is passed as Guid.Empty.
-            containedFields.Add("JobID", new DataSetInternalField("JobID", ReportingStrings.ReportStrings.ID.Dataset_JobID_Name, ReportingStrings.ReportStrings.ID.Dataset_JobID_Description, typeof(string), Guid.Empty));
+            // This field is declared as typeof(string), and its default is Guid.Empty in string form.
+            containedFields.Add("JobID", new DataSetInternalField("JobID", ReportingStrings.ReportStrings.ID.Dataset_JobID_Name, ReportingStrings.ReportStrings.ID.Dataset_JobID_Description, typeof(string), Guid.Empty.ToString()));
             containedFields.Add("CsMaxX", new DataSetInternalField("CsMaxX", ReportingStrings.ReportStrings.ID.Dataset_LGCSiteWideSeismic_CsMaxX_Name, ReportingStrings.ReportStrings.ID.Dataset_LGCSiteWideSeismic_CsMaxX_Description, typeof(Single), Convert.ToSingle(0)));
             containedFields.Add("CsMaxY", new DataSetInternalField("CsMaxY", ReportingStrings.ReportStrings.ID.Dataset_LGCSiteWideSeismic_CsMaxY_Name, ReportingStrings.ReportStrings.ID.Dataset_LGCSiteWideSeismic_CsMaxY_Description, typeof(Single), Convert.ToSingle(0)));
             containedFields.Add("CsMinX", new DataSetInternalField("CsMinX", ReportingStrings.ReportStrings.ID.Dataset_LGCSiteWideSeismic_CsMinX_Name, ReportingStrings.ReportStrings.ID.Dataset_LGCSiteWideSeismic_CsMinX_Description, typeof(Single), Convert.ToSingle(0)));
