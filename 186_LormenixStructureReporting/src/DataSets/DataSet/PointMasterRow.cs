@@ -230,9 +230,9 @@ namespace LormeNix.Structure.Reporting.DataSets.DataSet
             this.containedFields.Add("PricingMethod", new DataSetInternalField("PricingMethod", ReportStrings.ID.PointMasterTable_PricingMethod_Name, ReportStrings.ID.PointMasterTable_PricingMethod_Descp, typeof(string), string.Empty));
             this.containedFields.Add("TypeDisplayName", new DataSetInternalField("TypeDisplayName", ReportStrings.ID.PointMasterTable_TypeDisplayName_Name, ReportStrings.ID.PointMasterTable_TypeDisplayName_Descp, typeof(string), string.Empty));
             this.containedFields.Add("TypeName", new DataSetInternalField("TypeName", ReportStrings.ID.PointMasterTable_TypeName_Name, ReportStrings.ID.PointMasterTable_TypeName_Descp, typeof(string), string.Empty));
-            // This field passes its description string ID before its name string ID, the reverse
-            // of every other field in this row.
-            this.containedFields.Add("OriginalMaterialName", new DataSetInternalField("OriginalMaterialName", ReportStrings.ID.PointMasterTable_OriginalMaterialName_Descp, ReportStrings.ID.PointMasterTable_OriginalMaterialName_Name, typeof(string), string.Empty));
+            // This field passes its name string ID before its description string ID, the same
+            // as every other field in this row.
+            this.containedFields.Add("OriginalMaterialName", new DataSetInternalField("OriginalMaterialName", ReportStrings.ID.PointMasterTable_OriginalMaterialName_Name, ReportStrings.ID.PointMasterTable_OriginalMaterialName_Descp, typeof(string), string.Empty));
         }
 
         /// <summary>
