@@ -39,7 +39,7 @@ namespace LormeNix.Structure.Reporting.DataSets
 								, ReportStrings.ID.DATASETNAME_FEM_FLOOR_SYSTEMS_SELECTED_MATERIALS
 								, ReportStrings.ID.DATASETDESCRIPTION_FEM_FLOOR_SYSTEMS_SELECTED_MATERIALS
 								, typeof(string)
-								, Guid.Empty),
+								, string.Empty),
 								new DataSetField("SelectedMaterialRating"
 								, ReportStrings.ID.DATASETNAME_FEM_FLOOR_SYSTEMS_SELECTED_MATERIAL_RATING
 								, ReportStrings.ID.DATASETDESCRIPTION_FEM_FLOOR_SYSTEMS_SELECTED_MATERIAL_RATING
@@ -69,7 +69,7 @@ namespace LormeNix.Structure.Reporting.DataSets
 								, ReportStrings.ID.DATASETNAME_FEM_FLOOR_SYSTEMS_SELECTED_MATERIALS_DECK
 								, ReportStrings.ID.DATASETDESCRIPTION_FEM_FLOOR_SYSTEMS_SELECTED_MATERIALS_DECK
 								, typeof(string)
-								, Guid.Empty),
+								, string.Empty),
 								new DataSetField("SelectedMaterialRatingDecking"
 								, ReportStrings.ID.DATASETNAME_FEM_FLOOR_SYSTEMS_SELECTED_MATERIAL_RATING_DECK
 								, ReportStrings.ID.DATASETDESCRIPTION_FEM_FLOOR_SYSTEMS_SELECTED_MATERIAL_RATING_DECK
