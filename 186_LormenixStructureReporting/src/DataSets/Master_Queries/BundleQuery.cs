@@ -93,9 +93,8 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
                 // Bundles whose parent is not an entity get an empty ParentID instead of throwing.
                 existingBundleRow.ParentID = bundle.Parent is IEntity ? (bundle.Parent as IEntity).ID : Guid.Empty;
                 existingBundleRow.TotalWallLength = ConvertUtils.ConvertDistanceToReportInternal(units, length);
-                // Weight includes the additional weight and goes through the same distance
-                // conversion as the other fields.
-                existingBundleRow.Weight = ConvertUtils.ConvertDistanceToReportInternal(units, stackBundle.Properties.Weight + stackBundle.Properties.AdditionalWeight);
+                // Weight includes the additional weight and goes through the mass conversion.
+                existingBundleRow.Weight = ConvertUtils.ConvertMassToReportInternal(units, stackBundle.Properties.Weight + stackBundle.Properties.AdditionalWeight);
                 existingBundleRow.Width = ConvertUtils.ConvertDistanceToReportInternal(units, stackBundle.Properties.Width);
                 
                 table.Add(existingBundleRow);
