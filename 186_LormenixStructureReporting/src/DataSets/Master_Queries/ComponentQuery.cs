@@ -151,10 +151,11 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
                 //rough openings in custom components
                 IEnumerable<CustomComponent> customComponents = wall.Entities.Filter(true, new Type[] { typeof(CustomComponent) }).Cast<CustomComponent>();
                 // This second pass filters recursively, so it also reaches custom components
-                // nested below the wall's top level. A custom component caught in the first pass
-                // gets rows from both passes, one per rough opening each time.
+                // nested below the wall's top level. Custom components already reported by the
+                // first pass are skipped here.
                 foreach (CustomComponent component in customComponents)
                 {
+                    if (components.Contains(component)) continue;
                     IEnumerable<IEntity> roughOpenings = component.Entities.Filter(false, new Type[] { typeof(CustomComponentRoughOpening) });
                     foreach (CustomComponentRoughOpening ro in roughOpenings)
                     {
