@@ -604,16 +604,14 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries.Drawing
       primitiveRenderer.SetVisibility(Types.MaskDetail(FamilyType.Accessory, AccessoryLabelLineID.PlateLabel), IsSettingOn(ReportStrings.Text(ReportStrings.ID.PlateLabels)));
       primitiveRenderer.SetVisibility(Types.MaskDetail(FamilyType.Accessory, AccessoryLineID.Block), IsSettingOn(ReportStrings.Text(ReportStrings.ID.Blocks)));
       primitiveRenderer.SetVisibility(Types.MaskDetail(FamilyType.Accessory, AccessoryLabelLineID.BlockLabel), IsSettingOn(ReportStrings.Text(ReportStrings.ID.BlockLabels)));
-      // With blocks on, the accessory, hidden accessory and plate masks are set again from their
-      // own options, and the accessory label mask is set from BlockLabels instead of
-      // AccessoryLabels. That last call replaces the AccessoryLabels value set earlier, so in this
-      // case accessory labels follow BlockLabels.
+      // With blocks on, the accessory, hidden accessory, plate and accessory label masks are set
+      // again from their own options, so accessory labels still follow AccessoryLabels.
       if (IsSettingOn(ReportStrings.Text(ReportStrings.ID.Blocks)))
       {
         primitiveRenderer.SetVisibility(Types.MaskDetail(FamilyType.Accessory, AccessoryLineID.Accessory), IsSettingOn(ReportStrings.Text(ReportStrings.ID.Accessories)));
         primitiveRenderer.SetVisibility(Types.MaskDetail(FamilyType.Accessory, AccessoryLineID.AccessoryHidden), IsSettingOn(ReportStrings.Text(ReportStrings.ID.Accessories)));
         primitiveRenderer.SetVisibility(Types.MaskDetail(FamilyType.Accessory, AccessoryLineID.Plate), IsSettingOn(ReportStrings.Text(ReportStrings.ID.Plates)));
-        primitiveRenderer.SetVisibility(Types.MaskDetail(FamilyType.Accessory, AccessoryLabelLineID.AccessoryLabel), IsSettingOn(ReportStrings.Text(ReportStrings.ID.BlockLabels)));
+        primitiveRenderer.SetVisibility(Types.MaskDetail(FamilyType.Accessory, AccessoryLabelLineID.AccessoryLabel), IsSettingOn(ReportStrings.Text(ReportStrings.ID.AccessoryLabels)));
       }
       primitiveRenderer.SetVisibility(Types.MaskDetail(FamilyType.Dimension, AutoDimension.DimensionLineID.Text), IsSettingOn(ReportStrings.Text(ReportStrings.ID.DimensionText)));
       primitiveRenderer.SetVisibility(Types.MaskDetail(FamilyType.Dimension, AutoDimension.DimensionLineID.Line), IsSettingOn(ReportStrings.Text(ReportStrings.ID.DimensionLines)));
