@@ -264,6 +264,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
                     if (entityTypeSortNumbers.ContainsKey(materialCostTable.TypeID))
                         materialRow.EntityTypeSortNumber = entityTypeSortNumbers[materialCostTable.TypeID].ToString();
 
+                    materialRow.Level = materialCostTable.Level;
                     GetLevelSortOrder(materialRow, levelSortNumbers);
 
                     // Wall Framing rows get no category sort number. Instead they get column
@@ -321,6 +322,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
                         }
                     }
                     connectorRow.Category = entityCategories[connectorCostTable.TypeID];
+                    connectorRow.Level = connectorCostTable.Level;
                     GetLevelSortOrder(connectorRow, levelSortNumbers);
 
                     FillConnectorCostInfo(connectorRow, connectorCostTable);
@@ -342,6 +344,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 
                     // Sort numbers for Level tabs are determined by the job level order. The above structure offsets the level id to
                     // avoid conflicting level id's when compacting tables together. This will offset the level id's without changing what we want.
+                    planViewRow.Level = pvMaterialList.Level;
                     planViewRow.LevelSortNumber = (planViewLevelSortNumbers[planViewRow.Level] + 1).ToString();
 
                     // A null costing type leaves both by-cost and by-price flags at their
