@@ -515,7 +515,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 
                 case CostMethod.sqft:
                     row.PricePerCostMethod = invCost.ItemCost / Units.TolInchToInternal;
-                    row.PriceEach = usedLength * matSel.SelectedInstanceMaterial.ActualWidth * row.PricePerCostMethod;
+                    row.PriceEach = usedLength * matSel.SelectedInstanceMaterial.ActualWidth * row.PricePerCostMethod * plies;
                     row.PricingMethod = "/Sq.Ft";
                     break;
 
