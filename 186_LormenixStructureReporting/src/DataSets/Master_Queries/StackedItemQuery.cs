@@ -203,9 +203,9 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 			row.IsEmptyRow = false;
 			row.ItemName = dummyPanel.EntityName;
 			row.Offset = ConvertUtils.ConvertDistanceToReportInternal(units, offset);
-			// Height and width are stored without unit conversion, unlike the stacked panel sizes.
-			row.Thickness = dummyPanel.Height;
-			row.Length = dummyPanel.Width;
+			// Height and width are converted to report units, like the stacked panel sizes.
+			row.Thickness = ConvertUtils.ConvertDistanceToReportInternal(units, dummyPanel.Height);
+			row.Length = ConvertUtils.ConvertDistanceToReportInternal(units, dummyPanel.Width);
 			row.RowInBundle = rowInBundle;
 		}
 
