@@ -379,7 +379,7 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 							{
 								if (current2.Type != Daldaren.Member.MemberType.DoubleTopPlate || current2.MaterialListEntry.attachment != Attachment.Nail)
 								{
-									break;
+									continue;
 								}
 								boardFootage = WallUtils.GetMemberBoardFootage(woodWall.Materials.VeryTopPlateMaterialPicker, num5, out inventoryCost, job, costType);
 								widthReport = woodWall.Materials.TopPlateMaterialPicker.SelectedInstanceMaterial.ActualWidth;
@@ -444,8 +444,8 @@ namespace LormeNix.Structure.Reporting.DataSets.Master_Queries
 			}
 			row.LooseActualLinearFootage = ConvertUtils.ConvertDistanceToReportInternal(this.units, num2);
 			row.LooseActualBoardfootage = ConvertUtils.ConvertDistanceToReportInternal(this.units, num);
-			row.LooseBoardFootage = ConvertUtils.ConvertDistanceToReportInternal(this.units, num3);
-			row.LooseLinearFootage = ConvertUtils.ConvertDistanceToReportInternal(this.units, num4);
+			row.LooseBoardFootage = ConvertUtils.ConvertDistanceToReportInternal(this.units, num4);
+			row.LooseLinearFootage = ConvertUtils.ConvertDistanceToReportInternal(this.units, num3);
 			float num6 = 0f;
 			float num7 = 0f;
 			LengthRoundingSettings roundingSettings = WallUtils.GetRoundingSettings(job);
