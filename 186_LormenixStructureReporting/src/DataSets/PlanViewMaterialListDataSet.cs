@@ -27,8 +27,8 @@ namespace LormeNix.Structure.Reporting.DataSets
       // flags for total and list price default to true, so prices stay hidden unless a row clears
       // them. ShowEstimateMbaItem also defaults to true. The four material-costing flags and the
       // two user-defined flags default to false. The two sort-number fields are declared as string
-      // but their default is the boxed integer 0, so a consumer that casts the default straight to
-      // string gets no string from it. The part-code, hole-schedule and fabrication-type fields
+      // and default to the string "0".
+      // The part-code, hole-schedule and fabrication-type fields
       // take their name and description strings from the copied member-rest opening obstruction
       // string group, not from the plan-view group, so changing those strings also changes that
       // other data set. Every hole-schedule size and distance is a string field, not a float, so
@@ -77,8 +77,8 @@ namespace LormeNix.Structure.Reporting.DataSets
         new DataSetField("PanelLength", ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_NAME_PANEL_LENGTH, ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_DESCRIPTION_PANEL_LENGTH, typeof (float), 0.0f),
         new DataSetField("PanelHeight", ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_NAME_PANEL_HEIGHT, ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_DESCRIPTION_PANEL_HEIGHT, typeof (float), 0.0f),
         new DataSetField("PanelLabel", ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_NAME_PANEL_LABEL, ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_DESCRIPTION_PANEL_LABEL, typeof (string), string.Empty),
-        new DataSetField("LevelSortNumber", ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_NAME_LEVEL_SORT_NUMBER, ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_DESCRIPTION_LEVEL_SORT_NUMBER, typeof (string), (object) 0),
-        new DataSetField("MaterialListSortNumber", ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_NAME_MATERIAL_LIST_SORT_NUMBER, ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_DESCRIPTION_MATERIAL_LIST_SORT_NUMBER, typeof (string), (object) 0),
+        new DataSetField("LevelSortNumber", ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_NAME_LEVEL_SORT_NUMBER, ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_DESCRIPTION_LEVEL_SORT_NUMBER, typeof (string), "0"),
+        new DataSetField("MaterialListSortNumber", ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_NAME_MATERIAL_LIST_SORT_NUMBER, ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_DESCRIPTION_MATERIAL_LIST_SORT_NUMBER, typeof (string), "0"),
         new DataSetField("MaterialUserDefined", ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_NAME_MATERIAL_USER_DEFINED, ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_DESCRIPTION_MATERIAL_USER_DEFINED, typeof (bool), (object) false),
         new DataSetField("ConnectorUserDefined", ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_NAME_CONNECTOR_USER_DEFINED, ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_DESCRIPTION_CONNECTOR_USER_DEFINED, typeof (bool), (object) false),
         new DataSetField("EstimateName", ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_NAME_ESTIMATE_NAME, ReportStrings.ID.SID_REPORTING_DATASET_PLAN_VIEW_MATERIAL_LIST_DESCRIPTION_ESTIMATE_NAME, typeof (string), string.Empty),
