@@ -127,7 +127,7 @@ namespace LormeNix.Structure.Reporting.General.Utils
             {
                 costingType = CostingType.Price;
             }
-            else if (parameters.Contains(ReportConstStrings.GetParameterString("OutputCostingAs")))
+            else if (parameters.Contains(ReportConstStrings.GetParameterString("OutputCostingAs")) && !string.IsNullOrWhiteSpace(costingStyle))
             {
                 costingType = null;
             }
