@@ -101,7 +101,7 @@ namespace LormeNix.Structure.Reporting.LGC.Seismic
                 dataRow.EqY = ConvertUtils.ConvertForceToReportInternal(this.units, seismicOut.EQY);
                 dataRow.EqYM3D = ConvertUtils.ConvertForceToReportInternal(this.units, seismicOut.EQYm3d);
 
-                dataRow.FpMax = ConvertUtils.ConvertForceToReportInternal(this.units, seismicOut.MinimumDesignForce);
+                dataRow.FpMin = ConvertUtils.ConvertForceToReportInternal(this.units, seismicOut.MinimumDesignForce);
                 dataRow.FpMax = ConvertUtils.ConvertForceToReportInternal(this.units, seismicOut.MaximumDesignForce);
 
                 // Calc fields take the computed design force. Used fields take the governing force
