@@ -190,8 +190,7 @@ namespace LormeNix.Structure.Reporting.LoadingQueries.BracingCheck
 			commonRow.ErrorMessage = info.ErrorMessageEndDistance;
 			commonRow.CheckWasRun = info.WasEndDistanceCheckRun;
 			commonRow.PassedCheck = info.PassedEndDistance;
-			// Unlike the other lengths, this value is stored without converting to report units.
-			commonRow.RequiredLength = info.RequiredEndDistanceMax;
+			commonRow.RequiredLength = ConvertToReportUnits(info.RequiredEndDistanceMax);
 			commonRow.ActualEndDistanceLeft = ConvertToReportUnits(info.ActualEndDistanceLeft);
 			commonRow.ActualEndDistanceRight = ConvertToReportUnits(info.ActualEndDistanceRight);
 			commonRow.ShouldEndDistanceRightLeftCombine = info.EndDistanceCombineEnds;
