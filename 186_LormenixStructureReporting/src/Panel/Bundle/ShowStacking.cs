@@ -121,6 +121,7 @@ namespace LormeNix.Structure.Reporting.Panel.Bundle
                 return dvCurrentDisplay;
             }
 
+            drawingHelper = null;
             try
             {
                 BundleRow row = (BundleRow)Properties["DataRow"].ActualValue;
