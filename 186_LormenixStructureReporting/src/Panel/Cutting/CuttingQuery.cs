@@ -446,7 +446,7 @@ namespace LormeNix.Structure.Reporting.Panel.Cutting
                             {
                                 if (material.IsLinear)
                                 {
-                                    linearMaterial = entity as IReportInMaterialTakeoff;
+                                    linearMaterial = entity as IReportInMaterialTakeoffLinear;
                                 }
                                 else if (material.IsArea)
                                 {
