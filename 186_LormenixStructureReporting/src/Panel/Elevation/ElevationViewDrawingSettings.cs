@@ -40,8 +40,6 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
             ShowUserInputDimensions = showUserInputDims;
             ForceDimensionConnectivity = forceDimensionConnectivity;
 
-            // Add throws on a duplicate key. If the localized opening-size text ever equals one of
-            // the literal keys, the constructor throws.
             dimensionSettings = new Dictionary<string, bool>();
             dimensionSettings.Add("Blocking", IsSettingOn(settings, defaultSettings, "Blocking"));
             dimensionSettings.Add("Header Height ", IsSettingOn(settings, defaultSettings, "Header Height "));
@@ -62,11 +60,9 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
             dimensionSettings.Add("VTP Offsets", IsSettingOn(settings, defaultSettings, "VTP Offsets"));
             dimensionSettings.Add("Chain Stud Dimension", IsSettingOn(settings, defaultSettings, "Chain Stud Dimension"));
             dimensionSettings.Add("Internal Room", IsSettingOn(settings, defaultSettings, "Internal Room"));
+            dimensionSettings.Add("Lifting Point\\Obstruction Dimensions", IsSettingOn(settings, defaultSettings, "Lifting Point\\Obstruction Dimensions"));
             dimensionSettings.Add("First Cripple Location", IsSettingOn(settings, defaultSettings, "First Cripple Location"));
-            // This key is the localized report string, not a literal. The case for
-            // ChainOpeningsDimension looks it up through the same call, so both always agree in
-            // any language.
-            dimensionSettings.Add(ReportStrings.Text(ReportStrings.ID.RS_ElevationDimSetting_OpeningSizeDimensions), IsSettingOn(settings, defaultSettings, ReportStrings.Text(ReportStrings.ID.RS_ElevationDimSetting_OpeningSizeDimensions)));
+            dimensionSettings.Add("Opening Size Dimensions", IsSettingOn(settings, defaultSettings, "Opening Size Dimensions"));
             dimensionSettings.Add("Header Cripple Chain Dimensions", IsSettingOn(settings, defaultSettings, "Header Cripple Chain Dimensions"));
             dimensionSettings.Add("Sill Cripple Chain Dimensions", IsSettingOn(settings, defaultSettings, "Sill Cripple Chain Dimensions"));
         }
@@ -128,7 +124,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
         {
             switch (dimPurpose)
             {
-                case DimensionPurpose.ChainOpeningsDimension:                       return dimensionSettings[ReportStrings.Text(ReportStrings.ID.RS_ElevationDimSetting_OpeningSizeDimensions)];
+                case DimensionPurpose.ChainOpeningsDimension:                       return dimensionSettings["Opening Size Dimensions"];
                 case DimensionPurpose.CommonBlockingHeight:                         return dimensionSettings["Blocking"];
                 case DimensionPurpose.CommonHeadersChainBottom:                     return dimensionSettings["Header Height "];
                 case DimensionPurpose.HeaderExtension:                              return dimensionSettings["Header Extension"];
