@@ -423,13 +423,13 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
       GetHeightOfJunctionLabels(out junctionLabelHeight, out subcomponentLabelHeight);
       // The top band has to fit the taller of the opening/bracing labels and the junction labels
       // that sit above the wall.
-      float topHeight = Math.Max(TotalTopComponentLabelsHeight, subcomponentLabelHeight);
+      float topHeight = Math.Max(TotalTopComponentLabelsHeight, junctionLabelHeight);
       Rect rectangleTop = new Rect(new Point(returnRectangle.Left, returnRectangle.Top - topHeight), new Point(returnRectangle.Right, returnRectangle.Top));
       returnRectangle.Union(rectangleTop);
 
       // The bottom band has to fit the rotated subcomponent labels or the junction labels placed
       // under the wall, whichever is larger.
-      float bottomHeight = Math.Max(HeightOfSubcomponentLabelLines, junctionLabelHeight);
+      float bottomHeight = Math.Max(HeightOfSubcomponentLabelLines, subcomponentLabelHeight);
       Rect rectangleBottom = new Rect(new Point(returnRectangle.Left, shiftDown - bottomHeight), new Point(returnRectangle.Right, returnRectangle.Top));
       returnRectangle.Union(rectangleBottom);
 
@@ -1290,7 +1290,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
               if (junctionXPos.IsGreaterThanOrEqual(smallestBtmPlateX, Units.ToleranceDistance) && junctionXPos.IsLessThanOrEqual(greatestBtmPlateX, Units.ToleranceDistance))
               {
                 smallestBtmPlateY += wallBottomY;
-                greatestBtmPlateY += wallTopY;
+                greatestBtmPlateY += wallBottomY;
                 // A butting wall that does not reach above the wall top puts the label one text
                 // height above the top. Otherwise the label goes to the lower of the wall bottom
                 // and the butting wall's bottom.
