@@ -841,7 +841,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
                                         }
                                         if ((fti2.Style & System.Drawing.FontStyle.Underline) != 0)
                                         {
-                                            displayText.SetTextDecorations(TextDecorations.Underline, currentStringIndex, length);
+                                            displayText.SetTextDecorations((fti2.Style & System.Drawing.FontStyle.Strikeout) != 0 ? new TextDecorationCollection(TextDecorations.Strikethrough.Concat(TextDecorations.Underline)) : TextDecorations.Underline, currentStringIndex, length);
                                         }
                                         currentStringIndex += length;
                                     }
@@ -943,7 +943,7 @@ namespace LormeNix.Structure.Reporting.Panel.Elevation
                         }
                         if (drawingStringHelper.Underlined)
                         {
-                            displayText.SetTextDecorations(TextDecorations.Underline, currentStringIndex, length);
+                            displayText.SetTextDecorations(drawingStringHelper.StrikeOut ? new TextDecorationCollection(TextDecorations.Strikethrough.Concat(TextDecorations.Underline)) : TextDecorations.Underline, currentStringIndex, length);
                         }
                         currentStringIndex += length;
                     }
