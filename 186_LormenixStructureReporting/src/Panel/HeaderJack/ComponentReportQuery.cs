@@ -291,7 +291,7 @@ namespace LormeNix.Structure.Reporting.Panel.HeaderJack
             // Checked in both directions so neither component has a member without a counterpart
             // in the other. The offsets are swapped on the reverse call to stay paired with their
             // member lists.
-            if (!SameMembers(members1, members2, xExtent1Start, xExtent2Start) || !SameMembers(members2, members1, xExtent1Start, xExtent2Start))
+            if (!SameMembers(members1, members2, xExtent1Start, xExtent2Start) || !SameMembers(members2, members1, xExtent2Start, xExtent1Start))
             {
                 return false;
             }
