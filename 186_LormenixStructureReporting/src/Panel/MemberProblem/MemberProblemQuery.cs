@@ -434,12 +434,12 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 							supportRow.SupportControlReactionWebStiffener = designSolutionBaseSupport.ControlReactionWebStiffenerPos(ForceMeasurementUnit.Pounds);
 							supportRow.SupportDesignCrushingStress = designSolutionBaseSupport.DesignCrushingStress(PressureMeasurementUnit.PoundsForcePerSquareInch);
 							supportRow.SupportDesignReactionNegative = designSolutionBaseSupport.DesignReactionNeg(ForceMeasurementUnit.Pounds);
-							supportRow.SupportDesignReactionNegControllingCombinationName = designSolutionBaseSupport.DesignReactionNegControllingCombination.Name;
-							supportRow.SupportDesignReactionNegControllingCombinationNameSpecific = designSolutionBaseSupport.DesignReactionNegControllingCombination.NameSpecific;
+							supportRow.SupportDesignReactionNegControllingCombinationName = designSolutionBaseSupport.DesignReactionNegControllingCombination?.Name;
+							supportRow.SupportDesignReactionNegControllingCombinationNameSpecific = designSolutionBaseSupport.DesignReactionNegControllingCombination?.NameSpecific;
 							supportRow.SupportDesignReactionNegLoadDurationFactor = designSolutionBaseSupport.DesignReactionNegLoadDurationFactor;
 							supportRow.SupportDesignReactionPositive = designSolutionBaseSupport.DesignReactionPos(ForceMeasurementUnit.Pounds);
-							supportRow.SupportDesignReactionPosControllingCombinationName = designSolutionBaseSupport.DesignReactionPosControllingCombination.Name;
-							supportRow.SupportDesignReactionPosControllingCombinationNameSpecific = designSolutionBaseSupport.DesignReactionPosControllingCombination.NameSpecific;
+							supportRow.SupportDesignReactionPosControllingCombinationName = designSolutionBaseSupport.DesignReactionPosControllingCombination?.Name;
+							supportRow.SupportDesignReactionPosControllingCombinationNameSpecific = designSolutionBaseSupport.DesignReactionPosControllingCombination?.NameSpecific;
 							supportRow.SupportDesignReactionPosLoadDurationFactor = designSolutionBaseSupport.DesignReactionPosLoadDurationFactor;
 							supportRow.SupportLocation = designSolutionBaseSupport.Location(LengthMeasurementUnit.Feet);
 							supportRow.SupportPass = designSolutionBaseSupport.Pass;
@@ -1554,9 +1554,11 @@ namespace LormeNix.Structure.Reporting.Panel.MemberProblem
 
 		private void AddRowsForPointBasedPlyToPlySolutions(IProductDesignSolution pointBasedPlyToPlySolution, MemberProblemRow memberProblemRow, MemberProblemTable memberProblemTable)
 		{
-			// Min throws InvalidOperationException if GeneralSolutions is empty. This path can be
+			// When GeneralSolutions is empty, no lower capacity bound applies. This path can be
 			// reached when only ConcentratedSideLoads has entries.
-			float leastGeneralSolutionCapacity = pointBasedPlyToPlySolution.PlyToPlySolution.GeneralSolutions.Min(x => x.Capacity);
+			float leastGeneralSolutionCapacity = pointBasedPlyToPlySolution.PlyToPlySolution.GeneralSolutions.Any()
+				? pointBasedPlyToPlySolution.PlyToPlySolution.GeneralSolutions.Min(x => x.Capacity)
+				: float.MinValue;
 			var tempMemberProblemTableRow = this.CreateRow(memberProblemTable, memberProblemRow);
 			tempMemberProblemTableRow.PlyToPlySolutionTypeHeader = ReportStrings.Text(ReportStrings.ID.PLY_TO_PLY_NORMAL_GENERAL);
 			tempMemberProblemTableRow.RowContainsPlyToPlyImageInformation = true;
