@@ -977,6 +977,7 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
                                     // piece 92.6 the difference is below tolerance, so the piece
                                     // is reported at the stock length.
                                     if ((stockCost != null) && stockCost.Usage.HasFlag(StockLengthUsageTypes.Precut) &&
+                                        (cost.StockLength - materialLengths[lengthIndex] > -Units.ToleranceDistance) &&
                                         (cost.StockLength - materialLengths[lengthIndex] < Units.ToleranceDistance))
                                     {
                                         PickListRow newRow = (table.GetNewCopiedRow(rowToCopy) as PickListRow);
@@ -1496,8 +1497,7 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
                                         newRow.MaterialExactLength = Utils.ConvertUtils.ConvertDistanceToReportInternal(units, usedTotalLength);
                                         newRow.MethodUsedToGroupSorting = Order;
                                         newRow.MaterialQuantity = mbrCount;
-                                        // Unlike the other paths, RoundedMaterialQuantity is not
-                                        // set here.
+                                        newRow.RoundedMaterialQuantity = mbrCount;
                                         newRow.ConfiguredMethodUsed = true;
                                         newRow.WasteFactor = wasteFactor * 100.0f;
                                         newRow.WasteFactorType = "Percentage";
@@ -1796,6 +1796,16 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
                         // lengths are removed. A length is counted in at most one range.
                         foreach (RangeGroup range in rangeGroups)
                         {
+                            // Without a pull cut, the accumulated total is divided by the smallest
+                            // piece length already in the table for the same material, grouping
+                            // and consolidation keys. If there is no such row, the result is
+                            // MaxValue and the lengths are left for later methods.
+                            Single roundedTotalLength = (range.CutToPullForRange > 0) ? range.CutToPullForRange : GetSmallestCutInTable(table, valuePair.Key, curGroup, rowToCopy.GroupingName);
+                            if (roundedTotalLength == Single.MaxValue)
+                            {
+                                continue;
+                            }
+
                             Single totalLength = 0.0F;
                             for (Int32 lengthIndex = materialLengths.Count - 1; lengthIndex >= 0; --lengthIndex)
                             {
@@ -1809,14 +1819,6 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
 
                             totalLength += totalLength * range.WasteFactor;
 
-                            // Without a pull cut, the accumulated total is divided by the smallest
-                            // piece length already in the table for the same material, grouping
-                            // and consolidation keys. If there is no such row, the result is
-                            // MaxValue and no row is produced.
-                            Single roundedTotalLength = (range.CutToPullForRange > 0) ? range.CutToPullForRange : GetSmallestCutInTable(table, valuePair.Key, curGroup, rowToCopy.GroupingName);
-                            // The lengths were already removed from the list, so when no row is
-                            // made here, for an empty total or no reference cut, those lengths are
-                            // dropped from the report.
                             if (totalLength > 0.0f && roundedTotalLength < Single.MaxValue)
                             {
                                 PickListRow newRow = (table.GetNewCopiedRow(rowToCopy) as PickListRow);
@@ -2093,7 +2095,7 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
                             // Board footage is stored in the piece-length and exact-length
                             // columns. The piece column holds stock footage and the exact column
                             // holds actual footage.
-                            newRow.StockBoardFootage = newRow.MaterialPieceLength = WallUtils.GetMemberBoardFootage(curGroup.Material, totalBoardFootage);
+                            newRow.StockBoardFootage = newRow.MaterialPieceLength = totalBoardFootage;
                             newRow.ActualBoardFootage = newRow.MaterialExactLength = WallUtils.GetMemberBoardFootage(curGroup.Material, linearRoundedLength);
                             newRow.MethodUsedToGroupSorting = Order;
                             newRow.MaterialQuantity = 1;
@@ -2478,9 +2480,8 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
                             PickListRow newRow = new PickListRow(rowToUse);
                             newRow.MaterialName = group.Material.SelectedInstanceMaterial.ProductName;
                             newRow.MaterialType = group.Material.SelectedInventoryMaterial.MaterialType.ToString();
-                            // Unlike the configured path, this fallback always uses ActualDepth
-                            // and ignores rotation.
-                            newRow.MaterialDepth = group.Material.SelectedInstanceMaterial.ActualDepth;
+                            // For rotated material the width is shown as the depth.
+                            newRow.MaterialDepth = group.Material.SelectedInstanceMaterial.IsRotated ? group.Material.SelectedInstanceMaterial.ActualWidth : group.Material.SelectedInstanceMaterial.ActualDepth;
                             newRow.LooseMaterial = group.IsLoose;
 
                             exactLengthMethod.HandleMaterialGroup(table, newRow, group);
@@ -3192,9 +3193,9 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
 
                     foreach (GroupingTableTuple table in consolidatedData)
                     {
-                        // The lookup for an existing tuple passes ConsolidateAs even when it is
-                        // null, while new tuples use the display name as a fallback.
-                        if (table.AddTableData(tableData, settings.ConsolidateAs))
+                        // The lookup for an existing tuple uses the display name when
+                        // ConsolidateAs is null, as new tuples do.
+                        if (table.AddTableData(tableData, settings.ConsolidateAs == null ? settings.DisplayName_Report : settings.ConsolidateAs))
                         {
                             added = true;
                             break;
@@ -3676,9 +3677,8 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
                     rVal.Add(newTuple);
 
                     Dictionary<String, List<SheathingInfo>> levelInfo = new Dictionary<String, List<SheathingInfo>>();
-                    // Non-wall sheathing has a single outer key, "<None>". Inner keys are "<None>"
-                    // for Bundle and Job, or the level name for Level. This means Bundle
-                    // consolidation finds no BundleID key and skips these rows.
+                    // Non-wall sheathing has a single outer key, "<None>". Inner keys are the
+                    // bundle ID for Bundle, "<None>" for Job, or the level name for Level.
                     newTuple.Item2.Add("<None>", levelInfo);
 
                     foreach (MemberTableData.MemberData member in data.ContainedData)
@@ -3687,6 +3687,10 @@ namespace LormeNix.Structure.Reporting.Panel.PanelQueries
                         switch (consolidateMethod)
                         {
                             case ReportConsolidation.Bundle:
+
+                                indeximizer = member.BundleID;
+                                break;
+
                             case ReportConsolidation.Job:
 
                                 indeximizer = "<None>";
