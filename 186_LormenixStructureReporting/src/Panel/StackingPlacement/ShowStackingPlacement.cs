@@ -194,6 +194,7 @@ namespace LormeNix.Structure.Reporting.Panel.StackingPlacement
                 return new DrawingVisual();
             }
 
+            drawingHelper = null;
             try
             {
                 // Get the current row we are processing.
