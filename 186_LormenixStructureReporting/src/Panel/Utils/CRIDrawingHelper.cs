@@ -170,8 +170,8 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
 			double Dlen = Math.Sqrt(Math.Pow((Xend - Xstart), 2) + Math.Pow((Yend - Ystart), 2));
 			double angle = Math.Atan2((Yend - Ystart), (Xend - Xstart));
 
-			// No color is set here, so the brush stays at its default color.
-			SolidColorBrush redBrush = new SolidColorBrush();
+			// Red fill for the end marker dot.
+			SolidColorBrush redBrush = new SolidColorBrush(Color.FromRgb(255, 0, 0));
 			if (redBrush.CanFreeze)
 			{
 				redBrush.Freeze();
