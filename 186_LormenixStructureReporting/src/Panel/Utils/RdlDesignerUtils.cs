@@ -247,17 +247,18 @@ namespace LormeNix.Structure.Reporting.Panel.Utils
                 sheathingCostingInfos[materialName].AreaOfFullSheet = (float)fullSheetAreas[materialInd];
             }
 
-            // Returns after the first material, so only one material's count is reported; no rows
+            // Each material's count is rounded up separately and the counts are summed; no rows
             // give "0".
+            int totalCount = 0;
             foreach (string matName in sheathingCostingInfos.Keys)
             {
                 SheathingCostingInfo costInfo = sheathingCostingInfos[matName];
                 // A zero full sheet area makes the division infinite or NaN before the int cast,
                 // so the count is not meaningful then.
                 int count = (int)System.Math.Ceiling(costInfo.TotalArea / costInfo.AreaOfFullSheet);
-                return count.ToString();
+                totalCount += count;
             }
-            return "0";
+            return totalCount.ToString();
         }
 
         /// <summary>
