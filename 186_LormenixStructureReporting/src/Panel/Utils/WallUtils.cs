@@ -103,6 +103,7 @@ public static class WallUtils
 				{
 					List<NotchInfo> list = new List<NotchInfo>(memberNotchData);
 					NotchedMember notchedMember = containedInformation[key];
+					List<NotchInfo> storedNotches = new List<NotchInfo>(notchedMember.NotchInfo);
 					// The notch counts must be equal before the notches are compared one by one.
 					// Every notch of the new member must then have an equivalent among the stored
 					// notches.
@@ -113,13 +114,14 @@ public static class WallUtils
 						{
 							NotchInfo infoToCheck = list[num2];
 							bool flag3 = false;
-							foreach (NotchInfo notchInfo in notchedMember.NotchInfo)
+							foreach (NotchInfo notchInfo in storedNotches)
 							{
 								if (notchInfo.Equivalent(infoToCheck))
 								{
-									// Matched entries are removed only from the working copy. The
+									// Matched entries are removed only from the working copies. The
 									// stored member's list is never changed.
 									list.RemoveAt(num2);
+									storedNotches.Remove(notchInfo);
 									flag3 = true;
 									break;
 								}
@@ -596,7 +598,7 @@ public static class WallUtils
 							// Interval pricing multiplies the strip length of the first member in
 							// the group by the item cost. That price is applied to every member of
 							// the group.
-							result = stripBraceMember.GetStripLength() * inventoryCost.ItemCost;
+							result = stripBraceMember.GetStripLength() * inventoryCost.ItemCost / Units.TolInchToInternal;
 							quantity = looseMembers.Count;
 							unitCost = inventoryCost.ItemCost / Units.TolInchToInternal;
 							totalCost = (float)quantity * result;
@@ -1597,7 +1599,6 @@ public static class WallUtils
 		}
 		if (!flag2)
 		{
-			dictionary2 = new Dictionary<string, List<SheathingInfo>>();
 			dictionary2.Add("<None>", list);
 		}
 		else
@@ -2167,9 +2168,9 @@ public static class WallUtils
 			reportOnLooseMembersRow.LooseIsSheathing = isSheathing;
 			if (isSheathing)
 			{
-				// The sheet count uses report-unit areas for both the total and the single sheet,
+				// The sheet count converts the total and the single sheet area the same way,
 				// so the units cancel.
-				float areaOfOneSheet = ConvertUtils.ConvertAreaToReportInternal(units, AreaOfFullSheet(item.Material));
+				float areaOfOneSheet = ConvertUtils.ConvertDistanceToReportInternal(units, AreaOfFullSheet(item.Material));
 				reportOnLooseMembersRow.NumberOfSheets = CalculateNumberOfSheets(sqFootage, areaOfOneSheet);
 			}
 		}
