@@ -137,8 +137,8 @@ namespace LormeNix.Structure.Reporting.Truss
                                 // support's begin and end X within the distance tolerance. Each
                                 // matching reaction adds its own copied row, so a support with no
                                 // match adds no row in this branch.
-                                if (reaction.Location.X.IsGreaterThanOrEqual(supports[idx].GetBegPoint().X, Daldaren.Shared.Units.ToleranceDistance) && 
-                                    reaction.Location.X.IsLessThanOrEqual(supports[idx].GetEndPoint().X, Daldaren.Shared.Units.ToleranceDistance))
+                                if (reaction.Location.X.IsGreaterThanOrEqual(xBasePoint, Daldaren.Shared.Units.ToleranceDistance) && 
+                                    reaction.Location.X.IsLessThanOrEqual(xCeilingPoint, Daldaren.Shared.Units.ToleranceDistance))
                                 {    
                                     AddReactionRow(bearingInfoTable, row, jobPortal.Units, reaction.MaxUpWard, reaction.MaxDownWard);
                                 }
