@@ -129,13 +129,13 @@ namespace LormeNix.Structure.Reporting.Truss
                 {
                     length = Math.Abs(segment.EndPoint.X - segment.StartPoint.X);
                 }
-                // With a single segment, only the left overhang is taken off, because the
-                // right-hand check sits in the else branch.
+                // With a single segment, both the left and the right overhang can be taken off,
+                // because the right-hand check is made separately.
                 if (order == 1 & adjustLeftForOverhang)
                 {
                     length -= leftOverhang;
                 }
-                else if (order == endOrder && adjustRightForOverhang)
+                if (order == endOrder && adjustRightForOverhang)
                 {
                     length -= rightOverhang;
                 }
