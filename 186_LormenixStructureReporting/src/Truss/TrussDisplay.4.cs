@@ -28,14 +28,19 @@ namespace LormeNix.Structure.Reporting.Truss
         private ReportDrawingType GetReportDrawingType()
         {
 
-            // The type is matched against fixed English words here, while the annotation and
-            // folding checks compare against localized report strings. A stored value missing from
-            // this list, or one that is not a string, yields Elevation.
+            // The type is matched against the localized report strings, as the annotation and
+            // folding checks do, and then against fixed English words. A stored value missing from
+            // these, or one that is not a string, yields Elevation.
             if (_settingValues.TryGetValue(ReportStrings.Text(ReportStrings.ID.CRI_Setting_Parameters_Type), out var typeValue))
             {
                 // The "as string" cast turns a non-string value into null, which matches no case
                 // and so reaches the Elevation fallback.
-                switch (typeValue as string)
+                var typeText = typeValue as string;
+                if (typeText == ReportStrings.Text(ReportStrings.ID.Value_Parameters_Type_Engineering)) return ReportDrawingType.Engineering;
+                if (typeText == ReportStrings.Text(ReportStrings.ID.Value_Parameters_Type_Estimating)) return ReportDrawingType.Estimating;
+                if (typeText == ReportStrings.Text(ReportStrings.ID.Value_Parameters_Type_Production)) return ReportDrawingType.Shop;
+                if (typeText == ReportStrings.Text(ReportStrings.ID.Value_Parameters_Type_Other)) return ReportDrawingType.Other;
+                switch (typeText)
                 {
                     case "Elevation": return ReportDrawingType.Elevation;
                     case "Engineering": return ReportDrawingType.Engineering;
