@@ -94,7 +94,7 @@ namespace LormeNix.Structure.Reporting.Truss
                 // built lazily without a lock, so concurrent first calls may each build it.
                 if (_dimensionMasks == null)
                 {
-                    _dimensionMasks = new List<Mask>
+                    var masks = new List<Mask>
                     {
                         Types.MaskDetail(FamilyType.WoodMember, AutoDimension.TrussDimensionLineID.TEDTotalRightAutoLabel),
                         Types.MaskDetail(FamilyType.WoodMember, AutoDimension.TrussDimensionLineID.RightBottomLabel),
@@ -167,8 +167,10 @@ namespace LormeNix.Structure.Reporting.Truss
                     // label masks.
                     foreach (Mask mask in EntityTypeMasksCache.FrameDimensionSwitchMasks.AllMasks(FamilyType.WoodMember))
                     {
-                        _dimensionMasks.Add(mask);
+                        masks.Add(mask);
                     }
+
+                    System.Threading.Volatile.Write(ref _dimensionMasks, masks);
                 }
 
                 return _dimensionMasks;
