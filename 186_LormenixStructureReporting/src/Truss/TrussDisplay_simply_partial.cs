@@ -204,9 +204,9 @@ namespace LormeNix.Structure.Reporting.Truss
                 {
                     var borderColor = RuntimeDrawingDataManager.GetMaskColor(prim.Mask);
                     var fillColor = RuntimeDrawingDataManager.GetMaskFillColor(arc.FillMask);
-                    // An arc whose start and sweep angles are equal within tolerance is treated as
+                    // An arc whose sweep angle is zero within tolerance is treated as
                     // having no visible border.
-                    Boolean hasBorder = borderColor.A != 0 && (Math.Abs(arc.StartAngle - arc.SweepAngle) > Daldaren.Shared.Units.ToleranceAngle);
+                    Boolean hasBorder = borderColor.A != 0 && (Math.Abs(arc.SweepAngle) > Daldaren.Shared.Units.ToleranceAngle);
                     Boolean hasFill = arc.Fill && fillColor.A != 0;
                     if (!hasBorder && !hasFill)
                         ret = true;
