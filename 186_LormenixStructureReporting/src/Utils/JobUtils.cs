@@ -466,9 +466,10 @@ namespace LormeNix.Structure.Reporting.Utils
                             currentSelectedEntityPortal = portalCache.GetJobPortal(jre, portal);
                             if (currentSelectedEntityPortal != null)
                             {
-                                // FindChildEntity can return null here, and currentEnt.GetType()
-                                // below would then throw.
+                                // FindChildEntity can return null here; such an item is skipped.
                                 currentEnt = currentSelectedEntityPortal.Job.FindChildEntity(pdeToSearch.ProxiedEntityID, true);
+                                if (currentEnt == null)
+                                    continue;
                                 useProxyPortal = true;
                             }
                         }
@@ -644,7 +645,9 @@ namespace LormeNix.Structure.Reporting.Utils
                         }
                     }
                 }
-                // If the proxied entity is not found, currentEnt is null and this line throws.
+                // If the proxied entity is not found, nothing is returned from the selected parent.
+                if (currentEnt == null)
+                    return entList;
                 Type currentEntType = currentEnt.GetType();
                 foreach (Type t in typesToFind)
                 {
