@@ -10,7 +10,14 @@ namespace LormeNix.TransferCenter.Integration.PluginBase
 {
     internal static class TrussRenderer
     {
-        private static readonly Pen _memberStroke = new Pen(Brushes.IndianRed, 1d);
+        private static readonly Pen _memberStroke = CreateMemberStroke();
+
+        private static Pen CreateMemberStroke()
+        {
+            var pen = new Pen(Brushes.IndianRed, 1d);
+            pen.Freeze();
+            return pen;
+        }
 
         /// <summary>
         /// Renders the specified input <see cref="ITruss"/> to a <see cref="BitmapSource"/>.
