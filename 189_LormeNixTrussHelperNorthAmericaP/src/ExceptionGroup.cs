@@ -85,7 +85,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             {
                 return;
             }
-            foreach (string label in from.Labels)
+            foreach (string label in from.Labels.ToList())
             {
                 this.labels.Add(label);
             }
