@@ -447,13 +447,13 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                         LineSeg2D mergedLineSeg = null;
                         Line verticalLine = Lines.CalcLineVert(previousLineSeg.Start.X);
                         Line lineA = Lines.CalcLinePointPoint(previousLineSeg.Start, previousLineSeg.End, 0.0f);
-                        Line lineB = Lines.CalcLinePointPoint(previousLineSeg.Start, previousLineSeg.End, 0.0f);
+                        Line lineB = Lines.CalcLinePointPoint(currentLineSeg.Start, currentLineSeg.End, 0.0f);
                         Point2D? intersectPointA = Point2DUtils.IntersectLines(verticalLine, lineA);
                         Point2D? intersectPointB = Point2DUtils.IntersectLines(verticalLine, lineB);
 
-                        if (intersectPointA.HasValue && intersectPointA.HasValue)
+                        if (intersectPointA.HasValue && intersectPointB.HasValue)
                         {
-                            if (intersectPointA.Value.Y >= intersectPointB.Value.Y)
+                            if (intersectPointA.Value.Y >= intersectPointB.Value.Y - Tolerance.Distance)
                             {
                                 mergedLineSeg = LineSeg2DUtils.Merge(previousLineSeg, currentLineSeg);
                                 if (mergedLineSeg != null)
@@ -660,7 +660,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     int smallIndex = topRight > bot_Right ? bot_Right : topRight;
                     member.Polygon.RemoveAt(smallIndex + 1);
                    
-                    if (System.Math.Abs(topRight - bot_Right) == 2)
+                    if (System.Math.Abs(topRight - bot_Right) == 3)
                     {
                         member.Polygon.RemoveAt(smallIndex + 1);
                     }
