@@ -322,6 +322,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                             continue; 
                     }
 
+                    topChordForDirection = null;
                     foreach (Pieces.Member mp in joint.mpArray)
                     {
                         if (mp.MemberType == FabricatedItems.MemberType.eMemberTypeTopChordExtension && !ShouldPruneMember(mp, isLeftSide, brg))
