@@ -36,7 +36,7 @@ using System;
     public override bool IsLumberOnFlat
     {
       // Lumber on flat is derived from the detail type each time it is read, and
-      // TC_LUMBER_ON_FLAT_1_MBR_BOTTOM is not included.
+      // every lumber-on-flat detail type is included.
       get
       {
         switch (JointDetailType)
@@ -47,6 +47,7 @@ using System;
           case TC_BEARING_DUP.TC_LUMBER_ON_FLAT_2_VERTS_1_MBR:
           case TC_BEARING_DUP.TC_LUMBER_ON_FLAT_1_MBR_1_VERT:
           case TC_BEARING_DUP.TC_LUMBER_ON_FLAT_1_MBR:
+          case TC_BEARING_DUP.TC_LUMBER_ON_FLAT_1_MBR_BOTTOM:
             return true;
           default:
             return false;
