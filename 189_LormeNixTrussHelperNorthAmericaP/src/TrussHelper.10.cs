@@ -117,9 +117,9 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                 }
                 else if (Tolerance.IsNearEqual(tcArray[i].X, fRightX))
                 {
-                    // Among points at the same X on the right side, the highest one is kept. This
-                    // is the mirror of the left rule, which keeps the lowest.
-                    if (tcArray[i].Y - tcArray[nRightPt].Y > Tolerance.SixteenthInch)
+                    // Among points at the same X on the right side, the lowest one is kept. This
+                    // is the mirror of the left rule, which also keeps the lowest.
+                    if (tcArray[nRightPt].Y - tcArray[i].Y > Tolerance.SixteenthInch)
                     {
                         nRightPt = i;
                         fRightX = tcArray[i].X;
