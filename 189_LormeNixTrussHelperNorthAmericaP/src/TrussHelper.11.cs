@@ -584,11 +584,11 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     float dist1 = Lines.GetLineDistAbovePoint(perpToCl, rightPt);
                     if (Math.Abs(dist1) < pEngrInfo.fMinimumScabLength)
                     {
-                        // The cast would throw rather than give null for a non-solid scab, and
-                        // pFromToJts is indexed without a count check.
-                        SolidMember pSld = (SolidMember)mp1;
-                        EngrJoint pBgJoint = pSld == null ? null : (EngrJoint)pSld.pFromToJts[0];
-                        EngrJoint pEdJoint = pSld == null ? null : (EngrJoint)pSld.pFromToJts[1];
+                        // A scab that is not solid, or has fewer than two joints, gets panel 0-0.
+                        SolidMember pSld = mp1 as SolidMember;
+                        bool bHasJts = pSld != null && pSld.pFromToJts != null && pSld.pFromToJts.Count() > 1;
+                        EngrJoint pBgJoint = !bHasJts ? null : (EngrJoint)pSld.pFromToJts[0];
+                        EngrJoint pEdJoint = !bHasJts ? null : (EngrJoint)pSld.pFromToJts[1];
                         if (pBgJoint != null && pEdJoint != null)
                         {
                             iJointA = pBgJoint.iID;
