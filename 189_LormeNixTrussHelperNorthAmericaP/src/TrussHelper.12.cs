@@ -569,15 +569,15 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             float fWebPlyOffset = 0;
 
             IMemberMaterial chordMaterial = piTruss.Defaults.MaterialOptions.GetDefaultMaterial(EntityTypeMember.TopChord);
-            IMemberMaterial webMaterial = piTruss.Defaults.MaterialOptions.GetDefaultMaterial(EntityTypeMember.Web);
+            IMemberMaterial webMaterial = piTruss.Defaults.MaterialOptions.GetDefaultMaterial(EntityTypeMember.BottomChord);
 
             // The smaller of width and depth is used as the ply thickness, so the offset holds
             // whichever way the section is oriented.
             if (chordMaterial.Width < chordMaterial.Depth)
             {
                 fChordPlyOffset = chordMaterial.Width * piTruss.Defaults.Basics.DetailBasics.NumberOfTopChords;
-                // The second offset uses the web material's thickness times the bottom chord
-                // count.
+                // The second offset uses the bottom chord material's thickness times the bottom
+                // chord count.
                 fWebPlyOffset = webMaterial.Width * piTruss.Defaults.Basics.DetailBasics.NumberOfBottomChords;
             }
             else
@@ -587,7 +587,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             }
 
             // Block width is truss depth minus both offsets. For example, a depth of 11.25 with
-            // one 1.5 top chord and one 1.5 web gives 11.25 − 1.5 − 1.5 = 8.25. The result is not
+            // one 1.5 top chord and one 1.5 bottom chord gives 11.25 − 1.5 − 1.5 = 8.25. The result is not
             // clamped, so it can be zero or negative.
             fBlockWidth = piTruss.Defaults.Basics.DetailBasics.Depth - fChordPlyOffset - fWebPlyOffset;
         }
