@@ -243,8 +243,8 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
     private bool IsPointOnMember(Point2D point, Member member)
     {
       // The threshold is the member depth squared. GetLsegDistFromPoint2 is compared against it in
-      // the same squared units. GetDistPointPoint is also compared against the squared depth, so a
-      // member 3.5 deep gives a threshold of 12.25 for both tests.
+      // the same squared units, so a member 3.5 deep gives a threshold of 12.25 for the edge test.
+      // GetDistPointPoint is compared against the plain depth.
       float minDistFromPoint = member.MemberDepth * member.MemberDepth;
       // Tests two edges, from Polygon[0] to the last vertex and from Polygon[PointsOnEnd0] to the
       // vertex before it, plus those four corners. This needs PointsOnEnd0 to be at least 1.
@@ -255,10 +255,10 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 
       if (LineSeg2DUtils.GetLsegDistFromPoint2(firstPoint, middlePoint, point) < minDistFromPoint || LineSeg2DUtils.GetLsegDistFromPoint2(lastPoint, middlePoint2, point) < minDistFromPoint)
         return true;
-      if (Point2DUtils.GetDistPointPoint(point, firstPoint) < minDistFromPoint ||
-          Point2DUtils.GetDistPointPoint(point, middlePoint) < minDistFromPoint ||
-          Point2DUtils.GetDistPointPoint(point, lastPoint) < minDistFromPoint ||
-          Point2DUtils.GetDistPointPoint(point, middlePoint2) < minDistFromPoint)
+      if (Point2DUtils.GetDistPointPoint(point, firstPoint) < member.MemberDepth ||
+          Point2DUtils.GetDistPointPoint(point, middlePoint) < member.MemberDepth ||
+          Point2DUtils.GetDistPointPoint(point, lastPoint) < member.MemberDepth ||
+          Point2DUtils.GetDistPointPoint(point, middlePoint2) < member.MemberDepth)
         return true;
       else
         return false;
@@ -427,9 +427,9 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
       {
         // End points keep a zero offset. Anything else would drop the vertical past the polygon's
         // left or right edge.
+        offset = 0.0f;
         if (i != 0 && i != topPointsList.Count - 1)
         {
-          offset = 0.0f;
           // A vertical edge in the outline gives two points with the same X. The point is nudged a
           // sixteenth of an inch left or right so that its drop lands on the sloped segment beside
           // the edge, not on the vertical edge. When both neighbours are vertical, the second test
@@ -472,7 +472,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
       i = 0;
       for (; i < bottomPointsList.Count; i++)
       {
-        // Unlike the top loop, the offset is reset on every pass, including the end points.
+        // As in the top loop, the offset is reset on every pass, including the end points.
         offset = 0.0f;
         if (i != 0 && i != bottomPointsList.Count - 1)
         {
