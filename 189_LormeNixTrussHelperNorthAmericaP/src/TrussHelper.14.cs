@@ -246,8 +246,8 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 			// character after them with 8. Every "Path=" value is cleared up to the end of its
 			// line. The patterns expect CRLF line endings, so a file saved with bare LF line
 			// breaks matches none of the BASICS patterns.
-			string[] oldTexts = new[] { "(?<bef>\\r\\nROOF BASICS\\r\\n([^ ]* ){9}).", "(?<bef>\\r\\nFLOOR BASICS\\r\\n([^ ]* ){13}).", "Path=.*" };
-			string[] newTexts = new[] { "${bef}8", "${bef}8", "Path=\r\n" };
+			string[] oldTexts = new[] { "(?<bef>\\r\\nROOF BASICS\\r\\n([^ ]* ){9}).", "(?<bef>\\r\\nFLOOR BASICS\\r\\n([^ ]* ){13}).", "Path=[^\\r\\n]*" };
+			string[] newTexts = new[] { "${bef}8", "${bef}8", "Path=" };
 			return ProcessOneTre(fileName, oldTexts, newTexts);
 		}
 
