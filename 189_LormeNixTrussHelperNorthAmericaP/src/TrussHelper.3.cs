@@ -252,7 +252,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     // case below subtracts half the size instead.
                     bearingX = bearing.Point.X + bearing.Size / 2;
                 }
-                else if (bearing.Location == BearingLocation.TailJoint)
+                else if (bearing.Location != BearingLocation.TailJoint)
                 {
                     // Interior bearings use a symmetric window of half the width plus 0.75. For
                     // example, a size of 5.5 gives 3.5 on each side.
