@@ -424,8 +424,10 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
             // RT truss specific
             bool trimLeft = false;
             bool trimRight = false;
-            // Unlike IsTrimmableEndBlockTruss, this does not check Basics or DetailBasics for null
-            // and does not require a positive member length.
+            // Unlike IsTrimmableEndBlockTruss, this does not require a positive member length.
+            if (truss.Defaults.Basics == null ||
+                truss.Defaults.Basics.DetailBasics == null)
+                return;
             TrimmableEnds trimEnds = truss.Defaults.Basics.DetailBasics.TrimEnds;
             if (trimEnds != null)
             {
