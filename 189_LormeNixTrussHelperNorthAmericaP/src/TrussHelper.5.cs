@@ -675,7 +675,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
       }
       else if (iNumPtClip == 2)
       {
-        if(p1 != null || p2 == null)
+        if(p1 == null || p2 == null)
         {
           // Not sure about this if statement, but apparently a position member typed 'IMember' is never of a type 'LormeNix.Pieces.Member'.
           return false;
