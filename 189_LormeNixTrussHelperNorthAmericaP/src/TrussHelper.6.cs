@@ -818,10 +818,10 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                         numberOfRollBearings++;
                     }
                 }
-                // Standard means exactly one fixed bearing and at least one roll bearing. If that
-                // test fails, the result is nonstandard; if it passes, numberOfOtherBearings is
-                // above zero, so only the next branch can run.
-                if (numberOfFixedBearings != 1 || numberOfOtherBearings == 0)
+                // Exactly one fixed bearing is needed with at least one roll or pinned-roll
+                // bearing; otherwise the result is nonstandard. Roll bearings make it standard,
+                // and pinned-roll bearings alone go to the distance check.
+                if (numberOfFixedBearings != 1 || (numberOfOtherBearings == 0 && numberOfRollBearings == 0))
                 {
                     nonstandard = true;
                 }
