@@ -295,7 +295,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         {
             for (int i = 0; i < gusset.GetMemberArray().Count; i++)
             {
-                WoodMember wmbr = (WoodMember)gusset.GetMemberArray()[i].Member;
+                WoodMember wmbr = gusset.GetMemberArray()[i].Member as WoodMember;
                 if (wmbr != null && wmbr.DamageList != null)
                 {
                     for (int j = 0; j < wmbr.DamageList.Count; j++)
@@ -446,7 +446,7 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
 
             for (Member m = truss.Pieces.FirstMember; m != null; m = m.NextMember)
             {
-                WoodMember wmbr = (WoodMember)m;
+                WoodMember wmbr = m as WoodMember;
                 if (wmbr != null && wmbr.DamageList != null)
                 {
                     for (int j = 0; j < wmbr.DamageList.Count; j++)
