@@ -308,8 +308,10 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
                     }
 
                     // This overwrites the structural flag set from the entity properties with what
-                    // the members show. It runs before the class overrides, so it can undo them.
-                    trussTypeData.BasicTrussTypeData.IsStructuralComponent = containsStructuralMember;
+                    // the members show. Layin gables and blocking stay non-structural.
+                    var trussClass = trussTypeData.BasicTrussTypeData.TrussClass;
+                    trussTypeData.BasicTrussTypeData.IsStructuralComponent = containsStructuralMember &&
+                        !(trussClass != null && (trussClass.IsLayinGable == true || trussClass.IsBlocking == true));
 
                     // MemberTypes is left unchanged when no member had a set type.
                     if (usedMemberTypes != null && usedMemberTypes.Count > 0)
