@@ -277,11 +277,11 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin
         BackSheathing.Area = Polygon2DUtils.CalcArea(BackSheathing.SheathingPoints) / 144f;
       }
 
-      if (t.Pieces.Sheathings.Front.Exist)
+      if (FrontSheathing != null && FrontSheathing.Exist)
       {
         info.SheathingFront = t.Pieces.Sheathings.Front.Area;
       }
-      if (t.Pieces.Sheathings.Back.Exist)
+      if (BackSheathing != null && BackSheathing.Exist)
       {
         info.SheathingBack = t.Pieces.Sheathings.Back.Area;
       }
