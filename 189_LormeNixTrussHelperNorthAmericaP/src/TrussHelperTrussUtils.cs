@@ -242,11 +242,11 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 				}
 			}
 
-			// Each count is multiplied by quantity times plies, on top of the per-member Plies
+			// Each count is multiplied by quantity, on top of the per-member Plies
 			// weight applied to layer 0. With 2 trusses of 3 plies, one single bevel on a layer-0
-			// member gives 3 * 2 * 3 = 18.
-			nSingleBevels *= nActualTrusses * truss.Defaults.Basics.Plies;
-			nDoubleBevels *= nActualTrusses * truss.Defaults.Basics.Plies;
+			// member gives 3 * 2 = 6.
+			nSingleBevels *= nActualTrusses;
+			nDoubleBevels *= nActualTrusses;
 		}
 
 		public static BevelType GetBevelTypeLR(Truss.Truss truss, WoodMember mp, WhichSide iSide) {
@@ -470,7 +470,8 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
                     // A member that is not a span member can still set an end through a flat cut
                     // on the end top chord. The left end is tried first, and the right end only
                     // when the left test fails.
-                    if (IsFlatCutEndTopChord(truss, member, true, out var flatCutSeg, out isLeftPiggybackCondition)) {
+                    if (IsFlatCutEndTopChord(truss, member, true, out var flatCutSeg, out var leftPiggyback)) {
+                        isLeftPiggybackCondition = leftPiggyback;
                         var pLeft = flatCutSeg.point1;
 						var tempLeft = pLeft.X;
                         if (isFirst || tempLeft < left) {
@@ -479,7 +480,8 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 							isLeftFlatCutTopChord = true;
                         }
                         isFirst = false;
-                    } else if (IsFlatCutEndTopChord(truss, member, false, out flatCutSeg, out isRightPiggybackCondition)) {
+                    } else if (IsFlatCutEndTopChord(truss, member, false, out flatCutSeg, out var rightPiggyback)) {
+                        isRightPiggybackCondition = rightPiggyback;
 						var pRight = flatCutSeg.point2;
 						var tempRight = pRight.X;
                         if (isFirst || tempRight > right) {
@@ -699,8 +701,8 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 			if (TrussHelperMemberUtils.IsValidWoodMember(member))
 			{
 				float yExtreme = float.MaxValue;
-				// The loop stops at Count - 2, so j1 never reaches Count.
-				for (var j = 0; j < member.Polygon.Count - 1; j++) {
+				// The last edge wraps from the final vertex back to the first.
+				for (var j = 0; j < member.Polygon.Count; j++) {
 					var j1 = j + 1;
 					if (j1 == member.Polygon.Count)
 						j1 = 0;
@@ -711,10 +713,11 @@ namespace LormeNix.TrussHelper.NorthAmericaPlugin {
 						continue;
 					}
 
-					// yExtreme is never lowered, so every horizontal edge passes and the last one
-					// found wins. The segment is stored left to right, so point1 is its left end
+					// yExtreme tracks the lowest horizontal edge found so far, and that edge
+					// wins. The segment is stored left to right, so point1 is its left end
 					// and point2 its right end.
 					if (Tolerance.IsNearEqual(vtxStart.Y, vtxEnd.Y) && vtxStart.Y < yExtreme) {
+						yExtreme = vtxStart.Y;
 						flatCutSeg = vtxStart.X < vtxEnd.X ? new LineSeg2D(vtxStart, vtxEnd) : new LineSeg2D(vtxEnd, vtxStart);
 						bIsFlatCut = true;
 					}
