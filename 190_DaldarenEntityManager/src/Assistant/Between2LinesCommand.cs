@@ -85,9 +85,10 @@ namespace Daldaren.EntityManager.Assistant
 		/// <returns>True if successful.</returns>
 		public override bool StartCommand(ViewType viewType)
 		{
-			// TimePrompted is not reset here, so it keeps its value from any earlier run of this
-			// instance.
+			// TimePrompted is reset here, so no value from an earlier run of this instance is
+			// kept.
 			this.inputState = InputState.SetPrompt;
+			this.TimePrompted = 0;
 			this.linesSelected.Clear();
 
 			return true;
