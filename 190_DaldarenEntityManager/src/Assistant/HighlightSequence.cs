@@ -148,6 +148,11 @@ namespace Daldaren.EntityManager.Assistant
 			if(null != _lines && _lines.Length > 0)
 			{
 				HighLine hl = _lines[Count - 1];
+				if (hl is HighSegment)
+				{
+					hl = new HighLine(hl._lineEq, hl._highlightType);
+					_lines[Count - 1] = hl;
+				}
 				hl._lineEq = hl._lineEq.ParallelDis(distance);
 				
 				int idx = Count - 2;
@@ -165,8 +170,8 @@ namespace Daldaren.EntityManager.Assistant
 		}
 
 		/// <summary>
-		/// Removing from an empty sequence returns false. Trimmed segments and the close flag are
-		/// kept as they were.
+		/// Removing from an empty sequence returns false. Trimmed segments are kept as they were;
+		/// the close flag is recomputed for the new last line.
 		/// </summary>
 		public bool RemoveLastLine()
 		{
@@ -176,6 +181,7 @@ namespace Daldaren.EntityManager.Assistant
 			var newLines = new HighLine[newLength];
 			Array.Copy(_lines, newLines, newLength);
 			_lines = newLines;
+			_canClose = newLength >= 3 && !newLines[newLength - 1]._lineEq.IsParallel(newLines[0]._lineEq);
 			lastChange = HighlightSequenceChangeType.LineRemoved;
 			return true;
 		}
