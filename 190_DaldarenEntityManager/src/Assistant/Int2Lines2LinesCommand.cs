@@ -303,7 +303,10 @@ namespace Daldaren.EntityManager.Assistant
 								if (shiftKey)
 									this.inputState = InputState.DoOffsetDistance;
 								else
+								{
+									this.offset = 0f;
 									this.inputState = InputState.DoCreateParallelToLineThruIntOf2PairsOfLines;
+								}
 							}
 						}
 
