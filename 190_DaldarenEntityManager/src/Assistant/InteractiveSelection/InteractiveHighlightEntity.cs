@@ -164,6 +164,8 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
                     {
                         if (isModel)
                         {
+                            if (HighlightLineSeg3D == null)
+                                return;
                             // A copy is extended so that the stored segment stays unchanged
                             // between redraws.
                             LineSeg3D tmp3D = new LineSeg3D(HighlightLineSeg3D);
