@@ -397,10 +397,10 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 			// the job.
 			this.AddPostSelectionHighlights(results);
 			this.FillOutUserInput(ref results);
-			this.Callback(results);
-			// The command is reset only after the callback has run, so the handler still sees the
-			// selection as active and may start a new one.
+			// The command is reset before the callback runs, so a new selection started by the
+			// handler stays active.
 			this.currentCommand = InteractiveSelectionManager.InteractiveSelectionCommand.NoCommand;
+			this.Callback(results);
 		}
 
 		private bool MouseButtonPointSelect(UserInput info)
@@ -729,7 +729,7 @@ namespace Daldaren.EntityManager.Assistant.InteractiveSelection
 
 		private bool MouseMove_AutoLineSnapping(UserInput info)
 		{
-			bool is3D = ViewType.PlanTypes.HasFlag(base.JobPortal.CurrentView.ViewType);
+			bool is3D = ViewType.All3DViews.HasFlag(base.JobPortal.CurrentView.ViewType);
 			PrimitiveBuffer buffer = this.GetHighlightBuffer(info.ViewType);
 			if (base.JobPortal.SnappingAndSelectionSettings.LineSnap)
 			{
