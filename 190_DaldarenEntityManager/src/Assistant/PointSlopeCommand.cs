@@ -126,6 +126,7 @@ namespace Daldaren.EntityManager.Assistant
 
 								this.inputState = InputState.Done;
 								this.udlrManager.AbortCommand();
+								commandComplete = true;
 							}
 							else
 							{
