@@ -131,6 +131,7 @@ namespace Daldaren.EntityManager.Assistant
 							// only ends the command in continuous mode, and in non-continuous mode
 							// the state is not reset here.
 							bool ret = referenceLineManager.ReferenceLinePointToPointCompleteHandler( pointOne, pointTwo );
+							pointOne = null;
 							if ( referenceLineManager.UseContinuousInput )
 							{
 								if ( ret )
