@@ -741,6 +741,8 @@ namespace Daldaren.EntityManager.Assistant
 							
 								this.SetWorkingReferenceLine( 0 );
 
+								this.distanceOffset = 0;
+
                                 // The third pick builds a working line from the selected line at
                                 // zero offset, for the dialog angle. The actual result is built
                                 // later from intPoint2D and distanceOffset.
@@ -765,11 +767,11 @@ namespace Daldaren.EntityManager.Assistant
 
 								if( this.planesSelected[ timePrompted -1 ] == null )
 								{
-									// A missed pick subtracts two, not one, because the following
+									// A missed pick subtracts one, because the following
 									// SetPrompt adds one back. Example: a missed second plane
-									// gives 2 - 2 = 0. The next prompt asks for the first plane
-									// again and moves the count to 1.
-									timePrompted = timePrompted - 2; 
+									// gives 2 - 1 = 1. The next prompt asks for the second plane
+									// again and moves the count to 2.
+									timePrompted = timePrompted - 1; 
 								}
 								
 								this.inputState = ReferenceLineInputState.SetPrompt;
@@ -836,6 +838,7 @@ namespace Daldaren.EntityManager.Assistant
 								if( timePrompted == 2 )
 								{
 									this.planesSelected[1] = GetSelectedPlane( info.Point );
+									this.distanceOffset = 0;
 										
 									// if lines parallel then start the process over
 									if( !this.planesSelected[0].Intersect( this.planesSelected[1], out this.intLineEq3D[0] ) )
