@@ -145,6 +145,7 @@ namespace Daldaren.EntityManager.Assistant {
 							// later toggles do not reach the edits.
 							BuildUpdates();
 							PerformSmartMoveEarlyEdits();
+							inputState = SmartMoveState.WaitingForLateEdits;
 							break;
 					}
 				}
@@ -448,8 +449,8 @@ namespace Daldaren.EntityManager.Assistant {
 
 			// Each Bottom, Left or Right face of the moved member counts only if some plan point
 			// of the other member lies on the positive side of that face's plane. The result is
-			// true when at least one checked face has no such point, or when none of those checks
-			// ran at all.
+			// true when at least one checked face has no such point (the other member ends at
+			// the moved one), and false when every checked face has one or none ran at all.
 			return !valid;
 		}
 
