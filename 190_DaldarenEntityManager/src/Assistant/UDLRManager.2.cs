@@ -155,6 +155,8 @@ namespace Daldaren.EntityManager.Assistant
                         }
                         return true;
                     }
+
+                    inputState = InputState.Done;
                 }
                 return true;
             }
