@@ -217,7 +217,7 @@ namespace Daldaren.EntityManager.Assistant
 			goClose.SupportedInputModes = StructureInputMode.ReleaseGrouping | LormeNix.Settings.InputMode.Standard | StructureInputMode.RakeElevation;
 			UDLRNAV.SubCommands.Add(goClose);
 
-			Command parallel = new Command(new CommandDefinition((int)UDLRCommand.Parallel, UDLRCommand.Parallel.ToString(), new Guid("5E9D886F-4F35-41b9-A638-6297B7F64107"), Strings.ID.UDLR_COMMAND_PARALLEL, @"UDLR.parallel.ico"), allViewsExceptBlank, MenuCategories.Health, BarCategories.All, 0, 8);//no shortcut
+			Command parallel = new Command(new CommandDefinition((int)UDLRCommand.Parallel, UDLRCommand.Parallel.ToString(), new Guid("5E9D886F-4F35-41b9-A638-6297B7F64107"), Strings.ID.UDLR_COMMAND_PARALLEL, @"UDLR.parallel.ico"), allViewsExceptBlank, MenuCategories.Health, BarCategories.All, 0, 9);//no shortcut
 			// Unassigned is added explicitly so the command can still appear in the shortcut
 			// picker without a default key.
 			parallel.AddShortcut(DisplayProperties.ShortcutPicker.ValidShortcuts.Unassigned);
