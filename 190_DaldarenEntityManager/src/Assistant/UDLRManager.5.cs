@@ -584,7 +584,10 @@ namespace Daldaren.EntityManager.Assistant
                         ((IJobPortal)JobPortal).Job.SetJobChanged();
 
                         // Remove the tool entity.
-                        vContainer.RemoveEntity(workingArea);
+                        if (vContainer != null)
+                        {
+                            vContainer.RemoveEntity(workingArea);
+                        }
                         currentCommand = UDLRCommand.NoCommand;
                         inputMode = InputMode.NoMode;
                         workingArea = null;
