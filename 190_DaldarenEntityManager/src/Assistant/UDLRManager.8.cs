@@ -159,6 +159,7 @@ namespace Daldaren.EntityManager.Assistant
 		{
 			udlrInputCompleteHandler = null;
 			udlrSegmentCompleteHandler = null;
+			udlrMultiPointCompletedHandler = null;
 			udlrAreaCompleteHandler = null;
 			udlrPolylineCompleteHandler = null;
 			udlrPointCompleteHandler = null;
@@ -204,8 +205,8 @@ namespace Daldaren.EntityManager.Assistant
 				veryFirstLinearInputSegment = null;
 				VisibleUDLRCursor = true;
 				firstPointOfRun = null;
-				// SnappingHelper is dereferenced without a null check, so a helper must be set
-				// whenever a KeyDown arrives.
+				// The getter makes a new helper when none is set (AbortCommand drops it), so this
+				// read never meets null.
 				SnappingHelper.StartingPoint = null;
 				if (LinearInputPoints != null)
 				{
