@@ -192,9 +192,8 @@ namespace Daldaren.EntityManager.Assistant
 
             JobPortal.Cursor.WorldPointStart3D = worldPoint;
             JobPortal.Cursor.ConstraintSurface.IsChanged = true;
-            // The drawType field is passed on rather than cursorType, and snapping and visible are
-            // forced on.
-            this.SetUDLRCursor(new System.Drawing.PointF((float)worldPoint.X, (float)worldPoint.Y), drawType, true, true);
+            // The requested cursor type, snapping and visibility are passed on to the 2D overload.
+            this.SetUDLRCursor(new System.Drawing.PointF((float)worldPoint.X, (float)worldPoint.Y), cursorType, snapping, visible);
             JobPortal.SetCursorChanged();
         }
 
