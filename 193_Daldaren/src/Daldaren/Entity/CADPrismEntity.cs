@@ -343,6 +343,7 @@ namespace Daldaren.Entity
 			{
 				PrismProperties = CADPrismProperties.New_BaseZElevation(PrismProperties, Segment3D.MidPoint.Z); // Create a new cadPrismProps based off existing, but change baseZElevation
 			}
+			OnDeserialization(sender);
 		}
 
 		#endregion Serialization and Deserialization
@@ -469,7 +470,7 @@ namespace Daldaren.Entity
             Daldaren.Shared.DrawingPrimitives.Solid3D primitiveHeader = Daldaren.Shared.DrawingPrimitives.Solid3D.CreateExtrusion(polygon, extrusionLength);
 			primitiveHeader.EnableFill = true;
 			primitiveHeader.ColorLineStyle = Properties.ColorLineStyle.GetColorLineStyleInfo();
-			ServiceInterfaces.Types.MaskDetail(ServiceInterfaces.FamilyType.Entity, CADToolID.Prism);
+			primitiveHeader.ColorMask = ServiceInterfaces.Types.MaskDetail(ServiceInterfaces.FamilyType.Entity, CADToolID.Prism);
 
 			// Rebase the elevation, as necessary:
 			if (null != FindParent<IEstimateCadElevation>())
@@ -699,16 +700,22 @@ namespace Daldaren.Entity
 							// In 2D views a 3D prism is tested against its plan segment, and a
 							// vertical one, which shows as a point, also against its start point.
 							currDistance = Segment.Distance(detail.RequestedSelectionPoint);
-							detail.ClosestDistance = currDistance;
-							//We need to set closestEnd in these views.
 							if (lineSeg3DMember.IsVertical())
 							{
 								currDistance = Math.Min(Segment[0].Distance(detail.RequestedSelectionPoint), currDistance);
-								detail.ClosestEnd = Get3DEnd();
 							}
-							else
+							if (currDistance < range)
 							{
-								SetDetailClosestEnd(Segment, detail);
+								detail.ClosestDistance = currDistance;
+								//We need to set closestEnd in these views.
+								if (lineSeg3DMember.IsVertical())
+								{
+									detail.ClosestEnd = Get3DEnd();
+								}
+								else
+								{
+									SetDetailClosestEnd(Segment, detail);
+								}
 							}
 						}
 					}
