@@ -81,6 +81,15 @@ namespace Daldaren.Entity.AutoDimension
         {
             this.visible = toCopy.visible;
             this.originPoint = toCopy.OriginPoint;
+            this.offsetAngle = toCopy.offsetAngle;
+            this.planDepthPoint = toCopy.planDepthPoint;
+            for (int i = 0; i < toCopy.originalAxis.Length; i++)
+            {
+                if (toCopy.originalAxis[i] != null)
+                {
+                    this.originalAxis[i] = new LineSeg(toCopy.originalAxis[i]);
+                }
+            }
             this.properties = toCopy.Properties.CopyProperties();
             this.chalkLineProps = new ChalkLineProperties(toCopy.chalkLineProps);
             this._serializedVersion = SerializedVersion.Current;
@@ -180,7 +189,7 @@ namespace Daldaren.Entity.AutoDimension
         /// </summary>
         public void CalculateAxisOffsetAngle()
         {
-            if (originPoint != null && axis[0] != null && axis[1] != null)
+            if (axis[0] != null && axis[1] != null && OriginPoint != null)
             {
                 int ax = 0;
                 // When the angle between the two axes is not below PI, the second axis is used as
@@ -474,7 +483,7 @@ namespace Daldaren.Entity.AutoDimension
                     gp.Primitives.Add(lineP);
                 }
             }
-            else if (axis != null)
+            else if (axis[0] != null && axis[1] == null)
             {
                 Line lineP = new Line(originAndAxisMask, Axis[0].StartPoint, Axis[0].EndPoint);
                 lineP.ColorLineStyle = this.ChalkLineProps.ChalkLineColor.GetColorLineStyleInfo();
