@@ -448,7 +448,7 @@ namespace Daldaren.Entity
             this.Label                = that.Label.CreateCopy(this);
             // The text angle is recomputed from the copied label's angle relative to the dimension
             // angle.
-            this.Properties.TextAngle = this.Properties.Angle - label.TextAngle;
+            this.Properties.TextAngle = label.TextAngle - this.Properties.Angle;
          }
          else
          {
@@ -1792,10 +1792,7 @@ namespace Daldaren.Entity
          get { return originalLabelLocation; }
          set 
          {
-               if (value != new PointF())
-               {
-                  originalLabelLocation = value; 
-               }
+               originalLabelLocation = value; 
          }
       }
 
@@ -1814,6 +1811,10 @@ namespace Daldaren.Entity
       /// <param name="labelToAdd">The new label to add</param>
       public void AddAddtionalLabel(ILabel labelToAdd)
       {
+         if (this.additionalLabels == null)
+         {
+            this.additionalLabels = new List<ILabel>();
+         }
          (this.AdditionalLabels as List<ILabel>).Add(labelToAdd);
       }
 
@@ -3093,7 +3094,7 @@ namespace Daldaren.Entity
             Label.CreateLeader(intersectionPoint, intersectionPoint);
 
             yLineEq.IntersectsCircle(origin, locRadius, out yLineCircle2Points);
-            if (yLineCircle2Points.Length < 2)
+            if (yLineCircle2Points.Length >= 2)
             {
                intersectionPoint = (intersectionPoint.DistanceSq(yLineCircle2Points[0]) < intersectionPoint.DistanceSq(yLineCircle2Points[1])) ? yLineCircle2Points[0] : yLineCircle2Points[1];
             }
