@@ -162,8 +162,8 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
                 // Ss_r is capped at 4; the linear term reaches the cap when Ssp is about 4.19 kPa.
                 var Ss_r = Math.Min((0.43f * Ssp) + 2.2f, 4);
 
-                // hs uses Ss in its incoming units, not the converted Ssp.
-                var hs = 1 + Ss / Ss_r;
+                // hs uses the converted Ssp, not Ss in its incoming units.
+                var hs = 1 + Ssp / Ss_r;
 
                 // Roofs lower than hs above grade get Cb of 1.
                 if (((LoadingStandardPropertiesNA)LoadingStandardProperties).WindHtAboveGrd < hs)
@@ -171,7 +171,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
                     return 1;
                 }
 
-                var Lc = CalculateLc(length, width);
+                var Lc = CalculateLc(width, length);
 
                 if (Lc <= 70)
                 {
@@ -197,9 +197,9 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
 
         private float GetExposureFactor(LoadingCaseType snowLoadingCase, NBCCImportanceCategory importanceLevel, float Tws, float Vws)
         {
-            // Tws is negated before the fractional power, so it must be zero or below; a positive
-            // temperature makes Math.Pow return NaN.
-            var minCw = 1.25f + (-0.00075f * (float)Math.Pow(-1 * Tws, 0.75) * (float)Math.Pow(Vws, 3));
+            // Tws is negated before the fractional power; a positive temperature is treated as
+            // zero.
+            var minCw = 1.25f + (-0.00075f * (float)Math.Pow(Math.Max(0f, -1 * Tws), 0.75) * (float)Math.Pow(Vws, 3));
             if (LoadingStandardProperties.UseSnowDriftCwMin || snowLoadingCase == LoadingCaseType.Unbalanced || importanceLevel == NBCCImportanceCategory.CommercialPostDisaster || importanceLevel == NBCCImportanceCategory.CommercialEmergencyShelter)
             {
                 // Drift minimum, unbalanced loading and high or extreme importance floor Cw at
@@ -221,7 +221,7 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
                 {
                     var pitch = GlobalGeometry.CalculatePitch(poly, AngleUnits.Degrees);
                     // Sigma grows with colder winters and stronger wind; with Tws 0 it is 0.45.
-                    double sigma = 0.01899999938905239 * Math.Pow((-1f * Tws), 0.44999998807907104) * Math.Pow(Vws, 1.600000023841858) + 0.44999998807907104;
+                    double sigma = 0.01899999938905239 * Math.Pow(Math.Max(0f, -1f * Tws), 0.44999998807907104) * Math.Pow(Vws, 1.600000023841858) + 0.44999998807907104;
 
                     // Between 15 and 20 degrees the multiplier grows linearly from 1.0 to 1.25;
                     // above 20 it stays at 1.25; below 15 the code falls through to 1.
