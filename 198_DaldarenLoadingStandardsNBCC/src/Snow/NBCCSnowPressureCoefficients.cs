@@ -165,12 +165,12 @@ namespace Daldaren.LoadingStandards.NBCC.Snow
         }
 
         /// <summary>
-        /// Copies every field except _Lc, which stays at 0 in the copy. LcInMeters on the copy
-        /// therefore reads 0.
+        /// Copies every field.
         /// </summary>
         internal NBCCSnowPressureCoefficients(NBCCSnowPressureCoefficients other)
         {
             this._calculatedSr = other._calculatedSr;
+            this._Lc = other._Lc;
             this._Ca = other._Ca;
             this._Cb = other._Cb;
             this._Cs = other._Cs;
