@@ -500,7 +500,7 @@ namespace Daldaren.Entity
         public float Height()
         {
             float minZ = BottomRightHeel.Z > BottomLeftHeel.Z ? BottomLeftHeel.Z : BottomRightHeel.Z;
-            float maxZ = TopRightHeel.Z > TopLeftHeel.Z ? TopLeftHeel.Z : TopRightHeel.Z;
+            float maxZ = TopRightHeel.Z > TopLeftHeel.Z ? TopRightHeel.Z : TopLeftHeel.Z;
             // Every top and bottom chord point widens the Z range. The height is the full vertical
             // extent, so a bottom chord at 0 and a peak at 2400 give 2400.
             for (int i = 0; i < TCPoints.Count; i++)
