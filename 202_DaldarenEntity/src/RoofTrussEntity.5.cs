@@ -140,7 +140,7 @@ namespace Daldaren.Entity
             RoofTrussEntity topRT = isTopKeyDetail ? this : (RoofTrussEntity)keyDetail.TypeDefiningEntity;
             RoofTrussEntity bottomRT = isTopKeyDetail ? (RoofTrussEntity)keyDetail.TypeDefiningEntity : this;
             bool topKeyDetSameSide = isTopKeyDetail ? keyDetail.IsLeftEndDetail : this.IsSiblingKeyDetail(topRT.LeftRoofTrussDetail);
-            bool btmKeyDetSameSide = isTopKeyDetail ? this.IsSiblingKeyDetail(topRT.LeftRoofTrussDetail) : keyDetail.IsLeftEndDetail;
+            bool btmKeyDetSameSide = isTopKeyDetail ? this.IsSiblingKeyDetail(bottomRT.LeftRoofTrussDetail) : keyDetail.IsLeftEndDetail;
             // The key side X is the extreme of the bottom profile on the detail's side: minimum X
             // for the left end, maximum otherwise.
             float topKeySideX = topKeyDetSameSide ? topRT.BottomProfilePoints.Select(point => point.X).Min() : topRT.BottomProfilePoints.Select(point => point.X).Max();
