@@ -91,11 +91,11 @@ namespace Daldaren.Entity
                 float lengthM = (float)Math.Sqrt(length2D * length2D + dZ*dZ);
 
                 float offsetDepth = 0.0f;
-                // The offset equals BCDepth times the cosine of the slope. For example, dX 4, dY 0
+                // The offset equals BCDepth divided by the cosine of the slope. For example, dX 4, dY 0
                 // and dZ 3 give length2D 4 and lengthM 5, so a BCDepth of 2 becomes an offset of
-                // 1.6. A vertical segment has zero plan length and gets no offset.
+                // 2.5. A vertical segment has zero plan length and gets no offset.
                 if (length2D != 0.0f)
-                    offsetDepth = BCDepth / (lengthM / length2D);
+                    offsetDepth = BCDepth * (lengthM / length2D);
                 // Only the first point takes the first segment's offset. Every later point takes
                 // the offset of the segment that ends at it. With fewer than two bottom points,
                 // TCPoints stays empty.
@@ -278,7 +278,7 @@ namespace Daldaren.Entity
             RemoveMultiTCPlanes();
 
             var refDist = DefaultBCHeight - BCDrop;
-            if (TCPlanes.Count == 1)
+            if (TCPlanes.Count == 0)
             {
                 var crDepth = Properties.TrussDepth - AllTCDrop;
                 if (BCPlanes.Count == 1)
