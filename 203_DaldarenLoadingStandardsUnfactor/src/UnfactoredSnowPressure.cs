@@ -21,9 +21,11 @@ namespace Daldaren.LoadingStandards.UnfactoredSnow
     {
         /// <summary>
         /// One instance is shared across every caller, so the polygon of the most recent creation
-        /// is kept until the pressure value changes.
+        /// is kept until the polygon or the pressure value changes.
         /// </summary>
         private static UnfactoredSnowPressure cachedPressure;
+
+        private static Polygon3DImmutable cachedPoly;
 
         private static PressureDisplayData displayData = PressureDisplayData.GetInstance(Strings.ID.PressureCase_UNFACTORED_SNOW, 0xffff, Strings.Text(Strings.ID.Pressure_UNFACTORED_SNOW), Strings.Text(Strings.ID.Pressure_Desc_UNFACTORED_SNOW), null, null);
 
@@ -32,16 +34,16 @@ namespace Daldaren.LoadingStandards.UnfactoredSnow
         private PressureGeometry pressureGeometry;
 
         /// <summary>
-        /// Returns the cached instance of this pressure, creating a new one when the pressure value changes
+        /// Returns the cached instance of this pressure, creating a new one when the polygon or pressure value changes
         /// </summary>
 
         public static UnfactoredSnowPressure GetInstance(Polygon3DImmutable poly, float pressureValue)
         {
-            // Only the value is compared: a call with a different polygon but the same value gets
-            // back the instance built for an earlier polygon.
-            if (cachedPressure == null || cachedPressure.PressureValue != pressureValue)
+            // Both the polygon and the value are compared before the cached instance is reused.
+            if (cachedPressure == null || cachedPressure.PressureValue != pressureValue || !object.Equals(cachedPoly, poly))
             {
                 cachedPressure = new UnfactoredSnowPressure(poly, pressureValue);
+                cachedPoly = poly;
             }
 
             return cachedPressure;

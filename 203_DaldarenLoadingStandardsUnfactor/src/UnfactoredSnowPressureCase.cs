@@ -72,8 +72,8 @@ namespace Daldaren.LoadingStandards.UnfactoredSnow
         /// </summary>
         public IPressureZoneDivision[] GetPressureZoneDivisions(float pressureMagnitude = 0)
         {
-            // Goes through the shared cache, so several cases with equal values receive the same
-            // pressure object.
+            // Goes through the shared cache, so several cases with the same polygon and value
+            // receive the same pressure object.
             UnfactoredSnowPressure pressure = UnfactoredSnowPressure.GetInstance(this.Polygon, this.PressureValue);
             UnfactoredSnowZoneDivision divison = new UnfactoredSnowZoneDivision(this.Polygon, pressure);
 
