@@ -1245,7 +1245,7 @@ namespace Daldaren.Entity
 
 				float leftOpeningAdjustX = 0.0f;
 				LineEq leftOpeningAdjustLinear = new LineEq();
-				LineEq beamRegionTopLine = new LineEq(beamRegion.BtmSeg);
+				LineEq beamRegionTopLine = new LineEq(beamRegion.TopSeg);
 
 				if (portal != null)
 				{
@@ -2090,9 +2090,9 @@ namespace Daldaren.Entity
 				{
 					ret = this.actualPocketRegions.StartMostX;
 					if ( this.parentWall.StartsAtRightEnd == false )
-						ret -= this.RightStudMaterialWidth * this.Properties.RightKingStudPly;
-					else
 						ret -= this.LeftStudMaterialWidth * this.Properties.LeftKingStudPly;
+					else
+						ret -= this.RightStudMaterialWidth * this.Properties.RightKingStudPly;
 				}
 				else if ( this.BeamRegion != null )
 				{
@@ -2125,9 +2125,9 @@ namespace Daldaren.Entity
 				{
 					ret = this.actualPocketRegions.EndMostX;
 					if ( this.parentWall.StartsAtRightEnd == false )
-						ret += this.LeftStudMaterialWidth * this.Properties.LeftKingStudPly;
-					else
 						ret += this.RightStudMaterialWidth * this.Properties.RightKingStudPly;
+					else
+						ret += this.LeftStudMaterialWidth * this.Properties.LeftKingStudPly;
 				}
 				else if ( this.BeamRegion != null )
 				{
@@ -2612,8 +2612,12 @@ namespace Daldaren.Entity
         {
             switch (memberType)
             {
-                case MemberType.BeamPocketCrippleNailer:
+                case MemberType.Cripple:
                     this.Properties.CrippleMaterialSelector = NonDesignMaterialSelection.NewInstance(Properties.CrippleMaterialSelector, replacementMaterial.SelectedInstanceMaterial);
+                    break;
+                case MemberType.BeamPocketCrippleNailer:
+                    this.Properties.CrippleTopNailerMaterialSelector = NonDesignMaterialSelection.NewInstance(Properties.CrippleTopNailerMaterialSelector, replacementMaterial.SelectedInstanceMaterial);
+                    this.Properties.CrippleBottomNailerMaterialSelector = NonDesignMaterialSelection.NewInstance(Properties.CrippleBottomNailerMaterialSelector, replacementMaterial.SelectedInstanceMaterial);
                     break;
                 case MemberType.Jack:
                     this.Properties.JackMaterialSelector = NonDesignMaterialSelection.NewInstance(Properties.JackMaterialSelector, replacementMaterial.SelectedInstanceMaterial);
