@@ -235,9 +235,10 @@ namespace Daldaren.Entity
                         if (!refLine.IsParallel(nextLine) ||
                             refLine.Distance(nextReg.BtmStartPt) >= Daldaren.Shared.Units.ToleranceDistance)
                             break;
-                        // A merged region moves the end to its own XEnd, replacing the end line
-                        // built above.
-                        endLine = new LineEq(-1, 0, nextReg.XEnd);
+                        // A merged region moves the end to its own XEnd, less the end pad when it
+                        // reaches the wall end, replacing the end line built above.
+                        endPad = System.Math.Abs(ParentWall.Length - nextReg.XEnd) < Daldaren.Shared.Units.ToleranceDistance ? ParentWall.PadOffsetAtEnd(WallInputEnd.EndWall) : 0;
+                        endLine = new LineEq(-1, 0, nextReg.XEnd - endPad);
                         regCount = i;
                         lastRegion = nextReg;
                     }
