@@ -148,7 +148,7 @@ namespace Daldaren.Entity
             {
                 // The template's own display properties are added as a composite, so a single
                 // editor can show both sets.
-                DisplayCustomComponentBackgroundProperties displayPropertiesToReturn = new DisplayCustomComponentBackgroundProperties(properties);
+                DisplayCustomComponentBackgroundProperties displayPropertiesToReturn = new DisplayCustomComponentBackgroundProperties(Properties);
                 displayPropertiesToReturn.CompositeProperties.Add(ParentTemplate.DisplayProperties);
                 return displayPropertiesToReturn;
             }
@@ -161,7 +161,7 @@ namespace Daldaren.Entity
                     // Compare against the old properties before they are replaced on the next
                     // line; afterwards the difference would always be zero. A change no larger
                     // than ToleranceDistance does not count.
-                    bool wallRoughOpeningHeightChanged = Math.Abs(properties.WallRoughOpeningHeight - ((displayDoorProperties.GetBaseProperties()) as CustomComponentBackgroundProperties).WallRoughOpeningHeight) > Daldaren.Shared.Units.ToleranceDistance;
+                    bool wallRoughOpeningHeightChanged = Math.Abs(Properties.WallRoughOpeningHeight - ((displayDoorProperties.GetBaseProperties()) as CustomComponentBackgroundProperties).WallRoughOpeningHeight) > Daldaren.Shared.Units.ToleranceDistance;
                     properties = (displayDoorProperties.GetBaseProperties()) as CustomComponentBackgroundProperties;
                     // Emptying the cache makes the CachedLines getter rebuild the outline from the
                     // new dimensions on next access. Clearing the buffer makes
@@ -206,6 +206,7 @@ namespace Daldaren.Entity
             // The properties are copied rather than shared. The parent wall reference is shared.
             properties = originalBackground.properties == null ? null : new CustomComponentBackgroundProperties(originalBackground.properties);
 			parentWall = originalBackground.parentWall;
+            firstPlacementLocation = originalBackground.firstPlacementLocation;
         }
 
         public override string EntityName
