@@ -327,49 +327,49 @@ namespace Daldaren.Entity {
 		#region IEntityParent Members
 		public void EntityAdded(IEntity entity) {
 			// ContainedInJob always returns true while Parent always returns null, so each of
-			// these forwards calls a member on null.
-			if (ContainedInJob) {
+			// these forwards only when Parent is set.
+			if (ContainedInJob && Parent != null) {
 				Parent.EntityAdded(entity);
 			}
 		}
 
 		public void EntityRemoved(IEntity entity) {
-			if (ContainedInJob) {
+			if (ContainedInJob && Parent != null) {
 				Parent.EntityRemoved(entity);
 			}
 		}
 
 		public void EntityChanged(IEntity entity) {
-			if (ContainedInJob) {
+			if (ContainedInJob && Parent != null) {
 				Parent.EntityChanged(entity);
 			}
 		}
 
 		public void EntityChanged(IEntity entity, EntityChangeType changeType) {
-			if (ContainedInJob) {
+			if (ContainedInJob && Parent != null) {
 				Parent.EntityChanged(entity, changeType);
 			}
 		}
 
 		public void EntitySelected(IEntity entity) {
-			if (ContainedInJob) {
+			if (ContainedInJob && Parent != null) {
 				Parent.EntitySelected(entity);
 			}
 		}
 		
 		public void EntityReplaced(IEntity entityBeingReplaced, IEntity entityToReplaceWith) {
-			if (ContainedInJob) {
+			if (ContainedInJob && Parent != null) {
 				Parent.EntityReplaced(entityBeingReplaced, entityToReplaceWith);
 			}
 		}
 
 		public bool InitiateEntityDelete(IEntity e) {
-			// With Parent always null, this throws instead of returning false.
-			return ContainedInJob && Parent.InitiateEntityDelete(e);
+			// With Parent always null, this returns false.
+			return ContainedInJob && Parent != null && Parent.InitiateEntityDelete(e);
 		}
 
 		public void EntityCopied(IEntity entityBeingCopied, IEntity copyOfEntity) {
-			if (ContainedInJob) {
+			if (ContainedInJob && Parent != null) {
 				Parent.EntityCopied(entityBeingCopied, copyOfEntity);
 			}
 		}
