@@ -793,7 +793,7 @@ namespace Daldaren.Entity
 								{
 									float leftKingStudEnd, rightKingStudBegin;
 									CrippleComponent.GetKingStudExtents(out leftKingStudEnd, out rightKingStudBegin);
-									writeTest = start.IsGreaterThanOrEqual(rightKingStudBegin, Daldaren.Shared.Units.ToleranceDistance) && end.IsLessThanOrEqual(leftKingStudEnd, Daldaren.Shared.Units.ToleranceDistance);
+									writeTest = start.IsGreaterThanOrEqual(leftKingStudEnd, Daldaren.Shared.Units.ToleranceDistance) && end.IsLessThanOrEqual(rightKingStudBegin, Daldaren.Shared.Units.ToleranceDistance);
 								}
 								if (!writeTest)
 								{
