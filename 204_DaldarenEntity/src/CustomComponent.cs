@@ -763,8 +763,8 @@ namespace Daldaren.Entity
 			{
 				bool flag = false;
 				// The main label and the bottom plate label both take the new text and lock flag,
-				// whichever of them was edited. The bottom plate label is used without a null
-				// check.
+				// whichever of them was edited. The bottom plate label is skipped when it has not
+				// been created.
 				if (label.Text != newLabelProperties.Text)
 				{
 					label.Text = newLabelProperties.Text;
@@ -780,6 +780,10 @@ namespace Daldaren.Entity
 					parentWall.EntityChanged(label, EntityChangeType.Geometry);
 				}
 				flag = false;
+				if (bottomPlateViewLabel == null)
+				{
+					return;
+				}
 				if (bottomPlateViewLabel.Text != newLabelProperties.Text)
 				{
 					bottomPlateViewLabel.Text = newLabelProperties.Text;
@@ -1397,7 +1401,7 @@ namespace Daldaren.Entity
 			CustomComponent customComponent = new CustomComponent(this);
 			customComponent.Parent = newParent;
 			// The label is copied a second time so its parent is the clone.
-			customComponent.Label = Label.CreateCopy(customComponent);
+			customComponent.Label = Label?.CreateCopy(customComponent);
 			customComponent.DefinedLineLocation += referenceLocationOffsetAdjustment;
 			customComponent.TranslatePositionIntoNewWall(referenceLocationOffsetAdjustment, reversed);
 			// Fostered members belong to the old wall's components and are dropped from the clone.
