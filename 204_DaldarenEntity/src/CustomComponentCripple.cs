@@ -914,7 +914,7 @@ namespace Daldaren.Entity
 				}
 			}
 
-			if (placePadding && templateBeingBuilt.FabricatedPolys.Count == 0)
+			if (placePadding && templateBeingBuilt.FabricatedPolys.Count > 0)
 			{
 				topAutoRef = topAutoRef ?? templateBeingBuilt.GetExtentLine(templateBeingBuilt.FabricatedPolys[0], true);
 				btmAutoRef = btmAutoRef ?? templateBeingBuilt.GetExtentLine(templateBeingBuilt.FabricatedPolys[0], false);
