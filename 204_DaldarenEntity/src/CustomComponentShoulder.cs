@@ -369,10 +369,10 @@ namespace Daldaren.Entity
 
 				if (templateBeingBuilt.GetLinkInformation(ComponentStudAssemblyType.End, validEnds, out trimRef, out trimTopLines, out trimBottomLines, out sign))
 				{
-					// Every cripple with a sloped sill is checked, not only the linked ones, and
-					// the last one with a non-zero angle sets the trimmer slope. The angle stays 0
+					// Only the end cripples are checked, and the last one with a non-zero angle
+					// sets the trimmer slope. The angle stays 0
 					// when GetLinkInformation returns false.
-					foreach (CustomComponentCripple cc in cripples)
+					foreach (CustomComponentCripple cc in validEnds)
 					{
 						if (cc.Properties.SlopeSill)
 						{
@@ -385,24 +385,11 @@ namespace Daldaren.Entity
 					}
 				}
 
-				// The trimmer lines are mirrored here and mirrored again inside FindEqIntersect.
+				// The trimmer reference line is mirrored here. The top and bottom lines stay
+				// unmirrored because FindEqIntersect mirrors them itself.
 				if (ParentWall.StartsAtRightEnd)
 				{
 					trimRef = new LineEq(ParentWall.MirrorElevation(trimRef.GetASegment()));
-
-					List<LineSeg> tempTop = new List<LineSeg>();
-					foreach (LineSeg seg in trimTopLines)
-					{
-						tempTop.Add(ParentWall.MirrorElevation(seg));
-					}
-					List<LineSeg> tempBot = new List<LineSeg>();
-					foreach (LineSeg seg in trimBottomLines)
-					{
-						tempBot.Add(ParentWall.MirrorElevation(seg));
-					}
-
-					trimTopLines = tempTop;
-					trimBottomLines = tempBot;
 					sign *= -1;
 				}
 				CreateShoulderMembers(endStudProps, trimRef, trimTopLines, trimBottomLines, MemberType.Trim, sign, sillAngle);
