@@ -239,9 +239,9 @@ namespace Daldaren.Entity
          get => new DisplayCustomComponentSingleMemberProperties(Properties,false,false);
          set
          {
-            // The incoming properties are read as cripple properties; if they are some other type,
+            // The incoming properties are read as single member properties; if they are some other type,
             // the cast gives null.
-            CustomComponentCrippleProperties crippleProps = value.GetBaseProperties() as CustomComponentCrippleProperties;
+            CustomComponentSingleMemberProperties crippleProps = value.GetBaseProperties() as CustomComponentSingleMemberProperties;
             if (templateBeingBuilt.ComponentProperties.EquivalentProperties(crippleProps) == false)
             {
                templateBeingBuilt.ComponentProperties = crippleProps;
