@@ -1568,6 +1568,10 @@ namespace Daldaren.Shared.DisplayProperties
                 // This may replace the occurrence with a component-level one, so it must run
                 // before the extents are read.
                 AdjustOverlapForGenericComponents();
+                if (InterferenceOccurence == null)
+                {
+                    return;
+                }
                 float left, right, top, bottom;
                 InterferenceOccurence.GetExtents(out left, out right, out top, out bottom);
                 // Height is bottom minus top, which is positive only if bottom is numerically
