@@ -31,7 +31,7 @@ namespace Daldaren.Shared.DisplayProperties
                     flag = items.Contains(entity2);
                 }
             }
-            else if (autoInterferenceProcessedEntities.ContainsKey(entity2))
+            if (!flag && autoInterferenceProcessedEntities.ContainsKey(entity2))
             {
                 IEnumerable<IEntity> items = autoInterferenceProcessedEntities.GetValues(entity2);
 
@@ -241,6 +241,7 @@ namespace Daldaren.Shared.DisplayProperties
             bool hasRuleType = false;
 
             AutoInterference autoInterference = new AutoInterference(interferenceOccurrence, iWoodWall);
+            autoInterference.CalculateOverlap();
             autoInterference.CalculateEntityTypes();
 
             // Rules come from the job library display container; if it is not that container type
