@@ -31,7 +31,9 @@ namespace Daldaren.Entity
         LoadBearingSubassemblyLabel_Panel = 1L << 19,
         NonLoadBearingSubassemblyLabel_Panel = 1L << 20,
         LoadBearingSubassemblyLabel_Field = 1L << 21,
-        NonLoadBearingSubassemblyLabel_Field = 1L << 22
+        NonLoadBearingSubassemblyLabel_Field = 1L << 22,
+        LoadBearingEdgeAccessoryBlocking_Field = 1L << 23,
+        NonLoadBearingEdgeAccessoryBlocking_Field = 1L << 24
     }
 
     /// <summary>The lines of more of the wood wall's components (junctions, common studs, pitch breaks, in-wall posts, stud subcomponents).</summary>

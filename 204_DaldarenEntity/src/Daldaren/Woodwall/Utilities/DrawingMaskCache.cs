@@ -698,12 +698,12 @@ namespace Daldaren.Woodwall.Utilities
 
         private static Mask loadBearingEdgeAccessoryBlocking_Field
         {
-            get { return Types.MaskDetail(FamilyType.TruesDesign, WoodWallComponentLineID.LoadBearingEdgeAccessoryBlocking_Panel); }
+            get { return Types.MaskDetail(FamilyType.TruesDesign, WoodWallComponentLineID.LoadBearingEdgeAccessoryBlocking_Field); }
         }
 
         private static Mask nonLoadBearingEdgeAccessoryBlocking_Field
         {
-            get { return Types.MaskDetail(FamilyType.TruesDesign, WoodWallComponentLineID.NonLoadBearingEdgeAccessoryBlocking_Panel); }
+            get { return Types.MaskDetail(FamilyType.TruesDesign, WoodWallComponentLineID.NonLoadBearingEdgeAccessoryBlocking_Field); }
         }
 
         /// <summary>
