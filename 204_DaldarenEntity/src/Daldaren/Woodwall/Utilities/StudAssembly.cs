@@ -236,10 +236,20 @@ namespace Daldaren.Woodwall.Utilities
         /// <summary>
         /// Overrides GetHaschCode().
         /// </summary>
-        /// <returns>base hash code."/></returns>
+        /// <returns>hash code built from the fields compared in Equals.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Adding zero turns negative zero into zero, so values that compare equal hash equally.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (position + 0f).GetHashCode();
+                hash = hash * 31 + (leftFace + 0f).GetHashCode();
+                hash = hash * 31 + (rightFace + 0f).GetHashCode();
+                hash = hash * 31 + ply;
+                hash = hash * 31 + startSide.GetHashCode();
+                return hash;
+            }
         }
     }
 }
