@@ -138,10 +138,11 @@ namespace Daldaren.Entity
             float y = ((((WoodWall)ParentWall).GetSheathingBottomHeight(wallEnd) + 
                 ((IWoodWall)this.ParentWall).GetSheathingTopHeight(wallEnd)) / 2.0f);
             
-            // The leader starts on the wall edge where the piece lies: the left edge only when the
-            // elevation is mirrored and the piece is at the END; otherwise the right edge.
+            // The leader starts on the wall edge where the piece lies: the left edge when the
+            // piece is at the START of an unmirrored elevation or the END of a mirrored one;
+            // otherwise the right edge.
             return new PointF(
-                (((IElevationViewCommonWall)ParentWall).StartsAtRightEnd && wallEnd == WallInputEnd.END) ?
+                (((IElevationViewCommonWall)ParentWall).StartsAtRightEnd == (wallEnd == WallInputEnd.END)) ?
                     wallPoly.Left() : wallPoly.Right(), y);
         }
 
@@ -155,7 +156,7 @@ namespace Daldaren.Entity
 
             // The label sits one font size beyond the leader origin, outward from the wall.
             return new PointF( 
-                (((IElevationViewCommonWall)ParentWall).StartsAtRightEnd && wallEnd == WallInputEnd.END) ? 
+                (((IElevationViewCommonWall)ParentWall).StartsAtRightEnd == (wallEnd == WallInputEnd.END)) ? 
                     wallPoly.Left() - this.Label.Font.Size : wallPoly.Right() + this.Label.Font.Size, y );
         }
 
