@@ -205,7 +205,8 @@ namespace Daldaren.Entity
 
 		public override Mask GetMemberSwitchMask(ViewType viewType)
 		{
-			return this.GetFirstGangBox().SwitchMask;
+			GangBox firstGangBox = this.GetFirstGangBox();
+			return (firstGangBox != null) ? firstGangBox.SwitchMask : default(Mask);
 		}
 
 		public override Region2DCollection MaterialRegions
@@ -674,7 +675,7 @@ namespace Daldaren.Entity
 			Guid empty = Guid.Empty;
 			// A member that would stick out beyond the available regions is not created, and
 			// Guid.Empty is returned instead.
-			if (left.IsGreaterThanOrEqual(this.AvailableRegions.StartMostX, Units.ToleranceDistance) && right.IsLessThanOrEqual(this.AvailableRegions.EndMostX, Units.ToleranceDistance))
+			if (Math.Min(left, right).IsGreaterThanOrEqual(this.AvailableRegions.StartMostX, Units.ToleranceDistance) && Math.Max(left, right).IsLessThanOrEqual(this.AvailableRegions.EndMostX, Units.ToleranceDistance))
 			{
 				WallMemberProperties displayProperties = WallMemberProperties.NewInstance(memberMaterial, memberType, MemberReduction.FitToStructure, isPrimary, Daldaren.Shared.DisplayProperties.OrientationModification.None, WallMemberProductionStyle.Automatic);
 				float num = (left + right) * 0.5f;
@@ -844,8 +845,8 @@ namespace Daldaren.Entity
 
 		/// <summary>
 		/// num stays 0, so the result is where the line through the box meets the chosen face.
-		/// Snapping is evaluated again here, which updates DimensionSide and the snap fields again
-		/// as a side effect.
+		/// Snapping is evaluated again here, which updates the snap fields again as a side effect,
+		/// and DimensionSide only when the box snaps.
 		/// </summary>
 		private FPoint GetDefaultObjectBlockLocation(IGangBox gangBox, out LineSeg backToFrontWallLine)
 		{
@@ -857,7 +858,11 @@ namespace Daldaren.Entity
 			MemberType memberType;
 			NonDesignMaterialSelection nonDesignMaterialSelection;
 			this.DetermineContainingRegion(gangBoxPoly, out polygonN, out memberType, out nonDesignMaterialSelection);
-			this.SnapGangBoxToMember(gangBox, polygonN, gangBox.GetPlanviewGangBoxLocation().X);
+			GangBoxMemberPlacement dimensionSide = gangBox.Properties.DimensionSide;
+			if (!this.SnapGangBoxToMember(gangBox, polygonN, gangBox.GetPlanviewGangBoxLocation().X))
+			{
+				gangBox.Properties.DimensionSide = dimensionSide;
+			}
 			LineEq lineEq3 = lineEq.Perpendicular(gangBox.PlacementLocation.Point2D());
 			FPoint fpoint = lineEq3.Intersect(lineEq);
 			FPoint fpoint2 = lineEq3.Intersect(lineEq2);
