@@ -67,7 +67,7 @@ namespace Daldaren.Entity
       var yTopOfTolerance = yBottomOfTolerance + materialHeightWithTolerance;
       var yCenterOfTolerance = yBottomOfTolerance + (materialHeightWithTolerance / 2);
 
-      if (properties.IsCircularMaterial)
+      if (properties.IsCircularMaterial && properties.GetMaterialDiameter() != null)
       {
         // Only the diameter tolerance is used here, so the horizontal and vertical tolerances have
         // no effect on a circular outline.
