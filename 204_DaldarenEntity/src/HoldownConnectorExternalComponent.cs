@@ -56,7 +56,7 @@ namespace Daldaren.Entity
             ComponentDisplayProperties as DisplayHoldownConnectorComponentProperties;
 
         public int AdjacentStudPly => AdjacentStudMaterial.SelectedMaterialPly;
-        public bool UseCustomAdjacentStudMaterial { get; }
+        public bool UseCustomAdjacentStudMaterial => _holdownConnectorComponentProperties.UseCustomAdjacentStudMaterial;
 
         /// <summary>
         /// Without display properties, a fresh default selection is created from the full wood wall
@@ -96,10 +96,9 @@ namespace Daldaren.Entity
         protected HoldownConnectorExternalComponent(HoldownConnectorExternalComponent toCopy)
             : base(toCopy)
         {
-            // This dictionary instance is shared with the source component rather than copied.
-            // Fabricating either component therefore clears and rewrites the stud types seen by
-            // both.
-            _studTypeMap = toCopy._studTypeMap;
+            // The dictionary is copied from the source component rather than shared, so
+            // fabricating either component leaves the stud types of the other intact.
+            _studTypeMap = new Dictionary<Guid, HoldownAssemblyStudType>(toCopy._studTypeMap);
             _holdownConnectorComponentProperties = new HoldownConnectorComponentProperties(toCopy._holdownConnectorComponentProperties);
         }
 
@@ -449,8 +448,8 @@ namespace Daldaren.Entity
             var wallMemberId = Guid.Empty;
             // The stud is created only when it lies entirely within the available regions, within
             // tolerance. Otherwise the method returns an empty Guid.
-            if ((left.IsGreaterThanOrEqual(AvailableRegions.StartMostX, Units.ToleranceDistance) == true) &&
-                (right.IsLessThanOrEqual(AvailableRegions.EndMostX, Units.ToleranceDistance) == true))
+            if ((Math.Min(left, right).IsGreaterThanOrEqual(AvailableRegions.StartMostX, Units.ToleranceDistance) == true) &&
+                (Math.Max(left, right).IsLessThanOrEqual(AvailableRegions.EndMostX, Units.ToleranceDistance) == true))
             {
                 var wallMemberProps = Daldaren.Shared.DisplayProperties.WallMemberProperties.NewInstance(studMaterial, memberType,
                     MemberReduction.StraightCut, isPrimary, OrientationModification.None,WallMemberProductionStyle.Standard);
