@@ -57,7 +57,7 @@ namespace Daldaren.Entity
         /// <summary>
         /// Gets if user has opted to select custom material for adjacentstud.
         /// </summary>
-        public bool UseCustomAdjacentStudMaterial { get; }
+        public bool UseCustomAdjacentStudMaterial => _holdownComponentProperties.UseCustomAdjacentStudMaterial;
 
         /// <summary>
         /// Gets the adjacent stud material
@@ -91,9 +91,9 @@ namespace Daldaren.Entity
 
         protected HoldownExternalComponent(HoldownExternalComponent toCopy) : base(toCopy)
         {
-            // The stud map is shared with the source instance, not copied; clearing it in one
-            // component's FabricateStud clears it for the other as well.
-            _studTypeMap = toCopy._studTypeMap;
+            // The stud map is copied from the source instance, so clearing it in one
+            // component's FabricateStud leaves the other untouched.
+            _studTypeMap = new Dictionary<Guid, HoldownAssemblyStudType>(toCopy._studTypeMap);
             _holdownComponentProperties = new HoldownComponentProperties(toCopy._holdownComponentProperties);
         }
 
@@ -432,9 +432,9 @@ namespace Daldaren.Entity
         {
             var member = Guid.Empty;
 
-            // Compares left against the start and right against the end, so a stud built with a
-            // negative sign, whose left is larger than its right, is tested in reversed order.
-            if (left.IsGreaterThanOrEqual(AvailableRegions.StartMostX) && right.IsLessThanOrEqual(AvailableRegions.EndMostX))
+            // Compares the smaller end against the start and the larger end against the end, so a
+            // stud built with a negative sign, whose left is larger than its right, is tested correctly.
+            if (Math.Min(left, right).IsGreaterThanOrEqual(AvailableRegions.StartMostX) && Math.Max(left, right).IsLessThanOrEqual(AvailableRegions.EndMostX))
             {
                 // Only attempt to create the member if it is contained by the available regions.
 
