@@ -983,8 +983,8 @@ namespace Daldaren.Entity
                             IJunctionTemplate altTemplate = lib.Find(altFrameName, true).ContainedTemplate.CreateClone();
                             properties.SetTemplateSelector(JunctionTemplateSelection.NewInstance(altFrameName), lib);
                             FabricateJunctionTemplate(altTemplate, adjacentStartMbr, adjacentEndMbr, wallEnd,
-                                                      primaryButtingWallStart, primaryButtingWallEnd, secondaryButtingWallStart, secondaryButtingWallStart,
                                                       neededStart, neededEnd,
+                                                      primaryButtingWallStart, primaryButtingWallEnd, secondaryButtingWallStart, secondaryButtingWallEnd,
                                                       primaryRefLocation, secondaryRefLocation, justification, notify, false, false,
                                                       out start, out end);
                             useALTTemplatePreviousAttempted = true;
@@ -1186,9 +1186,9 @@ namespace Daldaren.Entity
             }
             Region2DCollection regColl = AvailableRegions.GetEverythingTowardsEnd(neededStart).GetEverythingTowardsStart(neededEnd);
             neededStart = Math.Max(regColl.StartMostX, neededStart);
-            // Both ends use Math.Max, so neededEnd can only move outward. The check below catches
+            // The end uses Math.Min, so neededEnd can only move inward. The check below catches
             // an inverted span.
-            neededEnd = Math.Max(regColl.EndMostX, neededEnd);
+            neededEnd = Math.Min(regColl.EndMostX, neededEnd);
             if (neededEnd < neededStart)
             {
                 return false;
@@ -1297,9 +1297,8 @@ namespace Daldaren.Entity
                     {
                         AddJunctionMember(end2Stud, notify);
                     }
-                    // shiftOffset is added a second time here on top of the neededStart updated
-                    // above.
-                    studFabricated = CanPlaceLadder(template, neededStart + shiftOffset, end1Stud, end2Stud, ref outersToRemove, out secondAdjacentStartMbr2, out secondAdjacentEndMbr2);
+                    // neededStart already includes shiftOffset from the update above.
+                    studFabricated = CanPlaceLadder(template, neededStart, end1Stud, end2Stud, ref outersToRemove, out secondAdjacentStartMbr2, out secondAdjacentEndMbr2);
                     if (studFabricated)
                     {
                         (template as JunctionSimulatorTemplate).SetCoreStudMembers(secondAdjacentStartMbr2, secondAdjacentEndMbr2);
