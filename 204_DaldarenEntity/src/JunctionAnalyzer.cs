@@ -202,6 +202,7 @@ namespace Daldaren.Entity
                         // A new connection that was not absorbed by a replacement gets its own
                         // analyser, so it goes through the New or Updated path independently.
                         JunctionAnalyzer newJA = new JunctionAnalyzer(this.buttedWall, newConn, this.intersectionProps);
+                        newJA.consolidateJunctions = this.consolidateJunctions;
                         select |= newJA.UpdateJunctions();
                     }
 
@@ -354,7 +355,7 @@ namespace Daldaren.Entity
 
                             // Rebuilt fixed ladders are forced to the alternate layout so that
                             // neighbouring ladders do not collide.
-                            if (tempNewJ.Template.IsFixedLadder)
+                            if (tempNewJ != null && tempNewJ.Template != null && tempNewJ.Template.IsFixedLadder)
                                 tempNewJ.ForceFixedLadderToUseAlternate = true;
                         }
 
@@ -364,7 +365,7 @@ namespace Daldaren.Entity
                     Junction finalJunction;
                     select &= this.buttedWall.CreateJunction(this.connections, this.junctionType, out finalJunction);
 
-                    if (finalJunction.Template.IsFixedLadder)
+                    if (finalJunction != null && finalJunction.Template != null && finalJunction.Template.IsFixedLadder)
                         finalJunction.ForceFixedLadderToUseAlternate = true;
                 }
             }
@@ -938,6 +939,7 @@ namespace Daldaren.Entity
 
                     float connObjNewMin = 0.0f;
                     float testJCOMaximum = 0.0f;
+                    bool requiresNewLadder = false;
 
                     // It's possible we'll have 4 separate junctions here, but we'll find and consume 2 of them since the way ladders work
                     if (j.Properties.Template.IsFixedLadder && testProps.Template.IsFixedLadder)
@@ -966,7 +968,7 @@ namespace Daldaren.Entity
 
                         // The flag is set when the test connection's snapped extents differ from
                         // the junction's; HandleNewConnection then avoids merging into the ladder.
-                        this.combineRequiresNewFixedDoubleLadder = Math.Abs(connObjNewMin - jAbsoluteMinimum) > Units.ToleranceDistance ||
+                        requiresNewLadder = Math.Abs(connObjNewMin - jAbsoluteMinimum) > Units.ToleranceDistance ||
                                                                     Math.Abs(testJCOMaximum - jMaximum) > Units.ToleranceDistance;
 
                         //preset max and min for fixed ladder to cover the entire area affected by the connection object
@@ -1001,6 +1003,7 @@ namespace Daldaren.Entity
                         {
                             if (j.CanMaximumWidthSatisfy(minimum, maximum))
                             {
+                                this.combineRequiresNewFixedDoubleLadder = requiresNewLadder;
                                 select = true;
                                 break;
                             }
