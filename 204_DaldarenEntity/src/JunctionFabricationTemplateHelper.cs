@@ -683,8 +683,13 @@ namespace Daldaren.Entity
                     float minWidthOfMaterialChosen = mem.IsFlat ? mem.Material.SelectedInstanceMaterial.ActualWidth : mem.Material.SelectedInstanceMaterial.ActualDepth;
                     int materialCtr = indexOfFirstMaterialChosen;
 
-                    while (materialCtr < sortedFlatMaterials.Count)
+                    while (materialCtr < sortedFlatMaterials.Count || (cycleMaterialsBackToBeginning && !(mem.Material.SelectedInstanceMaterial is IDimensionLumber)))
                     {
+                        if (materialCtr == sortedFlatMaterials.Count)
+                        {
+                            materialCtr = 0;
+                            cycleMaterialsBackToBeginning = false;
+                        }
                         IMaterial potentialMaterial = sortedFlatMaterials[materialCtr] as IMaterial;
                         // Only materials whose face the member presents keep the same size pass
                         // this test. For a flat member that is the width; for an upright member it
@@ -750,10 +755,10 @@ namespace Daldaren.Entity
 
                         materialCtr++;
 
-                        // When the start index is the last slot, the walk wraps to 0 once so the
+                        // When the walk reaches the end of the list, it wraps to 0 once so the
                         // earlier entries still get tried. Dimension lumber is left out of this
                         // wrap.
-                        if (indexOfFirstMaterialChosen == sortedFlatMaterials.Count - 1 && cycleMaterialsBackToBeginning && !(mem.Material.SelectedInstanceMaterial is IDimensionLumber))
+                        if (materialCtr == sortedFlatMaterials.Count && cycleMaterialsBackToBeginning && !(mem.Material.SelectedInstanceMaterial is IDimensionLumber))
                         {
                             materialCtr = 0;
                             cycleMaterialsBackToBeginning = false;
