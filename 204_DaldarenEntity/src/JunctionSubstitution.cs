@@ -326,6 +326,10 @@ namespace Daldaren.Entity
                 DataGridViewRow thisRow = this.junctionGrid.Rows[row];
                 string oldName = thisRow.Cells[0].Value as string;
                 string newName = thisRow.Cells[1].Value as string;
+                if (!this.unknownJunctionNames.Contains(oldName))
+                {
+                    continue;
+                }
                 bool changeMapping = true;
 
                 // Check to see if we edited the mapping.  If we did, clear the old one out first.
