@@ -72,7 +72,7 @@ namespace Daldaren.Entity
 		[ValidViewType(ViewType.Elevation)][NoColor] PrimaryLayer2 = 4,
 		[ValidViewType(ViewType.Elevation)][NoColor] PrimaryLayer3 = 8,
 		[ValidViewType(ViewType.Elevation)][NoColor] PrimaryLayer4 = 16,
-		[ValidViewType(ViewType.Elevation)][NoColor] PrimaryLayer5 = 160,
+		[ValidViewType(ViewType.Elevation)][NoColor] PrimaryLayer5 = 32,
 		[ValidViewType(ViewType.Elevation)][NoColor] PrimaryLayer6 = 64,
 		[ValidViewType(ViewType.Elevation)][NoColor] PrimaryLayer7 = 128,
 		[ValidViewType(ViewType.Elevation)][NoColor] PrimaryLayer8 = 256,
