@@ -77,9 +77,10 @@ namespace Daldaren.Entity
         protected MetalTiePlateComponent(MetalTiePlateComponent source)
             : base(source)
         {
-            // The copy keeps the system-generated flag of its source; the base copy handles the
-            // rest.
+            // The copy keeps the system-generated flag and plate properties of its source; the
+            // base copy handles the rest.
             systemGenerated = source.SystemGenerated;
+            _metalTiePlateProps = source._metalTiePlateProps;
         }
 
         #endregion
