@@ -580,7 +580,7 @@ namespace Daldaren.Entity.NailingRegionComponents
             if (junction == null || wall == null) { return new NailingRegionPolygonComponents(); }
             List<PolygonN> polygons = GetValidNailingMemberPolygons(junction, IsValidJunctionNailingMember);
             if (!polygons.Any()) { return new NailingRegionPolygonComponents(); }
-            List<PolygonN> sourceRegionPolygons = CreateSortedUnionPolygons(polygons);
+            List<PolygonN> sourceRegionPolygons = CreateSortedUnionPolygons(new List<PolygonN>(polygons));
             if (sourceRegionPolygons.Count() == 1)
             {
                 return new NailingRegionPolygonComponents(GetWallMirrorLine(wall), wall.StartsAtRightEnd)
@@ -590,8 +590,9 @@ namespace Daldaren.Entity.NailingRegionComponents
                 };
             }
 
-            // CreateSortedUnionPolygons walks the sorted list backwards, so its output normally
-            // runs right to left and this test is usually false.
+            // CreateSortedUnionPolygons walks the sorted list backwards, so its output is
+            // re-sorted by ascending left X here.
+            sourceRegionPolygons.Sort((p1, p2) => p1.Left().CompareTo(p2.Left()));
             bool startsAtRightEdge = sourceRegionPolygons.First().Left() < sourceRegionPolygons.Last().Left();
             if (startsAtRightEdge)
             {
@@ -1136,12 +1137,12 @@ namespace Daldaren.Entity.NailingRegionComponents
             if (openingAssembly.Properties.TrimmerPly.StartPly > 0)
             {
                 NonDesignMaterialSelection leftTrimmerMat = openingAssembly.Properties.TrimmerMat.Startmost;
-                adjustments.newLeftX = leftTrimmerMat.SelectedInstanceMaterial.ActualWidth;
+                adjustments.newLeftX = openingAssembly.Properties.TrimmerPly.StartPly * leftTrimmerMat.SelectedInstanceMaterial.ActualWidth;
             }
             if (openingAssembly.Properties.TrimmerPly.EndPly > 0)
             {
                 NonDesignMaterialSelection rightTrimmerMat = openingAssembly.Properties.TrimmerMat.Endmost;
-                adjustments.newRightX = rightTrimmerMat.SelectedInstanceMaterial.ActualWidth;
+                adjustments.newRightX = openingAssembly.Properties.TrimmerPly.EndPly * rightTrimmerMat.SelectedInstanceMaterial.ActualWidth;
             }
             return adjustments;
         }
