@@ -61,7 +61,7 @@ namespace Daldaren.Entity
                     // The right support ends flush with the header end. Example: EndMostX 120 and
                     // 2 plies of 1.5 give start 117.
                     float start = HeaderRegions.EndMostX - (ndms.SelectedMaterialPly * ndms.SelectedInstanceMaterial.ActualWidth);
-                    CreateMembersToTopHeight(ndms, MemberType.ExtendedHeaderLeftPacking, start, ndms.SelectedMaterialPly, topMost, false, 0.0f, out float left);
+                    CreateMembersToTopHeight(ndms, MemberType.ExtendedHeaderRightPacking, start, ndms.SelectedMaterialPly, topMost, false, 0.0f, out float left);
                 }
             }
         }

@@ -646,6 +646,7 @@ namespace Daldaren.Member
         TemporarySheathingNailer,
         // Part 171: a floor rise box cassette, whose WUP label gives length and width the other
         // way round (compared with a floor row's OCMStructureTypeName).
-        RiseboxCassette
+        RiseboxCassette,
+        ExtendedHeaderRightPacking
     }
 }
