@@ -922,7 +922,7 @@ namespace Daldaren.Entity
             OpeningMaterialData data = new OpeningMaterialData();
             data.OpeningLabel = this.Label.Text;
             data.Quantity = 1;
-            if (this.Properties.IncludeHeader && this.ShareHeader)
+            if (this.Properties.IncludeHeader && this.ShareHeader && !this.ContainSharedHeader)
             {
                 // The trailing "*" marks a header that lives on another opening. Plies are not
                 // filled in for a shared header, only for a header of this opening's own.
