@@ -608,9 +608,9 @@ namespace Daldaren.Entity
                                                orderby iwwc.Regions.StartMostX ascending
                                                select iwwc);
 
-                        // Without end components the wall's end studs are used; First throws when
-                        // there are none, so the null check below does not cover an empty wall.
-                        IWoodWallComponent componentToTheRight = !rightComponents.IsEmpty() ? rightComponents.First() : (ServiceInterfaces.EntityEnumerableUtilities.Filter<EndStuds>(this.ParentWall.Entities, false).Cast<IWoodWallComponent>()).First();
+                        // Without end components the wall's end studs are used; when there are
+                        // none, the null check below falls back to the wall end.
+                        IWoodWallComponent componentToTheRight = !rightComponents.IsEmpty() ? rightComponents.First() : (ServiceInterfaces.EntityEnumerableUtilities.Filter<EndStuds>(this.ParentWall.Entities, false).Cast<IWoodWallComponent>()).FirstOrDefault();
 
                         if (componentToTheRight != null)
                         {
@@ -718,9 +718,9 @@ namespace Daldaren.Entity
                                                orderby iwwc.Regions.EndMostX ascending
                                                select iwwc);
 
-                        // Without start components the wall's start studs are used; Last throws
-                        // when there are none.
-                        IWoodWallComponent componentToTheLeft = !leftComponents.IsEmpty() ? leftComponents.Last() : (ServiceInterfaces.EntityEnumerableUtilities.Filter<StartStuds>(this.ParentWall.Entities, false).Cast<IWoodWallComponent>()).Last();
+                        // Without start components the wall's start studs are used; when there
+                        // are none, the wall start is used.
+                        IWoodWallComponent componentToTheLeft = !leftComponents.IsEmpty() ? leftComponents.Last() : (ServiceInterfaces.EntityEnumerableUtilities.Filter<StartStuds>(this.ParentWall.Entities, false).Cast<IWoodWallComponent>()).LastOrDefault();
                         if (componentToTheLeft != null)
                         {
                             leftExt = actualLocations ? componentToTheLeft.Regions.EndMostX : componentToTheLeft.Regions.EndMostX - headerStart;
