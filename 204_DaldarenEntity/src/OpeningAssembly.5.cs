@@ -356,7 +356,7 @@ namespace Daldaren.Entity
 						oldStartMost_ForCrippleRegion += leftMostWidth;
 					}
 
-					if (rightMostPly > 0 && endMost - rightMostWidth >= startMost + rightMostWidth)
+					if (rightMostPly > 0 && endMost - rightMostWidth >= startMost + leftMostWidth)
 					{
 						fillerEndmostCrippleInfo.createCripple = true;
 						fillerEndmostCrippleInfo.mat = mat;
