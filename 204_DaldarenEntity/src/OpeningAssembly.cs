@@ -362,8 +362,9 @@ namespace Daldaren.Entity
                 GetJackStudInfoFromProps(openingStartX, openingEndX, out kingStudPocketMaterial, out trimmerPocketMaterial,
                     out secondTrimmerStart, out secondTrimmerEnd, out kingStudEndWithPocket, out kingStudStartWithPocket);
 
-                // The start trim is the second trimmer start plus the king stud end with pocket.
-                // For example, 3.0 + 1.5 gives a trim of 4.5.
+                // GetJackStudInfoFromProps gives the trimmer start (the opening start less the
+                // trimmers' width) and that width, so the trim is the opening start, as the end
+                // trim below is the opening end.
                 btmPlateStartTrim = secondTrimmerStart + kingStudEndWithPocket;
 
                 return true;
@@ -477,9 +478,9 @@ namespace Daldaren.Entity
                 // wall starting at its right end or Left otherwise. The stored side is mirrored
                 // for right-start walls.
                 return (((windowLocType == RoughOpeningProperties.CombinationWindowLocationType.Right) &&
-                         (!parentWall.StartsAtRightEnd)) ||
+                         (parentWall.StartsAtRightEnd)) ||
                         ((windowLocType == RoughOpeningProperties.CombinationWindowLocationType.Left) &&
-                         (parentWall.StartsAtRightEnd)));
+                         (!parentWall.StartsAtRightEnd)));
             }
         }
         //OpeningAssembly extended properties
@@ -834,7 +835,7 @@ namespace Daldaren.Entity
         /// </summary>
         public int StartmostKingStudPly
         {
-            get { return properties.KingStudPly.StartPly; }
+            get { return Properties.KingStudPly.StartPly; }
         }
 
         /// <summary>
@@ -842,7 +843,7 @@ namespace Daldaren.Entity
         /// </summary>
         public int EndmostKingStudPly
         {
-            get { return properties.KingStudPly.EndPly; }
+            get { return Properties.KingStudPly.EndPly; }
         }
 
         /// <summary>
@@ -850,7 +851,7 @@ namespace Daldaren.Entity
         /// </summary>
         public int StartmostTrimmerPly
         {
-            get { return properties.TrimmerPly.StartPly; }
+            get { return Properties.TrimmerPly.StartPly; }
         }
 
         /// <summary>
@@ -858,7 +859,7 @@ namespace Daldaren.Entity
         /// </summary>
         public int EndmostTrimmerPly
         {
-            get { return properties.TrimmerPly.EndPly; }
+            get { return Properties.TrimmerPly.EndPly; }
         }
 
         public LineSeg FirstCrippleDimensionSeg(MemberType crippleType, FirstCrippleDimensionFrom dimensionCrippleFrom, LeftOrRight measureFromDirection)
