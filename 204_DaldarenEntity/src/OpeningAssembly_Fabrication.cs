@@ -142,7 +142,7 @@ namespace Daldaren.Entity
 				      // its ply height.
 				      headerTopNailerFabricationInfo.btmOrTop = crippleBottom;
 				      headerTopNailerFabricationInfo.ply = props.HeaderCrippleTopNailerPly;
-				      topCrippleRegions.Remove( hdrCrippleRegionsHeader.GetEverythingAbove( thisTop ) );
+				      topCrippleRegions.Remove( hdrCrippleRegionsHeader.GetEverythingAbove( thisTop - heightToAddForHdrCripple ) );
 				      hdrCrippleRegionsHeader = hdrCrippleRegionsHeader.GetEverythingBelow( thisTop );
 				      // Cripples then stop under the nailer.
 				      thisTop -= heightToAddForHdrCripple;
@@ -252,7 +252,7 @@ namespace Daldaren.Entity
 				      // overlap.
 				      localWidthForAddition = widthForAddition + additionalWidthDueToFlushStartmost;
 			      }
-			      if( flushHeaderCrippleEndmostPly > 0 && widthForSubtract - subtractAmtDueToFlushEndmost >= widthForAddition + subtractAmtDueToFlushEndmost )
+			      if( flushHeaderCrippleEndmostPly > 0 && widthForSubtract - subtractAmtDueToFlushEndmost >= widthForAddition + additionalWidthDueToFlushStartmost )
 			      {
 				      if( validForPlacementHdrCripple )
 				      {
@@ -261,7 +261,7 @@ namespace Daldaren.Entity
 					      headerEndmostCrippleFabricationInfo.start = widthForSubtract - subtractAmtDueToFlushEndmost;
 					      headerEndmostCrippleFabricationInfo.ply = flushHeaderCrippleEndmostPly;
 					      headerEndmostCrippleFabricationInfo.bottom = thisBottom;
-					      headerEndmostCrippleFabricationInfo.top = hdrCrippleRegionsHeader.GetTopMostPoint( widthForAddition ).Y;
+					      headerEndmostCrippleFabricationInfo.top = hdrCrippleRegionsHeader.GetTopMostPoint( widthForSubtract ).Y;
 					      if( hasHdrTopNailer )
 					      {
 						      float topNailerHeight = CommonWallUtilities.GetMaterialWidth( props.HeaderCrippleTopNailerMaterial.SelectedInstanceMaterial ) * props.HeaderCrippleTopNailerPly;
@@ -769,7 +769,7 @@ namespace Daldaren.Entity
 			{
 				// Drops the region whose top lies exactly the nailer ply height above the bottom,
 				// that is the nailer's strip.
-				if( crippleRegion.YTop - btmCrippleRegions.BottomMostY == props.SillCrippleMaterial.SelectedInstanceMaterial.ActualWidth * props.SillCrippleNailerPly )
+				if( crippleRegion.YTop - btmCrippleRegions.BottomMostY == props.SillCrippleNailerMaterial.SelectedInstanceMaterial.ActualWidth * props.SillCrippleNailerPly )
 				{
 					retValue.Remove( crippleRegion );
 					break;
