@@ -399,10 +399,10 @@ namespace Daldaren.Entity
                 {
                     // If several region ends fall within tolerance, the last one found in the loop
                     // wins; with none, the location stays as translated.
-                    if (Math.Abs(region.XEnd - pBreakCopy.PitchLocation) <= tol)
+                    if (Math.Abs((region.XEnd - srcLength) - pBreakCopy.PitchLocation) <= tol)
                     {
                         // Take this guy
-                        lastGoodPitchBreakLoc = region.XEnd;
+                        lastGoodPitchBreakLoc = region.XEnd - srcLength;
                     }
                 }
 
