@@ -822,9 +822,9 @@ namespace Daldaren.Entity
                 var top = startToEnd ? useableMemberLocations.Count - 1 : 0;
                 var bottom = startToEnd ? 0 : useableMemberLocations.Count - 1;
                 
-                // The loop stops at i != bottom, so the location at index bottom is never tested.
-                // A list with exactly one stud is therefore never used.
-                for (int i = top; i != bottom; i +=step)
+                // The loop runs through index bottom, so every location is tested, including a
+                // list with exactly one stud.
+                for (int i = top; i != bottom + step; i +=step)
                 {
                     var distance = fromLine.Distance(useableMemberLocations[i]);
                     if (distance <= maxLength + Units.ToleranceDistance && distance > Units.ToleranceDistance)
@@ -1858,7 +1858,9 @@ namespace Daldaren.Entity
                       {
                           var startToEnd = this.GetPlateLayoutDirection(parentWall);
 
-                          var spliceLines = this.CalculatePlateBreaks(memberCenterLine, breakPoints, breakSegments, maxLength, bug1, bug2, breakAtStud, prevRowsBreaksArray, otherPlateBreaksArray, ref retVal, startToEnd);
+                          var memberCanAutosplice = true;
+                          var spliceLines = this.CalculatePlateBreaks(memberCenterLine, breakPoints, breakSegments, maxLength, bug1, bug2, breakAtStud, prevRowsBreaksArray, otherPlateBreaksArray, ref memberCanAutosplice, startToEnd);
+                          retVal = retVal && memberCanAutosplice;
 
                           // Insert new plate membesr and insert the new middle plate splits for the previous spliced member.
                           if (spliceLines.Count > 0)
@@ -2779,7 +2781,7 @@ namespace Daldaren.Entity
           private PlateSplit(float xStart, float angleStart, float xEnd, float angleEnd)
           {
               // The constructor swaps the ends so that XStart is never greater than XEnd. The
-              // angles are not swapped with them.
+              // angles are swapped with them.
               if (xStart <= xEnd)
               {
                   this.XStart = xStart;
@@ -2790,9 +2792,9 @@ namespace Daldaren.Entity
               else
               {
                   this.XStart = xEnd;
-                  this.AngleStart = angleStart;
+                  this.AngleStart = angleEnd;
                   this.XEnd = xStart;
-                  this.AngleEnd = angleEnd;
+                  this.AngleEnd = angleStart;
               }
           }
 
