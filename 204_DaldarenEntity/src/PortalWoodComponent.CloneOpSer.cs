@@ -684,9 +684,9 @@ namespace Daldaren.Entity
 
     private DrawingBuffer GetStackingModeDrawingBuffer(ViewType viewType, DrawingBufferArgs args)
     {
-      // Only the Illustration view falls back to base drawing here. Every other view draws the
-      // plain opening outline in stacking mode.
-      if (viewType != ViewType.PlanElevation && viewType != ViewType.FrameElevation && viewType == ViewType.Illustration)
+      // Views other than plan, frame elevation and illustration fall back to base drawing here.
+      // Those three draw the plain opening outline in stacking mode.
+      if (viewType != ViewType.PlanElevation && viewType != ViewType.FrameElevation && viewType != ViewType.Illustration)
         return base.GetDrawingBuffer(viewType, args);
       DrawingBuffer drawingBuffer = new DrawingBuffer();
       GroupPrimitive primitive = new GroupPrimitive(this.ID, Primitive.VisibilityCheckType.InsideView);
@@ -1093,9 +1093,9 @@ namespace Daldaren.Entity
           side = PortalSide.Right;
         BeamPocket internalEntity = this.InternalEntities[0] as BeamPocket;
         BeamPocket beamPocket = this.GetUpdatedBeamPocket(properties1, internalEntity, side);
-        // flag starts true and is combined with |=, so Update returns true whatever these
-        // replacements do.
-        flag |= this.ReplaceEntity(0, (IEntity) beamPocket);
+        // flag starts true and is combined with &=, so any failed replacement makes Update
+        // return false.
+        flag &= this.ReplaceEntity(0, (IEntity) beamPocket);
       }
       base.Update(updated);
       if (this.Properties.PortalManufacturer == Manufacturer.Simpson && updated.RightProperties.Component == ComponentType.BeamPocket && updated.RightProperties is PortalChildBeamPocketProperties properties2)
@@ -1105,24 +1105,24 @@ namespace Daldaren.Entity
           side = PortalSide.Left;
         BeamPocket internalEntity = this.InternalEntities[1] as BeamPocket;
         BeamPocket beamPocket = this.GetUpdatedBeamPocket(properties2, internalEntity, side);
-        flag |= this.ReplaceEntity(1, (IEntity) beamPocket);
+        flag &= this.ReplaceEntity(1, (IEntity) beamPocket);
       }
       this.RemoveExtraEntities();
-      flag |= this.UpdateBeamPocketSupports(updated);
+      flag &= this.UpdateBeamPocketSupports(updated);
       return flag;
     }
 
     private bool UpdateBeamPocketSupports(PortalProperties updated)
     {
-      bool flag = false;
+      bool flag = true;
       // Three entities means the two sides and the header with no supports, so any needed supports
       // are appended.
       if (this.InternalEntities.Count == 3)
       {
         if (updated.IsLeftSupported)
-          flag |= this.AddBeamPocket(updated.LeftSupportProperties, this.ParentWall.StartsAtRightEnd ? PortalSide.Right : PortalSide.Left);
+          flag &= this.AddBeamPocket(updated.LeftSupportProperties, this.ParentWall.StartsAtRightEnd ? PortalSide.Right : PortalSide.Left);
         if (updated.IsRightSupported)
-          flag |= this.AddBeamPocket(updated.RightSupportProperties, this.ParentWall.StartsAtRightEnd ? PortalSide.Left : PortalSide.Right);
+          flag &= this.AddBeamPocket(updated.RightSupportProperties, this.ParentWall.StartsAtRightEnd ? PortalSide.Left : PortalSide.Right);
       }
       else if (this.InternalEntities.Count == 4)
       {
@@ -1133,24 +1133,24 @@ namespace Daldaren.Entity
             if (updated.IsLeftSupported)
             {
               BeamPocket beamPocket = this.GetUpdatedBeamPocket(updated.LeftSupportProperties, internalEntity, this.ParentWall.StartsAtRightEnd ? PortalSide.Right : PortalSide.Left);
-              flag |= this.ReplaceEntity(3, (IEntity) beamPocket);
+              flag &= this.ReplaceEntity(3, (IEntity) beamPocket);
             }
             else
-              flag |= this.RemoveEntity((IEntity) internalEntity);
+              flag &= this.RemoveEntity((IEntity) internalEntity);
             if (updated.IsRightSupported)
-              flag |= this.AddBeamPocket(updated.RightSupportProperties, this.ParentWall.StartsAtRightEnd ? PortalSide.Left : PortalSide.Right);
+              flag &= this.AddBeamPocket(updated.RightSupportProperties, this.ParentWall.StartsAtRightEnd ? PortalSide.Left : PortalSide.Right);
           }
           else if (internalEntity.Properties.SideOfPortal == PortalSide.Right)
           {
             if (updated.IsRightSupported)
             {
               BeamPocket beamPocket = this.GetUpdatedBeamPocket(updated.RightSupportProperties, internalEntity, this.ParentWall.StartsAtRightEnd ? PortalSide.Left : PortalSide.Right);
-              flag |= this.ReplaceEntity(3, (IEntity) beamPocket);
+              flag &= this.ReplaceEntity(3, (IEntity) beamPocket);
             }
             else
-              flag |= this.RemoveEntity((IEntity) internalEntity);
+              flag &= this.RemoveEntity((IEntity) internalEntity);
             if (updated.IsLeftSupported)
-              flag |= this.InsertNewBeamPocket(updated.LeftSupportProperties, this.ParentWall.StartsAtRightEnd ? PortalSide.Right : PortalSide.Left, 3);
+              flag &= this.InsertNewBeamPocket(updated.LeftSupportProperties, this.ParentWall.StartsAtRightEnd ? PortalSide.Right : PortalSide.Left, 3);
           }
         }
       }
@@ -1161,17 +1161,17 @@ namespace Daldaren.Entity
         if (updated.IsRightSupported)
         {
           BeamPocket beamPocket = this.GetUpdatedBeamPocket(updated.RightSupportProperties, internalEntity2, this.ParentWall.StartsAtRightEnd ? PortalSide.Left : PortalSide.Right);
-          flag |= this.ReplaceEntity(4, (IEntity) beamPocket);
+          flag &= this.ReplaceEntity(4, (IEntity) beamPocket);
         }
         else
-          flag |= this.RemoveEntity((IEntity) internalEntity2);
+          flag &= this.RemoveEntity((IEntity) internalEntity2);
         if (updated.IsLeftSupported)
         {
           BeamPocket beamPocket = this.GetUpdatedBeamPocket(updated.LeftSupportProperties, internalEntity1, this.ParentWall.StartsAtRightEnd ? PortalSide.Right : PortalSide.Left);
-          flag |= this.ReplaceEntity(3, (IEntity) beamPocket);
+          flag &= this.ReplaceEntity(3, (IEntity) beamPocket);
         }
         else
-          flag |= this.RemoveEntity((IEntity) internalEntity1);
+          flag &= this.RemoveEntity((IEntity) internalEntity1);
       }
       return flag;
     }
