@@ -594,6 +594,14 @@ namespace Daldaren.Entity {
                 for (int i = 0; i < shearPanel.MemberPoints.Length; i++) {
                     shearPanel.MemberPoints[i] = shearPanel.MemberPoints[i].Translation(0.0f, 0.0f, -distanceFromPlate);
                 }
+                if (containedPrimaryZone != null) {
+                    containedPrimaryZone.ZonePolygon = new PolygonN(4, new FPoint[] {
+                        ShearPanel.MemberPoints[0].Point2DY(),
+                        ShearPanel.MemberPoints[1].Point2DY(),
+                        ShearPanel.MemberPoints[5].Point2DY(),
+                        ShearPanel.MemberPoints[4].Point2DY()
+                    });
+                }
             }
             var childMembers = ShearPanel.MemberPoints;
             float panelLeft = childMembers[0].Point2DY().X;
@@ -605,8 +613,8 @@ namespace Daldaren.Entity {
                 panelTopRight = HeaderPoly[3].Y;
             }
             else {
-                panelTopLeft = childMembers[0].Point2DY().Y;
-                panelTopRight = childMembers[4].Point2DY().Y;
+                panelTopLeft = childMembers[4].Point2DY().Y;
+                panelTopRight = childMembers[5].Point2DY().Y;
             }
 
             FPoint replacementMaxLeft = AvailableRegions.GetTopMostPoint(panelLeft);
@@ -624,7 +632,7 @@ namespace Daldaren.Entity {
                 // shorter than the space is left unchanged.
                 if (distanceToTrim > 0) {
                     TrimTopOfShearPanel(-distanceToTrim);
-                    panelTopRight = topOfMember;
+                    panelTopRight = maxToUse;
                 }
             }
 
@@ -762,7 +770,7 @@ namespace Daldaren.Entity {
             FPoint studAvailableRegionsEndingTop = AvailableRegions.GetTopMostPoint(isEnd ? endLoc : startLoc);
             FPoint studAvailableRegionsBeginningBottom = AvailableRegions.GetBtmMostPoint(isEnd ? startLoc : endLoc);
             FPoint studAvailableRegionsEndingBottom = AvailableRegions.GetBtmMostPoint(isEnd ? endLoc : startLoc);
-            CreateStudMember(studMaterial, isEnd ? startLoc : endLoc, isEnd ? endLoc : startLoc,
+            CreateStudMember(studMaterial, isEnd ? endLoc : startLoc, isEnd ? startLoc : endLoc,
                 studAvailableRegionsBeginningTop, studAvailableRegionsEndingTop,
                 studAvailableRegionsBeginningBottom, studAvailableRegionsEndingBottom,
                 BuildOnPrimary, memberToCreate);
@@ -952,7 +960,7 @@ namespace Daldaren.Entity {
 
             // Both sides are averaged only when any side gives a positive value. Otherwise the
             // zeros set above are kept.
-            if (leftTension.IsGreaterThan(0, Daldaren.Shared.Units.ToleranceForcePerUnitLength) || leftDeflection.IsGreaterThan(0, Daldaren.Shared.Units.ToleranceDensity) ||
+            if (leftTension.IsGreaterThan(0, Daldaren.Shared.Units.ToleranceForcePerUnitLength) || leftDeflection.IsGreaterThan(0, Daldaren.Shared.Units.ToleranceDistance) ||
                 rightTension.IsGreaterThan(0, Daldaren.Shared.Units.ToleranceForcePerUnitLength) || rightDeflection.IsGreaterThan(0, Daldaren.Shared.Units.ToleranceDistance)) {
                 // For example, a left tension of 4000 and a right tension of 5000 give 4500.
                 tensionAtCapacity = (leftTension + rightTension) / 2;
