@@ -117,7 +117,7 @@ namespace Daldaren.Entity.SheetZones
             List<IWoodWall> result = new List<IWoodWall>();
 
             var wall = FirstCollinearWallInChain(referenceWall, false);
-            while (wall != null)
+            while (wall != null && !result.Contains(wall))
             {
                 result.Add(wall);
                 wall = NextCollinearWallInChain(wall, false);
@@ -131,7 +131,7 @@ namespace Daldaren.Entity.SheetZones
             List<IBrickwork> result = new List<IBrickwork>();
 
             // Contains stops the walk when a brickwork repeats, so a closed loop cannot run
-            // forever; GetCollinearWalls has no such guard.
+            // forever; GetCollinearWalls has a similar guard.
             var wall = FirstCollinearWallInChain(referenceWall, true);
 
             while (wall != null)
