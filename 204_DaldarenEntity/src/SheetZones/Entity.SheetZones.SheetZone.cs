@@ -242,7 +242,7 @@ namespace Daldaren.Entity.SheetZones
                     // any intermediate stud under the opening. The opening counts as a door only
                     // when no stud reached above its bottom, so openingBtm is still the opening's
                     // own bottom and is not greater than it.
-                    bool openingIsDoor = openingPolygon.Bottom() < openingBtm;
+                    bool openingIsDoor = openingPolygon.Bottom() >= openingBtm;
 
                     // find the four corners of the opening
                     FPoint leftTop = new FPoint(openingPolygon.Left() + cutOffset,
