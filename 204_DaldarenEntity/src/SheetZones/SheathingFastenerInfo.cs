@@ -113,12 +113,14 @@ namespace Daldaren.Entity.SheetZones
         public int GetAttachedFastenerQuantity()
         {
             var result = 0;
+            var countedLines = new HashSet<object>();
             foreach (var entity in EntityEnumerableUtilities.Filter(Zone.Entities, false, typeof(ISheetMember)))
             {
                 var sheetMember = (ISheetMember)entity;
                 if (!sheetMember.IsLooseMember)
                     foreach (var nailingLine in sheetMember.NailingLines)
-                        result += nailingLine.FastenerCount;
+                        if (countedLines.Add(nailingLine))
+                            result += nailingLine.FastenerCount;
             }
             return result;
         }
