@@ -89,8 +89,8 @@ namespace Daldaren.Entity.SheetZones
                         }
                     }
 
-                    // polyPoints is not cleared between openings. A later opening's solid
-                    // therefore also holds the faces of the earlier openings.
+                    // polyPoints is cleared after each opening's solid, so a solid holds only the
+                    // faces of its own opening.
                     if (viewType == ViewType.Model3D && polyPoints.Count() > 0)
                     {
                         var solid = new Solid3D(courtesyCutMask, fillMask);
@@ -136,6 +136,7 @@ namespace Daldaren.Entity.SheetZones
                         }
                         solid.DrawOrderHint = Primitive.DrawingOrderHint.LateMember;
                         primitiveList.Add(solid);
+                        polyPoints.Clear();
                     }
                 }
 
@@ -564,11 +565,9 @@ namespace Daldaren.Entity.SheetZones
                                 AddManualOrShortPlusStrappings(matLayer, manualOrShortPlusEntities);
                                 AddLayerAssociatedDimensions(matLayer, GetLayerAssociatedDimensions(matLayerProps));
 
-                                // The secondary offset is taken back by this layer's thickness and
-                                // then added again after the add or update. The running total is
-                                // therefore the same either way, and it is written to
+                                // The secondary offset is advanced by this layer's thickness after
+                                // the add or update, and the running total is written to
                                 // SecondarySheathingThickness once this layer is in place.
-                                backLayerStartingPoint -= matLayerProps.MaterialThickness;
 
                                 if (layerMaterial == null)
                                 {
