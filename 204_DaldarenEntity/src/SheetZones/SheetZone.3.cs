@@ -363,12 +363,13 @@ namespace Daldaren.Entity.SheetZones
 				// Unless the joining wall's own zone uses a butted, mitered or cut back external
 				// method together with a lap or notched internal method, the layer thickness
 				// build-up is dropped and only the external holdback is used.
-				if (item.AutoSheetZone == null || (item.AutoSheetZone.AutoSheetZoneProps.ExternalMaterialLayerCornerMethod != ExternalCornerMaterialLayerMethod.Butted_Back && item.AutoSheetZone.AutoSheetZoneProps.ExternalMaterialLayerCornerMethod != ExternalCornerMaterialLayerMethod.Mitered_Back_for_Material_Layers) || item.AutoSheetZone.AutoSheetZoneProps.ExternalMaterialLayerCornerMethod != ExternalCornerMaterialLayerMethod.Cut_Back_for_Material_Layers || (item.AutoSheetZone.AutoSheetZoneProps.InternalMaterialLayerCornerMethod != InternalCornerMaterialLayerMethod.Lap && item.AutoSheetZone.AutoSheetZoneProps.InternalMaterialLayerCornerMethod != InternalCornerMaterialLayerMethod.Notched))
+				if (item.AutoSheetZone == null || (item.AutoSheetZone.AutoSheetZoneProps.ExternalMaterialLayerCornerMethod != ExternalCornerMaterialLayerMethod.Butted_Back && item.AutoSheetZone.AutoSheetZoneProps.ExternalMaterialLayerCornerMethod != ExternalCornerMaterialLayerMethod.Mitered_Back_for_Material_Layers && item.AutoSheetZone.AutoSheetZoneProps.ExternalMaterialLayerCornerMethod != ExternalCornerMaterialLayerMethod.Cut_Back_for_Material_Layers) || (item.AutoSheetZone.AutoSheetZoneProps.InternalMaterialLayerCornerMethod != InternalCornerMaterialLayerMethod.Lap && item.AutoSheetZone.AutoSheetZoneProps.InternalMaterialLayerCornerMethod != InternalCornerMaterialLayerMethod.Notched))
 				{
 					num2 = this.AutoSheetZoneProps.ExternalCornerHoldback;
 				}
-				// Once a joining wall lies nearer the secondary line, flag stays false for every
-				// later wall, since it is never set back to true.
+				// flag is worked out afresh for each joining wall and is false when that wall
+				// lies nearer the secondary line.
+				flag = true;
 				if (this.ParentWall.PrimaryLine.DistanceSq(value[0]) > this.ParentWall.SecondaryLine.DistanceSq(value[0]))
 				{
 					flag = false;
