@@ -407,11 +407,13 @@ namespace Daldaren.Entity.SheetZones
             var lastStudToCurrentStudDist = 0f;
 
             // The first stud measures its distance back to x = 0, so it is strapped once its own
-            // left edge is already past the spacing. This path reads the element at index 1, so it
-            // needs at least two studs.
+            // left edge is already past the spacing. When it is the only stud, it measures to the
+            // right edge of the elevation polygon instead of to a next stud.
             if (i == 0)
             {
-                currentStudToNextStudDist = ((WoodWallMember)topAndBottomStuds[i + 1].Key).Poly.Left() - currentStud.Poly.Left();
+                currentStudToNextStudDist = i + 1 < topAndBottomStuds.Count()
+                    ? ((WoodWallMember)topAndBottomStuds[i + 1].Key).Poly.Left() - currentStud.Poly.Left()
+                    : ElevationViewPolygon.Right() - (currentStud.Poly.Right());
                 lastStudToCurrentStudDist = currentStud.Poly.Left();
             }
             else if(i + 1 == topAndBottomStuds.Count())
