@@ -97,15 +97,15 @@ namespace Daldaren.Entity.SheetZones
 
             bool isDoor = false;
             List<PolygonN> openingPolygons = new List<PolygonN>();
+            List<bool> doorFlags = new List<bool>();
             foreach (IRoughOpening opng in opening.ContainedRoughOpenings)
             {
                 PolygonN openingPoly = GetOpeningPolygon(opng, openingSheetZoneProps);
                 openingPoly = AdjustOpeningPolygon(true, opening, openingPoly);
 
-                // isDoor is read from opening.ContainedRoughOpening, not from opng. The value left
-                // after this loop is the one the bottom-region test below applies to every
-                // polygon.
-                isDoor = opening.ContainedRoughOpening.Properties.Type == RoughOpeningProperties.OpeningType.Door;
+                // isDoor is read from opng and kept per polygon for the bottom-region test below.
+                isDoor = opng.Type == OpeningType.Door;
+                doorFlags.Add(isDoor);
                 // Each strap listed for the top or bottom of the opening grows the rectangle by
                 // one strap width, so wall straps start past them. For example, width 1.5 with two
                 // top entries raises the top by 3. Door rectangles are never extended downward.
@@ -131,8 +131,10 @@ namespace Daldaren.Entity.SheetZones
 
             List<PolygonN> polysToStrapTop = new List<PolygonN>();
             List<PolygonN> polysToStrapBottom = new List<PolygonN>();
+            int polyIndex = 0;
             foreach (PolygonN poly in openingPolygons)
             {
+                isDoor = doorFlags[polyIndex++];
                 float difTop = adjWallPoly.Top() - poly.Top();
                 float difBottom = poly.Bottom() - adjWallPoly.Bottom();
                 float left = poly.Left();
@@ -247,10 +249,12 @@ namespace Daldaren.Entity.SheetZones
                 {
                     direction = StrappingDirectionOption.ForwardAngled;
                 }
+
+                strappingStruct.StrappingDirection = direction;
             }
 
-            // The helpers below read strappingStruct.StrappingDirection, which still holds the
-            // unmirrored value; only this switch sees the mirrored one.
+            // The helpers below read strappingStruct.StrappingDirection, which holds the
+            // mirrored value as well.
             switch (direction)
             {
                 case StrappingDirectionOption.Vertical:
