@@ -671,6 +671,7 @@ namespace Daldaren.Entity.SheetZones
                                 // The merged shape is kept on the lower indexed zone and the outer
                                 // zone is removed from the destination.
                                 destination.RemoveEntity(sheetZone);
+                                break;
                             }
                         }
                     }
