@@ -225,7 +225,7 @@ namespace Daldaren.Entity.SheetZones
           points = ElevationSnapPoints;
         }
         // Starts from the distance to the last drawn primitives, so a stored point only wins when
-        // its squared distance is smaller.
+        // its distance is smaller.
         TEST_DIST_MIN = base.HitTestLastDrawnPrimitiveBuffer(ref detail);
 
         if (points.Count > 0)
@@ -233,9 +233,9 @@ namespace Daldaren.Entity.SheetZones
 
           foreach (FPoint point in points)
           {
-            // Squared distance is compared against the primitive hit distance, so the two scales
-            // are mixed in this comparison.
-            float distance = point.DistanceSq(detail.RequestedSelectionPoint);
+            // Linear distance is compared against the primitive hit distance, so both use the
+            // same scale.
+            float distance = (float)Math.Sqrt(point.DistanceSq(detail.RequestedSelectionPoint));
             if (distance < TEST_DIST_MIN)
             {
               TEST_DIST_MIN = distance;
