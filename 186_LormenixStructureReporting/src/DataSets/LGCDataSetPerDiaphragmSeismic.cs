@@ -27,7 +27,7 @@ namespace LormeNix.Structure.Reporting.DataSets
             // pairing.
             return new List<DataSetField>()
             {
-                new DataSetField("LevelID", ReportStrings.ID.LGCPerDiaphragmSeismicLevelIDDStitle, ReportStrings.ID.LGCPerDiaphragmSeismicLevelIDDSdescription, typeof(string), Guid.Empty),
+                new DataSetField("LevelID", ReportStrings.ID.LGCPerDiaphragmSeismicLevelIDDStitle, ReportStrings.ID.LGCPerDiaphragmSeismicLevelIDDSdescription, typeof(string), Guid.Empty.ToString()),
                 new DataSetField("Level", ReportStrings.ID.LGCPerDiaphragmSeismicLevelDStitle, ReportStrings.ID.LGCPerDiaphragmSeismicLevelDSdescription, typeof(string), ""),
                 new DataSetField("H1", ReportStrings.ID.LGCPerDiaphragmSeismicH1DStitle, ReportStrings.ID.LGCPerDiaphragmSeismicH1DSdescription, typeof(Single), 0f),
                 new DataSetField("CvX", ReportStrings.ID.LGCPerDiaphragmSeismicChi_VxDStitle, ReportStrings.ID.LGCPerDiaphragmSeismicChi_VxDSdescription, typeof(Single), 0f),
@@ -137,7 +137,7 @@ namespace LormeNix.Structure.Reporting.DataSets
         {
             return new List<DataSetField>()
             {
-                new DataSetField("JobID", ReportStrings.ID.LGCSiteWideWindJobID, ReportStrings.ID.LGCSiteWideWindJobIDDSdescription, typeof(string), Guid.Empty),
+                new DataSetField("JobID", ReportStrings.ID.LGCSiteWideWindJobID, ReportStrings.ID.LGCSiteWideWindJobIDDSdescription, typeof(string), Guid.Empty.ToString()),
                 new DataSetField("Alpha", ReportStrings.ID.LGCSiteWideWindShieldingAlphaDStitle, ReportStrings.ID.LGCSiteWideWindShieldingAlphaDSdescription, typeof(Single) ,0f),
                 new DataSetField("Ke", ReportStrings.ID.LGCSiteWideWindKe_Resonance_CorrectionFactorDStitle, ReportStrings.ID.LGCSiteWideWindKe_Resonance_CorrectionFactorDSdescription, typeof(Single), 0f),
                 new DataSetField("Kh", ReportStrings.ID.LGCSiteWideWindTopographicalFactorKhDStitle, ReportStrings.ID.LGCSiteWideWindTopographicalFactorKhDSdescription, typeof(Single), 0f),
@@ -220,7 +220,7 @@ namespace LormeNix.Structure.Reporting.DataSets
         {
             return new List<DataSetField>()
             {
-                new DataSetField("LevelID", ReportStrings.ID.LGCPerDiaphragmSeismicLevelIDDStitle, ReportStrings.ID.LGCPerDiaphragmSeismicLevelIDDSdescription, typeof(string), Guid.Empty),
+                new DataSetField("LevelID", ReportStrings.ID.LGCPerDiaphragmSeismicLevelIDDStitle, ReportStrings.ID.LGCPerDiaphragmSeismicLevelIDDSdescription, typeof(string), Guid.Empty.ToString()),
                 new DataSetField("CpLeewardX", ReportStrings.ID.LGCPerDiaphragmWindCpLeewardXDStitle, ReportStrings.ID.LGCPerDiaphragmWindCpLeewardXDSdescription, typeof(Single) ,0f),
                 new DataSetField("CpLeewardY", ReportStrings.ID.LGCPerDiaphragmWindCpLeewardYDStitle, ReportStrings.ID.LGCPerDiaphragmWindCpLeewardYDSdescription, typeof(Single), 0f),
                 new DataSetField("Gx", ReportStrings.ID.LGCPerDiaphragmWindGXDStitle, ReportStrings.ID.LGCPerDiaphragmWindGXDSdescription, typeof(Single), 0f),

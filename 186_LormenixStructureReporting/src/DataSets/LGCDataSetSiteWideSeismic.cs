@@ -26,7 +26,7 @@ namespace LormeNix.Structure.Reporting.DataSets
             // caption.
             return new List<DataSetField>()
                 {
-                new DataSetField("JobID", ReportStrings.ID.fldJobIDName, ReportStrings.ID.flnJobIDDesc,typeof(string), Guid.Empty),
+                new DataSetField("JobID", ReportStrings.ID.fldJobIDName, ReportStrings.ID.flnJobIDDesc,typeof(string), Guid.Empty.ToString()),
                 new DataSetField("CsMaxX", ReportStrings.ID.fldCsMaxXName, ReportStrings.ID.fldCsMaxXDesc,typeof(Single), 0.0f),
                 new DataSetField("CsMaxY", ReportStrings.ID.fldCsMaxYName, ReportStrings.ID.fldCsMaxYDesc,typeof(Single), 0.0f),
                 new DataSetField("CsMinX", ReportStrings.ID.fldCsMinXName, ReportStrings.ID.fldCsMinXDesc,typeof(Single), 0.0f),
