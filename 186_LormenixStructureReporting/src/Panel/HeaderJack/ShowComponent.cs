@@ -220,6 +220,7 @@ namespace LormeNix.Structure.Reporting.Panel.HeaderJack
                 return new DrawingVisual();
             }
 
+            this.drawingHelper = null;
             try
             {
                 DataSet.ComponentRow row = Properties["DataRow"].ActualValue as DataSet.ComponentRow;

@@ -216,6 +216,7 @@ namespace LormeNix.Structure.Reporting.Panel.Plate
             {
                 return new DrawingVisual();
             }
+            drawingHelper = null;
             try
             {
                 IBottomPlateViewDataRow dataRow = Properties["DataRow"].ActualValue as IBottomPlateViewDataRow;

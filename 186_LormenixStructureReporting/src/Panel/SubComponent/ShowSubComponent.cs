@@ -201,6 +201,7 @@ namespace LormeNix.Structure.Reporting.Panel.SubComponent
 
             // Any failure, such as a null row, an empty list or a drawing error, is swallowed, so
             // the cell still gets a visual, possibly blank.
+            drawingHelper = null;
             try
             {
                 // The row bound to this item only identifies the subcomponent; every member row
