@@ -421,9 +421,7 @@ namespace Daldaren.Entity
                 intCrippleStart += lfscpw;
             }
 
-            // This fit check adds rfscpw on both sides, so it is not a mirror of the left check.
-            // Keep it as it is so the cripple count stays the same.
-            if (rfscpp > 0 && intCrippleRightMost - rfscpw >= intCrippleLeftMost + rfscpw)
+            if (rfscpp > 0 && intCrippleRightMost - rfscpw >= intCrippleLeftMost + lfscpw)
             // if we are greater than zero and there will be width left after RF cripple
             {
                 if (props.RightFlushSillCrippleType == FlushSillCrippleType.LongFlush
@@ -618,7 +616,7 @@ namespace Daldaren.Entity
                 intCrippleStart += lfscpw;
             }
 
-            if (rfscpp > 0 && intCrippleRightMost - rfscpw >= intCrippleLeftMost + rfscpw)
+            if (rfscpp > 0 && intCrippleRightMost - rfscpw >= intCrippleLeftMost + lfscpw)
             // if we are greater than zero and there will be width left after RF cripple
             {
                 intCrippleEnd -= rfscpw;
