@@ -422,8 +422,8 @@ namespace Daldaren.Entity
             // coordinates.
             cloneSub.Properties.ReferenceLocation += referenceLocationOffsetAdjustment;
             // The clone's label is replaced so that it belongs to the clone, not to the label
-            // copied from this instance. This line throws if this instance has no label.
-            cloneSub.Label = this.Label.CreateCopy(cloneSub);
+            // copied from this instance.
+            cloneSub.Label = this.Label?.CreateCopy(cloneSub);
             if (cloneSub.UserModified)
             {
                 // Only a user-modified subassembly needs its dragged geometry moved explicitly. An
