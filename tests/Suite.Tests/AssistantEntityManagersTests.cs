@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Suite.Tests
 {
-    // The entity managers' input assistants (part 190): the X-Y offset of a point.
+    // The entity managers' input assistants (part 190): the X-Y offset of a point, the highlighted area.
     public class AssistantEntityManagersTests
     {
         // An elevation view: its surface is the world's X and Z.
@@ -115,6 +115,23 @@ namespace Suite.Tests
             Assert.False(XYStrategy(suppressAdditional: true, displayCount: 1).ShowDialog());
             Assert.False(XYStrategy(suppressAdditional: true, originInEmptyJob: true, jobEntityCount: 1).ShowDialog());
             Assert.True(XYStrategy(suppressAdditional: true, originInEmptyJob: true, jobEntityCount: 2).ShowDialog());
+        }
+
+        // The highlighted area's lines (its command's backspace takes the last one off): a last line
+        // parallel to the first one leaves no corner to close on.
+        [Fact]
+        public void HighlightArea_ABackspaceToALineParallelToTheFirstLeavesNoClose()
+        {
+            var area = new HighlightSequence();
+            FPoint o = new FPoint(0, 0), x = new FPoint(10, 0), y = new FPoint(0, 10), xy = new FPoint(10, 10);
+            foreach (LineEq line in new[] { new LineEq(o, y), new LineEq(o, x), new LineEq(x, xy), new LineEq(y, xy) })
+                Assert.True(area.AddLine(line));
+            Assert.True(area.CanClose);
+
+            Assert.True(area.RemoveLastLine());
+
+            Assert.False(area.CanClose);
+            Assert.Empty(area.CloseArea());
         }
     }
 }

@@ -96,6 +96,23 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void ATrussIsAsHighAsItsHigherTopHeel()
+        {
+            // A mono truss whose high top heel stands above every chord point.
+            var truss = new PlacedRoofTruss(96);
+            truss.TCPoints.Add(new Point3D(0, 0.5f, 10));
+            truss.TCPoints.Add(new Point3D(96, 0.5f, 40));
+            truss.BCPoints.Add(new Point3D(0, 0.5f, 0));
+            truss.BCPoints.Add(new Point3D(96, 0.5f, 0));
+            truss.TopLeftHeel = new Point3D(0, 0.5f, 10);
+            truss.TopRightHeel = new Point3D(96, 0.5f, 44);
+            truss.BottomLeftHeel = new Point3D(0, 0.5f, 0);
+            truss.BottomRightHeel = new Point3D(96, 0.5f, 0);
+
+            Assert.Equal(44f, truss.Height(), 3);
+        }
+
+        [Fact]
         public void AnEndIsStruttedOnlyWithinTheOverhangLimits()
         {
             var truss = CommonTruss();

@@ -17,7 +17,7 @@ namespace Suite.Tests
     // Parts 311, 198, 203, 319 (PropertiesLoadingStandardNBCC.dll, EntityLoadingStandardNBCC.dll,
     // EntityUnfactoredSnowZone.dll, PropertiesUnfactoredSnowZone.dll): NBCC roof snow pressures and
     // zones, and the unfactored snow zones.
-    public sealed class LoadingStandardsTests
+    public sealed partial class LoadingStandardsTests
     {
         public LoadingStandardsTests()
         {

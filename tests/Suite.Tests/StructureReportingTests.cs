@@ -16,7 +16,7 @@ namespace Suite.Tests
     /// entity name, shorter numbers first; and the report data sets of part 186, which the provider
     /// finds beside it by file name and answers a report's "select ... from" command with.
     /// </summary>
-    public class StructureReportingTests
+    public partial class StructureReportingTests
     {
         static DataContextPart Part(object applicationData) => new DataContextPart { ApplicationData = applicationData };
 

@@ -1,3 +1,7 @@
+using System.IO;
+using LormeNix.Foundation.Units;
+using LormeNix.Geometry;
+using LormeNix.Parts;
 using LormeNix.TrussHelper;
 using Xunit;
 
@@ -22,6 +26,35 @@ namespace Suite.Tests
             Assert.Null(TrussHelperFactory.CreateTrussHelper(false));
             // The scan runs once: a second request gives the same helper.
             Assert.Same(integrated, TrussHelperFactory.CreateTrussHelper(true));
+        }
+
+        [Fact]
+        public void RemovingTheDesignConnectionClearsPathsAndKeepsTheFileLines()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "T01\r\nROOF BASICS\r\n1 2 3 4 5 6 7 8 9 0 1\r\nPath=C:\\Jobs\\T01.dsn\r\nEND\r\n");
+
+                Assert.True(TrussHelperFactory.CreateTrussHelper(true).RemoveDesignConnection(file));
+                Assert.Equal("T01\r\nROOF BASICS\r\n1 2 3 4 5 6 7 8 9 8 1\r\nPath=\r\nEND\r\n", File.ReadAllText(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ABlockStandingOnAChordBetweenItsCornersOverlapsIt()
+        {
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            var chord = new TrussMember { Exist = true };
+            var block = new TrussMember { Exist = true };
+            chord.Polygon.AddRange(new[] { new Point2D(0, 0), new Point2D(240, 0), new Point2D(240, 3.5f), new Point2D(0, 3.5f) });
+            block.Polygon.AddRange(new[] { new Point2D(100, 3.5f), new Point2D(110, 3.5f), new Point2D(110, 10), new Point2D(100, 10) });
+
+            Assert.True(TrussHelperFactory.CreateTrussHelper(true).DoMembersOverlap(chord, block, out _));
         }
     }
 }
