@@ -88,7 +88,9 @@ namespace Daldaren.Entity
 		/// </summary>
 		protected SlopedPitchBreak(SlopedPitchBreak pitchBreakToCopy)
 			: base(pitchBreakToCopy)
-		{ }
+		{
+			this._properties = pitchBreakToCopy._properties;
+		}
         #endregion
         
         #endregion
