@@ -473,7 +473,7 @@ namespace Daldaren.Entity
 			}
 			else
 			{
-				float moreRemaiingRegionStart = 0.5f * studWidth;
+				float moreRemaiingRegionStart = position + 0.5f * studWidth;
 				bool clearTopAndBottom = true;
 				// Passing true clears the top and bottom members along with the rest.
 				ClearMembers( clearTopAndBottom );
