@@ -99,7 +99,12 @@ namespace Daldaren.Entity
 		/// </summary>
 		protected SteppedPitchBreak(SteppedPitchBreak pitchBreakToCopy)
 			:base(pitchBreakToCopy)
-		{ }
+		{
+			if (pitchBreakToCopy._properties != null)
+			{
+				this._properties = SteppedPitchBreakProperties.NewInstance(pitchBreakToCopy._properties);
+			}
+		}
 		#endregion
 		
 		#endregion
