@@ -409,6 +409,10 @@ namespace Daldaren.Entity
             this.serializedVersion = (byte)SerializedVersion.Current;
             this.refSegment = new Daldaren.Geometry.LineSeg(source.RefSegment);
             this.stripBracingProps = new Daldaren.Shared.DisplayProperties.StripBracingProperties(source.StripBracingProps);
+            if (source.studTieProps != null)
+            {
+                this.studTieProps = new Daldaren.Shared.DisplayProperties.StudTieInputProperties(source.studTieProps);
+            }
             this.end0 = source.End0;
             this.end1 = source.End1;
 
@@ -483,7 +487,7 @@ namespace Daldaren.Entity
                         float actualLength = p1.Distance(p2);
                         // BraceLength returns 0 for materials that are neither steel bracing nor
                         // user-defined flat material. In that case the end cuts are always kept.
-                        if (BraceLength(this.StripBracingProps.StripMaterial) < actualLength)
+                        if (BraceLength(this.StripBracingProps.StripMaterial) > 0 && BraceLength(this.StripBracingProps.StripMaterial) < actualLength)
                         {
                             this.end0 = null;
                             this.end1 = null;
@@ -581,7 +585,7 @@ namespace Daldaren.Entity
             // The top and bottom cut lines join the available-region heights at the stud's two
             // edges, so the stud's ends follow a sloped region.
             LineEq topEq = new LineEq(new FPoint(right, topRightPoint.Y), new FPoint(left, topLeftPoint.Y));
-            LineEq bottomEq = new LineEq(new FPoint(left, bottomRightPoint.Y), new FPoint(right, bottomLeftPoint.Y));
+            LineEq bottomEq = new LineEq(new FPoint(left, bottomLeftPoint.Y), new FPoint(right, bottomRightPoint.Y));
 
             IWoodWallMember stud = WoodWallMemberFactory.NewIMemberInstance(this, lineSeg, CommonWallProperties.WallReferenceLine.Middle, topEq, bottomEq, wallMemberProperties);
             if (stud != null)
@@ -720,7 +724,7 @@ namespace Daldaren.Entity
             List<IStudTieMember> leftMembers = StudTieComponent.GetStudTiesForMember(memberStart, todo, true, true, false);
             List<IStudTieMember> rightMembers = StudTieComponent.GetStudTiesForMember(memberEnd, todo2, true, true, false);
             //Do not update input values if the factory fails to place the correct amount of members
-            if (leftMembers.Count != requiredMembers && rightMembers.Count != requiredMembers2)
+            if (leftMembers.Count != requiredMembers || rightMembers.Count != requiredMembers2)
             {
                 return;
             }
