@@ -111,8 +111,9 @@ namespace Daldaren.Entity
 
 		public StudAlignmentEntity(StudAlignmentEntity entityToCopy)
 		{
-			this.definingSegment = new EntitySegment(entityToCopy.definingSegment);
-			this.alignmentID = definingSegment.SelectedEntityDetail;
+			this.definingSegment = entityToCopy.definingSegment != null ? new EntitySegment(entityToCopy.definingSegment) : null;
+			this.alignmentID = entityToCopy.alignmentID;
+			this.referencedEntity = entityToCopy.referencedEntity;
 
 			this.alignmentGroup = (entityToCopy.AlignmentGroup.CreateCopy() as StudAlignmentGroup);
 			this.hidden = entityToCopy.hidden;
@@ -181,6 +182,8 @@ namespace Daldaren.Entity
 							definingSegment = EntitySegment.CreateAbsoluteEntitySegment(definingSegment.Seg3D);
 							break;
 					}
+					// The wall line ID follows the rebuilt segment.
+					alignmentID = definingSegment.SelectedEntityDetail;
 				}
 				// The group is replaced after the segment is rebuilt, so the stored link type ends
 				// up matching the incoming group in all cases.
