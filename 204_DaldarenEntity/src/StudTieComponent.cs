@@ -201,10 +201,10 @@ namespace Daldaren.Entity
             }
 
             // This logic works for both the FIRST and LAST outside full height members
-            var startStudTuple = orderedList.FirstOrDefault(item => item.Item3 && item.Item3);
-            // Both the first and the last entry are chosen on Item3 (touches top plate) only;
-            // Item4 is not consulted, so the start and end studs may lack a bottom plate.
-            var endStudTuple = orderedList.LastOrDefault(item => item.Item3 && item.Item3);
+            var startStudTuple = orderedList.FirstOrDefault(item => item.Item3 && item.Item4);
+            // Both the first and the last entry must touch the top plate (Item3) and the
+            // bottom plate (Item4), so the start and end studs are full height.
+            var endStudTuple = orderedList.LastOrDefault(item => item.Item3 && item.Item4);
             if (startStudTuple != null)
                 startStud = startStudTuple.Item1;
             if (endStudTuple != null)
@@ -1025,10 +1025,9 @@ namespace Daldaren.Entity
                             continue;
                         }
 
-                        // The ties go on stud, not on fullHeightStud, with a bottom tie requested.
-                        // A stud that misses the bottom plate produces no bottom tie from
-                        // GetStudTiesForMember.
-                        AddStudTiesToMember(this, stud, inputProp, true, true);
+                        // The ties go on fullHeightStud, with a bottom tie requested, since stud
+                        // misses the bottom plate.
+                        AddStudTiesToMember(this, fullHeightStud, inputProp, true, true);
                         continue;
                     }
                     else
