@@ -621,7 +621,7 @@ namespace Daldaren.Entity
                     padOffset = 0f;
                     // The end pad offset applies only when this region ends at the wall length. If
                     // later regions are merged in, this end cut is replaced by one at the last
-                    // merged region's XEnd.
+                    // merged region's XEnd, less the end pad offset when it ends at the wall length.
                     if (Math.Abs(((WoodWall)ParentWall).Length - startRegion.XEnd) < Shared.Units.ToleranceDistance)
                     {
                         padOffset = ((WoodWall)ParentWall).PadOffsetAtEnd(WallInputEnd.End);
@@ -639,7 +639,7 @@ namespace Daldaren.Entity
                         if (endLine.IsParallel(comparedRegLine) &&
                             endLine.Distance(comparedRegion.TopStartPt) < Daldaren.Shared.Units.ToleranceDistance)
                         {
-                            endCut = new LineEq(-1, 0, comparedRegion.XEnd);
+                            endCut = new LineEq(-1, 0, comparedRegion.XEnd - (Math.Abs(((WoodWall)ParentWall).Length - comparedRegion.XEnd) < Shared.Units.ToleranceDistance ? ((WoodWall)ParentWall).PadOffsetAtEnd(WallInputEnd.End) : 0f));
                             lastMemberIndex = j;
                             endRegion = comparedRegion;
                         }
@@ -738,8 +738,8 @@ namespace Daldaren.Entity
                 {
                     bool CheckHeldToCollinearPlateOverlap = this.CheckHeldToCollinearPlateOverlap(false);
                     // The right-end capping holdback is negative, so here a held value above
-                    // tolerance is the stale case. This mirrors the left-end test.
-                    if ((OuterPlateRightHoldBack.HeldToCollinearPlate && OuterPlateRightHoldBack.Holdback > Shared.Units.ToleranceDistance)
+                    // negative tolerance is the stale case. This mirrors the left-end test.
+                    if ((OuterPlateRightHoldBack.HeldToCollinearPlate && OuterPlateRightHoldBack.Holdback > -Shared.Units.ToleranceDistance)
                          || (!(CheckHeldToCollinearPlateOverlap) && OuterPlateRightHoldBack.HeldToCollinearPlate))
                     {
                         OuterPlateRightHoldBack = HoldBack.NewInstance(PlateRightHoldBack);
