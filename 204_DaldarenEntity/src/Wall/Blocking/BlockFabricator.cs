@@ -575,8 +575,8 @@ namespace Daldaren.Entity.Wall.Blocking
             float desiredBottom = blockEnd.GetASegment().StartPoint.Y;
             float desiredTopYValue = Math.Max(desiredTop, desiredBottom);
             float desiredBottomYValue = Math.Min(desiredTop, desiredBottom); // OVerkill ensuring this.
-            Region2D desiredRegion = new Region2D(leftX, desiredBottomYValue, desiredBottomYValue,
-                rightX, desiredTopYValue, desiredTopYValue);
+            Region2D desiredRegion = new Region2D(leftX, desiredBottomYValue, desiredTopYValue,
+                rightX, desiredBottomYValue, desiredTopYValue);
             FPoint desiredCentre = new FPoint((leftX + rightX) / 2, (desiredTopYValue + desiredBottomYValue) / 2);
             PolygonN desiredQuad = new PolygonN(desiredRegion.RegionPolygon);
 
