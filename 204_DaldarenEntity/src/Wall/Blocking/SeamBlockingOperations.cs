@@ -70,10 +70,9 @@ namespace Daldaren.Entity.Wall.Blocking
                 {
                     for (int index2 = lineSegArray.Count - 1; index2 >= 0; --index2)
                     {
-                        // The blocking checks read the input list by the working indices, so after
-                        // an earlier removal they may look at a different seam than the one at
-                        // that index in the working list.
-                        if (index1 != index2 && SeamBlockingOperations.CanSeamsBeColinear(lineSegArray[index1], lineSegArray[index2]) && SeamBlockingOperations.SeamRequiresSeamBlocking(seams[index1], widthOfBlockingMaterial, selectedMaterialPly, justification, availableRegions) && SeamBlockingOperations.SeamRequiresSeamBlocking(seams[index2], widthOfBlockingMaterial, selectedMaterialPly, justification, availableRegions))
+                        // The blocking checks read the working list, so they always look at the
+                        // seam currently at that index.
+                        if (index1 != index2 && SeamBlockingOperations.CanSeamsBeColinear(lineSegArray[index1], lineSegArray[index2]) && SeamBlockingOperations.SeamRequiresSeamBlocking(lineSegArray[index1], widthOfBlockingMaterial, selectedMaterialPly, justification, availableRegions) && SeamBlockingOperations.SeamRequiresSeamBlocking(lineSegArray[index2], widthOfBlockingMaterial, selectedMaterialPly, justification, availableRegions))
                         {
                             float y1 = lineSegArray[index1].MidPoint.Y;
                             float y2 = lineSegArray[index2].MidPoint.Y;
@@ -88,8 +87,8 @@ namespace Daldaren.Entity.Wall.Blocking
                                     int num7 = 1;
                                     int num8 = 1;
                                     SeamBlockingOperations.DetermineShiftDirectionsToMoveHorizSeamsInRelationToEachother(true, lineSegArray[index1], ref num7, lineSegArray[index2], ref num8);
-                                    lineSegArray.RemoveAt(index1);
                                     lineSegArray[index2] = lineSegArray[index2].Shift((float)((double)num6 * (double)num8));
+                                    lineSegArray.RemoveAt(index1);
                                     // After a removal the indices are stale, so the inner loop
                                     // stops.
                                     break;
