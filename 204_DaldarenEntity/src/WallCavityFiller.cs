@@ -191,9 +191,9 @@ namespace Daldaren.Entity
                 float xOffset = 0f;
                 float xCenter = 0f;
 
-                // Zero width or length would make the strip loops never advance, so both must be
-                // positive beyond tolerance.
-                if (memberwidth.IsGreaterThan(0f, Units.ToleranceDistance) && materialLength.IsGreaterThan(0f, Units.ToleranceDistance))
+                // Zero width would make the strip loop never advance, so it must be positive
+                // beyond tolerance.
+                if (memberwidth.IsGreaterThan(0f, Units.ToleranceDistance))
                 {
                     foreach (var region in AvailableRegions)
                     {
@@ -262,6 +262,8 @@ namespace Daldaren.Entity
 
                         // Must run before the loop, as it adds top and bottom lines so each piece
                         // fits the material length.
+                        int topCount = cavity.TopLines.Count;
+                        int bottomCount = cavity.BottomLines.Count;
                         BreakOddPolygonsForMaterialLength(cavity, poly);
 
                         // TopLines and BottomLines are paired by index, so both lists must stay
@@ -277,6 +279,10 @@ namespace Daldaren.Entity
                                 this.AddEntity(member);
                             }
                         }
+
+                        // The added bands are dropped so the lists hold only the original bounds again.
+                        cavity.TopLines.RemoveRange(topCount - 1, cavity.TopLines.Count - topCount);
+                        cavity.BottomLines.RemoveRange(bottomCount, cavity.BottomLines.Count - bottomCount);
                     }
                 }
             }
@@ -311,9 +317,9 @@ namespace Daldaren.Entity
             while (leftHeight > length || rightHeight > length)
             {
                 float value = Math.Min(leftBot.Y, rightBot.Y) + length;
-                // The new band top goes to the front while the new bottom goes to the end, so
-                // pairing by index depends on this order.
-                cavity.TopLines.Insert(0, new LineEq(new FPoint(leftBot.X, value), new FPoint(rightBot.X, value)));
+                // The new band top goes just before the original top while the new bottom goes to
+                // the end, so pairing by index depends on this order.
+                cavity.TopLines.Insert(cavity.TopLines.Count - 1, new LineEq(new FPoint(leftBot.X, value), new FPoint(rightBot.X, value)));
                 leftBot = new FPoint(leftBot.X, value);
                 rightBot = new FPoint(rightBot.X, value);
                 cavity.BottomLines.Add(new LineEq(leftBot, rightBot));
@@ -343,7 +349,8 @@ namespace Daldaren.Entity
             // Zero length would keep the stacking loop below from rising.
             if (materialLength < Units.ToleranceDistance)
             {
-                //Theres no length, do not draw any cavity. This prevents infinite loop
+                //Theres no length, so one piece fills the full height. This prevents infinite loop
+                TrimCavityFiller(region, memberCenter, new LineEq(region.TopSeg), bottomLine, memberWidth, materialDepth);
                 return;
             }
             // The first piece starts one material length above the lower of the two bottom
