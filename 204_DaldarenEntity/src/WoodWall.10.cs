@@ -117,7 +117,7 @@ namespace Daldaren.Entity
 			// parent is a material layer and becomes blank otherwise.
 			if (text.IndexOf(InternalLabelingConstants.WallLayer) != -1)
 			{
-				if (((EntityBase)materialEntity).Parent is IMaterialLayer materialLayer)
+				if (((EntityBase)materialEntity)?.Parent is IMaterialLayer materialLayer)
 				{
 					string newValue = (materialLayer.IsPrimaryLayer ? Daldaren.LocalizedStrings.Strings.Text(2308) : Daldaren.LocalizedStrings.Strings.Text(2309)) + materialLayer.LayerNumber;
 					text = text.Replace(InternalLabelingConstants.WallLayer, newValue);
