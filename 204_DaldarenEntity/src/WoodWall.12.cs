@@ -343,7 +343,8 @@ namespace Daldaren.Entity
             bool result = false;
             if (cs.UserLoadAbove != null)
             {
-                cs.UserLoadAbove.GetPointLoadLocation(out Point3D modelLoc);
+                if (!cs.UserLoadAbove.GetPointLoadLocation(out Point3D modelLoc))
+                    return false;
                 modelLoc = PlanViewTransformer.Reverse(modelLoc); // Plan View
                 cs.Location = modelLoc.X;
                 cs.AvailableRegions = GetWallRegionsMinusPlates();
@@ -525,6 +526,8 @@ namespace Daldaren.Entity
                         {
                             PolygonN clippedPolygon = new PolygonN((PolygonN)PolygonN.Union(islandPolygon1, islandPolygon2)[0]);
                             islands.RemoveAt(j);
+                            if (j < i)
+                                i--;
                             islands[i] = new PolygonN(clippedPolygon);
                             islandPolygon1 = new PolygonN(clippedPolygon);
                             cMax = cMax - 1;
