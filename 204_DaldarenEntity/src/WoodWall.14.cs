@@ -706,7 +706,7 @@ namespace Daldaren.Entity
                 // whatever material was found so far, or null.
                 try
                 {
-                    if (Math.Abs(this.BottomHeight - bearing.EntityBottomElevation) < Units.ToleranceDistance)
+                    if (Math.Abs(this.TopHeight - bearing.EntityBottomElevation) < Units.ToleranceDistance)
                     {
                         // Top Plate...  Find the first (lowest) top plate component.
                         float height = float.MaxValue;
