@@ -470,7 +470,7 @@ namespace Daldaren.Entity
                 // place the text to the right of the marker
                 TextString markerText = new TextString(maskDim,
                                                     font.Size,
-                                                    new PointF(seg[1].X, seg[1].Y),
+                                                    new PointF(seg[1].X, seg[1].Y - dimY),
                                                     dimStr,
                                                     270,
                                                     FontStyle.Regular,
