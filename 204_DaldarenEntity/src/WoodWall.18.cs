@@ -476,7 +476,7 @@ namespace Daldaren.Entity {
 
 					// BothRakes_Top measures from the higher end of the rake. The other choice in
 					// this branch measures from the lower end.
-					if (props.SlopedPlateMeasureFrom == SlopedPlateDimensionEnd.MeasureFrom_BothRakes_Top) {
+					if (props.SlopedPlateMeasureFrom != SlopedPlateDimensionEnd.MeasureFrom_BothRakes_Top) {
 						if (isLeftHighRakeSeg) measureFromPoint = rakeSeg.EndPoint;
 						else measureFromPoint = rakeSeg.StartPoint;
 					}
