@@ -533,8 +533,11 @@ namespace Daldaren.Entity
                     return false;
             }
 
-            // Uses ContainingJob without the null guard above, so a wall with no job must not
-            // reach this point.
+            // Without a containing job there are no plate display settings to apply, so the
+            // entity is displayed.
+            if (this.ContainingJob == null)
+                return true;
+
             var plateViewSettings = this.ContainingJob.CreatePropertiesType<Daldaren.Shared.DisplayProperties.DisplayPlateInterferenceSettings>().Properties;
             IFactoryFitted factoryFittedEntity = entity as IFactoryFitted;
             // Loose, non-factory-fitted items are hidden unless the plate display settings allow
