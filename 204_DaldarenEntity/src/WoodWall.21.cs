@@ -52,7 +52,7 @@ namespace Daldaren.Entity
 				// When the left side is primary, the right face is the secondary side. In that
 				// case the secondary sheathing only counts as contact when its thickness is above
 				// the tolerance.
-				if (PrimarySide == WallPrimarySide.Left)
+				if (PrimarySide != WallPrimarySide.Left)
 				{
 					if (!IsPrimaryMaterialsIsNone)
 					{
