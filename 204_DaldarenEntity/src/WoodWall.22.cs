@@ -62,7 +62,7 @@ namespace Daldaren.Entity
         }
         // Generated components are not checked internally; only user-modified ones and these kinds
         // of component can hold members that clash with each other.
-        bool flag = woodWallComponent1.UserModified || woodWallComponent1 is StripBracingComponent;
+        bool flag = woodWallComponent1.UserModified || woodWallComponent1 is ManuallyAddedPieces || woodWallComponent1 is StripBracingComponent;
         if (!flag)
           flag = woodWallComponent1 is IOpeningAssembly || woodWallComponent1 is BeamPocket || woodWallComponent1 is MaterialLayer || woodWallComponent1 is Subassembly;
         if (flag)
@@ -109,8 +109,8 @@ namespace Daldaren.Entity
       {
         if (claddingComponent == parentComponent)
         {
-          // This list of kinds also includes manually added pieces, which the full update does not
-          // check internally.
+          // This list of kinds also includes manually added pieces, which the full update also
+          // checks internally.
           if (claddingComponent.UserModified || claddingComponent is ManuallyAddedPieces || claddingComponent is StripBracingComponent || claddingComponent is IOpeningAssembly || claddingComponent is BeamPocket || claddingComponent is MaterialLayer || claddingComponent is Subassembly)
           {
             // The member is filtered out of its own component so it is never compared with itself.
