@@ -893,8 +893,8 @@ namespace Daldaren.Entity
             // Fillers change only when the wall is on a level.
             if (ContainingLevel != null)
             {
-                // When insulation is None, all fillers are removed. Otherwise a new filler is
-                // added each call, and existing ones stay.
+                // When insulation is None, all fillers are removed. Otherwise existing fillers are
+                // replaced by a single new filler.
                 if (Properties.WallCavityFillerProps.InsulationMaterialIsNone)
                 {
                     foreach (WallCavityFiller w in WallCavityFillerEntities)
@@ -904,6 +904,10 @@ namespace Daldaren.Entity
                 }
                 else
                 {
+                    foreach (WallCavityFiller w in WallCavityFillerEntities)
+                    {
+                        RemoveEntity(w);
+                    }
                     wcf = new WallCavityFiller();
                     AddEntity(wcf);
                 }
