@@ -98,21 +98,21 @@ namespace Daldaren.Entity
 					{
 						LineSeg shortenedLineSeg;
 						// A parallel connected wall that overlaps one of this wall's end segments
-						// marks that end as not an edge sheathing corner and stops the scan; walls
-						// later in the list are not checked.
+						// marks that end as not an edge sheathing corner and is skipped; walls
+						// later in the list are still checked for the other end.
 						if (StartSegment.Overlap(connectedWall.StartSegment, Units.ToleranceDistance, out shortenedLineSeg, 0.0025f) ||
 						StartSegment.Overlap(connectedWall.EndSegment, Units.ToleranceDistance, out shortenedLineSeg, 0.0025f))
 						{
 							isLeftEdgeSheathingCorner = false;
 							edgeExternalWallLeft = null;
-							break;
+							continue;
 						}
 						else if (EndSegment.Overlap(connectedWall.StartSegment, Units.ToleranceDistance, out shortenedLineSeg, 0.0025f) ||
 						EndSegment.Overlap(connectedWall.EndSegment, Units.ToleranceDistance, out shortenedLineSeg, 0.0025f))
 						{
 							isRightEdgeSheathingCorner = false;
 							edgeExternalWallRight = null;
-							break;
+							continue;
 						}
 					}
 
