@@ -22,11 +22,11 @@ namespace Daldaren.Entity
         private void CalcSteppedOverlap(WallInputEnd wallEnd, WoodWall connWall, bool primaryLayer, float adjSecondaryDist,
             float internalCornerHoldBack, float externalCornerHoldBack, float autoSheetThickness, bool internalCorner, bool shortPlus = false)
         {
-            List<MaterialLayerProperties> layers = Properties.MaterialLayersPropertiesList;
-            List<MaterialLayerProperties> connLayers = connWall.Properties.MaterialLayersPropertiesList;
-
             if (null == connWall || null == connWall.ContainingJob)
                 return;
+
+            List<MaterialLayerProperties> layers = Properties.MaterialLayersPropertiesList;
+            List<MaterialLayerProperties> connLayers = connWall.Properties.MaterialLayersPropertiesList;
 
             int startOrEnd = 1;             //1 is end, -1 is start
             if (internalCorner)
@@ -381,7 +381,7 @@ namespace Daldaren.Entity
                         }
                     }
                     //Secondary Layer
-                    else if ((connLayer.IsPrimaryLayer == primary) && (!curLayer.IsPrimaryLayer) && (connLayer.LayerNumber == curLayer.LayerNumber))
+                    else if ((connLayer.IsPrimaryLayer != primary) && (!curLayer.IsPrimaryLayer) && (connLayer.LayerNumber == curLayer.LayerNumber))
                     {
                         if (maxOutExternalCornerMiddle != null)
                         {
@@ -729,7 +729,7 @@ namespace Daldaren.Entity
 
             if (SecondarySidesFormCorner(thisWallEnd, connWall))
             {
-                FPoint connectingPoint = this.PrimaryLineSegment[1 - (int)thisWallEnd];               // the point where the primaries intersect
+                FPoint connectingPoint = this.SecondaryLineSegment[1 - (int)thisWallEnd];             // the point where the secondaries intersect
                 if (connWall.PrimaryLine.DistanceSq(connectingPoint) > connWall.SecondaryLine.DistanceSq(connectingPoint))
                     isCorner = true;
             }
