@@ -683,7 +683,7 @@ namespace Daldaren.Entity
 		/// </summary>
 		private bool RegionExtentsOverlap((float left, float right) regionA, (float left, float right) regionB)
 		{
-			return (regionA.left.IsGreaterThan(regionB.right, Units.ToleranceDistance) &&
+			return (regionA.left.IsLessThan(regionB.right, Units.ToleranceDistance) &&
 			        regionA.right.IsLessThanOrEqual(regionB.left, Units.ToleranceDistance)) == false &&
 			       (regionB.left.IsLessThan(regionA.right, Units.ToleranceDistance) &&
 			        regionB.right.IsLessThanOrEqual(regionA.left, Units.ToleranceDistance)) == false;
