@@ -752,7 +752,7 @@ namespace Daldaren.Entity
                 float pocketTop = pocket.BeamPocketRegion.TopEndPt.Y;
 
                 // Check the z values first
-                if (pocketBottom < bearingsZ - Units.ToleranceDistance && pocketTop > bearingsZ - Units.ToleranceDistance)
+                if (pocketBottom < bearingsZ - Units.ToleranceDistance && pocketTop > bearingsZ + Units.ToleranceDistance)
                 {
                     // Check the x values
                     Region2D pocketRegion = pocket.BeamPocketRegion;
