@@ -135,12 +135,12 @@ namespace Daldaren.Entity
             {
                 // Rebuilds the material properties from the default lists and keeps the stud
                 // picker as the non-design selection. After this assignment, refabricateWall is
-                // overwritten rather than OR-ed. A rebuild flag set by the earlier version checks
-                // is therefore lost unless the wall contains an opening assembly.
+                // OR-ed with whether the wall contains an opening assembly, so a rebuild flag set
+                // by the earlier version checks is kept.
                 Properties.MaterialProperties = WoodWallMaterialProperties.NewInstance(
                     Properties.MaterialProperties, WoodWallMaterialProperties.WoodWallMaterialSelectionType.AllDefaultLists,
                     NonDesignMaterialSelection.NewInstance(Properties.MaterialProperties.StudMaterialPicker));
-                refabricateWall = EntityEnumerableUtilities.Contains(this.Entities, typeof(OpeningAssembly));
+                refabricateWall = refabricateWall || EntityEnumerableUtilities.Contains(this.Entities, typeof(OpeningAssembly));
             }
             if (FileSerializedVersion < 10)
             {
