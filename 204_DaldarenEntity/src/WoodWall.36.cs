@@ -322,13 +322,13 @@ namespace Daldaren.Entity
 
             float extremeLeft, extremeRight;
             GetElevationExtents(out extremeLeft, out extremeRight);
-            // When measuring from the left, the common start point is the end point of the bottom
-            // line. Otherwise it is the start point.
+            // When measuring from the left, the common start point is the start point of the bottom
+            // line. Otherwise it is the end point.
             bool proceedRight = measureFrom == LeftOrRight.Left;
             // The bottom line spans the elevation extents at the outline's lowest Y. All major
             // component dimensions share this baseline.
             var seg = new LineSeg(extremeLeft, polyElev.Bottom(), extremeRight, polyElev.Bottom());
-            FPoint startComponentLocAtBottom = proceedRight ? seg.EndPoint : seg.StartPoint;
+            FPoint startComponentLocAtBottom = proceedRight ? seg.StartPoint : seg.EndPoint;
             
             foreach (IWoodWallComponent componentToCheck in this.GetAllEntitiesOfType(typeof(IWoodWallComponent), true))
             {
@@ -485,15 +485,15 @@ namespace Daldaren.Entity
                     // infinite lines instead, so min and max still get values.
                     if (min == float.MaxValue || max == float.MinValue)
                     {
+                        float minSqDist = float.MaxValue;
+                        float maxSqDist = float.MaxValue;
                         for (var j = 0; j < polyElev.NumberOfSides; j++)
                         {
                             FPoint intersectionPoint;
                             var side = polyElev.Side(j);
                             var lineEq = new LineEq(side);
-                            float minSqDist = float.MaxValue;
-                            float maxSqDist = float.MaxValue;
-                            // In this fallback each side's distance values are reset per side. Any
-                            // intersection with that side's line therefore widens min and max.
+                            // In this fallback the distance values are kept across sides. Only an
+                            // intersection closer to its side than earlier ones widens min and max.
                             if (vertEq.Intersect(lineEq, out intersectionPoint))
                             {
                                 float closestDist = Math.Min(intersectionPoint.DistanceSq(side.StartPoint),
