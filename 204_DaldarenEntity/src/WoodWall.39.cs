@@ -154,13 +154,13 @@ namespace Daldaren.Entity
                     {
                         flag2 = true;
                         top2 = blockDimHeight;
-                        dimRightX2 = MirrorElevation(wwm.LeftSegment.FindPointDistFromEnd(x, 1).X);
+                        dimRightX2 = MirrorElevation(wwm.LeftSegment.FindPointDistFromEnd(x2, 1).X);
                     }
                     else
                     {
                         flag = true;
                         top = blockDimHeight;
-                        dimLeftX2 = wwm.LeftSegment.FindPointDistFromEnd(x2, 1).X;
+                        dimLeftX2 = wwm.LeftSegment.FindPointDistFromEnd(x, 1).X;
                     }
                     list.Add(new BlockingStudBay(wwm.LeftSegment[0].X, wwm.LeftSegment[1].X, blockDimHeight));
                     if (flag && top - leftTopHeight > Units.ToleranceDistance)
