@@ -315,7 +315,7 @@ namespace Daldaren.Entity
             
             if (wallProps.SheathingInsideCladdingGap)
             {
-                cladGapWithSheath -= wallProps.SheathingThickness;
+                cladGapWithSheath = Math.Max(0f, cladGapWithSheath - wallProps.SheathingThickness);
             }
 
             // Layers are added from the outside in: cladding, gap, secondary sheet material,
