@@ -470,29 +470,38 @@ namespace Daldaren.Entity
                    PrimitiveBuffer buffer = ((IDraw)entity).GetDrawingBuffer(ViewType.Model3D, DrawingBufferArgs.Default);
                    float weight = ((IExposesWeight)entity).GetActualWeight();
                    // Parts whose weight is within tolerance of zero are skipped, so they add
-                   // nothing to the weighted sums. Each primitive with a centre adds its centre
-                   // times the owning entity's full weight.
+                   // nothing to the weighted sums. The mean of the primitive centres is taken as
+                   // the entity's centre and adds once, times the entity's full weight.
                    if (!weight.IsZero(Daldaren.Shared.Units.ToleranceMass))
                    {
-                       weightOfAllChildren += weight;
+                       float sumX = 0f, sumY = 0f, sumZ = 0f;
+                       int centreCount = 0;
                        foreach (Primitive primitive in buffer)
                        {
                            Daldaren.Geometry.Point3D point3D = PanelLiftingUtility.FindCenterFromPrimitive(primitive);
                            if (point3D != (Daldaren.Geometry.Point3D)null)
                            {
-                               centerXofAll += point3D.X * weight;
-                               centerYofAll += point3D.Y * weight;
-                               centerZofAll += point3D.Z * weight;
+                               sumX += point3D.X;
+                               sumY += point3D.Y;
+                               sumZ += point3D.Z;
+                               centreCount++;
                            }
+                       }
+                       if (centreCount > 0)
+                       {
+                           weightOfAllChildren += weight;
+                           centerXofAll += sumX / centreCount * weight;
+                           centerYofAll += sumY / centreCount * weight;
+                           centerZofAll += sumZ / centreCount * weight;
                        }
                    }
                }
                // A weight within mass tolerance of zero returns the origin rather than dividing by
                // zero. Each coordinate is a weight-weighted mean: a 10 unit part centred at X 0
                // and a 30 unit part centred at X 40 give (0·10 + 40·30) / 40 = 30.
-               if (!actualWeight.IsNotZero(Daldaren.Shared.Units.ToleranceMass))
+               if (!weightOfAllChildren.IsNotZero(Daldaren.Shared.Units.ToleranceMass))
                    return new Daldaren.Geometry.Point3D();
-               return new Daldaren.Geometry.Point3D(centerXofAll / actualWeight, centerYofAll / actualWeight, centerZofAll / actualWeight);
+               return new Daldaren.Geometry.Point3D(centerXofAll / weightOfAllChildren, centerYofAll / weightOfAllChildren, centerZofAll / weightOfAllChildren);
            }
            else
                return (Daldaren.Geometry.Point3D)null;
