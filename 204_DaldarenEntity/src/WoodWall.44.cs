@@ -219,6 +219,8 @@ namespace Daldaren.Entity
 									new FPoint(Math.Min(DEF_stdXMin, DEF_stdXMax), point.Y);
 								FPoint DEF_stdRightLP = GetPointToUseInMultiPlyMemberInRakedWall(componentOfCurPoint,
 									LP, split_segments, prevMembers);
+								if (DEF_stdRightLP == null)
+									continue;
 
 								// The side is taken again from the snapped member point, because
 								// it can fall on the other side of the centre of gravity from the
@@ -243,7 +245,7 @@ namespace Daldaren.Entity
 
 									DEF_xShift = DEF_distance * shiftX;
 
-									studLeftLiftingPoint = ToplateLiftingPoint(DEF_stdLeftLP, DEF_xShift, split_segments, prevMembers);
+									studLeftLiftingPoint = DEF_stdLeftLP == null ? null : ToplateLiftingPoint(DEF_stdLeftLP, DEF_xShift, split_segments, prevMembers);
 
 									studLiftigStudList.Add(studRightLiftingPoint);
 
@@ -417,7 +419,7 @@ namespace Daldaren.Entity
 									.FindAll(m => m.CenterSegment.IsParallel(rakeSeg)
 										&& m.CenterSegment.Intersect(memContPoint.CenterLine));
 
-				if (rakeMembers != null)
+				if (rakeMembers != null && rakeMembers.Any())
 				{
 					// Of the support or STC members parallel to the rake and crossing the stud,
 					// the one farthest from the rake segment is the lowest plate. The stud hole
