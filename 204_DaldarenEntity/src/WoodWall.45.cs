@@ -60,9 +60,9 @@ namespace Daldaren.Entity
             ply = 0;
             parentComponent = null;
 
-            // Only the first member whose centre line holds the point is used; with none found,
-            // the width and ply stay zero and both outputs stay null.
-            wwm = membersUsedForLiftingPoints.Find(m => m.CenterLine.IsPointOn(point));
+            // Only the first member whose centre line holds the point is used; with no point or
+            // none found, the width and ply stay zero and both outputs stay null.
+            wwm = point == null ? null : membersUsedForLiftingPoints.Find(m => m.CenterLine.IsPointOn(point));
             if (wwm != null)
             {
                 _ = wwm.Properties;
@@ -445,13 +445,13 @@ namespace Daldaren.Entity
 
             // A stud whose midpoint X equals the nearest stud's X counts as right of it here, so
             // coincident studs can be picked as a neighbour at zero distance.
-            List<LineSeg> studLines = studCentreLines.FindAll(s => s.MidPoint.X.IsLessThan(centreStudPoint.X, 0.0f) == isLeft);
+            List<LineSeg> studLines = studCentreLines.FindAll(s => !ReferenceEquals(s, studLineCloseToLiftingPoint) && s.MidPoint.X.IsLessThan(centreStudPoint.X, 0.0f) == isLeft);
             if (studLines.Any())
             {
                 minDistancefromStudLine = studLines.Min(o => o.Distance(studLineCloseToLiftingPoint));
                 sideStudLine1 = studLines.Find(o => o.Distance(studLineCloseToLiftingPoint).IsEqual(minDistancefromStudLine, tol));
             }
-            studLines = studCentreLines.FindAll(s => s.MidPoint.X.IsLessThan(centreStudPoint.X, 0.0f) == !isLeft);
+            studLines = studCentreLines.FindAll(s => !ReferenceEquals(s, studLineCloseToLiftingPoint) && s.MidPoint.X.IsLessThan(centreStudPoint.X, 0.0f) == !isLeft);
             if (studLines.Any())
             {
                 minDistancefromStudLine = studLines.Min(o => o.Distance(studLineCloseToLiftingPoint));
