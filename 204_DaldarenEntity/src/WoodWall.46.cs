@@ -336,7 +336,7 @@ namespace Daldaren.Entity
                     // A line is marked to stagger at most once, against the first valid partner it
                     // finds; the partner is flagged separately so it keeps its own positions while
                     // the other line shifts.
-                    if (ReferenceEquals(lineOne, lineTwo) || !IsValidForSeamStagger(lineOne, lineTwo)) continue;
+                    if (ReferenceEquals(lineOne, lineTwo) || lineOne.IsPartnerOfStaggeredSeamLine || lineTwo.StaggerSeamLine || !IsValidForSeamStagger(lineOne, lineTwo)) continue;
                     lineOne.StaggerSeamLine = true;
                     lineTwo.IsPartnerOfStaggeredSeamLine = true;
                     break;
@@ -579,7 +579,7 @@ namespace Daldaren.Entity
 
                 if (woodWallLibraryTemplate != null)
                 {
-                    foreach (NailingRegionComponent component in _nailingRegionComponentsCollection)
+                    foreach (NailingRegionComponent component in ((IProvideNailingRegionComponents)this).NailingRegionComponents)
                     {
                         var regionType = component.Properties.RegionType;
                         // Manual regions keep their own properties; only regions of a type with
