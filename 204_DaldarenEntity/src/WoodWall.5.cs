@@ -757,7 +757,7 @@ namespace Daldaren.Entity
 											float num4 = this.FindClosestStudPositionTouchingPlate(base.LeftEnd, true, preferredOverlapDistance);
 											if (Math.Abs(num4 - num2) > Units.ToleranceDistance)
 											{
-												float num5 = flag ? (num + num4) : (num - num4);
+												float num5 = flag ? (num4 - num) : (num - num4);
 												// The offset from the end is rebuilt from the stud
 												// X, and the extension tolerance is added. The other
 												// wall then receives a matching holdback of the
