@@ -336,7 +336,7 @@ namespace Daldaren.Entity
 				{
 					reg = newRegion.GetEverythingBelow( new Geometry.LineEq( beamRegion.BtmSeg ) );
 				}
-				else if( beamRegionTopY.IsGreaterThan( wallBottomY, tolerance ) && !beamRegionBotY.IsGreaterThan( wallTopY, tolerance ) )
+				else if( beamRegionTopY.IsGreaterThan( wallBottomY, tolerance ) && !beamRegionBotY.IsGreaterThan( wallBottomY, tolerance ) )
 				{
 					reg = newRegion.GetEverythingAbove( new Geometry.LineEq( beamRegion.TopSeg ) );
 				}
