@@ -646,7 +646,7 @@ namespace Daldaren.Entity
            }
 
            // With no intersection points both outputs stay infinite, so false is returned.
-           if (xLeft > float.NegativeInfinity && xRight < float.PositiveInfinity)
+           if (xLeft < float.PositiveInfinity && xRight > float.NegativeInfinity)
                return true;
            else
                return false;
