@@ -407,9 +407,9 @@ namespace Daldaren.Entity
                     // clamped value counts as a change only if it moved by more than the
                     // tolerance.
                     if (csProps.Offset < minval)
-                        csProps = CriticalStudProperties.New(csProps, CriticalStudProperties.Property.Offset, minval);
+                        csRes.Properties = csProps = CriticalStudProperties.New(csProps, CriticalStudProperties.Property.Offset, minval);
                     else if (csProps.Offset > maxval)
-                        csProps = CriticalStudProperties.New(csProps, CriticalStudProperties.Property.Offset, maxval);
+                        csRes.Properties = csProps = CriticalStudProperties.New(csProps, CriticalStudProperties.Property.Offset, maxval);
 
                     newCriticalStud = newCriticalStud || Math.Abs(csProps.Offset - offset) > Units.ToleranceDistance;                 
 
