@@ -2186,7 +2186,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
                 ITrussHelper helper = trussHeader.GetTrussHelper(out truss);
                 if (helper != null && truss != null)
                 {
-                    weight = helper.GetTrussWeight(truss);
+                    weight += helper.GetTrussWeight(truss);
                 }
             }
             else if (entity is IWoodWallMember iwwm)
@@ -2274,7 +2274,7 @@ public abstract partial class WoodWallComponentEntity : EntityBase, IWoodWallCom
                 ITrussHelper helper = trussHeader.GetTrussHelper(out truss);
                 if (helper != null && truss != null)
                 {
-                    carbonStoreMass = helper.GetTrussCarbonStoreWeight(truss);
+                    carbonStoreMass += helper.GetTrussCarbonStoreWeight(truss);
                 }
             }
             else if (entity is IWoodWallMember iwwm)
