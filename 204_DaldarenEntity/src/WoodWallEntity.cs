@@ -606,8 +606,8 @@ namespace Daldaren.Entity
 
 							if (!blockingComponent.Properties.BlockingAtCrippleBays)
 							{
-								availableRegions.__RemoveFast((component as OpeningAssembly).BottomCrippleRegions);
-								availableRegions.__RemoveFast((component as OpeningAssembly).TopCrippleRegions);
+								availableRegions.__RemoveFast((component as CustomComponent).BottomCrippleRegions);
+								availableRegions.__RemoveFast((component as CustomComponent).TopCrippleRegions);
 							}
 						}
 					}
