@@ -143,10 +143,10 @@ namespace Daldaren.Entity
                     for(int side = 0;side<2;side++)
                     {
                         LineEq line = side == 0 ? wallmemb.LeftLine : wallmemb.RightLine;
-                        // This test is the same intercept comparison as the one in
-                        // GetBottomSegment: the lower Y intercept wins.
+                        // This test is the reverse of the intercept comparison in
+                        // GetBottomSegment: the higher Y intercept wins.
                         if( top == null || 
-                            (Math.Abs(top.B) > 0 ? (-line.C/line.B < -top.C/top.B) : (-line.C/line.A > -top.C/top.A))) //seeking highest Y intercept
+                            (Math.Abs(top.B) > 0 ? (-line.C/line.B > -top.C/top.B) : (-line.C/line.A < -top.C/top.A))) //seeking highest Y intercept
                         {
                             top = line;
 
@@ -279,7 +279,7 @@ namespace Daldaren.Entity
             // The tooltip is only for an unselected header in elevation under this configuration,
             // and only when design results exist. Only the dead-load deflection token is filled
             // in.
-            if (entityInfo.CurrentView == ViewType.Elevation && entityInfo.Selected == false && memberProb.Solution != null && 
+            if (entityInfo.CurrentView == ViewType.Elevation && entityInfo.Selected == false && MPHorizontal.Solution != null && 
                 ProgramConfiguration.IsCurrentConfiguration(Configuration.DordatixCascadeMaterials))
             {
                 //Show the maximum deflections
