@@ -1652,7 +1652,8 @@ namespace Daldaren.Entity
                   {
                      // Lookups go through the shared static cache, so a stale entry can persist
                      // across jobs until Reset clears it.
-                     IPlane plane = this.FindLoadSourceEntity(load.LoadSourceID).Parent as IPlane;
+                     IEntity loadSource = this.FindLoadSourceEntity(load.LoadSourceID);
+                     IPlane plane = loadSource == null ? null : loadSource.Parent as IPlane;
                      if (plane != null && plane.Properties.IsCeiling)
                      {
                         loadsToRemove.Add(loadSegment);
