@@ -107,7 +107,7 @@ namespace Daldaren.Entity
 		public FosteredWoodWallMember(FosteredWoodWallMember memberToCopy)
 			: base(memberToCopy)
 		{
-			this.originalParentComponent = memberToCopy.OriginalParentComponent;
+			this.originalParentComponent = memberToCopy.originalParentComponent;
 			this.originalMemberType = memberToCopy.OriginalMemberType;
 		}
 
