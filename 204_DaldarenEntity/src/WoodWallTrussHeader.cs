@@ -369,9 +369,9 @@ namespace Daldaren.Entity
                 float topOfRegion = ParentWall.GetWallRegionsMinusPlates().GetEverythingBetween(minX, maxX).TopMostY;
                 // Abs keeps the length positive whichever of the two extents is larger.
                 length = System.Math.Abs(bottomOfHeader - topOfHeader);
-                // For example, a region top of 120 over an opening bottom of 80 with a 1.5 sill
+                // For example, a region top of 120 over an opening top of 80 with a 1.5 sill
                 // gives a height of 38.5.
-                height = (topOfRegion - (bottomOfOpening + sillHeight));
+                height = (topOfRegion - (topOfOpening + sillHeight));
             }
 
 
@@ -916,7 +916,7 @@ namespace Daldaren.Entity
 
                 headerStartX = ((IElevationViewCommonWall)ParentWall).StartsAtRightEnd
                     ? SimpleWallExtensions.FabricatedEndMostX(ParentWall) - headerEndX + SimpleWallExtensions.FabricatedStartMostX(ParentWall)
-                    : headerStartX - SimpleWallExtensions.FabricatedStartMostX(ParentWall) * 2.0f;
+                    : headerStartX - SimpleWallExtensions.FabricatedStartMostX(ParentWall);
                 return new FPoint(headerStartX, topOfRoughOpening + sillHeight);
             }
         }
@@ -3566,8 +3566,8 @@ namespace Daldaren.Entity
 				    float dx = 0;
 				    float dy = 0;
                     // For example, an end Z of 100 with a bottom height of 96 and a chord depth of
-                    // 1.5 gives dz = 2.5.
-                    float dz = load.EndLocation.Z - (this.BottomHeight + this.BcMaterialsDepth);
+                    // 1.5 gives dz = -2.5.
+                    float dz = (this.BottomHeight + this.BcMaterialsDepth) - load.EndLocation.Z;
                     load.Translate(dx, dy, dz);
                     break;
                 case ChordTypes.TopChord:
