@@ -161,10 +161,13 @@ namespace Daldaren.Entity
                                     // back to the opposite long side. This gives the real position
                                     // and length of the connection instead of the clipped overlap.
                                     int iCommonNears = (overlapPoly.IsPointOnBoundary(commonMemberPoly[commonMemberPoly.iIndexStartOfLongestSide()])) ? commonMemberPoly.iIndexStartOfLongestSide() : commonMemberPoly.iIndexStartOfSideOppLongest();
-                                    // iCommonNears + 1 is not wrapped here. If the chosen side
-                                    // starts at the last point, this index would run past the
-                                    // polygon.
-                                    LineSeg nearlLongSideSeg = new LineSeg(commonMemberPoly[iCommonNears], commonMemberPoly[iCommonNears + 1]);
+                                    if (iCommonNears < 0)
+                                    {
+                                        iCommonNears = commonMemberPoly.IndexStartOfOppositeSide(commonMemberPoly.iIndexStartOfLongestSide());
+                                    }
+                                    // The end index wraps to 0 when the chosen side starts at the
+                                    // last point, so the side closes the polygon.
+                                    LineSeg nearlLongSideSeg = new LineSeg(commonMemberPoly[iCommonNears], commonMemberPoly[(iCommonNears + 1 < commonMemberPoly.NumPoints) ? (iCommonNears + 1) : 0]);
 
                                     IMemberContactArea newContactArea = new WoodWallMemberContactArea(trenchMember, commonMember, RelativePosition.Front, RelativePosition.Back, GetLineSeg2D(nearlLongSideSeg, false), overlapDepthInWall);
                                     contactAreas.Add(newContactArea);
