@@ -56,8 +56,7 @@ namespace Daldaren.Entity
         private static TextString CreateDimensionText(float distance, Line leader, MemberType plateType, WallAutoDimensionProperties properties, OptiFont tickFont)
         {
             var text = UnitsFactory.DefaultInstance.InternalToDisplayString(distance, Units.Type.Distance, true);
-            // The location stays at the default until AdjustDimensionTextToLeader places it; on a
-            // horizontal leader it is left unchanged.
+            // The location stays at the default until AdjustDimensionTextToLeader places it.
             var textLocation = default(PointF); // note: this may be overridden later
             var switchMask = leader.Mask;
             var tickFontSize = tickFont.Size;
@@ -104,8 +103,10 @@ namespace Daldaren.Entity
             }
             else
             {
-                // A slope of exactly zero skips the half-height shift as well.
-                return; // Horizontal slopes will reach this point. Since the text will have a slope of 0 (and thus will have already been placed correctly above), there's nothing to do here.
+                // A slope of exactly zero places the text at the leader end, pointing away from the wall, and skips the half-height shift.
+                dimensionText.SetLocation(leader.End);
+                dimensionText.HorizontalAlignment = leaderUnitVector.X > 0 ? TextJustificationStyles.Left : TextJustificationStyles.Right;
+                return; // Horizontal slopes will reach this point. Since the text will have a slope of 0, no perpendicular shift is applied.
             }
 
             // The distance argument is not used; ShiftTextUpwards always shifts by half the text
