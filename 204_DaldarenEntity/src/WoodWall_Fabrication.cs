@@ -426,7 +426,7 @@ namespace Daldaren.Entity
 								{
 									// Fixed ladders, or junctions without a template, fabricate
 									// only when the common studs are not user-modified.
-									shouldFabricate &= !this.CommonStudComponent.UserModified;
+									shouldFabricate &= !(this.CommonStudComponent != null && this.CommonStudComponent.UserModified);
 								}
 								break;
 							case WoodWallComponent.StartStud:
