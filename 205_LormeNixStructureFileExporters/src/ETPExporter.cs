@@ -256,14 +256,20 @@ namespace LormeNix.Structure.FileExporters
             // Stays null here, so text is neither moved nor rotated by a matrix.
             Transform facadeTransform = null;
 
-            foreach (var primitive in primBuffer)
+            try
             {
-                OutputPrimitive(primitive, facadeTransform);
-            }
+                foreach (var primitive in primBuffer)
+                {
+                    OutputPrimitive(primitive, facadeTransform);
+                }
             
-            if (exportViewType == ViewType.LayoutSheetView)
+            }
+            finally
             {
-                RuntimeDrawingDataManager.ColorRuntimeDrawingDataType = priorColorType;
+                if (exportViewType == ViewType.LayoutSheetView)
+                {
+                    RuntimeDrawingDataManager.ColorRuntimeDrawingDataType = priorColorType;
+                }
             }
 
             Write(Tags.PageEnd);
@@ -606,6 +612,7 @@ namespace LormeNix.Structure.FileExporters
             var logfont = new GDI.LOGFONT();
             
             font.ToLogFont(logfont);
+            font.Dispose();
 
             // LOGFONT angles are in tenths of a degree, so 30 degrees becomes 300. Escapement and
             // orientation are kept equal so the glyphs rotate with the baseline.
