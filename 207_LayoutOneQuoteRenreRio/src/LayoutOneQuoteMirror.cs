@@ -196,6 +196,7 @@ namespace LayoutOneQuoteRenreRio
                 {
                     string writeDATFileError = String.Concat("An error occurred while creating ", jobName, ". Please inform Sam K. about this.", Environment.NewLine, Environment.NewLine,
                                                               e.ToString());
+                    MessageBox.Show(writeDATFileError);
                 }
                 finally
                 {
@@ -205,6 +206,8 @@ namespace LayoutOneQuoteRenreRio
                     }
                 }
             }
+
+            saveFileDialog.Dispose();
         }
 
         #endregion
