@@ -167,7 +167,7 @@ namespace Daldaren.EntityManager.Concrete.Commands
 
 					// A different input method needs the old assistants and highlights torn down
 					// and DoAreaInput rerun, or both input modes would stay active.
-					if (inputMethod != overrideProps.ContainedProperties.ConcreteInputMethod)
+					if (inputMethod != concreteProperties.ConcreteInputMethod)
 					{
 						CancelInputModes();
 						inputState = InputState.DoAreaInput;
@@ -209,6 +209,8 @@ namespace Daldaren.EntityManager.Concrete.Commands
 			UDLRManager.UDLRPointCompleteHandler = null;
 			UDLRManager.UDLRInputCompleteHandler = null;
 			UDLRManager.UDLRContinueInputStepHandler = null;
+			UDLRManager.UDLRAreaCompleteHandler = null;
+			UDLRManager.UDLRRectangleCompleteHandler = null;
 			UDLRManager.AbortCommand();
 
 			AssistantManager.AbortCommand();
