@@ -58,9 +58,11 @@ namespace Daldaren.EntityManager
                 }
                 else
                 {
-                    // When the letter parts differ, only their lengths decide the order, so "AB"
-                    // and "AC" compare equal here and "B" comes before "AA".
-                    returnResult = lettersInformationX.Length.CompareTo(lettersInformationY.Length);
+                    // When the letter parts differ, the shorter one sorts first, so "B" comes
+                    // before "AA"; parts of equal length keep their alphabetical order, so "AB"
+                    // comes before "AC".
+                    if (lettersInformationX.Length != lettersInformationY.Length)
+                        returnResult = lettersInformationX.Length.CompareTo(lettersInformationY.Length);
                 }
                 // Descending only negates a non-zero result, so equal codes stay 0 in both orders.
                 if (SortOrder == SortOrder.Descending)
