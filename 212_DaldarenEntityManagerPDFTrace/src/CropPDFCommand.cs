@@ -168,10 +168,11 @@ namespace Daldaren.EntityManager.PDFTrace
                             }
                             cs.CommandCurrentStatus = CommandStep.CommandStatus.CommandComplete;
                         }
-                        // Runs on OK even if no picker gave a boundary, which removes the original
-                        // without any replacement.
-                        pdfEntity.Delete();
+                        // Removes the original only when at least one picker gave a boundary.
+                        if (!restoreOriginalState)
+                            pdfEntity.Delete();
                     }
+                    form.Dispose();
                     // restore angle if we didn't crop
 
                     if (restoreOriginalState)
