@@ -23,6 +23,8 @@ namespace LormeNix.Production.ERPExport.MaterialConsolidator
 		#region Fields
 
 		private ERPExportAPI _erpExportAPI;
+
+		private static readonly XmlSerializer _boardsSerializer = new XmlSerializer(typeof(List<Board>), new XmlRootAttribute("Boards"));
 		#endregion
 
 		#region Constructor
@@ -68,8 +70,8 @@ namespace LormeNix.Production.ERPExport.MaterialConsolidator
 				string writeErrorMessage = string.Empty;
 
 				// Format is chosen by whether ".csv" appears anywhere in the chosen name,
-				// case-sensitive; any other name gets the ERP import format.
-				if (exportDialog.FileName.Contains(".csv"))
+				// ignoring case; any other name gets the ERP import format.
+				if (exportDialog.FileName.IndexOf(".csv", StringComparison.OrdinalIgnoreCase) >= 0)
 				{
 					if (!_erpExportAPI.WriteCSVFileOutput(productionMaterials, workOrderNumber, description, exportDialog.FileName, out writeErrorMessage))
 					{
@@ -197,14 +199,14 @@ namespace LormeNix.Production.ERPExport.MaterialConsolidator
 				// still read.
 				try
 				{
-					XmlReader reader = XmlReader.Create(inputFileName.FullFilePath);
 					XmlDocument doc = new XmlDocument();
-					doc.Load(reader);
+					using (XmlReader reader = XmlReader.Create(inputFileName.FullFilePath))
+						doc.Load(reader);
 
 					XmlNode rootNode = doc.DocumentElement;
 					XmlNodeList boardList = doc.GetElementsByTagName("Boards");
 
-					XmlSerializer serializer = new XmlSerializer(typeof(List<Board>), new XmlRootAttribute("Boards"));
+					XmlSerializer serializer = _boardsSerializer;
 
 					List<Board> boards = new List<Board>();
 
