@@ -319,21 +319,24 @@ namespace Daldaren.Engineering
                 Mask mask = FamilyType.DesignInformation.MaskDetail(TrussElevationDesignInformation.TrussDesignMemberMaterials);
                 Mask textMask = FamilyType.DesignInformation.MaskDetail(TrussElevationDesignInformation.TrussDesignMemberMaterials);
 
+                List<string> materialsWithDifferentThickness;
+                bool addThicknessWarning = TrussDesignEngineUtility.HasInconsistentMaterialThickness(trussDesign, out materialsWithDifferentThickness);
+
                 foreach (var line in trussInfoLines)
                 {
                     var lines = DesignInfoUtility.BreakIntoMultipleLines(line.Text).ToList();
                     var mlt = new MultiLineTextString(mask, settings.Font.Size, new PointF(extents.Right + maxHeightOffset, y), lines, 0,
                             System.Drawing.FontStyle.Regular, TextJustificationStyles.Left, settings.Font.Name, textMask);
 
-                    List<string> materialsWithDifferentThickness;
-                    // The thickness check runs once per regular line. Every regular line whose
-                    // check finds mismatches gets its own copy of the warning.
-                    if (line.TextType == TextInfoType.Regular && TrussDesignEngineUtility.HasInconsistentMaterialThickness(trussDesign, out materialsWithDifferentThickness))
+                    // The thickness check runs once for the whole design. Only the first regular
+                    // line gets the warning when mismatches are found.
+                    if (line.TextType == TextInfoType.Regular && addThicknessWarning)
                     {
                         string warningText = Strings.Text(Strings.ID.InconsistentMemberThicknesses);
                         warningText += ": " + string.Join(", ", materialsWithDifferentThickness);
                         Mask warningTextMask = FamilyType.Elevation.MaskDetail(TrussElevationLineIdExt.InconsistentThicknessMembers);
                         mlt.AddNewLine(warningText, settings.Font.Size, System.Drawing.FontStyle.Regular, settings.Font.Name, warningTextMask);
+                        addThicknessWarning = false;
                     }
 
                     if (mlt.TextStrings.Any())
