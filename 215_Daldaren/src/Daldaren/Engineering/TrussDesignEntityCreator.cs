@@ -258,8 +258,7 @@ public partial class TrussDesignEntityCreator
       {
         TrussDesignJoint newJoint = new TrussDesignJoint(joint);
         newJoint.Parent = (IEntityParent) parentTruss;
-        if (newJoint.Location != (FPoint) null)
-          designJoint = (IEntity) newJoint;
+        designJoint = newJoint.Location != (FPoint) null ? (IEntity) newJoint : (IEntity) null;
       }
       if (designJoint != null)
         designJoints.Add((TrussDesignJoint) designJoint);
