@@ -197,11 +197,12 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
         }
 
         /// <summary>
-        /// Sets the DisplayConnectionStatus for this connection
+        /// Gets or sets the DisplayConnectionStatus for this connection
         /// </summary>
         [DynamicBrowsable("ConnectionStatusEditable"), ReadOnly(false), CategorySortHint(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_CATEGORY_GENERAL, 1), LocDescription(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_PROPS_STATUS_DESCRIPTION), LocDisplayName(Daldaren.LocalizedStrings.Strings.ID.TD_DISPLAY_PROPS_STATUS), SortHint(20)]
         public EnumPicker ConnectionStatusUnlocked
         {
+            get { return new EnumPicker(ContainedProps.Info.ConnectionStatus); }
             set
             {
                 // The status is written only when the picked value differs from the stored one, so
