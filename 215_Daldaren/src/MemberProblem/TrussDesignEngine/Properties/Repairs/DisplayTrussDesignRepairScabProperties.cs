@@ -476,13 +476,13 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
     {
       get
       {
-        // The offset bounds of -480 to 480 are passed without unit conversion, unlike the value.
-        return new Distance(UnitsAPI.ConvertToExternal(this.ContainedProps.ScabInfo.ParallelOffset, LengthMeasurementUnit.Inches), -480f, 480f);
+        // The offset bounds of -480 to 480 inches are converted to external units, like the value.
+        return new Distance(UnitsAPI.ConvertToExternal(this.ContainedProps.ScabInfo.ParallelOffset, LengthMeasurementUnit.Inches), UnitsAPI.ConvertToExternal(-480f, LengthMeasurementUnit.Inches), UnitsAPI.ConvertToExternal(480f, LengthMeasurementUnit.Inches));
       }
 
       set
       {
-        if (this.ContainedProps.ScabInfo.ParallelOffset != value.Value)
+        if (this.ContainedProps.ScabInfo.ParallelOffset != UnitsAPI.ConvertToInternal(value.Value, LengthMeasurementUnit.Inches))
         {
           var temp = this.ContainedProps.ScabInfo;
           temp.ParallelOffset = UnitsAPI.ConvertToInternal(value.Value, LengthMeasurementUnit.Inches);
@@ -509,7 +509,7 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
 
       set
       {
-        if (this.ContainedProps.ScabInfo.PerpendicularOffset != value.Value)
+        if (this.ContainedProps.ScabInfo.PerpendicularOffset != UnitsAPI.ConvertToInternal(value.Value, LengthMeasurementUnit.Inches))
         {
           var temp = this.ContainedProps.ScabInfo;
           temp.PerpendicularOffset = UnitsAPI.ConvertToInternal(value.Value, LengthMeasurementUnit.Inches);
