@@ -110,15 +110,15 @@ namespace MemberProblem.TrussDesignEngine.Properties.Repairs
 			GussetInfo info = new GussetInfo();
 			Point2D grossLoc = new Point2D();
 
-			// Polar offsets use the cosine of Angle with HorizOffset and the sine of Angle with
-			// VertOffset, so each axis takes its own offset rather than one radius. For example,
-			// with Angle 0, X moves by HorizOffset and Y does not move at all.
+			// Polar offsets rotate HorizOffset (along the angle) and VertOffset (perpendicular to it)
+			// by Angle into both axes. For example, with Angle 0, X moves by HorizOffset and Y moves
+			// by VertOffset.
 			if (!gusset.UseOrthogonalOffset)
 			{
 				// We're using polar.  HorizOffset means the distance along the angle, VertOffset means the
 				// distance perpendicular to the angle.
-				grossLoc = new Point2D((float)( gusset.RefPoint1.X + (Math.Cos(gusset.Angle) * gusset.HorizOffset)),
-								   (float)(gusset.RefPoint1.Y + (Math.Sin(gusset.Angle) * gusset.VertOffset)));
+				grossLoc = new Point2D((float)( gusset.RefPoint1.X + (Math.Cos(gusset.Angle) * gusset.HorizOffset) - (Math.Sin(gusset.Angle) * gusset.VertOffset)),
+								   (float)(gusset.RefPoint1.Y + (Math.Sin(gusset.Angle) * gusset.HorizOffset) + (Math.Cos(gusset.Angle) * gusset.VertOffset)));
 			}
 			else
 			{
