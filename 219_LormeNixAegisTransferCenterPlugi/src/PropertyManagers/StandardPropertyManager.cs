@@ -135,11 +135,14 @@ namespace LormeNix.Aegis.TransferCenterPlugin.PropertyManagers
                 // An empty list means no row has its Selected cell checked.
                 if (!selectedStandards.Any())
                 {
-                    // The error is set here but never cleared in this branch. Once raised, it
-                    // stays until the labeled-detail option is turned off, even after a code is
-                    // selected.
+                    // The error is set here and cleared below once a code is selected.
                     var property = (GridProperty)jobInfo.Properties.Find((int)PropertyIds.PreApprovedSelectedTrussStandards);
                     property.ValidationError = Resources.ValidationError_PreApprovedStandardSelectionRequired;
+                }
+                else
+                {
+                    var property = (GridProperty)jobInfo.Properties.Find((int)PropertyIds.PreApprovedSelectedTrussStandards);
+                    property.ValidationError = null;
                 }
             }
             else
