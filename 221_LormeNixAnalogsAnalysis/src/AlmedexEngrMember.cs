@@ -487,19 +487,23 @@ namespace LormeNix.Analogs.Analysis
             pActionStartOP.AddRange(from.pActionStartOP);
 
             pActionStartLC.Clear();
-            pActionStartLC.AddRange(from.pActionStartLC);
+            if (from.pActionStartLC != null)
+                pActionStartLC.AddRange(from.pActionStartLC);
 
             pActionStartPL.Clear();
-            pActionStartPL.AddRange(from.pActionStartPL);
+            if (from.pActionStartPL != null)
+                pActionStartPL.AddRange(from.pActionStartPL);
 
             pActionEndOP.Clear();
             pActionEndOP.AddRange(from.pActionEndOP);
 
             pActionEndLC.Clear();
-            pActionEndLC.AddRange(from.pActionEndLC);
+            if (from.pActionEndLC != null)
+                pActionEndLC.AddRange(from.pActionEndLC);
 
             pActionEndPL.Clear();
-            pActionEndPL.AddRange(from.pActionEndPL);
+            if (from.pActionEndPL != null)
+                pActionEndPL.AddRange(from.pActionEndPL);
 
             loadsOP.Clear();
             loadsOP.AddRange(from.loadsOP);
@@ -594,6 +598,8 @@ namespace LormeNix.Analogs.Analysis
             clone.loadsLC = (loadsLC == null) ? null : LormeNix.Defaults.CloneHelper.ShallowClone<TMbrLoads>( loadsLC );
             clone.maxMoments = (maxMoments == null) ? null : LormeNix.Defaults.CloneHelper.ShallowClone<MaxMomentCollection>( maxMoments );
             clone.csi = (csi == null) ? null : LormeNix.Defaults.CloneHelper.ShallowClone< CSI >( csi );
+
+            clone.mbrFailFlags = new TMbrFailFlags[mbrFailFlags.Length];
 
             for (int i = 0; i < mbrFailFlags.Length; i++)
             {
