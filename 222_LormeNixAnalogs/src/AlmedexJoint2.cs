@@ -346,18 +346,20 @@ namespace LormeNix.Analogs
 			get
 			{
 				Queue result = new Queue(20);
-				// The stored references are the live objects, not copies, so later changes to them
-				// show up in the snapshot.
+				// The joint type is stored by reference. The bearing and member lists are copied, so
+				// later edits to the live lists do not change the snapshot.
 				result.Enqueue(_jointType);
-				result.Enqueue(_bearingInfo);
-				result.Enqueue(_members);
+				result.Enqueue((_bearingInfo == null) ? null : CloneHelper.ShallowClone(_bearingInfo));
+				result.Enqueue((_members == null) ? null : (MemberCollection)_members.ShallowClone());
 				return result;
 			}
 			set
 			{
 				_jointType = (IJointType)value.Dequeue();
-				_bearingInfo = (List<IBearingInfo>)value.Dequeue();
-				_members = (MemberCollection)value.Dequeue();
+				List<IBearingInfo> bearings = (List<IBearingInfo>)value.Dequeue();
+				_bearingInfo = (bearings == null) ? null : CloneHelper.ShallowClone(bearings);
+				MemberCollection members = (MemberCollection)value.Dequeue();
+				_members = (members == null) ? null : (MemberCollection)members.ShallowClone();
 				// Non-serialized state is not captured and is reset on restore.
 				_constraintX = null;
 				_constraintY = null;
