@@ -131,7 +131,11 @@ namespace LormeNix.Analytics.Client
             }
             try
             {
-                var tasks = _tasks.ToArray();
+                Task<HttpResponseMessage>[] tasks;
+                lock (_tasksLock)
+                {
+                    tasks = _tasks.ToArray();
+                }
                 Task.WaitAll(tasks, millisecondsTimeout);
             }
             catch
@@ -471,14 +475,24 @@ namespace LormeNix.Analytics.Client
                     {
                         foreach (var fileInfo in fileInfos)
                         {
-                            using (var reader = new StreamReader(fileInfo.FullName))
+                            try
                             {
-                                var serializedEvents = reader.ReadToEnd();
-                                lock (_pendingEventsLock)
+                                using (var reader = new StreamReader(fileInfo.FullName))
                                 {
-                                    var cacheEvents = JsonConvert.DeserializeObject<List<EventHeaderDto>>(serializedEvents);
-                                    _pendingEvents.AddRange(cacheEvents);
+                                    var serializedEvents = reader.ReadToEnd();
+                                    lock (_pendingEventsLock)
+                                    {
+                                        var cacheEvents = JsonConvert.DeserializeObject<List<EventHeaderDto>>(serializedEvents);
+                                        if (cacheEvents != null)
+                                        {
+                                            _pendingEvents.AddRange(cacheEvents);
+                                        }
+                                    }
                                 }
+                            }
+                            catch
+                            {
+                                // Catch all exceptions and discard any unprocessed information.
                             }
                             fileInfo.Delete();
                         }
@@ -505,13 +519,17 @@ namespace LormeNix.Analytics.Client
             ServiceDto server = null;
             try
             {
-                var httpClient = new HttpClient();
-                httpClient.DefaultRequestHeaders.Add(ApiKey, _serviceDiscoveryKey);
-                var response = await httpClient.GetAsync(url);
-                if (response.StatusCode == HttpStatusCode.OK)
+                using (var httpClient = new HttpClient())
                 {
-                    var serializedServer = await response.Content.ReadAsStringAsync();
-                    server = JsonConvert.DeserializeObject<ServiceDto>(serializedServer);
+                    httpClient.DefaultRequestHeaders.Add(ApiKey, _serviceDiscoveryKey);
+                    using (var response = await httpClient.GetAsync(url))
+                    {
+                        if (response.StatusCode == HttpStatusCode.OK)
+                        {
+                            var serializedServer = await response.Content.ReadAsStringAsync();
+                            server = JsonConvert.DeserializeObject<ServiceDto>(serializedServer);
+                        }
+                    }
                 }
             }
             catch
@@ -528,16 +546,19 @@ namespace LormeNix.Analytics.Client
             var content = new StringContent(serializedMapping, Encoding.UTF8, "application/json");
 
             var serverUrl = UserMappingConfig.GetServerUrl();
-            var _analyticsHttpClient = new HttpClient() { BaseAddress = new Uri(serverUrl) };
-
-            try
+            using (var _analyticsHttpClient = new HttpClient() { BaseAddress = new Uri(serverUrl) })
             {
-                var query = "api/analyticsusermapping/save";
-                var response = await _analyticsHttpClient.SendAsync(new HttpRequestMessage(HttpMethod.Post, query) { Content = content }, HttpCompletionOption.ResponseHeadersRead);
-            }
-            catch
-            {
-                // Catch all exceptions and discard any unprocessed information.
+                try
+                {
+                    var query = "api/analyticsusermapping/save";
+                    using (var response = await _analyticsHttpClient.SendAsync(new HttpRequestMessage(HttpMethod.Post, query) { Content = content }, HttpCompletionOption.ResponseHeadersRead))
+                    {
+                    }
+                }
+                catch
+                {
+                    // Catch all exceptions and discard any unprocessed information.
+                }
             }
         }
 
