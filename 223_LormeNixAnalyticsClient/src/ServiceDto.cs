@@ -34,8 +34,8 @@ namespace LormeNix.Analytics.Client
 
         public override int GetHashCode()
         {
-            var addressHash = Address == null ? 0 : Address.GetHashCode();
-            var serviceNameHash = ServiceName == null ? 0 : ServiceName.GetHashCode();
+            var addressHash = Address == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(Address);
+            var serviceNameHash = ServiceName == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(ServiceName);
             return addressHash ^ serviceNameHash;
         }
     }
