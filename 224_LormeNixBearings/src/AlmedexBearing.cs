@@ -958,7 +958,14 @@ namespace LormeNix.Bearings
     /// </summary>
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      // Only fields that Equals compares exactly are used, so equal bearings hash alike.
+      unchecked
+      {
+        int hash = (int)symbolType;
+        hash = (hash * 397) ^ (int)fixityType;
+        hash = (hash * 397) ^ joint;
+        return hash;
+      }
     }
     #endregion GetHashCode
 
