@@ -151,6 +151,13 @@ namespace LormeNix.Engineering.BuildingCode
 			this.atticFloorDeadLoad = source.atticFloorDeadLoad;
 			this.atticCeilingDeadLoad = source.atticCeilingDeadLoad;
 			this.atticWallDeadLoad = source.atticWallDeadLoad;
+			this.atticWallMaterial = new MaterialLoadingProperties( source.atticWallMaterial );
+			this.atticCeilingMaterial = new MaterialLoadingProperties( source.atticCeilingMaterial );
+			this.atticFloorMaterial = new MaterialLoadingProperties( source.atticFloorMaterial );
+
+			// wall
+			this.wallDeadLoad = source.wallDeadLoad;
+			this.wallMaterial = new MaterialLoadingProperties( source.wallMaterial );
 
 			// FJ
 			this.fjLiveLoad = source.FJLiveDeflectionRatio;
