@@ -85,8 +85,8 @@ namespace LormeNix.Engineering.BuildingCode
         {
             get
             {
-                // Factories are discovered once, on first use, and then cached for the life of the
-                // process.
+                // Factories are discovered on first use and, once discovery succeeds, cached for the
+                // life of the process.
                 if (factories == null)
                 {
                     InitializeFactories();
@@ -101,7 +101,7 @@ namespace LormeNix.Engineering.BuildingCode
         /// </summary>
         private static void InitializeFactories()
         {
-            factories = new List<BuildingCodeFactory>();
+            List<BuildingCodeFactory> discoveredFactories = new List<BuildingCodeFactory>();
 
             Type[] buildingCodeFactoryTypes = DiscoverBuildingCodeFactoryTypes();
 
@@ -112,8 +112,10 @@ namespace LormeNix.Engineering.BuildingCode
                 // CreateInstance throws.
                 BuildingCodeFactory buildingCodeFactory = Activator.CreateInstance(buildingCodeFactoryType, constructorParameters) as BuildingCodeFactory;
 
-                factories.Add(buildingCodeFactory);
+                discoveredFactories.Add(buildingCodeFactory);
             }
+
+            factories = discoveredFactories;
         }
 
         /// <summary>
@@ -189,7 +191,7 @@ namespace LormeNix.Engineering.BuildingCode
                         }
                     }
                 }
-                catch
+                catch (Exception ex) when (!(ex is ReflectionTypeLoadException))
                 {
                 }
             }
