@@ -411,10 +411,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
         public static int[] GetMininumRelativeDeflectionLimit(BuildingCodePropertiesIBC bcs, int ithTest)
         {
 
-            // ithTest + 1 == 1 is true only for ithTest == 0, so test 1 is returned for index 0
-            // while tests 2 to 7 use ithTest directly; ithTest == 1 falls through to the all-zero
-            // array.
-            if (ithTest+1 == 1)
+            // Tests 1 to 7 are selected by ithTest directly.
+            if (ithTest == 1)
             {
                 return new int[]       //Test # 1
                 {
