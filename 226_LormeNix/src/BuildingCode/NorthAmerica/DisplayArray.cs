@@ -97,9 +97,9 @@ namespace LormeNix.BuildingCode.NorthAmerica
         }
         public object GetEditor(Type editorBaseType)
         {
-            // Unlike the other lookups here, this one passes false, so custom type descriptors are
-            // consulted for the editor.
-            return TypeDescriptor.GetEditor(this, editorBaseType, false);
+            // Like the other lookups here, this one passes true, so custom type descriptors are
+            // not consulted for the editor.
+            return TypeDescriptor.GetEditor(this, editorBaseType, true);
         }
         public EventDescriptorCollection GetEvents(Attribute[] attributes)
         {
