@@ -77,7 +77,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                     // span range of 360 to 720 becomes 180 to 360 for the cantilever.
                     return new DecimalQuantity(c.RoofLiveCantileverDeflectionRatio, data.RoofLiveLoadMin / 2.0f, data.RoofLiveLoadMax / 2.0f, deflectionDecimalPlaces);
                 },
-                (c, value) => c.RoofTotalDeflectionLimit = value.Value);
+                (c, value) => c.RoofLiveCantileverDeflectionRatio = value.Value);
             category.AddAndUpdateProperty(setting);
 
             setting = displaySettings.RegisterPseudoProperty(
@@ -87,7 +87,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                     var data = BuildingCodeSettingRangesNBCC.GetNBCCRanges(c.LoadingStandardType);
                     return new DecimalQuantity(c.RoofTotalCantileverDeflectionRatio, data.RoofTotalLoadMin / 2.0f, data.RoofTotalLoadMax / 2.0f, deflectionDecimalPlaces);
                 },
-                (c, value) => c.RoofTotalDeflectionLimit = value.Value);
+                (c, value) => c.RoofTotalCantileverDeflectionRatio = value.Value);
             category.AddAndUpdateProperty(setting);
 
             return category;
@@ -155,7 +155,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                     // as the roof cantilever bounds.
                     return new DecimalQuantity(c.HeaderLiveCantileverDeflectionRatio, data.HeaderLiveLoadMin / 2.0f, data.HeaderLiveLoadMax / 2.0f, deflectionDecimalPlaces);
                 },
-                (c, value) => c.HeaderTotalDeflectionLimit = value.Value);
+                (c, value) => c.HeaderLiveCantileverDeflectionRatio = value.Value);
             category.AddAndUpdateProperty(setting);
 
             setting = displaySettings.RegisterPseudoProperty(
@@ -165,7 +165,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                     var data = BuildingCodeSettingRangesNBCC.GetNBCCRanges(c.LoadingStandardType);
                     return new DecimalQuantity(c.HeaderTotalCantileverDeflectionRatio, data.HeaderTotalLoadMin / 2.0f, data.HeaderTotalLoadMax / 2.0f, deflectionDecimalPlaces);
                 },
-                (c, value) => c.HeaderTotalDeflectionLimit = value.Value);
+                (c, value) => c.HeaderTotalCantileverDeflectionRatio = value.Value);
             category.AddAndUpdateProperty(setting);
 
             return category;
