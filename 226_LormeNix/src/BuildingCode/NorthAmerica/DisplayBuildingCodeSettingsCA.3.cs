@@ -43,8 +43,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 "CAOccupancyCategory", (BuildingCodePropertiesNA c) => c.OccupancyCategory,
                 delegate (BuildingCodePropertiesNA c, OccupancyCategory value)
                 {
-                    // Captured before the assignment below so the newer-code check further down
-                    // can compare the previous category with the new one.
+                    // Captured before the assignment below so the previous category remains
+                    // available.
                     OccupancyCategory occupancyCategory = c.OccupancyCategory;
                     // With no location defined, the snow, rain and wind values were entered by the
                     // user. They are read before the category changes so they can be put back
@@ -96,14 +96,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
                     // if 2017 building code engine: apply back-free walkway loading only if it results in higher roof load                 
                     if (_buildingCodeProperties.BuildingCodeEng >= LormeNix.Defaults.BuildingCode.NBCC2017)
                     {
-                        // Compares the category held before this edit with the new one. The roof
-                        // top chord dead load is only ever raised here, never lowered, and only
-                        // when both the old and the new category are occupied-roof kinds. Moving
-                        // into or out of that group leaves the dead load as it is.
-                        if ((occupancyCategory == OccupancyCategory.OccupiedRoofBackFreeWalkway || occupancyCategory == OccupancyCategory.OccupiedRoof ||
-                         occupancyCategory == OccupancyCategory.Residential || occupancyCategory == OccupancyCategory.Garden) &&
-                        (value == OccupancyCategory.OccupiedRoofBackFreeWalkway || value == OccupancyCategory.OccupiedRoof ||
-                         value == OccupancyCategory.Residential || value == OccupancyCategory.Garden))
+                        // The roof top chord dead load is only ever raised here, never lowered,
+                        // and only when the new category is an occupied-roof kind. Moving out of
+                        // that group leaves the dead load as it is.
+                        if (value == OccupancyCategory.OccupiedRoofBackFreeWalkway || value == OccupancyCategory.OccupiedRoof ||
+                         value == OccupancyCategory.Residential || value == OccupancyCategory.Garden)
                         {
                             // If the current load is 0.5 and the minimum is 0.7, it becomes 0.7.
                             // If the current load is 0.9, it stays 0.9.
