@@ -237,8 +237,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
 				if (checkIfOpeningCategoryPostDisaster(c))
 				{
 					// This runs on each visibility check while the post-disaster condition holds,
-					// and registers a read-only rule based on that condition alone.
-					openingConditions.ReadOnlyIf((BuildingCodePropertiesNA d) => checkIfOpeningCategoryPostDisaster(d));
+					// and registers the rule above with the post-disaster condition added.
+					openingConditions.ReadOnlyIf((BuildingCodePropertiesNA d) => checkWindIgnored(d) || checkOpeningCategoryReadOnly(d) || checkIfOpeningCategoryPostDisaster(d));
 				}
 				return true;
 			});
