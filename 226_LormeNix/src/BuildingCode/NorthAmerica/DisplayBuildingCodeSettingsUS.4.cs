@@ -127,8 +127,8 @@ namespace LormeNix.BuildingCode.NorthAmerica
             category.AddAndUpdateProperty(uSlopeL);
 
             var uSlopeR = displaySettings.RegisterPseudoProperty<UnitDisplayTypes.Slope>("TrussProfileSlopeRight",
-                c => new UnitDisplayTypes.Slope((float)Math.Abs(((BuildingCodePropertiesIBC)c).LoadingOptions.ManualProfileInfo.SlopeL), 0.0f, 14.3f),
-                (c, value) => { ((BuildingCodePropertiesIBC)c).LoadingOptions.ManualProfileInfo.SlopeL = value.Value; }).
+                c => new UnitDisplayTypes.Slope((float)Math.Abs(((BuildingCodePropertiesIBC)c).LoadingOptions.ManualProfileInfo.SlopeR), 0.0f, 14.3f),
+                (c, value) => { ((BuildingCodePropertiesIBC)c).LoadingOptions.ManualProfileInfo.SlopeR = value.Value; }).
                 BrowsableIf(c => _aTruss != null && ((BuildingCodePropertiesIBC)c).LoadingOptions.ManualProfileInfo.UseGeometryInfo);
             category.AddAndUpdateProperty(uSlopeR);
 
