@@ -277,13 +277,16 @@ public partial class DisplayBuildingCodeSettingsUS : DisplayBuildingCodeSettings
             buildingCodeProperties =>
             {
                 // Florida 2013 or later always forces construction loading on: the getter turns
-                // the flag on and makes the row read-only. It still returns the value read before
-                // the fix, so the grid can show "No" once before the next refresh shows "Yes".
+                // the flag on and makes the row read-only. It returns the stored value after the
+                // flag is turned on, so the grid shows the same state as the properties.
                 bool mustBeEnabled = LoadingUtilsNA.IsFlorida2013BuildingCodeOrLater(buildingCodeProperties.BuildingCodeEng);
                 bool isEnabled = ((BuildingCodePropertiesIBC)buildingCodeProperties).ASCEProperties.IsConstructionLoadingEnabled;
 
                 if (mustBeEnabled == true && isEnabled == false)
+                {
                     SetIsConstructionLoad(buildingCodeProperties, true);
+                    isEnabled = ((BuildingCodePropertiesIBC)buildingCodeProperties).ASCEProperties.IsConstructionLoadingEnabled;
+                }
 
                 return new YesNo(isEnabled);
             },
