@@ -401,7 +401,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
       if (properties as DisplayDragLoadRestraint != null && ((DisplayDragLoadRestraint)properties).index == -1)
       {
         data.DistanceArray.Add(new Defaults.Dist());
-        base.Add(new DisplayDragLoadRestraint(data.DistanceArray[data.DistanceArray.Count - 1], data.DistanceArray.Count - 1, parent, -1, false));
+        base.Add(new DisplayDragLoadRestraint(data.DistanceArray[data.DistanceArray.Count - 1], data.DistanceArray.Count - 1, parent, index, data.IsRestraintAppliedToTC));
       }
       else
         base.Add(properties);
