@@ -50,7 +50,11 @@ namespace LormeNix.BuildingCode.NorthAmerica
     {
       // After a list is rebuilt the selection can be -1, so there is nothing to show.
       if (ConditionItems.SelectedIndex < 0)
+      {
+        DragLoadItems.SelectedObject = null;
+        DragLoadDistItems.SelectedObject = null;
         return;
+      }
       DragLoadItems.SelectedObject = Data[ConditionItems.SelectedIndex];
     }
 
