@@ -160,7 +160,17 @@ namespace LormeNix.BuildingCode.NorthAmerica.Loading
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Adding zero maps negative zero to positive zero, which Equals treats as equal.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (_wWet + 0.0).GetHashCode();
+                hash = hash * 31 + (_wDry + 0.0).GetHashCode();
+                hash = hash * 31 + (_nail + 0.0).GetHashCode();
+                hash = hash * 31 + (_plate + 0.0).GetHashCode();
+                hash = hash * 31 + _useLComb.GetHashCode();
+                return hash;
+            }
         }
         /// <summary>
         /// Gets the wood dry value.
