@@ -278,9 +278,9 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		/// <returns>the safe length of load default.</returns>
 		static public double GetDefaultSafeLengthOfLoad()
 		{
-			// 2.5 inches converted to internal length units. It is used as both the length and the
+			// 2.5 feet converted to internal length units. It is used as both the length and the
 			// width of the safe load.
-			return UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(2.5f, LengthMeasurementUnit.Inch); 
+			return UnitsAPI.ConvertToInternal<LengthMeasurementUnit, float>(2.5f, LengthMeasurementUnit.Foot); 
 		}
 		#endregion SafeLoad
 
@@ -1419,12 +1419,12 @@ namespace LormeNix.BuildingCode.NorthAmerica
 		/// <summary>
 		/// Rows are indexed by the integer value of ACUnitSize and must follow the order of
 		/// GetAvailableACUnitSizes. Column 0 is the load in pounds, not converted; column 1 is the
-		/// dimension, converted from inches. The None and UserDefined rows are zero.
+		/// dimension, converted from feet. The None and UserDefined rows are zero.
 		/// </summary>
 		static private double[,] _acUnitSize = new double[,] {  {  0.0,  0.0 }, 
-															  { 120.0, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(5.0, LengthMeasurementUnit.Inch) }, 
-															  { 150.0, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(5.0, LengthMeasurementUnit.Inch) }, 
-															  { 200.0, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(5.0, LengthMeasurementUnit.Inch) }, 
+															  { 120.0, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(5.0, LengthMeasurementUnit.Foot) }, 
+															  { 150.0, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(5.0, LengthMeasurementUnit.Foot) }, 
+															  { 200.0, UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(5.0, LengthMeasurementUnit.Foot) }, 
 															  {   0.0,  0.0 } };
 
 
