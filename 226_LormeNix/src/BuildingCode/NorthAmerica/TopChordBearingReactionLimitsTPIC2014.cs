@@ -1150,7 +1150,7 @@ namespace LormeNix.BuildingCode.NorthAmerica
                 {
                     return new TopChordReactLimitResult(10);
                 }
-                else if (queryData.FloorDepth > (9.25f - tol) && queryData.FloorDepth < (11.25f - tol))
+                else if (queryData.FloorDepth >= (9.25f - tol) && queryData.FloorDepth < (11.25f - tol))
                 {
                     return new TopChordReactLimitResult(548);
                 }
