@@ -61,8 +61,7 @@ namespace LormeNix.Defaults
         }
 
         /// <summary>
-        /// Two null references are equal here; when only the left operand is null, Equals is called
-        /// on it.
+        /// Two null references are equal here; a single null operand is unequal to any instance.
         /// </summary>
         public static bool operator ==(Dist d1, Dist d2)
         {
@@ -71,7 +70,7 @@ namespace LormeNix.Defaults
                 return true;
             }
 
-            return d1.Equals(d2);
+            return !ReferenceEquals(d1, null) && d1.Equals(d2);
         }
 
         public static bool operator !=(Dist d1, Dist d2)
@@ -81,16 +80,15 @@ namespace LormeNix.Defaults
                 return false;
             }
 
-            return !d1.Equals(d2);
+            return ReferenceEquals(d1, null) || !d1.Equals(d2);
         }
 
         /// <summary>
-        /// The hash stays reference based, so equal instances can hash differently in dictionaries
-        /// or sets.
+        /// The hash is built from the same fields as Equals, so equal instances hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (fromLeft.GetHashCode() * 31 + dist1.GetHashCode()) * 31 + dist2.GetHashCode();
         }
         #region ICloneable Members
 
