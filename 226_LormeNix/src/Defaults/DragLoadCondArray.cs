@@ -83,12 +83,12 @@ namespace LormeNix.Defaults
         /// </summary>
         public override bool Equals(Object obj)
         {
-            return ((IEnumerable<DragLoadCondition>)this).SequenceEqual(obj as DragLoadCondArray);
+            return obj is DragLoadCondArray && ((IEnumerable<DragLoadCondition>)this).SequenceEqual((DragLoadCondArray)obj);
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Count;
         }
     }
     #endregion
