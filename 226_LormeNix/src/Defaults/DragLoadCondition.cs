@@ -123,7 +123,7 @@ namespace LormeNix.Defaults
                 return true;
             }
 
-            return d1.Equals(d2);
+            return !ReferenceEquals(d1, null) && d1.Equals(d2);
         }
 
         public static bool operator !=(DragLoadCondition d1, DragLoadCondition d2)
@@ -133,7 +133,7 @@ namespace LormeNix.Defaults
                 return false;
             }
 
-            return !d1.Equals(d2);
+            return ReferenceEquals(d1, null) || !d1.Equals(d2);
         }
 
         public override int GetHashCode()
