@@ -858,34 +858,38 @@ namespace LormeNix.Defaults
                 if (windAutoDefaultSet != compare.windAutoDefaultSet) return false;
                 //Vars for windCC roofzones
                 if (windCCRoofZoneEdited != compare.windCCRoofZoneEdited) return false;
-                // Roof zone lists count as equal only when both objects hold the very same list
-                // instance; equal contents in separate lists give false.
-                if (!ReferenceEquals(windCCAutoRoofZoneList, compare.windCCAutoRoofZoneList)) return false;
-                if (!ReferenceEquals(windCCUsedRoofZoneList, compare.windCCUsedRoofZoneList)) return false;
+                // Roof zone lists are compared zone by zone, so separate lists with equal contents
+                // count as equal.
+                if (!AreEqual(windCCAutoRoofZoneList, compare.windCCAutoRoofZoneList)) return false;
+                if (!AreEqual(windCCUsedRoofZoneList, compare.windCCUsedRoofZoneList)) return false;
+                //Vars for windCC2nd roofzones
+                if (windCC2ndRoofZoneEdited != compare.windCC2ndRoofZoneEdited) return false;
+                if (!AreEqual(windCC2ndAutoRoofZoneList, compare.windCC2ndAutoRoofZoneList)) return false;
+                if (!AreEqual(windCC2ndUsedRoofZoneList, compare.windCC2ndUsedRoofZoneList)) return false;
                 //Vars for wind windMWFRS1stPerp roofzones
                 if (windMWFRS1stPerpRoofZoneEdited != compare.windMWFRS1stPerpRoofZoneEdited) return false;
-                if (!ReferenceEquals(windMWFRS1stPerpAutoRoofZoneList, compare.windMWFRS1stPerpAutoRoofZoneList)) return false;
-                if (!ReferenceEquals(windMWFRS1stPerpUsedRoofZoneList, compare.windMWFRS1stPerpUsedRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS1stPerpAutoRoofZoneList, compare.windMWFRS1stPerpAutoRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS1stPerpUsedRoofZoneList, compare.windMWFRS1stPerpUsedRoofZoneList)) return false;
                 //Vars for wind windMWFRS2ndPerp roofzones
                 if (windMWFRS2ndPerpRoofZoneEdited != compare.windMWFRS2ndPerpRoofZoneEdited) return false;
-                if (!ReferenceEquals(windMWFRS2ndPerpAutoRoofZoneList, compare.windMWFRS2ndPerpAutoRoofZoneList)) return false;
-                if (!ReferenceEquals(windMWFRS2ndPerpUsedRoofZoneList, compare.windMWFRS2ndPerpUsedRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS2ndPerpAutoRoofZoneList, compare.windMWFRS2ndPerpAutoRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS2ndPerpUsedRoofZoneList, compare.windMWFRS2ndPerpUsedRoofZoneList)) return false;
                 //Vars for wind windMWFRS1stPara roofzones
                 if (windMWFRS1stParaRoofZoneEdited != compare.windMWFRS1stParaRoofZoneEdited) return false;
-                if (!ReferenceEquals(windMWFRS1stParaAutoRoofZoneList, compare.windMWFRS1stParaAutoRoofZoneList)) return false;
-                if (!ReferenceEquals(windMWFRS1stParaUsedRoofZoneList, compare.windMWFRS1stParaUsedRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS1stParaAutoRoofZoneList, compare.windMWFRS1stParaAutoRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS1stParaUsedRoofZoneList, compare.windMWFRS1stParaUsedRoofZoneList)) return false;
                 //Vars for wind windMWFRS2ndPara roofzones
                 if (windMWFRS2ndParaRoofZoneEdited != compare.windMWFRS2ndParaRoofZoneEdited) return false;
-                if (!ReferenceEquals(windMWFRS2ndParaAutoRoofZoneList, compare.windMWFRS2ndParaAutoRoofZoneList)) return false;
-                if (!ReferenceEquals(windMWFRS2ndParaUsedRoofZoneList, compare.windMWFRS2ndParaUsedRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS2ndParaAutoRoofZoneList, compare.windMWFRS2ndParaAutoRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS2ndParaUsedRoofZoneList, compare.windMWFRS2ndParaUsedRoofZoneList)) return false;
                 //Vars for wind windMWFRS3rdPara roofzones
                 if (windMWFRS3rdParaRoofZoneEdited != compare.windMWFRS3rdParaRoofZoneEdited) return false;
-                if (!ReferenceEquals(windMWFRS3rdParaAutoRoofZoneList, compare.windMWFRS3rdParaAutoRoofZoneList)) return false;
-                if (!ReferenceEquals(windMWFRS3rdParaUsedRoofZoneList, compare.windMWFRS3rdParaUsedRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS3rdParaAutoRoofZoneList, compare.windMWFRS3rdParaAutoRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS3rdParaUsedRoofZoneList, compare.windMWFRS3rdParaUsedRoofZoneList)) return false;
                 //Vars for wind windMWFRS4thPara roofzones
                 if (windMWFRS4thParaRoofZoneEdited != compare.windMWFRS4thParaRoofZoneEdited) return false;
-                if (!ReferenceEquals(windMWFRS4thParaAutoRoofZoneList, compare.windMWFRS4thParaAutoRoofZoneList)) return false;
-                if (!ReferenceEquals(windMWFRS4thParaUsedRoofZoneList, compare.windMWFRS4thParaUsedRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS4thParaAutoRoofZoneList, compare.windMWFRS4thParaAutoRoofZoneList)) return false;
+                if (!AreEqual(windMWFRS4thParaUsedRoofZoneList, compare.windMWFRS4thParaUsedRoofZoneList)) return false;
                 //
                 if (Rain != compare.Rain) return false;
                 if (snowAltitude != compare.snowAltitude) return false;
@@ -936,6 +940,13 @@ namespace LormeNix.Defaults
             {
                 return false;
             }
+        }
+        /// <summary>
+        /// Two roof zone lists are equal when both are null or they hold equal zones in the same order.
+        /// </summary>
+        private static bool AreEqual(WindRoofZoneList list1, WindRoofZoneList list2)
+        {
+            return ReferenceEquals(list1, list2) || (list1 != null && list2 != null && System.Linq.Enumerable.SequenceEqual(list1, list2));
         }
         /// <summary>
         /// Checks if two objects are equal.
