@@ -157,7 +157,24 @@ namespace LormeNix.Defaults
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + useGeometryInfo.GetHashCode();
+                hash = hash * 31 + trussProfile.GetHashCode();
+                hash = hash * 31 + ridgeL.GetHashCode();
+                hash = hash * 31 + ridgeR.GetHashCode();
+                hash = hash * 31 + slopeL.GetHashCode();
+                hash = hash * 31 + slopeR.GetHashCode();
+                hash = hash * 31 + length1.GetHashCode();
+                hash = hash * 31 + length2.GetHashCode();
+                hash = hash * 31 + eaveRidgeL.GetHashCode();
+                hash = hash * 31 + eaveRidgeR.GetHashCode();
+                hash = hash * 31 + vGF.GetHashCode();
+                hash = hash * 31 + activateTransversePitch.GetHashCode();
+                hash = hash * 31 + isUniqueTrussSetting.GetHashCode();
+                return hash;
+            }
         }
 
         public static bool operator ==(GeometryOptions l1, GeometryOptions l2)
@@ -165,6 +182,10 @@ namespace LormeNix.Defaults
             if (ReferenceEquals(l1, l2))
             {
                 return true;
+            }
+            if (ReferenceEquals(l1, null))
+            {
+                return false;
             }
             return l1.Equals(l2);
         }
@@ -174,6 +195,10 @@ namespace LormeNix.Defaults
             if (ReferenceEquals(l1, l2))
             {
                 return false;
+            }
+            if (ReferenceEquals(l1, null))
+            {
+                return true;
             }
 
             return !l1.Equals(l2);
