@@ -83,6 +83,10 @@ public class ManualManLoadInfo : ICloneable
 		{
 			return true;
 		}
+		if ((object)m1 == null)
+		{
+			return false;
+		}
 		return m1.Equals(m2);
 	}
 
@@ -92,12 +96,16 @@ public class ManualManLoadInfo : ICloneable
 		{
 			return false;
 		}
+		if ((object)m1 == null)
+		{
+			return true;
+		}
 		return !m1.Equals(m2);
 	}
 
 	public override int GetHashCode()
 	{
-		return base.GetHashCode();
+		return fromLeft.GetHashCode() ^ chordType.GetHashCode() ^ distFromEndToLoadCtr.GetHashCode();
 	}
 
 	/// <summary>
