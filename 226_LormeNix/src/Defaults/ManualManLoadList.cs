@@ -95,6 +95,10 @@ public class ManualManLoadList : List<ManualManLoadInfo>, ICloneable
 		{
 			return true;
 		}
+		if ((object)m1 == null)
+		{
+			return false;
+		}
 		return m1.Equals(m2);
 	}
 
@@ -104,12 +108,16 @@ public class ManualManLoadList : List<ManualManLoadInfo>, ICloneable
 		{
 			return false;
 		}
+		if ((object)m1 == null)
+		{
+			return true;
+		}
 		return !m1.Equals(m2);
 	}
 
 	public override int GetHashCode()
 	{
-		return base.GetHashCode();
+		return Count;
 	}
 
 	/// <summary>
