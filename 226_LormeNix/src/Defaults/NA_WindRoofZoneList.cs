@@ -150,12 +150,12 @@ namespace LormeNix.Defaults
 		}
 
 		/// <summary>
-		/// The hash is per instance and ignores the tolerant Equals, so equal zones usually hash
-		/// differently.
+		/// The hash uses only the zone, direction and slope, which Equals compares exactly; the
+		/// coordinates are left out because they are matched within a tolerance.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Zone.GetHashCode() ^ (Dir.GetHashCode() << 8) ^ (RoofSlopeCatergory.GetHashCode() << 16);
 		}
 
 		/// <summary>
