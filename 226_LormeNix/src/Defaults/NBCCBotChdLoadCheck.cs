@@ -125,7 +125,7 @@ public class NBCCBotChdLoadCheck : ICloneable
 		{
 			return true;
 		}
-		return c1.Equals(c2);
+		return (object)c1 != null && c1.Equals(c2);
 	}
 
 	public static bool operator !=(NBCCBotChdLoadCheck c1, NBCCBotChdLoadCheck c2)
@@ -134,7 +134,7 @@ public class NBCCBotChdLoadCheck : ICloneable
 		{
 			return false;
 		}
-		return !c1.Equals(c2);
+		return (object)c1 == null || !c1.Equals(c2);
 	}
 
 	public override int GetHashCode()
