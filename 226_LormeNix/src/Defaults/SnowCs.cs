@@ -110,7 +110,7 @@ namespace LormeNix.Defaults
 			if ( System.Object.Equals( s1, s2 ) )
 				return true;
 
-			return s1.Equals( s2 );
+			return !object.ReferenceEquals( s1, null ) && s1.Equals( s2 );
 		}
 
 		public static bool operator != ( SnowCs s1, SnowCs s2 )
@@ -118,7 +118,7 @@ namespace LormeNix.Defaults
 			if ( Object.Equals( s1, s2 ) )
 				return false;
 
-			return !s1.Equals( s2 );
+			return object.ReferenceEquals( s1, null ) || !s1.Equals( s2 );
 		}
 		/// <summary>   
 		/// Serves as a hash function for a particular type  
