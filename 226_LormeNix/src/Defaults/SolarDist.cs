@@ -152,9 +152,8 @@ namespace LormeNix.Defaults
 			if ( System.Object.Equals( d1, d2 ) )
 				return true;
 
-			// Reached only when Object.Equals failed; if d1 is null here and d2 is not, d1.Equals
-			// throws.
-			return d1.Equals( d2 );
+			// Reached only when Object.Equals failed; if d1 is null here, the two are not equal.
+			return !object.ReferenceEquals( d1, null ) && d1.Equals( d2 );
 		}
 
 		public static bool operator != ( SolarDist d1, SolarDist d2 )
@@ -162,7 +161,7 @@ namespace LormeNix.Defaults
 			if ( Object.Equals( d1, d2 ) )
 				return false;
 
-			return !d1.Equals( d2 );
+			return object.ReferenceEquals( d1, null ) || !d1.Equals( d2 );
 		}
 		/// <summary>   
 		/// Serves as a hash function for a particular type  
