@@ -574,8 +574,8 @@ namespace LormeNix.Defaults
          else
          {
             sloppedSection = Tolerance.IsGreaterThan(TrussContext.TrussSolarChordModel.Last().chordAngle, 0, Tolerance.LargeAngle);
-            // The loop stops at i > 0, so chord 0 is never visited from the right.
-            for (int i = TrussContext.TrussSolarChordModel.Count - 1; i > 0; i--)
+            // The loop runs down to chord 0, so every chord can be visited from the right.
+            for (int i = TrussContext.TrussSolarChordModel.Count - 1; i >= 0; i--)
             {
                if (sloppedSection != Tolerance.IsGreaterThan(TrussContext.TrussSolarChordModel[i].chordAngle, 0, Tolerance.LargeAngle))
                   break;
@@ -584,7 +584,7 @@ namespace LormeNix.Defaults
 
                if (Tolerance.IsLessThan(start.x, endFound, Tolerance.Distance))
                {
-                  startFound = start.x;
+                  startFound = i == 0 ? start.x + TrussContext.TrussLeftOverhang : start.x;
                   // Only the rightmost chord is shortened by the right overhang.
                   endFound = i + 1 == TrussContext.TrussSolarChordModel.Count ? TrussContext.TrussSolarChordModel[i].endPoint.X - TrussContext.TrussRightOverhang : TrussContext.TrussSolarChordModel[i].endPoint.X;
                   double rakeDist = Math.Cos(TrussContext.TrussSolarChordModel[i].chordAngle);
@@ -708,9 +708,9 @@ namespace LormeNix.Defaults
          }
          else
          {
-            // The last flat zone that has a length is taken as the piggyback zone, and it is
-            // replaced by an empty zone at the install edge.
-            int zoneToNullIndex = SolarZones.FindLastIndex(x => Tolerance.IsNearZero(x.RakeAngle, Tolerance.LargeAngle) && x.RakeLength != 0);
+            // The last zone marked as piggyback that has a length is taken as the piggyback zone,
+            // and it is replaced by an empty zone at the install edge.
+            int zoneToNullIndex = SolarZones.FindLastIndex(x => x.IsPiggybackSection && x.RakeLength != 0);
             if (zoneToNullIndex != -1)
             {
                SolarZones[zoneToNullIndex] = new SolarZone
@@ -1126,9 +1126,11 @@ namespace LormeNix.Defaults
 
          SolarDesignType = from.SolarDesignType;
          InstallationType = from.InstallationType;
-         // GeneratedZones is capped by this object's current SupportedZones, because the setter
-         // runs before SupportedZones is copied.
-         GeneratedZones = from.GeneratedZones;
+         // The generated zone count is copied directly so it matches the source exactly.
+         _generatedZones = from._generatedZones;
+         PiggybackAngleLeft = from.PiggybackAngleLeft;
+         PiggybackAngleRight = from.PiggybackAngleRight;
+         PiggybackMidpoint = from.PiggybackMidpoint;
          SolarDeadLoadPsf = from.SolarDeadLoadPsf;
          ConnectionParallelSpacing = from.ConnectionParallelSpacing;
          ConnectionMultiple = from.ConnectionMultiple;
