@@ -37,6 +37,8 @@ namespace LormeNix.Defaults
 		public float TrussMaxYLeft { get; set; }
 		public float TrussMaxYRight { get; set; }
 		public List<SolarChordModel> TrussSolarChordModel { get; set; }
+		[NonSerialized]
+		private bool newChordRemoved;
 
 		#region Public Methods
 
@@ -66,6 +68,7 @@ namespace LormeNix.Defaults
 			// Each pass re-reads the last index, because the handlers can remove or insert entries
 			// and shift the new chord's position.
 			int newAdd_Index = TrussSolarChordModel.Count() - 1;
+			newChordRemoved = false;
 			// Count is re-read every pass, since handlers can shrink the list while the loop runs.
 			for (var i = 0; i < TrussSolarChordModel.Count(); i++)
 			{
@@ -88,6 +91,15 @@ namespace LormeNix.Defaults
 						else
 						{
 							HandleVerticallyOverlappingChords(i, newAdd_Index);
+						}
+						if (newChordRemoved)
+						{
+							return;
+						}
+						if (TrussSolarChordModel.Count() <= newAdd_Index)
+						{
+							i--;
+							continue;
 						}
 					}
 				}
@@ -136,6 +148,7 @@ namespace LormeNix.Defaults
 					// Removing the new chord shortens the list, so the caller's later index for it
 					// no longer points at it.
 					TrussSolarChordModel.RemoveAt(newIndex);
+					newChordRemoved = true;
 				}
 				else
 				{
