@@ -196,7 +196,10 @@ namespace LormeNix.Defaults
 			if ( System.Object.Equals( d1, d2 ) )
 				return true;
 
-			// Reached only when Object.Equals failed; a null d1 with non-null d2 throws here.
+			// Reached only when Object.Equals failed; a null d1 with non-null d2 is not equal.
+			if ( (object)d1 == null )
+				return false;
+
 			return d1.Equals( d2 );
 		}
 
@@ -204,6 +207,9 @@ namespace LormeNix.Defaults
 		{
 			if ( Object.Equals( d1, d2 ) )
 				return false;
+
+			if ( (object)d1 == null )
+				return true;
 
 			return !d1.Equals( d2 );
 		}
