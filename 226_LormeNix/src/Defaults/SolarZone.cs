@@ -163,8 +163,8 @@ namespace LormeNix.Defaults
 			if ( System.Object.Equals( d1, d2 ) )
 				return true;
 
-			// Reached only when Object.Equals failed; a null d1 with non-null d2 throws here.
-			return d1.Equals( d2 );
+			// Reached only when Object.Equals failed; a null d1 with non-null d2 is not equal.
+			return !object.ReferenceEquals( d1, null ) && d1.Equals( d2 );
 		}
 
 		public static bool operator != ( SolarZone d1, SolarZone d2 )
@@ -172,7 +172,7 @@ namespace LormeNix.Defaults
 			if ( Object.Equals( d1, d2 ) )
 				return false;
 
-			return !d1.Equals( d2 );
+			return object.ReferenceEquals( d1, null ) || !d1.Equals( d2 );
 		}
 
 		
@@ -181,8 +181,18 @@ namespace LormeNix.Defaults
 		 
 		public override int GetHashCode()  
 		{
-			// Identity-based hash, inconsistent with value Equals; avoid hashing by value.
-			return base.GetHashCode();
+			// Value-based hash, consistent with value Equals.
+			unchecked
+			{
+				int hash = InstallationSide.GetHashCode();
+				hash = hash * 31 + StartDistance.GetHashCode();
+				hash = hash * 31 + EndDistance.GetHashCode();
+				hash = hash * 31 + RakeLength.GetHashCode();
+				hash = hash * 31 + RakeAngle.GetHashCode();
+				hash = hash * 31 + IsFlatSection.GetHashCode();
+				hash = hash * 31 + IsPiggybackSection.GetHashCode();
+				return hash;
+			}
 		}
 
 		public virtual object Clone()
