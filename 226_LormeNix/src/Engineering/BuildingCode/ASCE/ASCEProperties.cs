@@ -51,6 +51,8 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
             this.topographicFactor = source.topographicFactor;
             this.windDirectionalityFactor = source.windDirectionalityFactor;
             this.windLoadingMethod = source.windLoadingMethod;
+            this.mwfrsMethod = source.mwfrsMethod;
+            this.cAndCMethod = source.cAndCMethod;
             this.windSpeed = source.windSpeed;
 
             this.considerSnowLoading = source.considerSnowLoading;
@@ -78,6 +80,7 @@ namespace LormeNix.Engineering.BuildingCode.ASCE {
             this.rainIntensityRoof = source.rainIntensityRoof;
 
             this.csForFarmApplications = source.csForFarmApplications;
+            this.useLoangSpanDesign = source.useLoangSpanDesign;
         }
 
         private void Initialize() { // Not including Display Defaults found in DisplayDefaults.resx
