@@ -638,24 +638,22 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 			{
 				if (!this.IsResidential)
 				{
-					// For non-residential use the default option is offered only while it is still
-					// the stored value, and then it is the only remaining choice besides being
-					// replaced: every non-default entry is removed and the stored value is forced
-					// to OnlyPart4. Reading this property therefore changes the contained
-					// properties, so a getter call alone can move a default value to OnlyPart4.
+					// For non-residential use the default option is not offered: a stored default
+					// is moved to OnlyPart4 before the picker is built, so reading this property
+					// can change the contained properties, and the default entry is removed.
+					if (this.containedProps.ConsiderWindLoading == default(WindConsiderationOptions))
+						this.containedProps.ConsiderWindLoading = WindConsiderationOptions.OnlyPart4;
 					EnumPicker picker = new EnumPicker(this.containedProps.ConsiderWindLoading);
 					// The loop runs from the last index down so that RemoveAt does not shift
 					// entries that have not been visited yet.
 					for (int index = picker.Contents.Count - 1; index >= 0; index--)
 					{
 						WindConsiderationOptions option = (WindConsiderationOptions)picker.Contents[index].data;
-						// The stored value is tested on every pass, but it is overwritten on the
-						// first removal, so after one non-default entry is removed the later
-						// passes fall into the second branch and strip the default entry instead.
+						// The stored value is no longer the default here, so only the second
+						// branch applies and it removes the default entry.
 						if (this.containedProps.ConsiderWindLoading == default(WindConsiderationOptions) && option != default(WindConsiderationOptions))
 						{
 							picker.RemoveAt(index);
-							this.containedProps.ConsiderWindLoading = WindConsiderationOptions.OnlyPart4;
 						}
 						else if (this.containedProps.ConsiderWindLoading != default(WindConsiderationOptions) && option == default(WindConsiderationOptions))
 						{
@@ -767,8 +765,11 @@ namespace LormeNix.Engineering.BuildingCode.NBCC.Display
 						ContainedProps.GroundHeights[direction] = tempValue.Value;
 
 						// Set the matching secondary Decimal for the ground heights.
-						Direction matchingSecondaryDirection = DirectionUtils.GetMatchingAlternative(direction);
-						ContainedProps.GroundHeights[matchingSecondaryDirection] = tempValue.Value;
+						if (this.ContainedProps.WindDirectionCount != NumberOfWindDirections.One)
+						{
+							Direction matchingSecondaryDirection = DirectionUtils.GetMatchingAlternative(direction);
+							ContainedProps.GroundHeights[matchingSecondaryDirection] = tempValue.Value;
+						}
 					}
 				}
 			}
