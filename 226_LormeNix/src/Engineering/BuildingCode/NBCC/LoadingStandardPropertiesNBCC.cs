@@ -221,6 +221,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
           this.windDirectionCount = src.windDirectionCount;
           this.groundHeights = (src.groundHeights != null) ?
               new DirectionDictionary<float>(src.groundHeights) : null;
+          this.cleanUpGroundHeightUnits = src.cleanUpGroundHeightUnits;
           this.openingCategory = src.openingCategory;
           this.considerHillsAndEscarpments = src.considerHillsAndEscarpments;
           this.modifiedExposureFactor = src.modifiedExposureFactor;
@@ -1119,7 +1120,7 @@ namespace LormeNix.Engineering.BuildingCode.NBCC
 
       public double CeExp
       {
-          get { return GetCeExpFactor(roofExposure != RoofExposureType.No); }
+          get { return GetCeExpFactor(RoofExposure != RoofExposureType.No); }
       }
 
       public double CeNoExp
