@@ -148,12 +148,13 @@ namespace LormeNix.Engineering.BuildingCode
                 case BuildingCodeType.IRC2024:
                     buildingCode = new BuildingCodeIRC2024();
                     break;
-                // HUD and HUD2024 both produce a BuildingCodeHUD here. CreateCopy instead builds a
-                // BuildingCodeHUD2024 for HUD2024, so the object type depends on which of the two
-                // methods made it.
+                // HUD produces a BuildingCodeHUD and HUD2024 a BuildingCodeHUD2024, the same
+                // classes CreateCopy builds for those two types.
                 case BuildingCodeType.HUD:
-                case BuildingCodeType.HUD2024:
                     buildingCode = new BuildingCodeHUD();
+                    break;
+                case BuildingCodeType.HUD2024:
+                    buildingCode = new BuildingCodeHUD2024();
                     break;
             }
 
