@@ -46,7 +46,8 @@ namespace LormeNix.Engineering.DisplayProperties
                     PropertyDescriptor[] pa = fi.GetValue(context.PropertyDescriptor) as PropertyDescriptor[];
                     if (pa != null && pa.Length > 0)
                     {
-                        _dol = pa[0].GetValue(null) as DOL;
+                        object[] components = context.Instance as object[];
+                        _dol = pa[0].GetValue(components != null && components.Length > 0 ? components[0] : context.Instance) as DOL;
                     }
                 }
             }
