@@ -40,9 +40,13 @@ namespace LormeNix.Engineering.DisplayProperties
 
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 		{
-            // When value is a DOL, every destination type gets the summary string.
+            // When value is a DOL, a DOL destination gets the value itself and every other destination type gets the summary string.
             if (value is DOL)
             {
+                if (destinationType == typeof(DOL))
+                {
+                    return value;
+                }
                 DOL dol = (DOL)value;
                 return ConvertToString(dol);
             }
