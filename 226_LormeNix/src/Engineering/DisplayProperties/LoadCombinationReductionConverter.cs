@@ -48,6 +48,9 @@ namespace LormeNix.Engineering.DisplayProperties
 
 		public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
 		{
+			if( value is int && destinationType == typeof( int ) )
+				return value;
+
 			if( value is int )
 			{
 				int i = (int)value;
@@ -155,6 +158,8 @@ namespace LormeNix.Engineering.DisplayProperties
 						foreach( DisplayPropertiesBase element in (Array)context.Instance)
 						{
 							cdp = element as CompositeDisplayProperties;
+							if (cdp == null)
+								continue;
 							bcs = GetBCSfromDisplay(cdp, bcs);
 							// The first settings found become the reference that every later
 							// element is compared against.
@@ -168,7 +173,11 @@ namespace LormeNix.Engineering.DisplayProperties
 								// Use building codes settings loadings
 								LoadingItem<int>[] itemLoads = LoadingIniUtilsNA.GetAvailableLoadCombinationReductionsEx(bcs);
 								LoadingItem<int>[] propLoads = LoadingIniUtilsNA.GetAvailableLoadCombinationReductionsEx(prop);
-								if (itemLoads != null && propLoads != null && itemLoads.Length == propLoads.Length)
+								if (itemLoads != null && propLoads != null && itemLoads.Length != propLoads.Length)
+								{
+									diffBuildingDesign = false;
+								}
+								else if (itemLoads != null && propLoads != null)
 								{
 									for (int i = 0; i < itemLoads.Length; ++i)
 									{
@@ -259,6 +268,10 @@ namespace LormeNix.Engineering.DisplayProperties
 										break;
 									}
 								}
+							}
+							if (bcs != null)
+							{
+								break;
 							}
 						}
 
@@ -397,12 +410,13 @@ namespace LormeNix.Engineering.DisplayProperties
 				else
 				{
 					IList composites = cdp.CompositeProperties;
-					if (composites != null)
+					if (composites != null && composites.Count > 0)
 					{
 						CompositeDisplayProperties cdptruss = composites[0] as CompositeDisplayProperties;
 						if (cdptruss != null)
 						{
-							IList tComposites = ((CompositeDisplayProperties)GetTrussProperty(cdptruss)).CompositeProperties;
+							DisplayBuildingCodeTrussSettings trussSettings = GetTrussProperty(cdptruss);
+							IList tComposites = trussSettings != null ? ((CompositeDisplayProperties)trussSettings).CompositeProperties : null;
 							if (tComposites != null)
 							{
 								DisplayBuildingCodeSettingsUS bc = tComposites[0] as DisplayBuildingCodeSettingsUS;
@@ -425,6 +439,8 @@ namespace LormeNix.Engineering.DisplayProperties
 		/// </summary>
 		private DisplayBuildingCodeTrussSettings GetTrussProperty(CompositeDisplayProperties composites)
 		{
+			if (composites == null)
+				return null;
 			foreach (object component in composites.CompositeProperties)
 			{
 				DisplayBuildingCodeTrussSettings truss = component as DisplayBuildingCodeTrussSettings;
