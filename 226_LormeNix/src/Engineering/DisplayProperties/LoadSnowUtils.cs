@@ -412,10 +412,10 @@ namespace LormeNix.Engineering.DisplayProperties
         {
             BuildingCodePropertiesIBC bcsNA = (BuildingCodePropertiesIBC)bcs;
 
-            // When construction loading is off, snow loading is set back on and the exception
-            // rejects the edit. The requested value is not applied, so the toggle cannot be turned
-            // off in that state.
-            if (!bcsNA.ASCEProperties.IsConstructionLoadingEnabled)
+            // When construction loading is off, a request to turn snow loading off sets it back on
+            // and the exception rejects the edit. The requested value is not applied, so the toggle
+            // cannot be turned off in that state.
+            if (!value && !bcsNA.ASCEProperties.IsConstructionLoadingEnabled)
             {
                 bcsNA.ASCEProperties.IsSnowLoadingEnabled = true;
                 throw new Exception(Strings.Text(BuildingCodeStrings.RoofTopChordLiveErrorMessage));
