@@ -1535,9 +1535,9 @@ namespace LormeNix.Engineering.DisplayProperties
         // speed, and that zone index is cast straight to WindSpeedHud. This only works while the
         // enum order Zone3, Zone2, Zone1 matches the indices the defaults use.
         int zone = LoadingIniUtilsNA.GetDefaultWindSpeed(bcs.BuildingCodeEng);
-        // Unlike SetWindSpeedHud, this value is stored without converting from mph to internal
-        // units.
-        bcs.ASCEProperties.WindSpeed = (float)LoadingIniUtilsNA.GetDefaultWindVelocity(bcs.BuildingCodeEng, zone);
+        // As in SetWindSpeedHud, this value is converted from mph to internal units before it is
+        // stored.
+        bcs.ASCEProperties.WindSpeed = (float)UnitsAPI.ConvertToInternal<SpeedMeasurementUnit, double>(LoadingIniUtilsNA.GetDefaultWindVelocity(bcs.BuildingCodeEng, zone), SpeedMeasurementUnit.MilesPerHour);
         return (WindSpeedHud)zone;
       }
     }
