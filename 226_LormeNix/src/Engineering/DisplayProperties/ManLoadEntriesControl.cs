@@ -302,8 +302,10 @@ namespace LormeNix.Engineering.DisplayProperties
                 }
                 else if (e.ColumnIndex == 2)
                 {
-                    // Data must be set before any edit ends, since the span limits and
+                    // An unset Data is created here, since the span limits and
                     // AllowMessages are read from it.
+                    if (_manLoadList == null)
+                        _manLoadList = new ManualManLoadList();
                     float newLoad = 0;
                     int newLoadInt = 0;
 
@@ -400,7 +402,7 @@ namespace LormeNix.Engineering.DisplayProperties
         }
 
         /// <summary>
-        /// Rows are blanked, not removed. _manLoadList must be non-null here.
+        /// Rows are blanked, not removed. A null _manLoadList is left null.
         /// </summary>
         private void buttonClearAll_Click(object sender, EventArgs e)
         {
@@ -412,7 +414,8 @@ namespace LormeNix.Engineering.DisplayProperties
                 {
                     ResetARow(i);
                 }
-                _manLoadList.Clear();
+                if (_manLoadList != null)
+                    _manLoadList.Clear();
             }
             changedByCode = false;
         }
