@@ -43,6 +43,8 @@ namespace LormeNix.Engineering.DisplayProperties
             if (value is DecimalQuantity)
             {
                 DecimalQuantity dlq = (DecimalQuantity)value;
+                if (destinationType == typeof(double))
+                    return (double)dlq.Value;
                 // 0.85 shows as "0.85"; 0.8 shows as "0.80".
                 return ((double)dlq.Value).ToString("F2");
             }
