@@ -212,9 +212,9 @@ namespace LormeNix.Common.BusinessEntities.ConditionalFormatting {
 			var dynamicId = node.Attributes[ "DynamicId" ].Value;
 			var dynamicDataBusinessObjectType  = GetDynamicDataBusinessObjectType(node.Attributes[ "DynamicDataBusinessObjectType" ]);
 			var criterion = (QueryFilterCriterion)Enum.Parse(typeof(QueryFilterCriterion), node.Attributes[ "Criterion" ].Value);
-			// Undoes the entity escaping ToXml applies, so "&amp;lt;" read here becomes "&lt;",
-			// not "<".
-			var value = NormalizeXmlValue( node.Attributes[ "Value" ].Value, false );
+			// The parser has already undone the entity escaping ToXml applies, so "&amp;lt;" read
+			// here becomes "&lt;", not "<".
+			var value = node.Attributes[ "Value" ].Value;
 			var closeParenthesis = (QueryFilterCloseParenthesis)Enum.Parse(typeof(QueryFilterCloseParenthesis), node.Attributes[ "CloseParenthesis" ].Value);
 			var operand = (QueryFilterOperand)Enum.Parse(typeof(QueryFilterOperand), node.Attributes[ "Operand" ].Value);
 			// A property is matched on both Id and DynamicId; several dynamic properties can share
@@ -319,9 +319,9 @@ namespace LormeNix.Common.BusinessEntities.ConditionalFormatting {
 					}
 					else
 					{
-						// "&amp;" is decoded first, so "&amp;quot;" comes out as "&quot;" rather
+						// "&amp;" is decoded last, so "&amp;quot;" comes out as "&quot;" rather
 						// than a quote.
-						newString = newString.Replace("&amp;", "&").Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'");
+						newString = newString.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'").Replace("&amp;", "&");
 					}
 				}
 				return newString;
