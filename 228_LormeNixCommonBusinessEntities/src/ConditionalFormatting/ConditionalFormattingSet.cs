@@ -188,8 +188,12 @@ namespace LormeNix.Common.BusinessEntities.ConditionalFormatting
 					if (LoadedFromBackend)
 					{
 						// The key is added when the first packet of a type is seen, and only if
-						// that packet is stored; this line then throws KeyNotFoundException if
-						// that packet was new and a later one is stored.
+						// that packet is stored; otherwise the first stored packet of that type
+						// adds it here.
+						if (!_propertiesFormattedByType.ContainsKey(formattingPacket.FormattingType))
+						{
+							_propertiesFormattedByType.Add(formattingPacket.FormattingType, new List<int>());
+						}
 						_propertiesFormattedByType[formattingPacket.FormattingType].Add((int)formattingPacket.ConditionalFormattingId);
 					}
 				}
