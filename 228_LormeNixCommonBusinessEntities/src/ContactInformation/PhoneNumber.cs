@@ -271,13 +271,16 @@ namespace LormeNix.Common.BusinessEntities.ContactInformation
 			get { return _country; }
 			set
 			{
-				// A null country leaves CountryId unchanged here, whereas PostalAddress clears the
-				// id in the same case.
+				// A null country clears CountryId, as PostalAddress does in the same case.
 				if (Set(ref _country, value, () => Country))
 				{
 					if (_country != null)
 					{
 						_countryId = _country.Id;
+					}
+					else
+					{
+						_countryId = null;
 					}
 				}
 			}
