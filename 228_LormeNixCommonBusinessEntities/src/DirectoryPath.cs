@@ -89,10 +89,13 @@ namespace LormeNix.Common.BusinessEntities
             if (string.IsNullOrWhiteSpace(_relativePath) 
                 && !string.IsNullOrWhiteSpace(_fullPath))
             {
-                if (_fullPath.StartsWith(rootPath, StringComparison.OrdinalIgnoreCase)
-                    && _fullPath.Length > rootPath.Length + 1)
+                string root = rootPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                if (_fullPath.StartsWith(root, StringComparison.OrdinalIgnoreCase)
+                    && _fullPath.Length > root.Length + 1
+                    && (_fullPath[root.Length] == Path.DirectorySeparatorChar
+                        || _fullPath[root.Length] == Path.AltDirectorySeparatorChar))
                 {
-                    _relativePath = _fullPath.Remove(0, rootPath.Length + 1);
+                    _relativePath = _fullPath.Remove(0, root.Length + 1);
                 }
                 else
                 {
