@@ -443,7 +443,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
             {
                 // Identity is expression, alias and data type. Id, query id, decimal places and
                 // selection state are ignored, and the string comparison is ordinal.
-                return (this.Expression.Equals(((CalculatedValue)other).Expression) && this.Alias.Equals(((CalculatedValue)other).Alias)) && this.DataType.Equals(((CalculatedValue)other).DataType);
+                return (this.Expression.Equals(((CalculatedValue)other).Expression) && string.Equals(this.Alias, ((CalculatedValue)other).Alias)) && this.DataType.Equals(((CalculatedValue)other).DataType);
             }
 
             return false;
