@@ -33,13 +33,18 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
                 // Each top-level child is treated as one paragraph. Its nested text is flattened.
                 foreach (XmlNode nodeParagraph in documentData.DocumentElement.ChildNodes)
                 {
+                    if (nodeParagraph.NodeType != XmlNodeType.Element)
+                    {
+                        continue;
+                    }
+
                     string paragraphString = string.Empty;
 
                     RetreiveTextFromXmlNode(nodeParagraph, ref paragraphString);
 
                     // A newline goes between paragraphs but not after the last one. For example,
                     // three paragraphs "a", "b", "c" give "a\nb\nc".
-                    if (!nodeParagraph.Equals(documentData.DocumentElement.LastChild))
+                    if (nodeParagraph.SelectSingleNode("following-sibling::*") != null)
                     {
                         paragraphString = paragraphString + "\n";
                     }
@@ -217,7 +222,9 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
             // comments contribute nothing.
             foreach (XmlNode childNode in node.ChildNodes)
             {
-                if (childNode.NodeType == XmlNodeType.Text)
+                if (childNode.NodeType == XmlNodeType.Text
+                    || childNode.NodeType == XmlNodeType.SignificantWhitespace
+                    || (childNode.NodeType == XmlNodeType.Whitespace && node.LocalName == "Run"))
                 {
                     text = text + childNode.Value;
                 }
