@@ -113,7 +113,8 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
                     // never disagree.
                     if (_businessObjectMetadata != null && value != _businessObjectMetadata.Id)
                     {
-                        BusinessObjectMetadata = null;
+                        _businessObjectMetadata = null;
+                        OnPropertyChanged(() => BusinessObjectMetadata);
                     }
                     OnPropertyChanged(() => BusinessObjectMetadataId);
                 }
