@@ -350,7 +350,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
             var businessProperty = businessObject.Properties.Where(bP => bP.Id == businessPropertyId && bP.DynamicId == dynamicId).ToList();
 
             QueryFilterCriterion criterion = (QueryFilterCriterion)Enum.Parse(typeof(QueryFilterCriterion), node.Attributes["Criterion"].Value);
-            string value = NormalizeXmlValue(node.Attributes["Value"].Value, false);
+            string value = node.Attributes["Value"].Value;
             QueryFilterCloseParenthesis closeParenthesis = (QueryFilterCloseParenthesis)Enum.Parse(typeof(QueryFilterCloseParenthesis), node.Attributes["CloseParenthesis"].Value);
             QueryFilterOperand operand = (QueryFilterOperand)Enum.Parse(typeof(QueryFilterOperand), node.Attributes["Operand"].Value);
 
@@ -525,7 +525,7 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
                 }
                 else
                 {
-                    // Reverses the same five entities when a value is read back.
+                    // Reverses the same five entities.
                     newString = newString.Replace("&amp;", "&");
                     newString = newString.Replace("&lt;", "<");
                     newString = newString.Replace("&gt;", ">");
