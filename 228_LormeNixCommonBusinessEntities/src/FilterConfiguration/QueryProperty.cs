@@ -186,9 +186,9 @@ namespace LormeNix.Common.BusinessEntities.FilterConfiguration
         /// <value><c>true</c> if [can group]; otherwise, <c>false</c>.</value>
         public bool CanGroup
         {
-            // Throws when there is no metadata, because IsTime is read on a null reference; the
-            // other Can* flags only do a type test and return true.
-            get { return !(_businessProperty is CalculatedValue) && !_businessProperty.IsTime; }
+            // With no metadata IsTime is not read and the flag is true, as with the other Can*
+            // flags, which only do a type test.
+            get { return !(_businessProperty is CalculatedValue) && (_businessProperty == null || !_businessProperty.IsTime); }
         }
 
         /// <summary>
