@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 using LormeNix.Common.Resources;
 
 namespace LormeNix.Common.BusinessEntities.Formulas
@@ -253,7 +254,7 @@ namespace LormeNix.Common.BusinessEntities.Formulas
 
             #region Member Functions
 
-            public override Instruction CreateInstruction() { return new ValueInstruction<NumberResult>(new NumberResult(decimal.Parse(_number))); }
+            public override Instruction CreateInstruction() { return new ValueInstruction<NumberResult>(new NumberResult(decimal.Parse(_number, NumberStyles.Number, CultureInfo.InvariantCulture))); }
 
             #endregion
 
@@ -587,7 +588,7 @@ namespace LormeNix.Common.BusinessEntities.Formulas
 
             public override int Level
             {
-                get { return 1; }
+                get { return -1; }
             }
 
             #endregion
@@ -610,7 +611,7 @@ namespace LormeNix.Common.BusinessEntities.Formulas
 
             public override int Level
             {
-                get { return 1; }
+                get { return -1; }
             }
 
             #endregion
@@ -1939,7 +1940,7 @@ namespace LormeNix.Common.BusinessEntities.Formulas
                             // "SUM()" then fails on its own argument-count check rather than here.
                             if (tokens.Count == 0)
                             {
-                                return new Token[0];
+                                return finalTokens.ToArray();
                             }
 
                             finalTokens.Add(CombineTokens(tokens.ToArray()));
@@ -2043,7 +2044,7 @@ namespace LormeNix.Common.BusinessEntities.Formulas
                             {
                                 i += 2;
 
-                                while (code[i + 1] != '/' && i + 1 < code.Length)
+                                while (i + 1 < code.Length)
                                 {
                                     if (code[i] == '*' && code[i + 1] == '/')
                                     {
@@ -2228,9 +2229,9 @@ namespace LormeNix.Common.BusinessEntities.Formulas
             private static bool ValidateNumberString(string numberString)
             {
                 decimal i;
-                // decimal.TryParse uses the current culture, so the accepted decimal separator
-                // depends on the thread culture. NumberToken parses the same string the same way.
-                return decimal.TryParse(numberString, out i);
+                // decimal.TryParse uses the invariant culture, so '.' is always the decimal
+                // separator. NumberToken parses the same string the same way.
+                return decimal.TryParse(numberString, NumberStyles.Number, CultureInfo.InvariantCulture, out i);
             }
 
             /// <summary>
@@ -2479,13 +2480,13 @@ namespace LormeNix.Common.BusinessEntities.Formulas
             private static Token CombineTokens(Token[] tokensInArgument)
             {
                 int index = 0;
-                return GetNextToken(tokensInArgument, ref index, -1);
+                return GetNextToken(tokensInArgument, ref index, -2);
             }
 
             /// <summary>
             /// Precedence climbing. The operand at index is read, then each following symbol whose
             /// Level is above the caller's level takes it as its left side, with a recursive call
-            /// supplying the right side. Only levels 0 and 1 exist, and the top call passes -1 so
+            /// supplying the right side. Only levels -1, 0 and 1 exist, and the top call passes -2 so
             /// every symbol is accepted. For example, "1+2*3" becomes Sum(1, Product(2,3)): '*' at
             /// level 1 is above '+' at level 0, so it binds first.
             /// </summary>
