@@ -55,9 +55,9 @@ namespace LormeNix.Common.BusinessEntities.Formulas
 		{
 			_propertyId = source._propertyId;
 			_propertyName = source._propertyName;
-			// Only the array is copied; the argument instructions themselves are shared with the
-			// source, unlike the other instructions, which clone each argument.
-			_arguments = (source._arguments != null) ? (Instruction[])source._arguments.Clone() : null;
+			// Each argument instruction is cloned, as the other instructions do, so the copy
+			// shares no argument with the source.
+			_arguments = (source._arguments != null) ? source._arguments.Select(argument => (Instruction)argument.Clone()).ToArray() : null;
 		}
 
 		#endregion
