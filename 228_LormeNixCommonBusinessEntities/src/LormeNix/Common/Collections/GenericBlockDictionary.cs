@@ -46,8 +46,8 @@ namespace LormeNix.Common.Collections
 		{
 			get
 			{
-				// Only the check-and-add step is locked; the read below and the Add and Remove
-				// methods read the dictionary outside the lock.
+				// The check-and-add step and the read below are locked; Remove checks the
+				// dictionary under the same lock.
 				lock (this)
 				{
 					// Asking for an unknown block Id always adds an empty collection for it, so a
@@ -56,8 +56,8 @@ namespace LormeNix.Common.Collections
 					{
 						_blockItems.Add(blockId, new ObservableCollection<TBlockItem>());
 					}
+					return _blockItems[blockId];
 				}
-				return _blockItems[blockId];
 			}
 		}
 
@@ -72,11 +72,14 @@ namespace LormeNix.Common.Collections
 		{
 			// Checked first so that removing an item of an unknown block does not create an empty
 			// collection for that block.
-			if (!_blockItems.ContainsKey(item.ConfigurationBlockId))
+			lock (this)
 			{
-				return;
+				if (!_blockItems.ContainsKey(item.ConfigurationBlockId))
+				{
+					return;
+				}
+				this[item.ConfigurationBlockId].Remove(item);
 			}
-			this[item.ConfigurationBlockId].Remove(item);
 		}
 
         /// <summary>
