@@ -148,9 +148,10 @@ namespace LormeNix.Common.BusinessEntities.Methods
         {
             // Moves past the wrapper element's start tag; if that element is empty there is
             // nothing to read, and every property keeps its default.
+            bool isEmpty = reader.IsEmptyElement;
             reader.Read();
 
-            if (reader.IsEmptyElement)
+            if (isEmpty)
             {
                 return;
             }
@@ -159,8 +160,8 @@ namespace LormeNix.Common.BusinessEntities.Methods
             // never filled from XML even if an element carries their name.
             IEnumerable<PropertyInfo> properties = typeof(Method).GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
             // Each matched element is consumed by Deserialize and each unknown one by Skip, so the
-            // reader always advances; the loop ends at the wrapper's end tag, which is left
-            // unread.
+            // reader always advances; the loop ends at the wrapper's end tag, which is then
+            // consumed.
             while (reader.NodeType != XmlNodeType.EndElement)
             {
                 PropertyInfo prop = properties.FirstOrDefault(p => p.Name == reader.Name);
@@ -180,6 +181,8 @@ namespace LormeNix.Common.BusinessEntities.Methods
                     reader.Skip();
                 }
             }
+
+            reader.ReadEndElement();
         }
 
         /// <summary>
