@@ -78,7 +78,9 @@ namespace LormeNix.Common.BusinessEntities
 			{
 				// The stream is compared by reference, so a new blob with the same bytes still
 				// counts as a change.
-				return _id != model._id || _modelPath.RelativeFilePath != model._modelPath.RelativeFilePath
+				return _id != model._id
+				       || (_modelPath == null ? null : _modelPath.RelativeFilePath)
+				       != (model._modelPath == null ? null : model._modelPath.RelativeFilePath)
 				       || _modelType != model._modelType ||
 				       !ReferenceEquals(_streamContent, model._streamContent);
 			}
