@@ -41,6 +41,7 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
         public ConfigureUserDefinedField(UserDefinedField userDefinedField, Guid facilityId)
         {
             _userDefinedField = userDefinedField;
+            _userDefinedFieldId = userDefinedField != null ? userDefinedField.Id : Guid.Empty;
             _facilityId = facilityId;
         }
 
