@@ -112,16 +112,15 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
             set
             {
                 // When the id changes to something other than the cached field's Id, the cached
-                // field is dropped, so a stale definition is never kept. Setting the field in turn
-                // sets the id again, but the id is already equal, so Set returns false and the two
-                // setters do not loop.
+                // field is dropped, so a stale definition is never kept. The field is cleared
+                // without its setter, which would reset the new id to Guid.Empty.
                 if (Set(ref _userDefinedFieldId, value, () => this.UserDefinedFieldId))
                 {
                     if (UserDefinedField != null
                         && UserDefinedField.Id != _userDefinedFieldId
                         )
                     {
-                        UserDefinedField = null;
+                        Set(ref _userDefinedField, null, () => this.UserDefinedField);
                     }
                 }
             }
@@ -414,9 +413,10 @@ namespace LormeNix.Common.BusinessEntities.UserDefinedFields
             var t = target as UserDefinedValue;
             if (t != null)
             {
-                // _userDefinedFieldId is not compared, so pointing a value at another field by id
-                // alone is not seen as a change here.
+                // _userDefinedFieldId is compared, so pointing a value at another field by id
+                // alone is seen as a change here.
                 if (_id == t._id
+                    && _userDefinedFieldId == t._userDefinedFieldId
                     && _ownerId == t._ownerId
                     && _fieldValue == t._fieldValue
                     && _valueId == t._valueId
