@@ -426,6 +426,8 @@ namespace LormeNix.Common.ConfigurationBlockComponent.Logic
 
             //only insert type items
             List<T> retryInsertedEntities = new List<T>();
+            // entities whose root row was inserted but whose children failed
+            List<T> retryChildrenEntities = new List<T>();
 
             RootEntityBC<T> typedBC = BCMapper.Instance.GetBC(DataContext, typeof(T).Name) as RootEntityBC<T>;
 
@@ -437,7 +439,19 @@ namespace LormeNix.Common.ConfigurationBlockComponent.Logic
                     // Failures on the first pass are kept for one retry after updates, so an
                     // insert that depends on a row inserted or updated later in the batch can
                     // succeed the second time.
-                    retryBrokenRules = InsertElement(entity, Guid.Empty, null);
+                    IRootEntityBC entityBC = BCMapper.Instance.GetBC(DataContext, entity.GetType().Name) as IRootEntityBC;
+                    if (entityBC == null) continue;
+                    retryBrokenRules = entityBC.Insert(entity);
+                    if (retryBrokenRules == null || retryBrokenRules.Count == 0)
+                    {
+                        // The root row is in place; only its children are inserted again on retry.
+                        retryBrokenRules = InsertElementChildren(entity);
+                        if (retryBrokenRules != null && retryBrokenRules.Count > 0)
+                        {
+                            retryChildrenEntities.Add(entity);
+                        }
+                        continue;
+                    }
 
                     if (retryBrokenRules != null && retryBrokenRules.Count > 0)
                     {
@@ -467,6 +481,16 @@ namespace LormeNix.Common.ConfigurationBlockComponent.Logic
                         && retryBrokenRules.Count > 0)
                     {
                         //retry errored out when an exception occured
+                        return retryBrokenRules;
+                    }
+                }
+                foreach (T entity in retryChildrenEntities)
+                {
+                    retryBrokenRules = InsertElementChildren(entity);
+
+                    if (retryBrokenRules != null
+                        && retryBrokenRules.Count > 0)
+                    {
                         return retryBrokenRules;
                     }
                 }
