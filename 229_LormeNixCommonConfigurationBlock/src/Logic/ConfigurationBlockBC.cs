@@ -653,7 +653,7 @@ namespace LormeNix.Common.ConfigurationBlockComponent.Logic
 			// one of the blocks that can observe changes in the block ID.
 			if (inheritedIds.Contains(blockId) && childrenIds.Contains(blockId))
 			{
-				blockIds.Remove(blockId);
+				blockIds.RemoveAll(id => id == blockId);
 			}
 			else
 			{
