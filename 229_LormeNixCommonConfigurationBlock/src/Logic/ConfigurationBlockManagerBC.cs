@@ -416,9 +416,8 @@ namespace LormeNix.Common.ConfigurationBlockComponent.Logic {
         /// cached copy too, each only when missing there.
         /// </summary>
         private void AddConfigurationBlockToOrganization(IOrganization org, IConfigurationBlock block) {
-            // An organization that already holds the block is skipped entirely, so its cached copy
-            // is not checked.
-            if (org != null && block != null && !org.Blocks.Contains(block)) {
+            // The organization and its cached copy are each checked on their own.
+            if (org != null && block != null) {
                 var cachedOrg = _cacheFactory.GetCache<Organization>().GetValue(org.Id);
 
                 if (cachedOrg != null && block != null && !cachedOrg.Blocks.Contains(block)) {
