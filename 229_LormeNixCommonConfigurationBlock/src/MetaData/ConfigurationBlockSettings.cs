@@ -89,9 +89,9 @@ namespace LormeNix.Common.ConfigurationBlockComponent.MetaData
         public bool IsConfigurationBlockOfType(IConfigurationBlock blockEntity, string blockName)
         {
             Guid typeId = GetBlockType(blockName);
-            // An unknown block name yields Guid.Empty, which still matches a block whose type id
+            // An unknown block name yields Guid.Empty, which never matches, even a block whose type id
             // is Guid.Empty, such as one built with the parameterless constructor.
-            return blockEntity.BlockTypeId == typeId;
+            return typeId != Guid.Empty && blockEntity.BlockTypeId == typeId;
         }
     }
 }
