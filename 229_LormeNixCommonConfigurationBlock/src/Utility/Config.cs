@@ -43,11 +43,12 @@ namespace LormeNix.Common.ConfigurationBlockComponent.Utility
             // project root.
             string resourceName = string.Format("{0}.{1}",assemb.GetName().Name,SettingFileName);
 
-            // The stream is not disposed after deserialization.
-            Stream xmlStream = GlobalResources.GetEmbeddedResource(assemb, resourceName);
-
-            // Deserialize data
-            return (ConfigurationBlockSettings)reader.Deserialize(xmlStream);
+            // The stream is disposed after deserialization.
+            using (Stream xmlStream = GlobalResources.GetEmbeddedResource(assemb, resourceName))
+            {
+                // Deserialize data
+                return (ConfigurationBlockSettings)reader.Deserialize(xmlStream);
+            }
         }
 
     }
