@@ -301,9 +301,9 @@ namespace LormeNix.Common.Sync
                                  parentList.Add(refreshByParentAware);
                                  _parentRefreshMapper.Add(parentType, parentList);
                              }
-                             else if (_parentRefreshMapper[parentType].FirstOrDefault(rbpa => rbpa.GetType().Name == refreshByParentAware.GetType().Name) == null)
+                             else if (_parentRefreshMapper[type].FirstOrDefault(rbpa => rbpa.GetType().Name == refreshByParentAware.GetType().Name) == null)
                              {
-                                 _parentRefreshMapper[parentType].Add(refreshByParentAware);
+                                 _parentRefreshMapper[type].Add(refreshByParentAware);
                              }
                          }
                      }
