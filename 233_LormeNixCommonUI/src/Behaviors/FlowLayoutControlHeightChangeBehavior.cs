@@ -23,6 +23,7 @@ namespace LormeNix.Common.UI.Behaviors
       }
       else
       {
+        _originalControlHeight = AssociatedObject.Height;
         SubscribeToScrollBarIsVisibleChanged();
       }
     }
@@ -31,6 +32,7 @@ namespace LormeNix.Common.UI.Behaviors
     {
       base.OnDetaching();
 
+      AssociatedObject.Loaded -= AssociatedObject_Loaded;
       UnSubscribeFromScrollBarIsVisibleChanged();
     }
 
