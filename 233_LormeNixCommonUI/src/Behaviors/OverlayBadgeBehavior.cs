@@ -222,7 +222,10 @@ namespace LormeNix.Common.UI.Behaviors
     {
       RefreshOverlayBadge();
       if (_isVisibleProperty != null)
+      {
+        _isVisibleProperty.RemoveValueChanged(_control, UpdateElementAdorner);
         _isVisibleProperty.AddValueChanged(_control, UpdateElementAdorner);
+      }
     }
 
     private void Attach()
@@ -238,7 +241,7 @@ namespace LormeNix.Common.UI.Behaviors
       AdornerLayer layer = AdornerLayer.GetAdornerLayer(_control);
       if (layer != null)
         RemoveOverlayBadgeAdorners(layer);
-      if (_control.IsLoaded && _isVisibleProperty != null)
+      if (_isVisibleProperty != null)
         _isVisibleProperty.RemoveValueChanged(_control, UpdateElementAdorner);
       _control.Loaded -= OnLoaded;
 
