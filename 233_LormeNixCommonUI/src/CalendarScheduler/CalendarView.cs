@@ -134,7 +134,7 @@ namespace LormeNix.Common.UI.CalendarScheduler
                 new PropertyMetadata(true));
 
         public static readonly DependencyProperty ViewAttributeCountProperty = DependencyProperty.Register("ViewAttributeCount",
-            typeof(int), typeof(CalendarView), null);
+            typeof(bool), typeof(CalendarView), null);
 
         public static readonly DependencyProperty HideWeekTotalCapacityProperty = DependencyProperty.Register("HideWeekTotalCapacity",
             typeof(bool), typeof(CalendarView), new UIPropertyMetadata(true));
@@ -184,6 +184,8 @@ namespace LormeNix.Common.UI.CalendarScheduler
             // The headers and days are first built in the Loaded handler, because before load the
             // callbacks skip that work.
             this.Loaded += this.CalendarView_Loaded;
+            this.Loaded += this.CalendarView_Reloaded;
+            this.Unloaded += this.CalendarView_Unloaded;
         }
 
         #endregion
@@ -460,7 +462,7 @@ namespace LormeNix.Common.UI.CalendarScheduler
 
         /// <summary>
         /// Fills a set of dates that need not be consecutive. Each date is matched by date part. A
-        /// day that is not cached is appended to the end of the cache.
+        /// day that is not cached is inserted at its sorted position in the cache.
         /// </summary>
         protected void FillCalendarItems(IEnumerable<DateTime> datesToFill,
             Dictionary<DateTime, List<IScheduledItem>> scheduledDictionary)
@@ -479,7 +481,8 @@ namespace LormeNix.Common.UI.CalendarScheduler
                 else
                 {
                     calendarItem = new CalendarItem(date);
-                    this._calendarItems.Add(calendarItem);
+                    int insertAt = this._calendarItems.FindIndex(x => x.Date > date);
+                    this._calendarItems.Insert(insertAt < 0 ? this._calendarItems.Count : insertAt, calendarItem);
                 }
 
                 this.PopulateCalendarItem(calendarItem, scheduledDictionary);
@@ -695,9 +698,41 @@ namespace LormeNix.Common.UI.CalendarScheduler
                 this.ClearScheduledItems();
                 this.CreateCalendarItems();
                 // The handler removes itself, so a later Loaded after re-parenting does not
-                // rebuild the headers or days.
+                // rebuild the headers here.
                 this.Loaded -= this.CalendarView_Loaded;
             }
+        }
+
+        private bool _itemsSourceDetached;
+
+        private void CalendarView_Unloaded(object sender, RoutedEventArgs e)
+        {
+            INotifyCollectionChanged notifyCollection = this.ItemsSource as INotifyCollectionChanged;
+            if (notifyCollection != null)
+            {
+                notifyCollection.CollectionChanged -= this.ItemsSource_CollectionChanged;
+            }
+
+            this._itemsSourceDetached = true;
+        }
+
+        private void CalendarView_Reloaded(object sender, RoutedEventArgs e)
+        {
+            if (!this._itemsSourceDetached)
+            {
+                return;
+            }
+
+            this._itemsSourceDetached = false;
+            INotifyCollectionChanged notifyCollection = this.ItemsSource as INotifyCollectionChanged;
+            if (notifyCollection != null)
+            {
+                notifyCollection.CollectionChanged -= this.ItemsSource_CollectionChanged;
+                notifyCollection.CollectionChanged += this.ItemsSource_CollectionChanged;
+            }
+
+            this.ClearScheduledItems();
+            this.CreateCalendarItems();
         }
 
         /// <summary>
