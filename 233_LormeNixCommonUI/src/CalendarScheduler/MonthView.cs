@@ -149,12 +149,12 @@ namespace LormeNix.Common.UI.CalendarScheduler
     /// <param name="isRollAWeek">If the base date is shifted with a week's length.</param>
     protected override void SelectNextDates(bool isRollAWeek)
     {
-      // AddMonths(1) is followed by stepping back to the 1st. For example, March 15 becomes April
-      // 15, then plus -14 gives April 1.
+      // Stepping back to the 1st is followed by AddMonths(1). For example, March 15 plus -14 gives
+      // March 1, then April 1.
       int daysCountTillNextMonth = (1 - BaseDate.Day);
       BaseDate = isRollAWeek
                    ? BaseDate.AddDays(7)
-                   : BaseDate.AddMonths(1).AddDays(daysCountTillNextMonth);
+                   : BaseDate.AddDays(daysCountTillNextMonth).AddMonths(1);
 
       if (ChangeSelectedDateWhenDateRangeChanges)
       {
@@ -174,7 +174,7 @@ namespace LormeNix.Common.UI.CalendarScheduler
     protected override void SelectPriorDates(bool isRollAWeek)
     {
       int daysCountTillNextMonth = (1 - BaseDate.Day);
-      BaseDate = isRollAWeek ? BaseDate.AddDays(-7) : BaseDate.AddMonths(-1).AddDays(daysCountTillNextMonth);
+      BaseDate = isRollAWeek ? BaseDate.AddDays(-7) : BaseDate.AddDays(daysCountTillNextMonth).AddMonths(-1);
       if (ChangeSelectedDateWhenDateRangeChanges)
       {
         if (SelectedDate.HasValue)
