@@ -81,12 +81,11 @@ namespace LormeNix.Common.UI.CalendarScheduler
     {
       int clampedWeekLength = CalendarView.ClampWeekLength(weekLength);
       startDate = baseStartDate.Date;
-      // If the base weekday number is below the first day of the week, the date moves forward to
-      // it. Otherwise it moves back. For example, with Monday first, a Sunday base advances to the
-      // following Monday.
+      // The date moves back to the nearest first day of the week on or before it. For example,
+      // with Monday first, a Sunday base goes back to the Monday six days earlier.
       while (startDate.DayOfWeek < firstDayOfWeek)
       {
-        startDate = startDate.AddDays(1);
+        startDate = startDate.AddDays(-1);
       }
 
       while (startDate.DayOfWeek != firstDayOfWeek)
