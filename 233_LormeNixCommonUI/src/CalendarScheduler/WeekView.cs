@@ -85,11 +85,10 @@ namespace LormeNix.Common.UI.CalendarScheduler
     {
       int clampedWeekLength = CalendarView.ClampWeekLength(weekLength);
       startDate = baseStartDate.Date;
-      // Same alignment as the two-week view: forward to the first day of the week if the base
-      // weekday number is lower, else back.
+      // Step back to the first day of the week so the displayed week contains the base date.
       while (startDate.DayOfWeek < firstDayOfWeek)
       {
-        startDate = startDate.AddDays(1);
+        startDate = startDate.AddDays(-1);
       }
 
       while (startDate.DayOfWeek != firstDayOfWeek)
