@@ -67,7 +67,7 @@ namespace LormeNix.Common.UI.ContextSelection
 
         private bool _informUserAboutNoSearchResults;
 
-        private IEnumerable<long> _secondaryContextIds;
+        private IEnumerable<long> _secondaryContextIds = new List<long>();
         private IList<KeyValuePair<long, int>> _printItemQuantities;
         private bool _isPrintQuantityColumnApplicable;
         private bool _saveFilterSearch;
