@@ -18,8 +18,8 @@ namespace LormeNix.Common.UI.Dialogs
 
         /// <summary>
         /// Closing while the task still runs blocks the UI thread until it ends, with a wait cursor
-        /// shown. Initialize must have run first or Task is null. The finally clears the cursor
-        /// even if Wait throws for a faulted task.
+        /// shown. Initialize must have run first or Task is null. A faulted or canceled task's
+        /// exception from Wait is caught, so closing goes on, and the finally clears the cursor.
         /// </summary>
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
@@ -29,6 +29,9 @@ namespace LormeNix.Common.UI.Dialogs
                 {
                     Mouse.OverrideCursor = Cursors.Wait;
                     this.ViewModel.Task.Wait();
+                }
+                catch (System.AggregateException)
+                {
                 }
                 finally
                 {
