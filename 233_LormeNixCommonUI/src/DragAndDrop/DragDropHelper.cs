@@ -348,10 +348,10 @@ namespace LormeNix.Common.UI.DragAndDrop
         {
             Window window = DetermineTopWindow(e);
 
-            // Without our format the drag came from outside this helper, so drag info is built
-            // from the drag event. DraggedData is then non-null and the drop can still be
-            // processed.
-            if (!e.Data.GetDataPresent(_format))
+            // Without our format, or with it but no drag begun here (another running instance),
+            // the drag came from outside this helper, so drag info is built from the drag event.
+            // A file or mail drop then has DraggedData and can still be processed.
+            if (!e.Data.GetDataPresent(_format) || _dragInfo == null)
             {
                 _dragInfo = new DragInfo(sender, e);
             }
@@ -376,6 +376,7 @@ namespace LormeNix.Common.UI.DragAndDrop
                 }
                 // The matching removal is in StopAndResetAutoScroller, which runs on drag leave
                 // and on drop.
+                _verticalScrollTimer.Tick -= OnVerticalScrollTimerTick;
                 _verticalScrollTimer.Tick += OnVerticalScrollTimerTick;
             }
 
