@@ -92,7 +92,10 @@ namespace LormeNix.Common.UI.FeatureSuppression
                     }
                 }
 
-                if (pair.Key == checkUpToSuppressionLevel)
+                // With no company record the system default holds the company position, so a
+                // company limit stops there too.
+                if (pair.Key == checkUpToSuppressionLevel
+                    || (pair.Key == FeatureSuppressionLevel.SystemDefault && checkUpToSuppressionLevel == FeatureSuppressionLevel.OperatingCompany))
                 {
                     break;
                 }
