@@ -418,7 +418,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
                     string lengthConverter = _isGroupRowValue
                         ? string.Format("{{x:Static {0}:{1}.GroupRowValueLengthConverter}}", _common, TemplateHelper)
                         : string.Format("{{x:Static {0}:{1}.LengthConverter}}", _common, TemplateHelper);
-                    lengthValueBinding.Add(new XAttribute(XName.Get("Converter"), lengthConverter));
+                    lengthValueBinding.SetAttributeValue(XName.Get("Converter"), lengthConverter);
                     return lengthValueBinding;
                 case DataType.Volume:
                     XElement volumeValueBinding = _isGroupRowValue ? CreateDefaultGroupRowValueBinding() : CreateDefaultSimpleRowValueBinding();
@@ -431,14 +431,14 @@ namespace LormeNix.Common.UI.FilterConfiguration
                         : (property.IsVolume
                             ? string.Format("{{x:Static {0}:{1}.VolumeConverter}}", _common, TemplateHelper)
                             : string.Format("{{x:Static {0}:{1}.VolumeSpecialConverter}}", _common, TemplateHelper));
-                    volumeValueBinding.Add(new XAttribute(XName.Get("Converter"), volumeConverter));
+                    volumeValueBinding.SetAttributeValue(XName.Get("Converter"), volumeConverter);
                     return volumeValueBinding;
                 case DataType.Force:
                     XElement forceValueBinding = _isGroupRowValue ? CreateDefaultGroupRowValueBinding() : CreateDefaultSimpleRowValueBinding();
                     string forceConverter = _isGroupRowValue
                         ? string.Format("{{x:Static {0}:{1}.GroupRowValueForceConverter}}", _common, TemplateHelper)
                         : string.Format("{{x:Static {0}:{1}.ForceConverter}}", _common, TemplateHelper);
-                    forceValueBinding.Add(new XAttribute(XName.Get("Converter"), forceConverter));
+                    forceValueBinding.SetAttributeValue(XName.Get("Converter"), forceConverter);
                     return forceValueBinding;
             }
 
