@@ -37,9 +37,9 @@ namespace LormeNix.Common.UI.FilterConfiguration.Converters
         public Object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture)
         {
             var userSelection = (value as System.Collections.Generic.List<Object>).OfType<DaysOfWeekEnum>();
-            // XOR merges distinct single flags the same way OR does. Aggregate throws on an empty
-            // selection, and a null value throws before that.
-            var comboBoxValue = userSelection.Aggregate((x, y) => x ^ y);
+            // XOR merges distinct single flags the same way OR does. An empty selection gives no
+            // flags, and a null value throws before that.
+            var comboBoxValue = userSelection.Aggregate((DaysOfWeekEnum)0, (x, y) => x ^ y);
             return comboBoxValue;
         }
     }
