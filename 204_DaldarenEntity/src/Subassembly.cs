@@ -336,7 +336,7 @@ namespace Daldaren.Entity
             if (Parent is IWall)
             {
                 // Corners run start-left, start-right, end-right, end-left. The order matters to
-                // HitTest, which compares corners 0 and 1 to choose the closest end, and to the
+                // HitTest, which compares corners 0 and 3 to choose the closest end, and to the
                 // label side choice, which pairs 0-3 and 1-2 as the long sides.
                 float x = startX;
 
@@ -1149,7 +1149,7 @@ namespace Daldaren.Entity
 
                         // find the closest end of the bounding polygon
                         if (p4[0].DistanceSq(detail.RequestedSelectionPoint)
-                            < p4[1].DistanceSq(detail.RequestedSelectionPoint))
+                            < p4[3].DistanceSq(detail.RequestedSelectionPoint))
                         {
                             detail.ClosestEnd = Daldaren.ServiceInterfaces.HitTestDetail.End.Start;
                         }
@@ -1281,8 +1281,8 @@ namespace Daldaren.Entity
 
         public bool IsMyLabel(ILabel labelArg)
         {
-            // This checks the plan label, whatever argument is passed.
-            return GetLabelsForView(ViewType.Main, false).Contains(label);
+            // This checks the existing labels without creating the bottom-plate label.
+            return GetLabelsForView(ViewType.Main, false).Contains(labelArg);
         }
 
         public LocationLabel GetDefaultLabelLocation(ILabel labelArg)
