@@ -11,6 +11,12 @@ namespace LormeNix.Management.Settings
     [Serializable]
     public partial class ManagementUserSettings : ApplicationUserSettings
     {
+        // The id is not stored with the settings; it is the repository id they are read back by.
+        public ManagementUserSettings()
+            : base(ManagementUserSettingsManager.SettingsId)
+        {
+        }
+
         [XmlElement]
         public bool AutoPopulateDgAlert { get; set; }
 
