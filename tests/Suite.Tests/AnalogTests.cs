@@ -78,5 +78,20 @@ namespace Suite.Tests
             Assert.Equal(new Point2D(10, 20), joint.fpt);
             Assert.Equal(new[] { HingeFieldDetail.FIELD_SPLICE_HFD }, joint.HingeAndFieldDetails.ToArray());
         }
+
+        [Fact]
+        public void A_joints_undo_memento_keeps_its_bearings_when_a_copy_refills_the_lists()
+        {
+            Joint2 joint = NewJoint(7, 10, 20);
+            BearingInfo bearing = new BearingInfo();
+            joint.brgInfo.Add(bearing);
+            ISpecializedUndoRedoMemento undo = joint;
+            UndoRedoMemento memento = undo.GetData();
+
+            joint.Copy(NewJoint(8, 0, 0));
+            undo.SetData(memento);
+
+            Assert.Same(bearing, Assert.Single(joint.brgInfo));
+        }
     }
 }

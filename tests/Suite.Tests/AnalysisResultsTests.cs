@@ -3,6 +3,7 @@ using System.Linq;
 using LormeNix.Analogs.Analysis;
 using LormeNix.Defaults;
 using LormeNix.Foundation.Units;
+using LormeNix.Persistence.Utilities;
 using Xunit;
 
 namespace Suite.Tests
@@ -95,6 +96,20 @@ namespace Suite.Tests
             model.ReHydrate(map);
 
             Assert.Equal(2, model.joints[0].jntForcesOP.Count);
+        }
+
+        [Fact]
+        public void A_member_restored_from_its_undo_memento_can_be_copied()
+        {
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            EngrMember source = new EngrMember();
+            ISpecializedUndoRedoMemento undo = source;
+            undo.SetData(undo.GetData());
+
+            EngrMember copy = new EngrMember();
+            copy.Copy(source);
+
+            Assert.Empty(copy.pActionStartLC);
         }
     }
 }

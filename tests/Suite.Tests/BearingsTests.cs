@@ -94,6 +94,15 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void A_set_of_bearings_finds_an_equal_clone()
+        {
+            var bearing = new PlateBearing(10, 4, 2, BearingFixity.Uplift, BearingLocation.Left);
+            var bearings = new System.Collections.Generic.HashSet<AlmedexBearing> { bearing };
+
+            Assert.True(bearings.Contains((AlmedexBearing)bearing.Clone()));
+        }
+
+        [Fact]
         public void The_material_choice_texts_are_in_the_resource_libraries()
         {
             Assert.Equal("User Defined", GlobalResources.GetString("BearingMaterialChoice_UserDefined"));

@@ -5,6 +5,8 @@ using System.Reflection;
 using LormeNix.DisplayProperties;
 using LormeNix.Engineering.BuildingCode;
 using LormeNix.Engineering.BuildingCode.NBCC;
+using LormeNix.Engineering.Loading;
+using LormeNix.Foundation.Units;
 using LormeNix.Settings;
 using Xunit;
 
@@ -35,6 +37,25 @@ namespace Suite.Tests
                 // Each gives its types, so none ends the scan before a plug-in that comes after it.
                 Assert.NotEmpty(Assembly.LoadFrom(file).GetTypes());
             }
+        }
+
+        [Fact]
+        public void ACopiedBuildingCodeKeepsItsWallAndAtticLoading()
+        {
+            // The suite sets its internal units at start; a code's default loads are held in them.
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            var factory = new NorthAmericaBuildingCodeFactory();
+            IBuildingCode code = factory.Create(BuildingCodeType.NBCC2015);
+            var source = (BuildingCodeProperties)code;
+            source.WallDeadLoad = 12f;
+            source.WallMaterial = new MaterialLoadingProperties { LoadValue = 7f };
+            source.AtticWallMaterial = new MaterialLoadingProperties { LoadValue = 5f };
+
+            var copy = (BuildingCodeProperties)factory.CreateCopy(BuildingCodeType.NBCC2015, code);
+
+            Assert.Equal(12f, copy.WallDeadLoad);
+            Assert.Equal(7f, copy.WallMaterial.LoadValue);
+            Assert.Equal(5f, copy.AtticWallMaterial.LoadValue);
         }
 
         [Fact]

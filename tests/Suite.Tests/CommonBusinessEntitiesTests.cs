@@ -64,6 +64,33 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void LogicalOperatorsJoinWholeComparisons()
+        {
+            Assert.Equal(1m, Number("IF(2>1 && 3>2, 1, 0)"));
+        }
+
+        [Fact]
+        public void TheDecimalPointIsReadAlikeInEveryCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(3m, Number("1.5*2"));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void ABlockCommentMayHoldASlash()
+        {
+            Assert.Equal(3m, Number("1+/* a/b */2"));
+        }
+
+        [Fact]
         public void MalformedFormulasAreRefusedWithTheirReason()
         {
             Assert.Equal(string.Format(Resource.FormulaCompilerError_MissingParameterAfterSymbol, "+"), Refused("1+").Message);

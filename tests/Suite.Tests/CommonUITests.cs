@@ -53,6 +53,14 @@ namespace Suite.Tests
             Assert.Same(DependencyProperty.UnsetValue, InCulture(invariant, () => converter.Convert("junk", typeof(string), null, invariant)));
         }
 
+        [Fact]
+        public void DeselectingEveryDayGivesNoDays()
+        {
+            var converter = new AggregateDayOfWeekConverter();
+
+            Assert.Equal(DaysOfWeekEnum.None, converter.ConvertBack(new System.Collections.Generic.List<object>(), typeof(DaysOfWeekEnum), null, CultureInfo.InvariantCulture));
+        }
+
         /// <summary>The update service on a loopback port: answers every request with one reply.</summary>
         private sealed class UpdateServiceStandIn : IDisposable
         {

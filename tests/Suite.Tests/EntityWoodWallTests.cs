@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Daldaren.Entity;
+using Daldaren.Entity.Wall.Blocking;
+using Daldaren.Geometry;
 using Daldaren.ServiceInterfaces;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using Daldaren.Shared.DisplayProperties.Wall.Blocking;
 using Daldaren.Woodwall.Utilities;
 using Xunit;
 
@@ -61,6 +64,20 @@ namespace Suite.Tests
             var component = new GangBoxComponent(new List<IGangBox>());
 
             Assert.Equal(default(Mask), component.GetMemberSwitchMask(ViewType.Elevation));
+        }
+
+        [Fact]
+        public void AShortSeamMergesIntoALongerSeamListedAfterIt()
+        {
+            var seams = new LineSegArray();
+            seams.Add(new LineSeg(new FPoint(400, 500), new FPoint(600, 500)));
+            seams.Add(new LineSeg(new FPoint(0, 510), new FPoint(1000, 510)));
+            var regions = new Region2DCollection(new Region2D(0, 0, 1000, 1000, 0, 1000));
+
+            LineSegArray fixedSeams = SeamBlockingOperations.FixHorizontalOverlappingSeams(seams, 40, 2, BlockingJustification.Middle, regions);
+
+            Assert.Equal(1, fixedSeams.Count);
+            Assert.Equal(505, fixedSeams[0].MidPoint.Y, 2);
         }
     }
 }

@@ -30,5 +30,14 @@ namespace Suite.Tests
             // Letters and digits are taken wherever they stand, so these two codes are one.
             Assert.Equal(0, comparer.Compare("A1B", "AB1"));
         }
+
+        [Fact]
+        public void LetterPartsOfOneLengthSortAlphabetically()
+        {
+            var comparer = new WebBracingTypeCodeComparer();
+
+            Assert.True(comparer.Compare("AB1", "AC1") < 0);
+            Assert.True(comparer.Compare("AC", "AB") > 0);
+        }
     }
 }

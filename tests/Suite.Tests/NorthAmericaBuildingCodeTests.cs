@@ -8,7 +8,7 @@ namespace Suite.Tests
 {
     // Part 226 (LormeNix.BuildingCode.NorthAmerica.dll): the US and Canadian building codes, their
     // factory, and the Canadian snow factors.
-    public sealed class NorthAmericaBuildingCodeTests
+    public sealed partial class NorthAmericaBuildingCodeTests
     {
         public NorthAmericaBuildingCodeTests()
         {
@@ -53,6 +53,23 @@ namespace Suite.Tests
             SnowLoadingUtilities.UpdateSnowFactors(ref ci, ref cb, LoadingStandardType.NbcCnad2005);
             Assert.Equal(1.0, ci);
             Assert.Equal(0.7, cb);
+        }
+
+        [Fact]
+        public void CodeDefaultsGiveTestOneLimitsAndTheSafeLoadFootprintInFeet()
+        {
+            Assert.Equal(180, LormeNix.BuildingCode.NorthAmerica.BuildingCodeSettingsUtilsNA.GetMininumRelativeDeflectionLimit(null, 1)[0]);
+
+            double feet = UnitsAPI.ConvertToInternal<LengthMeasurementUnit, double>(2.5, LengthMeasurementUnit.Foot);
+            Assert.Equal(feet, LormeNix.BuildingCode.NorthAmerica.LoadingIniUtilsNA.GetDefaultSafeLengthOfLoad(), 3);
+        }
+
+        [Fact]
+        public void LoadingOptionsEqualTheirOwnClone()
+        {
+            var options = new EngineeringCountryLoadingOptions();
+
+            Assert.True(options.Equals(options.Clone()));
         }
     }
 }
