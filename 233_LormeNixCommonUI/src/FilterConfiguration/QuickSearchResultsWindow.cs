@@ -82,7 +82,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
 				_quickSearchResultsDxGrid.Columns.Clear();
 				_quickSearchResultsDxGrid.FilterString = string.Empty;
 				BusinessObjectMetadata businessObjectMetadata = ViewModel.SelectedPrimaryDataSource;
-				if (businessObjectMetadata != null)
+				if (businessObjectMetadata != null && ViewModel.QuickSearchResults != null)
 				{
 					CreateAllGridColumnsForBusinessObject(businessObjectMetadata);
 					QueryPacket queryPacket = ViewModel.QueryPacket;
@@ -94,7 +94,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
 							// so the later data-binding pass updates exactly the columns that are
 							// in the grid.
 							GridColumn gridColumn = _businessObjectGridColumnMap.GetValues(businessObjectMetadata.Id).FirstOrDefault(gc => HasSameProperty(gc, queryProperty.BusinessProperty));
-							if (gridColumn != null)
+							if (gridColumn != null && !_quickSearchResultsDxGrid.Columns.Contains(gridColumn))
 							{
 								// Both indexes are set so the query's properties appear first, in
 								// query order; a property listed twice keeps the index of its
@@ -135,7 +135,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
 
 		private void UpdateResultGridColumnsWithData(object sender, DataTransferEventArgs e)
 		{
-			if (ViewModel.QuickSearchResults != null)
+			if (ViewModel.QuickSearchResults != null && ViewModel.SelectedPrimaryDataSource != null)
 			{
 				foreach (DataColumn dataColumn in ViewModel.QuickSearchResults.Columns)
 				{
