@@ -53,6 +53,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
         private QuickSearchViewModelInitializeArguments _quickSearchViewModelInitializeArguments;
         private ApplicationUserSettings _userSettings;
         private string _openInNewWindowText;
+        private string _keepSearchResultsOpenText;
         private BusinessObjectMetadata _selectedPrimaryDataSource;
 
         private QueryHelper _selectedSavedQuickSearchIdAndName;
@@ -203,11 +204,11 @@ namespace LormeNix.Common.UI.FilterConfiguration
         {
             get
             {
-                return _openInNewWindowText;
+                return _keepSearchResultsOpenText;
             }
             private set
             {
-                this.Set(ref _openInNewWindowText, value, "KeepSearchResultsOpenText");
+                this.Set(ref _keepSearchResultsOpenText, value, "KeepSearchResultsOpenText");
             }
         }
 
