@@ -357,24 +357,23 @@ namespace LormeNix.Common.UI.FilterConfiguration
             // rewritten; deeper nesting is left unchanged.
             if (e.Value is BinaryOperator)
             {
-                ReplaceCustomFilterOperandText((BinaryOperator) e.Value);
+                e.Value = ReplaceCustomFilterOperandText((BinaryOperator) e.Value);
                 return;
             }
             if (e.Value is GroupOperator)
             {
-                foreach (BinaryOperator binaryOperator in (((GroupOperator) e.Value).Operands).OfType<BinaryOperator>())
-                {
-                    ReplaceCustomFilterOperandText(binaryOperator);
-                }
+                var groupOperator = (GroupOperator) e.Value;
+                e.Value = new GroupOperator(groupOperator.OperatorType, groupOperator.Operands.Select(o => o is BinaryOperator ? ReplaceCustomFilterOperandText((BinaryOperator) o) : o).ToArray());
                 return;
             }
         }
 
         /// <summary>
-        ///     Replacs the data base text wild cards with wild cards the user can recognize.
+        ///     Replacs the data base text wild cards with wild cards the user can recognize, in a copy,
+        ///     so the grid's own filter keeps them.
         /// </summary>
         /// <param name="binaryOperator"></param>
-        private void ReplaceCustomFilterOperandText(BinaryOperator binaryOperator)
+        private BinaryOperator ReplaceCustomFilterOperandText(BinaryOperator binaryOperator)
         {
             // Only string constant right operands are changed; property references and other types
             // are left as they are.
@@ -384,9 +383,10 @@ namespace LormeNix.Common.UI.FilterConfiguration
                 if (operand.Value is string)
                 {
                     // Shows the database wildcard "%" as "*" in the filter text the user sees.
-                    operand.Value = ((string)operand.Value).Replace("%", "*"); ;
+                    return new BinaryOperator(binaryOperator.LeftOperand, new OperandValue(((string)operand.Value).Replace("%", "*")), binaryOperator.OperatorType);
                 }
             }
+            return binaryOperator;
         }
     }
 }
