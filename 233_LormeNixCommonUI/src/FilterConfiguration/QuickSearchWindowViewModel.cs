@@ -108,7 +108,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
 
       #region DelegateCommands
       _newCommand = new DelegateCommand(New);
-      _saveAsCommand = new DelegateCommand(SaveAs);
+      _saveAsCommand = new DelegateCommand(SaveAs, () => _clonedSelectedSavedQuickSearch != null);
       _searchNameChangedCommand = new DelegateCommand(SearchNameChanged);
       _searchCommand = new DelegateCommand(Search);
       _openSelectedSearchResultCommand = new DelegateCommand<DataRowView>(OpenSelectedSearchResult);
@@ -290,6 +290,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
           // query. A null clone disables it.
           IsPrivateEnabled = _canModify && _clonedSelectedSavedQuickSearch != null && _clonedSelectedSavedQuickSearch.UserId.GetValueOrDefault().Equals(LogonAPI.Instance.CurrentlyLoggedInUserId);
           OnPropertyChanged(() => ClonedSelectedSavedQuickSearch);
+          _saveAsCommand.RaiseCanExecuteChanged();
         }
       }
     }
@@ -877,8 +878,8 @@ namespace LormeNix.Common.UI.FilterConfiguration
 
     /// <summary>
     /// Reloads the saved searches of the chosen record type, sorted by name, and selects one.
-    /// During initialization Single requires the requested query id to be present in that list
-    /// exactly once; otherwise it throws.
+    /// During initialization the requested query id is selected; if it is not in that list the
+    /// first entry is selected instead.
     /// </summary>
     private void SelectedPrimaryDataSourceChanged()
     {
@@ -898,7 +899,7 @@ namespace LormeNix.Common.UI.FilterConfiguration
         // This was to handle the selection of the query that came from the binding arguments
         if (_quickSearchViewModelInitializeArguments.SelectedQueryId.HasValue)
         {
-          SelectedSavedQuickSearchIdAndName = _savedQuickSearchIdsAndNames.Single(x => x.Id == _quickSearchViewModelInitializeArguments.SelectedQueryId);
+          SelectedSavedQuickSearchIdAndName = _savedQuickSearchIdsAndNames.SingleOrDefault(x => x.Id == _quickSearchViewModelInitializeArguments.SelectedQueryId) ?? _savedQuickSearchIdsAndNames.FirstOrDefault();
         }
         else
         {
