@@ -311,8 +311,9 @@ namespace LormeNix.Common.UI.Ribbons.Search
                         catch
                         {
                             // Other failures show the same message but continue below, with
-                            // whatever SearchResults the arguments already hold.
+                            // no SearchResults.
                             MessageBoxEx.ShowErrorMessage(Resource.QuickSearch_InvalidSearch);
+                            initializeArguments.SearchResults = null;
                         }
                     }
                 }
@@ -326,7 +327,7 @@ namespace LormeNix.Common.UI.Ribbons.Search
                 EntityKey entityKey = DataTableUtilities.GetEntityKey(initializeArguments.SearchResults.Rows[0]);
                 if (entityKey != null)
                 {
-                    _eventAggregator.GetEvent<OpenEntityEvent>().Publish(new OpenEntityEventArgs(new KeyValuePair<Guid, long>(entityKey.UniqueId, entityKey.Id), entityKey.TypeName, Guid.Empty, initializeArguments.UserSettings.OpenSearchInNewWindow));
+                    _eventAggregator.GetEvent<OpenEntityEvent>().Publish(new OpenEntityEventArgs(new KeyValuePair<Guid, long>(entityKey.UniqueId, entityKey.Id), entityKey.TypeName, Guid.Empty, initializeArguments.UserSettings != null && initializeArguments.UserSettings.OpenSearchInNewWindow));
                 }
             }
             else
