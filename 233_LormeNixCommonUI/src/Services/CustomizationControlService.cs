@@ -220,10 +220,10 @@ namespace LormeNix.Common.UI.Services
                 {
                     IDictionary<string, CustomizationControl> setCustomizationControls;
 
-                    if (!_customizationControlCache.TryGetValue(dependentEntityId, out setCustomizationControls))
+                    if (!_customizationControlCache.TryGetValue(dependentEntityId, out setCustomizationControls) || setCustomizationControls == null)
                     {
                         setCustomizationControls = new Dictionary<string, CustomizationControl>();
-                        _customizationControlCache.Add(dependentEntityId, setCustomizationControls);
+                        _customizationControlCache[dependentEntityId] = setCustomizationControls;
                     }
 
                     foreach (var customizationControl in customizationControls)
@@ -771,7 +771,7 @@ namespace LormeNix.Common.UI.Services
                         }
                     }
 
-                    if (bool.TryParse(summarySettings[1], out value))
+                    if (bool.TryParse(summarySettings[2], out value))
                     {
                         foreach (var item in summaryGroupTotals.Where(t => t.FieldName == summarySettings[0]))
                         {
