@@ -53,9 +53,14 @@ namespace LormeNix.Common.UI.Shared.FilterConfiguration
             if (_filterBase.FilterType.HasFlag(FilterType.Gadget))
             {
                 // The gallery entry is found by matching its description to the gadget display
-                // type name. If no entry matches, FirstOrDefault returns null and reading
-                // AssemblyQualifiedName throws.
-                IGadget pluginInstance = PluginsManager.GetPlugin<IGadget>(_gadgetsGallery.Items.FirstOrDefault(info => info.Description == _filterBase.GadgetModel.GadgetDisplayType.ToString()).AssemblyQualifiedName);
+                // type name. If no entry matches, no preview gadget is built and GadgetPlugin
+                // stays null.
+                var galleryInfo = _gadgetsGallery.Items.FirstOrDefault(info => info.Description == _filterBase.GadgetModel.GadgetDisplayType.ToString());
+                if (galleryInfo == null)
+                {
+                    return;
+                }
+                IGadget pluginInstance = PluginsManager.GetPlugin<IGadget>(galleryInfo.AssemblyQualifiedName);
                 pluginInstance.IsPreview = true;
                 // The settings are built in memory for the current user and the previewed query
                 // only, without any saved gadget selection.
