@@ -155,11 +155,10 @@ namespace LormeNix.Common.UI.Shared
                 {
                     if (_isActive)
                     {
-                        // Focus triggers a load when the gadget's own RefreshOnFocus is set or a
+                        // Focus triggers a load when RefreshOnFocus is set or a
                         // refresh was deferred; the deferred flag is cleared after queuing it.
-                        // This reads only the gadget value, not the query fallback, and needs
-                        // Settings to be set.
-                        if (_settings.RefreshOnFocus.GetValueOrDefault() || _refreshNextFocus)
+                        // This reads the gadget value with the query fallback.
+                        if (RefreshOnFocus || _refreshNextFocus)
                         {
                             Refresh();
                             _refreshNextFocus = false;
