@@ -33,6 +33,7 @@ namespace LormeNix.Common.UI.UpdateChecker
         {
           // Automatic checks only log failures and never show a message box.
           HandleException(LormeNix.Common.UI.Properties.Resources.UpdateChecker_ErrorCheckingForUpdates, task.Exception, false);
+          vm.Dispose();
           return;
         }
 
