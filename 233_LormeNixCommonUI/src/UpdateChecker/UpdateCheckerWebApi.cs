@@ -175,26 +175,28 @@ namespace LormeNix.Common.UI.UpdateChecker
 
             // ResponseHeadersRead streams the body to disk instead of buffering it in memory.
             // EnsureSuccessStatusCode throws HttpRequestException on any non-success status.
-            HttpResponseMessage response = await _longClient.GetAsync(address, HttpCompletionOption.ResponseHeadersRead);
-            response.EnsureSuccessStatusCode();
-
-            HttpContent content = response.Content;
-            if (null != content)
+            using (HttpResponseMessage response = await _longClient.GetAsync(address, HttpCompletionOption.ResponseHeadersRead))
             {
-                string remoteFileName = content.Headers?.ContentDisposition?.FileName?.Replace("\"", String.Empty);
-                if (!String.IsNullOrEmpty(remoteFileName))
-                    remoteFileName = Path.GetFileName(remoteFileName.Replace('/', Path.DirectorySeparatorChar));
-                // A relative name resolves against the current directory. If there is neither a
-                // path nor a server name, Path.GetFullPath throws.
-                filePath = Path.GetFullPath(String.IsNullOrEmpty(filePath) ? remoteFileName : filePath);
+                response.EnsureSuccessStatusCode();
 
-                // FileMode.Create overwrites an existing file of the same name.
-                using (var fs = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None))
-                    await content.CopyToAsync(fs);
+                HttpContent content = response.Content;
+                if (null != content)
+                {
+                    string remoteFileName = content.Headers?.ContentDisposition?.FileName?.Replace("\"", String.Empty);
+                    if (!String.IsNullOrEmpty(remoteFileName))
+                        remoteFileName = Path.GetFileName(remoteFileName.Replace('/', Path.DirectorySeparatorChar));
+                    // A relative name resolves against the current directory. If there is neither a
+                    // path nor a server name, Path.GetFullPath throws.
+                    filePath = Path.GetFullPath(String.IsNullOrEmpty(filePath) ? remoteFileName : filePath);
 
-                return filePath;
+                    // FileMode.Create overwrites an existing file of the same name.
+                    using (var fs = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None))
+                        await content.CopyToAsync(fs);
+
+                    return filePath;
+                }
+                return String.Empty;
             }
-            return String.Empty;
         }
 
         #endregion
