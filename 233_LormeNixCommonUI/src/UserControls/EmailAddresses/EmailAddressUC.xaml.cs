@@ -29,7 +29,7 @@ namespace LormeNix.Common.UI.UserControls.EmailAddresses
         {
             // A commit happens only when focus leaves the field's focus scope; a move within the
             // same scope commits nothing.
-            if (!FocusManager.GetFocusScope(e.OldFocus as DependencyObject).Equals(FocusManager.GetFocusScope(e.NewFocus as DependencyObject)))
+            if (!(e.NewFocus is DependencyObject) || !FocusManager.GetFocusScope(e.OldFocus as DependencyObject).Equals(FocusManager.GetFocusScope(e.NewFocus as DependencyObject)))
             {
                 var prevFocus = e.OldFocus as FrameworkElement;
 
