@@ -249,10 +249,11 @@ namespace LormeNix.Common.UI.UserControls.EmailAddresses
       {
         _emailAddress.IsDefault = true;
       }
-      // Addresses made by CreateEmailAddressByParent are already subscribed, so the one added
-      // above is subscribed twice and its Email changes are handled twice.
+      // Addresses made by CreateEmailAddressByParent are already subscribed, so the handler is
+      // removed first and every address ends up subscribed once.
       foreach (EmailAddress emailAddress in EmailAddresses)
       {
+        emailAddress.PropertyChanged -= EmailPropertyChanged;
         emailAddress.PropertyChanged += EmailPropertyChanged;
       }
       OnPropertyChanged("EmailAddresses");
@@ -423,16 +424,12 @@ namespace LormeNix.Common.UI.UserControls.EmailAddresses
 
       foreach (EmailAddress emailAddress in _emails)
       {
-        if (emailAddress == null) continue;
+        if (emailAddress == null || ReferenceEquals(emailAddress, _emailAddress)) continue;
         if (!string.IsNullOrEmpty(emailAddress.Email))
         {
           otherEmailsEmpty = false;
           break;
         }
-
-        if (emailAddress.Email == _emailAddress.Email) continue;
-        otherEmailsEmpty = false;
-        break;
       }
 
       if (otherEmailsEmpty)
