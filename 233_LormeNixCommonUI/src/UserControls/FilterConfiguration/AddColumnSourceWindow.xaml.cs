@@ -137,7 +137,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
         /// </summary>
         private void OnExpressionEditorUnloaded(object sender, RoutedEventArgs e)
         {
-            ExpressionEditorControl expressionEditor = sender as ExpressionEditorControl;
+            FrameworkElement expressionEditor = sender as FrameworkElement;
 
             if (expressionEditor != null)
             {
