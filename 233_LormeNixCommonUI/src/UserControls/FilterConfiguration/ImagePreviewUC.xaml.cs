@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
@@ -26,6 +27,10 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
         new PropertyMetadata(OnStructureModelPathChanged));
 
     private readonly IImageReader _modelPersistanceAPI;
+
+    [DllImport("gdi32.dll")]
+    [return: MarshalAs(UnmanagedType.Bool)]
+    private static extern bool DeleteObject(IntPtr hObject);
 
     /// <summary>
     /// The image reader comes from the first IImageReader found in the named assembly; if none is
@@ -125,8 +130,18 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
             // source.
             if (modelImage.Usage == ImageUsages.Invalid)
             {
-              Bitmap bitmap = new Bitmap(memoryStream);
-              imageSource = Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+              using (Bitmap bitmap = new Bitmap(memoryStream))
+              {
+                IntPtr hBitmap = bitmap.GetHbitmap();
+                try
+                {
+                  imageSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                  DeleteObject(hBitmap);
+                }
+              }
             }
             else
             {
