@@ -106,7 +106,7 @@ namespace LormeNix.Common.UI.UserControls.FilterConfiguration
             "FilterType",						// name of the property
             typeof(FilterType),					// type of the property
             typeof(QueryConditionsUC),			// owner of the property
-            new PropertyMetadata(null));		// default value and callbacks
+            new PropertyMetadata(default(FilterType)));		// default value and callbacks
 
         /// <summary>
         /// DependencyProperty for ShowHomeFacility
