@@ -61,7 +61,7 @@ namespace LormeNix.Common.UI.UserControls.PhoneNumbers
             {
                 SelectedAlternaternatePhoneNumberName = x;
                 NotifyHasChanges();
-            });
+            }, CanChangePhoneNumber);
 
             _showPhoneNumberCommand = new DelegateCommand<PhoneNumber>(commonDialogService.ShowPhoneNumberDialog, CanShowPhoneNumber);
             _phoneNumbers = new EntityCollection<PhoneNumber>();
@@ -219,6 +219,7 @@ namespace LormeNix.Common.UI.UserControls.PhoneNumbers
                 {
                     _hasModifyPermission = value;
                     _changedDefaultPhoneNumberCommand.RaiseCanExecuteChanged();
+                    _changedAlternatePhoneNumberCommand.RaiseCanExecuteChanged();
                     _showPhoneNumberCommand.RaiseCanExecuteChanged();
                 }
             }
@@ -282,9 +283,9 @@ namespace LormeNix.Common.UI.UserControls.PhoneNumbers
                 }
                 if (alternatePhoneNumber == null)
                 {
-                    // This can return the same number chosen as default when that number is not
+                    // The number already chosen as default is skipped even when it is not
                     // flagged IsDefault.
-                    alternatePhoneNumber = phoneNumbers.OrderBy(x => x.PhoneType.ItemOrder).FirstOrDefault(x => !x.IsDefault);
+                    alternatePhoneNumber = phoneNumbers.OrderBy(x => x.PhoneType.ItemOrder).FirstOrDefault(x => !x.IsDefault && x != defaultPhoneNumber);
                 }
             }
 
