@@ -262,6 +262,7 @@ namespace LormeNix.Common.UI.UserControls.PostalAddresses
             // RemovePropertyChangedEventHandler must be called to detach them.
             foreach (PostalAddress address in this.PostalAddresses)
             {
+                address.PropertyChanged -= PostalAddressPropertyChanged;
                 address.PropertyChanged += PostalAddressPropertyChanged;
             }
 
@@ -302,17 +303,13 @@ namespace LormeNix.Common.UI.UserControls.PostalAddresses
 
             bool onlyOneAddressAvailable = true;
 
-            // Every non-empty entry clears the flag, including the selected one, so the loop only
-            // keeps it true when all others are blank.
+            // Every other non-empty entry clears the flag, so the loop only keeps it true when all
+            // others are blank.
             foreach (PostalAddress address in _postals)
             {
-                if (address != null)
+                if ((address != null) && !Object.ReferenceEquals(address, _postalAddress))
                 {
                     if (!string.IsNullOrEmpty(address.Description))
-                    {
-                        onlyOneAddressAvailable = false;
-                    }
-                    else if (address.Description != _postalAddress.Description)
                     {
                         onlyOneAddressAvailable = false;
                         break;
