@@ -697,6 +697,10 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
             if(IsCategoryInCache())
             {
                 resultInfo = base.DoDelete();
+                if (resultInfo.HasError)
+                {
+                    _deletingCurrentItem = false;
+                }
             }
 
             return resultInfo;
@@ -794,8 +798,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
         }
 
         /// <summary>
-        /// Uses SelectedSLC.Scale and not the argument's scale, so it assumes the argument is the
-        /// selected category.
+        /// Uses the argument's scale, so it works before SelectedSLC follows the argument.
         /// </summary>
         private void DisplayDecimalPlacesForNumeric(ApplicationSelectionListCategory selectedCategory)
         {
@@ -804,7 +807,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
                 if (selectedCategory.DataType.Equals(DataType.Numeric))
                 {
                     _displayDecimalPlaces = true;
-                    Scale = SelectedSLC.Scale;
+                    Scale = selectedCategory.Scale;
                 }
                 else
                 {
@@ -1127,7 +1130,7 @@ namespace LormeNix.Common.UI.UserControls.SelectionLists
             bool result = false;
 
             // The flag is set here and not cleared in this method. It stays set until
-            // RemoveSelectionListCategory clears it, so the removal from the list does not trigger
+            // RemoveSelectionListCategory or a failed DoDelete clears it, so the removal from the list does not trigger
             // the change-selection prompt in OnSelectionListCategoryChanged.
             _deletingCurrentItem = true;
 
