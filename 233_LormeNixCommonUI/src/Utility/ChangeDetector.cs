@@ -486,6 +486,17 @@ namespace LormeNix.Common.UI.Utility
                 return;
             }
 
+            ToggleButton toggleBtn = control as ToggleButton;
+            if (toggleBtn != null)
+            {
+                Selector comboBox = toggleBtn.TemplatedParent as ComboBox;
+                if (comboBox != null)
+                {
+                    comboBox.SelectionChanged -= OnSelectorSelectionChanged;
+                    return;
+                }
+            }
+
             PasswordBox passwordBox = control as PasswordBox;
             if (passwordBox != null)
             {
@@ -603,6 +614,7 @@ namespace LormeNix.Common.UI.Utility
             ContextMenu contextMenu = sender as ContextMenu;
             if (contextMenu != null)
             {
+                contextMenu.Closed -= OnContextMenuClosed;
                 foreach (object item in contextMenu.Items)
                 {
                     MenuItem menuItem = item as MenuItem;
