@@ -26,9 +26,14 @@ namespace LormeNix.Common.UI.Utility
             ISyncAware prev = _syncManager.SyncAware;
 
             _syncManager.SyncAware = syncAware;
-            _syncManager.Sync();
-
-            _syncManager.SyncAware = prev;
+            try
+            {
+                _syncManager.Sync();
+            }
+            finally
+            {
+                _syncManager.SyncAware = prev;
+            }
         }
     }
 }
