@@ -20,9 +20,9 @@ namespace LormeNix.Common.UI.ViewModel
         /// Reads the value of the IsEditable dependency property.
         /// </summary>
         /// <param name="obj">The element which defines this attached property.</param>
-        public static void GetIsEditable(DependencyObject obj)
+        public static bool GetIsEditable(DependencyObject obj)
         {
-            obj.GetValue(IsEditableProperty);
+            return (bool) obj.GetValue(IsEditableProperty);
         }
 
         /// <summary>
