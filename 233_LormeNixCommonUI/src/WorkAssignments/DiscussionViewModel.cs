@@ -107,9 +107,9 @@ namespace LormeNix.Common.UI.WorkAssignments
         /// </summary>
         public bool HasAnyDiscussionThreadItems
         {
-            // Throws if the thread was never loaded, which happens when AssociatedObjectDbId is
+            // False if the thread was never loaded, which happens when AssociatedObjectDbId is
             // null.
-            get { return _discussionThreadItems.Any(); }
+            get { return _discussionThreadItems != null && _discussionThreadItems.Any(); }
         }
         /// <summary>
         /// Simple way to access as well as return the type and name of the object this discussion is being held on.
@@ -136,7 +136,7 @@ namespace LormeNix.Common.UI.WorkAssignments
 		{
             // Reloads only when an edit lock is held and the record exists in the database.
             // DatabaseId.Value throws for a new unsaved entry.
-            if (null != _entityLock && _entityLock.IsEditLock)
+            if (null != _entityLock && _entityLock.IsEditLock && WorkAssignment.DatabaseId.HasValue)
             {
                 var tmpWorkAssignment = ManagerBCMapper.Instance.GetManagerBC<WorkAssignmentManagerBC, WorkAssignment>().GetWorkAssignmentByDatabaseId(WorkAssignment.DatabaseId.Value);
                 if (tmpWorkAssignment != null)
