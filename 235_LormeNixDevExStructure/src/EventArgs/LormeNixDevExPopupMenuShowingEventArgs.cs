@@ -46,7 +46,7 @@ namespace LormeNix.DevEx.Structure.EventArgs
         /// gets a value of the GridViewColumnMenu object associated with the Column header.
         /// GridColumnMenu is the property value.
         /// </summary>
-        public LormeNixDevExGridViewColumnMenu MenuAsGridViewColumnMenu => new LormeNixDevExGridViewColumnMenu((GridViewColumnMenu)_wrappedArgs.Menu);
+        public LormeNixDevExGridViewColumnMenu MenuAsGridViewColumnMenu => _wrappedArgs.Menu is GridViewColumnMenu ? new LormeNixDevExGridViewColumnMenu((GridViewColumnMenu)_wrappedArgs.Menu) : null;
         /// <summary>
         /// gets a value of the GridViewColumnMenu object associated with the footer.
         /// GridFooterMenu field is the property value.
