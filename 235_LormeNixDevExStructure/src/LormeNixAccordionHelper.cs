@@ -229,6 +229,8 @@ namespace LormeNix.DevEx.Structure
                     if (commandTreeItemChildGroup != null)
                     {
                         commandTreeItems.Remove(commandTreeItemChildGroup);
+                        element.Enabled = true;
+                        element.Visible = true;
                         visible |= UpdateAccordionGroup(lormenixAccordion, element, commandTreeItemChildGroup, KeepInAlphaNumericalOrder);
                     }
                     else
