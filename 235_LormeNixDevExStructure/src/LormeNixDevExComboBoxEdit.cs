@@ -23,9 +23,8 @@ namespace LormeNix.DevEx.Structure
         private EventHandler _selectedIndexChanged;
 
         /// <summary>
-        /// Setting replaces any earlier handler; the vendor event is hooked only while the stored
-        /// value is null, so once a handler has been set, setting null and then a new one hooks the
-        /// vendor event again.
+        /// Setting replaces any earlier handler; the vendor event is hooked when the stored
+        /// value is null, and never more than once at a time.
         /// </summary>
         public EventHandler SelectedIndexChanged
         {
@@ -34,6 +33,7 @@ namespace LormeNix.DevEx.Structure
             {
                 if (_selectedIndexChanged == null)
                 {
+                    WrappedComboBoxEdit.SelectedIndexChanged -= InternalSelectedIndexChanged;
                     WrappedComboBoxEdit.SelectedIndexChanged += InternalSelectedIndexChanged;
                 }
                 _selectedIndexChanged = value;
