@@ -3,6 +3,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Localization;
 using System;
 using System.Drawing;
+using System.Runtime.CompilerServices;
 
 namespace LormeNix.DevEx.Structure
 {
@@ -149,6 +150,9 @@ namespace LormeNix.DevEx.Structure
     {
         private DXMenuItemCollection _wrappedDXMenuItemCollection;
 
+        private static readonly ConditionalWeakTable<DXMenuItem, LormeNixDevExDXMenuItem> _itemWrappers =
+            new ConditionalWeakTable<DXMenuItem, LormeNixDevExDXMenuItem>();
+
         /// <summary>
         /// Constructor
         /// </summary>
@@ -184,10 +188,9 @@ namespace LormeNix.DevEx.Structure
         /// <returns></returns>
         public LormeNixDevExDXMenuItem ItemAtIndex(int index)
         {
-            // Each call creates a new wrapper, so two calls for the same index give different
-            // wrapper objects. Each of them also adds another InternalClick subscription to the
-            // same DXMenuItem.
-            return new LormeNixDevExDXMenuItem(_wrappedDXMenuItemCollection[index]);
+            // One wrapper is kept per DXMenuItem, so two calls for the same index give the same
+            // wrapper object and the DXMenuItem gets a single InternalClick subscription.
+            return _itemWrappers.GetValue(_wrappedDXMenuItemCollection[index], i => new LormeNixDevExDXMenuItem(i));
         }
 
         /// <summary>
