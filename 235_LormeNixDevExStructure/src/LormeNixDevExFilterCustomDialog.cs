@@ -1,10 +1,11 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Filter;
+using System;
 using System.Windows.Forms;
 
 namespace LormeNix.DevEx.Structure
 {
-    public class LormeNixDevExFilterCustomDialog
+    public class LormeNixDevExFilterCustomDialog : IDisposable
     {
         private readonly FilterCustomDialog _wrappedFilterCustomDialog;
 
@@ -32,6 +33,11 @@ namespace LormeNix.DevEx.Structure
         public DialogResult ShowDialog()
         {
             return _wrappedFilterCustomDialog.ShowDialog();
+        }
+
+        public void Dispose()
+        {
+            _wrappedFilterCustomDialog.Dispose();
         }
     }
 }
