@@ -280,8 +280,8 @@ namespace LormeNix.DevEx.Structure
             }
             set
             {
-                // Throws if value is null, so ColumnEdit cannot be cleared through this setter.
-                this._wrappedGridColumn.ColumnEdit = value.WrappedRepositoryItem;
+                // A null value clears the column's editor.
+                this._wrappedGridColumn.ColumnEdit = value == null ? null : value.WrappedRepositoryItem;
             }
         }
 
@@ -425,7 +425,7 @@ namespace LormeNix.DevEx.Structure
         }
 
         /// <summary>
-        /// Same effect as setting ColumnEdit, and equally fails on null.
+        /// Same effect as setting ColumnEdit, except that it fails on null.
         /// </summary>
         public void SetColumnEdit(LormeNixDevExRepositoryItem edit)
         {
