@@ -81,9 +81,9 @@ namespace LormeNix.DevEx.Structure
 
         public LormeNixDevExGridColumn GetAtVisiblePosition(int position)
         {
-            // The check allows position equal to Count. That value, and any position no visible
-            // column has, such as the index of a hidden column, falls through and returns null.
-            if (position < 0 || position > _wrappedColumns.Count)
+            // Any position within range that no visible column has, such as the index of a
+            // hidden column, falls through and returns null.
+            if (position < 0 || position >= _wrappedColumns.Count)
             {
                 throw new IndexOutOfRangeException(string.Format("Index {0} is out of range", position));
             }
