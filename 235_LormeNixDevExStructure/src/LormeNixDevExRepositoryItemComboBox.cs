@@ -95,7 +95,7 @@ namespace LormeNix.DevEx.Structure
 		{
 			// Registered for both constructors, so BeforePopup also works for wrapped existing
 			// items.
-			WrappedRepositoryItemComboBox.Popup += WrappedRepositoryItemComboBox_Popup;
+			WrappedRepositoryItemComboBox.QueryPopUp += WrappedRepositoryItemComboBox_Popup;
 		}
 
 		#endregion
@@ -146,7 +146,7 @@ namespace LormeNix.DevEx.Structure
 		private void InternalLormeNixSelectedValueChanged(Object sender, System.EventArgs e)
 		{
 			if (this.SelectedValueChanged != null)
-				this.SelectedValueChanged(new LormeNixDevExComboBoxEdit((ComboBoxEditEx)sender), e);
+				this.SelectedValueChanged(new LormeNixDevExComboBoxEdit((ComboBoxEdit)sender), e);
 		}
 
 		/// <summary>

@@ -25,6 +25,9 @@ namespace DevExpress.XtraEditors
 
         public virtual void ShowPopup()
         {
+            // QueryPopUp comes before the popup opens; a handler may cancel it.
+            if (!Properties.RaiseQueryPopUp(this))
+                return;
             IsPopupOpen = true;
             Properties.RaisePopup(this);
         }

@@ -26,9 +26,18 @@ namespace DevExpress.XtraEditors.Repository
 
         public bool ShowPopupCloseButton { get; set; } = true;
 
+        public event CancelEventHandler QueryPopUp;
+
         public event EventHandler Popup;
 
         public event ClosedEventHandler Closed;
+
+        internal bool RaiseQueryPopUp(BaseEdit editor)
+        {
+            var e = new CancelEventArgs();
+            QueryPopUp?.Invoke(editor, e);
+            return !e.Cancel;
+        }
 
         internal void RaisePopup(BaseEdit editor) => Popup?.Invoke(editor, EventArgs.Empty);
 
