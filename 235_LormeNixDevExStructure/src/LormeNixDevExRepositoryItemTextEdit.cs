@@ -122,9 +122,16 @@ namespace LormeNix.DevEx.Structure
 			var typeConverter = TypeDescriptor.GetConverter(type);
 			if (typeConverter != null && typeConverter.CanConvertFrom(typeof(string)))
 			{
-				// ConvertFromString can throw on malformed text; unlike the enum path this is not
+				// ConvertFromString can throw on malformed text; as in the enum path this is
 				// caught here.
-				return typeConverter.ConvertFromString(text);
+				try
+				{
+					return typeConverter.ConvertFromString(text);
+				}
+				catch
+				{
+					return null;
+				}
 			}
 
 			return null;
