@@ -90,8 +90,8 @@ namespace LormeNix.DevEx.Structure
 
         public LormeNixDevExTreeListNode ParentNode
         {
-            // Always returns a wrapper; for a root node it may hold a null node.
-            get { return new LormeNixDevExTreeListNode(_wrappedNode.ParentNode); }
+            // Returns null for a root node, which has no parent node.
+            get { return _wrappedNode.ParentNode != null ? new LormeNixDevExTreeListNode(_wrappedNode.ParentNode) : null; }
         }
 
         public bool Selected
