@@ -19,6 +19,7 @@ namespace LormeNix.DevEx.Structure
         /// change won't overwrite a custom image.
         /// </summary>
         private RadialMenuGlyphType _glyphType;
+        private Image _closeGlyph;
         private ToolTipController _toolTip;
         private bool _showHint;
 
@@ -42,16 +43,17 @@ namespace LormeNix.DevEx.Structure
             // current MenuColor.
             Image AImage = new Bitmap(24, 20);
             using (Graphics gr = Graphics.FromImage(AImage))
+            using (SolidBrush brush = new SolidBrush(MenuColor))
+            using (GraphicsPath p1 = new GraphicsPath())
+            using (GraphicsPath p2 = new GraphicsPath())
             {
                 gr.SmoothingMode = SmoothingMode.AntiAlias;
-                GraphicsPath p1 = new GraphicsPath();
                 // Quadrilateral from the top-left corner to the bottom-right corner, 6 pixels wide
                 // along each edge.
                 p1.AddLines(new Point[] { new Point(0, 0), new Point(6, 0), new Point(24, 20), new Point(18, 20) });
-                gr.FillPath(new SolidBrush(MenuColor), p1);
-                GraphicsPath p2 = new GraphicsPath();
+                gr.FillPath(brush, p1);
                 p2.AddLines(new Point[] { new Point(0, 20), new Point(6, 20), new Point(24, 0), new Point(18, 0) });
-                gr.FillPath(new SolidBrush(MenuColor), p2);
+                gr.FillPath(brush, p2);
             }
             return AImage;
         }
@@ -118,7 +120,13 @@ namespace LormeNix.DevEx.Structure
         private void UpdateSpecialGlyph()
         {
             if (_glyphType == RadialMenuGlyphType.Close)
-                base.Glyph = CreateCloseGlyph();
+            {
+                Image old = _closeGlyph;
+                _closeGlyph = CreateCloseGlyph();
+                base.Glyph = _closeGlyph;
+                if (old != null)
+                    old.Dispose();
+            }
         }
 
         /// <summary>
