@@ -100,10 +100,10 @@ namespace LormeNix.DisplayProperties.Controls {
         _insertCommand.Text = value.Text;
         _insertCommand.Value = value.Value;
 
-        // Widens the list for a long stored text, and falls back to the loaded baseline when a
-        // shorter text follows.
+        // Widens the list for a long stored text, and shrinks back towards the loaded baseline,
+        // never below the stored text, when a shorter text follows.
         if (value.Text.Length > this.LargestText && value.Text.Length > _previousLargest) this.LargestText = value.Text.Length;
-        if (value.Text.Length < this.LargestText && _previousLargest != this.LargestText) this.LargestText = _previousLargest;
+        if (value.Text.Length < this.LargestText && _previousLargest != this.LargestText) this.LargestText = Math.Max(_previousLargest, value.Text.Length);
       }
     }
 
@@ -159,7 +159,7 @@ namespace LormeNix.DisplayProperties.Controls {
       // Separator under the last top item, which divides the top group from the ordinary user
       // values.
       if (e.ItemIndex == _topCount - 1) {
-        e.Graphics.DrawLine(new Pen(Color.DarkGray), new Point(e.Bounds.X, e.Bounds.Bottom - this.DrawPadding), new Point(e.Bounds.Right, e.Bounds.Bottom - this.DrawPadding));
+        e.Graphics.DrawLine(Pens.DarkGray, new Point(e.Bounds.X, e.Bounds.Bottom - this.DrawPadding), new Point(e.Bounds.Right, e.Bounds.Bottom - this.DrawPadding));
       }
     }
 
@@ -180,7 +180,7 @@ namespace LormeNix.DisplayProperties.Controls {
       ColumnType columnType = (ColumnType)e.Header.Index;
       Rectangle imageRect = new Rectangle(e.Bounds.X + this.DrawPadding, e.Bounds.Y + this.DrawPadding, 12, 12);
       if (columnType != ColumnType.Text && e.SubItem == (this.InnerListView as DoubleBufferListView).SelectedSubItem) {
-        e.Graphics.FillRectangle(new SolidBrush(Color.Orange), e.Bounds);
+        e.Graphics.FillRectangle(Brushes.Orange, e.Bounds);
       }
       switch (columnType) {
         case ColumnType.Pin:
@@ -234,7 +234,7 @@ namespace LormeNix.DisplayProperties.Controls {
       CalculatorDropDownItem item = (CalculatorDropDownItem)e.Item;
 
       if (item.IsStandardValue && !item.Selected) {
-        e.Graphics.FillRectangle(new SolidBrush(Color.WhiteSmoke), e.Bounds);
+        e.Graphics.FillRectangle(Brushes.WhiteSmoke, e.Bounds);
         return;
       }
 
