@@ -86,7 +86,7 @@ namespace LormeNix.DisplayProperties.Controls {
       get => _maxShownItems;
       set {
         _maxShownItems = value;
-        AdjustSize();
+        UpdateItemBounds();
       }
     }
 
@@ -187,9 +187,10 @@ namespace LormeNix.DisplayProperties.Controls {
     protected virtual void CustomDrawSubItem(object sender, DrawListViewSubItemEventArgs e) {
 
       if (e.Header.Index == 0) {
-        Brush textBrush = new SolidBrush(e.Item.Selected ? HighlightForeColor : NormalForeColor);
-        Rectangle textRect = new Rectangle(e.Bounds.X + DrawPadding, e.Bounds.Y + DrawPadding, e.Bounds.Width, e.Bounds.Height - DrawPadding);
-        e.Graphics.DrawString(e.Item.Text, Font, textBrush, textRect);
+        using (Brush textBrush = new SolidBrush(e.Item.Selected ? HighlightForeColor : NormalForeColor)) {
+          Rectangle textRect = new Rectangle(e.Bounds.X + DrawPadding, e.Bounds.Y + DrawPadding, e.Bounds.Width, e.Bounds.Height - DrawPadding);
+          e.Graphics.DrawString(e.Item.Text, Font, textBrush, textRect);
+        }
       }
       // Records the height actually drawn, which can differ from the measured estimate.
       _itemHeight = e.Bounds.Height;
@@ -197,7 +198,9 @@ namespace LormeNix.DisplayProperties.Controls {
 
     protected virtual void CustomDrawSubItemBackground(object sender, DrawListViewSubItemEventArgs e) {
       Color backColor = e.Item.Selected ? HighlightBackColor : NormalBackColor;
-      e.Graphics.FillRectangle(new SolidBrush(backColor), e.Bounds);
+      using (var backBrush = new SolidBrush(backColor)) {
+        e.Graphics.FillRectangle(backBrush, e.Bounds);
+      }
     }
 
     public virtual void AddRange(System.Collections.Generic.IEnumerable<ListViewItem> items) {
