@@ -65,8 +65,7 @@ namespace LormeNix.DisplayProperties
     }
 
     /// <summary>
-    /// Reset drops the held object to null; GetValue and ComponentType then see null, and
-    /// ComponentType will throw.
+    /// Reset drops the held object to null, so CanResetValue keeps the grid from offering it.
     /// </summary>
     public override void ResetValue(object component)
     {
@@ -93,7 +92,7 @@ namespace LormeNix.DisplayProperties
 
     public override bool CanResetValue(object component)
     {
-      return true;
+      return false;
     }
   }
 }
