@@ -50,7 +50,15 @@ namespace LormeNix.DisplayProperties
             float val;
             if( float.TryParse( newValue, out val ) )
             {
-                // A parsed number outside the cached limits yields null.
+                // Take the limits from the property being edited when it is known.
+                DecimalQuantity current = ( context != null && context.PropertyDescriptor != null ) ? context.PropertyDescriptor.GetValue( context.Instance ) as DecimalQuantity : null;
+                if( current != null )
+                {
+                    _minValue = current.MinValue;
+                    _maxValue = current.MaxValue;
+                    _decimalPlaces = current.DecimalPlaces;
+                }
+                // A parsed number outside the limits yields null.
                 result = ( val >= _minValue && val <= _maxValue ) ? new DecimalQuantity( val, _minValue, _maxValue, _decimalPlaces ) : null;
             }
             // newValue is not a valid number - just return the existing value if it's not numeric
