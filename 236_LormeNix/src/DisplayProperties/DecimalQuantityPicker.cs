@@ -15,9 +15,9 @@ namespace LormeNix.DisplayProperties
 		#region Implementation
 
 		/// <summary>
-		/// Filled by ConvertTo from the last picker it formatted, then reused by CreateNewType and
-		/// GetStandardValues. One converter instance therefore carries the limits of whichever
-		/// picker it formatted most recently.
+		/// Filled by ConvertTo from the last picker it formatted, or by CreateNewType from the
+		/// picker being edited; CreateNewType uses the last limits only when the context gives no
+		/// picker.
 		/// </summary>
 		private List<float> _defaultQuantities;
 
@@ -39,6 +39,14 @@ namespace LormeNix.DisplayProperties
 		/// <returns>The newl created value.</returns>
 		protected override object CreateNewType(ITypeDescriptorContext context, string newValue)
 		{
+			DecimalQuantityPicker current = this.GetDecimalQuantityPicker(context);
+			if (current != null)
+			{
+				this._minValue = current.MinValue;
+				this._maxValue = current.MaxValue;
+				this._decimalPlaces = current.DecimalPlaces;
+				this._defaultQuantities = new List<float>(current.DefaultQuantities);
+			}
 			DecimalQuantityPicker dPicker = null;
 			// float.Parse uses the current culture and throws on text that is not a number.
 			float value = float.Parse(newValue);
@@ -68,9 +76,7 @@ namespace LormeNix.DisplayProperties
 			if (destType == typeof(string) && value is DecimalQuantityPicker)
 			{
 				DecimalQuantityPicker dPicker = (DecimalQuantityPicker)value;
-				// CreateNewType and GetStandardValues read these fields later. A picker must be
-				// formatted to a string before either runs, or they will use another picker's
-				// limits.
+				// CreateNewType reads these fields when its context gives no picker.
 				this._minValue = dPicker.MinValue;
 				this._maxValue = dPicker.MaxValue;
 				this._decimalPlaces = dPicker.DecimalPlaces;
@@ -120,10 +126,10 @@ namespace LormeNix.DisplayProperties
 				List<DecimalQuantityPicker> newPickerList = new List<DecimalQuantityPicker>();
 				foreach (float number in dPicker.DefaultQuantities)
 				{
-					// Each choice is a full picker built from the captured limits, list and
-					// places, matching what CreateNewType builds from typed text.
+					// Each choice is a full picker built from the context picker's limits, list and
+					// places.
 					newPickerList.Add(
-						new DecimalQuantityPicker(number, this._minValue, this._maxValue, this._defaultQuantities, this._decimalPlaces));
+						new DecimalQuantityPicker(number, dPicker.MinValue, dPicker.MaxValue, dPicker.DefaultQuantities, dPicker.DecimalPlaces));
 				}
 				return new StandardValuesCollection(newPickerList);
 			}
