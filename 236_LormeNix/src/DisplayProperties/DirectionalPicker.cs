@@ -177,6 +177,7 @@ namespace LormeNix.DisplayProperties
 			{
 				directionalPicker = new DirectionalPicker(directionalEnums.IsEight, items, northSelected, notifyOwnerOfChange);
 			}
+			directionalPicker._directionalEnums = directionalEnums;
 
 			return directionalPicker;
 		}
@@ -266,7 +267,8 @@ namespace LormeNix.DisplayProperties
 		{
 			get
 			{
-				DirectionalEnums retVal = new DirectionalEnums();
+				// A direction with no item keeps the value the picker was built from.
+				DirectionalEnums retVal = (_directionalEnums != null) ? new DirectionalEnums(_directionalEnums) : new DirectionalEnums();
 
 				retVal.IsEight = this.IsEight;
 				// A null SelectedItem is what marks the result as per-direction.
@@ -274,16 +276,16 @@ namespace LormeNix.DisplayProperties
 
 				if (retVal.IsDirectional)
 				{
-					retVal.North = ((EnumItem)this.North.SelectedItem).RawEnum;
-					retVal.South = ((EnumItem)this.South.SelectedItem).RawEnum;
-					retVal.East = ((EnumItem)this.East.SelectedItem).RawEnum;
-					retVal.West = ((EnumItem)this.West.SelectedItem).RawEnum;
+					if (_northItem != null) retVal.North = ((EnumItem)this.North.SelectedItem).RawEnum;
+					if (_southItem != null) retVal.South = ((EnumItem)this.South.SelectedItem).RawEnum;
+					if (_eastItem != null) retVal.East = ((EnumItem)this.East.SelectedItem).RawEnum;
+					if (_westItem != null) retVal.West = ((EnumItem)this.West.SelectedItem).RawEnum;
 					// Diagonals are read even for four-way pickers. For those they hold whatever
 					// the constructor or setters last stored.
-					retVal.NorthEast = ((EnumItem)this.NorthEast.SelectedItem).RawEnum;
-					retVal.NorthWest = ((EnumItem)this.NorthWest.SelectedItem).RawEnum;
-					retVal.SouthEast = ((EnumItem)this.SouthEast.SelectedItem).RawEnum;
-					retVal.SouthWest = ((EnumItem)this.SouthWest.SelectedItem).RawEnum;
+					if (_northEastItem != null) retVal.NorthEast = ((EnumItem)this.NorthEast.SelectedItem).RawEnum;
+					if (_northWestItem != null) retVal.NorthWest = ((EnumItem)this.NorthWest.SelectedItem).RawEnum;
+					if (_southEastItem != null) retVal.SouthEast = ((EnumItem)this.SouthEast.SelectedItem).RawEnum;
+					if (_southWestItem != null) retVal.SouthWest = ((EnumItem)this.SouthWest.SelectedItem).RawEnum;
 				}
 				else
 				{
@@ -302,6 +304,7 @@ namespace LormeNix.DisplayProperties
 		}
 
 		// Members
+		private DirectionalEnums _directionalEnums;
 		private IEnumerable _source;
 		private object _selectedItem;
 		private object _northItem;
