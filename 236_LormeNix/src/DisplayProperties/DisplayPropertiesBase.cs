@@ -817,7 +817,13 @@ namespace LormeNix.DisplayProperties
         }
 
         [NonSerialized]
-        private readonly object _lockObject = new object();
+        private object _lockObject = new object();
+
+        [System.Runtime.Serialization.OnDeserialized]
+        private void RestoreLockObject(System.Runtime.Serialization.StreamingContext context)
+        {
+            _lockObject = new object();
+        }
 
         /// <summary>
         /// Both settings are applied under one lock, so a reader holding the same lock never sees a
@@ -1978,7 +1984,7 @@ namespace LormeNix.DisplayProperties
         {
             bool success = base.ReOrderChild(childToMove, fromIndex, toIndex);
             if (success == true)
-                this.ItemAdded(childToMove);
+                this.TriggerItemAdded(childToMove);
 
             return success;
         }
