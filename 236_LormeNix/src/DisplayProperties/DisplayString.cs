@@ -68,8 +68,8 @@ namespace LormeNix.DisplayProperties
 	public class DisplayStringConverter : TypeConverter
 	{
 		/// <summary>
-		/// Bounds come from the last ConvertTo. Until then, any length from 0 to int.MaxValue is
-		/// accepted.
+		/// Bounds come from the property being edited when the context gives it, else from the last
+		/// ConvertTo. Until then, any length from 0 to int.MaxValue is accepted.
 		/// </summary>
 		int minCharacters = 0;
 		int maxCharacters = int.MaxValue;
@@ -97,6 +97,15 @@ namespace LormeNix.DisplayProperties
 		{
 			if (value is string)
 			{
+			    if(context != null && context.PropertyDescriptor != null)
+			    {
+			        DisplayString current = context.PropertyDescriptor.GetValue( context.Instance ) as DisplayString;
+			        if(current != null)
+			        {
+			            minCharacters = current.MinChar;
+			            maxCharacters = current.MaxChar;
+			        }
+			    }
 			    object result = CreateNewType( context,(string)value );
 				// Null means the length was outside the bounds, or there was no context for empty
 				// text. The message quotes the cached bounds.
