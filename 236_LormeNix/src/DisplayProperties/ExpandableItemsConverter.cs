@@ -194,7 +194,7 @@ namespace LormeNix.DisplayProperties
 								string itemString = isVariedPreviouslyArray[itemIndex] ? Strings.Text(PropertyStrings.Varies) : picker.ExpandableItems.ElementAt(itemIndex).ToString();
 								result += itemString + separator;
 							}
-							result = result.Remove(result.Length - 2, 2);
+							result = result.Remove(result.Length - separator.Length, separator.Length);
 						}
 					}
 				}
