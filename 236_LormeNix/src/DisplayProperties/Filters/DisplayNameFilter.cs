@@ -19,9 +19,8 @@ namespace LormeNix.DisplayProperties.Filters
 
 		public bool IsBrowsable(PropertyDescriptor pd, DisplayPropertiesBase props)
 		{
-			// Unlike ComplexStringFilter, the text is not lowercased, so a filter with capitals
-			// never matches a non-empty name.
-			return _filterText == String.Empty || pd.DisplayName.ToLower().Contains(_filterText);
+			// Like ComplexStringFilter, the text is lowercased, so matching ignores case.
+			return _filterText == String.Empty || pd.DisplayName.ToLower().Contains(_filterText.ToLower());
 		}
 
 		public bool IsExpanded(String categoryName)
