@@ -50,6 +50,7 @@ namespace LormeNix.DisplayProperties
                 // measured size is not used.
                 ImageText.PositionText(grfx, _labelLocation.X, _labelLocation.Y);
                 grfx.DrawString(_labelText, newFont, brush, new PointF(0, 0));
+                newFont.Dispose();
                 grfx.Restore(state);
             }
         }
