@@ -66,6 +66,7 @@ namespace LormeNix.DisplayProperties
             ImageText.PositionText(grfx, _labelPoint.X - adjustX - shiftLabelX, _labelPoint.Y + adjustY - shiftLabelY);
             grfx.DrawString(_labelText, newFont, brush, new PointF(0, 0));
             grfx.Restore(state);
+            newFont.Dispose();
         }
 
         /// <summary>
