@@ -101,13 +101,14 @@ namespace LormeNix.DisplayProperties
             else
             {
                 PositionText(grfx, rect.Left,
-                    rect.Bottom + renderedSize.Height);
+                    rect.Bottom);
                 // After PositionText the origin is the rectangle corner, so the layout rectangle
                 // starts at 0,0 with rect's size.
                 RectangleF drawRectangle = new RectangleF(new Point(0, 0), rect.Size);
                 grfx.DrawString(text, newFont, brush, drawRectangle);
             }
             grfx.Restore(state);
+            newFont.Dispose();
         }
 
         /// <summary>
@@ -121,13 +122,16 @@ namespace LormeNix.DisplayProperties
 
             System.Drawing.Font tempTestFont = new System.Drawing.Font(font.FontFamily, currentTextFont.Size - 1.0f, GraphicsUnit.World);
             SizeF renderedTestSize = grfx.MeasureString(text, tempTestFont);
+            tempTestFont.Dispose();
             float renderedTestSizeAdjustable = adjustHeight ? (renderedSize.Height - renderedTestSize.Height) : (renderedSize.Width - renderedTestSize.Width);
 
             float fontSizeAdjustment = extraSizeToRemove / renderedTestSizeAdjustable;
 
             // Builds from the original family at the reduced size and measures again, so the
             // caller sees the size actually used.
+            System.Drawing.Font replacedFont = currentTextFont;
             currentTextFont = new Font(font.FontFamily, currentTextFont.Size - fontSizeAdjustment, GraphicsUnit.World);
+            replacedFont.Dispose();
             renderedSize = grfx.MeasureString(text, currentTextFont);
         }
 
