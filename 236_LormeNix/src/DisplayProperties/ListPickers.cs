@@ -262,9 +262,9 @@ namespace LormeNix.DisplayProperties
 
                     listPicker.SelectedItem = null;
                     listPicker.SelectedItems.Clear();
-                    // Parts are walked last to first, so SelectedItems is in reverse typed order
-                    // and SelectedItem ends as the first typed match. Example: "A, B" adds B then
-                    // A, leaving SelectedItem as A.
+                    // Parts are walked last to first and each match is inserted at the front, so
+                    // SelectedItems keeps typed order and SelectedItem ends as the first typed match.
+                    // Example: "A, B" inserts B then A, leaving SelectedItem as A.
                     for (int selectedItem = intermediateStrings.Count - 1; selectedItem >= 0; selectedItem--)
                     {
                         string testString = (intermediateStrings[selectedItem] as string).Trim();
@@ -277,7 +277,7 @@ namespace LormeNix.DisplayProperties
 
                             if (string.Compare(item.ToString().Trim(), testString, true) == 0)
                             {
-                                listPicker.SelectedItems.Add(item);
+                                listPicker.SelectedItems.Insert(0, item);
                                 listPicker.SelectedItem = item;
                                 list.RemoveAt(checkitem);
                                 break;
