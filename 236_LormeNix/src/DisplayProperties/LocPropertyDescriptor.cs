@@ -151,7 +151,7 @@ namespace LormeNix.DisplayProperties
       {
         if (this.Attributes[typeof (CategorySortHintAttribute)] is CategorySortHintAttribute attribute)
           return attribute.Category;
-        return base.Category;
+        return this.Category;
       }
     }
 
