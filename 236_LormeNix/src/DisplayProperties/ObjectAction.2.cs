@@ -494,9 +494,13 @@ namespace LormeNix.DisplayProperties
       TriggeredAssociatedObject = oa.TriggeredAssociatedObject;
       TriggeredSelectionChanged = oa.TriggeredSelectionChanged;
       TriggeredWithSelected = oa.TriggeredWithSelected;
+      TriggeredWithGridItemSelected = oa.TriggeredWithGridItemSelected;
+      TriggeredUpdatePropertiesTree = oa.TriggeredUpdatePropertiesTree;
       associatedObject = oa.associatedObject;
       action = oa.action;
       enabled = oa.enabled;
+      id = oa.id;
+      subActions = oa.subActions;
     }
 
     /// <summary>
