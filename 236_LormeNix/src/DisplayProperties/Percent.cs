@@ -14,7 +14,7 @@ namespace LormeNix.DisplayProperties
 	    float maxVal;
 	    float minVal;
         public Percent( )
-            : this( Single.MaxValue,Single.MinValue, Single.MaxValue ){}
+            : this( 0,Single.MinValue, Single.MaxValue ){}
 
 		public Percent( float f )
             : this( f,Single.MinValue, Single.MaxValue ){}
