@@ -444,10 +444,10 @@ namespace LormeNix.DisplayProperties
             int pos = Size;
             Data[pos] = value;
 
-            // OnInsertComplete runs before Size is incremented, so Count inside the hook does not
-            // yet include the new item.
-            OnInsertComplete(pos, value);
+            // OnInsertComplete runs after Size is incremented, so Count inside the hook includes
+            // the new item.
             Size++;
+            OnInsertComplete(pos, value);
 
             return pos;
         }
@@ -463,11 +463,9 @@ namespace LormeNix.DisplayProperties
                 throw (new ArgumentException("Value not found"));
             }
 
-            // RemoveAt raises OnRemove and OnRemoveComplete itself as well, so overrides of these
-            // hooks see them twice for this call.
-            OnRemove(index, value);
+            // RemoveAt raises OnRemove and OnRemoveComplete itself, so overrides of these hooks
+            // see them once for this call.
             RemoveAt(index);
-            OnRemoveComplete(index, value);
         }
 
         /// <summary>Inserts an object at the specified position.</summary>
@@ -716,11 +714,11 @@ namespace LormeNix.DisplayProperties
             bool moveSuccess = false;
             if (childToMove != null && List.Contains(childToMove))
             {
-                // Moving forward inserts at toIndex before removing, so fromIndex still points at
+                // Moving forward inserts after toIndex before removing, so fromIndex still points at
                 // the original entry. Both operations end up with the child at toIndex.
                 if (fromIndex < toIndex)
                 {
-                    List.Insert(toIndex, childToMove);
+                    List.Insert(toIndex + 1, childToMove);
                     List.RemoveAt(fromIndex);
                 }
                 else if (fromIndex > toIndex)
