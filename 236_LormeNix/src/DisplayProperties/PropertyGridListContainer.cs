@@ -29,6 +29,8 @@ namespace LormeNix.DisplayProperties {
 
         Dictionary<string,IDisplayPropertiesBaseEx> _uniqueNameLookup;
         NameChangedDelegate nameChangedCallback;
+        [NonSerialized]
+        bool renamingUniqueItem;
 
         [Browsable(false)]
         public string ContainerName {
@@ -417,14 +419,18 @@ namespace LormeNix.DisplayProperties {
         
         void ItemNameChangedHandler(string newName, string oldName) {
             // The entry is moved to the new key and may be renamed again if the new name collides.
-            // The rename raises NameChanged once more, and this handler then takes that event,
-            // keyed under the intermediate name.
-            if(defaultCollectionForceUniqueNames && (newName != null) && (oldName != null) && (oldName != newName) && UniqueNameLookup.ContainsKey(oldName)) {
+            // The rename raises NameChanged once more, and this handler ignores that nested event.
+            if(!renamingUniqueItem && defaultCollectionForceUniqueNames && (newName != null) && (oldName != null) && (oldName != newName) && UniqueNameLookup.ContainsKey(oldName)) {
                 // This is a unique name value so we need to store it off
                 IDisplayPropertiesBaseEx changedItem = UniqueNameLookup[oldName];
                 UniqueNameLookup.Remove(oldName);
 
-                this.UpdateUniqueNameLookup(newName, changedItem);
+                renamingUniqueItem = true;
+                try {
+                    this.UpdateUniqueNameLookup(newName, changedItem);
+                } finally {
+                    renamingUniqueItem = false;
+                }
             }
         }
 
@@ -454,12 +460,14 @@ namespace LormeNix.DisplayProperties {
                 return defaultCollectionForceUniqueNames;
             }
             set {
+                bool changed = defaultCollectionForceUniqueNames != value;
                 defaultCollectionForceUniqueNames = value;
 
                 // Turning this on registers current direct children, and turning it off clears the
-                // lookup and unhooks them. Setting true twice collides each item with itself and
-                // renames it.
-                UniqueNameEnforcement_ToggleAllItems(this, value);
+                // lookup and unhooks them. Setting the current value again does nothing.
+                if(changed) {
+                    UniqueNameEnforcement_ToggleAllItems(this, value);
+                }
             }
         }
 
@@ -473,7 +481,8 @@ namespace LormeNix.DisplayProperties {
         private void UniqueNameEnforcement_ItemRemove(IDisplayPropertiesBaseEx displayItemEx) {
             // The item is looked up by its current name. An item whose name was changed while
             // untracked is not found and stays subscribed.
-            if(UniqueNameLookup.ContainsKey(displayItemEx.DisplayPropertyName)) {
+            IDisplayPropertiesBaseEx tracked;
+            if(UniqueNameLookup.TryGetValue(displayItemEx.DisplayPropertyName, out tracked) && object.ReferenceEquals(tracked, displayItemEx)) {
                 UniqueNameLookup.Remove(displayItemEx.DisplayPropertyName);
                 displayItemEx.NameChanged -= NameChangedCallbackInstance;
             }
