@@ -181,6 +181,14 @@ namespace LormeNix.DisplayProperties
         protected override object CreateNewType( ITypeDescriptorContext context, string newValue )
         {
             Quantity result = null;
+            Quantity current = GetQuantity( context );
+            if( current != null )
+            {
+                minValue = current.MinValue;
+                maxValue = current.MaxValue;
+                minDefault = current.MinDefault;
+                maxDefault = current.MaxDefault;
+            }
             int val;
             if( int.TryParse( newValue, out val ) )
             {
