@@ -198,7 +198,8 @@ namespace LormeNix.DisplayProperties
             return (attr != null) && (
                 (categoryPropertyIsLocID == attr.categoryPropertyIsLocID) &&
                 (categoryPropertyName == attr.categoryPropertyName) &&
-                (sortValuePropertyName == attr.sortValuePropertyName) 
+                (sortValuePropertyName == attr.sortValuePropertyName) &&
+                (sortNum == attr.sortNum)
                 );
         }
 
