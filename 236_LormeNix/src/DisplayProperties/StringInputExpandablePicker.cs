@@ -134,8 +134,8 @@ namespace LormeNix.DisplayProperties
                 return false;
             }
 
-            // Only this instance's children are looked up in the other. Children that exist only
-            // in the other are not compared.
+            // Each child of this instance is looked up in the other, and both must hold the same
+            // number of children.
             return AreValuesEqual((StringInputExpandablePicker<T>)obj);
         }
 
@@ -278,6 +278,11 @@ namespace LormeNix.DisplayProperties
             }
 
             if (!this.GetType().Equals(other.GetType()))
+            {
+                return false;
+            }
+
+            if (ChildProperties.Count() != other.ChildProperties.Count())
             {
                 return false;
             }
