@@ -510,7 +510,7 @@ namespace LormeNix.DisplayProperties
         {
             foreach (StringPickerNode node in this)
             {
-                if (node.data == (object)data)
+                if (node.Equals(data))
                 {
                     return node;
                 }
