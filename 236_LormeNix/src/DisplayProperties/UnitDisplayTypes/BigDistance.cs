@@ -45,7 +45,8 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
 
         public override int GetHashCode()
         {
-            return (int) Value;
+            // Equality is tolerance-based across units, so every instance shares one hash code.
+            return 0;
         }
 
         public override string ExternalUnitType
