@@ -16,6 +16,13 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
         protected override object CreateNewMeasurementType(ITypeDescriptorContext context, string newValue)
         {
             BigDistance unitInput = null;
+            bool useHuge = huge;
+            BigDistance current = (context != null && context.PropertyDescriptor != null && context.Instance != null)
+                ? context.PropertyDescriptor.GetValue(context.Instance) as BigDistance : null;
+            if (current != null)
+            {
+                useHuge = current.UseHugeDistanceFormat;
+            }
 
 
             // *** No validation done here to check for valid input.  The validation is done at a lower level. The
@@ -34,14 +41,14 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
                     float externalMaxValue = ConvertToExternal(maxValue);
 
                     unitInput = CreateNewBigDistance(externalValue, externalMinValue, externalMaxValue, measurementUnit);
-                    // Carries over the format flag captured by the last ConvertTo, so a parsed
-                    // value keeps the huge or large display style.
-                    unitInput.UseHugeDistanceFormat = huge;
+                    // Carries over the format flag of the edited instance (or, without one, the flag
+                    // captured by the last ConvertTo), so a parsed value keeps the huge or large display style.
+                    unitInput.UseHugeDistanceFormat = useHuge;
                 }
                 else
                 {
                     unitInput = new BigDistance(internalValue, minValue, maxValue);
-                    unitInput.UseHugeDistanceFormat = huge;
+                    unitInput.UseHugeDistanceFormat = useHuge;
                 }
             }
 
@@ -50,8 +57,8 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
 
         /// <summary>
         /// Records the instance's format flag as converter state before formatting.
-        /// CreateNewMeasurementType relies on that call having happened first on the same
-        /// converter.
+        /// CreateNewMeasurementType falls back to that state when the context gives no
+        /// edited instance.
         /// </summary>
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destType)
         {
