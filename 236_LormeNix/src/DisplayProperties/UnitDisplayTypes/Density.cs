@@ -98,6 +98,15 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
             // Stays null when out of range, and then no format flag is applied.
             Density result = null;
 
+            // The edited Density keeps its own format; the last displayed one is only a fallback.
+            bool useBig = big;
+            if (context != null && context.Instance != null && context.PropertyDescriptor != null)
+            {
+                Density current = context.PropertyDescriptor.GetValue(context.Instance) as Density;
+                if (current != null)
+                    useBig = current.UseBigDensityFormat;
+            }
+
             //Filter data from newValue string
             float data = MeasurementExpressionInterpreter<DensityMeasurementUnit>.InterpretStringExpression(newValue, displayStyle);
 
@@ -116,16 +125,16 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
                     float maxValueInches = ConvertToExternal(maxValue);
 
                     result = CreateNewDensity(inchesDensity, minValueInches, maxValueInches, this.measurementUnit);
-                    // Carries over the format captured by the last string conversion, so an edit
+                    // Carries over the format of the edited Density, so an edit
                     // keeps the large or small format.
-                    result.UseBigDensityFormat = big;
+                    result.UseBigDensityFormat = useBig;
                 }
                 else
                 {
                     result = new Density(data, minValue, maxValue);
                     // Set on this branch too, so the format survives whether or not conversion
                     // happens.
-                    result.UseBigDensityFormat = big;
+                    result.UseBigDensityFormat = useBig;
                 }
             }
 
