@@ -62,12 +62,12 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
         }
 
         /// <summary>
-        /// Truncates Value, so values closer than one unit can still hash differently. Equality and
-        /// hashing are therefore not fully consistent near integer boundaries.
+        /// Returns a constant, because tolerance-based equality is not transitive and cannot be
+        /// hashed more finely while staying consistent with Equals.
         /// </summary>
         public override int GetHashCode()
         {
-            return (int) Value;
+            return 0;
         }
 
         public override string ExternalUnitType
