@@ -167,6 +167,7 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
 
             if (thisDistance != null)
             {
+                UpdateDisplayParameters(thisDistance);
                 List<DistancePicker> options = new List<DistancePicker>();
 
                 // Every option carries the full preset list and unit type, so choosing one still
