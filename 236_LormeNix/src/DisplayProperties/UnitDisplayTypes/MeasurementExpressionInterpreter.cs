@@ -152,9 +152,11 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
                     else
                     {
                         float val;
-                        // The result is ignored, so a piece that cannot be converted is summed as
-                        // whatever the converter writes to val.
-                        UnitsAPI.Instance.GetConverter<TMeasurementUnit, float>().ConvertToInternal(stringToken, measurementUnit, unitFormats, out val);
+                        // A piece that cannot be converted rejects the whole expression with 0.
+                        if (!UnitsAPI.Instance.GetConverter<TMeasurementUnit, float>().ConvertToInternal(stringToken, measurementUnit, unitFormats, out val))
+                        {
+                            return 0.0f;
+                        }
                         Token token = new Token();
 
                         token.type = TokenType.FloatToken;
