@@ -75,9 +75,11 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
             }
             
             float outValue;
-            // The result is ignored, so input that cannot be parsed is checked against the limits
-            // using whatever the converter writes to outValue.
-            UnitsAPI.ConvertToInternal<AngleMeasurementUnit, float>(newValue, displayStyle, out outValue);
+            // Input that cannot be parsed is rejected in the same way as a value outside the limits.
+            if (!UnitsAPI.ConvertToInternal<AngleMeasurementUnit, float>(newValue, displayStyle, out outValue))
+            {
+                return unitInput;
+            }
 
             // Need special case code here to snap +/-90 special to +/- ninety degrees.
             // Basically, outValue is in Radians, but values entered by the user in this case
