@@ -197,10 +197,11 @@ namespace LormeNix.DisplayProperties
         /// <param name="context">An <see cref="ITypeDescriptorContext"/> that provides a format context.</param>
         protected override object CreateNewType(ITypeDescriptorContext context, string newValue)
         {
-            // Parameters are looked up only when none are cached yet; after that, the cache from
-            // the last formatted or parsed property is used. With a multi-selection the grid
-            // passes an array, and the first selected object supplies the parameters.
-            if (this.displayStyle == null)
+            // Parameters are looked up from the edited property whenever the context names one;
+            // otherwise the cache from the last formatted or parsed property is used. With a
+            // multi-selection the grid passes an array, and the first selected object supplies
+            // the parameters.
+            if (this.displayStyle == null || (context != null && context.Instance != null && context.PropertyDescriptor != null))
             {
                 // Need to find out the values from the property display property instance
                 // Get the object that has the details of the conversion.
