@@ -181,15 +181,15 @@ namespace LormeNix.DisplayProperties.Utilities
 				};
 			}
 
-			// Only the type and name arguments are used; every column gets the fixed settings
-			// below, whatever flags are passed.
+			// Only the type, name and autoIncrement arguments are used; every column gets the fixed
+			// settings below, whatever other flags are passed.
 			static DataColumn CreateDataColumn(string type, string name, bool autoIncrement, string caption, bool readOnly, bool unique)
 			{
 				return new DataColumn()
 				{
 					DataType = Type.GetType(type),
 					ColumnName = name,
-					AutoIncrement = false,
+					AutoIncrement = autoIncrement,
 					AutoIncrementSeed = 0,
 					AutoIncrementStep = 1,
 					Caption = "ChildItem",
