@@ -62,9 +62,8 @@ namespace LormeNix.Settings
 				// A null list throws inside the try and yields an empty result.
 				for (int i = 0; i < facilitySettingIDs.Count; i++)
 				{
-					// Any exception stops the loop; settings already read are returned and the
-					// rest are silently skipped. Missing IDs are dropped, so the result can be
-					// shorter than the input.
+					// Any exception reading a setting is passed on to the caller. Missing IDs are
+					// dropped, so the result can be shorter than the input.
 					IPersistedProperties setting = SettingsManagerBC.Get<IPersistedProperties>(_context, facilitySettingIDs[i], _facility.Id, true);
 					if (setting != null)
 					{
@@ -74,6 +73,10 @@ namespace LormeNix.Settings
 			}
 			catch (Exception)
 			{
+				if (facilitySettingIDs != null)
+				{
+					throw;
+				}
 			}
 
 			return settings;
@@ -90,11 +93,12 @@ namespace LormeNix.Settings
 
 			try
 			{
-				// Returns null both when no setting is stored and when the read throws.
+				// Returns null when no setting is stored; a failed read is passed on to the caller.
 				setting = SettingsManagerBC.Get<IPersistedProperties>(_context, facilitySettingID, _facility.Id, true);
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 
 			return setting;
