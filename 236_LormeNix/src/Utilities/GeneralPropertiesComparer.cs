@@ -229,9 +229,9 @@ namespace LormeNix.Utilities
                 }
             }
 
-            // DeclaredOnly leaves out inherited properties, so values defined on base classes do
-            // not take part in the comparison.
-            foreach (PropertyInfo prop in obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            // Inherited properties are included, so values defined on base classes also
+            // take part in the comparison.
+            foreach (PropertyInfo prop in obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 // Collect values if property is read only or read write
                 if (prop.CanRead)
@@ -274,7 +274,7 @@ namespace LormeNix.Utilities
                             //
                             // Collapse the enum to it's integer value
                             //
-                            collapsed.Add((int)propValue);
+                            collapsed.Add(Convert.ChangeType(propValue, Enum.GetUnderlyingType(propType)));
                         }
                         else if (propType.IsArray)
                         {
