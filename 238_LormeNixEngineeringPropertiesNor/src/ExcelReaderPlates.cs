@@ -71,9 +71,8 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
       foreach(DataRow row in plateTable.Rows)
       {
         var val = row[selectSeriesDataCol];
-        // Blank cells come back as DBNull, not null, so they are not skipped and get added as an
-        // empty string.
-        if(val != null)
+        // Blank cells come back as DBNull, not null, so both are skipped.
+        if(val != null && val != DBNull.Value)
         {
           _selectedSeries.Add(val.ToString());
         }
