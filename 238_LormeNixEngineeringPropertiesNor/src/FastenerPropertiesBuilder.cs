@@ -339,9 +339,9 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
             const string Fmt = @"WoodGroup{0}_{1}";
             float shear = Convert.ToSingle(dr[string.Format(Fmt, woodGroup, "shear")], CultureInfo.InvariantCulture);
 
-            // Add throws on a duplicate key, so a second matching row for this thickness fails,
-            // because the dictionary is shared across rows.
-            shearCapacities.Add(woodGroup, shear);
+            // Indexer assignment, so a second matching row for this thickness replaces the earlier
+            // value instead of throwing, although the dictionary is shared across rows.
+            shearCapacities[woodGroup] = shear;
           }
 
           props.ShearCapacities[thickness] = shearCapacities;
