@@ -63,7 +63,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
                 {
                     RectangularShapeProperties lp;
                     _lumberPropertiesMap.TryGetValue(tmat.BaseMaterial().Id, out lp);
-                    if (lp == null)
+                    if (lp == null || ReferenceEquals(lp, _nullProp))
                         lp = Read(tmat.BaseMaterial());
                     if (lp != null)
                     {
