@@ -126,7 +126,7 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
 					HasColumnHeaders = true,
 					ColumnFilter = new NameFilter
 					{
-						Names = new List<string>( columns ),
+						Names = new List<string>( columns ) { "MaterialsId" },
 						Action = FilterAction.Accept,
 					}
 				} ) )
