@@ -11,7 +11,7 @@ namespace LormeNix.EntityTypes
         Roof    = 0,
         [NameTag("ELR_Ceiling")]
         Ceiling = 1,
-        [NameTag("ELR_Roof")]
+        [NameTag("ELR_Floor")]
         Floor   = 2,
         [NameTag("ELR_Wall")]
         Wall    = 3,
