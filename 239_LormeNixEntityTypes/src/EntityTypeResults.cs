@@ -354,9 +354,8 @@ namespace LormeNix.EntityTypes
         /// </summary>
         public static EntityTypeResults FromCompactString(string resultsString)
         {
-            // Calling Trim on a null string throws NullReferenceException before this check, so
-            // only blank strings reach ArgumentNullException.
-            if (string.IsNullOrWhiteSpace(resultsString.Trim()))
+            // Null, empty and blank strings all throw ArgumentNullException.
+            if (string.IsNullOrWhiteSpace(resultsString))
             {
                 throw new ArgumentNullException("resultsString", "Empty string.");
             }
