@@ -18,14 +18,21 @@ namespace LormeNix.EntityTypes
 
 		internal static byte[] GenerateID(byte[] buffer)
 		{
-			return _byteArrayHasher.ComputeHash(buffer);
+			lock (_byteArrayHasher)
+			{
+				return _byteArrayHasher.ComputeHash(buffer);
+			}
 		}
 
 		internal static byte[] GenerateID(string text)
 		{
 			// The hash depends on Encoding.Default, so text is only hashed the same way under the
 			// same system code page.
-			return _byteArrayHasher.ComputeHash(Encoding.Default.GetBytes(text));
+			byte[] bytes = Encoding.Default.GetBytes(text);
+			lock (_byteArrayHasher)
+			{
+				return _byteArrayHasher.ComputeHash(bytes);
+			}
 		}
 
 		internal static Guid GenerateGuid()
