@@ -476,9 +476,9 @@ namespace LormeNix.EntityTypes.Comparer
                 return ComparerResult.Unknown;
             }
             var obj = data as ITrussTypeData;
-            // The null check is on BottomChordData, but the second loop walks
-            // BottomChordPlaneData.
-            if (obj.TopChordPlaneData == null || obj.BottomChordData == null)
+            // The null checks cover BottomChordData and BottomChordPlaneData, which the second
+            // loop walks.
+            if (obj.TopChordPlaneData == null || obj.BottomChordData == null || obj.BottomChordPlaneData == null)
             {
                 return ComparerResult.Unknown;
             }
