@@ -59,6 +59,7 @@ namespace LormeNix.EntityTypes.Comparer
                         break;
 
                     noOfUp++;
+                    upPitchEndIndex = tcChordIndex + 1;
 
                     if (tcChordIndex > 0)
                     {
@@ -73,7 +74,7 @@ namespace LormeNix.EntityTypes.Comparer
 
             // One flat chord at the crest is skipped; every chord after it must fall and get the
             // same or steeper, so a second flat chord gives NotEqual.
-            if (GeometryHelper.IsHorizontalPitch(tcChords[upPitchEndIndex].Pitch))
+            if (upPitchEndIndex < tcChordCount && GeometryHelper.IsHorizontalPitch(tcChords[upPitchEndIndex].Pitch))
                 upPitchEndIndex++;
 
             for (int tcChordIndex = upPitchEndIndex; tcChordIndex < tcChordCount; tcChordIndex++)
