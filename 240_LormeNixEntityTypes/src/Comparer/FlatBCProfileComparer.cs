@@ -40,7 +40,7 @@ namespace LormeNix.EntityTypes.Comparer
 
 				if (bcChordCount > 1)
                 {
-                    for (int index = 1; index < bcChordCount - 1; index++)
+                    for (int index = 1; index < bcChordCount; index++)
                     {
                         if (!GeometryHelper.IsHorizontalPitch(truss.BottomChordData[index].Pitch))
                             return ComparerResult.NotEqual;
