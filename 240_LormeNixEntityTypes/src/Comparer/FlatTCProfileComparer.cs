@@ -40,7 +40,7 @@ namespace LormeNix.EntityTypes.Comparer
 
 				if (tcChordCount > 1)
                 {
-                    for (int index = 1; index < tcChordCount - 1; index++)
+                    for (int index = 1; index < tcChordCount; index++)
                     {
                         if (!GeometryHelper.IsHorizontalPitch(truss.TopChordData[index].Pitch))
                             return ComparerResult.NotEqual;
