@@ -69,11 +69,11 @@ namespace LormeNix.EntityTypes.Comparer
 						isScissor = GeometryHelper.IsHorizontalPitch(topAngles[1]);
 					}
 				}
-				else if (topCount == 2)
+				else
 				{
 					// With two bottom segments both sides must fall, the top more steeply than the
-					// bottom.
-					isScissor = GeometryHelper.IsDownwardAnglePitch(topAngles[1]) && GeometryHelper.IsDownwardAnglePitch(bottomAngles[1]) && GeometryHelper.IsSteeperPitch(topAngles[1], bottomAngles[1]);
+					// bottom. Three top segments are left only when the middle one is not flat: no scissor.
+					isScissor = topCount == 2 && GeometryHelper.IsDownwardAnglePitch(topAngles[1]) && GeometryHelper.IsDownwardAnglePitch(bottomAngles[1]) && GeometryHelper.IsSteeperPitch(topAngles[1], bottomAngles[1]);
 				}
 			}
 			if (!isScissor)
