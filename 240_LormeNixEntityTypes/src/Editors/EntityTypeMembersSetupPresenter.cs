@@ -656,7 +656,7 @@ namespace LormeNix.EntityTypes.Editors
          // drives the Add list and AllowAddType.
          for (int i = 0; i < _internalMemberTypes.Count; i++)
          {
-            if (existingMemberTypes.Find(_internalMemberTypes[i].Type) == null)
+            if (existingMemberTypes == null || existingMemberTypes.Find(_internalMemberTypes[i].Type) == null)
             {
                _currentMemberTypesToAdd.Add(new MemberNameAndType(_internalMemberTypes[i].Name, _internalMemberTypes[i].Type));
             }
