@@ -641,7 +641,7 @@ namespace LormeNix.EntityTypes.Editors
                 _typesView.AllowRenameType = true;
                 _typesView.AllowDeleteType = true;
                 _typesView.AllowMoveTypeUp = false;
-                _typesView.AllowMoveTypeDown = true;
+                _typesView.AllowMoveTypeDown = (type + 1 != _model.IndexOfSpecialType);
                 _typesView.AllowSelectImage = true;
             }
             else if (type == _model.IndexOfSpecialType - 1)
