@@ -219,8 +219,8 @@ namespace LormeNix.EntityTypes
 			set
 			{
 				// The setter rejects anything below 0.1 or above 45 by throwing.
-				// IsLowPitchTCProfileMaxPitchSettingValid applies its own bounds, so callers that
-				// use both must not assume they accept the same set of values.
+				// IsLowPitchTCProfileMaxPitchSettingValid applies the same bounds and reports the
+				// reason instead of throwing.
 				if (value < 0.1 || value > 45)
 				{
 					throw new ArgumentOutOfRangeException("LowPitchTCProfileMaxPitch", value, "The Low Pitch TC Profile Max Pitch value is not valid.  It must be between 0.1 and 45.0.");
@@ -534,7 +534,7 @@ namespace LormeNix.EntityTypes
 		/// </summary>
 		public bool IsLowPitchTCProfileMaxPitchSettingValid(Single newPitch)
 		{
-			Boolean isValid = (newPitch >= 0 && newPitch <= 45);
+			Boolean isValid = (newPitch >= 0.1 && newPitch <= 45);
 			if (!isValid)
 			{
 				_invalidLowPitchTCProfileMaxPitchReason = Utility.ResourceHelper.GetString("UI_InvalidSettingsLowPitchTCProfileMaxPitchReason_OutsideLimits");
