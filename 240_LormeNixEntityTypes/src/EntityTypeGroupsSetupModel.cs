@@ -1021,15 +1021,15 @@ internal sealed class EntityTypeGroupsSetupModel
                     _areGroupsDirty = true;
                 }
 
-                // Removing a type and reinserting it at the running insert point shifts every
-                // later position above that point up by one, so the indexes still waiting to move
-                // are bumped to keep naming the same types. Example: moving [1, 4] to position 0
-                // moves type 1 to 0, and since 4 is above the insert point 0 it becomes 5.
+                // Removing a type shifts every later position down by one, and reinserting it at
+                // the running insert point shifts positions from that point back up, so an index
+                // still waiting to move drops by one only when it is at or below the insert point.
+                // Example: moving [1, 4] to position 0 moves type 1 to 0, and type 4 stays at 4.
                 for (int x = i + 1; x < entityTypeIndexes.Count; x++)
                 {
-                    if (entityTypeIndexes[x] > tempInsertIndex)
+                    if (entityTypeIndexes[x] <= tempInsertIndex)
                     {
-                        entityTypeIndexes[x]++;
+                        entityTypeIndexes[x]--;
                     }
                 }
 
