@@ -669,11 +669,15 @@ namespace LormeNix.EntityTypes
 			{
 				// determine the new default here
 				var newDefaultType = this._currentETypes[this._currentUsage].FindSpecialType();
-				// The special type is preferred as the new default. Only when there is none does
-				// the first type in the list take over.
-				if (newDefaultType == null && this._currentETypes[this._currentUsage].Any())
+				// The special type is preferred as the new default. Only when there is none, or it
+				// is the type being deleted, does the first other type in the list take over.
+				if (newDefaultType == deleteType)
 				{
-					newDefaultType = this._currentETypes[this._currentUsage][0];
+					newDefaultType = null;
+				}
+				if (newDefaultType == null)
+				{
+					newDefaultType = this._currentETypes[this._currentUsage].FirstOrDefault(t => t != deleteType);
 				}
 				// A usage whose only type is being deleted ends up with no type marked as default.
 				if (newDefaultType != null)
