@@ -117,7 +117,7 @@ namespace LormeNix.EntityTypes.Utility
             }
 
             // The internal walls support at least as much as all the other supports.
-            if( totalInternalWallWidth >= 0.00f &&
+            if( totalInternalWallWidth > 0.00f &&
                 totalInternalWallWidth >= totalExteriorWallWidth )
             {
                 retValue = true;
