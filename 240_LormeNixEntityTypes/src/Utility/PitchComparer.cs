@@ -25,14 +25,14 @@ namespace LormeNix.EntityTypes.Utility
 
 		/// <summary>
 		/// Returns the hash code for the provided pitch to determine equality.
-		/// In this case, it just returns the pitch’s own hash code value.
+		/// In this case, it returns the same value for every pitch, since equality is tolerance-based.
 		/// </summary>
 		/// <param name="pitch">The pitch value that will have its hash code calculated.</param>
 		/// <returns>The hash code for the provided pitch value.</returns>
 		public int GetHashCode(float pitch)
 		{
-			// The raw float hash is returned unchanged; no tolerance is applied here.
-			return pitch.GetHashCode();
+			// A constant hash keeps pitches that match within tolerance in the same bucket.
+			return 0;
 		}
 		#endregion
 	}
