@@ -802,8 +802,12 @@ namespace LormeNix.EntityTypes.Editors
             {
                 GroupStructureBaseNode nodeToView;
                 // -1 shows the first direct type, or the last subgroup when the group has no
-                // direct types. A group with neither would fail on the subgroup lookup, so callers
-                // pass -1 only when there is something to show.
+                // direct types. A group with neither has nothing to show.
+                if (subGroupNumberToMakeVisible == -1 && !_groupStructures[_currentGroup].Types.Any() &&
+                    !_groupStructures[_currentGroup].SubGroups.Any())
+                {
+                    return;
+                }
                 if (subGroupNumberToMakeVisible == -1)
                 {
                     nodeToView = _groupStructures[_currentGroup].Types.Any()
@@ -1301,9 +1305,10 @@ namespace LormeNix.EntityTypes.Editors
         {
             if (e.IsGetData)
             {
-                // While a name is being edited, every row's unbound value returns the edited text.
+                // While a name is being edited, the current group's row returns the edited text.
                 // Otherwise the value comes from _groupNames by list index.
-                e.Value = string.IsNullOrWhiteSpace(_editedName) ? _groupNames[e.ListSourceRowIndex] : _editedName;
+                e.Value = (string.IsNullOrWhiteSpace(_editedName) || e.ListSourceRowIndex != _currentGroup)
+                    ? _groupNames[e.ListSourceRowIndex] : _editedName;
             }
             else if (e.IsSetData)
             {
