@@ -257,6 +257,7 @@ namespace LormeNix.EntityTypes.Editors
             // SelectionChanged again. The flag stops this handler from running again until it has
             // finished.
             _ignoreEntityTypeSelectionChanges = true;
+            _currentEntityTypeIndex = -1;
 
             TreeNodeAdv selectedNode = _entityTypesTreeView.SelectedNode;
 
@@ -677,9 +678,9 @@ namespace LormeNix.EntityTypes.Editors
                     Presenter.AfterChangingSettingsMemberType(_settingsMemberTypeValues[indexToUse]);
                     break;
                 case "imageColumn":
-                    // The image combo stores the item value, not the text. The cast expects an int
-                    // here.
-                    int index = (int)_memberTypesGridView.FocusedValue;
+                    // The image combo stores the item value, not the text. The value is converted
+                    // to an int here.
+                    int index = Convert.ToInt32(_memberTypesGridView.FocusedValue);
                     Presenter.AfterChangingTypeImage(index);
                     break;
                 case "matCompatTypeColumn":
