@@ -144,6 +144,10 @@ namespace LormeNix.EntityTypes.Editors
                 if (forceCancelEditing == true)
                 {
                     gridView.HideEditor();
+                    if (textNode != null && textNode.EditEnabled == true)
+                    {
+                        textNode.EndEdit(false);
+                    }
                     return false;
                 }
 
