@@ -648,7 +648,7 @@ namespace LormeNix.EntityTypes.Editors
             List<string> propertiesInGroup;
             // A group name not announced through PropertyGroupNames is created on demand here
             // rather than rejected.
-            if (!_propertyGroups.TryGetValue(propertyGroup, out propertiesInGroup))
+            if (!_propertyGroups.TryGetValue(propertyGroup, out propertiesInGroup) || propertiesInGroup == null)
             {
                 propertiesInGroup = new List<string>();
             }
@@ -1101,7 +1101,13 @@ namespace LormeNix.EntityTypes.Editors
             _typeDefinitionPropertyContainer.Hide();
             // Clearing removes the old checkboxes, so FindPropertyCheckbox only ever sees the
             // current category's controls.
+            var oldControls = new Control[_typeDefinitionPropertyContainer.Controls.Count];
+            _typeDefinitionPropertyContainer.Controls.CopyTo(oldControls, 0);
             _typeDefinitionPropertyContainer.Controls.Clear();
+            foreach (Control oldControl in oldControls)
+            {
+                oldControl.Dispose();
+            }
 
             int tabIndex = 0, propertyTabIndex = 0, maxPropertyCheckBoxWidth = 0;
             bool addedChildren;
@@ -1226,6 +1232,7 @@ namespace LormeNix.EntityTypes.Editors
                 gInfo.AddGraphics(null);
                 int captionWidth = (int)group.AppearanceCaption.CalcTextSize(gInfo.Cache,
                     group.Text, 1000).Width;
+                gInfo.ReleaseGraphics();
                 Skin s = CommonSkins.GetSkin(group.LookAndFeel);
                 string cProp = CommonSkins.SkinGroupPanelCaptionTop;
                 int captionMargin = s[cProp].ContentMargins.Width;

@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Utils.Drawing.GraphicsInfo (DevExpress.Utils.v22.1): a graphics cache to measure on; with no graphics given it measures on a bitmap of its own.
+// Stand-in for DevExpress.Utils.Drawing.GraphicsInfo (DevExpress.Utils.v22.1): a graphics cache to measure on; with no graphics given it measures on a bitmap of its own, which ReleaseGraphics frees.
 using System.Drawing;
 
 namespace DevExpress.Utils.Drawing
@@ -17,6 +17,17 @@ namespace DevExpress.Utils.Drawing
                 graphics = Graphics.FromImage(_surface);
             }
             Cache = new GraphicsCache(graphics);
+        }
+
+        public void ReleaseGraphics()
+        {
+            Cache?.Dispose();
+            if (_surface != null)
+            {
+                Cache.Graphics.Dispose();
+                _surface.Dispose();
+                _surface = null;
+            }
         }
     }
 }
