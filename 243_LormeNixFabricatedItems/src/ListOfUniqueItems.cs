@@ -18,7 +18,7 @@ namespace LormeNix.FabricatedItems
 			{
 				if (!_list.Contains(value) && index < _list.Count)
 				{
-					_list.Insert(index, value);
+					_list[index] = value;
 				}
 			}
 		}
