@@ -113,27 +113,29 @@ namespace LormeNix.Foundation.OnlineHelpClient
         {
             try
             {
-                // FileMode.Create truncates the file as soon as it is opened, before the queued
-                // task writes anything.
-                using (FileStream fs = new FileStream(Path, FileMode.Create, FileAccess.ReadWrite, FileShare.Read, 4096, true))
-                using (StreamWriter writer = new StreamWriter(fs) { AutoFlush = true })
+                // FileMode.Create truncates the file when the queued task opens it, just before
+                // it writes.
                 {
-                    // The task is created cold and is only started by Dequeue; the stream it uses
-                    // is disposed when this using block ends.
+                    // The task is created cold and is only started by Dequeue; it opens and
+                    // disposes the stream itself.
                     Task<string> task = new Task<string>(() =>
                     {
-                        // With AutoFlush set, each Write is pushed to the file at once, so nothing
-                        // is left buffered when the stream is disposed.
-                        fs.Position = 0;
-                        string writerstr = text;
-                        writer.Write(writerstr);
+                        using (FileStream fs = new FileStream(Path, FileMode.Create, FileAccess.ReadWrite, FileShare.Read, 4096, true))
+                        using (StreamWriter writer = new StreamWriter(fs) { AutoFlush = true })
+                        {
+                            // With AutoFlush set, each Write is pushed to the file at once, so nothing
+                            // is left buffered when the stream is disposed.
+                            fs.Position = 0;
+                            string writerstr = text;
+                            writer.Write(writerstr);
+                        }
                         return string.Empty;
                     });
 
                     FileMessage msg = new FileMessage(task);
                     _queue.Enqueue(msg);
                     // This await is where the write actually runs when eager dequeue is on;
-                    // without it the task would start after the streams were disposed.
+                    // without it the task starts on a later Dequeue call.
                     await OnEnqueue(msg);
                     return msg.CorrelationId;
                 }
@@ -153,13 +155,17 @@ namespace LormeNix.Foundation.OnlineHelpClient
         {
             try
             {
-                // Opening the reader here throws FileNotFoundException, an IOException, when the
-                // file does not exist; that is logged and Guid.Empty is returned.
-                using (StreamReader reader = new StreamReader(Path))
+                // Opening the file here throws FileNotFoundException, an IOException, when it does
+                // not exist; that is logged, nothing is queued and Guid.Empty is returned. The task
+                // opens the file again when Dequeue starts it.
+                new StreamReader(Path).Dispose();
                 {
                     Task<string> task = new Task<string>(() =>
                     {
-                        return reader.ReadToEnd();
+                        using (StreamReader reader = new StreamReader(Path))
+                        {
+                            return reader.ReadToEnd();
+                        }
                     });
 
                     FileMessage msg = new FileMessage(task);
