@@ -168,7 +168,7 @@ namespace LormeNix.Foundation.OnlineHelpClient
                 string path = Path.Combine(OnlineHelpConfiguration.ProgramsPath, _helpFileLocation, fileName);
                 // The keyword is read from the element that originated the command, not from the
                 // sender holding the binding, so focused children can choose their own topic.
-                string helpKeyword = GetHelpKeyword(e.OriginalSource as FrameworkElement);
+                string helpKeyword = GetHelpKeyword(e.OriginalSource as DependencyObject ?? target);
                 if (string.IsNullOrEmpty(helpKeyword))
                 {
                     // Without a keyword the help file opens at its default page.
