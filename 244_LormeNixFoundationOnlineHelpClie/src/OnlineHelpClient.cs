@@ -104,19 +104,28 @@ namespace LormeNix.Foundation.OnlineHelpClient
                 string uri = AppendQueryString(requestUri, requestParameters);
                 // ResponseHeadersRead returns once the headers arrive; the body is read only on
                 // success.
-                HttpResponseMessage response = await _quickClient.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead);
-
-                if (response.IsSuccessStatusCode)
+                try
                 {
-                    // A body of "null" or an empty body deserializes to null and falls through to
-                    // the disk cache.
-                    tooltip = JsonConvert.DeserializeObject<ToolTip>(await response.Content.ReadAsStringAsync());
-                    if (tooltip != null)
+                    using (HttpResponseMessage response = await _quickClient.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead))
                     {
-                        // Only tooltips that deserialized successfully are cached, so a bad
-                        // response never overwrites a good cached copy.
-                        await WriteToDisk(tooltip, fileAccess);
+                        if (response.IsSuccessStatusCode)
+                        {
+                            // A body of "null" or an empty body deserializes to null and falls through to
+                            // the disk cache.
+                            tooltip = JsonConvert.DeserializeObject<ToolTip>(await response.Content.ReadAsStringAsync());
+                            if (tooltip != null)
+                            {
+                                // Only tooltips that deserialized successfully are cached, so a bad
+                                // response never overwrites a good cached copy.
+                                await WriteToDisk(tooltip, fileAccess);
+                            }
+                        }
                     }
+                }
+                catch (Exception ex)
+                {
+                    SuiteLogger.Instance.WriteError(ex.Message);
+                    // swallow and fall back to the disk cache
                 }
             }
 
