@@ -254,6 +254,16 @@ namespace LormeNix.Foundation.OnlineHelpClient.UI
 
                                         lock (_syncRoot)
                                         {
+                                            if (!_element.IsMouseOver)
+                                            {
+                                                return;
+                                            }
+
+                                            if (_popup != null)
+                                            {
+                                                _popup.IsOpen = false;
+                                            }
+
                                             _popup = new Popup
                                             {
                                                 Child = onlineHelpTooltipUC,
