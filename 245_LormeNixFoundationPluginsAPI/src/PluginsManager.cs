@@ -98,12 +98,15 @@ namespace LormeNix.Foundation.PluginsAPI
 				if (instance is IPlugin)
 				{
 					Type type = instance.GetType();
+					string location = type.Module.FullyQualifiedName;
 					pluginInfos.Add(new PluginInfo()
 					{
 						Description = (instance as IPlugin).Description,
 						Name = type.FullName,
 						AssemblyQualifiedName = type.AssemblyQualifiedName,
-						AssemblyName = type.Module.Name
+						AssemblyName = location.StartsWith(PluginFolderPath, StringComparison.OrdinalIgnoreCase)
+							? location.Substring(PluginFolderPath.Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)
+							: type.Module.Name
 					});
 				}
 				else
@@ -152,7 +155,7 @@ namespace LormeNix.Foundation.PluginsAPI
 			Type type = TypeSearcher.GetTypeByName(classFullName, Path.Combine(PluginFolderPath, assemblyName), TypeSearchOptions.None);
 			// Activator needs a concrete, non-generic class with a public parameterless
 			// constructor. Every other case returns default, which is null for reference types.
-			if (!IsPlugin(type) || !TypeSearcher.IsOfType<TExtension>(type) || !type.IsClass || type.IsAbstract || type.IsGenericType)
+			if (!IsPlugin(type) || !TypeSearcher.IsOfType<TExtension>(type) || !type.IsClass || type.IsAbstract || type.IsGenericType || type.GetConstructor(Type.EmptyTypes) == null)
 			{
 				return default(TExtension);
 			}
