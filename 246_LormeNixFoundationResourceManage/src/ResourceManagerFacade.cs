@@ -70,8 +70,8 @@ namespace LormeNix.Foundation.ResourceManagement
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
         public string GetString(string key, CultureInfo resourceCulture)
         {
-            object checkObject = _resourceManager.GetObject(key);
-            // The value is fetched first without a culture to check its type. Keys that hold
+            object checkObject = _resourceManager.GetObject(key, resourceCulture);
+            // The value is fetched first as an object to check its type. Keys that hold
             // non-string resources, such as images, yield null here instead of the exception
             // ResourceManager.GetString would throw. This lets GlobalResources move on to the next
             // facade.
