@@ -10,8 +10,6 @@ namespace LormeNix.Foundation.Core
 {
     public static class AuthCodeGenerator
     {
-        static readonly SHA512 _sha512Gen = SHA512.Create();
-
         public static string Generate(string clientId, string userId, string clientSignatureKey)
         {
             var timestamp = GetEpochTimestamp();
@@ -76,7 +74,10 @@ namespace LormeNix.Foundation.Core
             {
                 // Hash the request body (or payload). Hashing repeating data (such as a file or hashing a file) is perfectly acceptable..
                 var content = await clonedRequest.Content.ReadAsByteArrayAsync();
-                requestContentBase64String = Convert.ToBase64String(_sha512Gen.ComputeHash(content));
+                using (var sha512 = SHA512.Create())
+                {
+                    requestContentBase64String = Convert.ToBase64String(sha512.ComputeHash(content));
+                }
             }
 
             // Build the signature string...
