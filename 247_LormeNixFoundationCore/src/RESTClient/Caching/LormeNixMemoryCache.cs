@@ -36,7 +36,8 @@ namespace LormeNix.Foundation.Core.RESTClient.Caching
 
         public T GetValueType<T>(string key) where T : struct
         {
-            return (T)Cache.Get(key);
+            var value = Cache.Get(key);
+            return value == null ? default(T) : (T)value;
         }
 
         public CacheItem Upsert(string key, object value, int timespan)
