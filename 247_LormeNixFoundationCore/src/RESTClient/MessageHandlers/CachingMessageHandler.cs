@@ -13,8 +13,6 @@ namespace LormeNix.Foundation.Core.RESTClient.MessageHandlers
 {
     public class CachingMessageHandler : DelegatingHandler
     {
-        private string _cacheKey;
-        private string _contentCacheKey;
         private static ILormeNixMemoryCache _cache;
         const string ContentTypeLabel = "response-contenttype";
 
@@ -35,9 +33,9 @@ namespace LormeNix.Foundation.Core.RESTClient.MessageHandlers
             //server dispatching so many requests in the first place?            
             if (!string.IsNullOrWhiteSpace(toolTipId))
             {
-                ArrangeMemoryCache(clone);
+                ArrangeMemoryCache(clone, out var cacheKey, out var contentCacheKey);
 
-                response = RetrieveFromMemory(_cacheKey, _contentCacheKey);
+                response = RetrieveFromMemory(cacheKey, contentCacheKey);
                 if (response != null) return response;
 
                 try
@@ -50,7 +48,7 @@ namespace LormeNix.Foundation.Core.RESTClient.MessageHandlers
                     SuiteLogger.Instance.WriteError(e.Message, null);
                 }
 
-                await CacheResponseInMemory(response);
+                await CacheResponseInMemory(response, cacheKey, contentCacheKey);
             }
             response = response ?? new HttpResponseMessage(HttpStatusCode.NotFound);
             return response;
@@ -59,35 +57,37 @@ namespace LormeNix.Foundation.Core.RESTClient.MessageHandlers
         private async Task<HttpResponseMessage> MakeApiRequest(HttpRequestMessage request, CancellationToken cancellationToken)
         {
             cancellationToken.ThrowIfCancellationRequested();
-            var linkedToken = new CancellationTokenSource();
-            linkedToken.CancelAfter(TimeSpan.FromSeconds(10));
-            linkedToken.Token.ThrowIfCancellationRequested();
-            return await base.SendAsync(request, linkedToken.Token);
+            using (var linkedToken = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
+            {
+                linkedToken.CancelAfter(TimeSpan.FromSeconds(10));
+                linkedToken.Token.ThrowIfCancellationRequested();
+                return await base.SendAsync(request, linkedToken.Token);
+            }
 
         }
 
-        private void ArrangeMemoryCache(HttpRequestMessage clone)
+        private void ArrangeMemoryCache(HttpRequestMessage clone, out string cacheKey, out string contentCacheKey)
         {
-            _cacheKey = clone.RequestUri.PathAndQuery + ":" + clone.Method.Method;
-            _contentCacheKey = _cacheKey + ":" + ContentTypeLabel;
+            cacheKey = clone.RequestUri.PathAndQuery + ":" + clone.Method.Method;
+            contentCacheKey = cacheKey + ":" + ContentTypeLabel;
         }
 
-        private async Task CacheResponseInMemory(HttpResponseMessage response)
+        private async Task CacheResponseInMemory(HttpResponseMessage response, string cacheKey, string contentCacheKey)
         {
             if (response != null && response.IsSuccessStatusCode)
             {
-                if (!_cache.Contains(_cacheKey))
+                if (!_cache.Contains(cacheKey))
                 {
                     var contentArray = await response.Content.ReadAsByteArrayAsync();
 
                     var compareValue = new byte[] { (byte)'[', (byte)']' };
                     if (!Enumerable.SequenceEqual(compareValue, contentArray))
                         //don't cache empty results because they might become available
-                        _cache.Add(_cacheKey, contentArray, int.MaxValue);
+                        _cache.Add(cacheKey, contentArray, int.MaxValue);
                 }
 
-                if (!_cache.Contains(_contentCacheKey))
-                    _cache.Add(_contentCacheKey, response.Content.Headers.ContentType,
+                if (!_cache.Contains(contentCacheKey))
+                    _cache.Add(contentCacheKey, response.Content.Headers.ContentType,
                         int.MaxValue);
             }
         }
