@@ -47,7 +47,9 @@ namespace LormeNix.Foundation.Core.RESTClient.MessageHandlers.Models
              AccessToken = AccessToken,
              ExpiresIn = ExpiresIn,
              TokenType = TokenType,
-             Scope = Scope
+             Scope = Scope,
+             RefreshToken = RefreshToken,
+             Error = Error
           };
        }
    }
