@@ -118,15 +118,16 @@ namespace LormeNix.Foundation.Core.RESTClient.MessageHandlers
       private async Task AppendTokenHeader(HttpRequestMessage message, HttpClient hc, System.Collections.Generic.Dictionary<string, string> form)
       {
          var content = new FormUrlEncodedContent(form);
-         var response = await hc.PostAsync(_tokenEndpoint, content);
-         if (response.IsSuccessStatusCode)
+         using (var response = await hc.PostAsync(_tokenEndpoint, content))
          {
-            var jsonString = await response.Content.ReadAsStringAsync();
-            var token = JsonConvert.DeserializeObject<OAuthToken>(jsonString);
-            message.Headers.Clear();
-            message.Headers.Authorization = new AuthenticationHeaderValue(token?.TokenType, token?.AccessToken);
-            message.Headers.Accept.Clear();
-            message.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+            if (response.IsSuccessStatusCode)
+            {
+               var jsonString = await response.Content.ReadAsStringAsync();
+               var token = JsonConvert.DeserializeObject<OAuthToken>(jsonString);
+               message.Headers.Authorization = new AuthenticationHeaderValue(token?.TokenType, token?.AccessToken);
+               message.Headers.Accept.Clear();
+               message.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+            }
          }
       }
    }
