@@ -76,7 +76,8 @@ namespace LormeNix.Foundation.Core.RESTClient
         /// <param name="parameters">Query strings</param>
         public static string AppendQueryString(string path, params RequestParameter[] parameters)
         {
-            UriBuilder uri = new UriBuilder(path);
+            // A relative path is read against a placeholder root, so its first segment stays in the path.
+            UriBuilder uri = new UriBuilder(new Uri(new Uri("http://localhost/"), path));
             var query = HttpUtility.ParseQueryString(uri.Query);
             foreach (var parameter in parameters)
             {
