@@ -34,7 +34,7 @@ namespace LormeNix.Foundation.Units
 		/// </summary>
 		[UnitSymbol("pitchriseover10", "/10")]
 		[OptionalUnitSymbolInput("/ 10")]
-		[ConversionFactor(90d / 6d)]
+		[ConversionFactor(90d / 9d)]
 		PitchRiseOver10,
 
 		// Another spelling that callers use, with the factor and symbol of Degrees.
