@@ -93,7 +93,8 @@ namespace LormeNix.Foundation.Units.UnitFormatters
 				if (group != null && group.Success)
 				{
 					double feet;
-					if (!double.TryParse(group.Value, out feet))
+					// Decimals are read as Format writes them (invariant) first, then in the current culture.
+					if (!double.TryParse(group.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out feet) && !double.TryParse(group.Value, out feet))
 					{
 						return false;
 					}
@@ -109,7 +110,7 @@ namespace LormeNix.Foundation.Units.UnitFormatters
 				if (group != null && group.Success)
 				{
 					double inches;
-					if (!double.TryParse(group.Value, out inches))
+					if (!double.TryParse(group.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out inches) && !double.TryParse(group.Value, out inches))
 					{
 						return false;
 					}
@@ -130,13 +131,12 @@ namespace LormeNix.Foundation.Units.UnitFormatters
 					{
 						int numerator, denominator;
 						string[] tokens = group.Value.Split('/');
-						if (tokens.Length != 2 || !int.TryParse(tokens[0], out numerator) || !int.TryParse(tokens[1], out denominator))
+						if (tokens.Length != 2 || !int.TryParse(tokens[0], out numerator) || !int.TryParse(tokens[1], out denominator) || denominator == 0)
 						{
 							return false;
 						}
 
-						// An explicit fraction such as "3/8" is used as written. A zero
-						// denominator is not rejected and gives infinity.
+						// An explicit fraction such as "3/8" is used as written.
 						remainder = (double)numerator / denominator;
 					}
 					else
