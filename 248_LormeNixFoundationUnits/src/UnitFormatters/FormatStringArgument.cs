@@ -86,7 +86,13 @@ namespace LormeNix.Foundation.Units.UnitFormatters
 		public bool IsOptional
 		{
 			get { return _immutableData.IsOptional; }
-			set { _immutableData.IsOptional = value; }
+			set
+			{
+				if (_immutableData.IsOptional != value)
+				{
+					_immutableData = new ImmutableData(_immutableData.Value, _immutableData.Number, _immutableData.Configuration) { IsOptional = value };
+				}
+			}
 		}
 
 		public bool Skip
@@ -350,7 +356,7 @@ namespace LormeNix.Foundation.Units.UnitFormatters
 
 		private static string GetGroupSeparatorRegEx()
 		{
-			string group = CultureInfo.CurrentCulture.NumberFormat.CurrencyGroupSeparator;
+			string group = CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator;
 			// A whitespace group separator becomes \s, so that spaces, including non-breaking
 			// ones, match in the regex.
 			if (group != null && string.IsNullOrWhiteSpace(group)) group = @"\s";
