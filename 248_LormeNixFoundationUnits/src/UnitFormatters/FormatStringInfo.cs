@@ -116,7 +116,7 @@ namespace LormeNix.Foundation.Units.UnitFormatters
 										}
 									}
 
-									lastOptionalOver = i + 1;
+									lastOptionalOver = _components.Count;
 									break;
 								}
 
