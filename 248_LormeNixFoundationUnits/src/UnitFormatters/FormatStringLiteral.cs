@@ -1,4 +1,5 @@
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace LormeNix.Foundation.Units.UnitFormatters
 {
@@ -49,7 +50,7 @@ namespace LormeNix.Foundation.Units.UnitFormatters
 
 		public string ToRegexString(bool treatAsOptional)
 		{
-			return "(?:" + _value + (treatAsOptional ? ")?" : ")");
+			return "(?:" + Regex.Escape(_value) + (treatAsOptional ? ")?" : ")");
 		}
 
 		public override string ToString()
