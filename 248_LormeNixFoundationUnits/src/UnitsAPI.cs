@@ -129,7 +129,7 @@ namespace LormeNix.Foundation.Units
         /// <summary>
         /// Valid input formats (by unit format id)
         /// </summary>
-        private readonly Dictionary<string, List<UnitFormat>> _validInputFormatsByUnitFormatId = new Dictionary<string, List<UnitFormat>>();
+        private readonly Dictionary<string, List<UnitFormat>> _validInputFormatsByUnitFormatId = new Dictionary<string, List<UnitFormat>>(StringComparer.InvariantCultureIgnoreCase);
 
         /// <summary>
         /// The currently configured internal units.
@@ -902,8 +902,8 @@ namespace LormeNix.Foundation.Units
                         throw new InvalidOperationException("The use of UnitFormatId is not supported in conjunction with MeasurementType or MeasurementUnit.");
                     }
 
-                    // This dictionary uses the default comparer, so format-id keys here are
-                    // case-sensitive, unlike _unitFormats.
+                    // This dictionary ignores case, so format-id keys here match the same way as
+                    // _unitFormats.
                     if (!_validInputFormatsByUnitFormatId.TryGetValue(validInputFormatsInfo.UnitFormatId, out unitFormatList))
                     {
                         unitFormatList = new List<UnitFormat>();
