@@ -25,8 +25,8 @@ namespace LormeNix.Foundation.Utilities.ActiveDirectory
     private string _emailAddress = string.Empty;
     private string _description = string.Empty;
     /// <summary>
-    /// LoginName and DistinguishedName start out null, unlike the other strings; Location reads
-    /// _distinguishedName without a null check.
+    /// LoginName and DistinguishedName start out null, unlike the other strings; Location treats
+    /// a null _distinguishedName as empty.
     /// </summary>
     private string _loginName;
     private EObjectClass _objectType;
@@ -114,7 +114,7 @@ namespace LormeNix.Foundation.Utilities.ActiveDirectory
     {
       get
       {
-        if (_distinguishedName.Length == 0)
+        if (string.IsNullOrEmpty(_distinguishedName))
         {
           return string.Empty;
         }
