@@ -109,9 +109,10 @@ namespace LormeNix.Foundation.Utilities.ActiveDirectory
 
     private static List<ADEntry> GetUsersAndGroups(string domainDN, string filter)
     {
+      using (DirectoryEntry searchRoot = new DirectoryEntry(domainDN))
       using (DirectorySearcher directorySearcher = new DirectorySearcher())
       {
-        directorySearcher.SearchRoot = new DirectoryEntry(domainDN);
+        directorySearcher.SearchRoot = searchRoot;
         directorySearcher.Filter = filter;
         directorySearcher.SearchScope = SearchScope.Subtree;
 
@@ -282,8 +283,7 @@ namespace LormeNix.Foundation.Utilities.ActiveDirectory
       try
       {
         // The search always runs in the current domain; the domainName argument is not used.
-        DirectoryEntry searchEntry = new DirectoryEntry("LDAP://" + CurrentDomainName);
-
+        using (DirectoryEntry searchEntry = new DirectoryEntry("LDAP://" + CurrentDomainName))
         using (DirectorySearcher directorySearcher = new DirectorySearcher(searchEntry))
         {
           directorySearcher.SearchScope = SearchScope.Subtree;
@@ -431,20 +431,25 @@ namespace LormeNix.Foundation.Utilities.ActiveDirectory
     {
       try
       {
-        DirectoryEntry rootDSE = new DirectoryEntry("LDAP://RootDSE");
-        string configNC = rootDSE.Properties["configurationNamingContext"].Value.ToString();
+        string configNC;
+        using (DirectoryEntry rootDSE = new DirectoryEntry("LDAP://RootDSE"))
+        {
+          configNC = rootDSE.Properties["configurationNamingContext"].Value.ToString();
+        }
 
-        DirectoryEntry searchRoot = new DirectoryEntry("LDAP://CN=Partitions," + configNC);
-
+        using (DirectoryEntry searchRoot = new DirectoryEntry("LDAP://CN=Partitions," + configNC))
         using (DirectorySearcher searcher = new DirectorySearcher(searchRoot))
         {
           // crossRef entries with systemFlags 3 are the ones whose nETBIOSName is wanted here.
           searcher.Filter = "(&(objectclass=crossRef)(systemflags=3))";
           searcher.PropertiesToLoad.Add("nETBIOSName");
 
-          foreach (object searchResult in searcher.FindAll())
+          using (SearchResultCollection searchResults = searcher.FindAll())
           {
-            return ((SearchResult)searchResult).Properties["nETBIOSName"][0].ToString();
+            foreach (object searchResult in searchResults)
+            {
+              return ((SearchResult)searchResult).Properties["nETBIOSName"][0].ToString();
+            }
           }
         }
       }
@@ -604,24 +609,25 @@ namespace LormeNix.Foundation.Utilities.ActiveDirectory
       // The caller owns and must dispose every DirectoryEntry in the returned list. The searcher
       // has no SearchRoot, so it searches from the default domain of the current context.
       List<DirectoryEntry> groupDirectoryEntries = new List<DirectoryEntry>();
-      var directorySearcher = new DirectorySearcher();
-      directorySearcher.PropertiesToLoad.Add("distinguishedName");
-
-      // tokenGroups is a constructed attribute and has to be requested explicitly before it can be
-      // read from Properties.
-      userDirectoryEntry.RefreshCache(new string[] { "tokengroups" });
-      // Runs one search per SID. The enumeration throws if the user has no tokengroups value, and
-      // the caller's catch turns that into false.
-      foreach (byte[] resultBytes in userDirectoryEntry.Properties["tokengroups"].Value as System.Collections.IEnumerable)
+      using (var directorySearcher = new DirectorySearcher())
       {
-        string SIDFilter = BuildFilterOctetString(resultBytes);
-        directorySearcher.Filter = "(&(objectcategory=group)(objectsid=" + SIDFilter + "))";
+        directorySearcher.PropertiesToLoad.Add("distinguishedName");
 
-        using (var results = directorySearcher.FindAll())
+        // tokenGroups is a constructed attribute and has to be requested explicitly before it can be
+        // read from Properties.
+        userDirectoryEntry.RefreshCache(new string[] { "tokengroups" });
+        // Runs one search per SID. A user without a tokengroups value gives an empty list.
+        foreach (byte[] resultBytes in userDirectoryEntry.Properties["tokengroups"])
         {
-          foreach (SearchResult DN in results)
+          string SIDFilter = BuildFilterOctetString(resultBytes);
+          directorySearcher.Filter = "(&(objectcategory=group)(objectsid=" + SIDFilter + "))";
+
+          using (var results = directorySearcher.FindAll())
           {
-            groupDirectoryEntries.Add(DN.GetDirectoryEntry());
+            foreach (SearchResult DN in results)
+            {
+              groupDirectoryEntries.Add(DN.GetDirectoryEntry());
+            }
           }
         }
       }
