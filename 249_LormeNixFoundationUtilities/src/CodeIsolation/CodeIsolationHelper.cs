@@ -127,11 +127,21 @@ namespace LormeNix.Foundation.Utilities.CodeIsolation
 
 			AppDomain domain = AppDomain.CreateDomain(domainName, (Evidence)null, appDomainSetup);
 			// Relies on AssemblyName being set beforehand, by FindAssembly or the setter; a null
-			// name throws here and leaves the new domain loaded.
-			T instance = (T)domain.CreateInstanceAndUnwrap(AssemblyName.FullName, typeName);
+			// name throws here and the new domain is unloaded.
+			T instance;
+			try
+			{
+				instance = (T)domain.CreateInstanceAndUnwrap(AssemblyName.FullName, typeName);
+			}
+			catch
+			{
+				AppDomain.Unload(domain);
+				throw;
+			}
 
 			if (instance == null)
 			{
+				AppDomain.Unload(domain);
 				return null;
 			}
 
