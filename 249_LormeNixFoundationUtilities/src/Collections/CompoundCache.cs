@@ -19,7 +19,7 @@ namespace LormeNix.Foundation.Utilities.Collections
 		public bool Remove(TKey key)
 		{
 			return Caches
-				.Any(c => c.Remove(key));
+				.Count(c => c.Remove(key)) > 0;
 		}
 
 		public bool SetValue(TKey key, TValue value)
