@@ -343,8 +343,12 @@ namespace LormeNix.Foundation.Utilities.Collections
 				{
 					heap[index].Index = index;
 				}
-				// Only sinking is done here; the moved-in last node is assumed never to outrank
-				// its new parent.
+				// The moved-in last node first rises while it outranks its parent, then sinks.
+				while (index > 0 && index < heap.Count && comparer.Compare(heap[GetParentIndex(index)].Priority, heap[index].Priority) < 0)
+				{
+					SwapNodes(heap, GetParentIndex(index), index, trackIndex);
+					index = GetParentIndex(index);
+				}
 				HeapifyDown(heap, comparer, index, trackIndex);
 				return true;
 			}
