@@ -426,13 +426,13 @@ namespace LormeNix.Foundation.Utilities.Comparers
             string valueStr = str.Substring(indexOfDigit, lastIndexOfDigit - indexOfDigit);
 
             // Replace the currency decimal separator with the current culture number decimal separator.
-            valueStr.Replace(CultureInfo.CurrentUICulture.NumberFormat.CurrencyDecimalSeparator, CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator);
+            valueStr = valueStr.Replace(CultureInfo.CurrentUICulture.NumberFormat.CurrencyDecimalSeparator, CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator);
 
             // Remove any currency group separator.
-            valueStr.Replace(CultureInfo.CurrentUICulture.NumberFormat.CurrencyGroupSeparator, string.Empty);
+            valueStr = valueStr.Replace(CultureInfo.CurrentUICulture.NumberFormat.CurrencyGroupSeparator, string.Empty);
 
-            // Parses under CurrentCulture, while the separators above come from CurrentUICulture.
-            if (decimal.TryParse(valueStr, out value) == false)
+            // Parses under CurrentUICulture, the same culture the separators above come from.
+            if (decimal.TryParse(valueStr, NumberStyles.Number, CultureInfo.CurrentUICulture, out value) == false)
             {
                 return false;
             }
@@ -684,7 +684,7 @@ namespace LormeNix.Foundation.Utilities.Comparers
             }
 
             // if they have the same base value, compare the portion after the decimal
-            double dif = doubleVal - (int)doubleVal;
+            double dif = doubleVal - Math.Truncate(doubleVal);
             // Fractions smaller than _epsilon count as equal, so 4.00000001 equals 4.
             return (Math.Abs(dif) < _epsilon) ? 0 : Math.Sign(dif);
         }
@@ -698,7 +698,7 @@ namespace LormeNix.Foundation.Utilities.Comparers
         private static int Compare(double doubleVal, int intVal)
         {
             // if the double has no portion after the decimal
-            int intPart = (int)doubleVal;
+            double intPart = Math.Truncate(doubleVal);
             if (intPart > intVal)
             {
                 // if bigint portion is > intVal, double value is also greater
@@ -712,7 +712,7 @@ namespace LormeNix.Foundation.Utilities.Comparers
             }
 
             // if they have the same base value, compare the portion after the decimal
-            double dif = doubleVal - (int)doubleVal;
+            double dif = doubleVal - intPart;
             // For example 4.12 against 4: the fraction 0.12 gives 1.
             return (Math.Abs(dif) < _epsilon) ? 0 : Math.Sign(dif);
         }
