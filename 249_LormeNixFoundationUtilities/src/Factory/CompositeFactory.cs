@@ -116,8 +116,11 @@ namespace LormeNix.Foundation.Utilities.Factory
         /// False otherwise</returns>
         public bool Supports(string name)
         {
-            // This read takes no lock, unlike Create and AddFactories.
-            return _factories.Any(f => f.Supports(name));
+            // This read takes the same lock as Create and AddFactories.
+            lock (_factories)
+            {
+                return _factories.Any(f => f.Supports(name));
+            }
         }
     }
 }
