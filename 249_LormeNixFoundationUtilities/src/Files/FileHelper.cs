@@ -24,9 +24,11 @@ namespace LormeNix.Foundation.Utilities.Files
 
         public static Boolean HasFileSystemAccessPermission(FileSystemSecurity security, FileSystemRights accessRight, WindowsIdentity sid = null)
         {
-            if (sid == null) sid = WindowsIdentity.GetCurrent();
+            WindowsIdentity ownedSid = null;
+            if (sid == null) sid = ownedSid = WindowsIdentity.GetCurrent();
 
             //  Get all access rules for this sid
+            using (ownedSid)
             foreach (FileSystemAccessRule rule in security.GetAccessRules(true, true, typeof(SecurityIdentifier)))
             {
                 //  Does the owner apply?
@@ -136,6 +138,12 @@ namespace LormeNix.Foundation.Utilities.Files
 
             if (!ValidatePathSpec(destPath, "Destination path"))
             {
+                return MoveAllFilesInDirectoryResult.DestinationPathInvalid;
+            }
+
+            if (IsAncestorPath(sourcePath, destPath, false))
+            {
+                errorMessage = "Destination path is the same as or inside the source path.";
                 return MoveAllFilesInDirectoryResult.DestinationPathInvalid;
             }
 
@@ -395,7 +403,8 @@ namespace LormeNix.Foundation.Utilities.Files
                         destDir,
                         allowCyclicCopy: false,
                         true,
-                        fileExtensionsToCopy))
+                        fileExtensionsToCopy,
+                        fileNamesOnlyToCopy))
                     {
                         return false;
                     }
