@@ -206,7 +206,7 @@ namespace LormeNix.Foundation.Utilities
             {
                 // fileName must contain a dot, or Substring throws. ImageExtn keeps the dot and is
                 // upper case, e.g. "logo.Png" gives ".PNG".
-                if (strExtn.Contains(ImageExtn))
+                if (strExtn.Equals(ImageExtn))
                 {
                     return true;
                 }
@@ -251,7 +251,7 @@ namespace LormeNix.Foundation.Utilities
         /// <returns>bitmap image scaled</returns>
         public static BitmapImage ThumbnailBitmap(string filename, int maxWidth, int maxHeight)
         {
-            var input = new BitmapImage(new Uri(filename, UriKind.Relative));
+            var input = new BitmapImage(new Uri(filename));
 
             // Scales are taken against pixel sizes. Example: 1600x1200 into 800x800 gives
             // widthScale 0.5 and heightScale 0.667, so the scale is 0.5 and the result is 800x600.
