@@ -185,7 +185,7 @@ namespace LormeNix.Foundation.Utilities
 
 			// Optimized path if only one chunk is contained in _value
 			if (_value.Length == 1)
-				return _value[0];
+				return (byte[]) _value[0].Clone();
 
 			// The total buffer should include all the chunks
 			byte[] buffer = new byte[Length()];
