@@ -19,7 +19,7 @@ namespace LormeNix.Foundation.Utilities.Messaging
 
             lock (this._messageHandlers)
             {
-                foreach (IMessageHandler messageHandler in this._messageHandlers)
+                foreach (IMessageHandler messageHandler in this._messageHandlers.ToArray())
                 {
                     if (messageHandler.IsMessageHandled(message))
                     {
