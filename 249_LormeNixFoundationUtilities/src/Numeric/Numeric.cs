@@ -179,7 +179,7 @@ namespace LormeNix.Foundation.Utilities.Numeric
         }
 
         /// <inheritdoc/>
-        public override bool Equals(object obj) { return _value.Equals(obj); }
+        public override bool Equals(object obj) { return obj is Numeric<T> ? _value.Equals(((Numeric<T>)obj)._value) : _value.Equals(obj); }
         /// <inheritdoc/>
         public override int GetHashCode() { return _value.GetHashCode(); }
         /// <inheritdoc/>
@@ -195,7 +195,7 @@ namespace LormeNix.Foundation.Utilities.Numeric
         /// <inheritdoc/>
         int IComparable.CompareTo(object obj)
         {
-            return _value.CompareTo(obj);
+            return obj is Numeric<T> ? _value.CompareTo(((Numeric<T>)obj)._value) : _value.CompareTo(obj);
         }
         #endregion
 
