@@ -349,14 +349,18 @@ namespace LormeNix.Foundation.Utilities
 				// delivery uses whatever handlers exist when the dispatcher runs it.
 				SmartDispatcher.BeginInvoke(() =>
 				{
-					_nonSerializableHandlers(this, new PropertyChangedEventArgs(propertyName));
+					PropertyChangedEventHandler handlers = _nonSerializableHandlers;
+					if (handlers != null)
+						handlers(this, new PropertyChangedEventArgs(propertyName));
 				});
 			}
 			if (_serializableHandlers != null)
 			{
 				SmartDispatcher.BeginInvoke(() =>
 				{
-					_serializableHandlers(this, new PropertyChangedEventArgs(propertyName));
+					PropertyChangedEventHandler handlers = _serializableHandlers;
+					if (handlers != null)
+						handlers(this, new PropertyChangedEventArgs(propertyName));
 				});
 			}
 		}
