@@ -22,7 +22,8 @@ namespace LormeNix.Foundation.Utilities
 				try
 				{
 					managementClass = new ManagementClass("Win32_OperatingSystem");
-					managementObject = managementClass.GetInstances().Cast<ManagementObject>().First();
+					using (var instances = managementClass.GetInstances())
+						managementObject = instances.Cast<ManagementObject>().First();
 					var name = managementObject["Name"].ToString();
 					// The Name value may carry extra text after a pipe; only the part before it is
 					// returned, and a pipe at position 0 leaves the string whole.
