@@ -108,7 +108,7 @@ namespace LormeNix.Foundation.Utilities
 						// example C: rather than C:\.
 						if (QueryDosDevice(driveWithoutSuffix, buffer, bufferCapacity) > 0)
 						{
-							if (result1.StartsWith(buffer.ToString()))
+							if (result1.StartsWith(buffer.ToString() + "\\"))
 							{
 								// Now replace the device prefix of the process's path with the drive designator.
 								var constructedPath = driveWithoutSuffix + result1.Remove(0, buffer.Length);
