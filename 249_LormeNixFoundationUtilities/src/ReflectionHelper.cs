@@ -23,8 +23,7 @@ namespace LormeNix.Foundation.Utilities
 		#endregion
 		#region Static Fields
 		/// <summary>
-		/// Keyed by full type name, so two types with the same full name from different assemblies
-		/// share one cached field list.
+		/// Keyed by runtime type handle, so each loaded type has its own cached field list.
 		/// </summary>
 		private static readonly ConcurrentDictionary<string, FieldInfo[]> _fieldsInType = new ConcurrentDictionary<string, FieldInfo[]>();
 		/// <summary>
@@ -168,13 +167,14 @@ namespace LormeNix.Foundation.Utilities
 		public static object CreateObject(Type type, object[] constructorParams)
 		{
 			// Constructor types are inferred from runtime argument types, so a null argument
-			// throws and a derived argument may not match the declared parameter.
+			// is left to the default binder and a derived argument may not match the declared parameter.
 			Type[] types = Type.EmptyTypes;
 			if (constructorParams != null)
 			{
 				types = new Type[constructorParams.Length];
 				for (int index = 0; index < constructorParams.Length; index++)
 				{
+					if (constructorParams[index] == null) return Activator.CreateInstance(type, constructorParams);
 					types[index] = constructorParams[index].GetType();
 				}
 			}
@@ -358,7 +358,7 @@ namespace LormeNix.Foundation.Utilities
 			}
 			
 			// Do not refetch fields for the same type.
-			return _fieldsInType.GetOrAdd(type.FullName,
+			return _fieldsInType.GetOrAdd(type.TypeHandle.Value.ToString(),
 			                              key =>
 			                              {
 			                              	// Make sure to include the fields of the base type, if there is one.
