@@ -27,15 +27,16 @@ namespace LormeNix.Foundation.Utilities
 		}
 
 		/// <summary>
-		/// Registry keys opened here are never disposed.
+		/// Registry keys opened here are disposed after reading.
 		/// </summary>
 		private static object GetClassRootDefaultKeyValue(string keyName)
 		{
 			// First get the member key
-			var key = Registry.ClassesRoot.OpenSubKey(keyName, RegistryKeyPermissionCheck.ReadSubTree);
-
-			// Second get the actual value from the key
-			return key != null ? key.GetValue(string.Empty) : null;
+			using (var key = Registry.ClassesRoot.OpenSubKey(keyName, RegistryKeyPermissionCheck.ReadSubTree))
+			{
+				// Second get the actual value from the key
+				return key != null ? key.GetValue(string.Empty) : null;
+			}
 		}
 
 		#endregion
