@@ -144,7 +144,7 @@ namespace LormeNix.Foundation.Utilities.Serialization
             using (var r = new StringReader(typeName))
             {
                 var s = new StringBuilder();
-                if (ConstructTypeString(trimmedAssemblyName, r, s))
+                if (ConstructTypeString(assemblyName, r, s))
                 {
                     // Without throwOnError, GetType returns null when the rewritten name fails to
                     // load, which passes the decision to the next binder.
@@ -183,10 +183,16 @@ namespace LormeNix.Foundation.Utilities.Serialization
             char? delieldeViacountered;
             //read until a [ encountered
             var assemblyNameToInspect = ReadUntil(typeName, out delieldeViacountered, '[');
+            var trimmedAssemblyName = assemblyName;
+            var indexOfAssemblyFullName = trimmedAssemblyName.IndexOf(',');
+            if (indexOfAssemblyFullName > 0)
+            {
+                trimmedAssemblyName = trimmedAssemblyName.Substring(0, indexOfAssemblyFullName);
+            }
             NewTypeDefinition newTypeDef;
-            // The outer type is looked up with the trimmed assembly name from BindToType, not a
-            // name from the type string.
-            if (TryGetNewTypeName(assemblyName, assemblyNameToInspect, out newTypeDef))
+            // The outer type is looked up with the trimmed form of the assembly name from
+            // BindToType, not a name from the type string.
+            if (TryGetNewTypeName(trimmedAssemblyName, assemblyNameToInspect, out newTypeDef))
             {
                 sb.Append(newTypeDef.TypeBaseName);
                 modified = true;
@@ -199,12 +205,17 @@ namespace LormeNix.Foundation.Utilities.Serialization
             {
                 modified |= ProcessGenerics(typeName, sb);
             }
-            // Only a remapped outer type gets its new assembly appended; otherwise the caller's
-            // assembly is left off and GetType is never reached unless a generic argument changed.
+            // A remapped outer type gets its new assembly appended; otherwise the caller's
+            // original assembly is appended.
             if (newTypeDef != null)
             {
                 sb.Append(", ");
                 sb.Append(newTypeDef.AssemblyFullName);
+            }
+            else
+            {
+                sb.Append(", ");
+                sb.Append(assemblyName);
             }
             return modified;
         }
@@ -295,9 +306,9 @@ namespace LormeNix.Foundation.Utilities.Serialization
                 }
             }
             //everything up to the next comma is the assembly name
-            var assemblyName = ReadUntil(reader, out delieldeViacountered, ',').Trim();
+            var assemblyName = ReadUntil(reader, out delieldeViacountered, ',', ']').Trim();
             //everything up to the next ] is the full assembly name
-            var fullAssemblyName = ReadUntil(reader, out delieldeViacountered, ']');
+            var fullAssemblyName = delieldeViacountered == ',' ? ReadUntil(reader, out delieldeViacountered, ']') : null;
             NewTypeDefinition ntd;
             // When the argument is mapped, its old version, culture and key are replaced by the
             // new assembly full name; when it isn't, they are kept.
@@ -315,8 +326,11 @@ namespace LormeNix.Foundation.Utilities.Serialization
                 sb.Append(sbInner.ToString());
                 sb.Append(", ");
                 sb.Append(assemblyName);
-                sb.Append(", ");
-                sb.Append(fullAssemblyName);
+                if (fullAssemblyName != null)
+                {
+                    sb.Append(", ");
+                    sb.Append(fullAssemblyName);
+                }
             }
             //last char is a ']'
             sb.Append(']');
