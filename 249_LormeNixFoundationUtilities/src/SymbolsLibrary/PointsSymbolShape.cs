@@ -36,8 +36,9 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
       {
         // Assignment replaces the list rather than appending to it. A null value just leaves it
         // empty.
+        List<Point> points = (value ?? Enumerable.Empty<Point>()).ToList();
         this._points.Clear();
-        foreach (Point point in value ?? Enumerable.Empty<Point>())
+        foreach (Point point in points)
           this._points.Add(new Point(Math.Round(point.X, 2), Math.Round(point.Y, 2)));
       }
     }
