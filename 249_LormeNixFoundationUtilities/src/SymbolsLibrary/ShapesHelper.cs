@@ -260,6 +260,8 @@ namespace LormeNix.Foundation.Utilities.SymbolsLibrary
       }
       // Without this check, an empty input would leave the sentinels in place and give a huge
       // width and height.
+      if (x1 > x2)
+        return;
       width = Math.Abs(x2 - x1);
       height = Math.Abs(y2 - y1);
     }
