@@ -26,16 +26,16 @@ namespace LormeNix.Foundation.Utilities.Threading
         {
             if (Fetcher != null)
             {
-                // BeginInvoke queues the callback on yet another thread-pool thread, so the worker
-                // finishes at once and nothing waits for or observes the callback.
-                Fetcher.BeginInvoke(null, null);
+                // The callback runs on the worker thread, so the worker finishes only when it returns
+                // and any exception it throws is reported through the worker's completion.
+                Fetcher();
             }
         }
 
         #region IDisposable Members
 
         /// <summary>
-        /// Disposing the worker does not stop a callback that has already been queued.
+        /// Disposing the worker does not stop a callback that is already running.
         /// </summary>
         public void Dispose()
         {
