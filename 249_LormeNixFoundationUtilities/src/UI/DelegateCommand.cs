@@ -61,6 +61,10 @@ namespace LormeNix.Foundation.Utilities.UI
         }
         bool ICommand.CanExecute(object parameter)
         {
+            if (parameter == null && default(T) != null)
+            {
+                return false;
+            }
             return CanExecute((T)parameter);
         }
 
