@@ -73,12 +73,23 @@ namespace LormeNix.Foundation.Utilities.UI
 
 			// Moving the current item replaces the whole selection with that single item, unless
 			// the move came from a sync.
-			if (_isUpdatingSelectedItems == false) _selectedItems.Replace(new object[] { CurrentItem });
+			if (_isUpdatingSelectedItems == false)
+			{
+				_selectedItems.Replace(CurrentItem != null ? new object[] { CurrentItem } : new object[0]);
+				foreach (var selector in _selectors) SynchronizeSelectedItems(selector);
+			}
 		}
 
 		protected void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			if (_isUpdatingSelectedItems == false) _selectedItems.Update(e.AddedItems.Cast<object>(), e.RemovedItems.Cast<object>());
+			if (_isUpdatingSelectedItems == false)
+			{
+				_selectedItems.Update(e.AddedItems.Cast<object>(), e.RemovedItems.Cast<object>());
+				foreach (var selector in _selectors)
+				{
+					if (!ReferenceEquals(selector, sender)) SynchronizeSelectedItems(selector);
+				}
+			}
 		}
 
 		/// <summary>
