@@ -109,8 +109,8 @@ namespace LormeNix.Integration.FramingModel.Implementation
         {
             if (ReferenceEquals(other, null))
             {
-                // A null other makes this instance sort first.
-                return -1;
+                // A null other makes this instance sort last.
+                return 1;
             }
 
             // Ordering uses only the file name, under culture-sensitive comparison, so two schemes
