@@ -98,8 +98,8 @@ namespace LormeNix.Geometry
 		/// </summary>
 		public object SyncRoot
 		{
-			// Returns null, so callers that lock on SyncRoot get an exception rather than a lock.
-			get{ return null; }
+			// Returns this instance, so callers that lock on SyncRoot share one stable lock.
+			get{ return this; }
 		}
 
 		/// <summary>
