@@ -41,7 +41,7 @@ namespace LormeNix.Geometry
 		/// </summary>
 		public Line(Point2D Point1, Point2D Point2)
 		{
-			double x2 = Point1.X, x1 = Point2.X, y2 = Point1.Y, y1 = Point2.Y;
+			double x1 = Point1.X, x2 = Point2.X, y1 = Point1.Y, y2 = Point2.Y;
 			double dy = (y1 - y2), dx = (x1 - x2);
 			double v = Math.Pow(dx, 2) + Math.Pow(dy, 2);
 			double l = 1.0 / Math.Sqrt(v);
