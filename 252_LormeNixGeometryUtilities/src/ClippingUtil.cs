@@ -9,8 +9,8 @@ namespace LormeNix.Geometry.Utilities
 	{
 		/// <summary>
 		/// Returns objectPoly minus subtractionPoly. Both inputs may be reversed in place to make
-		/// them clockwise. Any exception is swallowed, and whatever list was built by then is
-		/// returned. Pieces with fewer than three points after duplicate removal are dropped.
+		/// them clockwise. If an exception is thrown, null is returned. Pieces with fewer than
+		/// three points after duplicate removal are dropped.
 		/// </summary>
 		public static List<Polygon2D> SubtractPolygons(Polygon2D objectPoly, Polygon2D subtractionPoly)
 		{
@@ -84,6 +84,7 @@ namespace LormeNix.Geometry.Utilities
 			}
 			catch (Exception)
 			{
+				list = null;
 			}
 			List<Polygon2D> result = null;
 			if (list != null)
