@@ -497,7 +497,7 @@ namespace LormeNix.Geometry.Utilities
 
             if (pLine.A == 0.0f && pLine.B == 0.0)
             {
-                return Point2DUtils.GetDistPointPoint(lineSeg.point1, lpfpt);
+                return SquareDist(lineSeg.point1, lpfpt);
             }
 
             // calc perpendicular lines thru line smgt
@@ -985,7 +985,7 @@ namespace LormeNix.Geometry.Utilities
 
             // make sure that the points in the middle are not the same and that
             // the two line segments are not disjoint
-            if (Math.Abs(edgePts[1].OffsetDistance - edgePts[2].OffsetDistance) > (fTol * fTol))
+            if (Math.Abs(Math.Sqrt(edgePts[1].OffsetDistance) - Math.Sqrt(edgePts[2].OffsetDistance)) > fTol)
             {
                 if ((edgePts[1].Identifier == edgePts[2].Identifier) ||
                     (edgePts[0].Identifier != edgePts[1].Identifier))
@@ -1415,7 +1415,9 @@ namespace LormeNix.Geometry.Utilities
                     Point2DUtils.AreEqual( seg1.End, seg2.Start ) ||
                     Point2DUtils.AreEqual( seg1.End, seg2.End )  ||
                     LineSeg2DUtils.IsOn( seg1, seg2.Start ) || 
-                    LineSeg2DUtils.IsOn( seg1, seg2.End ) )
+                    LineSeg2DUtils.IsOn( seg1, seg2.End ) ||
+                    LineSeg2DUtils.IsOn( seg2, seg1.Start ) ||
+                    LineSeg2DUtils.IsOn( seg2, seg1.End ) )
                 {
                     Point2D p1 = new Point2D();
                     Point2D p2 = new Point2D();
