@@ -46,7 +46,7 @@ namespace LormeNix.Geometry.Utilities
             if (line2D == null)
                 throw new System.ArgumentNullException("line");
 
-            Set(line3D, (Point3D)line2D.Start, (Point3D)line2D.End);
+            Set(line3D, new Point3D(line2D.Start.X, line2D.Start.Y, line3D.Start.Z), new Point3D(line2D.End.X, line2D.End.Y, line3D.End.Z));
         }
 
         /// <summary>
@@ -121,10 +121,12 @@ namespace LormeNix.Geometry.Utilities
             Vector3D cross = Vector3DUtils.CrossProduct(line1.Direction(), line2.Direction());
             // Vector between the two reference points; if they coincide, a second point on line1
             // is tried so the cross product below is not zero by accident.
-            Vector3D dist = (line2.PointOnLine() - line1.PointOnLine());
+            Point3D basePoint = line1.PointOnLine();
+            Vector3D dist = (line2.PointOnLine() - basePoint);
             if (Vector3DUtils.IsZeroLength(dist))
             {
-                dist = line2.PointOnLine() - Point3DUtils.Add(line1.PointOnLine(), line1.Direction());
+                basePoint = Point3DUtils.Add(line1.PointOnLine(), line1.Direction());
+                dist = line2.PointOnLine() - basePoint;
                 if (Vector3DUtils.IsZeroLength(dist))
                 {
                     throw new System.ArgumentException(Resource.UndefinedLineVectorZeroLength, "line");
@@ -141,6 +143,10 @@ namespace LormeNix.Geometry.Utilities
             // parallel test below.
             if (Vector3DUtils.IsZeroLength(cp2))
             {
+                point = basePoint;
+                if (IsOn(line1, point) && IsOn(line2, point))
+                    return true;
+                point = Point3DUtils.Origin;
                 return false;
             }
             // The lines meet only when both cross products are parallel; otherwise they are skew.
@@ -155,7 +161,7 @@ namespace LormeNix.Geometry.Utilities
                 {
                     t = -t;
                 }
-                point = line1.PointOnLine() + t * line1.Direction();
+                point = basePoint + t * line1.Direction();
                 // The hit on the infinite lines must also lie on both segments within tolerance.
                 if (IsOn(line1, point) && IsOn(line2, point))
                     return true;
