@@ -232,9 +232,9 @@ namespace LormeNix.Geometry.Utilities
             float denominator = Vector2DUtils.CrossProduct(line1.Direction(), line2.Direction());
             float numerator = Vector2DUtils.CrossProduct(line2.PointOnLine() - line1.PointOnLine(), line2.Direction());
 
-            // A near-zero numerator means line1's base point already lies on line2's line, so it
-            // is used directly and the division is skipped.
-            if (Math.Abs(numerator) < 0.0001)
+            // When line1's base point already lies on line2's line, within the distance
+            // tolerance, it is used directly and the division is skipped.
+            if (IsOn(line2.InfiniteLine(), line1.PointOnLine()))
             {
                 point = line1.PointOnLine();
             }
