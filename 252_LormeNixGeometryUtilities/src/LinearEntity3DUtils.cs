@@ -46,6 +46,12 @@ namespace LormeNix.Geometry.Utilities
             if (IsParallelTo(thisInfiniteLine, lineInfiniteLine))
             {
                 //Parallel lines
+                if (line1.IsSegment() && line2.IsSegment())
+                {
+                    return Math.Min(
+                        Math.Min(DistanceTo(line1, line2.PointOnLine()), DistanceTo(line1, line2.PointOnLine() + line2.Direction())),
+                        Math.Min(DistanceTo(line2, line1.PointOnLine()), DistanceTo(line2, line1.PointOnLine() + line1.Direction())));
+                }
                 return DistanceTo(thisInfiniteLine, ((LinearEntity3D)lineInfiniteLine).PointOnLine());
             }
             
@@ -165,9 +171,9 @@ namespace LormeNix.Geometry.Utilities
             else if (Vector3DUtils.IsZeroLength(numerator))
             {
                 // A zero numerator means line1's base point lies on line2's line, so it is
-                // returned as the crossing without checking segment bounds.
+                // the crossing when it lies within both entities' bounds.
                 point = line1.PointOnLine();
-                return true;
+                return IsOn(line1, point) && IsOn(line2, point);
             }
             else if (Vector3DUtils.IsParallelTo(denominator, numerator))
             {
