@@ -1388,7 +1388,7 @@ CalcLinePointAngle( &ln1, &pt1, 3.14, 0.25 );
 
             if (IsLineVertical(lnp, Tolerance.SmallAngle))
             {/* vertical line */
-                lnp.C = (fpfpt.X + fVertOffset);
+                lnp.C = fpfpt.X;
             }
 
         }
