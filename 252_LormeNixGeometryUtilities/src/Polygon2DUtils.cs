@@ -1703,6 +1703,7 @@ namespace LormeNix.Geometry.Utilities
                     // if p2[0] matches then check if all other points matches as well
                     if (Point2DUtils.AreSame(p2[0], p1[i]))
                     {
+                        bool match = true;
                         for (int j = 1; j < p1.Count; j++)
                         {
                             // The index wraps, so p2[j] is compared with p1 shifted by i. Example:
@@ -1710,11 +1711,16 @@ namespace LormeNix.Geometry.Utilities
                             int idx = (j + i) % p1.Count;
                             if (!Point2DUtils.AreSame(p2[j], p1[idx]))
                             {
-                                return false;
+                                match = false;
+                                break;
                             }
                         }
 
-                        result = true;
+                        if (match)
+                        {
+                            result = true;
+                            break;
+                        }
                     }
                 }
             }
