@@ -105,7 +105,7 @@ namespace LormeNix.Geometry.Utilities
 			Point3D ptOrigin = ptCollection[0];
 			Vector3D xAxis = Vector3DUtils.Normal(ptCollection[1] - ptCollection[0]);
 			Vector3D nrm = Polygon3DUtils.Normal(ptCollection);
-			Vector3D yAxis = Vector3DUtils.CrossProduct(xAxis, nrm);
+			Vector3D yAxis = Vector3DUtils.CrossProduct(nrm, xAxis);
 			return new TransformationMatrix(ptOrigin, xAxis, yAxis, nrm);
 		}
 		/// <summary>
@@ -193,7 +193,8 @@ namespace LormeNix.Geometry.Utilities
 						i++;
 				}
 
-				resultCollection.Add(point);
+				if (i < collection.Count || resultCollection.Count == 0)
+					resultCollection.Add(point);
 			}
 
 			collection.Clear();
