@@ -400,13 +400,21 @@ namespace LormeNix.Geometry.Utilities
 				return false;
 			}
 			int intersectionCount = 0;
-			foreach (Point3D intersection in intersections)
+			for (int i = 0; i < ring.SegmentCount(); i++)
 			{
 				// Counts only the crossings to the right, since the line through the point runs
-				// both ways along X; an odd count means inside.
-				if (intersection.X > point.X)
+				// both ways along X; an odd count means inside. A segment counts only when its
+				// ends lie on opposite sides of the line, so a vertex the line merely touches
+				// adds no crossing.
+				LineSeg3D segment = ring.Segment(i);
+				if ((segment.Start.Y > point.Y) != (segment.End.Y > point.Y))
 				{
-					intersectionCount++;
+					double crossX = segment.Start.X + (point.Y - segment.Start.Y) *
+						(segment.End.X - segment.Start.X) / (segment.End.Y - segment.Start.Y);
+					if (crossX > point.X)
+					{
+						intersectionCount++;
+					}
 				}
 			}
 			return intersectionCount % 2 == 1;
