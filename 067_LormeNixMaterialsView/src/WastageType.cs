@@ -33,10 +33,10 @@ namespace LormeNix.Materials.View
 
 		public int CompareTo(WastageType other)
 		{
-			// A null other sorts after this instance.
+			// A null other sorts before this instance.
 			if (other == null)
 			{
-				return -1;
+				return 1;
 			}
 			// SortOrder values are small (0 to 3), so the subtraction cannot overflow.
 			return SortOrder - other.SortOrder;
@@ -44,7 +44,7 @@ namespace LormeNix.Materials.View
 
 		int IComparable.CompareTo(object obj)
 		{
-			// A non-WastageType object becomes null and so sorts after this one.
+			// A non-WastageType object becomes null and so sorts before this one.
 			return CompareTo(obj as WastageType);
 		}
 

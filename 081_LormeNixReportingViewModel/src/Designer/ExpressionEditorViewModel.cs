@@ -2947,7 +2947,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 if (other == null)
                 {
-                    return -1;
+                    return 1;
                 }
 
                 // Hack to force collection functions to the end of the list

@@ -81,7 +81,7 @@ namespace Daldaren.Shared
         public int CompareTo(Primitive3DHitTestDetail other)
         {
             if (other == null)
-                return -1;
+                return 1;
             return Distance.CompareTo(other.Distance);
         }
     }
