@@ -42,14 +42,14 @@ namespace LormeNix.ConnectionDesign.Objects
 
         public bool IsSynchronized
         {
-            // These report synchronized with a null SyncRoot, yet nothing here locks, so callers
-            // cannot lock on SyncRoot.
+            // These report synchronized, yet nothing here locks; SyncRoot is this instance, so
+            // callers that lock on it share one stable lock.
             get { return true; }
         }
 
         public object SyncRoot
         {
-            get { return null; }
+            get { return this; }
         }
 
         public float? RequiredStrapLength

@@ -115,7 +115,7 @@ namespace LormeNix.ConnectionDesign.Objects
         #region ICollection Members
 
         /// <summary>
-        /// Reports true and SyncRoot returns null, so callers cannot lock on SyncRoot.
+        /// Reports true and SyncRoot returns this instance, so callers that lock on SyncRoot share one lock.
         /// </summary>
         public bool IsSynchronized
         {
@@ -124,7 +124,7 @@ namespace LormeNix.ConnectionDesign.Objects
 
         public object SyncRoot
         {
-            get { return null; }
+            get { return this; }
         }
 
         public void Clear()

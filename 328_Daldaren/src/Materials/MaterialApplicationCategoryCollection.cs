@@ -217,7 +217,7 @@ namespace Daldaren.Materials
 
 		public object SyncRoot
 		{
-			get { return null; }
+			get { return this; }
 		}
 
 		#endregion
