@@ -346,13 +346,13 @@ namespace LormeNix.DisplayProperties
             fromIndex = items.IndexOf(childToMove);
             if (fromIndex >= 0)
             {
-                // Forward move: inserting first leaves fromIndex valid, but the later removal
-                // shifts everything after it down by one, so the child ends at toIndex - 1.
-                // Example: [A,B,C,D] moving A from 0 to 2 gives [A,B,A,C,D], then [B,A,C,D], with
-                // A at index 1.
+                // Forward move: inserting after toIndex first leaves fromIndex valid, and the later
+                // removal shifts everything after it down by one, so the child ends at toIndex.
+                // Example: [A,B,C,D] moving A from 0 to 2 gives [A,B,C,A,D], then [B,C,A,D], with
+                // A at index 2.
                 if (fromIndex < toIndex)
                 {
-                    items.Insert(toIndex, childToMove);
+                    items.Insert(toIndex + 1, childToMove);
                     items.RemoveAt(fromIndex);
                 }
                 else if (fromIndex > toIndex)
