@@ -76,7 +76,8 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
     public class ForceLengthConverter : UnitsConverterBase<MomentMeasurementUnit>
     {
         /// <summary>
-        /// Carries the size format from the last displayed ForceLength into the next parsed one.
+        /// The size format of the last displayed ForceLength, used for a parsed one when the
+        /// context names no edited ForceLength.
         /// </summary>
         private UnitSize _unitSize = new UnitSize();
 
@@ -90,6 +91,15 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
         {
             // Remains null when the entry lies outside the range, and no format is then set.
             ForceLength result = null;
+
+            // The edited ForceLength keeps its own format; the last displayed one is only a fallback.
+            UnitSize unitSize = this._unitSize;
+            if (context != null && context.Instance != null && context.PropertyDescriptor != null)
+            {
+                ForceLength current = context.PropertyDescriptor.GetValue(context.Instance) as ForceLength;
+                if (current != null)
+                    unitSize = current.DisplayUnitSizeFormat;
+            }
 
             //Filter data from newValue string
             float data = MeasurementExpressionInterpreter<MomentMeasurementUnit>.InterpretStringExpression(newValue, displayStyle);
@@ -116,9 +126,9 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
                 {
                     result = new ForceLength(data, minValue, maxValue);
                 }
-                // Reapplies the remembered format so a round trip through the editor does not
+                // Reapplies the edited value's format so a round trip through the editor does not
                 // reset it to the default.
-                result.DisplayUnitSizeFormat = this._unitSize;
+                result.DisplayUnitSizeFormat = unitSize;
             }
             return result;
         }

@@ -88,8 +88,8 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
     public class ForcePerUnitLengthConverter : UnitsConverterBase<LineLoadMeasurementUnit>
     {
         /// <summary>
-        /// Remembers the size format of the last ForcePerUnitLength shown as a string, so an edited
-        /// value parsed back keeps the same format.
+        /// Remembers the size format of the last ForcePerUnitLength shown as a string, used for a
+        /// parsed value when the context names no edited ForcePerUnitLength.
         /// </summary>
         private UnitSize _unitSize = new UnitSize();
 
@@ -104,6 +104,15 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
             // Stays null when the entry is out of range, and then no size format is applied
             // either.
             ForcePerUnitLength result = null;
+
+            // The edited ForcePerUnitLength keeps its own format; the last displayed one is only a fallback.
+            UnitSize unitSize = this._unitSize;
+            if (context != null && context.Instance != null && context.PropertyDescriptor != null)
+            {
+                ForcePerUnitLength current = context.PropertyDescriptor.GetValue(context.Instance) as ForcePerUnitLength;
+                if (current != null)
+                    unitSize = current.DisplayUnitSizeFormat;
+            }
 
             //Filter data from newValue string
             float data = MeasurementExpressionInterpreter<LineLoadMeasurementUnit>.InterpretStringExpression(newValue, displayStyle);
@@ -131,9 +140,9 @@ namespace LormeNix.DisplayProperties.UnitDisplayTypes
                 {
                     result = new ForcePerUnitLength(data, minValue, maxValue);
                 }
-                // Copies the format captured by the last ConvertTo to string; if no value was
-                // displayed through this converter, the default UnitSize is used.
-                result.DisplayUnitSizeFormat = this._unitSize;
+                // Copies the format of the edited value, else the one captured by the last
+                // ConvertTo to string; if neither exists, the default UnitSize is used.
+                result.DisplayUnitSizeFormat = unitSize;
             }
             return result;
         }
