@@ -111,7 +111,7 @@ namespace LormeNix.DisplayProperties
 						string itemString = item.ToString();
 						text += itemString + ExpandableItemsConverter<T>.separator;
 					}
-					text = text.Remove(text.Length - 2, 2);
+					text = text.Remove(text.Length - ExpandableItemsConverter<T>.separator.Length, ExpandableItemsConverter<T>.separator.Length);
 				}
 				else
 				{
