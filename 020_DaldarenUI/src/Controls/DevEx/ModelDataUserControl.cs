@@ -432,9 +432,12 @@ namespace Daldaren.UI.Controls.DevEx
                 LormeNixDevExColumnFilterInfo filter = column.FilterInfo;
                 // The custom dialog may change the filter; on cancel the saved filter is put back,
                 // and the grid's own dialog is suppressed.
-                if (new LormeNixDevExFilterCustomDialog(column).ShowDialog() != DialogResult.OK)
+                using (var dialog = new LormeNixDevExFilterCustomDialog(column))
                 {
-                    column.FilterInfo = filter;
+                    if (dialog.ShowDialog() != DialogResult.OK)
+                    {
+                        column.FilterInfo = filter;
+                    }
                 }
                 e.FilterInfo = null;
                 e.Handled = true;
