@@ -132,6 +132,7 @@ namespace LormeNix.DevEx.Structure
 				// ignored while a handler is set.
 				if (_selectedValueChanged == null)
 				{
+					WrappedRepositoryItemComboBox.SelectedIndexChanged -= this.InternalLormeNixSelectedValueChanged;
 					WrappedRepositoryItemComboBox.SelectedIndexChanged += this.InternalLormeNixSelectedValueChanged;
 					_selectedValueChanged = value;
 				}
@@ -161,6 +162,7 @@ namespace LormeNix.DevEx.Structure
 				// always replaces the stored handler.
 				if (_lormeNixCustomEditValueChanged == null)
 				{
+					WrappedRepositoryItemComboBox.EditValueChanged -= InternalLormeNixCustomEditValueChanged;
 					WrappedRepositoryItemComboBox.EditValueChanged += InternalLormeNixCustomEditValueChanged;
 				}
 				_lormeNixCustomEditValueChanged = value;

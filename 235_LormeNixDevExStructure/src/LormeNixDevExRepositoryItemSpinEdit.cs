@@ -38,6 +38,7 @@ namespace LormeNix.DevEx.Structure
 			{
 				if (_valueChanged == null)
 				{
+					WrappedRepositoryItemSpinEdit.EditValueChanged -= InternalLormeNixEditValueChanged;
 					WrappedRepositoryItemSpinEdit.EditValueChanged += InternalLormeNixEditValueChanged;
 					_valueChanged = value;
 				}

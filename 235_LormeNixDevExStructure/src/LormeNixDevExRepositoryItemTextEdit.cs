@@ -148,6 +148,7 @@ namespace LormeNix.DevEx.Structure
 			{
 				if (_valueChanged == null)
 				{
+					WrappedRepositoryItemTextEdit.EditValueChanged -= InternalLormeNixEditValueChanged;
 					WrappedRepositoryItemTextEdit.EditValueChanged += InternalLormeNixEditValueChanged;
 					_valueChanged = value;
 				}
