@@ -6,12 +6,16 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using LormeNix.Administration.BusinessEntities.UserManagement;
 using LormeNix.Common.BusinessEntities.ContactInformation;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
+using LormeNix.Common.BusinessEntities.SystemConfiguration;
 using LormeNix.Common.Resources;
 using LormeNix.Common.UI.Converters;
 using LormeNix.Common.UI.FilterConfiguration.Converters;
 using LormeNix.Common.UI.Helpers;
+using LormeNix.Common.UI.Services;
+using LormeNix.Common.UI.UserControls.PhoneNumbers;
 using LormeNix.Common.UI.UpdateChecker;
 using LormeNix.Foundation.UI.ViewModel;
 using LormeNix.Infrastructure.Core;
@@ -182,6 +186,24 @@ namespace Suite.Tests
 
             Assert.True(builder.IsFormulaInvalid("[" + item + ".Length] * 2"));
             Assert.False(builder.IsFormulaInvalid("[" + item + "." + Resource.UserDefinedField_bo + ".Grade]"));
+        }
+
+        [Fact]
+        public void AContactsOnlyNumberIsNotAlsoItsAlternateWhichOnlyAnEditorMayChange()
+        {
+            var home = new ApplicationSelectionListItem(Guid.NewGuid(), "Home", 1, Guid.Empty);
+            var cell = new ApplicationSelectionListItem(Guid.NewGuid(), "Cell", 2, Guid.Empty);
+            var number = new PhoneNumber { PhoneType = home, DisplayPhone = "555-0100" };
+            var phones = new PhoneNumberUCViewModel(new CommonDialogService(null));
+
+            phones.Initialize(new[] { cell, home }, new[] { number }, new Contact(Guid.NewGuid()), new[] { UnitedStates("USD") });
+
+            Assert.Same(number, phones.SelectedDefaultPhoneNumber);
+            Assert.Same(cell, phones.SelectedAlternaternatePhoneNumberName);
+            Assert.NotSame(number, phones.SelectedAlternatePhoneNumber);
+
+            phones.HasModifyPermission = false;
+            Assert.False(phones.ChangedAlternatePhoneNumberCommand.CanExecute(home));
         }
     }
 }

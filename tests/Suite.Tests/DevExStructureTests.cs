@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.XtraBars.Navigation;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using LormeNix.DevEx.Structure;
+using LormeNix.DevEx.Structure.Accordion;
 using LormeNix.DisplayProperties;
 using Xunit;
 
@@ -89,7 +91,8 @@ namespace Suite.Tests
         }
 
         // Booleans read the invariant words and the display texts; enums their display names (any
-        // case), then their member names; text of another kind is left for the type's converter.
+        // case), then their member names; text of another kind goes to the type's converter, and
+        // text it can't read gives null.
         [Fact]
         public void BooleansAndEnumsAreReadByTheirTextsAndOtherTextGoesToTheConverter()
         {
@@ -101,7 +104,7 @@ namespace Suite.Tests
             Assert.Equal(Direction.WestAlternative, LormeNixDevExRepositoryItemTextEdit.ConvertTextToType("WestAlternative", typeof(Direction)));
             Assert.Null(LormeNixDevExRepositoryItemTextEdit.ConvertTextToType("Sideways", typeof(Direction)));
 
-            Assert.ThrowsAny<Exception>(() => LormeNixDevExRepositoryItemTextEdit.ConvertTextToType("two", typeof(double)));
+            Assert.Null(LormeNixDevExRepositoryItemTextEdit.ConvertTextToType("two", typeof(double)));
         }
 
         // The editor a grid cell opens for the wrapper parses what is typed into the column's type,
@@ -122,6 +125,33 @@ namespace Suite.Tests
             var blank = new ConvertEditValueEventArgs(string.Empty);
             item.TextEdit_ParseEditValue(editor, blank);
             Assert.False(blank.Handled);
+        }
+
+        // The quick command panel updates its accordion as the commands change (QuickCommandHelper):
+        // a nested group left out of one update is hidden, and shown again when it comes back.
+        [Fact]
+        public void ANestedGroupLeftOutOfOneUpdateIsShownAgainWhenItComesBack()
+        {
+            AccordionCommandTree Tree(bool withNested)
+            {
+                var top = new AccordionCommandTreeGroup(new AccordionGroupOptions("Trusses"));
+                top.Items.Add(new AccordionCommandTreeItem(new AccordionItemOptions("Design")) { Enabled = true, Visible = true });
+                var nested = new AccordionCommandTreeGroup(new AccordionGroupOptions("Edit"));
+                nested.Items.Add(new AccordionCommandTreeItem(new AccordionItemOptions("Move")) { Enabled = true, Visible = true });
+                if (withNested)
+                    top.Items.Add(nested);
+                var tree = new AccordionCommandTree();
+                tree.Groups.Add(top);
+                return tree;
+            }
+
+            Control accordion = LormeNixAccordionHelper.CreateAccordionControl(new AccordionControlOptions("Quick"));
+            LormeNixAccordionHelper.PopulateAccordionControl(accordion, Tree(true));
+            LormeNixAccordionHelper.UpdateAccordionControl(accordion, Tree(false), false);
+            LormeNixAccordionHelper.UpdateAccordionControl(accordion, Tree(true), false);
+
+            AccordionControlElement edit = ((AccordionControl)accordion).Elements[0].Elements.Single(e => e.Text == "Edit");
+            Assert.True(edit.Visible && edit.Enabled);
         }
     }
 }

@@ -15,13 +15,14 @@ using LormeNix.Infrastructure.ManagerBC;
 using LormeNix.Infrastructure.Resources.Strings;
 using LormeNix.Settings;
 using Xunit;
+using Exposure = LormeNix.Engineering.BuildingCode.ASCE.ExposureCategory;
 
 namespace Suite.Tests
 {
     // Part 236 (LormeNix.DisplayProperties.dll): typed values of the property grid, the licence
     // flags of the application settings and the facility settings (SQL Server: a read runs up to
     // SettingsManagerBC.Get, part 263, whose transaction scope fails on a closed loopback port).
-    public sealed class DisplayPropertiesTests
+    public sealed partial class DisplayPropertiesTests
     {
         private const string Unreachable = "Data Source=127.0.0.1,1;Initial Catalog=Main;Connect Timeout=3";
 
@@ -131,10 +132,10 @@ namespace Suite.Tests
             var factory = new FacilitySettingsFactory(new Organization(Guid.NewGuid(), "Facility"), context);
             Guid settingId = Guid.NewGuid();
 
-            // The factory reports a setting it cannot read as none; the call it stops at is the
+            // The factory passes on a setting it cannot read; the call it stops at is the
             // server read of SettingsManagerBC.Get.
-            Assert.Null(factory.GetFacilitySetting(settingId));
-            Assert.Empty(factory.GetFacilitySettings(new System.Collections.Generic.List<Guid> { settingId }));
+            Assert.Throws<ServiceException>(() => factory.GetFacilitySetting(settingId));
+            Assert.Throws<ServiceException>(() => factory.GetFacilitySettings(new System.Collections.Generic.List<Guid> { settingId }));
             var error = Assert.Throws<ServiceException>(() => SettingsManagerBC.Get<IPersistedProperties>(context, settingId, factory.Facility.Id, true));
             Assert.IsAssignableFrom<SqlException>(Assert.IsType<DatabaseNotFoundException>(error.InnerException).InnerException);
         }
@@ -144,6 +145,54 @@ namespace Suite.Tests
         {
             var error = Assert.Throws<ArgumentNullException>(() => new FacilitySettingsFactory(null));
             Assert.Equal("sourceFacility", error.ParamName);
+        }
+
+        // Two of the building codes' decimals (part 226) with their own limits on one page.
+        private sealed class Deflections
+        {
+            public DecimalQuantity Factor { get; set; } = new DecimalQuantity(1f, 0f, 1f, 3);
+            public DecimalQuantity Ratio { get; set; } = new DecimalQuantity(360f, 180f, 999f, 0);
+        }
+
+        [Fact]
+        public void ADecimalIsCheckedAgainstTheLimitsOfItsOwnRow()
+        {
+            var page = new Deflections();
+            TypeConverter converter = TypeDescriptor.GetConverter(typeof(DecimalQuantity));
+            converter.ConvertToString(page.Factor);
+            converter.ConvertToString(page.Ratio);
+
+            var factor = (DecimalQuantity)converter.ConvertFrom(new GridContext(page, nameof(Deflections.Factor)), null, "0");
+            Assert.Equal(1f, factor.MaxValue);
+            Assert.Equal(3, factor.DecimalPlaces);
+        }
+
+        // The saved search filters of part 020: the tree moves one through the container's ItemMoved.
+        [Fact]
+        public void AFilterMovedWithNoTreeListeningTakesItsNewPlace()
+        {
+            var container = new Daldaren.UI.DisplaySnVFilterContainer(new[] { new Daldaren.Shared.DisplayProperties.SearchAndViewFilter("A"), new Daldaren.Shared.DisplayProperties.SearchAndViewFilter("B") });
+            IDisplayProperties moved = container.Last();
+
+            Assert.True(container.ItemMoved(moved, 1, 0));
+            Assert.Same(moved, container.First());
+        }
+
+        // Part 226's exposure per direction, offered from the wind list (B, C, D) while north still
+        // holds a category that the list lacks.
+        [Fact]
+        public void ADirectionWhoseCategoryIsNotOfferedKeepsItWhenAnotherIsEdited()
+        {
+            var stored = new DirectionalEnums(Exposure.SuburbanAreas) { IsDirectional = true };
+            stored.North = Exposure.AboveTreeline;
+            var picker = DirectionalPicker.NewDirectionalPicker(stored, null, Exposure.SuburbanAreas, Exposure.ScatteredObstructions, Exposure.FlatOpenTerrain);
+            ListPicker south = picker.South;
+            south.SelectedItem = picker.Source.Cast<EnumItem>().Last();
+            picker.South = south;
+
+            DirectionalEnums written = picker.SelectedEnumDirections;
+            Assert.Equal(Exposure.AboveTreeline, written.North);
+            Assert.Equal(Exposure.FlatOpenTerrain, written.South);
         }
     }
 }

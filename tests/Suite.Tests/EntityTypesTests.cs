@@ -304,5 +304,56 @@ namespace Suite.Tests
             Assert.Contains("OrgSettingsManagerBC.Update", saveError.StackTrace);
             Assert.Contains("SaveEntityTypes", saveError.StackTrace);
         }
+
+        // Each comparer judges every chord it is given, and data it lacks leaves it Unknown.
+        [Fact]
+        public void TheChordComparersJudgeEveryChordAndDataTheyLackIsUnknown()
+        {
+            var settings = new EntityTypeEditorSettings();
+            ITrussChordData[] flatThenSloped = { Chord(0, 0, 10, 0), Chord(10, 0, 20, 5) };
+            Assert.Equal(ComparerResult.NotEqual, new FlatTCProfileComparer().Compare(Truss(flatThenSloped, flatThenSloped), settings));
+            Assert.Equal(ComparerResult.NotEqual, new FlatBCProfileComparer().Compare(Truss(flatThenSloped, flatThenSloped), settings));
+            // Three rising chords, each flatter than the one before, are a curved top chord.
+            ITrussChordData[] rising = { Chord(0, 0, 10, 10), Chord(10, 10, 20, 15), Chord(20, 15, 30, 17) };
+            Assert.Equal(ComparerResult.Equal, new CurvedTCProfileComparer().Compare(Truss(rising, null), settings));
+            // Three top segments with a middle that is not flat are no scissor.
+            ITrussChordData[] top = { Chord(0, 0, 5, 5), Chord(5, 5, 10, 7), Chord(10, 7, 20, 0) };
+            Assert.Equal(ComparerResult.NotEqual, new ScissorProfileComparer().Compare(Truss(top, new[] { Chord(0, 0, 10, 2), Chord(10, 2, 20, 0) }), settings));
+            ITrussTypeData noBottomPlanes = Truss(top, top);
+            noBottomPlanes.TopChordPlaneData = new List<IPlaneData>();
+            Assert.Equal(ComparerResult.Unknown, new PartOfPiggybackSetComparer().Compare(noBottomPlanes, settings));
+        }
+
+        // Setup models ---------------------------------------------------------------------------------
+
+        [Fact]
+        public void DeletingTheDefaultTypeMakesAnotherTypeTheDefault()
+        {
+            IDataContext context = NewContext();
+            EntityType common = NewType("Common", EntityTypeUsageCategory.Roof);
+            common.IsDefaultEntity = true;
+            HandStoredEditorSettings(ManagerWith(context, common, NewType("Girder", EntityTypeUsageCategory.Roof)));
+            var model = new EntityTypeTypesSetupModel(context);
+            model.CurrentUsage = Enumerable.Range(0, model.NumberOfUsages).Single(i => model.GetUsageCategoryName(i) == EntityTypeManager.GetUsageCategoryName(EntityTypeUsageCategory.Roof));
+
+            model.DeleteEntityType(0);
+            model.CurrentEntityType = 0;
+            Assert.True(model.IsCurrentTypeTheDefaultType());
+        }
+
+        [Fact]
+        public void SelectedTypesMovedUpInAGroupAreTheOnesSelected()
+        {
+            IDataContext context = NewContext();
+            HandStoredEditorSettings(ManagerWith(context, NewType("A", EntityTypeUsageCategory.Roof), NewType("B", EntityTypeUsageCategory.Roof),
+                NewType("C", EntityTypeUsageCategory.Roof), NewType("D", EntityTypeUsageCategory.Roof)));
+            var groups = new EntityTypeGroupsSetupModel(new EntityTypeTypesSetupModel(context), context);
+            int group = groups.CreateNewGroup(-1);
+            List<string> before = groups.GetSubGroupTypesNames(group, -1);
+            int n = before.Count;
+
+            groups.MoveEntityTypes(group, -1, -1, 0, new List<int> { n - 2, n - 1 });
+            Assert.Equal(before.Skip(n - 2).Concat(before.Take(n - 2)), groups.GetSubGroupTypesNames(group, -1));
+        }
     }
 }

@@ -113,9 +113,9 @@ namespace Suite.Tests
             var server = new InProcessServer(r => { throw new HttpRequestException("connection refused"); });
             var invoker = new HttpMessageInvoker(new LoggingMessageHandler(server));
 
-            HttpResponseMessage response = invoker.SendAsync(new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1" + path), default).Result;
+            var error = Assert.Throws<AggregateException>(() => invoker.SendAsync(new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1" + path), default).Wait());
 
-            Assert.Null(response);
+            Assert.IsType<HttpRequestException>(error.InnerException);
             Assert.Equal(new[] { Tuple.Create(LogLevel.Warning, "Request POST " + path + " failed\r\nwith the following description connection refused") }, Logged(path));
         }
 

@@ -125,6 +125,26 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void ReadsBackTheDecimalInchesItWroteUnderACommaCulture()
+        {
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            var unit = new ExternalUnit<LengthMeasurementUnit>("x", LengthMeasurementUnit.Foot, UnitsAPI.Instance.GetUnitFormat(StandardUnitFormats.TickFID));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                string text = unit.Format(5 + 3.5 / 12);
+                Assert.Equal("5' 3.50\"", text);
+                Assert.True(UnitsAPI.ConvertToInternal(text, unit, out decimal inches));
+                Assert.Equal(63.5m, Math.Round(inches, 6));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void HintsAndPitchLimits()
         {
             UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);

@@ -8,6 +8,9 @@ using System.Windows;
 using System.Windows.Data;
 using LormeNix.Foundation.Utilities;
 using LormeNix.Foundation.Utilities.Collections;
+using LormeNix.Foundation.Utilities.Comparers;
+using LormeNix.Foundation.Utilities.Files;
+using LormeNix.Foundation.Utilities.Numeric;
 using LormeNix.Foundation.Utilities.Serialization;
 using LormeNix.Foundation.Utilities.UI.Converters;
 using Xunit;
@@ -179,6 +182,68 @@ namespace Suite.Tests
             set.Replace(new[] { "x", "y" });
             Assert.Equal(NotifyCollectionChangedAction.Reset, changes.Single().Action);
             Assert.Equal(new[] { "x", "y" }, set.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void CollectionsKeepOrderAndContentsAfterARemove()
+        {
+            var queue = new PriorityQueue<int, int, int>();
+            for (int i = 1; i <= 7; i++) queue.Add(i, i, i);
+            Assert.True(queue.Remove(1));
+            Assert.Equal(new[] { 7, 6, 5, 4, 3, 2 }, queue.ToArray());
+
+            // One key stored in both caches, under values of two types.
+            var compound = new CompoundCache<int, object>(new ICache<int, object>[] { new NumberCache(), new BasicCache<int, object>() });
+            compound.SetValue(1, 42);
+            compound.SetValue(1, "one");
+            Assert.True(compound.Remove(1));
+            Assert.False(compound.Contains(1));
+        }
+
+        [Fact]
+        public void NumbersCompareByValue()
+        {
+            var values = new List<Numeric<int>> { new Numeric<int>(3), new Numeric<int>(1) };
+            values.Sort();
+            Assert.Equal(new[] { 1, 3 }, values.Select(v => (int)v));
+            Assert.True(values.Contains(new Numeric<int>(3)));
+
+            // A decimal run past the int range against a small whole number.
+            Assert.True(IntelligentStringComparer.Compare("a3000000000.5", "a5", StringComparison.Ordinal) > 0);
+        }
+
+        [Fact]
+        public void MigratedTypeBindsAsAGenericArgument()
+        {
+            var binder = BinaryFormatterFactory.Instance.CreateCompositeBinder();
+            Assert.Equal(typeof(HashSet<MemoryBlob>), binder.BindToType(typeof(HashSet<>).Assembly.FullName,
+                "System.Collections.Generic.HashSet`1[[LormeNix.Infrastructure.Utilities.MemoryBlob, LormeNix.Infrastructure.Utilities, Version=8.2.0.0, Culture=neutral, PublicKeyToken=null]]"));
+            Assert.Equal(typeof(List<MemoryBlob>), binder.BindToType(typeof(List<>).Assembly.FullName,
+                "System.Collections.Generic.List`1[[LormeNix.Infrastructure.Utilities.MemoryBlob, LormeNix.Infrastructure.Utilities]]"));
+        }
+
+        [Fact]
+        public void FileHelperKeepsTheSourceAndCopiesOnlyTheNamedFiles()
+        {
+            string source = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string target = source + "-copy";
+            Directory.CreateDirectory(Path.Combine(source, "sub"));
+            File.WriteAllText(Path.Combine(source, "sub", "a.txt"), "a");
+            File.WriteAllText(Path.Combine(source, "sub", "b.txt"), "b");
+            try
+            {
+                Assert.Equal(FileHelper.MoveAllFilesInDirectoryResult.DestinationPathInvalid, FileHelper.MoveAllFilesInDirectory(source, source, out _));
+                Assert.True(File.Exists(Path.Combine(source, "sub", "a.txt")));
+
+                Assert.True(FileHelper.CopyFilesInDirectory(source, target, true, null, new[] { "a" }));
+                Assert.True(File.Exists(Path.Combine(target, "sub", "a.txt")));
+                Assert.False(File.Exists(Path.Combine(target, "sub", "b.txt")));
+            }
+            finally
+            {
+                if (Directory.Exists(source)) Directory.Delete(source, true);
+                if (Directory.Exists(target)) Directory.Delete(target, true);
+            }
         }
 
         private sealed class NumberCache : BasicCache<int, object>

@@ -101,6 +101,26 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void SegmentsFromOneCornerOrStartingMidwayIntersectIn3D()
+        {
+            Point3D point;
+            var wall = new LineSeg3D(new Point3D(0, 0, 0), new Point3D(200, 0, 0));
+            Assert.True(LineSeg3DUtils.IntersectWith(wall, new LineSeg3D(new Point3D(0, 0, 0), new Point3D(0, 200, 0)), out point));
+            Assert.Equal(0f, point.X, 4);
+            Assert.True(LineSeg3DUtils.IntersectWith(new LineSeg3D(new Point3D(100, 0, 0), new Point3D(100, 200, 0)), wall, out point));
+            Assert.Equal(100f, point.X, 4);
+        }
+
+        [Fact]
+        public void APointLevelWithARingVertexIsInsideOnlyWhenTheRingCrosses()
+        {
+            var diamond = new Ring();
+            RingUtils.AddVertices(diamond, new Point3D(0, -100, 0), new Point3D(100, 0, 0), new Point3D(0, 100, 0), new Point3D(-100, 0, 0));
+            Assert.False(RingUtils.IsPointInRing(diamond, new Point3D(-200, 100, 0)));
+            Assert.True(RingUtils.IsPointInRing(diamond, new Point3D(0, 0, 0)));
+        }
+
+        [Fact]
         public void ZeroLengthLineIsRejectedWithItsMessage()
         {
             Point3D point;

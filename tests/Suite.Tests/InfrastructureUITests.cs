@@ -58,6 +58,7 @@ namespace Suite.Tests
                 ["Suite_Tests_InfrastructureUITests_Panel__Width_D"] = "Overall width of the panel",
             };
             public override object GetObject(string name) => GetString(name, null);
+            public override object GetObject(string name, CultureInfo culture) => GetString(name, culture);
             public override string GetString(string name, CultureInfo culture) => _texts.TryGetValue(name, out var text) ? text : null;
         }
 

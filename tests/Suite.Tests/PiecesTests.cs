@@ -95,7 +95,7 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void UniqueItemsSkipDuplicatesAndInsertOnSet()
+        public void UniqueItemsSkipDuplicatesAndReplaceOnSet()
         {
             var list = new ListOfUniqueItems<int>();
             list.Add(1);
@@ -104,9 +104,10 @@ namespace Suite.Tests
             Assert.Equal(new[] { 1, 2 }, new[] { list[0], list[1] });
             Assert.Throws<ArgumentOutOfRangeException>(() => list[2]);
             list[0] = 3;
-            Assert.Equal(new[] { 3, 1, 2 }, new[] { list[0], list[1], list[2] });
-            list[1] = 2;
-            Assert.Equal(new[] { 3, 1, 2 }, new[] { list[0], list[1], list[2] });
+            Assert.Equal(new[] { 3, 2 }, new[] { list[0], list[1] });
+            Assert.Throws<ArgumentOutOfRangeException>(() => list[2]);
+            list[1] = 3;
+            Assert.Equal(new[] { 3, 2 }, new[] { list[0], list[1] });
         }
 
         [Fact]
