@@ -95,7 +95,7 @@ namespace LormeNix.DevEx.Structure
 		{
 			// Registered for both constructors, so BeforePopup also works for wrapped existing
 			// items.
-			WrappedRepositoryItemComboBox.Popup += WrappedRepositoryItemComboBox_Popup;
+			WrappedRepositoryItemComboBox.QueryPopUp += WrappedRepositoryItemComboBox_Popup;
 		}
 
 		#endregion
@@ -132,6 +132,7 @@ namespace LormeNix.DevEx.Structure
 				// ignored while a handler is set.
 				if (_selectedValueChanged == null)
 				{
+					WrappedRepositoryItemComboBox.SelectedIndexChanged -= this.InternalLormeNixSelectedValueChanged;
 					WrappedRepositoryItemComboBox.SelectedIndexChanged += this.InternalLormeNixSelectedValueChanged;
 					_selectedValueChanged = value;
 				}
@@ -146,7 +147,7 @@ namespace LormeNix.DevEx.Structure
 		private void InternalLormeNixSelectedValueChanged(Object sender, System.EventArgs e)
 		{
 			if (this.SelectedValueChanged != null)
-				this.SelectedValueChanged(new LormeNixDevExComboBoxEdit((ComboBoxEditEx)sender), e);
+				this.SelectedValueChanged(new LormeNixDevExComboBoxEdit((ComboBoxEdit)sender), e);
 		}
 
 		/// <summary>
@@ -161,6 +162,7 @@ namespace LormeNix.DevEx.Structure
 				// always replaces the stored handler.
 				if (_lormeNixCustomEditValueChanged == null)
 				{
+					WrappedRepositoryItemComboBox.EditValueChanged -= InternalLormeNixCustomEditValueChanged;
 					WrappedRepositoryItemComboBox.EditValueChanged += InternalLormeNixCustomEditValueChanged;
 				}
 				_lormeNixCustomEditValueChanged = value;
