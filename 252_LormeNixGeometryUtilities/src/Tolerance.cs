@@ -629,7 +629,7 @@ namespace LormeNix.Geometry.Utilities
 			_comparisonToleranceSquared = _comparisonTolerance * _comparisonTolerance;
 			// This value is used when we check that any normalised vectors have actually been normalised. For example,
 			// we may know that a value is near zero if it is < .0001m but when normalised we need to allow a broader tolerance.
-			_normalisedTolerance = _comparisonTolerance / 1000000;
+			_normalisedTolerance = _comparisonTolerance / 100000;
 		}
 
 		/// <summary>
@@ -662,9 +662,8 @@ namespace LormeNix.Geometry.Utilities
 			{
 				tempValue += new decimal(5, 0, 0, false, 1);
 			}
-			// The int cast truncates toward zero. It throws OverflowException when the scaled
-			// value exceeds the int range, such as 30000 with 5 decimals.
-			tempValue = (decimal)(int)tempValue;
+			// Truncate drops the fractional part, rounding toward zero.
+			tempValue = decimal.Truncate(tempValue);
 			for (int counter = 1; counter <= numberOfDecimals; counter++)
 			{
 				tempValue /= new decimal(10);
