@@ -64,8 +64,19 @@ namespace LormeNix.Infrastructure.BC
             }
             else
             {
-                return DoesTypeInheritFromChildOrRootEntityBC(type.BaseType);
+                return DoesBaseTypeInheritFromChildOrRootEntityBC(type.BaseType);
             }
+        }
+
+        private bool DoesBaseTypeInheritFromChildOrRootEntityBC(Type type)
+        {
+            if (type.BaseType == null || !type.BaseType.IsGenericType)
+            {
+                return false;
+            }
+            Type genericTypeDef = type.BaseType.GetGenericTypeDefinition();
+            return ChildEntityBCGenericTypeDefinition.Equals(genericTypeDef) || typeof(IRootEntityBC).IsAssignableFrom(type)
+                || DoesBaseTypeInheritFromChildOrRootEntityBC(type.BaseType);
         }
     }
 }
