@@ -106,6 +106,20 @@ namespace LormeNix.Infrastructure.BC
         /// the payloads will not round-trip.
         /// </summary>
         private XmlAttributeOverrides _attrOverrides;
+
+        // One serializer per setting type, built once from the overrides and then reused.
+        private static XmlSerializer _serializer;
+        private static readonly object _serializerLock = new object();
+
+        private XmlSerializer GetSerializer()
+        {
+            lock (_serializerLock)
+            {
+                if (_serializer == null)
+                    _serializer = new XmlSerializer(typeof(TSetting), _attrOverrides);
+                return _serializer;
+            }
+        }
         
         public GlobalSettingsBC()
         {
@@ -135,9 +149,9 @@ namespace LormeNix.Infrastructure.BC
 		{
             if (setting != null)
             {
-                // A new XmlSerializer is built on every call, because a serializer made with
-                // overrides is not cached by the framework.
-                return (TSetting)SerializationHelper.StringToObject(new XmlSerializer(typeof(TSetting), _attrOverrides), setting.Xml);
+                // The serializer is reused, because a serializer made with overrides is not
+                // cached by the framework.
+                return (TSetting)SerializationHelper.StringToObject(GetSerializer(), setting.Xml);
             }
 		    // A missing row gives null, not a default-constructed setting.
 		    return null;
@@ -286,7 +300,7 @@ namespace LormeNix.Infrastructure.BC
 		    GlobalSetting globalSetting = new GlobalSetting(settings.Id);	                         
             globalSetting.Name = SettingDescription;
             globalSetting.TimeStamp = settings.TimeStamp;
-            globalSetting.Xml = SerializationHelper.ObjectToString(new XmlSerializer(typeof(TSetting), _attrOverrides), settings, false);
+            globalSetting.Xml = SerializationHelper.ObjectToString(GetSerializer(), settings, false);
             return globalSetting;
         }
     }
