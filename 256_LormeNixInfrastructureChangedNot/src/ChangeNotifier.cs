@@ -16,6 +16,8 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
         /// </summary>
         private static ChangeNotifier _instance;
 
+        private static readonly object _instanceLock = new object();
+
 
         /// <summary>
         /// Thread Principal Policy for ChangeNotifier
@@ -34,14 +36,16 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
         {
             get
             {
-                if (_instance == null)
+                lock (_instanceLock)
                 {
-                    // Unsynchronized lazy creation: two threads racing here can each construct
-                    // one, and each construction connects to the hub.
-                    _instance = new ChangeNotifier();
-                }
+                    if (_instance == null)
+                    {
+                        // Lazy creation under a lock, so only one instance connects to the hub.
+                        _instance = new ChangeNotifier();
+                    }
 
-                return _instance;
+                    return _instance;
+                }
             }
         }
 
@@ -93,7 +97,8 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
 
         internal protected void OnObjectChanged(Guid objectId)
         {
-            if (ObjectChanged != null)
+            NotifyObjectChangedEventHandler handler = ObjectChanged;
+            if (handler != null)
             {
                 // Subscribers run on the thread that delivers the hub callback, so the configured
                 // principal is set on that thread before they are invoked.
@@ -101,19 +106,20 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
                 {
                     Thread.CurrentPrincipal = _permissionPrincipal;
                 }
-                ObjectChanged(objectId);
+                handler(objectId);
             }
         }
 
         internal protected void OnObjectView(Guid objectId, int processId)
         {
-            if (ObjectView != null)
+            NotifyObjectViewEventHandler viewHandler = ObjectView;
+            if (viewHandler != null)
             {
                 if (!Thread.CurrentPrincipal.Equals(_permissionPrincipal))
                 {
                     Thread.CurrentPrincipal = _permissionPrincipal;
                 }
-                ObjectView(objectId, processId);
+                viewHandler(objectId, processId);
             }
         }
     }
