@@ -17,6 +17,7 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
     internal class ServiceConnector : INotifyObjectChanged, IDisposable, IInterProcessHubService, INotifyPropertyChanged
     {
         private static ServiceConnector _instance;
+        private static readonly object _instanceLock = new object();
         private InterProcessHubServiceClient _service;
         private string _serviceConnectorStatus;
         private string _errorMessage;
@@ -38,14 +39,16 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
         {
             get
             {
-                // Not synchronized; creation happens at most once only if the first access is not
-                // concurrent.
-                if (_instance == null)
+                // Created under a lock, so concurrent first accesses share one connector.
+                lock (_instanceLock)
                 {
-                    _instance = new ServiceConnector();                  
-                }
+                    if (_instance == null)
+                    {
+                        _instance = new ServiceConnector();                  
+                    }
 
-                return _instance;
+                    return _instance;
+                }
             }
         }
 
@@ -109,10 +112,28 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
         /// <returns> Returns true if service is disconnected; else returns false</returns>
         public bool DisconnectFromServiceHost()
         {
-            // Throws if no connection was ever made, because _service is then null.
-            _service.UnregisterAsClient();
-            _service.Close();
-            return true;
+            // Returns false if no connection was ever made, because _service is then null.
+            if (_service == null)
+            {
+                return false;
+            }
+
+            try
+            {
+                _service.UnregisterAsClient();
+                _service.Close();
+                return true;
+            }
+            catch (CommunicationException)
+            {
+                _service.Abort();
+                return false;
+            }
+            catch (TimeoutException)
+            {
+                _service.Abort();
+                return false;
+            }
         }
 
         /// <summary>
@@ -121,16 +142,17 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
         /// <returns>Check if the service is running and connect to it</returns>
         private bool ConnectToRunningService()
         {
+            InterProcessHubServiceClient client = null;
             try
             {
                 ServiceConnectorStatus = "Trying to connect to already running service";
                 // The callback context is this connector, so notices from the hub arrive in the
                 // INotifyObjectChanged members below.
-                _service = new InterProcessHubServiceClient(new InstanceContext(this));
+                _service = client = new InterProcessHubServiceClient(new InstanceContext(this));
 
                 _service.Open();
-                // On a fault the handler reconnects with a new client; the faulted client is not
-                // closed here.
+                // On a fault the handler aborts the faulted client and reconnects with a new
+                // client.
                 Instance._service.InnerDuplexChannel.Faulted += InnerChannel_Faulted;
                 Process currentProcess = Process.GetCurrentProcess();
 
@@ -141,13 +163,25 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
             {                
                 // Any failure to open or register reports false so the caller can fall back to
                 // starting a host.
+                if (client != null)
+                {
+                    client.Abort();
+                }
                 return false;
             }
         }
 
         void InnerChannel_Faulted(object sender, EventArgs e)
         {
-            ConnectToRunningService();
+            if (_service != null && ReferenceEquals(_service.InnerDuplexChannel, sender))
+            {
+                _service.Abort();
+            }
+
+            if (!ConnectToRunningService())
+            {
+                ServiceConnectorStatus = "Failed to reconnect to service";
+            }
         }
 
         /// <summary>
@@ -219,6 +253,13 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
                          * some process could already be starting the server.
                          * Instead of opening up a new host, we give it a few
                          * tries to start listening before we go ahead and start a new host*/
+                        if (totalTimeToConnectPeriodically < stopwatch.ElapsedMilliseconds)
+                        {
+                            stopwatch.Stop();
+                            throw new HostServiceNotRespondException(
+                                string.Format("Cannot connect to service; timeout of {0} seconds expired",
+                                              TotalTimeToConnectPeriodicallyBeforeError / 1000));
+                        }
                         continue;
                     }
 
@@ -295,7 +336,7 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
             string starterFilePath = ConfigurationManager.AppSettings["HostServer"];
             if (!File.Exists(starterFilePath))
             {
-                throw new FileNotFoundException(ErrorMessage);
+                throw new FileNotFoundException("Host server file not found: " + starterFilePath, starterFilePath);
             }
 
             return Process.Start(starterFilePath);
@@ -328,13 +369,15 @@ namespace LormeNix.Infrastructure.ChangedNotificationComponent
             {
                 try
                 {
-                    // Throws when the mutex was not acquired; the empty catch also skips Close in
-                    // that case.
-                    objMutex.ReleaseMutex();
-                    objMutex.Close();
+                    // Released only when acquired; Close runs in either case.
+                    if (haveMutex)
+                    {
+                        objMutex.ReleaseMutex();
+                    }
                 }
                 catch
                 {}
+                objMutex.Close();
             }
 
             return !haveMutex;
