@@ -91,11 +91,11 @@ namespace LormeNix.Infrastructure.Common.Factory
                 setting = ConfigurationManager.AppSettings[compositeFactoryName];
             }
 
-            // A missing setting produces no factories. Entries that are empty or only whitespace
-            // are skipped, but the kept entries are not trimmed, so "A; B" passes " B" with its
-            // leading space to Type.GetType.
+            // A missing setting produces no factories. Entries are trimmed, and those that are
+            // empty or only whitespace are skipped.
             IEnumerable<string> factoriesToRegister = (setting == null ? new string[0] : setting.Split(new[] {';'}))
-                .Where(factory => factory.Trim().Length > 0);
+                .Select(factory => factory.Trim())
+                .Where(factory => factory.Length > 0);
             return factoriesToRegister;
         }
 
