@@ -61,7 +61,7 @@ namespace LormeNix.Infrastructure.DAC
                 string statement = GetEntitiesQueryStatement(parentType);
 
                 // Null, rather than an empty array, signals that no query statement is defined;
-                // GetUpdateInformation does not guard against it.
+                // GetUpdateInformation treats it as no entities.
                 if (string.IsNullOrEmpty(statement)) return null;
 
                 var db     = CreateDatabase();
@@ -170,7 +170,7 @@ namespace LormeNix.Infrastructure.DAC
             if (request.EntityParentType != null)
             {
                 // 1. Entities to add for existing parent
-                entities = this.GetByParent(request.EntityParentType, request.EntityParentId, request.EntityParentDatabaseId);
+                entities = this.GetByParent(request.EntityParentType, request.EntityParentId, request.EntityParentDatabaseId) ?? new TEntity[0];
                 // Lazy query evaluated in step 3, after entities is final. Despite the name, these
                 // are the parent's entities absent from the request.
                 deletedEntities = entities
