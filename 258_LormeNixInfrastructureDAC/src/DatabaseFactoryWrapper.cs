@@ -246,7 +246,8 @@ namespace LormeNix.Infrastructure.DAC
          // side effect.
          Database db = GetStandardDatabaseInstance(mode, out exception);
          //Only a found primary or secondary instance provides its connection string; otherwise the config setting value is used.
-         if (db != null)
+         if (db != null
+             && (GetEffectiveDataContextMode(mode) != DataContextMode.UsePrimary || db == _primaryDatabase))
          {
             connectionString = db.ConnectionString;
             return true;
