@@ -46,9 +46,17 @@ namespace LormeNix.Infrastructure.DAC
                 {
                     // The connection is opened here because the session lock lives only as long as
                     // this open connection.
-                    connection.Open();
+                    try
+                    {
+                        connection.Open();
 
-                    result = new DbLockableConnection(connection, resource, timeout);
+                        result = new DbLockableConnection(connection, resource, timeout);
+                    }
+                    catch
+                    {
+                        connection.Dispose();
+                        throw;
+                    }
                 }
             }
 
