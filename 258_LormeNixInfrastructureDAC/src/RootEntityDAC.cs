@@ -756,7 +756,7 @@ namespace LormeNix.Infrastructure.DAC
 					int index = Array.IndexOf(request.EntityIds, manyToManyRelationIds[i]);
 
 					// Get the timestamp for the entity
-					var timestamp = request.Timestamps[index];
+					SqlBinary timestamp = index >= 0 ? request.Timestamps[index] : SqlBinary.Null;
 
 					// Get the updated entity information for this entity id and timestamp
 					updatedEntityInfo = this.GetUpdatedEntityInfo(manyToManyRelationIds[i], timestamp);
