@@ -157,12 +157,16 @@ namespace LormeNix.Infrastructure.DAC
                using (var cmd = DACHelper.CreateCommand(db, GetOwnerIdsForSettingsIdSql, isStoredProc: false))
                {
                   FillParameters(db, cmd, null, ownerType, true);
+                  DACHelper.AddCommandParameter(cmd, _ownerTypeParam, DbType.Int32, ownerType);
                   foreach (var settingsId in settingsIds)
                   {
                      db.SetParameterValue(cmd, _settingsIdParm, settingsId);
                      using (var reader = new TypedDataReader(DACHelper.ExecuteReader(_context, db, cmd)))
                      {
-                        ret.Add(reader.GetGuid(_ownerIdParm));
+                        while (reader.Read())
+                        {
+                           ret.Add(reader.GetGuid("OwnerId"));
+                        }
                      }
                   }
                }
