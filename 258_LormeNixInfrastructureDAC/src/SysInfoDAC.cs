@@ -90,10 +90,10 @@ namespace LormeNix.Infrastructure.DAC
                             sysInfo.SQLVersionProp = dataReader.GetString("SQLServerProductVersion");
                             sysInfo.SQLProductLevel = dataReader.GetString("SQLServerProductLevel");
                             sysInfo.SQLServerEdition = dataReader.GetString("SQLServerEdition");
-                            // Substring throws ArgumentOutOfRangeException when the value has
-                            // fewer than 25 characters. That exception is not caught by the
-                            // handler below.
-                            sysInfo.SQLVersion = dataReader.GetString("SQLServerVersion").Substring(0, 25);
+                            // Values longer than 25 characters are cut to 25; shorter or NULL
+                            // values are kept as they are.
+                            string sqlVersion = dataReader.GetString("SQLServerVersion");
+                            sysInfo.SQLVersion = sqlVersion != null && sqlVersion.Length > 25 ? sqlVersion.Substring(0, 25) : sqlVersion;
                             // The result set gives both sizes in MB. For example, 3000 + 72 = 3072
                             // MB, and 3072 / 1024 = 3.00, so DatabaseSize is held in GB to two
                             // decimal places.
