@@ -129,8 +129,8 @@ namespace LormeNix.Infrastructure.Entity
       EntityCache targetChild = null;
       if (context.TargetType != null && IsSupportedByInnerCache(context.TargetType) && _childCaches.TryGetValue(context.TargetType, out targetChild))
       {
-        // The matching child is asked through GetValue, not GetEntity, on this routed path.
-        return targetChild.GetValue(context, key, out value);
+        // The matching child is asked through GetEntity on this routed path.
+        return targetChild.GetEntity(context, key, out value);
       }
 
       foreach (EntityCache cache in _childCaches.Values.Where(c => c != targetChild))
