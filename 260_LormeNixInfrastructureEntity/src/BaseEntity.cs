@@ -1140,11 +1140,10 @@ namespace LormeNix.Infrastructure.Entity
 						fInfo.SetValue(target, oldList);
 					}
 
-					newList.CopyTo(context, oldList);
+					result = newList.CopyTo(context, oldList);
 				}
 			}
-			// Only a null assignment reports true. A copy into an existing list reports false even
-			// when items changed.
+			// Reports true for a null assignment, or when the copy into the list changed anything.
 			return result;
 		}
 
