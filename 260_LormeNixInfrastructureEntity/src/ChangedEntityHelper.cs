@@ -987,7 +987,7 @@ namespace LormeNix.Infrastructure.Entity
 
 			// Compares by identity and order only; changes inside the referenced items are not
 			// seen here.
-			if (HasChanges(m, o))
+			if (HasChanges((IList)m, (IList)o))
 			{
 				// Send the source's Id's.
 				Guid[] modifiedIds = new Guid[o != null ? o.Count : 0];
