@@ -168,7 +168,7 @@ namespace LormeNix.Infrastructure.Entity
 
         IEnumerator<BaseEntity> IEnumerable<BaseEntity>.GetEnumerator()
         {
-            return EntityCache.IdMapperInstance.GetEnumerator();
+            return EntityCache.IdMapperInstance.OfType<TEntity>().Cast<BaseEntity>().GetEnumerator();
         }
 
         #endregion IEnumerable<BaseEntity> Members
@@ -177,7 +177,7 @@ namespace LormeNix.Infrastructure.Entity
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return EntityCache.IdMapperInstance.GetEnumerator();
+            return EntityCache.IdMapperInstance.OfType<TEntity>().GetEnumerator();
         }
 
         #endregion IEnumerable Members
