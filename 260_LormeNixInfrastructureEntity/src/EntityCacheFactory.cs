@@ -32,26 +32,29 @@ namespace LormeNix.Infrastructure.Entity
         type = typeof(BaseEntity);
       }
 
-      EntityCache cache;
-      if (_entityCaches.TryGetValue(type, out cache))
+      lock (_entityCaches)
       {
+        EntityCache cache;
+        if (_entityCaches.TryGetValue(type, out cache))
+        {
+          return cache;
+        }
+
+        // Creation runs under a lock, so other threads see a cache only after it is linked, and
+        // initialisation runs once per type.
+        EntityCache newCache = EntityCache.Create(type, this);
+        do
+        {
+          if (_entityCaches.TryAdd(type, newCache))
+          {
+            InitializeCache(newCache);
+            return newCache;
+          }
+        }
+        while (!_entityCaches.TryGetValue(type, out cache));
+
         return cache;
       }
-
-      // Another thread may add the same type first; then this cache is dropped and the stored one
-      // returned, so initialisation runs once per type.
-      EntityCache newCache = EntityCache.Create(type, this);
-      do
-      {
-        if (_entityCaches.TryAdd(type, newCache))
-        {
-          InitializeCache(newCache);
-          return newCache;
-        }
-      }
-      while (!_entityCaches.TryGetValue(type, out cache));
-
-      return cache;
     }
 
     public EntityCache<TEntity> GetCache<TEntity>()
@@ -120,7 +123,7 @@ namespace LormeNix.Infrastructure.Entity
       }
 
       var enumerableT = typeof(IEnumerable<>);
-      foreach(Type ifc in type.GetInterfaces().Where(t => t.IsGenericType && t.GetGenericTypeDefinition() == enumerableT))
+      foreach(Type ifc in type.GetInterfaces().Concat(new[] { type }).Where(t => t.IsGenericType && t.GetGenericTypeDefinition() == enumerableT))
       {
         GetBaseEntityTypes(ifc.GetGenericArguments()[0], results);
       }
