@@ -31,8 +31,7 @@ namespace LormeNix.Infrastructure.Entity
     /// <summary>
     /// Insertion sort done in place through the indexer, so each shift raises a Replace change
     /// notification. It is stable because an element only moves past neighbours for which the
-    /// comparer returns exactly 1; a comparer that returns other positive values leaves those pairs
-    /// unsorted.
+    /// comparer returns a positive value.
     /// </summary>
     public virtual void Sort(IComparer<T> comparer)
     {
@@ -43,7 +42,7 @@ namespace LormeNix.Infrastructure.Entity
         int j;
 
         // Move previous elements until we reach the position to place the current element
-        for (j = index; j > 0 && comparer.Compare(this[j - 1], o) == 1; j--)
+        for (j = index; j > 0 && comparer.Compare(this[j - 1], o) > 0; j--)
           this[j] = this[j - 1];
 
         // Put the current element in place
