@@ -20,6 +20,8 @@ namespace LormeNix.Infrastructure.Entity
         private PropertyChangedEventHandler _nonSerializableHandlers;
         [NonSerialized]
         private PropertyChangedEventHandler _serializableHandlers;
+        [NonSerialized]
+        private bool _hasQueuedHandlers;
         #endregion Private Fields
 
         #region Public Events
@@ -30,6 +32,7 @@ namespace LormeNix.Infrastructure.Entity
             {
                 if (value != null)
                 {
+                    _hasQueuedHandlers = true;
                     // Counted as serializable are public methods that are static or declared on a
                     // serializable type. Any other handler, including lambdas on
                     // compiler-generated closures, goes to the non-serializable list.
@@ -37,8 +40,8 @@ namespace LormeNix.Infrastructure.Entity
                         (value.Method.DeclaringType.IsSerializable || value.Method.IsStatic))
                     {
                         // Subscription is queued through the dispatcher rather than applied
-                        // inline, so a handler added just before a change may not yet be attached
-                        // when that change is raised.
+                        // inline; raising reads the lists on the dispatcher as well, so a handler
+                        // queued before a change is attached when that change is delivered.
                         SmartDispatcher.BeginInvoke(() => this._serializableHandlers += value);
                     }
                     else
@@ -88,21 +91,32 @@ namespace LormeNix.Infrastructure.Entity
 
         /// <summary>
         /// Each list is copied to a local before the null check, so a concurrent unsubscribe cannot
-        /// null it between the check and the queued call. Invocation itself is also dispatched
-        /// asynchronously.
+        /// null it between the check and the call. The lists are read and invoked on the
+        /// dispatcher, after any subscriptions queued before them.
         /// </summary>
         protected void OnPropertyChangedWithNoChangeType([CallerMemberName]string propertyName = "")
         {
-            var nonSerializableHandlers = _nonSerializableHandlers;
-            if (nonSerializableHandlers != null)
+            // Nothing is dispatched while no handler was ever added.
+            if (!_hasQueuedHandlers && _nonSerializableHandlers == null && _serializableHandlers == null)
             {
-                SmartDispatcher.BeginInvoke(() => nonSerializableHandlers(this, new PropertyChangedEventArgs(propertyName)));
+                return;
             }
-            var serializableHandlers = _serializableHandlers;
-            if (serializableHandlers != null)
+            SmartDispatcher.BeginInvoke(() =>
             {
-                SmartDispatcher.BeginInvoke(() => serializableHandlers(this, new PropertyChangedEventArgs(propertyName)));
-            }
+                var nonSerializableHandlers = _nonSerializableHandlers;
+                if (nonSerializableHandlers != null)
+                {
+                    nonSerializableHandlers(this, new PropertyChangedEventArgs(propertyName));
+                }
+            });
+            SmartDispatcher.BeginInvoke(() =>
+            {
+                var serializableHandlers = _serializableHandlers;
+                if (serializableHandlers != null)
+                {
+                    serializableHandlers(this, new PropertyChangedEventArgs(propertyName));
+                }
+            });
         }
         #endregion Protected Methods
     }
