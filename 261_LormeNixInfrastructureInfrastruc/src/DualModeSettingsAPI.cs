@@ -124,6 +124,9 @@ namespace LormeNix.Infrastructure.InfrastructureAPI
             // with no settings.
             _dualModeSettingsDAC.Delete(settings.FacilityId);
             _dualModeSettingsDAC.Insert(settings);
+
+            DualModeSettings cachedSettings;
+            _dualModeMappings.TryRemove(settings.FacilityId, out cachedSettings);
         }
 
         #endregion // Methods
