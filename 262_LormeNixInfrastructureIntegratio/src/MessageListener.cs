@@ -157,6 +157,11 @@ namespace LormeNix.Infrastructure.Integration
 
       private object HandleSynchronousMessage(object message)
       {
+         if (SynchronousMessageReceived == null)
+         {
+            throw new InvalidOperationException("No handler is registered for synchronous messages.");
+         }
+
          var messageData = new SynchronousMessageData(message);
 
          lock (messageData)
