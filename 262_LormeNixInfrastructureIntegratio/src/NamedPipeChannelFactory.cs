@@ -252,6 +252,7 @@ namespace LormeNix.Infrastructure.Integration
                catch (Exception exception)
                {
                   SuiteLogger.Instance.WriteError(ExceptionHelper.GetExceptionDescription(exception));
+                  _stream.Close();
                }
                finally
                {
