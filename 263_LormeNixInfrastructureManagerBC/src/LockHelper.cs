@@ -355,8 +355,8 @@ namespace LormeNix.Infrastructure.ManagerBC
         }
 
         /// <summary>
-        /// Returns the tracked lock for the same id set owned by this shell. In every other case
-        /// the result is null, because a None lock is only built when added is already set.
+        /// Returns the tracked lock for the same id set owned by this shell. When only another
+        /// shell tracks that id set, a None lock for this shell is built, tracked and returned.
         /// </summary>
         private static EntityLock FindEntityLock(IEnumerable<Guid> entityIds, string shellId)
         {
@@ -372,7 +372,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                         return localLock;
                     }
 
-                    if (added != null)
+                    if (added == null)
                     {
                         addedANoneLock = true;
 
@@ -413,7 +413,7 @@ namespace LormeNix.Infrastructure.ManagerBC
         }
 
         /// <summary>
-        /// Treats the sets as equal when the smaller one has no ids missing from the larger.
+        /// Treats the sets as equal when they hold the same distinct ids.
         /// Duplicates are ignored, so {A} and {A, A} match, but {A} and {A, B} do not.
         /// </summary>
         private static bool AreEntityIdsSame(IEnumerable<Guid> entityIds1, IEnumerable<Guid> entityIds2)
@@ -428,7 +428,7 @@ namespace LormeNix.Infrastructure.ManagerBC
                 diffEnum = entityIds2.Except(entityIds1);
             }
 
-            bool isEmpty = !diffEnum.Any();
+            bool isEmpty = !diffEnum.Any() && entityIds1.Distinct().Count() == entityIds2.Distinct().Count();
             return isEmpty;
         }
 
