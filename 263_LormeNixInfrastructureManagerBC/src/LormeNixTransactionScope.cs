@@ -142,8 +142,16 @@ namespace LormeNix.Infrastructure.ManagerBC
          // The connection is opened and the transaction started immediately. If either step
          // throws, the caller's context is left unchanged, because the reassignment below is never
          // reached.
-         _dbConnection.Open();
-         Transaction = _dbConnection.BeginTransaction();
+         try
+         {
+            _dbConnection.Open();
+            Transaction = _dbConnection.BeginTransaction();
+         }
+         catch
+         {
+            _dbConnection.Dispose();
+            throw;
+         }
 
          //Override the data context given to the caller with this
          dataContext = this;
