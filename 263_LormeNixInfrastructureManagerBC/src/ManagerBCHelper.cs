@@ -1126,8 +1126,11 @@ namespace LormeNix.Infrastructure.ManagerBC
                 foreach (Guid id in _relation.ChildIds)
                 {
                     BaseEntity child = _cache.GetEntity(id);
-                    // Unlike Add, children missing from the cache are added as null entries.
-                    _childList.Add(child);
+                    // As in Add, children missing from the cache are skipped.
+                    if (child != null)
+                    {
+                        _childList.Add(child);
+                    }
                 }
             }
         }
@@ -1310,7 +1313,10 @@ namespace LormeNix.Infrastructure.ManagerBC
                     if (_change.HasParent)
                     {
                         BaseEntity parent = GetCachedParent(_change, _cache);
-                        ReflectionHelper.SetFieldValue(parent, _change.Field, cached);
+                        if (parent != null)
+                        {
+                            ReflectionHelper.SetFieldValue(parent, _change.Field, cached);
+                        }
                     }
                 }
                 else if (ManagerBCHelper.IsRootEntity(_change.Entity))
@@ -1424,6 +1430,10 @@ namespace LormeNix.Infrastructure.ManagerBC
                     if (fieldValue is IList && IsEntityCollection(fieldValue))
                     {
                         Type[] genericTypes = fieldValue.GetType().GetGenericArguments();
+                        if (genericTypes.Length == 0)
+                        {
+                            genericTypes = fieldValue.GetType().BaseType.GetGenericArguments();
+                        }
                         Type childType = genericTypes[0];
 
                         // If this is an interface, we need to get the type of the first object 
