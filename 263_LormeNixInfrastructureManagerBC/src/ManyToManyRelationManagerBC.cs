@@ -244,6 +244,15 @@ namespace LormeNix.Infrastructure.ManagerBC
         return false;
       }
 
+      if (listToFill == null)
+      {
+        Type listType = field.FieldType.IsInterface || field.FieldType.IsAbstract
+            ? typeof(System.Collections.Generic.List<>).MakeGenericType(childType)
+            : field.FieldType;
+        listToFill = (IList)Activator.CreateInstance(listType);
+        field.SetValue(entity, listToFill);
+      }
+
       foreach (Guid childId in childrenIds)
       {
         // Passing a null database id means the lookup goes by the Guid alone.
