@@ -79,22 +79,22 @@ namespace LormeNix.Infrastructure.ManagerBC
             Enum customFunction,
             object[] parameters)
         {
-            ITransactionScope scope = null;
-            try
-            {
-                if (isSupportTransaction)
-                {
-                    scope = CreateTransactionScope(ref context, TransactionScopeDisposed);
-                }
-                var nonEntityBC = NonEntityBCMapper.Instance.GetNonEntityBC(context, entityBCType) as INonEntityBC;
-                if (nonEntityBC == null)
-                {
-                    throw new ApplicationException(string.Format("Non Entity BC Type {0} not found", entityBCType));
-                }
-                return
-                    _databaseOperationRetryHelper.Try(
-                        () =>
+            return
+                _databaseOperationRetryHelper.Try(
+                    () =>
+                        {
+                            ITransactionScope scope = null;
+                            try
                             {
+                                if (isSupportTransaction)
+                                {
+                                    scope = CreateTransactionScope(ref context, TransactionScopeDisposed);
+                                }
+                                var nonEntityBC = NonEntityBCMapper.Instance.GetNonEntityBC(context, entityBCType) as INonEntityBC;
+                                if (nonEntityBC == null)
+                                {
+                                    throw new ApplicationException(string.Format("Non Entity BC Type {0} not found", entityBCType));
+                                }
                                 object result = nonEntityBC.ExecuteNonEntityBCMethod(customFunction, parameters);
                                 if (scope != null)
                                 {
@@ -105,15 +105,15 @@ namespace LormeNix.Infrastructure.ManagerBC
                                     }
                                 }
                                 return result;
-                            });
-            }
-            finally
-            {
-                if (scope != null)
-                {
-                    scope.Dispose();
-                }
-            }
+                            }
+                            finally
+                            {
+                                if (scope != null)
+                                {
+                                    scope.Dispose();
+                                }
+                            }
+                        });
         }
 
         private void TransactionScopeDisposed(object sender, EventArgs e)
@@ -194,11 +194,21 @@ namespace LormeNix.Infrastructure.ManagerBC
 
                                         if (nonEntityBC != null)
                                         {
-                                            ExecuteMethodInNonEntityBC(context, true, entityOrNonEntityBCName, customFunction, param);
+                                            var nonEntityBrokenRules = ExecuteMethodInNonEntityBC(context, true, entityOrNonEntityBCName, customFunction, param) as IEnumerable<BrokenRule>;
+                                            if (nonEntityBrokenRules != null)
+                                            {
+                                                result.BrokenRules.AddRange(nonEntityBrokenRules);
+                                            }
                                         }
                                         else
                                         {
                                             object customFunctionResult = ExecuteCustomFunctionWithTransaction(context, customFunction, entityOrNonEntityBCName, param);
+
+                                            var customBrokenRules = customFunctionResult as IEnumerable<BrokenRule>;
+                                            if (customBrokenRules != null)
+                                            {
+                                                result.BrokenRules.AddRange(customBrokenRules);
+                                            }
 
                                             var updatedTimestampInformation = customFunctionResult as UpdatedTimestampInformation;
 
@@ -211,7 +221,10 @@ namespace LormeNix.Infrastructure.ManagerBC
                                             }
                                         }
 
-                                        scope.Commit();
+                                        if (result.BrokenRules.Count == 0)
+                                        {
+                                            scope.Commit();
+                                        }
                                     }
                                     return result;
                                 }
