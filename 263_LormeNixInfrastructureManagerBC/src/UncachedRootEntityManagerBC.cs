@@ -165,9 +165,10 @@ namespace LormeNix.Infrastructure.ManagerBC
 
         List<BrokenRule> IRootEntityManagerBC.Update(BaseEntity entity)
         {
-            // The non-generic interface has no original to pass, so the update is computed against
-            // a null original.
-            return Update((TEntity)entity, null);
+            // The non-generic interface has no original to pass, so the stored entity is loaded
+            // and used as the original.
+            var original = (TEntity)Get(entity.Id);
+            return Update((TEntity)entity, original);
         }
 
         List<BrokenRule> IRootEntityManagerBC.Delete(BaseEntity entity)
@@ -182,7 +183,7 @@ namespace LormeNix.Infrastructure.ManagerBC
 
         List<BrokenRule> IRootEntityManagerBC.Update(BaseEntity entity, IEnumerable<HistoryRecord> historyRecords)
         {
-            return SaveWithHistory(null, (TEntity)entity, historyRecords);
+            return SaveWithHistory(Get(entity.Id), (TEntity)entity, historyRecords);
         }
 
         List<BrokenRule> IRootEntityManagerBC.Delete(BaseEntity entity, IEnumerable<HistoryRecord> historyRecords)
