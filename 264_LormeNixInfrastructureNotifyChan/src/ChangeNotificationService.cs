@@ -14,6 +14,7 @@ namespace LormeNix.Infrastructure.NotifyChangeService
         private const string ServerRunningMutexString = "_InterProcessNoficationRunning";
         private const string StartServerMutexString = "_StartInterProcessNofication";
         private static Dictionary<ChangeNotificationService, ConnectedClientInfo>  _sessionAndClients= new Dictionary<ChangeNotificationService, ConnectedClientInfo>();
+        private static readonly object _sessionAndClientsLock = new object();
 
         public static string ServerRunningMutexName => Environment.MachineName + ServerRunningMutexString;
 
@@ -37,10 +38,18 @@ namespace LormeNix.Infrastructure.NotifyChangeService
             }
         }
 
+        private static List<KeyValuePair<ChangeNotificationService, ConnectedClientInfo>> GetSessionAndClientsSnapshot()
+        {
+            lock (_sessionAndClientsLock)
+            {
+                return new List<KeyValuePair<ChangeNotificationService, ConnectedClientInfo>>(_sessionAndClients);
+            }
+        }
+
         private static void OnNotifyObjectChanged(ChangeNotificationService originatingChangeNotifier, Guid objectId)
         {
             List<ChangeNotificationService> removeList = new List<ChangeNotificationService>();
-            foreach (var sessionAndClientInfo in _sessionAndClients)
+            foreach (var sessionAndClientInfo in GetSessionAndClientsSnapshot())
             {
                 if (sessionAndClientInfo.Key != originatingChangeNotifier)
                 {
@@ -55,15 +64,18 @@ namespace LormeNix.Infrastructure.NotifyChangeService
                 }
             }
 
-            foreach (ChangeNotificationService changeNotificationService in removeList)
+            lock (_sessionAndClientsLock)
             {
-                _sessionAndClients.Remove(changeNotificationService);
+                foreach (ChangeNotificationService changeNotificationService in removeList)
+                {
+                    _sessionAndClients.Remove(changeNotificationService);
+                }
             }
         }
 
         private static void OnNotifyObjectView(Guid objectId, int processId)
         {
-            foreach (var sessionAndClientInfo in _sessionAndClients)
+            foreach (var sessionAndClientInfo in GetSessionAndClientsSnapshot())
             {
                 if (sessionAndClientInfo.Value.ProcessId == processId)
                 {
@@ -86,11 +98,14 @@ namespace LormeNix.Infrastructure.NotifyChangeService
         {
             Console.WriteLine("RegisterAsClient: " + processId);
             INotifyObjectChanged callback = OperationContext.Current.GetCallbackChannel<INotifyObjectChanged>();
-            if (_sessionAndClients.ContainsKey(this))
+            lock (_sessionAndClientsLock)
             {
-                throw new ArgumentException("Client has already been registered!");
+                if (_sessionAndClients.ContainsKey(this))
+                {
+                    throw new ArgumentException("Client has already been registered!");
+                }
+                _sessionAndClients.Add(this, new ConnectedClientInfo(callback, processId));
             }
-            _sessionAndClients.Add(this, new ConnectedClientInfo(callback, processId));
             Process clientProcess = Process.GetProcessById(processId);
             clientProcess.EnableRaisingEvents =  true;
             clientProcess.Exited              += ClientProcess_Exited;
@@ -105,7 +120,7 @@ namespace LormeNix.Infrastructure.NotifyChangeService
         private void UnregisterClientByProcess(int processId)
         {
             ChangeNotificationService changeNotificationService = null;
-            foreach (var sessionAndClientInfo in _sessionAndClients)
+            foreach (var sessionAndClientInfo in GetSessionAndClientsSnapshot())
             {
                 if (sessionAndClientInfo.Value.ProcessId == processId)
                 {
@@ -116,8 +131,12 @@ namespace LormeNix.Infrastructure.NotifyChangeService
 
             if (changeNotificationService != null)
             {
-                changeNotificationService.UnregisterAsClient();
-                if (_sessionAndClients != null && _sessionAndClients.Count == 0 &&LatestClientExited != null)
+                bool latestClientExited;
+                lock (_sessionAndClientsLock)
+                {
+                    latestClientExited = _sessionAndClients.Remove(changeNotificationService) && _sessionAndClients.Count == 0;
+                }
+                if (latestClientExited && LatestClientExited != null)
                 {
                     LatestClientExited();
                 }
@@ -127,12 +146,17 @@ namespace LormeNix.Infrastructure.NotifyChangeService
         public void UnregisterAsClient()
         {
             Console.WriteLine("     UnregisterAsClient");
-            if (!_sessionAndClients.ContainsKey(this))
+            bool latestClientExited;
+            lock (_sessionAndClientsLock)
             {
-                throw new ArgumentException("Client has not been registered!");
+                if (!_sessionAndClients.ContainsKey(this))
+                {
+                    throw new ArgumentException("Client has not been registered!");
+                }
+                _sessionAndClients.Remove(this);
+                latestClientExited = _sessionAndClients != null && _sessionAndClients.Count == 0;
             }
-            _sessionAndClients.Remove(this);
-            if (_sessionAndClients != null && _sessionAndClients.Count == 0 && LatestClientExited != null)
+            if (latestClientExited && LatestClientExited != null)
             {
                 LatestClientExited();
             }
@@ -141,7 +165,10 @@ namespace LormeNix.Infrastructure.NotifyChangeService
         public int StartProcess(string filename, string arguments)
         {
             Console.WriteLine("-" +filename + "-");
-            return Process.Start(filename, arguments).Id;
+            using (Process process = Process.Start(filename, arguments))
+            {
+                return process.Id;
+            }
         }
 
         public void EndProcess(int processId)
