@@ -119,10 +119,11 @@ namespace LormeNix.Infrastructure.SecurityFramework.DAC
             {
                 DACHelper.AddCommandParameter(dbCommand, "@SecurityGroupsId", System.Data.DbType.Guid, parentId);
             }
-            // This runs for every parent, Role included, so a Role parent sends both
-            // @SecurityGroupsId and @ApplicationGroupsId with the same id. Each procedure's
-            // parameter list decides which of the two it accepts.
-            DACHelper.AddCommandParameter(dbCommand, "@ApplicationGroupsId", System.Data.DbType.Guid, parentId);
+            else
+            {
+                // Every other parent type, null included, sends @ApplicationGroupsId only.
+                DACHelper.AddCommandParameter(dbCommand, "@ApplicationGroupsId", System.Data.DbType.Guid, parentId);
+            }
         }
 
         protected override void FillInsertCommandParams(ref Microsoft.Practices.EnterpriseLibrary.Data.Database db, ref System.Data.Common.DbCommand dbCommand, ApplicationGroupRole entity)
