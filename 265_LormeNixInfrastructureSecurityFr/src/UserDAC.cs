@@ -400,9 +400,9 @@ namespace LormeNix.Infrastructure.SecurityFramework.DAC
             catch ( Exception exception )
             {
                 ExceptionHelper.Instance.ProcessException(exception);
-                // Any failure is logged through ExceptionHelper and reported as false, never
-                // thrown, so callers cannot tell an error apart from a false result.
-                return false;
+                // Any failure is logged through ExceptionHelper and then rethrown, so callers
+                // can tell an error apart from a false result.
+                throw;
             }
         }
 
