@@ -6,6 +6,7 @@ using LormeNix.Integration.Nimbus.Export.Utilities;
 using LormeNix.TrussBase;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 
@@ -68,10 +69,10 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
                 if (polygon.Count <= 1)
                     return;
 
-                var points = string.Join(" ", polygon.Select(x => $"{x.X},{x.Y}"));
+                var points = string.Join(" ", polygon.Select(x => string.Format(CultureInfo.InvariantCulture, "{0},{1}", x.X, x.Y)));
                 var polyLine = document.CreateElement("polygon");
                 polyLine.SetAttribute("points", points);
-                polyLine.SetAttribute("style", $"fill:{fill};opacity:{opacity};");
+                polyLine.SetAttribute("style", string.Format(CultureInfo.InvariantCulture, "fill:{0};opacity:{1};", fill, opacity));
                 rootElement.AppendChild(polyLine);
             }
 
@@ -88,7 +89,7 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
                     maxY = maxY < point.Y ? point.Y : maxY;
                 }
 
-                return $"{minX},{minY}, {maxX - minX}, {maxY - minY}";
+                return string.Format(CultureInfo.InvariantCulture, "{0},{1}, {2}, {3}", minX, minY, maxX - minX, maxY - minY);
             }
 
             svgRoot.SetAttribute("xmlns", "http://www.w3.org/2000/svg");
