@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
@@ -108,6 +109,7 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
         /// </summary>
         private void InitViewExport(IJobPortalEx jobPortal, ViewType viewType)
         {
+            _visibilityChecker = null;
             // first check if current view is what we want
             if (jobPortal.CurrentView != null && jobPortal.CurrentView.ViewType == viewType)
             {
@@ -180,7 +182,7 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
             bounds = new RectangleF(bounds.Left * Scale, bounds.Top * Scale, bounds.Width * Scale, bounds.Height * Scale);
 #pragma warning restore IDE1006 // Naming Styles
             // Adds a 2-inch margin on each side. For example, 100x50 inches becomes 104x54 inches.
-            bounds.Inflate(Scale * 2, Scale * 2);
+            bounds.Inflate(2, 2);
 
             var size = bounds.Size;
 
@@ -192,7 +194,7 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
 
             // A negative y scale flips the drawing vertically. This assumes model Y grows upward
             // while SVG Y grows downward.
-            var scale = string.Format("scale({0}, {1})", scaleFactor, -scaleFactor);
+            var scale = string.Format(CultureInfo.InvariantCulture, "scale({0}, {1})", scaleFactor, -scaleFactor);
             TransformAttribute = scale;
 
             var doc = new XmlDocument();
@@ -208,7 +210,7 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
             root.SetAttribute("xmlns:xml", "http://www.w3.org/XML/1998/namespace");
             // The viewBox is built from the inch-scaled, inflated bounds, so it shares units with
             // every point.
-            root.SetAttribute("viewBox", $"{bounds.Left}, {bounds.Top}, {bounds.Width}, {bounds.Height}");
+            root.SetAttribute("viewBox", FormattableString.Invariant($"{bounds.Left}, {bounds.Top}, {bounds.Width}, {bounds.Height}"));
             root.SetAttribute("transform", TransformAttribute);
             root.SetAttribute("preserveAspectRatio", "xMidYMid");
             root.SetAttribute("version", "1.1");
@@ -247,7 +249,7 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
             {
                 // Each dash length is floored at 0.1 and then multiplied by 10. For example, a
                 // pattern {0, 0.5} becomes "1,5".
-                dasharray = string.Join(",", dashPattern.Select(f => Math.Max(f, 0.1)*10).ToArray());
+                dasharray = string.Join(",", dashPattern.Select(f => (Math.Max(f, 0.1)*10).ToString(CultureInfo.InvariantCulture)).ToArray());
             }
             else
             {
@@ -324,13 +326,13 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
             var line = polyLine.DrawBorder ? GetLineColor(polyLine, out dashArray) : Color.Transparent;
 
             // Points are scaled to inches with the Scale set in GenerateSvg.
-            var points = string.Join(" ", polyLine.Points.Select(x => $"{x.X * Scale},{x.Y * Scale}"));
+            var points = string.Join(" ", polyLine.Points.Select(x => FormattableString.Invariant($"{x.X * Scale},{x.Y * Scale}")));
 
             // This is written as a closed polygon even when the primitive is a polyline, so the
             // shape closes back to its first point.
             var polyLineNode = document.CreateElement("polygon");
             polyLineNode.SetAttribute("points", points);
-            polyLineNode.SetAttribute("style", $"fill:{fill.ToHex()};fill-opacity:{fill.Opacity()};stroke:{line.ToHex()};stroke-opacity:{line.Opacity()};stroke-dasharray:{dashArray};");
+            polyLineNode.SetAttribute("style", FormattableString.Invariant($"fill:{fill.ToHex()};fill-opacity:{fill.Opacity()};stroke:{line.ToHex()};stroke-opacity:{line.Opacity()};stroke-dasharray:{dashArray};"));
             rootElement.AppendChild(polyLineNode);
         }
 
@@ -339,11 +341,11 @@ namespace LormeNix.Integration.Nimbus.Export.Utilities
             var lineColor = GetLineColor(line, out string dashArray);
 
             var lineNode = document.CreateElement("line");
-            lineNode.SetAttribute("x1", $"{line.Start.X * Scale}");
-            lineNode.SetAttribute("y1", $"{line.Start.Y * Scale}");
-            lineNode.SetAttribute("x2", $"{line.End.X * Scale}");
-            lineNode.SetAttribute("y2", $"{line.End.Y * Scale}");
-            lineNode.SetAttribute("style", $"stroke:{lineColor.ToHex()};stroke-opacity:{lineColor.Opacity()};stroke-dasharray:{dashArray};");
+            lineNode.SetAttribute("x1", FormattableString.Invariant($"{line.Start.X * Scale}"));
+            lineNode.SetAttribute("y1", FormattableString.Invariant($"{line.Start.Y * Scale}"));
+            lineNode.SetAttribute("x2", FormattableString.Invariant($"{line.End.X * Scale}"));
+            lineNode.SetAttribute("y2", FormattableString.Invariant($"{line.End.Y * Scale}"));
+            lineNode.SetAttribute("style", FormattableString.Invariant($"stroke:{lineColor.ToHex()};stroke-opacity:{lineColor.Opacity()};stroke-dasharray:{dashArray};"));
             rootElement.AppendChild(lineNode);
         }
     }
