@@ -63,11 +63,11 @@ namespace LormeNix.Integration.Nimbus
         public async Task<ModelFilePathResult> DownloadModelFileAsync(string reference, string modelFileName, string projectDirectory, bool overwriteLocal = false)
         {
             var result = new ModelFilePathResult();
-            // A reference that matches no sales item leaves salesItem null; a blank modelFileName
-            // then throws below, otherwise TryLockCloudFile returns null and the result is empty.
+            // A reference that matches no sales item leaves salesItem null; TryLockCloudFile then
+            // returns null and the result is empty.
             var salesItem = await _cloudImporter.GetSalesItemByReferenceAsync(reference);
 
-            if (string.IsNullOrWhiteSpace(modelFileName))
+            if (salesItem != null && string.IsNullOrWhiteSpace(modelFileName))
             {
                 var fileNames = await _cloudImporter.GetModelFileNamesAsync(salesItem.ProjectId);
                 // With no name given, the project's first model file is used.
