@@ -19,10 +19,10 @@ namespace LormeNix.Integration.Nimbus.PamirModels
         public string Name => "Thumbnail";
 
         /// <summary>
-        /// ASCII encoding turns any non-ASCII character into '?'. A new stream is made on every
+        /// The SVG is encoded as UTF-8. A new stream is made on every
         /// read; a null SVG throws here.
         /// </summary>
-        public MemoryStream ThumbnailStream => new MemoryStream(Encoding.ASCII.GetBytes(_thumbnailSvg));
+        public MemoryStream ThumbnailStream => new MemoryStream(Encoding.UTF8.GetBytes(_thumbnailSvg));
 
         public string ContentType => "image/svg+xml";
     }
