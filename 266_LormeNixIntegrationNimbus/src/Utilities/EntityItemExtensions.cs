@@ -7,7 +7,7 @@ namespace LormeNix.Integration.Nimbus.Utilities
   public static class EntityItemExtensions
   {
     /// <summary>
-    /// Returns the pieces of the last model part only, since the list is replaced on each pass, and
+    /// Returns the pieces of every model part, and
     /// leaves out pieces attached to parts that are not fitted in the factory.
     /// </summary>
     public static IEnumerable<IPiece> GetAllFactoryFittedPieces(this IEntityItem entityItem)
@@ -19,7 +19,7 @@ namespace LormeNix.Integration.Nimbus.Utilities
         // object with the same ID.
         var nonFactoryFittedPieces = p.AttachedObjects.Where(x => !x.IsFactoryFitted).SelectMany(x => x.GetAllPieces()).ToList();
 
-        piecesForTermsValueCalc = p.GetAllPieces().Where(piece => nonFactoryFittedPieces.All(x => x.ID != piece.ID)).ToList();
+        piecesForTermsValueCalc.AddRange(p.GetAllPieces().Where(piece => nonFactoryFittedPieces.All(x => x.ID != piece.ID)));
       }
       return piecesForTermsValueCalc;
     }
