@@ -66,7 +66,7 @@ namespace LormeNix.Integration.Nimbus.Utilities
       // If the archive holds no model file at all, the rename step throws because First has
       // nothing to take.
       return modelFiles.FirstOrDefault(x => _path.GetFileNameWithoutExtension(x) == modelFileName)
-        ?? RenameModelFile(modelFiles, directory, modelFile.FileName);
+        ?? RenameModelFile(modelFiles, directory, modelFileName);
     }
 
     /// <summary>
@@ -125,8 +125,7 @@ namespace LormeNix.Integration.Nimbus.Utilities
     {
       var modelFilePath = modelFiles.First();
 
-      // The archive file name is used as is, so an archive named with an extension yields a double
-      // extension here.
+      // The name passed in carries no extension; the model extension is appended here.
       var newfilePath = _path.Combine(directory, newModelFileName + ModelExtension);
 
       _file.Move(modelFilePath, newfilePath);
