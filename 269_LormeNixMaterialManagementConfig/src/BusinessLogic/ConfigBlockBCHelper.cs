@@ -58,7 +58,8 @@ namespace LormeNix.MaterialManagement.ConfigurationBlocks.BusinessLogic
       public void InitializingMMSObjectsForNewBlock(Guid newBlocksId, Guid copyingFromBlocksId, bool isCopyFromHigherOrganization)
       {
           // Runs the copy procedure with the new block as target and the parent block as source.
-          ConfigBlockDACHelper.ConfigBlock_CopyCostingMaterials(DataContext, newBlocksId, copyingFromBlocksId);
+          if (!ConfigBlockDACHelper.ConfigBlock_CopyCostingMaterials(DataContext, newBlocksId, copyingFromBlocksId))
+              throw new InvalidOperationException("Copying the costing materials to the new configuration block failed.");
       }
 
       public void InitializingMMSObjectsForNewBlock(ConfigurationBlock newBlock, ConfigurationBlock copyingFromBlock)
