@@ -81,12 +81,14 @@ namespace LormeNix.Materials.Substitution
                 {
                     ThemeManager.Instance.LoadDefault(false);
 
-                    System.Diagnostics.Process currentProcess = System.Diagnostics.Process.GetCurrentProcess();
-                    // When the process has no main window, Zero is returned and the dialog is
-                    // shown without an owner.
-                    if (currentProcess.Id != 0 && currentProcess.MainWindowHandle != IntPtr.Zero)
+                    using (System.Diagnostics.Process currentProcess = System.Diagnostics.Process.GetCurrentProcess())
                     {
-                        return currentProcess.MainWindowHandle;
+                        // When the process has no main window, Zero is returned and the dialog is
+                        // shown without an owner.
+                        if (currentProcess.Id != 0 && currentProcess.MainWindowHandle != IntPtr.Zero)
+                        {
+                            return currentProcess.MainWindowHandle;
+                        }
                     }
                 }
 
