@@ -217,9 +217,8 @@ namespace LormeNix.Materials.Substitution
             }
 
             OnPropertyChanged("ConsiderMaterials");
-            // The names raised below match no property of this class, so the ListBox learns of a
-            // changed selection only through its rebound items.
-            OnPropertyChanged("SelectedMaterial");
+            // The CanClick names raised below match no property of this class.
+            OnPropertyChanged("SelectedConsiderMaterial");
 
             OnPropertyChanged("CanClickNextSize");
             OnPropertyChanged("CanClickPrevSize");
