@@ -11,7 +11,7 @@ namespace LormeNix.MessengerService.DataTransferObjects
         [DataMember]
         public string[] Errors
         {
-            get => _errors;
+            get => _errors ?? (_errors = new string[0]);
             // Null is stored as an empty array, so Errors is never null and no errors means an
             // empty array.
             set => _errors = value ?? new string[0];
