@@ -796,11 +796,13 @@ namespace LormeNix.Analogs
 
 		public object Clone()
 		{
-			// The clone shares the same material instance and takes its handle from it; if _lumber
-			// has not been loaded yet, the clone's handle is Guid.Empty.
-			return new LumberBearingInfoMaterial(
+			// The clone shares the same material instance and keeps this object's handle, even if
+			// _lumber has not been loaded yet.
+			LumberBearingInfoMaterial clone = new LumberBearingInfoMaterial(
 				this._lumber,
 				this._allowable);
+			clone._lumberHandle = this._lumberHandle;
+			return clone;
 		}
 	} /*LumberBearingInfoMaterial*/
 
@@ -1030,6 +1032,7 @@ namespace LormeNix.Analogs
 				this._contactEnd = a._contactEnd;
 				this._effBrgLength = a._effBrgLength;
 				this._flushPlateRequired = a._flushPlateRequired;
+				this._isCase2BearingAsCase1Possible = a._isCase2BearingAsCase1Possible;
 				// The material is shared by reference here, but Clone makes a copy of it.
 				this._bearingMaterial = a.BearingMaterial;
 				this._isType2BearingCA = a._isType2BearingCA;
