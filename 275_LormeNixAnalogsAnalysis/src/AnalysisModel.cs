@@ -696,11 +696,11 @@ namespace LormeNix.Analogs.Analysis
                     pnl.AllowedGlobalDeflection.Capacity = nlcs;
                     pnl.AllowedLocalDeflection.Capacity = nlcs;
                 }
-                // _misc was filled with buckling length in slot 0 and CSI in slot 1, and here slot
-                // 0 goes to JointCSI and slot 1 to the buckling length.
-                pnl.JointCSI.Add(_misc[0]);
+                // _misc was filled with buckling length in slot 0 and CSI in slot 1, and each is
+                // read back from that same slot.
+                pnl.JointCSI.Add(_misc[1]);
 
-                pnl.BucklingLengthByLoadCase.Add(_misc[1]);
+                pnl.BucklingLengthByLoadCase.Add(_misc[0]);
 
                 float a, b;
 
@@ -1267,7 +1267,8 @@ namespace LormeNix.Analogs.Analysis
             {
                 // Removing a case number that is not present does nothing. If no case has been
                 // added yet, _lcStore is null.
-                _lcStore.Remove(lcName.ToString());
+                if (_lcStore != null)
+                    _lcStore.Remove(lcName.ToString());
             }
 
             internal int Count
