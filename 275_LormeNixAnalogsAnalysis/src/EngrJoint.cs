@@ -547,6 +547,14 @@ namespace LormeNix.Analogs.Analysis
                 else
                     _jntForcesLC = null;
 
+                if (tmp._jntDeflectionsLC != null)
+                {
+                    jntDeflectionsLC.Clear();
+                    jntDeflectionsLC.AddRange(tmp.jntDeflectionsLC);
+                }
+                else
+                    _jntDeflectionsLC = null;
+
                 if (tmp._ijntForcesOP != null)
                 {
                     jntForcesOP.Clear();
