@@ -505,14 +505,14 @@ namespace LormeNix.Defaults
         public override int GetHashCode()
         {
             // The hash follows the same fields as Equals so equal instances hash alike; it throws
-            // if the list, a material or SettingName is null.
+            // if SettingName is null.
             return BraceInvID.GetHashCode() ^
-                InvIDBrc.GetHashCode() ^
+                HashOf(InvIDBrc) ^
                 IPPermanentBracing.GetHashCode() ^
                 IsDesignLateralBrace.GetHashCode() ^
                 MaxBraces.GetHashCode() ^
-                LateralBraStartMat.GetHashCode() ^
-                LateralBraFinalMat.GetHashCode() ^
+                HashOf(LateralBraStartMat) ^
+                HashOf(LateralBraFinalMat) ^
                 LateralBracingNailType.GetHashCode() ^
                 MatFixityBrc.GetHashCode() ^
                 OPPermanentBracing.GetHashCode() ^
@@ -522,6 +522,11 @@ namespace LormeNix.Defaults
                 SettingName.GetHashCode() ^
                 ShouldDisableAdvanced.GetHashCode()
                 ;
+        }
+
+        private static int HashOf(object value)
+        {
+            return value == null ? 0 : value.GetHashCode();
         }
 
         public static bool operator !=(BracingOptions d1, BracingOptions d2)
