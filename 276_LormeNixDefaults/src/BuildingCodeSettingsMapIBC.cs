@@ -304,6 +304,7 @@ namespace LormeNix.Defaults {
 			loading.IsAtticCompanionLiveLoadFullLoad = true;
 			loading.IsRoofCompanionLiveLoadFullLoad = options.IsRoofCompanionLiveLoadFullLoad;
 			loading.IsUseLongSpanDesign = options.IsUseLongSpanDesign;
+			codeProperties.ApplySheathingLoad = options.ApplySheathingLoad;
 			loading.Ku = options.Ku;
 			loading.WindsweptArea = options.WindsweptArea;
 			loading.WinterWindParameterW2 = options.WinterWindParameterW2;
