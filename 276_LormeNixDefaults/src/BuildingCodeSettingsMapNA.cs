@@ -58,11 +58,16 @@ namespace LormeNix.Defaults
             target.LoadingOptions.DragLoadConditionArray = (DragLoadCondArray)source.LoadingOptions.DragLoadConditionArray.Clone();
             MapDOLs(target.LoadingOptions.SeismicDOL, source.LoadingOptions.SeismicDOL);
 
-            // Only the ASCE case is handled here. NBCC properties normally hold
-            // LoadingStandardPropertiesNBCC, which matches no case, so on that path the settings'
-            // wind flags are left unchanged.
+            // NBCC properties normally hold LoadingStandardPropertiesNBCC, whose wind flags are
+            // copied into the settings. ASCE loading-standard data is handled as well.
             switch (source.LoadingStandardProperties)
             {
+                case LoadingStandardPropertiesNBCC nbcc:
+                    target.LoadingOptions.WindOnCantilever = nbcc.WindOnCantilever;
+                    target.LoadingOptions.WindOnPorch = nbcc.WindOnPorch;
+                    target.LoadingOptions.WindOnEndVert = nbcc.WindOnEndVert;
+                    target.LoadingOptions.WindOnOverhang = nbcc.WindOnOverhang;
+                    break;
                 case ASCEProperties asce:
                     target.LoadingOptions.WindOnCantilever = asce.WindOnCantilever;
                     target.LoadingOptions.WindOnPorch = asce.WindOnPorch;
@@ -565,10 +570,13 @@ namespace LormeNix.Defaults
             target.LoadingOptions.ManApplyToTopChdSelected = source.LoadingOptions.ManApplyToTopChdSelected;
             target.LoadingOptions.ManCTemplateFloor = source.LoadingOptions.ManCTemplateFloor;
             target.LoadingOptions.ManCTemplateRoof = source.LoadingOptions.ManCTemplateRoof;
-            // Unlike the map methods, which copy DOL fields one by one through MapDOLs, this
-            // assigns the reference. Afterwards both settings share one ManDOL object, and a
-            // change made through either is seen by both.
-            target.LoadingOptions.ManDOL = source.LoadingOptions.ManDOL;
+            // As in the map methods, the DOL fields are copied one by one, so each settings
+            // object keeps its own ManDOL instance.
+            target.LoadingOptions.ManDOL.Nail = source.LoadingOptions.ManDOL.Nail;
+            target.LoadingOptions.ManDOL.Plate = source.LoadingOptions.ManDOL.Plate;
+            target.LoadingOptions.ManDOL.UseLComb = source.LoadingOptions.ManDOL.UseLComb;
+            target.LoadingOptions.ManDOL.WoodDry = source.LoadingOptions.ManDOL.WoodDry;
+            target.LoadingOptions.ManDOL.WoodWet = source.LoadingOptions.ManDOL.WoodWet;
             target.LoadingOptions.ManIncludeBotExt = source.LoadingOptions.ManIncludeBotExt;
             target.LoadingOptions.ManIncludeTopExt = source.LoadingOptions.ManIncludeTopExt;
             target.LoadingOptions.ManLengthByCode = source.LoadingOptions.ManLengthByCode;
