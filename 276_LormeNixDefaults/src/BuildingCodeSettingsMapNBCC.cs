@@ -331,8 +331,8 @@ namespace LormeNix.Defaults
               break;
 
             case OpeningConditions.Category2:
-              target.LoadingOptions.WindGCpiNegative = -0.7f;
-              target.LoadingOptions.WindGCpiPositive = 0.7f;
+              target.LoadingOptions.WindGCpiNegative = -0.9f;
+              target.LoadingOptions.WindGCpiPositive = 0.6f;
               target.LoadingStandard.EnclosureClassification =
                   EnclosureClassification.PartiallyEnclosed;
               break;
