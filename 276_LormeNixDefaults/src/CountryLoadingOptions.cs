@@ -286,8 +286,8 @@ namespace LormeNix.Defaults
 		double rainLoad;	//general rain load
 		public double RainLoad
 		{
-			// Reads 0 while RainLoads is off, and the stored value is kept. Copy reads through
-			// this getter, so copying a source whose rain loads are off stores 0 in the target.
+			// Reads 0 while RainLoads is off, and the stored value is kept. Copy reads the
+			// stored field, so the target keeps the source's value.
 			get { return !RainLoads ? 0 : rainLoad; }
 			set { rainLoad = value; }
 		}
@@ -1960,20 +1960,17 @@ namespace LormeNix.Defaults
 				if (list1 == null)
 					return true;
 
-				// Order is ignored: each zone only has to match some zone in the other list.
-				// Matches are not used up, so A,A and A,B compare equal when the lengths match.
+				// Order is ignored: each zone has to match a zone in the other list that no earlier
+				// zone matched, so A,A and A,B compare unequal.
+				var unmatched = new System.Collections.Generic.List<WindRoofZone>();
+				foreach (WindRoofZone roofZone2 in list2)
+					unmatched.Add(roofZone2);
 				foreach (WindRoofZone roofZone1 in list1)
 				{
-					bool found = false;
-					foreach (WindRoofZone roofZone2 in list2)
-					{
-						found = roofZone1.Equals(roofZone2);
-						if (found == true)
-							break;
-					}
-
-					if (found == false)
+					int index = unmatched.FindIndex(roofZone2 => roofZone1.Equals(roofZone2));
+					if (index < 0)
 						return false;
+					unmatched.RemoveAt(index);
 				}
 
 				return true;
@@ -2074,6 +2071,9 @@ namespace LormeNix.Defaults
 				if (windCCRoofZoneEdited != clo.windCCRoofZoneEdited) return false;
 				if (!AreEqual(windCCAutoRoofZoneList, clo.windCCAutoRoofZoneList)) return false;
 				if (!AreEqual(windCCUsedRoofZoneList, clo.windCCUsedRoofZoneList)) return false;
+				if (windCC2ndRoofZoneEdited != clo.windCC2ndRoofZoneEdited) return false;
+				if (!AreEqual(windCC2ndAutoRoofZoneList, clo.windCC2ndAutoRoofZoneList)) return false;
+				if (!AreEqual(windCC2ndUsedRoofZoneList, clo.windCC2ndUsedRoofZoneList)) return false;
 				if (windMWFRS1stPerpRoofZoneEdited != clo.windMWFRS1stPerpRoofZoneEdited) return false;
 				if (!AreEqual(windMWFRS1stPerpAutoRoofZoneList, clo.windMWFRS1stPerpAutoRoofZoneList)) return false;
 				if (!AreEqual(windMWFRS1stPerpUsedRoofZoneList, clo.windMWFRS1stPerpUsedRoofZoneList)) return false;
@@ -2173,13 +2173,13 @@ namespace LormeNix.Defaults
 			// without calling Equals.
 			if (ReferenceEquals(l1, l2))
 				return true;
-			return l1.Equals(l2);
+			return !ReferenceEquals(l1, null) && l1.Equals(l2);
 		}
 		public static bool operator !=(CountryLoadingOptions l1, CountryLoadingOptions l2)
 		{
 			if (ReferenceEquals(l1, l2))
 				return false;
-			return !l1.Equals(l2);
+			return ReferenceEquals(l1, null) || !l1.Equals(l2);
 		}
 		/// <summary>
 		/// Only the base part is hashed, so objects that differ only in fields of this class hash
@@ -2567,8 +2567,8 @@ namespace LormeNix.Defaults
 				ConsiderHillsOrEscarpments = clo.ConsiderHillsOrEscarpments;
 
 				RainLoads = clo.RainLoads;
-				RainLoad = clo.RainLoad;
-				RainIntensity = clo.RainIntensity;
+				RainLoad = clo.rainLoad;
+				RainIntensity = clo.rainIntensity;
 
 
 				// Assigned by reference, so source and target share the same solar condition
