@@ -1101,6 +1101,7 @@ namespace LormeNix.Defaults
                 ReactionCheckMaxDiff = source.ReactionCheckMaxDiff;
                 TopChordLiveLoadSub = source.TopChordLiveLoadSub;
                 ReactionCheckFlag = source.reactionCheckFlag;
+                PanelLoadingErrorCheckFlag = source.PanelLoadingErrorCheckFlag;
                 SelfWeightCheckFlag = source.SelfWeightCheckFlag;
                 SelfWeightPerUnitLength = source.SelfWeightPerUnitLength;
                 SelfWeightTotalDeadPerUnitLength = source.SelfWeightTotalDeadPerUnitLength;
@@ -1126,6 +1127,8 @@ namespace LormeNix.Defaults
                 HeelPPMomentSawn = source.HeelPPMomentSawn;
                 HeelPPMomentSCL = source.HeelPPMomentSCL;
                 RelaxHingeGapLimits = source.RelaxHingeGapLimits;
+                OverrideFlatRoofPart9Factor = source.OverrideFlatRoofPart9Factor;
+                FlatRoofPart9Factor = source.FlatRoofPart9Factor;
 
                 DeflectionComposite = source.DeflectionComposite;
                 PinnedSplicesAtJoints = source.PinnedSplicesAtJoints;
