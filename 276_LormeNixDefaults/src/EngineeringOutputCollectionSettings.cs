@@ -47,7 +47,7 @@ namespace LormeNix.Defaults
 
 			_engineeringOutput = new List<EngineeringOutputSettings>(engineeringOutputCollection._engineeringOutput);
 			_memberJointLabelingSettings = (MemberJointLabelingSettings)engineeringOutputCollection.MemberJointLabelingSettings.Clone();
-			this._plateLabelingSettings = (PlateLabelingSettings)engineeringOutputCollection._plateLabelingSettings.Clone();
+			this._plateLabelingSettings = (PlateLabelingSettings)engineeringOutputCollection.PlateLabelingSettings.Clone();
 			this._answerFileSettings = (AnswerFileSettings)engineeringOutputCollection.AnswerFileSettings.Clone();
 			this._reportingOutputSettings = (ProgramSettings.ReportingOutputSettings)engineeringOutputCollection.ReportingSettings.Clone(); 
 			this._bearingToInputBearing = (EngineeringOutputBearingSettings)engineeringOutputCollection.EngineeringOutputBearingSettings.Clone();
