@@ -405,28 +405,28 @@ namespace LormeNix.Defaults
         MaxWebCSI = gp.MaxWebCSI;
 
         // code under old analog types is heavy dependent on non-null lateral restraint members        
-        RestraintFlatTC = gp.RestraintFlatTC == null ? null : this.RestraintFlatTC;
+        RestraintFlatTC = gp.RestraintFlatTC == null ? null : (this.RestraintFlatTC ?? new LateralRestraint());
 
         if (RestraintFlatTC != null)
         {
           RestraintFlatTC.Copy(gp.RestraintFlatTC);
         }
 
-        RestraintTC = gp.RestraintTC == null ? null : this.RestraintTC;
+        RestraintTC = gp.RestraintTC == null ? null : (this.RestraintTC ?? new LateralRestraint());
 
         if (RestraintTC != null)
         {
           RestraintTC.Copy(gp.RestraintTC);
         }
 
-        RestraintBC = gp.RestraintBC == null ? null : this.RestraintBC;
+        RestraintBC = gp.RestraintBC == null ? null : (this.RestraintBC ?? new LateralRestraint());
 
         if (RestraintBC != null)
         {
           RestraintBC.Copy(gp.RestraintBC);
         }
 
-        TrussSheathing = gp.TrussSheathing == null ? null : this.TrussSheathing;
+        TrussSheathing = gp.TrussSheathing == null ? null : (this.TrussSheathing ?? new LateralRestraint());
         if (TrussSheathing != null)
         {
           TrussSheathing.Copy(gp.TrussSheathing);
