@@ -86,9 +86,8 @@ namespace LormeNix.Defaults
 				IsTemplate = generalSettings.IsTemplate;
 				SettingFlags = generalSettings.SettingFlags;
 				SettingName = generalSettings.SettingName;
-				// The array reference is shared with the source rather than copied, so changes
-				// through one object show in the other.
-				DynamicJackSpans = generalSettings.DynamicJackSpans;
+				// The array is copied so each object keeps its own spans.
+				DynamicJackSpans = generalSettings.DynamicJackSpans == null ? null : (float[])generalSettings.DynamicJackSpans.Clone();
 			}
 		}
 
