@@ -823,6 +823,7 @@ namespace LormeNix.Defaults
             this.RoofTopChordDeadLoad = 0.0;
             this.AtticCeilingDeadLoad = 0.0;
             this.AtticFloorLiveLoad = 0.0;
+            this.AtticFloorDeadLoad = 0.0;
             this.AtticWallDeadLoad = 0.0;
             this.OccupancyCategory = OccupancyCategory.General;
             this.SeasonedLbrInDryServiceCreepFactor = 0;
