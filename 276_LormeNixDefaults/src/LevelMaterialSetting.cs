@@ -1081,7 +1081,8 @@ namespace LormeNix.Defaults
 
 			// The fallback lookup is used, so an unknown member can pick up an alternative member,
 			// a hidden option's setting or the first setting.
-			IMemberMaterial trg = GetMemberSettings(entityTypeId, fabmbr, lmSetting.MemberLumberSettings, true).DefaultMaterial as IMemberMaterial;
+			MemberLumberSetting setting = GetMemberSettings(entityTypeId, fabmbr, lmSetting.MemberLumberSettings, true);
+			IMemberMaterial trg = setting != null ? setting.DefaultMaterial as IMemberMaterial : null;
 			if (trg == null)
 			{
 				trg = MaterialsAPI.MaterialApi.NullMaterial;
