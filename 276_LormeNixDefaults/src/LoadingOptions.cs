@@ -1344,7 +1344,7 @@ namespace LormeNix.Defaults
             if (ReferenceEquals(l1, l2))
                 return true;
             else
-                return l1.Equals(l2);
+                return !ReferenceEquals(l1, null) && l1.Equals(l2);
         }
 
         /// <summary/>
@@ -1354,7 +1354,7 @@ namespace LormeNix.Defaults
             if (ReferenceEquals(l1, l2))
                 return false;
             else
-                return ! l1.Equals(l2);
+                return ReferenceEquals(l1, null) || ! l1.Equals(l2);
         }
 
         /// <summary/>
@@ -1499,6 +1499,8 @@ namespace LormeNix.Defaults
                     ManualProfileInfo.Copy(lo.ManualProfileInfo);
                 }
                 RoofBottomChordLiveLoadByCode = lo.RoofBottomChordLiveLoadByCode;
+                FloorBottomChordLiveLoadByCode = lo.FloorBottomChordLiveLoadByCode;
+                ApplySolarPanelLoadCases = lo.ApplySolarPanelLoadCases;
                 GeneratePatternSnowLoadcases = lo.GeneratePatternSnowLoadcases;
                 GeneratePartialSnowLoadcases = lo.GeneratePartialSnowLoadcases;
 
