@@ -11,7 +11,7 @@ namespace LormeNix.Defaults
     /// Provides an object to hold the information for the member level LumberSettings
     /// </summary>
     [Serializable]
-    public class MemberLumberSettingSerializedFields : ICloneable, ISerializable
+    public class MemberLumberSettingSerializedFields : ICloneable, ISerializable, IDeserializationCallback
     {
         /// <summary>
         /// Defaults to Present, so an instance rebuilt from data that lacks this field still has a
