@@ -998,7 +998,7 @@ namespace LormeNix.Defaults
                         f = Convert.ToInt16(TensionCheckToGrain);
                         break;
                     case 58:
-                        f = Convert.ToInt16(CheckLimitOnShearArea);
+                        f = CheckLimitOnShearArea;
                         break;
                     case 59:
                         f = Convert.ToInt16(MarkupPlateCost);
@@ -1703,10 +1703,10 @@ namespace LormeNix.Defaults
                         MinimumPlateSizeTrussType = Convert.ToInt16(f);
                         break;
                     case 127:
-                        MinimumPlateSizeWidth = Convert.ToInt16(f);
+                        MinimumPlateSizeWidth = f;
                         break;
                     case 128:
-                        MinimumPlateSizeLength = Convert.ToInt16(f);
+                        MinimumPlateSizeLength = f;
                         break;
                     case 129:
                         QrFactor = f;
