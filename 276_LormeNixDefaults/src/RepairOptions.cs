@@ -152,7 +152,7 @@ namespace LormeNix.Defaults
                         !_lumberFastenerInventoryID.Materials.Contains(_lumberFastener))
                     {
                         _lumberFastener = _lumberFastenerInventoryID.Materials.FirstOrDefault();
-                        _lumberFastenerID = _lumberFastener.Id;
+                        _lumberFastenerID = _lumberFastener != null ? _lumberFastener.Id : Guid.Empty;
                     }
                 }
                 return _lumberFastener;
@@ -250,7 +250,7 @@ namespace LormeNix.Defaults
                         !_lumberInventoryID.Materials.Contains(_lumber))
                     {
                         _lumber = _lumberInventoryID.Materials.FirstOrDefault();
-                        _lumberMaterialID = _lumber.Id;
+                        _lumberMaterialID = _lumber != null ? _lumber.Id : Guid.Empty;
                     }
                 }
                 return _lumber;
@@ -378,7 +378,7 @@ namespace LormeNix.Defaults
                     if (_sheathingFastenerInventoryID != null && !_sheathingFastenerInventoryID.Materials.Contains(_sheathingFastener))
                     {
                         _sheathingFastener = _sheathingFastenerInventoryID.Materials.FirstOrDefault();
-                        _sheathingFastenerID = _sheathingFastener.Id;
+                        _sheathingFastenerID = _sheathingFastener != null ? _sheathingFastener.Id : Guid.Empty;
                     }
                 }
 
@@ -475,7 +475,7 @@ namespace LormeNix.Defaults
                         !_sheathingInventoryID.Materials.Contains(_sheathing))
                     {
                         _sheathing = _sheathingInventoryID.Materials.FirstOrDefault();
-                        _sheathingMaterialID = _sheathing.Id;
+                        _sheathingMaterialID = _sheathing != null ? _sheathing.Id : Guid.Empty;
                     }
                 }
                 return _sheathing;
@@ -565,9 +565,13 @@ namespace LormeNix.Defaults
             }
 
             InitializeConsiderList(lumberConsiderList, _lumberConsiderListID, ref _lumberInventoryID);
+            if (_lumberInventoryID != null) _lumberConsiderListID = _lumberInventoryID.Id;
             InitializeConsiderList(fastenerConsiderList, _sheathingFastenerConsiderListID, ref _sheathingFastenerInventoryID);
+            if (_sheathingFastenerInventoryID != null) _sheathingFastenerConsiderListID = _sheathingFastenerInventoryID.Id;
             InitializeConsiderList(fastenerConsiderList, _lumberFastenerConsiderListID, ref _lumberFastenerInventoryID);
+            if (_lumberFastenerInventoryID != null) _lumberFastenerConsiderListID = _lumberFastenerInventoryID.Id;
             InitializeConsiderList(sheathingConsiderList, _sheathingConsiderListID, ref _sheathingInventoryID);
+            if (_sheathingInventoryID != null) _sheathingConsiderListID = _sheathingInventoryID.Id;
         }
 
         /// <summary>
@@ -1146,6 +1150,7 @@ namespace LormeNix.Defaults
             this.GussetMinCoverage = from.GussetMinCoverage;
             this.GussetLineDefinition = from.GussetLineDefinition;
 
+            this.LumberInventoryID = from.LumberInventoryID;
             this.LumberMaterial = from.LumberMaterial;
             this.ScabLineDefinition = from.ScabLineDefinition;
             this.ScabRepairSizeDetermination = from.ScabRepairSizeDetermination;
