@@ -282,11 +282,11 @@ namespace LormeNix.Defaults
                 return alRet;
             }
 
-            // Only the gable stud and filler lists are remapped here. The overhang list keeps its
-            // plies while _nTrussPly moves on, so later remaps of it start from the wrong old
-            // count.
+            // All three lists are remapped here before _nTrussPly changes, so they share the same
+            // old count.
             if (iTrussPly != _nTrussPly)
             {
+                AdjustPlies(ref _overhangPlies, _nTrussPly, iTrussPly);
                 AdjustPlies(ref _gableStudPlies, _nTrussPly, iTrussPly);
                 AdjustPlies(ref _fillerPlies, _nTrussPly, iTrussPly);
                 _nTrussPly = iTrussPly;
@@ -319,6 +319,7 @@ namespace LormeNix.Defaults
 
             if (iTrussPly != _nTrussPly)
             {
+                AdjustPlies(ref _overhangPlies, _nTrussPly, iTrussPly);
                 AdjustPlies(ref _gableStudPlies, _nTrussPly, iTrussPly);
                 AdjustPlies(ref _fillerPlies, _nTrussPly, iTrussPly);
                 _nTrussPly = iTrussPly;
