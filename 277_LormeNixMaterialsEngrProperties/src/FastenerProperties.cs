@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Globalization;
+using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using LormeNix.Configuration;
@@ -194,7 +196,7 @@ namespace LormeNix.Materials.EngrProperties
 			{
 				try
 				{
-					xmlRead = new XmlTextReader(path);
+					xmlRead = new XmlTextReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read));
 					xmlRead.XmlResolver = null;
 				}
 				catch (Exception)
@@ -228,6 +230,8 @@ namespace LormeNix.Materials.EngrProperties
 			ArrayList nailMinRows=new ArrayList();
 			ArrayList screwMinRows=new ArrayList();
 		
+			try
+			{
 			while(xmlRead.Read())
 			{
 				// The first end element reached at this level, normally the root's, ends the whole
@@ -267,7 +271,11 @@ namespace LormeNix.Materials.EngrProperties
 					MessageBox.Show("Error Reading " +fileName + "\n" + e.ToString(), "Error!", MessageBoxButtons.OK);
 				}
 			}
-			xmlRead.Close();
+			}
+			finally
+			{
+				xmlRead.Close();
+			}
 		}
 		
 		/// <summary>
@@ -293,7 +301,7 @@ namespace LormeNix.Materials.EngrProperties
 					// A missing depth or min attribute converts to 0 through Convert. Rows should
 					// be listed in ascending depth, because MinimumRows(depth) returns the first
 					// entry deep enough.
-					float depth = Convert.ToSingle(xmlRead.GetAttribute("depth"));
+					float depth = Convert.ToSingle(xmlRead.GetAttribute("depth"), CultureInfo.InvariantCulture);
 					int rows = Convert.ToInt32(xmlRead.GetAttribute("min"));
 					minRowList.Add(new MinimumRows(depth,rows));
 				}
@@ -309,13 +317,13 @@ namespace LormeNix.Materials.EngrProperties
 			string id = xmlRead.GetAttribute("id");
 			// These five attributes are required in practice. If one is absent, Convert returns 0
 			// rather than failing.
-			float edgeDist = Convert.ToSingle(xmlRead.GetAttribute("edgedist"));
-			float endDistT = Convert.ToSingle(xmlRead.GetAttribute("enddistT"));
-			float endDistC = Convert.ToSingle(xmlRead.GetAttribute("enddistC"));
+			float edgeDist = Convert.ToSingle(xmlRead.GetAttribute("edgedist"), CultureInfo.InvariantCulture);
+			float endDistT = Convert.ToSingle(xmlRead.GetAttribute("enddistT"), CultureInfo.InvariantCulture);
+			float endDistC = Convert.ToSingle(xmlRead.GetAttribute("enddistC"), CultureInfo.InvariantCulture);
 			// The "rowspacingI" attribute feeds the plain row spacing. The staggered spacing comes
 			// from "rowspacingS" below.
-			float rowspacingS = Convert.ToSingle(xmlRead.GetAttribute("rowspacingI"));
-			float fyb = Convert.ToSingle(xmlRead.GetAttribute("fyb"));
+			float rowspacingS = Convert.ToSingle(xmlRead.GetAttribute("rowspacingI"), CultureInfo.InvariantCulture);
+			float fyb = Convert.ToSingle(xmlRead.GetAttribute("fyb"), CultureInfo.InvariantCulture);
 			string mi = xmlRead.GetAttribute("minpitchpar");
 			string mpp = xmlRead.GetAttribute("minpitchperp");
 			string rs = xmlRead.GetAttribute("rowspacingS");
@@ -324,11 +332,11 @@ namespace LormeNix.Materials.EngrProperties
 			
 			// Optional spacings fall back to related required values. Example: with no rowspacingS
 			// and rowspacingI = 2.5, staggered spacing becomes 1.25.
-			float minSpacingPar = (mi==null) ? endDistT : Convert.ToSingle(mi);
-			float minSpacingPerp = (mpp==null) ? endDistC : Convert.ToSingle(mpp);
-			float rowSpacingStaggered = (rs==null) ? rowspacingS*0.5f : Convert.ToSingle(rs);
+			float minSpacingPar = (mi==null) ? endDistT : Convert.ToSingle(mi, CultureInfo.InvariantCulture);
+			float minSpacingPerp = (mpp==null) ? endDistC : Convert.ToSingle(mpp, CultureInfo.InvariantCulture);
+			float rowSpacingStaggered = (rs==null) ? rowspacingS*0.5f : Convert.ToSingle(rs, CultureInfo.InvariantCulture);
 			// -1 marks an unspecified clinch extension.
-			float minExtension = (me==null) ? -1 : Convert.ToSingle(me);
+			float minExtension = (me==null) ? -1 : Convert.ToSingle(me, CultureInfo.InvariantCulture);
 
 			string WoodGrp1Str = xmlRead.GetAttribute("WoodGroup1");
 			string WoodGrp2Str = xmlRead.GetAttribute("WoodGroup2");
@@ -341,32 +349,32 @@ namespace LormeNix.Materials.EngrProperties
 			string WoodGrp256Str = xmlRead.GetAttribute("WoodGroup256");
 
 			// Absent wood group and SG-based values default to 0.
-			float woodGroup1 = (WoodGrp1Str == null) ? 0 : Convert.ToSingle(WoodGrp1Str);
-			float woodGroup2 = (WoodGrp2Str == null) ? 0 : Convert.ToSingle(WoodGrp2Str);
-			float woodGroup4 = (WoodGrp4Str == null) ? 0 : Convert.ToSingle(WoodGrp4Str);
-			float woodGroup8 = (WoodGrp8Str == null) ? 0 : Convert.ToSingle(WoodGrp8Str);
-			float woodGroup16 = (WoodGrp16Str == null) ? 0 : Convert.ToSingle(WoodGrp16Str);
-			float woodGroup32 = (WoodGrp32Str == null) ? 0 : Convert.ToSingle(WoodGrp32Str);
-			float woodGroup64 = (WoodGrp64Str == null) ? 0 : Convert.ToSingle(WoodGrp64Str);
-			float woodGroup128 = (WoodGrp128Str == null) ? 0 : Convert.ToSingle(WoodGrp128Str);
-			float woodGroup256 = (WoodGrp256Str == null) ? 0 : Convert.ToSingle(WoodGrp256Str);
+			float woodGroup1 = (WoodGrp1Str == null) ? 0 : Convert.ToSingle(WoodGrp1Str, CultureInfo.InvariantCulture);
+			float woodGroup2 = (WoodGrp2Str == null) ? 0 : Convert.ToSingle(WoodGrp2Str, CultureInfo.InvariantCulture);
+			float woodGroup4 = (WoodGrp4Str == null) ? 0 : Convert.ToSingle(WoodGrp4Str, CultureInfo.InvariantCulture);
+			float woodGroup8 = (WoodGrp8Str == null) ? 0 : Convert.ToSingle(WoodGrp8Str, CultureInfo.InvariantCulture);
+			float woodGroup16 = (WoodGrp16Str == null) ? 0 : Convert.ToSingle(WoodGrp16Str, CultureInfo.InvariantCulture);
+			float woodGroup32 = (WoodGrp32Str == null) ? 0 : Convert.ToSingle(WoodGrp32Str, CultureInfo.InvariantCulture);
+			float woodGroup64 = (WoodGrp64Str == null) ? 0 : Convert.ToSingle(WoodGrp64Str, CultureInfo.InvariantCulture);
+			float woodGroup128 = (WoodGrp128Str == null) ? 0 : Convert.ToSingle(WoodGrp128Str, CultureInfo.InvariantCulture);
+			float woodGroup256 = (WoodGrp256Str == null) ? 0 : Convert.ToSingle(WoodGrp256Str, CultureInfo.InvariantCulture);
 
 			string FShearBasedOnSG_LT42Str = xmlRead.GetAttribute("ShearBasedOnSG_LT42");
 			string FShearBasedOnSG_GE50Str = xmlRead.GetAttribute("ShearBasedOnSG_GE50");
 			string FShearBasedOnSG_GE42LT50Str = xmlRead.GetAttribute("ShearBasedOnSG_GE42LT50");
 
-			float fShearBasedOnSG_LT42 = (FShearBasedOnSG_LT42Str == null) ? 0 : Convert.ToSingle(FShearBasedOnSG_LT42Str);
-			float fShearBasedOnSG_GE50 = (FShearBasedOnSG_GE50Str == null) ? 0 : Convert.ToSingle(FShearBasedOnSG_GE50Str);
-			float fShearBasedOnSG_GE42LT50 = (FShearBasedOnSG_GE42LT50Str == null) ? 0 : Convert.ToSingle(FShearBasedOnSG_GE42LT50Str);
+			float fShearBasedOnSG_LT42 = (FShearBasedOnSG_LT42Str == null) ? 0 : Convert.ToSingle(FShearBasedOnSG_LT42Str, CultureInfo.InvariantCulture);
+			float fShearBasedOnSG_GE50 = (FShearBasedOnSG_GE50Str == null) ? 0 : Convert.ToSingle(FShearBasedOnSG_GE50Str, CultureInfo.InvariantCulture);
+			float fShearBasedOnSG_GE42LT50 = (FShearBasedOnSG_GE42LT50Str == null) ? 0 : Convert.ToSingle(FShearBasedOnSG_GE42LT50Str, CultureInfo.InvariantCulture);
 
 
 			string FWithdrawSG_LT42Str = xmlRead.GetAttribute("WithdrawBasedOnSG_LT42");
 			string FWithdrawSG_GE50Str = xmlRead.GetAttribute("WithdrawBasedOnSG_GE50");
 			string FWithdrawSG_GE42LT50Str = xmlRead.GetAttribute("WithdrawBasedOnSG_GE42LT50");
 
-			float fWithdrawBasedOnSG_LT42 = (FWithdrawSG_LT42Str == null) ? 0 : Convert.ToSingle(FWithdrawSG_LT42Str);
-			float fWithdrawBasedOnSG_GE50 = (FWithdrawSG_GE50Str == null) ? 0 : Convert.ToSingle(FWithdrawSG_GE50Str);
-			float fWithdrawBasedOnSG_GE42LT50 = (FWithdrawSG_GE42LT50Str == null) ? 0 : Convert.ToSingle(FWithdrawSG_GE42LT50Str);
+			float fWithdrawBasedOnSG_LT42 = (FWithdrawSG_LT42Str == null) ? 0 : Convert.ToSingle(FWithdrawSG_LT42Str, CultureInfo.InvariantCulture);
+			float fWithdrawBasedOnSG_GE50 = (FWithdrawSG_GE50Str == null) ? 0 : Convert.ToSingle(FWithdrawSG_GE50Str, CultureInfo.InvariantCulture);
+			float fWithdrawBasedOnSG_GE42LT50 = (FWithdrawSG_GE42LT50Str == null) ? 0 : Convert.ToSingle(FWithdrawSG_GE42LT50Str, CultureInfo.InvariantCulture);
 			
 			ArrayList minRowList = defaultMinRowList;
 			// A non-empty element may carry its own Rows, which replace the defaults only if at
