@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Xml.Serialization;
+using System.Globalization;
 using LormeNix.Configuration;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 using System.Collections.Generic;
@@ -157,7 +158,7 @@ namespace LormeNix.Materials.EngrProperties
 			input = hngCat.ReadLine();
 			// Each "Man...=code,..." line gives a code taken between '=' and the first ','. A line
 			// without a comma makes a negative length and Substring throws.
-			while(input.StartsWith("Man"))
+			while(input != null && input.StartsWith("Man"))
 			{
 				int pos1 = input.IndexOf('=')+1;
 				int pos2 = input.IndexOf(',')-pos1;
@@ -175,8 +176,8 @@ namespace LormeNix.Materials.EngrProperties
 				// read before the failure stay in the group.
 				try
 				{
-					hngCat = new StreamReader(dimFile);
-					Read(hngCat);
+					using(hngCat = new StreamReader(dimFile))
+						Read(hngCat);
 				}
 				catch(Exception)
 				{}
@@ -231,9 +232,8 @@ namespace LormeNix.Materials.EngrProperties
 					
 					array = new List<HangerTruss>();
 					
-					// The first line that does not start with "Truss" ends the list and is dropped
-					// without being checked as a new section header, so sections must be separated
-					// by at least one other line.
+					// The first line that does not start with "Truss" ends the list and is then
+					// checked as a possible new section header.
 					for(lastTwoLines = sr.ReadLine(); (lastTwoLines!=null)&&(lastTwoLines.StartsWith("Truss")); lastTwoLines=sr.ReadLine())
 					{
 						SetTrussInfo(lastTwoLines, out truss);
@@ -241,6 +241,8 @@ namespace LormeNix.Materials.EngrProperties
 					}
 					hngRule = new HangerRules(girder, array);
 					this.Add(hangerId, hngRule);
+					buffer = lastTwoLines;
+					continue;
 				}
 				// Lines outside a bracketed header are ignored.
 				buffer = sr.ReadLine();
@@ -267,10 +269,10 @@ namespace LormeNix.Materials.EngrProperties
 			dimLine = dimLine.Remove(0,dimLine.IndexOf('=')+1);
 
 			string[] temp = dimLine.Split(',');
-			width = (float)(Convert.ToDouble(temp[0]));
-			height = (float)(Convert.ToDouble(temp[1]));
-			flangeWidth = (float)(Convert.ToDouble(temp[2]));
-			depth = (float)(Convert.ToDouble(temp[3]));
+			width = (float)(Convert.ToDouble(temp[0], CultureInfo.InvariantCulture));
+			height = (float)(Convert.ToDouble(temp[1], CultureInfo.InvariantCulture));
+			flangeWidth = (float)(Convert.ToDouble(temp[2], CultureInfo.InvariantCulture));
+			depth = (float)(Convert.ToDouble(temp[3], CultureInfo.InvariantCulture));
 		}
 
 		private void SetGirderInfo(string girderLine, out HangerMember girder)
@@ -281,14 +283,14 @@ namespace LormeNix.Materials.EngrProperties
 			girder= new HangerMember();
 			// Eight comma fields are required. Metal thickness must be present; an empty range
 			// bound becomes open-ended.
-			girder.MetalThick = (float)(Convert.ToDouble(temp[0]));
+			girder.MetalThick = (float)(Convert.ToDouble(temp[0], CultureInfo.InvariantCulture));
 			// Check for blank
-			girder.MinThick = temp[1]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[1]));
-			girder.MaxThick= temp[2]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[2]));
-			girder.MinDepth= temp[3]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[3]));
-			girder.MaxDepth= temp[4]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[4]));
-			girder.MinSlope= temp[5]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[5]));
-			girder.MaxSlope=temp[6]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[6]));
+			girder.MinThick = temp[1]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[1], CultureInfo.InvariantCulture));
+			girder.MaxThick= temp[2]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[2], CultureInfo.InvariantCulture));
+			girder.MinDepth= temp[3]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[3], CultureInfo.InvariantCulture));
+			girder.MaxDepth= temp[4]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[4], CultureInfo.InvariantCulture));
+			girder.MinSlope= temp[5]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[5], CultureInfo.InvariantCulture));
+			girder.MaxSlope=temp[6]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[6], CultureInfo.InvariantCulture));
 			girder.Condition=temp[7];
 			
 		}
@@ -300,17 +302,17 @@ namespace LormeNix.Materials.EngrProperties
 			
 			truss = new HangerTruss();
 			// Eleven fields are required. A blank bearing area is stored as -1.
-			truss.MetalThick = (float)(Convert.ToDouble(temp[0]));
+			truss.MetalThick = (float)(Convert.ToDouble(temp[0], CultureInfo.InvariantCulture));
 			// Check for blank
-			truss.MinThick = temp[1]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[1]));
-			truss.MaxThick= temp[2]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[2]));
-			truss.MinDepth= temp[3]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[3]));
-			truss.MaxDepth= temp[4]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[4]));
-			truss.MinSlope= temp[5]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[5]));
-			truss.MaxSlope=temp[6]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[6]));
-			truss.MinSkew=temp[7]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[7]));
-			truss.MaxSkew=temp[8]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[8]));
-			truss.BearingArea=temp[9]=="" ? -1 : (float)(Convert.ToDouble(temp[9]));
+			truss.MinThick = temp[1]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[1], CultureInfo.InvariantCulture));
+			truss.MaxThick= temp[2]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[2], CultureInfo.InvariantCulture));
+			truss.MinDepth= temp[3]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[3], CultureInfo.InvariantCulture));
+			truss.MaxDepth= temp[4]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[4], CultureInfo.InvariantCulture));
+			truss.MinSlope= temp[5]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[5], CultureInfo.InvariantCulture));
+			truss.MaxSlope=temp[6]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[6], CultureInfo.InvariantCulture));
+			truss.MinSkew=temp[7]=="" ? float.MinValue : (float)(Convert.ToDouble(temp[7], CultureInfo.InvariantCulture));
+			truss.MaxSkew=temp[8]=="" ? float.MaxValue : (float)(Convert.ToDouble(temp[8], CultureInfo.InvariantCulture));
+			truss.BearingArea=temp[9]=="" ? -1 : (float)(Convert.ToDouble(temp[9], CultureInfo.InvariantCulture));
 			truss.Condition=temp[10];
 		}
 		//-------------------------------------------------------
