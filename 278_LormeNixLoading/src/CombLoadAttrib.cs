@@ -85,7 +85,7 @@ namespace LormeNix.Loading
             // The list goes in the slot added after the base state; SetData reads the last slot,
             // so the two must stay paired if a subclass adds more slots.
             int nLastPos = memento.GrowStateDataBy(1);
-            memento.StateData[nLastPos] = loadList;
+            memento.StateData[nLastPos] = loadList == null ? null : (LoadList)loadList.Clone();
             return memento;
         }
 
