@@ -866,8 +866,8 @@ namespace LormeNix.Loading
 
         public bool IsNegligable()
         {
-            // The test is signed, so any negative total, such as an uplift, counts as negligible.
-            return this.Total < thousandthPound;
+            // The magnitude is tested, so a large negative total, such as an uplift, is not negligible.
+            return Math.Abs(this.Total) < thousandthPound;
         }
 
 
@@ -1095,8 +1095,8 @@ namespace LormeNix.Loading
         /// </summary>
         public bool CompareMemberNo(int num)
         {
-            // This overload always compares against the panel number.
-            return this.CompareMemberNo(num, true);
+            // This overload always compares against the chord member number.
+            return this.CompareMemberNo(num, false);
         }
 
         /// <summary>
