@@ -404,10 +404,9 @@ namespace LormeNix.Loading
 
         public string GetDeflectionSubLoadCaseTitle(int deflectionSubLoadCaseIndex, bool isCanadian)
         {
-            // The last element of the list never yields a title. An index equal to Count - 1 or
-            // higher returns NONE_STRING, so with 3 sub-cases only indexes 0 and 1 give titles. A
-            // negative index is not guarded here.
-            if (deflectionSubLoadCases == null || deflectionSubLoadCaseIndex >= deflectionSubLoadCases.Count - 1)
+            // An index equal to Count or higher returns NONE_STRING, so with 3 sub-cases indexes
+            // 0, 1 and 2 give titles. A negative index is not guarded here.
+            if (deflectionSubLoadCases == null || deflectionSubLoadCaseIndex >= deflectionSubLoadCases.Count)
             {
                 return NONE_STRING;
             }
