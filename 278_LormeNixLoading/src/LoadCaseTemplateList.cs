@@ -345,9 +345,11 @@ namespace LormeNix.Loading
 
 		public override object Clone()
 		{
-			// MemberwiseClone shares the template items and other fields with the original; only
+			// The clone has its own list but shares the template items with the original; only
 			// the description lists are copied.
-			var clone = (LoadCaseTemplateList)this.MemberwiseClone();
+			var clone = new LoadCaseTemplateList();
+			clone.AddRange(this);
+			clone.DescriptionSeparators = DescriptionSeparators;
 			clone.LoadDependentDescriptions = new Dictionary<LoadSetEnum, List<string>>();
 			foreach (LoadSetEnum key in LoadDependentDescriptions.Keys)
 			{
