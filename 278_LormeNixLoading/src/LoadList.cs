@@ -173,8 +173,8 @@ namespace LormeNix.Loading
                     loadAttrib = this[i];
                     if (loadAttrib.Distrib == LoadDistribEnum.UNIFORM || loadAttrib.Distrib == LoadDistribEnum.U_LOAD || loadAttrib.Distrib == LoadDistribEnum.C_LOAD)
                     {
-                        // TCLL, LC and DS loads are left out of this sum.
-                        if (loadAttrib.LoadSet != LoadSetEnum.TCLL && loadAttrib.LoadSet != LoadSetEnum.LC && loadAttrib.LoadSet != LoadSetEnum.DS)
+                        // Only TCLL, LC and DS loads are counted in this sum.
+                        if (loadAttrib.LoadSet == LoadSetEnum.TCLL || loadAttrib.LoadSet == LoadSetEnum.LC || loadAttrib.LoadSet == LoadSetEnum.DS)
                         {
                             totalLiveLoad += loadAttrib.Total;
                         }
@@ -197,7 +197,7 @@ namespace LormeNix.Loading
                     if (loadAttrib.Distrib == LoadDistribEnum.UNIFORM || loadAttrib.Distrib == LoadDistribEnum.U_LOAD || loadAttrib.Distrib == LoadDistribEnum.C_LOAD)
                     {
                         // Only TCLL loads are left out here, so LC and DS loads count towards this
-                        // sum but not towards LiveLoad.
+                        // sum as well as towards LiveLoad.
                         if (!(loadAttrib.LoadSet == LoadSetEnum.TCLL))
                         {
                             totalDeadLoad += loadAttrib.Total;
