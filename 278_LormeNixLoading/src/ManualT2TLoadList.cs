@@ -63,9 +63,9 @@ namespace LormeNix.Loading
                 ManualT2TLoad manualLoad1 = this[i];
                 ManualT2TLoad manualLoad2 = compareList[i];
 
-                // A null entry in this list is treated as matching whatever sits at the same
+                // A null entry in this list only matches a null entry at the same
                 // position in the other list.
-                if ((manualLoad1 != null) && !(manualLoad1.Equals(manualLoad2)))
+                if ((manualLoad1 == null) ? (manualLoad2 != null) : !(manualLoad1.Equals(manualLoad2)))
                 {
                     return false;
                 }
@@ -75,8 +75,14 @@ namespace LormeNix.Loading
         }
         public override int GetHashCode()
         {
-            // Reference-based hash, so two lists that are equal by Equals can hash differently.
-            return base.GetHashCode();
+            // The hash combines the load hashes in order, so lists that are equal by Equals hash
+            // alike.
+            int hash = 17;
+            foreach (ManualT2TLoad manualLoad in this)
+            {
+                hash = unchecked(hash * 31 + (manualLoad == null ? 0 : manualLoad.GetHashCode()));
+            }
+            return hash;
         }
     }
 }
