@@ -217,9 +217,8 @@ namespace LormeNix.Loading
             this.CarryingFaceOnGird = from.CarryingFaceOnGird;
             this.CarriedBeamSpan = from.CarriedBeamSpan;
             this.CarriedBearingLoc = from.CarriedBearingLoc;
-            // The list reference itself is assigned, so after Copy both objects share one
-            // CarriedLoadList.
-            this.CarriedLoadList = from.CarriedLoadList;
+            // The list is cloned, so after Copy each object has its own CarriedLoadList.
+            this.CarriedLoadList = from.CarriedLoadList == null ? null : (ManualT2TLoadList)from.CarriedLoadList.Clone();
         }
     }
 
