@@ -99,7 +99,7 @@ namespace LormeNix.Loading
             }
             if (Contains(PanelLoadingType.PLT_NULL))
             {
-                Remove(PanelLoadingType.PLT_NULL);
+                base.Remove(PanelLoadingType.PLT_NULL);
             }
 
             base.Add(panelLoadingType);
@@ -147,13 +147,18 @@ namespace LormeNix.Loading
 
         public override bool Equals(object obj)
         {
-            PanelLoadingTypeCollection derived = (PanelLoadingTypeCollection)obj;
+            PanelLoadingTypeCollection derived = obj as PanelLoadingTypeCollection;
             return Equals(derived);
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            int hash = 0;
+            foreach (PanelLoadingType panelLoadingType in this)
+            {
+                hash ^= panelLoadingType.GetHashCode();
+            }
+            return hash;
         }
 
         #endregion
