@@ -100,8 +100,8 @@ namespace LormeNix.Loading
                 TransferBeamLoad thatItem = objAsList[index];
 
                 // TransferBeamLoad does not override Equals, so items compare by reference, and a
-                // null item on this side is skipped whatever the other list holds.
-                if (thisItem != null && !thisItem.Equals(thatItem))
+                // null item on either side equals only a null item on the other.
+                if (!object.Equals(thisItem, thatItem))
                 {
                     return false;
                 }
@@ -119,9 +119,16 @@ namespace LormeNix.Loading
         /// </returns>
         public override int GetHashCode()
         {
-            // The base hash is used, so two lists that are equal under Equals can still hash
-            // differently, and should not be used as keys.
-            return base.GetHashCode();
+            // The hash combines the item hashes in order, so lists that are equal under Equals
+            // hash alike.
+            int hash = 17;
+            for (int index = 0; index < this.Count; index++)
+            {
+                TransferBeamLoad item = this[index];
+                hash = unchecked(hash * 31 + (item == null ? 0 : item.GetHashCode()));
+            }
+
+            return hash;
         }
 
         #endregion
