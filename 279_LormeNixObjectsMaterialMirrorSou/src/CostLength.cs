@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace LormeNix.Objects.MaterialMirrorSource
@@ -140,11 +141,11 @@ namespace LormeNix.Objects.MaterialMirrorSource
 		{
 			// Produces, for example, <Cost length="96" type="1" costper="1" stocked="1"
 			// usage="0">3.5</Cost>. Price and OriginalCost are never written. The float values are
-			// formatted with the current culture.
+			// formatted with the invariant culture.
 			XmlElement temp = xmlDoc.CreateElement("Cost");
 			// Create strings to clarify XmlText
-			string tempCost = this.cost.ToString();
-			string tempLength = this.length.ToString();
+			string tempCost = this.cost.ToString(CultureInfo.InvariantCulture);
+			string tempLength = this.length.ToString(CultureInfo.InvariantCulture);
 			string tempType = this.type.ToString();
 			string tempCostper = this.costper.ToString();
 			string tempStocked = this.stocked.ToString();
