@@ -100,7 +100,7 @@ namespace LormeNix.Objects.MaterialMirrorSource
 				double chcVal = (Convert.ToInt32(considerListName[i])
 							- Convert.ToInt32(' '));
 
-				chcVal = (Convert.ToDouble(Convert.ToByte(chcVal) << 2)
+				chcVal = (Convert.ToDouble(Convert.ToByte((int)chcVal & 0xFF) << 2)
 						* ((long)System.Math.Sqrt((double)temp) ^ 2)
 						/ (i + 1)
 						* 65521)
