@@ -146,6 +146,7 @@ namespace LormeNix.Parts
         public void RemoveEndCut(Member RemovedMember)
         {
             // Remove end cut of removed member
+            if (EndCuts == null) return;
             for (int i = EndCuts.Count - 1; i >= 0; i--)
             {
                 if (EndCuts[i].member == RemovedMember)
