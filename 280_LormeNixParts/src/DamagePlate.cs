@@ -155,11 +155,12 @@ namespace LormeNix.Parts
 			DamagePlate damagePlate = from as DamagePlate;
 			if( damagePlate != null )
 			{
-				// Location is assigned before type, so per-face types still unset here inherit the
-				// current type of this object, not the copied one; the source's per-face types are
-				// not copied.
-				this.PlateDamageLocation = damagePlate.PlateDamageLocation;
+				// Type and per-face types are assigned before location, so per-face types still
+				// unset here inherit the copied type.
 				this.PlateDamageType = damagePlate.PlateDamageType;
+				this.frontDamageType = damagePlate.frontDamageType;
+				this.backDamageType = damagePlate.backDamageType;
+				this.PlateDamageLocation = damagePlate.PlateDamageLocation;
 			}
 		}
 		#endregion
