@@ -205,12 +205,12 @@ namespace LormeNix.Parts
         {
             get
             {
-                // Loading stops at the first entry whose fastener is already set or has no ID;
-                // entries after it are not loaded here.
+                // Entries whose fastener is already set or has no ID are skipped; the rest are
+                // loaded here.
                 foreach( MemberFastening mf in this.memberArray )
                 {
                     if( mf.Fastener != null || mf.FastenerID == Guid.Empty )
-                        break;
+                        continue;
                     mf.Fastener = MaterialDeserializeUtils.GetSerializedMaterial( mf.Fastener, mf.FastenerID, null ) as IFastener;
                 }
                 return memberArray;
