@@ -124,7 +124,7 @@ namespace LormeNix.Parts
 
       set
       {
-        _createdForRoofSQCut = false;
+        _createdForRoofSQCut = value;
       }
     }
 
