@@ -626,7 +626,7 @@ namespace LormeNix.Parts {
             // Room for 10 manufacturers. An eleventh Man line throws IndexOutOfRange.
             string[] strArray = new string[10];
             int num1 = 0;
-            while (str3.StartsWith("Man"))
+            while ((str3 != null) && str3.StartsWith("Man"))
             {
                 // Takes the text between '=' and the first ','. For example, "Man1=ABC,x" gives
                 // "ABC".
@@ -643,9 +643,11 @@ namespace LormeNix.Parts {
                 string str2 = LormeNix.Configuration.ConfigLibrary.BuildConfigurationPath(area, str4);
                 try
                 {
-                    // These readers are not closed after reading.
-                    System.IO.StreamReader streamFix = new System.IO.StreamReader(str2);
-                    local1.Read(streamFix);
+                    // Each reader is closed after reading.
+                    using (System.IO.StreamReader streamFix = new System.IO.StreamReader(str2))
+                    {
+                        local1.Read(streamFix);
+                    }
                 }
                 catch (Exception)
                 {
@@ -688,13 +690,17 @@ namespace LormeNix.Parts {
                 this.SetNailLocInfo(f.GirderFix, ref buffer, streamFix, defaultKey);
                 int num1 = 0;
                 // The truss fix number comes from the count, not from the line. Sets must appear
-                // in order NailT0, NailT1, and so on, or the key will not match and the loop
-                // stalls.
+                // in order NailT0, NailT1, and so on, or the key will not match and the remaining
+                // sets are skipped.
                 while ((buffer != null) && buffer.StartsWith("NailT"))
                 {
                     Fix nfix2 = new Fix();
                     str3 = "NailT" + num1.ToString() + "_";
                     this.SetNailLocInfo(nfix2, ref buffer, streamFix, str3);
+                    if (nfix2.NailLocArray.Count == 0)
+                    {
+                        break;
+                    }
                     f.TrussFixArray.Add(nfix2);
                     num1++;
                 }
