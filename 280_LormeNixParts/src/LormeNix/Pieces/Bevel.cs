@@ -211,9 +211,14 @@ namespace LormeNix.Pieces
 				return;
 
 			// Copies into the existing A and B, so both must be non-null here. EndAngle and
-			// EndOffset values are not copied.
+			// EndOffset values are copied as well.
 			A.Copy(from.A);
 			B.Copy(from.B);
+
+			EndAngle1 = from.EndAngle1;
+			EndAngle2 = from.EndAngle2;
+			EndOffset1 = from.EndOffset1;
+			EndOffset2 = from.EndOffset2;
 
 			_bevelType = from.BevelType;
 			BevelAngle = from.BevelAngle;
@@ -321,7 +326,9 @@ namespace LormeNix.Pieces
 
 			//Calculate where on the Member, we need to put the cut. Polygon is nicely ordered
 			//In 2D, using bevel line to find out where to put cut.
-			var yval = -A.C / A.A;
+			// A STANDARD bevel falls back to B when A is unusable.
+			var cutLine = isValidLine(_lineA) ? _lineA : _lineB;
+			var yval = -cutLine.C / cutLine.A;
 			// First pass: finds the polygon x closest to the crossing, used only by the web test
 			// below.
 			var minDelta = float.MaxValue;
