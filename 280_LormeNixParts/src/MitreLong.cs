@@ -236,8 +236,9 @@ namespace LormeNix.Parts
     /// <param name="context">The streaming context.</param>
     public void GetObjectData(SerializationInfo info, StreamingContext context)
     {
-      // Bevels that do not exist are nulled to keep them out of the stream. This also changes the
-      // live object: their angle and offset are lost, and the getters later supply defaults.
+      // Bevels that do not exist are nulled to keep them out of the stream. The live fields are
+      // restored afterwards, so their angle and offset are kept.
+      LongBevel bottomFront = _lbBottomFront, bottomBack = _lbBottomBack, topBack = _lbTopBack, topFront = _lbTopFront;
       if (this._lbBottomFront != null)
         if (this._lbBottomFront.Exist == false)
           this._lbBottomFront = null;
@@ -251,7 +252,17 @@ namespace LormeNix.Parts
         if (this._lbTopFront.Exist == false)
           this._lbTopFront = null;
 
-      SerializationHelper.GetFieldData(this, info, context);
+      try
+      {
+        SerializationHelper.GetFieldData(this, info, context);
+      }
+      finally
+      {
+        _lbBottomFront = bottomFront;
+        _lbBottomBack = bottomBack;
+        _lbTopBack = topBack;
+        _lbTopFront = topFront;
+      }
     }
     #endregion
   }
