@@ -404,6 +404,7 @@ namespace LormeNix.Parts.RepairParts
             this.PercentSharedLoad = from.PercentSharedLoad;
             this.MinPercentSharedLoad = from.MinPercentSharedLoad;
             this.RepairSizeDetermination = from.RepairSizeDetermination;
+            this.UsePresetSizes = from.UsePresetSizes;
             this.UpgradePriority = from.UpgradePriority;
             this.UpgradeOption_CheckGrainDirection = from.UpgradeOption_CheckGrainDirection;
             this.UpgradeOption_IncrementMaterial = from.UpgradeOption_IncrementMaterial;
