@@ -984,6 +984,7 @@ namespace LormeNix.Parts
 					this.Plies = solidMember.Plies;
 					this.IsOnFlat = solidMember.IsOnFlat;
 					this.CenterLineLength = solidMember.CenterLineLength;
+					this.StockLength = solidMember.StockLength;
 					this.OverallLength = solidMember.OverallLength;
 					this.ConsiderList = solidMember.ConsiderList;
 					this.PosiStyle = solidMember.PosiStyle;
