@@ -902,9 +902,9 @@ namespace LormeNix.Parts
 				if (_modifiedPolygon != null)
 					_modifiedPolygon.Copy(WoodMbr._modifiedPolygon);
 
-                // AltDesignMaterialFixity may return a fixity from a new token when none is set,
-                // so this Copy may not reach this member's stored state.
-                AltDesignMaterialFixity.Copy(WoodMbr.AltDesignMaterialFixity);
+                // The getter returns a new Fixity on every read, so the source's fixity is stored
+                // through the setter, in a token of this member's own.
+                AltDesignMaterialFixity = WoodMbr.AltDesignMaterialFixity;
                 this.MitreLong.Copy(WoodMbr.MitreLong);
                 this._bracingReversed = WoodMbr.BracingReversed;
                 this._isFoldableMember = WoodMbr.IsFoldableMember;
