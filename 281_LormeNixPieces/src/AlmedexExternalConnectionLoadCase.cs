@@ -120,8 +120,8 @@ namespace LormeNix.Pieces
             _loadCaseID = from.LoadCaseID;
             _dol = from.DOL;
             _dir = from.Dir;
-            // Appends the source loads without clearing the list first, so copying into a
-            // populated case adds to its existing loads. The load objects are shared, not cloned.
+            // Replaces the existing loads with the source loads. The load objects are shared, not cloned.
+            this._loadList.Clear();
             this._loadList.AddRange(from.LoadList);
         }
         /// <summary>
