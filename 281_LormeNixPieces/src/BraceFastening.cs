@@ -45,12 +45,12 @@ namespace LormeNix.Pieces
             Initialize();
         }
         /// <summary>
-        /// Skips Initialize and the base initialization. The fields are set directly, so the
-        /// fastener ID stays empty even when a fastener is passed in.
+        /// Skips Initialize and the base initialization. The fastener is set through the Fastener
+        /// property, so the fastener ID follows the fastener passed in.
         /// </summary>
         public BraceFastening(IFastener fastener, int count)
         {
-            this.fastener = fastener;
+            this.Fastener = fastener;
             this.count = count;
         }
         /// <summary>
