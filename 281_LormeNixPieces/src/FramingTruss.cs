@@ -747,9 +747,10 @@ namespace LormeNix.Pieces
             // Initialize guarantees.
             _memberPolyCollection.Copy(from.MemberPolyCollection);
             _loadCaseList.Copy(from.LoadCaseList);
-            // Requirements are appended without clearing first, so copying twice into the same
-            // target duplicates the entries. The values are shared instances, which is harmless
+            // Existing requirements are cleared first, so the target ends with exactly the source
+            // entries. The values are shared instances, which is harmless
             // because MinimumSideNailingValue is immutable.
+            MinimumSideNailingRequirements.Clear();
             foreach(var minimumSideNailing in from.MinimumSideNailingRequirements)
             {
                 MinimumSideNailingRequirements.Add(minimumSideNailing);
