@@ -68,9 +68,8 @@ namespace LormeNix.Pieces
             {
                 for( int i = 0; i < this.Count && truss == null; i++ )
                 {
-                    // Dereferences each entry, so null slots, such as those from the sized
-                    // constructor, must be filled before this lookup runs.
-                    if ( this[i].ID == trussID )
+                    // Null slots, such as those from the sized constructor, are skipped.
+                    if ( this[i] != null && this[i].ID == trussID )
                     {
                         truss = this[i];
                     }
