@@ -47,7 +47,8 @@ namespace LormeNix.Pieces
         }
 
         /// <summary>
-        /// Only the orientation point is copied here. Length and the lines are left to base.Copy.
+        /// Length, the three lines and the orientation point are copied here; the length and lines
+        /// are copied into this object's own instances.
         /// </summary>
         public override void Copy(LineParameter from)
         {
@@ -60,6 +61,18 @@ namespace LormeNix.Pieces
             {
                 // The point is assigned by reference, or by value if Point2D is a struct.
                 OrientationPt = src.OrientationPt;
+                length = (src.length == null) ? null : ((length == null) ? new Parameter() : length);
+                if (length != null)
+                    length.Copy(src.length);
+                line1 = (src.line1 == null) ? null : ((line1 == null) ? new MLine() : line1);
+                if (line1 != null)
+                    line1.Copy(src.line1);
+                line2 = (src.line2 == null) ? null : ((line2 == null) ? new MLine() : line2);
+                if (line2 != null)
+                    line2.Copy(src.line2);
+                line3 = (src.line3 == null) ? null : ((line3 == null) ? new MLine() : line3);
+                if (line3 != null)
+                    line3.Copy(src.line3);
 
             }
         }
