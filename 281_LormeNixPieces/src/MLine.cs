@@ -123,12 +123,12 @@ namespace LormeNix.Pieces
         }
 
         /// <summary>
-        /// The hash is based on identity while equality is value-based, so equal MLines can hash
-        /// differently in dictionaries and sets.
+        /// The hash is based on the member and location, matching equality.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            int h = ((object)_member == null) ? 0 : _member.GetHashCode();
+            return (h * 397) ^ ((int)_where).GetHashCode();
         }
 
         /// <summary>
