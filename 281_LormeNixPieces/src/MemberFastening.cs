@@ -271,6 +271,8 @@ namespace LormeNix.Pieces
 
             this.Rows = from.Rows;
             this.Spacing = from.Spacing;
+            this.CorrectRows = from.CorrectRows;
+            this.Quantity = from.Quantity;
 
             this.Clinched = from.Clinched;
             this.NailedFromBothSides = from.NailedFromBothSides;
