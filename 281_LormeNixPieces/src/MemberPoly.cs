@@ -152,12 +152,18 @@ namespace LormeNix.Pieces
             _material = from.MemberMaterial;
         }
         /// <summary>
-        /// MemberwiseClone shares the polygon and material with the original, so editing the
-        /// clone's polygon changes the source too.
+        /// The clone receives its own copy of the polygon; the material reference is shared
+        /// with the original.
         /// </summary>
         public virtual object Clone()
         {
-            return( MemberwiseClone() );
+            MemberPoly clone = (MemberPoly)MemberwiseClone();
+            if( _polygon != null )
+            {
+                clone._polygon = new Polygon2D();
+                clone._polygon.Copy( _polygon );
+            }
+            return( clone );
         }
 
         #endregion ICloneable implementation
