@@ -72,6 +72,9 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
           RectPrismObject rpo1 = io1 as RectPrismObject;
           RectPrismObject rpo2 = io2 as RectPrismObject;
 
+          if (rpo1 == null || rpo2 == null)
+            return (rpo1 == null).CompareTo(rpo2 == null);
+
           return rpo1.PartLabel.CompareTo(rpo2.PartLabel);
         });
 
