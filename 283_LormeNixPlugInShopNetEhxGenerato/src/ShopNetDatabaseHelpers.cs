@@ -13,8 +13,8 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         /// <summary>
         /// Writes the whole job in one transaction: order, levels, bundles with their panels, an
         /// optional beam bundle, then the loading queue entry. f(done, total, message) reports
-        /// progress. Any exception in the save steps is swallowed, and whatever rows were inserted
-        /// before it are still committed. The connection is always closed at the end.
+        /// progress. Any exception in the save steps rolls the transaction back and is rethrown.
+        /// The connection is always closed at the end.
         /// </summary>
         public static void SaveJobToDatabase(JobObj job, SqlConnection cnn, Func<int, int, string, int> f, Units units)
         {
@@ -23,6 +23,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
             int tCount = 0;
             int pCount = 0;
             int aCount = 0;
+            long seq2 = GetMaxBundleRunOrder(cnn);
 
             using (SqlTransaction trn = cnn.BeginTransaction())
             {
@@ -94,7 +95,6 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                     // the beam bundle.
                     int tCount2 = 0;
                     int aCount2 = 0;
-                    long seq2 = GetMaxBundleRunOrder(cnn);
                     // This first pass only counts the panels so that the progress total is known
                     // before saving starts.
                     foreach (LevelObj l in job.Levels)
@@ -115,7 +115,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                             {
                                 // The bundle takes the level description, which is what gets
                                 // stored as the bundle Description.
-                                b.Description = l.Description;
+                                b.Description = l.Description.EmptyIfNull();
                                 if (SaveBundleToDatabase(b, cnn, trn, seq2++))
                                 {
                                     foreach (PanelObj p in b.Panels)
@@ -145,9 +145,9 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                             {
                                 f(aCount3, job.Beams.Count, @"Beam - " + p.WallName);
                                 SavePanelToDatabase(p, cnn, trn, ref pCount, ref tCount, ref aCount);
-                                // aCount is cumulative, so adding it each time counts earlier
-                                // beams again. Progress can therefore pass job.Beams.Count.
-                                aCount3 += aCount;
+                                // aCount is cumulative, so it already holds the running total
+                                // for the beams written so far.
+                                aCount3 = aCount;
                                 f(aCount3, job.Beams.Count, @"Beam - " + p.WallName);
                             }
                         }
@@ -161,9 +161,18 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                 }
                 catch (Exception ex)
                 {
+                    try
+                    {
+                        trn.Rollback();
+                    }
+                    finally
+                    {
+                        cnn.Close();
+                    }
+                    throw;
                 }
-                // Commit runs even after a swallowed failure in the save steps, so partial data is
-                // kept. Rollback happens only if Commit itself throws.
+                // Commit runs only when the save steps succeed. Rollback here happens only if
+                // Commit itself throws.
                 try
                 {
                     trn.Commit();
@@ -180,8 +189,8 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         }
 
         /// <summary>
-        /// Removes every row for the order from each job table in one transaction. Errors are
-        /// swallowed and the steps that ran are committed. The connection stays open.
+        /// Removes every row for the order from each job table in one transaction. An error rolls
+        /// every step back and is rethrown. The connection stays open.
         /// </summary>
         public static void DeleteJobFromDatabase(string JobID, SqlConnection cnn)
         {
@@ -271,6 +280,8 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                 }
                 catch (Exception ex)
                 {
+                    trn.Rollback();
+                    throw;
                 }
                 try
                 {
@@ -388,7 +399,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
 
         public static void SaveJobLoadingToDatabase(JobObj job, SqlConnection cnn, SqlTransaction trn)
         {
-            // Any failure here is swallowed. The job is then saved but not queued.
+            // Any failure here is passed on to the caller.
             try
             {
                 string Options = String.Empty;
@@ -404,7 +415,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                     {
                         if (rdr.Read())
                         {
-                            Options = (string)rdr["FutList"];
+                            Options = rdr["FutList"] as string ?? String.Empty;
                         }
                     }
                 }
@@ -439,6 +450,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -461,8 +473,8 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         }
 
         /// <summary>
-        /// The ref counters are running totals that the caller owns. panelProgress only goes up
-        /// when the panel row is inserted, while board counts go up even when a board insert fails.
+        /// The ref counters are running totals that the caller owns. An insert that fails is
+        /// passed on to the caller.
         /// </summary>
         public static void SavePanelToDatabase(PanelObj panel, SqlConnection cnn, SqlTransaction trn, ref int panelProgress, ref int assmProgress, ref int boardProgress)
         {
@@ -491,7 +503,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                     // or null, gives 0.
                     cmd.Parameters.Add("@LoadBearing", System.Data.SqlDbType.SmallInt).Value = panel.LoadBearing == "YES" ? 1 : 0;
                     cmd.Parameters.Add("@PanelStatus", System.Data.SqlDbType.NVarChar, 1).Value = "I";
-                    cmd.Parameters.Add("@SpecialNotes", System.Data.SqlDbType.NVarChar, 255).Value = panel.Note;
+                    cmd.Parameters.Add("@SpecialNotes", System.Data.SqlDbType.NVarChar, 255).Value = panel.Note.EmptyIfNull();
                     cmd.Parameters.Add("@LeftSheetExtent", System.Data.SqlDbType.Float).Value = panel.LeftEdgeHoldBack;
                     cmd.Parameters.Add("@RightSheetExtent", System.Data.SqlDbType.Float).Value = (panel.WallLength + panel.RightEdgeHoldBack);
                     cmd.Parameters.Add("@TopSheetExtent", System.Data.SqlDbType.Float).Value = (panel.Height + panel.TopEdgeHoldBack);
@@ -506,6 +518,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
             }
             catch (Exception ex)
             {
+                throw;
             }
 
             int subAssyNoCountable = 0;
@@ -573,7 +586,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
 
         /// <summary>
         /// partIndex comes back as the highest board part index seen, for use in later support-mark
-        /// numbering. If the SubAssembly insert throws, none of its boards are saved.
+        /// numbering. An error is passed on to the caller.
         /// </summary>
         public static void SaveSubAssemblyToDatabase(SubAssemblyObj assembly, SqlConnection cnn, SqlTransaction trn, ref int partIndex)
         {
@@ -615,6 +628,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -629,8 +643,8 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
             {
                 // Boards whose description is "DUMMYREFERENCE" are stored as already complete
                 // ('C') for both part and cut status.
-                string status = board.Material.Description.Equals("DUMMYREFERENCE") ? "C" : "I";
-                string Cutstatus = board.Material.Description.Equals("DUMMYREFERENCE") ? "C" : "I";
+                string status = "DUMMYREFERENCE".Equals(board.Material.Description) ? "C" : "I";
+                string Cutstatus = "DUMMYREFERENCE".Equals(board.Material.Description) ? "C" : "I";
                 // Empty angle fields become "0". '/' is removed and '\' becomes '-' so that
                 // float.Parse further down can read the value.
                 board.StartBevel = board.StartBevel.DefaultIfEmptyOrNull("0").Replace(@"/", "").Replace(@"\", "-");
@@ -686,7 +700,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                     cmd.Parameters.Add("@Length", System.Data.SqlDbType.Real).Value = board.Length;
                     cmd.Parameters.Add("@Width", System.Data.SqlDbType.Real).Value = board.Material.ActualWidth;
                     // This parse is culture dependent and throws on text it cannot read, which
-                    // skips the whole board.
+                    // is passed on to the caller.
                     cmd.Parameters.Add("@StartAngle", System.Data.SqlDbType.Real).Value = float.Parse(board.StartAngle);
                     cmd.Parameters.Add("@EndAngle", System.Data.SqlDbType.Real).Value = float.Parse(board.EndAngle);
                     cmd.Parameters.Add("@PartCat", System.Data.SqlDbType.NVarChar, 3).Value = board.Label.DefaultIfEmptyOrNull("");
@@ -735,6 +749,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
