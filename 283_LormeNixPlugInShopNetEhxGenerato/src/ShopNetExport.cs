@@ -150,7 +150,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                 string bundleName = string.Empty;
                 bool notBundled = wallStackedBundle == null;
                 if (notBundled)
-                  bundleName = string.Format("NoB_{0}" + lvl.EntityName, (wall as ICommonWallStructural).IsExterior ? "Ext" : "Int");
+                  bundleName = string.Format("NoB_{0}{1}", (wall as ICommonWallStructural).IsExterior ? "Ext" : "Int", lvl.EntityName);
                 else
                   bundleName = wallStackedBundle.EntityName;
                 // For non-bundled walls the notBundled flag makes this call reuse a bundle with
@@ -799,7 +799,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
     }
     /// <summary>
     /// Adds one board per sheet member in each sheet zone. A zone whose material is neither a sheet
-    /// nor a user-defined flat material fails as a whole and is recorded.
+    /// nor a user-defined flat material is skipped and recorded.
     /// </summary>
     private void GetSheathingData(ref PanelObj pnlObj, IWoodWall wall, ref int PartIndex)
     {
@@ -825,7 +825,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
           };
 
           // These defaults are replaced in both accepted material branches, and the only other
-          // branch throws.
+          // branch records the zone and skips it.
           float sheetWidth = _units.GetInches(4);
           float sheetLength = _units.GetInches(8);
           string materialId = "";
@@ -845,7 +845,8 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
           }
           else
           {
-            throw new ApplicationException("Unknown inventory material for Sheet Materials. Please investigate");
+            AddExceptionToList(new ApplicationException("Unknown inventory material for Sheet Materials. Please investigate"), "GetSheathingData", wall.EntityName, "", "");
+            continue;
           }
 
           foreach (ISheetMember sheetMember in  wall.GetAllEntitiesInCutlistOfType(sheet.Entities, true, typeof(ISheetMember)))
@@ -2157,9 +2158,9 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                       continue;
                     BoardObj obj = new BoardObj();
                     int isLoose = (iwm.IsLooseMember ? 1 : 0);
-                    ModifyPlateFamilyMember(ref obj, iwm.Type, row.PlateType, isLoose);
-
                     GetPlateBoardInfo(ref pnlObj, ref obj, iwm, wall, ref partIndex, facilityAccessor, options);
+
+                    ModifyPlateFamilyMember(ref obj, iwm.Type, row.PlateType, isLoose);
 
                     if (obj.ElevationView.Count > 3)
                     {
@@ -2627,6 +2628,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                     }
                   }
                 }
+                if (passed) break;
               }
 
               if (!passed)
