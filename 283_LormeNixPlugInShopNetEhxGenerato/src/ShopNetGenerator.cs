@@ -135,6 +135,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         // Modal: the call blocks until the dialog closes, and progress reaches it through Fire and
         // Changed.
         statusForm.ShowDialog();
+        statusForm.Dispose();
       }
       catch (Exception ex)
       {
