@@ -63,8 +63,8 @@ public static class ShopNetProductionItemObjectHelpers
         }
     /// <summary>
     /// Each distinct PartLabel becomes one panel with a single sub-assembly. Every beam, duplicates
-    /// included, adds one board to that sub-assembly. Any exception drops the remaining beams
-    /// silently and returns the bundle built so far.
+    /// included, adds one board to that sub-assembly. Any exception stops the build and is passed
+    /// on to the caller.
     /// </summary>
     public static BundleObj GenerateBundleOfDummyPanelsFromBeams(string jobID, List<ItemObject> beams, Units units)
     {
@@ -258,6 +258,7 @@ public static class ShopNetProductionItemObjectHelpers
                 beamBundle.Panels[index].SubAssemblies[0].Boards.Add(board);
                 }
         } catch (Exception) {
+            throw;
             }
 
         return beamBundle;
