@@ -7,6 +7,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
   using System.Data.SqlClient;
   using System.Drawing;
   using System.IO;
+  using System.Security;
   using System.Windows.Forms;
   using System.Xml;
   using System.Xml.Linq;
@@ -105,6 +106,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
       errorForm.btnIgnore.Visible = true;
       DialogResult status = errorForm.ShowDialog(this);
       result = status == DialogResult.OK;
+      errorForm.Dispose();
       this.statusLabel.Text = "Exceptions found";
       return result;
     }
@@ -214,7 +216,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
               // The job is deleted before saving so that a reload replaces rather than duplicates
               // earlier rows; btnSaveToDatbase_Click may already have deleted it, and the second
               // delete runs regardless.
-              ShopNetDatabaseHelpers.DeleteJobFromDatabase(this.txtJobID.Text, conn);
+              ShopNetDatabaseHelpers.DeleteJobFromDatabase(this.txtJobID.Text.Trim(), conn);
               // Progress from the save is routed back through the data source's Fire, which raises
               // Changed and so drives the progress bar through ObjChanged.
               ShopNetDatabaseHelpers.SaveJobToDatabase(export.JobObj, conn, (int x, int y, string z) => { return _dataSource.Fire(x, y, z); }, this._dataSource.DefaultUnits);
@@ -224,6 +226,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         catch (Exception ex)
         {
           MessageBox.Show(ex.Message, "ShopNet Direct Load");
+          return;
         }
 
         this.statusLabel.Text = "Finished";
@@ -401,7 +404,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
                   {
                     // Deletion happens here, inside the confirmation, before GoDb opens its own
                     // connection and rebuilds the job.
-                    ShopNetDatabaseHelpers.DeleteJobFromDatabase(this.txtJobID.Text, conn);
+                    ShopNetDatabaseHelpers.DeleteJobFromDatabase(this.txtJobID.Text.Trim(), conn);
                     upstat = -1;
                   }
                   else
@@ -519,6 +522,8 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
       }
 
       this.loadSelectedScheme(this.cmbSchemeList.Text);
+      this.SetCreateFileButton();
+      this.SetSaveToDatabaseButton();
     }
 
     /// <summary>
@@ -670,14 +675,13 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
     }
 
     /// <summary>
-    /// Builds one Scheme element from a template. The scheme name is inserted without XML escaping,
-    /// so names containing characters such as "&lt;" or "&amp;" make the later LoadXml throw. Only
-    /// some of these elements are read by loadScheme.
+    /// Builds one Scheme element from a template. The scheme name is XML-escaped before it is
+    /// inserted. Only some of these elements are read by loadScheme.
     /// </summary>
     private string createScheme(string schemeName)
     {
       string scheme = @"<Scheme>
-            <SchemeName>" + schemeName + @"</SchemeName>
+            <SchemeName>" + SecurityElement.Escape(schemeName) + @"</SchemeName>
             <FileDestination></FileDestination>
             <FilePostfix></FilePostfix>
             <GroupByBundle>False</GroupByBundle>
@@ -982,6 +986,7 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
         this.cmbSchemeList.Text = addName.Value;
         this.currentScheme.ValueChanged = true;
       }
+      addName.Dispose();
     }
 
     /// <summary>
