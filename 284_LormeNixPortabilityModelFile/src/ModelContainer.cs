@@ -172,9 +172,10 @@ namespace LormeNix.Portability.ModelFile
 			FileInfo modelFile = new FileInfo(filename);
 			if (modelFile.Exists)
 			{
-				FileStream readStream = modelFile.OpenRead();
-				deserializedModel = ModelSerializer.Deserialize(readStream, requestedModelAccess);
-				readStream.Close();
+				using (FileStream readStream = modelFile.OpenRead())
+				{
+					deserializedModel = ModelSerializer.Deserialize(readStream, requestedModelAccess);
+				}
 			}
 
 			return deserializedModel;
@@ -194,9 +195,10 @@ namespace LormeNix.Portability.ModelFile
 			FileInfo modelFile = new FileInfo(filename);
 			// FileMode.Create truncates any existing file before serializing, so a failed save
 			// still replaces the old contents.
-			FileStream writeStream = modelFile.Open(FileMode.Create);
-			isSuccessful = ModelSerializer.Serialize(this, writeStream);
-			writeStream.Close();
+			using (FileStream writeStream = modelFile.Open(FileMode.Create))
+			{
+				isSuccessful = ModelSerializer.Serialize(this, writeStream);
+			}
 			return isSuccessful;
 		}
 
