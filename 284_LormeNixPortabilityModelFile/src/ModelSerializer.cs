@@ -131,7 +131,14 @@ namespace LormeNix.Portability.ModelFile
 				primitiveModel = new ModelContainer(containerName);
 
 				// The header is not validated here; callers can check FileHeader.IsValid().
-				inputStream.Read(primitiveModel.FileHeader.Data, 0, ModelHeader.HeaderByteLength);
+				int headerOffset = 0;
+				while (headerOffset < ModelHeader.HeaderByteLength)
+				{
+					int headerRead = inputStream.Read(primitiveModel.FileHeader.Data, headerOffset, ModelHeader.HeaderByteLength - headerOffset);
+					if (headerRead <= 0)
+						break;
+					headerOffset += headerRead;
+				}
 
 				// the rest of the stream 'should' be a zipped block of bytes, otherwise this will fail
 				ZipInputStream zipInput = new ZipInputStream(inputStream);
@@ -169,12 +176,9 @@ namespace LormeNix.Portability.ModelFile
 						MemoryStream sectionMemoryStream = new MemoryStream();
 						// zipInput is shared by all entries and moves on at the next GetNextEntry,
 						// so each section is copied into its own memory stream.
-						long sectionByteLength = sectionStream.Length;
-						while (sectionByteLength > 0)
+						while ((readCount = sectionStream.Read(chunkBuffer, 0, chunkBuffer.Length)) > 0)
 						{
-							readCount = sectionStream.Read(chunkBuffer, 0, chunkBuffer.Length);
 							sectionMemoryStream.Write(chunkBuffer, 0, readCount);
-							sectionByteLength -= readCount;
 						}
 
 						// Rewinds so consumers read the section from its start.
