@@ -39,6 +39,14 @@ namespace LormeNix.Portal
                 // Get the full Portal Server Address
                 string portalAddress_Server = portalAddress + "WebserviceSapphire/SapphireStructureService.svc";
 
+                // Release the previous client and forget its session before switching servers
+                if (this.client != null)
+                {
+                    this.client.Abort();
+                }
+                this.token = string.Empty;
+                this.currentPortalURL = string.Empty;
+
                 // Create the Client, must be re-created for each new server
                 this.client = new SapphireStructureServiceClient(EndpointConfigurationName, portalAddress_Server);
                 // Login sends no token header; it only reads the token the server returns. A reply
@@ -51,6 +59,7 @@ namespace LormeNix.Portal
                     // Request a Login
                     if (!this.client.Login(username, password))
                     {
+                        this.client.Abort();
                         return false;
                     }
 
@@ -60,6 +69,7 @@ namespace LormeNix.Portal
                     // Check token value
                     if (string.IsNullOrEmpty(this.token))
                     {
+                        this.client.Abort();
                         return false;
                     }
 
@@ -72,6 +82,10 @@ namespace LormeNix.Portal
                 // Any fault, including a bad address or a missing endpoint configuration, is
                 // reported as false. The cursor may stay busy, because PostWebServiceCall is
                 // skipped.
+                if (this.client != null)
+                {
+                    this.client.Abort();
+                }
                 return false;
             }
 
@@ -121,10 +135,10 @@ namespace LormeNix.Portal
             }
             catch 
             {
-
+                return false;
             }
 
-            // Returns true even when the save throws, and the int that SaveDocument returns is
+            // Returns false when the save throws; the int that SaveDocument returns is
             // discarded.
             return true;
         }
