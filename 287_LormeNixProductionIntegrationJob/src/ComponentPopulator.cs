@@ -78,7 +78,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                 IHasLength length = member.Material as IHasLength;
                 // Materials without IHasLength take the helper's overall length; materials with it
                 // take the matched piece data's length.
-                memberDTO.Length = length == null ? Helper.ConvertLength(Helper.FormatNumber(trussHelper.GetMemberOverallLength(member))) : Helper.ConvertLength(pieceData.Length); 
+                memberDTO.Length = length == null || pieceData == null ? Helper.ConvertLength(Helper.FormatNumber(trussHelper.GetMemberOverallLength(member))) : Helper.ConvertLength(pieceData.Length); 
 
                 // Runs after Length is set, so a piece with no material, or a non-lumber material
                 // with a length, replaces the Length just computed.
@@ -1041,7 +1041,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                 memberDTO.NominalThickness = Helper.ConvertLength((float)pieceData.NominalDepth);
                 memberDTO.NominalWidth = Helper.ConvertLength((float)pieceData.NominalWidth);
                 memberDTO.Species = pieceData.Species;
-                memberDTO.StockLength = Helper.ConvertLength(memberDTO.Length);
+                memberDTO.StockLength = memberDTO.Length;
 
                 memberDTO.Thickness = Helper.ConvertLength((float)pieceData.Depth);
                 memberDTO.Treatment = pieceData.Treatment;
