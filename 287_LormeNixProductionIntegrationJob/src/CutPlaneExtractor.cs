@@ -217,7 +217,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
 
                 FaceType ripFace;
 
-                if (Tolerance.IsNearEqual(planXExtent, memberDTO.Thickness, Tolerance.Distance))
+                if (Tolerance.IsNearEqual(planYExtent, memberDTO.Thickness, Tolerance.Distance))
                 {
                     ripFace = Tolerance.IsNearEqual(projectedCornerPt.X, seg.Start.X, Tolerance.Distance) ||
                               Tolerance.IsNearEqual(projectedCornerPt.X, seg.End.X, Tolerance.Distance)
@@ -584,9 +584,9 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                 refSeg =
                     _planPoly.ClosedSegments
                              .FirstOrDefault(sg => !Tolerance.IsNearEqual(sg.Start.Y, sg.End.Y) &&
-                                                   (Tolerance.IsNearEqual(sg.Start.Y, yRefPoint,
+                                                   (Tolerance.IsNearEqual(sg.Start.X, yRefPoint,
                                                                           Tolerance.SixteenthInch) ||
-                                                    Tolerance.IsNearEqual(sg.Start.Y, yRefPoint,
+                                                    Tolerance.IsNearEqual(sg.End.X, yRefPoint,
                                                                           Tolerance.SixteenthInch)));
             }
             else
