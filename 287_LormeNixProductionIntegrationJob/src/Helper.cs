@@ -449,7 +449,8 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                 // These properties are read by name through reflection. A renamed property in the
                 // model silently drops the note instead of failing at compile time.
                 if (TryGetPropValue(informationObj, "Notes", out var notesObj)
-                    && TryGetPropValue(notesObj, "ShopNotes", out var shopNotesObject))
+                    && TryGetPropValue(notesObj, "ShopNotes", out var shopNotesObject)
+                    && shopNotesObject != null)
                 {
                     // The "S:" prefix marks shop notes, and "D:" below marks drawing notes. Tabs
                     // and line breaks are stripped so each note stays on one line.
@@ -464,15 +465,15 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                     });
                 }
 
-                if (TryGetPropValue(informationObj, "DrawingNotes", out var drawingNotesObj))
+                if (TryGetPropValue(informationObj, "DrawingNotes", out var drawingNotesObj) && drawingNotesObj != null)
                 {
                     // The cast throws if DrawingNotes exists but is not enumerable. A null value
-                    // fails earlier, at TryGetPropValue.
+                    // is skipped by the check above.
                     var notes = ((IEnumerable)drawingNotesObj);
 
                     foreach (var note in notes)
                     {
-                        if (TryGetPropValue(note, "TextString", out var textString))
+                        if (TryGetPropValue(note, "TextString", out var textString) && textString != null)
                         {
                             var drawingNote = new StringBuilder("D:");
 
