@@ -88,7 +88,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
 					OverallLength = Helper.ConvertLength((float)itemData.ShippingLength),
 					PitchBreaksBottom = trussHelper.GetPitchBreaks(truss2, false),
 					PitchBreaksTop = trussHelper.GetPitchBreaks(truss2, true),
-					Ply = Math.Max(0, truss2.Defaults.Basics.Plies),
+					Ply = Math.Max(1, truss2.Defaults.Basics.Plies),
 					Quantity = itemData.Quantity,
 					RightCantilever = Helper.ConvertLength((float)truss2.RightEnd.Cantilever),
 					RightCutOff = Helper.ConvertLength(truss2.CuttingInformation.StubData.StubRight),
