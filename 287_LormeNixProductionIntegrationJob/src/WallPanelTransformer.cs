@@ -299,12 +299,12 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                 // Only names in this list are labelled "ATT" with the WallAttachable type. Any
                 // other name is used as both the type and the label.
                 var wallAttachableNames = new List<string>() { "TiePlates" };
-                var tempWallComponentDict = new Dictionary<string, WallComponentDTO>();
+                var tempWallComponentDict = new Dictionary<string, WallComponentDTO>(StringComparer.InvariantCultureIgnoreCase);
                 foreach (var attachable in modelWall.AttachedObjects)
                 {
-                    // The dictionary is case-sensitive, so the existence check uses
-                    // case-insensitive Contains. Even so, a later lookup by a name that differs
-                    // only in case may fail.
+                    // The dictionary ignores case, and the existence check uses case-insensitive
+                    // Contains, so a later lookup by a name that differs only in case finds the
+                    // same entry.
                     if (!tempWallComponentDict.Keys.Contains(attachable.Name, StringComparer.InvariantCultureIgnoreCase))
                     {
                         //Wall Attachables
