@@ -27,6 +27,7 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
             AssemblyList = new List<IOutputAssemblyRecord>();
             MemberList = new List<OutputMemberRecord>();
             PlateList = new List<IOutputPlateCommon>();
+            ProductionList = new List<IOutputProductionTracking>();
             NumberToBeMade = 1;
             NumberOfMade = 0;
             NumberOfPlies = 1;
