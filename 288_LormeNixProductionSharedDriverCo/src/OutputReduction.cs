@@ -20,7 +20,7 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
         public OutputReduction(OutputReduction outputReduction)
         {
             this.ReductionType = outputReduction.ReductionType;
-            this.ReductionDetails = outputReduction.ReductionDetails;
+            this.ReductionDetails = outputReduction.ReductionDetails == null ? null : new List<IOutputReductionDetail>(outputReduction.ReductionDetails);
             this.Id = outputReduction.Id;
             this.MatchingId = outputReduction.MatchingId;
             this.MemberEnd = outputReduction.MemberEnd;
