@@ -27,6 +27,8 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
             // The intersecting member is identified both by record id and by label.
             this.IntersectingMemberRecordId = outputReductionDetail.IntersectingMemberRecordId;
             this.IntersectingMemberLabel = outputReductionDetail.IntersectingMemberLabel;
+            if (outputReductionDetail.ReductionProfiles != null)
+                this.ReductionProfiles = new List<IOutputReductionProfile>(outputReductionDetail.ReductionProfiles);
         }
 
         public double XLocation { get; set; }
