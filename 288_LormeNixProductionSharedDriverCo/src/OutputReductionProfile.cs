@@ -17,7 +17,7 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
         /// </summary>
         public OutputReductionProfile(OutputReductionProfile outputReductionProfile)
         {
-            this.Points = outputReductionProfile.Points;
+            this.Points = outputReductionProfile.Points == null ? null : new List<Point3>(outputReductionProfile.Points);
             this.Length = outputReductionProfile.Length;
             this.Depth = outputReductionProfile.Depth;
             this.Width = outputReductionProfile.Width;
