@@ -29,6 +29,7 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
       Location = taperCut.Location;
       Angle = taperCut.Angle;
       DepthRemaining = taperCut.DepthRemaining;
+      Width = taperCut.Width;
       Id = taperCut.Id;
       MatchingId = taperCut.MatchingId;
       MemberEnd = taperCut.MemberEnd;
