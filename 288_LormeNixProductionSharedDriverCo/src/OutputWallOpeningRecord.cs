@@ -10,8 +10,8 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
    using LormeNix.ProductionShared.DriverControlInterfaces.Common.ItemData;
 
    /// <summary>
-   /// Opening record inside a wall. Its hole list is cloned item by item, while the list of
-   /// dependent ids is shared with the source.
+   /// Opening record inside a wall. Its hole list is cloned item by item, and the list of
+   /// dependent ids is copied into a new list.
    /// </summary>
    [System.Serializable()]
    public class OutputWallOpeningRecord : OutputAssemblyRecord, IOutputWallOpeningRecord
@@ -39,9 +39,9 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
          DoorWidthInLaundryCombo   = openingRecord.DoorWidthInLaundryCombo;
          LintelDetail              = openingRecord.LintelDetail;
          OpeningId                 = openingRecord.OpeningId;
-         // This copies only the reference, so the clone and the source point to the same List of
-         // Guids. Adding or removing an id through either record changes both.
-         DependentOpeningIds       = openingRecord.DependentOpeningIds;
+         // The ids are copied into a new List, so the clone and the source do not share it.
+         // A null list stays null.
+         DependentOpeningIds       = openingRecord.DependentOpeningIds?.ToList();
          // Each hole is cloned through IOutputAssemblyFeature and then cast back to
          // OutputOpeningHole. This throws InvalidCastException if any list item is some other
          // IOutputOpeningHole type. A null list stays null.
