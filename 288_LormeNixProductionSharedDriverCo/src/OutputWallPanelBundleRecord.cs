@@ -148,11 +148,10 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
       public IEnumerable<Point2> BundleElevationPoints { get; set; }
 
       /// <summary>
-      /// This hides the base Clone rather than overriding it. A call through a base-typed reference
-      /// runs OutputWallPanelRecord.Clone and loses the bundle data. Only a call through this type
-      /// returns a full copy.
+      /// This overrides the base Clone, so a call through a base-typed reference also returns a
+      /// full copy that keeps the bundle data.
       /// </summary>
-      public new IOutputAssemblyRecord Clone()
+      public override IOutputAssemblyRecord Clone()
       {
          return new OutputWallPanelBundleRecord(this);
       }
