@@ -145,12 +145,11 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
       public IEnumerable<Point2> BundleElevationPoints { get; set; }
 
       /// <summary>
-      /// The new keyword hides the base Clone instead of overriding it. A call made through an
-      /// OutputWallPanelRecord or OutputAssemblyRecord reference runs the base virtual Clone and
-      /// produces a plain OutputWallPanelRecord, which drops the bundle fields. Only a call through
-      /// a WallBundleData reference reaches this method.
+      /// Overrides the base virtual Clone, so a call made through an OutputWallPanelRecord or
+      /// OutputAssemblyRecord reference also reaches this method and produces a WallBundleData
+      /// that keeps the bundle fields.
       /// </summary>
-      public new IOutputAssemblyRecord Clone()
+      public override IOutputAssemblyRecord Clone()
       {
          return new WallBundleData(this);
       }
