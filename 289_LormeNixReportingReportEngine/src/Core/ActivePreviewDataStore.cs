@@ -290,8 +290,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
 		internal ActivePreviewDataMap ExtractDataSetData(string dataSetName, string dataSetCheckValue, Report report)
 		{
 			// The check runs only when a current check value is supplied and saved check data
-			// exists. A dataset missing from the map passes. On mismatch it logs and returns null;
-			// the stored values stay in the map.
+			// exists. A dataset missing from the map passes. On mismatch it logs, removes the
+			// stored values for the dataset and returns null.
 			if(!string.IsNullOrEmpty(dataSetCheckValue) && _datasetCheckMap != null && _datasetCheckMap.Count > 0)
 			{
 				string savedCheckValue;
@@ -301,6 +301,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 					{
 						report.Log.LogError(Tracing.VerbosityLevel.Errors, String.Format(CultureInfo.InvariantCulture,
 							EngineResourceHelper.GetResourceString("RDLEngine_ActivePreview_DataSetCheckFailed"), dataSetName));
+						RemoveDataSetValues(dataSetName);
 						return null;
 					}
 				}
@@ -324,6 +325,30 @@ namespace LormeNix.Reporting.ReportEngine.Core
 				}
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// Removes the stored dataset field values and check data for the identified dataset.
+		/// </summary>
+		/// <param name="dataSetName"></param>
+		private void RemoveDataSetValues(string dataSetName)
+		{
+			if(_userValuesMap != null)
+			{
+				List<string> keys = new List<string>();
+				foreach(KeyValuePair<string, object> pair in _userValuesMap)
+				{
+					string field;
+					string dataset;
+					string rowKey;
+					if(ActivePreviewSource.SplitDatasetKey(pair.Key, out field, out dataset, out rowKey) && dataset == dataSetName)
+						keys.Add(pair.Key);
+				}
+				foreach(string key in keys)
+					_userValuesMap.Remove(key);
+			}
+			if(_datasetCheckMap != null)
+				_datasetCheckMap.Remove(dataSetName);
 		}
 
 		/// <summary>
