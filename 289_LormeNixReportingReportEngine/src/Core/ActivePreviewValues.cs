@@ -203,7 +203,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 						_embeddedListName));
 				}
 			}
-			else
+			else if(_internalValues != null)
 			{
 				_internalValues.SupplyValues(report, out displayNames, out values);
 			}
