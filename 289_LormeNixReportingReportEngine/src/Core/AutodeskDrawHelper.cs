@@ -448,7 +448,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 						}
 						else if (styleInfo.TextDecoration == TextDecorationEnum.LineThrough)
 						{
-							x1 = x1 + num2 - num3 - num3;
+							x1 = x1 + num2 - num3 - num4;
 						}
 						else if (styleInfo.TextDecoration == TextDecorationEnum.Underline)
 						{
@@ -491,8 +491,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
 		internal static System.Drawing.Image ConvertImageDataToImage(PageImage pageImage)
 		{
-			using (MemoryStream memoryStream = new MemoryStream(pageImage.ImageData))
-				return System.Drawing.Image.FromStream(memoryStream);
+			// The stream stays open because the returned image reads from it for its whole lifetime.
+			MemoryStream memoryStream = new MemoryStream(pageImage.ImageData);
+			return System.Drawing.Image.FromStream(memoryStream);
 		}
 
 		internal static System.Drawing.Image ConvertImageObjectToImage(PageImage pageImage)
@@ -512,8 +513,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
 				drawingContext.DrawRectangle(cachedBrush, null, new Rect(0.0, 0.0, wpfUnits1, wpfUnits2));
 				drawingContext.DrawDrawing(imageObject);
 			}
-			using (MemoryStream memoryStream = new MemoryStream(WpfHelper.DrawingToBitmapData(drawingVisual.Drawing, (int)wpfUnits1, (int)wpfUnits2)))
-				return System.Drawing.Image.FromStream(memoryStream);
+			// The stream stays open because the returned image reads from it for its whole lifetime.
+			return System.Drawing.Image.FromStream(new MemoryStream(WpfHelper.DrawingToBitmapData(drawingVisual.Drawing, (int)wpfUnits1, (int)wpfUnits2)));
 		}
 
 		internal static System.Drawing.Bitmap CreateOutputBitmap(System.Drawing.Image image, System.Drawing.Color backgroundColour, int bitmapWidth, int bitmapHeight, Rect? sourceRectangle)
@@ -524,7 +525,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 				// Clearing first fills any area the image does not cover with the background
 				// colour.
 				graphics.Clear(backgroundColour);
-				System.Drawing.RectangleF destRect = new System.Drawing.RectangleF(1f, 1f, (float)bitmapWidth, (float)bitmapHeight);
+				System.Drawing.RectangleF destRect = new System.Drawing.RectangleF(0f, 0f, (float)bitmapWidth, (float)bitmapHeight);
 				if (sourceRectangle.HasValue)
 				{
 					System.Drawing.RectangleF srcRect = new System.Drawing.RectangleF((float)sourceRectangle.Value.X, (float)sourceRectangle.Value.Y, (float)sourceRectangle.Value.Width, (float)sourceRectangle.Value.Height);
