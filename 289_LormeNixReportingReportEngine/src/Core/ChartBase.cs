@@ -1704,6 +1704,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			// example, a maximum of 62 becomes 70 with 7 steps of 10, and 87 becomes 100 with 10
 			// steps of 10.
 			_gridIncrs = 10;	// Default grid increments if not set by the user
+			// A data maximum at or below zero uses 0 as the top of the axis.
+			if (max <= 0)
+			{
+				max = 0;
+				return;
+			}
 			double increment = max / _gridIncrs;
 
 			// incrBase is the power of ten just below the raw step and carries the sign of max, so
