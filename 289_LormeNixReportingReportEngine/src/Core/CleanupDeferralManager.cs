@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading;
 
 namespace LormeNix.Reporting.ReportEngine.Core
 {
@@ -22,7 +23,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			get
 			{
 				if (_deferralInstancesMap == null)
-					_deferralInstancesMap = new Dictionary<Report, List<ReportCleanupDeferrer>>() ;
+					Interlocked.CompareExchange(ref _deferralInstancesMap, new Dictionary<Report, List<ReportCleanupDeferrer>>(), null) ;
 				return _deferralInstancesMap ;
 			}
 		}
@@ -32,7 +33,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			get
 			{
 				if (_pagesForCleanUp == null)
-					_pagesForCleanUp = new Dictionary<Report, List<Pages>>() ;
+					Interlocked.CompareExchange(ref _pagesForCleanUp, new Dictionary<Report, List<Pages>>(), null) ;
 				return _pagesForCleanUp;
 			}
 		}
