@@ -18,7 +18,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
     [Serializable]
     public class CustomReportItem : Rectangle
     {  
-        static readonly private ImageFormat IMAGEFORMAT = ImageFormat.Png;
+        static readonly private ImageFormat IMAGEFORMAT = ImageFormat.Jpeg;
         string _type;				// The name of the custom type
         Expression _stateSource;	// root of storing state
 
@@ -220,12 +220,13 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 // size, the Bitmap constructor throws and the catch logs it.
                 var width = RSize.ConvertTruncate(WidthCalcPoints(r), RSizeUnit.Points, RSizeUnit.Pixels) - horzPadding;
                 var height = RSize.ConvertTruncate(HeightOrOwnerHeight, RSizeUnit.Points, RSizeUnit.Pixels) - vertPadding;
-                Bitmap bmp = new Bitmap(width, height);
-                cri.DrawImage(bmp);
-                // The bitmap is disposed after the presenter returns, so the presenter must not
-                // keep a reference to it.
-                ip.CustomReportItem(this, row, bmp);
-                bmp.Dispose();
+                using (Bitmap bmp = new Bitmap(width, height))
+                {
+                    cri.DrawImage(bmp);
+                    // The bitmap is disposed after the presenter returns, so the presenter must not
+                    // keep a reference to it.
+                    ip.CustomReportItem(this, row, bmp);
+                }
             }
             catch (Exception e)
             {
@@ -251,6 +252,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 return;
 
             ICustomReportItem cri = null;        // custom report item
+            RSize origHeight = null;
             try
             {
                 cri = Connector.Current.LoadCustomReportItem(_type);
@@ -292,7 +294,6 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
                 int width = RSize.ConvertTruncate(WidthCalcPoints(r), RSizeUnit.Points, RSizeUnit.Pixels) - horzPadding;
                 int height = RSize.ConvertTruncate(HeightOrOwnerHeight, RSizeUnit.Points, RSizeUnit.Pixels) - vertPadding;
-                RSize origHeight = null;
                 using (InstrumentationManager.Instance.CreateTimer(InstrumentationManager.Category.Internal, "Rendering CRI " + _type))
                 {
                     ICreateWPFDrawing drawingCRI = cri as ICreateWPFDrawing;
@@ -356,27 +357,29 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     else
                     {
                         // Create a bitmap and get the image bytes
-                        Bitmap bm = new Bitmap(width, height);
-                        cri.DrawImage(bm);
                         MemoryStream ms = new MemoryStream();
-
-                        #region Find Encoder
-                        // The first encoder whose description is JPEG is used, with quality 100.
-                        ImageCodecInfo[] eInfo = ImageCodecInfo.GetImageEncoders();
-                        EncoderParameters eParms = new EncoderParameters(1);
-                        eParms.Param[0] = new EncoderParameter(Encoder.Quality, 100L);
-                        ImageCodecInfo iciEncoder = null;
-                        for (int ic = 0; ic < eInfo.Length; ic++)
+                        using (Bitmap bm = new Bitmap(width, height))
                         {
-                            if (eInfo[ic].FormatDescription == "JPEG")
-                            {
-                                iciEncoder = eInfo[ic];
-                                break;
-                            }
-                        }
-                        #endregion
+                            cri.DrawImage(bm);
 
-                        bm.Save(ms, iciEncoder, eParms);
+                            #region Find Encoder
+                            // The first encoder whose description is JPEG is used, with quality 100.
+                            ImageCodecInfo[] eInfo = ImageCodecInfo.GetImageEncoders();
+                            EncoderParameters eParms = new EncoderParameters(1);
+                            eParms.Param[0] = new EncoderParameter(Encoder.Quality, 100L);
+                            ImageCodecInfo iciEncoder = null;
+                            for (int ic = 0; ic < eInfo.Length; ic++)
+                            {
+                                if (eInfo[ic].FormatDescription == "JPEG")
+                                {
+                                    iciEncoder = eInfo[ic];
+                                    break;
+                                }
+                            }
+                            #endregion
+
+                            bm.Save(ms, iciEncoder, eParms);
+                        }
 
                         byte[] ba = ms.ToArray();
                         ms.Close();
@@ -412,13 +415,6 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
                 // The next item is positioned from the bottom of this one.
                 SetPagePositionEnd(pages, pi.Y + pi.H);
-
-                // Puts back the declared height that was replaced above, so each row starts from
-                // the report definition's size.
-                if (origHeight != null)
-                {
-                    Height = origHeight;        // use the original size if modified
-                }
             }
             catch (Exception e)
             {
@@ -428,6 +424,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
             finally
             {
+                // Puts back the declared height that was replaced above, so each row starts from
+                // the report definition's size.
+                if (origHeight != null)
+                {
+                    Height = origHeight;        // use the original size if modified
+                }
                 if(cri != null)
                     cri.Dispose();
             }
