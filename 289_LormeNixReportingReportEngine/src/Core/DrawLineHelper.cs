@@ -146,6 +146,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     yAdjust = y;
                     x2Adjust = x2;
                     y2Adjust = y2;
+                    OffsetLineSegmentPerpendicular(offset, ref xAdjust, ref yAdjust, ref x2Adjust, ref y2Adjust);
                     break;
             }
             
@@ -188,6 +189,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     yAdjust = y;
                     x2Adjust = x2;
                     y2Adjust = y2;
+                    OffsetLineSegmentPerpendicular(-offset, ref xAdjust, ref yAdjust, ref x2Adjust, ref y2Adjust);
                     break;
             }
         }
@@ -456,13 +458,13 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 {
                     // A positive offset moves both ends toward each other, shortening the segment
                     // by 2 * offset; a negative offset lengthens it.
-                    y1 += offset;
-                    y2 -= offset;
+                    y1 += deltaY < 0 ? -offset : offset;
+                    y2 -= deltaY < 0 ? -offset : offset;
                 }
                 else if (Tolerance.IsNearEqual(deltaY, 0, 0.1))
                 {
-                    x1 += offset;
-                    x2 -= offset;
+                    x1 += deltaX < 0 ? -offset : offset;
+                    x2 -= deltaX < 0 ? -offset : offset;
                 }
                 else
                 {
