@@ -672,7 +672,7 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
             if (points.Count > 2)
             {
                // Points are always passed in output coordinates by this point.
-               this.WritePolyline(points.Select(p => p.X).ToArray(), points.Select(p => p.Y).ToArray(), colour, width, borderStyle, isClosed ? DxfPolylineType.Open : DxfPolylineType.Closed);
+               this.WritePolyline(points.Select(p => p.X).ToArray(), points.Select(p => p.Y).ToArray(), colour, width, borderStyle, isClosed ? DxfPolylineType.Closed : DxfPolylineType.Open);
             }
             else
             {
