@@ -100,8 +100,8 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
                 value = 0.0;
             }
 
-            // The value is written with the current culture's formatting.
-            _streamWriter.WriteLine(value);
+            // The value is written with invariant culture formatting.
+            _streamWriter.WriteLine(value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         internal void WriteGroupCode(int code, string value)
