@@ -75,9 +75,9 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
         /// <returns>A boolean value, indicating whether the colour index is in the valid DXF range</returns>
         internal bool CheckDxfColourIndex(int colourIndex)
         {
-            // True only for 1 to Count - 1, i.e. 1 to 254 with the 255-entry palette; 0 and
+            // True only for 1 to Count, i.e. 1 to 255 with the 255-entry palette; 0 and
             // negative values are rejected.
-            return (colourIndex > 0) && (colourIndex < _dxfColours.Count);
+            return (colourIndex > 0) && (colourIndex <= _dxfColours.Count);
         }
 
         /// <summary>
