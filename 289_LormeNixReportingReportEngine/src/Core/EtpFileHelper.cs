@@ -914,7 +914,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             break;
                         case "1/1":
                             sheetFactor = 1.0;
-                            worldFactor = 1.0;
+                            worldFactor = 12.0;
                             break;
                         case "1.5/1":
                             sheetFactor = 1.5;
