@@ -29,12 +29,18 @@ namespace LormeNix.Reporting.ReportEngine.Core
             _fileExist = _readerStream != null;
             if (_fileExist)
             {
-                Read();
-                // The stream is closed right after Read, so ReaderStream is non-null only while
-                // Read runs.
-                _readerStream.Close();
-                _readerStream.Dispose();
-                _readerStream = null;
+                try
+                {
+                    Read();
+                }
+                finally
+                {
+                    // The stream is closed right after Read, so ReaderStream is non-null only while
+                    // Read runs.
+                    _readerStream.Close();
+                    _readerStream.Dispose();
+                    _readerStream = null;
+                }
             }
         }
 
