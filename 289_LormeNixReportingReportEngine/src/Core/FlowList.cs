@@ -104,8 +104,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
             // previous value, which is 0 before any assignment.
             if (this.Width != null && this.Width.Points > 0)
             {
-                float outerWidth = _repeatWidth.Points;
                 float innerWidth = this.Width.Points;
+                float outerWidth = _repeatWidth != null ? _repeatWidth.Points : innerWidth;
                 // With zero padding this is floor(RepeatWidth / Width). For example, RepeatWidth
                 // 200pt and Width 60pt give floor(3.33) = 3 columns.
                 _allowedColumns = (int)Math.Floor((outerWidth - ((outerWidth / innerWidth - 1) * BlockPadding)) / innerWidth);
@@ -245,7 +245,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     }
                     // The block would run past this column's RepeatHeight, measured from
                     // ColumnTop.
-                    if (page.YOffset + (listHeight + BlockPadding) > wc.ColumnTop + _repeatHeight.Points)
+                    if (_repeatHeight != null && page.YOffset + (listHeight + BlockPadding) > wc.ColumnTop + _repeatHeight.Points)
                     {   // not enough space left in column
                         if (wc.CurrentColumn < _allowedColumns)
                         {
