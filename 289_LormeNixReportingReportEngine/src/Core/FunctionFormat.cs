@@ -33,7 +33,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         }
         public bool IsConstant()
         {
-            return (_formatee.IsConstant() && _format.IsConstant());
+            return (_formatee.IsConstant() && _format.IsConstant() && _invariant.IsConstant());
         }
         public IExpr ConstantOptimization()
         {
