@@ -81,7 +81,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     }
                     catch (Exception e)
                     {
-                        string.Format("Failed to load assembly for GetAssemblyVersion({0}): {1}", assemblyName, e.Message);
+                        Trace.TraceError(string.Format("Failed to load assembly for GetAssemblyVersion({0}): {1}", assemblyName, e.Message));
                     }
                 }
             }
