@@ -17,7 +17,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         #region Private Fields
 
         /// <summary>
-        /// Cache a map of DataSet name-to-referenced DataCommandDescriptor objects so that the connector doesn't need to be hit each time
+        /// Cache a map of DataSet name and connection string to referenced DataCommandDescriptor objects so that the connector doesn't need to be hit each time
         /// </summary>
         private static Dictionary<string, DataCommandDescriptor> _dataSetNameToCommandDescriptorCache;
 
@@ -49,7 +49,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         /// <summary>
         /// One cache is shared by every instance and every report in the process. It is keyed by
-        /// DataSet name.
+        /// DataSet name and connection string.
         /// </summary>
         static FunctionGetDataSetData()
         {
@@ -173,7 +173,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <returns></returns>
         public string EvaluateString(Report report, Row row)
         {
-            return Evaluate(report, row).ToString();
+            return Convert.ToString(Evaluate(report, row));
         }
 
         /// <summary>
@@ -242,14 +242,31 @@ namespace LormeNix.Reporting.ReportEngine.Core
             // Matching ignores case because both sides are upper-cased, so a source of "orders"
             // matches a command named "Orders".
             string dataSetSource = dataSet.Query.CommandText.Source.ToUpperInvariant();
+            string connectString;
+            try
+            {
+                connectString = dataSet.Query.DataSourceDefn.ConnectionProperties.ConnectstringValue;
+            }
+            catch (Exception e)
+            {
+                Connector.LogException(e);
+                return false;
+            }
+            string cacheKey = dataSet.Name.Nm + "\0" + connectString;
+            DataCommandDescriptor cachedCommand;
+            bool useCached;
+            lock (_dataSetNameToCommandDescriptorCache)
+            {
+                useCached = _dataSetNameToCommandDescriptorCache.TryGetValue(cacheKey, out cachedCommand)
+                    && cachedCommand.Name.ToUpperInvariant() == dataSetSource;
+            }
 
             // A cached entry is used only while its name still equals this DataSet's source.
             // Otherwise the commands are fetched again and the entry is overwritten.
-            if (_dataSetNameToCommandDescriptorCache.ContainsKey(dataSet.Name.Nm)
-                && _dataSetNameToCommandDescriptorCache[dataSet.Name.Nm].Name.ToUpperInvariant() == dataSetSource)
+            if (useCached)
             {
                 // just use the cached value
-                referencedCommand = _dataSetNameToCommandDescriptorCache[dataSet.Name.Nm];
+                referencedCommand = cachedCommand;
             }
             else
             {
@@ -257,17 +274,20 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 {
                     // Every command on the DataSet's connection string is requested. Any exception
                     // is logged and treated as not found.
-                    IEnumerable<DataCommandDescriptor> allCommands = DataProviderHelper.GetAvailableCommands(dataSet.Query.DataSourceDefn.ConnectionProperties.ConnectstringValue);
+                    IEnumerable<DataCommandDescriptor> allCommands = DataProviderHelper.GetAvailableCommands(connectString);
                     if (allCommands != null)
                     {
                         foreach (DataCommandDescriptor availableCommand in allCommands)
                         {
                             // The first matching command wins and is cached under the DataSet
-                            // name.
+                            // name and connection string.
                             if (availableCommand.Name.ToUpperInvariant() == dataSetSource)
                             {
                                 referencedCommand = availableCommand;
-                                _dataSetNameToCommandDescriptorCache[dataSet.Name.Nm] = availableCommand;
+                                lock (_dataSetNameToCommandDescriptorCache)
+                                {
+                                    _dataSetNameToCommandDescriptorCache[cacheKey] = availableCommand;
+                                }
                                 break;
                             }
                         }
