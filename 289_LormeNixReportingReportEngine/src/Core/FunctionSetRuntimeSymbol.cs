@@ -27,7 +27,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <inheritdoc />
         public TypeCode GetTypeCode()
         {
-            return TypeCode.String;
+            return _value.GetTypeCode();
         }
 
         /// <inheritdoc />
