@@ -343,7 +343,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         {
             // Example: width 300, gap 12, 3 columns gives (300 - 24) / 3 = 92. A negative result
             // is clamped to 0 and rounded to 2 decimals, for example 100 / 3 = 33.33.
-            float columnWidth = (Width.Points - (_interColumnGap.Points * (_columns - 1))) / _columns;
+            float columnWidth = ((Width?.Points ?? 0) - (_interColumnGap.Points * (_columns - 1))) / _columns;
             columnWidth = Math.Max(columnWidth, 0);
             _columnWidth = (float)Math.Round(columnWidth, 2);
         }
@@ -470,6 +470,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     var newPanel = this.AddPagePanelForNewColum(pages, page, wc);
 
                     newPanel.Y = page.TopOfPage;
+                    newPanel.BodyColumn = bodyColumn;
 
                     if(pages.CurrentReportPage.Body.Columns > 1)
                     {
@@ -517,7 +518,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
                         if (pages.CurrentReportPage.Body.Columns > 1)
                         {
-                            newPanel.X = CalculateMultiColumnBodyX(pages, bodyColumn, i);
+                            newPanel.X = CalculateMultiColumnBodyX(pages, bodyColumn, i % _columns);
                         }
 
                         panelList.Add(newPanel);
@@ -614,7 +615,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
 
             // When the hold-back clipped the last column, the panel before it is returned instead.
-            return dontContinue ? panelList[panelList.Count - 2] : panelList[panelList.Count - 1];
+            return dontContinue && panelList.Count > 1 ? panelList[panelList.Count - 2] : panelList[panelList.Count - 1];
         }
 
         private float CalculateMultiColumnBodyX(Pages pages, int bodyColumn, int column)
