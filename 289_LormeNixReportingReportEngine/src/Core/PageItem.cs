@@ -484,7 +484,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 					case 0:
 					default:
 						// the 90 degree right angle is the origin
-						this.contentExtent.Width = this.width + widthDelta;
+						this.contentExtent.Width += widthDelta;
 						break;
 					case 1:
 						// the 90 degree right angle is on the left
@@ -507,7 +507,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 				// This sets the extent to the new width rather than adding to the current extent.
 				this.contentExtent.Width = this.width + widthDelta;
 			}
-			// The width field is updated last because case 0 and the unrotated branch read the old
+			// The width field is updated last because the unrotated branch reads the old
 			// width to compute the new extent.
 			this.width += widthDelta;
 		}
