@@ -95,21 +95,23 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 // dropped.
                 int width = RSize.ConvertTruncate(this.RealWidth, RSizeUnit.Points, RSizeUnit.Pixels);
                 int height = RSize.ConvertTruncate(this.RealHeight, RSizeUnit.Points, RSizeUnit.Pixels);
-                var bitmapTemp = new Bitmap(width, height);
-                using (var g = Graphics.FromImage(bitmapTemp))
+                using (var bitmapTemp = new Bitmap(width, height))
                 {
-                    //Fill with entire background
-                    g.Clear(System.Drawing.Color.White);
+                    using (var g = Graphics.FromImage(bitmapTemp))
+                    {
+                        //Fill with entire background
+                        g.Clear(System.Drawing.Color.White);
 
-                    //Embed an image render of the contained WPF graphics
-                    var bitmap = CustomReportItemHelper.ConvertVisualToGdiBitmap(dv, width, height, bitmapTemp.HorizontalResolution, bitmapTemp.VerticalResolution);
-                    g.DrawImage(bitmap, 0, 0, bitmapTemp.Width, bitmapTemp.Height);
+                        //Embed an image render of the contained WPF graphics
+                        using (var bitmap = CustomReportItemHelper.ConvertVisualToGdiBitmap(dv, width, height, bitmapTemp.HorizontalResolution, bitmapTemp.VerticalResolution))
+                            g.DrawImage(bitmap, 0, 0, bitmapTemp.Width, bitmapTemp.Height);
+                    }
+                    // The file is saved under the writer's path, but only the bare file name is
+                    // recorded in the summary.
+                    imageFileName = resultWriter.MakeRichTextFilePath(this.SourceItem.Name.Nm);
+                    bitmapTemp.Save(imageFileName, ImageFormat.Png);
+                    imageFileName = Path.GetFileName(imageFileName);
                 }
-                // The file is saved under the writer's path, but only the bare file name is
-                // recorded in the summary.
-                imageFileName = resultWriter.MakeRichTextFilePath(this.SourceItem.Name.Nm);
-                bitmapTemp.Save(imageFileName, ImageFormat.Png);
-                imageFileName = Path.GetFileName(imageFileName);
             }
             else
                 imageFileName = null;
