@@ -291,8 +291,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
             {
                 Page page = new Page(1, _report, null);
                 // If the report has no pages, the defaults 842.64 by 606.39 points are used.
-                page.PageHeight = _report.Pages?[0].PageHeight ?? 842.64f;
-                page.PageWidth = _report.Pages?[0].PageWidth ?? 606.39f;
+                page.PageHeight = (_report.Pages != null && _report.Pages.Count > 0) ? _report.Pages[0].PageHeight : 842.64f;
+                page.PageWidth = (_report.Pages != null && _report.Pages.Count > 0) ? _report.Pages[0].PageWidth : 606.39f;
                 PageText text = new PageText(EngineResourceHelper.GetResourceString("RDLEngine_Pages_AdditionalAttachmentsPageHeader"), null);
 
                 text.SI = new StyleInfo();
