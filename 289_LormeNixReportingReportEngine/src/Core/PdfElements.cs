@@ -100,7 +100,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             {
                 if (_wpfDrawingOutputResolution != value)
                 {
-                    if (value < 50 && value > 600)
+                    if (value < 50 || value > 600)
                     {
                         throw new ArgumentOutOfRangeException("WpfDrawingOutputResolution", Resources.EngineResourceHelper.GetResourceString("RDLEngine_PdfElements_RangeException"));
                     }
@@ -1114,7 +1114,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 imageStream.Write(imageBytes, 0, imageBytes.Length);
                 // The bytes are copied into a fresh stream so that the Bitmap can decode them.
                 imageStream.Flush();
-                return CompressImageAccordingToQualityLevel(new Bitmap(imageStream), qualityLevel, ref imageFormat);
+                imageStream.Position = 0;
+                using (Bitmap bitmap = new Bitmap(imageStream))
+                {
+                    return CompressImageAccordingToQualityLevel(bitmap, qualityLevel, ref imageFormat);
+                }
             }
         }
 
@@ -1504,17 +1508,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         default:
                         {
                             // In vertical mode the text alignment controls the position along the
-                            // y axis. Top padding is added again on top of the origin, which
-                            // already includes it.
-                            ypos = originY + styleInfo.PaddingTop;
+                            // y axis. The origin already includes the top padding.
+                            ypos = originY;
                             break;
                         }
                         case TextAlignEnum.Center:
                         {
                             if (height > 0)
                             {
-                                ypos = originY + styleInfo.PaddingTop + (height - (styleInfo.PaddingTop + styleInfo.PaddingBottom))/2 -
-                                       (float) lineWidth/2;
+                                ypos = originY - (float) lineWidth/2;
                             }
 
                             break;
@@ -1525,7 +1527,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             {
                                 // Right alignment ends the rotated line at the bottom padding, so
                                 // its length, lineWidth, is subtracted.
-                                ypos = originY + (height - styleInfo.PaddingBottom) - lineWidth;
+                                ypos = originY - lineWidth;
                             }
                             break;
                         }
@@ -1869,7 +1871,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
 
             // right border
-            if (styleInfo.BStyleRight != BorderStyleEnum.None && styleInfo.BWidthRight > 0)
+            if (styleInfo.BStyleRight != BorderStyleEnum.None && styleInfo.BWidthRight > 0 && !styleInfo.BColorRight.IsEmpty)
             {
                 if (cornerOffset != 0f)
                 {
@@ -1941,7 +1943,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 }
             }
 
-            if (styleInfo.BStyleLeft != BorderStyleEnum.None && styleInfo.BWidthLeft > 0)
+            if (styleInfo.BStyleLeft != BorderStyleEnum.None && styleInfo.BWidthLeft > 0 && !styleInfo.BColorLeft.IsEmpty)
             {
                 if (cornerOffset != 0f)
                 {
