@@ -418,7 +418,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			if(points == _points)
 				return _original;
 
-			if(_isExpression)
+			if(_isExpression || _expression == null)
 				return Format(points, RSizeUnit.Points);
 
 			RSizeValue sizeValue = (RSizeValue)_expression;
