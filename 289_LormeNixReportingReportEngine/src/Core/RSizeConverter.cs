@@ -31,7 +31,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             object value,
             Type destinationType)
         {
-            if (destinationType == typeof(string))
+            if (destinationType == typeof(string) && value is RSize)
             {
                 RSize r = value as RSize;
                 // Converting back to text returns the string the size was parsed from, not a value
