@@ -23,9 +23,14 @@ namespace LormeNix.Reporting.ReportEngine.Core
 			// The buffer holds the whole stream, so memory use grows with file size.
 			_contents = new byte[len];
 
-			var ar = ReaderStream.BeginRead(_contents, 0, (int)len, null, null);
-			ReaderStream.Read(_contents, 0, (int)len);
-			ReaderStream.EndRead(ar);
+			var offset = 0;
+			while (offset < len)
+			{
+				var n = ReaderStream.Read(_contents, offset, (int)len - offset);
+				if (n == 0)
+					throw new System.IO.EndOfStreamException();
+				offset += n;
+			}
 		}
 	}
 }
