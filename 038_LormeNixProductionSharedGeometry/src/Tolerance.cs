@@ -186,9 +186,8 @@ namespace LormeNix.ProductionShared.Geometry
                 numberToRoundNew = numberToRoundNew + new decimal(0.5);
             }
 
-            // Truncation through int after the half offset finishes the rounding; a scaled value
-            // outside the int range throws.
-            numberToRoundNew = (int)numberToRoundNew;
+            // Truncation after the half offset finishes the rounding.
+            numberToRoundNew = decimal.Truncate(numberToRoundNew);
 
             for (int ctr = 1; ctr <= numberOfDecimals; ++ctr)
             {
