@@ -1032,12 +1032,13 @@ namespace LormeNix.Reporting.ViewModel
                 // stay transparent in the PNG.
                 gdiContext.Clear(System.Drawing.Color.Transparent);
 
-                var gdiBitmap = CustomReportItemHelper.ConvertVisualToGdiBitmap(drawingVisual, imageWidth, imageHeight, dpiScale, dpiScale);
-                gdiContext.DrawImage(gdiBitmap, 0, 0, bitmap.Width, bitmap.Height);
+                using (var gdiBitmap = CustomReportItemHelper.ConvertVisualToGdiBitmap(drawingVisual, imageWidth, imageHeight, dpiScale, dpiScale))
+                    gdiContext.DrawImage(gdiBitmap, 0, 0, bitmap.Width, bitmap.Height);
             }
 
             var imageFilePath = resultWriter.MakePageFilePath();
             bitmap.Save(imageFilePath, ImageFormat.Png);
+            bitmap.Dispose();
 
             // Only the file name is returned, so the summary stays valid when the output folder
             // moves.

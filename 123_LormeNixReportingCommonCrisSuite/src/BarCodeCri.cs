@@ -339,13 +339,12 @@ namespace LormeNix.Reporting.CommonCris.Suite
                     double wpfWidth = (bm.Width*96/bm.HorizontalResolution);
                     double wpfHeight = (bm.Height*96/bm.VerticalResolution);
 
-                    Bitmap barcodeBm = CustomReportItemHelper.ConvertVisualToGdiBitmap(CreateVisual(wpfWidth, wpfHeight, false),
+                    using (Bitmap barcodeBm = CustomReportItemHelper.ConvertVisualToGdiBitmap(CreateVisual(wpfWidth, wpfHeight, false),
                                                                                        bm.Width,
                                                                                        bm.Height,
                                                                                        bm.HorizontalResolution,
-                                                                                       bm.VerticalResolution);
-
-                    g.DrawImage(barcodeBm, 0, 0, bm.Width, bm.Height);
+                                                                                       bm.VerticalResolution))
+                        g.DrawImage(barcodeBm, 0, 0, bm.Width, bm.Height);
                 }
             }
             // ReSharper disable EmptyGeneralCatchClause

@@ -210,10 +210,10 @@ namespace LormeNix.Reporting.CommonCris.Suite
 					double wpfWidth = bm.Width * 96 / bm.HorizontalResolution;
 					double wpfHeight = bm.Height * 96 / bm.VerticalResolution;
 					var v = CreateVisual(wpfWidth, wpfHeight, false);
-					var bmp = CustomReportItemHelper.ConvertVisualToGdiBitmap(v, bm.Width, bm.Height, bm.HorizontalResolution, bm.VerticalResolution);
 					// The converted bitmap is drawn at the target's pixel size, so the result
 					// exactly covers bm.
-					g.DrawImage(bmp, 0, 0, bm.Width, bm.Height);
+					using (var bmp = CustomReportItemHelper.ConvertVisualToGdiBitmap(v, bm.Width, bm.Height, bm.HorizontalResolution, bm.VerticalResolution))
+						g.DrawImage(bmp, 0, 0, bm.Width, bm.Height);
 				}
 			}
 			catch (Exception)

@@ -1535,15 +1535,15 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     // The bitmap is cleared to transparent so areas outside the drawing stay
                     // see-through in the PNG.
                     gdiGraphics.Clear(System.Drawing.Color.Transparent);
-                    var drawingBitmap =
+                    using (var drawingBitmap =
                         CustomReportItemHelper.ConvertVisualToGdiBitmap(
                             drawingVisual,
                             pWidth,
                             pHeight,
                             bitmap.HorizontalResolution,
-                            bitmap.VerticalResolution);
-                    // draw the visual in the bitmap
-                    gdiGraphics.DrawImage(drawingBitmap, 0, 0, bitmap.Width, bitmap.Height);
+                            bitmap.VerticalResolution))
+                        // draw the visual in the bitmap
+                        gdiGraphics.DrawImage(drawingBitmap, 0, 0, bitmap.Width, bitmap.Height);
                 }
                 byte[] imageData;
                 using (var memoryStream = new MemoryStream())
@@ -1551,6 +1551,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     bitmap.Save(memoryStream, ImageFormat.Png);
                     imageData = memoryStream.ToArray();
                 }
+                bitmap.Dispose();
                 return imageData;  
             }
 
