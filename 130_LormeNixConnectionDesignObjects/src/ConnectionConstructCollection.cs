@@ -177,6 +177,9 @@ namespace LormeNix.ConnectionDesign.Objects
         public virtual object Clone()
         {
             ConnectionConstructCollection constructs = (ConnectionConstructCollection)this.MemberwiseClone();
+            // A new backing array, so the loop below does not write into this list's array.
+            constructs.Capacity++;
+            constructs.Capacity--;
             for (int i = 0; i < constructs.Count; i++)
             {
                 // Each item is cloned shallowly, so the entity type maps and images stay shared

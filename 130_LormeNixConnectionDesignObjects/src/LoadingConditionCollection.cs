@@ -150,6 +150,9 @@ namespace LormeNix.ConnectionDesign.Objects
         public virtual object Clone()
         {
             LoadingConditionCollection loadingConditions = (LoadingConditionCollection)this.MemberwiseClone();
+            // A new backing array, so the loop below does not write into this list's array.
+            loadingConditions.Capacity++;
+            loadingConditions.Capacity--;
             for (int i = 0; i < loadingConditions.Count; i++)
             {
                 // Each item is copied by its own Clone, and with only value fields the result is a

@@ -151,6 +151,9 @@ namespace LormeNix.ConnectionDesign.Objects
             // MemberwiseClone gives a new list object whose items are still shared with this one;
             // the loop below replaces each with its own clone.
             ProductTypeUsageCollection productTypeUsages = (ProductTypeUsageCollection)this.MemberwiseClone();
+            // A new backing array, so the loop below does not write into this list's array.
+            productTypeUsages.Capacity++;
+            productTypeUsages.Capacity--;
             for (int i = 0; i < productTypeUsages.Count; i++)
             {
                 productTypeUsages[i] = (ProductTypeUsage)this[i].Clone();

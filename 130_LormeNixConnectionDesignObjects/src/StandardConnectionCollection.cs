@@ -163,6 +163,9 @@ namespace LormeNix.ConnectionDesign.Objects
         public virtual object Clone()
         {
             StandardConnectionCollection connectionTypes = (StandardConnectionCollection)this.MemberwiseClone();
+            // A new backing array, so the loop below does not write into this list's array.
+            connectionTypes.Capacity++;
+            connectionTypes.Capacity--;
             for (int i = 0; i < connectionTypes.Count; i++)
             {
                 // Each clone still shares its PreferredConnectors list with the source.
