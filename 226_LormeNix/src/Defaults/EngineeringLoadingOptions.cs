@@ -919,8 +919,7 @@ public class EngineeringLoadingOptions : ICloneable
 	}
 
 	/// <summary>
-	/// When l1 is null and l2 is not, l1.Equals throws NullReferenceException. The != operator
-	/// behaves the same way.
+	/// A null l1 against a non-null l2 is unequal, for != as well.
 	/// </summary>
 	public static bool operator ==(EngineeringLoadingOptions l1, EngineeringLoadingOptions l2)
 	{
@@ -928,7 +927,7 @@ public class EngineeringLoadingOptions : ICloneable
 		{
 			return true;
 		}
-		return l1.Equals(l2);
+		return (object)l1 != null && l1.Equals(l2);
 	}
 
 	public static bool operator !=(EngineeringLoadingOptions l1, EngineeringLoadingOptions l2)
@@ -937,7 +936,7 @@ public class EngineeringLoadingOptions : ICloneable
 		{
 			return false;
 		}
-		return !l1.Equals(l2);
+		return (object)l1 == null || !l1.Equals(l2);
 	}
 
 	/// <summary>
