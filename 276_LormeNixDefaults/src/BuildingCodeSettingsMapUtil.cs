@@ -251,7 +251,7 @@ namespace LormeNix.Defaults
 			// The drag condition array is cloned so later edits to the target's array do not
 			// change the source's array.
 			target.LoadingOptions.DragLoadConditionArray = (DragLoadCondArray)source.LoadingOptions.DragLoadConditionArray.Clone();
-			target.LoadingOptions.SeismicDOL = source.LoadingOptions.SeismicDOL;
+			target.LoadingOptions.SeismicDOL = source.LoadingOptions.SeismicDOL == null ? null : (DOL)source.LoadingOptions.SeismicDOL.Clone();
 			target.LoadingOptions.WindOnCantilever = source.LoadingOptions.WindOnCantilever;
 			target.LoadingOptions.WindOnPorch = source.LoadingOptions.WindOnPorch;
 			target.LoadingOptions.WindOnEndVert = source.LoadingOptions.WindOnEndVert;
