@@ -108,15 +108,16 @@ namespace LormeNix.Defaults
 		}
 
 		/// <summary>
-		/// Copies values field by field so the target keeps its own Fixity object.
-		/// GetMemberSettings returns null for a member missing from the source, and the following
-		/// dereference then throws.
+		/// Copies values field by field so the target keeps its own Fixity object. A member missing
+		/// from the source keeps its values.
 		/// </summary>
 		static internal void CopyMemberSettingsList(TrussLumberDefaults targetDefaults, TrussLumberDefaults sourceDefaults)
 		{
 			foreach (MemberLumberSetting target in targetDefaults.MemberLumberSettings)
 			{
 				MemberLumberSetting source = GetMemberSettings(target.EntityTypeMember, sourceDefaults.MemberLumberSettings);
+				if (source == null)
+					continue;
 
 				target.DefaultMaterial = source.DefaultMaterial;
 				target.ConsiderList = source.ConsiderList;
