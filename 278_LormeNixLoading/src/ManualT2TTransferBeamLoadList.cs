@@ -39,7 +39,7 @@ namespace LormeNix.Loading
 
         /// <summary>
         /// Only a list of exactly the same type can be equal, and order matters. A null entry in
-        /// this list matches anything at the same position in the other list.
+        /// this list only matches a null entry at the same position in the other list.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -60,7 +60,7 @@ namespace LormeNix.Loading
                 ManualT2TTransferBeamLoad manualLoad1 = this[i];
                 ManualT2TTransferBeamLoad manualLoad2 = compareList[i];
 
-                if ((manualLoad1 != null) && !(manualLoad1.Equals(manualLoad2)))
+                if ((manualLoad1 == null) ? (manualLoad2 != null) : !(manualLoad1.Equals(manualLoad2)))
                 {
                     return false;
                 }
@@ -70,8 +70,14 @@ namespace LormeNix.Loading
         }
         public override int GetHashCode()
         {
-            // Reference-based hash, so two lists that are equal by Equals can hash differently.
-            return base.GetHashCode();
+            // The hash combines the load hashes in order, so lists that are equal by Equals hash
+            // alike.
+            int hash = 17;
+            foreach (ManualT2TTransferBeamLoad manualLoad in this)
+            {
+                hash = unchecked(hash * 31 + (manualLoad == null ? 0 : manualLoad.GetHashCode()));
+            }
+            return hash;
         }
     }
 }
