@@ -76,7 +76,7 @@ namespace LormeNix.ProductionIntegration.JobConversionAPI
                     NominalVolume = Helper.ConvertVolume((float)itemData.NominalVolume),
                     NumberOfSplices = truss.NumberOfSplices,
                     OverallLength = Helper.ConvertLength(itemData.ShippingLength),
-                    Ply = Math.Max(0, truss.Defaults.Basics.Plies),
+                    Ply = Math.Max(1, truss.Defaults.Basics.Plies),
                     Quantity = itemData.Quantity,
                     RightCantilever = Helper.ConvertLength(truss.RightEnd.Cantilever),
                     RightCutOff = Helper.ConvertLength(truss.CuttingInformation.StubData.StubRight),
