@@ -35,7 +35,7 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
         public double CoordYStart { get; set; }
         public double CoordYStop { get; set; }
 
-        public IOutputBundleItemRecord Clone()
+        public virtual IOutputBundleItemRecord Clone()
         {
             return new OutputBundleItemRecord(this);
         }

@@ -28,10 +28,10 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
         public double BottomEdgeHoldBack { get; set; }
 
         /// <summary>
-        /// Hides the base Clone with new; a panel reached through the base item type is cloned by
-        /// the base method, which builds an OutputBundleItemRecord and drops the panel fields.
+        /// Overrides the base Clone, so a panel reached through the base item type is also cloned
+        /// as a panel and keeps its fields.
         /// </summary>
-        public new IOutputBundlePanelRecord Clone()
+        public override IOutputBundleItemRecord Clone()
         {
             return new OutputBundlePanelRecord(this);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LormeNix.ProductionShared.DriverControlInterfaces.Common;
 
 namespace LormeNix.ProductionShared.DriverControlImplementations
@@ -19,9 +20,8 @@ namespace LormeNix.ProductionShared.DriverControlImplementations
 	    {
 		    Label = reductionHoleRecord.Label;
 		    Shape = reductionHoleRecord.Shape;
-		    // Points is assigned by reference, so the copy and the source share one point
-		    // sequence, and changing it through either record is seen by both.
-		    Points = reductionHoleRecord.Points;
+		    // Each point is copied into a new list, so the copy and the source share no points.
+		    Points = reductionHoleRecord.Points?.Select(p => new Point2(p)).ToList();
 			CenterPoint = reductionHoleRecord.CenterPoint;
 			Radius = reductionHoleRecord.Radius;
 			Id = reductionHoleRecord.Id;
