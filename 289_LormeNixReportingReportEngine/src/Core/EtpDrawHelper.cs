@@ -409,7 +409,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     case VerticalAlignEnum.Bottom:
                     {
                         if      (styleInfo.TextDecoration == TextDecorationEnum.Overline)    x1 = x1 + fontSize - tenthOfFontSize;
-                        else if (styleInfo.TextDecoration == TextDecorationEnum.LineThrough) x1 = x1 + halfFontSize - tenthOfFontSize - tenthOfFontSize;
+                        else if (styleInfo.TextDecoration == TextDecorationEnum.LineThrough) x1 = x1 + halfFontSize - tenthOfFontSize - halfNegDecoration;
                         else if (styleInfo.TextDecoration == TextDecorationEnum.Underline)   x1 -= tenthOfFontSize;
                         break;
                     }
@@ -472,14 +472,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         internal static System.Drawing.Image ConvertImageDataToImage(PageImage pageImage)
         {
-            System.Drawing.Image sourceImage;
-            // The stream is disposed once FromStream returns. GDI+ bitmaps read from a stream may
-            // need that stream for later decoding.
-            using (MemoryStream stream = new MemoryStream(pageImage.ImageData))
-            {
-                sourceImage = System.Drawing.Image.FromStream(stream);
-            }
-            return sourceImage;
+            // The stream stays open because the returned image reads from it for its whole lifetime.
+            return System.Drawing.Image.FromStream(new MemoryStream(pageImage.ImageData));
         }
 
         internal static System.Drawing.Image ConvertImageObjectToImage(PageImage pageImage)
@@ -506,12 +500,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
 
             byte[] bitmapData = WpfHelper.DrawingToBitmapData(imageVisual.Drawing, (int)imageWidthInWpfUnits, (int)imageHeightInWpfUnits);
-            System.Drawing.Image sourceImage;
-            using (MemoryStream stream = new MemoryStream(bitmapData))
-            {
-                sourceImage = System.Drawing.Image.FromStream(stream);
-            }
-            return sourceImage;
+            return System.Drawing.Image.FromStream(new MemoryStream(bitmapData));
         }
 
 
@@ -527,9 +516,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             using (Graphics g = Graphics.FromImage(destinationImage))
             {
                 g.Clear(backgroundColour);
-                // The destination starts at (1,1) and not at (0,0), so the image is drawn one
-                // pixel right and one down within a bitmap of the same size.
-                RectangleF drawingRect = new RectangleF(1,1, bitmapWidth, bitmapHeight);
+                RectangleF drawingRect = new RectangleF(0,0, bitmapWidth, bitmapHeight);
                 if (sourceRectangle != null)
                 {
                     // The source rectangle is read in source pixels and lets the caller crop the
