@@ -70,7 +70,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             // At least two present values are needed because the divisor n(n − 1) is zero for a
             // single value. Fewer than two yields NaN, the no-result marker.
             if (cnt > 1)
-                return Math.Sqrt(((cnt * sum2) - (sum * sum)) / (cnt * (cnt - 1)));
+                return Math.Sqrt(((cnt * sum2) - (sum * sum)) / ((double)cnt * (cnt - 1)));
             return double.NaN;
         }
         public override decimal EvaluateDecimal(Report report, Row row)

@@ -69,7 +69,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             // One present value is enough here and gives 0. With no present values the divisor n²
             // would be zero, so NaN is returned as the no-result marker.
             if (cnt > 0)
-                return ((cnt * sum2) - (sum * sum)) / (cnt * cnt);
+                return ((cnt * sum2) - (sum * sum)) / ((double)cnt * cnt);
             return double.NaN;
         }
         public override decimal EvaluateDecimal(Report report, Row row)
