@@ -76,6 +76,41 @@ namespace Suite.Tests
             Assert.Equal(-0.3f, second.JntDeflectionsOP[1].Deflections[0].DeflectionY, 3);
         }
 
+        // A panel's buckling length and joint CSI per load case come back each in its own list.
+        [Fact]
+        public void APanelsBucklingLengthAndJointCsiComeBackInTheirOwnLists()
+        {
+            AnalysisModel model = Model(1);
+            EngrPanel panel = new EngrPanel();
+            panel.AllowedGlobalDeflection.Add(new DeflnValues());
+            panel.AllowedLocalDeflection.Add(new DeflnValues());
+            panel.MaximumGlobalDeflection.Add(new DeflnPoints());
+            panel.MaximumLocalDeflection.Add(new DeflnValues());
+            panel.BucklingLengthByLoadCase.Add(48f);
+            panel.JointCSI.Add(0.75f);
+            EngrChord chord = new EngrChord();
+            chord.Add(panel);
+            model.chords.Add(chord);
+
+            model.ReHydrate(model.Dessicate(new List<int>(), SaveAnalysisModelMode.All));
+
+            Assert.Equal(new[] { 48f }, panel.BucklingLengthByLoadCase);
+            Assert.Equal(new[] { 0.75f }, panel.JointCSI);
+        }
+
+        // A joint copied from another takes its load-case deflections, as a clone does.
+        [Fact]
+        public void ACopiedJointKeepsTheLoadCaseDeflections()
+        {
+            EngrJoint source = Model(1).joints[0];
+            source.jntDeflectionsLC.Add(new JntDeflection(0.1f, -0.2f, 0f));
+            EngrJoint copy = new EngrJoint();
+
+            copy.Copy(source);
+
+            Assert.Equal(source.jntDeflectionsLC, copy.jntDeflectionsLC);
+        }
+
         [Fact]
         public void ReportingDropsTheListedCases()
         {

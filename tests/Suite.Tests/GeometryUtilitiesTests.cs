@@ -164,6 +164,13 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void RoundingToSevenDecimalsTakesAValueOfAFewHundred()
+        {
+            // Scaled by ten million, 300 lies beyond the range of an int.
+            Assert.Equal(300.1234568m, Tolerance.Rounding(300.12345678, 7));
+        }
+
+        [Fact]
         public void TransformPointsByAMatrix()
         {
             var point = new Point3D(2, 0, 0);

@@ -36,6 +36,21 @@ namespace Suite.Tests
         public class SpecialPart : Part { }
 
         [Serializable]
+        public class Frame : BaseEntity
+        {
+            private EntityCollection<Part> _parts = new EntityCollection<Part>();
+            [AssociateChildren("Design", "FrameSupplier", "FrameId", "SupplierId")]
+            private EntityCollection<Part> _suppliers = new EntityCollection<Part>();
+
+            public Frame() { }
+
+            public Frame(Guid id) : base(id) { }
+
+            public EntityCollection<Part> Parts { get { return _parts; } }
+            public EntityCollection<Part> Suppliers { get { return _suppliers; } }
+        }
+
+        [Serializable]
         public class Note : BaseEntity { }
 
         // Change detection -------------------------------------------------------------------
@@ -124,6 +139,44 @@ namespace Suite.Tests
             var copy = (Part)part.GetCopy();
             Assert.NotEqual(part.Id, copy.Id);
             Assert.Null(copy.DatabaseId);
+        }
+
+        [Fact]
+        public void CopyToReportsAChangeMadeOnlyInACollection()
+        {
+            var frame = new Frame();
+            frame.Parts.Add(new Part { Name = "Web" });
+            var target = (Frame)frame.Clone();
+            frame.Parts.Add(new Part { Name = "Chord" });
+
+            Assert.True(frame.CopyTo(new CopyToEntityContext(null, CopyMethod.Deep, CopyIgnoreFields.None), target));
+            Assert.Equal(new[] { "Web", "Chord" }, target.Parts.Select(p => p.Name));
+        }
+
+        // Collections ------------------------------------------------------------------------
+
+        [Fact]
+        public void SortOrdersByAComparerThatAnswersWithAnyPositiveValue()
+        {
+            var parts = new EntityCollection<Part> { new Part { Name = "Web" }, new Part { Name = "Post" }, new Part { Name = "Chord" } };
+            // An ordinal comparison answers with the difference of the first unequal characters.
+            parts.Sort(Comparer<Part>.Create((a, b) => string.CompareOrdinal(a.Name, b.Name)));
+            Assert.Equal(new[] { "Chord", "Post", "Web" }, parts.Select(p => p.Name));
+        }
+
+        [Fact]
+        public void AssociateChildrenChangeTheirRelationOnlyWhenTheListOfIdsChanges()
+        {
+            var frame = new Frame();
+            frame.Suppliers.Add(new Part { Name = "Mill" });
+            // The supplier was renamed since: the relation still holds the same supplier.
+            var previous = new Frame(frame.Id);
+            previous.Suppliers.Add(new Part(frame.Suppliers[0].Id) { Name = "Works" });
+            Assert.DoesNotContain(frame.GetChanges(new ChangedEntityContext(null, true), previous), c => c.Entity is ManyToManyRelation);
+
+            frame.Suppliers.Add(new Part { Name = "Dock" });
+            var relation = Assert.Single(frame.GetChanges(new ChangedEntityContext(null, true), previous), c => c.Entity is ManyToManyRelation);
+            Assert.Equal(ChangedStatus.Modified, relation.Status);
         }
 
         // XML check sums ---------------------------------------------------------------------

@@ -66,6 +66,16 @@ namespace Suite.Tests
                 return new[] { HangerRulesGroup.Group.Count.ToString(), rules.Girder.MetalThick.ToString(), rules.NoOfTrusses.ToString(),
                     (truss.MinThick == float.MinValue).ToString(), (truss.MaxSkew == float.MaxValue).ToString(), truss.BearingArea.ToString(), truss.HasConditions().ToString() };
             }
+
+            public string[] HangersUnder(string ini, string culture)
+            {
+                ConfigLibrary.SetLormeNixINILoc(ini);
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(culture);
+                HangerRules first = HangerRulesGroup.Group.GetHangerRules("QQ1"), second = HangerRulesGroup.Group.GetHangerRules("QQ2");
+                System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
+                return new[] { HangerRulesGroup.Group.Count.ToString(), first.Girder.MetalThick.ToString(invariant), first.TrussArray[0].MetalThick.ToString(invariant),
+                    second.NoOfTrusses.ToString(), second.TrussArray[0].BearingArea.ToString(invariant) };
+            }
         }
 
         private static string[] Run(Func<EngrPropertiesProgram, string, string[]> call, params string[] keys)
@@ -105,7 +115,7 @@ namespace Suite.Tests
         public void AMissingFastenerFileShowsOneErrorDialogAndTheLookupGoesOn()
         {
             string empty = Path.Combine(Path.GetTempPath(), "lnxengr-" + Guid.NewGuid().ToString("N"));
-            Assert.Equal(new[] { StartUpStop, "True", "dialogs: Error!" }, Run((p, ini) => p.GetFyb(ini), "FastenerProp.dat=" + Path.Combine(empty, "FastenerProp.dat")));
+            Assert.Equal(new[] { StartUpStop, "True", "dialogs: I/O Error!" }, Run((p, ini) => p.GetFyb(ini), "FastenerProp.dat=" + Path.Combine(empty, "FastenerProp.dat")));
         }
 
         [Fact]
@@ -119,6 +129,25 @@ namespace Suite.Tests
         {
             Assert.Equal(new[] { "1", "1", "1", "True", "True", "-1", "False" },
                 Run((p, ini) => p.Hanger(ini), "hngCategory.dat=" + Path.Combine(Bin, "hngCategory.dat"), "hngGeom.PH.dat=" + Path.Combine(Bin, "hngGeom.PH.dat")));
+        }
+
+        [Fact]
+        public void HangerFilesReadAlikeUnderACommaCultureWithTheManufacturersLastAndOneHangerRightAfterAnother()
+        {
+            string category = Path.GetTempFileName(), geometry = Path.GetTempFileName();
+            File.WriteAllLines(category, new[] { "[Manufacturer]", "Man1=QQ,Test" });
+            File.WriteAllLines(geometry, new[] { "Version=1", "[QQ1]", "Info=QQ,QQ1,0,1,QQ1.bmp", "Dim=1,1,1,1", "Girder=0.5,,,,,,,", "Truss1=0.25,,,,,,,,,,",
+                "[QQ2]", "Info=QQ,QQ2,0,1,QQ2.bmp", "Dim=1,1,1,1", "Girder=1,,,,,,,", "Truss1=1,,,,,,,,,2.5," });
+            try
+            {
+                Assert.Equal(new[] { "2", "0.5", "0.25", "1", "2.5" },
+                    Run((p, ini) => p.HangersUnder(ini, "de-DE"), "hngCategory.dat=" + category, "hngGeom.QQ.dat=" + geometry));
+            }
+            finally
+            {
+                File.Delete(category);
+                File.Delete(geometry);
+            }
         }
     }
 }

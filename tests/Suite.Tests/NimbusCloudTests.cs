@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using BelvoDex.Gateways.Designer.Client.Common;
 using nimbus::LormeNix.Integration.Nimbus;
 using nimbus::LormeNix.Integration.Nimbus.Utilities;
 using nimbus::LormeNix.Integration.Nimbus.Utilities.FileSystem;
@@ -71,6 +72,29 @@ namespace Suite.Tests
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
                 if (Directory.Exists(root))
                     Directory.Delete(root, true);
+            }
+        }
+
+        // A downloaded archive whose model file is named otherwise is unpacked under the archive's name.
+        [Fact]
+        public void Extract_NamesTheModelAfterItsArchive()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "nimbus-extract-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var zip = new MemoryStream();
+                using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+                using (var writer = new StreamWriter(archive.CreateEntry("Other.mmdl").Open()))
+                    writer.Write("model");
+                var download = new TemporaryFileConfig<ModelFileMetaData>("Job7.zip", zip.ToArray(), new ModelFileMetaData("", 1, true, ""));
+
+                Assert.Equal(Path.Combine(folder, "Job7.mmdl"), new FileUtilities().Extract(download, folder));
+                Assert.Equal(new[] { "Job7.mmdl" }, Directory.GetFiles(folder).Select(Path.GetFileName).ToArray());
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
             }
         }
     }

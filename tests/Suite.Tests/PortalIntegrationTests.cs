@@ -26,5 +26,15 @@ namespace Suite.Tests
             Assert.False(portal.HasLoggedIn);
             Assert.Equal(string.Empty, portal.CurrentPortalURL);
         }
+
+        // A save that does not reach a portal reports false, so the caller is not told the job was
+        // saved.
+        [Fact]
+        public void SaveToAPortalThatDoesNotAnswerReportsFalse()
+        {
+            var portal = Load();
+            Assert.False(portal.Login("http://127.0.0.1:1/", "user", "secret"));
+            Assert.False(portal.SaveDocumentData(1, "House.job", "first", new byte[] { 1, 2, 3 }));
+        }
     }
 }

@@ -87,6 +87,20 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void TransferDataCloneKeepsTheBundlePanelsFields()
+        {
+            var panel = new OutputBundlePanelRecord { AssemblyId = 7, LeftEdgeHoldBack = 12.5 };
+            var data = new OutputAssemblyTransferData { BundleList = new List<IOutputBundleRecord> { new OutputBundleRecord { BundleItemList = new List<IOutputBundleItemRecord> { panel } } } };
+
+            var copy = (OutputAssemblyTransferData)data.Clone();
+
+            var copied = Assert.IsType<OutputBundlePanelRecord>(((OutputBundleRecord)copy.BundleList.Single()).BundleItemList.Single());
+            Assert.NotSame(panel, copied);
+            Assert.Equal(7, copied.AssemblyId);
+            Assert.Equal(12.5, copied.LeftEdgeHoldBack);
+        }
+
+        [Fact]
         public void AllMembersOfAnAssemblyIncludeThoseOfItsLayers()
         {
             var layer = new OutputAssemblyLayerRecord { MemberList = new List<IOutputMemberRecord> { new OutputMemberRecord { NameExternal = "Plate", MemberType = OutputMemberType.TopPlate } } };

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -19,7 +20,7 @@ namespace Suite.Tests
     /// (UnitTestOutputDataProvider.dll, region UnitTest), lengths read in a units set, job
     /// packages written and read back, and DXF drawings.
     /// </summary>
-    public class ReportEngineTests : IDisposable
+    public partial class ReportEngineTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "lnxrep-" + Guid.NewGuid().ToString("N"));
 
@@ -64,6 +65,7 @@ namespace Suite.Tests
         {
             Report report = new RDLParser(rdl, Guid.NewGuid()).Parse(false);
             report.RunGetData(null);
+            report.LayoutFinalPass();
             string file = Path.Combine(_folder, "items.csv");
             using (IStreamGen streamGenerator = BasicFileHandler.Instance.GetStreamGenerator(file, true, null))
                 report.RunRender(streamGenerator, new OutputPresentationParameters(OutputPresentationType.CSV, TargetType.File, _folder));
@@ -148,6 +150,40 @@ namespace Suite.Tests
             int entities = Array.IndexOf(lines, "ENTITIES");
             Assert.True(entities > 0);
             Assert.Contains("LINE", lines.Skip(entities));
+        }
+
+        [Fact]
+        public void DxfDrawingWritesDecimalPointsWhateverTheCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            string file = Path.Combine(_folder, "decimals.dxf");
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                DxfDocument drawing = new DxfDocument();
+                drawing.AddLine(new Point(0, 0), new Point(1.5, 2.25));
+                Assert.True(drawing.WriteToFile(file));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            string[] lines = File.ReadAllLines(file).Select(l => l.Trim()).ToArray();
+            Assert.Contains("1.5", lines);
+            Assert.Contains("2.25", lines);
+        }
+
+        [Fact]
+        public void FlowListWithoutRepeatSizesRunsItsRows()
+        {
+            int table = ItemsReport.IndexOf("<Table ");
+            int tableEnd = ItemsReport.IndexOf("</Table>") + "</Table>".Length;
+            string csv = RunToCsv(ItemsReport.Substring(0, table) + @"<FlowList Name='Cards'><DataSetName>Items</DataSetName><Width>2in</Width><Direction>TopDown</Direction>
+      <ReportItems><Textbox Name='Card'><Value>=Fields!Qty.Value * 10</Value></Textbox></ReportItems></FlowList>" + ItemsReport.Substring(tableEnd));
+
+            Assert.Contains("20", csv);
+            Assert.Contains("50", csv);
         }
 }
 }
