@@ -1,9 +1,6 @@
 using System;
 using System.ComponentModel;
-using System.IO;
-using LormeNix.Reporting.ReportEngine.Constants;
 using LormeNix.Reporting.ReportEngine.Core;
-using LormeNix.Reporting.ReportEngine.Core.Render;
 using Xunit;
 
 namespace Suite.Tests
@@ -21,22 +18,11 @@ namespace Suite.Tests
   </ReportPage></ReportPages></Report>";
         }
 
-        private string RunBodyToCsv(string items)
-        {
-            Report report = new RDLParser(BodyReport(items), Guid.NewGuid()).Parse(false);
-            report.RunGetData(null);
-            report.LayoutFinalPass();
-            string file = Path.Combine(_folder, "body.csv");
-            using (IStreamGen streamGenerator = BasicFileHandler.Instance.GetStreamGenerator(file, true, null))
-                report.RunRender(streamGenerator, new OutputPresentationParameters(OutputPresentationType.CSV, TargetType.File, _folder));
-            return File.ReadAllText(file);
-        }
-
         [Fact]
         public void MultiColumnPanelWithoutWidthIsLaidOutAndRun()
         {
-            string csv = RunBodyToCsv(@"<MultiColumnPanel Name='Cols'><Columns>2</Columns><ReportItems>
-  <Textbox Name='Note'><Value>Inside</Value></Textbox></ReportItems></MultiColumnPanel>");
+            string csv = RunToCsv(BodyReport(@"<MultiColumnPanel Name='Cols'><Columns>2</Columns><ReportItems>
+  <Textbox Name='Note'><Value>Inside</Value></Textbox></ReportItems></MultiColumnPanel>"));
 
             Assert.Contains("Inside", csv);
         }
@@ -44,7 +30,7 @@ namespace Suite.Tests
         [Fact]
         public void RuntimeSymbolOfANumberAddsAsANumber()
         {
-            string csv = RunBodyToCsv(@"<Textbox Name='Copies'><Value>=SetRuntimeSymbol(""Copies"", ""FilePath"", 2) + 3</Value></Textbox>");
+            string csv = RunToCsv(BodyReport(@"<Textbox Name='Copies'><Value>=SetRuntimeSymbol(""Copies"", ""FilePath"", 2) + 3</Value></Textbox>"));
 
             Assert.Contains("5", csv);
             Assert.DoesNotContain("23", csv);
