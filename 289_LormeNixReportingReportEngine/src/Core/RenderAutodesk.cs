@@ -134,6 +134,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                  EngineResourceHelper.GetResourceString("AutodeskRendering_ModelLoadFailedFormat"),
                  resultCode);
                 this._report?.Log?.LogError(8, message);
+                _renderingSupport.TerminateRealDWG(out _);
                 throw new InvalidOperationException(message);
             }
 
@@ -723,7 +724,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     // The underline or strike line is a tenth of the font size. A 12-point font
                     // gives 1.2. The line is rotated about the text position so it follows the
                     // text.
-                    var decorationLineWidth = styleInfo.FontSize / 10f;
+                    var decorationLineWidth = styleInfo.FontSize / 10f * _pointsToFileUnitsFactor;
                     AutodeskDrawHelper.CalculateTextDecorationPoints(textPosition, textLineWidths[lineNumber], styleInfo, out var decorationStart, out var decorationEnd);
                     if (hasAngle)
                     {
@@ -879,7 +880,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     var padTop = styleInfo.PaddingTop * _pointsToFileUnitsFactor;
                     var padRight = styleInfo.PaddingRight * _pointsToFileUnitsFactor;
                     var padBottom = styleInfo.PaddingBottom * _pointsToFileUnitsFactor;
-                    boxRect = new Rect(rectangle.Left + padLeft, rectangle.Top + padTop, rectangle.Width - (padLeft + padRight), rectangle.Height - (padTop + padBottom));
+                    boxRect = new Rect(rectangle.Left + padLeft, rectangle.Top - padTop, rectangle.Width - (padLeft + padRight), rectangle.Height - (padTop + padBottom));
                 }
                 else
                 {
@@ -1322,6 +1323,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 if (CurrentItemNeedsScaling)
                 {
                     EnsureCurrentItemNotScaled();
+                    _currentItemRescaler = null;
                 }
                 else if (!(previousPageItem.SourceItem is Chart))
                 {
