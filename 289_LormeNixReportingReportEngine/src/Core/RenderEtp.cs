@@ -1423,6 +1423,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             {
                // If we're still holding on to a rescaler, we must not reset the scaling back.
                this.EnsureCurrentItemNotScaled();
+               this._currentItemRescaler = null;
             }
             else if ( !( previousPageItem.SourceItem is LormeNix.Reporting.ReportEngine.Core.Chart ) )
             {
