@@ -128,9 +128,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// </summary>
         internal void ProcessPageSets(IList<Pages> pageSets, Action<Pages> cleanupPagesAction)
         {
+            bool started = false;
             try
             {
                 Start();
+                started = true;
 
                 foreach (Pages pages in pageSets)
                 {
@@ -150,7 +152,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
             }
             finally
             {
-                End();
+                if (started)
+                    End();
             }
         }
 
