@@ -751,7 +751,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 				}
 
 				// Determine if we have a background.
-				if (this.Style != null)
+				if (this.Style != null || this.Watermark != null)
 				{
 					float topMargin = this.TopMargin.Points;
 					float leftMargin = this.LeftMargin.Points;
@@ -769,7 +769,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 						if (!String.IsNullOrWhiteSpace(watermarkValue))
 						{
 							watermarkText = new PageText(watermarkValue, null);
-							watermarkText.SI = si;
+							watermarkText.SI = si ?? new StyleInfo();
 							watermarkText.X = leftMargin;
 							watermarkText.Y = topMargin;
 							watermarkText.W = cw;
@@ -779,7 +779,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
 					// The watermark and background are alternatives: when there is watermark text,
 					// no background rectangle is built.
-					if (watermarkText == null)
+					if (watermarkText == null && this.Style != null)
 					{
 						if (this.Style.BorderStyle != null || this.Style.BackgroundColor != null || (this.Style.BackgroundImage != null && this.Style.BackgroundImage.Source != StyleBackgroundImageSourceEnum.None))
 						{
