@@ -570,7 +570,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
          }
 
          object[] values = _defaultValue.GetValue(report);
-         if (values == null)
+         if (values == null || (values.Length == 0 && this.SettingAndParameterMode != SettingAndParameterMode.Legacy))
          {
             return null;
          }
@@ -1278,7 +1278,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                   {
                      foreach (object validDataValue in validDataValues)
                      {
-                        if (validDataValue.ToString() == defaultRuntimeValue.ToString())
+                        if (validDataValue != null && validDataValue.ToString() == defaultRuntimeValue.ToString())
                         {
                            return true;
                         }
@@ -1488,7 +1488,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                }
                else
                {
-                  if (this._defaultValues != null)
+                  if (this._defaultValues != null && this._defaultValues.Length > 0)
                   {
                      if (this._parameter._isMultivalue)
                      {
@@ -1520,7 +1520,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
          public void UpdateParameterValue(object parameterValue)
          {
             // Special cases for multi-value parameter type
-            IEnumerable valuesEnum = parameterValue as IEnumerable;
+            IEnumerable valuesEnum = parameterValue is string ? null : parameterValue as IEnumerable;
             // For a single-value parameter given a sequence, only the first element is applied. An
             // empty sequence leaves the stored value untouched.
             if (!this._parameter.MultiValue && valuesEnum != null)
