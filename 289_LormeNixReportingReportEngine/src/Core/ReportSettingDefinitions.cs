@@ -144,7 +144,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         /// <private/>
         public void CopyTo(Array array, int index)
         {
-            _items.CopyTo(array, index);
+            _items.Values.CopyTo(array, index);
         }
 
         /// <private/>
