@@ -189,8 +189,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                                 XTextFormatter tf = new XTextFormatter(xGraphics);
                                 tf.Alignment = PdfSharpCore.Drawing.Layout.XParagraphAlignment.Justify;
                                 // The box has zero height. XTextFormatter lays the text out from
-                                // the box's top-left corner, here the glyph run's baseline origin.
-                                tf.DrawString(textToDraw, font, foregroundBrush, new XRect(glyphRun.BaselineOrigin.X, glyphRun.BaselineOrigin.Y, width, 0.0));
+                                // the box's top-left corner, so the box is raised by the font's ascent above the glyph run's baseline origin.
+                                tf.DrawString(textToDraw, font, foregroundBrush, new XRect(glyphRun.BaselineOrigin.X, glyphRun.BaselineOrigin.Y - font.GetHeight() * font.FontFamily.GetCellAscent(font.Style) / font.FontFamily.GetLineSpacing(font.Style), width, 0.0));
                                 // Restore has to happen here, because the continue below skips the
                                 // Restore at the end of the loop body.
                                 xGraphics.Restore(xs);
@@ -293,7 +293,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             ScaleTransform scaleTransform = transform as ScaleTransform;
             if (scaleTransform != null)
             {
-                xGraphics.ScaleTransform(scaleTransform.ScaleX, scaleTransform.ScaleY);
+                xGraphics.ScaleAtTransform(scaleTransform.ScaleX, scaleTransform.ScaleY, new XPoint(scaleTransform.CenterX, scaleTransform.CenterY));
                 return;
             }
 
@@ -314,7 +314,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             SkewTransform skewTransform = transform as SkewTransform;
             if (skewTransform != null)
             {
-                xGraphics.ShearTransform(skewTransform.AngleX, skewTransform.AngleY);
+                xGraphics.ShearTransform(Math.Tan(skewTransform.AngleX * Math.PI / 180.0), Math.Tan(skewTransform.AngleY * Math.PI / 180.0));
                 return;
             }
 
@@ -364,7 +364,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     if (radialGradientBrush != null)
                     {
                         xBrush = new XRadialGradientBrush(new XPoint(radialGradientBrush.GradientOrigin.X, radialGradientBrush.GradientOrigin.Y),
-                            new XPoint(radialGradientBrush.Center.X, radialGradientBrush.Center.Y), radialGradientBrush.GradientOrigin.X, radialGradientBrush.GradientOrigin.Y,
+                            new XPoint(radialGradientBrush.Center.X, radialGradientBrush.Center.Y), 0.0, Math.Max(radialGradientBrush.RadiusX, radialGradientBrush.RadiusY),
                             GetXColor(radialGradientBrush.GradientStops[0].Color),
                             GetXColor(radialGradientBrush.GradientStops[1].Color));
                     }
@@ -390,7 +390,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             XBrush xBrush = GetXBrush(brush);
 
             XPen xPen;
-            if (pen != null)
+            if (pen != null && pen.Brush is SolidColorBrush)
             {
                 xPen = new XPen(GetXColor((pen.Brush as SolidColorBrush).Color), pen.Thickness);
                 if (pen.DashStyle == DashStyles.Dash)
@@ -462,7 +462,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 // never pays for corner arcs.
                 if (rectGeometry.RadiusX != 0 || rectGeometry.RadiusY != 0)
                 {
-                    xGraphics.DrawRoundedRectangle(xPen, xBrush, rectGeometry.Rect.X, rectGeometry.Rect.Y, rectGeometry.Rect.Width, rectGeometry.Rect.Height, rectGeometry.RadiusX, rectGeometry.RadiusY);
+                    xGraphics.DrawRoundedRectangle(xPen, xBrush, rectGeometry.Rect.X, rectGeometry.Rect.Y, rectGeometry.Rect.Width, rectGeometry.Rect.Height, rectGeometry.RadiusX * 2, rectGeometry.RadiusY * 2);
                 }
                 else
                 {
@@ -587,8 +587,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         if (lineSegment.IsStroked)
                         {
                             xGraphics.DrawLine(pen, oldPoint.X, oldPoint.Y, lineSegment.Point.X, lineSegment.Point.Y);
-                            oldPoint = lineSegment.Point;
                         }
+                        oldPoint = lineSegment.Point;
                         continue;
                     }
 
@@ -603,8 +603,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             Rect ellipseBounds = arcParameters.EllipseBounds;
                             xGraphics.DrawArc(pen, ellipseBounds.X, ellipseBounds.Y, ellipseBounds.Width, ellipseBounds.Height, 
                                 arcParameters.StartAngleDegrees, arcParameters.SweepAngleDegrees);
-                            oldPoint = arcSegment.Point;
                         }
+                        oldPoint = arcSegment.Point;
                         continue;
                     }
 
@@ -617,8 +617,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             xGraphics.DrawBezier(pen, oldPoint.X, oldPoint.Y, bezierSegment.Point1.X, bezierSegment.Point1.Y,
                                 bezierSegment.Point2.X, bezierSegment.Point2.Y, 
                                 bezierSegment.Point3.X, bezierSegment.Point3.Y);
-                            oldPoint = bezierSegment.Point3;
                         }
+                        oldPoint = bezierSegment.Point3;
                         continue;
                     }
 
@@ -639,12 +639,12 @@ namespace LormeNix.Reporting.ReportEngine.Core
                     QuadraticBezierSegment quadraticBezierSegment = segment as QuadraticBezierSegment;
                     if (quadraticBezierSegment != null)
                     {
-                        // The quadratic segment's three points are passed to DrawCurve as a
-                        // cardinal spline through those points.
-                        xGraphics.DrawCurve(pen, new XPoint[]{
-                            new XPoint(oldPoint.X, oldPoint.Y),
-                            new XPoint(quadraticBezierSegment.Point1.X, quadraticBezierSegment.Point1.Y),
-                            new XPoint(quadraticBezierSegment.Point2.X, quadraticBezierSegment.Point2.Y)});
+                        // The quadratic segment is converted to the equivalent cubic Bezier and
+                        // drawn with DrawBezier.
+                        xGraphics.DrawBezier(pen, oldPoint.X, oldPoint.Y,
+                            oldPoint.X + 2.0 / 3.0 * (quadraticBezierSegment.Point1.X - oldPoint.X), oldPoint.Y + 2.0 / 3.0 * (quadraticBezierSegment.Point1.Y - oldPoint.Y),
+                            quadraticBezierSegment.Point2.X + 2.0 / 3.0 * (quadraticBezierSegment.Point1.X - quadraticBezierSegment.Point2.X), quadraticBezierSegment.Point2.Y + 2.0 / 3.0 * (quadraticBezierSegment.Point1.Y - quadraticBezierSegment.Point2.Y),
+                            quadraticBezierSegment.Point2.X, quadraticBezierSegment.Point2.Y);
                         oldPoint = quadraticBezierSegment.Point2;
                         continue;
                     }
