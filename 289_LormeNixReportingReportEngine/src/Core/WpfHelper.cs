@@ -716,10 +716,10 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
                         string ds = sb.ToString();
                         // The description is the text after the last hyphen, skipping the hyphen
-                        // and one following character. Text that has no hyphen, or is shorter than
-                        // two characters, would give a Substring start outside the string.
+                        // and one following character. A start past the end of the text is held at
+                        // the end, which gives an empty description.
                         int indx = ds.LastIndexOf("-");
-                        ds = ds.Substring(indx + 2);
+                        ds = ds.Substring(Math.Min(indx + 2, ds.Length));
                         descriptions.Add(ds);
 
                         sb = new System.Text.StringBuilder();
