@@ -346,6 +346,10 @@ namespace LormeNix.Reporting.ReportEngine.Core {
                             _clipStack.Add(clipRect);
                             return;
                         }
+                        else {
+                            _clipStack.Add(new Rect(topRect.X, topRect.Y, 0, 0));
+                            return;
+                        }
                     }
                 }
             }
@@ -482,6 +486,8 @@ namespace LormeNix.Reporting.ReportEngine.Core {
                     // A native ellipse is only written when it lies wholly inside the clip.
                     // Otherwise its outline is tessellated and clipped as a closed polyline.
                     if(!isClipped || (isClipped && clipRect.Contains(bounds))) {
+                        SelectFill(primitive.Brush);
+                        SelectPen(primitive.Pen);
                         _etpOutput.WriteEllipse(
                             new RectangleF(
                                 (float)bounds.X,
@@ -544,6 +550,7 @@ namespace LormeNix.Reporting.ReportEngine.Core {
                 }
                 else {
                     List<Point> etpPoints = this.TransformToEtp(points);
+                    this.SelectPen(outline);
                     this.DrawClippedPolyline(etpPoints, figure.IsClosed, outline);
                 }
             }
@@ -892,7 +899,9 @@ namespace LormeNix.Reporting.ReportEngine.Core {
                 SysDrawing.Bitmap sysDrawingImage;
                 using(MemoryStream memoryStream = new MemoryStream()) {
                     encoder.Save(memoryStream);
-                    sysDrawingImage = new SysDrawing.Bitmap(memoryStream);
+                    using(SysDrawing.Bitmap streamImage = new SysDrawing.Bitmap(memoryStream)) {
+                        sysDrawingImage = new SysDrawing.Bitmap(streamImage);
+                    }
                 }
 
                 PointF topLeft = RoundToEtp(transformedBounds.TopLeft);
