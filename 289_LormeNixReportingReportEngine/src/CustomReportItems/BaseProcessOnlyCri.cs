@@ -100,8 +100,12 @@ namespace LormeNix.Reporting.ReportEngine.CustomReportItems
         stringFormat.Alignment = StringAlignment.Center;
         stringFormat.LineAlignment = StringAlignment.Center;
 
-        // The Font and StringFormat made here are not disposed.
-        g.DrawString(EngineResourceHelper.GetResourceString("CustomReportItem_ProcessOnlyText"), new Font("Arial", 10), Brushes.DarkGray, imageRectangle, stringFormat);
+        // The Font and StringFormat made here are disposed after drawing.
+        using (var font = new Font("Arial", 10))
+        using (stringFormat)
+        {
+          g.DrawString(EngineResourceHelper.GetResourceString("CustomReportItem_ProcessOnlyText"), font, Brushes.DarkGray, imageRectangle, stringFormat);
+        }
       }
     }
     #endregion
