@@ -152,7 +152,16 @@ namespace LormeNix.Reporting.ReportEngine.CustomReportItems
 
 				case SettingValueType.Length:
 					double units;
-					return double.TryParse(value, out units) ? units : 0.0;
+					if (double.TryParse(value, out units))
+						return units;
+					try
+					{
+						return UnitsManager.ConvertLengthString(value, Guid.Empty);
+					}
+					catch
+					{
+						return 0.0;
+					}
 
 				case SettingValueType.Font:
 					return IsValidFontName(value) ? (object)value : "Arial";
