@@ -8,6 +8,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using System.ComponentModel;
 using System.Globalization;
+using System.Security;
 using LormeNix.Reporting.ReportEngine.Resources;
 
 namespace LormeNix.Reporting.ReportEngine.CustomReportItems
@@ -74,11 +75,11 @@ namespace LormeNix.Reporting.ReportEngine.CustomReportItems
 			xml.Append("<CustomProperty>");
 
 			xml.Append("<Name>");
-			xml.Append(name);
+			xml.Append(SecurityElement.Escape(name));
 			xml.Append("</Name>");
 
 			xml.Append("<Value>");
-			xml.Append(value);
+			xml.Append(SecurityElement.Escape(value));
 			xml.Append("</Value>");
 
 			xml.Append("</CustomProperty>");
@@ -281,7 +282,7 @@ namespace LormeNix.Reporting.ReportEngine.CustomReportItems
 				}
 				else
 				{
-					if ((value as string) != null && String.IsNullOrWhiteSpace(value as string))
+					if (value == null || ((value as string) != null && String.IsNullOrWhiteSpace(value as string)))
 					{
 						retval = defaultValue;
 					}
@@ -446,7 +447,16 @@ namespace LormeNix.Reporting.ReportEngine.CustomReportItems
 				fixed (byte* ptr = pixels)
 				{
 					System.IntPtr pptr = new IntPtr(ptr);
-					return new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, pptr);
+					using (Bitmap wrapped = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, pptr))
+					{
+						Bitmap copy = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+						using (Graphics g = Graphics.FromImage(copy))
+						{
+							g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+							g.DrawImageUnscaled(wrapped, 0, 0);
+						}
+						return copy;
+					}
 				}
 			}
 		}
