@@ -68,7 +68,7 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
 
 		/// <summary>
 		/// If no RootNode element parses into a known node type, the root stays null. Later calls
-		/// to Clone or ProducesSameOutput dereference it directly.
+		/// to ProducesSameOutput dereference it directly.
 		/// </summary>
 		public EngineCollationFlow(XmlNode node)
 		{
@@ -131,11 +131,11 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
 
 		public override int GetHashCode()
 		{
-			// Mixes in the root's hash only when a root exists, so a flow with no root hashes on
-			// its flag alone.
+			// Mixes in the root's hash only when a root exists and this is not a default flow, so
+			// any other flow hashes on its flag alone.
 			int hashCode = _defaultFlow.GetHashCode();
 
-			if (_rootNode != null)
+			if (_rootNode != null && !_defaultFlow)
 			{
 				hashCode = hashCode ^ _rootNode.GetHashCode();
 			}
@@ -147,7 +147,7 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
 		{
 			return new EngineCollationFlow
 			{
-				_rootNode = _rootNode.Clone() as EngineCollationFlowNode,
+				_rootNode = (_rootNode == null) ? null : _rootNode.Clone() as EngineCollationFlowNode,
 				_defaultFlow = _defaultFlow
 			};
 		}
