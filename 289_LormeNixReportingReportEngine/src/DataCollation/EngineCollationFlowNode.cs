@@ -115,9 +115,9 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
 			get { return _name; }
 			set
 			{
-				// The name is compared case-insensitively, so a change of case only is neither
-				// stored nor notified. It throws if the current name is null.
-				if (!_name.Equals(value, StringComparison.OrdinalIgnoreCase))
+				// The name is compared case-sensitively, so a change of case only is stored and
+				// notified. It throws if the current name is null.
+				if (!_name.Equals(value, StringComparison.Ordinal))
 				{
 					_name = value;
 					OnPropertyChanged("Name");
@@ -476,6 +476,10 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
 				{
 					return false;
 				}
+			}
+			else if (rhs._parent != null)
+			{
+				return false;
 			}
 
 			int modifiersCount = _modifiers.Count;
