@@ -88,7 +88,7 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
     /// </summary>
     public ProcessingCommand()
     {
-      // The default constructor always makes a new id; Clone overwrites it with the source id.
+      // The default constructor always makes a new id; Clone keeps the source id.
       _id = Guid.NewGuid();
     }
 
@@ -143,16 +143,8 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
     /// </returns>
     public object Clone()
     {
-      // Always returns a base ProcessingCommand even for derived types, and ExecutionMode is not
-      // copied, so the clone has the default mode.
-      return new ProcessingCommand()
-      {
-          _name = _name, 
-          _id = _id, 
-          _isConfigurable = _isConfigurable, 
-          _supportedContextType = _supportedContextType, 
-          _runningMode = _runningMode,
-      };
+      // Returns a copy of the same runtime type with all fields, including ExecutionMode.
+      return MemberwiseClone();
     }
 
     #endregion
