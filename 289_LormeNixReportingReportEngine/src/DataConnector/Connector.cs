@@ -21,9 +21,10 @@ namespace LormeNix.Reporting.ReportEngine.DataConnector
         private static IDataConnector _currentConnector;
 
         /// <summary>
-        /// Not thread-static, unlike _currentConnector, so the logger last set on any thread is the
-        /// one all threads use.
+        /// Thread-static, like _currentConnector, so each thread logs through the logger of its own
+        /// connector.
         /// </summary>
+        [ThreadStatic]
         private static ExceptionLogger _exceptionLogger;
 
         /// <summary>
@@ -235,6 +236,8 @@ namespace LormeNix.Reporting.ReportEngine.DataConnector
                         _currentConnector = connectorFactory.GetDataConnector(null, out result);
                         _exceptionLogger = _currentConnector.SupplyExceptionLogger();
                     }
+                    else
+                        result = OperationResult.CreateFailedResult("SapphireDataConnector factory method could not be loaded.");
                 }
                 else
                     result = OperationResult.CreateFailedResult("SapphireDataConnector assembly could not be loaded.");
@@ -276,6 +279,8 @@ namespace LormeNix.Reporting.ReportEngine.DataConnector
                         _currentConnector = connectorFactory.GetDataConnector(null, out result);
                         _exceptionLogger = _currentConnector.SupplyExceptionLogger();
                     }
+                    else
+                        result = OperationResult.CreateFailedResult("Suite independent DataConnector factory method could not be loaded.");
                 }
                 else
                     result = OperationResult.CreateFailedResult("Suite independent DataConnector assembly could not be loaded.");
