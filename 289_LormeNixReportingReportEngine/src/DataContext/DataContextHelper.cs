@@ -362,7 +362,7 @@ namespace LormeNix.Reporting.ReportEngine.DataContext
 									}
 									if (ch == sequenceToken)
 									{
-										break;
+										continue;
 									}
 									// The "(" is left in place so that the group branch below
 									// consumes it and attaches it to this value.
@@ -410,6 +410,7 @@ namespace LormeNix.Reporting.ReportEngine.DataContext
 							{
 								if (needsClosingBracket)
 								{
+									position++;
 									break;
 								}
 								resultError = EngineResourceHelper.GetResourceString("DataContext_ExtraClosingBracket");
