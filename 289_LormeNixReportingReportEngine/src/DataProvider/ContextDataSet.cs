@@ -287,7 +287,7 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
          if (secondaryContext == null)
          {
             // With no secondary, its type reads as None and its part is null; the display name
-            // column is not set here and keeps whatever the new row started with.
+            // column is set to empty like the other string columns.
             rowData[(int)Fields.SecondaryType] = DataContextType.None;
             rowData[(int)Fields.SecondaryId] = string.Empty;
             rowData[(int)Fields.SecondaryRawId] = string.Empty;
@@ -295,6 +295,7 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
             rowData[(int)Fields.SecondaryData] = null;
             rowData[(int)Fields.SecondaryPart] = null;
             rowData[(int)Fields.SecondaryAdaptor] = string.Empty;
+            rowData[(int)Fields.SecondaryDisplayName] = string.Empty;
          }
          else
          {
