@@ -244,7 +244,7 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
          AddItem(itemB);
 
          var association = new DataAssociation(itemA, itemB);
-         // Pairs are compared by end order, so (A,B) and (B,A) are both kept as separate entries.
+         // Pairs are compared in either end order, so (A,B) and (B,A) count as the same entry.
          if (!_associations.Contains(association, new DataAssociationComparer()))
          {
             _associations.Add(association);
@@ -425,7 +425,8 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
          bool IEqualityComparer<DataAssociation>.Equals(DataAssociation associationX, DataAssociation associationY)
          {
             if ((associationX != null) && (associationY != null))
-               return associationX.End1.SameDataAs(associationY.End1) && associationX.End2.SameDataAs(associationY.End2);
+               return (associationX.End1.SameDataAs(associationY.End1) && associationX.End2.SameDataAs(associationY.End2)) ||
+                      (associationX.End1.SameDataAs(associationY.End2) && associationX.End2.SameDataAs(associationY.End1));
             return (associationX == null) && (associationY == null);
          }
 
