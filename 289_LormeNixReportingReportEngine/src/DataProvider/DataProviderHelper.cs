@@ -463,9 +463,10 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
 			var contextParts = new List<DataContextPart>(originalCount);
 			if (IsSameContextManagerType(primaryContextManager, targetContextManager))
 			{
-				// When originalContext is null, AddRange throws here, even when both managers are
+				// When originalContext is null, an empty list is returned, even when both managers are
 				// of the same type.
-				contextParts.AddRange(originalContext);
+				if (originalContext != null)
+					contextParts.AddRange(originalContext);
 			}
 			else if (originalCount > 0)
 			{
@@ -1386,11 +1387,12 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
 		{
 			// A plain static flag keeps this method from re-entering itself while conversion is
 			// under way. A nested call returns false with an empty subset. The flag is cleared on
-			// every normal return, but an exception thrown inside leaves it set, and then every
-			// later call returns false.
+			// every return, and also when an exception is thrown inside.
 			if (!_convertingContext)
 			{
 				_convertingContext = true;
+				try
+				{
 
 				// collect the equivalent types of the requested types in the manager the parts were resolved from
 				var equivalentRequestedTypes = new List<DataContextType>();
@@ -1485,6 +1487,11 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
 					}
 				}
 				_convertingContext = false;
+				}
+				finally
+				{
+					_convertingContext = false;
+				}
 			}
 			subsetOfParts = Enumerable.Empty<DataContextPart>();
 			return false;
