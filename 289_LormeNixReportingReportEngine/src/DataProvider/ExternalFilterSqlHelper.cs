@@ -287,13 +287,10 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
 					{
 						string stringResult = Convert.ToString(value, CultureInfo.InvariantCulture);
 
-						if (!IsQuotedSqlLiteral(stringResult))
-						{
-							if (stringResult.Contains(_singleQuote))
-								stringResult = stringResult.Replace(_singleQuote, _doubleSingleQuote);
+						if (stringResult.Contains(_singleQuote))
+							stringResult = stringResult.Replace(_singleQuote, _doubleSingleQuote);
 
-							stringResult = _singleQuote + stringResult + _singleQuote;
-						}
+						stringResult = _singleQuote + stringResult + _singleQuote;
 
 						return stringResult;
 					}
