@@ -250,7 +250,7 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
             }
             // Returns how many slots hold real field data; for example, an array of 5 with 3
             // fields returns 3.
-            return Math.Min(values.Length, _results.FieldData.Count);
+            return _results.FieldData == null ? 0 : Math.Min(values.Length, _results.FieldData.Count);
         }
 
         public bool IsDBNull(int i)
