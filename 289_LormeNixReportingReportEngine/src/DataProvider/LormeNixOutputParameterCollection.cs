@@ -30,8 +30,8 @@ namespace LormeNix.Reporting.ReportEngine.DataProvider
 			}
 			set 
 			{
-				// A value that is not a LormeNixOutputParameter is stored as null.
-				base[IndexOf(parameterName)] = value as LormeNixOutputParameter;
+				// A value that is not a LormeNixOutputParameter throws InvalidCastException.
+				base[IndexOf(parameterName)] = (LormeNixOutputParameter)value;
 			}
 		}
 
