@@ -45,6 +45,8 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
         _sortedSettings = new List<KeyValuePair<string, T>>(settings);
         _sortedSettings.Sort(_indexComparer);
       }
+      else
+        _sortedSettings = new List<KeyValuePair<string, T>>();
     }
 
     /// <summary>
