@@ -1361,7 +1361,7 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
         case 	TypeCode.Double :
 
           // ReSharper disable once PossibleInvalidCastException
-          return ((Double)value).ToString(CultureInfo.InvariantCulture);
+          return ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
 
         case 	TypeCode.String :
         
@@ -1433,8 +1433,8 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
           case 	TypeCode.Double :
 
             // ReSharper disable once PossibleInvalidCastException
-            var doubleValue = (Double)value;
-            stringValue = doubleValue.ToString(CultureInfo.InvariantCulture);
+            var doubleValue = (IFormattable)value;
+            stringValue = doubleValue.ToString(null, CultureInfo.InvariantCulture);
             break;
 
           case 	TypeCode.String :
@@ -1689,7 +1689,7 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
         case 	TypeCode.Double :
 
           // ReSharper disable once PossibleInvalidCastException
-          return ((Double)value).ToString(CultureInfo.CurrentCulture);
+          return ((IFormattable)value).ToString(null, CultureInfo.CurrentCulture);
 
         case 	TypeCode.String :
         case 	TypeCode.Object :     // This is how we end up with Enumerations - they have no corresponding .Net typecode
@@ -1737,16 +1737,18 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
         var builder = new StringBuilder();
 
         // Null and empty items are written as empty text, so ["a", null, "b"] gives "a;;b".
+        var isFirst = true;
         foreach (var str in items) // have to iterate ref types
         {
           var subString = FormatStringForMultiValueString(str, _invariantSeparator);
           // The separator goes before every item except the first, so there is no trailing
-          // separator. An empty first item adds nothing to the builder, so the next item gets no
+          // separator. An empty first item still counts as the first item, so the next item gets a
           // separator before it.
-          if (builder.Length > 0)
+          if (!isFirst)
           {
             builder.Append(_invariantSeparator);
           }
+          isFirst = false;
           builder.Append(subString);
         }
         return builder.ToString();
@@ -1817,6 +1819,7 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
       // "a;'b;c';'it''s'" gives a, b;c and it's.
       var items = new List<String>();
       int waitCharacterCount = 0;
+      var index = -1;
 
       var inSingleQuote = false;
       var characterEscape = false;
@@ -1825,6 +1828,7 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
 
       foreach (var c in allItems)
       {
+        index += 1;
         var separatorDetected = false;
 
         // After a separator longer than one character, its remaining characters are skipped here.
@@ -1862,7 +1866,7 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
               item.Append(c);
             }
           }
-          else if (c == separator[0])
+          else if (c == separator[0] && string.CompareOrdinal(allItems, index, separator, 0, separator.Length) == 0)
           {
             if (inSingleQuote)
             {
@@ -1904,8 +1908,8 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
         }
       }
 
-      // Add whatever is left. Will always contain at least one char
-      if (item.Length > 0)
+      // Add whatever is left. After a separator this may be an empty item.
+      if (item.Length > 0 || items.Count > 0)
       {
         items.Add(item.ToString());
       }
@@ -2022,7 +2026,7 @@ namespace LormeNix.Reporting.ReportEngine.Helpers
       }
       else
       {
-        valueString = ObjectToString(value, type);
+        valueString = TryObjectToString(value, type, out var text) ? text : Convert.ToString(value, CultureInfo.InvariantCulture);
       }
 
       // An empty string is treated like null and follows allowNull.
