@@ -98,6 +98,7 @@ namespace LormeNix.Reporting.ReportEngine.Integration
 		{
 			if (node != null)
 			{
+				if (node.Attributes != null)
 				foreach (XmlAttribute attribute in node.Attributes)
 				{
 					switch (attribute.LocalName)
