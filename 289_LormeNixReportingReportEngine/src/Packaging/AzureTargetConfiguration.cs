@@ -308,7 +308,7 @@ namespace LormeNix.Reporting.ReportEngine.Packaging
 
 				do
 				{
-					string tryFileName = Path.ChangeExtension( String.Format("{0} ({1})", fileName, count++), fileExt );
+					string tryFileName = String.Format( "{0} ({1}){2}", fileName, count++, fileExt );
 					effectiveFilePath = Path.Combine( _targetFolder, tryFileName );
 				} while ( File.Exists(effectiveFilePath) );
 			}
