@@ -90,7 +90,7 @@ namespace LormeNix.Reporting.ReportEngine.Packaging
 
 				do
 				{
-					string tryFileName = Path.ChangeExtension( String.Format("{0} ({1})", fileNamePart, count++), filExt );
+					string tryFileName = String.Format( "{0} ({1}){2}", fileNamePart, count++, filExt );
 					effectiveFilePath = Path.Combine( _targetFolder, tryFileName );
 				} while ( File.Exists(effectiveFilePath) );
 			}
