@@ -1255,7 +1255,7 @@ namespace LormeNix.Reporting.ReportEngine.Packaging
             if (hasPrimaryContext)
             {
                 // Once the whole context has been read, update each part with a parent
-                if (idToPartMap.Count > 1 && parentIdMap.Count > 1)
+                if (idToPartMap.Count > 1 && parentIdMap.Count > 0)
                 {
                     // Only parts already held in dataContexts are linked, so this relies on the
                     // add callbacks having put each part into that list.
