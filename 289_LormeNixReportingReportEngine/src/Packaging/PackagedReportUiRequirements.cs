@@ -200,12 +200,12 @@ namespace LormeNix.Reporting.ReportEngine.Packaging
 
         /// <summary>
         /// A parameter with no default, or with empty default values, gets a null current value. A
-        /// non-null but empty Values sequence makes First throw.
+        /// non-null but empty Values sequence also gives a null current value.
         /// </summary>
         public void InitialiseParametersFromDefaults()
         {
             foreach (var definition in _parameterDefinitions.Values)
-                definition.CurrentValue = definition.DefaultValue?.Values?.First().Source;
+                definition.CurrentValue = definition.DefaultValue?.Values?.FirstOrDefault()?.Source;
         }
 
         public void InitialiseSettingsFromDefaults()
