@@ -140,8 +140,8 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                             diff = CompareStringProperties(lhs.PrinterName, rhs.PrinterName);
                             break;
                         case PrinterSelectionType.AnyPrinterThatSupports:
-                            if (!CompareNullable(lhs.PrinterRequireColour, rhs.PrinterRequireColour, out diff) &&
-                                !CompareNullable(lhs.PrinterRequireDoubleSided, rhs.PrinterRequireDoubleSided, out diff) &&
+                            if (!CompareNullable(lhs.PrinterRequireColour, rhs.PrinterRequireColour, out diff) ||
+                                !CompareNullable(lhs.PrinterRequireDoubleSided, rhs.PrinterRequireDoubleSided, out diff) ||
                                 !CompareNullable(lhs.PrinterRequirePageSizeId, rhs.PrinterRequirePageSizeId, out diff))
                             {
                                 break;
