@@ -58,9 +58,12 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
             where TDeliveryDefinition : class, IDeliveryDefinition
         {
             TOutputReport report;
-            // The return value is ignored. If the id is not found, report is left at its default,
-            // and the overload below reads its members.
-            scheme.TryGetOutputReportById(outputReportId, out report);
+            // If the id is not found, no definition is returned and wasInherited is false.
+            if (!scheme.TryGetOutputReportById(outputReportId, out report) || report == null)
+            {
+                wasInherited = false;
+                return default(TDeliveryDefinition);
+            }
             return GetRuntimeDeliveryDefinition<TScheme, TOutputReport, TDeliveryDefinition>(scheme, report, out wasInherited);
         }
 
