@@ -223,7 +223,7 @@ public class EngineContextSelector
           result = OperationResult.CreateOkResult();
           return true;
         }
-        newSecondaryContext = this._secondaryContext.AsReadOnly();
+        newSecondaryContext = this._secondaryContext.ToList<DataContextPart>().AsReadOnly();
         // The secondary parts are reused, but any part that had a parent is repointed at the new,
         // converted primary part.
         EngineContextSelector.RetargetSecondaryContextParent(newSecondaryContext, part);
@@ -666,6 +666,7 @@ public class EngineContextSelector
     {
       List<string> connections;
       List<IOutputDataProvider> providersFromScheme = this.GetDataProvidersFromScheme(out connections);
+      this.ConnectionStrings.Clear();
       // The first provider that loaded becomes the primary. The others are kept only as display
       // names.
       if (providersFromScheme.Count > 0)
