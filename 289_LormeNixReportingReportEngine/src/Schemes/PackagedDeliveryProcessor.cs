@@ -165,6 +165,8 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                 {
                     dataProvider = null;
                     Connector.LogException(ex);
+
+                    return OperationResult.CreateFailedResult(ex.Message);
                 }
 
                 if (dataProvider != null)
@@ -210,11 +212,12 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
         {
             // Notify all referenced context managers that scheme processing has ended.
             // Start with last-added contexts and work back task all referenced contexts.
+            String? failureMessage = null;
             if (_referencedDataProviders.Count > 0)
             {
-                // Providers are notified in reverse order of registration. The first exception
-                // returns early, so earlier providers are not notified, the list is not cleared,
-                // and temporary files remain.
+                // Providers are notified in reverse order of registration. A failing provider is
+                // logged, the remaining providers are still notified, and the first failure is
+                // reported after clean-up.
                 for (Int32 i = _referencedDataProviders.Count - 1; i >= 0; i--)
                 {
                     IOutputDataProvider dataProvider = _referencedDataProviders[i];
@@ -226,7 +229,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                     {
                         Connector.LogException(e);
 
-                        return OperationResult.CreateFailedResult(e.Message);
+                        failureMessage ??= e.Message;
                     }
 
                 }
@@ -234,6 +237,11 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
             }
 
             CleanUpTemporaryFiles();
+
+            if (failureMessage != null)
+            {
+                return OperationResult.CreateFailedResult(failureMessage);
+            }
 
             return OperationResult.CreateOkResult();
         }
@@ -730,9 +738,8 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                                 processingCommand.RunningMode == ProcessingCommandRunningMode.ProcessOnly)
                         {
                             processingCommand.ExecutionMode = ProcessingCommandExecutionMode.Processing;
-                            // The execution mode is set before CanExecute is called. If CanExecute
-                            // returns false, the mode stays at Processing, because the reset
-                            // happens only in the finally block around Execute.
+                            // The execution mode is set before CanExecute is called and is reset
+                            // afterwards whether or not the command runs.
                             if (processingCommand.CanExecute(instruction.ConfiguredValue, instruction.RuntimeInputValue, instruction.CurrentDataSelection))
                             {
                                 try
@@ -749,6 +756,10 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                                     // Reset the running mode
                                     processingCommand.ExecutionMode = ProcessingCommandExecutionMode.Undefined;
                                 }
+                            }
+                            else
+                            {
+                                processingCommand.ExecutionMode = ProcessingCommandExecutionMode.Undefined;
                             }
                         }
                     }
@@ -862,7 +873,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
 
                         // Included files are attached only to paged PDF output. Includes on other
                         // file types are ignored.
-                        if (associatedInclusions.Count > 0 && runtimeDelivery.FileType == FileType.Pdf)
+                        if (associatedInclusions.Count > 0 && renderFileType == FileType.Pdf)
                         {
                             ProcessIncludeFiles(outputStream, associatedInclusions);
                         }
@@ -1067,10 +1078,9 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                     _ => sanitizedName + extension,
                 };
 
-                // Names from the sequence handler are already reserved in _usedFileNames. Adding
-                // them again fails and produces a "(1)" variant. The other handlers reserve their
-                // name only here.
-                fileName = EnsureFileNameUnique(generatedFileName, extension);
+                // Names from the sequence handler are already reserved in _usedFileNames. The other
+                // handlers reserve their name only here.
+                fileName = deliveryDefinition.FileNameType == FileNameType.AppendSequenceNumber ? generatedFileName : EnsureFileNameUnique(generatedFileName, extension);
 
                 return true;
             }
