@@ -108,9 +108,9 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                     {
                         _deliveryInstructions = new List<PackagedOutputStream>(streams);
                         // Only the first stream's attachments are split into child groups. A null
-                        // AttachedStreams list makes this constructor throw, and packaged streams
-                        // always return null for it.
-                        allStreams = new List<PackagedOutputStream>(streams[0].AttachedStreams);
+                        // AttachedStreams list, which packaged streams always return, gives no
+                        // child groups.
+                        allStreams = new List<PackagedOutputStream>(streams[0].AttachedStreams ?? new List<PackagedOutputStream>());
                     }
                     else
                     {
@@ -243,7 +243,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                     // always null for packaged streams.
                     var reset = s.Instruction != null
                         ? s.Instruction.ResetPageNumber ?? 1
-                        : s.IncludeFileInstruction.ResetPageNumber ?? 1;
+                        : s.IncludeFileInstruction?.ResetPageNumber ?? 1;
                     var updateStart = reset;
                     // Total = pages in section + reset - 1. For example, 10 pages starting at 5
                     // give a total of 14 and pages 5 to 14.
@@ -437,9 +437,14 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                 var s = streamIndex;
                 while (s < _deliveryInstructions.Count)
                 {
-                    // This assumes every stream from here on has an instruction with enough
-                    // actions; a null instruction or a short action list throws.
-                    var action = _deliveryInstructions[s++].Instruction.PageNumberingActions[actionLevel];
+                    // Streams with no instruction or too few actions are passed over.
+                    var instruction = _deliveryInstructions[s++].Instruction;
+                    if (instruction == null || actionLevel >= instruction.PageNumberingActions.Count)
+                    {
+                        continue;
+                    }
+
+                    var action = instruction.PageNumberingActions[actionLevel];
 
                     if (action == PageNumberingAction.EndRepeat ||
                         action == PageNumberingAction.EndGroupRepeat)
@@ -457,7 +462,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
                 while (s < _deliveryInstructions.Count)
                 {
                     var instruction = _deliveryInstructions[s++].Instruction;
-                    if (instruction == null)
+                    if (instruction == null || actionLevel >= instruction.PageNumberingActions.Count)
                     {
                         continue;
                     }
