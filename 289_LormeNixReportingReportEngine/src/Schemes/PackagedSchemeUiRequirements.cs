@@ -135,7 +135,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
 
         /// <summary>
         /// A parameter with no default, or a default with no values, gets a null current value. An
-        /// empty Values collection makes First throw.
+        /// empty Values collection also gives a null current value.
         /// </summary>
         public void InitialiseParametersFromDefaults()
         {
@@ -143,7 +143,7 @@ namespace LormeNix.Reporting.ReportEngine.Schemes
             {
                 foreach (var packagedParameterDefinition in packagedParameterDefinitionDictionary.Values)
                 {
-                    packagedParameterDefinition.CurrentValue = packagedParameterDefinition.DefaultValue?.Values?.First().Source;
+                    packagedParameterDefinition.CurrentValue = packagedParameterDefinition.DefaultValue?.Values?.Select(v => v.Source).FirstOrDefault();
                 }
             }
         }
