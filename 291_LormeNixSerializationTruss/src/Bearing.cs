@@ -9,8 +9,8 @@ namespace LormeNix.Serialization.Truss {
 
     public Bearing() { }
     /// <summary>
-    /// SnapEdgeMbr, LeftSideRefMbr and RightSideRefMbr are accepted here but never assigned, so
-    /// those properties stay null after construction unless set afterwards.
+    /// SnapEdgeMbr, LeftSideRefMbr and RightSideRefMbr are assigned here from the matching
+    /// arguments, like every other property.
     /// </summary>
     public Bearing(float? bearingPlateIncreaseFactor, bool? isGravityBearing, bool? releasedAtWall, bool? isShearBearing, bool? useBearingSizeKzcpFactor, float? bearingSupportDepth, float? bearingSizeKzcpFactor, TrussZone? trussZone, float? topChordGap, float? bottomChordExtend, BearingMaterialChoiceTypeEnum? bearingMaterialChoiceType, ApplyFlushPlate? applyFlushPlate, float? requiredSizeOnGeometry, Guid? memberBearingID, float? connectionAngleManuallySetByUser, bool? unique, bool? isDesignHangerAsStandardBearing, IEnumerable<Guid> connectingEntityIDs, DrawingStyle? drawStatus, BearingSymbol? symbolType, float? contactLength, float? sizeYReq, bool? exist, bool? big, int? joint, float? rollerAngle, float? xSpring, float? ySpring, float? zSpring, ITrussMember snapEdgeMbr, int? snapMbrFacet, BearingSnapDir? snapDir, int? snapToMbrType, bool? pinPanels, IPiece leftSideRefMbr, IPiece rightSideRefMbr, float? depth, BearingCreator? createdBy, bool? isBearingTrussButt, Guid? materialID, Guid? considerListID, BearingFixity? fixityType, float? size, float? sizeY, float? bearingCapacity, Point2D point, float? requiredSize, BearingLocation? location, bool? isECB, int? userDefinedForcePerpToGrain, bool? userModified, bool? isTopChordBearing) {
       BearingPlateIncreaseFactor = bearingPlateIncreaseFactor;
@@ -42,10 +42,13 @@ namespace LormeNix.Serialization.Truss {
       XSpring = xSpring;
       YSpring = ySpring;
       ZSpring = zSpring;
+      SnapEdgeMbr = snapEdgeMbr;
       SnapMbrFacet = snapMbrFacet;
       SnapDir = snapDir;
       SnapToMbrType = snapToMbrType;
       PinPanels = pinPanels;
+      LeftSideRefMbr = leftSideRefMbr;
+      RightSideRefMbr = rightSideRefMbr;
       Depth = depth;
       CreatedBy = createdBy;
       IsBearingTrussButt = isBearingTrussButt;
