@@ -340,6 +340,7 @@ namespace LormeNix.Structure.FileExporters.ObjExporter
                 // faces may still leave a material in the .mtl.
                 var materialName = AddOrGetMaterialName(primitive.ColorMask);
                 facesText.AppendLine($"usemtl {materialName}");
+                var headerLength = facesText.Length;
 
                 switch (primitive)
                 {
@@ -351,10 +352,9 @@ namespace LormeNix.Structure.FileExporters.ObjExporter
                         break;
                 }
 
-                // facesText always holds the usemtl line, so verticesText alone tells if anything
-                // was written; a shape whose corners were all written earlier emits "v"-less faces
-                // and is skipped, losing its faces.
-                if (verticesText.Length <= 0 || facesText.Length <= 1) 
+                // facesText always holds the usemtl line, so only text past it tells if any face
+                // was written; a shape whose corners were all written earlier emits "v"-less faces.
+                if (facesText.Length <= headerLength) 
                     continue;
                 
                 WriteObjectName(parentGroupPrimitive);
