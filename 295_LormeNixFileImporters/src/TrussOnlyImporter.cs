@@ -258,9 +258,14 @@ namespace LormeNix.FileImporters
 			// The as-cast yields null when the manager is missing, and the next line then throws;
 			// ImportTrusses checks for this case but this method does not.
 			var mgr = view.JobPortal.Managers.FindManager(typeof(ITrussDesignManager)) as ITrussDesignManager;
-			// Guid.Parse throws on a malformed ID, so a non-GUID -trussID (with -trussName) fails
-			// here instead of falling through to the name or alphabetical lookup.
-			mgr.TrussLibraryGuid = Guid.Parse(trussID);
+			// A malformed ID returns false, so a non-GUID -trussID (with -trussName) falls
+			// through to the name or alphabetical lookup.
+			Guid parsedID;
+			if (!Guid.TryParse(trussID, out parsedID))
+			{
+				return false;
+			}
+			mgr.TrussLibraryGuid = parsedID;
 			TLPersist tlp;
 			TrussObjectUtils.ReadTrussObject(mgr.TrussLibraryGuid, out tlp);
 			return mgr.LoadTrussFromITruss(view, tlp);
