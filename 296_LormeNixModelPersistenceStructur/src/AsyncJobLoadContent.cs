@@ -212,7 +212,7 @@ namespace LormeNix.ModelPersistence.Structure
         {
             // This blocks on the model task and then wraps an already completed result, so the
             // returned task never runs asynchronously.
-            return Task.FromResult(GetModelAsync().Result?.ID ?? Guid.Empty);
+            return Task.FromResult(GetModelAsync()?.Result?.ID ?? Guid.Empty);
         }
 
         /// <summary>
