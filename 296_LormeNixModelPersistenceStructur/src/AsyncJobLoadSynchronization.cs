@@ -38,6 +38,7 @@ namespace LormeNix.ModelPersistence.Structure
         private int _jobPercentComplete;
         private int _hasPercentChanged;
         private int _overallProgress;
+        private readonly object _progressLock = new object();
 
         private string _progressMessage = string.Empty;
 
@@ -102,17 +103,23 @@ namespace LormeNix.ModelPersistence.Structure
         private Task CreateJobSubTasks()
         {
             // Order: Defaults and BCC run together, then Annotations, then Job. If an earlier task
-            // fails, the Wait throws and the later tasks are never started.
+            // fails, the Wait throws and the remaining tasks are still started so their readers return.
             return Task.Run(() =>
             {
-                StartTaskIfNotCompleted(_defaults);
-                StartTaskIfNotCompleted(_bccSection);
-                Task.WaitAll(_defaults, _bccSection);
+                try
+                {
+                    StartTaskIfNotCompleted(_defaults);
+                    StartTaskIfNotCompleted(_bccSection);
+                    Task.WaitAll(_defaults, _bccSection);
 
-                StartTaskIfNotCompleted(_annotations);
-                _annotations.Wait();
-
-                StartTaskIfNotCompleted(_job);
+                    StartTaskIfNotCompleted(_annotations);
+                    _annotations.Wait();
+                }
+                finally
+                {
+                    StartTaskIfNotCompleted(_annotations);
+                    StartTaskIfNotCompleted(_job);
+                }
             });
         }
 
@@ -215,20 +222,23 @@ namespace LormeNix.ModelPersistence.Structure
 
             Volatile.Write(ref _progressMessage, message);
 
-            // The combined value is the integer average of three parts. For example, 100, 50 and 0
-            // give 150 / 3 = 50.
-            int progress = Volatile.Read(ref _trussPercentComplete) + Volatile.Read(ref _trussDesignResultsPercentComplete) + Volatile.Read(ref _jobPercentComplete);
-            progress /= 3;
+            lock (_progressLock)
+            {
+                // The combined value is the integer average of three parts. For example, 100, 50 and 0
+                // give 150 / 3 = 50.
+                int progress = Volatile.Read(ref _trussPercentComplete) + Volatile.Read(ref _trussDesignResultsPercentComplete) + Volatile.Read(ref _jobPercentComplete);
+                progress /= 3;
 
-            // When all three parts reach 100, the overall value is set to -1 rather than 100, and
-            // after that it is never updated again.
-            if (progress >= percentComplete)
-            {
-                UpdateOverallProgress(errorProgress);
-            }
-            else if ((progress > Volatile.Read(ref _overallProgress)) && (Volatile.Read(ref _overallProgress) != errorProgress))
-            {
-                UpdateOverallProgress(progress);
+                // When all three parts reach 100, the overall value is set to -1 rather than 100, and
+                // after that it is never updated again.
+                if (progress >= percentComplete)
+                {
+                    UpdateOverallProgress(errorProgress);
+                }
+                else if ((progress > Volatile.Read(ref _overallProgress)) && (Volatile.Read(ref _overallProgress) != errorProgress))
+                {
+                    UpdateOverallProgress(progress);
+                }
             }
         }
     }
