@@ -47,7 +47,7 @@ namespace LormeNix.ModelPersistence.Structure
             // The index is raised before each check, so at most indices 0 through 8 are examined.
             // The scan stops at the first marker, or at the first '{', which ends the metadata.
             // For "2.1\"{...}" the marker is found at index 3 and the JSON starts at index 4.
-            while (colonIndex < _maxMetadataSeekLength && versionIndex < 0)
+            while (colonIndex < _maxMetadataSeekLength && colonIndex + 1 < jsonData.Length && versionIndex < 0)
             {
                 colonIndex++;
                 if (jsonData[colonIndex] == _versionMarker)
@@ -67,7 +67,7 @@ namespace LormeNix.ModelPersistence.Structure
             }
 
             //pull the version string
-            dataVersion = jsonData.Substring(0, versionIndex - 1);
+            dataVersion = jsonData.Substring(0, versionIndex);
 
             // Return the thing after the version marker --otherwise we're reading data off the end of the next
             // read, and deserialization fails.
