@@ -113,7 +113,7 @@ namespace LormeNix.ModelPersistence.Structure
         /// <inheritdoc/>
         public LormeNix.TrussBase.ITrussDesignsResults ReadTrussDesignsResults(string fileName, LormeNix.Persistence.Utilities.PersistenceProgressCallback progressCallback = null)
         {
-            return FileAccess.LoadTrussDesignsResults( fileName, progressCallback: null );
+            return FileAccess.LoadTrussDesignsResults( fileName, progressCallback: progressCallback );
         }
 
         /// <inheritdoc/>
