@@ -80,7 +80,7 @@ internal sealed class JobFactory : Observable
 		// shown.
 		SchemeConfigurations = (_suiteJobTemplates.Count > 1 ?
 			_suiteJobTemplates.SelectMany(kvp => kvp.Value.Schemes.Select(s => new SchemeConfiguration(kvp.Key, s.Name))) :
-			_suiteJobTemplates.First().Value.Schemes.Select(s => new SchemeConfiguration(s.Name))).ToArray();
+			_suiteJobTemplates.Take(1).SelectMany(kvp => kvp.Value.Schemes.Select(s => new SchemeConfiguration(s.Name)))).ToArray();
 	}
 
 
@@ -239,7 +239,7 @@ internal sealed class JobFactory : Observable
 				else if (_selectedProduct.DisplayName.Contains("Structure") == false &&
 				          TransferCenterArgs.Argsran  == false)
 				{
-					scheme.DefaultJobPath = _tcargs.CMDParamVal("JobPath");
+					scheme.DefaultJobPath = _tcargs.CMDParamVal("JobPath") ?? scheme.DefaultJobPath;
 				}
 
 				// The job gets its own copy of the scheme, but DefaultJobPath was also written
