@@ -22,8 +22,9 @@ namespace LormeNix.TransferCenter.Logic
 		}
 
 		public SchemeFactors GetSchemeFactors(string suiteId, string pluginId, string productDesc) {
-			// The cache key is "suiteId/pluginId".
-			string key = String.Join("/", suiteId, pluginId);
+			// The cache key is "suiteId/pluginId", with the product appended when it excludes repairs.
+			bool excludePcr = !String.IsNullOrEmpty(productDesc) && productDesc == "Truss Libraries v8.5.0";
+			string key = excludePcr ? String.Join("/", suiteId, pluginId, productDesc) : String.Join("/", suiteId, pluginId);
 			SchemeFactors retVal = null;
 
 			try
@@ -41,18 +42,16 @@ namespace LormeNix.TransferCenter.Logic
 						SuiteId = suiteId,
 						PluginId = pluginId
 					};
-					return _linkGateway.LinkService.GetSchemeFactors(request).Factors;
-				});
-
-				
-				// Mutates the cached instance itself. The removal therefore persists for later
-				// callers of the same key, whatever product they pass.
-				if (!String.IsNullOrEmpty(productDesc) && productDesc == "Truss Libraries v8.5.0") {
-					var pcr = retVal.SubmittalTypes.Where(r => r.Value == PCR).FirstOrDefault();
-					if (pcr != null) {
-						retVal.SubmittalTypes.Remove(pcr);
+					var factors = _linkGateway.LinkService.GetSchemeFactors(request).Factors;
+					// Applied to the fresh instance before it is cached, under a product-specific key.
+					if (excludePcr) {
+						var pcr = factors.SubmittalTypes.Where(r => r.Value == PCR).FirstOrDefault();
+						if (pcr != null) {
+							factors.SubmittalTypes.Remove(pcr);
+						}
 					}
-				}
+					return factors;
+				});
 
 			} catch (Exception e) {
 				// Force re-fetch from the plugin next time around.
