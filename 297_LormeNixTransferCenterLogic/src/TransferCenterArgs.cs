@@ -22,7 +22,7 @@ namespace LormeNix.TransferCenter.Logic {
 			// Returns the argument after the first one containing CMDparam as a case-insensitive
 			// substring.
 			int argidx = Array.FindIndex(_args, t => t.IndexOf(CMDparam, StringComparison.InvariantCultureIgnoreCase) >= 0) + 1;
-			return _args[argidx];
+			return argidx > 0 && argidx < _args.Length ? _args[argidx] : null;
 		}
 
 		/// <summary>
