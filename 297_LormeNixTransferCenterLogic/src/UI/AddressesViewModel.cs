@@ -71,6 +71,7 @@ internal sealed class AddressesViewModel : EmptyViewModel, ISavableViewModel {
         // collection would throw. Every removed item is also detached and disposed.
         var localAddressCache = new List<DeliveryAddressEditItem>(_deliveryAddressItems);
         RemoveAddressesFromGrid(localAddressCache);
+        _selectedDeliveryAddresses.Clear();
 
         string localSuiteId =_selectedProduct.Value;
         if (localSuiteId != null) {
