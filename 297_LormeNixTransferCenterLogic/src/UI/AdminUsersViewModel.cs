@@ -97,6 +97,8 @@ namespace LormeNix.TransferCenter.Logic.UI
           _users = _selectedCompany == null
             ? CollectionViewSource.GetDefaultView(_userOptionsItems)
             : CollectionViewSource.GetDefaultView(_userOptionsItems.Where(IsInSelectedCompany));
+          if (_users.SortDescriptions.Count == 0)
+            _users.SortDescriptions.Add(new SortDescription($"{nameof(AdminUserOptionsDisplayItem.Current)}.{nameof(UserOptions.Name)}", ListSortDirection.Ascending));
           OnPropertyChanged(nameof(Users));
           // The previous selection may not be in the new filtered view.
           SelectedUser = null;
