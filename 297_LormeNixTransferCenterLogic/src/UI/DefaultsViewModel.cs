@@ -583,6 +583,8 @@ namespace LormeNix.TransferCenter.Logic.UI
 
         private void DeleteScheme(SchemeItem schemeItem)
         {
+            bool hadChanges = HasChanges;
+
             try
             {
                 // Cleared first, so SelectedScheme = null below does not prompt to save the scheme
@@ -600,6 +602,7 @@ namespace LormeNix.TransferCenter.Logic.UI
             catch (Exception e)
             {
                 ShowError(e, String.Format(Properties.Resources.ErrorDeletingScheme, schemeItem.Scheme.Name));
+                HasChanges = hadChanges;
             }
         }
 
@@ -689,6 +692,11 @@ namespace LormeNix.TransferCenter.Logic.UI
                                 ShowError(e, String.Format(Properties.Resources.ErrorSavingScheme, _selectedScheme.Scheme.Name));
                                 HasChanges = true;
                                 EnableDisableCommands();
+
+                                if (isChangingContext)
+                                {
+                                    return false;
+                                }
                             }
 
                             OnPropertyChanged("SelectedScheme");
@@ -701,9 +709,9 @@ namespace LormeNix.TransferCenter.Logic.UI
                             result = _linkGateway.UIService.ShowConfirmDialog(null, alertMessage,
                                 SharedTypes.Properties.Resources.TransferCenterDisplayName, MessageBoxExButton.YesNoCancel);
 
-                            // OK keeps the user on the invalid scheme. Every other answer,
-                            // including cancel, falls through to discarding the edits.
-                            if (result == ResultValue.OK)
+                            // OK or cancel keeps the user on the invalid scheme. Every other
+                            // answer falls through to discarding the edits.
+                            if (result == ResultValue.OK || result == ResultValue.Cancel)
                             {
                                 return false;
                             }
