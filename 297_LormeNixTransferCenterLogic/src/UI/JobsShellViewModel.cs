@@ -73,7 +73,7 @@ namespace LormeNix.TransferCenter.Logic.UI {
                 // The send view is left out when the display name of the first configured product
                 // contains "SearchOnly", so such a product shows only the search tab. The search
                 // view is always added.
-                if (!(subViewType.Name == "SendJobsView" && config.GetProducts().FirstOrDefault().DisplayName.Contains("SearchOnly"))) {
+                if (!(subViewType.Name == "SendJobsView" && config.GetProducts().FirstOrDefault()?.DisplayName.Contains("SearchOnly") == true)) {
                     // Each sub view gets this shell's id through the constructor parameter named
                     // "shellId", so the name must match that parameter in both views.
                     FrameworkElement view = container.Resolve(subViewType, new ParameterOverride("shellId", _shellId)) as FrameworkElement;
