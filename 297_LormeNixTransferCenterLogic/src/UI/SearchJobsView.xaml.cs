@@ -180,7 +180,7 @@ namespace LormeNix.TransferCenter.Logic.UI
 			if (entries.Any(entry =>
 			{
 				string subPath = Path.GetDirectoryName(entry.FullName);
-				return File.Exists(Path.Combine(Path.Combine(extractLocation, subPath), entry.FullName));
+				return File.Exists(Path.Combine(extractLocation, entry.FullName));
 			}))
 			{
 				if (System.Windows.MessageBox.Show(Properties.Resources.Search_FilesDownloadWarning, null, MessageBoxButton.YesNoCancel) == MessageBoxResult.Yes)
@@ -375,7 +375,7 @@ namespace LormeNix.TransferCenter.Logic.UI
 
 						try
 						{
-							using (ArtifactsResponse response = await ViewModel.DownloadArtifacts(jobInfo.Overview, jobInfo.Overview.HasSeparatePDF))
+							using (ArtifactsResponse response = await ViewModel.DownloadArtifacts(jobInfo.Overview, false))
 							{
 								if (response == null)
 								{
