@@ -82,13 +82,16 @@ namespace LormeNix.TransferCenter.Logic.UI
 			}
 
 			// The current user is preselected only when they appear among the returned users;
-			// otherwise SelectedUserInfo stays null. A null selection differs from the all-users
-			// key, so a date search would then filter on a null login id.
+			// otherwise the all-users entry is selected, so a date search skips the login filter.
 			string currentUserName = _configuration.LinkCredentials.UserName;
 			IdStringValuePair itemCurrent = _users.FirstOrDefault(x => x.Id == currentUserName);
 			if(itemCurrent != null)
 			{
 				SelectedUserInfo = itemCurrent.Id;
+			}
+			else
+			{
+				SelectedUserInfo = _allUsersKey;
 			}
 		}
 
@@ -513,11 +516,11 @@ namespace LormeNix.TransferCenter.Logic.UI
 		{
 			SearchTextWatermark = Resources.SearchTextWatermark_TrackingNumber;
 			// Text made only of whitespace is ignored and leaves the current results. A non-empty
-			// value is sent untrimmed.
+			// value is sent trimmed.
 			if (!string.IsNullOrEmpty(_searchText.Trim()))
 			{
 				_currentSearchQuery = new JobSearchQuery();
-				_currentSearchQuery.SetFilter(GetTrackingNumberFilter(_searchText));
+				_currentSearchQuery.SetFilter(GetTrackingNumberFilter(_searchText.Trim()));
 				SendSeachQuery();
 			}
 		}
