@@ -258,8 +258,8 @@ namespace LormeNix.TransferCenter.Logic.UI
         return false;
       }
 
-      // The name is checked only on the single-job send path. The flag is reset only when the name
-      // fails, so later calls keep checking the name until that happens.
+      // The name is checked only on the single-job send path. The flag is reset after each
+      // single-job send check, so later calls do not check the name.
       if (_fromSendJobCommand && !ValidateJobName(SelectedJob.Name))
       {
         _linkGateway.UIService.ShowErrorMessages(
@@ -420,7 +420,9 @@ namespace LormeNix.TransferCenter.Logic.UI
       _fromSendJobCommand = true;
 
       CurrentMenuCommand = _sendCurrentJobCommand;
-      if (IsCurrentJobConfigurationValid())
+      bool isValid = IsCurrentJobConfigurationValid();
+      _fromSendJobCommand = false;
+      if (isValid)
       {
         IReadOnlyList<string> trackingNumbers = null;
         await SendWithProgressDialog<SendJobProgressArgs>(
@@ -734,7 +736,7 @@ namespace LormeNix.TransferCenter.Logic.UI
     {
       // Rejects tab, slash, backslash, colon, asterisk, quote, question mark, angle brackets and
       // pipe. Blank or whitespace-only names also fail.
-      const string jobNameRegexPattern = "[\t/\\:*\"?<>|]";
+      const string jobNameRegexPattern = "[\t/\\\\:*\"?<>|]";
 
       Regex r = new Regex(jobNameRegexPattern);
 
