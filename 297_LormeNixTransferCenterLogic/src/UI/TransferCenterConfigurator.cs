@@ -29,7 +29,7 @@ namespace LormeNix.TransferCenter.Logic.UI
             GlobalResources.RegisterResourceManager(Resources.ResourceManager);
             UnitsAPI.Instance.SetInternalUnits(InternalUnits.Metric);
             EnumerableBuildPlanPolicy.Register(Context);
-            Container.RegisterType<IShellView, StandAloneShell>(new ContainerControlledLifetimeManager());
+            Container.RegisterType<IShellView, StandAloneShell>(new TransientLifetimeManager());
             // The controller takes the concrete EventAggregator and UIThread as constructor
             // arguments, so every subscription made through it is delivered on the UI thread.
             Container.RegisterType<TransferCenterController>(new ContainerControlledLifetimeManager(),
