@@ -114,9 +114,9 @@ namespace LormeNix.TransferCenter.Logic.UI
       if (!ThemeManager.Instance.IsThemeSet())
       {
         // Application.Current is null when no WPF application is running. In that case, and when
-        // called off the dispatcher thread, the theme loads on the calling thread.
+        // called on the dispatcher thread, the theme loads on the calling thread.
         var dispatcher = Application.Current?.Dispatcher;
-        if (dispatcher != null && dispatcher.CheckAccess())
+        if (dispatcher != null && !dispatcher.CheckAccess())
         {
           dispatcher.Invoke(() => ThemeManager.Instance.LoadDefault(false));
         }
