@@ -495,6 +495,7 @@ namespace LormeNix.TransferCenter.Logic.UI
             if(eventArgs != null)
               eventArgs.Cancel = true;
             _linkGateway.UIService.ShowErrorMessages(owner: null, label: LogicResources.ValidationErrorsFound, errors: errors);
+            return;
           }
           else
           {
