@@ -12,7 +12,7 @@ namespace LormeNix.TransferCenter.Logic.UI
 		/// <summary>
 		/// Rerturn value for the Label.  Never read this value directly.
 		/// </summary>
-		public static readonly DependencyProperty LabelProperty = DependencyProperty.RegisterAttached("LabelProperty", typeof(string), typeof(ValidationBehavior));
+		public static readonly DependencyProperty LabelProperty = DependencyProperty.RegisterAttached("Label", typeof(string), typeof(ValidationBehavior));
 
 		/// <summary>
 		/// Return value for LabelDictionary.  Never read this value directly.
