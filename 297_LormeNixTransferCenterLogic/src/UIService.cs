@@ -232,10 +232,15 @@ namespace LormeNix.TransferCenter.Logic
 
             // The work runs on a pool thread, so it must not touch UI objects directly and should
             // report only through the progress object.
-            await Task.Run(() => task.Invoke(progress));
-
-            // If the work throws, the exception leaves here and this close step does not run.
-            EndProgressDialog(progressVM);
+            try
+            {
+                await Task.Run(() => task.Invoke(progress));
+            }
+            finally
+            {
+                // If the work throws, this close step still runs before the exception leaves here.
+                EndProgressDialog(progressVM);
+            }
         }
 
         /// <summary>
@@ -259,9 +264,15 @@ namespace LormeNix.TransferCenter.Logic
 
             // This follows the same order as the overload above; the result is returned only after
             // the window has closed.
-            var result = await Task.Run(() => task.Invoke(progress));
-
-            EndProgressDialog(progressVM);
+            TResult result;
+            try
+            {
+                result = await Task.Run(() => task.Invoke(progress));
+            }
+            finally
+            {
+                EndProgressDialog(progressVM);
+            }
 
             return result;
         }
