@@ -78,7 +78,7 @@ namespace LormeNix.TransferCenter.Logic.UISettings
 
                     // A product index from the start-up arguments wins over the saved selection,
                     // but only the first time; Argsran then stays true for the rest of the run.
-                    if (TransferCenterArgs.Productindex >= 0 && TransferCenterArgs.Argsran == false)
+                    if (TransferCenterArgs.Productindex >= 0 && TransferCenterArgs.Productindex < count && TransferCenterArgs.Argsran == false)
                     {
                         comboEdit.SelectedIndex = TransferCenterArgs.Productindex;
                         TransferCenterArgs.Argsran = true;
