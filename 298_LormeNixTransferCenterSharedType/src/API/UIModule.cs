@@ -36,6 +36,8 @@ namespace LormeNix.TransferCenter.SharedTypes.API
 		/// </summary>
 		~UIModule()
 		{
+			// The view belongs to the UI thread, so it is not disposed from the finalizer thread.
+			_view = null;
 			OnDispose();
 		}
 
