@@ -83,10 +83,20 @@ namespace LormeNix.TransferCenter.SharedTypes
 
 			var domain = AppDomain.CreateDomain(domainName, (Evidence)null, domainSetup);
 
-			var obj = (T)domain.CreateInstanceAndUnwrap(_assemblyName.FullName, typeName);
+			T obj;
+			try
+			{
+				obj = (T)domain.CreateInstanceAndUnwrap(_assemblyName.FullName, typeName);
+			}
+			catch
+			{
+				AppDomain.Unload(domain);
+				throw;
+			}
 
 			if (obj == null)
 			{
+				AppDomain.Unload(domain);
 				return null;
 			}
 
