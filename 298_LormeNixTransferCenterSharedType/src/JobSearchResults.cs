@@ -41,15 +41,15 @@ namespace LormeNix.TransferCenter.SharedTypes
 		public bool HasSeparatePDF
 		{
 			get { return _hasSeparatePDF; }
-			// This setter and HasCombinedPDF's raise no change notification, unlike the others.
-			set { _hasSeparatePDF = value; }
+			// This setter and HasCombinedPDF's raise change notification, like the others.
+			set { Set(ref _hasSeparatePDF, value, nameof(HasSeparatePDF)); }
 		}
 
 		[DataMember]
 		public bool HasCombinedPDF
 		{
 			get { return _hasCombinedPDF; }
-			set { _hasCombinedPDF = value; }
+			set { Set(ref _hasCombinedPDF, value, nameof(HasCombinedPDF)); }
 		}
 
 		[DataMember]
