@@ -93,9 +93,9 @@ namespace LormeNix.TransferCenter.SharedTypes.MetaData
 
         public override bool CanResetValue(object component)
         {
-            // This compares the default with the cell object returned by GetValue, not with the
-            // cell's Value.
-            return _info.HasDefaultValue && !Equals(_info.DefaultValue, GetValue(component));
+            // This compares the default with the Value of the cell returned by GetValue.
+            var cell = GetValue(component) as GridCell;
+            return _info.HasDefaultValue && !Equals(_info.DefaultValue, cell != null ? cell.Value : null);
         }
 
         public object GetValueFromActualObject(object component)
