@@ -140,9 +140,9 @@ namespace LormeNix.TransferCenter.SharedTypes.MetaData
         private GridRowCollection(Type componentType, IEnumerable<GridCellPropertyDescriptor> properties,
             IEnumerable<GridRow> rows, IEnumerable<string> hidePropertyNames) : this()
         {
-            // This uses the short type name, while GridRow stores the full name. Rows added by
-            // Push therefore carry a different component name than rows made by Create.
-            _componentName = componentType.Name;
+            // This uses the full type name, as GridRow stores it. Rows added by
+            // Push therefore carry the same component name as rows made by Create.
+            _componentName = componentType.FullName;
             foreach (var pd in properties)
             {
                 var column = new GridColumnInfo(pd);
