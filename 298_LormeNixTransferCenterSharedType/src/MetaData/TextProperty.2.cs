@@ -37,7 +37,7 @@ namespace LormeNix.TransferCenter.SharedTypes.MetaData
 		{
 			get { return _maxLines; }
 			// Zero or negative values are stored as 1, so MaxLines is always at least 1.
-			set { _maxLines = value > 0 ? value : 1; }
+			set { Set(ref _maxLines, value > 0 ? value : 1); }
 		}
 
 		string ITextProperty.Value
