@@ -171,6 +171,11 @@ namespace LormeNix.TransferCenter.SharedTypes.Search
                 Directory.CreateDirectory(combined);
             }
 
+            if (string.IsNullOrEmpty(fileName))
+            {
+                return;
+            }
+
             // File.Create truncates existing files, which makes a retried pass overwrite rather
             // than append.
             using (FileStream fs = File.Create(target))
