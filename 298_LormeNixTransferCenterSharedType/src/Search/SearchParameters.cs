@@ -175,7 +175,7 @@ namespace LormeNix.TransferCenter.SharedTypes.Search
     }
 
     /// <summary>
-    /// Unlike the filters, these setters bypass Set, so changing Name or Number raises no change
+    /// Like the filters, these setters go through Set, so changing Name or Number raises a change
     /// notification.
     /// </summary>
     [Serializable, DataContract]
@@ -188,14 +188,14 @@ namespace LormeNix.TransferCenter.SharedTypes.Search
         public string Name
         {
             get { return _name; }
-            set { _name = value ?? string.Empty; }
+            set { Set(ref _name, value ?? string.Empty); }
         }
 
         [DataMember]
         public string Number
         {
             get { return _number; }
-            set { _number = value ?? string.Empty; }
+            set { Set(ref _number, value ?? string.Empty); }
         }
 
         protected override void Init()
