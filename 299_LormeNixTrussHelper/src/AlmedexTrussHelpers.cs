@@ -1556,7 +1556,7 @@ namespace LormeNix.TrussHelper
                 for (int i = 0; i < poly.Count; ++i)
                 {
                     int j = (i < (poly.Count - 1)) ? (i + 1) : 0;
-                    int k = (i < (poly.Count - 2)) ? (i + 2) : 1;
+                    int k = (i + 2) % poly.Count;
 
                     LineSeg2D segment1 = new LineSeg2D(poly[i], poly[j]);
                     LineSeg2D segment2 = new LineSeg2D(poly[j], poly[k]);
@@ -1841,15 +1841,15 @@ namespace LormeNix.TrussHelper
         }
 
         /// <summary>
-        /// The length is taken from the member polygon rotated to lie along the x axis. It assumes
-        /// at most ten vertices, since xCoord holds ten entries.
+        /// The length is taken from the member polygon rotated to lie along the x axis. xCoord
+        /// holds one entry per vertex.
         /// </summary>
         private float GetFullDepthMemberLength(Member mp)
         {
             float length = 0.0f;
 
             float theta = mp.Angle;
-            float[] xCoord = new float[10];
+            float[] xCoord = new float[mp.Polygon.Count];
 
             // Members with two or fewer points, or with an infinite end, give a length of zero.
             if (mp != null && mp.Polygon.Count() > 2 && mp.InfiniteEnd == MemberEnds.None)
@@ -1911,76 +1911,76 @@ namespace LormeNix.TrussHelper
                 nailName.ToUpper();
                 if (nailName.Contains("2.25\""))
                 {
-                    nailName.Replace("2.25\"", "57.15mm");
+                    nailName = nailName.Replace("2.25\"", "57.15mm");
                 }
                 else if (nailName.Contains("2.5\""))
                 {
-                    nailName.Replace("2.5\"", "63.5mm");
+                    nailName = nailName.Replace("2.5\"", "63.5mm");
                 }
                 else if (nailName.Contains("3\""))
                 {
-                    nailName.Replace("3\"", "76.2mm");
+                    nailName = nailName.Replace("3\"", "76.2mm");
                 }
                 else if (nailName.Contains("3.25\""))
                 {
-                    nailName.Replace("3.25\"", "82.55mm");
+                    nailName = nailName.Replace("3.25\"", "82.55mm");
                 }
                 else if (nailName.Contains("3.5\""))
                 {
-                    nailName.Replace("3.5\"", "88.9mm ");
+                    nailName = nailName.Replace("3.5\"", "88.9mm ");
                 }
 
                 if (nailName.Contains("0.109\""))
                 {
-                    nailName.Replace("0.109\"", "2.77mm");
+                    nailName = nailName.Replace("0.109\"", "2.77mm");
                 }
                 else if (nailName.Contains("0.116\""))
                 {
-                    nailName.Replace("0.116\"", "2.95mm");
+                    nailName = nailName.Replace("0.116\"", "2.95mm");
                 }
                 else if (nailName.Contains("0.120\""))
                 {
-                    nailName.Replace("0.120\"", "3.05mm");
+                    nailName = nailName.Replace("0.120\"", "3.05mm");
                 }
                 else if (nailName.Contains("0.122\""))
                 {
-                    nailName.Replace("0.122\"", "3.1mm");
+                    nailName = nailName.Replace("0.122\"", "3.1mm");
                 }
                 else if (nailName.Contains("0.128\""))
                 {
-                    nailName.Replace("0.128\"", "3.25mm");
+                    nailName = nailName.Replace("0.128\"", "3.25mm");
                 }
                 else if (nailName.Contains("0.131\""))
                 {
-                    nailName.Replace("0.131\"", "3.33mm");
+                    nailName = nailName.Replace("0.131\"", "3.33mm");
                 }
                 else if (nailName.Contains("0.138\""))
                 {
-                    nailName.Replace("0.138\"", "3.51mm");
+                    nailName = nailName.Replace("0.138\"", "3.51mm");
                 }
                 else if (nailName.Contains("0.144\""))
                 {
-                    nailName.Replace("0.144\"", "3.66mm");
+                    nailName = nailName.Replace("0.144\"", "3.66mm");
                 }
                 else if (nailName.Contains("0.152\""))
                 {
-                    nailName.Replace("0.152\"", "3.86mm");
+                    nailName = nailName.Replace("0.152\"", "3.86mm");
                 }
                 else if (nailName.Contains("0.160\""))
                 {
-                    nailName.Replace("0.160\"", "4.06mm");
+                    nailName = nailName.Replace("0.160\"", "4.06mm");
                 }
                 else if (nailName.Contains("0.164\""))
                 {
-                    nailName.Replace("0.164\"", "4.17mm");
+                    nailName = nailName.Replace("0.164\"", "4.17mm");
                 }
                 else if (nailName.Contains("0.190\""))
                 {
-                    nailName.Replace("0.190\"", "4.83mm");
+                    nailName = nailName.Replace("0.190\"", "4.83mm");
                 }
                 else if (nailName.Contains("0.216\""))
                 {
-                    nailName.Replace("0.216\"", "5.49mm");
+                    nailName = nailName.Replace("0.216\"", "5.49mm");
                 }
 
                 plyToPlyNailName = nailName;
