@@ -146,16 +146,31 @@ namespace LormeNix.TrussBase
             }
         }
         /// <summary>
-        /// Array.Clone copies only the array, so the clone shares its MLine objects with the
-        /// source.
+        /// The clone gets its own arrays and its own copies of the MLine objects.
         /// </summary>
         public virtual object Clone()
         {
             AlmedexDimension clone = (AlmedexDimension)MemberwiseClone();
-            clone._mlinePt1 = _mlinePt1 == null ? null : (MLine[])_mlinePt1.Clone();
-            clone._mlinePt2 = _mlinePt2 == null ? null : (MLine[])_mlinePt2.Clone();
+            clone._mlinePt1 = CloneLines(_mlinePt1);
+            clone._mlinePt2 = CloneLines(_mlinePt2);
             clone._rect = _rect == null ? null : (Rect2D)_rect.Clone();
             return clone;
+        }
+
+        private static MLine[] CloneLines(MLine[] lines)
+        {
+            if (lines == null)
+                return null;
+            MLine[] copy = new MLine[lines.Length];
+            for (int i = 0; i < lines.Length; i++)
+            {
+                if (lines[i] != null)
+                {
+                    copy[i] = new MLine();
+                    copy[i].Copy(lines[i]);
+                }
+            }
+            return copy;
         }
 
         /// <summary>
