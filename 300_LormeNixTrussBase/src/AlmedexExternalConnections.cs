@@ -16,7 +16,7 @@ namespace LormeNix.TrussBase
     {
         /// <summary>
         /// Protected, so derived classes may set these fields to null; the properties recreate them
-        /// on read, but the indexer reads the field directly.
+        /// on read, and the indexer reads through the property.
         /// </summary>
         protected ExternalConnectionList _externalConnectionList;
         protected ExternalConnectionLoadCaseList _loadCaseList;
@@ -89,9 +89,9 @@ namespace LormeNix.TrussBase
             get
             {
                 IExternalConnectionInfo externalConnectionInfo = null;
-                if (0 <= index && index < _externalConnectionList.Count)
+                if (0 <= index && index < ExternalConnectionList.Count)
                 {
-                    externalConnectionInfo = _externalConnectionList[index];
+                    externalConnectionInfo = ExternalConnectionList[index];
                 }
 
                 return externalConnectionInfo;
