@@ -88,11 +88,12 @@ namespace LormeNix.TrussBase
 
 
 		/// <summary>
-		/// Only the plate reference is cleared; DefaultPlateID keeps its old value.
+		/// Clears the plate reference and resets DefaultPlateID to Guid.Empty.
 		/// </summary>
 		public virtual void Clear()
 		{
 			defaultPlate = null;
+			defaultPlateID = Guid.Empty;
 		}
 
 		public virtual void Copy(AlmedexPlatedConnections from)
@@ -100,10 +101,10 @@ namespace LormeNix.TrussBase
 			if (from == null || this == from)
 				return;
 
-			// The plate is shared with the source, not cloned, while the id is left as Guid.Empty
-			// rather than taken from the source.
+			// The plate is shared with the source, not cloned, and the id is taken from the
+			// source.
 			defaultPlate = from.defaultPlate;
-			defaultPlateID = Guid.Empty;
+			defaultPlateID = from.defaultPlateID;
 		}
 		/// <summary>
 		/// Shallow: the clone shares the same default plate object.
