@@ -33,6 +33,7 @@ namespace LormeNix.TrussDesignEngine.TrussSerialization
                 catch (System.Exception)
                 {
                     deserializedTruss = null;
+                    throw;
                 }
             }
             if (deserializedTruss != null)
