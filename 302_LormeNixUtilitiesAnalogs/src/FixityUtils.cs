@@ -144,12 +144,27 @@ namespace LormeNix.Utilities.Analogs
                 }
                 else if (jnt == mbr.jpEnd)
                 {
-                    // Unlike the start end, the end side writes the entered stiffnesses directly
-                    // and ignores AxialChoice and RotationalChoice.
+                    // Like the start end, the end side honours AxialChoice and RotationalChoice.
                     if (fixityIn.EndConn == AnalogFixity.EndConnection.CABLE)
                     {
-                        mbr.bcEnd.fStiffX = fixityIn.AxialStiff;
-                        mbr.bcEnd.fStiffZ = fixityIn.RotationalStiff;
+                        if (fixityIn.AxialChoice == AnalogFixity.UserSel.DO_EFFICIENCY)
+                        {
+                            mbr.bcEnd.fStiffX = SpringStiff(GetAxialPanelMemberStiffness(pnl, mbr), fixityIn.AxialEfficiency);
+                        }
+                        else
+                        {
+                            mbr.bcEnd.fStiffX = fixityIn.AxialStiff;
+                        }
+
+                        if (fixityIn.RotationalChoice == AnalogFixity.UserSel.DO_EFFICIENCY)
+                        {
+                            mbr.bcEnd.fStiffZ = SpringStiff(GetRotationalPanelMemberStiffness(pnl, mbr), fixityIn.RotationalEfficiency);
+                        }
+                        else
+                        {
+                            mbr.bcEnd.fStiffZ = fixityIn.RotationalStiff;
+                        }
+
                         mbr.bcEnd.iRigidZ = BoundaryCondition.RIGID;
                         if (mbr.iType != ElemType.ELEM_TENSION_ONLY)
                         {
