@@ -210,7 +210,7 @@ namespace LormeNix.Configuration
 
             // Reloading first makes the duplicate and key-name checks run against what is on disk
             // now, not a stale in-memory copy that another process may have changed.
-            ReloadINIFromDisk();
+            Reload();
             var profiles = new List<DataSourceProfile>();
             foreach (var keyValuePair in Configurations[Sections.DataSourceProfiles].KeyValuePairs)
             {
@@ -222,7 +222,7 @@ namespace LormeNix.Configuration
             }
             _api.AddDataSourceProfile(profiles, connectionString);
             // Reloading again afterwards lets later reads see the profile just written.
-            ReloadINIFromDisk();
+            Reload();
         }
 
         #endregion
