@@ -36,7 +36,7 @@ namespace LormeNix.Configuration
         private string _keyName = string.Empty;
         private string _profileName = string.Empty;
         /// <summary>
-        /// A profile starts out valid; only CreateFromProfileString clears this.
+        /// A profile starts out valid; only the CreateFrom methods clear this.
         /// </summary>
         private bool _isValid = true;
 
@@ -264,7 +264,7 @@ namespace LormeNix.Configuration
                 if (dataSource.Length > 1)
                 {
                     // The port is parsed with Convert, so text that is not a number throws and is
-                    // swallowed by the catch below, leaving a partly filled profile.
+                    // caught below, which marks the partly filled profile invalid.
                     profile.ServerPort = Convert.ToInt32(dataSource[1]);
                     profile.IsServerPortEnabled = true;
                 }
@@ -279,6 +279,7 @@ namespace LormeNix.Configuration
             }
             catch (Exception)
             {
+                profile.IsValid = false;
             }
 
             return profile;
