@@ -16,7 +16,7 @@ namespace LormeNix
     internal static class IniFile
     {
         [DllImport("kernel32")]
-        private static extern long WritePrivateProfileString(string section,
+        private static extern int WritePrivateProfileString(string section,
             string key, string val, string filePath);
 
         internal static long IniWriteValue(string Section, string Key, string Value, string IniFilePath)
@@ -358,9 +358,9 @@ namespace LormeNix
             {
                 if (CheckCurrentConfig())
                 {
-                    // The configuration's entry under the current configuration section is removed
+                    // The configuration's entry under the Configurations section is removed
                     // first. When it is absent, the section is kept and false is returned.
-                    if (DeleteLormeNixINIConfigData(_currentConfiguration, configString))
+                    if (DeleteLormeNixINIConfigData(Sections.Configurations, configString))
                     {
                         // A null key makes WritePrivateProfileString remove the whole section.
                         if (IniFile.IniWriteValue(configString, null, null, LormeNixINILocation) > 0)
@@ -539,8 +539,8 @@ namespace LormeNix
                 }
 
                 // A choice made in the dialog is applied in memory only, whatever isWriteToINI
-                // says. It recurses with a valid name, or keeps the current one.
-                retVal = SetCurrentConfigNotWriteToINI(config);
+                // says. It recurses only with a valid name, otherwise it returns false.
+                retVal = IsConfigurationValid(config) && SetCurrentConfigNotWriteToINI(config);
             }
             else if (retVal && _currentConfiguration != config)
             {
@@ -751,7 +751,7 @@ namespace LormeNix
                 }
                 // An unclosed trailing name keeps its opening '%' with no closing one: "a%b%c%d"
                 // with b unset gives "a%b%c%d".
-                if (varName.Length > 0)
+                if (isVar)
                 {
                     result.Append(delimiter).Append(varName.ToString());
                 }
@@ -853,8 +853,8 @@ namespace LormeNix
                         }
 
                         // GetEntry returns false only when the key is absent. The default value
-                        // then goes unused and the method returns with an empty path.
-                        if (GetEntry(_currentConfiguration, configPath, out fullConfigPath, defaultValue, true))
+                        // is then used, or, when it is empty, the method returns with an empty path.
+                        if (GetEntry(_currentConfiguration, configPath, out fullConfigPath, defaultValue, true) || defaultValue.Length > 0)
                         {
                             tryLocal = string.Equals(fullConfigPath, Locations.Local, StringComparison.InvariantCultureIgnoreCase);
                             tryNetwork = string.Equals(fullConfigPath, Locations.Network, StringComparison.InvariantCultureIgnoreCase);
