@@ -645,12 +645,12 @@ namespace LormeNix.Utilities.Renderer
 			{
 				Vector3 offsetVector = Vector3.Normalize(newPos2);
 				Vector3 panVector = this.Perpendicular;
-				Vector3 upVector = this.Up;
+				Vector3 upVector = this.Up_Actual;
 				{
 					Vector3 pan = panVector;
 					Vector3 move = upVector;
-					// The slide is split onto the pan and up axes using Up, not Up_Actual. The two
-					// agree only when Up is square to the view direction.
+					// The slide is split onto the pan and up axes using Up_Actual, the same axes
+					// that Move steps along.
 					float x = offsetVector.Dot(pan) * offsetDist;
 					float y = offsetVector.Dot(move) * offsetDist;
 					Move(-(x), -(y), 0);
@@ -739,7 +739,7 @@ namespace LormeNix.Utilities.Renderer
 							// camera plane. It is negative if the origin lies behind the camera.
 							float C = -cameraDirection.Dot(position);
 							float distance = cameraDirection.Dot(origin) + C;
-							float height = (float)(Math.Tan(fov / 2.0f) * distance);
+							float height = (float)(Math.Tan(fov / 2.0f) * distance) * 2;
 							return Matrix.Projection_Orthographic(height * AspectRatio, height, near, far);
 						}
 					case OrthographicProjectionMode.Custom:
