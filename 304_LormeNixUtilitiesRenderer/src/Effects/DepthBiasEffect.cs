@@ -79,8 +79,8 @@ namespace LormeNix.Utilities.Renderer.Effects
     public override void SetEffectDefaults()
     {
       // Default values; the property comments advise small negative values.
-      depthBufferBias = 0.00001f;
-      slopeScaleAmount = 1f;
+      depthBufferBias = -0.00001f;
+      slopeScaleAmount = -1f;
     }
   }
 }
