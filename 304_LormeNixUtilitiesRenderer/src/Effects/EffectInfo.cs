@@ -91,17 +91,17 @@ namespace LormeNix.Utilities.Renderer.Effects
     ///   <c>true</c> if the specified <see cref="Object" /> is equal to this instance; otherwise, <c>false</c>.</returns>
     public override bool Equals(object obj)
     {
-      // Equality for global effect information is defined loosely so that if
-      // any effect matches we consider them to be the same.
+      // Global effect information is equal when the allowed effects match;
+      // custom effects are equal when their IDs match.
 
       if (obj is EffectInfo)
       {
         EffectInfo other = (EffectInfo)obj;
 
-        // The ID is compared with the current culture, whereas GetHashCode uses the default
-        // ordinal string hash.
-        return this.allowedEffects == other.allowedEffects ||
-               string.Equals(this.customEffectID, other.customEffectID, StringComparison.CurrentCulture);
+        // The ID is compared ordinally, matching the default string hash used by GetHashCode.
+        return (this.customEffectID == null && other.customEffectID == null)
+               ? this.allowedEffects == other.allowedEffects
+               : string.Equals(this.customEffectID, other.customEffectID, StringComparison.Ordinal);
       }
 
       return base.Equals(obj);
