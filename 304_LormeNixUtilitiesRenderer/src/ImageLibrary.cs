@@ -55,7 +55,8 @@ namespace LormeNix.Utilities.Renderer
 				// The stream is closed right after the image is built from it, so the Bitmap must
 				// not need the stream after this point.
 				Image genericImage = Image.FromStream(imageStream);
-				image = (Bitmap)genericImage;
+				image = new Bitmap(genericImage);
+				genericImage.Dispose();
 				imageStream.Close();
 			}
 
