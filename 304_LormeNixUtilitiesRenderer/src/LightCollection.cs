@@ -143,9 +143,9 @@ namespace LormeNix.Utilities.Renderer
         public Light this[int index]
         {
             get { return this.lightList[index]; }
-            // Replacing a light through the indexer does not set the changed flag, so a consumer
-            // that relies on IsCollectionChanged will not see this replacement.
-            set { this.lightList[index] = value;  }
+            // Replacing a light through the indexer sets the changed flag, so a consumer
+            // that relies on IsCollectionChanged will see this replacement.
+            set { this.lightList[index] = value; this.collectionChanged = true; }
         }
 
         /// <summary>
