@@ -148,8 +148,8 @@ namespace LormeNix.Utilities.Renderer
       linkedList.MergeSort(CompareInt);
 
       int endTime = Environment.TickCount;
-      // The timings are computed but never used or returned. The loop below only stops at the
-      // first mismatch.
+      // The timings are computed but never used or returned. The loop below reports and stops at
+      // the first mismatch.
       int totalTime = endTime - startTime;
 
       startTime = Environment.TickCount;
@@ -164,7 +164,10 @@ namespace LormeNix.Utilities.Renderer
       foreach ( int linkedListItem in linkedList )
       {
         if ( linkedListItem != sourceList[++index] )
+        {
+          Debug.Fail("Linked list sort order differs from list sort at index " + index + ".");
           break;
+        }
       }
     }
 
