@@ -35,8 +35,8 @@ namespace LormeNix.Utilities.Renderer
   {
     /// <summary>
     /// Shared by point de-duplication in RemoveDuplicateListPoints and by the comparer built lazily
-    /// in IntersectVertComparer; that comparer captures the value when first used, so later changes
-    /// here do not reach it.
+    /// in IntersectVertComparer; that comparer captures the value when first used and is rebuilt
+    /// when the Tolerance property changes it.
     /// </summary>
     private float tol;
     private ProjectedPolyInfo subjectPoly;
@@ -58,7 +58,7 @@ namespace LormeNix.Utilities.Renderer
     public float Tolerance
     {
       get { return tol; }
-      set { tol = value; }
+      set { tol = value; intersectVertCmp = null; }
     }
 
     /// <summary>
@@ -157,8 +157,8 @@ namespace LormeNix.Utilities.Renderer
 
     private UniqueIntersectComparer intersectVertCmp;
     /// <summary>
-    /// Created on first use with the tolerance current at that moment; a tolerance set afterwards
-    /// is not seen by this comparer.
+    /// Created on first use with the tolerance current at that moment; setting a new tolerance
+    /// discards it so it is created again.
     /// </summary>
     private UniqueIntersectComparer IntersectVertComparer
     {
@@ -693,6 +693,7 @@ namespace LormeNix.Utilities.Renderer
         // Add the point to the new out polygon. We don't know which polygon we are actually following
         // at any point in time.
         currOutputPoly.Add(currList[iterator]);
+        currList[iterator] = VertRef.CreateVisited(currList[iterator], true);
 
         // Increment the correct polygon.
         iterator += iterStep;
@@ -713,6 +714,7 @@ namespace LormeNix.Utilities.Renderer
         if (currList[iterator].Source == VertSource.Intersect)
         {
           int nextIndex = currList[iterator].Index;
+          currList[iterator] = VertRef.CreateVisited(currList[iterator], true);
 
           // Decide to follow either the clip or the subject polygon from here...
           currList = currList == subjectList ? clipList : subjectList;
@@ -726,8 +728,8 @@ namespace LormeNix.Utilities.Renderer
         }
       }
 
-      // Walks that produce fewer than three points are not returned as polygons; the call returns
-      // null even though later starting points may remain.
+      // Walks that produce fewer than three points are not returned as polygons; the search moves
+      // on to the remaining starting points instead.
       if (currOutputPoly.Count > 2)
       {
         Vector3[] outputPoints = new Vector3[currOutputPoly.Count];
@@ -743,7 +745,7 @@ namespace LormeNix.Utilities.Renderer
         return new ProjectedPolyInfo(outputPoints, subjectPoly.SourcePolygon);
       }
 
-      return null;
+      return GetNextPoly();
     }
 
     #endregion
