@@ -133,8 +133,13 @@ namespace LormeNix.Utilities.Renderer
       }
       else
       {
-        // Parallel edges are only checked for overlapping extents, not for lying on the same line.
+        // Parallel edges must lie on the same line, and are then checked for overlapping extents.
         // The first endpoint found is reported as the intersection point.
+        Vector2 lineNormal = new Vector2(-edgeVecA.Y, edgeVecA.X);
+        if (Math.Abs(lineNormal.Dot(new Vector2(p0.X - v0.X, p0.Y - v0.Y))) > 0.0001f)
+        {
+          return EdgeIntersectResult.None;
+        }
         if (IsPointBetween2D(v0, v1, p0))
         {
           intersectPoint = p0;
