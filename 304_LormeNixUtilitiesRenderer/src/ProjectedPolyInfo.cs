@@ -573,8 +573,8 @@ namespace LormeNix.Utilities.Renderer
             continue;
           }
 
-          // The first edge pair that touches decides the result. Any non-proper touch returns
-          // !properOnly right away, even if a proper crossing comes later.
+          // A proper crossing returns true. A non-proper touch returns true only when properOnly
+          // is false; otherwise the search goes on to the remaining edge pairs.
           switch ( result )
           {
             case ProjectedEdgeInfo.EdgeIntersectResult.Proper:
@@ -584,7 +584,11 @@ namespace LormeNix.Utilities.Renderer
 
             default:
             {
-              return (!properOnly);
+              if ( !properOnly )
+              {
+                return true;
+              }
+              break;
             }
           }
         }
