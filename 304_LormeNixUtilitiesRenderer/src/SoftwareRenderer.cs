@@ -123,6 +123,11 @@ namespace LormeNix.Utilities.Renderer
 
         public override void Dispose()
         {
+            if (backBuffer != null)
+            {
+                backBuffer.Dispose();
+                backBuffer = null;
+            }
         }
 
         protected override void BackColorChanged(Color newBackColor)
@@ -422,6 +427,7 @@ namespace LormeNix.Utilities.Renderer
             WindingOrder curBackfaceCull = hiddenSurfaceRemover.BackfaceCulling;
             hiddenSurfaceRemover.BackfaceCulling = args.BackfaceCulling;
 
+            bool curLighting = hiddenSurfaceRemover.EnableLighting;
             hiddenSurfaceRemover.EnableLighting = args.EnableLighting;
 
             // Invoke vector output generation ...
@@ -430,6 +436,7 @@ namespace LormeNix.Utilities.Renderer
             // Restore previous output arguments ...
             hiddenSurfaceRemover.RemoveHiddenSurfaces = currHSR;
             hiddenSurfaceRemover.BackfaceCulling = curBackfaceCull;
+            hiddenSurfaceRemover.EnableLighting = curLighting;
 
             return vectorPolygons;
         }
