@@ -76,10 +76,11 @@ namespace LormeNix.Utilities.Renderer
         /// <returns>True if the Vector3 is not infinite or NaN</returns>
         public bool IsValid()
         {
-            // A zero in one component can hide an infinite one, because 0 x infinity is NaN. A
-            // product of large finite components can overflow to infinity and fail the check.
-            float product = this.X * this.Y * this.Z;
-            return !float.IsInfinity(product) && !float.IsNaN(product);
+            // Each component is checked on its own, so large finite values are not mistaken for
+            // infinite ones.
+            return !float.IsInfinity(this.X) && !float.IsNaN(this.X) &&
+                   !float.IsInfinity(this.Y) && !float.IsNaN(this.Y) &&
+                   !float.IsInfinity(this.Z) && !float.IsNaN(this.Z);
         }
 
         /// <summary>
