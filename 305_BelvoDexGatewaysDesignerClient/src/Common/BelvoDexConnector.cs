@@ -41,7 +41,16 @@ namespace BelvoDex.Gateways.Designer.Client.Common
         internal async Task<IModel3dShareClient> LoginToModel3dShare(IBelvoDexConnectionConfig cloudConfig)
         {
             var client = Factory.GetModel3dShareClient(cloudConfig.Uri);
-            var loginResult = await LoginAsync(client, cloudConfig);
+            BelvoDexResult loginResult;
+            try
+            {
+                loginResult = await LoginAsync(client, cloudConfig);
+            }
+            catch
+            {
+                client.Dispose();
+                throw;
+            }
             if (!loginResult.IsLoginSuccessful)
             {
                 Logger.Log(loginResult.ErrorMessage);
@@ -55,7 +64,16 @@ namespace BelvoDex.Gateways.Designer.Client.Common
         internal async Task<IBelvoDexClient> LoginToCloud(IBelvoDexConnectionConfig cloudConfig)
         {
             var client = Factory.GetClient(cloudConfig.Uri);
-            var loginResult = await LoginAsync(client, cloudConfig);
+            BelvoDexResult loginResult;
+            try
+            {
+                loginResult = await LoginAsync(client, cloudConfig);
+            }
+            catch
+            {
+                client.Dispose();
+                throw;
+            }
             if (!loginResult.IsLoginSuccessful)
             {
                 Logger.Log(loginResult.ErrorMessage);
