@@ -207,6 +207,8 @@ namespace BelvoDex.Gateways.Designer.Client.Export
                 };
 
                 var modelDto = await _cloudApi.ProjectApi.AddNewModelFileAsync(addNewModelFileRequest);
+                if (modelDto == null)
+                    return new BelvoDexCreateResult(BelvoDexExportResult.AddNewModelFileError, String.Empty);
                 modelFileCreated = true;
 
                 // The lease uses the name the service returned, which is also the name handed back
