@@ -319,7 +319,8 @@ namespace BelvoDex.Gateways.Designer.Client.UI.WebBrowser
                 _commonCommands.ForEach(pair => { commandLookup[pair.Key] = pair.Value; });
 
                 commandMessage.Invoke(commandLookup);
-                commandMessage.Callback?.ExecuteAsync();
+                var callback = commandMessage.Callback;
+                callback?.ExecuteAsync().ContinueWith(t => callback.Dispose());
             }
         }
 

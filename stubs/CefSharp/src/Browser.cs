@@ -53,7 +53,7 @@ namespace CefSharp
     }
 
     /// <summary>A function of the page that the host may call back.</summary>
-    public interface IJavascriptCallback
+    public interface IJavascriptCallback : IDisposable
     {
         Task ExecuteAsync(params object[] parms);
     }
