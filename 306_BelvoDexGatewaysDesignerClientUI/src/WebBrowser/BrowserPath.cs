@@ -63,7 +63,7 @@ namespace BelvoDex.Gateways.Designer.Client.UI.WebBrowser
 
             var cefSharpDirectory = GetCefSharpInstallDirectory();
 
-            if (cefSharpDirectory != null)
+            if (!string.IsNullOrEmpty(cefSharpDirectory))
             {
                 paths.Insert(0, cefSharpDirectory);
             }
