@@ -313,10 +313,18 @@ namespace Daldaren.Shared.DisplayProperties
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // This uses the base hash even though Equals compares contents. Two equal instances
-            // can therefore have different hash codes, so do not use this type as a key in a
-            // hash-based collection.
-            return base.GetHashCode();
+            // Built only from values that Equals compares directly, so equal instances share a hash code.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 23 + AllowLengthOverride.GetHashCode();
+                hash = hash * 23 + OffsetIncludesCappingPlate.GetHashCode();
+                hash = hash * 23 + LeftVerticalEndCut.GetHashCode();
+                hash = hash * 23 + RightVerticalEndCut.GetHashCode();
+                hash = hash * 23 + MaterialType.GetHashCode();
+                hash = hash * 23 + (SchemeUsed != null ? SchemeUsed.GetHashCode() : 0);
+                return hash;
+            }
         }
 
         #region Configuration Properties
