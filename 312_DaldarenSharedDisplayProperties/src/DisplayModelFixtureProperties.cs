@@ -531,7 +531,7 @@ namespace Daldaren.Shared.DisplayProperties
                     displayTemplate.PropertyState = DisplayPropertiesState.Deleted;
                     // The template is marked Deleted before ItemDeleted so listeners see its final
                     // state.
-                    displayTemplate.ItemDeleted(displayTemplate);
+                    library.ItemDeleted(displayTemplate);
                     container.PropertyState = DisplayPropertiesState.Modified;
                 }
             }
