@@ -170,7 +170,7 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					get
 					{
-						return OnNorthlight == true ? false : true;
+						return OnNorthlight == true || properties == null ? false : true;
 					}
 				}
 				
@@ -190,7 +190,7 @@ namespace Daldaren.Shared.DisplayProperties
 				{
 					get
 					{
-						return BrowsableAutoFascia && IsFasciaAtRakeASeparateMaterial && properties.FasciaAtRakeGenerationType == FasciaAtRakeGeneration.Material;
+						return OnNorthlight == true ? false :  BrowsableAutoFascia && IsFasciaAtRakeASeparateMaterial && properties.FasciaAtRakeGenerationType == FasciaAtRakeGeneration.Material;
 					}
 				}
 
