@@ -155,7 +155,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				return !this.OnNorthlight;
+				return !this.OnNorthlight && this.properties != null;
 			}
 		}
 
