@@ -825,9 +825,9 @@ namespace Daldaren.Shared.DisplayProperties
           MaterialLoadingPropsCollection loadingMaterials =
                 roofMaterialProps.PlaneType == PlaneType.Ceiling ? CeilingLoadingMaterials : (IsPlaneVertical ? GableLoadingMaterials : RoofLoadingMaterials);
 
-          // The current material passed here is always RoofSupportedMaterial, even for ceilings,
-          // so ceilings are checked against the roof material's name.
-          HandleMaterialTypeSelection(roofMaterialProps, loadingMaterials, roofMaterialProps.RoofSupportedMaterial, 
+          // The current material passed here is the one that matches the list chosen above.
+          HandleMaterialTypeSelection(roofMaterialProps, loadingMaterials,
+            roofMaterialProps.PlaneType == PlaneType.Ceiling ? roofMaterialProps.CeilingSupportedMaterial : (IsPlaneVertical ? roofMaterialProps.GableSupportedMaterial : roofMaterialProps.RoofSupportedMaterial),
             out theNewSupportedMaterial, out needUpdate);
 
           // The material is replaced only when the current one fails the new type filter. The
@@ -838,6 +838,11 @@ namespace Daldaren.Shared.DisplayProperties
               {
                   roofMaterialProps.CeilingSupportedMaterial = new MaterialLoadingProperties(theNewSupportedMaterial);
                   roofMaterialProps.UpdateBattenSpacing(UnitsFactory.DefaultInstance.DistanceFromSuite(roofMaterialProps.CeilingSupportedMaterial.RestraintSpacing));
+              }
+              else if (IsPlaneVertical)
+              {
+                  roofMaterialProps.GableSupportedMaterial = new MaterialLoadingProperties(theNewSupportedMaterial);
+                  roofMaterialProps.UpdateBattenSpacing(UnitsFactory.DefaultInstance.DistanceFromSuite(roofMaterialProps.GableSupportedMaterial.RestraintSpacing));
               }
               else
               {
