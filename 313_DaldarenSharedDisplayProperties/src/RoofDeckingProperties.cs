@@ -134,12 +134,12 @@ namespace Daldaren.Shared.DisplayProperties
                     }
                 }
 
-                // The fallback value is 1/24 given in thousandths units, converted to internal
+                // The fallback value is 1/24 inch given in thousandths units, converted to internal
                 // units.
                 if (float.IsNaN(depth))
                 {
                     // 1/24" in internal units
-                    depth = UnitsFactory.DefaultInstance.DistanceToInternal(1f / 24f, LengthUnits.Thousandths);
+                    depth = UnitsFactory.DefaultInstance.DistanceToInternal(1000f / 24f, LengthUnits.Thousandths);
                 }
                 return depth;
             }
