@@ -761,17 +761,17 @@ namespace Daldaren.Shared.DisplayProperties
 			float cost = 0.0f;
 
 			// Cost is 0 when no inventory material or suite material is selected. A null
-			// PostMaterialList would still throw.
-			if (ContainedProperties.PostMaterialList.SelectedInventoryMaterial != null && ContainedProperties.PostMaterialList.SelectedInventoryMaterial.SuiteMaterial != null)
+			// AdjustableColumnMaterialList would still throw.
+			if (ContainedProperties.AdjustableColumnMaterialList.SelectedInventoryMaterial != null && ContainedProperties.AdjustableColumnMaterialList.SelectedInventoryMaterial.SuiteMaterial != null)
 			{ 
 				SuiteMaterialSettings materialSettings = new SuiteMaterialSettings
 				{
-					MaterialCategoryID = ContainedProperties.PostMaterialList.SelectedInventoryMaterial.SuiteMaterial.MaterialCategoryID,
+					MaterialCategoryID = ContainedProperties.AdjustableColumnMaterialList.SelectedInventoryMaterial.SuiteMaterial.MaterialCategoryID,
 					CostingWastageSchemeID = Guid.Empty,
 					ProductType = Costing.MaterialProductType.Equipment
 				};
 				cost = Costing.GetCosting(
-					ContainedProperties.PostMaterialList.SelectedInventoryMaterial.SuiteMaterial, 
+					ContainedProperties.AdjustableColumnMaterialList.SelectedInventoryMaterial.SuiteMaterial, 
 					LormeNix.Materials.API.MaterialApi.Costs.GetDefaultMaterialCostCategory( FacilityAccessor.Organization ), 
 					materialSettings, 
 					StockLengthUsageTypes.Assigned, 
