@@ -69,9 +69,9 @@ namespace Daldaren.Shared.DisplayProperties
 		public bool InEditMode
 		{
 			get {return inEditMode;}
-			// The setter ignores its argument and always sets the flag to true, so edit mode
-			// cannot be turned off through this property.
-			set {inEditMode = true;}
+			// The setter stores its argument, so edit mode can be turned on and off through
+			// this property.
+			set {inEditMode = value;}
 		}
 
 		[Browsable(false)]
