@@ -118,8 +118,8 @@ namespace Daldaren.Shared.DisplayProperties
 
 			if (detailProps != null)
 			{
-				// The nested ifs act as one AND. Each field is compared only while the pocket type
-				// is not None, so two None details are always equal. Overlap counts only for the
+				// The nested ifs act as one AND. The pocket type is always compared; each other field
+				// only while it is not None, so two None details are always equal. Overlap counts only for the
 				// OverlapFiller style.
 				if(!UsesBeamPocketProperties
 					|| Units.EqualWithinTolerance(bearingGapDistance, detailProps.bearingGapDistance))
@@ -127,8 +127,7 @@ namespace Daldaren.Shared.DisplayProperties
 					|| Units.EqualWithinTolerance(widthWithoutBearing, detailProps.widthWithoutBearing))
 				if(!UsesBeamPocketProperties
 					|| verticalStyle == detailProps.verticalStyle)
-				if(!UsesBeamPocketProperties
-					|| beamPocketType == detailProps.beamPocketType)
+				if(beamPocketType == detailProps.beamPocketType)
 				if(!UsesOverlapProperties
 					|| Units.EqualWithinTolerance(overlapDistance, detailProps.overlapDistance))
 				if(!UsesBeamPocketProperties
