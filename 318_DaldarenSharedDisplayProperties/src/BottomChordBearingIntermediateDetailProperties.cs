@@ -49,13 +49,14 @@ namespace Daldaren.Shared.DisplayProperties
 		}
 
 		/// <summary>
-		/// Only IntermediateDetailProps is set here; the vertical count and orientation keep their
-		/// field defaults and _serializedVersion stays at its first member, not Current, so
-		/// SameDetailProperties treats such an object as different from a default-constructed one.
+		/// The vertical count and orientation take their default values, IntermediateDetailProps
+		/// comes from the given data, and _serializedVersion is set to Current.
 		/// </summary>
 		public BottomChordBearingIntermediateDetailProperties(IRoofPosiStrutBottomChordBearingIntermediateData data)
 		{
+			InitializeDefaultValues();
 			IntermediateDetailProps = BottomChordIntermediateDetailProperties.New_FromBottomChordIntermediateInterface(data);
+			_serializedVersion = SerializedVersion.Current;
 		}
 
 		/// <summary>Copy all properties from the given source</summary>
