@@ -323,7 +323,7 @@ namespace Daldaren.Shared.DisplayProperties
 
 
         /// <summary>
-        /// The group list is not serialized and stays null after loading. Code that reads it before
+        /// The group list is not serialized and is rebuilt after loading. Code that reads it before
         /// it is rebuilt, such as the copy constructor, would throw on null.
         /// </summary>
         [NonSerializedAttribute]
@@ -411,6 +411,10 @@ namespace Daldaren.Shared.DisplayProperties
                 InitializeDetailSettings(null);
                 return;
             }
+
+            _entityTypeGroupsList = new System.Collections.ArrayList();
+            foreach (var group in EntityTypingUtility.GetDefinedEntityTypeGroups())
+                _entityTypeGroupsList.Add(new EntityTypeIdentifier(group.Name, group.ID, EntityTypeUsageCategory.Unknown));
 
             bool foundIt = false;
             //compare containers and settings, delete non existent settings, add missing containers
