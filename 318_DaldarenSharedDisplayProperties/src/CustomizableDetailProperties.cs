@@ -171,9 +171,13 @@ namespace Daldaren.Shared.DisplayProperties
 			if(CustomDetailData != null)
 			{
 				var data = DisplayCustomizableDetailProperties.LoadFromLibrary(librarySettingsAccessor, DetailConditionType, CustomDetailData.DetailName, out pointLoadList, out lineLoadList);
-				// If the library no longer has this name, the current data is kept, while the load
-				// lists are set to null.
+				// If the library no longer has this name, the current data and load lists are kept.
 				CustomDetailData = data ?? CustomDetailData;
+				if(data == null)
+				{
+					pointLoadList = PointLoadSimulationPropertiesList;
+					lineLoadList = LineLoadSimulationPropertiesList;
+				}
 			}
 			else
 			{
@@ -187,7 +191,7 @@ namespace Daldaren.Shared.DisplayProperties
 			if(obj == null || this.GetType() != obj.GetType()) return false;
 			CustomizableDetailProperties p = (CustomizableDetailProperties)obj;
 			//Both are Custom Details
-			if(this.IsCustomDetail && p.IsCustomDetail) return p.CustomDetailData.SameContents(this.CustomDetailData);
+			if(this.IsCustomDetail && p.IsCustomDetail) return p.CustomDetailData == null || this.CustomDetailData == null ? p.CustomDetailData == this.CustomDetailData : p.CustomDetailData.SameContents(this.CustomDetailData);
 			//Both are NORMAL or other type Details
 			return SameProperties(p);
 		}
