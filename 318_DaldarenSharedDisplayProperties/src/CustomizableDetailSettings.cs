@@ -101,7 +101,7 @@ namespace Daldaren.Shared.DisplayProperties
 			if (obj == null || GetType() != obj.GetType()) return false;
 			CustomizableDetailSettings p = (CustomizableDetailSettings)obj;
 			//Both are Custom Details
-			if (IsCustomDetail && p.IsCustomDetail) return p.CustomDetailData.SameContents(CustomDetailData);
+			if (IsCustomDetail && p.IsCustomDetail) return p.CustomDetailData == null ? CustomDetailData == null : p.CustomDetailData.SameContents(CustomDetailData);
 			//Both are NORMAL or other type Details
 			return SameProperties(p);
 		}
@@ -197,9 +197,13 @@ namespace Daldaren.Shared.DisplayProperties
 			if(CustomDetailData != null)
 			{
 				var data = DisplayCustomizableDetailSettings.LoadFromLibrary(librarySettingsAccessor, DetailConditionType, CustomDetailData.DetailName, out pointLoadList, out lineLoadList);
-				// When the name is no longer in the library, the existing data is kept, but the
-				// load lists below are still replaced, here with null.
+				// When the name is no longer in the library, the existing data and load lists are kept.
 				CustomDetailData = data ?? CustomDetailData;
+				if(data == null)
+				{
+					pointLoadList = PointLoadSimulationPropertiesList;
+					lineLoadList = LineLoadSimulationPropertiesList;
+				}
 			}
 			else
 			{
