@@ -574,7 +574,7 @@ namespace Daldaren.Shared
 
 					// ensure that the offsets are good
 					float diffWidth = (xIRight - xILeft) / 2.0f;
-					if (Math.Abs(diffWidth) <= 0.0f)
+					if (diffWidth < 0.0f)
 					{
 						xILeft += diffWidth;
 						xIRight -= diffWidth;
