@@ -85,7 +85,7 @@ namespace Daldaren.Shared
         protected override void OnPaint(PaintEventArgs e)
         {
             // Until Init has run there is nothing to draw.
-            if (_graphicsContext == null)
+            if (_graphicsContext == null || _painter == null)
             {
                 return;
             }
