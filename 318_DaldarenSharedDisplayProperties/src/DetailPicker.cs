@@ -62,16 +62,15 @@ namespace Daldaren.Shared.DisplayProperties {
             DetailPicker other = obj as DetailPicker;
             if (other != null) {
                 // Equality is by detail name only, so two pickers over different lists with the
-                // same name compare equal. Throws if other has no detail.
-                return other.Detail.DetailName == _detail?.DetailName;
+                // same name compare equal.
+                return other.Detail?.DetailName == _detail?.DetailName;
             }
             return false;
         }
 
         public override int GetHashCode() {
-            // This is the reference hash and does not follow the name-based Equals, so
-            // dictionaries or sets of pickers will not find equal-named instances.
-            return base.GetHashCode();
+            // Follows the name-based Equals, so equal-named instances share a hash.
+            return _detail?.DetailName?.GetHashCode() ?? 0;
         }
     }
 
@@ -114,6 +113,9 @@ namespace Daldaren.Shared.DisplayProperties {
                     pickerForm.FormRequiresReset += new Action(OnFormRequiresReset);
                     edSvc.DropDownControl(pickerForm);
                     DetailIdentifier newDetail = pickerForm.Detail;
+                    pickerForm.FormRequiresReset -= new Action(OnFormRequiresReset);
+                    pickerForm.Dispose();
+                    pickerForm = null;
                     // Returns a new instance only when the name changed, so the grid sees a new
                     // value. Cancel leaves the form's detail unchanged and falls through.
                     if (newDetail != null && newDetail.DetailName != oldDetail?.DetailName) {
@@ -159,8 +161,8 @@ namespace Daldaren.Shared.DisplayProperties {
         // override this method to define the conversion from DetailPicker to string
         public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType) {
             if (destType == typeof(string) && value is DetailPicker) {
-                // Throws when the picker has no detail.
-                return ((DetailPicker)value).Detail.DetailName;
+                // An empty string is shown when the picker has no detail.
+                return ((DetailPicker)value).Detail?.DetailName ?? string.Empty;
             }
             return base.ConvertTo(context, culture, value, destType);
         }
