@@ -211,11 +211,15 @@ namespace Daldaren.Shared.DisplayProperties {
                         // before the mode is set.
                         gfx.SmoothingMode = SmoothingMode.AntiAlias;
                         gfx.DrawPolygon(pen, points.ToArray());
+                        fillBrush.Dispose();
                     }
                 } else {
 
                     gfx.SmoothingMode = SmoothingMode.AntiAlias;
-                    gfx.DrawString("N/A", new Font(FontFamily.GenericSansSerif, 8.0f), new SolidBrush(Color.Black), (PointF)new FPoint(35, 25));
+                    using (Font font = new Font(FontFamily.GenericSansSerif, 8.0f))
+                    using (SolidBrush textBrush = new SolidBrush(Color.Black)) {
+                        gfx.DrawString("N/A", font, textBrush, (PointF)new FPoint(35, 25));
+                    }
                 }
                 pen.Dispose();
             }
@@ -321,7 +325,10 @@ namespace Daldaren.Shared.DisplayProperties {
         }
 
         private void detailListView_Click(object sender, EventArgs e) {
-            // Throws if the click left nothing selected.
+            // A click that leaves nothing selected is ignored.
+            if (detailListView.SelectedIndices.Count == 0) {
+                return;
+            }
             int itemIndex = detailListView.SelectedIndices[0];
             DetailIdentifier detail = detailListView.Items[itemIndex].Tag as DetailIdentifier;
             if (detail != null) {
