@@ -265,11 +265,11 @@ namespace Daldaren.Shared.DisplayProperties
                     engineeringDisplayProperties = null;
                 }
                 // Shares one engineering result across all siblings so that each one shows the
-                // same merged data. The assignment uses the field directly, so the siblings'
-                // composite lists are not cleared here.
+                // same merged data. The assignment goes through the property, so each sibling's
+                // composite list is cleared and rebuilt on the next GetProperties call.
                 foreach (DisplayBeamPocketDetailProperties dp in mergeSibling)
                 {
-                    dp.engineeringDisplayProperties = this.engineeringDisplayProperties;
+                    dp.EngineeringDisplayProperties = this.engineeringDisplayProperties;
                 }
             }
         }
