@@ -286,7 +286,7 @@ namespace Daldaren.Shared.DisplayProperties
             droptopProperties = new DesignDropTopProperties(DropTopProperties);
 
             //parse member depth to the sizes from custom
-            outlookerSize = OutlookerSizes.OS2X4;
+            outlookerSize = OutlookerSizes.OS_CUSTOM;
             for (int i = 0; i < outlookerMemberDepthsInInches.Count(); i++)
             {
                 if (Tolerance.IsNearEqual(DropTopProperties.OutlookerMemberDepth, outlookerMemberDepthsInInches[i], Tolerance.HundredthInch))
