@@ -81,7 +81,7 @@ namespace Daldaren.Shared.DisplayProperties
             get
             {
                 if (!ViewedAsProperties)
-                    return Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.PropType_DetailLowEndTopChordBearing);
+                    return Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.PropType_DetailHighEndTopChordBearing);
                 else
                     return Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.DetailHighEndTopChordBearing);
                 

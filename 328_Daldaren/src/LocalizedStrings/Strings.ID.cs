@@ -5838,7 +5838,8 @@ namespace Daldaren.LocalizedStrings
 			INTMSG_SelRedefineLineType,
 			INTMSG_SelSegmentRedefineLineType,
 			INTMSG_NoGussetSolution,
-			INTMSG_WindowTitleFailure
+			INTMSG_WindowTitleFailure,
+			PropType_DetailHighEndTopChordBearing
 		}
 	}
 }
