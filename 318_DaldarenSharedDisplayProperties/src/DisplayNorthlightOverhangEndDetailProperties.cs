@@ -64,6 +64,7 @@ namespace Daldaren.Shared.DisplayProperties
         public DisplayNorthlightOverhangEndDetailProperties(NorthlightOverhangEndDetailProperties props, Strings.ID categoryName, int categorySortHint)
             : base(props, categoryName, categorySortHint)
         {
+            this.categoryName = categoryName;
             ContainedProperties = new NorthlightOverhangEndDetailProperties(props);
         }
 
