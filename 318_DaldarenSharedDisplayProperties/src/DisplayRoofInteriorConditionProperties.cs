@@ -207,7 +207,10 @@ namespace Daldaren.Shared.DisplayProperties
         {            
             // The new instance shares the contained and detail objects of this one rather than
             // copying them. defaultLocation is not used.
-            return new DisplayRoofInteriorConditionProperties(containedProperties, this.bottomChordBearingSupportDetailProperties, this.beamPocketDetailProperties, categoryName, categorySortHint, spanForMeasureFromDisplay);
+            var created = new DisplayRoofInteriorConditionProperties(containedProperties, this.bottomChordBearingSupportDetailProperties, this.beamPocketDetailProperties, categoryName, categorySortHint, spanForMeasureFromDisplay);
+            created.detailType = detailType;
+            created.UpdateCompositeProperties();
+            return created;
         }
 
         /// <summary>
@@ -227,8 +230,8 @@ namespace Daldaren.Shared.DisplayProperties
                 // The beam pocket width is taken from the support width before the detail is
                 // built.
                 beamPocketDetailProperties.WidthWithoutBearing = containedProperties.SupportWidth;
-                displayBottomChordBearingSupportDetailProperties = new DisplayBottomChordBearingSupportDetailProperties(bottomChordBearingSupportDetailProperties, CategoryName + " Detail", (ushort)(CategorySortHint + 1));
-                displayBottomChordBearingSupportDetailProperties.RecursivelySetFacilityAccessor(FacilityAccessor);
+                displayBeamPocketDetailProperties = new DisplayBeamPocketDetailProperties(beamPocketDetailProperties, CategoryName + " Detail", (ushort)(CategorySortHint + 1));
+                displayBeamPocketDetailProperties.RecursivelySetFacilityAccessor(FacilityAccessor);
                 return new RoofDesignDetail(LormeNix.ModeledTruss.Details.TrussDetailType.RoofBeamPocket, location, insertionPoint, Guid.NewGuid(), displayBeamPocketDetailProperties);
             }
 
