@@ -234,6 +234,12 @@ namespace Daldaren.Shared.DisplayProperties
 			// Brings the entries in line with the group's current bottom-chord end detail
 			// subgroups, matching by ID. Renamed subgroups keep their edited values under the new
 			// name, new ones get default entries, and entries whose subgroup is gone are removed.
+			_entityTypeGroupsList = new ArrayList();
+			foreach (EntityTypeGroup definedGroup in EntityTypingUtility.GetDefinedEntityTypeGroups())
+			{
+				_entityTypeGroupsList.Add(new EntityTypeIdentifier(definedGroup.Name, definedGroup.ID, EntityTypeUsageCategory.Unknown));
+			}
+
 			bool found = false;
 			int typeGroupCount = 0;
 			// Keeps the stored group name in line with a rename of the group, since group
