@@ -26,8 +26,8 @@ namespace Daldaren.Shared.DisplayProperties
         #region Fields
         private System.Collections.Generic.List<TrussTypeTieDownDetailSettings> _containers;
         /// <summary>
-        /// Marked NonSerialized, so after deserialization this list is only repopulated when
-        /// CheckForUpdates falls back to InitializeDetailSettings.
+        /// Marked NonSerialized, so after deserialization this list is repopulated by
+        /// CheckForUpdates.
         /// </summary>
         [NonSerialized]
         private System.Collections.ArrayList _entityTypeGroupsList;
@@ -55,8 +55,7 @@ namespace Daldaren.Shared.DisplayProperties
             _containers = new System.Collections.Generic.List<TrussTypeTieDownDetailSettings>();
             _entityTypeGroupsList = new System.Collections.ArrayList();
 
-            // Throws if the source's group list is null, which is possible on a deserialized
-            // source whose group was still found.
+            // The source's group list is rebuilt after deserialization, so it is set here.
             foreach (EntityTypeIdentifier grp in props.EntityTypeGroupsList)
             {
                 EntityTypeIdentifier group = new EntityTypeIdentifier(grp.EntityTypeName, grp.EntityTypeID, grp.TypeUsageCategory);
@@ -107,6 +106,10 @@ namespace Daldaren.Shared.DisplayProperties
             int count = 0;
 
             CurrentEntityTypeGroup.EntityTypeName = group.Name;
+
+            _entityTypeGroupsList = new System.Collections.ArrayList();
+            foreach (EntityTypeGroup definedGroup in EntityTypingUtility.GetDefinedEntityTypeGroups())
+                _entityTypeGroupsList.Add(new EntityTypeIdentifier(definedGroup.Name, definedGroup.ID, default(EntityTypeUsageCategory)));
 
             EntityTypeSubGroupCollection subGroups = group.SubGroups;
 
