@@ -476,8 +476,7 @@ namespace Daldaren.Shared.DisplayProperties
 
         float IDetailTrussTopChordEndData.PelmetEndFullVerticalOffset
         {
-            // Unlike the other distances here, this value is passed on without unit conversion.
-            get { return containedProperties.EndDetailProps.PelmetEndFullVerticalOffset; }
+            get { return UnitsFactory.DefaultInstance.DistanceToSuite(containedProperties.EndDetailProps.PelmetEndFullVerticalOffset); }
         }
 
         bool IDetailTrussTopChordEndData.CutLowerTCToVertical
