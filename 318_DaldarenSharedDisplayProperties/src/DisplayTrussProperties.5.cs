@@ -149,9 +149,8 @@ public partial class DisplayTrussProperties : CompositeDisplayProperties, IJobSe
           {
             // Spaces are stripped first so that "1 2" is stored as "12.0". If the text has no
             // point, ".0" is added, and a trailing point gets a "0", so "12." becomes "12.0". Any
-            // other text with a point, such as "12.5", keeps its original form, spaces included,
-            // because result still holds the unstripped val.
-            val = val.Replace(" ", "");
+            // other text with a point, such as "12.5", is stored as the stripped text.
+            result = val = val.Replace(" ", "");
             if (!val.Contains(@"."))
               result = val + ".0";
             else if (val.IndexOf(@".") == val.Length - 1)
@@ -562,7 +561,7 @@ public partial class DisplayTrussProperties : CompositeDisplayProperties, IJobSe
 
     [SortHint(55)]
     [LocDisplayName(Strings.ID.IDS_ENGINEERING_RIGHT_PORCH_EXISTANCE)]
-    [LocDescription(Strings.ID.IDS_ENGINEERING_LEFT_PORCH_EXISTANCE_TIP)]
+    [LocDescription(Strings.ID.IDS_ENGINEERING_RIGHT_PORCH_EXISTANCE_TIP)]
     [CategorySortHint(Strings.ID.IDS_CATEGORY_ENGINEERING_PARAMETERS,60)]
     [DynamicReadOnly("ReadOnlyIsLocked")]
     [DynamicBrowsable("LormenixSpecialWindParametersActive")]
