@@ -462,7 +462,7 @@ namespace Daldaren.Shared.DisplayProperties
     {
         private System.Collections.Generic.List<TrussTypeVerticalPitchBreakDetailSettings> _containers;
         /// <summary>
-        /// Not saved with the object; InitializeDetailSettings is what rebuilds it.
+        /// Not saved with the object; CheckForUpdates or InitializeDetailSettings rebuilds it.
         /// </summary>
         [NonSerialized]
         private System.Collections.ArrayList _entityTypeGroupsList;
@@ -520,6 +520,11 @@ namespace Daldaren.Shared.DisplayProperties
             {
                 InitializeDetailSettings(null);
                 return;
+            }
+            _entityTypeGroupsList = new System.Collections.ArrayList();
+            foreach (LormeNix.EntityTypes.EntityTypeGroup group in EntityTypingUtility.GetDefinedEntityTypeGroups())
+            {
+                _entityTypeGroupsList.Add(new EntityTypeIdentifier(group.Name, group.ID, LormeNix.EntityTypes.EntityTypeUsageCategory.Unknown));
             }
             bool found = false;
             int numberOfTypes = 0;
