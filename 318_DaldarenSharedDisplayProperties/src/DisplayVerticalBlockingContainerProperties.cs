@@ -150,7 +150,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(1)]
 		[CategorySortHint(Strings.ID.PROP_CAT_BY_SUPPORTED_STR, 2)]
 		[LocDisplayName(Strings.ID.PROP_CAT_SKIP_INTERVAL_STR)]
-		[LocDescription(Strings.ID.VERT_BLOCK_SUPPORTER_SKIP_INTERVAL_DESC)]
+		[LocDescription(Strings.ID.VERT_BLOCK_SUPPORTED_SKIP_INTERVAL_DESC)]
 		public Quantity DisplaySupportedSkipInterval
 		{
 			get
@@ -222,7 +222,7 @@ namespace Daldaren.Shared.DisplayProperties
 		[SortHint(1)]
 		[CategorySortHint(Strings.ID.PROP_CAT_BY_EXTENSION_STR, 3)]
 		[LocDisplayName(Strings.ID.PROP_CAT_SKIP_INTERVAL_STR)]
-		[LocDescription(Strings.ID.VERT_BLOCK_SUPPORTER_SKIP_INTERVAL_DESC)]
+		[LocDescription(Strings.ID.VERT_BLOCK_EXTENSION_SKIP_INTERVAL_DESC)]
 		public Quantity DisplayExtensionSkipInterval
 		{
 			get
