@@ -520,8 +520,8 @@ namespace Daldaren.Shared.DisplayProperties
 			get
 			{
 				// Values for fields not currently shown are reported as zero, so hidden stale
-				// values do not reach the truss model. The ledger distance is gated on the offset
-				// flag, not on the ledger flag.
+				// values do not reach the truss model. The ledger distance is gated on the ledger
+				// offset flag.
 				if (!DisplayOffsetDist)
 					return 0.0f;
 
@@ -535,7 +535,7 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			get
 			{
-				if (!DisplayOffsetDist)
+				if (!DisplayLedgerOffset)
 					return 0.0f;
 
 				return UnitsFactory.DefaultInstance.DistanceToSuite(ContainedProperties.OffsetFromLedgerDistance);
