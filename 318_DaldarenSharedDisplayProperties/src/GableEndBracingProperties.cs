@@ -118,8 +118,11 @@ namespace Daldaren.Shared.DisplayProperties
             }
             set
             {
-                // The setter does not create the map, so it fails when the map is still null and
-                // the getter has not run.
+                // The setter also creates the map when it is still null.
+                if(Object.ReferenceEquals(this._lowerBracingLedgerMaterials, null))
+                {
+                    this._lowerBracingLedgerMaterials = new Dictionary<GableEndBracingLedgerOptions, NonDesignMaterialSelection>();
+                }
                 this._lowerBracingLedgerMaterials[this.LowerBracingOption] = value;
             }
         }
@@ -172,6 +175,10 @@ namespace Daldaren.Shared.DisplayProperties
             }
             set
             {
+                if(Object.ReferenceEquals(this._upperBracingLedgerMaterials, null))
+                {
+                    this._upperBracingLedgerMaterials = new Dictionary<GableEndBracingLedgerOptions, NonDesignMaterialSelection>();
+                }
                 this._upperBracingLedgerMaterials[this.UpperBracingOption] = value;
             }
         }
@@ -277,7 +284,11 @@ namespace Daldaren.Shared.DisplayProperties
         {
             bool result = false;
             // Two maps match only when they hold the same keys and the very same material
-            // instances. A null map throws here, so both must be set.
+            // instances. A null map counts as an empty one.
+            if (dict1 == null || dict2 == null)
+            {
+                return (dict1 == null || dict1.Count == 0) && (dict2 == null || dict2.Count == 0);
+            }
             if (dict1.Count == dict2.Count)
             {
                 result = true;
