@@ -164,10 +164,10 @@ namespace Daldaren.Shared.DisplayProperties
 				// but different ids are never the same.
 				same &= _id == other._id;
 				same &= PolygonN.Equivalent(_planPolygon,other._planPolygon);
-				// EquivalentSegment is called on this zone's segment, and the defaults leave both
-				// segments null, so the caller must have set them before comparing.
-				same &= _trussElevationLineSeg.EquivalentSegment(other._trussElevationLineSeg, Units.ToleranceDistance);
-				same &= _trussPlanLineSeg.EquivalentSegment(other._trussPlanLineSeg, Units.ToleranceDistance);
+				// The defaults leave both segments null, so a null segment only matches another
+				// null segment.
+				same &= (_trussElevationLineSeg == null || other._trussElevationLineSeg == null) ? ReferenceEquals(_trussElevationLineSeg, other._trussElevationLineSeg) : _trussElevationLineSeg.EquivalentSegment(other._trussElevationLineSeg, Units.ToleranceDistance);
+				same &= (_trussPlanLineSeg == null || other._trussPlanLineSeg == null) ? ReferenceEquals(_trussPlanLineSeg, other._trussPlanLineSeg) : _trussPlanLineSeg.EquivalentSegment(other._trussPlanLineSeg, Units.ToleranceDistance);
 				// Mass and capacity are compared with a tolerance of one pound in internal units,
 				// so smaller differences count as equal.
 				float unitsFactor = UnitsFactory.DefaultInstance.MassToInternal(1.0f, MassUnits.lb);
