@@ -497,9 +497,9 @@ namespace Daldaren.Shared.DisplayProperties
 			this.MinimumStudLength = p.MinimumStudLength;
 			this.trussFabrication = p.TrussFabrication;
 			this.RoofCeilingSupportType = p.RoofCeilingSupportType;
-			// EntityTypeID returns the linked ID when set, so entityTypeID may receive the linked
-			// value; the next line keeps the link itself as well.
-			this.entityTypeID = p.EntityTypeID;
+			// The private saved ID is copied directly so the copy keeps the saved value; the next
+			// line keeps the link itself as well.
+			this.entityTypeID = p.entityTypeID;
 			// The private linked ID is copied directly because EntityTypeID returns the linked ID
 			// when one is set; copying only that would store the linked ID as the saved one.
 			this.linkedCurrentEntityTypeID = p.linkedCurrentEntityTypeID;
