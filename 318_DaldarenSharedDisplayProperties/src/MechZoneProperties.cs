@@ -433,6 +433,7 @@ namespace Daldaren.Shared.DisplayProperties
             isSame &= Tolerance.IsNearEqual(_angle, other.Angle, Tolerance.SmallAngle);
             isSame &= Tolerance.IsNearEqual(_location, other.Location, Tolerance.SixteenthInch);
             isSame &= Tolerance.IsNearEqual(_width, other.Width, Tolerance.SixteenthInch);
+            isSame &= Tolerance.IsNearEqual(_height, other.Height, Tolerance.SixteenthInch);
             isSame &= Tolerance.IsNearEqual(_length, other.Length, Tolerance.SixteenthInch);
             isSame &= Tolerance.IsNearEqual(_collarTieButtCutt, other.CollarTieButtCutt, Tolerance.SixteenthInch);
             isSame &= Tolerance.IsNearEqual(_stackedBCLength, other.StackedBCLength, Tolerance.SixteenthInch);
