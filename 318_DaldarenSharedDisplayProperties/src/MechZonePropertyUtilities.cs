@@ -134,6 +134,7 @@ namespace Daldaren.Shared.DisplayProperties
 			mzTo.FloorDeadLoad = mzFrom.FloorDeadLoad;
 			mzTo.FloorLiveLoad = mzFrom.FloorLiveLoad;
 			mzTo.Height = mzFrom.Height;
+			mzTo.Length = mzFrom.Length;
 			mzTo.LowerThresholdHeight = mzFrom.LowerThresholdHeight;
 			mzTo.LowerThresholdOffset = mzFrom.LowerThresholdOffset;
 			mzTo.MaintainWebs = mzFrom.MaintainWebs;
