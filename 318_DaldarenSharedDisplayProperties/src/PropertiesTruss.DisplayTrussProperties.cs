@@ -164,6 +164,7 @@ namespace Daldaren.Shared.DisplayProperties
                 {
                     if (_displayParapetAttachmentInputProperties != null && IsParapetAttachment)
                     {
+                        _displayParapetAttachmentInputProperties.PropertyValueChanged -= ParapetPropertiesChanged;
                         _displayParapetAttachmentInputProperties.PropertyValueChanged += ParapetPropertiesChanged;
                         _displayParapetAttachmentInputProperties.InputOnly = this.InputOnly;
                         CompositeProperties.Add(_displayParapetAttachmentInputProperties);
