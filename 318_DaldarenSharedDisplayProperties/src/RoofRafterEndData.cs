@@ -94,6 +94,8 @@ namespace Daldaren.Shared.DisplayProperties
 		{
 			this.endDetailType = (RafterEndDetailTypes)(int)detailData.RafterEndDetailType;
 			this.verticalOffset = UnitsFactory.DefaultInstance.DistanceToInternal(detailData.VerticalOffset, Units.DistanceUnits);
+			this.detailNeedsAngle = this.endDetailType == RafterEndDetailTypes.Angle;
+			this.angle = UnitsFactory.DefaultInstance.AngleFromSuite(detailData.Angle);
 		}
 		#endregion Constructors
 
