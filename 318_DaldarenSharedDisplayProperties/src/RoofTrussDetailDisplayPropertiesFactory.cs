@@ -185,8 +185,8 @@ namespace Daldaren.Shared.DisplayProperties
                     // UpdatedDetail writes an edited value back into X.
                     props.IntermediateDetailProps = TopChordIntermediateDetailProperties.New_Location(props.IntermediateDetailProps, UnitsFactory.DefaultInstance.DistanceFromSuite(trussDetail.Location.X));
                     // The displayed width includes the bearing gap on both sides. For example, a
-                    // detail width of 4 with a gap of 0.5 shows as 5. UpdatedDetail stores the
-                    // edited width back as the detail width without taking the gaps off again.
+                    // detail width of 4 with a gap of 0.5 shows as 5. UpdatedDetail takes the gaps
+                    // off again before storing the edited width as the detail width.
                     props.IntermediateDetailProps = TopChordIntermediateDetailProperties.New_Width(props.IntermediateDetailProps, UnitsFactory.DefaultInstance.DistanceFromSuite(trussDetail.DetailWidth + 2 * roofPosiStrutTopChordIntermediateData.BearingGap));
 
                     displayPropertiesBase = new DisplayTopChordBearingIntermediateDetailProperties(props);
@@ -826,11 +826,16 @@ namespace Daldaren.Shared.DisplayProperties
                     location = new Point2D(UnitsFactory.DefaultInstance.DistanceToSuite(intermediateProperties.Location.Value), location.Y);
                 }
 
-                // The edited width replaces the detail width directly; see the gap note where the
-                // width is displayed.
+                // The edited width replaces the detail width once the gaps are taken off; see the
+                // gap note where the width is displayed.
                 if (intermediateProperties.Width.HasValue)
                 {
                     width = UnitsFactory.DefaultInstance.DistanceToSuite(intermediateProperties.Width.Value);
+                    IRoofPosiStrutTopChordBearingIntermediateData intermediateData = currentDetail.Detail.DetailDataProvider.RoofPosiStrutTopChordBearingIntermediateData;
+                    if (intermediateData != null)
+                    {
+                        width = width - 2 * intermediateData.BearingGap;
+                    }
                 }
 
             }
