@@ -71,7 +71,7 @@ namespace Daldaren.Shared.DisplayProperties
             foreach (EntityTypeIdentifier entGroup in props.EntityTypeGroupsList)
             {
                 EntityTypeIdentifier newEnt = new EntityTypeIdentifier(entGroup.EntityTypeName, entGroup.EntityTypeID , entGroup.TypeUsageCategory);
-                _entityTypeGroupsList.Add(entGroup);
+                _entityTypeGroupsList.Add(newEnt);
             }
             foreach (TrussTypeFlushEndDetailSettings trussTypeProps in props.Containers)
             {
@@ -101,6 +101,9 @@ namespace Daldaren.Shared.DisplayProperties
                 InitializeDetailSettings(null);
                 return;
             }
+            _entityTypeGroupsList = new ArrayList();
+            foreach (EntityTypeGroup definedGroup in EntityTypingUtility.GetDefinedEntityTypeGroups())
+                _entityTypeGroupsList.Add(new EntityTypeIdentifier(definedGroup.Name, definedGroup.ID, EntityTypeUsageCategory.Unknown));
             bool typeFound = false;
             int newCount = 0;
 
