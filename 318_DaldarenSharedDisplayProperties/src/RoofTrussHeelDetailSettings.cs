@@ -25,8 +25,7 @@ namespace Daldaren.Shared.DisplayProperties
 
 		private List<TrussTypeHeelDetailSettings> _containers = null;
 		/// <summary>
-		/// Not serialized; it is rebuilt only when InitializeDetailSettings runs, and
-		/// CheckForUpdates does not refill it when the group still exists.
+		/// Not serialized; it is rebuilt when InitializeDetailSettings or CheckForUpdates runs.
 		/// </summary>
 		[NonSerialized]
 		private ArrayList _entityTypeGroupsList = null;
@@ -122,6 +121,11 @@ namespace Daldaren.Shared.DisplayProperties
 				return;
 			}
 
+			this.EntityTypeGroupsList = new ArrayList();
+			foreach(LormeNix.EntityTypes.EntityTypeGroup g in EntityTypingUtility.GetDefinedEntityTypeGroups())
+			{
+				this.EntityTypeGroupsList.Add(new EntityTypeIdentifier(g.Name, g.ID, LormeNix.EntityTypes.EntityTypeUsageCategory.Unknown));
+			}
 			bool exists = false;
 			int count = 0;
 			// Names are refreshed from the definitions because matching is done by ID and a group
