@@ -111,6 +111,12 @@ namespace Daldaren.Shared.DisplayProperties
         return;
       }
 
+      _entityTypeGroupsList = new ArrayList();
+      foreach(EntityTypeGroup g in EntityTypingUtility.GetDefinedEntityTypeGroups())
+      {
+        _entityTypeGroupsList.Add(new EntityTypeIdentifier(g.Name, g.ID, EntityTypeUsageCategory.Unknown));
+      }
+
       bool fnd = false;
       int typesLstCnt = 0;
 
@@ -250,8 +256,7 @@ namespace Daldaren.Shared.DisplayProperties
 
     /// <summary>
     /// Containers and the current group come back from the stream. _entityTypeGroupsList is
-    /// NonSerialized and stays null until InitializeDetailSettings runs, which only happens when
-    /// CheckForUpdates finds the group missing.
+    /// NonSerialized and is rebuilt by CheckForUpdates.
     /// </summary>
     private RoofTrussOverhangEndDetailSettings(SerializationInfo info, StreamingContext context)
     {
