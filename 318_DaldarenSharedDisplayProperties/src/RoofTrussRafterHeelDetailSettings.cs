@@ -25,7 +25,7 @@ namespace Daldaren.Shared.DisplayProperties
   {
     private List<TrussTypeRafterHeelDetailSettings> _containers;
     /// <summary>
-    /// The groups list is not serialized; after loading it stays null until
+    /// The groups list is not serialized; after loading CheckForUpdates or
     /// InitializeDetailSettings rebuilds it.
     /// </summary>
     [NonSerialized]
@@ -56,12 +56,10 @@ namespace Daldaren.Shared.DisplayProperties
     {
       this._containers = new List<TrussTypeRafterHeelDetailSettings>();
       this.entityTypeGroupsList = new ArrayList();
-      // The source identifiers are added themselves, so both copies share them; the identifier
-      // built in the loop is discarded.
+      // Each source identifier is copied as a new identifier, so the copies do not share them.
       foreach (EntityTypeIdentifier entityTypeGroups in props.EntityTypeGroupsList)
       {
-        new EntityTypeIdentifier(entityTypeGroups.EntityTypeName, entityTypeGroups.EntityTypeID, entityTypeGroups.TypeUsageCategory);
-        this.entityTypeGroupsList.Add((object) entityTypeGroups);
+        this.entityTypeGroupsList.Add((object) new EntityTypeIdentifier(entityTypeGroups.EntityTypeName, entityTypeGroups.EntityTypeID, entityTypeGroups.TypeUsageCategory));
       }
       foreach (TrussTypeRafterHeelDetailSettings container in props.Containers)
       {
@@ -89,6 +87,9 @@ namespace Daldaren.Shared.DisplayProperties
       }
       else
       {
+        this.entityTypeGroupsList = new ArrayList();
+        foreach (EntityTypeGroup entityTypeGroup in (Collection<EntityTypeGroup>) EntityTypingUtility.GetDefinedEntityTypeGroups())
+          this.entityTypeGroupsList.Add((object) new EntityTypeIdentifier(entityTypeGroup.Name, entityTypeGroup.ID, EntityTypeUsageCategory.Unknown));
         bool flag = false;
         int num = 0;
         // Names are refreshed from the defined groups while IDs stay as saved, so a renamed group
