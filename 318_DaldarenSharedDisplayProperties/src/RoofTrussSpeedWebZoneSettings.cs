@@ -23,8 +23,8 @@ namespace Daldaren.Shared.DisplayProperties
     {
         private List<TrussTypeSpeedWebZoneSettings>    _containers;
         /// <summary>
-        /// Not serialized, so after deserialization this list is whatever the serialization helper
-        /// leaves and is rebuilt only by InitializeDetailSettings.
+        /// Not serialized, so after deserialization this list is rebuilt by CheckForUpdates or
+        /// InitializeDetailSettings.
         /// </summary>
         [NonSerialized]
         private ArrayList               _entityTypeGroupList;
@@ -76,6 +76,11 @@ namespace Daldaren.Shared.DisplayProperties
             int compareCount = 0;
 
             _currentEntityTypeGroup.EntityTypeName = cetg.Name;
+            _entityTypeGroupList = new ArrayList();
+            foreach (EntityTypeGroup g in EntityTypingUtility.GetDefinedEntityTypeGroups())
+            {
+                _entityTypeGroupList.Add(new EntityTypeIdentifier(g.Name, g.ID, EntityTypeUsageCategory.Unknown));
+            }
             EntityTypeSubGroupCollection subGroups = cetg.SubGroups;
             foreach (EntityTypeSubGroup entSubG in subGroups)
             {
