@@ -18,8 +18,8 @@ namespace Daldaren.Shared.DisplayProperties
 		private List<TrussTypeTopChordEndDetailSettings> _containers;
 
 		/// <summary>
-		/// Not serialized, so after loading it stays null until InitializeDetailSettings runs;
-		/// CheckForUpdates only rebuilds it when the stored group no longer exists.
+		/// Not serialized, so after loading it is rebuilt by CheckForUpdates or
+		/// InitializeDetailSettings.
 		/// </summary>
 		[NonSerialized]
 		private ArrayList _entityTypeGroupsList;
@@ -108,6 +108,9 @@ namespace Daldaren.Shared.DisplayProperties
 				InitializeDetailSettings(null);
 				return;
 			}
+			_entityTypeGroupsList = new ArrayList();
+			foreach (EntityTypeGroup definedGroup in EntityTypingUtility.GetDefinedEntityTypeGroups())
+				_entityTypeGroupsList.Add(new EntityTypeIdentifier(definedGroup.Name, definedGroup.ID, EntityTypeUsageCategory.Unknown));
 			bool flag = false;
 			// Counts truss-type subgroups so the removal pass can be skipped when there cannot be
 			// stale containers.
