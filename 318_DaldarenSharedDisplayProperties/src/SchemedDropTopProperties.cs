@@ -55,7 +55,7 @@ namespace Daldaren.Shared.DisplayProperties
         {
 			// Runs after the interface copy, replacing the depth that was derived from the drop
 			// distance with the original's own depth object.
-			OutlookerMemberDepth = original.OutlookerMemberDepth;
+			this.outlookerMemberDepth = original.outlookerMemberDepth;
 		}
 
 		/// <summary> Copy Constructor</summary>
