@@ -204,7 +204,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             var styleIdentifier = Guid.NewGuid().ToString("D");
             if (_renderCssInline)
             {
-                contentBuilder.Append("<div style=\"ltr\"><table style=\"" +
+                contentBuilder.Append("<div dir=\"ltr\"><table style=\"" +
                                       "border-collapse:collapse;" +
                                       "padding:0px;" +
                                       "margin-left:auto;" +
@@ -754,6 +754,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
             catch
             {
                 var message = string.Format(EngineResourceHelper.GetResourceString("RenderHtml_Error_UnableToWriteImageDataFormat"), fileName);
+                _report.Log.LogError(4, message);
             }
         }
 
@@ -837,9 +838,6 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             !Tolerance.IsGreaterThanOrNearEqual(itemCollection[itemCollectionIndex + 1].Top, previousRight, ToleranceValue))
                     {
                         var nextItem = itemCollection[itemCollectionIndex + 1];
-                        // The group's lower edge grows to the tallest member, so an item that
-                        // starts inside any member's vertical span joins the same row.
-                        previousRight = Math.Max(previousRight, nextItem.Bottom);
                         foreach (var item in sameRowGroup)
                         {
                             if (ItemsOverlap(nextItem, item))
@@ -850,6 +848,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                                 nextItem.Top = item.Bottom;
                             }
                         }
+                        // The group's lower edge grows to the tallest member, so an item that
+                        // starts inside any member's vertical span joins the same row.
+                        previousRight = Math.Max(previousRight, nextItem.Bottom);
                         sameRowGroup.Add(itemCollection[++itemCollectionIndex]);
                     }
 
@@ -1590,15 +1591,11 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 if (_sourceItem.SI.BackgroundImageDisplayWholeTiles)
                 {
                     // tile the background image
-                    Bitmap srcImage;
-                    using (var memoryStream = new MemoryStream())
-                    {
-                        memoryStream.Write(imageData, 0, imageData.Length);
-                        srcImage = new Bitmap(memoryStream);
-                    }
+                    // The stream stays open because the bitmap reads from it for its whole lifetime.
+                    var srcImage = new Bitmap(new MemoryStream(imageData));
                     var srcRepeat = _sourceItem.SI.BackgroundImageRepeat;
                     var tilesX = 1;
-                    if (srcRepeat == BackgroundRepeat.Inherited || srcRepeat == BackgroundRepeat.RepeatX)
+                    if (srcRepeat == BackgroundRepeat.Inherited || srcRepeat == BackgroundRepeat.Repeat || srcRepeat == BackgroundRepeat.RepeatX)
                     {
                         // The number of whole tiles is the item size in pixels divided by the
                         // image size, with a minimum of 1. A 200px-wide item with a 64px image
@@ -1607,7 +1604,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
                         tilesX = Math.Max(1, tilesX / srcImage.Width);
                     }
                     var tilesY = 1;
-                    if (srcRepeat == BackgroundRepeat.Inherited || srcRepeat == BackgroundRepeat.RepeatY)
+                    if (srcRepeat == BackgroundRepeat.Inherited || srcRepeat == BackgroundRepeat.Repeat || srcRepeat == BackgroundRepeat.RepeatY)
                     {
                         tilesY = RSize.ConvertTruncate(Bottom - Top, RSizeUnit.Points, RSizeUnit.Pixels);
                         tilesY = Math.Max(1, tilesY / srcImage.Height);
@@ -1630,7 +1627,9 @@ namespace LormeNix.Reporting.ReportEngine.Core
                             dstImage.Save(outStream, _sourceItem.SI.BackgroundImageFormat);
                             imageData = outStream.ToArray();
                         }
+                        dstImage.Dispose();
                     }
+                    srcImage.Dispose();
                     // Once tiles are baked into one image, the CSS must not repeat or re-align it.
                     // For this reason, repeat and alignment are reset to no-repeat at the top left
                     // before the CSS is written.
@@ -1866,12 +1865,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 {
                     return originalBytes;
                 }
-                Bitmap srcBitmap;
-                using (var memoryStream = new MemoryStream())
-                {
-                    memoryStream.Write(originalBytes, 0, originalBytes.Length);
-                    srcBitmap = new Bitmap(memoryStream);
-                }
+                // The stream stays open because the bitmap reads from it for its whole lifetime.
+                var srcBitmap = new Bitmap(new MemoryStream(originalBytes));
                 var itemWidth = RSize.ConvertTruncate(Right - Left, RSizeUnit.Points, RSizeUnit.Pixels);
                 var itemHeight = RSize.ConvertTruncate(Bottom - Top, RSizeUnit.Points, RSizeUnit.Pixels);
                 var bitmapWidth = srcBitmap.Width;
@@ -1937,6 +1932,8 @@ namespace LormeNix.Reporting.ReportEngine.Core
                 {
                     imageData = originalBytes;
                 }
+                dstBitmap?.Dispose();
+                srcBitmap.Dispose();
                 return imageData;
             }
 
