@@ -136,7 +136,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
 
         public void CopyTo(Array array, int index)
         {
-            this._items.CopyTo(array, index);
+            this._items.Values.CopyTo(array, index);
         }
 
         public object SyncRoot
@@ -149,8 +149,7 @@ namespace LormeNix.Reporting.ReportEngine.Core
         #region IEnumerable Members
 
         /// <summary>
-        /// Enumeration yields Style values, while CopyTo copies the dictionary's DictionaryEntry
-        /// pairs.
+        /// Enumeration yields Style values, as CopyTo copies them.
         /// </summary>
         public IEnumerator GetEnumerator()
         {
