@@ -914,8 +914,8 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
             WpfWindows.Rect higher = _clipStack[top];
             if (!higher.IsEmpty)
             {
-               // When the two clips don't overlap, this group's clip is kept as is and not
-               // emptied. Drawing therefore goes on inside this group's own bounds.
+               // When the two clips don't overlap, this group's clip shrinks to a point of the
+               // enclosing one, so nothing of the group is drawn.
                if (clipRect.IsEmpty)
                {
                   clipRect = higher;
@@ -923,6 +923,10 @@ namespace LormeNix.Reporting.ReportEngine.Core.DxfWriter
                else if (higher.IntersectsWith(clipRect))
                {
                   clipRect.Intersect(higher);
+               }
+               else
+               {
+                  clipRect = new WpfWindows.Rect(higher.X, higher.Y, 0, 0);
                }
             }
          }
