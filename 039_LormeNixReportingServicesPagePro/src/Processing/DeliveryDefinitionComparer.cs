@@ -158,8 +158,8 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
 						case PrinterSelectionType.AnyPrinterThatSupports:
 						{
 							bool reqsCompatible =
-								CompareNullable(lhs.PrinterRequireColour, rhs.PrinterRequireColour, out result) ||
-							    CompareNullable(lhs.PrinterRequireDoubleSided, rhs.PrinterRequireDoubleSided, out result) ||
+								CompareNullable(lhs.PrinterRequireColour, rhs.PrinterRequireColour, out result) &&
+							    CompareNullable(lhs.PrinterRequireDoubleSided, rhs.PrinterRequireDoubleSided, out result) &&
 							    CompareNullable(lhs.PrinterRequirePageSizeId, rhs.PrinterRequirePageSizeId, out result);
 							if(reqsCompatible)
 								result = 0;

@@ -418,9 +418,14 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
             {
                 while (streamIndex < _deliveryInstructions.Count)
                 {
-                    // This assumes every later stream has an Instruction and at least
-                    // actionLevel+1 actions, or the indexing throws.
-                    PageNumberingAction nextAction = _deliveryInstructions[streamIndex++].Instruction.PageNumberingActions[actionLevel];
+                    // Streams with no instruction or too few actions are passed over.
+                    ReportInstruction instruction = _deliveryInstructions[streamIndex++].Instruction;
+                    if (instruction == null || actionLevel >= instruction.PageNumberingActions.Count)
+                    {
+                        continue;
+                    }
+
+                    PageNumberingAction nextAction = instruction.PageNumberingActions[actionLevel];
 
                     if (nextAction == PageNumberingAction.EndRepeat || nextAction == PageNumberingAction.EndGroupRepeat)
                     {
@@ -441,7 +446,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
                 {
                     ReportInstruction instruction = _deliveryInstructions[streamIndex++].Instruction;
 
-                    if (instruction != null)
+                    if (instruction != null && actionLevel < instruction.PageNumberingActions.Count)
                     {
                         PageNumberingAction action = instruction.PageNumberingActions[actionLevel];
                         instruction.PageNumberingActions.RemoveAt(actionLevel);

@@ -349,7 +349,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
                     }
 
                     // Update the current secondary context to use the new primary context as its parent
-                    newSecondaryContext = _secondaryContext.AsReadOnly();
+                    newSecondaryContext = _secondaryContext.ToList().AsReadOnly();
 
                     // Only secondary parts that already have a parent are repointed to the
                     // converted primary part; parts with a null parent are left unparented.

@@ -279,6 +279,7 @@ namespace LormeNix.Reporting.Helper.Output
             // Only the first provider becomes primary; the rest are only listed by display name in
             // OtherDataProviderNames.
             List<IOutputDataProvider> primaryDataProviders = EntityDataProviderHelper.GetDataProvidersFromScheme(_scheme, out connectionStrings);
+            ConnectionStrings.Clear();
 
             if (primaryDataProviders.Count > 0)
             {
@@ -286,8 +287,6 @@ namespace LormeNix.Reporting.Helper.Output
 
                 // Using the PrimaryDataProvider, load the ContextManager and add the connection strings.
                 PrimaryContextManager = DataProviderHelper.LoadDataProviderContextManager(primaryDataProviders[0]);
-                // Strings are appended, not replaced, so each RefreshSchemeData call adds the same
-                // strings again and the list grows.
                 ConnectionStrings.AddRange(connectionStrings);
 
                 if (primaryDataProviders.Count > 1)
@@ -317,7 +316,7 @@ namespace LormeNix.Reporting.Helper.Output
             else
             {
                 // With no providers, the fields are reset so a refresh does not leave stale values
-                // from an earlier scheme state, but ConnectionStrings is left as it was.
+                // from an earlier scheme state.
                 PrimaryDataProvider = null;
                 PrimaryContextManager = null;
                 OtherDataProviderNames = string.Empty;
