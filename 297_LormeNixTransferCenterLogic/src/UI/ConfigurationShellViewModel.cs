@@ -118,8 +118,8 @@ namespace LormeNix.TransferCenter.Logic.UI
 
       if (NavigationViewModel != null)
       {
-        // Requires at least one product. With none, indexing the empty list throws.
-        if (config.GetProducts().ToList()[0].DisplayName.Contains("SearchOnly"))
+        // With no product, the Defaults tab stays and the usual first page is chosen.
+        if (config.GetProducts().FirstOrDefault()?.DisplayName.Contains("SearchOnly") == true)
         {
           NavigationViewModel.RootNode.Children[0].RequestVisibility(false);//hide Defaults tab for SearchOnly client
           NavigationViewModel.SelectedNavigationNode = NavigationViewModel.RootNode.Find("UserOptions");
