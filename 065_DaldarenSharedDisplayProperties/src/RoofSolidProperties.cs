@@ -287,10 +287,9 @@ namespace Daldaren.Shared.DisplayProperties
                 upperOverhangDetail = src.upperOverhangDetail;
                 isGenericMaterial = src.isGenericMaterial;
                 roofUsageCategory = src.roofUsageCategory;
-                // This reads the public getter, so the copy's saved ID becomes the source's linked
-                // current ID when one exists, while the link itself is copied unchanged on the
-                // next line.
-                this.entityTypeID = src.EntityTypeID;
+                // The private saved ID is copied directly so the copy keeps the saved value; the
+                // link itself is copied unchanged on the next line.
+                this.entityTypeID = src.entityTypeID;
                 this.linkedCurrentEntityTypeID = src.linkedCurrentEntityTypeID;
                 this.savedEntityTypeName = src.savedEntityTypeName;
                 this.entityTypeEvaluationResults = src.EntityTypeEvaluationResults;
