@@ -202,10 +202,10 @@ using LormeNix.Settings;
                     tempDispProp = null;
                 }
 
-				// Assigns the field, not the property, so the composite lists are not cleared
-				// here; GetProperties rebuilds a list only while it is empty.
+				// Assigns through the property, so each composite list is cleared and rebuilt
+				// with the merged data on the next GetProperties call.
 				foreach(DisplayPropertiesBase dispProp in mergeSibling) {
-					(dispProp as DisplayBottomChordBearingSupportDetailProperties).engineeringDisplayProperties = tempDispProp;
+					(dispProp as DisplayBottomChordBearingSupportDetailProperties).EngineeringDisplayProperties = tempDispProp;
 				}
 			}
 		}

@@ -272,12 +272,11 @@ namespace Daldaren.Shared.DisplayProperties
                                         engineeringProperties = null;
                                 }
 
-                                // Every sibling gets the same engineering object. The field is set
-                                // directly, so siblings that already built their composite list
-                                // keep it.
+                                // Every sibling gets the same engineering object. The property clears
+                                // each sibling's composite list, so it is rebuilt with the merged data.
                                 foreach (LormeNix.DisplayProperties.DisplayPropertiesBase mergeprops in mergeSibling)
                                 {
-                                        (mergeprops as DisplayTieDownDetailProperties).engineeringDisplayProperties = engineeringProperties;
+                                        (mergeprops as DisplayTieDownDetailProperties).EngineeringDisplayProperties = engineeringProperties;
                                 }
                         }
                 }
