@@ -135,6 +135,9 @@ namespace Daldaren.Shared.DisplayProperties
                 this.InitializeDetailSettings(null);
                 return;
             }
+            this._entityTypeGroupsList = new ArrayList();
+            foreach (EntityTypeGroup group in EntityTypingUtility.GetDefinedEntityTypeGroups())
+                this._entityTypeGroupsList.Add(new EntityTypeIdentifier(group.Name, group.ID, EntityTypeUsageCategory.Unknown));
             bool bExists = false;
             int iOccurance = 0;
             // Keeps the stored group name current, because the group is found by ID while other
@@ -257,8 +260,7 @@ namespace Daldaren.Shared.DisplayProperties
 
 		/// <summary>
 		/// Deserialization constructor. The entity group list is marked NonSerialized and comes
-		/// back null until CheckForUpdates runs, and that path only rebuilds the list when the
-		/// group is missing.
+		/// back null until CheckForUpdates runs and rebuilds it.
 		/// </summary>
 		private RoofTrussBeamPocketSettings(SerializationInfo info, StreamingContext context)
 		{

@@ -140,6 +140,10 @@ namespace Daldaren.Shared.DisplayProperties
                 return;
             }
 
+            _entityTypeGroupsList = new ArrayList();
+            foreach (EntityTypeGroup etg in EntityTypingUtility.GetDefinedEntityTypeGroups())
+                _entityTypeGroupsList.Add(new EntityTypeIdentifier(etg.Name, etg.ID, EntityTypeUsageCategory.Unknown));
+
             bool entFound = false;
             int count = 0;
             // Takes the current name from the library so a renamed group shows under its new name.

@@ -126,6 +126,9 @@ namespace Daldaren.Shared.DisplayProperties
 				return;
 			}
 
+			_entityTypeGroupsList = new ArrayList();
+			foreach(EntityTypeGroup definedGroup in EntityTypingUtility.GetDefinedEntityTypeGroups())
+				_entityTypeGroupsList.Add(new EntityTypeIdentifier(definedGroup.Name, definedGroup.ID, EntityTypeUsageCategory.Unknown));
 
 			bool typeFound = false;
 

@@ -289,6 +289,9 @@ namespace Daldaren.Shared.DisplayProperties
                 InitializeEndCutsSettings(null);
                 return;
             }
+            this.entityTypeGroupsList = new ArrayList();
+            foreach (EntityTypeGroup eTG in EntityTypingUtility.GetDefinedEntityTypeGroups())
+                this.entityTypeGroupsList.Add(new EntityTypeIdentifier(eTG.Name, eTG.ID, EntityTypeUsageCategory.Unknown));
             bool entityTypeFound = false;
             int configCount = 0;
 
