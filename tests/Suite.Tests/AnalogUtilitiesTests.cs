@@ -39,5 +39,32 @@ namespace Suite.Tests
 
             Assert.False(FixityUtils.SetMemberEndFixity(new EngrJoint(), panel, member, rigid));
         }
+
+        [Fact]
+        public void EfficienciesEnteredForACableAtTheMembersEndBecomeItsSprings()
+        {
+            if (UnitsAPI.Instance.InternalUnits == null)
+                UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            var start = new EngrJoint();
+            var end = new EngrJoint();
+            // A 96 in panel: E·A/L = 1.6e6 × 5.25 / 96 = 87500 axially, 4·E·I/L = 4 × 1.6e6 × 5.36 / 96 = 357333 in bending.
+            var member = new EngrMember { jpStart = start, jpEnd = end, geomProp = new GeomProp(5.25f, 5.36f, 1.2f) };
+            member.matlProp.rElMod = 1.6e6f;
+            member.matlProp.rElModBend = 1.6e6f;
+            var panel = new EngrPanel { ActualLength = 96f };
+
+            var cable = new AnalogFixity
+            {
+                EndConn = AnalogFixity.EndConnection.CABLE,
+                AxialChoice = AnalogFixity.UserSel.DO_EFFICIENCY, AxialEfficiency = 25f,
+                RotationalChoice = AnalogFixity.UserSel.DO_EFFICIENCY, RotationalEfficiency = 50f
+            };
+            Assert.True(FixityUtils.SetMemberEndFixity(end, panel, member, cable));
+
+            // 25 % of the combined stiffness is a spring of 87500 × 25 / 75; 50 % one as stiff as the panel.
+            Assert.InRange(member.bcEnd.fStiffX, 29166f, 29167f);
+            Assert.InRange(member.bcEnd.fStiffZ, 357333f, 357334f);
+            Assert.Equal(ElemType.ELEM_TENSION_ONLY, member.iType);
+        }
     }
 }

@@ -81,6 +81,15 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void Data_and_database_folders_take_the_local_path_when_their_location_key_is_missing()
+        {
+            LoadIni(Basic("Data=/local", "DataN=/srv/share"));
+
+            Assert.Equal("/local\\", new LormeNixInfo().DataPath);
+            Assert.Equal(Path.Combine("/local", "Database") + "\\ci.mdb", ConfigLibrary.BuildConfigurationPath(ConfigAreaEnum.CONFIGAREA_DBACT, "\\ci.mdb"));
+        }
+
+        [Fact]
         public void Database_profiles_are_listed_and_the_configuration_picks_one()
         {
             var plant = new DataSourceProfile { ProfileName = "Plant", DBServer = "sqlhost", ServerPort = 1433, IsServerPortEnabled = true,

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Daldaren.ServiceInterfaces;
+using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties;
 using LormeNix.DisplayProperties;
 using LormeNix.DisplayProperties.UnitDisplayTypes;
 using LormeNix.Infrastructure.BaseClasses;
@@ -61,6 +64,20 @@ namespace Suite.Tests
             settings.Add(new LibraryFavoritesList("Z"));
             Assert.True(settings.ReOrderChild(x, 0, 2));
             Assert.Same(x, settings[2]);
+        }
+
+        // Part 313's fascia pages of a plane, as the grid lists their rows: a page without fascia
+        // settings shows no row (each would read the missing settings), and a northlight plane's
+        // page shows no rake row.
+        [Fact]
+        public void AFasciaPageWithoutSettingsShowsNoRowAndANorthlightsNoRakeRow()
+        {
+            Assert.Empty(new DisplayPropertiesPlaneAutoFascia((IAutoFasciaProperties)null).GetProperties().Cast<PropertyDescriptor>().Where(row => row.IsBrowsable));
+            Assert.Empty(new DisplayPropertiesPlaneAutoStructFascia((IAutoFasciaProperties)null).GetProperties().Cast<PropertyDescriptor>().Where(row => row.IsBrowsable));
+
+            var fascia = new PropertiesPlaneAutoFascia(FasciaType.Gable) { AutoFasciaGenerationType = AutoFasciaGeneration.Material, FasciaAtRakeGenerationType = FasciaAtRakeGeneration.Material };
+            var northlight = new DisplayPropertiesPlaneAutoFascia(fascia) { OnNorthlight = true };
+            Assert.DoesNotContain(northlight.GetProperties().Cast<PropertyDescriptor>(), row => row.IsBrowsable && row.Name.Contains("Rake"));
         }
     }
 }

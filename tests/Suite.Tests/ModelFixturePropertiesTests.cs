@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using Daldaren.LocalizedStrings;
 using Daldaren.Shared.DisplayProperties;
+using LormeNix.AddIn.Resources;
 using LormeNix.DisplayProperties;
 using Xunit;
 
@@ -32,6 +34,26 @@ namespace Suite.Tests
             var longName = Assert.ThrowsAny<Exception>(() => display.DisplaySchemeName = new DisplayLabel(new string('x', 33)));
             Assert.Equal(string.Format(Strings.Text(Strings.ID.alert_NameMaximumLength), "32"), longName.Message);
             Assert.Equal("Old", template.Name);
+        }
+
+        // The template's remove action, as the library tree triggers it, takes the template out of
+        // its library and tells the library's listeners.
+        [Fact]
+        public void RemovingATemplateTellsTheLibraryItLeft()
+        {
+            var library = new DisplayModelFixtureLibrary("Fixtures");
+            var display = new DisplayModelFixtureProperties(new ModelFixtureProperties { Name = "Pump A" });
+            library.Add(display);
+            library.ContainedLibrary.Add(display.ContainedProperties);
+            IDisplayProperties deleted = null;
+            library.ItemDeleted += props => deleted = props;
+
+            ObjectAction remove = display.Actions.Cast<ObjectAction>().Single(action => action.Name == AddInStrings.Text(ModelFixtureStrings.RsModelFixtureRemoveTemplate));
+            Assert.True(remove.TriggerEvent(display, library, null));
+
+            Assert.Same(display, deleted);
+            Assert.Empty(library.ContainedLibrary);
+            Assert.Equal(DisplayPropertiesState.Modified, library.PropertyState);
         }
     }
 }

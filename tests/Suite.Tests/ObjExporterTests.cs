@@ -50,15 +50,22 @@ namespace Suite.Tests
 
         private static readonly Mask BoxMask = new Mask(4);
 
-        private static string Export(bool boxSwitchOn, out string mtl)
+        private static Polygon3D Square()
         {
             var square = new Polygon3D(4, BoxMask) { Normal = new Vector3DStruct(0, 0, 1) };
             square.AddPoint(0, 0, 0);
             square.AddPoint(1, 0, 0);
             square.AddPoint(1, 1, 0);
             square.AddPoint(0, 1, 0);
+            return square;
+        }
+
+        private static string Export(bool boxSwitchOn, out string mtl, params Primitive[] drawnAfterTheBox)
+        {
             var drawing = new PrimitiveBuffer();
-            drawing.Add(Solid3D.CreateExtrusion(square, 1));
+            drawing.Add(Solid3D.CreateExtrusion(Square(), 1));
+            foreach (var primitive in drawnAfterTheBox)
+                drawing.Add(primitive);
             var switches = new SwitchInfoCollection { new SwitchInfo("Trusses", "Trusses", boxSwitchOn ? SwitchInfo.ON : SwitchInfo.OFF) { Mask = BoxMask } };
 
             var folder = Path.Combine(Path.GetTempPath(), "objexport-" + Guid.NewGuid().ToString("N"));
@@ -88,6 +95,16 @@ namespace Suite.Tests
             // No color is loaded for the mask, so the box takes the black "Undefined" material.
             Assert.Contains("usemtl Undefined", lines);
             Assert.Contains("newmtl Undefined", mtl);
+        }
+
+        [Fact]
+        public void A_face_drawn_on_corners_the_box_already_wrote_keeps_its_faces()
+        {
+            // The square is the box's bottom face: all four corners were written with the box.
+            var lines = Export(true, out _, Square()).Split('\n').Select(l => l.TrimEnd('\r')).ToList();
+
+            Assert.Equal(8, lines.Count(l => l.StartsWith("v ")));
+            Assert.Equal(14, lines.Count(l => l.StartsWith("f ")));
         }
 
         [Fact]

@@ -1,5 +1,8 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Daldaren.Shared;
 using Daldaren.Shared.DisplayProperties;
+using LormeNix.Foundation.Units;
 using LormeNix.ModeledTruss.Details;
 using Xunit;
 
@@ -7,7 +10,7 @@ namespace Suite.Tests
 {
     // Part 318 (PropertiesTruss.dll): comparing beam-pocket details, whether a pocket takes a
     // filler and whether two details are the same.
-    public sealed class PropertiesTrussTests
+    public sealed partial class PropertiesTrussTests
     {
         private static float Inches(float value)
         {
@@ -36,6 +39,48 @@ namespace Suite.Tests
             Assert.False(Pocket(RoofBeamPocketTypes.Standard, 10f).SameDetailProperties(Pocket(RoofBeamPocketTypes.Standard, 13f)));
             Assert.True(Pocket(RoofBeamPocketTypes.Standard, 10f).SameDetailProperties(Pocket(RoofBeamPocketTypes.Standard, 10f)));
             Assert.False(Pocket(RoofBeamPocketTypes.None, 10f).SameDetailProperties("not a pocket"));
+        }
+
+        [Fact]
+        public void APocketOfNoTypeDiffersFromAStandardPocketEitherWay()
+        {
+            var none = Pocket(RoofBeamPocketTypes.None, 10f);
+            var standard = Pocket(RoofBeamPocketTypes.Standard, 10f);
+            Assert.False(none.SameDetailProperties(standard));
+            Assert.False(standard.SameDetailProperties(none));
+        }
+
+        [Fact]
+        public void CustomDetailsWithoutLibraryDataCompareWithoutThrowing()
+        {
+            // A custom detail whose library had no template keeps no detail data.
+            var properties = new VerticalPitchBreakDetailProperties { EndDetailType = VerticalPitchBreakDetailTypes.Custom };
+            Assert.True(properties.SameDetailProperties(new VerticalPitchBreakDetailProperties { EndDetailType = VerticalPitchBreakDetailTypes.Custom }));
+            var settings = new VerticalPitchBreakDetailSettings { EndDetailType = VerticalPitchBreakDetailTypes.Custom };
+            Assert.True(settings.SameDetailProperties(new VerticalPitchBreakDetailSettings { EndDetailType = VerticalPitchBreakDetailTypes.Custom }));
+        }
+
+        [Fact]
+        public void AnIntermediateBearingReadFromItsDetailDataKeepsItsSettingsThroughSaveAndLoad()
+        {
+            // The detail's data is in suite units.
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            // As the detail factory does: the properties come from the detail's data, then the
+            // bearing's place is set on them.
+            var data = (IRoofPosiStrutBottomChordBearingIntermediateData)new DisplayBottomChordBearingIntermediateDetailProperties(new BottomChordBearingIntermediateDetailProperties());
+            var read = new BottomChordBearingIntermediateDetailProperties(data);
+            Assert.Equal(EndVerticalPlyCount.One, read.NumberOfVerticals);
+            read.IntermediateDetailProps = BottomChordIntermediateDetailProperties.New_Location(read.IntermediateDetailProps, Inches(30f));
+
+            BottomChordBearingIntermediateDetailProperties loaded;
+            using (var stream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(stream, read);
+                stream.Position = 0;
+                loaded = (BottomChordBearingIntermediateDetailProperties)new BinaryFormatter().Deserialize(stream);
+            }
+            Assert.Equal(Inches(30f), loaded.IntermediateDetailProps.Location);
+            Assert.True(loaded.SameDetailProperties(read));
         }
     }
 }

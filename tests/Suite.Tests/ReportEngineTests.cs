@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -8,6 +9,7 @@ using LormeNix.Reporting.ReportEngine.Constants;
 using LormeNix.Reporting.ReportEngine.Core;
 using LormeNix.Reporting.ReportEngine.Core.DxfWriter;
 using LormeNix.Reporting.ReportEngine.Core.Render;
+using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.DataProvider;
 using LormeNix.Reporting.ReportEngine.Packaging;
 using LormeNix.Reporting.ReportEngine.Units;
@@ -184,6 +186,41 @@ namespace Suite.Tests
 
             Assert.Contains("20", csv);
             Assert.Contains("50", csv);
+        }
+
+        [Fact]
+        public void ContextStringsJoinedByAPlusOrEndingInNestedGroupsAreReadWhole()
+        {
+            Assert.True(DataContextHelper.TryParseContextString("Project={A}+Project={B}", out IEnumerable<ExternalDataContext> joined, out string error), error);
+            Assert.Equal(new[] { "A", "B" }, joined.Select(c => c.PrimaryContext.ContextValue));
+
+            Assert.True(DataContextHelper.TryParseContextString("Project={A}(Structure={B}(Item={C}))", out IEnumerable<ExternalDataContext> nested, out error), error);
+            Assert.Equal(new[] { "B", "C" }, nested.Single().SecondaryContext.Select(p => p.ContextValue));
+        }
+
+        [Fact]
+        public void PdfAppendedToAMissingFileFailsOnTheMissingFile()
+        {
+            string missing = Path.Combine(_folder, "missing.pdf");
+
+            Exception failed = Record.Exception(() => Report.RunAppendRenderPdfPages(null, "Items", "Store", missing, new List<Pages>(), 0, 0, 0, "Author", "Creator", null));
+
+            Assert.IsType<FileNotFoundException>(failed);
+        }
+
+        [Fact]
+        public void PageWatermarkWithoutAPageStyleIsLaidOnThePage()
+        {
+            Report report = new RDLParser(@"<Report><ReportPages><ReportPage><Width>6in</Width><PageHeight>11in</PageHeight><PageWidth>8.5in</PageWidth>
+  <Watermark>Draft</Watermark><Body><Height>1in</Height></Body></ReportPage></ReportPages></Report>", Guid.NewGuid()).Parse(false);
+            report.RunGetData(null);
+            report.LayoutFinalPass();
+
+            Pages pages = report.BuildPages();
+
+            PageText watermark = Assert.Single(pages[0].OfType<PageText>());
+            Assert.Equal("Draft", watermark.Text);
+            Assert.NotNull(watermark.SI);
         }
 }
 }

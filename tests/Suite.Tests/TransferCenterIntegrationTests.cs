@@ -168,6 +168,18 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void RowsPushedOntoATrussGridConvertBackToTrussesLikeTheRowsItWasMadeWith()
+        {
+            GridRowCollection rows = GridRowCollection.Create(new[] { new TestTruss { Name = "T1" } });
+
+            // A plug-in grows a grid by pushing rows and filling them from a template row.
+            GridRow pushed = Assert.Single(rows.Push());
+            pushed.CopyFrom(GridRow.Create(new TestTruss { Name = "T2" }));
+
+            Assert.Equal(new[] { "T1", "T2" }, rows.Select(row => row.ToObject<TestTruss>().Name));
+        }
+
+        [Fact]
         public void NoTrussChosenIsRefusedOnTheTrussGrid()
         {
             var scheme = new Scheme { SubmittalTypeId = "1", DefaultJobPath = Path.GetTempPath() };

@@ -189,5 +189,27 @@ namespace Suite.Tests
             Assert.Equal(new object[] { container.EngineeredTrusses[1], container.EngineeredTrusses[2] }, shown);
             Assert.True(libraryState.IsLibraryTrussJob);
         }
+
+        [Fact]
+        public void ATrussIdThatIsNoGuidGivenWithATrussNameShowsTheNamedTruss()
+        {
+            var container = new DescriptiveContainer();
+            container.EngineeredTrusses.AddRange(new[] { Truss("T10"), Truss("G1") });
+            var shown = new List<object>();
+            IViewRouterEx view = Stub<IViewRouterEx>.Of(new Dictionary<string, object>
+            {
+                ["ViewType"] = ViewType.Elevation,
+                ["JobPortal"] = Stub<IJobPortalEx>.Of(new Dictionary<string, object>
+                {
+                    ["Job"] = Job(new Dictionary<string, object> { ["Entities"] = new EntityCollection { container } }),
+                    ["Managers"] = new EntityManagers(null),
+                }),
+                ["UpdateViewedEntity"] = (Func<object[], object>)(args => { shown.Add(args[0]); return null; }),
+            });
+
+            Importer().UpdateViewAfterOpen(view, new Dictionary<string, string> { ["-trussID"] = "not a guid", ["-trussName"] = "g1" });
+
+            Assert.Equal(new object[] { container.EngineeredTrusses[1] }, shown);
+        }
     }
 }

@@ -113,6 +113,22 @@ namespace Suite.Tests
             }
         });
 
+        [Fact]
+        public void ATrussCutShortInTheStreamFailsTheReadRatherThanBeingLeftOut() => AsViewer(() =>
+        {
+            using (var stream = new MemoryStream())
+            {
+                var formatter = BinaryFormatterFactory.Instance.CreateFormatter();
+                formatter.Serialize(stream, NewTruss("A"));
+                formatter.Serialize(stream, NewTruss("B"));
+                // The file ends inside the second truss, as one whose copy broke off.
+                stream.SetLength(stream.Length - 100);
+                stream.Position = 0;
+
+                Assert.ThrowsAny<SerializationException>(() => new TrussReaderWriter().Read(stream));
+            }
+        });
+
         /// <summary>Writes a type under the name and assembly an older release gave it.</summary>
         private sealed class OldNameBinder : SerializationBinder
         {
