@@ -454,7 +454,7 @@ namespace Daldaren.Shared.DisplayProperties
                 _equalPanelMethod = speedWebZoneProperties.EqualPanelMethod;
 
                 _active = speedWebZoneProperties.Active;
-                _squareCutShorterThan = speedWebZoneProperties.SquareCutShorterThan;
+                _squareCutShorterThan = UnitsFactory.DefaultInstance.DistanceFromSuite(speedWebZoneProperties.SquareCutShorterThan);
                 _makeWebsPerpToBC = speedWebZoneProperties.MakeWebsPerpToBC; 
             }
             else
