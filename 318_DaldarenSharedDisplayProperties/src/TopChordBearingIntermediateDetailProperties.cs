@@ -59,10 +59,10 @@ namespace Daldaren.Shared.DisplayProperties
         /// <param name="data"></param>
         public TopChordBearingIntermediateDetailProperties(IRoofPosiStrutTopChordBearingIntermediateData data, NonDesignMaterialSelection blockMaterial)
         {
+            this.InitializeDefaultValues();
             _serializedVersion = SerializedVersion.Current;
-            // Only the intermediate props are set here; the ply, gap, continuous chord and block
-            // fields are left at the type's defaults rather than going through
-            // InitializeDefaultValues.
+            // The ply, gap, continuous chord and block fields take their defaults from
+            // InitializeDefaultValues; the intermediate props come from the given data.
             IntermediateDetailProps = TopChordIntermediateDetailProperties.New_FromTopChordIntermediateInterface(data, blockMaterial);
         }
 
