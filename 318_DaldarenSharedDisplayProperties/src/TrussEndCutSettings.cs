@@ -246,8 +246,8 @@ namespace Daldaren.Shared.DisplayProperties
 		}
 
 		/// <summary>
-		/// Deep-copies the containers and the current group identifier. Entries of the group list
-		/// are added as the same references, so they are shared with the source.
+		/// Deep-copies the containers, the current group identifier and the entries of the group
+		/// list, so nothing is shared with the source.
 		/// </summary>
 		public RoofTrussEndCutSettings(RoofTrussEndCutSettings rtEndCutProps)
 		{
@@ -259,7 +259,7 @@ namespace Daldaren.Shared.DisplayProperties
                 EntityTypeIdentifier et = new EntityTypeIdentifier(eti.EntityTypeName,
                                                                    eti.EntityTypeID,
                                                                    eti.TypeUsageCategory);
-                this.entityTypeGroupsList.Add(eti);
+                this.entityTypeGroupsList.Add(et);
             }
 
             foreach (TrussTypeEndCutSettings eco in rtEndCutProps.containers)
