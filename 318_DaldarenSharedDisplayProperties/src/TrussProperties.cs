@@ -412,10 +412,6 @@ namespace Daldaren.Shared.DisplayProperties
 
 			//Drop Top
 			this.lastDisplayedAdvancedDropTopProperties = p.LastUsedAdvancedDropTopProperties == null ? null : new SchemedDropTopProperties( p.LastUsedAdvancedDropTopProperties );
-			// The DropTopState assignment must come after RespectOutlookerSet is copied. Setting
-			// RespectOutlookerSet to true further down resets DropTopState to Standard, which is
-			// the case when the source's value is true.
-			this.DropTopState = p.DropTopState;
 			// Reads the getter, so a source with no stored depth yields the material from the
 			// default selection, not null. The setter can then overwrite DropTopDistance, which is
 			// why DropTopDistance is copied on the next line.
@@ -428,6 +424,7 @@ namespace Daldaren.Shared.DisplayProperties
 
 			ButtCut = p.ButtCut;
 			BevelBC = p.BevelBC;
+			BevelTC = p.BevelTC;
 			BevelOffset = p.BevelOffset;
 
 			CutToDecking = p.CutToDecking;
@@ -506,9 +503,10 @@ namespace Daldaren.Shared.DisplayProperties
 			LeftHeelOffsetToFurthestInfillLine = p.LeftHeelOffsetToFurthestInfillLine;
 			RightHeelOffsetToFurthestInfillLine = p.RightHeelOffsetToFurthestInfillLine;
 
-			// A true value here resets DropTopState to Standard, replacing the value copied above,
-			// even when the source is in Advanced or Basic.
+			// A true value here resets DropTopState to Standard, so the source's state is copied
+			// after it.
 			RespectOutlookerSet = p.RespectOutlookerSet;
+			this.DropTopState = p.DropTopState;
 
 			this.leftHeelOffsetOrientation = p.leftHeelOffsetOrientation;
 			this.rightHeelOffsetOrientation = p.rightHeelOffsetOrientation;
