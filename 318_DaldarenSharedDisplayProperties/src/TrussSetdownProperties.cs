@@ -56,10 +56,10 @@ namespace Daldaren.Shared.DisplayProperties
 				}
 			}
 
-			// These read p's getters, so when p uses RetainEars the copy stores Square, not p's
+			// These read p's stored fields, so when p uses RetainEars the copy keeps p's
 			// underlying end cut.
-			LeftEndCutType = p.LeftEndCutType;
-			RightEndCutType = p.RightEndCutType;
+			LeftEndCutType = p.leftEndCutType;
+			RightEndCutType = p.rightEndCutType;
 			TypeSetdown = p.TypeSetdown;
 			// These are copied field to field and skip the SteppedInterval setter, so an interval
 			// below 2 does not clear overframe here.
