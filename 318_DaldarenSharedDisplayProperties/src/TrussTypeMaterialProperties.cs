@@ -20,7 +20,7 @@ namespace Daldaren.Shared.DisplayProperties
 {
     /// <summary>
     /// Immutable set of per-member material choices for one entity type. Instances from the public
-    /// NewInstance overloads that build new data are shared through a static pool, so two sets with
+    /// NewInstance overloads and Intern are shared through a static pool, so two sets with
     /// the same contents resolve to the same object and must never be changed after they are
     /// returned.
     /// </summary>
@@ -394,8 +394,8 @@ namespace Daldaren.Shared.DisplayProperties
         /// <returns></returns>
         static public TrussTypeMaterialProperties NewInstance(TrussTypeMaterialProperties src)
         {
-            // Returns the argument unchanged; it is not looked up in or added to the pool.
-            return src;
+            // Looks the argument up in the pool, adding a copy when no equal instance exists.
+            return src == null ? null : GetInternalReference(src);
         }
         
         static public TrussTypeMaterialProperties NewInstance(SuiteTrussLumberDefaultsDefinition externalLumberDefaultDef, IFacilityAccessor facilityAccessor)
