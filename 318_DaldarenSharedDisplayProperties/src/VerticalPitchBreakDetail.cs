@@ -189,14 +189,14 @@ namespace Daldaren.Shared.DisplayProperties
         {
             // The interface gives distances in inches. They are converted to internal units here,
             // and the display class converts back with DistanceToSuite, so the round trip keeps
-            // the value. Run is read as given, with no conversion.
+            // the value. Run is converted the same way.
             verticalOffset = UnitsFactory.DefaultInstance.DistanceToInternal(detailData.VerticalOffsetDistance, LengthUnits.Inches);
             bottomChordAdjustment = UnitsFactory.DefaultInstance.DistanceToInternal(detailData.BottomChordAdjustmentDistance, LengthUnits.Inches);
             style = detailData.Style;
             slopeMethod = detailData.SlopeMethod;
-            // Run is taken as given, while the display side returns Run through DistanceToSuite.
-            // The two directions are not symmetric for Run.
-            run = detailData.Run;
+            // Run is converted to internal units, matching the display side's DistanceToSuite.
+            // The two directions are symmetric for Run.
+            run = UnitsFactory.DefaultInstance.DistanceToInternal(detailData.Run, LengthUnits.Inches);
             pitch = detailData.Pitch;
             this.includeFiller = detailData.IncludeFiller;
         }
