@@ -119,6 +119,7 @@ namespace Daldaren.Shared.DisplayProperties
         public VerticalPitchBreakDetailSettings(
             VerticalPitchBreakDetailSettings src) : base(src)
         {
+            _verticalPitchBreakDetailType = src.EndDetailType;
             _verticalOffset = src.VerticalOffset;
             _bottomChordAdjustment = src.BottomChordAdjustment;
             _style = src.Style;
