@@ -125,6 +125,7 @@ namespace Daldaren.Shared.DisplayProperties
                         // after the user has finished.
                         edSvc.DropDownControl(fieldForm);
                         string newValue = fieldForm.WebPattern;
+                        fieldForm.Dispose();
                         // Returning the same object tells the grid nothing changed, so no property
                         // set and no undo entry is raised.
                         if (newValue == oldValue)
