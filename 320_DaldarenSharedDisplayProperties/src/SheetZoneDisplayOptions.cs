@@ -8,7 +8,7 @@ namespace Daldaren.Shared.DisplayProperties
     public class SheetZoneDisplayOptions : INotifyPropertyChanged
     {
         /// <summary>
-        /// Unlike the other switches, this one's setter raises no PropertyChanged event.
+        /// Like the other switches, this one's setter raises a PropertyChanged event.
         /// </summary>
         private bool _showMinStrappingProperty;
         private bool _materialLayersUsed;
@@ -33,6 +33,7 @@ namespace Daldaren.Shared.DisplayProperties
             set
             {
                 _showMinStrappingProperty = value;
+                OnPropertyChanged("ShowMinStrappingProperty");
             }
         }
        
