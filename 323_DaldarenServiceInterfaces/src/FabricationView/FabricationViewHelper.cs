@@ -489,7 +489,7 @@ namespace Daldaren.ServiceInterfaces.FabricationView
              (structural = entity.FindParent<IStructural>()) != null)
          {
             var structuralArray = entity.ContainingJob.ConnectionManager.GetAllConnectionInvolvingIStructural(structural).Where(c => c.Geometry == ContactGeometry.Surface)
-                                      .Select(c => c.Supported == entity ? c.Supporter : c.Supported)
+                                      .Select(c => c.Supported == structural ? c.Supporter : c.Supported)
                                       .ToArray();
             results = results.Concat(structuralArray.Where(s => !(s is IOrthogonalConnectionsProvider))
                                           .Where(s => RoughlyIntersects(entity, s)))
