@@ -9,6 +9,10 @@ namespace Daldaren.ServiceInterfaces
     public class HubErrorAndWarningCollection : CollectionBase, Daldaren.Interfaces.IPersist, System.Runtime.Serialization.ISerializable
     {
 
+        public HubErrorAndWarningCollection()
+        {
+        }
+
         public int Add(HubErrorAndWarning obj)
         {
             // Returns the position at which the record was stored.
