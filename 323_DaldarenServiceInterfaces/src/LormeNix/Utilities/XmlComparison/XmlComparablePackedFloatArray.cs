@@ -108,9 +108,13 @@ namespace LormeNix.Utilities.XmlComparison
 					// The tolerance depends on the slot within the pack, and the smaller of the
 					// two sides' tolerances is used.
 					float tolerance = Math.Min(this.GetTolerance(i), array.GetTolerance(i));
-					// A NaN difference is not greater than the tolerance, so a NaN in either array
-					// never causes a mismatch here.
-					if (Math.Abs(array.Value[i] - this.Value[i]) > tolerance)
+					// Identical values (including two NaNs or equal infinities) always match; a NaN
+					// difference otherwise fails the tolerance test and causes a mismatch.
+					if (this.Value[i].Equals(array.Value[i]))
+					{
+						continue;
+					}
+					if (!(Math.Abs(array.Value[i] - this.Value[i]) <= tolerance))
 					{
 						return false;
 					}
