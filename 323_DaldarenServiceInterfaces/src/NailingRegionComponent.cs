@@ -60,7 +60,7 @@ namespace Daldaren.ServiceInterfaces
         }
 
         /// <summary>
-        /// This copy leaves _isUserEdited false whatever the source holds. The properties and
+        /// This copy keeps the _isUserEdited value the source holds. The properties and
         /// polygon components are copied through their own Copy and copy constructor, not shared by
         /// reference.
         /// </summary>
@@ -68,6 +68,7 @@ namespace Daldaren.ServiceInterfaces
         {
             _regionID = source._regionID;
             _isMirrored = source._isMirrored;
+            _isUserEdited = source._isUserEdited;
             // Unlike the other paths, this one stores the result of Copy without passing it
             // through Intern.
             _regionProperties = NailingRegionProperties.Copy(source._regionProperties);
