@@ -166,7 +166,7 @@ namespace Daldaren.ServiceInterfaces.Options
         [System.ComponentModel.Browsable(false)]
         public IList<Daldaren.Shared.DisplayProperties.OptionNameItem> OptionNameItems
         {
-            get { return _optionNameItems; }
+            get { return _optionNameItems ?? (_optionNameItems = new List<Daldaren.Shared.DisplayProperties.OptionNameItem>()); }
         }
         #endregion
         /// <summary>
