@@ -134,10 +134,10 @@ namespace Daldaren.ServiceInterfaces.Options
 
             if (modificationID == EndModifications.RefSegment)
             {
-                // The maxima start at 0, so a conflict point lying exactly on the opposite end
-                // never replaces anything.
-                float maxStartDist = 0;
-                float maxEndDist = 0;
+                // The maxima start at the input's squared length, so only a conflict point lying
+                // farther from the opposite end than the input endpoint replaces anything.
+                float maxStartDist = inputRegSeg.StartPoint.SqDistance(inputRegSeg.EndPoint);
+                float maxEndDist = inputRegSeg.EndPoint.SqDistance(inputRegSeg.StartPoint);
                 foreach (OptionModifyData<LineSeg3D> data in conflict.ConflictList.Values)
                 {
                     if (data != null)
@@ -145,7 +145,7 @@ namespace Daldaren.ServiceInterfaces.Options
                         // The new start is the conflict start farthest from the input end, and the
                         // new end is the conflict end farthest from the input start. This widens
                         // the segment. For example, with input (0,0,0) to (10,0,0) and a conflict
-                        // start at (-2,0,0), the squared distance is 144, which is more than 0, so
+                        // start at (-2,0,0), the squared distance is 144, which is more than 100, so
                         // the start moves to -2.
                         if (data.Value.StartPoint.SqDistance(inputRegSeg.EndPoint) > maxStartDist)
                         {
