@@ -30,9 +30,11 @@ namespace Daldaren.ServiceInterfaces.Options
 		private List<FieldComparison> differences = new List<FieldComparison>();
 		/// <summary>
 		/// Holds every PropertiesBase visited during the current Compare call. A repeat counts as
-		/// equal, which stops endless recursion on cycles.
+		/// equal only when it is paired with the same updated object, which stops endless
+		/// recursion on cycles.
 		/// </summary>
 		private List<object>   comparedProperties = new List<object>();
+		private List<object>   comparedUpdated = new List<object>();
 		/// <summary>
 		/// Names of the nested PropertiesBase fields currently being walked, used to build dotted
 		/// names.
@@ -81,6 +83,7 @@ namespace Daldaren.ServiceInterfaces.Options
 			// differences.
 			FieldDifferences.Clear();
 			ComparedProperties.Clear();
+			comparedUpdated.Clear();
 			return CompareObject(baseline, updated);
 		}
 
@@ -115,11 +118,12 @@ namespace Daldaren.ServiceInterfaces.Options
 			// No need to evaluate PropertiesBase options twice.
 			if (baseline is PropertiesBase)
 			{
-				if (comparedProperties.Contains(baseline))
+				if (AlreadyCompared(baseline, updated))
 				{
 					return true;
 				}
 				comparedProperties.Add(baseline);
+				comparedUpdated.Add(updated);
 			}
 
 			// Branch order matters: float and double are also primitive, so they must reach the
@@ -169,6 +173,18 @@ namespace Daldaren.ServiceInterfaces.Options
 			}
 
 			return obRtnValue;
+		}
+
+		private bool AlreadyCompared(object baseline, object updated)
+		{
+			for (int i = 0; i < comparedProperties.Count && i < comparedUpdated.Count; i++)
+			{
+				if (Equals(comparedProperties[i], baseline) && ReferenceEquals(comparedUpdated[i], updated))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>
@@ -237,7 +253,7 @@ namespace Daldaren.ServiceInterfaces.Options
 
 		/// <summary>
 		/// Performs an equality call on both entities to determine whether both are the
-		/// same or zero identifiers and make sure they are not the same.
+		/// same object or carry the same identifier.
 		/// </summary>
 		/// <param name="baseline">Baseline entity to check</param>
 		/// <param name="updated">Updated entity to check with</param>
@@ -247,7 +263,7 @@ namespace Daldaren.ServiceInterfaces.Options
 			EntityBase first = baseline as EntityBase;
 			EntityBase second = updated as EntityBase;
 
-			return ReferenceEquals(first, second) && first.ID != second.ID;
+			return ReferenceEquals(first, second) || first.ID == second.ID;
 		}
 		
 		/// <summary>
