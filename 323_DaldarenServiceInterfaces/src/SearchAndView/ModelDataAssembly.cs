@@ -62,9 +62,9 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
                 Cost = connector.UnitCost;
 
                 var mat = Daldaren.SuiteHelpers.Materials.GetInventoryMaterial(connector.ConnectorID);
-                // partCode is written to the field directly, so no PropertyChanged is raised for
-                // PartCode during this update.
-                partCode = SuiteHelpers.Materials.GetPartCode(mat, jobSettings.FacilityAccessor);
+                // PartCode is set through its property, so PropertyChanged is raised for
+                // PartCode when it changes during this update.
+                PartCode = SuiteHelpers.Materials.GetPartCode(mat, jobSettings.FacilityAccessor);
 
                 DisplayModelState = connector.ModelState;
             }
@@ -129,9 +129,7 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
                 if (skew != value)
                 {
                     skew = value;
-                    // The notification names "Skew" rather than the property name SkewSupported.
-                    // Listeners bound by property name will not see changes to this column.
-                    RaisePropertyChanged("Skew");
+                    RaisePropertyChanged(nameof(SkewSupported));
                 }
             }
         }
@@ -190,9 +188,14 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         public ModelDataLinearFraming.ModelState DisplayModelState
         {
             get => displayModelState;
-            // DisplayModelState has no change notification, so a bound grid is not told when the
-            // model state updates.
-            set => displayModelState = value;
+            set
+            {
+                if (displayModelState != value)
+                {
+                    displayModelState = value;
+                    RaisePropertyChanged(nameof(DisplayModelState));
+                }
+            }
         }
         [LocDisplayName(Strings.ID.Strings_11038)]
         [ColumnOrderHint(19)]
