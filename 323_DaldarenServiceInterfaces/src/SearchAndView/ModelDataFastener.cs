@@ -249,9 +249,7 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
                 if (skew != value)
                 {
                     skew = value;
-                    // This also raises "Skew" rather than "SkewSupported", matching the assembly
-                    // row.
-                    RaisePropertyChanged("Skew");
+                    RaisePropertyChanged(nameof(SkewSupported));
                 }
             }
         }
@@ -291,8 +289,14 @@ namespace Daldaren.ServiceInterfaces.SearchAndView
         public ModelDataLinearFraming.ModelState DisplayModelState
         {
             get => displayModelState;
-            // As on the assembly row, this setter raises no change notification.
-            set => displayModelState = value;
+            set
+            {
+                if (displayModelState != value)
+                {
+                    displayModelState = value;
+                    RaisePropertyChanged(nameof(DisplayModelState));
+                }
+            }
         }
         [LocDisplayName(Strings.ID.Strings_25092)]
         [ColumnOrderHint(30)]
