@@ -36,18 +36,19 @@ namespace Daldaren.ServiceInterfaces
         /// </summary>
         private static void InitializeBracingDescriptionMap()
         {
-            _bracingDescriptionMap = new Dictionary<string, string>();
+            var map = new Dictionary<string, string>();
             // Keys must match the codes produced by GetBracingCode. "TS" and "IS" differ only by
             // prefix and share one localized word.
-            _bracingDescriptionMap.Add("TS", "T-" + Strings.Text(Strings.ID.Strings_17387));
-            _bracingDescriptionMap.Add("IS", "I-" + Strings.Text(Strings.ID.Strings_17387));
+            map.Add("TS", "T-" + Strings.Text(Strings.ID.Strings_17387));
+            map.Add("IS", "I-" + Strings.Text(Strings.ID.Strings_17387));
             // Only member counts 1 and 2 have an eliminator entry, and counts 1 to 3 have a
             // lateral entry. Any other count yields a code with no description.
-            _bracingDescriptionMap.Add("E1", Strings.Text(Strings.ID.Strings_17242) + " " + Strings.Text(Strings.ID.Strings_17385));
-            _bracingDescriptionMap.Add("E2", Strings.Text(Strings.ID.Strings_17243) + " " + Strings.Text(Strings.ID.Strings_17385));
-            _bracingDescriptionMap.Add("L1", Strings.Text(Strings.ID.Strings_17242) + " " + Strings.Text(Strings.ID.Strings_17386));
-            _bracingDescriptionMap.Add("L2", Strings.Text(Strings.ID.Strings_17243) + " " + Strings.Text(Strings.ID.Strings_17386));
-            _bracingDescriptionMap.Add("L3", Strings.Text(Strings.ID.Strings_17244) + " " + Strings.Text(Strings.ID.Strings_17386));
+            map.Add("E1", Strings.Text(Strings.ID.Strings_17242) + " " + Strings.Text(Strings.ID.Strings_17385));
+            map.Add("E2", Strings.Text(Strings.ID.Strings_17243) + " " + Strings.Text(Strings.ID.Strings_17385));
+            map.Add("L1", Strings.Text(Strings.ID.Strings_17242) + " " + Strings.Text(Strings.ID.Strings_17386));
+            map.Add("L2", Strings.Text(Strings.ID.Strings_17243) + " " + Strings.Text(Strings.ID.Strings_17386));
+            map.Add("L3", Strings.Text(Strings.ID.Strings_17244) + " " + Strings.Text(Strings.ID.Strings_17386));
+            System.Threading.Volatile.Write(ref _bracingDescriptionMap, map);
         }
 
         /// <summary>
