@@ -169,6 +169,16 @@ namespace Daldaren.EntityManager
                         return false;
                     }
                 }
+                else
+                {
+                    // The engine did not accept the edit, so the cut keeps its previous values.
+                    _dadoCut.CutDepth = oldDepth;
+                    _dadoCut.CutLength = oldCutLength;
+                    _dadoCut.CutEdgePlacement = oldEdgePlacement;
+                    _dadoCut.CutOffsetDistance = oldOffset;
+                    _dadoCut.CutOffsetDirection = oldDirection;
+                    _dadoCut.CutCenter = center;
+                }
             }
 
             // Either the command could not be executed
@@ -189,6 +199,7 @@ namespace Daldaren.EntityManager
             {
                 // update cut center
                 Point2D updatedCenter = UpdateDadoCutCenter(_trussProfile, _dadoCut, _dadoCutEntity.Member.Member);
+                Point2D oldCenter = _dadoCut.CutCenter;
 
                 // don't edit the cut center if the calculated cut center is the same as what is being used
                 if (!Tolerance.IsNearEqual(updatedCenter.X, _dadoCut.CutCenter.X) ||
@@ -208,6 +219,10 @@ namespace Daldaren.EntityManager
                 {
                     _dadoCut.CutOffsetDistance = UpdateOffsetDistance(_dadoCut, _dadoCutEntity.Member.Member);
                     return true;
+                }
+                else
+                {
+                    _dadoCut.CutCenter = oldCenter;
                 }
             }
             return false; // the command could not be executed
