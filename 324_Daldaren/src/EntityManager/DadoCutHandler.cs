@@ -278,6 +278,13 @@ namespace Daldaren.EntityManager
                 return;
             }
 
+            if (editDadoCutCommand == null)
+            {
+                editDadoCutCommand = TrussDesignEngineUtility.Engine?.GetCommand<EditDadoCutCommand>(TrussDesignEngineCommandIdentifier.EditDadoCut);
+                if (editDadoCutCommand == null)
+                    return;
+            }
+
             foreach (var chord in associatedChordWithDados)
             {
                 var trussProfile = chord.ParentTrussProfile;
@@ -448,8 +455,9 @@ namespace Daldaren.EntityManager
                 return false;
             }
 
-            // Get joints from the truss profile
-            var associatedJointById = trussDesignMember.ParentTrussProfile.Entities.OfType<TrussDesignJoint>();
+            // Get joints from the truss profile that contain this member
+            var associatedJointById = trussDesignMember.ParentTrussProfile.Entities.OfType<TrussDesignJoint>()
+                .Where(joint => joint.Joint.Members.Any(member => member.ID == trussDesignMember.Member.ID));
 
             foreach (var hipJoint in associatedJointById)
             {
