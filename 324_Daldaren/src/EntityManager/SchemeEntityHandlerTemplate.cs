@@ -164,13 +164,15 @@ namespace Daldaren.EntityManager
                     //and cache them into a format that is faster to iterate in a via a comparison algorithm like for single match description.
                     foreach (var item in this.schemeComparisonEnumerate?.Invoke(settingByScheme) ?? DefaultDisplaySettingsEnumerate(settingByScheme))
                     {
-                        // Items are marked as schemes before their key and bytes are taken;
-                        // MatchPropertiesToSchemes marks live settings the same way so the bytes
-                        // agree.
-                        this.SetViewedAsScheme(item, true);
+                        // Items are viewed as properties when their key is taken and as schemes when
+                        // their bytes are taken; MatchPropertiesToSchemes treats live settings the same
+                        // way so the keys and bytes agree.
+                        this.SetViewedAsScheme(item, false);
 
                         //key is what function is given to determine of types will be grouped by (like a View name).
                         string key = this.schemeComparisonGroupBy?.Invoke(item) ?? this.DefaultDisplaySettingsGroupBy(item);
+
+                        this.SetViewedAsScheme(item, true);
                         
                         //find a cached lookup by obtained key, making a new collection if there isn't a matching key yet.
                         if (!this.cachedSchemeComparisonData.TryGetValue(key, out List<(string, byte[])> lookup))
