@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Runtime.CompilerServices;
 using LormeNix.ModeledTruss;
 using Daldaren.ServiceInterfaces;
 using Daldaren.ServiceInterfaces.Truss;
@@ -53,9 +54,9 @@ namespace Daldaren.ServiceManager
 		}
 
 		/// <summary>
-		/// Orders by the number of hoist zones marked IsolatedGroup. Two trusses with equal nonzero
-		/// counts still return 1, so any truss with an isolated zone never compares equal and never
-		/// consolidates; the result is then not symmetric, which sorting callers must tolerate.
+		/// Orders by the number of hoist zones marked IsolatedGroup. Two distinct trusses with equal nonzero
+		/// counts are ordered by identity hash and never return 0, so any truss with an isolated zone never
+		/// compares equal to another and never consolidates; an identity hash collision still returns 1.
 		/// </summary>
 		public int Compare(IBasicTruss truss1, IBasicTruss truss2)
 		{
@@ -76,7 +77,12 @@ namespace Daldaren.ServiceManager
 			}
 			if (num > 0)
 			{
-				return 1;
+				if (ReferenceEquals(truss1, truss2))
+				{
+					return 0;
+				}
+				int num4 = RuntimeHelpers.GetHashCode(truss1).CompareTo(RuntimeHelpers.GetHashCode(truss2));
+				return num4 != 0 ? num4 : 1;
 			}
 			return 0;
 		}
