@@ -65,7 +65,7 @@ namespace Daldaren.ServiceManager.Options
           {
             // Only the options this combo adds on top of its parent; IDs the parent already holds
             // are left out.
-            if (!ParentCombo.Properties.CombinedOptions.Contains(comboID))
+            if (ParentCombo == null || !ParentCombo.Properties.CombinedOptions.Contains(comboID))
               if (EntityEnumerableUtilities.FindChildEntity((IEntityParent)OptionContainer, comboID, true) is IOption option)
                 _extendedCombinedOptions.Add(option);
           }
@@ -134,7 +134,7 @@ namespace Daldaren.ServiceManager.Options
       Properties.Name = sb.ToString();
     }
     /// <summary>
-    /// Nested combos append their own text without a leading dash, so for options "G" and "P" the
+    /// Nested combos append their own text after a dash, so for options "G" and "P" the
     /// result is "G-P".
     /// </summary>
     public string GetAbbreviationWithoutElevation()
@@ -142,12 +142,12 @@ namespace Daldaren.ServiceManager.Options
       var sb = new StringBuilder();
       foreach (var combinedOption in CombinedOptions)
         if (combinedOption is OptionCombo combo)
-          sb.Append(combo.GetAbbreviationWithoutElevation());
+          sb.Append("-" + combo.GetAbbreviationWithoutElevation());
         else
           sb.Append("-" + combinedOption.Properties.Abbreviation);
-      // Drops the leading dash; with no combined options the builder is empty and this call
-      // throws.
-      sb.Remove(0, 1);
+      // Drops the leading dash; with no combined options the builder is empty and is left as is.
+      if (sb.Length > 0)
+        sb.Remove(0, 1);
       return sb.ToString();
     }
 
