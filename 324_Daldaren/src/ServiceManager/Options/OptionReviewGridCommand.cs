@@ -175,6 +175,7 @@ namespace Daldaren.ServiceManager.Options
         {
             Dictionary<string, IOptionPreview[]> result = new Dictionary<string, IOptionPreview[]>();
             RectangleF gridBounds = RectangleF.Empty;
+            bool hasGridBounds = false;
 
             // Get a list of all involved elevations
             List<string> elevations = new List<string>();
@@ -194,7 +195,8 @@ namespace Daldaren.ServiceManager.Options
             {
                 if (optn.OptionDrawingBuffer != null)
                 {
-                    gridBounds = RectangleF.Union(gridBounds, optn.OptionDrawingBuffer.WorldBounds);
+                    gridBounds = hasGridBounds ? RectangleF.Union(gridBounds, optn.OptionDrawingBuffer.WorldBounds) : optn.OptionDrawingBuffer.WorldBounds;
+                    hasGridBounds = true;
                     // A row's array is sized to the column count, and a later entry for the same
                     // row and elevation overwrites the earlier one.
                     if (!result.ContainsKey(rowName)) { result.Add(rowName, new OptionPreview[elevationCount]); }
