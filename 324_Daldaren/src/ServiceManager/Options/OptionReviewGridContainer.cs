@@ -54,9 +54,8 @@ namespace Daldaren.ServiceManager.Options
         return;
 
       this.cellBounds = cellBounds;
-      // The column count comes from the first entry only; a longer later array overruns the grid
-      // and throws, a shorter one leaves null cells.
-      grid = new IOptionPreview[sortedPreviews.Count, sortedPreviews.First().Value.Length];
+      // The column count comes from the longest entry; a shorter one leaves null cells.
+      grid = new IOptionPreview[sortedPreviews.Count, sortedPreviews.Values.Max(v => v.Length)];
 
       var i = 0;
       // Headers are sorted so the layout does not depend on dictionary order.
