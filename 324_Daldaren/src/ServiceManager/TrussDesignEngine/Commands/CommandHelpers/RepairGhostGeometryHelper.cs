@@ -238,11 +238,11 @@ namespace Daldaren.ServiceManager.TrussDesignEngine.Commands.CommandHelpers
                         float deltaX = selectedPoint2.Value.X - selectedPoint1.Value.X;
                         float deltaY = selectedPoint2.Value.Y - selectedPoint1.Value.Y;
 
-                        // A near-vertical pick would divide by zero, so it falls back to 0 rather
-                        // than to a right angle.
+                        // A near-vertical pick would divide by zero, so it returns a right angle
+                        // directly.
                         if (Tolerance.IsNearEqual(deltaX, 0.0, Tolerance.Distance))
                         {
-                            return 0f;
+                            return (float)(Math.PI / 2);
                         }
 
                         // Atan returns a value only in the range −π/2 to π/2, so the two picks
