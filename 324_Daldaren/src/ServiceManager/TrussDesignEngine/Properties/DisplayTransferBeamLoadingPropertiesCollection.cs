@@ -105,7 +105,7 @@ namespace Daldaren.ServiceManager.TrussDesignEngine.Properties
 			// ends up empty.
 			if (TrussDesignEngineUtility.Engine.GetCommand<EditTransferBeamLoadingCommand>((TrussDesignEngineCommandIdentifier)206) is EditTransferBeamLoadingCommand editTransferBeamLoadingCommand)
 			{
-				foreach (PropertiesBase item in ContainedCollection)
+				foreach (PropertiesBase item in new TransferBeamLoadingPropertiesCollection(ContainedCollection))
 				{
 					AddDisplayLoadProperties(editTransferBeamLoadingCommand.NewLoadProperties(null, null, item));
 				}
