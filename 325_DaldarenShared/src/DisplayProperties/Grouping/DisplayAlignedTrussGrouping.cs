@@ -90,7 +90,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
 		{
 			foreach (DisplayGroupedEntityProperties property in propsArray)
 			{
-				if ((object)(DisplayGroupedTrussProperties)property == (object)truss)
+				if (((DisplayGroupedTrussProperties)property).ContainedProps.EntityReference == truss)
 				{
 					return true;
 				}
