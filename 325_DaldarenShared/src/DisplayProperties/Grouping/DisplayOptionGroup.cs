@@ -51,9 +51,8 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
             if (trussGroupCollection != null && trussGroupCollection.HasGroupType == false)
             {//Add unknown display Truss Grouping Collections as production
                 trussGroupCollection.GroupType = SystemTrussGroupingType.Production;
-                // This passes the parent to the group itself and its existing children, not to the
-                // collection being added, which keeps its own parent.
-                SetDialogParent(_dialogParent);
+                // This passes the group's parent to the collection being added.
+                ((IOptionGroupedObject)trussGroupCollection).SetDialogParent(_dialogParent);
                 base.Add(trussGroupCollection);
             }
             else
