@@ -628,10 +628,11 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
         }
         private void TreeView_DragDropTruss(DragItemData dragItemData, TreeNode targetNode)
         {
+            object source = Selected;
             foreach (DisplayGroupedTrussProperties truss in GetAllTrussesWithLabel(dragItemData))
             {
                 //remove from location
-                if (Selected is IDisplayProperties selectedProp)
+                if (source is IDisplayProperties selectedProp)
                 {
                     if (selectedProp is DisplayOptionTrussGroup || selectedProp is DisplayOptionTrussGroupCollection)
                     {
