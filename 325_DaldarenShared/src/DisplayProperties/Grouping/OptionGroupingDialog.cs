@@ -316,6 +316,8 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
                 {
                     components.Dispose();
                 }
+
+                toolTips?.Dispose();
             }
 
             base.Dispose(disposing);
@@ -946,7 +948,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
 
             // Delete acts as Remove Truss only while the matching menu item is enabled. That menu
             // item is kept equal to the button's enabled state in EnableChildControls.
-            if (keyData.Equals(Keys.Delete) && menuItem_RemoveTruss.Enabled)
+            if (keyData.Equals(Keys.Delete) && menuItem_RemoveTruss.Enabled && !treeView1.LabelEdit)
             {
                 dlgControl_ActionButton_RemoveTruss.PerformClick();
                 return true;
@@ -1877,6 +1879,7 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
             {
                 e.Node.Text = _editedNodeText;
                 e.CancelEdit = true;
+                treeView1.LabelEdit = false;
                 return;
             }
 
@@ -2130,7 +2133,11 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
             // the form colour and the text is drawn in black.
             if (dlgControl_BoolValue_RemoveMode != null && dlgControl_BoolValue_RemoveMode.Checked)
             {
-                e.Graphics.FillRectangle(new SolidBrush(courageousRed), e.Bounds);
+                using (SolidBrush redBrush = new SolidBrush(courageousRed))
+                {
+                    e.Graphics.FillRectangle(redBrush, e.Bounds);
+                }
+
                 brush = Brushes.White;
             }
             else
@@ -2139,12 +2146,14 @@ namespace Daldaren.Shared.DisplayProperties.Grouping
                 brush = Brushes.Black;
             }
 
-            StringFormat format = new StringFormat();
-            format.LineAlignment = StringAlignment.Center;
-            format.Alignment = StringAlignment.Near;
+            using (StringFormat format = new StringFormat())
+            {
+                format.LineAlignment = StringAlignment.Center;
+                format.Alignment = StringAlignment.Near;
 
-            // The text is drawn vertically centred and left-aligned within the panel's bounds.
-            e.Graphics.DrawString(e.Panel.Text, statusBar1.Font, brush, new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height), format);
+                // The text is drawn vertically centred and left-aligned within the panel's bounds.
+                e.Graphics.DrawString(e.Panel.Text, statusBar1.Font, brush, new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height), format);
+            }
         }
 
         #endregion Additional Controls Event Handlers
