@@ -49,7 +49,7 @@ namespace Daldaren.Shared.DisplayProperties
         { 
             get
             {
-                return long.MaxValue;
+                return regionMask;
             }
             set 
             {
