@@ -486,6 +486,7 @@ namespace Daldaren.Shared.DisplayProperties
             // Blocks until OK or Cancel calls CloseDropDown, or the drop-down closes. Only Cancel
             // restores the snapshot; other closes keep the live edits.
             edSrv.DropDownControl(control);
+            control.Dispose();
 
             // A new object is returned, with the edited selection applied in allowed-value order.
             // Subclasses override Copy to keep their own type.
