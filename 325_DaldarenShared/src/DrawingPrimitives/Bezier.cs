@@ -24,25 +24,25 @@ namespace Daldaren.Shared.DrawingPrimitives
     public PointF Start
     {
       get{ return start; }
-      set{ start = value; }
+      set{ start = value; lines = null; }
     }
 
     public PointF End
     {
       get{ return end; }
-      set{ end = value; }
+      set{ end = value; lines = null; }
     }
 
     public PointF Control1
     {
       get{ return control1; }
-      set{ control1 = value; }
+      set{ control1 = value; lines = null; }
     }
 
     public PointF Control2
     {
       get{ return control2; }
-      set{ control2 = value; }
+      set{ control2 = value; lines = null; }
     }
 
     public Bezier( Mask mask, PointF startPoint, PointF endPoint, PointF controlPoint1,
@@ -115,8 +115,8 @@ namespace Daldaren.Shared.DrawingPrimitives
     }
 
     /// <summary>
-    /// Built on first use from 17 spline segments. Setting Start, End or a control point does not
-    /// clear the cache; only GeometricTransform does.
+    /// Built on first use from 17 spline segments. Setting Start, End or a control point clears
+    /// the cache, as does GeometricTransform.
     /// </summary>
     private Line[] Lines
     {
