@@ -253,9 +253,9 @@ namespace Daldaren.Shared
         {
 
             // This must stay consistent with Equals, so it hashes only the selected material. With
-            // nothing selected it falls back to the object hash, so two equal lists with no
-            // selection can hash differently.
-            return this.selectedMaterial?.GetHashCode() ?? base.GetHashCode();
+            // nothing selected it returns zero, so two equal lists with no
+            // selection hash alike.
+            return this.selectedMaterial?.GetHashCode() ?? 0;
         }
         #endregion     
     }
