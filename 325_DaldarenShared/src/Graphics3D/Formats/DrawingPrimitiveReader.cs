@@ -7,7 +7,7 @@ namespace Daldaren.Shared.Graphics3D.Formats
 	/// <summary>
 	/// A common base class for the readers of 3d drawings.
 	/// </summary>
-	public abstract class DrawingPrimitiveReader
+	public abstract class DrawingPrimitiveReader : IDisposable
 	{
 		#region Abstract Methods
 
