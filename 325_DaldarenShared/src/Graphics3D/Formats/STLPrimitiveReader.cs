@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Globalization;
 using System.Collections.Generic;
 
 using System.Drawing;
@@ -192,9 +193,9 @@ namespace Daldaren.Shared.Graphics3D.Formats
 				for (int i = startIndex; i < startIndex + 3; i++)
 				{
 					float parsed;
-					// Parsing uses the current culture, so on systems with a comma decimal
-					// separator text like "1.5" may fail and the vertex is dropped.
-					if (float.TryParse(words[i], out parsed))
+					// Parsing uses the invariant culture, so text like "1.5" reads the same
+					// whatever the system's decimal separator.
+					if (float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
 					{
 						vertexPiecesFound++;
 						switch (vertexPiecesFound)
