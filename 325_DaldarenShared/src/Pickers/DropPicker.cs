@@ -42,11 +42,14 @@ namespace Daldaren.Shared.Pickers
             if (array != null)
             {
 
-                // First throws when the array holds no DropPicker; otherwise the first element's
+                // FirstOrDefault gives null when the array holds no DropPicker; otherwise the first element's
                 // items are used for the whole array.
-                drop = array.OfType<DropPicker>().First<DropPicker>();
+                drop = array.OfType<DropPicker>().FirstOrDefault<DropPicker>();
 
-                return new TypeConverter.StandardValuesCollection(drop.StandardItems());
+                if (drop != null)
+                {
+                    return new TypeConverter.StandardValuesCollection(drop.StandardItems());
+                }
             }
 
             return new TypeConverter.StandardValuesCollection(new object[] { });
