@@ -212,6 +212,7 @@ namespace Daldaren.Shared.Properties.Connectors
         ScheduleId == otherData.ScheduleId &&
         ScheduleMaterialsId == otherData.ScheduleMaterialsId &&
         ScheduleName == otherData.ScheduleName &&
+        SchedulePriority == otherData.SchedulePriority &&
         ScheduleValues.Count == otherData.ScheduleValues.Count;
 
       //Basic data is the same, check if schedule values are the same
