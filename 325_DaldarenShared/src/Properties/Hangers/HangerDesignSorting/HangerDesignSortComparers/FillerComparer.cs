@@ -3,7 +3,7 @@ namespace Daldaren.Shared.Properties.Hangers.HangerDesignSorting.HangerDesignSor
 	using System.Collections.Generic;
 
 	/// <summary>
-	/// Unlike the backer block comparer, No is the inverted order here, so designs with filler come
+	/// Yes is the inverted order here, so designs with filler come
 	/// first only when Yes is chosen.
 	/// </summary>
 	public class FillerComparer : IComparer<ConnectorDesign>
@@ -28,7 +28,7 @@ namespace Daldaren.Shared.Properties.Hangers.HangerDesignSorting.HangerDesignSor
 			{
 				result = x.Filler.CompareTo(y.Filler);
 
-				if(SortOrder == HangerDesignSortOrder.No)
+				if(SortOrder == HangerDesignSortOrder.Yes)
 				{
 					result = -result;
 				}
