@@ -120,9 +120,9 @@ namespace Daldaren.Shared.Properties.Hangers.HangerDesignSorting
 						// Check to see if we can drop at the current index, or whether we are dropping above.
 						if(dropResultNode.Index > draggedNode.Index)
 						{
-							// Dragging downward inserts after the target, because removing the
-							// dragged node first shifts every later index down by one.
-							index = dropResultNode.Index + 1;
+							// Dragging downward, the target's current index lands after the target,
+							// because removing the dragged node first shifts every later index down by one.
+							index = dropResultNode.Index;
 						}
 						else
 						{
