@@ -40,10 +40,9 @@ namespace Daldaren.Shared.Properties.Pickers.ConnectorList_Picker.FramingConnect
 
             if (framingMateralsList != null && framingMateralsList.Count > 0)
                 {                    
-                    // This assumes context.Instance is an ICollection, which holds when several
-                    // objects are selected in the grid. A single object that is not a collection
-                    // makes this cast throw.
-                    ICollection objectItems = (ICollection)context.Instance;
+                    // context.Instance is an ICollection when several objects are selected in the
+                    // grid. A single object that is not a collection gives null here.
+                    ICollection objectItems = context.Instance as ICollection;
 
                     if (value is IInventoryMaterial)
                     {
@@ -51,7 +50,7 @@ namespace Daldaren.Shared.Properties.Pickers.ConnectorList_Picker.FramingConnect
                     }
 
                     // When two or more objects are selected, the list is marked as merged.
-                    if (objectItems.Count >= 2)
+                    if (objectItems != null && objectItems.Count >= 2)
                     {
                         framingMateralsList.IsMerged = true;
                     }
@@ -79,7 +78,7 @@ namespace Daldaren.Shared.Properties.Pickers.ConnectorList_Picker.FramingConnect
 
                 // Sorts ascending on column 0 before the form is shown.
                 control.MultiContentListViewControl.SetDefaultSort(SortOrder.Ascending, 0);
-                Form dropDownForm = new Form();
+                using Form dropDownForm = new Form();
                 dropDownForm.Text = "Select Framing Connector";
                 dropDownForm.StartPosition = FormStartPosition.CenterParent;
                 dropDownForm.Size = new Size(1024, 768);
