@@ -157,6 +157,8 @@ namespace Daldaren.Shared.Properties.UserDefinedCommand.DataMoverCommand
             // Empty names leave the command invalid until both files are chosen.
             _mdmfFile = string.Empty;
             _mdmtFile = string.Empty;
+            _absoluteMDMFPath = null;
+            _absoluteMDMTPath = null;
         }
 
         public override UserDefinedCommandSpecifics Copy()
