@@ -114,10 +114,9 @@ namespace Daldaren.Shared.Properties.UserDefinedCommand
             set
             {
                 String oldValue = String.IsNullOrWhiteSpace(_containedProperties.DisplayName) ? String.Empty : _containedProperties.DisplayName;
-                // Only the new value is lowercased here, while oldValue keeps its case. So
-                // re-entering "Run" over "Run" still counts as a change and goes through
-                // validation.
-                if (oldValue != value.ToLower())
+                // The comparison is exact. So re-entering "Run" over "Run" is not a change,
+                // while a change of case alone still goes through validation.
+                if (oldValue != value)
                 {
                     // The validator reports a duplicate by throwing, which aborts the setter
                     // before any state changes.
