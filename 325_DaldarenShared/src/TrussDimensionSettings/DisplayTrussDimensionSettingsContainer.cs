@@ -156,6 +156,7 @@ namespace Daldaren.Shared.TrussDimensionSettings
             set
             {
                 base.ViewedAsProperties = value;
+                this._containedProperties = (TrussDimensionSettingsContainer)this.GetBaseProperties();
                 this.RefreshDisplayChildren();
             }
         }
