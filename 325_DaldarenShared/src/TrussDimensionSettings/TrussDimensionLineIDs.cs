@@ -189,10 +189,10 @@ namespace Daldaren.Shared.TrussDimensionSettings
 
             foreach (Type dimensionEnumTypes in enumTypes)
             {
-                foreach (var v in dimensionEnumTypes.GetEnumValues())
+                foreach (var v in dimensionEnumTypes.GetEnumNames())
                 {
-                    // For a value with no named member, or several names sharing one value,
-                    // GetField may return null or another member's field.
+                    // Walks member names, so several names sharing one value each read
+                    // their own field.
                     var name = v.ToString();
                     FieldInfo fi = dimensionEnumTypes.GetField(name);
                     Enum enumValue = (Enum)Enum.Parse(dimensionEnumTypes, name);
