@@ -103,7 +103,8 @@ namespace Shared.UI.PropertyGrid.Controls
             last.DisplayStyle = ToggleButtonDisplayStyle.RoundedRightEdge;
 
             // If items repeat, this picks the first button whose text matches.
-            _buttons.First(b => b.Text == selectedItem).Checked = true;
+            _selectedButton = _buttons.First(b => b.Text == selectedItem);
+            _selectedButton.Checked = true;
             _handlingRadioUpdates = false;
         }
 
