@@ -72,13 +72,14 @@ namespace Shared.UI.PropertyGrid.Controls
             set
             {
                 _paintBackColorWhenUnchecked = value;
+                this.Invalidate();
             }
         }
 
         public bool PaintBackColorAsBorder
         {
             get => _paintBackColorAsBorder;
-            set => _paintBackColorAsBorder = value;
+            set { _paintBackColorAsBorder = value; this.Invalidate(); }
         }
 
         public int AutoSizePadding
