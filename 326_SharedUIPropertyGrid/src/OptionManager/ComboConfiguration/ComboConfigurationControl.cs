@@ -397,6 +397,7 @@ namespace Shared.UI.PropertyGrid.OptionManager.ComboConfiguration
                 // one of the listed display names.
                 _stateComboBox.DataSource = _optionManagerControl.GetOptionStatesList(_focusedCombo.OptionState);
                 _stateComboBox.SelectedItem = _optionManagerControl.GetDisplayNameFromOptionState(_focusedCombo.OptionState);
+                _dataBoundState = _focusedCombo.OptionState;
 
                 ApplyFocusedComboState();
             }
@@ -426,10 +427,13 @@ namespace Shared.UI.PropertyGrid.OptionManager.ComboConfiguration
         /// </summary>
         public void RegisterHoverText(HoverTextInfo info)
         {
-            // Registering a control again replaces its text. Events are still attached on each
-            // call, so repeated registration adds extra handlers to the same control.
+            // Registering a control again replaces its text. Events are detached before being
+            // attached, so repeated registration keeps one set of handlers per control.
             _hoverTextList.RemoveAll(h => h.Control == info.Control);
             _hoverTextList.Add(info);
+            info.Control.MouseEnter -= HandleMouseEnter;
+            info.Control.MouseLeave -= HandleMouseLeave;
+            info.Control.Disposed -= HandleControlDispose;
             info.Control.MouseEnter += HandleMouseEnter;
             info.Control.MouseLeave += HandleMouseLeave;
             info.Control.Disposed += HandleControlDispose;
@@ -912,6 +916,8 @@ namespace Shared.UI.PropertyGrid.OptionManager.ComboConfiguration
 
             // Every row and toggle is rebuilt from job data on each bind. The lists and sets are
             // cleared first so that stale Guids from a previous job cannot match the new rows.
+            _elevationTogglesLayout.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
+            _optionsVerticalFlowLayout.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
             _elevationTogglesLayout.Controls.Clear();
             _optionsVerticalFlowLayout.Controls.Clear();
             _optionComboToggleControls.Clear();
@@ -1109,6 +1115,7 @@ namespace Shared.UI.PropertyGrid.OptionManager.ComboConfiguration
                 Margin = new Padding(_controlMargin, _controlMargin, _controlMargin, 0),
                 AutoSize = false
             };
+            optionHeaderLabel.Disposed += (s, e) => boldFont.Dispose();
             _optionsVerticalFlowLayout.Controls.Add(optionHeaderLabel);
             var padSeparator = new Panel()
             {
@@ -1196,16 +1203,20 @@ namespace Shared.UI.PropertyGrid.OptionManager.ComboConfiguration
                     {
                         _combinedParts.AddUnique(optionID);
                         control.SetState(ComboToggleState.Included);
-                        // Walks upward toward ancestors: previousDepth tracks the shallowest depth
-                        // seen so far, so the loop stops at depth 0 or when a row deeper than the
-                        // last visited one appears. Example: from a depth-2 row, a depth-1 row is
-                        // reached, then only rows at depth 1 or less until a depth-0 row ends it.
-                        for (int i = controlIndex - 1, previousDepth = control.Depth; i >= 0 && previousDepth > 0 && _optionComboToggleControls.ElementAt(i).Depth <= previousDepth; i--)
+                        // Walks upward toward ancestors: previousDepth tracks the depth of the
+                        // nearest ancestor found so far, and the loop stops at depth 0. Example:
+                        // from a depth-2 row, the first depth-1 row above is reached, then the
+                        // first depth-0 row above that ends it.
+                        for (int i = controlIndex - 1, previousDepth = control.Depth; i >= 0 && previousDepth > 0; i--)
                         {
                             var parent = _optionComboToggleControls.ElementAt(i);
-                            // Only rows shallower than the toggled one are ancestors; siblings at
-                            // the same depth are passed over without being switched on.
-                            if (parent.State == ComboToggleState.Excluded && parent.Depth < control.Depth)
+                            // Only the first row shallower than the last ancestor is the next
+                            // ancestor; siblings and their children are passed over.
+                            if (parent.Depth >= previousDepth)
+                            {
+                                continue;
+                            }
+                            if (parent.State == ComboToggleState.Excluded)
                             {
                                 parent.SetState(ComboToggleState.Included);
                                 _combinedParts.AddUnique((Guid)parent.Tag);
