@@ -292,9 +292,8 @@ namespace Shared.UI.PropertyGrid.OptionManager
                         using (SolidBrush brush = new SolidBrush(Color.Black))
                         {
                             // Symbolic rows are always bold; an option row is bold only when its
-                            // name equals the active row's name, so two options with the same name
-                            // would both be bold.
-                            Font font = !isSymbolic ? (s == _activeRow?.Name ? _boldFont : _treeView.Font) : _boldFont;
+                            // combo id equals the active row's combo id.
+                            Font font = !isSymbolic ? (_activeRow != null && e.Node.GetValue("ComboId") is Guid rowId && rowId == _activeRow.ComboId ? _boldFont : _treeView.Font) : _boldFont;
 
                             e.Graphics.DrawString(s, font, brush, e.Bounds, format);
                         }
