@@ -288,7 +288,7 @@ namespace Shared.UI.PropertyGrid.OptionManager
 							defaultToModeled = false;
 						}
 					}
-					else if (!IsModeledOrApproved(_optionsJobData[combo.ElevationID].OptionState))
+					else if (_optionsJobData[combo.ElevationID] == null || !IsModeledOrApproved(_optionsJobData[combo.ElevationID].OptionState))
 					{
 						defaultToModeled = false;
 					}
@@ -297,7 +297,7 @@ namespace Shared.UI.PropertyGrid.OptionManager
 					{
 						foreach (Guid id in combo.CombinedOptions)
 						{
-							if (!IsModeledOrApproved(_optionsJobData[id].OptionState))
+							if (_optionsJobData[id] == null || !IsModeledOrApproved(_optionsJobData[id].OptionState))
 							{
 								defaultToModeled = false;
 								break;
@@ -384,10 +384,10 @@ namespace Shared.UI.PropertyGrid.OptionManager
 			{
 				if (combo.CombinedOptions.Contains(optionThatChanged))
 				{
-					// The old sequence is matched with its leading delimiter, so a plan part
+					// Only whole segments after the first delimiter are matched, so a plan part
 					// sequence is only replaced on the part side of the name. For example, "A-1"
 					// becomes "A-3" when part sequence 1 becomes 3.
-					combo.OptionName = combo.OptionName.Replace(ComboNameDelimiter + oldSequence, ComboNameDelimiter + newSequence);
+					combo.OptionName = string.Join(ComboNameDelimiter, combo.OptionName.Split(new[] { ComboNameDelimiter }, StringSplitOptions.None).Select((s, i) => i > 0 && s == oldSequence ? newSequence : s));
 				}
 				else if (combo.ElevationID == optionThatChanged)
 				{
@@ -704,10 +704,9 @@ namespace Shared.UI.PropertyGrid.OptionManager
 				// The new name is added so that recursive child copies in the same call do not
 				// pick the same name.
 				existingNames.Add(siblingName);
-				// The numeric sequence is recorded, not the abbreviation variable. For elevations
-				// the counter is one past the chosen alphabetic index, so the chosen alphabetic
-				// abbreviation itself is not added to the set.
-				existingAbbreviations.Add(sequence.ToString());
+				// The chosen abbreviation is recorded so that recursive child copies in the same
+				// call do not pick the same abbreviation.
+				existingAbbreviations.Add(abbreviation);
 
 				DisplayOptionProperties siblingClone = new DisplayOptionProperties(cloneProperties);
 				Guid newGuid = Guid.NewGuid();
