@@ -356,9 +356,9 @@ namespace Shared.UI.PropertyGrid.OptionManager.PlanDefinition
       // Trimming happens before validation, so an entry of only spaces is validated as an empty
       // string.
       _nameTextBox.Text = _nameTextBox.Text.Trim();
-      // The name is checked together with the current abbreviation; if the check fails, the box
+      // The name is checked against the previous valid name; if the check fails, the box
       // reverts to the last valid name and the option is not touched.
-      if (OptionManagerDataBindingUtilities.ValidateName(_nameTextBox.Text, _dataBoundAbbreviation, _optionManagerControl.OptionsJobData))
+      if (OptionManagerDataBindingUtilities.ValidateName(_nameTextBox.Text, _dataBoundName, _optionManagerControl.OptionsJobData))
       {
         _dataBoundName = _nameTextBox.Text;
         _boundOptionProperties.OptionName = _dataBoundName;
@@ -395,8 +395,8 @@ namespace Shared.UI.PropertyGrid.OptionManager.PlanDefinition
       {
         // Combination names are updated before the cache is overwritten, because the old suffix is
         // built from _dataBoundAbbreviation. For example, going from "A" to "B" asks
-        // UpdateComboNames to replace "-A" with "-B" for this option.
-        _optionManagerControl.UpdateComboNames(_boundOptionProperties.ID, string.Format("-{0}", _dataBoundAbbreviation), string.Format("-{0}", _abbreviationTextBox.Text));
+        // UpdateComboNames to replace the part segment "A" with "B" for this option.
+        _optionManagerControl.UpdateComboNames(_boundOptionProperties.ID, _dataBoundAbbreviation, _abbreviationTextBox.Text);
         _dataBoundAbbreviation = _abbreviationTextBox.Text;
         _boundOptionProperties.Abbreviation = _dataBoundAbbreviation;
         FireDataBoundEvents();
