@@ -358,6 +358,7 @@ public class OptionExclusionControl : UserControl
 
         // Update edit value text based on the data result
         _exclusionToggle.Text = _exclusionToggle.Checked ? _excludedText : _excludeText;
+        _state = _exclusionToggle.Checked ? ComboToggleState.Excluded : ComboToggleState.Included;
 
         // Trigger external on change event in the Option Manager
         _optionManagerControl.InternalDataChanged?.Invoke();
