@@ -233,12 +233,19 @@ namespace Shared.UI.PropertyGrid.OptionManager.PlanDefinition
             // write into the newly bound data.
             _handlingUpdates = true;
             SuspendDrawing();
+            List<Control> removedControls = _elevationTogglesLayout.Controls.OfType<Control>().Concat( _optionsVerticalFlowLayout.Controls.OfType<Control>() ).ToList();
             _elevationTogglesLayout.Controls.Clear();
             _optionsVerticalFlowLayout.Controls.Clear();
+            foreach( Control removed in removedControls ) removed.Dispose();
 
             // When the manager is not bound, the lists stay cleared and this returns early,
-            // leaving the flag set and drawing suspended.
-            if( !_optionManagerControl.DataBound ) return;
+            // after clearing the flag and resuming drawing.
+            if( !_optionManagerControl.DataBound )
+            {
+                _handlingUpdates = false;
+                ResumeDrawing();
+                return;
+            }
 
             // The job-level container gets the first toggle, ahead of the name-sorted elevations.
             ToggleButton toggleControl = AddDataboundElevationToggle( _optionManagerControl.OptionsJobData.OptionContainerProperties.Abbreviation, _optionManagerControl.OptionsJobData.OptionContainerProperties.ID );
@@ -368,9 +375,12 @@ namespace Shared.UI.PropertyGrid.OptionManager.PlanDefinition
         public void RegisterHoverText( HoverTextInfo info )
         {
             // One registration per control: a newer entry replaces the old text. The event
-            // handlers are attached again on each call.
+            // handlers are detached before being attached, so one set stays per control.
             _hoverTextList.RemoveAll( h => h.Control == info.Control );
             _hoverTextList.Add( info );
+            info.Control.MouseEnter -= this.HandleMouseEnter;
+            info.Control.MouseLeave -= this.HandleMouseLeave;
+            info.Control.Disposed -= this.HandleControlDispose;
             info.Control.MouseEnter += this.HandleMouseEnter;
             info.Control.MouseLeave += this.HandleMouseLeave;
             info.Control.Disposed += this.HandleControlDispose;
@@ -613,6 +623,7 @@ namespace Shared.UI.PropertyGrid.OptionManager.PlanDefinition
             }
             else
             {
+                ClearHoverText( _elevationTogglesLayout );
                 foreach( ToggleButton toggle in toggleList )
                 {
                     if( toggle.Tag is Guid id )
@@ -629,7 +640,6 @@ namespace Shared.UI.PropertyGrid.OptionManager.PlanDefinition
                             // An elevation already used together with this part in a combination
                             // cannot be toggled.
                             toggle.Enabled = !_optionManagerControl.PartsUsedInCombo( id, _focusedPlanPart.ID );
-                            ClearHoverText( _elevationTogglesLayout );
                         }
                     }
                 }
@@ -717,6 +727,7 @@ namespace Shared.UI.PropertyGrid.OptionManager.PlanDefinition
                 Margin = new Padding( 2, 2, 2, 0 ),
                 AutoSize = false,
             };
+            titleLabel.Disposed += ( s, e ) => boldFont.Dispose();
             _optionsVerticalFlowLayout.Controls.Add( titleLabel );
 
             Panel titleDivider = new Panel()
@@ -771,6 +782,7 @@ namespace Shared.UI.PropertyGrid.OptionManager.PlanDefinition
                     _optionsVerticalFlowLayout.Controls.SetChildIndex( _optionEditControl, elevationEditLocation );
                     // The focused option's own children are still visited, so nested options keep
                     // their rows while the parent shows the edit control.
+                    RecursivelyBindOptionExclusionControls( option.OfType<DisplayOptionProperties>(), depth + 1 );
                     continue; // note that this continues outside of the "normal" condition, but we still need to ensure controls are bound
                 }
 
