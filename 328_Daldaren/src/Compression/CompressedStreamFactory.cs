@@ -81,11 +81,14 @@ namespace Daldaren.Compression
             // Listing reads every local header to the end, so the position is saved and restored
             // afterwards; this needs a seekable underlying stream.
             long oldPos = baseInputStream.Position;
-            for (ICSharpCode.SharpZipLib.Zip.ZipEntry entry = GetNextEntry(); entry != null; entry = GetNextEntry())
+            ICSharpCode.SharpZipLib.Zip.ZipInputStream lister = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(baseInputStream);
+            lister.IsStreamOwner = false;
+            lister.Password = Password;
+            for (ICSharpCode.SharpZipLib.Zip.ZipEntry entry = lister.GetNextEntry(); entry != null; entry = lister.GetNextEntry())
             {
                 Entries.Add(entry.Name);
             }
-            // Only the base stream is rewound, not this reader's own entry state.
+            // A separate reader does the listing, so this reader's own entry state is untouched.
             baseInputStream.Seek(oldPos, System.IO.SeekOrigin.Begin);
             return Entries;
         }
