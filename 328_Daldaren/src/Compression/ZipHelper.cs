@@ -117,6 +117,8 @@ namespace Daldaren.Compression
       }
       catch ( ICSharpCode.SharpZipLib.SharpZipBaseException )
       {
+        zipInput.Close();
+        throw;
       }
 
       zipInput.Close();
@@ -292,8 +294,14 @@ namespace Daldaren.Compression
           // Runs after return true as well, so the file is complete once the method returns. If
           // Finish or Close throws here, the exception leaves the method instead of false being
           // returned.
-          zipOutput.Finish();
-          zipOutput.Close();
+          try
+          {
+            zipOutput.Finish();
+          }
+          finally
+          {
+            zipOutput.Close();
+          }
         }
       }
     }
@@ -521,7 +529,11 @@ namespace Daldaren.Compression
 
       BinaryReader reader = new BinaryReader(
         File.Open( sourcePathName, FileMode.Open, FileAccess.Read, FileShare.Read ) );
-      CreateBackupFile(targetPathName, compressionLevel);
+      if ( !CreateBackupFile(targetPathName, compressionLevel) )
+      {
+        reader.Close();
+        return false;
+      }
 
       ZipEntry record;
       int entryNumber = 0;
@@ -573,17 +585,19 @@ namespace Daldaren.Compression
 
         try
         {
-          // Only the first entry of the backup is copied to the target file.
-          zipIn.GetNextEntry();
+          // Every entry of the backup is copied, in order, to the target file.
           int count = 0;
           byte[] buffer = new byte[ 4096 ];
 
-          do
+          while ( zipIn.GetNextEntry() != null )
           {
-            count = zipIn.Read( buffer, 0, buffer.Length );
-            writer.Write( buffer, 0, count );
-          } 
-          while ( count > 0 );  
+            do
+            {
+              count = zipIn.Read( buffer, 0, buffer.Length );
+              writer.Write( buffer, 0, count );
+            } 
+            while ( count > 0 );  
+          }
         }
         catch ( Exception ex )
         {
