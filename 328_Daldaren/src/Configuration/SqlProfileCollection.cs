@@ -14,8 +14,8 @@ namespace Daldaren.Configuration
     public class SqlProfileCollection : CollectionBase, ISerializable, IPersist
     {
         /// <summary>
-        /// Not checked against Count anywhere, including after Remove, so Current* members can
-        /// index past the end.
+        /// Brought back within Count after Remove, but not checked when set, so Current* members
+        /// can index past the end.
         /// </summary>
         int currentIndex;
 
@@ -185,15 +185,19 @@ namespace Daldaren.Configuration
             int index = 0;
             foreach ( SqlProfile sp in this )
             {
-                // Unlike Find, DBName is not compared, so this can remove a profile Find would not
-                // match. Returning right after RemoveAt keeps the enumerator from running over the
-                // changed list.
+                // Compares the same settings as Find. Returning right after RemoveAt keeps the
+                // enumerator from running over the changed list.
                 if ( sp.ConnectionType == profile.ConnectionType
 					&& sp.Password == profile.Password
 					&& sp.Server == profile.Server
-					&& sp.UserID == profile.UserID )
+					&& sp.UserID == profile.UserID
+					&& sp.DBName == profile.DBName )
                 {
                     this.RemoveAt( index );
+                    if ( currentIndex >= Count )
+                    {
+                        currentIndex = Math.Max( 0, Count - 1 );
+                    }
                     return true;
                 }
                 index++;
