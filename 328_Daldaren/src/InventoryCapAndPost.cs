@@ -435,6 +435,7 @@ namespace Daldaren
                         this._shaftDim1 == cap.ShaftDim1 &&
                         this._collarDim1 == cap.CollarDim1 &&
                         this._collarColor == cap.CollarColor &&
+                        this._collarShape == cap.CollarShape &&
                         this._topDim1 == cap.TopDim1 &&
                         this._topDim2 == cap.TopDim2 &&
                         this._topDim3 == cap.TopDim3 &&
