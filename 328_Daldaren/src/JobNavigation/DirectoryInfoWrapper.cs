@@ -25,10 +25,16 @@ namespace Daldaren.JobNavigation
 		{
 			FileInfo fi = new FileInfo(this.FullName + @"\" + blobName);
 			Stream output = fi.Create();
-			output.Position = 0;
-			output.Write(blobData,0,blobData.Length);
-			output.Flush();
-			output.Close();
+			try
+			{
+				output.Position = 0;
+				output.Write(blobData,0,blobData.Length);
+				output.Flush();
+			}
+			finally
+			{
+				output.Close();
+			}
 			return new FileInfoWrapper(fi);
 		}
 
@@ -94,6 +100,7 @@ namespace Daldaren.JobNavigation
 					}
 					catch
 					{
+						rk.Close();
 						rk = null;
 					}
 
@@ -118,6 +125,8 @@ namespace Daldaren.JobNavigation
 					}
 				}
 			}
+			if ( rk != null )
+				rk.Close();
 
 			try
 			{
