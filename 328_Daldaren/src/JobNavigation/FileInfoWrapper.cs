@@ -33,9 +33,8 @@ namespace Daldaren.JobNavigation
 			bool  ret = (fName.Length <= maxFileNameLength + offset);
 			if (!ret)
 			{
-				// The message always reports MaxFileNameLength, not the limit plus offset that was
-				// actually checked.
-				MessageBox.Show(string.Format(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.Job_InvalidNameTyped), MaxFileNameLength, fName.Length));
+				// The message reports the limit plus offset that was actually checked.
+				MessageBox.Show(string.Format(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.Job_InvalidNameTyped), maxFileNameLength + offset, fName.Length));
 			}
 			return ret;
 		}
@@ -86,12 +85,19 @@ namespace Daldaren.JobNavigation
 		public override void MoveTo(IBlobContainerInfo destination, string newName)
 		{
 			Stream from = OpenRead();
-			from.Position=0;
-			byte[] contents = new byte[from.Length];
-			// The read length is cast to int, so only files under 2 GB fit in one array.
-			from.Read(contents,0,(int)from.Length);
-			from.Flush();
-			from.Close();
+			byte[] contents;
+			try
+			{
+				from.Position=0;
+				contents = new byte[from.Length];
+				// The read length is cast to int, so only files under 2 GB fit in one array.
+				from.Read(contents,0,(int)from.Length);
+				from.Flush();
+			}
+			finally
+			{
+				from.Close();
+			}
 			destination.CreateBlob(newName,contents);
 			// The source is deleted only after CreateBlob returns. If the write throws, the
 			// original stays in place.
@@ -99,7 +105,7 @@ namespace Daldaren.JobNavigation
 		}
 		public void Create()
 		{
-			wrappedFileSystemInfo.Create();
+			wrappedFileSystemInfo.Create().Close();
 		}
 
 		/// <summary>
