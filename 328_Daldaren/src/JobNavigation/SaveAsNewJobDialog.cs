@@ -127,7 +127,7 @@ namespace Daldaren.JobNavigation
         private void OnFileOk(object sender, System.ComponentModel.CancelEventArgs e)
         {
             String testFileName = JobPath;
-            if (File.Exists(testFileName))
+            if (_overwritePrompt && File.Exists(testFileName))
             {
                 if (MessageBox.Show(String.Format(LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.Job_JobAlreadyExists), testFileName),
                                     LocalizedStrings.Strings.Text(LocalizedStrings.Strings.ID.Job_JobAsAlreadyExistsCaption),
