@@ -60,7 +60,7 @@ namespace Daldaren.JobNavigation
 		public bool OverwritePrompt
 		{
 			get{return _overwritePrompt;}
-			set{_overwritePrompt = value;}
+			set{_overwritePrompt = value; _form.OverwritePrompt = value;}
 		}
 		
 		public string CurrentFolder
