@@ -63,12 +63,13 @@ namespace Daldaren.Materials
             if (other == null) return false;
             
             if (this._id != other._id) return false;
-            // Throws when either list is null, which the first constructor allows by default.
-            if (this._accumulationRules.Count != other._accumulationRules.Count) return false;
+            // Either list may be null, which the first constructor allows by default.
+            if ((this._accumulationRules == null) != (other._accumulationRules == null)) return false;
+            if (this._accumulationRules != null && this._accumulationRules.Count != other._accumulationRules.Count) return false;
             if (this._description != other._description) return false;
             if (this.Name != other.Name) return false;
 
-            for (int i = 0; i < this._accumulationRules.Count; i++)
+            for (int i = 0; this._accumulationRules != null && i < this._accumulationRules.Count; i++)
             {
                 if (!this._accumulationRules[i].SameContents(other._accumulationRules[i])) return false;
             }
