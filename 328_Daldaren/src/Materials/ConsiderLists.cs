@@ -85,12 +85,11 @@ namespace Daldaren.Materials
 
 		public ConsiderList GetDefault(MaterialApplicationCategory appCat)
 		{
-			// This first lookup happens outside the lock, and after a miss it is repeated under
-			// the lock so that only one default is created per category.
-			if (!_defaultConsiderLists.TryGetValue(appCat, out ConsiderList result))
+			// The lookup happens under the lock so that only one default is created per category.
+			ConsiderList result;
+			lock (_defaultConsiderLists)
 			{
-				// only 1 needed for generic card - lock and try again
-				lock (_defaultConsiderLists)
+				// only 1 needed for generic card
 				{
 					if (!_defaultConsiderLists.TryGetValue(appCat, out result))
 					{
