@@ -37,11 +37,12 @@ namespace Daldaren.Materials.DAL
             try
             {
                 // Any failure on add, including a wrong-type item rejected in OnInsert, is
-                // swallowed, so the item is silently not added.
+                // passed on to the caller, so the item is never silently left out.
                 List.Add(objectToAdd);
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -179,9 +180,33 @@ namespace Daldaren.Materials.DAL
         protected object FindKey(object[] compoundKey)
         {
             int hashCode = BuildHashCode(compoundKey);
-            // Lookup is by hash code alone; two items whose keys hash alike cannot both be
-            // indexed, and a missing key returns null.
-            return Index[hashCode];
+            // Lookup is by hash code, then the entry's indexed values are compared with the key;
+            // two items whose keys hash alike cannot both be indexed, and a missing key returns null.
+            object o = Index[hashCode];
+            return (o != null && KeyMatches(o, compoundKey)) ? o : null;
+        }
+
+        // True when some indexed property set of o holds exactly the values in compoundKey.
+        private bool KeyMatches(object o, object[] compoundKey)
+        {
+            foreach (PropertyInfo[] pi in IndexedProperties)
+            {
+                if (pi.Length != compoundKey.Length)
+                    continue;
+                ArrayList values = new ArrayList();
+                foreach (PropertyInfo p in pi)
+                    values.Add(p.GetValue(o, null));
+                foreach (object key in compoundKey)
+                {
+                    int at = values.IndexOf(key);
+                    if (at < 0)
+                        break;
+                    values.RemoveAt(at);
+                }
+                if (values.Count == 0)
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>
@@ -203,8 +228,7 @@ namespace Daldaren.Materials.DAL
         /// <returns></returns>
         protected bool ContainsKey(object[] compoundKey)
         {
-            int hashCode = BuildHashCode(compoundKey);
-            return Index.Contains(hashCode);
+            return FindKey(compoundKey) != null;
         }
 
         /// <summary>
@@ -226,8 +250,7 @@ namespace Daldaren.Materials.DAL
         /// <returns></returns>
         protected void RemoveKey(object[] compoundKey)
         {
-            int hashCode = BuildHashCode(compoundKey);
-            object o = Index[hashCode];
+            object o = FindKey(compoundKey);
             // If the key is not found this silently does nothing, unlike the single-key overload
             // which throws.
             for (int i = 0; i < Count; i++)
@@ -318,12 +341,23 @@ namespace Daldaren.Materials.DAL
         /// <returns></returns>
         protected void AddIndexEntry(object o)
         {
-            foreach (PropertyInfo[] pi in IndexedProperties)
+            int added = 0;
+            try
             {
-                int hashCode = BuildHashCode(o, pi);
-                // Hashtable.Add throws on a duplicate hash code, so two items with equal indexed
-                // values, or colliding hashes, cannot both be inserted.
-                Index.Add(hashCode, o);
+                foreach (PropertyInfo[] pi in IndexedProperties)
+                {
+                    int hashCode = BuildHashCode(o, pi);
+                    // Hashtable.Add throws on a duplicate hash code, so two items with equal indexed
+                    // values, or colliding hashes, cannot both be inserted.
+                    Index.Add(hashCode, o);
+                    added++;
+                }
+            }
+            catch (Exception)
+            {
+                for (int i = 0; i < added; i++)
+                    Index.Remove(BuildHashCode(o, IndexedProperties[i]));
+                throw;
             }
         }
 
@@ -351,7 +385,7 @@ namespace Daldaren.Materials.DAL
         /// <returns></returns>
         protected override void OnInsert(int index, object value)
         {
-            // Subtypes are accepted on insert, but OnSet at line 953 demands the exact type.
+            // Subtypes are accepted on insert, as they are in OnSet.
             if (!typeToHold.IsInstanceOfType(value))
                 throw new ArgumentException("value must be of type " + typeToHold.Name, "value");
 
@@ -379,7 +413,7 @@ namespace Daldaren.Materials.DAL
         /// <returns></returns>
         protected override void OnSet(int index, object oldValue, object newValue)
         {
-            if (newValue.GetType() != typeToHold)
+            if (!typeToHold.IsInstanceOfType(newValue))
                 throw new ArgumentException("newValue must be of type " + typeToHold.Name, "value");
 
             // The old entries must go before the new are added, or an item replaced with an equal
@@ -414,10 +448,9 @@ namespace Daldaren.Materials.DAL
             get{ return InnerList[index]; }
             set 
             {
-                // Writing InnerList directly skips OnSet, so the hash index is not updated by this
-                // indexer.
-                this.OnSetComplete(index, InnerList[index], value);
-                InnerList[index] = value;
+                // Writing through List runs OnSet and OnSetComplete, so the hash index is updated by
+                // this indexer.
+                List[index] = value;
             }
         }
 
