@@ -24,7 +24,7 @@ namespace Daldaren.Materials.DAL
             // Publishers without subscribers are skipped with no work.
             if (!(registedRoutes[publisher] is DistributionRoute Route))
                 return;
-            foreach ( CollectionChangeHandler subscriber in Route.Subscribers )
+            foreach ( CollectionChangeHandler subscriber in new ArrayList ( Route.Subscribers ))
 				subscriber ( args );
 		}
 
