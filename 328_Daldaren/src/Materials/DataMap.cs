@@ -148,12 +148,13 @@ namespace Daldaren.Materials
         }
 
 		/// <summary>
-		/// This walks the map without taking the lock. If nothing matches, it returns the root id
+		/// This walks the map under the lock. If nothing matches, it returns the root id
 		/// and not an error.
 		/// </summary>
 		internal static Guid FindConsiderListFacilityId(Guid considerListId)
 		{
 			CheckDefaultsInitialization();
+			lock (_facility)
 			foreach (var storage in Facility)
 			{
 				foreach (var considerList in storage.Value.ConsiderLists)
