@@ -17,7 +17,7 @@ namespace Daldaren.Materials
 	/// </summary>
 	static public class DefaultMaterials
 	{
-		private static readonly ConcurrentDictionary<MaterialApplicationCategory, InventoryMaterial> _defaultMaterials;
+		private static readonly ConcurrentDictionary<Tuple<MaterialApplicationCategory, Guid>, InventoryMaterial> _defaultMaterials;
 		private static readonly InventoryUserDefinedRectangleMaterial defaultMaterial;
 
 		static DefaultMaterials()
@@ -29,7 +29,7 @@ namespace Daldaren.Materials
 				"Default", 
 				1, 1, Repository.UnknownManufacturer, false, "", Repository.UnknownDataSource, false, new ProductTags(), false);
 
-			_defaultMaterials = new ConcurrentDictionary<MaterialApplicationCategory, InventoryMaterial>();
+			_defaultMaterials = new ConcurrentDictionary<Tuple<MaterialApplicationCategory, Guid>, InventoryMaterial>();
 		}
 
 		/// <summary>
@@ -49,14 +49,13 @@ namespace Daldaren.Materials
 
         internal static InventoryMaterial GetDefaultMaterial(MaterialApplicationCategory applicationCategory, Guid facilityId)
         {
-            // The result is cached per category on first use whatever facility is passed, so later
-            // calls for other facilities get the first facility's material; under a race the
+            // The result is cached per category and facility on first use; under a race the
             // factory may run twice.
-            return _defaultMaterials.GetOrAdd(applicationCategory, (MaterialApplicationCategory appCat) =>
+            return _defaultMaterials.GetOrAdd(Tuple.Create(applicationCategory, facilityId), (Tuple<MaterialApplicationCategory, Guid> key) =>
             {
                 if (Daldaren.Configuration.ConfigurationRouter.ReadFromDB)
                 {
-			        foreach (var cl in DataMap.GetConsiderLists(facilityId).GetConsiderLists(appCat))
+			        foreach (var cl in DataMap.GetConsiderLists(key.Item2).GetConsiderLists(key.Item1))
 			        {
 						foreach (var mat in cl.AllMaterials)
 				        {
