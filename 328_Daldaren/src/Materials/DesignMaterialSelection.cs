@@ -27,7 +27,7 @@ namespace Daldaren.Materials
 			{
 				// Hashes only the material and consider-list IDs; selections differing in ply or
 				// spacing land in the same bucket and are told apart by SameContents.
-				return obj.SelectedInventoryMaterial.ID.GetHashCode() ^ obj.SelectedInventoryConsiderList.ID.GetHashCode();
+				return (obj.SelectedInventoryMaterial == null ? 0 : obj.SelectedInventoryMaterial.ID.GetHashCode()) ^ (obj.SelectedInventoryConsiderList == null ? 0 : obj.SelectedInventoryConsiderList.ID.GetHashCode());
 			}
 		}
 
