@@ -45,18 +45,23 @@ namespace Daldaren.Materials
         UndoRedoMemento ISpecializedUndoRedoMemento.GetData()
         {
             UndoRedoMemento m = new UndoRedoMemento(new object[] {
-                    ContainedMaterial.ID,
+                    ContainedMaterial != null ? containedMaterial.ID : containedMaterialID,
                     isRotated }) {IsAllValueTypes=true};
             return m;
         }
 
         /// <summary>
-        /// The stored ID only takes effect if the contained reference is null and the refresh flag
-        /// is still false; otherwise the current object is kept.
+        /// A stored ID that differs from the current stock material clears the reference so it is
+        /// looked up again; otherwise the current object is kept.
         /// </summary>
         void ISpecializedUndoRedoMemento.SetData(UndoRedoMemento memento)
         {
             object[] o = memento.StateData;
+            if (containedMaterial == null || containedMaterial.ID != (Guid)o[0])
+            {
+                containedMaterial = null;
+                _isRefreshed = false;
+            }
             this.containedMaterialID = (Guid)o[0];
             this.isRotated = (bool)o[1];
             this._isRefreshed = _validateContainedMaterial(_isRefreshed, containedMaterialID, ref containedMaterial);
@@ -386,7 +391,7 @@ namespace Daldaren.Materials
                 pn = this.containedMaterial.Name;
             }
             else
-                pn = this.containedMaterial.Name;
+                pn = this.ProductName;
 
             // Sizes are taken in sixteenths of an inch, rounded to whole numbers, so nearly equal
             // sizes produce the same key.
