@@ -50,9 +50,8 @@ namespace Daldaren.Materials
 		}
 
 		/// <summary>
-		/// Thickness is taken straight from the source's suite handle with no unit conversion. The
-		/// handle constructor below does convert, so the two paths can give different numbers for
-		/// the same part.
+		/// Thickness is taken from the source's suite handle and converted to program units, as
+		/// the handle constructor below does.
 		/// </summary>
 		public override void Update(InventoryMaterial src)
 		{
@@ -60,7 +59,7 @@ namespace Daldaren.Materials
 
 			// This cast throws if the source's suite material is not a bottom plate packer handle.
 			var srcBottomPlatePacker = (LormeNix.Materials.ModelAccess.BottomPlatePackerHandle)src.SuiteMaterial;
-			actualThickness = srcBottomPlatePacker.Thickness;
+			actualThickness = unitConverter.DistanceFromSuite(srcBottomPlatePacker.Thickness);
 			var srcInventoryBottomPlatePacker = (InventoryBottomPlatePacker)src;
 		}
 
