@@ -373,7 +373,7 @@ namespace Daldaren.Materials
                     }
                     else //We want it to be what it is
                     {
-                        instance = MaterialsFactory.CreateMaterialInstance(material.InventoryMaterial, false);
+                        instance = MaterialsFactory.CreateMaterialInstance(material.InventoryMaterial, rotated);
                     }
 
                     localMaterials.Add(instance);
