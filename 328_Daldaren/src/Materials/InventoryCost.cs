@@ -69,10 +69,11 @@ namespace Daldaren.Materials
 
 		public bool IsSame(InventoryCost cost)
 		{
-			// Method is not compared, so costs differing only in cost method count as the same.
+			// All fields, including Method, are compared.
 			return (_name == cost._name &&
 				_stockLength == cost._stockLength &&
 				_itemCost == cost._itemCost &&
+				_method == cost._method &&
 				_overLengthDefault == cost._overLengthDefault
 				);
 		}
