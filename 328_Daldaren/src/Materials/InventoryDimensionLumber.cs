@@ -289,7 +289,7 @@ namespace Daldaren.Materials
 		}//end-InventoryDimensionLumber
 
 		/// <summary>
-		/// Copies fields directly without calling Modified(); size and tjProductID are not copied,
+		/// Copies fields directly without calling Modified(); size is not copied,
 		/// and the cast throws for another material type.
 		/// </summary>
 		public override void Update(InventoryMaterial src)
@@ -314,11 +314,11 @@ namespace Daldaren.Materials
 			fc = lum.fc;
 			fcp = lum.fcp;
 			emin = lum.emin;
+			tjProductID = lum.tjProductID;
 		}// end-Update
 
 		/// <summary>
-		/// Copy constructor; size and tjProductID are not copied, so a copy rebuilds its Size label
-		/// and has an empty product id.
+		/// Copy constructor; size is not copied, so a copy rebuilds its Size label.
 		/// </summary>
 		public InventoryDimensionLumber(InventoryDimensionLumber mat)
 			: base(mat)
@@ -342,6 +342,7 @@ namespace Daldaren.Materials
 			fc = mat.fc;
 			fcp = mat.fcp;
 			emin = mat.emin;
+			tjProductID = mat.tjProductID;
 		}// end-copy constructor
 
 		/// <summary>
@@ -438,19 +439,18 @@ namespace Daldaren.Materials
 				tension						= unitConverter.PressureFromSuite(props.Ft);
 				treatment					= mat.Treatment;
 				woodGroup					= props.WoodGroup; 
-				// These three are stored without PressureFromSuite, unlike the timber-handle
+				// These three are converted from suite units, as in the timber-handle
 				// constructor.
-				fc							= props.Fc;
-				fcp							= props.Fcp;
-				emin						= props.Emin;
+				fc							= unitConverter.PressureFromSuite(props.Fc);
+				fcp							= unitConverter.PressureFromSuite(props.Fcp);
+				emin						= unitConverter.PressureFromSuite(props.Emin);
 			}
 		}
 
 		#endregion
 
 		/// <summary>
-		/// Exact float equality on every field; tjProductID is compared here even though Update and
-		/// the copy constructor do not copy it.
+		/// Exact float equality on every field; tjProductID is compared here as well.
 		/// </summary>
 		internal override bool IsSame(InventoryMaterial material)
 		{
