@@ -22,16 +22,15 @@ namespace Daldaren.Materials
         #region Properties 
 
         /// <summary>
-        /// These overrides report Fastener even though the database constructor assigns JoistBox;
-        /// readers always see Fastener.
+        /// These overrides report JoistBox, matching what the database constructor assigns.
         /// </summary>
         public override MaterialCategory MaterialCategory {
-            get { return MaterialCategory.Fastener; }
+            get { return MaterialCategory.JoistBox; }
         }
 
         public override MaterialType MaterialType
         {
-            get { return MaterialType.Fastener; }
+            get { return MaterialType.JoistBox; }
         }
 
         public Guid ManufacturerID
@@ -116,11 +115,22 @@ namespace Daldaren.Materials
         }
 
         /// <summary>
-        /// Only shared fields are updated; joist-box fields keep their current values.
+        /// Shared fields are updated, and joist-box fields too when the source is a joist box.
         /// </summary>
         public override void Update(InventoryMaterial src)
         {
             base.Update(src);
+            var jb = src as InventoryJoistBox;
+            if (jb != null)
+            {
+                _manufacturerID = jb._manufacturerID;
+                _description = jb._description;
+                _partCode = jb._partCode;
+                _series = jb._series;
+                _height = jb._height;
+                _length = jb._length;
+                _width = jb._width;
+            }
         }
         public InventoryJoistBox(InventoryJoistBox src)
             : base(src)
@@ -142,10 +152,9 @@ namespace Daldaren.Materials
             _manufacturerID = mat.ManufacturerId;
             _description = mat.Description;
             _series = mat.Series;
-            // Height and length are stored as given by the database without unit conversion,
-            // unlike width.
-            _height = mat.Height;
-            _length = mat.Length;
+            // Height and length are converted from suite units, like width.
+            _height = unitConverter.DistanceFromSuite(mat.Height);
+            _length = unitConverter.DistanceFromSuite(mat.Length);
             _width = unitConverter.DistanceFromSuite(mat.Width);
             ActualWidth = unitConverter.DistanceFromSuite(mat.Width);
             ActualDepth = unitConverter.DistanceFromSuite(mat.Height);
