@@ -31,13 +31,13 @@ namespace Daldaren.Materials
 
         /// <summary>
         /// Both "Inches" properties read and write the raw stored value with no unit conversion.
-        /// This setter does not call Modified.
+        /// This setter calls Modified.
         /// </summary>
         [RefreshProperties(RefreshProperties.All)]
         public float FlangeDepthInches
         {
             get { return flangeDepth; }
-            set { flangeDepth = value; }
+            set { this.Modified(); flangeDepth = value; }
         }
         
         [RefreshProperties(RefreshProperties.All)]
