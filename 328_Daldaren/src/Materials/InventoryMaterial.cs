@@ -500,15 +500,15 @@ namespace Daldaren.Materials
         /// then applies repairs for older save versions.
         /// </summary>
         object IObjectReference.GetRealObject(StreamingContext context) {
+            Guid updatedId;
+            // id is readonly, so reflection is used to replace it on the saved record before the lookup.
+            if (serializedVersion <= (byte) SerializedVersion.FixWrongIDFromDordatixDatabase && MaterialIDSubstitutions.SubstitutionsTable.TryGetValue(ID, out updatedId))
+                IDFieldInfo.SetValue(this, updatedId);
+
             var refreshedMaterial = GetRefreshedMaterial(this);
 
             if (serializedVersion <= (byte) SerializedVersion.FixInventoryMaterialsSavedAsConcrete)
                 refreshedMaterial = DoLegacyCleanup(refreshedMaterial);
-
-            Guid updatedId;
-            // id is readonly, so reflection is used to replace it on the returned record.
-            if (serializedVersion <= (byte) SerializedVersion.FixWrongIDFromDordatixDatabase && MaterialIDSubstitutions.SubstitutionsTable.TryGetValue(refreshedMaterial.ID, out updatedId))
-                IDFieldInfo.SetValue(refreshedMaterial, updatedId);
 
             return refreshedMaterial;
         }
