@@ -116,8 +116,8 @@ namespace Daldaren.Materials
         {
             this.Manufacturer = FindMatchingManufacturer(manufacturers, mat.ManufacturerId);
             this.NominalFrameSpan = this.unitConverter.DistanceFromSuite(mat.NominalFrameSpan);
-            // NominalFrameHeight is filled from the handle's NominalFrameSpan value.
-            this.NominalFrameHeight = this.unitConverter.DistanceFromSuite(mat.NominalFrameSpan);
+            // NominalFrameHeight is filled from the handle's NominalFrameHeight value.
+            this.NominalFrameHeight = this.unitConverter.DistanceFromSuite(mat.NominalFrameHeight);
             this.ColumnWidth = this.unitConverter.DistanceFromSuite(mat.ColumnWidth);
             this.BeamDepth = this.unitConverter.DistanceFromSuite(mat.BeamDepth);
             this.MomentFrameType = mat.MomentFrameType;
