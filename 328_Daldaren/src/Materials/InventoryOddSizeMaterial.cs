@@ -47,7 +47,7 @@ namespace Daldaren.Materials
         }
 
         /// <summary>
-        /// Density is stored and copied but is not set by Update or checked by IsSame.
+        /// Density is stored, copied and set by Update, but is not checked by IsSame.
         /// </summary>
         public float Density
         {
@@ -120,7 +120,8 @@ namespace Daldaren.Materials
             condition = mat.condition;
             treatment = mat.treatment;
             nominalWidth = mat.nominalWidth;
-            // Density is not copied here, so an updated item keeps its old density.
+            // Density is copied here too, so an updated item takes the source density.
+            density = mat.density;
             nominalDepth = mat.nominalDepth;
         }
 
