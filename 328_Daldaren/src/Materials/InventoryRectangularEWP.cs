@@ -420,11 +420,7 @@ namespace Daldaren.Materials
             InitializeEWP();
         }
 
-        /// <summary>
-        /// Evaluated once per type, when the type is first used. Every material built from a handle
-        /// receives the same design values.
-        /// </summary>
-        private static IMaxReactionsAndLoadValues _designProps = _engPropAPI.GetMaxReactionAndLoadValues(null);
+
 
         public InventoryRectangularEWP(UDMIShapeEWPHandle mat, Manufacturers manufacturers)
             : base(mat)
@@ -438,12 +434,13 @@ namespace Daldaren.Materials
         }
 
         /// <summary>
-        /// Fills the design values from the shared design properties, when they exist, and always
+        /// Fills the design values from this material's design properties, when they exist, and always
         /// resets the alternate-ID map to empty. It runs last in the handle constructors, so any
         /// map set earlier is discarded.
         /// </summary>
         private void InitializeEWP()
         {
+            IMaxReactionsAndLoadValues _designProps = _engPropAPI.GetMaxReactionAndLoadValues(DataModel.Instance.MaterialCache.Find(SuiteMaterial).Entity as LormeNix.MaterialManagement.BusinessInterfaces.IMaterial);
             if (_designProps != null)
             {
                 maxLoading = unitConverter.ConcentratedLoadFromSuite(_designProps.MaxLoading);
