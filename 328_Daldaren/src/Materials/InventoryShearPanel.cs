@@ -202,9 +202,8 @@ namespace Daldaren.Materials
             panelWeight = mat.panelWeight;
             spUseType = mat.spUseType;
             bearingCondition = mat.bearingCondition;
-            // The ID is taken from mat.Manufacturer, so this throws NullReferenceException when
-            // the source has no manufacturer.
-            this.manufacturerID = mat.Manufacturer.ID;
+            // The ID is taken from the source's locally kept manufacturerID.
+            this.manufacturerID = mat.manufacturerID;
         }
 
         /// <summary>
