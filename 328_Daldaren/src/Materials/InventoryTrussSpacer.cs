@@ -59,10 +59,10 @@ namespace Daldaren.Materials
 		public override void Update(InventoryMaterial src)
 		{
 			base.Update(src);
-			// Takes the span straight from the suite handle with no unit conversion, unlike the
-			// constructor, and throws InvalidCastException if the suite material is not a
+			// Takes the span from the suite handle, converted as in the constructor, and
+			// throws InvalidCastException if the suite material is not a
 			// StabilizerHandle.
-			this.span = ((StabilizerHandle)src.SuiteMaterial).Length;
+			this.span = unitConverter.DistanceFromSuite(((StabilizerHandle)src.SuiteMaterial).Length);
 		}
 
 		/// <summary>
