@@ -144,6 +144,7 @@ namespace Daldaren.Materials
             // UDM values.
             this.Diameter = diameter;
             this.Length = length;
+            this.UserDefinedMaterialWeightUnit = weightUnit;
         }
 
         public override void Update(InventoryMaterial src)
@@ -154,12 +155,14 @@ namespace Daldaren.Materials
             InventoryUserDefinedFastenerMaterial srcMat = (InventoryUserDefinedFastenerMaterial)src;
             this.Diameter = srcMat.diameter;
             this.Length = srcMat.length;
+            this.UserDefinedMaterialWeightUnit = srcMat.userDefinedMaterialWeightUnit;
         }
 
         public InventoryUserDefinedFastenerMaterial(InventoryUserDefinedFastenerMaterial mat) : base(mat)
         {
             this.Diameter = mat.diameter;
             this.Length = mat.length;
+            this.UserDefinedMaterialWeightUnit = mat.userDefinedMaterialWeightUnit;
         }
 
         /// <summary>
