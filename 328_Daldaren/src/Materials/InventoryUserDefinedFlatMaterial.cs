@@ -165,6 +165,7 @@ namespace Daldaren.Materials
         public InventoryUserDefinedFlatMaterial(Guid id, string name, float actualWidth, float actualDepth, MaterialManufacturer manufacturer, bool inInventory, String alternateID, MaterialSource source, bool canBeRotated, ProductTags productTags, Boolean isPerm)
             : base(id, name, actualWidth, actualDepth, manufacturer, inInventory, alternateID, source, canBeRotated, productTags, isPerm)
         {
+            this.Thickness = actualDepth;
         }
 
         public InventoryUserDefinedFlatMaterial(Guid id, string name, float actualWidth, float actualDepth, MaterialManufacturer manufacturer, bool inInventory, String alternateID, bool notDisplayed, MaterialSource source, bool canBeRotated, MaterialApplicationCategoryCollection applicationCategories, ProductTags productTags, Boolean isPerm, UserDefinedMaterialShape shape, string product, float nominalWidth, float nominalDepth, String grade, float weight, float coverage, float length, float thickness, UserDefinedMaterialWeightUnit weightUnit, float plateOverlapLength, float spliceOverlapLength)
@@ -178,6 +179,7 @@ namespace Daldaren.Materials
             // Overlaps are written straight to the fields, so they do not call Modified.
             this.plateOverlapLength = plateOverlapLength;
             this.spliceOverlapLength = spliceOverlapLength;
+            this.userDefinedMaterialWeightUnit = weightUnit;
         }
 
         /// <summary>
@@ -194,6 +196,7 @@ namespace Daldaren.Materials
             this.Length = fMat.length;
             this.plateOverlapLength = fMat.plateOverlapLength;
             this.spliceOverlapLength = fMat.spliceOverlapLength;
+            this.userDefinedMaterialWeightUnit = fMat.userDefinedMaterialWeightUnit;
             this.type = fMat.type;
         }
 
@@ -208,6 +211,7 @@ namespace Daldaren.Materials
             this.Length = mat.length;
             this.plateOverlapLength = mat.plateOverlapLength;
             this.spliceOverlapLength = mat.spliceOverlapLength;
+            this.userDefinedMaterialWeightUnit = mat.userDefinedMaterialWeightUnit;
             this.type = mat.type;
         }
 
