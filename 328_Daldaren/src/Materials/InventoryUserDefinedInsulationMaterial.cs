@@ -95,6 +95,7 @@ namespace Daldaren.Materials
                                                 bool canBeRotated,  ProductTags productTags, bool isPerm)
             : base(id, name, actualWidth, actualDepth, manufacturer, inInventory, alternateID, source, canBeRotated, productTags, isPerm)
         {
+            this.Thickness = actualDepth;
         }
 
         public InventoryUserDefinedInsulationMaterial(Guid id, string name, float actualWidth, float actualDepth, MaterialManufacturer manufacturer,
