@@ -92,6 +92,7 @@ namespace Daldaren.Materials
             // UDMLength again.
             this.Diameter = diameter;
             this.Length = length;
+            this.UserDefinedMaterialWeightUnit = weightUnit;
         }
 
         public override void Update(InventoryMaterial src)
@@ -102,6 +103,7 @@ namespace Daldaren.Materials
             InventoryUserDefinedReceptacleMaterial m = (InventoryUserDefinedReceptacleMaterial)src;
             this.Diameter = m.diameter;
             this.Length = m.length;
+            this.UserDefinedMaterialWeightUnit = m.userDefinedMaterialWeightUnit;
         }
 
         public InventoryUserDefinedReceptacleMaterial(InventoryUserDefinedReceptacleMaterial mat)
@@ -109,6 +111,7 @@ namespace Daldaren.Materials
         {
             this.Diameter = mat.diameter;
             this.Length = mat.length;
+            this.UserDefinedMaterialWeightUnit = mat.userDefinedMaterialWeightUnit;
         }
 
         /// <summary>
