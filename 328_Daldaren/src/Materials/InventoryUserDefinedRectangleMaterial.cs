@@ -121,7 +121,7 @@ namespace Daldaren.Materials
         }
 
         /// <summary>
-        /// Copy constructor used by Copy; it also forces the category to user-defined.
+        /// Copy constructor used by Copy; it also keeps the category of the source.
         /// </summary>
         public InventoryUserDefinedRectangleMaterial(InventoryUserDefinedRectangleMaterial mat)
             : base(mat)
@@ -129,7 +129,7 @@ namespace Daldaren.Materials
             this.condition = mat.condition;
             this.treated = mat.treated;
             this.userDefinedMaterialWeightUnit = mat.userDefinedMaterialWeightUnit;
-            this.MaterialCategory = MaterialCategory.UserDefinedMaterial;
+            this.MaterialCategory = mat.MaterialCategory;
         }
         /// <summary>
         /// Imports a timber section; nominal and actual sizes come separately from the library,
