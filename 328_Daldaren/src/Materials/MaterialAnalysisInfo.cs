@@ -165,10 +165,9 @@ namespace Daldaren.Materials
             {
                 _thicknessDesignType = GetThicknessDesignType(fd);
                 _depthDesignType = GetDepthDesignType(fd);
-                // These maximums are stored without the unit conversion used by the fixity-only
-                // constructor.
-                _maxThickness = fd.MaxThickness;
-                _maxDepth = fd.MaxDepth;
+                // These maximums are converted to internal units as in the fixity-only constructor.
+                _maxThickness = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceFromSuite(fd.MaxThickness);
+                _maxDepth = Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceFromSuite(fd.MaxDepth);
                 _fixSpecies = fd.IsFixSpecies;
                 _fixGrade = fd.IsFixGrade;
             }
