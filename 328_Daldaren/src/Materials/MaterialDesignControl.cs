@@ -143,7 +143,7 @@ namespace Daldaren.Materials
 
             // Rows are disposed before the clear, because removing them from the collection does
             // not dispose them. Their event subscriptions go with them.
-            foreach (MaterialStateControl control in _panelMaterials.Controls)
+            foreach (MaterialStateControl control in _panelMaterials.Controls.Cast<MaterialStateControl>().ToList())
                 control.Dispose();
 
             _panelMaterials.Controls.Clear();
@@ -168,9 +168,9 @@ namespace Daldaren.Materials
                 _panelMaterials.Controls.Add(CreateListItem(material, isFlat, listIndex));
                 listIndex++;
 
-                // The check runs after the increment, so the list stops at 121 rows, counting the
-                // selected row placed ahead of the considered ones.
-                if (listIndex > 120)
+                // The list stops at 120 rows, counting the selected row placed ahead of the
+                // considered ones.
+                if (listIndex >= 120)
                     break;
             }
 
@@ -224,6 +224,11 @@ namespace Daldaren.Materials
 
             var enableReport = (_checkBoxOverrideDesign.Checked || status != 0);
             _buttonShowReport.Enabled = enableReport;
+        }
+
+        void OnOverrideDesignChanged(object sender, EventArgs e)
+        {
+            CheckReportControls();
         }
 
         /// <summary>
@@ -482,6 +487,7 @@ namespace Daldaren.Materials
             this._checkBoxOverrideDesign.Size = new System.Drawing.Size(160, 24);
             this._checkBoxOverrideDesign.TabIndex = 11;
             this._checkBoxOverrideDesign.Text = "Override Design";
+            this._checkBoxOverrideDesign.CheckedChanged += new System.EventHandler(this.OnOverrideDesignChanged);
             // 
             // _buttonShowReport
             // 
