@@ -243,9 +243,8 @@ namespace Daldaren.Materials
             {
                 bool hasAutoRotated = MatCatHelper.IsAutoRotated(im.MaterialType, _appCat);
                 bool isFlat = FlatMaterials.Any(mat => mat.ID == im.ID);
-                // Rotation follows the selected material's flat state, while the flat flag is
-                // checked per material.
-                IDesignMaterial dm = DesignMaterial.NewInstance(MaterialsFactory.CreateMaterialInstance(im, SelectedIsFlat != hasAutoRotated), isFlat, 1, DefaultConstants.Materials.DefaultSpacing);
+                // Rotation and the flat flag both follow each material's own flat state.
+                IDesignMaterial dm = DesignMaterial.NewInstance(MaterialsFactory.CreateMaterialInstance(im, isFlat != hasAutoRotated), isFlat, 1, DefaultConstants.Materials.DefaultSpacing);
                 result.Add(dm);
             }
 
