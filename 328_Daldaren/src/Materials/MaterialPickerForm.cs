@@ -232,7 +232,7 @@ namespace Daldaren.Materials
 
             for (int i = 0; i < _comboBoxConsiderList.Items.Count; i++)
             {
-                if (((ConsiderList)_comboBoxConsiderList.Items[i]).ID == _considerList.ID)
+                if (cl != null && ((ConsiderList)_comboBoxConsiderList.Items[i]).ID == cl.ID)
                 {
                     result = i;
                     break;
@@ -464,8 +464,8 @@ namespace Daldaren.Materials
                 {
                     _material = mat;
 
-                    // If the current list already holds the returned material, the list stays as
-                    // shown.
+                    // If the current list already holds the returned material, that list is shown
+                    // again with the material selected.
                     if (!_considerList.AllMaterials.Any(m => m.ID == mat.ID))
                     {
                         MaterialApplicationCategory cat = _considerList.ApplicationCategory;
@@ -492,6 +492,7 @@ namespace Daldaren.Materials
                             item.Selected = true;
                             _listViewMaterials.Items.Add(item);
                             _listViewMaterials.ResumeLayout(true);
+                            ListViewSearch_Initialize();
                         }
                         else
                         {
@@ -502,6 +503,14 @@ namespace Daldaren.Materials
 
                         Invalidate();
                     }
+                    else if (_comboBoxConsiderList.Items.Count > 0)
+                    {
+                        _comboBoxConsiderList.SelectedIndex = IndexOfConsiderList(_considerList);
+                    }
+                }
+                else if (_comboBoxConsiderList.Items.Count > 0)
+                {
+                    _comboBoxConsiderList.SelectedIndex = IndexOfConsiderList(_considerList);
                 }
             }
         }
@@ -716,6 +725,8 @@ namespace Daldaren.Materials
         /// </summary>
         private void ListView_KeyPress( object sender, KeyPressEventArgs e )
         {
+            if( char.IsControl( e.KeyChar ) )
+                return;
             _searchTextBox.Focus();
             _searchTextBox.Text = _searchTextBox.Text + e.KeyChar;
             _searchTextBox.Select( _searchTextBox.Text.Length, 1 );
