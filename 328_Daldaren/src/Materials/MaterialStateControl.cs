@@ -160,6 +160,10 @@ namespace Daldaren.Materials
         UnsubscribeEventHandlers(MaterialShowSummaryEvent);
         UnsubscribeEventHandlers(MaterialSingleClickEvent);
         UnsubscribeEventHandlers(MaterialDoubleClickEvent);
+        MaterialShowReportEvent = null;
+        MaterialShowSummaryEvent = null;
+        MaterialSingleClickEvent = null;
+        MaterialDoubleClickEvent = null;
         components.Dispose();
       }
 
