@@ -74,25 +74,20 @@ namespace Daldaren.Materials
         public static IMaterial CreateMaterialInstance(IInventoryMaterial inventoryMaterial, bool isRotated = false)
         {
             IMaterial instanceMaterial;
-            // The first lookup runs without the lock, so the lookup is repeated under the lock
-            // before inserting, in case another thread inserted a match in between.
-            if(!FindMatchingMaterial(inventoryMaterial, isRotated, out instanceMaterial))
+            // The lookup and the insertion run under one lock, since the dictionaries may not be
+            // read while another thread inserts.
+            lock (_instanceMaterialsEdge)
             {
-                // no existing instance, swith to a full write lock to prepare for insertion
-                lock (_instanceMaterialsEdge)
+                if (!FindMatchingMaterial(inventoryMaterial, isRotated, out instanceMaterial))
                 {
-                    // now that we're locked for writing, check if another thread got here first
-                    if (!FindMatchingMaterial(inventoryMaterial, isRotated, out instanceMaterial))
-                    {
-                        // create and store NEW instance
-                        instanceMaterial = InstanceMaterial.NewInstance(inventoryMaterial, isRotated);
-                        // The new instance is keyed by the inventory ID, even for generic items
-                        // that are later found by their properties.
-                        if(isRotated)
-                            _instanceMaterialsFlat.Add(inventoryMaterial.ID, instanceMaterial);
-                        else
-                            _instanceMaterialsEdge.Add(inventoryMaterial.ID, instanceMaterial);
-                    }
+                    // create and store NEW instance
+                    instanceMaterial = InstanceMaterial.NewInstance(inventoryMaterial, isRotated);
+                    // The new instance is keyed by the inventory ID, even for generic items
+                    // that are later found by their properties.
+                    if(isRotated)
+                        _instanceMaterialsFlat.Add(inventoryMaterial.ID, instanceMaterial);
+                    else
+                        _instanceMaterialsEdge.Add(inventoryMaterial.ID, instanceMaterial);
                 }
             }
 
