@@ -288,7 +288,7 @@ namespace Daldaren.Materials
             }
             set
             {
-                ((InventoryMomentFrame)this.ContainedMaterial).NominalFrameSpan = value;  // Propertly is misnamed
+                ((InventoryMomentFrame)this.ContainedMaterial).ActualDepth = value;
                 }
         }
 
