@@ -86,9 +86,12 @@ namespace Daldaren.Materials
             }
             set
             {
-                // Always writes the stored width and ignores rotation, so on a rotated instance
-                // the new value reads back through ActualDepth.
-                this.ContainedMaterial.ActualWidth = value;
+                // Rotated stock stores its width as depth, so the value reads back through
+                // ActualWidth either way.
+                if (this.IsRotated)
+                    this.ContainedMaterial.ActualDepth = value;
+                else
+                    this.ContainedMaterial.ActualWidth = value;
             }
         }
         public float ActualDepth
@@ -102,9 +105,12 @@ namespace Daldaren.Materials
             }
             set
             {
-                // Always writes the stored depth, so on a rotated instance the new value reads
-                // back through ActualWidth.
-                this.ContainedMaterial.ActualDepth = value;
+                // Rotated stock stores its depth as width, so the value reads back through
+                // ActualDepth either way.
+                if (this.IsRotated)
+                    this.ContainedMaterial.ActualWidth = value;
+                else
+                    this.ContainedMaterial.ActualDepth = value;
             }
         }
 
