@@ -209,7 +209,7 @@ namespace Daldaren.Materials
             this.SuspendLayout();
             // Old rows are disposed before the panel is cleared, since clearing alone leaves them
             // undisposed.
-            foreach (PlyStateControl plyStateControl in this._panelMaterials.Controls)
+            foreach (PlyStateControl plyStateControl in this._panelMaterials.Controls.Cast<PlyStateControl>().ToArray())
             {
                 plyStateControl.Dispose();
             }
@@ -233,7 +233,7 @@ namespace Daldaren.Materials
                     this._panelMaterials.Controls.Add(CreateListItem(material, isFlat, material.ID, index));
                     index++;
                     //only show the first 120 materials of the list
-                    if (index > 120)
+                    if (index >= 120)
                         break;
                 }
             }
@@ -553,6 +553,7 @@ namespace Daldaren.Materials
             {
                 control.OverrideDesign = _checkBoxOverrideDesign.Checked;
             }
+            CheckReportControls();
         }
 
         //overridden methods
@@ -562,11 +563,11 @@ namespace Daldaren.Materials
             {
                 // Rows sit inside _panelMaterials, not directly in Controls, so they are disposed
                 // separately before the top-level controls.
-                foreach (PlyStateControl control in this._panelMaterials.Controls)
+                foreach (PlyStateControl control in this._panelMaterials.Controls.Cast<PlyStateControl>().ToArray())
                 {
                     control.Dispose();
                 }
-                foreach (Control control in this.Controls)
+                foreach (Control control in this.Controls.Cast<Control>().ToArray())
                 {
                     control.Dispose();
                 }
