@@ -357,7 +357,7 @@ namespace Daldaren.Materials
           // E.G.: The material is flat and it is considered flat, do nothing
           // E.G.: The material is flat and it is considered vertical, ask the factory to rotate it
           bool isAutoRotatedMaterial = MatCatHelper.IsAutoRotated(inventoryMaterial.MaterialType, _appCat);
-          material = MaterialsFactory.CreateMaterialInstance(inventoryMaterial, SelectedIsFlat != isAutoRotatedMaterial);
+          material = MaterialsFactory.CreateMaterialInstance(inventoryMaterial, isFlat != isAutoRotatedMaterial);
 
           // Each ply bit that is set adds one design material, in order from one to five plies.
           // With One and Three set, two entries are added per material, for ply 1 and ply 3, both
