@@ -427,10 +427,15 @@ namespace Daldaren.Materials
                 UnsubscribeEventHandlers(PlyDoubleClickEvent);
                 UnsubscribeEventHandlers(FlatClickEvent);
                 UnsubscribeEventHandlers(PlyShowReportEvent);
+                PlyShowReportEvent = null;
+                PlyShowSummaryEvent = null;
+                PlySingleClickEvent = null;
+                PlyDoubleClickEvent = null;
+                FlatClickEvent = null;
 
-                foreach (Control control in Controls)
+                for (int i = Controls.Count - 1; i >= 0; i--)
                 {
-                    control.Dispose();
+                    Controls[i].Dispose();
                 }
                 Controls.Clear();
 
