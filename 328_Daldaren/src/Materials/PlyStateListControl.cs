@@ -134,8 +134,9 @@ namespace Daldaren.Materials
 
 			// Every child of _panelMaterials is cast to PlyStateControl, so the panel must only
 			// ever hold rows added here.
-			foreach (PlyStateControl stateControl in _panelMaterials.Controls)
+			for (int i = _panelMaterials.Controls.Count - 1; i >= 0; i--)
 			{
+				PlyStateControl stateControl = (PlyStateControl)_panelMaterials.Controls[i];
 				stateControl.Dispose();
 			}
 
@@ -172,9 +173,9 @@ namespace Daldaren.Materials
 
 				//  add counter - since shifting down doesn't set x or y back to 0, we don't want to overrun the bounds of this control
 				count++;
-				// Stops after the 121st row is added, so at most 121 rows are shown even though
+				// Stops after the 120th row is added, so at most 120 rows are shown even though
 				// PlyStateListItems keeps every item passed in.
-				if (count > 120)
+				if (count >= 120)
 				{
 					break;
 				}
