@@ -960,6 +960,7 @@ namespace Daldaren.Materials
                 foreach (PlyStateListControl plyStateListControl in _plyStateListControls)
                     plyStateListControl.OverrideDesign = _checkBoxOverrideDesign.Checked;
             }
+            CheckReportControls();
         }
         #endregion
         #region | Component Designer generated code |
