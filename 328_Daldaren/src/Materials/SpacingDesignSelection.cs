@@ -610,13 +610,13 @@ namespace Daldaren.Materials
                         if (_ply == selection._ply                                                              // ply
                             && (Math.Abs(_spacing - selection._spacing) <= Units.ToleranceDistance)             // spacing
                             && _selectedPlies == selection._selectedPlies
-                            && _selectedSpacings.Length == selection._selectedSpacings.Length
+                            && (_selectedSpacings == null ? 0 : _selectedSpacings.Length) == (selection._selectedSpacings == null ? 0 : selection._selectedSpacings.Length)
                             && _overrideDesign == selection._overrideDesign
                             && MaterialSelection.SameContents(consideredMaterials, selection.consideredMaterials)
                             && MaterialSelection.SameContents(flatMaterials, selection.flatMaterials)
                             )
                         {
-                            for (int i = 0; i < _selectedSpacings.Length; i++)
+                            for (int i = 0; _selectedSpacings != null && i < _selectedSpacings.Length; i++)
                             {
                                 if (_selectedSpacings[i] != selection._selectedSpacings[i])
                                 {
@@ -742,10 +742,9 @@ namespace Daldaren.Materials
                     {
                         var materialShouldBeFlat = MatCatHelper.IsAutoRotated(mat.MaterialType, _appCat);
                         var isFlat = FlatMaterials.Any(m => m.ID == mat.ID);
-                        // The swap decision uses the selected material's flatness, not this
-                        // material's, while isFlat reflects this material's own membership in the
-                        // flat list.
-                        var shouldSwapDims = SelectedIsFlat != materialShouldBeFlat;
+                        // The swap decision and isFlat both follow this material's own
+                        // membership in the flat list.
+                        var shouldSwapDims = isFlat != materialShouldBeFlat;
                         var inventoryMat = MaterialsFactory.CreateMaterialInstance(mat, shouldSwapDims);
                         AddMaterialToDesignConsiderList(returnValue, productCreator, inventoryMat, isFlat, consideredSpacings);
                     }
@@ -948,7 +947,7 @@ namespace Daldaren.Materials
             var spacings = new List<float>();
             // Spacings within the distance tolerance of one already kept are dropped. For example,
             // 16 and 16.0001 give one group if the tolerance is larger than 0.0001.
-            foreach (var selectedSpacing in SelectedSpacings)
+            foreach (var selectedSpacing in SelectedSpacings ?? new float[0])
             {
                 if(spacings.Any(spc=>Math.Abs(selectedSpacing - spc) < Units.ToleranceDistance) == false)
                 spacings.Add(selectedSpacing);
