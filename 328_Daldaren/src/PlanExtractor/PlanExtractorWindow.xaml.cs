@@ -1,6 +1,7 @@
 using Microsoft.Web.WebView2.Core;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -69,9 +70,9 @@ namespace Daldaren.PlanExtractor
             WindowStyle = WindowStyle.ThreeDBorderWindow;
             webView.CoreWebView2InitializationCompleted += WebView_OnInitializationCompleted;
             Closed += PlanExtractorWindow_OnClosed;
-            // Fire-and-forget: exceptions from environment creation are not observed here, and
-            // navigation begins only in the InitializationCompleted handler.
-            _ = InitializeWebViewAsync();
+            // Initialization failures are reported to the user, and navigation begins only in the
+            // InitializationCompleted handler.
+            _ = InitializeWebViewAsync().ContinueWith(t => Dispatcher.BeginInvoke(new Action(() => MessageBox.Show("Failed to initialize the browser: " + t.Exception?.GetBaseException().Message, "Initialization Failed"))), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private async Task InitializeWebViewAsync()
@@ -283,9 +284,9 @@ namespace Daldaren.PlanExtractor
             try
             {
                 string timestampText = File.ReadAllText(authFile);
-                // The timestamp is stored in round-trip "o" format; parsing converts it to local
-                // time, while elapsed is measured against UtcNow.
-                if (DateTime.TryParse(timestampText, out DateTime lastAuth))
+                // The timestamp is stored in round-trip "o" format; parsing keeps it as UTC, and
+                // elapsed is measured against UtcNow.
+                if (DateTime.TryParse(timestampText, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out DateTime lastAuth))
                 {
                     TimeSpan elapsed = DateTime.UtcNow - lastAuth;
                     // Valid up to and including 30 elapsed days; for example, 30.5 days after the
@@ -351,7 +352,7 @@ namespace Daldaren.PlanExtractor
             }
 
             // Keep auth/download navigation in-control if page scripts trigger a popup.
-            e.NewWindow = webView.CoreWebView2;
+            webView.CoreWebView2.Navigate(requestedUri.AbsoluteUri);
             e.Handled = true;
         }
 
