@@ -65,7 +65,7 @@ namespace Daldaren.Reflection
                 // are still walked, since they may hold project objects.
                 if ((this.flags & ReflectionExecutorFlags.SkipSystemTypes) > 0)
                     if (!(valType.IsArray || val is ICollection || valType.IsGenericType) &&
-                        valType.Namespace.StartsWith("System"))
+                        valType.Namespace != null && valType.Namespace.StartsWith("System"))
                             continue;
 
                 if (referenceStack.ContainsRef(val))
@@ -107,11 +107,17 @@ namespace Daldaren.Reflection
         public void Process(object instance, Predicate<FieldInfo> isMatch, Action<FieldInfo, object> processMatch)
         {
             Stopwatch sw = Stopwatch.StartNew();
-            this.ReflectObject(instance, isMatch, processMatch);
-            // The reference stack is cleared after each call, so every Process starts with no seen
-            // references.
-            long mem = (long)this.referenceStack.MaxDepth;
-            this.referenceStack.Clear();
+            try
+            {
+                this.ReflectObject(instance, isMatch, processMatch);
+            }
+            finally
+            {
+                // The reference stack is cleared after each call, so every Process starts with no seen
+                // references.
+                long mem = (long)this.referenceStack.MaxDepth;
+                this.referenceStack.Clear();
+            }
             sw.Stop();
             long ms = sw.ElapsedMilliseconds;
         }
