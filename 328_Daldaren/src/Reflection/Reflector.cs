@@ -53,6 +53,11 @@ namespace Daldaren.Reflection
                         success = true;
                     }
                 }
+                // A struct in the path is changed as a boxed copy, so it is written back to its
+                // owner.
+                var names = ParseMemberName(memberName);
+                if (success && names.Count > 1 && detail.ParentObject.GetType().IsValueType)
+                    success = SetValue(obj, string.Join(".", names.GetRange(0, names.Count - 1).ToArray()), detail.ParentObject);
             }
             return success;
         }
