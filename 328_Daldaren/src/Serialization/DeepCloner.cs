@@ -11,6 +11,7 @@ namespace Daldaren.Serialization
     {
         private static IFormatter formatter;
         private static MemoryStream stream;
+        private static readonly object syncRoot = new object();
 
         /// <summary>
         /// Serialize the object to a memory stream and then read the object
@@ -26,20 +27,23 @@ namespace Daldaren.Serialization
                 return null;
             }
 
-            // Lazily create the stream and formatter
-            if (stream == null || formatter == null)
+            lock (syncRoot)
             {
-                stream = new MemoryStream();
-                formatter = new MMDLFormatter(null);
-            }
+                // Lazily create the stream and formatter
+                if (stream == null || formatter == null)
+                {
+                    stream = new MemoryStream();
+                    formatter = new MMDLFormatter(null);
+                }
 
-            // The stream and formatter are shared by every call. Rewinding means each clone
-            // overwrites from the start, and only the graph just written is read back.
-            stream.Position = 0;
-            formatter.Serialize(stream, obj);
-            // Rewind to read back exactly the bytes written above.
-            stream.Position = 0;
-            return formatter.Deserialize(stream);
+                // The stream and formatter are shared by every call. Rewinding means each clone
+                // overwrites from the start, and only the graph just written is read back.
+                stream.Position = 0;
+                formatter.Serialize(stream, obj);
+                // Rewind to read back exactly the bytes written above.
+                stream.Position = 0;
+                return formatter.Deserialize(stream);
+            }
         }
     }
 }
