@@ -366,7 +366,7 @@ namespace Daldaren.Serialization
             names.Add("Daldaren.Shared.DisplayProperties.DisplayWallNailingLibraryPropertiesBase", "PropertiesCommonWall");
             names.Add("Daldaren.Shared.DisplayProperties.WallNailingLibraryTemplate", "PropertiesCommonWall");
             names.Add("Daldaren.Shared.DisplayProperties.DisplayWallNailingLibraryTemplate", "PropertiesCommonWall");
-            names.Add("Daldaren.Shared.DisplayProperties.WallNailingLibraryTemplate.WallNailingLibraryContainerBuilder", "PropertiesCommonWall");
+            names.Add("Daldaren.Shared.DisplayProperties.WallNailingLibraryTemplate+WallNailingLibraryContainerBuilder", "PropertiesCommonWall");
             names.Add("Daldaren.Shared.DisplayProperties.WallPanelNailingProperties", "PropertiesCommonWall");
             names.Add("Daldaren.Shared.DisplayProperties.DisplayWallPanelNailingProperties", "PropertiesCommonWall");
             names.Add("Daldaren.Shared.DisplayProperties.WallSheathingNailingProperties", "PropertiesCommonWall");
