@@ -124,10 +124,11 @@ namespace Daldaren.SettingsManagement
 			else
 			{
 				//Create a new Xml File
+				XmlTextWriter myXmlTextWriter = null;
 				try
 				{
 					// A null encoding makes the writer use UTF-8.
-					XmlTextWriter myXmlTextWriter = new XmlTextWriter(sObjectFileName, null);
+					myXmlTextWriter = new XmlTextWriter(sObjectFileName, null);
 					myXmlTextWriter.Formatting = Formatting.Indented ;
 					// ListSections looks for the root name OptiINI at "/OptiINI/Section", so both
 					// must keep the same name.
@@ -136,7 +137,7 @@ namespace Daldaren.SettingsManagement
 					myXmlTextWriter.WriteStartElement("Section");
 					myXmlTextWriter.WriteAttributeString("name", sectionName);
 
-					foreach(FieldInfo field in obj.GetType().GetFields( BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance ))
+					foreach (FieldInfo field in SerializeHelper.GetAllFields(obj.GetType()))
 					{
 						if(field.GetType().IsClass && ! field.FieldType.IsPrimitive && field.FieldType != typeof(string) && field.FieldType != typeof(decimal) && field.FieldType != typeof(DateTime))
 						{
@@ -160,6 +161,11 @@ namespace Daldaren.SettingsManagement
 				}
 				catch (Exception e)
 				{
+					if (myXmlTextWriter != null)
+					{
+						try { myXmlTextWriter.Close(); } catch { }
+						File.Delete(sObjectFileName);
+					}
 					MessageBox.Show("Daldaren:OptiINI.cs:" + e.Message, "Error", 		MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				}
 			}
@@ -282,7 +288,9 @@ namespace Daldaren.SettingsManagement
 					{
 						// A nested object is filled in place, so it must already exist. Read never
 						// creates nested instances.
-						RecursiveReadINIXml(field.GetValue(obj), component) ;
+						object nested = field.GetValue(obj);
+						RecursiveReadINIXml(nested, component) ;
+						field.SetValue(obj, nested);
 					}
 					else if(field.FieldType == typeof(bool))
 					{
