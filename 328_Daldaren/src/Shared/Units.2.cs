@@ -82,7 +82,7 @@ namespace Daldaren.Shared
             BaseSets[0, 14].LabelID = LocalizedStrings.Strings.ID.UnitLabelPlaceHolder_Pressure_lb_ft2;
             BaseSets[0, 15].LabelID = LocalizedStrings.Strings.ID.UnitLabelPlaceHolder_Pressure_lb_ft2;
             BaseSets[0, 16].LabelID = LocalizedStrings.Strings.ID.UnitLabelPlaceHolder_Pressure_lb_ft2;
-            BaseSets[0, 26].LabelID = LocalizedStrings.Strings.ID.UnitLabelPlaceHolder_FlexuralRigidity_N_mm2;
+            BaseSets[0, 26].LabelID = LocalizedStrings.Strings.ID.UnitLabelPlaceHolder_FlexuralRigidity_lb_in2;
             BaseSets[0, 29].LabelID = LocalizedStrings.Strings.ID.UnitLabelPlaceHolder_Frequency_Hz;
             BaseSets[0, 30].LabelID = LocalizedStrings.Strings.ID.UnitLabelPlaceHolder_Time_s;
             BaseSets[0, 17].LabelID = LocalizedStrings.Strings.ID.UnitLabelPlaceHolder_LineLoad_lb_ft;
@@ -475,7 +475,7 @@ namespace Daldaren.Shared
             BaseSets[4, 14].UnitIndex = (int)PressureNames.Lb;
             BaseSets[4, 15].UnitIndex = (int)PressureNames.LbsFt;
             BaseSets[4, 16].UnitIndex = (int)PressureNames.Lb;
-            BaseSets[4, 26].UnitIndex = (int)FlexuralRigidityNames.NMM;
+            BaseSets[4, 26].UnitIndex = (int)FlexuralRigidityNames.Lbsin2;
             BaseSets[4, 29].UnitIndex = (int)FrequencyNames.Hz;
             BaseSets[4, 30].UnitIndex = (int)TimeNames.S;
             BaseSets[4, 17].UnitIndex = (int)LineLoadNames.LBsFt;
@@ -678,8 +678,10 @@ namespace Daldaren.Shared
             BaseSets[13, 14].UnitIndex = (int)PressureNames.Lb;
             BaseSets[13, 15].UnitIndex = (int)PressureNames.LbsFt;
             BaseSets[13, 16].UnitIndex = (int)PressureNames.Lb;
-            // This set has no UnitIndex writes for types 17, 25 and 26, so those cells keep the
-            // default unit index 0 even though labels are written for 17 and 26.
+            BaseSets[13, 17].UnitIndex = (int)LineLoadNames.LBsFt;
+            BaseSets[13, 26].UnitIndex = (int)FlexuralRigidityNames.Lbsin2;
+            // This set has no UnitIndex write for type 25, so that cell keeps the default unit
+            // index 0.
             BaseSets[13, 29].UnitIndex = (int)FrequencyNames.Hz;
             BaseSets[13, 30].UnitIndex = (int)TimeNames.S;
             BaseSets[13, 23].UnitIndex = (int)ForcePerUnitLengthNames.LBsFt;
@@ -771,8 +773,10 @@ namespace Daldaren.Shared
             BaseSets[14, 11].UnitIndex = (int)ForceNames.LBS;
             BaseSets[14, 12].UnitIndex = (int)MomentNames.LBFt;
 
-            // This set has no UnitIndex writes for types 17, 25 and 26, so those cells keep the
-            // default unit index 0.
+            BaseSets[14, 17].UnitIndex = (int)LineLoadNames.LBsFt;
+            BaseSets[14, 26].UnitIndex = (int)FlexuralRigidityNames.Lbsin2;
+            // This set has no UnitIndex write for type 25, so that cell keeps the default unit
+            // index 0.
             BaseSets[14, 29].UnitIndex = (int)FrequencyNames.Hz;
             BaseSets[14, 30].UnitIndex = (int)TimeNames.S;
             BaseSets[14, 13].UnitIndex = (int)PressureNames.LbsFt;
