@@ -94,9 +94,7 @@ namespace Daldaren.Shared
 
             tolLoadHalfLbs = ForceToInternal(0.5f, ForceUnits.lb);
             tolPoundToInternal = ForceToInternal(1.0f, ForceUnits.lb);
-            // This converts from internal to mass, the opposite direction from the other entries
-            // here, so 0.1 is read as an internal value and not as 0.1 lb.
-            tolMass = InternalToMass(0.1f, MassUnits.lb);
+            tolMass = MassToInternal(0.1f, MassUnits.lb);
 
             // The values from here to tolSlopeAngle's predecessor are plain ratios, not converted
             // units; 0.95 and 1.05 bound a ±5% band around 1.0.
