@@ -49,8 +49,7 @@ namespace Daldaren.Shared
       {
         SkipWhiteSpace();
 
-        // The position moves past this character even when it is not a recognised operator. A
-        // caller retrying after false therefore resumes one character later.
+        // The position moves past this character even when it is not a recognised operator.
         char nextChar = stringToInterpret[ positionInString++ ];
         
         Token nextToken = new Token();
@@ -123,7 +122,12 @@ namespace Daldaren.Shared
             // operator or parenthesis.
             if( testLength <= 0 )
             {
-              FindNonNumericToken();
+              if( !FindNonNumericToken() )
+              {
+                // error!
+                floatValue = 0.0f;
+                return false;
+              }
             }
             else
             {
