@@ -184,7 +184,7 @@ namespace Daldaren.Shared
                         label = "'";
                         return sreturn;
                     }
-                    else if ((decSpacePosition != -1) && (ftInchPosition == -1) && (ftPosition == -1))
+                    else if ((decSpacePosition != -1) && (ftInchPosition == -1) && (ftPosition == -1) && (spaceCnt > 0))
                     {
                         // The entry must end with an inch mark or contain a space. Otherwise it is
                         // an ordinary decimal and is handled by the metric/plain branch.
@@ -312,9 +312,9 @@ namespace Daldaren.Shared
                         else
                         {
                             // With no foot mark and no space, the whole entry is inches, for
-                            // example 7" gives 7/12 feet. The label is set to inches, but the
-                            // value returned is still in feet.
-                            label = "\"";
+                            // example 7" gives 7/12 feet. The value returned is in feet, so the
+                            // feet label is set.
+                            label = "'";
                             inch = Single.Parse(numberIn);
                         }
                         return string.Format("{0:F6}", ConvertToDecimalFeet(ft, inch, 0, negative));
@@ -563,7 +563,7 @@ namespace Daldaren.Shared
             public override float ConvertUnit(float val, int indexFrom, int indexTo)
             {
                 // Converts through the base unit by dividing by the source factor and multiplying
-                // by the target factor. For example, 1 N m² gives 145.03773 lb in².
+                // by the target factor. For example, 1 N mm² gives 0.000348455 lb in².
                 return val / flexuralRigidityConverter[indexFrom] * flexuralRigidityConverter[indexTo];
             }
             protected override LocalizedStrings.Strings.ID[] UnitLabelIDs
@@ -592,8 +592,8 @@ namespace Daldaren.Shared
 
             private static float[] flexuralRigidityConverter =
             {
-                1 /* N m2*/,
-                145.03773f /* lb in2*/,
+                1 /* N mm2*/,
+                0.000348455f /* lb in2*/,
             };
         }
         /// <summary>
