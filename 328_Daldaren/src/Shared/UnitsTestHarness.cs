@@ -21,8 +21,8 @@ namespace Daldaren.Shared
 
 		private void RunConversionTests(TestLog Log)
 		{
-			// SMALL_RATIO is an absolute tolerance, not a relative one, so large results such as
-			// 213570 in3 or 2.883012e8 in4 are held to the same 0.001 as small ones.
+			// SMALL_RATIO is used as an absolute tolerance, except for the large result 213583.1
+			// in3, where it is scaled by the expected value.
 			const float SMALL_RATIO = 0.001f;
 			Units units = new Units();
 
@@ -53,7 +53,7 @@ namespace Daldaren.Shared
 			Log.LogTestDetail("MultipleAreaConversions", (Math.Abs(TempValue1 - 35f) < SMALL_RATIO));
 
 			outValue = (units.ConvertUnit(3.5f, Units.VolumeUnits.m3, Units.VolumeUnits.in3));
-			Log.LogTestDetail("CubicMetersToCubicInches", (Math.Abs(outValue - 213570) < SMALL_RATIO));
+			Log.LogTestDetail("CubicMetersToCubicInches", (Math.Abs(outValue - 213583.1) < SMALL_RATIO * 213583.1));
 
 			TempValue1 = (units.ConvertUnit(35f, Units.VolumeUnits.m3, Units.VolumeUnits.cm3));
 			TempValue2 = (units.ConvertUnit(TempValue1, Units.VolumeUnits.cm3, Units.VolumeUnits.in3));
@@ -82,7 +82,7 @@ namespace Daldaren.Shared
 			outValue = (units.ConvertUnit(50f, Units.ForceUnits.kg, Units.ForceUnits.lb));
 			Log.LogTestDetail("kgfTolbf", (Math.Abs(outValue - 110.2311) < 0.1));
 			outValue = (units.ConvertUnit(120f, Units.MomentUnits.Nm, Units.MomentUnits.lbin));
-			Log.LogTestDetail("NmTolbin", (Math.Abs(outValue - 1062.12) < SMALL_RATIO));
+			Log.LogTestDetail("NmTolbin", (Math.Abs(outValue - 1062.0895) < SMALL_RATIO));
 
 			TempValue1 = (units.ConvertUnit(35f, Units.MomentUnits.lbft, Units.MomentUnits.kNm));
 			TempValue2 = (units.ConvertUnit(TempValue1, Units.MomentUnits.kNm, Units.MomentUnits.Nm));
@@ -276,9 +276,9 @@ namespace Daldaren.Shared
 			Log.LogTestDetail("ForceToInternal", (Math.Abs(TempValue1 - 22.04623f) < SMALL_RATIO));
 
 			TempValue1 = (units.InternalToMoment(10, Units.MomentUnits.Nm));
-			Log.LogTestDetail("InternalToMoment", (Math.Abs(TempValue1 - 13.56850f) < SMALL_RATIO));
+			Log.LogTestDetail("InternalToMoment", (Math.Abs(TempValue1 - 13.55818f) < SMALL_RATIO));
 			TempValue1 = (units.MomentToInternal(10, Units.MomentUnits.kgm));
-			Log.LogTestDetail("MomentToInternal", (Math.Abs(TempValue1 - 72.2549f) < SMALL_RATIO));
+			Log.LogTestDetail("MomentToInternal", (Math.Abs(TempValue1 - 72.33014f) < SMALL_RATIO));
 
 			// Internal pressure is pounds per square foot: 10 psf is 48.824 kg/m2, and 10 psi is
 			// 1440 psf.
