@@ -20,6 +20,7 @@ namespace Daldaren.SuiteHelpers
         /// </summary>
         private static StructureUser emptyUser;
         private static StructureUser currentUser;
+        private static object currentUserId;
 
         
         public StructureUser()
@@ -54,21 +55,21 @@ namespace Daldaren.SuiteHelpers
         {
             get
             {
-                // Once a name has been resolved it is cached for the rest of the process, so
-                // logging in as a different user later still returns the first user's name.
-                if (currentUser == null)
+                // A resolved name is cached for the logged-on user id and resolved again
+                // when a different user logs on.
+                if (ConfigurationRouter.ReadFromDB && LormeNix.Infrastructure.LogonComponent.LogonAPI.Instance.IsUserLoggedOn(LormeNix.Infrastructure.LogonComponent.LogonAPI.Instance.CurrentlyLoggedInUserId))
                 {
-                    if (ConfigurationRouter.ReadFromDB && LormeNix.Infrastructure.LogonComponent.LogonAPI.Instance.IsUserLoggedOn(LormeNix.Infrastructure.LogonComponent.LogonAPI.Instance.CurrentlyLoggedInUserId))
+                    object loggedInUserId = LormeNix.Infrastructure.LogonComponent.LogonAPI.Instance.CurrentlyLoggedInUserId;
+                    if (currentUser == null || !object.Equals(currentUserId, loggedInUserId))
                     {
                         currentUser = new StructureUser(ManagerBCMapper.Instance.GetManagerBC<LormeNix.Infrastructure.LogonComponent.BusinessManagers.UserManagerBC, LormeNix.Infrastructure.SecurityFramework.Entity.User>().Get(LormeNix.Infrastructure.LogonComponent.LogonAPI.Instance.CurrentlyLoggedInUserId, null));
+                        currentUserId = loggedInUserId;
                     }
+                    return currentUser;
                 }
-                // When nobody is logged on, an empty user is cached, so a later logon is not
-                // picked up by this property.
-                if (currentUser == null)
-                    currentUser = new StructureUser();
-
-                return currentUser;
+                // When nobody is logged on, an empty user is returned without being cached,
+                // so a later logon is picked up by this property.
+                return new StructureUser();
             }
         }
     }
