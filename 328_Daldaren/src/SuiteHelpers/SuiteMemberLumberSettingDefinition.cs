@@ -120,7 +120,7 @@ namespace Daldaren.SuiteHelpers
         {
             // The stored member kind is an int and is cast straight to the enum.
             entityTypeMember = (EntityTypeMember) srcSetting.EntityTypeMember;
-            fixityDef = srcSetting.Fixity != null ? SuiteFixityDefinition.NewInstance(srcSetting.Fixity) : null;
+            fixityDef = srcSetting.Fixity != null ? SuiteFixityDefinition.NewInstance(srcSetting.Fixity) : SuiteFixityDefinition.NewInstance(MaterialAnalysisInfo.New());
             IInventoryMaterial inventoryMaterial = srcSetting.DefaultMaterialID.GetInventoryMaterial();
             // Relies on entityTypeMember having been set above, because GetMaterialAppCat reads
             // it.
@@ -292,8 +292,7 @@ namespace Daldaren.SuiteHelpers
                 }
 
                 // Database lookups are attempted only when configuration reads from the database;
-                // otherwise only the data map results above are used, and the selection is filled
-                // only in that case.
+                // otherwise only the data map results above are used.
                 if (ConfigurationRouter.ReadFromDB)
                 {
                     if (invMat == null && defaultMaterial != null)
@@ -331,11 +330,12 @@ namespace Daldaren.SuiteHelpers
                         }
                     }
                     
-                    // The material and the list are set only together; either alone is dropped.
-                    if (invMat != null && invList != null)
-                    {
-                        ms = NonDesignMaterialSelection.NewInstance(ms, invList, invMat, orientedAsFlat);
-                    }
+                }
+
+                // The material and the list are set only together; either alone is dropped.
+                if (invMat != null && invList != null)
+                {
+                    ms = NonDesignMaterialSelection.NewInstance(ms, invList, invMat, orientedAsFlat);
                 }
 
                 typeof(SuiteMemberLumberSettingDefinition).GetField("materialSelection",
