@@ -130,9 +130,8 @@ namespace Daldaren.SuiteHelpers
 
         public List<string> GetAllSchemeNames(IFacilityAccessor facilityAccessor)
         {
-            // If the cached list is null (ReadFromDB off), this throws; only the other callers
-            // here guard against a null scheme list.
-            return GetTrussLumberDefaultsSchemes(facilityAccessor).OrderBy(s => s.Name).Select(s => s.Name).ToList();
+            // If the cached list is null (ReadFromDB off), an empty name list is returned.
+            return (GetTrussLumberDefaultsSchemes(facilityAccessor) ?? Enumerable.Empty<MaterialDefaultSchemeHandle>()).OrderBy(s => s.Name).Select(s => s.Name).ToList();
         }
 
 
