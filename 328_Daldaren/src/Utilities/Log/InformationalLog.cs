@@ -31,11 +31,12 @@ namespace Daldaren.Utilities.Log
 
 		private static string GetDateTimeString()
 		{
-			// Produces for example 20240305|14:07:09, in local time. Each part reads DateTime.Now
-			// separately, so the parts can straddle a second boundary.
+			// Produces for example 20240305|14:07:09, in local time. All parts come from a
+			// single reading of DateTime.Now.
+			DateTime now = DateTime.Now;
 			return String.Format("{0}{1:D2}{2:D2}|{3:D2}:{4:D2}:{5:D2}",
-				DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day,
-				DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
+				now.Year, now.Month, now.Day,
+				now.Hour, now.Minute, now.Second);
 		}
 
 
