@@ -41,9 +41,8 @@ namespace Daldaren.Utilities.Log
 		}
 		public void Dispose()
 		{
-			// Closing also closes Console.Out when that is the writer, so later console output
-			// fails.
-			if(textWriter !=null)
+			// Console.Out is shared by the process, so it is left open when it is the writer.
+			if(textWriter !=null && this.filename != null)
 				textWriter.Close();		
 		}
 	}
