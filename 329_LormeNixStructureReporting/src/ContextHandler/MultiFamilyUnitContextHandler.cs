@@ -214,9 +214,9 @@ namespace LormeNix.Structure.Reporting.ContextHandler
                         //Load the proxy job in the cache here
                         IJob proxyJob;
                         AddJobToProxyCache(levelRef, CurrentPortal, out proxyJob);
-                        // A fresh id is used on every call, so the same proxy job returned for two
-                        // references is tracked as two separate context items.
-                        yield return new MFUnitContextWrapper(proxyJob, Guid.NewGuid());
+                        // The proxy job is tracked under the reference entity's id, so selections
+                        // map back to the unit across calls.
+                        yield return new MFUnitContextWrapper(proxyJob, levelRef.ID);
                     }
                     else
                     {
