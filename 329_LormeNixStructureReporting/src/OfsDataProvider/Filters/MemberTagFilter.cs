@@ -84,9 +84,9 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider.Filters
                         fullLabel = elab.Label.Text;
                     }
 
-                    // Keys are joined with no separator, so label "A1"+tag "B" and label "A"+tag
-                    // "1B" give the same key and collapse to one item.
-                    fullLabel = fullLabel + member.DesignTag;
+                    // Keys are prefixed with the label length, so a label and tag pair cannot
+                    // produce the same key as a different pair.
+                    fullLabel = (fullLabel ?? String.Empty).Length + ":" + fullLabel + member.DesignTag;
 
                     if (!uniqueTags.Contains(fullLabel))
                     {
