@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.OutputDataProvider;
 using LormeNix.Structure.Reporting.ContextHandler;
@@ -33,7 +34,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
                 // return the same instance with the same handler order.
                 if (contextTypeMap == null)
                 {
-                    contextTypeMap = new List<Tuple<DataContextType, BaseContextHandler>>();
+                    var map = new List<Tuple<DataContextType, BaseContextHandler>>();
 
                     // Order of registration is lookup order: GetHandler returns the first entry
                     // whose type matches, so if two handlers report the same HandledType, the one
@@ -41,40 +42,42 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
                     BaseContextHandler handler = new JobContextHandler();
                     // The key is read from the handler itself, so the map cannot disagree with
                     // what a handler says it handles.
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
                     
                     handler = new BundleContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
                     
                     handler = new CommonWallContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
                     
                     handler = new FloorContainerContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
                     
                     handler = new FloorPanelContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
                     
                     handler = new LevelContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
                     
                     handler = new MultiFamilyUnitContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
 
                     handler = new PlaneContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
 
                     handler = new PlanViewMaterialsListContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
 
                     handler = new TrussContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
                     
                     handler = new WoodWallContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
 
                     handler = new MemberContextHandler();
-                    contextTypeMap.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+                    map.Add(new Tuple<DataContextType, BaseContextHandler>(handler.HandledType, handler));
+
+                    Interlocked.CompareExchange(ref contextTypeMap, map, null);
 
                 }
                 return contextTypeMap;
