@@ -302,13 +302,13 @@ public class OfsOutputDataProvider : BaseOutputDataProvider, IReportSettingsHelp
             foreach (DataSetInternalField field in row.DataFields)
             {
                xmlWriter.WriteStartElement("Data_Member");
-               xmlWriter.WriteAttributeString("Name", SecurityElement.Escape(field.FieldName));
-               xmlWriter.WriteAttributeString("DisplayName", SecurityElement.Escape(field.FieldDisplayName));
-               xmlWriter.WriteAttributeString("Description", SecurityElement.Escape(field.FieldDescription));
+               xmlWriter.WriteAttributeString("Name", field.FieldName);
+               xmlWriter.WriteAttributeString("DisplayName", field.FieldDisplayName);
+               xmlWriter.WriteAttributeString("Description", field.FieldDescription);
                xmlWriter.WriteAttributeString("Type", field.FieldType.ToString());
                // XmlConvert.EncodeName turns a field name into a legal element name. For example,
                // a space becomes _x0020_.
-               xmlWriter.WriteElementString(XmlConvert.EncodeName(field.FieldName), SecurityElement.Escape(field.Value == null ? string.Empty : field.Value.ToString()));
+               xmlWriter.WriteElementString(XmlConvert.EncodeName(field.FieldName), field.Value == null ? string.Empty : field.Value.ToString());
                xmlWriter.WriteEndElement();
             }
             xmlWriter.WriteEndElement();
@@ -360,19 +360,19 @@ public class OfsOutputDataProvider : BaseOutputDataProvider, IReportSettingsHelp
                object fieldValue = ((List<object>)result.FieldData)[i];
                
                xmlWriter.WriteStartElement("Data_Member");
-               xmlWriter.WriteAttributeString("Name", SecurityElement.Escape(result.FieldNames[i]));
+               xmlWriter.WriteAttributeString("Name", result.FieldNames[i]);
                // Display names and descriptions are written only when their lists have entries.
                if (result.FieldDisplayNames.Any())
                {
-                  xmlWriter.WriteAttributeString("DisplayName", SecurityElement.Escape(result.FieldDisplayNames[i]));
+                  xmlWriter.WriteAttributeString("DisplayName", result.FieldDisplayNames[i]);
                }
 
                if (result.FieldDescriptions.Any())
                {
-                  xmlWriter.WriteAttributeString("Description", SecurityElement.Escape(result.FieldDescriptions[i]));
+                  xmlWriter.WriteAttributeString("Description", result.FieldDescriptions[i]);
                }
                xmlWriter.WriteAttributeString("Type", result.FieldTypes[i].ToString());
-               xmlWriter.WriteElementString(XmlConvert.EncodeName(result.FieldNames[i]), SecurityElement.Escape(fieldValue == null ? string.Empty : fieldValue.ToString()));
+               xmlWriter.WriteElementString(XmlConvert.EncodeName(result.FieldNames[i]), fieldValue == null ? string.Empty : fieldValue.ToString());
                xmlWriter.WriteEndElement();
             }
 
@@ -384,6 +384,7 @@ public class OfsOutputDataProvider : BaseOutputDataProvider, IReportSettingsHelp
       catch (Exception e)
       {
          var message = (e.InnerException != null ? "Inner Exception:\n" + e.InnerException.Message + "\n" + e.InnerException.StackTrace : "" ) + "\nException: \n" + e.Message + "\n" + e.StackTrace;
+         Trace.Fail(message);
       }
       finally
       {
@@ -473,9 +474,12 @@ public class OfsOutputDataProvider : BaseOutputDataProvider, IReportSettingsHelp
                }
             }
          }
-         // The automation capture and the trace dump run outside the lock, on the data that was
-         // just gathered.
-         StoreAutomationReportingInfo(pullFromLentInProvider, outputData);
+         // The automation capture takes the lock again and the trace dump runs outside it, on the
+         // data that was just gathered.
+         lock (locker)
+         {
+            StoreAutomationReportingInfo(pullFromLentInProvider, outputData);
+         }
 
          if (SecurityChecker.IsSystemTrace)
          {
@@ -561,7 +565,10 @@ public class OfsOutputDataProvider : BaseOutputDataProvider, IReportSettingsHelp
          }
 
          result = new OfsDataResult(table);
-         StoreAutomationReportingInfo(query, result);
+         lock (locker)
+         {
+            StoreAutomationReportingInfo(query, result);
+         }
       }
       else
       {
