@@ -259,9 +259,9 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
                 }
             }
 
-            // If removal emptied the list, falls back to the last root part seen; that is null
-            // when no part had a null Parent, so the list then holds a single null.
-            if (parts.Count == 0)
+            // If removal emptied the list, falls back to the last root part seen; when no part
+            // had a null Parent, the list stays empty.
+            if (parts.Count == 0 && lastPart != null)
             {
                 parts.Add(lastPart);
             }
