@@ -266,9 +266,8 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
             else
             {
                 parentItemSelected = true;
-                // validParentType was filled in reverse order, so the returned list is the kept
-                // entities reversed, not finalValidTypes.
-                return validParentType;
+                // finalValidTypes holds the kept entities in input order.
+                return finalValidTypes;
             }
         }
 
@@ -286,9 +285,8 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
             IAllowCassetteAssociation stackableCassette = parentEnt as IAllowCassetteAssociation;
             if (stackableCassette != null && stackableCassette.ParentCassette != null && stackableCassette.ParentCassette is IEntityParent)
             {
-                // This result overwrites the stacked-bundle result, so a selected bundle is
-                // ignored when the entity also has a cassette.
-                parentSelected = WalkParentItemsSelected(stackableCassette.ParentCassette as IEntityParent, curJob);
+                // The cassette is only checked when the stacked-bundle walk found no selection.
+                parentSelected = parentSelected || WalkParentItemsSelected(stackableCassette.ParentCassette as IEntityParent, curJob);
             }
 
             // Non-entity parents, such as a job, end the walk as not selected.
