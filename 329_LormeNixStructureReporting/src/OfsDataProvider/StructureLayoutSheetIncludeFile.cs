@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Forms;
 using LormeNix.Reporting.Helper;
@@ -295,8 +296,8 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
                 IPageFileExporter exportService = exporter as IPageFileExporter;
                 if (exportService != null)
                 {
-                    // create generated file name with includes context concatinated
-                    string generatedReportName = Path.Combine(Path.GetTempPath(), String.Format("LayoutSheetInclude_{0}{1}{2}.pdf", contextString, jobPortal.Name, string.Join("", selectedSheetNames)));
+                    // create generated file name from a hash of the includes context concatinated
+                    string generatedReportName = Path.Combine(Path.GetTempPath(), String.Format("LayoutSheetInclude_{0}.pdf", HashForFileName(String.Format("{0}{1}{2}", contextString, jobPortal.Name, string.Join("", selectedSheetNames)))));
                     FileInfo fi = new FileInfo(generatedReportName);
                     // An old file of the same name is removed first so a failed export cannot
                     // leave stale output behind.
@@ -313,6 +314,15 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
             }
 
             return generatedReportFile;
+        }
+
+        private static string HashForFileName(string text)
+        {
+            using (SHA256 sha = SHA256.Create())
+            {
+                byte[] hash = sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text ?? string.Empty));
+                return BitConverter.ToString(hash).Replace("-", "");
+            }
         }
 
         /// <summary>
