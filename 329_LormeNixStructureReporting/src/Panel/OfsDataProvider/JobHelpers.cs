@@ -7,14 +7,20 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider
     static class JobHelpers
     {
         /// <summary>
-        /// Reads the job from the model service found through the broker; the lookup result is not
-        /// checked, so a missing service ends in a null dereference.
+        /// Reads the job from the model service found through the broker; when no service is
+        /// found, both outputs are null.
         /// </summary>
         public static void GetCachedJob(out IJobPortalEx portal, out IJob job)
         {
             
             LormeNix.Structure.Reporting.OfsDataProvider.OfsModelService modelSvc;
             OutputServiceBroker.TryFindService<OfsModelService>(out modelSvc);
+            if (modelSvc == null)
+            {
+                portal = null;
+                job = null;
+                return;
+            }
             portal = modelSvc.JobPortal;
             job = modelSvc.JobPortal.Job;
         }
