@@ -66,7 +66,7 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.LentInProviders
                 // providers are not picked up.
                 if (_sorters == null)
                 {
-                    _sorters = new List<DataSort>();
+                    List<DataSort> sorters = new List<DataSort>();
                     HashSet<Guid> seenIDs = new HashSet<Guid>();
                     MultiMap<DataContextType, string> seenDataContexts = new MultiMap<DataContextType, string>();
                     // Built-in sorters are recorded first, so they always win over provider
@@ -92,13 +92,14 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.LentInProviders
 
                                 if (isDuplicate == false)
                                 {
-                                    _sorters.Add(providerSort);
+                                    sorters.Add(providerSort);
                                     seenGoodIDs.Add(providerSort.Id);
                                     seenNames.Add(providerSort.SupportedContextType, providerSort.Name);
                                 }
                             }
                         }
                     }
+                    _sorters = sorters;
                 }
 
                 return _sorters;
@@ -112,7 +113,7 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.LentInProviders
             {
                 if (_filters == null)
                 {
-                    _filters = new List<DataFilter>();
+                    List<DataFilter> filters = new List<DataFilter>();
                     HashSet<Guid> seenIDs = new HashSet<Guid>();
                     MultiMap<DataContextType, string> seenDataContexts = new MultiMap<DataContextType, string>();
                     // Built-in filters take priority. The same id and per-context name rules apply
@@ -135,13 +136,14 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.LentInProviders
 
                                 if (isDuplicate == false)
                                 {
-                                    _filters.Add(providerFilter);
+                                    filters.Add(providerFilter);
                                     seenGoodIDs.Add(providerFilter.Id);
                                     seenNames.Add(providerFilter.SupportedContextType, providerFilter.Name);
                                 }
                             }
                         }
                     }
+                    _filters = filters;
                 }
 
                 return _filters;
@@ -155,7 +157,7 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.LentInProviders
             {
                 if (_processCommands == null)
                 {
-                    _processCommands = new List<ProcessingCommand>();
+                    List<ProcessingCommand> processCommands = new List<ProcessingCommand>();
                     HashSet<Guid> seenIDs = new HashSet<Guid>();
                     MultiMap<DataContextType, string> seenDataContexts = new MultiMap<DataContextType, string>();
                     // Built-in commands take priority. The same id and per-context name rules
@@ -178,13 +180,14 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.LentInProviders
 
                                 if (isDuplicate == false)
                                 {
-                                    _processCommands.Add(providerProcessingCommand);
+                                    processCommands.Add(providerProcessingCommand);
                                     seenGoodIDs.Add(providerProcessingCommand.Id);
                                     seenNames.Add(providerProcessingCommand.SupportedContextType, providerProcessingCommand.Name);
                                 }
                             }
                         }
                     }
+                    _processCommands = processCommands;
                 }
 
                 return _processCommands;
@@ -198,7 +201,7 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.LentInProviders
             {
                 if(_contextSymbols == null)
                 {
-                    _contextSymbols = new List<DataContextSymbol>();
+                    List<DataContextSymbol> contextSymbols = new List<DataContextSymbol>();
                     // Symbols are matched by name alone, across all context types. Any name
                     // already used by a built-in symbol or an earlier provider symbol is skipped.
                     HashSet<string> seenGoodNames = new HashSet<string>();
@@ -213,11 +216,12 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.LentInProviders
                         {
                             if (seenNames.Contains(providerSymbol.Name) == false && seenGoodNames.Contains(providerSymbol.Name) == false)
                             {
-                                _contextSymbols.Add(providerSymbol);
+                                contextSymbols.Add(providerSymbol);
                                 seenNames.Add(providerSymbol.Name);
                             }
                         }
                     }
+                    _contextSymbols = contextSymbols;
                 }
                 return _contextSymbols;
             }
