@@ -60,12 +60,12 @@ namespace LormeNix.Structure.Reporting.Panel.OfsDataProvider.ViewModel
                 List<ViewableObject> list = new List<ViewableObject>(ViewModel.ViewableItems.Cast<ViewableObject>());
                 ViewableObject currentValue = ViewModel.CurrentObject;
                 // If CurrentObject is not in the list the index is -1; moving up then does
-                // nothing, but moving down would reach RemoveAt(-1).
+                // nothing, and moving down is refused as well.
                 int currentIndex = list.IndexOf(currentValue);
 
                 // The first item cannot go up and the last cannot go down; for 4 items with index
                 // 3, down is refused.
-                if ((moveUp && currentIndex > 0) || (!moveUp && currentIndex < (list.Count - 1)))
+                if (currentIndex >= 0 && ((moveUp && currentIndex > 0) || (!moveUp && currentIndex < (list.Count - 1))))
                 {
                     // Up at index 2 swaps with index 1: the item is removed and inserted one slot
                     // earlier.
