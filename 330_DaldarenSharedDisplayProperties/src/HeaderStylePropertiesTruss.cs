@@ -15,7 +15,7 @@ namespace Daldaren.Shared.DisplayProperties
             ID = Guid.NewGuid();
         }
 
-        public HeaderStylePropertiesTruss(HeaderStylePropertiesTruss copy, bool copyID = false) : base(copy, true)
+        public HeaderStylePropertiesTruss(HeaderStylePropertiesTruss copy, bool copyID = false) : base(copy, copyID)
         {
         }
 
