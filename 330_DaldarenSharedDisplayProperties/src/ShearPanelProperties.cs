@@ -234,6 +234,7 @@ namespace Daldaren.Shared.DisplayProperties
 					this.studMaterial.Equals(propsToComare.studMaterial) &&
 					this.studPly.Equals(propsToComare.studPly) &&
 					this.elevationOffset.Equals(propsToComare.elevationOffset) &&
+					this.topElevationDifference.Equals(propsToComare.topElevationDifference) &&
 					this.BribeLioPanelTypeSelection.Equals(propsToComare.BribeLioPanelTypeSelection) &&
 					this.HFPanelTypeSelection.Equals(propsToComare.HFPanelTypeSelection) &&
 					this.PanelMaterialFabricationType.Equals(propsToComare.panelMaterialFabricationType) &&
