@@ -184,6 +184,9 @@ namespace Daldaren.Shared.DisplayProperties
          : base(properties)
       {
          this.containedProperties = new DescriptiveSupporterProperties(properties.ContainedProperties);
+         this._spanForMeasureFromDisplay = properties._spanForMeasureFromDisplay;
+         this._topChordDepth = properties._topChordDepth;
+         this._topChordPly = properties._topChordPly;
          this.bottomChordIntermediateDetailProperties = properties.bottomChordIntermediateDetailProperties.CreateCopy();
          this.topChordIntermediateDetailProperties = properties.topChordIntermediateDetailProperties.CreateCopy();
          this.topChordStepIntermediateDetailProperties = properties.topChordStepIntermediateDetailProperties.CreateCopy();
@@ -269,6 +272,7 @@ namespace Daldaren.Shared.DisplayProperties
             && displayChaseDetailProperties.ContainedProperties.Width.HasValue)
          {
             width = UnitsFactory.DefaultInstance.DistanceToSuite(displayChaseDetailProperties.ContainedProperties.Width.Value);
+            height = 0;
          }
          else if (detailType == FloorInteriorDetailTypes.TopChordIntermediate
                   && displayTopChordIntermediateDetailProperties != null)
@@ -279,6 +283,10 @@ namespace Daldaren.Shared.DisplayProperties
                {
                   height = displayTopChordIntermediateDetailProperties.ContainedProperties.Height.Value;
                }
+            }
+            else
+            {
+               height = 0;
             }
             if (displayTopChordIntermediateDetailProperties.ContainedProperties.Width.HasValue)
             {
