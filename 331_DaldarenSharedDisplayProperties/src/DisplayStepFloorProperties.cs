@@ -67,13 +67,12 @@ namespace Daldaren.Shared.DisplayProperties
         {
             get
             {
-                // Creates and keeps a default container on first read, so later reads return that
-                // same instance and the visibility checks below never meet null. After this runs,
-                // levelProperties is no longer null, so EdittingProperties can become true and a
-                // later UpdateCompositeProperties adds the level category.
+                // Returns a default container when none is attached, so the visibility checks
+                // below never meet null. The default is not kept, so levelProperties stays null,
+                // EdittingProperties stays false and no level category is added.
                 if (null == levelProperties)
                 {
-                    levelProperties = new FloorContainerProperties();
+                    return new FloorContainerProperties();
                 }
                 return levelProperties;
             }
