@@ -709,7 +709,13 @@ namespace MacroHelpers.Helpers
                 }
                 
                 // A selected path that was never found, with a recorded type that is also null,
-                // passes the checks above and reaches this line with selectedProp still null.
+                // passes the checks above, so it is reported here.
+                if (selectedProp == null)
+                {
+                    throw new Exception("Unable to find the selected property set when trying to execute an object action." + Environment.NewLine
+                        + "Path to selected property: " + actionInfo.SelectedDisplayClassPath + Environment.NewLine
+                        + "Action looking for: " + actionInfo.ActionName);
+                }
                 var objAction = selectedProp.Actions.Cast<ObjectAction>().FirstOrDefault(a => a.Name == actionInfo.ActionName);
                 if (objAction != null)
                 {
@@ -759,15 +765,14 @@ namespace MacroHelpers.Helpers
         private void DetermineItemsStillToRemoveAndAdd(Dictionary<string, DisplayPropertiesBase> removedProperties, Dictionary<string, DisplayPropertiesBase> newProperties, out List<string> itemsToRemove, out List<string> itemsToAdd)
         {
             // Entries are "Type|Path". An entry is dropped when an action already removed or added
-            // that path. The match uses Contains, so any entry holding the path text counts, and
-            // only the first match is dropped.
+            // that path. The path is matched exactly, and only the first match is dropped.
             itemsToRemove = PersistedRemovals.ToList();
             itemsToAdd = PersistedAdditions.ToList();
             foreach (var item in removedProperties)
             {
                 foreach (var remove in itemsToRemove)
                 {
-                    if (remove.Contains(item.Key) )
+                    if (remove.Split('|')[1] == item.Key)
                     {
                         itemsToRemove.Remove(remove);
                         break;
@@ -779,7 +784,7 @@ namespace MacroHelpers.Helpers
             {
                 foreach (var add in itemsToAdd)
                 {
-                    if (add.Contains(item.Key))
+                    if (add.Split('|')[1] == item.Key)
                     {
                         // It's already exists in the props and is supposed to be added, so no need to do anything else
                         // Would happen when an action has occurred earlier to add this property
@@ -999,12 +1004,12 @@ namespace MacroHelpers.Helpers
                     ret = SetPersistedProps(destination, null);
                     propertyModifications = foundNonDefPropVals;
                     // The return value is true only if both passes succeed. In the single-pass
-                    // branch below, ret stays false even when the apply succeeds.
+                    // branch below, ret is the result of that one apply.
                     ret &= SetPersistedProps(destination, null);
                 }
                 else
                 {
-                    SetPersistedProps(destination, null);
+                    ret = SetPersistedProps(destination, null);
                 }
             }
             finally
@@ -1346,13 +1351,13 @@ namespace MacroHelpers.Helpers
             var key = kvp.Key;
             var indexOfColonBefore = key.IndexOf(',');
             var columnAfter = key.IndexOf(':');
-            // The second argument of Substring is a length, not an end index, and the start
-            // includes the comma.
-            var propName = key.Substring(indexOfColonBefore, columnAfter);
+            // The name lies between the comma (if any) and the colon. A key without a colon is
+            // used whole.
+            var propName = columnAfter > indexOfColonBefore ? key.Substring(indexOfColonBefore + 1, columnAfter - indexOfColonBefore - 1).Trim() : key;
             var valueChanged = kvp.Value;
-            // The length test counts the whole key, so most real keys are longer than 18 and
-            // produce the generic label.
-            if (key.Length + valueChanged.Length > 18)
+            // The length test counts the property name and value, so long labels produce the
+            // generic label.
+            if (propName.Length + valueChanged.Length > 18)
             {
                 return "Change Property";
             }
