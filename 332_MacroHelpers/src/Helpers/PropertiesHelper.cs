@@ -73,9 +73,9 @@ namespace MacroHelpers.Helpers
 
                                 if (mergedProps != null)
                                 {
-                                    // This checks the state of displayProps, not mergedProps, for
-                                    // the Error case.
-                                    if (mergedProps.PropertyState != DisplayPropertiesState.New && displayProps.PropertyState != DisplayPropertiesState.Error)
+                                    // This checks the state of mergedProps itself for the New and
+                                    // Error cases.
+                                    if (mergedProps.PropertyState != DisplayPropertiesState.New && mergedProps.PropertyState != DisplayPropertiesState.Error)
                                         mergedProps.PropertyState = DisplayPropertiesState.Modified;
                                 }
                             }
@@ -365,8 +365,8 @@ namespace MacroHelpers.Helpers
         }
             
         /// <summary>
-        /// First searches the browsable top level properties by display name, then falls back to
-        /// the class and category search.
+        /// When no class is given, first searches the browsable top level properties by display
+        /// name, then falls back to the class and category search.
         /// </summary>
         private static object? GetPropertyValue(DisplayPropertiesBase displayProps, string propertyName, string? propertyClass, string? category, out string errorMessage, out PropertyDescriptor? descriptor, out DisplayPropertiesBase propsToUse)
         {
@@ -377,7 +377,7 @@ namespace MacroHelpers.Helpers
             // Pull the default properties first. 
             foreach (PropertyDescriptor descriptor1 in displayProps.GetProperties())
             {
-                if (descriptor1.IsBrowsable)
+                if (descriptor1.IsBrowsable && string.IsNullOrWhiteSpace(propertyClass))
                 {
                     try
                     {
