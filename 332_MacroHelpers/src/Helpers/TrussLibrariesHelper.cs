@@ -40,10 +40,9 @@ namespace MacroHelpers.Helpers
             // Update all references to the library to the new copy.
             foreach (var userStep in step.UserSteps.Where(us => us.PropertyChanges != null).SelectMany(us => us.PropertyChanges))
             {
-                // First throws if no key names the library selection, so every property change
-                // must carry one.
-                string key = userStep.PropertyTracker.PropertyModifications.Keys.First(k => k.Contains("DisplayTrussLibraryLayoutProperties.SelectedItem"));
-                if (userStep.PropertyTracker.PropertyModifications.TryGetValue(key, out string selectedItem))
+                // Property changes with no key naming the library selection are skipped.
+                string key = userStep.PropertyTracker.PropertyModifications.Keys.FirstOrDefault(k => k.Contains("DisplayTrussLibraryLayoutProperties.SelectedItem"));
+                if (key != null && userStep.PropertyTracker.PropertyModifications.TryGetValue(key, out string selectedItem))
                 {
                     string[] selectedSplit = selectedItem.Split('α');
                     // The selected item is four 'α' separated parts with the file path last; other
@@ -73,8 +72,8 @@ namespace MacroHelpers.Helpers
 
             foreach (var userStep in step.UserSteps.Where(us => us.PropertyChanges != null).SelectMany(us => us.PropertyChanges))
             {
-                string key = userStep.PropertyTracker.PropertyModifications.Keys.First(k => k.Contains("DisplayTrussLibraryLayoutProperties.SelectedItem"));
-                if (userStep.PropertyTracker.PropertyModifications.TryGetValue(key, out string selectedItem))
+                string key = userStep.PropertyTracker.PropertyModifications.Keys.FirstOrDefault(k => k.Contains("DisplayTrussLibraryLayoutProperties.SelectedItem"));
+                if (key != null && userStep.PropertyTracker.PropertyModifications.TryGetValue(key, out string selectedItem))
                 {
                     string[] selectedSplit = selectedItem.Split('α');
                     // Only appends the suffix once, so repeated setup of the same step stays
