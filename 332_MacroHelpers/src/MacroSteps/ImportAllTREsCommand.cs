@@ -40,6 +40,8 @@ namespace MacroHelpers.MacroSteps
                     // The file names are handed to the manager before the command runs, since the
                     // command reads them from there.
                     trussManager.SetTreFileNames(_importPaths.ToArray());
+                    try
+                    {
 
                     if (Step.CommandId != Guid.Empty)
                     {
@@ -57,9 +59,13 @@ namespace MacroHelpers.MacroSteps
                         ErrorMessage = $"Test step {Step.Name} has an empty CommandId";
                     }
 
-                    // Cleared whether or not the command ran, so later commands do not pick up
-                    // these file names.
-                    trussManager.ClearTreFileNames();
+                    }
+                    finally
+                    {
+                        // Cleared whether or not the command ran, so later commands do not pick up
+                        // these file names.
+                        trussManager.ClearTreFileNames();
+                    }
                 }
                 else
                 {
