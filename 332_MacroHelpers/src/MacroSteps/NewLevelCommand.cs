@@ -25,9 +25,6 @@ namespace MacroHelpers.MacroSteps
         public NewLevelCommand(TestStep step, IAppPortal appPortal) : base(step)
         {
             this.appPortal = appPortal;
-            // The handler is attached before RunTest so it catches the job properties prompt;
-            // RunTest detaches it.
-            this.appPortal.CommandStepComplete += CommandStepComplete;
         }
 
         private void CommandStepComplete(IViewRouter sender, CommandStep step)
@@ -78,6 +75,10 @@ namespace MacroHelpers.MacroSteps
         protected override bool RunTest(ref IViewRouter viewRouter)
         {
             bool result = false;
+            // The handler is attached before the command runs so it catches the job properties prompt.
+            appPortal.CommandStepComplete += CommandStepComplete;
+            try
+            {
             viewRouter?.Activate();
             if (appPortal.TryGetCommandFromGuid(Constants.JobProperties_ID, viewRouter, out Command myCommand))
             {
@@ -94,8 +95,12 @@ namespace MacroHelpers.MacroSteps
                     ErrorMessage = "Unable to find the command to change levels. Something is wrong internally";
             }
 
-            // Not in a finally block, so an exception above leaves the handler attached.
+            }
+            finally
+            {
+            // Detached in a finally block, so an exception above still removes the handler.
             appPortal.CommandStepComplete -= CommandStepComplete;
+            }
 
             return result;
         }
