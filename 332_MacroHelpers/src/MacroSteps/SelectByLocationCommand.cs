@@ -69,6 +69,8 @@ namespace MacroHelpers.MacroSteps
 
         protected override bool RunTest(ref IViewRouter viewRouter)
         {
+            try
+            {
             if (viewRouter == null)
             {
                 this.ErrorMessage = " The job does not appear to be open. Please be sure to record yourself either opening an existing job or creating a new job.";
@@ -205,9 +207,13 @@ namespace MacroHelpers.MacroSteps
                     global::MacroHelpers.Helpers.PropertiesHelper.SavePropertyChangeUndoStep(appPortal, viewRouter, jobPortal);
                 }
             }
-            appPortal.CommandStepComplete -= new CommandStepCompleteDelegate(CommandStepComplete);
 
             return string.IsNullOrEmpty(ErrorMessage);
+            }
+            finally
+            {
+                appPortal.CommandStepComplete -= new CommandStepCompleteDelegate(CommandStepComplete);
+            }
         }
         private void ChangeProperty(UserStep step, IJob job, IViewRouter viewRouter)
         {
