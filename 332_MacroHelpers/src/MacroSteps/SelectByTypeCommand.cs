@@ -51,7 +51,12 @@ namespace MacroHelpers.MacroSteps
                             string errorMessage;
                             Type type = Validation.TypeMapper.GetType(designTag, out errorMessage);
 
-                            if (jobPortal.SnappingAndSelectionSettings.SelectInCurrentLevelOnly)
+                            if (type == null)
+                            {
+                                success = false;
+                                this.ErrorMessage += errorMessage + "\n";
+                            }
+                            else if (jobPortal.SnappingAndSelectionSettings.SelectInCurrentLevelOnly)
                             {
                                 foreach (IEntity entity in job.CurrentLevel.Entities.Filter(true, new Type[] { type }))
                                 {
