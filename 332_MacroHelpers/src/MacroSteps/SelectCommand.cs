@@ -51,6 +51,8 @@ namespace MacroHelpers.MacroSteps
         protected override bool RunTest(ref IViewRouter viewRouter)
         {
             var success = true;
+            try
+            {
             if (viewRouter != null)
             {
                 var jobPortal = viewRouter.JobPortalEx();
@@ -88,10 +90,10 @@ namespace MacroHelpers.MacroSteps
                             {
                                 string errorMessage;
                                 // A design tag the mapper cannot resolve leaves type null and its
-                                // error message unused; IsAssignableFrom(null) is false, so such a
+                                // error message unused; a null type matches nothing, so such a
                                 // label selects nothing.
                                 Type type = Validation.TypeMapper.GetType(designTag, out errorMessage);
-                                entityPredicate = (ent => ent.EntityName != null && ent.EntityName == labelText && ent is ISelectable && ent.GetType().IsAssignableFrom(type));
+                                entityPredicate = (ent => ent.EntityName != null && ent.EntityName == labelText && ent is ISelectable && type != null && type.IsAssignableFrom(ent.GetType()));
                             }
 
                             foreach (IEntity entity in job.Entities.Filter(true, entityPredicate))
@@ -150,11 +152,14 @@ namespace MacroHelpers.MacroSteps
                 ErrorMessage = " The job does not appear to be open. Please be sure to record yourself either opening an existing job or creating a new job.";
                 success = false;
             }
-            // Not reached if anything above throws, leaving the handler subscribed.
-            appPortal.CommandStepComplete -= new CommandStepCompleteDelegate(CommandStepComplete);
-
 
             return success;
+            }
+            finally
+            {
+                // Detached in a finally block, so an exception above still removes the handler.
+                appPortal.CommandStepComplete -= new CommandStepCompleteDelegate(CommandStepComplete);
+            }
         }
 
         private static void AddToSelectedItems(IJob job, ViewType viewType, ISelectable selected)
@@ -200,6 +205,8 @@ namespace MacroHelpers.MacroSteps
         protected override bool RunTest(ref IViewRouter viewRouter)
         {
             var success = true;
+            try
+            {
             if (viewRouter != null)
             {
                 var jobPortal = viewRouter.JobPortalEx();
@@ -243,7 +250,7 @@ namespace MacroHelpers.MacroSteps
                             {
                                 string errorMessage;
                                 Type type = Validation.TypeMapper.GetType(designTag, out errorMessage);
-                                entityPredicate = (ent => labelMatches(ent) && ent.GetType().IsAssignableFrom(type));
+                                entityPredicate = (ent => labelMatches(ent) && type != null && type.IsAssignableFrom(ent.GetType()));
                             }
                             else
                             {
@@ -357,9 +364,13 @@ namespace MacroHelpers.MacroSteps
                 ErrorMessage = " The job does not appear to be open. Please be sure to record yourself either opening an existing job or creating a new job.";
                 success = false;
             }
-            appPortal.CommandStepComplete -= new CommandStepCompleteDelegate(CommandStepComplete);
 
             return success;
+            }
+            finally
+            {
+                appPortal.CommandStepComplete -= new CommandStepCompleteDelegate(CommandStepComplete);
+            }
         }
 
         private static void AddToSelectedItems(IJob job, ViewType viewType, ISelectable selected)
