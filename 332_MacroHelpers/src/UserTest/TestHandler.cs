@@ -147,9 +147,8 @@ namespace MacroHelpers.UserTest
             var errorMessageCallback = new ErrorMessageHandler((msg, callingAppID) =>
             {
                 // The handler reads tIndex as it changes, so errors are tagged with the step
-                // running at that moment; an error raised after the loop ends would index one past
-                // the end.
-                string currentCommandName = testCase.TestStep[tIndex].DisplayName;
+                // running at that moment; an error raised after the loop ends gets no command name.
+                string currentCommandName = tIndex < testCase.TestStep.Length ? testCase.TestStep[tIndex].DisplayName : null;
                 // This is a plain cast, so a view router that is not an IJobInformationProvider
                 // throws here.
                 string currentJobName = ((IJobInformationProvider)viewRouter)?.FullName;
@@ -164,6 +163,8 @@ namespace MacroHelpers.UserTest
                 runOptions.NotifyErrorMessage(message);
             });
             AppMessageService.Subscribe_ErrorMessages(errorMessageCallback);
+            try
+            {
 
             bool currentStepResult = false;
 
@@ -352,9 +353,13 @@ namespace MacroHelpers.UserTest
             testResult.StopTimerAndSetResult(res);
             if (testCase is Test completeTestCase)
                 completeTestCase.Result = testResult;
-            //Unsubscribe the error handler
-            AppMessageService.UnSubscribe_ErrorMessages(errorMessageCallback);
             return completionState;
+            }
+            finally
+            {
+                //Unsubscribe the error handler
+                AppMessageService.UnSubscribe_ErrorMessages(errorMessageCallback);
+            }
         }
 
         private static void RunCleanupCommandsOnly(int tIndex, IMacro testCase, IServices services, IViewRouter viewRouter)
