@@ -80,7 +80,7 @@ namespace MacroHelpers.Validation.Handlers.ValidationHandlers
                             $"Validate the data generated in the file {validationKey.Key}.",
                             new CellValidationData(validationKey.Key, validationKey.Value)));
                     }
-                    else if (key.Contains("determinecells.dxf"))
+                    else if (key.Contains("determinecells.txt"))
                     {
                         determineCellsNodes.Add(new ValidationNode(validationKey.Key,
                             $"Validate the data generated in the file {validationKey.Key}.",
