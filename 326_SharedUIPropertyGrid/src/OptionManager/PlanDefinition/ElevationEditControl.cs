@@ -239,8 +239,8 @@ namespace Shared.UI.PropertyGrid.OptionManager.PlanDefinition
             // data.
             _nameTextBox.Text = _nameTextBox.Text.Trim();
 
-            // The name is validated against the currently bound abbreviation, not any edited one.
-            if (OptionManagerDataBindingUtilities.ValidateName(_nameTextBox.Text, _dataBoundAbbreviation, _optionManagerControl.OptionsJobData))
+            // The name is validated against the previous valid name.
+            if (OptionManagerDataBindingUtilities.ValidateName(_nameTextBox.Text, _dataBoundName, _optionManagerControl.OptionsJobData))
             {
                 _dataBoundName = _nameTextBox.Text;
 
