@@ -86,8 +86,8 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 
 		/// <summary>
 		/// These shared lists are built once from the registered handlers and then reused by every
-		/// instance. The null check has no locking, so first use from two threads could fill a list
-		/// twice.
+		/// instance. The null check has no locking, so first use from two threads could build a list
+		/// twice; each is filled before it is published, and one of them is kept.
 		/// </summary>
 		internal static IEnumerable<DataSort> Sorters
 		{
@@ -95,11 +95,12 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 			{
                 if (sorters == null)
 				{
-					sorters = new List<DataSort>();
+					var list = new List<DataSort>();
 					foreach (ContextHandler.BaseContextHandler contextHandler in OfsDataProviderHelper.ContextHandlers)
 					{
-						sorters.AddRange(contextHandler.Sorters);
+						list.AddRange(contextHandler.Sorters);
 					}
+					sorters = list;
 				}
 				return sorters;
 			}
@@ -111,11 +112,12 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 			{
                 if (filters == null)
 				{
-					filters = new List<DataFilter>();
+					var list = new List<DataFilter>();
                     foreach (ContextHandler.BaseContextHandler contextHandler in OfsDataProviderHelper.ContextHandlers)
 					{
-						filters.AddRange(contextHandler.Filters);
+						list.AddRange(contextHandler.Filters);
 					}
+					filters = list;
 				}
 				return filters;
 			}
@@ -127,8 +129,7 @@ namespace LormeNix.Structure.Reporting.OfsDataProvider
 			{
                 if (contextSymbols == null)
 				{
-                    contextSymbols = new List<DataContextSymbol>();
-					contextSymbols.Add(new JobLocationSymbol());
+                    contextSymbols = new List<DataContextSymbol>() { new JobLocationSymbol() };
 				}
 				return contextSymbols;
 			}
