@@ -3,12 +3,19 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Globalization;
 using System.Text;
+using System.Threading;
 using Daldaren.Interfaces;
+using Daldaren.Shared;
+using Daldaren.Shared.DisplayProperties.Grouping;
 using Daldaren.Shared.DrawingPrimitives;
 using Daldaren.Shared.GeometryLibrary;
 using Daldaren.Shared.Graphics3D.Formats;
+using Daldaren.Shared.Properties.Hangers.HangerDesignSorting;
 using Daldaren.Shared.Remoting;
+using Daldaren.Shared.TrussDimensionSettings;
+using LormeNix.DisplayProperties;
 using Xunit;
 
 namespace Suite.Tests
@@ -79,6 +86,80 @@ namespace Suite.Tests
             Assert.NotNull(services.UIServices.AppPortal);
             Assert.Same(services, ClientHelper.GetServices("", "", 0, false, RemotingConnectionType.Local));
             Assert.Null(ClientHelper.GetServices(new Guid("04C1A6A1-3F3B-4D8B-80C1-4917F83545F5")));
+        }
+
+        [Fact]
+        public void AnStlTextFileReadsItsDecimalCoordinatesOnAMachineWithACommaDecimalSeparator()
+        {
+            const string stl = "solid plate\n facet normal 0 0 1\n  outer loop\n   vertex 0.5 0 0\n   vertex 1.5 0 0\n   vertex 0.5 2.25 0\n  endloop\n endfacet\nendsolid plate\n";
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                PrimitiveBuffer buffer = new STLPrimitiveReader(new MemoryStream(Encoding.ASCII.GetBytes(stl))).ReadPrimitives();
+
+                Solid3D solid = Assert.IsType<Solid3D>(buffer[1]);
+                Assert.Single(solid.Mesh.Faces);
+                Assert.Equal(new[] { 0.5f, 1.5f, 0.5f }, solid.Mesh.Vertices.Select(v => v.X).ToArray());
+                Assert.Equal(2.25f, solid.Mesh.Vertices[2].Y);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        private sealed class Truss : IEntityID
+        {
+            public Guid ID { get; } = Guid.NewGuid();
+        }
+
+        [Fact]
+        public void AllTheTrussesOfALabelInAnAlignedGroupMayMoveButNotPartOfThemNorTheMaster()
+        {
+            Truss master = new Truss(), first = new Truss(), second = new Truss();
+            AlignedTrussGroup group = new AlignedTrussGroup { Name = "1-1", MasterTruss = master };
+            group.Add(new GroupedTrussProperties { EntityReference = master, EntID = master.ID, Name = "M01" });
+            group.Add(new GroupedTrussProperties { EntityReference = first, EntID = first.ID, Name = "T01" });
+            group.Add(new GroupedTrussProperties { EntityReference = second, EntID = second.ID, Name = "T01" });
+            AlignedTrussGrouping grouping = new AlignedTrussGrouping();
+            grouping.Add(group);
+
+            DisplayAlignedTrussGrouping display = new DisplayAlignedTrussGrouping(grouping);
+            DisplayAlignedTrussGroup displayGroup = Assert.IsType<DisplayAlignedTrussGroup>(Assert.Single(display));
+            List<DisplayGroupedEntityProperties> label = displayGroup.GetAllTrussesWithLabel("T01").Cast<DisplayGroupedEntityProperties>().ToList();
+
+            Assert.True(display.IsPropsAllowedToMove(label));
+            // A truss of the label left behind, or the master, keeps the selection where it is.
+            Assert.False(display.IsPropsAllowedToMove(label.Take(1).ToList()));
+            Assert.False(display.IsPropsAllowedToMove(displayGroup.GetAllTrussesWithLabel("M01").Cast<DisplayGroupedEntityProperties>().ToList()));
+        }
+
+        [Fact]
+        public void TheDefaultHangerDesignSortPutsDesignsWithFillerFirst()
+        {
+            List<ConnectorDesign> designs = new List<ConnectorDesign>
+            {
+                new ConnectorDesign { HangerName = "Plain" },
+                new ConnectorDesign { HangerName = "Filled", Filler = true }
+            };
+
+            designs.Sort(new HangerDesignSortComparer(new HangerDesignListSortCategorys().SortedCategorys));
+
+            Assert.Equal(new[] { "Filled", "Plain" }, designs.Select(d => d.HangerName).ToArray());
+        }
+
+        [Fact]
+        public void TrussDimensionGroupEditsStayWhenTheSettingsAreShownAgain()
+        {
+            DisplayTrussDimensionSettingsContainer container = new DisplayTrussDimensionSettingsContainer();
+            DisplayTrussDimensionSettingsGroup group = Assert.IsType<DisplayTrussDimensionSettingsGroup>(container[0]);
+            group.DisplayUniqueToTruss = new YesNo(true);
+
+            container.ViewedAsProperties = true;
+
+            TrussDimensionSettingsContainer settings = Assert.IsType<TrussDimensionSettingsContainer>(container.GetBaseProperties());
+            Assert.True(settings.Groups.First().UniqueToTruss);
         }
     }
 }

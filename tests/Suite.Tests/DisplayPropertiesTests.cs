@@ -16,6 +16,7 @@ using LormeNix.Infrastructure.Resources.Strings;
 using LormeNix.Settings;
 using Xunit;
 using Exposure = LormeNix.Engineering.BuildingCode.ASCE.ExposureCategory;
+using FloorProps = Daldaren.Shared.DisplayProperties;
 
 namespace Suite.Tests
 {
@@ -193,6 +194,39 @@ namespace Suite.Tests
             DirectionalEnums written = picker.SelectedEnumDirections;
             Assert.Equal(Exposure.AboveTreeline, written.North);
             Assert.Equal(Exposure.FlatOpenTerrain, written.South);
+        }
+
+        // Part 331: a step floor's grid without a level, whose drop has no cap however often the
+        // grid reads its visibility checks.
+        [Fact]
+        public void AStepFloorWithoutALevelKeepsItsDropUncappedAfterTheGridReadsItsChecks()
+        {
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            var sheet = new FloorProps.DisplayStepFloorProperties(FloorProps.StepFloorProperties.New());
+
+            // The grid reads a visibility check that measures against the level's chords.
+            _ = sheet.IsDropDistanceTopChordDepthIncrement;
+
+            Assert.False(sheet.EdittingProperties);
+            Assert.True(sheet.DisplayStepOffset.MaxValue > Daldaren.Shared.UnitsFactory.DefaultInstance.DistanceToInternal(1000f, Daldaren.Shared.Units.LengthUnits.Inches));
+        }
+
+        // Part 331: a floor truss's interior step condition copied (as the grid copies it) still
+        // measures the step against the truss's span, so a step near the end runs to it.
+        [Fact]
+        public void ACopiedInteriorStepConditionStillRunsANearStepToTheTrussEnd()
+        {
+            UnitsAPI.Instance.SetInternalUnits(InternalUnits.Imperial);
+            var condition = new FloorProps.DisplayFloorInteriorConditionProperties(new FloorProps.DescriptiveSupporterProperties(), new FloorProps.TrussFramingProperties(), 100f);
+            condition.DisplayDetailType = new EnumPicker(FloorProps.DisplayFloorInteriorConditionProperties.FloorInteriorDetailTypes.TopChordStepIntermediate);
+            condition.ContainedProperties.DistanceToBearingX = 96f;
+
+            var copy = new FloorProps.DisplayFloorInteriorConditionProperties(condition);
+            var step = (FloorProps.TopChordStepFloorDetailProperties)((FloorProps.FloorDesignDetail)copy.Detail()).DisplayProperties.ContainedDetailProperties;
+
+            Assert.False(step.LeftDetail);
+            Assert.True(step.IsNearTrussEnd);
+            Assert.Equal(4f, step.StepFloorLength);
         }
     }
 }

@@ -55,9 +55,25 @@ namespace Suite.Tests
             // A zone that asks for no group of its own does not tell the trusses apart.
             Assert.True(comparer.DoTrussesConsolidate(plain, new ZonedRoofTruss(new HoistZone(LabelGroupBreakoutOption.VariantLabellingGroup)), settings, out consolidate, out variant));
             Assert.True(consolidate);
-            // Equal counts of isolating zones never compare equal, but a truss consolidates with itself.
-            Assert.NotEqual(0, comparer.Compare(isolated, isolated));
+            // Equal counts of isolating zones never compare equal, but a truss compares equal to and
+            // consolidates with itself.
+            Assert.Equal(0, comparer.Compare(isolated, isolated));
             Assert.True(comparer.DoTrussesConsolidate(isolated, isolated, settings, out consolidate, out variant));
+        }
+
+        [Fact]
+        public void TwoTrussesWithEqualCountsOfIsolatingZonesAreOrderedOneWayAndStillNotConsolidated()
+        {
+            var comparer = new HoistZoneLabelingComparer();
+            var first = new ZonedRoofTruss(new HoistZone(LabelGroupBreakoutOption.DifferentLabellingGroup));
+            var second = new ZonedRoofTruss(new HoistZone(LabelGroupBreakoutOption.DifferentLabellingGroup));
+
+            // Neither equal nor each greater than the other: one comes first.
+            int order = comparer.Compare(first, second);
+            Assert.NotEqual(0, order);
+            Assert.Equal(-order, comparer.Compare(second, first));
+            Assert.False(comparer.DoTrussesConsolidate(first, second, new TrussLabelSettingsGroupInfo(), out bool consolidate, out bool variant));
+            Assert.False(consolidate);
         }
     }
 }

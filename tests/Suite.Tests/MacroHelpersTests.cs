@@ -4,7 +4,9 @@ using Daldaren.EntityManager;
 using Daldaren.ServiceManager;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.SuiteHelpers;
+using LormeNix.DisplayProperties;
 using LormeNix.Settings;
+using MacroHelpers.Helpers;
 using MacroHelpers.UserTest;
 using Xunit;
 
@@ -54,6 +56,24 @@ namespace Suite.Tests
                 if (Directory.Exists(folder))
                     Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public void ARecordedPropertyChangeIsMadeAgainOnOtherPropertiesAndReportsSuccess()
+        {
+            // Recorded as the macro recorder does: a tracker over the properties, the user's
+            // change, then the differences kept.
+            var recorded = new DisplayYesNoProperties(new YesNoProperties("Region", "North", true, 7, default(Daldaren.RegData.Brand)));
+            var tracker = new DisplayPropertyTracker(recorded);
+            recorded.IsSelected = new YesNo(false);
+            tracker.UpdatePersistedInformationFromUserChanges(recorded);
+
+            var replayed = new DisplayYesNoProperties(new YesNoProperties("Region", "North", true, 7, default(Daldaren.RegData.Brand)));
+            bool changed = new PropertyChange(tracker).ChangeProperty(replayed, out string errorMessage);
+
+            Assert.False(replayed.IsSelected.Value);
+            Assert.True(changed, errorMessage);
+            Assert.Equal("", errorMessage);
         }
     }
 }

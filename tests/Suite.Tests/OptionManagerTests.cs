@@ -5,7 +5,9 @@ using System.Windows.Forms;
 using Daldaren.ServiceInterfaces.Options;
 using Daldaren.Shared.DisplayProperties;
 using Daldaren.Shared.DisplayProperties.Options;
+using LormeNix.DisplayProperties;
 using Shared.UI.PropertyGrid.OptionManager;
+using Shared.UI.PropertyGrid.OptionManager.PlanDefinition;
 using Xunit;
 
 namespace Suite.Tests
@@ -64,6 +66,72 @@ namespace Suite.Tests
                 TreeNode root = Descendants(planParts).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().Single();
                 Assert.StartsWith("Plan ", root.Text);
                 Assert.StartsWith("Elevation A", root.Nodes.Cast<TreeNode>().Single().Text);
+            }
+        }
+
+        // A job's options with nesting: option "Roof" holds "Porch" and "Garage", and "Garage"
+        // holds "Bonus Room".
+        private static DisplayOptionsJobData NestedJobData(out DisplayOptionProperties roof, out DisplayOptionProperties porch, out DisplayOptionProperties garage, out DisplayOptionProperties bonusRoom)
+        {
+            Guid containerID = Guid.NewGuid();
+            var container = new DisplayOptionContainerProperties(new OptionContainerProperties { ID = containerID, PrimaryElevationName = "Plan", PrimaryElevationAbbreviation = "P" });
+            DisplayOptionProperties Option(string name, string abbreviation) => new DisplayOptionProperties(new OptionProperties(OptionType.Option, containerID) { Name = name, Abbreviation = abbreviation }) { ID = Guid.NewGuid() };
+            roof = Option("Roof", "1");
+            porch = Option("Porch", "2");
+            garage = Option("Garage", "3");
+            bonusRoom = Option("Bonus Room", "4");
+            (roof as DisplayPropertiesCollection).Add(porch);
+            (roof as DisplayPropertiesCollection).Add(garage);
+            (garage as DisplayPropertiesCollection).Add(bonusRoom);
+            return new DisplayOptionsJobData(container, new[] { roof }, new List<OptionNameItem>(), Guid.Empty);
+        }
+
+        [Fact]
+        public void IncludingANestedOptionInACombinationIncludesItsParentsButNotTheirSiblings()
+        {
+            using (var form = new Form())
+            {
+                var optionManager = new OptionManagerControl(false) { Dock = DockStyle.Fill };
+                form.Controls.Add(optionManager);
+                form.Show();
+                optionManager.OptionsJobData = NestedJobData(out var roof, out var porch, out var garage, out var bonusRoom);
+                Application.DoEvents();
+
+                List<OptionComboToggleControl> rows = Descendants(optionManager).OfType<OptionComboToggleControl>().ToList();
+                OptionComboToggleControl Row(DisplayOptionProperties option) => rows.Single(r => (Guid)r.Tag == option.ID);
+                Assert.All(rows, r => Assert.Equal(ComboToggleState.Excluded, r.State));
+
+                // What a click on the excluded "Bonus Room" row's toggle does.
+                Row(bonusRoom).ExclusionToggle.Checked = false;
+
+                Assert.Equal(ComboToggleState.Included, Row(bonusRoom).State);
+                Assert.Equal(ComboToggleState.Included, Row(garage).State);
+                Assert.Equal(ComboToggleState.Included, Row(roof).State);
+                // "Porch" is the sibling of "Garage", not an ancestor of "Bonus Room".
+                Assert.Equal(ComboToggleState.Excluded, Row(porch).State);
+            }
+        }
+
+        [Fact]
+        public void AJobOpenedOnAnOptionWithSubOptionsShowsARowForEachSubOption()
+        {
+            using (var form = new Form())
+            {
+                var optionManager = new OptionManagerControl(false) { Dock = DockStyle.Fill };
+                form.Controls.Add(optionManager);
+                form.Show();
+                DisplayOptionsJobData jobData = NestedJobData(out var roof, out var porch, out var garage, out var bonusRoom);
+                jobData.ActiveOptionID = roof.ID;
+                optionManager.OptionsJobData = jobData;
+                Application.DoEvents();
+
+                // The active "Roof" is focused and shows the edit control; each of its
+                // sub-options has its exclusion row.
+                List<Guid> rowIDs = Descendants(optionManager).OfType<OptionExclusionControl>().Select(r => (Guid)r.Tag).ToList();
+                Assert.DoesNotContain(roof.ID, rowIDs);
+                Assert.Contains(porch.ID, rowIDs);
+                Assert.Contains(garage.ID, rowIDs);
+                Assert.Contains(bonusRoom.ID, rowIDs);
             }
         }
 

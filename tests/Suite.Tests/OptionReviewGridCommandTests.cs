@@ -38,11 +38,11 @@ namespace Suite.Tests
             return option;
         }
 
-        private static ConcreteEntity Pad(float width, float length)
+        private static ConcreteEntity Pad(float width, float length, float x = 0, float y = 0)
         {
             return new ConcreteEntity
             {
-                PlanPolygon = new PolygonN(new FPoint(0, 0), new FPoint(width, 0), new FPoint(width, length), new FPoint(0, length)),
+                PlanPolygon = new PolygonN(new FPoint(x, y), new FPoint(x + width, y), new FPoint(x + width, y + length), new FPoint(x, y + length)),
                 Properties = new ConcreteProperties { Depth = 4f, Elevation = 0f }
             };
         }
@@ -103,6 +103,44 @@ namespace Suite.Tests
             // Run again while the grid shows: the command clears it.
             appPortal.DoCommand(found, viewRouter);
             Assert.False(grid.OptionReviewGridActive);
+        }
+
+        [Fact]
+        public void Options_drawn_away_from_the_origin_get_cells_as_large_as_their_pictures_and_no_larger()
+        {
+            var viewRouter = (IViewRouterEx)services.NewJob(new NewJobOptions(Path.Combine(folder, "Plan 2.job"), "UI", JobApplicationStyle.FramedEngineering));
+            IJobPortalEx portal = viewRouter.JobPortal;
+            viewRouter.Subscribe(null, ViewType.Plan);
+            viewRouter.Activate();
+            var container = new OptionContainer(new OptionContainerProperties { PrimaryElevationName = "Elevation A", PrimaryElevationAbbreviation = "A" });
+            portal.Job.CurrentLevel.AddEntity(container);
+            ((JobBase)portal.Job).OptionContainer = container;
+            ConcreteEntity garagePad = Pad(48, 30, 200, 100), porchPad = Pad(24, 12, 210, 110);
+            Option garage = NewOption(portal, container, "3-Car Garage", "G", garagePad);
+            NewOption(portal, container, "Porch", "P", porchPad);
+            var manager = (OptionsManager)portal.Managers.FindManager(typeof(OptionsManager));
+            manager.RequestOptionActivation(garage);
+
+            IAppPortal appPortal = services.UIServices.AppPortal;
+            appPortal.CommandStepComplete += (router, step) =>
+            {
+                if (step.ModalGridStyle is PropertyGridDesignedFormStyle form && form.Properties is DisplayExportOptionProperties choice)
+                {
+                    choice.OptionContainer.Children.ForEach(item => item.Selected = true);
+                    step.UserMessage.Buttons = CommandStep.MessageSettings.MessageButtons.OK;
+                }
+            };
+            Command command = manager.AllValidCommands.Cast<Command>().Single(c => c.Definition.CommandName == "OptionReviewGrid");
+            Assert.True(appPortal.TryGetCommandFromGuid(command.Definition.CommandGuid, viewRouter, out Command found));
+            appPortal.DoCommand(found, viewRouter);
+
+            // Each cell is the pictures' bounds with a margin of 3 all round; the origin, far from
+            // both pads, takes no room.
+            GroupPrimitive plan = Assert.IsType<GroupPrimitive>(Assert.Single(((EntityBase)portal.Job.OptionReviewContainer).GetDrawingBuffer(ViewType.Plan, DrawingBufferArgs.Default).Primitives));
+            RectangleF pictures = RectangleF.Union(Drawn(garagePad), Drawn(porchPad));
+            RectangleF cell = plan.Primitives.OfType<GroupPrimitive>().First().Primitives.OfType<RectanglePoly>().Single().WorldBounds();
+            Assert.Equal(pictures.Width + 6, cell.Width, 2);
+            Assert.Equal(pictures.Height + 6, cell.Height, 2);
         }
 
         private static RectangleF Drawn(ConcreteEntity pad)

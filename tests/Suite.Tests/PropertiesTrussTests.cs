@@ -61,6 +61,35 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void ASetdownCopiedWhileItRetainsEarsKeepsItsEndCutsAndEqualsItsSource()
+        {
+            // As a truss's properties copy their setdown: ears retained hide the bevel cuts.
+            var setdown = new TrussSetdownProperties
+            {
+                ChordEndType = SetdownInfo.ChordExtension.RetainEars,
+                LeftEndCutType = TrussProperties.TrussEndCut.SingleBevel,
+                RightEndCutType = TrussProperties.TrussEndCut.DoubleBevel,
+            };
+
+            var copy = new TrussSetdownProperties(setdown);
+
+            Assert.True(copy.ArePropertiesEqual(setdown));
+            copy.ChordEndType = SetdownInfo.ChordExtension.NoExtensions;
+            Assert.Equal(TrussProperties.TrussEndCut.SingleBevel, copy.LeftEndCutType);
+        }
+
+        [Fact]
+        public void ACopiedCustomPitchBreakDetailStaysCustom()
+        {
+            var settings = new VerticalPitchBreakDetailSettings { EndDetailType = VerticalPitchBreakDetailTypes.Custom };
+
+            var copy = (VerticalPitchBreakDetailSettings)settings.Copy();
+
+            Assert.Equal(VerticalPitchBreakDetailTypes.Custom, copy.EndDetailType);
+            Assert.True(copy.IsCustomDetail);
+        }
+
+        [Fact]
         public void AnIntermediateBearingReadFromItsDetailDataKeepsItsSettingsThroughSaveAndLoad()
         {
             // The detail's data is in suite units.
