@@ -57,7 +57,7 @@ namespace Daldaren.EntityManager
         private ITrussProfile _trussProfile;
         /// <summary>
         /// Replaced, not appended to, when HandleInput or HandlePropertiesEdit report errors
-        /// through their out parameter; only the depth check appends to it.
+        /// through their out parameter, and by the depth check's one message.
         /// </summary>
         private List<string> _errorMessages = new List<string>();
 
