@@ -272,12 +272,12 @@ namespace  MacroHelpers.Validation.Handlers.ValidationHandlers
         {
             while (nodes.Any())
             {
-                // Nodes are grouped by the first remaining node: a node with children matches
-                // others by node Name, a leaf matches others by the PropertyValidationData Name. A
-                // leaf whose ValidationData is not PropertyValidationData would throw here.
-                var likeNodes = nodes.Where(a => a.ChildNodes != null && a.ChildNodes.Any() ? a.Name == nodes[0].Name : (a.ValidationData as PropertyValidationData).Name == (nodes[0].ValidationData as PropertyValidationData).Name).ToList();
+                // Nodes are grouped by the first remaining node: a node with children, or without
+                // PropertyValidationData, matches others by node Name, a leaf matches others by the
+                // PropertyValidationData Name.
+                var likeNodes = nodes.Where(a => (a.ChildNodes != null && a.ChildNodes.Any()) || !(a.ValidationData is PropertyValidationData) ? a.Name == nodes[0].Name : (a.ValidationData as PropertyValidationData).Name == (nodes[0].ValidationData as PropertyValidationData)?.Name).ToList();
 
-                if (likeNodes.First().ChildNodes != null && likeNodes.First().ChildNodes.Any())
+                if (likeNodes.First().ChildNodes != null && (likeNodes.First().ChildNodes.Any() || !(likeNodes.First().ValidationData is PropertyValidationData)))
                 {
                     var kids = new List<ValidationNode>();
                     foreach (ValidationNode node in likeNodes.SelectMany(a => a.ChildNodes))
