@@ -118,9 +118,8 @@ namespace MacroHelpers.Validation.Handlers.ValidationHandlers
         }
         public override bool IsMyValidation(IMacroValidationNode node)
         {
-            // This dereferences ValidationData before the null-conditional check on the next line,
-            // so a null node or null data throws here.
-            Trace.TraceInformation($"{node.ValidationData.GetType().Name}");
+            // Logs the type name of ValidationData, if any, before the type check on the next line.
+            Trace.TraceInformation($"{node?.ValidationData?.GetType().Name}");
             return node?.ValidationData?.GetType() == typeof(XmlSnowZoneValidationData);
         }
         /// <summary>
