@@ -41,7 +41,11 @@ namespace MacroHelpers.Validation
 			{
 				if (!string.IsNullOrWhiteSpace(diffsFilepath))
 				{
-					Directory.CreateDirectory(Path.GetDirectoryName(diffsFilepath));
+					string diffsDir = Path.GetDirectoryName(diffsFilepath);
+					if (!string.IsNullOrEmpty(diffsDir))
+					{
+						Directory.CreateDirectory(diffsDir);
+					}
 					outFile = new StreamWriter(diffsFilepath);
 				}
 
@@ -61,7 +65,11 @@ namespace MacroHelpers.Validation
 
 				if (!string.IsNullOrEmpty(resultsFilepath))
 				{
-					Directory.CreateDirectory(Path.GetDirectoryName(resultsFilepath));
+					string resultsDir = Path.GetDirectoryName(resultsFilepath);
+					if (!string.IsNullOrEmpty(resultsDir))
+					{
+						Directory.CreateDirectory(resultsDir);
+					}
 					outFile = new StreamWriter(resultsFilepath);
 					foreach (string s in actualData)
 					{
