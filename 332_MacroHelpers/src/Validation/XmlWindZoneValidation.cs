@@ -78,7 +78,8 @@ namespace MacroHelpers.Validation
             // result file holds the current data either way.
             if (!data.ContentEquals(baseline))
             {
-               data.WriteToFile(ResultFilePath);
+               if (!string.IsNullOrEmpty(ResultFilePath))
+                  data.WriteToFile(ResultFilePath);
                var diff = data.GenerateDifferencesReport(baseline);
                diff.WriteToFile(DifferenceFilePath);
 
