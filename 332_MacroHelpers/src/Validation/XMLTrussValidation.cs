@@ -89,7 +89,10 @@ namespace MacroHelpers.Validation
 
 				if (!output.ContentEquals(baseline))
 				{
-					output.WriteToFile(ResultFilePath);
+					if (!string.IsNullOrEmpty(ResultFilePath))
+					{
+						output.WriteToFile(ResultFilePath);
+					}
 
 					var report = output.GenerateDifferencesReport(baseline);
 					report.WriteToFile(DifferenceFilePath);
