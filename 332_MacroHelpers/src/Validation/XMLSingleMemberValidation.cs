@@ -90,7 +90,10 @@ namespace MacroHelpers.Validation
 				{
 					// The results file is written here, and WriteResults below writes it a second
 					// time.
-					output.WriteToFile(ResultFilePath);
+					if (!string.IsNullOrEmpty(ResultFilePath))
+					{
+						output.WriteToFile(ResultFilePath);
+					}
 
 					var report = output.GenerateDifferencesReport(baseline);
 					report.WriteToFile(DifferenceFilePath);
