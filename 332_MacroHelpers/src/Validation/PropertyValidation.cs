@@ -76,8 +76,9 @@ namespace MacroHelpers.Validation
             {
                 get
                 {
-                    // Expected values may list alternatives separated by "╠"; a match on any one
-                    // of them passes.
+                    // Expected values may list several values separated by "╠", the values of
+                    // the entities the baseline was taken from; each entity passes on any one of
+                    // them, and HandlePropertyError reports those that no entity matched.
                     if (_splitValues == null) _splitValues = new List<string>(Value.Split(new []{"╠"}, StringSplitOptions.None));
                     return _splitValues;
                 }
@@ -221,8 +222,8 @@ namespace MacroHelpers.Validation
         }
 
         /// <summary>
-        /// Walks every manager of every selected entity; the first entity that matches ends the
-        /// search and clears errors gathered from earlier entities.
+        /// Walks every manager of every selected entity; a match ends the search of that entity's
+        /// managers and clears the errors gathered so far, and the next entity is still checked.
         /// </summary>
         private void ValidateJobProperty(IJobPortalEx jobPortal, PropertyData prop, bool usesMinMax, StringBuilder errorBuilder)
         {
@@ -277,8 +278,8 @@ namespace MacroHelpers.Validation
                         if(!usedProperties.Contains(splitVal)) usedProperties.Add(splitVal);
                     }
 
-                    // A later error-free entity does not clear errors once a match has already
-                    // broken the loop; this clear covers the whole run's earlier mismatches.
+                    // The break leaves only this entity's managers; this clear covers the whole
+                    // run's earlier mismatches.
                     if (finished) //once we have a successful match we dont have to ensure the rest.
                     {
                         errorBuilder.Clear();
