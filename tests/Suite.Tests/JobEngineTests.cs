@@ -26,6 +26,7 @@ using LormeNix.Settings;
 using LormeNix.Structure.Reporting.OfsDataProvider;
 using MacroHelpers.MacroSteps;
 using MacroHelpers.UserTest;
+using MacroHelpers.Validation;
 using Xunit;
 
 namespace Suite.Tests
@@ -379,6 +380,32 @@ namespace Suite.Tests
             Assert.True(viewRouter.IsSubscribed);
             Assert.Equal(JobApplicationStyle.EngineeringPackageJob, viewRouter.JobPortalEx().Job.JobStyle);
             Assert.True(File.Exists(file));
+        }
+
+        // A macro run without a root keeps a baseline named without a folder as it is: its
+        // differences and results go beside it, in the working folder.
+        [Fact]
+        public void AMacrosBillOfMaterialsCheckOnABaselineNamedWithoutAFolderReportsItsDifferences()
+        {
+            string baseline = "Bom" + Guid.NewGuid().ToString("N") + ".txt";
+            File.WriteAllText(baseline, "1 x 120");
+            var check = new BillOfMaterialsValidation(baseline, "Bill of materials");
+            TestStep newFile = TestStepFactory.CreateStep_TestStep("New File", Guid.NewGuid());
+            newFile.FileName = JobFile("Bom.job");
+            newFile.Validation = new BaseValidation[] { check };
+            try
+            {
+                TestHandler.RunTest(new Test(Configuration.SqlServer, newFile), new TestRunOptions { HeadlessServices = new HeadlessServices(services) });
+
+                Assert.False(check.Success);
+                Assert.StartsWith("Results do not match expected baseline", check.Report);
+                Assert.Equal("", File.ReadAllText(check.ResultFilePath));
+            }
+            finally
+            {
+                foreach (string written in new[] { baseline, check.DifferenceFilePath, check.ResultFilePath })
+                    File.Delete(written);
+            }
         }
 
         // The main window's dock layout (all its dock windows shown) is saved as the program closes,
