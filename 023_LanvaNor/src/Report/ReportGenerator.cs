@@ -59,8 +59,9 @@ namespace LanvaNor.Report
             {
                 return DoGenerateReport(rdh, sh);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logger.Log(ex, "GenerateReportError", LoggingLevel.Error);
                 return new byte[0];
             }
         }
@@ -172,6 +173,7 @@ namespace LanvaNor.Report
 
             reportGeneralInfo.IsMultiplePages |= folder.memberPayloadColl.Count > 1 || folder.wallPayloadColl.Count > 1;
             reportGeneralInfo.IsMultiplePages |= reportGeneralInfo.IsMemberDesignReport && reportGeneralInfo.IsEngineeringReport;
+            var subFolderDocCount = docs.Count;
             foreach (var memberPayload in folder.memberPayloadColl)
             {
                 try
@@ -202,7 +204,7 @@ namespace LanvaNor.Report
             }
 
             // Put the walls under after members
-            docs = docs.OrderBy(x => x.BookmarkName).ToList();
+            docs = docs.Take(subFolderDocCount).Concat(docs.Skip(subFolderDocCount).OrderBy(x => x.BookmarkName)).ToList();
 
             foreach (var wallPayload in folder.wallPayloadColl)
             {
