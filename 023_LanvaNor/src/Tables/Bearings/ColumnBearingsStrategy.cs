@@ -59,6 +59,9 @@ namespace LanvaNor.Tables.Bearings
 
 		protected override void AddBearingRow(Table table, int index)
 		{
+			if (index >= SupportBearingControls.Count)
+				return;
+
 			Row row = table.AddRow();
 			ControlValueDO control = SupportBearingControls[index];
 
