@@ -52,9 +52,10 @@ namespace LanvaNor.Tables.Bearings
 		{
 			Row row = table.AddRow();
 			// The controls are sorted by name, so the row at a given index is picked
-			// alphabetically rather than by list order. The support list is still indexed by that
-			// same position.
+			// alphabetically rather than by list order. The support list is indexed by the
+			// control's position in the unsorted list.
 			ControlValueDO control = SupportBearingControls.OrderBy(x => x.controlDesc.strName).ToList()[index];
+			int supportIndex = SupportBearingControls.IndexOf(control);
 
 			ControlValueDO targetControl;
 			List<Support> targetSupports;
@@ -85,7 +86,7 @@ namespace LanvaNor.Tables.Bearings
 					break;
 			}
 
-			switch (targetSupports[index].plateSize)
+			switch (targetSupports[supportIndex].plateSize)
 			{
 				case Support.PlateSizeEnum.PLATE_TWO_BY_EACH:
 					row[1].AddParagraph("2x");
@@ -111,7 +112,7 @@ namespace LanvaNor.Tables.Bearings
 			{
 				row.Format.Font.Color = Colors.Red;
 			}
-			row[5].AddParagraph(LanguageUtils.GetStringFromMaterialType(targetSupports[index].material));
+			row[5].AddParagraph(LanguageUtils.GetStringFromMaterialType(targetSupports[supportIndex].material));
 		}
 	}
 }
