@@ -59,7 +59,7 @@ namespace LanvaNor.Tables
                     // Images are loaded only to read their pixel size, which decides the
                     // wide/narrow layout. Only OutOfMemoryException is caught, and such a detail
                     // is dropped from the report.
-                    var image = XImage.FromFile(path);
+                    using (var image = XImage.FromFile(path))
                     loadedDetails.Add(new ReportConstructionDetail(detail, image.PixelWidth, image.PixelHeight));
                 }
                 catch (OutOfMemoryException outOfMemException)
