@@ -109,7 +109,7 @@ namespace LanvaNor.Tables.EngineeringTables
         .Where(x => x.bearingLengthType == BearingLengthTypeEnum.NotSet
          && !lstMinBearings.Any(min => min.length == x.length)
          && !lstMaxBearings.Any(max => max.length == x.length))
-        .GroupBy(x => x.length)
+        .GroupBy(x => new { x.length, x.complianceType })
         .Select(x => x.First())
         .OrderBy(x => x.length)
         .ToList();
@@ -263,9 +263,8 @@ namespace LanvaNor.Tables.EngineeringTables
 
     /// <summary>
     /// Writes one row per bearing of the given type, starting at row 3, and returns how many were
-    /// written. A new table row is added only once the index passes the seven existing rows. When
-    /// the other reaction type has already run, rows up to its count exist, but this check can
-    /// still add a row that the next index does not use.
+    /// written. A new table row is added only when the index passes the rows that already exist,
+    /// including those added when the other reaction type ran.
     /// </summary>
     private int DisplayDynamicBearingValues(List<AdditionalBearing> bearingList, ComplianceTypeEnum complianceType, ref Table table, ref List<Row> rows)
     {
@@ -282,7 +281,7 @@ namespace LanvaNor.Tables.EngineeringTables
       for (int i = 0; i < count; i++)
       {
         rowIndexToAdd = startingRowIndex + i;
-        if (rowIndexToAdd >= rows_MaxrowsBeforeInsert)
+        if (rowIndexToAdd >= rows.Count)
           rows.Add(table.AddRow());
 
         var data = bearings[i];
