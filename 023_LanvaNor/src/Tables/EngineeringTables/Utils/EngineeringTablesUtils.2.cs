@@ -28,7 +28,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                         {
                             lstFilteredResult = lstCombinationResult.Where(x => x.limitState == EngineeringCombinationResult.LimitStatesEnum.LiveLoadDeflection).ToList();
                         }
-                        else if (item == ComplianceTypeRowIndices.TOTALDEFL)
+                        else if (item == ComplianceTypeRowIndices.TOTALDEFL || item == ComplianceTypeRowIndices.NEGDEFL)
                         {
                             // Negative total deflection combinations are kept here, although
                             // TOTALDEFL then ranks only by deflectionTotal.
@@ -38,9 +38,8 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                         else
                         {
                             // Moment, shear and reduced shear are taken from both Strength and
-                            // TotalLoadDeflection combinations. The same filter also reaches
-                            // NEGDEFL, so negative deflection is searched among these combinations
-                            // too.
+                            // TotalLoadDeflection combinations. NEGDEFL uses the total deflection
+                            // filter above instead.
                             lstFilteredResult = lstCombinationResult.Where(x => x.limitState == EngineeringCombinationResult.LimitStatesEnum.STRENGTH
                             || x.limitState == EngineeringCombinationResult.LimitStatesEnum.TotalLoadDeflection).ToList();
                         }
