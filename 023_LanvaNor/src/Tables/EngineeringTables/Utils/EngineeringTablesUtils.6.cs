@@ -45,6 +45,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
 
                 LoadCasesFlags localFlags = new LoadCasesFlags();
                 localFlags.IsMaximumValues = isMaximumValues;
+                localFlags.IsMetric = isMetric;
 
                 // Tension and compression share the COMPRESSION and COMBINED keys. Only the label
                 // text and the unit differ.
