@@ -302,7 +302,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                 for (int i = 0; i < Math.Ceiling((double)spanCount / ColumnCountLimit); i++)
                 {
                     loadCaseFlags.IsFirstTable = i == 0;
-                    loadCaseFlags.IsLastTable = i == 1;
+                    loadCaseFlags.IsLastTable = i == loopCount - 1;
                     var emptyRow = table.AddRow();
                     emptyRow[0].AddParagraph("");
                     List<Row> allRows = new List<Row>();
@@ -323,7 +323,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                         }
                         else
                         {
-                            maxIndex = (spanCount - (int)ColumnCountLimit) * 4;
+                            maxIndex = Math.Min(spanCount - loopIndex, (int)ColumnCountLimit) * 4;
                         }
                     }
                     // The extra 3 adds one more step of j for the closing bearing after the last
