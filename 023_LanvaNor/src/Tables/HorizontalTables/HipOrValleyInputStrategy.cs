@@ -68,11 +68,12 @@ namespace LanvaNor.Tables.HorizontalTables {
 		}
 
 		protected void DisplaySpans(Table table) {
+			Int32 spanNumber = 0;
 			for(Int32 i = 0; i < this.SpansList.Count; i++) {
 				Row row = table.AddRow();
-				// An overhang row is labelled as such; the other rows take their list position
-				// plus one, so when an overhang is present the first span is numbered 2.
-				row[0].AddParagraph(this.SpansList[i].IsOverhang ? Language.OVERHANG : (i + 1).ToString());
+				// An overhang row is labelled as such; the other rows are numbered from 1 in
+				// order, not counting the overhang row.
+				row[0].AddParagraph(this.SpansList[i].IsOverhang ? Language.OVERHANG : (++spanNumber).ToString());
 				row[1].AddParagraph(this.SpansList[i].Distance1);
 				row[2].AddParagraph(this.SpansList[i].Distance2);
 			}
