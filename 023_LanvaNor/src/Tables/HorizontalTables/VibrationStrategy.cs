@@ -30,7 +30,7 @@ namespace LanvaNor.Tables.HorizontalTables {
 			// The first column spans the width of two configured columns so the two-column table
 			// matches the width of the three-column floor-rating table.
 			TableUtils.AddColumn(table, _widths.Get("VibrationSummary", 0) + _widths.Get("VibrationSummary", 1), ParagraphAlignment.Left);
-			TableUtils.AddColumn(table, _widths.Get("VibrationSummary", 1), ParagraphAlignment.Left);
+			TableUtils.AddColumn(table, _widths.Get("VibrationSummary", 2), ParagraphAlignment.Left);
 
 			Row row = table.AddRow();
 			TableUtils.InitHeaderRow(row);
