@@ -81,7 +81,7 @@ namespace LanvaNor.Tables
 
             headerRow3[3].AddParagraph("(" + BCUnitTool.GetUnitString(forceUnits) + ")");
             headerRow3[4].AddParagraph("(" + BCUnitTool.GetUnitString(forceUnits) + ")");
-            headerRow3[5].AddParagraph("(" + BCUnitTool.GetUnitString(rotationalStiffnessUnits) + ")");
+            headerRow3[5].AddParagraph("(" + BCUnitTool.GetUnitString(forceUnits) + ")");
             headerRow3[6].AddParagraph("(" + BCUnitTool.GetUnitString(lengthUnitsMemberResults) + ")");
             headerRow3[7].AddParagraph("(" + BCUnitTool.GetUnitString(lengthUnitsMemberResults) + ")");
         }
@@ -107,7 +107,7 @@ namespace LanvaNor.Tables
             // applies, giving "(NA)".
             row[3].AddParagraph(BCUnitTool.GetString(output.positiveMoment, forceUnits, precisionMoment) + "(" + (output.positiveMomentLoadCase == -1 ? "NA" : output.positiveMomentLoadCase.ToString()) + ")");
             row[4].AddParagraph(BCUnitTool.GetString(output.negativeMoment, forceUnits, precisionMoment) + "(" + (output.negativeMomentLoadCase == -1 ? "NA" : output.negativeMomentLoadCase.ToString()) + ")");
-            row[5].AddParagraph(BCUnitTool.GetString(output.shear, rotationalStiffnessUnits, precisionForces) + "(" + (output.shearLoadCase == -1 ? "NA" : output.shearLoadCase.ToString()) + ")");
+            row[5].AddParagraph(BCUnitTool.GetString(output.shear, forceUnits, precisionForces) + "(" + (output.shearLoadCase == -1 ? "NA" : output.shearLoadCase.ToString()) + ")");
             row[6].AddParagraph(BCUnitTool.GetString(output.totalLoadDeflection, lengthUnitsMemberResults, precisionDeflection) + "(" + (output.totalLoadDeflectionLoadCase == -1 ? "NA" : output.totalLoadDeflectionLoadCase.ToString()) + ")");
             row[7].AddParagraph(BCUnitTool.GetString(output.liveLoadDeflection, lengthUnitsMemberResults, precisionDeflection) + "(" + (output.liveLoadDeflectionLoadCase == -1 ? "NA" : output.liveLoadDeflectionLoadCase.ToString()) + ")");
         }
