@@ -185,9 +185,9 @@ namespace LanvaNor.Tables
                     AddFolderName(tempFolderPath, table);
                     foreach (var mp in folder.memberPayloadColl.OrderBy(x => x.memberName))
                     {
-                        // In this branch, report data is matched by member name. In the leaf
-                        // branch below, it is matched by GUID.
-                        var member = MemberReports.FirstOrDefault(x => x.Member.memberName == mp.memberName);
+                        // In this branch, as in the leaf branch below, report data is matched by
+                        // GUID.
+                        var member = MemberReports.FirstOrDefault(x => x.Member.GUID == mp.GUID);
                         if (member != null && !member.Member.bIsWallComponent)
                         {
                             AddMemberRow(table.AddRow(), member, false);
@@ -486,6 +486,7 @@ namespace LanvaNor.Tables
             // controlRed is a field that AddMemberRow reads right after this call. This method
             // must therefore run before the row colour is decided, and it resets the flag for
             // every member.
+            if (worstControl == null) { return ""; }
             if (worstControl.percentAllowable >= 100) { controlRed = true; }
             string controlString = LanguageUtils.GetControlName(worstControl, 
                 data.Member.product.isRotated, 
