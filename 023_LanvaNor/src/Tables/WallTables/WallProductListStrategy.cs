@@ -85,7 +85,7 @@ namespace LanvaNor.Tables.WallTables
                     var row = table.AddRow();
                     // The note spans five columns from the first, i.e. all six columns of the
                     // table.
-                    row[0].MergeRight = 4;
+                    row[0].MergeRight = 5;
                     if (hasShortStudsJacksCripples)
                     {
                         row[0].AddParagraph(shortStudsJacksCrippleStr);
