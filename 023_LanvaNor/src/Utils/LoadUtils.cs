@@ -35,7 +35,7 @@ namespace LanvaNor.Utils
             // Plain loads are used only when report details exist for the member and
             // DisplayAllLoads is off. There must also be a load other than the self-weight, and no
             // side-load connections.
-            bool onlyDisplaySelfWeight = memberReportDetails != null && !memberReportDetails.DisplayAllLoads && memberLoads.Any(l => l != selfWeight) && (member.horizontalMemberPayload == null || member.horizontalMemberPayload.sideLoadConnectionColl.Count == 0);
+            bool onlyDisplaySelfWeight = memberReportDetails != null && !memberReportDetails.DisplayAllLoads && memberLoads.Any(l => l.load.loadID != 0) && (member.horizontalMemberPayload == null || member.horizontalMemberPayload.sideLoadConnectionColl.Count == 0);
             List<GenericLoad> reportLoad = onlyDisplaySelfWeight ? memberLoads : memberLoadsWithTag;
 
             // The tagged list otherwise lacks the plain self-weight, so it is appended here.
@@ -200,7 +200,7 @@ namespace LanvaNor.Utils
                             if (QualaRio.Utils.LoadUtils.IsSnowUnbalanced(comp.loadComponentTypeEnum))
                             {
                                 //if we have equal start and end
-                                if (dictSnowUnbalanced.Any(item => load.start == item.Value.Item1))
+                                if (dictSnowUnbalanced.Any(item => load.start == item.Value.Item1 && load.end == item.Value.Item2))
                                 {
                                     if (dictSnowUnbalanced.Any(item => load.end == item.Value.Item2))
                                     {
