@@ -11,13 +11,13 @@ namespace LanvaNor.Utils
     {
         /// <summary>
         /// Formats the project report date. It falls back to the current local time when the
-        /// project, the date, the year, the month or the minutes are missing or 0.
+        /// project, the date, the year, the month or the day are missing or 0.
         /// </summary>
         public static string GetReportDate(ReportGeneralInformation genInfo, bool displayWeekDay = false)
         {
             AnalysisProblems analysisProblems = genInfo.AnalysisProblems;
             DateTime Date;
-            if (analysisProblems.project == null || analysisProblems.project.reportDate == null || analysisProblems.project.reportDate.year == 0 || analysisProblems.project.reportDate.month == 0 || analysisProblems.project.reportDate.minutes == 0)
+            if (analysisProblems.project == null || analysisProblems.project.reportDate == null || analysisProblems.project.reportDate.year == 0 || analysisProblems.project.reportDate.month == 0 || analysisProblems.project.reportDate.day == 0)
             {
                 Date = DateTime.Now;
             }
