@@ -22,9 +22,13 @@ namespace LanvaNor.Utils
                 {
                     return sol;
                 }
-                if (memberPayload.entityID != null)
+            }
+            if (memberPayload.entityID != null)
+            {
+                string memberEntityID = Encoding.UTF8.GetString(memberPayload.entityID);
+                foreach (var sol in solutions.Where(sol => sol.payloadGUID != null))
                 {
-                    string memberEntityID = Encoding.UTF8.GetString(memberPayload.entityID);
+                    string solPayload = Encoding.UTF8.GetString(sol.payloadGUID);
                     if (sol.payloadGUID == memberPayload.entityID || solPayload == memberEntityID)
                     {
                         return sol;
