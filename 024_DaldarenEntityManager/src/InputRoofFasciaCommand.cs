@@ -254,6 +254,8 @@ namespace Daldaren.EntityManager
             // Abort sets Done, so the next step runs the Done branch. There, the handlers are
             // detached and interactive selection is finished.
             this.inputState = InputState.Done;
+            this.inputFasciaStartPoint = null;
+            this.inputFasciaEndPoint = null;
             this.interactiveSelectionManager.RemoveAllHighlights();
             this.interactiveHighlightManager.EndAutoLineHighlights();
             return true;
