@@ -303,9 +303,9 @@ namespace Daldaren.EntityManager
                 EntitySegment convexSeg = new EntitySegment(innerFi, innerEnd);
                 Enum oppositeEnd = innerFi.GetOppositeTrimLine(innerEnd);
                 EntitySegment oppositeSeg = new EntitySegment(innerFi, oppositeEnd);
-                // Side is tested against the outer start point while distance is measured to the
-                // inner far point, so the two edges are not handled symmetrically.
-                if (convexSeg.Eq2D.Fsign(outerRefSeg[0]) != oppositeSeg.Eq2D.Fsign(outerRefSeg[0]))
+                // Side is tested against the inner start point and distance is measured to the
+                // inner far point, matching the outer edge handling.
+                if (convexSeg.Eq2D.Fsign(innerRefSeg[0]) != oppositeSeg.Eq2D.Fsign(innerRefSeg[0]))
                 {
                     //NOTE: this condition of the if statement should not be necessary.
                     float convexDsq = convexSeg.Eq2D.DistanceSq(innerRefSeg[1]);
@@ -465,7 +465,7 @@ namespace Daldaren.EntityManager
             // if both fascias are horizontal or both fascias are not horizontal then the long one is trimmed to the shorter one
             else
             {
-                if ((fascia.RefSeg.Length()).IsLessThan(otherFascia.RefSeg.Length(), Daldaren.Shared.Units.ToleranceDistance))
+                if ((otherFascia.RefSeg.Length()).IsLessThan(fascia.RefSeg.Length(), Daldaren.Shared.Units.ToleranceDistance))
                 {
                     RoofMemberEntityUtilities.TrimOverlap(fascia, otherFascia);
                 }
