@@ -443,8 +443,8 @@ namespace BCUnits
             forcemoments.AddUnit(UnitsType.kNmFmt, 1.0, new List<string> { "N-m", "Nm", "N.m" });
             forcemoments.AddUnit(UnitsType.kkNmFmt, 1000.0, new List<string> { "kN-m", "kNm", "kN.m" });
             forcemoments.AddUnit(UnitsType.kNmmFmt, TD_MILLIMETERS, new List<string> { "N-mm", "Nmm", "N.mm" });
-            forcemoments.AddUnit(UnitsType.kKgmFmt, 0.10197162129779283, new List<string> { "kg-m", "kgm", "kg.m" });
-            forcemoments.AddUnit(UnitsType.kKgCmWSuffixFmt, 10.197162129779283, new List<string> { "kg-cm", "kgcm", "kg.cm" }, 1);
+            forcemoments.AddUnit(UnitsType.kKgmFmt, 9.80665, new List<string> { "kg-m", "kgm", "kg.m" });
+            forcemoments.AddUnit(UnitsType.kKgCmWSuffixFmt, 0.0980665, new List<string> { "kg-cm", "kgcm", "kg.cm" }, 1);
             // The rotational stiffnesses (a moment per radian; the radian has no dimension): kN-m and
             // kip-ft (1000 ft-lbs) per radian.
             forcemoments.AddUnit(UnitsType.KiloNewtonMeterPerRadian, 1000.0, new List<string> { "kN-m/rad", "kNm/rad", "kN.m/rad" });
@@ -504,7 +504,7 @@ namespace BCUnits
 
             UnitGroup stiffness = new UnitGroup(Facets.Stiffness);
             stiffness.AddUnit(UnitsType.kLbsIn2Fmt, 0.0028698146573014637, new List<string> { "lb-in²", "lb-in2", "lb-in^2" });
-            stiffness.AddUnit(UnitsType.kkNmm2Fmt, 1000.0, new List<string> { "kN-mm²", "kN-mm2", "kN-mm^2" });
+            stiffness.AddUnit(UnitsType.kkNmm2Fmt, 0.001, new List<string> { "kN-mm²", "kN-mm2", "kN-mm^2" });
             UnitGroups.Add(stiffness);
 
 			UnitGroup inertia = new UnitGroup(Facets.Inertia);
