@@ -68,7 +68,7 @@ namespace BCUnits
             {
                 if (!base.Parse(spltArr.ElementAt(0).TrimEnd(new char[] { '\'' }), out feet)) return false;
             }
-            if (spltArr.Count() > 1)
+            if (spltArr.Count() > 1 && spltArr.ElementAt(1).Length > 0)
             {
                 if (!base.Parse(spltArr.ElementAt(1).TrimEnd(new char[] { '"' }), out inches)) return false;
             }
