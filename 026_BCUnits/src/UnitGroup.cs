@@ -114,8 +114,8 @@ namespace BCUnits
 
                             string temp = input.Remove(0, length).Trim();
                             // A prefix counts only when a digit follows it; an input that is only
-                            // the prefix leaves nothing to read, and First throws on it.
-                            if (Char.IsDigit(temp.First()))
+                            // the prefix leaves nothing to read, and is not matched.
+                            if (temp.Length > 0 && Char.IsDigit(temp.First()))
                             {
                                 input = temp;
                                 return unit;
