@@ -64,7 +64,7 @@ namespace BCUnits
                 //by this point, we are not using any assembly or feet/inch prefix
                 
                 //metric using dash separator: 100-1
-                if (input.Substring(1).IndexOf('-') + 1 != input.LastIndexOf('-')) 
+                if (metricOrEngineeringSuffix && input.Substring(1).IndexOf('-') + 1 != input.LastIndexOf('-'))
                     return GetUnit(BCUnitTool.UnitsType.kBCCalcFmt);
 
                 //imperial ising space separator: 10 1/2
