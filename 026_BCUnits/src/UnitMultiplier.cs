@@ -111,7 +111,7 @@ namespace BCUnits
             int result;
             // Caret form reads as a plain integer, e.g. "-3"; otherwise the superscript form is
             // tried.
-            if (!int.TryParse(powerString, out result))
+            if (!int.TryParse(powerString.Replace(" ", ""), out result))
             {            
                 bool negative = false;
 
