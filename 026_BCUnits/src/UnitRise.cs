@@ -33,8 +33,8 @@ namespace BCUnits
 
             double wholeAngle4Times = Math.Round(4 * value, 0, MidpointRounding.AwayFromZero);
 
-            // At precision 2 the margin is 4 × 0.01 + 0.0001 = 0.0401 on four times the value.
-            double offset = 4 * Math.Pow(10, -nPrecision) + Math.Pow(10, -1 * 2 * nPrecision);
+            // At precision 2 the margin is 0.0001 on four times the value.
+            double offset = Math.Pow(10, -1 * 2 * nPrecision);
 
             if (Math.Abs(decimalAngle4Times - wholeAngle4Times) < offset)
                 originalAngle = wholeAngle4Times / 4;
