@@ -188,7 +188,7 @@ namespace LormeNix.Dashboard.UI
             // The result only decides which confirmation text is shown.
             var inUseWithOtherUsers = _userSelectedGadgetManagerBC.GetGadgetInUse(gadget, _userSelectedGadgets.Select(x => x.Gadget.Settings), LogonAPI.Instance.CurrentlyLoggedInUserId);
 
-            if (inUseWithOtherUsers)
+            if (!inUseWithOtherUsers)
             {
                 dialogResponse = (MessageBoxEx.ResultValue.Yes == MessageBoxEx.ShowQuestionMessage(string.Format(Resource.System_Delete_Confirmation_Msg, Common.Resources.Resource.Gadget_DisplayName)));
             }
@@ -360,6 +360,11 @@ namespace LormeNix.Dashboard.UI
                     // The refresh rates are set on the newly created gadget in both branches.
                     gadget.Settings.RefreshRate = item.RefreshRate;
                     gadget.RefreshRate = gadget.Settings.QueryModel.RefreshRate;
+
+                    if (!gadgetUnchanged)
+                    {
+                        gadget.Dispose();
+                    }
                 }
 
                 // This only ever switches IsInForeground on, taking the value of IsActive. It
