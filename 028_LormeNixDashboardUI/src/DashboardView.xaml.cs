@@ -176,7 +176,8 @@ namespace LormeNix.Dashboard.UI
 				// focus, so the reason can be entered first.
 				if (currentWindow is RequiredReasonDialog)
 				{
-					currentWindow.Deactivated += (s, e) => Dispatcher.BeginInvoke((Action)SaveChanges);
+					currentWindow.Deactivated -= OnReasonDialogDeactivated;
+					currentWindow.Deactivated += OnReasonDialogDeactivated;
 				}
 				else if (!WindowIsOwned(currentWindow))
 				{
@@ -188,6 +189,12 @@ namespace LormeNix.Dashboard.UI
 					}
 				}
 			}
+		}
+
+		private void OnReasonDialogDeactivated(object sender, EventArgs e)
+		{
+			((Window)sender).Deactivated -= OnReasonDialogDeactivated;
+			Dispatcher.BeginInvoke((Action)SaveChanges);
 		}
 
 		private bool WindowIsOwned(Window currentWindow)
