@@ -45,9 +45,9 @@ public partial class GadgetDockingItemView : UserControl
             // A saved absolute height is kept only when the new gadget has quick filter items;
             // otherwise the row collapses to 0.
             var height = (_rowDefinition.Height.IsAbsolute && newViewModel.QuickFilterItems.Any()) ? _rowDefinition.Height.Value : 0;
-            // Auto ignores the numeric value, so the row sizes to its content while the value
-            // stays stored in the row height.
-            _rowDefinition.Height = new GridLength(height, GridUnitType.Auto);
+            // A saved height, or 0 without quick filter items, is applied as pixels; a gadget with
+            // items and no saved height keeps the row sized to its content.
+            _rowDefinition.Height = (_rowDefinition.Height.IsAbsolute || !newViewModel.QuickFilterItems.Any()) ? new GridLength(height, GridUnitType.Pixel) : GridLength.Auto;
         }
     }
 }
