@@ -466,8 +466,7 @@ namespace LormeNix.Dashboard.UI.Docking
                     }
 
                     // Re-applying the cap resets paging to page one when a limit is set. It also
-                    // attaches OnGadgetBasePropertyChanged again, so the handler can end up
-                    // subscribed more than once.
+                    // keeps OnGadgetBasePropertyChanged attached exactly once.
                     SetGadgetMaximumResultsActive();
                     UpdateUI();
                 }
@@ -508,6 +507,7 @@ namespace LormeNix.Dashboard.UI.Docking
                 if (Set(ref _isActive, value, "IsActive"))
                 {
                     SetGadgetIsActive();
+                    IsActiveChanged(this, EventArgs.Empty);
                 }
             }
         }
@@ -1145,8 +1145,12 @@ namespace LormeNix.Dashboard.UI.Docking
         /// </summary>
         private void ShowMore()
         {
-            // This assumes paging is active. A null page throws here, although CanShowMore does
-            // not check the page.
+            // A null page means all results are already shown, so there is no further page.
+            if (!_gadget.PageOfMaxNumberOfResults.HasValue)
+            {
+                return;
+            }
+
             _gadget.PageOfMaxNumberOfResults = _gadget.PageOfMaxNumberOfResults.Value + 1;
             _gadget.Refresh();
             // The status text is refreshed at Background priority so it reads the row count after
@@ -1194,11 +1198,12 @@ namespace LormeNix.Dashboard.UI.Docking
                 Gadget.PageOfMaxNumberOfResults = 1;
             }
 
-            // This subscription adds to the one made in the Gadget setter, and the handler is then
-            // attached more than once.
+            // Any earlier subscription, such as the one made in the Gadget setter, is detached
+            // first so the handler is attached only once.
             var oldGadget = Gadget as GadgetBase;
             if (oldGadget != null)
             {
+                oldGadget.PropertyChanged -= OnGadgetBasePropertyChanged;
                 oldGadget.PropertyChanged += OnGadgetBasePropertyChanged;
             }
         }
