@@ -248,7 +248,23 @@ namespace LormeNix.Dashboard.UI.Docking
             // returning the cached instance.
             ManagerBCHelper.FlushObjectFromCache(gadgetDisplay.QueryModel, EntityCacheFactory.Instance.GetCache<QueryModel>());
 
-            return _queryModelManagerBC.Get(gadgetDisplay.QueryModel.Id, null, false);
+            QueryModel refreshed = _queryModelManagerBC.Get(gadgetDisplay.QueryModel.Id, null, false);
+
+            // The query is still listed, so its entries are rebuilt to keep it in the toolbox.
+            if (_gadgets.Contains(gadgetDisplay.QueryModel))
+            {
+                foreach (GadgetToolboxDisplayModel displayModel in _gadgetDisplays.Where(x => x.QueryModel == gadgetDisplay.QueryModel).ToList())
+                {
+                    _gadgetDisplays.Remove(displayModel);
+                }
+
+                foreach (GadgetToolboxDisplayModel displayModel in _displayBuilder.Build(gadgetDisplay.QueryModel))
+                {
+                    _gadgetDisplays.Add(displayModel);
+                }
+            }
+
+            return refreshed;
         }
 
         private void GadgetPropertyChanged(object sender, PropertyChangedEventArgs e)
