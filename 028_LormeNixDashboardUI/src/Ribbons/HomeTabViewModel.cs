@@ -100,6 +100,7 @@ namespace LormeNix.Dashboard.UI.Ribbons
             // CanToggleMdi also sets each radio button's checked state, so the command must be
             // re-queried whenever MdiType changes for the Tabbed/Standard buttons to follow it.
             _toggleMdiCommand = new DelegateCommand<ActiproSoftware.Windows.Controls.Ribbon.Input.ICheckableCommandParameter>(ToggleMdi, CanToggleMdi);
+            _controller.MdiType.PropertyChanged += MdiTypeChanged;
             _arrangeCommand = new DelegateCommand<Arrangement?>(ArrangeDashboard);
             _updateCommands = updateCommands;
             _interactiveConditionsCommands = interactiveConditionsCommands;
@@ -192,11 +193,12 @@ namespace LormeNix.Dashboard.UI.Ribbons
         #region Event Handlers
 
         /// <summary>
-        /// Undoes the subscription made in the constructor.
+        /// Undoes the subscriptions made in the constructor.
         /// </summary>
         public void Cleanup()
         {
             ApplicationModel.Instance.NotificationCountChanged -= NotificationCountChanged;
+            _controller.MdiType.PropertyChanged -= MdiTypeChanged;
         }
 
         #endregion Event Handlers
@@ -312,6 +314,11 @@ namespace LormeNix.Dashboard.UI.Ribbons
         {
             UpdateNotificationCount();
 
+        }
+
+        private void MdiTypeChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            _toggleMdiCommand.RaiseCanExecuteChanged();
         }
 
         #endregion Methods
