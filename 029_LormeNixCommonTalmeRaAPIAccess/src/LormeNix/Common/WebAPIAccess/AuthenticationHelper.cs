@@ -46,7 +46,7 @@ namespace LormeNix.Common.WebAPIAccess
             catch (AdalException exc)
             {
                 // For these codes the user sees a message box, then null is returned below; other
-                // ADAL errors return null with no message.
+                // ADAL errors are traced and return null with no message box.
                 if (exc.ErrorCode == "user_interaction_required" || exc.ErrorCode == "failed_to_acquire_token_silently")
                 {
                     System.Windows.Forms.MessageBox.Show("Please sign in first");
@@ -57,6 +57,7 @@ namespace LormeNix.Common.WebAPIAccess
                 }
                 else
                 {
+                    System.Diagnostics.Trace.TraceError(exc.ToString());
                     return null;
                 }
             }
