@@ -15,12 +15,13 @@ namespace LormeNix.Common.WebAPIAccess
         {
             try
             {
-                // Any error from the constructor is dropped, leaving Client null; Execute then
+                // Any error from the constructor is traced, leaving Client null; Execute then
                 // returns default(T).
                 Client = new RestClient(serviceLocation);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
             }
         }
 
