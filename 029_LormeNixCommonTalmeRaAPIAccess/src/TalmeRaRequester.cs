@@ -781,12 +781,12 @@ namespace LormeNix.Common.TalmeRaAPIAccess
         public int GetCurrentOwningOrganizationId(string serviceLocation)
         {
             CurrentUserResponse currentUser = GetCurrentUser(serviceLocation, null);
-            if (currentUser != null)
+            if (currentUser?.DefaultOrganization != null)
             {
                 return currentUser.DefaultOrganization.OrganizationId;
             }
-            // -1 stands for no user found, and callers must test for it before using the value as
-            // an id.
+            // -1 stands for no user or no default organisation found, and callers must test for it
+            // before using the value as an id.
             return -1;
         }
 
