@@ -275,6 +275,7 @@ namespace BCGenericAPI
             {
                 StartProcess();
                 StartAnalysisFcd();
+                _disposed = false;
             }
             else if (_analysisFcdService == null)
             {
