@@ -173,9 +173,9 @@ namespace BCGenericAPI
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Logger.Log(ex, "BCGenericAPI - RunFloorAnalysis failed. Please verify the exception.", LoggingLevel.Error);
                 return null;
             }
 
