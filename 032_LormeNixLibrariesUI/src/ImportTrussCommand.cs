@@ -118,6 +118,10 @@ namespace LormeNix.Libraries.UI
 					{
 						System.Windows.Forms.MessageBox.Show(ex.Message, "Unauthorized Access Exception", MessageBoxButtons.OK);
 					}
+					else
+					{
+						System.Windows.Forms.MessageBox.Show(ex.Message, "Import Error", MessageBoxButtons.OK);
+					}
 				}
 
 				if (fileNames != null)
