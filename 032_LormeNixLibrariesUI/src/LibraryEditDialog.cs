@@ -245,7 +245,10 @@ namespace LormeNix.Libraries.UI
 			// Enter acts as a click on Create/Rename.
 			if (key == '\r')
 			{
-				this.Button_Click(this.buttonNew, new EventArgs());
+				if (this.buttonNew.Enabled)
+				{
+					this.Button_Click(this.buttonNew, new EventArgs());
+				}
 				e.Handled = true;
 			}
 		}
@@ -325,7 +328,7 @@ namespace LormeNix.Libraries.UI
 			{
 				// With no selection the button creates a new library, which needs a non-empty
 				// name.
-				this.buttonNew.Enabled = (this.textBoxLibraryName.Text == string.Empty) ? false : true;
+				this.buttonNew.Enabled = (this.textBoxLibraryName.Text.Trim() == string.Empty) ? false : true;
 				this.buttonNew.Text = Resource.CreateButtonText;
 				this.buttonDelete.Enabled = false;
 
@@ -372,8 +375,8 @@ namespace LormeNix.Libraries.UI
 			{
 				if (item == null)
 				{
-					// Whitespace is trimmed here, but the rename branch below uses the text as
-					// typed.
+					// Whitespace is trimmed here, but the rename branch below uses the row's own
+					// name.
 					string name = this.textBoxLibraryName.Text.Trim();
 
 					item = new LibraryListItem(name, LibraryState.New);
@@ -388,9 +391,9 @@ namespace LormeNix.Libraries.UI
 				}
 				else
 				{
-					// The row is marked Renamed before the rename dialog opens, and it keeps that
-					// state even if the dialog is cancelled.
-					item.DisplayText = this.textBoxLibraryName.Text;
+					// The row is marked Renamed before the rename dialog opens, and returns to
+					// UpToDate if the dialog is cancelled.
+					string oldName = item.DisplayText;
 					item.State = LibraryState.Renamed;
 
 					this.listBoxLibraries.Invalidate();
@@ -400,14 +403,18 @@ namespace LormeNix.Libraries.UI
 					{
 						string newName = renameDialog.NewLibraryName;
 
-						// By this point DisplayText already holds the text box value from above,
-						// and that value is passed as the old name.
-						this.viewModel.UpdateTrussLibraryName(item.DisplayText, newName, false);
-						this.viewModel.TrussLibraryNames.Remove(item.DisplayText);
+						// The row's original name is passed as the old name.
+						this.viewModel.UpdateTrussLibraryName(oldName, newName, false);
+						this.viewModel.TrussLibraryNames.Remove(oldName);
 						this.viewModel.TrussLibraryNames.Add(newName);
 
 						item = new LibraryListItem(newName, LibraryState.New);
 						this.listBoxLibraries.Items.Add(item);
+					}
+					else
+					{
+						item.State = LibraryState.UpToDate;
+						this.listBoxLibraries.Invalidate();
 					}
 				}
 
