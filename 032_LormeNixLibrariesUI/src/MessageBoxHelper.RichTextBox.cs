@@ -38,6 +38,7 @@ namespace LormeNix.Libraries.UI
 
     public static DialogResult Show(string caption, string msgText, string filePath)
     {
+      RichTextMessageBox.returnValue = DialogResult.Cancel;
       RichTextMessageBox.box = new RichTextMessageBox();
       RichTextMessageBox.box.Text = caption;
       RichTextMessageBox.box.richTextBox_Message.Text = msgText;
@@ -45,6 +46,7 @@ namespace LormeNix.Libraries.UI
       // Export is offered only when a file path is given.
       RichTextMessageBox.box.button_Export.Visible = !string.IsNullOrEmpty(filePath);
       RichTextMessageBox.box.ShowDialog();
+      RichTextMessageBox.box.Dispose();
 
       return RichTextMessageBox.returnValue;
     }
@@ -62,10 +64,17 @@ namespace LormeNix.Libraries.UI
       string contents = String.Join(Environment.NewLine, this.richTextBox_Message.Lines);
       // Overwrites any existing file at that path; Process.Start then opens it with the program
       // associated with its extension.
-      File.WriteAllText(this.errorLogPath, contents);
+      try
+      {
+        File.WriteAllText(this.errorLogPath, contents);
 
-      // Open the text file
-      Process.Start(this.errorLogPath);
+        // Open the text file
+        Process.Start(this.errorLogPath);
+      }
+      catch (Exception ex)
+      {
+        MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+      }
     }
 
     protected override void Dispose(bool disposing)
