@@ -145,6 +145,7 @@ namespace LormeNix.Libraries.UI
                     this.navigator.Visible = false;
                     this.librarySelectionComboBox.Visible = true;
                     this.librarySelectionComboBox.Location = new Point(0, 3);
+                    this.librarySelectionComboBox.SelectedIndexChanged += new EventHandler(LibrarySelectionComboBox_Selection);
                 }
 
                 else
@@ -555,9 +556,13 @@ namespace LormeNix.Libraries.UI
                     throw new Exception("Process did not start correctly.");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                process.Dispose();
+                XtraMessageBox.Show(ex.Message, Resource.OpenInElevation, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
+            process.Dispose();
             var queueManager = new TaskMessageQueueManager();
             System.Messaging.MessageQueue taskQueue = queueManager.getQueue(".\\private$\\TaskNotifications");
             // Receive blocks until a message arrives on the TaskNotifications queue. This handler
@@ -829,6 +834,10 @@ namespace LormeNix.Libraries.UI
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && defaultToolTipController1 != null)
+            {
+                defaultToolTipController1.DefaultController.BeforeShow -= ToolTipController_BeforeShow;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
