@@ -130,6 +130,8 @@ namespace LormeNix.Libraries.UI
 				selectedTrussMatch = selectionDialog.SelectedTrussMatch;
 			}
 
+			selectionDialog.Dispose();
+
 			return selectedTrussMatch;
 		}
 
@@ -156,6 +158,8 @@ namespace LormeNix.Libraries.UI
 			{
 				selectedTrussMatches = selectionDialog.AllSelectedTrussMatches;
 			}
+
+			selectionDialog.Dispose();
 
 			return selectedTrussMatches;
 		}
@@ -190,10 +194,12 @@ namespace LormeNix.Libraries.UI
 					outputArgs.SaveAsScheme = manageDialog.SaveAsScheme;
 					outputArgs.UtilizeTrussLibraries = manageDialog.UtilizeTrussLibraries;
 				}
+				manageDialog.Dispose();
 				// Returns true on OK even when no library name was chosen.
 				return true;
 			}
 
+			manageDialog.Dispose();
 			return false;
 		}
 	}
@@ -235,6 +241,8 @@ namespace LormeNix.Libraries.UI
 			if (dialogResult == System.Windows.Forms.DialogResult.OK)
 			{
 				WaitCursor.Enabled = true;
+				try
+				{
 
 				this.savedPath = dialog.SelectedPath;
 				
@@ -296,10 +304,13 @@ namespace LormeNix.Libraries.UI
 						
 						ImportExportHelpers.SaveTrussesToFile(fileName, persistedTrusses);
 						
-						// The cursor is reset only after a file is saved. It stays on if the last
-						// library is skipped or has no trusses.
-						WaitCursor.Enabled = false;
 					}
+				}
+				}
+				finally
+				{
+					// The cursor is reset once the export ends, however it ends.
+					WaitCursor.Enabled = false;
 				}
 			}
 		}
