@@ -249,8 +249,8 @@ namespace LormeNix.Libraries.UI
         internal bool RemoveAllTrusses()
         {
             TrussLibraryManagerBC.DeleteTrussesFromLibrary(this.TrussesFilteredByLibrary.Select(t => t.TrussID), BlocksID);
+            allTrusses.RemoveAll(t => trussList.Contains(t));
             trussList.Clear();
-            allTrusses.Clear();
             OnPropertyChanged("Trusses");
             return true;
         }
