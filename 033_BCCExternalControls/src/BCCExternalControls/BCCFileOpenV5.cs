@@ -91,7 +91,7 @@ namespace BCCExternalControls
         public BCCFileOpenV5(DisplayDordatixImportFileDialogProperties props) 
         {
             // Only this constructor sets displayProperties, so only a dialog built from props gets
-            // FilePath written back when Open is clicked.
+            // FilePath written back when a file is opened.
             ConstructionHelper(props.ContainedProperties.BccService, props.ContainedProperties.FileTypeMap, props.ContainedProperties.DefaultFileType, props.ContainedProperties.AttachementType, props.ContainedProperties.TitleText, props.ContainedProperties.ButtonText);
             displayProperties = props;
         }
@@ -350,10 +350,10 @@ namespace BCCExternalControls
                 {
                     fileType.Items.Add(key);
                 }
-                // Picks the first key listed, which need not be the defaultFileType given to the
-                // constructor. _selectedExtensionFilter keeps the constructor's choice until the
-                // user changes the file type.
-                fileType.SelectedIndex = 0;
+                // Picks the key whose extension list is the one chosen in the constructor, so the
+                // selector matches the filter applied to the grid. _selectedExtensionFilter keeps
+                // the constructor's choice until the user changes the file type.
+                fileType.SelectedItem = _fileTypeMap.First(kv => kv.Value == _selectedExtensionFilter).Key;
             }
         }
 
@@ -669,6 +669,7 @@ namespace BCCExternalControls
                 }
             }
 
+            g.Dispose();
             return maxWidth;
         }
 
@@ -753,8 +754,8 @@ namespace BCCExternalControls
         }
 
         /// <summary>
-        /// Attached to CellDoubleClick. It downloads and closes like Open, but does not write
-        /// displayProperties.FilePath.
+        /// Attached to CellDoubleClick. It downloads and closes like Open, and writes
+        /// displayProperties.FilePath the same way.
         /// </summary>
         private void dataGridViewSelection_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
@@ -773,6 +774,10 @@ namespace BCCExternalControls
                 _fileToAccess = _bccIntegration.FileDownload(locID, projID, attID, attName, workspaceFolder);
 
                 DialogResult = DialogResult.OK;
+                if (displayProperties != null)
+                {
+                    displayProperties.FilePath = _fileToAccess;
+                }
                 Close();
             }
         }
