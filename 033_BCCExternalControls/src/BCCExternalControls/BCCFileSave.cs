@@ -240,6 +240,7 @@ namespace BCCExternalControls
                     width = newWidth;
                 }
             }
+            g.Dispose();
             senderComboBox.DropDownWidth = width;
 
         }
