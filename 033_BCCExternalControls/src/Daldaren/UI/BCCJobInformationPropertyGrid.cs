@@ -108,6 +108,7 @@ namespace Daldaren.UI
                 // because isNewJobInfoProps stays false.
                 style = GetBCCJobInformationPropertyGridSingleObjectStyle(null);
                 this.propertyGrid.SetSelectedGridObject(null);
+                _jobInfoProps = null;
             }
             if (isNewJobInfoProps)
             {
@@ -132,8 +133,8 @@ namespace Daldaren.UI
             BCCDesignServiceTicketCreation designDataDlg = new BCCDesignServiceTicketCreation(props);
             if (designDataDlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                // If the post returns null, the picker is discarded and the ticket stays as the
-                // dialog left it.
+                // If the post returns null, the picker is discarded and the previous ticket is
+                // put back.
                 BCCJobInformationPicker dstPicker = new BCCJobInformationPicker();
                 IDesignServiceTicketData dstData = props.ContainedProperties.DesignServiceTicket;
                 dstData.DisplayId = "";//reset the display id to nothing to prevent throwing the action log off. New dsts do not need an id upon posting.
@@ -153,6 +154,10 @@ namespace Daldaren.UI
                     props.DesignServiceTicket = dstPicker;
                     //turn the attatch button back off
                     props.ContainedProperties.DesignTicketAttatchmentStatus = false;
+                }
+                else
+                {
+                    props.ContainedProperties.DesignServiceTicket = tempDataTicket;
                 }
             }
             else
@@ -224,10 +229,11 @@ namespace Daldaren.UI
 
                     job.SetSettings<DisplayBCCJobInformationProperties>(new DisplayBCCJobInformationProperties(job.BCCJobInfoProperties.ContainedProperties));
                     job.SetSettings<DisplayBCCAnnotationProperties>(new DisplayBCCAnnotationProperties(job.BCCJobInfoProperties.ContainedProperties));
+                    _jobInfoProps = null;
                 }
             }
-            // Contained properties are updated in place, so the reference check in the update
-            // usually finds no change and the grid is not reinitialized.
+            // Contained properties are updated in place, so the cached reference is cleared above
+            // to make the update reinitialize the grid.
             this.UpdateBCCJobInformationPropertyGrid(_jobPortal);
         }
 
