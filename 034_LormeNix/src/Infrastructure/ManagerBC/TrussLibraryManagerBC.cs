@@ -484,9 +484,14 @@ namespace LormeNix.Infrastructure.ManagerBC
             }
 
             // Duplicates are allowed on this path, so the save is never rejected for a repeated
-            // label or a matching truss. Any broken rules returned by the add are discarded, and
-            // the method still returns true.
-            SaveTLPersistToLibrary(persist, libraryName, blockID);
+            // label or a matching truss. Any broken rules returned by the add make the method
+            // return false with an empty id.
+            var saveResults = SaveTLPersistToLibraryWithRules(persist, libraryName, blockID);
+            if (saveResults.Count > 0)
+            {
+                newTrussId = Guid.Empty;
+                return false;
+            }
 
             //Set the new file Guid output parameter, if needed
             if (replaceLibraryTruss || returnLibraryTrussId)
@@ -502,6 +507,11 @@ namespace LormeNix.Infrastructure.ManagerBC
         }
 
         private static void SaveTLPersistToLibrary(TLPersist persist, string libraryName, Guid blockID)
+        {
+            SaveTLPersistToLibraryWithRules(persist, libraryName, blockID);
+        }
+
+        private static IList<BrokenRule> SaveTLPersistToLibraryWithRules(TLPersist persist, string libraryName, Guid blockID)
         {
             //Serialize the persist into a byte array
             var serializedData = DeserializationHelpers.ObjectToByteArray(persist);
@@ -522,7 +532,7 @@ namespace LormeNix.Infrastructure.ManagerBC
             var metaData = extractor.ExtractMetaData();
 
             //Call the add truss to library to save the TrussMetaData
-            AddTrussToLibrary(metaData, blockID, true, libraryName);
+            return AddTrussToLibrary(metaData, blockID, true, libraryName);
         }
 
         public static void SaveTLPersistsToLibrary(List<TLPersist> persists, string libraryName, Guid blockID)
