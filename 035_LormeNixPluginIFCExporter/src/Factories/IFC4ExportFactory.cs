@@ -201,8 +201,8 @@ namespace LormeNix.Plugin.IFCExporter.Factories
                 // wins.
                 if (args != null && args.CreationTags != null && args.CreationTags.Any())
                 {
-                    element.Tag = args.CreationTags.FirstOrDefault(m => m.Name.Contains(Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.BUILDINGTAG))).Value.ToString();
-                    element.Description = args.CreationTags.FirstOrDefault(m => m.Name.Contains(Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.LOCATIONTAG))).Value.ToString();
+                    element.Tag = args.CreationTags.FirstOrDefault(m => m.Name.Contains(Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.BUILDINGTAG)))?.Value.ToString();
+                    element.Description = args.CreationTags.FirstOrDefault(m => m.Name.Contains(Daldaren.LocalizedStrings.Strings.Text(Daldaren.LocalizedStrings.Strings.ID.LOCATIONTAG)))?.Value.ToString();
                 }
             }
         }
@@ -1017,11 +1017,10 @@ namespace LormeNix.Plugin.IFCExporter.Factories
                 if (ps != null)
                 {
                     AGeometry.Point3D psPoint = ps.Transform(new AGeometry.Point3D());
-                    // These LeftEnd coordinates are written in internal units, with no export
-                    // conversion.
-                    ifcElementAssembly.SetPropertySingleValue("LormeNix_PSet_LeftEnd", "X", new IfcText(psPoint.X.ToString()));
-                    ifcElementAssembly.SetPropertySingleValue("LormeNix_PSet_LeftEnd", "Y", new IfcText(psPoint.Y.ToString()));
-                    ifcElementAssembly.SetPropertySingleValue("LormeNix_PSet_LeftEnd", "Z", new IfcText(psPoint.Z.ToString()));
+                    // These LeftEnd coordinates are written in export units.
+                    ifcElementAssembly.SetPropertySingleValue("LormeNix_PSet_LeftEnd", "X", new IfcText(unitsConverter.InternalToExportDistance(psPoint.X).ToString()));
+                    ifcElementAssembly.SetPropertySingleValue("LormeNix_PSet_LeftEnd", "Y", new IfcText(unitsConverter.InternalToExportDistance(psPoint.Y).ToString()));
+                    ifcElementAssembly.SetPropertySingleValue("LormeNix_PSet_LeftEnd", "Z", new IfcText(unitsConverter.InternalToExportDistance(psPoint.Z).ToString()));
                 }
 
                 if (propertyExporter != null)
@@ -1637,9 +1636,9 @@ namespace LormeNix.Plugin.IFCExporter.Factories
 
                             CreateGlobalId(roofPanelArg.ID, ifcRoofPanel);
 
-                            // Roof panel vertices are transformed before conversion, unlike other
-                            // elements, which rely only on placement.
-                            IfcFacetedBrep geometryRepr = (IfcFacetedBrep)CreateBrepFromMesh(roofPanelArg.Mesh, roofPanelArg.Color, roofPanelArg.Transform);
+                            // Roof panel vertices stay untransformed, like other elements, which
+                            // rely only on placement.
+                            IfcFacetedBrep geometryRepr = (IfcFacetedBrep)CreateBrepFromMesh(roofPanelArg.Mesh, roofPanelArg.Color);
                             IfcShapeRepresentation geometryShape = model.Instances.New<IfcShapeRepresentation>();
                             geometryShape.ContextOfItems = (IfcRepresentationContext)model.Instances.FirstOrDefault<IfcProject>()?.ModelContext;
                             geometryShape.RepresentationType = BREP;
