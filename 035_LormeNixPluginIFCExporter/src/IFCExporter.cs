@@ -94,8 +94,10 @@ namespace LormeNix.Plugin.IFCExporter
             // export, with no option to hide it. LOD2-only users export without any prompt.
             if (trussLOD3Licensed || trussLOD4Licensed || wallLOD3Licensed || wallLOD4Licensed)
             {
-                CopyrightWarning warning = new CopyrightWarning();
-                return warning.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+                using (CopyrightWarning warning = new CopyrightWarning())
+                {
+                    return warning.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+                }
             }
             return true;
         }
@@ -292,8 +294,9 @@ namespace LormeNix.Plugin.IFCExporter
             {
                 // The save runs before the error loop below, so an exception message caught in
                 // SaveModel is still published to the user.
+                var errorCount = _errors.Count;
                 SaveModel(_exportFactory.Model, fileName);
-                results = true;
+                results = _errors.Count == errorCount;
             }
 
             // GetFileName keeps the extension; only the directory part is removed.
@@ -306,6 +309,7 @@ namespace LormeNix.Plugin.IFCExporter
             // The per-export checker and factory are dropped so a later call cannot reuse state
             // from this job.
             _visibilityChecker = null;
+            _exportFactory.Model?.Dispose();
             _exportFactory = null;
 
             return results;
