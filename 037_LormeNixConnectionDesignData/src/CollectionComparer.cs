@@ -64,10 +64,10 @@ namespace LormeNix.ConnectionDesign.Data
                     }
                     else
                     {
-                      retVal = Object.Equals(list1SubCollection, list2SubCollection);
+                      retVal = Object.Equals(leftObject, rightobject);
                     }
                   }
-                  else if (type1.IsValueType)
+                  else if (type1.IsValueType || leftObject is string)
                   {
                     retVal = leftObject.Equals(rightobject);
                   }
@@ -135,6 +135,10 @@ namespace LormeNix.ConnectionDesign.Data
     private static bool PropertyEquals(Object obj1, Object obj2, PropertyInfo property)
     {
       bool retVal;
+      if (property.GetIndexParameters().Length > 0)
+      {
+        return true;
+      }
       object left = property.GetValue(obj1, null);
       object right = property.GetValue(obj2, null);
 
@@ -149,7 +153,7 @@ namespace LormeNix.ConnectionDesign.Data
         }
         else
         {
-          retVal = Object.Equals(leftProperty, rightProperty);
+          retVal = Object.Equals(left, right);
         }
       }
       else
