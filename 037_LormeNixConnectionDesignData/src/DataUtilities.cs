@@ -295,10 +295,10 @@ namespace LormeNix.ConnectionDesign.Data
 				// cache check above expects.
 				ArrayList availabilityList = new ArrayList(3);
 				availabilityList.Add(xmlDatabase.GetCountry());
-				availabilityList.Add(guidList);
-				availabilityList.Add(nameList);
-				availabilityList.Add(descList);
-				availabilityList.Add(groupIdList);
+				availabilityList.Add(new List<Guid>(guidList));
+				availabilityList.Add(new List<string>(nameList));
+				availabilityList.Add(new List<string>(descList));
+				availabilityList.Add(new List<int>(groupIdList));
 
 				// Every call that misses the cache stores a new entry here, including when it
 				// found no connectors, so empty results are cached as well.
@@ -328,7 +328,7 @@ namespace LormeNix.ConnectionDesign.Data
 					// It is returned only if it reports a valid database, so callers get either a
 					// valid manager or null.
 					HangerDataManager localHangerManager = HangerDataCache.GetHangerDataManager(xmlDataAccess.GetRegion(), country, manufacturer, false);
-					if (localHangerManager.IsValidDatabase())
+					if ((localHangerManager != null) && (localHangerManager.IsValidDatabase()))
 					{
 						hangerDataManager = localHangerManager;
 					}
@@ -656,9 +656,8 @@ namespace LormeNix.ConnectionDesign.Data
 		/// <param name="sortedEntityTypeCollection">The sorted collection of entity types.</param>
 		public static void SortEntityTypeDataCollections(FactoryFitProductCollection factoryFitProductCollection, EntityTypeCollection sortedEntityTypeCollection)
 		{
-			// Sorting is skipped when there is only one product. That product's entity type
-			// collections then stay unsorted and their obsolete ids are not remapped.
-			if ((sortedEntityTypeCollection != null) && (factoryFitProductCollection != null) && (factoryFitProductCollection.Count > 1))
+			// Sorting is skipped when there are no products.
+			if ((sortedEntityTypeCollection != null) && (factoryFitProductCollection != null) && (factoryFitProductCollection.Count > 0))
 			{
 				foreach (FactoryFitProduct factoryFitProduct in factoryFitProductCollection)
 				{
@@ -675,8 +674,8 @@ namespace LormeNix.ConnectionDesign.Data
 		/// <param name="sortedEntityTypeCollection">The sorted collection of entity types.</param>
 		public static void SortEntityTypeDataCollections(ProductTypeUsageCollection productTypeUsageCollection, EntityTypeCollection sortedEntityTypeCollection)
 		{
-			// As with factory fit products, a single product type usage is left unsorted and its
-			// obsolete entity type ids are not remapped.
+			// A single product type usage is left unsorted and its obsolete entity type ids are
+			// not remapped.
 			if ((sortedEntityTypeCollection != null) && (productTypeUsageCollection != null) && (productTypeUsageCollection.Count > 1))
 			{
 				foreach (ProductTypeUsage productTypeUsage in productTypeUsageCollection)
