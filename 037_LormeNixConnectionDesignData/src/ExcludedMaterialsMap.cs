@@ -122,7 +122,8 @@ namespace LormeNix.ConnectionDesign.Data
 
             Node = from.Node;   //this node is used in error message, if last update to this object fails
             Id = from.Id;
-            // ExcludedUsage is not copied here, while the copy constructor does copy it.
+            // ExcludedUsage is copied here, as the copy constructor also copies it.
+            _excludedUsage = from.ExcludedUsage;
             _materialCategoryType = from.MaterialCategoryType;
             _applicationCategoryId = from.ApplicationCategoryId;
 
