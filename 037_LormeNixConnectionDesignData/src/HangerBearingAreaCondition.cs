@@ -1,5 +1,6 @@
 using LormeNix.ConnectionDesign.Objects;
 using System;
+using System.Globalization;
 
 namespace LormeNix.ConnectionDesign.Data
 {
@@ -44,8 +45,8 @@ namespace LormeNix.ConnectionDesign.Data
 
             float value;
             // Only parameters[1] is read. A missing or unparsable value leaves Bottom null.
-            // Parsing uses the current culture.
-            if (parameters.Length > 1 && float.TryParse(parameters[1], out value))
+            // Parsing uses the invariant culture.
+            if (parameters.Length > 1 && float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 Bottom = value;
             }
