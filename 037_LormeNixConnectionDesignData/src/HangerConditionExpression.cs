@@ -94,7 +94,7 @@ namespace LormeNix.ConnectionDesign.Data
                 }
 
                 // A whole expression without separators is always taken as a single condition name
-                if (endIdx == -1 && (startIdx == 0 || startIdx < expression.Length - 1))
+                if (endIdx == -1 && (startIdx == 0 || startIdx < expression.Length))
                 {
                     string conditionName = expression.Substring(startIdx, expression.Length - startIdx);
                     if (conditionName.Length > 0 && condtitionNameLookupTable.ContainsKey(conditionName.ToLower()))
@@ -123,7 +123,7 @@ namespace LormeNix.ConnectionDesign.Data
                     {
                         ConditionTokenList.RemoveAt(0);
                     }
-                    if (ConditionTokenList[ConditionTokenList.Count - 1] != ConditionToken.Condition)
+                    if (ConditionTokenList.Count > 0 && ConditionTokenList[ConditionTokenList.Count - 1] != ConditionToken.Condition)
                     {
                         ConditionTokenList.RemoveAt(ConditionTokenList.Count - 1);
                     }
