@@ -260,7 +260,8 @@ namespace LormeNix.ConnectionDesign.Data
                 SetSpecialHanger();
             }
 
-            ShowIfError();
+            if (showErrorMessage)
+                ShowIfError();
         }
 
         /// <summary>
@@ -318,10 +319,13 @@ namespace LormeNix.ConnectionDesign.Data
                 {
                     // Setting XmlResolver to null stops the reader from resolving external
                     // entities or DTDs named in the embedded XML.
-                    XmlTextReader textReader = new XmlTextReader(xmlStream);
-                    textReader.XmlResolver = null;
                     XmlDocument xmlDoc = new XmlDocument();
-                    xmlDoc.Load(textReader);
+                    using (xmlStream)
+                    using (XmlTextReader textReader = new XmlTextReader(xmlStream))
+                    {
+                        textReader.XmlResolver = null;
+                        xmlDoc.Load(textReader);
+                    }
 
                     // Read data into XmlDataBase.
                     xmlDB = new XmlDatabaseCore(xmlDoc);
@@ -553,7 +557,7 @@ namespace LormeNix.ConnectionDesign.Data
                                 // 2) If the connector name string starts with the hanger name in the Xml file
                                 if (nameStart.StartsWith(materialName))
                                 {
-                                    string otherPart = connectorName.Replace(materialName, "").Trim();
+                                    string otherPart = connectorName.Substring(materialName.Length).Trim();
 
                                     // 3) And we can find the fixing portion in our Xml                                        
                                     if (GetFixingId(materialName, otherPart) != Guid.Empty)
@@ -1895,11 +1899,11 @@ namespace LormeNix.ConnectionDesign.Data
             string hangerName = string.Empty;
             if (_hangerNameLookup.Count > 0)
             {
-                // Dictionary order is not guaranteed, and this loop leaves the last enumerated
-                // name rather than the first.
+                // Dictionary order is not guaranteed; this loop takes the first enumerated name.
                 foreach (Guid id in _hangerNameLookup.Keys)
                 {
                     hangerName = _hangerNameLookup[id];
+                    break;
                 }
             }
             return hangerName;
