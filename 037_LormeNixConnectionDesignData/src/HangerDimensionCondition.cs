@@ -1,6 +1,7 @@
 using LormeNix.ConnectionDesign.Objects;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace LormeNix.ConnectionDesign.Data
@@ -274,68 +275,68 @@ namespace LormeNix.ConnectionDesign.Data
 			ConditionType = HangerConditionType.Dimension;
 			Name = name;
 			float value;
-			// float.TryParse uses the current culture, so a comma decimal separator changes what
-			// parses.
-			if (parameters.Length > 1 && float.TryParse(parameters[1], out value))
+			// Numbers are parsed with the invariant culture, so a dot is always the decimal
+			// separator.
+			if (parameters.Length > 1 && float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MinDepth = value;
 			}
 
-			if (parameters.Length > 2 && float.TryParse(parameters[2], out value))
+			if (parameters.Length > 2 && float.TryParse(parameters[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MaxDepth = value;
 			}
 
-			if (parameters.Length > 3 && float.TryParse(parameters[3], out value))
+			if (parameters.Length > 3 && float.TryParse(parameters[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MinThickness = value;
 			}
 
-			if (parameters.Length > 4 && float.TryParse(parameters[4], out value))
+			if (parameters.Length > 4 && float.TryParse(parameters[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MaxThickness = value;
 			}
 
-			if (parameters.Length > 5 && float.TryParse(parameters[5], out value))
+			if (parameters.Length > 5 && float.TryParse(parameters[5], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MinSlope = value;
 			}
 
-			if (parameters.Length > 6 && float.TryParse(parameters[6], out value))
+			if (parameters.Length > 6 && float.TryParse(parameters[6], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MaxSlope = value;
 			}
 
 			// One min/max pair feeds both skew and truss angle, so from text the two ranges are
 			// always identical.
-			if (parameters.Length > 7 && float.TryParse(parameters[7], out value))
+			if (parameters.Length > 7 && float.TryParse(parameters[7], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MinSkew = value;
 				MinTrussAngle = value;
 			}
 
-			if (parameters.Length > 8 && float.TryParse(parameters[8], out value))
+			if (parameters.Length > 8 && float.TryParse(parameters[8], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MaxSkew = value;
 				MaxTrussAngle = value;
 			}
 
-			if (parameters.Length > 9 && float.TryParse(parameters[9], out value))
+			if (parameters.Length > 9 && float.TryParse(parameters[9], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MinSpan = value;
 			}
 
-			if (parameters.Length > 10 && float.TryParse(parameters[10], out value))
+			if (parameters.Length > 10 && float.TryParse(parameters[10], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MaxSpan = value;
 			}
 
-			if (parameters.Length > 11 && float.TryParse(parameters[11], out value))
+			if (parameters.Length > 11 && float.TryParse(parameters[11], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MinGauge = value;
 			}
 
-			if (parameters.Length > 12 && float.TryParse(parameters[12], out value))
+			if (parameters.Length > 12 && float.TryParse(parameters[12], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				MaxGauge = value;
 			}
