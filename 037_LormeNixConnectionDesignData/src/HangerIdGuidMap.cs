@@ -57,7 +57,7 @@ namespace LormeNix.ConnectionDesign.Data
       bool found = false;
       foreach (List<string> idList in _IDLists)
       {
-        if (idList.Contains(id))
+        if (idList != null && idList.Contains(id))
         {
           found = true;
           break;
@@ -81,6 +81,7 @@ namespace LormeNix.ConnectionDesign.Data
           if (idList == null)
           {
             idList = new List<string>();
+            _IDLists[idListIndex] = idList;
           }
           if (idList != null && !idList.Contains(id))
           {
@@ -124,7 +125,7 @@ namespace LormeNix.ConnectionDesign.Data
       List<string> idList = new List<string>();
       foreach (List<string> stringList in _IDLists)
       {
-        foreach (string idString in stringList)
+        foreach (string idString in stringList ?? new List<string>())
         {
           if (!idList.Contains(idString))
           {
@@ -146,7 +147,7 @@ namespace LormeNix.ConnectionDesign.Data
       {
         foreach (List<string> stringIdList in _IDLists)
         {
-          if (stringIdList.Contains(id))
+          if (stringIdList != null && stringIdList.Contains(id))
           {
             // IndexOf finds the first list equal by reference, which is this list, so it gives the
             // Guid at the matching position.
@@ -179,7 +180,7 @@ namespace LormeNix.ConnectionDesign.Data
         Guid guid = Guid.Empty;
         foreach (List<string> stringIDs in _IDLists)
         {
-          if (stringIDs.Contains(id))
+          if (stringIDs != null && stringIDs.Contains(id))
           {
             int idListIndex = _IDLists.IndexOf(stringIDs);
             if (0 <= idListIndex && idListIndex < _guids.Count)
@@ -202,6 +203,11 @@ namespace LormeNix.ConnectionDesign.Data
             if (0 <= idListIndex && idListIndex < _IDLists.Count)
             {
               List<string> idList = _IDLists[idListIndex];
+              if (idList == null)
+              {
+                idList = new List<string>();
+                _IDLists[idListIndex] = idList;
+              }
               if (!idList.Contains(id))
               {
                 idList.Add(id);
