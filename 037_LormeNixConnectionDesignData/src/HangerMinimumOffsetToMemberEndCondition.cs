@@ -162,7 +162,7 @@ namespace LormeNix.ConnectionDesign.Data {
             // none of them.
             bool hasNumericalOffset = parameters.Length > 1 &&
                 float.TryParse(minimumOffsetString, out minimumOffsettoMemberEnd) && minimumOffsettoMemberEnd > 0.0d;
-            // Overrides the Number default from the constructor, so an unrecognised value leaves
+            // Overrides the Number default from the constructor, so an empty value leaves
             // the method None.
             _offsetCalculationMethod = OffsetCalculationMethod.None;
             if(!hasNumericalOffset)
@@ -195,16 +195,15 @@ namespace LormeNix.ConnectionDesign.Data {
                     {
                         _offsetCalculationMethod = OffsetCalculationMethod.MaxFlangeWidth;
                     }
-                    else
+                    else if (!float.TryParse(minimumOffsetString, out _))
                     {
-                        // The message is built and then discarded, so a bad keyword leaves the
-                        // method None without any error.
-                        new StringBuilder().AppendFormat(@"Wrong 'MinimumOffsetToMemberEnd' value is specified: '{0}'.{1}",
+                        // A bad keyword is reported as an argument error.
+                        throw new ArgumentException(new StringBuilder().AppendFormat(@"Wrong 'MinimumOffsetToMemberEnd' value is specified: '{0}'.{1}",
                             minimumOffsetString, Environment.NewLine).AppendFormat(@"Must be one of the following: {0}, {1}, {2}, {3}, {4} or {5}{6}",
                             OffsetCalculationMethod.Depth.ToString(), OffsetCalculationMethod.Width.ToString(),
                             OffsetCalculationMethod.Height.ToString(),
                             OffsetCalculationMethod.LeftFlangeWidth.ToString(), OffsetCalculationMethod.RightFlangeWidth.ToString(),
-                            OffsetCalculationMethod.MaxFlangeWidth.ToString(), Environment.NewLine);
+                            OffsetCalculationMethod.MaxFlangeWidth.ToString(), Environment.NewLine).ToString(), @"parameters");
                     }
                 }
             }
