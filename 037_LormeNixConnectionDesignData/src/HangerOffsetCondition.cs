@@ -1,5 +1,6 @@
 using LormeNix.ConnectionDesign.Objects;
 using System;
+using System.Globalization;
 
 namespace LormeNix.ConnectionDesign.Data
 {
@@ -88,10 +89,10 @@ namespace LormeNix.ConnectionDesign.Data
             {
                 // A plain number is taken as an absolute value; a number with a "p" suffix, such
                 // as "25p", is taken as a percentage, so 25 with the percentage flag set.
-                if (!float.TryParse(parameters[1], out fValue))
+                if (!float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                 {
                     //try parse with percent
-                    if (float.TryParse(parameters[1].ToLower().Replace("p", ""), out fValue))
+                    if (float.TryParse(parameters[1].ToLower().Replace("p", ""), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                     {
                         // If neither form parses, the flag stays false and the default value
                         // remains.
@@ -101,7 +102,7 @@ namespace LormeNix.ConnectionDesign.Data
                 }
                 else
                 {
-                    if (float.TryParse(parameters[1], out fValue))
+                    if (float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                     {
                         _maxFreeEdge = fValue;
                     }
@@ -110,10 +111,10 @@ namespace LormeNix.ConnectionDesign.Data
 
             if (parameters.Length > 2)
             {
-                if (!float.TryParse(parameters[2], out fValue))
+                if (!float.TryParse(parameters[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                 {
                     //try parse with percent
-                    if (float.TryParse(parameters[2].ToLower().Replace("p", ""), out fValue))
+                    if (float.TryParse(parameters[2].ToLower().Replace("p", ""), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                     {
                         _useOverlapPrecentage = true;
                         _minOverlap = fValue;
@@ -121,7 +122,7 @@ namespace LormeNix.ConnectionDesign.Data
                 }
                 else
                 {
-                    if (float.TryParse(parameters[2], out fValue))
+                    if (float.TryParse(parameters[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                     {
                         _minOverlap = fValue;
                     }
