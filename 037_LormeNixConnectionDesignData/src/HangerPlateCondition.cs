@@ -1,6 +1,7 @@
 using LormeNix.ConnectionDesign.Objects;
 using LormeNix.Geometry;
 using System;
+using System.Globalization;
 
 namespace LormeNix.ConnectionDesign.Data
 {
@@ -108,19 +109,19 @@ namespace LormeNix.ConnectionDesign.Data
                 PlateRequired = (iValue == 0) ? false : true;
             }
             float fValue;
-            if (parameters.Length > 2 && float.TryParse(parameters[2], out fValue))
+            if (parameters.Length > 2 && float.TryParse(parameters[2], NumberStyles.Float, CultureInfo.InvariantCulture, out fValue))
             {
                 CentreX = fValue;
             }
-            if (parameters.Length > 3 && float.TryParse(parameters[3], out fValue))
+            if (parameters.Length > 3 && float.TryParse(parameters[3], NumberStyles.Float, CultureInfo.InvariantCulture, out fValue))
             {
                 CentreY = fValue;
             }
-            if (parameters.Length > 4 && float.TryParse(parameters[4], out fValue))
+            if (parameters.Length > 4 && float.TryParse(parameters[4], NumberStyles.Float, CultureInfo.InvariantCulture, out fValue))
             {
                 PolyWidth = fValue;
             }
-            if (parameters.Length > 5 && float.TryParse(parameters[5], out fValue))
+            if (parameters.Length > 5 && float.TryParse(parameters[5], NumberStyles.Float, CultureInfo.InvariantCulture, out fValue))
             {
                 PolyHeight = fValue;
             }
