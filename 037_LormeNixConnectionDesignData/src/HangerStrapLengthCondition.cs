@@ -139,9 +139,9 @@ namespace LormeNix.ConnectionDesign.Data
                     {
                         index++;
                         _strapLengthCheckType = GetStrapLengthCheckType(token);
-                        // Reads parameters[2] without checking the length first, so a check type
-                        // with no value after it throws IndexOutOfRangeException.
-                        token = parameters[index];
+                        // Reads parameters[2] only when it exists; a check type with no value
+                        // after it keeps the default length.
+                        token = parameters.Length > index ? parameters[index] : String.Empty;
                         if (float.TryParse(token, out fValue))
                         {
                             _strapLength = fValue;
@@ -172,6 +172,7 @@ namespace LormeNix.ConnectionDesign.Data
                                             token = token.Remove(commentIndex);
                                         }
                                         multiplier = 1.0f;
+                                        strapLengthCode = StrapLengthCode.NONE;
                                         token = token.Trim();
                                         int multiplierIndex = token.IndexOf('*');
                                         // With "*", the part before it is the multiplier and the
@@ -202,7 +203,7 @@ namespace LormeNix.ConnectionDesign.Data
                                             // parse, the multiplier stays 1.
                                             strapLengthCode = GetStrapLengthCode(token.Substring(multiplierIndex + 1));
                                         }
-                                        else if (multiplierIndex == -1) //no multiplier found
+                                        else if (multiplierIndex == -1 && token.Length > 0) //no multiplier found
                                         {
                                             codeString = token;
                                             multiplierString = token.Substring(0, 1);
