@@ -186,9 +186,9 @@ namespace LormeNix.ProductionShared.Geometry
     /// </summary>
     public static float ComputeSweepAngle(double startAngle, double endAngle, bool clockwise)
     {
-      // These results are discarded, so the arguments are used as passed.
-      GlobalGeometry.NormalizeAngle((float)startAngle);
-      GlobalGeometry.NormalizeAngle((float)endAngle);
+      // Both angles are normalized before the sweep is computed.
+      startAngle = GlobalGeometry.NormalizeAngle((float)startAngle);
+      endAngle = GlobalGeometry.NormalizeAngle((float)endAngle);
 
       if (clockwise && NumericComparisonHelper.IsLessThan(startAngle, endAngle, Tolerance.Angle))
       {
@@ -283,7 +283,8 @@ namespace LormeNix.ProductionShared.Geometry
         return (float)Math.Min(_startPoint.DistanceSq(point), _endPoint.DistanceSq(point));
       }
 
-      return (float)Math.Abs(dx * dx + dy * dy - _radius * _radius);
+      double dr = Math.Sqrt(dx * dx + dy * dy) - _radius;
+      return (float)(dr * dr);
     }
 
     // finds point on the curved edge and not arc as a whole.
@@ -307,7 +308,8 @@ namespace LormeNix.ProductionShared.Geometry
         return _endPoint;
       }
 
-      distSq = (float)Math.Abs(dx * dx + dy * dy - _radius * _radius);
+      double dr = Math.Sqrt(dx * dx + dy * dy) - _radius;
+      distSq = (float)(dr * dr);
       double angle = Math.Atan2(dy, dx);
       double xp = _xCenter + _radius * Math.Cos(angle);
       double yp = _yCenter + _radius * Math.Sin(angle);
@@ -361,17 +363,17 @@ namespace LormeNix.ProductionShared.Geometry
       RotatePlus(center, p0, cos, sin, out _, out double y0);
 
       // Bail out if distance from circle center to rotated line exceeds radius, no point of intersection
-      if (Math.Abs(y0) + Tolerance.Distance > _radius)
+      if (Math.Abs(y0) - Tolerance.Distance > _radius)
         return new FPoint[0];
 
-      // This branch can only be reached when |y0| is within tolerance below the radius. The single
+      // This branch is reached when |y0| is within tolerance of the radius. The single
       // point is the center's projection onto the line.
       if (Math.Abs(Math.Abs(y0) - _radius) <= Tolerance.Distance)
       {
         isTangent = true;
 
-        // The sign of the offset chooses the side of the line the circle lies on.
-        FPoint point = RotateMinus(0, ((y0 > 0) ? _radius : -_radius), p0, cos, sin);
+        // The touching point is the frame origin on the line.
+        FPoint point = RotateMinus(0, 0.0, p0, cos, sin);
         if (!ValidAngle(point.X - _xCenter, point.Y - _yCenter))
           return new FPoint[0];
 
@@ -428,15 +430,15 @@ namespace LormeNix.ProductionShared.Geometry
       RotatePlus(center, p0, cos, sin, out _, out double y0);
 
       // Bail out if distance from circle center to rotated line exceeds radius, no point of intersection
-      if (Math.Abs(y0) + Tolerance.Distance > _radius)
+      if (Math.Abs(y0) - Tolerance.Distance > _radius)
         return new FPoint[0];
 
       if (Math.Abs(Math.Abs(y0)-_radius) <= Tolerance.Distance)
       {
         isTangent = true;
 
-        FPoint point = RotateMinus(0, (y0 > 0) ? _radius : -_radius, p0, cos, sin);
-        if (!ValidAngle(point.X - _xCenter, point.Y - _yCenter))
+        FPoint point = RotateMinus(0, 0.0, p0, cos, sin);
+        if (!ValidAngle(point.X - _xCenter, point.Y - _yCenter) || !lineSeg.PointOn(point, Tolerance.Distance))
           return new FPoint[0];
 
         return new FPoint[] { point };
@@ -633,7 +635,7 @@ namespace LormeNix.ProductionShared.Geometry
     /// </summary>
     public IEnumerable<FPoint> ToPoints(float maxSegLength, float minSegLength = 0f)
     {
-      // Math.Asin returns NaN when maxSegLength exceeds the diameter.
+      // A maxSegLength beyond the diameter gives a half turn per segment.
       float angleInc = IncrementAngle(maxSegLength);
 
       int nSeg = (int)Math.Abs(_sweepAngle / angleInc);
@@ -684,7 +686,7 @@ namespace LormeNix.ProductionShared.Geometry
     private float IncrementAngle(float segLength)
     {
       float halfSegLength = segLength / 2.0f;
-      float angleInc = (float)(2.0 * Math.Asin((double)(halfSegLength / _radius)));
+      float angleInc = (float)(2.0 * Math.Asin(Math.Min((double)(halfSegLength / _radius), 1.0)));
 
       if (_sweepAngle < 0)
       {
@@ -748,7 +750,7 @@ namespace LormeNix.ProductionShared.Geometry
     /// </summary>
     private FPoint RotateMinus(double xp, double yp, FPoint p0, double cos, double sin)
     {
-      double x = p0.X + (xp * cos) + (yp * sin);
+      double x = p0.X + (xp * cos) - (yp * sin);
       double y = p0.Y + (yp * cos) + (xp * sin);
       return new FPoint((float)x, (float)y);
     }
