@@ -58,8 +58,8 @@ namespace LormeNix.ProductionShared.Geometry
     }
 
     /// <summary>
-    /// The line is infinite. It returns two points, one tangent point, or none, and a near-tangent
-    /// line just outside by up to Tolerance.Distance gives none.
+    /// The line is infinite. It returns two points, one tangent point, or none; a line within
+    /// Tolerance.Distance of touching gives the tangent point.
     /// </summary>
     public FPoint[] Intersect(LineEq lineEq, out bool isTangent)
     {
@@ -82,13 +82,13 @@ namespace LormeNix.ProductionShared.Geometry
       RotatePlus(center, p0, cos, sin, out double _, out double y0);
 
       // Bail out if distance from circle center to rotated line exceeds radius, no point of intersection
-      if (Math.Abs(y0) + Tolerance.Distance > _radius)
+      if (Math.Abs(y0) - Tolerance.Distance > _radius)
         return new FPoint[0];
 
       if (Math.Abs(Math.Abs(y0) - _radius) <= Tolerance.Distance)
       {
         isTangent = true;
-        FPoint point = RotateMinus(0, (y0 > 0) ? _radius : -_radius, p0, cos, sin);
+        FPoint point = RotateMinus(0, 0, p0, cos, sin);
         return new FPoint[] { point };
       }
 
@@ -129,13 +129,16 @@ namespace LormeNix.ProductionShared.Geometry
       RotatePlus(center, p0, cos, sin, out double _, out double y0);
 
       // Bail out if distance from circle center to rotated line exceeds radius, no point of intersection
-      if (Math.Abs(y0) + Tolerance.Distance > _radius)
+      if (Math.Abs(y0) - Tolerance.Distance > _radius)
         return new FPoint[0];
       
       if (Math.Abs(Math.Abs(y0) - _radius) <= Tolerance.Distance)
       {
         isTangent = true;
-        FPoint point = RotateMinus(0, (y0 > 0) ? _radius : -_radius, p0, cos, sin);
+        FPoint point = RotateMinus(0, 0, p0, cos, sin);
+        if (!lineSeg.PointOn(point, Tolerance.Distance))
+          return new FPoint[0];
+
         return new FPoint[] { point };
       }
       
@@ -232,7 +235,7 @@ namespace LormeNix.ProductionShared.Geometry
 
     private FPoint RotateMinus(double xp, double yp, FPoint p0, double cos, double sin)
     {
-      double x = p0.X + (xp * cos) + (yp * sin);
+      double x = p0.X + (xp * cos) - (yp * sin);
       double y = p0.Y + (yp * cos) + (xp * sin);
       return new FPoint((float)x, (float)y);
     }
