@@ -407,8 +407,8 @@ namespace LormeNix.ProductionShared.Geometry {
         }
 
         /// <summary>
-        /// Counts edges from start to end. When end is below start, only the edges up to the wrap
-        /// are counted: with 6 points, start 4 and end 1 gives 2.
+        /// Counts edges from start to end. When end is below start, the count wraps past the last
+        /// point: with 6 points, start 4 and end 1 gives 3.
         /// </summary>
         private int GetNumberOfLineBetween(int start, int end) {
             var numberOfLine = 0;
@@ -417,7 +417,7 @@ namespace LormeNix.ProductionShared.Geometry {
             } else if (end > start) {
                 numberOfLine = end - start;
             } else {
-                numberOfLine = Polygon.NumPoints - start;
+                numberOfLine = Polygon.NumPoints - start + end;
             }
 
             return numberOfLine;
