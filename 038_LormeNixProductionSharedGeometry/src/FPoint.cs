@@ -134,7 +134,9 @@ namespace LormeNix.ProductionShared.Geometry
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality uses a tolerance, so no coordinate-based hash agrees with Equals;
+            // a constant keeps equal points in the same bucket.
+            return 0;
         }
 
         /// <summary>
@@ -793,7 +795,9 @@ namespace LormeNix.ProductionShared.Geometry
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Corners compare with a tolerance and the rect is mutable, so a constant keeps
+            // equal rects in the same bucket.
+            return 0;
         }
         #endregion
     }
