@@ -116,7 +116,7 @@ namespace LormeNix.ProductionShared.Geometry
 		{
 			for (int i = 0; i < this.Count; i++)
 			{
-				array.SetValue(this[i], i);
+				array.SetValue(this[i], index + i);
 			}
 		}
 
