@@ -636,7 +636,7 @@ namespace LormeNix.ProductionShared.Geometry
 			float B = (ptLineSeg[1].Y - ptLineSeg[0].Y);
 			float C = -(-A * point.X + B * point.Y);
 
-			return new LineEq(-A, B, -C);
+			return new LineEq(-A, B, C);
 			}
 
 		/// <summary>
@@ -954,7 +954,7 @@ namespace LormeNix.ProductionShared.Geometry
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return (ptLineSeg[0]?.GetHashCode() ?? 0) ^ ((ptLineSeg[1]?.GetHashCode() ?? 0) * 397);
 		}
 
 		/// <summary>
@@ -1194,15 +1194,15 @@ namespace LormeNix.ProductionShared.Geometry
 		{
 			FPoint intPoint;
 
-            // Touching at ends counts as zero distance. Otherwise only the other segment's ends
-            // are measured against this one.
+            // Touching at ends counts as zero distance. Otherwise the ends of each segment are
+            // measured against the other one.
             if (Intersect(otherSeg, out intPoint, false))
             {
                 return 0;
             }
 
-			float first = this.DistanceSq(otherSeg[0]);
-			float second = this.DistanceSq(otherSeg[1]);
+			float first = Math.Min(this.DistanceSq(otherSeg[0]), otherSeg.DistanceSq(this[0]));
+			float second = Math.Min(this.DistanceSq(otherSeg[1]), otherSeg.DistanceSq(this[1]));
             float distSq;
 			if (first <= second)
 			{
