@@ -62,6 +62,7 @@ public class Plane3D : Vector3D
     public Plane3D(float fAdata, float fBdata, float fCdata, float fDdata, float fTolSet) : base(fAdata, fBdata, fCdata, false, fTolSet)
     {
         D = fDdata;
+        InternalTolerance = fTolSet;
         // D is set before Normalise so that it is scaled by the same length as the normal.
         Normalise();
     }
