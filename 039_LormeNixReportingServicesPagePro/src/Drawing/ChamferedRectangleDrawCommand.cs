@@ -30,6 +30,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             double angle) : base(brush, rect, parentOrg, scaleX, scaleY)
         {
             _offset = offset;
+            _angle = angle;
         }
 
         #endregion
@@ -41,7 +42,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             if (_brush != null)
             {
                 // The rotation pivots on the rectangle's top-left corner; _angle comes from the
-                // base class, as the angle argument here is not stored.
+                // base class and is set from the angle argument here.
                 if (_angle != 0.0)
                 {
                     Transform rt = new RotateTransform(_angle, _rect.X, _rect.Y);
