@@ -51,8 +51,11 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 pg =this.CreateSpline (_points);
             }
             // Freezing the geometry lets the context use it without tracking later changes.
-            pg.Freeze();
-            context.DrawGeometry(_brush, _pen, pg);
+            if (pg != null)
+            {
+                pg.Freeze();
+                context.DrawGeometry(_brush, _pen, pg);
+            }
         }
         #endregion
         #region Private Methods.
@@ -76,8 +79,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
 		{
 			internal static System.Windows.Media.PathGeometry CreateSpline(System.Windows.Media.PointCollection pts, double tension, System.Windows.Media.DoubleCollection tensions, bool isClosed, bool isFilled, double tolerance)
 			{
-				// Returns null for an empty or null list, which the drawing context then receives
-				// as the geometry.
+				// Returns null for an empty or null list, in which case the caller draws nothing.
 				if (pts == null || pts.Count < 1)
 					return null;
 
