@@ -31,6 +31,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
 			: base(brush, rect, parentOrg, scaleX, scaleY)
 		{
 			_offset = offset;
+			_angle = angle;
 		}
 
 		#endregion
