@@ -53,7 +53,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             InitialiseFields(imageData, rect, angle);
             // create a cached geometry
             _clipGeom = clipRect.IsEmpty == true ? null : new RectangleGeometry(clipRect);
-            _clipRect = clipRect;
+            _clipRect = clipRect.IsEmpty == true ? _rect : clipRect;
         }
 
         /// <summary>
@@ -107,8 +107,8 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
             _imageSource = FindCachedImage(imageData);
             _rect = rect;
             _angle = angle;
-            // This default is overwritten by the Rect-clip constructor, so rotation then pivots on
-            // the clip rectangle's corner.
+            // This default is overwritten by the Rect-clip constructor when its clip is not empty, so
+            // rotation then pivots on the clip rectangle's corner.
             _clipRect = _rect;
         }
 
