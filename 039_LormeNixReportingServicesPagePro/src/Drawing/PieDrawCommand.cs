@@ -60,11 +60,11 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Drawing
                 point1.Offset(center.X, center.Y);
                 // WPF needs the large-arc flag to pick the longer of the two possible arcs; e.g. a
                 // 270 degree sweep sets it.
-                bool isLargeArc = _sweepAngle > 180.0;
+                bool isLargeArc = Math.Abs(_sweepAngle) > 180.0;
                 geometryContext.BeginFigure(center, true, true);
                 geometryContext.LineTo(point0, true, true);
                 // Clockwise on screen matches increasing angles because the y axis points down.
-                geometryContext.ArcTo(point1, new Size(radius, radius), 0, isLargeArc, SweepDirection.Clockwise, true, true);
+                geometryContext.ArcTo(point1, new Size(radius, radius), 0, isLargeArc, _sweepAngle < 0 ? SweepDirection.Counterclockwise : SweepDirection.Clockwise, true, true);
                 geometryContext.LineTo(center, true, true);
             }
 
