@@ -20,6 +20,7 @@ namespace LormeNix.Reporting.Services.DeliveryService
         private string _currentCommandName;
         private DateTime _InstrumentationStart;
         private DateTime _lastTimeStamp;
+        private bool _instrumentationAdded;
 
         public DeliveryInstrumentationLogger(IDeliveryProcessor deliveryProcessor)
         {
@@ -57,15 +58,15 @@ namespace LormeNix.Reporting.Services.DeliveryService
                     _deliveryProcessor.ProcessingCommandStarted += LogProcessingCommandStarted;
                     _deliveryProcessor.ProcessingCommandFinished += LogProcessingCommandFinished;
                     _deliveryProcessor.InstrumentationLog += ProcessInstrumentationLog;
+                    _instrumentationAdded = true;
                 }
             }
         }
 
         private void RemoveInstrumentation()
         {
-            // Checks the same flag as AddInstrumentation. If logging is switched off between the
-            // two calls, the handlers stay attached to the processor.
-            if (InstrumentationManager.Instance.IsLogging)
+            // Detaches whatever AddInstrumentation attached, whether or not logging is still on.
+            if (_instrumentationAdded)
             {
                 if (_deliveryProcessor != null)
                 {
@@ -77,6 +78,7 @@ namespace LormeNix.Reporting.Services.DeliveryService
                     _deliveryProcessor.ProcessingCommandStarted -= LogProcessingCommandStarted;
                     _deliveryProcessor.ProcessingCommandFinished -= LogProcessingCommandFinished;
                     _deliveryProcessor.InstrumentationLog -= ProcessInstrumentationLog;
+                    _instrumentationAdded = false;
                 }
             }
         }
