@@ -77,6 +77,9 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
     /// </summary>
     protected override void OnDoWork(DoWorkEventArgs e)
     {
+      var previousPriority = Thread.CurrentThread.Priority;
+      var previousUICulture = Thread.CurrentThread.CurrentUICulture;
+
       // The lower priority keeps the UI thread responsive while pages are generated.
       Thread.CurrentThread.Priority = ThreadPriority.BelowNormal;
 
@@ -92,6 +95,11 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Processing
         // Failures are reported as progress carrying the exception, so subscribers see them before
         // completion.
         ReportProgress(100, ex);
+      }
+      finally
+      {
+        Thread.CurrentThread.Priority = previousPriority;
+        Thread.CurrentThread.CurrentUICulture = previousUICulture;
       }
 
       // Cancellation is checked after a caught exception too, so a cancelled run always completes
