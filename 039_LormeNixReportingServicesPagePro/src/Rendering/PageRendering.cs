@@ -352,7 +352,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
                 _pageSizingMode = PageSizingMode.None;
                 _defaultPrintCapabilitiesKey = $"[{_printerName}]_{PageSizingMode.Default}";
 
-                PrintQueue printQueue = GetPrintQueue(_printerName);
+                using (PrintQueue printQueue = GetPrintQueue(_printerName))
                 if (printQueue != null)
                 {
                     _defaultPaperSize = PrinterHelper.GetDefaultPageMediaSize(printQueue);
@@ -789,7 +789,7 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
                     // printer again.
                     if (!_printerCapabilitiesCache.TryGetValue(capabilitiesKey, out cachedCapabilities))
                     {
-                        PrintQueue printQueue = GetPrintQueue(pageSizingSettings.PrinterName);
+                        using (PrintQueue printQueue = GetPrintQueue(pageSizingSettings.PrinterName))
                         if (printQueue != null)
                         {
                             PageMediaSize newPaperSize = pageSizingSettings.GetPaperSize(defaultPaperWpfWidth, defaultPaperWpfHeight);
