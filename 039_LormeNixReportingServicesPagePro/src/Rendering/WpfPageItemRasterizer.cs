@@ -95,10 +95,10 @@ namespace LormeNix.Reporting.Services.PageProcessingService.Rendering
                     }
                 }
 
-                // The size comes from the drawn content's actual bounds, rounded up to whole
-                // pixels, not from the item bounds.
-                int width = (int)Math.Ceiling(drawingVisual.Drawing.Bounds.Width);
-                int height = (int)Math.Ceiling(drawingVisual.Drawing.Bounds.Height);
+                // The size comes from the scaled item bounds, rounded up to whole
+                // pixels, not from the drawn content's actual bounds.
+                int width = (int)Math.Ceiling(itemBounds.Width * scale);
+                int height = (int)Math.Ceiling(itemBounds.Height * scale);
 
                 image = new RenderTargetBitmap(width, height, 96.0, 96.0, PixelFormats.Pbgra32);
                 image.Render(drawingVisual);
