@@ -164,7 +164,9 @@ namespace LormeNix.EngineeringProperties
       {
         if (IsSimpleType)
         {
-          object representation = Convert.ChangeType(value, PropertyType);
+          Type targetType = Nullable.GetUnderlyingType(PropertyType) ?? PropertyType;
+          object representation = value == null && targetType != PropertyType ? null
+            : targetType.IsEnum ? Enum.Parse(targetType, value) : Convert.ChangeType(value, targetType);
           Value = representation;
         }
       }
