@@ -57,6 +57,7 @@ namespace LormeNix.EngineeringProperties
             {
                 provider.DesignCode = _designCode;
                 provider.UsingSnapShotMode = _usingSnapShotMode;
+                provider.ApplyLumberTreatmentFactors = _applyLumberTreatmentFactors;
             }
         }
 
