@@ -112,6 +112,10 @@ namespace LormeNix.EngineeringProperties
             }
             set
             {
+                if (!Equals(_designCode, value))
+                {
+                    RefreshSnapShot();
+                }
                 _designCode = value;
             }
         }
