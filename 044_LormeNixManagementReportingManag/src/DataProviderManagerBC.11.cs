@@ -434,7 +434,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 
                         string customerReference = GetString(listDataResult.DataSet, listDataResult.FieldNames, CustomerInfoFields.CustomerReference, false);
 
-                        if (!String.IsNullOrEmpty(listDataResult.DataSet.ToString()) )
+                        if (!String.IsNullOrEmpty(customerReference))
                         {
                             customerStructure.Add(customerReference);
                         }
