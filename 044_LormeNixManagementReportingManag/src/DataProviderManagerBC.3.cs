@@ -46,7 +46,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 				new DynamicField("MemberType", ResourceHelper.GetResourceString("MaterialField_MemberTypeDescription"), typeof(string), ResourceHelper.GetResourceString("MaterialField_MemberTypeDisplayName")),
 				new DynamicField("OverallLengthDim", ResourceHelper.GetResourceString("PieceXMLField_OverallLengthDescription"), typeof(float), ResourceHelper.GetResourceString("PieceXMLField_OverallLengthDisplayName")),
 				new DynamicField("CenterLineLengthDim", ResourceHelper.GetResourceString("PieceXMLField_CenterLineLengthDescription"), typeof(float), ResourceHelper.GetResourceString("PieceXMLField_CenterLineLengthDisplayName")),
-				new DynamicField("BevelEnd1Type", ResourceHelper.GetResourceString("PieceXMLField_BevelEnd1TypeDescription"), typeof(float), ResourceHelper.GetResourceString("PieceXMLField_BevelEnd1TypeDisplayName")),
+				new DynamicField("BevelEnd1Type", ResourceHelper.GetResourceString("PieceXMLField_BevelEnd1TypeDescription"), typeof(int), ResourceHelper.GetResourceString("PieceXMLField_BevelEnd1TypeDisplayName")),
 				new DynamicField("BevelEnd2Type", ResourceHelper.GetResourceString("PieceXMLField_BevelEnd2TypeDescription"), typeof(int), ResourceHelper.GetResourceString("PieceXMLField_BevelEnd2TypeDisplayName")),
 				new DynamicField("HasReductionsFg", ResourceHelper.GetResourceString("PieceXMLField_HasReductionsDescription"), typeof(int), ResourceHelper.GetResourceString("PieceXMLField_HasReductionsDisplayName"))
 			};
