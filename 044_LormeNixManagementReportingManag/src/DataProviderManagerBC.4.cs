@@ -237,10 +237,11 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 		internal void AddField(List<string> fieldNames, List<Type> fieldTypes, List<string> fieldDescriptions, List<string> fieldDisplayNames, Type type, string name, string resourceKey, PostalAddressType addressType)
 		{
 			string prefix = GetAddressPrefix(addressType);
+			string fieldName = $"{prefix.Replace(" ", "")}{name}";
 
-			if (!fieldNames.Contains(name))
+			if (!fieldNames.Contains(fieldName))
 			{
-				fieldNames.Add($"{prefix.Replace(" ", "")}{name}");
+				fieldNames.Add(fieldName);
 				fieldTypes.Add(type);
 				// For an unrecognised address type the prefix is empty, so the display text starts
 				// with a single space.
