@@ -354,7 +354,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
         /// <param name="fieldDisplayNames">field Display Names</param>
         internal void AddFieldsForMaterials(List<string> fieldNames, List<Type> fieldTypes, List<string> fieldDescriptions, List<string> fieldDisplayNames)
         {
-            AddCommonIdFields(fieldNames, fieldTypes, fieldDescriptions, fieldDisplayNames);
+            AddCommonIntIdFields(fieldNames, fieldTypes, fieldDescriptions, fieldDisplayNames);
             AddField(fieldNames, fieldTypes, fieldDescriptions, fieldDisplayNames, typeof(long), "ItemId", "MaterialField_ItemId");
             AddField(fieldNames, fieldTypes, fieldDescriptions, fieldDisplayNames, typeof(long?), "SetId", "MaterialField_SetId");
             AddField(fieldNames, fieldTypes, fieldDescriptions, fieldDisplayNames, typeof(long), "StructureId", "MaterialField_StructureId");
