@@ -428,7 +428,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 }
                 // User-defined fields are found by comparing the first four characters of their
                 // Name with the resource prefix.
-                filterFields = dynFields.Where(df => df.Name.Substring(0, 4) == prefix);
+                filterFields = dynFields.Where(df => df.Name.Length >= 4 && df.Name.Substring(0, 4) == prefix);
                 if (filterFields.Any())
                 {
                     foreach (var item in filterFields)
