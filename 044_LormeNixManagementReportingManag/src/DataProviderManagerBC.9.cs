@@ -211,8 +211,9 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                         continue;
                     }
 
-                    foreach (XmlSchemaElement childElement in sequence.Items)
+                    foreach (XmlSchemaObject item in sequence.Items)
                     {
+                        var childElement = item as XmlSchemaElement;
                         if (childElement == null)
                         {
                             continue;
@@ -246,15 +247,17 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                     }
                 }
 
-                // The reader is closed only on the success path. When parsing throws, it is left
-                // open for the caller.
-                schemaReader.Close();
             }
             catch (Exception ex)
             {
                 // Any parse or cast failure is rethrown as a general Exception, with the original
                 // kept as the inner exception.
                 throw new Exception("Exception encountered when trying to read xml schema.", ex);
+            }
+            finally
+            {
+                // The reader is closed whether parsing succeeds or throws.
+                schemaReader.Close();
             }
 
             return fields;
