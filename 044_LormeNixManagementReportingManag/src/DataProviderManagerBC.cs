@@ -159,10 +159,9 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 
                     if (!isValid)
                     {
-                        // Only parts of the already chosen type are scanned, so this can only
-                        // confirm that type or leave it as it is. It never switches to another
-                        // type. After this step the result counts as valid whenever it is not
-                        // Invalid, even if the check failed.
+                        // All context parts are scanned for a type that passes the check; if
+                        // none does, the closest type found above is kept and used unless it is
+                        // Invalid.
                         dataContextType = GetValidContextTypeFromContextPart(dataSet, contextParts, dataContextType);
 
                         if (dataContextType != DataContextType.Invalid)
@@ -213,7 +212,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
         {
             bool contextValid = false;
             DataContextType contextTypeValid = DataContextType.Invalid;
-            foreach (DataContextPart contextPart in contextParts.Where(c => c.ContextType == contextType))
+            foreach (DataContextPart contextPart in contextParts)
             {
                 contextTypeValid = contextPart.ContextType;
                 contextValid = CheckValidContextTypeForDataSet(dataSet, contextTypeValid);
