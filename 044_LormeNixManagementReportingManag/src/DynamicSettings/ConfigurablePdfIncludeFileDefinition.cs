@@ -252,12 +252,13 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
                             // Takes the first file in the Seals subfolder whose name contains the
                             // reference number (case-sensitive) and the item name
                             // (case-insensitive). The "*pdf" pattern has no dot, unlike the
-                            // Directory mode. Enumeration throws if the Seals folder does not
+                            // Directory mode. Nothing is included if the Seals folder does not
                             // exist.
-                            newPath = Directory.EnumerateFiles(
-                                    Path.Combine(structureAttachmentFolderPath, "Seals"), "*pdf", SearchOption.TopDirectoryOnly)
-                                .FirstOrDefault(x => x.Contains(referenceNumber) &&
-                                                     x.ToUpper()
+                            var sealsFolderPath = Path.Combine(structureAttachmentFolderPath, "Seals");
+                            newPath = !Directory.Exists(sealsFolderPath) ? null : Directory.EnumerateFiles(
+                                    sealsFolderPath, "*pdf", SearchOption.TopDirectoryOnly)
+                                .FirstOrDefault(x => Path.GetFileName(x).Contains(referenceNumber) &&
+                                                     Path.GetFileName(x).ToUpper()
                                                          .Contains(itemName.ToUpper()));
                         }
                     }
