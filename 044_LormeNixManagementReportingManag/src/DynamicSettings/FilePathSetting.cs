@@ -68,7 +68,12 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
 			// For example the program folder C:\App\ and the file C:\App\Data\a.txt give
 			// Data\a.txt; unescaping turns %20 back into spaces. A file on another drive cannot be
 			// made relative, so the full path is kept.
-			return (dlgrslt == true) ? Uri.UnescapeDataString(resolveDirUri.MakeRelativeUri(new Uri(fileDlg.FileName)).ToString()).Replace('/', System.IO.Path.DirectorySeparatorChar) : value;
+			if (dlgrslt != true)
+			{
+				return value;
+			}
+			Uri relUri = resolveDirUri.MakeRelativeUri(new Uri(fileDlg.FileName));
+			return relUri.IsAbsoluteUri ? fileDlg.FileName : Uri.UnescapeDataString(relUri.ToString()).Replace('/', System.IO.Path.DirectorySeparatorChar);
 		}
 
 		/// <summary>
