@@ -78,8 +78,8 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
             BusinessPropertyMetadata businessPropertyMetadata = MetadataHelper.GetBusinessPropertyMetadata(listId);
             Dictionary<string, ExternalSelectionListValue> values = new Dictionary<string, ExternalSelectionListValue>();
             // When listId is not registered, FirstOrDefault yields a default pair whose Value is
-            // null, and the lookup below then dereferences that null property.
-            BusinessPropertyMetadata property = _gadgetProperties.Where(x => x.Key == listId).FirstOrDefault().Value;
+            // null, and the metadata fetched above is used instead.
+            BusinessPropertyMetadata property = _gadgetProperties.Where(x => x.Key == listId).FirstOrDefault().Value ?? businessPropertyMetadata;
             // Values are keyed by display name, so two values with the same name make Add throw.
             foreach (var lv in GetValidValuesForGadgetStandardList(property))
             {
@@ -118,7 +118,11 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
                 if (property != null)
                 {
                     // Guid.Parse throws when DynamicId is not a valid Guid.
-                    _gadgetProperties.Add(!string.IsNullOrEmpty(property.DynamicId) ? Guid.Parse(property.DynamicId) : property.Id, property);
+                    Guid key = !string.IsNullOrEmpty(property.DynamicId) ? Guid.Parse(property.DynamicId) : property.Id;
+                    if (!_gadgetProperties.ContainsKey(key))
+                    {
+                        _gadgetProperties.Add(key, property);
+                    }
                 }
             }
             else
