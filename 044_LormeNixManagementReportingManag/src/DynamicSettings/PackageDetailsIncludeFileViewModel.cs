@@ -132,23 +132,25 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
         #region PRIVATE METHODS
         private void SelectDefaultPath()
         {
-            var fileBrowser = new FolderBrowserDialog();
-            fileBrowser.Description = ResourceHelper.GetResourceString("PdfInclude_DefaultFolderBrowsePrompt");
-            if (!string.IsNullOrEmpty(DefaultPath))
+            using (var fileBrowser = new FolderBrowserDialog())
             {
-                fileBrowser.SelectedPath = DefaultPath;
-            }
-
-            if (fileBrowser.ShowDialog() == DialogResult.OK)
-            {
-                var directory = fileBrowser.SelectedPath;
-                // A trailing separator is added so DefaultPath always ends in one, e.g. "C:\Docs"
-                // becomes "C:\Docs\".
-                if (directory[directory.Length - 1] != Path.DirectorySeparatorChar)
+                fileBrowser.Description = ResourceHelper.GetResourceString("PdfInclude_DefaultFolderBrowsePrompt");
+                if (!string.IsNullOrEmpty(DefaultPath))
                 {
-                    directory += Path.DirectorySeparatorChar;
+                    fileBrowser.SelectedPath = DefaultPath;
                 }
-                DefaultPath = directory;
+
+                if (fileBrowser.ShowDialog() == DialogResult.OK)
+                {
+                    var directory = fileBrowser.SelectedPath;
+                    // A trailing separator is added so DefaultPath always ends in one, e.g. "C:\Docs"
+                    // becomes "C:\Docs\".
+                    if (directory[directory.Length - 1] != Path.DirectorySeparatorChar)
+                    {
+                        directory += Path.DirectorySeparatorChar;
+                    }
+                    DefaultPath = directory;
+                }
             }
         }
         #endregion
