@@ -24,12 +24,12 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Filters
         {
         }
 	    /// <summary>
-	    /// Prepare must run first to load _componentAttributes; a part with no attribute row makes
-	    /// FirstOrDefault return null and throws.
+	    /// Prepare must run first to load _componentAttributes; a part with no attribute row is
+	    /// not kept.
 	    /// </summary>
 	    public override bool IsValid(DataContextPart item, string configuredValue)
 	    {
-            if (item.ContextType == base.SupportedContextType && string.Compare(_componentAttributes.FirstOrDefault(i => i.ItemId.ToString() == item.ContextValue).EntityType, configuredValue, StringComparison.OrdinalIgnoreCase) == 0)
+            if (item.ContextType == base.SupportedContextType && _componentAttributes.Any(i => i.ItemId.ToString() == item.ContextValue) && string.Compare(_componentAttributes.FirstOrDefault(i => i.ItemId.ToString() == item.ContextValue).EntityType, configuredValue, StringComparison.OrdinalIgnoreCase) == 0)
             {
                 return true;
             }
@@ -37,9 +37,14 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Filters
 	    }
 	    public override string EditConfiguration(Window ownerWindow, string currentConfiguration)
 	    {
-            // Cancelling the input box returns an empty string, which replaces the existing
-            // configuration.
-            currentConfiguration = Interaction.InputBox("Please enter an Entity Type.", "Component Item Entity Type Filter Configuration", "Truss");
+            // Cancelling the input box returns an empty string, in which case the existing
+            // configuration is kept.
+            string newConfiguration = Interaction.InputBox("Please enter an Entity Type.", "Component Item Entity Type Filter Configuration", string.IsNullOrEmpty(currentConfiguration) ? "Truss" : currentConfiguration);
+            if (string.IsNullOrEmpty(newConfiguration))
+            {
+                return currentConfiguration;
+            }
+            currentConfiguration = newConfiguration;
             return currentConfiguration;
 	    }
 
