@@ -2,6 +2,7 @@ using LormeNix.Foundation.Utilities;
 using Prism.Commands;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Data;
 using LormeNix.Management.Reporting.Entities;
 
@@ -135,11 +136,11 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Filters.Con
       }
       if (FilterItemsList != null && FilterItemsList.Count > 0)
       {
+        var storedNames = PreConfiguredValues.Split(',');
         foreach (var i in FilterItemsList)
         {
-          // Substring test against the stored comma-joined text, so a name inside another stored
-          // name is also ticked.
-          if (PreConfiguredValues.Contains(i.Name))
+          // Whole-name test against each entry of the stored comma-joined text.
+          if (storedNames.Any(n => n.Trim() == i.Name))
           {
             i.IsSelected = true;
           }
