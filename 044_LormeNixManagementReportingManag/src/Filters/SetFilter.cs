@@ -44,9 +44,8 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Filters
           if (SetIds.SingleOrDefault() == _listOfSets[i].Id.ToString())
           {
             var type = _listOfSets[i].Type;
-            // Substring test on the comma-joined configuration; a type contained in another
-            // selected type name also matches.
-            if (configuredValue.Contains(type))
+            // Exact match against each entry of the comma-joined configuration.
+            if (configuredValue.Split(',').Contains(type))
             {
               return true;
             }
