@@ -1221,7 +1221,8 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 newPart = ConvertContextPartOfTheSameDataProvider(currentPart, desiredContextType);
             }
             else if (foreignContextManagerTypeName == "LormeNix.Structure.Reporting.OfsDataProvider.OfsContextManager" ||
-                foreignContextManagerTypeName == APEngineeringManagerTypeName)
+                foreignContextManagerTypeName == APEngineeringManagerTypeName ||
+                foreignContextManagerTypeName == NAEngineeringManagerTypeName)
             {
                 newPart = ConvertContextPartFromDifferentDataProvider(desiredContextType, currentPart.ContextType, currentPart);
             }
