@@ -569,9 +569,8 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
             {
                 try
                 {
-                    // If GetType does not find the type name, parameterType becomes null rather
-                    // than keeping the fallback.
-                    parameterType = Assembly.Load(filter.BusinessProperty.AssemblyDll).GetType(filter.BusinessProperty.TypeFullName);
+                    // If GetType does not find the type name, parameterType keeps the fallback.
+                    parameterType = Assembly.Load(filter.BusinessProperty.AssemblyDll).GetType(filter.BusinessProperty.TypeFullName) ?? parameterType;
                 }
                 catch
                 {
