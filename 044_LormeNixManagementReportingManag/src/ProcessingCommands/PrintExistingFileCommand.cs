@@ -53,9 +53,9 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.ProcessingC
                                             ResourceHelper.GetResourceString("Command_DisplayName_PrintExistingFile"), MessageBoxButton.OKCancel, MessageBoxImage.Error) ==
                     MessageBoxResult.Cancel)
                 {
-                    // Cancel on the missing-file prompt returns true, so execution goes ahead with
-                    // the missing path; OK returns false and skips it.
-                    return true;
+                    // Either answer on the missing-file prompt returns false, so execution is
+                    // skipped for the missing path.
+                    return false;
                 }
             }
 
@@ -71,9 +71,11 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.ProcessingC
             info.Verb = "Print";
             info.CreateNoWindow = true;
             info.WindowStyle = ProcessWindowStyle.Hidden;
-            var p = new Process();
-            p.StartInfo = info;
-            p.Start();
+            using (var p = new Process())
+            {
+                p.StartInfo = info;
+                p.Start();
+            }
 
             // Returns true as soon as the print process starts; the process is not awaited and its
             // outcome is not checked.
