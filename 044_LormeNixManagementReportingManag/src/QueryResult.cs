@@ -118,6 +118,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 			else
 			{
 				// filter values replacement
+			    var reportFilters = packet.QueryFilters.Where(x => x.IsReportParameter && x.BusinessProperty != null).ToList();
 			    foreach (var param in command.Parameters)
 			    {
 			        int i = 0;
@@ -125,7 +126,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
 			        // The i++ inside the predicate counts only filters that reach it, so a name
 			        // like "Amount_2" matches the third report-parameter filter, mirroring the
 			        // Select index used for the schema keys.
-			        var condition = packet.QueryFilters.FirstOrDefault(x => x.IsReportParameter && x.BusinessProperty != null && (command1.ParameterName.TrimStart('@').Equals(x.BusinessProperty.Name + "_" + i++)));
+			        var condition = reportFilters.FirstOrDefault(x => x.IsReportParameter && x.BusinessProperty != null && (command1.ParameterName.TrimStart('@').Equals(x.BusinessProperty.Name + "_" + i++)));
                     
                     // A DBNull parameter drops its filter; Remove ignores a null condition, and
                     // the new last filter gets no operand so the filter chain does not end in a
@@ -352,6 +353,11 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
                 }
                 catch
                 {
+                }
+
+                if (businessMetadata != null && businessMetadata.SourcePropertyId != Guid.Empty)
+                {
+                    businessMetadata = MetadataParser.ProxyPropertyService.GetSourceProperty(businessMetadata);
                 }
 
                 var enumType = businessMetadata != null ? MetadataHelper.GetEnumType(businessMetadata) : null;
