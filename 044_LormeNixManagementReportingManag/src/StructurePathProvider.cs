@@ -153,7 +153,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider
         /// </summary>
         public void CreateExportDirectory()
         {
-            string exportPath = ExportPath.FullPath;
+            string exportPath = ExportPath != null ? ExportPath.FullPath : null;
             // An empty or whitespace export path is skipped rather than creating a directory
             // relative to the working folder.
             if (!string.IsNullOrWhiteSpace(exportPath) && !Directory.Exists(exportPath))
