@@ -123,12 +123,12 @@ namespace LormeNix.LoadingDefinitions
 
                     if (ValidateLoadLocation(analog, supportLocation + minDistanceBetweenLoads))
                     {
-                        AddMovingLoad(loadFragments, supportLocation, movingLoadMagnitude, loadIndex++);
+                        AddMovingLoad(loadFragments, supportLocation + minDistanceBetweenLoads, movingLoadMagnitude, loadIndex++);
                     }
 
                     if (ValidateLoadLocation(analog, supportLocation - minDistanceBetweenLoads))
                     {
-                        AddMovingLoad(loadFragments, supportLocation, movingLoadMagnitude, loadIndex++);
+                        AddMovingLoad(loadFragments, supportLocation - minDistanceBetweenLoads, movingLoadMagnitude, loadIndex++);
                     }
                 }
             }
@@ -139,15 +139,15 @@ namespace LormeNix.LoadingDefinitions
                 {
                     float holeX = hole.X(LengthMeasurementUnit.Feet);
 
-                    // This adds the hole X in feet to the width in inches, so the sum mixes units.
-                    if (ValidateLoadLocation(analog, hole.X(LengthMeasurementUnit.Feet) + hole.Width(LengthMeasurementUnit.Inches) + minDistanceBetweenLoads))
+                    // This adds the hole X and the width, both in feet.
+                    if (ValidateLoadLocation(analog, hole.X(LengthMeasurementUnit.Feet) + hole.Width(LengthMeasurementUnit.Feet) + minDistanceBetweenLoads))
                     {
-                        AddMovingLoad(loadFragments, holeX, movingLoadMagnitude, loadIndex++);
+                        AddMovingLoad(loadFragments, holeX + hole.Width(LengthMeasurementUnit.Feet) + minDistanceBetweenLoads, movingLoadMagnitude, loadIndex++);
                     }
 
-                    if (ValidateLoadLocation(analog, hole.X(LengthMeasurementUnit.Feet) + hole.Width(LengthMeasurementUnit.Inches) - minDistanceBetweenLoads))
+                    if (ValidateLoadLocation(analog, hole.X(LengthMeasurementUnit.Feet) + hole.Width(LengthMeasurementUnit.Feet) - minDistanceBetweenLoads))
                     {
-                        AddMovingLoad(loadFragments, holeX, movingLoadMagnitude, loadIndex++);
+                        AddMovingLoad(loadFragments, holeX + hole.Width(LengthMeasurementUnit.Feet) - minDistanceBetweenLoads, movingLoadMagnitude, loadIndex++);
                     }
                 }
             }
@@ -155,7 +155,7 @@ namespace LormeNix.LoadingDefinitions
 
         /// <summary>
         /// The check allows 0.001 of slack at both ends. The upper bound is the member length in
-        /// inches, while the locations passed in are in feet.
+        /// feet, as are the locations passed in.
         /// </summary>
         private static bool ValidateLoadLocation(MemberAnalog analog, float location)
         {
@@ -164,7 +164,7 @@ namespace LormeNix.LoadingDefinitions
                 return false;
             }
 
-            if (location > analog.Length(LengthMeasurementUnit.Inches) + 0.001)
+            if (location > analog.Length(LengthMeasurementUnit.Feet) + 0.001)
             {
                 return false;
             }
@@ -192,7 +192,7 @@ namespace LormeNix.LoadingDefinitions
 
             for (float x = 0; x + 2.5f < analog.Length(LengthMeasurementUnit.Feet); x++)
             {
-                IDistributedAnalogLoad loadFragment = new DistributedAnalogLoad(x, x + 2.5f, officeSafeLoadMagnitude, officeSafeLoadMagnitude, officeSafeLoadMagnitude, officeSafeLoadMagnitude);
+                IDistributedAnalogLoad loadFragment = new DistributedAnalogLoad(x, x + 2.5f, officeSafeLoadMagnitude, 0f, officeSafeLoadMagnitude, 0f);
                 LoadFragmentIdentifier lfi = LoadFragmentIdentifier.NewOfficeSafeLiveLoadFragment(LoadType.OfficeSafeLiveLoad, LoadOriginType.Floor, LoadDirectionSign.Upward, loadIndex);
                 loadFragments.Add(lfi, loadFragment);
 
@@ -202,7 +202,7 @@ namespace LormeNix.LoadingDefinitions
             // The final strip is always placed flush with the member end so the last part is
             // covered. On members shorter than 2.5 ft it starts at a negative location.
             float end = analog.Length(LengthMeasurementUnit.Feet) - 2.5f;
-            IDistributedAnalogLoad officeSafeLoadFragment = new DistributedAnalogLoad(end, end + 2.5f, officeSafeLoadMagnitude, officeSafeLoadMagnitude, officeSafeLoadMagnitude, officeSafeLoadMagnitude);
+            IDistributedAnalogLoad officeSafeLoadFragment = new DistributedAnalogLoad(end, end + 2.5f, officeSafeLoadMagnitude, 0f, officeSafeLoadMagnitude, 0f);
             LoadFragmentIdentifier officeSafeLfi = LoadFragmentIdentifier.NewOfficeSafeLiveLoadFragment(LoadType.OfficeSafeLiveLoad, LoadOriginType.Floor, LoadDirectionSign.Upward, loadIndex);
             loadFragments.Add(officeSafeLfi, officeSafeLoadFragment);
         }
