@@ -165,9 +165,9 @@ namespace LormeNix.Structure.SingleMemberAnalysis
             {
                 foreach (var node in reaction.LoadObject)
                 {
-                    // Positive ForceY is treated as upward reaction; each location is recorded
+                    // Negative ForceY is treated as uplift; each location is recorded
                     // once.
-                    if (node.ForceY > 0)
+                    if (node.ForceY < 0)
                     {
                         if (!locationsOfUpwardsReactions.Contains(node.Location))
                         {
@@ -731,7 +731,7 @@ namespace LormeNix.Structure.SingleMemberAnalysis
 			{
 				// Only bending stiffness is built here; EA is passed along but unused, so axial
 				// effects play no part in the solve.
-				var elementStM = this.Create4x4ElementStiffnessMatrixInLocalCoordinate(analog.Slope(AngleMeasurementUnit.Degrees), proj, EI, nodes[i - 1], nodes[i]);
+				var elementStM = this.Create4x4ElementStiffnessMatrixInLocalCoordinate(analog.Slope(AngleMeasurementUnit.Radians), proj, EI, nodes[i - 1], nodes[i]);
 				allElementsStM[i - 1] = elementStM;
 				UpdateGlobalStiffnessMatrix(globalStM, elementStM, analog.Displacements, i - 1, analog.TotalDOF);
 			}
@@ -1155,11 +1155,11 @@ namespace LormeNix.Structure.SingleMemberAnalysis
                     // A laterally released node is removed on a negative reaction beyond the
                     // threshold alone, without the span rule, vertical restraint or release
                     // checks.
-                    if (modNodes[currIdx].ReleaseState == SupportReleaseState.LateralReleased && actualReaction[i] < -AnalysisSettings.GetNegativeSupportRemoval(ForceMeasurementUnit.Kips))
+                    if (modNodes[currIdx].ReleaseState == SupportReleaseState.LateralReleased && actualReaction[i] < -AnalysisSettings.GetNegativeSupportRemoval(ForceMeasurementUnit.Pounds))
                     {
                         doReleaseSupport = true;
                     }
-                    else if (actualReaction[i] < -AnalysisSettings.GetNegativeSupportRemoval(ForceMeasurementUnit.Kips) && !modNodes[currIdx].VerticalRestraint && modNodes[currIdx].ReleaseState == SupportReleaseState.None)
+                    else if (actualReaction[i] < -AnalysisSettings.GetNegativeSupportRemoval(ForceMeasurementUnit.Pounds) && !modNodes[currIdx].VerticalRestraint && modNodes[currIdx].ReleaseState == SupportReleaseState.None)
                     {
                         doReleaseSupport = true;
                     }
