@@ -209,9 +209,10 @@ namespace LormeNix.LoadingDefinitions
                         // This integrates w(x)=m·x+b and zeroes the result at the load's start:
                         // Mb=m/2, Bb=b, Ab=-(Mb·s²+Bb·s). For a constant -5 from 1 to 7 this gives
                         // 5-5x.
-                        float distributedEquIntegMb = 0.5f * (distributedLoadNormalEnd - distributedLoadNormalStart)
+                        bool distributedLoadZeroSpan = Math.Abs(distributedLoadEnd - distributedLoadStart) < FragmentUtility.ToleranceDistance_Feet;
+                        float distributedEquIntegMb = distributedLoadZeroSpan ? 0.0f : 0.5f * (distributedLoadNormalEnd - distributedLoadNormalStart)
                                                                 / (distributedLoadEnd - distributedLoadStart);
-                        float distributedEquIntegBb = ((distributedLoadNormalStart * distributedLoadEnd) - (distributedLoadNormalEnd * distributedLoadStart))
+                        float distributedEquIntegBb = distributedLoadZeroSpan ? 0.0f : ((distributedLoadNormalStart * distributedLoadEnd) - (distributedLoadNormalEnd * distributedLoadStart))
                                                                 / (distributedLoadEnd - distributedLoadStart);
                         float distributedEquIntegAb = -((distributedEquIntegMb * distributedLoadStart * distributedLoadStart) + (distributedEquIntegBb * distributedLoadStart));
                         Polynomial distributedIntegEquPolynomial = new Polynomial(new float[] { distributedEquIntegAb, distributedEquIntegBb, distributedEquIntegMb });
