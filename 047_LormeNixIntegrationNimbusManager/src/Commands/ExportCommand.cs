@@ -153,13 +153,16 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
             switch (_currentState)
             {
                 case InputState.SelectClient:
-                    // Cancelling the client dialog leaves the state at SelectClient, so the next
-                    // step starts the whole check sequence again.
+                    // Cancelling the client dialog ends the command.
                     if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.OK)
                     {
                         var exportProps = step.ModalGridStyle.Properties as DisplayExportProperties;
                         _client = exportProps.SelectedClient;
                         _currentState = InputState.Export;
+                    }
+                    else
+                    {
+                        _currentState = InputState.Done;
                     }
 
                     break;
