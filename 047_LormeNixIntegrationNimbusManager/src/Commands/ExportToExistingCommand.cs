@@ -156,6 +156,7 @@ namespace LormeNix.Integration.Nimbus.Manager.Commands
 
             // SalesItemId must be set by the caller before the command runs. If it is null or no
             // item matches, the command stops with the missing-job error.
+            _salesItem = null;
             if (SalesItemId != null)
             {
                 _salesItem = _cloudService.GetExistingSalesItemById(SalesItemId.Value);
