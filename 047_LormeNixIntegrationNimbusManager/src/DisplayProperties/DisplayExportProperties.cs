@@ -95,7 +95,7 @@ namespace LormeNix.Integration.Nimbus.Manager.DisplayProperties
                 // The selected client and the persisted id are updated together, so the saved
                 // properties match what the picker shows.
                 SelectedClient = value.CurrentData as Client;
-                _containedProperties.SelectedClientId = SelectedClient.Id;
+                _containedProperties.SelectedClientId = SelectedClient != null ? SelectedClient.Id : -1;
             }
         }
     }
