@@ -21,20 +21,22 @@ namespace LormeNix.Integration.Nimbus.Manager
           var jobAttributes = cs.GetJobAttributes().ToList();
           jobAttributes.Sort((a1, a2) => a1.DisplayName.CompareTo(a2.DisplayName));
 
-          var picker = new AttributePicker();
-          picker.AddItems(jobAttributes);
-
-          if (picker.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+          using (var picker = new AttributePicker())
           {
-              var selectedItem = picker.SelectedItem;
-              // The bracketed display name is the fallback value when the job has no stored value
-              // for this attribute.
-              selectedItem.Value = "[" + selectedItem.DisplayName + "]";
+              picker.AddItems(jobAttributes);
 
-              var attr = GetJobAttribute(modelFilePath, selectedItem.Id);
+              if (picker.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+              {
+                  var selectedItem = picker.SelectedItem;
+                  // The bracketed display name is the fallback value when the job has no stored value
+                  // for this attribute.
+                  selectedItem.Value = "[" + selectedItem.DisplayName + "]";
 
-              //Adding and updating info, if an existing sales item is found
-              return attr ?? selectedItem;
+                  var attr = GetJobAttribute(modelFilePath, selectedItem.Id);
+
+                  //Adding and updating info, if an existing sales item is found
+                  return attr ?? selectedItem;
+              }
           }
 
           return null;
