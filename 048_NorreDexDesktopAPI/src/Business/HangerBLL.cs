@@ -84,16 +84,16 @@ namespace NorreDex.DesktopAPI.Business
 
         public HangerOutput CalculateFlush (List<FlushRequest> flushRequestList)
         {
-            // Both catches rethrow with the message alone, so error details and the stack trace
-            // are not carried over.
+            // A bad request is rethrown as is; an internal server error is rethrown with the
+            // message alone, so its error details and the stack trace are not carried over.
             try
             {
                 List<DaltatoHgrIn6> hangerRequestList6 = MappingUtils.FlushRequestToDaltatoHgrIn6(flushRequestList);
                 return CalculateDaltatoHgrResult6(hangerRequestList6);
             }
-            catch (BadRequestException ex)
+            catch (BadRequestException)
             {
-                throw new BadRequestException(ex.Message.ToString());
+                throw;
             }
             catch (InternalServerException ex)
             {
