@@ -136,7 +136,8 @@ namespace NorreDex.DesktopAPI.Utils.GaltenixAPI
             method = method ?? HttpMethod.Post;
 
             // Définition du client HTTP
-            HttpClient client = new HttpClient { BaseAddress = new Uri(baseURL) };
+            using (HttpClient client = new HttpClient { BaseAddress = new Uri(baseURL) })
+            {
 
             // Gestion de l'authentification
             if (authenticationHeader == null && ApiEnv != APIenvironment.Dion)
@@ -152,7 +153,7 @@ namespace NorreDex.DesktopAPI.Utils.GaltenixAPI
             }
 
             // Add the api-version header
-            client.DefaultRequestHeaders.Add("api-version", "");
+            client.DefaultRequestHeaders.Add("api-version", "1.0");
 
             // Utilisation du protocole tls12
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
@@ -238,6 +239,7 @@ namespace NorreDex.DesktopAPI.Utils.GaltenixAPI
             {
                 throw new HttpRequestException("No response received from the server");
             }
+            }
         }
 
         /// <summary>
@@ -252,7 +254,8 @@ namespace NorreDex.DesktopAPI.Utils.GaltenixAPI
             // Exception with the cause as InnerException.
             try
             {
-                HttpClient client = new HttpClient { BaseAddress = new Uri(baseURL) };
+                using (HttpClient client = new HttpClient { BaseAddress = new Uri(baseURL) })
+                {
 
                 // Gestion de l'authentification
                 if (authenticationHeader == null && ApiEnv != APIenvironment.Dion)
@@ -310,6 +313,7 @@ namespace NorreDex.DesktopAPI.Utils.GaltenixAPI
 
                 // Read the raw JSON response content
                 return await response.Content.ReadAsStringAsync();
+                }
             }
             catch (Exception ex)
             {
