@@ -170,6 +170,10 @@ namespace NorreDex.DesktopAPI.Utils
         public static List<DaltatoHgrIn6> FlushRequestToDaltatoHgrIn6(List<FlushRequest> pRequestList)
         {
             var lstDaltatoHgrIn6 = new List<DaltatoHgrIn6>();
+            if (pRequestList == null)
+            {
+                return lstDaltatoHgrIn6;
+            }
 
             foreach (var rqst in pRequestList)
             {
@@ -304,7 +308,7 @@ namespace NorreDex.DesktopAPI.Utils
             {
                 isValid &= rqst != null;
                 isValid &= rqst.CarryingMember != null;
-                isValid &= rqst.CarriedMembers.Count > 0 && rqst.CarriedMembers[0] != null;
+                isValid &= rqst.CarriedMembers != null && rqst.CarriedMembers.Count > 0 && rqst.CarriedMembers[0] != null;
                 isValid &= rqst.HangerOptions != null;
                 isValid &= rqst.DesignInformations != null;
                 isValid &= rqst.Filters != null;
@@ -313,7 +317,7 @@ namespace NorreDex.DesktopAPI.Utils
             {
                 isValid &= rqst != null;
                 isValid &= rqst.CarryingMember != null;
-                isValid &= rqst.CarriedMembers.Count > 0;
+                isValid &= rqst.CarriedMembers != null && rqst.CarriedMembers.Count > 0;
                 isValid &= rqst.DesignInformations != null;
                 isValid &= rqst.Filters != null;
             }
