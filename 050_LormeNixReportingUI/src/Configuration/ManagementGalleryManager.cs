@@ -277,7 +277,7 @@ namespace LormeNix.Reporting.UI.Configuration
                 _showPopupGalleriesAsList = false;
 
                 // we want to be pointing to the start element before we do anything else
-                Debug.Assert(reader.Depth > 0);
+                Debug.Assert(reader.Depth >= 0);
                 Debug.Assert(reader.NodeType == XmlNodeType.Element);
 
                 // there will be decendents of the ribbon id node if the selection has been saved
