@@ -508,7 +508,11 @@ namespace LormeNix.Reporting.UI.OutputTasks
 
         private void SortOutputTasks()
         {
-            _tasks.Sort(_itemComparer);
+            _tasks.Sort(Comparer<OutputTaskDependencyObject>.Create((x, y) =>
+            {
+                int result = _availableGalleries.IndexOf(x.Gallery).CompareTo(_availableGalleries.IndexOf(y.Gallery));
+                return result != 0 ? result : _itemComparer.Compare(x, y);
+            }));
 
             OnPropertyChanged("Tasks");
             OnPropertyChanged("TasksList");
