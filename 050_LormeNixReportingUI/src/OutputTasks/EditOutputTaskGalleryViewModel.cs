@@ -60,7 +60,10 @@ namespace LormeNix.Reporting.UI.OutputTasks
                 // A gallery owned by the current user counts as private, so it takes the private
                 // sequence; any other owner, including none, takes the public one.
                 if (_taskGallery.UsersId == _currentUserId)
+                {
                     _taskGallery.Sequence = _nextPrivateSequence;
+                    _isPrivateGallery = true;
+                }
                 else
                     _taskGallery.Sequence = _nextPublicSequence;
 
@@ -219,6 +222,9 @@ namespace LormeNix.Reporting.UI.OutputTasks
 
             if (brokenRules == null || brokenRules.Count == 0)
                 Close(true);
+            else
+                Foundation.UI.Controls.MessageBoxEx.ShowErrorMessages(Resource.System_Error_SavingData,
+                    brokenRules as System.Collections.Generic.List<Foundation.Validation.BrokenRule>);
 
         }
         #endregion
