@@ -190,7 +190,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
     /// </summary>
     private List<BrokenRule> SaveOutputTaskGalleries(IEnumerable<ReportingOutputTaskGallery> galleries)
     {
-      List<BrokenRule> brokenRules = null;
+      List<BrokenRule> brokenRules = new List<BrokenRule>();
       //Save all galleries to the database.
       var manager = ManagerBCMapper.Instance.GetManagerBC<ReportingOutputTaskGalleryManagerBC, ReportingOutputTaskGallery>();
 
@@ -245,13 +245,13 @@ namespace LormeNix.Reporting.UI.OutputTasks
 
       if (_allowPublicEditing)
       {
-        if (brokenRules == null || brokenRules.Count == 0)
+        if (brokenRules != null && brokenRules.Count == 0)
         {
           brokenRules = SaveOutputTaskGalleries(_publicGalleriesUCViewModel.Galleries);
         }
       }
 
-      if (brokenRules == null || brokenRules.Count == 0)
+      if (brokenRules != null && brokenRules.Count == 0)
       {
         Close(true);
       }
