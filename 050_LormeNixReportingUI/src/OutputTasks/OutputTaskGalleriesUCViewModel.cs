@@ -158,6 +158,7 @@ namespace LormeNix.Reporting.UI.OutputTasks
                 this._galleries.Remove(gallery);
 
                 OnPropertyChanged("Galleries");
+                MoveUpDownCanExecuteCommandChanged();
             }
         }
 
@@ -167,6 +168,8 @@ namespace LormeNix.Reporting.UI.OutputTasks
             {
                 // The slot is found from the old gallery's Sequence, which equals its index.
                 int index = oldGallery.Sequence;
+
+                newGallery.Sequence = index;
 
                 this._galleries[index] = newGallery;
 
