@@ -178,6 +178,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                 {
                     _closeOnReportingLaunch = value;
                     OnPropertyChanged("CloseOnReportingLaunch");
+                    OnPropertyChanged("CloseButtonText");
                 }
             }
         }
@@ -1337,10 +1338,10 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                         }
 
                         LormeNix.Reporting.ViewModel.Designer.WindowManager.Instance.CreateSchemeWindow(scheme, mode, _parentViewModel as LormeNix.Reporting.ViewModel.IReportingRootBase, initialSelectedItems);
-                        // Dictionary.Add throws if the same scheme id is already tracked, for
+                        // The indexer is used because the same scheme id may already be tracked, for
                         // example when the same scheme is opened again in modeless mode before its
                         // first window closes.
-                        _openModelessSchemeWindows.Add(scheme.Id, mode);
+                        _openModelessSchemeWindows[scheme.Id] = mode;
                     }
                     else
                     {
