@@ -64,6 +64,11 @@ namespace LormeNix.Reporting.UI.Ribbons
 		/// The bottom left coordinates of a current ToolTip.
 		/// </summary>
 		private Point _toolTipBottomLeft = new Point(0, 0);
+
+		/// <summary>
+		/// Whether a ToolTip is currently open.
+		/// </summary>
+		private bool _isToolTipOpen = false;
 		#endregion
 
 		#region The timer to close the tool tip if it was left open
@@ -165,9 +170,9 @@ namespace LormeNix.Reporting.UI.Ribbons
 			{
 				if (_toolTipCloseTimer != null)
 					_toolTipCloseTimer.IsEnabled = false;
-				// A point in screen coordinates just below the ToolTip's bottom-left corner; X > 0
-				// then doubles as the "a ToolTip is open" flag.
+				// A point in screen coordinates just below the ToolTip's bottom-left corner.
 				_toolTipBottomLeft = toolTip.PointToScreen(new Point(0, toolTip.ActualHeight + _toolTipBottompGap));
+				_isToolTipOpen = true;
 				ShiftScreenTip();
 			}
 		}
@@ -179,9 +184,10 @@ namespace LormeNix.Reporting.UI.Ribbons
 		/// <param name="e"> The event arguments.</param>
 		private void ToolTipClosed(object sender, RoutedEventArgs e)
 		{
-			// Resetting to the empty position makes X = 0, which ShiftScreenTip and the timer tick
-			// treat as "no ToolTip open", so the screen tip is put back to its original offset.
+			// Clearing the open flag makes ShiftScreenTip and the timer tick treat this as
+			// "no ToolTip open", so the screen tip is put back to its original offset.
 			_toolTipBottomLeft = _toolTipEmptyPosition;
+			_isToolTipOpen = false;
 			if (_toolTipCloseTimer == null)
 			{
 				_toolTipCloseTimer = new DispatcherTimer();
@@ -203,7 +209,7 @@ namespace LormeNix.Reporting.UI.Ribbons
 			_toolTipCloseTimer.IsEnabled = false;
 			// The position is checked again because another ToolTip may have opened during the
 			// delay; restoring then would put the screen tip back under it.
-			if (_toolTipBottomLeft.X <= 0)
+			if (!_isToolTipOpen)
 				ShiftScreenTip();
 		}
 
@@ -221,7 +227,7 @@ namespace LormeNix.Reporting.UI.Ribbons
 				if (double.IsNaN(_screenTipOriginalOffset))
 					_screenTipOriginalOffset = screenTip.VerticalOffset;
 
-				if (_toolTipBottomLeft.X > 0)
+				if (_isToolTipOpen)
 				{
 					var menuRightPoint = screenTip.PointToScreen(new Point(screenTip.ActualWidth, 0));
 					//If menu and tool tips overlap
