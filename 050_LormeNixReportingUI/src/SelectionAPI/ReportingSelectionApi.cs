@@ -241,6 +241,7 @@ namespace LormeNix.Reporting.UI.SelectionAPI
                         {
                             commandLineManager.ProcessCommandLineOption(viewModel);
                             viewModel.DisconnectHandlers();
+                            window.Close();
                         }
                         else
                         {
