@@ -259,13 +259,16 @@ public class SelectReportOrSchemeViewModel : LormeNix.Foundation.UI.ViewModel.Em
 	}
 
 	private bool HasReportSettings(ReportDefinition selectedReport) {
-		// The previous override cursor is restored afterwards. An exception from HasReportSettings
-		// would skip that restore.
+		// The previous override cursor is restored afterwards. The restore also runs when
+		// HasReportSettings throws.
 		Cursor oldCursor = Mouse.OverrideCursor;
 		Mouse.OverrideCursor = Cursors.Wait;
-		bool result = ReportEngineHelper.HasReportSettings(selectedReport);
-		Mouse.OverrideCursor = oldCursor;
-		return result;
+		try {
+			return ReportEngineHelper.HasReportSettings(selectedReport);
+		}
+		finally {
+			Mouse.OverrideCursor = oldCursor;
+		}
 	}
 	
 	private void ConfigureScheme(OutputScheme scheme, EditMode mode) {
