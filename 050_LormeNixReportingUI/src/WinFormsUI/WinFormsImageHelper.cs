@@ -26,14 +26,16 @@ namespace LormeNix.Reporting.UI.WinFormsUI
         /// </summary>
         private static Dictionary<int, Image> _imageMap = new Dictionary<int, Image>();
 
+        private static Dictionary<int, byte[]> _imageSourceMap = new Dictionary<int, byte[]>();
+
         internal static Image LookupGdiImage( byte[] imageBytes )
         {
             Image retVal;
             if ( null != imageBytes )
             {
                 // The key comes from the array instance's hash, not its contents. Two arrays
-                // holding equal bytes get separate entries, and hashes of different arrays can
-                // collide.
+                // holding equal bytes get separate entries. Where hashes of different arrays
+                // collide, the later array is converted afresh instead of taking the cached image.
                 int imageHash = imageBytes.GetHashCode();
 
                 if ( !_imageMap.TryGetValue( imageHash, out retVal ) )
@@ -41,6 +43,11 @@ namespace LormeNix.Reporting.UI.WinFormsUI
                     // A failed decode throws here, and nothing is added to the cache.
                     retVal = ConvertImageBytesToGdiImage( imageBytes );
                     _imageMap.Add( imageHash, retVal );
+                    _imageSourceMap.Add( imageHash, imageBytes );
+                }
+                else if ( !ReferenceEquals( _imageSourceMap[imageHash], imageBytes ) )
+                {
+                    retVal = ConvertImageBytesToGdiImage( imageBytes );
                 }
             }
             else
@@ -59,7 +66,10 @@ namespace LormeNix.Reporting.UI.WinFormsUI
                 // The stream is disposed as soon as the image is loaded.
                 using ( MemoryStream ms = new MemoryStream( imageBytes ) )
                 {
-                    gdiImage = Image.FromStream( ms );
+                    using ( Image streamImage = Image.FromStream( ms ) )
+                    {
+                        gdiImage = new Bitmap( streamImage );
+                    }
                 }
             }
             return gdiImage;
