@@ -275,9 +275,12 @@ namespace LormeNix.Reporting.UI.WinFormsUI
             using ( MemoryStream ms = new MemoryStream() )
             {
                 encoder.Save( ms );
-                // The stream is disposed right after Image.FromStream, even though GDI+ may still
-                // read from it later for this image.
-                gdiImage = System.Drawing.Image.FromStream( ms );
+                // The decoded image is copied into a new Bitmap so that it no longer depends on
+                // the stream, which is disposed at the end of this block.
+                using ( System.Drawing.Image streamImage = System.Drawing.Image.FromStream( ms ) )
+                {
+                    gdiImage = new System.Drawing.Bitmap( streamImage );
+                }
             }
 
             return gdiImage;
