@@ -215,8 +215,8 @@ namespace LormeNix.Reporting.BusinessLogic.ImageLibrary
 				double ratio = Math.Min(xRatio, yRatio);
 
 				//Use the computed aspect ratio to calculate the thumbnail size.
-				actualThumbnailSize.Width = (int) Math.Round(ratio*inputImage.Width);
-				actualThumbnailSize.Height = (int) Math.Round(ratio*inputImage.Height);
+				actualThumbnailSize.Width = Math.Max(1, (int) Math.Round(ratio*inputImage.Width));
+				actualThumbnailSize.Height = Math.Max(1, (int) Math.Round(ratio*inputImage.Height));
 			}
 
 			return actualThumbnailSize;
