@@ -60,13 +60,14 @@ namespace LormeNix.Reporting.BusinessLogic.OutputContext
                 }
                 else
                 {
-                    // isBroken is never reset inside the loop, so once one value fails, each later
-                    // value adds the rule again.
+                    // isBroken is reset for each value, so only a value that fails adds the rule.
                     var isBroken = false;
                     var brokenResource = InputParameterValueIsRequiredId;
 
                     foreach (var currentValue in inputValues)
                     {
+                        isBroken = false;
+                        brokenResource = InputParameterValueIsRequiredId;
                         var currentIsString = false;
 
                         if (inputParameter.DataType.Equals(TypeCode.String))
