@@ -167,7 +167,7 @@ namespace LormeNix.Reporting.BusinessLogic.ReportDefinitions
                             return false;
                         }
                         // The loop stops when either side runs out; if only one runs out first,
-                        // the remaining attributes are not compared.
+                        // the attribute counts differ and the definitions are not equal.
                         while (val1 && val2)
                         {
                             if (lhsReader.LocalName == rhsReader.LocalName)
@@ -183,6 +183,10 @@ namespace LormeNix.Reporting.BusinessLogic.ReportDefinitions
                             {
                                 return false;
                             }
+                        }
+                        if (val1 != val2)
+                        {
+                            return false;
                         }
                         lhsReader.MoveToElement();
                         rhsReader.MoveToElement();
