@@ -50,19 +50,22 @@ namespace LormeNix.Reporting.BusinessLogic
 		{
 			private bool _wasLormeNixUser = false;
 
+			private SecurityContext _previousContext;
+
 			internal LormeNixOwnershipSuppressor ()
 			{
 				// The prior user flag is captured before the context is replaced, because
 				// InitialiseLormeNixOwnership builds a new instance and drops the old one.
-				_wasLormeNixUser = SecurityContext.Instance.IsLormeNixUser;
+				_previousContext = SecurityContext.Instance;
+				_wasLormeNixUser = _previousContext.IsLormeNixUser;
 				SecurityContext.InitialiseLormeNixOwnership (true);
 			}
 
 			protected override void DisposeOfManagedResources ()
 			{
-				// Restoring builds a fresh instance, so any import mode entered on the instance
-				// used during suspension does not carry over.
-				SecurityContext.InitialiseLormeNixOwnership (_wasLormeNixUser);
+				// Restoring puts back the prior instance, so an outer import mode scope stays in
+				// effect; import mode entered on the instance used during suspension does not carry over.
+				SecurityContext._instance = _previousContext;
 				SecurityContext._isLormeNixOwnershipSuspended = false;
 			}
 		}
