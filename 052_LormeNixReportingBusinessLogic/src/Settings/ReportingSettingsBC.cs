@@ -185,10 +185,11 @@ namespace LormeNix.Reporting.BusinessLogic.Settings
 			get {
 				if (_ignoreSettingsFields == null)
 				{
-					_ignoreSettingsFields = new HashSet<string> (SecurityContext.VisibilityFields);
+					HashSet<String> fields = new HashSet<string> (SecurityContext.VisibilityFields);
 					// SettingsXml is excluded from the field comparison here because the
 					// specialised validators compare the XML contents themselves.
-					_ignoreSettingsFields.Add ("_settingsXml");
+					fields.Add ("_settingsXml");
+					_ignoreSettingsFields = fields;
 				}
 
 				return _ignoreSettingsFields;
@@ -291,9 +292,9 @@ namespace LormeNix.Reporting.BusinessLogic.Settings
 
 			XmlDocument document = ParseXml (settings);
 
-			// ChildNodes[0] assumes the document's first node is the root, so stored XML with a
-			// declaration or leading comment would search the wrong node.
-			foreach (XmlNode child in document.ChildNodes [0].ChildNodes)
+			// The root element is searched, so a declaration or leading comment in the stored XML
+			// is skipped.
+			foreach (XmlNode child in document.DocumentElement.ChildNodes)
 			{
 				if (child.Name == sectionName)
 				{
