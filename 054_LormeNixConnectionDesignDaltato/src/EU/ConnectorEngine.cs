@@ -150,8 +150,7 @@ namespace LormeNix.ConnectionDesign.Daltato.EU {
     private Simpson.Product.EUCS.SelectorEngine.SearchEngine engine;
     private Simpson.Product.EUCS.SelectorEngine.SearchEngine Engine {
       get {
-        // The flag is static while the engine is per instance, so after one failed or successful
-        // load in the process, other instances never try again and get null.
+        // The flag and the engine are both per instance, so each instance tries the load once.
         if( !attemptedEngineLoad && this.engine == null ) {
           attemptedEngineLoad = true;
           var enginePath = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, EnginePath );
@@ -173,6 +172,6 @@ namespace LormeNix.ConnectionDesign.Daltato.EU {
       return "DALTATO UK";
     }
 
-    private static bool attemptedEngineLoad;
+    private bool attemptedEngineLoad;
   }
 }
