@@ -68,19 +68,20 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
             ConnectorEnginePlatformHelper.Init(controlData.ConnDesignMethod);
             designEngineOutputList = new List<IConnectorDesignEngineOutput>();
 
-            var inputDataValues = this.InputDataValuesFactory.CreateInstance(jobPortal, connectorGeom, controlData);
-
-            if (DesignTraceBuilder.IsTracingActive)
-            {
-                var xmlBuilder = new XmlRepresentationBuilder();
-                var element = xmlBuilder.CreateElement("InputData", inputDataValues);
-                element.SetAttributeValue("DLL", ConnectorEnginePlatformHelper.AssemblyName);
-                DesignTraceBuilder.AddTraceElement(element);
-            }
-
             IEnumerable<OutputDataValues> designSolutions;
             try
             {
+                // An engine type or member that is not found throws here and is traced below.
+                var inputDataValues = this.InputDataValuesFactory.CreateInstance(jobPortal, connectorGeom, controlData);
+
+                if (DesignTraceBuilder.IsTracingActive)
+                {
+                    var xmlBuilder = new XmlRepresentationBuilder();
+                    var element = xmlBuilder.CreateElement("InputData", inputDataValues);
+                    element.SetAttributeValue("DLL", ConnectorEnginePlatformHelper.AssemblyName);
+                    DesignTraceBuilder.AddTraceElement(element);
+                }
+
                 var connectorSolutionType = SolutionTypes((Daldaren.ServiceManager.ConnectorGeom)connectorGeom, controlData);
                 designSolutions = ConnectorEnginePlatformHelper.GetSolutions(inputDataValues, connectorSolutionType);
                 // Solutions that repeat a model name are dropped, keeping the first, so each

@@ -17,12 +17,10 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 				Enum enumValue = (Enum)field.GetValue(enumType);
 				return enumValue;
 			}
-			catch
+			catch (Exception ex)
 			{
-				// Any failure (missing assembly, type or member) returns the first ConsoleColor
-				// value instead of throwing, so a bad name silently sends an unrelated enum to the
-				// engine.
-				return Enum.GetValues(typeof(ConsoleColor)).GetValue(0) as Enum;
+				// Any failure (missing assembly, type or member) is reported to the caller.
+				throw new InvalidOperationException("Engine enum value not found: " + enumTypeName + "." + enumValueName, ex);
 			}
 		}
 	}
