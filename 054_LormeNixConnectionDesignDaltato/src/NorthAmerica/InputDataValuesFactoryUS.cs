@@ -12,7 +12,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 
 		protected override Enum DefaultRectangularHeaderType => HeaderTypeUS.SawnHF;
 
-		protected override Enum DefaultRectangularJoistType => HeaderTypeUS.SawnHF;
+		protected override Enum DefaultRectangularJoistType => JoistTypeNA.SawnHF;
 
         #region Supporting Member
         protected override Enum GetSupportingRectMaterialType(string materialName, string species, MaterialClassification matClassification)
