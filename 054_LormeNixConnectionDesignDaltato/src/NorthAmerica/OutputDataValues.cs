@@ -56,6 +56,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 			LoadCapacity = other.LoadCapacity;
 			ModelName = other.ModelName;
 			NoteType = other.NoteType;
+			BackerBlock = other.BackerBlock;
 			SpecialInfo = other.SpecialInfo;
 			TFSize = other.TFSize;
 			UpliftCapacity = other.UpliftCapacity;
