@@ -451,7 +451,7 @@ namespace PritaTra
 
       /// <summary>
       /// Linear factors are powers of the length factor. For example, TD_IN_TO_FOURTH is 39.37^4 ≈
-      /// 2.4025e6, and TD_N_MM2 is 1 / 0.001² = 1e6 N/mm² per N/m², so 1 N/mm² is 1e6 Pa.
+      /// 2.4025e6, and TD_N_MM2 is 0.001² = 1e-6 N/mm² per N/m², so 1 N/mm² is 1e6 Pa.
       /// </summary>
       public Dictionary<ConversionType, double> UnitFactor  = new Dictionary<ConversionType, double>()
          {
@@ -479,7 +479,7 @@ namespace PritaTra
             {ConversionType.TD_KNPERM,       0.001},
             {ConversionType.TD_KGPERM,       0.10197162129779512},
             {ConversionType.TD_PLF,          0.068521839771993},
-            {ConversionType.TD_NPERMM,       1000.0},
+            {ConversionType.TD_NPERMM,       0.001},
 
             {ConversionType.TD_PASCAL,       1.0},
             {ConversionType.TD_KILOPASCAL,   0.001},
@@ -487,7 +487,7 @@ namespace PritaTra
             {ConversionType.TD_PSF,          0.020885456762503},
 
             {ConversionType.TD_IN_LB,        8.85075533872632},
-            {ConversionType.TD_N_MM2,        1000000},
+            {ConversionType.TD_N_MM2,        1.0E-6},
             {ConversionType.TD_MPA,          1000000.0},
             {ConversionType.TD_KG_CM2,       1.0197162129779282E-5},
             {ConversionType.TD_PSI,          1.450378941840486E-4},
