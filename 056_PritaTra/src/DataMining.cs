@@ -34,6 +34,8 @@ namespace PritaTra
 
     private BCUnitConversion unitConversion = BCUnitConversion.Instance();
 
+    private static readonly object fileLock = new object();
+
     public DataMining()
     { }
 
@@ -70,12 +72,15 @@ namespace PritaTra
       Extract(rdh, solutionHeader, horizontalText, true);
       Extract(rdh, solutionHeader, verticalText, false);
 
-      WriteFile(horizontalText, "Horizontal");
-      WriteFile(verticalText, "Vertical");
+      lock (fileLock)
+      {
+        WriteFile(horizontalText, "Horizontal");
+        WriteFile(verticalText, "Vertical");
 
-      // Wait keeps this background thread alive until the upload attempt ends. Both files are
-      // written first, so rows from this run can go out in the same upload.
-      ExportFileToCloud().Wait();
+        // Wait keeps this background thread alive until the upload attempt ends. Both files are
+        // written first, so rows from this run can go out in the same upload.
+        ExportFileToCloud().Wait();
+      }
     }
 
     private void Extract(ReportDescriptionHeader rdh, SolutionHeader solutionHeader, List<string> texts, bool horizontal)
@@ -106,13 +111,15 @@ namespace PritaTra
           if (horizontal && member.horizontalMemberPayload != null)
           {
             CreateHorizontalMemberInfo(member.horizontalMemberPayload, ref horizontalMemberSection);
-            CreateHorizontalMemberResults(solution, ref controlResultSection);
+            if (solution != null)
+              CreateHorizontalMemberResults(solution, ref controlResultSection);
           }
 
           if (!horizontal && member.verticalMemberPayload != null)
           {
             CreateVerticalMemberInfo(member.verticalMemberPayload, ref verticalMemberSection);
-            CreateVerticalMemberResult(solution, ref controlResultSection);
+            if (solution != null)
+              CreateVerticalMemberResult(solution, ref controlResultSection);
           }
 
           texts.AddRange(generalSection);
@@ -170,7 +177,7 @@ namespace PritaTra
         {
           // A missing control still writes blanks so that later columns stay in place.
           if (controlType == RenteVio.ControlValueDO.ComplianceTypeEnum.eM2KmL)
-            controlResultSection.AddRange(new string[] { controlType.ToString(), " ", " ", " ", " " });
+            controlResultSection.AddRange(new string[] { " ", " ", " ", " " });
           else
             controlResultSection.AddRange(new string[] { " " });
         }
@@ -282,8 +289,8 @@ namespace PritaTra
 
     /// <summary>
     /// Writes 4 cells per listed compliance type (percent, calculated, allowable, location), or 4
-    /// blanks when the control is absent. The exterior web-bearing case is the exception and writes
-    /// 3 cells.
+    /// blanks when the control is absent. The exterior web-bearing case is the exception and leaves
+    /// its calculated cell blank.
     /// </summary>
     private void CreateMemberControlResultsBySection(Solution solution, List<RenteVio.ControlValueDO.ComplianceTypeEnum> complianceTypeList, ref List<string> controlResultSection, float unitValue)
     {
@@ -324,10 +331,12 @@ namespace PritaTra
 
           var location = (unitConversion.ConvertToUnit(control.location, 0.3048f, 3)).ToString();
           controlResultSection.Add(formattedAllowablePercent);
-          // A found eWebBearingLengthForExterior control emits only 3 cells (percent, allowable,
-          // location) instead of 4.
+          // A found eWebBearingLengthForExterior control leaves the calculated cell blank, so it
+          // still emits 4 cells.
           if (controlType != RenteVio.ControlValueDO.ComplianceTypeEnum.eWebBearingLengthForExterior)
             controlResultSection.Add(formattedCalculated);
+          else
+            controlResultSection.Add(BLANK);
           controlResultSection.Add(formattedAllowable);
           controlResultSection.Add(location);
         }
