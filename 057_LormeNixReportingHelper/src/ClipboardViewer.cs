@@ -49,6 +49,8 @@ namespace LormeNix.Reporting.Helper
         {
             // Only valid after SetWindowViewer succeeded; otherwise both handles are still zero.
             NativeMethods.ChangeClipboardChain(_designerWindowHandle, _nextViewerHandle);
+            var source = HwndSource.FromHwnd(_designerWindowHandle);
+            source?.RemoveHook(ManageWindowMessages);                                     // Stop notification about windows messages.
             _windowIntoChain = false;
         }
 
