@@ -1181,6 +1181,7 @@ namespace LormeNix.Reporting.Helper.DataCollation
                 {
                     // Record the last instruction so that repeats can be processed.
                     int prevInstructionCount = _instructions.Count;
+                    processedFallThroughNodes.Clear();
 
                     foreach (DataContextPart item in filteredContext)
                     {
