@@ -178,6 +178,7 @@ namespace LormeNix.Reporting.Helper.DataCollation {
 
         // chain transition, with no data transform ... parent context is acceptable
         if (cbNode.AllowedContextTypes.Contains(parentContextType)) {
+          cbNode.RequiredContextType = parentContextType;
           return true;
         }
 
