@@ -39,8 +39,8 @@ namespace LormeNix.Reporting.Helper
 
                 string convention = RetrievePrefix();
 
-                // Enum.GetValues returns each defined constant; aliases with the same value make
-                // Add throw on the duplicate key.
+                // Enum.GetValues returns each defined constant; aliases with the same value
+                // share one entry.
                 foreach (T value in Enum.GetValues(currentEnumType))
                 {
                     string valueName = value.ToString();
@@ -48,7 +48,7 @@ namespace LormeNix.Reporting.Helper
                     // Size_Small.
                     string keyName = convention + enumTypeName + "_" + valueName;
 
-                    results.Add(value, ReportingResourceHelper.GetResourceString(keyName));
+                    results[value] = ReportingResourceHelper.GetResourceString(keyName);
                 }
 
                 return results;
