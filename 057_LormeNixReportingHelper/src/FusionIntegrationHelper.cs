@@ -193,8 +193,9 @@ namespace LormeNix.Reporting.Helper
             };
             if (!LogonAPI.Instance.LogonToSystem(logonContext)) return false;
 
-            // The session handler is attached only after a successful logon. Each successful call
-            // adds it again, so repeated logons raise the handler once per logon.
+            // The session handler is attached only after a successful logon. Any earlier attachment
+            // is removed first, so the handler runs once per session event.
+            LogonAPI.Instance.LogonSessionEvent -= OnSessionEvent;
             LogonAPI.Instance.LogonSessionEvent += OnSessionEvent;
             return true;
         }
@@ -419,9 +420,9 @@ namespace LormeNix.Reporting.Helper
 
         private static void MergeResourceDictionary(Application app, Assembly assembly, string dictionaryPath)
         {
-            // The pack URI takes the full assembly display name, in the form "/Name,
-            // Version=...;component/Themes/LegacyInfrastructure.xaml".
-            ResourceDictionary rd = (ResourceDictionary)Application.LoadComponent(new Uri(string.Format("/{0};component/{1}", assembly, dictionaryPath), UriKind.Relative));
+            // The pack URI takes the short assembly name, in the form
+            // "/Name;component/Themes/LegacyInfrastructure.xaml".
+            ResourceDictionary rd = (ResourceDictionary)Application.LoadComponent(new Uri(string.Format("/{0};component/{1}", assembly.GetName().Name, dictionaryPath), UriKind.Relative));
             app.Resources.MergedDictionaries.Add(rd);
         }
 
