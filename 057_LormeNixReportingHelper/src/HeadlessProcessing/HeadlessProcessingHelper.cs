@@ -35,8 +35,8 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 	public static class HeadlessProcessingHelper
 	{
 		/// <summary>
-		/// Shared static state with no locking; the queue worker thread and the delivery service's
-		/// status events both read and write it.
+		/// Shared static state; the queue worker thread and the delivery service's status events
+		/// both read and write it, so access to _processingRequests is locked on the dictionary.
 		/// </summary>
 		static bool _isHeadless;
 		/// <summary>
@@ -119,6 +119,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		{
 			// Dictionary.Add throws on a duplicate RequestId. Each request gets a fresh Guid, so
 			// this only happens if the same request is added twice.
+			lock (_processingRequests)
 			_processingRequests.Add(request.RequestId, request);
 		}
 
@@ -131,6 +132,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		public static HeadlessProcessingStatus GetRequestStatus(Guid requestId, out string errorMessage)
 		{
 			HeadlessProcessingRequest request;
+			lock (_processingRequests)
 			if (_processingRequests.TryGetValue(requestId, out request))
 			{
 				errorMessage = request.ErrorMessage;
@@ -153,27 +155,30 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		{
 			// Ids are collected first because removing entries while enumerating Values would
 			// invalidate the enumerator.
-			List<Guid> requestsToFlush = new List<Guid>();
-			foreach (HeadlessProcessingRequest request in _processingRequests.Values)
+			lock (_processingRequests)
 			{
-				// Only terminal states are flushed. Queued, Submitting, Submitted and Processing
-				// requests are kept.
-				if (request.ProcessingStatus == HeadlessProcessingStatus.Completed ||
-					request.ProcessingStatus == HeadlessProcessingStatus.CompletedWithWarnings ||
-					request.ProcessingStatus == HeadlessProcessingStatus.ProcessingFailed ||
-					request.ProcessingStatus == HeadlessProcessingStatus.SubmitFailed)
+				List<Guid> requestsToFlush = new List<Guid>();
+				foreach (HeadlessProcessingRequest request in _processingRequests.Values)
 				{
-					requestsToFlush.Add(request.RequestId);
+					// Only terminal states are flushed. Queued, Submitting, Submitted and Processing
+					// requests are kept.
+					if (request.ProcessingStatus == HeadlessProcessingStatus.Completed ||
+						request.ProcessingStatus == HeadlessProcessingStatus.CompletedWithWarnings ||
+						request.ProcessingStatus == HeadlessProcessingStatus.ProcessingFailed ||
+						request.ProcessingStatus == HeadlessProcessingStatus.SubmitFailed)
+					{
+						requestsToFlush.Add(request.RequestId);
+					}
 				}
-			}
 
-			foreach (Guid requestId in requestsToFlush)
-			{
-				_processingRequests.Remove(requestId);
-			}
+				foreach (Guid requestId in requestsToFlush)
+				{
+					_processingRequests.Remove(requestId);
+				}
 
-			// Return true if there are no requests still being processed.
-			return (_processingRequests.Count == 0);
+				// Return true if there are no requests still being processed.
+				return (_processingRequests.Count == 0);
+			}
 		}
 
 		/// <summary>
@@ -182,6 +187,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		public static void SetSubmitCompleted()
 		{
 			HeadlessProcessingRequest request;
+			lock (_processingRequests)
 			if (_processingRequests.TryGetValue(_currentRequestId, out request))
 			{
 				request.ProcessingStatus = HeadlessProcessingStatus.Submitted;
@@ -195,6 +201,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		public static void FailSubmission(String errorMessageKey)
 		{
 			HeadlessProcessingRequest request;
+			lock (_processingRequests)
 			if (_processingRequests.TryGetValue(_currentRequestId, out request))
 			{
 				// The message combines the scheme name with the looked-up reason text.
@@ -213,6 +220,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		public static void SetProcessingStarted()
 		{
 			HeadlessProcessingRequest request;
+			lock (_processingRequests)
 			if (_processingRequests.TryGetValue(_currentRequestId, out request))
 			{
 				request.ProcessingStatus = HeadlessProcessingStatus.Processing;
@@ -230,6 +238,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		public static void AddProcessingWarning(string warningMessage)
 		{
 			HeadlessProcessingRequest request;
+			lock (_processingRequests)
 			if (_processingRequests.TryGetValue(_currentRequestId, out request))
 			{
 				// Warnings accumulate one per line. The first warning replaces an empty or
@@ -258,6 +267,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		public static void SetProcessingCompleted()
 		{
 			HeadlessProcessingRequest request;
+			lock (_processingRequests)
 			if (_processingRequests.TryGetValue(_currentRequestId, out request))
 			{
 				// A message left by AddProcessingWarning before delivery finished makes the result
@@ -280,6 +290,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		public static void SetProcessingFailed(string errorMessage)
 		{
 			HeadlessProcessingRequest request;
+			lock (_processingRequests)
 			if (_processingRequests.TryGetValue(_currentRequestId, out request))
 			{
 				request.ProcessingStatus = HeadlessProcessingStatus.ProcessingFailed;
@@ -296,6 +307,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		public static void MoveToFailedState(string errorMessage)
 		{
 			HeadlessProcessingRequest request;
+			lock (_processingRequests)
 			if (_processingRequests.TryGetValue(_currentRequestId, out request))
 			{
 				switch (request.ProcessingStatus)
@@ -345,6 +357,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		{
 			// A request is only created when nothing else is tracked and no id is current. This
 			// way an explicitly queued request is never shadowed.
+			lock (_processingRequests)
 			if (_processingRequests.Count == 0 && CurrentRequestId == Guid.Empty)
 			{
 				// The app has been started directly with a command line and no 
