@@ -160,7 +160,14 @@ namespace LormeNix.Reporting.Helper.Output
         {
             lock (_eventLock)
             {
-                return ActivationSignalReceivedInternal != null;
+                if (ActivationSignalReceivedInternal != null)
+                {
+                    return true;
+                }
+                // The loop is about to end; clear the reference under the lock so the next
+                // subscriber starts a new thread.
+                _eventListenerThread = null;
+                return false;
             }
         }
     }
