@@ -509,7 +509,8 @@ namespace LormeNix.Reporting.Helper
 						if (IsOk(imageList.GetIcon(iconIndex, 0, ref tempIconHandle)) && !IsNullPointer(tempIconHandle))
 						{
 							// Create the converted bitmap from icon & clone for transparency fix
-							Bitmap systemBitmap = (Bitmap)Bitmap.FromHicon(tempIconHandle).Clone();
+							using Bitmap sourceBitmap = Bitmap.FromHicon(tempIconHandle);
+							using Bitmap systemBitmap = (Bitmap)sourceBitmap.Clone();
 
 							// Free the icon handle to avoid a leak
 							DestroyIcon(ref tempIconHandle);
@@ -518,10 +519,20 @@ namespace LormeNix.Reporting.Helper
 							systemBitmap.MakeTransparent();
 
 							// Creating the printer icon given the received icon, also freeze to allow use on separate thread
-							BitmapSource printerIcon = Imaging.CreateBitmapSourceFromHIcon(systemBitmap.GetHicon(), new Int32Rect(0, 0, systemBitmap.Width, systemBitmap.Height), BitmapSizeOptions.FromEmptyOptions());
+							IntPtr bitmapIconHandle = systemBitmap.GetHicon();
+							BitmapSource printerIcon;
+							try
+							{
+								printerIcon = Imaging.CreateBitmapSourceFromHIcon(bitmapIconHandle, new Int32Rect(0, 0, systemBitmap.Width, systemBitmap.Height), BitmapSizeOptions.FromEmptyOptions());
 							// Frozen bitmaps can be read from any thread, which the shared static
 							// cache relies on.
-							printerIcon.Freeze();
+								printerIcon.Freeze();
+							}
+							finally
+							{
+								// Free the icon handle made for the conversion
+								DestroyIcon(ref bitmapIconHandle);
+							}
 
 							// Add the printer icon / index to the collection for use
 							IconBitmapCache[iconIndex] = printerIcon;
