@@ -280,11 +280,11 @@ namespace LormeNix.Reporting.Helper
 		/// <returns>True is default page size can be mapped to Width and Height, false otherwise.</returns>
 		public bool TryGetDefaultPageSize(out double width, out double height, out bool isMetric)
 		{
-			// The unit and orientation are read from ReportDesignerSettings, not from this
-			// instance, so they follow that class's values.
-			isMetric = ReportDesignerSettings.Instance.MeasurementUnitOfRuler == Centimeters;
+			// The unit and orientation are read from this instance, so they follow the
+			// composer's own values.
+			isMetric = MeasurementUnitOfRuler == Centimeters;
 
-			bool portraitOrientation = ReportDesignerSettings.Instance.DefaultPortraitOrientation;
+			bool portraitOrientation = DefaultPortraitOrientation;
 
 			// The stored width and height are matched against known page sizes; an unlisted size
 			// yields false.
