@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Infrastructure.ManagerBC;
@@ -80,9 +81,8 @@ namespace LormeNix.Reporting.Helper.ReportEngine
                     {
                         foreach (var sharedImage in sharedImages)
                         {
-                            // Equals on byte arrays compares references, not contents, so this
-                            // match holds only when both refer to the same array instance.
-                            if (sharedImage.ThumbnailBytes != null && sharedImage.ThumbnailBytes.Equals(reportUiRequirements.ImageBytes))
+                            // The thumbnail and the UI image bytes are compared by content.
+                            if (sharedImage.ThumbnailBytes != null && sharedImage.ThumbnailBytes.SequenceEqual(reportUiRequirements.ImageBytes))
                             {
                                 reportEntity.SharedImage = sharedImage;
                                 break;
@@ -228,6 +228,11 @@ namespace LormeNix.Reporting.Helper.ReportEngine
         /// An entity that does not exist yet gets an all-zero 8-byte timestamp; an existing one
         /// keeps its stored timestamp.
         /// </summary>
+        private static bool ContainsReference(string text, string reference)
+        {
+            return Regex.IsMatch(text, Regex.Escape(reference) + @"(?!\w)");
+        }
+
         private static SqlBinary GetTimestamp<TManagerBC, TEntity>(Guid id) where TManagerBC : RootEntityManagerBC<TEntity, TManagerBC>, new() where TEntity : BaseEntity
         {
             var mgr = ManagerBCMapper.Instance.GetManagerBC<TManagerBC, TEntity>();
@@ -336,9 +341,9 @@ namespace LormeNix.Reporting.Helper.ReportEngine
                     string parameterReference = string.Format(_parameterReferenceFormat, parameter.Name).ToUpperInvariant();
                     string sharedSettingReference = string.Format(_sharedSettingReferenceFormat, parameter.Name).ToUpperInvariant();
 
-                    // Plain substring search, so a parameter named "Reg" also matches a template
-                    // that uses "PARAMETERS!REGION".
-                    if (upperCaseTemplate.Contains(parameterReference) || upperCaseTemplate.Contains(sharedSettingReference))
+                    // A reference must not be followed by a word character, so a parameter named
+                    // "Reg" does not match a template that uses "PARAMETERS!REGION".
+                    if (ContainsReference(upperCaseTemplate, parameterReference) || ContainsReference(upperCaseTemplate, sharedSettingReference))
                     {
                         context.AddDependancy(packagedReport, parameter);
                     }
