@@ -163,13 +163,15 @@ namespace LormeNix.Reporting.Helper.ReportEngine
                 template = reportEntity.Template;
             }
 
-            // A null reportEntity throws here, because its Id is read after the fallback is
-            // chosen.
-            RDLParser parser = new RDLParser(template, reportEntity.Id);
+            // A null reportEntity parses the fallback with a default Id.
+            RDLParser parser = new RDLParser(template, reportEntity?.Id ?? default);
             ReportDefn result = parser.Parse(includeOwnerReportInLinks: true).ReportDefinition;
 
-            result.ReportDefinitionId = reportEntity.Id;
-            result.Description = reportEntity.Description;
+            if (reportEntity != null)
+            {
+                result.ReportDefinitionId = reportEntity.Id;
+                result.Description = reportEntity.Description;
+            }
 
             return result;
         }
