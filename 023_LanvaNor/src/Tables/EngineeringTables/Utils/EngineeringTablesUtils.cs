@@ -285,6 +285,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                 var memberSupports = horizontalMemberPayload.supportColl;                
                 LoadCasesFlags loadCaseFlags = new LoadCasesFlags();     
                 loadCaseFlags.IsMaximumValues = isMaximumValues;
+                loadCaseFlags.IsMetric = isMetric;
                 // There is a left cantilever when the first support starts more than epsilon past
                 // the member start, and a right cantilever when the last support ends more than
                 // epsilon before the member length. Epsilon keeps rounding noise from creating a
