@@ -50,6 +50,9 @@ namespace LanvaNor.Tables.Bearings
 
 		protected override void AddBearingRow(Table table, int index)
 		{
+			if (index >= SupportBearingControls.Count)
+				return;
+
 			Row row = table.AddRow();
 			// The controls are sorted by name, so the row at a given index is picked
 			// alphabetically rather than by list order. The support list is indexed by the
