@@ -52,7 +52,7 @@ namespace LormeNix.Dashboard.UI
         {
             // The third operand takes any type because Evaluate reads it as either a Guid or a
             // facility name.
-            if ( (operandIndex == 0 || operandIndex == 1) && type == typeof(DateTime?)) return true;
+            if ( (operandIndex == 0 || operandIndex == 1) && (type == typeof(DateTime?) || type == typeof(DateTime))) return true;
             if (operandIndex == 2 || operandIndex == 3)
             {
                 return true;
