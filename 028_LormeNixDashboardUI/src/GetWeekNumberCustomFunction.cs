@@ -41,8 +41,8 @@ namespace LormeNix.Dashboard.UI
         /// <param name="type">The operand type.</param>
         public bool IsValidOperandType(int operandIndex, int operandCount, Type type)
         {
-            // Only DateTime? passes; typeof(DateTime) is a different type and is rejected.
-            if (operandIndex == 0 && type == typeof(DateTime?)) return true;
+            // Both DateTime and DateTime? operands are accepted.
+            if (operandIndex == 0 && (type == typeof(DateTime?) || type == typeof(DateTime))) return true;
             return false;
         }
 
