@@ -386,7 +386,7 @@ namespace LormeNix.Structure.SingleMemberAnalysis
             loadsNormalProjVector = NormalProj ? new double[analog.TotalDisplacements] : null;
             loadsYProjVector = YProj ? new double[analog.TotalDisplacements] : null;
 
-            float cosSlope = FragmentUtility.CosSlope(analog.Slope(AngleMeasurementUnit.Degrees));
+            float cosSlope = FragmentUtility.CosSlope(analog.Slope(AngleMeasurementUnit.Radians));
 
 			var nodes = analog.Nodes.ToList();
 
