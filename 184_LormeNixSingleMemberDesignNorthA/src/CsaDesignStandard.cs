@@ -101,7 +101,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
             this.slope = payload.Slope(AngleMeasurementUnit.Degree);
             // Converts the horizontal length to the length along the slope. For example, 10 ft at
             // 30° gives 10 / 0.866 = 11.547 ft.
-            this.memberLength = payload.Length(LengthMeasurementUnit.Foot) / FragmentUtility.CosSlope(this.slope);
+            this.memberLength = payload.Length(LengthMeasurementUnit.Foot) / FragmentUtility.CosSlope(payload.Slope(AngleMeasurementUnit.Radian));
             this.usedAsBeam = IsUsedAsABeam(this.memberType, payload.Performance.IsJoistActingAsASupporter);
             this.unbracedLengthAtBottom = payload.Bracing.UnbracedLengthAtBottom(LengthMeasurementUnit.Foot);
             this.unbracedLengthAtTop = payload.Bracing.UnbracedLengthAtTop(LengthMeasurementUnit.Foot);
