@@ -38,7 +38,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
         internal HorizontalMemberDesignParameters(IHorizontalMemberPayload payload, DesignStandard designStandard, bool useBareJoistParameters)
         {
             Slope = payload.Slope(AngleMeasurementUnit.DegreeDecimal);
-            CosSlope = FragmentUtility.CosSlope(Slope);
+            CosSlope = FragmentUtility.CosSlope(payload.Slope(AngleMeasurementUnit.Radian));
             HorizontalLength = payload.Length(LengthMeasurementUnit.FeetDecimal);
 
             this.DesignStandard = designStandard;
