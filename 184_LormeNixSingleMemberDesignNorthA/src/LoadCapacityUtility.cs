@@ -115,7 +115,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			// nothing.
 			if (fullSupports != null && fullSupports.Any())
 			{ //only designable if the member has at least one full bearing support along its length
-				float cosSlope = FragmentUtility.CosSlope(payload.Slope(AngleMeasurementUnit.Degrees));
+				float cosSlope = FragmentUtility.CosSlope(payload.Slope(AngleMeasurementUnit.Radians));
 				//concentrated
 				MultiMap<LoadFragmentIdentifier, OrientedConcentratedLoad> concentratedMap;
 				List<float> concentratedRegionLocations;
@@ -141,7 +141,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 
 		internal static LoadCapacityUtility DevelopConsiderationsOverEntireMember(IHorizontalMemberPayload payload, ILoadCombinationDefinitionsProvider provider, DesignStandard designStandard)
 		{
-			float cosSlope = FragmentUtility.CosSlope(payload.Slope(AngleMeasurementUnit.Degrees));
+			float cosSlope = FragmentUtility.CosSlope(payload.Slope(AngleMeasurementUnit.Radians));
 			//concentrated
 			MultiMap<LoadFragmentIdentifier, OrientedConcentratedLoad> concentratedMap;
 			List<float> concentratedRegionLocations;
