@@ -36,7 +36,14 @@ namespace LormeNix.EngineeringProperties.NorthAmerica
         public DesignStandard DesignCode
         {
             get => _designCode; 
-            set => _designCode = value; 
+            set
+            {
+                if (_designCode != value)
+                {
+                    RefreshSnapShot();
+                }
+                _designCode = value;
+            }
         }
 
         IDesignValues IBasicProvider.GetProperties(IMaterial mat)
