@@ -33,7 +33,7 @@ namespace LormeNix.SingleMemberDesign.NorthAmerica
 			// Horizontal lengths are divided by the cosine of the slope to get true lengths along
 			// a sloped member. Example: 10 ft horizontal at 30 degrees gives 10 / 0.866, about
 			// 11.55 ft.
-			float horizProjectionFactor = LoadingDefinitions.FragmentUtility.CosSlope(payload.Slope(AngleMeasurementUnit.Degrees));
+			float horizProjectionFactor = LoadingDefinitions.FragmentUtility.CosSlope(payload.Slope(AngleMeasurementUnit.Radians));
 			this.memberLength = payload.Length(LengthMeasurementUnit.Feet) / horizProjectionFactor;
 			this.unbracedLengthAtBottom = payload.Bracing.UnbracedLengthAtBottom(LengthMeasurementUnit.Feet) / horizProjectionFactor;
 			this.unbracedLengthAtTop = payload.Bracing.UnbracedLengthAtTop(LengthMeasurementUnit.Feet) / horizProjectionFactor;
