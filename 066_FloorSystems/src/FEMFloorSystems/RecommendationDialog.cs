@@ -839,6 +839,7 @@ namespace FloorSystems.FEMFloorSystems
                     width = newWidth;
                 }
             }
+            g.Dispose();
             senderComboBox.DropDownWidth = width;
             //
             // Hack to get Drop Down Width to actually repaint
