@@ -832,6 +832,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // A null result here means no print queue was found for the configured printer name,
             // and the method then returns null.
             if ((printQueue = PageRendering.GetPrintQueue(CurrentScheme.DeliveryDefinition.PrinterName)) != null)
+            using (printQueue)
             {
                 PageMediaSize size = PrinterHelper.GetDefaultPageMediaSize(printQueue);
 
