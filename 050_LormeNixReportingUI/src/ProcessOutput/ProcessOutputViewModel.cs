@@ -1223,16 +1223,20 @@ namespace LormeNix.Reporting.UI.ProcessOutput
 
         /// <summary>
         /// The previous override cursor is restored instead of being cleared, so an outer wait
-        /// cursor remains. An exception from the lookup would leave the wait cursor in place.
+        /// cursor remains. The restore also runs when the lookup throws.
         /// </summary>
         private bool HasReportSettings(ReportDefinition selectedReport)
         {
             Cursor prevOverride = Mouse.OverrideCursor;
             Mouse.OverrideCursor = Cursors.Wait;
-            bool hasSettings = ReportEngineHelper.HasReportSettings(selectedReport);
-            Mouse.OverrideCursor = prevOverride;
-
-            return hasSettings;
+            try
+            {
+                return ReportEngineHelper.HasReportSettings(selectedReport);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = prevOverride;
+            }
         }
 
         #endregion
