@@ -265,11 +265,17 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 							// whatever override cursor was set before.
 							Cursor cur = System.Windows.Input.Mouse.OverrideCursor;
 							System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-							hasSettings = LormeNix.Reporting.Helper.ReportEngine.ReportEngineHelper.HasReportSettings(report);
-							// The result is stored whether true or false, so a report without
-							// settings is not checked again.
-							_hasSettings.Add(report.Id, hasSettings);
-							System.Windows.Input.Mouse.OverrideCursor = cur;
+							try
+							{
+								hasSettings = LormeNix.Reporting.Helper.ReportEngine.ReportEngineHelper.HasReportSettings(report);
+								// The result is stored whether true or false, so a report without
+								// settings is not checked again.
+								_hasSettings.Add(report.Id, hasSettings);
+							}
+							finally
+							{
+								System.Windows.Input.Mouse.OverrideCursor = cur;
+							}
 						}
 						return hasSettings;
 					}
