@@ -257,6 +257,7 @@ namespace LormeNix.Reporting.UI
           // this path.
           CommandLineManager.Instance.ProcessCommandLineOption(viewModel);
           viewModel.DisconnectHandlers();
+          viewer.Close();
 
           return;
         }
@@ -371,6 +372,7 @@ namespace LormeNix.Reporting.UI
           CommandLineManager.Instance.CurrentModelessViewer = null;
 
           viewModel.DisconnectHandlers();
+          viewer.Close();
         }
         finally
         {
@@ -1103,6 +1105,7 @@ namespace LormeNix.Reporting.UI
           {
             CommandLineManager.Instance.ProcessCommandLineOption(viewModel);
             viewModel.DisconnectHandlers();
+            viewer.Close();
 
             return;
           }
