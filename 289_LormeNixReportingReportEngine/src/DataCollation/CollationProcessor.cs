@@ -1187,6 +1187,7 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
                 for (int repeatIteration = 0; repeatIteration < repeatCount; repeatIteration++)
                 {
                     int prevCount = _instructions.Count;
+                    fallThroughProcessedNodes.Clear();
                     foreach (DataContextPart part in filteredDataSet)
                     {
                         DataContextDefinition newContext = DataContextDefinition.ExtractContextSubsetRelatedToDataContextPart(outerContext, part, _traversalPaths);
@@ -1200,8 +1201,8 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
                             {
                                 IFallThroughNode<TNode, TModifier> fallThroughNode = childNode as IFallThroughNode<TNode, TModifier>;
                                 // A sieve child gets a context made of every filtered item, with
-                                // the first item as principal, and is run only once across the
-                                // whole loop. The indexing needs a non-empty set, which holds here
+                                // the first item as principal, and is run only once per repeat
+                                // pass. The indexing needs a non-empty set, which holds here
                                 // because the outer foreach only runs when items exist.
                                 if (fallThroughNode != null && fallThroughNode.FallThroughType == FallThroughType.Sieve)
                                 {
