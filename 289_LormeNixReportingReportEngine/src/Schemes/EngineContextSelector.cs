@@ -507,7 +507,6 @@ public class EngineContextSelector
       this._connectionStrings = new List<string>();
       this.InitializeContextTypes();
       this.InitializeDataProviderData();
-      // This is computed once, here. RefreshSchemeData does not recompute it.
       this._needsSecondaryContextInput = this.HasSecondaryContext && !scheme.SuppressSecondaryContext;
     }
 
@@ -573,6 +572,7 @@ public class EngineContextSelector
     public void RefreshSchemeData()
     {
       this.InitializeContextTypes();
+      this._needsSecondaryContextInput = this.HasSecondaryContext && !this._scheme.SuppressSecondaryContext;
       this.InitializeDataProviderData();
     }
 
