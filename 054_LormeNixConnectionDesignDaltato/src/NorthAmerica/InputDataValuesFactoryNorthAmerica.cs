@@ -56,7 +56,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
         {
             get
             {
-                return HeaderTypeNA.None;
+                return JoistTypeNA.None;
             }
         }
 
@@ -64,7 +64,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
         {
             get
             {
-                return JoistTypeNA.None;
+                return HeaderTypeNA.None;
             }
         }
 
@@ -143,8 +143,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 						return HeaderTypeNA.IJoistDF1500;
 					}
 				}
-                // An unmatched flange depth gives JoistTypeNA.None, even though this is a header
-                // value.
+                // An unmatched flange depth gives HeaderTypeNA.None.
                 return DefaultSupportingIJoistType;
             }
 

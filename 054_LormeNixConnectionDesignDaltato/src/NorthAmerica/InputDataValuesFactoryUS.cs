@@ -71,7 +71,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 
 		/// <summary>
 		/// US supported I-joists map by flange depth only; species is ignored here, and unmatched
-		/// depths get HeaderTypeNA.None.
+		/// depths get JoistTypeNA.None.
 		/// </summary>
 		protected override Enum GetSupportedIJoistType(float flangeDepth, string species)
 		{
