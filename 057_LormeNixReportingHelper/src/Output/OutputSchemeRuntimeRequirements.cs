@@ -206,6 +206,7 @@ namespace LormeNix.Reporting.Helper.Output
         {
             // Recalculate allowed types
             InitializeContextTypes();
+            _needsSecondaryContextInput = (HasSecondaryContext && !_scheme.SuppressSecondaryContext);
 
             // Initialize data providers
             InitializeDataProviderData();
