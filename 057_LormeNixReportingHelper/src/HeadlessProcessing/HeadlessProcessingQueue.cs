@@ -286,6 +286,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 		{
 			// The worker thread does not inherit the UI culture. It is set here so that resource
 			// strings match the current culture.
+			CultureInfo previousUICulture = Thread.CurrentThread.CurrentUICulture;
 			Thread.CurrentThread.CurrentUICulture = CultureInfo.CurrentCulture;
 			HeadlessProcessingRequest request = e.Argument as HeadlessProcessingRequest;
 			if (request != null)
@@ -308,6 +309,7 @@ namespace LormeNix.Reporting.Helper.HeadlessProcessing
 					HandleHeadlessProcessingException(hpe);
 				}
 			}
+			Thread.CurrentThread.CurrentUICulture = previousUICulture;
 		}
 
 		void StartHeadlessProcessing()
