@@ -1,4 +1,5 @@
 using LormeNix.ConnectionDesign.Objects;
+using System.Globalization;
 
 namespace LormeNix.ConnectionDesign.Data
 {
@@ -32,8 +33,8 @@ namespace LormeNix.ConnectionDesign.Data
 
         /// <summary>
         /// parameters[0] is skipped, and values start at index 1. A missing or unparsable value
-        /// leaves that limit at 0. float.TryParse uses the current culture, so "1.5" does not parse
-        /// where the comma is the decimal separator.
+        /// leaves that limit at 0. Numbers are parsed with the invariant culture, so a dot is always
+        /// the decimal separator.
         /// </summary>
         internal HangerAntiSplitPlateCondition(string name, HangerConditionUsageType hangerConditionUsageType, string[] parameters)
             : this(name, hangerConditionUsageType)
@@ -46,31 +47,31 @@ namespace LormeNix.ConnectionDesign.Data
             // The type is set again here, though this() has already set it.
             ConditionType = HangerConditionType.AntiSplitPlateDesignExtension;
             float value;
-            if (parameters.Length > 1 && float.TryParse(parameters[1], out value))
+            if (parameters.Length > 1 && float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 MinCriticalDepth = value;
             }
 
-            if (parameters.Length > 2 && float.TryParse(parameters[2], out value))
+            if (parameters.Length > 2 && float.TryParse(parameters[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 MinPerpPlateDimRatio = value;
             }
 
-            if (parameters.Length > 3 && float.TryParse(parameters[3], out value))
+            if (parameters.Length > 3 && float.TryParse(parameters[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 MaxPlateMemberEdgeDist = value;
             }
-            if (parameters.Length > 4 && float.TryParse(parameters[4], out value))
+            if (parameters.Length > 4 && float.TryParse(parameters[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 MinParallelPlateDimRatio = value;
             }
 
-            if (parameters.Length > 5 && float.TryParse(parameters[5], out value))
+            if (parameters.Length > 5 && float.TryParse(parameters[5], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 MinParallelPlateDim = value;
             }
 
-            if (parameters.Length > 6 && float.TryParse(parameters[6], out value))
+            if (parameters.Length > 6 && float.TryParse(parameters[6], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 PlateOffset = value;
             }
