@@ -275,9 +275,9 @@ namespace Daldaren.Geometry
         /// </summary>
         public static float ComputeSweepAngle(double startAngle, double endAngle, bool clockwise)
         {
-            // The return values are discarded, so the angles used below are the ones passed in.
-            GlobalGeometry.NormalizeAngle((float)startAngle);
-            GlobalGeometry.NormalizeAngle((float)endAngle);
+            // Both angles are normalized before the sweep is computed.
+            startAngle = GlobalGeometry.NormalizeAngle((float)startAngle);
+            endAngle = GlobalGeometry.NormalizeAngle((float)endAngle);
 
             // Going clockwise, the start is raised by a turn so that end - start comes out
             // negative; going counterclockwise, the end is raised so that it comes out positive.
@@ -376,7 +376,10 @@ namespace Daldaren.Geometry
                 return Math.Min(_startPoint.DistanceSq(point), _endPoint.DistanceSq(point));
 
             else
-                return (float)Math.Abs(dx * dx + dy * dy - _radius * _radius);
+            {
+                var dr = Math.Sqrt(dx * dx + dy * dy) - _radius;
+                return (float)(dr * dr);
+            }
         }
 
         /// <summary>
@@ -408,9 +411,8 @@ namespace Daldaren.Geometry
             // otherwise the closest point lies on the arc in the direction of the point
             else
             {
-                // distSq is the same |d^2 - r^2| measure as in DistanceSq, not the squared
-                // Euclidean gap.
-                distSq = (float)Math.Abs(dx * dx + dy * dy - _radius * _radius);
+                var dr = Math.Sqrt(dx * dx + dy * dy) - _radius;
+                distSq = (float)(dr * dr);
                 var angle = System.Math.Atan2(dy, dx);
                 var closestPointX = _xCenter + _radius * System.Math.Cos(angle);
                 var closestPointY = _yCenter + _radius * System.Math.Sin(angle);
@@ -478,9 +480,8 @@ namespace Daldaren.Geometry
             double xc, yc;
             RotatePlus(circleCenter, pnt0, cosRotation, sinRotation, out xc, out yc);
             // yc is the signed distance from the centre to the line. Lines within the tolerance of
-            // the radius are also rejected here, so the tangent branch below is reached only when
-            // |yc| is within the tolerance just under the radius.
-            if (System.Math.Abs(yc) + Daldaren.Shared.Units.ToleranceDistance > _radius)
+            // the radius go on to the tangent branch below.
+            if (System.Math.Abs(yc) - Daldaren.Shared.Units.ToleranceDistance > _radius)
                 return new FPoint[] { }; // the circle is too far to even cross our other line, no intersections
 
             // If the distance from the center of the circle is equal to the distance from the circle to the intersections,
@@ -488,7 +489,7 @@ namespace Daldaren.Geometry
             if (Math.Abs(Math.Abs(yc) - _radius) <= Daldaren.Shared.Units.ToleranceDistance)
             {
                 isTangent = true;
-                var testPoint = RotateMinus(0, yc > 0 ? _radius : -_radius, pnt0, cosRotation, sinRotation);
+                var testPoint = RotateMinus(0, 0, pnt0, cosRotation, sinRotation);
                 if (!ValidAngle(testPoint.X - _xCenter, testPoint.Y - _yCenter))
                     return new FPoint[] { };
 
@@ -545,7 +546,7 @@ namespace Daldaren.Geometry
             // after rotating, we only need the y component of the center's position to know how far it is from the intersections
             double xc, yc;
             RotatePlus(circleCenter, pnt0, cosRotation, sinRotation, out xc, out yc);
-            if (Math.Abs(yc) + Daldaren.Shared.Units.ToleranceDistance > _radius)
+            if (Math.Abs(yc) - Daldaren.Shared.Units.ToleranceDistance > _radius)
                 return new FPoint[] { }; // the circle is too far to even cross our other line, no intersections
 
             // If the distance from the center of the circle is equal to the distance from the circle to the intersections,
@@ -553,8 +554,8 @@ namespace Daldaren.Geometry
             if (Math.Abs(Math.Abs(yc) - _radius) <= Daldaren.Shared.Units.ToleranceDistance)
             {
                 isTangent = true;
-                var testPoint = RotateMinus(0, yc > 0 ? _radius : -_radius, pnt0, cosRotation, sinRotation);
-                if (!ValidAngle(testPoint.X - _xCenter, testPoint.Y - _yCenter))
+                var testPoint = RotateMinus(0, 0, pnt0, cosRotation, sinRotation);
+                if (!ValidAngle(testPoint.X - _xCenter, testPoint.Y - _yCenter) || !lineSeg.PointOn(testPoint, Daldaren.Shared.Units.ToleranceDistance))
                     return new FPoint[] { };
 
                 return new[] { testPoint };
@@ -774,9 +775,9 @@ namespace Daldaren.Geometry
         private float IncrementAngle(float segLength)
         {
             float a = segLength / 2;
-            // This is the angle subtended by a chord of segLength, with the sign of the sweep. If
-            // segLength is more than twice the radius, Asin returns NaN.
-            var angleInc = (float)(2 * System.Math.Asin(a / _radius));
+            // This is the angle subtended by a chord of segLength, with the sign of the sweep. A
+            // segLength beyond twice the radius gives a half turn.
+            var angleInc = (float)(2 * System.Math.Asin(Math.Min(a / _radius, 1.0)));
             if (_sweepAngle < 0)
                 angleInc = -angleInc;
             return angleInc;
@@ -827,9 +828,7 @@ namespace Daldaren.Geometry
 
         private FPoint RotateMinus(double xp, double yp, FPoint p0, double cos, double sin)
         {
-            var x = p0.X + xp * cos + yp * sin;
-            // This does not invert RotatePlus unless sin is zero, since that inverse would be x -
-            // yp*sin and y + xp*sin.
+            var x = p0.X + xp * cos - yp * sin;
             var y = p0.Y + yp * cos + xp * sin;
             return (new FPoint((float)x, (float)y));
         }
