@@ -86,7 +86,7 @@ namespace Daldaren.Geometry
 
 		private FPoint RotateMinus(double xp, double yp, FPoint p0, double cos, double sin)
 		{
-			double xf = p0.X + xp * cos + yp * sin;
+			double xf = p0.X + xp * cos - yp * sin;
 			double yf = p0.Y + yp * cos + xp * sin;
 			return new FPoint((float)xf, (float)yf);
 		}
@@ -111,14 +111,14 @@ namespace Daldaren.Geometry
 			// centre lies at x = 0 and at height yp.
 			FPoint pless = lineEq.Intersect(le);
 			RotatePlus(p, pless, cos, sin, out _, out double yp);
-			if (Math.Abs(yp) + Units.ToleranceDistance > _radius)
+			if (Math.Abs(yp) - Units.ToleranceDistance > _radius)
 			{
 				return new FPoint[] { };
 			}
 			if (Math.Abs(Math.Abs(yp) - _radius) <= Units.ToleranceDistance) // tangent
 			{
 				isTangent = true;
-				FPoint p1 = RotateMinus(0.0, yp > 0.0 ? _radius : -_radius, pless, cos, sin);
+				FPoint p1 = RotateMinus(0.0, 0.0, pless, cos, sin);
 				return new[] { p1 };
 			}
 
@@ -150,14 +150,18 @@ namespace Daldaren.Geometry
 			FPoint p = new FPoint(_xCenter, _yCenter);
 			FPoint pless = lineSeg.PerpPoint(p);
 			RotatePlus(p, pless, cos, sin, out _, out double yp);
-			if (Math.Abs(yp) + Units.ToleranceDistance > _radius)
+			if (Math.Abs(yp) - Units.ToleranceDistance > _radius)
 			{
 				return new FPoint[] { };
 			}
 			if (Math.Abs(Math.Abs(yp) - _radius) <= Units.ToleranceDistance) // tangent
 			{
 				isTangent = true;
-				FPoint p1 = RotateMinus(0.0, yp > 0.0 ? _radius : -_radius, pless, cos, sin);
+				FPoint p1 = RotateMinus(0.0, 0.0, pless, cos, sin);
+				if (!lineSeg.PointOn(p1, Units.ToleranceDistance))
+				{
+					return new FPoint[] { };
+				}
 				return new[] { p1 };
 			}
 
