@@ -674,9 +674,8 @@ namespace LormeNix.ConnectionDesign.Data
 		/// <param name="sortedEntityTypeCollection">The sorted collection of entity types.</param>
 		public static void SortEntityTypeDataCollections(ProductTypeUsageCollection productTypeUsageCollection, EntityTypeCollection sortedEntityTypeCollection)
 		{
-			// A single product type usage is left unsorted and its obsolete entity type ids are
-			// not remapped.
-			if ((sortedEntityTypeCollection != null) && (productTypeUsageCollection != null) && (productTypeUsageCollection.Count > 1))
+			// Sorting is skipped when there are no product type usages.
+			if ((sortedEntityTypeCollection != null) && (productTypeUsageCollection != null) && (productTypeUsageCollection.Count > 0))
 			{
 				foreach (ProductTypeUsage productTypeUsage in productTypeUsageCollection)
 				{
@@ -1073,7 +1072,7 @@ namespace LormeNix.ConnectionDesign.Data
 		/// <param name="sortedEntityTypeCollection">The sorted collection of entity types.</param>
 		private static void SortEntityTypeDataCollection(EntityTypeUsageCollection entityTypeUsageCollection, EntityTypeCollection sortedEntityTypeCollection)
 		{
-			if ((sortedEntityTypeCollection != null) && (entityTypeUsageCollection != null) && (entityTypeUsageCollection.Count > 1))
+			if ((sortedEntityTypeCollection != null) && (entityTypeUsageCollection != null) && (entityTypeUsageCollection.Count > 0))
 			{
 				// The usages are copied out and the collection is cleared. Only usages that match
 				// a sorted entity type are added back, so anything that still does not match after
@@ -1122,7 +1121,7 @@ namespace LormeNix.ConnectionDesign.Data
 		/// <param name="sortedEntityTypeCollection">The sorted collection of entity types.</param>
 		private static void SortEntityTypeDataCollection(FactoryFitEntityTypeCollection factoryFitEntityTypeCollection, EntityTypeCollection sortedEntityTypeCollection)
 		{
-			if ((sortedEntityTypeCollection != null) && (factoryFitEntityTypeCollection != null) && (factoryFitEntityTypeCollection.Count > 1))
+			if ((sortedEntityTypeCollection != null) && (factoryFitEntityTypeCollection != null) && (factoryFitEntityTypeCollection.Count > 0))
 			{
 				// This is the same remap-and-rebuild as for entity type usages. Factory fit
 				// entries whose type cannot be matched are dropped here.
