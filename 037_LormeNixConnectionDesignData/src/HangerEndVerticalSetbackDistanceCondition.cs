@@ -1,5 +1,6 @@
 using LormeNix.ConnectionDesign.Objects;
 using System;
+using System.Globalization;
 
 namespace LormeNix.ConnectionDesign.Data
 {
@@ -71,7 +72,7 @@ namespace LormeNix.ConnectionDesign.Data
 			ConditionType = HangerConditionType.EndVerticalSetbackDistance;
 			float value;
 			// An unparsable or missing distance keeps the value 0.
-			if (parameters.Length > 1 && float.TryParse(parameters[1], out value))
+			if (parameters.Length > 1 && float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
 			{
 				_setbackDistance = value;
 			}
