@@ -174,9 +174,8 @@ namespace Daldaren.Geometry
 
     public void CopyTo(Array array, int index)
     {
-      // The index argument is ignored; points are always written from position 0 of the target.
       for (int index1 = 0; index1 < Count; ++index1)
-        array.SetValue(this[index1], index1);
+        array.SetValue(this[index1], index + index1);
     }
 
     public object SyncRoot => fps.SyncRoot;
