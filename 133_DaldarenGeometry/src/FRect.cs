@@ -318,7 +318,9 @@ using Daldaren.Serialization;
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Corners compare with a tolerance and the rect is mutable, so a constant keeps
+			// equal rects in the same bucket.
+			return 0;
 		}
 
 		#endregion
