@@ -1,6 +1,7 @@
 namespace LormeNix.ConnectionDesign.Data
 {
   using System;
+  using System.Globalization;
   using System.Xml.Serialization;
   using ConnectionDesign.Objects;
   using ConnectionDesign.XmlDatabase;
@@ -91,9 +92,9 @@ namespace LormeNix.ConnectionDesign.Data
       float depth;
       if (parameters.Length > 1)
       {
-        // float.TryParse uses the current culture, and text that does not parse leaves the default
+        // float.TryParse uses the invariant culture, and text that does not parse leaves the default
         // limit in place. A missing index is skipped the same way.
-        if (float.TryParse(parameters[1], out depth))
+        if (float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out depth))
         {
           this._minDepth = depth;
         }
@@ -101,7 +102,7 @@ namespace LormeNix.ConnectionDesign.Data
 
       if (parameters.Length > 2)
       {
-        if (float.TryParse(parameters[2], out depth))
+        if (float.TryParse(parameters[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out depth))
         {
           this._maxDepth = depth;
         }
