@@ -1,6 +1,7 @@
 namespace LormeNix.ConnectionDesign.Data
 {
   using System;
+  using System.Globalization;
   using System.Xml.Serialization;
   using ConnectionDesign.Objects;
   using ConnectionDesign.XmlDatabase;
@@ -91,10 +92,10 @@ namespace LormeNix.ConnectionDesign.Data
       float depth;
       if (parameters.Length > 1)
       {
-        // Text that float.TryParse cannot read under the current culture keeps the default limit
+        // Text that float.TryParse cannot read under the invariant culture keeps the default limit
         // in place. Unlike the floor condition, the value is set through the property rather than
         // the field.
-        if (float.TryParse(parameters[1], out depth))
+        if (float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out depth))
         {
           this.MinDepth = depth;
         }
@@ -102,7 +103,7 @@ namespace LormeNix.ConnectionDesign.Data
 
       if (parameters.Length > 2)
       {
-        if (float.TryParse(parameters[2], out depth))
+        if (float.TryParse(parameters[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out depth))
         {
           this.MaxDepth = depth;
         }
