@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using LormeNix.ConnectionDesign.Objects;
 
 namespace LormeNix.ConnectionDesign.Data
@@ -107,21 +108,21 @@ namespace LormeNix.ConnectionDesign.Data
           }
         }
       }
-      // float.TryParse uses the current culture, so the decimal separator follows the machine's
-      // locale.
-      if (parameters.Length > 2 && float.TryParse(parameters[2], out value))
+      // Numbers are parsed with the invariant culture, so a dot is always the decimal
+      // separator.
+      if (parameters.Length > 2 && float.TryParse(parameters[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
       {
         _connectorSeatLength = value;
       }
-      if (parameters.Length > 3 && float.TryParse(parameters[3], out value))
+      if (parameters.Length > 3 && float.TryParse(parameters[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
       {
         _noSupportMinWebThickness = value;
       }
-      if (parameters.Length > 4 && float.TryParse(parameters[4], out value))
+      if (parameters.Length > 4 && float.TryParse(parameters[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
       {
         _noSupportMinFlangeDepth = value;
       }
-      if (parameters.Length > 5 && float.TryParse(parameters[5], out value))
+      if (parameters.Length > 5 && float.TryParse(parameters[5], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
       {
         _noSupportMaxWebDepth = value;
       }
