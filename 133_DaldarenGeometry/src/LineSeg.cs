@@ -1343,8 +1343,8 @@ namespace Daldaren.Geometry
 		}
 
 		/// <summary>
-		/// Zero when the segments cross or touch, end points included. Otherwise it is the smaller
-		/// distance from otherSeg's two ends to this segment.
+		/// Zero when the segments cross or touch, end points included. Otherwise it is the smallest
+		/// distance from either segment's two ends to the other segment.
 		/// </summary>
 		public float DistanceSq(LineSeg otherSeg)
 		{
@@ -1353,9 +1353,9 @@ namespace Daldaren.Geometry
 			if (Intersect(otherSeg, out midPoint, false))
 				return 0;
 
-			// ...otherwise use the shortest distance found from the other segment's end points to this segment
-			var minDistance = DistanceSq(otherSeg[0]);
-			var dist = DistanceSq(otherSeg[1]);
+			// ...otherwise use the shortest distance found from each segment's end points to the other segment
+			var minDistance = Math.Min(DistanceSq(otherSeg[0]), otherSeg.DistanceSq(this[0]));
+			var dist = Math.Min(DistanceSq(otherSeg[1]), otherSeg.DistanceSq(this[1]));
 
 			if (minDistance <= dist)
 				return minDistance;
