@@ -1,5 +1,6 @@
 namespace LormeNix.ConnectionDesign.Data {
     using System;
+    using System.Globalization;
     using System.Text;
     using LormeNix.ConnectionDesign.Interfaces;
     using LormeNix.ConnectionDesign.Objects;
@@ -161,7 +162,7 @@ namespace LormeNix.ConnectionDesign.Data {
             // Only a positive number counts, so "0" or "-5" is treated as a keyword and matches
             // none of them.
             bool hasNumericalOffset = parameters.Length > 1 &&
-                float.TryParse(minimumOffsetString, out minimumOffsettoMemberEnd) && minimumOffsettoMemberEnd > 0.0d;
+                float.TryParse(minimumOffsetString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out minimumOffsettoMemberEnd) && minimumOffsettoMemberEnd > 0.0d;
             // Overrides the Number default from the constructor, so an empty value leaves
             // the method None.
             _offsetCalculationMethod = OffsetCalculationMethod.None;
@@ -297,7 +298,7 @@ namespace LormeNix.ConnectionDesign.Data {
                             }
                         }
                     }
-                    else if (float.TryParse(inlusionParameter, out minimumOffsettoMemberEnd) && !Tolerance.IsNearZero(minimumOffsettoMemberEnd)) {
+                    else if (float.TryParse(inlusionParameter, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out minimumOffsettoMemberEnd) && !Tolerance.IsNearZero(minimumOffsettoMemberEnd)) {
                         this.InclusionMethod = InclusionMethod.Depth;
                         this.InclusionDepth = minimumOffsettoMemberEnd;
                     }
