@@ -1,5 +1,6 @@
 using LormeNix.ConnectionDesign.Objects;
 using System;
+using System.Globalization;
 
 namespace LormeNix.ConnectionDesign.Data
 {
@@ -110,35 +111,35 @@ namespace LormeNix.ConnectionDesign.Data
             }
 
             float fValue;
-            if (parameters.Length > 1 && float.TryParse(parameters[1], out fValue))
+            if (parameters.Length > 1 && float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 MinSpan1Ply = fValue;
             }
-            if (parameters.Length > 2 && float.TryParse(parameters[2], out fValue))
+            if (parameters.Length > 2 && float.TryParse(parameters[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 MaxSpan1Ply = fValue;
             }
-            if (parameters.Length > 3 && float.TryParse(parameters[3], out fValue))
+            if (parameters.Length > 3 && float.TryParse(parameters[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 MinSpan2Ply = fValue;
             }
-            if (parameters.Length > 4 && float.TryParse(parameters[4], out fValue))
+            if (parameters.Length > 4 && float.TryParse(parameters[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 MaxSpan2Ply = fValue;
             }
-            if (parameters.Length > 5 && float.TryParse(parameters[5], out fValue))
+            if (parameters.Length > 5 && float.TryParse(parameters[5], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 MinSpan3Ply = fValue;
             }
-            if (parameters.Length > 6 && float.TryParse(parameters[6], out fValue))
+            if (parameters.Length > 6 && float.TryParse(parameters[6], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 MaxSpan3Ply = fValue;
             }
-            if (parameters.Length > 7 && float.TryParse(parameters[7], out fValue))
+            if (parameters.Length > 7 && float.TryParse(parameters[7], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 MinSpan4Ply = fValue;
             }
-            if (parameters.Length > 8 && float.TryParse(parameters[8], out fValue))
+            if (parameters.Length > 8 && float.TryParse(parameters[8], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
             {
                 MaxSpan4Ply = fValue;
             }
