@@ -3,6 +3,7 @@ using LormeNix.Geometry;
 using LormeNix.Geometry.Utilities;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace LormeNix.ConnectionDesign.Data
 {
@@ -130,7 +131,7 @@ namespace LormeNix.ConnectionDesign.Data
                     token = token.Trim();
                     // A bare number means a maximum-allowed length. Anything else is read as the
                     // check type, and the length is taken from the next entry.
-                    if (float.TryParse(token, out fValue))
+                    if (float.TryParse(token, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                     {
                         _strapLengthCheckType = StrapLengthCheckType.MaximumAllowed;
                         _strapLength = fValue;
@@ -142,7 +143,7 @@ namespace LormeNix.ConnectionDesign.Data
                         // Reads parameters[2] only when it exists; a check type with no value
                         // after it keeps the default length.
                         token = parameters.Length > index ? parameters[index] : String.Empty;
-                        if (float.TryParse(token, out fValue))
+                        if (float.TryParse(token, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                         {
                             _strapLength = fValue;
                         }
@@ -180,7 +181,7 @@ namespace LormeNix.ConnectionDesign.Data
                                         if (multiplierIndex > 0 && multiplierIndex < token.Length)
                                         {
                                             multiplierString = token.Substring(0, multiplierIndex);
-                                            if (!float.TryParse(multiplierString, out fValue))
+                                            if (!float.TryParse(multiplierString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                                             {
                                                 //attempt to clean up the multiplierString to contain the entire numerical value
                                                 //removing any characters that break the type from being parsed
@@ -195,7 +196,7 @@ namespace LormeNix.ConnectionDesign.Data
                                                     }
                                                 }
                                             }
-                                            if (float.TryParse(multiplierString, out fValue))
+                                            if (float.TryParse(multiplierString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                                             {
                                                 multiplier = fValue;
                                             }
