@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using LormeNix.ConnectionDesign.Objects;
 using LormeNix.ConnectionDesign.XmlDatabase;
 
@@ -213,41 +214,41 @@ namespace LormeNix.ConnectionDesign.Data
             float parsedValue;
             // Each field is set only when its index exists and the text parses, so a blank or
             // unreadable entry keeps the default instead of failing the whole load.
-            if (parameters.Length > 1 && float.TryParse(parameters[1], out parsedValue))
+            if (parameters.Length > 1 && float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
             {
                 this.LeftBearingTabStart = parsedValue;
             }
-            if (parameters.Length > 2 && float.TryParse(parameters[2], out parsedValue))
+            if (parameters.Length > 2 && float.TryParse(parameters[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
             {
                 this.LeftBearingTabEnd = parsedValue;
             }
-            if (parameters.Length > 3 && float.TryParse(parameters[3], out parsedValue))
+            if (parameters.Length > 3 && float.TryParse(parameters[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
             {
                 this.RightBearingTabStart = parsedValue;
             }
-            if (parameters.Length > 4 && float.TryParse(parameters[4], out parsedValue))
+            if (parameters.Length > 4 && float.TryParse(parameters[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
             {
                 this.RightBearingTabEnd = parsedValue;
             }
-            if (parameters.Length > 5 && float.TryParse(parameters[5], out parsedValue))
+            if (parameters.Length > 5 && float.TryParse(parameters[5], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
             {
                 this.LeftTabDepth = parsedValue;
             }
-            if (parameters.Length > 6 && float.TryParse(parameters[6], out parsedValue))
+            if (parameters.Length > 6 && float.TryParse(parameters[6], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
             {
                 this.RightTabDepth = parsedValue;
             }
             // Min and max flange lengths are stored as given; nothing here checks that the minimum
             // is not above the maximum.
-            if (parameters.Length > 7 && float.TryParse(parameters[7], out parsedValue))
+            if (parameters.Length > 7 && float.TryParse(parameters[7], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
             {
                 MinFlangeLength = parsedValue;
             }
-            if (parameters.Length > 8 && float.TryParse(parameters[8], out parsedValue))
+            if (parameters.Length > 8 && float.TryParse(parameters[8], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
             {
                 MaxFlangeLength = parsedValue;
             }
-            if (parameters.Length > 9 && float.TryParse(parameters[9], out parsedValue))
+            if (parameters.Length > 9 && float.TryParse(parameters[9], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
             {
                 VerticalTolerance = parsedValue;
             }
