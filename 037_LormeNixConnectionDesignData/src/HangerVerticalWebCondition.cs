@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using LormeNix.ConnectionDesign.Objects;
 using LormeNix.ConnectionDesign.XmlDatabase;
 
@@ -130,21 +131,21 @@ namespace LormeNix.ConnectionDesign.Data
             float parsedFloat;
             // As in the other conditions, index 0 is skipped and values are read from index 1 in
             // declaration order.
-            if (parameters.Length > 1 && float.TryParse(parameters[1], out parsedFloat))
+            if (parameters.Length > 1 && float.TryParse(parameters[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedFloat))
             {
                 WebRequiredWidth = parsedFloat;
             }
-            if (parameters.Length > 2 && float.TryParse(parameters[2], out parsedFloat))
+            if (parameters.Length > 2 && float.TryParse(parameters[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedFloat))
             {
                 WebRequiredHeight = parsedFloat;
             }
             // The bottom chord minimum and maximum are stored as given, with no check that minimum
             // is not above maximum.
-            if (parameters.Length > 3 && float.TryParse(parameters[3], out parsedFloat))
+            if (parameters.Length > 3 && float.TryParse(parameters[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedFloat))
             {
                 BottomChordMinHeight = parsedFloat;
             }
-            if (parameters.Length > 4 && float.TryParse(parameters[4], out parsedFloat))
+            if (parameters.Length > 4 && float.TryParse(parameters[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedFloat))
             {
                 BottomChordMaxHeight = parsedFloat;
             }
