@@ -211,12 +211,11 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSett
 
         private void SelectDefaultFolder(object parameter)
         {
-            System.Windows.Forms.FolderBrowserDialog folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog()
+            using (System.Windows.Forms.FolderBrowserDialog folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog()
             {
                 Description = ResourceHelper.GetResourceString("PdfInclude_DefaultFolderBrowsePrompt"),
                 SelectedPath = DefaultInteractivePath
-            };
-
+            })
             if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 var folder = folderBrowserDialog.SelectedPath;
