@@ -27,9 +27,8 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Filters
         }
 
         /// <summary>
-        /// Passes when an area matched to the employee's id occurs in the configured comma-joined
-        /// text; the Contains check is a substring test, so "North" also matches within
-        /// "Northeast".
+        /// Passes when an area matched to the employee's id is one of the entries of the configured
+        /// comma-joined text; "North" does not match within "Northeast".
         /// </summary>
         public override bool IsValid(DataContextPart employee, string configuredValue)
         {
@@ -38,7 +37,7 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Filters
             if (employee.ContextType == base.SupportedContextType && _employeeSalesAreas != null && _employeeSalesAreas.Any())
             {
                 _employeeSalesAreas.Where(e => e.Id.ToString() == employee.ContextValue).ToList().ForEach((emp) => {
-                    if (configuredValue.Contains(emp.Value))
+                    if (configuredValue.Split(',').Contains(emp.Value))
                     {
                         isValid = true;
                     }
