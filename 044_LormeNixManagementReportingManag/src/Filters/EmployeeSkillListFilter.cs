@@ -48,9 +48,8 @@ namespace LormeNix.Management.Reporting.ManagementOutputDataProvider.Filters
         _employeeSkillList.Where(e => e.Id.ToString() == Id).ToList().ForEach(emp =>
         {
           var skill = emp.Value;
-          // This is a substring test on the comma-joined configuration, so a skill whose name sits
-          // inside another selected name also matches.
-          if (configuredValue.Contains(skill))
+          // Exact match against each entry of the comma-joined configuration.
+          if (configuredValue.Split(',').Contains(skill))
           {
             isValid = true;
           }
