@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -97,6 +98,29 @@ namespace Suite.Tests
             Assert.Equal("10d", fixingName);
             Assert.False(data.SplitConnectorName("LUS26 16d", ref hangerName, ref fixingName));
             Assert.False(data.SplitConnectorName(string.Empty, ref hangerName, ref fixingName));
+        }
+
+        [Fact]
+        public void AConditionExpressionKeepsItsLastOneLetterConditionAndListsAnUnknownOne()
+        {
+            Guid top = Guid.NewGuid(), web = Guid.NewGuid();
+            Hashtable lookup = new Hashtable { { "top", top }, { "w", web } };
+            List<string> unknown = new List<string>();
+
+            HangerConditionExpression both = new HangerConditionExpression("top+w", lookup, unknown);
+            Assert.Equal(new List<Guid> { top, web }, both.ConditionIdList);
+            Assert.Equal(new List<ConditionToken> { ConditionToken.Condition, ConditionToken.LeftParenthesis, ConditionToken.Condition }, both.ConditionTokenList);
+
+            HangerConditionExpression none = new HangerConditionExpression("x+", lookup, unknown);
+            Assert.Empty(none.ConditionTokenList);
+            Assert.Equal(new List<string> { "x" }, unknown);
+        }
+
+        [Fact]
+        public void CollectionComparerTellsListsOfNamesApartByTheirText()
+        {
+            Assert.True(CollectionComparer.ListEquals(new List<string> { "LUS26", "10d" }, new List<string> { "LUS26", "10d" }));
+            Assert.False(CollectionComparer.ListEquals(new List<string> { "LUS26" }, new List<string> { "LUS28" }));
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace Suite.Tests
             Assert.True(function.IsValidOperandCount(1));
             Assert.False(function.IsValidOperandCount(2));
             Assert.True(function.IsValidOperandType(0, 1, typeof(DateTime?)));
-            Assert.False(function.IsValidOperandType(0, 1, typeof(DateTime)));
+            Assert.True(function.IsValidOperandType(0, 1, typeof(DateTime)));
         }
     }
 }

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using AlveRen;
 using BCGenericAPI;
 using LanvaNor.Report;
+using LanvaNor.Utils;
 using PdfSharpCore.Pdf.IO;
 using Xunit;
 
@@ -106,6 +108,36 @@ namespace Suite.Tests
             var rdh = Beam(Guid.NewGuid().ToByteArray(), MemberPayload.MemberStatus.MS_OTHER);
 
             Assert.Empty(ReportGenerator.GenerateReport(rdh, Solve(rdh)));
+        }
+
+        [Fact]
+        public void AReportDatedOnTheHourKeepsItsDate()
+        {
+            var rdh = Beam(Guid.NewGuid().ToByteArray());
+            rdh.payloadHeader.analysisProblem.project.reportDate = new AnalysisProblems.Date { year = 2024, month = 3, day = 5, hours = 9 };
+
+            Assert.Equal("March 5, 2024 09:00:00", ProtoUtils.GetReportDate(ReportGenerator.GetReportGeneralInformation(rdh)));
+        }
+
+        [Fact]
+        public void AMemberTakesTheSolutionOfItsGuidBeforeOneOfItsEntityId()
+        {
+            var member = new MemberPayload { GUID = Guid.NewGuid().ToByteArray(), entityID = Guid.NewGuid().ToByteArray() };
+            var byEntityId = new Solution { payloadGUID = member.entityID };
+            var byGuid = new Solution { payloadGUID = member.GUID };
+
+            Assert.Same(byGuid, SolutionUtils.GetMemberSolution(member, new List<Solution> { byEntityId, byGuid }));
+        }
+
+        [Fact]
+        public void ACoverPageListsAMemberWithoutControlValues()
+        {
+            var rdh = Beam(Guid.NewGuid().ToByteArray());
+            rdh.bCoverPage = true;
+            var solutions = Solve(rdh);
+            solutions.solutionColl[0].rawControlValuesColl.Clear();
+
+            Assert.Equal("%PDF", Encoding.ASCII.GetString(ReportGenerator.GenerateReport(rdh, solutions), 0, 4));
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using LormeNix.Common.BusinessEntities;
 using LormeNix.Common.BusinessEntities.FilterConfiguration;
 using LormeNix.Foundation.Core.Exceptions.DatabaseExceptions;
 using LormeNix.Fusion.Model;
@@ -8,6 +10,7 @@ using LormeNix.Infrastructure.BaseClasses;
 using LormeNix.Infrastructure.SecurityFramework.Entity;
 using LormeNix.Management.Reporting.Entities;
 using LormeNix.Management.Reporting.ManagementOutputDataProvider;
+using LormeNix.Management.Reporting.ManagementOutputDataProvider.DynamicSettings;
 using LormeNix.Reporting.ReportEngine.DataContext;
 using LormeNix.Reporting.ReportEngine.DataProvider;
 using Xunit;
@@ -76,6 +79,41 @@ namespace Suite.Tests
             {
                 ApplicationModel.CurrentUser = before;
             }
+        }
+
+        private static BusinessPropertyMetadata AddProperty(string name, Type dataType)
+        {
+            var owner = new BusinessObjectMetadata(Guid.NewGuid(), "Order", "Orders", "LormeNix.Orders", true, null, null, null, false, false);
+            var property = new BusinessPropertyMetadata(Guid.NewGuid(), owner.Id, name, name, null, null, dataType, false, false, false, null, false,
+                Guid.Empty, Guid.Empty, null, null, null, null, Guid.Empty, string.Empty, null, null, null, null, false, null, false, false, false, false,
+                false, false, false, false, false, false, false, false, false, null, false, false, null, false, false, false, false, false, Guid.Empty);
+            owner.Properties.Add(property);
+            Metadata.Instance.Entities.Add(owner);
+            return property;
+        }
+
+        [Fact]
+        public void AUserDefinedFieldsListIsGivenAgainOnASecondAsk()
+        {
+            var field = AddProperty("Colour", typeof(string));
+            field.DynamicId = Guid.NewGuid().ToString();
+            var lists = new GadgetSelectionList();
+
+            lists.GetSpecificGadgetList(field.Id);
+            var again = lists.GetSpecificGadgetList(field.Id);
+
+            Assert.Equal(field.Id, again.Id);
+            Assert.Equal("Colour", again.DisplayName);
+        }
+
+        [Fact]
+        public void AListsValuesCanBeAskedBeforeTheListItself()
+        {
+            var flag = AddProperty("Rush", typeof(bool));
+
+            var values = new GadgetSelectionList().GetSelectionListValues(flag.Id);
+
+            Assert.Equal(new object[] { true, false }, values.Values.Select(v => v.Value));
         }
 
         [Fact]

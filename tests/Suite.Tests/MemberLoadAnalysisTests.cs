@@ -105,10 +105,11 @@ namespace Suite.Tests
             public string UserLoadNote { get { return null; } }
         }
 
-        private sealed class Loads : ILoadingContainer
+        private sealed class Loads : IExtendedLoadingContainer
         {
             private readonly object[] loads;
             public Loads(params object[] loads) { this.loads = loads; }
+            public float OfficeSafeLoadMagnitude { get; set; }
             public IEnumerable<IConcentratedLoad> GetConcentratedLoads() { return loads.OfType<IConcentratedLoad>(); }
             public IEnumerable<IDistributedLoad> GetDistributedLoads() { return loads.OfType<IDistributedLoad>(); }
             public IEnumerable<IConcentratedLoad> GetAlternateAxisConcentratedLoads() { return Enumerable.Empty<IConcentratedLoad>(); }
@@ -189,6 +190,19 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void RoofMovingLoadsStandAtEachSupportAndHalfAFootInsideIt()
+        {
+            // A flat 10 ft roof member on end supports: beside each support's load another one
+            // 0.5 ft off it, where it still lies on the member.
+            var analog = MemberAnalog.NewInstance(10f, 0f, new[] { At(0), At(10) }, LengthMeasurementUnit.Feet, AngleMeasurementUnit.Degrees);
+
+            var fragments = FragmentUtility.CreateLoadingFragments(new Loads { OfficeSafeLoadMagnitude = -300 }, analog, true, true, Supports(0, 10), null);
+
+            var moving = fragments.Keys.Where(k => k.LoadType == LoadType.MovingRoofLoad).SelectMany(k => fragments.GetValues(k)).Cast<IConcentratedAnalogLoad>();
+            Assert.Equal(new[] { 0f, 0.5f, 9.5f, 10f }, moving.Select(l => l.Location).Distinct().OrderBy(l => l));
+        }
+
+        [Fact]
         public void LiveLoadIsAnalysedSpanBySpanAndASupportPullingDownIsLetGo()
         {
             // Two spans, 10 ft and a short 2 ft end span. Loading the long span alone lifts the
@@ -215,21 +229,33 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void LongSupportIsModelledByItsEndsUnlessItsEndReactionsArePositive()
+        public void ASupportPullingDownByLessThanTenPoundsIsKept()
+        {
+            // The same spans under 1 plf: loading the long span alone pulls the far end support
+            // down by about 5 lb, less than the 10 lb at which a support is let go of.
+            var parameters = new DesignStandardAnalysisParameters(false, false, null, false, 1f);
+            var result = Analyse(12f, Supports(0, 10, 12), new Loads(new LineLoad(LoadType.FloorLive, 0, 12, -1, -1)), out _, out _, parameters);
+
+            Assert.False(parameters.NodeRemoved);
+            Assert.Contains(result, r => r.LoadObject.NodeSolutions[2].ForceY < -1f);
+        }
+
+        [Fact]
+        public void LongSupportIsModelledByItsEndsUnlessItsEndReactionsAreNegative()
         {
             // The long support is first modelled by its end nodes (4 and 10 ft) and the loads
-            // combined; a positive reaction (ForceY) at either end sends the analysis to all its
-            // nodes, else its load passes through.
+            // combined; an uplift, a negative reaction (ForceY), at either end sends the analysis
+            // to all its nodes, else its load passes through.
             var longSupport = new Support(At(4), At(7), At(10));
             var supports = new ISupport[] { new Support(At(0)), longSupport };
 
             var lifted = Analyse(10f, supports, new Loads(new LineLoad(LoadType.Wind, 0, 10, 50, 50)), out _, out var passThru);
-            Assert.Same(longSupport, Assert.Single(passThru));
-            Assert.Equal(new[] { 0f, 4f, 10f }, Assert.Single(lifted).LoadObject.NodeSolutions.Select(n => n.Location));
+            Assert.Null(passThru);
+            Assert.Equal(new[] { 0f, 4f, 7f, 10f }, Assert.Single(lifted).LoadObject.NodeSolutions.Select(n => n.Location));
 
             var pressed = Analyse(10f, supports, new Loads(new LineLoad(LoadType.Dead, 0, 10, -50, -50)), out _, out passThru);
-            Assert.Null(passThru);
-            Assert.Equal(new[] { 0f, 4f, 7f, 10f }, Assert.Single(pressed).LoadObject.NodeSolutions.Select(n => n.Location));
+            Assert.Same(longSupport, Assert.Single(passThru));
+            Assert.Equal(new[] { 0f, 4f, 10f }, Assert.Single(pressed).LoadObject.NodeSolutions.Select(n => n.Location));
         }
 
         [Fact]

@@ -70,6 +70,19 @@ namespace Suite.Tests
             Assert.Equal("LUS28 1050 ici 100 $1.35 | LUS210 1235 ici 121 $1.65 | HU210 2215 ici 329 $4.9", List(ca.Outputs));
         }
 
+        // A request whose carried members were left out is refused as a bad request that says
+        // why, like any request the mapping drops.
+        [Fact]
+        public void AFlushRequestWithoutCarriedMembersIsRefusedWithTheReason()
+        {
+            var api = new API(new DesktopAPISettings { environment = Enums.APIenvironment.Dion, useOfflineAPI = true, timeoutMs = 200 });
+            var request = FlushJoistOnHeader(DALTATO_BUILDING_CODE.DALTATO_IBC_2018, 300);
+            request.CarriedMembers = null;
+
+            var refusal = Assert.Throws<NorreDex.Core.Exceptions.BadRequestException>(() => api.GetHangersMultiple(new List<FlushRequest> { request }));
+            Assert.Equal("Request payload", refusal.Errors.Single().Name);
+        }
+
         [Fact]
         public void UsCapacityComesFromTheJoistNailsAndLeavesOutTheWeakHangers()
         {

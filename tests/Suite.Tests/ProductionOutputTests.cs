@@ -37,6 +37,22 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void ASegmentTangentToACircleTouchesItOnlyWhereItReachesTheTouchingPoint()
+        {
+            // Radius 10 about the origin; the tangent at 30 degrees touches at (8.660254, 5) and runs along (-0.5, 0.866025).
+            var circle = new CircleEq(0, 0, 10);
+            var touching = new LineSeg(new FPoint(10.660254f, 1.535898f), new FPoint(6.660254f, 8.464102f));
+            var shortOfIt = new LineSeg(new FPoint(7.660254f, 6.732051f), new FPoint(5.660254f, 10.196152f));
+
+            FPoint[] points = circle.Intersect(touching, out bool isTangent);
+            Assert.True(isTangent);
+            Assert.Equal(8.660254f, points.Single().X, 3);
+            Assert.Equal(5.0f, points.Single().Y, 3);
+
+            Assert.Empty(circle.Intersect(shortOfIt, out isTangent));
+        }
+
+        [Fact]
         public void UnknownFormatNameFallsBackToTheDesignsDefaultStyle()
         {
             OutputUnits.Instance.SetUnits(DesignUnits.Metric);

@@ -118,6 +118,20 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void SuspendingOwnershipChecksInsideAnImportLeavesTheImportOpen()
+        {
+            var stored = Report("Sales", true);
+            var vendor = Report("Sales", false);
+            using (SecurityContext.Instance.EnterImportMode())
+            {
+                using (SecurityContext.SuspendLormeNixOwnershipChecks()) { }
+                Assert.True(SecurityContext.Instance.IsImporting);
+                Assert.False(SecurityContext.Instance.RequiresUpdateValidation(stored, vendor));
+            }
+            Assert.False(SecurityContext.Instance.IsImporting);
+        }
+
+        [Fact]
         public void OnlyTheRecordsOwnFieldsCountAsChangesVisibilityAside()
         {
             var stored = Report("Sales", false);
@@ -230,6 +244,13 @@ namespace Suite.Tests
             Assert.Null(ReportingSettingsBC.GetSectionXml(settings, "Units"));
             ReportingSettingsBC.AddOrReplaceSection(settings, "<Language />");
             Assert.Null(settings.SettingsXml);
+        }
+
+        [Fact]
+        public void ASectionIsFoundBehindAnXmlDeclaration()
+        {
+            var settings = new ReportingSettings { SettingsXml = "<?xml version=\"1.0\" encoding=\"utf-16\"?><ReportingSettings><Units Value=\"Metric\" /></ReportingSettings>" };
+            Assert.Equal("<Units Value=\"Metric\" />", ReportingSettingsBC.GetSectionXml(settings, "Units"));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using LormeNix.Reporting.Helper.HeadlessProcessing;
+using LormeNix.Reporting.Helper.ReportEngine;
 using Xunit;
 
 namespace Suite.Tests
@@ -62,6 +63,15 @@ namespace Suite.Tests
             Assert.Equal(HeadlessProcessingStatus.ProcessingFailed, HeadlessProcessingHelper.GetRequestStatus(failed.RequestId, out _));
 
             Assert.True(HeadlessProcessingHelper.FlushFinishedRequests());
+        }
+
+        [Fact]
+        public void LoadReportDefinition_WithoutAReportParsesTheOnePageFallback()
+        {
+            var definition = ReportEngineHelper.LoadReportDefinition(null);
+
+            Assert.NotNull(definition);
+            Assert.Equal(Guid.Empty, definition.ReportDefinitionId);
         }
     }
 }

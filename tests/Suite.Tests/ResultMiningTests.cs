@@ -34,6 +34,16 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void ConvertTypeGivesNewtonsPerMillimetreFromSiLineAndAreaLoads()
+        {
+            var facet = BCForceFacet.Instance();
+
+            // 1000 N/m is 1 N/mm, and 1e6 Pa is 1 N/mm².
+            Assert.Equal(1.0, facet.ConvertType(false, 1000.0, BCFacetAdapter.UnitsType.kNpmmFmt), 9);
+            Assert.Equal(1.0, facet.ConvertType(false, 1.0E6, BCFacetAdapter.UnitsType.kNpmm2Fmt), 9);
+        }
+
+        [Fact]
         public void GetPercentAllowableOfATenthOrLessIsNotAvailable()
         {
             var conversion = BCUnitConversion.Instance();

@@ -175,5 +175,25 @@ namespace Suite.Tests
             Assert.Equal(BCUnitTool.UNABLE_TO_INTERPRET, BCUnitTool.GetValue("1-2-3-4", BCUnitTool.UnitsType.kBCCalcFmt));
             Assert.Equal(0, BCUnitTool.GetValue("", BCUnitTool.UnitsType.kArchiFmt));
         }
+
+        [Fact]
+        public void BCUnitsReadsAKilogramMetreAsNewtonMetres()
+        {
+            // One kilogram-force metre is 9.80665 newton-metres.
+            Assert.Equal(9.80665, BCUnitTool.GetValue("1 kg-m", BCUnitTool.UnitsType.kNmFmt), 9);
+        }
+
+        [Fact]
+        public void BCUnitsReadsOneSpaceLikeOneDashInTheFieldsUnit()
+        {
+            // In an inch-sixteenths field, "10 6" is 10 inches and 6 sixteenths, as "10-6" is.
+            Assert.Equal(10.375 * 0.0254, BCUnitTool.GetValue("10 6", BCUnitTool.UnitsType.kBCCalcInchesFmt), 9);
+        }
+
+        [Fact]
+        public void BCUnitsRefusesAnLOverPrefixWithoutANumber()
+        {
+            Assert.Equal(BCUnitTool.UNABLE_TO_INTERPRET, BCUnitTool.GetValue("L/", BCUnitTool.UnitsType.kLOverFmt));
+        }
     }
 }
