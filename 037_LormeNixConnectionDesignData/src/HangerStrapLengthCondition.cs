@@ -3,6 +3,7 @@ using LormeNix.Geometry;
 using LormeNix.Geometry.Utilities;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace LormeNix.ConnectionDesign.Data
 {
@@ -130,7 +131,7 @@ namespace LormeNix.ConnectionDesign.Data
                     token = token.Trim();
                     // A bare number means a maximum-allowed length. Anything else is read as the
                     // check type, and the length is taken from the next entry.
-                    if (float.TryParse(token, out fValue))
+                    if (float.TryParse(token, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                     {
                         _strapLengthCheckType = StrapLengthCheckType.MaximumAllowed;
                         _strapLength = fValue;
@@ -139,10 +140,10 @@ namespace LormeNix.ConnectionDesign.Data
                     {
                         index++;
                         _strapLengthCheckType = GetStrapLengthCheckType(token);
-                        // Reads parameters[2] without checking the length first, so a check type
-                        // with no value after it throws IndexOutOfRangeException.
-                        token = parameters[index];
-                        if (float.TryParse(token, out fValue))
+                        // Reads parameters[2] only when it exists; a check type with no value
+                        // after it keeps the default length.
+                        token = parameters.Length > index ? parameters[index] : String.Empty;
+                        if (float.TryParse(token, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                         {
                             _strapLength = fValue;
                         }
@@ -172,6 +173,7 @@ namespace LormeNix.ConnectionDesign.Data
                                             token = token.Remove(commentIndex);
                                         }
                                         multiplier = 1.0f;
+                                        strapLengthCode = StrapLengthCode.NONE;
                                         token = token.Trim();
                                         int multiplierIndex = token.IndexOf('*');
                                         // With "*", the part before it is the multiplier and the
@@ -179,7 +181,7 @@ namespace LormeNix.ConnectionDesign.Data
                                         if (multiplierIndex > 0 && multiplierIndex < token.Length)
                                         {
                                             multiplierString = token.Substring(0, multiplierIndex);
-                                            if (!float.TryParse(multiplierString, out fValue))
+                                            if (!float.TryParse(multiplierString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                                             {
                                                 //attempt to clean up the multiplierString to contain the entire numerical value
                                                 //removing any characters that break the type from being parsed
@@ -194,7 +196,7 @@ namespace LormeNix.ConnectionDesign.Data
                                                     }
                                                 }
                                             }
-                                            if (float.TryParse(multiplierString, out fValue))
+                                            if (float.TryParse(multiplierString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fValue))
                                             {
                                                 multiplier = fValue;
                                             }
@@ -202,7 +204,7 @@ namespace LormeNix.ConnectionDesign.Data
                                             // parse, the multiplier stays 1.
                                             strapLengthCode = GetStrapLengthCode(token.Substring(multiplierIndex + 1));
                                         }
-                                        else if (multiplierIndex == -1) //no multiplier found
+                                        else if (multiplierIndex == -1 && token.Length > 0) //no multiplier found
                                         {
                                             codeString = token;
                                             multiplierString = token.Substring(0, 1);

@@ -178,6 +178,7 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                 {
                     _closeOnReportingLaunch = value;
                     OnPropertyChanged("CloseOnReportingLaunch");
+                    OnPropertyChanged("CloseButtonText");
                 }
             }
         }
@@ -1222,16 +1223,20 @@ namespace LormeNix.Reporting.UI.ProcessOutput
 
         /// <summary>
         /// The previous override cursor is restored instead of being cleared, so an outer wait
-        /// cursor remains. An exception from the lookup would leave the wait cursor in place.
+        /// cursor remains. The restore also runs when the lookup throws.
         /// </summary>
         private bool HasReportSettings(ReportDefinition selectedReport)
         {
             Cursor prevOverride = Mouse.OverrideCursor;
             Mouse.OverrideCursor = Cursors.Wait;
-            bool hasSettings = ReportEngineHelper.HasReportSettings(selectedReport);
-            Mouse.OverrideCursor = prevOverride;
-
-            return hasSettings;
+            try
+            {
+                return ReportEngineHelper.HasReportSettings(selectedReport);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = prevOverride;
+            }
         }
 
         #endregion
@@ -1337,10 +1342,10 @@ namespace LormeNix.Reporting.UI.ProcessOutput
                         }
 
                         LormeNix.Reporting.ViewModel.Designer.WindowManager.Instance.CreateSchemeWindow(scheme, mode, _parentViewModel as LormeNix.Reporting.ViewModel.IReportingRootBase, initialSelectedItems);
-                        // Dictionary.Add throws if the same scheme id is already tracked, for
+                        // The indexer is used because the same scheme id may already be tracked, for
                         // example when the same scheme is opened again in modeless mode before its
                         // first window closes.
-                        _openModelessSchemeWindows.Add(scheme.Id, mode);
+                        _openModelessSchemeWindows[scheme.Id] = mode;
                     }
                     else
                     {

@@ -12,7 +12,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 
 		protected override Enum DefaultRectangularHeaderType => HeaderTypeUS.SawnHF;
 
-		protected override Enum DefaultRectangularJoistType => HeaderTypeUS.SawnHF;
+		protected override Enum DefaultRectangularJoistType => JoistTypeNA.SawnHF;
 
         #region Supporting Member
         protected override Enum GetSupportingRectMaterialType(string materialName, string species, MaterialClassification matClassification)
@@ -71,7 +71,7 @@ namespace LormeNix.ConnectionDesign.Daltato.NorthAmerica
 
 		/// <summary>
 		/// US supported I-joists map by flange depth only; species is ignored here, and unmatched
-		/// depths get HeaderTypeNA.None.
+		/// depths get JoistTypeNA.None.
 		/// </summary>
 		protected override Enum GetSupportedIJoistType(float flangeDepth, string species)
 		{

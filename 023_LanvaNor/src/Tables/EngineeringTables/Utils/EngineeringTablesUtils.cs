@@ -285,6 +285,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                 var memberSupports = horizontalMemberPayload.supportColl;                
                 LoadCasesFlags loadCaseFlags = new LoadCasesFlags();     
                 loadCaseFlags.IsMaximumValues = isMaximumValues;
+                loadCaseFlags.IsMetric = isMetric;
                 // There is a left cantilever when the first support starts more than epsilon past
                 // the member start, and a right cantilever when the last support ends more than
                 // epsilon before the member length. Epsilon keeps rounding noise from creating a
@@ -302,7 +303,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                 for (int i = 0; i < Math.Ceiling((double)spanCount / ColumnCountLimit); i++)
                 {
                     loadCaseFlags.IsFirstTable = i == 0;
-                    loadCaseFlags.IsLastTable = i == 1;
+                    loadCaseFlags.IsLastTable = i == loopCount - 1;
                     var emptyRow = table.AddRow();
                     emptyRow[0].AddParagraph("");
                     List<Row> allRows = new List<Row>();
@@ -323,7 +324,7 @@ namespace LanvaNor.Tables.EngineeringTables.Utils
                         }
                         else
                         {
-                            maxIndex = (spanCount - (int)ColumnCountLimit) * 4;
+                            maxIndex = Math.Min(spanCount - loopIndex, (int)ColumnCountLimit) * 4;
                         }
                     }
                     // The extra 3 adds one more step of j for the closing bearing after the last
