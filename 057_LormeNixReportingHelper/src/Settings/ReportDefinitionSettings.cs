@@ -486,9 +486,10 @@ namespace LormeNix.Reporting.Helper.Settings
             }
             else
             {
-                // Rebuilding from this puts this instance's own shared group back, undoing the
-                // Remove above.
+                // Rebuilding from this puts this instance's own shared group back, so it is
+                // removed again.
                 combinedSettings = new ReportDefinitionSettings(this);
+                combinedSettings._reportItemSettings.Remove(SharedSettingsGroupId);
                 if (!shared.CanEdit)
                 {
                     combinedSettings.CanEdit = false;
