@@ -128,7 +128,7 @@ namespace LormeNix.Reporting.Helper.Settings
                 // The report is read a second time here because the call above returns only the
                 // loaded definition, not the report entity.
                 OutputReport moduleReport = ManagerBCMapper.Instance.GetManagerBC<OutputReportManagerBC, OutputReport>().Get(targetId, null);
-                if (moduleReport != null)
+                if (moduleReport != null && moduleReport.ReportDefinition != null)
                 {
                     // The scheme-level settings of the report's definition become the starting
                     // point for the report's own broadest level. This lets report settings inherit
@@ -202,7 +202,7 @@ namespace LormeNix.Reporting.Helper.Settings
                 reportDef = GetReportDefinitionFromEntity(target, out lormeNixDefaultSettings, out lormeNixDefaultCriSettings);
 
                 OutputReport report = target as OutputReport;
-                if (report != null)
+                if (report != null && report.ReportDefinition != null)
                 {
                     // For a report, the scheme-level settings of its definition are inherited.
                     // This matches the Guid-based overload.
