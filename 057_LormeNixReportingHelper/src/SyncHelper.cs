@@ -260,7 +260,7 @@ namespace LormeNix.Reporting.Helper.Output
             var rd = report.ReportDefinition;
 
             // Ignore the 'pointer'...
-            if (context.NeedsUpdating(rd.Id))
+            if (rd != null && context.NeedsUpdating(rd.Id))
             {
                 RefreshHierarchyInternal(null, rd, context);
             }
@@ -273,7 +273,7 @@ namespace LormeNix.Reporting.Helper.Output
 
             // Setting values are fetched only when the definition declares settings; a null flag
             // counts as false.
-            if (rd.HasCriSettings.GetValueOrDefault(false) || rd.HasSettings.GetValueOrDefault(false))
+            if (rd != null && (rd.HasCriSettings.GetValueOrDefault(false) || rd.HasSettings.GetValueOrDefault(false)))
             {
                 // Settings are looked up by the output report's id, not the definition's.
                 RefreshSettingValues(report.Id, context);
