@@ -113,8 +113,8 @@ namespace LormeNix.Reporting.Helper
 		}
 
 		/// <summary>
-		/// Same fallback order as GetActiveWindow. A non-WPF host is skipped, so a Win32 host set
-		/// in HostWindow is never returned.
+		/// Same fallback order as GetActiveWindow, except that a Win32 host set in HostWindow is
+		/// returned without a loaded check.
 		/// </summary>
 		public static IHostWindow GetActiveHostWindow()
 		{
@@ -124,7 +124,7 @@ namespace LormeNix.Reporting.Helper
 			if( _hostWindow != null )
 			{
 				WpfHostWindow wpfHostWindow = _hostWindow as WpfHostWindow;
-				if( wpfHostWindow != null && wpfHostWindow.HostWindow.IsLoaded )
+				if( wpfHostWindow == null || wpfHostWindow.HostWindow.IsLoaded )
 				{
 					return _hostWindow;
 				}
@@ -329,6 +329,13 @@ namespace LormeNix.Reporting.Helper
 			window.ShowInTaskbar = true;
 
 			AdjustResizeModeToMatchOperatingSystemStyleGuidelines( window );
+
+			// A zero owner keeps the ownership the host has already given the window.
+			if( owner != IntPtr.Zero )
+			{
+				WindowInteropHelper interopHelper = new WindowInteropHelper( window );
+				interopHelper.Owner = owner;
+			}
 
 			window.WindowState = WindowState.Normal;
 
