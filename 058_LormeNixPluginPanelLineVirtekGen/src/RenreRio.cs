@@ -161,6 +161,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
                 statusForm.networkPath = networkDataPath.ToString() + "\\Reports";
                 
                 statusForm.ShowDialog();
+                statusForm.Dispose();
             }
             catch (Exception ex)
             {
