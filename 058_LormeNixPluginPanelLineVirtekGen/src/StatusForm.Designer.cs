@@ -201,13 +201,13 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
         public void incrementProgressBar(int count, int totalCount, string status)
         {
             progressBar.Maximum = totalCount;
-            if (progressBar.Value >= totalCount - 1)
+            if (count >= totalCount)
             {
                 progressBar.Value = totalCount;
             }
             else
             {
-                progressBar.Value = progressBar.Value + 1;
+                progressBar.Value = count;
             }
             this.statusLabel.Text = status;
             System.Windows.Forms.Application.DoEvents();
