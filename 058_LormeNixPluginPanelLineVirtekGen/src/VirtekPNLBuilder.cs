@@ -271,7 +271,7 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
             else if (arg is Enum)
                 value = arg.ToString().ToUpper();
             else if (arg is float)
-                value = ((float)arg).ToString("F4");
+                value = ((float)arg).ToString("F4", System.Globalization.CultureInfo.InvariantCulture);
             else if (arg is FPoint)
             {
                 FPoint locArg = (FPoint)arg;
