@@ -44,15 +44,20 @@ namespace ColumnCapAPI
         private static List<ColumnCapAPIMap> BeamWidthGlulamMap { get; set; }
         private static List<ColumnCapAPIMap> BeamWidthLVLMap { get; set; }
 
+        private static readonly object MapLock = new object();
+
         /// <summary>
         /// Each Init call returns early once its tables exist, so building more helpers does not
         /// rebuild or duplicate the entries.
         /// </summary>
         public ColumnCapAPIMappingHelper()
         {
-            InitGlulamMap();
-            InitLVLMap();
-            InitSteelMap();
+            lock (MapLock)
+            {
+                InitGlulamMap();
+                InitLVLMap();
+                InitSteelMap();
+            }
         }
 
         /// <summary>
