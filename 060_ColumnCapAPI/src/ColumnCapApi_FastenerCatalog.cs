@@ -258,8 +258,7 @@ namespace ColumnCapAPI
                 case ColumnCapModel.CapTypeEnum.Cross_Cap:
                     isCompatible &= IsCompatibleBeamModel(model.GeometryRestrictions.SideBeam1, sideBeam1);
                     isCompatible &= IsCompatibleBeamModel(model.GeometryRestrictions.SideBeam2, sideBeam2);
-                    // Side loads are compared with the column totals, not with the side-beam
-                    // capacities.
+                    // Each side load is compared with the side-beam capacities.
                     isCompatible &= IsCompatibleSideLoads(model, sideBeam1, sideBeam2);
                     // Total loads add every connected beam, so with main 1000 N and sides 500 N
                     // each the column needs at least 2000 N.
@@ -333,10 +332,10 @@ namespace ColumnCapAPI
 
         private static bool IsCompatibleSideLoads(ColumnCapModel model, ColumnCapInputModel.ConnectingMember sideA, ColumnCapInputModel.ConnectingMember sideB = null)
         {
-            if (!IsCompatibleLoad(model.Capacities.Column.TotalDownload, sideA.load + (sideB != null ? sideB.load : 0)))
+            if (!IsCompatibleLoad(model.Capacities.SideBeam.Download, sideA.load) || (sideB != null && !IsCompatibleLoad(model.Capacities.SideBeam.Download, sideB.load)))
                 return false;
 
-            if (!IsCompatibleLoad(model.Capacities.Column.TotalUplift, sideA.uplift + (sideB != null ? sideB.uplift : 0)))
+            if (!IsCompatibleLoad(model.Capacities.SideBeam.Uplift, sideA.uplift) || (sideB != null && !IsCompatibleLoad(model.Capacities.SideBeam.Uplift, sideB.uplift)))
                 return false;
 
             return true;
