@@ -115,8 +115,8 @@ namespace ColumnCapAPI
                 }
 
                 /// <summary>
-                /// Max is never checked, so any value at or above Min passes. A Target of 0 with a
-                /// Min set also takes any value from Min up.
+                /// When set, Max bounds the value from above, so any value from Min to Max passes. A
+                /// Target of 0 with a Min set also takes any value from Min up to Max, if set.
                 /// </summary>
                 public bool IsValid(double value)
                 {
@@ -134,6 +134,10 @@ namespace ColumnCapAPI
 
                     // If Min is set, value must be >= Min
                     if (Min > 0 && value + Tolerance < Min)
+                        return false;
+
+                    // If Max is set, value must be <= Max
+                    if (Max > 0 && value - Tolerance > Max)
                         return false;
 
                     return true;
