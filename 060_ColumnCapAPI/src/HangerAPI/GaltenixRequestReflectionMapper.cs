@@ -102,7 +102,7 @@ namespace ColumnCapAPI.HangerAPI
                 var list = CreateList(ResolveType(T_JoistCarriedModel));
                 foreach (var jc in dto.CarriedMembers)
                 {
-                    var jcObj = MapJoistCarried(jc);
+                    var jcObj = jc == null ? null : MapJoistCarried(jc);
                     AddToList(list, jcObj);
                 }
                 SetValue(obj, "CarriedMembers", list);
