@@ -49,7 +49,8 @@ namespace ColumnCapAPI.HangerAPI
         static SimpsonHangerRunner()
         {
             // Initialize default paths.
-            Initialize(null);
+            try { Initialize(null); }
+            catch (DirectoryNotFoundException) { /* checked again per call; Initialize may override */ }
             
             // Clean up if the ASMX host recycles this static context
             AppDomain.CurrentDomain.ProcessExit += OnProcessExitOrUnload;
@@ -79,8 +80,8 @@ namespace ColumnCapAPI.HangerAPI
                     ? Path.Combine(binDir, "Simpson")
                     : simpsonFolder;
 
-                // Throws from the static constructor when the default folder is missing, which
-                // makes the type unusable for the process.
+                // Throws when the folder is missing; the static constructor tolerates this for the
+                // default folder so a caller can still supply another one.
                 if (!Directory.Exists(_simpsonFolder))
                 {
                     throw new DirectoryNotFoundException(
@@ -232,6 +233,9 @@ namespace ColumnCapAPI.HangerAPI
         {
             lock (_gate)
             {
+                // Another call may be executing in the current domain; leave recycling to a later call.
+                if (Interlocked.CompareExchange(ref _activeCalls, 0, 0) > 1) return;
+
                 // Only a newer stamp recycles; an older one is ignored.
                 var nowWrite = GetFolderWriteTimeUtc(_simpsonFolder);
 
