@@ -148,11 +148,14 @@ namespace ColumnCapAPI.HangerAPI
             foreach (var asm in asms)
             {
                 // The first assembly in load order with a matching type wins.
-                foreach (var t in asm.GetTypes())
+                Type[] types;
+                try { types = asm.GetTypes(); }
+                catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(x => x != null).ToArray(); }
+                foreach (var t in types)
                 {
                     if (string.Equals(t.FullName, fullName, StringComparison.Ordinal)) return t;
-                    // Also check name endswith for nested naming (e.g., Enums+APIenvironment)
-                    if (string.Equals(t.Name, TypeName(fullName), StringComparison.Ordinal)) return t;
+                    // Also match nested naming written with '.' or '+' (e.g., Enums+APIenvironment)
+                    if (string.Equals(t.FullName?.Replace('+', '.'), fullName.Replace('+', '.'), StringComparison.Ordinal)) return t;
                 }
             }
 
