@@ -306,7 +306,7 @@ namespace ColumnCapAPI.HangerAPI
             var list = new List<string>();
 
             // If it's an enumerable (including IEnumerable[string])
-            if (v is System.Collections.IEnumerable e)
+            if (v is System.Collections.IEnumerable e && !(v is string))
             {
                 foreach (var x in e)
                 {
