@@ -17,7 +17,7 @@ namespace ColumnCapAPI.HangerAPI
         /// 0.45359237). Loads and uplift are stored in newtons, so changing this factor rescales
         /// every capacity in the message.
         /// </summary>
-        private const double TD_LBSTONEWTONS = 4.448216816918908;     // lb -> N
+        private const double TD_LBSTONEWTONS = 9.80665 * 0.45359237;  // lb -> N
 
         /// <summary>
         /// Map a HangerOutputDto into a HangerSolution proto message.
@@ -153,7 +153,7 @@ namespace ColumnCapAPI.HangerAPI
         {
             // The int is widened to double before the multiply, so even int.MaxValue pounds gives
             // a finite value with no overflow, and the catch never runs. A negative load stays
-            // negative. Example: 1000 lb * 4.448216816918908 = 4448.216816918908 N.
+            // negative. Example: 1000 lb * 4.4482216152605 = 4448.2216152605 N.
             try { return pounds * TD_LBSTONEWTONS; } catch { return 0.0; }
         }
 
