@@ -109,15 +109,15 @@ namespace ColumnCapAPI
                         responseTask = client.GetAsync(apiRequest);
                     }
 
-                    if (responseTask.Result != null)
+                    if (responseTask.Result != null && responseTask.Result.IsSuccessStatusCode)
                     {
                         var responseContentTask = responseTask.Result.Content.ReadAsStringAsync();
                         // Parses the body only so invalid JSON throws and falls through to the
                         // catch.
                         JsonConvert.DeserializeObject(responseContentTask.Result);
 
-                        // Returned whatever the HTTP status, so error bodies reach callers as
-                        // normal text.
+                        // Returned only for a success status; other statuses give an empty
+                        // string.
                         return responseContentTask.Result;
                     }
                 }
@@ -125,10 +125,10 @@ namespace ColumnCapAPI
             }
             catch (Exception ex)
             {
-                // On failure the message text is returned instead of thrown, with the URL and the
-                // security token appended.
+                // On failure the message text is returned instead of thrown, with the URL
+                // appended.
                 string apiRequestString = "https://api-staging.strongtie.com/" + apiRequest;
-                string content = (ex.InnerException ?? ex).Message + "," + apiRequestString + securityToken;
+                string content = (ex.InnerException ?? ex).Message + "," + apiRequestString;
                 return content;
             }
         }
