@@ -103,7 +103,9 @@ namespace IFCImportExport.Dialogs
         private void SetLabelText(Label label, string labelText, string description)
         {
             label.Text = labelText;
-            ToolTip toolTip = new ToolTip { ShowAlways = true, ToolTipTitle = labelText };
+            if (components == null)
+                components = new System.ComponentModel.Container();
+            ToolTip toolTip = new ToolTip(components) { ShowAlways = true, ToolTipTitle = labelText };
             toolTip.SetToolTip(label, description);
         }
 
