@@ -240,6 +240,15 @@ namespace IFCImportExport
                         break;
                 }
 
+                // The filter needs a scheme: from the current view or from a VisibilityScheme
+                // parameter, in either order.
+                if (success && _cachedProperties.ExportFilterOptions == ExportFilterOptions.VisibilityScheme &&
+                    _cachedProperties.SelectedVisibilityScheme == null)
+                {
+                    AppMessageService.Publish_ErrorMessage_WithDescription(ErrorLevel.Warning, "Invalid Parameter Value", $"\"{bool.TrueString}\" is not a valid parameter value for {ParamUseVisibility}");
+                    success = false;
+                }
+
                 // export only if file path was provided
                 if (!string.IsNullOrWhiteSpace(_cachedProperties.FilePath))
                     this.inputState = InputState.DoExport;
