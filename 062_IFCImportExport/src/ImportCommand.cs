@@ -160,9 +160,9 @@ namespace IFCImportExport
         private bool CommandStepUserResults_CheckPreImportConditions(CommandStep step)
         {
             bool ret = false;
-            // The Yes/No answer is not read here; moving on depends only on what the importer
-            // reports for the chosen file.
-            if (Importer.CheckPreImportConditions(selectedFilePath))
+            // Moving on needs a Yes answer and what the importer reports for the chosen file.
+            if (step.UserMessage.Buttons == CommandStep.MessageSettings.MessageButtons.Yes &&
+                Importer.CheckPreImportConditions(selectedFilePath))
             {
                 inputState = InputState.ImportAsync;
                 ret = true;
