@@ -90,9 +90,10 @@ namespace LormeNix.Reporting.ComposerModel
             string codeBlockName = RemoveIllegalCharacters(blockName);
             if (_codeKeys.Contains(codeBlockName))
             {
-                codeBlockName = GenerateUniqueCodeKey(blockName);
+                codeBlockName = GenerateUniqueCodeKey(codeBlockName);
             }
             _codeKeys.Add(codeBlockName);
+            _output = null;
 
             _blockToCodeMap.Add(codeBlockName, code);
             _referencedModulesMap.Add(codeBlockName, new HashSet<string>(referencedModules));
@@ -109,6 +110,7 @@ namespace LormeNix.Reporting.ComposerModel
         {
             try
             {
+                _codeBuilder.Clear();
                 var nameClash = false;
                 // CreateMap must run first, because both the clash check and the renaming in
                 // BuildCodeWithUpdatedNames read _identifierMap.
@@ -267,7 +269,16 @@ namespace LormeNix.Reporting.ComposerModel
             {
                 string token = tokens.Peek();
                 string upperToken = token.ToUpperInvariant();
-                if (_declarators.Contains(upperToken))
+                if (upperToken == "EXIT")
+                {
+                    // The word after Exit names the block being left and opens no scope.
+                    AppendNext(tokens);
+                    if (tokens.Count > 0)
+                    {
+                        AppendNext(tokens);
+                    }
+                }
+                else if (_declarators.Contains(upperToken))
                 {
                     HandleDeclaration(token, tokens, blockKey, context);
                 }
@@ -321,8 +332,11 @@ namespace LormeNix.Reporting.ComposerModel
             {
                 // A declaration inside a scope registers the name locally, so later uses of it are
                 // not mapped to a global identifier.
-                context.AddName(tokens.Peek());
-                AppendNext(tokens);
+                if (!_newLines.Contains(tokens.Peek()))
+                {
+                    context.AddName(tokens.Peek());
+                    AppendNext(tokens);
+                }
             }
 
             switch (current.ToUpperInvariant())
@@ -439,10 +453,12 @@ namespace LormeNix.Reporting.ComposerModel
                     break;
                 case "DO":
                     AppendNext(tokens);
-                    // For "Do While x", the condition is left on the queue. The main loop then
-                    // meets While and pushes its own scope.
+                    // For "Do While x", the condition is read here, so only the DO scope is
+                    // pushed.
                     if (!_newLines.Contains(tokens.Peek()))
                     {
+                        AppendNext(tokens); // "While" or "Until"
+                        ProcessToNewLine(tokens, blockKey, context);
                         context.PushNamespace(current.ToUpperInvariant());
                     }
                     else
@@ -468,7 +484,7 @@ namespace LormeNix.Reporting.ComposerModel
                         // An Else on its own line re-opens the If scope. "Else If" or an inline
                         // Else closes it and leaves the next token to open a new one.
                         context.PopNamespace("IF");
-                        if (_newLines.Contains(tokens.Peek()))
+                        if (_newLines.Contains(tokens.Peek()) || tokens.Peek() == "\r")
                         {
                             context.PushNamespace("IF");
                         }
