@@ -1,6 +1,8 @@
 using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -19,6 +21,12 @@ namespace LormeNix.Reporting.ComposerModel
         /// Mirrors ToString, so bindings show the categories as one line.
         /// </summary>
         public string DisplayText { get { return ToString(); } }
+
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            base.OnCollectionChanged(e);
+            OnPropertyChanged(new PropertyChangedEventArgs(nameof(DisplayText)));
+        }
 
         /// <summary>
         /// Adds each non-null category one at a time, so observers get one change notification per
