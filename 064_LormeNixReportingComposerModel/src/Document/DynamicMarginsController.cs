@@ -183,11 +183,12 @@ namespace LormeNix.Reporting.ComposerModel.Document
 			{
 				return _hasDynamicLeftMargin;
 			}
-			// The flag setters do not rebuild _settingNames, so SettingNames and GetHashCode keep
-			// the old state until UpdateMargins is called.
+			// The flag setters rebuild _settingNames, so SettingNames and GetHashCode follow the
+			// current flags.
 			set
 			{
 				_hasDynamicLeftMargin = value;
+				_settingNames = BuildSettingNameSet();
 			}
 		}
 
@@ -203,6 +204,7 @@ namespace LormeNix.Reporting.ComposerModel.Document
 			set
 			{
 				_hasDynamicTopMargin = value;
+				_settingNames = BuildSettingNameSet();
 			}
 		}
 
@@ -218,6 +220,7 @@ namespace LormeNix.Reporting.ComposerModel.Document
 			set
 			{
 				_hasDynamicRightMargin = value;
+				_settingNames = BuildSettingNameSet();
 			}
 		}
 
@@ -233,6 +236,7 @@ namespace LormeNix.Reporting.ComposerModel.Document
 			set
 			{
 				_hasDynamicBottomMargin = value;
+				_settingNames = BuildSettingNameSet();
 			}
 		}
 
