@@ -112,9 +112,10 @@ namespace LormeNix.Reporting.ComposerModel.Document
 		/// <param name="reader">Reader from which to parse this item and its children.</param>
 		public FloatingBlock(FloatingBlockContainer parent, XmlReader reader) : base(parent)
 		{
-			// The reader is not checked for an empty FloatingBlock element. Reading starts right
-			// away and stops at the first end tag at this level.
-			while(reader.Read())
+			// An empty FloatingBlock element has no content to read. Otherwise reading stops at the
+			// first end tag at this level.
+			bool isEmpty = reader.IsEmptyElement;
+			while(!isEmpty && reader.Read())
 			{
 				if(reader.NodeType == XmlNodeType.Element)
 				{
