@@ -97,9 +97,9 @@ namespace LormeNix.Reporting.ComposerModel.Document
             get { return _isGroupStart; }
             set
             {
-                // Group start is a non-document property here, because the start is persisted
+                // Group start is a document property, because the start is persisted
                 // implicitly by writing the ContextGroup element.
-                if (UpdateNonDocumentProperty(nameof(IsGroupStart), ref _isGroupStart, value) &&
+                if (UpdateDocumentProperty(nameof(IsGroupStart), ref _isGroupStart, value) &&
                     !_isGroupStart && (ContextGroupHead == null))
                 {
                     // Clearing the start with no earlier open group leaves nothing for an end flag
@@ -115,8 +115,7 @@ namespace LormeNix.Reporting.ComposerModel.Document
         public bool IsGroupEnd
         {
             get { return _isGroupEnd; }
-            // Unlike IsGroupStart, the end flag is a document property and is written as its own
-            // element.
+            // Unlike IsGroupStart, the end flag is written as its own element.
             set { UpdateDocumentProperty(_tagIsGroupEnd, ref _isGroupEnd, value); }
         }
 
