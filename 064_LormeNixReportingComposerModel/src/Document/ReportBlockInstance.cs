@@ -215,6 +215,7 @@ namespace LormeNix.Reporting.ComposerModel.Document
                 propertyName = nameof(PhysicalHeight);
                 if (TryGetAncestor(out ComposedReport report))
                 {
+                    DetachRelativeHeightEventHandlers(report);
                     if (_blockMetadata.RelativeHeightExpression != null)
                     {
                         AttachRelativeHeightEventHandlers(report);
