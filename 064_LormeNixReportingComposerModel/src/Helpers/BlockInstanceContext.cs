@@ -263,7 +263,10 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                         {
                             // After this returns, the reader is on the ReportItems end element, so
                             // the next Read moves on to its siblings.
-                            ProcessChildElements(reader, writer);
+                            if (!reader.IsEmptyElement)
+                            {
+                                ProcessChildElements(reader, writer);
+                            }
                         }
                         else
                         {
