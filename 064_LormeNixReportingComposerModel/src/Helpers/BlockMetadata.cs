@@ -42,8 +42,8 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
         private List<DataContextType> _requiredParentContextTypes;
 
         private Dictionary<string, BlockParameter> _parameters;
-        private double _physicalWidth;
-        private double _physicalHeight;
+        private double _physicalWidth = double.NaN;
+        private double _physicalHeight = double.NaN;
         private string _relativeHeightText;
         private RSizeExpression _relativeHeightExpression;
 
@@ -96,9 +96,8 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
             }
             private set
             {
-                // The change notification uses the name "ReportBlock", not the property name
-                // BlockEntity.
-                UpdateProperty<ReportBlock>("ReportBlock", ref _entity, value);
+                // The change notification uses the property name BlockEntity.
+                UpdateProperty<ReportBlock>(nameof(BlockEntity), ref _entity, value);
             }
         }
 
@@ -340,9 +339,9 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
             // A block without a template is handled the same as a missing one.
             if (_entity != null && !string.IsNullOrEmpty(_entity.Template))
             {
-                // Set on the field, so no change notification is raised when a block comes back
+                // Set through the property, so a change notification is raised when a block comes back
                 // from deleted.
-                _isDeleted = false;
+                IsDeleted = false;
                 try
                 {
                     RDLParser rdlParser = new RDLParser(_entity.Template, _entity.Id);
@@ -369,15 +368,16 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                 BlockEntity = MissingBlockEntity;
                 PhysicalWidth = Double.NaN;
                 PhysicalHeight = Double.NaN;
+                RelativeHeightText = null;
                 PrimaryContextManager = null;
                 _requiredParentContextTypes.Clear();
                 OnPropertyChanged("RequiredParentContextTypes");
                 IsDeleted = true;
             }
 
-            // After a missing block, _entity holds the placeholder, so this returns true whenever
-            // the placeholder was set.
-            return _entity != null;
+            // After a missing block, _entity holds the placeholder and the block is marked deleted,
+            // so this returns false for it.
+            return _entity != null && !_isDeleted;
         }
 
         /// <summary>
@@ -488,6 +488,7 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
 
             }
 
+            _parameters.Clear();
             if (_blockDefinition.ReportParameters != null)
             {
                 foreach (ReportParameter rdlParameter in _blockDefinition.ReportParameters.Items.Values)
@@ -497,8 +498,8 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                     if (!rdlParameter.Id.HasValue)
                     {
                         BlockParameter parameter = new BlockParameter(rdlParameter);
-                        // Dictionary.Add throws on a repeated name, and _parameters is never
-                        // cleared, so a second Refresh over the same parameters would throw here.
+                        // Dictionary.Add throws on a repeated name, so _parameters is cleared
+                        // above before each reload.
                         _parameters.Add(parameter.Name, parameter);
                     }
                 }
