@@ -55,8 +55,8 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                     values[i] = _globalSymbolValues[i];
                 }
 
-                // The definition is a format string, so any literal brace in the copied XML would
-                // make string.Format throw or misplace values.
+                // The definition is a format string; literal braces in the copied XML are doubled
+                // when it is built so string.Format restores them.
                 return string.Format(_agnosticDefinition, values);
             }
         }
@@ -145,7 +145,7 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                         }
                         else
                         {
-                            writer.WriteAttributeString(reader.Name, reader.Value);
+                            writer.WriteAttributeString(reader.Name, EscapeBraces(reader.Value));
                             // A symbol that needs no substitution has equal local and global
                             // values and is written out literally.
                             _globalSymbolValues[symbol.SubtitutionIndex] = reader.Value;
@@ -153,7 +153,7 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                     }
                     else
                     {
-                        writer.WriteAttributeString(reader.Name, reader.Value);
+                        writer.WriteAttributeString(reader.Name, EscapeBraces(reader.Value));
                     }
 
                     attributePresent = reader.MoveToNextAttribute();
@@ -165,7 +165,13 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
             else
             {
                 // Copy the attributes for elements we don't intend to add substitute names to:
-                writer.WriteAttributes(reader, false);
+                bool otherAttributePresent = reader.MoveToFirstAttribute();
+                while (otherAttributePresent)
+                {
+                    writer.WriteAttributeString(reader.Prefix, reader.LocalName, reader.NamespaceURI, EscapeBraces(reader.Value));
+                    otherAttributePresent = reader.MoveToNextAttribute();
+                }
+                reader.MoveToElement();
             }
 
             if (!reader.IsEmptyElement)
@@ -186,7 +192,7 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                     else
                     {
                         _globalSymbolValues[symbol.SubtitutionIndex] = elementValue;
-                        writer.WriteString(elementValue);
+                        writer.WriteString(EscapeBraces(elementValue));
                     }
                 }
                 else
@@ -203,6 +209,18 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                         {
                             CopyAndSubstitute(reader, writer, symbols, elementStack);
                         }
+                        else if (reader.NodeType == XmlNodeType.Text)
+                        {
+                            writer.WriteString(EscapeBraces(reader.Value));
+                        }
+                        else if (reader.NodeType == XmlNodeType.CDATA)
+                        {
+                            writer.WriteCData(EscapeBraces(reader.Value));
+                        }
+                        else if (reader.NodeType == XmlNodeType.Comment)
+                        {
+                            writer.WriteComment(EscapeBraces(reader.Value));
+                        }
                         else
                         {
                             // Pass through text:
@@ -217,6 +235,11 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
 
             writer.WriteEndElement();
             elementStack.RemoveAt(elementStack.Count - 1);
+        }
+
+        private static string EscapeBraces(string value)
+        {
+            return value == null ? null : value.Replace("{", "{{").Replace("}", "}}");
         }
 
         private static MappingSymbolPath FindMatchingSymbol(List<string> elementStack, MappingSymbolPath[] paths)
