@@ -507,10 +507,10 @@ namespace LormeNix.Reporting.ComposerModel.Helpers
                             break;
 
                         case "Grouping":
-                            // Grouping is not counted in subElementsDepth, yet its end tag still
-                            // arrives in this loop. The depth check below therefore depends on
-                            // Grouping being the last open element at that level.
+                            // Grouping is counted in subElementsDepth, since its end tag also
+                            // arrives in this loop.
                             AddNameAttribute(reader, "Name", itemNames);
+                            subElementsDepth++;
                             break;
 
                         default:
