@@ -349,9 +349,9 @@ namespace Daldaren.Shared.DisplayProperties
         [Browsable(false)]
         public bool IsBoiseMaterial
         {
-            // This throws if there is no material, inventory material or manufacturer. Its callers
+            // This is false if there is no material, inventory material or manufacturer. Its callers
             // reach it only after the IsIJoist test in DesignPlyToPlyConnectionsIsVisible.
-            get { return ContainedProperties.Material.SelectedInventoryMaterial.Manufacturer.ID == MaterialManufacturers.BoiseID; }
+            get { return ContainedProperties.Material?.SelectedInventoryMaterial?.Manufacturer?.ID == MaterialManufacturers.BoiseID; }
         }
 
         #endregion
@@ -483,7 +483,11 @@ namespace Daldaren.Shared.DisplayProperties
 
                 containedProperties.IsTrussBeam = value.Value;
 
-                ContainedProperties.Material = (ContainedProperties.IsTrussBeam) ? savedTrussBeamMaterial : savedNonTrussBeamMaterial;
+                DesignMaterialSelection savedMaterial = (ContainedProperties.IsTrussBeam) ? savedTrussBeamMaterial : savedNonTrussBeamMaterial;
+                if (savedMaterial != null)
+                {
+                    ContainedProperties.Material = savedMaterial;
+                }
             }
         }
 
@@ -971,7 +975,7 @@ namespace Daldaren.Shared.DisplayProperties
         public bool DesignPlyToPlyConnectionsIsVisible()
         {
             // Ply-to-ply design is hidden for Boise material and for I-joists.
-            return !IsBoiseMaterial && !IsIJoist;
+            return !IsIJoist && !IsBoiseMaterial;
         }
 
         public bool PlyToPlyConnectorsListIsVisible()
