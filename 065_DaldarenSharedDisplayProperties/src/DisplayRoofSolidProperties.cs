@@ -344,9 +344,11 @@ namespace Daldaren.Shared.DisplayProperties
       if (src != null)
       {
         // The type goes through its setter, which may change IsStructural already copied by the
-        // base constructor. Orientation, Alignment and the generic material slot are not copied,
-        // so a copy keeps their field defaults.
+        // base constructor. The generic material slot is not copied, so a copy keeps its field
+        // default.
         FasciaType = src.FasciaType;
+        Orientation = src.Orientation;
+        Alignment = src.Alignment;
         fasciaJustification = src.fasciaJustification;
         TrimMembers = src.TrimMembers;
         Supplied = src.Supplied;
