@@ -352,13 +352,21 @@ namespace Properties.TypeEditors
           // show control
           edSvc.DropDownControl( gvc );
 
+          bool canceled = gvc.Canceled;
+          int selected = gvc.SelectedItem;
+          gvc.Dispose();
+          foreach ( Image img in gvc.Images )
+            img.Dispose();
+          foreach ( Image img in gvc.BaseImages )
+            img.Dispose();
+
           // retrieve value and use reflection to create new instance 
           // of custom data
           object returnValue = Activator.CreateInstance( value.GetType(),
                                                         new object[] { value } );
-          if ( !gvc.Canceled )
+          if ( !canceled )
           {
-            ( returnValue as IProfileDisplay ).Selected = gvc.SelectedItem;
+            ( returnValue as IProfileDisplay ).Selected = selected;
             return returnValue;
           }
           else
@@ -390,7 +398,9 @@ namespace Properties.TypeEditors
         // Resource name is the trimmed path and the trimmed image name joined by a dot.
         System.IO.Stream stream = asm.GetManifestResourceStream(
           resourcePath.Trim() + "." + imageName.Trim() );
-        bmp = new Bitmap( stream );
+        Bitmap loaded = new Bitmap( stream );
+        bmp.Dispose();
+        bmp = loaded;
       }
       catch { }
       return bmp;
