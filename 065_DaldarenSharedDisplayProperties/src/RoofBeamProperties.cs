@@ -333,7 +333,7 @@ namespace Daldaren.Shared.DisplayProperties
 			this.LengthOverride = (float)info.GetValue("lengthOverride", typeof(float));
 			this.Material = (DesignMaterialSelection)info.GetValue("_beamMaterialList", typeof(DesignMaterialSelection));
 			this.LowerOverhangDetail = (RoofSolidProperties.LowerOverhang)info.GetValue("overhangDetail", typeof(RoofSolidProperties.LowerOverhang));
-			this.UpperOverhangDetail = (RoofSolidProperties.UpperOverhang)info.GetValue("upperOverhangDetail", typeof(RoofSolidProperties.LowerOverhang));
+			this.UpperOverhangDetail = (RoofSolidProperties.UpperOverhang)info.GetValue("upperOverhangDetail", typeof(RoofSolidProperties.UpperOverhang));
 			// Files that hold this key also hold "lowerOverhangDetailEnabled". Otherwise both
 			// flags keep whatever value the base class gave them.
 			if (info.Contains("upperOverhangDetailEnabled"))
