@@ -39,11 +39,19 @@ namespace FloorSystems.FEMFloorSystems
                 {
                     return ratings[key];
                 }
-                //otherwise return the next greater value
-                if (key > framingSpacing)
+            }
+            //otherwise return the next greater value
+            float? nextGreater = null;
+            foreach (var key in ratings.Keys)
+            {
+                if (key > framingSpacing && (nextGreater == null || key < nextGreater))
                 {
-                    return ratings[key];
+                    nextGreater = key;
                 }
+            }
+            if (nextGreater.HasValue)
+            {
+                return ratings[nextGreater.Value];
             }
             // Reached when no key is close to or larger than the requested spacing, including when
             // nothing has been loaded.
@@ -69,11 +77,19 @@ namespace FloorSystems.FEMFloorSystems
                 {
                     return MatchOnMaterial(deckingRecID, ratings[key]);
                 }
-                //otherwise return the next greater value
-                if (key > framingSpacing)
+            }
+            //otherwise return the next greater value
+            float? nextGreater = null;
+            foreach (var key in ratings.Keys)
+            {
+                if (key > framingSpacing && (nextGreater == null || key < nextGreater))
                 {
-                    return MatchOnMaterial(deckingRecID, ratings[key]);
+                    nextGreater = key;
                 }
+            }
+            if (nextGreater.HasValue)
+            {
+                return MatchOnMaterial(deckingRecID, ratings[nextGreater.Value]);
             }
             return -3;
         }
