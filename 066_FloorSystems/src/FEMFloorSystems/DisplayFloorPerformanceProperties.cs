@@ -512,7 +512,7 @@ namespace FloorSystems.FEMFloorSystems
 
                     if (_resultType == ResultType.Joist)
                     {
-                        nameLen = _result.Material.OnCenterSpacing(LengthMeasurementUnit.Feet).ToString().Length;
+                        nameLen = _result.Material.OnCenterSpacing(LengthMeasurementUnit.Inch).ToString().Length;
                     }
                     else
                     {
@@ -548,7 +548,7 @@ namespace FloorSystems.FEMFloorSystems
             
             public override string ToString()
             {
-                return MaterialString( _result, _resultType, PriceDifference, RelativeMaterialSystemPrice, true);
+                return MaterialString( _result, _resultType, RecommendedMaterialSystemPrice, RelativeMaterialSystemPrice, true);
             }
 
             public string ShortString()
@@ -567,7 +567,7 @@ namespace FloorSystems.FEMFloorSystems
 
                 if (resultType == ResultType.Joist)
                 {
-                    string jStr = rr.Material.OnCenterSpacing(LengthMeasurementUnit.Feet).ToString() + "\" o.c.s.";
+                    string jStr = rr.Material.OnCenterSpacing(LengthMeasurementUnit.Inch).ToString() + "\" o.c.s.";
                     int cols = _mat2Width + 8;
                     if (showCost)
                     {
@@ -1345,7 +1345,7 @@ namespace FloorSystems.FEMFloorSystems
                 get
                 {
                     float spacing;
-                    if (KeepCurrentFraming)
+                    if (KeepCurrentFraming || SelectedPick == null)
                     {
                         spacing = ModelledRecommendation.Product.OnCenterSpacing(LengthMeasurementUnit.Inch);
                     }
