@@ -61,11 +61,13 @@ namespace FloorSystems.FEMFloorSystems
                 if (percentage >= 0)
                 {
                     // Draw the progress bar background
-                    g.FillRectangle(new SolidBrush(Color.LightGray), cellBounds.X + 1, endHeight + cellBounds.Y + 2, cellBounds.Width - 3, 8);
+                    using (Brush track = new SolidBrush(Color.LightGray))
+                        g.FillRectangle(track, cellBounds.X + 1, endHeight + cellBounds.Y + 2, cellBounds.Width - 3, 8);
                     
                     // Draw the progress bar percentage 
-                    g.FillRectangle(new SolidBrush(this.dordatixGreen), cellBounds.X + 1, endHeight + cellBounds.Y + 2, 
-                        Convert.ToInt32((percentage * (cellBounds.Width - 3))), 8);
+                    using (Brush fill = new SolidBrush(this.dordatixGreen))
+                        g.FillRectangle(fill, cellBounds.X + 1, endHeight + cellBounds.Y + 2, 
+                            Convert.ToInt32((percentage * (cellBounds.Width - 3))), 8);
 
                     // Draw the progress bar caption 
                     g.DrawString(Strings.Text(Strings.ID.FEMFLOOR_WARNING_PROGRESS_BAR_ELEMENTS_CAPTION), font, foreground, fromLeft, fromTop);
@@ -118,7 +120,10 @@ namespace FloorSystems.FEMFloorSystems
                         toTop = endHeight + cellBounds.Y + 10;
                         g.DrawLine(p, fromLeft, fromTop, toLeft, toTop);
                     }
+                    p.Dispose();
                 }
+                background.Dispose();
+                foreground.Dispose();
             }
             else // custom progress value
             {
@@ -145,16 +150,19 @@ namespace FloorSystems.FEMFloorSystems
                 if (value.ToString() == Strings.Text(Strings.ID.FEMFLOOR_COMPONENT_PROGRESS_NOT_STARTED))
                 {
                     cellStyle.ForeColor = System.Drawing.Color.Blue;
+                    foreground.Dispose();
                     foreground = new SolidBrush(cellStyle.ForeColor);
                 }
                 else if (value.ToString() == Strings.Text(Strings.ID.FEMFLOOR_COMPONENT_REFRAMING)) 
                 {
                     cellStyle.ForeColor = System.Drawing.Color.Magenta;
+                    foreground.Dispose();
                     foreground = new SolidBrush(cellStyle.ForeColor);
                 }
                 else if (value.ToString() == Strings.Text(Strings.ID.FEMFLOOR_COMPONENT_REFRAMING_DONE))
                 {
                     cellStyle.ForeColor = System.Drawing.Color.Green;
+                    foreground.Dispose();
                     foreground = new SolidBrush(cellStyle.ForeColor);
                 }
 
@@ -163,6 +171,9 @@ namespace FloorSystems.FEMFloorSystems
                 format.LineAlignment = StringAlignment.Center;
                 g.DrawString(value.ToString(),
                           font, foreground, cell, format);
+                format.Dispose();
+                foreground.Dispose();
+                background.Dispose();
   
             }
         }
