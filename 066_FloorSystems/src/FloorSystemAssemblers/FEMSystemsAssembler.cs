@@ -1995,6 +1995,8 @@ namespace FloorSystems.FloorSystemAssemblers
             {
                 canProceed = true;
             }
+
+            dialog.Dispose();
         }
 
         public List<FloorPerformanceReportPropertiesData> CreateFloorPerformanceReportPropertiesLevelList(IEngineeringProcessManager mgr)
