@@ -143,8 +143,10 @@ namespace LormeNix.Materials.View
                         _availableMaterialsTableView.DataControl.SelectItem(e.HitInfo.RowHandle);
                         ViewModel.OnAvailableMaterialsRowDoubleClick();
                     }
-
-                    ViewModel.OnAvailableMaterialsRowDoubleClick();
+                    else
+                    {
+                        ViewModel.OnAvailableMaterialsRowDoubleClick();
+                    }
                 }
             }
         }
@@ -166,8 +168,10 @@ namespace LormeNix.Materials.View
                         _assignedMaterialsTableView.DataControl.SelectItem(e.HitInfo.RowHandle);
                         ViewModel.OnAssignedMaterialsRowDoubleClick();
                     }
-
-                    ViewModel.OnAssignedMaterialsRowDoubleClick();
+                    else
+                    {
+                        ViewModel.OnAssignedMaterialsRowDoubleClick();
+                    }
                 }
             }
         }
