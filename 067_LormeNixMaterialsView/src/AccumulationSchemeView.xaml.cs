@@ -70,7 +70,7 @@ namespace LormeNix.Materials.View
                 return;
             }
 
-            AccumulationRuleItem accumulationRuleItems = tableView.DataControl.SelectedItems as AccumulationRuleItem;
+            AccumulationRuleItem accumulationRuleItems = tableView.DataControl.SelectedItem as AccumulationRuleItem;
 
             ViewModel.SetSelectedRule(accumulationRuleItems);
         }
