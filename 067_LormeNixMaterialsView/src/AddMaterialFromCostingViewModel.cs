@@ -159,10 +159,10 @@ namespace LormeNix.Materials.View
                         _selectedConsiderNode = selectedNode;
                         _selectedConsiderNode.SetIsSelected(true);
 
-                        // Runs with the restored node. Execution then falls through and runs again
-                        // with the rejected value, so the final selection is the value that was
-                        // passed in.
+                        // Runs with the restored node. The rejected value is not applied, so the
+                        // final selection stays the previous node.
                         OnSelectedConsiderGroupChanged(_selectedConsiderNode);
+                        return;
                     }
                 }
 
@@ -346,9 +346,8 @@ namespace LormeNix.Materials.View
                         {
                             if (grandChildNode.Id == selectedConsiderGroupId)
                             {
-                                // A grandchild match selects its child node, not the grandchild
-                                // itself, so the nearest second-level node becomes the selection.
-                                selectedConsiderNode = childNode;
+                                // A grandchild match selects the grandchild itself.
+                                selectedConsiderNode = grandChildNode;
                                 break;
                             }
                         }
