@@ -487,12 +487,12 @@ namespace LormeNix.Materials.View
         private void SetValidSelectedMaterialCategory()
         {
             // First runs if nothing is selected or the selection is obsolete or not aggregatable.
-            // First throws when no category qualifies.
+            // When no category qualifies, null is passed and the setter ignores it.
             if (SelectedMaterialCategory == null || !MaterialCategories.Any(mc => mc.Id == SelectedMaterialCategory.Id))
             {
                 // Goes through the setter, so CancelChanges and LoadMaterials run. LoadMaterials
                 // returns early while no view is attached.
-                SelectedMaterialCategory = MaterialCategories.First();
+                SelectedMaterialCategory = MaterialCategories.FirstOrDefault();
             }
         }
 
