@@ -63,11 +63,11 @@ namespace LormeNix.Materials.View
             // an accessor.
             if (!_propertyAccessors.TryGetValue(x.MaterialCategoryID, out accessorX))
             {
-                return 1;
+                return _propertyAccessors.ContainsKey(y.MaterialCategoryID) ? 1 : 0;
             }
 
             BooleanAccessor accessorY;
-            // When neither material has an accessor, the first check already returns 1.
+            // When neither material has an accessor, the first check already returns 0.
             if (!_propertyAccessors.TryGetValue(y.MaterialCategoryID, out accessorY))
             {
                 return -1;
