@@ -113,10 +113,11 @@ namespace LormeNix.Materials.View.Composite
         {
             ApplicationSelectionListCategory curCategory = SelectedCategory;
             _commonDialogService.ShowSelectionListsDialog(SelectionListDefinitionLevel.User, curCategory);
-            // The collection is replaced after the dialog because categories may have changed, but
-            // no change notification is raised for Categories.
+            // The collection is replaced after the dialog because categories may have changed, and
+            // a change notification is raised for Categories.
             this._categories = ApplicationSelectionListCategoryManagerBC.GetSystemSelectionListCategories();
             this._categories.Filter = UserFilter;
+            this.OnPropertyChanged("Categories");
 
             // Restores the previous category only if it survived the dialog and still passes the
             // filter; otherwise the old selection and values remain.
