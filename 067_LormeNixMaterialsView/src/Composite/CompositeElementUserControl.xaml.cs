@@ -31,7 +31,7 @@ namespace LormeNix.Materials.View.Composite
 
         private void OnSelectionListChanged(object sender, SelectionChangedEventArgs e)
         {
-            ViewModel.OnSelectionListItemSelectionChanged();
+            ViewModel?.OnSelectionListItemSelectionChanged();
         }
       
         // Limitation of dx grid, LookupEditGotFocus handler need to be 
