@@ -117,9 +117,11 @@ namespace LormeNix.Materials.View.Composite
         if (value == _selectedMaterial) return;
         _selectedMaterial = value;
         OnPropertyChanged("SelectedMaterial");
+        OnPropertyChanged("IsAddMemberButtonEnabled");
 
         // Old member items are dropped first, so UpdateCurrentConfiguration below has no stale
         // items to notify.
+        DetachMemberItems();
         if (_memberItems != null) _memberItems.Clear();
 
         // With no material, every list is reset to empty rather than null, because Count and
@@ -453,8 +455,7 @@ namespace LormeNix.Materials.View.Composite
     private void LoadMemberItems()
     {
       // detach
-      foreach (CompositeMemberHandle cm in _selectedMaterial.CompositeMembers)
-        cm.PropertyChanged -= OnCompositeValueChanged;
+      DetachMemberItems();
 
       _memberItems = new List<CompositeMemberItem>(
         _selectedMaterial.CompositeMembers.Select(m => new CompositeMemberItem(this, m)));
@@ -472,6 +473,17 @@ namespace LormeNix.Materials.View.Composite
       }
 
       FilterMemberItems();
+    }
+
+    //============================================================
+    private void DetachMemberItems()
+    {
+      if (_memberItems == null) return;
+      foreach (CompositeMemberItem item in _memberItems)
+      {
+        item.Handle.PropertyChanged -= OnCompositeValueChanged;
+        item.PropertyChanged -= OnCompositeItemChanged;
+      }
     }
 
     //============================================================
@@ -696,6 +708,7 @@ namespace LormeNix.Materials.View.Composite
             CompositeConfigurationHandle config = configList[i];
             leader.MergeMemberList(config.MemberList);
             _selectedMaterial.RemoveCompositeConfiguration(config);
+            if (config == _currentConfiguration) _currentConfiguration = leader;
           }
         }
       }
