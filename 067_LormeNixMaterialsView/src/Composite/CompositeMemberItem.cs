@@ -203,7 +203,7 @@ namespace LormeNix.Materials.View.Composite
                                 }
                                 else if ((_selectedCategory.ApplicationCategory != null) && (_selectedCategory.ApplicationCategory.Id == _handle.CategoryId))
                                 {
-                                    var matKey = new MaterialKey(_handle.CategoryId, _handle.MaterialKey.EntityID);
+                                    var matKey = new MaterialKey(_handle.MaterialKey.MaterialCategoryKey, _handle.MaterialKey.EntityID);
                                     materialHandle = MMSController.DataHandle.MaterialCategoryCollection[matKey];
                                 }
                                 if (materialHandle is not null)
