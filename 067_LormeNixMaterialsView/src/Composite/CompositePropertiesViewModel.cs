@@ -76,6 +76,7 @@ namespace LormeNix.Materials.View.Composite
                     return;
 
                 _selectedMaterial = value;
+                this.__materialCategory = null;
                 OnPropertyChanged("SelectedMaterial");
 
                 // Each new material rebuilds the whole item list and resets the selection.
@@ -90,8 +91,8 @@ namespace LormeNix.Materials.View.Composite
         {
             get
             {
-                // The cached category is kept even if SelectedMaterial changes later, so it must
-                // belong to the same category as any material set afterwards.
+                // The cached category is cleared whenever SelectedMaterial changes, so it always
+                // belongs to the current material.
                 if (this.__materialCategory != null) 
                     return this.__materialCategory;
 
@@ -392,9 +393,8 @@ namespace LormeNix.Materials.View.Composite
             // Set the ItemVm
             PropertyItems = new ObservableCollection<CompositePropertyItem>(propertyItems);
 
-            // Calculates when the column is hidden or when calculators exist;
-            // CalculatePropertyValue then passes a null Calculators list to the formula.
-            if (!_showModifiableColumn || Calculators != null)
+            // Calculates only when the column is hidden and calculators exist.
+            if (!_showModifiableColumn && Calculators != null)
                 propertyItems.ForEach(cpi => this.CalculatePropertyValue(cpi));
 
             // select first item
@@ -499,8 +499,8 @@ namespace LormeNix.Materials.View.Composite
         private void OnFormulaChanged(object parameter)
         {
             CompositePropertyItem item = parameter as CompositePropertyItem;
-            // Same condition as in LoadPropertyItems, but stricter: here both the hidden column
-            // and a non-null calculator set are required.
+            // Same condition as in LoadPropertyItems: both the hidden column and a non-null
+            // calculator set are required.
             if (this._showModifiableColumn || this.Calculators == null || item == null)
                 return;
 
