@@ -158,14 +158,8 @@ namespace LormeNix.Materials.View.Composite
     {
       get
       {
-        if (!this._isEnumProperty)
-        {
-          return this._value;
-        }
-
-        // _value is stored in enum form here, so it is turned into its display string on every
-        // read.
-        return (string)this._enumTypeConverter!.ConvertTo(this._value, typeof(string))!;
+        // _value holds the display string, for enum properties too.
+        return this._value;
       }
 
       set
@@ -378,7 +372,9 @@ namespace LormeNix.Materials.View.Composite
       }
       else
       {
-        this._value = this._materialPropertyValue.Value;
+        this._value = this._isEnumProperty
+          ? (string)this._enumTypeConverter!.ConvertTo(this._materialPropertyValue.Value, typeof(string))!
+          : this._materialPropertyValue.Value;
       }
     }
 
