@@ -49,7 +49,7 @@ namespace LormeNix.Materials.View.Converters
         return new Tuple<double, WastageType>(0, _wastageType);
 
       // The percent sign is blanked and trimmed, so "12.5 %" parses as 12.5.
-      if (double.TryParse(((string)value).Replace('%', ' ').Trim(), out double result))
+      if (double.TryParse(((string)value).Replace('%', ' ').Trim(), NumberStyles.Float | NumberStyles.AllowThousands, culture, out double result))
         return new Tuple<double, WastageType>(result, _wastageType);
 
       // Unparsable text comes back as NaN rather than failing the binding.
