@@ -71,7 +71,7 @@ namespace LormeNix.Materials.View.Converters
       {
         float lengthWastage;
         // The percent sign is stripped before parsing, so "5 %" parses as 5.
-        if( float.TryParse( _wastageType == WastageType.Percent ? ( (string)value ).Replace( '%', ' ' ).Trim() : value.ToString(), out lengthWastage ) )
+        if( float.TryParse( _wastageType == WastageType.Percent ? ( (string)value ).Replace( '%', ' ' ).Trim() : value.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, culture, out lengthWastage ) )
         {
           return new Tuple<float, WastageType>( lengthWastage, _wastageType );
         }
