@@ -57,7 +57,9 @@ namespace LormeNix.Materials.View.Converters
 
       float quantityWastage;
       // The percent sign is stripped before parsing, so "12.5 %" parses as 12.5.
-      if( float.TryParse( _wastageType == WastageType.Percent ? ( (string)value ).Replace( '%', ' ' ).Trim() : value.ToString(), out quantityWastage ) )
+      if( _wastageType == WastageType.Percent
+        ? float.TryParse( ( (string)value ).Replace( '%', ' ' ).Trim(), NumberStyles.Float | NumberStyles.AllowThousands, culture, out quantityWastage )
+        : float.TryParse( value.ToString(), out quantityWastage ) )
       {
         return new Tuple<float, WastageType>( quantityWastage, _wastageType );
       }
