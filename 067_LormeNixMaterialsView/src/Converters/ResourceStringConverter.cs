@@ -17,8 +17,8 @@ namespace LormeNix.Materials.View.Converters
         if( value is string && string.IsNullOrEmpty( (string)value ) )
           return string.Empty;
 
-        if( value is string && parameter == null )
-          return MaterialManagementUIHelpers.GetResourceString( (string)value );
+        if( parameter == null )
+          return MaterialManagementUIHelpers.GetResourceString( value.ToString() );
 
         // Enums are inserted by name, so a parameter "Unit_{0}" gives a key such as "Unit_Length".
         return MaterialManagementUIHelpers.GetResourceString( string.Format( parameter.ToString(), value is Enum ? value.ToString() : value ) );
