@@ -35,18 +35,17 @@ namespace LormeNix.Materials.View
 
         public override int Compare(MaterialHandle x, MaterialHandle y)
         {
-            // A material with no cost entry compares equal to anything, so its position is left
-            // undefined.
+            // A material with no cost entry sorts after every material that has one.
             ProductCostHandle priceX = _effectiveDate.ProductCostCollection.Find(x.MaterialCategoryID, x.Id);
+            ProductCostHandle priceY = _effectiveDate.ProductCostCollection.Find(y.MaterialCategoryID, y.Id);
             if (priceX == null)
             {
-                return 0;
+                return priceY == null ? 0 : 1;
             }
 
-            ProductCostHandle priceY = _effectiveDate.ProductCostCollection.Find(y.MaterialCategoryID, y.Id);
             if (priceY == null)
             {
-                return 0;
+                return -1;
             }
 			
             // Starts at zero so a length-based material with no usable length cost sorts as
