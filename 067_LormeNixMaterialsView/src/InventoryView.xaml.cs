@@ -477,7 +477,7 @@ namespace LormeNix.Materials.View
 
 					// The row is first made the only selected and the current item, so the value
 					// is written to that row's color cell.
-					_gridControl.SetFocusedRowCellValue(_colorColumn, celldata);
+					_gridControl.SetFocusedRowCellValue(_colorColumn, celldata.Value);
 				}
 			}
 		}
