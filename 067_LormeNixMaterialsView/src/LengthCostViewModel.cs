@@ -775,7 +775,7 @@ namespace LormeNix.Materials.View
             EffectiveDateHandle effectiveDate = _parentViewModel.SelectedEffectiveDate;
             // A non stock-length category, or a missing cost category or effective date, yields an
             // empty list. The caller then takes the empty path in FilterLengthMaterials.
-            if (!category.IsStockLength || costCategory == null || effectiveDate == null)
+            if (category == null || !category.IsStockLength || costCategory == null || effectiveDate == null)
             {
                 return new List<MaterialDisplayHandle>();
             }
