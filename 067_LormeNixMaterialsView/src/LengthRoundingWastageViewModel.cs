@@ -150,6 +150,7 @@ namespace LormeNix.Materials.View
                     OnPropertyChanged("SelectedMaterialCategory");
                     OnPropertyChanged("SelectedApplicationCategory");
                     OnPropertyChanged("SelectedMemberType");
+                    AddRuleCommand.RaiseCanExecuteChanged();
                     SetRules();
                 }
             }
@@ -251,6 +252,7 @@ namespace LormeNix.Materials.View
             {
                 if (SetObject(ref _selectedMemberType, value, "SelectedMemberType"))
                 {
+                    AddRuleCommand.RaiseCanExecuteChanged();
                     SetRules();
                 }
             }
