@@ -156,7 +156,7 @@ namespace LormeNix.Materials.TrussMaterial
         // Only a real number is written. Null leaves the members' values unchanged.
         if (_minThickness.HasValue)
         {
-          _memberLumberSettings.ForEach(s => s.Fixity = LormeNix.Materials.Common.Truss.Fixity.SetMinDepth(s.Fixity, _minThickness.Value));
+          _memberLumberSettings.ForEach(s => s.Fixity = LormeNix.Materials.Common.Truss.Fixity.SetMinThickness(s.Fixity, _minThickness.Value));
         }
       }
     }
@@ -627,7 +627,7 @@ namespace LormeNix.Materials.TrussMaterial
       _isMaxThickness = SetBool(settings.Any(s => s.Fixity.IsMaxThickness), settings.Any(s => !s.Fixity.IsMaxThickness));
       _isMinThickness = SetBool(settings.Any(s => s.Fixity.IsMinThickness), settings.Any(s => !s.Fixity.IsMinThickness));
 
-      _isFixSize = SetBool(settings.Any(s => s.Fixity.IsFixSpecies), settings.Any(s => !s.Fixity.IsFixSpecies));
+      _isFixSize = SetBool(settings.Any(s => s.Fixity.IsFixSize), settings.Any(s => !s.Fixity.IsFixSize));
       
       _isFixCondition = SetBool(settings.Any(s => s.Fixity.IsFixCondition), settings.Any(s => !s.Fixity.IsFixCondition));
       _isFixTreatment = SetBool(settings.Any(s => s.Fixity.IsFixTreatment), settings.Any(s => !s.Fixity.IsFixTreatment));
