@@ -47,7 +47,7 @@ namespace LormeNix.Materials.TrussMaterial
             set 
             {
                 if (value == null 
-                    || value.Id == _material.Id)
+                    || (_material != null && value.Id == _material.Id))
                 {
                     return;
                 }
