@@ -374,7 +374,7 @@ namespace LormeNix.Materials.TrussMaterial
             {
                 return true;
             }
-            // Built once from the current tree and reused. It keeps the nodes it was built with.
+            // Built from the current tree and reused until the tree is rebuilt.
             if (_memberTypeRelationships == null)
             {
                 _memberTypeRelationships = new MemberTypeRelationships(Block, _memberSettingNodes);
@@ -451,6 +451,7 @@ namespace LormeNix.Materials.TrussMaterial
                 }
             }
             _memberSettingNodes = nodes;
+            _memberTypeRelationships = null;
         }
 
         private void ExpandTree(EntityTypeUsageCategory defaultUsage, Guid initialEntityTypeId)
@@ -818,7 +819,7 @@ namespace LormeNix.Materials.TrussMaterial
             {
                 current.IsDefault = true;
             }
-            SelectedScheme = current;
+            SetSelectedScheme(current, EntityTypeUsageCategory.Unknown, Guid.Empty, false);
 
             HasChanges = true;
         }
