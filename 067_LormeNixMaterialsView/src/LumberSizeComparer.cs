@@ -51,12 +51,14 @@ namespace LormeNix.Materials.View
 
         /// <summary>
         /// Sizes order by width, then depth, so "2x10" comes after "2x4" although it sorts before
-        /// it as text. If either side does not parse, both fall back to a plain string comparison.
+        /// it as text. Sizes that parse come before text that does not; two that do not parse
+        /// fall back to a plain string comparison.
         /// </summary>
         public int Compare(string x, string y)
         {
-            if (TryParse(x, out float x_width, out float x_depth) &&
-                TryParse(y, out float y_width, out float y_depth))
+            bool xParsed = TryParse(x, out float x_width, out float x_depth);
+            bool yParsed = TryParse(y, out float y_width, out float y_depth);
+            if (xParsed && yParsed)
             {
                 // The sign of the float difference keeps the result at -1, 0 or 1; for 2x6 against
                 // 2x4 the width difference is 0, and depth 6 - 4 gives 1.
@@ -66,6 +68,10 @@ namespace LormeNix.Materials.View
                     return ret;
                 }
                 return Math.Sign(x_depth - y_depth);
+            }
+            if (xParsed != yParsed)
+            {
+                return xParsed ? -1 : 1;
             }
             return string.Compare(x, y);
         }
