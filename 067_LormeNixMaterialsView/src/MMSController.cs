@@ -225,9 +225,8 @@ namespace LormeNix.Materials.View
                 return;
             }
 
-            // The field is assigned before the lookup, so if SelectOrganization fails,
-            // Organization already points to the new organization.
-            _organization = org;
+            // The field is assigned only after the lookup succeeds, so if SelectOrganization fails,
+            // Organization keeps pointing to the previous organization.
 
             // As standalone, Organization drive the BlockHandle.
             BusinessHandle selectedBusinessHandle;
@@ -235,10 +234,11 @@ namespace LormeNix.Materials.View
             BlockHandle selectedBlockHandle;
             if (!DataHandle.SelectOrganization(org.Id, out selectedBusinessHandle, out selectedFacilityHandle, out selectedBlockHandle))
             {
-                // This string is passed as the parameter name of ArgumentOutOfRangeException, not
-                // as its message.
-                throw new ArgumentOutOfRangeException(string.Format("Organizataion {0} not found.", org.Name));
+                // This string is passed as the message of ArgumentOutOfRangeException.
+                throw new ArgumentOutOfRangeException("org", string.Format("Organizataion {0} not found.", org.Name));
             }
+
+            _organization = org;
         }
 
         #endregion
