@@ -19,6 +19,7 @@ using LormeNix.Common.UI;
 using LormeNix.Common.UI.Events;
 using LormeNix.Common.UI.Navigation;
 using LormeNix.Common.UI.ViewModel;
+using LormeNix.Foundation.Core.Logging;
 using LormeNix.Foundation.UI;
 using LormeNix.Foundation.UI.Events;
 using LormeNix.Foundation.UI.Interfaces;
@@ -95,8 +96,9 @@ namespace LormeNix.Materials.View
                         // load, so the new node shows an empty working region.
                         vTypes = GetViewTypes(args.GroupName);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        SuiteLogger.Instance.WriteError(string.Format("Failed to get view types for group '{0}'.\n{1}", args.GroupName, ex));
                         vTypes = null;
                     }
 
