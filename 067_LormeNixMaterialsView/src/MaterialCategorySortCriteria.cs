@@ -82,9 +82,8 @@ namespace LormeNix.Materials.View
             EnumAccessor pax;
             if (!_propertyAccessors.TryGetValue(x.MaterialCategoryID, out pax))
             { 
-                // When neither category has an accessor this returns 1 for either argument order,
-                // so such pairs do not compare consistently.
-                return 1; 
+                // When neither category has an accessor the two materials rank equal.
+                return _propertyAccessors.ContainsKey(y.MaterialCategoryID) ? 1 : 0; 
             }
             EnumAccessor pay;
             if (!_propertyAccessors.TryGetValue(y.MaterialCategoryID, out pay))
