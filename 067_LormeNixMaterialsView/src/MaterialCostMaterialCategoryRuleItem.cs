@@ -44,7 +44,13 @@ namespace LormeNix.Materials.View
                     _costCategory = value;
                     OnPropertyChanged("CostCategory");
 
-                    // The rule is created lazily on the first change, so rows the user never edits
+                    // A cleared selection leaves the rule holding its own id until another category is picked.
+                    if (_costCategory == null)
+                    {
+                        return;
+                    }
+
+                    // The rule is created lazily on the first non-null change, so rows the user never edits
                     // leave the shared collection unchanged.
                     if (_rule == null)
                     {
@@ -53,8 +59,7 @@ namespace LormeNix.Materials.View
                         // Both ids are set before the rule is added, so the collection never sees
                         // a half-filled rule.
                         _rule.MaterialCategoryId = _materialCategory.Id;
-                        // A null value passes the inequality check and fails here, because
-                        // _costCategory.Id is read unguarded.
+                        // A null value returns above, so _costCategory.Id is always set here.
                         _rule.MaterialCostCategoryId = _costCategory.Id;
                         _ruleCollection.Add(_rule);
                     }
