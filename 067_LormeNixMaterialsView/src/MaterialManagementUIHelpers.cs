@@ -178,11 +178,16 @@ namespace LormeNix.Materials.View
             // Open working waiting dialog.
             SetStatusBarText(statusBar, Resource.MMS_OperationThinkingMessage, true);
             // The delegate runs synchronously on the calling thread; if it throws, the status bar
-            // is not restored and the wait cursor stays.
-            lwDelegate();
-
-            // End executing the long time operation and revert the status bar into old value.
-            SetStatusBarText(statusBar, oldValue, false);
+            // is still restored and the wait cursor cleared.
+            try
+            {
+                lwDelegate();
+            }
+            finally
+            {
+                // End executing the long time operation and revert the status bar into old value.
+                SetStatusBarText(statusBar, oldValue, false);
+            }
         }
 
         /// <summary>
