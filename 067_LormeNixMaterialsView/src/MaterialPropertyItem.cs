@@ -227,7 +227,7 @@ namespace LormeNix.Materials.View
 		/// </summary>
 		internal void Invalidate()
 		{
-			DisplayName = _type.Name;
+			DisplayName = Resource.ResourceManager.GetString(string.Format("{0}_{1}", "LormeNixProperty", _type.Name)) ?? _type.Name;
 			this.DataType = DataType.Create(_type.DataType);
 
 			if (this.DataType.Type == DataTypeEnum.Numeric) {
