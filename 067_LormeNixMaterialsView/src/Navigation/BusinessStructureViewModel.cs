@@ -74,12 +74,13 @@ namespace LormeNix.Materials.View.Navigation
         }
 
         /// <summary>
-        /// If no node has this id, FirstOrDefault gives null and the Organization setter then
-        /// throws.
+        /// If no node has this id, the current selection is kept.
         /// </summary>
         public void Initialize(Guid organizationId)
         {
-            Organization = _organizations.FirstOrDefault(o => o.Id == organizationId);
+            OrganizationNode node = _organizations.FirstOrDefault(o => o.Id == organizationId);
+            if (node != null)
+                Organization = node;
         }
 
         /// <summary>
