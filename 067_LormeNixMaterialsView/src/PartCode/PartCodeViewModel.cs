@@ -284,6 +284,7 @@ namespace LormeNix.Materials.View.PartCode
 					OnPropertyChanged(nameof(IsStockControlVisible));
 					OnPropertyChanged(nameof(ColumnSpan));
 					OnPropertyChanged(nameof(MultiSelectMode));
+					OnPropertyChanged(nameof(TableViewSelectMode));
 
 					if (_useStockLengths)
 					{
@@ -534,9 +535,11 @@ namespace LormeNix.Materials.View.PartCode
 			// Facility checks and the chosen facility are captured by id because LoadFacilities
 			// replaces every FacilityItem instance.
 			var facIds = SelectedFacilities.Select(facItem => facItem.Id).ToList();
-			var selectedFacilityId = SelectedFacility.Id;
+			var selectedFacilityId = SelectedFacility?.Id;
 
 			InitializeMaterialCategories();
+			OnPropertyChanged(nameof(MaterialCategories));
+			OnPropertyChanged(nameof(SelectedMaterialCategory));
 			LoadFacilities();
 			foreach (var fac in Facilities)
 			{
@@ -682,6 +685,7 @@ namespace LormeNix.Materials.View.PartCode
 
 			OnPropertyChanged(nameof(IsStockControlVisible));
 			OnPropertyChanged(nameof(MultiSelectMode));
+			OnPropertyChanged(nameof(TableViewSelectMode));
 			OnPropertyChanged(nameof(ColumnSpan));
 		}
 
@@ -899,7 +903,7 @@ namespace LormeNix.Materials.View.PartCode
 			// facilities, then gains every length that already has a system or facility part code,
 			// so custom lengths appear even when no block defines them.
 			var allStockLengths = ActiveMaterialItem.IsObsolete ? // obsolete items don't have stock lengths loaded in the model
-				new HashSet<StockLength>() :
+				new HashSet<StockLength>(_stockLengthEqualityComparer) :
 				new HashSet<StockLength>(Data.GetMaterialStockLengths(materialId, selectedBlockIds, _tolerance), _stockLengthEqualityComparer);
 
 			if (systemMaterialPartCode != null)
