@@ -551,6 +551,7 @@ namespace LormeNix.Materials.View {
 				foreach(MaterialCategoryPartCodes matCatPartCodes in FacilityAggregatePartCodesLookup.Values) {
 					matCatPartCodes.OnMaterialPartCodeTextChanged(aggregatePartCodeItem);
 				}
+				_viewModel.HasChanges = true;
 			}
 			else if(e.PropertyName == nameof(PartCodeValueHandle.IsSpecialOrder)) {
 				foreach(var other in _viewModel.SelectedMaterialItemsDelayed) {
@@ -566,6 +567,7 @@ namespace LormeNix.Materials.View {
 						matCatPartCodes.OnMaterialIsSpecialOrderChanged(other);
 					}
 				}
+				_viewModel.HasChanges = true;
 			}
 		}
 
