@@ -36,18 +36,13 @@ namespace LormeNix.Materials.View
 
         public override int Compare(MaterialHandle x, MaterialHandle y)
         {
-            // A material with no cost entry compares equal to anything, so unpriced materials keep
-            // no defined position in the sort.
+            // A material with no cost entry is placed after every priced material, and unpriced
+            // materials compare equal to one another.
             ProductCostHandle priceX = _effectiveDate.ProductCostCollection.Find(x.MaterialCategoryID, x.Id);
-            if (priceX == null)
-            {
-                return 0;
-            }
-
             ProductCostHandle priceY = _effectiveDate.ProductCostCollection.Find(y.MaterialCategoryID, y.Id);
-            if (priceY == null)
+            if (priceX == null || priceY == null)
             {
-                return 0;
+                return (priceX == null ? 1 : 0) - (priceY == null ? 1 : 0);
             }
 
             float costX;
