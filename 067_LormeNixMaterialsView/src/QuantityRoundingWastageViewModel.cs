@@ -233,6 +233,8 @@ namespace LormeNix.Materials.View
 						if (_selectedApplicationCategory != null)
 						{
 							_selectedApplicationCategory.IsSelected = true;
+							Data.ApplicationCategoryCollection.Selected = _selectedApplicationCategory.Handle;
+							OnPropertyChanged("SelectedApplicationCategory");
 						}
 					}
 				}
