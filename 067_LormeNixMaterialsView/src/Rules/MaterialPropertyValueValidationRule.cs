@@ -24,8 +24,11 @@ namespace LormeNix.Materials.View.Rules
                 return result;
 
             var pi = viewModel.SelectedPropertyItem;
+            if (pi == null)
+                return result;
+
             errorMsg = string.Format("{0}", value);
-            // pi is used without a null check, so a save with no selected property item throws.
+            // The formatted value is checked by the selected property item.
             if (!pi.Validate(errorMsg))
             {
                 result = new ValidationResult(false, "Invalid input data");
