@@ -719,7 +719,8 @@ namespace LormeNix.Materials.View
 		public void OnLengthItemPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			var lengthItem = sender as LengthCostItem;
-			if (lengthItem != null)
+			// Every loaded item keeps this handler; only an item of the current selection is mirrored.
+			if (lengthItem != null && _lengthCostItems.Contains(lengthItem))
 			{
 				// Only these two properties are mirrored; other item changes are ignored.
 				if (e.PropertyName == "IsUsedForCosting")
