@@ -193,13 +193,13 @@ namespace LormeNix.Materials.View
 			while (iStart < count)
 			{
 				var isRowSelected = _materialCostGridControl.GetRow(iStart) as MaterialCostItem;
-				if (lookup.Contains(isRowSelected.Material.Id))
+				if (isRowSelected != null && lookup.Contains(isRowSelected.Material.Id))
 				{
 					var iEnd = iStart + 1;
 					while (iEnd < count)
 					{
 						var isRowSelected1 = _materialCostGridControl.GetRow(iEnd) as MaterialCostItem;
-						if (!lookup.Contains(isRowSelected1.Material.Id))
+						if (isRowSelected1 == null || !lookup.Contains(isRowSelected1.Material.Id))
 						{
 							break;
 						}
