@@ -492,6 +492,9 @@ namespace LormeNix.Materials.View
             if (selectedItem == null)
                 return;
 
+            if (!_materialCostItems.Any(i => i.CostInfo == selectedItem) && (_previousList == null || !_previousList.Any(i => i.CostInfo == selectedItem)))
+                return;
+
             if (e.PropertyName == "IsUsedForCosting")
             {
                 // Only when the sender belongs to the earlier multi-item list does the change
@@ -523,7 +526,7 @@ namespace LormeNix.Materials.View
 
             if (IsValidChange(_priceChangeValue, _selectedChangeCostingAction))
             {
-                if (_isPriceBasedOnCost)
+                if (_isPriceBasedOnCost && _selectedChangeCostingAction.PriceBasedOnEnabled)
                     _materialCostItems.ForEach(item => ((SingleCostInfo)item.CostInfo).ChangePriceBasedOnCost(_selectedChangeCostingAction, _priceChangeValue));
                 else
                     _materialCostItems.ForEach(item => ((SingleCostInfo)item.CostInfo).ChangePrice(_selectedChangeCostingAction, _priceChangeValue));
@@ -536,7 +539,7 @@ namespace LormeNix.Materials.View
         {
             // NaN means the value was left empty. For Divide, a magnitude below 0.0001 is
             // rejected, so 0 or 0.00005 does nothing while 0.0001 is accepted.
-            return !Single.IsNaN(changeValue) && (changeAction != ChangeCostingAction.Divide || Math.Abs(changeValue) >= 0.0001);
+            return !Single.IsNaN(changeValue) && (changeAction != ChangeCostingAction.Divide || Math.Abs(changeValue) >= 0.0001f);
         }
         #endregion
     }
