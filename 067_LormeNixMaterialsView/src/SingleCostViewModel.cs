@@ -87,6 +87,8 @@ namespace LormeNix.Materials.View
                     _singleCostSelection.Clear();
                     _filteredProductCosts = new List<MaterialCostItem>();
                     _materialCosts = new List<MaterialCostItem>();
+                    OnPropertyChanged(nameof(FilteredProductCosts));
+                    SetAllStockCostingStates();
                     return;
                 }
 
