@@ -118,7 +118,7 @@ namespace LormeNix.Materials.View
             // Materials whose category has no string accessor go after those that have one.
             if (!_propertyAccessors.TryGetValue(x.MaterialCategoryID, out accessorX))
             {
-                return 1;
+                return _propertyAccessors.ContainsKey(y.MaterialCategoryID) ? 1 : 0;
             }
 
             StringAccessor accessorY;
