@@ -124,11 +124,12 @@ namespace LormeNix.Materials.View
         private void _tab_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             CleanAdnornerLayer();
+            _dragItem = null;
         }
 
         /// <summary>
         /// Moving over the tab control but off a header drops the ghost; the pressed header stays
-        /// recorded until release on a header.
+        /// recorded until release.
         /// </summary>
         private void _tab_MouseMove(object sender, MouseEventArgs e)
         {
@@ -162,6 +163,7 @@ namespace LormeNix.Materials.View
             public SimpleAdorner(UIElement adornedElement)
                 : base(adornedElement)
             {
+                IsHitTestVisible = false;
                 _child = new Rectangle();
                 VisualBrush vbr = new VisualBrush(adornedElement);
                 _child.Width = adornedElement.RenderSize.Width;
