@@ -434,6 +434,7 @@ namespace LormeNix.Materials.View
 				case Input.Polygon:
 					SelectedPolyline = new Polyline();
 					SelectedPolyline.Points.Add(new Point(startPt.X, startPt.Y));
+					SelectedPolyline.Points.Add(new Point(startPt.X, startPt.Y));
 					break;
 			}
 
@@ -595,7 +596,7 @@ namespace LormeNix.Materials.View
 						{
 							if (col[i] == col[i-1])
 							{
-								col.Remove(col[i]);
+								col.RemoveAt(i);
 							}
 						}
 						// Fewer than two points cannot form a line, so the shape is dropped.
@@ -1219,7 +1220,7 @@ namespace LormeNix.Materials.View
 				// Applies the Shift snap immediately, without waiting for a mouse move.
 				this.DoManualSnap();
 			}
-			else if (e.Key == Key.Delete)
+			else if (e.Key == Key.Delete && !_inputInProgress)
 			{
 				DeleteShape();
 			}
