@@ -172,7 +172,7 @@ namespace LormeNix.Materials.View.UserDefined
                 // Rebuilds the target application categories for the new material category,
                 // dropping any IDs that cannot be resolved, and then reloads the available list.
                 var tempCats = _selectedMaterialCategory.ApplicationGroup.Applications.Select(appCatId => _parentViewModel.Data.ApplicationCategoryCollection.Find(appCatId));
-                _appCats = tempCats.Where(appCat => appCat != null).ToList();
+                _appCats = tempCats.Where(appCat => ((appCat != null) && _hybridMaterialCategory.ApplicationGroup.Contains(appCat.Id))).ToList();
                 LoadAvailables();
             }
         }
@@ -531,7 +531,7 @@ namespace LormeNix.Materials.View.UserDefined
             // InitModel.
             LoadHybrids();
 
-            if (idSelectedMaterial != Guid.Empty)
+            if (idSelectedMaterial != Guid.Empty && _hybridMaterials.Any(os => os.MaterialId == idSelectedMaterial))
             {
                 _selectedHybrids.Add(_hybridMaterials.FirstOrDefault(os => os.MaterialId == idSelectedMaterial));
             }
