@@ -169,7 +169,7 @@ namespace LormeNix.Materials.View.UserDefined
 
     public void RefreshAfterCommit()
     {
-      IsReadOnly = _partCodeValue.Text.Length > 0 && !_handle.Altered;
+      IsReadOnly = (_partCodeValue.Text.Length > 0 && !_handle.Altered) || _parent.Parent.Parent.HasPartCodePrivilege == false;
 
       // Only rows that could be deleted re-check it; a row stays deletable while its text is
       // empty.
