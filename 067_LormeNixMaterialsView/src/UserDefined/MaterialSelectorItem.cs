@@ -554,12 +554,12 @@ namespace LormeNix.Materials.View.UserDefined
                     {
                         IDesignValues dvalues = provider.CreateDefaultProperties(V4Material);
 
-                        // Values equal to the provider defaults are not stored, and no design-data
-                        // entry is created for them.
-                        if (!dvalues.Equals(pair.Value))
-                        {
-                            DesignDataHandle designDataHandle = designMaterial.DesignDataCollection.FindByDesignCode(designCode);
+                        DesignDataHandle designDataHandle = designMaterial.DesignDataCollection.FindByDesignCode(designCode);
 
+                        // Values equal to the provider defaults create no new design-data entry,
+                        // but an existing entry is still overwritten with them.
+                        if (!dvalues.Equals(pair.Value) || designDataHandle != null)
+                        {
                             if (designDataHandle is null)
                             {
                                 designDataHandle = new DesignDataHandle(_material.Id, designCode);
