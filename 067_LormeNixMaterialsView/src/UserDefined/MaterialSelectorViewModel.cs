@@ -237,8 +237,10 @@ namespace LormeNix.Materials.View.UserDefined
             var cloned = _selectedMaterialCategory.Handle.CreateMaterialDisplay(_selectedMaterialCategory.SelectedMaterial.Handle, Data, true);
 
             // The category is switched before cloning. If the current material fails validation,
-            // the setter refuses the switch, but the clone is still added to targetCategory.
+            // the setter refuses the switch and nothing is cloned.
             SelectedMaterialCategory = targetCategory;
+            if (_selectedMaterialCategory != targetCategory)
+                return;
             targetCategory.CloneMaterial(cloned);
             //force material to be saved if we clone - cloning isn't technically a change
             HasChanges = true;
@@ -877,7 +879,7 @@ namespace LormeNix.Materials.View.UserDefined
                             }
 
                             engineeringMaterialIdentifier.UpdateIsSelected(isSelected);
-                            engineeringMaterialIdentifier.IsEnabled = isEnabled;
+                            engineeringMaterialIdentifier.IsEnabled = isEnabled && _hasMaterialListPrivilege;
                         }
 
                         // if none of the children are enabled then disable the parent as well
@@ -913,9 +915,8 @@ namespace LormeNix.Materials.View.UserDefined
                         }
 
                         applicationCategory.UpdateIsSelected(isSelected);
-                        // Leaf nodes also need list privilege to be enabled. Child nodes in the
-                        // branch above are not gated by _hasMaterialListPrivilege, so they can
-                        // stay enabled without it.
+                        // Leaf nodes also need list privilege to be enabled, as do child nodes in
+                        // the branch above.
                         applicationCategory.IsEnabled = isEnabled && _hasMaterialListPrivilege;
                     }
                 }
