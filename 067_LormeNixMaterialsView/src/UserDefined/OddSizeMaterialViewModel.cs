@@ -590,8 +590,8 @@ namespace LormeNix.Materials.View.UserDefined
 
 		private void OnApply()
 		{
-			Save();
-			CanApply = false;
+			if (Save())
+				CanApply = false;
 		}
 
 		#region Private Methods
@@ -911,11 +911,11 @@ namespace LormeNix.Materials.View.UserDefined
 			OnPropertyChanged("FilteredMaterials");
 
 			_selectedAvailables.Clear();
-			// Selection is reset on every rebuild and the first loaded source is picked, which
+			// Selection is reset on every rebuild and the first shown source is picked, which
 			// refreshes the size fields.
-			if (_availableMaterials.Count > 0)
+			if (_filteredMaterials.Count > 0)
 			{
-				_selectedAvailables.Add(_availableMaterials[0]);
+				_selectedAvailables.Add(_filteredMaterials[0]);
 			}
 			AvailableSelectionChanged();
 		}
