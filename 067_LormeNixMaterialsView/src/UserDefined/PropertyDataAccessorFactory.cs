@@ -107,7 +107,7 @@ namespace LormeNix.Materials.View.UserDefined
           {
             // A negative unit type leaves displayUnit null and is not cached, so it is looked up
             // again next time.
-            if (materialProperty.UnitType.Item >= 0)
+            if (materialProperty.UnitType == null || materialProperty.UnitType.Item >= 0)
             {
               displayUnit = materialProperty.UnitType == null ? null : UnitsAPI.Instance.CurrentUnitScheme.GetDefaultExternalUnit(materialProperty.UnitType.Item);
               _displayUnits.Add(property.PropertyTypeID, displayUnit);
