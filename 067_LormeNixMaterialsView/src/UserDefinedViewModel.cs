@@ -819,7 +819,7 @@ namespace LormeNix.Materials.View
             {
                 UserDefinedMaterialHandle selectedUserDefinedMaterial = selectedMaterial.UserMaterial as UserDefinedMaterialHandle;
                 if (selectedUserDefinedMaterial == null)
-                    return;
+                    continue;
                 string originalName = selectedMaterial.OriginalName;
                 // Names are checked against the category's collection, which also receives each
                 // copy as the loop runs. Two copies of the same material therefore get different
@@ -868,6 +868,7 @@ namespace LormeNix.Materials.View
 
                     foreach (var clonedMaterial in cloneMaterialWindow.ViewModel.CloneMaterials)
                     {
+                        allNames.Remove(clonedMaterial.Name.Text.Trim());
                         string generatedName = StringHelper.GenerateIncrementalName(clonedMaterial.Name.Text, allNames, false);
                         allNames.Add(generatedName);
                         UserDefinedMaterialHandle newClonedMaterial = selectedUserDefinedCategory.CreateFromClone(generatedName, clonedMaterial);
@@ -1374,7 +1375,7 @@ namespace LormeNix.Materials.View
                 // Uniqueness is checked without regard to case, against all live categories and
                 // the obsolete predefined ones. The category being edited is excluded, so keeping
                 // its own name is allowed.
-                name = name.ToLower();
+                name = name.Trim().ToLower();
                 List<MaterialCategoryHandle> materialCategories = Data.MaterialCategoryCollection.Where(mc => !mc.IsObsolete).ToList();
                 materialCategories.AddRange(Data.ObsoleteMaterialCategories.Where(mc => mc.IsPredefined));
                 return !materialCategories.Where(mc => mc.Id != _selectedMaterialCategory.Id).Any(mc => name.Equals(mc.Name.ToLower()));
