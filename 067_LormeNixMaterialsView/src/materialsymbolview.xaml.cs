@@ -313,12 +313,19 @@ namespace LormeNix.Materials.View
                 }
                 else if (e.OriginalSource is FrameworkElement)
                 {
-                    element = (e.OriginalSource as FrameworkElement).Parent as SymbolDisplay;
+                    DependencyObject current = e.OriginalSource as FrameworkElement;
+                    while (current != null && !(current is SymbolDisplay))
+                    {
+                        current = VisualTreeHelper.GetParent(current);
+                    }
+
+                    element = current as SymbolDisplay;
                 }
 
                 if (element != null)
                 {
                     ResetOldSymbol();
+                    _currentIndex = -1;
                     FocusSymbol(element);
                 }
             }
