@@ -30,7 +30,7 @@ namespace LormeNix.Common.Resources.Converters
 					DataGridRow dataGridRow = values[1] as DataGridRow;
 					DataGridRowsPresenter dataGridRowsPresenter = values[2] as DataGridRowsPresenter;
 					int index = dataGridRow.GetIndex();
-					int count = dataGridRowsPresenter.Children.Count;
+					int count = ItemsControl.ItemsControlFromItemContainer(dataGridRow).Items.Count;
 					// The header texts are matched literally, so a renamed or localized header
 					// loses its colour.
 					if (headerString == "Product Type" || headerString == "Material")
