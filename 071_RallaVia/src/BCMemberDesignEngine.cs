@@ -80,7 +80,7 @@ namespace RallaVia
         /// <param name="memberInformation"></param>
         public void ExportMemberData(List<KeyValuePair<IMemberPayload, ReportDetails>> memberInformation)
         {
-            // This flag is never reset in this class. Later design calls on the same instance keep
+            // This flag stays set until DesignMember resets it. Until then, calls on the same instance keep
             // the send-to-calc rules (fully supported, single bearing, loads).
             _isSendToCalc = true;
 
@@ -90,6 +90,7 @@ namespace RallaVia
             rdh.source = SourceEnum.SourceLormenixFramer;
 
             bool isValid = true;
+            List<AlveRen.ReportDetails> payloadReportDetails = new List<AlveRen.ReportDetails>();
 
             // The list must not be empty, because the building code is taken from its first entry.
             BuildingCodeType buildingCode = memberInformation[0].Key.BuildingCode;
@@ -133,6 +134,7 @@ namespace RallaVia
                             MemberPayload bcMemberPayload = _factory.CreateHorizontalMemberPayload((IHorizontalMemberPayload)member, product);
                             bcPayloadCollection.Add(bcMemberPayload);
                         }
+                        payloadReportDetails.Add(CreateReport(reportInfo));
 
                     }
 
@@ -144,7 +146,7 @@ namespace RallaVia
 
             if(bcPayloadCollection.Count > 0)
             {
-                PayloadHeader payloadHeader = DesignMemberImplNoSolution(bcPayloadCollection, null, buildingCode, rdh.reportDetailColl);
+                PayloadHeader payloadHeader = DesignMemberImplNoSolution(bcPayloadCollection, null, buildingCode, payloadReportDetails);
                 rdh.payloadHeader = payloadHeader;
                 // Project details come from the first member's report information only.
                 payloadHeader.analysisProblem.project = GetProjectInfo(memberInformation[0].Value);
@@ -215,6 +217,7 @@ namespace RallaVia
         /// <returns>The member design solution.</returns>
         public MemberDesignSolution DesignMember(IHorizontalMemberPayload payload)
         {
+            _isSendToCalc = false;
             SolutionBuilder builder = new SolutionBuilder();
 
             bool isValid = true;
@@ -348,8 +351,7 @@ namespace RallaVia
             List<KeyValuePair<IMemberPayload, ReportDetails>> reportInformation = new List<KeyValuePair<IMemberPayload, ReportDetails>>();
             reportInformation.Add(new KeyValuePair<IMemberPayload, ReportDetails>(payload, new ReportDetails(memberDesignSolution, reportInfo)));
 
-            DisplayMemberReportCollection(reportInformation);
-            return new MemberReportResult(true);
+            return DisplayMemberReportCollection(reportInformation);
         }
 
         public IMemberReportResult DisplayMemberReports(IVerticalMemberPayload payload, IDesignSolution memberDesignSolution, IReportInformation reportInfo)
@@ -357,8 +359,7 @@ namespace RallaVia
             List<KeyValuePair<IMemberPayload, ReportDetails>> reportInformation = new List<KeyValuePair<IMemberPayload, ReportDetails>>();
             reportInformation.Add(new KeyValuePair<IMemberPayload, ReportDetails>(payload, new ReportDetails(memberDesignSolution, reportInfo)));
 
-            DisplayMemberReportCollection(reportInformation);
-            return new MemberReportResult(true);
+            return DisplayMemberReportCollection(reportInformation);
         }
 
         public IMemberReportResult DisplayMemberReportCollection(List<KeyValuePair<IMemberPayload, ReportDetails>> reportInformation)
@@ -1256,6 +1257,7 @@ namespace RallaVia
 
             bool isValid = true;
             bool bOverrideCantileverLimit = false;
+            List<AlveRen.ReportDetails> payloadReportDetails = new List<AlveRen.ReportDetails>();
 
             foreach(KeyValuePair<IMemberPayload, ReportDetails> payload in memberInformation)
             {
@@ -1327,6 +1329,7 @@ namespace RallaVia
                                 MemberPayload bcMemberPayload = _factory.CreateHorizontalMemberPayload((IHorizontalMemberPayload)member, product);
                                 bcPayloadCollection.Add(bcMemberPayload);
                             }
+                            payloadReportDetails.Add(CreateReport(reportInfo));
 
                         }
 
@@ -1344,7 +1347,7 @@ namespace RallaVia
             // The request is sent even when only walls are present.
             if((bcPayloadCollection.Count > 0) || (wallPayloads.Count > 0))
             {
-                PayloadHeader payloadHeader = this.DesignMemberImplNoSolution(bcPayloadCollection, wallPayloads, buildingCode, rdh.reportDetailColl);
+                PayloadHeader payloadHeader = this.DesignMemberImplNoSolution(bcPayloadCollection, wallPayloads, buildingCode, payloadReportDetails);
                 // This runs after the header is built, so the analysis settings apply to the whole
                 // batch.
                 this.InitPayloadHeader(payloadHeader, bOverrideCantileverLimit);
@@ -1552,6 +1555,7 @@ namespace RallaVia
             }
             reportHeader.payloadHeader = payloadHeader;
 
+            _Solution = null;
             AlveRen.SolutionHeader solution = Facade.RunFloorAnalysis(reportHeader);
 
             if((builder != null) && (solution != null))
