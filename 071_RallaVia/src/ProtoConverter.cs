@@ -446,7 +446,7 @@ namespace RallaVia
         }
 
         /// <summary>
-        /// Writes loads, then length, test overrides, holes and a default end cut onto the shared
+        /// Writes length, then loads, test overrides, holes and a default end cut onto the shared
         /// payload.
         /// </summary>
         void WriteMember(Lormenix.Design.IMemberPayload payload, Lormenix.Design.IProduct product)
@@ -456,6 +456,8 @@ namespace RallaVia
             // A fresh GUID makes each folder name unique per call.
             _curFolder.name += "\\" + guid;
             
+
+            memoryAccessOffice.length = payload.Length(LengthMeasurementUnit.Meters);
 
             if (payload.Loads != null)
             {
