@@ -300,7 +300,7 @@ namespace RallaVia.ReportEngine
         // extract the maximum postive or maximum negative moment.
         private double? GetMoment(bool positive)
         {
-            // Uses the first moment solution with the requested sign, e.g. design -1200 ft-lb
+            // Uses the largest ratio among moment solutions with the requested sign, e.g. design -1200 ft-lb
             // against control 4000 gives 0.3 for the negative moment. Null when there is no
             // spanning solution or no moment of that sign.
             var hsSolution = GetSolution<HorizontalSpanningSolution>();
@@ -314,8 +314,9 @@ namespace RallaVia.ReportEngine
                     if (positive && designMoment > 0 ||
                         !positive && designMoment < 0)
                     {
-                        moment = Math.Abs(designMoment) / m.ControlMoment(_munits);
-                        break;
+                        float tmoment = Math.Abs(designMoment) / m.ControlMoment(_munits);
+                        if (!moment.HasValue || tmoment > moment)
+                            moment = tmoment;
                     }
                 }
             }
