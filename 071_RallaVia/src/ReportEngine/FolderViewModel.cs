@@ -219,8 +219,8 @@ namespace RallaVia.ReportEngine
                     item.IsChecked = value;
 
                 _suspendUpdate = false;
-                // With no subfolders and no designs, the recomputed state is null, so checking an
-                // empty folder leaves it mixed.
+                // With no subfolders and no designs, the recomputed state is the folder's own
+                // state, so checking an empty folder keeps it checked.
                 VerifyCheckState();
             }
 
@@ -299,8 +299,8 @@ namespace RallaVia.ReportEngine
 
             // The state starts from the first child, and any difference makes it null. For
             // example, true, true, false gives null; all false gives false; no children at all
-            // gives null.
-            bool? state = null;
+            // keeps the folder's own state.
+            bool? state = HasItems ? null : _isChecked;
             bool firstPass = false;
             foreach (FolderViewModel folder in _subFolders)
             {
@@ -364,10 +364,10 @@ namespace RallaVia.ReportEngine
         {
             get 
             {
-                // Only the direct parent's expander is consulted. The row is shown when that
-                // parent is open and the row's own flag is set.
+                // Every ancestor's expander is consulted. The row is shown when the parent is
+                // open and visible itself, and the row's own flag is set.
                 if (_parentFolder != null)
-                    return ( _parentFolder.IsExpenderOpened && _isRowVisible );
+                    return ( _parentFolder.IsExpenderOpened && _parentFolder.IsRowVisible && _isRowVisible );
                 else
                     return _isRowVisible;
             }
