@@ -62,8 +62,8 @@ namespace RallaVia.ReportEngine
         //====================================================================================
         public bool CanExecute(object parameter)
         {
-            // The command is always enabled. While a previous run is still busy, RunWorkerAsync
-            // throws InvalidOperationException.
+            // The command is always enabled. A run requested while a previous one is still busy
+            // is ignored.
             return true;
         }
         public event EventHandler CanExecuteChanged;
@@ -75,7 +75,8 @@ namespace RallaVia.ReportEngine
         /// <param name="parameter"></param>
         public void Execute(object parameter)
         {
-            this.RunWorkerAsync();
+            if (!this.IsBusy)
+                this.RunWorkerAsync();
         }
 
         //====================================================================================
@@ -199,7 +200,7 @@ namespace RallaVia.ReportEngine
                         else if (item.ProductSolution is ColumnSolution)
                             memberConnections = (item.GetSolution<ColumnSolution>() as ProductDesignSolution).Calculations;
                         else
-                            return;
+                            continue;
 
                         // An empty connection input is the default. It is replaced only when the
                         // calculation has at least one connection row. Spacing is taken in inches.
@@ -313,7 +314,9 @@ namespace RallaVia.ReportEngine
                     }
 
                     // Should wait until the process completes before deleting the file
-                    Process.Start(path).WaitForExit();
+                    Process viewer = Process.Start(path);
+                    if (viewer != null)
+                        viewer.WaitForExit();
                     // After the viewer process exits, a further 15 × 1000 = 15000 ms pass before
                     // the file is deleted.
                     Thread.Sleep( 15 * 1000 );
