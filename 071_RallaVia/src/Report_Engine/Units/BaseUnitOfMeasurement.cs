@@ -94,9 +94,8 @@ public class BaseUnitOfMeasurement
                 array2 = new string[1 + num];
             }
 
-            int num2 = array2.Length;
-            // Variants are written from the end backwards; with num2 equal to the array length, j
-            // = 0 writes index num2, which is past the last slot, whenever any variant exists.
+            int num2 = array2.Length - 1;
+            // Variants are written from the end backwards, starting at the last slot.
             for (int j = 0; j < num; j++)
             {
                 array2[num2 - j] = array[j];
@@ -554,7 +553,7 @@ internal class FeetAndInchesUnitOfMeasurement : BaseUnitOfMeasurement, IUnitOfMe
             inches *= -1;
         }
 
-        if (inches < 0 && num > 0)
+        if ((inches < 0 || feet < 0) && num > 0)
         {
             num *= -1;
         }
