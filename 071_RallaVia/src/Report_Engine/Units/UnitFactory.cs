@@ -229,7 +229,7 @@ namespace RallaVia.Report_Engine.Units
         /// <summary>
         /// Atmosphère.
         /// </summary>
-        public static readonly IUnitOfMeasurement Atmosphere = new DefaultUnitOfMeasurement("Atmosphere", 101.325);
+        public static readonly IUnitOfMeasurement Atmosphere = new DefaultUnitOfMeasurement("Atmosphere", 101325);
 
 
         /// <summary>
@@ -395,10 +395,9 @@ namespace RallaVia.Report_Engine.Units
         /// </summary>
         public static readonly IUnitOfMeasurement PoundCubicFoot = new DefaultUnitOfMeasurement("PoundCubicFoot", 157.0874774);
         /// <summary>
-        /// Label is the same as PoundCubicFoot, so the two share a Name though their factors differ
-        /// by 1000.
+        /// Kips per cubic foot; its factor is 1000 times that of PoundCubicFoot.
         /// </summary>
-        public static readonly IUnitOfMeasurement KipsCubicFoot = new DefaultUnitOfMeasurement("PoundCubicFoot", 157087.4774);
+        public static readonly IUnitOfMeasurement KipsCubicFoot = new DefaultUnitOfMeasurement("KipsCubicFoot", 157087.4774);
 
 
 
