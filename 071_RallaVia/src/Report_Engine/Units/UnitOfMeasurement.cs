@@ -161,9 +161,13 @@ public class UnitCollection : IEnumerable<IUnitOfMeasurement>, System.Collection
 
     public void Remove(IUnitOfMeasurement unit)
     {
-        // Removing the current unit leaves _currentUnit pointing at a unit that is no longer in
-        // the list.
+        // Removing the current unit makes the first remaining unit current, or none if the list
+        // is empty.
         _unitList.Remove(unit);
+        if ((object)_currentUnit == unit)
+        {
+            _currentUnit = _unitList.Count > 0 ? _unitList[0] : null;
+        }
     }
 
     public override string ToString()
