@@ -649,7 +649,7 @@ namespace LormeNix.Bearings
 				this.AreConnectionAnglesEqual(cBearing.connectionAngles) &&
 				this.connectionAngleManuallySetByUser == cBearing.connectionAngleManuallySetByUser &&
 				this._bearingMaterialChoiceType == cBearing._bearingMaterialChoiceType &&
-				((this.connectingEntityIDs == null && cBearing.connectingEntityIDs == null) || (this.connectingEntityIDs != null && this.connectingEntityIDs.SequenceEqual(cBearing.connectingEntityIDs))));
+				((this.connectingEntityIDs == null && cBearing.connectingEntityIDs == null) || (this.connectingEntityIDs != null && cBearing.connectingEntityIDs != null && this.connectingEntityIDs.SequenceEqual(cBearing.connectingEntityIDs))));
 		}
 
 		/// <summary>
