@@ -111,6 +111,7 @@ namespace LormeNix.Reporting.ReportingDatabaseTool
                                 // check loop keeps going so that links in every database are still
                                 // listed.
                                 bool doClean = true;
+                                List<string> uncheckedConnections = new List<string>();
                                 foreach (string connectionString in commandLineOptions.ConnectionStrings)
                                 {
                                     List<string> associations;
@@ -134,6 +135,7 @@ namespace LormeNix.Reporting.ReportingDatabaseTool
                                     else
                                     {
                                         result = false;
+                                        uncheckedConnections.Add(connectionString);
                                         if (!commandLineOptions.ContinueOnError)
                                         {
                                             // A failed check without ContinueOnError cancels the
@@ -163,6 +165,11 @@ namespace LormeNix.Reporting.ReportingDatabaseTool
                                     // cleared.
                                     foreach (string connectionString in commandLineOptions.ConnectionStrings)
                                     {
+                                        if (uncheckedConnections.Contains(connectionString))
+                                        {
+                                            continue;
+                                        }
+
                                         if (!DoClean(commandLineOptions, connectionString))
                                         {
                                             result = false;
