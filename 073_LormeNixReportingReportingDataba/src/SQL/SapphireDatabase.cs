@@ -18,11 +18,10 @@ namespace LormeNix.Reporting.ReportingDatabaseTool.SQL
         /// </summary>
         public bool IsConnected
         {
-            // This stays true after Connect even if the open failed, because the connection object
-            // has already been assigned.
+            // This is true only while the connection object exists and is open.
             get
             {
-                return !_isDisposed && _connection != null;
+                return !_isDisposed && _connection != null && _connection.State == ConnectionState.Open;
             }
         }
 
@@ -50,14 +49,18 @@ namespace LormeNix.Reporting.ReportingDatabaseTool.SQL
         /// <returns>Returns whether the connection was successful or not.</returns>
         public bool Connect()
         {
-            bool success = true;
+            bool success = false;
 
-            // Once disposed, Connect does nothing but still returns true.
+            // Once disposed, Connect does nothing and returns false.
             if (!_isDisposed)
             {
                 try
                 {
                     // Open our connection
+                    if (_connection != null)
+                    {
+                        _connection.Dispose();
+                    }
                     _connection = new SqlConnection(_connectionString);
                     _connection.Open();
                     success = _connection.State == System.Data.ConnectionState.Open;
