@@ -137,6 +137,7 @@ namespace LormeNix.Common.DataAccess
     {
       DACHelper.AddCommandParameter(dbCommand, _filesIdParam, DbType.Guid, entity.Id);
       DACHelper.AddCommandParameter(dbCommand, _ownersIdParam, DbType.Guid, entity.OwnerId);
+      DACHelper.AddCommandParameter(dbCommand, _timestampParam, DbType.Binary, entity.TimeStamp);
     }
 
     protected override string GetInsertStatement()
