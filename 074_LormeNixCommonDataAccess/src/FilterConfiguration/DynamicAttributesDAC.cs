@@ -143,6 +143,7 @@ namespace LormeNix.Common.DataAccess.FilterConfiguration
             catch
             {
                 // Do not handle.
+                throw;
             }
 
             return retVal;
