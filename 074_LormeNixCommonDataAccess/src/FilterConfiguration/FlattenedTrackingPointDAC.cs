@@ -44,9 +44,9 @@ namespace LormeNix.Common.DataAccess.FilterConfiguration
 				}
 			}
 			catch (Exception ex) {
+				throw;
 			}
-			// Any error is swallowed, so callers get the rows read so far, possibly none, rather
-			// than an exception.
+			// Any error is passed on to the caller, so only a fully read configuration is returned.
 			return configureTrackingPointsAndFlattenedTrackingPoints;
 		}
 	}
