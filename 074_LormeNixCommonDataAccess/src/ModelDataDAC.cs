@@ -252,10 +252,10 @@ namespace LormeNix.Common.DataAccess
             DACHelper.AddCommandParameter(dbCommand, "@Component", DbType.Binary, data);
 
             object result = DACHelper.ExecuteScalar(DataContext, db, dbCommand);
-            // The new version comes back as a long and is converted to its eight bytes with
-            // BitConverter, which uses machine byte order. Any other result type gives a null
+            // The new version comes back as a long and is converted to its eight bytes in
+            // big-endian order, matching the stored row version. Any other result type gives a null
             // timestamp.
-            modelTimeStamp = result is long ? new SqlBinary(BitConverter.GetBytes((long)result)) : null;
+            modelTimeStamp = result is long ? new SqlBinary(BitConverter.GetBytes(System.Net.IPAddress.HostToNetworkOrder((long)result))) : null;
           }
         }
         catch (Exception ex)
