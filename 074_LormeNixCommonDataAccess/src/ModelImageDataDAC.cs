@@ -20,7 +20,7 @@ namespace LormeNix.Common.DataAccess
   {
     #region Constants
     private const string _getModelImageDataSql = @"EXECUTE [LormeNix].[Get_ModelImages] @ModelImagesId";
-    private const string _deleteModelImageDataSproc = "[LormeNix].[Del_Images]";
+    private const string _deleteModelImageDataSproc = "[LormeNix].[Del_ModelImages]";
     private const string _saveModelImageDataSql = @"EXECUTE [LormeNix].[Insert_ModelImages] @ModelImagesId, @ModelsId, @ImagesId, @ImageType, @Description";
     /// <summary>
     /// Returns the Model Image Data by Model Id and Usage.
