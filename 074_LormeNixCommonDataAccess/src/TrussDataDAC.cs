@@ -517,9 +517,9 @@ namespace LormeNix.Common.DataAccess
          {
             var brokenRules = Delete(entities[0]);
 
-            // Returns true only when the single delete returns a non-empty set of broken rules. A
-            // null set gives false.
-            return brokenRules != null ? brokenRules.Any() : false;
+            // Returns true only when the single delete returns no broken rules. A null set gives
+            // true.
+            return brokenRules == null || !brokenRules.Any();
          }
          else
          {
