@@ -24,7 +24,7 @@ namespace LormeNix.Management.LoadTest
         /// </summary>
         public int SelectAndExecuteTest(string settingFilePath)
         {
-            // Never changed, so the method returns -1 whether or not the tests succeed.
+            // Set to 0 once every test has completed; stays -1 if a test fails.
             int success = -1;
             try
             {
@@ -38,6 +38,7 @@ namespace LormeNix.Management.LoadTest
                     // throw, which the catch below logs and which stops the remaining tests.
                     Thread.Sleep(testSetting.WaitTime * 1000);
                 }
+                success = 0;
             }
             catch(Exception ex)
             {
@@ -157,10 +158,10 @@ namespace LormeNix.Management.LoadTest
                 // reapplied.
                 if(laborCostSchemes.Count > 1)
                 {
-                    // Value throws if the structure has no scheme assigned.
-                    if (laborCostScheme.Id == otAndStr.Value.LaborCostSchemeId.Value)
+                    // A structure with no scheme assigned never matches the pick.
+                    if (laborCostScheme.Id == otAndStr.Value.LaborCostSchemeId)
                     {
-                        while (laborCostScheme.Id == otAndStr.Value.LaborCostSchemeId.Value)
+                        while (laborCostScheme.Id == otAndStr.Value.LaborCostSchemeId)
                         {
                             rInt = r.Next(laborCostSchemes.Count);
                             laborCostScheme = laborCostSchemes.ElementAt(rInt);
