@@ -12,7 +12,9 @@ namespace LormeNix.Management.LoadTest.Tests
             var safeStructureId = (structureId ?? string.Empty).Replace("\"", string.Empty);
             // Starts the viewer with no splash or UI and returns at once without waiting for it to
             // exit.
-            Process.Start("ReportViewer.exe", "-SR \"" + safeReportName + "\" -CO \"Structure={" + safeStructureId + "}\" -NoSplash -NoUi");
+            using (Process.Start("ReportViewer.exe", "-SR \"" + safeReportName + "\" -CO \"Structure={" + safeStructureId + "}\" -NoSplash -NoUi"))
+            {
+            }
         }
     }
 }
