@@ -263,6 +263,8 @@ namespace LormeNix.Information
          // A new array is created on every call, so earlier label arrays held by callers are
          // detached rather than cleared.
          DetailLabels = new string[50];
+         LengthChanges = 0;
+         LumberChanges = 0;
       }
       #endregion //implementation
    }
