@@ -91,6 +91,7 @@ namespace LormeNix.Engineering.FacilityManager
             // matching how they are split apart when loading.
             fsf.SetFacilitySetting(DisplayEstimatingSettings.Id, new EstimatingSettings(facilitySettings.CostInfo, facilitySettings.PosiDefs));
             fsf.SetFacilitySetting(DisplayGeometrySettings.Id, facilitySettings.GeometrySettings);
+            fsf.SetFacilitySetting(DisplayFacilityMiscInfo.ID, facilitySettings.Misc as IPersistedProperties);
         }
 
         public static void LoadFacilitySettingsFromFacility(FacilitySettings facilitySettings, IOrganization facility)
