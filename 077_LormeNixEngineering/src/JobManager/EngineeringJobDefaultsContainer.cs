@@ -86,8 +86,8 @@ namespace LormeNix.Engineering.JobManager
 
 			// These loading overrides are applied after mapping, so they replace whatever the
 			// mapper produced. Drag loads are removed, and every seismic duration-of-load factor
-			// is set to 1.33. They are applied only at construction; a later building code change
-			// rebuilds the object through the mapper without reapplying them.
+			// is set to 1.33. They are applied at construction and again whenever a building code
+			// change rebuilds the object through the mapper.
 			_buildingCode.LoadingOptions.RemoveDragLoads = true;
 			_buildingCode.LoadingOptions.SeismicDOL.WoodDry = 1.33;
 			_buildingCode.LoadingOptions.SeismicDOL.WoodWet = 1.33;
@@ -257,6 +257,12 @@ namespace LormeNix.Engineering.JobManager
 				_buildingCode = BuildingCodeSettingsMapUtil.MapBuildingCode(tempRadioButtonSettings.BuildingCode as BuildingCode.BuildingCodeProperties,
 					_buildingCode.LoadingOptions.Projected,
 					_buildingCode.LoadingOptions.LoadDistributionDesignMethod);
+				_buildingCode.LoadingOptions.RemoveDragLoads = true;
+				_buildingCode.LoadingOptions.SeismicDOL.WoodDry = 1.33;
+				_buildingCode.LoadingOptions.SeismicDOL.WoodWet = 1.33;
+				_buildingCode.LoadingOptions.SeismicDOL.Plate = 1.33;
+				_buildingCode.LoadingOptions.SeismicDOL.Nail = 1.33;
+				_buildingCode.Unique = false;
 
 				// This repeats the constructor rule after a code change so that the fixity model
 				// stays consistent with the newly chosen code. ExcludeFixAllPitchBreaks is static,
