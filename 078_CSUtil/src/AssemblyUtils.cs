@@ -23,10 +23,7 @@ namespace CSUtil
                     {
                         ParameterInfo[] OldParameters = method.GetParameters();
                         object klassObj = Activator.CreateInstance(type);
-                        if (OldParameters.Length != 0)
-                        {
-                            method.Invoke(klassObj, methodParameters);
-                        }
+                        method.Invoke(klassObj, OldParameters.Length != 0 ? methodParameters : null);
                     }
                 }
             }
