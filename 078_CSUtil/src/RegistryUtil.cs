@@ -9,10 +9,12 @@ namespace CSUtil
             string result = "0";
             try
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\BOISEAUTOUPDATE\\IA");
-                // A missing key leaves key null, so this throws and the catch keeps result at "0",
-                // giving false.
-                result = (key.GetValue("Use New Report") ?? 0).ToString();
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\BOISEAUTOUPDATE\\IA"))
+                {
+                    // A missing key leaves key null, so this throws and the catch keeps result at "0",
+                    // giving false.
+                    result = (key.GetValue("Use New Report") ?? 0).ToString();
+                }
             }
             catch
             {
@@ -27,11 +29,13 @@ namespace CSUtil
             string result = "0";
             try
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\BOISEAUTOUPDATE\\IA");
-                // A missing key means off.
-                if (key != null)
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\BOISEAUTOUPDATE\\IA"))
                 {
-                    result = (key.GetValue("Activate Data Mining") ?? 0).ToString();
+                    // A missing key means off.
+                    if (key != null)
+                    {
+                        result = (key.GetValue("Activate Data Mining") ?? 0).ToString();
+                    }
                 }
             }
             catch
