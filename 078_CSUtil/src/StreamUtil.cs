@@ -72,6 +72,7 @@ namespace CSUtil
 				}
 				catch (Exception)
 				{
+					throw;
 				}
 
 				// Rewind so the copy starts at the first serialized byte, not at the end where
