@@ -852,9 +852,8 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         {
             double price = 0;
 
-            // Only a null material is checked here. The effective date is dereferenced
-            // unconditionally.
-            if (material != null)
+            // A null material or effective date gives a price of 0.
+            if ((material != null) && (costEffectiveDate != null))
             {
                 IList<MaterialCost> matCosts = GetMaterialCosts(costEffectiveDate.MaterialCostCategory, material, costEffectiveDate.EffectiveDate).Cast<MaterialCost>().ToList();
                 price = _materialApi.GetBasedUnitCost(matCosts, ref basedUnit, true);
