@@ -596,10 +596,9 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             {
                 return MATERIAL_TYPE.USER_DEFINED_STRIP;
             }
-            // The rectangular check requires more than 7 pieces but looks at piece 6, where
-            // FindUserDefinedRectangularMaterial reads the name. An id with exactly 7 pieces
-            // therefore stays DIMENSIONAL_LUMBER here.
-            if (identifierPieces.Length > 7 && identifierPieces[6].StartsWith(identifierPieces[0]))
+            // The rectangular check requires more than 6 pieces and looks at piece 6, where
+            // FindUserDefinedRectangularMaterial reads the name.
+            if (identifierPieces.Length > 6 && identifierPieces[6].StartsWith(identifierPieces[0]))
             {
                 return MATERIAL_TYPE.MATERIAL_USER_DEFINED_RECTANGULAR;
             }
@@ -617,7 +616,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 
             var identifierPieces = legacyId.Split(kIdentifierSeprator);
             // The rectangular layout is species~grade~description~width~depth~weight~name, with at
-            // least 7 pieces. Convert.ToSingle uses the current culture and throws on text that is
+            // least 7 pieces. Convert.ToSingle uses the invariant culture and throws on text that is
             // not numeric. For example, "SP~2~desc~1.5~3.5~2.1~MyName" gives width 1.5, depth 3.5
             // and weight 2.1.
             if (identifierPieces.Length < 7)
@@ -628,9 +627,9 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             udmSpeciesID = identifierPieces[0];
             udmGradeID = identifierPieces[1];
             udmDescription = identifierPieces[2];
-            udmOriginalWidth = Convert.ToSingle(identifierPieces[3]);
-            udmOriginalDepth = Convert.ToSingle(identifierPieces[4]);
-            udmWeight = Convert.ToSingle(identifierPieces[5]);
+            udmOriginalWidth = Convert.ToSingle(identifierPieces[3], System.Globalization.CultureInfo.InvariantCulture);
+            udmOriginalDepth = Convert.ToSingle(identifierPieces[4], System.Globalization.CultureInfo.InvariantCulture);
+            udmWeight = Convert.ToSingle(identifierPieces[5], System.Globalization.CultureInfo.InvariantCulture);
             var udmName = identifierPieces[6];
 
             float mWidth = udmOriginalWidth;
@@ -638,13 +637,12 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 
             // An 8th piece starting with "1U" or "7U" is not treated as a visual width. Any other
             // 8th piece makes pieces 7 and 8 the visual width and depth, so pieces 3 and 4 stay
-            // the original size. With exactly 8 pieces, reading piece 8 throws
-            // IndexOutOfRangeException.
-            if ((identifierPieces.Length > 7) && (!identifierPieces[7].StartsWith("1U")) && (!identifierPieces[7].StartsWith("7U")))
+            // the original size. Both pieces 7 and 8 must be present.
+            if ((identifierPieces.Length > 8) && (!identifierPieces[7].StartsWith("1U")) && (!identifierPieces[7].StartsWith("7U")))
             {
                 // deal with the case of UDM lumbers with separate visual and original width/depths/maxLengths paste
-                mWidth = Convert.ToSingle(identifierPieces[7]);
-                mDepth = Convert.ToSingle(identifierPieces[8]);
+                mWidth = Convert.ToSingle(identifierPieces[7], System.Globalization.CultureInfo.InvariantCulture);
+                mDepth = Convert.ToSingle(identifierPieces[8], System.Globalization.CultureInfo.InvariantCulture);
             }
 
             IMaterial udm = null;
