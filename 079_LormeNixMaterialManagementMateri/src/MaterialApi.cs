@@ -58,8 +58,8 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 
         /// <summary>
         /// The infrastructure and the underlying material API must be initialized before the
-        /// timestamp is touched. Preloading inventory depends on PreLoadInventoriedMaterials being
-        /// set before the static instance is created.
+        /// timestamp is touched. Inventory is preloaded here when PreLoadInventoriedMaterials is
+        /// already set, else when it is set later.
         /// </summary>
         private MaterialApi()
         {
@@ -94,12 +94,17 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         /// <summary>
         /// Get or set a value indicating whether or not to pre load inventoried materials
         /// Defaults to false to not improve performance
-        /// This must be set before the MaterialApi instance is created
+        /// Set after the MaterialApi instance is created, it preloads them then
         /// </summary>
         public static bool PreLoadInventoriedMaterials
         {
             get { return _preLoadInventoriedMaterials; }
-            set { _preLoadInventoriedMaterials = value; }
+            set
+            {
+                _preLoadInventoriedMaterials = value;
+                if (value && _instance != null)
+                    MaterialCategoryManagerBC.LoadInventoriedMaterials();
+            }
         }
 
         public static bool PreloadEngineeringMappings
@@ -1339,12 +1344,13 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             }
 
 
-            // A name extension turns the result into a separate material with a new id. With an
-            // existing material this still goes through the update path in saveUDMChanges.
+            // A name extension turns the result into a separate material with a new id. It is
+            // then inserted through saveUDMChanges, even when an existing material was given.
             if (!string.IsNullOrEmpty(nameExtension))
             {
                 BCHelper.SetId(newMaterial, Guid.NewGuid());
                 newMaterial.OriginalName += nameExtension;
+                existing = null;
             }
 
 
@@ -1588,6 +1594,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             {
                 BCHelper.SetId(newMaterial, Guid.NewGuid());
                 newMaterial.OriginalName += nameExtension;
+                existing = null;
             }
 
             return (OddSizeLumber)saveUDMChanges(existing, newMaterial, legacyId);
@@ -1797,10 +1804,13 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
         private Guid GetNewId(bool useExistingLegacyId, ref string legacyId)
         {
             Guid id = Guid.NewGuid();
-            // TryParse overwrites id with Guid.Empty on failure, so the fresh Guid survives only
-            // when useExistingLegacyId is false.
-            if (useExistingLegacyId && Guid.TryParse(legacyId, out id))
+            // TryParse writes into a separate variable, so the fresh Guid survives a failed parse.
+            Guid parsedId;
+            if (useExistingLegacyId && Guid.TryParse(legacyId, out parsedId))
+            {
+                id = parsedId;
                 legacyId = null;
+            }
             return id;
         }
 
