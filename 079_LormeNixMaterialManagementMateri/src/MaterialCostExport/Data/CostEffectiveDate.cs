@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -12,6 +13,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data {
                 private Guid? _costCategoryId;
                 private string _localCostCategoryId = string.Empty;
                 private DateTime? _date;
+                private const string DateFormat = "yyyy-MM-ddTHH:mm:ss.fffffff";
 
 
                 public CostEffectiveDate() { }
@@ -62,11 +64,12 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data {
                 public override void ReadXml(XmlReader reader) {
                         ReadId(reader, "CostCategoryId", out _costCategoryId, out _localCostCategoryId);
 
-                        // An empty or missing Date yields null; any other text goes to
-                        // DateTime.Parse, which throws on bad input.
+                        // An empty or missing Date yields null; any other text is read in the
+                        // written format, else goes to DateTime.Parse, which throws on bad input.
                         string test = reader.GetAttribute("Date");
+                        DateTime parsed;
 
-                        _date = string.IsNullOrEmpty(test) ? (DateTime?)null : (_date = DateTime.Parse(test));
+                        _date = string.IsNullOrEmpty(test) ? (DateTime?)null : (DateTime.TryParseExact(test, DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed) ? parsed : DateTime.Parse(test));
 
                         base.ReadXml(reader);
                 }
@@ -77,10 +80,10 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data {
 
                         WriteId(writer, "CostCategoryId", _costCategoryId, _localCostCategoryId);
 
-                        // Written with the current culture's DateTime.ToString, so reading back
-                        // through DateTime.Parse depends on matching culture settings.
+                        // Written culture-invariant to the tick and without a time zone, so reading
+                        // back gives the same date and time regardless of culture settings.
                         if (_date.HasValue)
-                                writer.WriteAttributeString("Date", _date.Value.ToString());
+                                writer.WriteAttributeString("Date", _date.Value.ToString(DateFormat, CultureInfo.InvariantCulture));
                 }
                 #endregion
         }
