@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using System.Globalization;
 using LormeNix.MaterialManagement.BusinessInterfaces;
 
 
@@ -45,7 +46,8 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data {
                 /// </summary>
                 public override void ReadXml(XmlReader reader) {
                         _usage = ReadNullableAttribute<Usage>(reader, "Usage", Enum.TryParse);
-                        _stockLength = ReadNullableAttribute<float>(reader, "StockLength", float.TryParse);
+                        _stockLength = ReadNullableAttribute<float>(reader, "StockLength",
+                                (string s, out float v) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v) || float.TryParse(s, out v));
 
                         base.ReadXml(reader);
                 }
@@ -53,12 +55,12 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data {
                 public override void WriteXml(XmlWriter writer) {
                         base.WriteXml(writer);
 
-                        // Float and enum text use the current culture's ToString, so reading back
-                        // relies on the same culture for float.TryParse.
+                        // Float text uses the invariant culture, so reading back does not depend
+                        // on the current culture; older current-culture text is still accepted on read.
                         if (_usage.HasValue)
                                 writer.WriteAttributeString("Usage", _usage.Value.ToString());
                         if (_stockLength.HasValue)
-                                writer.WriteAttributeString("StockLength", _stockLength.Value.ToString());
+                                writer.WriteAttributeString("StockLength", _stockLength.Value.ToString(CultureInfo.InvariantCulture));
                 }
                 #endregion
         }
