@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -123,8 +124,8 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data {
                         ReadId(reader, "CostEffectiveDateId", out _costEffectiveDateId, out _localCostEffectiveDateId);
                         ReadId(reader, "MaterialId",          out _materialId,          out _localMaterialId);
 
-                        _cost = ReadNullableAttribute<float>(reader, "Cost", float.TryParse);
-                        _price = ReadNullableAttribute<float>(reader, "Price", float.TryParse);
+                        _cost = ReadNullableAttribute<float>(reader, "Cost", TryParseFloat);
+                        _price = ReadNullableAttribute<float>(reader, "Price", TryParseFloat);
                         _unitBase = ReadNullableAttribute<CostingUnitBaseType>(reader, "UnitBase", Enum.TryParse);
                         _inStock = ReadNullableAttribute<bool>(reader, "InStock", bool.TryParse);
                         _useForCosting = ReadNullableAttribute<bool>(reader, "UseForCosting", bool.TryParse);
@@ -140,13 +141,13 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data {
                         WriteId(writer, "MaterialId",          _materialId,          _localMaterialId);
 
                         if (_cost.HasValue)
-                                writer.WriteAttributeString("Cost", _cost.Value.ToString());
+                                writer.WriteAttributeString("Cost", _cost.Value.ToString("R", CultureInfo.InvariantCulture));
                         if (_price.HasValue)
-                                writer.WriteAttributeString("Price", _price.Value.ToString());
+                                writer.WriteAttributeString("Price", _price.Value.ToString("R", CultureInfo.InvariantCulture));
                         // The null and zero-value UnitBase are both left out, so zero reads back
                         // as null. The value is written as its integer, which Enum.TryParse
                         // accepts on read.
-                        if (_unitBase != default(CostingUnitBaseType))
+                        if (_unitBase.HasValue && _unitBase != default(CostingUnitBaseType))
                                 writer.WriteAttributeString("UnitBase", Convert.ToInt32(_unitBase).ToString());
                         if (_inStock.HasValue)
                                 writer.WriteAttributeString("InStock", _inStock.Value.ToString());
@@ -184,6 +185,14 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data {
 
  
                 #region Private Methods
+                /// <summary>
+                /// Invariant text as now written, else the current culture's text of older files.
+                /// </summary>
+                private static bool TryParseFloat(String s, out float value) {
+                        return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || float.TryParse(s, out value);
+                }
+
+
                 /// <summary>
                 /// The message holds the node name and the raw text that failed, for example
                 /// "Item.abc" as Single.
