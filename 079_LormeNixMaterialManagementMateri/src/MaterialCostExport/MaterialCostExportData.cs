@@ -145,11 +145,10 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport
                                     newItem.InStock = cost.IsStocked;
                                     newItem.UseForCosting = cost.IsUsedForCosting;
                                 }
-                                // Dictionary.Add throws on a duplicate key. The same material, or
-                                // a material category at line 144, met again under a second
-                                // effective date or cost category would throw ArgumentException
-                                // here.
-                                _materials.Add(material.Id.ToString(), new LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data.Material(material.Id, materialCategory.Id, material.OriginalName));
+                                // The same material, or material category, may be met again under
+                                // a second effective date or cost category, so the entry is
+                                // replaced when already present.
+                                _materials[material.Id.ToString()] = new LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data.Material(material.Id, materialCategory.Id, material.OriginalName);
                                 foundOneInMaterialCategory = true;
                             }
                         }
@@ -159,7 +158,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport
                             LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data.MaterialCategory materialCategoryItem = new LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data.MaterialCategory(materialCategory.Id, materialCategory.Name);
                             // Keyed by the string form of the Id, which is the same key later
                             // items use to refer to it.
-                            _materialCategories.Add(materialCategory.Id.ToString(), materialCategoryItem);
+                            _materialCategories[materialCategory.Id.ToString()] = materialCategoryItem;
                             foundOneInCostEffectiveDate = true;
                         }
                     }
@@ -685,8 +684,19 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport
                     realCostEffectiveDate = MaterialApi.Instance.GetNearestCostEffectiveDate(costCategoryTuple.Item2, costEffectiveDateDescriptor.Date.Value);
                 }
 
-                // When nothing is found, a new date is created. This uses Date.Value, which throws
-                // when the date has neither an Id match nor a Date.
+                // When nothing is found, a new date is created from Date. A date with neither an
+                // Id match nor a Date is logged and skipped.
+                if ((realCostEffectiveDate == null) && (costEffectiveDateDescriptor.Date == null))
+                {
+                    var dict = new Dictionary<string, object>();
+                    dict["LocalId"] = costEffectiveDateDescriptor.LocalId;
+                    dict["Id"] = costEffectiveDateDescriptor.Id;
+                    dict["CostCategoryId"] = costEffectiveDateDescriptor.CostCategoryId;
+                    SuiteLogger.Instance.WriteWarning("Could not load Cost Effective Date data because it was not found and has no date.", dict);
+                    datumLost = true;
+                    continue;
+                }
+
                 if (realCostEffectiveDate == null)
                 {
                     realCostEffectiveDate = new CostEffectiveDate(costCategoryTuple.Item2, costEffectiveDateDescriptor.Date.Value);
@@ -706,8 +716,8 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport
                     costEffectiveDateDescriptor.Id = realCostEffectiveDate.Id;
                 }
 
-                // Throws when two descriptors resolve to the same real date.
-                actualCostEffectiveDates.Add(realCostEffectiveDate.Id, new Tuple<Boolean, CostEffectiveDate>(isNew, realCostEffectiveDate));
+                // Two descriptors that resolve to the same real date share one entry.
+                actualCostEffectiveDates[realCostEffectiveDate.Id] = new Tuple<Boolean, CostEffectiveDate>(isNew, realCostEffectiveDate);
             }
 
             return datumLost;
