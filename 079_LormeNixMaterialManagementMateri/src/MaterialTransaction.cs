@@ -255,9 +255,8 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 
 			//update original one if there is one
 			StockLengthMaterialCost updatedStockLength = updatedCost as StockLengthMaterialCost; 
-			// Only stock length and length usage are copied from a stock-length update. The
-			// over-length option falls back to Prohibit, so an updated cost's own option is not
-			// carried over.
+			// Stock length, length usage and over-length option are copied from a stock-length
+			// update.
 			if(updatedStockLength == null)
 			{
 				// The original must be the concrete MaterialCost entity; any other IMaterialCost
@@ -265,7 +264,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 				UpdateMaterialCost((MaterialCost) originalCost, updatedCost.BasedUnitsType, updatedCost.Cost, updatedCost.Price, updatedCost.IsStocked, updatedCost.IsUsedForCosting);
 				return;				
 			}
-			UpdateMaterialCost((MaterialCost)originalCost, updatedCost.BasedUnitsType, updatedCost.Cost, updatedCost.Price, updatedCost.IsStocked, updatedCost.IsUsedForCosting, updatedStockLength.StockLength, updatedStockLength.LengthUsage);
+			UpdateMaterialCost((MaterialCost)originalCost, updatedCost.BasedUnitsType, updatedCost.Cost, updatedCost.Price, updatedCost.IsStocked, updatedCost.IsUsedForCosting, updatedStockLength.StockLength, updatedStockLength.LengthUsage, updatedStockLength.OverLengthOption);
 		}
 
 		public MaterialCost CreateNewMaterialCost(CostEffectiveDate costEffectiveDate, IMaterialCost updatedCost)
@@ -277,7 +276,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
 			{
 				return CreateNewMaterialCost(costEffectiveDate, updatedCost.Material, updatedCost.BasedUnitsType, updatedCost.Cost, updatedCost.Price, updatedCost.IsStocked, updatedCost.IsUsedForCosting);
 			}
-			return CreateNewMaterialCost(costEffectiveDate, updatedCost.Material, updatedCost.BasedUnitsType, updatedCost.Cost, updatedCost.Price, updatedCost.IsStocked, updatedCost.IsUsedForCosting, updatedStockLength.StockLength, updatedStockLength.LengthUsage);
+			return CreateNewMaterialCost(costEffectiveDate, updatedCost.Material, updatedCost.BasedUnitsType, updatedCost.Cost, updatedCost.Price, updatedCost.IsStocked, updatedCost.IsUsedForCosting, updatedStockLength.StockLength, updatedStockLength.LengthUsage, updatedStockLength.OverLengthOption);
 		}
 
 		/// <summary>
