@@ -514,6 +514,7 @@ namespace Daldaren.Member
 						clipPlanes.Add(modObj.Plane);
 					}
 				}
+				break;
 			}
 
 			return clipPlanes;
