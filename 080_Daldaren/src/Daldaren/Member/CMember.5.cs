@@ -150,7 +150,7 @@ namespace Daldaren.Member
             // This overload exposes only the flange and web outlines. The web side, chip and lip
             // point arrays are filled by the call but then discarded.
             GetShapeMaterialPoints(ply, shapeMaterial,
-                true, false,
+                bGlobal, false,
                 out topFlangeTopPoints, out topFlangeBottomPoints,
                 out bottomFlangeTopPoints, out bottomFlangeBottomPoints,
                 out topWebPoints, out webLeftPoints, out webRightPoints,
