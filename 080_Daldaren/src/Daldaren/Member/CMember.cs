@@ -620,7 +620,10 @@ namespace Daldaren.Member
                     // one after another along +Y.
                     Point3DArray tempPoints = ((Polyhedron)Members[(ply - 1)]).ExtractFacePoints(FaceType.Back);
 
-                    this.IntCreate(tempPoints, theFaces, depth);
+                    Polyhedron plyPoly = new Polyhedron(tempPoints, theFaces, new Point3D(0, depth, 0));
+                    Members.Add(plyPoly);
+                    plyPoly.MemberCutDetails.OriginalPoints = new PointCollection(plyPoly.Points);
+                    plyPoly.MemberCutDetails.SetOriginalFacets(plyPoly.Facets);
                 }
             }
         }
@@ -759,9 +762,9 @@ namespace Daldaren.Member
                 {
                     foreach (CFacet facet in poly.Facets)
                     {
-                        // NotDefined facets are reported with the start cuts, but EndStart facets
-                        // are not, whereas EndCutPoints does include EndEnd.
-                        if (facet.FType == FaceType.CutStart || facet.FType == FaceType.NotDefined)
+                        // EndStart facets are reported with the start cuts, matching EndCutPoints,
+                        // which includes EndEnd.
+                        if (facet.FType == FaceType.CutStart || facet.FType == FaceType.EndStart)
                         {
                             PointCollection pts = new PointCollection();
 
