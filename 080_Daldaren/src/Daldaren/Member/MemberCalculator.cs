@@ -95,6 +95,18 @@ namespace Daldaren.Member
       return polygon;
     }
 
+    private static PolygonN StartCornerFirst(PolygonN pgn, MemberInfo memberInfo)
+    {
+      if (memberInfo.StartCutLines.Count < 2 ||
+          memberInfo.StartCutLines[0].Intersect(memberInfo.StartCutLines[1]) == null)
+        return pgn;
+      PolygonN rotated = new PolygonN();
+      rotated.AddPoint(pgn[pgn.NumPoints - 1]);
+      for (int i = 0; i < pgn.NumPoints - 1; i++)
+        rotated.AddPoint(pgn[i]);
+      return rotated;
+    }
+
     private static Polygon4 GetBasePolygon(MemberInfo memberInfo, float width, TrussEndCut startEndCut, TrussEndCut endEndCut)
     {
       memberInfo.CreateEdgeLines(width, out var line1, out var line2);
@@ -254,10 +266,10 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
         {
           // The top and bottom follow the sloped plane; the bottom is the plane offset by the
           // depth, so side faces stay vertical.
-          Point3D[] topPts = topPlane.ProjectPointsVertically(poly.Points);
+          Point3D[] topPts = topPlane.ProjectPointsVertically(ply.Points);
           ContactSurface topCs = new ContactSurface(ContactFaceType.Top, topPts);
           csc.Add(topCs);
-          Point3D[] bottomPts = topPlane.ParallelPlane(depth).ProjectPointsVertically(poly.Points);
+          Point3D[] bottomPts = topPlane.ParallelPlane(depth).ProjectPointsVertically(ply.Points);
           ContactSurface bottomCs = new ContactSurface(ContactFaceType.Bottom, bottomPts);
           csc.Add(bottomCs);
 
@@ -306,7 +318,7 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
     Mask fillColorMask, bool drawHolesSymbol, Mask holeColorMask, Mask holeMask)
     {
       float width = matWidth * plies;
-      PolygonN pgn = PlanPolygon(memberInfo, width, startEndCut, endEndCut);
+      PolygonN pgn = StartCornerFirst(PlanPolygon(memberInfo, width, startEndCut, endEndCut), memberInfo);
       PointF[] pts = new PointF[pgn.NumPoints];
       for (int i = 0; i < pgn.NumPoints; i++)
         pts[i] = pgn[i];
@@ -320,7 +332,8 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
       // Complete segment masking
       if (pgn.NumPoints > 3)
       {
-        // Segment masks follow the outline order from PlanPolygon: a is an extra start corner, b
+        // Segment masks follow the outline order from PlanPolygon with the start corner moved
+        // first: a is an extra start corner, b
         // an extra end corner. Up to six segments occur when both ends have two cut lines.
         bool a = memberInfo.StartCutLines.Count > 1;
         bool b = memberInfo.EndCutLines.Count > 1;
@@ -441,7 +454,7 @@ topCs[i], topCs[k], bottomCs[k], bottomCs[i]);
         return;
       }
 
-      PolygonN pgn = PlanPolygon(memberInfo, matWidth * plies, startEndCut, endEndCut);
+      PolygonN pgn = StartCornerFirst(PlanPolygon(memberInfo, matWidth * plies, startEndCut, endEndCut), memberInfo);
       PointF[] pts = new PointF[pgn.NumPoints];
       for (int i = 0; i < pgn.NumPoints; i++)
         pts[i] = pgn[i];
