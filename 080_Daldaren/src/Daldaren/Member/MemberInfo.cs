@@ -88,6 +88,8 @@ namespace Daldaren.Member
 			refLine = LineEq.NewInstance(mi.RefLine);
 			startCutLines = new LineEqArray(mi.StartCutLines);
 			endCutLines = new LineEqArray(mi.EndCutLines);
+			selectedCutIndex[0] = mi.selectedCutIndex[0];
+			selectedCutIndex[1] = mi.selectedCutIndex[1];
 			UpdateRefSegment();
 		}
 
