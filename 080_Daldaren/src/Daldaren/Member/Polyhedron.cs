@@ -316,7 +316,7 @@ namespace Daldaren.Member
 			{
 				// The trim runs on a rotated copy, and points is replaced only after the rotation
 				// back. Any exception, such as a plane parallel to a side edge, leaves points as
-				// it was, and the call still returns true.
+				// it was, and the call returns false.
 				try
 				{
 					Point3D XDirection = null;
@@ -340,6 +340,7 @@ namespace Daldaren.Member
 				}
 				catch (Exception)
 				{
+					return false;
 				}
 				return true;
 			}
@@ -609,6 +610,9 @@ namespace Daldaren.Member
                     return false;
 
 
+                if (Array.IndexOf(faceToFix.Indices, bevelIndex) < 0)
+                    return false;
+
                 byte[] indices = new byte[faceToFix.Indices.Length - 1];
 
                 for (int i = 0; i < faceToFix.Indices.Length; i++)
@@ -655,7 +659,18 @@ namespace Daldaren.Member
                         }
                     }
                 }
+                StartDoubleBevel = ShiftBevelIndices(StartDoubleBevel, bevel, memberOldMinIndex);
+                EndDoubleBevel = ShiftBevelIndices(EndDoubleBevel, bevel, memberOldMinIndex);
                 return true;
+            }
+
+            private static DoubleBevelEnd ShiftBevelIndices(DoubleBevelEnd other, DoubleBevelEnd removed, byte removedMaxIndex)
+            {
+                if (other == null || ReferenceEquals(other, removed))
+                    return other;
+                return new DoubleBevelEnd(
+                    (byte)(other.TopIndex > removedMaxIndex ? other.TopIndex - 2 : other.TopIndex),
+                    (byte)(other.BottomIndex > removedMaxIndex ? other.BottomIndex - 2 : other.BottomIndex));
             }
 
             #endregion Trimming to a plane
