@@ -289,8 +289,8 @@ namespace Daldaren.Member
 		/// <returns></returns>
 		private static bool getPointAtDistance(LineEq aLine, FPoint referencePoint, float distance, out FPoint point1, out FPoint point2)
 		{
-			// The vector (B, A) is used as the normal to the line.
-			FPoint orthogonalVector = new FPoint(aLine.B,aLine.A);
+			// The vector (A, B) is used as the normal to the line.
+			FPoint orthogonalVector = new FPoint(aLine.A,aLine.B);
 			orthogonalVector = orthogonalVector.NormalizedVector();
 
 			point1 = referencePoint + orthogonalVector * distance;
