@@ -231,7 +231,7 @@ namespace LormeNix.Volume
 			var absA = Math.Abs(A);
 			var absB = Math.Abs(B);
 			var absC = Math.Abs(C);
-			if (absA > absB && absA > absC)
+			if (absA >= absB && absA > absC)
 			{
 				var localSum = polygon[0].Y * (polygon[coordCount - 1].Z - polygon[1].Z);
 				for (var i = 1; i < coordCount - 1; ++i)
