@@ -262,8 +262,8 @@ namespace LormeNix.Volume
 		}
 
 		/// <summary>
-		/// Compares how far each end of line43 lies from line21's infinite line; equal distances
-		/// are taken to mean parallel.
+		/// Compares the perpendicular offset of each end of line43 from line21's infinite line;
+		/// equal offsets are taken to mean parallel.
 		/// </summary>
 		public static bool IsParallel(Segment line21, Segment line43)
 		{
@@ -274,9 +274,10 @@ namespace LormeNix.Volume
 			double fractionalDistance2 = Vector.DotProduct(vector, toEnd) / (line21.Length * line21.Length);
 			Point projectedStart = line21.PointOnLineByFraction(fractionalDistance);
 			Point projectedEnd = line21.PointOnLineByFraction(fractionalDistance2);
-			double startDistanceSq = line43._startPoint.DistanceSq(projectedStart);
-			double endDistanceSq = line43._endPoint.DistanceSq(projectedEnd);
-			return Tolerance.IsZeroDistanceSq(startDistanceSq - endDistanceSq);
+			double offsetX = (line43._startPoint.X - projectedStart.X) - (line43._endPoint.X - projectedEnd.X);
+			double offsetY = (line43._startPoint.Y - projectedStart.Y) - (line43._endPoint.Y - projectedEnd.Y);
+			double offsetZ = (line43._startPoint.Z - projectedStart.Z) - (line43._endPoint.Z - projectedEnd.Z);
+			return Tolerance.IsZeroDistanceSq(offsetX * offsetX + offsetY * offsetY + offsetZ * offsetZ);
 		}
 	}
 }
