@@ -48,7 +48,7 @@ namespace Member.MXFExport
             foreach (IExportMXFLinearMember exportMember in linearMember.ContainedMembers)
             {
                 var memberExportArgs = GetMemberExportArgs(exportMember, linearMember.ExportType);
-                memberExportArgs.Name = "Member " + exportMember;
+                memberExportArgs.Name = "Member " + count;
                 result.Members.Add(memberExportArgs);
                 count++;
             }
@@ -231,7 +231,7 @@ namespace Member.MXFExport
                     LineSeg lineBack = new LineSeg(result.Points[i], result.Points[behindIndex]);
 
                     //get the corresponding too-long line
-                    int tooLongIndex = goodIndexes.Contains(i + 1) ? i + 1 : i - 1;
+                    int tooLongIndex = goodIndexes.Contains(forwardIndex) ? forwardIndex : behindIndex;
                     // This original edge toward the neighbouring end corner lies on the member
                     // end. Crossing it with the inflated edge that is not parallel puts the corner
                     // back on the end line, so the reduction reaches the end.
