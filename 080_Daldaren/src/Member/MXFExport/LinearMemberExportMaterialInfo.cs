@@ -86,8 +86,8 @@ namespace Member.MXFExport
         }
 
         /// <summary>
-        /// Rectangular EWP reports its material category name; any type not matched reports
-        /// "Unknown".
+        /// Rectangular EWP reports its material category name; a user-defined material, which
+        /// carries no species, and any type not matched report "Unknown".
         /// </summary>
         public string Species
         {
@@ -99,7 +99,7 @@ namespace Member.MXFExport
 
                     if (material.SelectedInventoryMaterial is IInventoryUserDefinedMaterial)
                     {
-                        return iPDL.SpeciesShort;
+                        return "Unknown";
                     }
 
                     if (iPDL != null)
