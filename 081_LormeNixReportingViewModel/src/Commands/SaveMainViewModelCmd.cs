@@ -88,10 +88,14 @@ namespace LormeNix.Reporting.ViewModel.Commands
                 // collected below.
                 if (saveViewModel != null && saveViewModel.HasChanges && saveViewModel.SaveCommand != null)
                 {
-                    // The child's command result is not checked, so HasChanges is cleared even if
-                    // that save fails.
+                    // HasChanges is cleared only when the child reports no validation errors after
+                    // its save.
                     saveViewModel.SaveCommand.Execute(null);
-                    saveViewModel.HasChanges = false;
+                    var childValidation = viewModel as IValidate;
+                    if (childValidation == null || childValidation.Errors.Count < 1)
+                    {
+                        saveViewModel.HasChanges = false;
+                    }
                 }
 
                 var validation = viewModel as IValidate;
