@@ -171,9 +171,9 @@ namespace LormeNix.Reporting.ViewModel.Common
 
 				BrokenRulesErrorWindowViewModel.ShowBrokenRulesDialog( brokenRules, "PackageImport_BrokenRuleHeading" );
 
-				// Null rules count as success here, unlike IsSuccessfulImport, so a refused import
-				// still yields true.
-				importOccurred = (brokenRules == null) || (brokenRules.Count == 0);
+				// Null rules mean the import did not run, so, as in IsSuccessfulImport, only an
+				// empty non-null list yields true.
+				importOccurred = IsSuccessfulImport( brokenRules );
 				// The category is read back from the options because the import dialog may have
 				// replaced it.
 				if ( controlOptions.RestoreCatagory )
@@ -249,8 +249,8 @@ namespace LormeNix.Reporting.ViewModel.Common
 
 				BrokenRulesErrorWindowViewModel.ShowBrokenRulesDialog( brokenRules, "PackageImport_BrokenRuleHeading" );
 
-				// Null rules count as success here, so a refused import still reports true.
-				importOccurred = (brokenRules == null) || (brokenRules.Count == 0);
+				// Null rules mean the import did not run, so a refused import reports false.
+				importOccurred = IsSuccessfulImport( brokenRules );
 
 				// This dereference assumes ReportBlockCategories was set by the caller, the wizard
 				// or the import; with none given it depends on the options default.
@@ -402,8 +402,8 @@ namespace LormeNix.Reporting.ViewModel.Common
 
 				BrokenRulesErrorWindowViewModel.ShowBrokenRulesDialog( brokenRules, "PackageImport_BrokenRuleHeading" );
 
-				// Null rules count as success here, so a refused import still reports true.
-				importOccurred = (brokenRules == null) || (brokenRules.Count == 0);
+				// Null rules mean the import did not run, so a refused import reports false.
+				importOccurred = IsSuccessfulImport( brokenRules );
 				if ( controlOptions.RestoreCatagory )
 				{
 					restoredCategory = controlOptions.OutputSchemeCatagory;
