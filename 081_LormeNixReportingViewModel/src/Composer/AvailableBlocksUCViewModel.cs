@@ -274,6 +274,8 @@ namespace LormeNix.Reporting.ViewModel.Composer
                 // through the binding of SelectedCategory to the view.
                 _categoriesView.MoveCurrentToFirst();
             }
+
+            OnPropertyChanged("AvailableReportBlocks");
         }
 
         private void OnReportBlocksChanged(object sender, ReportBlocksChangedEventArgs e)
