@@ -373,26 +373,27 @@ namespace LormeNix.Reporting.ViewModel.Composer
 				// Only the first failed check is reported: primary mismatch, then secondary
 				// mismatch, then unsupported context.
 				string blockName = block.Metadata.BlockEntity == null ? string.Empty : block.Metadata.BlockEntity.Name;
+				string escapedBlockName = (blockName ?? string.Empty).Replace("{", "{{").Replace("}", "}}");
 				string messageFormat;
 				string caption = ReportingResourceHelper.GetResourceString("MessageBox_Reporting_Title");
 
 				if (!primaryContextTypeMatched)
 				{
 					messageFormat = string.Format(ReportingResourceHelper.GetResourceString("Composer_Error_MismatchedPrimaryContext_Format"),
-												   block.Metadata.BlockEntity.Name, DesignerUtility.DefineDisplayListContextTypes(blockRequiredParentContextTypes),
+												   escapedBlockName, DesignerUtility.DefineDisplayListContextTypes(blockRequiredParentContextTypes),
 												   DesignerUtility.DefineDisplayListContextTypes(reportAvailableBlocksContexts));
 				}
 				else if (!secondaryContextTypesMatched)
 				{
 					messageFormat = string.Format(ReportingResourceHelper.GetResourceString("Composer_Error_MismatchedSecondaryContext_Format"),
-												  block.Metadata.BlockEntity.Name, DesignerUtility.GetDisplayContextType(reinstantiatedPrimaryContextType, true),
+												  escapedBlockName, DesignerUtility.GetDisplayContextType(reinstantiatedPrimaryContextType, true),
 												  DesignerUtility.GetDisplayContextType(cbtSecondaryContextType, true));
 				}
 				else
 				{
 					messageFormat = string.Format(ReportingResourceHelper.GetResourceString("Composer_Error_ContextNotSupported_Format"),
 												   DesignerUtility.DefineDisplayListContextTypes(supportedBlockContextTypes),
-												   block.Metadata.BlockEntity.Name,
+												   escapedBlockName,
 												   DesignerUtility.GetDisplayContextType(reinstantiatedPrimaryContextType, true));
 				}
 
