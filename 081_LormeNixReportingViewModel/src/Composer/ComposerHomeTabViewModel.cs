@@ -376,7 +376,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                         stackedBlockContainers.RemoveAt(index);
 
                         //Update group status of stacked blocks if necessary
-                        if (index < stackedBlockContainers.Count)
+                        if (index < stackedBlockContainers.Count || (container.IsGroupEnd && !container.IsGroupStart))
                         {
                             if (container.IsGroupStart)
                             {
