@@ -776,6 +776,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                     // even when the same kind of message is shown again.
                     _statusBarInfoTextToggleState = !_statusBarInfoTextToggleState;
                     OnPropertyChanged("StatusBarInfoText");
+                    OnPropertyChanged("StatusBarInfoTextToggleState");
                 }
             }
         }
