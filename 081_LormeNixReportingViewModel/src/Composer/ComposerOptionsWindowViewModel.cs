@@ -302,11 +302,12 @@ namespace LormeNix.Reporting.ViewModel.Composer
 							break;
 						default:
 							// An unknown tag shows the error image with the raw tag as the
-							// heading. ConfigureVisibility is not reset in this branch.
+							// heading. All pages are collapsed in this branch.
 							ViewModel.PageHeadingImage = activeWindow.TryFindResource(ResourceKeys.ErrorImageKey) as BitmapImage;
 							ViewModel.PageHeading = lbItemTag;
 							ViewModel.CustomizeVisibility = Visibility.Collapsed;
 							ViewModel.PopularVisibility = Visibility.Collapsed;
+							ViewModel.ConfigureVisibility = Visibility.Collapsed;
 							ViewModel.SystemVisibility = Visibility.Collapsed;
 							break;
 					}
