@@ -734,9 +734,9 @@ namespace LormeNix.Reporting.ViewModel.Composer
                 }
             }
 
-            // blockInstance is set even when the context check fails, so the rejected instance
-            // still becomes the selection.
-            if (blockInstance != null)
+            // blockInstance is set even when the context check fails, so only an instance that
+            // was added to the container becomes the selection.
+            if ((blockInstance != null) && (alternateBlock.ReportBlocks.IndexOf(blockInstance) >= 0))
             {
                 this.SelectedItem = blockInstance;
             }
@@ -850,7 +850,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                             // the item first shifts the target one slot left, so toIndex - 1
                             // places it just before the target. Example: move index 1 before index
                             // 4, and it lands at index 3.
-                            if(indexToMove > toIndex)
+                            if(indexToMove >= toIndex)
                             {
                                 collection.Move(indexToMove, toIndex);
                             }
@@ -907,7 +907,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
 
                             if ((indexToMove >= 0) && (toIndex >= 0))
                             {
-                                if (indexToMove > toIndex)
+                                if (indexToMove >= toIndex)
                                 {                                
                                     collection.Move(indexToMove, toIndex);
                                 }
@@ -1716,6 +1716,7 @@ namespace LormeNix.Reporting.ViewModel.Composer
                         // same page are still added to physicalY, which the footer adjustment
                         // needs as the total stacked height.
                         physicalX = physicalY;
+                        physicalY += blockContainer.PhysicalHeight;
                     }
                     else if (blockContainer.PageNumber == container.PageNumber)
                     {
