@@ -53,7 +53,9 @@ namespace LormeNix.Reporting.ViewModel.Composer
 			{
 				// Locked when the block context types conflict, when exactly one type is selected,
 				// or when only one type is available.
-				return _parent.AreBlockContextTypesIncompatible || _parent.ContextTypesDescriptor.SelectedContextTypes.Count == 1 ||
+				return _parent.AreBlockContextTypesIncompatible ||
+							(_parent.ContextTypesDescriptor != null && _parent.ContextTypesDescriptor.SelectedContextTypes != null &&
+							_parent.ContextTypesDescriptor.SelectedContextTypes.Count == 1) ||
 							_availableContextTypes.Count == 1;
 			}
 		}
@@ -167,19 +169,10 @@ namespace LormeNix.Reporting.ViewModel.Composer
 			}
 			else
 			{
-				// With several options the notice is sent only when the current value is still
-				// allowed; an invalid value gets no event here.
-				if (IsValidContextType(_parent.PrimaryContextType))
-				{
-					_parent.OnNonDocumentPropertyChanged("PrimaryContextType");
-				}
+				// With several options the notice is sent whether or not the current value is
+				// still allowed, so that it is revalidated either way.
+				_parent.OnNonDocumentPropertyChanged("PrimaryContextType");
 			}
-		}
-
-		private bool IsValidContextType(DataContextType contextType)
-		{
-			// Valid if it is in the list of AvailableContextTypes.
-			return _availableContextTypes.Contains(_parent.PrimaryContextType);
 		}
 
 		#endregion
