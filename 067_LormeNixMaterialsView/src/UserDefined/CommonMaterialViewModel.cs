@@ -218,7 +218,7 @@ namespace LormeNix.Materials.View.UserDefined
             return true;
         }
 
-        /// <summary>Stores the design values read that differ from the provider's defaults.</summary>
+        /// <summary>Stores the design values read that differ from the provider's defaults; an existing entry is overwritten even with them.</summary>
         private void ApplyDesignValues()
         {
             if (!_material.HasDesignValues || !(_material is IDesignMaterialHandle designMaterial))
@@ -232,11 +232,11 @@ namespace LormeNix.Materials.View.UserDefined
             {
                 byte designCode = pair.Key.DesignCode;
                 IBasicModifiableProvider provider = GetProvider(designCode);
-                if (provider == null || pair.Value == null || provider.CreateDefaultProperties(V4Material).Equals(pair.Value))
+                DesignDataHandle designDataHandle = designMaterial.DesignDataCollection.FindByDesignCode(designCode);
+                if (provider == null || pair.Value == null || (designDataHandle is null && provider.CreateDefaultProperties(V4Material).Equals(pair.Value)))
                 {
                     continue;
                 }
-                DesignDataHandle designDataHandle = designMaterial.DesignDataCollection.FindByDesignCode(designCode);
                 if (designDataHandle is null)
                 {
                     designDataHandle = new DesignDataHandle(_material.Id, designCode);
