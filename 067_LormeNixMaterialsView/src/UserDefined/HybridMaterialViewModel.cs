@@ -635,8 +635,8 @@ namespace LormeNix.Materials.View.UserDefined
 
         private void OnApply()
         {
-            Save();
-            CanApply = false;
+            if (Save())
+                CanApply = false;
         }
 
         #endregion
