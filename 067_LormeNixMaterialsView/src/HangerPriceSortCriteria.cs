@@ -30,17 +30,16 @@ namespace LormeNix.Materials.View
         public override int Compare(MaterialHandle x, MaterialHandle y)
         {
             var pcx = _effectiveDate.ProductCostCollection.Find(x.MaterialCategoryID, x.Id);
+            var pcy = _effectiveDate.ProductCostCollection.Find(y.MaterialCategoryID, y.Id);
             if (pcx == null)
             {
-                // A material with no cost entry compares equal to anything, which can leave its
-                // place in the sort undefined.
-                return 0;
+                // A material with no cost entry sorts after every material that has one.
+                return pcy == null ? 0 : 1;
             }
 
-            var pcy = _effectiveDate.ProductCostCollection.Find(y.MaterialCategoryID, y.Id);
             if(pcy == null)
             {
-                return 0;
+                return -1;
             }
 
             float vx = pcx.Price;
