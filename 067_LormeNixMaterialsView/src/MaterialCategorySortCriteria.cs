@@ -163,15 +163,14 @@ namespace LormeNix.Materials.View
             string xval;
             if(!_matCatLookup.TryGetValue(x.MaterialCategoryID, out xval))
             {
-                // A material whose category is unknown compares equal to everything, which can
-                // leave the sort order unpredictable.
-                return 0;
+                // A material whose category is unknown sorts after the known ones.
+                return _matCatLookup.ContainsKey(y.MaterialCategoryID) ? 1 : 0;
             }
 
             string yval;
             if (!_matCatLookup.TryGetValue(y.MaterialCategoryID, out yval))
             {
-                return 0;
+                return -1;
             }
 
             if (this.SortDirection == SortDirection.Custom)
