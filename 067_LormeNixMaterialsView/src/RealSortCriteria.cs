@@ -21,7 +21,7 @@ namespace LormeNix.Materials.View
             base(isChecked, materialPropertyType, sortDirection, SortDirection.SimpleList)
         {
             // Keeps only the accessors that are RealAccessor; categories whose accessor is of
-            // another type are left out and compare as equal.
+            // another type are left out and sort after the others.
             _propertyAccessors = new Dictionary<Guid, RealAccessor>();
 
             foreach (var pair in propertyAccessors)
@@ -37,17 +37,16 @@ namespace LormeNix.Materials.View
         public override int Compare(MaterialHandle x, MaterialHandle y)
         {
             RealAccessor accessorX;
-            // A category with no real accessor compares equal, so such materials have no defined
-            // order.
+            // A category with no real accessor sorts after the categories that have one.
             if (!_propertyAccessors.TryGetValue(x.MaterialCategoryID, out accessorX))
             {
-                return 0;
+                return _propertyAccessors.ContainsKey(y.MaterialCategoryID) ? 1 : 0;
             }
 
             RealAccessor accessorY;
             if (!_propertyAccessors.TryGetValue(y.MaterialCategoryID, out accessorY))
             {
-                return 0;
+                return -1;
             }
 
             if (SortDirection != SortDirection.Ascend)
