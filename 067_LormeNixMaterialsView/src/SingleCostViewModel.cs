@@ -460,9 +460,9 @@ namespace LormeNix.Materials.View
             CostCategoryHandle costCategory = _parentViewModel.SelectedCostCategory;
             EffectiveDateHandle effectiveDate = _parentViewModel.SelectedEffectiveDate;
 
-            // Without a cost category or an effective date there is nothing to cost, so an empty
-            // list is returned.
-            if (selectedMaterialCategory.IsStockLength || costCategory == null || effectiveDate == null)
+            // Without a material category, a cost category or an effective date there is nothing to
+            // cost, so an empty list is returned.
+            if (selectedMaterialCategory == null || selectedMaterialCategory.IsStockLength || costCategory == null || effectiveDate == null)
             {
                 return new List<MaterialCostItem>();
             }
