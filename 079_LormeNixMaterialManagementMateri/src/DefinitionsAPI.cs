@@ -684,11 +684,11 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                 udmSpeciesID = identifierPieces[0];
                 udmGradeID = identifierPieces[1];
                 udmDescription = identifierPieces[2];
-                udmOriginalWidth = Convert.ToSingle(identifierPieces[3]);
-                udmOriginalDepth = Convert.ToSingle(identifierPieces[4]);
-                udmOriginalThickness = Convert.ToSingle(identifierPieces[5]);
-                udmVisWidth = Convert.ToSingle(identifierPieces[6]);
-                udmWeight = Convert.ToSingle(identifierPieces[7]);
+                udmOriginalWidth = Convert.ToSingle(identifierPieces[3], System.Globalization.CultureInfo.InvariantCulture);
+                udmOriginalDepth = Convert.ToSingle(identifierPieces[4], System.Globalization.CultureInfo.InvariantCulture);
+                udmOriginalThickness = Convert.ToSingle(identifierPieces[5], System.Globalization.CultureInfo.InvariantCulture);
+                udmVisWidth = Convert.ToSingle(identifierPieces[6], System.Globalization.CultureInfo.InvariantCulture);
+                udmWeight = Convert.ToSingle(identifierPieces[7], System.Globalization.CultureInfo.InvariantCulture);
                 udmConditionType = Convert.ToInt32(identifierPieces[8]);
                 udmName = identifierPieces[9];
 
@@ -729,11 +729,11 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
                 udmSpeciesID = identifierPieces[0];
                 udmGradeID = identifierPieces[1];
                 udmDescription = identifierPieces[2];
-                udmOriginalWidth = Convert.ToSingle(identifierPieces[3]);
-                udmOriginalDepth = Convert.ToSingle(identifierPieces[4]);
-                udmOriginalThickness = Convert.ToSingle(identifierPieces[5]);
-                udmVisWidth = Convert.ToSingle(identifierPieces[6]);
-                udmWeight = Convert.ToSingle(identifierPieces[7]);
+                udmOriginalWidth = Convert.ToSingle(identifierPieces[3], System.Globalization.CultureInfo.InvariantCulture);
+                udmOriginalDepth = Convert.ToSingle(identifierPieces[4], System.Globalization.CultureInfo.InvariantCulture);
+                udmOriginalThickness = Convert.ToSingle(identifierPieces[5], System.Globalization.CultureInfo.InvariantCulture);
+                udmVisWidth = Convert.ToSingle(identifierPieces[6], System.Globalization.CultureInfo.InvariantCulture);
+                udmWeight = Convert.ToSingle(identifierPieces[7], System.Globalization.CultureInfo.InvariantCulture);
                 udmName = identifierPieces[8];
 
                 if (udmName.Length > 1)
@@ -768,7 +768,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI
             if (matType != MATERIAL_TYPE.NONE)
             {
                 // The invariant culture is used so "1.5" parses the same under any regional
-                // setting, unlike the user-defined parsers above.
+                // setting, as in the user-defined parsers above.
                 var englishCulture = System.Globalization.CultureInfo.InvariantCulture;
                 float W = Convert.ToSingle(osW, englishCulture);
                 float D = Convert.ToSingle(osD, englishCulture);
