@@ -94,20 +94,20 @@ namespace LormeNix.Materials.API
             string[] components = legacyId.Split(new[] { '~' });
             string description = components[0];
             string code = components[1];
-            float a = Convert.ToSingle(components[3]);
-            float s = Convert.ToSingle(components[4]);
-            float weight = Convert.ToSingle(components[5]);
+            float a = Convert.ToSingle(components[3], CultureInfo.InvariantCulture);
+            float s = Convert.ToSingle(components[4], CultureInfo.InvariantCulture);
+            float weight = Convert.ToSingle(components[5], CultureInfo.InvariantCulture);
             string name = components[6];
             // Without usable override fields, depth and width fall back to the values in fields 3
             // and 4.
             float depth = a;   // Null override values
             float width = s;
-            // Field 7 is treated as an override only when it does not start with "1U" or "7U".
-            // When it is used, field 8 must also exist.
-            if (components.Length > 7 && !components[7].StartsWith("1U") && !components[7].StartsWith("7U"))
+            // Fields 7 and 8 are treated as overrides only when both exist and field 7 does not
+            // start with "1U" or "7U".
+            if (components.Length > 8 && !components[7].StartsWith("1U") && !components[7].StartsWith("7U"))
             {
-                depth = Convert.ToSingle(components[7]);
-                width = Convert.ToSingle(components[8]);
+                depth = Convert.ToSingle(components[7], CultureInfo.InvariantCulture);
+                width = Convert.ToSingle(components[8], CultureInfo.InvariantCulture);
             }
 
             MaterialsModelAccess.MaterialHandle retVal = null;
@@ -189,13 +189,13 @@ namespace LormeNix.Materials.API
             {
                 string description = elements[0];
                 string grade = elements[1];
-                float thickness = Convert.ToSingle(elements[3]);
-                float width = Convert.ToSingle(elements[4]);
-                float length = Convert.ToSingle(elements[5]);
-                float weight = Convert.ToSingle(elements[6]);
+                float thickness = Convert.ToSingle(elements[3], CultureInfo.InvariantCulture);
+                float width = Convert.ToSingle(elements[4], CultureInfo.InvariantCulture);
+                float length = Convert.ToSingle(elements[5], CultureInfo.InvariantCulture);
+                float weight = Convert.ToSingle(elements[6], CultureInfo.InvariantCulture);
                 // These two results are discarded. The conversions still throw on a malformed
                 // field 7 or 8.
-                Convert.ToSingle(elements[7]);
+                Convert.ToSingle(elements[7], CultureInfo.InvariantCulture);
                 Convert.ToInt32(elements[8]);
                 string name = elements[9];
 
@@ -265,12 +265,12 @@ namespace LormeNix.Materials.API
             {
                 string description = elements[0];
                 string grade = elements[2];
-                float thickness = Convert.ToSingle(elements[3]);
-                float width = Convert.ToSingle(elements[4]);
-                float weight = Convert.ToSingle(elements[5]);
+                float thickness = Convert.ToSingle(elements[3], CultureInfo.InvariantCulture);
+                float width = Convert.ToSingle(elements[4], CultureInfo.InvariantCulture);
+                float weight = Convert.ToSingle(elements[5], CultureInfo.InvariantCulture);
                 // Discarded, but a malformed field 6 or 7 still throws.
-                Convert.ToSingle(elements[6]);
-                Convert.ToSingle(elements[7]);
+                Convert.ToSingle(elements[6], CultureInfo.InvariantCulture);
+                Convert.ToSingle(elements[7], CultureInfo.InvariantCulture);
                 string name = elements[8];
 
                 if (name.Length > 1)
@@ -351,9 +351,8 @@ namespace LormeNix.Materials.API
             if (matType != MATERIAL_TYPE.MATERIAL_UNKNOWN)
             { // Looking for -1 to verify that custom nominal sizes generated a valid id
                 CultureInfo ci = CultureInfo.InvariantCulture;
-                // Invariant culture, so "1.5" parses the same under any thread culture. The
-                // user-defined parsers use Convert.ToSingle without a culture and so follow the
-                // current culture.
+                // Invariant culture, so "1.5" parses the same under any thread culture, as in the
+                // user-defined parsers.
                 float oddWidth = Convert.ToSingle(oddWidthString, ci);
                 float oddHeight = Convert.ToSingle(oddHeightString, ci);
 
