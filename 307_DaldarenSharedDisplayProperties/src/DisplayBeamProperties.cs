@@ -1198,7 +1198,7 @@ namespace Daldaren.Shared.DisplayProperties
 		private bool FastenerIsAll => (int)ContainedProperties.PreferredFastener == FastenerTypeAllValue;
 
 		[Browsable(false)]
-		public bool IsDordatixMaterial => ((Daldaren.Materials.MaterialSelectionBase)containedProperties.Material).SelectedInventoryMaterial.Manufacturer.ID == MaterialManufacturers.BoiseID;
+		public bool IsDordatixMaterial => ((Daldaren.Materials.MaterialSelectionBase)containedProperties.Material)?.SelectedInventoryMaterial?.Manufacturer?.ID == MaterialManufacturers.BoiseID;
 
 		[Browsable(false)]
 		public bool DisplayMultiPlyConnectionDesignSection {
