@@ -195,12 +195,26 @@ namespace FloorSystems.FEMFloorSystems
                 dataGridView.Rows.Add(row3);
                 dataGridView.Rows[dataGridView.Rows.Count - 1].DividerHeight = 3;
             }
-            // Controls are bound to their properties before the radios are checked, so the
-            // keep-current handlers that fire here work against bound combos. At this point
-            // selectedSystem is the last system added, so those handlers act on that system.
+            // Controls are bound to their properties before the radios are checked, so any
+            // keep-current handler that fires here works against bound combos. At this point
+            // selectedSystem is the last system added, so the radios follow its stored choice.
             AttachControlsToProperties();
-            radioButtonKeepCurrentDecking.Checked = true;
-            radioButtonKeepCurrentFraming.Checked = true;
+            if (dialogProperties.ActiveSystemKeepCurrentMaterial(true))
+            {
+                radioButtonKeepCurrentDecking.Checked = true;
+            }
+            else
+            {
+                radioButtonReframeDecking.Checked = true;
+            }
+            if (dialogProperties.ActiveSystemKeepCurrentMaterial(false))
+            {
+                radioButtonKeepCurrentFraming.Checked = true;
+            }
+            else
+            {
+                radioButtonReframeFraming.Checked = true;
+            }
             foreach (String s in dialogProperties.ActiveSystemNotes)
             {
                 listBoxNotes.Items.Add(s);
@@ -967,7 +981,10 @@ namespace FloorSystems.FEMFloorSystems
             //
             // Draw the item text
             //
-            e.Graphics.DrawString(listBoxNotes.Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), e.Bounds);
+            using (SolidBrush brush = new SolidBrush(e.ForeColor))
+            {
+                e.Graphics.DrawString(listBoxNotes.Items[e.Index].ToString(), e.Font, brush, e.Bounds);
+            }
         }
 
         /// <summary>
