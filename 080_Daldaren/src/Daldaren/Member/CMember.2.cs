@@ -535,6 +535,7 @@ namespace Daldaren.Member
 						clipPlaneIDs.Add(modObj.PlaneID);
 					}
 				}
+				break;
 			}
 
 			return clipPlaneIDs;
