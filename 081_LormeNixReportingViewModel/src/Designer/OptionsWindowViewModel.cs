@@ -360,6 +360,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 							ViewModel.PageHeading = tag;
 							ViewModel.CustomizeVisibility = Visibility.Collapsed;
 							ViewModel.PopularVisibility = Visibility.Collapsed;
+							ViewModel.ConfigureVisibility = Visibility.Collapsed;
 							ViewModel.SystemVisibility = Visibility.Collapsed;
 							break;
 					}
