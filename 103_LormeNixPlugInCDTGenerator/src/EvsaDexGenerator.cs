@@ -144,6 +144,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 		        sfDialog.networkPath = networkDataPath.ToString() + @"\Reports";
                 sfDialog.dialogJob = ijpe.Job;
 		        sfDialog.ShowDialog();
+		        sfDialog.Dispose();
 	        }
 	        catch (Exception ex)
 	        {
