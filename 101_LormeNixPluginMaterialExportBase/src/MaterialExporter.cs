@@ -106,6 +106,7 @@ namespace LormeNix.Plugin.MaterialExportBase
                     Daldaren.Shared.DisplayProperties.WindowWrapper.ShowAndSetFocus(Daldaren.Shared.DisplayProperties.WindowWrapper.ParentWindow);
                 }
                 Status.ShowDialog();
+                Status.Dispose();
             }
             catch (Exception ex)
             {
