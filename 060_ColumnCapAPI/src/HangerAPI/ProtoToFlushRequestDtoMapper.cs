@@ -23,11 +23,11 @@ namespace ColumnCapAPI.HangerAPI
         /// becomes 9.5 in before the 5-place round.
         /// </summary>
         private const double TD_METERS2INCHES = 39.37007874015748;
-        private const double TD_LBSTONEWTONS = 4.448216816918908;
+        private const double TD_LBSTONEWTONS = 9.80665 * 0.45359237;
         /// <summary>
         /// Newtons to pounds, the inverse of TD_LBSTONEWTONS; 4448.22 N gives about 1000 lbs.
         /// </summary>
-        private const double TD_NEWTONSTOLBS = 0.22480918560364999;
+        private const double TD_NEWTONSTOLBS = 1 / TD_LBSTONEWTONS;
         /// <summary>
         /// 180/π; 0.7854 rad (45°) becomes 45.0 after rounding to one decimal.
         /// </summary>
