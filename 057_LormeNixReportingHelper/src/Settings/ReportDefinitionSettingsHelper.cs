@@ -227,7 +227,8 @@ namespace LormeNix.Reporting.Helper.Settings
                 {
                     // The supplied definition is reused here to build the inherited scheme
                     // settings, so it must describe the report's definition.
-                    optionalInheritedSettings = GetSettings(userId, report.ReportDefinition, reportDef, ReportingSettingsOwnerType.Scheme);
+                    if (report.ReportDefinition != null)
+                        optionalInheritedSettings = GetSettings(userId, report.ReportDefinition, reportDef, ReportingSettingsOwnerType.Scheme);
                     lormeNixDefaultSettings = report.ReportSettings;
                     lormeNixDefaultCriSettings = report.CustomReportItemSettings;
                 }
