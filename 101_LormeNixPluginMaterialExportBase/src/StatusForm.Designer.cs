@@ -140,10 +140,10 @@ namespace LormeNix.Plugin.MaterialExportBase
         public void IncrementProgressBar(int count, int totalCount, string status)
         {
             progressBar.Maximum = totalCount;
-            if (progressBar.Value >= totalCount - 1)
+            if (count >= totalCount)
                 progressBar.Value = totalCount;
             else
-                progressBar.Value++;
+                progressBar.Value = count;
             statusLabel.Text = status;
             Application.DoEvents();
         }
