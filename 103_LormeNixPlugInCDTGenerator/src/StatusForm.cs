@@ -328,16 +328,15 @@ namespace LormeNix.PlugIn.CDTGenerator
         public void incrementProgressBar(int count, int totalCount, string status)
         {
             progressBar.Maximum = totalCount;
-            // Once the bar reaches totalCount - 1 it is pinned to the maximum instead of being
-            // incremented. Setting Value above Maximum would throw. The count argument is not
-            // used, so progress advances by one per event, whatever count is reported.
-            if (progressBar.Value >= (totalCount - 1))
+            // A count at or past totalCount pins the bar to the maximum. Setting Value above
+            // Maximum would throw.
+            if (count >= totalCount)
             {
                 progressBar.Value = totalCount;
             }
             else
             {
-                progressBar.Value++;
+                progressBar.Value = count;
             }
             statusLabel.Text = status;
 
