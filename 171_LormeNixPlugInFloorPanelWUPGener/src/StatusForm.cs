@@ -166,21 +166,20 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
         }
 
         /// <summary>
-        /// The bar advances one step per event whatever count says, and Maximum is reset to
-        /// totalCount on every call. With totalCount 10 it steps 1, 2 ... 9, then snaps to 10 and
-        /// stays there.
+        /// The bar shows count, capped at totalCount, and Maximum is reset to totalCount on every
+        /// call, so a count of 0 empties it again for the next export.
         /// </summary>
         public void incrementProgressBar(int count, int totalCount, string status)
         {
             _progressBar.Maximum = totalCount;
 
-            if (_progressBar.Value >= totalCount - 1)
+            if (count >= totalCount)
             {
                 _progressBar.Value = totalCount;
             }
             else
             {
-                _progressBar.Value += 1;
+                _progressBar.Value = count;
             }
             _lblStatus.Text = status;
             // Export runs on the UI thread, so DoEvents is what lets the bar and label repaint
