@@ -117,6 +117,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 // ShowDialog blocks until the dialog closes, so the writing runs while the dialog
                 // is open.
                 form.ShowDialog();
+                form.Dispose();
             }
             catch (Exception ex)
             {
