@@ -128,8 +128,8 @@ namespace Suite.Tests
             Assert.Empty(StreamUtil.StreamToByteArray(stream));
             Assert.Empty(StreamUtil.StreamToByteArray(null));
             Assert.Empty(StreamUtil.StreamToByteArray(new FailingStream { Capacity = 4 }));
-            // A type that is no protocol-buffer contract cannot be written: the result is empty.
-            Assert.Empty(StreamUtil.SerializeToByteArray(new object()));
+            // A type that is no protocol-buffer contract cannot be written: the failure reaches the caller.
+            Assert.Throws<InvalidOperationException>(() => StreamUtil.SerializeToByteArray(new object()));
         }
 
         [Fact]

@@ -143,6 +143,15 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void A_bearing_with_connecting_entities_differs_from_one_without()
+        {
+            var connected = new Bearing(10, 4, 2, BearingFixity.Continuous, BearingLocation.Right) { ConnectingEntityIDs = new[] { Guid.NewGuid() } };
+            var unconnected = new Bearing(10, 4, 2, BearingFixity.Continuous, BearingLocation.Right);
+
+            Assert.False(connected.Equals(unconnected));
+        }
+
+        [Fact]
         public void The_material_choice_maps_to_its_text_and_back()
         {
             string userDefined = Bearing.MapBearingMaterialChoiceTypeEnumToString(BearingMaterialChoiceTypeEnum.UserDefined);

@@ -92,5 +92,60 @@ namespace Suite.Tests
             Assert.False(Saw.TrimMitre(one, Board(100, 0)));
             Assert.Equal(0f, one.ExtractAllPoints().Cast<Point3D>().Min(p => p.X), 3);
         }
+
+        [Fact]
+        public void AMembersCutsAndClipPlanesAreListedOncePerEnd()
+        {
+            Assert.NotNull(Daldaren.Shared.UnitsFactory.DefaultInstance);
+            IMember board = Board(100, 0, plies: 2);
+            // Each uncut ply lists its square start face with the start cuts, as with the end cuts.
+            Assert.Equal(2, board.StartCutPoints.Count);
+            Assert.Equal(2, board.EndCutPoints.Count);
+
+            // A plane across both plies near the end trims them; the plane is one clip.
+            var error = Daldaren.LocalizedStrings.Strings.ID.E_BadClipToPlane;
+            Assert.True(board.ClipToPlane(new Plane3D(1, 0, 0.1f, -90), Guid.NewGuid(), 0, FaceType.EndEnd, false, false, ref error));
+            Assert.Single(board.GetClipPlanes());
+            Assert.Single(board.GetClipPlaneIDs());
+
+            // A copy of a member's lines keeps the cut chosen at each end.
+            MemberInfo info = new MemberInfo(new LineSeg(new FPoint(0, 0), new FPoint(100, 0)));
+            info.SelectedCutIndex(1, 1);
+            Assert.Equal(1, new MemberInfo(info).SelectedCutIndex(1));
+        }
+
+        [Fact]
+        public void ATwoPlyMemberBuiltFromItsOutlineAwayFromTheOriginHasItsPliesSideBySide()
+        {
+            Assert.NotNull(Daldaren.Shared.UnitsFactory.DefaultInstance);
+            // A 100 x 1.5 side outline from x = 10, each ply 3.5 deep, its axis starting at x = 10.
+            Point3DArray outline = new Point3DArray();
+            foreach (float[] p in new[] { new[] { 10f, 0f }, new[] { 10f, 1.5f }, new[] { 110f, 1.5f }, new[] { 110f, 0f } })
+                outline.Add(new Point3D(p[0], 0, p[1]));
+            ArrayList faces = new ArrayList { FaceType.EndStart, FaceType.Top, FaceType.EndEnd, FaceType.Bottom };
+            IMember member = MemberFactory.NewInstance(outline, faces, 3.5f, new Point3D(10, 0, 0), new Point3D(11, 0, 0), new Point3D(10, 0, 1), 2);
+
+            // The second ply spans the same length as the first, not one more axis offset along.
+            float[] starts = Enumerable.Range(0, 2).Select(ply => member.GetPolygonNFromFace(FaceType.Top, ply).Points.Min(q => q.X)).ToArray();
+            Assert.Equal(starts[0], starts[1], 3);
+        }
+
+        [Fact]
+        public void VolumeSegmentsCrossingSymmetricallyMeetAndAWallAt45DegreesHasItsArea()
+        {
+            Assert.NotNull(Daldaren.Shared.UnitsFactory.DefaultInstance);
+            var x = LormeNix.Volume.Segment.Create(new LormeNix.Volume.Point(-1, 0, 0), new LormeNix.Volume.Point(1, 0, 0));
+            var y = LormeNix.Volume.Segment.Create(new LormeNix.Volume.Point(0, -1, 0), new LormeNix.Volume.Point(0, 1, 0));
+            LormeNix.Volume.Point meet = LormeNix.Volume.Segment.NearestPoint(x, y);
+            Assert.NotNull(meet);
+            Assert.Equal(0, meet.X, 6);
+            Assert.Equal(0, meet.Y, 6);
+
+            // A 1-high wall along x = -y, sqrt(2) long: its plane's normal has equal X and Y parts.
+            var corners = new[] { new LormeNix.Volume.Point(0, 0, 0), new LormeNix.Volume.Point(1, -1, 0),
+                new LormeNix.Volume.Point(1, -1, 1), new LormeNix.Volume.Point(0, 0, 1) };
+            LormeNix.Volume.Plane wall = LormeNix.Volume.Plane.Create(corners[0], corners[1], corners[2]);
+            Assert.Equal(Math.Sqrt(2), Math.Abs(wall.Area(corners)), 6);
+        }
     }
 }

@@ -101,5 +101,53 @@ namespace Suite.Tests
             // Skus with an X are dropped from the catalog.
             Assert.Null(ColumnCapHelper.GetSimpsonColumnCap("ECC44X", ColumnCapModel.CapTypeEnum.End_Cap, false));
         }
+
+        [Fact]
+        public void ColumnCapsHoldSideBeamLoadsAndSizesWithinTheirLimits()
+        {
+            // CCT44 carries 5000 lb (about 22241 N) on its side beam and 14000 lb (about 62275 N) in all.
+            ColumnCapInputModel TCap(double sideBeamLoadNewtons)
+            {
+                var input = EndCap(20000);
+                input.columnCapType = ColumnCapModel.CapTypeEnum.T_Cap;
+                input.Members.Add(new Member { position = Member.MemberPosition.Side_Beam_A, productClass = Member.MemberMaterial.Beam_VersaLam, plies = 2, width = 0.04445, depth = 0.3016, load = sideBeamLoadNewtons });
+                return input;
+            }
+            Assert.Equal("CCT44", Assert.Single(ColumnCapHelper.GetSimpsonColumnCaps(TCap(20000))).Sku);
+            Assert.Empty(ColumnCapHelper.GetSimpsonColumnCaps(TCap(30000)));
+            // A size from Min up to Max fits, one above Max does not.
+            var range = new ColumnCapModel.GeometryModel.Dimension(0.0889, 0.08, 0.1);
+            Assert.True(range.IsValid(0.09));
+            Assert.False(range.IsValid(0.12));
+        }
+
+        [Fact]
+        public void HangerRunnerTakesAnotherFolderWhenTheDefaultOneIsMissing()
+        {
+            // No Simpson folder stands under bin/bin here, the default the runner looks for.
+            string folder = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "simpson-" + System.Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                ColumnCapAPI.HangerAPI.SimpsonHangerRunner.Initialize(folder);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder);
+            }
+        }
+
+        [Fact]
+        public void HangerApiPassesNoErrorBodyOrTokenOnAndGivesLoadsInNewtons()
+        {
+            // The stand-in answers an unknown token with 401 and an error body.
+            Assert.Equal(string.Empty, SimpsonAPI.GenericAPIResponse("gws/pbs/data", token: "unknown-token"));
+            // Nothing listens on port 1, so the call fails; the text names the request, not the token.
+            string failure = SimpsonAPI.GenericAPIResponse("http://127.0.0.1:1/gws/pbs/data", token: "secret-token");
+            Assert.Contains("127.0.0.1:1/gws/pbs/data", failure);
+            Assert.DoesNotContain("secret-token", failure);
+            // A hanger's capacity goes from pounds to newtons at 4.4482216152605 N/lb.
+            var hanger = ColumnCapAPI.HangerAPI.SimpsonOutputToProtoMapper.ToProto(new ColumnCapAPI.HangerAPI.SimpsonDtos.DaltatoHgrOut6Dto { load = 1000 });
+            Assert.Equal(4448.2216152605, hanger.capacities.maxLoad, 6);
+        }
     }
 }

@@ -51,11 +51,11 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void SelectAndExecuteTestReturnsMinusOne_SkippingUnknownNamesAndLoggingABadFile()
+        public void SelectAndExecuteTestReturnsZero_SkippingUnknownNames_AndMinusOneLoggingABadFile()
         {
             string unknown = WriteSettings("<LoadTestMultiple><TestName name=\"NoSuchTest\"/><TestName name=\"Import Model\"/></LoadTestMultiple>");
 
-            Assert.Equal(-1, new ManagementLoadTest().SelectAndExecuteTest(unknown));
+            Assert.Equal(0, new ManagementLoadTest().SelectAndExecuteTest(unknown));
             Assert.Equal(-1, new ManagementLoadTest().SelectAndExecuteTest(WriteSettings("<Other/>")));
         }
     }

@@ -128,7 +128,8 @@ namespace Suite.Tests
             public ILoadingContainer Loads { get; set; } = new Loads();
             public IEnumerable<ISupport> Supports { get; set; }
             public IProduct DefaultProduct { get; } = new Product();
-            public IEnumerable<IProduct> ConsiderList => new[] { DefaultProduct };
+            public IProduct[] OtherProducts { get; set; } = { };
+            public IEnumerable<IProduct> ConsiderList => new[] { DefaultProduct }.Concat(OtherProducts);
             public float Length(LengthMeasurementUnit unit) => UnitsAPI.Convert(SpanFeet, LengthMeasurementUnit.Feet, unit);
             public bool FullySupported => false;
             public bool OverrideCantileverLimitations => false;
@@ -327,6 +328,23 @@ namespace Suite.Tests
             }
         }
 
+        [Fact]
+        public void SendingTwoProductsToCalcWebLeavesTheNextDesignToTheDesignRules()
+        {
+            // Each product of the member goes out as a payload of its own, named from the
+            // member's report details.
+            var beam = TwelveFootBeam();
+            beam.OtherProducts = new IProduct[] { new Product() };
+            var members = new List<KeyValuePair<IMemberPayload, ReportDetails>> { new KeyValuePair<IMemberPayload, ReportDetails>(beam, new ReportDetails(null, Report())) };
+            var engine = new BCMemberDesignEngine();
+            engine.SendToCalcWeb(members, null, 1007, 5, 9, "http://127.0.0.1:" + FreePort() + "/", "Garage.bcc");
+
+            // The send's own rules (no single bearing) do not stay on for a later design.
+            var single = new Beam { Supports = new[] { Wall(0f) } };
+            var solution = SolutionOf(engine.DesignMember(single), single);
+            Assert.DoesNotContain(solution.Notes, n => n.Text.Contains("Send To Calc"));
+        }
+
         private static DesignSelectionModelView PrintSelection(Beam beam)
         {
             // What DisplayMemberReports hands to the print window: the model of the designs to
@@ -364,6 +382,24 @@ namespace Suite.Tests
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(bytes, 0, 4));
             using (var document = PdfSharpCore.Pdf.IO.PdfReader.Open(new MemoryStream(bytes), PdfSharpCore.Pdf.IO.PdfDocumentOpenMode.Import))
                 Assert.Equal(1, document.PageCount);
+        }
+
+        [Fact]
+        public void ThePrintSelectionsFoldersCheckWhenEmptyAndHideUnderACollapsedAncestor()
+        {
+            var level = new FolderViewModel("Level 1");
+            var beams = new FolderViewModel("Floor Beams");
+            var girders = new FolderViewModel("Girders");
+            level.AddFolder(beams);
+            beams.AddFolder(girders);
+
+            // Checking a folder whose subfolders hold no design checks them all.
+            level.IsChecked = true;
+            Assert.Equal(new bool?[] { true, true, true }, new[] { level.IsChecked, beams.IsChecked, girders.IsChecked });
+
+            // A folder under a collapsed one is hidden although its own parent stays open.
+            level.IsExpenderOpened = false;
+            Assert.False(girders.IsRowVisible);
         }
 
         [Fact]

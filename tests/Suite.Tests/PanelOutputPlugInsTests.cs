@@ -92,5 +92,25 @@ namespace Suite.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void VirtekPnlNumbersTakeAPointWhateverTheCulture()
+        {
+            string bin = Path.GetDirectoryName(typeof(PanelOutputPlugInsTests).Assembly.Location);
+            Type builderType = System.Reflection.Assembly.LoadFrom(Path.Combine(bin, "LormeNix.Plugin.PanelLineVirtekGenerator.dll"))
+                .GetType("LormeNix.Plugin.PanelLineVirtekGenerator.VirtekPNLBuilder");
+            object builder = Activator.CreateInstance(builderType, new object[] { null });
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                builderType.GetMethod("AppendLineMember").Invoke(builder, new object[] { 0f, 0f, 2.5f, 0f, 1.5f, null });
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Contains("|2.5000|0.0000|", builder.ToString());
+        }
     }
 }

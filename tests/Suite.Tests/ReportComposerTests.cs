@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Xml;
 using LormeNix.Configuration;
 using LormeNix.Foundation.Utilities.Factory;
 using LormeNix.Infrastructure.BC;
@@ -11,6 +12,7 @@ using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
 using LormeNix.Reporting.BusinessLogic;
 using LormeNix.Reporting.BusinessManagers;
 using LormeNix.Reporting.ComposerModel;
+using LormeNix.Reporting.ComposerModel.Document;
 using LormeNix.Reporting.DataAccess;
 using Xunit;
 
@@ -64,6 +66,39 @@ namespace Suite.Tests
             finally
             {
                 File.Delete(ini);
+            }
+        }
+
+        // Issue 181: a clashing block name keeps its key free of illegal characters, and the merged
+        // code follows blocks added after it was read and is not doubled by a second merge.
+        [Fact]
+        public void MergedBlockCodeIsKeyedCleanAndRebuiltOnce()
+        {
+            var merger = new CodeMerger();
+            Assert.Equal("MyBlock", merger.AddBlockCodeItems("My Block", "Dim a As Integer", new List<string>(), null));
+            Assert.Equal("MyBlock1", merger.AddBlockCodeItems("My Block", "Dim b As Integer", new List<string>(), null));
+            Assert.DoesNotContain("Dim c", merger.Output);
+            merger.AddBlockCodeItems("Other", "Dim c As Integer", new List<string>(), null);
+            string merged = merger.Output;
+            Assert.Contains("Dim c", merged);
+            Assert.Equal(merged, merger.GetOutput());
+        }
+
+        // Issue 181: a margin flag set through its property is in the setting names and the hash,
+        // and an empty floating block in a saved report does not take its sibling's offsets.
+        [Fact]
+        public void MarginFlagsAndEmptyFloatingBlocksReadAsSaved()
+        {
+            var margins = new DynamicMarginsController { HasDynamicLeftMargin = true };
+            Assert.Equal(new[] { "LeftMargin" }, margins.SettingNames);
+            Assert.Equal(new DynamicMarginsController(margins).GetHashCode(), margins.GetHashCode());
+
+            using (XmlReader reader = XmlReader.Create(new StringReader("<FloatingBlocks><FloatingBlock/><FloatingBlock><FloatingTop>5pt</FloatingTop></FloatingBlock></FloatingBlocks>")))
+            {
+                reader.ReadToDescendant("FloatingBlock");
+                Assert.Equal("0pt", new FloatingBlock(null, reader).FloatingTop.NeutralSize);
+                reader.ReadToNextSibling("FloatingBlock");
+                Assert.Equal("5pt", new FloatingBlock(null, reader).FloatingTop.NeutralSize);
             }
         }
     }

@@ -36,5 +36,19 @@ namespace Suite.Tests
             var material = (IUserDefinedMaterial)display.ContainedProperties.Material.SelectedInstanceMaterial;
             Assert.Equal(new[] { 1f, 7.25f, 12f }, new[] { material.ActualWidth, material.ActualDepth, material.ProductWeight });
         }
+
+        // Issue 181: a fascia's copy keeps the orientation and alignment it was given.
+        [Fact]
+        public void ACopiedFasciaKeepsItsOrientationAndAlignment()
+        {
+            var fascia = new RoofFasciaProperties
+            {
+                IsGenericMaterial = true, Material = DesignMaterialSelection.NewGenericInstance(MaterialApplicationCategory.Fascia, 1.5f, 7.25f, 12f, 1),
+                Orientation = RoofBeamProperties.RoofBeamOrientation.Square, Alignment = RoofBeamProperties.RoofBeamAlignment.MatchSlope,
+            };
+            var copy = (RoofFasciaProperties)fascia.CreateCopy();
+            Assert.Equal(RoofBeamProperties.RoofBeamOrientation.Square, copy.Orientation);
+            Assert.Equal(RoofBeamProperties.RoofBeamAlignment.MatchSlope, copy.Alignment);
+        }
     }
 }
