@@ -82,9 +82,8 @@ namespace LormeNix.Materials.View
             EnumAccessor pax;
             if (!_propertyAccessors.TryGetValue(x.MaterialCategoryID, out pax))
             { 
-                // When neither category has an accessor this returns 1 for either argument order,
-                // so such pairs do not compare consistently.
-                return 1; 
+                // When neither category has an accessor the two materials rank equal.
+                return _propertyAccessors.ContainsKey(y.MaterialCategoryID) ? 1 : 0; 
             }
             EnumAccessor pay;
             if (!_propertyAccessors.TryGetValue(y.MaterialCategoryID, out pay))
@@ -164,15 +163,14 @@ namespace LormeNix.Materials.View
             string xval;
             if(!_matCatLookup.TryGetValue(x.MaterialCategoryID, out xval))
             {
-                // A material whose category is unknown compares equal to everything, which can
-                // leave the sort order unpredictable.
-                return 0;
+                // A material whose category is unknown sorts after the known ones.
+                return _matCatLookup.ContainsKey(y.MaterialCategoryID) ? 1 : 0;
             }
 
             string yval;
             if (!_matCatLookup.TryGetValue(y.MaterialCategoryID, out yval))
             {
-                return 0;
+                return -1;
             }
 
             if (this.SortDirection == SortDirection.Custom)

@@ -514,6 +514,7 @@ namespace Daldaren.Member
 						clipPlanes.Add(modObj.Plane);
 					}
 				}
+				break;
 			}
 
 			return clipPlanes;
@@ -534,6 +535,7 @@ namespace Daldaren.Member
 						clipPlaneIDs.Add(modObj.PlaneID);
 					}
 				}
+				break;
 			}
 
 			return clipPlaneIDs;
