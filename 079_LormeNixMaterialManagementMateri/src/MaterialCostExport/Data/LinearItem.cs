@@ -46,8 +46,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data {
                 /// </summary>
                 public override void ReadXml(XmlReader reader) {
                         _usage = ReadNullableAttribute<Usage>(reader, "Usage", Enum.TryParse);
-                        _stockLength = ReadNullableAttribute<float>(reader, "StockLength",
-                                (string s, out float v) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v) || float.TryParse(s, out v));
+                        _stockLength = ReadNullableAttribute<float>(reader, "StockLength", TryParseFloat);
 
                         base.ReadXml(reader);
                 }

@@ -188,7 +188,7 @@ namespace LormeNix.MaterialManagement.MaterialsAPI.MaterialCostExport.Data {
                 /// <summary>
                 /// Invariant text as now written, else the current culture's text of older files.
                 /// </summary>
-                private static bool TryParseFloat(String s, out float value) {
+                protected static bool TryParseFloat(String s, out float value) {
                         return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || float.TryParse(s, out value);
                 }
 
