@@ -170,6 +170,7 @@ namespace LormeNix.Reporting.ViewModel
             // Every parse starts clean, so switches from an earlier call do not leak into this
             // one.
             _canContinue = true;
+            _isLormeNixUser = false;
             _commandOption = CommandOption.None;
             _categories = string.Empty;
             _initialReportCategories = null;
