@@ -173,8 +173,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     NamedSelectFromValue chartSubType;
                     // The lookup key is the display name. A null value, for example from a cleared
-                    // combo box, throws here because a dictionary key cannot be null.
-                    if (_supportedChartSubTypes.TryGetValue(value, out chartSubType))
+                    // combo box, is not looked up because a dictionary key cannot be null.
+                    if (value != null && _supportedChartSubTypes.TryGetValue(value, out chartSubType))
                     {
                         ChartSubTypeExpression.Expression = chartSubType.Value.ToString();
                     }
@@ -205,7 +205,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 if (_paletteValue != value)
                 {
                     NamedSelectFromValue palette;
-                    if (_supportedPalettes.TryGetValue(value, out palette))
+                    if (value != null && _supportedPalettes.TryGetValue(value, out palette))
                     {
                         Palette.Expression = palette.Value.ToString();
                     }
@@ -278,7 +278,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             }
 
             // The series grouping editor stays null unless the first series grouping is dynamic,
-            // yet CreateChartCreationOptions, OnChartPropertyChanged and Validate all use it.
+            // and CreateChartCreationOptions, OnChartPropertyChanged and Validate allow for that.
             if (_designChart.SeriesGroupings.Count > 0 && _designChart.SeriesGroupings[0].DynamicSeries != null)
             {
                 DesignDynamicSeries dynamicSeries = _designChart.SeriesGroupings[0].DynamicSeries;
@@ -343,15 +343,18 @@ namespace LormeNix.Reporting.ViewModel.Designer
             chartProperties.Legend = Legend;
             chartProperties.Filters.AddRange(_filtersViewModel.Filters);
 
-            if (_chartProfile.UsesCategories)
+            if (_chartProfile.UsesCategories && _categoriesGroupingViewModel != null)
             {
                 // Pending grid edits are committed before the design items are read, or the last
                 // edits would be lost.
                 _categoriesGroupingViewModel.CommitChanges();
                 chartProperties.Categories = _categoriesGroupingViewModel.EditableGrouping.DesignItem as DesignDynamicCategories;
             }
-            _seriesGroupingViewModel.CommitChanges();
-            chartProperties.Series = _seriesGroupingViewModel.EditableGrouping.DesignItem as DesignDynamicSeries;
+            if (_seriesGroupingViewModel != null)
+            {
+                _seriesGroupingViewModel.CommitChanges();
+                chartProperties.Series = _seriesGroupingViewModel.EditableGrouping.DesignItem as DesignDynamicSeries;
+            }
             chartProperties.DataValues = _chartDataViewModel.ChartDataValues;
 
             return chartProperties;
@@ -394,7 +397,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 // first and the data view and series colour label then read its new state.
                 _chartProfile.RefreshData();
                 _chartDataViewModel.RefreshData();
-                _seriesGroupingViewModel.ColourLabel = _chartProfile.SeriesColourLabel;
+                if (_seriesGroupingViewModel != null)
+                {
+                    _seriesGroupingViewModel.ColourLabel = _chartProfile.SeriesColourLabel;
+                }
                 OnPropertyChanged("ChartProfile");
             }
         }
@@ -486,8 +492,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // Categories tab...will always be page 2 when visible
             if (_chartProfile.UsesCategories)
             {
-                if (!_categoriesGroupingViewModel.IsGroupingPopulated &&
-                    !_seriesGroupingViewModel.IsGroupingPopulated)
+                if ((_categoriesGroupingViewModel == null || !_categoriesGroupingViewModel.IsGroupingPopulated) &&
+                    (_seriesGroupingViewModel == null || !_seriesGroupingViewModel.IsGroupingPopulated))
                 {
                     string message = ReportingResourceHelper.GetResourceString("EditChartData_CategoryOrSeriesExprMustBeSet");
                     Errors.Add(new BrokenRule(Entity, "SeriesGroupingExpression", string.Format(message, _chartProfile.CategoryTabLabel, _chartProfile.SeriesTabLabel)));
@@ -501,7 +507,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // Series tab...will always be page 3 when visible
             else
             {
-                if (!_seriesGroupingViewModel.IsGroupingPopulated)
+                if (_seriesGroupingViewModel == null || !_seriesGroupingViewModel.IsGroupingPopulated)
                 {
                     string message = ReportingResourceHelper.GetResourceString("EditChartData_GroupExprMustBeSet");
                     Errors.Add(new BrokenRule(Entity, "SeriesGroupingExpression", String.Format(message, _chartProfile.SeriesTabLabel)));
