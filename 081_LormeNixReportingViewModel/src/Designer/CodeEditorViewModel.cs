@@ -304,10 +304,20 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 cp.ReferencedAssemblies.Add(designerModule.CodeModule);
             }
             cp.GenerateExecutable = false;
-            cp.GenerateInMemory = true;
+            cp.GenerateInMemory = false;
+            cp.OutputAssembly = cp.TempFiles.AddExtension("dll", false);
             cp.IncludeDebugInformation = false;
 
-            var results = provider.CompileAssemblyFromSource(cp, sourceBuilder.ToString());
+            CompilerResults results;
+            try
+            {
+                results = provider.CompileAssemblyFromSource(cp, sourceBuilder.ToString());
+            }
+            finally
+            {
+                provider.Dispose();
+                cp.TempFiles.Delete();
+            }
 
             if (results.Errors != null)
             {
