@@ -43,8 +43,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // empty.
             if (string.IsNullOrEmpty(deliveryDefinition.PrinterName))
             {
-                PrintDocument doc = new PrintDocument();
-                string defaultPrinterName = doc.PrinterSettings.PrinterName;
+                string defaultPrinterName;
+                using (PrintDocument doc = new PrintDocument())
+                {
+                    defaultPrinterName = doc.PrinterSettings.PrinterName;
+                }
 
                 if (!string.IsNullOrEmpty(defaultPrinterName) && _printQueueDescriptorMap.ContainsKey(defaultPrinterName))
                 {
