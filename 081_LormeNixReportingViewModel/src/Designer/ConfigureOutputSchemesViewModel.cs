@@ -499,7 +499,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     if (controlOptions.RestoreCatagory)
                     {
                         savedCategories = new List<SchemeCategory>();
-                        savedCategories.Add(controlOptions.OutputSchemeCatagory);
+                        if (controlOptions.OutputSchemeCatagory != null)
+                        {
+                            savedCategories.Add(controlOptions.OutputSchemeCatagory);
+                        }
                     }
                     this.RefreshCategories();
                     Guid schemeId = Guid.Empty;
