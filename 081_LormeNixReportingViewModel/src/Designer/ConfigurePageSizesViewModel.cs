@@ -125,8 +125,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         // Sizes without a standard name cannot be keys, so they are skipped.
                         if (pageMedia.PageMediaSizeName.HasValue)
                         {
-                            // Add throws if the printer reports the same media name twice.
-                            _availableStandardPageSizes.Add(pageMedia.PageMediaSizeName.Value, pageMedia);
+                            // If the printer reports the same media name twice, the last one is kept.
+                            _availableStandardPageSizes[pageMedia.PageMediaSizeName.Value] = pageMedia;
                         }
                     }
                 }
