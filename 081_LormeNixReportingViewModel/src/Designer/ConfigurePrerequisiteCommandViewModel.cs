@@ -123,9 +123,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 if (this._prerequisiteCommand != value)
                 {
                     this._prerequisiteCommand = value;
-                    // The notified property name carries a trailing space, so bindings on
-                    // PrerequisiteCommand do not match it.
-                    this.OnPropertyChanged("PrerequisiteCommand ");
+                    // The notified property name matches the property so bindings refresh.
+                    this.OnPropertyChanged("PrerequisiteCommand");
                 }
             }
         }
@@ -402,8 +401,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                             else
                             {
                                 // A report without settings starts from an empty map; ownerRange
-                                // entries are then indexed into it, which requires those keys to
-                                // exist.
+                                // entries missing from it are filled in below.
                                 reportSettings = new Dictionary<ReportingSettingsOwnerType, ReportDefinitionSettings>();
                             }
                         }
@@ -426,8 +424,21 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                             foreach (ReportingSettingsOwnerType ownerType in ownerRange)
                             {
-                                // Each owner type receives the same group objects from one store.
-                                reportSettings[ownerType].AddGroups(commandOnlySettingsStore.Groups);
+                                // Each owner type present receives the same group objects from one
+                                // store; a missing owner type gets a store of its own.
+                                if (reportSettings.ContainsKey(ownerType))
+                                {
+                                    reportSettings[ownerType].AddGroups(commandOnlySettingsStore.Groups);
+                                }
+                                else
+                                {
+                                    reportSettings[ownerType] = ReportDefinitionSettingsHelper.CreateSingleGroupSettings(
+                                        commandThumbprint,
+                                        ReportingResourceHelper.GetResourceString("PrerequisiteCommandSettings_GroupType"),
+                                        settingsManager,
+                                        null,
+                                        ReportingResourceHelper.GetResourceString("PrerequisiteCommandSettings_DisplayName"));
+                                }
                             }
                         }
 
