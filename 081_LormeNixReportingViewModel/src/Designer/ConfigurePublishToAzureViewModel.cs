@@ -278,6 +278,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			_keyError = null;
 			_containerError = null;
 			_folderError = null;
+			foreach (string propertyName in new[] { "ConnectionString", "AccountName", "AccountKey", "Container", "RootFolder" })
+			{
+				ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));
+			}
 		}
 
 		/// <summary>
@@ -297,7 +301,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			{
 				// Considered valid characters are numbers, lower case letters, and the dash character.
 				// Letters are valid if they are lower case.
-				if (!char.IsDigit(c) && (c != '-' && (!char.IsLetter(c) || !char.IsLower(c))))
+				if ((c < '0' || c > '9') && (c != '-' && (c < 'a' || c > 'z')))
 				{
 					return true;
 				}
