@@ -369,9 +369,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
             _isParentList = _dataRegion is DesignList;
             _isFieldsFiltered = ReportDesignerSettings.Instance.EnableDataSetFieldsFilter;
             _hasOrderedAvailableFields = ReportDesignerSettings.Instance.SortDataSetFieldsAlphabetically;
-            // Subscribed so another open view changing the sort setting updates this one; nothing
-            // here unsubscribes, so the settings singleton keeps this instance alive.
-            ReportDesignerSettings.Instance.PropertyChanged += OnSortFieldsPropertyChanged;
+            // Subscribed so another open view changing the sort setting updates this one; the
+            // subscription is weak, so the settings singleton does not keep this instance alive.
+            PropertyChangedEventManager.AddHandler(ReportDesignerSettings.Instance, OnSortFieldsPropertyChanged, "SortDataSetFieldsAlphabetically");
             // Setting through the property rather than the field runs UpdateFields and assigns the
             // region's data set name.
             SelectedDataSet = (_dataSets.Count > 0) ? _dataSets[0] : null;
