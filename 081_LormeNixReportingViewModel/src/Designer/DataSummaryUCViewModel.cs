@@ -49,7 +49,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         public DataSummaryUCViewModel(DesignerMainViewModel designerMainViewModel, bool isInToolWindow)
         {
             this._designerMainViewModel = designerMainViewModel;
-            ReportDesignerSettings.Instance.PropertyChanged += OnSortFieldsPropertyChanged;
+            PropertyChangedEventManager.AddHandler(ReportDesignerSettings.Instance, OnSortFieldsPropertyChanged, string.Empty);
             this._designReportPropertyChanged = OnDesignReportPropertyChanged;
             this._sortDataSetFields = ReportDesignerSettings.Instance.SortDataSetFieldsAlphabetically;
             this._allowedContextTypesText = ReportingResourceHelper.GetResourceString("DataSummaryUCViewModel_ReportAllowedContextText");
@@ -1163,9 +1163,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         {
                             bool changePrimaryContextType = false;
 
-                            // An empty set resets primary to None. A single type becomes primary.
-                            // If several types are chosen, primary is kept when it is still in the
-                            // set and cleared otherwise.
+                            // An empty set, which allows every supported type, keeps the primary.
+                            // A single type becomes primary. If several types are chosen, primary
+                            // is kept when it is still in the set and cleared otherwise.
                             if (viewModel.SelectedContextTypes == null || viewModel.SelectedContextTypes.Count == 0)
                             {
                                 changePrimaryContextType = true;
