@@ -173,6 +173,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                         if (x == null)
                         {
+                            retval = true;
                             MessageBox.Show(WindowHelper.GetActiveWindow(), ReportingResourceHelper.GetResourceString("DatabaseExportViewModel_SuccessMessage"), ReportingResourceHelper.GetResourceString("MessageBox_Reporting_Title"), MessageBoxButton.OK, MessageBoxImage.Information);
                         }
                         else
@@ -366,7 +367,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         // If there are children whose status is indeterminate, then ensure by default the value is not zero
                         if (isIndeterminate)
                         {
-                            selectCount = Math.Max(selectCount, 1);
+                            selectCount = _selectableChildren > 1 ? Math.Max(selectCount, 1) : -1;
                         }
                     }
                     
@@ -754,8 +755,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 AddExportEntities(ManagerBCMapper.Instance.GetManagerBC<ReportingSettingsManagerBC, ReportingSettings>().GetDefaultSettings());
             }
 
-            // The translations entry is always added, whatever the user selected.
-            _exportItems.Add(new ExportKey(typeof(EntityTranslations), ReportingConstants.PackageTranslationsId));
+            // The translations entry is added whenever anything else is selected.
+            if (_exportItems.Count > 0)
+            {
+                _exportItems.Add(new ExportKey(typeof(EntityTranslations), ReportingConstants.PackageTranslationsId));
+            }
 
             if (_exportItems.Count < 1)
             {
