@@ -102,8 +102,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 		#region Private / protected methods
 
         /// <summary>
-        /// The settings list can get the same key added twice if collapse is raised again. Remove
-        /// only deletes one occurrence.
+        /// The settings list holds each collapsed key once, so a repeated collapse adds nothing.
         /// </summary>
         protected override void OnPropertyChanged(PropertyChangedEventArgs e)
         {
@@ -113,7 +112,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			{
 				if (IsExpanded)
 					ReportDesignerSettings.Instance.CollapsedDesignItemCategories.Remove(_displayNameKey);
-				else
+				else if (!ReportDesignerSettings.Instance.CollapsedDesignItemCategories.Contains(_displayNameKey))
 					ReportDesignerSettings.Instance.CollapsedDesignItemCategories.Add(_displayNameKey);
 			}
         }
