@@ -1126,7 +1126,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         int lastItemIndex = 1;
                         foreach (var pair in _selectFromValues.Values)
                         {
-                            if (pair.Value.Equals(Value))
+                            if (Object.Equals(pair.Value, Value))
                                 break;
 
                             ++lastItemIndex;
@@ -1297,6 +1297,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         public virtual void ReleaseEvents()
         {
             _propertyDescriptor.RemoveValueChanged(_designItem, RefreshPropertyValue);
+            _designItem.PropertyChanged -= OnParentDesignItemChanged;
             _viewModel = null;
         }
 
@@ -1323,9 +1324,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             _overrideHintTextPropertyName = propertyName;
             // The item's PropertyChanged handler is attached only when an override value exists.
-            // It is never detached here, and repeated calls attach it again.
+            // It is attached at most once and is detached in ReleaseEvents.
             if (TryUpdateOverriddenHintText())
             {
+                _designItem.PropertyChanged -= OnParentDesignItemChanged;
                 _designItem.PropertyChanged += OnParentDesignItemChanged;
             }
             else
