@@ -24,8 +24,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         public Boolean OnComponentChanging()
         {
-            // Returning false reports that the component may not be changed through this context.
-            return false;
+            // Returning true reports that the component may be changed through this context.
+            return true;
         }
 
         public IContainer Container
