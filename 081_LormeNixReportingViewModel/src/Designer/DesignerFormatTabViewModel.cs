@@ -1142,9 +1142,12 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     }
                 }
 
-                using (RecordChange())
+                if (minValue < Double.MaxValue)
                 {
-                    ViewModel._heightProperty.Value = minStringValue;
+                    using (RecordChange())
+                    {
+                        ViewModel._heightProperty.Value = minStringValue;
+                    }
                 }
             }
         }
@@ -1182,9 +1185,12 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     }
                 }
 
-                using (RecordChange())
+                if (minValue < Double.MaxValue)
                 {
-                    ViewModel._widthProperty.Value = minStringValue;
+                    using (RecordChange())
+                    {
+                        ViewModel._widthProperty.Value = minStringValue;
+                    }
                 }
             }
         }
