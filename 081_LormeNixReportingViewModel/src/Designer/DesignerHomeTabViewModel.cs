@@ -971,8 +971,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 case "PropertyModelItemsChanged":
                     // A selection change replaces every property model. Each button state is
-                    // rebuilt from the new models. The named-style model is handled last, and it
-                    // detaches its handler from the previous model first.
+                    // rebuilt from the new models, and each handler is detached from the previous
+                    // model first. The named-style model is handled last.
                     DefineFontStyleButtonState();
                     DefineForegroundButtonState();
                     DefineBackgroundButtonState();
@@ -1108,7 +1108,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             if (propertyModel != null && e.PropertyName == "Value")
             {
                 // An empty font family shows as no selection, not as an empty name.
-                if (string.IsNullOrEmpty(propertyModel.Value.ToString()))
+                if (propertyModel.Value == null || string.IsNullOrEmpty(propertyModel.Value.ToString()))
                 {
                     SelectedFontFamily = null;
                 }
@@ -1127,9 +1127,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 string fontsize = "";
                 if (propertyModel.Value != null && !string.IsNullOrEmpty(propertyModel.Value.ToString()))
                 {
-                    // The text is read from the field, which is expected to hold the same model
-                    // that raised the event.
-                    fontsize = _fontSize.Value.ToString();
+                    // The text is read from the model that raised the event.
+                    fontsize = propertyModel.Value.ToString();
                 }
 
                 UpdateFontSizeValue(fontsize);
@@ -1401,6 +1400,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         void DefineFontStyleButtonState()
         {
+            if (_fontStyle != null) _fontStyle.PropertyChanged -= OnFontStyleChange;
             this.DesignerMainViewModel.TryGetItemPropertyModel("DesignerModel_CategoryName_Text", "DesignerModel_PropertyName_FontStyle", typeof(DesignExpression), out _fontStyle);
             this.IsItalicButtonChecked = false;
             if (_fontStyle != null)
@@ -1416,6 +1416,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         void DefineForegroundButtonState()
         {
+            if (_foregroundColour != null) _foregroundColour.PropertyChanged -= OnColourChange;
             this.DesignerMainViewModel.TryGetItemPropertyModel("DesignerModel_CategoryName_Text", "DesignerModel_PropertyName_Color", typeof(DesignExpression), out _foregroundColour);
             
             if (_foregroundColour != null)
@@ -1426,6 +1427,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         void DefineBackgroundButtonState()
         {
+            if (_backgroundColour != null) _backgroundColour.PropertyChanged -= OnBackgroundColourChange;
             this.DesignerMainViewModel.TryGetItemPropertyModel("DesignerModel_CategoryName_Background", "DesignerModel_PropertyName_BackgroundColor", typeof(DesignExpression), out _backgroundColour);
             
             if (_backgroundColour != null)
@@ -1436,6 +1438,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         void DefineBoldButtonState()
         {
+            if (_fontWeight != null) _fontWeight.PropertyChanged -= OnFontWeightChanged;
             this.DesignerMainViewModel.TryGetItemPropertyModel("DesignerModel_CategoryName_Text", "DesignerModel_PropertyName_FontWeight", typeof(DesignExpression), out _fontWeight);
             this.IsBoldButtonChecked = false;
             if (_fontWeight != null)
@@ -1457,6 +1460,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         void DefineTextDecorationButtonsState()
         {
+            if (_textDecoration != null) _textDecoration.PropertyChanged -= OnTextDecorationChanged;
             this.DesignerMainViewModel.TryGetItemPropertyModel("DesignerModel_CategoryName_Text", "DesignerModel_PropertyName_TextDecoration", typeof(DesignExpression), out _textDecoration);
             string propertyValue = "";
 
@@ -1475,6 +1479,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         
         void DefineTextAlignmentButtonsState()
         {
+            if (_textAlignment != null) _textAlignment.PropertyChanged -= OnTextAlignmentChanged;
             this.DesignerMainViewModel.TryGetItemPropertyModel("DesignerModel_CategoryName_Text", "DesignerModel_PropertyName_TextAlign", typeof(DesignExpression), out _textAlignment);
             string propertyValue = "";
 
@@ -1493,6 +1498,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         void DefineVerticalAlignmentButtonsState()
         {
+            if (_verticalAlignment != null) _verticalAlignment.PropertyChanged -= OnVerticalAlignmentChanged;
             this.DesignerMainViewModel.TryGetItemPropertyModel("DesignerModel_CategoryName_Text", "DesignerModel_PropertyName_VerticalAlign", typeof(DesignExpression), out _verticalAlignment);
             string propertyValue = "";
 
@@ -1511,6 +1517,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         void DefineFontFamilyButtonState()
         {
+            if (_fontFamily != null) _fontFamily.PropertyChanged -= OnFontFamilyChanged;
             this.DesignerMainViewModel.TryGetItemPropertyModel("DesignerModel_CategoryName_Text", "DesignerModel_PropertyName_FontFamily", typeof(DesignExpression), out _fontFamily);
             this.SelectedFontFamily = null;
             
@@ -1530,6 +1537,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         void DefineFontSizeButtonState()
         {
+            if (_fontSize != null) _fontSize.PropertyChanged -= OnFontSizeChanged;
             this.DesignerMainViewModel.TryGetItemPropertyModel("DesignerModel_CategoryName_Text", "DesignerModel_PropertyName_FontSize", typeof(DesignExpression), out _fontSize);
             string propertyValue = "";
 
