@@ -241,12 +241,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
 					DesignerBackstageViewModel.AddReportingRecentDocuments(entity);
 					this.RefreshDataModels();
 
-					// Listeners are told about a creation or an update to match the entity's
-					// state, so open lists can add or refresh it.
-					if (isNewEntity)
-						ReportingUpdateManager.OnReportingEntityCreated(this, entity);
-					else
-						ReportingUpdateManager.OnReportingEntityUpdated(this, entity);
+					// Listeners are told about a creation, because the saved entity is new to the
+					// store, so open lists can add it.
+					ReportingUpdateManager.OnReportingEntityCreated(this, entity);
 
 					savedReport = true;
 				}
@@ -386,7 +383,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
 					// SaveAndClose skips re-running UpdateReportDefinition, which has already been
 					// done above.
-					SaveContext contextType = allowCancel ? SaveContext.Save : SaveContext.SaveAndClose;
+					SaveContext contextType = allowCancel ? SaveContext.SaveAndClose : SaveContext.SaveAndCloseNoCancel;
 
 					// The window closes if the save succeeds or if the user chose to discard in
 					// the error dialog.
