@@ -722,10 +722,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
                             // the same key appears twice, the first property model wins.
                             if (!_itemDataModelMap.ContainsKey(item))
                             {
-                                // This stores the child taken from the category itself, not the
-                                // merged child used for the key. For a merged entry the direct
-                                // cast requires that child to be a DesignItemPropertyModel.
-                                DesignItemPropertyModel dataModel = (DesignItemPropertyModel)categoryModel.Children[j];
+                                // This stores the property model used for the key, which for a
+                                // merged entry is its first child.
+                                DesignItemPropertyModel dataModel = itemPropertyModel;
                                 _itemDataModelMap.Add(item, dataModel);
                             }
                         }
