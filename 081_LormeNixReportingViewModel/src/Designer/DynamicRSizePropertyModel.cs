@@ -26,7 +26,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         public DynamicRSizePropertyModel(DesignerMainViewModel viewModel, IDataModel parentDataModel, PropertyDescriptor propertyDescriptor, BaseDesignItem designItem, int sequence)
             : base (viewModel, parentDataModel, propertyDescriptor, designItem, false, sequence)
         {
-            // The expression is captured once at construction; if the value is not a
+            // The expression is captured at construction and re-read on a value change; if the value is not a
             // DesignExpression, the paired fixed-size model is only ever set read-only on a
             // refresh and never on pairing.
             _expression = ValueCore as DesignExpression;
@@ -65,6 +65,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 // Without a usable expression the fixed-size model is treated as constant and set
                 // read-only.
+                _expression = ValueCore as DesignExpression;
                 bool isConstant = true;
                 if (_expression != null && _expression.IsValidExpression)
                 {
