@@ -678,7 +678,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     mergedExpr = current;
                 }
-                else if (!hasMultipleValues && original != expression)
+                else if (!hasMultipleValues && original != current)
                 {
                     hasMultipleValues = true;
                     mergedExpr = string.Empty;
