@@ -239,7 +239,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 if (_entity.DescriptionKey.Length > 250)
                 {
-                    this.Errors.Add(new BrokenRule(this._entity, "DisplayNameKey", nameof(ReportingResourceKey.ReportingRequiredPageSize_Error_ToManyCharacters), new string[] { 250.ToString(), string.Empty }));
+                    this.Errors.Add(new BrokenRule(this._entity, "DescriptionKey", nameof(ReportingResourceKey.ReportingRequiredPageSize_Error_ToManyCharacters), new string[] { 250.ToString(), string.Empty }));
                 }
             }
 
