@@ -938,7 +938,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // if the query has been updated since it was validated, then update the binding columns too
             if (this.IsCommandTextChanged)
             {
-                this.QueryColumns = new ListCollectionView(this.RefreshFields());
+                List<QueryColumn> refreshedColumns = this.RefreshFields();
+                this.QueryColumns = refreshedColumns != null ? new ListCollectionView(refreshedColumns) : null;
             }
 
             // External filtering is saved only when the command supports it and the user turned it
@@ -1099,6 +1100,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         private void PopulateSelectedQueryParameters(ICollection<DesignQueryParameter> initialQueryParameters)
         {
+            foreach (DesignQueryParameterDescriptor existingDescriptor in this.QueryParameters)
+            {
+                existingDescriptor.QueryParameter.Value.PropertyChanged -= OnQueryParameterPropertyChanged;
+            }
+
             this.QueryParameters.Clear();
 
             if (this._queryParametersView == null)
@@ -1424,7 +1430,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // configured.
             return this._isLormeNixDataSet && this._supportsConfigurableCategories &&
                    !String.IsNullOrEmpty(this._selectedCategory) && 
-                   (this._configurableCategories.Count == 0 || this._configurableCategories.Contains(this._selectedCategory));
+                   (this._configurableCategories == null || this._configurableCategories.Count == 0 || this._configurableCategories.Contains(this._selectedCategory));
         }
 
         private void ConfigureCustomResultSets(object parameter)
@@ -1856,8 +1862,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
         }
 
         /// <summary>
-        /// Returns true for any non-empty input, even when no character survives. For example "123"
-        /// yields an empty name, and GetUniqueName then uses that empty name as its base.
+        /// Returns false when no character survives. For example "123" yields no name, and
+        /// GetUniqueName then falls back to its default name.
         /// </summary>
         private static bool TryMakeValidParameterName(string displayName, out string parameterName)
         {
@@ -1920,7 +1926,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 }
             }
 
-            return true;
+            return parameterName.Length > 0;
         }
 
         private void ProcessOkCommand(object parameter)
