@@ -526,7 +526,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     windowsLoginConnection[windowsLoginConnection.Length - 1] == ']')
                 {
                     // We'll base the name off the name of the windows login; we'll chop off the leading '['
-                    string userName = windowsLoginConnection.Substring(1, windowsLoginConnection.Length - 1);
+                    string userName = windowsLoginConnection.Substring(1, windowsLoginConnection.Length - 2);
                     string baseName = SymbolHelper.MakeSymbolFromDisplayName(Path.GetFileNameWithoutExtension(userName));
                     _generatedName = GenerateDataSourceName(baseName);
                 }
