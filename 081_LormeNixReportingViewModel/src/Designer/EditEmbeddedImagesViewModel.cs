@@ -238,11 +238,12 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 }
                 catch (Exception ex)
                 {
-                    // Any read or MIME lookup failure is only traced, and no image is added.
+                    // Any read or MIME lookup failure is traced and shown to the user, and no image is added.
                     // Because the MIME lookup runs after the read, a failure there also discards
                     // the data.
                     imageData = null;
                     Trace.WriteLine(ex.Message);
+                    this.ShowExceptionMessage(ex);
                 }
 
                 if (imageData != null)
