@@ -123,6 +123,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 				{
 					_selectedEntityType?.UpdateSelectedLanguage(_selectedLanguage);
 					_selectedEntityType?.UpdateSelectedReferenceLanguage(_selectedReferenceLanguage);
+					_selectedEntityType?.RefreshFilter();
 				}
 			}
 		}
@@ -459,6 +460,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
 						entity.UpdateSelectedReferenceLanguage(language.Locale);
 					}
 				}
+			}
+
+			internal void RefreshFilter()
+			{
+				_sortedEntities?.Refresh();
 			}
 
 			internal void ClearNameConflicts()
