@@ -107,6 +107,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             _isParametersAndSettingsOrderAlphabetical = ReportDesignerSettings.Instance.SortParametersAndSettingsAlphabetically;
             _canExpressionTreeSearchExpandGroups = ReportDesignerSettings.Instance.CanExpressionTreeSearchExpandGroups;
             _isQueryParameterExpression = expression.TryFindAncestor(out DesignQueryParameter ignore);
+            _isPageMarginExpression = IsPageMarginExpression(expression);
             _isNoRowsMessage = false;
 
             InitialiseRichText();
@@ -1043,7 +1044,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // An empty required report-unit expression is stored as zero inches instead of empty
             // text.
             string expressionText = _expressionText;
-            if (String.IsNullOrEmpty(_expressionText) && _expression.IsRequiredReportUnitExpression())
+            if (String.IsNullOrEmpty(_expressionText) && _expression != null && _expression.IsRequiredReportUnitExpression())
             {
                 expressionText = RSize.Format(0, RSizeUnit.Inches);
             }
@@ -1104,7 +1105,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 }
             }
 
-            return _expression.ValidateExpression(ExpressionText);
+            return _expression?.ValidateExpression(ExpressionText);
         }
 
         /// <summary>
@@ -1617,7 +1618,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// </summary>
         private IList<ExpressionItemDescriptor> CreateFieldItemDescriptors()
         {
-            if (HideFieldsAndAggregateFunctions)
+            if (HideFieldsAndAggregateFunctions || _expression == null)
             {
                 return new ExpressionItemDescriptor[0];
             }
@@ -1653,7 +1654,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// </summary>
         private IList<ExpressionItemDescriptor> CreateParentFieldItemDescriptors()
         {
-            if (HideFieldsAndAggregateFunctions)
+            if (HideFieldsAndAggregateFunctions || _expression == null)
             {
                 return new ExpressionItemDescriptor[0];
             }
@@ -1780,7 +1781,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// </summary>
         private void CreateScopeItemsDescriptors(out IList<ExpressionItemDescriptor> scopedFieldItems, out IList<ExpressionItemDescriptor> scopeItems)
         {
-            if (HideFieldsAndAggregateFunctions)
+            if (HideFieldsAndAggregateFunctions || _expression == null)
             {
                 scopedFieldItems = new ExpressionItemDescriptor[0];
                 scopeItems = new ExpressionItemDescriptor[0];
@@ -2094,7 +2095,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             List<string> reportNames = new List<string>();
 
-            if (_expression.TryFindAncestor(out DesignReport report))
+            if (_expression != null && _expression.TryFindAncestor(out DesignReport report))
             {
                 foreach (DesignReportParameter repParam in report.DesignReportParameters.Items)
                 {
@@ -2111,7 +2112,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         private IList<ExpressionItemDescriptor> CreateReportParameterItemDescriptors()
         {
             // The report lookup starts at the expression's parent.
-            if (_expression.DesignParent.TryFindAncestor(out DesignReport report))
+            if (_expression != null && _expression.DesignParent.TryFindAncestor(out DesignReport report))
             {
                 List<ExpressionItemDescriptor> paramItems = new List<ExpressionItemDescriptor>();
 
@@ -2139,7 +2140,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         private IList<ExpressionItemDescriptor> CreateReportSettingItemDescriptors()
         {
-            if (_expression.DesignParent.TryFindAncestor(out DesignReport report) && report.ReportSettingDefinitions.Count > 0)
+            if (_expression != null && _expression.DesignParent.TryFindAncestor(out DesignReport report) && report.ReportSettingDefinitions.Count > 0)
             {
                 List<ExpressionItemDescriptor> settingItems = new List<ExpressionItemDescriptor>();
 
@@ -2177,7 +2178,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         private IList<ExpressionItemDescriptor> CreateCodeItemDescriptors()
         {
-            if (_expression.TryFindAncestor(out DesignReport report))
+            if (_expression != null && _expression.TryFindAncestor(out DesignReport report))
             {
                 List<ExpressionItemDescriptor> codeItems = new List<ExpressionItemDescriptor>();
 
@@ -2321,7 +2322,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         /// <returns></returns>
         private IList<ExpressionItemDescriptor> CreateNamedValueItemDescriptors()
         {
-            if (_expression.TryFindAncestor(out DesignReport report) &&
+            if (_expression != null && _expression.TryFindAncestor(out DesignReport report) &&
                 NamedValueSearcher.TryGetNamedValuesFromReport(report, out List<string> reportValues, out List<string> schemeValues))
             {
                 List<ExpressionItemDescriptor> namedValueItems = new List<ExpressionItemDescriptor>();
@@ -2352,7 +2353,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             List<string> constantValues = new List<string>();
 
-            if (_expression.IsEnumeration)
+            if (_expression != null && _expression.IsEnumeration)
             {
                 Type enumType = _expression.EnumerationTypeInfo;
 
@@ -2385,11 +2386,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     }
                 }
             }
-            else if (_expression.IsColour)
+            else if (_expression != null && _expression.IsColour)
             {
                 constantValues.AddRange(DesignerUtility.StaticLists.ColorList);
             }
-            else if (_expression.IsBoolean)
+            else if (_expression != null && _expression.IsBoolean)
             {
                 constantValues.Add(bool.TrueString);
                 constantValues.Add(bool.FalseString);
@@ -3074,7 +3075,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 }
 
                 // Loop around by searching through parent's children
-                for (int i = 0; i <= itemIndex; ++i)
+                for (int i = 0; i <= itemIndex && i < Children.Count; ++i)
                 {
                     if (Children[i].TextSearchDescendants(searchText, canExpand, initialItem, out bool searchHalted, out nextMatch) || searchHalted)
                     {
@@ -3519,7 +3520,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             // True only when the expression is the Value of its parent textbox. Other textbox
             // properties stay plain text.
-            return expr.DesignParent is DesignTextbox textbox && expr == textbox.Value;
+            return expr != null && expr.DesignParent is DesignTextbox textbox && expr == textbox.Value;
         }
 
         /// <summary>
@@ -3601,7 +3602,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
         private void InitialiseClasses()
         {
-            DesignModulesClasses modulesClasses = _expression.GetDesignReport()?.ModulesClasses;
+            DesignModulesClasses modulesClasses = _expression?.GetDesignReport()?.ModulesClasses;
 
             if (modulesClasses != null && modulesClasses.CodeModules.Count > 0)
             {
