@@ -435,7 +435,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 // may contain results from multiple result sets
                 foreach (SearchResult result in SearchResults)
                 {
-                    result.IsSelectedResultSet = (result.Command.DisplayName == chosenSelection.Command.DisplayName);
+                    result.IsSelectedResultSet = object.ReferenceEquals(result.Command, chosenSelection.Command);
                 }
 
             }
@@ -1076,6 +1076,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 // WholeWord, and WholeWord takes precedence over a plain substring search. The
                 // string.Compare here ignores case when CaseSensitive is false, so the upper-cased
                 // search text still compares equal to text of any casing.
+                if (textToSearch == null)
+                {
+                    return false;
+                }
                 if (searchOptions.AllText)
                 {
                     return string.Compare(textToSearch, searchOptions.SearchText, !searchOptions.CaseSensitive) == 0;
