@@ -428,6 +428,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			OnNonEntityPropertyChanged("CurrentMode");
 			OnNonEntityPropertyChanged("EnableSearchText");
 			OnNonEntityPropertyChanged("SearchHintText");
+			OnNonEntityPropertyChanged("CanIgnoreDefaultPropertyValues");
 			OnNonEntityPropertyChanged("IsCaseSensitive");
 			OnNonEntityPropertyChanged("MatchWholeText");
 
