@@ -70,7 +70,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 if (_reportPart != value)
                 {
                     _reportPart = value;
-                    OnPropertyChanged("DesignPart");
+                    OnPropertyChanged("ReportPart");
                 }
             }
         }
@@ -830,9 +830,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
         }
         
         /// <summary>
-        /// Any parameter that is not checkable returns false. A checkable one returns true even
-        /// when its tag is not a dynamic grouping; only dynamic groupings get their check state
-        /// synced.
+        /// Any parameter that is not checkable returns false. A checkable one returns true only
+        /// when its tag is a dynamic grouping, whose check state is then synced.
         /// </summary>
         private bool CanExecuteToggleGroupSubtotal(object parameter)
         {
@@ -860,7 +859,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 return true;
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
