@@ -184,7 +184,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
             // A fresh list is made each refresh, so the deferred add below fills this list and not
             // one a binding already holds.
-            _selectedItems = new List<object>();
+            List<object> refreshSelection = new List<object>();
+            _selectedItems = refreshSelection;
             var selectedItems = _designerMainViewModel.SelectionManager.CurrentSelections;
 
             if (selectedItems != null && selectedItems.Count > 0)
@@ -199,7 +200,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 // has been bound, so the view can select an item that already exists.
                 Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() =>
                 {
-                    _selectedItems.Add(treeItem);
+                    refreshSelection.Add(treeItem);
 
                     OnPropertyChanged("SelectedItems");
                 }), DispatcherPriority.ContextIdle);
