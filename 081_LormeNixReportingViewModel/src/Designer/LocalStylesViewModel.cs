@@ -185,6 +185,10 @@ namespace LormeNix.Reporting.ViewModel.Designer
                         // This makes the edits the baseline for a later reset. Because of that,
                         // HasChanged on a style that has been deselected compares against its last
                         // edited state.
+                        if (_selectedStyleDescriptor.HasChanged())
+                        {
+                            _isStyleListModified = true;
+                        }
                         _selectedStyleDescriptor.UpdateOriginalStyle();
                     }
                     _selectedStyleDescriptor = value;
