@@ -253,9 +253,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
            	}
 
            	PopulateSchemes(schemes);
-           	// Only VisibleSchemes is announced as changed. The hidden-scheme properties are not,
-           	// so views that bind to them do not update here.
+           	// VisibleSchemes and the hidden-scheme properties are announced as changed,
+           	// so views that bind to them update here.
            	OnNonEntityPropertyChanged("VisibleSchemes");
+           	OnNonEntityPropertyChanged("HasHiddenSchemes");
+           	OnNonEntityPropertyChanged("HiddenSchemesText");
         }
 
         /// <summary>
