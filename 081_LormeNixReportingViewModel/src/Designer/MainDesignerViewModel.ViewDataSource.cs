@@ -587,24 +587,26 @@ namespace LormeNix.Reporting.ViewModel.Designer
 						// We need to process the command before we request data, and we do NOT want our UI requests to appear.
 						// Indicate that we are executing the processing command as part of the pre-data phase.
 						CollationFlowHelper.SetProcessingCommandExecutionMode(command, true);
-
-                        if (command is IInteractiveCommand iInteractiveCommand)
+						try
 						{
-							using (new DispatcherExceptionFilter())
+							if (command is IInteractiveCommand iInteractiveCommand)
 							{
-								// result starts as null and is passed back in as the previous
-								// value. A non-interactive command therefore executes with a null
-								// input.
-								result = iInteractiveCommand.SelectInputValue(processingCommandNode.ConfiguredValue, result, reportDefinitionContext);
+								using (new DispatcherExceptionFilter())
+								{
+									// result starts as null and is passed back in as the previous
+									// value. A non-interactive command therefore executes with a null
+									// input.
+									result = iInteractiveCommand.SelectInputValue(processingCommandNode.ConfiguredValue, result, reportDefinitionContext);
+								}
+							}
+
+							if (!command.Execute(processingCommandNode.ConfiguredValue, result, reportDefinitionContext))
+							{
+								errorMessage = string.Format(ReportingResourceHelper.GetResourceString("LivePreview_PrerequisiteAbortProcessing")); // Message is not included.
+								return false;
 							}
 						}
-
-						if (!command.Execute(processingCommandNode.ConfiguredValue, result, reportDefinitionContext))
-						{
-							errorMessage = string.Format(ReportingResourceHelper.GetResourceString("LivePreview_PrerequisiteAbortProcessing")); // Message is not included.
-							return false;
-						}
-						else
+						finally
 						{
 							CollationFlowHelper.ClearProcessingCommandExecutionMode(command);
 						}
@@ -1200,6 +1202,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
 				if (returnValue != SelectionResult.GotData)
 				{
+					RestoreContextManagerOriginalUserContext(schemeRuntimeRequirements.PrimaryContextManager, saveOriginalUserContext);
 					return returnValue;
 				}
 			}
