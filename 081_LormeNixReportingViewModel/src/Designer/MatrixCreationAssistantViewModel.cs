@@ -196,7 +196,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             var result = new MatrixCreationOptions();
             result.Name = Name;
-            result.DataSetName = _selectedDataSet.Name;
+            result.DataSetName = _selectedDataSet?.Name;
             result.CornerItem = _cornerItem;
             result.CellItem = _cellItem;
 
