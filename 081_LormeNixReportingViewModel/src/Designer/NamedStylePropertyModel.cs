@@ -62,7 +62,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			// The list must exist before the view is built, because the view wraps it and its
 			// first entry is the fallback selection.
 			this.BuildStylesList();
-			Styles = this.BuildStylesView(null);
+			Styles = this.BuildStylesView(Value as string);
 		}
 
 		public ListCollectionView Styles
