@@ -543,7 +543,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         public bool UsesSelectionList 
         { 
             get => UseStandardValuesForDefault;
-            set => UpdatePropertyAndClearErrors(nameof(UseDefaultIfHidden), ref _useDefaultIfHidden, value);
+            set => OnPropertyChanged(nameof(UsesSelectionList));
         }
 
         public ICollection<ValidParameterValue> SelectFromValuesDescriptorsForDefault => _selectFromValuesForDefaultMap?.Values;
