@@ -657,11 +657,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
             {
                 if (_designerMainViewModel != null)
                 {
-                    ConfirmExportCompletion = ReportDesignerSettings.Instance.ConfirmExportCompletion;
+                    UpdateNonEntityProperty("ConfirmExportCompletion", ref _confirmExportCompletion, ReportDesignerSettings.Instance.ConfirmExportCompletion);
                 }
                 else if (_composerMainViewModel != null)
                 {
-                    ConfirmExportCompletion = ReportComposerSettings.Instance.ConfirmExportCompletion;
+                    UpdateNonEntityProperty("ConfirmExportCompletion", ref _confirmExportCompletion, ReportComposerSettings.Instance.ConfirmExportCompletion);
                 }
             }
         }
