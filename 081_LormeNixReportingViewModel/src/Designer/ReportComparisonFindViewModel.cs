@@ -394,11 +394,11 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // prompt.
             NoResultsText = ReportingResourceHelper.GetResourceString("ReportComparisonFindViewModel_NoResultsText");
 
-            // Checks the filtered view, not the raw list, yet selects _findResults[0]. That item
-            // can be hidden by the filters.
+            // Checks the filtered view and selects its first item, so the selection is always a
+            // visible hit.
             if (FindResults.Count > 0)
             {
-                SelectedFindResult = _findResults[0];
+                SelectedFindResult = FindResults.GetItemAt(0) as FindResult;
             }
         }
 
@@ -604,9 +604,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     string compatibleText = GetCompatibleText(textToSearch);
                     if (!_matchAll)
                     {
-                        // This is a culture-sensitive IndexOf on text that is already upper-cased.
-                        // The "match all" branch uses an ordinal comparison instead.
-                        int offset = compatibleText.IndexOf(_searchText);
+                        // This is an ordinal IndexOf on text that is already upper-cased, like the
+                        // ordinal comparison in the "match all" branch.
+                        int offset = compatibleText.IndexOf(_searchText, StringComparison.Ordinal);
                         if (offset > -1)
                         {
                             // The original, un-folded text is stored so the list shows the value
