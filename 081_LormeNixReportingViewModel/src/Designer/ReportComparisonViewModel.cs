@@ -1047,7 +1047,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 // TPL wraps the thrown exception in an AggregateException, so the inner message is
                 // preferred for display when there is one.
                 string exceptionMessage = comparisonTask.Exception.InnerException != null ? comparisonTask.Exception.InnerException.Message : comparisonTask.Exception.Message;
-                UpdateDifferencesText(string.Format(ReportingResourceHelper.GetResourceString("ReportComparisonViewModel_FailedFormat"), exceptionMessage));
+                _differencesText = string.Format(ReportingResourceHelper.GetResourceString("ReportComparisonViewModel_FailedFormat"), exceptionMessage);
+                RefreshDifferencesText();
                 LormeNix.Foundation.Core.Exceptions.ExceptionHelper.Instance.ProcessException(comparisonTask.Exception);
             }
             else
@@ -1069,6 +1070,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // The source is released before the running flag drops; IsCancelAvailable depends on
             // both and must never report a source that has already been disposed.
             CancellationTokenSource = null;
+            IsCancellationPending = false;
+            SentPeekRequest = false;
             Result = comparisonTask.Result;
             // Merge descriptors are built only on the main thread after the run ends. Peeked
             // results are assigned while the comparison is running and are not given merge
