@@ -325,8 +325,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 					{
 						if (footerHeight == 0)
 						{
-							// When only a header exists, it is set to zero rather than scaled.
-							headerHeight = 0;
+							// When only a header exists, the whole page height goes to the header.
+							headerHeight = pageHeight;
 						}
 						else
 						{
