@@ -119,8 +119,9 @@ namespace LormeNix.Reporting.ViewModel.Designer
 
                 List<DesignReportSettingDefinition> settings = new List<DesignReportSettingDefinition>(sharedReportDefinitions.Count);
                 var uniqueNames = new HashSet<string>();
+                var activeNames = new HashSet<string>();
                 bool hasDuplicates = false;
-                // Only the first entry for each name is kept for editing. Entries whose name
+                // Only the first active entry for each name is kept for editing. Entries whose name
                 // repeats are still tracked by id, even when inactive, so that saving deletes
                 // them. Inactive entries with unique names are neither shown nor touched.
                 foreach (var sharedDefinition in sharedReportDefinitions)
@@ -133,7 +134,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     {
                         _originalSharedSettingsIds.Add(sharedDefinition.Id);
 
-                        if (nameIsUnique)
+                        if (activeNames.Add(sharedDefinition.Name))
                         {
                             var definition = new DesignReportSettingDefinition(sharedDefinition);
                             settings.Add(definition);
