@@ -674,6 +674,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                     if (_useStandardValuesMap.TryGetValue(_currentReportSetting.Name, out tmpUseStandardValue))
                     {
                         _useStandardValuesMap.Remove(_currentReportSetting.Name);
+                        _useStandardValuesMap[value] = tmpUseStandardValue;
                     }
                     else
                     {
