@@ -443,7 +443,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 			public bool DisplayCategories
 			{
 				get { return _displayCategories; }
-				set { _displayCategories = value; }
+				set { _displayCategories = value; DefineClassCategories(); }
 			}
 
 			public override ListCollectionView Children
@@ -648,6 +648,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
 				// A null or whitespace filter removes filtering, so every class passes.
 				if (String.IsNullOrWhiteSpace(filterCriteria))
 				{
+					foreach (ClassDescriptor classDescriptor in _sourceClasses)
+						classDescriptor.IsVisible = true;
 					_classes.Filter = null;
 				}
 				else if (useFullName == true)
