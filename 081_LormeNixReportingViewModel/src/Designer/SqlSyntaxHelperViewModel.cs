@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.Design;
 using System.Text;
+using System.Text.RegularExpressions;
 
 using LormeNix.Reporting.Controls;
 using LormeNix.Reporting.DesignerModel.Facade;
@@ -437,6 +438,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             }
             string existingSelectedQueryColumns;
             string existingFromTables;
+            string existingTailClauses = string.Empty;
             if (selectQueryEnd < 0)
             {
                 existingSelectedQueryColumns = existingText.Substring(selectQueryStart);
@@ -447,6 +449,12 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 // E.g. "select a from T" gives columns "a" and tables "T".
                 existingSelectedQueryColumns = existingText.Substring(selectQueryStart, selectQueryEnd - selectQueryStart);
                 existingFromTables = existingText.Substring(selectQueryEnd + lengthOfFromToToken);
+                Match tailMatch = Regex.Match(existingFromTables, @"\s+(where|group\s+by|having|order\s+by)\b", RegexOptions.IgnoreCase);
+                if (tailMatch.Success)
+                {
+                    existingTailClauses = existingFromTables.Substring(tailMatch.Index);
+                    existingFromTables = existingFromTables.Substring(0, tailMatch.Index);
+                }
             }
 
             // see if there are any missing commas in the query, if so add it. if query is empty then not need to do anything
@@ -484,15 +492,18 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 sqlQuery.Append(existingFromTables);
             }
 
-            // Case-insensitive substring test on the full bracketed name; a table already listed
+            // Case-insensitive test on the full name, bracketed or plain; a table already listed
             // is not added again.
-            if (!existingFromTables.ToLowerInvariant().Contains(tableInfo.FullName.ToLowerInvariant()))
+            string unbracketedName = tableInfo.FullName.Replace("[", "").Replace("]", "");
+            if (!existingFromTables.ToLowerInvariant().Contains(tableInfo.FullName.ToLowerInvariant())
+                && !Regex.IsMatch(existingFromTables, @"(?<![\w\[])" + Regex.Escape(unbracketedName) + @"(?![\w\]])", RegexOptions.IgnoreCase))
             {
                 if(existingFromTables.Length > 0)
                 sqlQuery.Append(", ");
 
                 sqlQuery.Append(tableInfo.FullName);
             }
+            sqlQuery.Append(existingTailClauses);
 
             this.SqlQuery = sqlQuery.ToString();
             this.SelectionStart = updatedSelectionStart;
