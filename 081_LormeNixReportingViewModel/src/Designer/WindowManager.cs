@@ -273,14 +273,15 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 }
 
                 // A failed open closes the window and returns null. The switch lists are refreshed
-                // only after a successful open with a report.
+                // after a successful open, or when no report was given.
                 if (!ok)
                 {
                     designerWindow.Close();
                     return null;
                 }
-                UpdateShowWindowsLists();
             }
+
+            UpdateShowWindowsLists();
 
             return designerWindow;
         }
@@ -559,8 +560,8 @@ namespace LormeNix.Reporting.ViewModel.Designer
             // 1.5 and a 1920-pixel-wide working area becomes 1280 units.
             Matrix m = PresentationSource.FromVisual(requestingWindow).CompositionTarget.TransformToDevice;
 
-            double xStart = screen.Bounds.Left / m.M11;
-            double yStart = screen.Bounds.Top / m.M22;
+            double xStart = workingRect.Left / m.M11;
+            double yStart = workingRect.Top / m.M22;
 
             double xWidth = (workingRect.Width) / m.M11;
             double yHeight = (workingRect.Height) / m.M22;
