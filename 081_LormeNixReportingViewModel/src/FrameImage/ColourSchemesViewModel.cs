@@ -78,13 +78,17 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 			_parentUpdater = updater;
 			_database = settingDatabase;
 
-			// Schemes are keyed by upper-cased display name, so names differing only by case
-			// collapse to one entry and the later one wins. For example "Steel" and "STEEL" both
-			// map to "STEEL".
+			// Schemes are keyed by upper-cased display name. Names differing only by case would
+			// share one key, so a later one gets its Id appended to keep both listed. For example
+			// "Steel" and "STEEL" both sort as "STEEL".
 			foreach (ColourScheme scheme in _database.ColourSchemes)
 			{
 				ColourScheme clonedScheme = scheme.Clone() as ColourScheme;
 				String sortableName = clonedScheme.DisplayName.ToUpperInvariant();
+				if (sortedSchemes.ContainsKey(sortableName))
+				{
+					sortableName += " " + clonedScheme.Id.ToString();
+				}
 				sortedSchemes[sortableName] = clonedScheme;
 			}
 
