@@ -365,12 +365,13 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
         public static bool EditDiagramStyle(ref DiagramStyle styleToEdit, bool isNew, ILiveUpdater parentUpdater)
         {
             // The cursor is restored on the owner window in the finally block even if the dialog
-            // throws. The saved value comes from Mouse.OverrideCursor, not from the window.
-            Cursor savedCursor = System.Windows.Input.Mouse.OverrideCursor;
+            // throws. The saved value comes from the owner window itself.
+            Cursor savedCursor = null;
             System.Windows.Window owner = WindowHelper.GetActiveWindow();
 
             if (owner != null)
             {
+                savedCursor = owner.Cursor;
                 owner.Cursor = Cursors.Wait;
             }
 
@@ -470,6 +471,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
                 // RootNode is replaced only after the whole tree is built, so the bound view sees
                 // one change rather than a partly built tree.
+                newRootNode.Label();
                 RootNode = newRootNode;
                 if (newSelectedNode == null)
                 {
@@ -606,7 +608,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
         {
             // Only leaves can be deleted, so a deletion never leaves orphaned child styles.
             // Built-in styles may only be removed by privileged users.
-            return SelectedNode != null && !SelectedNode.HasChildren && (SelectedNode.DiagramStyle.IsUserDefined || SecurityContext.Instance.IsLormeNixUser);
+            return SelectedNode != null && !SelectedNode.HasChildren && SelectedNode.DiagramStyle.ParentStyle != null && (SelectedNode.DiagramStyle.IsUserDefined || SecurityContext.Instance.IsLormeNixUser);
         }
 
         private void DeleteDiagramStyle(object parameter)
@@ -672,9 +674,9 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
                     // A clone is stored in the node, so the tree does not share the instance
                     // passed in by the caller.
                     clonedStyle = (DiagramStyle)entity.Clone();
-                    // Assumes the entity and the node's style both have a ParentStyle, so this
-                    // fails when the default style is saved through here.
-                    if (clonedStyle.ParentStyle.Id == targetNode.DiagramStyle.ParentStyle.Id)
+                    // A missing ParentStyle, as on the default style, compares as having no
+                    // parent.
+                    if (clonedStyle.ParentStyle?.Id == targetNode.DiagramStyle.ParentStyle?.Id)
                     {
                         // This updates the UI via the DiagramStyle property.
                         targetNode.DiagramStyle = clonedStyle;
