@@ -507,7 +507,12 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
                     // Ownership is checked only for in-place edits. A Save As copy gets a new
                     // owner context.
-                    FrameImageSettingsHelper.ValidateLormeNixOwnership(Entity, _editedDefinition, Errors);
+                    // A check-only call records the ownership failure in a scratch list, so Errors
+                    // is left alone.
+                    if (!FrameImageSettingsHelper.ValidateLormeNixOwnership(Entity, _editedDefinition, checkOnly ? new ErrorCollection() : Errors) && checkOnly)
+                    {
+                        return false;
+                    }
                 }
             }
 
@@ -523,7 +528,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
                 }
             }
 
-            return (Errors.Count < 1);
+            return (checkOnly || (Errors.Count < 1));
         }
 
         private void UpdateValidationCriteria()
@@ -584,8 +589,11 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
             base.Validate();
 
-            // Errors is cleared above, so base rules and the checks here accumulate into one list.
+            // ValidateInternal rebuilds Errors, so the base rules are kept aside and added back;
+            // base rules and the checks here accumulate into one list.
+            List<BrokenRule> baseErrors = new List<BrokenRule>(Errors);
             ValidateInternal(false, true, false);
+            Errors.AddRange(baseErrors);
         }
         #endregion
 
