@@ -78,8 +78,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
             _parentUpdater = parentUpdater;
 
             // The list is sorted case-insensitively by display name. Two names differing only in
-            // case share one key, so the later definition replaces the earlier and only one of
-            // them is listed.
+            // case would share one key, so a later one gets its ID appended to keep both listed.
             SortedDictionary<string, DimensionDefinition> sortedDefinitions = new SortedDictionary<string, DimensionDefinition>();
 
             foreach (DimensionDefinition definition in database.DimensionDefinitions)
@@ -89,6 +88,10 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
                 if (definition.Id != DimensionDefinition.DefaultDefinitionId)
                 {
                     string key = definition.DisplayName.ToUpperInvariant();
+                    if (sortedDefinitions.ContainsKey(key))
+                    {
+                        key += " " + definition.Id.ToString();
+                    }
                     sortedDefinitions[key] = definition;
                 }
             }
