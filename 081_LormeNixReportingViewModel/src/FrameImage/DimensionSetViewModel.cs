@@ -300,9 +300,9 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 				}
 			}
 
-			// Entries are MinTrussPartId + i for i below Max - Min, which gives 1 through 9 with
+			// Entries are MinTrussPartId + i for i up to Max - Min, which gives 1 through 10 with
 			// the current constants.
-			int maxIndex = MaxTrussPartId - MinTrussPartId;
+			int maxIndex = MaxTrussPartId - MinTrussPartId + 1;
 			_validTrussParts = new int[maxIndex];
 			for (int i = 0; i < maxIndex; ++i)
 			{
