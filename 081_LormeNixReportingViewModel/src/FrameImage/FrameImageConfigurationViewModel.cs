@@ -11,6 +11,7 @@ using System.Windows.Data;
 using System.Windows.Media;
 using Microsoft.Win32;
 
+using LormeNix.Foundation.Validation;
 using LormeNix.Reporting.BusinessEntities.SelectionLists;
 using LormeNix.Reporting.BusinessLogic;
 using LormeNix.Reporting.BusinessLogic.SelectionLists;
@@ -287,13 +288,13 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
 				SelectUnitsSetCommand = new DelegateCommand(SelectUnitsSet);
 
-			// Saves the freshly cloned settings with ownership temporarily switched on. The
-			// caller's ownership flag is then restored, and any broken rules returned by the save
-			// are ignored here.
-			bool wasLormeNixUser = SecurityContext.Instance.IsLormeNixUser;
-			SecurityContext.InitialiseLormeNixOwnership(true);
-			FrameImageSettingsHelper.SaveFrameSettings(_settings);
-			SecurityContext.InitialiseLormeNixOwnership(wasLormeNixUser);
+			// Saves the freshly cloned settings with ownership checks suspended; the caller's
+			// context comes back even if the save throws. Any broken rules are shown to the user.
+			List<BrokenRule> brokenRules;
+			using (SecurityContext.SuspendLormeNixOwnershipChecks())
+				brokenRules = FrameImageSettingsHelper.SaveFrameSettings(_settings);
+			if (brokenRules != null && brokenRules.Count > 0)
+				BrokenRulesErrorWindowViewModel.ShowBrokenRulesDialog(brokenRules, "FrameImageStylesSaveFailed_HeadingText");
 		}
 
 		#endregion
