@@ -92,14 +92,22 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
                     foreach (Type t in assembly.GetExportedTypes())
                     {
-                        // Interfaces and abstract types that are assignable also pass this test;
-                        // CreateInstance then throws or yields null, and a throw abandons the rest
-                        // of that assembly through the catch below.
-                        if (selectorType.IsAssignableFrom(t) == false)
+                        // Interfaces and abstract types are skipped; a type that cannot be
+                        // instantiated is traced and skipped, so the rest of that assembly still loads.
+                        if (selectorType.IsAssignableFrom(t) == false || t.IsAbstract)
                         {
                             continue;
                         }
-                        IFrameSelector instance = assembly.CreateInstance(t.FullName) as IFrameSelector;
+                        IFrameSelector instance;
+                        try
+                        {
+                            instance = assembly.CreateInstance(t.FullName) as IFrameSelector;
+                        }
+                        catch (Exception exception)
+                        {
+                            Trace.WriteLine("Loading Frame Selector assembly: " + exception.Message);
+                            continue;
+                        }
                         if (instance == null)
                         {
                             continue;
