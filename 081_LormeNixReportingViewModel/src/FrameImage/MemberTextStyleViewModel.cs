@@ -409,10 +409,10 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 		/// Check if new text style can execute.
 		/// </summary>
 		/// <param name="parameter">Command parameter.</param>
-		/// <returns>True if the number of styles does not exceed the number of member text style types, false otherwise.</returns>
+		/// <returns>True if the number of styles is less than the number of member text style types, false otherwise.</returns>
 		private bool CanExecuteNewTextStyle(object parameter)
 		{
-			return _styles.Count <= _allSpecializationTypes.Count;
+			return _styles.Count < _allSpecializationTypes.Count;
 		}
 
 		/// <summary>
@@ -423,7 +423,7 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 		{
 			// This repeats the CanExecute test, because the command can be invoked without the
 			// check.
-			if (_styles.Count <= _allSpecializationTypes.Count)
+			if (_styles.Count < _allSpecializationTypes.Count)
 			{
 				//
 				// Create a hashset of all the member types in use so far.
@@ -487,7 +487,9 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 				}
 				else
 				{
+					_allowedTypes = null;
 					SelectionIndex = index;
+					OnNonEntityPropertyChanged(@"AllowedMemberTypes");
 				}
 			}
 		}
