@@ -19,9 +19,17 @@ namespace LormeNix.Reporting.Controls
         public ColorPickerControl()
         {
             InitializeComponent();
-            // The designer can set DefaultColor before this runs, so the initial selection takes
-            // whatever value it holds when the constructor ends.
-            SelectedColor = DefaultColor;
+            // Markup values such as DefaultColor are applied after the constructor, so the initial
+            // selection is taken from DefaultColor when the control first loads, unless markup or a
+            // binding has set the selection.
+            Loaded += OnFirstLoaded;
+        }
+
+        private void OnFirstLoaded(object sender, RoutedEventArgs e)
+        {
+            Loaded -= OnFirstLoaded;
+            if (ReadLocalValue(SelectedColorProperty) == DependencyProperty.UnsetValue)
+                SelectedColor = DefaultColor;
         }
         #endregion
 
