@@ -487,7 +487,7 @@ namespace LormeNix.Reporting.ViewModel.MemberImage
                 {
                     selectedType = _selectedPreviewShape.Shape;
                     // ensure that we save any edit changes before rendering
-                    _selectedShapeStyle.ShapeStyleProperties.SaveChanges();
+                    _selectedShapeStyle?.ShapeStyleProperties.SaveChanges();
                 }
                 MemberShapeFeature feature;
                 if (_selectedMemberFeature == null)
@@ -568,7 +568,12 @@ namespace LormeNix.Reporting.ViewModel.MemberImage
         public override void Validate()
         {
             base.Validate();
+            var baseErrors = Errors.ToList();
             IsValid(/* isSaveAs */ false);
+            foreach (var error in baseErrors)
+            {
+                Errors.Add(error);
+            }
         }
         #endregion BaseViewModel Overrides
 
