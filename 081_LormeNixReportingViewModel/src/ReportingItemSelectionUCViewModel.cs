@@ -1443,11 +1443,16 @@ namespace LormeNix.Reporting.ViewModel
                     else if (e.Action == ReportingEntityUpdateType.Deleted)
                     {
                         // remove entity from view
+                        if (_selectedReportingItems != null && _selectedReportingItems.Remove(_reportingItemDescriptors[index]))
+                        {
+                            OnPropertyChanged("SelectedReportingItems");
+                            OnPropertyChanged("SelectedReportingItem");
+                        }
                         _reportingItemDescriptors.RemoveAt(index);
                     }
                 }
             }
-            else if (_currentCategoryDescriptors.Count > 0 && _currentCategoryDescriptors[0].Category.GetType() == e.EntityType)
+            else if (_currentCategoryDescriptors != null && _currentCategoryDescriptors.Count > 0 && _currentCategoryDescriptors[0].Category.GetType() == e.EntityType)
             {
                 // changed entity is CATEGORY
                 if (e.Action == ReportingEntityUpdateType.Updated)
@@ -1474,8 +1479,9 @@ namespace LormeNix.Reporting.ViewModel
                 {
                     // Inserting or deleting a category rebuilds the category list with no
                     // preferred ids, so the selection falls back to the first category, or to all
-                    // of them under ShowAll. The item list is not rebuilt in this call.
+                    // of them under ShowAll. The item list is then rebuilt to match.
                     UpdateCategoriesList(null);
+                    CreateReportingItemsList();
                 }
             }
         }
