@@ -499,10 +499,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         private static bool ValidateValue(string value, TypeCode dataType, bool allowNull, bool allowBlank)
         {
             bool valid = false;
-            // Numbers and dates are parsed with the current UI culture and NumberStyles.Any, so
+            // Numbers and dates are parsed with the current formatting culture and NumberStyles.Any, so
             // for example "1,234.5" parses as a double under an English culture; booleans and
             // chars are culture independent.
-            var culture = System.Globalization.CultureInfo.CurrentUICulture;
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
             // Null or empty input is accepted up front only when nulls are allowed; otherwise it
             // falls through to the type-specific parse, which rejects it for every non-String
             // type.
