@@ -608,6 +608,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 {
                     foreach (ActivePreviewTextItem textItem in textItems)
                     {
+                        textItem.ValueChanged -= OnTextItemValueChanged;
                         textItem.ValueChanged += OnTextItemValueChanged;
                     }
                 }
