@@ -358,8 +358,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
     /// </summary>
     private void CommitChanges()
     {
-      // This assumes a category was selected. If InitializeCategories found no matching
-      // descriptor, _selectedCategoryDescriptor is null and this line throws.
+      // If InitializeCategories found no matching descriptor and none was chosen, the entity
+      // keeps its current category.
+      if (_selectedCategoryDescriptor == null)
+      {
+        return;
+      }
       SharedImageCategory category = _selectedCategoryDescriptor.Category;
       // The category is reassigned only when its id differs, so an unchanged category is not set
       // again.
