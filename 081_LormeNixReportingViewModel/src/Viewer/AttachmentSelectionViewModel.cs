@@ -319,7 +319,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         foreach (string directoryPath in directoriesForPrompt)
         {
           // Directories passed in for the prompt start empty and cannot be removed by the user.
-          DirectoryDescriptor newDescriptor = new DirectoryDescriptor(directoryPath, false);
+          DirectoryDescriptor newDescriptor = new DirectoryDescriptor(PathHelper.EnsureDirectoryPathEndsInSeparator(directoryPath), false);
 
           _descriptors.Add(newDescriptor);
           _descriptors.Add(newDescriptor.NoFilesDescriptor);
