@@ -1758,6 +1758,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                                         }
                                     }
                                 }
+                                else
+                                {
+                                    doRefresh = true;
+                                }
                             }
 
                             // The live node is updated field by field rather than replaced by the
@@ -1903,7 +1907,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             foreach (var manager in mergedContextManagers)
             {
                 // We can skip context manager found out to be one being edited
-                if (manager.GetType().FullName == this.contextManager.GetType().FullName) { continue; }
+                if (this.contextManager != null && manager.GetType().FullName == this.contextManager.GetType().FullName) { continue; }
 
                 // Now collect the include files of foeign context managers
                 includeFileEnumerator = manager as IIncludeFileEnumerator;
