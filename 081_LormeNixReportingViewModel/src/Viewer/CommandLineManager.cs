@@ -2078,7 +2078,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			if (programs != null && programs.Count > 0)
 				{
 				bool verifyPhysical = true;	// verify physical programs when checking all programs
-				if (!string.IsNullOrEmpty(_selectionName))
+				if (!string.IsNullOrEmpty(_selectionName) && _selectionName != "*")
 					{
 					verifyPhysical = false;	// do not verify physical program on specific program selection
 					}
