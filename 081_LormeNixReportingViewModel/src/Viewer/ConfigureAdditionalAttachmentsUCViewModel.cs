@@ -369,6 +369,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     // were in it.
                     _pathField.OverwriteField(openFileDialog.FileName);
                 }
+
+                openFileDialog.Dispose();
             }
 
             private void SelectFolderPath(object parameter)
@@ -404,6 +406,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 {
                     _pathField.OverwriteField(folderBrowserDialog.SelectedPath);
                 }
+
+                folderBrowserDialog.Dispose();
             }
 
             #endregion
