@@ -556,43 +556,46 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
     private void SelectFilePath(object parameter)
     {
-      FolderBrowserDialog dialog = new FolderBrowserDialog();
-      dialog.SelectedPath = Entity.FilePath;
-
-      if (dialog.ShowDialog() == DialogResult.OK)
+      using (FolderBrowserDialog dialog = new FolderBrowserDialog())
       {
-        // The chosen folder replaces the whole field content, not just the current selection.
-        _filePathField.OverwriteField(dialog.SelectedPath);
+        dialog.SelectedPath = Entity.FilePath;
+
+        if (dialog.ShowDialog() == DialogResult.OK)
+        {
+          // The chosen folder replaces the whole field content, not just the current selection.
+          _filePathField.OverwriteField(dialog.SelectedPath);
+        }
       }
     }
 
     private void SelectPhysicalProgram(object parameter)
     {
-      OpenFileDialog dialog = new OpenFileDialog();
-
-      if (!string.IsNullOrWhiteSpace(Entity.FilePhysicalProgram))
+      using (OpenFileDialog dialog = new OpenFileDialog())
       {
-        dialog.FileName = Path.GetFileName(Entity.FilePhysicalProgram);
-        // The stored path may be relative to the program folder, so it is resolved before taking
-        // its directory. The Program Files folder is the fallback start location.
-        dialog.InitialDirectory = PathHelper.CheckInitialDirectory(Path.GetDirectoryName(PathHelper.ResolveProgramFolderRelativePath(Entity.FilePhysicalProgram)), PathHelper.ProgramFilesFolder);
-      }
-      else
-      {
-        dialog.InitialDirectory = PathHelper.CheckInitialDirectory(ReportDesignerSettings.Instance.PreviousExecutableSelectionPath, PathHelper.ProgramFilesFolder);
-      }
+        if (!string.IsNullOrWhiteSpace(Entity.FilePhysicalProgram))
+        {
+          dialog.FileName = Path.GetFileName(Entity.FilePhysicalProgram);
+          // The stored path may be relative to the program folder, so it is resolved before taking
+          // its directory. The Program Files folder is the fallback start location.
+          dialog.InitialDirectory = PathHelper.CheckInitialDirectory(Path.GetDirectoryName(PathHelper.ResolveProgramFolderRelativePath(Entity.FilePhysicalProgram)), PathHelper.ProgramFilesFolder);
+        }
+        else
+        {
+          dialog.InitialDirectory = PathHelper.CheckInitialDirectory(ReportDesignerSettings.Instance.PreviousExecutableSelectionPath, PathHelper.ProgramFilesFolder);
+        }
 
-      dialog.Multiselect = false;
-      dialog.Filter = ReportingResourceHelper.GetResourceString("DeliveryDefinition_ProgramFileFilter");
-      dialog.RestoreDirectory = true;
+        dialog.Multiselect = false;
+        dialog.Filter = ReportingResourceHelper.GetResourceString("DeliveryDefinition_ProgramFileFilter");
+        dialog.RestoreDirectory = true;
 
-      if (dialog.ShowDialog() == DialogResult.OK)
-      {
-        string program = dialog.FileName;
-        // The absolute folder is remembered as the next starting point, while the entity stores
-        // the path relative to the program folder.
-        ReportDesignerSettings.Instance.PreviousExecutableSelectionPath = Path.GetDirectoryName(program);
-        Entity.FilePhysicalProgram = PathHelper.MakeRelativeToProgramFolder(program);
+        if (dialog.ShowDialog() == DialogResult.OK)
+        {
+          string program = dialog.FileName;
+          // The absolute folder is remembered as the next starting point, while the entity stores
+          // the path relative to the program folder.
+          ReportDesignerSettings.Instance.PreviousExecutableSelectionPath = Path.GetDirectoryName(program);
+          Entity.FilePhysicalProgram = PathHelper.MakeRelativeToProgramFolder(program);
+        }
       }
     }
 
