@@ -285,14 +285,16 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
                 String[] ranges = input.Split('-');
 
-                // Int32.Parse can still throw OverflowException on digit strings longer than int
-                // allows, even though the pattern has already matched.
-                int from = Int32.Parse(ranges[0]);
+                // Digit strings longer than int allows are rejected here, even though the pattern
+                // has already matched.
+                if (!Int32.TryParse(ranges[0], out int from))
+                    return false;
                 int to;
 
                 if (ranges.Length > 1)
                 {
-                    to = Int32.Parse(ranges[1]);
+                    if (!Int32.TryParse(ranges[1], out to))
+                        return false;
                 }
                 else
                 {
