@@ -303,11 +303,12 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             get
             {
                 // When the submit index is invalid, this getter falls back to the first selection,
-                // but CurrentSubmitDescriptor stays null in that case.
+                // like the other submit getters.
+                var submitDescriptor = CurrentSubmitDescriptor ?? (HasContext ? _contextSelections[0] : null);
                 if (SubmitPrimaryDataContext != null)
                 {
-                    CurrentSubmitDescriptor.BuildContextDisplayData(_currentContextManager);
-                    return CurrentSubmitDescriptor.ContextDescription;
+                    submitDescriptor.BuildContextDisplayData(_currentContextManager);
+                    return submitDescriptor.ContextDescription;
                 }
                 return string.Empty;
             }
@@ -1108,6 +1109,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 inputResult = ShowInputParameter(newParameterContext, inputParameterGroups, primaryLabel, description);
                 if (inputResult != SelectionResult.GotData)
                 {
+                    RestoreContextManagerOriginalUserContext(schemeRuntimeRequirements.PrimaryContextManager, previousOriginalUserContext);
                     return inputResult;
                 }
             }
@@ -1121,8 +1123,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 inputResult = SelectionResult.NoData;
             }
 
-            // This runs on the success and NoData paths. An early return on cancel skips it and
-            // leaves the temporary original user context set.
+            // This runs on the success and NoData paths. The cancel path restores it before
+            // returning.
             RestoreContextManagerOriginalUserContext(schemeRuntimeRequirements.PrimaryContextManager, previousOriginalUserContext);
 
             return inputResult;
@@ -1735,6 +1737,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                         RestoreContextManagerOriginalUserContext(_currentRuntimeRequirements.PrimaryContextManager, savedOriginalUserContext);
                         return false;
                     }
+                }
+                else if (commandLineApplied)
+                {
+                    OutputContextHelper.MergeInputParameterGroups(newParameterContext, inputParameterGroups);
+                    parameterContextSelection = SelectionResult.GotData;
                 }
                 else
                 {
