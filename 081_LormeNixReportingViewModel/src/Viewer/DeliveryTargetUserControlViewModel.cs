@@ -646,17 +646,17 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			ActiveOutputScheme = ViewerMainViewModel.CurrentPreviewScheme;
 
 			// When the scheme did not change, the setter does nothing, so the edit copies are
-			// reloaded here from the base DeliveryDefinition, not the overridden one, and pending
+			// reloaded here from the overridden DeliveryDefinition, and pending
 			// edits are dropped.
 			if (isCurrentPreviewScheme)
 			{
 				if (ViewerMainViewModel.CurrentPreviewScheme != null)
 				{
-					SchemeDeliveryDefinition = ViewerMainViewModel.CurrentPreviewScheme.DeliveryDefinition.Clone() as DeliveryDefinition;
+					SchemeDeliveryDefinition = ViewerMainViewModel.CurrentPreviewScheme.OverriddenDeliveryDefinition.Clone() as DeliveryDefinition;
 				}
 				if (ActiveOutputReport != null)
 				{
-					ReportDeliveryDefinition = ActiveOutputReport.DeliveryDefinition.Clone() as DeliveryDefinition;
+					ReportDeliveryDefinition = ActiveOutputReport.OverriddenDeliveryDefinition.Clone() as DeliveryDefinition;
 				}
 			}
 		}
@@ -1328,10 +1328,6 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
 				if (ok)
 				{
-						// Display text is worked out from the current edit copy, before it is
-						// replaced below.
-						clonedOfDeliveryDefinition.DisplayText = ViewModel.GetDeliveryDefinitionDisplayText(!forScheme);
-
 						if (tag == ViewModel.ReportTag)
 						{
 							targetTypeChanged = (ViewModel.ReportDeliveryDefinition.TargetType != clonedOfDeliveryDefinition.TargetType);
@@ -1342,6 +1338,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 							targetTypeChanged = (ViewModel.SchemeDeliveryDefinition.TargetType != clonedOfDeliveryDefinition.TargetType);
 							ViewModel.SchemeDeliveryDefinition = clonedOfDeliveryDefinition;
 						}
+
+						// Display text is worked out from the new edit copy, after it has
+						// replaced the old one.
+						clonedOfDeliveryDefinition.DisplayText = ViewModel.GetDeliveryDefinitionDisplayText(!forScheme);
 
 						// Visibility only needs recalculating when the target type changed.
 						if (targetTypeChanged)
