@@ -111,8 +111,13 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     true,
                     new AttachmentSelectionViewModel());
             }
-            catch
+            catch (ProcessingAbortException)
             {
+                instructions = new List<BaseInstruction>().AsReadOnly();
+            }
+            catch (Exception exception)
+            {
+                ExceptionHelper.Instance.ProcessException(exception);
                 instructions = new List<BaseInstruction>().AsReadOnly();
             }
 
@@ -240,15 +245,16 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
                 PrintSettings settings;
                 DeliveryDefinition deliveryDefinition = descriptor.OutputConfiguration;
-                // The cache key is EntityId. For a delivery inherited from the scheme, this is the
-                // scheme's id.
-                if (DeliveryDefinitionBC.PromptsForPrinter(deliveryDefinition) && printSettingsCache.TryGetValue(descriptor.EntityId, out settings))
+                // The cache key is the entity's id, or the scheme's id for a delivery inherited
+                // from the scheme.
+                Guid settingsKey = descriptor.IsDeliveryDefinitionInherited ? this.Entity.Id : descriptor.EntityId;
+                if (DeliveryDefinitionBC.PromptsForPrinter(deliveryDefinition) && printSettingsCache.TryGetValue(settingsKey, out settings))
                 {
                     DeliveryDefinitionManagerBC.SetPrinterAccordingToPrintSettings(deliveryDefinition, settings);
                 }
                 else if (DeliveryDefinitionBC.UsesLogicalPrinter(deliveryDefinition))
                 {
-                    string printerName = PrinterSelectionHelper.GetRuntimePrinterName(descriptor.EntityId, deliveryDefinition, printSettingsCache);
+                    string printerName = PrinterSelectionHelper.GetRuntimePrinterName(settingsKey, deliveryDefinition, printSettingsCache);
                     deliveryDefinition.DisplayText = DeliveryDefinitionBC.GetDisplayText(deliveryDefinition, printerName);
                 }
                 else
@@ -338,12 +344,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 }
 
                 // No group held a stream with this sequence, for example because the instruction
-                // at that index made no stream. Both counters still advance so the loop always
-                // ends.
+                // at that index made no stream. Only the sought sequence advances, so no run
+                // number is skipped.
                 if (nextSequence == startingNextSequence)
                 {
                     nextSequence++;
-                    updateToSequence++;
                 }
             }
         }
@@ -485,14 +490,18 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 if (OutputReportBC.TryGetDeliveryDefinition(outputReport, out deliveryDefinition))
                 {
                     _comment = deliveryDefinition.Comment;
-                    // A report whose target is DataContext takes its delivery from the scheme. The
-                    // stream is then keyed by the scheme's id.
+                    // A report whose target is DataContext takes its delivery from the scheme, when
+                    // the scheme has one. The stream is then keyed by the scheme's id.
                     if (deliveryDefinition.TargetType == TargetType.DataContext)
                     {
-                        // Inherited from scheme.
-                        _entityId = scheme.Id;
-                        _isDeliveryDefinitionInherited = true;
-                        OutputSchemeBC.TryGetDeliveryDefinition(scheme, out deliveryDefinition);
+                        DeliveryDefinition schemeDefinition;
+                        if (OutputSchemeBC.TryGetDeliveryDefinition(scheme, out schemeDefinition))
+                        {
+                            // Inherited from scheme.
+                            _entityId = scheme.Id;
+                            _isDeliveryDefinitionInherited = true;
+                            deliveryDefinition = schemeDefinition;
+                        }
                     }
 
                     // The stream works on its own copy, so resolving symbols and setting display
@@ -573,7 +582,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
                 _entityId = Guid.Empty;
                 _displayName = ReportingResourceHelper.GetResourceString("DynamicStreamsUCViewModel_AdditionalAttachmentDescriptor_DisplayName");
-                if (additionalAttachments.Count > 0)
+                if (additionalAttachments.Count > 1)
                 {
                     _comment = string.Format(ReportingResourceHelper.GetResourceString("DynamicStreamsUCViewModel_AdditionalAttachmentDescriptor_PluralCommentFormat"), additionalAttachments.Count);
                 }
@@ -728,6 +737,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
                 // The template is parsed before the try block, so a parse failure is not passed to
                 // the exception handler below.
+                if (outputReport.ReportDefinition == null)
+                {
+                    return;
+                }
+
                 RDLParser parser = new RDLParser(outputReport.ReportDefinition.Template, outputReport.ReportDefinitionId);
                 Report reportDefinition = parser.Parse();
 
