@@ -56,7 +56,13 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             // Stays null when no node matched the parent, so nothing is scrolled into view.
             if (this._currentParentItem != null)
             {
-                this._currentParentItem.BringIntoView();
+                var ancestor = this._currentParentItem.Parent as TreeViewItem;
+                while (ancestor != null)
+                {
+                    ancestor.IsExpanded = true;
+                    ancestor = ancestor.Parent as TreeViewItem;
+                }
+                this._currentParentItem.Loaded += (s, e) => ((TreeViewItem)s).BringIntoView();
             }
         }
 
