@@ -71,7 +71,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     {
                         foreach (object valueItem in values)
                         {
-                            _items.Add(new NamedSelectFromValue(valueItem.ToString(), valueItem));
+                            _items.Add(new NamedSelectFromValue(valueItem?.ToString() ?? string.Empty, valueItem));
                         }
                     }
                 }
@@ -394,7 +394,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     // compares values by their text form.
                     for (int j = 0; j < _items.Count - 1; j++)
                     {
-                        if (j != rowIndex && item.Value.ToString() == _items[j].Value.ToString())
+                        if (j != rowIndex && objText == (_items[j].Value?.ToString() ?? string.Empty))
                         {
                             item.IsValid = false;
                             item.ErrorMessage = string.Format(ReportingResourceHelper.GetResourceString(_errorKeyPrefix + "_ValidationMessage_ValueNotUnique"), "Value", rowIndex + 1);
@@ -433,7 +433,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
                         // The value is checked by trying a conversion in the UI culture; any
                         // exception marks the row invalid.
-                        Convert.ChangeType(item.Value, _dataType, CultureInfo.CurrentUICulture);
+                        if (item.Value != null)
+                        {
+                            Convert.ChangeType(item.Value, _dataType, CultureInfo.CurrentUICulture);
+                        }
                     }
                     catch (Exception)
                     {
