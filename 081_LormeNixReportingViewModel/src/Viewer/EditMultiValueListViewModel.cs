@@ -88,7 +88,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                     {
                         foreach (object item in values)
                         {
-                            _items.Add(new NamedSelectFromValue(item.ToString(), item));
+                            _items.Add(new NamedSelectFromValue(item?.ToString() ?? string.Empty, item));
                         }
                     }
                 }
@@ -317,13 +317,18 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
             for (int i = 0; i < _items.Count - 1; ++i)
             {
-                // With nullable lists, a null value in a row above the placeholder goes on to the
-                // string, uniqueness and conversion checks below.
+                // With nullable lists, a null value in a row above the placeholder is accepted and
+                // skips the string, uniqueness and conversion checks below.
                 if (_items[i].Value == null && !_isNullable)
                 {
                     string[] parameters = new string[] {"Value", (i + 1).ToString() };
                     string key = _errorKeyPrefix + "_ValidationMessage_ValueNotNull";
                     brokenRules.Add(new BrokenRule(_entity, "Value", key, parameters));
+                    continue;
+                }
+
+                if (_items[i].Value == null)
+                {
                     continue;
                 }
 
@@ -353,7 +358,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                         // Values are compared as text, so 1 and "1" count as duplicates. The
                         // uniqueness check only runs when the parameter has a list of valid
                         // values.
-                        if (j != i && _items[i].Value.ToString() == _items[j].Value.ToString())
+                        if (j != i && _items[i].Value.ToString() == _items[j].Value?.ToString())
                         {
                             string[] parameters = new string[] { "Value", (i + 1).ToString() };
                             string key = _errorKeyPrefix + "_ValidationMessage_ValueNotUnique";
@@ -438,8 +443,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 var currentIndex = ViewModel.SelectedIndex;
                 ViewModel.Items.RemoveAt(currentIndex);
 
-                // Removing the second-to-last row would leave the selection on the placeholder.
-                // Stepping back keeps it on the row that moved up into place.
+                // Removing the last row, possible once it holds a value rather than null, would
+                // leave the selection past the end, so it steps back one row.
                 if (currentIndex == ViewModel.Items.Count)
                 {
                     ViewModel.SelectedIndex--;
