@@ -214,6 +214,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			if (!_updatingValues)
 			{
 				_updatingValues = true;
+				try
+				{
 				InputParameter changedParameter = sender as InputParameter;
 				if (changedParameter != null)
 				{
@@ -233,7 +235,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 						}
 					}
 				}
-				_updatingValues = false;
+				}
+				finally
+				{
+					_updatingValues = false;
+				}
 			}
 		}
 
