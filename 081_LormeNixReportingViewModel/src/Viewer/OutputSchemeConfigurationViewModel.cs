@@ -1130,8 +1130,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       else if(_allSchemeCategories.Count > 0)
       {
         // The constructor calls this method before _sortSchemeCategoriesAlphabetically is loaded
-        // from settings, so this branch sees the field's default value.
-        if (_sortSchemeCategoriesAlphabetically)
+        // from settings, so this branch reads the setting directly.
+        if (ReportDesignerSettings.Instance.SortSchemeCategoriesAlphabetically)
         {
           _selectedCategory = _sortedSchemeCategories.GetItemAt(0) as SchemeCategory;
         }
