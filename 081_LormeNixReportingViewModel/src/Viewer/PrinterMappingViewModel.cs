@@ -352,9 +352,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         string mapping = checkFacilityMapping ? logicalPrinter.FacilityMapping : logicalPrinter.UserMapping;
         if (!string.IsNullOrWhiteSpace(mapping))
         {
-          // The indexer throws KeyNotFoundException when the printer name has no entry, for
-          // example a printer picked in this session that was not among the loaded mappings.
-          PrintQueueDescriptor descriptor = _printQueueDescriptorMap[mapping];
+          // A printer name with no entry, for example a printer picked in this session that was
+          // not among the loaded mappings, gives false.
+          PrintQueueDescriptor descriptor;
+          _printQueueDescriptorMap.TryGetValue(mapping, out descriptor);
           return descriptor != null && descriptor.PrintQueue != null;
         }
       }
