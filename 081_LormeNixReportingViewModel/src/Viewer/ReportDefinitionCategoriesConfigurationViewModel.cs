@@ -976,6 +976,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 				// every wrapped value. Sequence is not included because it is held here, not in
 				// the entity.
 				this.OnPropertyChanged("Name");
+				this.OnPropertyChanged("DisplayName");
 				this.OnPropertyChanged("Description");
 				this.OnPropertyChanged("Image");
 				this.OnPropertyChanged("IsUserDefined");
@@ -1027,7 +1028,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 					{
 						first = false;
 					}
-					else if (prevRelation.Sequence == current.Sequence)
+					else if (prevRelation.Sequence >= current.Sequence)
 					{
 						current.Sequence = prevRelation.Sequence + 1;
 					}
@@ -2471,9 +2472,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
 				if (relations.Count > 0)
 				{
-					int relationIdx = relations.Count - 1;
-					//	start from the last item in the collection
-					relation.Sequence = relations[relationIdx].Sequence + 1;
+					//	start after the highest sequence in the collection
+					relation.Sequence = relations.Max(r => r.Sequence) + 1;
 				}
 				else
 				{
