@@ -365,6 +365,13 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("DefinedOwnerLevelsDescription"));
       }
 
+      public void Detach()
+      {
+        _parent.PropertyChanged -= ViewModelPropertyChanged;
+        for (ReportDefinitionSetting controlling = _setting.ControllingSetting; controlling != null; controlling = controlling.ControllingSetting)
+          controlling.PropertyChanged -= OnControllingSettingPropertyChanged;
+      }
+
       private bool TryGetOwnerType(ReportDefinitionSetting settingValue, out ReportingSettingsOwnerType ownerType)
       {
         return _parent._ownerTypeBySettingsGroup.TryGetValue(settingValue.Parent, out ownerType);
@@ -984,10 +991,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
               if (_setting.Definition.DataType == SettingValueType.DateTime)
               {
                 DateTime dt;
-                if (DateTime.TryParse(_evaluatedValue.ToString(), out dt))
+                if (_evaluatedValue != null && DateTime.TryParse(_evaluatedValue.ToString(), out dt))
                   return dt;
               }
-              else if (_setting.Definition.DataType == SettingValueType.Font)
+              else if (_setting.Definition.DataType == SettingValueType.Font && _evaluatedValue != null)
               {
                 string fontName = _evaluatedValue.ToString();
                 if (CriSettingsHelper.IsValidFontName(fontName) == false)
@@ -1454,6 +1461,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
     private class ReportDefinitionSettingFactory : DataFactoryBase
     {
       private readonly ReportDefinitionSettingsViewModel _parent;
+      private readonly List<SettingPropertyModel> _models = new List<SettingPropertyModel>();
 
       public ReportDefinitionSettingFactory(ReportDefinitionSettingsViewModel parent)
       {
@@ -1473,10 +1481,14 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
         if (group != null)
         {
+          foreach (SettingPropertyModel oldModel in _models)
+            oldModel.Detach();
+          _models.Clear();
           foreach (ReportDefinitionSetting definitionSetting in group.Settings)
           {
             SettingPropertyModel model = new SettingPropertyModel(definitionSetting, _parent);
             propertyModels.Add(model);
+            _models.Add(model);
             for (ReportDefinitionSetting controlling = definitionSetting.ControllingSetting; controlling != null; controlling = controlling.ControllingSetting)
               controlling.PropertyChanged += model.OnControllingSettingPropertyChanged;
           }
