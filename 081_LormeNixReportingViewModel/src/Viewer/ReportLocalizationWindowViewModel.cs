@@ -62,9 +62,9 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       BuildAvailableLanguagesView();
 
       // The first translatable language in DisplayName order becomes the initial translation
-      // language; with no translatable languages CurrentItem is null and the load fails on its
-      // Locale.
-      LoadTranslationForLanguage(_availableLanguages.CurrentItem as ReportingLanguage);
+      // language; with no translatable languages CurrentItem is null and nothing is loaded.
+      if (_availableLanguages.CurrentItem != null)
+        LoadTranslationForLanguage(_availableLanguages.CurrentItem as ReportingLanguage);
     }
 
     public ReportLocalizationWindowViewModel(EntityCollection<ReportTranslation> translations, ReportBlock reportBlock)
@@ -78,7 +78,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
       BuildAvailableLanguagesView();
 
-      LoadTranslationForLanguage(_availableLanguages.CurrentItem as ReportingLanguage);
+      if (_availableLanguages.CurrentItem != null)
+        LoadTranslationForLanguage(_availableLanguages.CurrentItem as ReportingLanguage);
     }
 
     public ListCollectionView AvailableLanguages
@@ -265,9 +266,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       // Handle used dictionaries
       foreach (ReportTranslation translation in Translations)
       {
-        // _usedDictionaryMap is keyed by the exact locale string passed to
-        // FindTranslationDictionary, while the lookup there ignores case, so a locale differing
-        // only in case falls to the else branch.
+        // _usedDictionaryMap is keyed by the locale string passed to FindTranslationDictionary
+        // and, like the lookup there, ignores case.
         if (_usedDictionaryMap.ContainsKey(translation.Locale))
         {
           RemoveRedundantTranslations(_usedDictionaryMap[translation.Locale]);
@@ -445,7 +445,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
       // no-reference entry.
       _referenceLanguages.MoveCurrentToFirst();
 
-      _usedDictionaryMap = new Dictionary<string, TranslationDictionary>(_availableLanguages.Count);
+      _usedDictionaryMap = new Dictionary<string, TranslationDictionary>(_availableLanguages.Count, StringComparer.InvariantCultureIgnoreCase);
     }
 
 
