@@ -150,9 +150,9 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         {
             if (base.Save())
             {
-                // Sets the field directly, so no ChangesSaved notification is raised when a save
+                // Goes through the property, so a ChangesSaved notification is raised when a save
                 // succeeds.
-                _changesSaved = true;
+                ChangesSaved = true;
                 return true;
             }
 
