@@ -286,6 +286,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             // sequence order within each.
             galleries.Sort(ReportingOutputTaskGalleryManagerBC.CompareByUserAndSequence);
 
+            // The selection is read before the clear, because a bound view may null it then.
+            var previousSelection = _selectedOutputTaskDependencyObject;
             // Clears the old collection that the view may still be bound to. The replacement is
             // then assigned through TasksList.
             _tasksList.Clear();
@@ -298,11 +300,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             // The selection is matched by OutputTask.Id, not by reference, because every rebuild
             // creates new wrapper objects. For example, a selected task with Id 7 is matched to
             // the freshly built wrapper whose task Id is 7.
-            if (_selectedOutputTaskDependencyObject != null)
+            if (previousSelection != null)
             {
                 foreach (var t in newTasksList)
                 {
-                    if (_selectedOutputTaskDependencyObject.OutputTask.Id == t.OutputTask.Id)
+                    if (previousSelection.OutputTask.Id == t.OutputTask.Id)
                     {
                         selected = t;
                         break;
