@@ -79,6 +79,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 
 			_allowPageModes = !_viewerMainViewModel.PreviewViewModel.IsSingleNonPagedPreview;
 
+			_selectedPageMode = viewerMainViewModel.PageMode;
+
 			switch (viewerMainViewModel.PageMode)
 			{
 				case LormeNix.Reporting.Helper.PageMode.ActualSize:
