@@ -628,7 +628,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             // out of process.
             if (OutputSchemeDeliveryHelper.CurrentDeliveryServiceStatus == DeliveryServiceStatus.OutOfProcess)
             {
-                TryConfigureDeliveryServiceConnection();
+                _initSuccess = TryConfigureDeliveryServiceConnection();
+                OnPropertyChanged("InitSuccess");
+                OnPropertyChanged("DeliveryJobs");
+                RaiseQueueStatusChanged(null);
             }
         }
 
