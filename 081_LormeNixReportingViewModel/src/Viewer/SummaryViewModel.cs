@@ -232,6 +232,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             // include them.
             _dynamicCollationFlowUCViewModel.CommitChanges();
             LormeNix.Reporting.BusinessEntities.DataCollation.CollationFlow collationFlow = _dynamicCollationFlowUCViewModel.CustomCollationFlow;
+            _savedResetCollationFlow = null;
             if (!SelectionManager.CurrentCollationFlow.Equals(collationFlow))
             {
                 // The old flow is kept only when it is actually replaced, so a reset leaves an
