@@ -2223,6 +2223,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             Trace.WriteLine(string.Format("Reporting background process is busy check start ({0}): {1} {2}", id, viewModel.IsInProcessBusy, Thread.CurrentThread.ManagedThreadId));
 
             int sleepIntervalMilliseconds = 50;
+            int originalStatusBarTimerTimeout = viewModel._statusBarTimerTimeout;
             bool isBusy = true;
             do
             {
@@ -2241,13 +2242,15 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 {
                     // Setting the timeout to zero before assigning the text means
                     // StatusBarInfoText does not arm the clear timer, so the waiting message stays
-                    // visible for the whole wait. The timeout is not restored in this method.
+                    // visible for the whole wait. The timeout is restored once the wait ends.
                     viewModel._statusBarTimerTimeout = 0; // stops the status message from flashing
                     viewModel.StatusBarInfoText = ReportingResourceHelper.GetResourceString("ViewerMainWindow_WaitingForBackground");
                 }
                 Trace.WriteLine(string.Format("Reporting background process is busy check ({0}): {1}", id, viewModel.IsInProcessBusy));
                 sleepIntervalMilliseconds = 100;
             } while (isBusy);
+
+            viewModel._statusBarTimerTimeout = originalStatusBarTimerTimeout;
 
             Trace.WriteLine(string.Format("Reporting background process is busy check end ({0}): {1}", id, viewModel.IsInProcessBusy));
         }
@@ -2978,8 +2981,10 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             {
                 HeadlessProcessingHelper.AddProcessingWarning(messageBoxText);
             }
-
-            ReportingMessageBox.Show(messageBoxText, title, MessageBoxButton.OK);
+            else
+            {
+                ReportingMessageBox.Show(messageBoxText, title, MessageBoxButton.OK);
+            }
         }
 
         private void OnDeliveryServiceStatusChanged()
