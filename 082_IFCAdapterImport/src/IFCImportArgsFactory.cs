@@ -1188,7 +1188,11 @@ namespace IFCAdapter.Import
                             {
                                 if (singleProp.Name == "PitchAngle")
                                 {
-                                    pitchAngle = (float)(double)singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
+                                    if (val is double dpitch)
+                                    {
+                                        pitchAngle = (float)dpitch;
+                                    }
                                 }
                             }
                         }
@@ -1297,7 +1301,7 @@ namespace IFCAdapter.Import
             string retVal = null;
             if (element.Material != null)
             {
-                if (element.Material is IfcMaterial material)
+                if (element.Material is IIfcMaterial material)
                 {
                     retVal = material.Name.ToString();
                 }
@@ -1476,8 +1480,8 @@ namespace IFCAdapter.Import
             // This flag is true only when the creating application string contains both "Exporter"
             // and "Alternate UI". When it is true, layer sets read their direction from the raw
             // DirectionSense value instead of the schema comparison. A null CreatingApplication
-            // throws NullReferenceException here.
-            bool weUsedRevitOrGuess = element.Model.Header.CreatingApplication.Contains("Exporter") ? element.Model.Header.CreatingApplication.Contains("Alternate UI") : false;
+            // leaves the flag false.
+            bool weUsedRevitOrGuess = element.Model.Header.CreatingApplication?.Contains("Exporter") == true ? element.Model.Header.CreatingApplication.Contains("Alternate UI") : false;
 
             //Get material Select from element, otherwise try to get material select from its type.
             if (!this.CreateMaterialLayerArgsFromMatSelect(element.Material, weUsedRevitOrGuess, out materialLayerArgsContainer))
