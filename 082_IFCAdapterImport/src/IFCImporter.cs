@@ -69,7 +69,7 @@ namespace IFCAdapter.Import
             LengthUnits = LengthUnits.MM;
             DistancePrefix = null;
 
-            IEnumerable<Xbim.Ifc4.MeasureResource.IfcUnit> ifcUnits = model.Instances.OfType<Xbim.Ifc4.MeasureResource.IfcUnit>();
+            IEnumerable<IIfcNamedUnit> ifcUnits = model.Instances.OfType<IIfcNamedUnit>();
 
             foreach (var unit in ifcUnits)
             {
