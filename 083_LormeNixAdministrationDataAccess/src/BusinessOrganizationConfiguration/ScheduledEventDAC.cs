@@ -169,7 +169,7 @@ namespace LormeNix.Administration.DataAccess.BusinessOrganizationConfiguration
 
         protected override void FillUpdateCommandParams(ref Database db, ref DbCommand dbCommand, ScheduledEvent entity)
         {
-            DACHelper.AddCommandParameter(dbCommand, @"@ConfigureTriggers_Id", DbType.Int32,
+            DACHelper.AddCommandParameter(dbCommand, @"@ConfigureTriggers_Id", DbType.Int64,
                                           entity.DatabaseId.Value);
             // The update procedures get every insert parameter as well, so adding, renaming or
             // retyping a parameter in FillInsertCommandParams changes the update call too. The key
