@@ -62,6 +62,7 @@ namespace LormeNix.Administration.DataAccess.Calculations
                     ,[UseDefault]  = @p_UseDefault
             OUTPUT  INSERTED.RecordVersion
             WHERE   [FacilityMatricesId] = @p_FacilityMatricesId
+                    AND [RecordVersion] = @p_Timestamp
             ";
 
 
