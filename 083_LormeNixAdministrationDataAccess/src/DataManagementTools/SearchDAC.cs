@@ -52,8 +52,8 @@ namespace LormeNix.Administration.DataAccess.DataManagementTools
             AND cpBlocks.IsActive = 1";
 
         /// <summary>
-        /// The != join keeps every other selection list row, so DISTINCT is needed: a company with
-        /// several other lists would otherwise be returned several times.
+        /// The LEFT JOIN finds only the customer selection list row; a company that has it is left
+        /// out, and DISTINCT keeps each remaining company to one row.
         /// </summary>
         private const string GetActiveNotCustomerTypeCompaniesSqlTemplate = @"
          SELECT DISTINCT cp.CompanyName AS [Company Name]
@@ -62,11 +62,12 @@ namespace LormeNix.Administration.DataAccess.DataManagementTools
             ,cpBlockDetails.AccountingSystemID AS [Accounting System ID]
             ,cp.CompanyProfilesID AS [ID]
          FROM [BusinessMgmt].[CompanyProfiles] cp
-         INNER JOIN [BusinessMgmt].[CompanyProfileSelectionLists] cpl ON cpl.CompanyProfilesId = cp.CompanyProfilesID
-            AND cpl.SelectionListsId != 'CBA2EC22-7A37-4011-8DB3-393DE01CEF19'
+         LEFT JOIN [BusinessMgmt].[CompanyProfileSelectionLists] cpl ON cpl.CompanyProfilesId = cp.CompanyProfilesID
+            AND cpl.SelectionListsId = 'CBA2EC22-7A37-4011-8DB3-393DE01CEF19'
          INNER JOIN [BusinessMgmt].[CompanyProfileBlocks] cpBlocks ON cpBlocks.CompanyProfilesID = cp.CompanyProfilesID
          LEFT JOIN [BusinessMgmt].[CompanyProfileBlockDetails] cpBlockDetails ON cpBlockDetails.CompanyProfileBlocksId = cpBlocks.CompanyProfileBlocksId
          WHERE cp.IsActive = 1
+            AND cpl.CompanyProfilesId IS NULL
             AND cpBlocks.BlocksId = '{0}'
             AND cpBlocks.IsActive = 1";
 
@@ -80,11 +81,12 @@ namespace LormeNix.Administration.DataAccess.DataManagementTools
             ,cpBlockDetails.AccountingSystemID AS [Accounting System ID]
             ,cp.CompanyProfilesID AS [ID]
          FROM [BusinessMgmt].[CompanyProfiles] cp
-         INNER JOIN [BusinessMgmt].[CompanyProfileSelectionLists] cpl ON cpl.CompanyProfilesId = cp.CompanyProfilesId
-            AND cpl.SelectionListsId <> '1D51D434-15CC-4674-AF58-BF702D4C8639'
+         LEFT JOIN [BusinessMgmt].[CompanyProfileSelectionLists] cpl ON cpl.CompanyProfilesId = cp.CompanyProfilesId
+            AND cpl.SelectionListsId = '1D51D434-15CC-4674-AF58-BF702D4C8639'
          INNER JOIN [BusinessMgmt].[CompanyProfileBlocks] cpBlocks ON cpBlocks.CompanyProfilesID = cp.CompanyProfilesID
          LEFT JOIN [BusinessMgmt].[CompanyProfileBlockDetails] cpBlockDetails ON cpBlockDetails.CompanyProfileBlocksId = cpBlocks.CompanyProfileBlocksId
          WHERE cp.IsActive = 1
+            AND cpl.CompanyProfilesId IS NULL
             AND cpBlocks.BlocksId = '{0}'
             AND cpBlocks.IsActive = 1";
 
@@ -191,7 +193,7 @@ namespace LormeNix.Administration.DataAccess.DataManagementTools
                ,es.[SelectionListsID]
             FROM [LormeNix].[VwPersonnelEmployees] emp
             LEFT JOIN [BusinessMgmt].[ApplicationSelectionLists] title ON title.ApplicationSelectionListsID = emp.SelectionListsID
-            INNER JOIN [BusinessMgmt].[EmployeeSkills] es ON emp.EmployeesID = es.EmployeesID
+            LEFT JOIN [BusinessMgmt].[EmployeeSkills] es ON emp.EmployeesID = es.EmployeesID
             WHERE ((emp.IsActive = 1
                AND es.SelectionListsID IN (
                   {0}
