@@ -145,10 +145,10 @@ namespace LormeNix.Administration.DataAccess.InquiriesQuotesOrders
         /// </summary>
         protected override void FillUpdateCommandParams(ref Database db, ref DbCommand dbCommand, CompanyProfileBlockDetails entity)
         {
-            // base is called here rather than this class's own insert filler, so none of the
-            // parameters above are added on update. Changing this call changes which values the
+            // This class's own insert filler is called here, so all of the parameters above are
+            // added on update. Changing this call changes which values the
             // update procedure receives.
-            base.FillInsertCommandParams(ref db, ref dbCommand, entity);
+            FillInsertCommandParams(ref db, ref dbCommand, entity);
             DACHelper.AddCommandParameter(dbCommand, "@RecordVersion", DbType.Binary, entity.TimeStamp);
         }
 
