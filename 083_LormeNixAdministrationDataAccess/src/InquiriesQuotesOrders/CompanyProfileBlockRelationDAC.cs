@@ -171,7 +171,7 @@ namespace LormeNix.Administration.DataAccess.InquiriesQuotesOrders
         /// </summary>
         protected override void FillUpdateCommandParams(ref Database db, ref DbCommand dbCommand, CompanyProfileBlockRelation entity)
         {
-            base.FillInsertCommandParams(ref db, ref dbCommand, entity);
+            FillInsertCommandParams(ref db, ref dbCommand, entity);
             DACHelper.AddCommandParameter(dbCommand, "@p_TimeStamp", DbType.Binary, entity.TimeStamp);
         }
 
