@@ -159,9 +159,9 @@ namespace LormeNix.Administration.DataAccess.ProductServices
          try
          {
             Database db = CreateDatabase();
-            using (DbCommand cmd = DACHelper.CreateCommand(db, _checkFacilityServiceCombinationDoesNotExistSql, false))
+            using (DbCommand cmd = DACHelper.CreateCommand(db, _checkFacilityServiceCombinationDoesNotExistSql, true))
             {
-               DACHelper.AddCommandParameter(cmd, "@ServicesId", DbType.Guid, facilityService.Id);
+               DACHelper.AddCommandParameter(cmd, "@ServicesId", DbType.Guid, facilityService.ServicesId);
                DACHelper.AddCommandParameter(cmd, "@FacilitiesId", DbType.Guid, facilityService.FacilitiesId);
                DbParameter parameter = DACHelper.AddCommandParameter(cmd, "@DoesNotExist", DbType.Boolean);
                parameter.Direction = ParameterDirection.Output;
