@@ -38,7 +38,6 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
       @"
          UPDATE [BusinessMgmt].[RequiredTransactionProperties]
          SET
-            [TransactionStatusBlocksId] = @p_TransactionStatusBlocksId,
             [AvailableTransactionPropertiesID] = @p_AvailableTransactionPropertiesID
          OUTPUT INSERTED.RecordVersion
          WHERE
@@ -130,6 +129,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
     {
       DACHelper.AddCommandParameter(dbCommand, "@p_AvailableTransactionPropertiesID", DbType.Guid, entity.TransactionPropertyID);
       DACHelper.AddCommandParameter(dbCommand, "@p_TimeStamp", DbType.Binary, entity.TimeStamp);
+      DACHelper.AddCommandParameter(dbCommand, "@p_RequiredTransactionPropertiesID", DbType.Guid, entity.Id);
     }
 
     /// <summary>
