@@ -178,7 +178,7 @@ namespace LormeNix.Administration.DataAccess.SystemConfiguration
         Database database = CreateDatabase();
         using (DbCommand command = DACHelper.CreateCommand(database, SelectByBlockIdSql, true))
         {
-          DACHelper.AddCommandParameter(command, "@p_BlocksId", DbType.Guid, blockId);
+          DACHelper.AddCommandParameter(command, "@BlocksId", DbType.Guid, blockId);
       
           // The reader is disposed before the command because of the nesting order of the two
           // using blocks.
