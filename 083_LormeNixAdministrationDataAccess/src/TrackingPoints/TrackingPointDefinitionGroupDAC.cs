@@ -247,10 +247,9 @@ namespace LormeNix.Administration.DataAccess.TrackingPoints
             {
                 Database db = CreateDatabase();
 
-                // ParentId is compared with null, not Guid.Empty. Insert and update treat
-                // Guid.Empty as "no parent", so an empty parent takes the sub-group branch and is
-                // matched as a real parent id.
-                if (trackingPointDefinitionGroup.ParentId != null)
+                // ParentId is compared with both null and Guid.Empty. Insert and update treat
+                // Guid.Empty as "no parent", so an empty parent takes the top-level branch.
+                if (trackingPointDefinitionGroup.ParentId != null && trackingPointDefinitionGroup.ParentId != Guid.Empty)
                 {
                     dbCommand = DACHelper.CreateCommand(db, CheckTrackingPointDefinitionSubGroupNameIsUniqueSql, false, 1);
                     DACHelper.AddCommandParameter(dbCommand, "@p_ParentTrackingPointGroupsId", DbType.Guid, trackingPointDefinitionGroup.ParentId);
