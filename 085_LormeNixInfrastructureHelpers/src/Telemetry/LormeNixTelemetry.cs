@@ -286,7 +286,7 @@ namespace LormeNix.Infrastructure.Helpers.Telemetry
                         // Registry DWORD values come back as int; any other type falls back to 0.
                         var currentMajorRevision = currentMajorVersion as int? ?? 0;
                         var currentMinorVersion = key.GetValue("CurrentMinorVersionNumber") as int? ?? 0;
-                        var currentBuildNumber = key.GetValue("ReleaseId") as string;
+                        var currentBuildNumber = key.GetValue("CurrentBuild") as string;
 
                         osVersion = FormattableString.Invariant($"{currentMajorRevision}.{currentMinorVersion}.{currentBuildNumber}");
                     }
