@@ -352,7 +352,7 @@ namespace LormeNix.Settings.EngineeringPlateSettings
             _jointTypeDefaults = SortByJointType(SettingsManagerBC.Get<JointTypeDefaults[]>(JointTypeDefaultsSettingId) ?? 
                 new JointTypeDefaults[0]);
             // the "0" will only be used for sorting list
-            if(_jointTypeDefaults.Length > 1 && _jointTypeDefaults[0].Acronym == "0UNDEFINED")
+            if(_jointTypeDefaults.Length > 0 && _jointTypeDefaults[0].Acronym == "0UNDEFINED")
             {
                 _jointTypeDefaults[0].Acronym = "UNDEFINED";
             }
