@@ -77,7 +77,7 @@ namespace Daldaren.Entity
 		/// </summary>
 		public override bool RegisterLocalMaskEnums()
 		{
-		    Types.RegisterEntityEnum(FamilyType.OverallFraming, typeof (SolidDesignEngineLinearFramingLineIDs));
+		    Types.RegisterEntityEnum(FamilyType.SolidDesignEngine, typeof (SolidDesignEngineLinearFramingLineIDs));
 		    Types.RegisterEntityEnum(FamilyType.DimensionLines, typeof (NonModeledSolidDimensionLineID));
 						
 		    Types.RegisterDefaultColorStyle(FamilyType.SolidDesignEngine, SolidDesignEngineLinearFramingLineIDs.FramingLineRed, System.Drawing.Color.Black,
@@ -416,7 +416,7 @@ namespace Daldaren.Entity
 		/// </summary>
 		private void DrawChildPrimitives(GroupPrimitive gp, ViewType viewType, DrawingBufferArgs args)
 		{
-		    foreach (IDraw drawEntity in Entities.OfType<IDraw>())
+		    foreach (IDraw drawEntity in base.Entities.OfType<IDraw>())
 		    {
 		        var buffer = drawEntity.GetDrawingBuffer(viewType, args);
 		        (drawEntity as EntityBase).LastDrawnPrimitives.SetBuffer(viewType, buffer);
@@ -1133,7 +1133,7 @@ namespace Daldaren.Entity
                         {
                             MoveSupportFromRightEnd(mc, connectionProperties, start, end, newLength, xPos, ref rightMinimumDist);
                         }
-                        if(CreateSupport(mc, polygon, supportNum))
+                        if(solidElevationEntityContainer != null && CreateSupport(mc, polygon, supportNum))
                             supportNum++;
                     }
                 }
