@@ -1303,10 +1303,9 @@ namespace Daldaren.EntityManager
                     float outlookersCantilever = jobPortal.Job.EngineeringSetup.StructureCheckSettings.OutlookersCantilever;
                     minBackspanSupportDistance = overhangValue / outlookersCantilever;
                     // The minimum backspan is the overhang divided by the allowed outlooker
-                    // cantilever ratio. For example, 600 / 0.5 gives 1200. The ceiling of that
-                    // same number is also used as the index of the first support to consider in
-                    // the sorted list.
-                    startIndex = (int)Math.Ceiling(minBackspanSupportDistance);
+                    // cantilever ratio. For example, 600 / 0.5 gives 1200. The search then
+                    // starts from the first support in the sorted list.
+                    startIndex = 0;
                     return;
                 }
                 minBackspanSupportDistance = 0f;
@@ -1945,7 +1944,7 @@ namespace Daldaren.EntityManager
                     {
                         LineSeg definingSeg = bottomLeftEnd.DefiningLineSeg();
                         if (EndDefiningSegmentNotIsInLineWithWall(startWall, definingSeg) &&
-                            PlanViewIntersectionExists(gapTruss, definingSeg, false, endWall) &&
+                            PlanViewIntersectionExists(gapTruss, definingSeg, false, startWall) &&
                             WallHeightIsGreater(startWall, bottomLeftEnd.definingEntity))
                         {
                             trimStart = true;
@@ -2391,11 +2390,11 @@ namespace Daldaren.EntityManager
                         }
                         break;
                     case FillGapsProperties.ReferenceEdge.GablePlane:
-                        // This assumes every vertical plane has a defining item.
+                        // Vertical planes without a defining item are skipped.
                         IPlane gablePlane = EntityEnumerableUtilities.GetAllEntitiesOfType(jobPortal.Job.CurrentLevel, typeof(IPlane), true)
                             .Cast<IPlane>()
                             .ToList()
-                            .Where(p => p.IsVertical && p.DefiningItem.SelectedEntity == gableWall)
+                            .Where(p => p.IsVertical && p.DefiningItem != null && p.DefiningItem.SelectedEntity == gableWall)
                             .FirstOrDefault();
                         if (gablePlane != null)
                         {
@@ -2975,7 +2974,7 @@ namespace Daldaren.EntityManager
                                 bestProfile = endTruss;
                             }
                         }
-                        else if (endIsNorthlight && spanDifference < Units.ToleranceDistance)
+                        else if (endIsNorthlight && Math.Abs(spanDifference) < Units.ToleranceDistance)
                         {
                             bestProfile = endTruss;
                         }
