@@ -750,10 +750,13 @@ namespace Daldaren.EntityManager
 
             TrussSetGeometricLineCollection displayRoofLines = new TrussSetGeometricLineCollection();
             // autoframeRoofLines may be null here: validation can set it to null, or a failed
-            // validation path can leave it unset. A null collection would throw in this foreach.
-            foreach (TrussSetGeometricLine roofline in autoframeRoofLines)
+            // validation path can leave it unset. A null collection leaves the display lines empty.
+            if (autoframeRoofLines != null)
             {
-                displayRoofLines.Add(roofline);
+                foreach (TrussSetGeometricLine roofline in autoframeRoofLines)
+                {
+                    displayRoofLines.Add(roofline);
+                }
             }
 
             displayProps = new DisplaySelectFramingTemplateProperties(framingTemplateProperties, selectedRecognizer, displayRoofLines, false);
