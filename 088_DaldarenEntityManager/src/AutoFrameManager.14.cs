@@ -282,6 +282,16 @@ namespace Daldaren.EntityManager
                         ExpressionParserPopulator.PopulateVariables(null, myEntity.Properties.RoofscapeVariables, myEntity.Properties.ChosenTemplate.Properties.SelectedTemplate, myEntity.Properties.ChosenRecognizer.Properties.SelectedRecognizer);
 
                         ExpressionParserPopulator.PopulateRoofLines(myEntity.Properties.RoofLines);
+
+                        // Rebuild the framed roof against the refilled parser
+                        currentLineCollection = MapToCurrentGeometricLines(myEntity);
+                        RefabricateAutoFrameEntity(myEntity);
+                        currentLineCollection = null;
+                        ClearTemporaryChildPlaneData();
+                    }
+                    else if (entity is IFillGaps)
+                    {
+                        AutoFrameHelper.RecalculateGap(entity as IFillGaps, TrussJobProperties, JobPortal, AllPlanesInJob, TrussMgr);
                     }
                 }
 
