@@ -131,7 +131,7 @@ namespace Daldaren.EntityManager
                     float spacing = entity.Properties.Spacing == null ? 0f : (float)Convert.ToDouble(entity.Properties.Spacing.Value);
                     // Passing 0 when Spacing is not given makes any shift attempt stop after one
                     // step, because the shift distance is at once at least the spacing.
-                    ValidateContainerReferenceSegment(entity, containerProps, offsetvect1, origsl.Line2D(), orignewsl.Line2D(), spacing);
+                    ValidateContainerReferenceSegment(entity, containerProps, offsetvect1, origsl.Line2D(), orignewel.Line2D(), spacing);
                 }
             }
 
@@ -496,8 +496,8 @@ namespace Daldaren.EntityManager
                     var originalRefSegment = container.ReferenceSegment;
                     var topChordWidth = TrussJobProperties.TopChordWidth * container.Plies;
                     AutoFrameHelper.GetTrussSides(originalRefSegment, container.Justification, topChordWidth, out var inst1Side1, out var inst1Side2);
-                    // Both adjustments depend only on EndAdjustLine resolving. StartAdjustLine is
-                    // read without that guard.
+                    // Both adjustments depend on EndAdjustLine resolving. The start adjustment
+                    // also needs StartAdjustLine to be set.
                     if (entity.Properties.EndAdjustLine != null && FramingTemplateDynamicImage.GetReferenceSegment(entity.Properties.EndAdjustLine.Value) != null)
                     {
                         //We'll check the end line from the endline and the end adjust line against the right TC to see if we should adjust it.
@@ -518,7 +518,7 @@ namespace Daldaren.EntityManager
                             }
                         }
                         //We'll check the end line from the endline and the start adjust line against the left TC to see if we should adjust it.
-                        if (IsSegmentOverlappingExistingTruss(originalRefSegment, inst1Side1, inst1Side2, container.TrussEnds.TCLeft))
+                        if (entity.Properties.StartAdjustLine != null && IsSegmentOverlappingExistingTruss(originalRefSegment, inst1Side1, inst1Side2, container.TrussEnds.TCLeft))
                         {
                             //Adjust it
                             var adjustLine = FramingTemplateDynamicImage.GetReferenceSegment(entity.Properties.StartAdjustLine.Value);
