@@ -610,11 +610,13 @@ namespace Daldaren.EntityManager
                             createdEntityInfoDictionary.Remove(firstTruss);
                         }
                         autoFrameEntity.RemoveEntity(firstTruss);
+                        createdTrusses.Remove(firstTruss);
                         firstTruss = createdTruss;
                         FinishCreateTruss(firstTruss, fte, true, trussesToRebuild, autoFrameEntity);
                         FramingTemplateTruss val3 = new FramingTemplateTruss(fte.Properties.Name + ".FirstTruss", firstTruss);
                         ExpressionParser.Items.Add(val3);
                         fteEntity.Entities.Add(firstTruss);
+                        createdTrusses.Add(firstTruss);
                         string info = fte.Properties.Name + ": First : " +
                             new Geometry.LineSeg(firstTruss.ReferenceEdge.GetProjectedTo2DLnSeg()).ToString();
                         if (createdEntityInfoDictionary != null)
