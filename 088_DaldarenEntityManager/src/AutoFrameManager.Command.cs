@@ -305,6 +305,16 @@ namespace Daldaren.EntityManager
                         ResetVariables(selectedRecognizer.Variables, false, false);
                         ResetVariables(selectedTemplate.Variables, false, false);
 
+                        if (roofscapeOnly == true)
+                        {
+                            // A template picked only as the roofscape default is
+                            // forgotten, so the next set gets the default that
+                            // fits its own lines.
+                            selectedTemplate = null;
+                        }
+
+                        roofscapeOnly = false;
+
                         if (Daldaren.Shared.LocalCommandHandlerBase.License.IsSystemTrace && !WarningProperties.SuppressAllWarnings)
                         {
                             Daldaren.ExpressionParsing.ExpressionParser.FinalizeTraceLog();
