@@ -299,6 +299,7 @@ namespace Daldaren.EntityManager
                             foreach (var tr in truss)
                             {
                                 IStructural rm = tr;
+                                isTrimmed = false;
                                 IExposesMemberProblemTruss ms = tr as IExposesMemberProblemTruss;
                                 if (ms != null && rm != null)
                                 {
@@ -335,7 +336,7 @@ namespace Daldaren.EntityManager
                                             // face nearer the block's midpoint is used. The block
                                             // is then trimmed back to the near face instead of
                                             // being carried through the truss.
-                                            if (trussPlaneSides.GroupBy(l => l.Length()).Any(s => s.Count() == 2))
+                                            if (trussPlaneSides.GroupBy(l => l.Length()).Any(s => s.Count() == 2 && s.Key == trussPlaneSides[trussPlaneSides.Count - 1].Length()))
                                             {
                                                 var l1 = trussPlaneSides[trussPlaneSides.Count - 1];
                                                 var l2 = trussPlaneSides[trussPlaneSides.Count - 2];
