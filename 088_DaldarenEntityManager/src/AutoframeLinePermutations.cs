@@ -260,13 +260,13 @@ namespace Daldaren.EntityManager
             int num = lower.IndexOf(str);
             if (num > -1)
             {
-              // Substring throws if the rule text ends before the checked length after "name.", so
-              // a shorter suffix would raise an exception here.
-              if (lower.Substring(num + length, 3) == "end")
+              // The text after "name." is compared by prefix, so a short suffix simply matches nothing.
+              string rest = lower.Substring(num + length);
+              if (rest.StartsWith("end", System.StringComparison.Ordinal))
                 s = str + "end";
-              else if (lower.Substring(num + length, 5) == "start")
+              else if (rest.StartsWith("start", System.StringComparison.Ordinal))
                 s = str + "start";
-              else if (!(lower.Substring(num + length, 6) == "length") && lower.Substring(num + length, 11) == "eitherpoint")
+              else if (!rest.StartsWith("length", System.StringComparison.Ordinal) && rest.StartsWith("eitherpoint", System.StringComparison.Ordinal))
                 s = str + "eitherpoint";
               if (s.Length > 0)
                 pointNameList2.Add((object)s);
