@@ -409,7 +409,7 @@ namespace Daldaren.EntityManager
                     _referenceLineManager.ReferenceLineInputCompleteHandler = new ReferenceLineInputCompletedDelegate(ReferenceLineInputComplete);
                     _referenceLineManager.ValidTypesForSelection = this.ValidTypesForFillGapEnds;
                     step = this._referenceLineManager.GetNextCommandStep();
-                    if(_endSelectedEntity == null)
+                    if(_inputState == FillGapsInputState.SelectOneGapEndLine)
                         step.Prompt = Strings.Text(Strings.ID.PICK_SECOND_FILL_GAP_LINE);
                     else
                         step.Prompt = Strings.Text(Strings.ID.PICK_FILL_GAP_TEMPLATE);
