@@ -197,10 +197,10 @@ namespace Daldaren.EntityManager
                 {
                     case InputFlatRoofTrussesInputState.SelectPlanePlacementLine:
                         {
-                            if (info.LeftButtonDown)
+                            if (info.LeftButtonDown && entitySegment != null)
                             {
-                                // Any left click is taken as the placement line; the hit segment
-                                // is stored without checking what was hit.
+                                // A left click on an entity is taken as the placement line; the
+                                // hit segment is stored without checking its type.
                                 _planeEntitySegment = entitySegment;
                                 _inputState = InputFlatRoofTrussesInputState.PlacePlanes;
                                 retVal = true;
