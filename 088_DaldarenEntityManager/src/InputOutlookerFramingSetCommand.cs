@@ -388,7 +388,7 @@ namespace Daldaren.EntityManager
                                 FPoint a = null;
                                 FPoint b = null;
                                 // Keeps the two projected points farthest apart. Each new point
-                                // replaces the nearer of a and b. For example, with projections at
+                                // outside a and b replaces the nearer of them. For example, with projections at
                                 // 0, 4 and 10, the pair starts as a=0 and b=4. The point 10 is
                                 // closer to b, so b becomes 10, giving 0 to 10.
                                 foreach (Point3D pt in plane.CutPlanePoly)
@@ -406,7 +406,13 @@ namespace Daldaren.EntityManager
                                     {
                                         float distA = a.DistanceSq(projectedPoint);
                                         float distB = b.DistanceSq(projectedPoint);
-                                        if (distA.IsGreaterThan(distB, Units.ToleranceDistance))
+                                        float distAB = a.DistanceSq(b);
+                                        if (!distA.IsGreaterThan(distAB, Units.ToleranceDistance) &&
+                                            !distB.IsGreaterThan(distAB, Units.ToleranceDistance))
+                                        {
+                                            // The point lies between a and b, so the pair is kept.
+                                        }
+                                        else if (distA.IsGreaterThan(distB, Units.ToleranceDistance))
                                         {
                                             b = projectedPoint;
                                         }
