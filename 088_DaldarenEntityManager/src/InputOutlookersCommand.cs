@@ -42,6 +42,7 @@ namespace Daldaren.EntityManager
         /// the stand-by states.
         /// </summary>
         private OutlookerInputState _inputState;
+        private CommandStep _currentStep;
         private IInteractiveSelectionManager _interactiveSelectionManager;        
 
         /// <summary>
@@ -128,9 +129,9 @@ namespace Daldaren.EntityManager
 
         public override CommandStep GetNextCommandStep()
         {
-            CommandStep step = new CommandStep();
-            InputOutlookersCommandStep(step);
-            return step;
+            _currentStep = new CommandStep();
+            InputOutlookersCommandStep(_currentStep);
+            return _currentStep;
         }
 
         /// <summary>
@@ -231,7 +232,7 @@ namespace Daldaren.EntityManager
             {
 
                 case OutlookerInputState.ProcessPlaceOutlookers:
-                    ProcessPlaceOutlookersStep(ref step);
+                    ProcessPlaceOutlookersStep(ref _currentStep);
                     break;
 
                 case OutlookerInputState.InteractiveSetupOutlookers:
@@ -261,7 +262,7 @@ namespace Daldaren.EntityManager
                     break;
 
                 case OutlookerInputState.Done:
-                    DoneOutlookersCommandStep(ref step);
+                    DoneOutlookersCommandStep(ref _currentStep);
                     break;
             }
         }
@@ -558,7 +559,7 @@ namespace Daldaren.EntityManager
                 return true;
             }
 
-            DoneOutlookersCommandStep(ref step);
+            DoneOutlookersCommandStep(ref _currentStep);
             return false;
         }
 
@@ -610,7 +611,7 @@ namespace Daldaren.EntityManager
 
             ClearOutlookersInputData();
             step.ClearPrompts = true;
-            if (ProgramConfiguration.IsCurrentConfiguration(Configuration.Galtenix_Strong_Tie__DALTATO__RallaNo__RallaNo_AutoValley))
+            if (_inputState != OutlookerInputState.Done && ProgramConfiguration.IsCurrentConfiguration(Configuration.Galtenix_Strong_Tie__DALTATO__RallaNo__RallaNo_AutoValley))
             {
                 MarkStepCompleteForceCommandStep();
                 AutoValleyBlockingCommand autoValleyBlockingCommand = new AutoValleyBlockingCommand(CommandID, JobPortal, AutoFrameManager, this);
