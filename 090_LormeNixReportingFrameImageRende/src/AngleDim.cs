@@ -462,11 +462,11 @@ namespace LormeNix.Reporting.FrameImageRenderer
             Vector2 testPoint;
             Vector2 textPoint = this.AnglePosition;
 
-            // Only the first three vertices are examined. RecalculateAngle always adds the start
+            // Every vertex is examined. RecalculateAngle always adds the start
             // point first, then the point offset by the text height, then the point offset by both
             // height and width. Those three already reach both the X and the Y limits of the
-            // rectangle, so the fourth vertex adds nothing.
-            for (int i = 0; i < 3; i++)
+            // rectangle, but against a sloped line the fourth vertex can be the furthest.
+            for (int i = 0; i < _mainPolygon.Count; i++)
             {
                 testPoint = _mainPolygon[i];
 
