@@ -1254,10 +1254,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     // cases.
                     output.TextAlign = 30u;
 
-                    // RectangleTextBuilding places its text with logical coordinates rather than
-                    // world coordinates. It still uses the same centre calculation as the plain
-                    // rectangle.
-                    output.DrawLogicalText(
+                    // RectangleTextBuilding places its text with world coordinates. It uses the
+                    // same centre calculation as the plain rectangle.
+                    output.DrawWorldText(
                         (right - left) / 2 + left,
                         (top - bottom) / 2 + bottom - fontHeight / 2,
                         _textData.Text);
