@@ -446,7 +446,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                         output.DrawWorldFilledRectangle(sRectangle, sBrush);
 
-                        sRectangle = new Rectangle(new Vector2(s1.X, sRectangle.ExtremeY - 10.0),
+                        sRectangle = new Rectangle(new Vector2(s1.X, sScaledBoundingRectangle.ExtremeY - 10.0),
                             new Vector2(s2.X, sScaledBoundingRectangle.ExtremeY));
 
                         output.DrawWorldFilledRectangle(sRectangle, sBrush);
