@@ -372,12 +372,11 @@ namespace LormeNix.Reporting.FrameImageRenderer
                             // compares against that.
                             mainShape.TryFindMemberLine(MemberLineType.Web, _associatedMemberId, out closestStart, out closestEnd);
 
-                            // The start point is moved 30 but the end point 20 on the right-hand
-                            // side, while both move 20 on the left, so the line is not shifted as
-                            // a whole on the right.
+                            // Both points move 20 on either side, so the line is shifted as a
+                            // whole.
                             if (startPoint.X > closestStart.X)
                             {
-                                startPoint.X += 30;
+                                startPoint.X += 20;
                                 endPoint.X += 20;
                             }
                             else
@@ -790,10 +789,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
             _centrePoint = transform.Transform(_centrePoint);
 
             // The angle is transformed by mapping a point 1000 units along the direction and
-            // taking atan2 of the result. This runs it through the full transform, translation
-            // included, so it matches the new direction only when the transform leaves the origin
-            // in place.
-            Vector2 p = transform.Transform(new Vector2(Math.Cos(_angle), Math.Sin(_angle)) * 1000);
+            // taking atan2 of the result. The transformed origin is subtracted so that any
+            // translation in the transform does not change the direction.
+            Vector2 p = transform.Transform(new Vector2(Math.Cos(_angle), Math.Sin(_angle)) * 1000) - transform.Transform(Vector2.Origin);
             _angle = Math.Atan2(p.Y, p.X);
 
             WorldOrigin = _centrePoint;
@@ -1169,9 +1167,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     {
                         _horizontalAlignment = PosHA.Left;
                     }
-                    // This is a separate if, not an else-if, so an angle near zero is first set to
-                    // left and can then be reassigned by the chain that follows.
-                    if (_angle > 0 && _angle < 1.5607963267948965)
+                    // Angles near zero or vertical keep the left alignment; the chain that follows
+                    // handles every other angle.
+                    else if (_angle > 0 && _angle < 1.5607963267948965)
                     {
                         if (_verticalAlignment == PosVA.Above)
                         {
