@@ -216,7 +216,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                             bottom = _textInsertionPoint.Y + (annotationRadius + _bottomMargin);
                             break;
                         case CadTextAlignment.Bottom:
-                            _textInsertionPoint = new Vector2(topLeftPoint.X, topLeftPoint.Y + (_ySize - _bottomMargin));
+                            _textInsertionPoint = new Vector2(topLeftPoint.X, topLeftPoint.Y + (_ySize - (_topMargin + _bottomMargin)));
                             top = _textInsertionPoint.Y - (rawTextSize.Height + _topMargin);
                             bottom = _textInsertionPoint.Y + _bottomMargin;
                             break;
