@@ -232,8 +232,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
         private void DrawArrowMarker(OutputContext output, LineSegment2 arrowLineSegment1, LineSegment2 arrowLineSegment2, CadStyle style)
         {
-            // If 'Closed' style then draw only the two arrow head lines.
-            if (_markerStyle == CadLineMarkerStyle.ClosedArrow)
+            // If 'Open' style then draw only the two arrow head lines.
+            if (_markerStyle == CadLineMarkerStyle.OpenArrow)
             {
                 output.MoveToWorldPosition(arrowLineSegment1.Start.X, arrowLineSegment1.Start.Y);
                 output.DrawWorldLineTo(arrowLineSegment1.End.X, arrowLineSegment1.End.Y);
@@ -244,7 +244,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
             }
 
             // Draw arrow head as a closed solid shape for filled / closed filled arrow head.
-            if (_markerStyle != CadLineMarkerStyle.OpenArrow)
+            if (_markerStyle != CadLineMarkerStyle.ClosedArrow)
             {
                 Vector2Collection arrowShape = new Vector2Collection(4);
                 arrowShape.Add(arrowLineSegment1.Start.X, arrowLineSegment1.Start.Y);
