@@ -74,8 +74,10 @@ namespace LormeNix.Reporting.FrameImageRenderer
       double cappedScale = Math.Max(_lineScale, 0.1);
       // Line scale is held at 0.1 or more, so a zero or negative scale cannot collapse the
       // pattern. Example: weight 2 and scale 1 give a ratio 1/(2*96/72) = 0.375. A zero line
-      // weight makes weight zero and this division infinite.
-      double ourRatioToWeight = cappedScale / (weight * 96.0 / 72.0);
+      // weight keeps a zero pen weight and sizes the pattern for the 0.75 point pen that
+      // SelectPen draws a zero weight with.
+      double patternWeight = weight != 0 ? weight : 0.75;
+      double ourRatioToWeight = cappedScale / (patternWeight * 96.0 / 72.0);
       gap *= ourRatioToWeight;
       stroke *= ourRatioToWeight;
       unit *= ourRatioToWeight;
