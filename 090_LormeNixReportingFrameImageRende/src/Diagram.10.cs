@@ -117,11 +117,11 @@ namespace LormeNix.Reporting.FrameImageRenderer
 					// no AlterCoordinate step.
 					Vector2 p2 = joints[0];
 					pa.MemberId = memberIDs[0];
-					pa.UpdateOriginalPosition(p2, true);
 					if (projectToBottomChord)
 					{
-						_mainShape.TryFindBottomChordIntersect(p.X, true, false, out p);
+						_mainShape.TryFindBottomChordIntersect(p2.X, true, false, out p2);
 					}
+					pa.UpdateOriginalPosition(p2, true);
 					pa.UpdateCoordinatePosition(p2);
 					// Same pattern as above: add the pending clone, then load the next joint into
 					// pa.
@@ -131,11 +131,11 @@ namespace LormeNix.Reporting.FrameImageRenderer
 						p2 = joints[i];
 						pa.ToggleMidText = 0;
 						pa.MemberId = memberIDs[i];
-						pa.UpdateOriginalPosition(p2, true);
 						if (projectToBottomChord)
 						{
-							_mainShape.TryFindBottomChordIntersect(p.X, true, false, out p);
+							_mainShape.TryFindBottomChordIntersect(p2.X, true, false, out p2);
 						}
+						pa.UpdateOriginalPosition(p2, true);
 						pa.UpdateCoordinatePosition(p2);
 					}
 
