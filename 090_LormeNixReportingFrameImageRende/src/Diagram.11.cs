@@ -356,12 +356,12 @@ namespace LormeNix.Reporting.FrameImageRenderer
                         }
 
                         // For these filters the label is kept only when its own test below passes.
-                        // Any other filter, including OnlyBearingJoints, keeps every label in this
-                        // branch.
+                        // Any other filter keeps every label in this branch.
                         if (jointLabelFilter == JointLabelFilter.OnlyPlatedJoints ||
                             jointLabelFilter == JointLabelFilter.OnlyJointsWithConnectors ||
                             jointLabelFilter == JointLabelFilter.BearingLabelButBracketOnly ||
-                            jointLabelFilter == JointLabelFilter.OnlyFritedJoints)
+                            jointLabelFilter == JointLabelFilter.OnlyFritedJoints ||
+                            jointLabelFilter == JointLabelFilter.OnlyBearingJoints)
                         {
                             // OnlyPlatedJoints keeps joints that are not plated and not bearing,
                             // the reverse of what its name suggests. The tests here must match the
@@ -369,7 +369,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
                             if (!((jointLabelFilter == JointLabelFilter.OnlyPlatedJoints && !label.IsPlated && !isBearingJoint) ||
                                 (jointLabelFilter == JointLabelFilter.OnlyJointsWithConnectors && label.IsPlated) ||
                                 (jointLabelFilter == JointLabelFilter.BearingLabelButBracketOnly && label.DisplayBracketOnly) ||
-                                (jointLabelFilter == JointLabelFilter.OnlyFritedJoints && !label.IsPlated && isBearingJoint)))
+                                (jointLabelFilter == JointLabelFilter.OnlyFritedJoints && !label.IsPlated && isBearingJoint) ||
+                                (jointLabelFilter == JointLabelFilter.OnlyBearingJoints && isBearingJoint)))
                             {
                                 continue;
                             }
@@ -666,10 +667,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
             {
                 if (member.IsVertical(false) && member.TryFindBottomLeft(out Vector2 BLPointForVertical))
                 {
-                    // middle is half the frame width, measured from X = 0 rather than from the
-                    // leftmost point, so it is the true centre only when the frame's left edge is
-                    // at 0.
-                    var middle = (_mainShape.FindExtremity(ExtremityType.Rightmost).X - _mainShape.FindExtremity(ExtremityType.Leftmost).X) / 2;
+                    // middle is the midpoint between the frame's leftmost and rightmost points.
+                    var middle = (_mainShape.FindExtremity(ExtremityType.Rightmost).X + _mainShape.FindExtremity(ExtremityType.Leftmost).X) / 2;
                     if (left)
                     {
                         return BLPointForVertical.X < middle;
