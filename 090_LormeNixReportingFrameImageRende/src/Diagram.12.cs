@@ -428,7 +428,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                 if (useEndVertical == TriStateBool.yes)
                 {
-                    // The end vertical list is filled only when UseEndVertical is yes.
+                    // The end vertical list is filled here when UseEndVertical is yes, and for a
+                    // slider below when it is not set.
                     endVerticals = _mainShape.FindEndVerticals(side == FrameSide.Right);
                 }
 
@@ -454,6 +455,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     // and bearing heights are added for each of them.
                     if (_mainShape.IsSlider(searchSuccess) && useEndVertical != TriStateBool.no)
                     {
+                        endVerticals = endVerticals ?? _mainShape.FindEndVerticals(side == FrameSide.Right);
                         endVerticals.Insert(0, rawX);
                         useEndVerticalsBackwardSearch = true;
                     }
