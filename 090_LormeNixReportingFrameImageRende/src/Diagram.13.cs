@@ -81,13 +81,14 @@ namespace LormeNix.Reporting.FrameImageRenderer
       Vector2 point2 = Vector2.Origin;
       // point1 is where the level through lowPoint meets the chosen end edge.
       Legacy.IntersectLines(ref point1, horizontal, edge);
+      if (chordLines.Count == 0)
+        return flag;
       bool first = true;
       Vector2 intersection = default(Vector2);
       foreach (LineEquation2 chordLine in chordLines)
       {
         Legacy.IntersectLines(ref intersection, chordLine, edge);
-        // point2 ends at the chord intersection with the smallest Y. It stays at the origin when
-        // no top chord was collected.
+        // point2 ends at the chord intersection with the smallest Y.
         if (first)
         {
           first = false;
