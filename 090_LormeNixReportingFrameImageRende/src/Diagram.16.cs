@@ -146,9 +146,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
                         string compliance;
                         LoadComplianceString(frameDimensionInfo.ComplianceVersion, out compliance);
 
-                        // The compliance text replaces the title only when the compliance version
-                        // is None.
-                        if (frameDimensionInfo.ComplianceVersion == ComplianceVersionType.None)
+                        // The compliance text replaces the title only when there is a compliance
+                        // version.
+                        if (frameDimensionInfo.ComplianceVersion != ComplianceVersionType.None)
                             _trussDetail = compliance;
                     }
 
@@ -718,8 +718,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     Plate newPlate = new Plate(outputContext);
                     newPlate.InitialisePlateInfo(plate);
                     newPlate.IsInverted = _mainShape.IsPlateInverted(plate.JointId, newPlate.FindAngle());
-                    newPlate.UpdateExternalColour(_options.ExternalPlateColour, _options.NonStructuralInternalPlateColour);
-                    newPlate.UpdateInternalColour(_options.InternalPlateColour, _options.NonStructuralExternalPlateColour);
+                    newPlate.UpdateExternalColour(_options.ExternalPlateColour, _options.NonStructuralExternalPlateColour);
+                    newPlate.UpdateInternalColour(_options.InternalPlateColour, _options.NonStructuralInternalPlateColour);
                     newPlate.UpdateHighlightColours(_options.ExternalPlateHighlightColour, _options.InternalPlateHighlightColour);
                     newPlate.UpdateHighestCSIShearLineColour(_options.HighestCSIShearLineColour);
 
@@ -865,7 +865,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                         
                         if (_options.DisplayPly == false || numberOfPlyString < 2)
                         {
-                            annotationText = annotationText.Substring(0, plyIndex - 5) + annotationText.Substring(annotationText.Length - (plyIndex + 3));
+                            annotationText = annotationText.Substring(0, plyIndex - 5) + annotationText.Substring(plyIndex + plyStr.Length);
                         }
 
                     }
