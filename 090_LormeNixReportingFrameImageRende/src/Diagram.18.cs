@@ -94,7 +94,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                                                 // both members. The result is one dimension point
                                                 // per run of colinear chord members, not one per
                                                 // member.
-                                                if (Legacy.GetDistPointPoint2(refPoint, point1) > Legacy.GetDistPointPoint(midPoint, point))
+                                                if (Legacy.GetDistPointPoint2(refPoint, point1) > Legacy.GetDistPointPoint2(midPoint, point))
                                                 {
                                                     point = point1;
                                                 }
@@ -221,7 +221,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 // Vertical chord members are skipped, so every stored member has a sloped or level
                 // line. Each member adds its two line ends one after the other, so the list holds
                 // pairs.
-                if (member.MemberType == CutMemberType.TopChord)
+                if (member.MemberType == (isTopChord ? CutMemberType.TopChord : CutMemberType.BottomChord))
                 {
                     if (member.IsVertical(false) == false)
                     {
