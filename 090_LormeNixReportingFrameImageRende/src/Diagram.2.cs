@@ -469,7 +469,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     }
                     else
                     {
-                        newPositionY = point.Position.Y * 3;
+                        newPositionY = point.Position.Y;
                         break;
                     }
                 }
