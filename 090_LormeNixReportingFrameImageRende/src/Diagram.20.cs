@@ -115,15 +115,17 @@ namespace LormeNix.Reporting.FrameImageRenderer
                                         originalPoints = new Vector2Collection();
                                     }
 
-                                    // Called even when every connection is a centroid; the
-                                    // dimension then receives an empty list, and its first and
-                                    // last entries are read.
-                                    AddScabJointDimension(projectedPoints, originalPoints, scabAngle, true, false);
+                                    // Skipped when every connection is a centroid, as the
+                                    // dimension would then receive an empty list.
+                                    if (projectedPoints.Count > 0)
+                                    {
+                                        AddScabJointDimension(projectedPoints, originalPoints, scabAngle, true, false);
+                                    }
 
                                     // With three or more members an overall dimension is added one
                                     // full spacing from the joint, spanning only the outermost
                                     // connections.
-                                    if (memberCount > 2)
+                                    if (memberCount > 2 && projectedPoints.Count > 0)
                                     {
                                         Legacy.CalcLineAbove(ref offsetLine, jointLine, distanceAbove);
 
@@ -343,14 +345,13 @@ namespace LormeNix.Reporting.FrameImageRenderer
             pointStyle.HideOriginalPosition = addMarkers;
 
             DistanceValue value;
-            // Only the Y test decides the result: the Vertical set here is always overwritten, by
-            // Horizontal when the Y values are within 0.5 and by Delta otherwise.
+            // Vertical when the X values are within 0.5, Horizontal when the Y values are within
+            // 0.5, and Delta otherwise.
             if (Tolerance.IsNearEqual(pointPosition1.X, pointPosition2.X, 0.5))
             {
                 value = DistanceValue.Vertical;
             }
-
-            if (Tolerance.IsNearEqual(pointPosition1.Y, pointPosition2.Y, 0.5))
+            else if (Tolerance.IsNearEqual(pointPosition1.Y, pointPosition2.Y, 0.5))
             {
                 value = DistanceValue.Horizontal;
             }
