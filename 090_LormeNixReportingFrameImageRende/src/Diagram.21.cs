@@ -298,7 +298,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
             if (Tolerance.IsNearEqual(lowestRightMemberPoint.Y, lowestLeftMemberPoint.Y, 0.2))
             {
-              bool hasHighLeftMember = false;
+              bool hasHighLeftMember = true;
 
               foreach (Vector2 eachRightPoint in outsideMembers)
               {
@@ -312,9 +312,14 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     break;
                   }
                 }
+
+                if (!hasHighLeftMember)
+                {
+                  break;
+                }
               }
 
-              if (hasHighLeftMember)
+              if (!hasHighLeftMember)
               {
                 addMembers = true;
               }
@@ -815,8 +820,6 @@ namespace LormeNix.Reporting.FrameImageRenderer
       {
         dimension.AddPoint(pointEntry);
       }
-
-      dimension.AddPoint(pointEntry);
     }
   }
 }
