@@ -533,7 +533,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     continue;
                 }
 
-                if (_options.ShowWallAnnotations && !useWallAnnotations && _showPartId != 0 && controlMemberType == CutMemberType.ExternalJack)
+                if (_options.ShowWallAnnotations && !useWallAnnotations && _showPartId != 0 && controlMemberType == CutMemberType.InternalJack)
                 {
                     useWallAnnotations = true;
                 }
@@ -780,7 +780,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 // get the members that this point is interior on, and sort them by angle.
                 // Note this does not include the member for the label, since we have not re-positioned this label yet.
                 var members = new List<Member>(joint.Polygons);
-                var membersCount = members.Count - 1;
+                var membersCount = members.Count;
                 for (var i = 0; i < membersCount; i++)
                 {
                     if (members[i] == memberToLabel)
