@@ -30,13 +30,13 @@ namespace LormeNix.Reporting.FrameImageRenderer
             bool pitchPoints = (profilePoint == Settings.ProfilePoint.Pitch) ||
                                (profilePoint == Settings.ProfilePoint.Both);
 
-            LabelledPointList points = null;
+            LabelledPointList points = new LabelledPointList();
             if (exteriorPoints)
-                points = _mainShape.FindTrussExteriorPoints(memberType);
+                points.AddRange(_mainShape.FindTrussExteriorPoints(memberType));
             if (interiorPoints)
-                points = _mainShape.FindTrussInteriorPoints(memberType);
+                points.AddRange(_mainShape.FindTrussInteriorPoints(memberType));
             if (pitchPoints)
-                points = FindProfilePitchBreakPoints(memberType);
+                points.AddRange(FindProfilePitchBreakPoints(memberType));
 
             if (points == null || points.Count <= 0)
                 return;
@@ -438,10 +438,10 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                 for (int count = 1; count < verticalMembers.Count; count++)
                 {
-                    // A new cluster starts when a member's right edge is more than 1.0 away from
-                    // the previous member's left edge.
-                    if (!Tolerance.IsNearEqual(verticalMembers[count - 1].GetExtremity(ExtremityType.Leftmost, true).X,
-                                               verticalMembers[count].GetExtremity(ExtremityType.Rightmost, true).X, 1.0)
+                    // A new cluster starts when a member's left edge is more than 1.0 away from
+                    // the previous member's right edge.
+                    if (!Tolerance.IsNearEqual(verticalMembers[count - 1].GetExtremity(ExtremityType.Rightmost, true).X,
+                                               verticalMembers[count].GetExtremity(ExtremityType.Leftmost, true).X, 1.0)
                         && memberCluster.Members.Count > 0)
                     {
                         memberClusters.Add(memberCluster);
@@ -604,7 +604,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 if (Tolerance.IsNearEqual(clusterXLeft, xLeft))
                     sortedPoints.Add(cluster.Members[0].GetExtremity(ExtremityType.Leftmost, flatten: true), memberId);
                 else if (Tolerance.IsNearEqual(clusterXRight, xRight))
-                    sortedPoints.Add(cluster.Members[0].GetExtremity(ExtremityType.Rightmost, flatten: true), memberId);
+                    sortedPoints.Add(cluster.Members[index].GetExtremity(ExtremityType.Rightmost, flatten: true), memberId);
                 else if (IsClusterOnPanelOpening(cluster, panelOpenings, out var intersectionPnt))
                     sortedPoints.Add(intersectionPnt, memberId);
                 else
