@@ -737,7 +737,7 @@ namespace LormeNix.Reporting.FrameImageRenderer {
 
 				double x = outputContext.OutputWidth - outputContext.HorizontalDrawingCentre;
 				double y = -outputContext.LogicalOrigin.Y;
-				double lastY = outputContext.OutputHeight + outputContext.LogicalOrigin.Y;
+				double lastY = outputContext.OutputHeight - outputContext.LogicalOrigin.Y;
 				outputContext.MoveToLogicalPosition(x, y);
 
 				bool isSectionDone = false;
