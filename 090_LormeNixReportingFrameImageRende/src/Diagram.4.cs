@@ -721,7 +721,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
 							{
 								Vector2 anglePosition = angleDims[j].AngleDimensions[0].AnglePosition;
 								angleDims.RemoveAt(j);
-								for (int k = 1; k < dimensions.Count; k++)
+								--i;
+								for (int k = 1; k <= dimensions.Count; k++)
 								{
 									Dimension d = dimensions[k - 1];
 									if (d.AngleDimensions.Count > 0)
