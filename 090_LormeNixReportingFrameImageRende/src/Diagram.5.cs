@@ -558,6 +558,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                         dimension.RecalculatePosition(output);
                         if (dimensionIndex >= _topTruncatedAreaDimensions.Count - 1 || !_topTruncatedAreaDimensions[dimensionIndex + 1].SuppressOffset)
                         {
+                            dimensionIndex++;
                             break;
                         }
                         dimensionIndex++;
@@ -681,6 +682,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                         dimension.RecalculatePosition(output);
                         if (dimensionIndex >= _topHorizontalDimensions.Count - 1 || !_topHorizontalDimensions[dimensionIndex + 1].SuppressOffset)
                         {
+                            dimensionIndex++;
                             break;
                         }
                         dimensionIndex++;
@@ -760,7 +762,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     {
                         dimHeight = dimHeight + output.ConvertPointsToWorldUnits(_options.BottomDimGap);
                     }
-                    // Unlike the top side, this loop consumes every consecutive SuppressOffset
+                    // Like the top side, this loop consumes every consecutive SuppressOffset
                     // dimension. The dimension after the run is then added to the group with the
                     // leading dimension's height.
                     while (dimensionIndex < _bottomHorizontalDimensions.Count && _bottomHorizontalDimensions[dimensionIndex].SuppressOffset)
