@@ -984,24 +984,24 @@ namespace IFCAdapter.Import
                                 {
                                     // A property can arrive as a real bool or as text such as
                                     // "True", so both forms are accepted.
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool iDisExternal)
                                     {
                                         isExternal = iDisExternal;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool isExt))
+                                    else if (bool.TryParse(val?.ToString(), out bool isExt))
                                     {
                                         isExternal = isExt;
                                     }
                                 }
                                 else if (singleProp.Name == "LoadBearing")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool loadb)
                                     {
                                         loadBearing = loadb;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool loadbtmp))
+                                    else if (bool.TryParse(val?.ToString(), out bool loadbtmp))
                                     {
                                         loadBearing = loadbtmp;
                                     }
@@ -1029,24 +1029,24 @@ namespace IFCAdapter.Import
                             {
                                 if (singleProp.Name == "IsExternal")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool iDisExternal)
                                     {
                                         isExternal = iDisExternal;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool isExt))
+                                    else if (bool.TryParse(val?.ToString(), out bool isExt))
                                     {
                                         isExternal = isExt;
                                     }
                                 }
                                 else if (singleProp.Name == "LoadBearing")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool loadb)
                                     {
                                         loadBearing = loadb;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool loadbtmp))
+                                    else if (bool.TryParse(val?.ToString(), out bool loadbtmp))
                                     {
                                         loadBearing = loadbtmp;
                                     }
@@ -1074,12 +1074,12 @@ namespace IFCAdapter.Import
                             {
                                 if (singleProp.Name == "IsExternal")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool iDisExternal)
                                     {
                                         isExternal = iDisExternal;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool isExt))
+                                    else if (bool.TryParse(val?.ToString(), out bool isExt))
                                     {
                                         isExternal = isExt;
                                     }
@@ -1131,12 +1131,12 @@ namespace IFCAdapter.Import
                             {
                                 if (singleProp.Name == "IsExternal")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool iDisExternal)
                                     {
                                         isExternal = iDisExternal;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool isExt))
+                                    else if (bool.TryParse(val?.ToString(), out bool isExt))
                                     {
                                         isExternal = isExt;
                                     }
@@ -1217,36 +1217,36 @@ namespace IFCAdapter.Import
                             {
                                 if (singleProp.Name == "IsExternal")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool iDisExternal)
                                     {
                                         isExternal = iDisExternal;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool isExt))
+                                    else if (bool.TryParse(val?.ToString(), out bool isExt))
                                     {
                                         isExternal = isExt;
                                     }
                                 }
                                 else if (singleProp.Name == "LoadBearing")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool loadb)
                                     {
                                         loadBearing = loadb;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool loadbtmp))
+                                    else if (bool.TryParse(val?.ToString(), out bool loadbtmp))
                                     {
                                         loadBearing = loadbtmp;
                                     }
                                 }
                                 else if (singleProp.Name == "ExtendToStructure")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool loadb)
                                     {
                                         extendToStructure = loadb;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool loadbtmp))
+                                    else if (bool.TryParse(val?.ToString(), out bool loadbtmp))
                                     {
                                         extendToStructure = loadbtmp;
                                     }
