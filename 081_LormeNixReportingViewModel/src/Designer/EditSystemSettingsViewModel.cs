@@ -335,6 +335,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
            		// Assigned through the property so the view is notified.
            		StagingAreaPath = folderBrowser.SelectedPath;
            	}
+           	folderBrowser.Dispose();
         }
 
         /// <summary>
@@ -352,6 +353,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
            	{
            		InstrumentationLogPath = folderBrowser.SelectedPath;
            	}
+           	folderBrowser.Dispose();
         }
 
         /// <summary>
