@@ -234,6 +234,8 @@ namespace LormeNix.Reporting.ViewModel.TextDataProvider
 
                 DefaultInteractivePath = folderPath;
             }
+
+            folderDlg.Dispose();
         }
 
         /// <summary>
