@@ -834,7 +834,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                         // only happens if the plate's joint can be found in the main shape.
                         if (_options.ShowPlates)
                         {
-                            plate.UpdateExternalColour(_options.ExternalPlateColour, _options.NonStructuralInternalPlateColour);
+                            plate.UpdateExternalColour(_options.ExternalPlateColour, _options.NonStructuralExternalPlateColour);
                             plate.UpdateShowTeeth(_options.ShowPlateTeeth);
                             // The grid and highest CSI shear line settings are left alone on plan
                             // diagrams.
