@@ -408,6 +408,7 @@ namespace LormeNix.Reporting.ViewModel.Viewer
 			{
 			_hasExit = false;
 			_exitAfterSubmit = false;
+			_isLormeNixUser = false;
 			_hasContext = IsContextSelected();
 			_selectionName = null;
 			_showSummaryView = false;
