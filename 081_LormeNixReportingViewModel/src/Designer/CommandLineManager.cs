@@ -182,6 +182,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         private void ProcessArguments(string[] tokens)
         {
             _canContinue = true;
+            _isLormeNixUser = false;
             _commandOption = CommandOption.None;
             _categories = string.Empty;
             _initialReportCategories = null;
