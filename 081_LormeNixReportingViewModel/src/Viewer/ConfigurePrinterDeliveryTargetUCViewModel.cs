@@ -65,8 +65,11 @@ namespace LormeNix.Reporting.ViewModel.Viewer
                 // The system default printer is used only when it is one of the queues in the map.
                 // Otherwise the first queue in sorted order is used. With no queues at all, the
                 // name stays empty.
-                PrintDocument printDocument = new PrintDocument();
-                string printerName = printDocument.PrinterSettings.PrinterName;
+                string printerName;
+                using (PrintDocument printDocument = new PrintDocument())
+                {
+                    printerName = printDocument.PrinterSettings.PrinterName;
+                }
                 if (!string.IsNullOrEmpty(printerName) &&
                     _printQueueDescriptorMap.ContainsKey(printerName))
                 {
