@@ -172,6 +172,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
 		{
 			HasErrors = false;
 			_folderError = null;
+			ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs("FolderPath"));
 		}
 	}
 }
