@@ -335,7 +335,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
         {
             ChartCreationOptions chartProperties = new ChartCreationOptions();
             chartProperties.Name = Name;
-            chartProperties.DataSetName = _selectedDataSet.Name;
+            chartProperties.DataSetName = _selectedDataSet?.Name;
             chartProperties.Caption = Caption;
             chartProperties.ChartType = ChartType;
             chartProperties.Subtype = ChartSubTypeExpression;
