@@ -1038,6 +1038,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
             IsComparisonRunning = false;
             IsCancellationPending = false;
             CancellationTokenSource = null;
+            SentPeekRequest = false;
             IsPeekAvailable = false;
             // A failure discards any peeked result because it cannot be known to be consistent.
             Result = null;
