@@ -191,7 +191,7 @@ namespace LormeNix.Reporting.ViewModel.Designer
                 {
                     // Only the first active, non-empty shared definition with a given name is
                     // offered as a controlling setting candidate.
-                    if (uniqueNames.Add(sharedDefinition.Name) && sharedDefinition.IsActive && !string.IsNullOrWhiteSpace(sharedDefinition.Definition))
+                    if (sharedDefinition.IsActive && !string.IsNullOrWhiteSpace(sharedDefinition.Definition) && uniqueNames.Add(sharedDefinition.Name))
                     {
                         _sharedSettingDefinitions.Add(new DesignReportSettingDefinition(sharedDefinition));
                     }
