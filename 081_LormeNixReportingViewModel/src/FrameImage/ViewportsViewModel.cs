@@ -71,8 +71,15 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
             SortedDictionary<string, ViewportDefinition> viewportsMap = new SortedDictionary<string,ViewportDefinition>();
             foreach (ViewportDefinition viewport in settings.Viewports)
             {
-                // Clones keep dialog edits out of the settings until the caller applies them.
-                viewportsMap[viewport.DisplayName.ToUpperInvariant()] = (ViewportDefinition)viewport.Clone();
+                // Clones keep dialog edits out of the settings until the caller applies them. Two
+                // names differing only in case would share one key, so a later one gets its ID
+                // appended to keep both listed.
+                string key = viewport.DisplayName.ToUpperInvariant();
+                if (viewportsMap.ContainsKey(key))
+                {
+                    key += " " + viewport.Id.ToString();
+                }
+                viewportsMap[key] = (ViewportDefinition)viewport.Clone();
             }
             // Viewports added later are appended to the end, so the sort order holds only at load
             // time.
