@@ -503,11 +503,13 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 
             if (!isSaveAs)  // Cannot change this on a save-as, as both the base style and the modified style will then be LormeNix
             {
-                FrameImageSettingsHelper.ValidateLormeNixOwnership(Entity, _editedStyle, Errors);
+                // A check-only call records the ownership failure in a scratch list, so Errors is
+                // left alone.
+                if (!FrameImageSettingsHelper.ValidateLormeNixOwnership(Entity, _editedStyle, checkOnly ? new ErrorCollection() : Errors) && checkOnly) return false;
             }
 
 
-            return Errors.Count < 1;
+            return checkOnly || Errors.Count < 1;
         }
 
         private void UpdateValidationCriteria()
@@ -575,7 +577,10 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
         {
             Errors.Clear();
             base.Validate();
+            // ValidateInternal rebuilds Errors, so the base rules are kept aside and added back.
+            List<BrokenRule> baseErrors = new List<BrokenRule>(Errors);
             ValidateInternal(false, false);
+            Errors.AddRange(baseErrors);
         }
 
         /// <summary>
