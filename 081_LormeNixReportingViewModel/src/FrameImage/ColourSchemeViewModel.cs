@@ -386,7 +386,10 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 		{
 			Errors.Clear();
 			base.Validate();
+			// InternalValidate rebuilds Errors, so the base rules are kept aside and added back.
+			List<BrokenRule> baseErrors = new List<BrokenRule>(Errors);
 			InternalValidate(false);
+			Errors.AddRange(baseErrors);
 		}
 
 		public override bool CanClose(bool closeResult)
