@@ -710,7 +710,10 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 		{
 			Errors.Clear();
 			base.Validate();
+			// ValidateInternal rebuilds Errors, so the base rules are kept aside and added back.
+			List<BrokenRule> baseErrors = new List<BrokenRule>(Errors);
 			ValidateInternal(false);
+			Errors.AddRange(baseErrors);
 		}
 
 		/// <summary>
