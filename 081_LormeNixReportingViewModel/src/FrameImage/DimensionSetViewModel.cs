@@ -703,12 +703,14 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 		public override void Validate()
 		{
 			// Errors are cleared before the base validation runs. ValidateInternal clears them
-			// again, so only its own rules remain afterwards.
+			// again, so the base rules are kept aside and added back afterwards.
 			Errors.Clear();
 			base.Validate();
+			List<BrokenRule> baseErrors = new List<BrokenRule>(Errors);
 
 			// other custom validations for entity fields
 			ValidateInternal(saveAs: false);
+			Errors.AddRange(baseErrors);
 		}
 
 		#region ILiveUpdater Members
