@@ -678,7 +678,7 @@ namespace Daldaren.Entity
                 ICollection planes = EntityEnumerableUtilities.GetAllEntitiesOfType(jobPortal.Job.Entities, typeof(IPlane), true);
                 foreach (IPlane plane in planes)
                 {
-                    if (plane.DefiningItem.SelectedEntity == (object)connectingEntity)
+                    if (plane.DefiningItem != null && plane.DefiningItem.SelectedEntity == (object)connectingEntity)
                     {
                         if (plane.Properties.Type == PlaneType.Orientation && plane.Properties.IsPrimary)
                         {
