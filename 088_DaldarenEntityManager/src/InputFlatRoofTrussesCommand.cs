@@ -210,7 +210,7 @@ namespace Daldaren.EntityManager
 
                     case InputFlatRoofTrussesInputState.SelectPlaneReferenceLines:
                         {
-                            if (info.LeftButtonDown)
+                            if (info.LeftButtonDown && entitySegment != null)
                             {
                                 SetPlaneReference(entitySegment);
 
