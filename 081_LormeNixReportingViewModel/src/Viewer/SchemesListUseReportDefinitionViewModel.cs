@@ -214,6 +214,8 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             PopulateVisibleSchemes(schemesList);
 
             OnNonEntityPropertyChanged("VisibleSchemes");
+            OnNonEntityPropertyChanged("HasHiddenSchemes");
+            OnNonEntityPropertyChanged("HiddenSchemesText");
         }
 
         #region CanExecute and Execute methods
