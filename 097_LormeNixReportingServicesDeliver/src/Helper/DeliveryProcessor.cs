@@ -2310,12 +2310,15 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                                     }
                                     finally
                                     {
-                                        // The execution mode set before CanExecute is cleared only
-                                        // here, in the finally block. If CanExecute returns false,
-                                        // the mode stays set on the command.
+                                        // The execution mode set before CanExecute is cleared
+                                        // here, or below when CanExecute returns false.
                                         CollationFlowHelper.ClearProcessingCommandExecutionMode(command);
                                     }
                                 }
+                            }
+                            else
+                            {
+                                CollationFlowHelper.ClearProcessingCommandExecutionMode(command);
                             }
 
                             if (ProcessingCommandFinished != null)
