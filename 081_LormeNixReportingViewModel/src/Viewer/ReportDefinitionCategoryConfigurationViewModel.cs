@@ -136,9 +136,9 @@ namespace LormeNix.Reporting.ViewModel.Viewer
         {
             if (base.Save())
             {
-                // Sets the field directly rather than the ChangesSaved property, so no
-                // ChangesSaved change notification is raised here.
-                _changesSaved = true;
+                // Goes through the property, so a ChangesSaved notification is raised when a save
+                // succeeds.
+                ChangesSaved = true;
                 return true;
             }
             return false;
