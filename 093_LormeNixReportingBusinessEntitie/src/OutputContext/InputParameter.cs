@@ -857,7 +857,7 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 						}
 
 						if (strValue == null)
-							strValue = ValuePersistenceHelper.ObjectToUserString(nextValue, _dataType);
+							strValue = nextValue == null ? string.Empty : ValuePersistenceHelper.ObjectToUserString(nextValue, _dataType);
 						result.Add(strValue);
 					}
 
