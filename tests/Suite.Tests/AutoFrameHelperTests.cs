@@ -1,6 +1,9 @@
 extern alias autoFrame;
 
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using Daldaren.Autoframe;
 using Daldaren.Entity;
 using Daldaren.Geometry;
 using Daldaren.Shared.DisplayProperties;
@@ -37,6 +40,21 @@ namespace Suite.Tests
             Assert.Equal(TrussEdge.Left, AutoFrameHelper.CalculateGableTrussJustification(-1, props, true));
             // The first truss reads its own offset line, the centre by default.
             Assert.Equal(TrussEdge.MiddleOfLine, AutoFrameHelper.CalculateGableTrussJustification(1, props, false));
+        }
+
+        [Fact]
+        public void ARuleOnTwoLinesPlanesGivesNoCornerWithoutFailing()
+        {
+            // The text after each name is neither an end nor a start: the rule gives no corner.
+            var recognizer = new RoofscapeRecognizer();
+            foreach (string name in new[] { "v1", "h1" })
+                recognizer.Entities.Add(new RoofscapeRecognizerEntity { Properties = { Name = name } });
+            recognizer.Rules.Add(new CommonRule { Properties = { Text = "v1.planeref1=h1.planeref1" } });
+            object permutations = Activator.CreateInstance(typeof(AutoFrameHelper).Assembly.GetType("Daldaren.EntityManager.AutoframeLinePermutations"), recognizer);
+
+            var combos = (ArrayList)permutations.GetType().GetMethod("GetLineCombos").Invoke(permutations, new object[] { new PointContainerCollection() });
+
+            Assert.Empty(combos);
         }
     }
 }

@@ -59,9 +59,10 @@ namespace Suite.Tests
         }
 
         // A two-member frame: a bottom chord of 3000 and a top chord rising over it.
-        static DiagramSelection TwoMemberFrame(out FrameOutputContext output, out Guid styleId, OutputMode mode)
+        static DiagramSelection TwoMemberFrame(out FrameOutputContext output, out Guid styleId, OutputMode mode,
+            Dictionary<string, object> frameValues = null, string shownOption = null)
         {
-            var frame = FrameData<IFrameDimensionInfo>.Of(new Dictionary<string, object>
+            var values = new Dictionary<string, object>(frameValues ?? new Dictionary<string, object>())
             {
                 ["Members"] = new List<IMember>
                 {
@@ -69,11 +70,13 @@ namespace Suite.Tests
                     Member("T1", CutMemberType.TopChord, 1, 2, 0, 90, 3000, 1000, 3000, 1090, 0, 180),
                 },
                 ["TrussName"] = "T01", ["TrussPlies"] = 1, ["TrussQuantity"] = 1,
-            });
+            };
+            var frame = FrameData<IFrameDimensionInfo>.Of(values);
             var settings = new FrameSettings(new FrameImageSettingsContext((string)null));
             styleId = Guid.NewGuid();
             var style = new DiagramStyle(settings) { Id = styleId };
             style.StyleProperties.SetPropertyValue("ShowMembers", "true");
+            if (shownOption != null) style.StyleProperties.SetPropertyValue(shownOption, "true");
             settings.Entities.Add(style);
             // The supplier's default dimension gives the point style defaults.
             settings.DefaultDimensionInstance.Definition.Points.Add(new DimensionPointStyle
@@ -146,6 +149,20 @@ namespace Suite.Tests
             Assert.Equal(90 * scale, bottom[0].Y - bottom[2].Y, 6);
             Assert.Equal(910 * scale, top[0].Y - top[1].Y, 6);
             Assert.Equal(bottom[3], top[0]);
+        }
+
+        [Fact]
+        public void VersionComplianceIsTheTitleOfACompliantFrame()
+        {
+            var selection = TwoMemberFrame(out var output, out var styleId, OutputMode.Wpf, new Dictionary<string, object>
+            {
+                ["BuildVersion"] = "7.1",
+                ["ComplianceVersion"] = LormeNix.Reporting.FrameImageHelper.Enumerations.ComplianceVersionType.DesignComplianceCompliant,
+            }, "ShowVersionCompliance");
+            var diagramType = typeof(FrameRenderer).Assembly.GetType("LormeNix.Reporting.FrameImageRenderer.Diagram");
+            object diagram = Activator.CreateInstance(diagramType, selection, output, null, styleId);
+            Assert.Equal(FrameImageResourceHelper.GetResourceString("FrameImage_Diagram_DesignCompliant"),
+                diagramType.GetField("_trussDetail", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(diagram));
         }
     }
 }
