@@ -349,48 +349,50 @@ namespace LormeNix.Reporting.ViewModel.Viewer
             if (mapping != null)
             {
                 // show the navigator dialog to find the desired executable
-                System.Windows.Forms.OpenFileDialog sp = new System.Windows.Forms.OpenFileDialog();
-                // A null OutputLogicalProgram on the mapping would throw here; the mappings built
-                // in the constructor always have one set.
-                sp.Title = String.Format(ReportingResourceHelper.GetResourceString("LogicalProgramMapping_Open_Title"), mapping.OutputLogicalProgram.Name);
+                using (System.Windows.Forms.OpenFileDialog sp = new System.Windows.Forms.OpenFileDialog())
+                {
+                    // A null OutputLogicalProgram on the mapping would throw here; the mappings built
+                    // in the constructor always have one set.
+                    sp.Title = String.Format(ReportingResourceHelper.GetResourceString("LogicalProgramMapping_Open_Title"), mapping.OutputLogicalProgram.Name);
                 
-                if (!String.IsNullOrWhiteSpace(mapping.PhysicalProgram))
-                {
-                    sp.FileName = System.IO.Path.GetFileName(mapping.PhysicalProgram);
-                    // The stored path may be relative to the program folder, so it is resolved
-                    // before taking its directory; the helper falls back to the Program Files
-                    // folder.
-                    sp.InitialDirectory = PathHelper.CheckInitialDirectory(
-                        Path.GetDirectoryName(PathHelper.ResolveProgramFolderRelativePath(mapping.PhysicalProgram)), 
-                        PathHelper.ProgramFilesFolder);
-                }
-                else
-                {
-                    sp.InitialDirectory = PathHelper.CheckInitialDirectory(
-                        ReportDesignerSettings.Instance.PreviousExecutableSelectionPath, 
-                        PathHelper.ProgramFilesFolder);
-                }
+                    if (!String.IsNullOrWhiteSpace(mapping.PhysicalProgram))
+                    {
+                        sp.FileName = System.IO.Path.GetFileName(mapping.PhysicalProgram);
+                        // The stored path may be relative to the program folder, so it is resolved
+                        // before taking its directory; the helper falls back to the Program Files
+                        // folder.
+                        sp.InitialDirectory = PathHelper.CheckInitialDirectory(
+                            Path.GetDirectoryName(PathHelper.ResolveProgramFolderRelativePath(mapping.PhysicalProgram)), 
+                            PathHelper.ProgramFilesFolder);
+                    }
+                    else
+                    {
+                        sp.InitialDirectory = PathHelper.CheckInitialDirectory(
+                            ReportDesignerSettings.Instance.PreviousExecutableSelectionPath, 
+                            PathHelper.ProgramFilesFolder);
+                    }
                 
-                sp.Multiselect = false;
-                sp.Filter = ReportingResourceHelper.GetResourceString("DeliveryDefinition_ProgramFileFilter");
-                // RestoreDirectory stops the browse from changing the process working directory,
-                // which relative path handling could rely on.
-                sp.RestoreDirectory = true;
+                    sp.Multiselect = false;
+                    sp.Filter = ReportingResourceHelper.GetResourceString("DeliveryDefinition_ProgramFileFilter");
+                    // RestoreDirectory stops the browse from changing the process working directory,
+                    // which relative path handling could rely on.
+                    sp.RestoreDirectory = true;
 
-                // Only a confirmed pick changes the mapping and the saved folder; cancelling
-                // returns false so the caller skips revalidating.
-                if (sp.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-                {
-                    // get the path name
-                    String fileName = sp.FileName;
+                    // Only a confirmed pick changes the mapping and the saved folder; cancelling
+                    // returns false so the caller skips revalidating.
+                    if (sp.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    {
+                        // get the path name
+                        String fileName = sp.FileName;
 
-                    // remember the selected directory for the next time
-                    ReportDesignerSettings.Instance.PreviousExecutableSelectionPath = System.IO.Path.GetDirectoryName(fileName);
+                        // remember the selected directory for the next time
+                        ReportDesignerSettings.Instance.PreviousExecutableSelectionPath = System.IO.Path.GetDirectoryName(fileName);
 
-                    // set the name (if it is a change the entity will properly make it dirty)
-                    mapping.PhysicalProgram = PathHelper.MakeRelativeToProgramFolder(fileName);
+                        // set the name (if it is a change the entity will properly make it dirty)
+                        mapping.PhysicalProgram = PathHelper.MakeRelativeToProgramFolder(fileName);
 
-                    return true;
+                        return true;
+                    }
                 }
             }
 
