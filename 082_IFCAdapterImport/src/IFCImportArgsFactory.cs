@@ -984,24 +984,24 @@ namespace IFCAdapter.Import
                                 {
                                     // A property can arrive as a real bool or as text such as
                                     // "True", so both forms are accepted.
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool iDisExternal)
                                     {
                                         isExternal = iDisExternal;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool isExt))
+                                    else if (bool.TryParse(val?.ToString(), out bool isExt))
                                     {
                                         isExternal = isExt;
                                     }
                                 }
                                 else if (singleProp.Name == "LoadBearing")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool loadb)
                                     {
                                         loadBearing = loadb;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool loadbtmp))
+                                    else if (bool.TryParse(val?.ToString(), out bool loadbtmp))
                                     {
                                         loadBearing = loadbtmp;
                                     }
@@ -1029,24 +1029,24 @@ namespace IFCAdapter.Import
                             {
                                 if (singleProp.Name == "IsExternal")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool iDisExternal)
                                     {
                                         isExternal = iDisExternal;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool isExt))
+                                    else if (bool.TryParse(val?.ToString(), out bool isExt))
                                     {
                                         isExternal = isExt;
                                     }
                                 }
                                 else if (singleProp.Name == "LoadBearing")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool loadb)
                                     {
                                         loadBearing = loadb;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool loadbtmp))
+                                    else if (bool.TryParse(val?.ToString(), out bool loadbtmp))
                                     {
                                         loadBearing = loadbtmp;
                                     }
@@ -1074,12 +1074,12 @@ namespace IFCAdapter.Import
                             {
                                 if (singleProp.Name == "IsExternal")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool iDisExternal)
                                     {
                                         isExternal = iDisExternal;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool isExt))
+                                    else if (bool.TryParse(val?.ToString(), out bool isExt))
                                     {
                                         isExternal = isExt;
                                     }
@@ -1131,12 +1131,12 @@ namespace IFCAdapter.Import
                             {
                                 if (singleProp.Name == "IsExternal")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool iDisExternal)
                                     {
                                         isExternal = iDisExternal;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool isExt))
+                                    else if (bool.TryParse(val?.ToString(), out bool isExt))
                                     {
                                         isExternal = isExt;
                                     }
@@ -1188,7 +1188,11 @@ namespace IFCAdapter.Import
                             {
                                 if (singleProp.Name == "PitchAngle")
                                 {
-                                    pitchAngle = (float)(double)singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
+                                    if (val is double dpitch)
+                                    {
+                                        pitchAngle = (float)dpitch;
+                                    }
                                 }
                             }
                         }
@@ -1213,36 +1217,36 @@ namespace IFCAdapter.Import
                             {
                                 if (singleProp.Name == "IsExternal")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool iDisExternal)
                                     {
                                         isExternal = iDisExternal;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool isExt))
+                                    else if (bool.TryParse(val?.ToString(), out bool isExt))
                                     {
                                         isExternal = isExt;
                                     }
                                 }
                                 else if (singleProp.Name == "LoadBearing")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool loadb)
                                     {
                                         loadBearing = loadb;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool loadbtmp))
+                                    else if (bool.TryParse(val?.ToString(), out bool loadbtmp))
                                     {
                                         loadBearing = loadbtmp;
                                     }
                                 }
                                 else if (singleProp.Name == "ExtendToStructure")
                                 {
-                                    object val = singleProp.NominalValue.Value;
+                                    object val = singleProp.NominalValue?.Value;
                                     if (val is bool loadb)
                                     {
                                         extendToStructure = loadb;
                                     }
-                                    else if (bool.TryParse(singleProp.NominalValue.Value.ToString(), out bool loadbtmp))
+                                    else if (bool.TryParse(val?.ToString(), out bool loadbtmp))
                                     {
                                         extendToStructure = loadbtmp;
                                     }
@@ -1297,7 +1301,7 @@ namespace IFCAdapter.Import
             string retVal = null;
             if (element.Material != null)
             {
-                if (element.Material is IfcMaterial material)
+                if (element.Material is IIfcMaterial material)
                 {
                     retVal = material.Name.ToString();
                 }
@@ -1476,8 +1480,8 @@ namespace IFCAdapter.Import
             // This flag is true only when the creating application string contains both "Exporter"
             // and "Alternate UI". When it is true, layer sets read their direction from the raw
             // DirectionSense value instead of the schema comparison. A null CreatingApplication
-            // throws NullReferenceException here.
-            bool weUsedRevitOrGuess = element.Model.Header.CreatingApplication.Contains("Exporter") ? element.Model.Header.CreatingApplication.Contains("Alternate UI") : false;
+            // leaves the flag false.
+            bool weUsedRevitOrGuess = element.Model.Header.CreatingApplication?.Contains("Exporter") == true ? element.Model.Header.CreatingApplication.Contains("Alternate UI") : false;
 
             //Get material Select from element, otherwise try to get material select from its type.
             if (!this.CreateMaterialLayerArgsFromMatSelect(element.Material, weUsedRevitOrGuess, out materialLayerArgsContainer))

@@ -300,9 +300,9 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 				}
 			}
 
-			// Entries are MinTrussPartId + i for i below Max - Min, which gives 1 through 9 with
+			// Entries are MinTrussPartId + i for i up to Max - Min, which gives 1 through 10 with
 			// the current constants.
-			int maxIndex = MaxTrussPartId - MinTrussPartId;
+			int maxIndex = MaxTrussPartId - MinTrussPartId + 1;
 			_validTrussParts = new int[maxIndex];
 			for (int i = 0; i < maxIndex; ++i)
 			{
@@ -703,12 +703,14 @@ namespace LormeNix.Reporting.ViewModel.FrameImage
 		public override void Validate()
 		{
 			// Errors are cleared before the base validation runs. ValidateInternal clears them
-			// again, so only its own rules remain afterwards.
+			// again, so the base rules are kept aside and added back afterwards.
 			Errors.Clear();
 			base.Validate();
+			List<BrokenRule> baseErrors = new List<BrokenRule>(Errors);
 
 			// other custom validations for entity fields
 			ValidateInternal(saveAs: false);
+			Errors.AddRange(baseErrors);
 		}
 
 		#region ILiveUpdater Members
