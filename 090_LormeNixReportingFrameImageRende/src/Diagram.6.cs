@@ -508,11 +508,11 @@ namespace LormeNix.Reporting.FrameImageRenderer
 		{
 			get
 			{
-				// Dividing world units by the scale gives the size in world units per logical
-				// unit. If CalculateScale has not set the scale yet, this divides by zero.
-				double height = _heightInWorldUnits / _scaleWorldUnitsToLogicalUnits;
+				// Multiplying world units by the scale gives the size in logical units. If
+				// CalculateScale has not set the scale yet, the unset scale is used.
+				double height = _heightInWorldUnits * _scaleWorldUnitsToLogicalUnits;
 				return new LormeNix.Reporting.Utilities.MathHelper.Size(
-					OutputContext.ConvertLogicalUnitsToPoints(_widthInWorldUnits / _scaleWorldUnitsToLogicalUnits),
+					OutputContext.ConvertLogicalUnitsToPoints(_widthInWorldUnits * _scaleWorldUnitsToLogicalUnits),
 					OutputContext.ConvertLogicalUnitsToPoints(height));
 			}
 		}
