@@ -52,7 +52,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 					double beamAngle = Legacy.GetLsegAngle(pStart, pEnd);
 
 					dimPoint.UpdateAngle(MathHelper.Angle.RadiansToDegrees(beamAngle));
-					dimension.DimensionLineAngle = MathHelper.Angle.RadiansToDegrees(beamAngle);
+					dimension.DimensionLineAngle = beamAngle;
 
 					Vector2 pLeft = default(Vector2);
 					Vector2 pRight = default(Vector2);
@@ -187,8 +187,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
 						Vector2 pStart = pStartMember.Point;
 						Vector2 pEnd = pEndMember.Point;
 
-						// This angle is stored in radians, while the wall and collar versions
-						// store degrees. Later steps that convert it with RadiansToDegrees expect
+						// This angle is stored in radians, as in the wall version, while the collar
+						// version stores degrees. Later steps that convert it with RadiansToDegrees expect
 						// radians.
 						dimension.DimensionLineAngle = Legacy.GetLsegAngle(pStart, pEnd);
 
