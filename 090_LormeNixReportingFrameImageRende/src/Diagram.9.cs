@@ -212,8 +212,11 @@ namespace LormeNix.Reporting.FrameImageRenderer
                      // Only X is moved, so the Top dimension is drawn as a vertical line at the
                      // plate position; the Y values still come from the ceiling point and the
                      // apex, so the measured height is unchanged.
-                     topPoint.X = repositionPoint.X;
-                     bottomPoint.X = repositionPoint.X;
+                     if (hasRoofPoint || hasCeilingPoint)
+                     {
+                        topPoint.X = repositionPoint.X;
+                        bottomPoint.X = repositionPoint.X;
+                     }
                   }
 
                   bool showTextOnMidLine = CalculateMidTextStatus(dimensionInfo.DistanceTextLocation, dimPoint);
@@ -249,6 +252,12 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                   dimPoint.UpdateCoordinatePosition(topPoint);
                   dimPoint.UpdateOriginalPosition(topPoint);
+
+                  if (showTextOnMidLine)
+                  {
+                     dimPoint.ToggleMidText = MidText.ShowBoth;
+                  }
+
                   dimension.AddPoint(dimPoint);
                }
             }
@@ -335,7 +344,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                   break;
             }
 
-            if (checkPlates)
+            if (checkPlates && hasPoints)
             {
                if (_mainShape.TryFindWallPoints(true, out Vector2Collection wallPointLocations))
                {
