@@ -20,7 +20,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         private void AddCamberPoints(Dimension dimension, DimensionPointOptions dimensionInfo)
         {
             // The camber point dimensions only make sense for horizontal and vertical dimensions - see AddSummaryDimensions
-            if (dimension.Orientation >= DimensionOrientation.botHeightPics)
+            if (dimension.Orientation >= DimensionOrientation.botHeightPics || dimension.Orientation == DimensionOrientation.ForRafterBrace)
             {
                 // Only the plain horizontal and vertical orientations carry camber positions.
                 return;
