@@ -61,9 +61,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                 for (int i = 1; i < count; i++)
                 {
-                    // Every pass reads firstPoints[0], so the loop repeats the first point count -
-                    // 1 times.
-                    currentPoint = firstPoints[0];
+                    // Every pass reads firstPoints[i], so each point after the first is visited
+                    // once.
+                    currentPoint = firstPoints[i];
                     bool skipIt = false;
 
                     // The right side handles points left of the apex and the left side handles
