@@ -258,7 +258,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
     {
       // settings is taken before the try block so the catch handler can still build a diagnostic
       // log. If the image settings are not FrameSettings, the null is hit inside the try and the
-      // state is still logged.
+      // exception is rethrown without a diagnostic log.
       var settings = outputContext.ImageSettings as FrameSettings;
 
       try
@@ -458,8 +458,11 @@ namespace LormeNix.Reporting.FrameImageRenderer
         // The output context log is null when LormeNixDrawDiagram->MapLog is not called (LormenixXML.LogServer is null)
         // MapLog is not called consistently e.g., in both MasterSeries and MasterSeries.Rendering
         // Always use output settings to determine if output logging should be enabled.
-        Log diagnosticLog = new Log(log, settings.DiagnosticOutput);
-        diagnosticLog.LogState(this);
+        if (settings != null)
+        {
+          Log diagnosticLog = new Log(log, settings.DiagnosticOutput);
+          diagnosticLog.LogState(this);
+        }
         // The state is logged and the exception rethrown unchanged, so callers still see the
         // failure.
         throw;
