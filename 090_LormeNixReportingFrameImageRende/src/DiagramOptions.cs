@@ -4213,8 +4213,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
             _preferredScales = styleProperties.GetScalePropertyValue("PreferredScales");
             _bracingWidth = styleProperties.GetSizePropertyValue("BracingWidth") * MetresToInternalUnits;
             _bracingHeight = styleProperties.GetSizePropertyValue("BracingHeight") * MetresToInternalUnits;
-            _webBracingWidth = styleProperties.GetSizePropertyValue("WebBracingWidth", _bracingWidth) * MetresToInternalUnits;
-            _webBracingHeight = styleProperties.GetSizePropertyValue("WebBracingHeight", _bracingHeight) * MetresToInternalUnits;
+            _webBracingWidth = styleProperties.GetSizePropertyValue("WebBracingWidth", styleProperties.GetSizePropertyValue("BracingWidth")) * MetresToInternalUnits;
+            _webBracingHeight = styleProperties.GetSizePropertyValue("WebBracingHeight", styleProperties.GetSizePropertyValue("BracingHeight")) * MetresToInternalUnits;
             _dimTextDistance = styleProperties.GetSizePropertyValue("DimTextDistance") * MetresToPoints;
             _useCaddie = styleProperties.GetBoolPropertyValue("UseCaddie");
             _useLinesForPolygons = styleProperties.GetBoolPropertyValue("UseLinesForPolygons");
