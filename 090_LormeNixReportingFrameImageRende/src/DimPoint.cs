@@ -279,7 +279,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// <summary>
         /// Internal property - used to make dimension point items local to a dimension (ie: if whole dimension has been moved then reflect change in points), default is false
         /// </summary>
-        private readonly bool _isInverted;
+        private bool _isInverted;
 
         /// <summary>
         /// Determines if the original vertex position should be hidden. If true and there is an original position, it is shifted to the middle.
@@ -538,7 +538,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         public bool IsInverted
         {
             get { return _isInverted; ; }
-            set { _isFontNameOverriden = value; }
+            set { _isInverted = value; }
         }
 
         /// <summary>
@@ -883,7 +883,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 // left-top Y. RecalculateTextPolygon must have run for this to be anything other
                 // than zero.
                 height = _points[7].Y - _points[6].Y;
-                height = output.ConvertEffectiveWorldUnitsToLogicalUnits(height);
+                height = output.ConvertEffectiveWorldUnitsToLogicalUnits(height) / OutputContext.LogicalUnitsPerPoint;
             }
             else
             {
