@@ -1635,7 +1635,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         }
         else
         {
-          maxLabelX = Math.Min(labelOffset, maxLabelX);
+          maxLabelX = Math.Max(labelOffset, maxLabelX);
         }
       }
 
@@ -1897,9 +1897,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
             break;
 
           default:
-            extremity = annotation.FindExtremity(ExtremityType.Bottommost).Y;
-            top = Math.Min(top, extremity);
             extremity = annotation.FindExtremity(ExtremityType.Topmost).Y;
+            top = Math.Min(top, extremity);
+            extremity = annotation.FindExtremity(ExtremityType.Bottommost).Y;
             bottom = Math.Max(bottom, extremity);
             break;
         }
@@ -3123,7 +3123,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
               dimPoints.Insert(i, newDimPoint);
             }
 
-            if (Tolerance.IsNearEqual(dimPoint.Position.X, newDimPoint.Position.X, 0.5) && stackedCollisionAvoidance)
+            else if (Tolerance.IsNearEqual(dimPoint.Position.X, newDimPoint.Position.X, 0.5) && stackedCollisionAvoidance)
             {
               // If both points have the same X value, then sort the points by increasing Y value
               if (dimPoint.Position.Y > newDimPoint.Position.Y)
@@ -3173,14 +3173,14 @@ namespace LormeNix.Reporting.FrameImageRenderer
         pointsAreSame = true;
 
         int thisPointsIndex = 0;
-        for (; thisPointsIndex < 0 && (!firstDimPoints[thisPointsIndex].HasTickSpot
+        for (; thisPointsIndex < firstDimPoints.Count && (!firstDimPoints[thisPointsIndex].HasTickSpot
           && !firstDimPoints[thisPointsIndex].TextSpot); thisPointsIndex++)
         {
         }
 
         int otherPointsIndex = 0;
         for (; otherPointsIndex < secondDimPoints.Count && (!secondDimPoints[otherPointsIndex].HasTickSpot
-          && !firstDimPoints[thisPointsIndex].TextSpot); otherPointsIndex++)
+          && !secondDimPoints[otherPointsIndex].TextSpot); otherPointsIndex++)
         {
         }
 
@@ -3707,7 +3707,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         }
 
         if (currentPosition.X < _lowerApex.X ||
-          Tolerance.IsNearEqual(currentPosition.X, _apex.X, 1.0))
+          Tolerance.IsNearEqual(currentPosition.X, _lowerApex.X, 1.0))
         {
           startPoint = dimPoints[0].RetrieveOriginalPosition(false);
         }
