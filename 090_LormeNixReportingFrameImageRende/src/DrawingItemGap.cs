@@ -50,12 +50,12 @@ namespace LormeNix.Reporting.FrameImageRenderer
             Vector2 marginPoint4 = new Vector2();
             Legacy.ShiftPointAlongLine(ref marginPoint4, _points[3], _points[0], shiftDistance);
             Vector2Collection point4s = new Vector2Collection(4);
-            point4s.Add(marginPoint1);
-            point4s.Add(marginPoint2);
-            point4s.Add(marginPoint3);
-            point4s.Add(marginPoint4);
-            // drawingOffset is not applied here, unlike in the rectangle items, so the gap is
-            // drawn at its untranslated coordinates.
+            point4s.Add(marginPoint1 + drawingOffset);
+            point4s.Add(marginPoint2 + drawingOffset);
+            point4s.Add(marginPoint3 + drawingOffset);
+            point4s.Add(marginPoint4 + drawingOffset);
+            // drawingOffset is applied here, as in the rectangle items, so the gap is
+            // aligned with the outer frame of the drawing.
             output.DrawWorldPolygon(point4s);
             // Restores the null brush so the fill does not carry over to later drawing.
             output.SelectStockObject(StockObject.NullBrush);
