@@ -436,9 +436,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 {
                     if (first)
                     {
-                        // The first Bloc sets both min and max from its leftmost X; only later
-                        // Blocs feed their rightmost X into max.
-                        max = min = member.GetExtremity(ExtremityType.Leftmost, true).X;
+                        // The first Bloc sets min from its leftmost X and max from its rightmost X.
+                        min = member.GetExtremity(ExtremityType.Leftmost, true).X;
+                        max = member.GetExtremity(ExtremityType.Rightmost, true).X;
                         first = false;
                     }
                     else
