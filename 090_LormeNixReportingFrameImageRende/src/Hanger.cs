@@ -302,9 +302,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
             // The marker is centred one radius below the position.
             double y = _position.Y - grid;
             
-            // The bounds are registered from the grid-sized vector alone, not from the marker's
-            // centre.
-            UpdateWorldBounds(new [] { new Vector2(grid, grid) }, false);
+            // The bounds are registered as the square enclosing the marker, around its centre.
+            UpdateWorldBounds(new Rectangle(new Vector2(x - grid, y - grid), new Vector2(x + grid, y + grid)), false);
             output.DrawWorldEllipse(x - grid, y - grid, x + grid, y + grid);
             Vector2Collection points = new Vector2Collection(2);
             points.Add(new Vector2(x - grid, y - grid));
