@@ -398,10 +398,10 @@ namespace LormeNix.Reporting.FrameImageRenderer
 			}
 
 			outputContext.SelectStockObject(StockObject.SystemFont);
-			// This changes the height of the shared standard font before cloning it, so the shared
-			// font keeps 8 pt afterwards.
-			f.Height = StandardLabelsSizePt;
+			// This clones the shared standard font before changing the height, so only the clone
+			// is set to 8 pt.
 			font = f.Clone() as Font;
+			font.Height = StandardLabelsSizePt;
 			outputContext.CurrentFont = font;
 		}
 
@@ -949,6 +949,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 								if (String.IsNullOrEmpty(lastLineLabel))
 								{
 									lastLineLabel = testWithLabel;
+									continue;
 								}
 								lines.Add(lastLineLabel);
 								lineBuilder.Clear();
@@ -1022,6 +1023,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 									if (String.IsNullOrEmpty(lastLineLabel))
 									{
 										lastLineLabel = testWithLabel;
+										continue;
 									}
 									lines.Add(lastLineLabel);
 									lineBuilder.Clear();
