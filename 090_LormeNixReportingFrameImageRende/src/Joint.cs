@@ -891,6 +891,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                     var memCount = 0;
 
                     Member diagPolyNum2 = null;
+                    var diagEnd2 = -1;
 
                     for (var poly = 0; poly < _members.Count && !alreadyDone; poly++)
                     {
@@ -907,6 +908,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                             else if (memCount == 2)
                             {
                                 diagPolyNum2 = _members[poly];
+                                diagEnd2 = _memberEnds[poly];
                             }
                         }
                     }
@@ -959,8 +961,10 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                         if (diagPolygon.MemberType != _memberType)
                         {
-                            diagPolyNum2 = diagPolygon;
+                            var swapPolygon = diagPolygon;
                             diagPolygon = diagPolyNum2;
+                            diagPolyNum2 = swapPolygon;
+                            diagEnd = diagEnd2;
                         }
 
                         Vector2 sidePoint1;
@@ -3057,76 +3061,79 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                                 FindExtremeJointEdges(points, apex, out int shortestIndex, out int longestIndex);
 
-                                Legacy.CalcMidpoint(ref _jointCentre, points[shortestIndex], points[longestIndex]);
-
-                                _jointInterior = points[longestIndex];
-                                _jointExterior = points[shortestIndex];
-
-                                var primaryShortest = shortestIndex;
-                                var primaryLongest = longestIndex;
-
-                                // look for joint arm points
-
-                                for (var p = 0; p < points.Count; p++)
+                                if (points.Count > 0)
                                 {
-                                    var xDist = points[p].X;
+                                    Legacy.CalcMidpoint(ref _jointCentre, points[shortestIndex], points[longestIndex]);
 
-                                    if (_jointInterior.X < _jointCentre.X)
+                                    _jointInterior = points[longestIndex];
+                                    _jointExterior = points[shortestIndex];
+
+                                    var primaryShortest = shortestIndex;
+                                    var primaryLongest = longestIndex;
+
+                                    // look for joint arm points
+
+                                    for (var p = 0; p < points.Count; p++)
                                     {
-                                        if (xDist < _jointCentre.X && xDist > _jointInterior.X)
-                                        {
-                                            longestIndex = p;
-                                        }
+                                        var xDist = points[p].X;
 
-                                        if (xDist > _jointCentre.X && xDist < _jointExterior.X)
+                                        if (_jointInterior.X < _jointCentre.X)
                                         {
-                                            shortestIndex = p;
+                                            if (xDist < _jointCentre.X && xDist > _jointInterior.X)
+                                            {
+                                                longestIndex = p;
+                                            }
+
+                                            if (xDist > _jointCentre.X && xDist < _jointExterior.X)
+                                            {
+                                                shortestIndex = p;
+                                            }
                                         }
+                                        else
+                                        {
+                                            if (xDist > _jointCentre.X && xDist < _jointInterior.X)
+                                            {
+                                                longestIndex = p;
+                                            }
+
+                                            if (xDist < _jointCentre.X && xDist > _jointExterior.X)
+                                            {
+                                                shortestIndex = p;
+                                            }
+                                        }
+                                    }
+
+                                    if (primaryShortest == shortestIndex && primaryLongest == longestIndex)
+                                    {
+                                        _jointInteriorConnection = _jointCentre;
+                                        _jointExteriorConnection = _jointCentre;
                                     }
                                     else
                                     {
-                                        if (xDist > _jointCentre.X && xDist < _jointInterior.X)
+                                        if (primaryShortest == shortestIndex)
                                         {
-                                            longestIndex = p;
+                                            shortestIndex = longestIndex;
                                         }
 
-                                        if (xDist < _jointCentre.X && xDist > _jointExterior.X)
+                                        if (primaryLongest == longestIndex)
                                         {
-                                            shortestIndex = p;
+                                            longestIndex = shortestIndex;
                                         }
-                                    }
-                                }
 
-                                if (primaryShortest == shortestIndex && primaryLongest == longestIndex)
-                                {
-                                    _jointInteriorConnection = _jointCentre;
-                                    _jointExteriorConnection = _jointCentre;
-                                }
-                                else
-                                {
-                                    if (primaryShortest == shortestIndex)
+                                        _jointInteriorConnection = points[longestIndex];
+                                        _jointExteriorConnection = points[shortestIndex];
+                                    }
+
+                                    if (_jointInterior.X < _jointExterior.X)
                                     {
-                                        shortestIndex = longestIndex;
+                                        _jointLeftCentreVertical = _jointInterior;
+                                        _jointRightCentreVertical = _jointExterior;
                                     }
-
-                                    if (primaryLongest == longestIndex)
+                                    else
                                     {
-                                        longestIndex = shortestIndex;
+                                        _jointLeftCentreVertical = _jointExterior;
+                                        _jointRightCentreVertical = _jointInterior;
                                     }
-
-                                    _jointInteriorConnection = points[longestIndex];
-                                    _jointExteriorConnection = points[shortestIndex];
-                                }
-
-                                if (_jointInterior.X < _jointExterior.X)
-                                {
-                                    _jointLeftCentreVertical = _jointInterior;
-                                    _jointRightCentreVertical = _jointExterior;
-                                }
-                                else
-                                {
-                                    _jointLeftCentreVertical = _jointExterior;
-                                    _jointRightCentreVertical = _jointInterior;
                                 }
                             }
                         }
@@ -3642,7 +3649,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                             Member verticalPolygon = null;
                             var verticalFound = false;
 
-                            for (var index = 0; index < _members.Count - 1; index++)
+                            for (var index = 0; index < _members.Count; index++)
                             {
                                 if (_members[index].IsVertical(false))
                                 {
@@ -3970,6 +3977,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
                         {
                             result = true;
 
+                            point = rightPoint;
+
                             // Duo cases involve a gable stud, having the joint point at the top left will place
                             // the joint to in-line with the gable truss.
                             // Mono has the vertical in line with the truss so use top right as usual but duo
@@ -3977,7 +3986,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                             if (rightPoint.X < apex.X && shape == ShapeDefinition.Duo)
                             {
-                                result = member.TryFindTopLeft(out var leftPoint);
+                                result = member.TryFindTopLeft(out point);
                             }
                         }
                     }
@@ -4448,7 +4457,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                 if (Tolerance.IsNearEqual(angle, Legacy.GetLsegAngle(start, end), 0.1))
                 {
-                    var end0 = this._memberEnds[0];
+                    var end0 = this._memberEnds[0] - 1;
 
                     start = polygon1.FindLineEnd(end0, true);
                     end = polygon1.FindLineEnd(end0, false);
@@ -4499,7 +4508,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                                 foundJointId = otherMember.StartJointId;
 
-                                if (foundJointId == endJoint)
+                                if (foundJointId == this._id)
                                 {
                                     endJoint = otherMember.EndJointId;
                                 }
