@@ -1891,7 +1891,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
                             angle -= Math.PI;
                         }
 
-                        if (Tolerance.IsNearZero(angle, 0.02) || Tolerance.IsNearEqual(angle, Math.PI, 0.02))
+                        if (Tolerance.IsNearZero(angle, 0.02) || Tolerance.IsNearEqual(angle, Math.PI, 0.02) ||
+                            Tolerance.IsNearEqual(angle, -Math.PI, 0.02))
                         {
                             text = text + " = ";
                         }
