@@ -113,9 +113,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 }
                 finally
                 {
-                    // The format has no placeholder, so the name passed here never appears in the
-                    // END line.
-                    WriteLine("END COLLECTION", collectionName);
+                    // The name is repeated so the END line matches its BEGIN line.
+                    WriteLine("END COLLECTION {0}", collectionName);
                 }
             }
         }
