@@ -747,6 +747,11 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
             int newEnd0Points;
             Vector2Collection planPoints = GenerateMemberPlanPoints(out newEnd0Points);
+            if (planPoints == null)
+            {
+                return;
+            }
+
             InitialisePoints(planPoints, newEnd0Points);
             CalculateLines();
         }
