@@ -158,7 +158,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// Determines whether to display something is required.
         /// </summary>
         /// <returns>True if we should display something, otherwise false.</returns>
-        public bool HasSettings() { return _showMemberLabel || _showMemberJoints || _showMemberGrade || _showMemberSize; }
+        public bool HasSettings() { return _showMemberLabel || _showMemberJoints || _showMemberGrade || _showMemberLength || _showMemberSize; }
 
         #endregion
 
