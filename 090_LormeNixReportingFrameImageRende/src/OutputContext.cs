@@ -587,7 +587,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
             // The lookup compares the array values, not the references, through DashArrayComparer.
             // An unknown pattern maps to Invisible when the colour's alpha is 0, and to Solid
             // otherwise.
-            if (!_cosmeticDashToLineStyles.TryGetValue(dashStyle, out style)) {
+            if (dashStyle == null || !_cosmeticDashToLineStyles.TryGetValue(dashStyle, out style)) {
                style = lineColour.Alpha == 0 ?
                         FrameData.PenType.InvisiblePen :
                         FrameData.PenType.SolidPen;
@@ -779,6 +779,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
          double sinAngle = Math.Sin(angleInRadians);
 
+         double worldUnitsScale = EffectiveWorldUnitsScale;
+
          Vector2 topLeft;
          Vector2 topRight;
          Vector2 bottomRight;
@@ -789,27 +791,27 @@ namespace LormeNix.Reporting.FrameImageRenderer
          if (TextAlignment.IsHorzontalSet(textAlignment, TextAlignment.Center)) {
             if (isVerticalAlignment) {
                // Every extent is divided by the world scale, so the measured text size is
-               // expressed in world units. A world scale of 0 gives infinities here.
-               topLeft = new Vector2(start.X - stringSize.Width / 2 * cosAngle / this._worldUnitsScale, start.Y + stringSize.Width / 2 * sinAngle / this._worldUnitsScale);
-               topRight = new Vector2(start.X + stringSize.Width / 2 * cosAngle / this._worldUnitsScale, start.Y - stringSize.Width / 2 * sinAngle / this._worldUnitsScale);
-               bottomRight = topRight.Subtract(new Vector2(stringSize.Height * sinAngle / this._worldUnitsScale, stringSize.Height * cosAngle / this._worldUnitsScale));
-               bottomLeft = topLeft.Subtract(new Vector2(stringSize.Height * sinAngle / this._worldUnitsScale, stringSize.Height * cosAngle / this._worldUnitsScale));
+               // expressed in world units. A world scale near 0 counts as 1.
+               topLeft = new Vector2(start.X - stringSize.Width / 2 * cosAngle / worldUnitsScale, start.Y + stringSize.Width / 2 * sinAngle / worldUnitsScale);
+               topRight = new Vector2(start.X + stringSize.Width / 2 * cosAngle / worldUnitsScale, start.Y - stringSize.Width / 2 * sinAngle / worldUnitsScale);
+               bottomRight = topRight.Subtract(new Vector2(stringSize.Height * sinAngle / worldUnitsScale, stringSize.Height * cosAngle / worldUnitsScale));
+               bottomLeft = topLeft.Subtract(new Vector2(stringSize.Height * sinAngle / worldUnitsScale, stringSize.Height * cosAngle / worldUnitsScale));
             } else {
-               bottomRight = new Vector2(start.X + stringSize.Width / 2 * cosAngle / this._worldUnitsScale, start.Y - stringSize.Width / 2 * sinAngle / this._worldUnitsScale);
-               bottomLeft = new Vector2(start.X - stringSize.Width / 2 * cosAngle / this._worldUnitsScale, start.Y + stringSize.Width / 2 * sinAngle / this._worldUnitsScale);
-               topLeft = bottomLeft.Add(new Vector2(stringSize.Height * sinAngle / this._worldUnitsScale, stringSize.Height * cosAngle / this._worldUnitsScale));
-               topRight = bottomRight.Add(new Vector2(stringSize.Height * sinAngle / this._worldUnitsScale, stringSize.Height * cosAngle / this._worldUnitsScale));
+               bottomRight = new Vector2(start.X + stringSize.Width / 2 * cosAngle / worldUnitsScale, start.Y - stringSize.Width / 2 * sinAngle / worldUnitsScale);
+               bottomLeft = new Vector2(start.X - stringSize.Width / 2 * cosAngle / worldUnitsScale, start.Y + stringSize.Width / 2 * sinAngle / worldUnitsScale);
+               topLeft = bottomLeft.Add(new Vector2(stringSize.Height * sinAngle / worldUnitsScale, stringSize.Height * cosAngle / worldUnitsScale));
+               topRight = bottomRight.Add(new Vector2(stringSize.Height * sinAngle / worldUnitsScale, stringSize.Height * cosAngle / worldUnitsScale));
             }
          } else if (TextAlignment.IsHorzontalSet(textAlignment, TextAlignment.Right)) {
             if (isVerticalAlignment) {
-               topLeft = new Vector2(start.X - stringSize.Width * cosAngle / this._worldUnitsScale, start.Y + stringSize.Width * sinAngle / this._worldUnitsScale);
+               topLeft = new Vector2(start.X - stringSize.Width * cosAngle / worldUnitsScale, start.Y + stringSize.Width * sinAngle / worldUnitsScale);
                topRight = start;
-               bottomRight = new Vector2(start.X - stringSize.Height * sinAngle / this._worldUnitsScale, start.Y - stringSize.Height * cosAngle / this._worldUnitsScale);
-               bottomLeft = topLeft.Subtract(new Vector2(stringSize.Height * sinAngle / this._worldUnitsScale, stringSize.Height * cosAngle / this._worldUnitsScale));
+               bottomRight = new Vector2(start.X - stringSize.Height * sinAngle / worldUnitsScale, start.Y - stringSize.Height * cosAngle / worldUnitsScale);
+               bottomLeft = topLeft.Subtract(new Vector2(stringSize.Height * sinAngle / worldUnitsScale, stringSize.Height * cosAngle / worldUnitsScale));
             } else {
-               bottomLeft = new Vector2(start.X - stringSize.Width * cosAngle / this._worldUnitsScale, start.Y + stringSize.Width * sinAngle / this._worldUnitsScale);
-               topLeft = bottomLeft.Add(new Vector2(stringSize.Height * sinAngle / this._worldUnitsScale, stringSize.Height * cosAngle / this._worldUnitsScale));
-               topRight = new Vector2(start.X + stringSize.Height * sinAngle / this._worldUnitsScale, start.Y + stringSize.Height * cosAngle / this._worldUnitsScale);
+               bottomLeft = new Vector2(start.X - stringSize.Width * cosAngle / worldUnitsScale, start.Y + stringSize.Width * sinAngle / worldUnitsScale);
+               topLeft = bottomLeft.Add(new Vector2(stringSize.Height * sinAngle / worldUnitsScale, stringSize.Height * cosAngle / worldUnitsScale));
+               topRight = new Vector2(start.X + stringSize.Height * sinAngle / worldUnitsScale, start.Y + stringSize.Height * cosAngle / worldUnitsScale);
                bottomRight = start;
             }
          }
@@ -818,13 +820,13 @@ namespace LormeNix.Reporting.FrameImageRenderer
          else {
             if (isVerticalAlignment) {
                topLeft = start;
-               topRight = new Vector2(start.X + stringSize.Width * cosAngle / this._worldUnitsScale, start.Y - stringSize.Width * sinAngle / this._worldUnitsScale);
-               bottomRight = topRight.Subtract(new Vector2(stringSize.Height * sinAngle / this._worldUnitsScale, stringSize.Height * cosAngle / this._worldUnitsScale));
-               bottomLeft = start.Subtract(new Vector2(stringSize.Height * sinAngle / this._worldUnitsScale, stringSize.Height * cosAngle / this._worldUnitsScale));
+               topRight = new Vector2(start.X + stringSize.Width * cosAngle / worldUnitsScale, start.Y - stringSize.Width * sinAngle / worldUnitsScale);
+               bottomRight = topRight.Subtract(new Vector2(stringSize.Height * sinAngle / worldUnitsScale, stringSize.Height * cosAngle / worldUnitsScale));
+               bottomLeft = start.Subtract(new Vector2(stringSize.Height * sinAngle / worldUnitsScale, stringSize.Height * cosAngle / worldUnitsScale));
             } else {
-               topLeft = start.Add(new Vector2(stringSize.Height * sinAngle / this._worldUnitsScale, stringSize.Height * cosAngle / this._worldUnitsScale));
-               bottomRight = new Vector2(start.X + stringSize.Width * cosAngle / this._worldUnitsScale, start.Y - stringSize.Width * sinAngle / this._worldUnitsScale);
-               topRight = bottomRight.Add(new Vector2(stringSize.Height * sinAngle / this._worldUnitsScale, stringSize.Height * cosAngle / this._worldUnitsScale));
+               topLeft = start.Add(new Vector2(stringSize.Height * sinAngle / worldUnitsScale, stringSize.Height * cosAngle / worldUnitsScale));
+               bottomRight = new Vector2(start.X + stringSize.Width * cosAngle / worldUnitsScale, start.Y - stringSize.Width * sinAngle / worldUnitsScale);
+               topRight = bottomRight.Add(new Vector2(stringSize.Height * sinAngle / worldUnitsScale, stringSize.Height * cosAngle / worldUnitsScale));
                bottomLeft = start;
             }
          }
