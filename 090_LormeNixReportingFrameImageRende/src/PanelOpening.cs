@@ -41,7 +41,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         {
             get { return _points; }
             // Stores a copy, so later edits to the caller's collection do not alter this outline.
-            set { _points = new Vector2Collection(value); }
+            set { _points = new Vector2Collection(value); _isCached = false; }
         }
 
         /// <summary>
@@ -51,8 +51,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// </summary>
         public Vector2 FindExtremity(ExtremityType extremityType)
         {
-            // The cache is filled once and never cleared here, so later changes to the points
-            // through Transform or the Points setter still return the old extremities.
+            // The cache is filled once and is reset when the points change through Transform
+            // or the Points setter.
             if (_isCached == false)
             {
                 var extents = _points.Extents;
@@ -70,6 +70,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         public void Transform(TransformationMatrix2 transform)
         {
             _points = transform.Transform(_points);
+            _isCached = false;
         }
 
         public string LogId
