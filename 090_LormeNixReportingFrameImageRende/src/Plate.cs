@@ -684,19 +684,19 @@ namespace LormeNix.Reporting.FrameImageRenderer
 			double maximumRotationAngle = LormeNix.Reporting.Utilities.MathHelper.Angle.DegreesToRadians(_maximumRotationAngle);
 
 			// Y is subtracted so that a positive anticlockwise QC angle points upwards on screen.
-			Vector2 top = new Vector2(midpoint.X + _qcRotationToleranceLineLength * Math.Cos(maximumRotationAngle), 
-										midpoint.Y - _qcRotationToleranceLineLength * Math.Sin(maximumRotationAngle));
-			Vector2 bottom = new Vector2(midpoint.X + _qcRotationToleranceLineLength * Math.Cos(minimumRotationAngle), 
-										midpoint.Y - _qcRotationToleranceLineLength * Math.Sin(minimumRotationAngle));
+			Vector2 top = new Vector2(_qcRotationToleranceLineLength * Math.Cos(maximumRotationAngle), 
+										-_qcRotationToleranceLineLength * Math.Sin(maximumRotationAngle));
+			Vector2 bottom = new Vector2(_qcRotationToleranceLineLength * Math.Cos(minimumRotationAngle), 
+										-_qcRotationToleranceLineLength * Math.Sin(minimumRotationAngle));
 
 			Vector2Collection lines = new Vector2Collection();
 			lines.Add(top);
-			lines.Add(midpoint);
+			lines.Add(Vector2.Origin);
 			lines.Add(bottom);
 
 			Polygon poly = new Polygon(lines);
 			// transform the polygon to one rotated along the plate's top or right hand side in line with the offset
-			poly.Rotate(angle, midpoint, 0.0001);
+			poly.Rotate(angle, Vector2.Origin, 0.0001);
 			poly.Points.Translate(midpoint);
 
 			// now if the polygon is completely inside the zoom rectangle don't worry about clipping, otherwise
