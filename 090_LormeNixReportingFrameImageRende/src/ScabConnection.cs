@@ -63,7 +63,12 @@ namespace LormeNix.Reporting.FrameImageRenderer
 			}
 			set
 			{
-				_isCentroid = value;
+				if (_isCentroid != value)
+				{
+					_isCentroid = value;
+					// The centroid flag picks the ID format, so the ID is rebuilt here too.
+					RecalculateId();
+				}
 			}
 		}
 
