@@ -281,7 +281,7 @@ namespace LormeNix.Reporting.FrameImageRenderer {
             while (nextPos >= 0) {
                 string memberName = firstString.Substring(startPos, nextPos - startPos) + ":";
                 startPos = nextPos + 1;
-                if (secondString.IndexOf(memberName) > 0) {
+                if (secondString.IndexOf(memberName) >= 0) {
                     commonName = memberName;
                     nextPos = -1;
                 } else {
@@ -507,7 +507,7 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                     while (MathHelper.Legacy.PolygonOverlap(polygon, lastPolygon)) {
                         output.ShiftPoint(ref textPosition, alignment, angleInRadians, MathHelper.Legacy.GetDistPointPoint(polygon[1], polygon[2]), true);
                         output.CalculateTextSpace(text, out polygon, textPosition, alignment, angleInRadians);
-                        variantTextSize += variantTextSize;
+                        variantTextSize += _options.VariantTextSize;
                     }
                 }
                 if (drawText) {
@@ -593,7 +593,9 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                     pieceLengthText = totalLengthText;
                 }
 
+                output.CurrentFont = font;
                 totalLengthSize = output.CalculateTextExtent(pieceLengthText);
+                output.CurrentFont = oldFont;
                 if (totalLengthSize.Width / output.WorldUnitsScale < availableLength) {
                     text = pieceLengthText;
                 }
