@@ -651,7 +651,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 						}
 						else
 						{
-							textSettings.Flag |= GraphicsHelperTextAlignment.VerticalBottom;
+							textSettings.Flag = GraphicsHelperTextAlignment.VerticalBottom | GraphicsHelperTextAlignment.HorizontalLeft;
 							if (!corners[0])
 							{
 								textSettings.Location.Y += maxY;
