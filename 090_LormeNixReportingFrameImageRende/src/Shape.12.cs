@@ -110,12 +110,17 @@ namespace LormeNix.Reporting.FrameImageRenderer
         {
             /// <summary>
             /// This method is virtual so the grouped variant can add an Id tiebreak. The base
-            /// comparison never returns 0, because equal Y yields 1.
+            /// comparison returns 0 only when X is near-equal and Y is equal.
             /// </summary>
             public virtual int Compare(PointMember lhs, PointMember rhs)
             {
                 if (Tolerance.IsNearEqual(lhs.Point.X, rhs.Point.X, 1.0))
                 {
+                    if (lhs.Point.Y == rhs.Point.Y)
+                    {
+                        return 0;
+                    }
+
                     return (lhs.Point.Y < rhs.Point.Y) ? -1 : 1;
                 }
 
@@ -135,8 +140,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
         {
             public override int Compare(PointMember lhs, PointMember rhs)
             {
-                // The base Compare never returns 0, so this Id tiebreak does not run unless an
-                // override of the base changes it.
+                // The base Compare returns 0 for points with near-equal X and equal Y, and this
+                // Id tiebreak then orders them.
                 int comparison = base.Compare(lhs, rhs);
 
                 if (comparison == 0)
@@ -631,7 +636,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
             }
             else
             {
-                settings = DefaultMemberTextSettings;
+                settings = ((ICloneable)DefaultMemberTextSettings).Clone() as MemberTextSettings;
             }
 
             string text = string.Empty;
@@ -664,7 +669,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
         /// <param name="settings">The rendering settings for the member title (and the member). (In / Out)</param>
         private void CalculatePlanMemberTextString(Member member, string leftMemberId, string rightMemberId, out string text, ref MemberTextSettings settings)
         {
-            // This is also set on the default settings when no clone was made, so it persists for
+            // This is set on a per-member copy of the settings, so it does not carry over to
             // later members.
             if (string.IsNullOrEmpty(member.Label))
             {
