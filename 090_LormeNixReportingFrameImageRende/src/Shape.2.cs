@@ -606,10 +606,10 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                                             member.DrawBlank(output);
                                         } else {
                                             member.Draw(output, drawOutlineOnly);
-                                            // Hatching of matching posi struts is applied only
-                                            // when all parts are drawn. The single-part branch
-                                            // below never hatches, so a per-part image and the
-                                            // full image can differ.
+                                            // Hatching of matching posi struts is applied to
+                                            // layer 0 struts, and the single-part branch below
+                                            // does the same, so a per-part image matches the
+                                            // full image.
                                             if (_options.HatchFillMatchingPosiStruts && member.LayerId == 0) {
                                                 FillPolygonWithHatching(output, member);
                                             }
@@ -666,6 +666,9 @@ namespace LormeNix.Reporting.FrameImageRenderer {
                                         member.DrawBlank(output);
                                     } else {
                                         member.Draw(output, drawOutlineOnly);
+                                        if (_options.HatchFillMatchingPosiStruts && member.LayerId == 0) {
+                                            FillPolygonWithHatching(output, member);
+                                        }
                                     }
                                 }
                             }
