@@ -399,9 +399,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
 				{
 					if (!first)
 					{
-						// The first connector seeds the result with its Position, while later ones
-						// are compared by their FindExtremity value.
-						result = connector.Position;
+						// The first connector seeds the result with its FindExtremity value, and
+						// later ones are compared by theirs.
+						result = connector.FindExtremity(extremityType);
 						first = true;
 					}
 					else
@@ -805,6 +805,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 						vert.Y = (member.GetExtremity(ExtremityType.Topmost, true).Y + member.GetExtremity(ExtremityType.Bottommost, true).Y) / 2;
 						wallPoints.Add(vert);
 					}
+					index++;
 				}
 				// The loop does not run for a single member, so that case is handled here.
 				if (members.Count == 1)
