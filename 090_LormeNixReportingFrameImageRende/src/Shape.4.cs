@@ -256,9 +256,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 if (string.Compare(mId, memberId, true) == 0 && i < _exteriorPolygon.Count)
                 {
                     Vector2 pp = _exteriorPolygon[i];
-                    // Advancing i again means a failed pair restarts at the vertex after pp, so an
-                    // edge starting at pp is not tried.
-                    mId = _exteriorDescription[i++];
+                    // i is not advanced again, so a failed pair restarts at pp and the edge
+                    // starting at pp is still tried.
+                    mId = _exteriorDescription[i];
 
                     // A positive return is taken as a usable line; zero or less, for example from
                     // two equal points, moves on to the next vertex.
