@@ -1061,9 +1061,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
 									{
 										if (String.Compare(member.Id, spliceMemberId, true) == 0)
 										{
-											// A sloped partner is added here and then added again
-											// below, so it appears twice in sectionList. Vertical
-											// and horizontal partners appear only once.
+											// A sloped partner is added here, and the add below
+											// skips an id already present, so every partner
+											// appears only once in sectionList.
 											if (!member.IsVertical(false) && !member.IsHorizontal())
 											{
 												sectionList.Add(spliceMemberId);
@@ -1071,7 +1071,10 @@ namespace LormeNix.Reporting.FrameImageRenderer
 											break;
 										}
 									}
-									sectionList.Add(spliceMemberId);
+									if (!sectionList.Contains(spliceMemberId))
+									{
+										sectionList.Add(spliceMemberId);
+									}
 								}
 
 								// Remove the processed member from the available list.
