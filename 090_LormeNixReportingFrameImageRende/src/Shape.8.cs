@@ -141,8 +141,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
         {
           if (joint.FoundPoints && joint.IsOfStyle(jointType) && IsInRange(joint.FindNumberOfWebs(), webCountAtJoint) && joint.IsOfPart(partId))
           {
-            // The member list is not cleared between joints here, so members returned for earlier
-            // joints may be paired again with this joint's point.
+            // The member list is cleared for each joint, so members returned for earlier
+            // joints are not paired again with this joint's point.
+            members.Clear();
             if (joint.TryGetPoint(members, pointPosition, excludeMultiMemberJoints, _apex, _shapeDefinition, out Vector2 point))
             {
               foreach (Member m in members)
@@ -187,8 +188,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
         int memberIndex;
         int jointPartIndex = joint.ContainsJoint(memberId, out memberIndex);
 
-        // A member index of zero is rejected, so the member in the first slot of the joint never
-        // matches here.
+        // memberIndex is the member's end at this joint (ContainsJoint's endType), so a member
+        // that passes through the joint (end 0) never matches here.
         if (jointPartIndex > -1 && memberIndex > 0 && joint.IsPointPresent(point, memberIndex, jointPartIndex, out int _))
         {
           return joint.Style;
@@ -445,8 +446,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
     }
 
     /// <summary>
-    /// The loop looks at the first joint only: if its id does not match, it breaks at once and the
-    /// result is false, so only a joint at the head of _joints can ever be reported inverted.
+    /// The loop skips joints whose id does not match; the result is false when no joint has the
+    /// given id.
     /// </summary>
     public bool IsPlateInverted(int jointId, double angle)
     {
@@ -456,7 +457,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
       {
         if (joint.Id != jointId)
         {
-          break;
+          continue;
         }
 
         // A joint holding both a top and a bottom chord is never inverted.
@@ -933,9 +934,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
         // Closest horizontal lines can still be clipped out ...
         foreach (Member member in _members)
         {
-          // The left edge joins the first top chord crossing the vertical at xmin, from any layer;
-          // the right edge uses layer 0 chords only.
-          if (member.MemberType == FrameData.CutMemberType.TopChord && !member.IsVertical(false))
+          // The left edge joins the first layer 0 top chord crossing the vertical at xmin, as the
+          // right edge does.
+          if (member.MemberType == FrameData.CutMemberType.TopChord && !member.IsVertical(false) && member.LayerId == 0)
           {
             Vector2 p1 = member.FindLineEnd(0, false);
             Vector2 p2 = member.FindLineEnd(1, false);
@@ -1051,13 +1052,12 @@ namespace LormeNix.Reporting.FrameImageRenderer
             // Locators are added only when nearest physical points are found for both ends.
             if (!string.IsNullOrEmpty(endId) && !string.IsNullOrEmpty(startId))
             {
-              // The end nearer its physical point decides the pair: the whole member span, or the
-              // far end and its nearest physical point. Both entries are labelled with the member
-              // id.
+              // The end nearer its physical point decides the pair: that end and its nearest
+              // physical point. Both entries are labelled with the member id.
               if (Legacy.GetDistPointPoint(closestStart, pointStart) < Legacy.GetDistPointPoint(closestEnd, pointEnd))
               {
                 locators.Add(pointStart, startId);
-                locators.Add(pointEnd, startId);
+                locators.Add(closestStart, startId);
               }
               else
               {
