@@ -810,8 +810,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
                 foreach (Member member in _members)
                 {
-                    // This side picks the member whose leftmost X is the greatest.
-                    double extPos = member.GetExtremity(ExtremityType.Leftmost, true).X;
+                    // This side picks the member whose rightmost X is the greatest.
+                    double extPos = member.GetExtremity(ExtremityType.Rightmost, true).X;
 
                     if (done)
                     {
