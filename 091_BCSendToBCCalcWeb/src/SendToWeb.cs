@@ -56,9 +56,12 @@ namespace BCSendToBCCalcWeb
                 @"</div>" + myLineEnd;
 
             string jsonString = WriteFromReportDescriptionHeader( reportDesc );
+            // Underscores are dropped from member names only, so the field _printMetricReport is
+            // posted as printMetricReport, the name the site reads; values keep theirs.
+            jsonString = System.Text.RegularExpressions.Regex.Replace( jsonString, "\"\\w+\":", m => m.Value.Replace( "_", "" ) );
             // Backslashes are doubled before quotes are escaped, so the backslash added before
             // each quote is not doubled again: it's becomes it\'s, C:\a becomes C:\\a.
-            jsonString = jsonString.Replace( "\\", "\\\\" ).Replace( "'", "\\'" ).Replace( "_", "" );
+            jsonString = jsonString.Replace( "\\", "\\\\" ).Replace( "'", "\\'" );
 
             url = url.Replace( "'", "\\'" );
             fileName = ( fileName ?? string.Empty ).Replace( "\\", "\\\\" ).Replace( "'", "\\'" );
@@ -83,10 +86,12 @@ namespace BCSendToBCCalcWeb
 
             var rptInfo = Serializer.Deserialize<AlveRen.ReportDescriptionHeader>( new MemoryStream(data) );
 
-            var selectionForm = new UI.SelectionFormSTW();
-            if (DialogResult.OK == selectionForm.ShowDialog())
+            using( var selectionForm = new UI.SelectionFormSTW() )
             {
-                DoSend( rptInfo, selectionForm.OrganizationID, selectionForm.ProjectID, selectionForm.BuilderID, selectionForm.SitePath, selectionForm.FileName );
+                if (DialogResult.OK == selectionForm.ShowDialog())
+                {
+                    DoSend( rptInfo, selectionForm.OrganizationID, selectionForm.ProjectID, selectionForm.BuilderID, selectionForm.SitePath, selectionForm.FileName );
+                }
             }
         }
 
