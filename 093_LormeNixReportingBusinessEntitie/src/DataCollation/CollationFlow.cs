@@ -118,6 +118,11 @@ namespace LormeNix.Reporting.BusinessEntities.DataCollation
       // equal.
       if (_defaultFlow && rhs._defaultFlow)
       {
+        if (_rootNode == null || rhs._rootNode == null)
+        {
+          return _rootNode == rhs._rootNode;
+        }
+
         return CompareDefaultFlows(rhs._rootNode);
       }
 
