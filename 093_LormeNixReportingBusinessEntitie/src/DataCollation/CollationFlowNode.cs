@@ -502,6 +502,10 @@ namespace LormeNix.Reporting.BusinessEntities.DataCollation
           return false;
         }
       }
+      else if (rhs._parent != null)
+      {
+        return false;
+      }
 
       int count = _modifiers.Count;
       for (int index = 0; index < count; index++)
