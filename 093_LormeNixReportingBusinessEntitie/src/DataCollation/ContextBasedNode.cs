@@ -242,6 +242,11 @@ namespace LormeNix.Reporting.BusinessEntities.DataCollation
         clonedNode.PathFromParent = PathFromParent.Clone() as DataTraversalPath;
       }
 
+      if (PathFromConversion != null)
+      {
+        clonedNode.PathFromConversion = PathFromConversion.Clone() as DataTraversalPath;
+      }
+
       return clonedNode;
     }
 
