@@ -289,8 +289,8 @@ namespace LormeNix.Reporting.BusinessEntities.ImageLibrary
                         _sharedImageCategoryId = value.Id;
                     else
                         _sharedImageCategoryId = Guid.Empty;
-                    // The event name differs from the property name "SharedImageCategory".
-                    OnPropertyChanged("ShareImageCategory");
+                    // The event name matches the property name "SharedImageCategory".
+                    OnPropertyChanged("SharedImageCategory");
                 }
             }
             get { return _sharedImageCategory; }
@@ -420,9 +420,9 @@ namespace LormeNix.Reporting.BusinessEntities.ImageLibrary
                     part = package.GetPart(u);
                 else
                     part = package.CreatePart(u, mediaType, CompressionOption.Maximum);
-                // OpenOrCreate does not truncate, so shorter new bytes leave old trailing bytes in
-                // a reused part.
-                using (Stream s = part.GetStream(FileMode.OpenOrCreate, FileAccess.Write))
+                // Create truncates a reused part, so shorter new bytes leave no old trailing bytes
+                // behind.
+                using (Stream s = part.GetStream(FileMode.Create, FileAccess.Write))
                 {
                     // A part is still created for a null thumbnail; it is simply left empty.
                     if (ThumbnailBytes != null)
@@ -436,7 +436,7 @@ namespace LormeNix.Reporting.BusinessEntities.ImageLibrary
                         part = package.GetPart(u);
                     else
                         part = package.CreatePart(u, mediaType, CompressionOption.Maximum);
-                    using (Stream s = part.GetStream(FileMode.OpenOrCreate, FileAccess.Write))
+                    using (Stream s = part.GetStream(FileMode.Create, FileAccess.Write))
                         s.Write(ImageBytes, 0, ImageBytes.Length);
                 }
             }
@@ -564,20 +564,24 @@ namespace LormeNix.Reporting.BusinessEntities.ImageLibrary
                                 Uri uriImageFile = new Uri(imagePathInPackage, UriKind.Relative);
                                 if (package.PartExists(uriImageFile))
                                 {
-                                    // The streams are not disposed here, and a single Read call is
-                                    // trusted to fill the whole array.
-                                    Stream imageStream = package.GetPart(uriImageFile).GetStream(FileMode.Open, FileAccess.Read);
-                                    ImageBytes = new Byte[imageStream.Length];
-                                    imageStream.Read(ImageBytes, 0, ImageBytes.Length);
+                                    // The streams are disposed after use, and reads repeat until
+                                    // the whole array is filled.
+                                    using (Stream imageStream = package.GetPart(uriImageFile).GetStream(FileMode.Open, FileAccess.Read))
+                                    {
+                                        ImageBytes = new Byte[imageStream.Length];
+                                        ReadFully(imageStream, ImageBytes);
+                                    }
                                 }
                                 // The thumbnail part name is derived from the escaped image path;
                                 // it is looked up even when no image part exists.
                                 Uri uriThumbnailFile = new Uri(string.Format("{0}-{1}", imagePathInPackage, ThumbnailSuffix), UriKind.Relative);
                                 if (package.PartExists(uriThumbnailFile))
                                 {
-                                    Stream thumbnailStream = package.GetPart(uriThumbnailFile).GetStream(FileMode.Open, FileAccess.Read);
-                                    ThumbnailBytes = new Byte[thumbnailStream.Length];
-                                    thumbnailStream.Read(ThumbnailBytes, 0, ThumbnailBytes.Length);
+                                    using (Stream thumbnailStream = package.GetPart(uriThumbnailFile).GetStream(FileMode.Open, FileAccess.Read))
+                                    {
+                                        ThumbnailBytes = new Byte[thumbnailStream.Length];
+                                        ReadFully(thumbnailStream, ThumbnailBytes);
+                                    }
                                 }
                             }
                             return true;
@@ -635,6 +639,7 @@ namespace LormeNix.Reporting.BusinessEntities.ImageLibrary
         {
             _name = string.Empty;
             _thumbnailBytes = null;
+            _thumbnailBitmapImage = null;
             _imageBytes = null;
             _dataLocation = DataLocation.Undefined;
             _imagePath = string.Empty;
@@ -742,6 +747,23 @@ namespace LormeNix.Reporting.BusinessEntities.ImageLibrary
                     return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// Reads from a stream until the buffer is filled or the stream ends
+        /// </summary>
+        /// <param name="stream">The stream to read from</param>
+        /// <param name="buffer">The buffer to fill</param>
+        private static void ReadFully(Stream stream, byte[] buffer)
+        {
+            int offset = 0;
+            while (offset < buffer.Length)
+            {
+                int read = stream.Read(buffer, offset, buffer.Length - offset);
+                if (read <= 0)
+                    break;
+                offset += read;
+            }
         }
         #endregion		
     }
