@@ -100,7 +100,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         }
 
         public override int GetHashCode() 
-            => (_path?.GetHashCode() ?? 0) ^ _missingAttachmentAction.GetHashCode() ^ _promptForAttachments.GetHashCode();
+            => (_path is null ? 0 : StringComparer.CurrentCulture.GetHashCode(_path)) ^ _missingAttachmentAction.GetHashCode() ^ _promptForAttachments.GetHashCode();
 
         #endregion
     }
