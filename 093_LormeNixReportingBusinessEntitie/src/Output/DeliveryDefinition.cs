@@ -1558,9 +1558,9 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         }
 
         /// <summary>
-        /// Combines the same fields Equals uses by XOR. The attachment XML and printer settings are
-        /// hashed as raw text, but Equals compares them more loosely (parsed attachments, blank
-        /// settings treated as equal), so two equal definitions can still get different hash codes.
+        /// Combines the same fields Equals uses by XOR. The attachment XML is hashed by its parsed
+        /// entry count and blank printer settings hash as 0, matching the looser comparison in
+        /// Equals (parsed attachments, blank settings treated as equal).
         /// </summary>
         public override int GetHashCode()
         {
@@ -1591,7 +1591,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
                    ^ _csvLineEnding.GetHashCode()
                    ^ _printerSelectionType.GetHashCode()
                    ^ GetHashCode(_printerName)
-                   ^ GetHashCode(_printerSettings)
+                   ^ (String.IsNullOrWhiteSpace(_printerSettings) ? 0 : GetHashCode(_printerSettings))
                    ^ _printPageFrom.GetHashCode()
                    ^ _printPageTo.GetHashCode()
                    ^ _printerRequireColour.GetHashCode()
@@ -1611,7 +1611,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
                    ^ GetHashCode(_fileCommandLine)
                    ^ _fileCommandRunMode.GetHashCode()
                    ^ _attachToPreviousEmail.GetHashCode()
-                   ^ GetHashCode(_additionalAttachments)
+                   ^ AdditionalAttachmentsFromXml(_additionalAttachments).Count
                    ^ _emailSizeLimit.GetHashCode();
         }
 
