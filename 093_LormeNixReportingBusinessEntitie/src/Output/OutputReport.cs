@@ -369,9 +369,9 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         {
             // The override is copied back onto the current delivery definition and the result
             // replaces it through the setter. That setter also refreshes DeliveryDefinitionId and
-            // raises a change. The call assumes a delivery definition is present whenever an
-            // override exists. InitializeOverridenDeliveryDefinition sets up that pairing.
-            if(_overriddenDeliveryDefinition != null)
+            // raises a change. Nothing is applied when no delivery definition is present.
+            // InitializeOverridenDeliveryDefinition sets up that pairing.
+            if(_overriddenDeliveryDefinition != null && _deliveryDefinition != null)
                 DeliveryDefinition = _deliveryDefinition.CopyDefinitionData(_overriddenDeliveryDefinition);
         }
 
@@ -393,9 +393,9 @@ namespace LormeNix.Reporting.BusinessEntities.Output
             // A report with a sequence sorts before one without, so unsequenced reports go to the
             // end. Two reports with no sequence compare as equal.
             if (outputRpt2.Sequence.HasValue)
-                return -1;
-            if (outputRpt1.Sequence.HasValue)
                 return 1;
+            if (outputRpt1.Sequence.HasValue)
+                return -1;
             return 0;
         }
 
