@@ -836,7 +836,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
             _mergePrinterSettings = true;
             _collationFlow = null;
             _collationFlowObjectSet = false;
-            UpdateCollationFlowXml();
+            _collationFlowXml = null;
             _obsoleteCollationFlow = null;
         }
         #endregion
