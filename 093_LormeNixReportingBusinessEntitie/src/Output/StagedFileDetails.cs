@@ -233,6 +233,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
             XmlHelper.Serialise(writer, _fileCommandLineElementName, details.FileCommandLine);
             XmlHelper.Serialise(writer, _fileCommandRunModeElementName, details.FileCommandRunMode,
                 CommandRunType.RunAndReturn);
+            XmlHelper.Serialise(writer, _isPrintedPdfStreamElementName, details.IsPrintedPdfStream);
             writer.WriteEndElement();
         }
 
