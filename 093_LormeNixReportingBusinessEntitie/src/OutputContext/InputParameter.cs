@@ -177,15 +177,16 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 						else
 							dataValue = newValue;
 
-						// The value is relabelled as UTC without shifting its clock, so
-						// ToUniversalTime then leaves it unchanged. A local 09:00 is stored as
-						// 09:00 UTC, not converted by the zone offset.
+						// An unspecified value is treated as local time, so ToUniversalTime
+						// converts it by the zone offset. A local 09:00 is stored as the
+						// matching UTC instant.
 						if (dataValue is DateTime)
 						{
 							// ISO 8601 format is UTC so if it is DateTimeKind.Unspecified or DateTimeKind.Local
 							// we want to convert it to UTC
 							DateTime dateTimeValue = (DateTime)dataValue;
-							dateTimeValue = DateTime.SpecifyKind(dateTimeValue, DateTimeKind.Utc);
+							if (dateTimeValue.Kind == DateTimeKind.Unspecified)
+								dateTimeValue = DateTime.SpecifyKind(dateTimeValue, DateTimeKind.Local);
 							dataValue = dateTimeValue.ToUniversalTime();
 						}
 
@@ -607,13 +608,13 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 				}
 
 			}
-			// The display text is built before unmatched values are filtered out, so it can still
-			// show a loaded value that UpdateValidParameterSelection then removes.
-			_stringDisplayValue = GetDisplayValuesToString();
-
 			// Selection is updated before the provider is attached, so values that match no valid
 			// choice are removed from the loaded values before the provider sees them.
 			UpdateValidParameterSelection();
+
+			// The display text is built after unmatched values are filtered out, so it shows only
+			// the values that remain.
+			_stringDisplayValue = GetDisplayValuesToString();
 
 			// The parameter needs input whenever loading left it with no value, whatever the
 			// caller passed.
@@ -824,7 +825,7 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
 					{
 						DateTime myValue = (DateTime)value;
 						// Shared dates are turned back to local time for display, which undoes the
-						// UTC relabelling done when the value was set, and are formatted with the
+						// UTC conversion done when the value was set, and are formatted with the
 						// invariant culture rather than the current one.
 						displayValue = ParameterValue.ConvertValueToString(myValue.ToLocalTime(), _dataType,
 						                                                   CultureInfo.InvariantCulture);
