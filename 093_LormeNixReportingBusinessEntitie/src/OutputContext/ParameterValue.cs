@@ -421,15 +421,15 @@ namespace LormeNix.Reporting.BusinessEntities.OutputContext
                            : null;
                 case TypeCode.Decimal:
                     decimal decimalValue;
-                    // Only AllowDecimalPoint is passed, so signs, thousands separators, exponents
-                    // and surrounding whitespace all fail the parse and yield null: "-1.5" and
-                    // "1,000.5" return null, "12.5" returns 12.5.
-                    return decimal.TryParse(value, NumberStyles.AllowDecimalPoint, culture, out decimalValue)
+                    // Only AllowDecimalPoint and AllowLeadingSign are passed, so thousands separators,
+                    // exponents and surrounding whitespace all fail the parse and yield null:
+                    // "1,000.5" returns null, "-1.5" returns -1.5 and "12.5" returns 12.5.
+                    return decimal.TryParse(value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, culture, out decimalValue)
                                ? (object)decimalValue
                                : null;
                 case TypeCode.Double:
                     double doubleValue;
-                    return double.TryParse(value, NumberStyles.AllowDecimalPoint, culture, out doubleValue)
+                    return double.TryParse(value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign | NumberStyles.AllowExponent, culture, out doubleValue)
                                ? (object)doubleValue
                                : null;
                 case TypeCode.Int32:
