@@ -243,7 +243,8 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
                 _errorMessage           = _errorMessage,
                 _displayName            = _displayName,
                 _description            = _description,
-                _galleryImage           = _galleryImage
+                _galleryImage           = _galleryImage,
+                _isConfigurable         = _isConfigurable
             };
 
             return result;
@@ -282,7 +283,7 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
                 return false;
             }
 
-            return true;
+            return assembly != null;
         }
 
         /// <summary>
