@@ -474,8 +474,7 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
         public override bool LoadXml(XmlNode node)
         {
             // All fields are reset first so values from an earlier load cannot survive when
-            // elements are missing. _hasPrerequisiteCommandSettings and _obsoleteTemplate are not
-            // reset here.
+            // elements are missing. _obsoleteTemplate is not reset here.
             Initialise();
 
             // A node that is not a "ReportDefinition" element returns false, but the fields have
@@ -615,6 +614,7 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
             _usesUnits = null;
             _hasCriSettings = null;
             _hasSettings = null;
+            _hasPrerequisiteCommandSettings = null;
             _composerModel = String.Empty;
             _multiContext = String.Empty;
             _blockId = null;
@@ -638,17 +638,21 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
 
             XmlReader templateReader = XmlHelper.ReadXmlString(_template);
 
-            if (XmlHelper.GetNextNamedElement(templateReader, "LormeNixExtensions") &&
-                XmlHelper.GetNextNamedElement(templateReader, "ReportPrerequisiteCommand") &&
-                XmlHelper.GetNextNamedElement(templateReader, "CommandUsesSettings") &&
-                XmlHelper.TryReadBool(templateReader, out bool hasSettings))
+            try
             {
-                result = hasSettings;
+                if (XmlHelper.GetNextNamedElement(templateReader, "LormeNixExtensions") &&
+                    XmlHelper.GetNextNamedElement(templateReader, "ReportPrerequisiteCommand") &&
+                    XmlHelper.GetNextNamedElement(templateReader, "CommandUsesSettings") &&
+                    XmlHelper.TryReadBool(templateReader, out bool hasSettings))
+                {
+                    result = hasSettings;
+                }
             }
-
-            // The reader is released by hand, so an exception thrown during the search skips this
-            // disposal.
-            templateReader.Dispose();
+            finally
+            {
+                // The reader is released here even when the search throws.
+                templateReader.Dispose();
+            }
             return result;
         }
     }
