@@ -87,9 +87,9 @@ namespace LormeNix.Reporting.BusinessEntities.ReportDefinitions
                 // Builds the full element from the fields, e.g. name "H1", sequence 2, inner
                 // "<b/>" gives <Style Name="H1" Sequence="2"><b/></Style>.
                 StringBuilder sb = new StringBuilder("<Style Name=\"");
-                // The name is appended without escaping, so a quote or ampersand in it makes the
-                // result invalid XML.
-                sb.Append(_name);
+                // The name is escaped so that a quote or ampersand in it keeps the result valid
+                // XML.
+                sb.Append(System.Security.SecurityElement.Escape(_name));
                 sb.Append('"');
                 // A negative sequence means unset and is left out; the XML constructors start at
                 // -1 for that reason.
