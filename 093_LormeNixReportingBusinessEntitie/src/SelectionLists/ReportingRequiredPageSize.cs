@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlTypes;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using System.Printing;
 using System.Xml;
 using LormeNix.Reporting.ReportEngine.Common.Localization;
@@ -154,9 +155,9 @@ namespace LormeNix.Reporting.BusinessEntities.SelectionLists
             writer.WriteElementString(nameof(this.Id), this.Id.ToString());
             writer.WriteElementString(nameof(DisplayNameKey), this.DisplayNameKey);
             writer.WriteElementString(nameof(DescriptionKey), this.DescriptionKey);
-            // A null Height or Width is written as an empty string, because Nullable.ToString
-            // returns "" for no value.
-            writer.WriteElementString(nameof(Height), this.Height.ToString());
+            // A null Height or Width is written as an empty string. Values use the invariant
+            // culture.
+            writer.WriteElementString(nameof(Height), this.Height?.ToString(CultureInfo.InvariantCulture) ?? string.Empty);
 
             // MediaSize is written by enum name, and only when it has a value. Without it, loading
             // leaves MediaSize null.
@@ -165,7 +166,7 @@ namespace LormeNix.Reporting.BusinessEntities.SelectionLists
                 writer.WriteElementString(nameof(MediaSize), Enum.GetName(typeof(PageMediaSizeName), this.MediaSize.Value));
             }
 
-            writer.WriteElementString(nameof(Width), this.Width.ToString());
+            writer.WriteElementString(nameof(Width), this.Width?.ToString(CultureInfo.InvariantCulture) ?? string.Empty);
             writer.WriteElementString(nameof(IsUserDefined), this.IsUserDefined.ToString());
             writer.WriteElementString(nameof(IsActive), this.IsActive.ToString());
             writer.WriteEndElement();
@@ -219,14 +220,16 @@ namespace LormeNix.Reporting.BusinessEntities.SelectionLists
                                     break;
                                 case nameof(Height):
                                     // Text that is not a valid float leaves the dimension null.
-                                    if (float.TryParse(childElement.InnerText, out var height))
+                                    if (float.TryParse(childElement.InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out var height)
+                                        || float.TryParse(childElement.InnerText, out height))
                                     {
                                         _height = height;
                                     }
 
                                     break;
                                 case nameof(Width):
-                                    if (float.TryParse(childElement.InnerText, out var width))
+                                    if (float.TryParse(childElement.InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out var width)
+                                        || float.TryParse(childElement.InnerText, out width))
                                     {
                                         _width = width;
                                     }
