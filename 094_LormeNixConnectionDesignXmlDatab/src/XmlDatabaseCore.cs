@@ -65,8 +65,8 @@ namespace LormeNix.ConnectionDesign.XmlDatabase
         }
 
 		/// <summary>
-		/// Wraps an existing document with no path, so PersistToFile never writes it to disk. The
-		/// created root is not appended here, so an empty document stays without a DocumentElement.
+		/// Wraps an existing document with no path, so PersistToFile never writes it to disk. For
+		/// an empty document the created root is appended as its DocumentElement.
 		/// </summary>
 		public XmlDatabaseCore(XmlDocument doc)
 		{
@@ -79,6 +79,7 @@ namespace LormeNix.ConnectionDesign.XmlDatabase
 			else
 			{
 				MainNode = Database.CreateElement(_rootName);
+				Database.AppendChild(MainNode);
 			}
 
 			_locked = true;
@@ -246,7 +247,7 @@ namespace LormeNix.ConnectionDesign.XmlDatabase
         /// <summary>
         /// Replaces the stored node with a fresh serialisation: the old node is removed first, each
         /// nested ISerialise is updated recursively, and the object itself is appended last.
-        /// Serialisation errors are swallowed, which leaves the object removed.
+        /// Serialisation errors are passed on to the caller, with the old node already removed.
         /// </summary>
         public void UpdateObject(ISerialise data, bool persistToFile)
         {
@@ -327,6 +328,7 @@ namespace LormeNix.ConnectionDesign.XmlDatabase
             catch (Exception ex)
             {
               string str = ex.Message;
+              throw;
             }
           }
         }
