@@ -283,7 +283,7 @@ namespace LormeNix.Libraries.BusinessLogic
 					case LoadingStandardType.SNOW_ASCE_98:
 						return Resource.LoadingStandardType_SNOW_ASCE_98;
 					case LoadingStandardType.SNOW_ASCE_02:
-						return Resource.LoadingStandardType_SNOW_ASCE_98;
+						return Resource.LoadingStandardType_SNOW_ASCE_02;
 					case LoadingStandardType.SNOW_ASCE_05:
 						return Resource.LoadingStandardType_SNOW_ASCE_05;
 					case LoadingStandardType.SNOW_ASCE_10:
