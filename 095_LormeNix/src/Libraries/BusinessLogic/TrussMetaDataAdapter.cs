@@ -31,7 +31,7 @@ namespace LormeNix.Libraries.BusinessLogic
 			if (value is bool)
 				hash = ((bool)value) ? 1 : 0;
 			else if (value is byte || value is short || value is int || value is long) // all integer types
-				hash = int.Parse(value.ToString());
+				hash = unchecked((int)Convert.ToInt64(value));
 			else if (value is double || value is float)
 			{
 				float fValue = float.Parse(value.ToString());
@@ -95,7 +95,7 @@ namespace LormeNix.Libraries.BusinessLogic
 				return true;
             else if (value1 == null || value2 == null)
                 return false;
-			else if (value1 is byte || value1 is int || value1 is short || value1 is bool || value1 is long || value1 is Guid || value1 is string)
+			else if (value1 is byte || value1 is int || value1 is short || value1 is bool || value1 is long || value1 is Guid || value1 is string || value1 is DateTime)
 				return value1.Equals(value2);
 			else if (value1 is float || value1 is double)
 			{
@@ -128,7 +128,12 @@ namespace LormeNix.Libraries.BusinessLogic
 					{
 						var obj1 = val1set[i];
 						var obj2 = val2set[i];
-						if (!TrussMetaDataAdapter.SameValues(obj1, obj2))
+						if (obj1 is Point2D && obj2 is Point2D)
+						{
+							if (!TrussMetaDataAdapter.SamePoints((Point2D)obj1, (Point2D)obj2))
+								return false;
+						}
+						else if (!TrussMetaDataAdapter.SameValues(obj1, obj2))
 							return false;
 					}
 
