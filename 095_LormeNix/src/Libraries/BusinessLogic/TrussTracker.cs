@@ -28,8 +28,10 @@ namespace LormeNix.Libraries.BusinessLogic
 			{
 				TLPersist tlPersist;
 				TrussObjectUtils.ReadTrussObject(trussID, out tlPersist);
-				// Throws NullReferenceException if the read yields no record, since tlPersist
+				// Returns null if the read yields no record, since tlPersist
 				// stays null.
+				if (tlPersist == null)
+					return null;
 				trussObject = tlPersist.Truss;
 				AddTrussObject(trussID, trussObject);
 			}
