@@ -337,10 +337,18 @@ namespace LormeNix.Reporting.Services.DeliveryService
 		/// </summary>
 		private void OnKeepAliveTick(object state)
 		{
-			if (IsReady)
-				KeepAlive();
-			else
-				_keepAliveTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+			try
+			{
+				if (IsReady)
+					KeepAlive();
+				else
+					_keepAliveTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+			}
+			catch (System.Exception)
+			{
+				// Runs on a timer thread, so nothing may escape; the channel state is checked
+				// again on the next tick.
+			}
 		}
 
 		/// <summary>
