@@ -325,11 +325,14 @@ namespace LormeNix.Reporting.Services.DeliveryService
         /// </summary>
         private DeliveryJob GetJob(Guid jobId)
         {
-            foreach (DeliveryJob job in _jobQueue)
+            lock (_jobQueue)
             {
-                if (job.Id == jobId)
+                foreach (DeliveryJob job in _jobQueue)
                 {
-                    return job;
+                    if (job.Id == jobId)
+                    {
+                        return job;
+                    }
                 }
             }
 
