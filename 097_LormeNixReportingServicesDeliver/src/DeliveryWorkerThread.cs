@@ -348,6 +348,7 @@ namespace LormeNix.Reporting.Services.DeliveryService
         /// </param>
         private void OnDeliverStagedFiles(DeliveryJob stagedJob)
         {
+            stagedJob.ErrorMessage = null;
             var processor = new DeliveryProcessor(_sessionId, stagedJob, false);
             _executingJob = processor;
             processor.PostProcessCommand += this.OnPostProcessCommand;
@@ -403,7 +404,7 @@ namespace LormeNix.Reporting.Services.DeliveryService
 
             if (ex.InnerException != null)
             {
-                errorMessage += " - " + ex.InnerException.Message;
+                errorMessage += " - " + ex.InnerException.Message.TrimEnd(' ','\r','\n');
             }
 
             // A non-empty message here is what makes FinishDelivery raise DeliveryError rather
