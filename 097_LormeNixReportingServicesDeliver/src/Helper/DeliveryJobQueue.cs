@@ -83,7 +83,10 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             get
             {
                 // A copy, so callers can iterate while the queue is changed elsewhere.
-                return new List<DeliveryJob>(_jobs);
+                lock (_jobs)
+                {
+                    return new List<DeliveryJob>(_jobs);
+                }
             }
         } // prop
 
@@ -115,8 +118,11 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
             {
                 // Removing and then inserting writes the file twice and drops and re-adds the
                 // change hook.
-                RemoveAt(index);
-                Insert(index, value);
+                lock (_jobs)
+                {
+                    RemoveAt(index);
+                    Insert(index, value);
+                }
             }
         } // prop
 
@@ -282,17 +288,20 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
         /// <param name="isStarted">The started flag</param>
         internal void UpdateStartedAttribute(bool isStarted)
         {
-            if (_persistenceEnabled)
+            lock (_jobs)
             {
-                var attribute = _rootElement.Attributes[_startedAttributeName];
-                if (attribute == null)
+                if (_persistenceEnabled)
                 {
-                    attribute = _xmlDocument.CreateAttribute(_startedAttributeName);
-                    _rootElement.Attributes.Append(attribute);
+                    var attribute = _rootElement.Attributes[_startedAttributeName];
+                    if (attribute == null)
+                    {
+                        attribute = _xmlDocument.CreateAttribute(_startedAttributeName);
+                        _rootElement.Attributes.Append(attribute);
+                    }
+                    // Written as True or False, which bool.TryParse reads back.
+                    attribute.InnerText = isStarted.ToString();
+                    Save();
                 }
-                // Written as True or False, which bool.TryParse reads back.
-                attribute.InnerText = isStarted.ToString();
-                Save();
             }
         } // mi
 
@@ -336,6 +345,10 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                         // Clears any jobs that were partly loaded, and their map entries and
                         // hooks, so that nothing from the bad file is kept.
                         Clear();
+                        if (!_persistenceEnabled)
+                        {
+                            return;
+                        }
                         _xmlDocument.RemoveAll();
                     }
                 }
