@@ -178,7 +178,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 mail = new MailMessage();
                 mail.From = new MailAddress(sendConfig.EmailSender);
 
-                foreach (string mail_address in sendConfig.EmailTo.Split(','))
+                foreach (string mail_address in sendConfig.EmailTo.Split(new[] { ',', ';' }))
                 {
                     mail.To.Add(new MailAddress(mail_address));
                 }
@@ -235,7 +235,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                                 attachment.ContentDisposition.Inline = true;
                                 attachment.ContentDisposition.DispositionType = DispositionTypeNames.Inline;
                                 attachment.ContentId = resource_info[1];
-                                attachment.ContentType = new ContentType("application/octet-stream");
+                                attachment.ContentType.MediaType = resource_info[2];
 
                                 mail.Attachments.Add(attachment);
 
