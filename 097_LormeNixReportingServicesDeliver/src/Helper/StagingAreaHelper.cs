@@ -452,8 +452,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                     {
                         Directory.Delete(commandInfo.DestinationPath, true);
                     }
-                    PathHelper.TryCopyDirectory(commandInfo.SourcePath, commandInfo.DestinationPath);
-                    commandInfo.Successful = true;
+                    commandInfo.Successful = PathHelper.TryCopyDirectory(commandInfo.SourcePath, commandInfo.DestinationPath);
                     return;
                 }
                 catch (Exception exception)
