@@ -280,33 +280,39 @@ namespace LormeNix.Reporting.Services.DeliveryService.Printing
                         // then written with its own page ticket so per-page settings still apply.
                         VisualsToXpsDocument visualsToXpsDocumentWriter = (VisualsToXpsDocument)PrintQueue.CreateXpsDocumentWriter(printQueue).CreateVisualsCollator(printJobDescriptor.JobPrintTicket, null);
                         visualsToXpsDocumentWriter.BeginBatchWrite();
-                        foreach (PrintTicket printTicket in printJobDescriptor.PrintingVisuals.Keys)
+                        try
                         {
-                            try
+                            foreach (PrintTicket printTicket in printJobDescriptor.PrintingVisuals.Keys)
                             {
-                                // If one write fails, the exception is rethrown and EndBatchWrite
-                                // is never reached for this batch or for later printers.
-                                if (printJobDescriptor.PrintingVisuals.TryGetValues(printTicket, out IEnumerable<Visual> visuals))
+                                try
                                 {
-                                    // Write each of the visuals at once.
-                                    foreach (Visual visual in visuals)
+                                    // If one write fails, the exception is rethrown; this batch is
+                                    // still ended, but later printers are not written.
+                                    if (printJobDescriptor.PrintingVisuals.TryGetValues(printTicket, out IEnumerable<Visual> visuals))
                                     {
-                                        visualsToXpsDocumentWriter.Write(visual, printTicket);
+                                        // Write each of the visuals at once.
+                                        foreach (Visual visual in visuals)
+                                        {
+                                            visualsToXpsDocumentWriter.Write(visual, printTicket);
+                                        }
                                     }
                                 }
-                            }
-                            catch (System.Exception ex)
-                            {
-                                // A ticket with no stored action produces a PrintingException
-                                // carrying a null action.
-                                if (!printJobDescriptor.TryFindErrorAction(printTicket, out PrinterErrorAction? printerErrorAction))
-                                    printerErrorAction = null;
+                                catch (System.Exception ex)
+                                {
+                                    // A ticket with no stored action produces a PrintingException
+                                    // carrying a null action.
+                                    if (!printJobDescriptor.TryFindErrorAction(printTicket, out PrinterErrorAction? printerErrorAction))
+                                        printerErrorAction = null;
 
-                                // Convert to PrintingException to handoff error action provided by user.
-                                throw new PrintingException(ex.Message, printerErrorAction);
+                                    // Convert to PrintingException to handoff error action provided by user.
+                                    throw new PrintingException(ex.Message, printerErrorAction);
+                                }
                             }
                         }
-                        visualsToXpsDocumentWriter.EndBatchWrite();
+                        finally
+                        {
+                            visualsToXpsDocumentWriter.EndBatchWrite();
+                        }
                     }
                 }
             }
