@@ -13,7 +13,7 @@ namespace LormeNix.Infrastructure.LogonComponent
 		{
 			if (input == null)
 			{
-				throw new ArgumentNullException("Input string cannot be null!");
+				throw new ArgumentNullException("input", "Input string cannot be null!");
 			}
 			return GenerateHashCode(SecureStringHelper.ConvertToString(input));
 		}
