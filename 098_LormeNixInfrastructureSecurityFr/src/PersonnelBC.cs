@@ -6,6 +6,8 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
 {
 	public static class PersonnelBC
 	{
+		private static readonly Random _aliasRandom = new Random();
+
 		/// <summary>
 		/// desired format is concatenation(the first characters of first, middle and last, 4 digits random number)
 		/// </summary>
@@ -28,8 +30,11 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
 
 			if (sb.Length > 0)
 			{
-				var random = new Random();
-				var nextRandom = random.Next(1, 10000);
+				int nextRandom;
+				lock (_aliasRandom)
+				{
+					nextRandom = _aliasRandom.Next(1, 10000);
+				}
 				sb.Append(nextRandom.ToString("D4"));
 			}
 
