@@ -22,7 +22,7 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
         /// </summary>
         public IEnumerable<BrokenRule> DeletePermissionForAllRoles(IEnumerable<ChangedEntity> userPermissionPrivilegeChanges)
         {
-            IEnumerable<BrokenRule> brokenRules = null;
+            List<BrokenRule> brokenRules = null;
             foreach (ChangedEntity changedEntity in userPermissionPrivilegeChanges)
             {
                 if (changedEntity.Status == ChangedStatus.Removed)
@@ -30,7 +30,11 @@ namespace LormeNix.Infrastructure.SecurityFramework.BC
 					// DAC is cast to RolePermissionDAC, so this component must be built with that
 					// data access type.
 					var tiDAC = (RolePermissionDAC)DAC;
-                    brokenRules = tiDAC.DeletePermissionForAllRoles((UserPermissionPrivilege)changedEntity.Entity);
+                    IEnumerable<BrokenRule> rules = tiDAC.DeletePermissionForAllRoles((UserPermissionPrivilege)changedEntity.Entity);
+                    if (brokenRules == null)
+                        brokenRules = new List<BrokenRule>();
+                    if (rules != null)
+                        brokenRules.AddRange(rules);
                 }
             }
             return brokenRules;    
