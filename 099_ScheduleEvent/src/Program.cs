@@ -34,8 +34,9 @@ namespace ScheduleEvent
             }
             catch (Exception exception)
             {
-                // Only the exception message is logged, as info.
-                SuiteLogger.Instance.WriteInfo(exception.Message);
+                // The full exception is logged as an error and a non-zero exit code is returned.
+                SuiteLogger.Instance.WriteError(exception.ToString());
+                Environment.ExitCode = 1;
             }
         }
     }
