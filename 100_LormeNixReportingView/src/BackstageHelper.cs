@@ -99,9 +99,8 @@ namespace LormeNix.Reporting.View
                 BackstageTab selectedTab = e.AddedItems[0] as BackstageTab;
                 if (selectedTab != null)
                 {
-                    // Tag must be set on every tab; a null Tag throws here rather than falling
-                    // back.
-                    helpTag = selectedTab.Tag.ToString();
+                    // A tab without a Tag leaves helpTag empty so the backstage Tag is used.
+                    helpTag = selectedTab.Tag != null ? selectedTab.Tag.ToString() : null;
                 }
             }
             // If help tag not assigned on tab, then set the default one - when the backstage is opened. 
