@@ -37,9 +37,9 @@ namespace LormeNix.Reporting.View
             this.LostFocus += OnLostFocus;
             this.Unloaded += BaseView_Unloaded;
 
-            // Class handlers are registered for the type, so each BaseView constructed adds
-            // another handler for every Tree in the application.
-            EventManager.RegisterClassHandler(typeof(LormeNix.Foundation.UI.Controls.Tree), LormeNix.Foundation.UI.Controls.Tree.ChangeWinFormCursorEvent, new RoutedEventHandler(OnTreeChangingWinFormCursor));
+            // The handler is attached to this view only, so it receives the cursor event from
+            // the Trees it contains.
+            this.AddHandler(LormeNix.Foundation.UI.Controls.Tree.ChangeWinFormCursorEvent, new RoutedEventHandler(OnTreeChangingWinFormCursor));
 
             Binding binding = new Binding("CloseResult");
             binding.Mode = BindingMode.TwoWay;
