@@ -134,7 +134,7 @@ namespace LormeNix.Reporting.View.Composer
         public IEnumerable StackedContainersView { get => _stackedContainersView; 
             set
             {
-                if (_stackedBlocksItemsControl != value)
+                if (_stackedContainersView != value)
                 {
                     _stackedContainersView = value;
                     OnLightWeightPropertyChanged(nameof(StackedContainersView));
@@ -365,7 +365,7 @@ namespace LormeNix.Reporting.View.Composer
                 _dragOverlay = new DragDropHelper.DropPreviewAdorner(_stackedBlocksItemsControl, overlayContentPresenter);
                 _dragOverlay.DataContext = container;
 
-                double zoomRate = WorkspaceView.ZoomRate;
+                double zoomRate = WorkspaceView?.ZoomRate ?? 1.0;
                 var mouseLocation = Mouse.GetPosition(containerControl);
                 var offsetPoint = Mouse.GetPosition(_stackedBlocksItemsControl);
                 _horizontalDragOffset = offsetPoint.X - mouseLocation.X;
@@ -382,7 +382,7 @@ namespace LormeNix.Reporting.View.Composer
         {
             if(_dragOverlay != null)
             {
-                double zoomRate = WorkspaceView.ZoomRate;
+                double zoomRate = WorkspaceView?.ZoomRate ?? 1.0;
                 double left = _horizontalDragOffset + e.HorizontalChange;
                 double top = _verticalDragOffset + e.VerticalChange;
 
@@ -586,7 +586,7 @@ namespace LormeNix.Reporting.View.Composer
             {
                 if (e.NewValue == null)
                 {
-                    _stackedContainersView = null;
+                    StackedContainersView = null;
                 }
                 else
                 {
