@@ -100,10 +100,10 @@ namespace LormeNix.Reporting.View.Composer
 								 _contentGrid.Margin.Left + _contentGrid.Margin.Right);
 			// Only this page is height-sized; it fills what remains below the first two grid rows,
 			// so those rows must already be measured for their ActualHeight to be valid.
-			_customizeQatPage.Height = height - (_contentBorder.BorderThickness.Top + _contentBorder.BorderThickness.Bottom +
+			_customizeQatPage.Height = System.Math.Max(0, height - (_contentBorder.BorderThickness.Top + _contentBorder.BorderThickness.Bottom +
 								 _contentGrid.RowDefinitions[0].ActualHeight +
 								 _contentGrid.RowDefinitions[1].ActualHeight +
-								 _contentGrid.Margin.Top + _contentGrid.Margin.Bottom);
+								 _contentGrid.Margin.Top + _contentGrid.Margin.Bottom));
 
 			_configurePage.Width = width - (_configurePage.Margin.Left + _configurePage.Margin.Right +
 								 _contentBorder.BorderThickness.Left + _contentBorder.BorderThickness.Right +
