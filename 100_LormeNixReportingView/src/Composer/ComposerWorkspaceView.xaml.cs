@@ -549,12 +549,15 @@ namespace LormeNix.Reporting.View.Composer
                 dragDropInfo = new WorkspaceDragDropInfo(WorkspaceDragAction.GlobalDrag, e.Data.GetData(typeof(object)), _footerControl.DataContext, location);
             }
 
-            // A drop on a region is not marked handled here, and the return value of
-            // FireDropCommand is ignored.
+            // A drop on a region is marked handled here so that it does not bubble to the
+            // workspace Drop handler, and the effect follows the return value of FireDropCommand.
+            bool dropped = false;
             if (dragDropInfo != null)
             {
-                FireDropCommand(dragDropInfo);
+                dropped = FireDropCommand(dragDropInfo);
             }
+            e.Handled = true;
+            e.Effects = (dropped ? System.Windows.DragDropEffects.Move : System.Windows.DragDropEffects.None);
         }
         private void CleanUpDrag()
         {
