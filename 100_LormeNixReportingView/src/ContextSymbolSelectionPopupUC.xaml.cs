@@ -74,7 +74,8 @@ namespace LormeNix.Reporting.View
 			if( idx != _sortOrderComboBox.SelectedIndex )
 			{
 				_sortOrderComboBox.SelectedIndex = idx;
-				UpdateDisplayItems();
+				if( _contextSymbols != null )
+					UpdateDisplayItems();
 			}
 
 			if( _contextSymbolItemsControl.ActualWidth > 0 )
@@ -265,7 +266,7 @@ namespace LormeNix.Reporting.View
 				else
 				{
 					string symbolHeader = symbol.GroupHeader;
-					if( symbolHeader != currentHeader )
+					if( symbolHeader != currentHeader || currentInnerSymbols == null )
 					{
 						if( currentInnerSymbols?.Count > 0 )
 						{
