@@ -67,9 +67,13 @@ namespace LormeNix.Reporting.View.Converters
         /// <returns>The data location for the checked radio button.</returns>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Unchecking a button, or an unknown parameter, sends back the enum's default value.
+            // Unchecking a button leaves the source alone; an unknown parameter sends back the enum's default value.
             var resultVal = default(DataLocation);
             var isChecked = (bool)value;
+            if (!isChecked)
+            {
+                return Binding.DoNothing;
+            }
             // Parameter strings must match those in Convert exactly and are case-sensitive.
             switch (parameter as string)
             {
