@@ -16,9 +16,9 @@ namespace LormeNix.Reporting.View.Converters
 	public class EnumValueToDisplayTextConverter : IValueConverter
 	{
 		/// <summary>
-		/// Cache key combines the enum type's short name with the format string, e.g.
-		/// "ImportStatus[EnumValue_{1}_{0}]". Two enums with the same short name in different
-		/// namespaces share one entry.
+		/// Cache key combines the enum type's full name with the format string, e.g.
+		/// "Some.Namespace.ImportStatus[EnumValue_{1}_{0}]". Two enums with the same short name in different
+		/// namespaces get separate entries.
 		/// </summary>
 		private const string _cacheKeyFormat = "{0}[{1}]";
 
@@ -124,7 +124,7 @@ namespace LormeNix.Reporting.View.Converters
 		{
 			// The dictionary is built once per key and never invalidated, so later culture changes
 			// don't refresh display text already cached.
-			string cacheKey = string.Format(_cacheKeyFormat, enumType.Name, resourceKeyFormat);
+			string cacheKey = string.Format(_cacheKeyFormat, enumType.FullName, resourceKeyFormat);
 			Dictionary<object, string> dictionary;
 			// The static cache has no locking, so concurrent first use from several threads can
 			// race on it.
@@ -147,9 +147,9 @@ namespace LormeNix.Reporting.View.Converters
 				string resourceKeyName = string.Format(ResourceKeyFormatter.Instance, resourceKeyFormat, enumValue, enumType.Name);
 				string displayText = ReportingResourceHelper.GetResourceString(resourceKeyName);
 				// Enum.GetValues lists aliased members, which share one underlying value, more
-				// than once. Because the boxed values compare equal, Add throws on the second
-				// alias.
-				dictionary.Add(enumValue, displayText);
+				// than once. Because the boxed values compare equal, the indexer keeps one entry
+				// per underlying value.
+				dictionary[enumValue] = displayText;
 			}
 
 			return dictionary;
