@@ -44,13 +44,14 @@ namespace LormeNix.Reporting.View.Converters
                 {
 
                     var genericListType = typeof(List<>);
-                    var typedListType = genericListType.MakeGenericType(itemType);
+                    var typedListType = genericListType.MakeGenericType(
+                        itemType.IsValueType && genericList.Contains(null) ? typeof(Nullable<>).MakeGenericType(itemType) : itemType);
 
                     var typedList = Activator.CreateInstance(typedListType) as IList;
 
                     foreach (var valueItem in genericList)
                     {
-                        // Null items are copied as well; for a value-type T, adding one throws.
+                        // Null items are copied as well; for a value-type T the list then holds Nullable<T>.
                         typedList.Add(valueItem);
                     }
 
