@@ -22,7 +22,7 @@ public class SwitchValueMultiConverter : IMultiValueConverter
 			return (bool)controlValue == false ? 0 : 1;
 		}
 
-		if (controlValue is bool?)
+		if (controlValue == null || controlValue is bool?)
 		{
 			bool? nullBool = (bool?)controlValue;
 			return nullBool.HasValue ? (nullBool.Value == false ? 0 : 1) : 2;
