@@ -63,7 +63,32 @@ namespace LormeNix.Reporting.View.Designer
         public BorderPreviewControl()
             : base()
         {
+            this.Loaded += (s, a) => Attach(SideExpressions());
+            this.Unloaded += (s, a) => Detach(SideExpressions());
+        }
 
+        private DesignExpression[] SideExpressions()
+        {
+            return new DesignExpression[] { _topColour, _leftColour, _rightColour, _bottomColour, _defaultColour,
+                _topStyle, _leftStyle, _rightStyle, _bottomStyle, _defaultStyle,
+                _topThickness, _leftThickness, _rightThickness, _bottomThickness, _defaultThickness };
+        }
+
+        private void Attach(params DesignExpression[] expressions)
+        {
+            foreach (DesignExpression expression in expressions)
+                if (expression != null)
+                {
+                    expression.PropertyChanged -= new PropertyChangedEventHandler(OnBorderPropertyChanged);
+                    expression.PropertyChanged += new PropertyChangedEventHandler(OnBorderPropertyChanged);
+                }
+        }
+
+        private void Detach(params DesignExpression[] expressions)
+        {
+            foreach (DesignExpression expression in expressions)
+                if (expression != null)
+                    expression.PropertyChanged -= new PropertyChangedEventHandler(OnBorderPropertyChanged);
         }
 
         static BorderPreviewControl()
@@ -189,9 +214,9 @@ namespace LormeNix.Reporting.View.Designer
                 reducedRect.Y += BorderThickness.Top;
                 reducedRect.Width -= BorderThickness.Left + BorderThickness.Right;
                 reducedRect.Height -= BorderThickness.Top + BorderThickness.Bottom;
-                // When the inset is larger than half the reduced size, the width or height goes
-                // negative, which Rect does not accept.
-                Rect borderRect = new Rect(reducedRect.X + borderWidth, reducedRect.Y + borderWidth, reducedRect.Width - 2.0 * borderWidth, reducedRect.Height - 2.0 * borderWidth);
+                // The size is kept at zero or more when the inset is larger than half the reduced
+                // size, since Rect does not accept a negative width or height.
+                Rect borderRect = new Rect(reducedRect.X + borderWidth, reducedRect.Y + borderWidth, Math.Max(0.0, reducedRect.Width - 2.0 * borderWidth), Math.Max(0.0, reducedRect.Height - 2.0 * borderWidth));
 
                 List<DrawCommand> commands = new List<DrawCommand>();
 
@@ -261,8 +286,10 @@ namespace LormeNix.Reporting.View.Designer
             if (e.Property == DesignBorderColourProperty)
             {
                 DesignStyleBorderColor color = e.NewValue as DesignStyleBorderColor;
-                // Handlers are attached to the new side expressions, but none are removed from the
-                // old ones, so a replaced object keeps calling back into this control.
+                // Handlers are removed from the old side expressions before being attached to the
+                // new ones.
+                Detach(_topColour, _leftColour, _rightColour, _bottomColour, _defaultColour);
+                this._topColour = this._leftColour = this._rightColour = this._bottomColour = this._defaultColour = null;
                 if (color != null)
                 {
                     this._topColour = color.Top;
@@ -284,6 +311,8 @@ namespace LormeNix.Reporting.View.Designer
             else if (e.Property == DesignBorderStyleProperty)
             {
                 DesignStyleBorderStyle style = e.NewValue as DesignStyleBorderStyle;
+                Detach(_topStyle, _leftStyle, _rightStyle, _bottomStyle, _defaultStyle);
+                this._topStyle = this._leftStyle = this._rightStyle = this._bottomStyle = this._defaultStyle = null;
                 if (style != null)
                 {
                     this._topStyle = style.Top;
@@ -303,6 +332,8 @@ namespace LormeNix.Reporting.View.Designer
             else if (e.Property == DesignBorderThicknessProperty)
             {
                 DesignStyleBorderWidth width = e.NewValue as DesignStyleBorderWidth;
+                Detach(_topThickness, _leftThickness, _rightThickness, _bottomThickness, _defaultThickness);
+                this._topThickness = this._leftThickness = this._rightThickness = this._bottomThickness = this._defaultThickness = null;
                 if (width != null)
                 {
                     this._topThickness = width.Top;
