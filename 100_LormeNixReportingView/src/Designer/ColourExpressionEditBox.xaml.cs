@@ -172,7 +172,7 @@ namespace LormeNix.Reporting.View.Designer
 
                 // The expression text is copied only into a model that offers at least one choice
                 // in Values.
-                if (model != null && model.Values != null && model.Values.Count > 0)
+                if (model != null && model.Values != null && model.Values.Count > 0 && ColourExpression != null)
                 {
                     model.Value = ColourExpression.Expression;
                 }
