@@ -81,10 +81,10 @@ namespace LormeNix.Reporting.View.Designer
 
 			// Only the toolbar page gets a height: the viewport minus the two auto rows above it,
 			// border and margins, so its lists fill the visible area.
-			_customizeQatPage.Height = vieswportHeight -
+			_customizeQatPage.Height = System.Math.Max(0, vieswportHeight -
 									   (_contentBorder.BorderThickness.Top + _contentBorder.BorderThickness.Bottom +
 										_contentGrid.RowDefinitions[0].ActualHeight + _contentGrid.RowDefinitions[1].ActualHeight +
-										_contentGrid.Margin.Top + _contentGrid.Margin.Bottom);
+										_contentGrid.Margin.Top + _contentGrid.Margin.Bottom));
 
 			_configurePage.Width = vieswportWidth -
 								   (_configurePage.Margin.Left + _configurePage.Margin.Right +
