@@ -329,9 +329,9 @@ namespace LormeNix.Reporting.View.Designer
         // Used to compensate for the new outline and ruler rectangle thickness added when a report is zoomed in.
         private Boolean TryGetRulerDimensions(out Double leftRulerWidth, out Double topRulerHeight)
         {
-            // Searches only when both values are still unmeasured; if just one was found, the
-            // search is not repeated.
-            if (Double.IsNaN(_leftRulerWidth) && Double.IsNaN(_topRulerHeight))
+            // Searches while either value is still unmeasured, so a ruler added later is still
+            // picked up.
+            if (Double.IsNaN(_leftRulerWidth) || Double.IsNaN(_topRulerHeight))
             {
                 var allCanvases = VisualTreeHelperExtended.GetAllDescendants<Canvas>(mainScrollViewer);
                 if (allCanvases != null)
