@@ -701,7 +701,7 @@ namespace LormeNix.Reporting.View.Designer
          Size result = base.MeasureOverride(constraint);
          // Resizes the drag thumb to the area the content says must stay draggable. A NaN
          // requirement leaves the current size, which defaults to NaN and so means auto.
-         VisualItemControl itemControl = VisualTreeHelper.GetChild(ContentHost, 0) as VisualItemControl;
+         VisualItemControl itemControl = VisualTreeHelper.GetChildrenCount(ContentHost) > 0 ? VisualTreeHelper.GetChild(ContentHost, 0) as VisualItemControl : null;
          if (itemControl != null)
          {
             double newThumbWidth = itemControl.RequiredDragWidth;
@@ -1296,8 +1296,9 @@ namespace LormeNix.Reporting.View.Designer
          {
             newWrappedItem.PropertyChanged += OnWrappedItemPropertyChanged;
             VisualDesignItem parentCell;
-            // _parentCell is set only for table and matrix cell-like parents. It is not cleared
+            // _parentCell is set only for table and matrix cell-like parents, and is cleared
             // when a new item has a different parent type.
+            _parentCell = null;
             if (newWrappedItem.TryFindAncestor<VisualDesignItem>(out parentCell))
             {
                if (parentCell is DesignTableCell ||
