@@ -344,7 +344,7 @@ namespace LormeNix.Reporting.View.Designer
             // of the clamp, a first column wider than the usable area yields an empty shaded
             // rectangle.
             double colFirstPageWidth = Math.Max(0.0, rightEdge - (leftMargin + colWidth));
-            Rect colRect = new Rect(leftMargin + colWidth, topMargin + colFirstPage, colFirstPageWidth, colFirstPageHeight);
+            Rect colRect = new Rect(leftMargin + colWidth, colFirstPage, colFirstPageWidth, colFirstPageHeight);
             // "Don't use" the working / design area beside the first column
             context.DrawRectangle(DrawingHelper.ColumnDontUseBrush, null, colRect);
             // The same rectangle is reused for the gaps. The first gap starts where the first
