@@ -86,8 +86,8 @@ namespace LormeNix.Reporting.View.Designer
             {
                 newItem.DesignVisualChanged += OnLayoutItemVisualChanged;
             }
-            // The cache is left as is here, so commands already fetched stay in use until
-            // RefreshVisual clears them.
+            // The cache is cleared here, so the next render fetches the commands of the new item.
+            _drawingCommands = null;
             this.InvalidateVisual();
         }
 
