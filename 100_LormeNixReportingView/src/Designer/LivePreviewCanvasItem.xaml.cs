@@ -63,8 +63,8 @@ namespace LormeNix.Reporting.View.Designer
                 else
                     this.SetValue(Panel.ZIndexProperty, _unselectableZIndex);
 
-                // Every set adds another handler; the single removal happens in the Unloaded
-                // handler.
+                // Any earlier subscription is removed first, so the descriptor holds one handler.
+                WrappedItem.PropertyChanged -= WrappedItemPropertyChanged;
                 WrappedItem.PropertyChanged += WrappedItemPropertyChanged;
             }
         }
@@ -383,7 +383,8 @@ namespace LormeNix.Reporting.View.Designer
             // of the item.
             if (e.PropertyName == "IsSelected")
             {
-                _adornerLayer.Update();
+                if (_adornerLayer != null)
+                    _adornerLayer.Update();
                 return;
             }
 
@@ -403,9 +404,13 @@ namespace LormeNix.Reporting.View.Designer
             _adornerLayer = AdornerLayer.GetAdornerLayer(this as Visual);
             _selectionAdorner = new SelectionHighlightAdorner(this as LivePreviewCanvasItem);
             _adornerLayer.Add(_selectionAdorner);
-            // The handler removes itself, so the adorner is added once even if the item is loaded
-            // again.
-            this.Loaded -= new RoutedEventHandler(LivePreviewCanvasItemLoaded);
+            // The Unloaded handler removes the adorner and the descriptor handler, so both are
+            // restored on every load.
+            if (this.WrappedItem != null)
+            {
+                this.WrappedItem.PropertyChanged -= WrappedItemPropertyChanged;
+                this.WrappedItem.PropertyChanged += WrappedItemPropertyChanged;
+            }
         }
 
         private void LivePreviewCanvasItemUnloaded(object sender, RoutedEventArgs e)
@@ -429,8 +434,6 @@ namespace LormeNix.Reporting.View.Designer
                     }
                 }
             }
-
-            this.Unloaded -= new RoutedEventHandler(LivePreviewCanvasItemUnloaded);
         }
 
         private void DoEditExpression(DesignTextbox textbox)
