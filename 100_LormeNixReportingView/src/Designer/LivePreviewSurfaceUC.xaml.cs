@@ -115,6 +115,10 @@ namespace LormeNix.Reporting.View.Designer
             {
                 _parent.Focus();
             }
+            if (_scrollViewer != null)
+            {
+                _scrollViewer.ScrollChanged -= (ScrollViewerScrollChanged);
+            }
             // This assumes the surface sits inside a PageChangingCommandScrollViewer. If there is
             // none, the next line fails.
             _scrollViewer = this.GetAncestor<PageChangingCommandScrollViewer>();
