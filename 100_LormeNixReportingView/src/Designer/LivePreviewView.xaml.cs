@@ -81,7 +81,7 @@ namespace LormeNix.Reporting.View.Designer
                 availableHeight = ActualHeight;
             }
             // This lookup can return null if the template has no part with this name. Both fit
-            // modes read this value without checking it.
+            // modes skip the bar's correction when it is missing.
             var vScrollBar = mainScrollViewer.Template.FindName("PART_VerticalScrollBar", mainScrollViewer) as ScrollBar;
 
             switch (pageMode)
@@ -92,13 +92,13 @@ namespace LormeNix.Reporting.View.Designer
                     // scroll bar will show. The available width is then corrected for the bar's
                     // width.
                     var willHaveVerticalScrollbar = requiredHeight * zoomRate > availableHeight; 
-                    if( willHaveVerticalScrollbar && !vScrollBar.IsVisible)
+                    if( willHaveVerticalScrollbar && vScrollBar != null && !vScrollBar.IsVisible)
                     {
                         // A bar is about to appear, so its width is taken out of the space the
                         // page can use.
                         zoomRate = (availableWidth - vScrollBar.Width)/requiredWidth;
                     }
-                    else if (!willHaveVerticalScrollbar && vScrollBar.IsVisible)
+                    else if (!willHaveVerticalScrollbar && vScrollBar != null && vScrollBar.IsVisible)
                     {
                         // The bar is about to go, so its width is handed back to the page.
                         zoomRate = (availableWidth + vScrollBar.Width) / requiredWidth;
@@ -107,7 +107,8 @@ namespace LormeNix.Reporting.View.Designer
                 case PageMode.FitPage:
                     // The bar's width is added back because a page that fits entirely never needs
                     // a vertical scroll bar.
-                    availableWidth += vScrollBar.ActualWidth;
+                    if (vScrollBar != null)
+                        availableWidth += vScrollBar.ActualWidth;
                     double rate1 = availableWidth / requiredWidth;
                     double rate2 = availableHeight / requiredHeight;
                     // The smaller of the two ratios keeps the whole page visible in both
