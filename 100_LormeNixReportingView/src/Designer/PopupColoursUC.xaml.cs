@@ -323,7 +323,7 @@ namespace LormeNix.Reporting.View.Designer
                     // The handler is static, so Click has to be attached again on each clone. The
                     // sender is the PopupColoursUC class-handler target, and its
                     // MoreColoursButtonClick is the one wired.
-                    original.DataContext = cloned.DataContext;
+                    cloned.DataContext = original.DataContext;
 
                     PopupColoursUC popupColoursUC = (sender as PopupColoursUC);
                     cloned.Click += popupColoursUC.MoreColoursButtonClick;
@@ -532,8 +532,8 @@ namespace LormeNix.Reporting.View.Designer
         /// </summary>
         private void OnColourChanged()
         {
-            // CanExecute is called with null, but Execute receives ColourChangedCommandParameter.
-            if (ColourChangedCommand != null && ColourChangedCommand.CanExecute(null))
+            // CanExecute and Execute both receive ColourChangedCommandParameter.
+            if (ColourChangedCommand != null && ColourChangedCommand.CanExecute(ColourChangedCommandParameter))
             {
                 ColourChangedCommand.Execute(ColourChangedCommandParameter);
             }
