@@ -123,9 +123,9 @@ namespace LormeNix.Reporting.View.Designer
             _popularPageStackPanel.Width = areWidth - (_popularPageStackPanel.Margin.Left + _popularPageStackPanel.Margin.Right) - borderWidths;
             
                 _customizeQatPage.Width = areWidth - (_customizeQatPage.Margin.Left + _customizeQatPage.Margin.Right) - borderWidths;
-                // This can be negative if the viewport is shorter than the chrome rows, and WPF
-                // throws on a negative Height.
-                _customizeQatPage.Height = areaHeight - borderHeight;
+                // This is kept at zero or more, as the viewport can be shorter than the chrome rows,
+                // and WPF throws on a negative Height.
+                _customizeQatPage.Height = Math.Max(0, areaHeight - borderHeight);
         }
 
         #endregion Methods
