@@ -78,6 +78,18 @@ namespace LormeNix.Reporting.View.Designer
             // Event hookup and parent lookup wait for Loaded because the visual parent chain is
             // not available in the constructor.
             Loaded += new RoutedEventHandler(OnLoaded);
+            Unloaded += new RoutedEventHandler(OnUnloaded);
+        }
+
+        /// <summary>
+        /// Form unloaded event; detaches the key handler from the focusable parent.
+        /// </summary>
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (_parent != null)
+            {
+                _parent.PreviewKeyDown -= new KeyEventHandler(OnParentPreviewKeyDown);
+            }
         }
         /// <summary>
         /// Form loaded event
@@ -86,10 +98,16 @@ namespace LormeNix.Reporting.View.Designer
         /// <param name="e">empty event handler</param>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // These handlers are added on every Loaded, and Loaded can be raised again after the
-            // control is unloaded and reloaded, so each reload adds another subscription.
+            // These handlers are removed before being added, because Loaded can be raised again
+            // after the control is unloaded and reloaded.
+            DataContextChanged -= new DependencyPropertyChangedEventHandler(OnDataContextChanged);
             DataContextChanged += new DependencyPropertyChangedEventHandler(OnDataContextChanged);
+            IsVisibleChanged -= new DependencyPropertyChangedEventHandler(OnIsVisibleChanged);
             IsVisibleChanged += new DependencyPropertyChangedEventHandler(OnIsVisibleChanged);
+            if (_parent != null)
+            {
+                _parent.PreviewKeyDown -= new KeyEventHandler(OnParentPreviewKeyDown);
+            }
             if (TryFindFocusableParent(this, out _parent))
             {
                 // Key presses are caught at the focusable parent's preview stage so focus can be
@@ -351,6 +369,9 @@ namespace LormeNix.Reporting.View.Designer
                     case Key.Right:
                         horizontalChange += changeAmount;
                         break;
+                    default:
+                        base.OnKeyDown(e);
+                        return;
                 }
                 var arg = new CanvasDragThumbDelta(horizontalChange, verticalChange, thumb.Tag);
                 _keyboardDragCommand.Execute(arg);
