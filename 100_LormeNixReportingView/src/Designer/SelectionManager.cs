@@ -92,10 +92,10 @@ public class SelectionManager : BaseObservable
         public Point InsertStart => _insertStart;
         public Point InsertEnd => _insertEnd;
         /// <summary>
-        /// Only the X coordinates are compared; the constructor makes the end equal the start
+        /// The start and end points are compared; the constructor makes the end equal the start
         /// whenever the drag stayed under the 10-unit threshold.
         /// </summary>
-        public bool IsPointInsertion => _insertStart.X == _insertEnd.X;
+        public bool IsPointInsertion => _insertStart == _insertEnd;
         public XmlElement InsertItems => _insertionData;
         public bool IsRelativeWidthInsertion => _isRelativeWidthInsertion;
         public bool IsRelativeHeightInsertion => _isRelativeHeightInsertion;
