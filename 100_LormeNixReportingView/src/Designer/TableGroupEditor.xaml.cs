@@ -122,6 +122,8 @@ namespace LormeNix.Reporting.View.Designer
                 _rowItemUI.SizeChanged -= OnRowSizeChanged;
                 _rowItemUI = null;
             }
+
+            InvalidateMeasure();
         }
     }
 }
