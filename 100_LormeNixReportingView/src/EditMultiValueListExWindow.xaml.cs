@@ -118,7 +118,7 @@ namespace LormeNix.Reporting.View
                     cell = cellsPresenter.ItemContainerGenerator.ContainerFromIndex(0) as DataGridCell;
                     if (cell == null)
                     {
-                        dataGrid.ScrollIntoView(row, dataGrid.Columns[0]);
+                        dataGrid.ScrollIntoView(item, dataGrid.Columns[0]);
                         cell = cellsPresenter.ItemContainerGenerator.ContainerFromIndex(0) as DataGridCell;
                     }
                 }
