@@ -42,6 +42,7 @@ namespace LormeNix.Reporting.View
         /// </summary>
         bool _showSummary = true;
         Popup _errorListPopup = null;
+        INotifyCollectionChanged _subscribedErrors = null;
         public ObservableCollection<BrokenRule> Errors => _errors;
         public bool ShowSummary => _showSummary;
 
@@ -352,6 +353,7 @@ namespace LormeNix.Reporting.View
             // IValidate, may not be set yet.
             view.Loaded += OnViewLoaded;
             view.Unloaded += OnViewUnloaded;
+            view.DataContextChanged += OnViewDataContextChanged;
 
             Page page = view as Page;
             Window window = view as Window;
@@ -494,21 +496,47 @@ namespace LormeNix.Reporting.View
 
         void OnViewUnloaded(object sender, RoutedEventArgs e)
         {
-            // Detaches from the same collection attached on Loaded; if the DataContext changed in
-            // between, the old handler stays attached to the old collection.
-            IValidate validate = (sender as FrameworkElement).DataContext as IValidate;
-            if (validate is not null && validate.Errors is not null)
+            // Detaches from the collection that is currently attached.
+            if (_subscribedErrors is not null)
             {
-                ((INotifyCollectionChanged)validate.Errors).CollectionChanged -= OnErrorsCollectionChanged;
+                _subscribedErrors.CollectionChanged -= OnErrorsCollectionChanged;
+                _subscribedErrors = null;
             }
         }
 
         void OnViewLoaded(object sender, RoutedEventArgs e)
         {
             IValidate validate = (sender as FrameworkElement).DataContext as IValidate;
+            SubscribeTo(validate);
+        }
+
+        private void OnViewDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if ((sender as FrameworkElement)?.IsLoaded == true)
+            {
+                SubscribeTo(e.NewValue as IValidate);
+            }
+        }
+
+        private void SubscribeTo(IValidate validate)
+        {
+            if (_subscribedErrors is not null)
+            {
+                _subscribedErrors.CollectionChanged -= OnErrorsCollectionChanged;
+                _subscribedErrors = null;
+            }
+            _errors.Clear();
             if (validate is not null && validate.Errors is not null)
             {
-                ((INotifyCollectionChanged)validate.Errors).CollectionChanged += OnErrorsCollectionChanged;
+                _subscribedErrors = (INotifyCollectionChanged)validate.Errors;
+                _subscribedErrors.CollectionChanged += OnErrorsCollectionChanged;
+                foreach (BrokenRule br in (IEnumerable)validate.Errors)
+                {
+                    if (br is not null && string.IsNullOrEmpty(br.MessageOrMessageID) is false)
+                    {
+                        _errors.Add(br);
+                    }
+                }
             }
         }
 
