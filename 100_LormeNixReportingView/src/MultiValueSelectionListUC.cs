@@ -235,7 +235,7 @@ namespace LormeNix.Reporting.View
                 {
                     // Down pressed.
                     int navigatedToIndex = _keyboardFocusIndex + 1;
-                    // With an empty list this gives -1, which then indexes ListBoxItems.
+                    // With an empty list this gives -1, so no navigation takes place.
                     if (navigatedToIndex >= _listBox.Items.Count)
                         navigatedToIndex = _listBox.Items.Count - 1;
                     
@@ -276,6 +276,10 @@ namespace LormeNix.Reporting.View
 
         private void HandleKeyboardNavigation(int navigatedToIndex)
         {
+            // An empty list has no row to move to, whichever key was pressed.
+            if (_listBox.Items.Count == 0)
+                return;
+
             // Ctrl+Shift adds the anchor-to-target range to the earlier selection: the state is
             // saved first, the range is applied, then the saved rows are merged back in.
             if (Keyboard.Modifiers.HasFlag(ModifierKeys.Control) && Keyboard.Modifiers.HasFlag(ModifierKeys.Shift))
