@@ -338,7 +338,7 @@ namespace LormeNix.Reporting.View
                 nameValue.IsValid = isValid;
                 if (!isValid)
                 {
-                    nameValue.ErrorMessage = ReportingResourceHelper.GetResourceString("NamedValue_DuplicateNameErrror");
+                    nameValue.ErrorMessage = ReportingResourceHelper.GetResourceString("NamedValue_DuplicateNameError");
                 }
 			}
 		}
