@@ -47,6 +47,7 @@ namespace LormeNix.Reporting.View
 		private bool _isLoadingItemsRequested;
 		private bool _isCategoriesLoaded;
 		private bool _isGridLoaded;
+		private INotifyCollectionChanged _observedItemsSource;
 
 		public ICommand MouseDoubleClickCommand
 		{
@@ -492,9 +493,13 @@ namespace LormeNix.Reporting.View
 
 		private void OnReportingItemsDataGridItemsSourceChanged(object sender, ItemsSourceChangedEventArgs e)
 		{
-			// Every change of ItemsSource adds a handler and none is removed, so a source set
-			// twice raises GridSourceItemsCollectionChanged twice.
+			// Every change of ItemsSource moves the handler from the previous source to the new one.
+			if (_observedItemsSource != null)
+			{
+				_observedItemsSource.CollectionChanged -= GridSourceItemsCollectionChanged;
+			}
 			INotifyCollectionChanged collection = _reportingItemsDataGrid.ItemsSource as INotifyCollectionChanged;
+			_observedItemsSource = collection;
 			if (collection != null)
 			{
 				collection.CollectionChanged += GridSourceItemsCollectionChanged;
