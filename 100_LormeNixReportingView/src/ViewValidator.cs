@@ -501,6 +501,7 @@ namespace LormeNix.Reporting.View
             {
                 // On unload the tab's entry is dropped from the header map, so an unloaded tab is
                 // not kept as a key.
+                tabItemContained.Unloaded -= new RoutedEventHandler(OnTabItemUnloaded);
                 tabItemContained.Unloaded += new RoutedEventHandler(OnTabItemUnloaded);
                 ChangeTabItemTemplateHeader(tabItemContained, dependencyObject, hasError);
             }
@@ -788,7 +789,7 @@ namespace LormeNix.Reporting.View
             if (propPath == null)
             {
                 string property = observedBinding.Path.Path;
-                if (property != null || property.Length > 0)
+                if (property != null && property.Length > 0)
                 {
                     char[] c = { '.', '/' };
                     int delimiterIndex = property.IndexOfAny(c);
@@ -848,7 +849,7 @@ namespace LormeNix.Reporting.View
             }
 
             // Events are registered on every entity change of the control. The view model's list
-            // can therefore hold the same control more than once.
+            // holds each control only once.
             RegisterEvents(view, control);
 
             if (binding.ParentBinding.UpdateSourceTrigger == UpdateSourceTrigger.LostFocus)
@@ -893,9 +894,12 @@ namespace LormeNix.Reporting.View
             //Support the scenario that left panel(container is always loaded/unloaded) has-a right panel which is container, too.
             if (view is BaseView || view is BaseWindow || view is BaseUserControl)
             {
+                (view as FrameworkElement).Unloaded -= new RoutedEventHandler(OnViewUnloaded);
                 (view as FrameworkElement).Unloaded += new RoutedEventHandler(OnViewUnloaded);
             }
+            control.IsVisibleChanged -= new DependencyPropertyChangedEventHandler(OnControlIsVisibleChanged);
             control.IsVisibleChanged += new DependencyPropertyChangedEventHandler(OnControlIsVisibleChanged);
+            control.IsEnabledChanged -= new DependencyPropertyChangedEventHandler(OnControlIsVisibleChanged);
             control.IsEnabledChanged += new DependencyPropertyChangedEventHandler(OnControlIsVisibleChanged);
 
             BindingExpression binding = GetBindingExpression(control);
@@ -905,6 +909,7 @@ namespace LormeNix.Reporting.View
                 {
                     // Controls using Explicit updates are never validated on LostFocus by the
                     // binding. This handler only clears a stale mark there.
+                    control.LostFocus -= new RoutedEventHandler(OnExplicitValidationControlLostFocus);
                     control.LostFocus += new RoutedEventHandler(OnExplicitValidationControlLostFocus);
                 }
             }
@@ -918,7 +923,10 @@ namespace LormeNix.Reporting.View
             {
                 _validationControls.Add(viewModel, new List<FrameworkElement>());
             }
-            _validationControls[viewModel].Add(control);
+            if (!_validationControls[viewModel].Contains(control))
+            {
+                _validationControls[viewModel].Add(control);
+            }
 
             IValidate validableViewModel = viewModel as LormeNix.Foundation.Validation.IValidate;
             // The check keeps one Validated subscription per view model, because this method runs
