@@ -49,7 +49,10 @@ namespace LormeNix.Reporting.View.Viewer
             try
             {
                 System.Windows.Resources.StreamResourceInfo streamInfo = Application.GetResourceStream(new Uri("LormeNix.Reporting.View;component/Cursors/RemoveNodeCursor.cur", UriKind.Relative));
-                _removeCursor = new Cursor(streamInfo.Stream);
+                using (Stream cursorStream = streamInfo.Stream)
+                {
+                    _removeCursor = new Cursor(cursorStream);
+                }
             }
             catch
             {
@@ -288,9 +291,8 @@ namespace LormeNix.Reporting.View.Viewer
 
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
-            // Selection follows changes to Focusable, not to FocusedFlowNode, so setting
-            // FocusedFlowNode alone does not select a node.
-            if (e.Property.Equals(UIElement.FocusableProperty))
+            // Selection follows changes to FocusedFlowNode, so setting it selects that node.
+            if (e.Property.Equals(FocusedFlowNodeProperty))
             {
                 flowDiagram.SelectNode(FocusedFlowNode);
             }
