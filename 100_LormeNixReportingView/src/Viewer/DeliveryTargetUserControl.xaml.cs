@@ -18,6 +18,7 @@ namespace LormeNix.Reporting.View.Viewer
             _inheritTargetCheckBox.TargetUpdated += InheritTargetCheckBox_TargetUpdated;
 
             Unloaded += DeliveryTargetUserControl_Unloaded;
+            Loaded += DeliveryTargetUserControl_Loaded;
         }
 
         #endregion
@@ -40,10 +41,18 @@ namespace LormeNix.Reporting.View.Viewer
             }
         }
 
+        private void DeliveryTargetUserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            _inheritTargetCheckBox.TargetUpdated -= InheritTargetCheckBox_TargetUpdated;
+            _inheritTargetCheckBox.TargetUpdated += InheritTargetCheckBox_TargetUpdated;
+            Unloaded -= DeliveryTargetUserControl_Unloaded;
+            Unloaded += DeliveryTargetUserControl_Unloaded;
+        }
+
         private void DeliveryTargetUserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             // Both handlers are detached on unload so the control is not kept alive by its own
-            // subscriptions; a reloaded control will not resubscribe.
+            // subscriptions; a reloaded control resubscribes when it is loaded again.
             Unloaded -= DeliveryTargetUserControl_Unloaded;
             _inheritTargetCheckBox.TargetUpdated -= InheritTargetCheckBox_TargetUpdated;
         }
