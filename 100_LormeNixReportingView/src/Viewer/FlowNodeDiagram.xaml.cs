@@ -249,10 +249,10 @@ namespace LormeNix.Reporting.View.Viewer
                 return;
 
             var currentPoint = e.GetPosition(this.treeView);
-            // Both axes must exceed the system threshold, so a purely horizontal or purely
-            // vertical movement never starts a drag.
+            // Either axis exceeding the system threshold starts a drag, so a purely horizontal or
+            // purely vertical movement also starts one.
             if ((Math.Abs(currentPoint.X - _dragStartPoint.X) > SystemParameters.MinimumHorizontalDragDistance)
-                && (Math.Abs(currentPoint.Y - _dragStartPoint.Y) > SystemParameters.MinimumVerticalDragDistance))
+                || (Math.Abs(currentPoint.Y - _dragStartPoint.Y) > SystemParameters.MinimumVerticalDragDistance))
             {
                 DragStarted();
             }
@@ -339,8 +339,9 @@ namespace LormeNix.Reporting.View.Viewer
             {                // Make sure our target node can have children in this case
                 if (ctrlHeld)
                 {
-                    // Alt with a sibling insert places the node directly above the target.
-                    if (altHeld)                        // INSERT Before 
+                    // Alt with a sibling insert places the node directly above the target; the
+                    // root has no parent to insert into, so it falls through to the rejection below.
+                    if (altHeld && targetNode.Parent != null)                        // INSERT Before 
                     {
                         
                         CollationFlowNodeBC.InsertChildAbove(targetNode.Parent, targetNode, droppedNode);
@@ -485,8 +486,8 @@ namespace LormeNix.Reporting.View.Viewer
                     if (ctrlHeld)
                     {
                         // With Ctrl held the target has a parent unless it is the root, which
-                        // cannot be an item container here.
-                        int index = targetNode.Parent.Children.IndexOf(targetNode);
+                        // has no sibling above it.
+                        int index = targetNode.Parent != null ? targetNode.Parent.Children.IndexOf(targetNode) : -1;
                         if (index > 0 && targetNode.Parent.Children[index - 1] == droppedNode)
                         {
                             e.Effects = DragDropEffects.None;
