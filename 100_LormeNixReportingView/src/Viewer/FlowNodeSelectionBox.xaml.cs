@@ -135,6 +135,11 @@ namespace LormeNix.Reporting.View.Viewer
             // The container can be null if the selected item is virtualized out of view, and
             // GetPosition and InputHitTest would then fail.
             ListBoxItem dgr = (ListBoxItem)nodeListBox.ItemContainerGenerator.ContainerFromItem(nodeListBox.SelectedItem);
+            if (dgr == null)
+            {
+                return false;
+            }
+
             Point point = e.GetPosition(dgr);
 
             if (dgr.InputHitTest(point) == null)
