@@ -95,7 +95,7 @@ namespace LormeNix.Reporting.View.Viewer
             _customizeQatPage.Width = viewportWidth - (_customizeQatPage.Margin.Left + _customizeQatPage.Margin.Right) - currentContentWidthOverhead;
 
             // Set the height values as well
-            _customizeQatPage.Height = viewportHeight - currentContentHeightOverhead;
+            _customizeQatPage.Height = Math.Max(0, viewportHeight - currentContentHeightOverhead);
         }
     }
 }
