@@ -21,6 +21,15 @@ namespace LormeNix.Reporting.View.Viewer {
             this.Dispatcher.BeginInvoke(new EnableDataGridButtonsDelegate(EnableDataGridButtons), DispatcherPriority.Input);
             _dataGrid.TargetUpdated += this.DataGrid_TargetUpdated;
             this.Unloaded += this.OverriddenReportsListUC_Unloaded;
+            this.Loaded += this.OverriddenReportsListUC_Loaded;
+        }
+
+        private void OverriddenReportsListUC_Loaded(object sender, RoutedEventArgs e) {
+            // Handlers removed on unload are attached again when the control is loaded.
+            _dataGrid.TargetUpdated -= this.DataGrid_TargetUpdated;
+            _dataGrid.TargetUpdated += this.DataGrid_TargetUpdated;
+            this.Unloaded -= this.OverriddenReportsListUC_Unloaded;
+            this.Unloaded += this.OverriddenReportsListUC_Unloaded;
         }
 
         private void EnableDataGridButtons() {
