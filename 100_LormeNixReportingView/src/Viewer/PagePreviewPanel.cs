@@ -62,11 +62,8 @@ namespace LormeNix.Reporting.View.Viewer
 				get { return _topLeft.Y; }
 				set
 				{
-					if (_topLeft.Y != value)
-					{
-						_topLeft.Y = value;
-						_bottomRight.Y = _topLeft.Y + _imageSize.Height;
-					}
+					_topLeft.Y = value;
+					_bottomRight.Y = _topLeft.Y + _imageSize.Height;
 				}
 			}
 
@@ -741,7 +738,7 @@ namespace LormeNix.Reporting.View.Viewer
 					{
 						page.Thumbnail.ItemSizeChanged -= OnThumbnailSizeChanged;
 					}
-					_pages.Clear();
+					this.InitialisePreviewPages();
 					this.InvalidateLayout(-1);
 					break;
 			}
@@ -1105,6 +1102,7 @@ namespace LormeNix.Reporting.View.Viewer
 				PageThumbnail thumbnail = item as PageThumbnail;
 				if (thumbnail != null)
 				{
+					thumbnail.ItemSizeChanged += OnThumbnailSizeChanged;
 					_pages.Add(new PreviewPage(thumbnail));
 				}
 			}
