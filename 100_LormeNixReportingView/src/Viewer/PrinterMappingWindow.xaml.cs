@@ -42,11 +42,14 @@ public partial class PrinterMappingWindow : BaseWindow
     }
 
     /// <summary>
-    /// This keeps a selection made in code in view. A null selection is passed to ScrollIntoView as
-    /// it is.
+    /// This keeps a selection made in code in view. A null selection is not passed to
+    /// ScrollIntoView.
     /// </summary>
     private void PrinterSelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-        PrinterDataGrid.ScrollIntoView(PrinterDataGrid.SelectedItem);
+        if (PrinterDataGrid.SelectedItem != null)
+        {
+            PrinterDataGrid.ScrollIntoView(PrinterDataGrid.SelectedItem);
+        }
     }
 }
