@@ -42,9 +42,12 @@ namespace LormeNix.Reporting.View.Viewer
         {
             // The grid may be virtualized.  Unselected item may be viewport.   For some reason the scroll isn't happening automatically, so initiate it here.
             DataGrid grid = sender as DataGrid;
-            // With no selection SelectedItem is null; the null check only covers a sender that is
-            // not a DataGrid.
-            grid?.ScrollIntoView( grid.SelectedItem );
+            // With no selection SelectedItem is null and there is nothing to scroll to; the check
+            // also covers a sender that is not a DataGrid.
+            if ( grid?.SelectedItem != null )
+            {
+                grid.ScrollIntoView( grid.SelectedItem );
+            }
         }
 
     }
