@@ -42,11 +42,13 @@ public partial class ProgramMappingWindow : BaseWindow
     }
 
     /// <summary>
-    /// This keeps a selection made in code in view. A null selection is passed to ScrollIntoView as
-    /// it is.
+    /// This keeps a selection made in code in view. A null selection is not scrolled to.
     /// </summary>
     private void ProgramsSelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-        ProgramsDataGrid.ScrollIntoView(ProgramsDataGrid.SelectedItem);
+        if (ProgramsDataGrid.SelectedItem != null)
+        {
+            ProgramsDataGrid.ScrollIntoView(ProgramsDataGrid.SelectedItem);
+        }
     }
 }
