@@ -437,24 +437,26 @@ namespace LormeNix.Plugin.MaterialExportBase
         private void btnNew_Click(object sender, EventArgs e)
         {
             if (currentScheme.ValueChanged) CheckToSave();
-            InputDialog f = new InputDialog();
-            f.Text = "Scheme Name";
-            f.StartPosition = FormStartPosition.CenterParent;
-            if (f.ShowDialog(this) == DialogResult.OK)
+            using (InputDialog f = new InputDialog())
             {
-                // Get Scheme
-                currentScheme.SchemeName = f.Value;
-                currentScheme.PartTypes.Clear();
-                string schemeAsXml = createScheme(f.Value);
-                XmlDocument _scheme = new XmlDocument();
-                _scheme.LoadXml(schemeAsXml);
+                f.Text = "Scheme Name";
+                f.StartPosition = FormStartPosition.CenterParent;
+                if (f.ShowDialog(this) == DialogResult.OK)
+                {
+                    // Get Scheme
+                    currentScheme.SchemeName = f.Value;
+                    currentScheme.PartTypes.Clear();
+                    string schemeAsXml = createScheme(f.Value);
+                    XmlDocument _scheme = new XmlDocument();
+                    _scheme.LoadXml(schemeAsXml);
 
-                loadScheme(_scheme.DocumentElement);
-                cmbSchemeList.Text = f.Value;
+                    loadScheme(_scheme.DocumentElement);
+                    cmbSchemeList.Text = f.Value;
 
-                // Set IsDirty to true to force user to save or lose 
-                // changes when selecting a new config or closing dialog.
-                currentScheme.ValueChanged = true;
+                    // Set IsDirty to true to force user to save or lose 
+                    // changes when selecting a new config or closing dialog.
+                    currentScheme.ValueChanged = true;
+                }
             }
         }
 
@@ -530,6 +532,7 @@ namespace LormeNix.Plugin.MaterialExportBase
             scheme.AppendChild(_dom.CreateElement("EWPIncludeJobName")).InnerText = currentScheme.EwpIncludeJobName.ToString();
             scheme.AppendChild(_dom.CreateElement("FloorIncludeLevelName")).InnerText = currentScheme.FloorIncludeLevelName.ToString();
             scheme.AppendChild(_dom.CreateElement("IncludeStandardNotches")).InnerText = currentScheme.IncludeStandardNotches.ToString();
+            scheme.AppendChild(_dom.CreateElement("IncludeFloorPanels")).InnerText = currentScheme.IncludeFloorPanels.ToString();
             scheme.AppendChild(_dom.CreateElement("SelectedMaterial")).InnerText = string.Join(",", currentScheme.SelectedMaterial.ToArray());
             scheme.AppendChild(_dom.CreateElement("UseMaterialAlias")).InnerText = currentScheme.UseMaterialAlias.ToString();
             scheme.AppendChild(_dom.CreateElement("SeparateFilesOption")).InnerText = currentScheme.SeparateFilesOption;
@@ -589,7 +592,7 @@ namespace LormeNix.Plugin.MaterialExportBase
         {
             return
               @"<Scheme>
-            <SchemeName>" + schemeName + @"</SchemeName>
+            <SchemeName>" + System.Security.SecurityElement.Escape(schemeName) + @"</SchemeName>
             <FileDestination></FileDestination>
             <FilePostfix></FilePostfix>
             <GroupByBundle>False</GroupByBundle>
@@ -914,12 +917,14 @@ namespace LormeNix.Plugin.MaterialExportBase
 
         private void btnBrowse_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog f = new FolderBrowserDialog();
-            if (f.ShowDialog() == DialogResult.OK)
+            using (FolderBrowserDialog f = new FolderBrowserDialog())
             {
-                txtFileDest.Text = f.SelectedPath;
-                currentScheme.FileDestination = f.SelectedPath;
-                currentScheme.ValueChanged = true;
+                if (f.ShowDialog() == DialogResult.OK)
+                {
+                    txtFileDest.Text = f.SelectedPath;
+                    currentScheme.FileDestination = f.SelectedPath;
+                    currentScheme.ValueChanged = true;
+                }
             }
         }
 
@@ -982,27 +987,34 @@ namespace LormeNix.Plugin.MaterialExportBase
                 lstMaterials.Add(obj.ToString());
             }
 
-            var materialSelectorForm = new MaterialSelectorForm();
-
-            if (materialSelectorForm.ShowDialog(this) != DialogResult.OK)
-                return;
-
-            foreach (string material in materialSelectorForm.SelectedMaterials)
+            using (var materialSelectorForm = new MaterialSelectorForm())
             {
-                if (lstMaterials.Contains(material))
-                    continue;
+                if (materialSelectorForm.ShowDialog(this) != DialogResult.OK)
+                    return;
 
-                chkMaterialList.Items.Add(material, true);
-                lstMaterials.Add(material);
+                foreach (string material in materialSelectorForm.SelectedMaterials)
+                {
+                    if (lstMaterials.Contains(material))
+                        continue;
+
+                    chkMaterialList.Items.Add(material, true);
+                    lstMaterials.Add(material);
+                }
             }
         }
 
         private void txtRoundingValue_Leave(object sender, EventArgs e)
         {
-            if (!currentScheme.TrimEndRoundIngUp.Equals(float.Parse(txtRoundingValue.Text)))
+            float roundingValue;
+            if (!float.TryParse(txtRoundingValue.Text, out roundingValue))
+            {
+                txtRoundingValue.Text = currentScheme.TrimEndRoundIngUp.ToString();
+                return;
+            }
+            if (!currentScheme.TrimEndRoundIngUp.Equals(roundingValue))
             {
                 currentScheme.ValueChanged = true;
-                currentScheme.TrimEndRoundIngUp = float.Parse(txtRoundingValue.Text);
+                currentScheme.TrimEndRoundIngUp = roundingValue;
             }
         }
 
@@ -1127,7 +1139,7 @@ namespace LormeNix.Plugin.MaterialExportBase
         {
             if (currentScheme.FileVersion.Equals("1.0"))
             {
-                if (!System.Text.RegularExpressions.Regex.IsMatch(txtMillingToolID.Text.Trim(), "[^0-9]*") || txtToolSpeed.Text.Trim().Length == 0)
+                if (!System.Text.RegularExpressions.Regex.IsMatch(txtMillingToolID.Text.Trim(), "^[0-9]+$") || txtMillingToolID.Text.Trim().Length == 0)
                 {
                     MessageBox.Show("Please enter numbers only.");
                     txtMillingToolID.Focus();
