@@ -467,6 +467,7 @@ namespace LormeNix.ConnectionDesign.API
           // The dialog is shown without an owner form, unlike the standard connection editors that
           // take a parentForm.
           result = editOptionsForm.ShowDialog();
+          editOptionsForm.Dispose();
         }
       }
 
@@ -1222,6 +1223,7 @@ namespace LormeNix.ConnectionDesign.API
         {
           HangerDataCache.SaveStandardConnectionOptions( options );
         }
+        editOptionsForm.Dispose();
       }
     }
 
@@ -1249,6 +1251,7 @@ namespace LormeNix.ConnectionDesign.API
         {
           HangerDataCache.SaveStandardConnectionOptions( options );
         }
+        editOptionsForm.Dispose();
       }
     }
 
@@ -1276,6 +1279,7 @@ namespace LormeNix.ConnectionDesign.API
         {
           HangerDataCache.SaveStandardConnectionOptions( options );
         }
+        editOptionsForm.Dispose();
       }
     }
 
@@ -1674,6 +1678,9 @@ namespace LormeNix.ConnectionDesign.API
         {
           IHangerRecordCollection designResults = null;
 
+          var previousDesignQuantityRequired = options.DesignQuantityRequired;
+          bool previousReportFailures = options.ReportFailures;
+
           // set the design quantity to 1
           options.DesignQuantityRequired = 1;
           options.ReportFailures = false;
@@ -1691,6 +1698,9 @@ namespace LormeNix.ConnectionDesign.API
               validationDesignRecord = designResults[ 0 ];
             }
           }
+
+          options.DesignQuantityRequired = previousDesignQuantityRequired;
+          options.ReportFailures = previousReportFailures;
         }
       }
 
@@ -1855,11 +1865,16 @@ namespace LormeNix.ConnectionDesign.API
       {
         factoryFitProductCollection = options.FactoryFitProductCollection;
       }
+      else
+      {
+        options = new ConnectionDesignOptions();
+      }
 
       // create one if needed
       if ( factoryFitProductCollection == null )
       {
         factoryFitProductCollection = new FactoryFitProductCollection();
+        options.FactoryFitProductCollection = factoryFitProductCollection;
       }
 
       // get the sorted product list from the database
@@ -1945,11 +1960,16 @@ namespace LormeNix.ConnectionDesign.API
       {
         productTypeUsageCollection = options.ProductTypeUsageCollection;
       }
+      else
+      {
+        options = new ConnectionDesignOptions();
+      }
 
       // create one if needed
       if ( productTypeUsageCollection == null )
       {
         productTypeUsageCollection = new ProductTypeUsageCollection();
+        options.ProductTypeUsageCollection = productTypeUsageCollection;
       }
 
       // get the sorted product list from the database
