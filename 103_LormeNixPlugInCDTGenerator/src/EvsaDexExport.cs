@@ -611,7 +611,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 						}
 						else
 						{
-							selMaterial = member.Properties.MaterialPicker.SelectedInstanceMaterial;
+							selMaterial = otherMember.Properties.MaterialPicker.SelectedInstanceMaterial;
 						}
 						if (selMaterial != null)
 						{
@@ -1611,8 +1611,11 @@ namespace LormeNix.PlugIn.CDTGenerator
 										board.Holes = GetHolesObstructionFromMembers(item);
 										if (CheckBoardHasNoZeroDimension(board, pnlObj.PanelLabel))
 										{
-											pnlObj.BoardFeet += board.BoardFeet;
-											pnlObj.Boards.Add(board);
+											if (!_scheme.ExcludedMemberTypes.Contains(item.Type.ToString()))
+											{
+												pnlObj.BoardFeet += board.BoardFeet;
+												pnlObj.Boards.Add(board);
+											}
 										}
 									}
 								}
@@ -1748,8 +1751,9 @@ namespace LormeNix.PlugIn.CDTGenerator
 						}
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					LogException(ex, "CreateJobObj- Wall Panel", "Wall", "", pnlObj.PanelLabel);
 				}
 			}
 		}
@@ -2113,8 +2117,9 @@ namespace LormeNix.PlugIn.CDTGenerator
 						}
 					}
 				}
-				catch
+				catch (Exception ex)
 				{
+					LogException(ex, "CreateJobObj- Wall Panel", "Wall", "", pnlObj.PanelLabel);
 				}
 			}
 		}
@@ -2335,10 +2340,10 @@ namespace LormeNix.PlugIn.CDTGenerator
 			board.CoordXStop = ConvertUtils.GetInches(_units, MaxCoordX);
 			board.CoordYStop = ConvertUtils.GetInches(_units, MaxCoordY);
 			board.CoordZStop = ConvertUtils.GetInches(_units, MaxCoordZ);
-			// Length and width are left in internal units, while the Coord fields are converted to
-			// inches. The opening's Z extent is always 0.
-			board.ActualLength = MaxCoordY - MinCoordY;
-			board.ActualWidth = MaxCoordX - MinCoordX;
+			// Length and width are converted to inches, like the Coord fields. The opening's Z
+			// extent is always 0.
+			board.ActualLength = ConvertUtils.GetInches(_units, MaxCoordY - MinCoordY);
+			board.ActualWidth = ConvertUtils.GetInches(_units, MaxCoordX - MinCoordX);
 			openingObj.Boards.Add(board);
 		}
 
@@ -2491,10 +2496,10 @@ namespace LormeNix.PlugIn.CDTGenerator
 			{
 				return 0;
 			}
-			// The two accumulators are crossed on purpose. topCoordY takes the lowest edge of the
-			// bottom plates, and bottomCoordY takes the underside of the top plates. The result is
-			// the clear height between the plates. For example, bottom plates spanning 0 to 1.5
-			// and top plates starting at 97.125 give 95.625.
+			// The two accumulators are crossed on purpose. topCoordY takes the underside of the
+			// highest bottom plate, and bottomCoordY takes the top of the lowest top plate, so a cap
+			// plate is left out. For example, a 1.5 bottom plate, 92.625 studs and two 1.5 top
+			// plates give 95.625, one of the default heights that createScheme writes.
 			return bottomCoordY - topCoordY;
 		}
 
@@ -2638,7 +2643,7 @@ namespace LormeNix.PlugIn.CDTGenerator
 					// Boards more than 1 inch above the plate are copied to fill the gap from the
 					// plate up to the board. For a top plate, the gap is filled from the board up
 					// to the plate.
-					foreach (var board in beam.Boards.Where(board => board.CoordYStop.IsGreaterThan(plate.CoordYStop + 1f, distanceTolerance)).ToList())
+					foreach (var board in beam.Boards.Where(board => board.CoordYStart.IsGreaterThan(plate.CoordYStop + 1f, distanceTolerance)).ToList())
 					{
 						var copyBoard = board.Copy();
 						copyBoard.FamilyMember = (int)SubAssemblyObj.MemberType.LBTrimSet;
