@@ -429,6 +429,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                 currentScheme.ValueChanged = true;
             }
             // Entries of this list carry no '[' marker, so '|' is passed directly.
+            _sheathingHeightDict.Clear();
             ProcessSizeLookupList(concatenatedStringHeights, delimiterHeights, dgvSheathingHeights, DecimalSheathingHeight, DisplaySheathingHeight, SelectedSheathingHeight, _sheathingHeightDict);
             EnableButtonFromGridContext(btnRemoveSheathingHeight, dgvSheathingHeights);
 
@@ -440,6 +441,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                 concatenatedStringWidths = string.Join("|", _sheathingDefaultSettings.Widths);
                 currentScheme.ValueChanged = true;
             }
+            _sheathingWidthDict.Clear();
             ProcessSizeLookupList(concatenatedStringWidths, delimiterWidths, dgvSheathingWidths, DecimalSheathingWidth, DisplaySheathingWidth, SelectedSheathingWidth, _sheathingWidthDict);
             EnableButtonFromGridContext(btnRemoveSheathingWidth, dgvSheathingWidths);
             if (cbxUseRoutLinesInsteadOfSawLines.Enabled)
