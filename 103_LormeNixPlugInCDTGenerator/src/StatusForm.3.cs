@@ -41,7 +41,7 @@ namespace LormeNix.PlugIn.CDTGenerator
             XmlNode scheme = null;
             // Schemes are looked up by their SchemeName text. Reusing a matching node keeps an
             // edited scheme in its original place in the file instead of adding a duplicate.
-            scheme = dom.DocumentElement.SelectSingleNode(string.Format("descendant::Scheme[SchemeName='{0}']", currentScheme.SchemeName));
+            scheme = dom.DocumentElement.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(currentScheme.SchemeName)));
             if (scheme != null)
             {
                 // RemoveAll drops every child and attribute, so every value has to be written
@@ -240,7 +240,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                     // The node is found by the name shown in the combo box and removed from the
                     // document, and the file is saved straight away.
                     dom.DocumentElement.RemoveChild(
-                        dom.SelectSingleNode(string.Format("descendant::Scheme[SchemeName='{0}']", cmbSchemeList.Text)));
+                        dom.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(cmbSchemeList.Text))));
                     dom.Save(frmFileLocation);
                     cmbSchemeList.Items.Remove(cmbSchemeList.SelectedItem);
                     loadSchemeList();
@@ -253,7 +253,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                         if (cmbSchemeList.SelectedIndex == -1)
                             cmbSchemeList.SelectedIndex = 0;
                     }
-                    loadSelectedScheme(cmbSchemeList.SelectedText);
+                    loadSelectedScheme(cmbSchemeList.Text);
                 }
             }
         }
@@ -419,13 +419,15 @@ namespace LormeNix.PlugIn.CDTGenerator
         /// </summary>
         private void btnBrowse_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog fbd = new FolderBrowserDialog();
-            if (fbd.ShowDialog() == DialogResult.OK)
+            using (FolderBrowserDialog fbd = new FolderBrowserDialog())
             {
-                txtFileDest.Text = fbd.SelectedPath;
-                currentScheme.FileDestination = fbd.SelectedPath;
-                currentScheme.ValueChanged = true;
+                if (fbd.ShowDialog() == DialogResult.OK)
+                {
+                    txtFileDest.Text = fbd.SelectedPath;
+                    currentScheme.FileDestination = fbd.SelectedPath;
+                    currentScheme.ValueChanged = true;
 
+                }
             }
         }
 
@@ -567,9 +569,9 @@ namespace LormeNix.PlugIn.CDTGenerator
             float decimalValue = (float)row.Cells[DecimalHeight.DataPropertyName].Value;
             int isSelected = ((bool)row.Cells[SelectedHeight.DataPropertyName].Value) ? 1 : 0;
 
-            // The stored value is in inches and is converted to internal units before it goes to
-            // the calculator.
-            float defaultLengthUnitDim = _units.DistanceToInternal(decimalValue, Daldaren.Shared.Units.LengthUnits.Inches);
+            // The stored value is in inches; GetCalculatorDimension converts it to internal units
+            // for the calculator.
+            float defaultLengthUnitDim = decimalValue;
             if (GetCalculatorDimension(defaultLengthUnitDim, out decimalValue, out displayValue, "Panel Height"))
             {
                 dgvPanelHeight.Rows.RemoveAt(e.RowIndex);
@@ -715,30 +717,32 @@ namespace LormeNix.PlugIn.CDTGenerator
         /// </summary>
         private void btnJobPanelHeight_Click(object sender, EventArgs e)
         {
-            JobPanelHeights jph = new JobPanelHeights(_jobHeightDict);
-            if (jph.ShowDialog() == DialogResult.OK)
+            using (JobPanelHeights jph = new JobPanelHeights(_jobHeightDict))
             {
-                foreach (DataGridViewRow row in jph.PanelHeights.Rows) 
+                if (jph.ShowDialog() == DialogResult.OK)
                 {
-                    if ((bool)row.Cells[SelectedHeight.DataPropertyName].Value == false)
-                        continue;
+                    foreach (DataGridViewRow row in jph.PanelHeights.Rows) 
+                    {
+                        if ((bool)row.Cells[SelectedHeight.DataPropertyName].Value == false)
+                            continue;
 
-                    string fieldName = DisplayHeight.DataPropertyName;
-                    string fieldValue = row.Cells[fieldName].Value.ToString();
-                    if (CheckThatValueExistInDataGridValueColumn(dgvPanelHeight, fieldName, fieldValue))
-                        continue;
+                        string fieldName = DisplayHeight.DataPropertyName;
+                        string fieldValue = row.Cells[fieldName].Value.ToString();
+                        if (CheckThatValueExistInDataGridValueColumn(dgvPanelHeight, fieldName, fieldValue))
+                            continue;
 
-                    int indexOfNewRow = dgvPanelHeight.Rows.Add();
-                    DataGridViewRow newRow = dgvPanelHeight.Rows[indexOfNewRow];
-                    newRow.Cells[DecimalHeight.DataPropertyName].Value =
-                        row.Cells[DecimalHeight.DataPropertyName].Value;
-                    newRow.Cells[DisplayHeight.DataPropertyName].Value = 
-                        row.Cells[DisplayHeight.DataPropertyName].Value;
-                    newRow.Cells[SelectedHeight.DataPropertyName].Value = true;
+                        int indexOfNewRow = dgvPanelHeight.Rows.Add();
+                        DataGridViewRow newRow = dgvPanelHeight.Rows[indexOfNewRow];
+                        newRow.Cells[DecimalHeight.DataPropertyName].Value =
+                            row.Cells[DecimalHeight.DataPropertyName].Value;
+                        newRow.Cells[DisplayHeight.DataPropertyName].Value = 
+                            row.Cells[DisplayHeight.DataPropertyName].Value;
+                        newRow.Cells[SelectedHeight.DataPropertyName].Value = true;
+                    }
+                    currentScheme.ValueChanged = true;
+
+                    EnableButtonFromGridContext(btnRemove, dgvPanelHeight);
                 }
-                currentScheme.ValueChanged = true;
-
-                EnableButtonFromGridContext(btnRemove, dgvPanelHeight);
             }
             // The grid is re-sorted even when the dialog is cancelled.
             ListSortDirection direction = ListSortDirection.Ascending;
