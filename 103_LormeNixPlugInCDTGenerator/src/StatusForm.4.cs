@@ -206,7 +206,7 @@ namespace LormeNix.PlugIn.CDTGenerator
         ListSortDirection direction = ListSortDirection.Ascending;
         // Keeps the grid ordered ascending by its first column after each add.
         dgv.Sort(dgv.Columns[0], direction);
-        EnableButtonFromGridContext(btnRemove, dgvPanelHeight);
+        EnableButtonFromGridContext(dgv == dgvPanelHeight ? btnRemove : dgv == dgvSheathingWidths ? btnRemoveSheathingWidth : btnRemoveSheathingHeight, dgv);
         flag = true;
       }
       return flag;
@@ -513,15 +513,15 @@ namespace LormeNix.PlugIn.CDTGenerator
       }
       if (dgvPanelHeight.SelectedRows.Count > 0)
       {
-        for (int index = 0; index < dgvPanelHeight.SelectedRows.Count; ++index)
-          dgv.Rows.RemoveAt(dgv.SelectedRows[index].Index);
+        foreach (DataGridViewRow row in dgv.SelectedRows.Cast<DataGridViewRow>().ToList())
+          dgv.Rows.Remove(row);
         EnableButtonFromGridContext(btnRemove, dgv);
         return true;
       }
       if (dgvPanelHeight.SelectedCells.Count <= 0)
         return false;
-      for (int index = 0; index < dgvPanelHeight.SelectedCells.Count; ++index)
-        dgv.Rows.RemoveAt(dgv.SelectedCells[index].RowIndex);
+      foreach (DataGridViewRow row in dgv.SelectedCells.Cast<DataGridViewCell>().Select(c => c.OwningRow).Distinct().ToList())
+        dgv.Rows.Remove(row);
       EnableButtonFromGridContext(btnRemove, dgv);
       return true;
     }
@@ -623,7 +623,7 @@ namespace LormeNix.PlugIn.CDTGenerator
       }
 
       ListSortDirection direction = ListSortDirection.Ascending;
-      dgvPanelHeight.Sort(dgvPanelHeight.SortedColumn, direction);
+      dataGridFasteners.Sort(FastenerName, direction);
     }
 
     private void btnGetJobFasteners_Click(object sender, EventArgs e)
