@@ -225,6 +225,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         {
             _entity = null;
 
+            if (_handle != null) _handle.PropertyChanged -= OnHandlePropertyChanged;
             _handle = null;
             _refreshHandle = true;
             _originalName = string.Empty;
