@@ -170,7 +170,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             if (id == Guid.Empty)
                 return new ApplicationCategoryModel(id, _dataModel);
 
-            return Table[id];
+            return this[id];
         }
 
         public IEnumerable<ApplicationCategoryEnum> GetApplicationCategoryTypes(ApplicationCategoryHandle applicationCategory)
