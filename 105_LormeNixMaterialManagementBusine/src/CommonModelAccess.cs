@@ -67,12 +67,13 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         foreach (ApplicationSelectionListCategory catitem in CommonModel.ApplicationSelectionListCategories)
                         {
                             List<ApplicationSelectionListItem> lstItems = new List<ApplicationSelectionListItem>();
-                            // Every category is reloaded and its items appended; repeated
-                            // fallbacks can add the same items again.
+                            // Every category is reloaded and the items not yet listed are
+                            // appended, so repeated fallbacks add no item twice.
                             managerBC.GetByParent(catitem, lstItems);
                             foreach (ApplicationSelectionListItem newitem in lstItems)
                             {
-                                CommonModel.ApplicationSelectionListItems.Add(newitem);
+                                if (!CommonModel.ApplicationSelectionListItems.Contains(newitem))
+                                    CommonModel.ApplicationSelectionListItems.Add(newitem);
                             }
                         }
                         // Failures during the reload are swallowed, so the caller gets an empty
@@ -98,7 +99,8 @@ namespace LormeNix.MaterialManagement.BusinessModel
                         managerBC.GetByParent(catitem, lstItems);
                         foreach (ApplicationSelectionListItem newitem in lstItems)
                         {
-                            CommonModel.ApplicationSelectionListItems.Add(newitem);
+                            if (!CommonModel.ApplicationSelectionListItems.Contains(newitem))
+                                CommonModel.ApplicationSelectionListItems.Add(newitem);
                         }
                     }
                     returnValue = managerBC.GetApplicationSelectionListValue(unitTypeId);
