@@ -9,7 +9,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
 {
     /// <summary>
     /// One composite property type. Name is copied only when a handle is found or given. For a
-    /// model created by id, Name stays null until Handle has been read.
+    /// model created by id, or after Clear(), reading Name looks up Handle first.
     /// </summary>
     public class CompositePropertyModel
     {
@@ -78,7 +78,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
 
         public string Name
         {
-            get { return _name; }
+            get { return (Handle != null) ? _name : null; }
         }
 
         #region CTORS
