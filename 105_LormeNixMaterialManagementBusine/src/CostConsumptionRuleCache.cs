@@ -234,9 +234,10 @@ namespace LormeNix.MaterialManagement.BusinessModel
         public void Realize(CostConsumptionSchemeModel parentModel)
         {
             Dictionary<Guid, CostConsumptionRuleModel> cacheParent = GetCache(parentModel);
-            // Appends every cached rule's entity to the scheme entity; calling this twice for the
-            // same entity adds each rule twice, and invalid placeholders add null entries.
+            // Appends every valid cached rule's entity to the scheme entity; calling this twice for
+            // the same entity adds each rule twice, and invalid placeholders are skipped.
             parentModel.Entity.AddRange(from d in cacheParent.Values
+                                        where d.IsValid
                                         select d.Entity);
         }
 
