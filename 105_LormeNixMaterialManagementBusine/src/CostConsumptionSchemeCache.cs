@@ -277,11 +277,13 @@ namespace LormeNix.MaterialManagement.BusinessModel
 
             // Just update the handle for the specified entity
             CostConsumptionSchemeHandle handle = model.Handle;
-            // Only the handle is changed; an entity already built by Entity keeps its old name,
-            // description and obsolete flag until Clear.
+            // The handle is changed and the model cleared, so its entity is built again from the
+            // new name, description and obsolete flag.
             handle.Description = entity.Description;
             handle.IsObsolete = entity.IsObsolete;
             handle.Name = entity.Name;
+
+            model.Clear();
 
             return model;
         }
