@@ -20,8 +20,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         private CostEffectiveDate _entity;
         private EffectiveDateHandle _handle;
         /// <summary>
-        /// Holds the last date read from a handle, or today when there is no handle, so DateTime
-        /// never needs a lookup.
+        /// Holds the last date read from a handle, or today when there is no handle.
         /// </summary>
         private DateTime _dateTime;
         
@@ -134,6 +133,8 @@ namespace LormeNix.MaterialManagement.BusinessModel
         {
             get
             {
+                // Going through Handle loads the handle and its date when needed.
+                var handle = Handle;
                 return _dateTime;
             }
         }
