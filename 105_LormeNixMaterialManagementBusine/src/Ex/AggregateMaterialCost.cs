@@ -144,8 +144,8 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		/// </summary>
 		public override bool IsStocked
 		{
-			// This reads the field directly, so it throws if no handle has been loaded yet.
-			get { return _handle.IsStocked; }
+			// This reads through the handle and reports false when no handle can be found.
+			get { return IsValid && _handle.IsStocked; }
 		}
 
 		/// <summary>
@@ -153,7 +153,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		/// </summary>
 		public override bool IsUsedForCosting
 		{
-			get { return _handle.IsUsedForCosting; }
+			get { return IsValid && _handle.IsUsedForCosting; }
 		}
 
 		/// <summary>
@@ -209,7 +209,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		private AggregateMaterialCost(AggregateMaterialCost materialCost, CostEffectiveDateModel effectiveDate)
 			: base(materialCost, effectiveDate)
 		{
-			_material = materialCost._material;
+			_material = materialCost.Material;
 			_entity = null;
 
 			var materialKey = _material.MaterialKey;
