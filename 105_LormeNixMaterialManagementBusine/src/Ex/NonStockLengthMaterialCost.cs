@@ -135,8 +135,8 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		/// </summary>
 		public override bool IsStocked
 		{
-			// This reads the field directly, so it throws if no handle has been loaded yet.
-			get { return _handle.IsStocked; }
+			// This reads through the handle and reports false when no handle can be found.
+			get { return IsValid && _handle.IsStocked; }
 		}
 
 		/// <summary>
@@ -144,7 +144,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		/// </summary>
 		public override bool IsUsedForCosting
 		{
-			get { return _handle.IsUsedForCosting; }
+			get { return IsValid && _handle.IsUsedForCosting; }
 		}
 
 		internal NonStockLengthMaterialCost(MaterialCostKey key, CostEffectiveDateModel parent)
