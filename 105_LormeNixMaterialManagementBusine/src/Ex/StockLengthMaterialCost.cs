@@ -110,7 +110,11 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 
 					// The length cost is found by this cost's Id inside the material's product
 					// cost.
-					_handle = ProductCostHandle.LengthCostCollection.Find(Id);
+					if (_productCostHandle == null)
+					{
+						_productCostHandle = Parent.Handle.ProductCostCollection[Key.MaterialKey];
+					}
+					_handle = _productCostHandle?.LengthCostCollection.Find(Id);
 					if (_handle != null)
 					{
 						Cost = _handle.Cost;
@@ -126,8 +130,8 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		{
 			get
 			{
-				// This reads IsValid, which reads Handle, which reads this property again;
-				// _refreshHandle is already false by then, so the loop ends.
+				// Reading IsValid looks the handle up, which also finds the product cost when a
+				// lookup is due.
 				if (_productCostHandle == null)
 				{
 					if (!IsValid)
