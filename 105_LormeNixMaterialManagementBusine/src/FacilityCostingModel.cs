@@ -71,6 +71,8 @@ namespace LormeNix.MaterialManagement.BusinessModel
                     // A handle missing from the data handle is rebuilt from the entity. That needs
                     // an entity, so it only works for a model created from one.
                     _handle = _parent.DataHandle.FacilityCostingCollection.Find(_id);
+                    if (_handle == null && _entity == null)
+                        return null;
                     if (_handle == null)
                     {
                         var costCategory = _parent.DataHandle.FindCostCategoryKey(_entity.MaterialCostCategoriesId);
@@ -92,7 +94,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         /// </summary>
         public Guid FacilityID
         {
-            get { return _idFacility; }
+            get { return _entity == null && Handle == null ? Guid.Empty : _idFacility; }
         }
 
 
@@ -101,7 +103,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         /// </summary>
         public Guid CostCategoryID
         {
-            get { return _idCostCategory; }
+            get { return _entity == null && Handle == null ? Guid.Empty : _idCostCategory; }
         }
 
         /// <summary>
@@ -109,7 +111,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         /// </summary>
         public bool IsDefault
         {
-            get { return _isDefault; }
+            get { return _entity == null && Handle == null ? false : _isDefault; }
         }
 
         /// <summary>
@@ -117,7 +119,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         /// </summary>
         public DateTime? EffectiveDate
         {
-            get { return _effectiveDate; }
+            get { return _entity == null && Handle == null ? (DateTime?)null : _effectiveDate; }
         }
 
         #endregion Properties
