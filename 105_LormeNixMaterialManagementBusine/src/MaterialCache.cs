@@ -839,6 +839,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
             v5.Properties.Replace(PropertyValues(v4.MaterialPropertyValues.Cast<MaterialPropertyValue>()));
 
             // Update model
+            v5.Coverage = v4.Coverage;
             v5.Length = v4.Length;
             v5.Thickness = v4.Thickness;
             // The entity's mass per unit area goes into the handle's MassPerArea.
