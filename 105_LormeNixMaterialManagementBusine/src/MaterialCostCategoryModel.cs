@@ -203,6 +203,8 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 _handle.Description = entity.Description;
                 _handle.IsDefault = entity.IsDefault;
                 _handle.Note = entity.Note;
+                _name = entity.Name;
+                _isDefault = entity.IsDefault;
                 // Replace swaps in the whole list, so dates missing from the entity are dropped
                 // from the handle.
                 _handle.EffectiveDateCollection.Replace(entity.CostEffectiveDates.Select(e => Exchange(key, e)));
