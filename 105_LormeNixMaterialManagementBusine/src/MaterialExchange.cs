@@ -864,9 +864,9 @@ namespace LormeNix.MaterialManagement.BusinessModel
 
             // The manufacturer is taken from the first piece's member material. If there are no
             // pieces, or the material did not resolve from the cache, firstMaterial is null and
-            // the next line throws.
+            // the manufacturer is left null.
             var firstMaterial = entity.GetConnectorPieces().Select(p => p.MemberMaterial).FirstOrDefault();
-            entity.Manufacturer = firstMaterial.Manufacturer as Manufacturer;
+            entity.Manufacturer = firstMaterial?.Manufacturer as Manufacturer;
 
             // linked connectors
             entity.GetLinkedConnectors().AddRange(
