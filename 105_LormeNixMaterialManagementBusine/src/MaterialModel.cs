@@ -90,9 +90,8 @@ namespace LormeNix.MaterialManagement.BusinessModel
                     if (_handle != null)
                     {
                         UpdateFieldsFromHandle();
-                        // Subscribes once per resolved handle; Clear drops the reference but never
-                        // unsubscribes, so the old handle still calls UpdateFieldsFromHandle on
-                        // this model.
+                        // Subscribes once per resolved handle; Clear unsubscribes before dropping
+                        // the reference.
                         _handle.PropertyChanged += OnHandlePropertyChanged;
                     }
                 }
@@ -234,6 +233,10 @@ namespace LormeNix.MaterialManagement.BusinessModel
         internal void Clear()
         {
             _entity = null;
+            if (_handle != null)
+            {
+                _handle.PropertyChanged -= OnHandlePropertyChanged;
+            }
             _handle = null;
             _refreshHandle = true;
 
