@@ -326,6 +326,7 @@ namespace LormeNix.ConnectionDesign.Engine
                                             if (!spanConditionCheck(hangerCondition, supportedConstruct.Span, ply, distanceTolerance, conditionFailure))
                                             {
                                                 satisfied = false;
+                                                break;
                                             }
                                             else
                                             {
@@ -2638,7 +2639,7 @@ namespace LormeNix.ConnectionDesign.Engine
                         List<LineSeg2D> sortedSegmentCollection = new List<LineSeg2D>(lookup.Keys);
                         sortedSegmentCollection.Sort((x, y) =>
                         {
-                            return Tolerance.Compare(Math.Abs(((x.Start.Y + x.End.Y) / 2.0f) - connectionPoint.Y), Math.Abs(((y.Start.Y + y.End.Y) / 2.0f) - -connectionPoint.Y)); // negative to maintain lowest item on the top
+                            return Tolerance.Compare(Math.Abs(((x.Start.Y + x.End.Y) / 2.0f) - connectionPoint.Y), Math.Abs(((y.Start.Y + y.End.Y) / 2.0f) - connectionPoint.Y)); // nearest to the connection first
                         });
 
                         // evaluate applicability by inclusion method
