@@ -274,7 +274,7 @@ namespace LormeNix.ConnectionDesign.Engine
         {
             //Copy all the design failures into the result log
             foreach (StandardConnectionCheckStatus status in log.StandardConnectionFailures)
-                toLog.StandardConnectionFailures.Add(status);
+                Add(toLog, status);
         }
 
         #endregion Add
