@@ -119,8 +119,9 @@ namespace LormeNix.ConnectionDesign.Engine
             load.ForceUp = load.ForceUp / load.Duration;
             load.ForceLeft = load.ForceLeft / load.Duration;
             load.ForceRight = load.ForceRight / load.Duration;
-            // Front and back forces are not divided here, yet Duration is reset to 1 for the whole
-            // load.
+            load.ForceFront = load.ForceFront / load.Duration;
+            load.ForceBack = load.ForceBack / load.Duration;
+            // Every force is divided, and Duration is reset to 1 for the whole load.
             load.Duration = 1.0f;
         }
 
