@@ -10,9 +10,9 @@ namespace LormeNix.ConnectionDesign.Engine
         static FeatureSettings()
         {
             // Opens the configuration file belonging to this assembly, not the host executable.
-            // AbsolutePath keeps URI escaping such as %20 in the path.
+            // LocalPath removes URI escaping such as %20 from the path.
             Uri currentAssemblyUri = new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase);
-            Configuration configuration = ConfigurationManager.OpenExeConfiguration(currentAssemblyUri.AbsolutePath);
+            Configuration configuration = ConfigurationManager.OpenExeConfiguration(currentAssemblyUri.LocalPath);
             // The setting is read once per process in the static constructor; changing the config
             // file needs a restart to take effect.
             FastenerInterferenceCheck = GetSetting(configuration, "HFIC", false);
