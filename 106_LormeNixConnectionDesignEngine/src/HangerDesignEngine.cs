@@ -239,6 +239,9 @@ namespace LormeNix.ConnectionDesign.Engine
             // A cached name passed only if it is in the processed list. Failed entries are cached
             // only when failures are reported.
             designPassed = namesProcessed.Contains(xmlHangerName);
+            // A preferred pass was already counted above, so it is not counted a second time.
+            if (designPassed)
+              passCount--;
             }
           else
             designPassed = this.DesignAHanger(xmlHangerName, this.Options.Country, out hangerDesignRecord);
@@ -286,7 +289,6 @@ namespace LormeNix.ConnectionDesign.Engine
       {
       _connection = new EngineeredConnection(productType);
       _database = ConnectionDesignHelper.GetHangerDataManager(country, manufacturer);
-      _connection = new EngineeredConnection();
       _connection.ConnectionType = ConnectionType.Hanger;
       var allConnectors = Database.GetAllRecords<HangerGeneral>();
       return (CreateHangerRecordCollection(allConnectors));
@@ -565,11 +567,11 @@ namespace LormeNix.ConnectionDesign.Engine
                 ConnectionDesignHelper.CreateDefaultDesignRecord(this.Database, Connection, ConnectionAttributes, material.Id, hangerAttributes, fixingRecords, out hangerDesignRecord);
                 hangerDesignRecord.IsGeometryOnly = this._options.DesignForGeometricalFitOnly;
                 var userDesignOptionsPass = DesignOptionsHandler.IsUsableByUserDesignOptions(hangerDesignRecord);
-                if (bRet && userDesignOptionsPass)
+                if ((bRet && userDesignOptionsPass) || returnValue)
                   {
                   returnValue = true;
-                  // Each fixing overwrites the record, so the returned record belongs to the last
-                  // fixing checked. The result stays true once any fixing passes.
+                  // Each record lists every fixing checked so far. Once one has passed, the later
+                  // records are marked passed too and name the first passing fixing.
                   hangerDesignRecord.SelectedMaterial = material;
                   hangerDesignRecord.MappedMaterial = material;
                   hangerDesignRecord.IsGeometryOnly = this._options.DesignForGeometricalFitOnly;
