@@ -491,7 +491,13 @@ namespace LormeNix.ConnectionDesign.Engine
       // Remembers whether the connection tab was present, so a tab that Initialize removed stays
       // removed after Clear.
       bool connectionTabAdded = tabControl.Controls.Contains(tabConnection);
+      List<Control> oldTabPages = new List<Control>();
+      foreach (Control control in tabControl.Controls)
+        if (control != tabDetails && control != tabPicture && control != tabOptions && control != tabConnection && control != tabTruss)
+          oldTabPages.Add(control);
       tabControl.Controls.Clear();
+      foreach (Control oldTabPage in oldTabPages)
+        oldTabPage.Dispose();
       foreach (TabPage tabPage in tabPages)
         tabControl.Controls.Add(tabPage);
 
