@@ -187,12 +187,12 @@ namespace LormeNix.ConnectionDesign.Engine
 		public void UpdateConnection(int index)
 		{
 			// Is the index valid for the connection info.
-			if (_connectionInfoList != null && 0 <= index && index < _connectionInfoList.Count)
+			if (_connectionInfoList != null && 0 <= index && index < _connectionInfoList.Count &&
+					_results != null && index < _results.Count)
 			{
 				// Update our selection
 				EditedConnectionInfo eci = _connectionInfoList[index];
-				// This assumes Results is set and has at least as many entries as the connection
-				// list, because only the connection index has been checked.
+				// The index has been checked against both the connection list and Results.
 				if (_results[index].SelectedMaterial != null)
 				{
 					// A chosen material wins over the mapped one, and only the chosen branch also
@@ -221,10 +221,12 @@ namespace LormeNix.ConnectionDesign.Engine
 					(_results != null) && (index < _results.Count))
 			{
 				// Both lists are cut at the same index so position i keeps pairing a record with
-				// its connection. The originals copy is not cut, so after a delete any higher
-				// index resets from a shifted original.
+				// its connection. The originals copies are cut the same way, so any higher
+				// index still resets from its own original.
 				_results.RemoveAt(index);
 				_connectionInfoList.RemoveAt(index);
+				_originalRecordsCopy.RemoveAt(index);
+				_originalConnectionInfoListCopy.RemoveAt(index);
 			}
 		}
 
@@ -253,10 +255,10 @@ namespace LormeNix.ConnectionDesign.Engine
 		public int GetClosestConnectionIndex(Point2D loc)
 		{
 			// The loop keeps the first connection at the smallest distance; on a tie the lower
-			// index wins. An empty list gives -1, and a null list throws.
+			// index wins. An empty or null list gives -1.
 			float fMax = float.MaxValue;
 			int idx = -1;
-			for (var i = 0; i < _connectionInfoList.Count; i++)
+			for (var i = 0; _connectionInfoList != null && i < _connectionInfoList.Count; i++)
 			{
 				var dist = Point2DUtils.GetDistPointPoint(loc, _connectionInfoList[i].ExternalConnectionInfo.Location);
 				if (dist < fMax)
