@@ -439,6 +439,15 @@ namespace LormeNix.ConnectionDesign.Engine
 			{
 				this.components.Dispose();
 			}
+			if (disposing)
+			{
+				if (this.bitmapOK != null) this.bitmapOK.Dispose();
+				if (this.bitmapFail != null) this.bitmapFail.Dispose();
+				if (this.bitmapGeometry != null) this.bitmapGeometry.Dispose();
+				if (this.bitmapLoading != null) this.bitmapLoading.Dispose();
+				if (this.bitmapStock != null) this.bitmapStock.Dispose();
+				if (this.bitmapUnStocked != null) this.bitmapUnStocked.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 		private void InitializeComponent()
