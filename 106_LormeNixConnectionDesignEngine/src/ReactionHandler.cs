@@ -1310,7 +1310,7 @@ namespace LormeNix.ConnectionDesign.Engine
 				if (load.ForceDown != null)
 				{
 					// Check if Force down expceeds the Material Reduction factor and Loanding factor
-					if ((0.04f * topSlotReduction / 100) * loadFactorGermanCode > load.ForceDown)
+					if ((0.04f * topSlotReduction / 100) * loadFactorGermanCode < load.ForceDown)
 						return false;
 				}
 				// End PTS-21857
@@ -1792,7 +1792,7 @@ namespace LormeNix.ConnectionDesign.Engine
 					// and the result is stored in UpliftBlock.
 					if (allowBlocking)
 					{
-						float loadUpRightBackBlocked = 0.0f;
+						float loadUpRightBackBlocked = reactionAttributes.UpliftBlock;
 						LimitReactions(ref loadDownLeftFront, ref loadUpRightBackBlocked, reaction.MaxDownLoad, reaction.MaxUplift, 
 							reaction.BearingDown, reaction.BearingUplift, fNailReduction);
 						reactionAttributes.UpliftBlock = loadUpRightBackBlocked;
