@@ -209,7 +209,7 @@ namespace LormeNix.ConnectionDesign.Engine
                 // the faces.
                 float y1_d = (hef - d1) / d1;
                 // The floor capacity depends on the internal unit system.
-                float tAt4depth = UnitsAPI.Instance.InternalUnits == InternalUnits.Imperial ? 3558.56f : 800;
+                float tAt4depth = UnitsAPI.Instance.InternalUnits == InternalUnits.Imperial ? 800 : 3558.56f;
                 if (iModFactor > 1)
                 {
                     // The floor is halved whenever the modification exponent exceeds 1.
