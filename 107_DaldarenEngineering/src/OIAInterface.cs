@@ -1634,6 +1634,10 @@ namespace Daldaren.Engineering
                 // Its area is a notable contributor to be apportioned later.
                 combinedBearings.Add(currentMemberConnection);
             }
+            else
+            {
+                totalCombinedArea -= currentMemberConnection.ConnectionArea;
+            }
 
             IMemberConnectionBase[] supports = mp.GetSupports();
             foreach (IStructural iSupportedInCombined in currentMemberConnection.CombinedSupports)
@@ -1864,6 +1868,12 @@ namespace Daldaren.Engineering
             // length of 6 give 6 * (0 + 4) / (3 * 2) = 4. If both values are zero, the centroid
             // divides by zero.
             float pointXLocation = (xLoadEnd - xLoadBeg) * (loadConvertedToPoint.BegMagnitude + 2 * loadConvertedToPoint.EndMagnitude) / (3 * (loadConvertedToPoint.BegMagnitude + loadConvertedToPoint.EndMagnitude)) + xLoadBeg;
+
+            if (gap.SupportAtStart == null)
+            {
+                // no active support borders this gap to carry the load
+                return;
+            }
 
             if (gap.SupportAtEnd == gap.SupportAtStart)
             {
@@ -2325,7 +2335,10 @@ namespace Daldaren.Engineering
             }
 
             var midPolygon = mp.Center2DPoly;
-            midPolygon = CorrectClippedPolygon(midPolygon, mp);
+            if (midPolygon != (Polygon4)null)
+            {
+                midPolygon = CorrectClippedPolygon(midPolygon, mp);
+            }
             if (midPolygon == null)
             {
                 // If the corrected polygon is null, a placeholder with no loading is sent.
@@ -2851,13 +2864,19 @@ namespace Daldaren.Engineering
                 }
                 else
                 {
-                    // The load is too short to trim, so it is moved to end at xMax. Unlike the
-                    // left side, startV and endV are not replaced by an area-equivalent value
-                    // here.
+                    // The load is too short to trim, so it is moved to end at xMax. As on the
+                    // left side, its full area is kept as a uniform short load.
+                    float area = 0.5f * (startV + oldValEnd) * (endX - startX);
+
                     startX = xMax - LoadEquivalences.PointLoadToLineLoadLength;
                     endX = xMax;        // Won't always fall at the correct point we shift this
                     startY = startY + (startX - oldXStart) * slope;
-                    endY = endY + diff * slope;
+                    endY = endY - diff * slope;
+
+                    // makes a point load
+                    float amt = area / LoadEquivalences.PointLoadToLineLoadLength;
+                    startV = amt;
+                    endV = amt;
                 }
             }
         }
