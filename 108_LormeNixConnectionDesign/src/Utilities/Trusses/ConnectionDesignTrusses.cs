@@ -909,6 +909,7 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                     hangerDesignRecord = hangerEditor.Results[0];
                     SetDesignData(externalConnectionInfo, hangerDesignRecord);
                 }
+                hangerEditor.Dispose();
             }
 
             return dlgResult;
@@ -1603,6 +1604,8 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                     // The record's selected fixing title wins. When it is null or empty, the title
                     // of the first successful fixing is used.
                     externalConnectionInfo.FixTitle = !string.IsNullOrEmpty(hangerDesignRecord.SelectedFixingTitle) ? hangerDesignRecord.SelectedFixingTitle : fixings[0].FixingTitle;
+                    externalConnectionInfo.FixDesc = string.Empty;
+                    externalConnectionInfo.FixingMessage = string.Empty;
                     var isNail = false;
                     var isBlockHeel = false;
                     for (var fixNum = 0; fixNum < fixings.Count; fixNum++)
@@ -1612,9 +1615,8 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                         {
                             isNail = isNail || fixingRecord.IsNail;
                             isBlockHeel = isBlockHeel || fixingRecord.IsBlockHeel;
-                            // Descriptions are appended to the existing FixDesc with a single
+                            // Descriptions are appended to FixDesc, emptied above, with a single
                             // space between them, and FixingMessage is appended with no separator.
-                            // Callers should reset first, or earlier text stays at the start.
                             if (!string.IsNullOrEmpty(externalConnectionInfo.FixDesc))
                             {
                                 externalConnectionInfo.FixDesc += " ";
