@@ -257,13 +257,14 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
                 bool bAdded = false;
                 foreach (EngineeredLoad elem in list)
                 {
-                  // A reaction is merged into every existing entry that has the same load case
-                  // number and a near-equal duration, not just the first match. Only reactions
-                  // that match nothing are queued for insertion.
+                  // A reaction is merged into the first existing entry that has the same load case
+                  // number and a near-equal duration. Only reactions that match nothing are queued
+                  // for insertion.
                   if (reaction.LoadCaseNo == elem.LoadCaseNo && Tolerance.IsNearEqual((double)reaction.Duration, (double)elem.Duration))
                   {
                     EngineeredLoadUtilities.Add(reaction, elem);
                     bAdded = true;
+                    break;
                   }
                 }
 
@@ -1264,6 +1265,9 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
           verticalMemberRightEdge = Math.Max(verticalMemberRightEdge, point.X);
         }
 
+        // Kept across candidates so that the nearest qualifying vertical sets the setback.
+        float verticalMemberXOffset = float.MaxValue;
+
         // Member comparisons of the afore established left and right most extent of the 
         // vertical member vs all other vertical members in the member collection.
         for (Member m2 = members.FirstMember as Member; m2 != null; m2 = m2.NextMember)
@@ -1282,9 +1286,6 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
             LineSeg2D botEdge = new LineSeg2D(member.Polygon[0], member.Polygon[member.Points - 1]);
             float verticalMemberLeftEdgeOther = float.MaxValue;
             float verticalMemberRightEdgeOther = float.MinValue;
-            // This is reset for each candidate, so every qualifying vertical replaces the previous
-            // result. The last match wins, not the nearest.
-            float verticalMemberXOffset = float.MaxValue;
 
             foreach (Point2D point in m2.Polygon)
             {
@@ -1480,9 +1481,12 @@ namespace LormeNix.ConnectionDesign.Utilities.Trusses
             dy_prime = (rightForce - leftForce) * (float)Math.Sin(rads) + (frontForce - backForce) * (float)Math.Cos(rads);
           }
 
-          // Only the side named by the sign is written, and the opposite side keeps its earlier
-          // value. After this a load can therefore hold both ForceLeft and ForceRight. A near-zero
-          // result leaves both sides as they were.
+          // The sides that are set are cleared to zero, and then the side named by the sign is
+          // written. A near-zero result leaves both sides of that axis at zero.
+          if (load.ForceLeft != null) load.ForceLeft = 0.0f;
+          if (load.ForceRight != null) load.ForceRight = 0.0f;
+          if (load.ForceFront != null) load.ForceFront = 0.0f;
+          if (load.ForceBack != null) load.ForceBack = 0.0f;
           if (Tolerance.IsNearZero(dx_prime) == false)
           {
             if (dx_prime > 0)
