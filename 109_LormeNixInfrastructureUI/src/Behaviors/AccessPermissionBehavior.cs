@@ -145,9 +145,18 @@ namespace LormeNix.Infrastructure.UI.Behaviors
 			// Only a list of Guids is honoured here. A single Guid or any other value becomes
 			// null, and access is checked without a qualifier.
 			IList<Guid> qualifiers = e.NewValue as IList<Guid>;
-			// This path always uses Privilege and never the edit or add-new privilege, even while
-			// a mode is set.
-			SetAccess(GetPrivilege(element), qualifiers, element);
+			// The edit or add-new privilege is used while that mode is set; otherwise Privilege.
+			Enum mode = GetViewModelMode(element);
+			Privilege requiredPrivilege = GetPrivilege(element);
+			if (mode is Mode && (Mode)(object)mode == Mode.Edit)
+			{
+				requiredPrivilege = GetEditModePrivilege(element);
+			}
+			else if (mode is Mode && (Mode)(object)mode == Mode.AddNew)
+			{
+				requiredPrivilege = GetAddNewModePrivilege(element);
+			}
+			SetAccess(requiredPrivilege, qualifiers, element);
 		}
 
 		/// <summary>
