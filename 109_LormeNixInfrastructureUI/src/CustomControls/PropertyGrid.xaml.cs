@@ -233,7 +233,7 @@ namespace LormeNix.Infrastructure.UI.CustomControls
 
         private static void OnSearchStringChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            if (!e.OldValue.Equals(e.NewValue))
+            if (!object.Equals(e.OldValue, e.NewValue))
             {
                 PropertyGrid owner = (PropertyGrid)sender;
                 string value = (string)e.NewValue;
