@@ -22,17 +22,20 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
         {
             DragDelta += Thumb_DragDelta;
 
-            FrameworkElement element = this.GetTableDecorator(this);
-            if(null == element)
+            Loaded += (s, args) =>
             {
-                return;
-            }
+                FrameworkElement element = this.GetTableDecorator(this);
+                if(null == element)
+                {
+                    return;
+                }
 
-            if (VisualTreeHelper.GetParent(element) is Canvas)
-            {
-                Canvas.SetLeft(element, Math.Max(Canvas.GetLeft(element), 0));
-                Canvas.SetTop(element, Math.Max(Canvas.GetTop(element), 0));
-            }
+                if (VisualTreeHelper.GetParent(element) is Canvas)
+                {
+                    Canvas.SetLeft(element, Math.Max(Canvas.GetLeft(element), 0));
+                    Canvas.SetTop(element, Math.Max(Canvas.GetTop(element), 0));
+                }
+            };
         }
 
         /// <summary>
