@@ -89,7 +89,7 @@ namespace LormeNix.Admin.UI.Configuration
                 if (cell == null)
                 {
                     // Bring the column into view
-                    _dgTransactionStatuses.ScrollIntoView(row, this._dgTransactionStatuses.Columns[colIdx]);
+                    _dgTransactionStatuses.ScrollIntoView(row.Item, this._dgTransactionStatuses.Columns[colIdx]);
                     cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(colIdx);
                 }
 
