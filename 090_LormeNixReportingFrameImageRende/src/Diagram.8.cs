@@ -132,7 +132,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 					double beamAngle = Legacy.GetLsegAngle(pStart, pEnd);
 
 					dimPoint.UpdateAngle(MathHelper.Angle.RadiansToDegrees(beamAngle));
-					dimension.DimensionLineAngle = MathHelper.Angle.RadiansToDegrees(beamAngle);
+					dimension.DimensionLineAngle = beamAngle;
 
 					Vector2 pLeft = default(Vector2);
 					Vector2 pRight = default(Vector2);
@@ -187,9 +187,8 @@ namespace LormeNix.Reporting.FrameImageRenderer
 						Vector2 pStart = pStartMember.Point;
 						Vector2 pEnd = pEndMember.Point;
 
-						// This angle is stored in radians, as in the wall version, while the collar
-						// version stores degrees. Later steps that convert it with RadiansToDegrees expect
-						// radians.
+						// This angle is stored in radians, as in the wall and collar versions. Later
+						// steps that convert it with RadiansToDegrees expect radians.
 						dimension.DimensionLineAngle = Legacy.GetLsegAngle(pStart, pEnd);
 
 						// Extend the points away from the web, dramatically improving spacing between TC-TC-Toe dimensions.
