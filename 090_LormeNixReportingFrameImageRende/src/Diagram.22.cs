@@ -556,7 +556,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 // Fixes MPDV-8351
                 outputContext.DrawWorldText(
                     startSketch.X,
-                    ((textExtent.Height * 1.1) / outputContext.WorldUnitsScale) + startSketch.Y,
+                    ((textExtent.Height * 1.1) / outputContext.EffectiveWorldUnitsScale) + startSketch.Y,
                     displayQuantity);
 
                 // Restoring the stock system font keeps the note font from carrying over into

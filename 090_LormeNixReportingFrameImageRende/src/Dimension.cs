@@ -4827,7 +4827,7 @@ namespace LormeNix.Reporting.FrameImageRenderer
 
       // The radius is a fifth of the arrow length, in points, adjusted for world scale. With the
       // default length of 5 it is one point.
-      double sideSpan = OutputContext.LogicalUnitsPerPoint * ((_arrowLength / 5.0) / output.WorldUnitsScale);
+      double sideSpan = OutputContext.LogicalUnitsPerPoint * ((_arrowLength / 5.0) / output.EffectiveWorldUnitsScale);
 
       output.DrawWorldEllipse(
         centre.X - sideSpan,
