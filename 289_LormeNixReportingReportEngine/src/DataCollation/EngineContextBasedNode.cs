@@ -179,7 +179,6 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
 
         /// <summary>
         /// Deep-copies the context parent chain by recursion, so every ancestor is cloned in turn.
-        /// PathFromConversion is not copied here, so the clone keeps whatever Clone gave it.
         /// </summary>
         public virtual IContextBasedNode<EngineCollationFlowNode, EngineNodeModifier> RuntimeClone()
         {
@@ -192,6 +191,11 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
             if (PathFromParent != null)
             {
                 contextNode.PathFromParent = PathFromParent.Clone() as DataTraversalPath;
+            }
+
+            if (PathFromConversion != null)
+            {
+                contextNode.PathFromConversion = PathFromConversion.Clone() as DataTraversalPath;
             }
 
             return contextNode;
