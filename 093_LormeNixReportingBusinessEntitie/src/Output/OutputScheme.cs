@@ -532,7 +532,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         /// </summary>
         public void ApplyOverriddenDeliveryDefinition()
         {
-            if (_overriddenDeliveryDefinition != null)
+            if (_overriddenDeliveryDefinition != null && _deliveryDefinition != null)
             {
                 this.DeliveryDefinition = _deliveryDefinition.CopyDefinitionData(_overriddenDeliveryDefinition);
             }
