@@ -121,6 +121,11 @@ namespace LormeNix.Reporting.ReportEngine.DataCollation
 			if (_defaultFlow &&
 				rhs._defaultFlow)
 			{
+				if (_rootNode == null || rhs._rootNode == null)
+				{
+					return _rootNode == rhs._rootNode;
+				}
+
 				return CompareDefaultFlows(rhs._rootNode);
 			}
 			else
