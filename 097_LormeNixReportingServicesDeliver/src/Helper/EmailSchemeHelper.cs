@@ -194,7 +194,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
 
                 if (!string.IsNullOrEmpty(sendConfig.EmailCC))
                 {
-                    foreach (string mail_address in sendConfig.EmailCC.Split(','))
+                    foreach (string mail_address in sendConfig.EmailCC.Split(new[] { ',', ';' }))
                     {
                         mail.CC.Add(new MailAddress(mail_address));
                     }
