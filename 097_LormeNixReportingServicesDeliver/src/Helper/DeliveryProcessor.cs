@@ -770,7 +770,7 @@ namespace LormeNix.Reporting.Services.DeliveryService.Helper
                 }
 
                 if (e.InnerException != null)
-                    messageTxt += " - " + e.InnerException.Message;
+                    messageTxt += " - " + e.InnerException.Message.TrimEnd(' ', '\r', '\n');
                 _job.ErrorMessage = messageTxt;
                 throw;
             }
