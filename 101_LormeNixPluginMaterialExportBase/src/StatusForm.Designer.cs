@@ -1020,19 +1020,31 @@ namespace LormeNix.Plugin.MaterialExportBase
 
         private void txtMinRoundingExtra_Leave(object sender, EventArgs e)
         {
-            if (!currentScheme.TrimEndRoundIngUpExtra.Equals(float.Parse(txtMinRoundingExtra.Text)))
+            float roundingExtraValue;
+            if (!float.TryParse(txtMinRoundingExtra.Text, out roundingExtraValue))
+            {
+                txtMinRoundingExtra.Text = currentScheme.TrimEndRoundIngUpExtra.ToString();
+                return;
+            }
+            if (!currentScheme.TrimEndRoundIngUpExtra.Equals(roundingExtraValue))
             {
                 currentScheme.ValueChanged = true;
-                currentScheme.TrimEndRoundIngUpExtra = float.Parse(txtMinRoundingExtra.Text);
+                currentScheme.TrimEndRoundIngUpExtra = roundingExtraValue;
             }
         }
 
         private void txtUnderSizePartsByValue_Leave(object sender, EventArgs e)
         {
-            if (!currentScheme.TrimEndUndersizeBy.Equals(float.Parse(txtUnderSizePartsByValue.Text)))
+            float undersizeByValue;
+            if (!float.TryParse(txtUnderSizePartsByValue.Text, out undersizeByValue))
+            {
+                txtUnderSizePartsByValue.Text = currentScheme.TrimEndUndersizeBy.ToString();
+                return;
+            }
+            if (!currentScheme.TrimEndUndersizeBy.Equals(undersizeByValue))
             {
                 currentScheme.ValueChanged = true;
-                currentScheme.TrimEndUndersizeBy = float.Parse(txtUnderSizePartsByValue.Text);
+                currentScheme.TrimEndUndersizeBy = undersizeByValue;
             }
         }
 
