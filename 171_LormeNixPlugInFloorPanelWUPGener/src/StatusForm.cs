@@ -503,11 +503,9 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
         private string createScheme(string schemeName)
         {
-            // The name is pasted in as raw XML text, so it must not contain markup characters such
-            // as '<' or '&', or LoadXml will throw on the result.
             string scheme =
               "<Scheme>\r\n" +
-              "            <SchemeName>" + schemeName + "</SchemeName>\r\n" +
+              "            <SchemeName>" + System.Security.SecurityElement.Escape(schemeName) + "</SchemeName>\r\n" +
               "            <FileVersion>" + _baseFileVersion + "</FileVersion>\r\n" +
               "            <FileDestination></FileDestination>\r\n" +
               "            <FilePostfix></FilePostfix>\r\n" +
