@@ -629,30 +629,46 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
         private void txtInkLineIndex_Leave(object sender, EventArgs e)
         {
-
-            // Int32.Parse throws on text that is not an integer, including empty text.
-            if (_currentScheme.InkToolIndex != Int32.Parse(_txtInkLineIndex.Text))
+            int inkToolIndex;
+            if (!Int32.TryParse(_txtInkLineIndex.Text, out inkToolIndex))
+            {
+                _txtInkLineIndex.Text = _currentScheme.InkToolIndex.ToString();
+                return;
+            }
+            if (_currentScheme.InkToolIndex != inkToolIndex)
             {
                 _currentScheme.ValueChanged = true;
-                _currentScheme.InkToolIndex = Int32.Parse(_txtInkLineIndex.Text);
+                _currentScheme.InkToolIndex = inkToolIndex;
             }
         }
 
         private void txtDeckingIndex_Leave(object sender, EventArgs e)
         {
-            if (_currentScheme.DeckingFastenerToolIndex != Int32.Parse(_txtDeckingIndex.Text))
+            int deckingToolIndex;
+            if (!Int32.TryParse(_txtDeckingIndex.Text, out deckingToolIndex))
+            {
+                _txtDeckingIndex.Text = _currentScheme.DeckingFastenerToolIndex.ToString();
+                return;
+            }
+            if (_currentScheme.DeckingFastenerToolIndex != deckingToolIndex)
             {
                 _currentScheme.ValueChanged = true;
-                _currentScheme.DeckingFastenerToolIndex = Int32.Parse(_txtDeckingIndex.Text);
+                _currentScheme.DeckingFastenerToolIndex = deckingToolIndex;
             }
         }
 
         private void txtLiftingPointIndex_Leave(object sender, EventArgs e)
         {
-            if (_currentScheme.LiftingPointToolIndex != Int32.Parse(_txtLiftingPointIndex.Text))
+            int liftingPointToolIndex;
+            if (!Int32.TryParse(_txtLiftingPointIndex.Text, out liftingPointToolIndex))
+            {
+                _txtLiftingPointIndex.Text = _currentScheme.LiftingPointToolIndex.ToString();
+                return;
+            }
+            if (_currentScheme.LiftingPointToolIndex != liftingPointToolIndex)
             {
                 _currentScheme.ValueChanged = true;
-                _currentScheme.LiftingPointToolIndex = Int32.Parse(_txtLiftingPointIndex.Text);
+                _currentScheme.LiftingPointToolIndex = liftingPointToolIndex;
             }
         }
 
