@@ -270,8 +270,7 @@ namespace LormeNix.PlugIn.CDTGenerator
         }
 
         /// <summary>
-        /// Returns the XML text for one scheme with default values. schemeName is inserted as raw
-        /// text, so it is not XML-escaped.
+        /// Returns the XML text for one scheme with default values.
         /// </summary>
         private string createScheme(string schemeName)
         {
@@ -283,7 +282,7 @@ namespace LormeNix.PlugIn.CDTGenerator
                 : "88.18898,94.68504,97.12598";
 
             return @"<Scheme>
-            <SchemeName>" + schemeName + @"</SchemeName>
+            <SchemeName>" + System.Security.SecurityElement.Escape(schemeName) + @"</SchemeName>
             <FileVersion>3.0</FileVersion>
             <FileDestination></FileDestination>
             <FilePostfix></FilePostfix>
