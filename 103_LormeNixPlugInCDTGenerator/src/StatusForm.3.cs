@@ -743,9 +743,10 @@ namespace LormeNix.PlugIn.CDTGenerator
                     EnableButtonFromGridContext(btnRemove, dgvPanelHeight);
                 }
             }
-            // The grid is re-sorted even when the dialog is cancelled.
+            // The grid is re-sorted even when the dialog is cancelled, on its first column while
+            // it has never been sorted.
             ListSortDirection direction = ListSortDirection.Ascending;
-            dgvPanelHeight.Sort(dgvPanelHeight.SortedColumn, direction);
+            dgvPanelHeight.Sort(dgvPanelHeight.SortedColumn ?? dgvPanelHeight.Columns[0], direction);
         }
 
         private void btnSelectAll_Click(object sender, EventArgs e)
