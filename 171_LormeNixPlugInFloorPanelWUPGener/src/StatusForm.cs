@@ -587,13 +587,14 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
         /// </summary>
         private void btnBrowse_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog dlg = new FolderBrowserDialog();
-
-            if (dlg.ShowDialog() == DialogResult.OK)
+            using (FolderBrowserDialog dlg = new FolderBrowserDialog())
             {
-                _txtFileDest.Text = dlg.SelectedPath;
-                _currentScheme.FileDestination = dlg.SelectedPath;
-                _currentScheme.ValueChanged = true;
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    _txtFileDest.Text = dlg.SelectedPath;
+                    _currentScheme.FileDestination = dlg.SelectedPath;
+                    _currentScheme.ValueChanged = true;
+                }
             }
         }
 
