@@ -1048,19 +1048,20 @@ namespace LormeNix.PlugIn.ShopNetEhxGenerator
     /// </summary>
     private void btnBrowse_Click(object sender, EventArgs e)
     {
-      FolderBrowserDialog fbd = new FolderBrowserDialog();
-
-      fbd.SelectedPath = this.DataPath;
-      if ((this.currentScheme.FileDestination + " ").Trim().Length > 0 && Directory.Exists(this.currentScheme.FileDestination))
+      using (FolderBrowserDialog fbd = new FolderBrowserDialog())
       {
-        fbd.SelectedPath = this.currentScheme.FileDestination;
-      }
+        fbd.SelectedPath = this.DataPath;
+        if ((this.currentScheme.FileDestination + " ").Trim().Length > 0 && Directory.Exists(this.currentScheme.FileDestination))
+        {
+          fbd.SelectedPath = this.currentScheme.FileDestination;
+        }
 
-      if (fbd.ShowDialog() == DialogResult.OK)
-      {
-        this.txtFileDest.Text = fbd.SelectedPath;
-        this.currentScheme.FileDestination = fbd.SelectedPath;
-        this.currentScheme.ValueChanged = true;
+        if (fbd.ShowDialog() == DialogResult.OK)
+        {
+          this.txtFileDest.Text = fbd.SelectedPath;
+          this.currentScheme.FileDestination = fbd.SelectedPath;
+          this.currentScheme.ValueChanged = true;
+        }
       }
     }
 
