@@ -602,13 +602,15 @@ namespace LormeNix.Plugin.PanelLineVirtekGenerator
 
         private void btnBrowse_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
-            if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
+            using (FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog())
             {
-                this.txtFileDest.Text = folderBrowserDialog.SelectedPath;
-                this.currentScheme.FileDestination = folderBrowserDialog.SelectedPath;
+                if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
+                {
+                    this.txtFileDest.Text = folderBrowserDialog.SelectedPath;
+                    this.currentScheme.FileDestination = folderBrowserDialog.SelectedPath;
 
-                this.currentScheme.ValueChanged = true;
+                    this.currentScheme.ValueChanged = true;
+                }
             }
         }
 
