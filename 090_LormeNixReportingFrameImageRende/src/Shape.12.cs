@@ -536,9 +536,9 @@ namespace LormeNix.Reporting.FrameImageRenderer
                 }
                 else
                 {
-                    // A single entry means the shared default is used directly, without a clone,
-                    // so the settings changes made by CalculateMemberTextString apply to it.
-                    settings = DefaultMemberTextSettings;
+                    // A single entry means the shared default is cloned too, so the settings
+                    // changes made by CalculateMemberTextString do not carry over to later members.
+                    settings = ((ICloneable)DefaultMemberTextSettings).Clone() as MemberTextSettings;
                 }
 
                 string text = string.Empty;
