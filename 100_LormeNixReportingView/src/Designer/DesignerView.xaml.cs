@@ -180,9 +180,9 @@ namespace LormeNix.Reporting.View.Designer
                     Boolean needBar = requiredHeight * zoomRate > scrollAreaHeight;
 
                     // addressing calculation flickering
-                    if (needBar && !vScrollBar.IsVisible)
+                    if (needBar && vScrollBar != null && !vScrollBar.IsVisible)
                         zoomRate = (scrollAreaWidth - vScrollBar.Width) / requiredWidth;
-                    else if (!needBar && vScrollBar.IsVisible)
+                    else if (!needBar && vScrollBar != null && vScrollBar.IsVisible)
                         zoomRate = (scrollAreaWidth + vScrollBar.Width) / requiredWidth;
 
                     break;
@@ -190,7 +190,8 @@ namespace LormeNix.Reporting.View.Designer
 
                     // The bar's width is added back so the fit is measured against the area the
                     // page would have with no bar showing.
-                    scrollAreaWidth += vScrollBar.ActualWidth;
+                    if (vScrollBar != null)
+                        scrollAreaWidth += vScrollBar.ActualWidth;
 
                     Double widthRate = scrollAreaWidth / requiredWidth;
                     Double heightRate = scrollAreaHeight / requiredHeight;
