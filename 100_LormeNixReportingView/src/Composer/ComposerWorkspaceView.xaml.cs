@@ -581,9 +581,9 @@ namespace LormeNix.Reporting.View.Composer
         private bool TryGetRulerDimensions(out double leftRulerWidth, out double topRulerHeight)
         {
             // The ruler canvases live in the scroll viewer template and cannot be reached by
-            // field, so they are found by name. The search runs only while both sizes are still
-            // NaN, and the results are cached for later calls.
-            if (double.IsNaN(_leftRulerWidth) && double.IsNaN(_topRulerHeight))
+            // field, so they are found by name. The search runs while either size is still NaN,
+            // and the results are cached for later calls.
+            if (double.IsNaN(_leftRulerWidth) || double.IsNaN(_topRulerHeight))
             {
                 var canvasList = VisualTreeHelperExtended.GetAllDescendants<Canvas>(mainScrollViewer);
                 if (canvasList != null)
