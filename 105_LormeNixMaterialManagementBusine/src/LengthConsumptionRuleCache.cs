@@ -179,8 +179,8 @@ namespace LormeNix.MaterialManagement.BusinessModel
     {
       Dictionary<Guid, LengthConsumptionRuleModel> cache = GetCache(parentModel);
 
-      // Rules with no handle give a null Entity, and those nulls are added as well.
-      parentModel.Entity.AddRange(cache.Values.Select(d => d.Entity));
+      // Rules with no handle give a null Entity, and those nulls are skipped.
+      parentModel.Entity.AddRange(cache.Values.Select(d => d.Entity).Where(e => e != null));
     }
   }
 }
