@@ -160,13 +160,14 @@ namespace LormeNix.MaterialManagement.BusinessModel
                 return Insert(entity, parentModel);
             }
 
-            // Only name, description and obsolete flag are written back to the handle; a built
-            // Entity is not refreshed here.
+            // Only name, description and obsolete flag are written back to the handle; the model
+            // is cleared, so its entity is built again from them.
             var handle = me.Handle;
 
             handle.Description = entity.Description;
             handle.IsObsolete = entity.IsObsolete;
             handle.Name = entity.Name;
+            me.Clear();
 
             return me;
         }
