@@ -189,10 +189,12 @@ namespace LormeNix.MaterialManagement.BusinessModel
             else
             {
                 // Only name, description and obsolete flag are updated; disabled application
-                // categories keep their old values.
+                // categories keep their old values. The model is cleared, so its entity is built
+                // again from the handle.
                 model.Handle.Description = entity.Description;
                 model.Handle.IsObsolete = entity.IsObsolete;
                 model.Handle.Name = entity.Name;
+                model.Clear();
             }
 
             return model;
