@@ -197,7 +197,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		private NonStockLengthMaterialCost(NonStockLengthMaterialCost materialCost, CostEffectiveDateModel effectiveDate)
 			: base(materialCost, effectiveDate)
 		{
-			_material = materialCost._material;
+			_material = materialCost.Material;
 			_entity = null;
 
 			var materialKey = _material.MaterialKey;
