@@ -285,7 +285,7 @@ namespace LormeNix.MaterialManagement.BusinessModel.Ex
 		private StockLengthMaterialCost(StockLengthMaterialCost materialCost, CostEffectiveDateModel effectiveDate)
 			: base(materialCost, effectiveDate)
 		{
-			_material = materialCost._material;
+			_material = materialCost.Material;
 			_stockLength = materialCost._stockLength;
 			_lengthUsage = materialCost._lengthUsage;
 
