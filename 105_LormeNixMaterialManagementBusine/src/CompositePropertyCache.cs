@@ -108,8 +108,7 @@ namespace LormeNix.MaterialManagement.BusinessModel
         public bool IsNameUnique(string name, Guid id)
         {
             // The comparison is exact and case-sensitive. The property with the given id is
-            // excluded, so keeping a property's own name passes. A model created by id whose
-            // Handle was never read has a null Name and never matches a non-null name.
+            // excluded, so keeping a property's own name passes.
             return !(Table.Values.Any(p => ((p.Id != id) && (p.Name == name)) ));
         }
 
