@@ -100,6 +100,16 @@ namespace Suite.Tests
             Assert.False(data.SplitConnectorName(string.Empty, ref hangerName, ref fixingName));
         }
 
+        // A store over an empty document gets its root, so what is stored is found again.
+        [Fact]
+        public void AnEmptyDocumentFindsWhatIsStoredInIt()
+        {
+            XmlDatabaseCore database = new XmlDatabaseCore(new XmlDocument());
+            database.UpdateObject(new HangerSupplier { Title = "ALMEDEX" }, false);
+
+            Assert.Equal("ALMEDEX", database.Query<HangerSupplier>("Title='ALMEDEX'").Single().Title);
+        }
+
         [Fact]
         public void AConditionExpressionKeepsItsLastOneLetterConditionAndListsAnUnknownOne()
         {
@@ -226,6 +236,43 @@ namespace Suite.Tests
                 Assert.Equal("10d", item.SubItems[1].Text);
                 editor.Close();
             }
+        }
+
+        [Fact]
+        public void InInchesAndPoundsTheTpiRuleLeavesAGirderChordAtLeast800Pounds()
+        {
+            // The chord's web takes nothing, so the rule's floor decides the download.
+            EngineeredConstruct girder = GirderAndJoist(800f).SupportingConstructs[0];
+            girder.Fv = 0f;
+            girder.ConstructType = ConstructType.Chord;
+            FixingAttributeData fixing = new FixingAttributeData { EffectiveHeight = girder.ElementDepth / 2 };
+            float download = 5000f, uplift = 5000f;
+
+            Assert.True(TpiCalculator.ModifyGirderCountryReactions(girder, fixing, new HangerDesignOptions(), 1f, 1, ref download, ref uplift));
+            Assert.Equal(800f, download);
+        }
+
+        [Fact]
+        public void AfterADeleteTheNextConnectionResetsToItsOwnHanger()
+        {
+            List<EditedConnectionInfo> connections = new List<EditedConnectionInfo>
+            {
+                new EditedConnectionInfo(null, null, "LUS26"),
+                new EditedConnectionInfo(null, null, "LUS28"),
+            };
+            List<HangerDesignRecord> records = new List<HangerDesignRecord>
+            {
+                new HangerDesignRecord { HangerName = "LUS26" },
+                new HangerDesignRecord { HangerName = "LUS28" },
+            };
+            HangerEditorData data = new HangerEditorData(connections, records);
+
+            data.UpdateConnectionAfterDelete(0);
+            data.GetConnectionInfo(0).SelectedHanger = "HU28";
+            data.ResetConnection(0);
+
+            Assert.Equal("LUS28", data.GetConnectionInfo(0).SelectedHanger);
+            Assert.Equal("LUS28", data.Results[0].HangerName);
         }
 
         private static IEnumerable<Control> Controls(Control parent)

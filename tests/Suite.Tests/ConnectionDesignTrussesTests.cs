@@ -54,5 +54,22 @@ namespace Suite.Tests
             // A type with no mapping gives -1, which callers check for.
             Assert.Equal(-1, (int)ConnectionDesignUtils.GetConnectionType(ExternalConnectionType.Butt));
         }
+
+        [Fact]
+        public void AProjectedSideForceKeepsNoneOfTheForceItCameFrom()
+        {
+            // A left force of 100 on a truss at 30 degrees becomes 86.6 right and 50 back; at 90
+            // degrees it becomes 100 back. The left force is gone both times.
+            var at30 = new LormeNix.ConnectionDesign.Objects.EngineeredLoad { ForceLeft = 100f };
+            ConnectionDesignUtils.ProjectForcesIntoSupportingCoordinateSystem(at30, 30f);
+            Assert.Equal(0f, at30.ForceLeft.Value);
+            Assert.Equal(86.603f, at30.ForceRight.Value, 3);
+            Assert.Equal(50f, at30.ForceBack.Value, 3);
+
+            var at90 = new LormeNix.ConnectionDesign.Objects.EngineeredLoad { ForceLeft = 100f };
+            ConnectionDesignUtils.ProjectForcesIntoSupportingCoordinateSystem(at90, 90f);
+            Assert.Equal(0f, at90.ForceLeft.Value);
+            Assert.Equal(100f, at90.ForceBack.Value, 3);
+        }
     }
 }

@@ -164,5 +164,117 @@ namespace Suite.Tests
             Assert.Equal(FrameImageResourceHelper.GetResourceString("FrameImage_Diagram_DesignCompliant"),
                 diagramType.GetField("_trussDetail", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(diagram));
         }
+
+        [Fact]
+        public void WebBracingTakesTheBracingSizeTheStyleLeavesUnset()
+        {
+            var selection = TwoMemberFrame(out var output, out var styleId, OutputMode.Wpf);
+            var style = output.ImageSettings.DiagramStyles.Single(candidate => candidate.Id == styleId);
+            style.StyleProperties.SetPropertyValue("BracingWidth", "0.035");
+            style.StyleProperties.SetPropertyValue("BracingHeight", "0.09");
+            var diagramType = typeof(FrameRenderer).Assembly.GetType("LormeNix.Reporting.FrameImageRenderer.Diagram");
+            object diagram = Activator.CreateInstance(diagramType, selection, output, null, styleId);
+            object options = diagramType.GetField("_options", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(diagram);
+            double Size(string name) => (double)options.GetType().GetProperty(name).GetValue(options);
+
+            // Sizes in millimetres: the web bracing falls back to the bracing size, converted once.
+            Assert.Equal(35, Size("WebBracingWidth"), 6);
+            Assert.Equal(90, Size("WebBracingHeight"), 6);
+        }
+
+        [Fact]
+        public void PlateTurnedSlightlyUpIsMarkedHorizontal()
+        {
+            var assembly = typeof(FrameRenderer).Assembly;
+            var labelType = assembly.GetType("LormeNix.Reporting.FrameImageRenderer.Label");
+            var infoType = assembly.GetType("LormeNix.Reporting.FrameImageRenderer.PlateLabelInfo");
+            object plate = Activator.CreateInstance(infoType);
+            infoType.GetField("Angle").SetValue(plate, 0.01);
+            var plates = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(infoType));
+            plates.Add(plate);
+            object label = Activator.CreateInstance(labelType, new object[] { Guid.Empty, null });
+            labelType.GetMethod("UpdatePlateInfoData").Invoke(label, new object[] { plates });
+
+            // A plate 0.01 rad off horizontal gets the horizontal marker, as one 0.01 rad the other way does.
+            var args = new object[] { "M20", 0, LormeNix.Reporting.FrameImageHelper.Enumerations.PlateOrientationStyle.Words };
+            labelType.GetMethod("AddPlateOrientation").Invoke(label, args);
+            Assert.Equal("M20 = ", args[0]);
+        }
+
+        [Fact]
+        public void AnUnlabelledMemberLeavesTheNextMembersLabelShown()
+        {
+            var selection = TwoMemberFrame(out var output, out var styleId, OutputMode.Wpf);
+            // A member text style of one entry (no member type specialisations) showing labels.
+            var settings = (FrameSettings)output.ImageSettings;
+            var textStyle = new MemberTextStyle(settings) { Id = Guid.NewGuid() };
+            textStyle.DefaultStyle.ShowMemberLabel = true;
+            settings.Entities.Add(textStyle);
+            DiagramStyle style = settings.DiagramStyles.Single(s => s.Id == styleId);
+            style.StyleProperties.SetPropertyValue("MemberTextStyle", textStyle.Id.ToString());
+            // Labels for every member, whatever the member type filter makes of them.
+            style.StyleProperties.SetPropertyValue("ShowMemberText", "All");
+            style.StyleProperties.SetPropertyValue("ShowOddSizedMembers", "true");
+
+            object diagram = Activator.CreateInstance(typeof(FrameRenderer).Assembly.GetType("LormeNix.Reporting.FrameImageRenderer.Diagram"),
+                selection, output, null, styleId);
+            const BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+            object shape = diagram.GetType().GetField("_mainShape", field).GetValue(diagram);
+            // The bottom chord, drawn first, as the host hands it without an external label.
+            object bottomChord = ((System.Collections.IList)shape.GetType().GetField("_members", field).GetValue(shape))[0];
+            bottomChord.GetType().GetProperty("Label").SetValue(bottomChord, string.Empty);
+            var render = typeof(FrameRenderer).GetMethod("Render", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.True((bool)render.Invoke(null, new object[] { selection, diagram, new RecordingContext(), output.RenderTarget.OutputArea }));
+
+            var texts = ((System.Collections.IEnumerable)shape.GetType().GetField("_memberTexts", field).GetValue(shape)).Cast<object>()
+                .Select(text => (string)text.GetType().GetProperty("Text").GetValue(text)).ToList();
+            Assert.Equal(2, texts.Count);
+            Assert.StartsWith("T1", texts[1]);
+        }
+
+        [Fact]
+        public void AnOpeningMirroredForARotatedViewGivesItsNewExtremity()
+        {
+            Type openingType = typeof(FrameRenderer).Assembly.GetType("LormeNix.Reporting.FrameImageRenderer.PanelOpening");
+            object opening = Activator.CreateInstance(openingType);
+            openingType.GetProperty("Points").SetValue(opening, new Vector2Collection { new Vector2(0, 0), new Vector2(100, 0), new Vector2(100, 100), new Vector2(0, 100) });
+            MethodInfo findExtremity = openingType.GetMethod("FindExtremity");
+            object leftmost = Enum.Parse(findExtremity.GetParameters()[0].ParameterType, "Leftmost");
+            Assert.Equal(0, ((Vector2)findExtremity.Invoke(opening, new[] { leftmost })).X);
+
+            // The diagram mirrors every item about Y for a mirrored view once they are all added.
+            var mirror = new Legacy.TransformationMatrix2();
+            mirror.CreateMirrorAboutY();
+            openingType.GetMethod("Transform").Invoke(opening, new object[] { mirror });
+            Assert.Equal(-100, ((Vector2)findExtremity.Invoke(opening, new[] { leftmost })).X);
+        }
+
+        [Fact]
+        public void RightDoubleCutOverhangIsOnTheMemberReachingFurthestRight()
+        {
+            var selection = TwoMemberFrame(out var output, out var styleId, OutputMode.Wpf);
+            // A bottom chord to 3000 with a double cut at its right end (its first three points),
+            // and a diagonal standing on it from 2500 to 2600.
+            IMember chord = FrameData<IMember>.Of(new Dictionary<string, object>
+            {
+                ["InternalLabel"] = "B1", ["ExternalLabel"] = "B1", ["MemberType"] = CutMemberType.BottomChord, ["PartId"] = 1,
+                ["StartJoint"] = 1, ["EndJoint"] = 2, ["End0Points"] = 3,
+                ["Points"] = new Vector2Collection { new Vector2(3000, 0), new Vector2(3000, 40), new Vector2(2960, 90), new Vector2(0, 90), new Vector2(0, 0) },
+            });
+            selection.Frame = FrameData<IFrameDimensionInfo>.Of(new Dictionary<string, object>
+            {
+                ["Members"] = new List<IMember> { chord, Member("W1", CutMemberType.Diagonal, 2, 3, 2500, 90, 2600, 90, 2600, 500, 2500, 500) },
+                ["TrussName"] = "T01", ["TrussPlies"] = 1, ["TrussQuantity"] = 1,
+            });
+            object diagram = Activator.CreateInstance(typeof(FrameRenderer).Assembly.GetType("LormeNix.Reporting.FrameImageRenderer.Diagram"),
+                selection, output, null, styleId);
+            object shape = diagram.GetType().GetField("_mainShape", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(diagram);
+
+            var overhang = (IEnumerable<KeyValuePair<Vector2, string>>)shape.GetType().GetMethod("FindDoubleCutOverhang")
+                .Invoke(shape, new object[] { SideFilter.Right });
+            // The chord's vertical cut, from its bottom edge up 40.
+            Assert.Equal(new[] { "B1", "B1" }, overhang.Select(point => point.Value));
+            Assert.All(overhang, point => Assert.Equal(3000, point.Key.X));
+        }
     }
 }

@@ -8,6 +8,7 @@ using LormeNix.Materials.Common;
 using LormeNix.Materials.ModelAccess;
 using Xunit;
 using UnitCost = LormeNix.MaterialManagement.BusinessModel.Ex.MaterialCost;
+using UserDefinedInsulation = LormeNix.MaterialManagement.BusinessEntities.UserDefinedInsulation;
 
 namespace Suite.Tests
 {
@@ -115,6 +116,19 @@ namespace Suite.Tests
             Assert.Same(UnitBaseHandle.AreaSmall, UnitCost.BasedUnits(CostingUnitBaseType.Area));
             Assert.Same(UnitBaseHandle.Actual_Volume, UnitCost.BasedUnits(CostingUnitBaseType.Actual_Volume));
             Assert.Same(UnitBaseHandle.None, UnitCost.BasedUnits(CostingUnitBaseType.Imperial));
+        }
+
+        [Fact]
+        public void AnUpdatedInsulationKeepsItsNewCoverageInItsHandle()
+        {
+            UserDefinedInsulation insulation = new UserDefinedInsulation(Guid.NewGuid(), "R-13 batt", Guid.NewGuid());
+            insulation.Coverage = 40f;
+            UDMInsulationHandle handle = MaterialCache.UDMInsulation(insulation);
+            insulation.Coverage = 32f;
+
+            MaterialCache.UpdateUDMInsulation(insulation, handle);
+
+            Assert.Equal(32f, handle.Coverage);
         }
 
         [Fact]

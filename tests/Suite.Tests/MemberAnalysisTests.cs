@@ -288,6 +288,21 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void ALineLoadPassedThroughWithNoActiveSupportGoesNowhere()
+        {
+            // As a short outlooker blocking whose supports are all inactive: the whole length is a
+            // gap with no support on either side, so the load gives no reaction.
+            var member = new SolidMember();
+            member.Supports.Add(new Support("Off", 0, 10, 1, active: false));
+            member.Loads.Add(Load(40, 40, 2, 8));
+
+            Assert.True(new OIAInterface().Analyze(member, null, new Behavior(), false, out _));
+
+            Assert.Equal(ProblemStatus.Solved, member.Status);
+            Assert.Empty(member.Reactions);
+        }
+
+        [Fact]
         public void AWallWithoutTheWallDesignEngineIsNotSolved()
         {
             var member = new WallMember();

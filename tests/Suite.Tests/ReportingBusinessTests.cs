@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Xml;
 using LormeNix.Foundation.Core.Exceptions.DatabaseExceptions;
 using LormeNix.Foundation.Utilities.Factory;
 using LormeNix.Foundation.Validation;
@@ -13,6 +15,7 @@ using LormeNix.Infrastructure.DAC;
 using LormeNix.Infrastructure.Entity;
 using LormeNix.Reporting.BusinessEntities.ImageLibrary;
 using LormeNix.Reporting.BusinessEntities.Output;
+using LormeNix.Reporting.BusinessEntities.OutputContext;
 using LormeNix.Reporting.BusinessEntities.ReportDefinitions;
 using LormeNix.Reporting.BusinessEntities.Settings;
 using LormeNix.Reporting.BusinessLogic;
@@ -214,6 +217,34 @@ namespace Suite.Tests
             Assert.Equal(0, DeliveryDefinition.CompareAttachmentLists(null, "<AdditionalAttachments />"));
             Assert.Equal(-1, DeliveryDefinition.CompareAttachmentLists("not xml", one));
             Assert.Equal(1, DeliveryDefinition.CompareAttachmentLists(one, null));
+        }
+
+        // A staged printed PDF is still one when the delivery service reads its details back.
+        [Fact]
+        public void AStagedFileKeepsItsPrintedPdfFlagThroughXml()
+        {
+            var details = new StagedFileDetails(@"C:\Staging\1.pdf", @"C:\Out\plan.pdf", true, new DeliveryDefinition { TargetType = TargetType.File });
+            var xml = new System.Text.StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(xml))
+            {
+                StagedFileDetails.WriteToXml(writer, details);
+            }
+            var doc = new XmlDocument();
+            doc.LoadXml(xml.ToString());
+
+            Assert.True(StagedFileDetails.ReadFromXml(doc.DocumentElement).IsPrintedPdfStream);
+        }
+
+        // Parameter values ------------------------------------------------------------------------
+
+        [Fact]
+        public void NegativeAndLargeNumbersReadBackAsTheyAreWritten()
+        {
+            string money = ParameterValue.ConvertValueToString(-1.5m, TypeCode.Decimal, CultureInfo.InvariantCulture);
+            string length = ParameterValue.ConvertValueToString(-2.5e20, TypeCode.Double, CultureInfo.InvariantCulture);
+
+            Assert.Equal(-1.5m, ParameterValue.ConvertStringToValueType(money, TypeCode.Decimal, true));
+            Assert.Equal(-2.5e20, ParameterValue.ConvertStringToValueType(length, TypeCode.Double, true));
         }
 
         // Delivery rules -----------------------------------------------------------------------------

@@ -41,19 +41,21 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void AnOperationRunsThroughTheIntegrationPluginUpToTheServerAndEndsQuietly()
+        public void AnOperationRunsThroughTheIntegrationPluginUpToTheServerAndEndsWithAnError()
         {
             // Part 153's ScheduleEventAppAPI is the plug-in beside it (found although the assembly
             // holds a WPF view). Its start checks the database (DBVersionChecker.TestDbConnection),
             // the first server call: the transaction finds no connection, which the transaction
-            // manager logs as an error, and the plug-in's failed start is logged as info.
+            // manager logs as an error; the plug-in's failed start is logged as an error too, and the
+            // program ends with exit code 1, so the scheduler sees the run fail.
             string logs = Path.Combine(Path.GetTempPath(), "scheduleevent-" + Guid.NewGuid().ToString("N"));
             try
             {
-                Assert.Equal(0, Run("Daily Run", logs));
+                Assert.Equal(1, Run("Daily Run", logs));
                 string[] entries = Directory.GetFiles(Path.Combine(logs, "Application")).Select(File.ReadAllText).ToArray();
-                Assert.Contains(entries, entry => entry.Contains("EntryType: 1") && entry.Contains("DatabaseNotFoundException") && entry.Contains("TransactionManager.ExecuteCustomFunction"));
-                Assert.Contains(entries, entry => entry.Contains("EntryType: 4") && entry.Contains("Exception has been thrown by the target of an invocation."));
+                Assert.Contains(entries, entry => entry.Contains("EntryType: 1") && entry.Contains("DatabaseNotFoundException") && entry.Contains("TransactionManager.ExecuteCustomFunction")
+                    && !entry.Contains("Exception has been thrown by the target of an invocation."));
+                Assert.Contains(entries, entry => entry.Contains("EntryType: 1") && entry.Contains("Exception has been thrown by the target of an invocation."));
             }
             finally
             {
