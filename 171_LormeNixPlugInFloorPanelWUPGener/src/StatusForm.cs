@@ -233,9 +233,32 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
         private void loadSelectedScheme(string SelectedScheme)
         {
-            XmlNode _scheme = _dom.DocumentElement.SelectSingleNode(string.Format("descendant::Scheme[SchemeName='{0}']", _cmbSchemeList.Text));
+            XmlNode _scheme = _dom.DocumentElement.SelectSingleNode(string.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(_cmbSchemeList.Text)));
 
             loadScheme(_scheme);
+        }
+
+        /// <summary>
+        /// Quotes a string as an XPath literal so a scheme name holding quotes cannot end the
+        /// literal early. A null name is treated as empty.
+        /// </summary>
+        private static string ToXPathLiteral(string value)
+        {
+            if (value == null)
+            {
+                value = string.Empty;
+            }
+            if (value.IndexOf('\'') < 0)
+            {
+                return "'" + value + "'";
+            }
+            if (value.IndexOf('"') < 0)
+            {
+                return "\"" + value + "\"";
+            }
+            // Neither quote style fits, so the value is split at each single quote and rejoined
+            // with concat.
+            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
         }
 
         private void loadScheme(XmlNode scheme)
@@ -434,7 +457,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
         /// </summary>
         private void SaveScheme()
         {
-            XmlNode changeScheme = _dom.DocumentElement.SelectSingleNode(String.Format("descendant::Scheme[SchemeName='{0}']", _currentScheme.SchemeName));
+            XmlNode changeScheme = _dom.DocumentElement.SelectSingleNode(String.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(_currentScheme.SchemeName)));
 
             if (changeScheme != null)
             {
@@ -477,7 +500,7 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
                 {
                     // The element is removed and the file saved at once. There is no way back from
                     // the dialog.
-                    _dom.DocumentElement.RemoveChild(_dom.SelectSingleNode(String.Format("descendant::Scheme[SchemeName='{0}']", _cmbSchemeList.Text)));
+                    _dom.DocumentElement.RemoveChild(_dom.SelectSingleNode(String.Format("descendant::Scheme[SchemeName={0}]", ToXPathLiteral(_cmbSchemeList.Text))));
                     _dom.Save(_frmFileLocation);
                     _cmbSchemeList.Items.Remove(_cmbSchemeList.SelectedItem);
 
@@ -503,11 +526,9 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
         private string createScheme(string schemeName)
         {
-            // The name is pasted in as raw XML text, so it must not contain markup characters such
-            // as '<' or '&', or LoadXml will throw on the result.
             string scheme =
               "<Scheme>\r\n" +
-              "            <SchemeName>" + schemeName + "</SchemeName>\r\n" +
+              "            <SchemeName>" + System.Security.SecurityElement.Escape(schemeName) + "</SchemeName>\r\n" +
               "            <FileVersion>" + _baseFileVersion + "</FileVersion>\r\n" +
               "            <FileDestination></FileDestination>\r\n" +
               "            <FilePostfix></FilePostfix>\r\n" +
@@ -566,13 +587,14 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
         /// </summary>
         private void btnBrowse_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog dlg = new FolderBrowserDialog();
-
-            if (dlg.ShowDialog() == DialogResult.OK)
+            using (FolderBrowserDialog dlg = new FolderBrowserDialog())
             {
-                _txtFileDest.Text = dlg.SelectedPath;
-                _currentScheme.FileDestination = dlg.SelectedPath;
-                _currentScheme.ValueChanged = true;
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    _txtFileDest.Text = dlg.SelectedPath;
+                    _currentScheme.FileDestination = dlg.SelectedPath;
+                    _currentScheme.ValueChanged = true;
+                }
             }
         }
 
@@ -631,30 +653,46 @@ namespace LormeNix.PlugIn.FloorPanelWUPGenerator
 
         private void txtInkLineIndex_Leave(object sender, EventArgs e)
         {
-
-            // Int32.Parse throws on text that is not an integer, including empty text.
-            if (_currentScheme.InkToolIndex != Int32.Parse(_txtInkLineIndex.Text))
+            int inkToolIndex;
+            if (!Int32.TryParse(_txtInkLineIndex.Text, out inkToolIndex))
+            {
+                _txtInkLineIndex.Text = _currentScheme.InkToolIndex.ToString();
+                return;
+            }
+            if (_currentScheme.InkToolIndex != inkToolIndex)
             {
                 _currentScheme.ValueChanged = true;
-                _currentScheme.InkToolIndex = Int32.Parse(_txtInkLineIndex.Text);
+                _currentScheme.InkToolIndex = inkToolIndex;
             }
         }
 
         private void txtDeckingIndex_Leave(object sender, EventArgs e)
         {
-            if (_currentScheme.DeckingFastenerToolIndex != Int32.Parse(_txtDeckingIndex.Text))
+            int deckingToolIndex;
+            if (!Int32.TryParse(_txtDeckingIndex.Text, out deckingToolIndex))
+            {
+                _txtDeckingIndex.Text = _currentScheme.DeckingFastenerToolIndex.ToString();
+                return;
+            }
+            if (_currentScheme.DeckingFastenerToolIndex != deckingToolIndex)
             {
                 _currentScheme.ValueChanged = true;
-                _currentScheme.DeckingFastenerToolIndex = Int32.Parse(_txtDeckingIndex.Text);
+                _currentScheme.DeckingFastenerToolIndex = deckingToolIndex;
             }
         }
 
         private void txtLiftingPointIndex_Leave(object sender, EventArgs e)
         {
-            if (_currentScheme.LiftingPointToolIndex != Int32.Parse(_txtLiftingPointIndex.Text))
+            int liftingPointToolIndex;
+            if (!Int32.TryParse(_txtLiftingPointIndex.Text, out liftingPointToolIndex))
+            {
+                _txtLiftingPointIndex.Text = _currentScheme.LiftingPointToolIndex.ToString();
+                return;
+            }
+            if (_currentScheme.LiftingPointToolIndex != liftingPointToolIndex)
             {
                 _currentScheme.ValueChanged = true;
-                _currentScheme.LiftingPointToolIndex = Int32.Parse(_txtLiftingPointIndex.Text);
+                _currentScheme.LiftingPointToolIndex = liftingPointToolIndex;
             }
         }
 

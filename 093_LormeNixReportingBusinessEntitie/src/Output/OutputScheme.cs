@@ -532,7 +532,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
         /// </summary>
         public void ApplyOverriddenDeliveryDefinition()
         {
-            if (_overriddenDeliveryDefinition != null)
+            if (_overriddenDeliveryDefinition != null && _deliveryDefinition != null)
             {
                 this.DeliveryDefinition = _deliveryDefinition.CopyDefinitionData(_overriddenDeliveryDefinition);
             }
@@ -836,7 +836,7 @@ namespace LormeNix.Reporting.BusinessEntities.Output
             _mergePrinterSettings = true;
             _collationFlow = null;
             _collationFlowObjectSet = false;
-            UpdateCollationFlowXml();
+            _collationFlowXml = null;
             _obsoleteCollationFlow = null;
         }
         #endregion

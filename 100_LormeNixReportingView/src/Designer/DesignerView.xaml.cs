@@ -180,9 +180,9 @@ namespace LormeNix.Reporting.View.Designer
                     Boolean needBar = requiredHeight * zoomRate > scrollAreaHeight;
 
                     // addressing calculation flickering
-                    if (needBar && !vScrollBar.IsVisible)
+                    if (needBar && vScrollBar != null && !vScrollBar.IsVisible)
                         zoomRate = (scrollAreaWidth - vScrollBar.Width) / requiredWidth;
-                    else if (!needBar && vScrollBar.IsVisible)
+                    else if (!needBar && vScrollBar != null && vScrollBar.IsVisible)
                         zoomRate = (scrollAreaWidth + vScrollBar.Width) / requiredWidth;
 
                     break;
@@ -190,7 +190,8 @@ namespace LormeNix.Reporting.View.Designer
 
                     // The bar's width is added back so the fit is measured against the area the
                     // page would have with no bar showing.
-                    scrollAreaWidth += vScrollBar.ActualWidth;
+                    if (vScrollBar != null)
+                        scrollAreaWidth += vScrollBar.ActualWidth;
 
                     Double widthRate = scrollAreaWidth / requiredWidth;
                     Double heightRate = scrollAreaHeight / requiredHeight;
@@ -329,9 +330,9 @@ namespace LormeNix.Reporting.View.Designer
         // Used to compensate for the new outline and ruler rectangle thickness added when a report is zoomed in.
         private Boolean TryGetRulerDimensions(out Double leftRulerWidth, out Double topRulerHeight)
         {
-            // Searches only when both values are still unmeasured; if just one was found, the
-            // search is not repeated.
-            if (Double.IsNaN(_leftRulerWidth) && Double.IsNaN(_topRulerHeight))
+            // Searches while either value is still unmeasured, so a ruler added later is still
+            // picked up.
+            if (Double.IsNaN(_leftRulerWidth) || Double.IsNaN(_topRulerHeight))
             {
                 var allCanvases = VisualTreeHelperExtended.GetAllDescendants<Canvas>(mainScrollViewer);
                 if (allCanvases != null)
