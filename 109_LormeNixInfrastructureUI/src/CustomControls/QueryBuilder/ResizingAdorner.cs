@@ -106,19 +106,20 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
             // Nothing happens when the adorned element is not a FrameworkElement.
             if (adornedElement == null) return;
 
-            if (double.IsNaN(adornedElement.MinWidth)) adornedElement.MinWidth = MIN_WIDTH;
-            if (double.IsNaN(adornedElement.MinHeight)) adornedElement.MinHeight = MIN_HEIGHT;
+            if (adornedElement.MinWidth == 0) adornedElement.MinWidth = MIN_WIDTH;
+            if (adornedElement.MinHeight == 0) adornedElement.MinHeight = MIN_HEIGHT;
 
             // The left edge moves with the pointer, so the margin shifts by the same amount that
             // the width loses. The right edge stays fixed. Example: dragging 5 to the right gives
             // Margin.Left +5 and Width -5.
-            adornedElement.Margin = new Thickness(adornedElement.Margin.Left + args.HorizontalChange,
+            double newWidth = Math.Max(adornedElement.ActualWidth - args.HorizontalChange, adornedElement.MinWidth);
+            adornedElement.Margin = new Thickness(adornedElement.Margin.Left + adornedElement.ActualWidth - newWidth,
                 adornedElement.Margin.Top,
                 adornedElement.Margin.Right,
                 adornedElement.Margin.Bottom);
 
             // Neither size ever goes below MinWidth or MinHeight.
-            adornedElement.Width = Math.Max(adornedElement.ActualWidth - args.HorizontalChange, adornedElement.MinWidth);
+            adornedElement.Width = newWidth;
             adornedElement.Height = Math.Max(adornedElement.ActualHeight + args.VerticalChange, adornedElement.MinHeight);
         }
 
@@ -128,8 +129,8 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
 
             if (adornedElement == null) return;
 
-            if (double.IsNaN(adornedElement.MinWidth)) adornedElement.MinWidth = MIN_WIDTH;
-            if (double.IsNaN(adornedElement.MinHeight)) adornedElement.MinHeight = MIN_HEIGHT;
+            if (adornedElement.MinWidth == 0) adornedElement.MinWidth = MIN_WIDTH;
+            if (adornedElement.MinHeight == 0) adornedElement.MinHeight = MIN_HEIGHT;
 
             // The top-left corner stays fixed, so only the size changes and the margin is left
             // alone.
@@ -144,18 +145,20 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
 
             if (adornedElement == null || hitThumb == null) return;
 
-            if (double.IsNaN(adornedElement.MinWidth)) adornedElement.MinWidth = MIN_WIDTH;
-            if (double.IsNaN(adornedElement.MinHeight)) adornedElement.MinHeight = MIN_HEIGHT;
+            if (adornedElement.MinWidth == 0) adornedElement.MinWidth = MIN_WIDTH;
+            if (adornedElement.MinHeight == 0) adornedElement.MinHeight = MIN_HEIGHT;
 
             // Both the left and top edges follow the pointer. The width and height shrink by the
             // amounts that the margin grows.
-            adornedElement.Margin = new Thickness(adornedElement.Margin.Left + args.HorizontalChange,
-                adornedElement.Margin.Top + args.VerticalChange,
+            double newWidth = Math.Max(adornedElement.ActualWidth - args.HorizontalChange, adornedElement.MinWidth);
+            double newHeight = Math.Max(adornedElement.ActualHeight - args.VerticalChange, adornedElement.MinHeight);
+            adornedElement.Margin = new Thickness(adornedElement.Margin.Left + adornedElement.ActualWidth - newWidth,
+                adornedElement.Margin.Top + adornedElement.ActualHeight - newHeight,
                 adornedElement.Margin.Right,
                 adornedElement.Margin.Bottom);
 
-            adornedElement.Width = Math.Max(adornedElement.ActualWidth - args.HorizontalChange, adornedElement.MinWidth);
-            adornedElement.Height = Math.Max(adornedElement.ActualHeight - args.VerticalChange, adornedElement.MinHeight);
+            adornedElement.Width = newWidth;
+            adornedElement.Height = newHeight;
 
         }
 
@@ -166,18 +169,19 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
 
             if (adornedElement == null || hitThumb == null) return;
 
-            if (double.IsNaN(adornedElement.MinWidth)) adornedElement.MinWidth = MIN_WIDTH;
-            if (double.IsNaN(adornedElement.MinHeight)) adornedElement.MinHeight = MIN_HEIGHT;
+            if (adornedElement.MinWidth == 0) adornedElement.MinWidth = MIN_WIDTH;
+            if (adornedElement.MinHeight == 0) adornedElement.MinHeight = MIN_HEIGHT;
 
             // Only the top edge moves here. The width grows to the right, away from the fixed left
             // edge.
+            double newHeight = Math.Max(adornedElement.ActualHeight - args.VerticalChange, adornedElement.MinHeight);
             adornedElement.Margin = new Thickness(adornedElement.Margin.Left,
-                adornedElement.Margin.Top + args.VerticalChange,
+                adornedElement.Margin.Top + adornedElement.ActualHeight - newHeight,
                 adornedElement.Margin.Right,
                 adornedElement.Margin.Bottom);
 
             adornedElement.Width = Math.Max(adornedElement.ActualWidth + args.HorizontalChange, adornedElement.MinWidth);
-            adornedElement.Height = Math.Max(adornedElement.ActualHeight - args.VerticalChange, adornedElement.MinHeight);
+            adornedElement.Height = newHeight;
         }
 
 
@@ -294,6 +298,7 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
                             // point is a copy, because Point is a struct. Once Y has been clamped
                             // here, later lines and the SetBottom calls use the clamped value.
                             point.Y = height + Canvas.GetTop(tableDecorator);
+                            item.GeometryLine.StartPoint = point;
                         }
                         else
                         {
@@ -423,7 +428,7 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
             }
             else
             {
-                // Without relations, only the first entry in RelationshipLineList has its EndPoint
+                // Without relations, every entry in RelationshipLineList has its EndPoint
                 // moved.
                 if (tableDecorator.RelationshipLineList.Count > 0)
                 {
@@ -431,22 +436,25 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
                     double height = table.RenderSize.Height;
                     double width = table.RenderSize.Width;
 
-                    Point point1 = new Point(point.X - width, point.Y + tableDecorator.GetLocation(tableDecorator.RelationshipLineList[0].ChildPropertyName));
-                    if (Canvas.GetTop(tableDecorator) + tableDecorator.GetLocation(tableDecorator.RelationshipLineList[0].ChildPropertyName) > height + Canvas.GetTop(tableDecorator))
+                    foreach (RelationshipLine item in tableDecorator.RelationshipLineList)
                     {
-                        point1.Y = height + Canvas.GetTop(tableDecorator);
-                    }
+                        Point point1 = new Point(point.X - width, point.Y + tableDecorator.GetLocation(item.ChildPropertyName));
+                        if (Canvas.GetTop(tableDecorator) + tableDecorator.GetLocation(item.ChildPropertyName) > height + Canvas.GetTop(tableDecorator))
+                        {
+                            point1.Y = height + Canvas.GetTop(tableDecorator);
+                        }
 
-                    if (point1.X > Canvas.GetLeft(tableDecorator))
-                    {
+                        if (point1.X > Canvas.GetLeft(tableDecorator))
+                        {
+                            point1.X = Canvas.GetLeft(tableDecorator);
+                        }
+
+                        Canvas.SetTop(tableDecorator, point.Y);
+                        Canvas.SetRight(tableDecorator, point1.X);
+
                         point1.X = Canvas.GetLeft(tableDecorator);
+                        item.GeometryLine.EndPoint = point1;
                     }
-
-                    Canvas.SetTop(tableDecorator, point.Y);
-                    Canvas.SetRight(tableDecorator, point1.X);
-
-                    point1.X = Canvas.GetLeft(tableDecorator);
-                    tableDecorator.RelationshipLineList[0].GeometryLine.EndPoint = point1;
                 }
             }
         }
