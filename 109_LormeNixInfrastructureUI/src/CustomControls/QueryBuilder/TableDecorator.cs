@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Shapes;
 using LormeNix.Foundation.UI.Controls.Commands;
 using LormeNix.Infrastructure.Entity;
@@ -34,6 +35,11 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
             FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(TableDecorator),
                 new FrameworkPropertyMetadata(typeof(TableDecorator)));
 
+            // Passing true means the handler also runs for MouseDown events that a child, such as
+            // a checkbox, has already marked handled.
+            EventManager.RegisterClassHandler(typeof(TableDecorator), Mouse.MouseDownEvent,
+                new MouseButtonEventHandler((s, e) => ((TableDecorator)s).OnMouseLeftButtonDown(s, e)), true);
+
         }
 
         List<IQueryProperty> properties = new List<IQueryProperty>();
@@ -55,11 +61,6 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
                 properties.Add(item);
             }
             this.ItemsSource = properties;
-
-            // Passing true means the handler also runs for MouseDown events that a child, such as
-            // a checkbox, has already marked handled.
-            EventManager.RegisterClassHandler(typeof(TableDecorator), Mouse.MouseDownEvent,
-                new MouseButtonEventHandler(OnMouseLeftButtonDown), true);
         }
 
 
@@ -139,7 +140,12 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
 
         private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            CommandCheckBox checkBox = sender as CommandCheckBox;
+            DependencyObject source = e.OriginalSource as DependencyObject;
+            while (source != null && !(source is CommandCheckBox) && source != this)
+            {
+                source = source is Visual ? VisualTreeHelper.GetParent(source) : LogicalTreeHelper.GetParent(source);
+            }
+            CommandCheckBox checkBox = source as CommandCheckBox;
             // Focus is taken only by a CommandCheckBox that does not already hold keyboard focus.
             // The event is marked handled only when Focus succeeds.
             if (checkBox != null && !checkBox.IsKeyboardFocusWithin)
