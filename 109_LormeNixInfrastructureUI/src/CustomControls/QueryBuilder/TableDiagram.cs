@@ -57,8 +57,7 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
             base.OnPropertyChanged(e);
             if (e.Property == ItemCollectionProperty)
             {
-                // ItemCollection is enumerated without a null check, so setting it to null throws
-                // here.
+                // A null ItemCollection adds no tables.
                 AddChildrenTables();
               
             }
@@ -99,6 +98,10 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
 
             IQueryObject item;
             int i = 1;
+            if (ItemCollection == null)
+            {
+                return;
+            }
             foreach (var businessObject in ItemCollection)
             {
                 item = businessObject as IQueryObject;
@@ -270,13 +273,13 @@ namespace LormeNix.Infrastructure.UI.CustomControls.QueryBuilder
                             pathlLine.StrokeThickness = 3.0;
                             LineGeometry lineGeometry = new LineGeometry();
                             // The start point is the related table's left edge, offset vertically
-                            // by the row position of the parent property.
-                            lineGeometry.StartPoint = new Point(GetLeft(table), GetTop(table) + table.GetLocation(itemReladtionship.ParentQueryProperty.Name));
+                            // by the row position of the child property.
+                            lineGeometry.StartPoint = new Point(GetLeft(table), GetTop(table) + table.GetLocation(itemReladtionship.ChildQueryProperty.Name));
                             TableDecorator tableChild = tableAdd;
                             if (tableChild != null)
                             {
                                 double left = GetLeft(tableChild);
-                                double top = GetTop(tableChild) + tableChild.GetLocation(itemReladtionship.ChildQueryProperty.Name);
+                                double top = GetTop(tableChild) + tableChild.GetLocation(itemReladtionship.ParentQueryProperty.Name);
                                 lineGeometry.EndPoint = new Point(left, top);
                                 pathlLine.Data = lineGeometry;
                                 this.Children.Add(pathlLine);
