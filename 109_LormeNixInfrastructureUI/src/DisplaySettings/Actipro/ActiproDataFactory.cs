@@ -6,6 +6,7 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings.Actipro
 	using System;
 	using System.ComponentModel;
 	using System.Linq;
+	using System.Runtime.CompilerServices;
 
 	/// <summary>
 	/// This class provides the data for the grid control
@@ -13,6 +14,8 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings.Actipro
 	public class ActiproDataFactory<T> : IDataFactory where T : ActiproPropertyModel
 	{
 		private IDisplaySettings _displaySettings;
+
+		private readonly ConditionalWeakTable<INotifyPropertyChanged, List<PropertyChangedEventHandler>> _refreshHandlers = new ConditionalWeakTable<INotifyPropertyChanged, List<PropertyChangedEventHandler>>();
 
 		public IDisplaySettings DisplaySettings 
 		{	get { return _displaySettings; }
@@ -33,6 +36,20 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings.Actipro
 				foreach (object dataObject in request.DataObjects) // for every object in the dataobject collection
 				{
 					var targetNotifyChange = dataObject as INotifyPropertyChanged;
+					var handlers = new List<PropertyChangedEventHandler>();
+					if (targetNotifyChange != null)
+					{
+						List<PropertyChangedEventHandler> oldHandlers;
+						if (_refreshHandlers.TryGetValue(targetNotifyChange, out oldHandlers))
+						{
+							foreach (var oldHandler in oldHandlers)
+							{
+								targetNotifyChange.PropertyChanged -= oldHandler;
+							}
+							_refreshHandlers.Remove(targetNotifyChange);
+						}
+						_refreshHandlers.Add(targetNotifyChange, handlers);
+					}
 					var properties = GetProperties(dataObject); // Get a list of all the properties of the object.
 					var categories = new Dictionary<string, int>();
 					int sortOrder;
@@ -50,13 +67,15 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings.Actipro
 						{
 							// The lambda captures p, so each handler refreshes only its own model
 							// when the matching property name changes.
-							targetNotifyChange.PropertyChanged += (sender, arg) => // refresh the property model when its property changes to allow correct update of property grid.
+							PropertyChangedEventHandler handler = (sender, arg) => // refresh the property model when its property changes to allow correct update of property grid.
 							{
 								if (arg.PropertyName == p.Name)
 								{
 									p.Refresh(PropertyRefreshReason.Value);
 								}
 							};
+							targetNotifyChange.PropertyChanged += handler;
+							handlers.Add(handler);
 						}
 
 						list.Add(p);
