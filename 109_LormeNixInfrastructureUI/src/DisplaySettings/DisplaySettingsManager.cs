@@ -520,6 +520,7 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
                 }
 
                 // Register this instance as the component's type description provider
+                TypeDescriptor.RemoveProvider(this, this._component);
                 TypeDescriptor.AddProvider(this, this._component);
             }
 
@@ -578,12 +579,18 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
             /// <returns>Boolean</returns>
             private bool IsExpandiblePropertyWithSubstring(PropertyDescriptor pd, string substring)
             {
+                return this.IsExpandiblePropertyWithSubstring(pd, substring, this.GetPropertyOwner(pd));
+            }
+
+            private bool IsExpandiblePropertyWithSubstring(PropertyDescriptor pd, string substring, object owner)
+            {
                 // Recurses through converter-exposed nested properties, so a match at any depth
                 // keeps the top-level property visible.
                 var typeConverter = pd.Converter;
                 if (typeConverter != null)
                 {
-                    var innerProperties = typeConverter.GetProperties(null, pd.ComponentType, new Attribute[] { new BrowsableAttribute(true) });
+                    var value = pd.GetValue(owner);
+                    var innerProperties = typeConverter.GetProperties(null, value, new Attribute[] { new BrowsableAttribute(true) });
 
                     if (innerProperties != null)
                     {
@@ -596,7 +603,7 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
                         }
                         foreach (PropertyDescriptor pd2 in innerProperties)
                         {
-                            if (IsExpandiblePropertyWithSubstring(pd2, substring))
+                            if (IsExpandiblePropertyWithSubstring(pd2, substring, value))
                             {
                                 return true;
                             }
