@@ -210,9 +210,9 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
                                 {
                                     if (_stringToEnumTable.TryGetValue(str.Trim(), out result)) // have to trim here because ',' may not eliminate the surrounding whitespace
                                     {
-                                        // Values are added, not OR-ed, so naming the same flag
-                                        // twice, e.g. "A, A" with A = 2, gives 4.
-                                        flags += Convert.ToUInt64(result);
+                                        // Values are OR-ed, so naming the same flag
+                                        // twice, e.g. "A, A" with A = 2, gives 2.
+                                        flags |= Convert.ToUInt64(result);
                                         continue;
                                     }
                                     // Any unknown part abandons the whole string and defers to the
