@@ -318,8 +318,8 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
         public override bool CanResetValue(object component)
         {
             var attr = GetAttribute<DefaultValueAttribute>();
-            // Throws when the default value is null, because Equals is called on attr.Value.
-            return (attr != null) && !attr.Value.Equals(GetValue(component));
+            // A null default value compares equal only to a null value.
+            return (attr != null) && !Equals(attr.Value, GetValue(component));
         }
 
         public override object GetValue(object component)
