@@ -113,7 +113,7 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
         {
             // Equality and hash code follow the inner converter, so the wrapper compares equal to
             // it.
-            return _innerConverter.Equals(obj);
+            return ReferenceEquals(this, obj) || _innerConverter.Equals(obj);
         }
 
         public override bool GetCreateInstanceSupported(ITypeDescriptorContext context)
