@@ -95,6 +95,7 @@ namespace LormeNix.Infrastructure.UI.DisplaySettings
 		/// </summary>
 		public override bool Equals(object obj)
 		{
+			if (ReferenceEquals(this, obj)) { return true; }
 			return _originalEditor.Equals(obj);
 		}
 
