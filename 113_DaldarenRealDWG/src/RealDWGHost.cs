@@ -423,7 +423,14 @@ namespace Daldaren.RealDWG
 								{
 									reference.ColorIndex = record.Color;
 								}
-								ms.AppendEntity(reference);
+								if (blockComponent)
+								{
+									newBlock.AppendEntity(reference);
+								}
+								else
+								{
+									ms.AppendEntity(reference);
+								}
 								tr.AddNewlyCreatedDBObject(reference, true);
 							}
 							break;
@@ -432,6 +439,7 @@ namespace Daldaren.RealDWG
 							circle.Center = new Point3d(record.FirstSeg[0].X, record.FirstSeg[0].Y, 0);
 							circle.Normal = new Autodesk.AutoCAD.Geometry.Vector3d(0, 0, 1);
 							circle.Radius = record.Height;
+							AppendEntity(circle, record, tr, ms);
 							break;
 						case AutoCADEntityType.Picture:
 							AddImage(record, tr, ms);
@@ -440,6 +448,7 @@ namespace Daldaren.RealDWG
 							break;
 					}
 				}
+				tr.Commit();
 			}
 			string fileExt = fileName.Substring(fileName.LastIndexOf('.') + 1);
 			bool isDwgFile = fileExt.ToLower().Contains("dwg");
@@ -519,8 +528,8 @@ namespace Daldaren.RealDWG
 			try
 			{
 				Database acCurDb = HostApplicationServices.WorkingDatabase;
-				// The image is added in its own transaction, and this transaction is never
-				// committed. Errors are swallowed, so a bad image never stops the save.
+				// The image is added in its own transaction, which is committed once the image
+				// is added. Errors are swallowed, so a bad image never stops the save.
 				using (Transaction acTrans = acCurDb.TransactionManager.StartTransaction())
 				{
 					String imgPath = rec.FirstValue;
@@ -575,6 +584,7 @@ namespace Daldaren.RealDWG
 
 					ms.AppendEntity(rImage);
 					acTrans.AddNewlyCreatedDBObject(rImage, true);
+					acTrans.Commit();
 				}
 			}
 			catch (Exception)
@@ -1039,7 +1049,7 @@ namespace Daldaren.RealDWG
 		#region Methods
 		ACLinetype GetEntityLineType(Transaction tr, ObjectId linetypeId)
 		{
-			ObjectId layerLinetypeId = this.db.ByLayerLinetype;
+			ObjectId layerLinetypeId = linetypeId.Database.ByLayerLinetype;
 			// An entity on the ByLayer linetype is marked as following its layer, and its dash
 			// pattern is not read.
 			if (linetypeId == layerLinetypeId)
@@ -1343,11 +1353,12 @@ namespace Daldaren.RealDWG
 			int lineSegmentCount = polyline.Closed ? polyline.NumberOfVertices : polyline.NumberOfVertices - 1;
 			for (int i = 0; i < lineSegmentCount; i++)
 			{
-				LineSegment2d segment = polyline.GetLineSegment2dAt(i);
-				float x1Coord = UnitsConverter.ConvertDistanceToInternal(segment.StartPoint.X);
-				float y1Coord = UnitsConverter.ConvertDistanceToInternal(segment.StartPoint.Y);
-				float x2Coord = UnitsConverter.ConvertDistanceToInternal(segment.EndPoint.X);
-				float y2Coord = UnitsConverter.ConvertDistanceToInternal(segment.EndPoint.Y);
+				Point2d segmentStart = polyline.GetPoint2dAt(i);
+				Point2d segmentEnd = polyline.GetPoint2dAt((i + 1) % polyline.NumberOfVertices);
+				float x1Coord = UnitsConverter.ConvertDistanceToInternal(segmentStart.X);
+				float y1Coord = UnitsConverter.ConvertDistanceToInternal(segmentStart.Y);
+				float x2Coord = UnitsConverter.ConvertDistanceToInternal(segmentEnd.X);
+				float y2Coord = UnitsConverter.ConvertDistanceToInternal(segmentEnd.Y);
 				yield return new DXFLineRecord(x1Coord, y1Coord, x2Coord, y2Coord, xRefLayerName + polyline.Layer, polyline.ColorIndex, lineType, GetLineWeight(polyline.LineWeight));
 			}
 		}
@@ -1407,6 +1418,7 @@ namespace Daldaren.RealDWG
 				// "xrefname|". The previous prefix is saved here so that nested references restore
 				// the outer prefix when they finish.
 				string previousXRefLayerAppending = xRefLayerName;
+				RealDWGHost anotherHost = null;
 
 				if (btr.IsFromExternalReference)
 				{
@@ -1440,7 +1452,7 @@ namespace Daldaren.RealDWG
 						xRefLayerName = xrefInfo.Name.Substring(0, xrefInfo.Name.Length - xrefInfo.Extension.Length) + "|";
 						// A separate host opens the external reference drawing, and its entities
 						// are read from that database's model space.
-						RealDWGHost anotherHost = new RealDWGHost(blockFileName);
+						anotherHost = new RealDWGHost(blockFileName);
 
 						transaction = anotherHost.db.TransactionManager.StartTransaction();
 
@@ -1513,6 +1525,13 @@ namespace Daldaren.RealDWG
 					}
 				}
 				transaction.Dispose();
+				if (anotherHost != null)
+				{
+					Database xrefDb = anotherHost.db;
+					anotherHost.Close();
+					xrefDb.Dispose();
+					HostApplicationServices.WorkingDatabase = db;
+				}
 
 				// The prefix is restored only if enumeration runs to the end. If a caller stops
 				// iterating early, the prefix stays set.

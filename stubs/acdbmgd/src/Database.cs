@@ -23,6 +23,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		internal ObjectId(DBObject target) { Target = target; }
 		internal DBObject Target { get; }
 		public bool IsNull { get { return Target == null; } }
+		public Database Database { get { return Target == null ? null : Target.Database; } }
 		public static bool operator ==(ObjectId a, ObjectId b) { return ReferenceEquals(a.Target, b.Target); }
 		public static bool operator !=(ObjectId a, ObjectId b) { return !(a == b); }
 		public override bool Equals(object obj) { return obj is ObjectId && this == (ObjectId)obj; }
@@ -41,6 +42,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 	public class DBObject : IDisposable
 	{
 		public ObjectId ObjectId { get; internal set; }
+		public Database Database { get; internal set; }
 		public bool IsWriteEnabled { get; internal set; }
 		public void UpgradeOpen() { IsWriteEnabled = true; }
 		public void Dispose() { }
@@ -114,6 +116,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			if (string.IsNullOrEmpty(record.Name) || Has(record.Name))
 				throw new AcException(ErrorStatus.NotImplementedYet, "Duplicate or empty record name.");
 			records.Add(record);
+			record.Database = Database;
 			return record.Register();
 		}
 
@@ -157,10 +160,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		public Database(bool buildDefaultDrawing, bool noDocument)
 		{
 			TransactionManager = new TransactionManager();
-			LayerTableId = new LayerTable().Register();
-			BlockTableId = new BlockTable().Register();
-			TextStyleTableId = new TextStyleTable().Register();
-			LinetypeTable linetypes = new LinetypeTable();
+			LayerTableId = new LayerTable { Database = this }.Register();
+			BlockTableId = new BlockTable { Database = this }.Register();
+			TextStyleTableId = new TextStyleTable { Database = this }.Register();
+			LinetypeTable linetypes = new LinetypeTable { Database = this };
 			LinetypeTableId = linetypes.Register();
 			if (buildDefaultDrawing)
 			{
