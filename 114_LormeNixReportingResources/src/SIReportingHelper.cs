@@ -74,7 +74,9 @@ namespace LormeNix.Reporting.Resources
 			}
 
 			// Deal with the assembly/type name
-			string[] nameParts = assemblyQualifiedTypeName.Split(',');
+			int typeNameEnd = assemblyQualifiedTypeName.LastIndexOf(']') + 1;
+			string[] nameParts = assemblyQualifiedTypeName.Substring(typeNameEnd).Split(',');
+			nameParts[0] = assemblyQualifiedTypeName.Substring(0, typeNameEnd) + nameParts[0];
 			if (nameParts.Length >= 2)
 			{
 				string si_AssemblyName;
@@ -155,6 +157,10 @@ namespace LormeNix.Reporting.Resources
 				{
 					case '[':
 					{
+						if (bracketCount > 0)
+						{
+							nestedTypeName.Append(currentCharacter);
+						}
 						bracketCount++;
 						break;
 					}
@@ -173,6 +179,10 @@ namespace LormeNix.Reporting.Resources
 							}
 
 							nestedTypeName.Clear();
+						}
+						else if (bracketCount > 0)
+						{
+							nestedTypeName.Append(currentCharacter);
 						}
 						break;
 					}
