@@ -1171,9 +1171,9 @@ namespace LormeNix.Reporting.DesignerModel.ComparisonEngine
                     // style is always inserted and the loop exits before the error below is added.
                     if (((DesignStyle)item).IsPreset)
                     {
-                        ((DesignStyle)item).Name =
-                            GenerateUniqueName(((DesignStyle)item).Name, target.Report.LocalStyles.ContainsKey);
-                        target.Report.LocalStyles.InsertStyle(target.ValueIndex, (DesignStyle)item);
+                        newStyle.Name =
+                            GenerateUniqueName(newStyle.Name, target.Report.LocalStyles.ContainsKey);
+                        target.Report.LocalStyles.InsertStyle(target.ValueIndex, newStyle);
                         target.Report.OnPropertyChanged("LocalStyles");
                         SelectableItem = target.Report;
                         break;
