@@ -239,9 +239,9 @@ namespace LormeNix.Reporting.DesignerModel.ComparisonEngine
             // the CLR type name.
             if(!(node is BaseDesignItem item))
             {
-                // Throws when the node is null, which happens when Item did not resolve from the
-                // path.
-                return node.GetType().Name;
+                // Yields null when the node is null, which happens when Item did not resolve from
+                // the path.
+                return node?.GetType().Name;
             }
 
             return item.ObjectTypeText;
