@@ -105,12 +105,12 @@ namespace LormeNix.Reporting.DesignerModel.ComparisonEngine
         {
             if(rhs != null)
             {
-                // Each category must already be in the shared dictionary; categories that were
-                // null or whitespace were never added, so a lookup throws KeyNotFoundException.
-                int result = this._categoryPriorities[this._category] - rhs._categoryPriorities[rhs._category];
+                // Categories that were null or whitespace were never added to the shared dictionary,
+                // so the property's own category priority is used for them.
+                int result = this.GetSharedCategoryPriority() - rhs.GetSharedCategoryPriority();
                 if(result == 0)
                 {
-                    result = this._category.CompareTo(rhs._category);
+                    result = string.Compare(this._category, rhs._category);
                     if(result == 0)
                     {
                         result = this._priority - rhs._priority;
@@ -289,6 +289,13 @@ namespace LormeNix.Reporting.DesignerModel.ComparisonEngine
                 // The path is computed only for mergeable properties and stays null otherwise.
                 this._path = this._property.GetPath(out this._pathRoot);
             }
+        }
+
+        private int GetSharedCategoryPriority()
+        {
+            if(!string.IsNullOrWhiteSpace(this._category) && this._categoryPriorities.TryGetValue(this._category, out int priority))
+                return priority;
+            return this._property.GetCategoryPriority();
         }
 
         private static bool IsObservableItemPopulated(object value)
