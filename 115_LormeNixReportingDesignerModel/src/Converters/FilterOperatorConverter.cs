@@ -14,11 +14,11 @@ namespace LormeNix.Reporting.DesignerModel.Converters
     {
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            // Reports that conversion to FilterOperatorEnum is possible. ConvertTo has no branch
+            // Reports that conversion to FilterOperatorEnum is not possible. ConvertTo has no branch
             // for that type and passes such requests to the base StringConverter.
             if (destinationType == typeof(FilterOperatorEnum))
             {
-                return true;
+                return false;
             }
             return base.CanConvertTo(context, destinationType);
         }
