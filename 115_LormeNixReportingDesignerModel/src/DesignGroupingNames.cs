@@ -41,7 +41,7 @@ namespace LormeNix.Reporting.DesignerModel
 				if (designGroupingElem.HasAttribute("Name"))
 				{
 					string name = designGroupingElem.GetAttribute("Name");
-					if (!Contains(name) && !reservedNames.Contains(name))
+					if (!string.IsNullOrEmpty(name) && !Contains(name) && !reservedNames.Contains(name))
 					{
 						requiresRenaming = false;
 						reservedNames.Add(name);
