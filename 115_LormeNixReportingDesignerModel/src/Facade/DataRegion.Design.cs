@@ -111,13 +111,14 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         public DesignExpression NoRows
         {
             get { return _noRows; }
-            // Swaps only the wrapper. _rdlDataRegion.NoRowsMessage keeps its old node, while ToXml
-            // and search use the new wrapper.
+            // Swaps the wrapper and points _rdlDataRegion.NoRowsMessage at the new wrapper's node,
+            // so the engine, ToXml and search all use the same expression.
             set
             {
                 if (_noRows != value)
                 {
                     _noRows = value;
+                    _rdlDataRegion.NoRowsMessage = value == null ? null : value.Link as Expression;
                     OnPropertyChanged("NoRows");
                 }
             }
