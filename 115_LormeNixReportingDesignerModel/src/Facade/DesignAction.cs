@@ -159,17 +159,17 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             {
                 rValue = ReportingResourceHelper.GetResourceString("DesignerModel_DesignAction_None");
             }
-            else if (this._hyperlink != null)
+            else if (this._hyperlink != null && this._hyperlink.IsPopulated)
             {
                 rValue = string.Format(ReportingResourceHelper.GetResourceString("DesignerModel_DesignAction_Hyperlink"), this._hyperlink.Expression);
             }
-            else if (this._designDrillthrough != null)
+            else if (this._designDrillthrough != null && this._designDrillthrough.IsPopulated)
             {
                 // The drillthrough is summarised by its report name, while the hyperlink and
                 // bookmark are summarised by their expression text.
                 rValue = string.Format(ReportingResourceHelper.GetResourceString("DesignerModel_DesignAction_DrillThrough"), this._designDrillthrough.ReportName);
             }
-            else if (this._bookmarkLink != null)
+            else if (this._bookmarkLink != null && this._bookmarkLink.IsPopulated)
             {
                 rValue = string.Format(ReportingResourceHelper.GetResourceString("DesignerModel_DesignAction_BookmarkLink"), this._bookmarkLink.Expression);
             }
