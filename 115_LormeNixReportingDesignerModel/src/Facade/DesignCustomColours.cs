@@ -54,11 +54,24 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             set
             {
                 // Only a different instance raises a change notice; the RDL expression object is
-                // not swapped along with it.
+                // swapped along with it, so DesignTimeColor reads the new expression.
                 if (this._colourExpression != value)
                 {
+                    if (this._colourExpression != null)
+                    {
+                        this._colourExpression.PropertyChanged -= this.ColourExpressionPropertyChanged;
+                    }
+
                     this._colourExpression = value;
+                    this._rdlCustomColour.ColourExpression = value == null ? null : value.Link as rtc.Expression;
+
+                    if (this._colourExpression != null)
+                    {
+                        this._colourExpression.PropertyChanged += this.ColourExpressionPropertyChanged;
+                    }
+
                     this.OnPropertyChanged("ColourExpression");
+                    this.OnPropertyChanged("DesignTimeColor");
                 }
             }
         }
