@@ -59,7 +59,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             MC.CustomProperty customProperty = new MC.CustomProperty(this.CreateRDLExpression(MC.ExpressionType.String, name),
                                    this.CreateRDLExpression(MC.ExpressionType.Variant));
             _rdlCustomProperties.Add(customProperty);
-            DesignCustomProperty designCustomProperty = new DesignCustomProperty(this.DesignParent, customProperty, false);
+            DesignCustomProperty designCustomProperty = new DesignCustomProperty(this.DesignParent, customProperty, this.DesignParent is DesignCustomReportItem);
             _designCustomProperties.Add(designCustomProperty);
 
             return designCustomProperty;
