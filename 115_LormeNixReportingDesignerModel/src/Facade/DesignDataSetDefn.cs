@@ -499,9 +499,9 @@ namespace LormeNix.Reporting.DesignerModel.Facade {
             List<DesignProperty> properties = base.GetComparisonProperties(beingExpanded);
 
             // The DataProvider value decides which query properties take part in a comparison.
-            // This line reads DataSourceDefn and ConnectionProperties without null checks, unlike
-            // BuildDataSetDescriptor and UpdateStatus.
-            if (_query.DataSourceDefn.ConnectionProperties.DataProvider == "LormeNix") {
+            // A missing DataSourceDefn or ConnectionProperties is treated as an external
+            // provider, as in BuildDataSetDescriptor and UpdateStatus.
+            if (_query.DataSourceDefn?.ConnectionProperties?.DataProvider == "LormeNix") {
                 // We don't want to compare CommandText or Timeout for internal DataSetDefns...this applies to the RDL DS
                 RemoveProperty(properties, "CommandText", typeof(DesignExpression));
                 RemoveProperty(properties, "Timeout", typeof(int));
