@@ -40,7 +40,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         /// Index of the first item whose DataProvider is "LormeNix", or -1 when none; recomputed on
         /// every collection change.
         /// </summary>
-        private int _contextProviderIndex;
+        private int _contextProviderIndex = -1;
         /// <summary>
         /// Fallback returned by ContextController when no item qualifies, so callers never receive
         /// null.
@@ -121,8 +121,8 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         {
             get
             {
-                // The field is only set inside OnCollectionChanged, so a collection built with no
-                // items leaves it at zero; reading here then indexes an empty list.
+                // The field starts at -1 and is only recomputed inside OnCollectionChanged, so a
+                // collection built with no items returns the dummy controller.
                 if (_contextProviderIndex != -1)
                 {
                     return this[_contextProviderIndex];
