@@ -86,9 +86,16 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             { 
                 return _rdlDefaultValue.ValueSourceType;
             }
-            // Unlike the embedded list setters this raises no PropertyChanged, so bindings do not
+            // Like the embedded list setters this raises PropertyChanged, so bindings
             // see the change.
-            set { _rdlDefaultValue.ValueSourceType = value;}
+            set
+            {
+                if (_rdlDefaultValue.ValueSourceType != value)
+                {
+                    _rdlDefaultValue.ValueSourceType = value;
+                    OnPropertyChanged("ValueSourceType");
+                }
+            }
         }
 
         [Comparable(ExpansionMode.NotVisible)]
