@@ -100,6 +100,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 if (_visibility != value)
                 {
                     _visibility = value;
+                    _rdlDetails.Visibility = value == null ? null : value.Link as ReportEngine.Core.Visibility;
                     OnPropertyChanged("Visibility");
                 }
             }
