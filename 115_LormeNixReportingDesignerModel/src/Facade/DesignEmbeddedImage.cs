@@ -61,9 +61,9 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 if (_rdlEmbeddedImage.MIMEType != value)
                 {
                     _rdlEmbeddedImage.MIMEType = value;
-                    // The event name differs in case from the property name, so bindings to
-                    // MIMEType do not see this notification.
-                    base.OnPropertyChanged("MimeType");
+                    // The event name matches the property name, so bindings to
+                    // MIMEType see this notification.
+                    base.OnPropertyChanged("MIMEType");
                 }
             }
         }
