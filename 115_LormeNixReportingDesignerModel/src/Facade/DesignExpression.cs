@@ -371,9 +371,9 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         {
             var newExpression = (DesignExpression)base.Clone();
             // The expression type is copied explicitly; without this line the clone could lose its
-            // type. The enum data type is reset to null by this call, so a cloned enumeration
-            // expression has no EnumerationTypeInfo.
-            newExpression.UpdateExpressionType(this._expressionType);
+            // type. The enum data type is carried over by this call as well, so a cloned enumeration
+            // expression keeps its EnumerationTypeInfo.
+            newExpression.UpdateExpressionType(this._expressionType, this._enumDatatype);
 
             return newExpression;
         }
