@@ -138,9 +138,9 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 if (_rdlField.TypeName != value)
                 {
                     _rdlField.TypeName = value;
-                    // Raises "TypeName", not the property's own name "TypeNameText"; listeners
-                    // keyed on the property name will not match.
-                    OnPropertyChanged("TypeName");
+                    // Raises the property's own name "TypeNameText", so listeners keyed on the
+                    // property name match.
+                    OnPropertyChanged("TypeNameText");
                 }
             }
         }
