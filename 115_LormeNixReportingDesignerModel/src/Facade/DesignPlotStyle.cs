@@ -193,12 +193,12 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 		internal override bool IsPopulated
 		{
 			// This must agree with the conditions in ToXml. AtZero counts as unset, and
-			// PieChartFixedSize is not checked, so a plot style that differs only in that flag
-			// counts as empty and ToXml writes nothing for it.
+			// PieChartFixedSize counts only when it is true.
 			get => 
 				_dataLabel.IsPopulated || 
 				_chartItemStyle.IsPopulated ||
 				PieChartZero != ReportEngine.PieChartZeroPositionEnum.AtZero ||
+				PieChartFixedSize ||
 				_spaceBefore.IsPopulated || _spaceAfter.IsPopulated ||
 				_interSeriesGap.IsPopulated || _interCategoryGap.IsPopulated;
 		}
