@@ -58,6 +58,8 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 				if (_rdlQuery.DataSourceName != value)
 				{
 					_rdlQuery.DataSourceName = value;
+					_commandDescriptor = null;
+					_descriptorLoadAttempted = false;
 					OnPropertyChanged("DataSourceName");
 					// DataSourceDefn is looked up from DataSourceName, so a name change also
 					// changes it.
@@ -107,6 +109,8 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 				if (_CommandText != value)
 				{
 					_CommandText = value;
+					_commandDescriptor = null;
+					_descriptorLoadAttempted = false;
 					OnPropertyChanged("CommandText");
 				}
 			}
@@ -143,11 +147,10 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 		{
 			get {
 				// The flag makes the lookup run at most once, even when nothing matches, so a null
-				// result is cached too. A later change to CommandText or the data source does not
-				// reset it.
+				// result is cached too. Setting CommandText or DataSourceName resets it.
 				if (_commandDescriptor == null && !_descriptorLoadAttempted)
 				{
-					if (DataSourceDefn.CommandDescriptors != null)
+					if (DataSourceDefn?.CommandDescriptors != null)
 					{
 						string commandText = this.CommandText.Expression;
 						// The loop does not stop on a match, so with duplicate names the last
