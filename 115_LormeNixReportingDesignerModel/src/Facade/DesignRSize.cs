@@ -399,7 +399,10 @@ namespace LormeNix.Reporting.DesignerModel.Facade
             }
 
             _rdlRSize.Update(updatedSize);
+            _displayOriginal = RSize.ConvertSizeToLocalFormat(_rdlRSize.Original);
             this.OnPropertyChanged("Original");
+            this.OnNonDesignPropertyChanged(nameof(DisplayOriginal));
+            this.OnNonDesignPropertyChanged(nameof(LayoutValue));
         }
 
         public override string ToString()
