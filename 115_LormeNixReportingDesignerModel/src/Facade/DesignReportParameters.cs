@@ -70,9 +70,9 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         public DesignReportParameter CreateParameter(string name)
         {
             ReportParameter reportParameter = CreateRDLReportParameter(name);
-            // The new parameter is parented to DesignParent, not to this collection, and is not
+            // The new parameter is parented to this collection, and is not
             // added; callers must pass it to AddParameter or InsertParameter.
-            return new DesignReportParameter(DesignParent, reportParameter);
+            return new DesignReportParameter(this, reportParameter);
         }
         /// <summary>
         /// Add a new parameter to the collection
