@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Security;
 using System.Xml;
 
 using LormeNix.Reporting.DesignerModel.Attributes;
@@ -55,8 +56,8 @@ namespace LormeNix.Reporting.DesignerModel.Facade
         }
 
         /// <summary>
-        /// Builds a standalone item whose XML holds only the given name. The name goes into an
-        /// attribute through string.Format, so characters that are special in XML are not escaped.
+        /// Builds a standalone item whose XML holds only the given name. The name is escaped for
+        /// XML and goes into an attribute through string.Format.
         /// </summary>
         public DesignReportSettingDefinition(string name)
             : base(
@@ -65,7 +66,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                     null,
                     null,
                     ObservableItem.CreateRDLFragment(
-                        string.Format(CultureInfo.InvariantCulture, _emptySharedSettingFormat, name))))
+                        string.Format(CultureInfo.InvariantCulture, _emptySharedSettingFormat, SecurityElement.Escape(name)))))
         {
             _rdlReportSettingDefinition = this.Link as ReportSettingDefinition;
             if (_rdlReportSettingDefinition != null)
@@ -722,13 +723,6 @@ namespace LormeNix.Reporting.DesignerModel.Facade
                 defaultValue: false);
             RdlPersistenceHelper.Serialize(writer, "EmbeddedSelectFromValuesName", this.EmbeddedSelectFromValuesName);
 
-            // HideIfControllingSettingIsSet was already serialized above, and this call serializes
-            // it a second time.
-            RdlPersistenceHelper.Serialize(
-                writer,
-                "HideIfControllingSettingIsSet",
-                this.HideIfControllingSettingIsSet,
-                defaultValue: false);
             RdlPersistenceHelper.Serialize(
                 writer,
                 "UseDefaultIfHidden",
