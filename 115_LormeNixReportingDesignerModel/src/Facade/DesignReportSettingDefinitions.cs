@@ -201,10 +201,9 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 
       public void InsertSetting(int index, DesignReportSettingDefinition setting)
       {
-         // Clamps into [0, Count - 1]. On an empty dictionary Count - 1 is -1, so the Max with 0
-         // gives 0. An index equal to Count becomes Count - 1, so a setting lands before the
-         // current last one rather than after it.
-         index = Math.Max(Math.Min(index, Count - 1), 0);
+         // Clamps into [0, Count]. On an empty dictionary this gives 0. An index equal to Count
+         // places the setting after the current last one.
+         index = Math.Max(Math.Min(index, Count), 0);
 
          if (setting != null && !ContainsValue(setting) && !string.IsNullOrEmpty(setting.Name))
          {
