@@ -603,10 +603,10 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 		[LormeNix.Reporting.DesignerModel.Attributes.Expandable(LormeNix.Reporting.DesignerModel.Attributes.ExpansionMode.NotVisible)]
 		public IList<DesignExpression> BorderSettings {
 			get {
-				// The list is built once, on first access, from the border wrappers current at
-				// that time. Its order is style, colour, width, each as Default, Top, Bottom,
-				// Left, Right. For example, index 5 is the colour Default and index 10 is the
-				// width Default, out of 15 entries.
+				// The list is built on first access, and again after a border wrapper is replaced,
+				// from the border wrappers current at that time. Its order is style, colour, width,
+				// each as Default, Top, Bottom, Left, Right. For example, index 5 is the colour
+				// Default and index 10 is the width Default, out of 15 entries.
 				if (_borderSettings == null) {
 					_borderSettings = new List<DesignExpression>(){
 						_BorderStyle.Default,
@@ -814,6 +814,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 		{
 			//update our localised variable, RDL link value & property grid
 			_BorderStyle = newBorderStyle;
+			_borderSettings = null;
 			// The wrapper and the RDL style's border are replaced together so that ToXml and the
 			// RDL model stay in step. If the new wrapper's Link is not a StyleBorderStyle, the
 			// `as` cast sets the RDL border to null.
@@ -825,6 +826,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 		{
 			//update our localised variable, RDL link value & property grid
 			_BorderColor = newBorderColour;
+			_borderSettings = null;
 			_rdlStyle.BorderColor = newBorderColour.Link as StyleBorderColor;
 			OnPropertyChanged("BorderColor");
 		}
@@ -833,6 +835,7 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 		{
 			//update our localised variable, RDL link value & property grid
 			_BorderWidth = newBorderWidth;
+			_borderSettings = null;
 			_rdlStyle.BorderWidth = newBorderWidth.Link as StyleBorderWidth;
 			OnPropertyChanged("BorderWidth");
 		}
