@@ -274,9 +274,9 @@ namespace LormeNix.Reporting.DesignerModel.Facade
 				if (_rdlSubtotal.Position != value)
 				{
 					_rdlSubtotal.Position = value;
-					// The name passed here has a leading underscore, unlike the other change
+					// The name passed here matches the property name, like the other change
 					// notices in this class.
-					OnPropertyChanged("_Position");
+					OnPropertyChanged("Position");
 				}
 			}
 		}
