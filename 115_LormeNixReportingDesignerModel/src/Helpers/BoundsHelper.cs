@@ -269,12 +269,13 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         {
             double modifiedDelta = initialDelta;
             bool pointOutOfBounds = false;
+            int moveSign = Math.Sign(initialDelta);
 
             Point newTopLeft = logicalTopEdge.GetPointAtDistance(initialDelta);
 
             if (!_parentBounds.Contains(newTopLeft))
             {
-                modifiedDelta = CalculateMinimumDistanceToParentEdge(logicalTopEdge);
+                modifiedDelta = CalculateMinimumDistanceToParentEdge(new Line(logicalTopEdge.Origin, logicalTopEdge.Delta.X * moveSign, logicalTopEdge.Delta.Y * moveSign)) * moveSign;
                 pointOutOfBounds = true;
             }
 
@@ -284,7 +285,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
 
             if (!_parentBounds.Contains(newTopRight))
             {
-                modifiedDelta = CalculateMinimumDistanceToParentEdge(logicalBottomEdge);
+                modifiedDelta = CalculateMinimumDistanceToParentEdge(new Line(logicalBottomEdge.Origin, logicalBottomEdge.Delta.X * moveSign, logicalBottomEdge.Delta.Y * moveSign)) * moveSign;
                 pointOutOfBounds = true;
             }
 
@@ -309,7 +310,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         }
 
         /// <summary>
-        /// Returns the signed distance along the edge to its nearest crossing with any of the
+        /// Returns the distance ahead along the edge to its nearest crossing with any of the
         /// parent's four sides. It returns the diagonal if none of them cross.
         /// </summary>
         double CalculateMinimumDistanceToParentEdge(Line targetEdge)
@@ -333,9 +334,9 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
         {
             if (targetEdge.TryCalcIntersectionParam(parentEdge, out double distanceFromOrigin))
             {
-                // Closeness is compared by absolute value, but the signed value is kept so
-                // ClipDelta can check the direction.
-                if (Math.Abs(distanceFromOrigin) < Math.Abs(minDistance))
+                // Only crossings ahead of the origin count, since ClipDelta points the edge in
+                // the direction of the move.
+                if (distanceFromOrigin >= 0 && distanceFromOrigin < Math.Abs(minDistance))
                 {
                     minDistance = distanceFromOrigin;
                 }
