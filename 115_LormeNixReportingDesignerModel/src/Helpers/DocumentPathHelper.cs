@@ -226,15 +226,16 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 string[] docPathParts = SplitDocumentPath(sourceDocumentPath);
 
                 // the trailing part of the source path, starting with the source parent name
-                int docIndex = docPathParts.Length - 1;
-                // The search scans backward, so the last occurrence of the parent's final segment
-                // wins. Only that one segment is compared, not the whole parent path.
-                for (; docIndex >= 0; docIndex--)
+                int docIndex = sourcePathParts.Length - 1;
+                // The search scans forward from the parent's depth, so the first occurrence of the
+                // parent's final segment at or below that depth wins. Only that one segment is
+                // compared, not the whole parent path.
+                for (; docIndex < docPathParts.Length; docIndex++)
                 {
                     if(docPathParts[docIndex] == sourcePathParts[sourcePathParts.Length - 1])
                         break;
                 }
-                if(docIndex >= 0)
+                if(docIndex < docPathParts.Length)
                 {
                     // The index steps past the matched parent segment, so only the part below the
                     // parent is copied. For example, source "Report.A.B.X" with parent
