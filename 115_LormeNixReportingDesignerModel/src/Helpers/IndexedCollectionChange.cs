@@ -76,8 +76,8 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                     var parentNode = collection.DocumentParent;
 
                     BaseDesignItem parentDesignItem = null;
-                    // The loop never moves on to a further parent, so it ends only when
-                    // DocumentParent is null or a BaseDesignItem.
+                    // The loop moves up through PathNodeParent until it reaches a
+                    // BaseDesignItem or runs out of parents.
                     while (parentNode != null)
                     {
                         parentDesignItem = parentNode as BaseDesignItem;
@@ -85,6 +85,8 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                         {
                             break;
                         }
+
+                        parentNode = parentNode.PathNodeParent;
                     }
 
                     // If deserialisation does not yield an IDocumentPathNode, nothing is inserted.
@@ -150,7 +152,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                     // move therefore becomes a delete plus an insert.
                     if (Contains(original, updatedStep, index + 1))
                     {
-                        changes.Add(CollectionChangeItem.CreateDeletionItem(offset, index, originalStep, serializedOriginals[index]));
+                        changes.Add(CollectionChangeItem.CreateDeletionItem(index, offset, originalStep, serializedOriginals[index]));
                         index++;
                     }
                     else
@@ -165,7 +167,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                     var removed = original[index];
 
                     // For these trailing deletions the index and offset arguments are passed in
-                    // the opposite order to the deletion at line 768.
+                    // the same order as the deletion in the loop above.
                     changes.Add(CollectionChangeItem.CreateDeletionItem(index, offset, removed, serializedOriginals[index]));
                     ++index;
                 }
