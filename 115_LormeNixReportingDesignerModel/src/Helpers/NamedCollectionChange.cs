@@ -99,18 +99,16 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                     oldIndex ++;
                 }
 
-                // Updated names already in the original list were moved, not inserted. They still
-                // become the anchor for the items that follow them.
+                // Updated names already in the original list were moved. They were recorded as
+                // deleted above, so they are inserted here again. They also become the anchor for
+                // the items that follow them.
                 while (newIndex < update.Count)
                 {
                     IDocumentPathNode updateItem = update[ newIndex ];
                     string updateItemName = updateItem.DocumentNodeName;
 
-                    if (!oldNameSet.Contains( updateItemName ))
-                    {
-                        changes.Add( CollectionChangeItem.CreateInsertionChange(
-                            redoLastInsertedItemID, updateItem ) );
-                    }
+                    changes.Add( CollectionChangeItem.CreateInsertionChange(
+                        redoLastInsertedItemID, updateItem ) );
                     redoLastInsertedItemID = updateItemName;
                     newIndex ++;
                 }
@@ -169,8 +167,8 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 IDocumentNamedCollection collection = node as IDocumentNamedCollection;
                 List<VisualDesignItem> added = new List<VisualDesignItem>( _collectionChanges.Count );
 
-                // Undo runs the records in recorded order and redo runs them in reverse. A record
-                // anchored on a name can then find that name already in place.
+                // Undo and redo both run the records in recorded order. A record anchored on a
+                // name can then find that name already in place.
                 if (isUndo)
                 {
                     foreach (CollectionChangeItem item in _collectionChanges)
@@ -180,7 +178,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 }
                 else
                 {
-                    for (int i = _collectionChanges.Count - 1; i >= 0; i --)
+                    for (int i = 0; i < _collectionChanges.Count; i ++)
                     {
                         _collectionChanges[ i ].Apply( false, report, collection, added );
                     }
