@@ -208,9 +208,9 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 return true;
             }
 
-            // The key is passed to Contains already case-folded, and that is harmless because
-            // Contains folds it again.
-            if (_names.TryGetValue( key, out NamedTypeT _) && !this.Contains( key2 ))
+            // The new name is passed to Contains as given, because Contains folds it for this
+            // namespace and linked namespaces apply their own case rules.
+            if (_names.TryGetValue( key, out NamedTypeT _) && !this.Contains( newName ))
             {
                 return true;
             }
