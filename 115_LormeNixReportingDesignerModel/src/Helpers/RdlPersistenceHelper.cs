@@ -50,7 +50,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
                 string namespaceURI = PrefixToNamespaceURI(ns);
                 if (string.IsNullOrEmpty(namespaceURI))
                 {
-                    writer.WriteStartElement(ns, localName);
+                    writer.WriteStartElement(localName, ns);
                 }
                 else
                 {
