@@ -172,11 +172,16 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
          public void ProcessChanges()
          {
             // Only the outermost context flushes, so nested contexts fold into one undo action.
-            // Flushing here does not clear _changes, so the same sources are measured again when
-            // the outermost context is disposed.
+            // A change that cannot merge clears _changes here, so the same sources are not
+            // measured again when the outermost context is disposed. A mergeable change keeps
+            // them, and the flush on dispose merges the rest of the change into this action.
             if (_nestingLevel == 1)
             {
                _parent.FlushChanges();
+               if (_parent._changeMergeTimeout == MinMergeTimeout)
+               {
+                  _parent._changes.Clear();
+               }
             }
          }
 
@@ -382,6 +387,8 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
       {
          _redoActions.Clear();
          _undoActions.Clear();
+         OnPropertyChanged(nameof(NextUndoAction));
+         OnPropertyChanged(nameof(NextRedoAction));
       }
 
       /// <summary>
@@ -1003,7 +1010,7 @@ namespace LormeNix.Reporting.DesignerModel.Helpers
             VisualDesignItem visualParent = firstItem.DesignParent as VisualDesignItem;
 
             // Work out if this operation is replacing a row or column cell being wrapped
-            isCellReplacement = (items.Count == 1) && (firstItem as LayoutDesignItem).IsArrangedByParent;
+            isCellReplacement = (items.Count == 1) && ((firstItem as LayoutDesignItem)?.IsArrangedByParent == true);
 
             string wrappingPanelRdlFormat;
             // The fragment is built only for the four supported panel types and when the first
