@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
 using System.ComponentModel;
+using System.Security;
 using System.Text;
 using System.Xml;
 
@@ -947,8 +948,8 @@ namespace LormeNix.Reporting.DesignerModel.Layout
         private void RecalculateLayout(bool useLayoutSizes)
         {
             // Extent updates are deferred while the children move, so the canvas is not
-            // recalculated after every single assignment. The early return below leaves the flag
-            // set.
+            // recalculated after every single assignment. The early return below clears the flag
+            // too.
             DeferCanvasExtentsUpdates = true;
 
             var drawHelper = new ChartDrawingHelper(this);
@@ -969,7 +970,10 @@ namespace LormeNix.Reporting.DesignerModel.Layout
 
             // Exit out if the design chart is too small to draw
             if (cw < 1 || ch < 1)
+            {
+                DeferCanvasExtentsUpdates = false;
                 return;
+            }
 
             // Gather required supporting information
             var preferedHeight_Title = Math.Max(_title.MaximumSize.Height, 10d);
@@ -1407,9 +1411,9 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                             groupingName = report.DesignGroupingNames.GenerateVirtualName(defaultCategoryName, new HashSet<string>());
                         }
 
-                        // The X expression is inserted into the XML text unescaped. An expression
-                        // containing markup characters would change the structure of the fragment.
-                        var sg = String.Format(sgTemplate, groupingName, xVal.Value.Expression);
+                        // The X expression is escaped before it is inserted into the XML text, so
+                        // markup characters do not change the structure of the fragment.
+                        var sg = String.Format(sgTemplate, groupingName, SecurityElement.Escape(xVal.Value.Expression));
 
                         var dynamicCategories = new DesignDynamicCategories(this, new DynamicCategories(GetOwnerReport(), Link, ObservableItem.CreateRDLFragment(sg)));
 
@@ -1444,6 +1448,8 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                         "                              <DataValues>\r\n" +
                         "                                 <DataValue>\r\n" +
                         "                                    <Value>{0}</Value>\r\n" +
+                        "                                 </DataValue>\r\n" +
+                        "                                 <DataValue>\r\n" +
                         "                                    <Value>{1}</Value>\r\n" +
                         "                                 </DataValue>\r\n" +
                         "                              </DataValues>\r\n" +
