@@ -217,14 +217,16 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                                     byte[] outputRender = null;
                                     // Sizes are truncated to whole pixels. For example, a 120.7 x
                                     // 40.2 area gives a 120 x 40 bitmap.
-                                    System.Drawing.Bitmap imageRender = new System.Drawing.Bitmap((int)constrainedRect.Width, (int)constrainedRect.Height);
-                                    cri.DrawDesignerImage(imageRender);
-                                    using (var memStream = new MemoryStream())
+                                    using (System.Drawing.Bitmap imageRender = new System.Drawing.Bitmap((int)constrainedRect.Width, (int)constrainedRect.Height))
                                     {
-                                        // The bitmap is passed on as BMP bytes, and the image
-                                        // command is placed in the constrained, padded rectangle.
-                                        imageRender.Save(memStream, ImageFormat.Bmp);
-                                        outputRender = memStream.ToArray();
+                                        cri.DrawDesignerImage(imageRender);
+                                        using (var memStream = new MemoryStream())
+                                        {
+                                            // The bitmap is passed on as BMP bytes, and the image
+                                            // command is placed in the constrained, padded rectangle.
+                                            imageRender.Save(memStream, ImageFormat.Bmp);
+                                            outputRender = memStream.ToArray();
+                                        }
                                     }
                                     if (outputRender != null)
                                     {
@@ -744,8 +746,9 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                 }
                 _propertyDescriptions = descriptors;
             }
-            catch
+            catch (Exception e)
             {
+                System.Diagnostics.Trace.WriteLine(e);
             }
             finally
             {
