@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 
@@ -1179,7 +1180,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                 double height = Height.Points + ResolvedStyle.PaddingBottom + ResolvedStyle.PaddingTop;
                 // Writes the result back as a points string with two decimals, such as 25.00pt,
                 // replacing the original unit.
-                Height.Original = string.Format("{0:0.00}pt", height);
+                Height.Original = string.Format(CultureInfo.InvariantCulture, "{0:0.00}pt", height);
             }
         }
 
