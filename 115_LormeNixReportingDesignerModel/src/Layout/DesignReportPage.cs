@@ -746,24 +746,24 @@ namespace LormeNix.Reporting.DesignerModel.Layout
       {
          List<DesignProperty> list = base.GetComparisonProperties(beingExpanded);
 
-         // A fixed margin whose dynamic expression is constant only mirrors that expression, so it
-         // is left out of the comparison to avoid a second difference for the same change.
-         if (_dynamicLeftMargin.IsConstantExpression())
+         // A fixed margin whose dynamic expression is a valid constant only mirrors that expression,
+         // so it is left out of the comparison to avoid a second difference for the same change.
+         if (_dynamicLeftMargin.IsValidExpression && _dynamicLeftMargin.IsConstantExpression())
          {
             ObservableItem.RemoveProperty(list, "LeftPageMargin", typeof(DesignRSize));
          }
 
-         if (_dynamicRightMargin.IsConstantExpression())
+         if (_dynamicRightMargin.IsValidExpression && _dynamicRightMargin.IsConstantExpression())
          {
             ObservableItem.RemoveProperty(list, "RightPageMargin", typeof(DesignRSize));
          }
 
-         if (_dynamicTopMargin.IsConstantExpression())
+         if (_dynamicTopMargin.IsValidExpression && _dynamicTopMargin.IsConstantExpression())
          {
             ObservableItem.RemoveProperty(list, "TopPageMargin", typeof(DesignRSize));
          }
 
-         if (_dynamicBottomMargin.IsConstantExpression())
+         if (_dynamicBottomMargin.IsValidExpression && _dynamicBottomMargin.IsConstantExpression())
          {
             ObservableItem.RemoveProperty(list, "BottomPageMargin", typeof(DesignRSize));
          }
