@@ -183,6 +183,9 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                     writtenPages.Add(p.Name);
                 }
             }
+            // A null entry keeps the set non-empty when the deleted page is the only one, so it is
+            // still written in full rather than being taken for the add-page context.
+            if (writtenPages.Count < 1) writtenPages.Add(null);
             return writtenPages;
         }
 
