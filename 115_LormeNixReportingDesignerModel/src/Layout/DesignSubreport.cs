@@ -292,10 +292,10 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                         _subReportDefinition = subReportBlock;
                         if (subReportBlock != null)
                         {
-                            // Here the item's own name is updated, not ReportName, even though
+                            // Here ReportName is updated to match the linked block, and
                             // "ReportName" is raised below. When the lookup fails, the definition
                             // becomes null while the id stays set.
-                            _rdlSubreport.Name.Nm = subReportBlock.Name;
+                            _rdlSubreport.ReportName = subReportBlock.Name;
                             Source = SubreportSourceEnum.BlockInstance;
                         }
                     }
@@ -305,7 +305,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                         _subReportDefinition = subReportDef;
                         if (subReportDef != null)
                         {
-                            _rdlSubreport.Name.Nm = subReportDef.Name;
+                            _rdlSubreport.ReportName = subReportDef.Name;
                             Source = SubreportSourceEnum.Database;
                         }
                     }
