@@ -307,18 +307,19 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             if (myColumnIndex < designTable.Columns.Count)
             {
                 double extentX = 0;
+                int span = Math.Min(ColumnSpan, designTable.Columns.Count - myColumnIndex);
                 // This sums LayoutValue widths over the columns the cell spans.
-                for (int i = 0; i < ColumnSpan; i++)
+                for (int i = 0; i < span; i++)
                 {
                     extentX += designTable.Columns[myColumnIndex + i].Width.LayoutValue;
                 }
-                if (extentX < minExtentX)
+                if (extentX < offsetX + minExtentX)
                 {
                     // The missing width is split evenly over the spanned columns. For example,
                     // with a span of 2, widths 30 and 40, and 100 required, each column grows by
                     // 15.
-                    double moreWidth = (minExtentX - extentX) / ColumnSpan;
-                    for (int i = 0; i < ColumnSpan; i++)
+                    double moreWidth = (offsetX + minExtentX - extentX) / span;
+                    for (int i = 0; i < span; i++)
                     {
                         designTable.Columns[myColumnIndex + i].CanvasWidth += moreWidth;
                     }
@@ -327,10 +328,10 @@ namespace LormeNix.Reporting.DesignerModel.Layout
             }
 
             // Only the row height is compared, because all cells in a row share it. The vertical
-            // offset is not added to the required height.
-            if (designRow.CanvasHeight < minExtentY)
+            // offset is added to the required height.
+            if (designRow.CanvasHeight < offsetY + minExtentY)
             {
-                designRow.CanvasHeight = minExtentY;
+                designRow.CanvasHeight = offsetY + minExtentY;
                 layoutChanged = true;
             }
 
