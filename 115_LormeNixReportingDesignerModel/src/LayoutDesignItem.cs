@@ -91,10 +91,9 @@ namespace LormeNix.Reporting.DesignerModel
             DesignReport designReport = GetDesignReport();
             if (designReport != null)
             {
-                // IsInstanceOfType is given the Type object returned by GetType(), not this item,
-                // so it tests whether System.Type derives from DesignDataRegion. The result is
-                // therefore always false in the constructor. The Name setter passes this instead.
-                bool canHaveDataRegionName = typeof(DesignDataRegion).IsInstanceOfType(GetType());
+                // IsInstanceOfType is given this item, so data regions use the data region name
+                // rule, as in the Name setter.
+                bool canHaveDataRegionName = typeof(DesignDataRegion).IsInstanceOfType(this);
                 if (designReport.DesignItemNames.ContainsName(Name, canHaveDataRegionName))
                 {
                     // A clashing name has its trailing digits stripped so that a fresh number can
@@ -1582,9 +1581,9 @@ namespace LormeNix.Reporting.DesignerModel
 
             // Test the validity of the delta
             double currentHeight = CanvasHeight;
-            // newHeight is built from the raw delta, while revisedDelta comes from the bounds
-            // helper. The minimum and maximum tests therefore use the requested value.
-            double newHeight = currentHeight + delta;
+            // newHeight is built from revisedDelta, which comes from the bounds helper. The
+            // minimum and maximum tests therefore use the adjusted value.
+            double newHeight = currentHeight + revisedDelta;
             if (delta < 0)
             {
                 // Prevent shrinking beyond minimum height required to fit all children.
