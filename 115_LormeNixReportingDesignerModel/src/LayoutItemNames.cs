@@ -135,7 +135,7 @@ namespace LormeNix.Reporting.DesignerModel
         {
             if (AreNameRestrictionsSuspended)
             {
-                return false;
+                return true;
             }
 
             if (_names.TryGetValue(name, out LayoutDesignItem layoutItem))
