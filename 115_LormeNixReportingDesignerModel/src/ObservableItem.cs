@@ -1686,8 +1686,7 @@ namespace LormeNix.Reporting.DesignerModel
          </ActivePreviewValues>";
          XmlNode node = CreateRDLFragment (tempXml);
 
-         // Unlike CreateRDLValidValues, ValueField is not blanked here, so the new object keeps
-         // the placeholder value field.
+         // As in CreateRDLValidValues, the placeholder fields are blanked once the object is built.
          return new ActivePreviewValues (GetOwnerReport(), GetRDLLink(), node)
          {
             ValuesSourceType = ValueSourceType.None,
@@ -1695,6 +1694,7 @@ namespace LormeNix.Reporting.DesignerModel
             {
                DataSetName = string.Empty,
                LabelField = string.Empty,
+               ValueField = string.Empty
             }
          };
       }
