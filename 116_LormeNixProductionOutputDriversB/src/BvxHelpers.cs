@@ -775,6 +775,7 @@ namespace LormeNix.Production.Output.Drivers.BVX
             Int32 breakPointOne = 16 / 4 + 1;
             Int32 breakPointFour = 17;
             Int32 breakPointTwo = 11;
+            Int32 breakPointThree = 23;
             // The starting values of -1 ensure the first point always differs from "the previous
             // one" for non-negative coordinates, so it is always emitted.
             Single checkLastXPoint = -1; //outside value for comparison
@@ -782,11 +783,11 @@ namespace LormeNix.Production.Output.Drivers.BVX
 
             // The outline is traced as four quarter arcs of radius "radius", centred on the
             // corners of the inner rectangle (±x, ±y). Theta advances by pi/10, so five steps make
-            // a quarter turn. At i = 5 and i = 17 the x offset flips sign, and at i = 11 the y
-            // offset flips; on those passes theta does not advance. Each flip moves the next point
+            // a quarter turn. At i = 5 and i = 17 the x offset flips sign, and at i = 11 and i = 23
+            // the y offset flips; on those passes theta does not advance. Each flip moves the next point
             // to the opposite corner centre at the same angle, which draws the straight edge
-            // between two arcs. Over 24 passes theta advances 21 times.
-            for (Int32 i = 0; i < 24; i++)
+            // between two arcs. Over 25 passes theta advances 21 times.
+            for (Int32 i = 0; i < 25; i++)
             {
                 Single xPt = feature.Width / 2 + (radius * (float)Math.Cos(theta) + x);
                 Single yPt = feature.Height / 2 + (radius * (float)Math.Sin(theta) + y);
@@ -812,7 +813,7 @@ namespace LormeNix.Production.Output.Drivers.BVX
                 {
                     x = x * -1; //negate x to go in opposite direction
                 }
-                else if (i == breakPointTwo)
+                else if ((i == breakPointTwo) || (i == breakPointThree))
                 {
                     y = y * -1; //negate Y to go in opposite direction
                 }
