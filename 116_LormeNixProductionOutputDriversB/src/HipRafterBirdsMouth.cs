@@ -47,7 +47,7 @@ namespace LormeNix.Production.Output.Drivers.BVX
                 element.Add(
                     new XAttribute("FrameId", ReferenceSide.ToString()),
                     new XAttribute("Position", RidgeOrientation.ToString().Equals("Left") ? "Start" : "End"),
-                    new XAttribute("Direction", RidgeOrientation.ToString()),
+                    new XAttribute("Direction", Orientation.ToString()),
                     new XAttribute("RoofPitch", Bevel),
                     new XAttribute("Angle", Angle),
                     new XAttribute("X", LengthMeas),
