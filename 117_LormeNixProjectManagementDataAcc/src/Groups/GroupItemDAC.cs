@@ -207,8 +207,8 @@ namespace LormeNix.ProjectManagement.DataAccess.Groups
 				}
 
 				// Seal items come back as SealGroupItem with their reference number and item name.
-				// Only the values passed to that constructor are set, so the quantity, project
-				// order, association and model id read above are not carried over.
+				// The quantity, project order, association and model id read above are not taken
+				// by that constructor, so they are assigned after construction.
 				if (groupType == GroupType.SealGroup)
 				{
 					//SealGroup
@@ -219,6 +219,10 @@ namespace LormeNix.ProjectManagement.DataAccess.Groups
 					                                                dataReader.GetString("ItemName"),
 					                                                itemOrder,
 					                                                timeStamp);
+					sealGroupItem.Quantity = quantity;
+					sealGroupItem.ProjectGroupItemOrder = projectGroupItemOrder;
+					sealGroupItem.AssociatedGroupItemDbId = associatedGroupItemDatabaseId;
+					sealGroupItem.ModelEntitiesId = modelEntityId;
 	                
 					return sealGroupItem;
 				}
