@@ -83,7 +83,6 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
             IsSelected,
             ProductName,
 				SystemSelectionListsID,
-            [TransactionsID],
             ItemOrder
          )
          OUTPUT INSERTED.RecordVersion
@@ -96,7 +95,6 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
             @p_IsSelected,
             @p_ProductName,
 				@p_SystemSelectionListsID,
-            @p_TransactionsID,
             @p_ItemOrder
          )";
 
@@ -128,7 +126,6 @@ namespace LormeNix.ProjectManagement.DataAccess.InquiriesQuotesOrders
             DACHelper.AddCommandParameter(dbCommand, "@p_ProductName", DbType.String, entity.ProductName);
             DACHelper.AddCommandParameter(dbCommand, "@p_ItemOrder", DbType.Int32, entity.ItemOrder);
             DACHelper.AddCommandParameter(dbCommand, "@p_SystemSelectionListsID", DbType.Guid, entity.SystemSelectionListItemId);
-            DACHelper.AddCommandParameter(dbCommand, "@p_TransactionsID", DbType.Guid, entity.OrderTransactionsId);
         }
 
         /// <summary>
