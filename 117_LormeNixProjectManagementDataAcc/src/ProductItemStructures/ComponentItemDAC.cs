@@ -1411,8 +1411,8 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
 									reader.GetEnum<ComponentPieceType>("ComponentPieceType"),
 									reader.GetInt16("PointOrder"),
 									point,
-									reader.GetBoolean("TurboLeftFg") == false ? 1 : 0,
-									reader.GetBoolean("TurboRightFg") == false ? 1 : 0,
+									reader.GetBoolean("TurboLeftFg") ? 1 : 0,
+									reader.GetBoolean("TurboRightFg") ? 1 : 0,
 									reader.GetByte("VerticesFirstEnd")
 									);
 
