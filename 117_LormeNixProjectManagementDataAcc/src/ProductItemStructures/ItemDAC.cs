@@ -32,7 +32,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
       /// </summary>
       private string GetItemsByTransactionsIdToCalcUnitsStoredProc = "[LormeNix].[Get_ItemsToCalculateUnitsByTransactionsId]";
       private string GetItemsByStructuresIdToCalcUnitsStoredProc = "[LormeNix].[Get_ItemsToCalculateUnitsByStructureId]";
-      private const string GetItemTypeStoredProc = "EXEC [LormeNix].[Get_ItemType] @ItemsID";
+      private const string GetItemTypeStoredProc = "EXEC @ItemType = [LormeNix].[Get_ItemType] @ItemsID";
       private string GetLaborCostSchemeIdByItemNameAndStructureId = "[LormeNix].[Get_LaborCostSchemeIdByItemNameAndStructuresId]";
       private string GetItemsIdByNameAndStructureIdSql = "[LormeNix].[Get_ItemsIdByNameAndStructuresId]";
       private string GetItemForiegnkeysByItems_IdSql = "[LormeNix].[Get_ItemForiegnkeysByItems_Id]";
@@ -269,8 +269,8 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
                // Setup the Output parameter
                DbParameter outputParameter = DACHelper.AddCommandParameter(itemCommand, "@ItemType", DbType.Byte);
                // The item type comes from the procedure's RETURN value, not a result set, so the
-               // parameter is bound as ReturnValue.
-               outputParameter.Direction = ParameterDirection.ReturnValue;
+               // batch assigns it to @ItemType, which is bound as an output parameter.
+               outputParameter.Direction = ParameterDirection.Output;
 
                ExecuteNonQuery(database, itemCommand);
 
