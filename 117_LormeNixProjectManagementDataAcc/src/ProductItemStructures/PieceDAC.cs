@@ -114,9 +114,9 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
                 dbCommand = DACHelper.CreateCommand(db, sqlStatement, true);
                 FillInsertCommandParams(ref db, ref dbCommand, entities, entityParentInfoCollection);
 
-                // This reader is consumed by the using block below. dbCommand is then reassigned
-                // for the points insert, so only the second command is disposed in the finally
-                // block.
+                // This reader is consumed by the using block below. dbCommand is then disposed and
+                // reassigned for the points insert, and the finally block disposes the second
+                // command.
                 var reader = ExecuteReader(db, dbCommand);
                 SqlBinary lastRecordVersion = null;
                 var entityDictionary = entities.ToDictionary(piece => piece.Id);
@@ -152,6 +152,7 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
                 // procedure returns. Pieces whose row came back with a null RecordVersion or an
                 // unknown PiecesID keep their old DatabaseId.
                 sqlStatement = InsertNonComponentMemberPiecesStoredProc;
+                dbCommand.Dispose();
                 dbCommand = DACHelper.CreateCommand(db, sqlStatement, true);
                 // Only pieces carrying a NonComponentMember contribute rows. When none do, the
                 // table is empty and the procedure is still called with zero rows.
