@@ -1039,12 +1039,12 @@ namespace LormeNix.ProjectManagement.DataAccess.ProductItemStructures
       }
 
       /// <summary>
-      /// True for a null list or exactly one property. An empty, non-null list gives false, so the
-      /// StructureName fallback is then wrapped in Concat.
+      /// True for a null or empty list or exactly one property. A null or empty list uses the
+      /// StructureName fallback, which is not wrapped in Concat.
       /// </summary>
       private static bool OnlyOneJobNamePropertyUsed(JobNameConfiguration category)
       {
-         return category.JobNameProperties == null || category.JobNameProperties.Count == 1;
+         return category.JobNameProperties == null || category.JobNameProperties.Count <= 1;
       }
 
       /// <summary>
