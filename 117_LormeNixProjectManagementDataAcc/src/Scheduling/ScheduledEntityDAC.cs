@@ -642,15 +642,16 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                         while (dataReader.Read())
                         {
                             // The last row returned wins. The method returns 0 when no row comes
-                            // back, and also when any exception is raised, because the catch below
-                            // discards it.
+                            // back.
                             trackingPointsId = dataReader.GetInt64("TrackingPointDetails_Id");
                         }
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ExceptionHelper.Instance.ProcessException(ex);
+                throw;
             }
             return trackingPointsId;
         }
@@ -746,7 +747,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                             Object attributeValue = dataReader.GetValue(userConfiguredColumn);
                             var queryManagerBC = ManagerBCMapper.Instance.GetManagerBC<QueryManagerBC, Query>();
                             var convertedAttributValue = queryManagerBC.ConvertMetadataValue(businessObjectMetaData.Key, businessObjectMetaData.Value, attributeValue);
-                            SchedulingAttributesInfo schedulingQueryAttributesInfo = new SchedulingAttributesInfo(businessObjectMetaData.Key, businessObjectMetaData.Value, convertedAttributValue?.ToString(), scheduledEntity.OwnerDbId, default(BusinessObjectType), sortOrder);
+                            SchedulingAttributesInfo schedulingQueryAttributesInfo = new SchedulingAttributesInfo(businessObjectMetaData.Key, businessObjectMetaData.Value, convertedAttributValue?.ToString(), scheduledEntity.OwnerDbId, scheduledEntity.OwnerType, sortOrder);
                             scheduledEntity.AttributesInfoList.Add(schedulingQueryAttributesInfo);
                             userConfiguredColumn++;
                             sortOrder++;
@@ -929,7 +930,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                             bool isOTArchived = dataReader.GetBoolean("IsOTArchived");
                             bool isOTPurged = dataReader.GetBoolean("IsOTPurged");
                             bool isOTHistory = dataReader.GetBoolean("IsOTHistory");
-                            if (!isOTArchived && !isOTPurged && !isOTHistory)
+                            if (!isOTArchived && !isOTPurged && isOTHistory)
                             {
                                 // Only rows that pass the check above reach the result, so the
                                 // list can be shorter than the set of uncompleted entities on the
