@@ -300,10 +300,9 @@ namespace LormeNix.ProjectManagement.DataAccess.Scheduling
                 if (scheduleUnit.OwnerDbId == 0)
                 {
                     // FirstOrDefault on an empty lookup group yields null, so a new unit with no
-                    // matching parent info fails on the next line with a null reference, not with
-                    // the ArgumentNullException below.
+                    // matching parent info fails with the ArgumentNullException below.
                     EntityParentInfo info = entityParentInfoLookup[scheduleUnit.Id].FirstOrDefault();
-                    if (entityParentInfoLookup != null && info.ParentDbId != null)
+                    if (info != null && info.ParentDbId != null)
                     {
                         // The owner type is overwritten together with the owner database id, so a
                         // new unit always carries the type mapped from its parent's CLR type,
