@@ -361,7 +361,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
             }
 
             // The third set holds services. The service name fills the name slot, and Sets_ID is
-            // read as a required value, unlike in the two sets before it.
+            // read as an optional value, as in the two sets before it.
             dataReader.NextResult();
 
             while (dataReader.Read())
@@ -376,7 +376,7 @@ namespace LormeNix.ProjectManagement.DataAccess.Sorting
                                                 dataReader.GetString("ServiceName"),
                                                 dataReader.GetInt64("Projects_ID"),
                                                 dataReader.GetInt64("Structures_ID"),
-                                                dataReader.GetInt64("Sets_ID"),
+                                                dataReader.GetNullableInt64("Sets_ID"),
                                                 null,
                                                 dataReader.GetInt64("Owner_Id"));
                 sortInfoData.Add(sortInfo);
