@@ -331,9 +331,9 @@ namespace LormeNix.ProjectManagement.DataAccess.TrackingPoints
                     DACHelper.AddCommandParameter(cmd, "@PersonnelId", DbType.Guid, personnelId);
                     using (TypedDataReader reader = new TypedDataReader(this.ExecuteReader(db, cmd)))
                     {
-                        // Read() is not checked, so an unknown personnel id leaves the reader with
-                        // no current row before the reads below run.
-                        reader.Read();
+                        // An unknown personnel id leaves the reader with no current row, so null
+                        // is returned before the reads below run.
+                        if (!reader.Read()) return null;
                         userName = reader.GetString("FirstName") + " " + reader.GetString("LastName");
                         // A null suffix is left out, so there is no trailing space. For example,
                         // "Ann" and "Lee" with suffix "Jr" gives "Ann Lee Jr".
@@ -1237,8 +1237,8 @@ namespace LormeNix.ProjectManagement.DataAccess.TrackingPoints
                 _ = db.AddInParameter(cmd, "@TriggerItemType", DbType.Byte, triggerItemType);
                 _ = db.AddInParameter(cmd, "@TriggerItemName", DbType.String, triggerItemName);
                 _ = db.AddInParameter(cmd, "@Message", DbType.String, message);
-                // The reader returned here is never read or disposed.
-                _ = this.ExecuteReader(db, cmd);
+                // The reader returned here is never read, only disposed.
+                this.ExecuteReader(db, cmd).Dispose();
             }
         }
 
