@@ -47,7 +47,7 @@ namespace LormeNix.Libraries.DataAccess
          SELECT 
          [TrussLibraryFieldsId],
          [ContextType],
-         [PropertyNameType],
+         [PropertyName],
          [PropertyDataType],
          [IsActive],
          [IsUserDefined],
