@@ -57,7 +57,7 @@ namespace LormeNix.Libraries.DataAccess
         /// </summary>
         private static readonly string GetValueSqlQuery = string.Format("SELECT * FROM Common.TrussLibraryValues WHERE ComponentFilesID = {0} AND TrussLibraryFieldsID = {1}", ComponentFilesIdParam, TrussLibraryFieldsIdParam);
 
-        private static readonly string GetTrussSqlQuery = string.Format("SELECT * FROM Common.TrussLibraryValues WHERE ComponentFilesID = {0}", ComponentFilesIdParam);
+        private static readonly string GetTrussSqlQuery = string.Format("SELECT * FROM Common.TrussLibraryValues WHERE ComponentFilesID = {0} AND BlocksID = {1}", ComponentFilesIdParam, BlocksIdParam);
         #endregion
 
         #region Constructor
@@ -112,12 +112,14 @@ namespace LormeNix.Libraries.DataAccess
             IList<TrussLibraryValue> result = null;
             Database db = DatabaseFactoryWrapper.CreateDatabase(context);
 
-            // Uses the plain SQL query filtered only by ComponentFilesID, so the command has just
-            // the one parameter.
+            // Uses the plain SQL query filtered by ComponentFilesID and BlocksID, so the command has
+            // those two parameters.
             using (DbCommand cmd = DACHelper.CreateCommand(db, GetTrussSqlQuery, isStoredProc: false))
             {
                 AddComponentIDParam(cmd);
                 SetComponentIdParam(db, cmd, componentFileID);
+                AddBlockIDParam(cmd);
+                SetBlockIdParam(db, cmd, blocksID);
 
                 using (TypedDataReader reader = new TypedDataReader(DACHelper.ExecuteReader(context, db, cmd), isStoredProc: false))
                 {
