@@ -61,7 +61,7 @@ namespace SuiteUpdate {
                         try {
                             fileToUpdate.IsReadOnly = false;
                         }
-                        catch (ArgumentException ex) {
+                        catch (Exception ex) when (ex is ArgumentException || ex is UnauthorizedAccessException || ex is IOException) {
                             Log.WriteLn("Failed to make " + fileToUpdate.FullName + " writeable. " + ex.Message);
                         }
 
@@ -134,8 +134,14 @@ namespace SuiteUpdate {
                 using (SqlCommand cmd = new SqlCommand("SELECT AreBlobVersionsCurrent FROM Common.DBVersion")) {
                     cmd.CommandType = System.Data.CommandType.Text;
                     cmd.Connection = conn;
-                    conn.Open();
-                    blobsAreCurrent = (Boolean)cmd.ExecuteScalar();
+                    try {
+                        conn.Open();
+                        blobsAreCurrent = (Boolean)cmd.ExecuteScalar();
+                    }
+                    catch (SqlException ex) {
+                        Log.WriteLn("Unable to read the blob versions from the database. " + ex.Message);
+                        return true;
+                    }
                 }
             }
             return !blobsAreCurrent;
@@ -307,7 +313,11 @@ namespace SuiteUpdate {
                 processRunningInInstance = true;
                 processName = "Transfer Center";
             }
-            foreach (Process process in System.Diagnostics.Process.GetProcesses()) {
+            foreach (Process tcProcess in transferCenterProcesses) {
+                tcProcess.Dispose();
+            }
+            Process[] allProcesses = System.Diagnostics.Process.GetProcesses();
+            foreach (Process process in allProcesses) {
                 try {
                     // MainModule throws for processes it cannot access, such as system or
                     // other-bitness processes. The empty catch skips those.
@@ -317,7 +327,7 @@ namespace SuiteUpdate {
                     // A trailing backslash is added so a folder prefix does not match a sibling
                     // such as "App2". The messenger service host and the packager itself are
                     // allowed to run.
-                    if (!modFileName.Contains("LormeNix.Integration.MessengerService.SvcHost") && !internalName.Contains("SuiteUpdatePackager.exe") && directoryName.StartsWith(this.FolderPath.EndsWith(@"\") ? this.FolderPath : this.FolderPath + @"\", StringComparison.InvariantCultureIgnoreCase)) {
+                    if (!modFileName.Contains("LormeNix.Integration.MessengerService.SvcHost") && !internalName.Contains("SuiteUpdatePackager.exe") && (directoryName + @"\").StartsWith(this.FolderPath.EndsWith(@"\") ? this.FolderPath : this.FolderPath + @"\", StringComparison.InvariantCultureIgnoreCase)) {
                         Log.WriteLn(string.Format("There is a process running from this folder and is not valid for a update. {0}", modFileName));
                         processRunningInInstance = true;
                         processName = process.ProcessName;
@@ -326,6 +336,9 @@ namespace SuiteUpdate {
 
                 }
                 catch { }
+            }
+            foreach (Process p in allProcesses) {
+                p.Dispose();
             }
 
             return processRunningInInstance;
