@@ -38,7 +38,7 @@ namespace SuiteUpdate
                     Log.WriteLn("Handling Argument: " + arg);
 
                     //the Character "/" is a valid switch as is "-", so if the passed in argument doesn't start with either of those then it can be ignored
-                    if (arg[0] == '/' || arg[0] == '-')
+                    if (arg.Length > 0 && (arg[0] == '/' || arg[0] == '-'))
                     {
                         //get just the option itself, everything after the slash (or dash), and make it uppercase for easier comparison
                         string upperArg = arg.Substring(1).ToUpperInvariant();
