@@ -38,6 +38,8 @@ namespace SuiteUpdate
         /// </summary>
         private bool messengerServiceIsInstalled = false; 
 
+        private readonly Font selectedCellFont = new Font("Segoe", 8F);
+
         /// <summary>
         /// InitializeComponent runs only in the other constructor, so this form has no controls.
         /// </summary>
@@ -68,8 +70,10 @@ namespace SuiteUpdate
 
             versionOfUpdate.Text = UpdateHelper.GetSuiteFinalVersion();
 
-            Bitmap bitmap = new Bitmap(SuiteUpdate.Properties.Resources.App);
-            this.Icon = Icon.FromHandle(bitmap.GetHicon());
+            using (Bitmap bitmap = new Bitmap(SuiteUpdate.Properties.Resources.App))
+            {
+                this.Icon = Icon.FromHandle(bitmap.GetHicon());
+            }
 
             updateIcon.Image = SuiteUpdate.Properties.Resources.App;
 
@@ -423,7 +427,7 @@ namespace SuiteUpdate
                 cell.Style = new DataGridViewCellStyle
                 {
                     BackColor = Color.White,
-                    Font = new Font("Segoe", 8F),
+                    Font = selectedCellFont,
                     ForeColor = SystemColors.WindowText,
                     SelectionBackColor = Color.LightBlue,
                     SelectionForeColor = SystemColors.HighlightText
