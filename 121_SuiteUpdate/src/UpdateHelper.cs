@@ -152,12 +152,10 @@ namespace SuiteUpdate
             Log.WriteLn("** FindExistingInstalls **");
             ArrayList directoryArrayList = new ArrayList();
 
-            RegistryKey rk = Registry.LocalMachine.OpenSubKey(_registryKeyLocation, false);
-            var folderArray = rk.GetSubKeyNames();
-            foreach (string folderName in folderArray)
+            using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(_registryKeyLocation, false))
+            foreach (string folderName in rk.GetSubKeyNames())
+            using (RegistryKey folderKey = rk.OpenSubKey(folderName, false))
             {
-                RegistryKey folderKey = rk.OpenSubKey(folderName, false);
-
                 object productGUIDValue = folderKey.GetValue("ProductGuid");
 
                 if (productGUIDValue != null)
@@ -349,8 +347,7 @@ namespace SuiteUpdate
             string databaseScriptsFile = Path.Combine(TempPath, @"UpdateDatabaseScripts.dat");
             if (File.Exists(programPath) && File.Exists(databaseScriptsFile))
                 {
-                Process p = new Process();
-
+                using (Process p = new Process())
                 try
                 {
                     p.StartInfo.FileName = programPath;
@@ -387,8 +384,7 @@ namespace SuiteUpdate
             string programPath = Path.Combine(instanceToUpdate, "Programs", "ReportingDatabaseTool.exe");
             if (File.Exists(programPath))
             {
-                Process p = new Process();
-
+                using (Process p = new Process())
                 try
                 {
                     p.StartInfo.UseShellExecute = false;
@@ -422,8 +418,7 @@ namespace SuiteUpdate
             string programPath = Path.Combine(instanceToUpdate, "Programs", "DataManager.exe");
             if (File.Exists(programPath))
             {
-                Process p = new Process();
-
+                using (Process p = new Process())
                 try
                 {
                     p.StartInfo.UseShellExecute = false;
@@ -479,7 +474,7 @@ namespace SuiteUpdate
 
         /// <summary>
         /// Writes the embedded package to zipPath, overwriting any file there. Creating the file
-        /// can throw to the caller. A failed write is only logged and may leave a partial file.
+        /// can throw to the caller. A failed write is logged and rethrown to the caller.
         /// </summary>
         public static void UnpackageUpdateZip(string zipPath)
         {
@@ -494,6 +489,7 @@ namespace SuiteUpdate
             catch (Exception ex)
             {
                 Log.WriteLn("Exception: " + ex.Message + ", " + ex.InnerException);
+                throw;
             }
             finally
             {
@@ -642,8 +638,7 @@ namespace SuiteUpdate
         public static bool MessengerService(string pathToInstance, string command)
         {
             Log.WriteLn("** MessengerService **");
-            Process p = new Process();
-
+            using (Process p = new Process())
             try
             {
                 //start the service
