@@ -248,32 +248,32 @@ namespace LormeNix.Common.BusinessLogic
 
             ModelDataDAC dac = (ModelDataDAC)DAC;
 
-            // Every section write passes the original data.TimeStamp, not the value returned by
-            // the previous write. Only the last returned stamp is kept.
+            // Every section write passes the stamp returned by the previous write, starting from
+            // data.TimeStamp. Only the last returned stamp is kept.
             SqlBinary timeStamp = data.TimeStamp;
 
             if (modelDataType.HasFlag(ModelDataTypes.Annotations))
             {
                 timeStamp = dac.SetModelData(data.Id, data.Description, ModelDataTypes.Annotations, data.Annotations,
-                    data.TimeStamp);
+                    timeStamp);
             }
 
             if (modelDataType.HasFlag(ModelDataTypes.CreationData))
             {
                 timeStamp = dac.SetModelData(data.Id, data.Description, ModelDataTypes.CreationData, data.CreationData,
-                    data.TimeStamp);
+                    timeStamp);
             }
 
             if (modelDataType.HasFlag(ModelDataTypes.Defaults))
             {
                 timeStamp = dac.SetModelData(data.Id, data.Description, ModelDataTypes.Defaults, data.Defaults,
-                    data.TimeStamp);
+                    timeStamp);
             }
 
             if (modelDataType.HasFlag(ModelDataTypes.Model))
             {
                 timeStamp = dac.SetModelData(data.Id, data.Description, ModelDataTypes.Model, data.Model,
-                    data.TimeStamp);
+                    timeStamp);
             }
 
             // The stamp is stored before the child entities are written.
