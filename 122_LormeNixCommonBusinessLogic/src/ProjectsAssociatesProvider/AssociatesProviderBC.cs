@@ -68,6 +68,7 @@ namespace LormeNix.Common.BusinessLogic.ProjectsAssociatesProvider
             Dictionary<Type, Object> associatesDictionary = new Dictionary<Type, object>();
             try
             {
+                ResetDAC();
                 using (Infrastructure.DAC.TypedDataReader list = _dac.ExecuteReader(associateTypes, associatesParameter))
                 {
                     // The order of associateTypes must match the order of the result sets, because
