@@ -118,11 +118,11 @@ namespace LormeNix.Common.BusinessLogic
                 // whether the file is already stored.
                 if (exists)
                 {
-                    this.Update(truss);
+                    brokenRules.AddRange(this.Update(truss));
                 }
                 else
                 {
-                    this.Insert(truss);
+                    brokenRules.AddRange(this.Insert(truss));
                 }
             }
 
