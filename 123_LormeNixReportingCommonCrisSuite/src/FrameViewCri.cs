@@ -149,9 +149,9 @@ namespace LormeNix.Reporting.CommonCris.Suite
 		{
 			//the RDL keeps sizes in hundredths of a millimeter
 			var hundredthsOfMillimeter = (int)(sizeInWpfUnits * 25.4 * 100.0 / 96.0 + 0.5);
-			// Adding 0.5 before rounding pushes the result up one step, so a frame of 96 WPF units
-			// gives 2540 hundredths of a millimetre and 72.27 + 0.5 rounds to 73 points.
-			return Math.Round(hundredthsOfMillimeter * 72.27 / 2540.0 + 0.5, MidpointRounding.ToEven);
+			// The result is rounded to the nearest point, so a frame of 96 WPF units
+			// gives 2540 hundredths of a millimetre and 72.27 rounds to 72 points.
+			return Math.Round(hundredthsOfMillimeter * 72.27 / 2540.0, MidpointRounding.ToEven);
 		}
 
 		#region BaseCri
