@@ -1455,7 +1455,7 @@ namespace LormeNix.Reporting.CommonCris.Suite
                     ApplyDimensionStyleOverride(_beamPocketWidthSetting, styleOverrides, dimensionsToProcess.ToArray());
                 }
             }
-            else if (showBeamPocketWidths && overhangInstance != null)
+            else if (showBeamPocketWidths && overhangInstance != null && dimensionSet != null)
             {
                 // A beam pocket dimension is only generated when none exists and an overhang
                 // template is available; otherwise the option just sets the style flag.
@@ -1483,7 +1483,7 @@ namespace LormeNix.Reporting.CommonCris.Suite
                     ApplyDimensionStyleOverride(_beamPocketHeightSetting, styleOverrides, dimensionsToProcess.ToArray());
                 }
             }
-            else if (showBeamPocketHeights && overhangInstance != null)
+            else if (showBeamPocketHeights && overhangInstance != null && dimensionSet != null)
             {
                 DimensionInstance beamPocketInstance = GenerateBeamPocketDimension(FramePoint.BeamPocketHeight, frameSettings, overhangInstance);
                 dimensionSet.Dimensions.Add(beamPocketInstance);
@@ -2595,7 +2595,7 @@ namespace LormeNix.Reporting.CommonCris.Suite
         {
             bool showFloorDetailsValue = (bool)CriSettingsHelper.GetSettingValue(_horizontalFloorDetailsSetting, _settings, _settingDefns);
 
-            if (showFloorDetailsValue && overhangInstance != null)
+            if (showFloorDetailsValue && overhangInstance != null && dimensionSet != null)
             {
                 DimensionPointStyle overhangPoint = null;
 
