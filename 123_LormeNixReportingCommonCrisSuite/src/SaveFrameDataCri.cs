@@ -53,7 +53,7 @@ namespace LormeNix.Reporting.CommonCris.Suite
 				Center = new Point(0.3, 0.6)
 			};
 			drumTopBrush.Freeze();
-			_drumTopBrush = Brushes.LightGoldenrodYellow;
+			_drumTopBrush = drumTopBrush;
 			_arrowBrush = Brushes.Green;
 			_arrowOutline = new Pen(Brushes.DarkGreen, 3.0);
 			_arrowGalleryOutline = new Pen(Brushes.DarkGreen, 1.5);
@@ -235,7 +235,7 @@ namespace LormeNix.Reporting.CommonCris.Suite
                     }
                     catch (Exception)
                     {
-                        loadedData = new FrameInfoCollection(UnitsService.InputUnitsSet);
+                        throw;
                     }
                 }
                 else
