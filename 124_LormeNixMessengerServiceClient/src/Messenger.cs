@@ -122,18 +122,26 @@ namespace LormeNix.MessengerService.Client
           // hide this so it doesn't get in the way of the UnitTest search for dlls to load
           origPluginFolder = TypeSearcher.PluginFolder;
           // Blanked so unit-test assemblies are searched instead of the plugin folder; restored
-          // below only if discovery does not throw.
+          // below once discovery finishes.
           TypeSearcher.PluginFolder = string.Empty;
 
           discoveryPattern = "*.UnitTests.dll";
         }
 
-        var mainHandlers = PluginsManager.GetPluginsFromAssembly<IMessageHandler>(discoveryPattern);
-        var xmlHandlers = PluginsManager.GetPluginsFromAssembly<IXmlMessageHandler>(discoveryPattern);
+        IEnumerable<IMessageHandler> mainHandlers;
+        IEnumerable<IXmlMessageHandler> xmlHandlers;
 
-        if (_isUnitTesting)
+        try
         {
-          TypeSearcher.PluginFolder = origPluginFolder;
+          mainHandlers = PluginsManager.GetPluginsFromAssembly<IMessageHandler>(discoveryPattern);
+          xmlHandlers = PluginsManager.GetPluginsFromAssembly<IXmlMessageHandler>(discoveryPattern);
+        }
+        finally
+        {
+          if (_isUnitTesting)
+          {
+            TypeSearcher.PluginFolder = origPluginFolder;
+          }
         }
 
         // Plugin handlers come before the XML router, so they get the first chance at every
