@@ -57,9 +57,9 @@ namespace BCCalcHangerEngine
                 {
                     return new HangerSolution();
                 }
-                // The whole buffer is handed to the deserializer, including any unused zero bytes
-                // past the reported length.
-                using (var istream = new System.IO.MemoryStream(output))
+                // Only the reported length is handed to the deserializer; unused zero bytes past it
+                // are excluded.
+                using (var istream = new System.IO.MemoryStream(output, 0, actualoutputlength))
                 {
                     return ProtoBuf.Serializer.Deserialize<HangerSolution>( istream );
                 }
