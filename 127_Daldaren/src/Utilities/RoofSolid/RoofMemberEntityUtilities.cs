@@ -82,10 +82,10 @@ namespace Daldaren.Utilities.RoofSolid
       /// <returns>face type closest to the other member.</returns>
       private static FaceType GetClosestFaceTypeToOtherMember(IAddinRoofSolid roofMember, IAddinRoofSolid otherRoofMember)
 		{
-			// The member's end nearer the other member's start point decides the face: start or
-			// equal gives Low, end gives High. Only the other member's point 0 is used.
-			if (roofMember.RefSeg[0].DistanceSq(otherRoofMember.RefSeg[0]) <=
-				roofMember.RefSeg[1].DistanceSq(otherRoofMember.RefSeg[0]))
+			// The member's end nearer either end point of the other member decides the face: start or
+			// equal gives Low, end gives High. Both of the other member's points are used.
+			if (System.Math.Min(roofMember.RefSeg[0].DistanceSq(otherRoofMember.RefSeg[0]), roofMember.RefSeg[0].DistanceSq(otherRoofMember.RefSeg[1])) <=
+				System.Math.Min(roofMember.RefSeg[1].DistanceSq(otherRoofMember.RefSeg[0]), roofMember.RefSeg[1].DistanceSq(otherRoofMember.RefSeg[1])))
 			{
 				return FaceType.Low;
 			}
