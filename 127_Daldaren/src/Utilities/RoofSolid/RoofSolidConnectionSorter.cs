@@ -81,7 +81,9 @@ namespace Daldaren.Utilities.RoofSolid
 			{
 				if (refIntersect != null && opposingIntersect != null)
 				{
-					testInfluenceLine = new LineSeg(refIntersect, opposingIntersect);
+					testInfluenceLine = line[0].Distance(refIntersect) <= line[0].Distance(opposingIntersect)
+						? new LineSeg(refIntersect, opposingIntersect)
+						: new LineSeg(opposingIntersect, refIntersect);
 				}
 			}
 
