@@ -2021,18 +2021,22 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                                 if (archive.PartExists(imageUri))
                                 {
                                     var part = archive.GetPart(imageUri);
-                                    Stream stream = part.GetStream(FileMode.Open, FileAccess.Read);
-                                    sharedImage.ImageBytes = new byte[stream.Length];
-                                    stream.Read(sharedImage.ImageBytes, 0, sharedImage.ImageBytes.Length);
+                                    using (Stream stream = part.GetStream(FileMode.Open, FileAccess.Read))
+                                    {
+                                        sharedImage.ImageBytes = new byte[stream.Length];
+                                        ReadFully(stream, sharedImage.ImageBytes);
+                                    }
                                 }
                                 // now attach the thumbnail too
                                 var thumbUri = new Uri(string.Format("{0}-{1}", s, ThumbnailSuffix), UriKind.Relative);
                                 if (archive.PartExists(thumbUri))
                                 {
                                     var part = archive.GetPart(thumbUri);
-                                    Stream stream = part.GetStream(FileMode.Open, FileAccess.Read);
-                                    sharedImage.ThumbnailBytes = new byte[stream.Length];
-                                    stream.Read(sharedImage.ThumbnailBytes, 0, sharedImage.ThumbnailBytes.Length);
+                                    using (Stream stream = part.GetStream(FileMode.Open, FileAccess.Read))
+                                    {
+                                        sharedImage.ThumbnailBytes = new byte[stream.Length];
+                                        ReadFully(stream, sharedImage.ThumbnailBytes);
+                                    }
                                 }
                             }
                             return sharedImage;
@@ -3706,6 +3710,20 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
         private static SqlBinary CreateEmptyTimeStamp()
         {
             return new SqlBinary(new byte[8]);
+        }
+
+        private static void ReadFully(Stream stream, byte[] buffer)
+        {
+            var offset = 0;
+            while (offset < buffer.Length)
+            {
+                var read = stream.Read(buffer, offset, buffer.Length - offset);
+                if (read == 0)
+                {
+                    break;
+                }
+                offset += read;
+            }
         }
         #endregion
     }
