@@ -119,7 +119,10 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                 if (_defaultValues.Count > 0)
                 {
                     List<BrokenRule> brokenRules = manager.Insert(_reportingSettings);
-                    _isNewRecord = false;
+                    if (brokenRules == null || brokenRules.Count == 0)
+                    {
+                        _isNewRecord = false;
+                    }
                     return brokenRules;
                 }
                 return null;
