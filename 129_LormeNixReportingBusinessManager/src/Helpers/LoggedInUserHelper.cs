@@ -234,9 +234,9 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 		{
 			if (!userId.HasValue)
 			{
-				// A null id is mapped to Guid.Empty. GetFacilityIdFromUserId skips the user lookup
-				// for that id, and the cache stores it under the Guid.Empty key.
-				userId = Guid.Empty;
+				// A null id is mapped to the id of the currently logged in user, and the cache
+				// stores it under that key.
+				userId = UserId;
 			}
 
 			Guid facilityId;
