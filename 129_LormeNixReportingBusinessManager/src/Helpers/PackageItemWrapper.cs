@@ -68,6 +68,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 					OnPropertyChanged("OverwriteOriginal");
 					OnPropertyChanged("WillBeImported");
 					OnPropertyChanged("ShowStatusIcon");
+					OnPropertyChanged("CanRename");
 				}
 			}
 		}
