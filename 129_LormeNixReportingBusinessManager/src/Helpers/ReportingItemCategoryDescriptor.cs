@@ -217,6 +217,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
         private bool _isSelected;
         private IList _items;
         private bool _isNoCategory;
+        private Guid _categoryId;
         #endregion
 
         #region Properties
@@ -497,6 +498,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                     _isSelected = newSelect;
                     _sequence = newSequence;
                     _isNoCategory = newIsNoCategory;
+                    _categoryId = categoryId;
 
                     // Only the id is stored, so the kind is resolved by trying scheme, then
                     // report, then block categories. If none has the id, _category ends up null.
@@ -542,8 +544,8 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                 // The Id
                 writer.WriteStartElement(CategoryIdTag);
                 XmlSerializer guidSerializer = new XmlSerializer(typeof(Guid));
-                // _category must be set here, since its Id is written.
-                guidSerializer.Serialize(writer, _category.Id); 
+                // When _category could not be resolved on read, the stored id is written back.
+                guidSerializer.Serialize(writer, _category != null ? _category.Id : _categoryId); 
                 writer.WriteEndElement();
 
                 // Sequence
