@@ -390,7 +390,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 
         /// <summary>
         /// Inserts on the first save of a newly created record and updates on every later save. The
-        /// flag is cleared once Insert returns, so the next call updates. Returns the broken rules
+        /// flag is cleared once Insert reports no broken rules, so the next call updates. Returns the broken rules
         /// reported by the manager.
         /// </summary>
         public IList<Foundation.Validation.BrokenRule> SaveSettings()
@@ -401,7 +401,10 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
             if (_isNewSettings)
             {
                 brokenRules = reportingSettingsManagerBC.Insert(ReportingSettings);
-                _isNewSettings = false;
+                if (brokenRules == null || brokenRules.Count == 0)
+                {
+                    _isNewSettings = false;
+                }
             }
             else
             {
