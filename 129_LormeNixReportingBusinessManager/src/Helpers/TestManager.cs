@@ -428,6 +428,21 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
 
         private void WriteHeader(ResultWriter resultWriter)
         {
+            // The Create method that opened the writer never returns it when the header fails,
+            // so the writer is closed here.
+            try
+            {
+                WriteFileHeader(resultWriter);
+            }
+            catch
+            {
+                resultWriter.Dispose();
+                throw;
+            }
+        }
+
+        private void WriteFileHeader(ResultWriter resultWriter)
+        {
             if (_configuration.IncludeHeader)
             {
                 using (resultWriter.CreateContainerElement("FileHeader"))
@@ -559,7 +574,7 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                 if (configurationDescriptor.FieldOverrides != null)
                 {
                     // Tuple order is field name, value, data set name. A repeated field and data
-                    // set pair makes Dictionary.Add throw, and nothing in this method catches it.
+                    // set pair is reported as an error.
                     foreach (Tuple<string, string, string> tuple in configurationDescriptor.FieldOverrides)
                         result.AddFieldOverride(tuple.Item1, tuple.Item2, tuple.Item3, errorBuilder);
                 }
@@ -791,6 +806,11 @@ namespace LormeNix.Reporting.BusinessManagers.Helpers
                     _fieldOverrides = new Dictionary<string, FieldOverride>();
 
                 FieldOverride added = new FieldOverride(fieldName, value, dataSetName);
+                if (_fieldOverrides.ContainsKey(added.Key))
+                {
+                    AddLineToErrors(errorBuilder, "The FieldOverride '{0}' is specified more than once.", added.Key);
+                    return;
+                }
                 _fieldOverrides.Add(added.Key, added);
             }
 
