@@ -350,7 +350,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
                     foreach (var availableItem in availableItems)
                     {
                         var category = availableItem as SharedImageCategory;
-                        if (category != null && category.ParentId == categoryRoot.Id)
+                        if (category != null && category.ParentId == categoryRoot.Id && category.Id != categoryRoot.Id)
                         {
                             result.Add(category);
                         }
@@ -489,7 +489,8 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
             /// <summary>
             /// Changes that are not categories sort before all categories. Between two categories,
             /// an ancestor sorts before its descendant, so a parent folder is saved before any
-            /// child that points to it; unrelated categories compare as equal.
+            /// child that points to it; unrelated categories are ordered by their depth in the
+            /// transferred tree.
             /// </summary>
             public int Compare(TransferItemChange lhs, TransferItemChange rhs)
             {
@@ -504,7 +505,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
                     if (IsAncestorOf(rhsCategory, lhsCategory))
                         return 1;
 
-                    return 0;
+                    return Depth(lhsCategory).CompareTo(Depth(rhsCategory));
                 }
 
                 if (rhsCategory != null)
@@ -524,7 +525,7 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
             private bool IsAncestorOf(SharedImageCategory first, SharedImageCategory second)
             {
                 SharedImageCategory parentCategory;
-                while (_imageCategories.TryGetValue(second.ParentId, out parentCategory))
+                while (!IsRootCategory(second) && _imageCategories.TryGetValue(second.ParentId, out parentCategory))
                 {
                     if (parentCategory.Id == first.Id)
                     {
@@ -534,6 +535,18 @@ namespace LormeNix.Reporting.BusinessManagers.ImageLibrary
                     second = parentCategory;
                 }
                 return false;
+            }
+
+            private int Depth(SharedImageCategory category)
+            {
+                var depth = 0;
+                SharedImageCategory parentCategory;
+                while (!IsRootCategory(category) && _imageCategories.TryGetValue(category.ParentId, out parentCategory))
+                {
+                    depth++;
+                    category = parentCategory;
+                }
+                return depth;
             }
         }
     }
