@@ -1532,7 +1532,7 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 				}
 
 				// Link output reports to collation flow
-				if (!saveToSameDatabase && newScheme.CollationFlow.Root != null)
+				if (!saveToSameDatabase && newScheme.CollationFlow != null && newScheme.CollationFlow.Root != null)
 				{
 					foreach (CollationFlowNode child in newScheme.CollationFlow.Root.GetEditableChildren())
 					{
