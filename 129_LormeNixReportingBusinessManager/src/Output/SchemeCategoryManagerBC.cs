@@ -175,10 +175,10 @@ namespace LormeNix.Reporting.BusinessManagers.Output
 						}
 						else
 						{
-							// No version info means no relations exist in storage. An empty cached
-							// collection then triggers a resync, while a non-empty one is left
+							// No version info means no relations exist in storage. A non-empty cached
+							// collection then triggers a resync, while an empty one is left
 							// alone.
-							resynchChildren = existingCategory.SchemeCategoryRelations.Count == 0;
+							resynchChildren = existingCategory.SchemeCategoryRelations.Count != 0;
 						}
 
 						if (resynchChildren)
