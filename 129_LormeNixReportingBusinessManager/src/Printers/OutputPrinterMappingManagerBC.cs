@@ -77,6 +77,7 @@ namespace LormeNix.Reporting.BusinessManagers.Printers
             {
                 //find the best printer mapping 
                 List<OutputPrinterMapping> printerMappingsList = new List<OutputPrinterMapping>(printerMappings);
+                printerMappingsList.RemoveAll(m => m == null);
                 // Sorting before the scan makes the first match the best one: user-specific
                 // mappings come before facility-only ones, then by physical printer name.
                 printerMappingsList.Sort(ComparePrinterMapping.Instance);
