@@ -129,7 +129,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                     else
                     {
                         // With an unchanged timestamp the block membership can still differ; a
-                        // count mismatch against the stored child list, or an empty list with no
+                        // count mismatch against the stored child list, or a non-empty list with no
                         // child record, forces a reload of the members.
                         bool forceRealize = false;
                         ChildEntityVersion childVersion;
@@ -142,7 +142,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                         }
                         else
                         {
-                            forceRealize = existing.ReportBlocks.Count == 0;
+                            forceRealize = existing.ReportBlocks.Count != 0;
                         }
                         if (forceRealize)
                         {
@@ -298,14 +298,14 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                 foreach (ReportBlock block in blocks)
                 {
                     ReportBlock dbBlock = reportBlockManager.Get(block.Id, null);
-                    // Membership is tested against the stored block's Id when one exists, but the
-                    // passed-in block instance is the one added.
+                    // Membership is tested against the stored block's Id when one exists, and the
+                    // stored instance is the one added.
                     ReportBlock cachedBlock = dbBlock ?? block;
 
                     if (!ids.Contains(cachedBlock.Id))
                     {
-                        categoryCollection.Add(block);
-                        ids.Add(block.Id);
+                        categoryCollection.Add(cachedBlock);
+                        ids.Add(cachedBlock.Id);
                     }
                 }
             }
