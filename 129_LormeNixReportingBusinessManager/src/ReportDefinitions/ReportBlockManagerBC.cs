@@ -305,6 +305,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                     {
                         var clone = category.Clone() as mTable.ReportBlockCategory;
                         categories.Add(clone);
+                        category = clone;
                     }
                     else
                     {
