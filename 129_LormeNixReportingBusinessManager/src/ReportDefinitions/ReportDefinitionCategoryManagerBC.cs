@@ -268,7 +268,7 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                         {
                             //no information was provided because there were no children
                             //we should double check if there are entities in memory for this category
-                            needsCached = (cached.ReportDefinitionCategoryRelations.Count == 0);
+                            needsCached = (cached.ReportDefinitionCategoryRelations.Count != 0);
                         }
 
                         //refresh category
