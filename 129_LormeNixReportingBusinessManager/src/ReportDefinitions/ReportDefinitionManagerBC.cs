@@ -851,13 +851,17 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                             }
                             else if (element.LocalName == CustomPropertyValueXmlTag)
                             {
-                                foundStyles.Add(element);
+                                styleValueElement = element;
                                 if (isStyleSetting)
                                 {
                                     break;
                                 }
                             }
                         }
+                    }
+                    if (isStyleSetting && styleValueElement != null)
+                    {
+                        foundStyles.Add(styleValueElement);
                     }
                 }
 
@@ -886,16 +890,13 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
                 var entityLists = FindEntityIdsInTemplate(parent, templateDoc);
                 if (foundStyles != null)
                 {
-                    var foundStyleNames = new HashSet<string>();
                     foreach (var node in foundStyles)
                     {
                         var styleName = node.InnerText;
                         IDataMoverIntegration mappedStyle;
-                        // Each style name is mapped once. Later nodes with the same name are not
-                        // renamed by this loop.
-                        if (!foundStyleNames.Contains(styleName) && entityMapping.TryFindAssociatedEntity(styleName, typeof(StyleInstance), out mappedStyle))
+                        // Every node whose style name has a mapping is renamed.
+                        if (entityMapping.TryFindAssociatedEntity(styleName, typeof(StyleInstance), out mappedStyle))
                         {
-                            foundStyleNames.Add(styleName);
                             node.InnerText = mappedStyle.EntityDisplayName;
                         }
                     }
