@@ -450,6 +450,11 @@ namespace LormeNix.Reporting.BusinessManagers.ReportDefinitions
             foreach (Guid translationId in translationIds)
             {
                 ReportTranslation translation = this.Get(translationId);
+                if (translation == null)
+                {
+                    continue;
+                }
+
                 // A translation appears in only one result, depending on which parent id it has.
                 // One with neither id appears in neither.
                 if (filterByReport)
