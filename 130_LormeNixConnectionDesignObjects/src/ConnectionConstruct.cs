@@ -157,16 +157,16 @@ namespace LormeNix.ConnectionDesign.Objects
                     // member lists the same way.
                     if ((_entityTypeIDsAndMembersTable != null) && (connectionConstruct._entityTypeIDsAndMembersTable != null))
                     {
-                        List<Guid> myGuids = _entityTypeIDsAndMembersTable.EntityTypeIDList;
-                        List<Guid> otherGuids = connectionConstruct._entityTypeIDsAndMembersTable.EntityTypeIDList;
+                        List<Guid> myGuids = new List<Guid>(_entityTypeIDsAndMembersTable.EntityTypeIDList);
+                        List<Guid> otherGuids = new List<Guid>(connectionConstruct._entityTypeIDsAndMembersTable.EntityTypeIDList);
                         if (myGuids.Count != otherGuids.Count)
                         {
                             equal = false;
                         }
                         else
                         {
-                            // Sort works in place on the lists returned by the maps, so calling
-                            // Equals reorders the entity type IDs of both constructs.
+                            // Copies of the maps' lists are sorted, so the stored entity type IDs
+                            // keep their order.
                             myGuids.Sort();
                             otherGuids.Sort();
                             for (int i = 0; i < myGuids.Count; i++)
@@ -250,9 +250,8 @@ namespace LormeNix.ConnectionDesign.Objects
         /// <returns>the key as an integer</returns>
         public override int GetHashCode()
         {
-            // Reference-based hash while Equals compares by value, so equal objects can hash
-            // differently and miss in hash-based sets.
-            return base.GetHashCode();
+            // Based on the ID, which Equals requires to match, so equal objects hash alike.
+            return _id.GetHashCode();
         }
 
         /// <summary>
