@@ -59,7 +59,7 @@ namespace LormeNix.ConnectionDesign.Objects
 
         public bool GetIsConnectorExcluded(Guid connectorId)
         {
-            return (_excludedConnectors != null && !_excludedConnectors.Contains(connectorId));
+            return (_excludedConnectors != null && _excludedConnectors.Contains(connectorId));
         } // IsConnectorExcluded
 
         /// <summary>
@@ -192,10 +192,10 @@ namespace LormeNix.ConnectionDesign.Objects
         /// </summary>
         public virtual object Clone()
         {
-            FactoryFitEntityTypeCollection clone = (FactoryFitEntityTypeCollection)this.MemberwiseClone();
-            for (int i = 0; i < clone.Count; ++i)
+            FactoryFitEntityTypeCollection clone = new FactoryFitEntityTypeCollection();
+            for (int i = 0; i < this.Count; ++i)
             {
-                clone[i] = (FactoryFitEntityType)this[i].Clone();
+                clone.Add((FactoryFitEntityType)this[i].Clone());
             }
 
             return clone;
@@ -400,10 +400,10 @@ namespace LormeNix.ConnectionDesign.Objects
         public virtual object Clone()
         {
             // Each product is replaced by its own MemberwiseClone inside a separate list.
-            FactoryFitProductCollection clone = (FactoryFitProductCollection)this.MemberwiseClone();
-            for (int i = 0; i < clone.Count; ++i)
+            FactoryFitProductCollection clone = new FactoryFitProductCollection();
+            for (int i = 0; i < this.Count; ++i)
             {
-                clone[i] = (FactoryFitProduct)this[i].Clone();
+                clone.Add((FactoryFitProduct)this[i].Clone());
             }
 
             return clone;
@@ -842,6 +842,7 @@ namespace LormeNix.ConnectionDesign.Objects
             _considerListId = Guid.Empty;
             _autoDesign = true;
             _useNonStockHangers = false;
+            _calculateConnectorZeroUplift = false;
             _designOverStressed = false;
             _blockReducedHeel = false;
             _allowNail = false;
