@@ -72,6 +72,8 @@ namespace LormeNix.ConnectionDesign.Objects
             {
                 // Always create as a copy.
                 _ring = new Ring( value );
+                cachedXLocation = null;
+                cachedSegmentsAtX = null;
             }
         }
 
@@ -417,7 +419,7 @@ namespace LormeNix.ConnectionDesign.Objects
         public float GetFullElementDepth( )
         {
             float memberDepth = _depth;
-            if ( this.Material is IMemberMaterial )
+            if ( !_useAdjustedDepth && this.Material is IMemberMaterial )
             {
                 //Flattened Members have a depth of Width vs. Depth
                 memberDepth = _isOnFlat ? ( this.Material as IMemberMaterial ).Width : ( this.Material as IMemberMaterial ).Depth;
