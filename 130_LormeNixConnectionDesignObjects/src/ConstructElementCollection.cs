@@ -38,6 +38,14 @@ namespace LormeNix.ConnectionDesign.Objects
         //Cache of continuous depth at a location
         private Dictionary<float, float> _continuousDepthCache = new Dictionary<float, float>();
 
+        //Invalid member types the continuous depth cache was built with.
+        [NonSerialized]
+        private List<ElementType> _continuousDepthInvalidTypes;
+
+        //Distance tolerance the continuous depth cache was built with.
+        [NonSerialized]
+        private float? _continuousDepthTol;
+
         #endregion
 
         #region Properties
@@ -90,6 +98,7 @@ namespace LormeNix.ConnectionDesign.Objects
         /// </summary>
         public void ClearCache()
         {
+            _cachedElementsAtX = null;
             _cachedTotalElementDepthAtX = null;
             _cachedReducedElementDepthAtX = null;
             _cachedTotalConnectionSegmentAtX = null;
@@ -138,8 +147,9 @@ namespace LormeNix.ConnectionDesign.Objects
         /// </summary>
         private void UpdateDepthCache( float xLocation, bool reduceDepth, IEnumerable<ElementType> invalidTypes, float? depth )
         {
-            // Depth and segment caches share one X. Saving the depth at a new X can leave the
-            // other mode's cached value belonging to the old X.
+            // Depth and segment caches share one X. Saving the depth at a new X drops the
+            // values cached for the old X.
+            ResetCachesOnMove( xLocation );
             _cachedXLocation = xLocation;
             if ( reduceDepth )
             {
@@ -171,6 +181,7 @@ namespace LormeNix.ConnectionDesign.Objects
         /// </summary>
         private void UpdateSegmentCache( float xLocation, bool reduceSegment, IEnumerable<ElementType> invalidTypes, LineSeg2D segment )
         {
+            ResetCachesOnMove( xLocation );
             _cachedXLocation = xLocation;
             if ( reduceSegment )
             {
@@ -182,6 +193,21 @@ namespace LormeNix.ConnectionDesign.Objects
             }
 
             _cachedInvalidTypes = ( invalidTypes != null ) ? new List<ElementType>( invalidTypes ) : null;
+        }
+
+        /// <summary>
+        /// Drops the values cached at X when the given X differs from the cached one.
+        /// </summary>
+        private void ResetCachesOnMove( float xLocation )
+        {
+            if ( !_cachedXLocation.HasValue || !( Tolerance.IsNearEqual( xLocation, _cachedXLocation.Value ) ) )
+            {
+                _cachedElementsAtX = null;
+                _cachedTotalElementDepthAtX = null;
+                _cachedReducedElementDepthAtX = null;
+                _cachedTotalConnectionSegmentAtX = null;
+                _cachedReducedConnectionSegmentAtX = null;
+            }
         }
 
         public bool CachedSequenceEqual( IEnumerable<ElementType> invalidTypes )
@@ -214,6 +240,7 @@ namespace LormeNix.ConnectionDesign.Objects
             {
                 try
                 {
+                    ResetCachesOnMove( xLocation );
                     //We need to reset the nullable, in the event this calc fails.
                     _cachedXLocation = null;
                     _cachedElementsAtX = null;
@@ -241,12 +268,13 @@ namespace LormeNix.ConnectionDesign.Objects
                             //Make sure we found our main member at our given location, otherwise, carry on.
                             if ( segmentAtX == null || segmentAtX.Length < depth )
                             {
+                                result = null;
                                 continue;
                             }
 
-                            // Once the main member is established at X, the loop stops here; the
-                            // checks for other members run only after a continue above.
-                            break;
+                            // Once the main member is established at X, the loop goes on to
+                            // check the other members.
+                            continue;
                         }
                         else
                         {
@@ -433,6 +461,16 @@ namespace LormeNix.ConnectionDesign.Objects
         public float ContinuousDepthAtX( float x, IEnumerable<ElementType> invalidTypes, float distTol )
         {
             float? depth = null;
+
+            bool sameKey = _continuousDepthTol.HasValue && _continuousDepthTol.Value == distTol &&
+                           ( ( _continuousDepthInvalidTypes == null && invalidTypes == null ) ||
+                             ( _continuousDepthInvalidTypes != null && invalidTypes != null && _continuousDepthInvalidTypes.SequenceEqual( invalidTypes ) ) );
+            if ( !sameKey )
+            {
+                _continuousDepthCache.Clear();
+                _continuousDepthInvalidTypes = ( invalidTypes != null ) ? new List<ElementType>( invalidTypes ) : null;
+                _continuousDepthTol = distTol;
+            }
 
             foreach (var k in _continuousDepthCache.Keys.Where(key => Tolerance.IsNearEqual(x, key, Tolerance.Distance)))
             {
