@@ -156,9 +156,7 @@ namespace LormeNix.ConnectionDesign.Objects
         [XmlElement]
         public int Count
         {
-            // A status recorded in more than one group counts once only if it is in the overall
-            // list. A status that is both general and single is counted twice, because the single
-            // list is appended without a check.
+            // A status recorded in more than one group counts once.
             get { return DesignFailures.Count; }
         }
 
@@ -249,9 +247,15 @@ namespace LormeNix.ConnectionDesign.Objects
             List<HangerDesignStatus> ret = new List<HangerDesignStatus>(_generalDesignFailures.Keys);
 
             //filter the multiple reaction check failures
-            ret.AddRange(_singleReactionCheckFailures);
-            // Only overall checks are filtered against what is already gathered. A status recorded
-            // both as general and as a single check appears twice.
+            foreach (HangerDesignStatus value in _singleReactionCheckFailures)
+            {
+                if (!ret.Contains(value))
+                {
+                    ret.Add(value);
+                }
+            }
+            // Single and overall checks are filtered against what is already gathered, so each
+            // status appears once.
             foreach (HangerDesignStatus value in _overallReactionCheckFailures)
             {
                 if (!ret.Contains(value))
@@ -589,14 +593,15 @@ namespace LormeNix.ConnectionDesign.Objects
             {
                 if (conditionFailure != null)
                 {
-                    // The reaction information is shared by reference, not copied, so changing it
-                    // through one failure changes it for the other. Failure ranges, by contrast,
-                    // are rebuilt one by one.
+                    // The reaction information is copied, so changing it through one failure does
+                    // not change it for the other. Failure ranges are rebuilt one by one.
                     _isSupporting = conditionFailure.IsSupporting;
                     _name = conditionFailure.Name;
                     _resultNote = conditionFailure.ResultNote;
                     _conditionType = conditionFailure.ConditionType;
-                    _reactionConditionCheckInformation = conditionFailure.ReactionConditionCheckInformation;
+                    _reactionConditionCheckInformation = conditionFailure.ReactionConditionCheckInformation != null
+                        ? new DesignFailureLog.ReactionConditionCheckInformation(conditionFailure.ReactionConditionCheckInformation)
+                        : null;
 
                     if (conditionFailure.FailureRanges != null)
                     {
@@ -631,8 +636,8 @@ namespace LormeNix.ConnectionDesign.Objects
             /// <returns><c>true</c> if they contain the same values; otherwise <c>false</c>.</returns>
             public bool AreSame(ConditionFailure conditionFailure)
             {
-                // Unlike FailureRange.AreSame, comparing with null gives true here.
-                bool rVal = true;
+                // As in FailureRange.AreSame, comparing with null gives false here.
+                bool rVal = conditionFailure != null;
 
                 if (conditionFailure != null)
                 {
