@@ -137,11 +137,11 @@ namespace LormeNix.ConnectionDesign.Objects
 		/// <summary>
 		/// Only runs for hanger products with processing switched on. Every supported construct is
 		/// flagged for top mount, and face mount is added only where the geometry allows it. Only
-		/// the first supporting construct is measured, so at least one supporter is expected here.
+		/// the first supporting construct is measured, and nothing is flagged when there is none.
 		/// </summary>
 		private void ApplyPreDesignProcessing (bool metric)
 		{
-			if (ApplyPreAndPostDesignProcessing && this.IsHangerProductTypeValid) {
+			if (ApplyPreAndPostDesignProcessing && this.IsHangerProductTypeValid && SupportingConstructs.Count > 0) {
 				EngineeredConstruct supporting = SupportingConstructs [0];
 				foreach (EngineeredConstruct ec in SupportedConstructs) {
 					_topMountFlags.Add (ec);
