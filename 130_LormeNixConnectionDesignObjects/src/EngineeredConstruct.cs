@@ -66,7 +66,7 @@ namespace LormeNix.ConnectionDesign.Objects
         private ConstructElementCollection _elementCollection = new ConstructElementCollection();
         /// <summary>
         /// Not serialized, so after deserialization this field is null and Bearings returns null
-        /// until it is assigned. Code that enumerates Bearings, including the copy constructor,
+        /// until it is assigned. Code that enumerates Bearings, other than the copy constructor,
         /// fails on such an instance.
         /// </summary>
         [NonSerialized] private List<ConstructBearing> _bearings = new List<ConstructBearing>();
@@ -665,18 +665,18 @@ namespace LormeNix.ConnectionDesign.Objects
             _upperConnectionPoint = constructCopy.UpperConnectionPoint;
             _lowerConnectionPoint = constructCopy.LowerConnectionPoint;
             _supportedOffset = constructCopy.SupportedOffset;
-            // This reads the MaterialDepth property, so a copy whose stored depth was 0 gets the
-            // source's element depth frozen as an explicit override.
-            _materialDepth = constructCopy.MaterialDepth;
+            // This copies the stored depth, so a copy whose stored depth was 0 still follows its
+            // own element depth.
+            _materialDepth = constructCopy._materialDepth;
             _stressFactor = constructCopy.StressFactor;
             // Element Collection.
             _elementCollection.Copy(constructCopy.ElementCollection);
             _failureType = constructCopy.FailureType;
             _connectedElementArrangement = constructCopy.ConnectedElementArrangement;
-            // Throws when the source's Bearings is null, as it is after deserialization.
+            // The source's Bearings is null after deserialization, and then no bearings are copied.
             _bearings.Clear();
 
-            foreach (var bearing in constructCopy.Bearings)
+            foreach (var bearing in constructCopy.Bearings ?? new List<ConstructBearing>())
             {
                 _bearings.Add(new ConstructBearing(bearing));
             }
