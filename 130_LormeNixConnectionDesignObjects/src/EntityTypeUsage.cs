@@ -270,15 +270,14 @@ namespace LormeNix.ConnectionDesign.Objects
     {
       // C# List cloning code: http://msdn.microsoft.com/en-us/library/aa479345.aspx
 
-      // Create a shallow copy.
-      EntityTypeUsageCollection etuc = (EntityTypeUsageCollection)this.MemberwiseClone();
+      // Create a new, empty list.
+      EntityTypeUsageCollection etuc = new EntityTypeUsageCollection();
 
       // Iterate through the base list to get a deep copy of its contents.
-      for (int i = 0; i < etuc.Count; i++)
+      for (int i = 0; i < this.Count; i++)
       {
-        // The shallow MemberwiseClone shares the List's backing array, so these writes also
-        // replace entries in the original; both end up holding the same new clones.
-        etuc[i] = (EntityTypeUsage)this[i].Clone();
+        // Each entry is cloned into the new list, so the original's entries are left untouched.
+        etuc.Add((EntityTypeUsage)this[i].Clone());
       }
 
       return etuc;
@@ -405,8 +404,17 @@ namespace LormeNix.ConnectionDesign.Objects
     /// <returns>A copy of this.</returns>
     public object Clone()
     {
-      // Return a shallow copy - this is all we need.
-      return this.MemberwiseClone();
+      // Copy the fields, then give the copy its own collections.
+      ProductTypeUsage ptu = (ProductTypeUsage)this.MemberwiseClone();
+      if (_hangerEntityTypeUsageCollection != null)
+      {
+        ptu._hangerEntityTypeUsageCollection = (EntityTypeUsageCollection)_hangerEntityTypeUsageCollection.Clone();
+      }
+      if (_holdDownEntityTypeUsageCollection != null)
+      {
+        ptu._holdDownEntityTypeUsageCollection = (EntityTypeUsageCollection)_holdDownEntityTypeUsageCollection.Clone();
+      }
+      return ptu;
     } // Clone()
 
     #endregion
