@@ -156,8 +156,8 @@ namespace LormeNix.ConnectionDesign.Objects
         /// <returns>the key as an integer</returns>
         public override int GetHashCode()
         {
-            // Reference-based hash; equal instances can still give different hash codes.
-            return base.GetHashCode();
+            // Based on the ID only, which Equals compares exactly, so equal instances share a hash code.
+            return _id.GetHashCode();
         }
 
         /// <summary>
