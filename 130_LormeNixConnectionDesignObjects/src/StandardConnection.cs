@@ -257,8 +257,8 @@ namespace LormeNix.ConnectionDesign.Objects
         /// <returns>the key as an integer</returns>
         public override int GetHashCode()
         {
-            // Reference-based hash, which doesn't match the value-based Equals.
-            return base.GetHashCode();
+            // Based on the ID, which Equals requires to match.
+            return _id.GetHashCode();
         }
 
         /// <summary>
@@ -296,9 +296,13 @@ namespace LormeNix.ConnectionDesign.Objects
         /// <returns>a StandardConnection copy of this object</returns>
         public object Clone()
         {
-            // Shallow: the clone shares PreferredConnectors with this instance, unlike Copy, which
-            // duplicates it.
-            return this.MemberwiseClone();
+            // The clone gets its own PreferredConnectors list, as Copy does.
+            StandardConnection clone = (StandardConnection)this.MemberwiseClone();
+            if (_preferredConnectors != null)
+            {
+                clone._preferredConnectors = new List<Guid>(_preferredConnectors);
+            }
+            return clone;
         }
         #endregion
     }
