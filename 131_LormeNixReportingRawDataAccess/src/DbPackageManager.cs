@@ -278,6 +278,11 @@ namespace LormeNix.Reporting.RawDataAccess
                   {
                      if (XmlHelper.ReadToFirstElement(reader) && reader.LocalName == _databaseDataTag)
                      {
+                        if (package == null)
+                        {
+                           package = new DatabasePackage((PackageHeader)null);
+                        }
+
                         while (reader.Read())
                         {
                            if (reader.NodeType == XmlNodeType.Element)
