@@ -180,9 +180,12 @@ namespace LormeNix.Reporting.RawDataAccess.EntityTranslations
 			else if (createNew)
 			{
 				value = new TValue();
-				InitialiseChild(value, key);
-				base.Add(key, value);
-				return true;
+				if (InitialiseChild(value, key))
+				{
+					base.Add(key, value);
+					return true;
+				}
+				value = default(TValue);
 			}
 			return false;
 		}
