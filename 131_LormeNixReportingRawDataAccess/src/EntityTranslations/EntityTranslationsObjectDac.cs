@@ -98,9 +98,9 @@ namespace LormeNix.Reporting.RawDataAccess.EntityTranslations
             {
                 Guid ownerId = SettingsHelper.GetOwnerId(item);
                 // Only the first matching record is used and remembered, so a later UpdateAllRows
-                // updates that record instead of inserting; once it is remembered, later reads on
-                // this instance return no rows.
-                if (ownerId == ReportingConstants.GenericLormeNixId && _entityTranslationsSetting == null)
+                // updates that record instead of inserting; each read on this instance remembers
+                // it afresh.
+                if (ownerId == ReportingConstants.GenericLormeNixId)
                 {
                     _entityTranslationsSetting = item;
                     result.AddRange(RowsFromDatabaseSettingsRecord(item));
