@@ -606,7 +606,7 @@ namespace LormeNix.Reporting.RawDataAccess
                   string message = string.Format(Properties.Resources.ExportPackager_NonExportedPreresquiteParent, child.RecordId, child.TableId, parent.RecordId, parent.TableId);
                   throw new Exception(message);
                }
-               else if (ReferenceEquals(parent, child))
+               else if (parent.Equals(child))
                {
                   string message = string.Format(Properties.Resources.ExportPackager_PrerequisiteOfSelf, child.RecordId, child.TableId);
                   throw new Exception(message);
