@@ -117,9 +117,9 @@ namespace LormeNix.Reporting.RawDataAccess.FrameImage
 			object[] row = new object[_descriptor.Schema.Columns.Length];
 			// For example, scheme identifier X and entity "String" give the key "X:String".
 			row[_idFieldIndex] = MakeIdentifier(colour.ColourSchemeId, colour.ColourEntityId);
-			// EntityId is already the composite key, so this column gets "X:String" and not the
-			// entity alone; the scheme identifier column is left empty.
-			row[_colourEntityFieldIndex] = colour.EntityId;
+			// The entity column holds the entity alone, and the scheme identifier its own column.
+			row[_colourEntityFieldIndex] = colour.ColourEntityId;
+			row[_parentIdFieldIndex] = colour.ColourSchemeId;
 			row[_definitionFieldIndex] = colour.Definition;
 			if (IsNamedColour(colour.Definition))
 			{
