@@ -34,7 +34,7 @@ namespace LormeNix.Reporting.RawDataAccess.FrameImage
 		private Guid? _parentStyleId;
 
 		/// <summary>
-		/// Not set by any constructor and not copied by Clone.
+		/// Not set by any constructor; copied by Clone.
 		/// </summary>
 		private Guid? _memberTextStyleId;
 
@@ -154,9 +154,11 @@ namespace LormeNix.Reporting.RawDataAccess.FrameImage
 		/// <inheritdoc/>
 		public override object Clone()
 		{
-			// Copies only what the constructor takes; MemberTextStyleId and ColourSchemeId come
-			// back null on the clone.
-			return new DiagramStyleObject(_id, _parentStyleId, _name, _description, _isUserDefined, _definitionXml);
+			// Copies what the constructor takes, then MemberTextStyleId and ColourSchemeId.
+			DiagramStyleObject clone = new DiagramStyleObject(_id, _parentStyleId, _name, _description, _isUserDefined, _definitionXml);
+			clone._memberTextStyleId = _memberTextStyleId;
+			clone._colourSchemeId = _colourSchemeId;
+			return clone;
 		}
 
 		/// <summary>
