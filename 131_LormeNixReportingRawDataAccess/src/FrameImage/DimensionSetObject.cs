@@ -79,7 +79,7 @@ namespace LormeNix.Reporting.RawDataAccess.FrameImage
          
          if (!string.IsNullOrWhiteSpace(_trussApplication))
          {
-            text.AppendFormat(" (Application = {0})", _trussApplication);
+            text.AppendFormat(" (Application = {0}", _trussApplication);
             isAttributeOpeningCharacterRequired = false;
          }
          
