@@ -713,7 +713,7 @@ namespace LormeNix.Reporting.RawDataAccess.FrameImage
             IValueFormatter setTypeFormatter = schema.Columns[_setTypeFieldIndex].Formatter;
             IValueFormatter trussAppFormatter = schema.Columns[_trussAppFieldIndex].Formatter;
             IValueFormatter trussTypeFormatter = schema.Columns[_trussTypeFieldIndex].Formatter;
-            IValueFormatter partIdFormatter = schema.Columns[_parentIdFieldIndex].Formatter;
+            IValueFormatter partIdFormatter = schema.Columns[_partIdFieldIndex].Formatter;
 
             return new DimensionSetObject(
                 parentIdFormatter.GetGuid(row[_parentIdFieldIndex]),
