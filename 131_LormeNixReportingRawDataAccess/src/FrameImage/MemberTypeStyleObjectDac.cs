@@ -117,6 +117,7 @@ namespace LormeNix.Reporting.RawDataAccess.FrameImage
                 // The output element takes the name of the stored root, so the name parsed in is
                 // the name written out.
                 writer.WriteStartElement( definitionXmlReader.LocalName );
+                writer.WriteAttributes( definitionXmlReader, false );
 
                 WriteAttributeField( writer, _memberTypeFieldName, row, _memberTypeFieldIndex );
                 WriteAttributeField( writer, _memberTypeSpecializationFieldName, row, _memberTypeSpecializationFieldIndex );
