@@ -95,9 +95,9 @@ namespace LormeNix.Reporting.RawDataAccess.MemberImage
         private IList<PackageItem> CreateNewRecord(bool isUserDefined)
         {
             string settingsXml;
-            // The root element here is FrameSettings, unlike the MemberSettings root used
+            // The root element here is MemberSettings, the same root used
             // elsewhere in this class.
-            if (Context.CreateXml("FrameSettings", isUserDefined, out settingsXml))
+            if (Context.CreateXml("MemberSettings", isUserDefined, out settingsXml))
             {
                 PackageItem item = new PackageEntity(Schema);
                 item.FieldValues[_idFieldIndex] = Guid.NewGuid();
