@@ -92,14 +92,13 @@ namespace LormeNix.Reporting.RawDataAccess.Objects
 		public static IList<CriDefinition> ReadCollectionXml(XmlReader reader)
 		{
 			List<CriDefinition> results = new List<CriDefinition>();
+			List<CriDefinition> unsequenced = new List<CriDefinition>();
 
 			// Read any contained values
 			if (!reader.IsEmptyElement)
 			{
-				// Numbering starts at Int32.MaxValue, so the first unsequenced entry gets MaxValue
-				// and the increment after it wraps to Int32.MinValue in an unchecked context; a
-				// second unsequenced entry would then sort first.
-				int nextSequence = _noSequence;
+				// Unsequenced entries are held back in document order and numbered after the
+				// explicitly sequenced ones once those are sorted.
 
 				while (XmlHelper.GetNextNamedElement(reader, CustomReportItemTagName))
 				{
@@ -111,7 +110,8 @@ namespace LormeNix.Reporting.RawDataAccess.Objects
 						// Decode the sequence number
 						if (criDef.Sequence == _noSequence)
 						{
-							criDef.Sequence = nextSequence++;
+							unsequenced.Add(criDef);
+							continue;
 						}
 
 						results.Add(criDef);
@@ -121,6 +121,13 @@ namespace LormeNix.Reporting.RawDataAccess.Objects
 
 			// Sort into presentation order
 			results.Sort(CompareBySequence);
+
+			int nextSequence = results.Count > 0 ? results[results.Count - 1].Sequence + 1 : 0;
+			foreach (CriDefinition unsequencedDef in unsequenced)
+			{
+				unsequencedDef.Sequence = nextSequence++;
+				results.Add(unsequencedDef);
+			}
 
 			return results;
 		}
