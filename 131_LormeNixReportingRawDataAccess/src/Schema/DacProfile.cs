@@ -702,9 +702,25 @@ namespace LormeNix.Reporting.RawDataAccess.Schema
             {
                 clone._prerequisites = new List<DependencyProfile>(_prerequisites);
             }
-            // Complex resolvers, name dependencies, name prerequisites, constraints and ownership
-            // values stay shared with the source, so adding to them on a clone also changes the
-            // original. The copied lists still hold the same DependencyProfile objects.
+            if (_complexUniqueNameResolvers != null)
+            {
+                clone._complexUniqueNameResolvers = new List<IComplexNameUpdateHelper>(_complexUniqueNameResolvers);
+            }
+            if (_exportQueryConstraints != null)
+            {
+                clone._exportQueryConstraints = new List<string>(_exportQueryConstraints);
+            }
+            if (_deletionConstraints != null)
+            {
+                clone._deletionConstraints = new List<string>(_deletionConstraints);
+            }
+            if (_lormeNixOwnershipValues != null)
+            {
+                clone._lormeNixOwnershipValues = new List<Tuple<string, object>>(_lormeNixOwnershipValues);
+            }
+            // Name dependencies and name prerequisites stay shared with the source, so adding to
+            // them on a clone also changes the original. The copied lists still hold the same
+            // DependencyProfile objects.
             if (_uniqueNameFields != null)
             {
                 clone._uniqueNameFields = new HashSet<string>(_uniqueNameFields);
