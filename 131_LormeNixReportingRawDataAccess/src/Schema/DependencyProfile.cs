@@ -40,9 +40,9 @@ namespace LormeNix.Reporting.RawDataAccess.Schema
         /// </summary>
         public virtual bool CanCombineQueries
         {
-            // Defaults to true even though CreateCombinedFilter returns null here; derived types
+            // Defaults to false because CreateCombinedFilter returns null here; derived types
             // override both together.
-            get { return true; }
+            get { return false; }
         }
 
         /// <summary>
