@@ -226,12 +226,15 @@ namespace LormeNix.Reporting.RawDataAccess.Serialization
         public void ParseChild( XmlReader reader, Object parentId, bool? isUserDefined )
         {
             XmlObjectDac dac;
-            // Unlike ParseChildCollection, the parsed record is added even when ParseXml returns
-            // null.
+            // As in ParseChildCollection, the parsed record is added only when ParseXml returns
+            // a row.
             if (_dacsByElementId.TryGetValue( reader.LocalName, out dac ))
             {
                 object[] childRecord = dac.ParseXml( reader, parentId, isUserDefined );
-                _recordsByType.Add( dac.Id, childRecord );
+                if (childRecord != null)
+                {
+                    _recordsByType.Add( dac.Id, childRecord );
+                }
             }
             else
             {
@@ -379,7 +382,7 @@ namespace LormeNix.Reporting.RawDataAccess.Serialization
                                     // The ids of existing user-defined records, including their
                                     // child records, are built once, and only when the first type
                                     // actually needs them.
-                                    existingIds = GetEnumerateIds( false );
+                                    existingIds = GetEnumerateIds( true );
                                 }
 
                                 int primaryKeyIndex = targetDac.Schema.PrimaryKeyIndex;
@@ -723,7 +726,7 @@ namespace LormeNix.Reporting.RawDataAccess.Serialization
                     XmlObjectDac childDac;
                     int parentIdColumnIndex;
                     // Unlike the top level, self-referencing dependencies are not skipped here.
-                    if (TryGetDacByTypeId( childDependency.ChildTableId, out childDac ) && !String.IsNullOrWhiteSpace( childDependency.ParentIdField )
+                    if ((modifiedRecordIds.Count > 0) && TryGetDacByTypeId( childDependency.ChildTableId, out childDac ) && !String.IsNullOrWhiteSpace( childDependency.ParentIdField )
                         && childDac.Schema.TryGetColumnIndexFromName( childDependency.ParentIdField, out parentIdColumnIndex )
                         && HasDifferingLormeNixOwnedChildRecords( modifiedRecordIds, originalChildDac.Id, parentIdColumnIndex, childDac, updateContext ))
                     {
@@ -787,17 +790,20 @@ namespace LormeNix.Reporting.RawDataAccess.Serialization
                 && childDac.Schema.TryGetColumnIndexFromName( childRelation.ParentIdField, out parentIdColumnIndex ))
             {
                 int primaryKeyIndex = childDac.Schema.PrimaryKeyIndex;
+                bool addedIds = false;
                 foreach (object[] currentRecord in childDac.RowsById.Values)
                 {
                     // A child is included only if its parent key was already recorded for the
                     // parent type, so the walk follows the hierarchy downward one level at a time.
-                    if (recordIdsByType.ContainsValue( parentTypeId, currentRecord[parentIdColumnIndex] ))
+                    if (recordIdsByType.ContainsValue( parentTypeId, currentRecord[parentIdColumnIndex] )
+                        && !recordIdsByType.ContainsValue( childDac.Id, currentRecord[primaryKeyIndex] ))
                     {
                         recordIdsByType.Add( childDac.Id, currentRecord[primaryKeyIndex] );
+                        addedIds = true;
                     }
                 }
 
-                if (recordIdsByType.ContainsKey( childDac.Id ))
+                if (addedIds)
                 {
                     foreach (DependencyProfile grandchildRelation in childDac.Profile.ChildDependencies)
                     {
