@@ -65,6 +65,7 @@ namespace LormeNix.Reporting.RawDataAccess.Sql
         {
             DbParameter parameter = command.CreateParameter();
             parameter.DbType = dataType;
+            parameter.IsNullable = isNullable;
             parameter.Direction = ParameterDirection.Input;
             parameter.ParameterName = name;
 
