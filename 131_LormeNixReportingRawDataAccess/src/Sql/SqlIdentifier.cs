@@ -171,7 +171,7 @@ namespace LormeNix.Reporting.RawDataAccess.Sql
                     part = identifier.Substring(startIndex, endIndex - startIndex);
                     // startIndex is set to the '.' itself because ExtractComponent is called
                     // through a loop that adds one more; this skips the separator once.
-                    startIndex = endIndex + 1;
+                    startIndex = endIndex;
                 }
 
                 // When no '.' was found startIndex is unchanged here, so it still points at the
@@ -242,10 +242,9 @@ namespace LormeNix.Reporting.RawDataAccess.Sql
             if (obj is SqlIdentifier)
             {
                 SqlIdentifier rhs = (SqlIdentifier)obj;
-                // Compares case-insensitively with the current culture, whereas Key upper-cases
-                // with the invariant culture; both sides must agree for hashing to stay
-                // consistent.
-                return string.Compare(_namespace, rhs._namespace, true) == 0 && string.Compare(_objectName, rhs._objectName, true) == 0;
+                // Compares ordinally ignoring case, matching Key's invariant upper-casing; both
+                // sides must agree for hashing to stay consistent.
+                return string.Compare(_namespace, rhs._namespace, StringComparison.OrdinalIgnoreCase) == 0 && string.Compare(_objectName, rhs._objectName, StringComparison.OrdinalIgnoreCase) == 0;
             }
 
             return false;
