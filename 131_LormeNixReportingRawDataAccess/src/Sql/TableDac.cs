@@ -317,9 +317,8 @@ namespace LormeNix.Reporting.RawDataAccess.Sql
             }
 
             var result = new List<ExportItem>();
-            // The filter always treats sourceIds as foreign-key values of sourceTableId, whatever
-            // sourceType says.
-            var filter = this.FormatFilter(ParameterSource.ForeignKeyId, sourceTableId, sourceIds);
+            // The filter reads sourceIds as keys of the kind given by sourceType.
+            var filter = this.FormatFilter(sourceType, sourceTableId, sourceIds);
             int parentIdField;
             TableColumn parentColumn;
             IValueFormatter parentFormatter;
