@@ -320,11 +320,14 @@ namespace LormeNix.Reporting.RawDataAccess.Sql
 			}
 
 			/// <summary>
-			/// Unlike the other numeric formatters, blank text is not mapped to null, even for
-			/// nullable columns, so it throws FormatException.
+			/// As with the other numeric formatters, blank text maps to null for nullable columns.
 			/// </summary>
 			public override object ReadFromString(string xmlText)
 			{
+				if (IsNullable && string.IsNullOrWhiteSpace(xmlText))
+				{
+					return null;
+				}
 				return double.Parse(xmlText, CultureInfo.InvariantCulture);
 			}
 
