@@ -1439,8 +1439,8 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                         yValue = String.Empty;
                     }
 
-                    // The order is Y first, then X. This matches the scatter-to-category step
-                    // above, which reads the X value from index 1.
+                    // The order is Y first, then X, each escaped for the XML text. This matches
+                    // the scatter-to-category step above, which reads the X value from index 1.
                     var node = ObservableItem.CreateRDLFragment(String.Format(
                         "<ChartSeries>\r\n" +
                         "                        <DataPoints>\r\n" +
@@ -1455,7 +1455,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                         "                              </DataValues>\r\n" +
                         "                           </DataPoint>\r\n" +
                         "                        </DataPoints>\r\n" +
-                        "                     </ChartSeries>", yValue, xValue));
+                        "                     </ChartSeries>", SecurityElement.Escape(yValue), SecurityElement.Escape(xValue)));
 
                     var chartSeries = new ChartSeries(GetOwnerReport(), Link, node);
                     UpdateChartData(
