@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 
@@ -357,7 +358,7 @@ namespace LormeNix.Reporting.DesignerModel.Layout
                 // Padding is added on top of the height and written back as points with two
                 // decimals, e.g. 20pt plus 2pt top and 3pt bottom gives "25.00pt".
                 double adjustedHeight = Height.Points + ResolvedStyle.PaddingBottom + ResolvedStyle.PaddingTop;
-                Height.Original = string.Format("{0:0.00}pt", adjustedHeight);
+                Height.Original = string.Format(CultureInfo.InvariantCulture, "{0:0.00}pt", adjustedHeight);
             }
         }
 
