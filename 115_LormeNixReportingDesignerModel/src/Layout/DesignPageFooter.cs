@@ -174,9 +174,9 @@ namespace LormeNix.Reporting.DesignerModel.Layout
         {
             List<DesignProperty> properties = base.GetComparisonProperties(beingExpanded);
 
-            // A constant dynamic height already holds the height value, so Height is left out of
-            // comparison to avoid listing it twice.
-            if (_dynamicHeight.IsConstantExpression())
+            // A valid constant dynamic height already holds the height value, so Height is left
+            // out of comparison to avoid listing it twice.
+            if (_dynamicHeight.IsValidExpression && _dynamicHeight.IsConstantExpression())
             {
                 RemoveProperty(properties, "Height", typeof(DesignRSize));
             }
